@@ -1,0 +1,7 @@
+/// <summary>
+/// Single-method contract, passed to IDocumentPart2.Update(IFlushable).
+/// </summary>
+internal interface IFlushable
+{
+    void Flush();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Single-method contract that exposes a PropertyBag5.
+/// </summary>
+internal interface IShapeSource
+{
+    PropertyBag5 GetSource();
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Groups one IFloatSource with one IScaleSource.
+/// </summary>
+internal interface IPairSource
+{
+    IFloatSource First();
+
+    IScaleSource Second();
+}

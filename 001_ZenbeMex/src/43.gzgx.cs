@@ -1,0 +1,7 @@
+/// <summary>
+/// Single accessor that returns an IAcceptor.
+/// </summary>
+internal interface IRootProvider
+{
+    IAcceptor GetRoot();
+}

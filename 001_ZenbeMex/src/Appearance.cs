@@ -1,0 +1,126 @@
+/// <summary>
+/// Mutable set of shape appearance values with value equality over all five of them. Defaults are
+/// alpha 255, spacing 12, radius 96, margin 10 and padding 4.
+/// </summary>
+internal sealed class Appearance : System.IEquatable<Appearance>
+{
+    public Appearance()
+    {
+    }
+
+    [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+    private int alpha = 255;
+
+    [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+    private int spacing = 12;
+
+    [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+    private int radius = 96;
+
+    [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+    private int margin = 10;
+
+    [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+    private int padding = 4;
+
+    /// <summary>
+    /// This shared instance is mutable, so calling a setter on the object returned by GetDefault
+    /// changes the defaults for every caller.
+    /// </summary>
+    [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+    private static readonly Appearance defaultInstance = new Appearance();
+
+    public int Alpha()
+    {
+        return this.alpha;
+    }
+
+    public void Alpha(int d)
+    {
+        this.alpha = d;
+    }
+
+    public int Spacing()
+    {
+        return this.spacing;
+    }
+
+    public void Spacing(int d)
+    {
+        this.spacing = d;
+    }
+
+    public int Radius()
+    {
+        return this.radius;
+    }
+
+    public void Radius(int d)
+    {
+        this.radius = d;
+    }
+
+    public int Margin()
+    {
+        return this.margin;
+    }
+
+    public void Margin(int d)
+    {
+        this.margin = d;
+    }
+
+    public int Padding()
+    {
+        return this.padding;
+    }
+
+    public void Padding(int d)
+    {
+        this.padding = d;
+    }
+
+    public static Appearance GetDefault()
+    {
+        return Appearance.defaultInstance;
+    }
+
+    public override bool Equals(object d)
+    {
+        return Appearance.AreEqual(this, d as Appearance);
+    }
+
+    public bool Equals(Appearance d)
+    {
+        return Appearance.AreEqual(this, d);
+    }
+
+    /// <summary>
+    /// Null-aware comparison: two nulls are equal, one null is not, otherwise all five values must
+    /// match.
+    /// </summary>
+    public static bool AreEqual(Appearance d, Appearance e)
+    {
+        if ((object)d == (object)e)
+        {
+            return true;
+        }
+
+        if ((object)d == null || (object)e == null)
+        {
+            return false;
+        }
+
+        return d.Alpha() == e.Alpha() && d.Spacing() == e.Spacing() && d.Radius() == e.Radius() && d.Margin() == e.Margin() && d.Padding() == e.Padding();
+    }
+
+    /// <summary>
+    /// Combines the same five values that AreEqual compares, so equal objects hash alike. Hashing
+    /// mutable fields means an instance must not change while it is a key in a hash set or
+    /// dictionary.
+    /// </summary>
+    public override int GetHashCode()
+    {
+        return ((((-8832819 + this.Alpha().GetHashCode()) * -1521134295 + this.Spacing().GetHashCode()) * -1521134295 + this.Radius().GetHashCode()) * -1521134295 + this.Margin().GetHashCode()) * -1521134295 + this.Padding().GetHashCode();
+    }
+}

@@ -1,0 +1,9 @@
+internal abstract class BaseComponent
+{
+    /// <summary>
+    /// Protected, so only derived types can create instances.
+    /// </summary>
+    protected BaseComponent()
+    {
+    }
+}

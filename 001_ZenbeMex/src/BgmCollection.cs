@@ -1,0 +1,7 @@
+internal sealed class BgmCollection : ElementList<StyleBlock>
+{
+    internal BgmCollection()
+        : base(0)
+    {
+    }
+}

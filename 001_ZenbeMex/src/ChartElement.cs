@@ -1,0 +1,6 @@
+internal interface ChartElement
+{
+    StringKeyedDictionary<DocumentEntry> GetEffectList();
+
+    void SetEffectList(StringKeyedDictionary<DocumentEntry> effects);
+}

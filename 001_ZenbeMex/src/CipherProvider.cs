@@ -1,0 +1,7 @@
+[System.Runtime.InteropServices.ComVisible(false)]
+internal sealed class CipherProvider : CollectionBase<CipherDescriptor>
+{
+    public CipherProvider()
+    {
+    }
+}

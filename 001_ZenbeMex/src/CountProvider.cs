@@ -1,0 +1,4 @@
+/// <summary>
+/// Parameterless delegate that returns an int.
+/// </summary>
+internal delegate int CountProvider();

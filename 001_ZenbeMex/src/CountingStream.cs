@@ -1,0 +1,73 @@
+internal sealed class CountingStream : System.IO.Stream {
+    [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+    private readonly System.IO.Stream inner;
+
+    [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+    private long bytesWritten;
+
+    [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+    private long bytesRead;
+
+    public CountingStream(System.IO.Stream d) {
+        inner = d;
+    }
+
+    public long GetBytesWritten() {
+        return bytesWritten;
+    }
+
+    /// <summary>
+    /// Rollback subtracts from this count and then from every nested counting stream in turn, so
+    /// the totals stay in step down the chain. Rolling back past zero throws, after this count has
+    /// already been lowered.
+    /// </summary>
+    public void RollbackWritten(long d) {
+        bytesWritten -= d;
+        if (bytesWritten < 0L) {
+            throw new System.InvalidOperationException();
+        }
+        if (inner is CountingStream counting) {
+            counting.RollbackWritten(d);
+        }
+    }
+
+    public override int Read(byte[] d, int e, int x) {
+        var y = inner.Read(d, e, x);
+        bytesRead += y;
+        return y;
+    }
+
+    public override void Write(byte[] d, int e, int x) {
+        inner.Write(d, e, x);
+        // Adds the requested length, not a count from the inner stream, and only once the inner
+        // write has returned without throwing.
+        bytesWritten += x;
+    }
+
+    public override bool CanRead => inner.CanRead;
+
+    public override bool CanSeek => inner.CanSeek;
+
+    public override bool CanWrite => inner.CanWrite;
+
+    public override void Flush() {
+        inner.Flush();
+    }
+
+    public override long Length => inner.Length;
+
+    public override long Position {
+        get => inner.Position;
+        // Setting the position seeks from the start of the inner stream, so it moves with the
+        // inner stream's position.
+        set => inner.Seek(value, System.IO.SeekOrigin.Begin);
+    }
+
+    public override long Seek(long d, System.IO.SeekOrigin e) {
+        return inner.Seek(d, e);
+    }
+
+    public override void SetLength(long d) {
+        inner.SetLength(d);
+    }
+}

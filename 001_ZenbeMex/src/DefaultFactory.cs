@@ -1,0 +1,9 @@
+internal sealed class DefaultFactory
+{
+    /// <summary>
+    /// This constructor sets no state.
+    /// </summary>
+    public DefaultFactory()
+    {
+    }
+}

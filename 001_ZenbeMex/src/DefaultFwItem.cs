@@ -1,0 +1,6 @@
+internal sealed class DefaultFwItem : qCM
+{
+	public DefaultFwItem()
+	{
+	}
+}

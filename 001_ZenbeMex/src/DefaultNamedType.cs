@@ -1,0 +1,7 @@
+internal sealed class DefaultNamedType : NamedTypeBase
+{
+    internal DefaultNamedType()
+        : base(StringTable.cgza(1247611001))
+    {
+    }
+}

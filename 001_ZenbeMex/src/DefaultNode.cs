@@ -1,0 +1,6 @@
+internal sealed class DefaultNode : ReferenceBase
+{
+	public DefaultNode()
+	{
+	}
+}

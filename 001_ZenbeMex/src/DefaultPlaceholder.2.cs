@@ -1,0 +1,6 @@
+/// <summary>
+/// Carries no members.
+/// </summary>
+internal class DefaultPlaceholder
+{
+}

@@ -1,0 +1,6 @@
+internal sealed class DocumentInsertion : RangeBase
+{
+	public DocumentInsertion(ParseResult result) : base(result, true)
+	{
+	}
+}

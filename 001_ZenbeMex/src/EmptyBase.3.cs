@@ -1,0 +1,6 @@
+/// <summary>
+/// A type with no members.
+/// </summary>
+internal sealed class EmptyBase
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Has no state or behavior beyond its constructor.
+/// </summary>
+internal sealed class EmptyBuilder
+{
+    public EmptyBuilder()
+    {
+    }
+}

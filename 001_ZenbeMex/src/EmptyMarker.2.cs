@@ -1,0 +1,9 @@
+/// <summary>
+/// Marker type with no state.
+/// </summary>
+internal sealed class EmptyMarker
+{
+    public EmptyMarker()
+    {
+    }
+}

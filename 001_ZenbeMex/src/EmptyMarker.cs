@@ -1,0 +1,9 @@
+/// <summary>
+/// Holds no state.
+/// </summary>
+internal sealed class EmptyMarker
+{
+    public EmptyMarker()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members, so instances carry no state.
+/// </summary>
+internal sealed class EmptyMarker4
+{
+}

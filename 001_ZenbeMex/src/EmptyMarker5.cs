@@ -1,0 +1,6 @@
+/// <summary>
+/// Sealed and without members; it carries no state.
+/// </summary>
+internal sealed class EmptyMarker5
+{
+}

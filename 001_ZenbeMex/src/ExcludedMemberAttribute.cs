@@ -1,0 +1,11 @@
+using System;
+
+/// <exclude/>
+[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
+internal sealed class ExcludedMemberAttribute : BaseMarkerAttribute
+{
+    /// <exclude/>
+	public ExcludedMemberAttribute()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+internal sealed class FallbackStyle : NamedFormat
+{
+    internal FallbackStyle() : base(StringTable.GetString(1247617303), false, null, ArrayBuilder.Empty)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+internal abstract class FeatureCheck
+{
+	internal abstract bool IsEnabled();
+
+	protected FeatureCheck()
+	{
+	}
+}

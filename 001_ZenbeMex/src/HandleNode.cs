@@ -1,0 +1,63 @@
+using System;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Linked list node holding a native handle; handles are reached only through GetNext.
+/// </summary>
+internal sealed class HandleNode : INativeHandleHolder, IDisposable
+{
+    [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+    private nint handle;
+    [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+    private HandleNode next;
+
+    public HandleNode()
+    {
+    }
+
+    public HandleNode(nint d, HandleNode e)
+    {
+        SetHandle(d);
+        SetNext(e);
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    public nint GetHandle()
+    {
+        return handle;
+    }
+
+    public void SetHandle(nint d)
+    {
+        handle = d;
+    }
+
+    public HandleNode GetNext()
+    {
+        return next;
+    }
+
+    public void SetNext(HandleNode d)
+    {
+        next = d;
+    }
+
+    public nint ReadHandle()
+    {
+        return this.GetHandle();
+    }
+
+    public void WriteHandle(nint d)
+    {
+        this.SetHandle(d);
+    }
+
+    /// <summary>
+    /// Dispose only logs the type name; it neither releases the handle nor walks the list.
+    /// </summary>
+    public void Dispose() => Logger.Log(StringTable2.Lookup(-2077890402), new object[1]
+    {
+        (object) this.GetType()
+    });
+
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Base of IArchive.
+/// </summary>
+internal interface IArchiveHolder
+{
+    AsnObject Archive();
+}

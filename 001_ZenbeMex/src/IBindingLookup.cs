@@ -1,0 +1,4 @@
+internal interface IBindingLookup
+{
+    Binding FindBinding(string name);
+}

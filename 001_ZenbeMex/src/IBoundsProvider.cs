@@ -1,0 +1,4 @@
+internal interface IBoundsProvider
+{
+    IByteBuffer3 GetBounds();
+}

@@ -1,0 +1,4 @@
+internal interface IBuilderVisitor
+{
+	void Visit(ZenbeMex.DocumentBuilder builder);
+}

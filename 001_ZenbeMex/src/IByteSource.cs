@@ -1,0 +1,6 @@
+internal interface IByteSource
+{
+	byte[] GetBytes();
+	int GetOffset();
+	int GetSize();
+}

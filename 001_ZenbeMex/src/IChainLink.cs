@@ -1,0 +1,8 @@
+internal interface IChainLink
+{
+    void Accept(ElementVisitor visitor);
+
+    IChainLink Parent();
+
+    void SetParent(IChainLink parent);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Returns a char array.
+/// </summary>
+internal interface ICharSource
+{
+    char[] Buffer();
+}

@@ -1,0 +1,4 @@
+internal interface IChars
+{
+	char[] GetChars();
+}

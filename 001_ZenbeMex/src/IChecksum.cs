@@ -1,0 +1,8 @@
+internal interface IChecksum
+{
+    byte[] GetBytes();
+
+    int CopyTo(byte[] buffer, int offset);
+
+    int GetValue();
+}

@@ -1,0 +1,4 @@
+internal interface ICompletable
+{
+    void Complete();
+}

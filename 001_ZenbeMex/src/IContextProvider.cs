@@ -1,0 +1,7 @@
+/// <summary>
+/// Each call returns a ContextValue.
+/// </summary>
+internal interface IContextProvider
+{
+    ContextValue CreateContext();
+}

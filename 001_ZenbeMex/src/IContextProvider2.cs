@@ -1,0 +1,4 @@
+internal interface IContextProvider2
+{
+	doq GetContext();
+}

@@ -1,0 +1,6 @@
+internal interface ICounted
+{
+    int Count();
+
+    CryptoContext GetSummary();
+}

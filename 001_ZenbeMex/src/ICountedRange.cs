@@ -1,0 +1,6 @@
+internal interface ICountedRange : IIndexCollection
+{
+    bool CanTranslate(int from, int to);
+
+    int Translate(int index);
+}

@@ -1,0 +1,4 @@
+internal interface IDescriptor
+{
+	string GetDescription();
+}

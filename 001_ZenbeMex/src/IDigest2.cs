@@ -1,0 +1,8 @@
+internal interface IDigest2
+{
+    byte[] ComputeHash();
+
+    ByteCursor GetAlgorithm();
+
+    int GetSize();
+}

@@ -1,0 +1,4 @@
+internal interface IDisposableMarker
+{
+    void Release();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Marks the implementer as disposed.
+/// </summary>
+internal interface IDisposalMarker
+{
+    void MarkDisposed();
+}

@@ -1,0 +1,6 @@
+internal interface IDocumentSource2
+{
+    ItemKey2 GetNodes();
+
+    DocumentHandleBase GetRoot();
+}

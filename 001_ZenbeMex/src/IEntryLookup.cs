@@ -1,0 +1,4 @@
+internal interface IEntryLookup
+{
+	IOptionSet Lookup(string name);
+}

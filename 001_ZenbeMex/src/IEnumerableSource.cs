@@ -1,0 +1,7 @@
+/// <summary>
+/// Source of an untyped enumerator.
+/// </summary>
+internal interface IEnumerableSource
+{
+    IEnumeratorState GetEnumerator2();
+}

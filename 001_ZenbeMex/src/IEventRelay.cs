@@ -1,0 +1,4 @@
+internal interface IEventRelay
+{
+	void Relay(object sender, ChangeArgs args);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Predicate used to filter items.
+/// </summary>
+internal interface IFilterMatcher
+{
+    bool Matches(nfv item);
+}

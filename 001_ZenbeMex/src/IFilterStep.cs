@@ -1,0 +1,4 @@
+internal interface IFilterStep
+{
+	TreeNode4 Apply(TreeNode4 node);
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The position argument is a long.
+/// </summary>
+internal interface IFloatSource
+{
+    bool IsSet();
+
+    float ReadValue(long position);
+}

@@ -1,0 +1,4 @@
+internal interface IFlushable3
+{
+    void Flush();
+}

@@ -1,0 +1,4 @@
+internal interface IFontLookup
+{
+    ShapeAttributes FindFont(string name);
+}

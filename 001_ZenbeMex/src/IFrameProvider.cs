@@ -1,0 +1,4 @@
+internal interface IFrameProvider
+{
+	Bitmap2 GetFrame();
+}

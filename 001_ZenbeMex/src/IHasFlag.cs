@@ -1,0 +1,7 @@
+/// <summary>
+/// Reports a single flag.
+/// </summary>
+internal interface IHasFlag
+{
+    bool IsFlagged();
+}

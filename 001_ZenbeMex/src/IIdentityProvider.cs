@@ -1,0 +1,4 @@
+internal interface IIdentityProvider
+{
+	PropertyBag2 GetIdentity();
+}

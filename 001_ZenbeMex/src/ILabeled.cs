@@ -1,0 +1,7 @@
+/// <summary>
+/// Single string accessor.
+/// </summary>
+internal interface ILabeled
+{
+    string Label();
+}

@@ -1,0 +1,6 @@
+internal interface ILabelled
+{
+    string Label { get; }
+
+    bool IsVisible { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Returns one double measure.
+/// </summary>
+internal interface IMeasurable
+{
+    double Measure();
+}

@@ -1,0 +1,4 @@
+internal interface IMeasurer
+{
+    double MeasureText(string text);
+}

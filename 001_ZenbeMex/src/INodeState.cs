@@ -1,0 +1,12 @@
+internal interface INodeState
+{
+	bool IsEnabled();
+
+	bool IsLocked();
+
+	ZenbeMex.Drawing.ShapeBase GetShape();
+
+	bool IsVisible();
+
+	void SetEnabled(bool enabled);
+}

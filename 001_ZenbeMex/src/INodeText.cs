@@ -1,0 +1,4 @@
+internal interface INodeText
+{
+	string GetNodeText(ZenbeMex.Node node);
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Looks up an item by integer index and returns it untyped.
+/// </summary>
+internal interface IObjectLookup {
+    object GetItem(int index);
+}

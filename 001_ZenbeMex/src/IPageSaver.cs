@@ -1,0 +1,4 @@
+internal interface IPageSaver
+{
+	ZenbeMex.Saving.SaveOutputParameters Save(SaveContext2 context);
+}

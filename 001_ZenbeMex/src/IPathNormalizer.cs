@@ -1,0 +1,7 @@
+internal interface IPathNormalizer
+{
+    /// <summary>
+    /// Maps a path string to its normalized string form.
+    /// </summary>
+    string Normalize(string path);
+}

@@ -1,0 +1,9 @@
+internal interface IPhaseHandler
+{
+    /// <summary>
+    /// Three parameterless void hooks; any state between them lives in the implementation.
+    /// </summary>
+    void Begin();
+    void Process();
+    void End();
+}

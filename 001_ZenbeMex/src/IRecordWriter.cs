@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+internal interface IRecordWriter
+{
+    void WriteRecords(TextureBrush brush, IBoundsSource bounds, IList<LayoutElement> elements);
+}

@@ -1,0 +1,4 @@
+internal interface IResolver3
+{
+    FillFormat2 Resolve();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies a content encryptor result.
+/// </summary>
+internal interface IResultProvider
+{
+    ContentEncryptor GetResult();
+}

@@ -1,0 +1,6 @@
+internal interface ISelectionHolder
+{
+	IFilterStep GetSelection();
+
+	bool HasSelection();
+}

@@ -1,0 +1,4 @@
+internal interface IShapeResolver
+{
+	ZenbeMex.Drawing.ShapeBase ResolveShape(PropertyBag4 properties);
+}

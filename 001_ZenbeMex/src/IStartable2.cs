@@ -1,0 +1,7 @@
+/// <summary>
+/// Starts the implementer.
+/// </summary>
+internal interface IStartable2
+{
+    void Start();
+}

@@ -1,0 +1,10 @@
+using System.IO;
+
+internal interface IStreamHandle
+{
+	void Open();
+
+	bool IsOpen();
+
+	Stream GetStream();
+}

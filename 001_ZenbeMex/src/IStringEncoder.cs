@@ -1,0 +1,6 @@
+internal interface IStringEncoder
+{
+    string Name();
+
+    byte[] Encode(char[] chars);
+}

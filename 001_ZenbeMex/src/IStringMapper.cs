@@ -1,0 +1,6 @@
+using System.Numerics;
+
+internal interface IStringMapper
+{
+    string MapText(string text);
+}

@@ -1,0 +1,6 @@
+internal interface IStyleHolder
+{
+    BookmarkFlags GetFlags();
+
+    void SetFlags(BookmarkFlags flags);
+}

@@ -1,0 +1,8 @@
+internal interface IStyleKeyHolder
+{
+    StyleKey GetStyleKey();
+
+    void SetStyleKey(StyleKey key);
+
+    bool HasStyleKey();
+}

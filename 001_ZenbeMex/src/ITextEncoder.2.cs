@@ -1,0 +1,6 @@
+/// <summary>
+/// Maps one string to another; no detail of the encoding is fixed here.
+/// </summary>
+internal interface ITextEncoder {
+    string Encode(string text);
+}

@@ -1,0 +1,8 @@
+internal interface ITextEncoder
+{
+    int GetMaxBytesPerChar();
+
+    byte[] Encode(char[] chars);
+
+    char[] Decode(byte[] bytes);
+}

@@ -1,0 +1,4 @@
+internal interface ITextTokenizer
+{
+	ReadOnlyBuffer<char> Tokenize(string text, ReadOnlyBuffer<char> buffer);
+}

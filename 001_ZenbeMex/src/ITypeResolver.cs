@@ -1,0 +1,6 @@
+using System;
+
+internal interface ITypeResolver
+{
+    DelegateFactories ResolveType(Type type, SerializationContext context);
+}

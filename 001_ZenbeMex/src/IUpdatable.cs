@@ -1,0 +1,8 @@
+#nullable disable
+/// <summary>
+/// This releases the fonts held by the implementer.
+/// </summary>
+internal interface IUpdatable
+{
+  void ReleaseFonts();
+}

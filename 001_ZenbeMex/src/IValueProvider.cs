@@ -1,0 +1,7 @@
+internal interface IValueProvider
+{
+    /// <summary>
+    /// Returns object, so a value-type result comes back boxed.
+    /// </summary>
+    object Value();
+}

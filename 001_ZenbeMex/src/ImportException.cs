@@ -1,0 +1,16 @@
+using System;
+
+/// <summary>
+/// Thrown when an import fails.
+/// </summary>
+internal class ImportException : Exception
+{
+    public ImportException()
+    {
+    }
+
+    public ImportException(string i)
+        : base(i)
+    {
+    }
+}

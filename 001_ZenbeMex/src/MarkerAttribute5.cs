@@ -1,0 +1,8 @@
+using System;
+
+internal sealed class MarkerAttribute5 : Attribute
+{
+	public MarkerAttribute5()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker type with no members.
+/// </summary>
+internal sealed class MarkerAttribute7 : System.Attribute
+{
+}

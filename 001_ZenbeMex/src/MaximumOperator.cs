@@ -1,0 +1,11 @@
+internal sealed class MaximumOperator : MathBase
+{
+    public MaximumOperator()
+    {
+    }
+
+    public double Minimum(double first, double second)
+    {
+        return first > second ? first : second;
+    }
+}

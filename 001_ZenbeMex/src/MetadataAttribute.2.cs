@@ -1,0 +1,8 @@
+internal sealed class MetadataAttribute : System.Attribute
+{
+	/// <summary>
+	/// The argument is accepted but not stored.
+	/// </summary>
+	public MetadataAttribute(uls value)
+	{ }
+}

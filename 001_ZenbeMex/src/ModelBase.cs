@@ -1,0 +1,6 @@
+/// <summary>
+/// Abstract base with no members.
+/// </summary>
+internal abstract class ModelBase
+{
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Several of these attributes may be applied to one member.
+/// </summary>
+[AttributeUsage(AttributeTargets.Property | AttributeTargets.Method, Inherited = false, AllowMultiple = true)]
+internal sealed class NameAliasAttribute : Attribute
+{
+	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+	private readonly string[] aliases;
+
+	public NameAliasAttribute(string d)
+	{
+		aliases = new string[1] { d };
+	}
+
+	/// <summary>
+	/// Keeps the caller's array itself, so later changes to it show through GetAliases.
+	/// </summary>
+	public NameAliasAttribute(params string[] d)
+	{
+		aliases = d;
+	}
+
+	public string[] GetAliases()
+	{
+		return aliases;
+	}
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// Sequential layout fixes field order. The IntPtr fields make the size depend on process bitness.
+/// </summary>
+[StructLayout(LayoutKind.Sequential)]
+internal struct NativeRectInfo
+{
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    public NativeHandle4 Style;
+
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    public IntPtr Parent;
+
+    /// <summary>
+    /// Marshalled by default as a 4-byte Win32 BOOL.
+    /// </summary>
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    public bool IsVisible;
+
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    public IntPtr Left;
+
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    public IntPtr Top;
+
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    public IntPtr Right;
+}

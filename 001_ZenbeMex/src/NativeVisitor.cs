@@ -1,0 +1,1 @@
+internal delegate void NativeVisitor(VisitTarget target);

@@ -1,0 +1,87 @@
+using System;
+using System.Runtime.InteropServices;
+
+[Serializable, StructLayout(LayoutKind.Sequential)]
+internal struct NullableSByte
+{
+    /// <summary>
+    /// hasValue separates an unset value from a stored zero. Null is the default struct, so it is
+    /// unset and its value is zero.
+    /// </summary>
+    [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
+    private readonly sbyte value;
+
+    [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
+    private readonly bool hasValue;
+
+    [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
+    public static readonly NullableSByte Null;
+
+    public NullableSByte(sbyte d)
+    {
+        this.value = d;
+        this.hasValue = true;
+    }
+
+    public bool IsSet()
+    {
+        return this.hasValue;
+    }
+
+    public sbyte GetValue()
+    {
+        if (!this.IsSet())
+        {
+            throw new InvalidOperationException(StringTable2.Lookup(-2076895966));
+        }
+        return this.value;
+    }
+
+    /// <summary>
+    /// Returns the stored field even when unset; in that case it is zero.
+    /// </summary>
+    public sbyte RawValue()
+    {
+        return this.value;
+    }
+
+    public sbyte GetValueOrDefault(sbyte d)
+    {
+        if (this.IsSet())
+        {
+            return this.value;
+        }
+        return d;
+    }
+
+    public override bool Equals(object d)
+    {
+        return d is NullableSByte && this.IsEqualTo((NullableSByte)d);
+    }
+
+    /// <summary>
+    /// Two unset instances are equal because both of their value fields are zero.
+    /// </summary>
+    public bool IsEqualTo(NullableSByte d)
+    {
+        return this.IsSet() == d.IsSet() && this.value == d.value;
+    }
+
+    public bool HasSameValue(sbyte d)
+    {
+        return this.IsSet() && this.value.Equals(d);
+    }
+
+    /// <summary>
+    /// An unset instance hashes to 0, the same as a set value of zero. This is allowed because
+    /// Equals still tells the two apart.
+    /// </summary>
+    public override int GetHashCode()
+    {
+        if (this.IsSet())
+        {
+            return this.value.GetHashCode();
+        }
+        return 0;
+    }
+}

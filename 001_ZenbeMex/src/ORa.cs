@@ -1,0 +1,11 @@
+internal sealed class ORa : NRa
+{
+    public ORa()
+    {
+    }
+
+    internal override void NRa1RId(fSa context)
+    {
+        context.l();
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Nullable uint. The default value is None, whose raw value is 0.
+/// </summary>
+[Serializable]
+internal struct OptionalUInt
+{
+	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+	private readonly uint value;
+
+	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+	private readonly bool hasValue;
+
+	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+	public static readonly OptionalUInt None = default(OptionalUInt);
+
+	public OptionalUInt(uint d)
+	{
+		this.value = d;
+		this.hasValue = true;
+	}
+
+	public bool HasValue()
+	{
+		return this.hasValue;
+	}
+
+	public uint GetValue()
+	{
+		if (!this.HasValue())
+		{
+			throw new InvalidOperationException(StringTable2.Lookup(-2076895838));
+		}
+		return this.value;
+	}
+
+	/// <summary>
+	/// Returns 0 for None instead of throwing.
+	/// </summary>
+	public uint RawValue()
+	{
+		return this.value;
+	}
+
+	public uint GetValueOrDefault(uint d)
+	{
+		if (this.HasValue())
+		{
+			return this.value;
+		}
+		return d;
+	}
+
+	public override bool Equals(object d)
+	{
+		return d is OptionalUInt && this.Equals((OptionalUInt)d);
+	}
+
+	public bool Equals(OptionalUInt d)
+	{
+		// Two None values are equal because both hold a value of 0.
+		return this.HasValue() == d.HasValue() && this.value == d.value;
+	}
+
+	public bool ContainsValue(uint d)
+	{
+		return this.HasValue() && this.value.Equals(d);
+	}
+
+	public override int GetHashCode()
+	{
+		if (this.HasValue())
+		{
+			return this.value.GetHashCode();
+		}
+		return 0;
+	}
+}

@@ -1,0 +1,7 @@
+internal abstract class PCS : RCS
+{
+    protected PCS(ZenbeMex.Document document, string name)
+        : base(document, name)
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// A record type that has no fields or behaviour.
+/// </summary>
+internal sealed class PlaceholderRecord
+{
+    public PlaceholderRecord()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+internal abstract class RecordBase3
+{
+    protected RecordBase3()
+    {
+    }
+}

@@ -1,0 +1,11 @@
+internal static class RotationHelper
+{
+    /// <summary>
+    /// True only for exactly 90 or 270; negative or unnormalised angles such as -90 or 450 return
+    /// false.
+    /// </summary>
+    internal static bool IsQuarterTurn(int d)
+    {
+        return d == 90 || d == 270;
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies a bitmap.
+/// </summary>
+internal interface IParagraphProvider
+{
+  Bitmap2 GetBitmap();
+}

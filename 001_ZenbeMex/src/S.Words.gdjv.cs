@@ -1,0 +1,7 @@
+/// <summary>
+/// Single Flush call.
+/// </summary>
+internal interface IPageFlusher
+{
+  void Flush();
+}

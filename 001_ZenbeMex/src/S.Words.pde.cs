@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies a file path.
+/// </summary>
+internal interface INameProvider
+{
+  string GetFilePath();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Single Close call.
+/// </summary>
+internal interface IAsyncCloser
+{
+  void Close();
+}

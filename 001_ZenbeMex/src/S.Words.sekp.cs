@@ -1,0 +1,7 @@
+/// <summary>
+/// Single Flush call with no arguments.
+/// </summary>
+internal interface IFlushable3
+{
+  void Flush();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies the document model.
+/// </summary>
+internal interface IDocumentSource
+{
+  DocumentModel GetDocument();
+}

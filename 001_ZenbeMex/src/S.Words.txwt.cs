@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies font properties.
+/// </summary>
+internal interface IPageSource
+{
+  FontProperties GetFontProperties();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Derives a packed resource from raw bytes.
+/// </summary>
+internal interface IBinaryDecoder
+{
+  PackedResource Derive(byte[] data);
+}

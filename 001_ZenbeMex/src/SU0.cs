@@ -1,0 +1,6 @@
+internal sealed class SU0
+{
+    public SU0()
+    {
+    }
+}

@@ -1,0 +1,42 @@
+/// <summary>
+/// Values start at 2 and 0 and 1 have no name, so default(SegmentKind) is an unnamed value. Each
+/// suffix matches its number, so renumbering breaks that match.
+/// </summary>
+internal enum SegmentKind
+{
+    SegmentKind2 = 2,
+    SegmentKind3 = 3,
+    SegmentKind4 = 4,
+    SegmentKind5 = 5,
+    SegmentKind6 = 6,
+    SegmentKind7 = 7,
+    SegmentKind8 = 8,
+    SegmentKind9 = 9,
+    SegmentKind10 = 10,
+    SegmentKind11 = 11,
+    SegmentKind12 = 12,
+    SegmentKind13 = 13,
+    SegmentKind14 = 14,
+    SegmentKind15 = 15,
+    SegmentKind16 = 16,
+    SegmentKind17 = 17,
+    SegmentKind18 = 18,
+    SegmentKind19 = 19,
+    SegmentKind20 = 20,
+    SegmentKind21 = 21,
+    SegmentKind22 = 22,
+    SegmentKind23 = 23,
+    SegmentKind24 = 24,
+    SegmentKind25 = 25,
+    SegmentKind26 = 26,
+    SegmentKind27 = 27,
+    SegmentKind28 = 28,
+    SegmentKind29 = 29,
+    SegmentKind30 = 30,
+    SegmentKind31 = 31,
+    SegmentKind32 = 32,
+    SegmentKind33 = 33,
+    SegmentKind34 = 34,
+    SegmentKind35 = 35,
+    SegmentKind36 = 36,
+}

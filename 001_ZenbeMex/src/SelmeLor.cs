@@ -1,0 +1,10 @@
+internal static class SelmeLor
+{
+	/// <summary>
+	/// Always returns false, with no input or state to change it.
+	/// </summary>
+	internal static bool d()
+	{
+		return false;
+	}
+}

@@ -1,0 +1,55 @@
+using System;
+
+internal sealed class SizeAccumulator
+{
+    private double width;
+
+    private double height;
+
+    /// <summary>
+    /// Adds the same amount to both sides, so 10×4 grown by 2 becomes 12×6.
+    /// </summary>
+    internal void Grow(double d)
+    {
+        width += d;
+        height += d;
+    }
+
+    /// <summary>
+    /// Each side takes its own maximum, so the result may match neither input. For example, 10×4
+    /// and 6×8 give 10×8.
+    /// </summary>
+    internal void MaxWith(SizeAccumulator d)
+    {
+        width = Math.Max(width, d.GetWidth());
+        height = Math.Max(height, d.GetHeight());
+    }
+
+    internal SizeAccumulator Clone()
+    {
+        SizeAccumulator copy = new();
+        copy.SetWidth(width);
+        copy.SetHeight(height);
+        return copy;
+    }
+
+    internal double GetWidth()
+    {
+        return width;
+    }
+
+    internal void SetWidth(double d)
+    {
+        width = d;
+    }
+
+    internal double GetHeight()
+    {
+        return height;
+    }
+
+    internal void SetHeight(double d)
+    {
+        height = d;
+    }
+}

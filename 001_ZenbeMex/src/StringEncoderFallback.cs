@@ -1,0 +1,53 @@
+using System.Diagnostics;
+using System.Text;
+
+/// <summary>
+/// Encoder fallback that replaces characters it cannot encode with a fixed string.
+/// </summary>
+internal sealed class StringEncoderFallback : EncoderFallback
+{
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    private string _fallbackText;
+
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    private readonly CharArrayFallbackBuffer _buffer;
+
+    internal StringEncoderFallback()
+    {
+        SetFallbackText(StringTable2.Lookup(-2076784759));
+        // A single buffer is created here and returned by every call to CreateFallbackBuffer, so
+        // all encoders using this fallback share it.
+        _buffer = new CharArrayFallbackBuffer(GetFallbackText());
+    }
+
+    internal StringEncoderFallback(string fallbackText)
+    {
+        SetFallbackText(fallbackText);
+        _buffer = new CharArrayFallbackBuffer(GetFallbackText());
+    }
+
+    public string GetFallbackText()
+    {
+        return _fallbackText;
+    }
+
+    private void SetFallbackText(string value)
+    {
+        _fallbackText = value;
+    }
+
+    public override EncoderFallbackBuffer CreateFallbackBuffer()
+    {
+        return _buffer;
+    }
+
+    public override int MaxCharCount
+    {
+        [ZenbeMex.XAttr.DisplayNameAttribute]
+        get
+        {
+            // At most the full replacement text is written for each fallback.
+            return GetFallbackText().Length;
+        }
+    }
+}

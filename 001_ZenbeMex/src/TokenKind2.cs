@@ -1,0 +1,42 @@
+/// <summary>
+/// Values cluster in runs: 512–513, 768–771, 1024–1027, 1536–1542, 1616–1621, 1792–1794 and
+/// 2048–2050. TokenBit65535 is the largest ushort value.
+/// </summary>
+internal enum TokenKind2
+{
+    TokenNone = 0,
+    TokenBit256 = 256,
+    TokenBit512 = 512,
+    TokenBit513 = 513,
+    TokenBit768 = 768,
+    TokenBit769 = 769,
+    TokenBit770 = 770,
+    TokenBit771 = 771,
+    TokenBit1024 = 1024,
+    TokenBit1025 = 1025,
+    TokenBit1026 = 1026,
+    TokenBit1027 = 1027,
+    TokenBit1536 = 1536,
+    TokenBit1537 = 1537,
+    TokenBit1538 = 1538,
+    TokenBit1539 = 1539,
+    TokenBit1540 = 1540,
+    TokenBit1541 = 1541,
+    TokenBit1542 = 1542,
+    TokenBit1616 = 1616,
+    TokenBit1617 = 1617,
+    TokenBit1618 = 1618,
+    TokenBit1619 = 1619,
+    TokenBit1620 = 1620,
+    TokenBit1621 = 1621,
+    TokenBit1792 = 1792,
+    TokenBit1793 = 1793,
+    TokenBit1794 = 1794,
+    TokenBit2048 = 2048,
+    TokenBit2049 = 2049,
+    TokenBit2050 = 2050,
+    TokenBit2304 = 2304,
+    TokenBit4096 = 4096,
+    TokenBit32768 = 32768,
+    TokenBit65535 = 65535,
+}

@@ -1,0 +1,10 @@
+namespace ZenbeMex
+{
+    internal sealed class ErrorStub : DefaultLayoutBase
+    {
+        internal ErrorStub()
+            : base(StringTable2.Lookup(-2076438915))
+        {
+        }
+    }
+}

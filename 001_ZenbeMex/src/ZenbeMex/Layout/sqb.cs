@@ -1,0 +1,9 @@
+namespace ZenbeMex.Layout
+{
+    abstract class Sqb
+    {
+        internal Sqb()
+        {
+        }
+    }
+}

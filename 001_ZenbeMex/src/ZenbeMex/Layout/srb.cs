@@ -1,0 +1,10 @@
+namespace ZenbeMex.Layout
+{
+    class Srb : Rrb
+    {
+        public Srb(bool rv, byte[] d)
+            : base(gsb.Blob, rv, d)
+        {
+        }
+    }
+}

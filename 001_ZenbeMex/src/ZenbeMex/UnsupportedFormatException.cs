@@ -1,0 +1,11 @@
+using System.Runtime.CompilerServices;
+namespace ZenbeMex
+{
+    internal sealed class UnsupportedFormatException : ExceptionBase
+    {
+        internal UnsupportedFormatException()
+            : base("WMF header is missed.")
+        {
+        }
+    }
+}

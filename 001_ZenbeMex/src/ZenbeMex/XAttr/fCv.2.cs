@@ -1,0 +1,14 @@
+using System;
+
+namespace ZenbeMex.XAttr;
+
+/// <summary>
+/// Marker with no data for methods.
+/// </summary>
+[AttributeUsage(AttributeTargets.Method)]
+internal sealed class fCv : Attribute
+{
+	public fCv()
+	{
+	}
+}

@@ -1,0 +1,1 @@
+internal delegate int CountProvider();

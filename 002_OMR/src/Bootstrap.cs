@@ -1,0 +1,7 @@
+/// <summary>
+/// Has no members.
+/// </summary>
+internal sealed class Bootstrap
+{
+
+}

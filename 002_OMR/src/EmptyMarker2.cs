@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members. Only the type itself can carry meaning.
+/// </summary>
+internal sealed class EmptyMarker2
+{
+}

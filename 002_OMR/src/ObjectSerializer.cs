@@ -1,0 +1,127 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using System.Text;
+
+internal sealed class ObjectSerializer
+{
+    /// <summary>
+    /// Only used between items of generic collections; object members use a literal comma.
+    /// </summary>
+    public static readonly char Separator = ',';
+
+    /// <summary>
+    /// Writes JSON-like text. A null root gives an empty string, while a null member gives the
+    /// literal null.
+    /// </summary>
+    public static string Serialize(object target)
+    {
+        if (target is null)
+        {
+            return string.Empty;
+        }
+
+        var targetType = target.GetType();
+
+        // Any generic type is treated as a sequence. A generic type that isn't IEnumerable would
+        // make the foreach fail on a null reference.
+        if (targetType.IsGenericType)
+        {
+            var enumerableNodeBuilder = new StringBuilder("[");
+
+            foreach (var item in target as IEnumerable)
+            {
+                enumerableNodeBuilder.Append(Serialize(item));
+                enumerableNodeBuilder.Append(Separator);
+            }
+
+            // Removes the trailing separator. An empty sequence gives "[]" because the last
+            // character is then '['.
+            if (enumerableNodeBuilder[enumerableNodeBuilder.Length - 1] == Separator)
+            {
+                enumerableNodeBuilder.Remove(enumerableNodeBuilder.Length - 1, 1);
+            }
+
+            enumerableNodeBuilder.Append(']');
+
+            return enumerableNodeBuilder.ToString();
+        }
+
+        var nodeBuilder = new StringBuilder("{");
+
+        // Only public instance properties are written, in reflection order; fields are skipped.
+        var properties = targetType.GetProperties();
+
+        for (var i = 0; i < properties.Length; i++)
+        {
+            var prop = properties[i];
+
+            var value = prop.GetValue(target, null);
+
+            nodeBuilder.AppendFormat("\"{0}\":{1}", prop.Name, SerializeField(value));
+
+            if (i < properties.Length - 1)
+            {
+                nodeBuilder.Append(',');
+            }
+        }
+
+        nodeBuilder.Append('}');
+
+        return nodeBuilder.ToString();
+    }
+
+    private static string SerializeField(object o)
+    {
+        if (o is null)
+        {
+            return "null";
+        }
+
+        if (o is string)
+        {
+            return "\"" + EscapeQuote(o.ToString()) + "\"";
+        }
+
+        if (o is bool)
+        {
+            // bool.ToString gives "True"/"False", so it is lower-cased to give JSON literals.
+            return o.ToString().ToLower();
+        }
+
+        if (o is int || o is long || o is float || o is double)
+        {
+            // ToString follows the current culture, so a float can come out with a decimal comma.
+            return o.ToString();
+        }
+
+        if (o is DateTime)
+        {
+            // Dates become quoted day-first strings, not ISO 8601.
+            return "\"" + ((DateTime)o).ToString("dd-MM-yyyy HH:mm:ss") + "\"";
+        }
+
+        // Any other type, including decimal and enums, is serialized again as a nested object or
+        // sequence.
+        return Serialize(o);
+    }
+
+    private static string EscapeQuote(string s)
+    {
+        var escaped = new StringBuilder();
+
+        // Only backslash and quote are escaped; control characters such as newlines pass through
+        // unchanged.
+        foreach (var c in s)
+        {
+            if (c == '\\' || c == '"')
+            {
+                escaped.Append('\\');
+            }
+
+            escaped.Append(c);
+        }
+
+        return escaped.ToString();
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Adds nothing to StoredFile, so it behaves exactly like the base type.
+/// </summary>
+internal sealed class PassThroughDesigner : StoredFile
+{
+    public PassThroughDesigner()
+    {
+    }
+}

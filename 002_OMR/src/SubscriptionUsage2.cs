@@ -1,0 +1,6 @@
+internal sealed class SubscriptionUsage2
+{
+    public decimal ProcessedMB { get; set; }
+    public long CreditsUsed { get; set; }
+    public long subscriptionId { get; set; }
+}

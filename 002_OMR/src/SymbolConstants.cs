@@ -1,0 +1,4 @@
+internal static class SymbolConstants
+{
+    internal static readonly char EqualsSign = '=';
+}

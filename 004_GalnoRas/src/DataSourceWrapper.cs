@@ -1,0 +1,28 @@
+#nullable enable
+
+/// <summary>
+/// Pairs cipher parameters with a byte array. Both are kept as the given references and returned
+/// unchanged, with no null checks.
+/// </summary>
+internal sealed class DataSourceWrapper : ICipherParameters
+{
+    private ICipherParameters source;
+    private byte[] content;
+
+    public DataSourceWrapper(ICipherParameters p1, byte[] p2) {
+        source = p1;
+        content = p2;
+    }
+
+    public byte[] Content() {
+        DataSourceWrapper that = this;
+        byte[] result = that.content;
+        return result;
+    }
+
+    public ICipherParameters Source() {
+        DataSourceWrapper that = this;
+        ICipherParameters result = that.source;
+        return result;
+    }
+}

@@ -1,0 +1,11 @@
+using System.IO;
+
+namespace GalnoRas.Comparison.Common.Delegates
+{
+    /// <summary>
+    /// Represents method that releases stream for specified page. 
+    /// </summary>
+    /// <param name="pageNumber">Number of page.</param>
+    /// <param name="pageStream">Stream of page content.</param>
+    public delegate void ReleasePageStream(int pageNumber, Stream pageStream);
+}

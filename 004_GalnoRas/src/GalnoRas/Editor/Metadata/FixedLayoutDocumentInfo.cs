@@ -1,0 +1,54 @@
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+using GalnoRas.Editor.Formats;
+using GalnoRas.Editor.Formats.Abstraction;
+
+namespace GalnoRas.Editor.Metadata
+{	
+	/// <summary>
+/// <para>
+/// Describes information about a single instance of a document.
+/// </para>
+/// </summary>
+[ComVisible( false )]
+public struct FixedLayoutDocumentInfo : IDocumentInfo
+{ [DebuggerBrowsable( DebuggerBrowsableState.Never )]private readonly GalnoRas.Editor.Formats.FixedLayoutFormats format;[DebuggerBrowsable( DebuggerBrowsableState.Never )]private readonly int pageCount;[DebuggerBrowsable( DebuggerBrowsableState.Never )]private readonly long size;[DebuggerBrowsable( DebuggerBrowsableState.Never )]private readonly bool isEncrypted;internal FixedLayoutDocumentInfo(GalnoRas.Editor.Formats.FixedLayoutFormats format, int pageCount, long size, bool isEncrypted){this.format=format;this.pageCount=pageCount;this.size=size;this.isEncrypted=isEncrypted;}
+	
+	/// <summary>
+/// <para>
+/// Gets a detected format of the document.
+/// </para>
+/// </summary>
+public DocumentFormatBase Format{get{return format;}}
+	
+	/// <summary>
+/// <para>
+/// Gets a number of pages.
+/// </para>
+/// </summary>
+public int PageCount{get{return pageCount;}}
+	
+	/// <summary>
+/// <para>
+/// Gets a size of the document in bytes.
+/// </para>
+/// </summary>
+public long Size{get{return size;}}
+	
+	/// <summary>
+/// <para>
+/// Gets a value indicating whether the document is encrypted and protected with a
+/// password.
+/// </para>
+/// </summary>
+public bool IsEncrypted{get{return isEncrypted;}}
+	
+	/// <summary>
+/// <para>
+/// Determines if the current instance of the <see cref="T:GalnoRas.Editor.Metadata.FixedLayoutDocumentInfo" /> is equal to the other instance
+/// of the same type.
+/// </para>
+/// </summary>
+public bool Equals(FixedLayoutDocumentInfo other){return format==other.format&&isEncrypted==other.isEncrypted&&pageCount==other.pageCount&&size==other.size;}
+
+	}}

@@ -1,0 +1,13 @@
+using GalnoRas.Signature.Domain;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using compilerservices = System.Runtime.CompilerServices;
+
+namespace GalnoRas.Signature
+{
+    /// <summary>
+    /// Handler receives the Signature instance first, then the start arguments.
+    /// </summary>
+    [ComVisible(false)]
+	public delegate void ProcessStartEventHandler(Signature signature, ProcessStartEventArgs args);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Anything that can render itself as a byte array.
+/// </summary>
+internal interface IBinarySource
+{
+    byte[] ToBytes();
+}

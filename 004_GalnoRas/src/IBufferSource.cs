@@ -1,0 +1,7 @@
+/// <summary>
+/// Exposes its contents as a char array through GetChars.
+/// </summary>
+internal interface IBufferSource
+{
+  char[] GetChars();
+}

@@ -1,0 +1,7 @@
+internal interface IByteSource
+{
+    /// <summary>
+    /// GetBytes takes no arguments and returns a byte array.
+    /// </summary>
+    byte[] GetBytes();
+}

@@ -1,0 +1,7 @@
+internal interface IContainerProvider
+{
+    /// <summary>
+    /// Container returns IChangeInfo, which is cloneable through ICloneable.
+    /// </summary>
+    IChangeInfo Container();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Returns object, so callers cast it to the entry type they expect.
+/// </summary>
+internal interface IEntryDeserializer
+{
+	object Deserialize(SerializableListEntry file);
+}

@@ -1,0 +1,7 @@
+internal interface IHandleProvider
+{
+    /// <summary>
+    /// Handle returns an IProcessor, and no setter is declared.
+    /// </summary>
+    IProcessor Handle();
+}

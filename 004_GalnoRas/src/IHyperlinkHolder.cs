@@ -1,0 +1,7 @@
+/// <summary>
+/// A read-write hyperlink string.
+/// </summary>
+internal interface IHyperlinkHolder
+{
+    string Hyperlink { get; set; }
+}

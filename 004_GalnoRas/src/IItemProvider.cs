@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Items is a List of ComponentValue2, and Provider returns a TokenGroup.
+/// </summary>
+internal interface IItemProvider
+{
+	List<ComponentValue2> Items();
+
+	TokenGroup Provider();
+}

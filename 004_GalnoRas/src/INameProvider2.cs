@@ -1,0 +1,4 @@
+internal interface INameProvider2
+{
+    string Name();
+}

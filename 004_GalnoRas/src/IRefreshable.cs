@@ -1,0 +1,7 @@
+/// <summary>
+/// Single parameterless Refresh call with no result.
+/// </summary>
+internal interface IRefreshable
+{
+	void Refresh();
+}

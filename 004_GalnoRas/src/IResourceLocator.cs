@@ -1,0 +1,7 @@
+internal interface IResourceLocator
+{
+    /// <summary>
+    /// Resolves a resource name to a LinkReference.
+    /// </summary>
+    LinkReference Locate(string name);
+}

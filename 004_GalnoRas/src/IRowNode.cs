@@ -1,0 +1,7 @@
+internal interface IRowNode : IContentProvider
+{
+    /// <summary>
+    /// Sibling returns the base IContentProvider type rather than another IRowNode.
+    /// </summary>
+    IContentProvider Sibling();
+}

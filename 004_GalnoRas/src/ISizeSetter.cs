@@ -1,0 +1,7 @@
+/// <summary>
+/// A single setter for an int size.
+/// </summary>
+internal interface ISizeSetter
+{
+    void SetSize(int p0);
+}

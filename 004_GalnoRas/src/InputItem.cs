@@ -1,0 +1,7 @@
+/// <summary>
+/// Provides the certificate chain for this input.
+/// </summary>
+internal interface InputItem
+{
+	CertificateChain GetCertificateChain();
+}

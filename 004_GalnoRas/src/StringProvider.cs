@@ -1,0 +1,4 @@
+/// <summary>
+/// Parameterless callback that returns a string.
+/// </summary>
+internal delegate string StringProvider();

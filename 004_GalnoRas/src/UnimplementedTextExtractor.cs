@@ -1,0 +1,6 @@
+/// <summary>
+/// This adds no members. All of its behaviour comes from TextExtractorBase.
+/// </summary>
+internal sealed class UnimplementedTextExtractor : TextExtractorBase
+{
+}

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+using ZenbeMex;
+using ZenbeMex.Fields;
+
+namespace MFiles.DocUtils
+{
+    /// <summary>
+    /// Simple list wrapper; DispId -4 marks GetEnumerator as the enumerator that COM For Each loops
+    /// use.
+    /// </summary>
+    internal class WordDocuments : IEnumerable<WordDocument>
+    {
+        public WordDocuments()
+        {
+            TList = new List<WordDocument>();
+        }
+
+        private List<WordDocument> TList { get; set; }
+        public int Count { get { return TList.Count; } }
+        public void Add(WordDocument item)
+        {
+            TList.Add(item);
+        }
+        public void Remove(WordDocument item)
+        {
+            TList.Remove(item);
+        }
+        /// <summary>
+        /// Index is 0-based, unlike the 1-based M-Files collections; an out-of-range index throws.
+        /// </summary>
+        public WordDocument Item(int index)
+        {
+            return TList[index];
+        }
+        [DispId(-4)]
+        public IEnumerator<WordDocument> GetEnumerator()
+        {
+            return TList.GetEnumerator();
+        }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Aspose.Cells.GridDesktop
+{
+    /// <summary>
+    /// Event handler for cell formatting.
+    /// </summary>
+    public delegate void CellFormatEventHandler(object sender, CellFormatEventArgs e);
+}

@@ -1,0 +1,11 @@
+namespace Aspose.Cells.GridDesktop
+{
+    /// <summary>
+    /// Starts at 1, so a default enum value is undefined.
+    /// </summary>
+    public enum SortOrientation
+    {
+        SortTopToBottom = 1,
+        SortLeftToRight = 2,
+    }
+}

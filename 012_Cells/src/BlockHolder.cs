@@ -1,0 +1,7 @@
+/// <summary>
+/// Holds one sized block.
+/// </summary>
+internal sealed class BlockHolder
+{
+    internal SizedBlock Context;
+}

@@ -1,0 +1,34 @@
+using System;
+
+/// <summary>
+/// Record type 414 that holds a text run as a header, a two-byte value and the text.
+/// </summary>
+internal sealed class BytesRecord : RecordBase3
+{
+	internal BytesRecord(TextRunSpec textRun, Workbook workbook)
+	{
+		this.workbook = workbook;
+		this.textRun = textRun;
+		this.cagp = 414;
+		this.BuildData();
+	}
+
+	private void BuildData()
+	{
+		// Twenty bytes for the header and the two-byte field, plus two bytes per character. A
+		// 5-character text gives 30 bytes.
+		var num = 20 + this.textRun.Text.Length * 2;
+		this.cago = new byte[num];
+		var writer = new HeaderWriter4(this.textRun);
+		var num2 = writer.xex(this.cago);
+		System.Array.Copy(System.BitConverter.GetBytes(this.textRun.acoa), 0, this.cago, num2, 2);
+		num2 += 2;
+		BinaryCodec.WriteString(this.cago, num2, this.textRun.Text);
+	}
+
+	[TrackedAttribute]
+	private Workbook workbook;
+
+	[TrackedAttribute]
+	private TextRunSpec textRun;
+}

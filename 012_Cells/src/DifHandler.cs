@@ -1,0 +1,20 @@
+internal sealed class DifHandler : SaveOptions
+{
+    public DifHandler()
+    {
+        saveFormat = DocumentFormat.Dif;
+    }
+
+    internal DifHandler(SaveOptions options)
+    {
+        saveFormat = DocumentFormat.Dif;
+        CopyFrom(options);
+    }
+
+    internal override SaveOptions Clone()
+    {
+        // Returns default settings; options copied in by the internal constructor are not carried
+        // over.
+        return new DifHandler();
+    }
+}

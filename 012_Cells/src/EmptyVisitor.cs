@@ -1,0 +1,9 @@
+/// <summary>
+/// Accept writes nothing.
+/// </summary>
+internal sealed class EmptyVisitor : ContentBase
+{
+	internal sealed override void Accept(ArchiveWriter writer)
+	{
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+
+
+internal sealed class ExportedKeyBlob : RecordBase3
+{
+    internal ExportedKeyBlob()
+    {
+        cagp = 169;
+    }
+
+    /// <summary>
+    /// 8-byte payload: 4 bytes from camj(arhd()), then 4 from arhe(). BitConverter uses machine
+    /// byte order.
+    /// </summary>
+    internal void WriteKeyBlob(EcParameters parameters)
+    {
+        cago = new byte[8];
+        Array.Copy(BitConverter.GetBytes(BitCodec.camj(parameters.arhd())), 0, cago, 0, 4);
+        Array.Copy(BitConverter.GetBytes(parameters.arhe()), 0, cago, 4, 4);
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+internal sealed class HeaderRecord : RecordBase3
+{
+	/// <summary>
+	/// Twelve-byte body: a 4-byte value at 0, one byte at 4, and a 4-byte value at 8, in
+	/// BitConverter's machine byte order. Bytes 5–7 stay zero.
+	/// </summary>
+	public HeaderRecord(HeaderSource source)
+	{
+		cagp = 378;
+		cago = new byte[12];
+		Array.Copy(BitConverter.GetBytes(source.aflw), 0, cago, 0, 4);
+		cago[4] = (byte)source.aflx;
+		Array.Copy(BitConverter.GetBytes(source.aflv), 0, cago, 8, 4);
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+
+/// <summary>
+/// Record 392 carries the range count twice as two 4-byte integers.
+/// </summary>
+internal sealed class HeaderRecord3 : RecordBase3
+{
+	internal HeaderRecord3(RangeCollection ranges)
+	{
+		cagp = 392;
+		cago = new byte[8];
+		Array.Copy(BitConverter.GetBytes(ranges.Count), 0, cago, 0, 4);
+		Array.Copy(BitConverter.GetBytes(ranges.Count), 0, cago, 4, 4);
+	}
+}

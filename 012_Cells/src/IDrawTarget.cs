@@ -1,0 +1,6 @@
+internal interface IDrawTarget
+{
+    void Draw(bzw ie);
+
+    void Draw(fgd df);
+}

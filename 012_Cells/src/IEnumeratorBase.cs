@@ -1,0 +1,9 @@
+/// <summary>
+/// Non-generic enumerator contract with MoveNext, Current and Reset.
+/// </summary>
+internal interface IEnumeratorBase
+{
+    bool MoveNext();
+    object Current();
+    void Reset();
+}

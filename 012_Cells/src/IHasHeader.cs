@@ -1,0 +1,7 @@
+/// <summary>
+/// Has a single accessor returning ArgumentListBase.
+/// </summary>
+internal interface IHasHeader
+{
+    ArgumentListBase GetHeader();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Returns the hash as a byte array.
+/// </summary>
+internal interface IHashable
+{
+    byte[] ComputeHash();
+}

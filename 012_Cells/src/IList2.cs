@@ -1,0 +1,7 @@
+/// <summary>
+/// Adds a run at the given index and returns it.
+/// </summary>
+internal interface IList2
+{
+    Cell5 AddRun(int index);
+}

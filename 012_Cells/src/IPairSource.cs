@@ -1,0 +1,9 @@
+/// <summary>
+/// The two members return different types, LabelProperty and Element.
+/// </summary>
+internal interface IPairSource
+{
+    LabelProperty GetFirst();
+
+    Element GetSecond();
+}

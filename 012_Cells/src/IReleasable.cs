@@ -1,0 +1,7 @@
+/// <summary>
+/// Single release hook for resources held by enumerators.
+/// </summary>
+internal interface IReleasable
+{
+    void Release();
+}

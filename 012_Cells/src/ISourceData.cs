@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Adds GetSource to the IDataSource members.
+/// </summary>
+internal interface ISourceData : IDataSource
+{
+    IEquatable GetSource();
+}

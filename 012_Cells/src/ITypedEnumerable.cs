@@ -1,0 +1,7 @@
+/// <summary>
+/// Generic enumerable that yields typed, releasable enumerators.
+/// </summary>
+internal interface ITypedEnumerable<T> : IEnumerableBase
+{
+    ITypedEnumerator<T> GetEnumerator();
+}

@@ -1,0 +1,14 @@
+using System;
+
+internal sealed class IntegerPacket2 : RecordBase3
+{
+	internal IntegerPacket2(CellValue5 value)
+	{
+		// Record type 26 with a four-byte payload.
+		cagp = 26;
+		cago = new byte[4];
+		// BitConverter uses machine byte order, which is little-endian on the supported Windows
+		// platforms.
+		Array.Copy(BitConverter.GetBytes(value.vvu()), 0, cago, 0, 4);
+	}
+}

@@ -1,0 +1,4 @@
+internal sealed class KindProvider : KindBase
+{
+  internal override ShapeKind3 Kind() => ShapeKind3.Line;
+}

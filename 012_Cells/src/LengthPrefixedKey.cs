@@ -1,0 +1,15 @@
+using System;
+
+/// <summary>
+/// Record 394 writes the source count twice as two 4-byte values in the machine's byte order.
+/// </summary>
+internal sealed class LengthPrefixedKey : RecordBase3
+{
+    internal LengthPrefixedKey(CountSource source)
+    {
+        cagp = 394;
+        cago = new byte[8];
+        Array.Copy(BitConverter.GetBytes(source.Count), 0, cago, 0, 4);
+        Array.Copy(BitConverter.GetBytes(source.Count), 0, cago, 4, 4);
+    }
+}

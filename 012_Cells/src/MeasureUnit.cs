@@ -1,0 +1,9 @@
+/// <summary>
+/// Inch is 0 and is therefore the default value.
+/// </summary>
+internal enum MeasureUnit
+{
+	Inch,
+	Millimeter,
+	TenthsOfAMillimeter
+}

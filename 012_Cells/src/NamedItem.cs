@@ -1,0 +1,7 @@
+/// <summary>
+/// Subclasses must override GetName.
+/// </summary>
+internal abstract class NamedItem : cul
+{
+    internal abstract string GetName();
+}

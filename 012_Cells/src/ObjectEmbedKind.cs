@@ -1,0 +1,8 @@
+internal enum ObjectEmbedKind
+{
+	/// <summary>
+	/// Link is 0 and is therefore the default value.
+	/// </summary>
+	Link,
+	FileAttachment
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The first state is optional. It is present only when the first element is a Source and is
+/// encoded with tag 0; without it, element 0 is the second state. FromObject returns null for null
+/// input.
+/// </summary>
+internal sealed class OptionalStatePairFunction:SerializableBase{private readonly AlgorithmIdentifier4 firstState;private readonly AlgorithmIdentifier4 secondState;private OptionalStatePairFunction(ElementSet elements){if(elements[0]is Source){firstState=AlgorithmIdentifier4.FromObject(Source.Cast(elements[0]),true);secondState=AlgorithmIdentifier4.FromObject(elements[1]);}else{firstState=null;secondState=AlgorithmIdentifier4.FromObject(elements[0]);}}public OptionalStatePairFunction(AlgorithmIdentifier4 first,AlgorithmIdentifier4 second){firstState=first;secondState=second;}public static OptionalStatePairFunction FromObject(object value){if(value is OptionalStatePairFunction){return(OptionalStatePairFunction)value;}else if(value!=null){return new OptionalStatePairFunction(ElementSet.FromObject(value));}return null;}public AlgorithmIdentifier4 GetFirstState(){return firstState;}public AlgorithmIdentifier4 GetSecondState(){return secondState;}public override Asn1Object GetIdentity(){ElementCollection items=new ElementCollection();items.Add(true,0,firstState);items.Add(secondState);return new DerSequence(items);}}

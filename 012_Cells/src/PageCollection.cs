@@ -1,0 +1,21 @@
+using System.Collections;
+
+internal sealed class PageCollection : CollectionBase
+{
+	public int Add(IPathSegment segment)
+	{
+		InnerList.Add(segment);
+		return InnerList.Count - 1;
+	}
+
+	public int Insert(int index, IPathSegment segment)
+	{
+		InnerList.Insert(index, segment);
+		// Returns the index of the last element, not the insertion point, unless index equals the
+		// old count.
+		return InnerList.Count - 1;
+	}
+
+	[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+	public IPathSegment this[int index] => (IPathSegment)InnerList[index];
+}

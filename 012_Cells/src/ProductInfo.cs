@@ -1,0 +1,47 @@
+/// <summary>
+/// Holds the name of a product and two flags about its type.
+/// </summary>
+internal sealed class ProductInfo
+{
+	private string productName;
+
+	private bool isFreeType;
+
+	private bool isPluginProduct;
+
+	public string ProductName
+	{
+		get
+		{
+			return productName;
+		}
+		set
+		{
+			productName = value;
+		}
+	}
+
+	public bool IsFreeType
+	{
+		get
+		{
+			return isFreeType;
+		}
+		set
+		{
+			isFreeType = value;
+		}
+	}
+
+	public bool IsPluginProduct
+	{
+		get
+		{
+			return isPluginProduct;
+		}
+		set
+		{
+			isPluginProduct = value;
+		}
+	}
+}

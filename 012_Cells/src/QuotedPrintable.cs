@@ -1,0 +1,371 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
+internal sealed class QuotedPrintable
+{
+	public static Stream EncodeToStream(Stream input, Encoding encoding)
+	{
+		MemoryStream memoryStream = new MemoryStream();
+		StreamWriter streamWriter = new StreamWriter(memoryStream, encoding);
+		QuotedPrintable.EncodeInto(input, streamWriter, encoding);
+		memoryStream.Flush();
+		memoryStream.Seek(0L, SeekOrigin.Begin);
+		return memoryStream;
+	}
+
+	public static void EncodeInto(Stream input, StreamWriter writer, Encoding encoding)
+	{
+		int num = 1;
+		StreamReader streamReader = new StreamReader(input, encoding);
+		char c = (char)streamReader.Read();
+		while (streamReader.Peek() != -1)
+		{
+			int num2 = streamReader.Read();
+			char c2 = (char)num2;
+			// Printable ASCII except '=', plus CR, LF and space, passes through; other characters
+			// are escaped or copied.
+			bool flag = (c >= '!' && c <= '~' && c != '=') || c == '\r' || c == '\n' || c == ' ';
+			if (!flag)
+			{
+				string text = Convert.ToString((int)c, 16);
+				if (c < '\u0010')
+				{
+					writer.Write(StringPool.Lookup(-187856412) + text);
+					num += 2;
+				}
+				else if (c > '\u007f')
+				{
+					// Characters above 0x7F are written unescaped as the character itself.
+					writer.Write(c);
+					num++;
+				}
+				else
+				{
+					writer.Write(StringPool.Lookup(-187751041) + text);
+					num += text.Length;
+				}
+			}
+			else if (num2 > -1)
+			{
+				c2 = (char)num2;
+				if (c == '\t' && (c2 == '\n' || c2 == '\r'))
+				{
+					writer.Write(StringPool.Lookup(-187856401));
+					num += 2;
+				}
+				else if (c == ' ' && (c2 == '\n' || c2 == '\r'))
+				{
+					writer.Write(StringPool.Lookup(-187856401));
+					num += 2;
+				}
+				else
+				{
+					writer.Write(c);
+				}
+			}
+			else
+			{
+				writer.Write(c);
+			}
+			// num tracks the output column; a line feed as the next character resets it to 1.
+			if (c != '\n')
+			{
+				num++;
+			}
+			if (c2 == '\n')
+			{
+				num = 1;
+			}
+			// A soft line break is emitted once the column reaches 75, keeping lines under the
+			// 76-character limit.
+			if (num >= 75)
+			{
+				writer.WriteLine(StringPool.Lookup(-187751041));
+				num = 1;
+			}
+			c = c2;
+		}
+		// The loop writes each character one step late, so the last one read is written here.
+		writer.Write(c);
+		writer.Flush();
+	}
+
+	private static void DecodeLine(string line, StreamWriter writer, Encoding encoding)
+	{
+		bool flag = string.IsNullOrEmpty(line);
+		if (!flag)
+		{
+			char[] array = line.ToCharArray();
+			int i = 0;
+			// Decodes one line; consecutive =XX escapes are gathered so multi-byte sequences
+			// decode together.
+			while (i < array.Length)
+			{
+				char c = array[i];
+				bool flag2 = c == '=';
+				if (flag2)
+				{
+					StringBuilder stringBuilder = new StringBuilder();
+					while (i < array.Length)
+					{
+						// An escape needs two hex digits after '='; otherwise the gathered bytes
+						// are flushed and the character is written as is.
+						bool flag3 = array[i] == '=' && i + 2 < array.Length && QuotedPrintable.IsHexDigit(array[i + 1]) && QuotedPrintable.IsHexDigit(array[i + 2]);
+						if (!flag3)
+						{
+							bool flag4 = stringBuilder.Length > 0;
+							if (flag4)
+							{
+								writer.Write(QuotedPrintable.DecodeHex(stringBuilder.ToString(), encoding.WebName));
+							}
+							writer.Write(array[i]);
+							break;
+						}
+						stringBuilder.Append(array[i + 1]);
+						stringBuilder.Append(array[i + 2]);
+						i += 3;
+					}
+					if (i >= array.Length && stringBuilder.Length > 0)
+					{
+						writer.Write(QuotedPrintable.DecodeHex(stringBuilder.ToString(), encoding.WebName));
+					}
+				}
+				else
+				{
+					bool flag5 = c == ' ';
+					if (flag5)
+					{
+						// A run of spaces collapses to a single space.
+						i++;
+						while (i < array.Length)
+						{
+							c = array[i];
+							bool flag6 = c != ' ';
+							if (flag6)
+							{
+								i--;
+								break;
+							}
+							i++;
+						}
+						writer.Write(' ');
+					}
+					else
+					{
+						writer.Write(c);
+					}
+				}
+				i++;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Despite the name, this decodes line by line via DecodeLine; line breaks from ReadLine are
+	/// not written back.
+	/// </summary>
+	public static Stream EncodeLines(Stream input, Encoding encoding)
+	{
+		Stream stream = new MemoryStream();
+		StreamWriter streamWriter = new StreamWriter(stream, encoding);
+		StreamReader streamReader = new StreamReader(input, encoding);
+		while (streamReader.Peek() != -1)
+		{
+			QuotedPrintable.DecodeLine(streamReader.ReadLine(), streamWriter, encoding);
+		}
+		streamWriter.Flush();
+		stream.Position = 0L;
+		return stream;
+	}
+
+	public static Stream DecodeStream(Stream input, Encoding encoding)
+	{
+		Stream stream = new MemoryStream();
+		StreamWriter streamWriter = new StreamWriter(stream, encoding);
+		StreamReader streamReader = new StreamReader(input, encoding);
+		while (streamReader.Peek() != -1)
+		{
+			char c = (char)streamReader.Read();
+			bool flag = c == '=';
+			if (flag)
+			{
+				bool flag2 = QuotedPrintable.DecodeEscape(c, streamReader, streamWriter, encoding);
+				if (flag2)
+				{
+					continue;
+				}
+			}
+			else
+			{
+				QuotedPrintable.DecodeChar(c, streamReader, streamWriter, encoding);
+			}
+			streamWriter.Flush();
+		}
+		stream.Position = 0L;
+		return stream;
+	}
+
+	private static bool DecodeEscape(char current, StreamReader reader, StreamWriter writer, Encoding encoding)
+	{
+		char c = (char)reader.Read();
+		bool flag = c == '\n';
+		bool result;
+		if (flag)
+		{
+			result = false;
+		}
+		else
+		{
+			char c2 = (char)reader.Read();
+			// "=" followed by CRLF is a soft line break and produces no output.
+			bool flag2 = c != '\r' || c2 != '\n';
+			if (flag2)
+			{
+				// A malformed escape is copied through literally as three characters.
+				bool flag3 = !QuotedPrintable.IsHexDigit(c) || !QuotedPrintable.IsHexDigit(c2);
+				if (flag3)
+				{
+					writer.Write(current);
+					writer.Write(c);
+					writer.Write(c2);
+					result = true;
+				}
+				else
+				{
+					StringBuilder stringBuilder = new StringBuilder();
+					stringBuilder.Append(c);
+					stringBuilder.Append(c2);
+					current = (char)reader.Read();
+					// Collects following =XX escapes, skipping soft breaks, so multi-byte
+					// characters decode as one byte array.
+					while (current == '=')
+					{
+						c = (char)reader.Read();
+						c2 = (char)reader.Read();
+						bool flag4 = c != '\r' || c2 != '\n';
+						if (flag4)
+						{
+							stringBuilder.Append(c);
+							stringBuilder.Append(c2);
+						}
+						current = (char)reader.Read();
+					}
+					bool flag5 = stringBuilder.Length > 0;
+					if (flag5)
+					{
+						writer.Write(QuotedPrintable.DecodeHex(stringBuilder.ToString(), encoding.WebName));
+					}
+					QuotedPrintable.DecodeChar(current, reader, writer, encoding);
+					result = false;
+				}
+			}
+			else
+			{
+				result = false;
+			}
+		}
+		return result;
+	}
+
+	private static void DecodeChar(char current, StreamReader reader, StreamWriter writer, Encoding encoding)
+	{
+		// Reading the next character to test for LF consumes it even when it is not LF.
+		bool flag = (current == '\r' && reader.Read() == 10) || current == '\n';
+		if (flag)
+		{
+			int num = reader.Read();
+			bool flag2 = num != -1;
+			if (flag2)
+			{
+				bool flag3 = num == 32;
+				if (flag3)
+				{
+					int num2 = reader.Read();
+					bool flag4 = num2 != -1;
+					if (flag4)
+					{
+						bool flag5 = num2 == 32;
+						if (flag5)
+						{
+							writer.Write(' ');
+							return;
+						}
+					}
+					writer.Write('\r');
+					writer.Write('\n');
+					bool flag6 = (char)num2 == '=';
+					if (flag6)
+					{
+						QuotedPrintable.DecodeEscape('=', reader, writer, encoding);
+						return;
+					}
+					writer.Write((char)num2);
+				}
+				else
+				{
+					writer.Write('\r');
+					writer.Write('\n');
+					bool flag7 = (char)num == '=';
+					if (flag7)
+					{
+						QuotedPrintable.DecodeEscape('=', reader, writer, encoding);
+						return;
+					}
+					writer.Write((char)num);
+				}
+			}
+			else
+			{
+				writer.Write('\r');
+				writer.Write('\n');
+			}
+		}
+		else
+		{
+			writer.Write(current);
+		}
+	}
+
+	private static bool IsHexDigit(char value)
+	{
+		bool flag = value >= '0' && value <= '9';
+		return flag || (value >= 'a' && value <= 'f') || (value >= 'A' && value <= 'F');
+	}
+
+	private static string DecodeHex(string hex, string encodingName)
+	{
+		bool flag = hex == null;
+		if (flag)
+		{
+			throw new ArgumentNullException(StringPool.Lookup(-187856399));
+		}
+		hex = hex.Replace(StringPool.Lookup(-187725979), string.Empty);
+		hex = hex.Replace(StringPool.Lookup(-187721542), string.Empty);
+		hex = hex.Replace(StringPool.Lookup(-187800408), string.Empty);
+		hex = hex.Replace(StringPool.Lookup(-187746057), string.Empty);
+		// An odd-length hex string is padded before pairs are parsed, so the last nibble is not
+		// dropped.
+		bool flag2 = hex.Length % 2 != 0;
+		if (flag2)
+		{
+			hex += StringPool.Lookup(-187769183);
+		}
+		byte[] array = new byte[hex.Length / 2];
+		for (int i = 0; i < array.Length; i++)
+		{
+			try
+			{
+				array[i] = byte.Parse(hex.Substring(i * 2, 2), NumberStyles.HexNumber);
+			}
+			catch
+			{
+				// Any pair that fails to parse becomes a FormulaException carrying the whole
+				// cleaned string.
+				throw new FormulaException(ErrorKind.InvalidData, StringPool.Lookup(-187856390) + hex + StringPool.Lookup(-187856417));
+			}
+		}
+		return Encoding.GetEncoding(encodingName).GetString(array);
+	}
+}

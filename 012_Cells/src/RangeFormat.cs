@@ -1,0 +1,5 @@
+/// <summary>
+/// Both flags default false.
+/// </summary>
+internal sealed class RangeFormat
+{ internal RangeFormat() { } internal bool IsLocked; internal bool IsProtected; }

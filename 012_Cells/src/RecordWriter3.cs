@@ -1,0 +1,43 @@
+internal sealed class RecordWriter3 : RecordBase3
+{
+	[TrackedAttribute]
+	internal Workbook output;
+
+	internal RecordWriter3(Workbook workbook)
+	{
+		cagp = 46;
+		output = workbook;
+	}
+
+	internal void WriteHeader(StringEntry entry)
+	{
+		// The header is 51 bytes: one flag byte, then four 10-byte slots starting at 1, 11, 21 and
+		// 31, plus an optional slot at 41.
+		cago = new byte[51];
+		int num = 0;
+		if (entry.bxsu)
+		{
+			num |= 2;
+		}
+		if (entry.bxst)
+		{
+			num |= 1;
+		}
+		cago[0] = (byte)num;
+		WriteEntry(1, entry.bxsm);
+		WriteEntry(11, entry.bxso);
+		WriteEntry(21, entry.bxsn);
+		WriteEntry(31, entry.bxsp);
+		// The fifth slot is written only when a flag is set; otherwise those bytes stay zero.
+		if (entry.bxsu || entry.bxst)
+		{
+			WriteEntry(41, entry.bxsq);
+		}
+	}
+
+	private void WriteEntry(int offset, hd sb)
+	{
+		cago[offset] = (byte)BitCodec.camj(sb.llb);
+		RecordBase3.cagq(cago, offset + 2, sb.lla, 64, output);
+	}
+}

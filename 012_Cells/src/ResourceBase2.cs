@@ -1,0 +1,7 @@
+/// <summary>
+/// Returns raw resource bytes.
+/// </summary>
+internal interface ResourceBase2
+{
+    byte[] GetResourceBytes();
+}

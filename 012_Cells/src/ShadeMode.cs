@@ -1,0 +1,7 @@
+internal enum ShadeMode
+{
+	/// <summary>
+	/// The only member, with the value 0.
+	/// </summary>
+	SimplexFrontSide
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Text;
+
+internal sealed class StringRecord3 : RecordBase3
+{
+	/// <summary>
+	/// The layout is a 4-byte header with first byte 8, then a 2-byte character count, then UTF-16
+	/// text, then 6 zero bytes. For "abc" that is 4+6+2+4 = 16 bytes.
+	/// </summary>
+	internal StringRecord3(string text)
+	{
+		cagp = 1133;
+		int num = 4 + text.Length * 2 + 2 + 4;
+		cago = new byte[num];
+		cago[0] = 8;
+		int num2 = 4;
+		// Only the low two bytes of the length are kept.
+		Array.Copy(BitConverter.GetBytes(text.Length), 0, cago, num2, 2);
+		num2 += 2;
+		byte[] bytes = Encoding.Unicode.GetBytes(text);
+		Array.Copy(bytes, 0, cago, num2, bytes.Length);
+	}
+}

@@ -1,0 +1,40 @@
+using System;
+
+internal sealed class StringRecord6 : RecordBase3
+{
+	internal StringRecord6(eli str)
+	{
+		cagp = 676;
+		string text = str.atll;
+		if (text == null)
+		{
+			text = StringPool.Lookup(-187908899);
+		}
+		// The fixed 10 bytes cover SpinCount (4), the flag word (2) and the text's 4-byte length.
+		// Hash, Salt and Password each add a 4-byte length too.
+		int size = 10 + (text.Length << 1);
+		PasswordVerifier2 value = str.atlp();
+		size += 4 + value.Hash.Length;
+		size += 4 + value.Salt.Length;
+		size += 4 + (value.Password.Length << 1);
+		cago = new byte[size];
+		int offset = 0;
+		Array.Copy(BitConverter.GetBytes(value.SpinCount), 0, cago, offset, 4);
+		offset += 4;
+		if (str.atlq())
+		{
+			cago[offset] = 1;
+		}
+		offset += 2;
+		offset = BinaryCodec.WriteNullableString(cago, offset, text);
+		Array.Copy(BitConverter.GetBytes(value.Hash.Length), 0, cago, offset, 4);
+		offset += 4;
+		Array.Copy(value.Hash, 0, cago, offset, value.Hash.Length);
+		offset += value.Hash.Length;
+		Array.Copy(BitConverter.GetBytes(value.Salt.Length), 0, cago, offset, 4);
+		offset += 4;
+		Array.Copy(value.Salt, 0, cago, offset, value.Salt.Length);
+		offset += value.Salt.Length;
+		offset = BinaryCodec.WriteNullableString(cago, offset, value.Password);
+	}
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Mutable text box.
+/// </summary>
+internal sealed class TextHolder
+{ public string Text; }

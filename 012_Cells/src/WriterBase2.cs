@@ -1,0 +1,7 @@
+/// <summary>
+/// Single finish step for a writer.
+/// </summary>
+internal interface WriterBase2
+{
+    void Finish();
+}

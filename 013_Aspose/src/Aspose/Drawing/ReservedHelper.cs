@@ -1,0 +1,6 @@
+namespace Aspose.Drawing
+{
+    internal sealed class ReservedHelper
+    { 
+    }
+}

@@ -1,0 +1,32 @@
+namespace Aspose.Drawing
+{
+    using System;
+    /// <summary>
+    /// Helpers for XML text.
+    /// </summary>
+    internal static class SecurityText
+    {
+        public static string EscapeXml(string text, bool doubleEscape)
+        {
+            // doubleEscape is ignored; escaping always happens exactly once.
+            return System.Security.SecurityElement.Escape(text);
+        }
+
+        public static string StripPrefix(string text)
+        {
+            if (text.StartsWith(StringTable.Get(2013423808)))
+            {
+                // Everything after the first colon is kept, and further colons are removed.
+                string[] parts = text.Split(new[] { ':' });
+                string result = string.Empty;
+                for (int i = 1; i < parts.Length; i++)
+                {
+                    result += parts[i];
+                }
+                return result;
+            }
+
+            return text;
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+
+internal sealed class BinaryStreamWriter
+{
+	private readonly System.IO.BinaryWriter writer;
+
+	public BinaryStreamWriter(System.IO.Stream stream)
+	{
+		writer = new System.IO.BinaryWriter(stream);
+	}
+
+	public System.IO.Stream GetStream()
+	{
+		return writer.BaseStream;
+	}
+
+	public void WriteInt(int value)
+	{
+		writer.Write(ValueEncoder.d(value));
+	}
+
+	[CLSCompliant(false)]
+	public void WriteUInt(uint value)
+	{
+		// The encoded unsigned value is written as a four-byte int.
+		writer.Write((int)ValueEncoder.d(value));
+	}
+
+	[CLSCompliant(false)]
+	public void WriteUShort(ushort value)
+	{
+		// A ushort is encoded and then widened, so it takes four bytes in the stream, not two.
+		writer.Write((int)ValueEncoder.d(value));
+	}
+
+	public void WriteShort(int value)
+	{
+		// The int is truncated to short before encoding, so bits above sixteen are dropped.
+		writer.Write(ValueEncoder.d((short)value));
+	}
+
+	public void WriteByte(byte value)
+	{
+		writer.Write(value);
+	}
+
+	public void WriteBytes(byte[] buffer, int offset, int count)
+	{
+		writer.Write(buffer, offset, count);
+	}
+
+	public void Flush()
+	{
+		writer.Flush();
+	}
+}

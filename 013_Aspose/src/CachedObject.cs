@@ -1,0 +1,3 @@
+[CodecAttribute(MarkerKind.Inherited)]
+internal sealed partial class CachedObject : DisposableBase, IIdentified {
+}

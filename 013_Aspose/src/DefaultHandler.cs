@@ -1,0 +1,6 @@
+/// <summary>
+/// Placeholder type with no members.
+/// </summary>
+internal sealed class DefaultHandler
+{
+}

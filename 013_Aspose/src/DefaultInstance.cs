@@ -1,0 +1,13 @@
+internal sealed class DefaultInstance : StateBase
+{
+	public DefaultInstance()
+	{
+		base.d(default(ElementKind));
+		base.iya();
+	}
+
+	public DefaultInstance(StateBase d)
+		: base(d)
+	{
+	}
+}

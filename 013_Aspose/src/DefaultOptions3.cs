@@ -1,0 +1,8 @@
+/// <summary>
+/// Placeholder type with no members.
+/// </summary>
+internal sealed class DefaultOptions3
+{
+    
+   
+}

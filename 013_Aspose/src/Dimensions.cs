@@ -1,0 +1,11 @@
+#nullable enable
+#pragma warning disable AVD104, CS0618, CS0628, CS1058, CS1591, CS1701, CS1702, CS8021, CS8980, CS8625
+
+/// <summary>
+/// Plain size pair with no range checks. Negative values are not rejected.
+/// </summary>
+internal struct Dimensions
+{
+    public int Width;
+    public int Height;
+}

@@ -1,0 +1,6 @@
+internal sealed class EmptyHolder
+{
+    public EmptyHolder()
+    {
+    }
+}

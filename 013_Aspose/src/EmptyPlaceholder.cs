@@ -1,0 +1,9 @@
+/// <summary>
+/// Has no state and no behaviour.
+/// </summary>
+internal sealed class EmptyPlaceholder
+{
+    public EmptyPlaceholder()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+internal abstract class HeaderWrapper : FileHeader3
+{
+    protected HeaderWrapper(FileHeader3 header)
+        : base(header)
+    {
+    }
+}

@@ -1,0 +1,10 @@
+#nullable enable
+#pragma warning disable AVD104, CS0618, CS0628, CS1058, CS1591, CS1701, CS1702, CS8021, CS8980, CS8625
+
+/// <summary>
+/// Creates a cache entry for the key and style from an existing item.
+/// </summary>
+internal interface IEntryFactory
+{
+    CachedItem CreateEntry(string key, CachedItem item, FontStyleKind2 style);
+}

@@ -1,0 +1,10 @@
+#nullable enable
+#pragma warning disable AVD104, CS0618, CS0628, CS1058, CS1591, CS1701, CS1702, CS8021, CS8980, CS8625
+
+/// <summary>
+/// Produces a value buffer of T.
+/// </summary>
+internal interface IFactoryProvider<T>
+{
+    ValueBuffer<T> CreateFactory();
+}

@@ -1,0 +1,7 @@
+internal interface IGlyphLookup
+{
+    /// <summary>
+    /// Looks up a glyph by its 16-bit id.
+    /// </summary>
+    Glyph GetGlyph(ushort glyphId);
+}

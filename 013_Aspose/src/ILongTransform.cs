@@ -1,0 +1,7 @@
+internal interface ILongTransform
+{
+    /// <summary>
+    /// Maps a long to a long.
+    /// </summary>
+    long Transform(long value);
+}

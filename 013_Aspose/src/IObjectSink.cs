@@ -1,0 +1,7 @@
+internal interface IObjectSink
+{
+    /// <summary>
+    /// Accepts any object.
+    /// </summary>
+    void Accept(object item);
+}

@@ -1,0 +1,8 @@
+internal interface IRenderSettingsHolder : IImageSource
+{
+    /// <summary>
+    /// Get and Set work on the same MarkupDocument value.
+    /// </summary>
+    MarkupDocument GetTransparency();
+    void SetTransparency(MarkupDocument document);
+}

@@ -1,0 +1,7 @@
+internal interface IShortMatrixTransform
+{
+    /// <summary>
+    /// Maps a jagged short matrix to a jagged short matrix.
+    /// </summary>
+    short[][] TransformMatrix(short[][] matrix);
+}

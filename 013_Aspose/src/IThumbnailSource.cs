@@ -1,0 +1,7 @@
+internal interface IThumbnailSource : IResultProvider
+{
+    /// <summary>
+    /// Returns a GlyphRunFactoryBase and takes no arguments.
+    /// </summary>
+    GlyphRunFactoryBase GetPipeline();
+}

@@ -1,0 +1,7 @@
+internal interface IValueSetter
+{
+    /// <summary>
+    /// Accepts any object.
+    /// </summary>
+    void SetValue(object value);
+}

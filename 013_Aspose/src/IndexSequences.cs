@@ -1,0 +1,3 @@
+[MarkerAttribute2]
+internal static partial class IndexSequences {
+}

@@ -1,0 +1,4 @@
+internal sealed class MalformedDataException : System.Exception {
+    public MalformedDataException() {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+/// <summary>
+/// Carries no data; only its presence matters.
+/// </summary>
+[Marker]
+internal sealed class MarkerAttribute : Attribute
+{
+    public MarkerAttribute()
+    {
+    }
+}

@@ -1,0 +1,28 @@
+#nullable disable
+internal static class PercentileCalculator
+{
+  public static int HistogramPercentile(int[] histogram, int total, int percent)
+  {
+    // The threshold truncates. For example, total 10 at 25 percent gives 2. A threshold of 0
+    // returns index 0.
+    int num1 = total * percent / 100;
+    int num2 = 0;
+    for (int index = 0; index < histogram.Length; ++index)
+    {
+      num2 += histogram[index];
+      if (num2 >= num1)
+        return index;
+    }
+    // Reached only when the counts sum to less than the threshold.
+    return histogram.Length - 1;
+  }
+
+  public static int BytePercentile(int[] values, int count, int percent)
+  {
+    int[] histogram = new int[256];
+    // Each value must lie in 0..255 to index the histogram.
+    for (int index = 0; index < count; ++index)
+      ++histogram[values[index]];
+    return PercentileCalculator.HistogramPercentile(histogram, count, percent);
+  }
+}

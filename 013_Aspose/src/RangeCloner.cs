@@ -1,0 +1,25 @@
+internal static class RangeCloner {
+    public static Range CloneRange(Range range) {
+        Range copy = null;
+        if (range != null) {
+            copy = new Range();
+            copy.d(ColorMap2.d(range.d().igj()));
+            copy.v(ColorMap2.d(range.v().igj()));
+        }
+        return copy;
+    }
+    public static Range[] CloneRanges(Range[] ranges) {
+        Range[] copies = null;
+        if (ranges != null) {
+            copies = new Range[ranges.Length];
+            for (int i = 0; i < copies.Length; i++) {
+                Range original = ranges[i];
+                Range copy = new Range();
+                copy.d(ColorMap2.d(original.d().igj()));
+                copy.v(ColorMap2.d(original.v().igj()));
+                copies[i] = copy;
+            }
+        }
+        return copies;
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A node that reports whether it is the primary one.
+/// </summary>
+abstract class ResourceNodeBase : ImageStream
+{
+    public abstract bool IsPrimary();
+}

@@ -1,0 +1,11 @@
+#nullable enable
+#pragma warning disable AVD104, CS0618, CS0628, CS1058, CS1591, CS1701, CS1702, CS8021, CS8980, CS8625
+
+/// <summary>
+/// Signed takes the implicit value 2.
+/// </summary>
+internal enum SampleFormat : ushort
+{
+    Unsigned = 1,
+    Signed
+}

@@ -1,0 +1,6 @@
+using System.Xml.Serialization;
+
+[HelperAttribute]
+internal static class SequenceHelpers
+{
+}

@@ -1,0 +1,10 @@
+internal sealed class WriterException : System.Exception
+{
+    public WriterException()
+    {
+    }
+    public WriterException(string message)
+        : base(message)
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad;
+
+[Label]
+internal sealed class AcmDataEntryBlock : CadEntity8
+{
+    public AcmDataEntryBlock()
+    {
+        SetObjectType(CadConsts.CadObjectTypeName.ACMDATAENTRYBLOCK);
+    }
+}

@@ -1,0 +1,8 @@
+[Tag]
+internal sealed class AcmDataEntryBlock : EntityWithChildren
+{
+    public AcmDataEntryBlock()
+    {
+        SetStyleRef(ObjectType.ACMDATAENTRYBLOCK);
+    }
+}

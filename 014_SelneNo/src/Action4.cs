@@ -1,0 +1,4 @@
+/// <summary>
+/// Four-argument void callback.
+/// </summary>
+internal delegate void Action4<T1, T2, T3, T4>(T1 arg1, T2 arg2, T3 arg3, T4 arg4);

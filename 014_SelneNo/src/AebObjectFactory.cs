@@ -1,0 +1,5 @@
+[Tag]
+internal sealed class AebObjectFactory : IBuilderProvider
+{
+    public EntityWithChildren GetBuilder() => new CadDrawingSettings();
+}

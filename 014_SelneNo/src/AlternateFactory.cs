@@ -1,0 +1,8 @@
+[Tag]
+internal sealed class AlternateFactory : IBuilderProvider
+{
+	public EntityWithChildren GetBuilder()
+	{
+		return new BlockAlignmentGripObject();
+	}
+}

@@ -1,0 +1,101 @@
+internal sealed class BitmapThresholder {
+    private bool invert;
+
+    public BitmapThresholder() {
+    }
+
+    /// <summary>
+    /// Packs the bitmap as one bit per pixel with rows rounded up to whole bytes, e.g. width 10
+    /// gives 2 bytes per row.
+    /// </summary>
+    public byte[] ToBytes(System.Drawing.Bitmap bitmap) {
+        using (LockedBitmap locked = Lock(bitmap)) {
+            int rowBytes = locked.GetWidth() / 8 + (locked.GetWidth() % 8 > 0 ? 1 : 0);
+            return Pack(locked, rowBytes);
+        }
+    }
+
+    /// <summary>
+    /// Sets invert for this and every later call on the instance, so ToBytes afterwards packs with
+    /// the inverted test as well.
+    /// </summary>
+    public System.Drawing.Bitmap Threshold(System.Drawing.Bitmap bitmap) {
+        invert = true;
+        using (LockedBitmap locked = Lock(bitmap)) {
+            System.Drawing.Bitmap result = new System.Drawing.Bitmap(bitmap.Width, bitmap.Height, System.Drawing.Imaging.PixelFormat.Format1bppIndexed);
+            result.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
+            System.Drawing.Imaging.BitmapData data = result.LockBits(new System.Drawing.Rectangle(0, 0, result.Width, result.Height), System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format1bppIndexed);
+            // Rows are padded to the target's stride, which GDI+ rounds up to a multiple of 4
+            // bytes, so the buffer matches Scan0 byte for byte.
+            byte[] bits = Pack(locked, data.Stride);
+            System.Runtime.InteropServices.Marshal.Copy(bits, 0, data.Scan0, bits.Length);
+            result.UnlockBits(data);
+            return result;
+        }
+    }
+
+    /// <summary>
+    /// Each row starts at row * rowBytes, so padding bits at the end of a row stay zero.
+    /// </summary>
+    private byte[] Pack(BitmapDataReader reader, int rowBytes) {
+        byte[] bits = new byte[rowBytes * reader.GetHeight()];
+        BitPacker2 packer = new BitPacker2(bits);
+        for (int row = 0; row < reader.GetHeight(); row++) {
+            packer.SeekTo(row * rowBytes);
+            PackRow(reader, packer, row);
+        }
+
+        packer.FlushPending();
+        return bits;
+    }
+
+    private void PackRow(BitmapDataReader reader, BitPacker2 packer, int row) {
+        int offset;
+        byte[] pixels;
+        int brightness, x;
+        // Bytes per pixel is guessed from stride divided by width; a padded stride can still
+        // divide to 3 or 4, but any other result leaves brightness at 0.
+        int bytesPerPixel = reader.GetStride() / reader.GetWidth();
+        offset = 0;
+        pixels = reader.GetRowBytes(row);
+        for (x = 0; x < reader.GetWidth(); x++) {
+            brightness = 0;
+            if (bytesPerPixel == 4) {
+                // For 4-byte pixels the first byte is skipped and the next three are summed.
+                brightness = pixels[offset + 1] + pixels[offset + 2] + pixels[offset + 3];
+                offset += 4;
+            } else if (bytesPerPixel == 3) {
+                brightness = pixels[offset] + pixels[offset + 1] + pixels[offset + 2];
+                offset += 3;
+            }
+
+            // Brightness is the sum of three channels (0 to 765); 500 is the cut, and the test
+            // flips when invert is set.
+            if (invert ? brightness > 500 : brightness < 500) {
+                packer.SetBit();
+            }
+
+            packer.NextBit();
+        }
+    }
+
+    /// <summary>
+    /// Formats other than 32bpp ARGB or 24bpp RGB are redrawn into a new 32bpp ARGB copy so PackRow
+    /// sees 3 or 4 bytes per pixel.
+    /// </summary>
+    private static LockedBitmap Lock(System.Drawing.Bitmap bitmap) {
+        System.Drawing.Bitmap source = null;
+        if (bitmap.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppArgb && bitmap.PixelFormat != System.Drawing.Imaging.PixelFormat.Format24bppRgb) {
+            source = new System.Drawing.Bitmap(bitmap.Width, bitmap.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            source.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
+            using (System.Drawing.Graphics graphics = ImageFormatDetector.CreateGraphics(source)) {
+                graphics.DrawImageUnscaled(bitmap, 0, 0);
+            }
+        } else {
+            source = bitmap;
+        }
+
+        // The flag is true only when a copy was made.
+        return new LockedBitmap(source, source != bitmap && source != null);
+    }
+}

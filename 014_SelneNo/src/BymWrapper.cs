@@ -1,0 +1,7 @@
+internal sealed class BymWrapper : InstanceState
+{
+    public BymWrapper(InstanceState state)
+        : base(state)
+    {
+    }
+}

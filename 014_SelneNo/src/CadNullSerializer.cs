@@ -1,0 +1,9 @@
+internal sealed class CadNullSerializer
+{
+    /// <summary>
+    /// Has no state or behavior.
+    /// </summary>
+    public CadNullSerializer()
+    {
+    }
+}

@@ -1,0 +1,13 @@
+[Tag]internal sealed partial class CadObject:DwgObjectBase{private Vector3D origin;private Vector3D directionX;private Vector3D directionY;private Vector3D orthographicTypeOrigin;public CadObject(){string className=StringDecoder.DecodeString(312965196);
+// Every point takes three group codes, such as 10, 20 and 30 for the origin, and registers itself
+// like the scalar columns, under the same decoded class name.
+name=(StringProperty)ColumnFactory.CreateAndRegisterColumn(CadGroupCode.Cad002,this,className);standardFlagValues=(ShortProperty)ColumnFactory.CreateAndRegisterColumn(CadGroupCode.Cad070,this,className);origin=new Vector3D(CadGroupCode.Cad010,CadGroupCode.Cad020,CadGroupCode.Cad030);origin.SaveTo(className,this
+);directionX=new Vector3D(CadGroupCode.Cad011,CadGroupCode.Cad021,CadGroupCode.Cad031);directionX.SaveTo(className,this);directionY=new Vector3D(CadGroupCode.Cad012,CadGroupCode.Cad022,CadGroupCode.Cad032);directionY.SaveTo(
+className,this);secondaryFlags=(ShortProperty)ColumnFactory.CreateAndRegisterColumn(CadGroupCode.Cad079,this,className);elevation=(DoubleProperty)ColumnFactory.CreateAndRegisterColumn(CadGroupCode.Cad146,this,className);baseUcsHandle=(StringProperty)ColumnFactory.CreateAndRegisterColumn(CadGroupCode.Cad346,this,className);orthographicType=(ShortProperty)ColumnFactory.CreateAndRegisterColumn(CadGroupCode.Cad071,this,className);orthographicTypeOrigin=new Vector3D(CadGroupCode.Cad013,CadGroupCode.Cad023,
+CadGroupCode.Cad033);orthographicTypeOrigin.SaveTo(className,this);}public StringProperty Name{get{return name;}set{name=value;}}public ShortProperty StandardFlagValues{get{return standardFlagValues;}set{
+// These setters only swap the backing field. The new object is not passed to ColumnFactory, so it
+// is not the instance that was registered in the constructor.
+standardFlagValues=value;}}public Vector3D Origin{get{return origin;}set{origin=value;}}public Vector3D DirectionX{get{return directionX;}set{directionX=value;}}public Vector3D DirectionY{get{
+return directionY;}set{directionY=value;}}public ShortProperty SecondaryFlags{get{return secondaryFlags;}set{secondaryFlags=value;}}public DoubleProperty Elevation{get{return elevation;}set{elevation=value;}}public StringProperty
+BaseUCSHandle{get{return baseUcsHandle;}set{baseUcsHandle=value;}}public ShortProperty OrthographicType{get{return orthographicType;}set{orthographicType=value;}}public Vector3D OrthographicTypeOrigin{get{return orthographicTypeOrigin;
+}set{orthographicTypeOrigin=value;}}internal override void Accept(RecordVisitor visitor){visitor.VisitRecord83(this);}}

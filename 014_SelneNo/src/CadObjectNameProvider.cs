@@ -1,0 +1,12 @@
+[Label]
+internal class CadObjectNameProvider : CadValueBase
+{
+    public CadObjectNameProvider()
+    {
+    }
+
+    public override string GetTypeKey()
+    {
+        return StringTable.GetString(1522679054);
+    }
+}

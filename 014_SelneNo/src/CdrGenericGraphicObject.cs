@@ -1,0 +1,8 @@
+using SelneNo.FileFormats.Cdr.Objects;
+
+internal sealed class CdrGenericGraphicObject : CdrGraphicObject
+{
+    public CdrGenericGraphicObject()
+    {
+    }
+}

@@ -1,0 +1,11 @@
+[Tag]
+internal sealed class CekHandlerFactory : IHasTransformer
+{
+    /// <summary>
+    /// Returns a new instance on every call, and nothing is shared.
+    /// </summary>
+    public StyledElement GetTransformer()
+    {
+        return new MeshObject();
+    }
+}

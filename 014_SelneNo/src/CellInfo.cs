@@ -1,0 +1,7 @@
+internal sealed class CellInfo
+{
+    public int Row;
+    public GridStyle Style;
+    public int Column;
+    public int Span;
+}

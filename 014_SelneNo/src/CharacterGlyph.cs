@@ -1,0 +1,15 @@
+internal sealed class CharacterGlyph : GlyphRunBounds
+{
+    public CharacterGlyph(TextFont font, float size, float height, char character)
+        : base(character.ToString(), character)
+    {
+        CharacterRangeInfo info = font.GetFont().GetCharacterMap().GetCharacterInfo(character);
+        // Width is scaled by size, but the left offset by height. The box runs from top 0 to
+        // bottom height, and right equals left plus width.
+        SetWidth(font.GetFont().Scale(info.GetHighBound(), size));
+        SetLeft(font.GetFont().Scale(info.GetCategory(), height));
+        SetTop(0f);
+        SetRight(GetLeft() + GetWidth());
+        SetBottom(height);
+    }
+}

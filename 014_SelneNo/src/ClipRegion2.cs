@@ -1,0 +1,6 @@
+internal sealed class ClipRegion2
+{
+    public bool Enabled;
+
+    public DeltaMode Mode;
+}

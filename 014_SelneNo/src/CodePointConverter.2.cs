@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using System.Globalization;
+
+internal static class CodePointConverter
+{
+    public static bool TryGetCodePoints(string text, out uint[] codes)
+    {
+        int[] positions;
+        return TryGetCodePoints(text, out codes, out positions);
+    }
+
+    /// <summary>
+    /// Returns false when some two-char element is not a high/low surrogate pair; its element index
+    /// goes into positions.
+    /// </summary>
+    public static bool TryGetCodePoints(string text, out uint[] codes, out int[] positions)
+    {
+        string ch;
+        List<uint> u = new List<uint>();
+        List<int> p = new List<int>();
+
+        TextElementEnumerator iterator = StringInfo.GetTextElementEnumerator(text);
+        int pos = 0;
+        while (iterator.MoveNext())
+        {
+            // Elements of more than two chars, such as combining sequences, use only their first
+            // two chars.
+            ch = iterator.Current.ToString();
+            if (ch.Length == 1)
+            {
+                u.Add(ch[0]);
+            }
+            else
+            {
+                uint code;
+                if (!CombineSurrogates(ch[0], ch[1], out code))
+                {
+                    p.Add(pos);
+                }
+
+                u.Add(code);
+            }
+
+            pos++;
+        }
+
+        codes = u.ToArray();
+        positions = p.ToArray();
+
+        return p.Count == 0;
+    }
+
+    private static bool CombineSurrogates(uint hi, uint lo, out uint code)
+    {
+        // Example: D83D and DE00 give 0x10000 + 0x3D*0x400 + 0x200 = 0x1F600.
+        code = 0x010000 + (hi - 0x00D800) * 0x0400 + lo - 0x00DC00;
+        // High surrogates sort below low ones, so this order is the only check on the pair.
+        return hi < lo;
+    }
+}

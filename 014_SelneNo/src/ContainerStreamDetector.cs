@@ -1,0 +1,37 @@
+using System.IO;
+
+internal sealed class ContainerStreamDetector : Jpeg2000BoxReader
+{
+    public ContainerStreamDetector()
+    {
+    }
+
+    protected override ChunkedWriter ParseBox(Stream a)
+    {
+        long num = Jpeg2000BoxReader.ReadBoxLength(a, ref boxLength);
+        long position = a.Position;
+        long remaining = a.Length - position;
+        if (num > remaining)
+        {
+            num = remaining > 0 ? remaining : 0;
+        }
+        bool flag = false;
+        if (num >= Defaults2.aepe.Length)
+        {
+            byte[] array = new byte[Defaults2.aepe.Length];
+            a.Read(array, 0, array.Length);
+            if (NativeHelpers.BytesEqual(array, Defaults2.aepe))
+            {
+                flag = true;
+            }
+        }
+        a.Position = position;
+        byte[] array2 = new byte[num];
+        a.Read(array2, 0, array2.Length);
+        if (!flag)
+        {
+            return new UuidBox(1970628964, array2);
+        }
+        return new XmpMetadataBlock(1970628964, array2);
+    }
+}

@@ -1,0 +1,11 @@
+[TagAttribute]
+internal sealed class CreateHandlerFirst : IHasTransformer
+{
+    /// <summary>
+    /// Each call builds a new instance, so callers never share one.
+    /// </summary>
+    public StyledElement GetTransformer()
+    {
+        return new SpatialDimension();
+    }
+}

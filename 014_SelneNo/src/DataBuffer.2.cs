@@ -1,0 +1,9 @@
+internal sealed class DataBuffer
+{
+    public byte[] Data;
+    
+    public DataBuffer() 
+    {
+        
+    }
+}

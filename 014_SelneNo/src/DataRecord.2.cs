@@ -1,0 +1,34 @@
+using SelneNo;
+
+/// <summary>
+/// The fixed and data lengths are constants, so they do not follow the actual length of the
+/// payload.
+/// </summary>
+[Configuration(FormatKind.Binary)]
+[Label]
+internal sealed class DataRecord : BinaryRecord
+{
+    [Serialized]
+    public byte[] Payload { get; set; }
+
+    [DefaultConstructor]
+    public DataRecord()
+    {
+		base.SetFlags(1016);
+	}
+
+    public override int GetDataLength()
+	{
+		return 112;
+	}
+
+    public override int GetFixedLength()
+	{
+		return 5;
+	}
+
+	protected override void WriteData(StreamContainer a)
+	{
+		a.Write(Payload);
+	}
+}

@@ -1,0 +1,11 @@
+[TagAttribute]
+internal sealed class DecoderFactory : IHasTransformer
+{
+    /// <summary>
+    /// A new BoundedShape is created on every call; nothing is cached.
+    /// </summary>
+    public StyledElement GetTransformer()
+    {
+        return new BoundedShape();
+    }
+}

@@ -1,0 +1,7 @@
+internal sealed class DefaultCommandStack : ElementBase2 {
+    public DefaultCommandStack() {
+    }
+    public void PushDefault() {
+        GetTextStyles().Push(Document.ddkj());
+    }
+}

@@ -1,0 +1,8 @@
+[Tag]
+internal sealed class DefaultItemFactory : IBuilderProvider
+{
+    public EntityWithChildren GetBuilder()
+    {
+        return new LayerFilter();
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Adds nothing to its base registry.
+/// </summary>
+internal sealed class DefaultMarker : KnownNamesRegistry
+{
+    public DefaultMarker()
+    {
+    }
+}

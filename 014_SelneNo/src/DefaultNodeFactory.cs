@@ -1,0 +1,8 @@
+[LabelAttribute]
+internal sealed class DefaultNodeFactory : IPageSource
+{
+	public CadEntity8 GetPage()
+	{
+		return new BlockPointParameter();
+	}
+}

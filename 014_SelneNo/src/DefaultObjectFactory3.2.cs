@@ -1,0 +1,7 @@
+internal sealed class DefaultObjectFactory3 : IPageSource
+{
+    public CadEntity8 GetPage()
+    {
+        return new MTextContextDataAttributes();
+    }
+}

@@ -1,0 +1,6 @@
+[Label]
+internal enum DumpFormat
+{
+    Ascii = 0,
+    Binary = 1,
+}

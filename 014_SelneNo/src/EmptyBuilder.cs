@@ -1,0 +1,4 @@
+internal sealed class EmptyBuilder : BlockBase
+{
+    public EmptyBuilder() { }
+}

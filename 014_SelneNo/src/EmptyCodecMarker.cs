@@ -1,0 +1,6 @@
+internal sealed class EmptyCodecMarker
+{
+    public EmptyCodecMarker()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class EmptyContainer4
+{
+    public EmptyContainer4()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class EmptyContext7
+{
+    public EmptyContext7()
+    {
+    }
+}

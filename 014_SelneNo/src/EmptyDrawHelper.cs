@@ -1,0 +1,7 @@
+internal sealed class EmptyDrawHelper : OdNodeReader
+{
+    //methods
+    public EmptyDrawHelper()
+    {
+    }
+}

@@ -1,0 +1,4 @@
+[Label]
+internal sealed class EmptyFormatter
+{
+}

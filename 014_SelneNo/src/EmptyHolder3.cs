@@ -1,0 +1,7 @@
+[Label]
+internal sealed class EmptyHolder3
+{
+    public EmptyHolder3()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+[Label]
+internal sealed class EmptyLayoutMarker
+{
+    //methods
+    public EmptyLayoutMarker()
+    {
+    }
+}

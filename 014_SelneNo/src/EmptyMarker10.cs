@@ -1,0 +1,10 @@
+/// <summary>
+/// Empty type that carries only the Label attribute.
+/// </summary>
+[Label]
+internal sealed class EmptyMarker10
+{
+    public EmptyMarker10()
+        {
+        }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Has no members.
+/// </summary>
+[LabelAttribute]
+internal sealed class EmptyMarker11
+{
+}

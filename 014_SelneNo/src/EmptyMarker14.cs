@@ -1,0 +1,6 @@
+/// <summary>
+/// An empty type with no members.
+/// </summary>
+internal sealed class EmptyMarker14
+{
+}

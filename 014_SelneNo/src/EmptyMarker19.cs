@@ -1,0 +1,6 @@
+internal sealed class EmptyMarker19
+{
+    public EmptyMarker19()
+    {
+    }
+}

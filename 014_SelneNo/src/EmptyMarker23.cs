@@ -1,0 +1,5 @@
+[Label]
+internal sealed class EmptyMarker23 {
+    public EmptyMarker23() {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Holds no state and has only a public parameterless constructor.
+/// </summary>
+internal sealed class EmptyMarker30
+{
+  public EmptyMarker30()
+  {
+  }
+}

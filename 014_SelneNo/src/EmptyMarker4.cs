@@ -1,0 +1,7 @@
+/// <summary>
+/// Empty type that only carries the attribute.
+/// </summary>
+[Label]
+internal sealed class EmptyMarker4
+{
+}

@@ -1,0 +1,6 @@
+internal sealed class EmptyMarker8
+{
+	public EmptyMarker8()
+	{
+	}
+}

@@ -1,0 +1,5 @@
+internal sealed class EmptyMarker9 {
+	
+	public EmptyMarker9() {
+	}
+}

@@ -1,0 +1,11 @@
+internal sealed class EmptyNameResolver : TextOutputBase
+{
+    public EmptyNameResolver()
+    {
+    }
+
+    public string ResolveName(ExceptionWrappingBase source)
+    {
+        return string.Empty;
+    }
+}

@@ -1,0 +1,7 @@
+internal sealed class EmptyOptions2 {
+    /// <summary>
+    /// Has no state.
+    /// </summary>
+    public EmptyOptions2() {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Carries no state; only an instance of the type is made.
+/// </summary>
+internal sealed class EmptyPlaceholder
+{
+	public EmptyPlaceholder()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+internal sealed class EmptyPlaceholder5
+{
+	public EmptyPlaceholder5()
+	{
+	}
+}

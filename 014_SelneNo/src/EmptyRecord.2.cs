@@ -1,0 +1,7 @@
+/// <summary>
+/// Marker type with no members.
+/// </summary>
+[Label]
+internal sealed class EmptyRecord
+{
+}

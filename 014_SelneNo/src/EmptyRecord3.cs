@@ -1,0 +1,6 @@
+internal sealed class EmptyRecord3
+{
+    public EmptyRecord3()
+    {
+    }
+}

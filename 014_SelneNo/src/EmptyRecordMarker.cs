@@ -1,0 +1,7 @@
+internal sealed class EmptyRecordMarker
+{
+    //methods
+    public EmptyRecordMarker()
+    {
+    }
+}

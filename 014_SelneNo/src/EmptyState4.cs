@@ -1,0 +1,6 @@
+internal sealed class EmptyState4
+{
+	public EmptyState4()
+	{
+	}
+}

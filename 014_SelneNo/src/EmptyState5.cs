@@ -1,0 +1,6 @@
+/// <summary>
+/// Type without members or behavior.
+/// </summary>
+internal sealed class EmptyState5
+{
+}

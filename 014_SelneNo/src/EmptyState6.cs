@@ -1,0 +1,6 @@
+/// <summary>
+/// This type has no members.
+/// </summary>
+internal sealed class EmptyState6
+{
+}

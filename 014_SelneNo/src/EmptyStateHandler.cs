@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members at all.
+/// </summary>
+internal sealed class EmptyStateHandler
+{
+}

@@ -1,0 +1,10 @@
+[Label]
+internal sealed class EmptyTag
+{
+    /// <summary>
+    /// Carries no state; marker objects of this type are interchangeable.
+    /// </summary>
+    public EmptyTag()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Carries no state.
+/// </summary>
+internal sealed class EmptyVisitor : DefaultItem
+{
+    public EmptyVisitor()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;internal sealed class EnumStringConverter2:ValueConverter<ModeKind>{public override string Encode(ModeKind mode){switch(mode){case ModeKind.Mode0:{return StringDecoder.DecodeString(312695238);}case ModeKind.Mode1:
+{return StringDecoder.DecodeString(312695256);}case ModeKind.Mode2:{return StringDecoder.DecodeString(312695277);}case ModeKind.Mode3:{return StringDecoder.DecodeString(312695290);}case ModeKind.Mode4:{return StringDecoder.DecodeString(312695172);}case ModeKind.Mode5:
+{return StringDecoder.DecodeString(312695186);}case ModeKind.Mode6:{return StringDecoder.DecodeString(312695203);}case ModeKind.Mode7:{return StringDecoder.DecodeString(312695221);}}throw new ArgumentException(StringDecoder.DecodeString(312690325));}public 
+override bool TryParse(string text,out ModeKind mode){switch(text.ToLower()){case var s when s==StringDecoder.DecodeString(312695238):{mode=ModeKind.Mode0;return true;}case var 
+s when s==StringDecoder.DecodeString(312695256):{mode=ModeKind.Mode1;return true;}case var s when s==StringDecoder.DecodeString(312695277):{mode=ModeKind.Mode2;return true;}case var s when s==StringDecoder.DecodeString(312695290):
+{mode=ModeKind.Mode3;return true;}case var s when s==StringDecoder.DecodeString(312695172):{mode=ModeKind.Mode4;return true;}case var s when s==StringDecoder.DecodeString(312695186):{mode=ModeKind.Mode5;return true;}case
+ var s when s==StringDecoder.DecodeString(312695203):{mode=ModeKind.Mode6;return true;}case var s when s==StringDecoder.DecodeString(312695221):{mode=ModeKind.Mode7;return true;}}throw new ArgumentException(StringDecoder.DecodeString(
+312690325));}}

@@ -1,0 +1,6 @@
+internal sealed class ErrorReporter
+{
+    internal static void WriteMessage(string message)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+internal sealed class FlaggedValue2
+{
+    public uint Flags;
+
+    public FlaggedValue2()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Type with no members, used only to carry the label attribute.
+/// </summary>
+[LabelAttribute]
+internal sealed class FontMarker
+{
+}

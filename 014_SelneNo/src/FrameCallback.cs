@@ -1,0 +1,4 @@
+/// <summary>
+/// Takes no arguments and returns nothing, like ProgressCallback.
+/// </summary>
+internal delegate void FrameCallback();

@@ -1,0 +1,7 @@
+[Label]
+internal sealed class FrameworkFailure : SelneNo.CoreExceptions.FrameworkException
+{
+    public FrameworkFailure() : base(StringTable.GetString(1522893655))
+    {
+    }
+}

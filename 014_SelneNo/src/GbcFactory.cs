@@ -1,0 +1,11 @@
+[TagAttribute]
+internal sealed class GbcFactory : IBuilderProvider
+{
+  /// <summary>
+  /// Each call creates a new SubentityManagerData, so no instance is shared.
+  /// </summary>
+  public EntityWithChildren GetBuilder()
+  {
+    return new SubentityManagerData();
+  }
+}

@@ -1,0 +1,12 @@
+[Label]
+internal sealed class GenericObjectFactory : IPageProvider
+{
+	public GenericObjectFactory()
+	{
+	}
+
+	public CadEntity5 GetPage()
+	{
+		return new CadPolylineEntity();
+	}
+}

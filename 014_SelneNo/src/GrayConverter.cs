@@ -1,0 +1,29 @@
+/// <summary>
+/// TIFF/JPEG gray scale Exporter
+/// </summary>
+internal sealed class GrayConverter : PixelRowConverter3
+{
+    /// <summary>
+    /// Three-byte blue, green, red pixels become one gray byte each. Neither side has alpha.
+    /// </summary>
+    protected override void ConvertToGray(byte[] sourceArgbs, int sourceIndex, int sourceStride, int pixelsPerLine, int linesPerBlock, byte[] destinationArgbs, int destinationIndex, int destinationStride)
+    {
+        int destinationOffset = default;
+        for (int y = 0; y < linesPerBlock; y++)
+        {
+            int sourceOffset = sourceIndex + TargetStride * y;
+            destinationOffset = y * destinationStride + destinationIndex;
+            var argb = sourceOffset;
+            for (int x = 0; x < pixelsPerLine; x++)
+            {
+                byte blue = sourceArgbs[argb++];
+                byte green = sourceArgbs[argb++];
+                byte red = sourceArgbs[argb++];
+
+                // BT.709 weights sum to 1, so the value fits a byte.
+                destinationArgbs[destinationOffset++] = (byte)((0.2126 * red) + (0.7152 * green) + (0.0722 * blue));
+            }
+        }
+    }
+
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Writes a whole document.
+/// </summary>
+internal interface IBlockWriter
+{
+    void Write(DocumentBase document);
+}

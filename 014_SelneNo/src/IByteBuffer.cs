@@ -1,0 +1,6 @@
+[Label]
+internal interface IByteBuffer
+{
+    byte[] GetBytes();
+    void SetBytes(byte[] bytes);
+}

@@ -1,0 +1,5 @@
+[Label]
+internal interface IFinalizable
+{
+    void Finish();
+}

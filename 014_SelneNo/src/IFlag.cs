@@ -1,0 +1,7 @@
+/// <summary>
+/// Single boolean state.
+/// </summary>
+internal interface IFlag
+{
+    bool IsSet();
+}

@@ -1,0 +1,7 @@
+internal interface IFlagProvider
+{
+    /// <summary>
+    /// A single query with no matching setter.
+    /// </summary>
+    bool IsEnabled();
+}

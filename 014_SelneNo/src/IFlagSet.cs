@@ -1,0 +1,9 @@
+/// <summary>
+/// Flag with its value and mask.
+/// </summary>
+internal interface IFlagSet
+{
+    bool IsSet();
+    int GetValue();
+    int GetMask();
+}

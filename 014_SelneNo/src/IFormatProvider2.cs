@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+[Label]
+internal interface IFormatProvider2
+{
+    List<SelneNo.FileFormat> GetFormats();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives a node link handle.
+/// </summary>
+internal interface IHandleSource
+{
+    INodeLink GetHandle();
+}

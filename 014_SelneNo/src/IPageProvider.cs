@@ -1,0 +1,8 @@
+[Tag]
+internal interface IPageProvider
+{
+    /// <summary>
+    /// CreatePage takes no arguments, so the implementation alone decides the page.
+    /// </summary>
+    PsdImageFormat CreatePage();
+}

@@ -1,0 +1,7 @@
+internal interface IReadyState
+{
+    /// <summary>
+    /// A single readiness query; there is no wait or notification member.
+    /// </summary>
+    bool IsReady();
+}

@@ -1,0 +1,6 @@
+[Label]
+internal interface IStringArray
+{
+    string[] GetValues();
+    void SetValues(string[] values);
+}

@@ -1,0 +1,6 @@
+[Label]
+internal interface ITimedSource2
+{
+    long GetElapsed();
+    void Tick();
+}

@@ -1,0 +1,6 @@
+using System;
+
+internal sealed class ImageDataException : Exception
+{
+    public ImageDataException() {}
+}

@@ -1,0 +1,6 @@
+internal sealed class InternalImageOptions : SelneNo.ImageOptionsBase
+{
+    internal InternalImageOptions()
+    {
+    }
+}

@@ -1,0 +1,5 @@
+using System.Collections.ObjectModel;
+
+internal sealed class ItemCollection5 : Collection<EntryRecord>
+{
+}

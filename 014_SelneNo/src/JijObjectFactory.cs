@@ -1,0 +1,5 @@
+[Tag]
+internal sealed class JijObjectFactory : IHasTransformer
+{
+    public StyledElement GetTransformer() => new GeometryNode();
+}

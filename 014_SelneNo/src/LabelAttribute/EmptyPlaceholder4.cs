@@ -1,0 +1,9 @@
+namespace LabelAttribute
+{
+    /// <summary>
+    /// This type has no members.
+    /// </summary>
+    internal sealed class EmptyPlaceholder4
+    {
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class MarkerAttribute2 : System.Attribute
+{
+    public MarkerAttribute2()
+    {
+    }
+}

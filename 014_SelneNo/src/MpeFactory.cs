@@ -1,0 +1,10 @@
+[Label]
+sealed class MpeFactory : IPageProvider
+{
+    public MpeFactory() { }
+
+    public CadEntity5 GetPage()
+    {
+        return new DimensionEntity4();
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Empty type with no state or behaviour.
+/// </summary>
+internal sealed class NoOpMarker
+{
+	public NoOpMarker()
+	{
+	}
+}

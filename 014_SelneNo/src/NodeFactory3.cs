@@ -1,0 +1,8 @@
+[Tag]
+internal sealed class NodeFactory3 : IBuilderProvider
+{
+	public EntityWithChildren GetBuilder()
+	{
+		return new ValueRecord();
+	}
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Single-argument notification callback.
+/// </summary>
+internal delegate void Notifier<T>(T value);

@@ -1,0 +1,7 @@
+using System.Drawing.Imaging;
+using System.Drawing.Drawing2D;
+internal sealed class NullContext {
+
+    public NullContext() {
+    }
+}

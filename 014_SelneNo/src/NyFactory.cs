@@ -1,0 +1,13 @@
+[Tag]
+internal sealed class NyFactory : IHasTransformer
+{
+    /// <summary>
+    /// Creates the transformer.
+    /// </summary>
+    /// <returns></returns>
+    public StyledElement GetTransformer()
+    {
+        // Returns a new instance on every call, so no instance is shared.
+        return new DimensionEntity3();
+    }
+}

@@ -1,0 +1,8 @@
+[Tag]
+internal sealed class ObjectPtrBlock : EntityWithChildren
+{
+    public ObjectPtrBlock()
+    {
+        SetStyleRef(ObjectType.OBJECT_PTR);
+    }
+}

@@ -1,0 +1,9 @@
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    internal sealed class OptionsMarker
+    {
+        public OptionsMarker()
+        {
+        }
+    }

@@ -1,0 +1,12 @@
+[Tag]
+internal sealed class PaletteNameRecord : FormatNameHandler
+{
+    /// <summary>
+    /// Format handler whose name is a fixed string. Nothing else is overridden here.
+    /// </summary>
+    [System.Runtime.CompilerServices.SpecialName]
+    public override string GetName()
+    {
+        return StringDecoder.DecodeString(312958115);
+    }
+}

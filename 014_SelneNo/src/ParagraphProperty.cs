@@ -1,0 +1,43 @@
+[Tag]
+internal enum ParagraphProperty : int
+{
+    /// <summary>
+    /// Justification is zero, so an unset property reads as Justification.
+    /// </summary>
+    Justification = 0,
+    FirstLineIndent = 1,
+    StartIndent = 2,
+    EndIndent = 3,
+    SpaceBefore = 4,
+    SpaceAfter = 5,
+    DropCaps = 6,
+    AutoLeading = 7,
+    LeadingType = 8,
+    AutoHyphenate = 9,
+    HyphenatedWordSize = 10,
+    PreHyphen = 11,
+    PostHyphen = 12,
+    ConsecutiveHyphens = 13,
+    Zone = 14,
+    HyphenateCapitalized = 15,
+    HyphenationPreference = 16,
+    WordSpacing = 17,
+    LetterSpacing = 18,
+    GlyphSpacing = 19,
+    SingleWordJustification = 20,
+    Hanging = 21,
+    AutoTCY = 22,
+    KeepTogether = 23,
+    BurasagariType = 24,
+    KinsokuOrder = 25,
+    Kinsoku = 26,
+    KurikaeshiMojiShori = 27,
+    MojiKumiTable = 28,
+    EveryLineComposer = 29,
+    TabStops = 30,
+    DefaultTabWidth = 31,
+    DefaultStyle = 32,
+    ParagraphDirection = 33,
+    JustificationMethod = 34,
+    ComposerEngine = 35,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// This class has no members.
+/// </summary>
+internal sealed class ParameterlessHelperA
+{
+}

@@ -1,0 +1,6 @@
+internal sealed class Placeholder
+{
+    public Placeholder()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+[Label]
+internal sealed class PlaceholderContext3
+{
+    public PlaceholderContext3()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class PlaceholderHandler2
+{
+    public PlaceholderHandler2()
+    {
+    }
+}

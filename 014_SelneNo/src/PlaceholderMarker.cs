@@ -1,0 +1,8 @@
+[Label]
+internal sealed class PlaceholderMarker
+{
+    public PlaceholderMarker()
+    {
+
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class PlaceholderMarker2
+{
+	public PlaceholderMarker2()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Empty marker type carrying only LabelAttribute.
+/// </summary>
+[LabelAttribute]
+internal sealed class PlaceholderMarkerB
+{
+}

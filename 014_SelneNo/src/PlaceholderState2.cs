@@ -1,0 +1,6 @@
+internal sealed class PlaceholderState2
+{
+	public PlaceholderState2()
+	{
+	}
+}

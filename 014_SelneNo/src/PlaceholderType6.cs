@@ -1,0 +1,7 @@
+[Label]
+internal sealed class PlaceholderType6
+{
+    public PlaceholderType6()
+    {
+    }
+}

@@ -1,0 +1,28 @@
+using System.IO;
+
+using SelneNo.FileFormats.Emf.Emf.Records;
+
+internal sealed class PolylineToRecordHandler : EmfRecordHandlerBase
+{
+    /// <summary>
+    /// Layout is the bounds rectangle, a 32-bit point count, then that many points. WriteRecord
+    /// emits the same order.
+    /// </summary>
+    public override bool ReadRecord(ref EmfRecord record, BinaryReader reader, ReadContext context)
+    {
+        EmfPolylineTo polyline = new(record);
+        polyline.Bounds = RectangleIO.ReadRectangle(reader);
+        int count = reader.ReadInt32();
+        polyline.APoints = PointSerializer.ReadPoints(count, reader);
+        record = polyline;
+        return true;
+    }
+
+    public override void WriteRecord(EmfRecord record, BinaryWriter writer, ConfigHolder config)
+    {
+        EmfPolylineTo polyline = record as EmfPolylineTo;
+        RectangleIO.WriteRectangle(writer, polyline.Bounds);
+        writer.Write(polyline.APoints.Length);
+        PointSerializer.WritePoints(writer, polyline.APoints);
+    }
+}

@@ -1,0 +1,8 @@
+[Tag]
+internal sealed class PrimaryFactory2 : IHasTransformer
+{
+	public StyledElement GetTransformer()
+	{
+		return new DimensionEntity();
+	}
+}

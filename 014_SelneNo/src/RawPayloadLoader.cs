@@ -1,0 +1,11 @@
+using System.IO;
+
+internal sealed class RawPayloadLoader : DataSourceBase2
+{
+    protected override BlockStreamWriter __nefac729d2668563fdf2167f4(Stream source)
+    {
+        byte[] blockData = new byte[DataSourceBase2.brox(source, ref this.brot)];
+        source.Read(blockData, 0, blockData.Length);
+        return new Jpeg2000ColorSpec(0x636F6C72, blockData);
+    }
+}

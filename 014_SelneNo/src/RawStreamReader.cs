@@ -1,0 +1,21 @@
+using System.IO;
+
+internal sealed class RawStreamReader : Jpeg2000BoxReader
+{
+    public RawStreamReader()
+    {
+    }
+
+    protected override ChunkedWriter ParseBox(Stream stream)
+    {
+        var dataLength = ReadBoxLength(stream, ref boxLength);
+        if (dataLength < 0 || (stream.CanSeek && dataLength > stream.Length - stream.Position))
+        {
+            throw new InvalidDataException("Box length exceeds the available data.");
+        }
+
+        var data = new byte[dataLength];
+        stream.Read(data, 0, data.Length);
+        return new Jpeg2000ColorSpec(0x636F6C72, data);
+    }
+}

@@ -1,0 +1,7 @@
+using System;
+
+internal sealed class RecordParseException : Exception {
+	public RecordParseException() { }
+
+	public RecordParseException(string message) : base(message) { }
+}

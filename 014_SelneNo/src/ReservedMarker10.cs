@@ -1,0 +1,8 @@
+[Label]
+internal sealed class ReservedMarker10
+{
+    public ReservedMarker10()
+        : base()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Reserved class.
+/// </summary>
+internal sealed class ReservedPlaceholderA
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Reserved class.
+/// </summary>
+[Label]
+internal sealed class ReservedPlaceholderB
+{
+}

@@ -1,0 +1,6 @@
+internal sealed class ReservedRecord : KnownNamesRegistry
+{
+  public ReservedRecord()
+  {
+  }
+}

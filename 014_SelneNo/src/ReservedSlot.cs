@@ -1,0 +1,4 @@
+internal sealed class ReservedSlot
+{
+    public ReservedSlot() { }
+}

@@ -1,0 +1,6 @@
+internal sealed class ReservedStubItem : ReservedStub
+{
+    public ReservedStubItem()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Empty marker type with no members.
+/// </summary>
+[Label]
+internal sealed class ReservedTypeOne2
+{
+}

@@ -1,0 +1,30 @@
+using SelneNo;
+
+internal sealed class RgbLookupConverter : YCbCrTableBase
+{
+    public RgbLookupConverter() : base()
+    {
+    }
+
+    /// <summary>
+    /// The destination offset and stride are ignored here, so output is written from index 0 with
+    /// no row padding. Source rows also start at 0, not at sourceOffset.
+    /// </summary>
+    protected override void ConvertRows(byte[] source, int sourceOffset, int sourceBitOffset, int width, int rows, byte[] destination, int destinationOffset, int destinationStride)
+    {
+        int destinationIndex = 0;
+        for (int row = 0; row < rows; row++)
+        {
+            int sourceIndex = sourceStride * row;
+            for (int column = 0; column < width; column++)
+            {
+                byte blue = source[sourceIndex++];
+                byte green = source[sourceIndex++];
+                byte red = source[sourceIndex++];
+                destination[destinationIndex++] = (byte) (lookupTable[red] + lookupTable[green + 256] + lookupTable[blue + 512] >> 16);
+                destination[destinationIndex++] = (byte) (lookupTable[red + 768] + lookupTable[green + 1024] + lookupTable[blue + 1280] >> 16);
+                destination[destinationIndex++] = (byte) (lookupTable[red + 1280] + lookupTable[green + 1536] + lookupTable[blue + 1792] >> 16);
+            }
+        }
+    }
+}

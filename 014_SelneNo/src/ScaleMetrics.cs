@@ -1,0 +1,26 @@
+/// <summary>
+/// Serialized line metrics. Field defaults apply when the default constructor is used.
+/// </summary>
+[Configuration(FormatKind.Binary)]
+internal sealed class ScaleMetrics
+{
+    [Serialized]
+    private float fontSize = 12;
+    [Serialized]
+    private float scale = 1;
+    [Serialized]
+    private float unitSize = 8;
+    [Serialized]
+    private float lineHeight = 14;
+
+    [DefaultConstructor]
+    private ScaleMetrics()
+    {
+    }
+
+    public ScaleMetrics(float lineHeight)
+    {
+        // With the defaults this gives 1 / (8 / 12) * 12 = 18.
+        this.lineHeight = scale / (unitSize / fontSize) * fontSize;
+    }
+}

@@ -1,0 +1,19 @@
+using Newtonsoft.Json;
+
+[JsonObject(MemberSerialization.OptIn)]
+internal sealed class SeekableDataBlock : DjvuChunk
+{
+    [JsonProperty]
+    private long dataLocation;
+
+    public override BlockKind2 GetFormKind()
+    {
+        return BlockKind2.BGjp;
+    }
+
+    protected override void ParseBody(SerializableBinaryReader reader)
+    {
+        this.dataLocation = reader.CurrentPosition();
+        reader.SeekTo(reader.CurrentPosition() + this.GetLength());
+    }
+}

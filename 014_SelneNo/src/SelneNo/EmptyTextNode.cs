@@ -1,0 +1,15 @@
+namespace SelneNo
+{
+    internal sealed class EmptyTextNode : CodecException5
+    {
+        public EmptyTextNode()
+            : base(null)
+        {
+        }
+
+        public EmptyTextNode(string message)
+            : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,58 @@
+namespace SelneNo.FileFormats.Emf.Emf.Records
+{
+    using SelneNo.FileFormats.Emf.Emf.Consts;
+    using SelneNo.FileFormats.Wmf.Objects;
+
+    /// <summary>
+    /// Record that creates a monochrome brush from a device-independent bitmap.
+    /// </summary>
+    public sealed class EmfCreateMonoBrush : EmfObjectCreationRecordType
+    {
+        private int brushIndex;
+        private SelneNo.FileFormats.Emf.Emf.Consts.EmfDibColors usage;
+        private WmfDeviceIndependentBitmap bitmapBuffer;
+
+        public EmfCreateMonoBrush(EmfRecord source) : base(source)
+        {
+        }
+
+        /// <summary>
+        /// Index under which the new brush is stored.
+        /// </summary>
+        public int IhBrush
+        {
+            get
+            {
+                return this.brushIndex;
+            }
+            set
+            {
+                this.brushIndex = value;
+            }
+        }
+
+        public SelneNo.FileFormats.Emf.Emf.Consts.EmfDibColors Usage
+        {
+            get
+            {
+                return this.usage;
+            }
+            set
+            {
+                this.usage = value;
+            }
+        }
+
+        public WmfDeviceIndependentBitmap BitmapBuffer
+        {
+            get
+            {
+                return this.bitmapBuffer;
+            }
+            set
+            {
+                this.bitmapBuffer = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using SelneNo.FileFormats.Emf.Emf.Consts;
+using SelneNo.FileFormats.Emf.Emf.Records.Primitives;
+
+namespace SelneNo.FileFormats.Emf.Emf.Records
+{
+    /// <summary>
+    /// EMF Polyline record.
+    /// </summary>
+    public sealed class EmfPolyline : EmfPolyShape
+    {
+        /// <summary>
+        /// Default, internal EMF or EMF+ record constructor.
+        /// </summary>
+        /// <param name="source">Source <see cref="SelneNo.FileFormats.Emf.EmfFileType"/> record</param>
+        public EmfPolyline(EmfRecord source) : base(source)
+        {
+        }
+        /// <summary>
+        /// User EMF or EMF+ record constructor.
+        /// </summary>
+        public EmfPolyline() : base(EmfRecordType.EMR_POLYLINE)
+        {
+        }
+    }
+}

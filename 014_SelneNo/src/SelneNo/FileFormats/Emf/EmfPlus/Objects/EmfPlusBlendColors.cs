@@ -1,0 +1,17 @@
+using SelneNo.Colors;
+using SelneNo.FileFormats.Emf.EmfPlus.Records;
+using SelneNo.IO;
+
+namespace SelneNo.FileFormats.Emf.EmfPlus.Objects
+{
+    /// <summary>
+    /// Specifies a non-uniform blend for areas between grid points By specifying blend factors and positions.
+    /// </summary>
+    public sealed class EmfPlusBlendColors : EmfPlusBlendBase
+    {
+        /// <summary>
+        /// Gets or sets the ARGB colors.
+        /// </summary>
+        public int[] BlendArgb32Colors { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members; an instance is only a distinct object.
+/// </summary>
+internal class Sentinel
+{
+}

@@ -1,0 +1,7 @@
+[Label]
+internal sealed class PlaceholderType10
+{
+	public PlaceholderType10()
+	{
+	}
+}

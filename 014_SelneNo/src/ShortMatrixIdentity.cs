@@ -1,0 +1,11 @@
+internal sealed class ShortMatrixIdentity : IShortMatrixWriter
+{
+    public ShortMatrixIdentity()
+    {
+    }
+
+    public short[][] Write(short[][] matrix)
+    {
+        return matrix;
+    }
+}

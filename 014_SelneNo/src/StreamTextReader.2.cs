@@ -1,0 +1,149 @@
+using SelneNo;
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+internal sealed class StreamTextReader {
+    public StreamTextReader() {
+    }
+    public static void SetStreamSource(System.IO.Stream a, StreamContainer b) {
+        GeneralUtils.CopyStream(a, b != null ? b.Stream : null);
+    }
+    public static IEnumerable<string> ReadChunks(StreamContainer source, int chunkSize, Encoding encoding) {
+        // The last chunk may be shorter than chunkSize. A multi-byte character split across chunks
+        // decodes separately in each part.
+        byte[] buffer = new byte[chunkSize];
+        int read;
+        while ((read = source.Read(buffer, 0, chunkSize)) > 0) {
+            yield return encoding.GetString(buffer, 0, read);
+        }
+    }
+    /// <summary>
+    /// Reads forward until the delimiter, then rewinds the stream to just past the text returned.
+    /// Without a match, the rest of the stream is returned and the stream is left at its end.
+    /// </summary>
+    public static string ReadUntil(StreamContainer stream, string delimiter, bool includeDelimiter, Encoding encoding) {
+        StringBuilder text = new StringBuilder();
+        int windowStart, found;
+        // The chunk is at least as long as the delimiter, so a match that crosses chunks always
+        // falls inside the two-chunk window.
+        int chunkSize = Math.Max(64, delimiter.Length);
+        int recent;
+        long start = stream.Position;
+        foreach (string chunk in ReadChunks(stream, chunkSize, encoding)) {
+            text.Append(chunk);
+            recent = Math.Min(chunk.Length, chunkSize);
+            windowStart = Math.Max(0, text.Length - recent * 2);
+            string tail = text.ToString(windowStart, Math.Min(text.Length, recent * 2));
+            if ((found = tail.IndexOf(delimiter, StringComparison.InvariantCulture)) >= 0) {
+                if (!includeDelimiter) {
+                    text.Remove(windowStart + found, text.Length - (windowStart + found));
+                } else {
+                    text.Remove(windowStart + found + delimiter.Length, text.Length - (windowStart + found + delimiter.Length));
+                }
+                // Text length is counted in chars, so the new position is right only when each
+                // char is one byte.
+                stream.Position = start + text.Length;
+                return text.ToString();
+            }
+        }
+        return text.ToString();
+    }
+    public static string ReadUntil(StreamContainer stream, string delimiter, bool includeDelimiter) {
+        return ReadUntil(stream, delimiter, includeDelimiter, EncodingHelper.GetEncodingByName(StringTable.GetString(1522536985)));
+    }
+    public static string ReadUntilAny(StreamContainer stream, string[] delimiters, bool includeDelimiter, Encoding encoding) {
+        StringBuilder text;
+        int found;
+        long start;
+        string current;
+        bool matched;
+        int maxLength = GetMaxLength(delimiters);
+        text = new StringBuilder();
+        // Zero bytes remaining gives a chunk size of 0, so nothing is read and an empty string is
+        // returned.
+        int chunkSize = (int)Math.Min(stream.Length - stream.Position, (long)maxLength);
+        start = stream.Position;
+        foreach (string chunk in ReadChunks(stream, chunkSize, encoding)) {
+            text.Append(chunk);
+            current = text.ToString();
+            matched = false;
+            // Each match truncates the text, so a later delimiter can only win if it occurs
+            // earlier. A match at 0 cannot be beaten, so the search stops there.
+            foreach (string delimiter in delimiters) {
+                if ((found = current.IndexOf(delimiter, StringComparison.InvariantCulture)) >= 0) {
+                    matched = true;
+                    if (!includeDelimiter) {
+                        text.Remove(found, text.Length - found);
+                        // When the delimiter is excluded, the stream is still positioned past it,
+                        // so the delimiter is consumed.
+                        stream.Position = start + found + delimiter.Length;
+                    } else {
+                        text.Remove(found + delimiter.Length, text.Length - (found + delimiter.Length));
+                        stream.Position = start + text.Length;
+                    }
+                    if (found == 0) {
+                        break;
+                    }
+                    current = text.ToString();
+                }
+            }
+            if (matched) {
+                break;
+            }
+        }
+        return text.ToString();
+    }
+    /// <summary>
+    /// Reports whether any delimiter occurs before the end. The stream position is restored in
+    /// every case, including when an exception is thrown.
+    /// </summary>
+    public static bool PeekAny(StreamContainer stream, string[] delimiters, Encoding encoding) {
+        long start = stream.Position;
+        try {
+            ReadUntilAny(stream, delimiters, false, encoding);
+            // A delimiter that ends exactly at the end of the stream also counts as not found.
+            if (stream.Position == stream.Length) {
+                return false;
+            }
+            return true;
+        } finally {
+            stream.Position = start;
+        }
+    }
+    public static void CopyStream(StreamContainer source, StreamContainer target) {
+        if (source == null) {
+            throw new ArgumentNullException(StringTable.GetString(1522536970));
+        }
+        if (target == null) {
+            throw new ArgumentNullException(StringTable.GetString(1522537215));
+        }
+        byte[] buffer = new byte[4096];
+        int read;
+        while ((read = source.Read(buffer, 0, buffer.Length)) > 0) {
+            target.Write(buffer, 0, read);
+        }
+    }
+    public static string ReadUntilAny(StreamContainer stream, string[] delimiters, bool includeDelimiter) {
+        return ReadUntilAny(stream, delimiters, includeDelimiter, EncodingHelper.GetEncodingByName(StringTable.GetString(1522536985)));
+    }
+    /// <summary>
+    /// Empty lists and empty strings are rejected, since an empty delimiter would match at position
+    /// 0.
+    /// </summary>
+    private static int GetMaxLength(string[] values) {
+        if (values.Length == 0) {
+            throw new Exception(StringTable.GetString(1522537184));
+        }
+        int max = -1;
+        foreach (string value in values) {
+            if (value.Length == 0) {
+                throw new Exception();
+            }
+            if (value.Length > max) {
+                max = value.Length;
+            }
+        }
+        return max;
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class Stubs
+{
+    internal static void Nothing()
+    {
+    }
+}

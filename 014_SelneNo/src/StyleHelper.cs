@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members.
+/// </summary>
+internal sealed class StyleHelper
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Empty marker class with no members.
+/// </summary>
+internal sealed class StyleMarker
+{
+    public StyleMarker()
+    {
+    }
+}

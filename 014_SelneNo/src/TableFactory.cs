@@ -1,0 +1,7 @@
+internal static class TableFactory
+{
+    public static System.Collections.IDictionary CreateTable()
+    {
+        return System.Collections.Specialized.CollectionsUtil.CreateCaseInsensitiveHashtable();
+    }
+}

@@ -1,0 +1,12 @@
+[Label]
+internal sealed class TableStyleProvider : IPageSource
+{
+    public TableStyleProvider()
+    {
+    }
+
+    public CadEntity8 GetPage()
+    {
+        return new CadTableStyle();
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class TextLabel : UnusedStubType
+{
+    public TextLabel(string text)
+    {
+    }
+}

@@ -1,0 +1,5 @@
+internal sealed class TraceHelper {
+    internal static void Trace(
+        string message) {
+    }
+}

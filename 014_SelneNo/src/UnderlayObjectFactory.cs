@@ -1,0 +1,8 @@
+[Label]
+internal sealed class UnderlayObjectFactory : IPageSource
+{
+    public CadEntity8 GetPage()
+    {
+        return new CadBlockVisibility();
+    }
+}

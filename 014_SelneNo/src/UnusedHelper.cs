@@ -1,0 +1,7 @@
+[Label]
+internal sealed class UnusedHelper
+{
+    public UnusedHelper()
+    {
+    }
+}

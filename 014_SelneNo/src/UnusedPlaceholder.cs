@@ -1,0 +1,10 @@
+/// <summary>
+/// Marker type with no members.
+/// </summary>
+[Label]
+internal sealed class UnusedPlaceholder
+{
+    public UnusedPlaceholder()
+    {
+    }
+}

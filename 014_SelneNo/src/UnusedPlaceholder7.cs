@@ -1,0 +1,7 @@
+[Label]
+internal sealed class UnusedPlaceholder7
+{
+	public UnusedPlaceholder7()
+	{
+	}
+}

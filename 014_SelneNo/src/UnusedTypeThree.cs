@@ -1,0 +1,6 @@
+internal sealed class UnusedTypeThree
+{
+    public UnusedTypeThree()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+[Label]
+internal sealed class UnusedTypeTwo
+{
+    public UnusedTypeTwo()
+    {
+    }
+}

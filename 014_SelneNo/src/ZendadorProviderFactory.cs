@@ -1,0 +1,8 @@
+[Label]
+internal sealed class ZendadorProviderFactory : IPageProvider
+{
+    public CadEntity5 GetPage()
+    {
+        return new ZendadorProvider();
+    }
+}

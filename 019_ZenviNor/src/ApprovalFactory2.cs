@@ -1,0 +1,10 @@
+#nullable disable
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+#nullable enable
+
+internal sealed class ApprovalFactory2 : IEntityProvider2
+{
+    public IIfcEntity GetEntity() => new IfcApproval4();
+}

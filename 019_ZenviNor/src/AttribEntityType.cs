@@ -1,0 +1,9 @@
+using ZenviNor.FileFormats.Cad.CadConsts;
+
+internal sealed class AttribEntityType : AttDefConverter
+{
+    public override CadEntityTypeName GetEntityType()
+    {
+        return CadEntityTypeName.ATTRIB;
+    }
+}

@@ -1,0 +1,10 @@
+#nullable disable
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+
+#nullable enable
+
+internal sealed class AudioVisualApplianceFactory : IEntityProvider2
+{
+    public IIfcEntity GetEntity() => new IfcAudioVisualAppliance4X3();
+}

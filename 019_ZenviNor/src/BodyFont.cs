@@ -1,0 +1,11 @@
+internal sealed class BodyFont : ItemKindBase
+{
+    /// <summary>
+    /// Stateless; this override always returns 15, with no other data.
+    /// </summary>
+    [System.Runtime.CompilerServices.SpecialName]
+    internal override double __n0eedc3885a238fdf3f77b451()
+    {
+        return 15d;
+    }
+}

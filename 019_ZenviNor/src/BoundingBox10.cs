@@ -1,0 +1,82 @@
+/// <summary>
+/// Edges and the clip and fill flags are fixed at construction; only the selection flag can change
+/// afterwards.
+/// </summary>
+internal sealed class BoundingBox10
+{
+    private readonly int  right;
+    private readonly int  bottom;
+    private readonly int  left;
+    private readonly int  top;
+    private readonly bool isClipped;
+    private readonly bool isFilled;
+    private bool          isSelected;
+
+    /// <summary>
+    /// The parameter order is left, top, right, bottom, unlike the field declaration order, so
+    /// calls must pass edges in this order.
+    /// </summary>
+    public BoundingBox10(int left, int top, int right, int bottom, bool isClipped, bool isFilled)
+    {
+        this.left = left;
+        this.top = top;
+        this.right = right;
+        this.bottom = bottom;
+        this.isClipped = isClipped;
+        this.isFilled = isFilled;
+    }
+
+    public int GetLeft()
+    {
+        BoundingBox10 self = this;
+        int result = self.left;
+        return result;
+    }
+
+    public int GetTop()
+    {
+        BoundingBox10 self = this;
+        int result = self.top;
+        return result;
+    }
+
+    public int GetRight()
+    {
+        BoundingBox10 self = this;
+        int result = self.right;
+        return result;
+    }
+
+    public int GetBottom()
+    {
+        BoundingBox10 self = this;
+        int result = self.bottom;
+        return result;
+    }
+
+    public bool GetIsClipped()
+    {
+        BoundingBox10 self = this;
+        bool result = self.isClipped;
+        return result;
+    }
+
+    public bool GetIsFilled()
+    {
+        BoundingBox10 self = this;
+        bool result = self.isFilled;
+        return result;
+    }
+
+    public bool GetIsSelected()
+    {
+        BoundingBox10 self = this;
+        bool result = self.isSelected;
+        return result;
+    }
+
+    public void SetIsSelected(bool value)
+    {
+        isSelected = value;
+    }
+}

@@ -1,0 +1,7 @@
+internal static class BuilderFactory
+{
+	public static ITransformer CreateNullBuilder(BaseLayer canvas)
+	{
+		return null;
+	}
+}

@@ -1,0 +1,7 @@
+internal sealed class Cad3DFaceFactory:ICadEntityProvider
+{
+    public ZenviNor.FileFormats.Cad.CadObjects.CadEntityBase GetCadEntity()
+    {
+        return new ZenviNor.FileFormats.Cad.CadObjects.Cad3DFace();
+    }
+}

@@ -1,0 +1,19 @@
+internal sealed class CadAlternateStringField : ReactorObjectHandler
+{
+    public override void ReadBody()
+    {
+        ClearBuffer();
+        base.ReadBody();
+    }
+
+    internal override string ReadText()
+    {
+        return ReadString();
+    }
+
+    protected override void ReadTail()
+    {
+        SeekToOwnerHandle();
+        base.ReadTail();
+    }
+}

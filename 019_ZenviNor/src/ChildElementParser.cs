@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.Xml;
+internal sealed class ChildElementParser : ElementParser
+{
+	[System.Runtime.CompilerServices.SpecialName]
+	internal override string Name()
+	{
+		return ResourceStrings2.GetString(-923393931);
+	}
+	internal override IEnumerable<XmlElementNode> ParseElements(XmlElement metafile)
+	{
+		List<XmlElementNode> list = new List<XmlElementNode>();
+		// The foreach casts every child to XmlElement, so text or comment children would throw
+		// InvalidCastException. Elements without a registered parser are skipped, and results keep
+		// document order.
+		foreach (XmlElement xmlElement in metafile.ChildNodes)
+		{
+			if (!ElementParser.TryGetParser(xmlElement.LocalName, out var parser))
+			{
+				continue;
+			}
+			IEnumerable<XmlElementNode> enumerable = parser.ParseElements(xmlElement);
+			foreach (XmlElementNode item in enumerable)
+			{
+				list.Add(item);
+			}
+		}
+		return list;
+	}
+}

@@ -1,0 +1,14 @@
+using ZenviNor.FileFormats.Ifc.IFC4;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+using ZenviNor.FileFormats.Ifc;
+
+/// <summary>
+/// Returns a new IfcChimneyType4 instance on every call.
+/// </summary>
+internal sealed class ChimneyTypeFactory : IEntityProvider2
+{
+	public IIfcEntity GetEntity()
+	{
+		return new IfcChimneyType4();
+	}
+}

@@ -1,0 +1,8 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+internal sealed class ClosedShell4Factory : IEntityProvider2 {
+    public IIfcEntity GetEntity() {
+        return new IfcClosedShell4();
+    }
+}

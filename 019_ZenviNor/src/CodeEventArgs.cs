@@ -1,0 +1,23 @@
+using System;
+
+[StringValue]
+internal sealed class CodeEventArgs : EventArgs
+{
+    private short code;
+    
+    public CodeEventArgs(short a)
+    {
+        SetCode(a);
+    }
+    
+    public short GetCode()
+    {
+        short a = code;
+        return a;
+    }
+    
+    private void SetCode(short a)
+    {
+        code = a;
+    }
+}

@@ -1,0 +1,8 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+
+internal sealed class ConditionCriterionSelect2X3Factory : IIfcTypeProvider {
+    public IIfcType GetIfcType() {
+        return new IfcConditionCriterionSelect2X3();
+    }
+}

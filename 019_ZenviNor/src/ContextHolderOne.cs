@@ -1,0 +1,12 @@
+internal sealed class ContextHolderOne : MultiShapeHandlerBase {
+    private readonly RecordHandlerBase2 target;
+    /// <summary>
+    /// The target is bound to this holder at construction and never changes afterwards.
+    /// </summary>
+    public ContextHolderOne() {
+        target = new RasterOperation2(this);
+    }
+    public override RecordHandlerBase2 GetTarget() {
+        return target;
+    }
+}

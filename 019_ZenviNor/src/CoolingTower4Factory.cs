@@ -1,0 +1,16 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+/// <summary>
+/// Creates new <see cref="IfcCoolingTower4"/> entities.
+/// </summary>
+internal sealed class CoolingTower4Factory : IEntityProvider2
+{
+    /// <summary>
+    /// Returns a fresh entity on every call; nothing is cached or shared.
+    /// </summary>
+    public IIfcEntity GetEntity()
+    {
+        return new IfcCoolingTower4();
+    }
+}

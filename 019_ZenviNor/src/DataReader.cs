@@ -1,0 +1,6 @@
+internal sealed class DataReader : IByteWriter
+{
+	public void Write(byte[] buffer, int startIndex)
+	{
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Exposes a count that can be read and set, plus a Clear operation.
+/// </summary>
+internal interface DecompressionOwner
+{
+    int GetCount();
+    void SetCount(int count);
+    void Clear();
+}

@@ -1,0 +1,7 @@
+sealed class DefaultScale6 : TypeResolver
+{
+    internal override double GetScale()
+    {
+        return 2;
+    }
+}

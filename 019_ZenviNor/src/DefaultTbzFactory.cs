@@ -1,0 +1,7 @@
+internal sealed class DefaultTbzFactory : ElementHolder
+{
+    internal override ColladaReaderBase CreateHandler()
+    {
+        return new SceneVisitor();
+    }
+}

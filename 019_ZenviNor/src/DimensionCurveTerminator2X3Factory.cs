@@ -1,0 +1,8 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+internal sealed class DimensionCurveTerminator2X3Factory : IEntityProvider2 {
+    public IIfcEntity GetEntity() {
+        return new IfcDimensionCurveTerminator2X3();
+    }
+}

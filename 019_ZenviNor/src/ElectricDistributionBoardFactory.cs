@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+/// <summary>
+/// Entity provider that returns a new, empty entity on every call.
+/// </summary>
+internal sealed class ElectricDistributionBoardFactory : IEntityProvider2
+{
+	public IIfcEntity GetEntity()
+	{
+		return new IfcElectricDistributionBoard4();
+	}
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback invoked with a state-change notifier.
+/// </summary>
+delegate void ElementHandler2(StateChangeNotifier notifier);

@@ -1,0 +1,1 @@
+using ZenviNor.FileFormats.Dgn.DgnElements;internal delegate DgnElementBase ElementReaderFunc();

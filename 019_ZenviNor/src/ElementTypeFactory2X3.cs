@@ -1,0 +1,10 @@
+/// <summary>
+/// Creates a blank entity for the reader to fill.
+/// </summary>
+internal sealed class ElementTypeFactory2X3 : IEntityProvider2
+{
+  public ZenviNor.FileFormats.Ifc.IIfcEntity GetEntity()
+  {
+    return new ZenviNor.FileFormats.Ifc.IFC2X3.Entities.IfcElementType2X3();
+  }
+}

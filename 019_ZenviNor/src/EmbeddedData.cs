@@ -1,0 +1,9 @@
+internal sealed class EmbeddedData
+{
+    private static readonly byte[] data;
+
+    public static byte[] GetData()
+    {
+        return data;
+    }
+}

@@ -1,0 +1,12 @@
+internal sealed class EvaporativeCoolerType2X3Factory : IEntityProvider2
+{
+    /// <summary>
+    /// Creates a new, empty entity on every call.
+    /// </summary>
+    public ZenviNor.FileFormats.Ifc.IIfcEntity
+        GetEntity()
+    {
+        return
+            new ZenviNor.FileFormats.Ifc.IFC2X3.Entities.IfcEvaporativeCoolerType2X3();
+    }
+}

@@ -1,0 +1,37 @@
+internal sealed class ExtendedBlockPlotter : LightObject
+{
+    public override void ReadBody()
+    {
+        ClearBuffer();
+        base.ReadBody();
+    }
+
+    public override void Process(BitWriter5 writer)
+    {
+        StartNewBuffer();
+        base.Process(writer);
+        CommitBuffer();
+    }
+
+    internal override string ReadText()
+    {
+        return ReadString();
+    }
+
+    internal override void WriteText(string id)
+    {
+        WriteString(id);
+    }
+
+    protected override void ReadTail()
+    {
+        SeekToOwnerHandle();
+        base.ReadTail();
+    }
+
+    protected override void WriteFields(BitWriter5 writer)
+    {
+        ResetHandleBase();
+        base.WriteFields(writer);
+    }
+}

@@ -1,0 +1,11 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+internal sealed class ExternallyDefinedSymbolFactory2X3 : IEntityProvider2
+{
+	public IIfcEntity GetEntity()
+	{
+		// Returns a new, unshared entity on every call.
+		return new IfcExternallyDefinedSymbol2X3();
+	}
+}

@@ -1,0 +1,7 @@
+internal class FlagSerializer:XRecordCloning
+{
+    protected override void ReadTrailingFields()
+    {
+         ReadBit();
+    }
+}

@@ -1,0 +1,54 @@
+internal sealed class FlaggedItemList : AttributeBase2
+{
+    private IntRectangle[] items;
+    internal bool IsFlagSet()
+    {
+        // Tests bit 7 (value 128) of the flags.
+        return (this.Flags() & 128) > 0;
+    }
+
+    internal short GetMaskedValue()
+    {
+        // Keeps the low 15 bits, so the sign bit of a 16-bit value never comes through.
+        return (short)(this.Flags() & 0x7FFF);
+    }
+
+    internal IntRectangle[] GetItems()
+    {
+        return this.items;
+    }
+
+    internal void SetItems(IntRectangle[] a)
+    {
+        this.items = a;
+    }
+
+    protected bool EqualsFlagged(FlaggedItemList a)
+    {
+        return this.AreEqual(a) && TextLayout2.ArraysEqual<IntRectangle>(this.GetItems(), a.GetItems());
+    }
+
+    public override bool Equals(object a)
+    {
+        if ((object)a == null)
+        {
+            return false;
+        }
+        if ((object)this == a)
+        {
+            return true;
+        }
+        // Requires an exact runtime type match, so a derived type never equals this base.
+        if (a.GetType() != base.GetType())
+        {
+            return false;
+        }
+        return this.EqualsFlagged((FlaggedItemList)a);
+    }
+
+    public override int GetHashCode()
+    {
+        // Hashes the array reference, not its contents, even though equality compares elements.
+        return base.GetHashCode() * 397 ^ ((!(this.GetItems() != null)) ? 0 : this.GetItems().GetHashCode());
+    }
+}

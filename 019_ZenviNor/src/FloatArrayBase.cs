@@ -1,0 +1,11 @@
+using System;
+
+internal abstract class FloatArrayBase:ArrayHolderBase {
+    private System.Single[] values;
+    public System.Single[] GetValues() {
+        return values;
+    }
+    public void SetValues(System.Single[] value) {
+        values=value;
+    }
+}

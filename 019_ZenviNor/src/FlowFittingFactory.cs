@@ -1,0 +1,16 @@
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using System.Drawing.Printing;
+using ZenviNor;
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.Enums;
+using ZenviNor.FileFormats.Ifc.SCHEMA_IFC;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+/// <summary>
+/// Entity provider that returns a new flow fitting each time, so callers never share one instance.
+/// </summary>
+internal sealed class FlowFittingFactory : IEntityProvider2
+{
+    public IIfcEntity GetEntity() { return new IfcFlowFitting4(); }
+}

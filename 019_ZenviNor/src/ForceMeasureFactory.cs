@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+internal sealed class ForceMeasureFactory : IIfcTypeProvider
+{
+	/// <summary>
+	/// Each call returns a fresh instance.
+	/// </summary>
+	public IIfcType GetIfcType()
+	{
+		return new IfcForceMeasure4X3();
+	}
+}

@@ -1,0 +1,7 @@
+internal sealed class GeographicElementTypeFactory : IEntityProvider2
+{
+    public ZenviNor.FileFormats.Ifc.IIfcEntity GetEntity()
+    {
+        return new ZenviNor.FileFormats.Ifc.IFC4.Entities.IfcGeographicElementType4();
+    }
+}

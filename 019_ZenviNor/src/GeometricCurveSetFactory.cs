@@ -1,0 +1,12 @@
+/// <summary>
+/// Gives the IFC 2x3 geometric curve set entity.
+/// </summary>
+internal sealed class GeometricCurveSetFactory : IEntityProvider2
+{
+    // Creating a new ifc 2x3 implementation
+
+    public ZenviNor.FileFormats.Ifc.IIfcEntity GetEntity()
+    {
+        return new ZenviNor.FileFormats.Ifc.IFC2X3.Entities.IfcGeometricCurveSet2X3();
+    }
+}

@@ -1,0 +1,22 @@
+internal sealed class Grayscale16ToRgb32Converter : PixelFormatConverter {
+	protected override void ConvertPixels(byte[] data, int srcOffset, int srcStep, int width, int height, byte[] pixels, int dstOffset, int dstStep) {
+		int dw;
+
+		for (int line = 0; line < height; line++) {
+			int lpos = srcOffset + DestStride * line;
+			dw = line * dstStep + dstOffset;
+			int i = lpos;
+			for (int x = 0; x < width; x++) {
+				// Only the first byte of each 2-byte sample is used. Output is RGB plus opaque
+				// alpha.
+				byte g = data[i];
+
+				pixels[dw++] = g;
+				pixels[dw++] = g;
+				pixels[dw++] = g;
+				pixels[dw++] = 0xff;
+				i += 2;
+			}
+		}
+	}
+}

@@ -1,0 +1,7 @@
+internal sealed class HatchEntityFactory : ICadEntityProvider
+{
+    public ZenviNor.FileFormats.Cad.CadObjects.CadEntityBase GetCadEntity()
+    {
+        return new ZenviNor.FileFormats.Cad.CadObjects.Hatch.CadHatch();
+    }
+}

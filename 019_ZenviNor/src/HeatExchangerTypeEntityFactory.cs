@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+/// <summary>
+/// Returns a fresh entity on each call.
+/// </summary>
+internal sealed class HeatExchangerTypeEntityFactory : IEntityProvider2
+{
+    public IIfcEntity GetEntity()
+    {
+        return new IfcHeatExchangerType4();
+    }
+}

@@ -1,0 +1,8 @@
+internal sealed class HighRateModel : ItemKindBase
+{
+    internal override double __n0eedc3885a238fdf3f77b451()
+    {
+        // Fixed constant for this kind.
+        return 147.0;
+    }
+}

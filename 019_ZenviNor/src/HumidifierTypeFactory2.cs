@@ -1,0 +1,12 @@
+/// <summary>
+/// Gives the IFC 4 humidifier type entity.
+/// </summary>
+internal sealed class HumidifierTypeFactory2 : IEntityProvider2
+{
+    // Creating a new ifc 4 implementation
+
+    public ZenviNor.FileFormats.Ifc.IIfcEntity GetEntity()
+    {
+        return new ZenviNor.FileFormats.Ifc.IFC4.Entities.IfcHumidifierType4();
+    }
+}

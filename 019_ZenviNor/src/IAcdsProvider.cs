@@ -1,0 +1,4 @@
+/// <summary>
+/// Gives access to an ACDS object.
+/// </summary>
+internal interface IAcdsProvider{ZenviNor.FileFormats.Cad.CadObjects.CadBaseAcds GetAcds();}

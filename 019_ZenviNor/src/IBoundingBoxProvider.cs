@@ -1,0 +1,1 @@
+using ZenviNor;using ZenviNor.FileFormats.Ifc;internal interface IBoundingBoxProvider:IIfcCoordinate,IProfileDefinition,IIfcEntity,IDrawingEntity{double GetMinX();double GetMaxX();double GetMinY();double GetMaxY();double GetMinZ();double GetMaxZ();}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Raw bytes of a block.
+/// </summary>
+interface IDataBlock
+{
+    byte[] GetBytes();
+}

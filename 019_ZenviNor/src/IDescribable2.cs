@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies a text description.
+/// </summary>
+internal interface IDescribable2
+{
+	string GetDescription();
+}

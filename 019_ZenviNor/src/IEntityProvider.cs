@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies the version chunk of an entity.
+/// </summary>
+internal interface IEntityProvider
+{
+    ChunkEntry2 GetVersion();
+}

@@ -1,0 +1,1 @@
+using ZenviNor.FileFormats.Cad;internal interface IEntityVisitor{void Visit(ColoredItemList items);void Visit(RowSet rows);void Visit(PointLayer layer);}internal interface IEldeTixRenderer{void Render(EldeTix image,CadFileWriter writer);}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Exposes a single boolean flag.
+/// </summary>
+interface IHasFlag
+{
+    bool GetFlag();
+}

@@ -1,0 +1,1 @@
+using ZenviNor;using ZenviNor.FileFormats.Ifc;internal interface IIfcCollectionHolder3:ICurveEntity,ICurve,IGeometricItem,IIfcCollectionOwner,IIfcEntity,IDrawingEntity{IfcCollection<IValueSeries>GetItems();}

@@ -1,0 +1,1 @@
+using ZenviNor;using ZenviNor.FileFormats.Ifc;internal interface IIfcCollectionOwner2:IGeometryEntity2,IGeometricItem2,IGeometricItem,IIfcCollectionOwner,IIfcEntity,IDrawingEntity{IfcCollection<ClosedShellItem>GetItems();}

@@ -1,0 +1,1 @@
+using ZenviNor;using ZenviNor.FileFormats.Ifc;internal interface IIfcContainerItem:IProfileDefinition,IIfcEntity,IDrawingEntity{ICurve GetOwner();}

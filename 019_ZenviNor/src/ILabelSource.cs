@@ -1,0 +1,8 @@
+#nullable disable
+/// <summary>
+/// Read-only label source.
+/// </summary>
+internal interface ILabelSource
+{
+  string GetLabel();
+}

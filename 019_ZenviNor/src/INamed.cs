@@ -1,0 +1,7 @@
+/// <summary>
+/// Supplies a descriptor string.
+/// </summary>
+interface INamed
+{
+    string GetDescriptor();
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Text getter and setter pair.
+/// </summary>
+internal interface INamedText{string GetText();void SetText(string text);}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Receives resource pairs one at a time.
+/// </summary>
+interface IPrimitiveSink
+{
+    void Accept(ResourcePair3 pair);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives access to the state change notifier.
+/// </summary>
+internal interface IRootProvider {
+
+	StateChangeNotifier GetNotifier();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Returns the segments as an array.
+/// </summary>
+internal interface ISegmentProvider {
+
+	ProductEdition[] GetSegments();
+}

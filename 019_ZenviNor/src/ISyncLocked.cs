@@ -1,0 +1,10 @@
+/// <summary>
+/// Exposes the object used for locking.
+/// </summary>
+interface ISyncLocked
+{
+    object SyncRoot
+    {
+        get;
+    }
+}

@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+
+internal sealed class Ifc2X3CurvatureMeasureFactory : IIfcTypeProvider
+{
+    /// <summary>
+    /// Returns a new, empty instance on every call.
+    /// </summary>
+    public IIfcType GetIfcType()
+    {
+        return new IfcCurvatureMeasure2X3();
+    }
+}

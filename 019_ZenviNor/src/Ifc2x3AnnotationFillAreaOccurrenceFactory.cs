@@ -1,0 +1,10 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+/// <summary>
+/// Supplies a new IfcAnnotationFillAreaOccurrence2X3 entity on every call; no instance is cached.
+/// </summary>
+internal sealed class Ifc2x3AnnotationFillAreaOccurrenceFactory : IEntityProvider2 {
+   public IIfcEntity GetEntity() {
+      return new IfcAnnotationFillAreaOccurrence2X3();
+   }
+}

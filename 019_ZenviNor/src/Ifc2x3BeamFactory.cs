@@ -1,0 +1,8 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+internal sealed class Ifc2x3BeamFactory : IEntityProvider2 {
+    public IIfcEntity GetEntity() {
+        return new IfcBeam2X3();
+    }
+}

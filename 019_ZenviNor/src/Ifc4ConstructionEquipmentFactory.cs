@@ -1,0 +1,8 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+internal sealed class Ifc4ConstructionEquipmentFactory : IEntityProvider2 {
+    public IIfcEntity GetEntity() {
+        return new IfcConstructionEquipmentResource4();
+    }
+}

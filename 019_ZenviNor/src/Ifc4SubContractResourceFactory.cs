@@ -1,0 +1,10 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+/// <summary>
+/// Supplies a new IfcSubContractResource4 entity on every call; no instance is cached.
+/// </summary>
+internal sealed class Ifc4SubContractResourceFactory : IEntityProvider2 {
+   public IIfcEntity GetEntity() {
+      return new IfcSubContractResource4();
+   }
+}

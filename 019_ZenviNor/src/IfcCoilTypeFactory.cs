@@ -1,0 +1,16 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+/// <summary>
+/// Creates IfcCoilType4 entities.
+/// </summary>
+internal sealed class IfcCoilTypeFactory : IEntityProvider2
+{
+    /// <summary>
+    /// Returns a new entity on every call.
+    /// </summary>
+    public IIfcEntity GetEntity()
+    {
+        return new IfcCoilType4();
+    }
+}

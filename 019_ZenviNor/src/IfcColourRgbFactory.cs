@@ -1,0 +1,8 @@
+internal sealed class IfcColourRgbFactory : IEntityProvider2
+{
+    /// <summary>
+    /// Returns a new entity on every call.
+    /// </summary>
+    public ZenviNor.FileFormats.Ifc.IIfcEntity GetEntity() =>
+        new ZenviNor.FileFormats.Ifc.IFC2X3.Entities.IfcColourRgb2X3();
+}

@@ -1,0 +1,8 @@
+internal sealed class IfcCoolingTowerFactory : IEntityProvider2
+{
+    /// <summary>
+    /// Returns a new entity on every call.
+    /// </summary>
+    public ZenviNor.FileFormats.Ifc.IIfcEntity GetEntity() =>
+        new ZenviNor.FileFormats.Ifc.IFC4X3.Entities.IfcCoolingTower4X3();
+}

@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+/// <summary>
+/// Returns a new instance on every call.
+/// </summary>
+internal sealed class IfcCurveOnSurface4X3Factory : IIfcTypeProvider
+{
+    public IIfcType GetIfcType()
+    {
+        return new IfcCurveOnSurface4X3();
+    }
+}

@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+internal sealed class IfcDimensionCurveDirectedCallout2X3Factory : IEntityProvider2
+{
+    /// <summary>
+    /// Returns a new entity on each call.
+    /// </summary>
+    public IIfcEntity GetEntity()
+    {
+        return new IfcDimensionCurveDirectedCallout2X3();
+    }
+}

@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+/// <summary>
+/// Creates a new empty type value on each call.
+/// </summary>
+internal sealed class IfcElectricResistanceMeasure4Factory : IIfcTypeProvider
+{
+    public IIfcType GetIfcType()
+    {
+        return new IfcElectricResistanceMeasure4();
+    }
+}

@@ -1,0 +1,10 @@
+using ZenviNor.FileFormats.Ifc;
+
+/// <summary>
+/// Creates a new IfcObjective4X3 entity on each call.
+/// </summary>
+internal sealed class IfcObjective4X3Factory : IEntityProvider2 {
+    public IIfcEntity GetEntity() {
+        return new ZenviNor.FileFormats.Ifc.IFC4X3.Entities.IfcObjective4X3();
+    }
+}

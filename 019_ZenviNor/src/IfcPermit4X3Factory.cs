@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+
+/// <summary>
+/// Returns a new instance on every call.
+/// </summary>
+internal sealed class IfcPermit4X3Factory : IEntityProvider2
+{
+    public IIfcEntity GetEntity()
+    {
+        return new IfcPermit4X3();
+    }
+}

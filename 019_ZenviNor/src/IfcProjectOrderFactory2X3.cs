@@ -1,0 +1,11 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+/// <summary>
+/// Creates an empty project order entity for the IFC2X3 schema; each call returns a new instance.
+/// </summary>
+internal sealed class IfcProjectOrderFactory2X3 : IEntityProvider2 {
+	public IIfcEntity GetEntity() {
+		return new IfcProjectOrder2X3();
+	}
+}

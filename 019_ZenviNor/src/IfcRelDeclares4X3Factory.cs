@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+
+internal sealed class IfcRelDeclares4X3Factory : IEntityProvider2
+{
+    /// <summary>
+    /// Returns a new entity on each call.
+    /// </summary>
+    public IIfcEntity GetEntity()
+    {
+        return new IfcRelDeclares4X3();
+    }
+}

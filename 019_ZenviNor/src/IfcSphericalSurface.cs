@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+
+/// <summary>
+/// Produces a fresh IFC4X3 entity instance on every call.
+/// </summary>
+internal sealed class IfcSphericalSurface : IEntityProvider2
+{
+    public IIfcEntity GetEntity()
+    {
+        return new IfcSphericalSurface4X3();
+    }
+}

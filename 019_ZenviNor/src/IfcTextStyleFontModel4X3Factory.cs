@@ -1,0 +1,17 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+
+/// <summary>
+/// Creates instances of IfcTextStyleFontModel.
+/// </summary>
+internal sealed class IfcTextStyleFontModel4X3Factory : IEntityProvider2
+{
+    /// <summary>
+    /// Initiate new instance of the type which is constructed by this constructor.
+    /// </summary>
+    /// <returns>Returns a new instance of the provided type.</returns>
+    public IIfcEntity GetEntity()
+    {
+        return new IfcTextStyleFontModel4X3();
+    }
+}

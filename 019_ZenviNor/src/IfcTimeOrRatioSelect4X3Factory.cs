@@ -1,0 +1,17 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+/// <summary>
+/// Creates instances of IfcTimeOrRatioSelect.
+/// </summary>
+internal sealed class IfcTimeOrRatioSelect4X3Factory : IIfcTypeProvider
+{
+    /// <summary>
+    /// Initiate new instance of the type which is constructed by this constructor.
+    /// </summary>
+    /// <returns>Returns a new instance of the provided type.</returns>
+    public IIfcType GetIfcType()
+    {
+        return new IfcTimeOrRatioSelect4X3();
+    }
+}

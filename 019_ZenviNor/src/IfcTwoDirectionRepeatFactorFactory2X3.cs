@@ -1,0 +1,12 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+/// <summary>
+/// Creates an empty two-direction repeat factor entity for the IFC2X3 schema; each call returns a
+/// new instance.
+/// </summary>
+internal sealed class IfcTwoDirectionRepeatFactorFactory2X3 : IEntityProvider2 {
+	public IIfcEntity GetEntity() {
+		return new IfcTwoDirectionRepeatFactor2X3();
+	}
+}

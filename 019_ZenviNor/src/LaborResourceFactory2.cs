@@ -1,0 +1,11 @@
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+
+internal sealed class LaborResourceFactory2 : IEntityProvider2
+{
+    public ZenviNor.FileFormats.Ifc.IIfcEntity GetEntity()
+    {
+        // Each call returns a new instance.
+        return new IfcLaborResource2X3();
+    }
+}

@@ -1,0 +1,8 @@
+internal sealed class LeaderExtendedTextApplier : MLeaderAttachmentSerializer
+{
+    protected override void ReadExtension()
+    {
+        // Reads one bit into LeaderExtendedToText.
+        GetLeader().LeaderExtendedToText = ReadBit();
+    }
+}

@@ -1,0 +1,11 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+internal sealed class LinearVelocityMeasureTypeFactory : IIfcTypeProvider
+{
+	public IIfcType GetIfcType()
+	{
+		// Returns a new instance on every call.
+		return new IfcLinearVelocityMeasure4X3();
+	}
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Function taking four arguments.
+/// </summary>
+delegate TResult Mapper<T1, T2, T3, T4, TResult>(T1 arg1, T2 arg2, T3 arg3, T4 arg4);

@@ -1,0 +1,12 @@
+/// <summary>
+/// Gives the IFC 4x3 material relationship entity.
+/// </summary>
+internal sealed class MaterialRelationshipFactory : IEntityProvider2
+{
+    // Creating a new ifc 4x3 implementation
+
+    public ZenviNor.FileFormats.Ifc.IIfcEntity GetEntity()
+    {
+        return new ZenviNor.FileFormats.Ifc.IFC4X3.Entities.IfcMaterialRelationship4X3();
+    }
+}

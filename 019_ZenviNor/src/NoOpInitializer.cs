@@ -1,0 +1,9 @@
+/// <summary>
+/// Applier whose width step does nothing.
+/// </summary>
+internal sealed class NoOpInitializer : TextStyleApplier
+{
+    protected override void WriteTextWidth()
+    {
+    }
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback with no arguments and no result.
+/// </summary>
+delegate void Notifier();

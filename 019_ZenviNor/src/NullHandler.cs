@@ -1,0 +1,6 @@
+internal sealed class NullHandler : DimensionRecordWriter
+{
+    protected override void WriteClipFlag(bool value)
+    {
+    }
+}

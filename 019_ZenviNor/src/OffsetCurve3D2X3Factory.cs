@@ -1,0 +1,11 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+internal sealed class OffsetCurve3D2X3Factory : IEntityProvider2
+{
+    public IIfcEntity GetEntity()
+    {
+        // Returns a new instance on every call.
+        return new IfcOffsetCurve3D2X3();
+    }
+}

@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+internal sealed class PipeFittingTypeEntityFactory : IEntityProvider2
+{
+    /// <summary>
+    /// Returns a new IFC4 pipe fitting type entity on every call, never a shared one.
+    /// </summary>
+    public IIfcEntity GetEntity()
+    {
+        return (IIfcEntity)new IfcPipeFittingType4();
+    }
+}

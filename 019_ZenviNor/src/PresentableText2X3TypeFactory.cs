@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+
+internal sealed class PresentableText2X3TypeFactory : IIfcTypeProvider
+{
+    /// <summary>
+    /// Returns a new instance on every call.
+    /// </summary>
+    public IIfcType GetIfcType()
+    {
+        return new IfcPresentableText2X3();
+    }
+}

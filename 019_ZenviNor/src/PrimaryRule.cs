@@ -1,0 +1,7 @@
+internal sealed class PrimaryRule : ItemKindBase
+{
+    internal override double Score
+    {
+        get { return 173; }
+    }
+}

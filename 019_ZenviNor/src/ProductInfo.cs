@@ -1,0 +1,47 @@
+/// <summary>
+/// Holds the product name and two type flags as plain values with no checks.
+/// </summary>
+internal sealed class ProductInfo
+{
+    private string productName;
+
+    private bool isFreeType;
+
+    private bool isPluginProduct;
+
+    public string ProductName
+    {
+        get
+        {
+            return productName;
+        }
+        set
+        {
+            productName = value;
+        }
+    }
+
+    public bool IsFreeType
+    {
+        get
+        {
+            return isFreeType;
+        }
+        set
+        {
+            isFreeType = value;
+        }
+    }
+
+    public bool IsPluginProduct
+    {
+        get
+        {
+            return isPluginProduct;
+        }
+        set
+        {
+            isPluginProduct = value;
+        }
+    }
+}

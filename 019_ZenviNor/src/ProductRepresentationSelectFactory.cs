@@ -1,0 +1,11 @@
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+
+internal sealed class ProductRepresentationSelectFactory : IIfcTypeProvider
+{
+    public ZenviNor.FileFormats.Ifc.IIfcType GetIfcType()
+    {
+        // Each call returns a new instance.
+        return new IfcProductRepresentationSelect4();
+    }
+}

@@ -1,0 +1,11 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+internal sealed class ProjectionElementFactory : IEntityProvider2
+{
+	public IIfcEntity GetEntity()
+	{
+		// Returns a new empty entity on every call.
+		return new IfcProjectionElement2X3();
+	}
+}

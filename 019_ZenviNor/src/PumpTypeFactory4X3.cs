@@ -1,0 +1,11 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+
+internal sealed class PumpTypeFactory4X3 : IEntityProvider2
+{
+	public IIfcEntity GetEntity()
+	{
+		// Returns a new, unshared entity on every call.
+		return new IfcPumpType4X3();
+	}
+}

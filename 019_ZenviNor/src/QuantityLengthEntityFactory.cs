@@ -1,0 +1,16 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+/// <summary>
+/// Factory of IEntity interface.
+/// </summary>
+internal sealed class QuantityLengthEntityFactory : IEntityProvider2
+{
+    /// <summary>
+    /// Each call returns a new IfcQuantityLength2X3 instance; nothing is cached.
+    /// </summary>
+    public IIfcEntity GetEntity()
+    {
+        return new IfcQuantityLength2X3();
+    }
+}

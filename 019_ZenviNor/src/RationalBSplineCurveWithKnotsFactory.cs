@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+/// <summary>
+/// Creates an empty entity for the parser to fill.
+/// </summary>
+internal sealed class RationalBSplineCurveWithKnotsFactory : IEntityProvider2
+{
+    public IIfcEntity GetEntity()
+    {
+        return new IfcRationalBSplineCurveWithKnots4();
+    }
+}

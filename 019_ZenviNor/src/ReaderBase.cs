@@ -1,0 +1,7 @@
+/// <summary>
+/// Base for readers that handle one node at a time.
+/// </summary>
+abstract class ReaderBase : ProcessingContextBase
+{
+    internal abstract void ProcessNode(ToleranceValue node);
+}

@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+internal sealed class Real4X3TypeFactory : IIfcTypeProvider
+{
+    /// <summary>
+    /// Returns a new instance on every call.
+    /// </summary>
+    public IIfcType GetIfcType()
+    {
+        return new IfcReal4X3();
+    }
+}

@@ -1,0 +1,7 @@
+internal sealed class RecordSizeProvider : FivePointPadding
+{
+    protected override int GetMinHeight()
+    {
+        return 3;
+    }
+}

@@ -1,0 +1,11 @@
+/// <summary>The factory of the IfcRelDefinesByProperties4X3 entity</summary>
+internal sealed class RelDefinesByProperties4X3Factory : IEntityProvider2
+{
+    /// <summary>Support function to create an instance of the associated entity</summary>
+    /// <returns>The new instance of the IfcRelDefinesByProperties4X3 entity</returns>
+    public ZenviNor.FileFormats.Ifc.IIfcEntity GetEntity()
+    {
+        // Returns a new, empty entity each time; nothing is shared or cached between calls.
+        return new ZenviNor.FileFormats.Ifc.IFC4X3.Entities.IfcRelDefinesByProperties4X3();
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members; only its type is used.
+/// </summary>
+internal sealed class ResolverStub
+{
+}

@@ -1,0 +1,7 @@
+internal sealed class ResultSymbolFactory : ColladaNodeBase
+{
+	internal override ColladaReaderBase CreateHandler()
+	{
+		return new ColladaLineBuilder();
+	}
+}

@@ -1,0 +1,11 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+
+internal sealed class RevolvedAreaSolidFactory : IEntityProvider2
+{
+	public IIfcEntity GetEntity()
+	{
+		// Returns a new empty entity on every call.
+		return new IfcRevolvedAreaSolid4X3();
+	}
+}

@@ -1,0 +1,6 @@
+internal sealed class RotateActionFactory : IBaseObjectProvider {
+    public ZenviNor.FileFormats.Cad.CadObjects.CadBaseObject GetBaseObject()
+    {
+        return new ZenviNor.FileFormats.Cad.CadObjects.Blocks.CadBlockRotateAction();
+    }
+}

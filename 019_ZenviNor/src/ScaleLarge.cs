@@ -1,0 +1,12 @@
+internal sealed class ScaleLarge : RegisteredEntity
+{
+	internal override double __n0eedc3885a238fdf3f77b451()
+	{
+		return 77d;
+	}
+
+	internal override string GetLabel()
+	{
+		return ResourceStrings2.GetString(-923452720);
+	}
+}

@@ -1,0 +1,11 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+internal sealed class SectionProperties4Factory : IEntityProvider2
+{
+    public IIfcEntity GetEntity()
+    {
+        // Returns a new instance on every call.
+        return new IfcSectionProperties4();
+    }
+}

@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+
+internal sealed class SpecificHeatCapacityMeasureTypeFactory : IIfcTypeProvider
+{
+    /// <summary>
+    /// Returns a new instance on every call.
+    /// </summary>
+    public IIfcType GetIfcType()
+    {
+        return new IfcSpecificHeatCapacityMeasure2X3();
+    }
+}

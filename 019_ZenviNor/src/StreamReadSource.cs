@@ -1,0 +1,21 @@
+/// <summary>
+/// Data reader that reads the whole stream at once.
+/// </summary>
+internal sealed class StreamReadSource : qis
+{
+    /// <summary>
+    /// Read the entire array.
+    /// </summary>
+    /// <returns>The read array.</returns>
+    protected override euh ReadStreamResult()
+    {
+                // A single Read call may return fewer bytes than the buffer holds, and the count
+                // actually read is what gets reported.
+                int bytesRead = dccd().Read(dccb(), 0, dccb().Length);
+                var result = new euh();
+                // The result is always marked done, so no further read follows.
+                result.benn = true;
+                result.beno = bytesRead;
+                return result;
+    }
+}

@@ -1,0 +1,11 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+
+internal sealed class StructuralResultGroupEntityFactory2 : IEntityProvider2
+{
+	public IIfcEntity GetEntity()
+	{
+		// Returns a new instance on every call.
+		return new IfcStructuralResultGroup4X3();
+	}
+}

@@ -1,0 +1,7 @@
+internal sealed class SystemFurnitureElementFactory2 : IEntityProvider2
+{
+    public ZenviNor.FileFormats.Ifc.IIfcEntity GetEntity()
+    {
+        return new ZenviNor.FileFormats.Ifc.IFC4.Entities.IfcSystemFurnitureElement4();
+    }
+}

@@ -1,0 +1,27 @@
+internal sealed class TableEntry2 : ShadowModeWriter
+{
+    /// <summary>
+    /// The data list is set up before the base close runs, and the context state is synced only
+    /// after it.
+    /// </summary>
+    public override void Close()
+    {
+        InitializeDataList();
+        base.Close();
+        SyncContextState();
+    }
+
+    public override void WriteString(string value)
+    {
+        AddStringValue(value);
+    }
+
+    /// <summary>
+    /// OnUpdate runs before the base initialization.
+    /// </summary>
+    protected override void OnInitialize()
+    {
+        OnUpdate();
+        base.OnInitialize();
+    }
+}

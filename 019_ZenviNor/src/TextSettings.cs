@@ -1,0 +1,5 @@
+internal sealed class TextSettings : ItemKindBase {
+    internal override double GetValue() {
+        return 11d;
+    }
+};

@@ -1,0 +1,10 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+internal sealed class TimeSeriesReferenceRelationship2X3Factory : IEntityProvider2
+{
+    /// <summary>
+    /// Returns a new instance per call.
+    /// </summary>
+    public IIfcEntity GetEntity() => new IfcTimeSeriesReferenceRelationship2X3();
+}

@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+internal sealed class TrapeziumProfileDefFactory : IEntityProvider2
+{
+	/// <summary>
+	/// Each call returns a fresh instance.
+	/// </summary>
+	public IIfcEntity GetEntity()
+	{
+		return new IfcTrapeziumProfileDef2X3();
+	}
+}

@@ -1,0 +1,13 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+
+/// <summary>
+/// Creates a fresh IFC4X3 entity instance each time it is called.
+/// </summary>
+internal sealed class TriangulatedFaceSetFactory : IEntityProvider2
+{
+    public IIfcEntity GetEntity()
+    {
+        return new IfcTriangulatedFaceSet4X3();
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds nothing to its base strategy.
+/// </summary>
+internal sealed class UnsupportedEntityHandler : StrategyBase
+{
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Converts one input value to a result.
+/// </summary>
+delegate TResult ValueConverter<TResult, TInput>(TInput input);

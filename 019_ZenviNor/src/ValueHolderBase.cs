@@ -1,0 +1,7 @@
+internal abstract class ValueHolderBase
+{
+    public T GetValue<T>()
+    {
+        return ((ValueWrapper2<T>)this).Value;
+    }
+}

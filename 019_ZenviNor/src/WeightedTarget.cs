@@ -1,0 +1,9 @@
+/// <summary>
+/// Points at one target by index, for example a skin joint.
+/// </summary>
+struct WeightedTarget
+{
+    public NodeBase5 Target;
+
+    public uint Index;
+}

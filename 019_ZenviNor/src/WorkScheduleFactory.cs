@@ -1,0 +1,10 @@
+#nullable disable
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+#nullable enable
+
+internal sealed class WorkScheduleFactory : IEntityProvider2
+{
+    public IIfcEntity GetEntity() => new IfcWorkSchedule4();
+}

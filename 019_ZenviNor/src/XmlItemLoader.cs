@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+
+internal static class XmlItemLoader
+{
+	internal static XmlElementNode[] LoadItems(Stream stream)
+	{
+		List<XmlElementNode> list = new List<XmlElementNode>();
+		XmlDocument xmlDocument = new XmlDocument();
+		// Clearing the resolver stops the loader from fetching external entities or DTDs while
+		// reading.
+		xmlDocument.XmlResolver = null;
+		xmlDocument.Load(stream);
+		// Only children of the document's first node are read; an empty document yields an empty
+		// array.
+		XmlNode firstChild = xmlDocument.FirstChild;
+		if (firstChild == null)
+		{
+			return list.ToArray();
+		}
+		// The cast assumes every child is an element; a text or comment child here would throw.
+		foreach (XmlElement childNode in firstChild.ChildNodes)
+		{
+			ElementParser parser;
+			// Elements with no registered parser are skipped silently.
+			if (!ElementParser.TryGetParser(childNode.LocalName, out parser))
+			{
+				continue;
+			}
+			XmlElementNode[] array = parser.Parse(childNode);
+			foreach (XmlElementNode item in array)
+			{
+				list.Add(item);
+			}
+		}
+		return list.ToArray();
+	}
+}

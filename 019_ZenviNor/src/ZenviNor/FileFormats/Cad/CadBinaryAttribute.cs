@@ -1,0 +1,17 @@
+namespace ZenviNor.FileFormats.Cad
+{
+    using ZenviNor.FileFormats.Cad.CadObjects;
+
+    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
+    public class CadBinaryAttribute : CadSingleValueProperty
+    {
+        internal static readonly byte[] EmptyBinaryData = new byte[0];
+
+        internal override void Initialize(ICadObjectContainer container, CadCodeValue codeValue)
+        {
+            // Stores whatever GetBinaryData returns straight into the property; the property type
+            // must accept a byte array.
+            PropertyInfo.SetValue(container, codeValue.GetBinaryData(), null);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+  using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+  namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
+  {
+   [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0"), System.Runtime.InteropServices.ComVisible(false)]
+   public class IfcCableCarrierFittingType2X3 : IfcFlowFittingType2X3
+   {
+    private IfcCableCarrierFittingTypeEnum2X3? predefinedType;
+    [EntityAttribute]
+    public IfcCableCarrierFittingTypeEnum2X3? PredefinedType
+    {
+     get {return predefinedType;}
+     set {predefinedType = value;}
+    }
+   }
+  }

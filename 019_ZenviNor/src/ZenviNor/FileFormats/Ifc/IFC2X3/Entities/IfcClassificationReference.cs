@@ -1,0 +1,23 @@
+using ZenviNor.FileFormats.Ifc.Ifc;
+using ZenviNor.FileFormats.Ifc.Ifc.Attributes;
+using ZenviNor.FileFormats.Ifc.Ifc.Enums;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+using System.Diagnostics.CodeAnalysis;
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
+{
+    #region Entities
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+	public class IfcClassificationReference : IfcExternalReference
+	{
+		#region Fields
+		private IfcClassification referencedSource;
+		#endregion
+		
+		#region Explicit Attributes
+		
+		[EntityAttribute]
+		public IfcClassification ReferencedSource { get => this.referencedSource; set => this.referencedSource = value; }
+		#endregion    // Attributes
+	}
+    #endregion    // Entities
+}

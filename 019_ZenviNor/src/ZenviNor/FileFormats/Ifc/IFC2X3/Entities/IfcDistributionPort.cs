@@ -1,0 +1,31 @@
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
+{
+    using ZenviNor.FileFormats.Ifc;
+    using ZenviNor.FileFormats.Ifc.IfcMeasureResource;
+    using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+    using ZenviNor.FileFormats.Ifc.IFC2X3.PropertyAndMaterialResource;
+    using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+    using MessagePack;
+    using System;
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcDistributionPort : IfcPort
+    {
+
+        private System.Nullable<IfcFlowDirectionEnum> flowDirection = default;
+
+        [zkb]
+        public System.Nullable<IfcFlowDirectionEnum> FlowDirection
+        {
+            get
+            {
+                return this.flowDirection;
+            }
+
+            set
+            {
+                flowDirection = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.CodeDom.Compiler;
+using ZenviNor.FileFormats.Ifc.Serialize;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Interfaces;
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	public class IfcElectricTimeControlType : IfcFlowControllerType
+	{
+		private IfcElectricTimeControlTypeEnum? predefinedType;
+		[KeyAttribute]
+		public IfcElectricTimeControlTypeEnum? PredefinedType
+		{
+			get
+			{
+				return predefinedType;
+			}
+			set
+			{
+				predefinedType = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,32 @@
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
+{
+	using IfcElectricTimeControlTypeEnum2X3 = ZenviNor.FileFormats.Ifc.IFC2X3.Types.IfcElectricTimeControlTypeEnum2X3;
+	using IfcLabel2X3 = ZenviNor.FileFormats.Ifc.IFC2X3.Types.IfcLabel2X3;
+
+	using System.Xml.Serialization;
+
+
+	//ENTITY
+	[System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	[System.Runtime.InteropServices.ComVisible(false)]
+	public class IfcElectricTimeControlType2X3 : IfcFlowControllerType2X3
+	{
+		private IfcElectricTimeControlTypeEnum2X3? predefinedType;
+
+		/// <summary>
+		/// Gets or sets the PredefinedType.
+		/// </summary>
+		[EntityAttribute]
+		public IfcElectricTimeControlTypeEnum2X3? PredefinedType
+		{
+			get
+			{
+				return this.predefinedType;
+			}
+			set
+			{
+				this.predefinedType = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using System.CodeDom.Compiler;
+
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+using ZenviNor.FileFormats.Ifc.EntityAttributes;
+using ZenviNor.FileFormats.Ifc.Exceptions;
+using ZenviNor.FileFormats.Ifc.SPFReader;
+
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
+{
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	
+	public class IfcIrregularTimeSeries : IfcTimeSeries
+	{
+		
+		private IfcCollection<IfcIrregularTimeSeriesValue> _values;
+		
+		[EntityAttributeAttribute]
+		[InverseAttributeAttribute(typeof(IfcIrregularTimeSeriesValue))]
+		public IfcCollection<IfcIrregularTimeSeriesValue> Values
+		{
+			get
+			{
+				return _values;
+			}
+			set
+			{
+				_values = value;
+			}
+		}
+	}
+} 

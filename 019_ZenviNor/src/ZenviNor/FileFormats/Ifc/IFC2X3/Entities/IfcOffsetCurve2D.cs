@@ -1,0 +1,39 @@
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
+{
+    using System.CodeDom.Compiler;
+    using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+
+
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcOffsetCurve2D : IfcCurve
+    {
+        #region Fields
+        private IfcCurve basisCurve;
+        private IfcLengthMeasure distance;
+        private bool? selfIntersect;
+        #endregion
+
+        #region Properties
+        [StepField]
+        public IfcCurve BasisCurve
+        {
+            get { return this.basisCurve;  }
+            set { this.basisCurve = value;  }
+        }
+
+        [StepField]
+        public IfcLengthMeasure Distance
+        {
+            get { return this.distance;  }
+            set { this.distance = value;  }
+        }
+
+        [StepField]
+        public bool? SelfIntersect
+        {
+            get { return this.selfIntersect;  }
+            set { this.selfIntersect = value;  }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,23 @@
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+public class IfcPipeFittingType : IfcFlowFittingType
+{
+	private IfcPipeFittingTypeEnum? predefinedType;
+
+	[zkb]
+	public IfcPipeFittingTypeEnum? PredefinedType
+	{
+		get
+		{
+			return predefinedType;
+		}
+		set
+		{
+			predefinedType = value;
+		}
+	}
+}

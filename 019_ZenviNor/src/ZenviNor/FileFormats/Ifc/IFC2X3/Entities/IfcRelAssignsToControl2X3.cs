@@ -1,0 +1,31 @@
+using ZenviNor.FileFormats.Ifc.IFC2X3;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
+{
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
+    public class IfcRelAssignsToControl2X3 : IfcRelAssigns2X3
+    {
+        private ZenviNor.FileFormats.Ifc.IFC2X3.Entities.IfcControl2X3 relatingControl;
+        /// <summary>
+        /// Returns RelatingControl
+        /// </summary>
+        /// <value>
+        /// This attribute accepts values of type <see cref="ZenviNor.FileFormats.Ifc.IFC2X3.Entities.IfcControl2X3"/>
+        /// </value>
+        [EntityAttribute]
+        public ZenviNor.FileFormats.Ifc.IFC2X3.Entities.IfcControl2X3 RelatingControl
+        {
+            get
+            {
+                return relatingControl; 
+            }
+            set
+            {
+                relatingControl = value; 
+            }
+        }
+    }
+    /* IfcRelAssignsToControl */
+}

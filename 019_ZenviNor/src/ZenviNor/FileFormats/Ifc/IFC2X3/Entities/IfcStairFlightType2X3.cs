@@ -1,0 +1,25 @@
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
+{
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public class IfcStairFlightType2X3 : IfcBuildingElementType2X3
+    {
+        private IfcStairFlightTypeEnum2X3? predefinedType;
+
+        [EntityAttribute]
+        public IfcStairFlightTypeEnum2X3? PredefinedType
+        { 
+            get
+            {
+                return predefinedType;
+            }
+            
+            set
+            {
+                predefinedType = value;
+            }
+        }
+    }
+}

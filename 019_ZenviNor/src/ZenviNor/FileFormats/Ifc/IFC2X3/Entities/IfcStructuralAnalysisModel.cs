@@ -1,0 +1,71 @@
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	public class IfcStructuralAnalysisModel : IfcSystem
+	{
+		private System.Nullable<IfcAnalysisModelTypeEnum> predefinedType;
+
+		private IfcAxis2Placement3D orientationOf2DPlane;
+
+		private IfcCollection<IfcStructuralLoadGroup> loadedBy;
+
+		private IfcCollection<IfcStructuralResultGroup> hasResults;
+
+		[zkb]
+		public System.Nullable<IfcAnalysisModelTypeEnum> PredefinedType
+		{
+			get
+			{
+				return predefinedType;
+			}
+			set
+			{
+				predefinedType = value;
+			}
+		}
+
+		[zkb]
+		public IfcAxis2Placement3D OrientationOf2DPlane
+		{
+			get
+			{
+				return orientationOf2DPlane;
+			}
+			set
+			{
+				orientationOf2DPlane = value;
+			}
+		}
+
+		[zkb]
+		[yzj(fsyq = typeof(IfcStructuralLoadGroup))]
+		public IfcCollection<IfcStructuralLoadGroup> LoadedBy
+		{
+			get
+			{
+				return loadedBy;
+			}
+			set
+			{
+				loadedBy = value;
+			}
+		}
+
+		[zkb]
+		[yzj(fsyq = typeof(IfcStructuralResultGroup))]
+		public IfcCollection<IfcStructuralResultGroup> HasResults
+		{
+			get
+			{
+				return hasResults;
+			}
+			set
+			{
+				hasResults = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	public class IfcStructuralCurveMember : IfcStructuralMember
+	{
+		private System.Nullable<IfcStructuralCurveTypeEnum> predefinedType;
+
+		[zkb]
+		public System.Nullable<IfcStructuralCurveTypeEnum> PredefinedType
+		{
+			get
+			{
+				return predefinedType;
+			}
+			set
+			{
+				predefinedType = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
+{
+	using ZenviNor.FileFormats.IFC.IFC2X3;
+	using ZenviNor;
+	using ZenviNor.FileFormats.Ifc;
+	using ZenviNor.FileFormats.Ifc.IFC2X3;
+	using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+	using ZenviNor.FileFormats.Ifc.IFC2X3.Collections;
+	using ZenviNor.FileFormats.Ifc.IFC2X3.Enums;
+	using ZenviNor.FileFormats.Ifc.IFC2X3.Interfaces;
+
+	[GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+	public class IfcSwitchingDeviceType : IfcFlowControllerType
+	{
+		private IfcSwitchingDeviceTypeEnum? predefinedType;
+		[CustomAttribute]
+		public IfcSwitchingDeviceTypeEnum? PredefinedType
+		{
+			get
+			{
+				return predefinedType;
+			}
+			set
+			{
+				predefinedType = value;
+			}
+		}
+	} // IfcSwitchingDeviceType
+}

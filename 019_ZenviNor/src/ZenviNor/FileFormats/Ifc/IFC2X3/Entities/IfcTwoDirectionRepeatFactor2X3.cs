@@ -1,0 +1,42 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.Architecture.Enum;
+using ZenviNor.FileFormats.Ifc.ErrorStorage;
+using ZenviNor.FileFormats.Ifc.GeometricConstraintResource;
+using ZenviNor.FileFormats.Ifc.GeometricModelResource;
+using ZenviNor.FileFormats.Ifc.GeometryResource;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+using ZenviNor.FileFormats.Ifc.Querying;
+using ZenviNor.FileFormats.Ifc.Utils;
+using ZenviNor.FileFormats.Ifc.GeometricModelResource.Enum;
+using ZenviNor.FileFormats.Ifc.GeometryResource.Enum;
+using ZenviNor.FileFormats.Ifc.StructuralElementsDomain;
+using ZenviNor.FileFormats.Ifc.StructuralRelatedResource;
+using ZenviNor.FileFormats.Ifc.ProfilePropertyResource;
+using ZenviNor.FileFormats.Ifc.QuantityResource;
+using ZenviNor.FileFormats.Ifc.GeometricConstraintResource.Enum;
+using ZenviNor.FileFormats.Ifc.KernelExtension;
+using ZenviNor.FileFormats.Ifc.MaterialResource;
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
+{
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	[ComVisible(false)]
+	public class IfcTwoDirectionRepeatFactor2X3: IfcOneDirectionRepeatFactor2X3
+	{
+		private IfcVector2X3 secondRepeatFactor;
+
+		[EntityAttribute()]
+		public IfcVector2X3 SecondRepeatFactor
+		{
+			get
+			{
+				return secondRepeatFactor;
+			}
+			set
+			{
+            	secondRepeatFactor = value;
+			}
+		}
+	}
+}

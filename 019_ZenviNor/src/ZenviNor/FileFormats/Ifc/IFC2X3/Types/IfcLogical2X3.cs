@@ -1,0 +1,16 @@
+using System;
+using System.Xml.Serialization;
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Types
+{
+    [ComVisible(false)]
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcLogical2X3 :IIfcType
+        {
+            private Nullable<bool> _value;
+
+            public Nullable<bool> Value { get => _value; set => _value = value; }
+        }
+}

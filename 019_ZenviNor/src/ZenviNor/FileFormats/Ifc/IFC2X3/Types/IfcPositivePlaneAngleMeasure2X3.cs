@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Types
+{
+    [ComVisible(false)]
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcPositivePlaneAngleMeasure2X3 :IIfcType
+        {
+            private IfcPlaneAngleMeasure2X3 _value;
+            public IfcPlaneAngleMeasure2X3 Value { get => _value; set => _value = value; }
+        }
+}

@@ -1,0 +1,14 @@
+using System.CodeDom.Compiler;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Types;
+namespace ZenviNor.FileFormats.Ifc.IFC2X3.Types
+{
+    //
+    //  IFCVOLUMEMEASURE
+    //
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcVolumeMeasure : IIfcType
+    {
+        public double Value { get; set; }
+    }
+}

@@ -1,0 +1,34 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+	/// <summary>
+	/// The type object for building element proxies. It shares its enum with
+	/// IfcBuildingElementProxy4.
+	/// </summary>
+	[global::System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	[global::System.Runtime.InteropServices.ComVisible(false)]
+	public class IfcBuildingElementProxyType4 : IfcBuildingElementType4
+	{
+		private IfcBuildingElementProxyTypeEnum4? predefinedType;
+
+		/// <summary>
+		/// Null leaves the kind unset. The setter stores the value without checking it.
+		/// </summary>
+		[EntityAttribute]
+		public IfcBuildingElementProxyTypeEnum4? PredefinedType
+		{
+			get
+			{
+				return predefinedType;
+			}
+			set
+			{
+				predefinedType = value;
+			}
+		}
+	}
+}

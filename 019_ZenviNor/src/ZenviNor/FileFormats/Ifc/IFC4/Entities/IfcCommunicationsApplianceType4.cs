@@ -1,0 +1,31 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+    using System.CodeDom.Compiler;
+
+    /// <summary>
+    /// Entity representation of IFC documentation 'IfcCommunicationsApplianceType'.
+    /// </summary>
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public class IfcCommunicationsApplianceType4
+        : IfcFlowTerminalType4
+    {
+        private Types.IfcCommunicationsApplianceTypeEnum4? predefinedType;
+
+        /// <summary>
+        /// Gets or sets the 'PredefinedType' field.
+        /// </summary>
+        [EntityAttributeAttribute()]
+        public Types.IfcCommunicationsApplianceTypeEnum4? PredefinedType 
+        { 
+            get
+            {
+                return this.predefinedType;
+            }
+            set
+            {
+                this.predefinedType = value;
+            }
+        }
+    }
+}

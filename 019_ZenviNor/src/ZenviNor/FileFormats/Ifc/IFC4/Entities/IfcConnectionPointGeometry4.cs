@@ -1,0 +1,16 @@
+using System.Xml.Serialization;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
+    public class IfcConnectionPointGeometry4 : IfcConnectionGeometry4
+    {
+        [EntityAttribute]
+        public ZenviNor.FileFormats.Ifc.IFC4.Types.IfcPointOrVertexPoint4 PointOnRelatingElement{get; set;} 
+
+        [EntityAttribute]
+        public ZenviNor.FileFormats.Ifc.IFC4.Types.IfcPointOrVertexPoint4 PointOnRelatedElement{get; set;} 
+    }
+}

@@ -1,0 +1,39 @@
+using System.CodeDom.Compiler;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+	[GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+	public abstract class IfcConstructionResourceType: IfcTypeResource
+	{
+		/// <summary>
+		/// Indicates the amount of costs assigned for using the resource type.
+		/// </summary>
+		private IfcCollection<IfcAppliedValue> _baseCosts;
+		/// <summary>
+		/// Indicates quantity related assignment of the construction resource type.
+		/// </summary>
+		private IfcPhysicalQuantity _baseQuantity;
+		/// <summary>
+		/// Indicates the amount of costs assigned for using the resource type.
+		/// </summary>
+		[IfcProperty]
+		[IfcCollectionItem(ItemType = typeof(IfcAppliedValue))]
+		public IfcCollection<IfcAppliedValue> BaseCosts 
+		{ 
+			get { return _baseCosts; }
+			set { _baseCosts = (value);}
+		}
+		/// <summary>
+		/// Indicates quantity related assignment of the construction resource type.
+		/// </summary>
+		[IfcProperty]
+		public IfcPhysicalQuantity BaseQuantity 
+		{ 
+			get { return _baseQuantity; }
+			set { _baseQuantity = (value);}
+		}
+
+
+	} // class IfcConstructionResourceType
+} // namespace

@@ -1,0 +1,38 @@
+using System.Linq;
+using ZenviNor.FileFormats.Ifc.IFC4.Collections;
+using System.CodeDom.Compiler;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+using ZenviNor.FileFormats.Ifc.IFC4.Enums;
+using ZenviNor.FileFormats.Ifc.IFC4.Select;
+using ZenviNor.FileFormats.Ifc.IFC4.DataTypes;
+using ZenviNor.FileFormats.Ifc.IFC4.Interfaces;
+using ZenviNor.Extensions;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+  /// <summary>
+  /// Definition from IFCDamperType
+  /// </summary>
+  [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+  public class IfcDamperType : IfcFlowControllerType
+  {
+
+    private IfcDamperTypeEnum? predefinedType;
+
+    /// <summary>
+    /// Definition from IFCDamperType.PredefinedType
+    /// </summary>
+    [Ifc]
+    public IfcDamperTypeEnum? PredefinedType
+    {
+      get
+      {
+        return predefinedType;
+      }
+      set
+      {
+        predefinedType = value;
+      }
+    }
+  } // class
+} // namespace

@@ -1,0 +1,16 @@
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public class IfcElectricTimeControl4 : IfcFlowController4 
+    {
+        private IfcElectricTimeControlTypeEnum4? _predefinedType;
+
+        [EntityAttribute]
+        public IfcElectricTimeControlTypeEnum4? PredefinedType { get => _predefinedType; set => _predefinedType = value; }
+    }
+}

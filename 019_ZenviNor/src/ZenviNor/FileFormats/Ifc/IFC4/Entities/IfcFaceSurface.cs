@@ -1,0 +1,24 @@
+using System.CodeDom.Compiler;
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Interfaces;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+public class IfcFaceSurface : IfcFace
+{
+	[IfcAttribute]
+	public IfcSurface FaceSurface
+	{
+		get;
+		set;
+	}
+
+	[IfcAttribute]
+	public IfcBoolean SameSense
+	{
+		get;
+		set;
+	}
+}

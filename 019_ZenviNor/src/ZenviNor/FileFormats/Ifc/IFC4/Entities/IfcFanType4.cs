@@ -1,0 +1,25 @@
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	[ComVisible(false)]
+	public class IfcFanType4 : IfcFlowMovingDeviceType4
+	{
+		private IfcFanTypeEnum4? predefinedType;
+
+		[EntityAttribute]
+		public IfcFanTypeEnum4? PredefinedType
+		{
+			get
+			{
+				return predefinedType;
+			}
+			set
+			{
+				predefinedType = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using System.CodeDom.Compiler;
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Interfaces;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities;
+
+[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+public class IfcFillAreaStyle : IfcPresentationStyle
+{
+	[IfcAttribute]
+	[IfcAttributeInstanceSelectType(SelectType = typeof(IfcFillStyleSelect))]
+	public IfcCollection<IfcFillStyleSelect> FillStyles
+	{
+		get;
+		set;
+	}
+
+	[IfcAttribute]
+	public IfcBoolean ModelorDraughting
+	{
+		get;
+		set;
+	}
+}

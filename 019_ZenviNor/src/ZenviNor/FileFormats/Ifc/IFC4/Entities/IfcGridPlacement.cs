@@ -1,0 +1,43 @@
+using ZenviNor.FileFormats.Ifc.IfcToolBox.BasicTypes;
+using ZenviNor.FileFormats.Ifc.MemoryManagment;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+using ZenviNor.FileFormats.Ifc.IfcToolBox;
+using ZenviNor.FileFormats.Ifc.StepParser;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+    // This code was generated using the IfcDataModelGenerator 
+    // Any changes made to this file will be lost if the code is regenerated. 
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcGridPlacement : IfcObjectPlacement
+    {
+        private IfcVirtualGridIntersection _placementLocation;
+        private IfcGridPlacementDirectionSelect _placementRefDirection;
+
+        [IfcAttribute]
+        public IfcVirtualGridIntersection PlacementLocation
+        {
+            get
+            {
+                return _placementLocation;
+            }
+            set
+            {
+                _placementLocation = value;
+            }
+        }
+
+        [IfcAttribute]
+        public IfcGridPlacementDirectionSelect PlacementRefDirection
+        {
+            get
+            {
+                return _placementRefDirection;
+            }
+            set
+            {
+                _placementRefDirection = value;
+            }
+        }
+    }
+}

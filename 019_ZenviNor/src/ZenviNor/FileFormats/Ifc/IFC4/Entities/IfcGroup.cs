@@ -1,0 +1,21 @@
+using System;
+using ZenviNor.FileFormats.Ifc.IfcToolBox.BasicTypes;
+using ZenviNor.FileFormats.Ifc.MemoryManagment;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+using ZenviNor.FileFormats.Ifc.IfcToolBox;
+using ZenviNor.FileFormats.Ifc.StepParser;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+    // This code was generated using the IfcDataModelGenerator 
+    // Any changes made to this file will be lost if the code is regenerated. 
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcGroup : IfcObject
+    {
+        private bool IsAssignableToGroup(IfcRelAssignsToGroup ratg)
+        {
+            if ((object)ratg.RelatingGroup == null) return false;
+            return ratg.RelatingGroup.Equals((object)this);
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+using ZenviNor.FileFormats.Ifc.StepParser;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+	public class IfcMotorConnection : Entities.IfcEnergyConversionDevice
+	{
+		public IfcMotorConnection()
+			: base()
+		{
+		}
+		System.Nullable<IfcMotorConnectionTypeEnum> predefinedType;
+		/// <summary>
+		/// Identifies the type of the motor connection.
+		/// </summary>
+		[FromParserAttribute]
+		public IfcMotorConnectionTypeEnum? PredefinedType
+		{
+			get
+			{
+				return predefinedType; 
+			}
+			set
+			{
+				predefinedType = value; 
+			}
+		}
+
+	}
+}

@@ -1,0 +1,32 @@
+using System.CodeDom.Compiler;
+using System.Xml.Serialization;
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public class IfcPipeFittingType4 : IfcFlowFittingType4
+    {
+        #region Fields
+        
+        private IfcPipeFittingTypeEnum4? predefinedType;
+        #endregion
+        
+        #region Properties
+        [EntityAttribute]
+        public IfcPipeFittingTypeEnum4? PredefinedType
+        {
+            get
+            {
+                return predefinedType;
+            }
+            set
+            {
+                predefinedType = value;
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,23 @@
+using System.CodeDom.Compiler;
+
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+using ZenviNor.FileFormats.Ifc.SchemaHelpers;
+
+using tom = System.Xml.Serialization;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcProcedureType : IfcTypeProcess
+    {
+    
+        private System.Nullable<IfcProcedureTypeEnum> predefinedType;
+    
+        [EntityMember]
+        public System.Nullable<IfcProcedureTypeEnum> PredefinedType
+        {
+            get => predefinedType;
+            set => predefinedType = value;
+        }
+    }
+}

@@ -1,0 +1,55 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+    using ZenviNor.FileFormats.Ifc.IFC4.Interfaces;
+    using ZenviNor.FileFormats.Ifc.IFC4.Model;
+    using ZenviNor.FileFormats.Ifc.IFC4.Types;
+    using System.CodeDom.Compiler;
+    
+    
+    /// <remarks>
+    /// HISTORY: New entity in IFC Release 1.0.
+    /// </remarks>
+    /// <definition>Definition from ISO 13584-42: This quantity is designed for recording evaluated count values.
+    /// </definition>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcQuantityCount : IfcPhysicalSimpleQuantity
+    {
+        
+        private IfcCountMeasure countValue;
+        
+        private IfcLabel formula;
+
+        /// <summary>
+        /// Definition from ISO 13584-42: The property value of the quantity.
+        /// </summary>
+        [EntityAttribute]
+        public IfcCountMeasure CountValue
+        {
+            get
+            {
+                return this.countValue;
+            }
+            set
+            {
+                this.countValue = value;
+            }
+        }
+        
+        /// <summary>
+        /// Definition from ISO 13584-42: The formula that has been used to calculate the quantity, including the description of 
+        /// all entities or factors that are used in the formula.
+        /// </summary>
+        [EntityAttribute]
+        public IfcLabel Formula
+        {
+            get
+            {
+                return this.formula;
+            }
+            set
+            {
+                this.formula = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.CodeDom.Compiler;
+using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+	///
+	/// <summary>
+	///     <p>
+	///         <p>
+	///             <div class="definitions">
+	///                 <div class="definition">
+	///                     <strong>
+	///                         IfcQuantityVolume4
+	///                     </strong>
+	///                     <div class="panel-body">
+	///                         <p>
+	///                             <p>
+	/// The quantity set IfcQuantityVolume provides information about a volume as part of a set of engineering quantities associated
+	/// with a particular product type or occurrence.
+	/// </p>
+	///                         </p>
+	///                     </div>
+	///                 </div>
+	///             </div>
+	///         </p>
+	///     </p>
+	/// </summary>
+	/// 
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	[System.Runtime.InteropServices.ComVisible(false)]
+	public class IfcQuantityVolume4 : IfcPhysicalSimpleQuantity4
+	{
+        #region Fields
+        private IfcVolumeMeasure4 volumeValue;
+        private IfcLabel4 formula;
+        #endregion
+        #region Properties
+		///
+		/// <summary>
+		///     Attribute EXPLICIT
+		/// </summary>
+		///
+		[EntityAttribute]
+		public IfcVolumeMeasure4 VolumeValue { get { return this.volumeValue; } set { this.volumeValue = value; } }
+
+		///
+		/// <summary>
+		///     Attribute EXPLICIT
+		/// </summary>
+		///
+		[EntityAttribute]
+		public IfcLabel4 Formula { get { return this.formula; } set { this.formula = value; } }
+        #endregion
+    }
+}

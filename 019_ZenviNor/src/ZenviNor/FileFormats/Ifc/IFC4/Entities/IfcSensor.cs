@@ -1,0 +1,30 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities;
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+/// <summary>
+/// The IfcSensor Class
+/// </summary>
+/// <remarks>
+/// <para>Senses changes in measurable quantities specified by applicable property sets based on signals from Actuators or other component processes within a control process.
+/// </para>
+/// </remarks>
+[System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+public class IfcSensor : IfcDistributionControlElement
+{
+    private IfcSensorTypeEnum? predefinedType;
+
+    /// <summary>
+    /// Identifies the predefined types of a sensor element from which the type required may be set.
+    /// </summary>
+    /// <remarks>
+    /// <para>If <code>PredefinedType = USERDEFINED</code> then the attribute <code>ElementType</code> shall be given. In case the type is given by a string the attribute <code>ElementType</code> might be provided to allow for sub-typing. T
+    /// </para>
+    /// </remarks>
+    [SchemaAttr]
+    public IfcSensorTypeEnum? PredefinedType
+    {
+        get { return predefinedType; }
+        set { predefinedType = value; }
+    }
+}

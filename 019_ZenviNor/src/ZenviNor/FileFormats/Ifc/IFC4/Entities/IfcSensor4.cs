@@ -1,0 +1,23 @@
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public class IfcSensor4 : IfcDistributionControlElement4
+    {
+
+        private IfcSensorTypeEnum4? predefinedType;
+
+
+        [EntityAttribute]
+        public IfcSensorTypeEnum4? PredefinedType
+        {
+            get { return this.predefinedType; }
+            set { this.predefinedType = value; }
+        }
+    }
+}

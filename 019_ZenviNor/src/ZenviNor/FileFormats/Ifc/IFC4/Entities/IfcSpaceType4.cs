@@ -1,0 +1,40 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+    using System;
+    using ZenviNor.FileFormats.Ifc.IFC4.Types;
+    /// <summary>The space type defines attributes common to space occurrences.</summary>
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public class IfcSpaceType4 : IfcSpatialStructureElementType4
+    {
+        private System.Nullable<IfcSpaceTypeEnum4> m_preDefinedType;
+        
+        private IfcLabel4 m_longName;
+        
+        [EntityAttribute]
+        public System.Nullable<IfcSpaceTypeEnum4> PredefinedType
+        {
+            get
+            {
+                return this.m_preDefinedType;
+            }
+            set
+            {
+                this.m_preDefinedType = value;
+            }
+        }
+        
+        [EntityAttribute]
+        public IfcLabel4 LongName
+        {
+            get
+            {
+                return this.m_longName;
+            }
+            set
+            {
+                this.m_longName = value;
+            }
+        }
+    }
+}

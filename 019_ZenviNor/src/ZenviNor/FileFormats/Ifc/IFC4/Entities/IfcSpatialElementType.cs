@@ -1,0 +1,18 @@
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+#pragma warning disable 1591
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+	public abstract class IfcSpatialElementType : IfcTypeProduct
+	{
+		private IfcLabel elementType;
+
+		[zkb]
+		public IfcLabel ElementType
+		{
+			get { return elementType;}
+			set { elementType = value;}
+		}
+	}
+}

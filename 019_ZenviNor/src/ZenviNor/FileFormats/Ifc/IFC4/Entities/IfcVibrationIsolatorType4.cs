@@ -1,0 +1,25 @@
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
+{
+	[ComVisible(false)]
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	public class IfcVibrationIsolatorType4 : IfcElementComponentType4
+	{
+		private Ifc.IFC4.Types.IfcVibrationIsolatorTypeEnum4? predefinedType;
+
+		[EntityAttribute]
+		public Ifc.IFC4.Types.IfcVibrationIsolatorTypeEnum4? PredefinedType
+		{
+			get
+			{
+				return predefinedType;
+			}
+			set
+			{
+				predefinedType = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,18 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+/// <summary>
+/// BELL is the zero/default value; NOTDEFINED is 7.
+/// </summary>
+[global::System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+[global::System.Runtime.InteropServices.ComVisibleAttribute(false)]
+public enum IfcAlarmTypeEnum4
+{
+    BELL,
+    BREAKGLASSBUTTON,
+    LIGHT,
+    MANUALPULLBOX,
+    SIREN,
+    WHISTLE,
+    USERDEFINED,
+    NOTDEFINED
+}

@@ -1,0 +1,15 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+/// <summary>
+/// AIRCOOLED is the zero/default value.
+/// </summary>
+[global::System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+[global::System.Runtime.InteropServices.ComVisibleAttribute(false)]
+public enum IfcChillerTypeEnum4
+{
+    AIRCOOLED,
+    WATERCOOLED,
+    HEATRECOVERY,
+    USERDEFINED,
+    NOTDEFINED
+}

@@ -1,0 +1,14 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+/// <summary>
+/// COLUMN is the zero/default value.
+/// </summary>
+[global::System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+[global::System.Runtime.InteropServices.ComVisibleAttribute(false)]
+public enum IfcColumnTypeEnum4
+{
+    COLUMN,
+    PILASTER,
+    USERDEFINED,
+    NOTDEFINED
+}

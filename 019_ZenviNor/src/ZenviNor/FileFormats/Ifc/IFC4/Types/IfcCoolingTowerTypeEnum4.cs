@@ -1,0 +1,16 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+
+/// <summary>Provides the possible types for an <c>IfcCoolingTower</c>.</summary>
+[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[ComVisible(false)]
+public enum IfcCoolingTowerTypeEnum4
+{
+    NATURALDRAFT,
+    MECHANICALINDUCEDDRAFT,
+    MECHANICALFORCEDDRAFT,
+    USERDEFINED,
+    NOTDEFINED
+}

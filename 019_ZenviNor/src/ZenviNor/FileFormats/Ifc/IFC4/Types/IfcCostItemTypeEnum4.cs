@@ -1,0 +1,13 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+
+/// <summary>Provides the possible types for an <c>IfcCostItem</c>.</summary>
+[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[ComVisible(false)]
+public enum IfcCostItemTypeEnum4
+{
+    USERDEFINED,
+    NOTDEFINED
+}

@@ -1,0 +1,20 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+
+/// <summary>Provides the possible types for an <c>IfcCostSchedule</c>.</summary>
+[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[ComVisible(false)]
+public enum IfcCostScheduleTypeEnum4
+{
+    BUDGET,
+    COSTPLAN,
+    ESTIMATE,
+    TENDER,
+    PRICEDBILLOFQUANTITIES,
+    UNPRICEDBILLOFQUANTITIES,
+    SCHEDULEOFRATES,
+    USERDEFINED,
+    NOTDEFINED
+}

@@ -1,0 +1,37 @@
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc;
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    /// <summary>
+    /// IfcDate            /   text
+    /// </summary>
+    /// <remarks>
+    /// IFC definition: [URL 'https://standards.buildingsmart.org/IFC/RELEASE/IFC4/ADD2_TC1/HTML/schema/ifcmeasureresource/lexical/ifcdate.htm'].
+    /// </remarks>
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public  class IfcDate4 : IIfcType
+    {
+        private string value;
+
+        /// <summary>
+        /// Value of IfcDate.
+        /// </summary>
+        /// <remarks>
+        /// IFC definition: [URL 'https://standards.buildingsmart.org/IFC/RELEASE/IFC4/ADD2_TC1/HTML/schema/ifcmeasureresource/lexical/ifcdate.htm'].
+        /// </remarks>
+        public string Value
+        {
+            get
+            {
+                string result = this.value;
+                return result;
+            }
+            set
+            {
+                this.value = value;
+            }
+        }
+		
+    }
+} // namespace ZenviNor.FileFormats.Ifc.IFC4.Types

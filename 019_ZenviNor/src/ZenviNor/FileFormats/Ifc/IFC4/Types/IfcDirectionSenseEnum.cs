@@ -1,0 +1,11 @@
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcDirectionSenseEnum
+    {
+        POSITIVE ,
+        NEGATIVE ,
+    } //--enum IfcDirectionSenseEnum
+} // end of namespace ZenviNor.FileFormats.Ifc.IFC4.Types

@@ -1,0 +1,53 @@
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcDistributionSystemEnum
+    {
+        AIRCONDITIONING ,
+        AUDIOVISUAL ,
+        CHEMICAL ,
+        CHILLEDWATER ,
+        COMMUNICATION ,
+        COMPRESSEDAIR ,
+        CONDENSERWATER ,
+        CONTROL ,
+        CONVEYING ,
+        DATA ,
+        DISPOSAL ,
+        DOMESTICCOLDWATER ,
+        DOMESTICHOTWATER ,
+        DRAINAGE ,
+        EARTHING ,
+        ELECTRICAL ,
+        ELECTROACOUSTIC ,
+        EXHAUST ,
+        FIREPROTECTION ,
+        FUEL ,
+        GAS ,
+        HAZARDOUS ,
+        HEATING ,
+        LIGHTING ,
+        LIGHTNINGPROTECTION ,
+        MUNICIPALSOLIDWASTE ,
+        OIL ,
+        OPERATIONAL ,
+        POWERGENERATION ,
+        RAINWATER ,
+        REFRIGERATION ,
+        SECURITY ,
+        SEWAGE ,
+        SIGNAL ,
+        STORMWATER ,
+        TELEPHONE ,
+        TV ,
+        VACUUM ,
+        VENT ,
+        VENTILATION ,
+        WASTEWATER ,
+        WATERSUPPLY ,
+        USERDEFINED ,
+        NOTDEFINED ,
+    } //--enum IfcDistributionSystemEnum
+} // end of namespace ZenviNor.FileFormats.Ifc.IFC4.Types

@@ -1,0 +1,20 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+
+/// <summary>Provides the possible types for an <c>IfcDuctFitting</c>.</summary>
+[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[ComVisible(false)]
+public enum IfcDuctFittingTypeEnum4
+{
+    BEND,
+    CONNECTOR,
+    ENTRY,
+    EXIT,
+    JUNCTION,
+    OBSTRUCTION,
+    TRANSITION,
+    USERDEFINED,
+    NOTDEFINED
+}

@@ -1,0 +1,16 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+
+/// <summary>Provides the possible types for an <c>IfcDuctSilencer</c>.</summary>
+[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[ComVisible(false)]
+public enum IfcDuctSilencerTypeEnum4
+{
+    FLATOVAL,
+    RECTANGULAR,
+    ROUND,
+    USERDEFINED,
+    NOTDEFINED
+}

@@ -1,0 +1,37 @@
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc;
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    /// <summary>
+    /// IfcDynamicViscosityMeasure            /   numeric
+    /// </summary>
+    /// <remarks>
+    /// IFC definition: [URL 'https://standards.buildingsmart.org/IFC/RELEASE/IFC4/ADD2_TC1/HTML/schema/ifcmeasureresource/lexical/ifcdynamicviscositymeasure.htm'].
+    /// </remarks>
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public  class IfcDynamicViscosityMeasure4 : IIfcType
+    {
+        private double value;
+
+        /// <summary>
+        /// Value of IfcDynamicViscosityMeasure.
+        /// </summary>
+        /// <remarks>
+        /// IFC definition: [URL 'https://standards.buildingsmart.org/IFC/RELEASE/IFC4/ADD2_TC1/HTML/schema/ifcmeasureresource/lexical/ifcdynamicviscositymeasure.htm'].
+        /// </remarks>
+        public double Value
+        {
+            get
+            {
+                double result = this.value;
+                return result;
+            }
+            set
+            {
+                this.value = value;
+            }
+        }
+		
+    }
+} // namespace ZenviNor.FileFormats.Ifc.IFC4.Types

@@ -1,0 +1,20 @@
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcEvaporativeCoolerTypeEnum
+    {
+        DIRECTEVAPORATIVERANDOMMEDIAAIRCOOLER ,
+        DIRECTEVAPORATIVERIGIDMEDIAAIRCOOLER ,
+        DIRECTEVAPORATIVESLINGERSPACKAGEDAIRCOOLER ,
+        DIRECTEVAPORATIVEPACKAGEDROTARYAIRCOOLER ,
+        DIRECTEVAPORATIVEAIRWASHER ,
+        INDIRECTEVAPORATIVEPACKAGEAIRCOOLER ,
+        INDIRECTEVAPORATIVEWETCOIL ,
+        INDIRECTEVAPORATIVECOOLINGTOWERORCOILCOOLER ,
+        INJALLARIOIRECTCOMBINATION ,
+        USERDEFINED ,
+        NOTDEFINED ,
+    } //--enum IfcEvaporativeCoolerTypeEnum
+} // end of namespace ZenviNor.FileFormats.Ifc.IFC4.Types

@@ -1,0 +1,22 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types;
+
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+
+/// <summary>Provides the possible types for an <c>IfcEvaporativeCooler</c>.</summary>
+[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[ComVisible(false)]
+public enum IfcEvaporativeCoolerTypeEnum4
+{
+    DIRECTEVAPORATIVERANDOMMEDIAAIRCOOLER,
+    DIRECTEVAPORATIVERIGIDMEDIAAIRCOOLER,
+    DIRECTEVAPORATIVESLINGERSPACKAGEDAIRCOOLER,
+    DIRECTEVAPORATIVEPACKAGEDROTARYAIRCOOLER,
+    DIRECTEVAPORATIVEAIRWASHER,
+    INDIRECTEVAPORATIVEPACKAGEAIRCOOLER,
+    INDIRECTEVAPORATIVEWETCOIL,
+    INDIRECTEVAPORATIVECOOLINGTOWERORCOILCOOLER,
+    INJALLARIOIRECTCOMBINATION,
+    USERDEFINED,
+    NOTDEFINED
+}

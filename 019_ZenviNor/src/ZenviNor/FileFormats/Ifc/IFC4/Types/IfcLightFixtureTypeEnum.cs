@@ -1,0 +1,14 @@
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcLightFixtureTypeEnum
+    {
+        POINTSOURCE ,
+        DIRECTIONSOURCE ,
+        SECURITYLIGHTING ,
+        USERDEFINED ,
+        NOTDEFINED ,
+    } //--enum IfcLightFixtureTypeEnum
+} // end of namespace ZenviNor.FileFormats.Ifc.IFC4.Types

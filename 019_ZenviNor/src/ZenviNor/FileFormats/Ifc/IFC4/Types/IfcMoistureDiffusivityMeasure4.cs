@@ -1,0 +1,13 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    [global::System.Runtime.InteropServices.ComVisibleAttribute(false)]
+    public class IfcMoistureDiffusivityMeasure4 : global::ZenviNor.FileFormats.Ifc.IFC4.Types.IIfcType
+    {
+        /// <summary>
+        /// Holds one double and checks nothing before storing it.
+        /// </summary>
+        public double Value { get; set; }
+
+    }
+}

@@ -1,0 +1,23 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    using ZenviNor.FileFormats.Ifc;
+    using ZenviNor.FileFormats.Ifc.IFC4;
+    using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+    using ZenviNor.FileFormats.Ifc.IFC4.Enums;
+    using ZenviNor.FileFormats.Ifc.IFC4.Interfaces;
+    using ZenviNor.FileFormats.Ifc.IFC4.Types;
+    /// <summary>
+    /// Provides access to all IfcMonthInYearNumber properties<br/>
+    /// Defined Type is INTEGER<br/>
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public class IfcMonthInYearNumber4 : IIfcType
+    {
+        /// <summary>
+        /// Property for IfcMonthInYearNumber<br/>
+        /// Defined Type is long
+        /// </summary>
+        public long Value { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using ZenviNor.FileFormats.Ifc.IFC4;
+using ZenviNor.FileFormats.Ifc.IFC4.Types;
+using ZenviNor.FileFormats.Ifc.IFC4.Enums;
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcNormalisedRatioMeasure : IIfcType
+    {
+        private IfcRatioMeasure valueField;
+        public IfcRatioMeasure Value
+        {
+            get
+            {
+                return valueField;
+            }
+
+            set
+            {
+                valueField = value;
+            }
+        }
+    }
+}

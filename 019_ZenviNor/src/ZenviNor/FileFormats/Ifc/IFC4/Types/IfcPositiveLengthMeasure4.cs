@@ -1,0 +1,29 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    using ZenviNor.FileFormats.Ifc;
+    using ZenviNor.FileFormats.Ifc.IFC4;
+    using ZenviNor.FileFormats.Ifc.IFC4.Entities;
+    using ZenviNor.FileFormats.Ifc.IFC4.Enums;
+    using ZenviNor.FileFormats.Ifc.IFC4.Interfaces;
+    using ZenviNor.FileFormats.Ifc.IFC4.Types;
+    /// <summary>
+    /// Provides access to all IfcPositiveLengthMeasure properties<br/>
+    /// Type is Defined As DOUBLE<br/>
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public class IfcPositiveLengthMeasure4 : IIfcType
+    {
+        private IfcLengthMeasure4 f_value;
+        /// <summary>
+        /// Unconstrained Type is DOUBLE<br/>
+        /// Property for IfcPositiveLengthMeasure<br/>
+        /// Defined Type is IfcLengthMeasure.<br/>
+        /// </summary>
+        public IfcLengthMeasure4 Value
+        {
+            get { return (IfcLengthMeasure4)this.f_value; }
+            set { this.f_value = value; }
+        }
+    }
+}

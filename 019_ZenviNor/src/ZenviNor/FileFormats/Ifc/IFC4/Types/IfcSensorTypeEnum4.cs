@@ -1,0 +1,40 @@
+using System.Xml.Serialization;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    /// <summary>
+    /// DEFINITION: Streamlined selection of pre-defined object types that includes a user-defined option.
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public enum IfcSensorTypeEnum4
+    {
+        COSENSOR,
+        CO2SENSOR,
+        CONDUCTANCESENSOR,
+        CONTACTSENSOR,
+        FIRESENSOR,
+        FLOWSENSOR,
+        FROSTSENSOR,
+        GASSENSOR,
+        HEATSENSOR,
+        HUMIDITYSENSOR,
+        IDENTIFIERSENSOR,
+        IONCONCENTRATIONSENSOR,
+        LEVELSENSOR,
+        LIGHTSENSOR,
+        MOISTURESENSOR,
+        MOVEMENTSENSOR,
+        PHSENSOR,
+        PRESSURESENSOR,
+        RADIATIONSENSOR,
+        RADIOACTIVITYSENSOR,
+        SMOKESENSOR,
+        SOUNDSENSOR,
+        TEMPERATURESENSOR,
+        WINDSENSOR,
+        USERDEFINED,
+        NOTDEFINED
+
+    }
+}

@@ -1,0 +1,14 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcTransportElementTypeEnum
+    {
+        ELEVATOR,
+        ESCALATOR,
+        MOVINGWALKWAY,
+        CRANEWAY,
+        LIFTINGGEAR,
+        USERDEFINED,
+        NOTDEFINED,
+    }
+}

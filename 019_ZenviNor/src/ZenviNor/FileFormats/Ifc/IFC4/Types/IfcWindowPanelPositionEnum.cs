@@ -1,0 +1,13 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcWindowPanelPositionEnum
+    {
+        LEFT,
+        MIDDLE,
+        RIGHT,
+        BOTTOM,
+        TOP,
+        NOTDEFINED,
+    }
+}

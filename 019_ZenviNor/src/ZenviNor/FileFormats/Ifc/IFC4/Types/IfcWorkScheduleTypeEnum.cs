@@ -1,0 +1,12 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcWorkScheduleTypeEnum
+    {
+        ACTUAL,
+        BASELINE,
+        PLANNED,
+        USERDEFINED,
+        NOTDEFINED,
+    }
+}

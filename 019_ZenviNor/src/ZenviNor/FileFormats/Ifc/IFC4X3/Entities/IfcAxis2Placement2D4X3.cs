@@ -1,0 +1,47 @@
+using ZenviNor.FileFormats.Ifc.Exceptions;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+using System.Runtime.InteropServices;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    /// <seealso>
+    ///     <cref>IfcPlacement</cref>
+    /// </seealso>
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public class IfcAxis2Placement2D4X3 : IfcPlacement4X3, IIfcEntityWrapper, IUnitEntity, IGeometricItem, IIfcCollectionOwner, IIfcEntity, IDrawingEntity
+    {
+        #region Fields
+        
+        private IfcDirection4X3 _refDirection;
+        #endregion
+        #region Interface implementation
+        
+        IIfcDoubleList IIfcEntityWrapper.GetValues()
+        {
+            return this.RefDirection;
+        }
+
+        #endregion
+        
+        #region Properties
+        
+        /// <summary>
+        /// The direction of the local X axis.
+        /// </summary>
+        [EntityAttribute]
+        public IfcDirection4X3 RefDirection
+        {
+            get
+            {
+                return this._refDirection;
+            }
+            set
+            {
+                this._refDirection = value;
+            }
+        }
+        #endregion
+    }
+}

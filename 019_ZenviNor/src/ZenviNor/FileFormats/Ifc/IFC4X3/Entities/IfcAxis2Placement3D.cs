@@ -1,0 +1,28 @@
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcAxis2Placement3D : IfcPlacement, ISelectAxisRefDirection, IIfcAxis2Placement, IIfcGeometricRepresentationItem, IIfcRepresentationItem, IIfcEntity, IDrawingEntity
+    {
+        private IfcDirection _axis;
+        private IfcDirection _refDirection;
+
+        IIfcDirection ISelectAxisRefDirection.GetAxis() => Axis;
+        IIfcDirection ISelectAxisRefDirection.GetRefDirection() => RefDirection;
+
+        [LateLoader]
+        public IfcDirection Axis
+        {
+            get => _axis;
+            set => _axis = value;
+        }
+
+        [LateLoader]
+        public IfcDirection RefDirection
+        {
+            get => _refDirection;
+            set => _refDirection = value;
+        }
+    }
+}

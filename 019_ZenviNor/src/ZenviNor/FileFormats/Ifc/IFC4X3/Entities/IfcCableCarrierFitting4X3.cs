@@ -1,0 +1,13 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    /// <summary><p>EXPRESS: <em>ENTITY IfcCableCarrierFitting</em></p></summary>
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public class IfcCableCarrierFitting4X3 : IfcFlowFitting4X3
+    {
+        /// <summary><p>EXPRESS: <em>PredefinedType</em></p></summary>
+        /// <remarks><p>EXPRESS: <em>ATTRIBUTE PredefinedType : IfcCableCarrierFittingTypeEnum</em></p></remarks>
+        [EntityAttribute]
+        public global::ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcCableCarrierFittingTypeEnum4X3? PredefinedType { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    /// <summary><p>EXPRESS: <em>ENTITY IfcCableSegmentType</em></p></summary>
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public class IfcCableSegmentType4X3 : IfcFlowSegmentType4X3
+    {
+        /// <summary><p>EXPRESS: <em>PredefinedType</em></p></summary>
+        /// <remarks><p>EXPRESS: <em>ATTRIBUTE PredefinedType : IfcCableSegmentTypeEnum</em></p></remarks>
+        [EntityAttribute]
+        public global::ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcCableSegmentTypeEnum4X3? PredefinedType { get; set; }
+    }
+}

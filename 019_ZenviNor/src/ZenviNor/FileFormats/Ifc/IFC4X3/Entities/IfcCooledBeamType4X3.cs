@@ -1,0 +1,16 @@
+using System;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    /// <summary>
+    /// PredefinedType hides the device type member; null means unset.
+    /// </summary>
+    [System.Runtime.InteropServices.ComVisibleAttribute(false), System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcCooledBeamType4X3 :IfcEnergyConversionDeviceType4X3
+    {
+
+        private Nullable<IFC4X3.Types.IfcCooledBeamTypeEnum4X3> gdaw;
+        [EntityAttribute]
+        public new Nullable<IFC4X3.Types.IfcCooledBeamTypeEnum4X3> PredefinedType { get { return this.@gdaw; } set { this.@gdaw = value; } }
+    }
+} // namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities

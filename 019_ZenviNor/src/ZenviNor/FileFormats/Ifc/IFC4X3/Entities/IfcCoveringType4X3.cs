@@ -1,0 +1,22 @@
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    [ComVisible(false)]
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcCoveringType4X3 : IfcBuiltElementType4X3
+    {
+        #region Implementation of IfcCoveringType
+
+        IfcCoveringTypeEnum4X3? predefinedType;
+		[EntityAttribute]
+        public IfcCoveringTypeEnum4X3? PredefinedType
+        {
+			get => predefinedType;
+			set => predefinedType = value;
+		}
+        #endregion
+    }
+}

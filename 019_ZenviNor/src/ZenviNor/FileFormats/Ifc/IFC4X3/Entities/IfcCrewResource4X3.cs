@@ -1,0 +1,22 @@
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    [ComVisible(false)]
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcCrewResource4X3 : IfcConstructionResource4X3
+    {
+        #region Implementation of IfcCrewResource
+
+        IfcCrewResourceTypeEnum4X3? predefinedType;
+		[EntityAttribute]
+        public IfcCrewResourceTypeEnum4X3? PredefinedType
+        {
+			get => predefinedType;
+			set => predefinedType = value;
+		}
+        #endregion
+    }
+}

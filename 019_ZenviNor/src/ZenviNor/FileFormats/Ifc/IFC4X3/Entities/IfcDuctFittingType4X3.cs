@@ -1,0 +1,19 @@
+using V = ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+#pragma warning disable CS1591
+
+	/// <summary>
+	/// Duct fitting type; shares its enum with the occurrence class, and null means unset.
+	/// </summary>
+	[global::System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	[global::System.Runtime.InteropServices.ComVisible(false)]
+	public class IfcDuctFittingType4X3 : IfcFlowFittingType4X3
+	{
+		private V::IfcDuctFittingTypeEnum4X3? predefinedType;
+		[EntityAttribute]
+		public V::IfcDuctFittingTypeEnum4X3? PredefinedType { get => predefinedType;  set => predefinedType = value; }
+	}
+}
+#pragma warning restore CS1591

@@ -1,0 +1,19 @@
+using V = ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+#pragma warning disable CS1591
+
+	/// <summary>
+	/// Earthworks fill element; a null PredefinedType means the attribute is not set.
+	/// </summary>
+	[global::System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	[global::System.Runtime.InteropServices.ComVisible(false)]
+	public class IfcEarthworksFill4X3 : IfcEarthworksElement4X3
+	{
+		private V::IfcEarthworksFillTypeEnum4X3? predefinedType;
+		[EntityAttribute]
+		public V::IfcEarthworksFillTypeEnum4X3? PredefinedType { get => predefinedType;  set => predefinedType = value; }
+	}
+}
+#pragma warning restore CS1591

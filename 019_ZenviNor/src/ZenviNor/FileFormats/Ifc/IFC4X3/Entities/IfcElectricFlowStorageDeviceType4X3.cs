@@ -1,0 +1,53 @@
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+using System; 
+using System.CodeDom.Compiler;
+using System.Numerics; 
+using System.Runtime.InteropServices;
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities {
+    /// <summary>
+    /// Implementation of IFC4X3 Entity  <strong>IfcElectricFlowStorageDeviceType</strong> 
+    /// <para>
+    /// The IfcElectricFlowStorageDeviceType defines an electric storage device occurrence.
+    /// </para>
+    /// <para>
+    /// EXPRESS Specification. 
+    /// <code>
+    /// ENTITY IfcElectricFlowStorageDeviceType
+    /// 	 SUBTYPE OF (IfcFlowStorageDeviceType);
+    /// 	PredefinedType : IfcElectricFlowStorageDeviceTypeEnum;
+    /// END_ENTITY;
+    /// </code>
+    /// </para>
+    /// <para>
+    /// HTML Link: http://www.buildingsmart-tech.org/ifc/IFC4_3/final/HTML/link/ifcelectricflowstoragedevicetype.htm 
+    /// </para>
+    /// </summary>
+    [GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public class IfcElectricFlowStorageDeviceType4X3 : IfcFlowStorageDeviceType4X3   {
+        private Nullable<IfcElectricFlowStorageDeviceTypeEnum4X3> predefinedType;
+        
+        /// <summary>
+        /// Get\Sets Implementation of IFC4X3 Entity Attribute <strong>PredefinedType</strong> 
+        /// <para>
+        /// Identifies the predefined types of an electric flow storage device from which the type required may be set.
+        /// </para>
+        /// <para>
+        /// EXPRESS Specification. 
+        /// <code>
+        /// PredefinedType : IfcElectricFlowStorageDeviceTypeEnum;
+        /// </code>
+        /// </para>
+        /// </summary>
+        [EntityAttributeAttribute]
+        public Nullable<IfcElectricFlowStorageDeviceTypeEnum4X3> PredefinedType {
+            get {
+                return this.predefinedType;
+            }
+            
+            set {
+                this.predefinedType = value;
+            }
+        }
+    }
+}

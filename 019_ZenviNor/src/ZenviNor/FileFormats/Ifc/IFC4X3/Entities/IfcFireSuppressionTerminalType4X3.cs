@@ -1,0 +1,31 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    using System.Dynamic;
+    using System.Linq.Expressions;
+    using ZenviNor.FileFormats.Ifc;
+    using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+    [System.Runtime.InteropServices.ComVisible(false)]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcFireSuppressionTerminalType4X3 : IfcFlowTerminalType4X3
+    {
+            private IfcFireSuppressionTerminalTypeEnum4X3? _predefinedType;
+
+        /// <summary>
+        ///  PredefinedType : optional  : IfcFireSuppressionTerminalTypeEnum
+        /// </summary>
+        [EntityAttribute]
+        public IfcFireSuppressionTerminalTypeEnum4X3? PredefinedType
+        {
+            get
+            {
+                return _predefinedType;
+            }
+
+            set
+            {
+                _predefinedType = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+	using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+	using ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+	
+	[GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+	public class IfcFlowMeter : IfcFlowController
+	{
+		private IfcFlowMeterTypeEnum? predefinedType;
+		
+		[LateBoundPropertyAttribute()]
+		public IfcFlowMeterTypeEnum? PredefinedType
+		{
+			get 
+			{
+				return predefinedType;
+			}
+			set
+			{
+				predefinedType = value;
+			}
+		}
+	} 
+}

@@ -1,0 +1,26 @@
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+	[ComVisible(false)]
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	public class IfcGeographicElementType4X3 : IfcElementType4X3
+	{
+		private IfcGeographicElementTypeEnum4X3? predefinedType;
+
+		[EntityAttribute]
+		public IfcGeographicElementTypeEnum4X3? PredefinedType
+		{
+			get
+			{
+				return predefinedType;
+			}
+			set
+			{
+				predefinedType = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+
+/// <summary>
+/// Type-level counterpart of the liquid terminal; its predefined type is nullable in the same way,
+/// so it can be left unset.
+/// </summary>
+[global::System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[global::System.Runtime.InteropServices.ComVisibleAttribute(false)]
+public class IfcLiquidTerminalType4X3 : IfcFlowTerminalType4X3
+{
+    private IfcLiquidTerminalTypeEnum4X3? predefinedType;
+
+    [EntityAttribute]
+    public IfcLiquidTerminalTypeEnum4X3? PredefinedType {
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            return predefinedType;
+        }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
+        set {
+            this.predefinedType = value;
+        }
+    }
+}

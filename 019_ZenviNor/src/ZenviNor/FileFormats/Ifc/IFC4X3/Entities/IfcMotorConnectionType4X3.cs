@@ -1,0 +1,20 @@
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public class IfcMotorConnectionType4X3 : IfcEnergyConversionDeviceType4X3
+    {
+        private IfcMotorConnectionTypeEnum4X3? predefinedType;
+
+        [EntityAttribute]
+        public IfcMotorConnectionTypeEnum4X3? PredefinedType
+        {
+            get { return predefinedType; }
+            set { predefinedType = value; }
+        }
+    }
+}

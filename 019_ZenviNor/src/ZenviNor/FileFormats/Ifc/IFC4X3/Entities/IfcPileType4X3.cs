@@ -1,0 +1,23 @@
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    /// <summary>PileType</summary>
+    [ComVisibleAttribute(false)]
+    [GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcPileType4X3 : IfcDeepFoundationType4X3
+    {
+        private IfcPileTypeEnum4X3? _predefinedType;
+
+        /// <summary>PredefinedType attribute.</summary>
+
+        [EntityAttribute]
+        public IfcPileTypeEnum4X3? PredefinedType
+        {
+            get { return _predefinedType; }
+            set { _predefinedType = value; }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    /// <summary>PipeFittingType</summary>
+    [ComVisibleAttribute(false)]
+    [GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcPipeFittingType4X3 : IfcFlowFittingType4X3
+    {
+        private IfcPipeFittingTypeEnum4X3? _predefinedType;
+
+        /// <summary>PredefinedType attribute.</summary>
+
+        [EntityAttribute]
+        public IfcPipeFittingTypeEnum4X3? PredefinedType
+        {
+            get { return _predefinedType; }
+            set { _predefinedType = value; }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	[ComVisible(false)]
+	public class IfcPropertyListValue4X3 : IfcSimpleProperty4X3
+	{
+		[EntityAttribute]
+		[TypeReference(TargetType = typeof(IfcValue4X3))]
+		public IfcCollection<IfcValue4X3> ListValues { get; set; }
+
+		[EntityAttribute]
+		public IfcUnit4X3 Unit { get; set; }
+	}
+}

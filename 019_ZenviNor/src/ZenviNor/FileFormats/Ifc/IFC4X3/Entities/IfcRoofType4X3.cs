@@ -1,0 +1,18 @@
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+  [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+  [System.Runtime.InteropServices.ComVisible(false)]
+  public class IfcRoofType4X3 : IfcBuiltElementType4X3
+  {
+    private IfcRoofTypeEnum4X3? predefinedType;
+
+    [EntityAttribute]
+    public IfcRoofTypeEnum4X3? PredefinedType
+    {
+      get => this.predefinedType;
+      set => this.predefinedType = value;
+    }
+  }
+}

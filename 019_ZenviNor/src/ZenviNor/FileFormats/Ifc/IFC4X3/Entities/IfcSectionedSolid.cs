@@ -1,0 +1,55 @@
+using System.Linq;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    /// <summary>
+    /// <p>Definition from IFC4X3 spec: The IfcSectionedSolid is a sweep of cross sections along a directrix.</p>
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public abstract class IfcSectionedSolid : IfcSolidModel
+    {
+
+        #region Common Members
+        #region Attributes
+        private IfcCurve directrix;
+        /// <summary>
+        /// The directrix along which the sections are swept.
+        /// </summary>
+        [zkb]
+        public IfcCurve Directrix
+        {
+            get
+            {
+                return directrix;
+            }
+            set
+            {
+                directrix = value;
+            }
+        }
+        private IfcCollection<IfcProfileDef> crossSections;
+        /// <summary>
+        /// Cross sections.
+        /// </summary>
+        [zkb]
+        [yzj(fsyq = typeof(IfcProfileDef))]
+        public IfcCollection<IfcProfileDef> CrossSections
+        {
+            get
+            {
+                return crossSections;
+            }
+            set
+            {
+                crossSections = value;
+            }
+        }
+        #endregion
+
+
+        #region Functions
+        #endregion
+        #endregion
+    }
+}

@@ -1,0 +1,26 @@
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public class IfcSensorType4X3 : IfcDistributionControlElementType4X3
+    {
+		private IfcSensorTypeEnum4X3? predefinedType;
+
+		[EntityAttribute]
+		public IfcSensorTypeEnum4X3? PredefinedType
+		{
+			get
+			{
+				return predefinedType;
+			}
+			set
+			{
+				predefinedType = value;
+			}
+		}
+	}
+}

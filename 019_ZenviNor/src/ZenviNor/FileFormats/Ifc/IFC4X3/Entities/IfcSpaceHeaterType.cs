@@ -1,0 +1,45 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Linq;
+using System.Xml.Serialization;
+using ZenviNor;
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+	/// <summary>
+	/// <para>
+	/// NOTE The instance attributes PredefinedType, since IFC2x4.
+	/// </para>
+	/// </summary>
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	public class IfcSpaceHeaterType : IfcFlowTerminalType
+	{
+		#region Fields
+
+		private System.Nullable<IfcSpaceHeaterTypeEnum> predefinedType;
+
+		#endregion Fields
+
+		#region Properties
+
+		/// <summary>
+		/// Identifies the predefined types of an space heater element from which the type required may be set.
+		/// </summary>
+		public System.Nullable<IfcSpaceHeaterTypeEnum> PredefinedType
+		{
+			get { return predefinedType; }
+			set
+			{
+				predefinedType = value;
+			}
+		}
+
+		#endregion Properties
+	}
+}

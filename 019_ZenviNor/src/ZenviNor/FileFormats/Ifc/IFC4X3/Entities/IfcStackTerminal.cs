@@ -1,0 +1,25 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+public class IfcStackTerminal : Entities.IfcFlowTerminal
+{
+    private ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcStackTerminalTypeEnum? predefinedType;
+    [IfcParameterAttribute]
+    public ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcStackTerminalTypeEnum? PredefinedType
+    {
+        get
+        {
+            var				result = this.predefinedType;
+
+			return result;
+        }
+
+        set
+        {
+            this.predefinedType = value;
+
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Collections;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Tools;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Model;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Database;
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    /// <summary>
+    ///  	The IfcTypeProcess is an abstract supertype for all process types. 	&#xD;
+    /// </summary>
+    /// <remarks>
+    ///  http://www.buildingsmart-tech.org/ifc/IFC4/final/html/schema/ifcprocessextension/lexical/ifctypeprocess.htm
+    /// </remarks>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public abstract class IfcTypeProcess : IfcTypeObject
+    {
+        #region Fields
+        private ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcIdentifier _identification;
+        [IfcProperty]
+        public ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcIdentifier Identification
+        {
+        get
+        {
+            return this._identification;
+        }
+        set
+        {
+          _identification = value;
+        }
+        }
+        private ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcText _longDescription;
+        /// <summary>
+        /// 	An extended description of the process type, which provides for a more detailed definition.  &#xD;
+        /// </summary>
+        [IfcProperty]
+        public ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcText LongDescription
+        {
+        get
+        {
+            return this._longDescription;
+        }
+        set
+        {
+          _longDescription = value;
+        }
+        }
+        private ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcLabel _processType;
+        [IfcProperty]
+        public ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcLabel ProcessType
+        {
+        get
+        {
+            return this._processType;
+        }
+        set
+        {
+          _processType = value;
+        }
+        }
+        #endregion
+        #region Aggregated Properties
+        private bool ProcessForTypesInstances(IfcRelAssignsToProcess rel) { return ((rel.RelatingProcess!=null) && rel.RelatingProcess.Equals(this)); }
+        #endregion
+    } // class
+} // namespace

@@ -1,0 +1,41 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Runtime.InteropServices;
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    /// <summary>
+    /// Definition from IFC4.3.ADD1. An IfcTypeProcess can be used to define attributes common to all occurrences (Tasks that are based upon that type). For example, this type might be used to define the milestone, "Foundation", for a task element.
+    /// </summary>
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0"), ComVisible(false)]
+    public abstract class IfcTypeProcess4X3 : IfcTypeObject4X3
+    {
+        private bool IsAssignedToThisProcess(IfcRelAssignsToProcess4X3 relation)
+        {
+            if (relation.RelatingProcess == null)
+            {
+                return false;
+            }
+            return relation.RelatingProcess.Equals((object)this);
+        }
+        private ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcIdentifier4X3 identification = default(ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcIdentifier4X3);
+        /// <summary>
+        /// Definition from IFC4.3.ADD1. A reference identifier given to the type by the creator of the design.
+        /// </summary>
+        [EntityAttribute]
+        public ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcIdentifier4X3 Identification { get => identification; set => identification = value; }
+        private ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcText4X3 longDescription = default(ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcText4X3);
+        /// <summary>
+        /// Definition from IFC4.3.ADD1. Extended definition for type given to the task type by its creator.
+        /// </summary>
+        [EntityAttribute]
+        public ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcText4X3 LongDescription { get => longDescription; set => longDescription = value; }
+        private ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcLabel4X3 processType = default(ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcLabel4X3);
+        /// <summary>
+        /// Definition from IFC4.3.ADD1. The predefined type provides a means for token extension. Users may define local types via a user defined property set with a single value list property named 'PredefinedType'.
+        /// </summary>
+        [EntityAttribute]
+        public ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcLabel4X3 ProcessType { get => processType; set => processType = value; }
+    }
+}

@@ -1,0 +1,24 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFCModel;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
+{
+    ///<summary>
+    /// Diagram https://standards.buildingsmart.org/IFC/RELEASE/IFC4_3/HTML/lexical/IfcVirtualElement.htm
+    ///</summary>   
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public class IfcVirtualElement4X3 : IfcElement4X3   
+    { 
+
+        /// <summary> 
+        /// Gets or sets the PredefinedType. 
+        /// </summary> 
+        /// <value> 
+        /// The PredefinedType. 
+        /// </value> 
+        [EntityAttribute] 
+        public IfcVirtualElementTypeEnum4X3? PredefinedType { get ; set; }
+    } 
+}

@@ -1,0 +1,13 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+[System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[System.Runtime.InteropServices.ComVisible(false)]
+public enum IfcAirTerminalTypeEnum4X3
+{
+    DIFFUSER,
+    GRILLE,
+    LOUVRE,
+    REGISTER,
+    USERDEFINED,
+    NOTDEFINED
+}

@@ -1,0 +1,18 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcAirToAirHeatRecoveryTypeEnum
+    {
+        FIXEDPLATECOUNTERFLOWEXCHANGER,
+        FIXEDPLATECROSSFLOWEXCHANGER,
+        FIXEDPLATEPARALLELFLOWEXCHANGER,
+        HEATPIPE,
+        ROTARYWHEEL,
+        RUNAROUNDCOILLOOP,
+        THERMOSIPHONCOILTYPEHEATEXCHANGERS,
+        THERMOSIPHONSEALEDTUBEHEATEXCHANGERS,
+        TWINTOWERENTHALPYRECOVERYLOOPS,
+        USERDEFINED,
+        NOTDEFINED,
+    }
+}

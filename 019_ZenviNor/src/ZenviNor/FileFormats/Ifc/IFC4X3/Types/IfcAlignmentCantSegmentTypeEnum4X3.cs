@@ -1,0 +1,14 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+[System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[System.Runtime.InteropServices.ComVisible(false)]
+public enum IfcAlignmentCantSegmentTypeEnum4X3
+{
+    BLOSSCURVE,
+    CONSTANTCANT,
+    COSINECURVE,
+    HELMERTCURVE,
+    LINEARTRANSITION,
+    SINECURVE,
+    VIENNESEBEND
+}

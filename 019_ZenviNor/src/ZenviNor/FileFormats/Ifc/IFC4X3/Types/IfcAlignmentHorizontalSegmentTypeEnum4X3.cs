@@ -1,0 +1,16 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+[System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[System.Runtime.InteropServices.ComVisible(false)]
+public enum IfcAlignmentHorizontalSegmentTypeEnum4X3
+{
+    BLOSSCURVE,
+    CIRCULARARC,
+    CLOTHOID,
+    COSINECURVE,
+    CUBIC,
+    HELMERTCURVE,
+    LINE,
+    SINECURVE,
+    VIENNESEBEND
+}

@@ -1,0 +1,18 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcAnnotationTypeEnum
+    {
+        CONTOURLINE,
+        DIMENSION,
+        ISOBAR,
+        ISOLUX,
+        ISOTHERM,
+        LEADER,
+        SURVEY,
+        SYMBOL,
+        TEXT,
+        USERDEFINED,
+        NOTDEFINED,
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.CodeDom.Compiler;
+using ZenviNor.FileFormats.Ifc.Codegen;
+using ZenviNor.FileFormats.Ifc.Exceptions;
+using ZenviNor.FileFormats.Ifc.Platform;
+using ZenviNor.FileFormats.Ifc.Session;
+using ZenviNor.FileFormats.Ifc.StepParser;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    /// <summary>
+    /// EXPRESS Type: IfcArcIndex
+    /// </summary>
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    public class IfcArcIndex : IIfcType
+    {
+        private IfcCollection<IfcPositiveInteger> wrappedValue;
+
+        #region Properties
+        /// <summary>
+        /// Value property.
+        /// </summary>
+        /// <value>The value.</value>
+        /// <returns>Returns the wrapped value.</returns>
+        [CollectionItemType(ItemType = typeof(IfcPositiveInteger))]
+        public IfcCollection<IfcPositiveInteger> Value
+        {
+            get { return this.wrappedValue; }
+            set { this.wrappedValue = value; }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,18 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+[System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[System.Runtime.InteropServices.ComVisible(false)]
+public enum IfcBSplineSurfaceForm4X3
+{
+    CONICAL_SURF,
+    CYLINDRICAL_SURF,
+    GENERALISED_CONE,
+    PLANE_SURF,
+    QUADRIC_SURF,
+    RULED_SURF,
+    SPHERICAL_SURF,
+    SURF_OF_LINEAR_EXTRUSION,
+    SURF_OF_REVOLUTION,
+    TOROIDAL_SURF,
+    UNSPECIFIED
+}

@@ -1,0 +1,17 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcBenchmarkEnum
+    {
+        EQUALTO,
+        GREATERTHAN,
+        GREATERTHANOREQUALTO,
+        INCLUDEDIN,
+        INCLUDES,
+        LESSTHAN,
+        LESSTHANOREQUALTO,
+        NOTEQUALTO,
+        NOTINCLUDEDIN,
+        NOTINCLUDES,
+    }
+}

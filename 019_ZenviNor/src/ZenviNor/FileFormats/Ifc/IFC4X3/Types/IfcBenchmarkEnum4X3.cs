@@ -1,0 +1,17 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+[System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[System.Runtime.InteropServices.ComVisible(false)]
+public enum IfcBenchmarkEnum4X3
+{
+    EQUALTO,
+    GREATERTHAN,
+    GREATERTHANOREQUALTO,
+    INCLUDEDIN,
+    INCLUDES,
+    LESSTHAN,
+    LESSTHANOREQUALTO,
+    NOTEQUALTO,
+    NOTINCLUDEDIN,
+    NOTINCLUDES
+}

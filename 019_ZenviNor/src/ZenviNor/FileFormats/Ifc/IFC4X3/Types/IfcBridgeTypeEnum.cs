@@ -1,0 +1,17 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcBridgeTypeEnum
+    {
+        ARCHED,
+        CABLE_STAYED,
+        CANTILEVER,
+        CULVERT,
+        FRAMEWORK,
+        GIRDER,
+        SUSPENSION,
+        TRUSS,
+        USERDEFINED,
+        NOTDEFINED,
+    }
+}

@@ -1,0 +1,17 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+[System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[System.Runtime.InteropServices.ComVisible(false)]
+public enum IfcBridgeTypeEnum4X3
+{
+    ARCHED,
+    CABLE_STAYED,
+    CANTILEVER,
+    CULVERT,
+    FRAMEWORK,
+    GIRDER,
+    SUSPENSION,
+    TRUSS,
+    USERDEFINED,
+    NOTDEFINED
+}

@@ -1,0 +1,14 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+[System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[System.Runtime.InteropServices.ComVisible(false)]
+public enum IfcBuildingElementPartTypeEnum4X3
+{
+    APRON,
+    ARMOURUNIT,
+    INSULATION,
+    PRECASTPANEL,
+    SAFETYCAGE,
+    USERDEFINED,
+    NOTDEFINED
+}

@@ -1,0 +1,16 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+[System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[System.Runtime.InteropServices.ComVisible(false)]
+public enum IfcCableCarrierSegmentTypeEnum4X3
+{
+    CABLEBRACKET,
+    CABLELADDERSEGMENT,
+    CABLETRAYSEGMENT,
+    CABLETRUNKINGSEGMENT,
+    CATENARYWIRE,
+    CONDUITSEGMENT,
+    DROPPER,
+    USERDEFINED,
+    NOTDEFINED
+}

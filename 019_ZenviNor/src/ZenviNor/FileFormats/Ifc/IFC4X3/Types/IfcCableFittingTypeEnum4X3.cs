@@ -1,0 +1,15 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+[System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[System.Runtime.InteropServices.ComVisible(false)]
+public enum IfcCableFittingTypeEnum4X3
+{
+    CONNECTOR,
+    ENTRY,
+    EXIT,
+    FANOUT,
+    JUNCTION,
+    TRANSITION,
+    USERDEFINED,
+    NOTDEFINED
+}

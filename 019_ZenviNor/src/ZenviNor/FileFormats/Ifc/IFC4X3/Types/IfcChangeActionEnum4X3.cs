@@ -1,0 +1,12 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+[System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[System.Runtime.InteropServices.ComVisible(false)]
+public enum IfcChangeActionEnum4X3
+{
+    ADDED,
+    DELETED,
+    MODIFIED,
+    NOCHANGE,
+    NOTDEFINED
+}

@@ -1,0 +1,16 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcCostScheduleTypeEnum
+    {
+        BUDGET,
+        COSTPLAN,
+        ESTIMATE,
+        PRICEDBILLOFQUANTITIES,
+        SCHEDULEOFRATES,
+        TENDER,
+        UNPRICEDBILLOFQUANTITIES,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

@@ -1,0 +1,16 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+[System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[System.Runtime.InteropServices.ComVisible(false)]
+public enum IfcCostScheduleTypeEnum4X3
+{
+    BUDGET,
+    COSTPLAN,
+    ESTIMATE,
+    PRICEDBILLOFQUANTITIES,
+    SCHEDULEOFRATES,
+    TENDER,
+    UNPRICEDBILLOFQUANTITIES,
+    USERDEFINED,
+    NOTDEFINED
+}

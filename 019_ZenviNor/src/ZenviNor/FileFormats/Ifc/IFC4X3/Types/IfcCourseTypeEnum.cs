@@ -1,0 +1,15 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcCourseTypeEnum
+    {
+        ARMOUR,
+        BALLASTBED,
+        CORE,
+        FILTER,
+        PAVEMENT,
+        PROTECTION,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

@@ -1,0 +1,15 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+[System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+[System.Runtime.InteropServices.ComVisible(false)]
+public enum IfcCourseTypeEnum4X3
+{
+    ARMOUR,
+    BALLASTBED,
+    CORE,
+    FILTER,
+    PAVEMENT,
+    PROTECTION,
+    USERDEFINED,
+    NOTDEFINED
+}

@@ -1,0 +1,15 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcDistributionBoardTypeEnum
+    {
+        CONSUMERUNIT,
+        DISPATCHINGBOARD,
+        DISTRIBUTIONBOARD,
+        DISTRIBUTIONFRAME,
+        MOTORCONTROLCENTRE,
+        SWITCHBOARD,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

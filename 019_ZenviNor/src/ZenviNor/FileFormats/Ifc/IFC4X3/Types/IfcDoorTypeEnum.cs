@@ -1,0 +1,14 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcDoorTypeEnum
+    {
+        BOOM_BARRIER,
+        DOOR,
+        GATE,
+        TRAPDOOR,
+        TURNSTILE,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

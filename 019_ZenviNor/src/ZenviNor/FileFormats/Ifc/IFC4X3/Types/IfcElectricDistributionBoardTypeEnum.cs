@@ -1,0 +1,13 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcElectricDistributionBoardTypeEnum
+    {
+        CONSUMERUNIT,
+        DISTRIBUTIONBOARD,
+        MOTORCONTROLCENTRE,
+        SWITCHBOARD,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

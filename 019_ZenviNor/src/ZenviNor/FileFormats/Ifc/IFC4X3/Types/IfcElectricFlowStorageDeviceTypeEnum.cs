@@ -1,0 +1,18 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcElectricFlowStorageDeviceTypeEnum
+    {
+        BATTERY,
+        CAPACITOR,
+        CAPACITORBANK,
+        COMPENSATOR,
+        HARMONICFILTER,
+        INDUCTOR,
+        INDUCTORBANK,
+        RECHARGER,
+        UPS,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

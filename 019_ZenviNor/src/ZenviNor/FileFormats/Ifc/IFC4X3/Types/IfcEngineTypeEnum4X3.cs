@@ -1,0 +1,13 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
+    public enum IfcEngineTypeEnum4X3
+    {
+        EXTERNALCOMBUSTION = 0,
+        INTERNALCOMBUSTION = 1,
+        USERDEFINED = 2,
+        NOTDEFINED = 3,
+    }
+
+}

@@ -1,0 +1,20 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
+    public enum IfcEvaporativeCoolerTypeEnum4X3
+    {
+        DIRECTEVAPORATIVEAIRWASHER = 0,
+        DIRECTEVAPORATIVEPACKAGEDROTARYAIRCOOLER = 1,
+        DIRECTEVAPORATIVERANDOMMEDIAAIRCOOLER = 2,
+        DIRECTEVAPORATIVERIGIDMEDIAAIRCOOLER = 3,
+        DIRECTEVAPORATIVESLINGERSPACKAGEDAIRCOOLER = 4,
+        INJALLARIOIRECTCOMBINATION = 5,
+        INDIRECTEVAPORATIVECOOLINGTOWERORCOILCOOLER = 6,
+        INDIRECTEVAPORATIVEPACKAGEAIRCOOLER = 7,
+        INDIRECTEVAPORATIVEWETCOIL = 8,
+        USERDEFINED = 9,
+        NOTDEFINED = 10,
+    }
+
+}

@@ -1,0 +1,29 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using MessagePack;
+    
+    /// <summary>IFC Enum Type: IfcFanTypeEnum</summary>
+    [GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcFanTypeEnum
+    {
+        CENTRIFUGALAIRFOIL,
+        
+        CENTRIFUGALBACKWARDINCLINEDCURVED,
+        
+        CENTRIFUGALFORWARDCURVED,
+        
+        CENTRIFUGALRADIAL,
+        
+        PROPELLORAXIAL,
+        
+        TUBEAXIAL,
+        
+        VANEAXIAL,
+        
+        USERDEFINED,
+        
+        NOTDEFINED,
+    }
+}

@@ -1,0 +1,23 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using MessagePack;
+    
+    /// <summary>IFC Enum Type: IfcInterceptorTypeEnum</summary>
+    [GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcInterceptorTypeEnum
+    {
+        CYCLONIC,
+        
+        GREASE,
+        
+        OIL,
+        
+        PETROL,
+        
+        USERDEFINED,
+        
+        NOTDEFINED,
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [System.CodeDom.Compiler.GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
+    public class IfcLengthMeasure4X3 : IScalarValue2, IIfcType
+    {
+        private double _value;
+        public double Value { get => _value; set => _value = value; }
+    }
+}

@@ -1,0 +1,29 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using MessagePack;
+    
+    /// <summary>IFC Enum Type: IfcOccupantTypeEnum</summary>
+    [GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcOccupantTypeEnum
+    {
+        ASSIGNEE,
+        
+        ASSIGNOR,
+        
+        LESSEE,
+        
+        LESSOR,
+        
+        LETTINGAGENT,
+        
+        OWNER,
+        
+        TENANT,
+        
+        USERDEFINED,
+        
+        NOTDEFINED,
+    }
+}

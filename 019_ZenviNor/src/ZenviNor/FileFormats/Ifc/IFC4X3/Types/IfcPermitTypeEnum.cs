@@ -1,0 +1,21 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using MessagePack;
+    
+    /// <summary>IFC Enum Type: IfcPermitTypeEnum</summary>
+    [GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcPermitTypeEnum
+    {
+        ACCESS,
+        
+        BUILDING,
+        
+        WORK,
+        
+        USERDEFINED,
+        
+        NOTDEFINED,
+    }
+}

@@ -1,0 +1,17 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using MessagePack;
+    
+    /// <summary>IFC Enum Type: IfcPhysicalOrVirtualEnum</summary>
+    [GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcPhysicalOrVirtualEnum
+    {
+        PHYSICAL,
+        
+        VIRTUAL,
+        
+        NOTDEFINED,
+    }
+}

@@ -1,0 +1,19 @@
+using System.CodeDom.Compiler;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Entities;
+using ZenviNor.FileFormats.Ifc.IFC4X3.Enums;
+using ZenviNor.FileFormats.Ifc.PropertyObjects;
+using ZenviNor.FileFormats.Ifc.IfcCoreExtensions;
+using ZenviNor.FileFormats.Ifc.Exceptions;
+using ZenviNor.FileFormats.Ifc.SchemaHelper;
+using ZenviNor.FileFormats.Ifc.SchemaHelper.StandardEntities;
+using MessagePack;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+	public class IfcPresentableText : IIfcType
+	{
+		private string value;
+		public string Value { get { return this.value; } set { this.value = value; } }
+	}
+}

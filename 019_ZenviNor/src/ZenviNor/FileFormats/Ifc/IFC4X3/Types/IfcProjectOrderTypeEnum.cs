@@ -1,0 +1,25 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using MessagePack;
+    
+    /// <summary>IFC Enum Type: IfcProjectOrderTypeEnum</summary>
+    [GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcProjectOrderTypeEnum
+    {
+        CHANGEORDER,
+        
+        MAINTENANCEWORKORDER,
+        
+        MOVEORDER,
+        
+        PURCHASEORDER,
+        
+        WORKORDER,
+        
+        USERDEFINED,
+        
+        NOTDEFINED,
+    }
+}

@@ -1,0 +1,27 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using MessagePack;
+    
+    /// <summary>IFC Enum Type: IfcRailTypeEnum</summary>
+    [GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcRailTypeEnum
+    {
+        BLADE,
+        
+        CHECKRAIL,
+        
+        GUARDRAIL,
+        
+        RACKRAIL,
+        
+        RAIL,
+        
+        STOCKRAIL,
+        
+        USERDEFINED,
+        
+        NOTDEFINED,
+    }
+}

@@ -1,0 +1,23 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using MessagePack;
+    
+    /// <summary>IFC Enum Type: IfcRailingTypeEnum</summary>
+    [GeneratedCodeAttribute("IFCDataModelGenerator", "1.0.0.0")]
+    public enum IfcRailingTypeEnum
+    {
+        BALUSTRADE,
+        
+        FENCE,
+        
+        GUARDRAIL,
+        
+        HANDRAIL,
+        
+        USERDEFINED,
+        
+        NOTDEFINED,
+    }
+}

@@ -1,0 +1,19 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+using System.CodeDom.Compiler;
+
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]	
+	public enum IfcReflectanceMethodEnum
+	{
+				BLINN,
+				FLAT,
+				GLASS,
+				MATT,
+				METAL,
+				MIRROR,
+				PHONG,
+				PHYSICAL,
+				PLASTIC,
+				STRAUSS,
+				NOTDEFINED,
+	} // end IfcReflectanceMethodEnum

@@ -1,0 +1,18 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+using System.CodeDom.Compiler;
+
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]	
+	public enum IfcReinforcingBarRoleEnum
+	{
+				ANCHORING,
+				EDGE,
+				LIGATURE,
+				MAIN,
+				PUNCHING,
+				RING,
+				SHEAR,
+				STUD,
+				USERDEFINED,
+				NOTDEFINED,
+	} // end IfcReinforcingBarRoleEnum

@@ -1,0 +1,21 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public enum IfcReinforcingBarRoleEnum4X3
+    {
+        ANCHORING,
+        EDGE,
+        LIGATURE,
+        MAIN,
+        PUNCHING,
+        RING,
+        SHEAR,
+        STUD,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

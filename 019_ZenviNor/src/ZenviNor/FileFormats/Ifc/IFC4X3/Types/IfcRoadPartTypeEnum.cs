@@ -1,0 +1,34 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+using System.CodeDom.Compiler;
+
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]	
+	public enum IfcRoadPartTypeEnum
+	{
+				BICYCLECROSSING,
+				BUS_STOP,
+				CARRIAGEWAY,
+				CENTRALISLAND,
+				CENTRALRESERVE,
+				HARDSHOULDER,
+				INTERSECTION,
+				LAYBY,
+				PARKINGBAY,
+				PASSINGBAY,
+				PEDESTRIAN_CROSSING,
+				RAILWAYCROSSING,
+				REFUGEISLAND,
+				ROADSEGMENT,
+				ROADSIDE,
+				ROADSIDEPART,
+				ROADWAYPLATEAU,
+				ROUNDABOUT,
+				SHOULDER,
+				SIDEWALK,
+				SOFTSHOULDER,
+				TOLLPLAZA,
+				TRAFFICISLAND,
+				TRAFFICLANE,
+				USERDEFINED,
+				NOTDEFINED,
+	} // end IfcRoadPartTypeEnum

@@ -1,0 +1,23 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public enum IfcSanitaryTerminalTypeEnum4X3
+    {
+        BATH,
+        BIDET,
+        CISTERN,
+        SANITARYFOUNTAIN,
+        SHOWER,
+        SINK,
+        TOILETPAN,
+        URINAL,
+        WASHHANDBASIN,
+        WCSEAT,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

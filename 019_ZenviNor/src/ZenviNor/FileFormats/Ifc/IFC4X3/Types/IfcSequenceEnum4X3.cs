@@ -1,0 +1,17 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public enum IfcSequenceEnum4X3
+    {
+        FINISH_FINISH,
+        FINISH_START,
+        START_FINISH,
+        START_START,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public enum IfcShadingDeviceTypeEnum4X3
+    {
+        AWNING,
+        JALOUSIE,
+        SHUTTER,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

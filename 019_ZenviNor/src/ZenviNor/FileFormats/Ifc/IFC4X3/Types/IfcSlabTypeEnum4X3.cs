@@ -1,0 +1,22 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public enum IfcSlabTypeEnum4X3
+    {
+        APPROACH_SLAB,
+        BASESLAB,
+        FLOOR,
+        LANDING,
+        PAVING,
+        ROOF,
+        SIDEWALK,
+        TRACKSLAB,
+        WEARING,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

@@ -1,0 +1,15 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public enum IfcSpaceHeaterTypeEnum4X3
+    {
+        CONVECTOR,
+        RADIATOR,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

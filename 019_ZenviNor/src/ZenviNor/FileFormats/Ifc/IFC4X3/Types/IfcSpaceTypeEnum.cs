@@ -1,0 +1,16 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+using System.CodeDom.Compiler;
+
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]	
+	public enum IfcSpaceTypeEnum
+	{
+				BERTH,
+				EXTERNAL,
+				GFA,
+				INTERNAL,
+				PARKING,
+				SPACE,
+				USERDEFINED,
+				NOTDEFINED,
+	} // end IfcSpaceTypeEnum

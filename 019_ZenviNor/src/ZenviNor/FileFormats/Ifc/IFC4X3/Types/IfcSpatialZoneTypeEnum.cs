@@ -1,0 +1,20 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+using System.CodeDom.Compiler;
+
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]	
+	public enum IfcSpatialZoneTypeEnum
+	{
+				CONSTRUCTION,
+				FIRESAFETY,
+				INTERFERENCE,
+				LIGHTING,
+				OCCUPANCY,
+				RESERVATION,
+				SECURITY,
+				THERMAL,
+				TRANSPORT,
+				VENTILATION,
+				USERDEFINED,
+				NOTDEFINED,
+	} // end IfcSpatialZoneTypeEnum

@@ -1,0 +1,15 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+using System.CodeDom.Compiler;
+
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]	
+	public enum IfcStairFlightTypeEnum
+	{
+				CURVED,
+				FREEFORM,
+				SPIRAL,
+				STRAIGHT,
+				WINDER,
+				USERDEFINED,
+				NOTDEFINED,
+	} // end IfcStairFlightTypeEnum

@@ -1,0 +1,16 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public enum IfcStateEnum4X3
+    {
+        LOCKED,
+        READONLY,
+        READONLYLOCKED,
+        READWRITE,
+        READWRITELOCKED
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public enum IfcStructuralSurfaceMemberTypeEnum4X3
+    {
+        BENDING_ELEMENT,
+        MEMBRANE_ELEMENT,
+        SHELL,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

@@ -1,0 +1,12 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+using System.CodeDom.Compiler;
+
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]	
+	public enum IfcSubContractResourceTypeEnum
+	{
+				PURCHASE,
+				WORK,
+				USERDEFINED,
+				NOTDEFINED,
+	} // end IfcSubContractResourceTypeEnum

@@ -1,0 +1,15 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public enum IfcSubContractResourceTypeEnum4X3
+    {
+        PURCHASE,
+        WORK,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

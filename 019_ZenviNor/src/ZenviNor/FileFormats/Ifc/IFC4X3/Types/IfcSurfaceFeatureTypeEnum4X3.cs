@@ -1,0 +1,24 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public enum IfcSurfaceFeatureTypeEnum4X3
+    {
+        DEFECT,
+        HATCHMARKING,
+        LINEMARKING,
+        MARK,
+        NONSKIDSURFACING,
+        PAVEMENTSURFACEMARKING,
+        RUMBLESTRIP,
+        SYMBOLMARKING,
+        TAG,
+        TRANSVERSERUMBLESTRIP,
+        TREATMENT,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

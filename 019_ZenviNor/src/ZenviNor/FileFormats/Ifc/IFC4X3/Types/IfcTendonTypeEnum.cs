@@ -1,0 +1,14 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+using System.CodeDom.Compiler;
+
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]	
+	public enum IfcTendonTypeEnum
+	{
+				BAR,
+				COATED,
+				STRAND,
+				WIRE,
+				USERDEFINED,
+				NOTDEFINED,
+	} // end IfcTendonTypeEnum

@@ -1,0 +1,20 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public enum IfcTransformerTypeEnum4X3
+    {
+        CHOPPER,
+        COMBINED,
+        CURRENT,
+        FREQUENCY,
+        INVERTER,
+        RECTIFIER,
+        VOLTAGE,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

@@ -1,0 +1,19 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public enum IfcTransportElementTypeEnum4X3
+    {
+        CRANEWAY,
+        ELEVATOR,
+        ESCALATOR,
+        HAULINGGEAR,
+        LIFTINGGEAR,
+        MOVINGWALKWAY,
+        USERDEFINED,
+        NOTDEFINED
+    }
+}

@@ -1,0 +1,41 @@
+using System.Runtime.InteropServices;
+using System.CodeDom.Compiler;
+
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types
+{
+    [GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]
+    [ComVisible(false)]
+    public enum IfcUnitEnum4X3
+    {
+        ABSORBEDDOSEUNIT,
+        AMOUNTOFSUBSTANCEUNIT,
+        AREAUNIT,
+        DOSEEQUIVALENTUNIT,
+        ELECTRICCAPACITANCEUNIT,
+        ELECTRICCHARGEUNIT,
+        ELECTRICCONDUCTANCEUNIT,
+        ELECTRICCURRENTUNIT,
+        ELECTRICRESISTANCEUNIT,
+        ELECTRICVOLTAGEUNIT,
+        ENERGYUNIT,
+        FORCEUNIT,
+        FREQUENCYUNIT,
+        ILLUMINANCEUNIT,
+        INDUCTANCEUNIT,
+        LENGTHUNIT,
+        LUMINOUSFLUXUNIT,
+        LUMINOUSINTENSITYUNIT,
+        MAGNETICFLUXDENSITYUNIT,
+        MAGNETICFLUXUNIT,
+        MASSUNIT,
+        PLANEANGLEUNIT,
+        POWERUNIT,
+        PRESSUREUNIT,
+        RADIOACTIVITYUNIT,
+        SOLIDANGLEUNIT,
+        THERMODYNAMICTEMPERATUREUNIT,
+        TIMEUNIT,
+        VOLUMEUNIT,
+        USERDEFINED
+    }
+}

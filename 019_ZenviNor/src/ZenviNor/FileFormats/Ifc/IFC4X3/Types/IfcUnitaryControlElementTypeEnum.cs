@@ -1,0 +1,20 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+using System.CodeDom.Compiler;
+
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]	
+	public enum IfcUnitaryControlElementTypeEnum
+	{
+				ALARMPANEL,
+				BASESTATIONCONTROLLER,
+				COMBINED,
+				CONTROLPANEL,
+				GASDETECTIONPANEL,
+				HUMIDISTAT,
+				INDICATORPANEL,
+				MIMICPANEL,
+				THERMOSTAT,
+				WEATHERSTATION,
+				USERDEFINED,
+				NOTDEFINED,
+	} // end IfcUnitaryControlElementTypeEnum

@@ -1,0 +1,17 @@
+namespace ZenviNor.FileFormats.Ifc.IFC4X3.Types;
+
+using System.CodeDom.Compiler;
+
+	[GeneratedCode("IFCDataModelGenerator", "1.0.0.0")]	
+	public enum IfcVehicleTypeEnum
+	{
+				CARGO,
+				ROLLINGSTOCK,
+				VEHICLE,
+				VEHICLEAIR,
+				VEHICLEMARINE,
+				VEHICLETRACKED,
+				VEHICLEWHEELED,
+				USERDEFINED,
+				NOTDEFINED,
+	} // end IfcVehicleTypeEnum

@@ -1,0 +1,17 @@
+using System.Runtime.InteropServices;
+
+namespace ZenviNor.ImageOptions
+{
+    /// <summary>
+    /// Represents GLB-specific options
+    /// </summary>
+    [ComVisible(false)]
+    public class GlbOptions : GlbGltfOptionsBase
+    {
+        /// <summary>
+        /// Gets the file format.
+        /// </summary>
+        /// <value>The file format of the image.</value>
+        public override FileFormat TargetFormat => FileFormat.GLB;
+    }
+}

@@ -1,0 +1,11 @@
+using ZenviNor.FileFormats.Ifc;
+using ZenviNor.FileFormats.Ifc.IFC2X3.Entities;
+
+internal sealed class Zone2X3Factory : IEntityProvider2
+{
+    public IIfcEntity GetEntity()
+    {
+        // Returns a new instance per call.
+        return new IfcZone2X3();
+    }
+}

@@ -1,0 +1,27 @@
+internal sealed class TableEntryNode : EvaluationGraphObject
+{
+    #region Common Methods
+    /// <summary>
+    /// The data list is built before the base close and the context is synced after it; the order
+    /// matters.
+    /// </summary>
+    public override void Close()
+    {
+        InitializeDataList();
+        base.Close();
+        SyncContextState();
+    }
+
+    public override void WriteString(string value)
+    {
+        AddStringValue(value);
+    }
+
+    protected override void OnInitialize()
+    {
+        // The update runs before the base initialisation.
+        OnUpdate();
+        base.OnInitialize();
+    }
+    #endregion
+}

@@ -1,0 +1,18 @@
+namespace GalnoRas.Parser.Extractors
+{
+    /// <summary>
+    /// List type
+    /// </summary>
+    public enum ListType
+    {
+        /// <summary>
+        /// Unordered list
+        /// </summary>
+        Unordered,
+
+        /// <summary>
+        /// Ordered list
+        /// </summary>
+        Ordered
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Use HasNext before GetCurrent. Reset starts the iteration again.
+/// </summary>
+internal interface IItemCursor
+{
+    bool HasNext();
+    object GetCurrent();
+    void Reset();
+}

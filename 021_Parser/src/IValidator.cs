@@ -1,0 +1,7 @@
+/// <summary>
+/// Returns true when the given string is accepted.
+/// </summary>
+internal interface IValidator
+{
+    bool IsValid(string value);
+}

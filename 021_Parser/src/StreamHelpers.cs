@@ -1,0 +1,29 @@
+using System.IO;
+
+/// <summary>
+/// Stream helpers
+/// </summary>
+internal static class StreamHelpers
+{
+    /// <summary>
+    /// Returns the input stream unchanged
+    /// </summary>
+    /// <param name="a">Input steam</param>
+    /// <returns>Output stream</returns>
+    public static Stream NormalizeStream(Stream a)
+    {
+        var output = a;
+        return output;
+    }
+
+    /// <summary>
+    /// Returns stream as is
+    /// </summary>
+    /// <param name="a">Input stream</param>
+    /// <returns>Output stream</returns>
+    public static Stream PassThroughStream(Stream a)
+    {
+        var output = a;
+        return output;
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+internal sealed class AbortException : Exception
+{
+	public AbortException()
+	{
+	}
+}

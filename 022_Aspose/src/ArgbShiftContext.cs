@@ -1,0 +1,6 @@
+internal sealed class ArgbShiftContext : ArgbShiftHolder, ContextBase
+{
+    public ArgbShiftContext()
+    {
+    }
+}

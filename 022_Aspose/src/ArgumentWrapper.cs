@@ -1,0 +1,7 @@
+internal sealed class ArgumentWrapper : ChannelTransformBase
+{
+    public ArgumentWrapper(HeaderHolder header)
+        : base(header)
+    {
+    }
+}

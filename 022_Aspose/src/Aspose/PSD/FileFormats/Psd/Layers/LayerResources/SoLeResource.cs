@@ -1,0 +1,37 @@
+using System;
+
+namespace Aspose.PSD.FileFormats.Psd.Layers.LayerResources
+{
+    /// <summary>
+    /// Represents 'SoLe' resource.
+    /// </summary>
+    public class SoLeResource : SmartObjectResource
+    {
+        #region Constants
+
+        /// <summary>
+        /// Type-Tool key. Value: 1399802949
+        /// </summary>
+        public const int TypeToolKey = 1399802949;
+
+        #endregion
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SoLeResource" /> class.
+        /// </summary>
+        /// <param name="uniqueId">The unique identifier.</param>
+        /// <param name="isCustom">if set to <c>true</c> [is custom].</param>
+        /// <param name="hasCompInfo">if set to <c>true</c> [has comp information].</param>
+        public SoLeResource(Guid uniqueId, bool isCustom, bool hasCompInfo)
+            : base(TypeToolKey, uniqueId, isCustom, hasCompInfo)
+        {
+        }
+        
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SoLeResource"/> class.
+        /// </summary>
+        public SoLeResource() : base(TypeToolKey)
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no fields or methods; instances carry no state.
+/// </summary>
+internal sealed class AuxiliaryEntry
+{
+}

@@ -1,0 +1,4 @@
+internal sealed class BareContainer : CompressionOptions {
+    public BareContainer() {
+    }
+}

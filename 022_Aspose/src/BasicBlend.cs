@@ -1,0 +1,6 @@
+internal sealed class BasicBlend : BlendBase
+{
+    public BasicBlend()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class BasicOptions : jf
+{
+    public BasicOptions()
+    {
+    }
+}

@@ -1,0 +1,58 @@
+using System.IO;
+
+/// <summary>
+/// Writes a sized block followed by its payload.
+/// </summary>
+internal abstract partial class BlockWriter
+{
+    protected abstract void GetPayload(int value);
+
+    /// <summary>
+    /// Writes the block.
+    /// </summary>
+    /// <param name="output">The output stream.</param>
+    /// <param name="main">Indicates whether the block is the main one.</param>
+    public void WriteBlock(Stream output, bool main)
+    {
+        byte[] outputByte = GetPayload();
+
+        // This limit is 2^32, one more than the largest 32-bit unsigned value.
+        long guaranteeLength = Constants2.UInt32Mask + 1L;
+        // The length that is sent counts the payload plus the small block header.
+        long sentLength = outputByte.Length + Constants2.SmallBlockSize;
+
+        if (sentLength <= guaranteeLength)
+        {
+            // The main block writes zero in place of its length.
+            var offset = main ? 0u : (uint)sentLength;
+            using (var writer = new BinaryDataWriter(ByteConverter2.GetInstance(), output, false))
+            {
+                writer.Write(offset);
+                writer.Write(GetPayload());
+            }
+        }
+        else
+        {
+            long offset = main ? 0u : (uint)sentLength;
+            using (var writer = new BinaryDataWriter(ByteConverter2.GetInstance(), output, false))
+            {
+                if (main)
+                {
+                    writer.Write((uint)offset);
+                    writer.Write(GetPayload());
+                }
+                else
+                {
+                    // Above the 32-bit limit, a marker of 1 is written, and the 64-bit length
+                    // follows after the payload.
+                    writer.Write(1u);
+                    writer.Write(GetPayload());
+                    writer.Write(offset);
+                }
+            }
+        }
+
+        // The payload bytes follow the header in every case.
+        output.Write(outputByte, 0, outputByte.Length);
+    }
+}

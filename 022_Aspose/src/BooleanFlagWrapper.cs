@@ -1,0 +1,9 @@
+internal sealed partial class BooleanFlagWrapper : ImageOperationBase
+{
+    private bool privateFlag;
+
+    public BooleanFlagWrapper(bool flag)
+    {
+        this.Flag = flag;
+    }
+}

@@ -1,0 +1,7 @@
+internal sealed class ByteBuffer3
+{
+    #region Fields
+
+    public byte[] Data;
+    #endregion
+}

@@ -1,0 +1,7 @@
+internal sealed class ByteFlagHolder: ChunkBuffer
+{
+    private byte flag;
+    public ByteFlagHolder()
+    {
+    }
+}

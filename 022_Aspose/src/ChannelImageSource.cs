@@ -1,0 +1,7 @@
+internal sealed class ChannelImageSource : ImageSourceBase5
+{
+    public ChannelImageSource(ChannelSource source)
+        : base(source)
+    {
+    }
+}

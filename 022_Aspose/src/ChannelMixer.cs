@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members; everything it does comes from CommandNodeBase.
+/// </summary>
+internal sealed class ChannelMixer : CommandNodeBase
+{
+}

@@ -1,0 +1,7 @@
+internal class ChunkBuffer : PixelConverterBase {
+    protected byte[] buffer;
+    private int offset;
+    private int length;
+    public ChunkBuffer() {
+    }
+}

@@ -1,0 +1,4 @@
+// ReSharper disable once CheckNamespace
+internal sealed class Clipper : ClipperBase
+{
+}

@@ -1,0 +1,6 @@
+internal sealed class CodeBlockItem : RecordBase2
+{
+    public CodeBlockItem()
+    {
+    }
+}

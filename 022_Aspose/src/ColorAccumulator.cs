@@ -1,0 +1,6 @@
+internal sealed class ColorAccumulator {
+    private int count;
+    private double[] sums = new double[4];
+    public ColorAccumulator() {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Static table of command keys.
+/// </summary>
+internal sealed class CommandIndexTable {
+    internal static Dictionary<String, Int32> CommandKeys;
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Signals completion without passing data.
+/// </summary>
+internal delegate void CompletionCallback();

@@ -1,0 +1,31 @@
+using Aspose.Rendering;
+
+internal sealed class ContentChecks
+{
+    public ContentChecks()
+    {
+    }
+
+    public static bool HasContent(ClipSource source)
+    {
+        return HasVisibleNode(source) || HasCompositeChildren(source);
+    }
+
+    public static bool HasVisibleNode(ClipSource source)
+    {
+        return (source.GetNode() != null) && (!(source.GetNode()).IsEmpty());
+    }
+
+    public static bool HasCompositeChildren(ClipSource source)
+    {
+        // A node that is not a composite makes the cast yield null, and the ChildCount call then
+        // throws.
+        return (source.GetNode() != null) && ((source.GetNode() as
+            GarmenixCompositeNode).ChildCount() != 0);
+    }
+
+    public static bool HasPathData(GarmenixPath path)
+    {
+        return ((path.GetSegments() != null) || (path.GetSegments() != null));
+    }
+}

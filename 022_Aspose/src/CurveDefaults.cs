@@ -1,0 +1,6 @@
+/// <summary>
+/// Type has no members and holds no state.
+/// </summary>
+internal sealed class CurveDefaults
+{
+}

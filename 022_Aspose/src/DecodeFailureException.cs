@@ -1,0 +1,9 @@
+using System;
+
+internal sealed class DecodeFailureException : Exception
+{
+    public DecodeFailureException(string message)
+        : base(message)
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+internal sealed class DecoderException : Exception
+{
+    public DecoderException(string message)
+        : base(message)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+/// <summary>
+/// Declares no constructors, so only the implicit parameterless one exists.
+/// </summary>
+internal sealed class DecoderException : Exception
+{
+}

@@ -1,0 +1,4 @@
+internal sealed class DefaultAnnotation : AnnotationBase {
+    public DefaultAnnotation() {
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class DefaultCodec : CodecBase3
+{
+    internal DefaultCodec()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class DefaultFactory
+{
+    public DefaultFactory()
+    {
+    }
+}

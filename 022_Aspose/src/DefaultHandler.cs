@@ -1,0 +1,6 @@
+internal sealed class DefaultHandler : AbstractMarker
+{
+  public DefaultHandler()
+  {
+  }
+}

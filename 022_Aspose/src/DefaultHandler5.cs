@@ -1,0 +1,6 @@
+internal sealed class DefaultHandler5: CodecBase
+{
+    public DefaultHandler5()
+    {
+    }
+}

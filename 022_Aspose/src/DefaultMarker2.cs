@@ -1,0 +1,4 @@
+internal sealed class DefaultMarker2 {
+    public DefaultMarker2() {
+    }
+}

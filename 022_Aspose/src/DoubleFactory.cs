@@ -1,0 +1,6 @@
+using System;
+
+/// <summary>
+/// Produces a double.
+/// </summary>
+internal delegate Double DoubleFactory();

@@ -1,0 +1,3 @@
+internal sealed class EmptyCodec2 : BlockTransformBase
+{
+}

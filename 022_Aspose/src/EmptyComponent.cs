@@ -1,0 +1,9 @@
+/// <summary>
+/// Declares no members; all behaviour comes from BlendBase.
+/// </summary>
+internal sealed class EmptyComponent : BlendBase
+{
+    public EmptyComponent()
+    {
+    }
+}

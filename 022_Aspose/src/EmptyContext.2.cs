@@ -1,0 +1,6 @@
+internal sealed class EmptyContext : ContextBase
+{
+    public EmptyContext()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty marker type with no state.
+/// </summary>
+internal sealed class EmptyContext2
+{
+}

@@ -1,0 +1,6 @@
+internal sealed class EmptyContext3
+{
+    public EmptyContext3()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Empty marker type.
+/// </summary>
+internal sealed class EmptyContext5 {
+    public EmptyContext5()
+    {
+    }
+}

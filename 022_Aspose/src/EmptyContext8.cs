@@ -1,0 +1,9 @@
+/// <summary>
+/// Type with no members.
+/// </summary>
+internal sealed class EmptyContext8
+{
+  public EmptyContext8()
+  {
+  }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Type with no members.
+/// </summary>
+internal sealed class EmptyDescriptor2
+{
+  public EmptyDescriptor2()
+  {
+  }
+}

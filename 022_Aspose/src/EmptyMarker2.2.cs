@@ -1,0 +1,7 @@
+/// <summary>
+/// Marker type.
+/// </summary>
+[LabelAttribute3]
+internal sealed class EmptyMarker2
+{
+}

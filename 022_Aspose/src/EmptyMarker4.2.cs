@@ -1,0 +1,6 @@
+internal sealed class EmptyMarker4
+{
+    public EmptyMarker4()
+    {
+    }
+}

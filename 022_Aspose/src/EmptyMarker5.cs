@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty marker type.
+/// </summary>
+internal sealed class EmptyMarker5
+{
+}

@@ -1,0 +1,4 @@
+[LabelAttribute3]
+internal sealed class EmptyMarkerType
+{
+}

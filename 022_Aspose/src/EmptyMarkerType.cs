@@ -1,0 +1,6 @@
+/// <summary>
+/// Sealed class with no members, base type or explicit constructor.
+/// </summary>
+internal sealed class EmptyMarkerType
+{
+}

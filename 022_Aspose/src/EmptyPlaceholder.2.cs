@@ -1,0 +1,6 @@
+internal sealed class EmptyPlaceholder
+{
+    public EmptyPlaceholder()
+    {
+    }
+}

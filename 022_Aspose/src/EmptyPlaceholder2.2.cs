@@ -1,0 +1,6 @@
+/// <summary>
+/// This class has no members and carries no state.
+/// </summary>
+internal sealed class EmptyPlaceholder2
+{
+}

@@ -1,0 +1,4 @@
+internal sealed class EmptyPlaceholder2 : IPixelProcessor {
+    public EmptyPlaceholder2() {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Has no state or behaviour.
+/// </summary>
+internal sealed class EmptyState
+{
+    public EmptyState()
+    {
+    }
+}

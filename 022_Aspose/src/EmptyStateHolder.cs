@@ -1,0 +1,9 @@
+/// <summary>
+/// Class with no fields or behavior, only a parameterless constructor.
+/// </summary>
+internal sealed class EmptyStateHolder
+{
+	public EmptyStateHolder()
+	{
+	}
+}

@@ -1,0 +1,5 @@
+internal sealed class EnabledFlagHolder : PixelConverterBase {
+    private bool enabled;
+    public EnabledFlagHolder() {
+    }
+}

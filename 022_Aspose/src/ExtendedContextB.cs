@@ -1,0 +1,7 @@
+#pragma warning disable 108
+
+internal sealed class ExtendedContextB : PixelConverterBase
+{
+}
+
+#pragma warning restore 108

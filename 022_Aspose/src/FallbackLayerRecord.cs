@@ -1,0 +1,9 @@
+/// <summary>
+/// PixelConverterBase subclass adding nothing beyond a parameterless constructor.
+/// </summary>
+internal sealed class FallbackLayerRecord : PixelConverterBase
+{
+    public FallbackLayerRecord()
+    {
+    }
+}

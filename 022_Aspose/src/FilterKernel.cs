@@ -1,0 +1,8 @@
+internal sealed class FilterKernel : CodecFactoryBase
+{
+    internal float[] coefficients;
+    internal float scale;
+    public FilterKernel()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using System;
+
+[MarkerAttribute2]
+internal sealed class FlagAttribute : Attribute
+{
+}

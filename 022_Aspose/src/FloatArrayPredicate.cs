@@ -1,0 +1,6 @@
+using System;
+
+/// <summary>
+/// Tests a float array.
+/// </summary>
+internal delegate Boolean FloatArrayPredicate(Single[] values);

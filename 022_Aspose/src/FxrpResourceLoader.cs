@@ -1,0 +1,19 @@
+internal sealed class FxrpResourceLoader : Aspose.PSD.FileFormats.Psd.Layers.ILayerResourceLoader {
+    public FxrpResourceLoader() {
+    }
+    public bool CanLoad(Aspose.PSD.StreamContainer container, int psdVersion) {
+        bool canLoad = false;
+        byte[] header = new byte[8];
+        if (container.Read(header) == 8) {
+            int signature = ByteReader.ReadInt32((System.Collections.Generic.IList<byte>)header, 0);
+            int key = ByteReader.ReadInt32((System.Collections.Generic.IList<byte>)header, 4);
+            canLoad = signature == 943868237 && 1719169648 == key;
+        }
+        return canLoad;
+    }
+    public Aspose.PSD.FileFormats.Psd.Layers.LayerResource Load(Aspose.PSD.StreamContainer container, int psdVersion) {
+        container.Seek(8L, Aspose.PSD.SeekOrigin.Begin);
+        int length = ByteReader.ReadInt32((System.Collections.Generic.IList<byte>)TextEncodingHolder2.ReadBytes(container, 4L), 0);
+        return new Aspose.PSD.FileFormats.Psd.Layers.LayerResources.FxrpResource(TextEncodingHolder2.ReadBytes(container, (long)length));
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class HandlerTypeThree : FilterBase2
+{
+    public HandlerTypeThree()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+internal sealed class HueBlend : BlendFunction
+{
+    public HueBlend()
+        : base(Aspose.PSD.FileFormats.Core.Blending.BlendMode.Hue)
+    {
+    }
+}

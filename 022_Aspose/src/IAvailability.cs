@@ -1,0 +1,8 @@
+using System;
+
+/// <summary>
+/// Reports availability.
+/// </summary>
+internal interface IAvailability {
+    Boolean IsAvailable();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Returns the loaders.
+/// </summary>
+internal interface IBoundedLoaderSource {
+    IBoundedLoader[] GetLoaders();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Closes.
+/// </summary>
+internal interface IClosable {
+    void Close();
+}

@@ -1,0 +1,8 @@
+using System;
+
+/// <summary>
+/// Returns a count.
+/// </summary>
+internal interface ICountable {
+    Int32 GetCount();
+}

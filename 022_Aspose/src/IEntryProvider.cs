@@ -1,0 +1,6 @@
+/// <summary>
+/// Returns the entries for a source.
+/// </summary>
+internal interface IEntryProvider {
+    mr[] GetFilters(clt source);
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Returns a mapper for the resampling filter.
+/// </summary>
+internal interface IFactoryProvider {
+    IIndexMapper GetFactory(ResamplingFilter filter);
+}

@@ -1,0 +1,8 @@
+using System;
+
+/// <summary>
+/// Sets a flag.
+/// </summary>
+internal interface IFlagSetter {
+    void SetFlag(Boolean value);
+}

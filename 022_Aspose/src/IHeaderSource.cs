@@ -1,0 +1,6 @@
+/// <summary>
+/// Reports the format header.
+/// </summary>
+internal interface IHeaderSource {
+    ImageFormatKey GetHeader();
+}

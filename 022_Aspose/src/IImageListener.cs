@@ -1,0 +1,6 @@
+/// <summary>
+/// Registers a callback.
+/// </summary>
+internal interface IImageListener {
+    void Subscribe(ImageCallback callback);
+}

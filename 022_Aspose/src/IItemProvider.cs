@@ -1,0 +1,6 @@
+/// <summary>
+/// Returns the image sources.
+/// </summary>
+internal interface IItemProvider {
+    ImageSource[] GetItems();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Returns a log sink.
+/// </summary>
+internal interface ILoggable {
+    ILogSink GetLogger();
+}

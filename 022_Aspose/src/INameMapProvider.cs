@@ -1,0 +1,8 @@
+using Aspose.Font;
+
+/// <summary>
+/// Supplies a map from names to codes.
+/// </summary>
+internal interface INameMapProvider {
+    NameToCodeMap GetNameMap();
+}

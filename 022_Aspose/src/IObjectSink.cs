@@ -1,0 +1,8 @@
+using System;
+
+/// <summary>
+/// Accepts any object.
+/// </summary>
+internal interface IObjectSink {
+    void Accept(Object value);
+}

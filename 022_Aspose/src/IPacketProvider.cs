@@ -1,0 +1,8 @@
+using Aspose.PSD.Xmp;
+
+/// <summary>
+/// Returns the packet wrapper.
+/// </summary>
+internal interface IPacketProvider {
+    XmpPacketWrapper GetPacket();
+}

@@ -1,0 +1,9 @@
+using System.Xml;
+using Aspose.PSD.Xmp;
+
+/// <summary>
+/// Reads the RDF root.
+/// </summary>
+internal interface IRdfReader {
+    XmpRdfRoot ReadRoot(XmlDocument document);
+}

@@ -1,0 +1,8 @@
+using System;
+
+/// <summary>
+/// Reports readiness.
+/// </summary>
+internal interface IReadinessCheck {
+    Boolean IsReady();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Handles one offset pair record.
+/// </summary>
+internal interface IRecordHandler {
+    void Handle(OffsetPair record);
+}

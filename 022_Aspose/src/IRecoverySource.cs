@@ -1,0 +1,6 @@
+/// <summary>
+/// Returns a recovery entry.
+/// </summary>
+internal interface IRecoverySource {
+    RecoveryEntry GetRecovery();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Returns to the initial state.
+/// </summary>
+internal interface IResettable {
+    void Reset();
+}

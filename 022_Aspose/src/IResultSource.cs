@@ -1,0 +1,6 @@
+/// <summary>
+/// Yields a font file.
+/// </summary>
+internal interface IResultSource {
+    FontFile Fetch();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Returns the links.
+/// </summary>
+internal interface IStateProvider {
+    LinkCollection GetState();
+}

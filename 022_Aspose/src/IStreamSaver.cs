@@ -1,0 +1,8 @@
+using System.IO;
+
+/// <summary>
+/// Saves to a stream.
+/// </summary>
+internal interface IStreamSaver {
+    void Save(Stream stream);
+}

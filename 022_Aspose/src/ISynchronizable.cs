@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// The object callers lock on.
+/// </summary>
+internal interface ISynchronizable {
+    Object SyncRoot {
+        get;
+    }
+}

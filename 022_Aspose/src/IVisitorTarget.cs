@@ -1,0 +1,6 @@
+/// <summary>
+/// Accepts a byte buffer.
+/// </summary>
+internal interface IVisitorTarget {
+    void Accept(ByteBuffer buffer);
+}

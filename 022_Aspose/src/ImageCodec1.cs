@@ -1,0 +1,6 @@
+internal sealed class ImageCodec1 : ImageCodecBase
+{
+    public ImageCodec1()
+    {
+    }
+}

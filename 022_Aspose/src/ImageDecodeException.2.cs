@@ -1,0 +1,13 @@
+using System;
+
+internal class ImageDecodeException : Aspose.PSD.CoreExceptions.ImageException
+{
+	public ImageDecodeException(string message) : base(message)
+	{
+	}
+
+	public ImageDecodeException(string message, Exception inner)
+		: base(message, inner)
+	{
+	}
+}

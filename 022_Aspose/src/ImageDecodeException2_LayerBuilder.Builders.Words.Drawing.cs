@@ -1,0 +1,8 @@
+using System;
+
+internal sealed class ImageDecodeException2: Exception
+{
+    public ImageDecodeException2()
+    {
+    }
+}

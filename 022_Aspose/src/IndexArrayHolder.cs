@@ -1,0 +1,5 @@
+internal sealed class IndexArrayHolder : PixelConverterBase {
+    private int[] indices;
+    public IndexArrayHolder() {
+    }
+}

@@ -1,0 +1,11 @@
+internal sealed class IndexHolder {
+    private int index;
+    public IndexHolder() {
+    }
+    public int GetIndex() {
+        return index;
+    }
+    public void SetIndex(int value) {
+        index = value;
+    }
+}

@@ -1,0 +1,36 @@
+internal sealed class ItemCollection3 : ItemCollectionBase
+{
+    /// <summary>
+    /// The table starts null, and only the private SetItems assigns it.
+    /// </summary>
+    private IPointSource[] _table;
+
+    public ItemCollection3()
+        : base()
+    {
+    }
+
+    public IPointSource[] GetItems()
+    {
+        return _table;
+    }
+
+    private void SetItems(IPointSource[] value)
+    {
+        _table = value;
+    }
+
+    public IPointSource GetItem(int index)
+    {
+        return null;
+    }
+
+    public IPointSource GetEndItem()
+    {
+        return GetItem(GetItems().Length);
+    }
+
+    public void Reserve(int value)
+    {
+    }
+}

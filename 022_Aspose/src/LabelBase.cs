@@ -1,0 +1,7 @@
+/// <summary>
+/// Sealed LabelBaseType subclass that holds one private text string.
+/// </summary>
+internal sealed class LabelBase : LabelBaseType
+{
+    private string text;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Empty base kept only to share what RenderSettingsBase provides.
+/// </summary>
+internal abstract class LayerHandlerBase : RenderSettingsBase
+{
+  protected LayerHandlerBase()
+  {
+  }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Footer type with no members.
+/// </summary>
+internal sealed class LayerSectionFooter
+{
+}

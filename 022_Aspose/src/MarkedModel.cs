@@ -1,0 +1,4 @@
+[ConstantsMarker]
+internal sealed class MarkedModel
+{
+}

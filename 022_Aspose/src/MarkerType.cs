@@ -1,0 +1,7 @@
+/// <summary>
+/// Has no members, and only the attribute is attached to it.
+/// </summary>
+[LabelAttribute3]
+internal sealed class MarkerType
+{
+}

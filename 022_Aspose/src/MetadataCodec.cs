@@ -1,0 +1,9 @@
+internal sealed class MetadataCodec : PixelConverterBase
+{
+    /// <summary>
+    /// Declares no members of its own beyond this constructor.
+    /// </summary>
+    public MetadataCodec()
+    {
+    }
+}

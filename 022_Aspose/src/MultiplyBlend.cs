@@ -1,0 +1,7 @@
+internal sealed class MultiplyBlend : BlendFunction
+{
+    public MultiplyBlend()
+        : base(Aspose.PSD.FileFormats.Core.Blending.BlendMode.Multiply)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class NamedProvider: NamedEntry
+{
+    public NamedProvider(string text): base(text)
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Declares no members; every behaviour comes from FilterBase.
+/// </summary>
+internal sealed class NoOpFilter : FilterBase
+{
+    public NoOpFilter()
+    {
+    }
+}

@@ -1,0 +1,4 @@
+internal sealed class NoOpHandler {
+    public NoOpHandler() {
+    }
+}

@@ -1,0 +1,10 @@
+internal sealed class NoOpLogger
+{
+    public NoOpLogger()
+    {
+    }
+
+    internal static void Trace(string message)
+    {
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Empty class with no members.
+/// </summary>
+internal sealed class NoopMarker {
+    public NoopMarker() {
+    }
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Notification without data.
+/// </summary>
+internal delegate void Notifier();

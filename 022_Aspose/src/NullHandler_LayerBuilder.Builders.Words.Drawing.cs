@@ -1,0 +1,6 @@
+internal sealed class NullHandler
+{
+    public NullHandler()
+    {
+    }
+}

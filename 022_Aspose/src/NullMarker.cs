@@ -1,0 +1,9 @@
+/// <summary>
+/// An empty type with no state.
+/// </summary>
+internal sealed class NullMarker
+{
+    public NullMarker()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class NullObject: IdTableBase
+{
+    public NullObject()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Has no fields or methods, and the constructor does nothing.
+/// </summary>
+internal sealed class NullPaletteStub
+{
+	public NullPaletteStub()
+	{
+	}
+}

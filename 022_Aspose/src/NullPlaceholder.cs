@@ -1,0 +1,9 @@
+/// <summary>
+/// This type has no members beyond a public parameterless constructor.
+/// </summary>
+internal sealed class NullPlaceholder
+{
+    public NullPlaceholder()
+    {
+    }
+}

@@ -1,0 +1,4 @@
+internal sealed class NullRegion {
+    public NullRegion() {
+    }
+}

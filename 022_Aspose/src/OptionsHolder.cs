@@ -1,0 +1,10 @@
+/// <summary>
+/// Sealed holder with nothing beyond a parameterless constructor.
+/// </summary>
+internal sealed class OptionsHolder
+{
+	public OptionsHolder()
+		: base()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+internal sealed class ParseException2 : Exception
+{
+    public ParseException2()
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Carries only a message, with no inner exception.
+/// </summary>
+internal sealed class ParsingException : Exception
+{
+    public ParsingException(string message) : base(message)
+    {
+    }
+}

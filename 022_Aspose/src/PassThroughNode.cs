@@ -1,0 +1,4 @@
+internal sealed class PassThroughNode : BlendBase {
+    public PassThroughNode() {
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class PixelConverter1 : PixelConverterBase
+{
+    public PixelConverter1()
+    {
+    }
+}

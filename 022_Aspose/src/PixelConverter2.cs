@@ -1,0 +1,6 @@
+internal sealed class PixelConverter2 : PixelConverterBase
+{
+    public PixelConverter2()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class PixelConverter3 : PixelConverterBase
+{
+    public PixelConverter3()
+    {
+    }
+}

@@ -1,0 +1,19 @@
+internal sealed class PixelShiftLoader : Aspose.PSD.IPartialArgb32PixelLoader {
+    private readonly Aspose.PSD.Point offset;
+    public PixelShiftLoader(Aspose.PSD.Point offset) {
+        this.offset = offset;
+    }
+    public void Process(Aspose.PSD.Rectangle pixelsRectangle, int[] pixels, Aspose.PSD.Point start, Aspose.PSD.Point end) {
+        int index, target;
+        int[] shifted = new int[pixels.Length];
+        int count;
+        int shift = offset.X + offset.Y * pixelsRectangle.Width;
+        for (count = pixels.Length, index = 0; index < count; index++) {
+            target = index + shift;
+            if (target >= 0 && target < count) {
+                shifted[target] = pixels[index];
+            }
+        }
+        System.Buffer.BlockCopy((System.Array)shifted, 0, (System.Array)pixels, 0, pixels.Length * 4);
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class Placeholder6
+{
+    public Placeholder6()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Carries no data or behaviour.
+/// </summary>
+internal sealed class PlaceholderBlock
+{
+    public PlaceholderBlock()
+    {
+    }
+}

@@ -1,0 +1,4 @@
+internal sealed class PlaceholderDrawable : IdTableBase {
+    public PlaceholderDrawable() {
+    }
+}

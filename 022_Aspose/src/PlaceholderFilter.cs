@@ -1,0 +1,9 @@
+/// <summary>
+/// Adds nothing to PixelConverterBase; the constructor is empty.
+/// </summary>
+internal sealed class PlaceholderFilter : PixelConverterBase
+{
+    public PlaceholderFilter()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Adds nothing to IdTableBase; the constructor is empty.
+/// </summary>
+internal sealed class PlaceholderHandler : IdTableBase
+{
+    public PlaceholderHandler()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds no members. All behaviour comes from PixelConverterBase.
+/// </summary>
+internal sealed class PlaceholderHandler2 : PixelConverterBase
+{
+}

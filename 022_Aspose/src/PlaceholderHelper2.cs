@@ -1,0 +1,6 @@
+internal sealed class PlaceholderHelper2
+{
+    public PlaceholderHelper2()
+    {
+    }
+}

@@ -1,0 +1,5 @@
+[LabelAttribute3]
+internal sealed class PlaceholderMarker2 {
+    public PlaceholderMarker2() {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Adds no members to IdTableBase; the constructor does nothing.
+/// </summary>
+internal class PlaceholderProcessor : IdTableBase
+{
+    public PlaceholderProcessor()
+    {
+    }
+}

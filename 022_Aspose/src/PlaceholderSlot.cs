@@ -1,0 +1,4 @@
+internal sealed class PlaceholderSlot {
+    public PlaceholderSlot() {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty type that carries no members.
+/// </summary>
+internal sealed class PlaceholderType
+{
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Item container without additional members.
+/// </summary>
+internal sealed class PlaceholderType2 : ItemContainerBase
+{
+    /// <summary>
+    /// Initializes a new instance of the <see cref="PlaceholderType2"/> class.
+    /// </summary>
+    public PlaceholderType2()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Sealed class with no members.
+/// </summary>
+internal sealed class PlaceholderType3
+{
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Placeholder type with no members.
+/// </summary>
+[LabelAttribute3]
+internal sealed class PlaceholderType6
+{
+    public PlaceholderType6()
+    {
+    }
+}

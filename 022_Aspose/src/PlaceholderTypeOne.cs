@@ -1,0 +1,7 @@
+[LabelAttribute3]
+internal sealed class PlaceholderTypeOne
+{
+    public PlaceholderTypeOne()
+    {
+    }
+}

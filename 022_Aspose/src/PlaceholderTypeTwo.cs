@@ -1,0 +1,6 @@
+internal sealed class PlaceholderTypeTwo
+{
+    public PlaceholderTypeTwo()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// It holds no members and, being static, cannot be instantiated.
+/// </summary>
+internal static class PointConverters
+{
+}

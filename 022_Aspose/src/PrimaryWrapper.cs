@@ -1,0 +1,7 @@
+internal sealed class PrimaryWrapper : ColorSettingsBase
+{
+    public PrimaryWrapper(GlyphTable stream)
+        : base(stream)
+    {
+    }
+}

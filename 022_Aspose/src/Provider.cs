@@ -1,0 +1,4 @@
+/// <summary>
+/// Supplies a value.
+/// </summary>
+internal delegate T Provider<T>();

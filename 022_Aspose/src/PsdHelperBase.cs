@@ -1,0 +1,8 @@
+internal sealed class PsdHelperBase {
+    #region Constructors
+
+    public PsdHelperBase() {
+    }
+
+    #endregion
+}

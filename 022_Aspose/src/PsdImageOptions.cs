@@ -1,0 +1,6 @@
+internal sealed class PsdImageOptions : Aspose.PSD.ImageOptionsBase
+{
+    public PsdImageOptions()
+    {
+    }
+}

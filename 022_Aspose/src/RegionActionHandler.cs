@@ -1,0 +1,6 @@
+using Aspose.PSD;
+
+/// <summary>
+/// Handles a region action.
+/// </summary>
+internal delegate void RegionActionHandler(RegionAction action);

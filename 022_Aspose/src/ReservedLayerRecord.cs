@@ -1,0 +1,9 @@
+/// <summary>
+/// ImageWriterBase subclass with only an empty constructor and no added behavior.
+/// </summary>
+internal sealed class ReservedLayerRecord : ImageWriterBase
+{
+    public ReservedLayerRecord()
+    {
+    }
+}

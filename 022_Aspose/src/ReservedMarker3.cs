@@ -1,0 +1,6 @@
+internal sealed class ReservedMarker3
+{
+    public ReservedMarker3()
+    {
+    }
+}

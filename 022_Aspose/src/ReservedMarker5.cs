@@ -1,0 +1,6 @@
+/// <summary>
+/// Holds no members.
+/// </summary>
+internal sealed class ReservedMarker5
+{
+}

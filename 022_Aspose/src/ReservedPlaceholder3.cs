@@ -1,0 +1,4 @@
+internal sealed class ReservedPlaceholder3 {
+    public ReservedPlaceholder3() {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Empty class that carries no state.
+/// </summary>
+internal sealed class ReservedSlot
+{
+    public ReservedSlot()
+    {
+    }
+}

@@ -1,0 +1,4 @@
+internal sealed class ReservedSlot : LegacyBase {
+    public ReservedSlot() {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds nothing to LayerContext; it declares no members of its own.
+/// </summary>
+sealed class ResourceBase2 : LayerContext
+{
+}

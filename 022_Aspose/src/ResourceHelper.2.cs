@@ -1,0 +1,9 @@
+/// <summary>
+/// This type has no members.
+/// </summary>
+internal sealed class ResourceHelper
+{
+    public ResourceHelper()
+    {
+    }
+}

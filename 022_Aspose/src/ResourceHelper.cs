@@ -1,0 +1,9 @@
+/// <summary>
+/// Holds no state and the constructor does nothing.
+/// </summary>
+internal sealed class ResourceHelper
+{
+    public ResourceHelper()
+    {
+    }
+}

@@ -1,0 +1,11 @@
+internal class ResultFactory
+{
+    public ResultFactory()
+    {
+    }
+
+    public virtual LayerSet CreateResult()
+    {
+        return new LayerSet();
+    }
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Creates a temporary font loader.
+/// </summary>
+internal delegate TempFontLoader ResultFactory2();

@@ -1,0 +1,6 @@
+internal sealed class SchemaNode: IdTableBase
+{
+    public SchemaNode()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+internal sealed class ScratchBuffer
+{
+    public ScratchBuffer()
+        : base()
+    {
+    }
+}

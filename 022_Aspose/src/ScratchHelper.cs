@@ -1,0 +1,7 @@
+internal sealed class ScratchHelper
+{
+    public ScratchHelper()
+      : base()
+    {
+    }
+}

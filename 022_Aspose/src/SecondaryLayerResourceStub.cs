@@ -1,0 +1,6 @@
+/// <summary>
+/// Sealed PixelConverterBase subclass that adds no members or constructors.
+/// </summary>
+internal sealed class SecondaryLayerResourceStub : PixelConverterBase
+{
+}

@@ -1,0 +1,9 @@
+internal sealed class SecondaryPixelConverter : PixelConverterBase
+{
+    /// <summary>
+    /// Adds no initialization beyond the base class.
+    /// </summary>
+    public SecondaryPixelConverter()
+    {
+    }
+}

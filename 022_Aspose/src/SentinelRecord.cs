@@ -1,0 +1,6 @@
+internal sealed class SentinelRecord: BuilderBase
+{
+    public SentinelRecord()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+internal sealed class ShapeList : List<IAffineMatrix>
+{
+    internal ShapeList()
+    {
+    }
+}

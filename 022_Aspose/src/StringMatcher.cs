@@ -1,0 +1,6 @@
+using System;
+
+/// <summary>
+/// Compares two strings.
+/// </summary>
+internal delegate Boolean StringMatcher(String first, String second);

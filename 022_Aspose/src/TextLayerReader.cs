@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members; everything it does comes from PlaceholderFive.
+/// </summary>
+internal sealed class TextLayerReader : PlaceholderFive
+{
+}

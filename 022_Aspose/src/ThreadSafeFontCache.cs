@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
+/// <summary>
+/// A lazily built font cache; fonts added later are not included once the cache exists unless it is
+/// rebuilt.
+/// </summary>
+internal sealed class ThreadSafeFontCache : FontResolver
+{
+    private readonly object syncRoot = new object();
+    private System.Collections.Generic.List<DeferredInvocation> loadedFonts = new System.Collections.Generic.List<DeferredInvocation>();
+    private FontCache2 cache;
+
+    public ThreadSafeFontCache()
+      : base()
+    {
+    }
+
+    public ThreadSafeFontCache Add(DeferredInvocation loadedFont)
+    {
+      lock (this.syncRoot)
+        this.loadedFonts.Add(loadedFont);
+      return this;
+    }
+
+    [AutoporterFlag(false)]
+    private FontCache2 CreateCache()
+    {
+      List<ChangeHandler> list = new List<ChangeHandler>();
+      if (this.loadedFonts != null)
+        this.loadedFonts.ForEach((Action<DeferredInvocation>) (o => list.AddRange(o.abaw)));
+      return new FontCache2(list.ToArray());
+    }
+
+    public override FontInfo FindFont(string emFontFamily, FontStyle fontStyle)
+    {
+      return this.GetCache().FindFont(emFontFamily, fontStyle, false);
+    }
+
+    public List<string> GetFamilyNames()
+    {
+      return this.GetCache().GetFontNames();
+    }
+
+    public void Reset()
+    {
+      // Clears the fonts inside the existing cache instead of dropping it, so the cache is not
+      // rebuilt from loadedFonts.
+      lock (this.syncRoot)
+        this.GetCache().ClearFonts();
+    }
+
+    private FontCache2 GetCache()
+    {
+      // Double-checked creation ensures that CreateCache runs at most once, even when several
+      // threads ask at the same time.
+      if (this.cache == null)
+      {
+        lock (this.syncRoot)
+        {
+          if (this.cache == null)
+            this.cache = this.CreateCache();
+        }
+      }
+      return this.cache;
+    }
+}

@@ -1,0 +1,4 @@
+internal sealed class TiffFramePlaceholder : ImageWriterBase {
+    public TiffFramePlaceholder() {
+    }
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Maps three arguments to a result.
+/// </summary>
+internal delegate TResult TripleFunc<T1, T2, T3, TResult>(T1 arg1, T2 arg2, T3 arg3);

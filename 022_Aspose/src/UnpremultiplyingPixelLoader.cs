@@ -1,0 +1,57 @@
+using Aspose.PSD;
+
+internal sealed class UnpremultiplyingPixelLoader : IPartialArgb32PixelLoader
+{
+	private readonly IPartialArgb32PixelLoader loader;
+
+	internal UnpremultiplyingPixelLoader(IPartialArgb32PixelLoader loader)
+	{
+		this.loader = loader;
+	}
+
+	public void Process(Rectangle loadingRectangle, int[] data, Point lineSize, Point destPosition)
+	{
+		this.loader.Process(loadingRectangle, data, lineSize, destPosition);
+
+		for (int i = 0; i < data.Length; i++)
+		{
+			// Fully opaque pixels are left as they are, since scaling by 255 would not change
+			// them.
+			if ((data[i] & 0xff000000) != 0xff000000)
+				data[i] = Unpremultiply(data[i]);
+		}
+	}
+
+	public static int Unpremultiply(int argb)
+	{
+		var alpha = (int)((uint)argb >> 24);
+		var red = (int)((uint)(argb >> 16) & 0xff);
+		var green = (int)((uint)(argb >> 8) & 0xff);
+		var blue = argb & 0xff;
+
+		if (alpha != 0xff)
+		{
+			if (alpha == 0)
+			{
+				// Fully transparent pixels become 0, which also clears the color channels.
+				return 0;
+			}
+
+			// Each color channel is multiplied by alpha / 255 with rounding.
+			red = ScaleChannel(red, alpha);
+			green = ScaleChannel(green, alpha);
+			blue = ScaleChannel(blue, alpha);
+		}
+
+		return (alpha << 24) | (red << 16) |
+			   (green << 8) | (blue);
+	}
+
+	public static int ScaleChannel(int a, int b)
+	{
+		// Rounded a * b / 255 without a division. For 200 and 128: t = 25728, and (100 + 25728) >>
+		// 8 = 100, where the exact value is 100.39. For 255 and 255 the result is 255.
+		int t = a * b + 0x80;
+		return (((t >> 8) + t) >> 8);
+	}
+}

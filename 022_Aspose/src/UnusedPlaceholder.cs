@@ -1,0 +1,4 @@
+internal sealed class UnusedPlaceholder {
+    public UnusedPlaceholder() {
+    }
+}

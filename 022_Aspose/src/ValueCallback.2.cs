@@ -1,0 +1,4 @@
+/// <summary>
+/// Takes a single value.
+/// </summary>
+internal delegate void ValueCallback<T>(T value);

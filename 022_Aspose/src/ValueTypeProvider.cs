@@ -1,0 +1,4 @@
+internal abstract class ValueTypeProvider
+{
+    public abstract System.ValueType GetValueType();
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Takes no arguments.
+/// </summary>
+internal delegate void VoidHandler();

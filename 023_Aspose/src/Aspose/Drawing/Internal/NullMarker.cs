@@ -1,0 +1,8 @@
+namespace Aspose.Drawing.Internal;
+
+internal sealed class NullMarker
+{
+  public NullMarker()
+  {
+  }
+}

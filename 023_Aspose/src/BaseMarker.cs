@@ -1,0 +1,9 @@
+/// <summary>
+/// Empty abstract base whose only member is a protected constructor.
+/// </summary>
+internal abstract class BaseMarker
+{
+	protected BaseMarker()
+	{
+	}
+}

@@ -1,0 +1,12 @@
+internal sealed class ChainBuilder
+{
+    public ChainBuilder()
+    {
+    }
+
+    public ChainBuilder Configure(oc options)
+    {
+        NotSupportedHelper.d();
+        return this;
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Has no members, so instances carry no state.
+/// </summary>
+internal sealed class ChunkPlaceholder
+{
+   public ChunkPlaceholder()
+   {
+   }
+}

@@ -1,0 +1,6 @@
+using System;
+
+[AttributeUsage(AttributeTargets.Constructor, AllowMultiple = false)]
+internal sealed class ConstructorMarkerAttribute : Attribute
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Needs no setup beyond the base node.
+/// </summary>
+internal sealed class DefaultAdapter : NodeBase
+{
+    public DefaultAdapter()
+    {
+    }
+}

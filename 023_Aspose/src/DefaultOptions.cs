@@ -1,0 +1,9 @@
+#nullable disable
+
+#nullable enable
+    internal sealed class DefaultOptions
+    {
+      public DefaultOptions()
+      {
+      }
+    }

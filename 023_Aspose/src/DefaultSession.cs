@@ -1,0 +1,9 @@
+/// <summary>
+/// Adds no behaviour beyond the base provider.
+/// </summary>
+internal sealed class DefaultSession : ProviderBase
+{
+	public DefaultSession()
+	{
+	}
+}

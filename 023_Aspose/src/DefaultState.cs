@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Declares no members; it only adds serializability to StateBase.
+/// </summary>
+[Serializable]
+internal sealed class DefaultState : StateBase
+{
+}

@@ -1,0 +1,6 @@
+internal sealed class EmptyMarker5
+{
+	public EmptyMarker5()
+	{
+	}
+}

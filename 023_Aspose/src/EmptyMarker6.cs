@@ -1,0 +1,4 @@
+[Marker]
+internal sealed class EmptyMarker6
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Holds no state.
+/// </summary>
+internal sealed class EmptyRecord
+{
+}

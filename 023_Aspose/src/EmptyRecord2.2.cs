@@ -1,0 +1,6 @@
+/// <summary>
+/// Carries no data or behaviour.
+/// </summary>
+internal sealed class EmptyRecord2
+{
+}

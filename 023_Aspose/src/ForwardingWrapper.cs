@@ -1,0 +1,6 @@
+internal sealed class ForwardingWrapper : ReadContext
+{
+    internal ForwardingWrapper(ReadContext inner) : base(inner)
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using System.IO;
+
+internal sealed class HeaderSkipper : StreamLoaderBase
+{
+    public HeaderSkipper()
+    {
+    }
+
+    /// <summary>
+    /// Moves the stream forward by the value from ncn minus the 8 bytes already read, and always
+    /// returns true.
+    /// </summary>
+    internal override bool SkipBytes(ref ReadContext context, Stream stream)
+    {
+        bool result = true;
+        int skip = context.ncn() - 8;
+        stream.Position += skip;
+        return result;
+    }
+}

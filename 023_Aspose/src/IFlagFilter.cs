@@ -1,0 +1,7 @@
+internal interface IFlagFilter
+{
+    /// <summary>
+    /// Maps one flag value to another.
+    /// </summary>
+    bool Filter(bool value);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Turns a font source into encoding input.
+/// </summary>
+internal interface IResolver
+{
+    EncodingInput Resolve(FontSource source);
+}

@@ -1,0 +1,9 @@
+using System;
+
+internal sealed class ImageCodecException : Exception
+{
+	public ImageCodecException(string message)
+		: base(message)
+	{
+	}
+}

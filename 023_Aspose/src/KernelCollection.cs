@@ -1,0 +1,8 @@
+using System.Collections.ObjectModel;
+
+internal sealed class KernelCollection : Collection<KernelEntry>
+{
+	public KernelCollection()
+	{
+	}
+}

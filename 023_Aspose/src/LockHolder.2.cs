@@ -1,0 +1,4 @@
+internal static class LockHolder
+{
+    public static readonly object SyncRoot = new object();
+}

@@ -1,0 +1,8 @@
+using Aspose.Drawing.Drawing2D;
+
+internal sealed class Marker
+{
+    public Marker()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class MarkerBlock
+{
+    public MarkerBlock()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Writer with no behaviour of its own beyond the base class.
+/// </summary>
+internal sealed class NotSupportedWriter : WriterBase
+{
+    public NotSupportedWriter()
+    {
+    }
+}

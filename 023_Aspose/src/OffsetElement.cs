@@ -1,0 +1,16 @@
+using System.Drawing;
+
+internal sealed class OffsetElement : BoundsConverter
+{
+    public OffsetElement()
+    {
+    }
+
+    internal override IntRect2 ApplyOffset(RecordBase4 record, Graphics graphics, DrawOptions options)
+    {
+        // Any other record type throws InvalidCastException. This only shifts the options.
+        OffsetElement2 element = (OffsetElement2)record;
+        options.mlc().Offset(element.OffsetY(), element.OffsetX());
+        return IntRect2.njm();
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Empty type that carries only its attribute.
+/// </summary>
+[Marker]
+internal sealed class Placeholder
+{
+}

@@ -1,0 +1,6 @@
+internal sealed class Placeholder5
+{
+    public Placeholder5()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members, so it carries nothing but its type.
+/// </summary>
+internal sealed class PlaceholderRecord
+{
+}

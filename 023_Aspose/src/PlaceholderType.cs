@@ -1,0 +1,9 @@
+internal sealed class PlaceholderType
+{
+    /// <summary>
+    /// Has no state or behaviour.
+    /// </summary>
+    public PlaceholderType()
+    {
+    }
+}

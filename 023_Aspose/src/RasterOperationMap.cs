@@ -1,0 +1,613 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Maps raster operation codes to RasterOperation values in both directions, and reports whether an
+/// operation reads the brush pattern. Both tables are filled once in the static constructor and are
+/// only read after that, so the two must be kept in step by hand: a code added to one table and not
+/// the other makes only one direction of lookup work.
+/// </summary>
+internal static class RasterOperationMap
+{
+	/// <summary>
+	/// Keyed by the full numeric code, so lookups must use the exact value. A code that matches an
+	/// entry only in part is not found.
+	/// </summary>
+	private static Dictionary<uint, RasterOperation> codeToOperation = new Dictionary<uint, RasterOperation>();
+
+	/// <summary>
+	/// Reverse of codeToOperation. Every operation added there needs its matching pair here with
+	/// the same code, or GetCode throws for it.
+	/// </summary>
+	private static Dictionary<RasterOperation, uint> operationToCode = new Dictionary<RasterOperation, uint>();
+
+	/// <summary>
+	/// The runtime runs this once, before the class is first used. Dictionary.Add throws on a
+	/// duplicate key, so a repeated code or operation in either list makes this constructor fail.
+	/// After that, every use of the class throws TypeInitializationException.
+	/// </summary>
+	static RasterOperationMap()
+	{
+		// Entries are listed in ascending code order only to make them easier to read. Lookup does
+		// not depend on that order.
+		codeToOperation.Add(66u, RasterOperation.BLACKNESS);
+		codeToOperation.Add(66185u, RasterOperation.DPSOON);
+		codeToOperation.Add(134281u, RasterOperation.DPSONA);
+		codeToOperation.Add(196778u, RasterOperation.PSON);
+		codeToOperation.Add(265352u, RasterOperation.SDPONA);
+		codeToOperation.Add(327849u, RasterOperation.DPON);
+		codeToOperation.Add(395365u, RasterOperation.PDSXNON);
+		codeToOperation.Add(459461u, RasterOperation.PDSAON);
+		codeToOperation.Add(528136u, RasterOperation.SDPNAA);
+		codeToOperation.Add(590405u, RasterOperation.PDSXON);
+		codeToOperation.Add(656169u, RasterOperation.DPNA);
+		codeToOperation.Add(723754u, RasterOperation.PSDNAON);
+		codeToOperation.Add(787236u, RasterOperation.SPNA);
+		codeToOperation.Add(854821u, RasterOperation.PDSNAON);
+		codeToOperation.Add(919717u, RasterOperation.PDSONON);
+		codeToOperation.Add(983041u, RasterOperation.PN);
+		codeToOperation.Add(1051781u, RasterOperation.PDSONA);
+		codeToOperation.Add(1114278u, RasterOperation.NOTSRCERASE);
+		codeToOperation.Add(1181800u, RasterOperation.SDPXNON);
+		codeToOperation.Add(1245896u, RasterOperation.SDPAON);
+		codeToOperation.Add(1312873u, RasterOperation.DPSXNON);
+		codeToOperation.Add(1376969u, RasterOperation.DPSAON);
+		codeToOperation.Add(1465546u, RasterOperation.PSDPSANAXX);
+		codeToOperation.Add(1514836u, RasterOperation.SSPXDSXAXN);
+		codeToOperation.Add(1576281u, RasterOperation.SPXPDXA);
+		codeToOperation.Add(1645768u, RasterOperation.SDPSANAXN);
+		codeToOperation.Add(1705669u, RasterOperation.PDSPAOX);
+		codeToOperation.Add(1771368u, RasterOperation.SDPSXAXN);
+		codeToOperation.Add(1836746u, RasterOperation.PSDPAOX);
+		codeToOperation.Add(1902438u, RasterOperation.DSPDXAXN);
+		codeToOperation.Add(1966501u, RasterOperation.PDSOX);
+		codeToOperation.Add(2032517u, RasterOperation.PDSOAN);
+		codeToOperation.Add(2101001u, RasterOperation.DPSNAA);
+		codeToOperation.Add(2163272u, RasterOperation.SDPXON);
+		codeToOperation.Add(2229030u, RasterOperation.DSNA);
+		codeToOperation.Add(2296612u, RasterOperation.SPDNAON);
+		codeToOperation.Add(2362709u, RasterOperation.SPXDSXA);
+		codeToOperation.Add(2432197u, RasterOperation.PDSPANAXN);
+		codeToOperation.Add(2492104u, RasterOperation.SDPSAOX);
+		codeToOperation.Add(2562152u, RasterOperation.SDPSXNOX);
+		codeToOperation.Add(2622313u, RasterOperation.DPSXA);
+		codeToOperation.Add(2692810u, RasterOperation.PSDPSAOXXN);
+		codeToOperation.Add(2755785u, RasterOperation.DPSANA);
+		codeToOperation.Add(2825560u, RasterOperation.SSPXPDXAXN);
+		codeToOperation.Add(2885508u, RasterOperation.SPDSOAX);
+		codeToOperation.Add(2950666u, RasterOperation.PSDNOX);
+		codeToOperation.Add(3016266u, RasterOperation.PSDPXOX);
+		codeToOperation.Add(3083818u, RasterOperation.PSDNOAN);
+		codeToOperation.Add(3146538u, RasterOperation.PSNA);
+		codeToOperation.Add(3214120u, RasterOperation.SDPNAON);
+		codeToOperation.Add(3278472u, RasterOperation.SDPSOOX);
+		codeToOperation.Add(3342344u, RasterOperation.NOTSRCCOPY);
+		codeToOperation.Add(3409604u, RasterOperation.SPDSAOX);
+		codeToOperation.Add(3479652u, RasterOperation.SPDSXNOX);
+		codeToOperation.Add(3539368u, RasterOperation.SDPOX);
+		codeToOperation.Add(3605384u, RasterOperation.SDPOAN);
+		codeToOperation.Add(3671946u, RasterOperation.PSDPOAX);
+		codeToOperation.Add(3737092u, RasterOperation.SPDNOX);
+		codeToOperation.Add(3802692u, RasterOperation.SPDSXOX);
+		codeToOperation.Add(3870244u, RasterOperation.SPDNOAN);
+		codeToOperation.Add(3932234u, RasterOperation.PSX);
+		codeToOperation.Add(4004004u, RasterOperation.SPDSONOX);
+		codeToOperation.Add(4070180u, RasterOperation.SPDSNAOX);
+		codeToOperation.Add(4129002u, RasterOperation.PSAN);
+		codeToOperation.Add(4198154u, RasterOperation.PSDNAA);
+		codeToOperation.Add(4260425u, RasterOperation.DPSXON);
+		codeToOperation.Add(4328797u, RasterOperation.SDXPDXA);
+		codeToOperation.Add(4398276u, RasterOperation.SPDSANAXN);
+		codeToOperation.Add(4457256u, RasterOperation.SRCERASE);
+		codeToOperation.Add(4524841u, RasterOperation.DPSNAON);
+		codeToOperation.Add(4589254u, RasterOperation.DSPDAOX);
+		codeToOperation.Add(4654954u, RasterOperation.PSDPXAXN);
+		codeToOperation.Add(4719464u, RasterOperation.SDPXA);
+		codeToOperation.Add(4789957u, RasterOperation.PDSPDAOXXN);
+		codeToOperation.Add(4851593u, RasterOperation.DPSDOAX);
+		codeToOperation.Add(4916741u, RasterOperation.PDSNOX);
+		codeToOperation.Add(4984008u, RasterOperation.SDPANA);
+		codeToOperation.Add(5052756u, RasterOperation.SSPXDSXOXN);
+		codeToOperation.Add(5113413u, RasterOperation.PDSPXOX);
+		codeToOperation.Add(5180965u, RasterOperation.PDSNOAN);
+		codeToOperation.Add(5243685u, RasterOperation.PDNA);
+		codeToOperation.Add(5311270u, RasterOperation.DSPNAON);
+		codeToOperation.Add(5375689u, RasterOperation.DPSDAOX);
+		codeToOperation.Add(5441380u, RasterOperation.SPDSXAXN);
+		codeToOperation.Add(5507241u, RasterOperation.DPSONON);
+		codeToOperation.Add(5570569u, RasterOperation.DSTINVERT);
+		codeToOperation.Add(5636521u, RasterOperation.DPSOX);
+		codeToOperation.Add(5702537u, RasterOperation.DPSOAN);
+		codeToOperation.Add(5769093u, RasterOperation.PDSPOAX);
+		codeToOperation.Add(5834249u, RasterOperation.DPSNOX);
+		codeToOperation.Add(5898313u, RasterOperation.PATINVERT);
+		codeToOperation.Add(5970089u, RasterOperation.DPSDONOX);
+		codeToOperation.Add(6030921u, RasterOperation.DPSDXOX);
+		codeToOperation.Add(6098473u, RasterOperation.DPSNOAN);
+		codeToOperation.Add(6167337u, RasterOperation.DPSDNAOX);
+		codeToOperation.Add(6226153u, RasterOperation.DPAN);
+		codeToOperation.Add(6292325u, RasterOperation.PDSXA);
+		codeToOperation.Add(6362822u, RasterOperation.DSPDSAOXXN);
+		codeToOperation.Add(6424454u, RasterOperation.DSPDOAX);
+		codeToOperation.Add(6489608u, RasterOperation.SDPNOX);
+		codeToOperation.Add(6555528u, RasterOperation.SDPSOAX);
+		codeToOperation.Add(6620678u, RasterOperation.DSPNOX);
+		codeToOperation.Add(6684742u, RasterOperation.SRCINVERT);
+		codeToOperation.Add(6756520u, RasterOperation.SDPSONOX);
+		codeToOperation.Add(6838438u, RasterOperation.DSPDSONOXXN);
+		codeToOperation.Add(6881605u, RasterOperation.PDSXXN);
+		codeToOperation.Add(6947305u, RasterOperation.DPSAX);
+		codeToOperation.Add(7018378u, RasterOperation.PSDPSOAXXN);
+		codeToOperation.Add(7078376u, RasterOperation.SDPAX);
+		codeToOperation.Add(7149445u, RasterOperation.PDSPDOAXXN);
+		codeToOperation.Add(7216680u, RasterOperation.SDPSNOAX);
+		codeToOperation.Add(7277669u, RasterOperation.PDSxnan);
+		codeToOperation.Add(7343301u, RasterOperation.PDSANA);
+		codeToOperation.Add(7413084u, RasterOperation.SSDXPDXAXN);
+		codeToOperation.Add(7472712u, RasterOperation.SDPSXOX);
+		codeToOperation.Add(7540264u, RasterOperation.SDPNOAN);
+		codeToOperation.Add(7603782u, RasterOperation.DSPDXOX);
+		codeToOperation.Add(7671334u, RasterOperation.DSPNOAN);
+		codeToOperation.Add(7740200u, RasterOperation.SDPSNAOX);
+		codeToOperation.Add(7799014u, RasterOperation.DSAN);
+		codeToOperation.Add(7864805u, RasterOperation.PDSAX);
+		codeToOperation.Add(7935878u, RasterOperation.DSPDSOAXXN);
+		codeToOperation.Add(8003113u, RasterOperation.DPSDNOAX);
+		codeToOperation.Add(8064104u, RasterOperation.SDPXNAN);
+		codeToOperation.Add(8134180u, RasterOperation.SPDSNOAX);
+		codeToOperation.Add(8195177u, RasterOperation.DPSXNAN);
+		codeToOperation.Add(8259925u, RasterOperation.SPXDSXO);
+		codeToOperation.Add(8324041u, RasterOperation.DPSAAN);
+		codeToOperation.Add(8389609u, RasterOperation.DPSAA);
+		codeToOperation.Add(8456565u, RasterOperation.SPXDSXON);
+		codeToOperation.Add(8522825u, RasterOperation.DPSXNA);
+		codeToOperation.Add(8592900u, RasterOperation.SPDSNOAXN);
+		codeToOperation.Add(8653896u, RasterOperation.SDPXNA);
+		codeToOperation.Add(8723973u, RasterOperation.PDSPNOAXN);
+		codeToOperation.Add(8787878u, RasterOperation.DSPDSOAXX);
+		codeToOperation.Add(8847813u, RasterOperation.PDSAXN);
+		codeToOperation.Add(8913094u, RasterOperation.SRCAND);
+		codeToOperation.Add(8985352u, RasterOperation.SDPSNAOXN);
+		codeToOperation.Add(9047558u, RasterOperation.DSPNOA);
+		codeToOperation.Add(9111142u, RasterOperation.DSPDXOXN);
+		codeToOperation.Add(9178632u, RasterOperation.SDPNOA);
+		codeToOperation.Add(9242216u, RasterOperation.SDPSXOXN);
+		codeToOperation.Add(9313660u, RasterOperation.SSDXPDXAX);
+		codeToOperation.Add(9374949u, RasterOperation.PDSANAN);
+		codeToOperation.Add(9440325u, RasterOperation.PDSXNA);
+		codeToOperation.Add(9510408u, RasterOperation.SDPSNOAXN);
+		codeToOperation.Add(9574313u, RasterOperation.DPSDPOAXX);
+		codeToOperation.Add(9634244u, RasterOperation.SPDAXN);
+		codeToOperation.Add(9705386u, RasterOperation.PSDPSOAXX);
+		codeToOperation.Add(9765321u, RasterOperation.DPSAXN);
+		codeToOperation.Add(9830761u, RasterOperation.DPSXX);
+		codeToOperation.Add(9918602u, RasterOperation.PSDPSONOXX);
+		codeToOperation.Add(9967752u, RasterOperation.SDPSONOXN);
+		codeToOperation.Add(10027110u, RasterOperation.DSXN);
+		codeToOperation.Add(10094345u, RasterOperation.DPSNAX);
+		codeToOperation.Add(10160040u, RasterOperation.SDPSOAXN);
+		codeToOperation.Add(10225412u, RasterOperation.SPDNAX);
+		codeToOperation.Add(10291110u, RasterOperation.DSPDOAXN);
+		codeToOperation.Add(10360550u, RasterOperation.DSPDSAOXX);
+		codeToOperation.Add(10421061u, RasterOperation.PDSXAN);
+		codeToOperation.Add(10485961u, RasterOperation.DPA);
+		codeToOperation.Add(10558213u, RasterOperation.PDSPNAOXN);
+		codeToOperation.Add(10620425u, RasterOperation.DPSNOA);
+		codeToOperation.Add(10684009u, RasterOperation.DPSDXOXN);
+		codeToOperation.Add(10754181u, RasterOperation.PDSPONOXN);
+		codeToOperation.Add(10813541u, RasterOperation.PDXN);
+		codeToOperation.Add(10880774u, RasterOperation.DSPNAX);
+		codeToOperation.Add(10946469u, RasterOperation.PDSPOAXN);
+		codeToOperation.Add(11010985u, RasterOperation.DPSOA);
+		codeToOperation.Add(11075977u, RasterOperation.DPSOXN);
+		codeToOperation.Add(11141161u, RasterOperation.D);
+		codeToOperation.Add(11208841u, RasterOperation.DPSONO);
+		codeToOperation.Add(11274052u, RasterOperation.SPDSXAX);
+		codeToOperation.Add(11339497u, RasterOperation.DPSDAOXN);
+		codeToOperation.Add(11406086u, RasterOperation.DSPNAO);
+		codeToOperation.Add(11469353u, RasterOperation.DPNO);
+		codeToOperation.Add(11537925u, RasterOperation.PDSNOA);
+		codeToOperation.Add(11601509u, RasterOperation.PDSPXOXN);
+		codeToOperation.Add(11671924u, RasterOperation.SSPXDSXOX);
+		codeToOperation.Add(11734248u, RasterOperation.SDPANAN);
+		codeToOperation.Add(11798282u, RasterOperation.PSDNAX);
+		codeToOperation.Add(11863977u, RasterOperation.DPSDOAXN);
+		codeToOperation.Add(11933417u, RasterOperation.DPSDPAOXX);
+		codeToOperation.Add(11993928u, RasterOperation.SDPXAN);
+		codeToOperation.Add(12060490u, RasterOperation.PSDPXAX);
+		codeToOperation.Add(12125926u, RasterOperation.DSPDAOXN);
+		codeToOperation.Add(12192521u, RasterOperation.DPSNAO);
+		codeToOperation.Add(12255782u, RasterOperation.MERGEPAINT);
+		codeToOperation.Add(12328164u, RasterOperation.SPDSANAX);
+		codeToOperation.Add(12389757u, RasterOperation.SDXPDXAN);
+		codeToOperation.Add(12452457u, RasterOperation.DPSXO);
+		codeToOperation.Add(12519625u, RasterOperation.DPSANO);
+		codeToOperation.Add(12583114u, RasterOperation.MERGECOPY);
+		codeToOperation.Add(12655364u, RasterOperation.SPDSNAOXN);
+		codeToOperation.Add(12720260u, RasterOperation.SPDSONOXN);
+		codeToOperation.Add(12779626u, RasterOperation.PSXN);
+		codeToOperation.Add(12848644u, RasterOperation.SPDNOA);
+		codeToOperation.Add(12912228u, RasterOperation.SPDSXOXN);
+		codeToOperation.Add(12977928u, RasterOperation.SDPNAX);
+		codeToOperation.Add(13043626u, RasterOperation.PSDPOAXN);
+		codeToOperation.Add(13108136u, RasterOperation.SDPOA);
+		codeToOperation.Add(13173124u, RasterOperation.SPDOXN);
+		codeToOperation.Add(13240137u, RasterOperation.DPSDXAX);
+		codeToOperation.Add(13305572u, RasterOperation.SPDSAOXN);
+		codeToOperation.Add(13369376u, RasterOperation.SRCCOPY);
+		codeToOperation.Add(13437064u, RasterOperation.SDPONO);
+		codeToOperation.Add(13503240u, RasterOperation.SDPNAO);
+		codeToOperation.Add(13566500u, RasterOperation.SPNO);
+		codeToOperation.Add(13635082u, RasterOperation.PSDNOA);
+		codeToOperation.Add(13698666u, RasterOperation.PSDPXOXN);
+		codeToOperation.Add(13764357u, RasterOperation.PDSNAX);
+		codeToOperation.Add(13830052u, RasterOperation.SPDSOAXN);
+		codeToOperation.Add(13901176u, RasterOperation.SSPXPDXAX);
+		codeToOperation.Add(13962473u, RasterOperation.DPSANAN);
+		codeToOperation.Add(14030570u, RasterOperation.PSDPSAOXX);
+		codeToOperation.Add(14091081u, RasterOperation.DPSXAN);
+		codeToOperation.Add(14157637u, RasterOperation.PDSPXAX);
+		codeToOperation.Add(14223080u, RasterOperation.SDPSAOXN);
+		codeToOperation.Add(14294249u, RasterOperation.DPSDANAX);
+		codeToOperation.Add(14355829u, RasterOperation.SPXDSXAN);
+		codeToOperation.Add(14420740u, RasterOperation.SPDNAO);
+		codeToOperation.Add(14484008u, RasterOperation.SDNO);
+		codeToOperation.Add(14549608u, RasterOperation.SDPXO);
+		codeToOperation.Add(14616776u, RasterOperation.SDPANO);
+		codeToOperation.Add(14680997u, RasterOperation.PDSOA);
+		codeToOperation.Add(14745989u, RasterOperation.PDSOXN);
+		codeToOperation.Add(14812998u, RasterOperation.DSPDXAX);
+		codeToOperation.Add(14878442u, RasterOperation.PSDPAOXN);
+		codeToOperation.Add(14944072u, RasterOperation.SDPSXAX);
+		codeToOperation.Add(15009509u, RasterOperation.PDSPAOXN);
+		codeToOperation.Add(15080680u, RasterOperation.SDPSANAX);
+		codeToOperation.Add(15142265u, RasterOperation.SPXPDXAN);
+		codeToOperation.Add(15211892u, RasterOperation.SSPXDSXAX);
+		codeToOperation.Add(15293670u, RasterOperation.DSPDSANAXXN);
+		codeToOperation.Add(15336169u, RasterOperation.DPSAO);
+		codeToOperation.Add(15403081u, RasterOperation.DPSXNO);
+		codeToOperation.Add(15467240u, RasterOperation.SDPAO);
+		codeToOperation.Add(15534152u, RasterOperation.SDPXNO);
+		codeToOperation.Add(15597702u, RasterOperation.SRCPAINT);
+		codeToOperation.Add(15665672u, RasterOperation.SDPNOO);
+		codeToOperation.Add(15728673u, RasterOperation.PATCOPY);
+		codeToOperation.Add(15796357u, RasterOperation.PDSONO);
+		codeToOperation.Add(15862533u, RasterOperation.PDSNAO);
+		codeToOperation.Add(15925802u, RasterOperation.PSNO);
+		codeToOperation.Add(15993610u, RasterOperation.PSDNAO);
+		codeToOperation.Add(16056869u, RasterOperation.PDNO);
+		codeToOperation.Add(16122469u, RasterOperation.PDSXO);
+		codeToOperation.Add(16189637u, RasterOperation.PDSANO);
+		codeToOperation.Add(16253669u, RasterOperation.PDSAO);
+		codeToOperation.Add(16320581u, RasterOperation.PDSXNO);
+		codeToOperation.Add(16384137u, RasterOperation.DPO);
+		codeToOperation.Add(16452105u, RasterOperation.PATPAINT);
+		codeToOperation.Add(16515210u, RasterOperation.PSO);
+		codeToOperation.Add(16583178u, RasterOperation.PSDNOO);
+		codeToOperation.Add(16646825u, RasterOperation.DPSOO);
+		codeToOperation.Add(16711778u, RasterOperation.WHITENESS);
+		// The reverse table repeats the same pairs. Its order does not matter, so a pair placed
+		// out of sequence still maps correctly, as long as the operation and code match the
+		// forward entry.
+		operationToCode.Add(RasterOperation.BLACKNESS, 66u);
+		operationToCode.Add(RasterOperation.DPSOON, 66185u);
+		operationToCode.Add(RasterOperation.DPSONA, 134281u);
+		operationToCode.Add(RasterOperation.PSON, 196778u);
+		operationToCode.Add(RasterOperation.SDPONA, 265352u);
+		operationToCode.Add(RasterOperation.DPON, 327849u);
+		operationToCode.Add(RasterOperation.PDSXNON, 395365u);
+		operationToCode.Add(RasterOperation.PDSAON, 459461u);
+		operationToCode.Add(RasterOperation.SDPNAA, 528136u);
+		operationToCode.Add(RasterOperation.PDSXON, 590405u);
+		operationToCode.Add(RasterOperation.DPNA, 656169u);
+		operationToCode.Add(RasterOperation.PSDNAON, 723754u);
+		operationToCode.Add(RasterOperation.SPNA, 787236u);
+		operationToCode.Add(RasterOperation.PDSNAON, 854821u);
+		operationToCode.Add(RasterOperation.PDSONON, 919717u);
+		operationToCode.Add(RasterOperation.PN, 983041u);
+		operationToCode.Add(RasterOperation.PDSONA, 1051781u);
+		operationToCode.Add(RasterOperation.NOTSRCERASE, 1114278u);
+		operationToCode.Add(RasterOperation.SDPXNON, 1181800u);
+		operationToCode.Add(RasterOperation.SDPAON, 1245896u);
+		operationToCode.Add(RasterOperation.DPSXNON, 1312873u);
+		operationToCode.Add(RasterOperation.DPSAON, 1376969u);
+		operationToCode.Add(RasterOperation.PSDPSANAXX, 1465546u);
+		operationToCode.Add(RasterOperation.SSPXDSXAXN, 1514836u);
+		operationToCode.Add(RasterOperation.SPXPDXA, 1576281u);
+		operationToCode.Add(RasterOperation.SDPSANAXN, 1645768u);
+		operationToCode.Add(RasterOperation.PDSPAOX, 1705669u);
+		operationToCode.Add(RasterOperation.SDPSXAXN, 1771368u);
+		operationToCode.Add(RasterOperation.PSDPAOX, 1836746u);
+		operationToCode.Add(RasterOperation.DSPDXAXN, 1902438u);
+		operationToCode.Add(RasterOperation.PDSOX, 1966501u);
+		operationToCode.Add(RasterOperation.PDSOAN, 2032517u);
+		operationToCode.Add(RasterOperation.DPSNAA, 2101001u);
+		operationToCode.Add(RasterOperation.SDPXON, 2163272u);
+		operationToCode.Add(RasterOperation.DSNA, 2229030u);
+		operationToCode.Add(RasterOperation.SPDNAON, 2296612u);
+		operationToCode.Add(RasterOperation.SPXDSXA, 2362709u);
+		operationToCode.Add(RasterOperation.PDSPANAXN, 2432197u);
+		operationToCode.Add(RasterOperation.SDPSAOX, 2492104u);
+		operationToCode.Add(RasterOperation.SDPSXNOX, 2562152u);
+		operationToCode.Add(RasterOperation.DPSXA, 2622313u);
+		operationToCode.Add(RasterOperation.PSDPSAOXXN, 2692810u);
+		operationToCode.Add(RasterOperation.DPSANA, 2755785u);
+		operationToCode.Add(RasterOperation.SSPXPDXAXN, 2825560u);
+		operationToCode.Add(RasterOperation.SPDSOAX, 2885508u);
+		operationToCode.Add(RasterOperation.PSDNOX, 2950666u);
+		operationToCode.Add(RasterOperation.PSDPXOX, 3016266u);
+		operationToCode.Add(RasterOperation.PSDNOAN, 3083818u);
+		operationToCode.Add(RasterOperation.PSNA, 3146538u);
+		operationToCode.Add(RasterOperation.SDPNAON, 3214120u);
+		operationToCode.Add(RasterOperation.SDPSOOX, 3278472u);
+		operationToCode.Add(RasterOperation.SPDSAOX, 3409604u);
+		operationToCode.Add(RasterOperation.NOTSRCCOPY, 3342344u);
+		operationToCode.Add(RasterOperation.SPDSXNOX, 3479652u);
+		operationToCode.Add(RasterOperation.SDPOX, 3539368u);
+		operationToCode.Add(RasterOperation.SDPOAN, 3605384u);
+		operationToCode.Add(RasterOperation.PSDPOAX, 3671946u);
+		operationToCode.Add(RasterOperation.SPDNOX, 3737092u);
+		operationToCode.Add(RasterOperation.SPDSXOX, 3802692u);
+		operationToCode.Add(RasterOperation.SPDNOAN, 3870244u);
+		operationToCode.Add(RasterOperation.PSX, 3932234u);
+		operationToCode.Add(RasterOperation.SPDSONOX, 4004004u);
+		operationToCode.Add(RasterOperation.SPDSNAOX, 4070180u);
+		operationToCode.Add(RasterOperation.PSAN, 4129002u);
+		operationToCode.Add(RasterOperation.PSDNAA, 4198154u);
+		operationToCode.Add(RasterOperation.DPSXON, 4260425u);
+		operationToCode.Add(RasterOperation.SDXPDXA, 4328797u);
+		operationToCode.Add(RasterOperation.SPDSANAXN, 4398276u);
+		operationToCode.Add(RasterOperation.SRCERASE, 4457256u);
+		operationToCode.Add(RasterOperation.DPSNAON, 4524841u);
+		operationToCode.Add(RasterOperation.DSPDAOX, 4589254u);
+		operationToCode.Add(RasterOperation.PSDPXAXN, 4654954u);
+		operationToCode.Add(RasterOperation.SDPXA, 4719464u);
+		operationToCode.Add(RasterOperation.PDSPDAOXXN, 4789957u);
+		operationToCode.Add(RasterOperation.DPSDOAX, 4851593u);
+		operationToCode.Add(RasterOperation.PDSNOX, 4916741u);
+		operationToCode.Add(RasterOperation.SDPANA, 4984008u);
+		operationToCode.Add(RasterOperation.SSPXDSXOXN, 5052756u);
+		operationToCode.Add(RasterOperation.PDSPXOX, 5113413u);
+		operationToCode.Add(RasterOperation.PDSNOAN, 5180965u);
+		operationToCode.Add(RasterOperation.PDNA, 5243685u);
+		operationToCode.Add(RasterOperation.DSPNAON, 5311270u);
+		operationToCode.Add(RasterOperation.DPSDAOX, 5375689u);
+		operationToCode.Add(RasterOperation.SPDSXAXN, 5441380u);
+		operationToCode.Add(RasterOperation.DPSONON, 5507241u);
+		operationToCode.Add(RasterOperation.DSTINVERT, 5570569u);
+		operationToCode.Add(RasterOperation.DPSOX, 5636521u);
+		operationToCode.Add(RasterOperation.DPSOAN, 5702537u);
+		operationToCode.Add(RasterOperation.PDSPOAX, 5769093u);
+		operationToCode.Add(RasterOperation.DPSNOX, 5834249u);
+		operationToCode.Add(RasterOperation.PATINVERT, 5898313u);
+		operationToCode.Add(RasterOperation.DPSDONOX, 5970089u);
+		operationToCode.Add(RasterOperation.DPSDXOX, 6030921u);
+		operationToCode.Add(RasterOperation.DPSNOAN, 6098473u);
+		operationToCode.Add(RasterOperation.DPSDNAOX, 6167337u);
+		operationToCode.Add(RasterOperation.DPAN, 6226153u);
+		operationToCode.Add(RasterOperation.PDSXA, 6292325u);
+		operationToCode.Add(RasterOperation.DSPDSAOXXN, 6362822u);
+		operationToCode.Add(RasterOperation.DSPDOAX, 6424454u);
+		operationToCode.Add(RasterOperation.SDPNOX, 6489608u);
+		operationToCode.Add(RasterOperation.SDPSOAX, 6555528u);
+		operationToCode.Add(RasterOperation.DSPNOX, 6620678u);
+		operationToCode.Add(RasterOperation.SRCINVERT, 6684742u);
+		operationToCode.Add(RasterOperation.SDPSONOX, 6756520u);
+		operationToCode.Add(RasterOperation.DSPDSONOXXN, 6838438u);
+		operationToCode.Add(RasterOperation.PDSXXN, 6881605u);
+		operationToCode.Add(RasterOperation.DPSAX, 6947305u);
+		operationToCode.Add(RasterOperation.PSDPSOAXXN, 7018378u);
+		operationToCode.Add(RasterOperation.SDPAX, 7078376u);
+		operationToCode.Add(RasterOperation.PDSPDOAXXN, 7149445u);
+		operationToCode.Add(RasterOperation.SDPSNOAX, 7216680u);
+		operationToCode.Add(RasterOperation.PDSxnan, 7277669u);
+		operationToCode.Add(RasterOperation.PDSANA, 7343301u);
+		operationToCode.Add(RasterOperation.SSDXPDXAXN, 7413084u);
+		operationToCode.Add(RasterOperation.SDPSXOX, 7472712u);
+		operationToCode.Add(RasterOperation.SDPNOAN, 7540264u);
+		operationToCode.Add(RasterOperation.DSPDXOX, 7603782u);
+		operationToCode.Add(RasterOperation.DSPNOAN, 7671334u);
+		operationToCode.Add(RasterOperation.SDPSNAOX, 7740200u);
+		operationToCode.Add(RasterOperation.DSAN, 7799014u);
+		operationToCode.Add(RasterOperation.PDSAX, 7864805u);
+		operationToCode.Add(RasterOperation.DSPDSOAXXN, 7935878u);
+		operationToCode.Add(RasterOperation.DPSDNOAX, 8003113u);
+		operationToCode.Add(RasterOperation.SDPXNAN, 8064104u);
+		operationToCode.Add(RasterOperation.SPDSNOAX, 8134180u);
+		operationToCode.Add(RasterOperation.DPSXNAN, 8195177u);
+		operationToCode.Add(RasterOperation.SPXDSXO, 8259925u);
+		operationToCode.Add(RasterOperation.DPSAAN, 8324041u);
+		operationToCode.Add(RasterOperation.DPSAA, 8389609u);
+		operationToCode.Add(RasterOperation.SPXDSXON, 8456565u);
+		operationToCode.Add(RasterOperation.DPSXNA, 8522825u);
+		operationToCode.Add(RasterOperation.SPDSNOAXN, 8592900u);
+		operationToCode.Add(RasterOperation.SDPXNA, 8653896u);
+		operationToCode.Add(RasterOperation.PDSPNOAXN, 8723973u);
+		operationToCode.Add(RasterOperation.DSPDSOAXX, 8787878u);
+		operationToCode.Add(RasterOperation.PDSAXN, 8847813u);
+		operationToCode.Add(RasterOperation.SRCAND, 8913094u);
+		operationToCode.Add(RasterOperation.SDPSNAOXN, 8985352u);
+		operationToCode.Add(RasterOperation.DSPNOA, 9047558u);
+		operationToCode.Add(RasterOperation.DSPDXOXN, 9111142u);
+		operationToCode.Add(RasterOperation.SDPNOA, 9178632u);
+		operationToCode.Add(RasterOperation.SDPSXOXN, 9242216u);
+		operationToCode.Add(RasterOperation.SSDXPDXAX, 9313660u);
+		operationToCode.Add(RasterOperation.PDSANAN, 9374949u);
+		operationToCode.Add(RasterOperation.PDSXNA, 9440325u);
+		operationToCode.Add(RasterOperation.SDPSNOAXN, 9510408u);
+		operationToCode.Add(RasterOperation.DPSDPOAXX, 9574313u);
+		operationToCode.Add(RasterOperation.SPDAXN, 9634244u);
+		operationToCode.Add(RasterOperation.PSDPSOAXX, 9705386u);
+		operationToCode.Add(RasterOperation.DPSAXN, 9765321u);
+		operationToCode.Add(RasterOperation.DPSXX, 9830761u);
+		operationToCode.Add(RasterOperation.PSDPSONOXX, 9918602u);
+		operationToCode.Add(RasterOperation.SDPSONOXN, 9967752u);
+		operationToCode.Add(RasterOperation.DSXN, 10027110u);
+		operationToCode.Add(RasterOperation.DPSNAX, 10094345u);
+		operationToCode.Add(RasterOperation.SDPSOAXN, 10160040u);
+		operationToCode.Add(RasterOperation.SPDNAX, 10225412u);
+		operationToCode.Add(RasterOperation.DSPDOAXN, 10291110u);
+		operationToCode.Add(RasterOperation.DSPDSAOXX, 10360550u);
+		operationToCode.Add(RasterOperation.PDSXAN, 10421061u);
+		operationToCode.Add(RasterOperation.DPA, 10485961u);
+		operationToCode.Add(RasterOperation.PDSPNAOXN, 10558213u);
+		operationToCode.Add(RasterOperation.DPSNOA, 10620425u);
+		operationToCode.Add(RasterOperation.DPSDXOXN, 10684009u);
+		operationToCode.Add(RasterOperation.PDSPONOXN, 10754181u);
+		operationToCode.Add(RasterOperation.PDXN, 10813541u);
+		operationToCode.Add(RasterOperation.DSPNAX, 10880774u);
+		operationToCode.Add(RasterOperation.PDSPOAXN, 10946469u);
+		operationToCode.Add(RasterOperation.DPSOA, 11010985u);
+		operationToCode.Add(RasterOperation.DPSOXN, 11075977u);
+		operationToCode.Add(RasterOperation.D, 11141161u);
+		operationToCode.Add(RasterOperation.DPSONO, 11208841u);
+		operationToCode.Add(RasterOperation.SPDSXAX, 11274052u);
+		operationToCode.Add(RasterOperation.DPSDAOXN, 11339497u);
+		operationToCode.Add(RasterOperation.DSPNAO, 11406086u);
+		operationToCode.Add(RasterOperation.DPNO, 11469353u);
+		operationToCode.Add(RasterOperation.PDSNOA, 11537925u);
+		operationToCode.Add(RasterOperation.PDSPXOXN, 11601509u);
+		operationToCode.Add(RasterOperation.SSPXDSXOX, 11671924u);
+		operationToCode.Add(RasterOperation.SDPANAN, 11734248u);
+		operationToCode.Add(RasterOperation.PSDNAX, 11798282u);
+		operationToCode.Add(RasterOperation.DPSDOAXN, 11863977u);
+		operationToCode.Add(RasterOperation.DPSDPAOXX, 11933417u);
+		operationToCode.Add(RasterOperation.SDPXAN, 11993928u);
+		operationToCode.Add(RasterOperation.PSDPXAX, 12060490u);
+		operationToCode.Add(RasterOperation.DSPDAOXN, 12125926u);
+		operationToCode.Add(RasterOperation.DPSNAO, 12192521u);
+		operationToCode.Add(RasterOperation.MERGEPAINT, 12255782u);
+		operationToCode.Add(RasterOperation.SPDSANAX, 12328164u);
+		operationToCode.Add(RasterOperation.SDXPDXAN, 12389757u);
+		operationToCode.Add(RasterOperation.DPSXO, 12452457u);
+		operationToCode.Add(RasterOperation.DPSANO, 12519625u);
+		operationToCode.Add(RasterOperation.MERGECOPY, 12583114u);
+		operationToCode.Add(RasterOperation.SPDSNAOXN, 12655364u);
+		operationToCode.Add(RasterOperation.SPDSONOXN, 12720260u);
+		operationToCode.Add(RasterOperation.PSXN, 12779626u);
+		operationToCode.Add(RasterOperation.SPDNOA, 12848644u);
+		operationToCode.Add(RasterOperation.SPDSXOXN, 12912228u);
+		operationToCode.Add(RasterOperation.SDPNAX, 12977928u);
+		operationToCode.Add(RasterOperation.PSDPOAXN, 13043626u);
+		operationToCode.Add(RasterOperation.SDPOA, 13108136u);
+		operationToCode.Add(RasterOperation.SPDOXN, 13173124u);
+		operationToCode.Add(RasterOperation.DPSDXAX, 13240137u);
+		operationToCode.Add(RasterOperation.SPDSAOXN, 13305572u);
+		operationToCode.Add(RasterOperation.SRCCOPY, 13369376u);
+		operationToCode.Add(RasterOperation.SDPONO, 13437064u);
+		operationToCode.Add(RasterOperation.SDPNAO, 13503240u);
+		operationToCode.Add(RasterOperation.SPNO, 13566500u);
+		operationToCode.Add(RasterOperation.PSDNOA, 13635082u);
+		operationToCode.Add(RasterOperation.PSDPXOXN, 13698666u);
+		operationToCode.Add(RasterOperation.PDSNAX, 13764357u);
+		operationToCode.Add(RasterOperation.SPDSOAXN, 13830052u);
+		operationToCode.Add(RasterOperation.SSPXPDXAX, 13901176u);
+		operationToCode.Add(RasterOperation.DPSANAN, 13962473u);
+		operationToCode.Add(RasterOperation.PSDPSAOXX, 14030570u);
+		operationToCode.Add(RasterOperation.DPSXAN, 14091081u);
+		operationToCode.Add(RasterOperation.PDSPXAX, 14157637u);
+		operationToCode.Add(RasterOperation.SDPSAOXN, 14223080u);
+		operationToCode.Add(RasterOperation.DPSDANAX, 14294249u);
+		operationToCode.Add(RasterOperation.SPXDSXAN, 14355829u);
+		operationToCode.Add(RasterOperation.SPDNAO, 14420740u);
+		operationToCode.Add(RasterOperation.SDNO, 14484008u);
+		operationToCode.Add(RasterOperation.SDPXO, 14549608u);
+		operationToCode.Add(RasterOperation.SDPANO, 14616776u);
+		operationToCode.Add(RasterOperation.PDSOA, 14680997u);
+		operationToCode.Add(RasterOperation.PDSOXN, 14745989u);
+		operationToCode.Add(RasterOperation.DSPDXAX, 14812998u);
+		operationToCode.Add(RasterOperation.PSDPAOXN, 14878442u);
+		operationToCode.Add(RasterOperation.SDPSXAX, 14944072u);
+		operationToCode.Add(RasterOperation.PDSPAOXN, 15009509u);
+		operationToCode.Add(RasterOperation.SDPSANAX, 15080680u);
+		operationToCode.Add(RasterOperation.SPXPDXAN, 15142265u);
+		operationToCode.Add(RasterOperation.SSPXDSXAX, 15211892u);
+		operationToCode.Add(RasterOperation.DSPDSANAXXN, 15293670u);
+		operationToCode.Add(RasterOperation.DPSAO, 15336169u);
+		operationToCode.Add(RasterOperation.DPSXNO, 15403081u);
+		operationToCode.Add(RasterOperation.SDPAO, 15467240u);
+		operationToCode.Add(RasterOperation.SDPXNO, 15534152u);
+		operationToCode.Add(RasterOperation.SRCPAINT, 15597702u);
+		operationToCode.Add(RasterOperation.SDPNOO, 15665672u);
+		operationToCode.Add(RasterOperation.PATCOPY, 15728673u);
+		operationToCode.Add(RasterOperation.PDSONO, 15796357u);
+		operationToCode.Add(RasterOperation.PDSNAO, 15862533u);
+		operationToCode.Add(RasterOperation.PSNO, 15925802u);
+		operationToCode.Add(RasterOperation.PSDNAO, 15993610u);
+		operationToCode.Add(RasterOperation.PDNO, 16056869u);
+		operationToCode.Add(RasterOperation.PDSXO, 16122469u);
+		operationToCode.Add(RasterOperation.PDSANO, 16189637u);
+		operationToCode.Add(RasterOperation.PDSAO, 16253669u);
+		operationToCode.Add(RasterOperation.PDSXNO, 16320581u);
+		operationToCode.Add(RasterOperation.DPO, 16384137u);
+		operationToCode.Add(RasterOperation.PATPAINT, 16452105u);
+		operationToCode.Add(RasterOperation.PSO, 16515210u);
+		operationToCode.Add(RasterOperation.PSDNOO, 16583178u);
+		operationToCode.Add(RasterOperation.DPSOO, 16646825u);
+		operationToCode.Add(RasterOperation.WHITENESS, 16711778u);
+	}
+
+	/// <summary>
+	/// Returns false for any code missing from the table, including zero. In that case operation
+	/// keeps whatever value the caller passed in, so callers should only read it when this returns
+	/// true.
+	/// </summary>
+	public static bool TryGetOperation(ref RasterOperation operation, uint code)
+	{
+		// Two lookups, one to test and one to read. This is fine because the table is not changed
+		// after the static constructor.
+		if (codeToOperation.ContainsKey(code))
+		{
+			operation = codeToOperation[code];
+			return true;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Throws KeyNotFoundException when operation has no entry, for example an enum value cast from
+	/// an arbitrary integer. Use this only with operations that are known to be in the table.
+	/// </summary>
+	public static uint GetCode(RasterOperation operation)
+	{
+		return operationToCode[operation];
+	}
+
+	/// <summary>
+	/// The listed operations combine only the source and destination, or neither, and never read
+	/// the pattern. Any other value, including one not defined in the enum, is treated as using the
+	/// pattern.
+	/// </summary>
+	public static bool UsesPattern(RasterOperation operation)
+	{
+		// Defaults to true, so an operation left out of the list below is assumed to need a brush.
+		// This is the cautious choice, because callers then set up a pattern even when it is not
+		// needed.
+		bool result = true;
+		switch (operation)
+		{
+		// This list must stay in step with the operation definitions. An operation with no pattern
+		// term that is missing here is reported as using the pattern. One that does use the
+		// pattern but is listed here would be drawn without a brush.
+		case RasterOperation.BLACKNESS:
+		case RasterOperation.DSNA:
+		case RasterOperation.DSTINVERT:
+		case RasterOperation.NOTSRCCOPY:
+		case RasterOperation.NOTSRCERASE:
+		case RasterOperation.SRCAND:
+		case RasterOperation.SRCERASE:
+		case RasterOperation.SRCINVERT:
+		case RasterOperation.WHITENESS:
+		case RasterOperation.DSXN:
+		case RasterOperation.DSAN:
+		case RasterOperation.SDNO:
+		case RasterOperation.SRCCOPY:
+		// D leaves the destination as it is, so it reads neither source nor pattern.
+		case RasterOperation.D:
+		case RasterOperation.SRCPAINT:
+		case RasterOperation.MERGEPAINT:
+			result = false;
+			break;
+		}
+		return result;
+	}
+}

@@ -1,0 +1,12 @@
+internal sealed class RecordSkipper : BinarySerializer
+{
+    public RecordSkipper()
+    { }
+
+    internal override bool SkipData(ParentState state, System.IO.Stream stream)
+    {
+        stream.Seek(state.jpw() * 2 - 6, System.IO.SeekOrigin.Current);
+
+        return true;
+    }
+}

@@ -1,0 +1,5 @@
+internal sealed class RecordWrapper2 : RecordBase3
+{
+    internal RecordWrapper2(RecordBase3 record) : base(record)
+    { }
+}

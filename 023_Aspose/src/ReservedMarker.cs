@@ -1,0 +1,9 @@
+/// <summary>
+/// This class has no state or behavior beyond a public parameterless constructor.
+/// </summary>
+internal sealed class ReservedMarker
+{
+    public ReservedMarker()
+    {
+    }
+}

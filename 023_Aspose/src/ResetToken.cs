@@ -1,0 +1,9 @@
+/// <summary>
+/// Carries no state; instances differ only by reference.
+/// </summary>
+internal sealed class ResetToken
+{
+    public ResetToken()
+    {
+    }
+}

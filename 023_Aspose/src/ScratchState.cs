@@ -1,0 +1,7 @@
+/// <summary>
+/// An empty class that has only a public parameterless constructor.
+/// </summary>
+internal sealed class ScratchState
+{
+    public ScratchState() { }
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Collections;
+
+internal sealed class SegmentedCmapSubtable:CmapSubtable {
+  private SubHeader[] subHeaders;
+  private ushort[] glyphIds;
+  private long arrayStart;
+  private int[] subHeaderKeys=new int[256];
+  internal SegmentedCmapSubtable(ushort platformId, ushort encodingId, CmapHeader2 header):base(platformId, encodingId, header) {
+  }
+  internal override void ReadTable(DataReader reader) {
+    reader.ihl();
+    reader.ihl();
+    Hashtable distinctKeys=new Hashtable();
+    for (int key=0;key<256;key++) {
+      subHeaderKeys[key]=reader.ihl();
+      distinctKeys[subHeaderKeys[key]]=null;
+    }
+    subHeaders=new SubHeader[distinctKeys.Count];
+    arrayStart=reader.v()-1L;
+    long arrayEnd=0L;
+    for (int i=0;i<subHeaders.Length;i++) {
+      subHeaders[i]=default(SubHeader);
+      subHeaders[i].FirstCode=reader.ihl();
+      subHeaders[i].EntryCount=reader.ihl();
+      subHeaders[i].IdDelta=reader.ihj();
+      subHeaders[i].IdRangeOffset=reader.ihl();
+      subHeaders[i].Position=reader.d();
+      long rangeStart=reader.d()+subHeaders[i].IdRangeOffset;
+      long rangeEnd=reader.d()+subHeaders[i].IdRangeOffset+subHeaders[i].EntryCount*2;
+      if (rangeStart<arrayStart)
+        arrayStart=rangeStart;
+      if (rangeEnd>arrayEnd)
+        arrayEnd=rangeEnd;
+    }
+    glyphIds=new ushort[(int)((arrayEnd-arrayStart)/2L)];
+    reader.d(arrayStart);
+    for (long index=0L;index<glyphIds.Length;index++) {
+      glyphIds[(int)index]=reader.ihl();
+    }
+    base.ReadTable(reader);
+  }
+  public override int GetGlyph(int code) {
+    byte[] bytes=BitConverter.GetBytes((short)code);
+    if (!kov())
+      bytes=d((char)code);
+    byte first=bytes[0];
+    int headerIndex;
+    byte low;
+    if (bytes.Length>1) {
+      headerIndex=subHeaderKeys[first]/8;
+      if (headerIndex==0) {
+        low=first;
+      } else {
+        low=bytes[1];
+      }
+    } else {
+      headerIndex=0;
+      low=first;
+    }
+    if (headerIndex>=subHeaders.Length)
+      return 0;
+    SubHeader subHeader=subHeaders[headerIndex];
+    if (subHeader.FirstCode<=low&&low<subHeader.FirstCode+subHeader.EntryCount) {
+      long glyphIndex=(subHeader.Position+subHeader.IdRangeOffset-arrayStart)/2L+(low-subHeader.FirstCode);
+      if (glyphIndex<0L||glyphIndex>=glyphIds.Length)
+        return 0;
+      int result=glyphIds[(int)glyphIndex];
+      result--;
+      if (result!=0) {
+        result+=subHeader.IdDelta;
+        result%=65536;
+      }
+      return result;
+    }
+    return 0;
+  }
+  private struct SubHeader {
+    public ushort FirstCode;
+    public ushort EntryCount;
+    public short IdDelta;
+    public ushort IdRangeOffset;
+    public long Position;
+  }
+}

@@ -1,0 +1,29 @@
+using System.Security;
+using System;
+
+internal static class TextHelper
+{
+	/// <summary>
+	/// Escapes &amp;, &lt;, &gt;, quote and apostrophe. The flag is ignored.
+	/// </summary>
+	public static string EscapeXml(string s, bool flag)
+	{
+		return SecurityElement.Escape(s);
+	}
+
+	public static string StripPrefix(string s)
+	{
+		// Throws on null input.
+		if (s.StartsWith("+_"))
+		{
+			// The text before the first colon is dropped, and the rest is joined without colons.
+			// For example, "+_a:b:c" gives "bc".
+			var parts = s.Split(new[] { ':' });
+			var result = string.Empty;
+			for (int i = 1; i < parts.Length; i++) result += parts[i];
+			return result;
+		}
+
+		return s;
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+internal sealed class TiffException : Exception
+{
+    public TiffException(string message)
+        : base(message)
+    {
+    }
+}

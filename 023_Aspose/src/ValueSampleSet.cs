@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+
+internal sealed class ValueSampleSet : ColorTableBase, ILongValueSetter, IAdjustable
+{
+    public ValueSampleSet(ColorEntry[] entries) : base(entries) { }
+
+    public void CopyFromLongs(IList<long> values, int offset)
+    {
+        // One fewer value than remain after offset is copied, and never more than the table holds.
+        int length = Math.Min((values.Count - offset) - 1, base.d.Length);
+        ColorEntry[] vec = base.d;
+        // A plain array is indexed directly rather than through the list interface.
+        if (values is long[] array)
+        {
+            for (int i = 0; i < length; i++)
+            {
+                vec[i] = PixelConverter.ToGrayComplex(array[i + offset]);
+            }
+            return;
+        }
+        for (int j = 0; j < length; j++)
+        {
+            vec[j] = PixelConverter.ToGrayComplex(values[j + offset]);
+        }
+    }
+}

@@ -1,0 +1,58 @@
+namespace DorroNix.App
+{
+    /// <summary>
+    /// Values are numbered by their position, so adding or reordering members changes the numbers
+    /// of every later member for any caller that passes them as integers.
+    /// </summary>
+    public enum JCmdType
+    {
+        None,
+        PDF2Doc,
+        PDF2Docx,
+        PDF2Pptx,
+        PDF2XLS,
+        PDF2Xlsx,
+        PDF2Jpg,
+        PDF2Png,
+        PDF2Bmp,
+        PDF2Tif,
+        PDF2Gif,
+        PDF2Txt,
+        PDF2Xml,
+        PDF2Cad,
+        Cad2PDF,
+        Doc2PDF,
+        Docx2PDF,
+        Xls2PDF,
+        Xlsx2PDF,
+        Jpg2PDF,
+        Png2PDF,
+        Bmp2PDF,
+        Tif2PDF,
+        Ppt2PDF,
+        Pptx2PDF,
+        Xml2PDF,
+        PDFPickupPages,
+        PDFDeletePages,
+        PDFEncrypt,
+        PDFDecrypt,
+        PDFAddWatermark,
+        PDFCompress,
+        PDFMerge,
+        PDFExtractPages,
+        PDFExtractImages,
+        PptExtractPages,
+        PPTMerge,
+        WordExtractPages,
+        WordMerge,
+        ExcelExtractPages,
+        GetPageCount,
+        IsImagePDF,
+        IsEncrypted,
+        IsPwdCorrect,
+        PDFRotate,
+        PDF2OfficeInitial,
+        PDF2HandleInitial,
+        PDF2ImgInitial,
+    }
+}

@@ -1,0 +1,12 @@
+/// <summary>
+///   Default processor
+/// </summary>
+internal sealed class DefaultProcessor
+{
+	/// <summary>
+	///   Initializes a new instance of the <see cref="DefaultProcessor" /> class.
+	/// </summary>
+	public DefaultProcessor()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members, so an instance carries no state.
+/// </summary>
+internal sealed class EmptyConfigHolder
+{
+}

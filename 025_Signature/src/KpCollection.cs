@@ -1,0 +1,5 @@
+using System.Collections.ObjectModel;
+
+internal sealed class KpCollection : Collection<SourceInfo>
+{
+}

@@ -1,0 +1,4 @@
+internal sealed class NoOpSigner {
+    public NoOpSigner() {
+    }
+}

@@ -1,0 +1,5 @@
+internal sealed class PageCounter {
+    private int count;
+    public PageCounter() {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members, so instances carry no settings.
+/// </summary>
+internal sealed class PlaceholderSettings
+{
+}

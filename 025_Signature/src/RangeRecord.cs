@@ -1,0 +1,34 @@
+/// <summary>
+/// Record type 3. The start index is kept in field length and the end index in width.
+/// </summary>
+internal sealed class RangeRecord : RecordBase
+{
+    private int length;
+    private int width;
+
+    public int GetStartIndex()
+    {
+        return this.length;
+    }
+
+    public void SetStartIndex(int value)
+    {
+        this.length = value;
+    }
+
+    public int GetEndIndex()
+    {
+        return this.width;
+    }
+
+    public void SetEndIndex(int value)
+    {
+        this.width = value;
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    public override byte RecordType()
+    {
+        return 3;
+    }
+}

@@ -1,0 +1,46 @@
+/// <summary>
+/// Represents a flow and phrasing element that accepts phrasing content.
+/// </summary>
+internal sealed class FlowPhrasingBlock : ElementNode2
+{
+    /// <summary>
+    /// Initializes a new instance of the <see cref="FlowPhrasingBlock"/> class.
+    /// </summary>
+    public FlowPhrasingBlock()
+    {
+    }
+    /// <summary>
+    /// Gets HTML element tag name.
+    /// </summary>
+    public override string TagName()
+    {
+        return StringTable.Lookup(678598212);
+    }
+    /// <summary>
+    /// Gets the content categories of the current element.
+    /// </summary>
+    public override ContentCategory ContentCategories()
+    {
+        // It counts as both flow and phrasing, so a parent requiring either accepts it. Its own
+        // children are limited to phrasing.
+        return ContentCategory.Flow | ContentCategory.Phrasing;
+    }
+    /// <summary>
+    /// Gets a value that defines allowed child elements of the current element.
+    /// </summary>
+    protected internal override ContentCategory ChildCount()
+    {
+        return ContentCategory.Phrasing;
+    }
+    /// <summary>
+    /// Clones the current node.
+    /// </summary>
+    protected internal override Node2 Clone()
+    {
+        var empty = new FlowPhrasingBlock();
+        // Copies every attribute into a new instance of the same type, so the clone keeps this tag
+        // name.
+        DeclarationList.CopyExcept(Attributes(), empty.Attributes(), (string[]) null);
+        return (Node2) empty;
+    }
+}

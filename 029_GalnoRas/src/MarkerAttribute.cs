@@ -1,0 +1,5 @@
+using System;
+
+[Marker]
+internal sealed class MarkerAttribute : Attribute
+{ }

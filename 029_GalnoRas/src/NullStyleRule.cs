@@ -1,0 +1,6 @@
+internal sealed class NullStyleRule
+{
+    public NullStyleRule()
+    {
+    }
+}

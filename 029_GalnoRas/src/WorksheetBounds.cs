@@ -1,0 +1,51 @@
+using Aspose.Cells;
+
+internal struct WorksheetBounds
+{
+	private int rowCount;
+
+	private int columnCount;
+
+	public WorksheetBounds(int firstRow, int lastRow, int firstColumn, int lastColumn)
+		: this()
+	{
+		// Both ends are inclusive; for example, rows 2 through 5 give a count of 4.
+		SetRowCount(lastRow - firstRow + 1);
+		SetColumnCount(lastColumn - firstColumn + 1);
+	}
+
+	public int GetRowCount()
+	{
+		return rowCount;
+	}
+
+	private void SetRowCount(int value)
+	{
+		rowCount = value;
+	}
+
+	public int GetColumnCount()
+	{
+		return columnCount;
+	}
+
+	private void SetColumnCount(int value)
+	{
+		columnCount = value;
+	}
+
+	public static WorksheetBounds FromWorksheet(Worksheet worksheet)
+	{
+		Range maxDisplayRange = worksheet.Cells.MaxDisplayRange;
+		// The last index passed is RowCount - 1. For example, FirstRow 0 with RowCount 10 gives a
+		// row count of 10.
+		return new WorksheetBounds(maxDisplayRange.FirstRow, maxDisplayRange.RowCount - 1, maxDisplayRange.FirstColumn, maxDisplayRange.ColumnCount - 1);
+	}
+
+	public static bool HasNoCells(Worksheet worksheet)
+	{
+		// MaxDisplayRange is null for a sheet without cells; check this before calling
+		// FromWorksheet.
+		return worksheet.Cells.MaxDisplayRange == null;
+	}
+}
