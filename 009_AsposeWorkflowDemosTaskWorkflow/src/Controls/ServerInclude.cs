@@ -5,6 +5,7 @@ using System.Web;
 using System.ComponentModel;
 using System.Web.UI.WebControls;
 using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
 
 namespace Aspose.Workflow.Demos.TaskWorkflow.Controls
 {

@@ -26,7 +26,7 @@ namespace MelneLix
 
 		protected void Session_Start(Object sender, EventArgs e)
 		{
-			string conf = Server.MapPath("conf")+ @"\\Aspose.Workflow.Conf";  
+			string conf = Server.MapPath("~/conf")+ @"\\Aspose.Workflow.Conf";  
 			Aspose.Workflow.Engine.EngineManager.Instance.Configure(conf);
 		}
 

@@ -61,7 +61,7 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository
 			{
 				string packageId=Request["instanceId"];
 				Engine.IEngine engine=EngineManager.Instance.Engine;
-				engine.Login("<username>","<password>");
+				engine.Login("demouser","PASSWORD_PLACEHOLDER");
 				Engine.IInstanceAdmin instanceAdmin=engine.InstanceAdmin;
 				Engine.IProcessInstance processInstance=instanceAdmin.GetProcessInstance(packageId);
 				hlProcesses.NavigateUrl="PackageDetail.aspx?packageId=" + processInstance.PackageId;

@@ -58,7 +58,7 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository {
 				lblPackageId.Text = HttpUtility.HtmlEncode(packageId);
 				lblProcessId.Text = HttpUtility.HtmlEncode(processId);
 				Engine.IEngine engine = EngineManager.Instance.Engine;
-				engine.Login("<username>", "<password>");
+				engine.Login("demouser", "PASSWORD_PLACEHOLDER");
 				Engine.IInstanceAdmin instanceAdmin = engine.InstanceAdmin;
 				Repeater1.DataSource = instanceAdmin.GetProcessInstanceList(packageId, processId, false);
 				Repeater1.DataBind();
@@ -128,7 +128,7 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository {
 			else {
 				ArrayList error = new ArrayList();
 				Engine.IEngine engine = EngineManager.Instance.Engine;
-				engine.Login("<username>", "<password>");
+				engine.Login("demouser", "PASSWORD_PLACEHOLDER");
 				foreach (RepeaterItem ri in Repeater1.Items) {
 					object cbo = ri.FindControl("CheckBox1");
 					if (cbo == null) {

@@ -81,7 +81,7 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository
 				string packageId=Request["packageId"];
 				this.lblPackage.Text=HttpUtility.HtmlEncode(packageId);
 				Engine.IEngine engine=EngineManager.Instance.Engine;
-				engine.Login("<username>","<password>");
+				engine.Login("demouser","PASSWORD_PLACEHOLDER");
 				Engine.IPackage package=engine.PackageAdmin.GetPackage(packageId);
 				Repeater1.DataSource = package.GetAllProcesses(); 
 				Repeater1.DataBind();
@@ -103,7 +103,7 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository
 			{
 				Engine.IProcess proc=(Engine.IProcess)e.Item.DataItem;
 				Engine.IEngine engine=EngineManager.Instance.Engine;
-				engine.Login("<username>","<password>");
+				engine.Login("demouser","PASSWORD_PLACEHOLDER");
 
 				int active=engine.InstanceAdmin.GetProcessInstanceList(proc.PackageId,proc.Id,true).Length;
 				int closed=engine.InstanceAdmin.GetProcessInstanceList(proc.PackageId,proc.Id,false).Length-active;
@@ -132,7 +132,7 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository
 			{
 				Engine.IProcess proc=(Engine.IProcess)e.Item.DataItem;
 				Engine.IEngine engine=EngineManager.Instance.Engine;
-				engine.Login("<username>","<password>");
+				engine.Login("demouser","PASSWORD_PLACEHOLDER");
 				int active=engine.InstanceAdmin.GetProcessInstanceList(proc.PackageId,proc.Id,true).Length;
 				int closed=engine.InstanceAdmin.GetProcessInstanceList(proc.PackageId,proc.Id,false).Length-active;
 				string[] keyValue=new string[]{proc.Id,proc.PackageVersion,proc.Category,proc.Description,active.ToString(),closed.ToString(),"enabled",proc.PackageId};
@@ -165,7 +165,7 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository
 			ArrayList resultList=new System.Collections.ArrayList();
 			string packageId=HttpUtility.HtmlDecode(lblPackage.Text.Trim());
 			Engine.IEngine engine=EngineManager.Instance.Engine;
-			engine.Login("<username>","<password>");
+			engine.Login("demouser","PASSWORD_PLACEHOLDER");
 			
 			//循环每个repeateritem以确定checkbox是否被选中			
 			if (e.CommandSource is Button) 
