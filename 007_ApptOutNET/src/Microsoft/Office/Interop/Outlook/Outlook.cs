@@ -24,6 +24,14 @@ namespace Microsoft.Office.Interop.Outlook
     }
 
     /// <summary>
+    /// Returned by MAPIFolder.GetExplorer; no member of it is called.
+    /// </summary>
+    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.Explorer")]
+    public interface Explorer
+    {
+    }
+
+    /// <summary>
     /// These numbers are passed to the client as they stand, so each value must stay equal to the
     /// client's own constant. Values that are not listed, such as 7, 8, 14 and 15, cannot be named
     /// through this enum.
