@@ -43,4 +43,4 @@ for i in $(seq 1 100); do
   sleep 0.2
 done
 echo "http://127.0.0.1:$PORT/Main.aspx"
-echo "stop: kill $FCGI $NGINX"
+echo "stop: kill $FCGI $NGINX; rm -rf $RUN"
