@@ -1081,7 +1081,7 @@ namespace DaldaNo
 											while (enumerator2.MoveNext())
 											{
 												cIManageClassReference current2 = enumerator2.Current;
-												if (Operators.CompareString(current2.EvlavelClass, string.Empty, false) == 0)
+												if (Operators.CompareString(current2.KeyhouseClass, string.Empty, false) == 0)
 												{
 													// There is no break, so if several references have
 													// an empty EvlavelClass, the last one wins.

@@ -73,7 +73,7 @@ namespace DaldaNo
             {
             }
 
-            var KeyhouseConnection = adKHData.KeyhouseConnection();
+            var KeyhouseConnection = adKHData.EvlavelConnection();
 
             try
             {

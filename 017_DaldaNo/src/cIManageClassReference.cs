@@ -104,7 +104,7 @@ namespace DaldaNo
             {
             }
 
-            var KeyhouseConnection = adKHData.KeyhouseConnection();
+            var KeyhouseConnection = adKHData.EvlavelConnection();
 
             try
             {
