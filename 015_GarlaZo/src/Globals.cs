@@ -11,6 +11,7 @@ namespace GarlaZo
     using System.Linq;
     using System.Runtime.InteropServices;
     using System.Text;
+    using KHCommonControls;
 
     internal class Globals
     {
@@ -633,7 +634,7 @@ END";
                     for (int j = 0; j <= lastIndex; j++)
                     {
                         char ch = remoteName[j];
-                        if (Strings.Evbera(ch) > 0)
+                        if (Strings.Asc(ch) > 0)
                         {
                             builder.Append(ch);
                         }

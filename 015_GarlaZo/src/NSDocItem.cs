@@ -1073,7 +1073,7 @@ namespace GarlaZo
                     // The temp name is built from the clock ticks plus the original extension.
                     // This keeps the re-saved copy in the same format and gives it a name that is
                     // unique in practice.
-                    string str1 = Path.Combine(GarlaZo.Globals.KeyhouseTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
+                    string str1 = Path.Combine(GarlaZo.Globals.EvlavelTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
                     try
                     {
                         sStep = "launch word";
@@ -1389,7 +1389,7 @@ namespace GarlaZo
                     Microsoft.Office.Interop.Excel.Application oExcelApp1 = null;
                     Workbooks oExcelApp2 = null;
                     Workbook workbook = null;
-                    string str2 = Path.Combine(GarlaZo.Globals.KeyhouseTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
+                    string str2 = Path.Combine(GarlaZo.Globals.EvlavelTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
                     try
                     {
                         sStep = "Open and save Excel";
@@ -1634,7 +1634,7 @@ namespace GarlaZo
                     Microsoft.Office.Interop.PowerPoint.Application oPowerPointApp = null;
                     Presentations oPowerPointApp1 = null;
                     Presentation presentation1 = null;
-                    string str3 = Path.Combine(GarlaZo.Globals.KeyhouseTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
+                    string str3 = Path.Combine(GarlaZo.Globals.EvlavelTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
                     try
                     {
                         oPowerPointApp = (Microsoft.Office.Interop.PowerPoint.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("91493441-5A91-11CF-8700-00AA0060263B")));

@@ -875,7 +875,7 @@ namespace GarlaZo
 				{
 					foreach (cIManageClassReference oClassReference in cIManageClassReference.ListIManageClassReferences())
 					{
-						if (Operators.CompareString(oClassReference.EvlavelClass, string.Empty, false) == 0)
+						if (Operators.CompareString(oClassReference.KeyhouseClass, string.Empty, false) == 0)
 						{
 							iMClass = oClassReference.IManageClass;
 							bClassFound = true;

@@ -672,7 +672,7 @@ namespace GarlaZo
         /// rows. Only the first row of the first table is read, and each column becomes one
         /// metadata key with a string value.
         /// </summary>
-        public static AzureMetaData GetAllFileMetadata(int nTrackReference, int nversion)
+        public static AzureMetaData GetAllFileMetadata(int nTrackReference, int nversion = 0)
         {
             KHData oKHD = null;
             try

@@ -242,7 +242,7 @@ namespace GarlaZo
 		/// Best-effort error logging: every failure in here is swallowed so that logging can never
 		/// throw to the caller.
 		/// </summary>
-		private static void LogError(Exception ex, string sErrorMessage)
+		private static void LogError(Exception ex, string sErrorMessage = "")
 		{
 			GalvoNix.KHData GalvoNix = default(GalvoNix.KHData);
 			try

@@ -489,6 +489,8 @@ namespace GarlaZo
 			return false;
 		}
 
+		private static string _LocalPath;
+
 		public static string LocalPath
 		{
 			get

@@ -7,18 +7,6 @@ namespace GarlaZo
 {
     public partial class NetworkSecurity
     {
-        public delegate void GetStopwatchMillisecondsEventHandler(ref System.Diagnostics.Stopwatch oStopWatch_ref,
-            ref string sMilliseconds);
-
-        public delegate void LogDebugErrorEventHandler(Exception ex, string sProcedure, string sCurrentAction);
-
-        public delegate void LogHandledErrorEventHandler(Exception ex, string sProcedure, string sCurrentAction);
-
-        public delegate void NavigateToOpenDocumentEventHandler(string sDocumentTextSourceID, string sFile,
-            string sLoadIndividualDocument, string sIsCurrentVersion);
-
-        public delegate void SetBusyEventHandler();
-
         /// <summary>
         /// Shared by the whole process because the field is static. It stays null until something
         /// assigns it.
@@ -80,15 +68,6 @@ namespace GarlaZo
 
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private static GetDocumentTextEventHandler GetDocumentTextEvent;
-
-        public delegate void GetDocumentTextEventHandler(string sFile, ref string sDocumentText);
-        public delegate void DocumentAlreadyCheckedOutEventHandler(ref bool bLetContinue_ref);
-
-        public delegate void CannotCheckoutDocumentCreateFolderEventHandler(ref bool bLetContinue_ref);
-
-        public delegate void CannotCheckoutDocumentLocalCopyFailEventHandler(ref bool bLetContinue_ref);
-
-        public delegate void StartStopwatchEventHandler(ref System.Diagnostics.Stopwatch oStopWatch_ref);
 
         /// <summary>
         /// Forwards to the shared Globals flag, so a change here is seen by everything else that
