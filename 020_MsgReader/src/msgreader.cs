@@ -1289,7 +1289,7 @@ namespace MsgReader
 
 		/// <summary>
 		/// Keeps ASCII letters, digits, space, CR and LF. Every other character becomes a numeric
-		/// entity from Strings.Evbera, so "&amp;" becomes "&amp;#38;". Line breaks then become
+		/// entity from Strings.Asc, so "&amp;" becomes "&amp;#38;". Line breaks then become
 		/// "&lt;br&gt;".
 		/// </summary>
 		private string ConvertPlaintextToHTML(string strOrg)
@@ -1351,7 +1351,7 @@ namespace MsgReader
 				}
 				else
 				{
-					strWork = strWork + Conversions.ToString("&#") + Conversions.ToString(Strings.Evbera(sOne)) + Conversions.ToString(";");
+					strWork = strWork + Conversions.ToString("&#") + Conversions.ToString(Strings.Asc(sOne)) + Conversions.ToString(";");
 				}
 
 			}
@@ -1613,7 +1613,7 @@ namespace MsgReader
 
 					default:
 						{
-							if (Strings.Evbera(sChar) < 32)
+							if (Strings.Asc(sChar) < 32)
 							{
 								sResult += "_";
 							}
