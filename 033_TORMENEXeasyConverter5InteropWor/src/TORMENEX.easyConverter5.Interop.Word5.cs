@@ -36,4 +36,8 @@ public class PDF2ExcelClass : IPDF2Excel, PDF2Excel, _IPDF2WordEvents_Event
     [DispId(8)]
     [MethodImpl(MethodImplOptions.InternalCall)]
     public virtual extern int GetCurrentCredits([In] bool AllCredits);
+
+    public virtual extern event _IPDF2WordEvents_OnPageStartEventHandler OnPageStart;
+
+    public virtual extern event _IPDF2WordEvents_OnConversionFinishedEventHandler OnConversionFinished;
 }

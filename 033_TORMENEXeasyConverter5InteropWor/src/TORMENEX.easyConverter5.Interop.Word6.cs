@@ -61,4 +61,8 @@ public class PDF2WordClass : IPDF2Word, PDF2Word, _IPDF2WordEvents_Event
     public virtual extern bool IsTextPresent(
         [In, MarshalAs(UnmanagedType.BStr)] string InputFileName, 
         [In, Optional, MarshalAs(UnmanagedType.Struct)] object Password);
+
+    public virtual extern event _IPDF2WordEvents_OnPageStartEventHandler OnPageStart;
+
+    public virtual extern event _IPDF2WordEvents_OnConversionFinishedEventHandler OnConversionFinished;
 }
