@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using DocumentFormat.OpenXml.Packaging;
 using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.PowerPoint
@@ -13,6 +14,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         /// <summary>The file an opened presentation came from; null for a new one.</summary>
         internal readonly string source;
         string workDir;
+        string pptx;
         string pdf;
 
         internal Presentation(Presentations owner, string source)
@@ -35,8 +37,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             }
             else
             {
-                string pptx = source.EndsWith(".pptx", StringComparison.OrdinalIgnoreCase) ? source : Tools.Convert(source, "pptx", WorkDir);
-                File.Copy(pptx, path, true);
+                File.Copy(Pptx(), path, true);
             }
         }
 
@@ -48,7 +49,18 @@ namespace Microsoft.Office.Interop.PowerPoint
                 Directory.Delete(workDir, true);
             }
             workDir = null;
+            pptx = null;
             pdf = null;
+        }
+
+        /// <summary>An opened presentation as .pptx: the file itself, or a .ppt converted by LibreOffice.</summary>
+        internal string Pptx()
+        {
+            if (pptx == null)
+            {
+                pptx = source.EndsWith(".pptx", StringComparison.OrdinalIgnoreCase) ? source : Tools.Convert(source, "pptx", WorkDir);
+            }
+            return pptx;
         }
 
         string WorkDir
@@ -70,7 +82,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             {
                 return pdf;
             }
-            string deck = source;
+            string deck = source == null ? null : Pptx();
             if (deck == null)
             {
                 deck = Path.Combine(WorkDir, "deck.pptx");
@@ -178,7 +190,10 @@ namespace Microsoft.Office.Interop.PowerPoint
                 }
                 if (sourceCount < 0)
                 {
-                    sourceCount = Tools.PageCount(owner.Pdf());
+                    using (PresentationDocument document = PresentationDocument.Open(owner.Pptx(), false))
+                    {
+                        sourceCount = document.PresentationPart.Presentation.SlideIdList?.ChildElements.Count ?? 0;
+                    }
                 }
                 return sourceCount;
             }

@@ -2,7 +2,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Text.RegularExpressions;
 
 namespace Microsoft.Office.Interop.PowerPoint
 {
@@ -35,11 +34,6 @@ namespace Microsoft.Office.Interop.PowerPoint
                 throw new IOException("The file could not be converted: " + file);
             }
             return result;
-        }
-
-        internal static int PageCount(string pdf)
-        {
-            return int.Parse(Regex.Match(Run("pdfinfo", Quote(pdf)), @"^Pages:\s*(\d+)", RegexOptions.Multiline).Groups[1].Value);
         }
 
         /// <summary>Renders one PDF page as a JPEG or PNG picture at 96 dpi, or at width x height pixels.</summary>
