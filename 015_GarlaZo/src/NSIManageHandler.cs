@@ -8,6 +8,7 @@ using KHCommonControls;
 using PeldeLin;
 using VelvatixEvlavelIntegration;
 using VelvatixEvlavelIntegration.Domain;
+using DaldaNo;
 
 namespace GarlaZo
 {

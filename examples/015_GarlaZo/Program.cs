@@ -6,13 +6,13 @@ namespace GarlaZoExample
 {
     /// <summary>
     /// Plays the desktop host's part for the file layer: answers its events and runs its file jobs
-    /// on a local folder (the first argument, or a new folder under the temp folder).
+    /// in a folder GarlaZoExample under the first argument's folder (or the temp folder), removed at the end.
     /// </summary>
     internal static class Program
     {
         private static int Main(string[] args)
         {
-            string sWork = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "GarlaZoExample");
+            string sWork = Path.Combine(args.Length > 0 ? args[0] : Path.GetTempPath(), "GarlaZoExample");
 
             NetworkSecurity.LogHandledError += ex => Console.WriteLine("  [host] handled error: " + ex.GetType().Name + ": " + ex.Message);
             NetworkSecurity.LogDebugError += (ex, sProcedure, sAction) => Console.WriteLine("  [host] debug error in " + sProcedure + " (" + sAction + "): " + ex.Message);
