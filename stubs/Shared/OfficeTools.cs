@@ -10,6 +10,11 @@ namespace StandIns
     internal static class OfficeTools
     {
         /// <summary>
+        /// Extra font folders for LibreOffice (its SAL_FONTPATH, folders joined by ';'); null keeps the system fonts alone.
+        /// </summary>
+        internal static string FontPath;
+
+        /// <summary>
         /// A fresh folder under the system temp folder; the caller deletes it.
         /// </summary>
         internal static string NewTempFolder()
@@ -41,7 +46,7 @@ namespace StandIns
             {
                 string args = string.Format("-env:UserInstallation={0} --headless --norestore --nologo --convert-to {1} --outdir {2} {3}",
                     new Uri(profile).AbsoluteUri, Quote(format), Quote(outDir), Quote(input));
-                string output = Run("soffice", args, 600000);
+                string output = Run("soffice", args, 600000, FontPath);
                 string ext = format.Split(':')[0];
                 string result = Path.Combine(outDir, Path.GetFileNameWithoutExtension(input) + "." + ext);
                 if (!File.Exists(result))
@@ -93,13 +98,13 @@ namespace StandIns
 
         internal static string Quote(string s)
         {
-            return "\"" + s.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+            return "\"" + s.Replace("\"", "\\\"") + "\"";
         }
 
         /// <summary>
         /// Runs a program, waits for it and returns what it printed; a non-zero exit is an error.
         /// </summary>
-        internal static string Run(string program, string arguments, int timeoutMs)
+        internal static string Run(string program, string arguments, int timeoutMs, string fontPath = null)
         {
             ProcessStartInfo psi = new ProcessStartInfo(program, arguments)
             {
@@ -108,6 +113,8 @@ namespace StandIns
                 RedirectStandardError = true,
                 CreateNoWindow = true,
             };
+            if (fontPath != null)
+                psi.EnvironmentVariables["SAL_FONTPATH"] = fontPath;
             using (Process p = Process.Start(psi))
             {
                 var stdout = p.StandardOutput.ReadToEndAsync();

@@ -1,0 +1,30 @@
+// Licence class of the spreadsheet API: no licence key exists, so SetLicense refuses every licence and the library stays unlicensed.
+namespace Aspose.Cells
+{
+    using System;
+    using System.IO;
+
+    public class License
+    {
+        /// <summary>
+        /// Refuses the licence file as the library does with an invalid one: no key exists to verify it.
+        /// </summary>
+        public void SetLicense(string licenseName)
+        {
+            if (licenseName == null)
+                throw new ArgumentNullException("licenseName");
+            using (FileStream fs = File.OpenRead(licenseName))
+                this.SetLicense(fs);
+        }
+
+        /// <summary>
+        /// Refuses the licence as the library does with an invalid one: no key exists to verify it.
+        /// </summary>
+        public void SetLicense(Stream stream)
+        {
+            if (stream == null)
+                throw new ArgumentNullException("stream", "The licence stream is null.");
+            throw new InvalidOperationException("The licence is not valid: it cannot be verified.");
+        }
+    }
+}
