@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+
+namespace EnterpriseApplications.Tests.DesignWeb
+{
+    // The design site as serve.sh runs it: nginx and fastcgi-mono-server4 on two free loopback ports.
+    public sealed class DesignSite : IDisposable
+    {
+        public readonly string Url;
+        private readonly string stop;
+
+        public DesignSite()
+        {
+            string serveSh = Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "..", "003_DesignWeb", "serve.sh");
+            ProcessStartInfo start = new ProcessStartInfo("bash", "\"" + serveSh + "\" " + FreePorts())
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process serve = Process.Start(start))
+            {
+                Url = serve.StandardOutput.ReadLine();
+                stop = serve.StandardOutput.ReadLine();
+                serve.WaitForExit();
+            }
+            if (stop == null) throw new InvalidOperationException("serve.sh did not start the site");
+            new Designer(this).Get("");   // the first request compiles the page
+        }
+
+        public void Dispose()
+        {
+            Process.Start("bash", "-c \"" + stop.Substring("stop: ".Length) + "\"").WaitForExit();
+        }
+
+        // The checkout is found from where this file was compiled.
+        private static string SourceFile([CallerFilePath] string path = "") { return path; }
+
+        private static int FreePorts()
+        {
+            while (true)
+            {
+                TcpListener a = new TcpListener(IPAddress.Loopback, 0);
+                a.Start();
+                int port = ((IPEndPoint)a.LocalEndpoint).Port;
+                try
+                {
+                    TcpListener b = new TcpListener(IPAddress.Loopback, port + 1);
+                    b.Start();
+                    b.Stop();
+                    return port;
+                }
+                catch (SocketException) { }
+                finally { a.Stop(); }
+            }
+        }
+    }
+
+    // One designer session: its own cookie, so its own grid.
+    public sealed class Designer
+    {
+        private readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
+        private readonly string url;
+
+        public Designer(DesignSite site) { url = site.Url; }
+
+        public string Get(string query)
+        {
+            return http.GetStringAsync(url + "?" + query).Result;
+        }
+
+        public string Post(params string[] nameValues)
+        {
+            List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
+            for (int i = 0; i < nameValues.Length; i += 2) form.Add(new KeyValuePair<string, string>(nameValues[i], nameValues[i + 1]));
+            return http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        public string ClickTab(int index) { return Post("__EVENTTARGET", "GridWeb1", "__EVENTARGUMENT", "tab:" + index); }
+
+        public string ClickCell(int row, int column) { return Post("__EVENTTARGET", "GridWeb1", "__EVENTARGUMENT", "cell:" + row + ":" + column); }
+
+        public static string[] Tabs(string html)
+        {
+            return Regex.Matches(html, @"tab:\d+&#39;\)"" style=""[^""]*"">([^<]*)</a>").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToArray();
+        }
+
+        public static string ActiveTab(string html)
+        {
+            return WebUtility.HtmlDecode(Regex.Match(html, @"tab:\d+&#39;\)"" style=""[^""]*font-weight:bold"">([^<]*)</a>").Groups[1].Value);
+        }
+
+        public static string[] Messages(string html)
+        {
+            return Regex.Matches(html, @"<p class=""message"">([^<]*)</p>").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToArray();
+        }
+
+        public static string Reported(string html, string what)
+        {
+            Match m = Regex.Match(html, @"<p class=""" + what + @""">([^<]*)</p>");
+            return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
+        }
+    }
+}
