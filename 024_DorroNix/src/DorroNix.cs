@@ -10,6 +10,9 @@ using DorroNix.Entity;
 using DorroNix.JConvert;
 using DorroNix.Operate;
 using DorroNix.PDF;
+using PDFDeletePages = DorroNix.Operate.PDFDeletePages;
+using PDFCompress = DorroNix.Operate.PDFCompress;
+using PDFAddWatermark = DorroNix.Operate.PDFAddWatermark;
 using System;
 using System.Linq;
 using System.IO;
@@ -528,7 +531,7 @@ namespace DorroNix
                 {
                     // The document's existing permissions are kept when the new password is
                     // applied.
-                    doc.Encrypt(sourceFile, newPwd, (DraneZo.Permissions)doc.Permissions, CryptoAlgorithm.AESx128);
+                    doc.Encrypt(newPwd, newPwd, (DraneZo.Permissions)doc.Permissions, CryptoAlgorithm.AESx128);
                     doc.Save(destPath);
                 }
             }

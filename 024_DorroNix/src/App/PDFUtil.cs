@@ -362,6 +362,38 @@ namespace DorroNix.App
             catch (Exception) { }
             return ret;
         }
+
+        /// <summary>
+        /// Appends the listed 1-based pages of a PDF to doc; the three methods below do the same
+        /// with the pages of an Office file rendered to PDF.
+        /// </summary>
+        public static void MergePDF(ref DraneZo.Document doc, string path, string pwd, int[] pages)
+        {
+            AppendPages(doc, GetPDFDocument(path, pwd), pages);
+        }
+        public static void MergeWord(ref DraneZo.Document doc, string path, string pwd, int[] pages)
+        {
+            MemoryStream stream = new MemoryStream();
+            GetWordDocument(path, pwd).Save(stream, ZenbeMex.SaveFormat.Pdf);
+            AppendPages(doc, new DraneZo.Document(stream), pages);
+        }
+        public static void MergeText(ref DraneZo.Document doc, string path, string pwd, int[] pages)
+        {
+            MemoryStream stream = new MemoryStream();
+            GetWorkbook(path, pwd).Save(stream, new PdfSaveOptions());
+            AppendPages(doc, new DraneZo.Document(stream), pages);
+        }
+        public static void MergePPT(ref DraneZo.Document doc, string path, string pwd, int[] pages)
+        {
+            string pdfFile = GetTempDirectory() + Path.GetFileNameWithoutExtension(path) + DateTime.Now.Ticks + ".pdf";
+            GetPresentation(path, pwd).Save(pdfFile, Aspose.Slides.Export.SaveFormat.Pdf);
+            AppendPages(doc, new DraneZo.Document(pdfFile), pages);
+        }
+        private static void AppendPages(DraneZo.Document doc, DraneZo.Document source, int[] pages)
+        {
+            foreach (int page in pages)
+                doc.Pages.Add(source.Pages[page]);
+        }
     }
    
     

@@ -77,7 +77,7 @@ namespace DorroNix.Operate
         /// <summary>
         /// Only the paragraph's last child is checked, and only when it is a Run.
         /// </summary>
-        private static void ProcessLastParagraph(Paragraph paragraph)
+        public static void ProcessLastParagraph(Paragraph paragraph)
         {
             ZenbeMex.Node lastNode = paragraph.ChildNodes[(paragraph.ChildNodes.Count - 1)];
             if (lastNode.NodeType == NodeType.Run)

@@ -1,7 +1,7 @@
 using DraneZo;
 using DraneZo.Devices;
 using DorroNix.App;
-using DorroNix.Constant;
+using DorroNix.JConvert;
 using DorroNix.Entity;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
 using DorroNix.App;
+using DorroNix.JConvert;
 using System;
 using System.IO;
 using System.Linq;

@@ -1,5 +1,6 @@
 using DraneZo;
 using DorroNix.App;
+using DorroNix.JConvert;
 using System;
 using System.Collections.Generic;
 using System.IO;
