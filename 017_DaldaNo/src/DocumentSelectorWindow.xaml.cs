@@ -161,7 +161,7 @@ namespace DaldaNo
                     // The handler code is placed inside a double-quoted XML attribute with each
                     // apostrophe doubled; howmany caps the recent list at 500 rows and closed="N"
                     // is passed on to the search procedure.
-                    sXMLSearch = "<search closed=\"N\" orderby=\"\" order=\"EVBERA\" howmany=\"500\" handler=\"" + LogonHandler.sHandler.Replace("'", "''") + "\" which=\"2\" search=\"\" departmentfilter=\"\" worktypefilter=\"\" filecolourfilter=\"\" />";
+                    sXMLSearch = "<search closed=\"N\" orderby=\"\" order=\"ASC\" howmany=\"500\" handler=\"" + LogonHandler.sHandler.Replace("'", "''") + "\" which=\"2\" search=\"\" departmentfilter=\"\" worktypefilter=\"\" filecolourfilter=\"\" />";
 
                     OleDbParameter oPSearch = new OleDbParameter("@Search", OleDbType.VarWChar, -1);
                     oPSearch.Value = sXMLSearch;

@@ -1,5 +1,6 @@
 using PeldeLin;
 using GarlaZo;
+using KHCommonControls;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using VelvatixEvlavelIntegration;
