@@ -21,7 +21,8 @@ namespace Aspose.Cells.GridWeb.Data
             get { return name; }
             set
             {
-                if (Owner != null && Owner.Find(value) != null && Owner.Find(value) != this)
+                WebWorksheet same = Owner == null ? null : Owner.Find(value);
+                if (same != null && same != this)
                     throw new ArgumentException("A sheet named \"" + value + "\" already exists.");
                 name = value;
             }

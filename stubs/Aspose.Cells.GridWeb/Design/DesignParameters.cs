@@ -26,7 +26,7 @@ namespace Aspose.Cells.GridWeb.Design
 
         // What the page reported back: messages, the grid's sheet names after an import, the clicked tab.
         public readonly List<string> Messages = new List<string>();
-        public int ActiveSheetIndex = -1;
+        public int ActiveSheetIndex { get; private set; } = -1;
 
         public void clearCmd() { cmd = DesignCmd.None; }
         public void showMessage(string message) { Messages.Add(message); }
