@@ -12,7 +12,7 @@ namespace ZenbeMex
     /// <summary>
     /// Utilities to facilitate conversion of MS Word classes into DrawingML classes
     /// </summary>
-    internal static class ConvertUtil
+    public static partial class ConvertUtil
     {
         /// <summary>
         /// Filters out OfficeArtExtension instances.
