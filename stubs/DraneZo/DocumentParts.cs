@@ -32,7 +32,7 @@ namespace DraneZo
         public void Add(OutlineItemCollection outline)
         {
             _doc.Touch();
-            _doc.Pdf.Outlines.Add(outline.CopyFor(_doc));
+            outline.CopyTo(_doc, _doc.Pdf.Outlines);
         }
 
         public IEnumerator<OutlineItemCollection> GetEnumerator()
@@ -68,7 +68,7 @@ namespace DraneZo
             get { return _outline.Title; }
         }
 
-        internal PdfOutline CopyFor(Document target)
+        internal void CopyTo(Document target, PdfOutlineCollection into)
         {
             PdfPage page = null;
             if (_outline.DestinationPage != null)
@@ -86,9 +86,9 @@ namespace DraneZo
                     page = copied.PdfPage;
             }
             PdfOutline copy = page != null ? new PdfOutline(_outline.Title, page, _outline.Opened) : new PdfOutline { Title = _outline.Title };
+            into.Add(copy);
             foreach (PdfOutline child in _outline.Outlines)
-                copy.Outlines.Add(new OutlineItemCollection(_doc, child).CopyFor(target));
-            return copy;
+                new OutlineItemCollection(_doc, child).CopyTo(target, copy.Outlines);
         }
     }
 

@@ -1,7 +1,9 @@
 // Stand-in for the DraneZo PDF library's image devices: pages rendered by poppler-utils (pdftocairo), other formats written with System.Drawing.
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Runtime.InteropServices;
 using StandIns;
 
 namespace DraneZo.Devices
@@ -104,57 +106,88 @@ namespace DraneZo.Devices
         }
 
         /// <summary>
-        /// Pages fromPage to toPage (1-based) as one TIFF, a frame a page.
+        /// Pages fromPage to toPage (1-based) as one TIFF, a frame a page (uncompressed RGB: libgdiplus cannot add
+        /// frames to a TIFF).
         /// </summary>
         public void Process(DraneZo.Document document, int fromPage, int toPage, Stream output)
         {
-            Bitmap first = null;
+            List<Bitmap> pages = new List<Bitmap>();
             try
             {
-                ImageCodecInfo codec = null;
-                foreach (ImageCodecInfo c in ImageCodecInfo.GetImageEncoders())
-                {
-                    if (c.FormatID == ImageFormat.Tiff.Guid)
-                        codec = c;
-                }
                 for (int n = fromPage; n <= toPage; n++)
                 {
-                    Bitmap bitmap;
                     using (MemoryStream png = Render(document.Pages[n], _resolution))
                     using (Bitmap rendered = new Bitmap(png))
-                        bitmap = new Bitmap(rendered);
-                    if (first == null)
-                    {
-                        first = bitmap;
-                        if (fromPage == toPage)
-                        {
-                            first.Save(output, ImageFormat.Tiff);
-                            return;
-                        }
-                        EncoderParameters start = new EncoderParameters(1);
-                        start.Param[0] = new EncoderParameter(Encoder.SaveFlag, (long)EncoderValue.MultiFrame);
-                        first.Save(output, codec, start);
-                    }
-                    else
-                    {
-                        EncoderParameters next = new EncoderParameters(1);
-                        next.Param[0] = new EncoderParameter(Encoder.SaveFlag, (long)EncoderValue.FrameDimensionPage);
-                        first.SaveAdd(bitmap, next);
-                        bitmap.Dispose();
-                    }
+                        pages.Add(rendered.Clone(new System.Drawing.Rectangle(0, 0, rendered.Width, rendered.Height), PixelFormat.Format24bppRgb));
                 }
-                if (first != null)
-                {
-                    EncoderParameters flush = new EncoderParameters(1);
-                    flush.Param[0] = new EncoderParameter(Encoder.SaveFlag, (long)EncoderValue.Flush);
-                    first.SaveAdd(flush);
-                }
+                WriteTiff(pages, output);
             }
             finally
             {
-                if (first != null)
-                    first.Dispose();
+                foreach (Bitmap page in pages)
+                    page.Dispose();
             }
+        }
+
+        private static void WriteTiff(List<Bitmap> pages, Stream output)
+        {
+            BinaryWriter w = new BinaryWriter(output);
+            long start = output.Position;
+            w.Write((byte)'I');
+            w.Write((byte)'I');
+            w.Write((ushort)42);
+            long next = output.Position;
+            w.Write(0u);
+            foreach (Bitmap page in pages)
+            {
+                int width = page.Width, height = page.Height;
+                long pixels = output.Position;
+                BitmapData data = page.LockBits(new System.Drawing.Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+                byte[] row = new byte[data.Stride];
+                for (int y = 0; y < height; y++)
+                {
+                    Marshal.Copy(data.Scan0 + y * data.Stride, row, 0, data.Stride);
+                    for (int x = 0; x < width; x++)
+                    {
+                        w.Write(row[x * 3 + 2]);
+                        w.Write(row[x * 3 + 1]);
+                        w.Write(row[x * 3]);
+                    }
+                }
+                page.UnlockBits(data);
+                long bits = output.Position;
+                w.Write((ushort)8);
+                w.Write((ushort)8);
+                w.Write((ushort)8);
+                long ifd = output.Position;
+                output.Position = next;
+                w.Write((uint)(ifd - start));
+                output.Position = ifd;
+                ushort[][] tags =
+                {
+                    new ushort[] { 256, 4 }, new ushort[] { 257, 4 }, new ushort[] { 258, 3 }, new ushort[] { 259, 3 },
+                    new ushort[] { 262, 3 }, new ushort[] { 273, 4 }, new ushort[] { 277, 3 }, new ushort[] { 278, 4 },
+                    new ushort[] { 279, 4 }
+                };
+                uint[] values = { (uint)width, (uint)height, (uint)(bits - start), 1, 2, (uint)(pixels - start), 3, (uint)height, (uint)(width * height * 3) };
+                w.Write((ushort)tags.Length);
+                for (int i = 0; i < tags.Length; i++)
+                {
+                    w.Write(tags[i][0]);
+                    w.Write(tags[i][1]);
+                    w.Write(tags[i][0] == 258 ? 3u : 1u);
+                    if (tags[i][1] == 3 && tags[i][0] != 258)
+                    {
+                        w.Write((ushort)values[i]);
+                        w.Write((ushort)0);
+                    }
+                    else
+                        w.Write(values[i]);
+                }
+                next = output.Position;
+                w.Write(0u);
+            }
+            w.Flush();
         }
     }
 }

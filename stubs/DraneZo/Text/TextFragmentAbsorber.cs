@@ -6,6 +6,8 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using PdfSharp.Drawing;
+using PdfSharp.Pdf.Content;
+using PdfSharp.Pdf.Content.Objects;
 using UglyToad.PdfPig.Content;
 
 namespace DraneZo.Text
@@ -70,7 +72,7 @@ namespace DraneZo.Text
             {
                 List<Letter> letters = map.Skip(match.Index).Take(match.Length).Where(l => l != null).Distinct().ToList();
                 if (letters.Count > 0)
-                    TextFragments.Add(new TextFragment(page, match.Value, letters));
+                    TextFragments.Add(new TextFragment(page, match.Value, letters, p.Letters));
             }
         }
     }
@@ -109,18 +111,21 @@ namespace DraneZo.Text
     {
         private readonly DraneZo.Page _page;
         private readonly List<Letter> _letters;
+        private readonly IReadOnlyList<Letter> _pageLetters;
         private string _text;
 
-        internal TextFragment(DraneZo.Page page, string text, List<Letter> letters)
+        internal TextFragment(DraneZo.Page page, string text, List<Letter> letters, IReadOnlyList<Letter> pageLetters)
         {
             _page = page;
             _text = text;
             _letters = letters;
+            _pageLetters = pageLetters;
         }
 
         /// <summary>
-        /// Setting it paints the found text over in white and writes the new text on its baseline, in the nearest
-        /// font to the original at its size. The old glyphs stay in the content stream under the cover.
+        /// Setting it takes the found glyphs out of their text operators (the rest of the line keeps its place)
+        /// and writes the new text on the same baseline, in the nearest font to the original at its size. Where
+        /// the operators cannot be matched to the glyphs, the found text is painted over in white instead.
         /// </summary>
         public string Text
         {
@@ -139,15 +144,97 @@ namespace DraneZo.Text
                 bool bold = font.IndexOf("Bold", StringComparison.OrdinalIgnoreCase) >= 0;
                 font = font.Split('-', ',')[0];
                 _page.Owner.Touch();
+                bool removed = RemoveGlyphs();
                 double flip = _page.PdfPage.Height.Point;
                 using (XGraphics gfx = XGraphics.FromPdfPage(_page.PdfPage, XGraphicsPdfPageOptions.Append))
                 {
-                    gfx.DrawRectangle(XBrushes.White, new XRect(left - 0.5, flip - baseline - size * 0.9, right - left + 1, size * 1.15));
+                    if (!removed)
+                        gfx.DrawRectangle(XBrushes.White, new XRect(left - 0.5, flip - baseline - size * 0.9, right - left + 1, size * 1.15));
                     if (!string.IsNullOrEmpty(value))
                         gfx.DrawString(value, PageDraw.Font(font, size, bold), XBrushes.Black, new XPoint(left, flip - baseline), XStringFormats.BaseLineLeft);
                 }
                 _text = value;
             }
         }
-    }
+    
+        /// <summary>
+        /// The letters' text operators are found by PdfPig's count of text-showing operators on the page; each
+        /// becomes a TJ whose removed glyphs are replaced by a move of their width. False when an operator's
+        /// string does not hold one or two bytes a glyph for its letters.
+        /// </summary>
+        private bool RemoveGlyphs()
+        {
+            CSequence content = ContentReader.ReadContent(_page.PdfPage);
+            List<COperator> shows = new List<COperator>();
+            List<CSequence> parents = new List<CSequence>();
+            Collect(content, shows, parents);
+            foreach (IGrouping<int, Letter> group in _letters.GroupBy(l => l.TextSequence))
+            {
+                if (group.Key < 1 || group.Key > shows.Count)
+                    return false;
+                COperator op = shows[group.Key - 1];
+                if (op.OpCode.OpCodeName != OpCodeName.Tj && op.OpCode.OpCodeName != OpCodeName.TJ)
+                    return false;
+                List<Letter> all = _pageLetters.Where(l => l.TextSequence == group.Key).ToList();
+                List<CObject> items = op.OpCode.OpCodeName == OpCodeName.Tj ? new List<CObject> { op.Operands[0] } : ((CArray)op.Operands[0]).ToList();
+                int length = items.OfType<CString>().Sum(c => c.Value.Length);
+                if (all.Count == 0 || length % all.Count != 0 || length / all.Count > 2)
+                    return false;
+                int width = length / all.Count;
+                CArray array = new CArray();
+                int glyph = 0;
+                double gap = 0;
+                foreach (CObject item in items)
+                {
+                    CString text = item as CString;
+                    if (text == null)
+                    {
+                        array.Add(item);
+                        continue;
+                    }
+                    StringBuilder kept = new StringBuilder();
+                    for (int i = 0; i < text.Value.Length; i += width, glyph++)
+                    {
+                        if (group.Contains(all[glyph]))
+                        {
+                            if (kept.Length > 0)
+                                array.Add(new CString { Value = kept.ToString(), CStringType = text.CStringType });
+                            kept.Clear();
+                            gap -= all[glyph].Width / Math.Max(1, all[glyph].PointSize) * 1000;
+                            continue;
+                        }
+                        if (gap != 0)
+                            array.Add(new CReal { Value = gap });
+                        gap = 0;
+                        kept.Append(text.Value, i, width);
+                    }
+                    if (kept.Length > 0)
+                        array.Add(new CString { Value = kept.ToString(), CStringType = text.CStringType });
+                }
+                if (gap != 0)
+                    array.Add(new CReal { Value = gap });
+                COperator tj = OpCodes.OperatorFromName("TJ");
+                tj.Operands.Add(array);
+                CSequence parent = parents[group.Key - 1];
+                parent[parent.IndexOf(op)] = tj;
+            }
+            _page.PdfPage.Contents.ReplaceContent(content);
+            return true;
+        }
+
+        private static void Collect(CSequence sequence, List<COperator> shows, List<CSequence> parents)
+        {
+            foreach (CObject item in sequence)
+            {
+                COperator op = item as COperator;
+                if (op != null && (op.OpCode.Flags & OpCodeFlags.TextOut) != 0)
+                {
+                    shows.Add(op);
+                    parents.Add(sequence);
+                }
+                else if (item is CSequence && !(item is CArray))
+                    Collect((CSequence)item, shows, parents);
+            }
+        }
+}
 }
