@@ -6,7 +6,7 @@ using DraneZo;
 using DraneZo.Devices;
 using Xunit;
 
-namespace EnterpriseApplications.Tests.PubMethod
+namespace EnterpriseApplications.Tests.Watermarks
 {
     // PDFwatermark.exe as a user starts it: a two-page PDF, a watermark on page 2 only.
     public class PdfWatermarkProgramTests : IDisposable
