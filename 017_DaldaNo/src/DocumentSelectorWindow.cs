@@ -1303,7 +1303,7 @@ namespace DaldaNo
             if (_contentLoaded)
                 return;
             _contentLoaded = true;
-            var resourceLocater = new Uri("/DaldaNo;component/documentselector.xaml", System.UriKind.Relative);
+            var resourceLocater = new Uri("/DaldaNo;component/src/documentselectorwindow.xaml", System.UriKind.Relative);
             System.Windows.Application.LoadComponent(this, resourceLocater);
         }
     }
