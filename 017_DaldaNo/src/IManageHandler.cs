@@ -1053,7 +1053,7 @@ namespace DaldaNo
 										}
 									}
 									// The tracked class is used as-is if it is a known class
-									// folder; otherwise the class reference whose EvlavelClass is
+									// folder; otherwise the class reference whose KeyhouseClass is
 									// empty is used, and failing that "DOC".
 									string folderReference = sIMClass;
 									bool blFound = false;
@@ -1085,7 +1085,7 @@ namespace DaldaNo
 												if (Operators.CompareString(current2.KeyhouseClass, string.Empty, false) == 0)
 												{
 													// There is no break, so if several references have
-													// an empty EvlavelClass, the last one wins.
+													// an empty KeyhouseClass, the last one wins.
 													folderReference = current2.IManageClass;
 													blFound = true;
 												}
