@@ -1,3 +1,4 @@
+using Aspose.Cells;
 using Aspose.Cells.Rendering;
 using System;
 using System.IO;
