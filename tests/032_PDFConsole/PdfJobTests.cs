@@ -1,0 +1,162 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace EnterpriseApplications.Tests.PDFConsoleJobs
+{
+    // ConvertMain's pdf* tasks (PubOperate.OperPdf) and getcompresssize.
+    [Collection("PDFConsole")]
+    public class PdfJobTests
+    {
+        private readonly ConsoleFixture _f;
+
+        public PdfJobTests(ConsoleFixture f)
+        {
+            _f = f;
+        }
+
+        // token, task, input, output folder, INI, then pageRange fileExt pwd waterType waterText Quality Kind splitPage
+        // imgPos imgRotate imgScale
+        private int Pdf(string task, string input, string outDir, params string[] rest)
+        {
+            return _f.Run(new[] { "t", task, input, _f.Out(outDir), _f.Out(outDir + ".ini") }.Concat(rest).ToArray());
+        }
+
+        [Fact]
+        public void SplitWritesAFileAGroup()
+        {
+            Assert.Equal(1, Pdf("pdfsplit", _f.Pdf, "split", "3,1-2"));
+
+            Assert.Equal(1, ConsoleFixture.PageCount(_f.Out("split/doc_1.pdf")));
+            Assert.Contains("gamma", ConsoleFixture.Text(_f.Out("split/doc_1.pdf"), 1));
+            Assert.Equal(2, ConsoleFixture.PageCount(_f.Out("split/doc_2.pdf")));
+        }
+
+        [Fact]
+        public void MergeJoinsTheFilesInOrder()
+        {
+            Assert.Equal(1, Pdf("pdfmerge", _f.Pdf + "|" + _f.Pdf, "merge"));
+
+            string pdf = _f.Out("merge/doc.pdf");
+            Assert.Equal(6, ConsoleFixture.PageCount(pdf));
+            Assert.Contains("alpha", ConsoleFixture.Text(pdf, 4));
+        }
+
+        [Fact]
+        public void CompressKeepsThePages()
+        {
+            Assert.Equal(1, Pdf("pdfcompress", _f.Pdf, "compress", "", "", "", "", "", "100", "2"));
+
+            Assert.Equal(3, ConsoleFixture.PageCount(_f.Out("compress/doc.pdf")));
+            Assert.Equal("100", ConsoleFixture.Ini(_f.Out("compress.ini"))["Progress"]);
+        }
+
+        [Fact]
+        public void EncodeThenDecode()
+        {
+            Assert.Equal(1, Pdf("pdfencode", _f.Pdf, "encode", "", "", "s3cret"));
+            string locked = _f.Out("encode/doc.pdf");
+            Assert.ThrowsAny<Exception>(() => ConsoleFixture.PageCount(locked, "wrong"));
+
+            Assert.Equal(1, Pdf("pdfdecode", locked, "decode", "", "", "s3cret"));
+            Assert.Equal(3, ConsoleFixture.PageCount(_f.Out("decode/doc.pdf")));
+            Assert.Equal(0, _f.Run("checkcipher", _f.Out("decode/doc.pdf"), ""));
+        }
+
+        [Fact]
+        public void GetImgWritesThePicturesOfThePages()
+        {
+            string source = _f.Out("pictures.pdf");
+            Assert.Equal(1, _f.Run("t", "img2pdf", _f.Red + "|" + _f.Blue, _f.Out("pictures"), _f.Out("pictures.ini")));
+            File.Copy(_f.Out("pictures/red.pdf"), source);
+
+            Assert.Equal(1, Pdf("pdfgetimg", source, "getimg", "2"));
+
+            Assert.Equal(new[] { "P2_1.jpg" }, Directory.GetFiles(_f.Out("getimg/pictures")).Select(Path.GetFileName).ToArray());
+        }
+
+        [Fact]
+        public void WatermarkStampsEveryPage()
+        {
+            Assert.Equal(1, Pdf("pdfwatermark", _f.Pdf, "watermark", "", "", "", "1", "WATER"));
+
+            Assert.True(ConsoleFixture.Pixels(_f.Out("watermark/doc.pdf"), 3, ConsoleFixture.IsDark) > 300);
+        }
+
+        [Fact]
+        public void AddWatermarkStampsThePagesOfTheRangeOnly()
+        {
+            Assert.Equal(1, Pdf("pdfaddwatermark", _f.Pdf, "addwatermark", "2", "", "", "2", _f.Red, "100", "0", "1", "5", "0", "0"));
+
+            string pdf = _f.Out("addwatermark/doc.pdf");
+            Assert.Equal(0, ConsoleFixture.Pixels(pdf, 1, ConsoleFixture.IsRed));
+            Assert.True(ConsoleFixture.Pixels(pdf, 2, ConsoleFixture.IsRed) > 500);
+        }
+
+        [Fact]
+        public void DeleteWatermarkCoversThePagesWithThePicture()
+        {
+            Assert.Equal(1, Pdf("pdfdeletewatermark", _f.Pdf, "deletewatermark", "", "", "", "", _f.Blue));
+
+            Assert.True(ConsoleFixture.Pixels(_f.Out("deletewatermark/doc.pdf"), 1, ConsoleFixture.IsBlue) > 1000);
+        }
+
+        [Fact]
+        public void RotateTurnsThePagesOfTheRange()
+        {
+            Assert.Equal(1, Pdf("pdfrotate", _f.Pdf, "rotate", "2-3", "", "", "", "", "100", "0", "1", "0", "1"));
+
+            using (DraneZo.Document doc = new DraneZo.Document(_f.Out("rotate/doc.pdf")))
+            {
+                Assert.Equal(2, doc.Pages.Count);
+                Assert.Equal(DraneZo.Rotation.on90, doc.Pages[1].Rotate);
+            }
+        }
+
+        [Fact]
+        public void RemovePageDropsThePagesOfTheRange()
+        {
+            Assert.Equal(1, Pdf("pdfremovepage", _f.Pdf, "remove", "2"));
+
+            string pdf = _f.Out("remove/doc.pdf");
+            Assert.Equal(2, ConsoleFixture.PageCount(pdf));
+            Assert.Contains("gamma", ConsoleFixture.Text(pdf, 2));
+        }
+
+        [Fact]
+        public void AddPageNumbersAtTheFoot()
+        {
+            Assert.Equal(1, Pdf("pdfaddpagenumbers", _f.Pdf, "numbers", "2-3"));
+
+            string pdf = _f.Out("numbers/doc.pdf");
+            Assert.DoesNotContain("1", ConsoleFixture.Text(pdf, 1));
+            Assert.Contains("3", ConsoleFixture.Text(pdf, 3));
+        }
+
+        // The command line loads the licence first; the stand-in has none, so the command answers -1 as the
+        // library does without a valid licence. The work behind it is OperPdf's "getcompresssize".
+        [Fact]
+        public void GetCompressSizeStopsAtTheLicenceAndOperPdfGivesTheSize()
+        {
+            TextWriter stdout = Console.Out;
+            StringWriter written = new StringWriter();
+            Console.SetOut(written);
+            int exit;
+            PubOperate.OperPdf oper;
+            try
+            {
+                exit = _f.Run("getcompresssize", _f.Pdf, "", "", "100");
+                oper = new PubOperate.OperPdf("100", "1", "getcompresssize", _f.Pdf + "|" + _f.Pdf, "", "", "", "", "", "", "", "", "", "", "", "", 0, 100);
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+
+            Assert.Equal(-1, exit);
+            Assert.Equal(1, oper.intResult);
+            Assert.True(long.Parse(written.ToString().Substring(2)) > 1000);
+        }
+    }
+}
