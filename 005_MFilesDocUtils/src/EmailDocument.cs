@@ -97,7 +97,7 @@ namespace MFiles.DocUtils
                         PdfSaveOptions pdfOptions = new PdfSaveOptions();
                         // Compliance is set on the Words save so the PDF is produced in the
                         // requested conformance level in one step.
-                        pdfOptions.Compliance = this.PdfComplianceMode;
+                        pdfOptions.Compliance = (ZenbeMex.Saving.PdfCompliance)this.PdfComplianceMode;
                         pdfOptions.SaveFormat = SaveFormat.Pdf;
 
                         doc.Save(outStream, pdfOptions);

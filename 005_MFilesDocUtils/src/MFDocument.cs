@@ -531,7 +531,7 @@ namespace MFiles.DocUtils
 				this.m_stamps.ApplyToPdf(pdfInStream);
 			}
 
-			if (_digSig != null)
+			if (_digSig != null && !string.IsNullOrEmpty(_digSig.Certificate))
 			{
 				// Certificate is read as a file path, with the Password set on the
 				// DigitalSignature.
@@ -565,7 +565,7 @@ namespace MFiles.DocUtils
 			return true;
 		}
 
-		private string saveToTmpFile(Stream stream)
+		protected internal string saveToTmpFile(Stream stream)
 		{
 			// Save the stream to a temporary file
 			string outputPath = Path.GetTempFileName();
@@ -583,7 +583,8 @@ namespace MFiles.DocUtils
 		
 		private string copyToTmpFile(string filePath)
 		{
-			string outputPath = Path.GetTempFileName();
+			// The copy keeps the extension, by which the stamp tells an image.
+			string outputPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString() + Path.GetExtension(filePath));
 			System.IO.File.Copy(filePath, outputPath, true);
 			_tmpFiles.Add(outputPath);
 			return outputPath;

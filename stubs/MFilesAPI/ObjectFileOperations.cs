@@ -67,8 +67,12 @@ namespace MFilesAPI
             if (!allowExtensionChange && !string.Equals(file.Extension, extension, StringComparison.OrdinalIgnoreCase))
                 throw Vault.Error(string.Format("The extension of file {0} may not change.", fileVer.ID));
             _v.GetCheckedOutVersion(_v.FileOwners[fileVer.ID], objVer);
+            string stored = _v.GetFilePath(fileVer);
             file.Title = title;
             file.Extension = extension;
+            _v.StoreContent(file, File.ReadAllBytes(stored));
+            if (stored != _v.GetFilePath(fileVer))
+                File.Delete(stored);
         }
 
         /// <summary>
