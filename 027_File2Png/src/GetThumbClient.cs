@@ -17,8 +17,9 @@ namespace File2Png
         public GetThumbClient()
         {
             // The worker loops forever with no exit flag, and it starts as soon as the object is
-            // constructed.
+            // constructed; as a background thread it ends with the process once Run returns.
             Thread thread = new Thread(LoadThread);
+            thread.IsBackground = true;
             thread.Start();
         }
         public bool SendStar()

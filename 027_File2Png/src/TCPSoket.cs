@@ -98,7 +98,9 @@ namespace File2Png
                 }
                 if (rsize <= 0)
                     break;
-                RecvCall(strRecv);
+                // One receive can hold several NUL-terminated messages.
+                foreach (string str in strRecv.Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries))
+                    RecvCall(str);
             }
             m_soket.Close();
             m_soket = null;
