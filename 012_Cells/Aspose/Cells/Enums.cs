@@ -20,15 +20,6 @@ namespace Aspose.Cells
         Hair = 1,
     }
 
-    /// <summary>
-    /// Which pages are printed; values as in GridDesktop.Data.GridPrintingPageType.
-    /// </summary>
-    public enum PrintingPageType
-    {
-        Default,
-        IgnoreBlank,
-    }
-
     public enum PdfOptimizationType
     {
         Standard = 0,
