@@ -1,4 +1,6 @@
 using Aspose.OMR.Generation.Config.Enums;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 
 namespace Aspose.OMR.Generation.Config.Elements.CustomAnswerSheet;
 

@@ -86,11 +86,11 @@ namespace Aspose.OMR.Generation.Config.Elements.Parents
         /// </summary>
         public PageConfig()
         {
-            RotationPointPosition = RotationPointPosition.undefined;
+            RotationPointPosition = RotationPointPosition.NotSet;
             RightMargin = -1;
             LeftMargin = -1;
-            PaperSize = PaperSize.undefined;
-            Orientation = Orientation.undefined;
+            PaperSize = PaperSize.NotSet;
+            Orientation = Orientation.NotSet;
         }
 
         /// <summary>

@@ -1,0 +1,11 @@
+namespace Aspose.OMR.Generation.Config.Enums
+{
+    /// <summary>
+    /// Container placed in the page flow or as the footer.
+    /// </summary>
+    public enum ContainerTypeEnum
+    {
+        Normal,
+        Footer
+    }
+}
