@@ -16,7 +16,7 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace MFilesDocUtilsExample
 {
-    internal static class SampleFiles
+    public static class SampleFiles
     {
         /// <summary>
         /// A .docx: "{{MFiles_X}}" in a paragraph is a DOCPROPERTY field of MFiles_X; with review, a paragraph with a
