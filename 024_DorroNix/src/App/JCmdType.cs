@@ -54,5 +54,12 @@ namespace DorroNix.App
         PDF2OfficeInitial,
         PDF2HandleInitial,
         PDF2ImgInitial,
+        WATERMARK_ADD_IMAGE,
+        WATERMARK_ADD_STAMP,
+        PDF_TO_JPG,
+        PDF_TO_PNG,
+        PDF_TO_BMP,
+        PDF_TO_GIF,
+        PDF_TO_TIF,
     }
 }

@@ -31,6 +31,10 @@ namespace DorroNix.Entity
         /// <summary>
         /// 被终止
         /// </summary>
-        Abort
+        Abort,
+        /// <summary>
+        /// Not supported
+        /// </summary>
+        NotSupport
     }
 }

@@ -93,14 +93,14 @@ namespace DorroNix.JConvert
         }
 
         /// <summary>
-        /// The branch compares the image height with the page width. When it is at least as large,
-        /// the image fills the usable height; otherwise it fills the usable width. Example: page
-        /// 595x842, margin 30, image 1000x500 gives width 535 and height 267.5.
+        /// When the image is, for its width, at least as tall as the usable page, it fills the usable
+        /// height; otherwise it fills the usable width. Example: page 595x842, margin 30, image
+        /// 1000x500 gives width 535 and height 267.5.
         /// </summary>
         private static PageSize FixedImgPageSize(double pageWidth, double pageHeight, double imgWdith, double imgHeight, double margin)
         { 
             double w = 0, h = 0;
-            if(imgHeight >= pageWidth)
+            if(imgHeight / imgWdith >= (pageHeight - margin * 2) / (pageWidth - margin * 2))
             {
                  h = pageHeight - (margin*2);
                 w = (imgWdith / imgHeight) * h;
