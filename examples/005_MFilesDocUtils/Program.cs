@@ -39,10 +39,10 @@ namespace MFilesDocUtilsExample
 
             // The vault: property definitions, a customer and a signature object, and documents.
             Vault vault = new Vault(Path.Combine(work, "vault"));
-            vault.PropertyDefOperations.AddPropertyDef(Name, "Name or title", MFDataType.MFDatatypeText, 0);
-            vault.PropertyDefOperations.AddPropertyDef(Customer, "Customer", MFDataType.MFDatatypeLookup, 101);
-            vault.PropertyDefOperations.AddPropertyDef(DueDate, "Due date", MFDataType.MFDatatypeDate, 0);
-            vault.PropertyDefOperations.AddPropertyDef(Signatures, "Signatures", MFDataType.MFDatatypeMultiSelectLookup, 102);
+            vault.PropertyDefOperations.AddPropertyDef(Name, 0);
+            vault.PropertyDefOperations.AddPropertyDef(Customer, 101);
+            vault.PropertyDefOperations.AddPropertyDef(DueDate, 0);
+            vault.PropertyDefOperations.AddPropertyDef(Signatures, 102);
             ObjVer customer = Create(vault, 101, Props(Name, MFDataType.MFDatatypeText, "Contoso Ltd"));
             ObjVer signature = Create(vault, 102, Props(Name, MFDataType.MFDatatypeText, "Ann Approver, approved 2 March 2026"));
             ObjVer template = Create(vault, 0, Props(Name, MFDataType.MFDatatypeText, "Signature page"),

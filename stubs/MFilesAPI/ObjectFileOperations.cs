@@ -140,14 +140,6 @@ namespace MFilesAPI
             return block;
         }
 
-        /// <summary>
-        /// Copies a file version to a local path.
-        /// </summary>
-        public void DownloadFile(int fileID, int fileVersion, string localPath)
-        {
-            File.WriteAllBytes(localPath, _v.ReadContent(fileID, fileVersion));
-        }
-
         private MemoryStream Upload(int uploadID)
         {
             MemoryStream upload;

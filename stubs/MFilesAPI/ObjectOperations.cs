@@ -131,11 +131,11 @@ namespace MFilesAPI
         }
 
         /// <summary>
-        /// Defines a property with a new GUID; a lookup's valueList is the object type it refers to.
+        /// Defines a property with a new GUID; a lookup's valueList is the object type it refers to, 0 for others.
         /// </summary>
-        public PropertyDef AddPropertyDef(int id, string name, MFDataType dataType, int valueList)
+        public PropertyDef AddPropertyDef(int id, int valueList)
         {
-            PropertyDef def = new PropertyDef(id, name, dataType, valueList, Guid.NewGuid().ToString("B").ToUpperInvariant());
+            PropertyDef def = new PropertyDef(id, valueList, Guid.NewGuid().ToString("B").ToUpperInvariant());
             _v.PropertyDefs.Add(id, def);
             return def;
         }
@@ -156,18 +156,14 @@ namespace MFilesAPI
 
     public class PropertyDef
     {
-        internal PropertyDef(int id, string name, MFDataType dataType, int valueList, string guid)
+        internal PropertyDef(int id, int valueList, string guid)
         {
             ID = id;
-            Name = name;
-            DataType = dataType;
             ValueList = valueList;
             GUID = guid;
         }
 
         public int ID { get; private set; }
-        public string Name { get; private set; }
-        public MFDataType DataType { get; private set; }
         public int ValueList { get; private set; }
 
         /// <summary>

@@ -21,12 +21,12 @@ namespace EnterpriseApplications.Tests.DocUtils
         {
             Directory.CreateDirectory(Folder);
             Vault = new Vault(Path.Combine(Folder, "vault"));
-            Vault.PropertyDefOperations.AddPropertyDef(Name, "Name or title", MFDataType.MFDatatypeText, 0);
-            Vault.PropertyDefOperations.AddPropertyDef(Customer, "Customer", MFDataType.MFDatatypeLookup, 101);
-            Vault.PropertyDefOperations.AddPropertyDef(DueDate, "Due date", MFDataType.MFDatatypeDate, 0);
-            Vault.PropertyDefOperations.AddPropertyDef(Approved, "Approved", MFDataType.MFDatatypeTimestamp, 0);
-            Vault.PropertyDefOperations.AddPropertyDef(Reminder, "Reminder", MFDataType.MFDatatypeTime, 0);
-            Vault.PropertyDefOperations.AddPropertyDef(Signatures, "Signatures", MFDataType.MFDatatypeMultiSelectLookup, 102);
+            Vault.PropertyDefOperations.AddPropertyDef(Name, 0);
+            Vault.PropertyDefOperations.AddPropertyDef(Customer, 101);
+            Vault.PropertyDefOperations.AddPropertyDef(DueDate, 0);
+            Vault.PropertyDefOperations.AddPropertyDef(Approved, 0);
+            Vault.PropertyDefOperations.AddPropertyDef(Reminder, 0);
+            Vault.PropertyDefOperations.AddPropertyDef(Signatures, 102);
         }
 
         public void Dispose()
