@@ -337,7 +337,10 @@ namespace ZenbeMex
                 case SaveFormat.Docx:
                     return GetPackageBytes();
                 case SaveFormat.Pdf:
-                    return Office.Convert(LayoutSource(), "document.docx", ((PdfSaveOptions)saveOptions).ExportFilter(), null);
+                    PdfSaveOptions pdf = (PdfSaveOptions)saveOptions;
+                    byte[] pages = Office.Convert(LayoutSource(), "document.docx", pdf.ExportFilter(), null);
+                    return pdf.DigitalSignatureDetails == null || pdf.DigitalSignatureDetails.CertificateHolder == null ? pages
+                        : PdfSigner.Sign(pages, pdf.DigitalSignatureDetails);
                 case SaveFormat.Png:
                 case SaveFormat.Jpeg:
                     ImageSaveOptions image = (ImageSaveOptions)saveOptions;

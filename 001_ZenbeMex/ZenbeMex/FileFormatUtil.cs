@@ -14,13 +14,6 @@ namespace ZenbeMex
             return Detect(File.ReadAllBytes(fileName));
         }
 
-        public static FileFormatInfo DetectFileFormat(Stream stream)
-        {
-            MemoryStream ms = new MemoryStream();
-            stream.CopyTo(ms);
-            return Detect(ms.ToArray());
-        }
-
         /// <summary>
         /// The save format that a file extension (".pdf" or "pdf") names; Unknown for others.
         /// </summary>
@@ -101,7 +94,7 @@ namespace ZenbeMex
             IsEncrypted = isEncrypted;
         }
 
-        public LoadFormat LoadFormat { get; private set; }
+        internal LoadFormat LoadFormat { get; private set; }
 
         public bool IsEncrypted { get; private set; }
     }

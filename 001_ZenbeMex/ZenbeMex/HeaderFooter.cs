@@ -39,9 +39,9 @@ namespace ZenbeMex
             get { return NodeType.HeaderFooter; }
         }
 
-        public HeaderFooterType HeaderFooterType { get; internal set; }
+        internal HeaderFooterType HeaderFooterType { get; set; }
 
-        public bool IsHeader
+        internal bool IsHeader
         {
             get { return Element is W.Header; }
         }
@@ -84,11 +84,6 @@ namespace ZenbeMex
         private MainDocumentPart Main
         {
             get { return _section.Doc.Package.MainDocumentPart; }
-        }
-
-        public int Count
-        {
-            get { return this.Count(); }
         }
 
         /// <summary>

@@ -73,22 +73,15 @@ namespace ZenbeMex
 
         public Node NextSibling
         {
-            get { return Sibling(1); }
-        }
-
-        public Node PreviousSibling
-        {
-            get { return Sibling(-1); }
-        }
-
-        private Node Sibling(int step)
-        {
-            CompositeNode parent = ParentNode;
-            if (parent == null)
-                return null;
-            List<Node> siblings = parent.Children();
-            int index = siblings.IndexOf(this) + step;
-            return index >= 0 && index < siblings.Count ? siblings[index] : null;
+            get
+            {
+                CompositeNode parent = ParentNode;
+                if (parent == null)
+                    return null;
+                List<Node> siblings = parent.Children();
+                int index = siblings.IndexOf(this) + 1;
+                return index < siblings.Count ? siblings[index] : null;
+            }
         }
 
         public virtual string GetText()
@@ -128,11 +121,6 @@ namespace ZenbeMex
         public Node FirstChild
         {
             get { return Children().FirstOrDefault(); }
-        }
-
-        public Node LastChild
-        {
-            get { return Children().LastOrDefault(); }
         }
 
         public NodeCollection GetChildNodes(NodeType nodeType, bool isDeep)
@@ -229,11 +217,6 @@ namespace ZenbeMex
         public Node this[int index]
         {
             get { return _nodes[index]; }
-        }
-
-        public int IndexOf(Node node)
-        {
-            return _nodes.IndexOf(node);
         }
 
         public void Clear()

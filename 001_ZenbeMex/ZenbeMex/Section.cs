@@ -58,16 +58,6 @@ namespace ZenbeMex
             _sections = doc.Children().Cast<Section>().ToList();
         }
 
-        public int Count
-        {
-            get { return _sections.Count; }
-        }
-
-        public Section this[int index]
-        {
-            get { return _sections[index]; }
-        }
-
         public int IndexOf(Section section)
         {
             return _sections.IndexOf(section);

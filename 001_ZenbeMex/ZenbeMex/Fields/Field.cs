@@ -95,16 +95,16 @@ namespace ZenbeMex.Fields
 
         public FieldStart Start { get; private set; }
 
-        public FieldSeparator Separator { get; private set; }
+        internal FieldSeparator Separator { get; private set; }
 
-        public FieldEnd End { get; private set; }
+        internal FieldEnd End { get; private set; }
 
         public FieldType Type
         {
             get { return TypeOf(GetFieldCode()); }
         }
 
-        public string GetFieldCode()
+        internal string GetFieldCode()
         {
             return string.Concat(Runs(Start, (Node)Separator ?? End).Select(r => r.Text)).Trim();
         }
@@ -299,16 +299,6 @@ namespace ZenbeMex.Fields
                 _fields.Add(plain.Type == FieldType.FieldHyperlink
                     ? new FieldHyperlink(doc, (FieldStart)field[0], (FieldSeparator)field[1], (FieldEnd)field[2]) : plain);
             }
-        }
-
-        public int Count
-        {
-            get { return _fields.Count; }
-        }
-
-        public Field this[int index]
-        {
-            get { return _fields[index]; }
         }
 
         public IEnumerator<Field> GetEnumerator()

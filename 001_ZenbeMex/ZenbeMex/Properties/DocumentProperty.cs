@@ -30,22 +30,11 @@ namespace ZenbeMex.Properties
             get { return _get(); }
             set { _set(value); }
         }
-
-        public override string ToString()
-        {
-            object value = Value;
-            return value == null ? "" : value.ToString();
-        }
     }
 
     public abstract class DocumentPropertyCollection : IEnumerable<DocumentProperty>
     {
         internal abstract List<DocumentProperty> Items();
-
-        public int Count
-        {
-            get { return Items().Count; }
-        }
 
         /// <summary>
         /// The property of that name (case ignored), or null.
@@ -53,11 +42,6 @@ namespace ZenbeMex.Properties
         public DocumentProperty this[string name]
         {
             get { return Items().FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)); }
-        }
-
-        public DocumentProperty this[int index]
-        {
-            get { return Items()[index]; }
         }
 
         public bool Contains(string name)

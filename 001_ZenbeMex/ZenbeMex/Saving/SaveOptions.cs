@@ -138,6 +138,9 @@ namespace ZenbeMex.Saving
 
         public string Location { get; set; }
 
+        /// <summary>
+        /// PDFsharp writes the time of signing itself, so this date is not written.
+        /// </summary>
         public DateTime SignatureDate { get; set; }
     }
 }
