@@ -1,6 +1,6 @@
-using ValdeLia.Helper;
-using ValdeLia.Utility.General;
-using ValdeLia.Utility.SoftUtility;
+using SolnoLiaTech.Helper;
+using SolnoLiaTech.Utility.General;
+using SolnoLiaTech.Utility.SoftUtility;
 using PDFConvert.Common.Licence;
 using PDFConvert.View;
 using System;
@@ -34,7 +34,7 @@ namespace PDFConvert
             mutex = new Mutex(true, currentProcess.ProcessName + ".exe", out bool ret);
             // 加载软件授权验证信息
             var info = new SoftInfoModel("金舟PDF转换器", "QuaveNia",
-                Properties.Resources.logo_40.ToImageSource(), "v 6.7.7.0", "677",
+                PDFConvert.Properties.Resources.logo_40.ToImageSource(), "v 6.7.7.0", "677",
                 "200", "YOUR_APP_ID", "https://www.pdf-vendor.example/pdfzhuanhuan")
             {
                 SourceSysKey = "jz_trans_pdf",

@@ -212,10 +212,10 @@ namespace PDFConvert
                                 {
                                     m_ConvertFailList.Add(itemInfo);
                                 }
-                                else if (itemInfo.Status != Common.Enums.StatusType.NotPDFPage && itemInfo.Status != Common.Enums.StatusType.Empty)
+                                else if (itemInfo.Error == null && itemInfo.Status != Common.Enums.StatusType.NotPDFPage && itemInfo.Status != Common.Enums.StatusType.Empty)
                                 {
                                     // Sets progress to its maximum, so a success always shows a
-                                    // full progress bar.
+                                    // full progress bar. A failed item keeps its status.
                                     itemInfo.PersentValue = itemInfo.MaxConvertPages;
                                     itemInfo.Status = Common.Enums.StatusType.Success;
                                 }

@@ -14,15 +14,15 @@ using PDFConvert.Common;
 using PDFConvert.Common.Enums;
 using PDFConvert.Common.Models;
 using PDFConvert.Helper;
-using ValdeLia.Utility.General;
+using SolnoLiaTech.Utility.General;
 using System.Windows.Forms;
 using PDFConvert.Common.Converters;
-using ValdeLia.Utility.Qiniu;
-using ValdeLia.Utility.SoftUtility;
+using SolnoLiaTech.Utility.Qiniu;
+using SolnoLiaTech.Utility.SoftUtility;
 using PDFConvert.Common.Dialogs;
 using PDFConvert.Dialog;
 using System.Windows.Input;
-using ValdeLia.Dialogs;
+using SolnoLiaTech.Dialogs;
 using System.Text.RegularExpressions;
 
 namespace PDFConvert
@@ -309,9 +309,9 @@ namespace PDFConvert
                 return;
             }
 
-            // Image merging takes the whole checked set as one job, so it needs at least two
+            // Image and PDF merging take the whole checked set as one job, so they need at least two
             // files.
-            if (m_ConvertFormat == ConvertFormat.Img2Pdf || (m_ConvertFormat == ConvertFormat.Common2Png && SystemInfos.Singleton.IsCombineImagesToPDF))
+            if (m_ConvertFormat == ConvertFormat.Img2Pdf || m_ConvertFormat == ConvertFormat.PdfMergeToPdf || (m_ConvertFormat == ConvertFormat.Common2Png && SystemInfos.Singleton.IsCombineImagesToPDF))
             {//图像转PDF是批量的
                 if (itemInfoList.Count <= 1)
                 {
@@ -798,7 +798,7 @@ namespace PDFConvert
                     itemInfo.PersentValue = 0;
                     itemInfo.Status = StatusType.Convert;
                     List<ItemInfomation> itemList = new List<ItemInfomation>() { itemInfo };
-                    Globals.OnSendBuriedCode(ValdeLia.Model.DataCollectionLogContentTypeEnum.BtnClick, new List<object> { "单个转换" });
+                    Globals.OnSendBuriedCode(SolnoLiaTech.Model.DataCollectionLogContentTypeEnum.BtnClick, new List<object> { "单个转换" });
                     StartConvert(itemList);
                     break;
                 // Clicking a running item switches it to None, and clicking a None item switches
@@ -895,7 +895,7 @@ namespace PDFConvert
                 }
                 if (m_ConvertList.Count > 0)
                 {
-                    Globals.OnSendBuriedCode(ValdeLia.Model.DataCollectionLogContentTypeEnum.BtnClick, new List<object> { "开始转换" });
+                    Globals.OnSendBuriedCode(SolnoLiaTech.Model.DataCollectionLogContentTypeEnum.BtnClick, new List<object> { "开始转换" });
                 }
                 StartConvert();
             }
@@ -950,6 +950,8 @@ namespace PDFConvert
 
         private void PdfSplitMode_Changed(object sender, SelectionChangedEventArgs e)
         {
+            // The first entry splits every N pages, the second by custom ranges.
+            SystemInfos.Singleton.IsPDFSplitByPage = PdfSplitMode.SelectedIndex == 0;
             System.Windows.Controls.TextBox tbox = sender as System.Windows.Controls.TextBox;
             if (tbox != null)
             {
@@ -1069,7 +1071,7 @@ namespace PDFConvert
         {
             try
             {
-                ValdeLia.UserControls.ImagesButton btn = sender as ValdeLia.UserControls.ImagesButton;
+                SolnoLiaTech.UserControls.ImagesButton btn = sender as SolnoLiaTech.UserControls.ImagesButton;
                 if (btn == null || btn.Tag == null)
                 {
                     return;
@@ -1089,7 +1091,7 @@ namespace PDFConvert
         {
             try
             {
-                ValdeLia.UserControls.ImagesButton btn = sender as ValdeLia.UserControls.ImagesButton;
+                SolnoLiaTech.UserControls.ImagesButton btn = sender as SolnoLiaTech.UserControls.ImagesButton;
                 if (btn == null || btn.Tag == null)
                 {
                     return;
@@ -1105,7 +1107,7 @@ namespace PDFConvert
 
         private void ImagesRadioButton_Checked(object sender, RoutedEventArgs e)
         {
-            ValdeLia.UserControls.ImagesRadioButton rb = sender as ValdeLia.UserControls.ImagesRadioButton;
+            SolnoLiaTech.UserControls.ImagesRadioButton rb = sender as SolnoLiaTech.UserControls.ImagesRadioButton;
             if (rb != null)
             {
                 switch (rb.Name)

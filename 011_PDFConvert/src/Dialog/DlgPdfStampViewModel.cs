@@ -1,8 +1,8 @@
-using ValdeLia.Helper;
-using ValdeLia.Model;
-using ValdeLia.Utility.General;
-using ValdeLia.Utility.SoftUtility;
-using ValdeLia.UserControls;
+using SolnoLiaTech.Helper;
+using SolnoLiaTech.Model;
+using SolnoLiaTech.Utility.General;
+using SolnoLiaTech.Utility.SoftUtility;
+using SolnoLiaTech.UserControls;
 using PDFConvert.Common;
 using PDFConvert.Common.Converters;
 using PDFConvert.Common.Enums;

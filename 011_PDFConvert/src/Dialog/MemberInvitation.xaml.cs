@@ -1,6 +1,6 @@
-using ValdeLia.Enums;
-using ValdeLia.Helper;
-using ValdeLia.Utility.SoftUtility;
+using SolnoLiaTech.Enums;
+using SolnoLiaTech.Helper;
+using SolnoLiaTech.Utility.SoftUtility;
 using PDFConvert.Properties;
 using System.Windows;
 using System.Windows.Controls;

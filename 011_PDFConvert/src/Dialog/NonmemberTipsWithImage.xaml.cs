@@ -1,6 +1,6 @@
-using ValdeLia.Enums;
-using ValdeLia.Helper;
-using ValdeLia.Utility.SoftUtility;
+using SolnoLiaTech.Enums;
+using SolnoLiaTech.Helper;
+using SolnoLiaTech.Utility.SoftUtility;
 using PDFConvert.Common.Models;
 using System;
 using System.Windows;

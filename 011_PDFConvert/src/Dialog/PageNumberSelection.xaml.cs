@@ -1,4 +1,4 @@
-using JiangXiaTech.Helper;
+using SolnoLiaTech.Helper;
 using Microsoft.Win32;
 using PDFConvert.Common;
 using PDFConvert.Common.BllConvert;

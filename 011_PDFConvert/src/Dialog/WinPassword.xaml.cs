@@ -1,4 +1,4 @@
-using JiangXiaTech.Helper;
+using SolnoLiaTech.Helper;
 using PDFConvert.Common;
 using PDFConvert.Common.Models;
 using System;
