@@ -1,6 +1,7 @@
 #nullable enable
 using System;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using Aspose.OMR.Generation;
 using Aspose.OMR.Generation.Config;
 using Aspose.OMR.Generation.Config.Attributes;
@@ -63,7 +64,7 @@ internal sealed class BlockDesigner : ParentElementDesigner, ICursorProvider
 	/// Called when a child asks for the next free area; on success it closes the current segment
 	/// and opens a new one at the rectangle the sibling returned.
 	/// </summary>
-	public bool TryGetClosestRectangle(CoordinateMap context, out Rectangle rectangle)
+	public bool TryGetNextCell(CoordinateMap context, out Rectangle rectangle)
 	{
 		ICursorProvider? prevSibling = GetClosestCursorProvider();
 		if (prevSibling == null)
@@ -73,7 +74,7 @@ internal sealed class BlockDesigner : ParentElementDesigner, ICursorProvider
 		}
 		
 		
-		bool result = prevSibling.TryGetClosestRectangle(context, out rectangle);
+		bool result = prevSibling.TryGetNextCell(context, out rectangle);
 
 		
 		if (result == false)

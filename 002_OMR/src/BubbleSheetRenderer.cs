@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Threading;

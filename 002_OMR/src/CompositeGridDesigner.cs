@@ -1,4 +1,5 @@
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using Aspose.OMR.Generation;
@@ -8,9 +9,7 @@ using Aspose.OMR.Generation.Config.Elements.ScoreGroup;
 using Aspose.OMR.Generation.Config.Enums;
 using Aspose.OMR.Generation.CoordinateMapping;
 using Aspose.OMR.Generation.Designers;
-using Aspose.OMR.Generation.Designers.Helpers;
 using Aspose.OMR.Generation.MovementVectors;
-using Aspose.OMR.Generation.Utils;
 
 /// <summary>
 /// Lays out a grid of bubble columns under a header line, and can rotate the whole block; each

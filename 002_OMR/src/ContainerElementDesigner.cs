@@ -1,5 +1,4 @@
 using Aspose.OMR;
-using Aspose.OMR.Common;
 using Aspose.OMR.Exceptions;
 using Aspose.OMR.Generation;
 using Aspose.OMR.Generation.Config;

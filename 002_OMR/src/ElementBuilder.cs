@@ -11,7 +11,6 @@ using Aspose.OMR.Generation.Config.Enums;
 using Aspose.OMR.Generation.Drawers;
 using Aspose.OMR.Generation.Designers;
 using Aspose.OMR.Generation.Designers.Builders;
-using Aspose.OMR.Generation.Designers.Helpers;
 using Aspose.OMR.Generation.MovementVectors;
 using Aspose.OMR.Generation.OverflowActions;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using Aspose.OMR.Generation;
 using Aspose.OMR.Generation.Config.Elements;
 using Aspose.OMR.Generation.Config.Enums;

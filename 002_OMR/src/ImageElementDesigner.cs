@@ -1,10 +1,8 @@
-using Aspose.OMR.Common;
 using Aspose.OMR.Generation;
 using Aspose.OMR.Generation.Config.Elements;
 using Aspose.OMR.Generation.CoordinateMapping;
 using Aspose.OMR.Generation.Designers;
 using Aspose.OMR.Generation.Drawers;
-using Aspose.OMR.Generation.HelperDTO;
 using Aspose.OMR.Generation.MovementVectors;
 using System.Drawing;
 

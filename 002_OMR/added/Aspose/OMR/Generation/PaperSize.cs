@@ -10,6 +10,8 @@ namespace Aspose.OMR.Generation
         A3,
         Letter,
         Legal,
-        Tabloid
+        Tabloid,
+        p8519,
+        p8521
     }
 }

@@ -31,10 +31,10 @@ internal sealed class DefaultSetter
         // have been null before this call.
         pageSettings = NormalizeSettings(settings);
         movementVector = CreateMovementVector(GetSettings().WritingSystem.Direction());
-        BlackPen = new Pen(Color.Black, 3);
+        BlackPen = new Pen(System.Drawing.Color.Black, 3);
         // Built from the caller's settings object, which NormalizeSettings has already changed in
         // place.
-        BubblePen = new Pen(Color.FromName(settings.BubbleColor.ToString()), 3);
+        BubblePen = new Pen(System.Drawing.Color.FromName(settings.BubbleColor.ToString()), 3);
     }
 
     internal WritingSystem GetWritingSystem() => GetSettings().WritingSystem;
@@ -156,7 +156,7 @@ internal sealed class DefaultSetter
         return GetSettings().Multiselect;
     }
 
-    internal Color GetBubbleColor() => Color.FromName(GetSettings().BubbleColor.ToString());
+    internal System.Drawing.Color GetBubbleColor() => System.Drawing.Color.FromName(GetSettings().BubbleColor.ToString());
 
     /// <summary>
     /// Parent configs are handled recursively so that every nested child also gets its defaults.

@@ -15,7 +15,7 @@ namespace Aspose.OMR.Generation
     /// </summary>
     internal class TemplateCreator
     {
-        internal OmrPage page;
+        internal OMRFile.OmrPage page;
         internal TemplateDocument template;
 
         /// <summary>

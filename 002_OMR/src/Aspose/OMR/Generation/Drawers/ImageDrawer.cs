@@ -19,6 +19,7 @@ namespace Aspose.OMR.Generation.Drawers;
 using Aspose.OMR.Generation.Config;
 using Aspose.OMR.Generation.Config.Elements;
 using Aspose.OMR.Generation.Config.Elements.Parents;
+using Color = System.Drawing.Color;
 
 /// <summary>
 /// Renders each page to a 300 dpi bitmap, draws its markers and builds the matching layout
@@ -142,7 +143,7 @@ internal sealed class ImageDrawer : PageRendererBase
             if (pageCount > 1)
             {
                 // Every page after the first starts a new page in the shared template.
-                GetTemplateCreator().page = GetTemplateCreator().template.eoi(pageWidth, pageHeight);
+                GetTemplateCreator().page = GetTemplateCreator().template.AddPage(pageWidth, pageHeight);
             }
             pageConfig.Children.Add(CreatePageBarcode());
             DrawPage(pageConfig, settings);
@@ -168,7 +169,7 @@ internal sealed class ImageDrawer : PageRendererBase
         {
             GetGenerationResult().layout = GetTemplateCreator().template;
             GetGenerationResult().Template = GetTemplateCreator().Export(hasBarcodeValue);
-            GetGenerationResult().SetWarningSequence(from page in this.GetTemplateCreator().template.hkg
+            GetGenerationResult().SetWarningSequence(from page in this.GetTemplateCreator().template.Pages
                        from e in page.Elements
                        select e.Name);
         }

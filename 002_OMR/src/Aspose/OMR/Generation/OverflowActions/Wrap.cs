@@ -209,7 +209,7 @@ namespace Aspose.OMR.Generation.OverflowActions
 				return coordinate;
 			}
 
-			if (!ancestorXYPoint.TrySetXAndYCoordinates(coordinate, out rectangle))
+			if (!ancestorXYPoint.TryGetNextCell(coordinate, out rectangle))
 			{
 				return coordinate;
 			}

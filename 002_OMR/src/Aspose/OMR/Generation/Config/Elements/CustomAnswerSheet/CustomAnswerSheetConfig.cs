@@ -1,6 +1,7 @@
 using Aspose.OMR.Generation.Config.Enums;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
+using System.Collections.Generic;
 
 using Color = System.Drawing.Color;
 

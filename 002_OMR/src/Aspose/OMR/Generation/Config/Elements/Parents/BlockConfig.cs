@@ -105,7 +105,7 @@ public class BlockConfig : ParentConfig
     /// Действие, выполняющееся при переполнении блока
     /// </summary>
     [JsonProperty("overflow", DefaultValueHandling = DefaultValueHandling.Ignore)]
-    [JsonConverter(typeof(OverflowActionConverter))]
+    [JsonConverter(typeof(OverflowActionJsonConverter))]
     public OverflowAction Overflow { get; set; }
 
     /// <summary>
