@@ -192,11 +192,13 @@ namespace EnterpriseApplications.Tests.DorroNix
             Assert.Contains("Third chapter", DorroNixFiles.PdfText(dest, 2));
         }
 
-        [Fact]
-        public void ExcelToPdfMakesAPageASheetOfTheRange()
+        [Theory]
+        [InlineData("Xlsx2PDF", "book.xlsx")]
+        [InlineData("Xls2PDF", "book.xls")]
+        public void ExcelToPdfMakesAPageASheetOfTheRange(string cmd, string name)
         {
             string dest = Path.Combine(_files.NewOut(), "out.pdf");
-            Convert("Xlsx2PDF", Task(_files.In("book.xlsx"), "", dest, 2, 3));
+            Convert(cmd, Task(_files.In(name), "", dest, 2, 3));
             Assert.Equal(2, DorroNixFiles.PdfPages(dest));
             Assert.Contains("Rent", DorroNixFiles.PdfText(dest, 1));
             Assert.Contains("Growth", DorroNixFiles.PdfText(dest, 2));

@@ -41,7 +41,8 @@ namespace Aspose.Cells
             string password = loadOptions == null ? null : loadOptions.Password;
             try
             {
-                this.Book = WorkbookFactory.Create(new MemoryStream(data), password, false);
+                // Without a password NPOI reads an .xls whole; the lazy reader of the password form fails to write it again.
+                this.Book = password == null ? WorkbookFactory.Create(new MemoryStream(data)) : WorkbookFactory.Create(new MemoryStream(data), password, false);
             }
             catch (Exception) when (!FileFormatUtil.IsEncrypted(new MemoryStream(data)))
             {
