@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Aspose.OMR.Model.Elementary;
-using Aspose.OMR.Model.Metrics;
 using Newtonsoft.Json;
 namespace Aspose.OMR
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Drawing;
 using Aspose.OMR.Generation;
 using Aspose.OMR.OMRFile;
-using Aspose.OMR.Model.Metrics;
 using Aspose.OMR.Model.Elementary;
 using Aspose.OMR.Model;
 using Newtonsoft.Json;
