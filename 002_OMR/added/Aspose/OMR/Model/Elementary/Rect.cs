@@ -24,5 +24,9 @@ namespace Aspose.OMR.Model.Elementary
         public double Left => X;
 
         public double Top => Y;
+
+        public Point TopLeft => new Point(X, Y);
+
+        public Point BottomRight => new Point(X + Width, Y + Height);
     }
 }
