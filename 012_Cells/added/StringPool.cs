@@ -1,0 +1,9 @@
+// Stand-in for the library's string table: its text is encrypted in a resource the tree does not hold. Written only so
+// that its callers compile: it decodes nothing and holds no text.
+internal static class StringPool
+{
+    internal static string Lookup(int id)
+    {
+        throw new System.NotSupportedException();
+    }
+}
