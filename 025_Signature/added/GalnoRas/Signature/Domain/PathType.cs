@@ -1,0 +1,12 @@
+namespace GalnoRas.Signature.Domain
+{
+    /// <summary>
+    /// Kind of a document path.
+    /// </summary>
+    public enum PathType
+    {
+        Undefined,
+        LocalPath,
+        NetworkPath
+    }
+}

@@ -1,0 +1,12 @@
+namespace GalnoRas.Signature.Domain
+{
+    /// <summary>
+    /// How a text signature is put on a slide.
+    /// </summary>
+    public enum SlidesTextSignatureImplementation
+    {
+        TextStamp,
+        TextAsImage,
+        Watermark
+    }
+}

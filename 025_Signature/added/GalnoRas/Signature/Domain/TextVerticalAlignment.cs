@@ -1,0 +1,13 @@
+namespace GalnoRas.Signature.Domain
+{
+    /// <summary>
+    /// Vertical alignment of text inside a signature.
+    /// </summary>
+    public enum TextVerticalAlignment
+    {
+        Default,
+        Top,
+        Center,
+        Bottom
+    }
+}

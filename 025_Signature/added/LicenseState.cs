@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a licence is in force.
+/// </summary>
+internal enum LicenseState
+{
+    Unlicensed,
+    Licensed
+}

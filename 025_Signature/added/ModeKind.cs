@@ -1,0 +1,10 @@
+/// <summary>
+/// Depth of a validation mode.
+/// </summary>
+internal enum ModeKind
+{
+    Basic,
+    Standard,
+    Advanced,
+    Full
+}
