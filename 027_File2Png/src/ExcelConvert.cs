@@ -1,4 +1,3 @@
-using Aspose.Cells;
 using Aspose.Cells.Rendering;
 using System;
 using System.IO;
