@@ -7,7 +7,6 @@ namespace GalnoRas.Parser.Options
     /// <summary>
     /// This class represents file type object.
     /// </summary>
-    [Serializable]
     public sealed partial class FileType : IEquatable<FileType>
     {
         /// <summary>

@@ -5,7 +5,7 @@ namespace GalnoRas.Parser.Options;
 /// Represents a file type.
 /// </summary>
 [Serializable]
-public sealed class FileType : IEquatable<FileType>
+public sealed partial class FileType : IEquatable<FileType>
 {
     /// <summary>Represents unknown file type.</summary>
     public static readonly FileType Unknown = new FileType("Unknown", string.Empty, GalnoRas.Parser.Options.FileFormat.Unknown);
