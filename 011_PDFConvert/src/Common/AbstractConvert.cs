@@ -289,7 +289,7 @@ namespace PDFConvert.Common
                 if (cmd.StartsWith("Jpg") || cmd.StartsWith("Png") || cmd.StartsWith("Bmp") || cmd.StartsWith("Tif"))
                     EngineHelper.Convert(cmd, new ImageToPDFTaskInput { SourceFile = new[] { source }, DestPath = whole }, item);
                 else
-                    EngineHelper.Convert(cmd, new TaskInput { SourceFile = source, Password = item.Password, DestPath = whole }, item);
+                    EngineHelper.Convert(cmd, new TaskInput { SourceFile = source, Password = item.Password, DestPath = whole, StartPage = 1, EndPage = int.MaxValue }, item);
                 int count = EngineHelper.GetPageCount(whole, null);
                 // The page choice of a document counts the pages of its PDF.
                 pages = IsAllPages(item) || IsEveryPattern(item) ? Enumerable.Range(1, count).ToList()

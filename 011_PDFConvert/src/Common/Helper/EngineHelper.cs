@@ -16,17 +16,18 @@ namespace PDFConvert.Common.Helper
         public static readonly DorroNix.DorroNix Engine = new DorroNix.DorroNix();
 
         /// <summary>
-        /// Reports the page the engine is on as the item's progress; 0 (stop) once the item is
-        /// cancelled or isStopped says so.
+        /// Reports the page the engine is on as the item's progress, and stops the engine once the
+        /// item is cancelled or isStopped says so. The engine's operations go on when the answer is 1
+        /// and its conversions (Convert) when it is 0, so goOn is the answer that lets it go on.
         /// </summary>
-        public static ConvertProgress Progress(ItemInfomation item, Func<bool> isStopped = null)
+        public static ConvertProgress Progress(ItemInfomation item, Func<bool> isStopped = null, int goOn = 1)
         {
             return (pageNo, sourcePtr) =>
             {
                 if (item != null)
                     item.PersentValue = Math.Min(item.MaxConvertPages, pageNo);
                 bool stop = (item != null && item.Status == StatusType.Cancel) || (isStopped != null && isStopped());
-                return stop ? 0 : 1;
+                return stop ? 1 - goOn : goOn;
             };
         }
 
@@ -40,7 +41,7 @@ namespace PDFConvert.Common.Helper
 
         public static void Convert(string cmd, ITaskInput input, ItemInfomation item, Func<bool> isStopped = null)
         {
-            Check(Engine.Convert(cmd, input.ToString(), Progress(item, isStopped), out string errorInfo), errorInfo);
+            Check(Engine.Convert(cmd, input.ToString(), Progress(item, isStopped, 0), out string errorInfo), errorInfo);
         }
 
         public static void Extract(string cmd, ExtractTaskInput input, ItemInfomation item)

@@ -1,0 +1,166 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text.RegularExpressions;
+using PDFConvert.Common;
+using PDFConvert.Common.Enums;
+using PDFConvert.Common.Models;
+using Xunit;
+
+namespace EnterpriseApplications.Tests.PdfConverterApp
+{
+    [CollectionDefinition("PDFConvert files")]
+    public class PdfConvertFilesCollection : ICollectionFixture<PdfConvertFiles>
+    {
+    }
+
+    /// <summary>
+    /// The files a user adds, made once: a three-page report with a picture on page 1 as PDF, DOCX
+    /// and PPTX, the same PDF with the password "secret", a two-page PDF of text only, a workbook,
+    /// and two pictures. Also gives items as the file list makes them and reads results with poppler.
+    /// </summary>
+    public class PdfConvertFiles : IDisposable
+    {
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "pdfconvert-" + Guid.NewGuid().ToString("N"));
+
+        public PdfConvertFiles()
+        {
+            // The engine keeps its temporary files under %TEMP%, which Windows always sets.
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("TEMP")))
+                Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath().TrimEnd('/'));
+            Directory.CreateDirectory(Dir);
+            using (Bitmap bmp = new Bitmap(320, 200))
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.LightYellow);
+                    g.FillEllipse(Brushes.SteelBlue, 80, 20, 160, 160);
+                }
+                bmp.Save(In("pic.png"), ImageFormat.Png);
+                bmp.Save(In("pic.jpg"), ImageFormat.Jpeg);
+            }
+            string chapters = "<h1 style=\"page-break-before: always\">Second chapter</h1><p>The second page talks about costs.</p>" +
+                "<h1 style=\"page-break-before: always\">Third chapter</h1><p>The third page closes the report.</p>";
+            File.WriteAllText(In("report.html"), "<html><body><h1>Quarterly report</h1><p>Sales rose in every region.</p>" +
+                "<p><img src=\"pic.png\" width=\"320\" height=\"200\"></p>" + chapters + "</body></html>");
+            File.WriteAllText(In("plain.html"), "<html><body><h1>Plain notes</h1><p>Only text here.</p>" +
+                "<h1 style=\"page-break-before: always\">More notes</h1><p>Still only text.</p></body></html>");
+            File.WriteAllText(In("book.csv"), "Region,Sales\nNorth,120\nSouth,95\n");
+            Soffice("pdf:writer_web_pdf_Export", "report.html");
+            Soffice("pdf:writer_web_pdf_Export", "plain.html");
+            Soffice("docx:\"MS Word 2007 XML\"", "report.html");
+            Soffice("xlsx", "book.csv");
+            Soffice("pptx", "report.pdf", "--infilter=impress_pdf_import");
+            string encrypt = "{\"EncryptFile\":{\"type\":\"boolean\",\"value\":\"true\"},\"DocumentOpenPassword\":{\"type\":\"string\",\"value\":\"secret\"}}";
+            Directory.CreateDirectory(In("secret"));
+            Soffice("pdf:writer_web_pdf_Export:" + encrypt.Replace("\"", "\\\""), "report.html", "", In("secret"));
+            File.Move(In("secret/report.pdf"), In("secret.pdf"));
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(Dir, true); } catch (IOException) { }
+        }
+
+        public string In(string name)
+        {
+            return Path.Combine(Dir, name);
+        }
+
+        /// <summary>
+        /// A fresh output folder, ending with a separator as the channel makes it.
+        /// </summary>
+        public string NewOut()
+        {
+            string dir = Path.Combine(Dir, "out-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir + Path.DirectorySeparatorChar;
+        }
+
+        /// <summary>
+        /// The tile's converter and an item of the file, as the file list adds it (AddFiles,
+        /// LoadDocumentPages) and the channel hands it on (output folder).
+        /// </summary>
+        public ItemInfomation Item(ConvertFormat tile, string file, string password = null)
+        {
+            SystemInfos.Singleton.CurrentConverter = tile;
+            AbstractConvert convert = ConvertFactory.CreateConvert(tile);
+            ItemInfomation item = new ItemInfomation
+            {
+                SourceFilePath = In(file),
+                Status = StatusType.Convert,
+                PageRangeSave = "全部",
+                Converter = convert,
+                Password = password
+            };
+            item.TotalPages = convert.GetPageCount(item);
+            item.MaxConvertPages = item.TotalPages;
+            item.FileConvertPath = NewOut();
+            return item;
+        }
+
+        private void Soffice(string format, string file, string inFilter = "", string outDir = null)
+        {
+            string profile = In("profile-" + Guid.NewGuid().ToString("N"));
+            Run("soffice", "-env:UserInstallation=" + new Uri(profile).AbsoluteUri + " --headless --norestore " + inFilter +
+                " --convert-to " + format + " --outdir " + (outDir ?? Dir) + " " + In(file));
+        }
+
+        public static string Run(string file, string args)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            using (Process p = Process.Start(psi))
+            {
+                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+                p.WaitForExit();
+                return output;
+            }
+        }
+
+        /// <summary>
+        /// pdfinfo's page count, -1 when it cannot open the file.
+        /// </summary>
+        public static int PdfPages(string pdf, string password = null)
+        {
+            Match m = Regex.Match(Run("pdfinfo", (password == null ? "" : "-upw " + password + " ") + "\"" + pdf + "\""), @"^Pages:\s+(\d+)", RegexOptions.Multiline);
+            return m.Success ? int.Parse(m.Groups[1].Value) : -1;
+        }
+
+        public static string PdfText(string pdf)
+        {
+            return Run("pdftotext", "\"" + pdf + "\" -");
+        }
+
+        /// <summary>
+        /// The text of a PDF, of the XML parts of a DOCX, XLSX or PPTX package, or of a text file.
+        /// </summary>
+        public static string Text(string file)
+        {
+            if (file.EndsWith(".pdf"))
+                return PdfText(file);
+            if (!file.EndsWith("x"))
+                return File.ReadAllText(file);
+            using (ZipArchive zip = new ZipArchive(File.OpenRead(file)))
+                return string.Join("\n", zip.Entries.Where(e => e.FullName.EndsWith(".xml")).Select(e => new StreamReader(e.Open()).ReadToEnd()));
+        }
+
+        /// <summary>
+        /// The number of images on each page (1-based index; [0] unused).
+        /// </summary>
+        public static int[] PdfImages(string pdf)
+        {
+            int[] counts = new int[PdfPages(pdf) + 1];
+            foreach (string line in Run("pdfimages", "-list \"" + pdf + "\"").Split('\n').Skip(2))
+            {
+                string[] cols = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if (cols.Length > 2 && cols[2] == "image" && int.TryParse(cols[0], out int page))
+                    counts[page]++;
+            }
+            return counts;
+        }
+    }
+}
