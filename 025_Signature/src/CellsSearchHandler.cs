@@ -21,7 +21,7 @@ internal sealed class CellsSearchHandler : SearchOptionsHolder
 
     internal override void OnFinalizeState()
     {
-        SetPageCounter(SingletonBase<ExcelLoader>.Instance);
+        SetPageCounter(SingletonBase<ExcelLoader>.Instance());
     }
 
     /// <summary>

@@ -92,47 +92,47 @@ internal sealed class CellsSignatureHandler<T> : SignatureHandlerBase<T> where T
         this.SetSearchers(new Dictionary<SignatureType, ISignHandler>());
         this.GetSigners().Add(
             SignatureType.Text,
-            SingletonBase<CellsTextSignatureApplier>.Instance as ISignHandler);
+            SingletonBase<CellsTextSignatureApplier>.Instance() as ISignHandler);
         this.GetSigners().Add(
             SignatureType.Image,
-            SingletonBase<CellsImageSignHandler>.Instance as ISignHandler);
+            SingletonBase<CellsImageSignHandler>.Instance() as ISignHandler);
         this.GetSigners().Add(
             SignatureType.Barcode,
-            SingletonBase<CellsBarcodeSigner>.Instance as ISignHandler);
+            SingletonBase<CellsBarcodeSigner>.Instance() as ISignHandler);
         this.GetSigners().Add(
             SignatureType.QRCode,
-            SingletonBase<CellsQrCodeProcessor>.Instance as ISignHandler);
+            SingletonBase<CellsQrCodeProcessor>.Instance() as ISignHandler);
         this.GetSigners().Add(
             SignatureType.Digital,
-            SingletonBase<CellsSignatureApplier>.Instance as ISignHandler);
+            SingletonBase<CellsSignatureApplier>.Instance() as ISignHandler);
         this.GetSigners().Add(
             SignatureType.Stamp,
-            SingletonBase<CellsStampSigner>.Instance as ISignHandler);
+            SingletonBase<CellsStampSigner>.Instance() as ISignHandler);
         //verify signature module init
         this.SetSearchers(new Dictionary<VerificationType, IVerifier>());
         this.GetVerifiers().Add(
             VerificationType.Text,
-            SingletonBase<TextVerificationHandler>.Instance as IVerifier);
+            SingletonBase<TextVerificationHandler>.Instance() as IVerifier);
         this.GetVerifiers().Add(
             VerificationType.Barcode,
-            SingletonBase<CellsSignatureVerifier>.Instance as IVerifier);
+            SingletonBase<CellsSignatureVerifier>.Instance() as IVerifier);
         this.GetVerifiers().Add(
             VerificationType.QRCode,
-            SingletonBase<QRCodeVerifyHandler>.Instance as IVerifier);
+            SingletonBase<QRCodeVerifyHandler>.Instance() as IVerifier);
         this.GetVerifiers().Add(
             VerificationType.Digital,
-            SingletonBase<CellsVerifier>.Instance as IVerifier);
+            SingletonBase<CellsVerifier>.Instance() as IVerifier);
         //search signature module init
         this.SetSearchers(new Dictionary<SearchType, ISearchHandler>());
         this.GetSearchers().Add(
             SearchType.Digital,
-            SingletonBase<DigitalSearchHandler>.Instance as ISearchHandler);
+            SingletonBase<DigitalSearchHandler>.Instance() as ISearchHandler);
         this.GetSearchers().Add(
             SearchType.Barcode,
-            SingletonBase<BarcodeSearchHandler>.Instance as ISearchHandler);
+            SingletonBase<BarcodeSearchHandler>.Instance() as ISearchHandler);
         this.GetSearchers().Add(
             SearchType.QRCode,
-            SingletonBase<QRCodeSearcher>.Instance as ISearchHandler);
+            SingletonBase<QRCodeSearcher>.Instance() as ISearchHandler);
     }
 
     /// <summary>

@@ -35,7 +35,7 @@ internal sealed class ImageSignatureSearcher : SearchOptionsHolder
     #region Initialize
     internal override void OnFinalizeState()
     {
-        this.SetPageCounter(SingletonBase<TiffImageLoader>.Instance);
+        this.SetPageCounter(SingletonBase<TiffImageLoader>.Instance());
     }
     #endregion
 

@@ -13,21 +13,18 @@ internal abstract class SingletonBase<T> : ServiceRegistryBase, IDisposable wher
     /// Creates one T per type on first use, under SyncLock. The new() constraint requires a public
     /// parameterless constructor.
     /// </summary>
-    public static T Instance
+    public static T Instance()
     {
-        get
+        object instance;
+        lock (SyncLock())
         {
-            object instance;
-            lock (SyncLock)
+            if (!Registry().TryGetValue(typeof(T), out instance))
             {
-                if (!Registry.TryGetValue(typeof(T), out instance))
-                {
-                    instance = new T();
-                    Registry.Add(typeof(T), instance);
-                }
+                instance = new T();
+                Registry().Add(typeof(T), instance);
             }
-            return (T)instance;
         }
+        return (T)instance;
     }
 
     /// <summary>
@@ -35,11 +32,11 @@ internal abstract class SingletonBase<T> : ServiceRegistryBase, IDisposable wher
     /// </summary>
     public void Dispose()
     {
-        lock (SyncLock)
+        lock (SyncLock())
         {
-            if (Registry.ContainsKey(typeof(T)))
+            if (Registry().ContainsKey(typeof(T)))
             {
-                Registry.Remove(typeof(T));
+                Registry().Remove(typeof(T));
             }
         }
     }

@@ -15,7 +15,7 @@ internal sealed class SlidesImageSearcher : SearchOptionsHolder
     /// </summary>
     internal override void OnFinalizeState()
     {
-        SetPageCounter(SingletonBase<SlidesPresentationLoader>.Instance);
+        SetPageCounter(SingletonBase<SlidesPresentationLoader>.Instance());
     }
 
     /// <summary>

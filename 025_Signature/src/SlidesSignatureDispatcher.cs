@@ -21,15 +21,15 @@ internal sealed class SlidesSignatureDispatcher : SingletonBase<SlidesSignatureD
             {
                 // stamp text
                 case SlidesTextSignatureImplementation.TextStamp:
-                    SingletonBase<SlidesTextSigner>.Instance.ApplySignature(data, signature);
+                    SingletonBase<SlidesTextSigner>.Instance().ApplySignature(data, signature);
                     break;
                 // text as image
                 case SlidesTextSignatureImplementation.TextAsImage:
-                    SingletonBase<SlidesSignatureSigner>.Instance.ApplySignature(data, signature);
+                    SingletonBase<SlidesSignatureSigner>.Instance().ApplySignature(data, signature);
                     break;
                 // watermark
                 case SlidesTextSignatureImplementation.Watermark:
-                    SingletonBase<SlidesTextSigner2>.Instance.Sign(data, signature);
+                    SingletonBase<SlidesTextSigner2>.Instance().Sign(data, signature);
                     break;
             }
         }

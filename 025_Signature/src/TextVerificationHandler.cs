@@ -17,7 +17,7 @@ internal sealed class TextVerificationHandler : SingletonBase<TextVerificationHa
             if (textOptions != null)
             {
                 textOptions.SetValid(false);
-                SingletonBase<CellsTextVerifier>.Instance.VerifyCells(document, textOptions);
+                SingletonBase<CellsTextVerifier>.Instance().VerifyCells(document, textOptions);
             }
         }
         return document.VerifyOptions.IsValid;

@@ -24,16 +24,16 @@ internal sealed class WordsSignTextDispatcher : SingletonBase<WordsSignTextDispa
             switch ((signOptions as WordsSignTextOptions).SignatureImplementation)
             {
                 case WordsTextSignatureImplementation.TextStamp:
-                    SingletonBase<WordsTextSigner>.Instance.Apply(context, signOptions);
+                    SingletonBase<WordsTextSigner>.Instance().Apply(context, signOptions);
                     break;
                 case WordsTextSignatureImplementation.TextAsImage:
-                    SingletonBase<WordsImageSigner2>.Instance.InsertSignature(context, signOptions);
+                    SingletonBase<WordsImageSigner2>.Instance().InsertSignature(context, signOptions);
                     break;
                 case WordsTextSignatureImplementation.TextToFormField:
-                    SingletonBase<WordsFormTextReplacer>.Instance.Apply(context, signOptions);
+                    SingletonBase<WordsFormTextReplacer>.Instance().Apply(context, signOptions);
                     break;
                 case WordsTextSignatureImplementation.Watermark:
-                    SingletonBase<WordsTextWatermarker>.Instance.AddWatermark(context, signOptions);
+                    SingletonBase<WordsTextWatermarker>.Instance().AddWatermark(context, signOptions);
                     break;
             }
         }
