@@ -53,6 +53,7 @@ namespace PDFConvert
             // start-page tile and the return button.
             ConverterChangedCommand = new Commands<string>(ConverterChanged);
             Loaded += WinMain_Loaded;
+            ContentRendered += WinMain_ContentRendered;
             Closed += WinMain_Closed;
             Closing += WinMain_Closing;
             // These static handlers keep a reference to this window for the life of the process.
