@@ -11,26 +11,18 @@ namespace SolnoLiaTech.Utility.SoftUtility
 {
     public class SoftInfoModel
     {
+        /// <summary>
+        /// The program's name, maker, logo, version, version code, channel, account service id and
+        /// web page; the name and the page are what this stand-in uses.
+        /// </summary>
         public SoftInfoModel(string softName, string company, ImageSource logo, string version, string versionCode,
             string channel, string appId, string url)
         {
             SoftName = softName;
-            Company = company;
-            Logo = logo;
-            Version = version;
-            VersionCode = versionCode;
-            Channel = channel;
-            AppId = appId;
             Url = url;
         }
 
         public string SoftName { get; private set; }
-        public string Company { get; private set; }
-        public ImageSource Logo { get; private set; }
-        public string Version { get; private set; }
-        public string VersionCode { get; private set; }
-        public string Channel { get; private set; }
-        public string AppId { get; private set; }
         public string Url { get; private set; }
         public string SourceSysKey { get; set; }
         public string SourceSysValue { get; set; }
