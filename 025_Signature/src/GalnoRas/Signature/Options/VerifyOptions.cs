@@ -134,8 +134,8 @@ namespace GalnoRas.Signature.Options
 
         internal bool HasPagesSetup()
         {
-            // True only when PagesSetup exists and GetIsOptionsApplierToAllPages returns true.
-            return this.PagesSetup != null && this.PagesSetup.GetIsOptionsApplierToAllPages();
+            // True only when PagesSetup exists and chooses some pages.
+            return this.PagesSetup != null && this.PagesSetup.IsSpecified();
         }
     }
     #endregion
