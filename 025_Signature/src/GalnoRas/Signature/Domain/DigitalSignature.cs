@@ -3,14 +3,7 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
-using GalnoRas.Signature.Domain.Contracts;
 using GalnoRas.Signature.Options;
-using GalnoRas.Signature.Options.Cells;
-using GalnoRas.Signature.Options.Email;
-using GalnoRas.Signature.Options.Image;
-using GalnoRas.Signature.Options.Pdf;
-using GalnoRas.Signature.Options.Psd;
-using GalnoRas.Signature.Options.Word;
 
 namespace GalnoRas.Signature.Domain
 {

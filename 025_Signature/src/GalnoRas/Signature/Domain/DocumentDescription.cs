@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using GalnoRas.Signature.Domain.Contracts;
 
 namespace GalnoRas.Signature.Domain
 {

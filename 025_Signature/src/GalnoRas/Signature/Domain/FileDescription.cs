@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Globalization;
-using GalnoRas.Signature.Domain.Contracts;
 
 namespace GalnoRas.Signature.Domain
 {

@@ -1,8 +1,6 @@
 using Aspose.BarCode.BarCodeRecognition;
 using GalnoRas.Signature.Config;
-using GalnoRas.Signature.Domain.Contracts;
 using GalnoRas.Signature.Options;
-using GalnoRas.Signature.Options.Image;
 
 namespace GalnoRas.Signature.Domain
 {

@@ -2,12 +2,7 @@ using Aspose.BarCode;
 using Aspose.BarCode.BarCodeRecognition;
 using GalnoRas.Signature.Config;
 using System.Xml.Serialization;
-using GalnoRas.Signature.Domain.Contracts;
 using GalnoRas.Signature.Options;
-using GalnoRas.Signature.Options.Image;
-using GalnoRas.Signature.Options.Psd;
-using GalnoRas.Signature.Options.Word;
-using GalnoRas.Signature.Options.Pdf;
 
 namespace GalnoRas.Signature.Domain
 {

@@ -1,6 +1,4 @@
 using System.Security.Cryptography.X509Certificates;
-using GalnoRas.Signature.Domain.Contracts;
-using GalnoRas.Signature.Options.Pdf;
 
 namespace GalnoRas.Signature.Domain
 {
