@@ -18,7 +18,7 @@ namespace GalnoRas.Parser.Extractors
         /// <param name="isEmptyElement">
         /// Indicates whether current document element has closing tag.
         /// </param>
-        protected StructuredElementProperties(StructuredElementType elementType, bool isEmptyElement)
+        protected StructuredElementProperties(StructuredElementType elementType, bool isEmptyElement = false)
         {
             // The dictionary is created first, so the indexer and SetProperty never meet a null
             // store.

@@ -28,7 +28,7 @@ namespace GalnoRas.Parser.Formatters
         /// <summary>
         /// An instance of default text format options for any document part.
         /// </summary>
-        public static readonly DocumentPartOptions Empty = new DocumentPartOptions();
+        public static readonly DocumentPartOptions Empty = new DocumentPartOptions(null, null, null, false);
 
         /// <summary>
         /// An instance of default text format options for inline the document part.

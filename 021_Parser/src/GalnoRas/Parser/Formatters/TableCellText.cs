@@ -21,7 +21,7 @@ namespace GalnoRas.Parser.Formatters
         /// <param name="maxLineLength">Lines max length or null if max length is infinity.</param>
         public TableCellText(string text, int? maxLineLength)
         {
-            this.data = Util.GetLines(text, maxLineLength);
+            this.data = DocumentUtilities.SplitLines(text, maxLineLength);
         }
         /// <summary>
         /// TableCellText constructor.

@@ -24,7 +24,7 @@ namespace GalnoRas.Parser.Formatters
         /// <summary>
         /// Contains empty options with all settings equal to false.
         /// </summary>
-        public static readonly TextItemOptions Empty = new TextItemOptions();
+        public static readonly TextItemOptions Empty = new TextItemOptions(false, false);
 
         /// <summary>
         /// Contains options with bold settings equal to true and all the others equal to false.

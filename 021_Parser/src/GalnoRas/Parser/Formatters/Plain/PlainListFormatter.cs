@@ -77,7 +77,7 @@ namespace GalnoRas.Parser.Formatters.Plain
             // 4 gives 9.
             int prefixWidth = (listItemOptions.Depth * documentPartOptions.TabSize) + 1;
 
-            if (listItemOptions.Style == ListStyle.Bullet)
+            if (listItemOptions.Style == ListItemStyle.Bullets)
             {
                 // A bullet adds one more character; this assumes the bullet is one character long.
                 prefixWidth++;
@@ -113,7 +113,7 @@ namespace GalnoRas.Parser.Formatters.Plain
             }
 
             int currentCounter;
-            if (item.Options.Style == ListStyle.Bullet)
+            if (item.Options.Style == ListItemStyle.Bullets)
             {
                 stringBuilder.Append(item.Options.Bullet);
                 stringBuilder.Append(@" ");

@@ -36,7 +36,7 @@ namespace GalnoRas.Parser.Formatters.Plain
         public PlainTableFormatter(PlainTableFrame frame)
         {
             // A null frame is replaced with a default frame.
-            this.frame = frame ?? new PlainTableFrame();
+            this.frame = frame ?? new PlainTableFrame(null, null, null, null);
             this.lines = new Dictionary<int, TableCellText>();
             this.columnCount = 0;
         }

@@ -9,6 +9,14 @@ namespace GalnoRas.Parser.Legacy.Extractors
     public sealed class ListItemProperties : StructuredElementProperties
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="ListItemProperties"/> class.
+        /// </summary>
+        public ListItemProperties()
+            : base(StructuredElementType.ListItem)
+        {
+        }
+
+        /// <summary>
         /// Task state property.
         /// </summary>
         public const string TaskState = "task_state";

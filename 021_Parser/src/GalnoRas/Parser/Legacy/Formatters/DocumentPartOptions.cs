@@ -5,7 +5,7 @@ namespace GalnoRas.Parser.Legacy.Formatters
     [Obsolete("This class is obsolete and will be available till January 2020 (v20.1)")]
     public sealed partial class DocumentPartOptions
     {
-        public static readonly DocumentPartOptions Empty = new DocumentPartOptions();
+        public static readonly DocumentPartOptions Empty = new DocumentPartOptions(null, null, null, false);
 
         public static readonly DocumentPartOptions Inline = new DocumentPartOptions(null, 2, null, true);
 

@@ -24,7 +24,7 @@ namespace GalnoRas.Parser.Legacy.Formatters
 		/// </summary>
 		public TableCellText(string text, int? maxLineLength)
         {
-            this._lines = PlainTableFormatter.Split(text, maxLineLength);
+            this._lines = DocumentUtilities.SplitLines(text, maxLineLength);
         }
 
 		/// <summary>

@@ -11,7 +11,7 @@ namespace GalnoRas.Parser.Legacy.Formatters
         /// <summary>
         /// Gets empty options
         /// </summary>
-        public static readonly TextItemOptions Empty = new TextItemOptions();
+        public static readonly TextItemOptions Empty = new TextItemOptions(false, false);
 
         /// <summary>
         /// Gets bold options

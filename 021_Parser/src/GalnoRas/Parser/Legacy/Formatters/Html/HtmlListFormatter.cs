@@ -38,7 +38,7 @@ namespace GalnoRas.Parser.Legacy.Formatters.Html
 
         private static string GetListTag(ListItemOptions options)
         {
-            if (options.Style == ListStyle.Unordered)
+            if (options.Style == ListItemStyle.Bullets)
             {
                 return StringResources.Get(-1213575835);
             }

@@ -9,6 +9,14 @@ namespace GalnoRas.Parser.Legacy.Formatters.Markdown
     public sealed class MarkdownDocumentFormatter : DocumentFormatter
     {
         /// <summary>
+        ///   Initializes a new instance of the <see cref="MarkdownDocumentFormatter"/> class; Markdown tables cannot hold tables
+        /// </summary>
+        public MarkdownDocumentFormatter()
+            : base(false)
+        {
+        }
+
+        /// <summary>
         ///   Creates the list converter
         /// </summary>
         /// <returns>
