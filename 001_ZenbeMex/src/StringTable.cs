@@ -1,4 +1,4 @@
-internal static class StringTable
+internal static partial class StringTable
 {
     /// <summary>
     /// Order is significant: GetString indexes this array by position, so entries must not be

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// Holds seventeen named resource keys and a list of keys. All are static readonly, so they cannot
 /// be reassigned after type initialization.
 /// </summary>
-internal static class StringTable2
+internal static partial class StringTable2
 {
     public static readonly string ResourceKey01;
     public static readonly string ResourceKey02;
