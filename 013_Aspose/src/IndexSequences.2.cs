@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 [XUt]
-internal static class IndexSequences
+internal static partial class IndexSequences
 {
     /// <summary>
     /// Yields the index values of the array one by one.

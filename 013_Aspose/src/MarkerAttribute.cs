@@ -9,4 +9,8 @@ internal sealed class MarkerAttribute : Attribute
     public MarkerAttribute()
     {
     }
+
+    public MarkerAttribute(MarkerKind kind)
+    {
+    }
 }

@@ -6,7 +6,7 @@ using System.Xml;
 /// </summary>
 /// <remarks>Internal use only.</remarks>
 [MarkerAttribute2]
-internal static class XmlHelper
+internal static partial class XmlHelper
 {
 	#region XML
 
