@@ -233,26 +233,26 @@ internal class TextScrambler {
 		return new TextScrambler(text);
 	}
 }
-internal sealed class DocumentLoader : e {
+internal sealed class SignatureDocument : SignatureSource {
 	private GalnoRas.Signature.Handler.Input.IInputDataHandler inputHandler;
-	public DocumentLoader(string filePath, GalnoRas.Signature.Handler.Input.IInputDataHandler handler, GalnoRas.Signature.Config.SignatureConfig config, GalnoRas.Signature.Options.SignatureOptionsCollection options, GalnoRas.Signature.Options.LoadOptions loadOptions, GalnoRas.Signature.Options.SaveOptions saveOptions) : base(filePath, config, options, loadOptions, saveOptions) {
+	public SignatureDocument(string filePath, GalnoRas.Signature.Handler.Input.IInputDataHandler handler, GalnoRas.Signature.Config.SignatureConfig config, GalnoRas.Signature.Options.SignatureOptionsCollection options, GalnoRas.Signature.Options.LoadOptions loadOptions, GalnoRas.Signature.Options.SaveOptions saveOptions) : base(filePath, config, options, loadOptions, saveOptions) {
 		this.InputHandler(handler);
 	}
-	public DocumentLoader(System.IO.Stream stream, GalnoRas.Signature.Handler.Input.IInputDataHandler handler, GalnoRas.Signature.Config.SignatureConfig config, GalnoRas.Signature.Options.SignatureOptionsCollection options, GalnoRas.Signature.Options.LoadOptions loadOptions, GalnoRas.Signature.Options.SaveOptions saveOptions) : base(stream, config, options, loadOptions, saveOptions) {
-		this.InputHandler(handler);
-		this.tc(true);
-	}
-	public DocumentLoader(string filePath, GalnoRas.Signature.Handler.Input.IInputDataHandler handler, GalnoRas.Signature.Config.SignatureConfig config, GalnoRas.Signature.Options.VerifyOptionsCollection options, GalnoRas.Signature.Options.LoadOptions loadOptions) : base(filePath, config, options, loadOptions) {
-		this.InputHandler(handler);
-	}
-	public DocumentLoader(System.IO.Stream stream, GalnoRas.Signature.Handler.Input.IInputDataHandler handler, GalnoRas.Signature.Config.SignatureConfig config, GalnoRas.Signature.Options.VerifyOptionsCollection options, GalnoRas.Signature.Options.LoadOptions loadOptions) : base(stream, config, options, loadOptions) {
+	public SignatureDocument(System.IO.Stream stream, GalnoRas.Signature.Handler.Input.IInputDataHandler handler, GalnoRas.Signature.Config.SignatureConfig config, GalnoRas.Signature.Options.SignatureOptionsCollection options, GalnoRas.Signature.Options.LoadOptions loadOptions, GalnoRas.Signature.Options.SaveOptions saveOptions) : base(stream, config, options, loadOptions, saveOptions) {
 		this.InputHandler(handler);
 		this.tc(true);
 	}
-	public DocumentLoader(string filePath, GalnoRas.Signature.Handler.Input.IInputDataHandler handler, GalnoRas.Signature.Config.SignatureConfig config, GalnoRas.Signature.Options.SearchOptionsCollection options, GalnoRas.Signature.Options.LoadOptions loadOptions) : base(filePath, config, options, loadOptions) {
+	public SignatureDocument(string filePath, GalnoRas.Signature.Handler.Input.IInputDataHandler handler, GalnoRas.Signature.Config.SignatureConfig config, GalnoRas.Signature.Options.VerifyOptionsCollection options, GalnoRas.Signature.Options.LoadOptions loadOptions) : base(filePath, config, options, loadOptions) {
 		this.InputHandler(handler);
 	}
-	public DocumentLoader(System.IO.Stream stream, GalnoRas.Signature.Handler.Input.IInputDataHandler handler, GalnoRas.Signature.Config.SignatureConfig config, GalnoRas.Signature.Options.SearchOptionsCollection options, GalnoRas.Signature.Options.LoadOptions loadOptions) : base(stream, config, options, loadOptions) {
+	public SignatureDocument(System.IO.Stream stream, GalnoRas.Signature.Handler.Input.IInputDataHandler handler, GalnoRas.Signature.Config.SignatureConfig config, GalnoRas.Signature.Options.VerifyOptionsCollection options, GalnoRas.Signature.Options.LoadOptions loadOptions) : base(stream, config, options, loadOptions) {
+		this.InputHandler(handler);
+		this.tc(true);
+	}
+	public SignatureDocument(string filePath, GalnoRas.Signature.Handler.Input.IInputDataHandler handler, GalnoRas.Signature.Config.SignatureConfig config, GalnoRas.Signature.Options.SearchOptionsCollection options, GalnoRas.Signature.Options.LoadOptions loadOptions) : base(filePath, config, options, loadOptions) {
+		this.InputHandler(handler);
+	}
+	public SignatureDocument(System.IO.Stream stream, GalnoRas.Signature.Handler.Input.IInputDataHandler handler, GalnoRas.Signature.Config.SignatureConfig config, GalnoRas.Signature.Options.SearchOptionsCollection options, GalnoRas.Signature.Options.LoadOptions loadOptions) : base(stream, config, options, loadOptions) {
 		this.InputHandler(handler);
 		this.tc(true);
 	}
