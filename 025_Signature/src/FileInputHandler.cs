@@ -64,7 +64,7 @@ internal class FileInputHandler : IInputDataHandler
         string resolvedPath = path;
         if (!this.GetFileSystem().GetStorage().IsAbsolutePath(resolvedPath))
             resolvedPath = this.NormalizePath(resolvedPath);
-        if (!((FileStorage)this.GetFileSystem().GetStorage().GetFile(resolvedPath)).Exists())
+        if (!((FileStorage)this.GetFileSystem().GetStorage().GetFile(resolvedPath)).Exists)
             SignatureErrors.ThrowFormatted(StringDecryptor.GetString(-2029203336), new object[1]
             {
                 (object) resolvedPath
@@ -80,8 +80,8 @@ internal class FileInputHandler : IInputDataHandler
         FileDescription fileDescription = new FileDescription(uriString);
         DocumentSource source = this.ResolveFile(uriString);
         fileDescription.Name = source.GetDirectory();
-        fileDescription.LastModified = ((FileStorage)source).GetLastModified();
-        fileDescription.Size = ((FileStorage)source).GetSize();
+        fileDescription.LastModified = ((FileStorage)source).LastWriteTime;
+        fileDescription.Size = ((FileStorage)source).Length;
         if (string.IsNullOrEmpty(fileDescription.Extension))
             SignatureErrors.ThrowFormatted(StringDecryptor.GetString(-2029203072), new object[0]);
         return fileDescription;

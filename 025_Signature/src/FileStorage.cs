@@ -35,4 +35,24 @@ internal abstract class FileStorage
     /// Opens a writer with specified file mode and file access.
     /// </summary>
     public abstract BufferedStreamWriter OpenWriter(System.IO.FileMode fileMode, System.IO.FileAccess fileAccess);
+
+    /// <summary>
+    /// Whether the file exists.
+    /// </summary>
+    public abstract bool Exists { get; }
+
+    /// <summary>
+    /// The file's extension.
+    /// </summary>
+    public abstract String Extension { get; }
+
+    /// <summary>
+    /// When the file was last written.
+    /// </summary>
+    public abstract DateTime LastWriteTime { get; }
+
+    /// <summary>
+    /// The file's length in bytes.
+    /// </summary>
+    public abstract long Length { get; }
 }
