@@ -18,6 +18,11 @@ namespace GalnoRas.Parser.Extractors
         /// <summary>
         /// Whole line of text from search  result 
         /// </summary>
-        Line
+        Line,
+
+        /// <summary>
+        /// Line of text from search result, cut to a maximum length
+        /// </summary>
+        LineWithMergin
     }
 }

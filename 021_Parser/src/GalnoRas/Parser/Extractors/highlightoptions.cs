@@ -108,7 +108,7 @@ namespace GalnoRas.Parser.Extractors
 		/// <param name="length">The highlight section length.</param>
 		public static HighlightOptions CreateFixedLengthOptions(HighlightDirection direction, int position, int length)
 		{
-			return new HighlightOptions(direction, position, HighlightMode.FixedLength, length, null);
+			return new HighlightOptions(direction, position, HighlightMode.FixedWidth, length, null);
 		}
 
         /// <summary>

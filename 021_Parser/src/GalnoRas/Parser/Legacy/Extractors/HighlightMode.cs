@@ -25,6 +25,11 @@ namespace GalnoRas.Parser.Legacy.Extractors
         /// <summary>
         /// Extract the whole text line.
         /// </summary>
-        Line
+        Line,
+
+        /// <summary>
+        /// Extract the text line, cut to the given maximum length.
+        /// </summary>
+        LineLength
     }
 }

@@ -147,7 +147,7 @@ namespace GalnoRas.Parser.Legacy.Extractors
         {
             // Only the word-count factory takes separators; the other factories pass null and so
             // get the default set.
-            return new HighlightOptions(direction, position, HighlightMode.Length, length, null);
+            return new HighlightOptions(direction, position, HighlightMode.FixedWidth, length, null);
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace GalnoRas.Parser.Legacy.Extractors
         /// </returns>
         public static HighlightOptions CreateWordsCountOptions(HighlightDirection direction, int position, int wordsCount, WordSeparators wordSeparators)
         {
-            return new HighlightOptions(direction, position, HighlightMode.WordCount, wordsCount, wordSeparators);
+            return new HighlightOptions(direction, position, HighlightMode.WordsCount, wordsCount, wordSeparators);
         }
 
         /// <summary>
