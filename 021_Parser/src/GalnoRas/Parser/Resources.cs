@@ -6,7 +6,7 @@ namespace GalnoRas.Parser
     /// <summary>
     /// Tracks the storage path to use for the OCR data files.
     /// </summary>
-    public static class Resources
+    public static partial class Resources
     {
         /// <summary>
         /// Gets or sets the storage path for storing the OCR data files.

@@ -53,7 +53,7 @@ namespace GalnoRas.Parser.Extractors
             SetPage(page);
             // The area registers itself with its page here, so creating it with a page has that
             // side effect on the page.
-            Page.AddTextArea(this);
+            Page.add(this);
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace GalnoRas.Parser.Extractors
             }
 
             SetPage(page);
-            Page.AddTextArea(this);
+            Page.add(this);
         }
 
         /// <summary>
@@ -199,7 +199,7 @@ namespace GalnoRas.Parser.Extractors
             // nothing.
             if (Page != null)
             {
-                Page.RemoveTextArea(this);
+                Page.remove(this);
                 SetPage(null);
             }
         }

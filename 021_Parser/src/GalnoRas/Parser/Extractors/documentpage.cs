@@ -110,7 +110,7 @@ namespace GalnoRas.Parser.Extractors
             if (textArea != null)
             {
                 this.textAreas.Add(textArea);
-                textArea.setPage(this);
+                textArea.SetPage(this);
             }
         }
 
@@ -119,7 +119,7 @@ namespace GalnoRas.Parser.Extractors
             this.textAreas.AddRange(textAreas);
             foreach (var textArea in textAreas)
             {
-                textArea.setPage(this);
+                textArea.SetPage(this);
             }
         }
 
@@ -146,7 +146,7 @@ namespace GalnoRas.Parser.Extractors
             if (textArea != null)
             {
                 this.textAreas.Remove(textArea);
-                textArea.setPage(null);
+                textArea.SetPage(null);
             }
         }
 
