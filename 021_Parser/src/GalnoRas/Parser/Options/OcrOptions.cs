@@ -2,6 +2,8 @@ using GalnoRas.Parser.Data;
 
 namespace GalnoRas.Parser.Options
 {
+    using Rectangle = GalnoRas.Parser.Data.Rectangle;
+
     /// <summary>
     /// Represents options used in OCR internal conversion
     /// </summary>

@@ -2,6 +2,8 @@ using GalnoRas.Parser.Data;
 
 namespace GalnoRas.Parser.Options
 {
+    using Rectangle = GalnoRas.Parser.Data.Rectangle;
+
     /// <summary>
     /// Represents options used in parsing process  that could be parsed based on bounding rectangle.
     /// </summary>

@@ -3,6 +3,8 @@ using GalnoRas.Parser.Data;
 
 namespace GalnoRas.Parser.Templates
 {
+    using Rectangle = GalnoRas.Parser.Data.Rectangle;
+
     /// <summary>
     /// Represents a fixed position.
     /// </summary>

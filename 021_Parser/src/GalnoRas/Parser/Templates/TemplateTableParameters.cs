@@ -5,6 +5,8 @@ using GalnoRas.Parser.Data;
 
 namespace GalnoRas.Parser.Templates
 {
+    using Rectangle = GalnoRas.Parser.Data.Rectangle;
+
     /// <summary>
     /// Parameters of the table recognition.
     /// </summary>

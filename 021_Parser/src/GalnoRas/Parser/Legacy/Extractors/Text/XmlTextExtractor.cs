@@ -1,6 +1,6 @@
 using System.IO;
 using System.Xml;
-using GalnoRas.Parser.Legacy.Templates;
+using GalnoRas.Parser.Legacy.Extractors.Templates;
 
 #pragma warning disable 1591
 
