@@ -148,6 +148,13 @@ namespace GalnoRas.Parser.Containers
             private readonly Dictionary<string, string> arguments;
 
             /// <summary>
+            /// Initializes new instance of <see cref="Entity"/> class with no media type, date or size.
+            /// </summary>
+            public Entity(IContainer owner, string name, ContainerPath path)
+                : this(owner, name, path, null, null, 0) {
+            }
+
+            /// <summary>
             /// Initializes new instance of <see cref="Entity"/> class.
             /// </summary>        
             /// <param name="owner">An owner of this entity.</param>

@@ -184,6 +184,14 @@ namespace GalnoRas.Parser.Legacy.Containers
 			private readonly Dictionary<string, string> _parameters;
 
 			/// <summary>
+			/// Initializes a new instance of the <see cref="Entity" /> class with no media type, date or size.
+			/// </summary>
+			public Entity(IContainer owner, string name, ContainerPath path)
+				: this(owner, name, path, null, null, 0)
+			{
+			}
+
+			/// <summary>
 			/// Initializes a new instance of the <see cref="Entity" /> class.
 			/// </summary>
 			/// <param name="owner">Parenr container that contains this entity.</param>

@@ -49,8 +49,8 @@ namespace GalnoRas.Parser.Legacy.Containers
             Stream stream = File.OpenRead(Path.Combine(GetDirectory(entity.Path), entity.Name));
             // Counted as one in-use resource even though the stream is file-backed, matching how
             // the other containers count.
-            this.GetStreams().TrackInUseResource(StreamSet.ResourceTypes.Memory, 1);
-            StreamSet.TrackStream(stream);
+            this.DisposeHelper.RegisterSideResource("streams", 1);
+            this.DisposeHelper.RegisterSideResource(stream);
             return stream;
         }
 
