@@ -33,6 +33,6 @@ internal static class RectHelpers
         size = Math.Max(size, region.GetWidth());
         size = Math.Min(size, region.GetWidth() * region.GetHeight());
         int rows = size / region.GetWidth();
-        return region.Split(region.GetWidth(), rows);
+        return region.GetTiles(region.GetWidth(), rows);
     }
 }
