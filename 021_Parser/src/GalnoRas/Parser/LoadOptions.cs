@@ -16,6 +16,22 @@ namespace GalnoRas.Parser
         private IPasswordProvider _passwordProvider;
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="LoadOptions"/> class with no media type, encoding or password.
+        /// </summary>
+        public LoadOptions()
+            : this(null, null, null)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="LoadOptions"/> class with no password.
+        /// </summary>
+        public LoadOptions(string mediaType, Encoding encoding)
+            : this(mediaType, encoding, null)
+        {
+        }
+
+        /// <summary>
         /// Specifies options that are applied to load documents.
         /// </summary>
         /// <param name="mediaType">This parameter can stands for document type or it's mime type.

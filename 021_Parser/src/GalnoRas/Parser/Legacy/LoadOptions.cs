@@ -22,6 +22,22 @@ namespace GalnoRas.Parser.Legacy
         private IPasswordProvider passwordProvider;
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="LoadOptions"/> class with no media type, encoding or password.
+        /// </summary>
+        public LoadOptions()
+            : this(null, null, null)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="LoadOptions"/> class with no password.
+        /// </summary>
+        public LoadOptions(string mediaType, Encoding encoding)
+            : this(mediaType, encoding, null)
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="LoadOptions"/> class.
         /// </summary>
         public LoadOptions(string mediaType, Encoding encoding, string password)

@@ -13,8 +13,8 @@ namespace GalnoRas.Parser.Legacy.Detectors.MediaType
         /// </summary>
         private static readonly string[] supportedMediaTypes = new string[]
         {
-            MediaTypeNames.Text.CSV,
-            MediaTypeNames.Text.GARVIRA
+            MediaTypeNames.Text.Csv,
+            MediaTypeNames.Text.TabSeparatedValues
         };
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace GalnoRas.Parser.Legacy.Detectors.MediaType
 
         protected override string DetectByExt(string ext)
         {
-            return ext == ".CSV" ? MediaTypeNames.Text.CSV : null;
+            return ext == ".CSV" ? MediaTypeNames.Text.Csv : null;
         }
 
         protected override bool CheckMediaType(string mediaType)
@@ -57,7 +57,7 @@ namespace GalnoRas.Parser.Legacy.Detectors.MediaType
                 return null;
             }
             // Tab gives GARVIRA. Comma, semicolon and space all give CSV.
-            return (delimiter.Value == '\t') ? MediaTypeNames.Text.GARVIRA : MediaTypeNames.Text.CSV;
+            return (delimiter.Value == '\t') ? MediaTypeNames.Text.TabSeparatedValues : MediaTypeNames.Text.Csv;
         }
 
         /// <summary>
