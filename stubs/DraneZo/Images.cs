@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Text.RegularExpressions;
 using PdfSharp.Pdf;
 
 namespace DraneZo
@@ -82,7 +83,8 @@ namespace DraneZo
 
         internal XImage(string name, PdfDictionary dictionary)
         {
-            Name = name;
+            // PDFsharp names the pictures drawn here I<n>; they are reported in the library's Im<n> form.
+            Name = Regex.Replace(name, @"^I(\d+)$", "Im$1");
             Dictionary = dictionary;
         }
 

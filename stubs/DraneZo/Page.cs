@@ -11,6 +11,7 @@ namespace DraneZo
         internal PdfPage PdfPage;
         private PageInfo _pageInfo;
         private Paragraphs _paragraphs;
+        private readonly List<Stamp> _stamps = new List<Stamp>();
 
         internal Page(Document owner, PdfPage page)
         {
@@ -105,7 +106,7 @@ namespace DraneZo
         public void AddStamp(Stamp stamp)
         {
             Owner.Touch();
-            stamp.Put(this);
+            _stamps.Add(stamp.Copy());
         }
 
         public void Accept(Text.TextAbsorber visitor)
@@ -124,10 +125,14 @@ namespace DraneZo
         }
 
         /// <summary>
-        /// Lays the page's paragraphs out top-down inside its margins; done when the document is written.
+        /// Puts the stamps added on the page, then lays the page's paragraphs out top-down inside its margins; done
+        /// when the document is written.
         /// </summary>
         internal void FlushParagraphs()
         {
+            foreach (Stamp stamp in _stamps)
+                stamp.Put(this);
+            _stamps.Clear();
             if (_paragraphs == null || _paragraphs.Items.Count == 0)
                 return;
             double width, height;

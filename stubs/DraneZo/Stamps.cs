@@ -1,4 +1,4 @@
-// Stand-in for the DraneZo PDF library's stamps and artifacts: drawn onto the page at once with PDFsharp's XGraphics.
+// Stand-in for the DraneZo PDF library's stamps and artifacts: drawn onto the page with PDFsharp's XGraphics (stamps when the document is written, artifacts at once).
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -30,6 +30,14 @@ namespace DraneZo
 
         public Rotation Rotate { get; set; }
 
+        /// <summary>
+        /// The stamp as it stands when added; Page.AddStamp puts it on the page when the document is written.
+        /// </summary>
+        internal virtual Stamp Copy()
+        {
+            return (Stamp)MemberwiseClone();
+        }
+
         internal abstract void Put(Page page);
     }
 
@@ -39,6 +47,7 @@ namespace DraneZo
     public class ImageStamp : Stamp
     {
         private readonly string _file;
+        private byte[] _data;
 
         public ImageStamp(string imageFile)
         {
@@ -52,9 +61,16 @@ namespace DraneZo
 
         public Stream Image { get; private set; }
 
+        internal override Stamp Copy()
+        {
+            ImageStamp copy = (ImageStamp)MemberwiseClone();
+            copy._data = _file != null ? File.ReadAllBytes(_file) : PageDraw.ReadAll(Image);
+            return copy;
+        }
+
         internal override void Put(Page page)
         {
-            byte[] data = _file != null ? File.ReadAllBytes(_file) : PageDraw.ReadAll(Image);
+            byte[] data = _data;
             Size pixels = PageDraw.PixelSize(data);
             double w = Width > 0 ? Width : pixels.Width;
             double h = Height > 0 ? Height : pixels.Height;
