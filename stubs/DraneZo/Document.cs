@@ -29,6 +29,7 @@ namespace DraneZo
         private string _snapshotFile;
         private Security _security;
         private bool _compress;
+        private bool _link;
         private GoToAction _openAction;
         private int _permissions = (int)AllPermissions;
 
@@ -174,8 +175,15 @@ namespace DraneZo
                 foreach (PdfPage page in Pdf.Pages)
                     page.Elements.Remove("/PieceInfo");
             }
-            // PDFsharp writes only what the document references, so unused objects and streams drop out on save;
-            // fonts are written as they are (no subsetting or unembedding of existing fonts).
+            // PDFsharp writes only what the document references, so unused objects and streams drop out on save
+            // once no page's resources hold them; fonts are written as they are (no subsetting or unembedding).
+            if (options.RemoveUnusedObjects || options.RemoveUnusedStreams)
+            {
+                Snapshot();
+                Touch();
+                ResourceOptimizer.RemoveUnused(Pdf);
+            }
+            _link |= options.LinkDuplcateStreams;
             Optimization.ImageCompressionOptions images = options.ImageCompressionOptions;
             if (images.CompressImages)
                 ImageCodec.Recompress(this, images.ImageQuality, images.ResizeImages ? images.MaxResolution : 0);
@@ -330,6 +338,8 @@ namespace DraneZo
                 return _snapshot;
             foreach (Page page in PageList)
                 page.FlushParagraphs();
+            if (_link || Imported.Count > 0)
+                ResourceOptimizer.LinkDuplicates(Pdf);
             MemoryStream ms = new MemoryStream();
             Pdf.Save(ms, false);
             byte[] data = ms.ToArray();

@@ -19,6 +19,8 @@ namespace DraneZo
         /// </summary>
         internal static Bitmap Decode(PdfDictionary image)
         {
+            // Unpacking the samples takes the filters off the stream, so it works on a copy.
+            image = image.Clone();
             if (Filters(image).Contains("/DCTDecode"))
             {
                 using (MemoryStream ms = new MemoryStream(image.Stream.Value))
@@ -134,8 +136,10 @@ namespace DraneZo
         }
 
         /// <summary>
-        /// Re-encodes the JPEG images of the document at the given quality, first scaled down to maxResolution
-        /// pixels per inch of page width when that is set; an image is kept when the new data is not smaller.
+        /// Re-encodes the images of the document as RGB JPEG at the given quality, first scaled down to maxResolution
+        /// pixels per inch of page width when that is set: JPEG images, and images of 8-bit samples PDFsharp can
+        /// unpack; stencil masks and images with a colour-key mask or decode array stay. An image is kept when the
+        /// new data is not smaller.
         /// </summary>
         internal static void Recompress(Document doc, int quality, int maxResolution)
         {
@@ -149,10 +153,9 @@ namespace DraneZo
                 foreach (XImage image in page.Resources.Images.All())
                 {
                     PdfDictionary dict = image.Dictionary;
-                    if (!done.Add(dict) || !Filters(dict).SequenceEqual(new[] { "/DCTDecode" }))
+                    if (!done.Add(dict) || !Recodable(dict))
                         continue;
-                    using (MemoryStream ms = new MemoryStream(dict.Stream.Value))
-                    using (System.Drawing.Image jpeg = System.Drawing.Image.FromStream(ms))
+                    using (Bitmap jpeg = Decode(dict))
                     {
                         int width = jpeg.Width, height = jpeg.Height;
                         if (maxResolution > 0 && width > maxResolution * inches)
@@ -167,12 +170,24 @@ namespace DraneZo
                             if (result.Length >= dict.Stream.Value.Length)
                                 continue;
                             dict.Stream.Value = result.ToArray();
+                            dict.Elements.Remove("/DecodeParms");
+                            dict.Elements.SetName("/Filter", "/DCTDecode");
+                            dict.Elements.SetName("/ColorSpace", "/DeviceRGB");
                             dict.Elements.SetInteger("/Width", width);
                             dict.Elements.SetInteger("/Height", height);
                         }
                     }
                 }
             }
+        }
+
+        private static bool Recodable(PdfDictionary image)
+        {
+            int components;
+            if (image.Elements.GetBoolean("/ImageMask") || image.Elements.ContainsKey("/Mask") || image.Elements.ContainsKey("/Decode")
+                || new[] { "/Separation", "/DeviceN", "/Lab", "/Pattern" }.Contains(SpaceName(image.Elements.GetValue("/ColorSpace"), out components)))
+                return false;
+            return Filters(image).SequenceEqual(new[] { "/DCTDecode" }) || (image.Elements.GetInteger("/BitsPerComponent") == 8 && image.Clone().Stream.TryUnfilter());
         }
 
         private static List<string> Filters(PdfDictionary image)
