@@ -361,6 +361,7 @@ namespace EnterpriseApplications.Tests.DorroNix
             Assert.Equal(0, _engine.PDFCompress(json, OperateGoesOn, out errorInfo));
             Assert.Equal(3, DorroNixFiles.PdfPages(dest));
             Assert.Contains("Third chapter", DorroNixFiles.PdfText(dest, 3));
+            Assert.True(new FileInfo(dest).Length < new FileInfo(_files.In("secret.pdf")).Length);
         }
 
         [Fact]

@@ -21,7 +21,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
     public class ConsoleFixture : IDisposable
     {
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "pdfconsole-" + Guid.NewGuid().ToString("N"));
-        public readonly string Pdf, Docx, Xlsx, Pptx, Red, Blue, Photo;
+        public readonly string Pdf, Docx, Xlsx, Pptx, Red, Blue, Photo, PageRed, PageClear, Noise;
 
         public ConsoleFixture()
         {
@@ -47,6 +47,17 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
             Red = Picture("red.png", 120, 60, Color.Red);
             Blue = Picture("blue.png", 200, 150, Color.Blue);
             Photo = Picture("photo.png", 400, 300, Color.LightYellow);
+            PageRed = Picture("pagered.png", 620, 860, Color.Red);
+            PageClear = Picture("pageclear.png", 620, 860, Color.Transparent);
+            Noise = Path.Combine(Dir, "noise.png");
+            using (Bitmap bmp = new Bitmap(400, 300))
+            {
+                Random random = new Random(1);
+                for (int y = 0; y < bmp.Height; y++)
+                    for (int x = 0; x < bmp.Width; x++)
+                        bmp.SetPixel(x, y, Color.FromArgb(random.Next(256), random.Next(256), random.Next(256)));
+                bmp.Save(Noise);
+            }
         }
 
         public void Dispose()

@@ -50,6 +50,11 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
 
             Assert.Equal(3, ConsoleFixture.PageCount(_f.Out("compress/doc.pdf")));
             Assert.Equal("100", ConsoleFixture.Ini(_f.Out("compress.ini"))["Progress"]);
+
+            // A PDF of a photo (img2pdf) comes out smaller.
+            Assert.Equal(1, _f.Run("t", "img2pdf", _f.Noise, _f.Out("photo"), _f.Out("photo.ini")));
+            Assert.Equal(1, Pdf("pdfcompress", _f.Out("photo/noise.pdf"), "photocompress", "", "", "", "", "", "100", "2"));
+            Assert.True(new FileInfo(_f.Out("photocompress/noise.pdf")).Length < new FileInfo(_f.Out("photo/noise.pdf")).Length);
         }
 
         [Fact]
@@ -100,6 +105,12 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
             Assert.Equal(1, Pdf("pdfdeletewatermark", _f.Pdf, "deletewatermark", "", "", "", "", _f.Blue));
 
             Assert.True(ConsoleFixture.Pixels(_f.Out("deletewatermark/doc.pdf"), 1, ConsoleFixture.IsBlue) > 1000);
+
+            // A page-size watermark put by pdfwatermark is the page's last picture of the stamp's size: it is
+            // replaced by the new (clear) picture.
+            Assert.Equal(1, Pdf("pdfwatermark", _f.Pdf, "marked", "", "", "", "2", _f.PageRed));
+            Assert.Equal(1, Pdf("pdfdeletewatermark", _f.Out("marked/doc.pdf"), "unmarked", "", "", "", "", _f.PageClear));
+            Assert.Equal(0, ConsoleFixture.Pixels(_f.Out("unmarked/doc.pdf"), 1, ConsoleFixture.IsRed));
         }
 
         [Fact]
