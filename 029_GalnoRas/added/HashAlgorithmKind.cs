@@ -1,0 +1,6 @@
+// The digests DigestComputer computes.
+internal enum HashAlgorithmKind
+{
+    Sha1,
+    Sha256,
+}

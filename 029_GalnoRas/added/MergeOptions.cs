@@ -1,0 +1,7 @@
+internal sealed partial class MergeOptions
+{
+    private void SetMode(MergeMode mode)
+    {
+        _mode = mode;
+    }
+}
