@@ -1,0 +1,13 @@
+/// <summary>
+/// Marks the objects (keys, key pairs, settings) that are handed to a cipher to set it up.
+/// </summary>
+internal interface ICipherParameters
+{
+}
+
+/// <summary>
+/// Marks the objects that are handed to a cipher or codec to set it up.
+/// </summary>
+internal interface ICipherParameters2
+{
+}

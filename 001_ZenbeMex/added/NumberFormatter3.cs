@@ -1,0 +1,35 @@
+using System.Globalization;
+
+/// <summary>
+/// Culture-independent number text.
+/// </summary>
+internal static class NumberFormatter3
+{
+    internal static string Format(int value)
+    {
+        return value.ToString(CultureInfo.InvariantCulture);
+    }
+
+    internal static string dxgp(int value)
+    {
+        return Format(value);
+    }
+
+    internal static int ParseInt(string text)
+    {
+        return int.Parse(text, NumberStyles.Integer, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// The value in lower-case hexadecimal digits.
+    /// </summary>
+    internal static string FormatHex(int value)
+    {
+        return value.ToString("x", CultureInfo.InvariantCulture);
+    }
+
+    internal static string FormatHexCode(int value)
+    {
+        return FormatHex(value);
+    }
+}
