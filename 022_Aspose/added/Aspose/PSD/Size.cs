@@ -1,0 +1,67 @@
+namespace Aspose.PSD
+{
+    /// <summary>
+    /// An integer size: Width and Height.
+    /// </summary>
+    public struct Size
+    {
+        public static readonly Size Empty = new Size();
+
+        private int width;
+        private int height;
+
+        public Size(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public Size(Point point)
+        {
+            this.width = point.X;
+            this.height = point.Y;
+        }
+
+        public int Width
+        {
+            get { return this.width; }
+            set { this.width = value; }
+        }
+
+        public int Height
+        {
+            get { return this.height; }
+            set { this.height = value; }
+        }
+
+        public bool IsEmpty
+        {
+            get { return this.width == 0 && this.height == 0; }
+        }
+
+        public static bool operator ==(Size left, Size right)
+        {
+            return left.Width == right.Width && left.Height == right.Height;
+        }
+
+        public static bool operator !=(Size left, Size right)
+        {
+            return !(left == right);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is Size && (Size)obj == this;
+        }
+
+        public override int GetHashCode()
+        {
+            return this.width ^ this.height;
+        }
+
+        public override string ToString()
+        {
+            return "{Width=" + this.width + ", Height=" + this.height + "}";
+        }
+    }
+}
