@@ -30,8 +30,8 @@ internal sealed class IntRange : ByteValueProvider
         _maximum = value;
     }
 
-    public override byte Kind
+    public override byte GetValue()
     {
-        get { return 3; }
+        return 3;
     }
 }

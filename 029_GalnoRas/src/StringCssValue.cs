@@ -22,12 +22,9 @@ internal sealed class StringCssValue : ByteValueProvider
     /// <summary>
     /// Fixed at 4 for every instance of this type.
     /// </summary>
-    public override byte Kind
+    public override byte GetValue()
     {
-        get
-        {
-            return 4;
-        }
+        return 4;
     }
 
     private string value;

@@ -80,7 +80,7 @@ internal sealed class StyleSection : ByteValueProvider
     /// <summary>
     /// Always 2 for this type.
     /// </summary>
-    public override byte UpdateType()
+    public override byte GetValue()
     {
         return 2;
     }

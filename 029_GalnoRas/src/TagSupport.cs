@@ -1,4 +1,4 @@
-internal static class TagSupport
+internal static partial class TagSupport
 {
     private enum TagKind : byte
     {
