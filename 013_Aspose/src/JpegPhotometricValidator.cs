@@ -15,7 +15,7 @@ internal sealed class JpegPhotometricValidator : PhotometricBase, IPhotometricVa
                 throw new TiffException(
                     string.Format(ResourceDecoder.GetString(-1300549995), 
                         PhotometricBase.d(enz), v, t),
-                    ErrorMessages.PhotometricSppMismatch);
+                    ErrorCode.PhotometricSppMismatch);
             }
         }
 

@@ -28,7 +28,7 @@ internal sealed class PhotometricValidator : PhotometricBase, IPhotometricValida
                         result = false;
                         break;
                     } else {
-                        throw new TiffException(ResourceDecoder.GetString(-1300552533), ErrorMessages.PhotometricSppMismatch);
+                        throw new TiffException(ResourceDecoder.GetString(-1300552533), ErrorCode.PhotometricSppMismatch);
                     }
                 }
 
@@ -41,7 +41,7 @@ internal sealed class PhotometricValidator : PhotometricBase, IPhotometricValida
                     } else {
                         throw new TiffException(
                             string.Format(ResourceDecoder.GetString(-1300552510), compression, CompressionType.None, CompressionType.CcittRle, CompressionType.Packbits),
-                            ErrorMessages.PhotometricCompressionMismatch);
+                            ErrorCode.PhotometricCompressionMismatch);
                     }
                 }
 
@@ -54,7 +54,7 @@ internal sealed class PhotometricValidator : PhotometricBase, IPhotometricValida
                         break;
                     } else {
                         throw new TiffException(string.Format(ResourceDecoder.GetString(-1300552814), compression, CompressionType.None, CompressionType.Packbits),
-                            ErrorMessages.PhotometricCompressionMismatch);
+                            ErrorCode.PhotometricCompressionMismatch);
                     }
                 }
 
@@ -66,7 +66,7 @@ internal sealed class PhotometricValidator : PhotometricBase, IPhotometricValida
                         break;
                     } else {
                         throw new TiffException(string.Format(ResourceDecoder.GetString(-1300553113), photometric, 4, 8),
-                            ErrorMessages.PhotometricBitsPerSampleMismatch);
+                            ErrorCode.PhotometricBitsPerSampleMismatch);
                     }
                 }
 
@@ -79,7 +79,7 @@ internal sealed class PhotometricValidator : PhotometricBase, IPhotometricValida
                         result = false;
                         break;
                     } else {
-                        throw new TiffException(ResourceDecoder.GetString(-1300553057), ErrorMessages.PhotometricSppMismatch);
+                        throw new TiffException(ResourceDecoder.GetString(-1300553057), ErrorCode.PhotometricSppMismatch);
                     }
                 }
 
@@ -90,7 +90,7 @@ internal sealed class PhotometricValidator : PhotometricBase, IPhotometricValida
                         break;
                     } else {
                         throw new TiffException(string.Format(ResourceDecoder.GetString(-1300553415), photometric, 4, 8),
-                            ErrorMessages.PhotometricBitsPerSampleMismatch);
+                            ErrorCode.PhotometricBitsPerSampleMismatch);
                     }
                 }
 
@@ -100,7 +100,7 @@ internal sealed class PhotometricValidator : PhotometricBase, IPhotometricValida
                         break;
                     } else {
                         throw new TiffException(string.Format(ResourceDecoder.GetString(-1300553281), compression, CompressionType.None, CompressionType.Packbits),
-                            ErrorMessages.PhotometricCompressionMismatch);
+                            ErrorCode.PhotometricCompressionMismatch);
                     }
                 }
 
@@ -113,7 +113,7 @@ internal sealed class PhotometricValidator : PhotometricBase, IPhotometricValida
                         result = false;
                         break;
                     } else {
-                        throw new TiffException(ResourceDecoder.GetString(-1300553703), ErrorMessages.PhotometricSppMismatch);
+                        throw new TiffException(ResourceDecoder.GetString(-1300553703), ErrorCode.PhotometricSppMismatch);
                     }
                 }
 
@@ -124,7 +124,7 @@ internal sealed class PhotometricValidator : PhotometricBase, IPhotometricValida
                         break;
                     } else {
                         throw new TiffException(string.Format(ResourceDecoder.GetString(-1300553662), this.v, 8),
-                            ErrorMessages.PhotometricBitsPerSampleMismatch);
+                            ErrorCode.PhotometricBitsPerSampleMismatch);
                     }
                 }
 
@@ -134,7 +134,7 @@ internal sealed class PhotometricValidator : PhotometricBase, IPhotometricValida
                         break;
                     } else {
                         throw new TiffException(string.Format(ResourceDecoder.GetString(-1300549826), compression, CompressionType.None, CompressionType.Packbits),
-                            ErrorMessages.PhotometricCompressionMismatch);
+                            ErrorCode.PhotometricCompressionMismatch);
                     }
                 }
 
@@ -148,7 +148,7 @@ internal sealed class PhotometricValidator : PhotometricBase, IPhotometricValida
                     break;
                 } else {
                     throw new TiffException(string.Format(ResourceDecoder.GetString(-1300549730), photometric, compression, PhotometricBase.d(bitsPerChannels)),
-                        ErrorMessages.Baseline6OptionsMismatch);
+                        ErrorCode.Baseline6OptionsMismatch);
                 }
         }
 

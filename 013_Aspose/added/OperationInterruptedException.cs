@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Thrown when a running operation is interrupted on request.
+/// </summary>
+internal sealed class OperationInterruptedException : Exception
+{
+    public OperationInterruptedException(string message) : base(message)
+    {
+    }
+}
