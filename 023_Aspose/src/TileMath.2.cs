@@ -1,6 +1,6 @@
 using System.Drawing;
 
-internal static class TileMath
+internal static partial class TileMath
 {
 	/// <summary>
 	/// Cells are 4×4: index 0–15 runs across a row first, e.g. column 2, row 1, index 5 gives (9,

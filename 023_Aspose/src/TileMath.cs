@@ -1,4 +1,4 @@
-internal static class TileMath
+internal static partial class TileMath
 {
     public static int DivideRoundUp(long value, long divisor)
     {

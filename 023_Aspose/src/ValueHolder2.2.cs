@@ -1,9 +1,8 @@
 /// <summary>
 /// Mutable holder for a single int, initialised through the same setter used afterwards.
 /// </summary>
-internal sealed class ValueHolder2
+internal sealed partial class ValueHolder2
 {
-    private int value;
     public ValueHolder2(int d)
     {
         SetValue(d);

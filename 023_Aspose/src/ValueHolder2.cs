@@ -1,7 +1,7 @@
 /// <summary>
 /// Holds an <see cref="int" /> value.
 /// </summary>
-internal sealed class ValueHolder2
+internal sealed partial class ValueHolder2
 {
     // Stores an int value
     private int value;

@@ -164,7 +164,7 @@ internal sealed class ZlibStream
         // past them.
         if (streamState.d())
         {
-            SetPosition(Adler32.d((uint)GetPosition(), inputBuffer, inputOffset, num));
+            SetPosition(Adler32.Update((uint)GetPosition(), inputBuffer, inputOffset, num));
         }
 
         Array.Copy(inputBuffer, inputOffset, buf, index, num);

@@ -67,7 +67,7 @@ internal sealed class ZlibWriter : StreamBase, IProcessor, IValueBox
       this.deflateStream.Write(data, 0, data.Length);
     // The two halves are joined into one 32-bit running value. They start as high 0 and low 1, the
     // Adler-32 start value 1.
-    uint checksum = Adler32.UpdateChecksum((uint) ((int) this.adlerHigh << 16 /*0x10*/ | (int) this.adlerLow), data, 0, data.Length);
+    uint checksum = Adler32.Update((uint) ((int) this.adlerHigh << 16 /*0x10*/ | (int) this.adlerLow), data, 0, data.Length);
     this.adlerLow = (ushort) checksum;
     this.adlerHigh = (ushort) (checksum >> 16 /*0x10*/);
   }
