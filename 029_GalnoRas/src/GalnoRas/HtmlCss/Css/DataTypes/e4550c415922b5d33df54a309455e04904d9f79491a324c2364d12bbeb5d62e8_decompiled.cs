@@ -161,7 +161,7 @@ internal static class HtmlDocumentStates {
 		AfterRoot
 	}
 }
-internal static class TextFlow {
+internal static partial class TextFlow {
 	internal enum Direction : byte {
 		FromStartToEnd,
 		FromEndToStart
