@@ -1,6 +1,6 @@
 using System;
 
-// Marks a field that holds a reference to another part of the document model.
+// A marker the library puts on fields that hold other objects of the model; it carries no data.
 [AttributeUsage(AttributeTargets.Field)]
 internal sealed class TrackedAttribute : Attribute
 {

@@ -1,0 +1,13 @@
+// An enum of the library; its members are the ones its files use.
+internal enum Axis
+{
+    Stacked,
+    Line,
+    Column,
+    Primary,
+    Secondary,
+    None,
+    Category,
+    Value,
+    Series
+}

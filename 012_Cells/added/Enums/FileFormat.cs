@@ -1,0 +1,31 @@
+// An enum of the library; its members are the ones its files use.
+internal enum FileFormat
+{
+    Csv,
+    Excel97To2003,
+    Xlsx,
+    Xlsb,
+    SpreadsheetML,
+    Html,
+    MHtml,
+    Ods,
+    Sxc,
+    Fods,
+    Unknown,
+    TabDelimited,
+    Numbers,
+    Auto,
+    LayoutOptions,
+    HtmlDocument,
+    PlainText,
+    FlatOds,
+    CellIndex,
+    HTML,
+    Tab,
+    Biff,
+    Xml,
+    Ots,
+    Sylk,
+    StrictOoxml,
+    WebArchive
+}

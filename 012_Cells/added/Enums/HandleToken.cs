@@ -1,0 +1,6 @@
+// An enum of the library; its members are the ones its files use.
+internal enum HandleToken
+{
+    Any,
+    All
+}

@@ -1,0 +1,5 @@
+// An enum of the library; its members are the ones its files use.
+internal enum Visibility
+{
+    Default
+}
