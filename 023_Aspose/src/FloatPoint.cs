@@ -39,6 +39,16 @@ internal struct FloatPoint
         y = height;
     }
 
+    public float iap()
+    {
+        return x;
+    }
+
+    public float v()
+    {
+        return y;
+    }
+
     public static FloatPoint Empty()
     {
         return empty;
