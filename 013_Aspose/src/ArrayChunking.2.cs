@@ -17,7 +17,7 @@ internal static partial class ArrayChunking
 
         // Start and count are in elements, so they are scaled to byte offsets: 10 ints from
         // element 2 are bytes 8 through 47.
-        int elementSize = d(array.GetType().GetElementType());
+        int elementSize = GetElementSize(array.GetType().GetElementType());
         int totalBytes = count * elementSize;
         int chunkSize = Math.Min(maxLength, totalBytes);
         var buffer = new byte[chunkSize];

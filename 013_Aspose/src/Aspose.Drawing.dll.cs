@@ -456,7 +456,7 @@ internal sealed class SegmentationRunner
     }
 }
 [MarkerAttribute2]
-internal static class IndexSequences
+internal static partial class IndexSequences
 {
     [MarkerAttribute2]
     public static bool HasMinimumCount(ColorProfile2 profile, int bits)

@@ -15,6 +15,6 @@ internal static class LookupKeyComparer
 		}
 		// Equal only when colour space, component count and every per-component bit width all
 		// match.
-		return left.GetColorSpace() == right.GetColorSpace() && left.GetComponentCount() == right.GetComponentCount() && ArrayChunking.B<int>(left.GetComponentBits(), right.GetComponentBits());
+		return left.GetColorSpace() == right.GetColorSpace() && left.GetComponentCount() == right.GetComponentCount() && ArrayChunking.ArraysEqual<int>(left.GetComponentBits(), right.GetComponentBits());
 	}
 }

@@ -5,7 +5,7 @@ using System.IO.Compression;
 using System.Text;
 
 [MarkerAttribute2]
-internal static class StreamChunker
+internal static partial class StreamChunker
 {
     [MarkerAttribute2]
     public static string ReadString(Stream stream, int count)
@@ -39,7 +39,7 @@ internal static class StreamChunker
         if (array is byte[] bytes)
             return stream.Read(bytes, offset, count);
 
-        int elementSize = ArrayChunking.d(array.GetType().GetElementType());
+        int elementSize = ArrayChunking.GetElementSize(array.GetType().GetElementType());
         // count is in elements, so offset and the total are converted to bytes; for example, 10
         // ints starting at offset 2 cover bytes 8 to 48 of the array.
         int totalBytes = count * elementSize;
@@ -73,7 +73,7 @@ internal static class StreamChunker
     [MarkerAttribute2]
     internal static void WriteArray(Stream stream, Array array, int offset, int count)
     {
-        foreach (ArraySegment<byte> segment in ArrayChunking.d(array, offset, count, 4096))
+        foreach (ArraySegment<byte> segment in ArrayChunking.ToByteSegments(array, offset, count, 4096))
             stream.Write(segment.Array, segment.Offset, segment.Count);
     }
 

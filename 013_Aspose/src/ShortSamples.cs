@@ -113,7 +113,7 @@ internal sealed class ShortSamples : Gl
 
     protected override void CopyInto(Glyph target)
     {
-        ((ShortSamples)target).Samples = ArrayChunking.d(Samples);
+        ((ShortSamples)target).Samples = ArrayChunking.CloneUShorts(Samples);
         base.CopyInto(target);
     }
 

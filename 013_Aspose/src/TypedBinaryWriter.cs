@@ -54,7 +54,7 @@ internal sealed class TypedBinaryWriter<T> : BinaryWriter
 	{
 		// Items are turned into byte segments of up to 4096 each and written straight to
 		// BaseStream.
-		foreach (ArraySegment<byte> item in ArrayChunking.d(items, offset, count, 4096))
+		foreach (ArraySegment<byte> item in ArrayChunking.ToByteSegments(items, offset, count, 4096))
 		{
 			BaseStream.Write(item.Array, item.Offset, item.Count);
 		}

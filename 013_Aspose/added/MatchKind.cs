@@ -1,0 +1,9 @@
+/// <summary>
+/// How a signature was matched.
+/// </summary>
+internal enum MatchKind
+{
+    None,
+    Standard,
+    Alternate,
+}

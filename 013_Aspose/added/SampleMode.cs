@@ -1,0 +1,8 @@
+/// <summary>
+/// The quality of resampling.
+/// </summary>
+internal enum SampleMode
+{
+    Default,
+    HighQuality,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Where drawing output goes.
+/// </summary>
+internal enum StorageMode
+{
+    Direct,
+    Memory,
+    Recording,
+}

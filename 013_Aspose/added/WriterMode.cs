@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a writer draws directly or records what it draws.
+/// </summary>
+internal enum WriterMode
+{
+    Direct,
+    Recording,
+}
