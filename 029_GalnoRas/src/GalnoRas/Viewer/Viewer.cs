@@ -938,6 +938,22 @@ namespace GalnoRas.Viewer
 
         #region Delegating methods
 
+        /// <summary>
+        /// Gets view info for the options.
+        /// </summary>
+        public ViewInfo GetViewInfo(ViewInfoOptions options)
+        {
+            return this.GetViewInfo(options, CancellationToken.None);
+        }
+
+        /// <summary>
+        /// Gets file info.
+        /// </summary>
+        public FileInfo GetFileInfo()
+        {
+            return this.GetFileInfo(CancellationToken.None);
+        }
+
         private IList<Attachment> GetAllAttachments(CancellationToken cancellationToken)
         {
             return this.GetAttachments(CancellationToken.None);
