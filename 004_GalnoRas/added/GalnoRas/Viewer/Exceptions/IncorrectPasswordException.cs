@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace GalnoRas.Viewer.Exceptions
+{
+    /// <summary>
+    /// Thrown when the given password does not open the document.
+    /// </summary>
+    [ComVisible(false)]
+    public class IncorrectPasswordException : GalnoRasViewerException
+    {
+        public IncorrectPasswordException() : base("IncorrectPasswordException")
+        {
+        }
+
+        public IncorrectPasswordException(string message) : base(message)
+        {
+        }
+    }
+}
