@@ -1,0 +1,17 @@
+namespace Aspose.PSD.FileFormats.Psd
+{
+    /// <summary>
+    /// The PSD color modes, as the file header numbers them.
+    /// </summary>
+    public enum ColorModes : short
+    {
+        Bitmap = 0,
+        Grayscale = 1,
+        Indexed = 2,
+        Rgb = 3,
+        Cmyk = 4,
+        Multichannel = 7,
+        Duotone = 8,
+        Lab = 9
+    }
+}

@@ -1,0 +1,25 @@
+namespace Aspose.PSD
+{
+    /// <summary>
+    /// The rotations and flips of an image.
+    /// </summary>
+    public enum RotateFlipType
+    {
+        RotateNoneFlipNone,
+        Rotate90FlipNone,
+        Rotate180FlipNone,
+        Rotate270FlipNone,
+        RotateNoneFlipX,
+        Rotate90FlipX,
+        Rotate180FlipX,
+        Rotate270FlipX,
+        RotateNoneFlipY,
+        Rotate90FlipY,
+        Rotate180FlipY,
+        Rotate270FlipY,
+        RotateNoneFlipXY,
+        Rotate90FlipXY,
+        Rotate180FlipXY,
+        Rotate270FlipXY
+    }
+}
