@@ -11,3 +11,10 @@ internal interface ICipherParameters
 internal interface ICipherParameters2
 {
 }
+
+/// <summary>
+/// Marks the objects that are handed to a stream cipher or its header writer to set it up.
+/// </summary>
+internal interface CipherParameters3
+{
+}

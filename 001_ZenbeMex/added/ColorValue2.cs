@@ -5,6 +5,7 @@ internal sealed class ColorValue2
 {
     internal static readonly ColorValue2 White = new ColorValue2(unchecked((int)0xFFFFFFFF));
     internal static readonly ColorValue2 Auto = new ColorValue2(0, true);
+    internal static readonly ColorValue2 dica = Auto;
 
     private readonly int argb;
     private readonly bool auto;

@@ -1,0 +1,16 @@
+using System;
+
+/// <summary>
+/// Array helpers.
+/// </summary>
+internal static class ArrayHelper
+{
+    /// <summary>
+    /// Binary search of the sorted range for value: its index, or the bitwise complement of the
+    /// index where it would go.
+    /// </summary>
+    internal static int crak(int[] array, int start, int length, int value)
+    {
+        return Array.BinarySearch(array, start, length, value);
+    }
+}
