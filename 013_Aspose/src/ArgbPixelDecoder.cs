@@ -64,7 +64,7 @@ internal sealed class ArgbPixelDecoder : PixelDecoder2
 
     protected override void Finish()
     {
-        this.reader.Finish();
+        this.reader.Reset();
     }
 
     protected override void Feed(byte[] data, int offset, int length, int count)

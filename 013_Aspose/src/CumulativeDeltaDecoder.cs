@@ -22,7 +22,7 @@ internal sealed class CumulativeDeltaDecoder : PixelDecoderBase
         this.littleEndian = byteOrder == ByteOrder.LittleEndian;
     }
 
-    protected override void DecodeDeltas(
+    protected override void WriteRow(
         System.Object destination, ref Int32 destinationIndex, Byte[] source, Int32 sourceOffset, Int32 sourceLength, Int32 count
     )
     {
@@ -107,7 +107,7 @@ internal sealed class CumulativeDeltaDecoder : PixelDecoderBase
     /// Advances the running sums without writing any pixels, so later pixels still start from the
     /// right accumulated values.
     /// </summary>
-    protected override void DecodeDeltas(Byte[] source, Int32 offset, Int32 length, Int32 count)
+    protected override void WriteBytes(Byte[] source, Int32 offset, Int32 length, Int32 count)
     {
         Boolean isLittleEndian = this.littleEndian;
         Int32 r = this.red;
@@ -151,7 +151,7 @@ internal sealed class CumulativeDeltaDecoder : PixelDecoderBase
     /// <summary>
     /// Clears the sums, so the next delta is taken from zero.
     /// </summary>
-    protected override void Reset()
+    protected override void BeginRun()
     {
         this.alpha = 0;
         this.red = 0;

@@ -13,7 +13,7 @@ internal class LabToArgbConverter : PixelDecoderBase {
     {
         bytesPerSample = bitsPerPixel / 8;
     }
-    protected override void WriteConvertedPixels(object destination, ref int index, byte[] source, int offset, int length, int count)
+    protected override void WriteRow(object destination, ref int index, byte[] source, int offset, int length, int count)
     {
         sbyte[] lab;
         int i;

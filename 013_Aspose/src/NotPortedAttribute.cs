@@ -4,7 +4,7 @@ using System;
 /// Marker only. It has no members and may be placed on constructors, methods and properties.
 /// </summary>
 [AttributeUsage(AttributeTargets.Constructor | AttributeTargets.Method | AttributeTargets.Property)]
-[PortNoteAttribute("Autoporter attribute - not needed in java.")]
+[PortingNote("Autoporter attribute - not needed in java.")]
 internal sealed class NotPortedAttribute : System.Attribute
 {
 }

@@ -8,12 +8,12 @@ internal sealed class PixelDecoder : PixelDecoderBase
         this.reader = reader;
     }
 
-    protected override void DecodeRows(object target, ref int index, byte[] data, int offset, int length, int count)
+    protected override void WriteRow(object target, ref int index, byte[] data, int offset, int length, int count)
     {
         int[] pixels = (int[])target;
         for (int i = 0; i < count; i++)
         {
-            byte[] color = reader.ReadColor(data, ref offset);
+            byte[] color = reader.Read(data, ref offset);
             int red = color[0] << 16;
             int green = color[1] << 8;
             int blue = color[2];
@@ -23,13 +23,13 @@ internal sealed class PixelDecoder : PixelDecoderBase
         }
     }
 
-    protected override void FinishDecode()
+    protected override void BeginRun()
     {
         // The reader is notified when decoding ends.
-        reader.Finish();
+        reader.Reset();
     }
 
-    protected override void Feed(byte[] data, int offset, int length, int count)
+    protected override void WriteBytes(byte[] data, int offset, int length, int count)
     {
         reader.Feed(data, offset, length, count);
     }

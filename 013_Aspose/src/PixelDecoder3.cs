@@ -31,7 +31,7 @@ internal sealed class PixelDecoder3 : PixelDecoderBase
     /// <param name="bufferOffset">Current position in the row buffer</param>
     /// <param name="bytesPerRow">Size of the row buffer</param>
     /// <param name="rows">Number of pixels to read</param>
-    protected override void WritePixels(object scan0, ref int scan0Offset, byte[] buffer, int bufferOffset, int bytesPerRow, int rows)
+    protected override void WriteRow(object scan0, ref int scan0Offset, byte[] buffer, int bufferOffset, int bytesPerRow, int rows)
     {
         var bits = (int[])scan0;
 
@@ -41,7 +41,7 @@ internal sealed class PixelDecoder3 : PixelDecoderBase
         {
             for (int y = 0; y < rows; y++)
             {
-                var bytes = _byteReader.otiFd(buffer, ref bufferOffset);
+                var bytes = _byteReader.Read(buffer, ref bufferOffset);
                 var b0 = bytes[0] << 24;
                 var b1 = bytes[1] << 16;
                 var b2 = bytes[2] << 8;
@@ -55,7 +55,7 @@ internal sealed class PixelDecoder3 : PixelDecoderBase
         {
             for (int y = 0; y < rows; y++)
             {
-                var bytes = _byteReader.otiFd(buffer, ref bufferOffset);
+                var bytes = _byteReader.Read(buffer, ref bufferOffset);
                 var r = bytes[0];
                 var g = bytes[1];
                 var b = bytes[2];
@@ -76,13 +76,13 @@ internal sealed class PixelDecoder3 : PixelDecoderBase
         }
     }
 
-    protected override void Flush()
+    protected override void BeginRun()
     {
-        _byteReader.otiFd();
+        _byteReader.Reset();
     }
 
     protected override void WriteBytes(byte[] buffer, int bufferOffset, int width, int length)
     {
-        _byteReader.otiFd(buffer, bufferOffset, width, length);
+        _byteReader.Feed(buffer, bufferOffset, width, length);
     }
 }

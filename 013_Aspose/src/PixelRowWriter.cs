@@ -17,7 +17,7 @@ internal class PixelRowWriter : PixelDecoderBase
     /// Reads count pixels starting at offset, writing into target as int[] from index onward; index
     /// is advanced by one per pixel.
     /// </summary>
-    protected override void FillPixelRows(object target, ref int index, byte[] data, int offset, int rowIndex, int count)
+    protected override void WriteRow(object target, ref int index, byte[] data, int offset, int rowIndex, int count)
     {
         int[] pixels = ((int[])(target));
         // With a stream attached, the four leading bytes are packed verbatim instead of being

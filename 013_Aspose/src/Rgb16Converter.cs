@@ -11,7 +11,7 @@ internal sealed class Rgb16Converter : PixelDecoderBase
         this.bytesPerPixel = bitsPerPixel / 8;
     }
 
-    protected override void ConvertToArgb(object destination, ref int index, byte[] source, int offset, int length, int count)
+    protected override void WriteRow(object destination, ref int index, byte[] source, int offset, int length, int count)
     {
         var pixels = (int[])destination;
         var isLittleEndian = this.littleEndian;

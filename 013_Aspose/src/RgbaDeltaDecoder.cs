@@ -19,7 +19,7 @@ internal sealed class RgbaDeltaDecoder : PixelDecoderBase
         this._isLittleEndian = (byteOrder == ByteOrder.LittleEndian);
     }
 
-    protected override void DecodeToInts(object ptr, ref int destination, byte[] data, int offset, int length, int count)
+    protected override void WriteRow(object ptr, ref int destination, byte[] data, int offset, int length, int count)
     {
         int[] buf = (int[])ptr;
 
@@ -100,7 +100,7 @@ internal sealed class RgbaDeltaDecoder : PixelDecoderBase
     /// <summary>
     /// Produces no output. It only advances the running values so later pixels decode correctly.
     /// </summary>
-    protected override void DecodeToBytes(byte[] data, int offset, int length, int count)
+    protected override void WriteBytes(byte[] data, int offset, int length, int count)
     {
         // Decode four channels
 
@@ -148,7 +148,7 @@ internal sealed class RgbaDeltaDecoder : PixelDecoderBase
     /// Must be called at the start of each row or strip, so differences do not run on from the
     /// previous one.
     /// </summary>
-    protected override void ResetState()
+    protected override void BeginRun()
     {
         _last3 = 0;
         _last0 = 0;

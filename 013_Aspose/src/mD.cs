@@ -160,12 +160,12 @@ sealed class AlphaUnpremultiplyDecoder : PixelDecoderBase
 		// For a sample depth of n bits this holds 2^n - 1, so 8 bits gives 255.
 		maxSampleValue = (1 << chunkReader.otiFd()[3]) - 1;
 	}
-	protected override void DecodeRows(object pixels, ref int pixelIndex, byte[] data, int offset, int length, int count)
+	protected override void WriteRow(object pixels, ref int pixelIndex, byte[] data, int offset, int length, int count)
 	{
 		int[] array = (int[])pixels;
 		for (int i = 0; i < count; i++)
 		{
-			byte[] array2 = reader.otiFd(data, ref offset);
+			byte[] array2 = reader.Read(data, ref offset);
 			byte b = array2[3];
 			if (b == 0)
 			{
@@ -204,13 +204,13 @@ sealed class AlphaUnpremultiplyDecoder : PixelDecoderBase
 			array[pixelIndex++] = (b << 24) | (num2 << 16) | (num3 << 8) | num4;
 		}
 	}
-	protected override void Flush()
+	protected override void BeginRun()
 	{
-		reader.otiFd();
+		reader.Reset();
 	}
 	protected override void WriteBytes(byte[] data, int offset, int count, int row)
 	{
-		reader.otiFd(data, offset, count, row);
+		reader.Feed(data, offset, count, row);
 	}
 }
 class DefaultOptions4

@@ -15,26 +15,26 @@ namespace Aspose.Drawing.Imaging
             this.reader = reader;
         }
 
-        protected override void DecodeRow(object destination, ref int index, byte[] data, int offset, int length, int count)
+        protected override void WriteRow(object destination, ref int index, byte[] data, int offset, int length, int count)
         {
             int[] pixels = (int[])destination;
             for (int i = 0; i < count; i++)
             {
-                byte[] sample = this.reader.ReadSample(data, ref offset);
+                byte[] sample = this.reader.Read(data, ref offset);
                 // Only the first sample byte is used as the index, which must be inside the
                 // palette.
                 pixels[index++] = this.palette[sample[0]];
             }
         }
 
-        protected override void ResetReader()
+        protected override void BeginRun()
         {
             this.reader.Reset();
         }
 
-        protected override void DecodeBlock(byte[] data, int offset, int length, int count)
+        protected override void WriteBytes(byte[] data, int offset, int length, int count)
         {
-            this.reader.Load(data, offset, length, count);
+            this.reader.Feed(data, offset, length, count);
         }
     }
 }

@@ -1,0 +1,11 @@
+namespace Aspose.Drawing.Imaging
+{
+    /// <summary>
+    /// The kind of drawing that colour adjustments apply to.
+    /// </summary>
+    public enum ColorAdjustType
+    {
+        Default,
+        Bitmap,
+    }
+}
