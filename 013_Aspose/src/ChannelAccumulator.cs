@@ -12,7 +12,7 @@ internal sealed class ChannelAccumulator : LabToArgbConverter
 	{
 	}
 
-	protected override void WriteConvertedPixels(object destination, ref int index, byte[] data, int offset, int length, int count)
+	protected override void WriteRow(object destination, ref int index, byte[] data, int offset, int length, int count)
 	{
 		var pixels = (int[])destination;
 		var l = lastL;
@@ -39,7 +39,7 @@ internal sealed class ChannelAccumulator : LabToArgbConverter
 		lastB = b;
 	}
 
-	protected override void Reset()
+	protected override void BeginRun()
 	{
 		lastL = 0;
 		lastA = 0;
@@ -50,7 +50,7 @@ internal sealed class ChannelAccumulator : LabToArgbConverter
 	/// Advances the running sums over samples without producing pixels, keeping later deltas
 	/// aligned.
 	/// </summary>
-	protected override void AccumulateBytes(byte[] data, int offset, int length, int count)
+	protected override void WriteBytes(byte[] data, int offset, int length, int count)
 	{
 		var l = lastL;
 		var a = lastA;
