@@ -1,7 +1,7 @@
 using System;
 using Aspose.PSD.FileFormats.Jpeg2000;
 
-internal sealed class ByteReader
+internal sealed partial class ByteReader
 {
     public static uint ReadUInt32(byte[] data, uint offset, ref uint value, uint count)
     {
