@@ -6,7 +6,7 @@ using System.Xml;
 /// </summary>
 /// <remarks>Internal use only.</remarks>
 [MarkerAttribute2]
-internal static partial class XmlHelper
+internal static class XmlHelper
 {
 	#region XML
 

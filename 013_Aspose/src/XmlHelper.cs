@@ -10,7 +10,7 @@ using System.Security;
 /// Helpers that build XmlDocument instances with no resolver, so loading never fetches external
 /// DTDs or entities.
 /// </summary>
-internal static partial class XmlHelper
+internal static class XmlHelper
 {
 	private static readonly XmlReaderSettings readerSettings
 		= new XmlReaderSettings { IgnoreWhitespace = true, IgnoreComments = true };
