@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
-using GalnoRas.Metadata.Core;
 using GalnoRas.Metadata.Tagging;
 using System;
 

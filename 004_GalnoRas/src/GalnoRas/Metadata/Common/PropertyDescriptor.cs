@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using GalnoRas.Metadata.Core;
 using GalnoRas.Metadata.Tagging;
 
 namespace GalnoRas.Metadata.Common

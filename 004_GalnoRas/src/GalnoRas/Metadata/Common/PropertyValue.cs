@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using GalnoRas.Metadata.Core;
 
 namespace GalnoRas.Metadata.Common
 {

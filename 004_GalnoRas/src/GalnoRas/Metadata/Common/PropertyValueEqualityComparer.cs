@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using GalnoRas.Metadata.Core;
 
 namespace GalnoRas.Metadata.Common
 {

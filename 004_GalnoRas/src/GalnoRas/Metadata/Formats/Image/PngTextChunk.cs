@@ -1,5 +1,4 @@
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Core;
 using GalnoRas.Metadata.Tagging;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using GalnoRas.Metadata.Tagging;
 using System;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
-using GalnoRas.Metadata.Core;
 namespace GalnoRas.Metadata.Formats.Image
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Core;
 
 namespace GalnoRas.Metadata.Formats.Raw
 {

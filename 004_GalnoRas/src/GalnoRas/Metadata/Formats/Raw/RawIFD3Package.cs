@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Core;
 
 namespace GalnoRas.Metadata.Formats.Raw
 {

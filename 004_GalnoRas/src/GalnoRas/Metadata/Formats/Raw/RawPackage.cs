@@ -1,5 +1,4 @@
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Core;
 
 namespace GalnoRas.Metadata.Formats.Raw
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Core;
 using GalnoRas.Metadata.Core.Reflection;
 using GalnoRas.Metadata.Exporting;
 using Newtonsoft.Json;

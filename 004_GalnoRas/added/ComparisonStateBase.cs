@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the formatting and size records that a comparison change carries.
+/// </summary>
+internal interface ComparisonStateBase
+{
+}

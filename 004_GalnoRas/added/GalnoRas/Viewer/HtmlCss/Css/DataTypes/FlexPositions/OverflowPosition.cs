@@ -1,0 +1,9 @@
+namespace GalnoRas.Viewer.HtmlCss.Css.DataTypes.FlexPositions
+{
+    internal enum OverflowPosition : byte
+    {
+        None,
+        Safe,
+        Unsafe
+    }
+}
