@@ -1,7 +1,9 @@
+namespace ZenviNor.Primitives
+{
 /// <summary>
-/// Mutable value type, so copies carry independent coordinates.
+/// A point or vector in 3D space; a reference type, so callers copy it with Copy or the copy constructor.
 /// </summary>
-internal struct Point3D
+public partial class Point3D
 {
 	public double X;
 
@@ -15,4 +17,5 @@ internal struct Point3D
 		Y = valY;
 		Z = valZ;
 	}
+}
 }

@@ -9,5 +9,10 @@ namespace ZenviNor.CadExceptions
         /// Text used when no other message is given.
         /// </summary>
         internal const string DefaultMessage = "Invalid XMP structure";
+
+        public XmpException(string message)
+            : base(message)
+        {
+        }
     }
 }

@@ -30,7 +30,7 @@ namespace ZenviNor.FileFormats.Ifc
             this.innerList = new List<T>();
         }
 
-        private IfcCollection(int capacity, Type typeOfT) : base(typeOfT)
+        internal IfcCollection(int capacity, Type typeOfT) : base(typeOfT)
         {
             this.innerList = new List<T>(capacity);
         }
@@ -160,8 +160,4 @@ namespace ZenviNor.FileFormats.Ifc
             return false;
         }
     }
-
-    public delegate bool IfcPredicate<in T>(T item);
-
-    public delegate TOut IfcSelectPredicate<in T, out TOut>(T item);
 }
