@@ -36,6 +36,15 @@ namespace GalnoRas.Metadata.Common
             items.Add(item);
         }
 
+        /// <summary>
+        /// Makes the list hold the given items, in their order.
+        /// </summary>
+        internal void SyncWith(IEnumerable<T> collection)
+        {
+            items.Clear();
+            items.AddRange(collection);
+        }
+
         public IEnumerator<T> GetEnumerator()
         {
             return items.GetEnumerator();

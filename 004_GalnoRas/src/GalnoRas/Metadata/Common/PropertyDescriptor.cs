@@ -87,6 +87,22 @@ namespace GalnoRas.Metadata.Common
         #endregion
 
         /// <summary>
+        /// Gets a value indicating whether the described property can only be read.
+        /// </summary>
+        internal bool IsReadOnly
+        {
+            get { return this.AccessLevel == PropertyAccessLevels.Read; }
+        }
+
+        /// <summary>
+        /// Determines whether a value can be stored in the described property: its type must be compatible.
+        /// </summary>
+        internal bool IsValueValid(PropertyValue propertyValue)
+        {
+            return this.IsCompatibleValueType(propertyValue);
+        }
+
+        /// <summary>
         /// Determines whether the described property has the required access level.
         /// </summary>
         /// <param name="accessLevel">Required access level.</param>
