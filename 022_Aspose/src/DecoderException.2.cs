@@ -1,6 +1,6 @@
 using System;
 
-internal sealed class DecoderException : Exception
+internal sealed partial class DecoderException : Exception
 {
     public DecoderException(string message)
         : base(message)

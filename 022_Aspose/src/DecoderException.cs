@@ -3,6 +3,6 @@ using System;
 /// <summary>
 /// Declares no constructors, so only the implicit parameterless one exists.
 /// </summary>
-internal sealed class DecoderException : Exception
+internal sealed partial class DecoderException : Exception
 {
 }

@@ -1,7 +1,7 @@
 /// <summary>
 /// Holder only: timestamp is 0 and source info null until set, and setters accept any value.
 /// </summary>
-internal sealed class ExportContext
+internal sealed partial class ExportContext
 {
     /// <summary>
     /// The timestamp.

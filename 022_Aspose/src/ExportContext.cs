@@ -1,6 +1,6 @@
 /// <summary>
 /// Has no members or base class, so it holds no state.
 /// </summary>
-internal sealed class ExportContext
+internal sealed partial class ExportContext
 {
 }

@@ -1,7 +1,7 @@
 /// <summary>
 /// Item container without additional members.
 /// </summary>
-internal sealed class PlaceholderType2 : ItemContainerBase
+internal sealed partial class PlaceholderType2 : ItemContainerBase
 {
     /// <summary>
     /// Initializes a new instance of the <see cref="PlaceholderType2"/> class.

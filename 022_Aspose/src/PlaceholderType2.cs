@@ -1,3 +1,3 @@
-internal sealed class PlaceholderType2
+internal sealed partial class PlaceholderType2
 {
 }
