@@ -1,13 +1,11 @@
 namespace GalnoRas.Metadata.Common
 {
     /// <summary>
-    /// A value interpreter whose interpreted values are taken from a fixed set of texts.
+    /// Marks a value interpreter whose interpreted values are taken from a fixed set of texts
+    /// (most implementations list them in an OutputValueRange property; nothing reads it through
+    /// this interface).
     /// </summary>
     internal interface IEnumValueInterpreter
     {
-        /// <summary>
-        /// Gets property value interpretation possibilities.
-        /// </summary>
-        IReadOnlyList<string> OutputValueRange { get; }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
@@ -18,6 +19,14 @@ namespace GalnoRas.Metadata.Common
         private readonly Dictionary<string, MetadataProperty> _properties;
 
         /// <summary>
+        /// Keys are compared ordinally, as in <see cref="MetadataPackage.CreateKeyComparer"/>.
+        /// </summary>
+        internal CustomPackage(MetadataType rootPackageType)
+            : this(rootPackageType, StringComparer.Ordinal)
+        {
+        }
+
+        /// <summary>
         /// One comparer both keys the dictionary and is returned by CreateKeyComparer, so lookups
         /// and external key comparisons agree.
         /// </summary>
@@ -28,8 +37,10 @@ namespace GalnoRas.Metadata.Common
             this._properties = new Dictionary<string, MetadataProperty>(keyComparer);
         }
 
+        internal override IDictionary<string, MetadataProperty> Dictionary => GetProperties();
+
         [SpecialName]
-        internal override IDictionary<string, MetadataProperty> GetProperties()
+        internal IDictionary<string, MetadataProperty> GetProperties()
         {
             // Returns the live dictionary, not a copy, so changes made by callers show up in this
             // package.
