@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-internal static class BitOperations
+internal static partial class BitOperations
 {
 	// De Bruijn lookup table for the position of the highest set bit
 	private static ReadOnlySpan<byte> DeBruijnSequence => new byte[32]

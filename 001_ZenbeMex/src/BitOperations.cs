@@ -1,6 +1,6 @@
 using System;
 
-internal static class BitOperations
+internal static partial class BitOperations
 {
     private static readonly byte[] TrailingZeroTable = new byte[] { 31, 0, 27, 1, 28, 13, 23, 2, 29, 21, 19, 14, 24, 16, 3, 7, 30, 26, 12, 22, 20, 18, 15, 6, 25, 11, 17, 5, 10, 4, 9, 8 };
 

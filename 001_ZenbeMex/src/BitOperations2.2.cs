@@ -1,4 +1,4 @@
-static class BitOperations2
+static partial class BitOperations2
 {
 	/// <summary>
 	/// Swaps the byte order of the 64-bit value. The last term masks after the arithmetic shift,

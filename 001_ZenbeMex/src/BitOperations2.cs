@@ -1,4 +1,4 @@
-internal static class BitOperations2
+internal static partial class BitOperations2
 {
     internal static void FillWords(uint[] words, int start, int end, uint value)
     {
