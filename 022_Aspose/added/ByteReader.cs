@@ -85,4 +85,14 @@ internal sealed partial class ByteReader
     {
         return BigEndianConverter.ReadInt16(data, offset);
     }
+
+    public static float ToSingleBigEndian(byte[] data, int offset)
+    {
+        return BigEndianConverter.ReadSingle(data, offset);
+    }
+
+    public static double ToDoubleBigEndian(byte[] data, int offset)
+    {
+        return BigEndianConverter.ReadDouble(data, offset);
+    }
 }
