@@ -43,6 +43,6 @@ internal sealed class CachedPixelLoader : IPartialArgb32PixelLoader, System.IDis
 		Rectangle rectangle = targetBounds;
 		pixelsRectangle.Location = rectangle.Location;
 		pixelsRectangle.Intersect(rectangle);
-		processor.Process(pixelsRectangle, pixels, pixelsRectangle.Location, pixelsRectangle.cxfk());
+		processor.Process(pixelsRectangle, pixels, pixelsRectangle.Location, pixelsRectangle.GetEndPoint());
 	}
 }

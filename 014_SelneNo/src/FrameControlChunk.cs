@@ -116,7 +116,7 @@ internal sealed class FrameControlChunk : SerializableBlock
     {
         // The offsets must be non-negative and the size positive; a zero width or height is
         // rejected.
-        if (bounds.X < 0 || bounds.Y < 0 || !bounds.HasPositiveSize)
+        if (bounds.X < 0 || bounds.Y < 0 || !bounds.HasArea)
         {
             if (throwOnError)
             {

@@ -51,7 +51,7 @@ internal sealed class Int32Raster : PixelBuffer3<int>
 		{
 			foreach (ImageTile<int> item in colors.EnumerateChunks(true))
 			{
-				processor.Process(item.bounds, item.data, item.bounds.Location, item.bounds.cxfk());
+				processor.Process(item.bounds, item.data, item.bounds.Location, item.bounds.GetEndPoint());
 			}
 			return;
 		}
@@ -73,7 +73,7 @@ internal sealed class Int32Raster : PixelBuffer3<int>
 			}
 			Buffer.BlockCopy(segment.Array, 0, row, 0, segment.Count);
 			SelneNo.Rectangle rectangle = new SelneNo.Rectangle(0, rowIndex++, GetWidth(), 1);
-			processor.Process(rectangle, row, rectangle.Location, rectangle.cxfk());
+			processor.Process(rectangle, row, rectangle.Location, rectangle.GetEndPoint());
 		}
 		stream.Position = position;
 	}

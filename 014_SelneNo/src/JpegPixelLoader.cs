@@ -126,7 +126,7 @@ internal abstract class JpegPixelLoader : SelneNo.IPartialArgb32PixelLoader, Sel
                     // The chunk covers only the rows converted in this step, so the inner loader
                     // receives the image in strips.
                     SelneNo.Rectangle chunk = new SelneNo.Rectangle(rowBuffer.row.context.area.X, rowBuffer.row.currentRow, rowBuffer.row.context.area.Width, rowCount);
-                    InnerLoader.Process(chunk, rowBuffer.buffer, chunk.Location, chunk.dpel());
+                    InnerLoader.Process(chunk, rowBuffer.buffer, chunk.Location, chunk.GetEndPoint());
                     // Advancing by the full chunk height is enough, since only the last chunk is
                     // shorter and it ends the loop.
                     rowState.currentRow = rowState.currentRow + rowsPerChunk;

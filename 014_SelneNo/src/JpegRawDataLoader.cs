@@ -124,7 +124,7 @@ internal sealed partial class JpegRawDataLoader : IPartialLoadState, IRegionLoad
                     while (line < GetBounds().Height)
                     {
                         ArrayCopier.ymv(target, (long)lineOffset, lineBuffer, 0L, (long)stride);
-                        ProcessRows(lineRectangle, lineBuffer, lineRectangle.Location, lineRectangle.dpel());
+                        ProcessRows(lineRectangle, lineBuffer, lineRectangle.Location, lineRectangle.GetEndPoint());
                         lineRectangle.Y++;
                         line++;
                         lineOffset += stride;

@@ -38,7 +38,7 @@ internal sealed class LosslessDecoder : RawDataLoaderBase<JpegDecoder>
             bufferRectangle.Offset(rectangle.Location);
             bufferRectangle.Width = bufferRectangle.Width / componentsCount / rowsOrStripsInfo.JpegFrame.BytesPerSample;
 
-            this.rawDataLoader.Process(bufferRectangle, source.GetBackingArray(), bufferRectangle.Location, bufferRectangle.GetBottomRight());
+            this.rawDataLoader.Process(bufferRectangle, source.GetBackingArray(), bufferRectangle.Location, bufferRectangle.GetEndPoint());
         }
 
         specific.Release();

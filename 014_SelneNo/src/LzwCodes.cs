@@ -335,7 +335,7 @@ internal sealed class GifFrameEncoder : DisposableObject, IAdvancedBufferProcess
                 foreach (KeyValuePair<Rectangle, int[]> block in GetBlockLoader().GetPixelBlocks(false))
                 {
                     Rectangle blockBounds = block.Key;
-                    miner.Process(blockBounds, block.Value, blockBounds.Location, blockBounds.GetBottomRight());
+                    miner.Process(blockBounds, block.Value, blockBounds.Location, blockBounds.GetEndPoint());
                     if (!scanResult)
                     {
                         scanResult |= PaletteUtils.IsOpaque((IEnumerable<int>)block.Value);
@@ -453,7 +453,7 @@ internal sealed class GifFrameEncoder : DisposableObject, IAdvancedBufferProcess
             }
 
             Rectangle blockBounds = block.Key;
-            histogram.Process(blockBounds, block.Value, blockBounds.Location, blockBounds.GetBottomRight());
+            histogram.Process(blockBounds, block.Value, blockBounds.Location, blockBounds.GetEndPoint());
         }
 
         alphaScanResult = result ? true : alphaScanResult;

@@ -54,7 +54,7 @@ internal class PartialArgb32Loader4 : ScanlineWriter<int[]>, IPartialArgb32Pixel
 
 	protected override void WriteRow(Rectangle rect, int[] data)
 	{
-		loader.Process(rect, data, rect.Location, rect.cxfk());
+		loader.Process(rect, data, rect.Location, rect.GetEndPoint());
 	}
 
 	/// <summary>

@@ -39,6 +39,6 @@ internal sealed class PartialPixelLoader2 : IPartialArgb32PixelLoader, IDisposab
             Rectangle target = this.destinationBounds;
             rectangle.Location = target.Location;
             rectangle.Intersect(target);
-            this.pixelSource.Process(rectangle, pixels, rectangle.Location, rectangle.dpel());
+            this.pixelSource.Process(rectangle, pixels, rectangle.Location, rectangle.GetEndPoint());
       }
 }

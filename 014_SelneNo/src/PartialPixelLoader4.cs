@@ -30,7 +30,7 @@ internal abstract class PartialPixelLoader4 : PngRowLoader, IPartialArgb32PixelL
 			while (y < area.Height)
 			{
 				ConvertRow(pixels, y * area.Width, buffer, 0, area.Width);
-				rawLoader.Process(row, buffer, row.Location, row.dpel());
+				rawLoader.Process(row, buffer, row.Location, row.GetEndPoint());
 				row.Y++;
 				y++;
 			}

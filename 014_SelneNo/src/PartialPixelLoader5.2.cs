@@ -57,7 +57,7 @@ internal sealed class PartialPixelLoader5 : RasterRegionProcessor<long[]>, IPart
 
     protected override void WriteRegion(Rectangle rectangle, long[] pixels)
     {
-        loader.Process64(rectangle, pixels, rectangle.Location, rectangle.dpel());
+        loader.Process64(rectangle, pixels, rectangle.Location, rectangle.GetEndPoint());
     }
 
     #endregion

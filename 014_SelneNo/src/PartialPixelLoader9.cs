@@ -72,6 +72,6 @@ internal sealed class PartialPixelLoader9 : ScanlineWriter<long[]>, IPartialArgb
 
 	protected override void WriteRow(Rectangle rectangle, long[] pixels)
 	{
-		argb64Loader.Process64(rectangle, pixels, rectangle.Location, rectangle.cxfk());
+		argb64Loader.Process64(rectangle, pixels, rectangle.Location, rectangle.GetEndPoint());
 	}
 }

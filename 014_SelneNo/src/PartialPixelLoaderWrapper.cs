@@ -46,7 +46,7 @@ internal class PartialPixelLoaderWrapper : RasterRegionProcessor<int[]>, IPartia
     ScriptResourceLoader.GetSharedEngine().nzs(ScriptResourceLoader.GetResourceStream(), StringTable.GetString(1521727971), args);
   }
 
-  protected override void WriteRegion(Rectangle a, int[] b) => this.loader.Process(a, b, a.Location, a.dpel());
+  protected override void WriteRegion(Rectangle a, int[] b) => this.loader.Process(a, b, a.Location, a.GetEndPoint());
 
   protected override int[] AllocateBuffer(Rectangle a) => new int[a.Width * a.Height];
 }

@@ -65,7 +65,7 @@ internal class PartialRawDataLoader : RasterRegionProcessor<byte[]>, SelneNo.IPa
 
     protected override void WriteRegion(SelneNo.Rectangle region, byte[] buffer)
     {
-        this.loader.Process(region, buffer, region.Location, region.dpel());
+        this.loader.Process(region, buffer, region.Location, region.GetEndPoint());
     }
 
     protected override byte[] AllocateBuffer(SelneNo.Rectangle region)

@@ -197,7 +197,7 @@ abstract class PixelLoaderBase2 : SelneNo.IPartialArgb32PixelLoader
                 // This offset assumes the pixels are packed row by row with no padding, so at
                 // least Width * Height values are needed.
                 this.ConvertRowInto(pixels, y * rectangle.Width, buffer, 0, rectangle.Width);
-                RawDataLoader.Process(row, buffer, row.Location, row.cxfk());
+                RawDataLoader.Process(row, buffer, row.Location, row.GetEndPoint());
                 row.Y++;
             }
 

@@ -58,7 +58,7 @@ internal sealed class PixelTransformLoader : IPartialArgb32PixelLoader
         }
 
         rowsRead += residue.Height;
-        loader.Process(cacheCollapseExpr, buffer, cacheCollapseExpr.Location, cacheCollapseExpr.Start());
+        loader.Process(cacheCollapseExpr, buffer, cacheCollapseExpr.Location, cacheCollapseExpr.GetEndPoint());
     }
 
     public void ProcessRows(Rectangle sourceBounds, int[] pixels, Point destination, Point start)
@@ -76,7 +76,7 @@ internal sealed class PixelTransformLoader : IPartialArgb32PixelLoader
             {
                 int[] bytes = new int[topCoord * width];
                 Rectangle num8 = new Rectangle(0, 0, width, topCoord);
-                loader.Process(num8, bytes, num8.Location, num8.Start());
+                loader.Process(num8, bytes, num8.Location, num8.GetEndPoint());
             }
         }
 
@@ -95,7 +95,7 @@ internal sealed class PixelTransformLoader : IPartialArgb32PixelLoader
         rowsRead += checked3;
         // The strip's top is the read area's top plus the rows already passed before it.
         Rectangle num2 = new Rectangle(0, checked2.Y + rowsRead - checked3, width, checked3);
-        loader.Process(num2, num4, num2.Location, num2.Start());
+        loader.Process(num2, num4, num2.Location, num2.GetEndPoint());
         // The zero rows below the read area are sent once, only after exactly the read height has
         // arrived.
         if (rowsRead != residue.Height)
@@ -108,7 +108,7 @@ internal sealed class PixelTransformLoader : IPartialArgb32PixelLoader
         {
             int[] nums = new int[num3 * width];
             Rectangle num9 = new Rectangle(0, residue.Bottom, width, num3);
-            loader.Process(num9, nums, num9.Location, num9.Start());
+            loader.Process(num9, nums, num9.Location, num9.GetEndPoint());
         }
     }
 

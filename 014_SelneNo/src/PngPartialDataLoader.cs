@@ -46,7 +46,7 @@ internal sealed class PngPartialDataLoader : SelneNo.IPartialRawDataLoader
         foreach (byte[] pixels in ReadRows(rectangle, sourcePixels))
         {
             SelneNo.Rectangle row = new SelneNo.Rectangle(rectangle.X, j++, rectangle.Width, 1);
-            scanlineLoader.Process(row, pixels, row.Location, row.cxfk());
+            scanlineLoader.Process(row, pixels, row.Location, row.GetEndPoint());
         }
     }
 

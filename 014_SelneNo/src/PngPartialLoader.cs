@@ -174,7 +174,7 @@ internal sealed class PngPartialLoader : ReadOnlyOwnedBase
                 }
 
                 var data = new long[chunkSize];
-                foreach (var intersect in rectangle.SplitByTilesByMaxDataSize(rectangle.Width, chunkSize / rectangle.Width))
+                foreach (var intersect in rectangle.Split(rectangle.Width, chunkSize / rectangle.Width))
                 {
                     var size = intersect.Width * intersect.Height;
                     buffer.CreateReader().Invoke((intersect.Y - rectangle.Y) * intersect.Width, data, 0, size);
@@ -191,7 +191,7 @@ internal sealed class PngPartialLoader : ReadOnlyOwnedBase
                 }
 
                 var data = new int[chunkSize];
-                foreach (var intersect in rectangle.SplitByTilesByMaxDataSize(rectangle.Width, chunkSize / rectangle.Width))
+                foreach (var intersect in rectangle.Split(rectangle.Width, chunkSize / rectangle.Width))
                 {
                     var size = intersect.Width * intersect.Height;
                     buffer.CreateReader().Invoke((intersect.Y - rectangle.Y) * intersect.Width, data, 0, size);
@@ -211,7 +211,7 @@ internal sealed class PngPartialLoader : ReadOnlyOwnedBase
 
         Array data;
         data = bytesPerPixel == bytesPerPixelMax ? (Array)new long[chunkSize] : new int[chunkSize];
-        foreach (var intersect in rectangle.SplitByTilesByMaxDataSize(rectangle.Width, chunkSize / rectangle.Width))
+        foreach (var intersect in rectangle.Split(rectangle.Width, chunkSize / rectangle.Width))
         {
             PixelRowDecoder.RenderRows(loaderContext, data, intersect);
             if (pixels64 != null)
@@ -255,7 +255,7 @@ internal sealed class PngPartialLoader : ReadOnlyOwnedBase
         var rowSize = LineSizeCalculator.arwt(rectangle.Width * bpp);
         var height = chunkSize / rowSize;
 
-        foreach (var intersect in rectangle.SplitByTilesByMaxDataSize(rectangle.Width, height))
+        foreach (var intersect in rectangle.Split(rectangle.Width, height))
         {
             var offset = 0;
             foreach (var intersection in loaderContext.GetRows(intersect, false))
@@ -295,7 +295,7 @@ internal sealed class PngPartialLoader : ReadOnlyOwnedBase
             }
 
             var data = new byte[chunkSize];
-            foreach (var intersect in rectangle.SplitByTilesByMaxDataSize(rectangle.Width, chunkSize / rowSize))
+            foreach (var intersect in rectangle.Split(rectangle.Width, chunkSize / rowSize))
             {
                 var size = rowSize * intersect.Height;
                 buffer.CreateReader().Invoke((intersect.Y - rectangle.Y) * rowSize, data, 0, size);

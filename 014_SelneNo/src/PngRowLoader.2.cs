@@ -65,7 +65,7 @@ internal sealed class PngRowLoader : IPartialRawDataLoader
 		{
 			array = item;
 			Rectangle rectangle = new Rectangle(imageRectangle.X, num++, imageRectangle.Width, 1);
-			rowSink.Process(rectangle, array, rectangle.Location, rectangle.cvsd());
+			rowSink.Process(rectangle, array, rectangle.Location, rectangle.GetEndPoint());
 		}
 	}
 

@@ -122,7 +122,7 @@ internal abstract class PngRowLoader : IPartialArgb32PixelLoader
             {
                 ConvertRow(pixels, i * rectangle.Width, buffer, 0, rectangle.Width);
                 // Rows go out one at a time, top to bottom, each as a one-pixel-high rectangle.
-                this.rawLoader.Process(row, buffer, row.Location, row.dpel());
+                this.rawLoader.Process(row, buffer, row.Location, row.GetEndPoint());
                 row.Y++;
             }
             // The buffer is returned only on success; if an exception is thrown it is not handed

@@ -227,7 +227,7 @@ internal sealed partial class RasterPartialLoader : IPartialRowLoader, IBoundedR
                     {
                         // Copy row data
                         ArrayUtils.CopyBytes(dataBuffer, offset, scaledLine, 0, sourceLine);
-                        ProcessRegion(region, scaledLine, region.Location, region.GetSizePoint());
+                        ProcessRegion(region, scaledLine, region.Location, region.GetEndPoint());
                     }
                 }
             }

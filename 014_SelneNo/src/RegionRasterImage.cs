@@ -94,7 +94,7 @@ internal sealed class RegionRasterImage : MemoryManagedBase
         // all-zero ARGB values.
         int[] pixels = new int[loadingRectangle.Width];
 
-        foreach (Rectangle nextRect in loadingRectangle.SplitByBlocks(loadingRectangle.Width, 1))
+        foreach (Rectangle nextRect in loadingRectangle.Split(loadingRectangle.Width, 1))
         {
             currentRect = nextRect;
             pixelLoader.Process(currentRect, pixels, currentRect.Location, currentRect.GetEndPoint());

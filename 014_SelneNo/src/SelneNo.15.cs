@@ -650,7 +650,7 @@ internal static class PixelLoaderHelper
         while (offset < pixels.Length)
         {
             ArrayConverter.bfch(pixels, offset, row, 0, bounds.Width);
-            loader.Process(rowRect, row, rowRect.Location, rowRect.cxfk());
+            loader.Process(rowRect, row, rowRect.Location, rowRect.GetEndPoint());
             offset += bounds.Width;
             rowRect.Y += 1;
         }

@@ -61,7 +61,7 @@ internal sealed partial class TiffTileReader : IDisposable
         this.tilesDown = SizeMath.CeilDivideWide(this.GetImageLength(), this.GetTileHeight());
         Rectangle rect = new Rectangle(0, 0, (int)tiffOptions.ImageWidth, (int)tiffOptions.ImageLength);
 
-        foreach (Rectangle item in rect.SplitOnTiles(this.GetTileWidth(), this.GetTileHeight()))
+        foreach (Rectangle item in rect.Split(this.GetTileWidth(), this.GetTileHeight()))
         {
             this.rectsQueue.Enqueue(item);
         }

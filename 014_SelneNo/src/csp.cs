@@ -152,7 +152,7 @@ internal sealed class PartialRowLoader : IPartialArgb32PixelLoader
 				Array.Copy(data, i * ImageRect.Width, array, num, ImageRect.Width);
 			}
 			loadedRows += ImageRect.Height;
-			PixelLoader.Process(rect2, array, rect2.Location, rect2.cxfk());
+			PixelLoader.Process(rect2, array, rect2.Location, rect2.GetEndPoint());
 		}
 		else
 		{
@@ -175,7 +175,7 @@ internal sealed class PartialRowLoader : IPartialArgb32PixelLoader
 		{
 			int[] array = new int[rect2.Y * width];
 			Rectangle rect4 = new Rectangle(0, 0, width, rect2.Y);
-			PixelLoader.Process(rect4, array, rect4.Location, rect4.cxfk());
+			PixelLoader.Process(rect4, array, rect4.Location, rect4.GetEndPoint());
 		}
 		Point location = rect2.Location;
 		int width2 = rect.Width;
@@ -193,7 +193,7 @@ internal sealed class PartialRowLoader : IPartialArgb32PixelLoader
 		// Band rows go to canvas row offset.Y plus the rows already loaded. In the 4x4 example, a
 		// second 2-row band lands on rows 4-5.
 		Rectangle rect5 = new Rectangle(0, location.Y + loadedRows - height, width, height);
-		PixelLoader.Process(rect5, array2, rect5.Location, rect5.cxfk());
+		PixelLoader.Process(rect5, array2, rect5.Location, rect5.GetEndPoint());
 		// Rows below the source are sent only once, after the last source row has arrived. In the
 		// example these are rows 6-9.
 		if (loadedRows != rect2.Height)
@@ -205,7 +205,7 @@ internal sealed class PartialRowLoader : IPartialArgb32PixelLoader
 		{
 			int[] array3 = new int[num2 * width];
 			Rectangle rect6 = new Rectangle(0, rect2.Bottom, width, num2);
-			PixelLoader.Process(rect6, array3, rect6.Location, rect6.cxfk());
+			PixelLoader.Process(rect6, array3, rect6.Location, rect6.GetEndPoint());
 		}
 	}
 }

@@ -199,7 +199,7 @@ internal sealed partial class PartialRawLoader : DisposableObject, IPartialRawDa
 
 	private void WriteRows(Rectangle rectangle, byte[] array)
 	{
-		this.GetLoader(false).Process(rectangle, array, rectangle.Location, rectangle.GetBottomRight());
+		this.GetLoader(false).Process(rectangle, array, rectangle.Location, rectangle.GetEndPoint());
 	}
 
 	/// <summary>

@@ -64,7 +64,7 @@ internal sealed class JpegRawDataLoader:ImageLoaderBase3<JpegScanDecoder2>
             // The buffer width counts interleaved bytes, so it is divided by the component count
             // and by btco to get a width in pixels.
             bounds.Width = bounds.Width / componentCount / context.GetScanHeader().btco();
-            this.PartialLoader.Process(bounds, buffer.GetArray(), bounds.Location, bounds.dpel());
+            this.PartialLoader.Process(bounds, buffer.GetArray(), bounds.Location, bounds.GetEndPoint());
         }
         else
         {

@@ -344,7 +344,7 @@ internal sealed class PixelBuffer64 : PixelBuffer3<long> {
         ArrayConverter converter = new ArrayConverter(processor);
         if (colorsChunky != null) {
             foreach (ImageTile<long> pixels in colorsChunky.EnumerateChunks(true)) {
-                converter.Process64(pixels.bounds, pixels.data, pixels.bounds.Location, pixels.bounds.cxfk());
+                converter.Process64(pixels.bounds, pixels.data, pixels.bounds.Location, pixels.bounds.GetEndPoint());
             }
         } else {
             System.IO.Stream stream = DataStreamContainer.Stream;
@@ -362,7 +362,7 @@ internal sealed class PixelBuffer64 : PixelBuffer3<long> {
                     throw new System.IO.InvalidDataException();
                 System.Buffer.BlockCopy(segment.Array, 0, buff, 0, segment.Count);
                 SelneNo.Rectangle segmentRect = new SelneNo.Rectangle(0, rowIndex++, GetWidth(), 1);
-                converter.Process64(segmentRect, buff, segmentRect.Location, segmentRect.cxfk());
+                converter.Process64(segmentRect, buff, segmentRect.Location, segmentRect.GetEndPoint());
             }
             // After a complete pass the stream is put back where the caller left it.
             stream.Position = currentPosition;

@@ -1,0 +1,119 @@
+namespace SelneNo
+{
+    /// <summary>
+    /// A color held as its packed 0xAARRGGBB value; Empty is the color never set.
+    /// </summary>
+    public struct Color
+    {
+        public static readonly Color Empty = new Color();
+
+        private int argb;
+        private bool isSet;
+
+        private Color(int argb)
+        {
+            this.argb = argb;
+            this.isSet = true;
+        }
+
+        public static Color Black
+        {
+            get { return new Color(unchecked((int)0xFF000000)); }
+        }
+
+        public static Color White
+        {
+            get { return new Color(unchecked((int)0xFFFFFFFF)); }
+        }
+
+        public static Color Transparent
+        {
+            get { return new Color(0x00FFFFFF); }
+        }
+
+        public static Color Red
+        {
+            get { return new Color(unchecked((int)0xFFFF0000)); }
+        }
+
+        public static Color Orange
+        {
+            get { return new Color(unchecked((int)0xFFFFA500)); }
+        }
+
+        public static Color Gray
+        {
+            get { return new Color(unchecked((int)0xFF808080)); }
+        }
+
+        public byte A
+        {
+            get { return (byte)(this.argb >> 24); }
+        }
+
+        public byte R
+        {
+            get { return (byte)(this.argb >> 16); }
+        }
+
+        public byte G
+        {
+            get { return (byte)(this.argb >> 8); }
+        }
+
+        public byte B
+        {
+            get { return (byte)this.argb; }
+        }
+
+        public bool IsEmpty
+        {
+            get { return !this.isSet; }
+        }
+
+        public static Color FromArgb(int argb)
+        {
+            return new Color(argb);
+        }
+
+        public static Color FromArgb(int alpha, Color baseColor)
+        {
+            return new Color((alpha << 24) | (baseColor.argb & 0xFFFFFF));
+        }
+
+        public static Color FromArgb(int red, int green, int blue)
+        {
+            return FromArgb(255, red, green, blue);
+        }
+
+        public static Color FromArgb(int alpha, int red, int green, int blue)
+        {
+            return new Color((alpha << 24) | (red << 16) | (green << 8) | blue);
+        }
+
+        public int ToArgb()
+        {
+            return this.argb;
+        }
+
+        public static bool operator ==(Color left, Color right)
+        {
+            return left.argb == right.argb && left.isSet == right.isSet;
+        }
+
+        public static bool operator !=(Color left, Color right)
+        {
+            return !(left == right);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is Color && this == (Color)obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return this.argb;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+// Behaviour value that a Configuration attribute and the type metadata carry.
+internal enum bqm
+{
+}

@@ -1,0 +1,4 @@
+// Placement value that a Configuration attribute and the type metadata carry.
+internal enum dap
+{
+}

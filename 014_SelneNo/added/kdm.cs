@@ -1,0 +1,5 @@
+// Mode value that a Configuration attribute and the type metadata carry.
+internal enum kdm
+{
+    Default
+}
