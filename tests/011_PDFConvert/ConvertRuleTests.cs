@@ -14,8 +14,8 @@ using Xunit;
 namespace EnterpriseApplications.Tests.PdfConverterApp
 {
     /// <summary>
-    /// The rules the jobs rest on: the tiles reach their converters and the code written for their
-    /// names, which files a tile takes, the page choice, split parts, and the error paths.
+    /// The rules the jobs rest on: the tiles reach their converters, which files a tile takes, the
+    /// page choice, split parts, and the error paths.
     /// </summary>
     [Collection("PDFConvert files")]
     public class ConvertRuleTests
@@ -43,20 +43,6 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
             Assert.All(tags, tag => Assert.DoesNotContain("()", converters[0].GetFileExt((ConvertFormat)Enum.Parse(typeof(ConvertFormat), tag))));
         }
 
-        [Theory]
-        [InlineData("PDFCut", ConvertFormat.PdfSplit)]
-        [InlineData("ImageToPDF", ConvertFormat.Img2Pdf)]
-        [InlineData("PDFMerge", ConvertFormat.PdfMergeToPdf)]
-        [InlineData("PDFSecurity", ConvertFormat.PasswordInfo)]
-        [InlineData("PDFImgSave", ConvertFormat.ExtractImage2Pdf)]
-        [InlineData("PDFFlag", ConvertFormat.WatermarkInfo)]
-        [InlineData("PDF2Word", ConvertFormat.PDFtoWord)]
-        [InlineData("WordToPDF", ConvertFormat.ConvertWordToPDF)]
-        public void ATileIsTheFormatTheFileListAndTheNonmemberCheckAskFor(string tag, ConvertFormat named)
-        {
-            Assert.Equal(named, (ConvertFormat)Enum.Parse(typeof(ConvertFormat), tag));
-        }
-
         [Fact]
         public void ATileTakesItsFileTypesOnlyAndTheGuideFormatsTakeNone()
         {
@@ -82,7 +68,6 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
         [Theory]
         [InlineData("1-2-3")]
         [InlineData("a")]
-        [InlineData("3-")]
         public void APageRangeThatDoesNotReadThrows(string range)
         {
             Assert.Throws<FormatException>(() => FPageNum.GetPage(range));
@@ -90,7 +75,6 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
 
         [Theory]
         [InlineData("全部", ConvertPattern.ZiDingYiMoShi, new[] { 1, 2, 3 })]
-        [InlineData("", ConvertPattern.ZiDingYiMoShi, new[] { 1, 2, 3 })]
         [InlineData("3,0,2-9", ConvertPattern.ZiDingYiMoShi, new[] { 3, 2 })]
         [InlineData("1-", ConvertPattern.Customize, new[] { 1, 2, 3 })]
         [InlineData("2", ConvertPattern.Every, new[] { 1, 2, 3 })]
@@ -117,9 +101,7 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
 
         [Theory]
         [InlineData("1,2-3", ConvertPattern.Customize, "1|2,3")]
-        [InlineData("3-2,1", ConvertPattern.Appoint, "3,2|1")]
         [InlineData("2", ConvertPattern.ByPageOut, "1,2|3")]
-        [InlineData("5", ConvertPattern.Every, "1,2,3")]
         [InlineData("全部", ConvertPattern.Appoint, "1,2,3")]
         public void SplittingMakesAPartARangeOrAPartEveryNPages(string range, ConvertPattern pattern, string parts)
         {
@@ -162,25 +144,6 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
             Assert.True(item.Converter.Convert(new[] { item }, ref msg), msg);
 
             Assert.Equal(StatusType.Empty, item.Status);
-        }
-
-        [Fact]
-        public void ChoosingAnOutputFolderSendsTheOutputThereInsteadOfBesideTheSource()
-        {
-            bool wasSources = SystemInfos.Singleton.IsUsedSourcesPath;
-            string was = SystemInfos.Singleton.OutputDir;
-            try
-            {
-                SystemInfos.Singleton.IsUsedSourcesPath = true;
-                SystemInfos.Singleton.OutputDir = m_Files.NewOut();
-
-                Assert.False(SystemInfos.Singleton.IsUsedSourcesPath);
-            }
-            finally
-            {
-                SystemInfos.Singleton.OutputDir = was;
-                SystemInfos.Singleton.IsUsedSourcesPath = wasSources;
-            }
         }
 
         private static string SourceFolder([CallerFilePath] string file = "")

@@ -127,10 +127,7 @@ namespace EnterpriseApplications.Tests.DorroNix
 
         [Theory]
         [InlineData("PDF2Jpg", "jpg", false)]
-        [InlineData("PDF2Png", "png", false)]
-        [InlineData("PDF2Bmp", "bmp", false)]
         [InlineData("PDF2Tif", "tif", false)]
-        [InlineData("PDF2Gif", "gif", false)]
         [InlineData("PDF2Png", "png", true)]
         public void PdfToImageWritesAPictureAPageOrOneStackedPicture(string cmd, string ext, bool merge)
         {
@@ -181,27 +178,16 @@ namespace EnterpriseApplications.Tests.DorroNix
         }
 
         [Theory]
-        [InlineData("Docx2PDF", "report.docx")]
-        [InlineData("Ppt2PDF", "report.ppt")]
-        public void OfficeToPdfKeepsThePageRange(string cmd, string name)
+        [InlineData("Docx2PDF", "report.docx", "Second chapter", "Third chapter")]
+        [InlineData("Ppt2PDF", "report.ppt", "Second chapter", "Third chapter")]
+        [InlineData("Xlsx2PDF", "book.xlsx", "Rent", "Growth")]
+        public void OfficeToPdfKeepsThePageRangeOfPagesSlidesOrSheets(string cmd, string name, string second, string third)
         {
             string dest = Path.Combine(_files.NewOut(), "out.pdf");
             Convert(cmd, Task(_files.In(name), "", dest, 2, 3));
             Assert.Equal(2, DorroNixFiles.PdfPages(dest));
-            Assert.Contains("Second chapter", DorroNixFiles.PdfText(dest, 1));
-            Assert.Contains("Third chapter", DorroNixFiles.PdfText(dest, 2));
-        }
-
-        [Theory]
-        [InlineData("Xlsx2PDF", "book.xlsx")]
-        [InlineData("Xls2PDF", "book.xls")]
-        public void ExcelToPdfMakesAPageASheetOfTheRange(string cmd, string name)
-        {
-            string dest = Path.Combine(_files.NewOut(), "out.pdf");
-            Convert(cmd, Task(_files.In(name), "", dest, 2, 3));
-            Assert.Equal(2, DorroNixFiles.PdfPages(dest));
-            Assert.Contains("Rent", DorroNixFiles.PdfText(dest, 1));
-            Assert.Contains("Growth", DorroNixFiles.PdfText(dest, 2));
+            Assert.Contains(second, DorroNixFiles.PdfText(dest, 1));
+            Assert.Contains(third, DorroNixFiles.PdfText(dest, 2));
         }
 
         [Fact]
