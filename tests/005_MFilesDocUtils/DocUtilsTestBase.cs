@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using MFilesAPI;
 using MFilesDocUtilsExample;
@@ -82,26 +81,6 @@ namespace EnterpriseApplications.Tests.DocUtils
         protected static TypedValue Value(MFDataType type, object value)
         {
             return Prop(0, type, value).Value;
-        }
-
-        /// <summary>
-        /// The text of a PDF (pdftotext), of one page when page is given.
-        /// </summary>
-        protected static string PdfText(string pdf, int page = 0)
-        {
-            return Tool("pdftotext", (page > 0 ? "-f " + page + " -l " + page + " " : "") + "\"" + pdf + "\" -");
-        }
-
-        protected static string Tool(string file, string arguments)
-        {
-            ProcessStartInfo info = new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (Process p = Process.Start(info))
-            {
-                string output = p.StandardOutput.ReadToEnd();
-                p.StandardError.ReadToEnd();
-                p.WaitForExit();
-                return output;
-            }
         }
     }
 }

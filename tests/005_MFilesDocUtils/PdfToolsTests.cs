@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using DraneZo;
 using DraneZo.Facades;
+using EnterpriseApplications.Tests.Shared;
 using MFiles.DocUtils;
 using MFilesAPI;
 using MFilesDocUtilsExample;
@@ -31,10 +32,10 @@ namespace EnterpriseApplications.Tests.DocUtils
             string output = pdf.ConcatenatePdfs(Vault, list, In("combined"), 1);
 
             Assert.Equal(In("combined.pdf"), output);
-            string text = PdfText(output);
+            string text = Tools.PdfText(output);
             Assert.True(text.IndexOf("Signed part") < text.IndexOf("Local part"));
-            Assert.Contains("Pages:           2", Tool("pdfinfo", "\"" + output + "\""));
-            Assert.Contains("does not contain any signatures", Tool("pdfsig", "\"" + output + "\""));
+            Assert.Contains("Pages:           2", Tools.PdfInfo(output));
+            Assert.Contains("does not contain any signatures", Tools.Run("pdfsig", "\"" + output + "\""));
 
             pdf.SetConcatenationMode(true);
             Exception refused = Assert.ThrowsAny<Exception>(() => pdf.ConcatenatePdfs(Vault, list, In("pdfnet.pdf"), 0));
@@ -52,7 +53,7 @@ namespace EnterpriseApplications.Tests.DocUtils
             ObjectFiles files = Vault.ObjectFileOperations.GetFiles(edit);
             Assert.Equal(4, files.Count);
             Assert.Equal("all", files[4].Title);
-            string text = PdfText(Vault.GetFilePath(added));
+            string text = Tools.PdfText(Vault.GetFilePath(added));
             Assert.True(text.IndexOf("Part A") < text.IndexOf("Part B"));
             Assert.Null(new Pdf().ConcatenateMultiFilePdfs(Vault, bundle, false, In("local-all.pdf")));
             Assert.True(File.Exists(In("local-all.pdf")));
@@ -77,11 +78,11 @@ namespace EnterpriseApplications.Tests.DocUtils
             local.SaveToFile(In("protected.pdf"));
             local.Close();
 
-            Assert.Contains("PDF version:     1.4", Tool("pdfinfo", "\"" + In("archive.pdf") + "\""));
+            Assert.Contains("PDF version:     1.4", Tools.PdfInfo(In("archive.pdf")));
             string archive = File.ReadAllText(In("archive.pdf"));
             Assert.Matches(@"/OpenAction\s*\[\s*\d+ 0 R\s*/XYZ 0 [\d.]+ 1.5\]", archive);
             Assert.Contains("pdfaid:part", archive);
-            Assert.Contains("Encrypted:       yes (print:yes copy:no", Tool("pdfinfo", "\"" + In("protected.pdf") + "\""));
+            Assert.Contains("Encrypted:       yes (print:yes copy:no", Tools.PdfInfo(In("protected.pdf")));
             Assert.Throws<Exception>(() => new PdfDocumentLocal(In("missing.pdf")));
         }
 
@@ -90,7 +91,7 @@ namespace EnterpriseApplications.Tests.DocUtils
         {
             SampleFiles.XmlWithXsl(In("orders.xml"), In("orders.xsl"));
             Assert.Equal("", new Pdf().GeneratePDFFromXML(In("orders.xml"), In("orders.xsl"), In("orders.pdf")));
-            Assert.Contains("Order 1002: Fabrikam, 89.90 EUR", PdfText(In("orders.pdf")));
+            Assert.Contains("Order 1002: Fabrikam, 89.90 EUR", Tools.PdfText(In("orders.pdf")));
             Assert.Throws<ArgumentNullException>(() => new Pdf().GeneratePDFFromXML(In("orders.xml"), "", null));
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using EnterpriseApplications.Tests.Shared;
 using MFiles.DocUtils;
 using MFilesAPI;
 using MFilesDocUtilsExample;
@@ -28,7 +29,7 @@ namespace EnterpriseApplications.Tests.DocUtils
             pdf.Close();
 
             Assert.Equal(2, File1(edit).Version);
-            string text = PdfText(Path1(edit));
+            string text = Tools.PdfText(Path1(edit));
             Assert.Contains("Customer: Contoso Ltd", text);
             Assert.DoesNotContain("[[", text);
             Assert.Throws<ArgumentException>(() => pdf.CaptureText("x", "formatted"));
@@ -65,9 +66,9 @@ namespace EnterpriseApplications.Tests.DocUtils
             string pdf = In("logo.pdf");
             Assert.True(image.SaveToFile(pdf));
 
-            Assert.Contains("Scanned copy", PdfText(pdf));
-            Assert.Equal(2, Tool("pdfimages", "-list \"" + pdf + "\"").Split('\n').Count(l => l.Contains(" image ")));
-            string signatures = Tool("pdfsig", "\"" + pdf + "\"");
+            Assert.Contains("Scanned copy", Tools.PdfText(pdf));
+            Assert.Equal(2, Tools.PdfImages(pdf).Sum());
+            string signatures = Tools.Run("pdfsig", "\"" + pdf + "\"");
             Assert.Contains("CN=DocUtils Example", signatures);
         }
 
@@ -83,7 +84,7 @@ namespace EnterpriseApplications.Tests.DocUtils
             Assert.True(excel.Save());
             excel.Close();
 
-            string text = PdfText(pdf);
+            string text = Tools.PdfText(pdf);
             Assert.Contains("January", text);
             Assert.Contains("Figures", text);
             Assert.Equal(2, File1(edit).Version);
@@ -104,8 +105,8 @@ namespace EnterpriseApplications.Tests.DocUtils
             string output = In("stamped.pdf");
             Assert.True(local.SaveToFile(output));
 
-            Assert.Equal(new[] { false, true, true }, new[] { 1, 2, 3 }.Select(p => PdfText(output, p).Contains("STAMPED")));
-            Assert.Equal(new[] { true, false, true }, new[] { 1, 2, 3 }.Select(p => PdfText(output, p).Contains(p + "/3")));
+            Assert.Equal(new[] { false, true, true }, new[] { 1, 2, 3 }.Select(p => Tools.PdfText(output, p).Contains("STAMPED")));
+            Assert.Equal(new[] { true, false, true }, new[] { 1, 2, 3 }.Select(p => Tools.PdfText(output, p).Contains(p + "/3")));
             Assert.Throws<ArgumentException>(() => local.AddStampWithAnchors("x", "middle", 0, "top", 0, 0, "Helvetica", 9, "#000000", "", false));
             Exception color = Assert.ThrowsAny<Exception>(() => local.AddStampEx("x", 0, 0, 0, "Helvetica", 9, "#GG0000", "", false));
             Assert.Contains("'#GG0000' is not properly formatted", color.Message);

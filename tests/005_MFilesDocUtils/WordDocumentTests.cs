@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using DocumentFormat.OpenXml.Packaging;
+using EnterpriseApplications.Tests.Shared;
 using MFiles.DocUtils;
 using MFilesAPI;
 using MFilesDocUtilsExample;
@@ -130,7 +131,7 @@ namespace EnterpriseApplications.Tests.DocUtils
                 Assert.Contains("DRAFT", pkg.MainDocumentPart.HeaderParts.First().Header.OuterXml);
             ObjectFile pdf = File1(edit);
             Assert.Equal("pdf", pdf.Extension);
-            string text = PdfText(Vault.GetFilePath(pdf.FileVer));
+            string text = Tools.PdfText(Vault.GetFilePath(pdf.FileVer));
             Assert.Contains("Draft text", text);
             Assert.Contains("Controlled copy", text);
             Assert.Contains("Page 1 of 1", text);

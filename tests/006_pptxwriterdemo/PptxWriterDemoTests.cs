@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using DocumentFormat.OpenXml.Packaging;
+using EnterpriseApplications.Tests.Shared;
 using Xunit;
 using A = DocumentFormat.OpenXml.Drawing;
 using P = DocumentFormat.OpenXml.Presentation;
@@ -28,22 +26,6 @@ namespace EnterpriseApplications.Tests.PptxWriterDemo
         public void Dispose()
         {
             Directory.Delete(dir, true);
-        }
-
-        static void RunMain(params string[] args)
-        {
-            Assembly.Load("pptxwriterdemo").GetType("pptxwriterdemo.Program")
-                .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
-        }
-
-        static void Picture(string path, Color color)
-        {
-            using (Bitmap bitmap = new Bitmap(160, 90))
-            using (Graphics graphics = Graphics.FromImage(bitmap))
-            {
-                graphics.Clear(color);
-                bitmap.Save(path, ImageFormat.Png);
-            }
         }
 
         /// <summary>Each slide's shapes: placeholder text with the run's font, or "picture" / "media".</summary>
@@ -73,14 +55,14 @@ namespace EnterpriseApplications.Tests.PptxWriterDemo
         {
             File.WriteAllLines(Path.Combine(slides, "slide10.txt"), new[] { "Ten", "body ten" });
             File.WriteAllLines(Path.Combine(slides, "slide2.txt"), new[] { "Two", "body two", "second line" });
-            Picture(Path.Combine(media, "photo.png"), Color.Red);
+            Tools.Picture(Path.Combine(media, "photo.png"), 160, 90, Color.Red);
             File.WriteAllBytes(Path.Combine(media, "tone.wav"), new byte[] { 82, 73, 70, 70, 4, 0, 0, 0, 87, 65, 86, 69 });
             File.WriteAllText(Path.Combine(media, "notes.txt"), "not media");
             File.WriteAllBytes(Path.Combine(media, "fake.jpeg"), System.Text.Encoding.ASCII.GetBytes("RIFF\0\0\0\0WEBPVP8 data"));
             File.WriteAllBytes(Path.Combine(media, "empty.png"), new byte[0]);
             File.WriteAllText(output, "an older deck");
 
-            RunMain(slides, media, output);
+            Tools.Main("pptxwriterdemo", slides, media, output);
 
             List<List<string>> deck = Read(output);
             Assert.Equal(4, deck.Count);
@@ -89,10 +71,7 @@ namespace EnterpriseApplications.Tests.PptxWriterDemo
             Assert.Equal(new[] { "media", "picture" }, deck.Skip(2).Select(s => s.Last()).OrderBy(s => s));
 
             // The deck opens as a presentation: LibreOffice prints one page a slide.
-            string profile = Path.Combine(dir, "profile");
-            Process.Start(new ProcessStartInfo("soffice", "-env:UserInstallation=file://" + profile + " --headless --convert-to pdf --outdir \"" + dir + "\" \"" + output + "\"") { UseShellExecute = false, RedirectStandardOutput = true }).WaitForExit();
-            Process info = Process.Start(new ProcessStartInfo("pdfinfo", "\"" + Path.Combine(dir, "out.pdf") + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            Assert.Matches(@"Pages:\s+4\s", info.StandardOutput.ReadToEnd());
+            Assert.Equal(4, Tools.PdfPages(Tools.Soffice(output, "pdf")));
         }
 
         [Fact]
@@ -103,7 +82,7 @@ namespace EnterpriseApplications.Tests.PptxWriterDemo
             File.WriteAllLines(Path.Combine(slides, "slide3.txt"), new[] { "Title" }.Concat(Enumerable.Repeat("line", 19)));
             File.WriteAllLines(Path.Combine(slides, "slide4.txt"), new[] { new string('y', 81), "next" });
 
-            RunMain(slides, media, output);
+            Tools.Main("pptxwriterdemo", slides, media, output);
 
             List<List<string>> deck = Read(output);
             // 13 lines and 2 for the 250 characters: 24 - (15 - 11) * 2 = 16; 20 lines give less than 14, so 14.
@@ -115,9 +94,9 @@ namespace EnterpriseApplications.Tests.PptxWriterDemo
         public void AFailingMediaFileLeavesAnEmptySlideAndTheRestGoOn()
         {
             File.WriteAllText(Path.Combine(media, "a_broken.png"), "this is not a picture");
-            Picture(Path.Combine(media, "b_photo.png"), Color.Blue);
+            Tools.Picture(Path.Combine(media, "b_photo.png"), 160, 90, Color.Blue);
 
-            RunMain(slides, media, output);
+            Tools.Main("pptxwriterdemo", slides, media, output);
 
             List<List<string>> deck = Read(output);
             Assert.Equal(2, deck.Count);

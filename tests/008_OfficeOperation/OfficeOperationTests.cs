@@ -1,10 +1,9 @@
 using System;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using DocumentFormat.OpenXml.Packaging;
+using EnterpriseApplications.Tests.Shared;
 using Microsoft.Office.Core;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -25,12 +24,6 @@ namespace EnterpriseApplications.Tests.OfficeOperation
             Directory.Delete(dir, true);
         }
 
-        static int RunMain(params string[] args)
-        {
-            return (int)typeof(global::OfficeOperation.CExcelOperation).Assembly.GetType("OfficeOperation.Program")
-                .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
-        }
-
         /// <summary>A deck made through the PowerPoint interop: one slide a colour, each filled by a picture.</summary>
         string Deck(string name, params Color[] colors)
         {
@@ -38,13 +31,7 @@ namespace EnterpriseApplications.Tests.OfficeOperation
             PowerPoint.Presentation presentation = app.Presentations.Add(MsoTriState.msoFalse);
             foreach (Color color in colors)
             {
-                string picture = Path.Combine(dir, color.Name + ".png");
-                using (Bitmap bitmap = new Bitmap(320, 180))
-                using (Graphics graphics = Graphics.FromImage(bitmap))
-                {
-                    graphics.Clear(color);
-                    bitmap.Save(picture, ImageFormat.Png);
-                }
+                string picture = Tools.Picture(Path.Combine(dir, color.Name + ".png"), 320, 180, color);
                 presentation.Slides.Add(presentation.Slides.Count + 1, PowerPoint.PpSlideLayout.ppLayoutBlank)
                     .Shapes.AddPicture(picture, MsoTriState.msoFalse, MsoTriState.msoTrue, 0, 0, 960, 540);
             }
@@ -72,7 +59,7 @@ namespace EnterpriseApplications.Tests.OfficeOperation
                 book.Write(stream);
             }
 
-            Assert.Equal(2, RunMain(source, copy));
+            Assert.Equal(2, Tools.Main("OfficeOperation", source, copy));
 
             HSSFWorkbook result;
             using (FileStream stream = File.OpenRead(copy))
@@ -96,7 +83,7 @@ namespace EnterpriseApplications.Tests.OfficeOperation
         {
             string source = Deck("deck.pptx", Color.Red, Color.Blue), flat = Path.Combine(dir, "flat.pptx");
 
-            Assert.Equal(2, RunMain(source, flat));
+            Assert.Equal(2, Tools.Main("OfficeOperation", source, flat));
 
             using (PresentationDocument document = PresentationDocument.Open(flat, false))
             {
@@ -124,11 +111,11 @@ namespace EnterpriseApplications.Tests.OfficeOperation
             File.WriteAllText(text, "text");
             File.WriteAllText(broken, "not a presentation");
 
-            Assert.Equal(-2, RunMain(text));
-            Assert.Equal(-3, RunMain(Path.Combine(dir, "missing.xlsx"), dest));
-            Assert.Equal(-4, RunMain(text, dest));
-            Assert.Equal(-5, RunMain(Deck("empty.pptx"), dest));
-            Assert.Equal(-1, RunMain(broken, dest));
+            Assert.Equal(-2, Tools.Main("OfficeOperation", text));
+            Assert.Equal(-3, Tools.Main("OfficeOperation", Path.Combine(dir, "missing.xlsx"), dest));
+            Assert.Equal(-4, Tools.Main("OfficeOperation", text, dest));
+            Assert.Equal(-5, Tools.Main("OfficeOperation", Deck("empty.pptx"), dest));
+            Assert.Equal(-1, Tools.Main("OfficeOperation", broken, dest));
         }
     }
 }

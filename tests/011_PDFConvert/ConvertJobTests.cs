@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using EnterpriseApplications.Tests.Shared;
 using PDFConvert.Common;
 using PDFConvert.Common.Converters;
 using PDFConvert.Common.Enums;
@@ -77,9 +78,9 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
 
             string output = Convert(item);
 
-            Assert.Equal(2, PdfConvertFiles.PdfPages(output));
-            Assert.DoesNotContain("Quarterly", PdfConvertFiles.PdfText(output));
-            Assert.Contains("Third chapter", PdfConvertFiles.PdfText(output));
+            Assert.Equal(2, Tools.PdfPages(output));
+            Assert.DoesNotContain("Quarterly", Tools.PdfText(output));
+            Assert.Contains("Third chapter", Tools.PdfText(output));
         }
 
         [Fact]
@@ -92,9 +93,9 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
 
             Convert(first, second);
 
-            Assert.Equal(-1, PdfConvertFiles.PdfPages(first.FileConvertPath));
-            Assert.Equal(3, PdfConvertFiles.PdfPages(first.FileConvertPath, "k3y"));
-            Assert.Equal(2, PdfConvertFiles.PdfPages(second.FileConvertPath, "k3y"));
+            Assert.Equal(-1, Tools.PdfPages(first.FileConvertPath));
+            Assert.Equal(3, Tools.PdfPages(first.FileConvertPath, "k3y"));
+            Assert.Equal(2, Tools.PdfPages(second.FileConvertPath, "k3y"));
         }
 
         [Fact]
@@ -111,8 +112,8 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
             string output = Convert(item);
 
             Assert.Equal(3, item.TotalPages);
-            Assert.Equal(3, PdfConvertFiles.PdfPages(output));
-            Assert.Contains("Quarterly", PdfConvertFiles.PdfText(output));
+            Assert.Equal(3, Tools.PdfPages(output));
+            Assert.Contains("Quarterly", Tools.PdfText(output));
         }
 
         [Fact]
@@ -127,8 +128,8 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
 
             Convert(first, second);
 
-            Assert.Equal(new[] { 0, 1, 1 }, PdfConvertFiles.PdfImages(first.FileConvertPath));
-            Assert.Equal(new[] { 0, 1, 1, 0 }, PdfConvertFiles.PdfImages(second.FileConvertPath));
+            Assert.Equal(new[] { 0, 1, 1 }, Tools.PdfImages(first.FileConvertPath));
+            Assert.Equal(new[] { 0, 1, 1, 0 }, Tools.PdfImages(second.FileConvertPath));
             Assert.EndsWith("report_watermark.pdf", second.FileConvertPath);
         }
 
@@ -158,8 +159,8 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
             string first = Convert(item);
 
             Assert.EndsWith("report_1.pdf", first);
-            Assert.Equal(2, PdfConvertFiles.PdfPages(first));
-            Assert.Equal(1, PdfConvertFiles.PdfPages(Path.Combine(Path.GetDirectoryName(first), "report_2.pdf")));
+            Assert.Equal(2, Tools.PdfPages(first));
+            Assert.Equal(1, Tools.PdfPages(Path.Combine(Path.GetDirectoryName(first), "report_2.pdf")));
             Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(first), "report_3.pdf")));
         }
 
@@ -175,8 +176,8 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
 
             Assert.Equal(output, second.FileConvertPath);
             Assert.EndsWith("plain_merge.pdf", output);
-            Assert.Equal(3, PdfConvertFiles.PdfPages(output));
-            string text = PdfConvertFiles.PdfText(output);
+            Assert.Equal(3, Tools.PdfPages(output));
+            string text = Tools.PdfText(output);
             Assert.True(text.IndexOf("More notes") < text.IndexOf("Third chapter"), text);
         }
 
@@ -189,7 +190,7 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
 
             string output = Convert(first, second);
 
-            Assert.Equal(new[] { 0, 1, 1 }, PdfConvertFiles.PdfImages(output));
+            Assert.Equal(new[] { 0, 1, 1 }, Tools.PdfImages(output));
         }
 
         [Fact]
@@ -218,7 +219,7 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
 
             Assert.Equal(dir + "report_compress.pdf", output);
             Assert.Equal(size, new FileInfo(dir + "report.pdf").Length);
-            Assert.Equal(3, PdfConvertFiles.PdfPages(output));
+            Assert.Equal(3, Tools.PdfPages(output));
         }
 
         [Fact]
@@ -238,7 +239,7 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
                 return true;
             };
             string output = Convert(stamped);
-            Assert.Equal(new[] { 0, 1, 1 }, PdfConvertFiles.PdfImages(output));
+            Assert.Equal(new[] { 0, 1, 1 }, Tools.PdfImages(output));
         }
     }
 }

@@ -1,11 +1,10 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Text.RegularExpressions;
+using EnterpriseApplications.Tests.Shared;
 using PDFConvert.Common;
 using PDFConvert.Common.Enums;
 using PDFConvert.Common.Models;
@@ -21,7 +20,7 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
     /// <summary>
     /// The files a user adds, made once: a three-page report with a picture on page 1 as PDF, DOCX
     /// and PPTX, the same PDF with the password "secret", a two-page PDF of text only, a workbook,
-    /// and two pictures. Also gives items as the file list makes them and reads results with poppler.
+    /// and two pictures. Also gives items as the file list makes them and reads results back.
     /// </summary>
     public class PdfConvertFiles : IDisposable
     {
@@ -50,15 +49,12 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
             File.WriteAllText(In("plain.html"), "<html><body><h1>Plain notes</h1><p>Only text here.</p>" +
                 "<h1 style=\"page-break-before: always\">More notes</h1><p>Still only text.</p></body></html>");
             File.WriteAllText(In("book.csv"), "Region,Sales\nNorth,120\nSouth,95\n");
-            Soffice("pdf:writer_web_pdf_Export", "report.html");
-            Soffice("pdf:writer_web_pdf_Export", "plain.html");
-            Soffice("docx:\"MS Word 2007 XML\"", "report.html");
-            Soffice("xlsx", "book.csv");
-            Soffice("pptx", "report.pdf", "--infilter=impress_pdf_import");
-            string encrypt = "{\"EncryptFile\":{\"type\":\"boolean\",\"value\":\"true\"},\"DocumentOpenPassword\":{\"type\":\"string\",\"value\":\"secret\"}}";
-            Directory.CreateDirectory(In("secret"));
-            Soffice("pdf:writer_web_pdf_Export:" + encrypt.Replace("\"", "\\\""), "report.html", "", In("secret"));
-            File.Move(In("secret/report.pdf"), In("secret.pdf"));
+            Tools.Soffice(In("report.html"), "pdf:writer_web_pdf_Export");
+            Tools.Soffice(In("plain.html"), "pdf:writer_web_pdf_Export");
+            Tools.Soffice(In("report.html"), "docx:\"MS Word 2007 XML\"");
+            Tools.Soffice(In("book.csv"), "xlsx");
+            Tools.Soffice(In("report.pdf"), "pptx", null, "impress_pdf_import");
+            Tools.EncryptedPdf(In("report.html"), "secret", In("secret.pdf"));
         }
 
         public void Dispose()
@@ -103,64 +99,17 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
             return item;
         }
 
-        private void Soffice(string format, string file, string inFilter = "", string outDir = null)
-        {
-            string profile = In("profile-" + Guid.NewGuid().ToString("N"));
-            Run("soffice", "-env:UserInstallation=" + new Uri(profile).AbsoluteUri + " --headless --norestore " + inFilter +
-                " --convert-to " + format + " --outdir " + (outDir ?? Dir) + " " + In(file));
-        }
-
-        public static string Run(string file, string args)
-        {
-            ProcessStartInfo psi = new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (Process p = Process.Start(psi))
-            {
-                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
-                p.WaitForExit();
-                return output;
-            }
-        }
-
-        /// <summary>
-        /// pdfinfo's page count, -1 when it cannot open the file.
-        /// </summary>
-        public static int PdfPages(string pdf, string password = null)
-        {
-            Match m = Regex.Match(Run("pdfinfo", (password == null ? "" : "-upw " + password + " ") + "\"" + pdf + "\""), @"^Pages:\s+(\d+)", RegexOptions.Multiline);
-            return m.Success ? int.Parse(m.Groups[1].Value) : -1;
-        }
-
-        public static string PdfText(string pdf)
-        {
-            return Run("pdftotext", "\"" + pdf + "\" -");
-        }
-
         /// <summary>
         /// The text of a PDF, of the XML parts of a DOCX, XLSX or PPTX package, or of a text file.
         /// </summary>
         public static string Text(string file)
         {
             if (file.EndsWith(".pdf"))
-                return PdfText(file);
+                return Tools.PdfText(file);
             if (!file.EndsWith("x"))
                 return File.ReadAllText(file);
             using (ZipArchive zip = new ZipArchive(File.OpenRead(file)))
                 return string.Join("\n", zip.Entries.Where(e => e.FullName.EndsWith(".xml")).Select(e => new StreamReader(e.Open()).ReadToEnd()));
-        }
-
-        /// <summary>
-        /// The number of images on each page (1-based index; [0] unused).
-        /// </summary>
-        public static int[] PdfImages(string pdf)
-        {
-            int[] counts = new int[PdfPages(pdf) + 1];
-            foreach (string line in Run("pdfimages", "-list \"" + pdf + "\"").Split('\n').Skip(2))
-            {
-                string[] cols = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                if (cols.Length > 2 && cols[2] == "image" && int.TryParse(cols[0], out int page))
-                    counts[page]++;
-            }
-            return counts;
         }
     }
 }

@@ -1,9 +1,8 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using DocumentFormat.OpenXml.Packaging;
+using EnterpriseApplications.Tests.Shared;
 using NPOI.XSSF.UserModel;
 using Xunit;
 using W = DocumentFormat.OpenXml.Wordprocessing;
@@ -27,27 +26,9 @@ namespace EnterpriseApplications.Tests.ConsoleApplication1
             Directory.Delete(dir, true);
         }
 
-        static void RunMain(params string[] args)
-        {
-            Assembly.Load("ConsoleApplication1").GetType("ConsoleApplication1.Program")
-                .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
-        }
-
         string OutputFolder(string source)
         {
             return outRoot + "/" + source + "image";
-        }
-
-        static string Tool(string program, string arguments)
-        {
-            ProcessStartInfo psi = new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (Process p = Process.Start(psi))
-            {
-                string output = p.StandardOutput.ReadToEnd();
-                p.StandardError.ReadToEnd();
-                p.WaitForExit();
-                return output;
-            }
         }
 
         /// <summary>A Letter-size document of two pages; the first holds only "Page one".</summary>
@@ -64,18 +45,6 @@ namespace EnterpriseApplications.Tests.ConsoleApplication1
             return path;
         }
 
-        /// <summary>A two-slide deck in the given format, made by LibreOffice from a two-page PDF.</summary>
-        string MakeDeck(string format)
-        {
-            string text = Path.Combine(dir, "deck.txt");
-            File.WriteAllText(text, "Slide one\fSlide two");
-            string profile = "-env:UserInstallation=" + new Uri(Path.Combine(dir, "profile")).AbsoluteUri + " --headless";
-            Tool("soffice", profile + " --convert-to pdf --outdir \"" + dir + "\" \"" + text + "\"");
-            Tool("soffice", profile + " --infilter=impress_pdf_import --convert-to " + format + " --outdir \"" + dir + "\" \"" + Path.Combine(dir, "deck.pdf") + "\"");
-            File.Delete(Path.Combine(dir, "deck.pdf"));
-            return Path.Combine(dir, "deck." + format);
-        }
-
         static bool HasInk(Bitmap bitmap)
         {
             for (int y = 0; y < bitmap.Height; y++)
@@ -90,7 +59,7 @@ namespace EnterpriseApplications.Tests.ConsoleApplication1
         {
             string source = MakeDocument();
 
-            RunMain(source, outRoot);
+            Tools.Main("ConsoleApplication1", source, outRoot);
 
             string folder = OutputFolder(source);
             Assert.Equal(new[] { Path.Combine(folder, "1.Png") }, Directory.GetFiles(folder));
@@ -113,7 +82,7 @@ namespace EnterpriseApplications.Tests.ConsoleApplication1
             using (FileStream fs = File.Create(source))
                 book.Write(fs);
 
-            RunMain(source, outRoot);
+            Tools.Main("ConsoleApplication1", source, outRoot);
 
             string folder = OutputFolder(source);
             Assert.Equal(new[] { Path.Combine(folder, "1.Png") }, Directory.GetFiles(folder));
@@ -127,13 +96,13 @@ namespace EnterpriseApplications.Tests.ConsoleApplication1
         [InlineData("pptx")]
         public void Presentation_BecomesAPdfOfItsSlides_AndTheSourceIsDeleted(string format)
         {
-            string source = MakeDeck(format);
+            string source = Tools.Deck(dir, format, "Slide one", "Slide two");
 
-            RunMain(source, outRoot);
+            Tools.Main("ConsoleApplication1", source, outRoot);
 
             string pdf = Path.Combine(OutputFolder(source), "1.pdf");
-            Assert.Contains("Pages:           2", Tool("pdfinfo", "\"" + pdf + "\""));
-            Assert.Contains("Slide two", Tool("pdftotext", "\"" + pdf + "\" -"));
+            Assert.Equal(2, Tools.PdfPages(pdf));
+            Assert.Contains("Slide two", Tools.PdfText(pdf));
             Assert.False(File.Exists(source));
         }
 
@@ -142,8 +111,8 @@ namespace EnterpriseApplications.Tests.ConsoleApplication1
         {
             string source = MakeDocument();
 
-            RunMain(source);
-            RunMain(Path.Combine(dir, "missing.docx"), outRoot);
+            Tools.Main("ConsoleApplication1", source);
+            Tools.Main("ConsoleApplication1", Path.Combine(dir, "missing.docx"), outRoot);
 
             Assert.True(File.Exists(source));
             Assert.Empty(Directory.GetFileSystemEntries(outRoot));
@@ -155,7 +124,7 @@ namespace EnterpriseApplications.Tests.ConsoleApplication1
             string source = Path.Combine(dir, "broken.docx");
             File.WriteAllBytes(source, new byte[] { 0x50, 0x4B, 0x03, 0x04, 0, 0, 0, 0 });
 
-            RunMain(source, outRoot);
+            Tools.Main("ConsoleApplication1", source, outRoot);
 
             Assert.True(File.Exists(source));
             Assert.Empty(Directory.GetFiles(OutputFolder(source)));
@@ -167,7 +136,7 @@ namespace EnterpriseApplications.Tests.ConsoleApplication1
             string source = Path.Combine(dir, "notes.txt");
             File.WriteAllText(source, "text");
 
-            RunMain(source, outRoot);
+            Tools.Main("ConsoleApplication1", source, outRoot);
 
             Assert.Empty(Directory.GetFiles(OutputFolder(source)));
             Assert.False(File.Exists(source));

@@ -1,11 +1,11 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text.RegularExpressions;
+using EnterpriseApplications.Tests.Shared;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.DorroNix
@@ -18,7 +18,7 @@ namespace EnterpriseApplications.Tests.DorroNix
     /// <summary>
     /// The documents a host hands to the engine, made once: a three-page report (one chapter a page, pictures on
     /// pages 1 and 3) as PDF, DOCX, DOC, PPTX and PPT, the same PDF encrypted, an image-only PDF, a three-sheet
-    /// workbook as XLSX and XLS, pictures in five formats and a DXF drawing. Also reads results back with poppler.
+    /// workbook, pictures and a DXF drawing. Also reads Office packages back.
     /// </summary>
     public class DorroNixFiles : IDisposable
     {
@@ -40,39 +40,28 @@ namespace EnterpriseApplications.Tests.DorroNix
                 }
                 bmp.Save(In("pic.png"), ImageFormat.Png);
                 bmp.Save(In("pic.jpg"), ImageFormat.Jpeg);
-                bmp.Save(In("pic.bmp"), ImageFormat.Bmp);
-                bmp.Save(In("pic.tif"), ImageFormat.Tiff);
             }
-            using (Bitmap mark = new Bitmap(200, 80))
-            {
-                using (Graphics g = Graphics.FromImage(mark))
-                    g.Clear(Color.Red);
-                mark.Save(In("mark.png"), ImageFormat.Png);
-            }
+            Tools.Picture(In("mark.png"), 200, 80, Color.Red);
             File.WriteAllText(In("report.html"), "<html><body>" +
                 "<h1>Quarterly report</h1><p>First page of the sample report. Sales rose in every region.</p><p><img src=\"pic.png\" width=\"320\" height=\"200\"></p>" +
                 "<h1 style=\"page-break-before: always\">Second chapter</h1><p>The second page talks about costs, which fell slightly.</p>" +
                 "<h1 style=\"page-break-before: always\">Third chapter</h1><p>The third page closes the report with an outlook.</p><p><img src=\"pic.jpg\" width=\"200\" height=\"125\"></p>" +
                 "</body></html>");
-            Soffice("pdf:writer_web_pdf_Export", "report.html");
-            Soffice("docx:\"MS Word 2007 XML\"", "report.html");
-            Soffice("doc:\"MS Word 97\"", "report.html");
-            Soffice("pptx", "report.pdf", "--infilter=impress_pdf_import");
-            Soffice("ppt", "report.pptx");
-            string encrypt = "{\"EncryptFile\":{\"type\":\"boolean\",\"value\":\"true\"},\"DocumentOpenPassword\":{\"type\":\"string\",\"value\":\"secret\"}}";
-            Directory.CreateDirectory(In("secret"));
-            Soffice("pdf:writer_web_pdf_Export:" + encrypt.Replace("\"", "\\\""), "report.html", "", In("secret"));
-            File.Move(In("secret/report.pdf"), In("secret.pdf"));
+            Tools.Soffice(In("report.html"), "pdf:writer_web_pdf_Export");
+            Tools.Soffice(In("report.html"), "docx:\"MS Word 2007 XML\"");
+            Tools.Soffice(In("report.html"), "doc:\"MS Word 97\"");
+            Tools.Soffice(In("report.pdf"), "pptx", null, "impress_pdf_import");
+            Tools.Soffice(In("report.pptx"), "ppt");
+            Tools.EncryptedPdf(In("report.html"), "secret", In("secret.pdf"));
             Directory.CreateDirectory(In("scan"));
             File.Copy(In("pic.png"), In("scan/scanned.png"));
-            Soffice("pdf", "scan/scanned.png");
+            Tools.Soffice(In("scan/scanned.png"), "pdf", Dir);
             File.WriteAllText(In("book.fods"), "<?xml version=\"1.0\" encoding=\"UTF-8\"?>" +
                 "<office:document xmlns:office=\"urn:oasis:names:tc:opendocument:xmlns:office:1.0\" xmlns:table=\"urn:oasis:names:tc:opendocument:xmlns:table:1.0\" " +
                 "xmlns:text=\"urn:oasis:names:tc:opendocument:xmlns:text:1.0\" office:version=\"1.2\" office:mimetype=\"application/vnd.oasis.opendocument.spreadsheet\">" +
                 "<office:body><office:spreadsheet>" + Sheet("Sales", "Region", "North") + Sheet("Costs", "Item", "Rent") + Sheet("Outlook", "Next year", "Growth") +
                 "</office:spreadsheet></office:body></office:document>");
-            Soffice("xlsx", "book.fods");
-            Soffice("xls", "book.fods");
+            Tools.Soffice(In("book.fods"), "xlsx");
             File.WriteAllText(In("plan.dxf"), string.Join("\n", new[] {
                 "0", "SECTION", "2", "HEADER", "9", "$ACADVER", "1", "AC1009", "0", "ENDSEC", "0", "SECTION", "2", "ENTITIES",
                 "0", "LINE", "8", "0", "10", "0.0", "20", "0.0", "30", "0.0", "11", "100.0", "21", "60.0", "31", "0.0",
@@ -105,64 +94,6 @@ namespace EnterpriseApplications.Tests.DorroNix
             return "<table:table table:name=\"" + name + "\"><table:table-row>" +
                 "<table:table-cell office:value-type=\"string\"><text:p>" + a + "</text:p></table:table-cell>" +
                 "<table:table-cell office:value-type=\"string\"><text:p>" + b + "</text:p></table:table-cell></table:table-row></table:table>";
-        }
-
-        private void Soffice(string format, string file, string inFilter = "", string outDir = null)
-        {
-            string profile = In("profile-" + Guid.NewGuid().ToString("N"));
-            Run("soffice", "-env:UserInstallation=" + new Uri(profile).AbsoluteUri + " --headless --norestore " + inFilter +
-                " --convert-to " + format + " --outdir " + (outDir ?? Dir) + " " + In(file));
-        }
-
-        public static string Run(string file, string args)
-        {
-            ProcessStartInfo psi = new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (Process p = Process.Start(psi))
-            {
-                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
-                p.WaitForExit();
-                return output;
-            }
-        }
-
-        /// <summary>
-        /// pdfinfo's answer; a password is given as the user password.
-        /// </summary>
-        public static string PdfInfo(string pdf, string password = null)
-        {
-            return Run("pdfinfo", (password == null ? "" : "-upw " + password + " ") + "-f 1 -l 99 \"" + pdf + "\"");
-        }
-
-        public static int PdfPages(string pdf, string password = null)
-        {
-            Match m = Regex.Match(PdfInfo(pdf, password), @"^Pages:\s+(\d+)", RegexOptions.Multiline);
-            return m.Success ? int.Parse(m.Groups[1].Value) : -1;
-        }
-
-        /// <summary>
-        /// The text of one page (1-based), or of every page when page is 0.
-        /// </summary>
-        public static string PdfText(string pdf, int page = 0)
-        {
-            return Run("pdftotext", (page > 0 ? "-f " + page + " -l " + page + " " : "") + "\"" + pdf + "\" -");
-        }
-
-        /// <summary>
-        /// The number of pixels of one page (1-based), drawn at 36 dpi, that match.
-        /// </summary>
-        public static int Pixels(string pdf, int page, Func<Color, bool> match)
-        {
-            string prefix = Path.Combine(Path.GetDirectoryName(pdf), Path.GetFileNameWithoutExtension(pdf) + "-page" + page);
-            Run("pdftoppm", "-r 36 -png -singlefile -f " + page + " -l " + page + " \"" + pdf + "\" \"" + prefix + "\"");
-            int count = 0;
-            using (Bitmap bmp = new Bitmap(prefix + ".png"))
-            {
-                for (int y = 0; y < bmp.Height; y++)
-                    for (int x = 0; x < bmp.Width; x++)
-                        if (match(bmp.GetPixel(x, y)))
-                            count++;
-            }
-            return count;
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ using System.IO;
 using System.IO.Compression;
 using DorroNix;
 using DorroNix.Entity;
+using EnterpriseApplications.Tests.Shared;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.DorroNix
@@ -185,9 +186,9 @@ namespace EnterpriseApplications.Tests.DorroNix
         {
             string dest = Path.Combine(_files.NewOut(), "out.pdf");
             Convert(cmd, Task(_files.In(name), "", dest, 2, 3));
-            Assert.Equal(2, DorroNixFiles.PdfPages(dest));
-            Assert.Contains(second, DorroNixFiles.PdfText(dest, 1));
-            Assert.Contains(third, DorroNixFiles.PdfText(dest, 2));
+            Assert.Equal(2, Tools.PdfPages(dest));
+            Assert.Contains(second, Tools.PdfText(dest, 1));
+            Assert.Contains(third, Tools.PdfText(dest, 2));
         }
 
         [Fact]
@@ -195,9 +196,9 @@ namespace EnterpriseApplications.Tests.DorroNix
         {
             string dest = Path.Combine(_files.NewOut(), "new", "out.pdf");
             Convert("Jpg2PDF", "{\"source_file\":[\"" + _files.In("pic.jpg") + "\",\"" + _files.In("pic.png") + "\"],\"dest_path\":\"" + dest + "\"}");
-            Assert.Equal(2, DorroNixFiles.PdfPages(dest));
+            Assert.Equal(2, Tools.PdfPages(dest));
             // The page takes the picture's size, pixels as points.
-            Assert.Matches(@"Page\s+1 size:\s+640 x 400 pts", DorroNixFiles.PdfInfo(dest));
+            Assert.Matches(@"Page\s+1 size:\s+640 x 400 pts", Tools.PdfInfo(dest));
             Assert.Equal(new[] { 1, 2 }, _progress);
         }
 
@@ -206,7 +207,7 @@ namespace EnterpriseApplications.Tests.DorroNix
         {
             string dest = Path.Combine(_files.NewOut(), "plan.pdf");
             Convert("Cad2PDF", "{\"source_file\":\"" + _files.In("plan.dxf") + "\",\"dest_path\":\"" + dest + "\",\"width\":800,\"height\":600,\"bgcolor\":\"white\"}");
-            Assert.Equal(1, DorroNixFiles.PdfPages(dest));
+            Assert.Equal(1, Tools.PdfPages(dest));
         }
 
         private static string MergeJson(string dest, params object[] items)
@@ -224,10 +225,10 @@ namespace EnterpriseApplications.Tests.DorroNix
             string dest = Path.Combine(_files.NewOut(), "merged.pdf");
             string json = MergeJson(dest, _files.In("report.pdf"), "", new[] { 3, 1 }, _files.In("secret.pdf"), "secret", new[] { 2 });
             Assert.Equal(0, _engine.Merge("PDFMerge", json, OperateGoesOn, out errorInfo));
-            Assert.Equal(3, DorroNixFiles.PdfPages(dest));
-            Assert.Contains("Third chapter", DorroNixFiles.PdfText(dest, 1));
-            Assert.Contains("Quarterly report", DorroNixFiles.PdfText(dest, 2));
-            Assert.Contains("Second chapter", DorroNixFiles.PdfText(dest, 3));
+            Assert.Equal(3, Tools.PdfPages(dest));
+            Assert.Contains("Third chapter", Tools.PdfText(dest, 1));
+            Assert.Contains("Quarterly report", Tools.PdfText(dest, 2));
+            Assert.Contains("Second chapter", Tools.PdfText(dest, 3));
             Assert.Equal(new[] { 1, 2 }, _progress);
         }
 
@@ -309,9 +310,9 @@ namespace EnterpriseApplications.Tests.DorroNix
             string errorInfo;
             string dest = Path.Combine(_files.NewOut(), "pages.pdf");
             Assert.Equal(0, _engine.Extract("PDFExtractPages", ExtractJson(_files.In("report.pdf"), dest, 3, 2), OperateGoesOn, out errorInfo));
-            Assert.Equal(2, DorroNixFiles.PdfPages(dest));
-            Assert.Contains("Third chapter", DorroNixFiles.PdfText(dest, 1));
-            Assert.Contains("Second chapter", DorroNixFiles.PdfText(dest, 2));
+            Assert.Equal(2, Tools.PdfPages(dest));
+            Assert.Contains("Third chapter", Tools.PdfText(dest, 1));
+            Assert.Contains("Second chapter", Tools.PdfText(dest, 2));
         }
 
         [Fact]
@@ -333,8 +334,8 @@ namespace EnterpriseApplications.Tests.DorroNix
             string dest = Path.Combine(_files.NewOut(), "left.pdf");
             string json = "{\"source_file\":\"" + _files.In("report.pdf") + "\",\"pwd\":\"\",\"dest_path\":\"" + dest + "\",\"pages\":[1,3]}";
             Assert.Equal(0, _engine.PDFDeletePages(json, OperateGoesOn, out errorInfo));
-            Assert.Equal(1, DorroNixFiles.PdfPages(dest));
-            Assert.Contains("Second chapter", DorroNixFiles.PdfText(dest));
+            Assert.Equal(1, Tools.PdfPages(dest));
+            Assert.Contains("Second chapter", Tools.PdfText(dest));
             Assert.Equal(new[] { 3, 1 }, _progress);
         }
 
@@ -345,8 +346,8 @@ namespace EnterpriseApplications.Tests.DorroNix
             string dest = Path.Combine(_files.NewOut(), "small.pdf");
             string json = "{\"source_file\":\"" + _files.In("secret.pdf") + "\",\"pwd\":\"secret\",\"dest_path\":\"" + dest + "\",\"level\":3}";
             Assert.Equal(0, _engine.PDFCompress(json, OperateGoesOn, out errorInfo));
-            Assert.Equal(3, DorroNixFiles.PdfPages(dest));
-            Assert.Contains("Third chapter", DorroNixFiles.PdfText(dest, 3));
+            Assert.Equal(3, Tools.PdfPages(dest));
+            Assert.Contains("Third chapter", Tools.PdfText(dest, 3));
             Assert.True(new FileInfo(dest).Length < new FileInfo(_files.In("secret.pdf")).Length);
         }
 
@@ -359,9 +360,9 @@ namespace EnterpriseApplications.Tests.DorroNix
             string json = "{\"source_file\":\"" + _files.In("report.pdf") + "\",\"pwd\":\"\",\"dest_path\":\"" + dest + "\",\"pages\":[2],\"water_path\":\"" +
                 _files.In("mark.png") + "\",\"opacity\":1,\"rotate\":0,\"Pos\":[{\"x\":100,\"y\":100}]}";
             Assert.Equal(0, _engine.PDFAddWatermark(json, OperateGoesOn, out errorInfo));
-            Assert.Equal(3, DorroNixFiles.PdfPages(dest));
-            Assert.Equal(0, DorroNixFiles.Pixels(dest, 1, c => c.R > 200 && c.G < 60 && c.B < 60));
-            Assert.True(DorroNixFiles.Pixels(dest, 2, c => c.R > 200 && c.G < 60 && c.B < 60) > 1000);
+            Assert.Equal(3, Tools.PdfPages(dest));
+            Assert.Equal(0, Tools.Pixels(dest, 1, c => c.R > 200 && c.G < 60 && c.B < 60));
+            Assert.True(Tools.Pixels(dest, 2, c => c.R > 200 && c.G < 60 && c.B < 60) > 1000);
         }
 
         [Fact]
@@ -371,9 +372,9 @@ namespace EnterpriseApplications.Tests.DorroNix
             string source = _files.In("report.pdf");
             string dest = Path.Combine(_files.NewOut(), "locked.pdf");
             Assert.Equal(0, _engine.PDFEncrypt(source, "", "newpass", dest, out errorInfo));
-            Assert.Equal(-1, DorroNixFiles.PdfPages(dest));
-            Assert.Equal(-1, DorroNixFiles.PdfPages(dest, source));
-            Assert.Equal(3, DorroNixFiles.PdfPages(dest, "newpass"));
+            Assert.Equal(-1, Tools.PdfPages(dest));
+            Assert.Equal(-1, Tools.PdfPages(dest, source));
+            Assert.Equal(3, Tools.PdfPages(dest, "newpass"));
             Assert.Equal(0, _engine.IsEncrypted(dest, out errorInfo));
         }
 
@@ -383,8 +384,8 @@ namespace EnterpriseApplications.Tests.DorroNix
             string errorInfo;
             string dest = Path.Combine(_files.NewOut(), "open.pdf");
             Assert.Equal(0, _engine.PDFDecrypt(_files.In("secret.pdf"), "secret", dest, out errorInfo));
-            Assert.Equal(3, DorroNixFiles.PdfPages(dest));
-            Assert.Matches(@"Encrypted:\s+no", DorroNixFiles.PdfInfo(dest));
+            Assert.Equal(3, Tools.PdfPages(dest));
+            Assert.Matches(@"Encrypted:\s+no", Tools.PdfInfo(dest));
         }
 
         [Fact]
@@ -393,9 +394,9 @@ namespace EnterpriseApplications.Tests.DorroNix
             string errorInfo;
             string dest = Path.Combine(_files.NewOut(), "open.pdf");
             Assert.Equal(0, _engine.PDFDecryptV1(Task(_files.In("secret.pdf"), "secret", dest, 2, 3), OperateGoesOn, out errorInfo));
-            Assert.Equal(2, DorroNixFiles.PdfPages(dest));
-            Assert.Matches(@"Encrypted:\s+no", DorroNixFiles.PdfInfo(dest));
-            Assert.Contains("Second chapter", DorroNixFiles.PdfText(dest, 1));
+            Assert.Equal(2, Tools.PdfPages(dest));
+            Assert.Matches(@"Encrypted:\s+no", Tools.PdfInfo(dest));
+            Assert.Contains("Second chapter", Tools.PdfText(dest, 1));
         }
 
         [Fact]
@@ -404,10 +405,10 @@ namespace EnterpriseApplications.Tests.DorroNix
             string errorInfo;
             string dest = Path.Combine(_files.NewOut(), "turned.pdf");
             Assert.Equal(0, _engine.PDFRotate(Task(_files.In("report.pdf"), "", dest, 1, 2, ",\"rotate\":1"), OperateGoesOn, out errorInfo));
-            string info = DorroNixFiles.PdfInfo(dest);
+            string info = Tools.PdfInfo(dest);
             Assert.Contains("Page    1 rot:   90", info);
             Assert.Contains("Page    2 rot:   90", info);
-            Assert.Equal(2, DorroNixFiles.PdfPages(dest));
+            Assert.Equal(2, Tools.PdfPages(dest));
         }
     }
 }

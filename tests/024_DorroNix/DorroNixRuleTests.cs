@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using DorroNix;
+using EnterpriseApplications.Tests.Shared;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.DorroNix
@@ -100,7 +101,7 @@ namespace EnterpriseApplications.Tests.DorroNix
             Assert.Contains("Third chapter", File.ReadAllText(txt));
             string pdf = Path.Combine(dir, "all.pdf");
             Assert.Equal(0, _engine.Convert("Docx2PDF", Task(_files.In("report.docx"), pdf, 0, 99), (p, s) => 0, out errorInfo));
-            Assert.Equal(3, DorroNixFiles.PdfPages(pdf));
+            Assert.Equal(3, Tools.PdfPages(pdf));
             // Word output takes the range as given: a page past the end fails.
             Assert.Equal(1, _engine.Convert("PDF2Docx", Task(_files.In("report.pdf"), Path.Combine(dir, "x.docx"), 1, 4), (p, s) => 0, out errorInfo));
             // Rotation needs the range inside the document and writes nothing otherwise.
@@ -129,9 +130,9 @@ namespace EnterpriseApplications.Tests.DorroNix
                 string dest = Path.Combine(dir, "a4-" + direction + ".pdf");
                 string json = "{\"source_file\":[\"" + wide + "\"],\"dest_path\":\"" + dest + "\",\"page_size\":4,\"page_direction\":" + direction + ",\"page_margin\":1}";
                 Assert.Equal(0, _engine.Convert("Png2PDF", json, (p, s) => 0, out errorInfo));
-                Assert.Matches(direction == "0" ? @"Page\s+1 size:\s+595 x 842 pts" : @"Page\s+1 size:\s+842 x 595 pts", DorroNixFiles.PdfInfo(dest));
+                Assert.Matches(direction == "0" ? @"Page\s+1 size:\s+595 x 842 pts" : @"Page\s+1 size:\s+842 x 595 pts", Tools.PdfInfo(dest));
                 // The picture's right edge is on the page.
-                Assert.True(DorroNixFiles.Pixels(dest, 1, c => c.B > 200 && c.R < 60 && c.G < 60) > 20, direction);
+                Assert.True(Tools.Pixels(dest, 1, c => c.B > 200 && c.R < 60 && c.G < 60) > 20, direction);
             }
         }
     }

@@ -1,9 +1,8 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using DraneZo;
-using DraneZo.Devices;
+using EnterpriseApplications.Tests.Shared;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.Watermarks
@@ -47,37 +46,15 @@ namespace EnterpriseApplications.Tests.Watermarks
                 ? new[] { input, "", output, "2", "1", "CONFIDENTIAL", "Arial", "60", "#FF0000", "5", "100", "45" }
                 : new[] { input, "", output, "2", "2", image, "5", "100", "0", "100", "1" };
 
-            MethodInfo main = Type.GetType("PDFwatermark.Program, PDFwatermark").GetMethod("Main");
-            int exit = (int)main.Invoke(null, new object[] { args });
-
-            Assert.Equal(0, exit);
-            using (Document result = new Document(output))
-            {
-                Assert.Equal(2, result.Pages.Count);
-                Assert.Equal(0, RedPixels(result.Pages[1]));
-                Assert.True(RedPixels(result.Pages[2]) > 500);
-            }
+            Assert.Equal(0, Tools.Main("PDFwatermark", args));
+            Assert.Equal(2, Tools.PdfPages(output));
+            Assert.Equal(0, Tools.Pixels(output, 1, IsRed));
+            Assert.True(Tools.Pixels(output, 2, IsRed) > 500);
         }
 
-        private static int RedPixels(DraneZo.Page page)
+        private static bool IsRed(Color c)
         {
-            using (MemoryStream png = new MemoryStream())
-            {
-                new PngDevice(new Resolution(36)).Process(page, png);
-                png.Position = 0;
-                using (Bitmap bmp = new Bitmap(png))
-                {
-                    int count = 0;
-                    for (int y = 0; y < bmp.Height; y++)
-                        for (int x = 0; x < bmp.Width; x++)
-                        {
-                            Color c = bmp.GetPixel(x, y);
-                            if (c.R > 150 && c.G < 120 && c.B < 120)
-                                count++;
-                        }
-                    return count;
-                }
-            }
+            return c.R > 150 && c.G < 120 && c.B < 120;
         }
     }
 }

@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
+using EnterpriseApplications.Tests.Shared;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -21,11 +22,6 @@ namespace EnterpriseApplications.Tests.File2PngTests
         public void Dispose()
         {
             Directory.Delete(dir, true);
-        }
-
-        static int RunMain(params string[] args)
-        {
-            return (int)App.EntryPoint.Invoke(null, new object[] { args });
         }
 
         /// <summary>A converter function of File2Png, past its licence check.</summary>
@@ -78,9 +74,9 @@ namespace EnterpriseApplications.Tests.File2PngTests
         public void Check_KnownTypesStopAtTheRefusedLicence_UnknownTypesAreMinusOne()
         {
             string html = MakeHtml();
-            Assert.Equal(0, RunMain("/check", html));
-            Assert.Equal(-1, RunMain("/check", Path.Combine(dir, "a.pdf")));
-            Assert.Equal(-1, RunMain());
+            Assert.Equal(0, Tools.Main("File2Png", "/check", html));
+            Assert.Equal(-1, Tools.Main("File2Png", "/check", Path.Combine(dir, "a.pdf")));
+            Assert.Equal(-1, Tools.Main("File2Png"));
         }
 
         [Fact]
@@ -100,8 +96,8 @@ namespace EnterpriseApplications.Tests.File2PngTests
         {
             string html = MakeHtml();
             string outDir = Path.Combine(dir, "out");
-            Assert.Equal(0, RunMain("/file2png", html, outDir));
-            Assert.Equal(-1, RunMain("/file2png", Path.Combine(dir, "a.txt"), outDir));
+            Assert.Equal(0, Tools.Main("File2Png", "/file2png", html, outDir));
+            Assert.Equal(-1, Tools.Main("File2Png", "/file2png", Path.Combine(dir, "a.txt"), outDir));
 
             Directory.CreateDirectory(outDir);
             int pages = (int)Call("wordConvert", "SaveImage", new ZenbeMex.Document(html), outDir, 0);
@@ -130,7 +126,7 @@ namespace EnterpriseApplications.Tests.File2PngTests
             string port = Port().ToString();
             Task<int> host = Task.Run(() => File2PngHost.Program.Main(new[] { port, "200", "200", html, Path.Combine(dir, "t1.png"), Path.Combine(dir, "t.txt"), Path.Combine(dir, "t2.png") }));
             System.Threading.Thread.Sleep(500);
-            Task<int> client = Task.Run(() => RunMain("/thumb", port));
+            Task<int> client = Task.Run(() => Tools.Main("File2Png", "/thumb", port));
             Assert.True(host.Wait(60000) && client.Wait(10000));
             Assert.Equal(0, host.Result);
             Assert.Equal(-1, client.Result);
@@ -151,7 +147,7 @@ namespace EnterpriseApplications.Tests.File2PngTests
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
-            Task<int> client = Task.Run(() => RunMain("/thumb", port));
+            Task<int> client = Task.Run(() => Tools.Main("File2Png", "/thumb", port));
             using (Socket socket = listener.AcceptSocket())
             {
                 listener.Stop();

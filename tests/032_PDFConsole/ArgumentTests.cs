@@ -1,4 +1,5 @@
 using System.IO;
+using EnterpriseApplications.Tests.Shared;
 using PubMethod;
 using Xunit;
 
@@ -47,7 +48,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(1, _f.Run("t", "file2pdf", _f.Pdf, _f.Out("nowater"), _f.Out("nowater.ini"), "", "pdf", "", "7", _f.Red));
 
-            Assert.Equal(0, ConsoleFixture.Pixels(_f.Out("nowater/doc.pdf"), 1, ConsoleFixture.IsRed));
+            Assert.Equal(0, Tools.Pixels(_f.Out("nowater/doc.pdf"), 1, ConsoleFixture.IsRed));
         }
 
         [Fact]

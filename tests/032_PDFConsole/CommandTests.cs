@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using EnterpriseApplications.Tests.Shared;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.PDFConsoleJobs
@@ -41,8 +42,8 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
             Assert.Equal(0, _f.Run("imgaddwatermark", _f.Photo, output, "1", "PHOTO", "1", "100", "0", "100"));
             using (Bitmap bmp = new Bitmap(output))
             {
-                Assert.True(ConsoleFixture.Pixels(bmp.Clone(new Rectangle(0, 0, 133, 100), bmp.PixelFormat), ConsoleFixture.IsDark) > 50);
-                Assert.Equal(0, ConsoleFixture.Pixels(bmp.Clone(new Rectangle(0, 100, 400, 200), bmp.PixelFormat), ConsoleFixture.IsDark));
+                Assert.True(Tools.Pixels(bmp.Clone(new Rectangle(0, 0, 133, 100), bmp.PixelFormat), ConsoleFixture.IsDark) > 50);
+                Assert.Equal(0, Tools.Pixels(bmp.Clone(new Rectangle(0, 100, 400, 200), bmp.PixelFormat), ConsoleFixture.IsDark));
             }
         }
 
@@ -53,7 +54,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
 
             Assert.Equal(0, _f.Run("imagewatermarkhandle", _f.Photo + "|" + _f.Blue, outDir, "2", _f.Red, "0", "100"));
             using (Bitmap bmp = new Bitmap(Path.Combine(outDir, "photo.png")))
-                Assert.True(ConsoleFixture.Pixels(bmp, ConsoleFixture.IsRed) > 400 * 300 / 2);
+                Assert.True(Tools.Pixels(bmp, ConsoleFixture.IsRed) > 400 * 300 / 2);
             Assert.True(File.Exists(Path.Combine(outDir, "blue.png")));
         }
 
@@ -76,8 +77,8 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
             string output = _f.Out("merged/all.pdf");
 
             Assert.Equal(1, _f.Run("mergefile", string.Join("|", _f.Pdf, _f.Docx, _f.Xlsx, _f.Pptx, _f.Red), output));
-            Assert.Equal(3 + 3 + 1 + 3 + 1, ConsoleFixture.PageCount(output));
-            Assert.Contains("Apple", ConsoleFixture.Text(output, 7));
+            Assert.Equal(3 + 3 + 1 + 3 + 1, Tools.PdfPages(output));
+            Assert.Contains("Apple", Tools.PdfText(output, 7));
         }
 
         [Fact]

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using DraneZo;
-using DraneZo.Devices;
+using EnterpriseApplications.Tests.Shared;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.PDFConsoleJobs
@@ -39,16 +38,16 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
             string html = Path.Combine(Dir, "doc.html");
             File.WriteAllText(html, "<html><body><p>Page one alpha</p><p style=\"page-break-before:always\">Page two beta</p>"
                 + "<p style=\"page-break-before:always\">Page three gamma</p></body></html>");
-            Docx = Soffice(html, "docx:\"MS Word 2007 XML\"", null);
+            Docx = Tools.Soffice(html, "docx:\"MS Word 2007 XML\"");
             string csv = Path.Combine(Dir, "book.csv");
             File.WriteAllText(csv, "Name,Qty\nApple,3\nPear,5\n");
-            Xlsx = Soffice(csv, "xlsx", null);
-            Pptx = Soffice(Pdf, "pptx", "impress_pdf_import");
-            Red = Picture("red.png", 120, 60, Color.Red);
-            Blue = Picture("blue.png", 200, 150, Color.Blue);
-            Photo = Picture("photo.png", 400, 300, Color.LightYellow);
-            PageRed = Picture("pagered.png", 620, 860, Color.Red);
-            PageClear = Picture("pageclear.png", 620, 860, Color.Transparent);
+            Xlsx = Tools.Soffice(csv, "xlsx");
+            Pptx = Tools.Soffice(Pdf, "pptx", null, "impress_pdf_import");
+            Red = Tools.Picture(Out("red.png"), 120, 60, Color.Red);
+            Blue = Tools.Picture(Out("blue.png"), 200, 150, Color.Blue);
+            Photo = Tools.Picture(Out("photo.png"), 400, 300, Color.LightYellow);
+            PageRed = Tools.Picture(Out("pagered.png"), 620, 860, Color.Red);
+            PageClear = Tools.Picture(Out("pageclear.png"), 620, 860, Color.Transparent);
             Noise = Path.Combine(Dir, "noise.png");
             using (Bitmap bmp = new Bitmap(400, 300))
             {
@@ -81,45 +80,6 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
             return File.ReadAllLines(file).Where(l => l.Contains("=")).ToDictionary(l => l.Split('=')[0], l => l.Substring(l.IndexOf('=') + 1));
         }
 
-        public static int PageCount(string pdf, string pwd = "")
-        {
-            using (Document doc = new Document(pdf, pwd))
-                return doc.Pages.Count;
-        }
-
-        public static string Text(string pdf, int page)
-        {
-            using (Document doc = new Document(pdf))
-            {
-                DraneZo.Text.TextAbsorber absorber = new DraneZo.Text.TextAbsorber();
-                doc.Pages[page].Accept(absorber);
-                return absorber.Text;
-            }
-        }
-
-        // Pixels of a page (rendered at 36 dpi) that match the test.
-        public static int Pixels(string pdf, int page, Func<Color, bool> match)
-        {
-            using (Document doc = new Document(pdf))
-            using (MemoryStream png = new MemoryStream())
-            {
-                new PngDevice(new Resolution(36)).Process(doc.Pages[page], png);
-                png.Position = 0;
-                using (Bitmap bmp = new Bitmap(png))
-                    return Pixels(bmp, match);
-            }
-        }
-
-        public static int Pixels(Bitmap bmp, Func<Color, bool> match)
-        {
-            int count = 0;
-            for (int y = 0; y < bmp.Height; y++)
-                for (int x = 0; x < bmp.Width; x++)
-                    if (match(bmp.GetPixel(x, y)))
-                        count++;
-            return count;
-        }
-
         public static bool IsRed(Color c)
         {
             return c.R > 150 && c.G < 120 && c.B < 120;
@@ -133,37 +93,6 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         public static bool IsDark(Color c)
         {
             return c.A > 100 && c.R < 160 && c.G < 160 && c.B < 160;
-        }
-
-        private string Picture(string name, int width, int height, Color color)
-        {
-            string file = Path.Combine(Dir, name);
-            using (Bitmap bmp = new Bitmap(width, height))
-            {
-                using (Graphics g = Graphics.FromImage(bmp))
-                    g.Clear(color);
-                bmp.Save(file);
-            }
-            return file;
-        }
-
-        private string Soffice(string source, string format, string filter)
-        {
-            string outDir = Path.Combine(Dir, "made");
-            ProcessStartInfo psi = new ProcessStartInfo("soffice", "-env:UserInstallation=file://" + Path.Combine(Dir, "lo")
-                + " --headless " + (filter == null ? "" : "--infilter=" + filter + " ") + "--convert-to " + format + " --outdir \"" + outDir + "\" \"" + source + "\"");
-            psi.UseShellExecute = false;
-            psi.RedirectStandardOutput = true;
-            psi.RedirectStandardError = true;
-            using (Process p = Process.Start(psi))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
-            string made = Path.Combine(outDir, Path.GetFileNameWithoutExtension(source) + "." + format.Split(':')[0]);
-            string file = Path.Combine(Dir, Path.GetFileName(made));
-            File.Move(made, file);
-            return file;
         }
     }
 }

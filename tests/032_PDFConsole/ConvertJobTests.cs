@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using EnterpriseApplications.Tests.Shared;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.PDFConsoleJobs
@@ -46,9 +47,9 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
             Assert.Equal(1, Convert("file2pdf", _f.Docx, "pdf1", "", "pdf", "", "1", "DRAFT"));
 
             string pdf = _f.Out("pdf1/doc.pdf");
-            Assert.Equal(3, ConsoleFixture.PageCount(pdf));
-            Assert.Contains("beta", ConsoleFixture.Text(pdf, 2));
-            Assert.True(ConsoleFixture.Pixels(pdf, 3, ConsoleFixture.IsDark) > 300);
+            Assert.Equal(3, Tools.PdfPages(pdf));
+            Assert.Contains("beta", Tools.PdfText(pdf, 2));
+            Assert.True(Tools.Pixels(pdf, 3, ConsoleFixture.IsDark) > 300);
         }
 
         [Fact]
@@ -57,8 +58,8 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
             Assert.Equal(1, Convert("file2pdf", _f.Pptx, "pdf2", "2-3", "pdf", "", "2", _f.Red));
 
             string pdf = _f.Out("pdf2/doc.pdf");
-            Assert.Equal(2, ConsoleFixture.PageCount(pdf));
-            Assert.True(ConsoleFixture.Pixels(pdf, 1, ConsoleFixture.IsRed) > 1000);
+            Assert.Equal(2, Tools.PdfPages(pdf));
+            Assert.True(Tools.Pixels(pdf, 1, ConsoleFixture.IsRed) > 1000);
         }
 
         [Fact]
@@ -125,7 +126,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
                 Assert.Equal(2, doc.Pages.Count);
                 Assert.Equal(842, doc.Pages[1].Rect.Width, 0);
             }
-            Assert.True(ConsoleFixture.Pixels(pdf, 2, ConsoleFixture.IsBlue) > 1000);
+            Assert.True(Tools.Pixels(pdf, 2, ConsoleFixture.IsBlue) > 1000);
         }
 
         private static ZipArchive ZipFile(string path)

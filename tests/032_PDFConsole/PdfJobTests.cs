@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using EnterpriseApplications.Tests.Shared;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.PDFConsoleJobs
@@ -28,9 +29,9 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(1, Pdf("pdfsplit", _f.Pdf, "split", "3,1-2"));
 
-            Assert.Equal(1, ConsoleFixture.PageCount(_f.Out("split/doc_1.pdf")));
-            Assert.Contains("gamma", ConsoleFixture.Text(_f.Out("split/doc_1.pdf"), 1));
-            Assert.Equal(2, ConsoleFixture.PageCount(_f.Out("split/doc_2.pdf")));
+            Assert.Equal(1, Tools.PdfPages(_f.Out("split/doc_1.pdf")));
+            Assert.Contains("gamma", Tools.PdfText(_f.Out("split/doc_1.pdf"), 1));
+            Assert.Equal(2, Tools.PdfPages(_f.Out("split/doc_2.pdf")));
         }
 
         [Fact]
@@ -39,8 +40,8 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
             Assert.Equal(1, Pdf("pdfmerge", _f.Pdf + "|" + _f.Pdf, "merge"));
 
             string pdf = _f.Out("merge/doc.pdf");
-            Assert.Equal(6, ConsoleFixture.PageCount(pdf));
-            Assert.Contains("alpha", ConsoleFixture.Text(pdf, 4));
+            Assert.Equal(6, Tools.PdfPages(pdf));
+            Assert.Contains("alpha", Tools.PdfText(pdf, 4));
         }
 
         [Fact]
@@ -48,7 +49,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(1, Pdf("pdfcompress", _f.Pdf, "compress", "", "", "", "", "", "100", "2"));
 
-            Assert.Equal(3, ConsoleFixture.PageCount(_f.Out("compress/doc.pdf")));
+            Assert.Equal(3, Tools.PdfPages(_f.Out("compress/doc.pdf")));
             Assert.Equal("100", ConsoleFixture.Ini(_f.Out("compress.ini"))["Progress"]);
 
             // A PDF of a photo (img2pdf) comes out smaller.
@@ -62,10 +63,10 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(1, Pdf("pdfencode", _f.Pdf, "encode", "", "", "s3cret"));
             string locked = _f.Out("encode/doc.pdf");
-            Assert.ThrowsAny<Exception>(() => ConsoleFixture.PageCount(locked, "wrong"));
+            Assert.Equal(-1, Tools.PdfPages(locked, "wrong"));
 
             Assert.Equal(1, Pdf("pdfdecode", locked, "decode", "", "", "s3cret"));
-            Assert.Equal(3, ConsoleFixture.PageCount(_f.Out("decode/doc.pdf")));
+            Assert.Equal(3, Tools.PdfPages(_f.Out("decode/doc.pdf")));
             Assert.Equal(0, _f.Run("checkcipher", _f.Out("decode/doc.pdf"), ""));
         }
 
@@ -86,7 +87,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(1, Pdf("pdfwatermark", _f.Pdf, "watermark", "", "", "", "1", "WATER"));
 
-            Assert.True(ConsoleFixture.Pixels(_f.Out("watermark/doc.pdf"), 3, ConsoleFixture.IsDark) > 300);
+            Assert.True(Tools.Pixels(_f.Out("watermark/doc.pdf"), 3, ConsoleFixture.IsDark) > 300);
         }
 
         [Fact]
@@ -95,8 +96,8 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
             Assert.Equal(1, Pdf("pdfaddwatermark", _f.Pdf, "addwatermark", "2", "", "", "2", _f.Red, "100", "0", "1", "5", "0", "0"));
 
             string pdf = _f.Out("addwatermark/doc.pdf");
-            Assert.Equal(0, ConsoleFixture.Pixels(pdf, 1, ConsoleFixture.IsRed));
-            Assert.True(ConsoleFixture.Pixels(pdf, 2, ConsoleFixture.IsRed) > 500);
+            Assert.Equal(0, Tools.Pixels(pdf, 1, ConsoleFixture.IsRed));
+            Assert.True(Tools.Pixels(pdf, 2, ConsoleFixture.IsRed) > 500);
         }
 
         [Fact]
@@ -104,13 +105,13 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(1, Pdf("pdfdeletewatermark", _f.Pdf, "deletewatermark", "", "", "", "", _f.Blue));
 
-            Assert.True(ConsoleFixture.Pixels(_f.Out("deletewatermark/doc.pdf"), 1, ConsoleFixture.IsBlue) > 1000);
+            Assert.True(Tools.Pixels(_f.Out("deletewatermark/doc.pdf"), 1, ConsoleFixture.IsBlue) > 1000);
 
             // A page-size watermark put by pdfwatermark is the page's last picture of the stamp's size: it is
             // replaced by the new (clear) picture.
             Assert.Equal(1, Pdf("pdfwatermark", _f.Pdf, "marked", "", "", "", "2", _f.PageRed));
             Assert.Equal(1, Pdf("pdfdeletewatermark", _f.Out("marked/doc.pdf"), "unmarked", "", "", "", "", _f.PageClear));
-            Assert.Equal(0, ConsoleFixture.Pixels(_f.Out("unmarked/doc.pdf"), 1, ConsoleFixture.IsRed));
+            Assert.Equal(0, Tools.Pixels(_f.Out("unmarked/doc.pdf"), 1, ConsoleFixture.IsRed));
         }
 
         [Fact]
@@ -131,8 +132,8 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
             Assert.Equal(1, Pdf("pdfremovepage", _f.Pdf, "remove", "2"));
 
             string pdf = _f.Out("remove/doc.pdf");
-            Assert.Equal(2, ConsoleFixture.PageCount(pdf));
-            Assert.Contains("gamma", ConsoleFixture.Text(pdf, 2));
+            Assert.Equal(2, Tools.PdfPages(pdf));
+            Assert.Contains("gamma", Tools.PdfText(pdf, 2));
         }
 
         [Fact]
@@ -141,8 +142,8 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
             Assert.Equal(1, Pdf("pdfaddpagenumbers", _f.Pdf, "numbers", "2-3"));
 
             string pdf = _f.Out("numbers/doc.pdf");
-            Assert.DoesNotContain("1", ConsoleFixture.Text(pdf, 1));
-            Assert.Contains("3", ConsoleFixture.Text(pdf, 3));
+            Assert.DoesNotContain("1", Tools.PdfText(pdf, 1));
+            Assert.Contains("3", Tools.PdfText(pdf, 3));
         }
 
         // The command line loads the licence first; the stand-in has none, so the command answers -1 as the
