@@ -1,62 +1,18 @@
-using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
+using EnterpriseApplications.Tests.Shared;
 
 namespace EnterpriseApplications.Tests.DesignWeb
 {
-    // The design site as serve.sh runs it: nginx and fastcgi-mono-server4 on two free loopback ports.
-    public sealed class DesignSite : IDisposable
+    // The design site as serve.sh runs it.
+    public sealed class DesignSite : ServedSite
     {
-        public readonly string Url;
-        private readonly string stop;
-
-        public DesignSite()
+        public DesignSite() : base("003_DesignWeb")
         {
-            string serveSh = Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "..", "003_DesignWeb", "serve.sh");
-            ProcessStartInfo start = new ProcessStartInfo("bash", "\"" + serveSh + "\" " + FreePorts())
-            { UseShellExecute = false, RedirectStandardOutput = true };
-            using (Process serve = Process.Start(start))
-            {
-                Url = serve.StandardOutput.ReadLine();
-                stop = serve.StandardOutput.ReadLine();
-                serve.WaitForExit();
-            }
-            if (stop == null) throw new InvalidOperationException("serve.sh did not start the site");
             new Designer(this).Get("");   // the first request compiles the page
-        }
-
-        public void Dispose()
-        {
-            Process.Start("bash", "-c \"" + stop.Substring("stop: ".Length) + "\"").WaitForExit();
-        }
-
-        // The checkout is found from where this file was compiled.
-        private static string SourceFile([CallerFilePath] string path = "") { return path; }
-
-        private static int FreePorts()
-        {
-            while (true)
-            {
-                TcpListener a = new TcpListener(IPAddress.Loopback, 0);
-                a.Start();
-                int port = ((IPEndPoint)a.LocalEndpoint).Port;
-                try
-                {
-                    TcpListener b = new TcpListener(IPAddress.Loopback, port + 1);
-                    b.Start();
-                    b.Stop();
-                    return port;
-                }
-                catch (SocketException) { }
-                finally { a.Stop(); }
-            }
         }
     }
 

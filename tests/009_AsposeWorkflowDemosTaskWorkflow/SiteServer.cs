@@ -1,68 +1,28 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
+using EnterpriseApplications.Tests.Shared;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.TaskWorkflow
 {
-    // Starts the site with 009_AsposeWorkflowDemosTaskWorkflow/serve.sh (nginx + fastcgi-mono-server4) on free loopback ports.
-    public sealed class SiteServer : IDisposable
+    // The site as 009_AsposeWorkflowDemosTaskWorkflow/serve.sh serves it.
+    public sealed class SiteServer : ServedSite
     {
         public readonly string BaseUrl;
-        private readonly string stop;
 
-        // The checkout is found from this source file's place (tests/009_AsposeWorkflowDemosTaskWorkflow/).
-        private static string Source([CallerFilePath] string path = null)
+        public SiteServer() : base("009_AsposeWorkflowDemosTaskWorkflow")
         {
-            return path;
-        }
-
-        public SiteServer()
-        {
-            string source = Source();
-            string script = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(Path.GetDirectoryName(source))),
-                "009_AsposeWorkflowDemosTaskWorkflow", "serve.sh");
-            var psi = new ProcessStartInfo("bash", script + " " + FreePort() + " " + FreePort())
-            {
-                UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true
-            };
-            using (Process p = Process.Start(psi))
-            {
-                string output = p.StandardOutput.ReadToEnd();
-                string error = p.StandardError.ReadToEnd();
-                p.WaitForExit();
-                Assert.True(p.ExitCode == 0, output + error);
-                string[] lines = output.Split('\n');
-                BaseUrl = lines[0].Replace("Main.aspx", "");
-                stop = lines[1].Substring("stop: ".Length);
-            }
-        }
-
-        private static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
+            BaseUrl = Url.Replace("Main.aspx", "");
         }
 
         // A new visitor: its own cookies, so its own session.
         public Browser Visit()
         {
             return new Browser(BaseUrl);
-        }
-
-        public void Dispose()
-        {
-            Process.Start("bash", "-c \"" + stop + "\"").WaitForExit();
         }
     }
 
