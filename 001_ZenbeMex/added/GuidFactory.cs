@@ -1,0 +1,15 @@
+using System;
+
+/// <summary>
+/// Makes identifiers.
+/// </summary>
+internal static class GuidFactory
+{
+    /// <summary>
+    /// A new random identifier.
+    /// </summary>
+    internal static Guid bzmc()
+    {
+        return Guid.NewGuid();
+    }
+}
