@@ -127,7 +127,7 @@ internal sealed class CameraFilterPackage : RawDictionaryBasePackage
     /// <summary>
     /// Supplies the descriptor list that describes these properties.
     /// </summary>
-    internal override IEnumerable<PropertyDescriptor> CreateDescriptors()
+    internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
     {
         return new CameraFilterDescriptorList();
     }

@@ -15,7 +15,7 @@ internal sealed class CustomFunctionStore : GalnoRas.Metadata.Formats.Raw.RawDic
     /// Returns a new CameraPropertyCatalog on every call. Two calls never return the same instance,
     /// and changing one returned instance has no effect on a later call.
     /// </summary>
-    internal override System.Collections.Generic.IEnumerable<GalnoRas.Metadata.Common.PropertyDescriptor> __n274919998cbab1358857cd55() {
+    internal override System.Collections.Generic.IEnumerable<GalnoRas.Metadata.Common.PropertyDescriptor> FetchKnownPropertyDescriptors() {
         return new CameraPropertyCatalog();
     }
     /// <summary>

@@ -38,7 +38,7 @@ internal sealed class XmpPackageCollection : IEnumerable<XmpPackage>, IEnumerabl
 		int num = 0;
 		foreach (MetadataProperty value in packages.Values)
 		{
-			num += ToPackage(value).__nc8167ee4e9ac36a2ccbe7152().Count;
+			num += ToPackage(value).Dictionary.Count;
 		}
 		return num;
 	}

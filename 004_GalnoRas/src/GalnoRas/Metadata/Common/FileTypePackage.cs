@@ -37,7 +37,7 @@ public class FileTypePackage : CustomPackage
         private set => this.SetValue("Extension", value);
     }
 
-    internal override IEnumerable<PropertyDescriptor> EnumerateProperties()
+    internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
     {
         // FileFormat is exposed as a read-only integer, and the enum interpreter presents it by
         // its enum name.

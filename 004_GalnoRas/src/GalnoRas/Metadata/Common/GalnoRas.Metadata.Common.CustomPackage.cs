@@ -19,6 +19,14 @@ namespace GalnoRas.Metadata.Common
         private readonly Dictionary<string, MetadataProperty> _properties;
 
         /// <summary>
+        /// A package of no standard metadata type (<see cref="MetadataType.Undefined"/>).
+        /// </summary>
+        internal CustomPackage()
+            : this(MetadataType.Undefined)
+        {
+        }
+
+        /// <summary>
         /// Keys are compared ordinally, as in <see cref="MetadataPackage.CreateKeyComparer"/>.
         /// </summary>
         internal CustomPackage(MetadataType rootPackageType)

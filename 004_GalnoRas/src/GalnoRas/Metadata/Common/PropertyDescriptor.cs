@@ -24,7 +24,7 @@ namespace GalnoRas.Metadata.Common
             MetadataPropertyType type,
             PropertyAccessLevels accessLevel,
             ValueInterpreter interpreter,
-            PropertyTag[] tags)
+            params PropertyTag[] tags)
         {
             Name = name;
             Type = type;
@@ -40,6 +40,18 @@ namespace GalnoRas.Metadata.Common
             }
             // An empty array gives an empty list, which MetadataProperty.Tags passes on as is.
             Tags = new ReadOnlyList<PropertyTag>(tags);
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PropertyDescriptor"/> class without a value interpreter.
+        /// </summary>
+        internal PropertyDescriptor(
+            string name,
+            MetadataPropertyType type,
+            PropertyAccessLevels accessLevel,
+            params PropertyTag[] tags)
+            : this(name, type, accessLevel, null, tags)
+        {
         }
 
         #region Properties

@@ -39,7 +39,7 @@ namespace GalnoRas.Metadata.Formats.Archive
         /// <summary>
         /// Describes the per-file properties of RarFile, all read-only. Name carries no tag.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor(nameof(RarFile.CompressedSize), MetadataPropertyType.Integer, PropertyAccessLevels.Read,
                 Tags.PropertyType.Measure);

@@ -39,7 +39,7 @@ namespace GalnoRas.Metadata.Formats.Archive
         /// Lists the per-file properties of SevenZipFile as read-only. Name has no tag, while the
         /// sizes are tagged as measures and the time as modified.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor(nameof(SevenZipFile.CompressedSize), MetadataPropertyType.Integer, PropertyAccessLevels.Read,
                 Tags.PropertyType.Measure);

@@ -38,7 +38,7 @@ namespace GalnoRas.Metadata.Formats.Archive
         /// Only Size and Name are described, matching the two values a TarFile holds. Both are
         /// read-only.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor(nameof(TarFile.Size), MetadataPropertyType.Integer, PropertyAccessLevels.Read,
                 Tags.PropertyType.Measure);

@@ -72,7 +72,7 @@ namespace GalnoRas.Metadata.Formats.Archive
         /// </summary>
         public DateTime ModificationDateTime => GetValue("ModificationDateTime").ToStruct(DateTime.MinValue);
 
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // Only CompressionMethod gets a descriptor here. It is read-only, and its integer
             // value is shown through the ZipCompressionMethod enum.

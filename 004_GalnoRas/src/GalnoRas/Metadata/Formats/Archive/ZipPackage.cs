@@ -46,7 +46,7 @@ namespace GalnoRas.Metadata.Formats.Archive
             SetValue("TotalEntries", (long)totalEntries);
         }
 
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // Comment is the only descriptor here with full access and a content tag, which makes
             // it the editable property.

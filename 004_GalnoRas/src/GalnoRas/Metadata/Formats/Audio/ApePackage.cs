@@ -284,7 +284,7 @@ namespace GalnoRas.Metadata.Formats.Audio
         /// Tags.PropertyType.Identifier, so a search by one of those tags can match two properties.
         /// Some keys with getters, such as "subtitle" and "album", get no descriptor.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> EnumerateDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("title", MetadataPropertyType.String, PropertyAccessLevels.Read,
                 Tags.Content.Title);

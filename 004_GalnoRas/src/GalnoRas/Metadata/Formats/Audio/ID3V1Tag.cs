@@ -132,7 +132,7 @@ namespace GalnoRas.Metadata.Formats.Audio
             SetValue("Version", (object)version);
         }
 
-        internal override IEnumerable<PropertyDescriptor> EnumerateDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("Title", MetadataPropertyType.String, PropertyAccessLevels.Full,
                 Tags.Content.Title);

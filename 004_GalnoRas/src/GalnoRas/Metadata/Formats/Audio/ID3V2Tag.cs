@@ -325,7 +325,7 @@ namespace GalnoRas.Metadata.Formats.Audio
         /// Each id is described twice because its frames may sit under the bare id or under the
         /// plural name built by BuildFrameIdPropertyName.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetChildExtendedProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("TALB", MetadataPropertyType.Metadata, PropertyAccessLevels.Remove, Tags.Content.Album);
             yield return new PropertyDescriptor(BuildFrameIdPropertyName("TALB"), MetadataPropertyType.MetadataArray, PropertyAccessLevels.Remove, Tags.Content.Album);

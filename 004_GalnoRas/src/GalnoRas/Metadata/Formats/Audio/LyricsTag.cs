@@ -210,7 +210,7 @@ namespace GalnoRas.Metadata.Formats.Audio
         /// AUT, EAL and EAR also map to the Creator, Album and Artist tags. LYR, INF and ETT carry
         /// no tag.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> EnumerateDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("LYR", MetadataPropertyType.String, PropertyAccessLevels.Full);
             yield return new PropertyDescriptor("INF", MetadataPropertyType.String, PropertyAccessLevels.Full);

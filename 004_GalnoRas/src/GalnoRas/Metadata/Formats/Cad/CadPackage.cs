@@ -225,7 +225,7 @@ namespace GalnoRas.Metadata.Formats.Cad
         /// Gets metadata properties of the package.
         /// </summary>
         /// <returns>Collection of metadata properties.</returns>
-        internal override IEnumerable<PropertyDescriptor> GetMetadataProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             PropertyAccessLevels access = this.accessLevel;
             // Always read-only because it comes from the drawing. The enum interpreter turns the

@@ -270,7 +270,7 @@ namespace GalnoRas.Metadata.Formats.Document
         /// properties. Because it is an iterator, each enumeration builds new descriptors, in the
         /// alphabetical order written here.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPackageProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // AlternateNames shares Tags.Content.Title with Title, so a title tag lookup matches
             // both entries.

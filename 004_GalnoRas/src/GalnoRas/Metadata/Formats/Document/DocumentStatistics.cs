@@ -64,7 +64,7 @@ namespace GalnoRas.Metadata.Formats.Document
         /// All three counts are tagged as statistics and measures. The setters are internal, so
         /// only the library fills these values.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> CreateMetadataProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("CharacterCount", Tags.PropertyType.Measure, Tags.Document.Statistic);
             yield return new PropertyDescriptor("WordCount", Tags.PropertyType.Measure, Tags.Document.Statistic);

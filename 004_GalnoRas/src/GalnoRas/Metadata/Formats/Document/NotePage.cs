@@ -84,7 +84,7 @@ namespace GalnoRas.Metadata.Formats.Document
         /// author as the creator, the title as content title and the two times as created and
         /// modified.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> CreateMetadataProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("PageAuthor", MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.Person.Creator);
             yield return new PropertyDescriptor("PageTitle", MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.Content.Title);

@@ -153,7 +153,7 @@ namespace GalnoRas.Metadata.Formats.Document
         /// Every group is declared with Remove access only, which is what the Clear methods depend
         /// on. The keys must match those used by the setters.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("InspectionAnnotations", MetadataPropertyType.MetadataArray, PropertyAccessLevels.Remove);
             yield return new PropertyDescriptor("InspectionAttachments", MetadataPropertyType.MetadataArray, PropertyAccessLevels.Remove);

@@ -118,7 +118,7 @@ namespace GalnoRas.Metadata.Formats.Document
         /// fully editable and tagged BuiltIn. Renaming a key here without renaming its property
         /// breaks that property.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("author", MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.Person.Creator, Tags.Document.BuiltIn);
             yield return new PropertyDescriptor("creationdate", MetadataPropertyType.DateTime, PropertyAccessLevels.Full, Tags.Time.Created, Tags.Document.BuiltIn);

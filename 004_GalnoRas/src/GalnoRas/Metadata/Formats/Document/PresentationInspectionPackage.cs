@@ -103,7 +103,7 @@ namespace GalnoRas.Metadata.Formats.Document
             return 0;
         }
 
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // Access is Remove only: both collections can be deleted but not edited. The tags here
             // are what ClearComments and ClearHiddenSlides match on, so changing them changes what

@@ -359,7 +359,7 @@ namespace GalnoRas.Metadata.Formats.Document
         /// writes; a descriptor whose key no property uses, or a property with no descriptor,
         /// leaves the two out of step.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetDefaultDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor(
                     ApplicationTemplateProperty, MetadataPropertyType.String, PropertyAccessLevels.Full,

@@ -238,7 +238,7 @@ namespace GalnoRas.Metadata.Formats.Document
             return base.CreateProperty(name, value);
         }
 
-        internal override IEnumerable<PropertyDescriptor> _GetDefaultDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("Author", MetadataPropertyType.String, PropertyAccessLevels.Full,
                 Tags.Person.Creator, Tags.Document.BuiltIn);

@@ -113,7 +113,7 @@ namespace GalnoRas.Metadata.Formats.Document
         /// All three descriptors allow only removal, so callers cannot set these lists through the
         /// generic property API.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> EnumeratePossibleProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("InspectionComments", MetadataPropertyType.MetadataArray, PropertyAccessLevels.Remove, new[]
             {

@@ -302,7 +302,7 @@ namespace GalnoRas.Metadata.Formats.Document
         /// Gets the collection of property descriptors that are available in current instance.
         /// </summary>
         /// <returns>Returns a collection of property descriptors.</returns>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("Language", MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.Content.Language, Tags.Document.BuiltIn);
             yield return new PropertyDescriptor("Author", MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.Person.Creator, Tags.Document.BuiltIn, Tags.Document.OnlyUpdate);

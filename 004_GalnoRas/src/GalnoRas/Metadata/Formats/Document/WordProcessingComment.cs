@@ -100,7 +100,7 @@ public sealed class WordProcessingComment : CustomPackage
 	/// These access levels decide what callers may change. The identifier is read-only, while
 	/// author, initials, text and creation date can be updated.
 	/// </summary>
-	internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+	internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
 	{
 		yield return new PropertyDescriptor("CommentId", MetadataPropertyType.Integer, PropertyAccessLevels.Read);
 		yield return new PropertyDescriptor("CommentAuthor", MetadataPropertyType.String, PropertyAccessLevels.Update);

@@ -164,7 +164,7 @@ public sealed class WordProcessingInspectionPackage : CustomPackage
 	/// RejectAllRevisions. The other entries allow removal only, and their tags let tag-based
 	/// searches find them.
 	/// </summary>
-	internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+	internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
 	{
 		yield return new PropertyDescriptor("InspectionComments", MetadataPropertyType.MetadataArray, PropertyAccessLevels.Remove, Tags.Document.UserComment, Tags.Content.Comment);
 		yield return new PropertyDescriptor("InspectionFields", MetadataPropertyType.MetadataArray, PropertyAccessLevels.Remove, Tags.Document.Field);

@@ -216,7 +216,7 @@ namespace GalnoRas.Metadata.Formats.Document
         /// The keys listed here are the names the getters and setters look up. Renaming one on
         /// either side alone breaks the link. Every entry carries Tags.Document.BuiltIn.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetCustomPackageDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor(
                 "Author", MetadataPropertyType.String, PropertyAccessLevels.Full,

@@ -599,7 +599,7 @@ namespace GalnoRas.Metadata.Formats.Ebook
         /// and SetValue, case included (for example "dcterms:accessRights"), so renaming a key
         /// means changing both places.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // Read access matches the getter-only ImageCover property; within this class the value
             // is written through SetCoverImage.

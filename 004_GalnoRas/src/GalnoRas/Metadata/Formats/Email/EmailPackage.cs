@@ -106,7 +106,7 @@ namespace GalnoRas.Metadata.Formats.Email
         /// Each key here must match the string used by the getters and setters. Recipients, CC and
         /// BCC all share the Recipient tag, so a tag search returns all three.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("Subject", MetadataPropertyType.String, PropertyAccessLevels.AddOrUpdate, Tags.Content.Subject);
             yield return new PropertyDescriptor("Recipients", MetadataPropertyType.StringArray, PropertyAccessLevels.AddOrUpdate, Tags.Person.Recipient);

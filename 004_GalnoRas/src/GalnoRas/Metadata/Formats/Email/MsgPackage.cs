@@ -62,7 +62,7 @@ namespace GalnoRas.Metadata.Formats.Email
         /// their keys must stay in step with EmailPackage. Categories and the two times carry no
         /// tag.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("Body", MetadataPropertyType.String, PropertyAccessLevels.AddOrUpdate, Tags.Content.Body);
             yield return new PropertyDescriptor("Subject", MetadataPropertyType.String, PropertyAccessLevels.AddOrUpdate, Tags.Content.Subject);

@@ -227,7 +227,7 @@ namespace GalnoRas.Metadata.Formats.Font {
 		/// Both fields are read-only and are read through their enum types. NameValue has no
 		/// descriptor here.
 		/// </summary>
-		internal override System.Collections.Generic.IEnumerable<Common.PropertyDescriptor> EnumerateDescriptors() {
+		internal override System.Collections.Generic.IEnumerable<Common.PropertyDescriptor> FetchKnownPropertyDescriptors() {
 			yield return new Common.PropertyDescriptor("NameId", Common.MetadataPropertyType.Integer, Common.PropertyAccessLevels.Read, new EnumValueInterpreter2(typeof(OpenTypeName)));
 			yield return new Common.PropertyDescriptor("NamePlatform", Common.MetadataPropertyType.Integer, Common.PropertyAccessLevels.Read, new EnumValueInterpreter2(typeof(OpenTypePlatform)));
 		}

@@ -146,7 +146,7 @@ namespace GalnoRas.Metadata.Formats.Font
         /// used by its setter. The enum-typed ones carry an interpreter that maps the stored
         /// integer to the named enum value.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPublicPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("Created", MetadataPropertyType.DateTime, PropertyAccessLevels.Read, Tags.Time.Created);
             yield return new PropertyDescriptor("Modified", MetadataPropertyType.DateTime, PropertyAccessLevels.Read, Tags.Time.Modified);

@@ -39,9 +39,9 @@ namespace GalnoRas.Metadata.Formats.Font
         /// Base descriptors come first, so the platform-independent entries always come before the
         /// Macintosh-specific ones.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPublicPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
-            foreach (var descriptor in base.GetPublicPropertyDescriptors())
+            foreach (var descriptor in base.FetchKnownPropertyDescriptors())
                 yield return descriptor;
 
             yield return new PropertyDescriptor("NameMacEncoding", MetadataPropertyType.Integer, PropertyAccessLevels.Read, new EnumValueInterpreter2(typeof(OpenTypeMacintoshEncoding)));

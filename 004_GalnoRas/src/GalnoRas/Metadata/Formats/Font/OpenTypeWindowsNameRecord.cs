@@ -46,9 +46,9 @@ namespace GalnoRas.Metadata.Formats.Font
         }
 
         /// <inheritdoc/>
-        internal override IEnumerable<PropertyDescriptor> PropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
-            foreach (PropertyDescriptor pd in base.PropertyDescriptors())
+            foreach (PropertyDescriptor pd in base.FetchKnownPropertyDescriptors())
             {
                 yield return pd;
             }

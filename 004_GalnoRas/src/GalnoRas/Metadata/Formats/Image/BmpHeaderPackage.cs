@@ -77,7 +77,7 @@ namespace GalnoRas.Metadata.Formats.Image
         }
 
         /// <inheritdoc/>
-        internal override IEnumerable<PropertyDescriptor> PropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // uint fields are described as Long and ushort fields as Integer, matching the widened
             // types passed to SetValue. Only BitsPerPixel carries the Bitrate tag.

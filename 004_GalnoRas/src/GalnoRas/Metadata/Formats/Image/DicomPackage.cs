@@ -133,7 +133,7 @@ namespace GalnoRas.Metadata.Formats.Image
         /// listed by their literal keys, not by property name, and they are the only entries tagged
         /// as Color.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetDescriptor()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("ColorsGreen", MetadataPropertyType.ByteArray, PropertyAccessLevels.Full, Tags.PropertyType.Color);
             yield return new PropertyDescriptor("ColorsBlue", MetadataPropertyType.ByteArray, PropertyAccessLevels.Full, Tags.PropertyType.Color);

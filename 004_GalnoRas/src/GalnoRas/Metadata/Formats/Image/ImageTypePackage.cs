@@ -64,9 +64,9 @@ namespace GalnoRas.Metadata.Formats.Image
         /// Base descriptors come first, so the ones inherited from FileTypePackage keep their place
         /// ahead of the image ones.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> EnumerateProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
-            foreach (var item in base.EnumerateProperties()) yield return item;
+            foreach (var item in base.FetchKnownPropertyDescriptors()) yield return item;
 
             yield return new PropertyDescriptor("Width", Tags.PropertyType.Measure);
             yield return new PropertyDescriptor("Height", Tags.PropertyType.Measure);

@@ -34,7 +34,7 @@ namespace GalnoRas.Metadata.Formats.Image
         /// Unlike ImageTypePackage, no base descriptors are yielded here, so Comments is the only
         /// described property.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> EnumerateProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("Comments", Tags.Content.Comment);
         }

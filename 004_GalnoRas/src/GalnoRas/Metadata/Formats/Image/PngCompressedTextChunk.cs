@@ -27,9 +27,9 @@ namespace GalnoRas.Metadata.Formats.Image
         /// Base descriptors are yielded first, so the inherited text properties keep their order.
         /// CompressionMethod is added as read-only.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> EnumerateProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
-            foreach (var item in base.EnumerateProperties()) yield return item;
+            foreach (var item in base.FetchKnownPropertyDescriptors()) yield return item;
 
             yield return new PropertyDescriptor("CompressionMethod",
                 MetadataPropertyType.Integer, PropertyAccessLevels.Read, new EnumValueInterpreter2(typeof(PngCompressionMethod)));

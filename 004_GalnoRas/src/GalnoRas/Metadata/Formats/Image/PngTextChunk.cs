@@ -35,7 +35,7 @@ namespace GalnoRas.Metadata.Formats.Image
         /// Only these keywords get tags; text under any other keyword has no descriptor here. All
         /// are read-only, and "Creation Time" stays a plain string, not a parsed date.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("Title", MetadataPropertyType.String, PropertyAccessLevels.Read, Tags.Content.Title);
             yield return new PropertyDescriptor("Author", MetadataPropertyType.String, PropertyAccessLevels.Read, Tags.Person.Creator);

@@ -106,7 +106,7 @@ namespace GalnoRas.Metadata.Formats.Image
         /// keys written by SetFlags and SetBitsPerPixel. The interpreter presents the stored Flags
         /// integer by its PsdLayerFlags names.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("Flags", MetadataPropertyType.Integer, PropertyAccessLevels.Read, new EnumValueInterpreter(typeof(PsdLayerFlags)));
             yield return new PropertyDescriptor("BitsPerPixel", MetadataPropertyType.Integer, PropertyAccessLevels.Read, Tags.PropertyType.Bitrate);

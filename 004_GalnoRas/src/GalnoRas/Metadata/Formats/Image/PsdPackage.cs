@@ -71,7 +71,7 @@ namespace GalnoRas.Metadata.Formats.Image
         /// public member here has only a getter. Each name must match the key its setter writes.
         /// Height and Width here are the image size, not layer bounds.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("ColorMode", MetadataPropertyType.Integer, PropertyAccessLevels.AddOrUpdate, new EnumValueInterpreter(typeof(PsdColorMode)), Tags.PropertyType.Color);
             yield return new PropertyDescriptor("CompressionMethod", MetadataPropertyType.Integer, PropertyAccessLevels.AddOrUpdate, new EnumValueInterpreter(typeof(PsdCompressionMethod)));

@@ -28,9 +28,9 @@ public class RawTypePackage : FileTypePackage
         this.SetValue("ByteOrder", (int)value);
     }
 
-    internal override IEnumerable<PropertyDescriptor> GetProperties()
+    internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
     {
-        foreach (PropertyDescriptor property in base.GetProperties())
+        foreach (PropertyDescriptor property in base.FetchKnownPropertyDescriptors())
         {
             yield return property;
         }

@@ -169,7 +169,7 @@ namespace GalnoRas.Metadata.Formats.Mpeg
         /// Each key here must equal the string used by the matching getter and setter. A mismatch
         /// leaves the property reading its default. Every entry is AddOrUpdate.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetTemplateProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // The three enum-backed properties are stored as Integer and carry an interpreter for
             // their enum type.

@@ -104,7 +104,7 @@ namespace GalnoRas.Metadata.Formats.Peer2Peer
         /// Announce is limited to AddOrUpdate, while Comment, CreationDate and CreatedBy get Full
         /// access. Keys come from TorrentKeys, so they stay in step with the getters and setters.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetTemplateProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor(TorrentKeys.Announce.GetName(), MetadataPropertyType.String, PropertyAccessLevels.AddOrUpdate, Tags.PropertyType.Link);
             yield return new PropertyDescriptor(TorrentKeys.Comment.GetName(), MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.Content.Comment);

@@ -51,7 +51,7 @@ namespace GalnoRas.Metadata.Formats.Peer2Peer
 		/// <summary>
 		/// Only Length is described, and it is tagged as a measure.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> __n274919998cbab1358857cd55()
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
 		{
 			yield return new PropertyDescriptor(TorrentKeys.Length.actd(), new PropertyTag[1] { Tags.PropertyType.Measure });
 		}

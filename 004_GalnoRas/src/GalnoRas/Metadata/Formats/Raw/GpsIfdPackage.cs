@@ -14,7 +14,7 @@ namespace GalnoRas.Metadata.Formats.Raw
         /// Starts with no predefined descriptors, so only entries that are actually set are
         /// described.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetDefaultDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             return new PropertyDescriptorCollection();
         }

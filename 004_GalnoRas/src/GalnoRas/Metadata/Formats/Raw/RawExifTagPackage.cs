@@ -20,7 +20,7 @@ namespace GalnoRas.Metadata.Formats.Raw
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal string makerNoteKey;
 
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // A new ExifDescriptorProvider is built on every call, so no provider instance is
             // shared between callers.

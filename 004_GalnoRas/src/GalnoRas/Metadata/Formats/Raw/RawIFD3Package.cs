@@ -32,7 +32,7 @@ namespace GalnoRas.Metadata.Formats.Raw
 		/// <summary>
 		/// Returns a new descriptor source on every call.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> GetMutable()
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
 		{
 			return new PropertyDescriptorSource();
 		}

@@ -152,7 +152,7 @@ namespace GalnoRas.Metadata.Formats.Riff
         /// Gets the properties.
         /// </summary>
         /// <returns>The properties.</returns>
-        internal override IEnumerable<PropertyDescriptor> GetProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // Every entry is a String with Read access only, so these values can be read but not
             // edited through this package.

@@ -137,7 +137,7 @@ namespace GalnoRas.Metadata.Formats.Video
         /// descriptors. Every field is AddOrUpdate. Flags are interpreted through AviHeaderFlags,
         /// and width and height are tagged as measures.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> CreateDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("dwFlags", MetadataPropertyType.Integer, PropertyAccessLevels.AddOrUpdate, new EnumValueInterpreter2(typeof(AviHeaderFlags)));
             yield return new PropertyDescriptor("dwHeight", MetadataPropertyType.Integer, PropertyAccessLevels.AddOrUpdate, Tagging.Tags.PropertyType.Measure);

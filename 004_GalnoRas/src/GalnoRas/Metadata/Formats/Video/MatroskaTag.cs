@@ -46,7 +46,7 @@ namespace GalnoRas.Metadata.Formats.Video
         /// Only TargetTypeValue gets a descriptor. Its getter defaults to 50 when absent and
         /// narrows the stored long to uint before the enum cast. TagTrackUid defaults to 0.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor("TargetTypeValue", MetadataPropertyType.Long, PropertyAccessLevels.Read, new EnumValueInterpreter2(typeof(MatroskaTargetTypeValue), EnumValueInterpreter2.ValueInterpreterKind.Numeric));
         }

@@ -69,7 +69,7 @@ namespace GalnoRas.Metadata.Formats.Video
         /// counts), Language "eng". UIDs and TrackNumber are stored as long and cast to UInt64, so
         /// a negative stored value wraps to a large unsigned one.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // Exposed as Long but interpreted numerically through MatroskaTrackType. The getter
             // narrows the long to byte, so only the low 8 bits survive: 0x102 reads as 2.

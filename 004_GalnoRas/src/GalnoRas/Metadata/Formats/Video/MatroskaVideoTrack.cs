@@ -190,9 +190,9 @@ namespace GalnoRas.Metadata.Formats.Video
         /// Yields the base track descriptors first, then the video ones. Crop values and AlphaMode
         /// get no descriptor here, so they are not listed among these descriptors.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetUntaggedDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
-            foreach (PropertyDescriptor baseDescriptor in base.GetUntaggedDescriptors())
+            foreach (PropertyDescriptor baseDescriptor in base.FetchKnownPropertyDescriptors())
             {
                 yield return baseDescriptor;
             }

@@ -154,7 +154,7 @@ namespace GalnoRas.Metadata.Standards.DublinCore
         /// This is an iterator, so it yields lazily and builds new descriptor objects on each
         /// enumeration. The order is the declaration order below.
         /// </summary>
-        internal override System.Collections.Generic.IEnumerable<Common.PropertyDescriptor> __n274919998cbab1358857cd55()
+        internal override System.Collections.Generic.IEnumerable<Common.PropertyDescriptor> FetchKnownPropertyDescriptors()
         {            
             yield return new Common.PropertyDescriptor("dc:contributor", Common.MetadataPropertyType.String, accessLevel, new[] { Tagging.Tags.Person.Contributor });
             // coverage, date and relation are given no tagging category, unlike the other fields.

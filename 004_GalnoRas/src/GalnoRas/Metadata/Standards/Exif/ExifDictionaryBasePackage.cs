@@ -303,7 +303,7 @@ namespace GalnoRas.Metadata.Standards.Exif
         {
             // The tag is stored first and its descriptor is resolved afterwards, so a reused name
             // keeps its first descriptor even if the new tag's type differs.
-            __nc8167ee4e9ac36a2ccbe7152()[tag.Name] = tag;
+            Dictionary[tag.Name] = tag;
             if (!GetDescriptors().ContainsKey(tag.Name))
             {                
                 // New descriptors start at full access and take the current char classifier as

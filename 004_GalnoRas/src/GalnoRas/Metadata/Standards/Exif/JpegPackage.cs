@@ -189,7 +189,7 @@ namespace GalnoRas.Metadata.Standards.Exif
         /// The GPS directory gets its own descriptor list, separate from the TiffPropertyList used
         /// by the Exif directory, so its tags are looked up against a different set of descriptors.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> CreateDescriptors() => new TiffPropertyList2();
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors() => new TiffPropertyList2();
     }
 
     /// <summary>
@@ -254,7 +254,7 @@ namespace GalnoRas.Metadata.Standards.Exif
             }
         }
 
-        internal override IEnumerable<PropertyDescriptor> CreateDescriptors() => new TiffPropertyList();
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors() => new TiffPropertyList();
     }
 
     /// <summary>
@@ -434,6 +434,6 @@ namespace GalnoRas.Metadata.Standards.Exif
         /// This list supplies the descriptors that CreateProperty looks up for the three special
         /// keys.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> CreateDescriptors() => new ExifDescriptorList();
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors() => new ExifDescriptorList();
     }
 }

@@ -164,7 +164,7 @@ namespace GalnoRas.Metadata.Standards.Iptc
         /// mismatch leaves a typed property without a descriptor. As an iterator, this builds a
         /// fresh set of descriptors on every enumeration.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new TypedPropertyDescriptor(
                 IptcDataSet.FormatKey(RecordNumber, 80),

@@ -145,7 +145,7 @@ public sealed class IptcEnvelopeRecord : IptcRecord
     /// Registers the known entries with their stored types ahead of time. Keys come from FormatKey,
     /// so they match the keys that getters and setters look up.
     /// </summary>
-    internal override IEnumerable<PropertyDescriptor> __n274919998cbab1358857cd55()
+    internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
     {
         yield return new TypedPropertyDescriptor(IptcDataSet.FormatKey(base.RecordNumber, 20), MetadataPropertyType.Integer, PropertyAccessLevels.Full, Tags.Content.FileFormat);
         yield return new TypedPropertyDescriptor(IptcDataSet.FormatKey(base.RecordNumber, 50), MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.PropertyType.Identifier);

@@ -55,9 +55,9 @@ namespace GalnoRas.Metadata.Standards.Iptc
 		{
 			// Existing values come first, then new ones. For example, "a" followed by ["b","c"]
 			// gives ["a","b","c"].
-			if (__nc8167ee4e9ac36a2ccbe7152().ContainsKey(dataSet.Name))
+			if (Dictionary.ContainsKey(dataSet.Name))
 			{
-				IptcDataSet iptcDataSet = (IptcDataSet)__nc8167ee4e9ac36a2ccbe7152()[dataSet.Name];
+				IptcDataSet iptcDataSet = (IptcDataSet)Dictionary[dataSet.Name];
 				List<PropertyValue> list = new List<PropertyValue>();
 				list.AddRange(iptcDataSet.GetPropertyValues());
 				list.AddRange(dataSet.GetPropertyValues());
@@ -127,7 +127,7 @@ namespace GalnoRas.Metadata.Standards.Iptc
 		}
 		private void SetDataSet(IptcDataSet dataSet)
 		{
-			__nc8167ee4e9ac36a2ccbe7152()[dataSet.Name] = dataSet;
+			Dictionary[dataSet.Name] = dataSet;
 			// The first dataset stored under a name fixes the descriptor type. Later sets keep
 			// that descriptor.
 			if (!GetDescriptors().ContainsKey(dataSet.Name))

@@ -128,7 +128,7 @@ namespace GalnoRas.Metadata.Standards.Iptc
             // The presence check and the later SetValue must use this same formatted key.
             // Otherwise an existing record could be replaced by an empty one.
             string key = IptcRecord.FormatNumber(recordNumber);
-            if (!this.__nc8167ee4e9ac36a2ccbe7152().ContainsKey(key))
+            if (!this.Dictionary.ContainsKey(key))
             {
                 // Only the envelope and application numbers get their typed record classes; any
                 // other number gets a plain IptcRecord.

@@ -130,7 +130,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
             }
         }
 
-        internal override IEnumerable<PropertyDescriptor> GetProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // Mode is listed as read-only and has no setter. The type and swatch name are fully
             // writable.

@@ -116,14 +116,14 @@ namespace GalnoRas.Metadata.Standards.Xmp
         /// swatchName, giving seven descriptors in all. The XmpReal type here must agree with
         /// XmpColorantBase.SetText, which parses these keys through SetReal.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return XmpPropertyDescriptor.CreateScalar("xmpG:cyan", typeof(XmpReal), PropertyAccessLevels.Full);
             yield return XmpPropertyDescriptor.CreateScalar("xmpG:magenta", typeof(XmpReal), PropertyAccessLevels.Full);
             yield return XmpPropertyDescriptor.CreateScalar("xmpG:yellow", typeof(XmpReal), PropertyAccessLevels.Full);
             yield return XmpPropertyDescriptor.CreateScalar("xmpG:black", typeof(XmpReal), PropertyAccessLevels.Full);
 
-            foreach (var property in base.GetProperties())
+            foreach (var property in base.FetchKnownPropertyDescriptors())
                 yield return property;
         }
     }

@@ -72,13 +72,13 @@ namespace GalnoRas.Metadata.Standards.Xmp
         /// must agree with XmpColorantBase.SetText, which parses L as a real and A and B as
         /// integers.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return XmpPropertyDescriptor.CreateScalar("xmpG:L", typeof(XmpReal), PropertyAccessLevels.Full);
             yield return XmpPropertyDescriptor.CreateScalar("xmpG:A", typeof(XmpInteger), PropertyAccessLevels.Full);
             yield return XmpPropertyDescriptor.CreateScalar("xmpG:B", typeof(XmpInteger), PropertyAccessLevels.Full);
 
-            foreach (var property in base.GetProperties())
+            foreach (var property in base.FetchKnownPropertyDescriptors())
                 yield return property;
         }
     }

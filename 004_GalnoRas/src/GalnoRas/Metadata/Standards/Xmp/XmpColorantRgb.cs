@@ -64,7 +64,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
             set { SetValue("xmpG:blue", value); }
         }
 
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // This type's own descriptors come before those of the base, and the iterator yields
             // them lazily on each enumeration.
@@ -72,7 +72,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
             yield return XmpPropertyDescriptor.CreateScalar("xmpG:green", typeof(XmpInteger), PropertyAccessLevels.Full);
             yield return XmpPropertyDescriptor.CreateScalar("xmpG:blue", typeof(XmpInteger), PropertyAccessLevels.Full);
 
-            foreach (var item in base.GetPropertyDescriptors())
+            foreach (var item in base.FetchKnownPropertyDescriptors())
                 yield return item;
         }
     }

@@ -90,7 +90,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
         /// <returns>
         /// Returns the definition of the object.
         /// </returns>
-        internal override IEnumerable<PropertyDescriptor> GetDefinition()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // The declared types must match the setters: real for w and h, text for unit.
             yield return XmpPropertyDescriptor.CreateScalar("stDim:w", typeof(XmpReal), PropertyAccessLevels.Full);

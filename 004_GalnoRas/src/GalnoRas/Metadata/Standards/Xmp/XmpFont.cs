@@ -108,7 +108,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
         /// <returns>
         /// Returns the definition of the object.
         /// </returns>
-        internal override IEnumerable<PropertyDescriptor> GetDefinition()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // The descriptor types and the array kind must match the setters above. childFontFiles
             // is declared ordered, just as the setter writes it.

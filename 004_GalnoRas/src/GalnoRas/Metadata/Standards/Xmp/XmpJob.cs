@@ -44,7 +44,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
         /// <returns>
         /// Returns the definition of the object.
         /// </returns>
-        internal override IEnumerable<PropertyDescriptor> GetDefinition()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // The order and text type here must match the three properties above. Each is declared
             // with full access.

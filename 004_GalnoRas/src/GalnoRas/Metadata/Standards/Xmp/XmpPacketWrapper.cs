@@ -102,9 +102,9 @@ namespace GalnoRas.Metadata.Standards.Xmp
 			}
 		}
 
-		internal override IDictionary<string, MetadataProperty> __nc8167ee4e9ac36a2ccbe7152()
+		internal override IDictionary<string, MetadataProperty> Dictionary
 		{
-			return GetPackageCollection().GetPackagesByUri();
+			get { return GetPackageCollection().GetPackagesByUri(); }
 		}
 
 		internal RdfNamespaceElement GetBody()
@@ -226,7 +226,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
 			return true;
 		}
 
-		internal override IEnumerable<PropertyDescriptor> __n274919998cbab1358857cd55()
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
 		{
 			yield return new PropertyDescriptor("http://ns.adobe.com/xap/1.0/rights/", MetadataPropertyType.Metadata, PropertyAccessLevels.Remove, new PropertyTag[] { Tags.Legal.Copyright });
 		}

@@ -101,7 +101,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
 			}
 		}
 
-		internal override IEnumerable<PropertyDescriptor> __n274919998cbab1358857cd55()
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
 		{
 			// Every field has full access and no tags. Only stEvt:when is typed as a date.
 			yield return XmpPropertyDescriptor.CreateScalar("stEvt:action", typeof(XmpText), PropertyAccessLevels.Full, Array.Empty<PropertyTag>());

@@ -121,7 +121,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
         /// list in step with the typed properties above. alternatePaths is the only array, and
         /// lastModifyDate is the only non-text scalar.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetMetadataProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return XmpPropertyDescriptor.CreateArray("stRef:alternatePaths", typeof(XmpText), XmpArrayType.Ordered, PropertyAccessLevels.Full);
             yield return XmpPropertyDescriptor.CreateScalar("stRef:documentID", typeof(XmpText), PropertyAccessLevels.Full);

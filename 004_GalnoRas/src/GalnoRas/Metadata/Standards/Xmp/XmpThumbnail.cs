@@ -89,7 +89,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
             base.SetText(propertyName, value);
         }
 
-        internal override IEnumerable<PropertyDescriptor> GetMetadataProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return XmpPropertyDescriptor.CreateScalar("xmpGImg:format", typeof(XmpText), PropertyAccessLevels.Full);
             yield return XmpPropertyDescriptor.CreateScalar("xmpGImg:width", typeof(XmpInteger), PropertyAccessLevels.Full);

@@ -86,7 +86,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
 		/// <summary>
 		/// The types listed here should match the parsing in SetText.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> OnGetPropertyDescriptors()
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
 		{
 			yield return XmpPropertyDescriptor.CreateScalar("xmpDM:scale", typeof(XmpRational), PropertyAccessLevels.Full);
 			yield return XmpPropertyDescriptor.CreateScalar("xmpDM:value", typeof(XmpInteger), PropertyAccessLevels.Full);

@@ -77,7 +77,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
 		/// Both fields are declared as plain text, which matches the string setters that go through
 		/// SetText.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> OnGetPropertyDescriptors()
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
 		{
 			yield return XmpPropertyDescriptor.CreateScalar("xmpDM:timeFormat", typeof(XmpText), PropertyAccessLevels.Full);
 			yield return XmpPropertyDescriptor.CreateScalar("xmpDM:timeValue", typeof(XmpText), PropertyAccessLevels.Full);

@@ -105,7 +105,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
 		/// Only the four scalar fields are listed here; the event structure has no descriptor in
 		/// this list.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> OnGetPropertyDescriptors()
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
 		{
 			yield return XmpPropertyDescriptor.CreateScalar("stVer:comments", typeof(XmpText), PropertyAccessLevels.Full);
 			yield return XmpPropertyDescriptor.CreateScalar("stVer:modifier", typeof(XmpText), PropertyAccessLevels.Full);

@@ -227,7 +227,7 @@ namespace GalnoRas.Metadata.Formats.Image.Dng
         /// and the float properties Double. Only Artist, Description, the colour entries and
         /// GpsData carry tags.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetDescriptor()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor(nameof(Artist), MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.Person.Artist);
             yield return new PropertyDescriptor(nameof(Description), MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.Content.Description);

@@ -14,7 +14,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
 		/// <summary>
 		/// Property descriptors come from FormatPropertyProvider.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> __n274919998cbab1358857cd55()
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
 		{
 			return new FormatPropertyProvider();
 		}

@@ -13,7 +13,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
 		/// <summary>
 		/// Gets the descriptors of the package properties.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> GetDescriptors()
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
 		{
 			// A new MicroAdjPropertyDescriptors instance replaces the base descriptors on every
 			// call, so callers never share one instance.

@@ -13,7 +13,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
 		/// <summary>
 		/// Gets the descriptors of the package properties.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> GetDescriptors()
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
 		{
 			// A new PropertyDescriptorSource2 instance is built on each call rather than cached.
 			return new PropertyDescriptorSource2();

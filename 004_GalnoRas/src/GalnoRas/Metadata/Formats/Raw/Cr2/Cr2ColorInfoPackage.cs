@@ -11,7 +11,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
     public sealed class Cr2ColorInfoPackage : RawDictionaryBasePackage
     {
         /// <inheritdoc />
-        internal override IEnumerable<PropertyDescriptor> IteratePropertyDescriptors() => new ImageAdjustmentDescriptors();
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors() => new ImageAdjustmentDescriptors();
         /// <summary>
         /// Gets color information Saturation
         /// </summary>

@@ -11,7 +11,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
     public sealed class Cr2FileInfoPackage : RawDictionaryBasePackage
     {
         /// <inheritdoc />
-        internal override IEnumerable<PropertyDescriptor> IteratePropertyDescriptors() => new Cr2FileInfoDescriptors();
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors() => new Cr2FileInfoDescriptors();
 
         /// <summary>
         /// Gets File Size

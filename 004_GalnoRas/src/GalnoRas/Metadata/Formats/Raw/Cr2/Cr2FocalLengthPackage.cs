@@ -12,7 +12,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
     public sealed class Cr2FocalLengthPackage : RawDictionaryBasePackage
     {
         /// <inheritdoc />
-        internal override IEnumerable<PropertyDescriptor> IteratePropertyDescriptors() => new DescriptorProvider();
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors() => new DescriptorProvider();
 
         /// <summary>
         /// Gets 16-bit Focal Type

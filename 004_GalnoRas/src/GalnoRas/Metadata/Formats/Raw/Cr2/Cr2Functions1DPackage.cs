@@ -15,7 +15,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
 		/// Descriptors for this package come from CameraPropertyDescriptors, and a new instance is
 		/// built on every call.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors() => new CameraPropertyDescriptors();
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors() => new CameraPropertyDescriptors();
 
 		/// <summary>
 		/// Gets the FocusingScreenTag value of current package.

@@ -14,7 +14,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
 		/// <summary>
 		/// Descriptors come from PropertyCatalog, built anew on each call.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors() => new PropertyCatalog();
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors() => new PropertyCatalog();
 
 		/// <summary>
 		/// Held in a field rather than the key/value store, so GetValue and SetValue never reach

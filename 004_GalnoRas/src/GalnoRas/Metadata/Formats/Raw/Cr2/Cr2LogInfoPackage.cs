@@ -14,7 +14,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
 		/// <summary>
 		/// Descriptors for this package come from RawPropertyCollection2, built anew on each call.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors() => new RawPropertyCollection2();
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors() => new RawPropertyCollection2();
 
 		/// <summary>
 		/// Gets the CompressionFormatTag value of current package.

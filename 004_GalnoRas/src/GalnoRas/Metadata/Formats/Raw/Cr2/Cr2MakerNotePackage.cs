@@ -18,7 +18,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
 		/// decides which entry is touched, not the member name. A property can be renamed without
 		/// moving data, but its getter and setter must always name the identical key.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> GetHierarchicalPropertyDescriptors()
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // A new descriptor collection is built on every call. Nothing in this class caches it.
             return new RawMetadataDescriptors();

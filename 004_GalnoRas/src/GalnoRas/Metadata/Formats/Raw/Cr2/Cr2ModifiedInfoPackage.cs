@@ -104,6 +104,6 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
 		/// This package's descriptors come from ImageTagDescriptors, while the multi-exposure
 		/// package uses its own provider.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> GetMetadataProperties() => new ImageTagDescriptors();
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors() => new ImageTagDescriptors();
 	}
 }

@@ -40,6 +40,6 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
 		/// Descriptors for listing come from Cr2MultiExpPackageProvider rather than
 		/// ImageTagDescriptors.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> GetMetadataProperties() => new Cr2MultiExpPackageProvider();
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors() => new Cr2MultiExpPackageProvider();
 	}
 }

@@ -32,6 +32,6 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
 		/// Descriptors come from MetadataPropertyEnumerable, not from a provider specific to this
 		/// package.
 		/// </summary>
-		internal override IEnumerable<PropertyDescriptor> GetMetadataProperties() => new MetadataPropertyEnumerable();
+		internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors() => new MetadataPropertyEnumerable();
 	}
 }

@@ -148,7 +148,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
         /// The writable descriptors come from CameraTagCatalog, not from the setters in this class.
         /// A new catalog is built on every call.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetWritableProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             return new CameraTagCatalog();
         }

@@ -12,7 +12,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
     public sealed class Cr2ShotInfoPackage : RawDictionaryBasePackage
     {
 
-        internal override IEnumerable<PropertyDescriptor> LoadSupportedProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // A new descriptor collection is built on every call, and nothing in this method
             // caches it. Any reuse of the result has to happen in whatever calls this method.

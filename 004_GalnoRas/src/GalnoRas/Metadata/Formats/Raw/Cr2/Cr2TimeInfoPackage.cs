@@ -18,7 +18,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
         /// SetTimeZone(-300) stores -300L, and TimeZone returns -300. A stored long beyond the int
         /// range keeps only its low 32 bits.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> LoadSupportedProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             return new TimeZoneProperties();
         }

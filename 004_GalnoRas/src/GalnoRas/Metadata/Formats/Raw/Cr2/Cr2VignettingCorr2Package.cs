@@ -17,7 +17,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
         /// negative one, therefore round-trips unchanged. A long outside the int range that arrives
         /// by another route keeps only its low 32 bits: 4294967297 (2^32 + 1) reads back as 1.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> LoadSupportedProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // A fresh collection is created each time this method runs, and nothing here holds on
             // to it.

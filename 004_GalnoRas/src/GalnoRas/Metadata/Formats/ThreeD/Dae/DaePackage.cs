@@ -142,7 +142,7 @@ namespace GalnoRas.Metadata.Formats.ThreeD.Dae
         /// Gets the properties.
         /// </summary>
         /// <returns>The properties.</returns>
-        internal override IEnumerable<PropertyDescriptor> GetProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // Each key here must match the one its getter and setter use, since these descriptors
             // describe the same stored values.

@@ -159,7 +159,7 @@ namespace GalnoRas.Metadata.Formats.ThreeD.Fbx
         /// Gets the properties.
         /// </summary>
         /// <returns>The properties.</returns>
-        internal override IEnumerable<PropertyDescriptor> GetProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // All six descriptors have Full access, matching the setters above. Each key must stay
             // identical to the one its getter and setter use.

@@ -200,7 +200,7 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
         /// Each path here must equal the literal used by the matching accessor. The tags decide
         /// which search categories a property shows up under.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetPropertyDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return XmpPropertyDescriptor.CreateScalar("xmp:BaseURL", typeof(XmpText), PropertyAccessLevels.Full,
                 new PropertyTag[] { Tags.PropertyType.Link });

@@ -218,7 +218,7 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
         /// Enumerates properties of schema.
         /// </summary>
         /// <returns>An enumerator that can be used to iterate through all properties.</returns>
-        internal override IEnumerable<PropertyDescriptor> ListProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // This list must stay in step with the property keys above. Each array's Ordered or
             // Unordered kind here must match what its setter passes to SetStringArray or

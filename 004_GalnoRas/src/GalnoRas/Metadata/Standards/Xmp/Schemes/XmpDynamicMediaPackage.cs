@@ -698,7 +698,7 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
         /// schema is still settable through the accessors but has no descriptor from this method.
         /// The descriptors are yielded lazily, one per enumeration step, in the order listed.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> DefineProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // Camera model is tagged as hardware.
             yield return XmpPropertyDescriptor.CreateScalar("xmpDM:cameraModel", typeof(XmpText), PropertyAccessLevels.Full, new PropertyTag[] { Tags.Tool.Hardware });

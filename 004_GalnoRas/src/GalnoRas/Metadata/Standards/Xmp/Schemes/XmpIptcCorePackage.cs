@@ -104,7 +104,7 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
         /// unordered array, which matches how SubjectCodes writes it. If that setter changes its
         /// array type, this entry has to change with it.
         /// </summary>
-        internal override System.Collections.Generic.IEnumerable<PropertyDescriptor> GetKnownProperties()
+        internal override System.Collections.Generic.IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return XmpPropertyDescriptor.CreateArray("Iptc4xmpCore:SubjectCode", typeof(XmpText), XmpArrayType.Unordered, PropertyAccessLevels.Full, new PropertyTag[] { Tags.Content.Subject });
             yield return XmpPropertyDescriptor.CreateScalar("Iptc4xmpCore:IntellectualGenre", typeof(XmpText), PropertyAccessLevels.Full, new PropertyTag[] { Tags.Content.Type });

@@ -266,7 +266,7 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
         /// code and name arrays share Corporate.Company. Each array entry is declared unordered to
         /// match its setter.
         /// </summary>
-        internal override System.Collections.Generic.IEnumerable<PropertyDescriptor> GetKnownProperties()
+        internal override System.Collections.Generic.IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return XmpPropertyDescriptor.CreateScalar("Iptc4xmpExt:AddlModelInfo", typeof(XmpText), PropertyAccessLevels.Full, new PropertyTag[] { Tags.Person.Model });
             yield return XmpPropertyDescriptor.CreateArray("Iptc4xmpExt:OrganisationInImageCode", typeof(XmpText), XmpArrayType.Unordered, PropertyAccessLevels.Full, new PropertyTag[] { Tags.Corporate.Company });

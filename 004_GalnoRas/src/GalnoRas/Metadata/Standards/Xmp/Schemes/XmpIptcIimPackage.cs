@@ -391,7 +391,7 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
         /// runs the body again and builds new descriptor objects. Only the ten keys below receive
         /// descriptors, so other fields of this package carry no semantic tag.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> CreateTagDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // Category (single value) and SupplementalCategories (array) both carry
             // Tags.Content.Subject, so a search by subject can return values from either field.

@@ -213,7 +213,7 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
         /// structured and array properties get Remove access only, while the text identifiers get
         /// Full access.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> EnumerateProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // DerivedFrom is declared with the XmpResourceRef type, the same type
             // CreateComplexType returns for this tag.

@@ -120,7 +120,7 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
             }
         }
 
-        internal override IEnumerable<PropertyDescriptor> EnumerateProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             // Colorants are ordered and Fonts are unordered. Both must match the array types their
             // setters build.

@@ -82,7 +82,7 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
         /// Every property in this package is described with Full access. Keywords, PDFVersion and
         /// Producer are text with a tag each.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> EnumerateProperties()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return XmpPropertyDescriptor.CreateScalar(
                 "pdf:Keywords",

@@ -217,7 +217,7 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
         /// example the IccProfile property maps to "photoshop:ICCProfile", not
         /// "photoshop:IccProfile".
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return XmpPropertyDescriptor.CreateScalar("photoshop:AuthorsPosition", typeof(XmpText), PropertyAccessLevels.Full, Tags.Content.Title);
             yield return XmpPropertyDescriptor.CreateScalar("photoshop:CaptionWriter", typeof(XmpText), PropertyAccessLevels.Full, Tags.Person.Contributor);

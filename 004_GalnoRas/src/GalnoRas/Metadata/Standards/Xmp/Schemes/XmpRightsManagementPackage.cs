@@ -83,7 +83,7 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
         /// UsageTerms holds one text per language, so it is declared with CreateLangAlt rather than
         /// as a scalar.
         /// </summary>
-        internal override IEnumerable<PropertyDescriptor> GetDescriptors()
+        internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return XmpPropertyDescriptor.CreateArray("xmpRights:Owner", typeof(XmpText), XmpArrayType.Unordered, PropertyAccessLevels.Full, Tags.Legal.Owner);
             yield return XmpPropertyDescriptor.CreateLangAlt("xmpRights:UsageTerms", PropertyAccessLevels.Full, Tags.Legal.UsageTerms);
