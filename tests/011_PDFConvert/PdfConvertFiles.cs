@@ -22,16 +22,11 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
     /// and PPTX, the same PDF with the password "secret", a two-page PDF of text only, a workbook,
     /// and two pictures. Also gives items as the file list makes them and reads results back.
     /// </summary>
-    public class PdfConvertFiles : IDisposable
+    public class PdfConvertFiles : TempFolder
     {
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "pdfconvert-" + Guid.NewGuid().ToString("N"));
-
-        public PdfConvertFiles()
+        public PdfConvertFiles() : base("pdfconvert")
         {
-            // The engine keeps its temporary files under %TEMP%, which Windows always sets.
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("TEMP")))
-                Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath().TrimEnd('/'));
-            Directory.CreateDirectory(Dir);
+            Tools.SetTemp();
             using (Bitmap bmp = new Bitmap(320, 200))
             {
                 using (Graphics g = Graphics.FromImage(bmp))
@@ -57,24 +52,12 @@ namespace EnterpriseApplications.Tests.PdfConverterApp
             Tools.EncryptedPdf(In("report.html"), "secret", In("secret.pdf"));
         }
 
-        public void Dispose()
-        {
-            try { Directory.Delete(Dir, true); } catch (IOException) { }
-        }
-
-        public string In(string name)
-        {
-            return Path.Combine(Dir, name);
-        }
-
         /// <summary>
         /// A fresh output folder, ending with a separator as the channel makes it.
         /// </summary>
-        public string NewOut()
+        public override string NewOut()
         {
-            string dir = Path.Combine(Dir, "out-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir + Path.DirectorySeparatorChar;
+            return base.NewOut() + Path.DirectorySeparatorChar;
         }
 
         /// <summary>

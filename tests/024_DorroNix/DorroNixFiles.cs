@@ -20,16 +20,11 @@ namespace EnterpriseApplications.Tests.DorroNix
     /// pages 1 and 3) as PDF, DOCX, DOC, PPTX and PPT, the same PDF encrypted, an image-only PDF, a three-sheet
     /// workbook, pictures and a DXF drawing. Also reads Office packages back.
     /// </summary>
-    public class DorroNixFiles : IDisposable
+    public class DorroNixFiles : TempFolder
     {
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "dorronix-" + Guid.NewGuid().ToString("N"));
-
-        public DorroNixFiles()
+        public DorroNixFiles() : base("dorronix")
         {
-            // The engine keeps its temporary files under %TEMP%, which Windows always sets.
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("TEMP")))
-                Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath().TrimEnd('/'));
-            Directory.CreateDirectory(Dir);
+            Tools.SetTemp();
             using (Bitmap bmp = new Bitmap(640, 400))
             {
                 using (Graphics g = Graphics.FromImage(bmp))
@@ -67,26 +62,6 @@ namespace EnterpriseApplications.Tests.DorroNix
                 "0", "LINE", "8", "0", "10", "0.0", "20", "0.0", "30", "0.0", "11", "100.0", "21", "60.0", "31", "0.0",
                 "0", "CIRCLE", "8", "0", "10", "50.0", "20", "30.0", "30", "0.0", "40", "20.0",
                 "0", "ENDSEC", "0", "EOF", "" }));
-        }
-
-        public void Dispose()
-        {
-            try { Directory.Delete(Dir, true); } catch (IOException) { }
-        }
-
-        public string In(string name)
-        {
-            return Path.Combine(Dir, name);
-        }
-
-        /// <summary>
-        /// A fresh output folder for one test.
-        /// </summary>
-        public string NewOut()
-        {
-            string dir = Path.Combine(Dir, "out-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
         }
 
         private static string Sheet(string name, string a, string b)

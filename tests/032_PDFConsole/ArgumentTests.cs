@@ -19,10 +19,10 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         [Fact]
         public void TheTokenSetsRegionAndTaskNameAndTheTaskIsReadInAnyCase()
         {
-            string ini = _f.Out("token.ini");
+            string ini = _f.In("token.ini");
             try
             {
-                Assert.Equal(1, _f.Run("u9:0:nightly", "FILE2TXT", _f.Pdf, _f.Out("token"), ini));
+                Assert.Equal(1, _f.Run("u9:0:nightly", "FILE2TXT", _f.Pdf, _f.In("token"), ini));
 
                 Assert.False(GlobsytaFenble.bIsOverseas);
                 Assert.Equal("nightly", ConsoleFixture.Ini(ini)["TaskName"]);
@@ -39,24 +39,24 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(0, _f.Run());
             Assert.Equal(0, _f.Run("nosuch", "x"));
-            Assert.Equal(0, _f.Run("t", "file2nothing", _f.Pdf, _f.Out("nothing"), _f.Out("nothing.ini")));
+            Assert.Equal(0, _f.Run("t", "file2nothing", _f.Pdf, _f.In("nothing"), _f.In("nothing.ini")));
             Assert.False(Directory.Exists(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "TEMP", "temp" + System.Diagnostics.Process.GetCurrentProcess().Id)));
         }
 
         [Fact]
         public void AWaterTypeOutsideOneToThreeMeansNoWatermark()
         {
-            Assert.Equal(1, _f.Run("t", "file2pdf", _f.Pdf, _f.Out("nowater"), _f.Out("nowater.ini"), "", "pdf", "", "7", _f.Red));
+            Assert.Equal(1, _f.Run("t", "file2pdf", _f.Pdf, _f.In("nowater"), _f.In("nowater.ini"), "", "pdf", "", "7", _f.Red));
 
-            Assert.Equal(0, Tools.Pixels(_f.Out("nowater/doc.pdf"), 1, ConsoleFixture.IsRed));
+            Assert.Equal(0, Tools.Pixels(_f.In("nowater/doc.pdf"), 1, ConsoleFixture.IsRed));
         }
 
         [Fact]
         public void AFailedTaskReturnsMinusOneAndSaysSoInTheIni()
         {
-            string ini = _f.Out("failed.ini");
+            string ini = _f.In("failed.ini");
 
-            Assert.Equal(-1, _f.Run("t", "file2word", _f.Out("missing.pdf"), _f.Out("failed"), ini));
+            Assert.Equal(-1, _f.Run("t", "file2word", _f.In("missing.pdf"), _f.In("failed"), ini));
             Assert.Equal("-1", ConsoleFixture.Ini(ini)["Result"]);
         }
     }

@@ -28,7 +28,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         [Fact]
         public void GetFilePageNumWritesTheCountToTheIni()
         {
-            string ini = _f.Out("pages.ini");
+            string ini = _f.In("pages.ini");
 
             Assert.Equal(3, _f.Run("getfilepagenum", _f.Docx, ini));
             Assert.Equal("3", ConsoleFixture.Ini(ini)["PageNum"]);
@@ -37,7 +37,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         [Fact]
         public void ImgAddWatermarkPutsTheTextInTheCell()
         {
-            string output = _f.Out("marked.png");
+            string output = _f.In("marked.png");
 
             Assert.Equal(0, _f.Run("imgaddwatermark", _f.Photo, output, "1", "PHOTO", "1", "100", "0", "100"));
             using (Bitmap bmp = new Bitmap(output))
@@ -50,7 +50,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         [Fact]
         public void ImageWatermarkHandleTilesEachPicture()
         {
-            string outDir = _f.Out("handled");
+            string outDir = _f.In("handled");
 
             Assert.Equal(0, _f.Run("imagewatermarkhandle", _f.Photo + "|" + _f.Blue, outDir, "2", _f.Red, "0", "100"));
             using (Bitmap bmp = new Bitmap(Path.Combine(outDir, "photo.png")))
@@ -61,7 +61,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         [Fact]
         public void MergeImageStacksThePictures()
         {
-            string output = _f.Out("stacked.png");
+            string output = _f.In("stacked.png");
 
             Assert.Equal(0, _f.Run("mergeimage", _f.Red + "|" + _f.Blue, output));
             using (Bitmap bmp = new Bitmap(output))
@@ -74,7 +74,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         [Fact]
         public void MergeFileJoinsDocumentsOfEveryKind()
         {
-            string output = _f.Out("merged/all.pdf");
+            string output = _f.In("merged/all.pdf");
 
             Assert.Equal(1, _f.Run("mergefile", string.Join("|", _f.Pdf, _f.Docx, _f.Xlsx, _f.Pptx, _f.Red), output));
             Assert.Equal(3 + 3 + 1 + 3 + 1, Tools.PdfPages(output));
@@ -84,13 +84,13 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         [Fact]
         public void CheckCipherTellsTheCases()
         {
-            Assert.Equal(1, _f.Run("t", "pdfencode", _f.Pdf, _f.Out("cipher"), _f.Out("cipher.ini"), "", "", "pw"));
-            string locked = _f.Out("cipher/doc.pdf");
+            Assert.Equal(1, _f.Run("t", "pdfencode", _f.Pdf, _f.In("cipher"), _f.In("cipher.ini"), "", "", "pw"));
+            string locked = _f.In("cipher/doc.pdf");
 
             Assert.Equal(0, _f.Run("checkcipher", _f.Pdf, ""));
             Assert.Equal(1, _f.Run("checkcipher", locked, "pw"));
             Assert.Equal(2, _f.Run("checkcipher", locked, "nope"));
-            Assert.Equal(-1, _f.Run("checkcipher", _f.Out("none.pdf"), ""));
+            Assert.Equal(-1, _f.Run("checkcipher", _f.In("none.pdf"), ""));
         }
 
         [Fact]
@@ -102,7 +102,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         [Fact]
         public void GetMachineIdWritesTheIdToTheIni()
         {
-            string ini = _f.Out("machine.ini");
+            string ini = _f.In("machine.ini");
 
             Assert.Equal(0, _f.Run("getmachineid", ini));
             Assert.Matches(new Regex("^[0-9A-F]{32}$"), ConsoleFixture.Ini(ini)["MachineId"]);
@@ -111,20 +111,20 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         [Fact]
         public void Save2LocalFileWritesAWorkbook()
         {
-            string output = _f.Out("ledger/book.xlsx");
+            string output = _f.In("ledger/book.xlsx");
 
             Assert.Equal(1, _f.Run("save2localfile", "xlsx", output, "Item,Count\nPen,4"));
             using (System.IO.Compression.ZipArchive zip = new System.IO.Compression.ZipArchive(File.OpenRead(output)))
             using (StreamReader r = new StreamReader(zip.GetEntry("xl/sharedStrings.xml").Open()))
                 Assert.Contains("Pen", r.ReadToEnd());
-            Assert.Equal(1, _f.Run("save2localfile", "txt", _f.Out("ledger/notes.txt"), "line"));
-            Assert.Equal("line", File.ReadAllText(_f.Out("ledger/notes.txt")));
+            Assert.Equal(1, _f.Run("save2localfile", "txt", _f.In("ledger/notes.txt"), "line"));
+            Assert.Equal("line", File.ReadAllText(_f.In("ledger/notes.txt")));
         }
 
         [Fact]
         public void GetFileWordsCountsTheCharacters()
         {
-            string ini = _f.Out("words.ini");
+            string ini = _f.In("words.ini");
 
             Assert.Equal(1, _f.Run("getfilewords", _f.Pdf, "", ini, "2"));
             Assert.Equal("Page two beta".Replace(" ", "").Length.ToString(), ConsoleFixture.Ini(ini)["Words"]);

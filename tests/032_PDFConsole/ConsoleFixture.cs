@@ -17,15 +17,13 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
 
     // Input documents made once: a three-page PDF, the same pages as .docx and .pptx (LibreOffice), a workbook,
     // and pictures.
-    public class ConsoleFixture : IDisposable
+    public class ConsoleFixture : TempFolder
     {
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "pdfconsole-" + Guid.NewGuid().ToString("N"));
         public readonly string Pdf, Docx, Xlsx, Pptx, Red, Blue, Photo, PageRed, PageClear, Noise;
 
-        public ConsoleFixture()
+        public ConsoleFixture() : base("pdfconsole")
         {
-            Directory.CreateDirectory(Dir);
-            Pdf = Path.Combine(Dir, "doc.pdf");
+            Pdf = In("doc.pdf");
             using (Document doc = new Document())
             {
                 foreach (string text in new[] { "Page one alpha", "Page two beta", "Page three gamma" })
@@ -35,20 +33,20 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
                 }
                 doc.Save(Pdf);
             }
-            string html = Path.Combine(Dir, "doc.html");
+            string html = In("doc.html");
             File.WriteAllText(html, "<html><body><p>Page one alpha</p><p style=\"page-break-before:always\">Page two beta</p>"
                 + "<p style=\"page-break-before:always\">Page three gamma</p></body></html>");
             Docx = Tools.Soffice(html, "docx:\"MS Word 2007 XML\"");
-            string csv = Path.Combine(Dir, "book.csv");
+            string csv = In("book.csv");
             File.WriteAllText(csv, "Name,Qty\nApple,3\nPear,5\n");
             Xlsx = Tools.Soffice(csv, "xlsx");
             Pptx = Tools.Soffice(Pdf, "pptx", null, "impress_pdf_import");
-            Red = Tools.Picture(Out("red.png"), 120, 60, Color.Red);
-            Blue = Tools.Picture(Out("blue.png"), 200, 150, Color.Blue);
-            Photo = Tools.Picture(Out("photo.png"), 400, 300, Color.LightYellow);
-            PageRed = Tools.Picture(Out("pagered.png"), 620, 860, Color.Red);
-            PageClear = Tools.Picture(Out("pageclear.png"), 620, 860, Color.Transparent);
-            Noise = Path.Combine(Dir, "noise.png");
+            Red = Tools.Picture(In("red.png"), 120, 60, Color.Red);
+            Blue = Tools.Picture(In("blue.png"), 200, 150, Color.Blue);
+            Photo = Tools.Picture(In("photo.png"), 400, 300, Color.LightYellow);
+            PageRed = Tools.Picture(In("pagered.png"), 620, 860, Color.Red);
+            PageClear = Tools.Picture(In("pageclear.png"), 620, 860, Color.Transparent);
+            Noise = In("noise.png");
             using (Bitmap bmp = new Bitmap(400, 300))
             {
                 Random random = new Random(1);
@@ -57,16 +55,6 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
                         bmp.SetPixel(x, y, Color.FromArgb(random.Next(256), random.Next(256), random.Next(256)));
                 bmp.Save(Noise);
             }
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(Dir, true);
-        }
-
-        public string Out(string name)
-        {
-            return Path.Combine(Dir, name);
         }
 
         public int Run(params string[] args)

@@ -23,7 +23,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         // imgPos imgRotate imgScale extendInfo pageInfo
         private int Convert(string task, string input, string outDir, params string[] rest)
         {
-            return _f.Run(new[] { "u1:1:job", task, input, _f.Out(outDir), _f.Out(outDir + ".ini") }.Concat(rest).ToArray());
+            return _f.Run(new[] { "u1:1:job", task, input, _f.In(outDir), _f.In(outDir + ".ini") }.Concat(rest).ToArray());
         }
 
         [Fact]
@@ -32,13 +32,13 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
             Assert.Equal(1, Convert("file2word", _f.Pdf, "word", "2-3", "docx"));
 
             string xml;
-            using (ZipArchive zip = ZipFile(_f.Out("word/doc.docx")))
+            using (ZipArchive zip = ZipFile(_f.In("word/doc.docx")))
             using (StreamReader r = new StreamReader(zip.GetEntry("word/document.xml").Open()))
                 xml = r.ReadToEnd();
             Assert.Contains("beta", xml);
             Assert.Contains("gamma", xml);
             Assert.DoesNotContain("alpha", xml);
-            Assert.Equal("1", ConsoleFixture.Ini(_f.Out("word.ini"))["Result"]);
+            Assert.Equal("1", ConsoleFixture.Ini(_f.In("word.ini"))["Result"]);
         }
 
         [Fact]
@@ -46,7 +46,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(1, Convert("file2pdf", _f.Docx, "pdf1", "", "pdf", "", "1", "DRAFT"));
 
-            string pdf = _f.Out("pdf1/doc.pdf");
+            string pdf = _f.In("pdf1/doc.pdf");
             Assert.Equal(3, Tools.PdfPages(pdf));
             Assert.Contains("beta", Tools.PdfText(pdf, 2));
             Assert.True(Tools.Pixels(pdf, 3, ConsoleFixture.IsDark) > 300);
@@ -57,7 +57,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(1, Convert("file2pdf", _f.Pptx, "pdf2", "2-3", "pdf", "", "2", _f.Red));
 
-            string pdf = _f.Out("pdf2/doc.pdf");
+            string pdf = _f.In("pdf2/doc.pdf");
             Assert.Equal(2, Tools.PdfPages(pdf));
             Assert.True(Tools.Pixels(pdf, 1, ConsoleFixture.IsRed) > 1000);
         }
@@ -67,7 +67,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(1, Convert("file2ppt", _f.Pdf, "ppt", "1-2"));
 
-            using (ZipArchive zip = ZipFile(_f.Out("ppt/doc.pptx")))
+            using (ZipArchive zip = ZipFile(_f.In("ppt/doc.pptx")))
                 Assert.Equal(2, zip.Entries.Count(e => System.Text.RegularExpressions.Regex.IsMatch(e.FullName, @"^ppt/slides/slide\d+\.xml$")));
         }
 
@@ -76,7 +76,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(1, Convert("file2txt", _f.Docx, "txt", "3"));
 
-            string text = File.ReadAllText(_f.Out("txt/doc.txt"));
+            string text = File.ReadAllText(_f.In("txt/doc.txt"));
             Assert.Contains("gamma", text);
             Assert.DoesNotContain("alpha", text);
         }
@@ -88,7 +88,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(1, Convert("file2img", _f.Pdf, "img" + splitPage, "", "png", "", "", "", "100", "0", splitPage));
 
-            string[] made = Directory.GetFiles(_f.Out("img" + splitPage), "*.png");
+            string[] made = Directory.GetFiles(_f.In("img" + splitPage), "*.png");
             Assert.Equal(files, made.Length);
             if (files == 1)
                 using (Bitmap bmp = new Bitmap(made[0]))
@@ -100,7 +100,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(1, Convert("file2excel", _f.Pdf, "excel", "", "xlsx"));
 
-            using (Aspose.Cells.Workbook book = new Aspose.Cells.Workbook(_f.Out("excel/doc.xlsx")))
+            using (Aspose.Cells.Workbook book = new Aspose.Cells.Workbook(_f.In("excel/doc.xlsx")))
                 Assert.Equal(3, book.Worksheets.Count);
         }
 
@@ -109,7 +109,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             Assert.Equal(1, Convert("file2html", _f.Pdf, "html", "2"));
 
-            string html = File.ReadAllText(_f.Out("html/doc.html"));
+            string html = File.ReadAllText(_f.In("html/doc.html"));
             Assert.Contains("beta", html);
             Assert.DoesNotContain("gamma", html);
         }
@@ -117,10 +117,10 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         [Fact]
         public void Img2PdfLaysThePicturesOutByPageInfo()
         {
-            Assert.Equal(1, _f.Run("t", "img2pdf", _f.Red + "|" + _f.Blue, _f.Out("i2p"), _f.Out("i2p.ini"),
+            Assert.Equal(1, _f.Run("t", "img2pdf", _f.Red + "|" + _f.Blue, _f.In("i2p"), _f.In("i2p.ini"),
                 "", "pdf", "", "0", "", "100", "0", "1", "0", "0", "0", "", "4:1:1"));
 
-            string pdf = _f.Out("i2p/red.pdf");
+            string pdf = _f.In("i2p/red.pdf");
             using (DraneZo.Document doc = new DraneZo.Document(pdf))
             {
                 Assert.Equal(2, doc.Pages.Count);

@@ -27,6 +27,15 @@ namespace EnterpriseApplications.Tests.Shared
         }
 
         /// <summary>
+        /// Sets %TEMP%, which Windows always sets, where the DorroNix engine keeps its temporary files.
+        /// </summary>
+        public static void SetTemp()
+        {
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("TEMP")))
+                Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath().TrimEnd('/'));
+        }
+
+        /// <summary>
         /// Runs a program to its end and gives what it wrote to its standard output.
         /// </summary>
         public static string Run(string file, string arguments)
