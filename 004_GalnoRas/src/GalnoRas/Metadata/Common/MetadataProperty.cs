@@ -25,7 +25,7 @@ namespace GalnoRas.Metadata.Common
         /// <param name="name">Property name.</param>
         /// <param name="value">Property value. It should not be <c>null</c>.</param>
         /// <param name="descriptor">Property descriptor. The value could be null in some cases. See <see cref="Descriptor"/> for details.</param>
-        internal MetadataProperty(string name, PropertyValue value, PropertyDescriptor descriptor)
+        internal MetadataProperty(string name, PropertyValue value, PropertyDescriptor descriptor = null)
         {
             Name = name;
             Value = value;

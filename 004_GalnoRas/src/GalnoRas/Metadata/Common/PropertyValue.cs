@@ -262,6 +262,22 @@ namespace GalnoRas.Metadata.Common
         }
 
         /// <summary>
+        /// Returns the value as the given value type, or the default value when it holds another type or nothing.
+        /// </summary>
+        public T ToStruct<T>(T defaultValue) where T : struct
+        {
+            return this.RawValue is T ? (T)this.RawValue : defaultValue;
+        }
+
+        /// <summary>
+        /// Returns the value as the given value type, or null when it holds another type or nothing.
+        /// </summary>
+        public T? ToStruct<T>() where T : struct
+        {
+            return this.RawValue is T ? (T)this.RawValue : (T?)null;
+        }
+
+        /// <summary>
         /// Returns a <see cref="String"/> that represents the current <see cref="PropertyValue"/>.
         /// </summary>
         /// <returns>A <see cref="String"/> string that represents the current <see cref="PropertyValue"/>.</returns>

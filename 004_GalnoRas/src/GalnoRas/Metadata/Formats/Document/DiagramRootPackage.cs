@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Common.Conversion;
 using GalnoRas.Metadata.Options;
 using GalnoRas.Metadata.Tagging;
 

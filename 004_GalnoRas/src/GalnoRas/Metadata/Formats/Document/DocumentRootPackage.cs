@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Common.Conversion;
 
 namespace GalnoRas.Metadata.Formats.Document
 {

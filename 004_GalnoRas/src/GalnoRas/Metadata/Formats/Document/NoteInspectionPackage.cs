@@ -1,5 +1,4 @@
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Common.Conversion;
 
 namespace GalnoRas.Metadata.Formats.Document
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Internal;
 using GalnoRas.Metadata.Tagging;
 
 namespace GalnoRas.Metadata.Formats.Document

@@ -1,5 +1,4 @@
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Internal;
 using GalnoRas.Metadata.Tagging;
 using System;
 using System.Runtime.InteropServices;

@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using GalnoRas.Metadata.Common;
 using GalnoRas.Metadata.Formats.Xmp;
 using GalnoRas.Metadata.Standards.Xmp.Model;
-using GalnoRas.Metadata.Standards.Xmp.Types;
 using GalnoRas.Metadata.Tagging;
 
 namespace GalnoRas.Metadata.Standards.Xmp

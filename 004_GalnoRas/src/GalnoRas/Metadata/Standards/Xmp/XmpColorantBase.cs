@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using GalnoRas.Metadata.Common;
 using GalnoRas.Metadata.Standards.Xmp.Dom;
-using GalnoRas.Metadata.Standards.Xmp.Types;
 using GalnoRas.Metadata.Tagging;
 
 namespace GalnoRas.Metadata.Standards.Xmp

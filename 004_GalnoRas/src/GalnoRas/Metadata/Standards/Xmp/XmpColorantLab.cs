@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Standards.Xmp.Types;
 using GalnoRas.Metadata.Tagging;
 
 namespace GalnoRas.Metadata.Standards.Xmp

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Core.Reflection;
-using GalnoRas.Metadata.Exporting;
 using Newtonsoft.Json;
 
 namespace GalnoRas.Metadata.Standards.Xmp

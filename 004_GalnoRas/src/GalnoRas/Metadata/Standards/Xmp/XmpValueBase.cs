@@ -10,6 +10,26 @@ namespace GalnoRas.Metadata.Standards.Xmp
 	[ComVisible(false)]
 	public abstract class XmpValueBase : PropertyValue, IXmpType
 	{
+		internal XmpValueBase(string value) : base(value)
+		{
+		}
+
+		internal XmpValueBase(double value) : base(value)
+		{
+		}
+
+		internal XmpValueBase(DateTime value) : base(value)
+		{
+		}
+
+		internal XmpValueBase(PropertyValue[] values) : base(values)
+		{
+		}
+
+		internal XmpValueBase(MetadataPackage[] values) : base(values)
+		{
+		}
+
 		#region IXmpType Implementation
 
 

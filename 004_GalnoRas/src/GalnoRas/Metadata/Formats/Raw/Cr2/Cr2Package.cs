@@ -3,7 +3,6 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
 	using System;
 	using System.Runtime.InteropServices;
 	using GalnoRas.Metadata.Common;
-	using GalnoRas.Metadata.Formats.Raw.Tiff;
 	using GalnoRas.Metadata.Tagging;
 
 	/// <summary>

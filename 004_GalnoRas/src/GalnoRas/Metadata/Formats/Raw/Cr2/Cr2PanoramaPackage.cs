@@ -3,7 +3,6 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
 	using System.Collections.Generic;
 	using System.Runtime.InteropServices;
 	using GalnoRas.Metadata.Common;
-	using GalnoRas.Metadata.Formats.Raw.Tiff;
 
 	/// <summary>
 	/// Provides access to Cr2 panorama info

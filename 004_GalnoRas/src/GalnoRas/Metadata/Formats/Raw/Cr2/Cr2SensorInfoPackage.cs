@@ -1,6 +1,5 @@
 using System.Runtime.InteropServices;
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Internal.Reflection;
 
 namespace GalnoRas.Metadata.Formats.Raw.Cr2
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Internal.Reflection;
 
 namespace GalnoRas.Metadata.Formats.Raw.Cr2
 {

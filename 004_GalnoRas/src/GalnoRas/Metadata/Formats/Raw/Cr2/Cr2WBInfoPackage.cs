@@ -1,7 +1,5 @@
 using System.Runtime.InteropServices;
 using GalnoRas.Metadata.Common;
-using GalnoRas.Metadata.Internal.Reflection;
-using GalnoRas.Metadata.Internal.Structs;
 
 namespace GalnoRas.Metadata.Formats.Raw.Cr2
 {
