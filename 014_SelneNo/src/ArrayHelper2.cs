@@ -150,10 +150,10 @@ internal static class ArrayHelper2
             throw new ArgumentNullException(sourceBuffer == null ? StringTable.GetString(1522885194) : StringTable.GetString(1522885189));
         }
 
-        // The source row stride is taken as the arwt result times 8, while the destination is
-        // sized with arwt alone, so the two strides are not worked out the same way.
-        var componentScanLineBytes = LineSizeCalculator.arwt(sourceBounds.Width * components) * 8;
-        var destinationComponentScanLineBytes = LineSizeCalculator.arwt(destinationBounds.Width * components);
+        // The source row stride is taken as the BitsToBytes result times 8, while the destination is
+        // sized with BitsToBytes alone, so the two strides are not worked out the same way.
+        var componentScanLineBytes = LineSizeCalculator.BitsToBytes(sourceBounds.Width * components) * 8;
+        var destinationComponentScanLineBytes = LineSizeCalculator.BitsToBytes(destinationBounds.Width * components);
         // The destination row stride uses the same times-8 scaling as the source, although the
         // length check on the next lines uses the unscaled value.
         var destinationComponentLine = destinationComponentScanLineBytes * 8;

@@ -44,10 +44,10 @@ internal sealed class DicomPartialLoader : DicomFrameBase
         }
         else
         {
-            lineSize = LineSizeCalculator.arwt(rectangle.Width*bytesPerPixel);
-            imageLineSize = LineSizeCalculator.arwt(Info.Width*bytesPerPixel);
+            lineSize = LineSizeCalculator.BitsToBytes(rectangle.Width*bytesPerPixel);
+            imageLineSize = LineSizeCalculator.BitsToBytes(Info.Width*bytesPerPixel);
         }
-        int skip = LineSizeCalculator.arwt(rectangle.X*bytesPerPixel) + rectangle.Y*imageLineSize;
+        int skip = LineSizeCalculator.BitsToBytes(rectangle.X*bytesPerPixel) + rectangle.Y*imageLineSize;
         if(isFirstRead)
         {
             Skip(decompressors[0], skip);
@@ -60,7 +60,7 @@ internal sealed class DicomPartialLoader : DicomFrameBase
         skip = imageLineSize - lineSize;
         byte[] line = new byte[lineSize];
         int chunkHeight = DicomImageBase.ComputeChunkHeight(PixelSource, rectangle, 4);
-        byte[] data = new byte[LineSizeCalculator.arwt(rectangle.Width*bytesPerPixel)*chunkHeight];
+        byte[] data = new byte[LineSizeCalculator.BitsToBytes(rectangle.Width*bytesPerPixel)*chunkHeight];
         foreach(Rectangle chunk in rectangle.dpen(rectangle.Width, chunkHeight))
         {
             int firstOffset = 0;

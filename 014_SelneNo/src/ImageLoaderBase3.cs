@@ -76,7 +76,7 @@ internal abstract class ImageLoaderBase3<T0> : IPixelSource where T0: ImageDataS
         stride = sourceRectangle.Width * newBytesPerPixel;
         if (targetFormat.BitsPerPixel < 8)
         {
-            stride = LineSizeCalculator.arwt(sourceRectangle.Width * targetFormat.BitsPerPixel);
+            stride = LineSizeCalculator.BitsToBytes(sourceRectangle.Width * targetFormat.BitsPerPixel);
         }
 
         if (this.NeedsConversion)

@@ -18,7 +18,7 @@ internal sealed class InterlacedPixelReader
             long bufferSize = buffer.Count;
             PixelDataFormat targetFormat = dataSettings?.PixelDataFormat;
             int bitsPerPixel = targetFormat?.BitsPerPixel ?? imageData.GetBitsPerPixel();
-            int lineSize = LineSizeCalculator.arwt(bitsPerPixel * bounds.Width);
+            int lineSize = LineSizeCalculator.BitsToBytes(bitsPerPixel * bounds.Width);
             if (bufferSize == 0L || bufferSize < (long)lineSize * (long)bounds.Height)
             {
                   throw new ArgumentOutOfRangeException(StringTable.GetString(1522716045), string.Format(StringTable.GetString(1522717596), bounds));
@@ -31,7 +31,7 @@ internal sealed class InterlacedPixelReader
             if (dataSettings != null && (sourceFormat.PixelFormat != targetFormat.PixelFormat || sourceFormat.BitsPerPixel != targetFormat.BitsPerPixel))
             {
                   converter = PixelConverterRegistry.CreateConverter((int)imageData.GetWidth(), 1, new RawDataSettings { PixelDataFormat = imageData.GetPixelDataFormat(), ColorPalette = imageData.GetPalette() }, bounds, dataSettings, loadOptions);
-                  convertedLine = new byte[LineSizeCalculator.arwt(imageData.GetWidth() * bitsPerPixel)];
+                  convertedLine = new byte[LineSizeCalculator.BitsToBytes(imageData.GetWidth() * bitsPerPixel)];
             }
             using (Stream stream = StreamFactory2.dabj(segments))
             {
@@ -54,7 +54,7 @@ internal sealed class InterlacedPixelReader
                               {
                                     converter.width = passWidth;
                                     converter.area = passData.GetBounds();
-                                    converter.rowBytes = LineSizeCalculator.arwt(passData.GetBounds().Width * bitsPerPixel);
+                                    converter.rowBytes = LineSizeCalculator.BitsToBytes(passData.GetBounds().Width * bitsPerPixel);
                               }
                               bool directBuffer = buffer.GetArray() == lineBuffer;
                               int rowIndex = offsetY;

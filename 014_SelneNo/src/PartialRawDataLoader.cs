@@ -50,9 +50,9 @@ internal class PartialRawDataLoader : RasterRegionProcessor<byte[]>, SelneNo.IPa
             throw new SelneNo.CoreExceptions.FrameworkException(StringTable.GetString(1522787720));
         SelneNo.Rectangle bounds = this.Bounds;
         long bitsPerPixel = (long) this.settings.PixelDataFormat.BitsPerPixel;
-        long targetStride = LineSizeCalculator.arwt(bounds.Width * bitsPerPixel) * 8L;
+        long targetStride = LineSizeCalculator.BitsToBytes(bounds.Width * bitsPerPixel) * 8L;
         LineSizeCalculator reader = new LineSizeCalculator(sourceBuffer);
-        long sourceStride = LineSizeCalculator.arwt(sourceRegion.Width * bitsPerPixel) * 8L;
+        long sourceStride = LineSizeCalculator.BitsToBytes(sourceRegion.Width * bitsPerPixel) * 8L;
         SelneNo.Rectangle rectangle = SelneNo.Rectangle.Intersect(sourceRegion, targetRegion);
         for (int y = rectangle.Y; y < rectangle.Bottom; ++y)
         {
@@ -70,7 +70,7 @@ internal class PartialRawDataLoader : RasterRegionProcessor<byte[]>, SelneNo.IPa
 
     protected override byte[] AllocateBuffer(SelneNo.Rectangle region)
     {
-        return new byte[LineSizeCalculator.arwt(this.Bounds.Width * this.settings.PixelDataFormat.BitsPerPixel) * region.Height];
+        return new byte[LineSizeCalculator.BitsToBytes(this.Bounds.Width * this.settings.PixelDataFormat.BitsPerPixel) * region.Height];
     }
 
     private void Initialize(

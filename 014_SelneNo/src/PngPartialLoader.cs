@@ -252,7 +252,7 @@ internal sealed class PngPartialLoader : ReadOnlyOwnedBase
                 }, rectangle, requestedSettings, this.loadOptions);
         }
 
-        var rowSize = LineSizeCalculator.arwt(rectangle.Width * bpp);
+        var rowSize = LineSizeCalculator.BitsToBytes(rectangle.Width * bpp);
         var height = chunkSize / rowSize;
 
         foreach (var intersect in rectangle.Split(rectangle.Width, height))
@@ -279,7 +279,7 @@ internal sealed class PngPartialLoader : ReadOnlyOwnedBase
     private void LoadInterlaced(Rectangle rectangle, IPartialRawDataLoader rowsLoader, RawDataSettings requestedSettings)
     {
         var bitsPlerPixel = (requestedSettings?.PixelDataFormat.BitsPerPixel ?? this.imageData.GetBitsPerPixel());
-        var rowSize = LineSizeCalculator.arwt(bitsPlerPixel * rectangle.Width);
+        var rowSize = LineSizeCalculator.BitsToBytes(bitsPlerPixel * rectangle.Width);
         var chunkHeight = rowSize * rectangle.Height;
         using (var buffer = this.GetOwner().byaj(chunkHeight, true, 0, PixelOrder.FlatArray))
         {

@@ -143,6 +143,6 @@ internal abstract class PngRowLoader : IPartialArgb32PixelLoader
     {
         // Row bytes are width times channels times the per-channel factor; with the defaults that
         // is one 8-bit channel per pixel.
-        return width * GetChannelCount() * LineSizeCalculator.arwt(GetBitsPerChannel());
+        return width * GetChannelCount() * LineSizeCalculator.BitsToBytes(GetBitsPerChannel());
     }
 }

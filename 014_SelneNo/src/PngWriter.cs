@@ -278,7 +278,7 @@ internal static class PngWriter
                 rawDataSettings.DitheringMethod = image.RawDataSettings.DitheringMethod;
                 rawDataSettings.FallbackIndex = image.RawDataSettings.FallbackIndex;
                 // The line size is derived from the clipped width multiplied by bits per pixel.
-                rawDataSettings.LineSize = LineSizeCalculator.arwt(saveRectangle.Width * rawDataSettings.PixelDataFormat.BitsPerPixel);
+                rawDataSettings.LineSize = LineSizeCalculator.BitsToBytes(saveRectangle.Width * rawDataSettings.PixelDataFormat.BitsPerPixel);
 
                 var p = new PartialRawDataLoader(image, rawDataSettings, rectangle, pixelWriter, true, 0);
 

@@ -207,7 +207,7 @@ internal sealed class RowStreamReader : IEnumerable<BoundedBuffer>, IEnumerable,
                 Array.Clear(raw, bytesRead, raw.Length - bytesRead);
             }
 
-            RowDecoder.cmio(raw, 0, previous, 0, current, LineSizeCalculator.arwt(data.GetBitsPerPixel()));
+            RowDecoder.cmio(raw, 0, previous, 0, current, LineSizeCalculator.BitsToBytes(data.GetBitsPerPixel()));
             row = new BoundedBuffer(rowBounds, current);
             this.lastRow = row;
             this.SwapRowBuffers();

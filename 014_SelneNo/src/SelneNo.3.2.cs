@@ -1012,7 +1012,7 @@ internal abstract class TiffRasterReader<TFrame> : DisposableObject, IRectangleS
         this.directory = frame;
         this.streamReader = reader;
         this.blockHeight = frame.GetBlockHeight();
-        this.rowBytes = LineSizeCalculator.GetLineSize(frame.Width * frame.Options.BitsPerPixel);
+        this.rowBytes = LineSizeCalculator.BitsToBytes(frame.Width * frame.Options.BitsPerPixel);
         this.decoder = new TiffStripReader(reader, frame.Options, frame.Height, frame.DataOffsets, frame.DataByteCounts, this.blockHeight);
         this.loadOptions = frame.GetLoadOptions();
         this.memoryTracker = tracker;
@@ -1053,7 +1053,7 @@ internal abstract class TiffRasterReader<TFrame> : DisposableObject, IRectangleS
     {
         TFrame frame = this.directory;
         if (frame.IsTiled)
-            return (long)(frame.TileHeight * LineSizeCalculator.GetLineSize(frame.TileWidth * frame.Options.BitsPerPixel));
+            return (long)(frame.TileHeight * LineSizeCalculator.BitsToBytes(frame.TileWidth * frame.Options.BitsPerPixel));
         long size = PhotometricMapper.ComputeBufferLength(262144, this.blockHeight, this.rowBytes);
         if (this.RequiresConversion())
             size = (long)this.GetDecoder().GetOffset(frame.Width, 32);

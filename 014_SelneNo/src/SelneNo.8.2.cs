@@ -320,7 +320,7 @@ internal sealed class TiffTileWriter : TiffSubsampledWriter, IChunkedStream {
     [SpecialName]
     public int GetChunkCount() {
         if (!GetUseSubsampling()) {
-            return LineSizeCalculator.GetByteCount(GetBitsPerPixel());
+            return LineSizeCalculator.BitsToBytes(GetBitsPerPixel());
         }
         // Bytes per subsampled block: one luma sample per pixel for each of 1 + compressionCode
         // planes, plus one shared Cb and Cr; 2x2 with no extra channels gives 6.
@@ -393,7 +393,7 @@ internal sealed class TiffTileWriter : TiffSubsampledWriter, IChunkedStream {
     }
     public long GetOffset(int width, int height) {
         if (!GetUseSubsampling()) {
-            return LineSizeCalculator.GetByteCount(width * GetBitsPerPixel()) * height;
+            return LineSizeCalculator.BitsToBytes(width * GetBitsPerPixel()) * height;
         }
         // Subsampled sizes are only defined for whole blocks, so dimensions that are not multiples
         // of the subsampling factors are rejected.

@@ -858,7 +858,7 @@ internal sealed class RawPixelWriter
 		}
 		SelneNo.RawDataSettings settings = Settings;
 		SelneNo.PixelDataFormat pixelDataFormat = settings.PixelDataFormat;
-		long stride = LineSizeCalculator.arwt(dataRect.Width * pixelDataFormat.BitsPerPixel);
+		long stride = LineSizeCalculator.BitsToBytes(dataRect.Width * pixelDataFormat.BitsPerPixel);
 		SelneNo.IColorPalette colorPalette = settings.ColorPalette;
 		int bitsPerPixel = pixelDataFormat.BitsPerPixel;
 		SelneNo.Rectangle rowRect = area;
@@ -882,14 +882,14 @@ internal sealed class RawPixelWriter
 		{
 			// At 8 or more bits per pixel the width is rounded up to whole bytes, e.g. 12 bits per
 			// pixel becomes 16, so byte offsets can be used directly.
-			bitsPerPixel = LineSizeCalculator.arwt(bitsPerPixel) * 8;
+			bitsPerPixel = LineSizeCalculator.BitsToBytes(bitsPerPixel) * 8;
 		}
 		SelneNo.PixelDataFormat argbFormat = SelneNo.PixelDataFormat.Rgb32Bpp;
 		int argbLength = rowRect.Width * 4;
-		PixelConverter2 toArgbConverter = PixelConverterRegistry.CreateConverter(rowRect.Width, rowRect.Height, LineSizeCalculator.arwt(rowRect.Width * pixelDataFormat.BitsPerPixel), colorPalette, pixelDataFormat, rowRect, null, argbFormat, argbLength, SelneNo.DitheringMethods.PaletteIgnore, null, null, 0, null, ColorTransformContext.None);
+		PixelConverter2 toArgbConverter = PixelConverterRegistry.CreateConverter(rowRect.Width, rowRect.Height, LineSizeCalculator.BitsToBytes(rowRect.Width * pixelDataFormat.BitsPerPixel), colorPalette, pixelDataFormat, rowRect, null, argbFormat, argbLength, SelneNo.DitheringMethods.PaletteIgnore, null, null, 0, null, ColorTransformContext.None);
 		PixelConverter2 reverseConverter = PixelConverterRegistry.CreateConverter(rowRect.Width, rowRect.Height, argbLength, null, argbFormat, rowRect, colorPalette, pixelDataFormat, (int)stride, SelneNo.DitheringMethods.PaletteIgnore, null, null, 0, null, ColorTransformContext.None);
 		int rowBits = rowRect.Width * bitsPerPixel;
-		byte[] rawRow = new byte[LineSizeCalculator.arwt(rowBits)];
+		byte[] rawRow = new byte[LineSizeCalculator.BitsToBytes(rowBits)];
 		LineSizeCalculator rowStream = ((sourceStream == null) ? null : new LineSizeCalculator(rawRow));
 		byte[] argbBytes = new byte[argbLength];
 		int[] argbPixels = new int[rowRect.Width];

@@ -449,7 +449,7 @@ internal sealed class TiffRasterImageLoader : DisposableObject, IRasterImageArgb
         }
 
         rawDataSettings.DitheringMethod = rawDataSettings.ColorPalette != null ? DitheringMethods.PaletteCorrection : DitheringMethods.PaletteIgnore;
-        rawDataSettings.LineSize = LineSizeCalculator.IntDivideRoundUp(this.width * tiffOptions.BitsPerPixel);
+        rawDataSettings.LineSize = LineSizeCalculator.BitsToBytes(this.width * tiffOptions.BitsPerPixel);
         return rawDataSettings;
     }
 

@@ -41,7 +41,7 @@ internal class TiffSubsampledWriter : StateHolder2
         {
             throw new TiffImageException(StringTable.GetString(1522755543));
         }
-        this.rowStride = LineSizeCalculator.arwt(width * options.BitsPerPixel);
+        this.rowStride = LineSizeCalculator.BitsToBytes(width * options.BitsPerPixel);
         this.bitsPerPixel = options.BitsPerPixel;
         this.sourceWidth = width;
         this.sourceHeight = height;

@@ -58,7 +58,7 @@ namespace SelneNo
                 pixels = Array.CreateInstance(buffer.GetElementType2(), area.Width);
             }
 
-            int bytesPerPixel = LineSizeCalculator.arwt(header.GetBitsPerPixel());
+            int bytesPerPixel = LineSizeCalculator.BitsToBytes(header.GetBitsPerPixel());
             using (System.IO.Stream stream = StreamFactory2.dabj(segments))
             {
                 for (pass = 0; pass < 7; pass++)
