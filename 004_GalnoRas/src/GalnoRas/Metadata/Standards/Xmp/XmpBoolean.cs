@@ -18,6 +18,22 @@ namespace GalnoRas.Metadata.Standards.Xmp
     public sealed class XmpBoolean : XmpValueBase
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="XmpBoolean"/> class.
+        /// </summary>
+        public XmpBoolean(bool value)
+            : base(value)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="XmpBoolean"/> class from the value's XMP text.
+        /// </summary>
+        public XmpBoolean(string value)
+            : this(Convert(value))
+        {
+        }
+
+        /// <summary>
         /// Gets a value indicating whether this instance is bool.
         /// </summary>
         public bool Value { get => ToStruct<bool>(); }

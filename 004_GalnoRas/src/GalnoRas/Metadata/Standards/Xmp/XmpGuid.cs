@@ -10,6 +10,22 @@ namespace GalnoRas.Metadata.Standards.Xmp
     public sealed class XmpGuid : XmpValueBase
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="XmpGuid"/> class.
+        /// </summary>
+        public XmpGuid(Guid value)
+            : base(value)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="XmpGuid"/> class from the value's XMP text.
+        /// </summary>
+        public XmpGuid(string value)
+            : this(Convert(value))
+        {
+        }
+
+        /// <summary>
         /// Gets the Guid value.
         /// </summary>
         public Guid Value

@@ -11,6 +11,22 @@ namespace GalnoRas.Metadata.Standards.Xmp
     public sealed class XmpInteger : XmpValueBase
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="XmpInteger"/> class.
+        /// </summary>
+        public XmpInteger(Int64 value)
+            : base(value)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="XmpInteger"/> class from the value's XMP text.
+        /// </summary>
+        public XmpInteger(string value)
+            : this(Convert(value))
+        {
+        }
+
+        /// <summary>
         /// Gets the Integer value.
         /// </summary>
         public Int64 Value

@@ -6,6 +6,22 @@ namespace GalnoRas.Metadata.Standards.Xmp
 	[ComVisible(false)]
 	public sealed class XmpReal : XmpValueBase
 	{
+		/// <summary>
+		/// Initializes a new instance of the <see cref="XmpReal"/> class.
+		/// </summary>
+		public XmpReal(double value)
+			: base(value)
+		{
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="XmpReal"/> class from the value's XMP text.
+		/// </summary>
+		public XmpReal(string value)
+			: this(ParseDouble(value))
+		{
+		}
+
 		public double Value => ToStruct(0.0);
 
 		public override string GetXmpRepresentation()

@@ -14,6 +14,18 @@ namespace GalnoRas.Metadata.Standards.Xmp
 		{
 		}
 
+		internal XmpValueBase(long value) : base(value)
+		{
+		}
+
+		internal XmpValueBase(bool value) : base(value)
+		{
+		}
+
+		internal XmpValueBase(Guid value) : base(value)
+		{
+		}
+
 		internal XmpValueBase(double value) : base(value)
 		{
 		}

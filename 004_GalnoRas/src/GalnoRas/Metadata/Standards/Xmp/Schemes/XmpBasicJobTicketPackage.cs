@@ -8,6 +8,14 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
     [ComVisible(false)]
     public sealed class XmpBasicJobTicketPackage : XmpPackage
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="XmpBasicJobTicketPackage"/> class, with the "xmpBJ" prefix and the <see cref="XmpNamespaces.BasicJob"/> namespace.
+        /// </summary>
+        public XmpBasicJobTicketPackage()
+            : base("xmpBJ", XmpNamespaces.BasicJob)
+        {
+        }
+
         
         /// <summary>
         /// Sets the jobs.

@@ -17,6 +17,14 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
     [ComVisible(false)]
     public sealed class XmpBasicPackage : XmpPackage
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="XmpBasicPackage"/> class, with the "xmp" prefix and the <see cref="XmpNamespaces.XmpBasic"/> namespace.
+        /// </summary>
+        public XmpBasicPackage()
+            : base("xmp", XmpNamespaces.XmpBasic)
+        {
+        }
+
         #region Static Constants
 
         /// <summary>

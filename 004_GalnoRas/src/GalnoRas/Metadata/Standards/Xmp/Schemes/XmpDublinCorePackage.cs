@@ -14,6 +14,14 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
     public sealed class XmpDublinCorePackage : XmpPackage
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="XmpDublinCorePackage"/> class, with the "dc" prefix and the <see cref="XmpNamespaces.DublinCore"/> namespace.
+        /// </summary>
+        public XmpDublinCorePackage()
+            : base("dc", XmpNamespaces.DublinCore)
+        {
+        }
+
+        /// <summary>
         /// Sets the name of the person(s) 
         /// (for example, "Michael Jones") that contributed to the content of the resource. 
         /// Bag value type. Unordered array of strings (<see cref="XmpText"/>).

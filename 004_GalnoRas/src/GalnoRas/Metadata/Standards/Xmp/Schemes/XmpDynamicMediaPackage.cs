@@ -14,6 +14,14 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
     public sealed class XmpDynamicMediaPackage : XmpPackage
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="XmpDynamicMediaPackage"/> class, with the "xmpDM" prefix and the <see cref="XmpNamespaces.XmpDM"/> namespace.
+        /// </summary>
+        public XmpDynamicMediaPackage()
+            : base("xmpDM", XmpNamespaces.XmpDM)
+        {
+        }
+
+        /// <summary>
         /// Gets or sets the 'xmpDM:absPeakAudioFilePath' simple property value.
         /// <para>XMP property type: 'Text'.</para>
         /// <para>Pre-defined simple property by XMP Standard.</para>

@@ -11,6 +11,14 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
     [ComVisible(false)]
     public sealed class XmpIptcCorePackage : XmpPackage
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="XmpIptcCorePackage"/> class, with the "Iptc4xmpCore" prefix and the <see cref="XmpNamespaces.Iptc4XmpCore"/> namespace.
+        /// </summary>
+        public XmpIptcCorePackage()
+            : base("Iptc4xmpCore", XmpNamespaces.Iptc4XmpCore)
+        {
+        }
+
         #region Iptc4xmpCore namespace properties
 
         /// <summary>

@@ -11,6 +11,14 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
     [ComVisible(false)]
     public sealed class XmpIptcExtensionPackage : XmpPackage
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="XmpIptcExtensionPackage"/> class, with the "Iptc4xmpExt" prefix and the <see cref="XmpNamespaces.Iptc4XmpExt"/> namespace.
+        /// </summary>
+        public XmpIptcExtensionPackage()
+            : base("Iptc4xmpExt", XmpNamespaces.Iptc4XmpExt)
+        {
+        }
+
         #region Iptc4xmpExt namespace properties
 
         /// <summary>

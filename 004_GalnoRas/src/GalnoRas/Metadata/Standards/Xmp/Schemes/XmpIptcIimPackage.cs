@@ -14,6 +14,14 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
     public sealed class XmpIptcIimPackage : XmpPackage
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="XmpIptcIimPackage"/> class, with the "Iptc4xmpIIM" prefix and the <see cref="XmpNamespaces.Iptc4XmpIim"/> namespace.
+        /// </summary>
+        public XmpIptcIimPackage()
+            : base("Iptc4xmpIIM", XmpNamespaces.Iptc4XmpIim)
+        {
+        }
+
+        /// <summary>
         /// Model Version. Mandatory.
         /// Is typically set to 4 for the current version of the Information Interchange Model.
         /// </summary>

@@ -12,6 +12,14 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
     public sealed class XmpMediaManagementPackage : XmpPackage
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="XmpMediaManagementPackage"/> class, with the "xmpMM" prefix and the <see cref="XmpNamespaces.XmpMM"/> namespace.
+        /// </summary>
+        public XmpMediaManagementPackage()
+            : base("xmpMM", XmpNamespaces.XmpMM)
+        {
+        }
+
+        /// <summary>
         /// Sets reference to the source original document from which this document is saved.
         /// </summary>
         /// <seealso cref="XmpResourceRef"/>

@@ -12,6 +12,14 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
     public sealed class XmpPagedTextPackage : XmpPackage
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="XmpPagedTextPackage"/> class, with the "xmpTPg" prefix and the <see cref="XmpNamespaces.PagedText"/> namespace.
+        /// </summary>
+        public XmpPagedTextPackage()
+            : base("xmpTPg", XmpNamespaces.PagedText)
+        {
+        }
+
+        /// <summary>
         /// Sets the named colorants used in the document.
         /// </summary>
         /// <value>The colorants declared in a document.</value>

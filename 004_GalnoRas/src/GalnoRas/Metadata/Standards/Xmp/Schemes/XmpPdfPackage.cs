@@ -12,6 +12,14 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
     public sealed class XmpPdfPackage : XmpPackage
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="XmpPdfPackage"/> class, with the "pdf" prefix and the <see cref="XmpNamespaces.Pdf"/> namespace.
+        /// </summary>
+        public XmpPdfPackage()
+            : base("pdf", XmpNamespaces.Pdf)
+        {
+        }
+
+        /// <summary>
         /// Gets or sets the file keywords.
         /// </summary>
         /// <value>The file keywords.</value>

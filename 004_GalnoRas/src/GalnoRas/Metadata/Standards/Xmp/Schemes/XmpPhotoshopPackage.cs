@@ -14,6 +14,14 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
     public sealed class XmpPhotoshopPackage : XmpPackage
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="XmpPhotoshopPackage"/> class, with the "photoshop" prefix and the <see cref="XmpNamespaces.Photoshop"/> namespace.
+        /// </summary>
+        public XmpPhotoshopPackage()
+            : base("photoshop", XmpNamespaces.Photoshop)
+        {
+        }
+
+        /// <summary>
         /// The maximum value of the <see cref="Urgency"/> property.
         /// </summary>
         public const int UrgencyMax = 8;

@@ -13,6 +13,14 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
     public sealed class XmpRightsManagementPackage : XmpPackage
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="XmpRightsManagementPackage"/> class, with the "xmpRights" prefix and the <see cref="XmpNamespaces.XmpRights"/> namespace.
+        /// </summary>
+        public XmpRightsManagementPackage()
+            : base("xmpRights", XmpNamespaces.XmpRights)
+        {
+        }
+
+        /// <summary>
         /// Gets or sets the URL to a digital certificate.
         /// </summary>
         public string Certificate
