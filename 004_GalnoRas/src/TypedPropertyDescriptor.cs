@@ -7,9 +7,9 @@ internal sealed class TypedPropertyDescriptor
 	/// Beyond the base rule, a string array fits a String property and an integer array fits an
 	/// Integer property.
 	/// </summary>
-	internal override bool AcceptsValue(PropertyValue value)
+	internal override bool IsCompatibleValueType(PropertyValue value)
 	{
-		if (base.AcceptsValue(value))
+		if (base.IsCompatibleValueType(value))
 		{
 			return true;
 		}

@@ -85,7 +85,7 @@ internal sealed class XmpPropertyDescriptor : PropertyDescriptor
     /// <param name="valueType">Type of the value, typically one of the types that inherit form XmpValueBase.</param>
     /// <param name="valueAccessLevel">Access level of property value, this value also defines the access level of the underlying metadata tag.</param>
     /// <param name="tags">Related metadata tags.</param>
-    internal static XmpPropertyDescriptor CreateScalar(string name, Type valueType, PropertyAccessLevels valueAccessLevel, PropertyTag[] tags)
+    internal static XmpPropertyDescriptor CreateScalar(string name, Type valueType, PropertyAccessLevels valueAccessLevel, params PropertyTag[] tags)
     {
         // For a scalar, the container type is the value type itself. An unsupported type throws
         // here, when the descriptor is created. No interpreter is attached.
@@ -101,7 +101,7 @@ internal sealed class XmpPropertyDescriptor : PropertyDescriptor
     /// <param name="arrayType">Type of the xmp array.</param>
     /// <param name="valueAccessLevel">Access level of property value, this value also defines the access level of the underlying metadata tag.</param>
     /// <param name="tags">Related metadata tags</param>
-    internal static XmpPropertyDescriptor CreateArray(string name, Type valueType, XmpArrayType arrayType, PropertyAccessLevels valueAccessLevel, PropertyTag[] tags)
+    internal static XmpPropertyDescriptor CreateArray(string name, Type valueType, XmpArrayType arrayType, PropertyAccessLevels valueAccessLevel, params PropertyTag[] tags)
     {
         // Array properties convert through XmpArrayInterpreter. The element type and array kind
         // are kept for the DateTime fallback in FromXmpArray.
@@ -118,7 +118,7 @@ internal sealed class XmpPropertyDescriptor : PropertyDescriptor
     /// <param name="name">Name name of the property, e.g. dc:description</param>
     /// <param name="valueAccessLevel">Access level of property value, this value also defines the access level of the underlying metadata tag.</param>
     /// <param name="tags">Related metadata tags</param>
-    internal static XmpPropertyDescriptor CreateLangAlt(string name, PropertyAccessLevels valueAccessLevel, PropertyTag[] tags)
+    internal static XmpPropertyDescriptor CreateLangAlt(string name, PropertyAccessLevels valueAccessLevel, params PropertyTag[] tags)
     {
         // A language alternative is an Alternative array of XmpText. It has no interpreter,
         // because FromXmpLangAlt does the conversion.
@@ -160,11 +160,11 @@ internal sealed class XmpPropertyDescriptor : PropertyDescriptor
     }
 
 
-    internal override bool IsMatching(PropertyValue propertyValue)
+    internal override bool IsCompatibleValueType(PropertyValue propertyValue)
     {
         // Array descriptors accept any value here. The real check happens during conversion, which
         // returns null on a mismatch.
-        if (Type == MetadataPropertyType.PropertyValueArray || base.IsMatching(propertyValue))
+        if (Type == MetadataPropertyType.PropertyValueArray || base.IsCompatibleValueType(propertyValue))
         {
             return true;
         }
@@ -252,7 +252,7 @@ internal sealed class XmpPropertyDescriptor : PropertyDescriptor
             return new XmpDate(value.ToStruct(DateTime.MinValue));
         if (GetContainerType() == typeof(XmpInteger) && value.Type == MetadataPropertyType.Integer)
             return new XmpInteger(value.ToStruct(0));
-        // A Long value is accepted for XmpInteger, matching the Integer/Long rule in IsMatching.
+        // A Long value is accepted for XmpInteger, matching the Integer/Long rule in IsCompatibleValueType.
         if (GetContainerType() == typeof(XmpInteger) && value.Type == MetadataPropertyType.Long)
             return new XmpInteger(value.ToStruct(0L));
         if (GetContainerType() == typeof(XmpGuid) && value.Type == MetadataPropertyType.Guid)
