@@ -624,7 +624,7 @@ internal abstract class EmfPlusRecordCodec : RecordSerializer<EmfPlusRecord>
     public static void ReadRecordHeader(EmfPlusRecord emfPlusRecord, BinaryReader reader)
     {
         var rt = (EmfPlusRecordType)reader.ReadInt16();
-        emfPlusRecord.SetRecordType(rt);
+        emfPlusRecord.Type = rt;
         emfPlusRecord.Flags = reader.ReadInt16();
         emfPlusRecord.Size = reader.ReadInt32();
         emfPlusRecord.DataSize = reader.ReadInt32();

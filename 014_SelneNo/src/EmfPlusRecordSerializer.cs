@@ -15,7 +15,7 @@ internal abstract class EmfPlusRecordSerializer : EmfPlusRecordBase<EmfPlusRecor
     public static void ReadHeader(EmfPlusRecord record, BinaryReader reader)
     {
         short typeShort = reader.ReadInt16();
-        record.SetRecordTypeEnum((EmfPlusRecordType)typeShort); // Type
+        record.Type = (EmfPlusRecordType)typeShort; // Type
         record.Flags = reader.ReadInt16(); // Flags
         record.Size = reader.ReadInt32();
         record.DataSize = reader.ReadInt32();

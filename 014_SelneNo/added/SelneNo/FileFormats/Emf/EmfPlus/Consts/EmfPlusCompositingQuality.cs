@@ -1,0 +1,9 @@
+namespace SelneNo.FileFormats.Emf.EmfPlus.Consts
+{
+    /// <summary>
+    /// EMF+ compositing qualities.
+    /// </summary>
+    public enum EmfPlusCompositingQuality
+    {
+    }
+}

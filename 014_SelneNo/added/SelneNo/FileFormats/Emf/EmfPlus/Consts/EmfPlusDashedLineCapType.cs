@@ -1,0 +1,9 @@
+namespace SelneNo.FileFormats.Emf.EmfPlus.Consts
+{
+    /// <summary>
+    /// EMF+ dashed line caps.
+    /// </summary>
+    public enum EmfPlusDashedLineCapType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace SelneNo.FileFormats.Emf.EmfPlus.Consts
+{
+    /// <summary>
+    /// EMF+ hatch styles.
+    /// </summary>
+    public enum EmfPlusHatchStyle
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace SelneNo.FileFormats.Emf.EmfPlus.Consts
+{
+    /// <summary>
+    /// EMF+ line joins.
+    /// </summary>
+    public enum EmfPlusLineJoinType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace SelneNo.FileFormats.Emf.EmfPlus.Consts
+{
+    /// <summary>
+    /// EMF+ smoothing modes.
+    /// </summary>
+    public enum EmfPlusSmoothingMode
+    {
+    }
+}
