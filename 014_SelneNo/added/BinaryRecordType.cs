@@ -1,0 +1,43 @@
+/// <summary>
+/// Types of record a binary reader or writer meets.
+/// </summary>
+internal enum BinaryRecordType
+{
+    BlockHeader,
+    BufferedRecord,
+    ByteArray,
+    DXF_UNASSEMBLED_ENTITY,
+    DataElement,
+    Dimension,
+    Double,
+    DoubleValue,
+    ElementCount,
+    EmbeddedFont,
+    EmbeddedFontTable,
+    Entity,
+    EntityAttributes,
+    EntityImporter,
+    Extended,
+    Extrusion,
+    Frame,
+    Hatch,
+    Header,
+    Insert,
+    Integer,
+    LAYER_FLAGS_INDEX,
+    LINEWEIGHTENTRIES,
+    LinearDimension,
+    Measured,
+    None,
+    PaletteHeader,
+    Point,
+    Point3D,
+    Point3DList,
+    PointList,
+    Section,
+    Segment,
+    SequenceCounter,
+    StateFlag,
+    TextStyle,
+    TransformMatrix
+}
