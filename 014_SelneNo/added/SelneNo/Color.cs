@@ -9,11 +9,15 @@ namespace SelneNo
 
         private int argb;
         private bool isSet;
+        private KnownColor knownColor;
+        private string name;
 
         private Color(int argb)
         {
             this.argb = argb;
             this.isSet = true;
+            this.knownColor = 0;
+            this.name = null;
         }
 
         public static Color Black
@@ -69,6 +73,65 @@ namespace SelneNo
         public bool IsEmpty
         {
             get { return !this.isSet; }
+        }
+
+        public bool IsKnownColor
+        {
+            get { return this.knownColor != 0; }
+        }
+
+        /// <summary>
+        /// Gets a value indicating whether the color was made from a name or a known color.
+        /// </summary>
+        public bool IsNamedColor
+        {
+            get { return this.IsKnownColor || this.name != null; }
+        }
+
+        /// <summary>
+        /// Gets the name of a known or named color, else the ARGB value in hexadecimal digits.
+        /// </summary>
+        public string Name
+        {
+            get
+            {
+                if (this.IsKnownColor)
+                {
+                    return KnownColorTables.GetColorName(this.knownColor);
+                }
+
+                return this.name ?? this.argb.ToString("x");
+            }
+        }
+
+        public KnownColor ToKnownColor()
+        {
+            return this.knownColor;
+        }
+
+        public static Color FromKnownColor(KnownColor color)
+        {
+            Color result = new Color(KnownColorTables.GetColorArgb(color));
+            result.knownColor = color;
+            return result;
+        }
+
+        /// <summary>
+        /// Gives the known color of that name (ignoring case), else a named color with no ARGB value.
+        /// </summary>
+        public static Color FromName(string name)
+        {
+            foreach (KnownColor color in System.Enum.GetValues(typeof(KnownColor)))
+            {
+                if (string.Equals(KnownColorTables.GetColorName(color), name, System.StringComparison.OrdinalIgnoreCase))
+                {
+                    return FromKnownColor(color);
+                }
+            }
+
+            Color result = new Color(0);
+            result.name = name;
+            return result;
         }
 
         public static Color FromArgb(int argb)
