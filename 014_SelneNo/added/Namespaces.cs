@@ -327,3 +327,36 @@ namespace SelneNo.Xmp.Schemas.XmpBaseSchema
 namespace SelneNo.Xmp.Schemas.Xmpbj
 {
 }
+namespace SelneNo.FileFormats.Emf.EmfPlus.Objects.Bitmap
+{
+}
+namespace SelneNo.FileFormats.Wmf.Graphics
+{
+}
+namespace SelneNo.FileFormats.Png
+{
+}
+namespace SelneNo.FileFormats.Png.Chunks
+{
+}
+namespace SelneNo.FileFormats.Psd.Layers
+{
+}
+namespace SelneNo.FileFormats.Psd.Layers.LayerResources
+{
+}
+namespace SelneNo.FileFormats.Psd.Layers.FillSettings
+{
+}
+namespace SelneNo.FileFormats.Psd.Layers.Adjustments
+{
+}
+namespace SelneNo.FileFormats.Psd.Layers.SmartObjects
+{
+}
+namespace SelneNo.FileFormats.Psd.Layers.Resources.ImageResources
+{
+}
+namespace SelneNo.FileFormats.Psd.Projective
+{
+}
