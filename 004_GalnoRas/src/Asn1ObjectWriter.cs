@@ -2,6 +2,10 @@ using System;
 
 internal sealed class Asn1ObjectWriter : Asn1OutputStream
 {
+    public Asn1ObjectWriter(System.IO.Stream os) : base(os)
+    {
+    }
+
     [Obsolete("Use version taking an Asn1Encodable arg instead")]
     public override void VisitObject(object obj)
     {
