@@ -25,3 +25,11 @@ internal static partial class StringTable2
         return null;
     }
 }
+
+internal static partial class iEb
+{
+    internal static string i(int id)
+    {
+        return null;
+    }
+}
