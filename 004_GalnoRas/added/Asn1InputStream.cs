@@ -84,9 +84,19 @@ internal class Asn1InputStream
         {
             switch (tagNo)
             {
+                case 5:
+                    if (contents.Length != 0)
+                    {
+                        throw new IOException("malformed NULL encoding encountered");
+                    }
+                    return EmptyBinaryBlock.Instance;
                 case 6:
                     return new ObjectIdentifier(contents);
             }
+        }
+        if (tagClass == 0x40)
+        {
+            return new EncodedObject(constructed, tagNo, contents);
         }
         throw new IOException("unknown tag " + tagNo + " encountered");
     }
