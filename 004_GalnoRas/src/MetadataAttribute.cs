@@ -9,6 +9,10 @@ internal sealed class MetadataAttribute : System.Attribute
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private string description;
 
+    public MetadataAttribute()
+    {
+    }
+
     /// <summary>
     /// The description set here can later be replaced through the Description setter.
     /// </summary>
