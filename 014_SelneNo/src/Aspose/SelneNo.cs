@@ -7,10 +7,8 @@
  * logic; callers compare, mask or write these numbers as they stand.
  */
 using System;
-namespace Aspose
+namespace SelneNo
 {
-    namespace Imaging
-    {
         namespace FileFormats
         {
             namespace Wmf
@@ -417,5 +415,4 @@ namespace Aspose
                 }
             }
         }
-    }
 }
