@@ -98,5 +98,9 @@ internal static class RationalApproximation
         public long Numerator { get; private set; }
 
         public long Denominator { get; private set; }
+
+        public long GetNumerator() => Numerator;
+
+        public long GetDenominator() => Denominator;
     }
 }

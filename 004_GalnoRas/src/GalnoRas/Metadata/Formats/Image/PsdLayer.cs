@@ -108,7 +108,7 @@ namespace GalnoRas.Metadata.Formats.Image
         /// </summary>
         internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
-            yield return new PropertyDescriptor("Flags", MetadataPropertyType.Integer, PropertyAccessLevels.Read, new EnumValueInterpreter(typeof(PsdLayerFlags)));
+            yield return new PropertyDescriptor("Flags", MetadataPropertyType.Integer, PropertyAccessLevels.Read, new EnumValueInterpreter2(typeof(PsdLayerFlags)));
             yield return new PropertyDescriptor("BitsPerPixel", MetadataPropertyType.Integer, PropertyAccessLevels.Read, Tags.PropertyType.Bitrate);
         }
         #endregion

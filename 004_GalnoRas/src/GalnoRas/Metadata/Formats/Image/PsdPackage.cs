@@ -73,8 +73,8 @@ namespace GalnoRas.Metadata.Formats.Image
         /// </summary>
         internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
-            yield return new PropertyDescriptor("ColorMode", MetadataPropertyType.Integer, PropertyAccessLevels.AddOrUpdate, new EnumValueInterpreter(typeof(PsdColorMode)), Tags.PropertyType.Color);
-            yield return new PropertyDescriptor("CompressionMethod", MetadataPropertyType.Integer, PropertyAccessLevels.AddOrUpdate, new EnumValueInterpreter(typeof(PsdCompressionMethod)));
+            yield return new PropertyDescriptor("ColorMode", MetadataPropertyType.Integer, PropertyAccessLevels.AddOrUpdate, new EnumValueInterpreter2(typeof(PsdColorMode)), Tags.PropertyType.Color);
+            yield return new PropertyDescriptor("CompressionMethod", MetadataPropertyType.Integer, PropertyAccessLevels.AddOrUpdate, new EnumValueInterpreter2(typeof(PsdCompressionMethod)));
             yield return new PropertyDescriptor("ChannelCount", MetadataPropertyType.Integer, PropertyAccessLevels.AddOrUpdate);
             yield return new PropertyDescriptor("PhotoshopVersion", MetadataPropertyType.Integer, PropertyAccessLevels.AddOrUpdate);
             yield return new PropertyDescriptor("Height", MetadataPropertyType.Integer, PropertyAccessLevels.AddOrUpdate);

@@ -1,4 +1,6 @@
 using System.Runtime.InteropServices;
+using GalnoRas.Metadata.Formats.Raw;
+using GalnoRas.Metadata.Common;
 using GalnoRas.Metadata.Formats.Raw.Tag;
 
 namespace GalnoRas.Metadata.Formats.Image
@@ -6,6 +8,16 @@ namespace GalnoRas.Metadata.Formats.Image
     [ComVisible(false)]
     public sealed class RawDoubleTag : RawArrayTag<double>
     {
+        internal RawDoubleTag(uint tagId, double[] values)
+            : this(tagId, values, new PropertyValue(values))
+        {
+        }
+
+        internal RawDoubleTag(uint tagId, double[] values, PropertyValue value)
+            : base(tagId, RawTagType.Double, value, values)
+        {
+        }
+
         /// <summary>
         /// Equal only when obj is a RawDoubleTag and both stored arrays have the same length and
         /// exactly equal elements. A NaN element never matches.

@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using GalnoRas.Metadata.Formats.Raw;
 using GalnoRas.Metadata.Common;
 using GalnoRas.Metadata.Formats.Raw.Tag;
 
@@ -7,6 +8,16 @@ namespace GalnoRas.Metadata.Formats.Image
     [ComVisible(false)]
     public sealed partial class RawFloatTag : RawArrayTag<float>
     {
+        internal RawFloatTag(uint tagId, float[] values)
+            : this(tagId, values, new PropertyValue(System.Array.ConvertAll(values, value => (double)value)))
+        {
+        }
+
+        internal RawFloatTag(uint tagId, float[] values, PropertyValue value)
+            : base(tagId, RawTagType.Float, value, values)
+        {
+        }
+
         /// <summary>
         /// Returns null as soon as any value lies outside the float range, for example 1e39, or is
         /// NaN. In-range values are narrowed and may lose precision. The original doubles stay as

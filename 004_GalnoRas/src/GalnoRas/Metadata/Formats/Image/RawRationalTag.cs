@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using GalnoRas.Metadata.Formats.Raw;
 using GalnoRas.Metadata.Common;
 using GalnoRas.Metadata.Formats.Raw.Tag;
 
@@ -8,6 +9,16 @@ namespace GalnoRas.Metadata.Formats.Image
     [ComVisible(false)]
     public sealed partial class RawRationalTag : RawArrayTag<RawRational>
     {
+        internal RawRationalTag(uint tagId, RawRational[] values)
+            : this(tagId, values, GetPropertyValue(values))
+        {
+        }
+
+        internal RawRationalTag(uint tagId, RawRational[] values, PropertyValue value)
+            : base(tagId, RawTagType.Rational, value, values)
+        {
+        }
+
         /// <summary>
         /// Exposes each rational as its double Value, so 1/4 appears as 0.25.
         /// </summary>

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Runtime.InteropServices;
+using GalnoRas.Metadata.Formats.Raw;
 using GalnoRas.Metadata.Common;
 using GalnoRas.Metadata.Formats.Raw.Tag;
 
@@ -8,6 +9,16 @@ namespace GalnoRas.Metadata.Formats.Image
     [ComVisible(false)]
     public sealed partial class RawSByteTag : RawArrayTag<sbyte>
     {
+        internal RawSByteTag(uint tagId, sbyte[] values)
+            : this(tagId, values, GetPropertyValue(values))
+        {
+        }
+
+        internal RawSByteTag(uint tagId, sbyte[] values, PropertyValue value)
+            : base(tagId, RawTagType.SByte, value, values)
+        {
+        }
+
         /// <summary>
         /// Widens each signed byte to int for the property value, so -5 stays -5.
         /// </summary>

@@ -1,4 +1,6 @@
 using System.Runtime.InteropServices;
+using GalnoRas.Metadata.Formats.Raw;
+using GalnoRas.Metadata.Common;
 using GalnoRas.Metadata.Formats.Raw.Tag;
 
 namespace GalnoRas.Metadata.Formats.Image
@@ -6,6 +8,16 @@ namespace GalnoRas.Metadata.Formats.Image
     [ComVisible(false)]
     public sealed class RawSLongTag : RawArrayTag<int>
     {
+        internal RawSLongTag(uint tagId, int[] values)
+            : this(tagId, values, new PropertyValue(values))
+        {
+        }
+
+        internal RawSLongTag(uint tagId, int[] values, PropertyValue value)
+            : base(tagId, RawTagType.SLong, value, values)
+        {
+        }
+
         /// <summary>
         /// Equal only for another RawSLongTag whose int array has the same length and identical
         /// elements.

@@ -4,10 +4,21 @@ namespace GalnoRas.Metadata.Formats.Image;
 
 using System;
 using System.Runtime.InteropServices;
+using GalnoRas.Metadata.Formats.Raw;
 
 [ComVisible(false)]
 public sealed partial class RawSRationalTag : Raw.Tag.RawArrayTag<RawSRational>
 {
+    internal RawSRationalTag(uint tagId, RawSRational[] values)
+        : this(tagId, values, ToValue(values))
+    {
+    }
+
+    internal RawSRationalTag(uint tagId, RawSRational[] values, PropertyValue value)
+        : base(tagId, RawTagType.SRational, value, values)
+    {
+    }
+
     /// <summary>
     /// Each element becomes its double quotient, so the property exposes decimals rather than
     /// numerator/denominator pairs.

@@ -4,10 +4,21 @@ namespace GalnoRas.Metadata.Formats.Image;
 
 using System;
 using System.Runtime.InteropServices;
+using GalnoRas.Metadata.Formats.Raw;
 
 [ComVisible(false)]
 public sealed partial class RawSShortTag : Raw.Tag.RawArrayTag<short>
 {
+    internal RawSShortTag(uint tagId, short[] values)
+        : this(tagId, values, ToPropertyValue(values))
+    {
+    }
+
+    internal RawSShortTag(uint tagId, short[] values, PropertyValue value)
+        : base(tagId, RawTagType.SShort, value, values)
+    {
+    }
+
     /// <summary>
     /// Widens each short to int.
     /// </summary>

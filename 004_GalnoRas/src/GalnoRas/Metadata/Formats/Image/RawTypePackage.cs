@@ -36,6 +36,6 @@ public class RawTypePackage : FileTypePackage
         }
         // Base properties come first, then ByteOrder, which is read-only and shown as a ByteOrder
         // enum name.
-        yield return new PropertyDescriptor("ByteOrder", MetadataPropertyType.Integer, PropertyAccessLevels.Read, new EnumValueInterpreter(typeof(ByteOrder)));
+        yield return new PropertyDescriptor("ByteOrder", MetadataPropertyType.Integer, PropertyAccessLevels.Read, new EnumValueInterpreter2(typeof(ByteOrder)));
     }
 }

@@ -140,6 +140,24 @@ namespace GalnoRas.Metadata.Formats.Raw
             }
         }
 
+        private object ReadTagValue<T>(uint tagId)
+        {
+            // The single value: the first element of an array tag of T, or the stored value when
+            // it is a T; null when the tag is absent, empty or of another type.
+            var tag = this[tagId];
+            if (tag == null)
+            {
+                return null;
+            }
+            var arrayTag = tag as RawArrayTag<T>;
+            if (arrayTag != null)
+            {
+                return arrayTag.TagValue.Length > 0 ? (object)arrayTag.TagValue[0] : null;
+            }
+            var value = tag.GetStoredValue();
+            return value is T ? value : null;
+        }
+
         internal T? GetStructValue<T>(uint tagId) where T : struct
         {
             return (T?)ReadTagValue<T>(tagId);
@@ -296,7 +314,7 @@ namespace GalnoRas.Metadata.Formats.Raw
         /// </summary>
         private void SetTag(RawTag tag)
         {
-            GetEntries()[tag.Name] = tag;
+            GetProperties()[tag.Name] = tag;
             if (!GetDescriptors().ContainsKey(tag.Name))
             {
                 var tagDescriptor = new RawPropertyDescriptor(tag.TagID, tag.TagType, PropertyAccessLevels.Full, Array.Empty<PropertyTag>());

@@ -6,6 +6,11 @@ namespace GalnoRas.Metadata.Formats.Raw.Tag
     [ComVisible(false)]
     public sealed class RawAsciiTag : RawTag
     {
+        internal RawAsciiTag(uint tagId, string value)
+            : base(tagId, RawTagType.Ascii, new PropertyValue(value), value)
+        {
+        }
+
         /// <summary>
         /// Gets an ASCII string.
         /// </summary>

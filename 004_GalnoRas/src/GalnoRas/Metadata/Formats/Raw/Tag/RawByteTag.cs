@@ -12,6 +12,16 @@ namespace GalnoRas.Metadata.Formats.Raw.Tag
     [ComVisible(false)]
     public sealed class RawByteTag : RawArrayTag<byte> 
     {
+        internal RawByteTag(uint tagId, byte[] values)
+            : this(tagId, values, new PropertyValue(values))
+        {
+        }
+
+        internal RawByteTag(uint tagId, byte[] values, PropertyValue value)
+            : base(tagId, RawTagType.Byte, value, values)
+        {
+        }
+
         /// <summary>
         /// Equal only when both stored values are byte arrays with the same length and the same
         /// elements; {1,2} and {1,2,0} differ on length alone.

@@ -8,6 +8,16 @@ namespace GalnoRas.Metadata.Formats.Raw.Tag
     [ComVisible(false)]
     public sealed partial class RawLongTag : RawArrayTag<uint>
     {
+        internal RawLongTag(uint tagId, uint[] values)
+            : this(tagId, values, ToPropertyValue(values))
+        {
+        }
+
+        internal RawLongTag(uint tagId, uint[] values, PropertyValue value)
+            : base(tagId, RawTagType.Long, value, values)
+        {
+        }
+
         /// <summary>
         /// Widens each uint to long, the same element type that Create keeps in the PropertyValue.
         /// </summary>

@@ -14,6 +14,16 @@ namespace GalnoRas.Metadata.Formats.Raw.Tag
     [ComVisible(false)]
     public sealed partial class RawShortTag : RawArrayTag<ushort>
     {
+        internal RawShortTag(uint tagId, ushort[] values)
+            : this(tagId, values, ToPropertyValue(values))
+        {
+        }
+
+        internal RawShortTag(uint tagId, ushort[] values, PropertyValue value)
+            : base(tagId, RawTagType.Short, value, values)
+        {
+        }
+
         /// <summary>
         /// Widens each ushort to int, the same element type that Create keeps in the PropertyValue.
         /// </summary>
