@@ -1,7 +1,5 @@
 using SelneNo;
 
-namespace LabelAttribute
-{
     /// <summary>
     /// Finds the topmost content row and the leftmost content column, each as the minimum across
     /// all processed regions.
@@ -185,4 +183,3 @@ namespace LabelAttribute
             this.componentIndex = -1;
         }
     }
-}

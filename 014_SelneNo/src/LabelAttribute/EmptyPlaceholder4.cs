@@ -1,9 +1,6 @@
-namespace LabelAttribute
-{
     /// <summary>
     /// This type has no members.
     /// </summary>
     internal sealed class EmptyPlaceholder4
     {
     }
-}

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-namespace LabelAttribute
-{
     /// <summary>
     /// A container block whose nested blocks are read, one after another, until the end of its bit
     /// range.
@@ -68,4 +66,3 @@ namespace LabelAttribute
         #endregion
     }
 
-}

@@ -1,7 +1,5 @@
 using SelneNo;
 
-namespace LabelAttribute
-{
     /// <summary>
     /// Represents linear light blend mode
     /// </summary>
@@ -39,4 +37,3 @@ namespace LabelAttribute
             return this.ComposeAlpha(background, foreground, backgroundAlpha, foregroundAlpha, channelAlpha);
         }
     }
-}

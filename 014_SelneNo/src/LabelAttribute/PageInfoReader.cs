@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using SelneNo;
 
-namespace LabelAttribute
-{
     /// <summary>
     /// Reads named values out of one parsed property tree; every lookup key comes from the string
     /// table, so the reader itself has no knowledge of key spelling.
@@ -657,4 +655,3 @@ namespace LabelAttribute
             return result;
         }
     }
-}

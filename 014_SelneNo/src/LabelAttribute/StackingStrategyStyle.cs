@@ -1,5 +1,3 @@
-namespace LabelAttribute
-{
     /// <summary>
     /// Describes the line-stacking-strategy property, with four named values and no overflow.
     /// </summary>
@@ -63,4 +61,3 @@ namespace LabelAttribute
 
         #endregion
     }
-}

@@ -1,8 +1,6 @@
 using System;
 using SelneNo;
 
-namespace fol
-{
     /// <summary>
     /// Attribute definition entity.
     /// </summary>
@@ -478,4 +476,3 @@ namespace fol
             writer.WriteXdata(container, this.XdataContainer);
         }
     }
-}

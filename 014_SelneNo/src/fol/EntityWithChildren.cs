@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-namespace fol
-{
     /// <summary>
     /// Base for objects that hold child items and a style reference.
     /// </summary>
@@ -134,4 +132,3 @@ namespace fol
             replacement.SaveBindings(key, this);
         }
     }
-}

@@ -1,5 +1,3 @@
-namespace fol
-{
     /// <summary>
     /// Reads a handle value from a binary buffer.
     /// </summary>
@@ -41,4 +39,3 @@ namespace fol
             this.SetHandleValue(this.ReadUInt32());
         }
     }
-}

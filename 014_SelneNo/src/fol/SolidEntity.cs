@@ -1,7 +1,5 @@
 using SelneNo;
 
-namespace fol
-{
     /// <summary>
     /// Represents Shape.
     /// </summary>
@@ -180,4 +178,3 @@ namespace fol
             writer.WriteXdata(container, this.XdataContainer);
         }
     }
-}
