@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the payload holders a document record carries.
+/// </summary>
+internal abstract class CountSource
+{
+}
