@@ -50,6 +50,11 @@ internal sealed class Crc32
         return Crc32.ComputeAndCopy(s, null, readLimit);
     }
 
+    public static int Compute(byte[] data, int length)
+    {
+        return Crc32.Compute(new MemoryStream(data, 0, length, false), length);
+    }
+
     public static int ComputeAndCopy(Stream s, Stream w, int readLimit)
     {
         if (s == null)
