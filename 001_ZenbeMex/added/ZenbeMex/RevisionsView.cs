@@ -1,0 +1,9 @@
+namespace ZenbeMex
+{
+    // Public enumeration the library files use; members from their uses.
+    public enum RevisionsView
+    {
+        Final,
+        Original
+    }
+}

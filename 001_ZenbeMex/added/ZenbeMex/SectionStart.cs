@@ -1,0 +1,12 @@
+namespace ZenbeMex
+{
+    // Public enumeration the library files use; members from their uses.
+    public enum SectionStart
+    {
+        Continuous,
+        EvenPage,
+        NewColumn,
+        NewPage,
+        OddPage
+    }
+}
