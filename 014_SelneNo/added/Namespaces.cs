@@ -360,3 +360,9 @@ namespace SelneNo.FileFormats.Psd.Layers.Resources.ImageResources
 namespace SelneNo.FileFormats.Psd.Projective
 {
 }
+namespace SelneNo.FileFormats.Emf.EmfPlus.Constants
+{
+}
+namespace SelneNo.FileFormats.Emf.EmfPlus.Records.Constants
+{
+}

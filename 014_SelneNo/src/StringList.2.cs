@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 #nullable enable
 
-internal sealed class StringList : List<string>
+internal sealed partial class StringList : List<string>
 {
     public StringList()
     {

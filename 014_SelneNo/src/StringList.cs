@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// AddItem is plain Add, so duplicates and null entries are kept.
 /// </summary>
-internal sealed class StringList : List<string>
+internal sealed partial class StringList : List<string>
 {
     public void AddItem(string image)
     {

@@ -1,0 +1,8 @@
+/// <summary>
+/// How much pending data a compression step flushes.
+/// </summary>
+internal enum FlushStrategy
+{
+    None,
+    Finish
+}
