@@ -1,0 +1,13 @@
+/// <summary>
+/// Horizontal alignment of laid-out content.
+/// </summary>
+internal enum Alignment2
+{
+    Left,
+
+    Center,
+
+    Right,
+
+    Justify
+}
