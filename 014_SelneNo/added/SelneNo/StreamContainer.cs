@@ -54,6 +54,11 @@ namespace SelneNo
             get { return this.stream.CanSeek; }
         }
 
+        public bool CanWrite
+        {
+            get { return this.stream.CanWrite; }
+        }
+
         public long Position
         {
             get { return this.stream.Position - this.start; }
