@@ -11,6 +11,27 @@ namespace ZenbeMex
         Html,
         Mhtml,
         Text,
-        Unknown
+        Unknown,
+        Azw3,
+        Chm,
+        DocPreWord60,
+        Docm,
+        Dot,
+        Dotm,
+        Dotx,
+        Epub,
+        FlatOpc,
+        FlatOpcMacroEnabled,
+        FlatOpcTemplate,
+        FlatOpcTemplateMacroEnabled,
+        Hwp,
+        Markdown,
+        Mobi,
+        MsWorks,
+        Ott,
+        Pdf,
+        WordML,
+        WordPerfect,
+        Xml
     }
 }

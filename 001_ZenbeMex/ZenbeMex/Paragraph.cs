@@ -13,7 +13,13 @@ namespace ZenbeMex
         Left,
         Center,
         Right,
-        Justify
+        Justify,
+        ArabicHighKashida,
+        ArabicLowKashida,
+        ArabicMediumKashida,
+        Distributed,
+        MathElementCenterAsGroup,
+        ThaiDistributed
     }
 
     public class Paragraph : CompositeNode

@@ -39,6 +39,8 @@ internal sealed class BigNumber : IComparable<BigNumber>
     /// </summary>
     internal int SignValue() { return value.Sign; }
 
+    internal int GetSign() { return value.Sign; }
+
     /// <summary>
     /// The low 32 bits, as a two's-complement int.
     /// </summary>

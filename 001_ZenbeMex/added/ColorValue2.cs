@@ -2,7 +2,9 @@
 /// A colour as one 32-bit ARGB value; the automatic colour is a separate value that carries no ARGB.
 /// </summary>
 internal sealed class ColorValue2
-{
+{    internal static readonly ColorValue2 Black = new ColorValue2(unchecked((int)0xFF000000));
+    internal static readonly ColorValue2 Empty = new ColorValue2(0);
+
     internal static readonly ColorValue2 White = new ColorValue2(unchecked((int)0xFFFFFFFF));
     internal static readonly ColorValue2 Auto = new ColorValue2(0, true);
     internal static readonly ColorValue2 dica = Auto;

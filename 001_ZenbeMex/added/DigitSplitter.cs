@@ -9,6 +9,11 @@ internal static class DigitSplitter
     /// The groups of digitsPerGroup decimal digits of a non-negative value, least significant group
     /// first; zero gives one group, 0.
     /// </summary>
+    internal static List<int> Split(long value, int digitsPerGroup)
+    {
+        return bvcf(value, digitsPerGroup);
+    }
+
     internal static List<int> bvcf(long value, int digitsPerGroup)
     {
         long radix = 1;

@@ -4,7 +4,22 @@ using System;
 /// Numeric helpers: comparisons within a small tolerance, rounding, clamping and checked sums.
 /// </summary>
 internal static class MathUtil
-{
+{    internal static double Square(double value)
+    {
+        return value * value;
+    }
+
+    internal static float Square(float value)
+    {
+        return value * value;
+    }
+
+    internal static bool IsZero(double value)
+    {
+        return adyp(value);
+    }
+
+
     private const double Epsilon = 1e-10;
 
     /// <summary>

@@ -15,6 +15,15 @@ internal static class NumberFormatter3
         return Format(value);
     }
 
+    /// <summary>
+    /// The invariant-culture value of the text, or NaN when it is not a number.
+    /// </summary>
+    internal static double ParseDouble(string text)
+    {
+        double value;
+        return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : double.NaN;
+    }
+
     internal static int ParseInt(string text)
     {
         return int.Parse(text, NumberStyles.Integer, CultureInfo.InvariantCulture);

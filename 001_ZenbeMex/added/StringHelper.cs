@@ -5,7 +5,27 @@ using System.Text;
 /// String and character tests and conversions shared by the readers and writers.
 /// </summary>
 internal static class StringHelper
-{
+{    internal static bool IsNotNullOrEmpty(string value)
+    {
+        return IsValid(value);
+    }
+
+    internal static bool HasValue(string value)
+    {
+        return IsValid(value);
+    }
+
+    internal static bool HasPrefix(string value, string prefix)
+    {
+        return value != null && value.StartsWith(prefix, StringComparison.Ordinal);
+    }
+
+    internal static byte[] DecodeBase64(string text)
+    {
+        return Convert.FromBase64String(text);
+    }
+
+
     /// <summary>
     /// True when the string holds at least one character.
     /// </summary>

@@ -13,6 +13,11 @@ internal static class ArgumentGuard
 		}
 	}
 
+	public static void NotNull(object value, string name)
+	{
+		Require(value, name);
+	}
+
 	public static void Require(object value, string name)
 	{
 		if (value == null)

@@ -10,7 +10,7 @@ internal sealed class BookmarkInfo2
     internal BookmarkInfo2(string value, string text, string reference, string description)
     {
         // Only the name is required; text, reference and description may be null.
-        ArgumentGuard.CheckNotNull(value, "value");
+        ArgumentGuard.NotNull(value, "value");
         mName = value;
         mText = text;
         mReference = reference;

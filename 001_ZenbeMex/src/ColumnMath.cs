@@ -15,6 +15,6 @@ internal sealed class ColumnMath
 
 	internal static int ComputeInnerWidthRounded(float width)
 	{
-		return UnitConverter.RoundToInt(ComputeInnerWidth(width));
+		return MathUtil.RoundToInt(ComputeInnerWidth(width));
 	}
 }

@@ -48,7 +48,7 @@ internal static class EndianReader
 		short value = br.ReadInt16();
 		if (!BitConverter.IsLittleEndian)
 		{
-			return ShortByteSwapper.Swap(value);
+			return ShortByteSwapper.RotateLeft(value);
 		}
 		return value;
 	}

@@ -29,7 +29,7 @@ internal static class GeometryHelpers
 
     public static bool AreCloseWithin(float first, float second, float tolerance)
     {
-        return FloatComparer.AreEqual(first, second, tolerance);
+        return FloatComparer.IsWithin(first, second, tolerance);
     }
 
     public static PointF LowerPoint(PointF first, PointF second)

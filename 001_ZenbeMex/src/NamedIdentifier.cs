@@ -6,7 +6,7 @@ using System.Diagnostics;
 /// </summary>
 internal sealed class NamedIdentifier : KeyBase, IEquatable<NamedIdentifier>
 {
-    public NamedIdentifier(string name) : this(name, ChunkTag.None)
+    public NamedIdentifier(string name) : this(name, ChunkTag.ChunkTagValue0)
     {
     }
 

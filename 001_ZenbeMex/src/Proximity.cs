@@ -23,11 +23,11 @@ internal sealed class Proximity : DualFrameMatcher
             !GetLeftFrame().HasContent() &&
             !GetRightFrame().HasContent())
         {
-            if (FloatComparer.AreClose(GetLeftFrame().GetBounds().Left, GetRightFrame().GetBounds().Left, 3) ||
+            if (FloatComparer.IsWithin(GetLeftFrame().GetBounds().Left, GetRightFrame().GetBounds().Left, 3) ||
                 GetRightFrame().GetBounds().Left - GetLeftFrame().GetBounds().Left > 3 &&
-                FloatComparer.AreClose(GetSecond().GetBounds().Right, GetRightFrame().GetBounds().Right, 3))
+                FloatComparer.IsWithin(GetSecond().GetBounds().Right, GetRightFrame().GetBounds().Right, 3))
             {
-                return !FloatComparer.AreClose(firstBounds.Width, secondBounds.Width, 0.15 * minWidth)
+                return !FloatComparer.IsWithin(firstBounds.Width, secondBounds.Width, 0.15 * minWidth)
                     ? GetSecond()?.GetParagraphs().Count == 1 && firstBounds.Width - secondBounds.Width > -2
                     : true;
             }

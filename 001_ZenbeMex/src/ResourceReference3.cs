@@ -6,7 +6,7 @@ internal sealed class ResourceReference3
     #region Object Members
 
     private readonly string text;
-    private readonly ResourceKind2 kind = ResourceKind2.Null;
+    private readonly ResourceKind2 kind = ResourceKind2.None;
 
     #endregion
 

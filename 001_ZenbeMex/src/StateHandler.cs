@@ -44,7 +44,7 @@ internal sealed class StateHandler : EdgeTracker
                 Host().SetPadding(Context().GetTableHandler(), (IAirSink)null);
             }
         }
-        else if (FloatComparer.AreClose((double)LeftOffset(), (double)RightOffset(), 2.0))
+        else if (FloatComparer.IsWithin((double)LeftOffset(), (double)RightOffset(), 2.0))
         {
             Host().SetVisible(false);
             Host().SetPadding(Context().GetFooterHandler(), (IAirSink)null);

@@ -19,7 +19,7 @@ internal sealed class TextReplacer : ISymbolResolver
     /// </summary>
     public TextReplacer(string oldValue, string newValue, bool hideTheName = false)
     {
-        searchText = StringExtensions.RequireNonBlank(oldValue, StringTable2.Lookup(-2077088351));
+        searchText = StringExtensions.EnsureNotBlank(oldValue, StringTable2.Lookup(-2077088351));
 
         replacementText = hideTheName
             ? new string(' ', oldValue.Length)

@@ -10,7 +10,7 @@ internal sealed class VertexGeometry : KeyBase, IEquatable<VertexGeometry>
 	private readonly Vector3[] vertices;
 
 	public VertexGeometry(Vector3[] vertices)
-		: this(vertices, ChunkTag.None)
+		: this(vertices, ChunkTag.ChunkTagValue0)
 	{
 	}
 
