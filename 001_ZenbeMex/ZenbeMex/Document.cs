@@ -79,6 +79,8 @@ namespace ZenbeMex
 
         public LoadFormat OriginalLoadFormat { get; private set; }
 
+        public IWarningCallback WarningCallback { get; set; }
+
         public LayoutOptions LayoutOptions
         {
             get { return _layoutOptions; }

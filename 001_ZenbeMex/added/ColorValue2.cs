@@ -41,6 +41,8 @@ internal sealed class ColorValue2
 
     internal bool IsAuto() { return auto; }
 
+    internal bool IsEmpty() { return !auto && argb == 0; }
+
     public override bool Equals(object obj)
     {
         ColorValue2 other = obj as ColorValue2;

@@ -85,7 +85,7 @@ internal sealed class AesBlockCipher : ITextStream
 
 	private void SetKey(KeyParameter keyParameter, byte[] nonce)
 	{
-		byte[] key = keyParameter.GetKey();
+		byte[] key = keyParameter.GetBytes();
 		if (key.Length != 32)
 			throw new ArgumentException(StringTable2.Lookup(-2077766324));
 

@@ -13,6 +13,11 @@ internal static class ArgumentGuard
 		}
 	}
 
+	public static bool IsSameType(object first, object second)
+	{
+		return first != null && second != null && first.GetType() == second.GetType();
+	}
+
 	public static void NotNull(object value, string name)
 	{
 		Require(value, name);

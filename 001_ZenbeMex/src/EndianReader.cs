@@ -64,7 +64,7 @@ internal static class EndianReader
 		{
 			return value;
 		}
-		return ShortByteSwapper.Swap(value);
+		return ShortByteSwapper.RotateLeft(value);
 	}
 
 	/// <summary>
@@ -122,7 +122,7 @@ internal static class EndianReader
 		ushort value = br.ReadUInt16();
 		if (!BitConverter.IsLittleEndian)
 		{
-			return ShortByteSwapper.Swap(value);
+			return ShortByteSwapper.RotateLeft(value);
 		}
 		return value;
 	}
@@ -134,7 +134,7 @@ internal static class EndianReader
 		{
 			return value;
 		}
-		return ShortByteSwapper.Swap(value);
+		return ShortByteSwapper.RotateLeft(value);
 	}
 	[System.CLSCompliant(false)]
 	public static uint ReadUInt32Le(BinaryReader br)

@@ -75,7 +75,7 @@ internal static class GeometryHelpers
         {
             // Each consecutive pair must share X or Y within 0.001, so the bounds only describe
             // axis-aligned runs of points.
-            if (!FloatComparer.AreEqual(points[index].X, points[index - 1].X, 0.001f) && !FloatComparer.AreEqual(points[index].Y, points[index - 1].Y, 0.001f))
+            if (!FloatComparer.IsWithin(points[index].X, points[index - 1].X, 0.001f) && !FloatComparer.IsWithin(points[index].Y, points[index - 1].Y, 0.001f))
             {
                 return RectangleF.Empty;
             }
@@ -105,7 +105,7 @@ internal static class GeometryHelpers
         var bounds = RectangleF.FromLTRB(minX - halfPadding, minY - halfPadding, maxX + halfPadding, maxY + halfPadding);
         // A straight run with zero padding has no width or height and is treated as no bounds at
         // all.
-        if (FloatComparer.AreEqual(0.0, bounds.Width, 0.001f) || FloatComparer.AreEqual(0.0, bounds.Height, 0.001f))
+        if (FloatComparer.IsWithin(0.0, bounds.Width, 0.001f) || FloatComparer.IsWithin(0.0, bounds.Height, 0.001f))
         {
             return RectangleF.Empty;
         }

@@ -40,7 +40,7 @@ internal sealed class ResourceReference3
         // Null.
         var length = reader.ReadInt32();
         return length > 0? new ResourceReference3(isUnicode ? BinaryStringReader.ReadUnicodeString(reader, length) : OleEmbedding.ReadStringOfLength(reader, length)) :
-               length < 0? new ResourceReference3((ResourceKind2)reader.ReadInt32()) : new ResourceReference3(ResourceKind2.Null);
+               length < 0? new ResourceReference3((ResourceKind2)reader.ReadInt32()) : new ResourceReference3(ResourceKind2.None);
     }
 
     #endregion
@@ -56,7 +56,7 @@ internal sealed class ResourceReference3
     internal void Write(BinaryWriter writer, bool isUnicode)
     {
         // Kind takes precedence; when both are set, only the kind is written.
-        if (this.kind != ResourceKind2.Null)
+        if (this.kind != ResourceKind2.None)
         {
             // ~0 is -1, the negative marker that Read takes for a kind ID.
             writer.Write(~0);
