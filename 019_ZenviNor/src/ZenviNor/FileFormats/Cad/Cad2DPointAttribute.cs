@@ -13,6 +13,10 @@ namespace ZenviNor.FileFormats.Cad
     {
         private CadEntityAttribute _x;
         private CadEntityAttribute _y;
+        protected Cad2DPointAttribute()
+        {
+        }
+
         public Cad2DPointAttribute(CadEntityAttribute x, CadEntityAttribute y, Cad.CadConsts.CadParameterType parameterType, string subClassName)
         {
             this.X = x;
@@ -41,7 +45,7 @@ namespace ZenviNor.FileFormats.Cad
                 dict.Add(this.Y, this);
         }
 
-        internal override void DoSetProperty(ICadObjectContainer container, CadCodeValue code)
+        internal override void UpdateObjectContainer(ICadObjectContainer container, CadCodeValue code)
         {
             Cad2DPoint point = (Cad2DPoint)this.PropertyInfo.GetValue(container);
             if (point == null)

@@ -46,7 +46,7 @@ namespace ZenviNor.FileFormats.Cad
             dict.Add(this.Z, this);
         }
 
-        internal override void DoSetProperty(ICadObjectContainer container, CadCodeValue code)
+        internal override void UpdateObjectContainer(ICadObjectContainer container, CadCodeValue code)
         {
             Cad3DPoint point = (Cad3DPoint)this.PropertyInfo.GetValue(container);
             if (point == null)

@@ -8,7 +8,12 @@ namespace ZenviNor.FileFormats.Cad
 
     public class CadBoolAttribute : CadSingleValueProperty
     {
-        internal override void Initialize(ICadObjectContainer container, CadCodeValue codeValue)
+        public CadBoolAttribute(CadEntityAttribute attribute, CadConsts.CadParameterType parameterType, string subClassName)
+            : base(attribute, parameterType, subClassName)
+        {
+        }
+
+        internal override void UpdateObjectContainer(ICadObjectContainer container, CadCodeValue codeValue)
         {
             // Nullable bool properties are detected by underlying type so optional flags get a
             // value rather than staying null.

@@ -3,7 +3,12 @@ namespace ZenviNor.FileFormats.Cad
 	[System.Runtime.InteropServices.ComVisibleAttribute((bool)(false))]
 	public class CadDoubleAttribute : ZenviNor.FileFormats.Cad.CadSingleValueProperty
 	{
-		internal override void __neab031d710dcd6325c968cd7(ZenviNor.FileFormats.Cad.CadObjects.ICadObjectContainer container, ZenviNor.FileFormats.Cad.CadCodeValue codeValue)
+		public CadDoubleAttribute(CadEntityAttribute attribute, CadConsts.CadParameterType parameterType, string subClassName)
+		    : base(attribute, parameterType, subClassName)
+		{
+		}
+
+		internal override void UpdateObjectContainer(ZenviNor.FileFormats.Cad.CadObjects.ICadObjectContainer container, ZenviNor.FileFormats.Cad.CadCodeValue codeValue)
 		{
 			// Nullable double properties get the value boxed as Nullable<double>, which the
 			// runtime boxes as a plain double, so both branches set the same boxed value.

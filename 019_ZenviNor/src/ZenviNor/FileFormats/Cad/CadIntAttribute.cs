@@ -8,5 +8,21 @@ namespace ZenviNor.FileFormats.Cad
 	[ComVisible(false)]
 	public class CadIntAttribute : CadSingleValueProperty
 	{
+		public CadIntAttribute(CadEntityAttribute attribute, CadConsts.CadParameterType parameterType, string subClassName)
+			: base(attribute, parameterType, subClassName)
+		{
+		}
+
+		internal override void UpdateObjectContainer(ZenviNor.FileFormats.Cad.CadObjects.ICadObjectContainer container, CadCodeValue codeValue)
+		{
+			if (System.Nullable.GetUnderlyingType(this.PropertyInfo.PropertyType) != null)
+			{
+				this.PropertyInfo.SetValue(container, new int?(codeValue.GetIntValue()), null);
+			}
+			else
+			{
+				this.PropertyInfo.SetValue(container, codeValue.GetIntValue(), null);
+			}
+		}
 	}
 }
