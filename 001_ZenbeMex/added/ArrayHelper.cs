@@ -4,7 +4,9 @@ using System;
 /// Array helpers.
 /// </summary>
 internal static class ArrayHelper
-{
+{    internal static readonly byte[] EmptyBytes = new byte[0];
+
+
     /// <summary>
     /// Binary search of the sorted range for value: its index, or the bitwise complement of the
     /// index where it would go.

@@ -41,6 +41,29 @@ internal sealed class BigNumber : IComparable<BigNumber>
 
     internal int GetSign() { return value.Sign; }
 
+    internal int GetSignum() { return value.Sign; }
+
+    internal int Sign() { return value.Sign; }
+
+    internal int Signum() { return value.Sign; }
+
+    /// <summary>
+    /// The number of bits of the value without its sign; a negative value counts the bits of its complement.
+    /// </summary>
+    internal int BitLength()
+    {
+        BigInteger magnitude = value.Sign < 0 ? -value - 1 : value;
+        int bits = 0;
+        while (!magnitude.IsZero)
+        {
+            magnitude >>= 1;
+            bits++;
+        }
+        return bits;
+    }
+
+    internal int GetBitLength() { return BitLength(); }
+
     /// <summary>
     /// The low 32 bits, as a two's-complement int.
     /// </summary>

@@ -4,7 +4,12 @@ using System;
 /// Byte-array copies, joins and comparisons.
 /// </summary>
 internal static class ByteArrayHelper
-{
+{    internal static bool IsNullOrEmpty(byte[] data)
+    {
+        return data == null || data.Length == 0;
+    }
+
+
     /// <summary>
     /// A copy of the array, or null for null.
     /// </summary>

@@ -2,7 +2,12 @@
 /// Reads and writes unsigned integers at an offset in a byte array, in a fixed byte order.
 /// </summary>
 internal static class EndianBitConverter
-{
+{    internal static void WriteUInt64LittleEndian(ulong value, byte[] data)
+    {
+        WriteUInt64LittleEndianAt(value, data, 0);
+    }
+
+
     internal static ushort ReadUInt16LittleEndianAt(byte[] data, int offset)
     {
         return (ushort)(data[offset] | data[offset + 1] << 8);

@@ -24,6 +24,20 @@ internal static class NumberFormatter3
         return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : double.NaN;
     }
 
+    internal static int IntParse(string text)
+    {
+        return ParseInt(text);
+    }
+
+    /// <summary>
+    /// The invariant-culture integer value of the text, or int.MinValue when it is not an integer.
+    /// </summary>
+    internal static int Int32TryParse(string text)
+    {
+        int value;
+        return int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : int.MinValue;
+    }
+
     internal static int ParseInt(string text)
     {
         return int.Parse(text, NumberStyles.Integer, CultureInfo.InvariantCulture);

@@ -5,7 +5,12 @@ using System.Text;
 /// String and character tests and conversions shared by the readers and writers.
 /// </summary>
 internal static class StringHelper
-{    internal static bool IsNotNullOrEmpty(string value)
+{    internal static bool HasText(string value)
+    {
+        return IsValid(value);
+    }
+
+    internal static bool IsNotNullOrEmpty(string value)
     {
         return IsValid(value);
     }

@@ -36,7 +36,7 @@ internal class Rc4Cipher3 : IDecoder
         {
             throw new System.ArgumentException(StringTable2.Lookup(-2077765585));
         }
-        int num = keyParameter.GetKeyLength();
+        int num = keyParameter.GetBytes().Length;
         // Key and IV lengths must each be within 16 to 64 inclusive, or setup throws before any
         // state changes.
         if (num < 16 || num > 64)
@@ -48,7 +48,7 @@ internal class Rc4Cipher3 : IDecoder
         {
             throw new System.ArgumentException(StringTable2.Lookup(-2077765481));
         }
-        key = keyParameter.GetKey();
+        key = keyParameter.GetBytes();
         iv = wrapper.ToArray();
         KeySchedule(key, iv);
     }
