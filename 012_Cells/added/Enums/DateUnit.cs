@@ -1,0 +1,9 @@
+// An enum of the library; its members are the ones its files use.
+internal enum DateUnit
+{
+    Months,
+    Years,
+    Days,
+    Day,
+    Month
+}

@@ -1,0 +1,31 @@
+// An enum of the library; its members are the ones its files use.
+internal enum ImageFormatCode
+{
+    Png,
+    Emf,
+    Jpeg,
+    Tiff,
+    Svg,
+    Bmp,
+    Gif,
+    Wmf,
+    EmfPlus,
+    None,
+    PNG,
+    Svsx,
+    Dib,
+    GIF,
+    Html,
+    JPEG,
+    Jpg,
+    LeftAlign,
+    Linked,
+    Native,
+    Pdf,
+    Pict,
+    RightAlign,
+    Svsz,
+    Unknown,
+    Unpacked,
+    Xaml
+}
