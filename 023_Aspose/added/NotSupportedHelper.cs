@@ -1,0 +1,23 @@
+using System;
+
+/// <summary>
+/// Raises the NotSupportedException of the members that this library does not carry out; its callers
+/// call it in place of the work and only reach their placeholder returns if it returned.
+/// </summary>
+internal static class NotSupportedHelper
+{
+    internal static void d()
+    {
+        throw new NotSupportedException();
+    }
+
+    internal static void Throw()
+    {
+        throw new NotSupportedException();
+    }
+
+    internal static void ThrowNotSupported()
+    {
+        throw new NotSupportedException();
+    }
+}
