@@ -89,7 +89,7 @@ internal sealed class CellsSignatureHandler<T> : SignatureHandlerBase<T> where T
                        }));
         // Dictionary.Add throws on a duplicate key, so each type can be registered only once per
         // dictionary.
-        this.SetSearchers(new Dictionary<SignatureType, ISignHandler>());
+        this.SetSigners(new Dictionary<SignatureType, ISignHandler>());
         this.GetSigners().Add(
             SignatureType.Text,
             SingletonBase<CellsTextSignatureApplier>.Instance() as ISignHandler);
@@ -109,7 +109,7 @@ internal sealed class CellsSignatureHandler<T> : SignatureHandlerBase<T> where T
             SignatureType.Stamp,
             SingletonBase<CellsStampSigner>.Instance() as ISignHandler);
         //verify signature module init
-        this.SetSearchers(new Dictionary<VerificationType, IVerifier>());
+        this.SetVerifiers(new Dictionary<VerificationType, IVerifier>());
         this.GetVerifiers().Add(
             VerificationType.Text,
             SingletonBase<TextVerificationHandler>.Instance() as IVerifier);

@@ -23,32 +23,32 @@ class SettingsHolder
 
 	public ValidationMode Settings()
 	{
-		return GetData().Placement();
+		return GetData().Placement;
 	}
 
 	public void Settings(ValidationMode mode)
 	{
-		GetData().Placement(mode);
+		GetData().Placement = mode;
 	}
 
 	public string Name()
 	{
-		return GetData().Text();
+		return GetData().Text;
 	}
 
 	public void Name(string name)
 	{
-		GetData().Text(name);
+		GetData().Text = name;
 	}
 
 	public string Description()
 	{
-		return GetData().FontName();
+		return GetData().FontName;
 	}
 
 	public void Description(string description)
 	{
-		GetData().FontName(description);
+		GetData().FontName = description;
 	}
 
 	public SignatureAppearance2 GetData()
@@ -270,7 +270,7 @@ class SignatureHandlerRegistry<T> : SignatureHandlerBase<T> where T : class
 	: base(format, document, output, loadOptions, saveOptions)
 	{
 		SetValidator(new SignatureFilter(new FileFormat[] { FileFormat.Pdf }));
-		SetSearchers(new Dictionary<GalnoRas.Signature.Domain.SignatureType, ISignHandler>());
+		SetSigners(new Dictionary<GalnoRas.Signature.Domain.SignatureType, ISignHandler>());
 		// Dictionary.Add throws on a repeated key, so each signature type can be registered only
 		// once.
 		GetSigners().Add(GalnoRas.Signature.Domain.SignatureType.Text, SingletonBase<SignatureDispatcher>.Instance());
@@ -279,7 +279,7 @@ class SignatureHandlerRegistry<T> : SignatureHandlerBase<T> where T : class
 		GetSigners().Add(GalnoRas.Signature.Domain.SignatureType.QRCode, SingletonBase<PdfQRCodeStamper>.Instance());
 		GetSigners().Add(GalnoRas.Signature.Domain.SignatureType.Stamp, SingletonBase<PdfStampApplier>.Instance());
 		GetSigners().Add(GalnoRas.Signature.Domain.SignatureType.Digital, SingletonBase<PdfDigitalSigner>.Instance());
-		SetSearchers(new Dictionary<GalnoRas.Signature.Domain.VerificationType, IVerifier>());
+		SetVerifiers(new Dictionary<GalnoRas.Signature.Domain.VerificationType, IVerifier>());
 		GetVerifiers().Add(GalnoRas.Signature.Domain.VerificationType.Text, SingletonBase<PdfTextVerifier>.Instance());
 		GetVerifiers().Add(GalnoRas.Signature.Domain.VerificationType.Image, SingletonBase<PdfVerifier2>.Instance());
 		GetVerifiers().Add(GalnoRas.Signature.Domain.VerificationType.Barcode, SingletonBase<PdfBarcodeVerifier>.Instance());

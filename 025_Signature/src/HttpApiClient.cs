@@ -41,7 +41,7 @@ internal sealed class HttpApiClient
 	/// </summary>
 	public ValidationMode GetAuthInfo()
 	{
-		return this._settings.Placement();
+		return this._settings.Placement;
 	}
 
 	/// <summary>
@@ -49,7 +49,7 @@ internal sealed class HttpApiClient
 	/// </summary>
 	public string GetAppSid()
 	{
-		return this._settings.Text();
+		return this._settings.Text;
 	}
 
 	/// <summary>
@@ -57,7 +57,7 @@ internal sealed class HttpApiClient
 	/// </summary>
 	public string GetAppKey()
 	{
-		return this._settings.FontName();
+		return this._settings.FontName;
 	}
 
 	/// <summary>
@@ -109,7 +109,7 @@ internal sealed class HttpApiClient
 		// 3,600,000 ms is one hour. It bounds GetRequestStream and GetResponse.
 		webRequest.Timeout = 3600000;
 
-		TextStyle style = this._settings.Style();
+		TextStyle style = this._settings.Style;
 		string requestMimeType;
 		// Accept and ContentType get the same type. Json and any unlisted style share the default
 		// branch.
@@ -348,11 +348,11 @@ internal sealed class HttpApiClient
 					{
 						if (field.Name == StringDecryptor.GetString(-2029196096))
 						{
-							entry.Id(XmlConvert.ToInt64(field.InnerText));
+							entry.Id = XmlConvert.ToInt64(field.InnerText);
 						}
 						else if (field.Name == StringDecryptor.GetString(-2029196037))
 						{
-							entry.Signature(this.ParseRecord(field));
+							entry.Signature = this.ParseRecord(field);
 						}
 					}
 				}

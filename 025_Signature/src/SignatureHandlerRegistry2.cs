@@ -54,7 +54,7 @@ sealed class SignatureHandlerRegistry2<TFile> : SignatureHandlerBase<TFile>
 
         // Each signature type gets exactly one handler; adding the same key twice throws
         // ArgumentException.
-        this.SetSearchers(new Dictionary<SignatureType, ISignHandler>());
+        this.SetSigners(new Dictionary<SignatureType, ISignHandler>());
         GetSigners().Add(SignatureType.Text, SingletonBase<WordsSignTextDispatcher>.Instance());
         GetSigners().Add(SignatureType.Image, SingletonBase<WordsImageSigner>.Instance());
         GetSigners().Add(SignatureType.Barcode, SingletonBase<WordsBarcodeSigner>.Instance());
@@ -63,7 +63,7 @@ sealed class SignatureHandlerRegistry2<TFile> : SignatureHandlerBase<TFile>
         GetSigners().Add(SignatureType.Digital, SingletonBase<DigitalSigner>.Instance());
         GetSigners().Add(SignatureType.Stamp, SingletonBase<WordsStampSigner>.Instance());
 
-        this.SetSearchers(new Dictionary<VerificationType, IVerifier>());
+        this.SetVerifiers(new Dictionary<VerificationType, IVerifier>());
         // Image and stamp signatures have no verifier registered here.
         GetVerifiers().Add(VerificationType.Text, SingletonBase<WordsTextVerifier>.Instance());
         GetVerifiers().Add(VerificationType.Barcode, SingletonBase<WordsBarcodeVerifier>.Instance());

@@ -413,7 +413,7 @@ internal class SignatureOperation : IDisposable
         // one, so every call restarts the counts at the given total.
         this.SetDocumentName(message);
         this.SetProcessState(new ProcessState());
-        this.GetProcessState().Initialize(this.GetDocumentName(), total);
+        this.GetProcessState().Start(this.GetDocumentName(), total);
         ProcessStartEventArgs args = this.GetProcessState().CreateStartEventArgs();
         if (this.processStartEventHandler != null)
         {

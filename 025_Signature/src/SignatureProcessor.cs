@@ -32,13 +32,13 @@ internal sealed class SignatureProcessor<T> : SignatureHandlerBase<T> where T : 
         }));
         // Each type maps to one handler. Dictionary.Add throws on a duplicate key, so a type
         // cannot be registered twice.
-        this.SetSearchers(new Dictionary<SignatureType, ISignHandler>());
+        this.SetSigners(new Dictionary<SignatureType, ISignHandler>());
         this.GetSigners().Add(SignatureType.Text, (ISignHandler)SingletonBase<ImageSignatureProcessor>.Instance());
         this.GetSigners().Add(SignatureType.Image, (ISignHandler)SingletonBase<ImageStampApplier>.Instance());
         this.GetSigners().Add(SignatureType.Barcode, (ISignHandler)SingletonBase<ImageBarcodeSigner>.Instance());
         this.GetSigners().Add(SignatureType.QRCode, (ISignHandler)SingletonBase<ImagesQRCodeSigner>.Instance());
         this.GetSigners().Add(SignatureType.Stamp, (ISignHandler)SingletonBase<ImageStampSigner>.Instance());
-        this.SetSearchers(new Dictionary<VerificationType, IVerifier>());
+        this.SetVerifiers(new Dictionary<VerificationType, IVerifier>());
         this.GetVerifiers().Add(VerificationType.Barcode, (IVerifier)SingletonBase<ImageBarcodeVerifier>.Instance());
         this.GetVerifiers().Add(VerificationType.QRCode, (IVerifier)SingletonBase<QRCodeVerifier>.Instance());
         this.SetSearchers(new Dictionary<SearchType, ISearchHandler>());

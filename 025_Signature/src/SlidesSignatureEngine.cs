@@ -33,14 +33,14 @@ internal sealed class SlidesSignatureEngine<T> : SignatureHandlerBase<T> where T
         loadOptions.SetEnabledFlag(enabled);
         // Only these presentation formats pass the filter.
         this.SetValidator(new SignatureFilter(new FileFormat[] { FileFormat.Ppt, FileFormat.Pps, FileFormat.Pptx, FileFormat.Ppsx, FileFormat.Odp, FileFormat.Otp, FileFormat.Potx, FileFormat.Potm, FileFormat.Pptm, FileFormat.Ppsm }));
-        this.SetSearchers(new Dictionary<SignatureType, ISignHandler>());
+        this.SetSigners(new Dictionary<SignatureType, ISignHandler>());
         this.GetSigners().Add(SignatureType.Text, SingletonBase<SlidesSignatureDispatcher>.Instance());
         this.GetSigners().Add(SignatureType.Image, SingletonBase<SlidesImageSigner>.Instance());
         this.GetSigners().Add(SignatureType.Barcode, SingletonBase<PptBarcodeSigner>.Instance());
         this.GetSigners().Add(SignatureType.QRCode, SingletonBase<SlidesQrSignHandler>.Instance());
         this.GetSigners().Add(SignatureType.Digital, SingletonBase<UnsupportedSignHandler>.Instance());
         this.GetSigners().Add(SignatureType.Stamp, SingletonBase<SlidesStampSigner>.Instance());
-        this.SetSearchers(new Dictionary<VerificationType, IVerifier>());
+        this.SetVerifiers(new Dictionary<VerificationType, IVerifier>());
         this.GetVerifiers().Add(VerificationType.Text, SingletonBase<SlidesTextVerifier>.Instance());
         this.GetVerifiers().Add(VerificationType.Image, SingletonBase<SignatureValidator>.Instance());
         this.GetVerifiers().Add(VerificationType.Barcode, SingletonBase<SlidesBarcodeVerifier>.Instance());
