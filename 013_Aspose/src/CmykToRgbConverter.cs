@@ -7,7 +7,7 @@ internal sealed class CmykToRgbConverter : Codec
     {
     }
 
-    protected override void ConvertCmykRows(byte[] buffer, int offset, int width, int linesNum, int height, byte[] destBuffer, int destOffset, int destStride)
+    protected override void ConvertRows(byte[] buffer, int offset, int width, int linesNum, int height, byte[] destBuffer, int destOffset, int destStride)
     {
         for (int row = 0; row < height; row++)
         {

@@ -14,7 +14,7 @@ internal sealed class GrayscaleToRgbaConverter : Codec
     /// Each gray byte becomes four destination bytes, so a row of width 10 needs 40 bytes from its
     /// destination offset onward.
     /// </summary>
-    protected override void ExpandGrayRows(byte[] source, int sourceOffset, int sourceLine, int width, int height, byte[] destination, int destOffset, int destLine)
+    protected override void ConvertRows(byte[] source, int sourceOffset, int sourceLine, int width, int height, byte[] destination, int destOffset, int destLine)
     {
         /*Luma(Black and white) to four-channel convert.
         * Duplicate luma in 3 channels and append an opaque alpha channel.*/

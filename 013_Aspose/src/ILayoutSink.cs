@@ -6,6 +6,7 @@
 /// </summary>
 internal interface ILayoutSink
 {
+    PolicyKind GetPolicyKind();
     void Apply(PolicyKind policy);
     void Apply(int value);
 }

@@ -19,7 +19,7 @@ internal sealed class MultiplyBlender : Codec
 	/// 255,0,255,255 give RGB 255,0,255, and a black byte of 0 gives 0,0,0. Rows start u bytes
 	/// apart.
 	/// </summary>
-	protected override void Blend(byte[] source, int sourceOffset, int length, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
+	protected override void ConvertRows(byte[] source, int sourceOffset, int length, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
 	{
 		e.kif();
 		for (int i = 0; i < height; i++)

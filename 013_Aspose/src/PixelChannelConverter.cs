@@ -12,7 +12,7 @@ internal sealed class PixelChannelConverter : Codec
     /// Converts 4-byte B,G,R,X pixels to 3-byte R,G,B. The fourth source byte is skipped. Source
     /// rows advance by u, not srcScanStride.
     /// </summary>
-    protected override void ConvertPixels(byte[] source, px srcOffset, px srcScanStride, px w, px h, byte[] dest, px dstOffset, px dstScanStride)
+    protected override void ConvertRows(byte[] source, px srcOffset, px srcScanStride, px w, px h, byte[] dest, px dstOffset, px dstScanStride)
     {
         for (var y = 0; y < h; y++)
         {

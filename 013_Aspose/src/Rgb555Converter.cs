@@ -30,7 +30,7 @@ internal sealed class Rgb555Converter : Codec
     /// <param name="destArray">The dest array.</param>
     /// <param name="destArrayInitIndex">The initial index in the dest array.</param>
     /// <param name="destArrayStepInIndex">The step between rows in the dest array.</param>
-    protected override void ConvertRgbToRgb555(
+    protected override void ConvertRows(
         byte[] srcArray, int init_sindex, int init_dindex, int widthSrc, int init_size, byte[] destArray, int destArrayInitIndex, int destArrayStepInIndex)
     {
         for (var i = 0; i < init_size; i++)
