@@ -14,6 +14,12 @@ internal sealed partial class RegionRenderer : IBufferEncoder
         _indexWriter = indexWriter;
     }
 
+    public void Encode(BlockRegion region, byte[] data, ColorBuffer source, ColorBuffer target, ConfigBase options)
+    {
+        _config = options;
+        Encode(region, data, source, target);
+    }
+
     public void Encode(BlockRegion region, byte[] data, ColorBuffer source, ColorBuffer target)
     {
         ReaderSession session = _session;

@@ -8,7 +8,7 @@ internal static class SizeScaling
     /// <param name="point">The point.</param>
     /// <param name="zoom">The zoom.</param>
     /// <returns>The scaled point.</returns>
-    public static Dimensions2 Scale(Dimensions2 point, Bitmap3 zoom)
+    public static Dimensions2 Scale(Dimensions2 point, Dimensions2 zoom)
     {
         // Each axis is multiplied by its own zoom factor, e.g. (10, 4) with zoom (2, 0.5) gives
         // (20, 2).
@@ -22,7 +22,7 @@ internal static class SizeScaling
     /// <param name="readPoints">The read points.</param>
     /// <returns>The unscaled points.</returns>
     /// <exception cref="ArgumentNullException">The read points are null.</exception>
-    public static Dimensions2[] ScaleAll(Bitmap3 zoom, Dimensions2[] readPoints)
+    public static Dimensions2[] ScaleAll(Dimensions2 zoom, Dimensions2[] readPoints)
     {
         if (readPoints == null)
         {
@@ -44,7 +44,7 @@ internal static class SizeScaling
     /// <param name="point">The point.</param>
     /// <param name="zoom">The zoom.</param>
     /// <returns>The unscaled point.</returns>
-    private static Dimensions2 UnscaleForZoom(Dimensions2 point, Bitmap3 zoom)
+    private static Dimensions2 UnscaleForZoom(Dimensions2 point, Dimensions2 zoom)
     {
         // The division by the zoom components has no guard, so a zero zoom factor reaches the
         // division unchecked, e.g. (20, 2) with zoom (2, 0.5) gives (10, 4).
