@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Thrown when data does not start with the signature its format requires.
+/// </summary>
+internal class InvalidSignatureException : Exception
+{
+    public InvalidSignatureException()
+    {
+    }
+}
