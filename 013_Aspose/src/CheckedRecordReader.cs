@@ -7,7 +7,7 @@ internal sealed class CheckedRecordReader : HeaderReaderBase
     {
     }
 
-    internal override bool TryReadRecord(ref StateBase d, Stream v)
+    internal override bool TryRead(ref StateBase d, Stream v)
     {
         var node = new PayloadNode(d);
 

@@ -8,7 +8,7 @@ internal sealed class HeaderRecordReader : HeaderReaderBase {
     /// Returns false without changing state when the first 16-bit value is not a defined resource
     /// kind; the stream has then already advanced two bytes.
     /// </summary>
-    internal override bool TryReadHeader(ref StateBase state, Stream stream) {
+    internal override bool TryRead(ref StateBase state, Stream stream) {
         LabelledShortRecord record = new LabelledShortRecord(state);
         BinaryReader binaryReader = new BinaryReader(stream);
         ushort kind = binaryReader.ReadUInt16();

@@ -10,7 +10,7 @@ internal sealed class HeaderRecordReader2 : HeaderReaderBase {
     /// Returns false and leaves state untouched when the first ushort is not a defined HeaderKind.
     /// In that case only those 2 bytes are consumed.
     /// </summary>
-    internal override bool Read(ref StateBase state, System.IO.Stream stream) {
+    internal override bool TryRead(ref StateBase state, System.IO.Stream stream) {
         HeaderRecord3 record = new HeaderRecord3(state);
         System.IO.BinaryReader reader = new System.IO.BinaryReader(stream);
         ushort kind = reader.ReadUInt16();

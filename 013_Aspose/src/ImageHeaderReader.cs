@@ -9,7 +9,7 @@ internal sealed class ImageHeaderReader : HeaderReaderBase
     {
     }
 
-    internal override bool ReadHeader(ref StateBase header, Stream stream)
+    internal override bool TryRead(ref StateBase header, Stream stream)
     {
         var record = new HeaderRecord(header);
         var reader = new BinaryReader(stream);

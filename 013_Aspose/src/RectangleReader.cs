@@ -2,7 +2,7 @@ internal sealed class RectangleReader : HeaderReaderBase
 {
     public RectangleReader() { }
 
-    internal override bool ReadRectangle(ref StateBase state, System.IO.Stream stream)
+    internal override bool TryRead(ref StateBase state, System.IO.Stream stream)
     {
         // Reads four 16-bit values in d, v, c, t order.
         RectangleRecord rectangle = new RectangleRecord(state);
