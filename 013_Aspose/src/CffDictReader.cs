@@ -151,7 +151,7 @@ internal sealed class CffDictReader
             {
                 if (array[i] >= 0 && array[i] <= 9)
                 {
-                    stringBuilder.Append(NumberParser.FormatInt(array[i]));
+                    stringBuilder.Append(NumberParser.FormatIntPlain(array[i]));
                 }
                 else
                 {
@@ -196,7 +196,7 @@ internal sealed class CffDictReader
             }
         }
 
-        return NumberParser.ParseDouble(stringBuilder.ToString());
+        return NumberParser.TryParseDoubleInvariant(stringBuilder.ToString());
     }
 
     private byte ReadByte()
