@@ -498,7 +498,7 @@ internal sealed class DualSourceReference : SerializableBase, IEncodable {
     } else if (a is Source) {
       return new DualSourceReference((Source)a);
     } else {
-      throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(a), StringPool.Lookup(-188221584));
+      throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(a), StringPool.Lookup(-188221584));
     }
   }
   public KeyWrapper GetFirst() { return first;

@@ -71,7 +71,7 @@ internal sealed class AlgorithmIdentifier2 : SerializableBase
         {
             return new AlgorithmIdentifier2((ElementSet) obj);
         }
-        throw new System.ArgumentException(StringPool.Lookup(-188232060) + StreamUtil.ToList2(obj));
+        throw new System.ArgumentException(StringPool.Lookup(-188232060) + StreamUtil.GetTypeName(obj));
     }
 
     public BlobValue GetIdentity3()

@@ -33,7 +33,7 @@ internal sealed class AlgorithmIdentifier3 : SerializableBase
             return new AlgorithmIdentifier3((ElementSet)value);
         }
 
-        throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(value), StringPool.Lookup(-188233116));
+        throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188233116));
     }
 
     public MatrixNode GetAlgorithm()

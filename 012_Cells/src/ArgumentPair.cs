@@ -27,7 +27,7 @@ internal sealed class ArgumentPair : SerializableBase
 		{
 			return new ArgumentPair((ElementSet)value);
 		}
-		throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(value), StringPool.Lookup(-188235736));
+		throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188235736));
 	}
 
 	public static ArgumentPair Create(Source source, bool explicitly)

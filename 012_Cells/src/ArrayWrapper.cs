@@ -24,7 +24,7 @@ internal sealed class ArrayWrapper : SerializableBase
             return new ArrayWrapper((ElementSet)owner);
         }
         // The message includes a rendering of the rejected object to help find the bad input.
-        throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(owner), StringPool.Lookup(-188233670));
+        throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(owner), StringPool.Lookup(-188233670));
     }
 
     public Converter3[] ToArray()

@@ -37,7 +37,7 @@ internal sealed class Asn1Wrapper : SerializableBase
 			return new Asn1Wrapper((ElementSet)obj);
 		}
 		// Any input other than an ElementSet is rejected, and the message includes the input.
-		throw new ArgumentException(StringPool.Lookup(-188232898) + StreamUtil.ToList2(obj), StringPool.Lookup(-188346246));
+		throw new ArgumentException(StringPool.Lookup(-188232898) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188346246));
 	}
 
 	public BigNumber2 GetVersion()

@@ -32,7 +32,7 @@ internal sealed class CollectionSerializer : AsnContextTag {
                         else if (bdar is AttributeSet2)
                             collection = (AttributeSet2)bdar;
                         else
-                            throw StreamUtil.aylc(StreamUtil.ToList2(bdar));
+                            throw StreamUtil.aylc(StreamUtil.GetTypeName(bdar));
 
                         foreach (SerializableBase i in collection) {
                             stream.WriteEntity(i);

@@ -519,7 +519,7 @@ internal sealed class BinaryValue : NamedItem2
             }
         }
 
-        throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.ToList2(source), StringPool.Lookup(-188342164));
+        throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.GetTypeName(source), StringPool.Lookup(-188342164));
     }
 
     public static BinaryValue FromSource(Source source, bool explicitly)

@@ -18,7 +18,7 @@ internal sealed class DerUtf8String : NamedItem2
             return (DerUtf8String)obj;
         }
 
-        throw new System.ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.ToList2(obj));
+        throw new System.ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.GetTypeName(obj));
     }
 
     public static DerUtf8String GetInstance(Source source, bool isExplicit)

@@ -303,7 +303,7 @@ internal sealed class AltNameChoice : SerializableBase, IEncodable
             return new AltNameChoice(Source.Cast(obj));
         }
 
-        throw new System.ArgumentException(StringPool.Lookup(-188222704) + StreamUtil.ToList2(obj), StringPool.Lookup(-188232615));
+        throw new System.ArgumentException(StringPool.Lookup(-188222704) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188232615));
     }
 
     public static AltNameChoice GetInstance(Source source, bool isExplicit)

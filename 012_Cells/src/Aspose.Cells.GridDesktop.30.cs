@@ -277,8 +277,8 @@ internal sealed class TeeStream4 : StreamBase
     public override void Close()
     {
         // Both wrapped streams are passed to the helper before the base stream closes.
-        StreamUtil.ToList2(primary);
-        StreamUtil.ToList2(secondary);
+        StreamUtil.CloseStream(primary);
+        StreamUtil.CloseStream(secondary);
         base.Close();
     }
 

@@ -40,7 +40,7 @@ internal sealed class IndexExpression : SerializableBase
       return (IndexExpression) value;
     if (value is ElementSet)
       return new IndexExpression((ElementSet) value);
-    throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(value), StringPool.Lookup(-188234933));
+    throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188234933));
   }
 
   public static IndexExpression FromElement(Source source, bool explicitTagging)

@@ -69,7 +69,7 @@ internal sealed class AttributeBinding : SerializableBase
 		{
 			return new AttributeBinding((ElementSet) value);
 		}
-		throw new System.ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.ToList2(value), StringPool.Lookup(-188303147));
+		throw new System.ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188303147));
 	}
 	public IdentifierValue GetPrimary()
 	{

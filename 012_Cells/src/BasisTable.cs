@@ -19,7 +19,7 @@ sealed class BasisTable : BigIntegerBase
 				return;
 			}
 		}
-		vectors = StreamUtil.ToList2(8);
+		vectors = StreamUtil.CreateListWithCapacity(8);
 		vectors.Add(array);
 	}
 

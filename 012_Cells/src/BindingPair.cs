@@ -34,7 +34,7 @@ internal sealed class BindingPair : SerializableBase
 		{
 			return new BindingPair((ElementSet)obj);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(obj), StringPool.Lookup(-188232818));
+		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188232818));
 	}
 
 	public Header3 GetPrimary()

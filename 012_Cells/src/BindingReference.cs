@@ -45,7 +45,7 @@ sealed class BindingReference : SerializableBase
 		{
 			return new BindingReference((ElementSet)value);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188334576) + StreamUtil.ToList2(value) + StringPool.Lookup(-187749589));
+		throw new ArgumentException(StringPool.Lookup(-188334576) + StreamUtil.GetTypeName(value) + StringPool.Lookup(-187749589));
 	}
 
 	public ObjectIdentifier GetTarget()

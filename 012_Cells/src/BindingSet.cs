@@ -48,7 +48,7 @@ internal sealed class BindingSet : SerializableBase
         {
             return new BindingSet((ElementSet)obj);
         }
-        throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(obj), StringPool.Lookup(-188232813));
+        throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188232813));
     }
 
     public KindValue GetSubject()

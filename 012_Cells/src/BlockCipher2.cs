@@ -57,7 +57,7 @@ internal sealed class BlockCipher2 : IStreamTransform
 		{
 			if (!typeof(KeyBytes).IsInstanceOfType(parameters))
 			{
-				throw new ArgumentException(StringPool.Lookup(-188395617) + StreamUtil.ToList2(parameters));
+				throw new ArgumentException(StringPool.Lookup(-188395617) + StreamUtil.GetTypeName(parameters));
 			}
 			KeyBytes obj2 = (KeyBytes)parameters;
 			SetKey(obj2.arut());

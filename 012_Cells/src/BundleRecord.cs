@@ -49,7 +49,7 @@ internal sealed class BundleRecord : SerializableBase {
             return new BundleRecord((ElementSet) obj);
         }
 
-        throw new ArgumentException(StringPool.Lookup(-188232516) + StreamUtil.ToList2(obj));
+        throw new ArgumentException(StringPool.Lookup(-188232516) + StreamUtil.GetTypeName(obj));
     }
 
     public Header GetHeader() {

@@ -43,7 +43,7 @@ internal sealed class CbcMac2 : BlockCipher3
 			cipher.lff(finalMask, 0, finalMask, 0);
 			return;
 		}
-		throw new ArgumentException(StringPool.Lookup(-188394139) + StreamUtil.ToList2(parameters));
+		throw new ArgumentException(StringPool.Lookup(-188394139) + StreamUtil.GetTypeName(parameters));
 	}
 
 	public string AlgorithmName

@@ -31,7 +31,7 @@ internal sealed class CellPair : SerializableBase
 			return new CellPair((ElementSet)obj);
 		}
 		// Any object other than this type or an element set is rejected.
-		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(obj), StringPool.Lookup(-188235578));
+		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188235578));
 	}
 
 	public static CellPair FromData(Source source, bool explicitly)

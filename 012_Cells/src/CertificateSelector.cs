@@ -91,12 +91,12 @@ internal sealed class CertificateSelector : ieg, ICloneable
 
 	public ICollection GetPolicyList()
 	{
-		return StreamUtil.ToList2(policyList);
+		return StreamUtil.CopyToList(policyList);
 	}
 
 	public void SetPolicyList(ICollection value)
 	{
-		policyList = StreamUtil.ToList2(value);
+		policyList = StreamUtil.CopyToList(value);
 	}
 
 	public BigNumber2 GetMinimumVersion()

@@ -107,7 +107,7 @@ internal sealed class CertificateWriter
 		byte[] data = pair.TrySerialize();
 		transport.Stream().Write(data, 0, data.Length);
 		// Drains the transport stream before the signature content is read.
-		StreamUtil.ToList2(transport.Stream());
+		StreamUtil.CloseStream(transport.Stream());
 		return CreateCertificate(pair, (Algorithm)step.Target(), ((ByteResult)transport.CreateContent()).GetBytes());
 	}
 

@@ -49,7 +49,7 @@ internal sealed class ChartSeriesGroup : SerializableBase
 			return new ChartSeriesGroup((ElementSet)value);
 		}
 		// Any other type is rejected with its type description in the message.
-		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(value), StringPool.Lookup(-188233545));
+		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188233545));
 	}
 
 	public Algorithm GetPrimary()

@@ -42,7 +42,7 @@ internal sealed partial class ChunkedByteArray : AsnOctetString, IEnumerable
 
 	private static BlobValue[] ToBlobValues( IEnumerable source )
 	{
-		IList list = StreamUtil.ToList2( source );
+		IList list = StreamUtil.ToList( source );
 		int nItems = list.Count;
 		BlobValue[] items = new BlobValue[nItems];
 		for ( int i = 0; i < nItems; i++ )

@@ -16,7 +16,7 @@ internal sealed class CollectionWrapper : SerializableBase {
         {
             return new CollectionWrapper((ElementSet) a);
         }
-        throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(a), StringPool.Lookup(-188222288));
+        throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(a), StringPool.Lookup(-188222288));
     }
     
     /// <summary>

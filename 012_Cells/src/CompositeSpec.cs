@@ -56,7 +56,7 @@ internal sealed class CompositeSpec : SerializableBase
 		}
 		// Any input that is neither already this type nor an element set is rejected, with its
 		// description added to the message.
-		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(source), StringPool.Lookup(-188233712));
+		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(source), StringPool.Lookup(-188233712));
 	}
 
 	public KeyIdentifier GetTarget()

@@ -610,7 +610,7 @@ internal sealed class ArgumentList : SerializableBase
         }
         // Only an ArgumentList or an ElementSet is accepted. Any other object, including null,
         // throws ArgumentException.
-        throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(obj), StringPool.Lookup(-188235715));
+        throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188235715));
     }
 
     public DocumentModel3[] ToArray()

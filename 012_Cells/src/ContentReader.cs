@@ -28,7 +28,7 @@ internal sealed class ContentReader
 		finally
 		{
 			// The inflater stream is released whether or not reading succeeded.
-			StreamUtil.ToList2(iDStream);
+			StreamUtil.CloseStream(iDStream);
 		}
 		return result;
 	}

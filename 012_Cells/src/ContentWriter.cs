@@ -178,7 +178,7 @@ internal sealed class ContentWriter
 		transport.Stream().Write(array, 0, array.Length);
 		// The serialized bytes are pushed through the transport before its content is read back as
 		// the signature.
-		StreamUtil.ToList2(transport.Stream());
+		StreamUtil.CloseStream(transport.Stream());
 		return this.CreateCertificate(pair, step.Target(), transport.CreateContent().GetBytes());
 	}
 

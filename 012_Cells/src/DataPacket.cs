@@ -57,7 +57,7 @@ internal sealed class DataPacket
         else
         {
             int num;
-            IList strings = StreamUtil.ToList2(this.records.Count);
+            IList strings = StreamUtil.CreateListWithCapacity(this.records.Count);
             num = 0;
             IEnumerator enumerator = this.records.GetEnumerator();
             while (enumerator.MoveNext())

@@ -92,7 +92,7 @@ internal class DerBitString : NamedItem2
             }
         }
 
-        throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.ToList2(value));
+        throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.GetTypeName(value));
     }
 
     public static DerBitString FromEncodable(Source source, bool isExplicit)

@@ -46,7 +46,7 @@ internal sealed class EffectGroup : SerializableBase
         {
             return new EffectGroup((ElementSet)obj);
         }
-        throw new ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.ToList2(obj), StringPool.Lookup(-188349472));
+        throw new ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188349472));
     }
 
     public IsoDateTimeValue GetPrimaryItem() 

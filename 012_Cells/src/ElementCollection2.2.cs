@@ -34,7 +34,7 @@ internal sealed class ElementCollection2 : SerializableBase
 			{
 				return new ElementCollection2((ElementSet)value);
 			}
-			throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(value), StringPool.Lookup(-188235748));
+			throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188235748));
 		}
 		return result;
 	}

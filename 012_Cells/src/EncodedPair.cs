@@ -42,7 +42,7 @@ internal sealed class EncodedPair : SerializableBase
 			return new EncodedPair(ElementSet.FromObject(obj));
 		}
 		throw new System.ArgumentException(StringPool.Lookup(
-													-188231789) + StreamUtil.ToList2(obj));
+													-188231789) + StreamUtil.GetTypeName(obj));
 	}
 
 	public Algorithm GetAlgorithm()

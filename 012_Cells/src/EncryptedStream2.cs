@@ -51,7 +51,7 @@ internal sealed class EncryptedStream2 : SerializableBase
         {
             return new EncryptedStream2((ElementSet)value);
         }
-        throw new ArgumentException(StringPool.Lookup(-188232128) + StreamUtil.ToList2(value));
+        throw new ArgumentException(StringPool.Lookup(-188232128) + StreamUtil.GetTypeName(value));
     }
 
     public Header GetHeader()

@@ -410,7 +410,7 @@ internal sealed class EntryResolver
         int index = 0;
         // The loop runs over a copy of the level. index counts only skipped nodes, so after a
         // removal it still points to the next node's position in the live list.
-        foreach (TreeNode node in StreamUtil.ToList2(levels[level]))
+        foreach (TreeNode node in StreamUtil.CopyToList(levels[level]))
         {
             if (!node.GetCaption().Equals(key))
             {

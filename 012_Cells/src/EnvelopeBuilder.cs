@@ -43,7 +43,7 @@ internal sealed class EnvelopeBuilder
         byte[] bytes = extensionData.TrySerialize();
         transport.Stream().Write(bytes, 0, bytes.Length);
         transport.Stream().Flush();
-        StreamUtil.ToList2(transport.Stream());
+        StreamUtil.CloseStream(transport.Stream());
         keyPair = new CellPair((Algorithm)provider.CreateLoader(), new DerBitString(((ByteResult)transport.CreateContent()).GetBytes()));
         return this;
     }
@@ -81,7 +81,7 @@ internal sealed class EnvelopeBuilder
         // The stream is flushed before its content is read, so the bytes written above are
         // included.
         transport.Stream().Flush();
-        StreamUtil.ToList2(transport.Stream());
+        StreamUtil.CloseStream(transport.Stream());
         StreamDataProvider result = (StreamDataProvider)transport.CreateContent();
         return new IndexExpression(head, (Algorithm)step.Target(), new DerBitString(result.GetBytes()));
     }

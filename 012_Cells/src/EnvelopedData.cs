@@ -51,7 +51,7 @@ internal sealed class EnvelopedData : SerializableBase
 
         throw new
             ArgumentException(StringPool.Lookup(-188233160) +
-                              StreamUtil.ToList2(obj), StringPool.Lookup(-188308665));
+                              StreamUtil.GetTypeName(obj), StringPool.Lookup(-188308665));
     }
 
     public Algorithm GetKeyInfo()

@@ -859,7 +859,7 @@ internal sealed class PayloadPackager : SerializerBase
             // before the buffer is read, or the final cipher block would be missing.
             System.IO.Stream output = new TeeStream4(buffer, new DigestTransform(cipher));
             content.pvy(output);
-            StreamUtil.ToList2(output);
+            StreamUtil.CloseStream(output);
             encryptedContent = new ChunkedByteArray(buffer.ToArray());
             iv = new AsnOctetString(CryptoFactory.byfe(cipher));
         }

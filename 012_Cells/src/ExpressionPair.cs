@@ -70,7 +70,7 @@ internal sealed class ExpressionPair : SerializableBase
 		{
 			return new ExpressionPair((ElementSet)value);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(value), StringPool.Lookup(-188221655));
+		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188221655));
 	}
 
 	public Header GetLeft()

@@ -51,7 +51,7 @@ internal sealed class ExtensionBlock : SerializableBase
 		{
 			return new ExtensionBlock((ElementSet)value);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(value), StringPool.Lookup(-188233566));
+		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188233566));
 	}
 
 	public KeyIdentifier GetHeader()

@@ -99,7 +99,7 @@ internal sealed class ExternalNameToken
             return new ExternalNameToken((ElementSet) obj);
         }
 
-        throw new System.ArgumentException("Invalid IssuerSerial: " + StreamUtil.ToList2(obj), "obj");
+        throw new System.ArgumentException("Invalid IssuerSerial: " + StreamUtil.GetTypeName(obj), "obj");
     }
 
     public string GetName()

@@ -532,10 +532,10 @@ internal class ForwardingStream : Stream {
 	}
 
 	/// <summary>
-	/// The inner stream is handed to StreamUtil.ToList2 before the base close runs.
+	/// The inner stream is handed to StreamUtil.CloseStream before the base close runs.
 	/// </summary>
 	public override void Close() {
-		StreamUtil.ToList2(this.innerStream);
+		StreamUtil.CloseStream(this.innerStream);
 		base.Close();
 	}
 

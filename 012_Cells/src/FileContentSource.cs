@@ -28,7 +28,7 @@ internal sealed class FileContentSource : ConnectionDefinition, IStreamSource
         Stream sourceStream = fileStream;
         Stream targetStream = stream;
         StreamHelpers.CopyStream(sourceStream, targetStream);
-        StreamUtil.ToList2(fileStream);
+        StreamUtil.CloseStream(fileStream);
     }
 
     [Obsolete]

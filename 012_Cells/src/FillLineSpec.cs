@@ -32,7 +32,7 @@ internal sealed class FillLineSpec : SerializableBase
         }
         throw new ArgumentException(
             "Unsupported ReklsrcNflsDgurfsrcNflsCotg: " + 
-            StreamUtil.ToList2(value) + "; expected: Sequence<IntegerC, RealC>");
+            StreamUtil.GetTypeName(value) + "; expected: Sequence<IntegerC, RealC>");
     }
     public override Asn1Object GetIdentity()
     {

@@ -45,12 +45,12 @@ internal sealed class FilteredStream
 	}
 	
 	/// <summary>
-	/// The inner stream is handed to StreamUtil.ToList2 before the base close runs; every other
+	/// The inner stream is handed to StreamUtil.CloseStream before the base close runs; every other
 	/// member forwards straight to the inner stream.
 	/// </summary>
 	public override void Close()
 	{
-		StreamUtil.ToList2(this.InnerStream);
+		StreamUtil.CloseStream(this.InnerStream);
 		base.Close();
 	}
 	

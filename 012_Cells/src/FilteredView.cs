@@ -13,7 +13,7 @@ internal sealed class FilteredView : Command
 	internal FilteredView(ICollection list)
 	{
 		// A copy is taken so later changes to the passed collection do not reach this view.
-		this._data = StreamUtil.ToList2(list);
+		this._data = StreamUtil.CopyToList(list);
 	}
 
 	/// <summary>
@@ -27,7 +27,7 @@ internal sealed class FilteredView : Command
 		{
 			// Even without a filter a fresh copy is returned, so callers may change the result
 			// freely.
-			return StreamUtil.ToList2(_data);
+			return StreamUtil.CopyToList(_data);
 		}
 		IList list = StreamUtil.CreateList();
 

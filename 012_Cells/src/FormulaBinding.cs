@@ -51,7 +51,7 @@ internal sealed class FormulaBinding : SerializableBase
 		{
 			return new FormulaBinding((ElementSet)obj);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.ToList2(obj), StringPool.Lookup(-188350317));
+		throw new ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188350317));
 	}
 
 	public Formula GetFormula()

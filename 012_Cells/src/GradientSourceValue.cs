@@ -48,7 +48,7 @@ internal sealed class GradientSourceValue : SerializableBase
 		{
 			return new GradientSourceValue((ElementSet)obj);
 		}
-		throw new System.ArgumentException(StringPool.Lookup(-188231081) + StreamUtil.ToList2(obj));
+		throw new System.ArgumentException(StringPool.Lookup(-188231081) + StreamUtil.GetTypeName(obj));
 	}
 
 	public static GradientSourceValue FromExpression(Source source, bool b)

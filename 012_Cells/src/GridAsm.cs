@@ -25,7 +25,7 @@ internal sealed class TreeNode
 		}
 		else
 		{
-			Children = StreamUtil.ToList2((ICollection)children);
+			Children = StreamUtil.CopyToList((ICollection)children);
 		}
 		Rank = rank;
 		Tags = tags;

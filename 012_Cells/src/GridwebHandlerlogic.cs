@@ -232,7 +232,7 @@ internal sealed class JarReference : SerializableBase {
         }
         // Only an instance of this type or of INamedValue is accepted. Anything else throws
         // ArgumentException with the value written into the message.
-        throw new System.ArgumentException(StringPool.Lookup(-188222704) + StreamUtil.ToList2(a), StringPool.Lookup(-188347885));
+        throw new System.ArgumentException(StringPool.Lookup(-188222704) + StreamUtil.GetTypeName(a), StringPool.Lookup(-188347885));
     }
     public WorkbookReference GetJar() {
         return reference;
@@ -552,7 +552,7 @@ internal sealed class PairReference : SerializableBase {
         if (a is ElementSet) {
             return new PairReference((ElementSet)a);
         }
-        throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(a), StringPool.Lookup(-188234777));
+        throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(a), StringPool.Lookup(-188234777));
     }
     public AreaReference GetSecondary() {
         return area;

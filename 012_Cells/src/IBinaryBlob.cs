@@ -42,7 +42,7 @@ internal sealed class IBinaryBlob : SerializableBase
 		{
 			return new IBinaryBlob((ElementSet)value);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188232898) + StreamUtil.ToList2(value), StringPool.Lookup(-188349007));
+		throw new ArgumentException(StringPool.Lookup(-188232898) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188349007));
 	}
 
 	public Algorithm GetKey()

@@ -47,7 +47,7 @@ internal sealed class IResourceHost : SerializableBase
             return new IResourceHost((ElementSet)obj);
         }
 
-        throw new ArgumentException("illegal object in getInstance: " + StreamUtil.ToList2(obj), "obj");
+        throw new ArgumentException("illegal object in getInstance: " + StreamUtil.GetTypeName(obj), "obj");
     }
 
     public BlobValue GetAlgorithmId()

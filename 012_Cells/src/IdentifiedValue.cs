@@ -42,7 +42,7 @@ internal sealed class IdentifiedValue : SerializableBase
 		{
 			if (!(obj is ElementSet))
 			{
-				throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(value), StringPool.Lookup(-188233485));
+				throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188233485));
 			}
 			return new IdentifiedValue((ElementSet)value);
 		}

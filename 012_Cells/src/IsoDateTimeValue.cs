@@ -40,7 +40,7 @@ internal sealed class IsoDateTimeValue : Asn1Object
             return (IsoDateTimeValue)obj;
         }
         // Only null or an existing IsoDateTimeValue is accepted; any other object throws.
-        throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.ToList2(obj), StringPool.Lookup(-188342005));
+        throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188342005));
     }
 
     public static IsoDateTimeValue FromValue(Source source, bool isExplicit)

@@ -50,7 +50,7 @@ internal sealed class ItemCollection : SerializableBase
     {
         if (value is ItemCollection)
             return (ItemCollection)value;
-        return value is ElementSet ? new ItemCollection((ElementSet)value) : throw new ArgumentException(StringPool.Lookup(-188232898) + StreamUtil.ToList2(value), StringPool.Lookup(-188232936));
+        return value is ElementSet ? new ItemCollection((ElementSet)value) : throw new ArgumentException(StringPool.Lookup(-188232898) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188232936));
     }
 
     public int ItemCount()

@@ -49,7 +49,7 @@ internal sealed class ItemCollection12
 	/// </summary>
 	public void WriteTo(Stream output)
 	{
-		IList list = StreamUtil.ToList2(items.Length);
+		IList list = StreamUtil.CreateListWithCapacity(items.Length);
 		int num = 0;
 		Converter2[] array = items;
 		foreach (Converter2 item in array)

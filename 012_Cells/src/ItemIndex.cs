@@ -45,7 +45,7 @@ internal sealed class ItemIndex
             // through.
             if (record == null)
             {
-                throw new WrapperException(StreamUtil.ToList2(o) + StringPool.Lookup(-188292265));
+                throw new WrapperException(StreamUtil.GetTypeName(o) + StringPool.Lookup(-188292265));
             }
             long key = record.GetKey().GetId();
 
@@ -251,8 +251,8 @@ internal sealed class ItemIndex
 
         // Works on copies, leaving the original index unchanged; both operations return a new
         // index.
-        IDictionary newDict = StreamUtil.ToList2(defCol1.entries);
-        IList newKeyList = StreamUtil.ToList2((ICollection)defCol1.entryIds);
+        IDictionary newDict = StreamUtil.CopyToList(defCol1.entries);
+        IList newKeyList = StreamUtil.CopyToList((ICollection)defCol1.entryIds);
 
         newDict[id] = record;
         newKeyList.Add(id);
@@ -279,8 +279,8 @@ internal sealed class ItemIndex
             throw new ArgumentException(StringPool.Lookup(-188292151));
         }
 
-        IDictionary newDict = StreamUtil.ToList2(defCol1.entries);
-        IList newKeyList = StreamUtil.ToList2((ICollection)defCol1.entryIds);
+        IDictionary newDict = StreamUtil.CopyToList(defCol1.entries);
+        IList newKeyList = StreamUtil.CopyToList((ICollection)defCol1.entryIds);
 
         newDict.Remove(id);
         newKeyList.Remove(id);

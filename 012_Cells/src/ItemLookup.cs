@@ -11,7 +11,7 @@ internal sealed class ItemLookup
    /// </summary>
    public ItemLookup(jkk a)
    {
-      this.items = StreamUtil.ToList2(1);
+      this.items = StreamUtil.CreateListWithCapacity(1);
       this.items.Add(a);
       CompositeKey key = a.bxjk();
       this.itemsByKey[key] = this.items;
@@ -29,13 +29,13 @@ internal sealed class ItemLookup
          IList list = (IList) this.itemsByKey[key];
          if (list == null)
          {
-            this.itemsByKey[key] = list = StreamUtil.ToList2(1);
+            this.itemsByKey[key] = list = StreamUtil.CreateListWithCapacity(1);
          }
 
          list.Add(item);
       }
 
-      this.items = StreamUtil.ToList2(a);
+      this.items = StreamUtil.CopyToList(a);
    }
 
    /// <summary>
@@ -62,7 +62,7 @@ internal sealed class ItemLookup
    /// </summary>
    public ICollection GetAllItems()
    {
-      return StreamUtil.ToList2(this.items);
+      return StreamUtil.CopyToList(this.items);
    }
 
    /// <summary>
@@ -73,7 +73,7 @@ internal sealed class ItemLookup
       IList list = (IList) this.itemsByKey[a];
       if (list != null)
       {
-         return StreamUtil.ToList2(list);
+         return StreamUtil.CopyToList(list);
       }
 
       return StreamUtil.CreateList();

@@ -22,7 +22,7 @@ internal sealed class ItemSet : SerializableBase
     {
         if (value is ItemSet) return (ItemSet)value;
         if (value is ElementSet) return new ItemSet((ElementSet)value);
-        throw new System.ArgumentException("不受支持的类型-associated hieObj type is not supported" + StreamUtil.ToList2(value), "pExcelObj");
+        throw new System.ArgumentException("不受支持的类型-associated hieObj type is not supported" + StreamUtil.GetTypeName(value), "pExcelObj");
     }
     public Credentials[] ToArray()
     {

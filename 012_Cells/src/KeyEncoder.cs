@@ -167,7 +167,7 @@ internal sealed class KeyEncoder
 				FixedBlock fixedBlock = (FixedBlock)key;
 				return new ExtensionData(new Algorithm(CodecTokens.FixedBlockId), fixedBlock.Clone());
 			}
-			throw new ArgumentException(StringPool.Lookup(-188450406) + StreamUtil.ToList2(key));
+			throw new ArgumentException(StringPool.Lookup(-188450406) + StreamUtil.GetTypeName(key));
 		}
 	}
 

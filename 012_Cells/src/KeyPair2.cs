@@ -56,7 +56,7 @@ internal sealed class KeyPair2 : SerializableBase
 		{
 			return new KeyPair2((ElementSet)obj);
 		}
-		throw new System.ArgumentException("Object class should be: HyperlinkPtg. Found: " + StreamUtil.ToList2(obj), "hyperlink");
+		throw new System.ArgumentException("Object class should be: HyperlinkPtg. Found: " + StreamUtil.GetTypeName(obj), "hyperlink");
 	}
 
 	public ObjectIdentifier PrimaryKey()

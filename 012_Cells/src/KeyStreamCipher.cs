@@ -32,7 +32,7 @@ internal sealed class KeyStreamCipher : IStreamCipher
     {
         if (!(parameters is KeyBytes))
         {
-            throw new ArgumentException(StringPool.Lookup(-188396188) + StreamUtil.ToList2(parameters), StringPool.Lookup(-188396204));
+            throw new ArgumentException(StringPool.Lookup(-188396188) + StreamUtil.GetTypeName(parameters), StringPool.Lookup(-188396204));
         }
         KeyBytes key = (KeyBytes)parameters;
         SetKey(key.arut());

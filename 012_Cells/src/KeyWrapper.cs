@@ -42,7 +42,7 @@ internal sealed class KeyWrapper : SerializableBase, IEncodable
         {
             return new KeyWrapper(ReferenceObject.bkbv(((Source)value).GetInner()));
         }
-        throw new ArgumentException("Cannot convert object of type " + StreamUtil.ToList2(value), "value");
+        throw new ArgumentException("Cannot convert object of type " + StreamUtil.GetTypeName(value), "value");
     }
 
     public bool HasLocalKey()

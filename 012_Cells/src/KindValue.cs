@@ -38,7 +38,7 @@ internal sealed class KindValue : SerializableBase
 		{
 			return new KindValue((Header)value);
 		}
-		throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(value), StringPool.Lookup(-188232756));
+		throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188232756));
 	}
 
 	public BigNumber2 GetDescriptor()

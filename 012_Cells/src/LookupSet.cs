@@ -95,7 +95,7 @@ internal sealed class LookupSet : SerializableBase
 
     public IList ToList()
     {
-        return StreamUtil.ToList2(this.ItemMap.Values);
+        return StreamUtil.CopyToList(this.ItemMap.Values);
     }
 
     /// <summary>

@@ -55,7 +55,7 @@ internal sealed class NodeCollection3 : SerializableBase {
 
             return new NodeCollection3((ElementSet) b);
         } 
-        throw new ArgumentException(StringPool.Lookup(-188340981) + StreamUtil.ToList2(b), StringPool.Lookup(-188340799));
+        throw new ArgumentException(StringPool.Lookup(-188340981) + StreamUtil.GetTypeName(b), StringPool.Lookup(-188340799));
     }
 
     public Converter2[] ToArray() {

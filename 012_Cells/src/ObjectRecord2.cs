@@ -105,7 +105,7 @@ internal sealed class ObjectRecord2 : SerializableBase
         if (obj is ElementSet)
             return new ObjectRecord2((ElementSet)obj);
 
-        throw new System.ArgumentException("Unknown object in CmGetInstance: " + StreamUtil.ToList2(obj));
+        throw new System.ArgumentException("Unknown object in CmGetInstance: " + StreamUtil.GetTypeName(obj));
     }
 
     /// <summary>

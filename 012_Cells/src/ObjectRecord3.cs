@@ -87,7 +87,7 @@ internal sealed class ObjectRecord3 : SerializableBase
 			return new ObjectRecord3((ElementSet)obj);
 		}
 
-		throw new System.ArgumentException(StringPool.Lookup(-188232977) + StreamUtil.ToList2(obj));
+		throw new System.ArgumentException(StringPool.Lookup(-188232977) + StreamUtil.GetTypeName(obj));
 	}
 	
 	public Header GetHeader()

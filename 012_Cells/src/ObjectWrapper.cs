@@ -37,7 +37,7 @@ internal sealed class ObjectWrapper : SerializableBase
 		{
 			return new ObjectWrapper((Header)pObj);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188303587) + StreamUtil.ToList2(pObj), StringPool.Lookup(-188303375));
+		throw new ArgumentException(StringPool.Lookup(-188303587) + StreamUtil.GetTypeName(pObj), StringPool.Lookup(-188303375));
 	}
 
 	public Header GetInner()

@@ -16,7 +16,7 @@ internal sealed class ObjectWrapper2 : SerializableBase
 		{
 			return new ObjectWrapper2();
 		}
-		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(value), StringPool.Lookup(-188233573));
+		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188233573));
 	}
 
 	public override Asn1Object GetIdentity()

@@ -36,7 +36,7 @@ internal sealed class OctetString : NamedItem2
 				throw new ArgumentException(StringPool.Lookup(-188339195) + e.ToString(), StringPool.Lookup(-188341703));
 			}
 		}
-		throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.ToList2(value), StringPool.Lookup(-188341758));
+		throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188341758));
 	}
 
 	/// <summary>

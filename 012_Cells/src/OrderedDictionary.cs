@@ -139,7 +139,7 @@ internal sealed class OrderedDictionary : IDictionary
     /// <summary>
     /// Gets a list of all keys in the collection, sorted to the order of insertion.
     /// </summary>
-    public ICollection Keys => StreamUtil.ToList2(keyOrder);
+    public ICollection Keys => StreamUtil.CopyToList(keyOrder);
 
     /// <summary>
     /// Gets a list of all values in the collection, sorted to the order of insertion.
@@ -149,7 +149,7 @@ internal sealed class OrderedDictionary : IDictionary
         get
         {
             // The list is created with capacity for every key, since one value is added per key.
-            IList result = StreamUtil.ToList2(keyOrder.Count);
+            IList result = StreamUtil.CreateListWithCapacity(keyOrder.Count);
 
             foreach (object key in keyOrder)
             {

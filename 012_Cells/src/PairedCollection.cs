@@ -75,7 +75,7 @@ internal sealed class PairedCollection : SerializableBase
 		{
 			return new PairedCollection((ElementSet)value);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188334806) + StreamUtil.ToList2(value), StringPool.Lookup(-188334610));
+		throw new ArgumentException(StringPool.Lookup(-188334806) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188334610));
 	}
 
 	public ArgumentPairFunction[] ToPrimaryArray()

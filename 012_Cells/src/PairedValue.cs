@@ -37,7 +37,7 @@ internal sealed class PairedValue : SerializableBase
         {
             return new PairedValue((ElementSet)value);
         }
-        throw new ArgumentException(StringPool.Lookup(-188232212) + StreamUtil.ToList2(value));
+        throw new ArgumentException(StringPool.Lookup(-188232212) + StreamUtil.GetTypeName(value));
     }
     public EncodedPair GetPrimary()
     {

@@ -46,7 +46,7 @@ internal sealed class PairedValue2 : SerializableBase
         {
             return new PairedValue2((ElementSet)obj);
         }
-        throw new ArgumentException(StringPool.Lookup(-188334405) + StreamUtil.ToList2(obj) + StringPool.Lookup(-187749589));
+        throw new ArgumentException(StringPool.Lookup(-188334405) + StreamUtil.GetTypeName(obj) + StringPool.Lookup(-187749589));
     }
 
     public byte[] GetBytes()

@@ -11,7 +11,7 @@ internal sealed class PartSerializer
             definition.pvy(stream);
             // Runs after the definition is written so that the compressed bytes are complete
             // before output.ToArray reads them.
-            StreamUtil.ToList2(stream);
+            StreamUtil.CloseStream(stream);
             AlgorithmIdentifier4 content = new AlgorithmIdentifier4(StyleKeys.Heading1, new ChunkedByteArray(output.ToArray()));
             Algorithm algorithm = new Algorithm(new ObjectIdentifier(identifier));
             return new ContentReader(new AlgorithmIdentifier4(StyleKeys.Hint, new AlgorithmEntry(algorithm, content)));

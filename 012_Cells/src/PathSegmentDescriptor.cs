@@ -93,7 +93,7 @@ internal sealed class PathSegmentDescriptor : SerializableBase {
 			{
 				if (!(element is BlobValue))
 				{
-					throw new System.ArgumentException(StringPool.Lookup(-188347706) + StreamUtil.ToList2(element));
+					throw new System.ArgumentException(StringPool.Lookup(-188347706) + StreamUtil.GetTypeName(element));
 				}
 				literal = BlobValue.FromObject(element);
 			}
@@ -111,7 +111,7 @@ internal sealed class PathSegmentDescriptor : SerializableBase {
 			{
 				if (!(element is AsnOctetString))
 				{
-					throw new System.ArgumentException(StringPool.Lookup(-188347706) + StreamUtil.ToList2(element));
+					throw new System.ArgumentException(StringPool.Lookup(-188347706) + StreamUtil.GetTypeName(element));
 				}
 				literal = (AsnOctetString)element;
 			}
@@ -127,7 +127,7 @@ internal sealed class PathSegmentDescriptor : SerializableBase {
 			literal = (AsnOctetString)element;
 			return;
 		}
-		throw new System.ArgumentException(StringPool.Lookup(-188347706) + StreamUtil.ToList2(element));
+		throw new System.ArgumentException(StringPool.Lookup(-188347706) + StreamUtil.GetTypeName(element));
 	}
 
 	/// <summary>
@@ -187,7 +187,7 @@ internal sealed class PathSegmentDescriptor : SerializableBase {
 		{
 			return new PathSegmentDescriptor((ElementSet)value);
 		}
-		throw new System.ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.ToList2(value), StringPool.Lookup(-188347091));
+		throw new System.ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188347091));
 	}
 
 	/// <summary>

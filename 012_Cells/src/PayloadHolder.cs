@@ -57,7 +57,7 @@ internal sealed class PayloadHolder
 			IResponseBuilder response = context.bbnq(this.blob.GetKey()).blgd(new ReadOnlyMemoryStream(this.blob.GetPayload()));
 			Stream stream = response.avau();
 			byte[] data = StreamHelpers.ReadAllBytes(response.avau());
-			StreamUtil.ToList2(stream);
+			StreamUtil.CloseStream(stream);
 			// Any failure while decrypting or parsing surfaces as LoadException2 with the original
 			// exception kept as the inner one.
 			result = EncryptedDataInfo.FromObject(data);

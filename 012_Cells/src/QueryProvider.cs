@@ -18,7 +18,7 @@ internal sealed class QueryProvider
         AttributeSet2 attributes = cachesPart.GetAttributeSet();
         if (attributes != null)
         {
-            IList list = StreamUtil.ToList2(attributes.GetCount());
+            IList list = StreamUtil.CreateListWithCapacity(attributes.GetCount());
             foreach (SerializableBase item in attributes)
             {
                 object identity = item.GetIdentity();
@@ -37,7 +37,7 @@ internal sealed class QueryProvider
         AttributeSet2 attributes = cachesPart.GetAttributeSet();
         if (attributes != null)
         {
-            IList list = StreamUtil.ToList2(attributes.GetCount());
+            IList list = StreamUtil.CreateListWithCapacity(attributes.GetCount());
             foreach (SerializableBase item in attributes)
             {
                 object identity = item.GetIdentity();

@@ -68,7 +68,7 @@ internal sealed class Rc2BlockCipher : IStreamTransform
 			workingKey = GenerateWorkingKey(key, key.Length * 8);
 			return;
 		}
-		throw new ArgumentException(StringPool.Lookup(-188395730) + StreamUtil.ToList2(parameters));
+		throw new ArgumentException(StringPool.Lookup(-188395730) + StreamUtil.GetTypeName(parameters));
 	}
 
 	public void Reset()

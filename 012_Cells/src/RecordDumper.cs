@@ -15,6 +15,6 @@ internal sealed class RecordDumper
             Console.WriteLine(ObjectTreeDumper.FormatEntry((SerializableBase)record));
         }
 
-        StreamUtil.ToList2(reader);
+        StreamUtil.CloseStream(reader);
     }
 }

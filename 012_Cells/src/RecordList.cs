@@ -58,7 +58,7 @@ internal class RecordList : AttributeSet2
             itemWriter.WriteEntity(item);
         }
         // Called after the last item and before ToArray, so its output lands in the buffer.
-        StreamUtil.ToList2(itemWriter);
+        StreamUtil.CloseStream(itemWriter);
         byte[] data = buffer.ToArray();
         writer.WriteTaggedBytes(49, data);
     }

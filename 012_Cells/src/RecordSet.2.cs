@@ -66,7 +66,7 @@ internal sealed class RecordSet : SerializableBase
 			return new RecordSet((ElementSet)obj);
 		}
 		throw new System.ArgumentException(StringPool.Lookup(
-													-188340449) + StreamUtil.ToList2(obj), StringPool.Lookup(
+													-188340449) + StreamUtil.GetTypeName(obj), StringPool.Lookup(
 													-188340272));
 	}
 

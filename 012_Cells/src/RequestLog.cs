@@ -82,7 +82,7 @@ internal sealed partial class RequestLog
             // data must not change after this point.
             byte[] encoded = data.TrySerialize();
             transport.Stream().Write(encoded, 0, encoded.Length);
-            StreamUtil.ToList2(transport.Stream());
+            StreamUtil.CloseStream(transport.Stream());
             signature = new DerBitString(((ByteResult)transport.CreateContent()).GetBytes());
         }
         catch (System.Exception ex)

@@ -61,7 +61,7 @@ internal sealed class SeriesRecord3 : SerializableBase
         }
 
         throw
-            new System.ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.ToList2(obj), StringPool.Lookup(-188307558));
+            new System.ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188307558));
     }
 
     public static SeriesRecord3 Parse(Source source, bool isExplicit)

@@ -30,7 +30,7 @@ internal sealed class ShareDataSource : EncryptorBase
 
 	internal void SetEntries(ICollection items)
 	{
-		entries = StreamUtil.ToList2(items);
+		entries = StreamUtil.CopyToList(items);
 	}
 
 	internal void SetProvider(KeyPair keyPair)

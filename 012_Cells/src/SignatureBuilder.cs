@@ -146,7 +146,7 @@ internal sealed class SignatureBuilder
 		transport.Stream().Write(data, 0, data.Length);
 		// Must run before CreateContent; the bytes are taken from the transport only after the
 		// stream has been handled here.
-		StreamUtil.ToList2(transport.Stream());
+		StreamUtil.CloseStream(transport.Stream());
 		return this.CreateEntry(content, (Algorithm)step.Target(), ((ByteResult)transport.CreateContent()).GetBytes());
 	}
 

@@ -80,7 +80,7 @@ internal sealed class SigningContext
         byte[] encoded = new DerSequence(elements).TrySerialize();
         transport.Stream().Write(encoded, 0, encoded.Length);
         transport.Stream().Flush();
-        StreamUtil.ToList2(transport.Stream());
+        StreamUtil.CloseStream(transport.Stream());
         object content = transport.CreateContent();
         return content;
     }

@@ -136,7 +136,7 @@ internal sealed class SolutionGenerator : BuilderBase
     /// </summary>
     private static IList PermuteList(IList list, RandomSource3 random)
     {
-        IList result = StreamUtil.ToList2(list.Count);
+        IList result = StreamUtil.CreateListWithCapacity(list.Count);
         foreach (object item in list)
         {
             int index = random.Next(result.Count + 1);
@@ -147,7 +147,7 @@ internal sealed class SolutionGenerator : BuilderBase
 
     private static IList FindFirstPrimes(int count)
     {
-        IList primes = StreamUtil.ToList2(count);
+        IList primes = StreamUtil.CreateListWithCapacity(count);
         for (int i = 0; i != count; i++)
         {
             primes.Add(BigNumber2.anvy(smallPrimes[i]));

@@ -31,7 +31,7 @@ internal sealed class SpanPair : SerializableBase
 		{
 			return new SpanPair((ElementSet)obj);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(obj), StringPool.Lookup(-188221667));
+		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188221667));
 	}
 
 	public Algorithm GetOwner()

@@ -132,11 +132,11 @@ internal sealed class TeeStream2 : Stream
     }
 
     /// <summary>
-    /// The inner stream is handed to StreamUtil.ToList2 before this stream closes itself.
+    /// The inner stream is handed to StreamUtil.CloseStream before this stream closes itself.
     /// </summary>
     public override void Close()
     {
-        StreamUtil.ToList2(InnerStream);
+        StreamUtil.CloseStream(InnerStream);
         base.Close();
     }
 

@@ -22,8 +22,8 @@ internal sealed class TeeStream3 : ReadOnlyStream
 	/// </summary>
 	public override void Close()
 	{
-		StreamUtil.ToList2(this.source);
-		StreamUtil.ToList2(this.copy);
+		StreamUtil.CloseStream(this.source);
+		StreamUtil.CloseStream(this.copy);
 		base.Close();
 	}
 

@@ -27,7 +27,7 @@ internal sealed class TermCollection : SerializableBase
 			return (TermCollection)obj;
 		if (obj is ElementSet)
 			return new TermCollection((ElementSet)obj);
-		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(obj), StringPool.Lookup(-188233499));
+		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188233499));
 	}
 
 	public IdentifiedValue[] ToArray()

@@ -30,7 +30,7 @@ internal sealed class TextValue : NamedItem2
         // Returns null for null and the same instance for a TextValue; any other type throws.
         if (obj == null || obj is TextValue)
             return (TextValue)obj;
-        throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.ToList2(obj));
+        throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.GetTypeName(obj));
     }
 
     public static TextValue FromHandle(Source t, bool isExplicit)

@@ -20,7 +20,7 @@ internal sealed class TextValue3 : NamedItem2
             return new TextValue3(((BlobValue) obj).bjvb());
         if (obj is Source)
             return TextValue3.FromObject((object) ((Source) obj).GetInner());
-        throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.ToList2(obj));
+        throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.GetTypeName(obj));
     }
 
     public static TextValue3 FromNode(Source source, bool explicitTag) => TextValue3.FromObject((object) source.GetInner());

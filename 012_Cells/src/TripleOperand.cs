@@ -35,7 +35,7 @@ internal sealed class TripleOperand : SerializableBase
 		{
 			return new TripleOperand((ElementSet)a);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(a), StringPool.Lookup(-188222289));
+		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(a), StringPool.Lookup(-188222289));
 	}
 
 	public KeyWrapper GetFirstOperand()

@@ -47,7 +47,7 @@ internal sealed class TripleValue : SerializableBase
 		{
 			return new TripleValue((ElementSet)value);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188308888) + StreamUtil.ToList2(value));
+		throw new ArgumentException(StringPool.Lookup(-188308888) + StreamUtil.GetTypeName(value));
 	}
 
 	public BigNumber2 GetFirst()

@@ -53,7 +53,7 @@ internal sealed class TupleNode : SerializableBase
 		{
 			return new TupleNode((ElementSet)value);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.ToList2(value), StringPool.Lookup(-188350236));
+		throw new ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188350236));
 	}
 
 	public Algorithm GetTarget()

@@ -36,7 +36,7 @@ internal sealed class TypedPair : SerializableBase
 				{
 					return new TypedPair((ElementSet)a);
 				}
-				throw new ArgumentException(StringPool.Lookup(-188232146) + StreamUtil.ToList2(a), StringPool.Lookup(-188232172));
+				throw new ArgumentException(StringPool.Lookup(-188232146) + StreamUtil.GetTypeName(a), StringPool.Lookup(-188232172));
 			}
 			return (TypedPair)a;
 		}

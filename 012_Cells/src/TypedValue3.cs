@@ -39,7 +39,7 @@ internal sealed class TypedValue3 : SerializableBase, IEncodable
         {
             return new TypedValue3(ObjectIdentifier.FromObject(a));
         }
-        throw new ArgumentException(StringPool.Lookup(-188308791) + StreamUtil.ToList2(a), StringPool.Lookup(-188303095));
+        throw new ArgumentException(StringPool.Lookup(-188308791) + StreamUtil.GetTypeName(a), StringPool.Lookup(-188303095));
     }
 
     public bool IsBqo()

@@ -49,7 +49,7 @@ internal sealed class ValueChoice : SerializableBase
         {
             return new ValueChoice(obj);
         }
-        throw new ArgumentException(StringPool.Lookup(-188334197) + StreamUtil.ToList2(obj), StringPool.Lookup(-188334521));
+        throw new ArgumentException(StringPool.Lookup(-188334197) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188334521));
     }
 
     public ElementSet GetDocument()

@@ -73,7 +73,7 @@ internal sealed class ValueHolder : SerializableBase, IEncodable
 			return new ValueHolder((Source)value);
 		}
 
-		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(value), StringPool.Lookup(-188235556));
+		throw new ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188235556));
 	}
 
 	public

@@ -24,7 +24,7 @@ internal sealed class ValueMatrix : SerializableBase
 		{
 			return new ValueMatrix((ElementSet)value);
 		}
-		throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.ToList2(value), StringPool.Lookup(-188232785));
+		throw new System.ArgumentException(StringPool.Lookup(-188222250) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188232785));
 	}
 
 	public Header[][] ToMatrix()

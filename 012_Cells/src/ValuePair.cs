@@ -18,7 +18,7 @@ internal sealed partial class ValuePair : Algorithm
             return new ValuePair((ElementSet)obj);
         }
 
-        throw new ArgumentException(StringPool.Lookup(-188232898) + StreamUtil.ToList2(obj), StringPool.Lookup(-188348998));
+        throw new ArgumentException(StringPool.Lookup(-188232898) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188348998));
     }
 
     public Asn1Object ToCmc()

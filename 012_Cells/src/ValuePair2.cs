@@ -36,7 +36,7 @@ internal sealed class ValuePair2 : SerializableBase
 		{
 			return new ValuePair2((ElementSet)obj);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188231081) + StreamUtil.ToList2(obj));
+		throw new ArgumentException(StringPool.Lookup(-188231081) + StreamUtil.GetTypeName(obj));
 	}
 	public override Asn1Object GetIdentity()
 	{

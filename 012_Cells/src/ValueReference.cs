@@ -52,7 +52,7 @@ internal sealed class ValueReference : SerializableBase, IEncodable
 		{
 			return new ValueReference((Source)value);
 		}
-		throw new ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.ToList2(value), StringPool.Lookup(-188308530));
+		throw new ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188308530));
 	}
 
 	public int GetKind()

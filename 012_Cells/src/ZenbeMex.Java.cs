@@ -398,7 +398,7 @@ internal abstract class ElementSet : Asn1Object, System.Collections.IEnumerable 
                 return (ElementSet)inner;
             }
         }
-        throw new System.ArgumentException(StringPool.Lookup(-188222704) + StreamUtil.ToList2(value), StringPool.Lookup(-188222466));
+        throw new System.ArgumentException(StringPool.Lookup(-188222704) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188222466));
     }
     public static ElementSet FromAsn1Object(Source source, bool isExplicit) {
         Asn1Object inner = source.GetInner();
@@ -421,7 +421,7 @@ internal abstract class ElementSet : Asn1Object, System.Collections.IEnumerable 
         if (inner is ElementSet) {
             return (ElementSet)inner;
         }
-        throw new System.ArgumentException(StringPool.Lookup(-188222704) + StreamUtil.ToList2(source), StringPool.Lookup(-188222540));
+        throw new System.ArgumentException(StringPool.Lookup(-188222704) + StreamUtil.GetTypeName(source), StringPool.Lookup(-188222540));
     }
     public virtual System.Collections.IEnumerator GetEnumerator() {
         return elements.GetEnumerator();

@@ -685,7 +685,7 @@ using Microsoft.Win32.SafeHandles;
                                 }
                                 else
                                 {
-                                        throw new ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.ToList2(a), StringPool.Lookup(-188349625));
+                                        throw new ArgumentException(StringPool.Lookup(-188233160) + StreamUtil.GetTypeName(a), StringPool.Lookup(-188349625));
                                 }
                         }
                         return result;

@@ -1123,7 +1123,7 @@ internal sealed class TeeStream : System.IO.Stream
 
     public override void Close()
     {
-        StreamUtil.ToList2(innerStream);
+        StreamUtil.CloseStream(innerStream);
         base.Close();
     }
 

@@ -38,7 +38,7 @@ namespace Aspose.Cells.GridDesktop
 			{
 				return new AlgorithmEntry((ElementSet)obj);
 			}
-			throw new ArgumentException(StringPool.Lookup(-188232325) + StreamUtil.ToList2(obj));
+			throw new ArgumentException(StringPool.Lookup(-188232325) + StreamUtil.GetTypeName(obj));
 		}
 		public Header GetAlgorithmId()
 		{

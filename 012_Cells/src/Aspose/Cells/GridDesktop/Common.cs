@@ -991,7 +991,7 @@ namespace Aspose.Cells.GridDesktop
             {
                 return From(EffectEntry.acah((EffectEntry)B));
             }
-            throw new ArgumentException(StringPool.Lookup(-188308791) + StreamUtil.ToList2(B), StringPool.Lookup(-188307936));
+            throw new ArgumentException(StringPool.Lookup(-188308791) + StreamUtil.GetTypeName(B), StringPool.Lookup(-188307936));
         }
 
         public IsoDateTimeValue GetPrimaryKey()

@@ -64,7 +64,7 @@ namespace Aspose.Cells.GridDesktop
 			{
 				return FromBytes((byte[])obj);
 			}
-			throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.ToList2(obj), StringPool.Lookup(-188341253));
+			throw new ArgumentException(StringPool.Lookup(-188223267) + StreamUtil.GetTypeName(obj), StringPool.Lookup(-188341253));
 		}
 		public static ObjectIdentifier GetInstance(Source source, bool isExplicit)
 		{

@@ -61,7 +61,7 @@ namespace Aspose.Cells.GridDesktop
 			try
 			{
 				output.Write(data, 0, data.Length);
-				StreamUtil.ToList2(output);
+				StreamUtil.CloseStream(output);
 			}
 			catch (System.IO.IOException ex)
 			{

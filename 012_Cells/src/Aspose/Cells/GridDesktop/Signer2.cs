@@ -50,7 +50,7 @@ namespace Aspose.Cells.GridDesktop
 			{
 				if (!(key is Endpoint))
 				{
-					throw new ArgumentException(StringPool.Lookup(-188381654) + StreamUtil.ToList2(key), StringPool.Lookup(-188376759));
+					throw new ArgumentException(StringPool.Lookup(-188381654) + StreamUtil.GetTypeName(key), StringPool.Lookup(-188376759));
 				}
 				engine = new cmk();
 			}

@@ -62,7 +62,7 @@ internal abstract class Source : Asn1Object, ICountedSequence, CurrentItem
 		{
 			return (Source)value;
 		}
-		throw new ArgumentException(StringPool.Lookup(-188222704) + StreamUtil.ToList2(value), StringPool.Lookup(-188222207));
+		throw new ArgumentException(StringPool.Lookup(-188222704) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188222207));
 	}
 
 	protected override bool Asn1Equals(Asn1Object other)

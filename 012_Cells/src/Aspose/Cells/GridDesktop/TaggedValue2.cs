@@ -42,7 +42,7 @@ namespace Aspose.Cells.GridDesktop
 			{
 				return new TaggedValue2((ElementSet) value);
 			}
-			throw new System.ArgumentException(StringPool.Lookup(-188232898) + StreamUtil.ToList2(value), StringPool.Lookup(-188348965));
+			throw new System.ArgumentException(StringPool.Lookup(-188232898) + StreamUtil.GetTypeName(value), StringPool.Lookup(-188348965));
 		}
 		public ObjectIdentifier GetKey()
 		{
