@@ -12,8 +12,8 @@ internal sealed class AlgorithmRegistry2
     /// <summary>
     /// Both tables are keyed by algorithm identifier strings, so lookups with any other name fail.
     /// </summary>
-    private static readonly IDictionary keySizes = StreamUtil.ayle();
-    private static readonly IDictionary nameMappings = StreamUtil.ayle();
+    private static readonly IDictionary keySizes = StreamUtil.CreateDictionary();
+    private static readonly IDictionary nameMappings = StreamUtil.CreateDictionary();
 
     static AlgorithmRegistry2()
     {
@@ -86,7 +86,7 @@ internal sealed class AlgorithmRegistry2
 
     internal static BindingList CreateMemberSet(AttributeSet2 attributes, MemberBinder binder)
     {
-        IList members = StreamUtil.CreateList();
+        IList members = StreamUtil.CreateArrayList();
         int num = 0;
         // Compared with != against a count read on every pass, so the loop follows the count each
         // time round.

@@ -154,7 +154,7 @@ internal sealed class AsnReader
     /// </summary>
     public ICollection ReadAllFromStream(Stream input)
     {
-        IList list = StreamUtil.CreateList();
+        IList list = StreamUtil.CreateArrayList();
         DatedEntry entry;
         while ((entry = this.ReadItem(input)) != null)
         {

@@ -124,7 +124,7 @@ internal sealed class AsnSequenceReader
 
     public ICollection ReadAllFromStream(Stream stream)
     {
-        IList list = StreamUtil.CreateList();
+        IList list = StreamUtil.CreateArrayList();
         CertificateData item;
         // The loop runs until a read returns null.
         while ((item = ReadFromStream(stream)) != null)

@@ -109,7 +109,7 @@ internal sealed partial class ByteRangeBuffer
 {
     private readonly byte fill;
     private readonly byte[] data;
-    private readonly System.Collections.IList ranges = StreamUtil.CreateList();
+    private readonly System.Collections.IList ranges = StreamUtil.CreateArrayList();
 
     internal ByteRangeBuffer(byte fill, int size)
     {

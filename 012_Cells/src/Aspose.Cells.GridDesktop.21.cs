@@ -790,7 +790,7 @@ internal sealed class PipelineBuilder
 
     private RequestBuilder requestBuilder;
 
-    private IList options = StreamUtil.CreateList();
+    private IList options = StreamUtil.CreateArrayList();
 
     private FormatterStep formatter;
 

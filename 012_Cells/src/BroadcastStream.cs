@@ -19,14 +19,14 @@ internal sealed class BroadcastStream : hhu, BlockCipher
 	internal BroadcastStream()
 	{
 		this.pending = new cww();
-		this.targets = StreamUtil.ayle();
+		this.targets = StreamUtil.CreateDictionary();
 		this.selectedTag = -1;
 	}
 
 	private BroadcastStream(byte tag, BlockCipher target)
 	{
 		this.pending = null;
-		this.targets = StreamUtil.ayle();
+		this.targets = StreamUtil.CreateDictionary();
 		this.selectedTag = (int)tag;
 		this.targets[tag] = target;
 	}

@@ -9,8 +9,8 @@ internal sealed partial class ChunkBuffer
     private IDictionary previousChunks;
     private int nextSendSequence;
     private int nextReceiveSequence;
-    private IDictionary pendingChunks = StreamUtil.ayle();
-    private IList sentChunks = StreamUtil.CreateList();
+    private IDictionary pendingChunks = StreamUtil.CreateDictionary();
+    private IList sentChunks = StreamUtil.CreateArrayList();
     private bool sending = true;
 
     internal ChunkBuffer(BaseMessage message, dan transport)
@@ -61,7 +61,7 @@ internal sealed partial class ChunkBuffer
         if (this.sending)
         {
             this.sending = false;
-            this.SwapPending(StreamUtil.ayle());
+            this.SwapPending(StreamUtil.CreateDictionary());
         }
         byte[] buffer = (byte[]) null;
         int timeout = 1000;

@@ -72,7 +72,7 @@ internal sealed partial class ChunkedByteArray : AsnOctetString, IEnumerable
 
 	private IList SplitIntoChunks()
 	{
-		IList chunks = StreamUtil.CreateList();
+		IList chunks = StreamUtil.CreateArrayList();
 		// The last chunk is shorter when the length is not a multiple of chunkSize, e.g. 2500
 		// bytes at 1000 give 1000, 1000, 500; empty data yields no chunks.
 		for ( int start = 0; start < Octets.Length; start += chunkSize )

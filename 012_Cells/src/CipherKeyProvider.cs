@@ -10,7 +10,7 @@ internal sealed class CipherKeyProvider
 
     static CipherKeyProvider()
     {
-        keySizes = StreamUtil.ayle();
+        keySizes = StreamUtil.CreateDictionary();
         keySizes[AesAlgorithms.axch] = 128;
         keySizes[AesAlgorithms.axco] = 192;
         keySizes[AesAlgorithms.axcv] = 256;

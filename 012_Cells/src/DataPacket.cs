@@ -99,7 +99,7 @@ internal sealed class DataPacket
         {
             tags = StreamIO.ReadList(false, input);
         }
-        IList records = StreamUtil.CreateList();
+        IList records = StreamUtil.CreateArrayList();
         // The records are parsed from their own bounded buffer, so a record can never read past
         // the record section.
         stream = new MemoryStream(StreamIO.ReadChunk(input), false);

@@ -10,9 +10,9 @@ internal sealed class EntryCollector
 {
 	private readonly LabelTable2 labelTable;
 
-	private readonly IList certificates = StreamUtil.CreateList();
+	private readonly IList certificates = StreamUtil.CreateArrayList();
 
-	private readonly IList numbers = StreamUtil.CreateList();
+	private readonly IList numbers = StreamUtil.CreateArrayList();
 
 	public EntryCollector(LabelTable2 A_0)
 	{

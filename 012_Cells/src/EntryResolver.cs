@@ -281,7 +281,7 @@ internal sealed class EntryResolver
         {
             for (int i = 0; i < levels.Length; i++)
             {
-                levels[i] = StreamUtil.CreateList();
+                levels[i] = StreamUtil.CreateArrayList();
             }
             return null;
         }
@@ -392,7 +392,7 @@ internal sealed class EntryResolver
                         break;
                     }
 
-                    TreeNode child = new TreeNode(StreamUtil.CreateList(), level, (ErrorList)references[key], parent, childReferences, key, isMarked);
+                    TreeNode child = new TreeNode(StreamUtil.CreateArrayList(), level, (ErrorList)references[key], parent, childReferences, key, isMarked);
                     parent.AddChild(child);
                     levels[level].Add(child);
                     return;
@@ -607,7 +607,7 @@ internal sealed class EntryResolver
 
     internal static void LoadReferences(BindingCandidate candidate, ICollection keys, CertificateSelector selector, ChainOptions options)
     {
-        IList names = StreamUtil.CreateList();
+        IList names = StreamUtil.CreateArrayList();
         // With psm present, only areas of kind 4 give names and keys is ignored. Without psm, psk
         // must be set, and the given keys are copied.
         if (candidate.psm() != null)
@@ -703,7 +703,7 @@ internal sealed class EntryResolver
         CertificateSelector selector = new CertificateSelector();
         try
         {
-            IList issuers = StreamUtil.CreateList();
+            IList issuers = StreamUtil.CreateArrayList();
             issuers.Add(entry.agqn());
             selector.SetPolicyList(issuers);
         }
@@ -831,7 +831,7 @@ internal sealed class EntryResolver
             {
                 ErrorList tags = new EnumerableWrapper();
                 tags.Add(id.GetIdentifier());
-                TreeNode child = new TreeNode(StreamUtil.CreateList(), level, tags, parent, references, id.GetIdentifier(), false);
+                TreeNode child = new TreeNode(StreamUtil.CreateArrayList(), level, tags, parent, references, id.GetIdentifier(), false);
                 parent.AddChild(child);
                 levels[level].Add(child);
                 return true;
@@ -852,7 +852,7 @@ internal sealed class EntryResolver
             {
                 ErrorList tags = new EnumerableWrapper();
                 tags.Add(id.GetIdentifier());
-                TreeNode child = new TreeNode(StreamUtil.CreateList(), level, tags, parent, references, id.GetIdentifier(), false);
+                TreeNode child = new TreeNode(StreamUtil.CreateArrayList(), level, tags, parent, references, id.GetIdentifier(), false);
                 parent.AddChild(child);
                 levels[level].Add(child);
                 return;

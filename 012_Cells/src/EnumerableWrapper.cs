@@ -9,7 +9,7 @@ using System.Diagnostics;
 internal sealed class EnumerableWrapper : ErrorList, ICollection, IEnumerable
 {
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private readonly IDictionary items = StreamUtil.ayle();
+	private readonly IDictionary items = StreamUtil.CreateDictionary();
 
 	public EnumerableWrapper()
 	{

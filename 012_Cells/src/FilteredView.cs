@@ -29,7 +29,7 @@ internal sealed class FilteredView : Command
 			// freely.
 			return StreamUtil.CopyToList(_data);
 		}
-		IList list = StreamUtil.CreateList();
+		IList list = StreamUtil.CreateArrayList();
 
 		foreach (object element in _data)
 		{

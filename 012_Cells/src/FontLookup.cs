@@ -43,11 +43,11 @@ internal sealed class FontLookup
 		thirdIdentifier = PropertyPathTable.PathRootTwoTwoTwo.GetIdentifier();
 		fourthIdentifier = PropertyPathTable.PathRootTwoTwoThree.GetIdentifier();
 		fifthIdentifier = PropertyPathTable.PathRootTwoTwoFour.GetIdentifier();
-		reverseNames = StreamUtil.ayle();
-		mappedNames = StreamUtil.ayle();
-		fallbackNames = StreamUtil.ayle();
+		reverseNames = StreamUtil.CreateDictionary();
+		mappedNames = StreamUtil.CreateDictionary();
+		fallbackNames = StreamUtil.CreateDictionary();
 		parameterlessIdentifiers = new EnumerableWrapper();
-		identifiersByKey = StreamUtil.ayle();
+		identifiersByKey = StreamUtil.CreateDictionary();
 		// Each AddMapping call writes one entry to mappedNames and one to reverseNames under the
 		// same identifier. A given identifier may therefore appear in only one AddMapping call,
 		// and in no direct Add to either table.
@@ -278,7 +278,7 @@ internal sealed class FontLookup
 	/// </summary>
 	internal Command LoadFontProgram(string a, AttributeSet2 b)
 	{
-		IList list = StreamUtil.CreateList();
+		IList list = StreamUtil.CreateArrayList();
 		if (b != null)
 		{
 			foreach (SerializableBase item in b)
@@ -324,7 +324,7 @@ internal sealed class FontLookup
 	internal Command LoadCidFontProgram(string a, AttributeSet2 b)
 	{
 		Command result = default(Command);
-		IList expr_0D = StreamUtil.CreateList();
+		IList expr_0D = StreamUtil.CreateArrayList();
 		bool flag = b != null;
 		if (flag)
 		{
@@ -347,7 +347,7 @@ internal sealed class FontLookup
 	internal Command LoadOpenTypeProgram(string a, AttributeSet2 b)
 	{
 		Command result = default(Command);
-		IList expr_0D = StreamUtil.CreateList();
+		IList expr_0D = StreamUtil.CreateArrayList();
 		bool flag = b != null;
 		if (flag)
 		{

@@ -43,7 +43,7 @@ internal sealed partial class FrameBlock
         // one entry.
         if (length < 1) throw new ProtocolException2(50);
         System.IO.MemoryStream body = new System.IO.MemoryStream(StreamIO.azec(length, stream), false);
-        System.Collections.IList items = StreamUtil.CreateList();
+        System.Collections.IList items = StreamUtil.CreateArrayList();
         // Elements are read until the body is exhausted. Each read must consume at least one byte
         // or this loop does not end.
         while (body.Position < body.Length)

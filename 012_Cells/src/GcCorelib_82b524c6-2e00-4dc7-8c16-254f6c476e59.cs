@@ -422,9 +422,9 @@ internal sealed class KeywordTable
 	/// </summary>
 	static KeywordTable()
 	{
-		KeyByName = StreamUtil.ayle();
-		HandlerByKey = StreamUtil.ayle();
-		NameByKey = StreamUtil.ayle();
+		KeyByName = StreamUtil.CreateDictionary();
+		HandlerByKey = StreamUtil.CreateDictionary();
+		NameByKey = StreamUtil.CreateDictionary();
 
 		BigNumber2 first = new BigNumber2(StringPool.Lookup(-188234267));
 		BigNumber2 second = new BigNumber2(StringPool.Lookup(-188234320));

@@ -21,7 +21,7 @@ internal sealed class TreeNode
 		// list, so later changes to the caller's list do not reach this node.
 		if (children == null)
 		{
-			Children = StreamUtil.CreateList();
+			Children = StreamUtil.CreateArrayList();
 		}
 		else
 		{
@@ -141,7 +141,7 @@ internal sealed class TreeNode
 	/// </summary>
 	public TreeNode Clone()
 	{
-		TreeNode clone = new TreeNode(StreamUtil.CreateList(), Rank, new EnumerableWrapper((IEnumerable)Tags), null, new EnumerableWrapper((IEnumerable)Labels), Caption, IsEnabled);
+		TreeNode clone = new TreeNode(StreamUtil.CreateArrayList(), Rank, new EnumerableWrapper((IEnumerable)Tags), null, new EnumerableWrapper((IEnumerable)Labels), Caption, IsEnabled);
 		foreach (object item in Children)
 		{
 			TreeNode childCopy = ((TreeNode)item).Clone();

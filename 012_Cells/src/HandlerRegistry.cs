@@ -8,7 +8,7 @@ internal sealed class HandlerRegistry
 
 	static HandlerRegistry()
 	{
-		handlers = StreamUtil.ayle();
+		handlers = StreamUtil.CreateDictionary();
 		handlers.Add((object)StringPool.Lookup(-188374419), (object)new ContextFactory(StringTags.tagNine));
 		handlers.Add((object)StringPool.Lookup(-188374441), (object)new ContextFactory(AesAlgorithms.axbo));
 		handlers.Add((object)StringPool.Lookup(-188374469), (object)new ContextFactory(AesAlgorithms.axbl));

@@ -79,7 +79,7 @@ internal sealed class ItemCollection12
 				return Empty;
 			}
 			MemoryStream memoryStream = new MemoryStream(StreamIO.azec(num, input), writable: false);
-			IList list = StreamUtil.CreateList();
+			IList list = StreamUtil.CreateArrayList();
 			// Decodes objects until the length-bounded buffer is used up, so a short or overlong
 			// count shows up here.
 			while (memoryStream.Position < memoryStream.Length)

@@ -34,7 +34,7 @@ internal sealed class ItemIndex
     public ItemIndex(IEnumerable records)
     {
         entries = StreamUtil.CreateDictionary();
-        entryIds = StreamUtil.CreateList();
+        entryIds = StreamUtil.CreateArrayList();
 
         IEnumerator enumerator = records.GetEnumerator();
         while (enumerator.MoveNext())
@@ -99,7 +99,7 @@ internal sealed class ItemIndex
     /// </summary>
     public IEnumerable FindByKeywordOptions(string keyword, bool partialMatch, bool ignoreCase)
     {
-        IList matches = StreamUtil.CreateList();
+        IList matches = StreamUtil.CreateArrayList();
 
         if (ignoreCase)
         {

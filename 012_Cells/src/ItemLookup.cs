@@ -3,7 +3,7 @@ using System.Collections;
 internal sealed class ItemLookup
 {
    private readonly IList items;
-   private readonly IDictionary itemsByKey = StreamUtil.ayle();
+   private readonly IDictionary itemsByKey = StreamUtil.CreateDictionary();
 
    /// <summary>
    /// With a single item, the key maps to the same list as items, so both views hold the same
@@ -76,6 +76,6 @@ internal sealed class ItemLookup
          return StreamUtil.CopyToList(list);
       }
 
-      return StreamUtil.CreateList();
+      return StreamUtil.CreateArrayList();
    }
 }

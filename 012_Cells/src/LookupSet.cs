@@ -8,7 +8,7 @@ using System.Collections;
 internal sealed class LookupSet : SerializableBase
 {
     internal readonly ElementSet Members;
-    internal readonly IDictionary ItemMap = StreamUtil.ayle();
+    internal readonly IDictionary ItemMap = StreamUtil.CreateDictionary();
 
     private LookupSet(ElementSet collection)
     {

@@ -12,13 +12,13 @@ internal sealed class OrderedDictionary : IDictionary
     /// Storage of dictionary elements.
     /// </summary>
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-    internal readonly IDictionary entries = StreamUtil.ayle();
+    internal readonly IDictionary entries = StreamUtil.CreateDictionary();
 
     /// <summary>
     /// Order of insertion of keys.
     /// </summary>
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-    internal readonly IList keyOrder = StreamUtil.CreateList();
+    internal readonly IList keyOrder = StreamUtil.CreateArrayList();
 
     /// <summary>
     /// Initializes a new instance of the <see cref="OrderedDictionary" /> class.

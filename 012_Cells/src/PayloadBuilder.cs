@@ -2,7 +2,7 @@
 /// Entries are kept in the order added, and Build emits them in that same order.
 /// </summary>
 internal sealed class PayloadBuilder {
-    private System.Collections.IList items = StreamUtil.CreateList();
+    private System.Collections.IList items = StreamUtil.CreateArrayList();
     public PayloadBuilder() {
     }
     public void AddBoolPair(bool a, bool b) {

@@ -48,7 +48,7 @@ internal class PemReader
     private ahh ReadPemBody(string type)
     {
         string endMarker = StringPool.Lookup(-188455931) + type;
-        IList headers = StreamUtil.CreateList();
+        IList headers = StreamUtil.CreateArrayList();
         StringBuilder builder = new StringBuilder();
         string line;
         for (line = this.reader.ReadLine(); (line != null) && (StreamUtil.aylc(line, endMarker) == -1); line = this.reader.ReadLine())

@@ -10,11 +10,11 @@ internal sealed class ProviderRegistry
 		internal static readonly ml Instance = new DefaultHandler();
 	}
 
-	private static readonly IDictionary idsByName = StreamUtil.ayle();
+	private static readonly IDictionary idsByName = StreamUtil.CreateDictionary();
 
-	private static readonly IDictionary handlersById = StreamUtil.ayle();
+	private static readonly IDictionary handlersById = StreamUtil.CreateDictionary();
 
-	private static readonly IDictionary namesById = StreamUtil.ayle();
+	private static readonly IDictionary namesById = StreamUtil.CreateDictionary();
 
 	static ProviderRegistry()
 	{

@@ -29,7 +29,7 @@ internal sealed class QueryProvider
             }
             return CollectionFactory.Create(StringPool.Lookup(-187696530), new ListWrapper(list));
         }
-        return CollectionFactory.Create(StringPool.Lookup(-187696530), new ListWrapper(StreamUtil.CreateList()));
+        return CollectionFactory.Create(StringPool.Lookup(-187696530), new ListWrapper(StreamUtil.CreateArrayList()));
     }
 
     public Command GetSecondaryItems()
@@ -48,7 +48,7 @@ internal sealed class QueryProvider
             }
             return CollectionFactory.Create(StringPool.Lookup(-188301078), new ListWrapper(list));
         }
-        return CollectionFactory.Create(StringPool.Lookup(-188301078), new ListWrapper(StreamUtil.CreateList()));
+        return CollectionFactory.Create(StringPool.Lookup(-188301078), new ListWrapper(StreamUtil.CreateArrayList()));
     }
 
     public ContainerKey Source()

@@ -55,7 +55,7 @@ internal sealed class RecordCollection2
         }
         MemoryStream memoryStream = new MemoryStream(StreamIO.azec(num, stream), writable: false);
         byte[] array = StreamIO.azds;
-        IList list = StreamUtil.CreateList();
+        IList list = StreamUtil.CreateArrayList();
         while (memoryStream.Position < memoryStream.Length)
         {
             TypedValue typedValue = TypedValue.Read(memoryStream);

@@ -70,7 +70,7 @@ internal sealed class RecordLoader2
     public ICollection ReadListFromStream(Stream stream)
     {
         DataModel item = null;
-        IList list = StreamUtil.CreateList();
+        IList list = StreamUtil.CreateArrayList();
         // Stops at the first null, so an empty stream gives an empty list.
         while ((item = ReadFromStream(stream)) != null)
         {

@@ -3,7 +3,7 @@ using System.Collections;
 
 internal sealed class ReferenceKey : KeyedRegistry
 {
-	public ReferenceKey(FlaggedEquatable key) : base(StreamUtil.ayle())
+	public ReferenceKey(FlaggedEquatable key) : base(StreamUtil.CreateDictionary())
 	{
 		this.key = key;
 	}

@@ -23,7 +23,7 @@ internal sealed class RequestBuilder2
 		else
 		{
 			// With no signed reader, the new attribute goes into a fresh dictionary.
-			attributes = StreamUtil.ayle();
+			attributes = StreamUtil.CreateDictionary();
 		}
 		try
 		{

@@ -20,7 +20,7 @@ internal sealed partial class RequestLog
     /// <summary>
     /// Entries are kept in the order they were recorded, and Build emits them in that same order.
     /// </summary>
-    private readonly System.Collections.IList entries = StreamUtil.CreateList();
+    private readonly System.Collections.IList entries = StreamUtil.CreateArrayList();
     public RequestLog(PageLayout2 responder)
     {
         this.responder = responder;

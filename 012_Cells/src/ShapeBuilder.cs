@@ -71,7 +71,7 @@ internal sealed class ShapeBuilder
         // all.
         if (effects == null)
         {
-            effects = StreamUtil.CreateList();
+            effects = StreamUtil.CreateArrayList();
         }
         effects.Add(effect);
     }
@@ -92,8 +92,8 @@ internal sealed class ShapeBuilder
     /// </summary>
     public void AddEffectWithOptions(Header C, PaintSource source, int status, IsoDateTimeValue B)
     {
-        IList keys = StreamUtil.CreateList();
-        IList values = StreamUtil.CreateList();
+        IList keys = StreamUtil.CreateArrayList();
+        IList values = StreamUtil.CreateArrayList();
         if (status != 0)
         {
             StatusLabel label = new StatusLabel(status);

@@ -84,7 +84,7 @@ internal sealed class SolutionGenerator : BuilderBase
         bool divides;
         do
         {
-            generators = StreamUtil.CreateList();
+            generators = StreamUtil.CreateArrayList();
             for (int i = 0; i != primes.Count; i++)
             {
                 BigNumber2 exponent = phiN.anwd((BigNumber2)primes[i]);

@@ -71,7 +71,7 @@ internal sealed class StreamConvert
 		IList result;
 		try
 		{
-			IList ilist = StreamUtil.CreateList();
+			IList ilist = StreamUtil.CreateArrayList();
 			if (collection != null)
 			{
 				foreach (CertificateData sbci in collection.bovp(null))
@@ -102,7 +102,7 @@ internal sealed class StreamConvert
 		IList result;
 		try
 		{
-			IList ilist = StreamUtil.CreateList();
+			IList ilist = StreamUtil.CreateArrayList();
 			if (collection != null)
 			{
 				foreach (DatedEntry frdj in collection.bovp(null))

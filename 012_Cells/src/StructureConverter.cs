@@ -28,7 +28,7 @@ internal sealed class StructureConverter
 	/// </summary>
 	private static ICollection ReadEntries(BlobValue value)
 	{
-		IList outList = StreamUtil.CreateList();
+		IList outList = StreamUtil.CreateArrayList();
 		if (value != null)
 		{
 			try
@@ -39,7 +39,7 @@ internal sealed class StructureConverter
 					while (enumerator.MoveNext())
 					{
 						SerializableBase element = (SerializableBase)enumerator.Current;
-						IList list = StreamUtil.CreateList();
+						IList list = StreamUtil.CreateArrayList();
 						AreaReference reference = AreaReference.aajr(element);
 						list.Add(reference.aajr());
 						switch (reference.aajr())

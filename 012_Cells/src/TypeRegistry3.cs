@@ -23,9 +23,9 @@ internal sealed class TypeRegistry3
 
 	static TypeRegistry3()
 	{
-		keysByName = StreamUtil.ayle();
-		handlersByKey = StreamUtil.ayle();
-		namesByKey = StreamUtil.ayle();
+		keysByName = StreamUtil.CreateDictionary();
+		handlersByKey = StreamUtil.CreateDictionary();
+		namesByKey = StreamUtil.CreateDictionary();
 		// Registration order fixes the enumeration order of namesByKey only if the dictionary
 		// keeps insertion order.
 		Register(StringPool.Lookup(-188337528), FontSpacings.bxut, PrimaryHandler.Instance);

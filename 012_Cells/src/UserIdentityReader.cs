@@ -21,7 +21,7 @@ internal abstract class UserIdentityReader : DataAdapterBase
 		// there is none.
 		try
 		{
-			IList list = StreamUtil.CreateList();
+			IList list = StreamUtil.CreateArrayList();
 			while (reader.NextPacketTag() == PacketTag.Signature)
 			{
 				Message2 signature = (Message2)reader.ReadPacket();
@@ -41,9 +41,9 @@ internal abstract class UserIdentityReader : DataAdapterBase
 	/// </summary>
 	internal static void ReadUserIdentities(PacketReader2 reader, out IList ids, out IList trusts, out IList signatures)
 	{
-		ids = StreamUtil.CreateList();
-		trusts = StreamUtil.CreateList();
-		signatures = StreamUtil.CreateList();
+		ids = StreamUtil.CreateArrayList();
+		trusts = StreamUtil.CreateArrayList();
+		signatures = StreamUtil.CreateArrayList();
 		while (reader.NextPacketTag() == PacketTag.UserId || reader.NextPacketTag() == PacketTag.UserAttribute)
 		{
 			ContainerItem packet = reader.ReadPacket();

@@ -370,13 +370,13 @@ internal sealed class ChainBuilder
 		IList[] ilArr = new IList[a.aqgx().Count+1];
 		for (int i = 0; i < ilArr.Length; i++)
 		{
-			ilArr[i] = StreamUtil.CreateList();
+			ilArr[i] = StreamUtil.CreateArrayList();
 		}
 
 		TreeNode currentNamespaceNode;
 		EnumerableWrapper scope = new EnumerableWrapper();
 		scope.Add(MetadataHelper.aena);
-		currentNamespaceNode = new TreeNode(StreamUtil.CreateList(), 0, scope, null, new EnumerableWrapper(), MetadataHelper.aena, false);
+		currentNamespaceNode = new TreeNode(StreamUtil.CreateArrayList(), 0, scope, null, new EnumerableWrapper(), MetadataHelper.aena, false);
 
 		ilArr[0].Add(currentNamespaceNode);
 

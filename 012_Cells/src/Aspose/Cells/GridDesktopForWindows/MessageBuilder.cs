@@ -16,9 +16,9 @@ namespace Aspose.Cells.GridDesktopForWindows
 		/// Extensions and certificates are only buffered here and are written at build time, so
 		/// calls may come in any order before a build.
 		/// </summary>
-		private System.Collections.IList extensions = StreamUtil.CreateList();
+		private System.Collections.IList extensions = StreamUtil.CreateArrayList();
 
-		private System.Collections.IList certificates = StreamUtil.CreateList();
+		private System.Collections.IList certificates = StreamUtil.CreateArrayList();
 
 		public MessageBuilder(int version, AreaReference first, AreaReference second)
 		{
