@@ -25,6 +25,7 @@ internal class RecordBase3
     // The files name the type and body under these names too.
     protected internal int RecordType { get { return cagp; } set { cagp = value; } }
     protected internal int recordType { get { return cagp; } set { cagp = value; } }
+    protected internal int MessageType { get { return cagp; } set { cagp = value; } }
     protected internal byte[] Data { get { return cago; } set { cago = value; } }
     protected internal byte[] data { get { return cago; } set { cago = value; } }
 
