@@ -1,0 +1,6 @@
+/// <summary>
+/// ItemBase as its callers hand it on; they call no member of it, so it holds none.
+/// </summary>
+internal class ItemBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// StoredItem as its callers hand it on; they call no member of it, so it holds none.
+/// </summary>
+internal class StoredItem
+{
+}
