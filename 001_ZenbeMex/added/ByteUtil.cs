@@ -30,7 +30,7 @@ internal static class ByteUtil
 
     internal static bool Matches(byte[] a, byte[] b)
     {
-        return AreEqual(a, b);
+        return ByteArrayHelper.AreEqual(a, b);
     }
 
     internal static bool ConstantTimeEquals(byte[] a, byte[] b)
@@ -50,7 +50,7 @@ internal static class ByteUtil
 
     internal static byte[] CloneBytes(byte[] data)
     {
-        return Clone(data);
+        return ByteArrayHelper.Clone(data);
     }
 
     internal static T[] Copy<T>(T[] data)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// The items of a source in the order of their keys; items with equal keys keep their source order.
@@ -22,24 +23,8 @@ internal sealed class OrderedSequence<T, TKey> : IEnumerable<T>
 
     public IEnumerator<T> GetEnumerator()
     {
-        List<T> items = new List<T>(this.source);
-        TKey[] keys = new TKey[items.Count];
-        int[] order = new int[items.Count];
-        for (int i = 0; i < items.Count; i++)
-        {
-            keys[i] = this.keySelector(items[i]);
-            order[i] = i;
-        }
-
-        Array.Sort(order, (a, b) =>
-        {
-            int result = this.comparer.Compare(keys[a], keys[b]);
-            return result != 0 ? result : a.CompareTo(b);
-        });
-        foreach (int index in order)
-        {
-            yield return items[index];
-        }
+        // OrderBy is a stable sort.
+        return Enumerable.OrderBy(this.source, this.keySelector, this.comparer).GetEnumerator();
     }
 
     IEnumerator IEnumerable.GetEnumerator()
