@@ -1,4 +1,4 @@
-// Stand-in for the Evlavel in-house WPF document folder tree KHDocFolderTree (absent): the folder tree is not rebuilt; the control asks its host for the tree data and offers only the root node, folder 0 (all documents).
+// Stand-in for the Evlavel in-house WPF document folder tree KHDocFolderTree (absent): the control asks its host for the tree data and builds the folder nodes from its first table (columns id, ParentID, Name; ParentID 0 or empty for a top folder), under the root node, folder 0 (all documents), when IncludeAllNode is set.
 using System.Data;
 using System.Windows.Controls;
 
@@ -58,26 +58,53 @@ namespace KHDocFolderTree
         }
 
         /// <summary>
-        /// Asks the host for the tree of KeyValue and shows the root node when IncludeAllNode is set.
+        /// Asks the host for the tree of KeyValue and builds the folder nodes from it, under the root node when IncludeAllNode is set.
         /// </summary>
         public void ReloadTreeview()
         {
             Clear();
             DataSet oDS = null;
             GetTreeView?.Invoke(MaintenanceMode, KeyValue, FolderID, ref oDS);
+            ItemCollection oItems = moTree.Items;
             if (IncludeAllNode)
             {
                 var oRoot = new DocFolder { id = 0, Name = string.IsNullOrEmpty(DefaultRootName) ? "All" : DefaultRootName };
-                moTree.Items.Add(new TreeViewItem { Header = oRoot.Name, Tag = oRoot });
+                var oRootItem = new TreeViewItem { Header = oRoot.Name, Tag = oRoot, IsExpanded = true };
+                moTree.Items.Add(oRootItem);
+                oItems = oRootItem.Items;
             }
+            if (oDS != null && oDS.Tables.Count > 0)
+                AddFolders(oItems, oDS.Tables[0], 0);
             oDS?.Dispose();
+        }
+
+        private static void AddFolders(ItemCollection oItems, DataTable oTable, int nParentID)
+        {
+            foreach (DataRow oRow in oTable.Rows)
+            {
+                int nParent = oRow.IsNull("ParentID") ? 0 : System.Convert.ToInt32(oRow["ParentID"]);
+                int nID = System.Convert.ToInt32(oRow["id"]);
+                if (nParent != nParentID || nID == nParentID)
+                    continue;
+                var oItem = new TreeViewItem { Header = oRow["Name"].ToString(), Tag = new DocFolder { id = nID, Name = oRow["Name"].ToString() } };
+                oItems.Add(oItem);
+                AddFolders(oItem.Items, oTable, nID);
+            }
         }
 
         public void SelectFolderId(int nFolderID)
         {
-            foreach (TreeViewItem oItem in moTree.Items)
+            SelectFolderId(moTree.Items, nFolderID);
+        }
+
+        private static void SelectFolderId(ItemCollection oItems, int nFolderID)
+        {
+            foreach (TreeViewItem oItem in oItems)
+            {
                 if (((DocFolder)oItem.Tag).id == nFolderID)
                     oItem.IsSelected = true;
+                SelectFolderId(oItem.Items, nFolderID);
+            }
         }
     }
 }
