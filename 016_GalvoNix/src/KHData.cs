@@ -199,11 +199,12 @@ namespace GalvoNix
             CloseConnection();
 
             // Null is folded to "" so the single compare below handles both null and empty, and
-            // the string is fetched only when nothing is cached yet.
+            // the string is fetched only when nothing is cached yet. With none to be had (the error
+            // is set) the name is not added, so no connection is built from the name alone.
             if (string.IsNullOrEmpty(msConnectionString))
                 msConnectionString = "";
-            if (Operators.CompareString(msConnectionString, "", false) == 0)
-                GetEvlavelConnectionString();
+            if (Operators.CompareString(msConnectionString, "", false) == 0 && Operators.CompareString(GetEvlavelConnectionString(), "", false) == 0)
+                return;
 
             string s;
 
