@@ -16,11 +16,19 @@ namespace MsgReaderExample
             reader.IncludeHeader = true;
             // The reader takes the file name after the last backslash, as on Windows; MONO_IOMAP=all maps them back.
             reader.LoadFile(Path.GetFullPath(file).Replace('/', '\\'));
+            // LoadFile reports no failure: a file it could not read leaves no recipient list, and RecipientCount then throws.
+            long recipients;
+            try { recipients = reader.RecipientCount; }
+            catch (NullReferenceException)
+            {
+                Console.Error.WriteLine("The file was not read (no Outlook message): " + file);
+                return 1;
+            }
 
             Console.WriteLine("Subject:    " + reader.Subject);
             Console.WriteLine("Sender:     " + reader.Sender() + " <" + reader.SenderAddress() + ">");
             Console.WriteLine("Sent:       " + reader.SentOn);
-            for (long i = 0; i < reader.RecipientCount; i++)
+            for (long i = 0; i < recipients; i++)
             {
                 Console.WriteLine("Recipient:  " + reader.RecipientType(i) + " " + reader.RecipientName(i) + " <" + reader.RecipientEmail(i) + ">");
             }
