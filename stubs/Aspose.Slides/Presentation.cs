@@ -92,6 +92,8 @@ namespace Aspose.Slides
         /// </summary>
         private static byte[] Load(byte[] bytes, string extension)
         {
+            if (bytes.Length == 0)
+                throw new InvalidDataException("The file is empty: it holds no presentation.");
             if (bytes.Length > 4 && bytes[0] == 'P' && bytes[1] == 'K')
                 return bytes;
             if (PresentationInfo.IsEncryptedPackage(bytes))
