@@ -44,7 +44,7 @@ namespace Aspose.Cells
                 // Without a password NPOI reads an .xls whole; the lazy reader of the password form fails to write it again.
                 this.Book = password == null ? WorkbookFactory.Create(new MemoryStream(data)) : WorkbookFactory.Create(new MemoryStream(data), password, false);
             }
-            catch (Exception) when (!FileFormatUtil.IsEncrypted(new MemoryStream(data)))
+            catch (Exception) when (data.Length > 0 && !FileFormatUtil.IsEncrypted(new MemoryStream(data)))
             {
                 // Not an .xls/.xlsx that NPOI reads (.csv, .ods, .xlsb, ...): LibreOffice turns it into .xlsx.
                 string dir = OfficeTools.NewTempFolder();
@@ -139,11 +139,19 @@ namespace Aspose.Cells
         /// </summary>
         internal static byte[] Export(IWorkbook book, string format)
         {
+            return Export(ToBytes(book), NativeExtension(book), format);
+        }
+
+        /// <summary>
+        /// Converts workbook bytes of the kind the extension names with LibreOffice headless.
+        /// </summary>
+        internal static byte[] Export(byte[] book, string extension, string format)
+        {
             string dir = OfficeTools.NewTempFolder();
             try
             {
-                string source = Path.Combine(dir, "book" + NativeExtension(book));
-                File.WriteAllBytes(source, ToBytes(book));
+                string source = Path.Combine(dir, "book" + extension);
+                File.WriteAllBytes(source, book);
                 string outDir = Path.Combine(dir, "out");
                 Directory.CreateDirectory(outDir);
                 return File.ReadAllBytes(OfficeTools.Convert(source, format, outDir));

@@ -1,9 +1,14 @@
 namespace Aspose.Cells.Rendering
 {
     using System;
+    using System.Globalization;
     using System.IO;
+    using System.IO.Compression;
+    using System.Linq;
+    using System.Text.RegularExpressions;
     using Aspose.Cells.Drawing;
     using NPOI.SS.UserModel;
+    using NPOI.XSSF.UserModel;
     using StandIns;
 
     /// <summary>
@@ -20,7 +25,8 @@ namespace Aspose.Cells.Rendering
         public SheetRender(Worksheet worksheet, ImageOrPrintOptions options)
         {
             this.options = options ?? new ImageOrPrintOptions();
-            if (worksheet.Cells.MaxDisplayRange == null && !this.options.OutputBlankPageWhenNothingToPrint)
+            Range used = worksheet.Cells.MaxDisplayRange;
+            if (used == null && !this.options.OutputBlankPageWhenNothingToPrint)
                 return;
             // A copy of the workbook that holds only this sheet.
             IWorkbook copy = worksheet.Workbook.CloneBook();
@@ -41,11 +47,50 @@ namespace Aspose.Cells.Rendering
             {
                 string file = Path.Combine(dir, "sheet.pdf");
                 File.WriteAllBytes(file, this.pdf);
+                if (this.options.AllColumnsInOnePagePerSheet && !this.options.OnePagePerSheet && used != null)
+                {
+                    this.pdf = ColumnsWidePdf(copy, used, file);
+                    File.WriteAllBytes(file, this.pdf);
+                }
                 this.pageCount = OfficeTools.PdfPageCount(file);
             }
             finally
             {
                 OfficeTools.DeleteFolder(dir);
+            }
+        }
+
+        /// <summary>
+        /// The sheet laid out again on pages as high as those of the paper layout (its PDF in paperPdf) and as wide as
+        /// the columns LibreOffice prints (from A to the last used one) with the side margins. LibreOffice takes such a page from the paperWidth and paperHeight
+        /// of the .xlsx page setup, which NPOI does not write: they are put into the sheet's XML.
+        /// </summary>
+        private static byte[] ColumnsWidePdf(IWorkbook copy, Range used, string paperPdf)
+        {
+            Match size = Regex.Match(OfficeTools.Run("pdfinfo", OfficeTools.Quote(paperPdf), 60000), @"^Page size:\s+[\d.]+ x ([\d.]+)", RegexOptions.Multiline);
+            double height = double.Parse(size.Groups[1].Value, CultureInfo.InvariantCulture);
+            ISheet sheet = copy.GetSheetAt(0);
+            double width = (sheet.GetMargin(MarginType.LeftMargin) + sheet.GetMargin(MarginType.RightMargin)) * 72;
+            for (int c = 0; c < used.FirstColumn + used.ColumnCount; c++)
+                width += sheet.IsColumnHidden(c) ? 0 : sheet.GetColumnWidthInPixels(c) * 72 / 96;
+            sheet.PrintSetup.Landscape = false;
+            byte[] xlsx = copy is XSSFWorkbook ? Workbook.ToBytes(copy) : Workbook.Export(copy, "xlsx");
+            using (MemoryStream ms = new MemoryStream())
+            {
+                ms.Write(xlsx, 0, xlsx.Length);
+                using (ZipArchive zip = new ZipArchive(ms, ZipArchiveMode.Update, true))
+                {
+                    ZipArchiveEntry entry = zip.Entries.First(e => e.FullName.StartsWith("xl/worksheets/sheet", StringComparison.Ordinal));
+                    string xml;
+                    using (StreamReader reader = new StreamReader(entry.Open()))
+                        xml = reader.ReadToEnd();
+                    string name = entry.FullName;
+                    entry.Delete();
+                    using (StreamWriter writer = new StreamWriter(zip.CreateEntry(name).Open()))
+                        writer.Write(xml.Replace("<pageSetup ", string.Format(CultureInfo.InvariantCulture, "<pageSetup paperWidth=\"{0:0.##}mm\" paperHeight=\"{1:0.##}mm\" ",
+                            width * 25.4 / 72, height * 25.4 / 72)));
+                }
+                return Workbook.Export(ms.ToArray(), ".xlsx", "pdf");
             }
         }
 
