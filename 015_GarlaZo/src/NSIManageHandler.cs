@@ -10,6 +10,9 @@ using VelvatixEvlavelIntegration;
 using VelvatixEvlavelIntegration.Domain;
 using DaldaNo;
 
+// 017_DaldaNo uses the two classes of its own that are compiled in here (see 015_GarlaZo.csproj).
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DaldaNo")]
+
 namespace GarlaZo
 {
 	public class NSIManageHandler
