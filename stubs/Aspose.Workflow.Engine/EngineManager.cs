@@ -8,6 +8,7 @@ namespace Aspose.Workflow.Engine
     {
         private static readonly EngineManager instance = new EngineManager();
         private IEngine engine;
+        private string engineConfFile;
 
         public static EngineManager Instance
         {
@@ -19,15 +20,18 @@ namespace Aspose.Workflow.Engine
             get { return engine; }
         }
 
-        // Reads the configuration (users, packages, processes) and starts a new engine with it.
+        // Reads the configuration (users, packages, processes) and starts a new engine with it; configured again from the same file, the running engine is kept.
         public void Configure(string confFile)
         {
+            if (engine != null && confFile == engineConfFile)
+                return;
             XmlDocument doc = new XmlDocument();
             using (Stream s = File.OpenRead(confFile))
             {
                 doc.Load(s);
             }
             engine = new MemoryEngine(doc.DocumentElement);
+            engineConfFile = confFile;
         }
     }
 }

@@ -3,14 +3,14 @@ using Xunit;
 
 namespace EnterpriseApplications.Tests.TaskWorkflow
 {
-    // The site's jobs as a visitor does them, through nginx and fastcgi-mono-server4; each visitor's session configures a fresh engine.
-    public class TaskWorkflowSiteTests : IClassFixture<SiteServer>
+    // The site's jobs as a visitor does them, through nginx and fastcgi-mono-server4; all visitors share the one engine, so each test serves its own site.
+    public class TaskWorkflowSiteTests : System.IDisposable
     {
-        private readonly SiteServer site;
+        private readonly SiteServer site = new SiteServer();
 
-        public TaskWorkflowSiteTests(SiteServer site)
+        public void Dispose()
         {
-            this.site = site;
+            site.Dispose();
         }
 
         [Fact]
@@ -188,6 +188,17 @@ namespace EnterpriseApplications.Tests.TaskWorkflow
                 b.Get("ClosePackage.aspx");
                 Assert.DoesNotContain("<td>", b.Get("Repository/Packages.aspx").Html);
                 Assert.DoesNotContain("<td>", b.Get("Worklist/Worklist.aspx").Html);
+            }
+        }
+
+        [Fact]
+        public void ASecondVisitorLeavesTheStartedInstanceAndItsTask()
+        {
+            using (Browser b = StartLeaveRequests(1))
+            using (Browser other = site.Visit())
+            {
+                Assert.Equal("1", other.Get("Repository/PackageDetail.aspx?packageId=Office").Cells("LeaveRequest")[5]);
+                Assert.Equal("open", b.Get("Worklist/Worklist.aspx").Cells("T1")[3]);
             }
         }
 
