@@ -92,6 +92,13 @@ namespace EnterpriseApplications.Tests.DesignWeb
         }
 
         [Fact]
+        public void TabClick_AfterCopySheet_DoesNotCopyAgain()
+        {
+            designer.Get("cmd=CopySheet");
+            Assert.Equal(new[] { "Sheet1", "Sheet1 (2)" }, Designer.Tabs(designer.ClickTab(1)));
+        }
+
+        [Fact]
         public void DelSheet_RemovesTheActiveSheet()
         {
             designer.Get("cmd=AddSheet");

@@ -21,19 +21,21 @@ namespace EnterpriseApplications.Tests.DesignWeb
     {
         private readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
         private readonly string url;
+        private string page;
 
-        public Designer(DesignSite site) { url = site.Url; }
+        public Designer(DesignSite site) { url = page = site.Url; }
 
         public string Get(string query)
         {
-            return http.GetStringAsync(url + "?" + query).Result;
+            return http.GetStringAsync(page = url + "?" + query).Result;
         }
 
+        // Posts back as the page's form does: to the page's own URL, with the query it was opened with.
         public string Post(params string[] nameValues)
         {
             List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
             for (int i = 0; i < nameValues.Length; i += 2) form.Add(new KeyValuePair<string, string>(nameValues[i], nameValues[i + 1]));
-            return http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+            return http.PostAsync(page, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
         }
 
         public string ClickTab(int index) { return Post("__EVENTTARGET", "GridWeb1", "__EVENTARGUMENT", "tab:" + index); }

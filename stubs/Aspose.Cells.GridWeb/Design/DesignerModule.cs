@@ -1,4 +1,4 @@
-// Stand-in for the grid designer program: builds the DesignParameters of each request from its query/form values and shows what the page reported back.
+// Stand-in for the grid designer program: builds the DesignParameters of each request from its query values (of a postback, from the posted form only) and shows what the page reported back.
 using System;
 using System.Reflection;
 using System.Web;
@@ -15,13 +15,14 @@ namespace Aspose.Cells.GridWeb.Design
 
         public void Dispose() { }
 
-        // Each public field of DesignParameters is read from the value of the same name, e.g. ?cmd=RenameSheet&sheetName=Totals.
+        // Each public field of DesignParameters is read from the value of the same name, e.g. ?cmd=RenameSheet&sheetName=Totals;
+        // a postback goes to the page's own URL with that query, so it takes only what its form posts.
         private static DesignParameters Read(HttpRequest request)
         {
             DesignParameters dp = new DesignParameters();
             foreach (FieldInfo f in typeof(DesignParameters).GetFields())
             {
-                string value = request.QueryString[f.Name] ?? request.Form[f.Name];
+                string value = request.HttpMethod == "POST" ? request.Form[f.Name] : request.QueryString[f.Name];
                 if (value == null || f.IsInitOnly) continue;
                 if (f.FieldType == typeof(string[])) f.SetValue(dp, value.Split(','));
                 else if (f.FieldType.IsEnum) f.SetValue(dp, Enum.Parse(f.FieldType, value, true));
