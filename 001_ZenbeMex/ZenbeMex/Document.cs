@@ -292,6 +292,8 @@ namespace ZenbeMex
 
         private void Load(byte[] bytes, Loading.LoadOptions loadOptions)
         {
+            if (bytes.Length == 0)
+                throw new InvalidDataException("The file is empty: it holds no document.");
             FileFormatInfo info = FileFormatUtil.Detect(bytes);
             if (info.IsEncrypted)
                 throw new InvalidDataException("The document is encrypted and cannot be opened.");
@@ -355,7 +357,7 @@ namespace ZenbeMex
                 case SaveFormat.Odt:
                     return Office.Convert(GetPackageBytes(), "document.docx", "odt:writer8", null);
                 case SaveFormat.Html:
-                    return Office.Convert(GetPackageBytes(), "document.docx", "html:HTML (StarWriter)", null);
+                    return Office.Convert(GetPackageBytes(), "document.docx", "html:HTML (StarWriter):EmbedImages", null);
                 case SaveFormat.Text:
                     return Office.Convert(GetPackageBytes(), "document.docx", "txt:Text (encoded):UTF8", null);
                 default:
