@@ -45,6 +45,8 @@ namespace EnterpriseApplications.Tests.ConvertingToPDF
             string broken = Path.Combine(dir, "broken.pptx");
             File.WriteAllText(broken, "PK not a presentation");
             Assert.Equal(103, Tools.Main("ConvertingToPDF", broken, pdf));
+            File.WriteAllBytes(broken, new byte[0]);
+            Assert.Equal(103, Tools.Main("ConvertingToPDF", broken, pdf));
             Assert.False(File.Exists(pdf));
         }
     }

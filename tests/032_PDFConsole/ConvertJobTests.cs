@@ -115,6 +115,17 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         }
 
         [Fact]
+        public void File2HtmlHoldsThePictures()
+        {
+            string html = _f.In("picture.html");
+            File.WriteAllText(html, "<html><body><p>Picture</p><img src=\"data:image/png;base64," + System.Convert.ToBase64String(File.ReadAllBytes(_f.Red)) + "\"></body></html>");
+            string docx = Tools.Soffice(html, "docx:\"MS Word 2007 XML\"");
+            Assert.Equal(1, Convert("file2html", docx, "htmlpic"));
+
+            Assert.Contains("<img src=\"data:image/png;base64,", File.ReadAllText(_f.In("htmlpic/picture.html")));
+        }
+
+        [Fact]
         public void Img2PdfLaysThePicturesOutByPageInfo()
         {
             Assert.Equal(1, _f.Run("t", "img2pdf", _f.Red + "|" + _f.Blue, _f.In("i2p"), _f.In("i2p.ini"),
