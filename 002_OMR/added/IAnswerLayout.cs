@@ -1,6 +1,0 @@
-/// <summary>
-/// Marks an answer layout, which the Wrap overflow action never moves onto new space.
-/// </summary>
-internal interface IAnswerLayout
-{
-}

@@ -1,9 +1,0 @@
-namespace GalnoRas.Viewer.HtmlCss.Css.DataTypes.FlexPositions
-{
-    internal enum BaselinePosition : byte
-    {
-        Baseline,
-        FirstBaseline,
-        LastBaseline
-    }
-}

@@ -1,8 +1,0 @@
-/// <summary>
-/// The direction a scan runs in.
-/// </summary>
-internal enum ScanResult
-{
-    LeftToRight,
-    RightToLeft,
-}

@@ -1,8 +1,0 @@
-/// <summary>
-/// Whether a writer draws directly or records what it draws.
-/// </summary>
-internal enum WriterMode
-{
-    Direct,
-    Recording,
-}

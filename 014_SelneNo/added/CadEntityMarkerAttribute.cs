@@ -1,8 +1,0 @@
-using System;
-
-/// <summary>
-/// Marks a CAD entity class or member. It carries no data.
-/// </summary>
-internal sealed class CadEntityMarkerAttribute : Attribute
-{
-}

@@ -1,8 +1,0 @@
-/// <summary>
-/// Whether a codec compresses or decompresses.
-/// </summary>
-internal enum CodecMode
-{
-    Compress,
-    Decompress
-}

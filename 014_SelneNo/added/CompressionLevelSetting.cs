@@ -1,8 +1,0 @@
-/// <summary>
-/// How hard a deflate codec compresses.
-/// </summary>
-internal enum CompressionLevelSetting
-{
-    Default,
-    BestCompression
-}

@@ -1,8 +1,0 @@
-/// <summary>
-/// A drawing database object: the handle it is known by.
-/// </summary>
-[Tag]
-internal interface DatabaseObject
-{
-    string ObjectHandle { get; set; }
-}

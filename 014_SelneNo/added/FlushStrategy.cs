@@ -1,8 +1,0 @@
-/// <summary>
-/// How much pending data a compression step flushes.
-/// </summary>
-internal enum FlushStrategy
-{
-    None,
-    Finish
-}

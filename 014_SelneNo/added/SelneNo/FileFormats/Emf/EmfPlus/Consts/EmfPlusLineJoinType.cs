@@ -1,9 +1,0 @@
-namespace SelneNo.FileFormats.Emf.EmfPlus.Consts
-{
-    /// <summary>
-    /// EMF+ line joins.
-    /// </summary>
-    public enum EmfPlusLineJoinType
-    {
-    }
-}

@@ -1,9 +1,0 @@
-namespace SelneNo.FileFormats.Emf.EmfPlus.Consts
-{
-    /// <summary>
-    /// EMF+ pixel offset modes.
-    /// </summary>
-    public enum EmfPlusPixelOffsetMode
-    {
-    }
-}
