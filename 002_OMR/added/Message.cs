@@ -1,11 +1,11 @@
 /// <summary>
-/// Messages of the exceptions that the layout and rotation code throws.
+/// Names of the messages of the exceptions that the layout and rotation code throws; their texts are not held here.
 /// </summary>
 internal static class Message
 {
-    internal const string NotImplementedMessage = "The rotate/flip mode has no inverse.";
+    internal const string NotImplementedMessage = null;
 
-    internal const string OverflowImpossiblity = "The element overflows its area and no ancestor has an area left to continue in.";
+    internal const string OverflowImpossiblity = null;
 
-    internal const string NoRotationType = "No rotate/flip mode turns the given rotation point into the wanted one.";
+    internal const string NoRotationType = null;
 }

@@ -9,7 +9,7 @@ namespace GalnoRas.Viewer.Exceptions
     [ComVisible(false)]
     public class IncorrectPasswordException : GalnoRasViewerException
     {
-        public IncorrectPasswordException() : base("IncorrectPasswordException")
+        public IncorrectPasswordException() : base(null)
         {
         }
 

@@ -9,7 +9,7 @@ namespace GalnoRas.Viewer.Exceptions
     [ComVisible(false)]
     public class InvalidFontFormatException : GalnoRasViewerException
     {
-        public InvalidFontFormatException() : base("InvalidFontFormatException")
+        public InvalidFontFormatException() : base(null)
         {
         }
 

@@ -9,7 +9,7 @@ namespace GalnoRas.Viewer.Exceptions
     [ComVisible(false)]
     public class InvalidImageFormatException : GalnoRasViewerException
     {
-        public InvalidImageFormatException() : base("InvalidImageFormatException")
+        public InvalidImageFormatException() : base(null)
         {
         }
 

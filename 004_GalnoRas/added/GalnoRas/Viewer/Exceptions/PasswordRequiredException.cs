@@ -9,7 +9,7 @@ namespace GalnoRas.Viewer.Exceptions
     [ComVisible(false)]
     public class PasswordRequiredException : GalnoRasViewerException
     {
-        public PasswordRequiredException() : base("PasswordRequiredException")
+        public PasswordRequiredException() : base(null)
         {
         }
 

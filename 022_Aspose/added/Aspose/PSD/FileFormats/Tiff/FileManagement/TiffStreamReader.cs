@@ -58,7 +58,7 @@ namespace Aspose.PSD.FileFormats.Tiff.FileManagement
             long available = Math.Max(0, Math.Min(count, this.Length - position));
             if (available < count && this.ThrowExceptions)
             {
-                throw new TiffImageException("Cannot read past the end of the data.");
+                throw new TiffImageException(null);
             }
 
             if (this.streamContainer != null)
