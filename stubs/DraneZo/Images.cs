@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using PdfSharp.Pdf;
 
@@ -24,7 +25,7 @@ namespace DraneZo
     }
 
     /// <summary>
-    /// The image XObjects of the page's resources in their order there, numbered from 1.
+    /// The image XObjects of the page's resources that its content draws, in their order there, numbered from 1.
     /// </summary>
     public class XImageCollection
     {
@@ -38,7 +39,8 @@ namespace DraneZo
             PdfDictionary xobjects = resources == null ? null : resources.Elements.GetDictionary("/XObject");
             if (xobjects == null)
                 return;
-            foreach (string key in xobjects.Elements.Keys)
+            HashSet<string> drawn = ResourceOptimizer.ContentNames(page.PdfPage);
+            foreach (string key in xobjects.Elements.Keys.Where(drawn.Contains))
             {
                 PdfDictionary image = xobjects.Elements.GetDictionary(key);
                 if (image != null && image.Elements.GetName("/Subtype") == "/Image")

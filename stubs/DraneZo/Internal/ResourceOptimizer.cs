@@ -23,14 +23,7 @@ namespace DraneZo
                 PdfDictionary resources = page.Elements.GetDictionary("/Resources");
                 if (resources == null)
                     continue;
-                StringBuilder content = new StringBuilder();
-                foreach (PdfItem item in page.Contents.Elements)
-                {
-                    PdfDictionary stream = (item is PdfReference ? ((PdfReference)item).Value : item) as PdfDictionary;
-                    if (stream != null && stream.Stream != null)
-                        content.Append(Encoding.GetEncoding(28591).GetString(stream.Stream.UnfilteredValue)).Append('\n');
-                }
-                HashSet<string> names = new HashSet<string>(Regex.Matches(content.ToString(), @"/[^\s/\[\]()<>{}%]+").Cast<Match>().Select(m => m.Value));
+                HashSet<string> names = ContentNames(page);
                 PdfDictionary own = new PdfDictionary(pdf);
                 foreach (string key in resources.Elements.Keys)
                 {
@@ -47,6 +40,21 @@ namespace DraneZo
                 }
                 page.Elements["/Resources"] = own;
             }
+        }
+
+        /// <summary>
+        /// The names (with their slash) that the page's content streams use.
+        /// </summary>
+        internal static HashSet<string> ContentNames(PdfPage page)
+        {
+            StringBuilder content = new StringBuilder();
+            foreach (PdfItem item in page.Contents.Elements)
+            {
+                PdfDictionary stream = (item is PdfReference ? ((PdfReference)item).Value : item) as PdfDictionary;
+                if (stream != null && stream.Stream != null)
+                    content.Append(Encoding.GetEncoding(28591).GetString(stream.Stream.UnfilteredValue)).Append('\n');
+            }
+            return new HashSet<string>(Regex.Matches(content.ToString(), @"/[^\s/\[\]()<>{}%]+").Cast<Match>().Select(m => m.Value));
         }
 
         /// <summary>
