@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 using PdfSharp.Pdf.Security;
@@ -32,6 +33,10 @@ namespace DraneZo
         private bool _link;
         private GoToAction _openAction;
         private int _permissions = (int)AllPermissions;
+        /// <summary>
+        /// The PDF/A part and conformance the document is written as ("1B", "2A" ...), null when it is not PDF/A.
+        /// </summary>
+        private string _pdfA;
 
         private const Permissions AllPermissions = DraneZo.Permissions.PrintDocument | DraneZo.Permissions.ModifyContent
             | DraneZo.Permissions.ExtractContent | DraneZo.Permissions.ModifyTextAnnotations | DraneZo.Permissions.FillForm
@@ -117,10 +122,10 @@ namespace DraneZo
                     Save(outputFileName);
                     break;
                 case SaveFormat.Doc:
-                    Exporter.Office(Snapshot(), outputFileName, "writer_pdf_import", "doc:MS Word 97");
+                    Exporter.Word(this, outputFileName, true);
                     break;
                 case SaveFormat.DocX:
-                    Exporter.Office(Snapshot(), outputFileName, "writer_pdf_import", "docx:MS Word 2007 XML");
+                    Exporter.Word(this, outputFileName, false);
                     break;
                 case SaveFormat.Pptx:
                     Exporter.Office(Snapshot(), outputFileName, "impress_pdf_import", "pptx");
@@ -191,7 +196,8 @@ namespace DraneZo
 
         /// <summary>
         /// Sets the PDF version of the format. PDFsharp has no validating converter: for PDF/A it adds what its
-        /// SetPdfA gives (XMP metadata and output intent), and nothing for PDF/X beyond the version.
+        /// SetPdfA gives (XMP metadata and output intent) with the part and conformance asked for, and nothing for
+        /// PDF/X beyond the version.
         /// </summary>
         public bool Convert(Stream outputLogFileStream, PdfFormat format, ConvertErrorAction action)
         {
@@ -209,11 +215,12 @@ namespace DraneZo
                 case PdfFormat.PDF_X_1A_2001: Pdf.Version = 13; break;
                 default: Pdf.Version = 14; break;
             }
-            if (format.ToString().StartsWith("PDF_A_", StringComparison.Ordinal) && !Pdf.IsPdfA)
+            if (format.ToString().StartsWith("PDF_A_", StringComparison.Ordinal))
             {
+                _pdfA = format.ToString().Substring(6);
                 try
                 {
-                    Pdf.SetPdfA();
+                    PdfA(Pdf);
                 }
                 catch (InvalidOperationException e)
                 {
@@ -283,6 +290,11 @@ namespace DraneZo
             }
             foreach (PdfPage page in Pdf.Pages)
                 PageList.Add(new Page(this, page));
+            PdfDictionary xmp = source.Internals.Catalog.Elements.GetDictionary("/Metadata");
+            Match id = xmp == null || xmp.Stream == null ? Match.Empty
+                : Regex.Match(Encoding.UTF8.GetString(xmp.Stream.Value), @"pdfaid:part(?:>|="")(\d)[\s\S]*?pdfaid:conformance(?:>|="")(\w)");
+            if (id.Success)
+                _pdfA = id.Groups[1].Value + id.Groups[2].Value;
             if (IsEncrypted)
             {
                 PdfSecuritySettings s = source.SecuritySettings;
@@ -309,7 +321,8 @@ namespace DraneZo
                     {
                     }
                 }
-                _security = new Security(user, ownerPassword ? pwd : Guid.NewGuid().ToString("N"), _permissions, CryptoAlgorithm.AESx128);
+                _security = new Security(user, ownerPassword ? pwd : Guid.NewGuid().ToString("N"), _permissions,
+                    source.SecurityHandler.Elements.GetInteger("/V") == 5 ? CryptoAlgorithm.AESx256 : CryptoAlgorithm.AESx128);
             }
         }
 
@@ -340,9 +353,7 @@ namespace DraneZo
                 page.FlushParagraphs();
             if (_link || Imported.Count > 0)
                 ResourceOptimizer.LinkDuplicates(Pdf);
-            MemoryStream ms = new MemoryStream();
-            Pdf.Save(ms, false);
-            byte[] data = ms.ToArray();
+            byte[] data = Write(Pdf);
             Pdf = PdfReader.Open(new MemoryStream(data), PdfDocumentOpenMode.Modify);
             ApplyOptions(Pdf);
             for (int i = 0; i < PageList.Count; i++)
@@ -393,6 +404,21 @@ namespace DraneZo
             PdfDocument copy = from.ImportCopy();
             Touch();
             PdfPage added = Pdf.AddPage(copy.Pages[index]);
+            // The page's field widgets stay fields of a form: their top fields join this document's AcroForm.
+            PdfArray annots = added.Elements.GetArray("/Annots");
+            for (int i = 0; annots != null && i < annots.Elements.Count; i++)
+            {
+                PdfDictionary field = annots.Elements.GetDictionary(i);
+                if (field == null || field.Elements.GetName("/Subtype") != "/Widget")
+                    continue;
+                while (field.Elements.GetDictionary("/Parent") != null)
+                    field = field.Elements.GetDictionary("/Parent");
+                PdfDictionary form = (PdfDictionary)Pdf.Internals.Catalog.Elements.GetValue("/AcroForm", VCF.CreateIndirect);
+                PdfArray fields = form.Elements.GetArray("/Fields") ?? new PdfArray(Pdf);
+                form.Elements["/Fields"] = fields;
+                if (!fields.Elements.Contains(field.Reference))
+                    fields.Elements.Add(field.Reference);
+            }
             Page page = new Page(this, added);
             PageList.Add(page);
             Imported[Tuple.Create(from, index)] = page;
@@ -401,15 +427,46 @@ namespace DraneZo
 
         private byte[] Output()
         {
-            byte[] data = Snapshot();
-            if (_security == null)
-                return data;
-            PdfDocument copy = PdfReader.Open(new MemoryStream(data), PdfDocumentOpenMode.Modify);
+            return _security == null ? Snapshot() : Write(OutputCopy());
+        }
+
+        /// <summary>
+        /// A copy of the document as it is written out, with its passwords and permissions.
+        /// </summary>
+        internal PdfDocument OutputCopy()
+        {
+            PdfDocument copy = PdfReader.Open(new MemoryStream(Snapshot()), PdfDocumentOpenMode.Modify);
             ApplyOptions(copy);
-            _security.Apply(copy);
-            MemoryStream ms = new MemoryStream();
-            copy.Save(ms, false);
+            if (_security != null)
+                _security.Apply(copy);
+            return copy;
+        }
+
+        /// <summary>
+        /// Saves a PDFsharp document of this one, as PDF/A when it is one.
+        /// </summary>
+        internal byte[] Write(PdfDocument pdf)
+        {
+            if (_pdfA != null)
+                PdfA(pdf);
+            MemoryStream ms = new PdfAStream(_pdfA);
+            pdf.Save(ms, false);
             return ms.ToArray();
+        }
+
+        /// <summary>
+        /// PDFsharp adds the PDF/A catalog entries afresh and cannot take over those of an opened file.
+        /// </summary>
+        private static void PdfA(PdfDocument pdf)
+        {
+            if (pdf.IsPdfA)
+                return;
+            foreach (string key in new[] { "/ViewerPreferences", "/MarkInfo", "/OutputIntents" })
+                pdf.Internals.Catalog.Elements.Remove(key);
+            PdfItem tree = pdf.Internals.Catalog.Elements["/StructTreeRoot"];
+            pdf.SetPdfA();
+            if (tree != null)
+                pdf.Internals.Catalog.Elements["/StructTreeRoot"] = tree;
         }
 
         private void ApplyOptions(PdfDocument pdf)
@@ -443,6 +500,32 @@ namespace DraneZo
         }
 
         /// <summary>
+        /// PDFsharp writes its XMP metadata anew on every save, for PDF/A always as part 1, conformance A; this puts the
+        /// part and conformance asked for in their place as the bytes are written (before a signature is computed).
+        /// </summary>
+        private class PdfAStream : MemoryStream
+        {
+            private readonly string _id;
+
+            internal PdfAStream(string id)
+            {
+                _id = id;
+            }
+
+            public override void Write(byte[] buffer, int offset, int count)
+            {
+                string text = _id == null ? "" : Encoding.GetEncoding(28591).GetString(buffer, offset, count);
+                if (text.Contains("<pdfaid:part>1</pdfaid:part>"))
+                {
+                    text = text.Replace("<pdfaid:part>1<", "<pdfaid:part>" + _id[0] + "<").Replace("<pdfaid:conformance>A<", "<pdfaid:conformance>" + _id[1] + "<");
+                    buffer = Encoding.GetEncoding(28591).GetBytes(text);
+                    offset = 0;
+                }
+                base.Write(buffer, offset, count);
+            }
+        }
+
+        /// <summary>
         /// Passwords and permission bits applied when the document is written out.
         /// </summary>
         private class Security
@@ -462,8 +545,9 @@ namespace DraneZo
 
             internal void Apply(PdfDocument pdf)
             {
+                // The XMP metadata stays readable (the PDF/A part and conformance are written into it as it is saved).
                 if (_algorithm == CryptoAlgorithm.AESx256)
-                    pdf.SecurityHandler.SetEncryptionToV5();
+                    pdf.SecurityHandler.SetEncryptionToV5(false);
                 else
                     pdf.SecurityHandler.SetEncryptionToV4UsingAES(false);
                 PdfSecuritySettings s = pdf.SecuritySettings;

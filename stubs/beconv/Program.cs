@@ -6,10 +6,7 @@ using System.IO;
 using System.IO.Pipes;
 using System.Reflection;
 using System.Text;
-using System.Text.RegularExpressions;
-using DocumentFormat.OpenXml;
-using DocumentFormat.OpenXml.Packaging;
-using DocumentFormat.OpenXml.Wordprocessing;
+using StandIns;
 using UglyToad.PdfPig;
 using UglyToad.PdfPig.DocumentLayoutAnalysis.TextExtractor;
 using UglyToad.PdfPig.Exceptions;
@@ -278,11 +275,11 @@ namespace Beconv
                     return 0;
                 case OutputDocx:
                 case OutputDocxViaOffice:
-                    output = MakeDocx(pages);
+                    output = PagesDocx.Make(pages);
                     return 0;
                 case OutputDoc:
                 case OutputDocViaOffice:
-                    output = SaveAsDoc(MakeDocx(pages));
+                    output = SaveAsDoc(PagesDocx.Make(pages));
                     return output == null ? ERROR_SAVEAS_DOC : 0;
                 default:
                     return ERROR_INVALID_PARAM;
@@ -350,26 +347,6 @@ namespace Beconv
                 rtf.Append("\\par\r\n");
             }
             return rtf.Append('}').ToString();
-        }
-
-        private static byte[] MakeDocx(List<string> pages)
-        {
-            var stream = new MemoryStream();
-            using (var document = WordprocessingDocument.Create(stream, WordprocessingDocumentType.Document))
-            {
-                var body = new Body();
-                for (int p = 0; p < pages.Count; p++)
-                {
-                    if (p > 0) body.Append(new Paragraph(new Run(new Break { Type = BreakValues.Page })));
-                    foreach (string line in pages[p].Replace("\r\n", "\n").Split('\n'))
-                    {
-                        string text = Regex.Replace(line, @"[\x00-\x08\x0B\x0C\x0E-\x1F]", "");
-                        body.Append(new Paragraph(new Run(new Text(text) { Space = SpaceProcessingModeValues.Preserve })));
-                    }
-                }
-                document.AddMainDocumentPart().Document = new Document(body);
-            }
-            return stream.ToArray();
         }
 
         /// <summary>

@@ -55,6 +55,7 @@ namespace EnterpriseApplications.Tests.DocUtils
             Assert.Equal("all", files[4].Title);
             string text = Tools.PdfText(Vault.GetFilePath(added));
             Assert.True(text.IndexOf("Part A") < text.IndexOf("Part B"));
+            Assert.Contains("Form:            AcroForm", Tools.PdfInfo(Vault.GetFilePath(added)));
             Assert.Null(new Pdf().ConcatenateMultiFilePdfs(Vault, bundle, false, In("local-all.pdf")));
             Assert.True(File.Exists(In("local-all.pdf")));
         }
@@ -81,9 +82,27 @@ namespace EnterpriseApplications.Tests.DocUtils
             Assert.Contains("PDF version:     1.4", Tools.PdfInfo(In("archive.pdf")));
             string archive = File.ReadAllText(In("archive.pdf"));
             Assert.Matches(@"/OpenAction\s*\[\s*\d+ 0 R\s*/XYZ 0 [\d.]+ 1.5\]", archive);
-            Assert.Contains("pdfaid:part", archive);
+            Assert.Contains("<pdfaid:part>1</pdfaid:part>", archive);
+            Assert.Contains("<pdfaid:conformance>B</pdfaid:conformance>", archive);
             Assert.Contains("Encrypted:       yes (print:yes copy:no", Tools.PdfInfo(In("protected.pdf")));
             Assert.Throws<Exception>(() => new PdfDocumentLocal(In("missing.pdf")));
+        }
+
+        [Fact]
+        public void SignedLocalPdfKeepsItsProtectionAndPdfAPart()
+        {
+            PdfDocumentLocal local = new PdfDocumentLocal(SampleFiles.Pdf(In("plain.pdf"), "To sign"));
+            local.Open();
+            local.PdfFormat = PdfFormat.PDF_A_2B;
+            local.Privilege = new DocumentPrivilege { AllowPrint = true };
+            local.DigitalSignature.Certificate = SampleFiles.Pfx(In("cert.pfx"), "secret");
+            local.DigitalSignature.Password = "secret";
+            Assert.True(local.SaveToFile(In("signed.pdf")));
+            local.Close();
+
+            Assert.Contains("Encrypted:       yes (print:yes copy:no", Tools.PdfInfo(In("signed.pdf")));
+            Assert.Contains("<pdfaid:part>2</pdfaid:part>", Tools.Run("pdfinfo", "-meta \"" + In("signed.pdf") + "\""));
+            Assert.Contains("Signature is Valid", Tools.Run("pdfsig", "\"" + In("signed.pdf") + "\""));
         }
 
         [Fact]

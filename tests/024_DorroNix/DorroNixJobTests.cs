@@ -106,6 +106,8 @@ namespace EnterpriseApplications.Tests.DorroNix
                 string text = DorroNixFiles.PackageText(dest, "word/document.xml");
                 Assert.Contains("Second chapter", text);
                 Assert.DoesNotContain("Quarterly report", text);
+                // pages 2 and 3, a page break between them
+                Assert.Equal(2, ReadPart(dest, "word/document.xml").Split(new[] { "w:type=\"page\"" }, StringSplitOptions.None).Length);
             }
         }
 
@@ -320,7 +322,7 @@ namespace EnterpriseApplications.Tests.DorroNix
         {
             string errorInfo;
             string dir = _files.NewOut();
-            Assert.Equal(0, _engine.Extract("PDFExtractImages", ExtractJson(_files.In("report.pdf"), dir, 1), OperateGoesOn, out errorInfo));
+            Assert.Equal(0, _engine.Extract("PDFExtractImages", ExtractJson(_files.In("report.pdf"), dir, 1, 2), OperateGoesOn, out errorInfo));
             string first = Path.Combine(dir, "P1_1.jpg");
             using (Image img = Image.FromFile(first))
                 Assert.Equal(ImageFormat.Jpeg.Guid, img.RawFormat.Guid);

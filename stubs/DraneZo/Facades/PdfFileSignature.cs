@@ -5,7 +5,6 @@ using System.IO;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.Advanced;
-using PdfSharp.Pdf.IO;
 using PdfSharp.Pdf.Signatures;
 
 namespace DraneZo.Facades
@@ -108,7 +107,7 @@ namespace DraneZo.Facades
             }
             else
             {
-                PdfDocument pdf = PdfReader.Open(new MemoryStream(_doc.Snapshot()), PdfDocumentOpenMode.Modify);
+                PdfDocument pdf = _doc.OutputCopy();
                 DigitalSignatureOptions options = new DigitalSignatureOptions
                 {
                     Reason = _signature.Reason,
@@ -117,9 +116,7 @@ namespace DraneZo.Facades
                     Rectangle = _visible ? new XRect(_rect.X, _rect.Y, _rect.Width, _rect.Height) : new XRect(0, 0, 0, 0)
                 };
                 DigitalSignatureHandler.ForDocument(pdf, new PdfSharpDefaultSigner(_signature.Certificate, PdfMessageDigestType.SHA256, null), options);
-                MemoryStream signed = new MemoryStream();
-                pdf.Save(signed, false);
-                data = signed.ToArray();
+                data = _doc.Write(pdf);
             }
             if (outputStream == _input && outputStream.CanSeek)
             {

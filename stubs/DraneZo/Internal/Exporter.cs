@@ -1,4 +1,4 @@
-// Stand-in helper: writes a PDF as Word, PowerPoint (LibreOffice headless PDF import), a workbook of the pages' text (flat ODS through LibreOffice) or MobiXml (the pages' text as XML).
+// Stand-in helper: writes a PDF as Word (the pages' text as .docx, .doc through LibreOffice), PowerPoint (LibreOffice headless PDF import), a workbook of the pages' text (flat ODS through LibreOffice) or MobiXml (the pages' text as XML).
 using System;
 using System.IO;
 using System.Linq;
@@ -12,8 +12,33 @@ namespace DraneZo
     internal static class Exporter
     {
         /// <summary>
-        /// LibreOffice opens the PDF with the import filter (writer_pdf_import, impress_pdf_import) and saves it in
-        /// the format ("ext:Filter name").
+        /// A page of the document a page of .docx, its text a paragraph a line in reading order; .doc is LibreOffice's
+        /// conversion of that .docx.
+        /// </summary>
+        internal static void Word(Document doc, string outputFile, bool doc97)
+        {
+            byte[] docx = PagesDocx.Make(doc.Pages.Select(p => string.Join("\n", PageText(p))).ToList());
+            if (!doc97)
+            {
+                File.WriteAllBytes(outputFile, docx);
+                return;
+            }
+            string dir = OfficeTools.NewTempFolder();
+            try
+            {
+                string input = Path.Combine(dir, "document.docx");
+                File.WriteAllBytes(input, docx);
+                File.Copy(OfficeTools.Convert(input, "doc:MS Word 97", dir), outputFile, true);
+            }
+            finally
+            {
+                OfficeTools.DeleteFolder(dir);
+            }
+        }
+
+        /// <summary>
+        /// LibreOffice opens the PDF with the import filter (impress_pdf_import) and saves it in the format
+        /// ("ext:Filter name").
         /// </summary>
         internal static void Office(byte[] pdf, string outputFile, string importFilter, string format)
         {
