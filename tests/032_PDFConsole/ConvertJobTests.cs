@@ -119,8 +119,7 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         {
             string html = _f.In("picture.html");
             File.WriteAllText(html, "<html><body><p>Picture</p><img src=\"data:image/png;base64," + System.Convert.ToBase64String(File.ReadAllBytes(_f.Red)) + "\"></body></html>");
-            string docx = Tools.Soffice(html, "docx:\"MS Word 2007 XML\"");
-            Assert.Equal(1, Convert("file2html", docx, "htmlpic"));
+            Assert.Equal(1, Convert("file2html", Tools.Soffice(html, "pdf"), "htmlpic"));
 
             Assert.Contains("<img src=\"data:image/png;base64,", File.ReadAllText(_f.In("htmlpic/picture.html")));
         }

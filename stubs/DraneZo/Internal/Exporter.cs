@@ -1,5 +1,6 @@
-// Stand-in helper: writes a PDF as Word (the pages' text as .docx, .doc through LibreOffice), PowerPoint (LibreOffice headless PDF import), a workbook of the pages' text (flat ODS through LibreOffice) or MobiXml (the pages' text as XML).
+// Stand-in helper: writes a PDF as Word (the pages' text and pictures as .docx, .doc through LibreOffice), PowerPoint (LibreOffice headless PDF import), a workbook of the pages' text (flat ODS through LibreOffice) or MobiXml (the pages' text as XML).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -12,12 +13,13 @@ namespace DraneZo
     internal static class Exporter
     {
         /// <summary>
-        /// A page of the document a page of .docx, its text a paragraph a line in reading order; .doc is LibreOffice's
+        /// A page of the document a page of .docx, its text a paragraph a line in reading order, then the pictures it draws; .doc is LibreOffice's
         /// conversion of that .docx.
         /// </summary>
         internal static void Word(Document doc, string outputFile, bool doc97)
         {
-            byte[] docx = PagesDocx.Make(doc.Pages.Select(p => string.Join("\n", PageText(p))).ToList());
+            byte[] docx = PagesDocx.Make(doc.Pages.Select(p => string.Join("\n", PageText(p))).ToList(),
+                doc.Pages.Select(p => (IList<byte[]>)p.Resources.Images.All().Select(Png).ToList()).ToList());
             if (!doc97)
             {
                 File.WriteAllBytes(outputFile, docx);
@@ -34,6 +36,13 @@ namespace DraneZo
             {
                 OfficeTools.DeleteFolder(dir);
             }
+        }
+
+        private static byte[] Png(XImage image)
+        {
+            var png = new MemoryStream();
+            image.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            return png.ToArray();
         }
 
         /// <summary>
