@@ -281,7 +281,7 @@ namespace DraneZo
                 Pdf = new PdfDocument();
                 Pdf.Version = source.Version;
                 foreach (PdfPage page in source.Pages)
-                    Pdf.AddPage(page);
+                    JoinFields(Pdf.AddPage(page));
                 foreach (string key in source.Info.Elements.Keys)
                 {
                     if (source.Info.Elements[key] is PdfString)
@@ -404,7 +404,18 @@ namespace DraneZo
             PdfDocument copy = from.ImportCopy();
             Touch();
             PdfPage added = Pdf.AddPage(copy.Pages[index]);
-            // The page's field widgets stay fields of a form: their top fields join this document's AcroForm.
+            JoinFields(added);
+            Page page = new Page(this, added);
+            PageList.Add(page);
+            Imported[Tuple.Create(from, index)] = page;
+            return page;
+        }
+
+        /// <summary>
+        /// The field widgets of a page copied in stay fields of a form: their top fields join this document's AcroForm.
+        /// </summary>
+        private void JoinFields(PdfPage added)
+        {
             PdfArray annots = added.Elements.GetArray("/Annots");
             for (int i = 0; annots != null && i < annots.Elements.Count; i++)
             {
@@ -419,10 +430,6 @@ namespace DraneZo
                 if (!fields.Elements.Contains(field.Reference))
                     fields.Elements.Add(field.Reference);
             }
-            Page page = new Page(this, added);
-            PageList.Add(page);
-            Imported[Tuple.Create(from, index)] = page;
-            return page;
         }
 
         private byte[] Output()

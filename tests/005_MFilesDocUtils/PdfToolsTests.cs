@@ -85,6 +85,7 @@ namespace EnterpriseApplications.Tests.DocUtils
             Assert.Contains("<pdfaid:part>1</pdfaid:part>", archive);
             Assert.Contains("<pdfaid:conformance>B</pdfaid:conformance>", archive);
             Assert.Contains("Encrypted:       yes (print:yes copy:no", Tools.PdfInfo(In("protected.pdf")));
+            Assert.Contains("Form:            AcroForm", Tools.PdfInfo(In("protected.pdf")));
             Assert.Throws<Exception>(() => new PdfDocumentLocal(In("missing.pdf")));
         }
 
