@@ -115,7 +115,7 @@ internal sealed class FileFormatDetector
     private static bool HasPdfEofMarker(Stream stream)
     {
         long position = stream.Position;
-        long start = stream.Length > 1024L ? stream.Length - 1024L : stream.Length - (long) FileFormatDetector.pdfHeaderMarker.Length;
+        long start = stream.Length > 1024L ? stream.Length - 1024L : 0L;
         stream.Position = start;
         byte[] buffer = new byte[(int) (stream.Length - start)];
         int length = stream.Read(buffer, 0, buffer.Length);
