@@ -72,7 +72,7 @@ internal sealed class ArrowGeometryFactory
             return;
         double minSize = Math.Min(anchor.X(), anchor.Y());
         float offset = minSize < shape.GetFill().GetExtent()
-            ? shape.GetFill().GetExtent() / (float)minSize
+            ? (float)minSize / 2
             : shape.GetFill().GetExtent() / 2;
         float left = offset, top = offset, right = offset, bottom = offset;
         OffsetSegment(figure, 0, (-left), (-top), right, (-bottom));
