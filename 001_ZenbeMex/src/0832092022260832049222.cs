@@ -298,6 +298,11 @@ internal sealed class ContextFrame
             return;
         }
 
+        if (entries.Count == 0)
+        {
+            return;
+        }
+
         MergeParagraphBorders();
     }
 
