@@ -526,7 +526,7 @@ internal sealed class CustomEncoderFallback : System.Text.EncoderFallback
 
     /// <summary>
     /// The fallback buffer is built once from the replacement. Every CreateFallbackBuffer call
-    /// returns that same instance, so all encoders using this fallback share it.
+    /// returns a new buffer built from the replacement, so encoders using this fallback do not share one.
     /// </summary>
     internal CustomEncoderFallback()
     {
@@ -564,7 +564,7 @@ internal sealed class CustomEncoderFallback : System.Text.EncoderFallback
 
     public override System.Text.EncoderFallbackBuffer CreateFallbackBuffer()
     {
-        return fallbackBuffer;
+        return new CharArrayFallbackBuffer(GetReplacement());
     }
 }
 
