@@ -453,6 +453,7 @@ internal sealed class CbcMac : IStreamWriter
     private int macSize;
     private KeyMaterial6 secondKey;
     private KeyMaterial6 thirdKey;
+    private ICipherParameters2 cipherParameters;
     public CbcMac(IStreamDecoder cipher) : this(cipher, cipher.Size() * 8, (IBufferChannel)null) {}
     public CbcMac(IStreamDecoder cipher, IBufferChannel padding) : this(cipher, cipher.Size() * 8, padding) {}
     public CbcMac(IStreamDecoder cipher, int macSizeInBits) : this(cipher, macSizeInBits, (IBufferChannel)null) {}
@@ -516,9 +517,11 @@ internal sealed class CbcMac : IStreamWriter
         }
         if (parameters is AesKey)
         {
-            cipher.Initialize(true, new AesKey(firstKey, ((AesKey)parameters).azmz()));
+            cipherParameters = new AesKey(firstKey, ((AesKey)parameters).azmz());
+            cipher.Initialize(true, cipherParameters);
             return;
         }
+        cipherParameters = firstKey;
         cipher.Initialize(true, firstKey);
     }
     public int GetPosition()
@@ -600,6 +603,11 @@ internal sealed class CbcMac : IStreamWriter
     {
         Array.Clear(buffer, 0, buffer.Length);
         bufferOffset = 0;
+        Array.Clear(macBlock, 0, macBlock.Length);
+        if (cipherParameters != null)
+        {
+            cipher.Initialize(true, cipherParameters);
+        }
     }
 }
 internal sealed class CenteredBox : LayoutLine
