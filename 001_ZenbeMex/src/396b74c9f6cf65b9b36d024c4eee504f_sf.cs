@@ -334,7 +334,11 @@ internal sealed class SkinBinding : IEquatable<SkinBinding>
 
     public bool Equals(SkinBinding other)
     {
-        // Equality compares only the weight arrays, element by element and in order.
+        // Equality compares the key, the positions and the weight arrays, element by element and in order.
+        if (!object.Equals(GetKey(), other.GetKey()) || !System.Linq.Enumerable.SequenceEqual(GetPositions(), other.GetPositions()))
+        {
+            return false;
+        }
         if (GetWeights().Length != other.GetWeights().Length)
         {
             return false;
