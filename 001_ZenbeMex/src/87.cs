@@ -1255,6 +1255,9 @@ internal sealed class TableCellLayout
             weighted += entry.Value * entry.Key;
         }
 
+        if (total == 0)
+            return 8;
+
         // 0.6 scales the font size to an estimated glyph width, and 3.5 scales that to the unit
         // used for cell widths. Changing either one changes every column width in the text output.
         return (weighted * 0.6) / total / 3.5;
