@@ -102,6 +102,7 @@ internal sealed class MessageAuthenticator : AuthenticatorBase {
         try {
             decrypted = engine.ProcessBlock(signature, 0, signature.Length);
         } catch (System.Exception) {
+            digest.Reset();
             return false;
         }
         byte[] hash = new byte[digest.GetDigestSize()];
