@@ -65,6 +65,8 @@ internal sealed class AggregateExpression : IBindingDetails, IBindingInfo
 
             accumulator = LookupBinding.Create(step, null);
             step = Compile(accumulator, item, context, true);
+            if (step == null)
+                return null;
         }
 
         LookupBinding count = null;
@@ -83,7 +85,7 @@ internal sealed class AggregateExpression : IBindingDetails, IBindingInfo
         }
         else
         {
-            defaultValue = ReflectionTypeHelper.GetDefaultValue(accumulator.GetTargetType());
+            defaultValue = ReflectionTypeHelper.GetDefaultValue(accumulator.GetSourceType());
         }
 
         return new AggregateExpression(collection, lambda, item, accumulator, count, step, average, isAverage, defaultValue);
