@@ -29,7 +29,7 @@ internal sealed class ArabicNumberFormatter : NumberFormatterBase
 
 	internal override NamedValues TryParseLabel(string label)
 	{
-		if (FormatHelper.IsNumericString(label))
+		if (string.IsNullOrEmpty(label))
 		{
 			return null;
 		}
