@@ -9,7 +9,7 @@ internal sealed class ArabicNumbering : NumberParserBase
     internal ArabicNumbering()
         : base(false, true, ZenbeMex.NumberStyle.Arabic)
     {
-        mFormatRegex = new Regex(@"^[IXVLC]*(\.)?$", RegexOptions.Compiled);
+        mFormatRegex = new Regex(@"^[0-9]+(\.)?", RegexOptions.Compiled);
     }
 
     internal override bool IsValidText(string formatString)
