@@ -233,8 +233,9 @@ internal sealed class ArabicShaper : ShapingTransform
             {
                 var ligature = table[key];
                 // Replaces output from startPosition, where the previous character's glyph was
-                // written, through the current source index with the ligature.
-                bxpo(ligature, startPosition, i);
+                // written, through the current source index (or the next one when a three-character
+                // entry matched) with the ligature.
+                bxpo(ligature, startPosition, pairMatched ? i + 1 : i);
                 previousChar = ligature;
                 // The ligature acts as an Isolated unit for the next lookup. Keys whose previous
                 // context is Isolated, such as the mark entries, can therefore still follow it.
@@ -309,7 +310,7 @@ internal sealed class ArabicShaper : ShapingTransform
         // and context, to one ligature glyph.
         ligatures[ArabicShaper.PackKey(CharContext.Final, 1605, CharContext.Initial, 1576)] = '\uf202';
         ligatures[ArabicShaper.PackKey(CharContext.Final, 1605, CharContext.Initial, 1578)] = '\uf203';
-        ligatures[ArabicShaper.PackKey(CharContext.Medial, 1605, CharContext.Initial, 1579)] = '\uf204';
+        ligatures[ArabicShaper.PackKey(CharContext.Final, 1605, CharContext.Initial, 1579)] = '\uf204';
         ligatures[ArabicShaper.PackKey(CharContext.Final, 1605, CharContext.Initial, 1604)] = '\uf205';
         ligatures[ArabicShaper.PackKey(CharContext.Final, 1605, CharContext.Initial, 1606)] = '\uf206';
         ligatures[ArabicShaper.PackKey(CharContext.Final, 1580, CharContext.Initial, 1604)] = '\uf212';
