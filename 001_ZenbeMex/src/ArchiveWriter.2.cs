@@ -75,7 +75,7 @@ internal sealed class ArchiveWriter
             }
             else
             {
-                writer.Pack(subset).Pack(false);
+                writer.Pack(subset).Pack(false).PackTrailing();
                 archive.Load(output);
             }
         }
