@@ -23,6 +23,6 @@ internal static class ArgumentValidator
 
         // A zero value from aaix on the float tensor is rejected.
         if (((Tensor<float>)values[0]).aaix() == 0.0f)
-            throw new global::System.ArgumentException(string.Format("Difference steps can not be {0:d}.", ((Tensor<float>)values[0]).aaiz()));
+            throw new global::System.ArgumentException(string.Format("Difference steps can not be {0}.", ((Tensor<float>)values[0]).aaix()));
     }
 }
