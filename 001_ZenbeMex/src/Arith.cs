@@ -249,7 +249,7 @@ internal sealed class Arith
 
     public static void MultiplyWide(uint[] left, uint[] right, uint[] result)
     {
-        if (ArrayFactory.Subtract(10, left, right, result) != 0)
+        if (ArrayFactory.Subtract(8, left, right, result) != 0)
         {
             ArrayFactory.SubtractFrom(Arith.PrimeSquaredComplement.Length, Arith.PrimeSquaredComplement, result);
         }
