@@ -32,9 +32,9 @@ internal sealed class ArrayBitPacker
 		}
 		else
 		{
-			// The length passed here is a byte count of the source bits, yet Array.Copy counts
+			// The length passed here is a word count of the source bits, as Array.Copy counts
 			// long elements.
-			Array.Copy(source, 0, destination, 0, (sourceBitCount + 7) / 8);
+			Array.Copy(source, 0, destination, 0, QwordCount(sourceBitCount));
 		}
 	}
 
@@ -146,8 +146,8 @@ internal sealed class ArrayBitPacker
 
 	internal static void CopyIntRange(int[] source, int sourceIndex, int[] destination, int destinationIndex, int length)
 	{
-		// Copies only half of length elements.
-		Array.Copy(source, sourceIndex, destination, destinationIndex, length / 2);
+		// Copies length elements.
+		Array.Copy(source, sourceIndex, destination, destinationIndex, length);
 	}
 
 	internal static int ByteCount(int bitCount)
