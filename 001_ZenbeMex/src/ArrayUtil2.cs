@@ -306,9 +306,9 @@ internal static class ArrayUtil2
                 low = middle + 1;
             }
         }
-        // When value is greater than every element, low ends at start+length. The Length test
-        // stops a read past the array end when that range reaches the end of the array.
-        if (low >= array.Length || array[low] != value)
+        // When value is greater than every element, low ends at start+length. The range-end test
+        // stops a read past the searched range, including past the end of the array.
+        if (low >= start + length || array[low] != value)
         {
             return ~low;
         }
@@ -818,7 +818,6 @@ internal static class ArrayUtil2
     public static string ToHexDump(byte[] data, int offset, int end)
     {
         System.Text.StringBuilder builder = new System.Text.StringBuilder();
-        end -= offset;
         int lineLength = 16;
         for (int i = offset; i < end; i += 16)
         {
