@@ -531,12 +531,17 @@ internal sealed class TiffSaver : IDisposable
 
     public void AppendFrame(Bitmap2 page)
     {
-        Bitmap frame = PrepareBitmap(page.efjh());
+        Bitmap source = page.efjh();
+        Bitmap frame = PrepareBitmap(source);
         // Valid only after Save was called with multiFrame true. Param[0] is then the SaveFlag
         // parameter, and switching its value to FrameDimensionPage makes GDI+ append this bitmap
         // as a new page of the same file.
         encoderParameters.Param[0] = new EncoderParameter(encoderParameters.Param[0].Encoder, (long) EncoderValue.FrameDimensionPage);
         image.SaveAdd(frame, encoderParameters);
+        if (!ReferenceEquals(frame, source))
+        {
+            frame.Dispose();
+        }
     }
 
     public void Finish()
