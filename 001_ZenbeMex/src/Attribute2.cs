@@ -273,7 +273,7 @@ internal sealed class Attribute2 : LayoutLine {
         if (!relinked) {
             return;
         }
-        SetLast((LayoutEntity2)((PrototypeItem)footnotes[footnotes.Count - 1].Prototype()).FirstNode());
+        SetLast((LayoutEntity2)((PrototypeItem)footnotes[footnotes.Count - 1].Prototype()).LastNode());
         Last().SetPreviousLink((LayoutEntity2)before);
         if (before != null) {
             before.SetNextLink(Last());
