@@ -39,6 +39,10 @@ internal sealed class AuthorityInformationAccess : lib
 	/// </summary>
 	public static AuthorityInformationAccess GetInstance(object obj)
 	{
+		if (obj == null)
+		{
+			return null;
+		}
 		if (obj is AuthorityInformationAccess)
 		{
 			return (AuthorityInformationAccess)obj;
