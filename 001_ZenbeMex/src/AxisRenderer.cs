@@ -213,7 +213,7 @@ internal partial class AxisRenderer : Jd
     {
         // No depth labels are laid out when the value read here is 1, when no axis exists, or when
         // there are no categories.
-        if (NJ.v((float)abkh.K3().I(), 1f) || this.GetChartAxis() == null || this.GetCategoryCount() == 0)
+        if (NJ.d((float)abkh.K3().I(), 1f) || this.GetChartAxis() == null || this.GetCategoryCount() == 0)
         {
             return;
         }
@@ -250,6 +250,7 @@ internal partial class AxisRenderer : Jd
     protected override void OnLayoutComplete()
     {
         base.OnLayoutComplete();
+        this.ReleaseHorizontalMargins();
         this.UpdateScale();
         this.ReserveHorizontalMargins();
     }
