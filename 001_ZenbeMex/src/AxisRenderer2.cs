@@ -771,13 +771,13 @@ internal class AxisRenderer2 : ChartPlotLayout {
 			float height;
 
 			// Margins only ever grow, and each pass re-measures with the new margins. The loop
-			// stops once both rotation offsets equal the margins.
+			// stops once neither rotation offset exceeds its margin.
 			while (true)
 			{
 				width = (float)GetRotationOffset(true);
 				height = (float)GetRotationOffset(false);
 
-				if (MathUtil.AreEqual(marginLeft, width) && MathUtil.AreEqual(marginRight, height))
+				if ((marginLeft > width || MathUtil.AreEqual(marginLeft, width)) && (marginRight > height || MathUtil.AreEqual(marginRight, height)))
 					break;
 
 				marginLeft = System.Math.Max(marginLeft, width);
