@@ -374,16 +374,16 @@ abstract class AxisScale2
         // The step is one category unless a manual major unit is set on a non-date axis.
         float step = axis.MajorUnitIsAuto || axis.IsDateCategory() ? 1.0f : (float)axis.MajorUnit;
 
-        if (this.IsReversed())
-        {
-            step = -step;
-        }
-
-        if (ticks[0].IsDateValue() && axis.BaseTimeUnit == ZenbeMex.Drawing.Charts.AxisTimeUnit.Automatic)
+        if (ticks[0].IsDateValue() && axis.BaseTimeUnit == ZenbeMex.Drawing.Charts.AxisTimeUnit.Automatic && ticks.Length > 1)
         {
             int last = (int)ticks.Length - 1;
             // Uses the average spacing of dates. Positions 0, 30, 60 give a step of 30.
             step = (ticks[last].GetPosition() - ticks[0].GetPosition()) / last;
+        }
+
+        if (this.IsReversed())
+        {
+            step = -step;
         }
 
         return endTick.GetPosition() + step;
