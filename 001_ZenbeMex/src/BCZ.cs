@@ -62,7 +62,7 @@ internal static class BCZ
                 BCZ.AddIndent(paragraph, levelFormat, 1170);
             }
         }
-        else
+        else if (levelFormat != null)
         {
             // Without a list start, the paragraph takes the level's format directly.
             format.H(levelFormat.N());
@@ -206,14 +206,17 @@ internal static class BCZ
         // The position text is taken before any attribute is consumed and is used as the warning
         // location.
         string position = string.Format("({0}, {1})", (object) reader.y(), (object) reader.s());
+        bool hasTypography = false;
         for (; reader.I(); context.i3(context.YK()))
         {
             string name = reader.s();
+            if (name == "Typography")
+                hasTypography = true;
             // These attributes cannot be kept, so each one records a formatting-loss warning.
             if (name == "Para" || name == "Typography" || name == "Binding")
                 context.e3(WarningType.MajorFormattingLoss, false, position);
         }
-        if (position != "Typography")
+        if (!hasTypography)
             return;
         BCZ.ReadTypography(context, paragraph);
     }
@@ -325,7 +328,11 @@ internal static class BCZ
         // and 0 takes one.
         int remaining = style.I() > 1 ? style.I() : 1;
         if (style.p())
-            remaining = Regex.Matches(paragraph.GetText(), "[A-Za-z0-9]+")[0].Length;
+        {
+            Match word = Regex.Match(paragraph.GetText(), "[A-Za-z0-9]+");
+            if (word.Success)
+                remaining = word.Length;
+        }
         int index = 0;
         while (index < paragraph.Runs.Count && remaining > 0)
         {
