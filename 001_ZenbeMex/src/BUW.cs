@@ -8,7 +8,7 @@ internal sealed class BUW : cUW
 	{
 		apk = shapeBase;
 		// The size is captured once, when the object is built. Later changes to the shape's size
-		// are not seen until c() is called.
+		// are not seen until Width or Height is read.
 		box = apk.SizeInPoints;
 	}
 
@@ -27,9 +27,9 @@ internal sealed class BUW : cUW
 	{
 		get
 		{
-			// Width and Height call c() before reading box, so the size is brought up to date on
+			// Width and Height refresh box from the shape before reading it, so the size is brought up to date on
 			// each read.
-			this.c();
+			box = apk.SizeInPoints;
 			return box.Width;
 		}
 	}
@@ -38,7 +38,7 @@ internal sealed class BUW : cUW
 	{
 		get
 		{
-			this.c();
+			box = apk.SizeInPoints;
 			return box.Height;
 		}
 	}
