@@ -38,13 +38,14 @@ internal static class AsyncHelpers
     {
         for (int attempts = 16; attempts > 0; attempts--)
         {
-            // The handler runs only on attempts where Thread.Yield returned false, meaning no
-            // other thread was switched in; if every one of the 16 yields switches, the handler
-            // never runs and the method returns false.
-            if (!System.Threading.Thread.Yield() && handler(state, out result))
+            // The handler runs on every attempt, and the thread yields between failed attempts;
+            // after 16 failures the method returns false.
+            if (handler(state, out result))
             {
                 return true;
             }
+
+            System.Threading.Thread.Yield();
         }
 
         result = default(TStateOut);
@@ -226,8 +227,8 @@ internal static class AsyncHelpers
             else
             {
                 // For a non-aggregate, only its inner exception is kept, added as is; when there
-                // is none, null goes into the list.
-                exceptions.Add(exception.InnerException);
+                // is none, the exception itself goes into the list.
+                exceptions.Add(exception.InnerException ?? exception);
             }
         }
         else
