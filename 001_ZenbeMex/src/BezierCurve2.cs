@@ -142,7 +142,7 @@ internal struct BezierCurve2
     }
 
     /// <summary>
-    /// Same Bernstein sum one degree lower, run over every point in the list.
+    /// Same Bernstein sum one degree lower, run over every point in the list but the last.
     /// </summary>
     private static Vector2 Derivative(IList<Vector2> points, float t)
     {
@@ -151,6 +151,11 @@ internal struct BezierCurve2
         int num2 = 0;
         foreach (Vector2 item in points)
         {
+            if (num2 > points.Count - 2)
+            {
+                break;
+            }
+
             float num3 = ArgumentValidator.djyg(points.Count - 2, num2) * (float)(Math.Pow(t, num2) * Math.Pow(num, points.Count - 2 - num2));
             zero.X += num3 * item.X;
             zero.Y += num3 * item.Y;
