@@ -106,12 +106,13 @@ internal static class BezierMath {
         chain = new System.Collections.Generic.List<System.Drawing.PointF[]>();
         for (current = 0; current < segments.Count; current++) {
             if (!used.Contains(current)) {
+                int chainStart = chain.Count;
                 chain.Add(segments[current]);
                 used.Add(current);
                 do {
                     extended = false;
                     System.Drawing.PointF tail = chain[chain.Count - 1][3];
-                    System.Drawing.PointF head = chain[0][0];
+                    System.Drawing.PointF head = chain[chainStart][0];
                     // The chain is extended forward first. It is extended backward only when no
                     // unused successor exists.
                     if (byStart.TryGetValue(tail, out found) && !used.Contains(found)) {
@@ -119,7 +120,7 @@ internal static class BezierMath {
                         used.Add(found);
                         extended = true;
                     } else if (byEnd.TryGetValue(head, out found) && !used.Contains(found)) {
-                        chain.Insert(0, segments[found]);
+                        chain.Insert(chainStart, segments[found]);
                         used.Add(found);
                         extended = true;
                     }
