@@ -35,8 +35,16 @@ internal sealed partial class BidirectionalLookup<T> where T : class
     /// <param name="val">The value of the element to add.</param>
     public void Add(string key, T val)
     {
-        mRegisteredDocs.Add(key, val);
         mRegisteredDocKeys.Add(val, key);
+        try
+        {
+            mRegisteredDocs.Add(key, val);
+        }
+        catch
+        {
+            mRegisteredDocKeys.Remove(val);
+            throw;
+        }
     }
 
     /// <summary>
