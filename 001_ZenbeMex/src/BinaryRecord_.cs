@@ -327,7 +327,7 @@ internal abstract partial class BinaryRecord {
         // Pads the missing columns so that the text column of the short last line lines up with
         // the full lines above it.
         for (int column = remainder; column < 16; column++) {
-            lastHex.Append(StringTable2.Lookup(-2076937265)).Append(column % 2 == 0 ? StringTable2.Lookup(-2076895500) : string.Empty);
+            lastHex.Append(StringTable2.Lookup(-2076937265)).Append((column + 1) % 2 == 0 ? StringTable2.Lookup(-2076895500) : string.Empty);
         }
         result.Append(lastOffsetText).Append(StringTable2.Lookup(-2076477179)).Append(lastHex).Append(StringTable2.Lookup(-2076477134)).Append(lastText).Append(NewLine);
         return result.ToString();
