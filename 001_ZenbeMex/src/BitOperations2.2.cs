@@ -78,8 +78,8 @@ static partial class BitOperations2
 	}
 	public static int CountLeadingZeros(uint value) {
 		uint mask = 2147483648u;
-		int count = 32;
-		for (; (value & mask) == 0u && count > 1; mask >>= 1, count--) {
+		int count = 0;
+		for (; (value & mask) == 0u && count < 32; mask >>= 1, count++) {
 		}
 		return count;
 	}
