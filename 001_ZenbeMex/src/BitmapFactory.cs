@@ -200,7 +200,11 @@ internal static class BitmapFactory
         y = new ImageAttributes();
         BitmapFactory.ApplyTransparency(d, y);
         TextureBrush textureBrush2 = textureBrush;
-        textureBrush = BitmapFactory.CreateTextureSafe(textureBrush.Image, x, y);
+        using (Image image = textureBrush.Image)
+        {
+            textureBrush = BitmapFactory.CreateTextureSafe(image, new RectangleF(0f, 0f, (float)image.Width, (float)image.Height), y);
+        }
+        y.Dispose();
         textureBrush2.Dispose();
         return textureBrush;
     }
@@ -231,13 +235,15 @@ internal static class BitmapFactory
     private static TextureBrush CreateTextureFromCopy(Image d, RectangleF e, ImageAttributes x)
     {
         // The copy keeps the source DPI so the source rectangle still covers the same pixels.
-        Bitmap bitmap = new Bitmap(d.Width, d.Height);
-        bitmap.SetResolution(d.HorizontalResolution, d.VerticalResolution);
-        using (Graphics graphics = Graphics.FromImage(bitmap))
+        using (Bitmap bitmap = new Bitmap(d.Width, d.Height))
         {
-            graphics.DrawImage(d, 0, 0, d.Width, d.Height);
+            bitmap.SetResolution(d.HorizontalResolution, d.VerticalResolution);
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                graphics.DrawImage(d, 0, 0, d.Width, d.Height);
+            }
+            return new TextureBrush(bitmap, e, x);
         }
-        return new TextureBrush(bitmap, e, x);
     }
 
     private static void ApplyRemapTable(BrushTarget d, ImageAttributes e)
@@ -384,7 +390,10 @@ internal static class BitmapFactory
                 {
                     graphics.Transform = matrix;
                 }
-                graphics.FillPath(new SolidBrush(contrastColor.ToColor()), graphicsPath);
+                using (SolidBrush solidBrush = new SolidBrush(contrastColor.ToColor()))
+                {
+                    graphics.FillPath(solidBrush, graphicsPath);
+                }
             }
             ImageKernel imageKernel = new ImageKernel();
             imageKernel.AddRange(new ColorRange(contrastColor, contrastColor));
