@@ -31,10 +31,10 @@ internal sealed class BitmapVectorizer
         if (dstSize != RectangleF.Empty)
         {
             TransformMatrix scaling = new TransformMatrix();
-            // Appended order means points are offset to the destination origin first and then
-            // scaled, so the offset is scaled as well.
-            scaling.elfp(dstSize.X, dstSize.Y, System.Drawing.Drawing2D.MatrixOrder.Append);
+            // Appended order means points are scaled first and then offset to the destination
+            // origin, so the offset is not scaled.
             scaling.elfq(dstSize.Width / wmfWidth, dstSize.Height / wmfHeight, System.Drawing.Drawing2D.MatrixOrder.Append);
+            scaling.elfp(dstSize.X, dstSize.Y, System.Drawing.Drawing2D.MatrixOrder.Append);
             for (int i = 0; i < paths.dpcq(); i++)
                 paths[i].dtik(scaling);
         }
@@ -80,7 +80,7 @@ internal sealed class BitmapVectorizer
 		ContourList paths = new ContourList();
 		Contour2 path = new Contour2();
 		int pathStartLine = height;
-		bool inRangle = true;
+		bool inRangle = false;
 		// Rows are walked bottom to top adding right-edge points; when an empty row ends a run,
 		// the left-edge points of that run are added top-down to close it.
 		for (int y = height - 1; y >= 0; y--)
