@@ -400,6 +400,7 @@ internal sealed class StringPairRecord : RecordBase
 
 		// The leading count is the byte total plus 6 from WriteRecord; only its sign is checked
 		// before the real length is read.
+		myUnicodeText = string.Empty;
 		if (reader.ReadInt32() > 0)
 		{
 			int textLength = reader.ReadInt32();
