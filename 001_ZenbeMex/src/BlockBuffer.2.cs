@@ -43,10 +43,10 @@ internal sealed class BlockBuffer
         int written = 0; // bytes were written to outputBuffer
         int free = buffer.Length - bufferCount;
 
-        // When the input overflows the free space, the buffer is topped up and flushed, then whole
+        // When the input fills or overflows the free space, the buffer is topped up and flushed, then whole
         // buffer-sized runs go straight from the input; e.g. buffer 16, free 4, 40 input bytes: 4
         // fill, 32 direct, 4 stay buffered.
-        if (inputCount > free)
+        if (inputCount >= free)
         {
             Array.Copy(input, inputOffset, buffer, bufferCount, free);
             written += blockTransform.TransformFinalBlock(buffer, 0, buffer.Length, output, outputOffset);
