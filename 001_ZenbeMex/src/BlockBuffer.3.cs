@@ -60,6 +60,11 @@ internal sealed class BlockBuffer
 		{
 			Array.Copy(input, inOffset, this.buffer, this.bufferOffset, length);
 			this.bufferOffset += length;
+			if (this.bufferOffset == this.buffer.Length)
+			{
+				num += this.cipher.MFDiFc(this.buffer, 0, this.buffer.Length, output, outOffset);
+				this.bufferOffset = 0;
+			}
 		}
 		return num;
 	}
