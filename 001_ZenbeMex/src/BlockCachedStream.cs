@@ -106,7 +106,7 @@ internal sealed partial class BlockCachedStream : Stream
 
 	public override void Close()
 	{
-		throw new NotSupportedException(StringTable.GetString(1247182476));
+		base.Close();
 	}
 
 	public override long Seek(long offset, SeekOrigin origin)
