@@ -269,6 +269,8 @@ internal abstract class BlockContainer : CompositeNode4 {
 				} else {
 					current = (Block3)current.GetPreviousNode();
 				}
+			} else {
+				current = (Block3)current.GetPreviousNode();
 			}
 		}
 	}
