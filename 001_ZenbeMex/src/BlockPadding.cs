@@ -59,6 +59,8 @@ internal sealed class BlockPadding
         // This term is nonzero when the length exceeds 40, so only lengths of 8 to 40 in steps of
         // 8 pass.
         result |= ((40 - result2) >> 31);
+        result |= ((paddingLength - 1) >> 31);
+        result |= (length >> 31);
         if (result != 0)
         {
             throw new WriteException(StringTable.cgza(1246073072));
