@@ -4,7 +4,7 @@ using ZenbeMex;
 /// Mutable per-block reading state. BuildPair and ApplyPair save and restore format and position
 /// together.
 /// </summary>
-internal sealed class BlockSource
+internal sealed partial class BlockSource
 {
     private PageLayout2 settings;
     private ServiceHub format;
