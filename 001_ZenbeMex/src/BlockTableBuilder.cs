@@ -52,6 +52,10 @@ internal abstract class BlockTableBuilder
     internal BaseOptions Serialize(System.IO.Stream stream)
     {
         // Finish the last builder
+        if (this.currentBuilder == null)
+        {
+            this.currentBuilder = this.CreateTable();
+        }
         this.CompleteCurrent();
 
         // Write the data to the underlying stream.
@@ -85,8 +89,8 @@ internal abstract class BlockTableBuilder
         // Add the pool to the list
         this.pools.Add(result);
 
-        // After this, currentBuilder stays null until a new one is created. AddBlock does that
-        // itself; Serialize does not.
+        // After this, currentBuilder stays null until a new one is created. AddBlock and Serialize
+        // do that themselves.
         this.currentBuilder = null;
     }
 }
