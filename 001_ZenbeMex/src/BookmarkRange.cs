@@ -1,4 +1,4 @@
-internal sealed class BookmarkRange {
+internal sealed partial class BookmarkRange {
     private readonly global::ZenbeMex.BookmarkStart start;
     private global::ZenbeMex.BookmarkEnd end;
     private readonly global::ZenbeMex.StoryType storyType;
