@@ -160,12 +160,16 @@ internal class BoolParser
             return;
         }
         string elementName = this.GetElementName();
+        this.reader.Read();
         while (!this.IsEndElementNamed(elementName))
         {
-            this.reader.Read();
             if (this.reader.NodeType == XmlNodeType.Element)
             {
                 this.reader.Skip();
+            }
+            else
+            {
+                this.reader.Read();
             }
         }
     }
