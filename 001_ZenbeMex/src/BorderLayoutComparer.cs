@@ -16,10 +16,12 @@ internal sealed class BorderLayoutComparer : IComparer<BorderLayoutItem>
         Border borderX = (Border)x.Tag;
         Border borderY = (Border)y.Tag;
 
-        // Orders by row, then column, then hidden before visible, then orientation. Row 2, column
-        // 3, visible, orientation 1 gives 2311.
-        int rowColIndeX = x.RowIndex * 1000 + x.ColumnIndex * 100 + (borderX.Visible ? 1 : 0) * 10 + (int)x.Orientation;
-        int rowColIndeY = y.RowIndex * 1000 + y.ColumnIndex * 100 + (borderY.Visible ? 1 : 0) * 10 + (int)y.Orientation;
-        return (rowColIndeX - rowColIndeY);
+        // Orders by row, then column, then hidden before visible, then orientation. Each key
+        // is compared only when all earlier keys are equal.
+        int result = x.RowIndex.CompareTo(y.RowIndex);
+        if (result == 0) result = x.ColumnIndex.CompareTo(y.ColumnIndex);
+        if (result == 0) result = borderX.Visible.CompareTo(borderY.Visible);
+        if (result == 0) result = ((int)x.Orientation).CompareTo((int)y.Orientation);
+        return result;
     }
 }
