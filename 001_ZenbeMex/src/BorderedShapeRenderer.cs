@@ -25,10 +25,7 @@ internal sealed class BorderedShapeRenderer : ChartElementBase
 
     protected override void WriteContent(ElementWriter2 writer)
     {
-        if (this.isReversed)
-        {
-            writer.ayfz(StringTable.cgza(1247087270), this.isReversed ? StringTable.cgza(1247087241) : StringTable.cgza(1247087260));
-        }
+        writer.ayfz(StringTable.cgza(1247087270), this.isReversed ? StringTable.cgza(1247087241) : StringTable.cgza(1247087260));
 
         writer.ayfz(StringTable.cgza(1247087239));
         // The two ayfw calls here are closed by the two ayfx calls below, so keep them paired.
