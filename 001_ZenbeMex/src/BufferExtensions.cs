@@ -24,13 +24,18 @@ internal static class BufferExtensions
 		if (integer == 0)
 			return AppendChar(destination, '0');
 
+		if (integer < 0)
+			destination = AppendChar(destination, '-');
+
 		int n = 0;
-		// Digits are written least significant first, so 120 fills '0', '2', '1'. The remaining
-		// buffer after them is returned.
-		for ( ; integer != 0; integer = integer / 10 )
+		for (int rest = integer; rest != 0; rest = rest / 10)
+			n++;
+		// Digits are written least significant first from the last slot backwards, so 120 ends up
+		// as '1', '2', '0'. The remaining buffer after them is returned.
+		for (int i = n - 1; integer != 0; integer = integer / 10 )
 		{
 			int digit = integer % 10;
-			destination [ n++ ] = ( char )(digit + 48);
+			destination [ i-- ] = ( char )((digit < 0 ? -digit : digit) + 48);
 		}
 
 		return destination.Slice(n);
