@@ -17,6 +17,11 @@ internal abstract class BufferedBinaryStream : IBinaryStream, INumericReader, IN
 	/// </summary>
 	private Stream stream;
 
+	/// <summary>
+	/// True when the stream was opened by this instance from a file.
+	/// </summary>
+	private bool ownsStream;
+
 	protected internal byte[] buffer;
 	protected internal bool dirty;
 	protected internal int bufferStart;
@@ -113,8 +118,17 @@ internal abstract class BufferedBinaryStream : IBinaryStream, INumericReader, IN
 		}
 
 		this.stream = ErrorReporter2.StreamFactory.Open(file, mode);
+		this.ownsStream = true;
 		this.buffer = new byte[bufferSize];
-		this.LoadBuffer(0);
+		try
+		{
+			this.LoadBuffer(0);
+		}
+		catch
+		{
+			this.stream.Dispose();
+			throw;
+		}
 	}
 
 	/// <summary>
@@ -188,6 +202,8 @@ internal abstract class BufferedBinaryStream : IBinaryStream, INumericReader, IN
 		Rewind();
 		// The buffer is released, so any later read or write on this instance fails.
 		this.buffer = null;
+		if (ownsStream)
+			stream.Dispose();
 	}
 
 	/// <inheritdoc />
