@@ -85,9 +85,8 @@ Stream source
         byte[] grown;
         try
         {
-            // The array is sized with the full growthIncrement rather than the clamped increment,
-            // so the final step can exceed maxCapacity.
-            grown = new byte[buffer.Length + growthIncrement];
+            // The array is sized with the clamped increment, so the final step stops at maxCapacity.
+            grown = new byte[buffer.Length + increment];
         }
         catch (OutOfMemoryException ex)
         {
@@ -265,16 +264,16 @@ Stream source
 
     public long ReadInt64()
     {
-        // Reads only four bytes; the int is sign-extended when widened, so the -1L mask leaves the
-        // value unchanged, and 0xFFFFFFFF gives -1.
+        // Reads only four bytes; the int is sign-extended when widened, so the mask keeps only the
+        // low 32 bits, and 0xFFFFFFFF gives 4294967295.
         if (position + 3 < length)
         {
-            return -1L & (buffer[position++] << 24 | (255
+            return 0xFFFFFFFFL & (buffer[position++] << 24 | (255
                                                    & buffer[position++]) << 16 |
                           (255 & buffer[position++]) << 8 | 255 &
                                                       buffer[position++]);
         }
-        return -1L & (ReadByte2() << 24 | ReadByte2() << 16 | ReadByte2() << 8 |
+        return 0xFFFFFFFFL & (ReadByte2() << 24 | ReadByte2() << 16 | ReadByte2() << 8 |
                       ReadByte2());
     }
 
