@@ -198,7 +198,7 @@ internal sealed class BufferedStreamReader : IStreamAccessor, IStreamInfo, IStre
 
   public long GetLongValue()
   {
-    return this._position + 3 < this._length ? (long) (-1 & ((int) this._buffer[this._position++] << 24 | ((int) byte.MaxValue & (int) this._buffer[this._position++]) << 16 | ((int) byte.MaxValue & (int) this._buffer[this._position++]) << 8 | (int) byte.MaxValue & (int) this._buffer[this._position++])) : (long) (-1 & ((int) this.GetByte() << 24 | (int) this.GetByte() << 16 | (int) this.GetByte() << 8 | (int) this.GetByte()));
+    return this._position + 3 < this._length ? 4294967295L & (long) ((int) this._buffer[this._position++] << 24 | ((int) byte.MaxValue & (int) this._buffer[this._position++]) << 16 | ((int) byte.MaxValue & (int) this._buffer[this._position++]) << 8 | (int) byte.MaxValue & (int) this._buffer[this._position++]) : 4294967295L & (long) ((int) this.GetByte() << 24 | (int) this.GetByte() << 16 | (int) this.GetByte() << 8 | (int) this.GetByte());
   }
 
   public long GetSecondLongValue()
