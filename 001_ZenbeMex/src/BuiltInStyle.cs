@@ -34,7 +34,7 @@ internal sealed class BuiltInStyle : BaseSerializer
 
 		presets[3] = new ColorPresetEntry(
 			new ThemeColorGradient(0, ZenbeMex.Themes.ThemeColor.Text1, null),
-			new LineDefinition(0, ThemeColorTable.dfew, ThemeColorTable.dffg(25.0)),
+			new LineDefinition(0, ThemeColorTable.dfew, ThemeColorTable.dfff(25.0)),
 			null);
 
 		// Entries 9 to 11 repeat entries 1 to 3 and add an effect of kind 0 on Dark1.
