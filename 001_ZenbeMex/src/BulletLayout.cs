@@ -80,7 +80,7 @@ internal sealed partial class BulletLayout : TextFrameLayout
                     ParagraphBoundsGroup firstGroup = renderContexts.FirstOrDefault(line.Matches)?.GetDocument();
                     float minLeft = firstGroup == null
                         ? line.Context.GetDocument().StartEdge(false)
-                        : firstGroup.GetChildren().OfType<Paragraph2>().Skip(1).Select(DelegateCache.Instance.SelectWidth).Min();
+                        : firstGroup.GetChildren().OfType<Paragraph2>().Skip(1).Select(DelegateCache.Instance.SelectWidth).DefaultIfEmpty(line.Context.GetDocument().StartEdge(false)).Min();
                     properties = CreateLevelProperties(line.Context.GetLayout(), line.Context.GetRenderer(), line.Context.GetDocument(), minLeft);
                     handledLevels.Add(line.Context.GetLayout().GetLevel());
                 }
