@@ -42,7 +42,7 @@ internal class ByteBuffer6 : BinaryItemBase
 
     private ByteBuffer6(int length)
     {
-        if (length < 1)
+        if (length < 0)
         {
             throw new ArgumentOutOfRangeException("length");
         }
