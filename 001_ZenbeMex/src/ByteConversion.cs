@@ -402,9 +402,10 @@ internal sealed partial class ByteConversion
 
         public Tokenizer(StreamReader reader)
         {
-            // Reads from the reader's underlying stream with its current encoding and a push-back
-            // capacity of two characters.
-            streamReader = new PeekableStreamReader(new StreamReader(reader.BaseStream, reader.CurrentEncoding).BaseStream, 2, reader.CurrentEncoding);
+            // Reads the reader's remaining text, buffered characters included, with its current
+            // encoding and a push-back capacity of two characters.
+            string text = reader.ReadToEnd();
+            streamReader = new PeekableStreamReader(new MemoryStream(reader.CurrentEncoding.GetBytes(text)), 2, reader.CurrentEncoding);
             this.adcz();
         }
 
