@@ -71,7 +71,7 @@ internal sealed class ByteStreamReader
 	public void SkipBlock()
 	{
 		int length = this.ReadInt32();
-		if (this.position > this.buffer.Length - length)
+		if (length < 0 || this.position > this.buffer.Length - length)
 		{
 			throw new InvalidOperationException(StringTable2.Lookup(-2077770775));
 		}
