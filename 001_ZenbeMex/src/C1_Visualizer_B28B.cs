@@ -68,6 +68,10 @@ internal sealed class PropertyBag3
             SetProperties2(new TextRun2(anchor.GetItems()));
             return;
         }
+        if (anchor.GetItems() == null)
+        {
+            return;
+        }
         if (Properties2().GetItems() == null)
         {
             Properties2().SetItems(new List<TextItem>());
