@@ -72,6 +72,7 @@ internal sealed class CacheKey2
     /// </returns>
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        // Built only from the flags, which equal keys always share; IsSameAs is not visible here.
+        return (IsFresh() ? 1 : 0) | (IsMatch() ? 2 : 0);
     }
 }
