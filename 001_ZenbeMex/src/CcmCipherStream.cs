@@ -207,7 +207,7 @@ internal sealed class CcmCipherStream : ILayoutIndexer, IBinaryChannel
             int limitLength = 1 << (8 * lengthFieldSize);
             int tagLength = 0;
             if (!mForEncryption)
-                tagLength = 16;
+                tagLength = mMacSize;
 
             if (inLen - tagLength >= limitLength)
                 throw new InvalidOperationException(StringTable.GetString(1246157900));
