@@ -49,7 +49,7 @@ internal class CellGrid2
   }
 
   /// <summary>
-  /// cells, extras and namedValues are copied into new containers. The objects they hold are shared
+  /// cells, values, extras and namedValues are copied into new containers. The objects they hold are shared
   /// with this grid.
   /// </summary>
   public virtual object CloneAsObject()
@@ -71,6 +71,8 @@ internal class CellGrid2
       for (int index2 = 0; index2 < this.columns; ++index2)
         instance.cells[index1][index2] = this.cells[index1][index2];
     }
+    if (this.values != null)
+      instance.values = (object[]) this.values.Clone();
     if (this.extras != null)
     {
       instance.extras = new object[this.rows];
