@@ -233,7 +233,7 @@ internal sealed class CellLayoutInfo : IShapeInfo
 			// NaN means no explicit height is written.
 			return double.NaN;
 		}
-		if (!HasRowContext())
+		if (!HasRowContext() || GetCurrentRow() == null)
 		{
 			return GetTotalHeight();
 		}
