@@ -120,11 +120,12 @@ internal sealed partial class CellRange : IEnumerable<vdt>
         }
 
         /// <summary>
-        /// reachedEnd is not cleared, so an enumerator that hit the end stays exhausted after
-        /// Reset.
+        /// reachedEnd is cleared, so an enumerator that hit the end restarts from the first run
+        /// after Reset.
         /// </summary>
         public void Reset()
         {
+            reachedEnd = false;
             currentRun = null;
             pendingRun = null;
             cursor = null;
