@@ -31,6 +31,7 @@ internal sealed class CellWidthInfo
     }
     internal CellWidthInfo(int columnIndex, ZenbeMex.Tables.PreferredWidth width)
     {
+        this.margins = new LayoutBounds();
         if (width == null)
         {
             this.SetColumnIndex(columnIndex);
