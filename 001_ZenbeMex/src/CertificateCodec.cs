@@ -39,7 +39,7 @@ internal static class CertificateCodec
             ItemList5 sequence = items;
             // The public value is computed from the parameters and the private key, so only the
             // private key and parameters need to come from the source.
-            BigNumber publicValue = parameters.GetFirstKey().ModPow(source.GetKey(), parameters.GetFirstKey());
+            BigNumber publicValue = parameters.GetThirdKey().ModPow(source.GetKey(), parameters.GetFirstKey());
             sequence.Add(new HeaderBlock(publicValue));
             sequence.Add(new HeaderBlock(source.GetKey()));
             byte[] result;
@@ -102,11 +102,11 @@ internal static class CertificateCodec
         if (data[0] == 48)
         {
             ArgumentList sequence = ArgumentList.GetInstance(data);
-            // Six integers with version 1 map to a KeyedReference. The indices match the order
+            // Six integers with version 0 map to a KeyedReference. The indices match the order
             // written in ToBytes: 1..3 are parameters and 5 is the private value.
             if (sequence.Count == 6)
             {
-                if (AllHeaderBlocks(sequence) && ((HeaderBlock)sequence[0]).GetValue().Equals(BigIntegerHelpers.One))
+                if (AllHeaderBlocks(sequence) && ((HeaderBlock)sequence[0]).GetValue().Equals(BigIntegerHelpers.Zero))
                 {
                     result = new KeyedReference(((HeaderBlock)sequence[5]).GetValue(), new CompositeKey3(((HeaderBlock)sequence[1]).GetValue(), ((HeaderBlock)sequence[2]).GetValue(), ((HeaderBlock)sequence[3]).GetValue()));
                 }
@@ -204,8 +204,8 @@ internal static class CertificateCodec
                 BigNumber secondPrime = privateReader.ReadNonNegativeBlob();
                 // firstExponent and secondExponent are the private exponent reduced by these
                 // values. Mod throws if a prime is zero.
-                BigNumber firstReduced = firstPrime.Subtract(BigIntegerHelpers.Zero);
-                BigNumber secondReduced = secondPrime.Subtract(BigIntegerHelpers.Zero);
+                BigNumber firstReduced = firstPrime.Subtract(BigIntegerHelpers.One);
+                BigNumber secondReduced = secondPrime.Subtract(BigIntegerHelpers.One);
                 BigNumber firstExponent = privateExponent.Mod(firstReduced);
                 BigNumber secondExponent = privateExponent.Mod(secondReduced);
                 result = new ShapeParameters(modulus, publicExponent, privateExponent, firstPrime, secondPrime, firstExponent, secondExponent, coefficient);
