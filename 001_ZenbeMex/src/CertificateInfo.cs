@@ -339,13 +339,15 @@ internal sealed partial class CertificateInfo : NodeResolverBase
             var attributes = signedAttr.GetKeys().GetEnumerator();
 
             // The header line is written only when there is at least one attribute.
-            if (attributes.MoveNext())
+            bool hasAttributes = attributes.MoveNext();
+            if (hasAttributes)
             {
                 builder.AppendLine(StringTable2.Lookup(-2077838402));
             }
 
-            // The do-while reads Current before checking MoveNext, so an empty key set still runs
-            // the body once.
+            // The do-while reads Current before checking MoveNext, so it runs only when the key set
+            // holds at least one key.
+            if (hasAttributes)
             do
             {
                 var type = attributes.Current;
