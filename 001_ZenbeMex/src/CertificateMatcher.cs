@@ -88,7 +88,7 @@ internal sealed class CertificateMatcher : IFilter<Certificate2>, ICloneable
                         }
                     }
 
-                    if (!found)
+                    if (found)
                         return false;
                 }
 
