@@ -48,7 +48,11 @@ internal static class CertificatePathComparer
         return IsFollowedBy(compareLevel, revisedLevel) ||
             IsFollowedBy(compareLevel, originalLevel2) ||
             IsFollowedBy(originalLevel1, revisedLevel) ||
-            IsFollowedBy(originalLevel1, originalLevel2);
+            IsFollowedBy(originalLevel1, originalLevel2) ||
+            IsFollowedBy(revisedLevel, compareLevel) ||
+            IsFollowedBy(originalLevel2, compareLevel) ||
+            IsFollowedBy(revisedLevel, originalLevel1) ||
+            IsFollowedBy(originalLevel2, originalLevel1);
     }
 
     private static bool IsFollowedBy(NumberFormatRule baseLevel, NumberFormatRule checkedLevel)
