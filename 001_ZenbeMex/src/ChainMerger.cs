@@ -92,7 +92,7 @@ internal static partial class ChainMerger
                 List<TypeTagNode> others = parentSection.ehvk().OfType<TypeTagNode>().Except(new TypeTagNode[1] { itemHolder.chei }).ToList();
                 // The move is skipped when any other block in the section satisfies the same
                 // predicate as the target.
-                if (others.Any(new Func<TypeTagNode, bool>(itemHolder.chej)))
+                if (others.Any(o => (object)o != target && itemHolder.chej(o)))
                 {
                     continue;
                 }
