@@ -230,8 +230,8 @@ internal sealed class ChangeTracker : IHyperlinkInfo
 
     public override int GetHashCode()
     {
-        // Throws NullReferenceException if no URL has been set.
-        return startIndex ^ endIndex ^ handle.GetHashCode() ^ url.GetHashCode();
+        // A URL that has not been set contributes zero to the hash.
+        return startIndex ^ endIndex ^ handle.GetHashCode() ^ (url?.GetHashCode() ?? 0);
     }
 
     public override string ToString()
