@@ -45,8 +45,8 @@ internal sealed class ChannelAdapter : PartHandler
 
     public override void Clear()
     {
-        // The exception is created but not thrown, so Clear does nothing.
-        new CodecException2(10);
+        // Clearing without an argument always throws.
+        throw new CodecException2(10);
     }
 
     public override void Reset(IResultProvider br)
