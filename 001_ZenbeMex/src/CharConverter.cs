@@ -13,12 +13,12 @@ internal sealed class CharConverter : SerializerBase<char>
     }
 
     /// <summary>
-    /// Nested values are written raw. Serialize writes the same one-character string through
+    /// Nested values are written as property names. Serialize writes the same one-character string through
     /// WriteString.
     /// </summary>
     internal override void SerializeCore(ValueWriter writer, char value, SerializationContext context, bool isNested)
     {
-        writer.WriteRawValue(value.ToString());
+        writer.WritePropertyName(value.ToString());
     }
 
     internal override ConfigNode GetSchema(SchemaContext context)
