@@ -614,7 +614,7 @@ internal class ChartAxesLayout : ChartLayoutBase
                 // Overflow is how far the label width plus offset reaches past the plot's left
                 // edge or beyond the chart width.
                 float leftOverflow = labelWidth - TdiFb().Left;
-                float rightOverflow = labelWidth - jan.b().Width - TdiFb().Right;
+                float rightOverflow = labelWidth - jan.b().Width + TdiFb().Right;
 
                 if (leftOverflow > 0 && leftAligned && jal.V())
                     jag = leftOverflow;
@@ -749,12 +749,12 @@ internal class ChartAxesLayout : ChartLayoutBase
             return;
 
         // Both magnitudes are re-read each pass after the edges grow; the loop ends only once both
-        // edges equal them, and edges never shrink inside it.
+        // edges reach them, and edges never shrink inside it.
         while (true)
         {
             float left = (float)GetEdgeMagnitude(true);
             float right = (float)GetEdgeMagnitude(false);
-            if (NumericComparer.c(jag, left) && NumericComparer.c(jah, right))
+            if ((jag > left || NumericComparer.c(jag, left)) && (jah > right || NumericComparer.c(jah, right)))
                 break;
 
             jag = Math.Max(jag, left);
