@@ -559,12 +559,12 @@ internal class ChartAxisLayout : ChartLayoutBase {
         if (BUiFU() && !aabc.T() || aabb.Y().s() != null) {
             return;
         }
-        // Repeats until both overhangs match the current insets, because the overhangs can depend
+        // Repeats until the current insets cover both overhangs, because the overhangs can depend
         // on the insets. Each pass only widens tnz and toa, never narrows them.
         while (true) {
             float left = (float) this.GetLabelOverhang(true);
             float right = (float) this.GetLabelOverhang(false);
-            if (FloatMath.c(tnz, left) && FloatMath.c(toa, right)) {
+            if (FloatMath.c(tnz, Math.Max(tnz, left)) && FloatMath.c(toa, Math.Max(toa, right))) {
                 break;
             }
             tnz = Math.Max(tnz, left);
