@@ -285,13 +285,14 @@ internal sealed class ChartFormatter
             // before the style sets a line, because styling would otherwise give those series a
             // visible line.
             bool keepNoLine = IsLineOptional(group.SeriesGroup()) && shape != null &&
-                (shape.GetLine().GetFill() == null || shape.GetLine().GetFill().GetFillType() == FillKind.NoFill);
+                (shape.GetLine() == null || shape.GetLine().GetFill() == null ||
+                shape.GetLine().GetFill().GetFillType() == FillKind.NoFill);
 
             Layout(series.GetSeriesFormat().GetShapeProperties(), null, palette[code], seriesIndex);
 
             // Restores the no-fill line recorded above, while keeping everything else the style
             // set.
-            if (keepNoLine)
+            if (keepNoLine && shape.GetLine() != null)
                 shape.GetLine().SetFill(new DefaultFillFormat2());
         }
 
