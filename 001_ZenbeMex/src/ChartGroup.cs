@@ -74,6 +74,7 @@ internal sealed partial class ChartGroup : PropertyHolderBase, IChartSeriesHost
     {
         group.SetParent(this);
         mGroups.Add(group);
+        mVisibleGroups = null;
     }
 
     internal ChartAxis GetAxisById(int axisId)
@@ -120,9 +121,9 @@ internal sealed partial class ChartGroup : PropertyHolderBase, IChartSeriesHost
         if (valueAxis != null)
             LinkAxes(axis, valueAxis);
 
-        // Added to the list only, not to the id map, so looking up its id by number fails until
-        // the map is rebuilt.
+        // Added to both the list and the id map so the two stay consistent.
         mAxes.Add(axis);
+        mAxisIdMap[axis.GetAxisId()] = axis;
 
         return axis;
     }
@@ -142,6 +143,7 @@ internal sealed partial class ChartGroup : PropertyHolderBase, IChartSeriesHost
             LinkAxes(categoryAxis, axis);
 
         mAxes.Add(axis);
+        mAxisIdMap[axis.GetAxisId()] = axis;
 
         return axis;
     }
@@ -199,6 +201,7 @@ internal sealed partial class ChartGroup : PropertyHolderBase, IChartSeriesHost
         // The cached series list is cleared so the copy rebuilds it from its own groups instead of
         // sharing the original's.
         copy.mAllSeriesCol = null;
+        copy.mVisibleGroups = null;
         
         return copy;
     }
@@ -651,7 +654,7 @@ internal sealed partial class ChartGroup : PropertyHolderBase, IChartSeriesHost
     void IChartSeriesHost.ResetSeriesIndex()
     {
         if (mAllSeriesCol != null)
-            mAllSeriesCol.Clear();
+            mAllSeriesCol = null;
             
         ChartPartBuilder partBuilder = mContext.GetPartBuilder();
         if (partBuilder.HasCache())
