@@ -290,6 +290,7 @@ internal abstract class ChartGroupBase : IChartBuilder
 
 		obj.mAxesHolder = null;
 		obj.mVisibleSeries = null;
+		obj.mPrimarySeries = null;
 
 		if (mProperties != null)
 		{
