@@ -205,7 +205,7 @@ internal sealed partial class ChartLabelLayout
         if (layout == ChartSeriesType2.BoxWhisker || layout == ChartSeriesType2.Treemap)
         {
             points = GetLabelPoints();
-            lastActive = points[points.GetCount() - 1];
+            lastActive = points.GetCount() > 0 ? points[points.GetCount() - 1] : -1;
             amount = points.GetCount();
 
             foreach (ChartDataLabel label in series.DataLabels.GetAllLabels())
