@@ -413,7 +413,7 @@ internal sealed class ChartLayoutEngine
             : series.GetWaterfall().GetSubtotalIndices();
 
         double previous = 0d;
-        double max = double.MinValue;
+        double max = 0d;
         double min = 0d;
 
         for (int i = 0; i < series.GetPointCount(); i++)
@@ -711,7 +711,7 @@ internal sealed class ChartLayoutEngine
         double padding = isMax ? Math.Min(toNext, toPrevious) : Math.Max(toNext, toPrevious);
         padding /= 10d;
 
-        axis.GetDefinition().SetBound(new FormattedValue(point.GetIndex(), padding, point.GetFormat()));
+        axis.GetDefinition().SetBound(new FormattedValue(isMax ? 1 : 0, padding, point.GetFormat()));
     }
 
     private static bool HasSingleZeroBound(ChartAxis axis)
@@ -878,7 +878,7 @@ internal sealed class ChartLayoutEngine
         }
 
         float rightSpace = m_chartLayoutInfo.GetSize().Width - area.Right;
-        width -= margin - (rightSpace < margin ? rightSpace : 0f);
+        width -= rightSpace < margin ? margin - rightSpace : 0f;
 
         return new RectangleF(x, area.Y, width, area.Height);
     }
