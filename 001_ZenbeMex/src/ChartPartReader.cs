@@ -187,6 +187,7 @@ internal sealed class ChartPartReader : DrawingMlHelper
         WordsFieldReader reader = node.GetReader();
         CategoryDataSource dataSource = new CategoryDataSource();
         dataSource.SetId(reader.GetAttribute(StringTable.Get(1247139446), -1));
+        reader.MoveToElement();
         while (reader.ReadChild(StringTable.Get(1247083293)))
         {
             string name = reader.CurrentName();
@@ -407,7 +408,7 @@ internal sealed class ChartPartReader : DrawingMlHelper
             else if (name == StringTable.Get(1247279686)) { group.GetProperties().Set(ChartGroupProperty.BarShape, ValueParser2.ParseBarShape(CurrentReader().ReadString(string.Empty))); }
             else if (name == StringTable.Get(1247599510)) { group.GetProperties().Set(ChartGroupProperty.Overlap, CurrentReader().ReadInt32(0)); }
             else if (name == StringTable.Get(1247599560)) { group.GetProperties().Set(ChartGroupProperty.HasSeriesLines, true); ChartXmlReader.ReadChartPropertiesList(node, (TextFormat)group.GetProperties().Get(ChartGroupProperty.SeriesLinesFormat)); }
-            else if (name == StringTable.Get(1247599488)) { group.GetProperties().Set(ChartGroupProperty.BubbleScale, CurrentReader().ReadInt32(0)); }
+            else if (name == StringTable.Get(1247599488)) { group.GetProperties().Set(ChartGroupProperty.BubbleScale, CurrentReader().ReadInt32(100)); }
             else if (name == StringTable.Get(1247599478)) { group.GetProperties().Set(ChartGroupProperty.ShowNegativeBubbles, CurrentReader().ReadBoolOrDefault(true)); }
             else if (name == StringTable.Get(1247599449)) { group.GetProperties().Set(ChartGroupProperty.SizeRepresents, ValueParser2.ParseSizeRepresents(CurrentReader().ReadString(string.Empty))); }
             else if (name == StringTable.Get(1247599436)) { group.GetProperties().Set(ChartGroupProperty.FirstSliceAngle, CurrentReader().ReadInt32(0)); }
