@@ -80,7 +80,7 @@ internal static class ChartRenderHelper
         {
             fbb entry = context.bmeq().dyox()[kind];
             style = ((entry != null && entry.bdsp() != null) ? entry.bdsp() : style);
-            rre fill = entry.bdsn();
+            rre fill = (entry != null) ? entry.bdsn() : null;
             if (fill != null && fill.ciut() != null && !fill.ciut().aemu())
             {
                 style = style.ebar();
@@ -498,12 +498,10 @@ internal static class ChartRenderHelper
             // DateTimeFormat can be replaced.
             cultureInfo = (cultureInfo.Clone() as CultureInfo);
             string[] monthNames = ChartRenderHelper.FirstLetterMonthNames(cultureInfo.DateTimeFormat.AbbreviatedMonthNames);
-            // The replacement DateTimeFormatInfo is culture-independent, so only the abbreviated
-            // month names carry over from the source culture.
-            cultureInfo.DateTimeFormat = new DateTimeFormatInfo
-            {
-                AbbreviatedMonthNames = monthNames
-            };
+            // Only the abbreviated month names, plain and genitive, are replaced. The rest of the
+            // source culture's date format is kept.
+            cultureInfo.DateTimeFormat.AbbreviatedMonthNames = monthNames;
+            cultureInfo.DateTimeFormat.AbbreviatedMonthGenitiveNames = ChartRenderHelper.FirstLetterMonthNames(cultureInfo.DateTimeFormat.AbbreviatedMonthGenitiveNames);
             text = ChartRenderHelper.MonthLetterRegex.Replace(text, StringTable.cgza(1247086833));
         }
         return date.ToString(text, cultureInfo);
