@@ -990,7 +990,7 @@ internal sealed class ChartShapeLayout
 
             defaultTextFormat.AsciiFormat(new CloneableState());
 
-            defaultTextFormat.AsciiFormat().SetText(context.doob().bruq().aisk(FontSlot2.MinorBidi));
+            defaultTextFormat.AsciiFormat().SetText(context.doob().bruq().aisk(FontSlot2.MinorLatin));
 
             // If the theme has no usable minor font name, a fixed font name is used in its place.
             if (!StringHelper.IsValid(defaultTextFormat.AsciiFormat().GetText()))
