@@ -209,7 +209,7 @@ internal sealed class ChartShapeRenderer : IShapeBinder
 					if (series.bxrf() == ItemOptions.Bubble && StringHelper.dwlf(series.bxri()))
 					{
 						dates = GetRangeValues(excelChart.bwcw(), series.bxri(), true);
-						categories = GetRangeValues(excelChart.bwcw(), seriesRange.cpar(), false);
+						categories = StringHelper.dwlf(seriesRange.cpar()) ? GetRangeValues(excelChart.bwcw(), seriesRange.cpar(), false) : null;
 						if (categories == null)
 						{
 							categories = new double[dates.Length];
@@ -622,16 +622,16 @@ internal sealed class ChartShapeRenderer : IShapeBinder
 			newLegend.fdyq(ConvertLayout(excelChart.bwcx().ahvf(), excelChart.bwcx().ahvg(), double.NaN, double.NaN, excelChart.bwcx().GetTarget()));
 		}
 
-		if (excelChart.GetTarget().bmnk() != null)
+		if (excelChart.bwcx().GetTarget().bmnk() != null)
 		{
-			lfp.cnvc(excelChart.GetTarget().bmnk(), newLegend.fdyv().GetTextRunFormat());
+			lfp.cnvc(excelChart.bwcx().GetTarget().bmnk(), newLegend.fdyv().GetTextRunFormat());
 			if (!newLegend.fdyv().GetTextRunFormat().ebcd())
 			{
 				newLegend.fdyv().GetPrimaryParagraph().ccrg().ctvh(true);
 			}
 		}
 
-		lfp.cnvc((DrawingImage)excelChart.GetTarget(), newLegend.fdyu());
+		lfp.cnvc((DrawingImage)excelChart.bwcx().GetTarget(), newLegend.fdyu());
 	}
 
 	private void ConvertSeriesFormat(PageCacheItem excelSeries, ChartSeries series)
