@@ -30,6 +30,10 @@ internal sealed class ChartSourceInfo
         {
             this.dataRange = (IStreamSource3)obj;
         }
+        else
+        {
+            this.descriptor = TrailerPart.cqou(obj);
+        }
     }
 
     public static ChartSourceInfo Create(object source)
@@ -59,8 +63,8 @@ internal sealed class ChartSourceInfo
     {
         if (this.descriptor == null)
         {
-            // Read lazily from the shared iterator at the position the constructor left, then
-            // cached.
+            // When the constructor has not already read it, read lazily from the shared iterator
+            // at the position the constructor left, then cached.
             this.descriptor = TrailerPart.cqou(this.records.Next().GetDataHandle());
         }
         return this.descriptor;
