@@ -108,9 +108,8 @@ internal sealed class ChartTitleReader : ReaderBase
             LoadChainedPart(relation, docPartContext, dmlTheme);
 
         ChartTitleReader themeLoader = new ChartTitleReader(docPartContext);
-        // Only the theme elements are read here. The root attribute, extension lists and skipped
-        // children handled by ReadThemeContent are not visited.
-        themeLoader.ReadThemeElements(dmlTheme);
+        // The root attribute and its children, including the theme elements, are read here.
+        themeLoader.ReadThemeContent(dmlTheme);
         docPartContext.akic();
         return dmlTheme;
     }
