@@ -563,6 +563,7 @@ internal sealed class ChartXmlReader : ReaderBase
                     SkipAttribute(reader);
                     break;
             }
+        reader.MoveToElement();
         return settings;
     }
 
