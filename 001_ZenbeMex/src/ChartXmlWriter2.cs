@@ -1018,7 +1018,7 @@ internal static class ChartXmlWriter2
         });
         if (cache.GetOwner() == AxisKind2.MultiLevel)
         {
-            Write(cache, xml, false);
+            Write(cache, xml, extended);
         }
         else
         {
