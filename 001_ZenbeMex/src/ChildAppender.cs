@@ -24,7 +24,7 @@ internal sealed class ChildAppender : LinePositioner
 		// same side relative to the header.
 		float offset = paragraph.avtb() ? headerPosition - paragraph.avsx(false) : paragraph.avsx(false) - headerPosition;
 		bool hasSplitRuns = HasSplitRuns(paragraph);
-		float headerSectionPosition = GetHost().GetHeader()?.FirstSection().avsy(false) ?? 0f;
+		float headerSectionPosition = GetHost().GetHeader()?.FirstSection()?.avsy(false) ?? 0f;
 		float sectionPosition = paragraph.FirstSection()?.avsy(false) ?? 0f;
 		// -1 is a tolerance, so an offset of -0.5 doesn't count. Section positions count as equal
 		// when they are within 2.
