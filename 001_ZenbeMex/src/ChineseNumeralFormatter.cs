@@ -133,14 +133,16 @@ internal static class ChineseNumeralFormatter
 		{
 			builder.Append(GetDigitChar(digit, kind));
 		}
-		// Place 5 gives unit 十 plus one myriad character, and place 8 gives two myriad characters.
+		// Place 5 gives unit 十. The last non-zero digit of a group of four places adds the group's
+		// myriad characters: one for places 4 to 7, and two for place 8.
 		int unit = position % 4;
 		if (unit != 0)
 		{
 			builder.Append(GetUnitChar(unit, kind));
 		}
 		// GetMyriadChar runs even when the count is zero, so the kind must be one it accepts.
-		builder.Append(GetMyriadChar(kind), position / 4);
+		int myriads = (number / (long)Math.Pow(10, position - unit)) % (long)Math.Pow(10, unit) == 0 ? position / 4 : 0;
+		builder.Append(GetMyriadChar(kind), myriads);
 		return builder.ToString();
 	}
 
