@@ -42,9 +42,9 @@ internal sealed partial class ChunkedStream : Stream
                 break;
 
             case SeekOrigin.End:
-                // Measures from the end inward: with a length of 1000, an offset of 10 gives 990.
+                // Measures relative to the end: with a length of 1000, an offset of -10 gives 990.
                 // No bounds check is made here; Read clamps reads that fall outside the stream.
-                position = length - offset;
+                position = length + offset;
                 break;
 
         }
