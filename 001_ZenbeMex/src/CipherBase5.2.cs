@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Holds secret bytes. Each member locks the instance, so calls never interleave.
 /// </summary>
-internal abstract class CipherBase5 : IByteReader
+internal abstract partial class CipherBase5 : IByteReader
 {
 	protected byte[] buffer;
 
