@@ -49,6 +49,9 @@ internal sealed class CipherHelper {
         // 32, and the last block starts at 16.
         int paddedLength = (int)System.Math.Ceiling((double)data.Length / (double)blockSize) * blockSize;
         output = new byte[paddedLength];
+        if (data.Length == 0) {
+            return new System.IO.MemoryStream(output);
+        }
         lastBlockOffset = paddedLength - blockSize;
         offset = 0;
         while (offset < lastBlockOffset) {
