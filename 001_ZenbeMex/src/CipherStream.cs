@@ -26,9 +26,8 @@ internal sealed class CipherStream : IByteStreamReader, IByteStream
 	{
 		this.shake = new wsq(d.shake);
 		this.bitLength = this.shake.bfdy;
-		// The copy takes its output length from the copied state's bit length, not from the
-		// source's outputLength.
-		this.outputLength = this.bitLength * 2 / 8;
+		// The copy takes its output length from the source's outputLength.
+		this.outputLength = d.outputLength;
 		this.needsSuffix = d.needsSuffix;
 	}
 
