@@ -149,7 +149,7 @@ internal sealed class ClipHelper : iuk, IEnabled
             return null;
         }
 
-        if (first.ccnb() != GeometryKind.Solid && middle.ccnb() != GeometryKind.Bitmap && last.ccnb() != GeometryKind.Solid)
+        if (first.ccnb() != GeometryKind.Solid || middle.ccnb() != GeometryKind.Bitmap || last.ccnb() != GeometryKind.Solid)
         {
             return null;
         }
