@@ -58,7 +58,7 @@ internal sealed class ClipRegion : ShapeBase3
 		anchor.GetWriter().WriteSpace();
 		anchor.GetWriter().WriteFloat(anchor.Bounds().Height);
 		anchor.GetWriter().WriteSpace();
-		anchor.GetWriter().EndElement("DropCap");
+		anchor.GetWriter().EndElement("framePr");
 	}
 
 	private static LineShape CreateLine(ElementContext document, GradientSource shape)
