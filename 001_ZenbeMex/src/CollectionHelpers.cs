@@ -146,17 +146,19 @@ internal abstract class CollectionHelpers
     /// </summary>
     public static string FormatSequence<T>(System.Collections.Generic.IEnumerable<T> items)
     {
-        System.Collections.Generic.IEnumerator<T> enumerator = items.GetEnumerator();
-        if (!enumerator.MoveNext()) return StringTable.Get(1247081004);
-        System.Text.StringBuilder builder = new System.Text.StringBuilder(StringTable.Get(1247211564));
-        builder.Append(enumerator.Current);
-        while (enumerator.MoveNext())
+        using (System.Collections.Generic.IEnumerator<T> enumerator = items.GetEnumerator())
         {
-            builder.Append(StringTable.Get(1247083913));
+            if (!enumerator.MoveNext()) return StringTable.Get(1247081004);
+            System.Text.StringBuilder builder = new System.Text.StringBuilder(StringTable.Get(1247211564));
             builder.Append(enumerator.Current);
+            while (enumerator.MoveNext())
+            {
+                builder.Append(StringTable.Get(1247083913));
+                builder.Append(enumerator.Current);
+            }
+            builder.Append(']');
+            return builder.ToString();
         }
-        builder.Append(']');
-        return builder.ToString();
     }
 
     /// <summary>
