@@ -105,7 +105,7 @@ internal static class ColorMatrixFactory
 			new float[5] { 1f, 0f, 0f, 0f, 0f },
 			new float[5] { 0f, 1f, 0f, 0f, 0f },
 			new float[5] { 0f, 0f, 1f, 0f, 0f },
-			new float[5] { 0f, 0f, 0f, 255f, 0f },
+			new float[5] { 0f, 0f, 0f, 1f, 0f },
 			new float[5] { 0f, 0f, 0f, 0f, 1f }
 		});
 	}
