@@ -30,6 +30,8 @@ internal sealed class ColorTable : SequenceBase2
     public ColorTable(System.IO.Stream input)
     {
         this.stream = input;
+        try
+        {
         // Header order is magic, number, number, number. The first number is later used as the
         // byte length of one row.
         this.ReadMagic();
@@ -42,6 +44,12 @@ internal sealed class ColorTable : SequenceBase2
         // because ReadInt already consumed the single byte ending the number, so position is now
         // the first sample's offset.
         this.ReadInt();
+        }
+        catch
+        {
+            input.Dispose();
+            throw;
+        }
         this.scaleFactor = 1;
         this.bitDepth = 8;
     }
@@ -154,7 +162,13 @@ internal sealed class ColorTable : SequenceBase2
     {
         // position mirrors the stream offset so later seeks can be absolute.
         this.position++;
-        return (byte) this.stream.ReadByte();
+        int read = this.stream.ReadByte();
+        if (read < 0)
+        {
+            throw new System.IO.EndOfStreamException();
+        }
+
+        return (byte) read;
     }
 
     void ReadMagic()
