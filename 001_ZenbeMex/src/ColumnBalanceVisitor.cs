@@ -57,7 +57,7 @@ internal sealed class ColumnBalanceVisitor
     /// </summary>
     internal VisitorAction ProcessDocumentEnd()
     {
-        if (this.state.ailn() && (this.state.aili().Sections.Count > 1))
+        if (this.state.ailn() && ((this.state.aili().Sections.Count > 1) || this.state.aili().fdfb().cwkz.NoColumnBalance))
         {
             if (!this.state.aimy())
             {
