@@ -66,13 +66,13 @@ internal class ColumnLayout
     /// <returns></returns>
     internal int GetLevelId(int index)
     {
-        // Index one returns the first id; the upper check rejects index equal to the length, so
-        // the last stored id is never returned.
+        // Index one returns the first id; the upper check rejects an index beyond the length, so
+        // an index equal to the length returns the last stored id.
         if (index <= 0)
         {
             throw new ArgumentException("Tab stop indexes are 1-based.");
         }
-        if (index > LevelIds.Length - 1)
+        if (index > LevelIds.Length)
         {
             throw new ArgumentException("No position stored for the specified index.");
         }
