@@ -178,7 +178,7 @@ internal sealed class ColumnLayout2
                 cell.WidthType = PreferredWidth.Auto;
             }
             int first = cell.Index;
-            int last = first + cell.Position;
+            int last = Math.Min(first + cell.Position, d.dxzs());
             MeasureSpan(d, cell, widths);
             if (cell.WidthType.fiua())
             {
@@ -275,7 +275,7 @@ internal sealed class ColumnLayout2
             return d.dxzr(cell.Index).coyg;
         }
         int width = 0;
-        for (int i = 0; i < cell.Position; i++)
+        for (int i = 0; i < cell.Position && cell.Index + i < d.dxzs(); i++)
         {
             width += d.dxzr(cell.Index + i).coyg;
         }
