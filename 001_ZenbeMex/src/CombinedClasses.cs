@@ -755,10 +755,10 @@ internal sealed class UnitConverter{
 	public RectangleF ConvertRectangleFromUnits(RectangleF rect, FontScaleMode unit)
 	{
 		return RectangleF.FromLTRB(
-			(float)this.ConvertToUnits(rect.Left, unit),
-			(float)this.ConvertToUnits(rect.Top, unit),
-			(float)this.ConvertToUnits(rect.Right, unit),
-			(float)this.ConvertToUnits(rect.Bottom, unit)
+			(float)this.ConvertFromUnits(rect.Left, unit),
+			(float)this.ConvertFromUnits(rect.Top, unit),
+			(float)this.ConvertFromUnits(rect.Right, unit),
+			(float)this.ConvertFromUnits(rect.Bottom, unit)
 		);
 	}
 
