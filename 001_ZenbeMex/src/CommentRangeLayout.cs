@@ -296,7 +296,7 @@ internal sealed partial class CommentRangeLayout : LayoutElement
                     continue;
                 }
 
-                TableCellNode row = fromStart ? previous.GetCellNode().GetPreviousRowCell() : previous.GetCellNode().GetNextRowCell();
+                TableCellNode row = fromStart ? previous.GetCellNode().GetNextRowCell() : previous.GetCellNode().GetPreviousRowCell();
                 if (row == null)
                     return null;
 
