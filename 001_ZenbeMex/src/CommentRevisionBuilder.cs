@@ -24,14 +24,15 @@ internal sealed class CommentRevisionBuilder
     }
 
     /// <summary>
-    /// lastParentId is not reset here, so a reply whose parent matches the last one seen before the
-    /// reset keeps the old parentReplyCount.
+    /// lastParentId is reset here too, so the first reply with a parent after the reset records its
+    /// parent's number again.
     /// </summary>
     internal void ResetCounters()
     {
         commentIndex = 0;
         replyCount = 0;
         parentReplyCount = 0;
+        lastParentId = -1;
     }
 
     internal List<LayoutEntity> BuildComments(CommentStory story)
