@@ -69,8 +69,8 @@ internal static class ComparisonHelper
 
     public static bool AreFieldsEqual(BitmapImage lhs, BitmapImage rhs, bool compareTransform)
     {
-        // This always compares transforms, whatever compareTransform says.
-        if (!AreBaseEqual(lhs, rhs, true))
+        // Transforms are compared only when compareTransform is true.
+        if (!AreBaseEqual(lhs, rhs, compareTransform))
             return false;
 
         if (!ColorValue2.AreEqual(lhs.GetColor(), rhs.GetColor()))
@@ -137,8 +137,10 @@ internal static class ComparisonHelper
             if (lhs.GetSegments()[i].IsClosed() != rhs.GetSegments()[i].IsClosed())
                 return false;
 
-            // Points are indexed by the count on the left side. If the right segment has fewer
-            // points, the index goes out of range there.
+            // Point counts must match before the points are compared pairwise.
+            if (lhs.GetSegments()[i].GetPoints().Count != rhs.GetSegments()[i].GetPoints().Count)
+                return false;
+
             for (int j = 0; j < lhs.GetSegments()[i].GetPoints().Count; j++)
             {
                 if (!lhs.GetSegments()[i].GetPoints()[j].IsEqualTo(rhs.GetSegments()[i].GetPoints()[j]))
