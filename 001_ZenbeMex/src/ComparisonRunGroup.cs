@@ -36,7 +36,7 @@ internal sealed class ComparisonRunGroup : TokenSpan
 
             if (ComparisonRunGroup.IsBoundary(previous, current) || i == tokens.GetCount() - 1)
             {
-                if (i == tokens.GetCount() - 1)
+                if (i == tokens.GetCount() - 1 && !ComparisonRunGroup.IsBoundary(previous, current))
                 {
                     text.Append(current.Text);
                     indexes.Add(current.OriginalIndex);
@@ -47,6 +47,13 @@ internal sealed class ComparisonRunGroup : TokenSpan
                 start = i;
                 text.Length = 0;
                 indexes.Clear();
+
+                if (i == tokens.GetCount() - 1 && ComparisonRunGroup.IsBoundary(previous, current))
+                {
+                    indexes.Add(current.OriginalIndex);
+                    ComparisonRunGroup.AddGroup(groups, ids, current.Text, tokens[i].Paragraph, indexes, options);
+                    indexes.Clear();
+                }
             }
 
             previous = current;
