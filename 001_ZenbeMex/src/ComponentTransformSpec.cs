@@ -96,10 +96,9 @@ internal sealed class ComponentTransformSpec : ModuleSpec, IModuleSpec
                 }
                 mixedTile = false;
                 tileCompareIndex = 1;
-                // Reads tileTypes up to componentCount, but only the first three entries were
-                // filled. With more than three components the extra entries stay 0, so a tile
-                // whose filters are all type 1 is treated as mixed.
-                while (tileCompareIndex < this.componentCount)
+                // Compares only the first three entries, the ones that were filled, matching the
+                // default check above.
+                while (tileCompareIndex < 3)
                 {
                     if (tileTypes[tileCompareIndex] != tileTypes[0])
                     {
@@ -232,9 +231,8 @@ internal sealed class ComponentTransformSpec : ModuleSpec, IModuleSpec
                     }
                     bool mixedRemaining = false;
                     index = 1;
-                    // Same comparison over componentCount as above, so entries past the third are
-                    // still 0 here.
-                    while (index < this.componentCount)
+                    // Same comparison over the first three components as above.
+                    while (index < 3)
                     {
                         if (remainingTypes[index] != remainingTypes[0])
                         {
