@@ -141,6 +141,10 @@ internal sealed class CompositeGlyphTable : SectionLinkerBase
     {
         int accentGlyph = FindGlyph(composite.GetAccentCode());
         int baseGlyph = FindGlyph(composite.GetBaseCode());
+        if (accentGlyph < 0 || baseGlyph < 0)
+        {
+            return null;
+        }
         LoadOutline(accentGlyph, outlines);
         LoadOutline(baseGlyph, outlines);
         // If either component failed, the composite is null as well.
