@@ -80,7 +80,7 @@ internal sealed class CompoundFileHeader
 
     internal bool IsMiniStream(long position)
     {
-        return position >= this.miniStreamCutoff;
+        return position < this.miniStreamCutoff;
     }
 
     internal int GetMiniFatByteLength()
