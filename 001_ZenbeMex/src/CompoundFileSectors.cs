@@ -48,11 +48,11 @@ internal static class CompoundFileSectors
 		{
 			// With no overflow sectors, the chain start is the 0xFFFFFFFE end marker and the count
 			// stays 0.
-			header.efms = 4294967294u;
+			header.firstDifatSector = 4294967294u;
 			header.difatSectorCount = 0;
 			return;
 		}
-		header.efms = ohr.dcqg(stream.Position, true);
+		header.firstDifatSector = ohr.dcqg(stream.Position, true);
 		header.difatSectorCount = 0;
 		while (remaining > 0)
 		{
