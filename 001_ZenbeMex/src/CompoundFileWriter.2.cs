@@ -71,7 +71,7 @@ internal sealed class CompoundFileWriter : WriterBase2 {
         // holding 127 locations plus a link.
         if (tableSectorCount > 109) {
             difatSectorCount = MathUtil.DivideRoundUp((long)(tableSectorCount - 109), 127);
-            for (j = 0; j < difatSectorCount; j++) {
+            for (j = fatSectorCount; j < MathUtil.DivideRoundUp((long)(entryCount + fatSectorCount + difatSectorCount), 128); j++) {
                 writer.Write(4294967293u);
             }
             for (k = 0; k < difatSectorCount; k++) {
