@@ -107,7 +107,7 @@ internal sealed class CompressedStreamPart : DecoderBase3
         catch (DecompressionException)
         {
             int n = buffer.Length - 1;
-            for (; n > 0; n--)
+            for (; n >= 0; n--)
             {
                 if (buffer[n] != 0)
                 {
@@ -115,9 +115,9 @@ internal sealed class CompressedStreamPart : DecoderBase3
                 }
             }
 
-            // This returns the index of the last nonzero byte rather than a byte count. For
-            // example, data up to index 9 gives 9, so that last byte is not written.
-            return n;
+            // This returns the count of bytes up to and including the last nonzero byte. For
+            // example, data up to index 9 gives 10, so that last byte is written.
+            return n + 1;
         }
     }
 }
