@@ -232,7 +232,7 @@ internal sealed class CompressionOutputStream : System.IO.Stream
   {
     get
     {
-      return false;
+      return true;
     }
   }
 
