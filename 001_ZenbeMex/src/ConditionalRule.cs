@@ -204,9 +204,9 @@ internal sealed class ConditionalRule : IFilter<DocumentSignature>, ICloneable, 
                 return false;
 
             BigNumber2 version = IntegerValue.dbxi(CertificateEncoder.cozp(value)).dbxj();
-            if (minVersion != null && version.CompareTo(minVersion) > 0)
+            if (minVersion != null && version.CompareTo(minVersion) < 0)
                 return false;
-            if (maxVersion != null && version.CompareTo(maxVersion) < 0)
+            if (maxVersion != null && version.CompareTo(maxVersion) > 0)
                 return false;
         }
 
