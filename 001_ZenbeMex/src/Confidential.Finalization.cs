@@ -148,9 +148,8 @@ sealed class LayoutKind2
         finally
         {
             ((IDisposable)block).Dispose();
+            bitmap.Dispose();
         }
-
-        bitmap.Dispose();
     }
 
     /// <summary>
