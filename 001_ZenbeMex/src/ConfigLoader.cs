@@ -210,7 +210,7 @@ internal sealed class ConfigLoader
     private void VisitElement(INameTree tempCslNode)
     {
         string placeholder = tempCslNode.GetAttribute(StringTable.Get(1247136171));
-        if (!StringHelper.IsNullOrEmpty(placeholder) || StringHelper.AreEqual(placeholder, StringTable.Get(1247103875)))
+        if (StringHelper.IsNullOrEmpty(placeholder) || StringHelper.AreEqual(placeholder, StringTable.Get(1247103875)))
             LoadSource(tempCslNode.Key());
     }
 
