@@ -387,10 +387,14 @@ internal sealed class ConnectionProxy : IRawSession, IDisposable, ISessionHolder
                 // factory.
                 ConnectionKey key = keyFactory.Invoke();
 
-                // A key with a zero handle means no current context; any other key must already be
-                // registered, or the indexer throws KeyNotFoundException.
+                // A key with a zero handle means no current context; a key that is not registered
+                // yields null.
                 if (key.GetHandle() != IntPtr.Zero)
-                    return activeSessions[key];
+                {
+                    IRawSession found;
+                    activeSessions.TryGetValue(key, out found);
+                    return found;
+                }
             }
             return null;
         }
