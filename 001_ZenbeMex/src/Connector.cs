@@ -86,6 +86,10 @@ internal sealed class Connector
     public void ClearItems()
     {
         items.Clear();
+        SetOrigin(default(PointF));
+        SetBounds(default(RectangleF));
+        SetInnerBounds(default(RectangleF));
+        SetOuterBounds(default(RectangleF));
     }
 
     public void AddItems(IEnumerable<LayoutElement2> d)
