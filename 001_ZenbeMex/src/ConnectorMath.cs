@@ -448,7 +448,7 @@ internal static class ConnectorMath
             parameters[found - 1] = parameter;
             float lineParameter = GetLineParameter(parameter, start, end, curve, horizontal);
             bool inside;
-            inside = (lineParameter > 0) || (lineParameter < 1);
+            inside = (lineParameter > 0) && (lineParameter < 1);
             if (found == 1)
                 firstInside = inside;
             else
@@ -464,7 +464,7 @@ internal static class ConnectorMath
         float lineEnd = horizontal ? end.X : end.Y;
         float lineStart = horizontal ? start.X : start.Y;
         var point = curve.GetPoint(parameter);
-        return ((horizontal ? point.X : point.Y - lineStart) / (lineEnd - lineStart));
+        return (((horizontal ? point.X : point.Y) - lineStart) / (lineEnd - lineStart));
     }
 
     /// <summary>
