@@ -227,7 +227,7 @@ internal sealed class ConnectorRouter2 : GridCalculatorBase
     private EdgeItemList GetDeltaNodesNewArea(RectangleF rectangle, EdgeItemList NewTopTextNode, Segment3 topCenter, Segment3 topRight, Segment3 bottomCenter, float tolerance)
     {
         EdgeItemList result = FindSegments(rectangle, tolerance, false);
-        result.AddRange(GetDeltaNodes(NewTopTextNode, rectangle.Bottom));
+        result.AddRange(GetDeltaNodes(NewTopTextNode, tolerance));
         result.Add(bottomCenter);
         result.Add(topCenter);
         result.Add(topRight);
