@@ -67,7 +67,7 @@ internal sealed class ConnectorRouter3
 
 	/// <summary>
 	/// Walks outward from index y and stops at the first item whose bounds span this item's anchor
-	/// on the axis.
+	/// across the axis.
 	/// </summary>
 	private void FindNeighbor(LayoutItem d, IList<LayoutItem> e, AxisKind x, int y, bool forward)
 	{
@@ -78,7 +78,7 @@ internal sealed class ConnectorRouter3
 		for (int i = y + num; i >= 0 && i < e.Count; i += num)
 		{
 			LayoutItem other = e[i];
-			if ((x == AxisKind.Horizontal && d.GetAnchor().X >= other.GetBounds().Left && d.GetAnchor().X <= other.GetBounds().Right) || (x == AxisKind.Vertical && d.GetAnchor().Y >= other.GetBounds().Top && d.GetAnchor().Y <= other.GetBounds().Bottom))
+			if ((x == AxisKind.Horizontal && d.GetAnchor().Y >= other.GetBounds().Top && d.GetAnchor().Y <= other.GetBounds().Bottom) || (x == AxisKind.Vertical && d.GetAnchor().X >= other.GetBounds().Left && d.GetAnchor().X <= other.GetBounds().Right))
 			{
 				PointF pointF3 = other.GetCenter();
 				PointF pointF4 = new PointF(pointF3.X, other.GetAnchor().Y);
