@@ -61,12 +61,13 @@ internal static class ContentControlWriter
         // record override them.
         newShape.GetPropertyMap().SetValue(508, false);
         newShape.GetPropertyMap().SetValue(135, TextBoxAnchor.Middle);
-        record.GetConfig().CopyAllTo(newShape.GetPropertyMap());
+        if (record != null)
+            record.GetConfig().CopyAllTo(newShape.GetPropertyMap());
         // Relative sizing and origin are read after the copy so they apply on top of the record
         // values.
         ShapeUtils.ReadRelativeAndOrigin(context, newShape.GetPropertyMap());
 
-        string code = record.GetCode();
+        string code = record != null ? record.GetCode() : null;
         // The anchoring code either makes the shape inline or pins it to the page in both
         // directions; any other code keeps the copied positioning.
         if (code == StringTable2.Lookup(-2076307972))
