@@ -46,7 +46,8 @@ internal sealed class ContentGroup : Asn1Encodable
 
     public static ContentGroup FromSourceReadOnly(Source2 source, bool explicitly)
     {
-        return new ContentGroup(Asn1Sequence.GetOptionalInstance(source, explicitly));
+        Asn1Sequence sequence = Asn1Sequence.GetOptionalInstance(source, explicitly);
+        return sequence == null ? null : new ContentGroup(sequence);
     }
 
     public ObjectWrapper2[] ToArray()
