@@ -882,7 +882,7 @@ internal sealed partial class ContentImporter : IDocumentVisitor
     {
         // A reference still pending at a block boundary is forced in as an automatic note before
         // the block changes.
-        InsertPendingNote(false, null, true);
+        InsertPendingNote(true, null, true);
         mParagraphState.MarkBlockBoundary(isStart);
         if (mConversion.GetCurrentElement().GetName() == StringTable2.Lookup(-2076874210))
             return HandleSection(isStart);
@@ -1047,8 +1047,8 @@ internal sealed partial class ContentImporter : IDocumentVisitor
 
         mBookmarkWriter.FlushPending();
         mParagraphState.MarkListLabel();
-        // After a list label ends, the first non-breaking space in the following text is removed
-        // once.
+        // Armed at the label's start and disarmed at its end: the first non-breaking space in text
+        // met before the end tag is removed once.
         mAfterListLabel = isStart;
     }
 
@@ -1448,7 +1448,7 @@ internal sealed partial class ContentImporter : IDocumentVisitor
 
         string clearStyle = mConversion.GetProperties().GetString(StringTable2.Lookup(-2076790354)).ToLowerInvariant();
         if (clearStyle == StringTable2.Lookup(-2076939395))
-            sides = BorderSides.None;
+            sides = BorderSides.Left;
         else if (clearStyle == StringTable2.Lookup(-2076799633))
             sides = BorderSides.Right;
         else if (clearStyle == StringTable2.Lookup(-2076726069))
