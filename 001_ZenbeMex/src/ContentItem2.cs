@@ -448,12 +448,13 @@ internal sealed partial class ContentItem2 : NodeResolverBase
         if (extensions != null)
         {
             IEnumerator<ResourceKey2> e = extensions.GetExtensionOids().GetEnumerator();
-            if (e.MoveNext())
+            bool more = e.MoveNext();
+            if (more)
             {
                 buf.AppendLine(StringTable2.Lookup(-2077835543));
             }
 
-            do
+            while (more)
             {
                 ResourceKey2 oid = e.Current;
                 CacheKey extension = extensions.GetExtension(oid);
@@ -499,8 +500,8 @@ internal sealed partial class ContentItem2 : NodeResolverBase
                 }
 
                 buf.AppendLine();
+                more = e.MoveNext();
             }
-            while (e.MoveNext());
         }
 
         return buf.ToString();
