@@ -124,7 +124,7 @@ internal sealed class ContentNodeWrapper : FormFieldBase2
 			{
 				ParagraphContext line = ajlu().GetLine();
 				LayoutNode11 start = ((ajlu().GetKind() != CommentMarkerKind.fkzv) ? ajlu().GetPreviousSibling() : ajlu());
-				LayoutNode11 end = ((ajlu().GetKind() != CommentMarkerKind.fkzw) ? ajlu().GetPreviousSibling() : ajlu());
+				LayoutNode11 end = ((ajlu().GetKind() != CommentMarkerKind.fkzw) ? ajlu().GetNextSibling() : ajlu());
 				// When start and end lie on different lines, the width runs from start to the end
 				// of start's line. Otherwise it is end.Right - start.X, for example 60 - 10 = 50.
 				return UnitConverter4.dorp(new Size((end.GetLine() != start.GetLine()) ? (start.GetLine().Width() - start.X()) : (end.Right() - start.X()), line.RequiredHeight()));
