@@ -564,7 +564,15 @@ internal sealed class ContentTreeBuilder
     #region Runs
     private ParagraphNode GetCurrentRun()
     {
-        return (mCurrent.dgdj() ?? mCurrent) as ParagraphNode;
+        INode2 last = null;
+        if (mCurrent.dgdi() != null)
+        {
+            foreach (INode2 child in mCurrent.dgdi())
+            {
+                last = child;
+            }
+        }
+        return (last ?? mCurrent) as ParagraphNode;
     }
 
     private bool TryHandleControlChar(ParagraphNode run, string text)
