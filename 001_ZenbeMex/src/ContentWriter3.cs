@@ -38,11 +38,11 @@ internal sealed class ContentWriter3 : IStreamLoader
         {
             byte[] bytes = this.Content().GetEncoded(StringTable2.Lookup(-2077904491));
             int num = 1;
-            // Skips byte 0, then every byte with the high bit set, then one more. Example: 30 05 …
+            // Skips byte 0, then byte 1 and, when its high bit is set, the number of length bytes its low bits give. Example: 30 05 …
             // gives num = 2, so writing starts at index 2.
-            while ((bytes[num] & 128) != 0)
+            if ((bytes[num] & 128) != 0)
             {
-                num++;
+                num += bytes[num] & 127;
             }
             num++;
             stream.Write(bytes, num, bytes.Length - num);
