@@ -101,17 +101,17 @@ internal static class BitUtils
 		return CountLeadingZeros((uint)value);
 	}
 	/// <summary>
-	/// Despite the name, this returns the position of the highest set bit plus one, with a floor of
-	/// 1. For example, 0x10 gives 5, 0x80000000 gives 32, and both 0 and 1 give 1.
+	/// Counts the zero bits above the highest set bit. For example, 0x10 gives 27, 0x80000000
+	/// gives 0, and 0 gives 32.
 	/// </summary>
 	public static int CountLeadingZeros(uint value)
 	{
 		uint mask = 2147483648u;
-		int count = 32;
-		while ((value & mask) == 0 && count > 1)
+		int count = 0;
+		while ((value & mask) == 0 && count < 32)
 		{
 			mask >>= 1;
-			count--;
+			count++;
 		}
 		return count;
 	}
