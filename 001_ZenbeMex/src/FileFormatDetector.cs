@@ -119,8 +119,8 @@ internal sealed class FileFormatDetector
     {
         long savedPosition = stream.Position;
         // For a 2000-byte stream the tail starts at 976 and 1024 bytes are read; for streams of
-        // 1024 bytes or less only the last five bytes are read.
-        long tailStart = stream.Length > 1024L ? stream.Length - 1024L : stream.Length - PdfHeader.Length;
+        // 1024 bytes or less the whole stream is read.
+        long tailStart = stream.Length > 1024L ? stream.Length - 1024L : 0L;
         stream.Position = tailStart;
         byte[] tail = new byte[(int)(stream.Length - tailStart)];
         int bytesRead = stream.Read(tail, 0, tail.Length);
