@@ -916,10 +916,10 @@ internal sealed class ShapeVisitorHost
             return;
         float dx1, dy1, dx2, dy2;
         double size = Math.Min(measure.GetWidth(), measure.GetHeight());
-        // If the smaller side of the measure is below ceea, the offset is ceea divided by that
-        // side. Otherwise it is half of ceea. For example, ceea 4 with side 10 gives 2, and ceea 4
-        // with side 2 also gives 2.
-        float offset = size < shape.dbyc().ceea() ? shape.dbyc().ceea() / (float)size : shape.dbyc().ceea() / 2f;
+        // If the smaller side of the measure is below ceea, the offset is half of that side.
+        // Otherwise it is half of ceea. For example, ceea 4 with side 10 gives 2, and ceea 4
+        // with side 2 gives 1.
+        float offset = size < shape.dbyc().ceea() ? (float)size / 2f : shape.dbyc().ceea() / 2f;
         dx1 = offset;
         dy1 = offset;
         dx2 = offset;
