@@ -15,8 +15,8 @@ internal sealed class StringEncoderFallback : EncoderFallback
     internal StringEncoderFallback()
     {
         SetFallbackText(StringTable2.Lookup(-2076784759));
-        // A single buffer is created here and returned by every call to CreateFallbackBuffer, so
-        // all encoders using this fallback share it.
+        // Every call to CreateFallbackBuffer returns a new buffer, so encoders using this fallback
+        // do not share one.
         _buffer = new CharArrayFallbackBuffer(GetFallbackText());
     }
 
@@ -38,7 +38,7 @@ internal sealed class StringEncoderFallback : EncoderFallback
 
     public override EncoderFallbackBuffer CreateFallbackBuffer()
     {
-        return _buffer;
+        return new CharArrayFallbackBuffer(GetFallbackText());
     }
 
     public override int MaxCharCount
