@@ -11,8 +11,8 @@ internal sealed class TextFallback : System.Text.DecoderFallback
     internal TextFallback()
     {
         SetFallbackText(StringTable.cgza(1247271419));
-        // One buffer is created here, and CreateFallbackBuffer returns this same instance on every
-        // call. Every decoder using this fallback therefore shares its state.
+        // CreateFallbackBuffer returns a new buffer on every call, so decoders using this fallback
+        // do not share its state.
         buffer = new oox(GetFallbackText());
     }
 
@@ -34,7 +34,7 @@ internal sealed class TextFallback : System.Text.DecoderFallback
 
     public override System.Text.DecoderFallbackBuffer CreateFallbackBuffer()
     {
-        return buffer;
+        return new oox(GetFallbackText());
     }
 
     /// <summary>
