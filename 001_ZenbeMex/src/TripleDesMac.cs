@@ -22,6 +22,8 @@ internal sealed class TripleDesMac : ITextStream
 
 	private KeyParameter lastKey3;
 
+	private ICipherParameters cipherParameters;
+
 	public TripleDesMac(IHashSource engine)
 		: this(engine, engine.GetHashSize() * 8, null)
 	{
@@ -99,10 +101,12 @@ internal sealed class TripleDesMac : ITextStream
 		}
 		if (parameters is ByteWrapper2)
 		{
-			cipher.Initialize(true, new ByteWrapper2(key1, ((ByteWrapper2)parameters).ToArray()));
+			cipherParameters = new ByteWrapper2(key1, ((ByteWrapper2)parameters).ToArray());
+			cipher.Initialize(true, cipherParameters);
 		}
 		else
 		{
+			cipherParameters = key1;
 			cipher.Initialize(true, key1);
 		}
 	}
@@ -189,5 +193,10 @@ internal sealed class TripleDesMac : ITextStream
 	{
 		Array.Clear(buffer, 0, buffer.Length);
 		bufferOffset = 0;
+		Array.Clear(mac, 0, mac.Length);
+		if (cipherParameters != null)
+		{
+			cipher.Initialize(true, cipherParameters);
+		}
 	}
 }
