@@ -860,7 +860,7 @@ internal struct Matrix4x3 : IEquatable<Matrix4x3>
         res.Row1 = c.Row1;
         res.Row2 = c.Row2;
         // This is vector from new-beginning to old-beginning.
-        res.Row3 = new Vector33(-Vector33.Dot(c.Row0, translate), -Vector33.Dot(c.Row1, translate), -Vector33.Dot(c.Row2, translate));
+        res.Row3 = new Vector33(-(translate.X * c.Row0.X + translate.Y * c.Row1.X + translate.Z * c.Row2.X), -(translate.X * c.Row0.Y + translate.Y * c.Row1.Y + translate.Z * c.Row2.Y), -(translate.X * c.Row0.Z + translate.Y * c.Row1.Z + translate.Z * c.Row2.Z));
     }
 
     /// <summary>
