@@ -208,7 +208,7 @@ internal sealed class BigIntField
 
 		public static void WideMultiply(uint[] left, uint[] right, uint[] result)
 		{
-			if (ArrayOps.cefo(10, left, right, result) != 0)
+			if (ArrayOps.cefo(8, left, right, result) != 0)
 				ArrayOps.cefu(PrimeSquaredComplement.Length, PrimeSquaredComplement, result);
 		}
 
