@@ -309,7 +309,7 @@ internal sealed class P128Field
 
 	public static void SubtractExt(uint[] xx, uint[] yy, uint[] zz)
 	{
-		if (qF0.mK(10, xx, yy, zz) != 0)
+		if (qF0.mK(8, xx, yy, zz) != 0)
 		{
 			qF0.a(P128Field.PExtInv.Length, P128Field.PExtInv, zz);
 		}
