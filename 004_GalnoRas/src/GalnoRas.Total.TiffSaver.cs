@@ -36,11 +36,16 @@ internal sealed class TiffSaver : IDisposable
 
 	public void AddPage(BitmapCanvas bitmap)
 	{
-		Bitmap value = TiffSaver.PrepareBitmap(bitmap.GetBitmap(), this.compression, this.binarizationMethod, this.threshold);
+		Bitmap source = bitmap.GetBitmap();
+		Bitmap value = TiffSaver.PrepareBitmap(source, this.compression, this.binarizationMethod, this.threshold);
 		// Assumes Param[0] is the save flag, which holds only when storeInSingleFile was true. 23
 		// is EncoderValue.FrameDimensionPage, which appends a page.
 		this.encoderParameters.Param[0] = new EncoderParameter(this.encoderParameters.Param[0].Encoder, 23L);
 		this.image.SaveAdd(value, this.encoderParameters);
+		if (!object.ReferenceEquals(value, source))
+		{
+			value.Dispose();
+		}
 	}
 
 	public void CompleteSave()
