@@ -62,11 +62,16 @@ internal sealed class TiffSaver : IDisposable
 
 	public void AppendFrame(ImageWrapper a)
 	{
-		Bitmap bitmap = TiffSaver.PrepareBitmap(a.GetBitmap(), this.compression);
+		Bitmap source = a.GetBitmap();
+		Bitmap bitmap = TiffSaver.PrepareBitmap(source, this.compression);
 		// Param[0] is the SaveFlag parameter only when multi-frame was requested; otherwise it
 		// holds the compression parameter.
 		this.encoderParameters.Param[0] = new EncoderParameter(this.encoderParameters.Param[0].Encoder, (long)EncoderValue.FrameDimensionPage);
 		this.image.SaveAdd(bitmap, this.encoderParameters);
+		if (!object.ReferenceEquals(bitmap, source))
+		{
+			bitmap.Dispose();
+		}
 	}
 
 	/// <summary>
