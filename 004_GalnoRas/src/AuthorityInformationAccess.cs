@@ -31,6 +31,10 @@ internal sealed class AuthorityInformationAccess : AsnEncodable {
     /// extension comes back through here; anything else throws.
     /// </summary>
     public static AuthorityInformationAccess GetInstance(object obj) {
+        if (obj == null) {
+            return null;
+        }
+
         if (obj is AuthorityInformationAccess) {
             return (AuthorityInformationAccess)obj;
         }
