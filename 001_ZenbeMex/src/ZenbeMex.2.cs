@@ -460,6 +460,9 @@ internal struct BezierCurve {
         oneMinusT = 1d - t;
         index = 0;
         foreach (Vector2 point in points) {
+            if (index > points.Count - 2) {
+                break;
+            }
             weight = Combinatorics.Binomial(points.Count - 2, index) * (float)(System.Math.Pow(t, index) * System.Math.Pow(oneMinusT, points.Count - 2 - index));
             result.X += weight * point.X;
             result.Y += weight * point.Y;
