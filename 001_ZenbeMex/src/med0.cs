@@ -790,13 +790,14 @@ internal static class BezierHelper
         {
             if (!used.ehts(start))
             {
+                int chainStart = chain.Count;
                 chain.Add(segments[start]);
                 used.ehtq(start);
                 do
                 {
                     extended = false;
                     PointF tail = chain[chain.Count - 1][3];
-                    PointF head = chain[0][0];
+                    PointF head = chain[chainStart][0];
                     if (byStart.TryGetValue(tail, out found) && !used.ehts(found))
                     {
                         chain.Add(segments[found]);
@@ -805,7 +806,7 @@ internal static class BezierHelper
                     }
                     else if (byEnd.TryGetValue(head, out found) && !used.ehts(found))
                     {
-                        chain.Insert(0, segments[found]);
+                        chain.Insert(chainStart, segments[found]);
                         used.ehtq(found);
                         extended = true;
                     }
