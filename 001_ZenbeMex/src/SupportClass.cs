@@ -201,8 +201,10 @@ internal sealed class SupportClass {
 
         public StreamTokenizer(StreamReader reader) {
             // The pushback buffer holds two characters. NextToken needs at most two unread calls
-            // in a row, when '.' and the character after it are both put back.
-            backStreamReader = new BackStreamReader(new StreamReader(reader.BaseStream, reader.CurrentEncoding).BaseStream, 2, reader.CurrentEncoding);
+            // in a row, when '.' and the character after it are both put back. The reader's
+            // remaining text, buffered characters included, is read first.
+            string text = reader.ReadToEnd();
+            backStreamReader = new BackStreamReader(new MemoryStream(reader.CurrentEncoding.GetBytes(text)), 2, reader.CurrentEncoding);
             Init();
         }
 
