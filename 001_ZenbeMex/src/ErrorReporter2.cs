@@ -354,9 +354,10 @@ internal sealed partial class ErrorReporter2
 
         public ValueParser(StreamReader reader)
         {
-            // Only the base stream and encoding are taken from reader, with a two-char pushback
-            // buffer.
-            this.streamReader = new ErrorReporter2.BufferedStreamReader(new StreamReader(reader.BaseStream, reader.CurrentEncoding).BaseStream, 2,
+            // The reader's remaining text, buffered characters included, is read with its
+            // encoding, with a two-char pushback buffer.
+            string text = reader.ReadToEnd();
+            this.streamReader = new ErrorReporter2.BufferedStreamReader(new MemoryStream(reader.CurrentEncoding.GetBytes(text)), 2,
                                                                          reader.CurrentEncoding);
             this.edqh();
         }
