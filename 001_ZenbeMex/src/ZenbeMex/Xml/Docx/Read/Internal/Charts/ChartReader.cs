@@ -520,7 +520,7 @@ namespace ZenbeMex.Xml.Docx.Read.Internal.Charts
                     ChartXmlReader.ReadFormat(context, (AttributeValue)group.GetProperties().GetAttr(AttributeKind.SeriesLines));
                 }
                 else if (name == StringTable2.Lookup(-2076326604))
-                    group.GetProperties().SetAttr(AttributeKind.BubbleScale, this.GetXmlReader().ReadAttribute(0));
+                    group.GetProperties().SetAttr(AttributeKind.BubbleScale, this.GetXmlReader().ReadAttribute(100));
                 else if (name == StringTable2.Lookup(-2076326566))
                     group.GetProperties().SetAttr(AttributeKind.ShowNegativeBubbles, this.GetXmlReader().ReadFlag(true));
                 else if (name == StringTable2.Lookup(-2076326579))
