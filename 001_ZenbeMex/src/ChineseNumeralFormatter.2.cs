@@ -117,14 +117,15 @@ internal static class ChineseNumeralFormatter
 		{
 			builder.Append(GetDigitChar(digit, style));
 		}
-		// Position modulo 4 picks ten, hundred or thousand; each full group of four adds one
-		// ten-thousand sign, e.g. position 5 gives ten plus one ten-thousand sign.
+		// Position modulo 4 picks ten, hundred or thousand; the last non-zero digit of a group of
+		// four adds one ten-thousand sign per full group, e.g. 500000 gives five, ten, one sign.
 		int unit = position % 4;
 		if (unit != 0)
 		{
 			builder.Append(GetUnitChar(unit, style));
 		}
-		builder.Append(GetTenThousandChar(style), position / 4);
+		int tenThousands = (number / (long)Math.Pow(10, position - unit)) % (long)Math.Pow(10, unit) == 0 ? position / 4 : 0;
+		builder.Append(GetTenThousandChar(style), tenThousands);
 		return builder.ToString();
 	}
 	private static char GetDigitChar(int digit, NumberStyleCode style)
