@@ -194,10 +194,11 @@ internal static class ChineseNumeralConverter
         if (residue != 0) // Place a demarcating character for tens, hundreds or thousands.
             returnString.Append(chineseDigitDemarcator(residue, nst));
 
-        // Append(char, count) writes the ten-thousand unit index/4 times: none below index 4, once
-        // for indexes 4 to 7, twice for 8 to 11. Example: index 5 with digit 2 gives two, the ten
-        // marker, then one unit.
-        returnString.Append(chineseUnit(nst), index / 4);
+        // Only the last non-zero digit of a group of four places writes the ten-thousand unit,
+        // index/4 times: none below index 4, once for indexes 4 to 7, twice for 8 to 11. Example:
+        // 120000 gives one, the ten marker, two, then one unit.
+        int units = (total / (long)Math.Pow(10, index - residue)) % (long)Math.Pow(10, residue) == 0 ? index / 4 : 0;
+        returnString.Append(chineseUnit(nst), units);
         return returnString.ToString();
     }
 
