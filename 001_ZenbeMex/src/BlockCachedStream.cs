@@ -120,9 +120,8 @@ internal sealed partial class BlockCachedStream : Stream
 			position += offset;
 			break;
 		case SeekOrigin.End:
-			// Offset is subtracted from the length: Seek(10, End) with length 100 gives position
-			// 90.
-			position = length - offset;
+			// Offset is added to the length: Seek(-10, End) with length 100 gives position 90.
+			position = length + offset;
 			break;
 		}
 		return position;
