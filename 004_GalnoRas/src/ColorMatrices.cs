@@ -167,7 +167,7 @@ internal static class ColorMatrices
             new float[5] { 1f, 0.0f, 0.0f, 0.0f, 0f },
             new float[5] { 0.0f, 1f, 0.0f, 0.0f, 0f },
             new float[5] { 0.0f, 0.0f, 1f, 0.0f, 0f },
-            new float[5] { 0.0f, 0.0f, 0.0f, (float) byte.MaxValue, 0f },
+            new float[5] { 0.0f, 0.0f, 0.0f, 1f, 0f },
             new float[5] { 0.0f, 0.0f, 0.0f, 0.0f, 1f }
         });
     }
