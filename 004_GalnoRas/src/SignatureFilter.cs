@@ -178,8 +178,8 @@ internal sealed class SignatureFilter : IEqualityHelper, ICloneable
 			DerOctets2 numberValue = other.GetExtensionValue(Asn1Extension.CrlNumber);
 			if (numberValue == null) return false;
 			BigNumber number = OctetStringWrapper.FromObject(TagValueConverter.EncodeValue(numberValue)).ToPositiveBigInteger();
-			if (minVersion != null && number.CompareTo(minVersion) > 0) return false;
-			if (maxVersion != null && number.CompareTo(maxVersion) < 0) return false;
+			if (minVersion != null && number.CompareTo(minVersion) < 0) return false;
+			if (maxVersion != null && number.CompareTo(maxVersion) > 0) return false;
 		}
 
 		OctetStringWrapper indicator = null;
