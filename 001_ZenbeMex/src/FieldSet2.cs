@@ -112,9 +112,11 @@ internal sealed class FieldSet2
     /// </summary>
     public void ClearItems()
     {
-        // Only the list is emptied. Bounds and origin keep their old values, so items added
-        // afterwards are combined with them.
         items.Clear();
+        SetOrigin(default(PointF));
+        SetBounds(default(RectangleF));
+        SetContentBounds(default(RectangleF));
+        SetClipBounds(default(RectangleF));
     }
 
     public void AddItems(IEnumerable<LayoutItem> newItems)
