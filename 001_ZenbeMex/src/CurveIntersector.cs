@@ -550,9 +550,7 @@ internal static class CurveIntersector
                 count++;
                 parameters[count - 1] = parameter;
                 float lineParameter = GetLineParameter(parameter, lineStart, lineEnd, segment, horizontal);
-                // The || makes this true for every finite value, so the inside flags are always
-                // set.
-                bool inside = lineParameter > 0f || lineParameter < 1f;
+                bool inside = lineParameter > 0f && lineParameter < 1f;
                 if (count == 1)
                 {
                     firstInside = inside;
@@ -579,7 +577,7 @@ internal static class CurveIntersector
         float end = horizontal ? lineEnd.X : lineEnd.Y;
         float start = horizontal ? lineStart.X : lineStart.Y;
         System.Drawing.PointF point = segment.PointAt(parameter);
-        return ((horizontal ? point.X : point.Y - start)) / (end - start);
+        return ((horizontal ? point.X : point.Y) - start) / (end - start);
     }
 
     private static void AppendHeadPart(BezierPointList curve, int index, BezierPointList target, float parameter)
