@@ -430,10 +430,11 @@ internal sealed partial class DigitalSignature2 : StyleNameProvider
 		{
 			System.Collections.Generic.IEnumerator<ItemKey2> keys = extensions.GetExtensionKeys().GetEnumerator();
 
-			if (keys.MoveNext())
+			bool more = keys.MoveNext();
+			if (more)
 				str.AppendLine(StringTable.Get(1246202790));
 
-			do
+			while (more)
 			{
 				ItemKey2 key = keys.Current;
 				CacheKey extension = extensions.GetExtension(key);
@@ -481,8 +482,8 @@ internal sealed partial class DigitalSignature2 : StyleNameProvider
 				}
 					
 				str.AppendLine();
+				more = keys.MoveNext();
 			}
-			while (keys.MoveNext());
 		}
 
 		return str.ToString();
