@@ -276,11 +276,12 @@ internal sealed class DatedEntry : ResourceAccessorBase
 		if (mdi != null)
 		{
 			IEnumerator oids = mdi.GetOids().GetEnumerator();
-			if (oids.MoveNext())
+			bool more = oids.MoveNext();
+			if (more)
 			{
 				sb.Append(StringPool.Lookup(-188449579)).Append(nl);
 			}
-			do
+			while (more)
 			{
 				ObjectIdentifier oid = (ObjectIdentifier) oids.Current;
 				EffectEntry attr = mdi.GetEntry(oid);
@@ -318,8 +319,8 @@ internal sealed class DatedEntry : ResourceAccessorBase
 				{
 					sb.Append(nl);
 				}
+				more = oids.MoveNext();
 			}
-			while (oids.MoveNext());
 		}
 		ErrorList entries = GetEntries();
 		if (entries != null)
