@@ -902,7 +902,7 @@ internal sealed partial class DocumentImporter : IStyleApplier2
     InsertResult HandleBlockElement(bool isStart)
     {
         // A note reference still waiting when a block starts is created now.
-        this.TryInsertPendingNote(false, null, true);
+        this.TryInsertPendingNote(true, null, true);
         this.listParagraphWriter.ReviewPending(isStart);
         if (this.styleWriter.GetTopElement().Value() == StringTable.Get(1247037694))
         {
@@ -1487,7 +1487,7 @@ internal sealed partial class DocumentImporter : IStyleApplier2
         string style = this.styleWriter.GetTopAttributes().GetString(StringTable.Get(1247252494)).ToLowerInvariant();
         if (style == StringTable.Get(1247104941))
         {
-            side = BorderSide2.None;
+            side = BorderSide2.Left;
         }
         else if (style == StringTable.Get(1247259727))
         {
