@@ -132,9 +132,9 @@ internal class ByteArrayStream2 : ByteStreamBase
                 position = Position + offset;
                 break;
             case SeekOrigin.End:
-                // The offset from End is subtracted, so a positive offset moves backwards: Length
-                // 100, offset 10 gives 90.
-                position = length - offset;
+                // The offset from End is added, so a negative offset moves backwards: Length
+                // 100, offset -10 gives 90.
+                position = length + offset;
                 break;
             default:
                 throw new ArgumentOutOfRangeException(StringTable.GetString(1522693607));
