@@ -453,9 +453,9 @@ internal sealed class DecompressingStream : System.IO.MemoryStream
                 SeekTo(position + offset);
                 break;
             case System.IO.SeekOrigin.End:
-                // The offset is subtracted from the length, so with this origin a positive offset
+                // The offset is added to the length, so with this origin a negative offset
                 // moves back from the end.
-                SeekTo(length - offset);
+                SeekTo(length + offset);
                 break;
         }
 
