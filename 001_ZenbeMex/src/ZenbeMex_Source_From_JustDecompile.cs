@@ -924,7 +924,7 @@ internal abstract partial class BinaryStructure
         // Pads the short last row so that its text column starts where it does in full rows.
         for (j = remainder; j < 16; j++)
         {
-            hexPart.Append(StringTable.Get(1247106617)).Append((j % 2 == 0) ? StringTable.Get(1247032340) : string.Empty);
+            hexPart.Append(StringTable.Get(1247106617)).Append(((j + 1) % 2 == 0) ? StringTable.Get(1247032340) : string.Empty);
         }
         result.Append(offsetPart).Append(StringTable.Get(1247433586)).Append(hexPart).Append(StringTable.Get(1247433583))
             .Append(textPart)
