@@ -162,7 +162,11 @@ internal static class BrushConverter
         attr = new ImageAttributes();
         ApplyOpacity(brush, attr);
         TextureBrush previous = result;
-        result = NewTextureBrush(result.Image, destRect, attr);
+        using (System.Drawing.Image image = result.Image)
+        {
+            result = NewTextureBrush(image, new RectangleF(0f, 0f, image.Width, image.Height), attr);
+        }
+        attr.Dispose();
         previous.Dispose();
         return result;
     }
@@ -182,14 +186,16 @@ internal static class BrushConverter
 
     private static TextureBrush NewTextureBrushFromCopy(System.Drawing.Image image, RectangleF destRect, ImageAttributes attr)
     {
-        Bitmap bitmap = new Bitmap(image.Width, image.Height);
-        // The copy keeps the source resolution, so destRect picks out the same area.
-        bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
-        using (Graphics graphics = Graphics.FromImage(bitmap))
+        using (Bitmap bitmap = new Bitmap(image.Width, image.Height))
         {
-            graphics.DrawImage(image, 0, 0, image.Width, image.Height);
+            // The copy keeps the source resolution, so destRect picks out the same area.
+            bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                graphics.DrawImage(image, 0, 0, image.Width, image.Height);
+            }
+            return new TextureBrush(bitmap, destRect, attr);
         }
-        return new TextureBrush(bitmap, destRect, attr);
     }
 
     private static void ApplyColorRemap(ElementNode5 brush, ImageAttributes attr)
@@ -324,7 +330,10 @@ internal static class BrushConverter
                 {
                     graphics.Transform = matrix;
                 }
-                graphics.FillPath(new SolidBrush(maskColor.ToColor()), path);
+                using (SolidBrush brush = new SolidBrush(maskColor.ToColor()))
+                {
+                    graphics.FillPath(brush, path);
+                }
             }
             ColorFilter filter = new ColorFilter();
             filter.AddRange(new ColorRange2(maskColor, maskColor));
