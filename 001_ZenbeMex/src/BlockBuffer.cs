@@ -46,10 +46,10 @@ internal sealed class BlockBuffer
 
         int written = 0;
         int gap = buffer.Length - bufferOffset;
-        // The test is > rather than >=, so input that exactly fills the buffer stays buffered
-        // until the next call. Example: buffer 16, offset 10, length 40 gives gap 6. The full
+        // Input that fills or overflows the gap flushes the buffer, so it is never left full.
+        // Example: buffer 16, offset 10, length 40 gives gap 6. The full
         // buffer is processed, 32 bytes go straight through, and 2 bytes are kept.
-        if (length > gap)
+        if (length >= gap)
         {
             Array.Copy(input, inputOffset, buffer, bufferOffset, gap);
             written += cipher.axua(buffer, 0, buffer.Length, output, outputOffset);
