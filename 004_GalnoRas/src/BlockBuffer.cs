@@ -56,9 +56,9 @@ internal sealed class BlockBuffer
         int resultLen = 0;
         int gapLen = buffer.Length - position;
 
-        // When length equals gapLen exactly, nothing is flushed here. The bytes are copied below
-        // and the full buffer waits for the next call.
-        if (length > gapLen)
+        // When length equals gapLen exactly, the buffer is filled and flushed here too, so it is
+        // never left full.
+        if (length >= gapLen)
         {
             Array.Copy(input, inOff, this.buffer, position, gapLen);
 
