@@ -40,7 +40,7 @@ int written = 0;
 // Example: with a buffer of 16, 5 bytes buffered and 40 bytes of input, 11 bytes fill the buffer,
 // 16 go straight through and 13 stay buffered.
 int gapLength = buffer.Length - bufferedCount;
-if (length > gapLength)
+if (length >= gapLength)
 {
 Array.Copy(input, inputOffset, buffer, bufferedCount, gapLength);
 written += transform.TransformBlock(buffer, 0, buffer.Length, output, outputOffset);
