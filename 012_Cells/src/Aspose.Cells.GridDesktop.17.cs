@@ -899,7 +899,7 @@ internal sealed class BlockTransformBuffer
 
         int written = 0;
         int gap = Buffer.Length - Offset;
-        if (count > gap)
+        if (count >= gap)
         {
             System.Array.Copy(input, inputOffset, Buffer, Offset, gap);
             written += Transform.ComputeHash(Buffer, 0, Buffer.Length, output, outputOffset);
