@@ -135,12 +135,16 @@ internal class XmlReaderWrapper
 			return;
 		}
 		string name = GetNodeName();
+		reader.Read();
 		while (!IsEndElement(name))
 		{
-			reader.Read();
 			if (reader.NodeType == XmlNodeType.Element)
 			{
 				reader.Skip();
+			}
+			else
+			{
+				reader.Read();
 			}
 		}
 	}
