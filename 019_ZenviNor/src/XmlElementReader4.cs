@@ -105,12 +105,16 @@ internal sealed class XmlElementReader4
 
 		// Stops on the first end tag with this local name; nested children are skipped whole
 		// below, so a same-named descendant cannot end the loop early.
+		this.xmlTextReader.Read();
 		while (!IsEndElementNamed(element))
 		{
-			this.xmlTextReader.Read();
 			if (this.xmlTextReader.NodeType == XmlNodeType.Element)
 			{
 				this.xmlTextReader.Skip();
+			}
+			else
+			{
+				this.xmlTextReader.Read();
 			}
 		}
 	}
