@@ -104,8 +104,8 @@ internal sealed class ColumnBalancer
     internal ZenbeMex.VisitorAction FinishSections()
     {
         // This closes the element opened in VisitSection, under the same conditions: text layout,
-        // more than one section, and no open heading. The two methods must stay in step.
-        if (visitor.IsTextLayoutMode() && visitor.GetDocument().Sections.Count > 1 && !visitor.IsHeadingOpen())
+        // more than one section or NoColumnBalance, and no open heading. The two methods must stay in step.
+        if (visitor.IsTextLayoutMode() && (visitor.GetDocument().Sections.Count > 1 || visitor.GetDocument().fcyf().bydq.NoColumnBalance) && !visitor.IsHeadingOpen())
             visitor.GetContentWriter().efsh(StringTable2.Lookup(-2076586682));
         return ZenbeMex.VisitorAction.Continue;
     }
