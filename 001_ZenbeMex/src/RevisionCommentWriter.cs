@@ -20,6 +20,7 @@ internal sealed class RevisionCommentWriter
         this.breakCount = 0;
         this.commentCount = 0;
         this.parentCommentNumber = 0;
+        this.lastParentId = -1;
     }
 
     /// <summary>
