@@ -70,7 +70,7 @@ internal sealed class CompoundFileWriter : CompoundStream
         {
             int n1 = MathUtil.adye(totalSatSectors - FatSectorsFitInHeader, 127);
 
-            for (int j = 0; j < n1; j++)
+            for (int j = satSectorCount; j < MathUtil.adye(satCount + satSectorCount + n1, 128); j++)
                 writer.Write(4294967293u);
 
             for (int k = 0; k < n1; k++)
