@@ -521,23 +521,19 @@ internal sealed class CustomEncoderFallback : System.Text.EncoderFallback
 {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private string replacement;
-    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private readonly CharArrayFallbackBuffer fallbackBuffer;
 
     /// <summary>
-    /// The fallback buffer is built once from the replacement. Every CreateFallbackBuffer call
-    /// returns a new buffer built from the replacement, so encoders using this fallback do not share one.
+    /// Every CreateFallbackBuffer call returns a new buffer built from the replacement, so encoders
+    /// using this fallback do not share one.
     /// </summary>
     internal CustomEncoderFallback()
     {
         SetReplacement(StringTable.GetString(1247271419));
-        fallbackBuffer = new CharArrayFallbackBuffer(GetReplacement());
     }
 
     internal CustomEncoderFallback(string sourceString)
     {
         this.SetReplacement(sourceString);
-        fallbackBuffer = new CharArrayFallbackBuffer(GetReplacement());
     }
 
     public string GetReplacement()

@@ -9,21 +9,14 @@ internal sealed class StringEncoderFallback : EncoderFallback
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private string _fallbackText;
 
-    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private readonly CharArrayFallbackBuffer _buffer;
-
     internal StringEncoderFallback()
     {
         SetFallbackText(StringTable2.Lookup(-2076784759));
-        // Every call to CreateFallbackBuffer returns a new buffer, so encoders using this fallback
-        // do not share one.
-        _buffer = new CharArrayFallbackBuffer(GetFallbackText());
     }
 
     internal StringEncoderFallback(string fallbackText)
     {
         SetFallbackText(fallbackText);
-        _buffer = new CharArrayFallbackBuffer(GetFallbackText());
     }
 
     public string GetFallbackText()
@@ -38,6 +31,7 @@ internal sealed class StringEncoderFallback : EncoderFallback
 
     public override EncoderFallbackBuffer CreateFallbackBuffer()
     {
+        // Every call returns a new buffer, so encoders using this fallback do not share one.
         return new CharArrayFallbackBuffer(GetFallbackText());
     }
 

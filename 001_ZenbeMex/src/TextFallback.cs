@@ -5,21 +5,14 @@ internal sealed class TextFallback : System.Text.DecoderFallback
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private string fallbackText;
 
-    [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-    private readonly oox buffer;
-
     internal TextFallback()
     {
         SetFallbackText(StringTable.cgza(1247271419));
-        // CreateFallbackBuffer returns a new buffer on every call, so decoders using this fallback
-        // do not share its state.
-        buffer = new oox(GetFallbackText());
     }
 
     internal TextFallback(string text)
     {
         SetFallbackText(text);
-        buffer = new oox(GetFallbackText());
     }
 
     public string GetFallbackText()
@@ -34,6 +27,7 @@ internal sealed class TextFallback : System.Text.DecoderFallback
 
     public override System.Text.DecoderFallbackBuffer CreateFallbackBuffer()
     {
+        // Every call returns a new buffer, so decoders using this fallback do not share its state.
         return new oox(GetFallbackText());
     }
 
