@@ -34,9 +34,11 @@ internal sealed class ComparisonRunGroup : TokenSpan
                 indexes.Add(previous.OriginalIndex);
             }
 
-            if (ComparisonRunGroup.IsBoundary(previous, current) || i == tokens.GetCount() - 1)
+            bool boundary = ComparisonRunGroup.IsBoundary(previous, current);
+            bool last = i == tokens.GetCount() - 1;
+            if (boundary || last)
             {
-                if (i == tokens.GetCount() - 1 && !ComparisonRunGroup.IsBoundary(previous, current))
+                if (last && !boundary)
                 {
                     text.Append(current.Text);
                     indexes.Add(current.OriginalIndex);
@@ -48,7 +50,7 @@ internal sealed class ComparisonRunGroup : TokenSpan
                 text.Length = 0;
                 indexes.Clear();
 
-                if (i == tokens.GetCount() - 1 && ComparisonRunGroup.IsBoundary(previous, current))
+                if (last && boundary)
                 {
                     indexes.Add(current.OriginalIndex);
                     ComparisonRunGroup.AddGroup(groups, ids, current.Text, tokens[i].Paragraph, indexes, options);
