@@ -75,16 +75,23 @@ internal sealed class DocumentComparer5
             _compareOptions = comparisonData;
             _styleApplier = new StyleApplier3(_compareOptions);
             LoggerHub.LogTrace("Start converting to document.");
-            var document = ConvertItems(rootComparison);
-            LoggerHub.LogTrace("End converting to document.");
-            if (needToDispose)
+            Workbook document;
+            try
             {
-                foreach (var item in _compareItems)
+                document = ConvertItems(rootComparison);
+                LoggerHub.LogTrace("End converting to document.");
+            }
+            finally
+            {
+                if (needToDispose)
                 {
-                    item.RestoreState();
-                }
+                    foreach (var item in _compareItems)
+                    {
+                        item.RestoreState();
+                    }
 
-                _compareItems = null;
+                    _compareItems = null;
+                }
             }
 
             return document;
@@ -451,7 +458,7 @@ internal sealed class DocumentComparer5
             foreach (ChangeStateBase sb in tablePair.children)
             {
                 this.SetNonModifiedType(sb);
-                sb.ChangeType(ChangeType.Modified);
+                sb.ChangeType(ChangeType.NotModified);
             }
         }
     }
@@ -1031,7 +1038,7 @@ internal sealed class DocumentComparer5
                     (parentStructure.ChangeType() != ChangeType.Modified && 
                     comparisonCell.ChangeType() == ChangeType.Modified))
                 {
-                    this.SetNonModifiedType(prop);
+                    this.SetNonModifiedType(sb);
                     sb.ChangeType(ChangeType.NotModified);
                 }
             }
