@@ -125,7 +125,7 @@ internal sealed class DocumentComparer7
 		IStyledChange[] targetItems = target.GetAll();
 		if (sourceItems.Length == 1)
 		{
-			if (targetItems.Length == 1 && ((FieldBeginNode)(object)sourceItems[0]).FieldTypeName() == "FieldPage" && ((object)targetItems[0] as FieldBeginNode).FieldTypeName() == "FieldPage")
+			if (targetItems.Length == 1 && ((object)sourceItems[0] as FieldBeginNode)?.FieldTypeName() == "FieldPage" && ((object)targetItems[0] as FieldBeginNode)?.FieldTypeName() == "FieldPage")
 			{
 				List<IStyledChange> list = new List<IStyledChange>();
 				foreach (IStyledChange item in target)
