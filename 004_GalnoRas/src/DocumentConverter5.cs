@@ -138,7 +138,7 @@ internal sealed class DocumentConverter5
 			{
 				document2 = (Document)document2.ImportNode(((StyleChangeItem)changes[0]).Target(), isImportChildren: false, ImportFormatMode.KeepSourceFormatting);
 				AppendChanges(document2, ((StyleChangeItem)changes[0]).Children(), document2, 1);
-				document3 = (Document)document.ImportNode(((StyleChangeItem)changes[0]).Target(), isImportChildren: false, ImportFormatMode.KeepSourceFormatting);
+				document3 = (Document)document3.ImportNode(((StyleChangeItem)changes[0]).Target(), isImportChildren: false, ImportFormatMode.KeepSourceFormatting);
 				AppendChanges(document3, ((StyleChangeItem)changes[0]).Children(), document3, 2);
 			}
 		}
@@ -550,9 +550,9 @@ internal sealed class DocumentConverter5
 				headerFooterType = HeaderFooterType.FooterEven;
 			}
 			HeaderFooter headerFooter2 = new HeaderFooter(document, headerFooterType);
-			foreach (Node item2 in ((HeaderFooter)node).GetChildNodes(NodeType.Any, isDeep: false))
+			while (((HeaderFooter)node).HasChildNodes)
 			{
-				headerFooter2.AppendChild(item2);
+				headerFooter2.AppendChild(((HeaderFooter)node).FirstChild);
 			}
 			node = headerFooter2.Clone(isCloneChildren: true);
 			break;
