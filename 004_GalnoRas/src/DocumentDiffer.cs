@@ -323,7 +323,7 @@ internal sealed class DocumentDiffer
 		{
 			if (child is StyleBase2)
 			{
-				intList.Add((child as StyleBase2).GetText().Length);
+				intList.Add(RemoveFormFeeds((child as StyleBase2).GetText()).Length);
 				if (num1 > 0)
 					intList[num1] += intList[num1 - 1];
 				++num1;
