@@ -181,7 +181,12 @@ internal static partial class DocumentEditLoader
 		{
 			throw new ArgumentNullException(nameof(editOptions), "Internal error - Specified edit options cannot be NULL at this point");
 		}
+		long position = documentStream.Position;
 		var detectedFileFormat = FileFormatUtil.DetectFileFormat(documentStream);
+		if (documentStream.Position != position && documentStream.CanSeek)
+		{
+			documentStream.Position = position;
+		}
 		// Only EPUB, MOBI and AZW3 are accepted. Every other detected format throws.
 		if (detectedFileFormat.LoadFormat != LoadFormat.Epub && detectedFileFormat.LoadFormat != LoadFormat.Mobi && detectedFileFormat.LoadFormat != LoadFormat.Azw3)
 		{
