@@ -50,7 +50,7 @@ internal struct DocumentFormat3 : IEquatable<DocumentFormat3>, IComparable<Docum
             // After the last code has been produced, position drops back to -1 and false is
             // returned. Another MoveNext on the same enumerator therefore starts over at 0 instead
             // of staying finished.
-            if (position == 81)
+            if (position == 92)
             {
                 position = -1;
                 return false;
