@@ -74,6 +74,7 @@ internal static class DocumentFormats
         {
             string[] parts = fileName.Split('.');
             string extension = parts[parts.Length - 1].ToLowerInvariant();
+            string compoundExtension = parts.Length > 1 ? (parts[parts.Length - 2] + "." + parts[parts.Length - 1]).ToLowerInvariant() : null;
             var formats = new Dictionary<List<string>, DocumentKind>();
             DocumentKind kind = DocumentKind.Undefined;
 
@@ -102,7 +103,7 @@ internal static class DocumentFormats
             // Every entry is visited and a later match overwrites an earlier one.
             foreach (KeyValuePair<List<string>, DocumentKind> pair in formats)
             {
-                if (pair.Key.Contains(extension))
+                if (pair.Key.Contains(extension) || (compoundExtension != null && pair.Key.Contains(compoundExtension)))
                 {
                     kind = pair.Value;
                 }
