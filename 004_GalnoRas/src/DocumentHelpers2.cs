@@ -60,8 +60,10 @@ internal static class DocumentHelpers2
 	internal static void SetShapeImage(Shape shape, Stream stream)
 	{
 		// The stream must stay readable while the image is being loaded.
-		Image image = Image.FromStream(stream);
-		shape.ImageData.SetImage(image);
+		using (Image image = Image.FromStream(stream))
+		{
+			shape.ImageData.SetImage(image);
+		}
 	}
 
 	/// <summary>
