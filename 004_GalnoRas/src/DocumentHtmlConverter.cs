@@ -190,7 +190,7 @@ internal static partial class DocumentHtmlConverter
         for (int index3 = match.GetEndIndex() + 1; index3 <= num; ++index3)
         {
           bool flag = DocumentHtmlConverter.IsUrlChar(text[index3]);
-          if (flag && index3 == num && index2 > 0)
+          if (flag && index3 == num)
           {
             links.Add(SubstringView.CreateBetween(text, match.GetStartIndex(), index3));
             break;
