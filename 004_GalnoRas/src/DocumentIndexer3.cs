@@ -194,7 +194,7 @@ internal sealed partial class DocumentIndexer3 : IndexingEventHandlerBase
         while (true)
         {
             var x = NextDocument();
-            if (x == null || options.GetCancellation().IsCancelled)
+            if (x == null || (options.GetCancellation() != null && options.GetCancellation().IsCancelled))
             {
                 bool isLast;
                 // Only the worker that finishes last writes the document set's values; the others
