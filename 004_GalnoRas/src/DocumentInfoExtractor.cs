@@ -282,6 +282,7 @@ internal sealed class DocumentInfoExtractor : IDocumentInfo
         catch (Exception e)
         {
             this.logger.Log(this.messages.Localize("CANNOT.OPEN.PDF"), LogLevel2.Error, e);
+            throw;
         }
     }
 
@@ -387,7 +388,7 @@ internal sealed class DocumentInfoExtractor : IDocumentInfo
 
                 foreach (Aspose.Diagram.Shape shape in diagram.Pages[i].Shapes)
                 {
-                    if (!shape.IsTextEmpty)
+                    if (shape.IsTextEmpty)
                     {
                         continue;
                     }
@@ -496,10 +497,10 @@ internal sealed class DocumentInfoExtractor : IDocumentInfo
                         float[] size = sheetRender.GetPageSizeInch(pageIndex); //Unit = inches;
 
                         //Get page size and convert to pixels
-                        int currentPageWidth = (int)size[0] * 72;
-                        // Each cast applies before the multiply, so 8.27 in gives 8 × 72 = 576,
-                        // not 595.
-                        int currentPageHeight = (int)size[1] * 72;
+                        int currentPageWidth = (int)(size[0] * 72);
+                        // Each cast applies after the multiply, so 8.27 in gives 595, not
+                        // 8 × 72 = 576.
+                        int currentPageHeight = (int)(size[1] * 72);
 
                         //Use the larger of the rendered size and the size covered by the cells.
                         currentPageWidth = currentPageWidth > offsetX ? currentPageWidth : (int)offsetX;
