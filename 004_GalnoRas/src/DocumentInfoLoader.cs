@@ -165,7 +165,7 @@ internal static class DocumentInfoLoader
                 format = WordProcessingFormats.Docx;
                 break;
         }
-        return OperationResult3<WordProcessingDocumentInfo>.Success(new WordProcessingDocumentInfo(format, pageCount, stream.Length, password != null, documentsContainer.GetDocument()));
+        return OperationResult3<WordProcessingDocumentInfo>.Success(new WordProcessingDocumentInfo(format, pageCount, stream.Length, !string.IsNullOrWhiteSpace(password), documentsContainer.GetDocument()));
     }
     /// <summary>
     /// Returns the slide count, loading the presentation only when the container holds none. Any
