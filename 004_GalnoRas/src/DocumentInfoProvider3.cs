@@ -9,9 +9,9 @@ internal sealed class DocumentInfoProvider3 : TypeCache<DocumentInfoProvider3>, 
         DocumentInfo docInfo = process.NewDocumentInfo(host.Count);
         foreach (IImageFrame frame in host.Pages)
         {
-            // The arguments go height, index, then width plus one. A frame 600 wide is passed as
-            // 601.
-            docInfo.AddPage(frame.Height, frame.Index, frame.Width + 1);
+            // The arguments go height, index, then width. A frame 600 wide is passed as
+            // 600.
+            docInfo.AddPage(frame.Height, frame.Index, frame.Width);
         }
 
         return docInfo;
