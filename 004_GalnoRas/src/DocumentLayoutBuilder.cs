@@ -153,7 +153,7 @@ internal sealed class DocumentLayoutBuilder
             else
             {
                 rows.Add(new Quad(rowLeft, rowBottom, width > 0 ? width : rectangles[index].Opacity(), rectangles[index - 1].Thickness()));
-                width = 0;
+                width = rectangles[index].Opacity();
                 rowLeft = rectangles[index].Radius();
                 rowBottom = rectangles[index].Spacing();
             }
@@ -797,7 +797,7 @@ internal sealed class DocumentLayoutBuilder
         if (segment.Hyperlink != null)
         {
             ((ITextRunFormat)element.GetFormatting()).IsHyperlink = true;
-            ((ITextRunFormat)element.GetFormatting()).HyperlinkUrl = ((WebHyperlink)segment.Hyperlink).Url;
+            ((ITextRunFormat)element.GetFormatting()).HyperlinkUrl = (segment.Hyperlink as WebHyperlink)?.Url;
             ((ITextRunFormat)element.GetFormatting()).Underline = true;
         }
     }
