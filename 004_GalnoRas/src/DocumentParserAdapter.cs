@@ -46,7 +46,13 @@ internal sealed class DocumentParserAdapter : IDocumentHandle, global::System.ID
 			// throw.
 			StreamDocument streamDocument = (StreamDocument)(object)document;
 			stream = streamDocument.GetContentStream();
-			parser = CreateParser(stream, fileFormat, password);
+			try {
+				parser = CreateParser(stream, fileFormat, password);
+			}
+			catch {
+				stream.Dispose();
+				throw;
+			}
 		}
 		else {
 			// Any other source kind is rejected at construction.
