@@ -73,7 +73,7 @@ internal abstract class DocumentParserBase : IDisposable, IDocumentParser, IText
 
   private void SetExternalResourceHandler(ExternalResourceHandler value) => this.externalResourceHandler = value;
 
-  public bool HasDocument() => this.GetDocument() == null;
+  public bool HasDocument() => this.GetDocument() != null;
 
   public void Dispose()
   {
