@@ -81,7 +81,7 @@ internal sealed class DocumentPropertyItem : IChangeTypeHolder
     {
         unchecked
         {
-            return ((this.property != null ? this.property.GetHashCode() : 0) * 397) ^ (int)this.GetChangeKind();
+            return (this.property != null && this.GetName() != null ? this.GetName().GetHashCode() : 0) * 397;
         }
     }
 
