@@ -31,7 +31,7 @@ internal sealed class DocumentTextReader : DocumentParserBase
         var stringBuilder = new System.Text.StringBuilder();
         stringBuilder.Append(uri.Scheme);
         stringBuilder.Append("://");
-        stringBuilder.Append(uri.Host);
+        stringBuilder.Append(uri.Authority);
         for (var i = 0; i < uri.Segments.Length - 1; i++)
         {
             stringBuilder.Append(uri.Segments[i]);
@@ -70,7 +70,11 @@ internal sealed class DocumentTextReader : DocumentParserBase
 
     public override System.IO.TextReader GetFormattedText(int? maxTextLength, GalnoRas.Parser.Options.FormattedTextOptions formattedTextOptions)
     {
-        var document = DocumentLoader2.LoadDocument(GetDocument().OpenStream(), null);
+        ZenbeMex.Document document;
+        using (var documentStream = GetDocument().OpenStream())
+        {
+            document = DocumentLoader2.LoadDocument(documentStream, null);
+        }
         var format = CreateFormatter(formattedTextOptions.Mode);
         return new System.IO.StringReader(DocumentTextRenderer.Render(maxTextLength, format, DocumentLoader2.CreateLayoutCollector(document), LayoutMath.IsActivated() ? null : new LengthTracker()));
     }
@@ -124,7 +128,11 @@ internal sealed class DocumentTextReader : DocumentParserBase
             // The source is always parsed as HTML, whatever its extension.
             var loadOptions = new ZenbeMex.Loading.LoadOptions(ZenbeMex.LoadFormat.Html, null, null);
             LazySingleton<RegistryKey>.GetInstance().ApplyTo(loadOptions, true, "");
-            var text = new ZenbeMex.PlainTextDocument(PassThroughStreams.ReturnStream(GetDocument().OpenStream()), loadOptions).Text;
+            string text;
+            using (var documentStream = GetDocument().OpenStream())
+            {
+                text = new ZenbeMex.PlainTextDocument(PassThroughStreams.ReturnStream(documentStream), loadOptions).Text;
+            }
             // ZenbeMex writes line breaks as vertical tab and page breaks as form feed. Both
             // become the platform newline.
             text = text.Replace("\x0B", System.Environment.NewLine).Replace("\x0C", System.Environment.NewLine);
@@ -144,7 +152,11 @@ internal sealed class DocumentTextReader : DocumentParserBase
         ZenbeMex.Drawing.Shape shape = null;
         // The list is built eagerly, so the document is loaded once per call and not once per
         // enumeration.
-        var document = LoadWordDocument(GetDocument().OpenStream(), GetBasePath(), GetExternalResources());
+        ZenbeMex.Document document;
+        using (var documentStream = GetDocument().OpenStream())
+        {
+            document = LoadWordDocument(documentStream, GetBasePath(), GetExternalResources());
+        }
         pageImageAreas = new System.Collections.Generic.List<GalnoRas.Parser.Data.PageImageArea>();
         // The deep search also finds shapes inside nested nodes. Only shapes that carry image
         // bytes produce an area.
