@@ -166,9 +166,9 @@ internal sealed class DocumentTextRenderer
                 return;
             }
 
-            // With a limit set, only children whose last page is at or beyond the limit page are
+            // With a limit set, only children whose first page is at or before the limit page are
             // rendered.
-            if (pageLimit == null || DocumentLoader2.GetEndPage(layoutCollector, child) >= pageLimit)
+            if (pageLimit == null || DocumentLoader2.GetStartPage(layoutCollector, child) <= pageLimit)
             {
                 // A separator precedes every non-list child once something has been written, so
                 // consecutive list items stay together and nothing precedes the first block.
