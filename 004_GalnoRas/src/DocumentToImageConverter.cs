@@ -106,7 +106,7 @@ internal sealed class DocumentToImageConverter
     {
         var memoryStream = default(MemoryStream);
 
-        DraneZo.Document document;
+        DraneZo.Document document = null;
 
         try
         {
@@ -138,6 +138,10 @@ internal sealed class DocumentToImageConverter
             // A NullReferenceException while loading or rendering is reported as a malformed PDF.
             LoggerHub.LogError(ex3.Message, ex3);
             throw new PdfFormatException();
+        }
+        finally
+        {
+            document?.Dispose();
         }
     }
 
@@ -184,7 +188,7 @@ internal sealed class DocumentToImageConverter
         {
             loadOptions = new Aspose.Slides.LoadOptions();
             TypeInstanceLocator.CompareWithInstance(loadOptions, GalnoRas.Comparison.License.IsTrialLicense || GalnoRas.Comparison.License.IsLicenseExpired);
-            Presentation presentation = new(fileStream, loadOptions);
+            using Presentation presentation = new(fileStream, loadOptions);
             // A presentation with no slides yields null here and ends in
             // InvalidOperationException. That exception is not among the caught types, so it
             // reaches the caller unchanged.
@@ -294,9 +298,9 @@ internal sealed class DocumentToImageConverter
     private RasterImage ConvertHtml(Stream fileStream)
     {
         MemoryStream memoryStream = new();
-        Aspose.Html.HTMLDocument hTMLDocument = new(fileStream, string.Empty);
+        using Aspose.Html.HTMLDocument hTMLDocument = new(fileStream, string.Empty);
         TypeKeyProbe.Verify(hTMLDocument, GalnoRas.Comparison.License.IsTrialLicense || GalnoRas.Comparison.License.IsLicenseExpired);
-        Aspose.Html.Rendering.HtmlRenderer htmlRenderer = new();
+        using Aspose.Html.Rendering.HtmlRenderer htmlRenderer = new();
         Aspose.Html.Rendering.Image.ImageRenderingOptions rendOptions = new()
         {
             Format = Aspose.Html.Rendering.Image.ImageFormat.Png,
@@ -309,7 +313,7 @@ internal sealed class DocumentToImageConverter
                 Aspose.Html.Drawing.Unit.FromPixels(compareOptions.OriginalSize.Width),
                 Aspose.Html.Drawing.Unit.FromPixels(compareOptions.OriginalSize.Height)));
 
-        Aspose.Html.Rendering.Image.ImageDevice imageDevice = new(rendOptions, memoryStream);
+        using Aspose.Html.Rendering.Image.ImageDevice imageDevice = new(rendOptions, memoryStream);
         imageDevice.ClosePath();
         htmlRenderer.Render(imageDevice, hTMLDocument);
         imageDevice.Dispose();
