@@ -29,7 +29,7 @@ internal sealed partial class DocumentTreeEditor
     private void AddEntry(DocumentNodeBase entry)
     {
         GetDocument().AppendChild(entry);
-        entries[entry.GetParentNode()] = entry;
+        GetEntries()[entry.GetParentNode()] = entry;
     }
 
     internal Node CloneNode(Node node, bool deep, NodeRangeMover mover)
@@ -141,7 +141,7 @@ internal sealed partial class DocumentTreeEditor
             entry.Apply();
         }
         entry.Remove();
-        entries.Remove(entry.GetParentNode());
+        GetEntries().Remove(entry.GetParentNode());
     }
 
     internal static ChartTitle FindChartTitle(Node node)
