@@ -14,10 +14,10 @@ internal static partial class DocumentValidator
         // Base rule for p under the element matched by tag name and id, with 1em top and bottom
         // margins.
         styleSheet.GetRuleSets().ayei(new SelectorRule(new ComplexSelector2(selector, SelectorCombinator.apmy, new AttributeSelector2(new TextValue3("p"))), declarations));
-        // The upper bound is exclusive, so levels 2 to levelCount-1 get rules and level 1 gets no
-        // indent. With a 2em indent, level 3 gets 4em. A levelCount of 2 or less adds no level
+        // The upper bound is inclusive, so levels 2 to levelCount get rules and level 1 gets no
+        // indent. With a 2em indent, level 3 gets 4em. A levelCount of 1 or less adds no level
         // rules.
-        for (int level = 2; level < levelCount; level++)
+        for (int level = 2; level <= levelCount; level++)
         {
             ComplexSelector2 levelSelector = new ComplexSelector2(selector, SelectorCombinator.apmy, new AttributeSelector2(new TextValue3("p"), new ClassSelector("level-" + level.ToString())));
             styleSheet.GetRuleSets().ayei(new SelectorRule(levelSelector, new DeclarationBlock(CssTextIndent.FromLength(indent * (level - 1)))));
