@@ -210,7 +210,7 @@ internal sealed class DoubleList
 
     public int LastIndexOf(double value)
             {
-                        return LastIndexOf(value, count - 1);
+                        return count == 0 ? -1 : LastIndexOf(value, count - 1);
     }
 
     public int LastIndexOf(double value, int startIndex)
@@ -394,6 +394,13 @@ internal sealed class DoubleList
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        // Hashes contents to agree with Equals; 0.0 and -0.0 hash alike since they compare equal.
+        unchecked
+        {
+            int hash = 17;
+            for (int i = 0; i < count; i++)
+                hash = hash * 31 + (items[i] == 0 ? 0 : items[i].GetHashCode());
+            return hash;
+        }
     }
 }
