@@ -21,6 +21,11 @@ internal sealed class DualIndex
 		}
 		set
 		{
+			int oldValue = FindForward(key);
+			if (oldValue != int.MinValue && FindReverse(oldValue) == key)
+			{
+				reverse[oldValue] = int.MinValue;
+			}
 			forward[key] = value;
 			reverse[value] = key;
 		}
