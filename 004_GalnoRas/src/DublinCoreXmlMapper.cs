@@ -25,9 +25,9 @@ internal sealed class DublinCoreXmlMapper
 			}
 
 			metadataNode = child;
-			// The property key is the local name with a "dc:" prefix, and InnerXml keeps any child
-			// markup as text.
-			result.SetValue(ConvertToMetadataPropertyName(metadataNode.LocalName), new GalnoRas.Metadata.Common.PropertyValue(metadataNode.InnerXml));
+			// The property key is the local name with a "dc:" prefix, and InnerText gives the
+			// unescaped text content.
+			result.SetValue(ConvertToMetadataPropertyName(metadataNode.LocalName), new GalnoRas.Metadata.Common.PropertyValue(metadataNode.InnerText));
 		}
 
 		return result;
