@@ -10,11 +10,17 @@ internal sealed class DumpProgram
     {
         FileStream fileStream = File.OpenRead(args[0]);
         Asn1InputStream input = new Asn1InputStream(fileStream);
-        PdfObject record;
-        while ((record = input.ReadObject()) != null)
+        try
         {
-            Console.WriteLine(RecordFormatter.DumpAsString(record));
+            PdfObject record;
+            while ((record = input.ReadObject()) != null)
+            {
+                Console.WriteLine(RecordFormatter.DumpAsString(record));
+            }
         }
-        input.Close();
+        finally
+        {
+            input.Close();
+        }
     }
 }
