@@ -136,7 +136,7 @@ internal sealed class EdgeSegment : IPointSet
     public bool ContainsAll(IPointSet line2, IMeasurable2[] result)
     {
         // Each line is reduced to three coefficients. Example: origin (1, 2), target (4, 6) gives
-        // MinX 4, MinY -3, Area -10.
+        // MinX 4, MinY -3, Area 2.
         double var4 = this.MinX();
         double var5 = this.MinY();
         double var6 = this.Area();
@@ -149,7 +149,7 @@ internal sealed class EdgeSegment : IPointSet
         if (System.Math.Abs(var10) > 0)
         {
             double var11 = EdgeSegment.Determinant(-var6, var5, -var9, var8) / var10;
-            double var12 = EdgeSegment.Determinant(var4, var6, var7, var9) / var10;
+            double var12 = EdgeSegment.Determinant(var4, -var6, var7, -var9) / var10;
 
             if (this.StoreIfWithinBoth(result, var11, var12, line2))
             {
@@ -163,16 +163,16 @@ internal sealed class EdgeSegment : IPointSet
     private bool StoreIfWithinBoth(IList<IMeasurable2> a, double b, double c, IPointSet line2)
     {
         // The candidate must lie within both lines' Origin-to-Target ranges on each axis, ends
-        // included; a range whose Origin is greater than its Target on an axis admits no point.
+        // included; either end may be the smaller one on an axis.
         bool[] within = new bool[8];
-        within[0] = this.Origin().Width() <= b;
-        within[1] = b <= this.Target().Width();
-        within[2] = this.Origin().Height() <= c;
-        within[3] = c <= this.Target().Height();
-        within[4] = line2.Origin().Width() <= b;
-        within[5] = b <= line2.Target().Width();
-        within[6] = line2.Origin().Height() <= c;
-        within[7] = c <= line2.Target().Height();
+        within[0] = Math.Min(this.Origin().Width(), this.Target().Width()) <= b;
+        within[1] = b <= Math.Max(this.Origin().Width(), this.Target().Width());
+        within[2] = Math.Min(this.Origin().Height(), this.Target().Height()) <= c;
+        within[3] = c <= Math.Max(this.Origin().Height(), this.Target().Height());
+        within[4] = Math.Min(line2.Origin().Width(), line2.Target().Width()) <= b;
+        within[5] = b <= Math.Max(line2.Origin().Width(), line2.Target().Width());
+        within[6] = Math.Min(line2.Origin().Height(), line2.Target().Height()) <= c;
+        within[7] = c <= Math.Max(line2.Origin().Height(), line2.Target().Height());
 
         if (BoolArrays.AllTrue(within))
         {
@@ -203,7 +203,7 @@ internal sealed class EdgeSegment : IPointSet
 
     public double Area()
     {
-        return this.Origin().Width() * (this.Origin().Height() - this.Target().Height()) - this.Origin().Height() * (this.Target().Width() - this.Origin().Width());
+        return this.Origin().Width() * (this.Origin().Height() - this.Target().Height()) + this.Origin().Height() * (this.Target().Width() - this.Origin().Width());
     }
 
     /// <summary>
@@ -255,6 +255,14 @@ internal sealed class EdgeSegment : IPointSet
         double otherSlope = (line2.Target().Height() - line2.Origin().Height()) / NonZeroOrOne(line2.Target().Width() - line2.Origin().Width());
         double slope = (this.Target().Height() - this.Origin().Height()) / NonZeroOrOne(this.Target().Width() - this.Origin().Width());
         double tolerance = 0.01;
+        double otherWidth = line2.Target().Width() - line2.Origin().Width();
+        double width = this.Target().Width() - this.Origin().Width();
+        // A vertical line (no horizontal extent, nonzero height) is perpendicular to a horizontal one.
+        if ((otherWidth == 0 && otherSlope != 0 && width != 0 && slope == 0) || (width == 0 && slope != 0 && otherWidth != 0 && otherSlope == 0))
+        {
+            return true;
+        }
+
         // The product of the slopes must lie within 0.01 of -1. Example: slopes 2 and -0.5 give -1
         // and match.
         if (otherSlope * slope <= -1d + tolerance && otherSlope * slope >= -1d - tolerance)
