@@ -25,7 +25,7 @@ internal sealed class EldeTixSource : ICompareSession, IChangeTypeHolder2, IDisp
         {
             // The file is opened only to read its length in bytes; the drawing itself is loaded by
             // path on the next steps.
-            Stream s = new FileStream(cadFile, FileMode.Open);
+            Stream s = new FileStream(cadFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             _fileSize = s.Length;
             s.Close();
             s.Dispose();
