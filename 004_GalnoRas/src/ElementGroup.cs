@@ -35,8 +35,12 @@ internal abstract class ElementGroup : ListNodeBase, IFontResource, ComparisonBa
 
 	protected void WriteChildren(FormatOptions context, TextWriter writer)
 	{
-		// Every child, the last one included, is followed by a newline or a space. The list must
-		// hold at least one child, or the final index is -1 and the call throws.
+		// Every child, the last one included, is followed by a newline or a space. An empty list
+		// writes nothing.
+		if (GetChildren().Count == 0)
+		{
+			return;
+		}
 		for (var i = 0; i < GetChildren().Count - 1; i++)
 		{
 			((ITextSerializer)GetChildren()[i]).Serialize(context, writer);
