@@ -58,4 +58,9 @@ internal sealed class ElementId2 : IPrintable, IEquatable<IPrintable>, IEquatabl
 			return false;
 		return obj is ElementId2 && Equals((ElementId2)obj);
 	}
+
+	public override int GetHashCode()
+	{
+		return StringComparer.Ordinal.GetHashCode(this._value);
+	}
 }
