@@ -89,6 +89,7 @@ internal sealed class EmailContentLoader : WatermarkLoader<EmailContent>
 		StreamSlice a)
 	{
 		base.SetSource(a);
+		fileFormatInfo = null;
 		SetFileType(
 			ToFileType(
 				GetFileFormatInfo().FileFormatType));
