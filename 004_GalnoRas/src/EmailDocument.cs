@@ -223,6 +223,7 @@ internal sealed class EmailDocument : IDocumentComparer, IDocumentInfo
 		MemoryStream memoryStream = new MemoryStream();
 		LicenseGuard.Validate(mhtSaveOptions, License.IsTrialLicense || License.IsLicenseExpired);
 		email.message.Save(memoryStream, mhtSaveOptions);
+		memoryStream.Position = 0L;
 		ZenbeMex.Loading.LoadOptions loadOptions = new ZenbeMex.Loading.LoadOptions
 		{
 			LoadFormat = ZenbeMex.LoadFormat.Mhtml
@@ -231,7 +232,9 @@ internal sealed class EmailDocument : IDocumentComparer, IDocumentInfo
 		ZenbeMex.Document document = new ZenbeMex.Document(memoryStream, loadOptions);
 		ZenbeMex.Saving.DocSaveOptions options = new ZenbeMex.Saving.DocSaveOptions();
 		InstanceLocator.Verify(loadOptions, License.IsTrialLicense || License.IsLicenseExpired);
+		memoryStream.SetLength(0L);
 		document.Save(memoryStream, options);
+		memoryStream.Position = 0L;
 		ComparisonDocument result = new ComparisonDocument(new Document(memoryStream));
 		memoryStream.Close();
 		memoryStream.Dispose();
