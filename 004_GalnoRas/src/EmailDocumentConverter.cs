@@ -418,8 +418,9 @@ internal sealed class EmailDocumentConverter : DocumentLoader7<ZenbeMex.Document
 
 	/// <summary>
 	/// Reserves every number N already used in a name of the form "Untitled attachment N", then
-	/// picks a random unused number from 0 to 49. Example: an existing "Untitled attachment 7"
-	/// keeps 7 from being chosen.
+	/// picks a random unused number from 0 to 49, or from 0 to the count of reserved numbers once
+	/// 50 or more are reserved. Example: an existing "Untitled attachment 7" keeps 7 from being
+	/// chosen.
 	/// </summary>
 	private string CreateUntitledAttachmentName(List<int> numberUntitledAttachments)
 	{
@@ -437,10 +438,11 @@ internal sealed class EmailDocumentConverter : DocumentLoader7<ZenbeMex.Document
 			}
 		}
 		Random random = new Random();
-		int num = random.Next(0, 50);
+		int maxValue = Math.Max(50, numberUntitledAttachments.Count + 1);
+		int num = random.Next(0, maxValue);
 		while (numberUntitledAttachments.Contains(num))
 		{
-			num = random.Next(0, 50);
+			num = random.Next(0, maxValue);
 		}
 		numberUntitledAttachments.Add(num);
 		return $"{text} {num}";
