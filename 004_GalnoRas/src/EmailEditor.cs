@@ -99,9 +99,16 @@ internal static class EmailEditor
             Aspose.Email.MailMessage message;
             // Reads until ReadNextMessage returns null. Each message is disposed after its content
             // is appended, and messages keep mailbox order.
-            for (; (message = reader.ReadNextMessage()) != null; message.Dispose())
+            for (; (message = reader.ReadNextMessage()) != null; )
             {
-                MailMessageDocument.Create(message, dom.GetRuleSets(), mailMessageOutput).AppendTo(section);
+                try
+                {
+                    MailMessageDocument.Create(message, dom.GetRuleSets(), mailMessageOutput).AppendTo(section);
+                }
+                finally
+                {
+                    message.Dispose();
+                }
             }
         }
         finally
