@@ -70,7 +70,7 @@ internal static class EmailSaver
 	}
 
 	/// <summary>
-	/// PST, OFT and OST all take this path and produce Unicode personal storage with a single
+	/// PST and OST both take this path and produce Unicode personal storage with a single
 	/// message in its root folder.
 	/// </summary>
 	private static void SavePersonalStorage(Stream stream)
@@ -126,7 +126,7 @@ internal static class EmailSaver
 		}
 		if ((FormatFamilyBase)format == (FormatFamilyBase)EmailFormats.Oft)
 		{
-			SavePersonalStorage(stream);
+			SaveMessage(stream, SaveOptions.CreateSaveOptions(MailMessageSaveType.OutlookTemplateFormat));
 			return;
 		}
 		if ((FormatFamilyBase)format == (FormatFamilyBase)EmailFormats.Ost)
