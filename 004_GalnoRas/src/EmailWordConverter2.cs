@@ -37,7 +37,8 @@ internal sealed class EmailWordConverter2 : ConversionJob
 
 	private static void SaveTablesAsExcelWorkSheetsToOutputFile(IO.Stream convertedData)
     {
-		Aspose.Cells.Workbook workbook = LoaderFactory2.LoadCadWithOptions(convertedData, new Aspose.Cells.LoadOptions(Aspose.Cells.LoadFormat.Auto));
+		using (Aspose.Cells.Workbook workbook = LoaderFactory2.LoadCadWithOptions(convertedData, new Aspose.Cells.LoadOptions(Aspose.Cells.LoadFormat.Auto)))
+		{
 		// Images are embedded as base64 so that the single HTML output loads without external
 		// files.
 		Aspose.Cells.HtmlSaveOptions saveWorkbookHtmlOptions = new Aspose.Cells.HtmlSaveOptions
@@ -47,6 +48,7 @@ internal sealed class EmailWordConverter2 : ConversionJob
 		};
 		convertedData.SetLength(0);
 		workbook.Save(convertedData, saveWorkbookHtmlOptions);
+		}
 	}
 
 	private void SaveCovertedDataToOutput(IO.Stream convertedData)
