@@ -86,10 +86,12 @@ internal class EncodedObject : PdfObject
     private int GetHeaderLength(byte[] contentsOctets)
     {
         int i;
-        // Assumes a one-octet tag at index 0. Counts length octets from index 1 up to the first
-        // one without the high bit. For example, 04 03 ... gives 2.
-        for (i = 2; (contentsOctets[i - 1] & 0x80) != 0; ++i)
+        // Assumes a one-octet tag at index 0. The octet at index 1 is a short length, or in long
+        // form gives the number of length octets that follow. For example, 04 03 ... gives 2.
+        i = 2;
+        if ((contentsOctets[1] & 0x80) != 0)
         {
+            i += contentsOctets[1] & 0x7f;
         }
 
         return i;
