@@ -98,7 +98,7 @@ internal abstract class EncodedPayload
     /// <param name="reader">The reader to read from.</param>
     public void ApplyOffset(long value, TrueTypeReader reader)
     {
-        // The uint count widens to long before the addition, so the sum cannot wrap.
-        this.SetData(reader.ReadBytesAt(value + this.GetCount(), this.GetStart()));
+        // The uint start widens to long before the addition, so the sum cannot wrap.
+        this.SetData(reader.ReadBytesAt(value + this.GetStart(), this.GetCount()));
     }
 }
