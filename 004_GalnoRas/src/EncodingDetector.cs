@@ -206,7 +206,7 @@ internal sealed class EncodingDetector
         int length = (int)Math.Min(1024, stream.Length);
         // i counts bytes consumed. A lead byte of 226 (E2) takes two trailing bytes, so i advances
         // by 3.
-        for (int i = 1; i < length;)
+        for (int i = 0; i < length;)
         {
             // retrieve the number of trailing bytes. it must be in the range 0-3
             int size = GetUtf8TrailingByteCount(stream.ReadByte());
