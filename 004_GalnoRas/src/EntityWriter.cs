@@ -20,9 +20,10 @@ internal sealed partial class EntityWriter : ChainedTerm, RenderResult
     {
         var resourceHandler = new TraversalState(context, this.tracker);
         this.Traverse(context, (IDictionary) null, resourceHandler);
-        context.Dispose();
         this.WritePending(context, resourceHandler);
-        return !this.tracker.GetItems().Contains(context.GetResult());
+        var notTracked = !this.tracker.GetItems().Contains(context.GetResult());
+        context.Dispose();
+        return notTracked;
     }
 
     protected sealed override ScopeBinder.ResolveResult Resolve(ISerializer context, ObjectPair pair, IDictionary values, TraversalState state) => ScopeBinder.ResolveResult.None;
