@@ -122,7 +122,7 @@ internal static class EotParser
     {
         int EUDCRootOffset = eudcRootOffset(bytes);
         int HeadPadding = 84;
-        int EudcRoot = HeadPadding + EUDCRootOffset;
+        int EudcRoot = HeadPadding - 4;
 
         ushort FamilyNameSize = BitConverter.ToUInt16(bytes, EudcRoot + 2);
 
@@ -134,7 +134,7 @@ internal static class EotParser
     /// 10,000 - 9,200 = 800.
     /// </summary>
     public static int GetDataLength(byte[] bytes) { return eotFileSize(bytes) - embeddingDataSize(bytes); }
-    public static bool IsCompressed(byte[] bytes) { return (embeddingType(bytes) & 0x1) != 0; }
+    public static bool IsCompressed(byte[] bytes) { return (embeddingType(bytes) & 0x4) != 0; }
 
     internal static void ApplyXorMask(byte[] bytes)
     {
