@@ -30,7 +30,7 @@ internal sealed class EpubCoverExtractor
 
     public byte[] GetCoverBytes()
     {
-        // The first lookup takes the manifest item whose properties is cover-image. Only when that
+        // The first lookup takes the manifest item whose properties include cover-image. Only when that
         // fails is the meta cover hint followed by id.
         var coverItem = FindCoverItem();
 
@@ -120,7 +120,7 @@ internal sealed class EpubCoverExtractor
         // the 'cover-image' as an attribute value of type 'properties' (well-known at time of writing).
         // Otherwise - use the unique identifier provided as a parameter to the handler.
 
-        if (string.IsNullOrEmpty(id)) path.AppendFormat("@properties='{0}']", "cover-image");
+        if (string.IsNullOrEmpty(id)) path.AppendFormat("contains(concat(' ', normalize-space(@properties), ' '), ' {0} ')]", "cover-image");
         else path.AppendFormat("@id='{0}']", id);
 
         // Only the first matching item is returned.
