@@ -121,14 +121,15 @@ internal sealed class EpubDocument : IDisposable, IStreamSource3
         while (pkgIndexes.MoveNext())
         {
             PageModel package = packageList[pkgIndexes.Current.Value];
-            // The NCX is expected beside the OPF file. If it is absent, OpenFile throws
-            // CorruptedDocumentException.
-            Stream tocStream = OpenFile(Path.Combine(Path.GetDirectoryName(package.GetPath()), "toc.ncx"));
-            if (tocStream == null) continue;
+            // The NCX is expected beside the OPF file. If it is absent, the publication is
+            // skipped.
+            ContainerItem tocItem = archive.FindItem(Path.Combine(Path.GetDirectoryName(package.GetPath()), "toc.ncx"));
+            if (tocItem == null) continue;
 
             var xmlReaderSettings = new XmlReaderSettings();
             xmlReaderSettings.ProhibitDtd = false;
             xmlReaderSettings.XmlResolver = null;
+            using (Stream tocStream = tocItem.OpenStream())
             using (XmlReader reader = XmlReader.Create(tocStream, xmlReaderSettings))
             {
                 data.AddRange(ReadNcx(reader, package.GetFiles(), Path.GetDirectoryName(package.GetPath())));
@@ -356,7 +357,8 @@ internal sealed class EpubDocument : IDisposable, IStreamSource3
         string opfPath = null;
         IList<PageModel> packages = new List<PageModel>();
 
-        using (XmlReader reader = XmlReader.Create(OpenFile("META-INF/CONTAINER.XML")))
+        using (Stream containerStream = OpenFile("META-INF/CONTAINER.XML"))
+        using (XmlReader reader = XmlReader.Create(containerStream))
         {
             while (reader.Read())
             {
@@ -390,7 +392,8 @@ internal sealed class EpubDocument : IDisposable, IStreamSource3
         var xmlReaderSettings = new XmlReaderSettings();
         xmlReaderSettings.ProhibitDtd = false;
         xmlReaderSettings.XmlResolver = null;
-        using (XmlReader reader = XmlReader.Create(OpenFile(path), xmlReaderSettings))
+        using (Stream opfStream = OpenFile(path))
+        using (XmlReader reader = XmlReader.Create(opfStream, xmlReaderSettings))
         {
             Dictionary<string, string> manifest = null;
             while (reader.Read())
