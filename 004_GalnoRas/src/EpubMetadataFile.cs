@@ -177,9 +177,9 @@ internal sealed class EpubMetadataFile : ZipArchiveReader
 					}
 				}
 			}
-			if (xmlNode != null && !string.IsNullOrEmpty(xmlNode.InnerXml))
+			if (xmlNode != null && !string.IsNullOrEmpty(xmlNode.InnerText))
 			{
-				epubPackage.SetUniqueIdentifier(xmlNode.InnerXml);
+				epubPackage.SetUniqueIdentifier(xmlNode.InnerText);
 			}
 		}
 		return epubPackage;
