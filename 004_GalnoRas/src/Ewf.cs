@@ -244,9 +244,12 @@ internal sealed partial class ImageDocumentSaver : ConversionJob {
         }
 
         context.engine = new MemoryPageCollector();
-        GalnoRas.Conversion.Options.Convert.ImageQuavaLioptions options = (GalnoRas.Conversion.Options.Convert.ImageQuavaLioptions)GetQuavaLioptions();
-        ImageConverter.ConvertFramesToTiff(context.source, output, options, context.acra);
-        context.engine.Dispose();
+        try {
+            GalnoRas.Conversion.Options.Convert.ImageQuavaLioptions options = (GalnoRas.Conversion.Options.Convert.ImageQuavaLioptions)GetQuavaLioptions();
+            ImageConverter.ConvertFramesToTiff(context.source, output, options, context.acra);
+        } finally {
+            context.engine.Dispose();
+        }
     }
 
     private sealed partial class SaveContext2 {
@@ -619,11 +622,10 @@ internal abstract class ShapeSplitterBase {
                         used.vjo(i);
                     }
                 }
+            }
 
-                if (!inside) {
-                    group.Insert(0, path);
-                    break;
-                }
+            if (!inside) {
+                group.Insert(0, path);
             }
 
             MergeInto(group, result);
