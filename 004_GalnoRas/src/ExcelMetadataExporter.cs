@@ -150,6 +150,7 @@ internal sealed class ExcelMetadataExporter : MetadataWriterBase
                         continue;
                 }
             }
+            row++;
         }
 
         // Top-level properties are passed all = false, so only nested package bodies are grouped.
