@@ -25,7 +25,7 @@ internal sealed class ExcelMimeTypeProvider
             case FileFormatType.Xltm:
                 return "application/vnd.ms-excel.template.macroEnabled.12";
             case FileFormatType.Xltx:
-                return "application/vnd.ms-excel";
+                return "application/vnd.openxmlformats-officedocument.spreadsheetml.template";
             case FileFormatType.Xlsb:
                 return "application/vnd.ms-excel.sheet.binary.macroEnabled.12";
             default:
