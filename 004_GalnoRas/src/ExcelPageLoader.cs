@@ -53,12 +53,12 @@ internal sealed class ExcelPageLoader : IStreamLoader
         // a sheet whose last used row or column index is 0 stays 0 by 0.
         if (sheet.Cells.MaxColumn > 0 && sheet.Cells.MaxRow > 0)
         {
-            for (int i = 0; i < sheet.Cells.MaxColumn; i++)
+            for (int i = 0; i <= sheet.Cells.MaxColumn; i++)
             {
                 width += sheet.Cells.Columns[i].Width;
             }
 
-            for (int j = 0; j < sheet.Cells.MaxRow; j++)
+            for (int j = 0; j <= sheet.Cells.MaxRow; j++)
             {
                 height += sheet.Cells.Rows[j].Height;
             }
