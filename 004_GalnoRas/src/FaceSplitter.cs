@@ -118,6 +118,11 @@ sealed class FaceSplitter
 			}
 			geomPoint = methodPointLocation;
 		}
+		int last = geomPoints3.GetCount() - 1;
+		if (geomPoint == PointLocation.Back && GetMethodPointLocation(face, geomPoints3[0]) == PointLocation.Front)
+			GetEdgeIntersectPoint(geomPoints3[last], geomPoints3[0], face, 0.03, geomPoints, geomPoints2);
+		else if (geomPoint == PointLocation.Front && GetMethodPointLocation(face, geomPoints3[0]) == PointLocation.Back)
+			GetEdgeIntersectPoint(geomPoints3[last], geomPoints3[0], face, -0.03, geomPoints, geomPoints2);
 		back.Add(geomPoints2);
 		front.Add(geomPoints);
 	}
