@@ -293,6 +293,15 @@ internal sealed class Fb2DocumentReader : IChangeSession, System.IDisposable
             this.tokens.Enqueue(new XmlTag(NodeKind.Start, "p", new MetadataItem[] { new MetadataItem("style", elementName.ToUpperInvariant()) }));
         }
 
+        if (this.reader.IsEmptyElement)
+        {
+            // A self-closing element has no end tag, so it closes here as an empty part.
+            this.tokens.Enqueue(new XmlTag(NodeKind.Element, "run", string.Empty));
+            this.tokens.Enqueue(new XmlTag(NodeKind.End, "p"));
+            this.reader.Read();
+            return;
+        }
+
         bool isItalic = false;
         bool isBold = false;
 
