@@ -379,7 +379,10 @@ internal sealed partial class Fb2Parser
                 return CombineAuthorName(values);
 
             if (reader.NodeType == XmlNodeType.Element)
+            {
                 name = reader.LocalName;
+                value = string.Empty;
+            }
 
             if (reader.NodeType == XmlNodeType.Text)
                 value = reader.Value;
