@@ -145,6 +145,7 @@ internal static class FileHelper3
         {
             hasError = false;
             ErrorReporter2.ReportError("GALNORAS.SIGNATURE.HANDLER.FILENOTFOUND_WITHNAME", path);
+            return hasError;
         }
 
         // A bare file name such as "a.txt" has no directory to create. "sub\a.txt" or a rooted
