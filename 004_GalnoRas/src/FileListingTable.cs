@@ -97,10 +97,14 @@ internal sealed class FileListingTable : IDisposable
         document.FontInfos.EmbedSystemFonts = true;
         var styles = document.Styles;
         PrepareFonts(styles);
+        if (document.FontSettings == null)
+        {
+            document.FontSettings = new FontSettings();
+        }
         PrepareFonts(document.FontSettings);
         var builder = new DocumentBuilder(document);
         // The page size is chosen from the deepest tree level before any content is written.
-        PrepareFonts(builder, rootFolderNode.TraverseFromRoot(TraversalOrder.BreadthFirst, SearchDirection.Forward).Max(e => e.GetLevel()));
+        PrepareFonts(builder, rootFolderNode.TraverseFromRoot(TraversalOrder.BreadthFirst, SearchDirection.Forward).Max(e => e.GetLevel()) * 10);
         return new FileListingTable(builder, rootFolderNode);
     }
 
@@ -513,8 +517,8 @@ internal sealed class FileListingTable : IDisposable
         cell.CellFormat.HorizontalMerge = CellMerge.None;
         if (modified > DateTime.MinValue)
         {
-            // The ':' separator and the calendar behind "yyyy" come from the current culture.
-            builder.Write(modified.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.CurrentCulture));
+            // The ':' separator and the calendar behind "yyyy" come from the invariant culture.
+            builder.Write(modified.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
         }
     }
 
