@@ -71,7 +71,7 @@ internal static class FileTypeMapper2
 		case DocumentFormat2.Ppsx:
 			return DocumentFormat.Ppsx;
 		case DocumentFormat2.Odp:
-			return DocumentFormat.Otp;
+			return DocumentFormat.Odp;
 		case DocumentFormat2.Otp:
 			return DocumentFormat.Otp;
 		case DocumentFormat2.Pptm:
