@@ -99,15 +99,19 @@ internal sealed class FlashModeInterpreter : EnumInterpreterBase, GalnoRas.Metad
             string text3 = "";
             for (int i = 0; i < text2.Length; i++)
             {
-                if (text2[i] == '1')
+                string name;
+                if (text2[i] == '1' && dictionary.TryGetValue(symbol, out name))
                 {
-                    text3 = text3 + dictionary[symbol] + ", ";
+                    text3 = text3 + name + ", ";
                 }
                 symbol++;
             }
-            // Drops the trailing ", ". The text is never empty here, because a non-zero value has
-            // at least one set bit.
-            text3 = text3.Remove(text3.Length - 2);
+            // Drops the trailing ", ". The text is empty here only when none of the set bits has a
+            // table entry.
+            if (text3.Length >= 2)
+            {
+                text3 = text3.Remove(text3.Length - 2);
+            }
             return new GalnoRas.Metadata.Common.PropertyValue(text3);
         }
         return null;
