@@ -814,6 +814,12 @@ internal sealed class FloatList
     /// </returns>
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        int hash = 17;
+        for (int i = 0; i < size; i++)
+        {
+            float v = array[i];
+            hash = unchecked(hash * 31 + (v == 0f ? 0 : v.GetHashCode()));
+        }
+        return hash;
     }
 }
