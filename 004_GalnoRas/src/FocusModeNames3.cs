@@ -16,7 +16,7 @@ internal sealed class FocusModeNames3 : EnumValueInterpreter3<int>
         {2 , "Not Known"},
         {3 , "Macro"},
         {4 , "Very Close"},
-        {5 , "Close\t  \t"},
+        {5 , "Close"},
         {6 , "Middle Range"},
         {7 , "Far Range"},
         {8 , "Pan Focus"},
