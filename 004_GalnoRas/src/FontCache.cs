@@ -91,7 +91,7 @@ internal sealed class FontCache
 			throw new InvalidOperationException("Arial font is not found");
 		}
 
-		coordinator.Notify(LogLevel3.Warning, string.Format("Font {0} is substituted with {1}", font.GetFamilyName(), fontResource.Path));
+		coordinator.Notify(LogLevel3.Warning, string.Format("Font {0} is substituted with {1}", font.GetFamilyName(), fontResource.Path()));
 
 		return fontResource;
 	}
