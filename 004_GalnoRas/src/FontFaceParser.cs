@@ -141,7 +141,7 @@ internal static partial class FontFaceParser
       string url = urlToken.GetName().Trim();
       // A data URL carries the font inline as base64, so the font is loaded here instead of
       // keeping the URL.
-      if (url.StartsWith("data", StringComparison.OrdinalIgnoreCase))
+      if (url.StartsWith("data:", StringComparison.OrdinalIgnoreCase))
       {
         FontResourceBase2 font;
         // Loading prefers the MIME format over format(). The reported format prefers format(),
