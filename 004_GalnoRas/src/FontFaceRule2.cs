@@ -94,7 +94,7 @@ sealed class FontFaceRule2 : FontFace
                     output.Write("local(");
                     // Each name is wrapped in the character options.biso() gives.
                     output.Write((char)options.biso());
-                    output.Write(localNames[i]);
+                    output.Write(EscapeQuoted(localNames[i], (char)options.biso()));
                     output.Write((char)options.biso());
                     output.Write(')');
                     if (i < localNames.Count - 1)
@@ -187,6 +187,24 @@ sealed class FontFaceRule2 : FontFace
         output.Write(fontResource.GetFileInfo().GetTypeName());
         output.Write((char)options.biso());
         output.Write(")");
+    }
+
+    private static string EscapeQuoted(string value, char quote)
+    {
+        if (string.IsNullOrEmpty(value))
+        {
+            return value;
+        }
+        StringBuilder sb = new StringBuilder(value.Length);
+        foreach (char c in value)
+        {
+            if (c == '\\' || c == quote)
+            {
+                sb.Append('\\');
+            }
+            sb.Append(c);
+        }
+        return sb.ToString();
     }
 
     internal delegate FontResourceBase2 FontResourceFactory(string source, IEnumerable<FontResourceBase2> resources);
