@@ -39,8 +39,8 @@ internal sealed class FontFamily2
         {
             return font_face;
         }
-        // When the flag is set, only an exact style match is returned.
-        if (tryAnotherFontFaceStyle)
+        // When the flag is not set, only an exact style match is returned.
+        if (!tryAnotherFontFaceStyle)
         {
             return null;
         }
