@@ -323,7 +323,7 @@ internal sealed partial class FontFamily3 : IVersionedItem, ITextSerializer, IEq
 				}
 			}
 			// Picks up the final name when the input does not end with a comma or quote.
-			bool flag8 = stringBuilder.Length > 0;
+			bool flag8 = !TextDirectionHelper.IsWhiteSpaceOnly(stringBuilder.ToString());
 			if (flag8)
 			{
 				fontFamily.AddFontName(stringBuilder.ToString().Trim());
