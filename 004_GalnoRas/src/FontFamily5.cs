@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
 
@@ -339,7 +340,7 @@ internal sealed partial class FontFamily5 : IValueItem, ICssValue, IEquatable<IV
             }
         }
         // Text after the last comma becomes the final name even without a trailing comma.
-        if (stringBuilder.Length > 0)
+        if (!StringBuilderUtils.IsBlank(stringBuilder))
         {
             result.AddName(stringBuilder.ToString().Trim());
         }
@@ -365,9 +366,9 @@ internal sealed partial class FontFamily5 : IValueItem, ICssValue, IEquatable<IV
         {
             return false;
         }
-        // Equal only when state, generic family and names all agree; names are compared with
-        // SequenceSetEquals.
-        return left.state == right.state && left.genericFamily.Equals(right.genericFamily) && SequenceUtilities.SequenceSetEquals<string>(left.names, right.names);
+        // Equal only when state, generic family and names all agree; names are compared in
+        // order.
+        return left.state == right.state && left.genericFamily.Equals(right.genericFamily) && (left.names == null ? right.names == null : right.names != null && left.names.SequenceEqual(right.names));
     }
 
     public bool Equals(FontFamily5 other)
