@@ -160,6 +160,7 @@ internal static class FontFamilyParser2 {
         } else {
             // On error this tries to take a following semicolon; tokens already read are not
             // rewound.
+            StringBuilderPool.GetStringAndRelease(builder);
             parser.TryConsumeToken(CssTokenKind.SemicolonToken, false);
         }
 
