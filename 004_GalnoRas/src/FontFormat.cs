@@ -153,8 +153,8 @@ internal struct FontFormat : IEquatable<FontFormat>, IFormatDescriptor
 	/// </summary>
 	public string GetCssFormat()
 	{
-		// The CSS string for Embedded OpenType is "eot", not the type name "embedded-opentype".
-		// FromName only matches type names, so "eot" passed to it returns undefined.
+		// The CSS string for Embedded OpenType is the type name "embedded-opentype", not "eot".
+		// FromName only matches type names, so each CSS string passed to it round-trips.
 		switch (value)
 		{
 			default:
@@ -169,7 +169,7 @@ internal struct FontFormat : IEquatable<FontFormat>, IFormatDescriptor
 			case 3:
 				return "truetype";
 			case 4:
-				return "eot";
+				return "embedded-opentype";
 			case 5:
 				return "opentype";
 		}
