@@ -92,9 +92,9 @@ internal sealed class FontMapper
 		{
 			int code = cache.GetIndexCache().bmbu(i);
 			int glyphIndex = cache.GetIndexCache().bmbt(i);
-			// The first mapping for a code wins, and codes whose glyph index has no outline are
+			// The first mapping for a glyph index wins, and glyph indexes that have no outline are
 			// left out.
-			if (!result.ContainsKey(code) && glyphs.ContainsKey(glyphIndex))
+			if (!result.ContainsKey(glyphIndex) && glyphs.ContainsKey(glyphIndex))
 			{
 				PathBuilder path = PathBuilder6.CreatePath(glyphs[glyphIndex]);
 				if (bold)
@@ -108,7 +108,7 @@ internal sealed class FontMapper
 				// Scaling by font size comes after the bold and italic changes, so those work on
 				// unscaled outlines.
 				path.Transform(PathBuilder6.CreateScale(font.GetFontSize()));
-				result[code] = new AnnotationShape(path);
+				result[glyphIndex] = new AnnotationShape(path);
 			}
 		}
 		return result;
