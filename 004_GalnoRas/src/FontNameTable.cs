@@ -151,13 +151,14 @@ internal sealed class FontNameTable
     private static string SelectString(List<SearchResultItem> records, int platformId)
     {
         // A platform with no records yields null so the caller moves on to the next platform. The
-        // encoding filter below runs over the whole list, and if it removes every record the
-        // unfiltered list is used instead.
+        // encoding filter below runs over that platform's records, and if it removes every record
+        // the unfiltered platform records are used instead.
         if (SelectValues(records, platformId).Count == 0)
             return null;
-        var supportedRecords = SelectSupportedRecords(records);
+        var platformRecords = records.FindAll(r => r.Id() == platformId);
+        var supportedRecords = SelectSupportedRecords(platformRecords);
         if (supportedRecords.Count == 0)
-            supportedRecords = records;
+            supportedRecords = platformRecords;
 
         return SelectByLanguage(supportedRecords, platformId);
     }
