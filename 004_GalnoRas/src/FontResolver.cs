@@ -17,8 +17,8 @@ internal static partial class FontResolver
         foreach (string item in System.IO.Directory.GetFiles(path, "*.*", System.IO.SearchOption.AllDirectories))
         {
             // Each file gets its own collection, so Families[0] is that file's family. The first
-            // matching file wins, and null means no file matched. An exception from AddFontFile is
-            // not caught here and ends the search.
+            // matching file wins, and null means no file matched. A file that AddFontFile cannot
+            // load is skipped.
             System.Drawing.Text.PrivateFontCollection privateFonts = new System.Drawing.Text.PrivateFontCollection();
             try
             {
@@ -27,6 +27,9 @@ internal static partial class FontResolver
                 {
                     return item;
                 }
+            }
+            catch
+            {
             }
             finally
             {
@@ -101,7 +104,13 @@ internal static partial class FontResolver
                 for (int i = 0; i < files.Length; i++)
                 {
                     string filename = files[i];
-                    privateFonts.AddFontFile(filename);
+                    try
+                    {
+                        privateFonts.AddFontFile(filename);
+                    }
+                    catch
+                    {
+                    }
                 }
             }
         }
