@@ -106,7 +106,7 @@ internal sealed class FontResourceBase3 : FontResourceBase2
 			(char)a[14],
 			(char)a[15]
 		});
-		if (text.Equals("CFF", StringComparison.OrdinalIgnoreCase))
+		if (text.Equals("CFF ", StringComparison.OrdinalIgnoreCase))
 		{
 			return true;
 		}
