@@ -94,8 +94,10 @@ internal sealed class FontScaler
             {
                 using (System.Drawing.Font font = new System.Drawing.Font("Arial", 100f, System.Drawing.FontStyle.Regular))
                 {
-                    System.Drawing.StringFormat format = new System.Drawing.StringFormat();
-                    return fromImage.MeasureString(text, font, new System.Drawing.PointF(), format);
+                    using (System.Drawing.StringFormat format = new System.Drawing.StringFormat())
+                    {
+                        return fromImage.MeasureString(text, font, new System.Drawing.PointF(), format);
+                    }
                 }
             }
         }
