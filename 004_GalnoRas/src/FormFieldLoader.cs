@@ -67,9 +67,9 @@ internal static class FormFieldLoader
 			StreamUtilities.ValidateInputStream(stream, false);
 			// Format detection reads from the stream. The position is restored so the load starts
 			// at the same byte. A non-seekable stream stays where detection left it.
-			long position = stream.Position;
+			long position = stream.CanSeek ? stream.Position : 0;
 			FileFormatInfo fileFormatInfo = FileFormatUtil.DetectFileFormat(stream);
-			if (stream.Position != position && stream.CanSeek)
+			if (stream.CanSeek && stream.Position != position)
 			{
 				stream.Position = position;
 			}
