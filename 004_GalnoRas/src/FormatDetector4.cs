@@ -1099,8 +1099,8 @@ internal static partial class FormatDetector4
         try
         {
             Aspose.Email.FileFormatInfo fileFormatInfo = Aspose.Email.Tools.FileFormatUtil.DetectFileFormat(stream);
-            // The reset sits inside the try, after detection succeeds, and is skipped when the
-            // stream cannot seek.
+            // The reset runs here after detection succeeds, and in the catch below after a
+            // failure. It is skipped when the stream cannot seek.
             if (stream.Position != position && stream.CanSeek)
             {
                 stream.Position = position;
@@ -1198,6 +1198,10 @@ internal static partial class FormatDetector4
             // The failure is logged at info level, not warning, and treated as Unknown, which
             // keeps it out of both the vote count and the ranking.
             log?.LogInfo(ex.Message);
+            if (stream.Position != position && stream.CanSeek)
+            {
+                stream.Position = position;
+            }
             EmailDetection result = new EmailDetection();
             result.SetStoredValue(DocumentFormat3.Unknown);
             result.SetIsActive(false);
