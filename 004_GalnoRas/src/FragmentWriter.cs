@@ -176,6 +176,13 @@ internal sealed class FragmentWriter : SearchOutputWriter
             // Clear words buffer
             FlushBuffer();
         }
+        else
+        {
+            // Drop unused words prefix
+            wordsBuffer.Clear();
+            prefixWordCount=0;
+            bufferedWordCount=0;
+        }
 
         // Add current fragment to fragment collection
         fragmentContainers.Add(currentFragment);
