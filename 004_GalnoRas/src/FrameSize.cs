@@ -254,9 +254,8 @@ internal struct FrameSize : IEquatable<FrameSize>, ICloneable
     /// </returns>
     public FrameSize Copy()
     {
-        // Goes through the validating constructor, so copying Empty() throws
-        // ArgumentOutOfRangeException.
-        return new FrameSize(this.width, this.height);
+        // Returns a value copy without the validating constructor, so copying Empty() gives Empty().
+        return this;
     }
 
     object ICloneable.Clone()
