@@ -109,7 +109,7 @@ internal sealed class TiffPropertyList2 : PropertyDescriptorCollection2
         yield return CreateDescriptor(GpsMeasureMode, TiffTagType.Ascii, PropertyAccessLevels.Full, new SByteValueInterpreter(), LocationTags());
         yield return CreateDescriptor(GpsProcessingMethod, TiffTagType.Undefined, PropertyAccessLevels.Full, new ByteArrayStringInterpreter(), LocationTags());
         yield return CreateDescriptor(GpsSatellites, PropertyAccessLevels.Full, LocationTags());
-        yield return CreateDescriptor(GpsSpeed, TiffTagType.Rational, PropertyAccessLevels.Full, Array.Empty<PropertyTag>());
+        yield return CreateDescriptor(GpsSpeed, TiffTagType.Rational, PropertyAccessLevels.Full, LocationTags());
         yield return CreateDescriptor(GpsSpeedRef, TiffTagType.Ascii, PropertyAccessLevels.Full, new SpeedUnitTable(), LocationTags());
         yield return CreateDescriptor(GpsStatus, TiffTagType.Ascii, PropertyAccessLevels.Full, new MeasurementMessages(), LocationTags());
         yield return CreateNamedDescriptor(TiffTagID.GpsTimeStamp, TiffTagType.Rational, PropertyAccessLevels.Full, LocationTags());
