@@ -41,7 +41,6 @@ internal sealed class TextFile : INamedNode, IDocumentInfo
 				this.LoadLines(streamReader);
 			}
 			this.PageCount = 1;
-			this.FileType = FileType.TXT;
 		}
 		catch (Exception ex)
 		{
