@@ -20,9 +20,15 @@ internal sealed class TextRunEmitter
             return;
         }
         WriteFont(textRun);
-        var length = textRun.GetText().Length;
-        // Sized in UTF-16 units, which is never fewer than the code points FillGlyphs writes into
-        // them.
+        var length = 0;
+        using (var codePoints = new CodePointEnumerator(textRun.GetText()))
+        {
+            foreach (int _ in codePoints)
+            {
+                length++;
+            }
+        }
+        // Sized in code points, matching the number of entries FillGlyphs writes into them.
         var glyphArray = new ushort[length];
         var advanceArray = new ushort[length];
         FillGlyphs(textRun, glyphArray, advanceArray);
