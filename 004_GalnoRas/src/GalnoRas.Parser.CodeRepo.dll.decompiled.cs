@@ -381,7 +381,7 @@ internal sealed class ChartTitleNode : ChartNodeBase
 				parser.Rewind(1);
 			}
 			string text = urlToken.GetLabel().Trim();
-			if (text.StartsWith("data", StringComparison.OrdinalIgnoreCase))
+			if (text.StartsWith("data:", StringComparison.OrdinalIgnoreCase))
 			{
 				SubString mimeSegment = TextDirectionAlt.Extract(text, ";base64,", false, false, 0, StringComparison.OrdinalIgnoreCase);
 				FontType fontType3 = (mimeSegment == null) ? FontType.Undefined : FontType.ParseFromMime(mimeSegment.GetValue());
