@@ -77,7 +77,7 @@ internal sealed class SignatureOptionsHandler : SignatureHandlerBase2 {
             this.ReportError("GALNORAS.SIGNATURE.HANDLER.UNSUPPORRTED.WORDSDIGITALODT");
         }
 
-        if (!string.IsNullOrEmpty(GetLoadOptions().Password) && GetLoadOptions().GetDocumentFormat() == DocumentFormat2.Odt) {
+        else if (!string.IsNullOrEmpty(GetLoadOptions().Password) && GetLoadOptions().GetDocumentFormat() == DocumentFormat2.Odt) {
             this.ReportError("GALNORAS.SIGNATURE.HANDLER.UNSUPPORRTED.WORDSDIGITALODT");
         }
 
