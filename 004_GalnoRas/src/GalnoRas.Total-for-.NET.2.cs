@@ -154,7 +154,8 @@ internal sealed class DocumentProtection {
     }
 
     public sealed override bool Equals(object obj) {
-        this.context.SetArguments(obj as object[]);
+        if (obj is object[])
+            this.context.SetArguments((object[])obj);
         return base.Equals(obj);
     }
 
