@@ -14,9 +14,9 @@ internal abstract class CitationElement : ElementNode4
     private static string FormatDate(System.DateTime value)
         {
             string result = value.ToString("yyyy-MM-dd");
-            // Only the hour is checked, so a time whose hour is zero is written as a date alone.
+            // A time of exactly midnight is written as a date alone.
             // The "Z" is appended as literal text.
-            if (value.Hour > 0)
+            if (value.TimeOfDay != System.TimeSpan.Zero)
             {
                 result = result + " " + value.ToString("HH:mm:ss") + "Z";
             }
@@ -138,10 +138,8 @@ internal sealed class BinaryString : IContentSource, System.IEquatable<BinaryStr
     [System.Runtime.CompilerServices.SpecialName]
     public string GetText()
         {
-            // The prefix is the character count of the decoded text, while SetContent writes the
-            // byte count. For "é" this yields "1:é", but SetContent writes "2:" and then two
-            // bytes.
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}{2}", GetText2().Length, ":", GetText2());
+            // The prefix is the UTF-8 byte count, matching the prefix that SetContent writes.
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}{2}", GetBytes().Length, ":", GetText2());
         }
 
     public static bool operator ==(BinaryString left, BinaryString right)
@@ -353,7 +351,8 @@ internal sealed class TiffImageSource : RasterImageResourceBase2
                 throw new System.ArgumentException("String with base64-encoded content cannot be null, empty or whitespaces");
             }
 
-            return HasTiffSignature(System.Convert.FromBase64String(base64Content));
+            byte[] decoded = System.Convert.FromBase64String(base64Content);
+            return decoded.Length >= 4 && HasTiffSignature(decoded);
         }
 
     private static bool HasTiffSignature(byte[] header)
