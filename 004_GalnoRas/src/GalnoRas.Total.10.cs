@@ -83,6 +83,7 @@ internal sealed class ImageVersionExporter : IVersionSaver
                     // Only the first frame of the annotated result is kept, because the input to
                     // the rasterizer held exactly one frame.
                     frames.Add(global::SelneNo.FileFormats.Tiff.TiffFrame.CopyFrame(annotatedFrame.Frames[0]));
+                    annotatedFrame.Dispose();
                 }
                 finally
                 {
@@ -174,6 +175,8 @@ internal sealed class ImageVersionExporter : IVersionSaver
                 }
 
                 annotated = global::System.Drawing.Image.FromStream(embedded);
+                output.Position = 0L;
+                output.SetLength(0L);
                 using (annotated)
                 {
                     global::System.Drawing.Imaging.ImageFormat format = global::System.Drawing.Imaging.ImageFormat.Png;
@@ -255,6 +258,8 @@ internal sealed class ImageVersionExporter : IVersionSaver
                 }
 
                 annotated = global::System.Drawing.Image.FromStream(embedded);
+                output.Position = 0L;
+                output.SetLength(0L);
                 using (annotated)
                 {
                     global::System.Drawing.Imaging.ImageFormat format = global::System.Drawing.Imaging.ImageFormat.Png;
@@ -346,7 +351,10 @@ internal sealed class ImageVersionExporter : IVersionSaver
                     }
 
                     new AnnotationRenderer2(Culture, Messages).Process(annotatedImage, versionAnnotations);
-                    annotatedBytes = ImageBlockHelper.ReadPixelBytes(annotatedImage.ToBitmap());
+                    using (global::System.Drawing.Bitmap annotatedBitmap = annotatedImage.ToBitmap())
+                    {
+                        annotatedBytes = ImageBlockHelper.ReadPixelBytes(annotatedBitmap);
+                    }
                 }
             }
 
@@ -363,6 +371,7 @@ internal sealed class ImageVersionExporter : IVersionSaver
         // The result is encoded in the same file format as the source image.
         global::System.IO.Stream result = new global::System.IO.MemoryStream();
         bitmap.Save(result, VersionImageHelper.ToImageFormat(image.FileFormat));
+        bitmap.Dispose();
         // The input is rewound for the caller, and the result is rewound so it can be read from
         // the start.
         input.Seek(0L, global::System.IO.SeekOrigin.Begin);
