@@ -279,7 +279,7 @@ internal sealed class BinaryRecordWriter {
         WriteBytes(values, 0, values.Length);
     }
     internal void WriteBytes(byte[] values, int index, int count) {
-        for (int i = index; i < count; i++) {
+        for (int i = index; i < index + count; i++) {
             output.WriteByte(values[i]);
         }
     }
