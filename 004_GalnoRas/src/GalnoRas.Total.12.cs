@@ -165,7 +165,7 @@ internal sealed class ShapeLayouter : NodeVisitor, IAnnotationSink {
             return;
         }
 
-        pointTransform = layoutTransform;
+        pointTransform = layoutTransform.aqck();
         if (baseTransform != (TransformMatrix)null) {
             pointTransform.aqby(baseTransform, MatrixOrder.Append);
         }
