@@ -344,7 +344,7 @@ internal struct CharsetParameter : INamedItem, AtRule, CssRule, ICssValue, Syste
 		if (encoding == null) {
 			return 0;
 		}
-		return encoding.GetHashCode();
+		return encoding.CodePage;
 	}
 	public static CharsetParameter? Parse(AtKeywordRule rule) {
 		if (rule == null) {
@@ -420,15 +420,22 @@ internal sealed class SignatureHelper5 {
 		GalnoRas.Signature.Domain.PdfDigitalSignatureType result = GalnoRas.Signature.Domain.PdfDigitalSignatureType.Signature;
 		using (System.IO.MemoryStream stream = new System.IO.MemoryStream()) {
 			document.Save(stream);
-			using (DraneZo.Facades.PdfFileSignature fileSignature = new DraneZo.Facades.PdfFileSignature()) {
-				if (string.IsNullOrEmpty(password)) {
-					fileSignature.BindPdf(stream);
-				} else {
-					DraneZo.Document protectedDocument = new DraneZo.Document(stream, password);
-					fileSignature.BindPdf(protectedDocument);
+			DraneZo.Document protectedDocument = null;
+			try {
+				using (DraneZo.Facades.PdfFileSignature fileSignature = new DraneZo.Facades.PdfFileSignature()) {
+					if (string.IsNullOrEmpty(password)) {
+						fileSignature.BindPdf(stream);
+					} else {
+						protectedDocument = new DraneZo.Document(stream, password);
+						fileSignature.BindPdf(protectedDocument);
+					}
+					if (fileSignature.IsCertified) {
+						result = GalnoRas.Signature.Domain.PdfDigitalSignatureType.Certificate;
+					}
 				}
-				if (fileSignature.IsCertified) {
-					result = GalnoRas.Signature.Domain.PdfDigitalSignatureType.Certificate;
+			} finally {
+				if (protectedDocument != null) {
+					protectedDocument.Dispose();
 				}
 			}
 		}
