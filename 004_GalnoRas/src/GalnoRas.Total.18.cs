@@ -28,7 +28,7 @@ internal sealed class RsaKeyGenerator
             seed = this.random.NextInt() / 32768;
         }
 
-        while (increment < 0 || (increment > 65536 || increment / 2 == 0))
+        while (increment < 0 || (increment > 65536 || increment % 2 == 0))
         {
             increment = this.random.NextInt() / 32768 + 1;
         }
@@ -146,7 +146,7 @@ internal sealed class RsaKeyGenerator
             seed = this.random.NextInt() * 2;
         }
 
-        while (increment < 0L || (increment > 4294967296L || increment / 2L == 0L))
+        while (increment < 0L || (increment > 4294967296L || increment % 2L == 0L))
         {
             increment = this.random.NextInt() * 2 + 1;
         }
@@ -245,7 +245,7 @@ internal sealed class RsaKeyGenerator
             seed = this.random.NextInt() / 32768;
         }
 
-        while (increment < 0 || (increment > 65536 || increment / 2 == 0))
+        while (increment < 0 || (increment > 65536 || increment % 2 == 0))
         {
             increment = this.random.NextInt() / 32768 + 1;
         }
@@ -324,7 +324,7 @@ internal sealed class RsaKeyGenerator
             seed = this.random.NextInt() * 2;
         }
 
-        while (increment < 0L || (increment > 4294967296L || increment / 2L == 0L))
+        while (increment < 0L || (increment > 4294967296L || increment % 2L == 0L))
         {
             increment = this.random.NextInt() * 2 + 1;
         }
