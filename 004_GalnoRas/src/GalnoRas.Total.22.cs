@@ -59,7 +59,7 @@ internal sealed class ImageWrapper3 : System.ICloneable, System.IDisposable {
         System.Drawing.Imaging.ImageCodecInfo codec = null;
         System.Drawing.Imaging.EncoderParameters parameters;
         System.Drawing.Imaging.ImageFormat jpegFormat = System.Drawing.Imaging.ImageFormat.Jpeg;
-        foreach (System.Drawing.Imaging.ImageCodecInfo candidate in System.Drawing.Imaging.ImageCodecInfo.GetImageDecoders()) {
+        foreach (System.Drawing.Imaging.ImageCodecInfo candidate in System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders()) {
             if (candidate.FormatID == jpegFormat.Guid) {
                 codec = candidate;
                 break;
@@ -319,13 +319,20 @@ internal sealed class ImageWrapper3 : System.ICloneable, System.IDisposable {
                 target = new System.Drawing.Bitmap(target.Width, target.Height);
                 graphics = System.Drawing.Graphics.FromImage(target);
                 graphics.DrawImage(original, new System.Drawing.Rectangle(0, 0, target.Width, target.Height), 0, 0, target.Width, target.Height, System.Drawing.GraphicsUnit.Pixel);
-                original.Dispose();
             }
-            graphics.DrawString(text, font, brush, origin);
-            graphics.Dispose();
+            try {
+                graphics.DrawString(text, font, brush, origin);
+            } finally {
+                graphics.Dispose();
+                font.Dispose();
+                brush.Dispose();
+            }
             // When no copy was needed, the text is drawn onto the caller's image in place and both
             // wrappers share it, so disposing either disposes both.
             result = new ImageWrapper3(target);
+            if (target != image.GetImage()) {
+                image.Dispose();
+            }
         } catch (System.Exception) {
             result = image;
         }
