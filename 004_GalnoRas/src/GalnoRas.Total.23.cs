@@ -41,10 +41,17 @@ internal sealed class AnnotationSlideCleaner : IVersionSaver
         {
             throw new CorruptedOrDamagedFileException(_resources.LocalizeWithCulture("CANNOT.OPEN.SLIDES", _culture), ex);
         }
-        ClearAllAnnotations(presentation);
-        AnnotationVersionWriter.GetInstance().SaveVersions(presentation, versionsList);
-        // The output keeps the format detected from the original stream and password.
-        presentation.Save(stream, PresentationSlideFilter.ToSaveFormat(PresentationSlideFilter.ReadDocumentType(document.Stream, document.Password)));
+        try
+        {
+            ClearAllAnnotations(presentation);
+            AnnotationVersionWriter.GetInstance().SaveVersions(presentation, versionsList);
+            // The output keeps the format detected from the original stream and password.
+            presentation.Save(stream, PresentationSlideFilter.ToSaveFormat(PresentationSlideFilter.ReadDocumentType(document.Stream, document.Password)));
+        }
+        finally
+        {
+            presentation.Dispose();
+        }
     }
     public void ClearAllAnnotations(Presentation presentation)
     {
