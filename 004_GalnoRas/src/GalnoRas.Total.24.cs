@@ -807,6 +807,11 @@ internal sealed partial class AsyncBufferedStream : System.IO.Stream
         }
         if (handlingException)
         {
+            if (!leaveOpen && !isClosed)
+            {
+                outputStream.Close();
+            }
+            isClosed = true;
             return;
         }
         if (isClosed)
