@@ -76,6 +76,7 @@ internal static class TextImageTools
                     ImageAttributes imageAttributes = new ImageAttributes();
                     imageAttributes.SetColorMatrix(colorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
                     g.DrawImage(src, new Rectangle(0, 0, result.Width, result.Height), 0, 0, src.Width, src.Height, GraphicsUnit.Pixel, imageAttributes);
+                    imageAttributes.Dispose();
                 }
                 byte[] bitmapbytes;
                 using (MemoryStream stream = new MemoryStream())
@@ -84,6 +85,7 @@ internal static class TextImageTools
                     bitmapbytes = stream.ToArray();
                 }
                 src.Dispose();
+                result.Dispose();
                 return bitmapbytes;
             }
         }
@@ -130,6 +132,7 @@ internal static class TextImageTools
                     bytes = stream2.ToArray();
                 }
                 image.Dispose();
+                bitmap2.Dispose();
                 return bytes;
             }
         }
@@ -144,6 +147,7 @@ internal static class TextImageTools
             Bitmap image = LoaderFactory2.LoadBitmap(input);
             SizeF num12 = new SizeF((float)image.Width, (float)image.Height);
             size = num12;
+            image.Dispose();
         }
         return size;
     }
