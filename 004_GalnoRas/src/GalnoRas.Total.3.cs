@@ -350,6 +350,11 @@ internal sealed class Ellipse2 : IEquatableKey, IEquatableText, IEquatable<IEqua
         return AreEqual(this, obj as Ellipse2);
     }
 
+    public override int GetHashCode()
+    {
+        return (size.GetHashCode() * 397) ^ anchor.GetHashCode();
+    }
+
     public static bool operator ==(Ellipse2 left, Ellipse2 right)
     {
         return AreEqual(left, right);
