@@ -262,13 +262,18 @@ internal static class DocumentHandlerFactory {
         // path gives Unknown.
         GalnoRas.Parser.Options.FileType fileType = FileInfoReader2.Instance.GetFileType(filePath);
         System.IO.Stream stream = System.IO.File.OpenRead(filePath);
-        if (fileType == GalnoRas.Parser.Options.FileType.Unknown) {
-            fileType = FileInfoReader2.Instance.GetFileInfo(stream, context.LoadOptions()).FileType;
+        try {
             if (fileType == GalnoRas.Parser.Options.FileType.Unknown) {
-                throw new GalnoRas.Parser.Exceptions.UnsupportedDocumentFormatException();
+                fileType = FileInfoReader2.Instance.GetFileInfo(stream, context.LoadOptions()).FileType;
+                if (fileType == GalnoRas.Parser.Options.FileType.Unknown) {
+                    throw new GalnoRas.Parser.Exceptions.UnsupportedDocumentFormatException();
+                }
             }
+            return CreateHandler(new ParserInput(stream, filePath, fileType), context);
+        } catch {
+            stream.Dispose();
+            throw;
         }
-        return CreateHandler(new ParserInput(stream, filePath, fileType), context);
     }
     public static DocumentParserBase OpenStream2(System.IO.Stream stream, ParserContext context) {
         if (context == null) {
