@@ -115,7 +115,7 @@ internal sealed partial class PermissionFlags
 
     internal bool Differs(PermissionFlags other)
     {
-        return !((value | other.ToMask().ToInt32() ^ value) == 0);
+        return !(((value | other.ToMask().ToInt32()) ^ value) == 0);
     }
 
     public PermissionMask ToMask()
