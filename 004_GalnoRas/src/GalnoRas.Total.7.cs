@@ -447,7 +447,22 @@ internal static partial class DocumentLoader3
             // Prepare name.
             string name = fileInfo.Name;
             // Create font resource.
-            return aiec(fileInfo.OpenRead(), name, FontFormat.GetUndefined());
+            var stream = fileInfo.OpenRead();
+            FontResourceBase2 code;
+            try
+            {
+                code = aiec(stream, name, FontFormat.GetUndefined());
+            }
+            catch
+            {
+                stream.Close();
+                throw;
+            }
+            if (code == null)
+            {
+                stream.Close();
+            }
+            return code;
         }
 
         /// <summary>
