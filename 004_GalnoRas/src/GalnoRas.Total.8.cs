@@ -454,8 +454,10 @@ internal sealed class SlideThumbnailRenderer : PreviewPageRenderer
     protected override void RenderPage(int pageNumber, System.IO.Stream output)
     {
         // pageNumber is 1-based.
-        System.Drawing.Image thumbnail = this.presentation.Slides[pageNumber - 1].GetThumbnail(this.scaleX, this.scaleY);
-        thumbnail.Save(output, this.imageFormat);
+        using (System.Drawing.Image thumbnail = this.presentation.Slides[pageNumber - 1].GetThumbnail(this.scaleX, this.scaleY))
+        {
+            thumbnail.Save(output, this.imageFormat);
+        }
     }
 }
 
