@@ -112,7 +112,7 @@ internal sealed partial class WorkbookRowReader : LineTextReader
 				{
 					stringBuilder.Append(' ');
 				}
-				stringBuilder.Append(cell.Value);
+				stringBuilder.Append(cell.StringValue);
 			}
 		}
 		lines.Enqueue(stringBuilder.ToString());
