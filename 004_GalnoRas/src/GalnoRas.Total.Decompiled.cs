@@ -269,11 +269,14 @@ internal sealed class SignatureDocumentSaver : TypeCache<SignatureDocumentSaver>
         try {
             operation.LogSaveStart();
             ISignatureHost host = ((ISignatureHost)operation.GetDocument().GetHost()).Add3((IDocumentProperties2)processor);
-            processor.SetSignature(host.Signature());
+            processor?.SetSignature(host.Signature());
             ImageSignature2 saveSource = operation as ImageSignature2;
             GalnoRas.Signature.Options.SaveOptions saveOptions = saveSource != null ? saveSource.GetSaveOptions() : null;
-            host.Save7(output, saveOptions);
-            host.Close();
+            try {
+                host.Save7(output, saveOptions);
+            } finally {
+                host.Close();
+            }
             // Progress is reported with output.Length, so the stream must support Length.
             operation.GetProgressTracker().ReportCompleted(output.Length);
         } catch (System.Exception ex) {
