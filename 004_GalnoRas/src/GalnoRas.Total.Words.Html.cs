@@ -31,6 +31,7 @@ internal sealed class BarcodeVerifier3 : TypeCache<BarcodeVerifier3>, IVerifier
         {
             SignatureSettings2 settings = new SignatureSettings2();
             Margins2 bounds = null;
+            flag = false;
             foreach (Aspose.Cells.Drawing.Picture picture in worksheet.Pictures)
             {
                 // Bounds are taken before settings is replaced by the VerifyBarcode result, which
