@@ -9,8 +9,8 @@ internal sealed class PresentationStatisticsProvider : DocumentStatisticsProvide
 
     protected override GalnoRas.Metadata.Formats.Document.DocumentStatistics ComputeStatistics()
     {
-        // Slide texts are joined with nothing between them, so slides "Hi" and "There" give a
-        // character count of 7.
+        // Slide texts are joined with a single space between them, so slides "Hi" and "There" give a
+        // character count of 8.
         System.Text.StringBuilder text = GetText();
         int wordCount = CountWords(text);
         int textLength = text.Length;
@@ -37,6 +37,10 @@ internal sealed class PresentationStatisticsProvider : DocumentStatisticsProvide
         }
         foreach (Aspose.Slides.ISlideText slideText in presentationText.SlidesText)
         {
+            if (sb.Length > 0)
+            {
+                sb.Append(' ');
+            }
             sb.Append(slideText.Text);
         }
         return sb;
