@@ -773,11 +773,11 @@ internal struct ScaleValue2 : ICssValue3, ICssDataType, IEquatable<ICssDataType>
             return false;
         }
 
-        // Through the overlay, the float fields also carry the bit patterns of any stored ints, so
-        // this one comparison covers both storage kinds.
-        if (ValueHelpers.AreEqual(a.abscissaFloat, b.abscissaFloat))
+        // Int-stored components are compared exactly, and float-stored ones with the tolerance
+        // comparison.
+        if ((a.flags & 4) == 0 ? a.abscissaInt == b.abscissaInt : ValueHelpers.AreEqual(a.abscissaFloat, b.abscissaFloat))
         {
-            return ValueHelpers.AreEqual(a.ordinateFloat, b.ordinateFloat);
+            return (a.flags & 2) == 0 ? a.ordinateInt == b.ordinateInt : ValueHelpers.AreEqual(a.ordinateFloat, b.ordinateFloat);
         }
 
         return false;
