@@ -193,7 +193,7 @@ internal static partial class HtmlTextHelper
             {
                 bool isUriCharacter = IsUriCharacter(text[position]);
                 // A URI that runs right up to the limit includes the char at the limit.
-                if (isUriCharacter && position == limit && length > 0)
+                if (isUriCharacter && position == limit)
                 {
                     uris.Add(SubString.CreateBetween(text, prefix.StartIndexOf(), position));
                     break;
