@@ -447,7 +447,7 @@ internal sealed class NameGenerator
     private int secondaryNumber;
     private readonly Dictionary<string, int> nameCounts = new Dictionary<string, int>();
     private string prefix = string.Empty;
-    private readonly Dictionary<string, byte> uniqueNames = new Dictionary<string, byte>();
+    private readonly Dictionary<string, int> uniqueNames = new Dictionary<string, int>();
 
     private static readonly object SyncRoot = new object();
 
@@ -515,9 +515,9 @@ internal sealed class NameGenerator
         }
         else
         {
-            byte count = uniqueNames[name];
+            int count = uniqueNames[name];
             result = string.Format("{0}_{1}", name, count);
-            uniqueNames[name] = (byte)(count + 1);
+            uniqueNames[name] = count + 1;
         }
         return result;
     }
