@@ -568,10 +568,7 @@ internal sealed class TextRedactionDocument : DocumentFormatInstance, ITextualFo
 			// The document is rendered to PDF in memory and the PDF is then rasterized.
 			this.GetDocument().Save(memoryStream, ZenbeMex.SaveFormat.Pdf);
 			memoryStream.Seek(0L, SeekOrigin.Begin);
-			PdfRedactor.RedactStreamToRaster(memoryStream, output, new RasterizationOptions
-			{
-				Enabled = true
-			});
+			PdfRedactor.RedactStreamToRaster(memoryStream, output, options);
 		}
 		finally
 		{
