@@ -533,8 +533,10 @@ namespace GalnoRas.Annotation
             }
             _leaveFileStreamOpen = true;
             // FileMode.Create creates the file or truncates an existing one.
-            var fileStream = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite);
-            Save(fileStream, saveOptions);
+            using (var fileStream = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite))
+            {
+                Save(fileStream, saveOptions);
+            }
         }
 
         /// <summary>
