@@ -41,9 +41,15 @@ public class FileCache : ICache
 		}
 		// Rewinds so the whole stream is copied no matter how much was already read; the stream
 		// must be seekable.
-		stream.Position = 0L;
-		DocumentTypeDetector.CopyStream(stream, fileStream);
-		fileStream.Close();
+		try
+		{
+			stream.Position = 0L;
+			DocumentTypeDetector.CopyStream(stream, fileStream);
+		}
+		finally
+		{
+			fileStream.Close();
+		}
 	}
 
 	public bool TryGetValue(string key, out object value)
