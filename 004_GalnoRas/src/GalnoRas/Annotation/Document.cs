@@ -249,6 +249,7 @@ namespace GalnoRas.Annotation
                         }
                         catch (Exception)
                         {
+                            stream.Position = 0;
                             using ZenviNor.Image eldeTix = EldeTixLoader2.Load(stream);
                             AddPageToPreviewDataList(eldeTix, previewOptions);
                         }
@@ -298,16 +299,22 @@ namespace GalnoRas.Annotation
             // The CAD drawing is rasterized to a temporary file and reloaded as a raster image.
             // This way it goes through the same format, cache and release handling as other
             // images.
-            string filePath = Path.Combine(Path.GetTempPath(), "temp.png");
-            image.Save(filePath, imageOptions);
-
-
-            using (SelneNo.Image imagesImage = ImageLoader9.Load(filePath))
+            string filePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+            try
             {
-                AddPageToPreviewDataList(imagesImage, previewOptions);
+                image.Save(filePath, imageOptions);
+
+
+                using (SelneNo.Image imagesImage = ImageLoader9.Load(filePath))
+                {
+                    AddPageToPreviewDataList(imagesImage, previewOptions);
+                }
             }
-            // Deleted only after the using block, so the loaded image no longer holds the file.
-            File.Delete(filePath);
+            finally
+            {
+                // Deleted only after the using block, so the loaded image no longer holds the file.
+                File.Delete(filePath);
+            }
         }
 
         /// <summary>
@@ -368,6 +375,7 @@ namespace GalnoRas.Annotation
                     {
                         DocumentTypeDetector.CopyStream(cachedStream, pageStream);
                     }
+                    ReleasePageStream(pageStream, 1);
                 }
                 else
                 {
@@ -831,10 +839,10 @@ namespace GalnoRas.Annotation
             int width = options.Width;
             PreviewFormats format = options.PreviewFormat;
 
-            // Only the content hash, page number, width, height and format form the key, e.g.
-            // "<hash>/PAGE3_800_600_PNG". Requests that differ only in resolution, page selection
-            // or annotation and comment settings map to the same entry.
-            var key = $"{_guid}/PAGE{pageNumber}_{width}_{options.Height}_{format}";
+            // The content hash, page number, width, height, format, resolution and the annotation
+            // and comment settings form the key, e.g. "<hash>/PAGE3_800_600_PNG_96_True_True".
+            // Requests that differ only in page selection map to the same entry.
+            var key = $"{_guid}/PAGE{pageNumber}_{width}_{options.Height}_{format}_{options.Resolution}_{options.RenderAnnotations}_{options.RenderComments}";
 
             _utilities.Log($"{_dictionary.LocalizeWithCulture("COMMON.CREATED.CACHE.KEY", _cultureInfo)}" + $" - {key}", LogLevel2.Trace, null);
             return key;
@@ -884,7 +892,7 @@ namespace GalnoRas.Annotation
         private void AddImagePdf(string dataDir, string jpgFileName, int pageNumber, int imageQuality)
         {
             // Open document
-            DraneZo.Document pdfDocument = new DraneZo.Document(dataDir);
+            using DraneZo.Document pdfDocument = new DraneZo.Document(dataDir);
 
             // Variable to store Image Stamp
             DraneZo.ImageStamp jpgImageStamp = new DraneZo.ImageStamp(jpgFileName);
@@ -924,12 +932,13 @@ namespace GalnoRas.Annotation
                 {
                     DocumentTypeDetector.CopyStream(cachedStream, pageStream);
                 }
+                ReleasePageStream(pageStream, pageNumber);
             }
             else
             {
                 tiffImage.Frames[frameIndex].Save(pageStream, imageOptions);
                 GetCache().Set(CreateCacheKey(previewOptions, pageNumber), pageStream);
-                ReleasePageStream(pageStream, frameIndex);
+                ReleasePageStream(pageStream, pageNumber);
             }
         }
 
@@ -958,6 +967,7 @@ namespace GalnoRas.Annotation
                 {
                     DocumentTypeDetector.CopyStream(cachedStream, pageStream);
                 }
+                ReleasePageStream(pageStream, pageNumber);
             }
             else
             {
@@ -965,7 +975,7 @@ namespace GalnoRas.Annotation
                 // Rewinds the stream so that the cached copy reads from its start.
                 pageStream.Position = 0;
                 GetCache().Set(CreateCacheKey(previewOptions, pageNumber), pageStream);
-                ReleasePageStream(pageStream, pageCounter);
+                ReleasePageStream(pageStream, pageNumber);
             }
         }
 
@@ -1023,6 +1033,7 @@ namespace GalnoRas.Annotation
                 {
                     DocumentTypeDetector.CopyStream(cachedStream, pageStream);
                 }
+                ReleasePageStream(pageStream, pageNumber);
             }
             else
             {
@@ -1056,6 +1067,7 @@ namespace GalnoRas.Annotation
                 {
                     DocumentTypeDetector.CopyStream(cachedStream, pageStream);
                 }
+                ReleasePageStream(pageStream, pageNumber);
             }
             else
             {
@@ -1067,7 +1079,7 @@ namespace GalnoRas.Annotation
                 slideImage.Dispose();
 
                 GetCache().Set(CreateCacheKey(previewOptions, pageNumber), pageStream);
-                ReleasePageStream(pageStream, pageCounter);
+                ReleasePageStream(pageStream, pageNumber);
             }
         }
 
@@ -1094,6 +1106,7 @@ namespace GalnoRas.Annotation
                 {
                     DocumentTypeDetector.CopyStream(cachedStream, pageStream);
                 }
+                ReleasePageStream(pageStream, pageNumber);
             }
             else
             {
@@ -1102,7 +1115,7 @@ namespace GalnoRas.Annotation
 
                 document.Save(pageStream, imageSaveOptions);
                 GetCache().Set(CreateCacheKey(previewOptions, pageNumber), pageStream);
-                ReleasePageStream(pageStream, pageCounter);
+                ReleasePageStream(pageStream, pageNumber);
             }
         }
     }
