@@ -91,7 +91,7 @@ namespace GalnoRas.Annotation.Models.AnnotationModels
                 hashCode = (hashCode * 397) ^ this.FontColor.GetHashCode();
                 hashCode = (hashCode * 397) ^ this.Opacity.GetHashCode();
                 // A null Points list contributes 0.
-                hashCode = (hashCode * 397) ^ (Points != null ? Points.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (Points != null ? Points.Count : 0);
                 return hashCode;
             }
         }
