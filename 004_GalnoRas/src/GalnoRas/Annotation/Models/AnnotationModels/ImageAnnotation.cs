@@ -83,6 +83,7 @@ namespace GalnoRas.Annotation.Models.AnnotationModels
             // ImagePath and ImageData compare by ordinal string value, and two nulls count as
             // equal.
             return base.Equals(other)
+                && object.Equals(this.Box, other.Box)
                 && this.ImagePath == other.ImagePath
                 && this.ImageData == other.ImageData
                 && Nullable.Equals(this.Opacity, other.Opacity)
