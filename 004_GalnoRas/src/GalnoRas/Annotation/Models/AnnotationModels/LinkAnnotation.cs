@@ -98,7 +98,7 @@ namespace GalnoRas.Annotation.Models.AnnotationModels
 				{
 					return true;
 				}
-				if (base.Equals(other) && FontColor == other.FontColor && Nullable.Equals(Opacity, other.Opacity) && Point.PointListsEqual(Points, other.Points) && Url == other.Url)
+				if (base.Equals(other) && FontColor == other.FontColor && BackgroundColor == other.BackgroundColor && Nullable.Equals(Opacity, other.Opacity) && Point.PointListsEqual(Points, other.Points) && Url == other.Url)
 				{
 					return true;
 				}
@@ -129,7 +129,7 @@ namespace GalnoRas.Annotation.Models.AnnotationModels
 		{
 			// Fields are folded in with multiply-by-397 and XOR. A null Points or Url adds 0, and
 			// an unset nullable hashes to 0.
-			return (((((((base.GetHashCode() * 397) ^ FontColor.GetHashCode()) * 397) ^ Opacity.GetHashCode()) * 397) ^ ((Points != null) ? Points.GetHashCode() : 0)) * 397) ^ ((Url != null) ? Url.GetHashCode() : 0);
+			return (((((((base.GetHashCode() * 397) ^ FontColor.GetHashCode()) * 397) ^ Opacity.GetHashCode()) * 397) ^ ((Points != null) ? Points.Count : 0)) * 397) ^ ((Url != null) ? Url.GetHashCode() : 0);
 		}
 
 		public override object Clone()
