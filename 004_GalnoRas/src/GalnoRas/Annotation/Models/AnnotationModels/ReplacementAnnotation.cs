@@ -144,7 +144,7 @@ namespace GalnoRas.Annotation.Models.AnnotationModels
 		{
 			// Example: with every field unset and a base hash of 0, each step is 0 * 397 ^ 0, so
 			// the result is 0.
-			return (((((((((base.GetHashCode() * 397) ^ FontColor.GetHashCode()) * 397) ^ BackgroundColor.GetHashCode()) * 397) ^ Opacity.GetHashCode()) * 397) ^ ((Points != null) ? Points.GetHashCode() : 0)) * 397) ^ ((TextToReplace != null) ? TextToReplace.GetHashCode() : 0);
+			return (((((((((base.GetHashCode() * 397) ^ FontColor.GetHashCode()) * 397) ^ BackgroundColor.GetHashCode()) * 397) ^ Opacity.GetHashCode()) * 397) ^ ((Points != null) ? Points.Count : 0)) * 397) ^ ((TextToReplace != null) ? TextToReplace.GetHashCode() : 0);
 		}
 
 		public override object Clone()
