@@ -109,8 +109,16 @@ namespace GalnoRas.Annotation.Models.AnnotationModels
                 int hashCode = base.GetHashCode();
                 hashCode = (hashCode * 397) ^ this.FontColor.GetHashCode();
                 hashCode = (hashCode * 397) ^ this.Opacity.GetHashCode();
-                // A null point list contributes 0.
-                return (hashCode * 397) ^ (Points != null ? Points.GetHashCode() : 0);
+                // Each point contributes its own hash in order; a null point list adds nothing.
+                if (Points != null)
+                {
+                    foreach (var point in Points)
+                    {
+                        hashCode = (hashCode * 397) ^ EqualityComparer<Point>.Default.GetHashCode(point);
+                    }
+                }
+
+                return hashCode;
             }
         }
 
