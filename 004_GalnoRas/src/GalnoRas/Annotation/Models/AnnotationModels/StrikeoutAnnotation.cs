@@ -106,7 +106,7 @@ namespace GalnoRas.Annotation.Models.AnnotationModels
                 hashCode = (hashCode * 397) ^ this.FontColor.GetHashCode();
                 hashCode = (hashCode * 397) ^ this.Opacity.GetHashCode();
                 // A null point list adds 0 to the hash.
-                return (hashCode * 397) ^ (Points != null ? Points.GetHashCode() : 0);
+                return (hashCode * 397) ^ (Points != null ? Points.Count : 0);
             }
         }
 
