@@ -93,7 +93,7 @@ namespace GalnoRas.Annotation.Models.AnnotationModels
                 // The base hash is scaled by 397 before the points are mixed in, and unchecked
                 // lets it wrap. A null list contributes 0.
                 var hashCode = base.GetHashCode() * 397;
-                hashCode = hashCode ^ (Points != null ? Points.GetHashCode() : 0);
+                hashCode = hashCode ^ (Points != null ? Points.Count : 0);
                 return hashCode;
             }
         }
