@@ -123,8 +123,27 @@ namespace GalnoRas.Annotation.Models.AnnotationModels
                 hashCode = (hashCode * 397) ^ BackgroundColor.GetHashCode();
                 hashCode = (hashCode * 397) ^ UnderlineColor.GetHashCode();
                 hashCode = (hashCode * 397) ^ Opacity.GetHashCode();
-                hashCode = (hashCode * 397) ^ (Points != null ? Points.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ GetPointsHashCode(Points);
                 return hashCode;
+            }
+        }
+
+        private static int GetPointsHashCode(List<Point> points)
+        {
+            if (points == null)
+            {
+                return 0;
+            }
+
+            unchecked
+            {
+                var hash = 0;
+                foreach (var point in points)
+                {
+                    hash += EqualityComparer<Point>.Default.GetHashCode(point);
+                }
+
+                return hash;
             }
         }
 
