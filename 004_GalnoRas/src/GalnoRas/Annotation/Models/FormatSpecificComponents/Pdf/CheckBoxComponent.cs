@@ -76,6 +76,7 @@ namespace GalnoRas.Annotation.Models.FormatSpecificComponents.Pdf
             return base.Equals(other) 
                 && Box.Equals(other.Box)
                    && PenColor == other.PenColor
+                   && Style == other.Style
                    && Checked == other.Checked;
         }
 
@@ -114,6 +115,7 @@ namespace GalnoRas.Annotation.Models.FormatSpecificComponents.Pdf
                 // An unset PenColor contributes 0, since Nullable GetHashCode returns 0 when there
                 // is no value.
                 hashCode = (hashCode * 397) ^ PenColor.GetHashCode();
+                hashCode = (hashCode * 397) ^ Style.GetHashCode();
                 return hashCode;
             }
         }
