@@ -117,7 +117,7 @@ namespace GalnoRas.Annotation.Options
                 // Zero and negative values are rejected, so the smallest allowed resolution is 1.
                 if (value < 1)
                 {
-                    throw new ArgumentOutOfRangeException("Resolution must be more than zero.");
+                    throw new ArgumentOutOfRangeException("value", value, "Resolution must be more than zero.");
                 }
                 this.resolution = value;
             }
