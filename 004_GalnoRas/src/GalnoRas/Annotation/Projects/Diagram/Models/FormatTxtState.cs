@@ -47,7 +47,7 @@ namespace GalnoRas.Annotation.Projects.Diagram.Models
             string[] id = Txt.Split('"');
             int value = 0;
             //Fix for Fields
-            if (id.Length > 1)
+            if (id.Length > 1 && (FormatTxtType == 0 || FormatTxtType == 1))
                 value = int.Parse(id[1]);
             switch (FormatTxtType)
             {
