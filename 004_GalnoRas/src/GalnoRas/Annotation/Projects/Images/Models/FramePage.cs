@@ -45,7 +45,7 @@ namespace GalnoRas.Annotation.Projects.Images.Models
 			_frameNumber = frameNumber;
 			// The frame is copied before loading, so this page holds its own image rather than a
 			// frame of the source TIFF.
-			FrameImage = ImageLoader9.Load(TiffFrame.CopyFrame(frame));
+			FrameImage = (TiffImage)ImageLoader9.Load(TiffFrame.CopyFrame(frame));
 			_stream = new MemoryStream();
 			// The saved bytes are kept so the page can be handed out as a stream via GetStream.
 			FrameImage.Save(_stream);
