@@ -22,6 +22,11 @@ namespace GalnoRas.Annotation.Utility
     {
     }
 
+    private SerializableDictionary(SerializationInfo info, StreamingContext context)
+      : this(info, context, true)
+    {
+    }
+
     /// <summary>
     /// Rebuilds entries from the "Items" list written by GetObjectData. A duplicate key throws from
     /// Add.
