@@ -193,8 +193,8 @@ namespace GalnoRas.Classification
                 }
             }
 
-            // Entries are in descending score order, one per requested class. A zero or negative
-            // bestClassesCount leaves the list empty.
+            // Entries are in descending score order, one per requested class and never more than
+            // the model has scores. A zero or negative bestClassesCount leaves the list empty.
             classifyDTO.BestResults = classResult.ToArray();
             return classifyDTO;
         }
@@ -256,13 +256,13 @@ namespace GalnoRas.Classification
         }
 
         /// <summary>
-        /// This runs the single-pick helper bestClassesCount times. Each pass moves max to the next
-        /// highest remaining score.
+        /// This runs the single-pick helper bestClassesCount times, but at most once per score. Each
+        /// pass moves max to the next highest remaining score.
         /// </summary>
         private void PredictionClassificationResultDTO(string[] classes, float[] result, int max,
             List<ClassificationResult> classResult, int bestClassesCount)
         {
-            for (int i = 0; i < bestClassesCount; i++)
+            for (int i = 0; i < Math.Min(bestClassesCount, result.Length); i++)
             {
                 PredictionClassificationResultDTO(classes, result, ref max, classResult);
             }
