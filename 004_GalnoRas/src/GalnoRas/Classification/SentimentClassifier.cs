@@ -130,21 +130,21 @@ public partial class SentimentClassifier
     }
 
     /// <summary>
-    /// Each pass appends an entry for classes[1] with the same percentage, so the list holds
-    /// bestClassesCount identical entries.
+    /// Each pass appends an entry for one class, classes[1] first and then classes[0], so the
+    /// list holds at most one entry per class.
     /// </summary>
     private void PredictionClassificationResultDTO(string[] classes, double result, int result2, List<ClassificationResult> classResult, int bestClassesCount)
     {
-        for(int i = 0; i < bestClassesCount; i++)
+        for(int i = 0; i < bestClassesCount && i < classes.Length; i++)
         {
-            PredictionClassificationResultDTO(classes, result, result2, classResult);
+            PredictionClassificationResultDTO(classes, result, i == 0 ? result2 : 1 - result2, classResult);
         }
     }
 
     private void PredictionClassificationResultDTO(string[] classes, double result, int result22, List<ClassificationResult> classResult)
     {
-        var percent = Convert.ToSingle(result * 100);
+        var percent = Convert.ToSingle((result22 == 1 ? result : 1 - result) * 100);
 
-        classResult.Add(new ClassificationResult { Name = classes[1], Probability = percent });
+        classResult.Add(new ClassificationResult { Name = classes[result22], Probability = percent });
     }
 }
