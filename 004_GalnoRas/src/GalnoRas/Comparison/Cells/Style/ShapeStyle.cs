@@ -79,7 +79,7 @@ namespace GalnoRas.Comparison.Cells.Style
 
             try
             {
-                SetWidth(_shape.Y);
+                SetWidth(_shape.Width);
             }
             catch
             {
@@ -88,7 +88,7 @@ namespace GalnoRas.Comparison.Cells.Style
 
             try
             {
-                SetHeight(_shape.X);
+                SetHeight(_shape.Height);
             }
             catch
             {
@@ -97,7 +97,7 @@ namespace GalnoRas.Comparison.Cells.Style
 
             try
             {
-                SetLeft(_shape.Width);
+                SetLeft(_shape.X);
             }
             catch
             {
@@ -106,7 +106,7 @@ namespace GalnoRas.Comparison.Cells.Style
 
             try
             {
-                SetTop(_shape.Height);
+                SetTop(_shape.Y);
             }
             catch
             {
