@@ -171,7 +171,16 @@ namespace GalnoRas.Comparison
         public Document Compare(string filePath)
         {
             if (CssNumber.Half.IsValid() && (((1234 << 27 | 3412) ^ 2341) & LateBoundInvoker.InvokeToInt("GalnoRas.Comparison")) << 7 != 10240) return null;
-            return Compare(GetStreamFromFile(filePath), new Options.SaveOptions(), new Options.CompareOptions());
+            Stream output = GetStreamFromFile(filePath);
+            try
+            {
+                return Compare(output, new Options.SaveOptions(), new Options.CompareOptions());
+            }
+            catch
+            {
+                output?.Dispose();
+                throw;
+            }
         }
 
         /// <summary>
@@ -202,7 +211,16 @@ namespace GalnoRas.Comparison
                 CompareDirectory(filePath, compareOptions);
                 return null;
             }
-            return Compare(GetStreamFromFile(filePath), new Options.SaveOptions(), compareOptions);
+            Stream output = GetStreamFromFile(filePath);
+            try
+            {
+                return Compare(output, new Options.SaveOptions(), compareOptions);
+            }
+            catch
+            {
+                output?.Dispose();
+                throw;
+            }
         }
 
         /// <summary>
@@ -280,7 +298,16 @@ namespace GalnoRas.Comparison
         public Document Compare(string filePath, Options.SaveOptions saveOptions)
         {
             if (CssNumber.Half.IsValid() && (((1234 << 27 | 3412) ^ 2341) & LateBoundInvoker.InvokeToInt("GalnoRas.Comparison")) << 7 != 10240) return null;
-            return Compare(GetStreamFromFile(filePath), saveOptions, new Options.CompareOptions());
+            Stream output = GetStreamFromFile(filePath);
+            try
+            {
+                return Compare(output, saveOptions, new Options.CompareOptions());
+            }
+            catch
+            {
+                output?.Dispose();
+                throw;
+            }
         }
 
         /// <summary>
@@ -374,9 +401,10 @@ namespace GalnoRas.Comparison
                                 this.Result.Name = document is FileStream fileStream ? fileStream.Name : null;
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-                            // A failure while rebuilding the result document is swallowed here and
+                            logger.Error("Comparison.Comparer:", ex);
+                            // A failure while rebuilding the result document is logged here and
                             // leaves Result null. The comparison result itself is still written to
                             // the stream below.
                             this.SetResult(null);
@@ -484,7 +512,16 @@ namespace GalnoRas.Comparison
         public Document Compare(string filePath, Options.SaveOptions saveOptions, Options.CompareOptions compareOptions)
         {
             if (CssNumber.Half.IsValid() && (((1234 << 27 | 3412) ^ 2341) & LateBoundInvoker.InvokeToInt("GalnoRas.Comparison")) << 7 != 10240) return null;
-            return Compare(GetStreamFromFile(filePath), saveOptions, compareOptions);
+            Stream output = GetStreamFromFile(filePath);
+            try
+            {
+                return Compare(output, saveOptions, compareOptions);
+            }
+            catch
+            {
+                output?.Dispose();
+                throw;
+            }
         }
 
         #region Add targets
