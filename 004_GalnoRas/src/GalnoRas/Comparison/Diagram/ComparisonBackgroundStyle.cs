@@ -127,7 +127,8 @@ namespace GalnoRas.Comparison.Diagram
 			// Seed 391 is 17 * 23. With BackgroundColor null this step yields 391 * 23 = 8993.
 			int hash = (391 + ((BackgroundColor != null) ? BackgroundColor.GetHashCode() : 0)) * 23;
 			hash = (hash + FillPattern.GetHashCode()) * 23;
-			hash = (hash + FillBackgroundTrans.GetHashCode()) * 23;
+			// Transparency is left out of the hash because Equals compares it within a tolerance.
+			hash = hash * 23;
 			// Two fields are folded in one statement, keeping the same 23-multiplier chain.
 			hash = ((hash + ShapeShadowShow.GetHashCode()) * 23 + ShapeShadowType.GetHashCode()) * 23;
 			hash = (hash + ((ShadowBackground != null) ? ShadowBackground.GetHashCode() : 0)) * 23;
