@@ -81,7 +81,19 @@ namespace GalnoRas.Comparison.Diagram
         /// <returns>Cloned node</returns>
         public IComparisonNode2 Clone()
         {
-            return new ComparisonHyperlink();
+            return new ComparisonHyperlink
+            {
+                Address = Address,
+                SubAddress = SubAddress,
+                Description = Description,
+                Name = Name,
+                Type = Type,
+                Parent = Parent,
+                VirtualParent = VirtualParent,
+                NodePosition = NodePosition,
+                StatusForUpdate = StatusForUpdate,
+                StyleChangeInfo = StyleChangeInfo
+            };
         }
     }
 
