@@ -111,8 +111,8 @@ namespace GalnoRas.Comparison.Diagram
                 @group.Coordinates.PinX = x;
                 @group.Coordinates.PinY = y;
 
-                // Stores the shape's own angle, not one combined with the parent's angle.
-                @group.Coordinates.Angle = shape.XForm.Angle.Value;
+                // Stores the shape's angle combined with the parent's angle.
+                @group.Coordinates.Angle = shape.XForm.Angle.Value + _group.Coordinates.Angle;
             }
             else
             {
