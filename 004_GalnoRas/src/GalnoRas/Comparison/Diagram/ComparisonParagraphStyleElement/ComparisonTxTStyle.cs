@@ -162,12 +162,10 @@ namespace GalnoRas.Comparison.Diagram.ComparisonParagraphStyleElement
             unchecked
             {
                 int hashCode = 6749 ^ (Color != null ? Color.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ StyleForAspose.GetHashCode();
                 hashCode = (hashCode * 397) ^ (FontName != null ? FontName.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ Underline.GetHashCode();
                 hashCode = (hashCode * 397) ^ Italic.GetHashCode();
                 hashCode = (hashCode * 397) ^ Bold.GetHashCode();
-                hashCode = (hashCode * 397) ^ SmallCaps.GetHashCode();
                 hashCode = (hashCode * 397) ^ Strikethrough.GetHashCode();
                 hashCode = (hashCode * 397) ^ AsianFont.GetHashCode();
                 hashCode = (hashCode * 397) ^ (AsianFontName != null ? AsianFontName.GetHashCode() : 0);
