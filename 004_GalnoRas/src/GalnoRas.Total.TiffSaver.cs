@@ -90,11 +90,20 @@ internal sealed class TiffSaver : IDisposable
 	private static Bitmap ApplyBradleyThreshold(Bitmap bitmap, byte threshold)
 	{
 		// The bitmap is brought to 24- or 32-bit RGB before the grayscale step.
-		bitmap = TiffSaver.EnsureRgb(bitmap);
-		bitmap = GrayscaleConverter.CreateDefault().ToGrayscale(bitmap);
+		Bitmap rgb = TiffSaver.EnsureRgb(bitmap);
+		Bitmap gray = GrayscaleConverter.CreateDefault().ToGrayscale(rgb);
 		BradleyThresholdBinarizationProcessor bradleyThresholdBinarizationProcessor = new BradleyThresholdBinarizationProcessor();
 		bradleyThresholdBinarizationProcessor.SetThreshold(threshold);
-		return bradleyThresholdBinarizationProcessor.Binarize(bitmap);
+		Bitmap result = bradleyThresholdBinarizationProcessor.Binarize(gray);
+		if (!object.ReferenceEquals(gray, bitmap) && !object.ReferenceEquals(gray, result))
+		{
+			gray.Dispose();
+		}
+		if (!object.ReferenceEquals(rgb, bitmap) && !object.ReferenceEquals(rgb, gray) && !object.ReferenceEquals(rgb, result))
+		{
+			rgb.Dispose();
+		}
+		return result;
 	}
 
 	private static Bitmap EnsureRgb(Bitmap bitmap)
