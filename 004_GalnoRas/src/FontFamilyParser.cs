@@ -193,6 +193,7 @@ internal static class FontFamilyParser
         }
         else
         {
+            StringBuilderPool2.Return(builder);
             // On a null result, a semicolon that follows is consumed if present.
             input.TryConsumeToken(CssTokenType.SemicolonToken, false);
         }
