@@ -56,8 +56,7 @@ namespace GalnoRas.Editor.HtmlCss.Resources.Fonts
                     return "woff2" ;
                 if ( _value == 3 )
                     return "truetype" ;
-                // The CSS name for EOT is "embedded-opentype", while FontFormat gives "eot" for
-                // the same type.
+                // The CSS name for EOT is "embedded-opentype", and FontFormat gives the same.
                 if ( _value == 4 )
                     return "embedded-opentype" ;
                 if ( _value == 5 )
@@ -127,10 +126,9 @@ namespace GalnoRas.Editor.HtmlCss.Resources.Fonts
                     return "woff2" ;
                 if ( _value == 3 )
                     return "truetype" ;
-                // This differs from CssName only for EOT. ParseFromCssName compares against
-                // CssName, so "eot" passed there yields Undefined.
+                // The same as CssName, so ParseFromCssName reads each value back.
                 if ( _value == 4 )
-                    return "eot" ;
+                    return "embedded-opentype" ;
                 if ( _value == 5 )
                     return "opentype" ;
                 throw new InvalidEnumArgumentException() ;
