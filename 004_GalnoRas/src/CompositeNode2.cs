@@ -32,11 +32,16 @@ internal abstract class CompositeNode2 : ChainNode, IPlacedElement, AtRule, CssR
 
     /// <summary>
     /// Children are separated by a newline when preserved and by a space otherwise, and the same
-    /// separator also follows the last child. Expects at least one child, since an empty list fails
-    /// at the final index. Every child must implement ICssValue or the cast throws.
+    /// separator also follows the last child. An empty list writes nothing. Every child must
+    /// implement ICssValue or the cast throws.
     /// </summary>
     protected void WriteChildren(IStringAttributes attributes, TextWriter writer)
     {
+        if (Children().Count == 0)
+        {
+            return;
+        }
+
         for (int i = 0; i < Children().Count - 1; i++)
         {
             ((ICssValue)Children()[i]).WriteCss(attributes, writer);
