@@ -99,4 +99,9 @@ internal sealed class IdAttribute : IEquatableCssValue, ICssValue, IEquatable<IE
 
         return Equals((IdAttribute)obj);
     }
+
+    public override int GetHashCode()
+    {
+        return StringComparer.Ordinal.GetHashCode(idValue);
+    }
 }
