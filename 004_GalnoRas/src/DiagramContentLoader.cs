@@ -56,6 +56,7 @@ internal sealed class DiagramContentLoader : WatermarkLoader<DiagramContent>
     public override void SetSource(StreamSlice source)
     {
         base.SetSource(source);
+        fileFormatInfo = null;
         try
         {
             // Any failure while detecting or mapping the format marks the file Unknown instead of
