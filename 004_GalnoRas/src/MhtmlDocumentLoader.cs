@@ -25,6 +25,7 @@ internal static class MhtmlDocumentLoader
 					MhtFormatOptions = MhtFormatOptions.None
 				};
 				mailMessage.Save(memoryStream, mhtSaveOptions);
+				memoryStream.Position = 0L;
 				LoadOptions loadOptions = new LoadOptions
 				{
 					LoadFormat = LoadFormat.Mhtml
