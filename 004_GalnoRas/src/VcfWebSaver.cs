@@ -24,11 +24,12 @@ internal sealed class VcfWebSaver : ConversionJob
             MemoryStream ms = stream;
             var list = vcfConvertImplementation.GetContacts();
             VCardExporter.SaveAsSpreadsheet(ms, list);
-            Workbook workbook = LoaderFactory2.LoadCadWithOptions(stream, new LoadOptions(LoadFormat.Auto));
-            var options = new HtmlSaveOptions();
-            options.ExportImagesAsBase64 = true;
-            options.SaveAsSingleFile = true;
-            workbook.Save(outputStream, options);
+            using (Workbook workbook = LoaderFactory2.LoadCadWithOptions(stream, new LoadOptions(LoadFormat.Auto))) {
+                var options = new HtmlSaveOptions();
+                options.ExportImagesAsBase64 = true;
+                options.SaveAsSingleFile = true;
+                workbook.Save(outputStream, options);
+            }
         }
     }
 
