@@ -52,7 +52,7 @@ internal sealed class HtmlDocumentInfo : IComparisonTarget2, IDocumentInfo, IDis
 
 			// The file is opened only to read its length; the document itself is loaded from the
 			// path.
-			using (Stream = new FileStream(path, FileMode.Open))
+			using (Stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 			{
 				m_Length = Stream.Length;
 			}
