@@ -91,7 +91,7 @@ internal sealed class DiagramDocument : IComparableNode, IComparisonNode2, Galno
     {
         try
         {
-            stream = new FileStream(path, FileMode.Open);
+            stream = new FileStream(path, FileMode.Open, FileAccess.Read);
             fileSize = stream.Length;
             try
             {
