@@ -6,8 +6,8 @@ internal static partial class XmlNodeFormatter
 {
     /// <summary>
     /// Adds a rule giving every p under this element 1pt top and bottom margins. It then adds a
-    /// text-indent rule for each class level-2 up to level-(levelCount-1). Example: a 10pt indent
-    /// gives level-3 an indent of 20pt. A levelCount of 2 or less adds no level rules.
+    /// text-indent rule for each class level-2 up to level-levelCount. Example: a 10pt indent
+    /// gives level-3 an indent of 20pt. A levelCount of 1 or less adds no level rules.
     /// </summary>
     private static void AddLevelStyles(StyleSheet styleSheet, IStyleSource source, GalnoRas.Editor.HtmlCss.Css.DataTypes.Length indent, int levelCount)
     {
@@ -18,7 +18,7 @@ internal static partial class XmlNodeFormatter
         IIdentifierItem elementId = new FragmentId(source.GetOwner().GetId(true));
         ComplexSelector rootSelector = new ComplexSelector(elementName, elementId);
         styleSheet.GetRuleSets().Add(new StyleEntry(new ComplexSelector3(rootSelector, CombinatorKind.DescendantCombinator, new ComplexSelector(new StringKey("p"))), declarations));
-        for (int i = 2; i < levelCount; i++)
+        for (int i = 2; i <= levelCount; i++)
         {
             ComplexSelector3 key = new ComplexSelector3(rootSelector, CombinatorKind.DescendantCombinator, new ComplexSelector(new StringKey("p"), new ClassName("level-" + i)));
             CssDeclarationBlock levelDeclarations = new CssDeclarationBlock();
