@@ -224,7 +224,7 @@ internal sealed class ItemList3
 
     public int LastIndexOf(ShapeDescriptor value)
     {
-        return this.LastIndexOf(value, this.size - 1);
+        return this.size == 0 ? -1 : this.LastIndexOf(value, this.size - 1);
     }
 
     public int LastIndexOf(ShapeDescriptor value, int startIndex)
