@@ -834,7 +834,7 @@ this.size += count;
 }
 public int LastIndexOf(System.Drawing.PointF point)
 {
-return this.LastIndexOf(point, this.size - 1);
+return this.size == 0 ? -1 : this.LastIndexOf(point, this.size - 1);
 }
 public int LastIndexOf(System.Drawing.PointF point, int index)
 {
