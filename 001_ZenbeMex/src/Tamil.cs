@@ -250,7 +250,7 @@ internal sealed class CharList
 
     public int LastIndexOf(char value)
     {
-        return LastIndexOf(value, count - 1);
+        return count == 0 ? -1 : LastIndexOf(value, count - 1);
     }
 
     public int LastIndexOf(char value, int startIndex)
