@@ -179,7 +179,7 @@ internal sealed class PointList2 {
 	}
 
 	public int LastIndexOf(System.Drawing.PointF point) {
-		return LastIndexOf(point, count - 1);
+		return count == 0 ? -1 : LastIndexOf(point, count - 1);
 	}
 
 	public int LastIndexOf(System.Drawing.PointF point, int startIndex) {
