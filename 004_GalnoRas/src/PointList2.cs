@@ -220,7 +220,7 @@ internal sealed class PointList2
 
 	public int LastIndexOf(Point item)
 	{
-		return LastIndexOf(item, count - 1);
+		return count == 0 ? -1 : LastIndexOf(item, count - 1);
 	}
 
 	public int LastIndexOf(Point item, int index)
@@ -412,6 +412,12 @@ internal sealed class PointList2
 
 	public override int GetHashCode()
 	{
-		return base.GetHashCode();
+		// Hashes contents to agree with Equals.
+		int hash = 0;
+		for (int i = 0; i < count; i++)
+		{
+			hash = hash * 397 ^ items[i].GetHashCode();
+		}
+		return hash;
 	}
 }
