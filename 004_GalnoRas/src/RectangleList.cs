@@ -224,7 +224,7 @@ internal sealed class RectangleList
 
     public int LastIndexOf(RectangleF item)
     {
-        return LastIndexOf(item, size - 1);
+        return size == 0 ? -1 : LastIndexOf(item, size - 1);
     }
     public int LastIndexOf(RectangleF item, int index)
     {
@@ -410,6 +410,12 @@ internal sealed class RectangleList
     }
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        // Hashes contents to agree with Equals.
+        int hash = 0;
+        for (int i = 0; i < size; i++)
+        {
+            hash = hash * 397 ^ items[i].GetHashCode();
+        }
+        return hash;
     }
 }
