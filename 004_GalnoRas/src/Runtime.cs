@@ -1142,7 +1142,7 @@ internal sealed class PointFList {
     /// list, if found; otherwise, –1.
     /// </returns>
     public int LastIndexOf(PointF value) {
-        return LastIndexOf(value, this.size - 1);
+        return this.size == 0 ? -1 : LastIndexOf(value, this.size - 1);
     }
 
     /// <summary>
@@ -1441,6 +1441,11 @@ internal sealed class PointFList {
     }
 
     public override int GetHashCode() {
-        return base.GetHashCode();
+        // Hashes contents to agree with Equals; float hashes already treat 0.0 and -0.0 alike.
+        int hash = 0;
+        for (int i = 0; i < this.size; i++) {
+            hash = (hash * 397 ^ this.data[i].X.GetHashCode()) * 397 ^ this.data[i].Y.GetHashCode();
+        }
+        return hash;
     }
 }
