@@ -788,7 +788,13 @@ internal sealed class LongList
     /// <returns>A hash code for the current <see cref="object"/>.</returns>
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        // Hashes contents to agree with Equals.
+        int hash = 0;
+        for (int i = 0; i < size; i++)
+        {
+            hash = hash * 397 ^ items[i].GetHashCode();
+        }
+        return hash;
     }
 
     #endregion
