@@ -24,6 +24,11 @@ internal sealed class BidirectionalMap
         get { return Forward(key); }
         set
         {
+            int oldValue = ForwardOrNone(key);
+            if (oldValue != int.MinValue && BackwardOrNone(oldValue) == key)
+            {
+                backward[oldValue] = int.MinValue;
+            }
             // Both directions are written so that Backward(value) returns key after this
             // assignment.
             forward[key] = value;
