@@ -8,14 +8,19 @@ internal sealed class RecordDumpProgram
     {
         System.IO.FileStream stream = System.IO.File.OpenRead(args[0]);
         qib reader = new qib(stream);
-        rib record;
-        // Reading stops when the reader returns null, and the reader is closed only after the loop
-        // ends without throwing.
-        while ((record = reader.grnYihyGmaJAWH36qQROO2xQoTlzuy()) != null)
+        try
         {
-            System.Console.WriteLine(Bob.e(record));
+            rib record;
+            // Reading stops when the reader returns null, and the reader is closed even when
+            // reading throws.
+            while ((record = reader.grnYihyGmaJAWH36qQROO2xQoTlzuy()) != null)
+            {
+                System.Console.WriteLine(Bob.e(record));
+            }
         }
-
-        reader.Close();
+        finally
+        {
+            reader.Close();
+        }
     }
 }
