@@ -6,15 +6,20 @@ internal sealed class RecordDumper
     public static void DumpFile(string[] args)
     {
         BinaryRecordReader reader = new BinaryRecordReader(File.OpenRead(args[0]));
-        Asn1Object record;
-
-        // Reads until the reader returns null; every record is cast to SerializableBase before
-        // formatting, so a record of another type throws.
-        while ((record = reader.bate()) != null)
+        try
         {
-            Console.WriteLine(ObjectTreeDumper.FormatEntry((SerializableBase)record));
-        }
+            Asn1Object record;
 
-        StreamUtil.CloseStream(reader);
+            // Reads until the reader returns null; every record is cast to SerializableBase before
+            // formatting, so a record of another type throws.
+            while ((record = reader.bate()) != null)
+            {
+                Console.WriteLine(ObjectTreeDumper.FormatEntry((SerializableBase)record));
+            }
+        }
+        finally
+        {
+            StreamUtil.CloseStream(reader);
+        }
     }
 }
