@@ -261,7 +261,7 @@ internal sealed class FocusModeNames2 : EnumValueInterpreter3<int> {
 		},
 		{
 			5,
-			"Continuous\t  \t"
+			"Continuous"
 		},
 		{
 			6,
