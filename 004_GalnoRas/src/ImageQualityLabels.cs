@@ -13,7 +13,7 @@ internal sealed class ImageQualityLabels : EnumValueInterpreter3<int>
         { 1, "Economy" },
         { 2, "Normal"  },
         { 3, "Fine"    },
-        { 4, "RAW\t  \t" },
+        { 4, "RAW" },
         { 5, "Superfine"   },
         { 7, "CRAW"    },
         { 130, "Light (RAW)" },
