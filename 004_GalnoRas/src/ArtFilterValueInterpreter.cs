@@ -8,7 +8,7 @@ using GalnoRas.Metadata.Common;
 internal sealed class ArtFilterValueInterpreter : EnumInterpreterBase, IEnumValueInterpreter {
 	[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 	private static readonly System.Collections.Generic.Dictionary<int, string> FilterNames = new System.Collections.Generic.Dictionary<int, string>
-		{ { 0, "Off" }, { 1, "Positive Film" }, { 2, "Light Skin Tone" }, { 3, "Dark Skin Tone" }, { 4, "Vivid Blue" }, { 5, "Vivid Green" }, { 6, "Vivid Red\t  \t" }, { 7, "Color Accent" }, { 8, "Color Swap" }, { 9, "Custom" }, { 12, "Vivid" }, { 13, "Neutral" }, { 14, "Sepia" }, { 15, "B&W" } };
+		{ { 0, "Off" }, { 1, "Positive Film" }, { 2, "Light Skin Tone" }, { 3, "Dark Skin Tone" }, { 4, "Vivid Blue" }, { 5, "Vivid Green" }, { 6, "Vivid Red" }, { 7, "Color Accent" }, { 8, "Color Swap" }, { 9, "Custom" }, { 12, "Vivid" }, { 13, "Neutral" }, { 14, "Sepia" }, { 15, "B&W" } };
 
 	/// <summary>
 	/// An array descriptor type maps to its element type. Byte arrays, other types and a missing
