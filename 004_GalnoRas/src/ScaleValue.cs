@@ -246,9 +246,8 @@ internal struct ScaleValue : IRotatableItem, IEquatableText, IEquatable<IEquatab
 
     private static bool AreEqual(ScaleValue left, ScaleValue right)
     {
-        // The float fields overlay the int fields, so comparing xFloat and yFloat also covers
-        // integer-coded values.
-        return left.code == right.code && FloatMath.AreClose(left.xFloat, right.xFloat) && FloatMath.AreClose(left.yFloat, right.yFloat);
+        // Int-coded components are compared exactly, and float-coded ones with AreClose.
+        return left.code == right.code && ((left.code & AbscissaFloatMask) == 0 ? left.xInt == right.xInt : FloatMath.AreClose(left.xFloat, right.xFloat)) && ((left.code & OrdinateFloatMask) == 0 ? left.yInt == right.yInt : FloatMath.AreClose(left.yFloat, right.yFloat));
     }
 
     private static bool AreEqual(ScaleValue left, object right)
