@@ -40,6 +40,7 @@ internal sealed class QrCodeVerifier3 : TypeCache<QrCodeVerifier3>, IVerifier
         {
             SignatureSettings2 result = new SignatureSettings2();
             Margins2 bounds = null;
+            isVerified = false;
 
             foreach (Picture picture in sheet.Pictures)
             {
