@@ -70,6 +70,7 @@ internal sealed class QrCodeVerifier : TypeCache<QrCodeVerifier>, IVerifier
         if (found)
         {
             SignatureSettings2 settings = new SignatureSettings2();
+            found = false;
             foreach (DraneZo.XImage image in page.Resources.Images)
             {
                 // Bounds are taken before settings is replaced by the scan result, then applied to
