@@ -78,6 +78,7 @@ internal sealed class BarcodeVerifier4 : TypeCache<BarcodeVerifier4>, IVerifier
         if (found) 
         { 
             SignatureSettings2 settings = new SignatureSettings2(); 
+            found = false; 
             foreach (DraneZo.XImage image in page.Resources.Images) 
             { 
                 // Bounds are taken from the image before settings is replaced by the verifier
