@@ -82,10 +82,9 @@ internal sealed class UniqueNameGenerator
         }
         else
         {
-            byte b = this._fqnTypeSuffixes[name];
+            int b = this._fqnTypeSuffixes[name];
             result = string.Format(CultureInfo.InvariantCulture, "{0}_{1}", name, b);
-            // The byte count wraps from 255 to 0, so suffixes start over after name_255.
-            this._fqnTypeSuffixes[name] = (byte)(b + 1);
+            this._fqnTypeSuffixes[name] = b + 1;
         }
         return result;
     }
@@ -196,7 +195,7 @@ internal sealed class UniqueNameGenerator
 
     private int _fallbackReferenceCounter;
 
-    private readonly Dictionary<string, byte> _fqnTypeSuffixes = new Dictionary<string, byte>();
+    private readonly Dictionary<string, int> _fqnTypeSuffixes = new Dictionary<string, int>();
 
     private static readonly object SyncRoot = new object();
 }
