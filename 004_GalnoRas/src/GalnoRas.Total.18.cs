@@ -587,7 +587,7 @@ internal sealed class HtmlNameGenerator
     private int styleCounter;
     private int firstSequence;
     private int secondSequence;
-    private readonly System.Collections.Generic.Dictionary<string, byte> styleNames = new System.Collections.Generic.Dictionary<string, byte>();
+    private readonly System.Collections.Generic.Dictionary<string, int> styleNames = new System.Collections.Generic.Dictionary<string, int>();
 
     private HtmlNameGenerator(HtmlDom2 document)
     {
@@ -776,7 +776,7 @@ internal sealed class HtmlNameGenerator
 
     /// <summary>
     /// The first use returns the name itself, and repeats add a suffix: "a", "a", "a" gives "a",
-    /// "a_1", "a_2". The byte suffix wraps at 256, so _255 is followed by _0.
+    /// "a_1", "a_2".
     /// </summary>
     internal string MakeUniqueStyleName(string name)
     {
@@ -793,9 +793,9 @@ internal sealed class HtmlNameGenerator
         }
         else
         {
-            byte q = this.styleNames[name];
+            int q = this.styleNames[name];
             r = string.Format("{0}_{1}", name, q);
-            this.styleNames[name] = (byte)(q + 1);
+            this.styleNames[name] = q + 1;
         }
 
         return r;
