@@ -41,7 +41,8 @@ internal sealed class WorkbookSaver
 
 	public sealed override bool Equals(object obj)
 	{
-		context.bvbn(obj as object[]);
+		if (obj is object[])
+			context.bvbn((object[])obj);
 		return base.Equals(obj);
 	}
 
