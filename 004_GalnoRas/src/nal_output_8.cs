@@ -404,7 +404,8 @@ internal sealed class PresentationValidator
 
 	public sealed override bool Equals(object obj)
 	{ 
-		mergeContext.bvbn(obj as object[]);
+		if (obj is object[])
+			mergeContext.bvbn((object[])obj);
 		var r1 = base.Equals(obj);
 		return r1;
 	}
