@@ -9,9 +9,9 @@ internal abstract class CitedTimeElement : ParentElement, IFinalizable
     private static string FormatDate(DateTime date)
     {
         string text = date.ToString("yyyy-MM-dd");
-        // Only the hour is tested, so a time of 00:45 is written as a bare date. The Z suffix is
-        // added whatever the DateTime kind.
-        if (date.Hour > 0)
+        // A time of exactly midnight is written as a bare date. The Z suffix is added whatever
+        // the DateTime kind.
+        if (date.TimeOfDay != TimeSpan.Zero)
         {
             text = text + " " + date.ToString("HH:mm:ss") + "Z";
         }
