@@ -693,13 +693,13 @@ internal abstract partial class DateTimeElement2 : ElementNode2, IResettable
   }
 
   /// <summary>
-  /// The time part is appended only when Hour is above 0. Example: a value at 00:30 is written as
-  /// the date alone, with no minutes.
+  /// The time part is appended unless the time is exactly midnight. Example: a value at 00:30 is
+  /// written with its time.
   /// </summary>
   private static string FormatDateTime(DateTime a)
   {
     string str = a.ToString(StringTable.Lookup(678652487));
-    if (a.Hour > 0)
+    if (a.TimeOfDay != TimeSpan.Zero)
       str = str + StringTable.Lookup(678437205) + a.ToString(StringTable.Lookup(678652502)) + StringTable.Lookup(678652327);
     return str;
   }
