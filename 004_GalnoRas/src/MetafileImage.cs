@@ -83,7 +83,8 @@ internal abstract class MetafileImage : DisposableImage
 
 		// The whole content is decoded just to inspect four bytes. Invalid base64 throws
 		// FormatException from Convert.
-		return IsWmfHeader(Convert.FromBase64String(base64Content));
+		byte[] decoded = Convert.FromBase64String(base64Content);
+		return decoded.Length >= 4 && IsWmfHeader(decoded);
 	}
 
 	private static bool IsWmfHeader(byte[] header)
@@ -121,7 +122,8 @@ internal abstract class MetafileImage : DisposableImage
 		if (TextDirectionHelper.IsWhiteSpaceOnly(base64Content))
 			throw new ArgumentException("String with base64-encoded content cannot be null, empty or whitespaces");
 
-		return IsEmfHeader(Convert.FromBase64String(base64Content));
+		byte[] decoded = Convert.FromBase64String(base64Content);
+		return decoded.Length >= 4 && IsEmfHeader(decoded);
 	}
 
 	/// <summary>
