@@ -91,7 +91,8 @@ internal sealed class GifImage2 : RasterImageResourceBase2
 		}
 		// Decodes the whole content but checks only the first three bytes; invalid base64 throws
 		// FormatException.
-		return GifImage2.HasGifSignature(Convert.FromBase64String(base64Content));
+		byte[] decoded = Convert.FromBase64String(base64Content);
+		return decoded.Length >= 3 && GifImage2.HasGifSignature(decoded);
 	}
 
 	private static bool HasGifSignature(byte[] source)
