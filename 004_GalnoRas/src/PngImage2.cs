@@ -83,7 +83,8 @@ internal sealed class PngImage2 : RasterImageResourceBase2
                 throw new ArgumentException("String with base64-encoded content cannot be null, empty or whitespaces");
             // The whole string is decoded, and Convert.FromBase64String throws FormatException on
             // malformed input.
-            return HasPngSignature(System.Convert.FromBase64String(base64Content));
+            byte[] decoded = System.Convert.FromBase64String(base64Content);
+            return decoded.Length >= 8 && HasPngSignature(decoded);
         }
         /// <summary>
         /// Compares the eight fixed bytes that open every PNG file.
