@@ -107,7 +107,8 @@ internal sealed class BmpImage2 : RasterImageResourceBase2
             throw new ArgumentException("String with base64-encoded content cannot be null, empty or whitespaces");
 
         // Invalid base64 throws FormatException from Convert.
-        return IsBmpHeader(global::System.Convert.FromBase64String(base64));
+        byte[] decoded = global::System.Convert.FromBase64String(base64);
+        return decoded.Length >= 2 && IsBmpHeader(decoded);
     }
 
     /// <summary>
