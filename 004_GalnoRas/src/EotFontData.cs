@@ -109,7 +109,8 @@ internal sealed class EotFontData : FontResourceBase2
             throw new ArgumentException("String with base64-encoded content cannot be null, empty or whitespaces");
         }
 
-        return HasCorrectSignature(Convert.FromBase64String(base64));
+        Byte[] decoded = Convert.FromBase64String(base64);
+        return decoded.Length >= 82 && HasCorrectSignature(decoded);
     }
 
     #endregion Public static members
