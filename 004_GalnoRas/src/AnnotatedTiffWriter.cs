@@ -119,7 +119,10 @@ internal sealed class AnnotatedTiffWriter
 				{
 					// Pixels are read before and after drawing, so that only the changed blocks
 					// are passed to the XMP writer.
-					originalPixels = ImageBlockHelper.ReadPixelBytes((sourceImage as SelneNo.RasterImage).ToBitmap());
+					using (System.Drawing.Bitmap sourceBitmap = (sourceImage as SelneNo.RasterImage).ToBitmap())
+					{
+						originalPixels = ImageBlockHelper.ReadPixelBytes(sourceBitmap);
+					}
 					annotationProcessor.Process(sourceImage, annotations, Array.Empty<object>());
 					sourceImage.Save(resultStream, imageOptions);
 				}
@@ -129,7 +132,10 @@ internal sealed class AnnotatedTiffWriter
 			byte[] annotatedPixels;
 			using (SelneNo.Image annotatedImage = ImageLoader9.bvea(resultStream))
 			{
-				annotatedPixels = ImageBlockHelper.ReadPixelBytes((annotatedImage as SelneNo.RasterImage).ToBitmap());
+				using (System.Drawing.Bitmap annotatedBitmap = (annotatedImage as SelneNo.RasterImage).ToBitmap())
+				{
+					annotatedPixels = ImageBlockHelper.ReadPixelBytes(annotatedBitmap);
+				}
 			}
 
 			resultStream.Seek(0L, SeekOrigin.Begin);
