@@ -51,7 +51,10 @@ internal sealed class VersionStreamRenderer
                     using(var image_ = ImageLoader9.Load(tempStream_))
                     {
                         // Pixels must be read before Process, which draws onto image_.
-                        pixels_ = ImageBlockHelper.ReadPixelBytes(((RasterImage) image_).ToBitmap());
+                        using(var bitmap_ = ((RasterImage) image_).ToBitmap())
+                        {
+                            pixels_ = ImageBlockHelper.ReadPixelBytes(bitmap_);
+                        }
                         imageHandler.Process(image_, annotations_, Array.Empty<object>());
                         image_.Save(stream_, imageOptions_);
                     }
@@ -64,7 +67,10 @@ internal sealed class VersionStreamRenderer
                 byte[] imageBytes_;
                 using(var image_ = ImageLoader9.Load(stream_))
                 {
-                    imageBytes_ = ImageBlockHelper.ReadPixelBytes(((RasterImage) image_).ToBitmap());
+                    using(var bitmap_ = ((RasterImage) image_).ToBitmap())
+                    {
+                        imageBytes_ = ImageBlockHelper.ReadPixelBytes(bitmap_);
+                    }
                 }
 
                 stream_.Seek(0, SeekOrigin.Begin);
