@@ -176,7 +176,7 @@ namespace ZenbeMex
         {
             if (shape == null || shape.GetStroke() == null || shape.GetFill() == null || shape.GetStroke().GetWidth() <= 1f)
             {
-                pointTransform = layoutTransform;
+                pointTransform = layoutTransform.Clone();
                 if (rootTransform != null)
                 {
                     pointTransform.Multiply(rootTransform, System.Drawing.Drawing2D.MatrixOrder.Append);
