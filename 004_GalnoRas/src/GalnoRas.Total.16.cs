@@ -631,7 +631,7 @@ internal static class ImageConverter3
 		// Unmapped formats are saved as PNG.
 		ImageFormat format = formats.ContainsKey(options.Format) ? formats[options.Format] : ImageFormat.Png;
 		// Returns the first codec whose FormatID matches the chosen format, or null if none does.
-		foreach (ImageCodecInfo codec in ImageCodecInfo.GetImageDecoders())
+		foreach (ImageCodecInfo codec in ImageCodecInfo.GetImageEncoders())
 		{
 			if (codec.FormatID == format.Guid)
 			{
