@@ -71,7 +71,7 @@ internal struct CharsetRule : IAtRule, ComparisonBase2, CssRule2, ITextSerialize
 
     bool IEquatable<ComparisonBase2>.Equals(ComparisonBase2 other) => this.Equals((object)other);
 
-    public override int GetHashCode() => this.encoding != null ? this.encoding.GetHashCode() : 0;
+    public override int GetHashCode() => this.encoding != null ? this.encoding.CodePage : 0;
 
     /// <summary>
     /// Never throws on bad input; it returns null instead. A wrong keyword, a non-token prelude
