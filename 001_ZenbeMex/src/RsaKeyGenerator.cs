@@ -29,13 +29,13 @@ internal sealed class RsaKeyGenerator
 	/// </summary>
 	private int GeneratePrime(int seed, int increment, BigNumber2[] result, int bitLength)
 	{
-		// An out-of-range seed or increment is redrawn from random. The check increment / 2 == 0
-		// also rejects 0 and 1.
+		// An out-of-range seed or increment is redrawn from random. An even increment is also
+		// redrawn.
 		while (seed < 0 || seed > 65536)
 		{
 			seed = random.bcoz() / 32768;
 		}
-		while (increment < 0 || increment > 65536 || increment / 2 == 0)
+		while (increment < 0 || increment > 65536 || increment % 2 == 0)
 		{
 			increment = random.bcoz() / 32768 + 1;
 		}
@@ -137,7 +137,7 @@ internal sealed class RsaKeyGenerator
 		{
 			seed = random.bcoz() * 2;
 		}
-		while (increment < 0 || increment > 4294967296L || increment / 2L == 0L)
+		while (increment < 0 || increment > 4294967296L || increment % 2L == 0L)
 		{
 			increment = random.bcoz() * 2 + 1;
 		}
@@ -227,7 +227,7 @@ internal sealed class RsaKeyGenerator
 		{
 			seed = random.bcoz() / 32768;
 		}
-		while (increment < 0 || increment > 65536 || increment / 2 == 0)
+		while (increment < 0 || increment > 65536 || increment % 2 == 0)
 		{
 			increment = random.bcoz() / 32768 + 1;
 		}
@@ -291,7 +291,7 @@ internal sealed class RsaKeyGenerator
 		{
 			seed = random.bcoz() * 2;
 		}
-		while (increment < 0 || increment > 4294967296L || increment / 2L == 0L)
+		while (increment < 0 || increment > 4294967296L || increment % 2L == 0L)
 		{
 			increment = random.bcoz() * 2 + 1;
 		}
