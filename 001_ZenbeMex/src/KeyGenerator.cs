@@ -25,9 +25,9 @@ internal sealed class KeyGenerator
 		{
 			seed = this.random.cemg() / 32768;
 		}
-		// The step must be positive and at least 2, because step / 2 == 0 rejects 0 and 1. For
-		// example, a step of 1 is redrawn.
-		while (step < 0 || (step > 65536 || step / 2 == 0))
+		// The step must be positive and odd, because step % 2 == 0 rejects even steps. For
+		// example, a step of 2 is redrawn.
+		while (step < 0 || (step > 65536 || step % 2 == 0))
 		{
 			step = this.random.cemg() / 32768 + 1;
 		}
@@ -140,7 +140,7 @@ internal sealed class KeyGenerator
 		{
 			seed = this.random.cemg() * 2;
 		}
-		while (step < 0L || (step > 4294967296L || step / 2L == 0L))
+		while (step < 0L || (step > 4294967296L || step % 2L == 0L))
 		{
 			step = this.random.cemg() * 2 + 1;
 		}
@@ -228,7 +228,7 @@ internal sealed class KeyGenerator
 		{
 			seed = this.random.cemg() / 32768;
 		}
-		while (step < 0 || (step > 65536 || step / 2 == 0))
+		while (step < 0 || (step > 65536 || step % 2 == 0))
 		{
 			step = this.random.cemg() / 32768 + 1;
 		}
@@ -294,7 +294,7 @@ internal sealed class KeyGenerator
 		{
 			seed = this.random.cemg() * 2;
 		}
-		while (step < 0L || (step > 4294967296L || step / 2L == 0L))
+		while (step < 0L || (step > 4294967296L || step % 2L == 0L))
 		{
 			step = this.random.cemg() * 2 + 1;
 		}
