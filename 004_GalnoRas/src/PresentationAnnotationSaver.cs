@@ -72,6 +72,10 @@ internal sealed class PresentationAnnotationSaver : IVersionStore
         {
             throw new AnnotatorException(_cultureFormatter.LocalizeWithCulture("CANNOT.ADD.ANNOTATIONS.TO.PRESENTATION", _cultureInfo), ex);
         }
+        finally
+        {
+            presentation.Dispose();
+        }
     }
     
     public void SaveVersion(Stream outputStream, Document inputDoc, VersionsList results)
