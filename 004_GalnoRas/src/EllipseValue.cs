@@ -105,6 +105,11 @@ internal sealed class EllipseValue : ICssValue2, ICssDataType, IEquatable<ICssDa
         return AreEqual(this, obj as EllipseValue);
     }
 
+    public override int GetHashCode()
+    {
+        return (_extent.GetHashCode() * 397) ^ _position.GetHashCode();
+    }
+
     public static bool operator ==(EllipseValue first, EllipseValue second)
     {
         return AreEqual(first, second);
