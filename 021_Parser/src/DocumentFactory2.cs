@@ -128,18 +128,26 @@ internal static class DocumentFactory2
             ? context.GetLoadOptions().FileType
             : FormatDetector.Instance.GetFileTypeByExtension(filePath);
         // The stream is opened before content detection because detection reads from it; it is
-        // then handed to the SourceInfo and not closed here.
+        // then handed to the SourceInfo and closed here only when opening fails.
         Stream stream = File.OpenRead(filePath);
-        if (fileType == FileType.Unknown)
+        try
         {
-            fileType = FormatDetector.Instance.GetFileInfo(stream, context.GetLoadOptions()).FileType;
             if (fileType == FileType.Unknown)
             {
-                throw new UnsupportedDocumentFormatException();
+                fileType = FormatDetector.Instance.GetFileInfo(stream, context.GetLoadOptions()).FileType;
+                if (fileType == FileType.Unknown)
+                {
+                    throw new UnsupportedDocumentFormatException();
+                }
             }
-        }
 
-        return CreateParser(new SourceInfo(stream, filePath, fileType), context);
+            return CreateParser(new SourceInfo(stream, filePath, fileType), context);
+        }
+        catch
+        {
+            stream.Dispose();
+            throw;
+        }
     }
 
     /// <summary>
