@@ -34,7 +34,20 @@ internal static partial class ImageLoader2
 
         string fileName = file.Name;
         // A path carries no kind, so Load gets an unknown kind along with the file name.
-        return Load(file.OpenRead(), fileName, ViewKind.GetUnknown());
+        var stream = file.OpenRead();
+        ResourceBase resource;
+        try
+        {
+            resource = Load(stream, fileName, ViewKind.GetUnknown());
+        }
+        catch
+        {
+            stream.Close();
+            throw;
+        }
+        if (resource == null)
+            stream.Close();
+        return resource;
     }
 
     internal static ResourceBase LoadNamed(string data, string fileName, ViewKind kind)
