@@ -32,13 +32,13 @@ internal sealed class WordProcessingReader : DocumentBase
             SetBaseUri(Path.GetDirectoryName(source.Name()));
             return;
         }
-        // For other absolute URIs the base is the scheme, a separator, the host and every path
-        // segment except the last. For example, segments "/", "docs/" and "a.mht" keep only
-        // "/docs/".
+        // For other absolute URIs the base is the scheme, a separator, the host with any port and
+        // every path segment except the last. For example, segments "/", "docs/" and "a.mht" keep
+        // only "/docs/".
         StringBuilder builder = new StringBuilder();
         builder.Append(uri.Scheme);
         builder.Append(ResourceStrings.azv(844077512));
-        builder.Append(uri.Host);
+        builder.Append(uri.Authority);
         for (int i = 0; i < uri.Segments.Length - 1; i++) builder.Append(uri.Segments[i]);
         SetBaseUri(builder.ToString());
     }
@@ -57,7 +57,11 @@ internal sealed class WordProcessingReader : DocumentBase
     {
         // A fresh stream is opened on every call, so repeated calls work from the start of the
         // source.
-        Document document = DocumentFactory.etl(GetSource().OpenStream(), (GalnoRas.Parser.Options.LoadOptions)null);
+        Document document;
+        using (Stream documentStream = GetSource().OpenStream())
+        {
+            document = DocumentFactory.etl(documentStream, (GalnoRas.Parser.Options.LoadOptions)null);
+        }
 
         // The length tracker is passed only when unlicensed; null means no tracking.
         return new StringReader(DocumentTextWriter.ExtractText(pageIndex, CreateFormatter(options.Mode()), DocumentFactory.api(document), CapacityLimits.IsLicensed() ? null : new LengthTracker()));
@@ -98,7 +102,11 @@ internal sealed class WordProcessingReader : DocumentBase
             // The content is always loaded as HTML, whatever the extension.
             var loadOptions = new ZenbeMex.Loading.LoadOptions(LoadFormat.Html, null, null);
             Singleton<ServiceKey>.GetInstance().auo<ZenbeMex.Loading.LoadOptions>(loadOptions, true, string.Empty);
-            var document = new PlainTextDocument(StreamHelpers.NormalizeStream(GetSource().OpenStream()), loadOptions);
+            PlainTextDocument document;
+            using (Stream documentStream = GetSource().OpenStream())
+            {
+                document = new PlainTextDocument(StreamHelpers.NormalizeStream(documentStream), loadOptions);
+            }
             // Both separators are replaced with the platform newline.
             var text = document.Text.Replace(ResourceStrings.azv(844076592), Environment.NewLine).Replace(ResourceStrings.azv(844076600), Environment.NewLine);
             return text;
@@ -114,7 +122,11 @@ internal sealed class WordProcessingReader : DocumentBase
     }
     public IEnumerable<PageImageArea> ExtractImageAreas()
     {
-        var document = LoadDocument(GetSource().OpenStream(), this.GetBaseUri(), GetResourceHandler());
+        Document document;
+        using (Stream documentStream = GetSource().OpenStream())
+        {
+            document = LoadDocument(documentStream, this.GetBaseUri(), GetResourceHandler());
+        }
         IList<PageImageArea> areas = new List<PageImageArea>();
         // The search is deep (true), so shapes nested anywhere in the tree are found.
         foreach (var node in document.GetChildNodes(NodeType.Shape, true))
