@@ -42,11 +42,11 @@ internal sealed class ChangeKey : IChangeTypeHolder
   public override int GetHashCode()
   {
     int num;
-    // A null key or value hashes as 0 before the change kind is mixed in.
+    // A null key or value hashes as 0.
     if (this.pair.Value == null || this.pair.Key == null)
       num = 0;
     else
       num = this.pair.GetHashCode();
-    return num * 397 ^ (int) this.GetChangeKind();
+    return num * 397;
   }
 }
