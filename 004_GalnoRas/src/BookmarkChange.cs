@@ -77,7 +77,7 @@ internal sealed class BookmarkChange : IChangeTypeHolder
     return GetName().Equals(change.GetName()) && GetText().Equals(change.GetText()) && IsColumn().Equals(change.IsColumn()) && GetFirstColumn().Equals(change.GetFirstColumn()) && GetLastColumn().Equals(change.GetLastColumn());
   }
 
-  public override int GetHashCode() => unchecked((((((6749 ^ (this.bookmark != null ? this.bookmark.GetHashCode() : 0)) * 397 ^ (GetName() != null ? GetName().GetHashCode() : 0)) * 397 ^ (GetText() != null ? GetText().GetHashCode() : 0)) * 397 ^ IsColumn().GetHashCode()) * 397 ^ GetFirstColumn().GetHashCode()) * 397 ^ GetLastColumn().GetHashCode());
+  public override int GetHashCode() => unchecked(((((6749 * 397 ^ (GetName() != null ? GetName().GetHashCode() : 0)) * 397 ^ (GetText() != null ? GetText().GetHashCode() : 0)) * 397 ^ IsColumn().GetHashCode()) * 397 ^ GetFirstColumn().GetHashCode()) * 397 ^ GetLastColumn().GetHashCode());
 
   /// <summary>
   /// The text is fixed when the comment is first created, so SetChangeKind must be called before
