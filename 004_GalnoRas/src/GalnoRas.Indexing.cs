@@ -147,7 +147,7 @@ internal sealed class IndexUpdater2
         else {
             handler = new global::IndexingJob(this, metrics, documents, options, session);
         }
-        if (!options.GetCancellation().IsCancelled) {
+        if (options.GetCancellation() == null || !options.GetCancellation().IsCancelled) {
             handler.Stop();
         }
         handler.Start();
