@@ -158,7 +158,8 @@ namespace GalnoRas.Comparison.Diagram.ComparisonParagraphStyleElement
         public override int GetHashCode()
         {
             // unchecked lets the multiply-and-xor chain wrap on overflow rather than throw when
-            // overflow checking is on. Null strings contribute 0.
+            // overflow checking is on. Null strings contribute 0. The double values are left out
+            // because Equals compares them within a tolerance.
             unchecked
             {
                 int hashCode = 6749 ^ (Color != null ? Color.GetHashCode() : 0);
@@ -170,16 +171,12 @@ namespace GalnoRas.Comparison.Diagram.ComparisonParagraphStyleElement
                 hashCode = (hashCode * 397) ^ AsianFont.GetHashCode();
                 hashCode = (hashCode * 397) ^ (AsianFontName != null ? AsianFontName.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ CaseOfLatter.GetHashCode();
-                hashCode = (hashCode * 397) ^ ColorTrans.GetHashCode();
                 hashCode = (hashCode * 397) ^ ComplexScriptFont.GetHashCode();
                 hashCode = (hashCode * 397) ^ (ComplexScriptFontName != null ? ComplexScriptFontName.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ ComplexScriptSize.GetHashCode();
                 hashCode = (hashCode * 397) ^ DoubleUnderline.GetHashCode();
                 hashCode = (hashCode * 397) ^ DoubleStrikethrough.GetHashCode();
                 hashCode = (hashCode * 397) ^ Font.GetHashCode();
-                hashCode = (hashCode * 397) ^ FontScale.GetHashCode();
                 hashCode = (hashCode * 397) ^ Highlight.GetHashCode();
-                hashCode = (hashCode * 397) ^ Size.GetHashCode();
                 hashCode = (hashCode * 397) ^ Overline.GetHashCode();
                 hashCode = (hashCode * 397) ^ LocalizeFont.GetHashCode();
                 hashCode = (hashCode * 397) ^ UseVertical.GetHashCode();
