@@ -86,8 +86,9 @@ namespace GalnoRas.Comparison.Diagram.ComparisonPageStyleElement
 		public override int GetHashCode()
 		{
 			// Seed 6749 and multiplier 397 mix the fields in order, and a null transform counts as
-			// 0, so the first step then gives 6749 * 397 = 2679353.
-			return (((((6749 ^ ((XForm != null) ? XForm.GetHashCode() : 0)) * 397) ^ PageOrientation.GetHashCode()) * 397) ^ Height.GetHashCode()) * 397 ^ Width.GetHashCode();
+			// 0, so the first step then gives 6749 * 397 = 2679353. Height and width are left out
+			// because Equals compares them within a tolerance.
+			return ((6749 ^ ((XForm != null) ? XForm.GetHashCode() : 0)) * 397) ^ PageOrientation.GetHashCode();
 		}
 	}
 }
