@@ -86,9 +86,10 @@ namespace GalnoRas.Comparison.Diagram.ComparisonPageStyleElement
 
 		public override int GetHashCode()
 		{
-			// Hashes the same nine fields as Equals, in the same order, with seed 6749 and
-			// multiplier 397; size is left out here too.
-			return ((((((((((((((6749 ^ ResizeValue.GetHashCode()) * 397) ^ PinX.GetHashCode()) * 397) ^ PinY.GetHashCode()) * 397) ^ LocPinX.GetHashCode()) * 397) ^ LocPinY.GetHashCode()) * 397) ^ FlipX.GetHashCode()) * 397) ^ FlipY.GetHashCode()) * 397 ^ Angle.GetHashCode()) * 397 ^ Del.GetHashCode();
+			// Hashes the fields that Equals compares exactly, in the same order, with seed 6749 and
+			// multiplier 397. The pins and the angle, which Equals compares within a tolerance, are
+			// left out, and so is size.
+			return ((((((6749 ^ ResizeValue.GetHashCode()) * 397) ^ FlipX.GetHashCode()) * 397) ^ FlipY.GetHashCode()) * 397) ^ Del.GetHashCode();
 		}
 	}
 }
