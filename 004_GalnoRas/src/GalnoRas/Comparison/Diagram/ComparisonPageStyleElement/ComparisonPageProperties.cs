@@ -100,9 +100,9 @@ namespace GalnoRas.Comparison.Diagram.ComparisonPageStyleElement
 
 		public override int GetHashCode()
 		{
-			// Covers the fields of Equals except UI visibility; the back page fields are left out
-			// here as well.
-			return ((((((((((((((6749 ^ DrawingResizeTypeValue.GetHashCode()) * 397) ^ DrawingScaleValue.GetHashCode()) * 397) ^ DrawingScaleTypeValue.GetHashCode()) * 397) ^ PageScaleValue.GetHashCode()) * 397) ^ ShadowObliqueAngleValue.GetHashCode()) * 397) ^ ShadowOffsetXValue.GetHashCode()) * 397) ^ ShadowOffsetYValue.GetHashCode()) * 397 ^ ShadowScaleFactorValue.GetHashCode()) * 397 ^ ShadowTypeValue.GetHashCode();
+			// Covers the fields of Equals except UI visibility and the double values, which Equals
+			// compares within a tolerance; the back page fields are left out here as well.
+			return ((((6749 ^ DrawingResizeTypeValue.GetHashCode()) * 397) ^ DrawingScaleTypeValue.GetHashCode()) * 397) ^ ShadowTypeValue.GetHashCode();
 		}
 	}
 }
