@@ -247,14 +247,13 @@ namespace GalnoRas.Comparison.Diagram.ComparisonConnectorForShape
 		public override int GetHashCode()
 		{
 			// Seed 6749, multiplier 397, XOR combining. Fields are folded in declaration order,
-			// and null strings contribute 0.
+			// and null strings contribute 0. DirX, DirY, X and Y are left out because Equals compares
+			// them within a tolerance.
 			int hash = (6749 ^ AutoGen.GetHashCode()) * 397;
-			hash = (hash ^ DirX.GetHashCode()) * 397;
-			hash = (((hash ^ DirY.GetHashCode()) * 397 ^ Id.GetHashCode()) * 397 ^ Ix.GetHashCode()) * 397;
+			hash = ((hash ^ Id.GetHashCode()) * 397 ^ Ix.GetHashCode()) * 397;
 			int nameHash = (Name != null) ? Name.GetHashCode() : 0;
 			hash = (((hash ^ nameHash) * 397 ^ ((NameU != null) ? NameU.GetHashCode() : 0)) * 397 ^ ((Promt != null) ? Promt.GetHashCode() : 0)) * 397;
-			hash = (hash ^ X.GetHashCode()) * 397;
-			return hash ^ Y.GetHashCode();
+			return hash;
 		}
 	}
 }
