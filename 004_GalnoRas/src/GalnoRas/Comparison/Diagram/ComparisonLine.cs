@@ -41,12 +41,11 @@ namespace GalnoRas.Comparison.Diagram
         public override int GetHashCode()
         {
             // 391 is 17 * 23, the usual seed for this multiply-by-23 combine. A null color
-            // contributes 0.
+            // contributes 0. Weight and rounding are left out because Equals compares them within a
+            // tolerance.
             var hash = 391 + (LineColor != null ? LineColor.GetHashCode() : 0);
-            hash = (hash * 23) + LineWeight.GetHashCode();
             hash = (hash * 23) + CompoundType.GetHashCode();
             hash = (hash * 23) + LinePattern.GetHashCode();
-            hash = (hash * 23) + Rounding.GetHashCode();
             return hash;
         }
     }
