@@ -189,18 +189,12 @@ namespace GalnoRas.Comparison.Diagram
 		public override int GetHashCode()
 		{
 			// Seeded with 391 and multiplied by 23 after each member, so reordering these lines
-			// changes every hash. Overflow wraps in the default unchecked context.
+			// changes every hash. Overflow wraps in the default unchecked context. The sizes, pins
+			// and angle are left out because Equals compares them within a tolerance.
 			int hash = 391;
 			hash = (hash + ResizeValue.GetHashCode()) * 23;
-			hash = (hash + Height.GetHashCode()) * 23;
 			hash = (hash + FlipX.GetHashCode()) * 23;
 			hash = (hash + FlipY.GetHashCode()) * 23;
-			hash = (hash + Width.GetHashCode()) * 23;
-			hash = (hash + PinX.GetHashCode()) * 23;
-			hash = (hash + PinY.GetHashCode()) * 23;
-			hash = (hash + LocPinX.GetHashCode()) * 23;
-			hash = (hash + LocPinY.GetHashCode()) * 23;
-			hash = (hash + Angle.GetHashCode()) * 23;
 			return hash + Del.GetHashCode();
 		}
 	}
