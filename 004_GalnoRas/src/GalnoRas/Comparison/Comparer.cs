@@ -171,16 +171,7 @@ namespace GalnoRas.Comparison
         public Document Compare(string filePath)
         {
             if (CssNumber.Half.IsValid() && (((1234 << 27 | 3412) ^ 2341) & LateBoundInvoker.InvokeToInt("GalnoRas.Comparison")) << 7 != 10240) return null;
-            Stream output = GetStreamFromFile(filePath);
-            try
-            {
-                return Compare(output, new Options.SaveOptions(), new Options.CompareOptions());
-            }
-            catch
-            {
-                output?.Dispose();
-                throw;
-            }
+            return CompareToFile(filePath, new Options.SaveOptions(), new Options.CompareOptions());
         }
 
         /// <summary>
@@ -211,16 +202,7 @@ namespace GalnoRas.Comparison
                 CompareDirectory(filePath, compareOptions);
                 return null;
             }
-            Stream output = GetStreamFromFile(filePath);
-            try
-            {
-                return Compare(output, new Options.SaveOptions(), compareOptions);
-            }
-            catch
-            {
-                output?.Dispose();
-                throw;
-            }
+            return CompareToFile(filePath, new Options.SaveOptions(), compareOptions);
         }
 
         /// <summary>
@@ -298,16 +280,7 @@ namespace GalnoRas.Comparison
         public Document Compare(string filePath, Options.SaveOptions saveOptions)
         {
             if (CssNumber.Half.IsValid() && (((1234 << 27 | 3412) ^ 2341) & LateBoundInvoker.InvokeToInt("GalnoRas.Comparison")) << 7 != 10240) return null;
-            Stream output = GetStreamFromFile(filePath);
-            try
-            {
-                return Compare(output, saveOptions, new Options.CompareOptions());
-            }
-            catch
-            {
-                output?.Dispose();
-                throw;
-            }
+            return CompareToFile(filePath, saveOptions, new Options.CompareOptions());
         }
 
         /// <summary>
@@ -512,16 +485,7 @@ namespace GalnoRas.Comparison
         public Document Compare(string filePath, Options.SaveOptions saveOptions, Options.CompareOptions compareOptions)
         {
             if (CssNumber.Half.IsValid() && (((1234 << 27 | 3412) ^ 2341) & LateBoundInvoker.InvokeToInt("GalnoRas.Comparison")) << 7 != 10240) return null;
-            Stream output = GetStreamFromFile(filePath);
-            try
-            {
-                return Compare(output, saveOptions, compareOptions);
-            }
-            catch
-            {
-                output?.Dispose();
-                throw;
-            }
+            return CompareToFile(filePath, saveOptions, compareOptions);
         }
 
         #region Add targets
@@ -761,6 +725,23 @@ namespace GalnoRas.Comparison
             // Compare(string.Empty, ...) relies on this. File.Create overwrites any existing file
             // at the path.
             return string.IsNullOrEmpty(path) ? null : File.Create(path);
+        }
+
+        /// <summary>
+        /// Compares into the file at the path; the file stream is closed when the comparison fails.
+        /// </summary>
+        private Document CompareToFile(string filePath, Options.SaveOptions saveOptions, Options.CompareOptions compareOptions)
+        {
+            Stream output = GetStreamFromFile(filePath);
+            try
+            {
+                return Compare(output, saveOptions, compareOptions);
+            }
+            catch
+            {
+                output?.Dispose();
+                throw;
+            }
         }
 
         /// <summary>
