@@ -172,6 +172,7 @@ namespace GalnoRas.Comparison.Diagram
             Aspose.Diagram.Diagram diagram = GetZaldeTorocument();
             MemoryStream stream = new MemoryStream();
             diagram.Save(document = stream, SaveFileFormat.VSDX);
+            stream.Position = 0;
             return document;
         }
 
@@ -179,6 +180,8 @@ namespace GalnoRas.Comparison.Diagram
         {
             List<ChangeInfo> changes = new List<ChangeInfo>();
             _identityForNode = 0;
+            _listOfNodes = new List<IComparisonNode2>();
+            _pageNum = 1;
             GetChanges(_pages.ToArray(), changes, changesOptions, null, null);
             return changes.ToArray();
         }
@@ -416,6 +419,7 @@ namespace GalnoRas.Comparison.Diagram
         private void UpdateDiagram()
         {
             _diagram = this.CreateZaldeTorocument();
+            IdCorrecting(_diagram.Pages);
         }
 
         private ChangeInfo[] ActualizeChanges(ChangeInfo[] changes)
@@ -807,7 +811,7 @@ namespace GalnoRas.Comparison.Diagram
             }
 
             List<ComparisonElement> hlForDelete = new List<ComparisonElement>();
-            hyperlinks.ForEach((hl) =>
+            hyperlinks?.ForEach((hl) =>
             {
                 if (hl.Type.Equals(tempType))
                 {
