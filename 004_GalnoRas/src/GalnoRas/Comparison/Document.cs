@@ -384,9 +384,10 @@ namespace GalnoRas.Comparison
 			int[] pageNumbers = previewOptions.PageNumbers;
 			foreach (int pageNumber in pageNumbers)
 			{
-				// DraneZo pages are 1-based, so pageNumber indexes Pages directly, without the
-				// minus-one shift the other generators use.
-				if (pageNumber <= pageCount)
+				// DraneZo pages are 1-based, so the page number indexes Pages directly, without the
+				// minus-one shift the other generators use; numbers below 1 map to page 1.
+				int indexPage = ((pageNumber >= 1) ? pageNumber : 1);
+				if (indexPage <= pageCount)
 				{
 					Stream stream = previewOptions.CreatePageStream(pageNumber);
 					if (previewOptions.Width > 0 || previewOptions.Height > 0)
@@ -394,11 +395,11 @@ namespace GalnoRas.Comparison
 						// A requested size replaces the page's MediaBox with 0,0,Width,Height in
 						// the loaded document, and that box is what CreateImageDevice receives
 						// below.
-						document.Pages[pageNumber].MediaBox = new DraneZo.Rectangle(0.0, 0.0, previewOptions.Width, previewOptions.Height, true);
+						document.Pages[indexPage].MediaBox = new DraneZo.Rectangle(0.0, 0.0, previewOptions.Width, previewOptions.Height, true);
 					}
 
-					ImageDevice renderer = CreateImageDevice(CheckFileFormat(previewOptions), document.Pages[pageNumber].MediaBox);
-					renderer.Process(document.Pages[pageNumber], stream);
+					ImageDevice renderer = CreateImageDevice(CheckFileFormat(previewOptions), document.Pages[indexPage].MediaBox);
+					renderer.Process(document.Pages[indexPage], stream);
 					ReleasePageData(stream, pageNumber, previewOptions);
 				}
 			}
@@ -418,10 +419,10 @@ namespace GalnoRas.Comparison
 			}
 
 			Aspose.Html.Saving.ImageSaveOptions imgOptions = new Aspose.Html.Saving.ImageSaveOptions(Aspose.Html.Rendering.Image.ImageFormat.Png);
-			// The converter writes one file per page as images_1.png, images_2.png and so on in
-			// the temp folder; the loop below reads them in order and stops at the first missing
-			// number.
-			string tempFile = Path.GetTempPath() + "images";
+			// The converter writes one file per page as <name>_1.png, <name>_2.png and so on in
+			// the temp folder under a name unique to this call; the loop below reads them in order
+			// and stops at the first missing number.
+			string tempFile = Path.Combine(Path.GetTempPath(), "images" + Guid.NewGuid().ToString("N"));
 			new Aspose.Html.IO.FileCreateStreamProvider();
 			// HTML previews are always PNG and always cover every page; PageNumbers, Width, Height
 			// and PreviewFormat are not read here.
@@ -435,8 +436,8 @@ namespace GalnoRas.Comparison
 				stream.Position = 0L;
 				ReleasePageData(stream, i, previewOptions);
 				fileStream.Dispose();
-				// Each page file is deleted after copying, because a file left behind would be
-				// picked up as a page by the next conversion into the same path.
+				// Each page file is deleted after copying, so no page files are left behind in
+				// the temp folder.
 				File.Delete(tempFile + "_" + i + ".png");
 			}
 			document.Dispose();
@@ -573,9 +574,24 @@ namespace GalnoRas.Comparison
 			renderer.RenderingOptions.InterpolationHighQuality = true;
 			if (previewOptions.Width > 0 || previewOptions.Height > 0)
 			{
-				// Width and Height go into the device resolution here, not into a pixel size.
-				renderer.Resolution.Y = previewOptions.Height;
-				renderer.Resolution.X = previewOptions.Width;
+				// Width and Height set the pixel size of the device; a missing side takes the
+				// other, since the converted pages are square.
+				int width = previewOptions.Width > 0 ? previewOptions.Width : previewOptions.Height;
+				int height = previewOptions.Height > 0 ? previewOptions.Height : previewOptions.Width;
+				if (imageFormat.Equals(ImageFormat.Jpeg))
+				{
+					renderer = new JpegDevice(width, height);
+				}
+				else if (imageFormat.Equals(ImageFormat.Bmp))
+				{
+					renderer = new BmpDevice(width, height);
+				}
+				else
+				{
+					renderer = new PngDevice(width, height);
+				}
+
+				renderer.RenderingOptions.InterpolationHighQuality = true;
 			}
 
 			if (previewOptions.PageNumbers == null)
