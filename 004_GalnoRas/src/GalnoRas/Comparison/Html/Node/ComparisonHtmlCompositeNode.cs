@@ -294,6 +294,10 @@ namespace GalnoRas.Comparison.Html.Node
         public void AppendChild(IComparisonContainer node, bool clone)
         {
             Aspose.Html.Dom.Node node2 = (Aspose.Html.Dom.Node)((ComparisonHtmlCompositeNode)node).GetAsposeObject();
+            if (clone)
+            {
+                node2 = node2.CloneNode(true);
+            }
             this.Node.AppendChild(node2);
         }
 
