@@ -54,6 +54,10 @@ namespace GalnoRas.Comparison.Pdf.Settings
 			{
 				BackgroundColor = default(Color);
 			}
+			else
+			{
+				BackgroundColor = state.BackgroundColor.ToRgb();
+			}
 			// A null foreground becomes opaque black (alpha 255, RGB 0,0,0). The return skips
 			// ToRgb, which would otherwise be called on null. Any new field setup has to go above
 			// this branch, or it will be skipped when this branch is taken.
