@@ -370,6 +370,8 @@ namespace GalnoRas.Comparison.Result
             // Framework it throws ArgumentException for names containing invalid path characters,
             // and that is not caught here.
             var extension = Path.GetExtension(fileNameOrExtension);
+            // The last two dotted parts together, so "app.js.map" can match ".js.map".
+            var twoPartExtension = Path.GetExtension(Path.GetFileNameWithoutExtension(fileNameOrExtension)) + extension;
             // This is a linear scan in yield order, and the first match wins. Returning from
             // inside the loop stops the iterator early. A type declared as a field but not yielded
             // by GetSupportedFileTypes can never be found by this lookup.
@@ -380,7 +382,8 @@ namespace GalnoRas.Comparison.Result
                 // The comparison is invariant and case-insensitive, so ".PDF", ".Pdf" and ".pdf"
                 // all match PDF. A null extension compares unequal to every entry instead of
                 // throwing, because the instance being called on always has a non-null Extension.
-                if (fileType.Extension.Equals(extension, StringComparison.InvariantCultureIgnoreCase))
+                if (fileType.Extension.Equals(extension, StringComparison.InvariantCultureIgnoreCase)
+                    || fileType.Extension.Equals(twoPartExtension, StringComparison.InvariantCultureIgnoreCase))
                 {
                     return fileType;
                 }
@@ -441,6 +444,7 @@ namespace GalnoRas.Comparison.Result
             yield return DJVU;
             yield return DWG;
             yield return DXF;
+            yield return BMP;
             yield return GIF;
             yield return JPEG;
             yield return PNG;
