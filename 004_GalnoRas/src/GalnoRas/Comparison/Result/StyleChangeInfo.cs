@@ -57,9 +57,9 @@ namespace GalnoRas.Comparison.Result
                 return true;
 
             // All three fields must match. Each value uses its own Equals, so boxed numbers and
-            // colors compare by value. This instance's PropertyName, NewValue and OldValue must be
-            // non-null; null fields on the other side just give false.
-            return PropertyName.Equals(other.PropertyName) && NewValue.Equals(other.NewValue) && OldValue.Equals(other.OldValue);
+            // colors compare by value. A null field is equal only to a null field on the other
+            // side.
+            return object.Equals(PropertyName, other.PropertyName) && object.Equals(NewValue, other.NewValue) && object.Equals(OldValue, other.OldValue);
         }
     }
 }
