@@ -54,7 +54,7 @@ namespace GalnoRas.Comparison.Slides.Styles
             set
             {
                 if (_autoShape.ShapeStyle != null)
-                    _autoShape.FillFormat.SolidFillColor.Color = value;
+                    _autoShape.ShapeStyle.FillColor.Color = value;
             }
         }
 
