@@ -22,9 +22,9 @@ namespace GalnoRas.Comparison.Words.Revision
         /// Initializes a new instance of the <see cref="RevisionHandler" /> class.
         /// </summary>
         /// <param name="filePath">The file path.</param>
-        public RevisionHandler(string filePath) : this(ReturnStream(filePath))
+        public RevisionHandler(string filePath) : this(ReturnStream(filePath), true)
         {
-            // This runs after the Stream constructor and marks the file stream as owned, so
+            // This runs after the owning constructor and marks the file stream as owned, so
             // Dispose closes it.
             createdStream = true;
         }
@@ -36,6 +36,23 @@ namespace GalnoRas.Comparison.Words.Revision
         public RevisionHandler(Stream file)
         {
             this.selOutDoc = new Document(file);
+            this.sres = file;
+        }
+
+        private RevisionHandler(Stream file, bool ownsStream)
+        {
+            try
+            {
+                this.selOutDoc = new Document(file);
+            }
+            catch
+            {
+                if (ownsStream)
+                {
+                    file.Close();
+                }
+                throw;
+            }
             this.sres = file;
         }
 
@@ -140,8 +157,15 @@ namespace GalnoRas.Comparison.Words.Revision
         public void ApplyRevisionChanges(string filePath, ApplyRevisionOptions changes)
         {
             Stream outFile = new FileStream(filePath, FileMode.Create, System.IO.FileAccess.ReadWrite);
-            this.createdOutStream = true;
-            this.ApplyRevisionChanges(outFile, changes);
+            try
+            {
+                this.createdOutStream = true;
+                this.ApplyRevisionChanges(outFile, changes);
+            }
+            finally
+            {
+                outFile.Close();
+            }
         }
 
         /// <summary>
@@ -152,6 +176,8 @@ namespace GalnoRas.Comparison.Words.Revision
         public void ApplyRevisionChanges(Stream document, ApplyRevisionOptions changes)
         {
             bool privateStream = false;
+            bool closeOut = this.createdOutStream;
+            this.createdOutStream = false;
             if (changes.CommonHandler == RevisionAction.None)
             {
                 if (changes.Changes != null)
@@ -166,7 +192,7 @@ namespace GalnoRas.Comparison.Words.Revision
                         {
                             // A move is recorded as several revisions. DoMoveType handles every
                             // Moving revision of the chosen group in one pass.
-                            if (this.selOutDoc.Revisions[i].RevisionType == RevisionType.Moving && action.Action != RevisionAction.None)
+                            if (this.selOutDoc.Revisions[i].RevisionType == RevisionType.Moving && action.Action != RevisionAction.None && this.selOutDoc.Revisions[i].Group != null)
                             {
                                 this.DoMoveType(this.selOutDoc.Revisions, action);
                             }
@@ -216,7 +242,7 @@ namespace GalnoRas.Comparison.Words.Revision
                 this.sres.Position = 0;
                 DocumentFormats.CopyStream(document, this.sres);
             }
-            if (createdOutStream)
+            if (closeOut)
             {
                 document.Close();
             }
