@@ -133,14 +133,14 @@ namespace GalnoRas.Comparison.Words.Styles
 
         public double BorderLineWidthDiagonalUp
         {
-            get { return _cell.CellFormat.Borders[ZenbeMex.BorderType.Horizontal].LineWidth; }
-            set { _cell.CellFormat.Borders[ZenbeMex.BorderType.Horizontal].LineWidth = value; }
+            get { return _cell.CellFormat.Borders[ZenbeMex.BorderType.DiagonalUp].LineWidth; }
+            set { _cell.CellFormat.Borders[ZenbeMex.BorderType.DiagonalUp].LineWidth = value; }
         }
 
         public double BorderLineWidthDiagonalDown
         {
-            get { return _cell.CellFormat.Borders[ZenbeMex.BorderType.Vertical].LineWidth; }
-            set { _cell.CellFormat.Borders[ZenbeMex.BorderType.Vertical].LineWidth = value; }
+            get { return _cell.CellFormat.Borders[ZenbeMex.BorderType.DiagonalDown].LineWidth; }
+            set { _cell.CellFormat.Borders[ZenbeMex.BorderType.DiagonalDown].LineWidth = value; }
         }
 
         #endregion
