@@ -60,8 +60,8 @@ namespace GalnoRas.Conversion.Caching
         {
             foreach (var key in _internalCache.Keys)
             {
-                // Only an exact, case-sensitive match counts, so at most one key is yielded.
-                if (key == filter)
+                // A key counts when it ends with the filter, compared case-sensitively.
+                if (key.EndsWith(filter, System.StringComparison.Ordinal))
                 {
                     yield return key;
                 }
