@@ -60,8 +60,15 @@ namespace GalnoRas.Conversion.Contracts
         {
             yield return Name;
             yield return ItemsCount;
-            yield return Items;
-            yield return SubFolders;
+            foreach (var item in Items)
+            {
+                yield return item;
+            }
+
+            foreach (var subFolder in SubFolders)
+            {
+                yield return subFolder;
+            }
         }
 
         internal void AddSubFolder(PersonalStorageFolderInfo info)
