@@ -210,7 +210,11 @@ namespace GalnoRas.Conversion.Contracts
         protected override IEnumerable<object> GetEqualityComponents()
         {
             yield return Source;
-            yield return All;
+            foreach (var m in cc)
+            {
+                yield return m.GetTarget();
+                yield return m.IsPrimary();
+            }
         }
     }
 }
