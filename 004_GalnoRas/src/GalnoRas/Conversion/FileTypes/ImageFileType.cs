@@ -69,7 +69,7 @@ namespace GalnoRas.Conversion.FileTypes
 
         public static readonly ImageFileType Jp2 = new ImageFileType("jp2", "JPEG 2000 Core Image File", true);
 
-        public static readonly ImageFileType Odg = new ImageFileType("odg", "OpenDocument Graphic File", true);
+        public static readonly ImageFileType Odg = new ImageFileType("odg", "OpenDocument Graphic File", false);
 
         public static readonly ImageFileType J2c = new ImageFileType("j2c", "JPEG 2000 Code Stream", true);
 
