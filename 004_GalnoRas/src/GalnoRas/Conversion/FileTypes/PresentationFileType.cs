@@ -21,10 +21,10 @@ namespace GalnoRas.Conversion.FileTypes
         public static readonly PresentationFileType Ppsx = new PresentationFileType("ppsx", "PowerPoint Open XML Slide Show");
 
         /// <summary>
-        /// Odp and Fodp share their description text. Only the extension separates them in
-        /// Description, for example "OpenDocument Flat XML Presentation (odp)".
+        /// Odp and Fodp have their own description text. The extension is also shown in
+        /// Description, for example "OpenDocument Presentation (odp)".
         /// </summary>
-        public static readonly PresentationFileType Odp = new PresentationFileType("odp", "OpenDocument Flat XML Presentation");
+        public static readonly PresentationFileType Odp = new PresentationFileType("odp", "OpenDocument Presentation");
 
         public static readonly PresentationFileType Otp = new PresentationFileType("otp", "OpenDocument Presentation Template");
 
