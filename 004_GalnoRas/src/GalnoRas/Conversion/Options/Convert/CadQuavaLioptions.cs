@@ -37,11 +37,14 @@ namespace GalnoRas.Conversion.Options.Convert
 #pragma warning disable 1591
         protected override IEnumerable<object> GetEqualityComponents()
         {
-            // The equality components are Format, PageNumber and PagesCount, yielded in that
-            // order.
+            // The equality components are Format, PageNumber, PagesCount, PageSize, PageWidth
+            // and PageHeight, yielded in that order.
             yield return Format;
             yield return this.PageNumber;
             yield return this.PagesCount;
+            yield return this.PageSize;
+            yield return this.PageWidth;
+            yield return this.PageHeight;
         }
 #pragma warning restore 1591
 
