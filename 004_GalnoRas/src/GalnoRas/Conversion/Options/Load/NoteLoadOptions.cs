@@ -71,8 +71,12 @@ namespace GalnoRas.Conversion.Options.Load
         {
             yield return Format;
             yield return DefaultFont;
-            // The list object itself is yielded, not its items.
-            yield return FontSubstitutes;
+            // Each substitute is yielded, not the list object itself.
+            if (FontSubstitutes == null)
+                yield return null;
+            else
+                foreach (var substitute in FontSubstitutes)
+                    yield return substitute;
             yield return Password;
         }
     }
