@@ -128,6 +128,7 @@ namespace GalnoRas.Conversion.Options.Load
             // counts only once it is yielded.
             yield return Format;
             yield return RemoveEmbeddedFiles;
+            yield return RemoveJavascript;
             yield return Password;
             yield return DefaultFont;
             // The constructor does not create FontSubstitutes, so it is null until assigned and
