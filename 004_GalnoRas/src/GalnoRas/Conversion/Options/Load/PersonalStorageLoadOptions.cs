@@ -72,6 +72,7 @@ namespace GalnoRas.Conversion.Options.Load
         /// </summary>
         protected override IEnumerable<object> GetEqualityComponents()
         {
+            yield return base.Format;
             yield return Folder;
             yield return QuavaLiowner;
             yield return QuavaLiowned;
