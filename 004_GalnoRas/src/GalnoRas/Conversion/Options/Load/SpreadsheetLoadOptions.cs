@@ -248,6 +248,7 @@ namespace GalnoRas.Conversion.Options.Load
             yield return HideComments;
             yield return CheckExcelRestriction;
             yield return Sheets;
+            yield return SheetIndexes;
             yield return CultureInfo;
             yield return AllColumnsInOnePagePerSheet;
             yield return AutoFitRows;
