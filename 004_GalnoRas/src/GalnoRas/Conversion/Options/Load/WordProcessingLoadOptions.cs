@@ -179,6 +179,7 @@ namespace GalnoRas.Conversion.Options.Load
             yield return HideComments;
             yield return BookmarkOptions;
             yield return PreserveFormFields;
+            yield return UseTextShaper;
             yield return SkipExternalResources;
             // Yielded as one object. It is null unless a caller sets it, since the constructor
             // never assigns it.
