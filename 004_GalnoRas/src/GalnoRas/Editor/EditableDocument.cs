@@ -507,12 +507,18 @@ namespace GalnoRas.Editor
 							AudioType audioType = (AudioType)type;
 							// Any failure while reading an audio file is swallowed, so one bad
 							// file does not stop the document from loading.
+							FileStream audioStream = null;
 							try
 							{
-								var resource = new Mp3Audio(fileInfo.Name, fileInfo.OpenRead());
+								audioStream = fileInfo.OpenRead();
+								var resource = new Mp3Audio(fileInfo.Name, audioStream);
 								resources.Add(resource);
 							}
 							catch{
+								if (audioStream != null)
+								{
+									audioStream.Dispose();
+								}
 								//ignore
 							}
 						}
