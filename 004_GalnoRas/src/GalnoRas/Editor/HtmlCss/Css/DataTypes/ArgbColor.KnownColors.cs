@@ -582,7 +582,7 @@ namespace GalnoRas.Editor.HtmlCss.Css.DataTypes {
         public static readonly ArgbColor
           Whitesmoke = FromRgb(0xF5, 0xF5, 0xF5);
         public static readonly ArgbColor
-          Yellowgreen = FromRgb(0x8B, 0xCD, 0x32);
+          Yellowgreen = FromRgb(0x9A, 0xCD, 0x32);
       }
 
       /// <summary>
