@@ -594,8 +594,11 @@ namespace GalnoRas.Editor.HtmlCss.Css.DataTypes
 		/// </returns>
 		public override int GetHashCode()
 		{
-			// The hash mixes the raw flag-and-unit byte with the shared value bits.
-			return this.unitType.GetHashCode() ^ this.integerValue.GetHashCode();
+			// Equality spans units and kinds, so the hash uses only coarse categories: all zeros
+			// share one hash, all absolute units share another, and other units hash by unit.
+			if (this.IsZero)
+				return 0;
+			return this.IsAbsolute ? -1 : ((int)this.UnitType).GetHashCode();
 		}
 
 		/// <summary>
@@ -606,7 +609,7 @@ namespace GalnoRas.Editor.HtmlCss.Css.DataTypes
 		/// </value>
 		public Length Clone()
 		{
-			return new Length(this.UnitType, this.IsInteger ? this.IntegerValue : this.FloatValue);
+			return this.IsInteger ? new Length(this.UnitType, this.integerValue) : new Length(this.UnitType, this.floatValue);
 		}
 
 		object ICloneable.Clone()
