@@ -147,8 +147,8 @@ namespace GalnoRas.Editor.HtmlCss.Css.DataTypes
         {
             unchecked
             {
-                var hash = _a.GetHashCode()*397;
-                return hash ^ _b.GetHashCode();
+                var hash = Numerator.GetHashCode()*397;
+                return hash ^ Denominator.GetHashCode();
             }
         }
 
