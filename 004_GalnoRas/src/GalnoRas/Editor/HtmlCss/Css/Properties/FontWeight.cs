@@ -145,6 +145,7 @@ namespace GalnoRas.Editor.HtmlCss.Css.Properties
 
         public override int GetHashCode()
         {
+            if (IsInitial) return Normal._boldness.GetHashCode();
             return _boldness.GetHashCode();
         }
 
