@@ -178,15 +178,21 @@ namespace GalnoRas.Editor.HtmlCss.Resources.Fonts
             // Guard - invalid args
             if (string.IsNullOrEmpty(eotContentInBase64))
             {
-                // Only null and empty throw here. Malformed base64 makes Convert.FromBase64String
-                // throw FormatException instead of returning false, and the whole text is decoded,
-                // not just the header.
+                // Only null and empty throw here. Malformed base64 returns false, and the whole
+                // text is decoded, not just the header.
                 throw new ArgumentException(
                     "String with base64-encoded content cannot be null, empty or whitespaces");
             }
 
             // Return result
-            return Validate(Convert.FromBase64String(eotContentInBase64));
+            try
+            {
+                return Validate(Convert.FromBase64String(eotContentInBase64));
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
         }
 
         /// <summary>
