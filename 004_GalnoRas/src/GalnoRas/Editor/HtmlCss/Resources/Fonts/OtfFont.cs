@@ -104,6 +104,8 @@ namespace GalnoRas.Editor.HtmlCss.Resources.Fonts
         {
             // Indexes bytes 0 to 15 directly, so the array must hold at least 16 bytes. The first
             // four bytes must equal this fixed signature.
+            if ( bytes . Length < 16 )
+                return false ;
             if ( ! ( bytes [ 0 ] == 0x4F && bytes [ 1 ] == 0x54 && bytes [ 2 ] == 0x54 && bytes [ 3 ] == 0x4F ) )
                 return false ;
             byte b0 = bytes [ 12 ] , b1 = bytes [ 13 ] , b2 = bytes [ 14 ] , b3 = bytes [ 15 ] ;
