@@ -101,6 +101,8 @@ namespace GalnoRas.Editor.HtmlCss.Resources.Fonts
         {
             // Accepts two four-byte signatures. The second is the one OtfFont requires, so content
             // with it can pass both checks.
+            if ( bytes . Length < 16 )
+                return false ;
             bool is10TTF = bytes[0] == 0x00 && bytes[1] == 0x01 &&
                            bytes[2] == 0x00 && bytes[3] == 0x00 ;
             bool is10OTF = bytes[0] == 0x4F && bytes[1] == 0x54 &&
