@@ -103,7 +103,8 @@ namespace GalnoRas.Editor.HtmlCss.Resources.Fonts
         {
             // Bytes 0 to 3 must equal this fixed signature, and bytes 14 and 15 must both be zero.
             // Bytes 4 to 13 are not checked, and the array must hold at least 16 bytes.
-            if ( bytes [ 0 ] == 0x77 &&
+            if ( bytes . Length >= RequiredHeaderSize &&
+                 bytes [ 0 ] == 0x77 &&
                  bytes [ 1 ] == 0x4F &&
                  bytes [ 2 ] == 0x46 && 
                  bytes [ 3 ] == 0x32 &&
