@@ -96,6 +96,10 @@ public sealed class WoffFont : FontResourceBase
 	/// </summary>
 	private static bool HasWoffSignature(byte[] data)
 	{
+		if (data.Length < RequiredHeaderSize)
+		{
+			return false;
+		}
 		if (data[0] != 119)
 		{
 			return false;
