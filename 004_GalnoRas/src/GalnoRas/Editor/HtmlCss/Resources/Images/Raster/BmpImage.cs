@@ -93,7 +93,12 @@ public sealed class BmpImage : RasterImageResourceBase
 		{
 			throw new ArgumentException("String with base64-encoded content cannot be null, empty or whitespaces");
 		}
-		return HasBmpSignature(Convert.FromBase64String(contentInBase64));
+		byte[] data = Convert.FromBase64String(contentInBase64);
+		if (data.Length < 2)
+		{
+			return false;
+		}
+		return HasBmpSignature(data);
 	}
 
 	private static bool HasBmpSignature(byte[] data)
