@@ -175,7 +175,8 @@ namespace GalnoRas.Editor.HtmlCss.Resources.Images.Raster
 
             // The whole string is decoded just to test four bytes. Malformed base64 throws
             // FormatException from Convert.
-            return IsValidTiff(Convert.FromBase64String(contentInBase64));
+            var decodedBytes = Convert.FromBase64String(contentInBase64);
+            return decodedBytes.Length >= sizeof(uint) && IsValidTiff(decodedBytes);
         }
 
         /// <summary>
