@@ -84,6 +84,8 @@ namespace GalnoRas.Editor.HtmlCss.Resources.Images.Vector
             {
                 throw new InvalidImageFormatException("Image is not " + (isWmf ? "WMF" : "EMF"));
             }
+
+            this._binaryContent = binaryContent;
         }
 
         /// <summary>
@@ -121,7 +123,8 @@ namespace GalnoRas.Editor.HtmlCss.Resources.Images.Vector
             }
 
             // Malformed base64 throws FormatException from Convert.
-            return IsValidWmf(Convert.FromBase64String(contentInBase64));
+            var decoded = Convert.FromBase64String(contentInBase64);
+            return decoded.Length >= sizeof(uint) && IsValidWmf(decoded);
         }
 
         /// <summary>
@@ -170,7 +173,8 @@ namespace GalnoRas.Editor.HtmlCss.Resources.Images.Vector
             }
 
             // Malformed base64 throws FormatException from Convert.
-            return IsValidEmf(Convert.FromBase64String(contentInBase64));
+            var decoded = Convert.FromBase64String(contentInBase64);
+            return decoded.Length >= sizeof(uint) && IsValidEmf(decoded);
         }
 
         /// <summary>
