@@ -31,7 +31,7 @@ public sealed class XmlText : TextResourceBase
 /// Gets the actual XML document.
 /// </para>
 /// </summary>
-public XmlDocument ParsedDocument{get{if(parsedDocument==null){parsedDocument = new XmlDocument();parsedDocument.LoadXml( TextContent );}return parsedDocument;}}
+public XmlDocument ParsedDocument{get{if(parsedDocument==null){XmlDocument document = new XmlDocument();document.LoadXml( TextContent );parsedDocument = document;}return parsedDocument;}}
 	
 	/// <summary>
 /// <para>
