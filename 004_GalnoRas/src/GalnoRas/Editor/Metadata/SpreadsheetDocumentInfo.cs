@@ -86,7 +86,7 @@ namespace GalnoRas.Editor.Metadata
             // workbook's sheet count.
             if (worksheetIndex < 0)
                 throw new ArgumentOutOfRangeException(nameof(worksheetIndex), worksheetIndex, "Worksheet (tab) index is 0-based and thus cannot be lesser then 0");
-            if (worksheetIndex > this.worksheetCount)
+            if (worksheetIndex >= this.worksheetCount)
                 throw new ArgumentOutOfRangeException(nameof(worksheetIndex), worksheetIndex, $"Worksheet (tab) index cannot exceed the number of worksheets in this spreadsheet ({this.worksheetCount})");
             
             // Rendering works on the workbook captured at construction, so the preview reflects
