@@ -84,7 +84,7 @@ namespace GalnoRas.Editor.Metadata
             // the live document.
             if (pageIndex < 0)
                 throw new ArgumentOutOfRangeException(nameof(pageIndex), pageIndex, "Page index is 0-based and thus cannot be lesser then 0");
-            if (pageIndex > this.pageCount)
+            if (pageIndex >= this.pageCount)
                 throw new ArgumentOutOfRangeException(nameof(pageIndex), pageIndex, $"Page index cannot exceed the number of pages in this WordProcessing document ({this.pageCount})");
 
             // The page is rendered from the document held since construction.
