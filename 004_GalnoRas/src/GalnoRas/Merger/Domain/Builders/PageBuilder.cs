@@ -119,13 +119,11 @@ namespace GalnoRas.Merger.Domain.Builders
         /// <param name="pageNumber">Source document page number</param>
         public void AddPage(int documentIndex, int pageNumber)
         {
-            // An index passes when it is below the document count and is then looked up as a key,
-            // so indices are expected to run 0 to Count-1; with three documents, 0 to 2 pass and 3
+            // An index passes when a document is registered under it as a key; any other index
             // throws.
-            if (documentIndex < DocumentMap.Count)
+            // get document
+            if (DocumentMap.TryGetValue(documentIndex, out var document))
             {
-                // get document
-                var document = DocumentMap[documentIndex];
                 // add page from this document
                 PageInfo page = new PageInfo(pageNumber, true)
                 {
