@@ -409,7 +409,7 @@ namespace GalnoRas.Merger.Domain.Options
             {
                 SetCreateStream(createPageStream);
             }
-            if (createPageStream != null)
+            if (releasePageStream != null)
             {
                 SetReleaseStream(releasePageStream);
             }
