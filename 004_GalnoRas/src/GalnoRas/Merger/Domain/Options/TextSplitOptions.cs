@@ -251,7 +251,7 @@ namespace GalnoRas.Merger.Domain.Options
             {
                 SetCreateStream(createSplitStream);
             }
-            if (createSplitStream != null)
+            if (releaseSplitStream != null)
             {
                 SetReleaseStream(releaseSplitStream);
             }
