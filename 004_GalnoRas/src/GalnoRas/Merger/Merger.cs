@@ -767,24 +767,9 @@ namespace GalnoRas.Merger
                     }
                 }
 
-                if (joinOptions is IImageJoinOptions)
-                {
-                    // The first Join after a merge seeds the queue with a copy of the current
-                    // document. Later Joins only append.
-                    if (this.images.Count == 0)
-                    {
-                        imageDoc = MergeFactory.CreateImageJoinInput(StreamHelper2.CopyStream(this.GetDocumentStream()), this.GetLoadOptions(), joinOptions as IImageJoinOptions);
-                        this.images.Add(imageDoc);
-                    }
-                }
-                else
-                {
-                    if (this.documents.Count == 0)
-                    {
-                        doc = MergeFactory.CreateLoadInput(StreamHelper2.CopyStream(this.GetDocumentStream()), this.GetLoadOptions());
-                        this.documents.Add(doc);
-                    }
-                }
+                // Read before anything is queued: Length requires a seekable stream, so a
+                // non-seekable one fails here and nothing is merged.
+                long documentLength = document.Length;
 
                 // joinOptions is never null from here on, because every branch above either sets a
                 // default or throws. So decrypted depends only on the type being known and
@@ -808,8 +793,27 @@ namespace GalnoRas.Merger
                     stream = StreamFormatConverter.ConvertWithJoinOptions(stream, type, this.GetLoadOptions().Type, ref joinOptions);
                 }
 
-                // The queue chosen here follows the options returned by the conversion, while the
-                // seeding above used the options as passed in.
+                // The queue chosen here, and its seeding, follow the options returned by the
+                // conversion.
+                if (joinOptions is IImageJoinOptions)
+                {
+                    // The first Join after a merge seeds the queue with a copy of the current
+                    // document. Later Joins only append.
+                    if (this.images.Count == 0)
+                    {
+                        imageDoc = MergeFactory.CreateImageJoinInput(StreamHelper2.CopyStream(this.GetDocumentStream()), this.GetLoadOptions(), joinOptions as IImageJoinOptions);
+                        this.images.Add(imageDoc);
+                    }
+                }
+                else
+                {
+                    if (this.documents.Count == 0)
+                    {
+                        doc = MergeFactory.CreateLoadInput(StreamHelper2.CopyStream(this.GetDocumentStream()), this.GetLoadOptions());
+                        this.documents.Add(doc);
+                    }
+                }
+
                 if (joinOptions is IImageJoinOptions)
                 {
                     var image = MergeFactory.CreateImageJoinInput(stream, this.GetLoadOptions(), joinOptions as IImageJoinOptions);
@@ -838,9 +842,8 @@ namespace GalnoRas.Merger
                     this.JoinPending();
                 }
 
-                // Bytes are reported only after the input has been queued. Reading Length requires
-                // a seekable stream.
-                Metered.ReportBytesUsage(document.Length);
+                // Bytes are reported only after the input has been queued.
+                Metered.ReportBytesUsage(documentLength);
             }
             catch (Exception ex)
             {
