@@ -235,7 +235,7 @@ public class FileType
 
     public static readonly FileType CR2 = new FileType("Digital photography RAW format created by Canon", ".cr2", FileFormat.Cr2);
 
-    public static readonly FileType CRW;
+    public static readonly FileType CRW = new FileType("Canon Raw Image File", ".crw", FileFormat.Unknown);
 
     // 7zip
     public static readonly FileType SEVENZIP = new FileType("7z Archive File Format", ".7z", FileFormat.SevenZip);
@@ -336,6 +336,7 @@ public class FileType
             HEIF, HEIC,
             DNG,
             CR2,
+            CRW,
             SEVENZIP,
             RAR,
             TAR,
