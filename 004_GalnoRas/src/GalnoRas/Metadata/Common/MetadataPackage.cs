@@ -332,7 +332,7 @@ namespace GalnoRas.Metadata.Common
             int result = 0;
             // Removes properties whose descriptor is read-only, subject to their Remove access.
             // The same rule then runs in each nested package.
-            foreach (MetadataProperty property in FilterProperties(p => p.Descriptor.IsReadOnly))
+            foreach (MetadataProperty property in FilterProperties(p => p.Descriptor != null && p.Descriptor.IsReadOnly))
             {
                 result += RemoveProperty(property);
             }
