@@ -165,7 +165,7 @@ namespace GalnoRas.Metadata.Common
         /// <param name="values">The property values.</param>
         public PropertyValue(UInt16[] values)
         {
-            RawValue = values;
+            RawValue = values == null ? null : values.Select(v => (Int64)v).ToArray();
             Type = MetadataPropertyType.LongArray;
         }
 
@@ -347,7 +347,7 @@ namespace GalnoRas.Metadata.Common
 
             if (this.Type == MetadataPropertyType.MetadataArray)
             {
-                return this.ToArray<MetadataPackage>();
+                return this.ToClass<MetadataPackage[]>();
             }
 
             // Non-package types give an empty array rather than null.
