@@ -58,6 +58,7 @@ namespace GalnoRas.Metadata.Common
                 case MetadataPropertyType.Long:
                 case MetadataPropertyType.Double:
                 case MetadataPropertyType.Metadata:
+                case MetadataPropertyType.Guid:
                     {
                         // Compared with the boxed value's own Equals, so 5 and 5 match by value.
                         return x.RawValue.Equals(y.RawValue);
@@ -94,7 +95,7 @@ namespace GalnoRas.Metadata.Common
                     }
                 default:
                     {
-                        // Covers Guid and Empty. A Guid pair that is not the same reference
+                        // Covers Empty. A pair that is not the same reference
                         // compares unequal.
                         return false;
                     }
