@@ -53,7 +53,7 @@ namespace GalnoRas.Metadata.Formats.Archive
             yield return new PropertyDescriptor("Comment", MetadataPropertyType.String, PropertyAccessLevels.Full, new PropertyTag[] { Tags.Content.Comment });
             yield return new PropertyDescriptor("CompressedSize", MetadataPropertyType.Integer, PropertyAccessLevels.Full, new PropertyTag[] { Tags.PropertyType.Measure });
             yield return new PropertyDescriptor("UncompressedSize", MetadataPropertyType.Integer, PropertyAccessLevels.Full, new PropertyTag[] { Tags.PropertyType.Measure });
-            yield return new PropertyDescriptor("ModificationDateTime", MetadataPropertyType.Integer, PropertyAccessLevels.Full, new PropertyTag[] { Tags.Time.Modified });
+            yield return new PropertyDescriptor("ModificationDateTime", MetadataPropertyType.DateTime, PropertyAccessLevels.Full, new PropertyTag[] { Tags.Time.Modified });
 
             // Name is read-only and carries no tags.
             yield return new PropertyDescriptor("Name", MetadataPropertyType.String, PropertyAccessLevels.Read, new PropertyTag[0]);
