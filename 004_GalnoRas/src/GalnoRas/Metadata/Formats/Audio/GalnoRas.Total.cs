@@ -464,7 +464,7 @@ namespace GalnoRas.Metadata.Formats.Audio
 				ID3V2UserDefinedFrame frame = (ID3V2UserDefinedFrame)other;
 				return Description != frame.Description;
 			}
-			return false;
+			return true;
 		}
 	}
 
@@ -524,7 +524,7 @@ namespace GalnoRas.Metadata.Formats.Audio
 				ID3V2UserDefinedUrlLinkFrame frame = (ID3V2UserDefinedUrlLinkFrame)other;
 				return Description != frame.Description;
 			}
-			return false;
+			return true;
 		}
 	}
 
