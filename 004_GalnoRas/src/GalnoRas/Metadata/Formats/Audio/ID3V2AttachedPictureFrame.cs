@@ -100,7 +100,7 @@ namespace GalnoRas.Metadata.Formats.Audio
                            AttachedPictureType != ID3V2AttachedPictureType.OtherFileIcon));
             }
 
-            return false;
+            return true;
         }
     }
 }
