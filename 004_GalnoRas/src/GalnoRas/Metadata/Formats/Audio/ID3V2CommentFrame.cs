@@ -86,7 +86,7 @@ namespace GalnoRas.Metadata.Formats.Audio
                 return ShortContentDescription != f.ShortContentDescription
                     || Language != f.Language;
             }
-            return false;
+            return true;
         }
     }
 }
