@@ -57,9 +57,8 @@ namespace GalnoRas.Metadata.Formats.BusinessCard
 
         internal void SetPref(int? value)
         {
-            // A null preference is stored as 0, so after this call the PREF key always holds a
-            // value rather than being left unset.
-            SetValue("PREF", value ?? 0);
+            // A null preference is stored as null, so the PREF key is left without a value.
+            SetValue("PREF", value);
         }
 
         /// <summary>
