@@ -227,7 +227,7 @@ namespace GalnoRas.Metadata.Formats.Document
                         case MetadataPropertyType.TimeSpan:
                         case MetadataPropertyType.Integer:
                         case MetadataPropertyType.Long:
-                            break;
+                            continue;
                     }
 
                     customProps.Add(customProperty);
