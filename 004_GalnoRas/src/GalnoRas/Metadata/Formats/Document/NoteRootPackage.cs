@@ -102,7 +102,7 @@ namespace GalnoRas.Metadata.Formats.Document
             {
                 var page = new NotePage();
                 page.SetAuthor(nodes[i].Author);
-                page.SetTitle(nodes[i].Title.TitleText.Text);
+                page.SetTitle(nodes[i].Title?.TitleText?.Text);
                 page.SetCreationTime(nodes[i].CreationTime);
                 page.SetLastModificationTime(nodes[i].LastModifiedTime);
                 pages[i] = page;
