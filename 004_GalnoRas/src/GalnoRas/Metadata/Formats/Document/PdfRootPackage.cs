@@ -86,8 +86,8 @@ namespace GalnoRas.Metadata.Formats.Document
 
         internal override bool IsConvertible()
         {
-            // Convertibility is exactly the encrypted-and-locked flag passed to the constructor.
-            return _isEncryptedLocked;
+            // Convertibility is the negation of the encrypted-and-locked flag passed to the constructor.
+            return !_isEncryptedLocked;
         }
 
         internal override FileTypePackage GetFileTypePackage()
