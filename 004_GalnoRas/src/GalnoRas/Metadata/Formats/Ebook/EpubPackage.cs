@@ -608,6 +608,7 @@ namespace GalnoRas.Metadata.Formats.Ebook
             // Tags.PropertyType.Identifier with "dcterms:identifier", so that tag alone does not
             // single out one property.
             yield return new PropertyDescriptor("unique-identifier", MetadataPropertyType.String, PropertyAccessLevels.Read, Tags.PropertyType.Identifier);
+            yield return new PropertyDescriptor("version", MetadataPropertyType.String, PropertyAccessLevels.Read);
             // Shares Tags.Content.Subject with "dcterms:subject", so two properties answer to that
             // tag.
             yield return new PropertyDescriptor("dcterms:abstract", MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.Content.Subject);
