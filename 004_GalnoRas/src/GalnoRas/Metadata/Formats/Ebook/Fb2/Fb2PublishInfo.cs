@@ -78,11 +78,11 @@ namespace GalnoRas.Metadata.Formats.Ebook.Fb2
         /// </summary>
         public Fb2Sequence Sequence
         {
-            get { return GetValue("translator").ToClass<Fb2Sequence>(); }
+            get { return GetValue("sequence").ToClass<Fb2Sequence>(); }
         }
         internal void SetSequence(Fb2Sequence value)
         {
-            SetValue("translator", value);
+            SetValue("sequence", value);
         }
     }
 }
