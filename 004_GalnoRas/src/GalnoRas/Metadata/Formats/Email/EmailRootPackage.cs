@@ -91,6 +91,7 @@ namespace GalnoRas.Metadata.Formats.Email
                 // The message is written to memory and opened from there. The stream is disposed
                 // as soon as the document is opened.
                 this.SaveEmail(stream);
+                stream.Position = 0;
                 this.metadataLoader = DocumentContext.OpenEmailDocument(stream);
             }
         }
