@@ -49,9 +49,9 @@ namespace GalnoRas.Metadata.Formats.Gis
         /// </summary>
         private GisPackage LoadGisPackage()
         {
+            Aspose.Gis.VectorLayer vectorLayer = null;
             try
             {
-                Aspose.Gis.VectorLayer vectorLayer = null;
                 switch (Format)
                 {
                     case GisFormat.Shp:
@@ -126,6 +126,10 @@ namespace GalnoRas.Metadata.Formats.Gis
             catch
             {
                 Logging.LogWarning("LoadGisPackage error");
+            }
+            finally
+            {
+                vectorLayer?.Dispose();
             }
             return null;
         }
