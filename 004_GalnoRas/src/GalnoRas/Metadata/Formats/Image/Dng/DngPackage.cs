@@ -230,11 +230,10 @@ namespace GalnoRas.Metadata.Formats.Image.Dng
         internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
             yield return new PropertyDescriptor(nameof(Artist), MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.Person.Artist);
-            yield return new PropertyDescriptor(nameof(Description), MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.Content.Description);
             yield return new PropertyDescriptor(nameof(Aperture), MetadataPropertyType.Double, PropertyAccessLevels.Full);
             yield return new PropertyDescriptor(nameof(CameraManufacturer), MetadataPropertyType.String, PropertyAccessLevels.Full);
             yield return new PropertyDescriptor(nameof(ColorsCount), MetadataPropertyType.Integer, PropertyAccessLevels.Full, Tags.PropertyType.Color);
-            yield return new PropertyDescriptor("ColorsDescription", MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.PropertyType.Color);
+            yield return new PropertyDescriptor("ColorsDescription", MetadataPropertyType.String, PropertyAccessLevels.Full, Tags.Content.Description, Tags.PropertyType.Color);
             yield return new PropertyDescriptor(nameof(DngVersion), MetadataPropertyType.Integer, PropertyAccessLevels.Full);
             yield return new PropertyDescriptor(nameof(Filters), MetadataPropertyType.Integer, PropertyAccessLevels.Full);
             yield return new PropertyDescriptor(nameof(FocalLength), MetadataPropertyType.Double, PropertyAccessLevels.Full);
