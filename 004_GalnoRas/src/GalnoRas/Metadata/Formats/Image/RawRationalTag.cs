@@ -65,7 +65,8 @@ namespace GalnoRas.Metadata.Formats.Image
             if (thisValue.Length != thatValue.Length)
                 return false;
             for (var i = 0; i < thisValue.Length; i++)
-                if (Math.Abs(thatValue[i].Value - thisValue[i].Value) > 0.1)
+                if (double.IsNaN(thatValue[i].Value) != double.IsNaN(thisValue[i].Value) ||
+                    Math.Abs(thatValue[i].Value - thisValue[i].Value) > 0.1)
                     return false;
             return true;
         }
