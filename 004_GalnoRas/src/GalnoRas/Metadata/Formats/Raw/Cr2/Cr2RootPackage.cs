@@ -24,10 +24,12 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
             {
                 try
                 {
+                    // Rewind so the header is read from byte 0, wherever an earlier save left the position.
+                    this.GetContentStream().Position = 0;
                     TextEncodings2 tiffFileReader = new TextEncodings2(this.GetContentStream());
                     // 18761 is 0x4949 and 19789 is 0x4D4D, the TIFF "II" and "MM" byte order
                     // marks. Both bytes of each are equal, so the value reads the same before the
-                    // byte order is known. The read starts at the stream's current position.
+                    // byte order is known. The read starts at byte 0.
                     ushort byteOrder = tiffFileReader.GetConverter().ReadBytesUInt16(this.GetContentStream(), 2);
                     switch (byteOrder)
                     {
@@ -125,35 +127,44 @@ namespace GalnoRas.Metadata.Formats.Raw.Cr2
                 // Stream does not override Equals, so this matches only when the target is the
                 // very same instance. Reading and writing through one stream would share one
                 // position, so a temporary copy takes the writes.
-                if (this.GetContentStream().Equals(stream))
+                try
                 {
-                    // Temporary work through some file with a new name
-                    this.GetContentStream().Position = 0;
-                    // The name is relative, so the file is created in the current directory.
-                    // CreateNew throws rather than overwrite an existing file.
-                    workFileName = System.Guid.NewGuid().ToString() + ".CR2";
-                    stream = new FileStream(workFileName, FileMode.CreateNew);
-                    // The full copy keeps every byte the writer leaves untouched. Both positions
-                    // then return to 8, just past the header.
-                    this.GetContentStream().CopyTo(stream);
-                    this.GetContentStream().Position = position;
-                    stream.Position = position;
-                    flag = true;
+                    if (this.GetContentStream().Equals(stream))
+                    {
+                        // Temporary work through some file with a new name
+                        this.GetContentStream().Position = 0;
+                        // The name is relative, so the file is created in the current directory.
+                        // CreateNew throws rather than overwrite an existing file.
+                        workFileName = System.Guid.NewGuid().ToString() + ".CR2";
+                        stream = new FileStream(workFileName, FileMode.CreateNew);
+                        flag = true;
+                        // The full copy keeps every byte the writer leaves untouched. Both positions
+                        // then return to 8, just past the header.
+                        this.GetContentStream().CopyTo(stream);
+                        this.GetContentStream().Position = position;
+                        stream.Position = position;
+                    }
+
+                    Cr2PackageWriter cr2Writer = new Cr2PackageWriter(tiffFileWriter.IsBigEndian(), GetContentStream(), stream,
+                        16, 0, this.Cr2Package);
+                    cr2Writer.UpdateValues();
+
+                    // Copy the result back over the content stream from byte 0.
+                    if (flag)
+                    {
+                        stream.Position = 0;
+                        this.GetContentStream().Position = 0;
+                        stream.CopyTo(this.GetContentStream());
+                    }
                 }
-
-                Cr2PackageWriter cr2Writer = new Cr2PackageWriter(tiffFileWriter.IsBigEndian(), GetContentStream(), stream,
-                    16, 0, this.Cr2Package);
-                cr2Writer.UpdateValues();
-
-                // Copy the result back over the content stream from byte 0, then close and delete
-                // the temporary file.
-                if (flag)
+                finally
                 {
-                    stream.Position = 0;
-                    this.GetContentStream().Position = 0;
-                    stream.CopyTo(this.GetContentStream());
-                    stream.Close();
-                    File.Delete(workFileName);
+                    // Close and delete the temporary file.
+                    if (flag)
+                    {
+                        stream.Close();
+                        File.Delete(workFileName);
+                    }
                 }
             }
             catch (Exception e)
