@@ -517,8 +517,8 @@ namespace GalnoRas.Metadata.Formats.Raw
 
         internal void SetXResolution (float value)
         {
-            // The float is passed as given; it is not widened to double first.
-            this.SetValue("XResolution", value);
+            // Widened to double so the stored type matches the double that the getter reads back.
+            this.SetValue("XResolution", (double)value);
             return;
         }
 
@@ -540,7 +540,7 @@ namespace GalnoRas.Metadata.Formats.Raw
 
         internal void SetYResolution (float value)
         {
-            this.SetValue("YResolution", value);
+            this.SetValue("YResolution", (double)value);
             return;
         }
 
