@@ -35,7 +35,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Tag
             string other;
             string current;
 
-            other = ((RawAsciiTag) obj).GetStoredValue() as string;
+            other = obj is RawAsciiTag ? ((RawAsciiTag) obj).GetStoredValue() as string : null;
             current = this.GetStoredValue() as string;
             if (other == null || current == null)
                 return false;
