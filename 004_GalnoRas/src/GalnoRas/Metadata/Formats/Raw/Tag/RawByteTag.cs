@@ -31,7 +31,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Tag
             byte[] other;
             byte[] current;
 
-            other = ((RawByteTag) obj).GetStoredValue() as byte[];
+            other = obj is RawByteTag ? ((RawByteTag) obj).GetStoredValue() as byte[] : null;
             current = this.GetStoredValue() as byte[];
             if (other == null || current == null)
                 return false;
