@@ -58,7 +58,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Tag
             uint [] other;
             uint [] current;
 
-            other = ((RawLongTag) obj).GetStoredValue() as uint[];
+            other = obj is RawLongTag ? ((RawLongTag) obj).GetStoredValue() as uint[] : null;
             current = this.GetStoredValue() as uint [];
             if (other == null || current == null)
                 return false;
