@@ -66,7 +66,7 @@ namespace GalnoRas.Metadata.Formats.Raw.Tag
             ushort [] other;
             ushort [] current;
 
-            other = ((RawShortTag) obj).GetStoredValue() as ushort [];
+            other = obj is RawShortTag ? ((RawShortTag) obj).GetStoredValue() as ushort [] : null;
             current = this.GetStoredValue() as ushort [];
             if (other == null || current == null)
                 return false;
