@@ -109,16 +109,20 @@ namespace GalnoRas.Metadata.Formats.ThreeD.Dae
 
                 // Only these five asset fields are copied back. The scene name and node names are
                 // saved as they were opened.
-                scene.AssetInfo.CreationTime = this.DaePackage.CreationTime;
-                scene.AssetInfo.ModificationTime = this.DaePackage.ModificationTime;
-                scene.AssetInfo.Author = this.DaePackage.Author;
-                scene.AssetInfo.Comment = this.DaePackage.Comment;
-                scene.AssetInfo.Title = this.DaePackage.Title;
+                if (scene.AssetInfo != null)
+                {
+                    scene.AssetInfo.CreationTime = this.DaePackage.CreationTime;
+                    scene.AssetInfo.ModificationTime = this.DaePackage.ModificationTime;
+                    scene.AssetInfo.Author = this.DaePackage.Author;
+                    scene.AssetInfo.Comment = this.DaePackage.Comment;
+                    scene.AssetInfo.Title = this.DaePackage.Title;
+                }
 
                 // Rewound again so the COLLADA output is written from offset zero, over the
                 // content just read.
                 stream.Position = 0;
                 scene.Save(stream, Aspose.ThreeD.FileFormat.Collada);
+                stream.SetLength(stream.Position);
             }
             catch (Exception ex)
             {
