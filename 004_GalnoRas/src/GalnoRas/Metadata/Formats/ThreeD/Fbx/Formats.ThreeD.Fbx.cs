@@ -112,6 +112,8 @@ namespace GalnoRas.Metadata.Formats.ThreeD.Fbx
                 destStream.Position = 0L;
                 // An unrecognised format falls back to FBX 7700 binary.
                 Aspose.ThreeD.FileFormat fileFormat = Aspose.ThreeD.FileFormat.Detect(destStream, "");
+                destStream.Position = 0L;
+                destStream.SetLength(0L);
 
                 if (fileFormat != null)
                 {
