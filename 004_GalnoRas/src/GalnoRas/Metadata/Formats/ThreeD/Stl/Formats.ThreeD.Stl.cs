@@ -98,6 +98,7 @@ namespace GalnoRas.Metadata.Formats.ThreeD.Stl
                     try
                     {
                         // Reached only after the binary parse throws.
+                        this.GetContentStream().Position = 0L;
                         scene.Open(GetContentStream(), Aspose.ThreeD.FileFormat.STLASCII);
                     }
                     catch
