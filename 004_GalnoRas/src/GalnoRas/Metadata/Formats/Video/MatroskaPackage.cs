@@ -87,7 +87,7 @@ namespace GalnoRas.Metadata.Formats.Video
                 if (!metadataExtractionOverride) throw EvaluationMessages.CreateInspectionException();
 
                 var list = new System.Collections.Generic.List<MatroskaSubtitleTrack>();
-                foreach (var track in Tracks)
+                foreach (var track in Tracks ?? new MatroskaTrack[0])
                 {
                     // Filters by runtime type rather than TrackType. Order follows Tracks, and the
                     // result is an empty array when no track matches.
