@@ -48,10 +48,11 @@ namespace GalnoRas.Metadata.Formats.Video
             // Then the atom type
             reader.ReadUInt32(this.dataStream, 4);
             // 1 byte version and 3 bytes flags
-            reader.ReadBytes(this.dataStream, 1);
+            byte[] version = reader.ReadBytes(this.dataStream, 1);
             reader.ReadBytes(this.dataStream, 3);
+            bool longFields = version != null && version.Length > 0 && version[0] == 1;
             // Read time infos
-            uint creationTimeSec = reader.ReadUInt32(this.dataStream, 4);
+            ulong creationTimeSec = longFields ? this.ReadLongField(reader) : reader.ReadUInt32(this.dataStream, 4);
             if (creationTimeSec == 0)
             {
                 this.MovieCreationTime = null;
@@ -62,7 +63,7 @@ namespace GalnoRas.Metadata.Formats.Video
                 TimeSpan span = TimeSpan.FromSeconds(creationTimeSec);
                 this.MovieCreationTime = (baseDate + span);
             }
-            uint modificationTimeSec = reader.ReadUInt32(this.dataStream, 4);
+            ulong modificationTimeSec = longFields ? this.ReadLongField(reader) : reader.ReadUInt32(this.dataStream, 4);
             if (modificationTimeSec == 0)
             {
                 this.MovieModificationTime = null;
@@ -75,9 +76,16 @@ namespace GalnoRas.Metadata.Formats.Video
             }
 
             uint timeScale = reader.ReadUInt32(this.dataStream, 4);
-            uint duration = reader.ReadUInt32(this.dataStream, 4);
-            this.SetMovieDuration(duration / timeScale);
+            ulong duration = longFields ? this.ReadLongField(reader) : reader.ReadUInt32(this.dataStream, 4);
+            if (timeScale != 0)
+                this.SetMovieDuration((uint)(duration / timeScale));
             this.dataStream.Position = this.dataStream.Length;
+        }
+
+        private ulong ReadLongField(BinaryCodec reader)
+        {
+            ulong high = reader.ReadUInt32(this.dataStream, 4);
+            return (high << 32) | reader.ReadUInt32(this.dataStream, 4);
         }
 
         private void ReadUserMetadata(MovAtom[] atoms)
@@ -87,7 +95,7 @@ namespace GalnoRas.Metadata.Formats.Video
             if (userDataAtom == null || userDataAtom.Atoms == null)
                 return;
             var metadataAtom = userDataAtom.Atoms.FirstOrDefault(PredicateCache.IsMetadataAtom ?? (PredicateCache.IsMetadataAtom = PredicateCache.Instance.MatchMetadataAtom));
-            if (metadataAtom == null)
+            if (metadataAtom == null || metadataAtom.Atoms == null)
                 return;
             var keyListAtom = metadataAtom.Atoms.FirstOrDefault(PredicateCache.IsKeyListAtom ?? (PredicateCache.IsKeyListAtom = PredicateCache.Instance.MatchKeyListAtom));
             if (keyListAtom == null)
@@ -138,7 +146,7 @@ namespace GalnoRas.Metadata.Formats.Video
                 }
 
                 var keyId = BitConverter.ToInt32(bytes, 0);
-                values.Add(keyId, value);
+                values[keyId] = value;
             }
             this.ApplyMetadata(keys, values);
             this.dataStream.Position = this.dataStream.Length;
@@ -150,7 +158,9 @@ namespace GalnoRas.Metadata.Formats.Video
 
             foreach (var item in keys)
             {
-                string value = values[item.Key];
+                string value;
+                if (!values.TryGetValue(item.Key, out value))
+                    continue;
 
                 string key = item.Value.Item2;
 
