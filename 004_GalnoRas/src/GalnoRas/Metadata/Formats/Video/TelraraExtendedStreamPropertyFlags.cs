@@ -12,7 +12,7 @@ namespace GalnoRas.Metadata.Formats.Video
     {
         Reliable = 0x01,
         Seekable = 0x02,
-        NoCleanpoints = 0x02,
-        ResendLiveCleanpoints = 0x02
+        NoCleanpoints = 0x04,
+        ResendLiveCleanpoints = 0x08
     }
 }
