@@ -89,8 +89,11 @@ namespace GalnoRas.Metadata.Formats.Video
                     telraraAudioStreamProperty.SetSamplesPerSecond(audio.SamplesPerSecond);
                     telraraAudioStreamProperty.SetStreamType(audio.StreamType);
                     telraraAudioStreamProperty.SetStreamNumber(audio.StreamNumber);
+                    // The ulong? overloads of SetBitrate, SetAlternateBitrate and SetAverageBitrate set
+                    // StartTime, EndTime and AverageTimePerFrame.
                     telraraAudioStreamProperty.SetBitrate(audio.StartTime);
                     telraraAudioStreamProperty.SetAlternateBitrate(audio.EndTime);
+                    telraraAudioStreamProperty.SetAlternateBitrate(audio.AlternateBitrate);
                     telraraAudioStreamProperty.SetBitrate(audio.Bitrate);
                     telraraAudioStreamProperty.SetFlags(audio.Flags);
                     telraraAudioStreamProperty.SetLanguage(audio.Language);
@@ -108,8 +111,11 @@ namespace GalnoRas.Metadata.Formats.Video
                     telraraVideoStreamProperty.SetBitsPerPixels(video.BitsPerPixels);
                     telraraVideoStreamProperty.SetStreamType(video.StreamType);
                     telraraVideoStreamProperty.SetStreamNumber(video.StreamNumber);
+                    // The ulong? overloads of SetBitrate, SetAlternateBitrate and SetAverageBitrate set
+                    // StartTime, EndTime and AverageTimePerFrame.
                     telraraVideoStreamProperty.SetBitrate(video.StartTime);
                     telraraVideoStreamProperty.SetAlternateBitrate(video.EndTime);
+                    telraraVideoStreamProperty.SetAlternateBitrate(video.AlternateBitrate);
                     telraraVideoStreamProperty.SetBitrate(video.Bitrate);
                     telraraVideoStreamProperty.SetFlags(video.Flags);
                     telraraVideoStreamProperty.SetLanguage(video.Language);
