@@ -58,7 +58,7 @@ namespace GalnoRas.Metadata.Import
         {
             switch (format)
             {
-                case ImportFormat.JSON:
+                case ImportFormat.Json:
                     // Options of another type passed with JSON throw InvalidCastException at this
                     // cast, while null passes through the cast unchanged.
                     return new JsonMetadataImporter(rootMetadataPackage, (JsonImportOptions)importOptions);
