@@ -8,7 +8,7 @@ namespace GalnoRas.Metadata.Logging
     /// Implementation of ILogger that forwards all messages to file
     /// </summary>
     [ComVisible(false)]
-    public class FileLogger : ILogger
+    public class FileLogger : ILogger, IDisposable
     {
         private StreamWriter streamWriter;
 
@@ -47,6 +47,14 @@ namespace GalnoRas.Metadata.Logging
         {
             streamWriter.WriteLine("Message: " + message);
             streamWriter.Flush();
+        }
+
+        /// <summary>
+        /// Closes the underlying file.
+        /// </summary>
+        public void Dispose()
+        {
+            streamWriter.Dispose();
         }
     }
 }
