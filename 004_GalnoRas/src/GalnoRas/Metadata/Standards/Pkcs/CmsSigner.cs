@@ -114,7 +114,7 @@ namespace GalnoRas.Metadata.Standards.Pkcs
         {
             get
             {
-                // SigningTime reads its value from these unsigned attributes.
+                // SigningTime reads its value from the signed attributes and these unsigned attributes.
                 CmsAttribute[] result = this.GetValue("UnsignedAttributes").ToArray<CmsAttribute>();
                 return result;
             }
@@ -133,8 +133,9 @@ namespace GalnoRas.Metadata.Standards.Pkcs
             // Null when no matching attribute is found.
             get
             {
-                // Only the unsigned attributes are searched, never the signed ones.
-                foreach (CmsAttribute attribute in this.UnsignedAttributes)
+                // The signed attributes are searched first, then the unsigned ones. Either set may
+                // be missing.
+                foreach (CmsAttribute attribute in (this.SignedAttributes ?? new CmsAttribute[0]).Concat(this.UnsignedAttributes ?? new CmsAttribute[0]))
                 {
                     // The attribute is matched by its exact OID string. The first match returns,
                     // and later matches are ignored.
