@@ -93,6 +93,8 @@ namespace GalnoRas.Metadata.Standards.Xmp.Schemes
         /// </summary>
         internal override IEnumerable<PropertyDescriptor> FetchKnownPropertyDescriptors()
         {
+            yield return XmpPropertyDescriptor.CreateScalar("xmpRights:Certificate", typeof(XmpText), PropertyAccessLevels.Full, Tags.Legal.Copyright, Tags.PropertyType.Link);
+            yield return XmpPropertyDescriptor.CreateScalar("xmpRights:Marked", typeof(XmpBoolean), PropertyAccessLevels.Full, Tags.Legal.Copyright);
             yield return XmpPropertyDescriptor.CreateArray("xmpRights:Owner", typeof(XmpText), XmpArrayType.Unordered, PropertyAccessLevels.Full, Tags.Legal.Owner);
             yield return XmpPropertyDescriptor.CreateLangAlt("xmpRights:UsageTerms", PropertyAccessLevels.Full, Tags.Legal.UsageTerms);
             yield return XmpPropertyDescriptor.CreateScalar("xmpRights:WebStatement", typeof(XmpText), PropertyAccessLevels.Full, Tags.Legal.Copyright, Tags.PropertyType.Link);
