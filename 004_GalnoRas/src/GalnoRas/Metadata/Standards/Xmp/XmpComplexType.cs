@@ -222,7 +222,8 @@ namespace GalnoRas.Metadata.Standards.Xmp
         /// <summary>
         /// Returns the prefix already mapped to this URI if there is one, so one namespace never
         /// gets two prefixes. A prefix taken by another URI gets "_1" appended, so "xmpG" becomes
-        /// "xmpG_1", and the mapping is then added or replaced under that key.
+        /// "xmpG_1", or the next free number if that is taken too, and the mapping is then added
+        /// under that key.
         /// </summary>
         private string RegisterNamespace(string prefix, string namespaceUri)
         {
@@ -233,7 +234,12 @@ namespace GalnoRas.Metadata.Standards.Xmp
             }
 
             if (namespaces.ContainsKey(prefix))
-                prefix += "_1";
+            {
+                var index = 1;
+                while (namespaces.ContainsKey(prefix + "_" + index))
+                    index++;
+                prefix += "_" + index;
+            }
 
             namespaces[prefix] = namespaceUri;
             return prefix;
