@@ -76,7 +76,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
                 {
                     DateTime parsedDate;
                     // DateTimeStyles.None rejects leading or trailing whitespace.
-                    if (DateTime.TryParseExact(dateString, format, null, DateTimeStyles.None, out parsedDate))
+                    if (DateTime.TryParseExact(dateString, format, CultureInfo.InvariantCulture, DateTimeStyles.None, out parsedDate))
                     {
                         SetDate(parsedDate);
                         SetFormat(format);
