@@ -59,10 +59,10 @@ namespace GalnoRas.Metadata.Standards.Xmp
         {
             Guard.ThrowIfNullOrEmpty(value, "value");
             Int64 result;
-            // TryParse uses the current culture and integer style, which allows surrounding
+            // TryParse uses the invariant culture and integer style, which allows surrounding
             // whitespace and a leading sign. Text outside the Int64 range fails to parse and
             // throws below. For example, "9223372036854775808" is one past Int64.MaxValue.
-            if (Int64.TryParse(value, out result))
+            if (Int64.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
             {
                 return result;
             }
