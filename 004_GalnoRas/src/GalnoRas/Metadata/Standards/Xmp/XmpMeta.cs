@@ -1,5 +1,6 @@
 using System.Text;
 using System.Runtime.InteropServices;
+using System.Security;
 using GalnoRas.Metadata.Common;
 
 namespace GalnoRas.Metadata.Standards.Xmp
@@ -56,7 +57,7 @@ namespace GalnoRas.Metadata.Standards.Xmp
             {
                 prev = prop;
                 // Each attribute is written as name="value" followed by a space.
-                xmp.AppendFormat("{0}=\"{1}\" ", prev.Name, prev.Value);
+                xmp.AppendFormat("{0}=\"{1}\" ", prev.Name, EscapeAttributeValue(prev.Value));
             }
 
             // This removes the trailing space after the last attribute, or after the namespace
@@ -64,11 +65,22 @@ namespace GalnoRas.Metadata.Standards.Xmp
             xmp.Length -= 1;
             xmp.Append('>');
             // The "{0}" placeholder is left in the result for a later string.Format to fill with
-            // the properties. Any literal brace in an attribute value would also be seen by that
-            // formatting step.
+            // the properties. Literal braces in attribute values are escaped for that step.
             xmp.Append("{0}"); // Left for the properties to be written. 
             xmp.AppendFormat("</{0}>", "x:xmpmeta");
             return xmp.ToString();
+        }
+
+        /// <summary>
+        /// Escapes an attribute value for XML and for the two later formatting steps of
+        /// XmpPacketWrapper.GetXmpRepresentation.
+        /// </summary>
+        /// <param name="value">The attribute value.</param>
+        /// <returns>The escaped value.</returns>
+        private static string EscapeAttributeValue(object value)
+        {
+            string text = value == null ? string.Empty : value.ToString();
+            return SecurityElement.Escape(text).Replace("{", "{{{{").Replace("}", "}}}}");
         }
     }
 }
