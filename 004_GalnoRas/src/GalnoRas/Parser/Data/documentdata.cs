@@ -97,7 +97,7 @@ namespace GalnoRas.Parser.Data
             // fields that share a name in that same order, and duplicate names are kept.
             m_fields = new global::System.Collections.Generic.List<FieldData>(fields);
             m_map = new global::System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<FieldData>>();
-            foreach (FieldData field in fields)
+            foreach (FieldData field in m_fields)
             {
                 // FieldData rejects null or empty names, so this cannot throw on a missing name.
                 // Keys are upper-cased with the invariant culture, so "Total" and "total" share
