@@ -61,18 +61,27 @@ namespace GalnoRas.Parser
             {
                 // The response is copied into a MemoryStream set back to position 0, so the
                 // handler gets a seekable stream that starts at the first byte.
-                Task<Stream> task = new HttpClient().GetStreamAsync(uri);
-                // A null loadOptions or a Timeout of zero or less waits with no limit.
-                if (loadOptions == null || loadOptions.Timeout <= TimeSpan.Zero)
-                {
-                    task.Wait();
-                }
-                else
-                {
-                    task.Wait(loadOptions.Timeout);
-                }
                 MemoryStream ms = new MemoryStream();
-                task.Result.CopyTo(ms);
+                using (HttpClient client = new HttpClient())
+                {
+                    Task<Stream> task = client.GetStreamAsync(uri);
+                    // A null loadOptions or a Timeout of zero or less waits with no limit.
+                    if (loadOptions == null || loadOptions.Timeout <= TimeSpan.Zero)
+                    {
+                        task.Wait();
+                    }
+                    else
+                    {
+                        if (!task.Wait(loadOptions.Timeout))
+                        {
+                            throw new TimeoutException("The document could not be loaded within the specified timeout.");
+                        }
+                    }
+                    using (Stream response = task.Result)
+                    {
+                        response.CopyTo(ms);
+                    }
+                }
                 ms.Position = 0;
 
                 var resourceLoader = new ParserContext(
