@@ -165,6 +165,7 @@ namespace GalnoRas.Redaction.Integration
             var clone = new MetadataItem
             {
                 OriginalName = OriginalName,
+                Category = Category,
                 Filter = Filter,
                 IsCustom = IsCustom
             };
@@ -173,9 +174,10 @@ namespace GalnoRas.Redaction.Integration
             clone.Values.AddRange(Values);
             // Handlers run only after the clone is filled and receive the source first, then the
             // clone. A handler that throws propagates out of CreateClone.
-            if (cloned != null)
+            var handlers = cloned;
+            if (handlers != null)
             {
-                cloned(this, clone);
+                handlers(this, clone);
             }
 
             return clone;
