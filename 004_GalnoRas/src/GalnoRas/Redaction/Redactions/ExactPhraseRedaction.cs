@@ -68,7 +68,7 @@ namespace GalnoRas.Redaction.Redactions
 			// With IsRightToLeft set, the phrase is reversed before it becomes the pattern, so
 			// "abc" is searched as "cba". Multiline is always on; case sensitivity only decides
 			// whether IgnoreCase is added.
-			var regex = new Regex(IsRightToLeft ? ReverseText(SearchPhrase) : SearchPhrase, IsCaseSensitive ? RegexOptions.Multiline : RegexOptions.IgnoreCase | RegexOptions.Multiline);
+			var regex = new Regex(Regex.Escape(IsRightToLeft ? ReverseText(SearchPhrase) : SearchPhrase), IsCaseSensitive ? RegexOptions.Multiline : RegexOptions.IgnoreCase | RegexOptions.Multiline);
 
 			RedactorLogEntry result = ProcessAsTextual(formatInstance, regex);
 
