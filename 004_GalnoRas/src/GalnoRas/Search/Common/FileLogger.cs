@@ -57,7 +57,8 @@ namespace GalnoRas.Search.Common
 			}
 			catch (Exception ex)
 			{
-				this.Error(ex.Message);
+				// Logging to the file failed, so the message goes to the debug output instead.
+				System.Diagnostics.Debug.WriteLine(ex.Message);
 			}
 		}
 
