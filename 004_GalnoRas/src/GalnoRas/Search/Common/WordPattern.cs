@@ -128,7 +128,7 @@ namespace GalnoRas.Search.Common
 			{
 				int num = pattern[i];
 
-				if (num > 255)
+				if ((num & 65536) != 0)
 				{
 					// Unpacks min and max as AppendWildcard packed them. A one-to-one wildcard
 					// prints as '?', and any other range prints as, for example, ?(0~255).
