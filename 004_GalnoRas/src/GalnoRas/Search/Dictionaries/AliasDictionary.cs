@@ -236,7 +236,7 @@ namespace GalnoRas.Search.Dictionaries
 				// York", "(@ny)" becomes "(New York)" and "@nyc" is untouched. Aliases are applied
 				// one after another, so text inserted by one replacement can be matched by a later
 				// alias.
-				text = Regex.Replace(text, "(^|\\(|\\s+)(" + current.Key + ")(\\)|\\s+|$)", "$1" + current.Value + "$3");
+				text = Regex.Replace(text, "(^|\\(|\\s+)(" + current.Key + ")(\\)|\\s+|$)", m => m.Groups[1].Value + current.Value + m.Groups[3].Value);
 			}
 			return text;
 		}
