@@ -188,12 +188,8 @@ namespace GalnoRas.Search.Dictionaries
 
 		protected override void Import(string filePath)
 		{
-			using (var stream = File.Open(filePath, FileMode.Open))
-			{
-				var bytes = new byte[stream.Length];
-				stream.Read(bytes, 0, bytes.Length);
-				DeserializeReplacementData(bytes);
-			}
+			var bytes = File.ReadAllBytes(filePath);
+			DeserializeReplacementData(bytes);
 			NotifyChanged();
 		}
 
