@@ -263,8 +263,9 @@ namespace GalnoRas.Search.Dictionaries
         /// </summary>
         void HandleError(Exception error)
         {
-            if (this.messageReceived != null)
-                this.messageReceived(error.Message);
+            Action<string> handler = this.messageReceived;
+            if (handler != null)
+                handler(error.Message);
         }
     }
 }
