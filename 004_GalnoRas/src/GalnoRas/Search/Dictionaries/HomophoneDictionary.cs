@@ -103,8 +103,9 @@ namespace GalnoRas.Search.Dictionaries
         /// </remarks> 
         public string[] GetHomophones(string word)
         {
-            if (dictionary.ContainsKey(word))
-                return dictionary[word];
+            string key = word.Trim().ToLower(CultureInfo.CurrentCulture);
+            if (dictionary.ContainsKey(key))
+                return dictionary[key];
 
             return HomophonesEmpty;
         }
@@ -345,6 +346,7 @@ namespace GalnoRas.Search.Dictionaries
                     throw new InvalidOperationException("The consistency of homophone dictionary is broken.");
 
                 string[] h = dictionary[k];
+                hi = new string[h.Length];
                 int count = 0;
                 for (int j = 0; j < h.Length; j++)
                 {
