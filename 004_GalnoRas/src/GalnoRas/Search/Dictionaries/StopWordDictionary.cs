@@ -270,12 +270,15 @@ namespace GalnoRas.Search.Dictionaries
 
             using (var reader = File.OpenText(filePath))
             {
-                // Each line becomes a key exactly as read, without the trimming, lowercasing or
-                // blank-line skipping that Load(StreamReader) applies.
+                // Each line is trimmed and lowercased, and blank lines are skipped, as in
+                // Load(StreamReader).
                 while (!reader.EndOfStream)
                 {
-                    var word = reader.ReadLine();
-                    this.words[word] = false;
+                    var word = reader.ReadLine().Trim();
+                    if (word != string.Empty)
+                    {
+                        this.words[word.ToLower(CultureInfo.CurrentCulture)] = false;
+                    }
                 }
             }
         }
