@@ -421,15 +421,13 @@ namespace GalnoRas.Search.Dictionaries
 				if (voc.Count > 0)
 				{
 					var groups = new List<string[]>();
-					// Each word is re-added as one group with all of its synonyms. AddRange then
-					// unions these groups into this dictionary.
+					// Each word is re-added paired with each of its synonyms. AddRange then
+					// unions these pairs into this dictionary.
 					foreach (var k in voc)
 					{
 						var synonyms = voc.GetSynonyms(k);
-						var group = new string[synonyms.Length + 1];
-						Array.Copy(synonyms, group, synonyms.Length);
-						group[synonyms.Length] = k;
-						groups.Add(group);
+						for (var i = 0; i < synonyms.Length; ++i)
+							groups.Add(new[] { k, synonyms[i] });
 					}
 
 					AddRange(groups);
@@ -642,6 +640,7 @@ namespace GalnoRas.Search.Dictionaries
 					throw new InvalidOperationException("The consistency of synonym dictionary is broken.");
 
 				var syns = _synonyms[gword];
+				removingResults = new string[syns.Length];
 				var index = 0;
 				// Keeps only the synonyms outside the group. Pairs are not tracked per group, so a
 				// pair shared with another group is removed too.
