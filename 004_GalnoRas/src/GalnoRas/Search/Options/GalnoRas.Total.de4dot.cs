@@ -51,8 +51,8 @@ namespace GalnoRas.Search.Options
 
 		/// <summary>
 		/// Shared checks: 2 to 255 elements, none null. The array is cloned so later edits by the
-		/// caller cannot change the built format. Load reads the count back as one byte, so 255 is
-		/// the ceiling.
+		/// caller cannot change the built format. Save and Load store the count as a var-int, and 255
+		/// is the ceiling.
 		/// </summary>
 		private DateFormat(DateFormatElement[] formatElements)
 		{
@@ -200,7 +200,7 @@ namespace GalnoRas.Search.Options
 			{
 				array[i] = BinarySerializer.ReadChar(stream);
 			}
-			DateFormatElement[] array2 = new DateFormatElement[(int)BinarySerializer.ReadByte(stream)];
+			DateFormatElement[] array2 = new DateFormatElement[BinarySerializer.ReadVarInt(stream)];
 			for (int j = 0; j < array2.Length; j++)
 			{
 				array2[j] = DateFormatElement.Load(stream);
