@@ -168,9 +168,8 @@ namespace GalnoRas.Search.Options
 		}
 
 		/// <summary>
-		/// Metadata, OCR and image options are cloned, but Cancellation and SeparateProcessOptions
-		/// are the same objects in both copies, so changes made through either copy reach the
-		/// other.
+		/// Metadata, OCR, image and separate-process options are cloned, but Cancellation is the
+		/// same object in both copies, so changes made through either copy reach the other.
 		/// </summary>
 		internal UpdateOptions Clone()
 		{
@@ -196,7 +195,7 @@ namespace GalnoRas.Search.Options
 			clone.UseRawTextExtraction = this.UseRawTextExtraction;
 
 			// separate process options
-			clone.SetSeparateProcessOptions(this.SeparateProcessOptions);
+			clone.SetSeparateProcessOptions(this.SeparateProcessOptions.Clone());
 
 			// metadata indexing options
 			clone.SetMetadataIndexingOptions(this.MetadataIndexingOptions.Clone());
