@@ -244,7 +244,11 @@ namespace GalnoRas.Search.Scaling.Events
 			}
 			catch (Exception ex)
 			{
-				this.Failed(ex);
+				Action<Exception> failed = this.Failed;
+				if (failed != null)
+				{
+					failed(ex);
+				}
 			}
 		}
 
@@ -260,7 +264,11 @@ namespace GalnoRas.Search.Scaling.Events
 			}
 			catch (Exception ex)
 			{
-				this.Failed(ex);
+				Action<Exception> failed = this.Failed;
+				if (failed != null)
+				{
+					failed(ex);
+				}
 			}
 		}
 	}
