@@ -85,6 +85,8 @@ namespace GalnoRas.Signature.Domain
             EncodeType = signature.EncodeType;
             SetEncodedValue(signature.GetEncodedValue());
             SetRecognizedType(signature.GetRecognizedType());
+            Format = signature.Format;
+            Content = (byte[])signature.Content?.Clone();
         }
 
         /// <summary>
