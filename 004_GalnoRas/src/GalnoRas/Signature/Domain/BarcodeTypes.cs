@@ -491,8 +491,8 @@ namespace GalnoRas.Signature.Domain
             HIBCCode39PAS = RegisterType(++i, "HIBCCode39PAS", BarcodeDescriptor.OneDim, EncodeTypes.HIBCCode39PAS, DecodeType.HIBCCode39PAS, "A123PROD38612", null);
             HIBCCode128PAS = RegisterType(++i, "HIBCCode128PAS", BarcodeDescriptor.OneDim, EncodeTypes.HIBCCode128PAS, DecodeType.HIBCCode128PAS, "A123PROD38612", null);
             GS1DotCode = RegisterType(++i, "GS1DotCode", BarcodeDescriptor.Matrix, EncodeTypes.GS1DotCode, DecodeType.GS1DotCode, "(01)04912345123459(15)970331(30)128(10)ABC123", null);
-            GS1Aztec = RegisterType(i, "GS1Aztec", BarcodeDescriptor.TwoDim, EncodeTypes.GS1Aztec, DecodeType.GS1Aztec, "(01)01234567890128(17)250101(10)ABC123", null);
-            GS1MicroPdf417 = RegisterType(i, "GS1MicroPdf417", BarcodeDescriptor.TwoDim, EncodeTypes.GS1MicroPdf417, DecodeType.GS1MicroPdf417, "(01)01234567890128(17)250101(10)ABC123", null);
+            GS1Aztec = RegisterType(++i, "GS1Aztec", BarcodeDescriptor.TwoDim, EncodeTypes.GS1Aztec, DecodeType.GS1Aztec, "(01)01234567890128(17)250101(10)ABC123", null);
+            GS1MicroPdf417 = RegisterType(++i, "GS1MicroPdf417", BarcodeDescriptor.TwoDim, EncodeTypes.GS1MicroPdf417, DecodeType.GS1MicroPdf417, "(01)01234567890128(17)250101(10)ABC123", null);
             #endregion
 
             // Takes a copy of the list after all the registrations above. A later RegisterType
