@@ -116,13 +116,16 @@ namespace GalnoRas.Signature.Domain
         internal DigitalSignature(DigitalSignature mySource)
             : base(SignatureType.Digital, mySource)
         {
-            // Only the certificate, comments, validity and time are copied. Store name, location,
-            // custom store name and XAdES type keep field defaults in the copy. The clone shares
-            // the same X509Certificate2 object.
+            // The certificate, comments, validity, time, store details and XAdES type are copied.
+            // The clone shares the same X509Certificate2 object.
             Certificate = mySource.Certificate;
             Comments = mySource.Comments;
             IsValid = mySource.IsValid;
             SignTime = mySource.SignTime;
+            CertificateStoreName = mySource.CertificateStoreName;
+            CertificateStoreLocation = mySource.CertificateStoreLocation;
+            CertificateCustomStoreName = mySource.CertificateCustomStoreName;
+            SetXAdesType(mySource.XAdESType);
         }
 
         /// <summary>
@@ -532,6 +535,7 @@ namespace GalnoRas.Signature.Domain
             {
                 // The message names the custom store when one was given, otherwise the enum name,
                 // such as "My".
+                store.Close();
                 var info = customStoreName ?? storeName.ToString();
                 ErrorReporter2.ThrowArgumentException("GALNORAS.SIGNATURE.DIGITAL.WRONGCERTIFICATE.STORAGE", new object[] { info, ex.Message });
                 // If the reporter call returns instead of throwing, this bare throw rethrows the
@@ -540,31 +544,38 @@ namespace GalnoRas.Signature.Domain
                 throw;
             }
 
-            // if all right - read certificates
-            if (store.Certificates != null && store.Certificates.Count > 0)
+            try
             {
-                var signatures = store.Certificates.GetEnumerator();
-                while (signatures.MoveNext())
+                // if all right - read certificates
+                if (store.Certificates != null && store.Certificates.Count > 0)
                 {
-                    // The constructor runs SetCertificate, which resets the store name to My and
-                    // the location to CurrentUser. The store details must therefore be assigned
-                    // after construction, never before.
-                    DigitalSignature ds = new DigitalSignature(signatures.Current);
-                    if (customStoreName == null)
+                    var signatures = store.Certificates.GetEnumerator();
+                    while (signatures.MoveNext())
                     {
-                        // My is used only when neither a StoreName nor a custom name was passed.
-                        ds.CertificateStoreName = storeName == null ? StoreName.My : storeName.Value;
+                        // The constructor runs SetCertificate, which resets the store name to My and
+                        // the location to CurrentUser. The store details must therefore be assigned
+                        // after construction, never before.
+                        DigitalSignature ds = new DigitalSignature(signatures.Current);
+                        if (customStoreName == null)
+                        {
+                            // My is used only when neither a StoreName nor a custom name was passed.
+                            ds.CertificateStoreName = storeName == null ? StoreName.My : storeName.Value;
+                        }
+                        else
+                        {
+                            // In the custom store branch, CertificateStoreName keeps the My default
+                            // from SetCertificate, so callers must check CertificateCustomStoreName
+                            // first.
+                            ds.CertificateCustomStoreName = customStoreName;
+                        }
+                        ds.CertificateStoreLocation = storeLocation;
+                        result.Add(ds);
                     }
-                    else
-                    {
-                        // In the custom store branch, CertificateStoreName keeps the My default
-                        // from SetCertificate, so callers must check CertificateCustomStoreName
-                        // first.
-                        ds.CertificateCustomStoreName = customStoreName;
-                    }
-                    ds.CertificateStoreLocation = storeLocation;
-                    result.Add(ds);
                 }
+            }
+            finally
+            {
+                store.Close();
             }
             return result;
         }
