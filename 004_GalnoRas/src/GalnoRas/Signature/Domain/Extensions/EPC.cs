@@ -246,6 +246,7 @@ namespace GalnoRas.Signature.Domain.Extensions
 				&& Amount == other.Amount
 				&& Code == other.Code
 				&& Reference == other.Reference
+				&& Remittance == other.Remittance
 				&& Information == other.Information;
 		}
 
