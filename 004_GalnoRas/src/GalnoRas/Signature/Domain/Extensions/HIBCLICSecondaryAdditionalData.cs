@@ -124,6 +124,7 @@ namespace GalnoRas.Signature.Domain.Extensions
 			hIBCLICSecondaryAdditionalData.SerialNumber = SerialNumber;
 			hIBCLICSecondaryAdditionalData.DateOfManufacture = DateOfManufacture;
 			hIBCLICSecondaryAdditionalData.Quantity = Quantity;
+			hIBCLICSecondaryAdditionalData.LinkCharacter = LinkCharacter;
 			return hIBCLICSecondaryAdditionalData;
 		}
 
@@ -155,7 +156,7 @@ namespace GalnoRas.Signature.Domain.Extensions
 			return new Aspose.BarCode.ComplexBarcode.HIBCLICSecondaryAndAdditionalDataCodetext
 			{
 				BarcodeType = Aspose.BarCode.Generation.EncodeTypes.HIBCQRLIC,
-				LinkCharacter = 'L',
+				LinkCharacter = (LinkCharacter == '\0') ? 'L' : LinkCharacter,
 				Data = ToSecondaryAndAdditionalData()
 			};
 		}
