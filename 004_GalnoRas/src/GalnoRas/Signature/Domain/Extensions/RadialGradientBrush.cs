@@ -36,6 +36,7 @@ namespace GalnoRas.Signature.Domain.Extensions
                 SurroundColors = new Color[] { this.OuterColor }
             };
 
+            path.Dispose();
             return gradientBrush;
         }
     }
