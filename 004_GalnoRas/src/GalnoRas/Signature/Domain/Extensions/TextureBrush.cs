@@ -49,7 +49,9 @@ namespace GalnoRas.Signature.Domain.Extensions
         internal override System.Drawing.Brush CreateBrush(SignatureSettings settings, int width = 1, int height = 1)
         {
             System.Drawing.Brush result = null;
-            using (var image = System.Drawing.Image.FromStream(GetImageSource().LoadStream(settings)))
+            var stream = GetImageSource().LoadStream(settings);
+            StreamUtility.RewindIfSeekable(stream);
+            using (var image = System.Drawing.Image.FromStream(stream))
             {
                 // With the default width and height of 1, the brush takes a 1x1 area from the
                 // image's top-left corner.
