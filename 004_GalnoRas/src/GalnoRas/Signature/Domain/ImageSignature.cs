@@ -26,6 +26,8 @@ namespace GalnoRas.Signature.Domain
           : base(SignatureType.Image, imageSignature)
         {
             Size = imageSignature.Size;
+            Format = imageSignature.Format;
+            Content = (byte[])imageSignature.Content?.Clone();
         }
 
         /// <summary>
