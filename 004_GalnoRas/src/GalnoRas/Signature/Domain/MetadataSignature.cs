@@ -163,7 +163,7 @@ namespace GalnoRas.Signature.Domain
                     // compare Name
                     result &= Name == otherMetadataSignature.Name;
                     // compare Value
-                    result &= Value == otherMetadataSignature.Value;
+                    result &= object.Equals(Value, otherMetadataSignature.Value);
                 }
             }
 
