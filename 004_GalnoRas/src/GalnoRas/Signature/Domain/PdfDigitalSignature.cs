@@ -63,7 +63,6 @@ namespace GalnoRas.Signature.Domain
             {
                 Comments = string.Empty;
                 ContactInfo = signature.ContactInfo;
-                IsValid = signature.Verify();
                 Location = signature.Location;
                 Reason = signature.Reason;
                 SignTime = signature.Date;
