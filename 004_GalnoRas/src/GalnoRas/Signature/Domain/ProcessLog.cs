@@ -76,7 +76,6 @@ namespace GalnoRas.Signature.Domain
             SetId(actionMetaInfo.Id);
             this.Date = actionMetaInfo.Date;
             this.Signatures = new List<BaseSignature>();
-            Date = DateTime.UtcNow;
             Type = actionMetaInfo.Type;
             Succeeded = actionMetaInfo.Succeeded;
             Failed = actionMetaInfo.Failed;
