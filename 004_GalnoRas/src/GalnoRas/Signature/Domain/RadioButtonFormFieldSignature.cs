@@ -64,7 +64,7 @@ namespace GalnoRas.Signature.Domain
             {
                 check = obj as RadioButtonFormFieldSignature;
                 result = check != null;
-                result = result && Value == check.Value;
+                result = result && object.Equals(Value, check.Value);
                 result = result && ListHelper.ListsEqual(this.Items, check.Items);
             }
 	        return result;
