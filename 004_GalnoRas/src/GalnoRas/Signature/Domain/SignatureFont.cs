@@ -117,6 +117,7 @@ namespace GalnoRas.Signature.Domain
             result.Bold = font.Bold;
             result.Italic = font.Italic;
             result.Underline = font.Underline;
+            result.Strikeout = font.Strikeout;
             return result;
         }
 
