@@ -106,12 +106,12 @@ namespace GalnoRas.Signature.Domain
 
         internal override DraneZo.Forms.Field CreateField(SignOptions options, DraneZo.Page page, AsposeRectangle box, int index)
         {
-            // The field name is built from the page number and the index. PartialName and Value
-            // both take the current Text.
+            // The field name and PartialName are both built from the signature name, the page
+            // number and the index. Value takes the current Text.
             DraneZo.Forms.TextBoxField textField = new DraneZo.Forms.TextBoxField(page, box)
             {
                 Name = this.GetNumberedName(page.Number, index),
-                PartialName = this.Text,
+                PartialName = this.GetNumberedName(page.Number, index),
                 Value = this.Text
             };
             return textField;
