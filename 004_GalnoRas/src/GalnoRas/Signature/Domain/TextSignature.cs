@@ -40,6 +40,7 @@ namespace GalnoRas.Signature.Domain
             // The stored previous text and implementation are carried over, so a copy reports the
             // same HasTextChanged result as its source.
             Text = signature.Text;
+            Native = signature.Native;
             SetSignatureImpl(signature.SignatureImplementation);
             SetPrevText(signature.GetFontName());
             SetPrevSignatureImpl(signature.GetFontImplementation());
