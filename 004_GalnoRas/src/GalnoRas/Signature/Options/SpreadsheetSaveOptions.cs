@@ -207,8 +207,10 @@ namespace GalnoRas.Signature.Options
                     extension = "html";
                     break;
                 case Aspose.Cells.SaveFormat.SpreadsheetML:
-                case Aspose.Cells.SaveFormat.MHtml:
                     extension = "xml";
+                    break;
+                case Aspose.Cells.SaveFormat.MHtml:
+                    extension = "mht";
                     break;
                 case Aspose.Cells.SaveFormat.ODS:
                     extension = "ods";
