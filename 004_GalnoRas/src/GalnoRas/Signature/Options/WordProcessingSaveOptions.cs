@@ -129,6 +129,9 @@ namespace GalnoRas.Signature.Options
                 case SaveFormat.FlatOpcTemplateMacroEnabled:
                     saveFormatValue = "xml";
                     break;
+                case SaveFormat.Text:
+                    saveFormatValue = "txt";
+                    break;
                 case SaveFormat.WordML:
                     saveFormatValue = "xml";
                     break;
