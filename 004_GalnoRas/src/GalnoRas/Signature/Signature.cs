@@ -763,6 +763,7 @@ namespace GalnoRas.Signature
             // This stays null unless an image could be produced. In that case no output stream is
             // opened and nothing is written.
             Stream imageStream = null;
+            bool ownsImageStream = false;
 
             // The preview flags are set on the caller's SignOptions object, so they remain set
             // after this call.
@@ -788,20 +789,35 @@ namespace GalnoRas.Signature
                     break;
                 default:
                     imageStream = previewOptions.SignOptions?.CreateTextImage();
+                    ownsImageStream = true;
                     break;
             }
 
-            if (imageStream != null)
-            {                
-                Stream resultStream = previewOptions.OpenSignatureStream();                                
-
-                StreamHelper.Copy(imageStream, resultStream);
-                // The output is rewound so the consumer reads from the start. A non-seekable
-                // stream is left where the copy ended.
-                StreamHelper.RewindIfSeekable(resultStream);                                
-
-                // The output stream is handed back through previewOptions, which opened it.
-                previewOptions.CloseSignatureStream(resultStream);
+            try
+            {
+                if (imageStream != null)
+                {
+                    Stream resultStream = previewOptions.OpenSignatureStream();
+                    try
+                    {
+                        StreamHelper.Copy(imageStream, resultStream);
+                        // The output is rewound so the consumer reads from the start. A non-seekable
+                        // stream is left where the copy ended.
+                        StreamHelper.RewindIfSeekable(resultStream);
+                    }
+                    finally
+                    {
+                        // The output stream is handed back through previewOptions, which opened it.
+                        previewOptions.CloseSignatureStream(resultStream);
+                    }
+                }
+            }
+            finally
+            {
+                if (ownsImageStream && imageStream != null)
+                {
+                    imageStream.Dispose();
+                }
             }
         }
 
