@@ -801,7 +801,7 @@ namespace GalnoRas.Viewer.Drawing
 
                 public static readonly Rgb24Color Whitesmoke = new Rgb24Color(245, 245, 245);
 
-                public static readonly Rgb24Color Yellowgreen = new Rgb24Color(139, 205, 50);
+                public static readonly Rgb24Color Yellowgreen = new Rgb24Color(154, 205, 50);
             }
 
             public static class CssLevel4
