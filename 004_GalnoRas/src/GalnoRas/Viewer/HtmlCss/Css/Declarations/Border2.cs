@@ -695,7 +695,7 @@ namespace GalnoRas.Viewer.HtmlCss.Css.Declarations
             }
         }
         /// <summary>
-        /// Compares the twelve side fields only; globalKind is not part of the comparison. Two
+        /// Compares globalKind and the twelve side fields. Two
         /// nulls are equal, and one null against a non-null is not.
         /// </summary>
         private static bool AreEqual(Border2 left, Border2 right)
@@ -708,7 +708,7 @@ namespace GalnoRas.Viewer.HtmlCss.Css.Declarations
             {
                 return false;
             }
-            return !ReferenceEquals(left, null) && left.topStyle == right.topStyle && left.rightStyle == right.rightStyle && left.bottomStyle == right.bottomStyle && left.leftStyle == right.leftStyle && left.topWidth == right.topWidth && left.rightWidth == right.rightWidth && left.bottomWidth == right.bottomWidth && left.leftWidth == right.leftWidth && left.topColor == right.topColor && left.rightColor == right.rightColor && left.bottomColor == right.bottomColor && left.leftColor == right.leftColor;
+            return !ReferenceEquals(left, null) && left.globalKind == right.globalKind && left.topStyle == right.topStyle && left.rightStyle == right.rightStyle && left.bottomStyle == right.bottomStyle && left.leftStyle == right.leftStyle && left.topWidth == right.topWidth && left.rightWidth == right.rightWidth && left.bottomWidth == right.bottomWidth && left.leftWidth == right.leftWidth && left.topColor == right.topColor && left.rightColor == right.rightColor && left.bottomColor == right.bottomColor && left.leftColor == right.leftColor;
         }
         public bool Equals(Border2 other)
         {
