@@ -862,7 +862,7 @@ namespace GalnoRas.Viewer
 
         private IList<Attachment> LoadAttachments(CancellationToken cancellationToken)
         {
-            return GetAttachments(CancellationToken.None);
+            return GetAttachments(cancellationToken);
         }
 
         private Results.FileInfo LoadFileInfo(CancellationToken cancellationToken)
