@@ -214,7 +214,7 @@ namespace GalnoRas.Watermark.Common
             VSD, VSDX, VSS, VSSX, VSDM, VST, VSTX, VSTM, VSSM, VSX, VTX, VDW, VDX, MSG, EML, EMLX, OFT, TIF, TIFF,
             JPG, JPEG, PNG, GIF, BMP, JPF, JPX, JPM, WEBP, PDF, PPT, PPTX, PPS, PPSX, PPTM, POTX, POTM, PPSM, XLS,
             XLSX, XLSM, XLTX, XLTM, XLSB, XLT, DOC, DOCX, DOCM, DOT, DOTX, DOTM, RTF, ODT, FlatOpc, FlatOpcMacroEnabled,
-            FlatOpcTemplate, OOXML
+            FlatOpcTemplate, FlatOpcTemplateMacroEnabled, OOXML
         };
 
         /// <summary>
