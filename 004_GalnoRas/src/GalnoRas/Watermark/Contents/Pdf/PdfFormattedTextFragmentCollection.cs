@@ -137,11 +137,13 @@ namespace GalnoRas.Watermark.Contents.Pdf
         {
             try
             {
-                FontFamily family = new FontFamily(font.FamilyName);
-                FontStyle fontStyle = (FontStyle)((int)font.Style & 3);
-                int emHeight = family.GetCellDescent(fontStyle);
-                int cellDescent = family.GetEmHeight(fontStyle);
-                return font.Size * emHeight / cellDescent;
+                using (FontFamily family = new FontFamily(font.FamilyName))
+                {
+                    FontStyle fontStyle = (FontStyle)((int)font.Style & 3);
+                    int emHeight = family.GetCellDescent(fontStyle);
+                    int cellDescent = family.GetEmHeight(fontStyle);
+                    return font.Size * emHeight / cellDescent;
+                }
             }
             catch (ArgumentException)
             {
