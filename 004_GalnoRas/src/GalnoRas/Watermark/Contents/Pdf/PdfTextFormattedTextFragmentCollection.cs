@@ -92,7 +92,7 @@ namespace GalnoRas.Watermark.Contents.Pdf
 			// one at index.
 			target.Text = string.Empty;
 
-			Rectangle rectangle = new Rectangle(target.Rectangle.LLX + 1, segmentCropBox.LLY, target.Page.Rect.Width, segmentCropBox.URY);
+			Rectangle rectangle = new Rectangle(segmentCropBox.URX + 1, segmentCropBox.LLY, target.Page.Rect.Width, segmentCropBox.URY);
 			List<FormattedTextFragment> fragments = FindFragments(rectangle);
 			ShiftFragments(fragments, segment, minRightPosition, fragmentWidth);
 
