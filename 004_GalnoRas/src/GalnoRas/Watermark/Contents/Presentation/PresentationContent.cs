@@ -128,18 +128,18 @@ namespace GalnoRas.Watermark.Contents.Presentation
 
 		/// <summary>
 		/// The order of steps matters. The source is rewound before loading so the presentation is
-		/// read from its first byte. The save format is derived next, so an unsupported load format
-		/// fails construction before any slide wrappers are built.
+		/// read from its first byte. The save format is derived before loading, so an unsupported load
+		/// format fails construction before the presentation is opened or any slide wrappers are built.
 		/// </summary>
 		internal PresentationContent(StreamSlice source, WatermarkStrategyRegistry<ContentPart2> watermarker, PresentationLoadOptions loadOptions, Aspose.Slides.IPresentationInfo presentationInfo, WatermarkerSettings settings)
 			: base(source, watermarker, loadOptions, settings)
 		{
 			this.watermarker = watermarker;
 			GetSource().SeekToStart();
-			SetPresentation(LoadPresentation(loadOptions, presentationInfo));
 			// The save format is kept as an int and cast back in SaveAs. A file is therefore
 			// always written in the format it was read in, for example Ppsm in and Ppsm out.
 			documentFormat = (int)ToSaveFormat(presentationInfo.LoadFormat);
+			SetPresentation(LoadPresentation(loadOptions, presentationInfo));
 			fileType = PresentationWatermarkLoader.ToFileType(presentationInfo.LoadFormat);
 			isEncrypted = presentationInfo.IsEncrypted;
 			SetMasterSlides(new PresentationMasterSlideCollection(this, GetPresentation().Masters, watermarker));
@@ -348,14 +348,14 @@ namespace GalnoRas.Watermark.Contents.Presentation
 			if (presentationWatermarkMasterHandoutSlideOptions != null)
 			{
 				// MasterHandoutSlide is null when the file has no master handout.
-				MasterHandoutSlide.AddWatermark(watermark, presentationWatermarkMasterHandoutSlideOptions);
+				MasterHandoutSlide?.AddWatermark(watermark, presentationWatermarkMasterHandoutSlideOptions);
 				return;
 			}
 			PresentationWatermarkMasterNotesSlideOptions presentationWatermarkMasterNotesSlideOptions = options as PresentationWatermarkMasterNotesSlideOptions;
 			if (presentationWatermarkMasterNotesSlideOptions != null)
 			{
 				// MasterNotesSlide is null when the file has no master notes slide.
-				MasterNotesSlide.AddWatermark(watermark, presentationWatermarkMasterNotesSlideOptions);
+				MasterNotesSlide?.AddWatermark(watermark, presentationWatermarkMasterNotesSlideOptions);
 				return;
 			}
 			PresentationWatermarkMasterSlideOptions presentationWatermarkMasterSlideOptions = options as PresentationWatermarkMasterSlideOptions;
