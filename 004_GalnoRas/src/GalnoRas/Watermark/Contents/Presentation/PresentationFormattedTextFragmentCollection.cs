@@ -57,7 +57,7 @@ namespace GalnoRas.Watermark.Contents.Presentation
             int relParagraphPosition = position;
 			foreach (IParagraph p in autoShape.TextFrame.Paragraphs) 
 			{
-				if (relParagraphPosition <= p.Portions.Count) 
+				if (relParagraphPosition <= p.Portions.Count - CountEmptyPortions(p.Portions)) 
 				{
 					paragraph = p;
 					break;
@@ -102,7 +102,11 @@ namespace GalnoRas.Watermark.Contents.Presentation
 			// This maps the relative position to a portion index by adding back the empty portions
 			// before it. For example, with portions "a", "", "b" and a relative position of 2, one
 			// empty portion is found and the insert goes at index 3.
-			int insertPosition = relParagraphPosition + CountEmptyPortions(paragraph.Portions, 0, relParagraphPosition - 1);
+			int insertPosition = 0;
+			for (int nonEmpty = 0; nonEmpty < relParagraphPosition; ++insertPosition)
+			{
+				if (!string.IsNullOrEmpty(paragraph.Portions[insertPosition].Text)) ++nonEmpty;
+			}
 			paragraph.Portions.Insert(insertPosition, portion);
 
 			return WrapPortion(portion);
