@@ -20,7 +20,7 @@ namespace GalnoRas.Watermark.Contents.Spreadsheet
         private Aspose.Cells.Drawing.OleObject oleObject;
 
         /// <summary>
-        /// Position at the time of wrapping. OnItemRemoving passes it to RemoveAt.
+        /// Position at the time of wrapping.
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int hostIndex;
@@ -164,7 +164,7 @@ namespace GalnoRas.Watermark.Contents.Spreadsheet
 
         private static void validateDims(double x, double y, double width, double height) { ArgumentGuard2.RequireGreaterThanOrEqual("x", x, 0d); ArgumentGuard2.RequireGreaterThanOrEqual("y", y, 0d); ArgumentGuard2.RequireGreaterThanOrEqual("width", width, 0d); ArgumentGuard2.RequireGreaterThanOrEqual("height", height, 0d); }
 
-        internal override void OnItemRemoving(SpreadsheetAttachment item) { oleObjectCollection.RemoveAt(item.GetIndex()); }
+        internal override void OnItemRemoving(SpreadsheetAttachment item) { for (int i = 0; i < oleObjectCollection.Count; i++) { if (oleObjectCollection[i] == item.GetOleObject()) { oleObjectCollection.RemoveAt(i); return; } } }
 
         private SpreadsheetAttachment insertNewAttachment(int attachmentIndex, string sourceFullName, double x, double y, double width, double height)
         {
