@@ -293,7 +293,7 @@ namespace GalnoRas.Watermark.Contents.WordProcessing
                     }
                     else
                     {
-                        Sections[sectionOptions.SectionIndex].AddWatermark(watermark, protection, null);
+                        Sections[sectionOptions.SectionIndex].AddWatermark(watermark, protection, sectionOptions.Effects);
                     }
 
                     break;
