@@ -11,8 +11,8 @@ namespace GalnoRas.Watermark.Search.SearchCriteria
     {
         private ColorHistogram _dataHistogram;
         /// <summary>
-        /// The BinsCount setter keeps this at 3 or more. The reference histogram uses the value in
-        /// effect at its first use, and later changes affect only the candidate histograms.
+        /// The BinsCount setter keeps this at 3 or more. Setting it discards the reference histogram,
+        /// so that it is rebuilt with the same value as the candidate histograms.
         /// </summary>
         private byte _binsCount = 10;
 
@@ -38,11 +38,11 @@ namespace GalnoRas.Watermark.Search.SearchCriteria
         /// <value>
         /// The bins count.
         /// </value>
-        public byte BinsCount { get => _binsCount; set { ArgumentGuard2.RequireGreaterThanOrEqual(nameof(value), value, 3); _binsCount = value; } }
+        public byte BinsCount { get => _binsCount; set { ArgumentGuard2.RequireGreaterThanOrEqual(nameof(value), value, 3); _binsCount = value; _dataHistogram = null; } }
 
         /// <summary>
-        /// Built from the reference image on first use and then kept. The opened image is disposed
-        /// straight after.
+        /// Built from the reference image on first use and kept until BinsCount changes. The opened
+        /// image is disposed straight after.
         /// </summary>
         private ColorHistogram GetHistogram()
         {
