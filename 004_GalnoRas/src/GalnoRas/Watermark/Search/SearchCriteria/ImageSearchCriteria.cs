@@ -102,6 +102,7 @@ namespace GalnoRas.Watermark.Search.SearchCriteria
             // An unreadable candidate only fails to match, but an unreadable reference throws.
             if (result.AsRasterImage() == null)
             {
+                result.Dispose();
                 throw new InvalidOperationException("Unsupported image format.");
             }
 
