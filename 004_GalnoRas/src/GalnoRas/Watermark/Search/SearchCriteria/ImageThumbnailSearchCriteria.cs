@@ -11,8 +11,7 @@ namespace GalnoRas.Watermark.Search.SearchCriteria
     {
         private ImageHash _dataHash;
         /// <summary>
-        /// The setter keeps this at 8 or more. The reference hash keeps the size in effect when it
-        /// was first built.
+        /// The setter keeps this at 8 or more. The reference hash is rebuilt after the size changes.
         /// </summary>
         private byte _thumbnailSize = 32;
 
@@ -38,10 +37,10 @@ namespace GalnoRas.Watermark.Search.SearchCriteria
         /// <value>
         /// The size of the thumbnail.
         /// </value>
-        public byte ThumbnailSize { get => _thumbnailSize; set { ArgumentGuard2.RequireGreaterThanOrEqual(nameof(value), value, 8); _thumbnailSize = value; } }
+        public byte ThumbnailSize { get => _thumbnailSize; set { ArgumentGuard2.RequireGreaterThanOrEqual(nameof(value), value, 8); _thumbnailSize = value; _dataHash = null; } }
 
         /// <summary>
-        /// Built from the reference image on first use and kept for the life of the criteria.
+        /// Built from the reference image on first use and kept until ThumbnailSize changes.
         /// </summary>
         private ImageHash GetHash()
         {
