@@ -65,7 +65,7 @@ namespace GalnoRas.Watermark.Search.SearchCriteria
 			bool isHueAndSaturationInRange = (colorRange.MaxHue >= colorRange.MinHue && IsBetween(hue, colorRange.MinHue, colorRange.MaxHue) ||
 				colorRange.MaxHue <= colorRange.MinHue && (IsBetween(hue, colorRange.MinHue, 360f) || IsBetween(hue, 0f, colorRange.MaxHue))) &&
 				IsBetween(saturation, colorRange.MinSaturation, colorRange.MaxSaturation);
-			return isBrightnessInRange | isHueAndSaturationInRange;
+			return isBrightnessInRange && isHueAndSaturationInRange;
 		}
 
 		private static bool IsBetween(float value, float left, float right)
