@@ -185,8 +185,8 @@ internal sealed partial class ComparisonResultWriter : ComparisonResultBase, IDi
             pages[i].Dispose();
         }
 
-        // The stream is left positioned at its end after the PNG is written, so callers must
-        // rewind it before reading.
+        // Rewound so the caller reads the PNG from the start.
+        stream.Position = 0;
         return stream;
     }
 
