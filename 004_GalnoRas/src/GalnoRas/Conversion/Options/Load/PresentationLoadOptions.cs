@@ -145,9 +145,14 @@ namespace GalnoRas.Conversion.Options.Load
         {
             yield return Format;
             yield return DefaultFont;
-            // FontSubstitutes, WhitelistedResources and the resource array are yielded as the
-            // objects themselves, so how they compare is left to the base equality logic.
-            yield return FontSubstitutes;
+            // Each font substitute is yielded, not the list object itself. WhitelistedResources and
+            // the resource array are yielded as the objects themselves, so how they compare is left
+            // to the base equality logic.
+            if (FontSubstitutes == null)
+                yield return null;
+            else
+                foreach (var substitute in FontSubstitutes)
+                    yield return substitute;
             yield return Password;
             yield return HideComments;
             yield return ShowHiddenSlides;
