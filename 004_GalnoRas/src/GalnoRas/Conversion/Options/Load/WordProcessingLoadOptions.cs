@@ -170,8 +170,12 @@ namespace GalnoRas.Conversion.Options.Load
             yield return KeepDateFieldOriginalValue;
             yield return DefaultFont;
             yield return AutoFontSubstitution;
-            // The list is yielded as one object, not item by item.
-            yield return FontSubstitutes;
+            // Each substitute is yielded, not the list object itself.
+            if (FontSubstitutes == null)
+                yield return null;
+            else
+                foreach (var substitute in FontSubstitutes)
+                    yield return substitute;
             // The password is part of equality, so options differing only by password are not
             // equal.
             yield return Password;
