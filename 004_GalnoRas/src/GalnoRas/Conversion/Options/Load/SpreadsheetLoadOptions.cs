@@ -232,10 +232,13 @@ namespace GalnoRas.Conversion.Options.Load
             // are compared on the same stored value.
             yield return Format;
             yield return DefaultFont;
-            // FontSubstitutes and Sheets are yielded as the list objects themselves, not as their
-            // elements. How two lists compare therefore rests on how the base compares single
-            // components.
-            yield return FontSubstitutes;
+            // FontSubstitutes, Sheets and SheetIndexes are yielded element by element, not as the
+            // list objects themselves.
+            if (FontSubstitutes == null)
+                yield return null;
+            else
+                foreach (var substitute in FontSubstitutes)
+                    yield return substitute;
             yield return ShowGridLines;
             yield return ShowHiddenSheets;
             yield return OnePagePerSheet;
@@ -247,8 +250,16 @@ namespace GalnoRas.Conversion.Options.Load
             yield return Password;
             yield return HideComments;
             yield return CheckExcelRestriction;
-            yield return Sheets;
-            yield return SheetIndexes;
+            if (Sheets == null)
+                yield return null;
+            else
+                foreach (var sheet in Sheets)
+                    yield return sheet;
+            if (SheetIndexes == null)
+                yield return null;
+            else
+                foreach (var sheetIndex in SheetIndexes)
+                    yield return sheetIndex;
             yield return CultureInfo;
             yield return AllColumnsInOnePagePerSheet;
             yield return AutoFitRows;
