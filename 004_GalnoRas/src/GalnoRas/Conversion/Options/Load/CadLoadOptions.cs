@@ -125,15 +125,19 @@ namespace GalnoRas.Conversion.Options.Load
         }
 
         /// <summary>
-        /// LayoutNames and CtbSources are compared as instances. Arrays and dictionaries do not
-        /// override Equals, so equal contents in separate instances do not match. Color.Equals also
+        /// LayoutNames is compared name by name. CtbSources is compared as an instance; dictionaries
+        /// do not override Equals, so equal contents in separate instances do not match. Color.Equals also
         /// compares the known-color name, so Color.White differs from Color.FromArgb(255, 255,
         /// 255).
         /// </summary>
         protected override IEnumerable<object> GetEqualityComponents()
         {
             yield return Format;
-            yield return LayoutNames;
+            if (LayoutNames == null)
+                yield return null;
+            else
+                foreach (var layoutName in LayoutNames)
+                    yield return layoutName;
             yield return DrawType;
             yield return DrawColor;
             yield return BackgroundColor;
