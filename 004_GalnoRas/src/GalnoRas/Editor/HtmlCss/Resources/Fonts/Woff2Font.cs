@@ -95,9 +95,15 @@ namespace GalnoRas.Editor.HtmlCss.Resources.Fonts
             // decoding.
             if ( TextDirectionAlt . IsNullOrWhiteSpace( contentInBase64 ) )
                 throw new ArgumentException( "String with base64-encoded content cannot be null, empty or whitespaces" ) ;
-            // Decodes the whole string, not just the header. Malformed Base64 throws
-            // FormatException.
-            return areCorrectBytes( Convert.FromBase64String( contentInBase64 ) ) ;
+            // Decodes the whole string, not just the header. Malformed Base64 returns false.
+            try
+            {
+                return areCorrectBytes( Convert.FromBase64String( contentInBase64 ) ) ;
+            }
+            catch ( FormatException )
+            {
+                return false ;
+            }
         }
         private static bool areCorrectBytes( byte[] bytes )
         {
