@@ -85,9 +85,15 @@ public sealed class WoffFont : FontResourceBase
 		{
 			throw new ArgumentException("String with base64-encoded content cannot be null, empty or whitespaces");
 		}
-		// Decodes the whole string; invalid base64 throws FormatException instead of returning
-		// false.
-		return HasWoffSignature(Convert.FromBase64String(contentInBase64));
+		// Decodes the whole string; invalid base64 returns false.
+		try
+		{
+			return HasWoffSignature(Convert.FromBase64String(contentInBase64));
+		}
+		catch (FormatException)
+		{
+			return false;
+		}
 	}
 
 	/// <summary>
