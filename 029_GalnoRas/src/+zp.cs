@@ -528,7 +528,7 @@ internal struct RgbColor : System.IEquatable<RgbColor>, System.IEquatable<Packed
             public static readonly RgbColor Violet = new RgbColor(238, 130, 238);
             public static readonly RgbColor Wheat = new RgbColor(245, 222, 179);
             public static readonly RgbColor WhiteSmoke = new RgbColor(245, 245, 245);
-            public static readonly RgbColor YellowGreen = new RgbColor(139, 205, 50);
+            public static readonly RgbColor YellowGreen = new RgbColor(154, 205, 50);
         }
         public static class PurpleColors {
             public static readonly RgbColor RebeccaPurple = new RgbColor(102, 51, 153);
