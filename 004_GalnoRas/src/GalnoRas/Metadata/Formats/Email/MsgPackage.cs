@@ -70,7 +70,7 @@ namespace GalnoRas.Metadata.Formats.Email
             yield return new PropertyDescriptor("CC", MetadataPropertyType.StringArray, PropertyAccessLevels.AddOrUpdate, Tags.Person.Recipient);
             yield return new PropertyDescriptor("BCC", MetadataPropertyType.StringArray, PropertyAccessLevels.AddOrUpdate, Tags.Person.Recipient);
             yield return new PropertyDescriptor("Sender", MetadataPropertyType.String, PropertyAccessLevels.AddOrUpdate, Tags.Person.Creator);
-            yield return new PropertyDescriptor("Headers", MetadataPropertyType.String, PropertyAccessLevels.AddOrUpdate, Tags.Content.Title);
+            yield return new PropertyDescriptor("Headers", MetadataPropertyType.Metadata, PropertyAccessLevels.AddOrUpdate);
             yield return new PropertyDescriptor("Categories", MetadataPropertyType.StringArray, PropertyAccessLevels.AddOrUpdate);
             yield return new PropertyDescriptor("DeliveryTime", MetadataPropertyType.DateTime, PropertyAccessLevels.AddOrUpdate);
             yield return new PropertyDescriptor("ClientSubmitTime", MetadataPropertyType.DateTime, PropertyAccessLevels.AddOrUpdate);
