@@ -69,7 +69,8 @@ public sealed partial class RawSRationalTag : Raw.Tag.RawArrayTag<RawSRational>
         }
         for (int i = 0; i < a.Length; i++)
         {
-            if (Math.Abs(a[i].Value - b[i].Value) > 0.001)
+            if (double.IsNaN(a[i].Value) != double.IsNaN(b[i].Value) ||
+                Math.Abs(a[i].Value - b[i].Value) > 0.001)
             {
                 return false;
             }
