@@ -102,12 +102,15 @@ namespace GalnoRas.Metadata.Formats.ThreeD.Fbx
                 scene.Open(destStream);
                 // All six fields are copied, including unedited ones, and a null value is written
                 // as null.
-                scene.AssetInfo.Author = this.FbxPackage.Author;
-                scene.AssetInfo.Comment = this.FbxPackage.Comment;
-                scene.AssetInfo.ApplicationName = this.FbxPackage.ApplicationName;
-                scene.AssetInfo.ApplicationVendor = this.FbxPackage.ApplicationVendor;
-                scene.AssetInfo.ApplicationVersion = this.FbxPackage.ApplicationVersion;
-                scene.AssetInfo.Url = this.FbxPackage.Url;
+                if (scene.AssetInfo != null)
+                {
+                    scene.AssetInfo.Author = this.FbxPackage.Author;
+                    scene.AssetInfo.Comment = this.FbxPackage.Comment;
+                    scene.AssetInfo.ApplicationName = this.FbxPackage.ApplicationName;
+                    scene.AssetInfo.ApplicationVendor = this.FbxPackage.ApplicationVendor;
+                    scene.AssetInfo.ApplicationVersion = this.FbxPackage.ApplicationVersion;
+                    scene.AssetInfo.Url = this.FbxPackage.Url;
+                }
                 // Open moved the position, so rewind before format detection reads the header.
                 destStream.Position = 0L;
                 // An unrecognised format falls back to FBX 7700 binary.
