@@ -30,7 +30,7 @@ namespace GalnoRas.Parser.Data
             this.template = template;
             this.fields = new List<FieldData>(fields);
             this.fieldsByName = new Dictionary<string, List<FieldData>>();
-            foreach (var item in fields)
+            foreach (var item in this.fields)
             {
                 var name = item.Name.ToUpperInvariant();
                 if (!this.fieldsByName.ContainsKey(name))
