@@ -55,25 +55,30 @@ namespace GalnoRas.Parser
             }
             try
             {
-                HttpClient client = new HttpClient();
-                // The document is downloaded into memory in full before parsing, so the parser
-                // receives a seekable stream at position 0.
-                Task<Stream> stream = client.GetStreamAsync(uri);
-                // A timeout is applied only when it is strictly positive. A zero, negative or
-                // absent timeout waits without limit.
-                if (loadOptions != null && loadOptions.Timeout > TimeSpan.Zero)
-                {
-                    // The boolean result of Wait is not checked. After a timeout, reading
-                    // stream.Result below still blocks until the download finishes or faults, and
-                    // a faulted download surfaces as an AggregateException.
-                    stream.Wait(loadOptions.Timeout);
-                }
-                else
-                {
-                    stream.Wait();
-                }
                 var document = new MemoryStream();
-                stream.Result.CopyTo(document);
+                using (HttpClient client = new HttpClient())
+                {
+                    // The document is downloaded into memory in full before parsing, so the parser
+                    // receives a seekable stream at position 0.
+                    Task<Stream> stream = client.GetStreamAsync(uri);
+                    // A timeout is applied only when it is strictly positive. A zero, negative or
+                    // absent timeout waits without limit.
+                    if (loadOptions != null && loadOptions.Timeout > TimeSpan.Zero)
+                    {
+                        if (!stream.Wait(loadOptions.Timeout))
+                        {
+                            throw new TimeoutException("The document could not be loaded within the specified timeout.");
+                        }
+                    }
+                    else
+                    {
+                        stream.Wait();
+                    }
+                    using (Stream response = stream.Result)
+                    {
+                        response.CopyTo(document);
+                    }
+                }
                 // Rewinding is required because CopyTo leaves the position at the end. Without it
                 // the factory would read an empty stream.
                 document.Position = 0;
