@@ -541,10 +541,8 @@ namespace GalnoRas.Search.Dictionaries
                     foreach (string word in hd)
                     {
                         string[] h = hd.GetHomophones(word);
-                        string[] a = new string[h.Length + 1];
-                        Array.Copy(h, a, h.Length);
-                        a[h.Length] = word;
-                        list.Add(a);
+                        for (int i = 0; i < h.Length; i++)
+                            list.Add(new string[] { word, h[i] });
                     }
                     AddRange(list);
                 }
