@@ -225,20 +225,27 @@ namespace GalnoRas.Signature.Domain
             // OpenExistingOnly makes an absent store throw rather than be created.
             store.Open(OpenFlags.OpenExistingOnly);
 
-            // check if the store holds any certificates
-            if (store.Certificates != null && store.Certificates.Count > 0)
+            try
             {
-                X509Certificate2Enumerator certificatesEnumerator = store.Certificates.GetEnumerator();
-                while (certificatesEnumerator.MoveNext())
+                // check if the store holds any certificates
+                if (store.Certificates != null && store.Certificates.Count > 0)
                 {
-                    DigitalSignature signature = new DigitalSignature(certificatesEnumerator.Current);
-                    // The store name and location must be set after construction, because the
-                    // constructor runs Initialize, which resets them to My and CurrentUser.
-                    signature.CertificateStoreName = storeName;
-                    signature.CertificateStoreLocation = storeLocation;
+                    X509Certificate2Enumerator certificatesEnumerator = store.Certificates.GetEnumerator();
+                    while (certificatesEnumerator.MoveNext())
+                    {
+                        DigitalSignature signature = new DigitalSignature(certificatesEnumerator.Current);
+                        // The store name and location must be set after construction, because the
+                        // constructor runs Initialize, which resets them to My and CurrentUser.
+                        signature.CertificateStoreName = storeName;
+                        signature.CertificateStoreLocation = storeLocation;
 
-                    signatures.Add(signature);
+                        signatures.Add(signature);
+                    }
                 }
+            }
+            finally
+            {
+                store.Close();
             }
 
             return signatures;
