@@ -97,6 +97,8 @@ namespace GalnoRas.Signature.Domain.Extensions
             // ignored.
             Color[] colors = { this.OuterColor };
             brush.SurroundColors = colors;
+
+            graphicsPath.Dispose();
             return brush;
         }
         #endregion
