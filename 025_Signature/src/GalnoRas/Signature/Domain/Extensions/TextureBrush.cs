@@ -107,11 +107,12 @@ namespace GalnoRas.Signature.Domain.Extensions
         internal override System.Drawing.Brush CreateBrush(SignatureConfig setting, int width = 1, int height = 1)
         {         
             System.Drawing.Brush signBrush = null;
-            // Unlike LoadImage, this does not reset the stream position, so the stream must
-            // already be at the start of the image. The width and height select the part of the
-            // image, from its top-left corner, that is used as the tile; they are not the painted
-            // area.
-            using (Image img = Image.FromStream(this.EnsureImageResource().GetCertificatePath(setting)))
+            // Like LoadImage, this resets the stream position first. The width and height select
+            // the part of the image, from its top-left corner, that is used as the tile; they are
+            // not the painted area.
+            Stream stream = this.EnsureImageResource().GetCertificatePath(setting);
+            StreamUtils.ResetPosition(stream);
+            using (Image img = Image.FromStream(stream))
             {
                 Rectangle dstRect = new Rectangle(0, 0, width, height);
                 signBrush = new System.Drawing.TextureBrush(img, dstRect);
