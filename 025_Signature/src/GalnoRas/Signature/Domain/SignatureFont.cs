@@ -94,8 +94,8 @@ namespace GalnoRas.Signature.Domain
         #region Methods
 
         /// <summary>
-        /// Strikeout is not copied and stays false. Size is taken in the source font's own unit
-        /// without conversion. A null font throws NullReferenceException.
+        /// Size is taken in the source font's own unit without conversion. A null font throws
+        /// NullReferenceException.
         /// </summary>
         public static implicit operator SignatureFont(System.Drawing.Font font)
         {
@@ -105,7 +105,8 @@ namespace GalnoRas.Signature.Domain
                 FontSize = font.Size,
                 Bold = font.Bold,
                 Italic = font.Italic,
-                Underline = font.Underline
+                Underline = font.Underline,
+                Strikeout = font.Strikeout
             };
         }
 
