@@ -793,10 +793,9 @@ internal sealed class Border3 : IValueItem, ICssValue, System.IEquatable<IValueI
             return false;
         }
 
-        // Compares only the twelve side fields; globalValue takes no part, so two instances with
-        // equal sides are equal whatever keyword each was built with. Both null gives true through
-        // the reference check, and exactly one null gives false.
-        return !object.ReferenceEquals(left, null) && left.topStyle == right.topStyle && left.rightStyle == right.rightStyle && left.bottomStyle == right.bottomStyle && left.leftStyle == right.leftStyle && left.topWidth == right.topWidth && left.rightWidth == right.rightWidth && left.bottomWidth == right.bottomWidth && left.leftWidth == right.leftWidth && left.topColor == right.topColor && left.rightColor == right.rightColor && left.bottomColor == right.bottomColor && left.leftColor == right.leftColor;
+        // Compares globalValue and the twelve side fields. Both null gives true through the
+        // reference check, and exactly one null gives false.
+        return !object.ReferenceEquals(left, null) && left.globalValue == right.globalValue && left.topStyle == right.topStyle && left.rightStyle == right.rightStyle && left.bottomStyle == right.bottomStyle && left.leftStyle == right.leftStyle && left.topWidth == right.topWidth && left.rightWidth == right.rightWidth && left.bottomWidth == right.bottomWidth && left.leftWidth == right.leftWidth && left.topColor == right.topColor && left.rightColor == right.rightColor && left.bottomColor == right.bottomColor && left.leftColor == right.leftColor;
     }
 
     public bool Equals(Border3 other)
