@@ -956,7 +956,7 @@ namespace GalnoRas.Viewer
 
         private IList<Attachment> GetAllAttachments(CancellationToken cancellationToken)
         {
-            return this.GetAttachments(CancellationToken.None);
+            return this.GetAttachments(cancellationToken);
         }
 
         private FileInfo GetFileInfo(CancellationToken cancellationToken)
