@@ -33,10 +33,8 @@ namespace GalnoRas.Comparison.Words.Revision
         /// Initializes a new instance of the <see cref="RevisionHandler" /> class.
         /// </summary>
         /// <param name="file">The file.</param>
-        public RevisionHandler(Stream file)
+        public RevisionHandler(Stream file) : this(file, false)
         {
-            this.selOutDoc = new Document(file);
-            this.sres = file;
         }
 
         private RevisionHandler(Stream file, bool ownsStream)
@@ -159,7 +157,6 @@ namespace GalnoRas.Comparison.Words.Revision
             Stream outFile = new FileStream(filePath, FileMode.Create, System.IO.FileAccess.ReadWrite);
             try
             {
-                this.createdOutStream = true;
                 this.ApplyRevisionChanges(outFile, changes);
             }
             finally
