@@ -557,42 +557,26 @@ namespace GalnoRas.Comparison
 			DraneZo.Document pdfdocument = new DraneZo.Document(cadstream);
 			EqualityProbe.CheckEquality(pdfdocument, License.IsTrialLicense || License.IsLicenseExpired);
 			ImageFormat imageFormat = CheckFileFormat(previewOptions);
+			// Width and Height set the pixel size of the device; a missing side takes the
+			// other, since the converted pages are square.
+			bool sized = previewOptions.Width > 0 || previewOptions.Height > 0;
+			int width = previewOptions.Width > 0 ? previewOptions.Width : previewOptions.Height;
+			int height = previewOptions.Height > 0 ? previewOptions.Height : previewOptions.Width;
 			ImageDevice renderer;
 			if (imageFormat.Equals(ImageFormat.Jpeg))
 			{
-				renderer = new JpegDevice();
+				renderer = sized ? new JpegDevice(width, height) : new JpegDevice();
 			}
 			else if (imageFormat.Equals(ImageFormat.Bmp))
 			{
-				renderer = new BmpDevice();
+				renderer = sized ? new BmpDevice(width, height) : new BmpDevice();
 			}
 			else
 			{
-				renderer = new PngDevice();
+				renderer = sized ? new PngDevice(width, height) : new PngDevice();
 			}
 
 			renderer.RenderingOptions.InterpolationHighQuality = true;
-			if (previewOptions.Width > 0 || previewOptions.Height > 0)
-			{
-				// Width and Height set the pixel size of the device; a missing side takes the
-				// other, since the converted pages are square.
-				int width = previewOptions.Width > 0 ? previewOptions.Width : previewOptions.Height;
-				int height = previewOptions.Height > 0 ? previewOptions.Height : previewOptions.Width;
-				if (imageFormat.Equals(ImageFormat.Jpeg))
-				{
-					renderer = new JpegDevice(width, height);
-				}
-				else if (imageFormat.Equals(ImageFormat.Bmp))
-				{
-					renderer = new BmpDevice(width, height);
-				}
-				else
-				{
-					renderer = new PngDevice(width, height);
-				}
-
-				renderer.RenderingOptions.InterpolationHighQuality = true;
-			}
 
 			if (previewOptions.PageNumbers == null)
 			{
