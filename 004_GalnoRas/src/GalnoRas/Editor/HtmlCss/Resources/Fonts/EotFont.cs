@@ -185,14 +185,7 @@ namespace GalnoRas.Editor.HtmlCss.Resources.Fonts
             }
 
             // Return result
-            try
-            {
-                return Validate(Convert.FromBase64String(eotContentInBase64));
-            }
-            catch (FormatException)
-            {
-                return false;
-            }
+            return Validate(TextUtilities.DecodeBase64(eotContentInBase64));
         }
 
         /// <summary>

@@ -97,14 +97,7 @@ namespace GalnoRas.Editor.HtmlCss.Resources.Fonts
             if ( string.IsNullOrEmpty( contentInBase64 ) )
                 throw new ArgumentException( "String with base64-encoded content cannot be null, empty or whitespaces" ) ;
             // Decodes the whole string, not just the header. Invalid Base64 returns false.
-            try
-            {
-                return areCorrectBytes( Convert.FromBase64String( contentInBase64 ) ) ;
-            }
-            catch ( FormatException )
-            {
-                return false ;
-            }
+            return areCorrectBytes( TextUtilities.DecodeBase64( contentInBase64 ) ) ;
         }
         private static bool areCorrectBytes( byte[] bytes )
         {

@@ -86,14 +86,7 @@ public sealed class WoffFont : FontResourceBase
 			throw new ArgumentException("String with base64-encoded content cannot be null, empty or whitespaces");
 		}
 		// Decodes the whole string; invalid base64 returns false.
-		try
-		{
-			return HasWoffSignature(Convert.FromBase64String(contentInBase64));
-		}
-		catch (FormatException)
-		{
-			return false;
-		}
+		return HasWoffSignature(TextUtilities.DecodeBase64(contentInBase64));
 	}
 
 	/// <summary>
