@@ -425,8 +425,6 @@ namespace GalnoRas.Comparison.Diagram
         private ChangeInfo[] ActualizeChanges(ChangeInfo[] changes)
         {
             List<ChangeInfo> infos = new List<ChangeInfo>();
-            _listOfNodes = new List<IComparisonNode2>();
-            _identityForNode = 0;
             ChangeInfo[] informations = this.GetChanges(new GetChangeOptions());
             foreach (ChangeInfo information in informations)
             {
