@@ -270,16 +270,7 @@ namespace GalnoRas.Search.Dictionaries
 
             using (var reader = File.OpenText(filePath))
             {
-                // Each line is trimmed and lowercased, and blank lines are skipped, as in
-                // Load(StreamReader).
-                while (!reader.EndOfStream)
-                {
-                    var word = reader.ReadLine().Trim();
-                    if (word != string.Empty)
-                    {
-                        this.words[word.ToLower(CultureInfo.CurrentCulture)] = false;
-                    }
-                }
+                this.Load(reader);
             }
         }
 
