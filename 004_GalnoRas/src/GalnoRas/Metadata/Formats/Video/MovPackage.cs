@@ -50,9 +50,9 @@ namespace GalnoRas.Metadata.Formats.Video
             // 1 byte version and 3 bytes flags
             byte[] version = reader.ReadBytes(this.dataStream, 1);
             reader.ReadBytes(this.dataStream, 3);
-            bool longFields = version != null && version.Length > 0 && version[0] == 1;
+            bool longFields = version[0] == 1;
             // Read time infos
-            ulong creationTimeSec = longFields ? this.ReadLongField(reader) : reader.ReadUInt32(this.dataStream, 4);
+            ulong creationTimeSec = longFields ? (ulong)reader.ReadInt64(this.dataStream, 8) : reader.ReadUInt32(this.dataStream, 4);
             if (creationTimeSec == 0)
             {
                 this.MovieCreationTime = null;
@@ -63,7 +63,7 @@ namespace GalnoRas.Metadata.Formats.Video
                 TimeSpan span = TimeSpan.FromSeconds(creationTimeSec);
                 this.MovieCreationTime = (baseDate + span);
             }
-            ulong modificationTimeSec = longFields ? this.ReadLongField(reader) : reader.ReadUInt32(this.dataStream, 4);
+            ulong modificationTimeSec = longFields ? (ulong)reader.ReadInt64(this.dataStream, 8) : reader.ReadUInt32(this.dataStream, 4);
             if (modificationTimeSec == 0)
             {
                 this.MovieModificationTime = null;
@@ -76,16 +76,10 @@ namespace GalnoRas.Metadata.Formats.Video
             }
 
             uint timeScale = reader.ReadUInt32(this.dataStream, 4);
-            ulong duration = longFields ? this.ReadLongField(reader) : reader.ReadUInt32(this.dataStream, 4);
+            ulong duration = longFields ? (ulong)reader.ReadInt64(this.dataStream, 8) : reader.ReadUInt32(this.dataStream, 4);
             if (timeScale != 0)
                 this.SetMovieDuration((uint)(duration / timeScale));
             this.dataStream.Position = this.dataStream.Length;
-        }
-
-        private ulong ReadLongField(BinaryCodec reader)
-        {
-            ulong high = reader.ReadUInt32(this.dataStream, 4);
-            return (high << 32) | reader.ReadUInt32(this.dataStream, 4);
         }
 
         private void ReadUserMetadata(MovAtom[] atoms)
