@@ -804,6 +804,9 @@ namespace GalnoRas.Merger
                         imageDoc = MergeFactory.CreateImageJoinInput(StreamHelper2.CopyStream(this.GetDocumentStream()), this.GetLoadOptions(), joinOptions as IImageJoinOptions);
                         this.images.Add(imageDoc);
                     }
+
+                    var image = MergeFactory.CreateImageJoinInput(stream, this.GetLoadOptions(), joinOptions as IImageJoinOptions);
+                    this.images.Add(image);
                 }
                 else
                 {
@@ -812,15 +815,7 @@ namespace GalnoRas.Merger
                         doc = MergeFactory.CreateLoadInput(StreamHelper2.CopyStream(this.GetDocumentStream()), this.GetLoadOptions());
                         this.documents.Add(doc);
                     }
-                }
 
-                if (joinOptions is IImageJoinOptions)
-                {
-                    var image = MergeFactory.CreateImageJoinInput(stream, this.GetLoadOptions(), joinOptions as IImageJoinOptions);
-                    this.images.Add(image);
-                }
-                else
-                {
                     SourceItem item;
                     if (decrypted && FileType.IsArchive(type))
                     {
