@@ -338,7 +338,6 @@ namespace GalnoRas.Search.Dictionaries
             string[] hs = NormalizeHomophones(homophones);
             if (!Contains(hs))
                 return false;
-            string[] hi = new string[hs.Length];
             for (int i = 0; i < hs.Length; i++)
             {
                 string k = hs[i];
@@ -346,7 +345,7 @@ namespace GalnoRas.Search.Dictionaries
                     throw new InvalidOperationException("The consistency of homophone dictionary is broken.");
 
                 string[] h = dictionary[k];
-                hi = new string[h.Length];
+                string[] hi = new string[h.Length];
                 int count = 0;
                 for (int j = 0; j < h.Length; j++)
                 {

@@ -630,7 +630,6 @@ namespace GalnoRas.Search.Dictionaries
 			if (!VerifyConsistent(group))
 				return false;
 
-			var removingResults = new string[group.Length];
 			for (var i = 0; i < group.Length; ++i)
 			{
 				var gword = group[i];
@@ -640,7 +639,7 @@ namespace GalnoRas.Search.Dictionaries
 					throw new InvalidOperationException("The consistency of synonym dictionary is broken.");
 
 				var syns = _synonyms[gword];
-				removingResults = new string[syns.Length];
+				var removingResults = new string[syns.Length];
 				var index = 0;
 				// Keeps only the synonyms outside the group. Pairs are not tracked per group, so a
 				// pair shared with another group is removed too.
