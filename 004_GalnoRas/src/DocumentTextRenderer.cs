@@ -166,19 +166,14 @@ internal sealed class DocumentTextRenderer
                 return;
             }
 
-            // With a limit set, only children whose first page is at or before the limit page are
-            // rendered.
-            if (pageLimit == null || DocumentLoader2.GetStartPage(layoutCollector, child) <= pageLimit)
+            // A separator precedes every non-list child once something has been written, so
+            // consecutive list items stay together and nothing precedes the first block.
+            if (child is not Paragraph { IsListItem: true } && !w.IsEmpty())
             {
-                // A separator precedes every non-list child once something has been written, so
-                // consecutive list items stay together and nothing precedes the first block.
-                if (child is not Paragraph { IsListItem: true } && !w.IsEmpty())
-                {
-                    strBuilder.Append(w.GetBlockSeparator());
-                }
-
-                Process(strBuilder, w, child, positionY);
+                strBuilder.Append(w.GetBlockSeparator());
             }
+
+            Process(strBuilder, w, child, positionY);
         }
     }
 
