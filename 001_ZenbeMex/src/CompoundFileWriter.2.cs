@@ -71,14 +71,14 @@ internal sealed class CompoundFileWriter : WriterBase2 {
         // holding 127 locations plus a link.
         if (tableSectorCount > 109) {
             difatSectorCount = MathUtil.DivideRoundUp((long)(tableSectorCount - 109), 127);
-            for (j = fatSectorCount; j < MathUtil.DivideRoundUp((long)(entryCount + fatSectorCount + difatSectorCount), 128); j++) {
+            // The count is worked out again to include the master sectors' own entries.
+            tableSectorCount = MathUtil.DivideRoundUp((long)(entryCount + fatSectorCount + difatSectorCount), 128);
+            for (j = fatSectorCount; j < tableSectorCount; j++) {
                 writer.Write(4294967293u);
             }
             for (k = 0; k < difatSectorCount; k++) {
                 writer.Write(4294967292u);
             }
-            // The count is worked out again to include the master sectors' own entries.
-            tableSectorCount = MathUtil.DivideRoundUp((long)(entryCount + fatSectorCount + difatSectorCount), 128);
         }
         // The layout has to be updated before the master table is written, because it reads this
         // count.

@@ -69,14 +69,13 @@ internal sealed class CompoundFileWriter : CompoundStream
         if (totalSatSectors > FatSectorsFitInHeader)
         {
             int n1 = MathUtil.adye(totalSatSectors - FatSectorsFitInHeader, 127);
+            totalSatSectors = MathUtil.adye(satCount + satSectorCount + n1, 128);
 
-            for (int j = satSectorCount; j < MathUtil.adye(satCount + satSectorCount + n1, 128); j++)
+            for (int j = satSectorCount; j < totalSatSectors; j++)
                 writer.Write(4294967293u);
 
             for (int k = 0; k < n1; k++)
                 writer.Write(4294967292u);
-
-            totalSatSectors = MathUtil.adye(satCount + satSectorCount + n1, 128);
         }
 
         // The header's SAT sector count is updated before the chain is written.
