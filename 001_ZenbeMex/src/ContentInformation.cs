@@ -5,7 +5,6 @@ internal sealed class ContentInformation : DocumentHandleBase
     private readonly Binding algorithm;
     private readonly BoundSource source;
     private readonly ValueList2 certificates;
-    private readonly bool hasCertificates;
     private readonly ContentSource2 contentInfo;
 
     public ContentInformation(Binding algorithm, Asn1Set[] certificates, ContentSource2 contentInfo) : this(algorithm, null, certificates, contentInfo)
@@ -24,7 +23,6 @@ internal sealed class ContentInformation : DocumentHandleBase
         this.algorithm = algorithm;
         this.source = source;
         this.certificates = certificates == null ? null : new ItemList2(certificates);
-        this.hasCertificates = certificates != null && certificates.Length > 0;
         if (contentInfo == null)
             throw new ArgumentNullException("signedData");
         this.contentInfo = contentInfo;
@@ -93,7 +91,7 @@ internal sealed class ContentInformation : DocumentHandleBase
     /// </summary>
     public Asn1Set GetFirstCertificate()
     {
-        if (this.certificates == null || !this.hasCertificates)
+        if (this.certificates == null || this.certificates.Count == 0)
             return null;
         return Asn1Set.FromObject(this.certificates[0]);
     }
