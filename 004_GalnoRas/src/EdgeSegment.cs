@@ -252,11 +252,11 @@ internal sealed class EdgeSegment : IPointSet
     {
         // A zero horizontal extent is replaced by 1, so a vertical line's slope becomes its height
         // difference rather than infinity.
-        double otherSlope = (line2.Target().Height() - line2.Origin().Height()) / NonZeroOrOne(line2.Target().Width() - line2.Origin().Width());
-        double slope = (this.Target().Height() - this.Origin().Height()) / NonZeroOrOne(this.Target().Width() - this.Origin().Width());
-        double tolerance = 0.01;
         double otherWidth = line2.Target().Width() - line2.Origin().Width();
         double width = this.Target().Width() - this.Origin().Width();
+        double otherSlope = (line2.Target().Height() - line2.Origin().Height()) / NonZeroOrOne(otherWidth);
+        double slope = (this.Target().Height() - this.Origin().Height()) / NonZeroOrOne(width);
+        double tolerance = 0.01;
         // A vertical line (no horizontal extent, nonzero height) is perpendicular to a horizontal one.
         if ((otherWidth == 0 && otherSlope != 0 && width != 0 && slope == 0) || (width == 0 && slope != 0 && otherWidth != 0 && otherSlope == 0))
         {
