@@ -19,19 +19,12 @@ namespace GalnoRas.Watermark.Contents.Spreadsheet
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Aspose.Cells.Drawing.OleObject oleObject;
 
-        /// <summary>
-        /// Position at the time of wrapping.
-        /// </summary>
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int hostIndex;
-
         #endregion
 
         #region Construction
 
-        internal SpreadsheetAttachment(Aspose.Cells.Drawing.OleObject oleObject, int hostIndex)
+        internal SpreadsheetAttachment(Aspose.Cells.Drawing.OleObject oleObject)
         {
-            this.hostIndex = hostIndex;
             this.oleObject = oleObject;
         }
 
@@ -54,8 +47,6 @@ namespace GalnoRas.Watermark.Contents.Spreadsheet
         public string AlternativeText { get { return GetOleObject().AlternativeText; } set { GetOleObject().AlternativeText = value; } }
 
         internal Aspose.Cells.Drawing.OleObject GetOleObject() { return oleObject; }
-
-        internal int GetIndex() { return hostIndex; }
 
         #region ITwoDObject mandatory methods
 
@@ -126,7 +117,7 @@ namespace GalnoRas.Watermark.Contents.Spreadsheet
             for (int i = 0; i < oleObjectCollection.Count; i++)
             {
                 var oleObject = oleObjectCollection[i];
-                GetItems().Add(new SpreadsheetAttachment(oleObject, i));
+                GetItems().Add(new SpreadsheetAttachment(oleObject));
             }
         }
 
@@ -168,7 +159,7 @@ namespace GalnoRas.Watermark.Contents.Spreadsheet
 
         private SpreadsheetAttachment insertNewAttachment(int attachmentIndex, string sourceFullName, double x, double y, double width, double height)
         {
-            SpreadsheetAttachment newAttachment = new SpreadsheetAttachment(oleObjectCollection[attachmentIndex], attachmentIndex);
+            SpreadsheetAttachment newAttachment = new SpreadsheetAttachment(oleObjectCollection[attachmentIndex]);
             newAttachment.GetOleObject().SetNativeSourceFullName(sourceFullName);
             newAttachment.X = x;
             newAttachment.Y = y;
