@@ -57,13 +57,14 @@ namespace GalnoRas.Watermark.Contents.Presentation
             int relParagraphPosition = position;
 			foreach (IParagraph p in autoShape.TextFrame.Paragraphs) 
 			{
-				if (relParagraphPosition <= p.Portions.Count - CountEmptyPortions(p.Portions)) 
+				int nonEmptyCount = p.Portions.Count - CountEmptyPortions(p.Portions);
+				if (relParagraphPosition <= nonEmptyCount) 
 				{
 					paragraph = p;
 					break;
 				}
 
-				relParagraphPosition -= p.Portions.Count - CountEmptyPortions(p.Portions);
+				relParagraphPosition -= nonEmptyCount;
 			}
 
 			// Thrown when the position lies past the last paragraph.
@@ -112,21 +113,15 @@ namespace GalnoRas.Watermark.Contents.Presentation
 			return WrapPortion(portion);
 		}
 
-		private static int CountEmptyPortions(IPortionCollection portions) 
-		{
-			return CountEmptyPortions(portions, 0, portions.Count - 1);
-		}
-
 		/// <summary>
-		/// Counts null or empty texts at indices from start to end, inclusive. If end is below
-		/// start, as with a relative position of 0, the count is 0.
+		/// Counts null or empty texts.
 		/// </summary>
-		private static int CountEmptyPortions(IPortionCollection portions, int start, int end) 
+		private static int CountEmptyPortions(IPortionCollection portions) 
 		{
 			int emptyPortionsCount = 0;
 			for (int i = 0; i < portions.Count; ++i) 
 			{
-				if (start <= i && i <= end && string.IsNullOrEmpty(portions[i].Text)) ++emptyPortionsCount;
+				if (string.IsNullOrEmpty(portions[i].Text)) ++emptyPortionsCount;
 			}
 
 			return emptyPortionsCount;
