@@ -108,10 +108,11 @@ namespace GalnoRas.Signature.Domain
         {
             // The field name and PartialName are both built from the signature name, the page
             // number and the index. Value takes the current Text.
+            string fieldName = this.GetNumberedName(page.Number, index);
             DraneZo.Forms.TextBoxField textField = new DraneZo.Forms.TextBoxField(page, box)
             {
-                Name = this.GetNumberedName(page.Number, index),
-                PartialName = this.GetNumberedName(page.Number, index),
+                Name = fieldName,
+                PartialName = fieldName,
                 Value = this.Text
             };
             return textField;
