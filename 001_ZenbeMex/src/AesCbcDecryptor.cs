@@ -110,16 +110,7 @@ internal class AesCbcDecryptor : DecryptorBase
                     // The output is sized to the bytes left after the IV. Unpadded CBC output has
                     // the same length as its input.
                     byte[] resp = new byte[stream.Length - stream.Position];
-                    int total = 0;
-                    while (total < resp.Length)
-                    {
-                        int read = cs.Read(resp, total, resp.Length - total);
-                        if (read == 0)
-                        {
-                            break;
-                        }
-                        total += read;
-                    }
+                    StreamHelper2.ReadBlock(cs, resp, 0, resp.Length);
                     return resp;
                 }
             }
