@@ -121,9 +121,7 @@ internal sealed partial class ChartGroup : PropertyHolderBase, IChartSeriesHost
         if (valueAxis != null)
             LinkAxes(axis, valueAxis);
 
-        // Added to both the list and the id map so the two stay consistent.
-        mAxes.Add(axis);
-        mAxisIdMap[axis.GetAxisId()] = axis;
+        AddAxis(axis);
 
         return axis;
     }
@@ -142,8 +140,7 @@ internal sealed partial class ChartGroup : PropertyHolderBase, IChartSeriesHost
         if (categoryAxis != null)
             LinkAxes(categoryAxis, axis);
 
-        mAxes.Add(axis);
-        mAxisIdMap[axis.GetAxisId()] = axis;
+        AddAxis(axis);
 
         return axis;
     }
@@ -653,8 +650,7 @@ internal sealed partial class ChartGroup : PropertyHolderBase, IChartSeriesHost
     /// </summary>
     void IChartSeriesHost.ResetSeriesIndex()
     {
-        if (mAllSeriesCol != null)
-            mAllSeriesCol = null;
+        mAllSeriesCol = null;
             
         ChartPartBuilder partBuilder = mContext.GetPartBuilder();
         if (partBuilder.HasCache())
