@@ -669,7 +669,7 @@ internal struct AffineMatrix3 : IEquatable<AffineMatrix3>
         result.Row0 = linear.Row0;
         result.Row1 = linear.Row1;
         result.Row2 = linear.Row2;
-        result.Row3 = new Vector32(-(translation.X * linear.Row0.X + translation.Y * linear.Row1.X + translation.Z * linear.Row2.X), -(translation.X * linear.Row0.Y + translation.Y * linear.Row1.Y + translation.Z * linear.Row2.Y), -(translation.X * linear.Row0.Z + translation.Y * linear.Row1.Z + translation.Z * linear.Row2.Z));
+        result.Row3 = new Vector32(-Vector32.Dot(linear.GetColumn0(), translation), -Vector32.Dot(linear.GetColumn1(), translation), -Vector32.Dot(linear.GetColumn2(), translation));
     }
 
     public static Transform3D SplitColumns(AffineMatrix3 matrix)
