@@ -34,7 +34,7 @@ internal sealed class ArabicNumberFormatter : NumberFormatterBase
 			return null;
 		}
 		// A leading zero rejects the label outright.
-		if (label.Length > 0 && label[0] == '0')
+		if (label[0] == '0')
 		{
 			return null;
 		}
