@@ -40,7 +40,7 @@ internal sealed class BlockBuffer
 		}
 		int num = 0;
 		int num2 = this.buffer.Length - this.bufferOffset;
-		if (length > num2)
+		if (length >= num2)
 		{
 			Array.Copy(input, inOffset, this.buffer, this.bufferOffset, num2);
 			num += this.cipher.MFDiFc(this.buffer, 0, this.buffer.Length, output, outOffset);
@@ -60,11 +60,6 @@ internal sealed class BlockBuffer
 		{
 			Array.Copy(input, inOffset, this.buffer, this.bufferOffset, length);
 			this.bufferOffset += length;
-			if (this.bufferOffset == this.buffer.Length)
-			{
-				num += this.cipher.MFDiFc(this.buffer, 0, this.buffer.Length, output, outOffset);
-				this.bufferOffset = 0;
-			}
 		}
 		return num;
 	}
