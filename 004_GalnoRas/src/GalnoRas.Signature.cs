@@ -77,10 +77,6 @@ internal sealed class SignatureOptionsHandler : SignatureHandlerBase2 {
             this.ReportError("GALNORAS.SIGNATURE.HANDLER.UNSUPPORRTED.WORDSDIGITALODT");
         }
 
-        else if (!string.IsNullOrEmpty(GetLoadOptions().Password) && GetLoadOptions().GetDocumentFormat() == DocumentFormat2.Odt) {
-            this.ReportError("GALNORAS.SIGNATURE.HANDLER.UNSUPPORRTED.WORDSDIGITALODT");
-        }
-
         return finalizers;
     }
     /// <summary>
