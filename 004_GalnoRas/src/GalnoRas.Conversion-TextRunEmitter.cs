@@ -20,14 +20,7 @@ internal sealed class TextRunEmitter
             return;
         }
         WriteFont(textRun);
-        var length = 0;
-        using (var codePoints = new CodePointEnumerator(textRun.GetText()))
-        {
-            foreach (int _ in codePoints)
-            {
-                length++;
-            }
-        }
+        var length = CodePointEnumerator.CountCodePoints(textRun.GetText());
         // Sized in code points, matching the number of entries FillGlyphs writes into them.
         var glyphArray = new ushort[length];
         var advanceArray = new ushort[length];
