@@ -375,7 +375,6 @@ namespace GalnoRas.Annotation
                     {
                         DocumentTypeDetector.CopyStream(cachedStream, pageStream);
                     }
-                    ReleasePageStream(pageStream, 1);
                 }
                 else
                 {
@@ -383,8 +382,8 @@ namespace GalnoRas.Annotation
                     // The page is stored in the cache before ReleasePageStream, which may hand the
                     // stream away or close it.
                     GetCache().Set(CreateCacheKey(previewOptions, 1), pageStream);
-                    ReleasePageStream(pageStream, 1);
                 }
+                ReleasePageStream(pageStream, 1);
             }
         }
 
@@ -932,14 +931,13 @@ namespace GalnoRas.Annotation
                 {
                     DocumentTypeDetector.CopyStream(cachedStream, pageStream);
                 }
-                ReleasePageStream(pageStream, pageNumber);
             }
             else
             {
                 tiffImage.Frames[frameIndex].Save(pageStream, imageOptions);
                 GetCache().Set(CreateCacheKey(previewOptions, pageNumber), pageStream);
-                ReleasePageStream(pageStream, pageNumber);
             }
+            ReleasePageStream(pageStream, pageNumber);
         }
 
         /// <summary>
@@ -967,7 +965,6 @@ namespace GalnoRas.Annotation
                 {
                     DocumentTypeDetector.CopyStream(cachedStream, pageStream);
                 }
-                ReleasePageStream(pageStream, pageNumber);
             }
             else
             {
@@ -975,8 +972,8 @@ namespace GalnoRas.Annotation
                 // Rewinds the stream so that the cached copy reads from its start.
                 pageStream.Position = 0;
                 GetCache().Set(CreateCacheKey(previewOptions, pageNumber), pageStream);
-                ReleasePageStream(pageStream, pageNumber);
             }
+            ReleasePageStream(pageStream, pageNumber);
         }
 
         /// <summary>
@@ -1033,14 +1030,13 @@ namespace GalnoRas.Annotation
                 {
                     DocumentTypeDetector.CopyStream(cachedStream, pageStream);
                 }
-                ReleasePageStream(pageStream, pageNumber);
             }
             else
             {
                 pdfImageDevice.Process(document.Pages[pageNumber], pageStream);
                 GetCache().Set(CreateCacheKey(previewOptions, pageNumber), pageStream);
-                ReleasePageStream(pageStream, pageNumber);
             }
+            ReleasePageStream(pageStream, pageNumber);
         }
 
         /// <summary>
@@ -1067,7 +1063,6 @@ namespace GalnoRas.Annotation
                 {
                     DocumentTypeDetector.CopyStream(cachedStream, pageStream);
                 }
-                ReleasePageStream(pageStream, pageNumber);
             }
             else
             {
@@ -1079,8 +1074,8 @@ namespace GalnoRas.Annotation
                 slideImage.Dispose();
 
                 GetCache().Set(CreateCacheKey(previewOptions, pageNumber), pageStream);
-                ReleasePageStream(pageStream, pageNumber);
             }
+            ReleasePageStream(pageStream, pageNumber);
         }
 
         /// <summary>
@@ -1106,7 +1101,6 @@ namespace GalnoRas.Annotation
                 {
                     DocumentTypeDetector.CopyStream(cachedStream, pageStream);
                 }
-                ReleasePageStream(pageStream, pageNumber);
             }
             else
             {
@@ -1115,8 +1109,8 @@ namespace GalnoRas.Annotation
 
                 document.Save(pageStream, imageSaveOptions);
                 GetCache().Set(CreateCacheKey(previewOptions, pageNumber), pageStream);
-                ReleasePageStream(pageStream, pageNumber);
             }
+            ReleasePageStream(pageStream, pageNumber);
         }
     }
 }
