@@ -1099,12 +1099,6 @@ internal static partial class FormatDetector4
         try
         {
             Aspose.Email.FileFormatInfo fileFormatInfo = Aspose.Email.Tools.FileFormatUtil.DetectFileFormat(stream);
-            // The reset runs here after detection succeeds, and in the catch below after a
-            // failure. It is skipped when the stream cannot seek.
-            if (stream.Position != position && stream.CanSeek)
-            {
-                stream.Position = position;
-            }
             switch (fileFormatInfo.FileFormatType)
             {
                 case Aspose.Email.FileFormatType.Eml:
@@ -1198,14 +1192,19 @@ internal static partial class FormatDetector4
             // The failure is logged at info level, not warning, and treated as Unknown, which
             // keeps it out of both the vote count and the ranking.
             log?.LogInfo(ex.Message);
-            if (stream.Position != position && stream.CanSeek)
-            {
-                stream.Position = position;
-            }
             EmailDetection result = new EmailDetection();
             result.SetStoredValue(DocumentFormat3.Unknown);
             result.SetIsActive(false);
             return result;
+        }
+        finally
+        {
+            // Runs after detection succeeds or fails, so the next detector gets the caller's
+            // position back on a seekable stream.
+            if (stream.Position != position && stream.CanSeek)
+            {
+                stream.Position = position;
+            }
         }
     }
 
