@@ -114,10 +114,6 @@ internal sealed class FileListingTable : IDisposable
     /// <param name="settings">Current ZenbeMex font settings</param>
     private static void PrepareFonts(FontSettings settings)
     {
-        if (settings == null)
-        {
-            settings = new FontSettings();
-        }
         var sources = settings.GetFontsSources();
         var arialSource = new MemoryFontSource(ArchiveResources.FontArial());
         var robotoSource = new MemoryFontSource(ArchiveResources.FontRobotoRegular());
