@@ -120,7 +120,6 @@ internal static class EotParser
 
     public static string ReadFontName(byte[] bytes)
     {
-        int EUDCRootOffset = eudcRootOffset(bytes);
         int HeadPadding = 84;
         int EudcRoot = HeadPadding - 4;
 
@@ -144,6 +143,5 @@ internal static class EotParser
     private static int eotFileSize(byte[] bytes) { return BitConverter.ToInt32(bytes, 0); }
     private static int embeddingDataSize(byte[] bytes) { return BitConverter.ToInt32(bytes, 4); }
     private static bos parseVersion(int value) { switch (value) { case 0x10000: return bos.Version1; case 0x20001: return bos.Version2_1; case 0x20002: return bos.Version2_2; default: return bos.Unknown; } }
-    private static int eudcRootOffset(byte[] bytes) { return BitConverter.ToUInt16(bytes, 82); }
     private static uint embeddingType(byte[] bytes) { return BitConverter.ToUInt32(bytes, 12); }
 }
