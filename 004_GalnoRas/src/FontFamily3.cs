@@ -359,7 +359,7 @@ internal sealed partial class FontFamily3 : IVersionedItem, ITextSerializer, IEq
 				}
 				else
 				{
-					result = (left.state == right.state && left.genericFamily.Equals(right.genericFamily) && (left.familyNames == null ? right.familyNames == null : right.familyNames != null && left.familyNames.SequenceEqual(right.familyNames)));
+					result = (left.state == right.state && left.genericFamily.Equals(right.genericFamily) && ListHelper.ListsEqual(left.familyNames, right.familyNames));
 				}
 			}
 			return result;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
 
@@ -368,7 +367,7 @@ internal sealed partial class FontFamily5 : IValueItem, ICssValue, IEquatable<IV
         }
         // Equal only when state, generic family and names all agree; names are compared in
         // order.
-        return left.state == right.state && left.genericFamily.Equals(right.genericFamily) && (left.names == null ? right.names == null : right.names != null && left.names.SequenceEqual(right.names));
+        return left.state == right.state && left.genericFamily.Equals(right.genericFamily) && ListHelper.ListsEqual(left.names, right.names);
     }
 
     public bool Equals(FontFamily5 other)
