@@ -448,19 +448,18 @@ internal static partial class DocumentLoader3
             string name = fileInfo.Name;
             // Create font resource.
             var stream = fileInfo.OpenRead();
-            FontResourceBase2 code;
+            FontResourceBase2 code = null;
             try
             {
                 code = aiec(stream, name, FontFormat.GetUndefined());
             }
-            catch
+            finally
             {
-                stream.Close();
-                throw;
-            }
-            if (code == null)
-            {
-                stream.Close();
+                // The stream stays open only for the font resource that was made from it.
+                if (code == null)
+                {
+                    stream.Close();
+                }
             }
             return code;
         }
