@@ -153,9 +153,9 @@ internal sealed class FontNameTable
         // A platform with no records yields null so the caller moves on to the next platform. The
         // encoding filter below runs over that platform's records, and if it removes every record
         // the unfiltered platform records are used instead.
-        if (SelectValues(records, platformId).Count == 0)
-            return null;
         var platformRecords = records.FindAll(r => r.Id() == platformId);
+        if (platformRecords.Count == 0)
+            return null;
         var supportedRecords = SelectSupportedRecords(platformRecords);
         if (supportedRecords.Count == 0)
             supportedRecords = platformRecords;
