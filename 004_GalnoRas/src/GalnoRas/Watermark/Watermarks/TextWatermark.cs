@@ -15,7 +15,7 @@ namespace GalnoRas.Watermark.Watermarks
         /// This zero padding is used by MeasurePadding so that any padding already set does not
         /// enlarge the text measurement.
         /// </summary>
-        private static readonly Thickness defaultPadding = new Thickness(0);
+        private static readonly Thickness defaultPadding = new Thickness(0, 0, 0, 0);
 
         private string text;
         private Font font;
