@@ -658,8 +658,9 @@ internal static class GeometryHelpers
         double length = 0d;
         // max cumulative step (weight) is 1
         PointF current = GeometryHelpers.GetBezierPoint(start, inStart, inEnd, end, 0);
-        for (float step = 0.1f; step <= 1f; step += 0.1f)
+        for (int i = 1; i <= 10; i++)
         {
+            float step = i / 10f;
             PointF previous = current;
             current = GeometryHelpers.GetBezierPoint(start, inStart, inEnd, end, step);
 
@@ -723,8 +724,10 @@ internal static class GeometryHelpers
     {
         if (checkSides)
         {
-            if (Math.Abs(size1.Width - size2.Height) <= epsilon
+            if ((Math.Abs(size1.Width - size2.Height) <= epsilon
                 && Math.Abs(size1.Height - size2.Width) <= epsilon)
+                || (Math.Abs(size1.Width - size2.Width) <= epsilon
+                && Math.Abs(size1.Height - size2.Height) <= epsilon))
             {
                 return true;
             }
@@ -992,7 +995,7 @@ internal static class GeometryHelpers
             {
                 float s = ((y1 - y3) * (x4 - x3) - (x1 - x3) * (y4 - y3)) / d;
                 float t = ((y1 - y3) * s1X - (x1 - x3) * s1Y) / d;
-                if (FloatComparer.IsGreaterOrEqual(s, 0f) && FloatComparer.IsGreaterOrEqual(t, 0f) && FloatComparer.IsLessOrEqual(t, 1f))
+                if (FloatComparer.IsGreaterOrEqual(s, 0f) && FloatComparer.IsLessOrEqual(s, 1f) && FloatComparer.IsGreaterOrEqual(t, 0f) && FloatComparer.IsLessOrEqual(t, 1f))
                 {
                     // s is the fraction along p1p2, so the point lies on the first line at that
                     // fraction.
