@@ -67,22 +67,34 @@ internal sealed class GifFramePreview : ImagePreviewWriter
         SelneNo.Cache.MaxDiskSpaceForCache = GetPreviewOptions().MaxDiskSpaceForCache;
         SelneNo.Cache.MaxMemoryForCache = GetPreviewOptions().MaxMemoryForCache;
 
-        using (var saveOptions = CreateImageOptions())
+        try
         {
-            // The active frame is saved and restored so the image is left as it was, and saving
-            // with the frame's bounds limits the output to that frame.
-            var frame = this.image.ActiveFrame;
-            // pageNumber is 1-based, so page 1 maps to frames[0].
-            image.ActiveFrame = this.GetFrames()[pageNumber - 1];
-            image.Save(outputStream, saveOptions, image.ActiveFrame.Bounds);
-            image.ActiveFrame = frame;
-            ResizeStream(outputStream);
-        }
+            using (var saveOptions = CreateImageOptions())
+            {
+                // The active frame is saved and restored so the image is left as it was, and saving
+                // with the frame's bounds limits the output to that frame.
+                var frame = this.image.ActiveFrame;
+                try
+                {
+                    // pageNumber is 1-based, so page 1 maps to frames[0].
+                    image.ActiveFrame = this.GetFrames()[pageNumber - 1];
+                    image.Save(outputStream, saveOptions, image.ActiveFrame.Bounds);
+                }
+                finally
+                {
+                    image.ActiveFrame = frame;
+                }
 
-        SelneNo.Cache.CacheType = lastCacheType;
-        SelneNo.Cache.CacheFolder = lastCacheFolder;
-        SelneNo.Cache.MaxDiskSpaceForCache = lastMaxDiskSpaceForCache;
-        SelneNo.Cache.MaxMemoryForCache = lastMaxMemoryForCache;
+                ResizeStream(outputStream);
+            }
+        }
+        finally
+        {
+            SelneNo.Cache.CacheType = lastCacheType;
+            SelneNo.Cache.CacheFolder = lastCacheFolder;
+            SelneNo.Cache.MaxDiskSpaceForCache = lastMaxDiskSpaceForCache;
+            SelneNo.Cache.MaxMemoryForCache = lastMaxMemoryForCache;
+        }
     }
 
     /// <summary>
