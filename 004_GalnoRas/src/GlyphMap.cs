@@ -16,7 +16,7 @@ internal sealed partial class GlyphMap : IndexedBlock
         }
 
         long subHeadersStart = reader.BaseStream.Position;
-        reader.ReadUInt16Reversed();
+        int subFirstCode = reader.ReadUInt16Reversed();
         int entryCount = reader.ReadUInt16Reversed();
         int idDelta = reader.ReadInt16Reversed();
         int idRangeOffset = reader.ReadUInt16Reversed();
@@ -33,8 +33,12 @@ internal sealed partial class GlyphMap : IndexedBlock
             int key = subHeaderKeys[high];
             if (key == 0)
             {
-                int glyph = glyphs[high] + idDelta;
-                AddMapping(new byte[] { (byte)high }, glyph, map, encoder);
+                int index = high - subFirstCode;
+                if (index >= 0 && index < entryCount && glyphs[index] != 0)
+                {
+                    int glyph = glyphs[index] + idDelta;
+                    AddMapping(new byte[] { (byte)high }, glyph, map, encoder);
+                }
             }
             else
             {
