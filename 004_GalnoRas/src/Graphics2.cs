@@ -136,8 +136,8 @@ internal sealed class Graphics2 : IDisposable
         // The font loader lives only for this call, so the font must be used inside this block.
         using (var fontCache = new PrivateFontLoader())
         {
-            var font = GetFont(fontSetting, fontCache);
-            this.graphics.DrawString(value, font, BrushConverter.ConvertBrush(brush), x, y);
+            using (var font = GetFont(fontSetting, fontCache))
+                this.graphics.DrawString(value, font, BrushConverter.ConvertBrush(brush), x, y);
         }
     }
 
@@ -148,11 +148,13 @@ internal sealed class Graphics2 : IDisposable
         {
             // The bounds arrive as two corners, so x=10 and x2=110 give a width of 100.
             var rtf = new RectangleF(x, y, x2 - x, y2 - y);
-            var strFormat = new StringFormat();
-            // With trimLine set, text that overflows the bounds ends in an ellipsis.
-            if (trimLine) strFormat.Trimming = StringTrimming.EllipsisCharacter;
-            var font = GetFont(fontSetting, fontCache);
-            this.graphics.DrawString(value, font, BrushConverter.ConvertBrush(brush), rtf, strFormat);
+            using (var strFormat = new StringFormat())
+            {
+                // With trimLine set, text that overflows the bounds ends in an ellipsis.
+                if (trimLine) strFormat.Trimming = StringTrimming.EllipsisCharacter;
+                using (var font = GetFont(fontSetting, fontCache))
+                    this.graphics.DrawString(value, font, BrushConverter.ConvertBrush(brush), rtf, strFormat);
+            }
         }
     }
 
@@ -160,9 +162,9 @@ internal sealed class Graphics2 : IDisposable
     {
         using (var fontCache = new PrivateFontLoader())
         {
-            var font = GetFont(fontSetting, fontCache);
             // maxSize is the widest the text may get before it wraps.
-            return this.GetGraphics().MeasureString(value, font, maxSize);
+            using (var font = GetFont(fontSetting, fontCache))
+                return this.GetGraphics().MeasureString(value, font, maxSize);
         }
     }
 
@@ -172,7 +174,11 @@ internal sealed class Graphics2 : IDisposable
         // A derived font is built only when the requested style differs from the style of the font
         // file, for example bold asked of a regular file.
         if (fontSetting.GetFontStyle() != fontSetting.GetFontFile().GetStyle())
-            f = new System.Drawing.Font(f, fontSetting.GetFontStyle());
+        {
+            var derived = new System.Drawing.Font(f, fontSetting.GetFontStyle());
+            f.Dispose();
+            f = derived;
+        }
         return f;
     }
 
