@@ -52,7 +52,8 @@ internal static class GroupComparison
 
     /// <summary>
     /// Runs to the longer list's length. A null on either side means the shape exists on only one
-    /// side, so that shape and all its paragraphs are marked Inserted.
+    /// side, so that shape and all its paragraphs are marked Inserted when only in the target and
+    /// Deleted when only in the source.
     /// </summary>
     private static List<IDrawingShape> CompareGroupItems(IList<IComparisonNode2> sourceShape, IList<IComparisonNode2> targetShape, CompareOptions compareOptions)
     {
@@ -68,7 +69,7 @@ internal static class GroupComparison
             }
             if (targetShape[i] == null)
             {
-                flattenedShapes.Add(MarkInserted(sourceShape[i] as IDrawingShape));
+                flattenedShapes.Add(MarkDeleted(sourceShape[i] as IDrawingShape));
                 continue;
             }
             ITextNode[] items1 = ((IDrawingShape) sourceShape[i]).Paragraphs.ToArray();
@@ -100,6 +101,16 @@ internal static class GroupComparison
             comparable.Type = ChangeType.Inserted;
         }
         groupContent.Type = ChangeType.Inserted;
+        return groupContent;
+    }
+
+    private static IDrawingShape MarkDeleted(IDrawingShape groupContent)
+    {
+        foreach (var comparable in groupContent.Paragraphs)
+        {
+            comparable.Type = ChangeType.Deleted;
+        }
+        groupContent.Type = ChangeType.Deleted;
         return groupContent;
     }
 
