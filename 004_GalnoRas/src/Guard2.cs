@@ -34,9 +34,14 @@ internal static class Guard2
 
     public static void ThrowIfNullOrEmpty<TKey, TValue>(IDictionary<TKey, TValue> value, string paramName)
     {
-        if (value == null || value.Count == 0)
+        if (value == null)
         {
             throw new ArgumentNullException(paramName);
+        }
+
+        if (value.Count == 0)
+        {
+            throw new ArgumentException(string.Format("The {0} argument value must not be empty.", paramName), paramName);
         }
     }
 
