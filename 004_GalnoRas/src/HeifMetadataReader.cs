@@ -119,6 +119,8 @@ internal class HeifMetadataReader : Mp4BoxHandler<BinaryBox>
     internal bool RemoveMetadata()
     {
         MetaBox metaBox = GetMetaBox();
+        if (metaBox == null)
+            return false;
 
         bool isRemoved = RemoveMetadataItems(metaBox);
 
@@ -176,7 +178,7 @@ internal class HeifMetadataReader : Mp4BoxHandler<BinaryBox>
             return false;
         }
 
-        if (item.ContentType() == "mime" && !string.IsNullOrEmpty(ContentType()))
+        if (item.ItemType() == "mime" && !string.IsNullOrEmpty(ContentType()))
         {
             return item.ContentType() == ContentType();
         }
