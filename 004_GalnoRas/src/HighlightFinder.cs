@@ -40,6 +40,9 @@ internal static class HighlightFinder {
             return new HighlightItem(position, string.Empty);
         }
         IList<TextSpan> words = TextSpan.FindWordSpans(text, position, length);
+        if (words.Count == 0) {
+            return new HighlightItem(position, string.Empty);
+        }
         // Keeps at most WordCount words and ends at the end of the last kept word.
         int lastIndex = Math.Min(words.Count, options.WordCount.Value) - 1;
         return new HighlightItem(position, text.Substring(position, words[lastIndex].End() - position));
@@ -63,6 +66,9 @@ internal static class HighlightFinder {
             return new HighlightItem(position, string.Empty);
         }
         IList<TextSpan> words = TextSpan.FindWordSpans(text, start, length);
+        if (words.Count == 0) {
+            return new HighlightItem(position, string.Empty);
+        }
         // Keeps the last WordCount words, the ones nearest position, and starts the snippet at the
         // first of them.
         int firstIndex = words.Count - Math.Min(words.Count, options.WordCount.Value);
