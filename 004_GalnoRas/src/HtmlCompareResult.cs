@@ -892,9 +892,10 @@ internal sealed partial class HtmlCompareResult : ComparisonResultBase {
             }
         } catch (System.Exception e) {
             LoggerHub.LogTrace("Html.GetStreamException: " + e.Message);
+            throw;
         }
 
-        // Returns null when saving or reading fails. The failure is only logged.
+        // Returns null when the saved file is not found. A failure while saving or reading is logged and rethrown.
         return stream;
     }
     
