@@ -410,6 +410,7 @@ internal struct HtmlDoctype : IEquatable<HtmlDoctype>
 
         StringComparison comparison = StringComparison.OrdinalIgnoreCase;
         TokenStream tokens = SelectorTokenizer.Tokenize(TextNormalizer.NormalizeText(markup.GetLabel().Trim()));
+        tokens.MoveNext();
         IShapeProvider token = tokens.Current();
         if (token.Shape() != CssTokenType.IdentifierToken)
         {
