@@ -67,6 +67,9 @@ internal sealed class HtmlDocumentInfo : IComparisonTarget2, IDocumentInfo, IDis
 					new HtmlHeadNode(GetHead()),
 					new BodyNode(GetBody())
 				};
+			Size = m_Length;
+			PageCount = 1;
+			FileType = FileType.HTML;
 		}
 		catch (Exception ex)
 		{
@@ -224,7 +227,7 @@ internal sealed class HtmlDocumentInfo : IComparisonTarget2, IDocumentInfo, IDis
 
 		while (value.Contains("\r\n"))
 		{
-			value = tc.Replace("\r\n", "");
+			value = value.Replace("\r\n", "");
 		}
 		return value;
 	}
