@@ -197,10 +197,10 @@ internal sealed class HtmlDocumentRenderer : SvgMarkupWriter
             return;
         }
 
-        // A non-visible group met inside an embedded group was skipped by Visit, so it has no div
+        // A group met inside an embedded group was skipped by Visit, so it has no div
         // and no stack entry to remove.
         if (this.IsInsideRenderedGroup() &&
-            !group.IsVisible())
+            !ReferenceEquals(this.groups.Peek(), group))
         {
             return;
         }
