@@ -1018,7 +1018,7 @@ internal sealed partial class HtmlEntityTable : ParameterTable
     private static HtmlEntityTable BuildCharsFora()
     {
         // 69 entries. "amp", "acute", "aelig" and the accented vowels also appear without ';', but
-        // "apos;" and "pelnelin;" need it.
+        // "apos;" and "ast;" need it.
         HtmlEntityTable h = new HtmlEntityTable(69);
 
         h.Add("aacute", "á");
@@ -1083,7 +1083,7 @@ internal sealed partial class HtmlEntityTable : ParameterTable
         h.Add("aring", "å");
         h.Add("aring;", "å");
         h.Add("ascr;", "𝒶");
-        h.Add("pelnelin;", "*");
+        h.Add("ast;", "*");
         h.Add("asymp;", "≈");
         h.Add("asympeq;", "≍");
         h.Add("atilde", "ã");
