@@ -304,12 +304,13 @@ internal abstract class ElementNode4 : DocumentNode
             return;
         }
         ElementNode4 parent = base.GetParentElement();
+        var ownerDocument = base.GetOwnerDocument();
         // This node is unlinked while its children stay in the tree. The detached node is then
         // reset to no document at depth 0, and the parent's subtree is reassigned one level above
         // the parent's depth: a parent at depth 3 is reassigned with 2.
         Node.RemoveKeepingChildren();
         AssignSubtree(this, null, 0);
-        AssignSubtree(parent, base.GetOwnerDocument(), (byte)(parent.Depth() - 1));
+        AssignSubtree(parent, ownerDocument, (byte)(parent.Depth() - 1));
     }
 
     /// <summary>
