@@ -169,7 +169,8 @@ internal sealed class HtmlPageComposite<T, C> : ModelNode<T>, IHtmlLoadConfig, I
             C elementNode = childNode as C;
             if (elementNode == null)
                 result.AddChild(TypedNode<C>.CreateNamed(default(C), DocumentKind2.Warning, "You're trying to convert an invalid HTML. The Component must to contain minimum 1 {0} HTML element."));
-            result.AddChild(DocumentPagesContent<C>.IsValidHtml(elementNode, "section"));
+            else
+                result.AddChild(DocumentPagesContent<C>.IsValidHtml(elementNode, "section"));
         }
         return result;
     }
