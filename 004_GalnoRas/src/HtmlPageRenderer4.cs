@@ -253,7 +253,7 @@ internal abstract class HtmlPageRenderer4 : HtmlPageRenderer2
 {
     #main_image
     {  
-        width: 1248px;
+        height: 1248px;
         margin-left: 60px;
     }
 }";
@@ -369,7 +369,7 @@ internal abstract class HtmlPageRenderer4 : HtmlPageRenderer2
 {
     #main_image
     {  
-        width: 1248px;
+        height: 1248px;
         margin-left: 60px;
     }
 }";
