@@ -131,7 +131,7 @@ internal abstract class HtmlPageWriter3 : HtmlViewerBase
 {
     #main_image
     {  
-        width: 1248px;
+        height: 1248px;
         margin-left: 60px;
     }
 }";
@@ -309,7 +309,7 @@ internal abstract class HtmlPageWriter3 : HtmlViewerBase
 {
     #main_image
     {  
-        width: 1248px;
+        height: 1248px;
         margin-left: 60px;
     }
 }";
