@@ -69,7 +69,7 @@ internal sealed class HtmlPostProcessor : IConvertProcessor
         }
         foreach (string height in heights)
         {
-            html = Regex.Replace(html, "(tr[^>]*)\\b(height=\"" + height + "\")", "tr", RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
+            html = Regex.Replace(html, "(tr[^>]*)\\b(height=\"" + height + "\")", "$1", RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace);
         }
         byte[] bytes = encoding.GetBytes(html);
         stream.SetLength(0L);
