@@ -4,12 +4,12 @@ using System.Text;
 internal sealed class HtmlTableWriter : ProcessorBase
 {
 	/// <summary>
-	/// The closing tag is returned only when IsEmpty holds, and state is reset first; otherwise the
+	/// The closing tag is returned only when IsEmpty does not hold, and state is reset first; otherwise the
 	/// result is an empty string.
 	/// </summary>
 	public override string GetName()
 	{
-		if (!IsEmpty())
+		if (IsEmpty())
 		{
 			return string.Empty;
 		}
