@@ -80,9 +80,12 @@ internal sealed class HuffmanTreeBuilder
     {
         var codes = new List<ByteBlock>(256);
         var prefix = new byte[0];
-        // This assumes the root is an internal node, as it is when two or more symbols are used.
-        CollectCodes(GetRoot().left, 0, codes, prefix);
-        CollectCodes(GetRoot().right, 1, codes, prefix);
+        // A leaf root has no code to emit, so the list stays empty.
+        if (GetRoot().symbol < 0)
+        {
+            CollectCodes(GetRoot().left, 0, codes, prefix);
+            CollectCodes(GetRoot().right, 1, codes, prefix);
+        }
         return codes;
     }
 
