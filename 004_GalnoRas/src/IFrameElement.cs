@@ -13,10 +13,10 @@ internal sealed class IFrameElement : ParentElement, IFinalizable
     public const string TagName = "iframe";
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private ushort width;
+    private ushort width = 300;
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private ushort height;
+    private ushort height = 150;
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private string name;
@@ -222,7 +222,7 @@ internal sealed class IFrameElement : ParentElement, IFinalizable
     {
         IFrameElement element = new IFrameElement();
         // A null or empty collection gives an element with every field at its default: source and
-        // name are null, and width and height are 0.
+        // name are null, and width and height are 300 and 150.
         if (CollectionExtensions.IsNullOrEmpty<IPrintable>(attributes))
         {
             return element;
