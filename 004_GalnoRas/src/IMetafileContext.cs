@@ -27,7 +27,7 @@ internal sealed class IMetafileContext
     }
     public void WriteItem(LogLevel3 level, string message)
     {
-        options.__n9191d37d23091104fdce607a(level, (LogCategory)6, message);
+        options.Log(level, (LogCategory)6, message);
     }
     public float GetWidth()
     {
