@@ -199,6 +199,7 @@ internal static class IdentReader
             if (EscapeRules.IsIdentifierStart(current, source.PeekAhead(1)))
             {
                 ReadUnicodeEscape(source);
+                current = source.Next();
                 continue;
             }
 
