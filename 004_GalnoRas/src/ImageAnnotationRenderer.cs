@@ -135,9 +135,11 @@ internal static class ImageAnnotationRenderer
 					{
 						ColorMatrix newColorMatrix = new ColorMatrix();
 						newColorMatrix.Matrix33 = (float)opacity.Value;
-						ImageAttributes imageAttributes = new ImageAttributes();
-						imageAttributes.SetColorMatrix(newColorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
-						graphics.DrawImage(image, new System.Drawing.Rectangle(0, 0, image2.Width, image2.Height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, imageAttributes);
+						using (ImageAttributes imageAttributes = new ImageAttributes())
+						{
+							imageAttributes.SetColorMatrix(newColorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
+							graphics.DrawImage(image, new System.Drawing.Rectangle(0, 0, image2.Width, image2.Height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, imageAttributes);
+						}
 						image2.Save(memoryStream, ImageFormat.Png);
 					}
 				}
