@@ -68,11 +68,16 @@ internal sealed class ImageAppearanceRenderer : IStreamDecorator
 							1f
 						}
 					});
-					ImageAttributes imageAttributes = new ImageAttributes();
-					imageAttributes.ClearColorMatrix();
-					imageAttributes.SetColorMatrix(newColorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
-					imageAttributes.SetGamma(gamma, ColorAdjustType.Bitmap);
-					Graphics.FromImage(bitmap2).DrawImage(bitmap, new Rectangle(0, 0, bitmap2.Width, bitmap2.Height), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel, imageAttributes);
+					using (ImageAttributes imageAttributes = new ImageAttributes())
+					{
+						imageAttributes.ClearColorMatrix();
+						imageAttributes.SetColorMatrix(newColorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
+						imageAttributes.SetGamma(gamma, ColorAdjustType.Bitmap);
+						using (Graphics graphics = Graphics.FromImage(bitmap2))
+						{
+							graphics.DrawImage(bitmap, new Rectangle(0, 0, bitmap2.Width, bitmap2.Height), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel, imageAttributes);
+						}
+					}
 					bitmap2.Save(result, ImageFormat.Png);
 				}
 			}
