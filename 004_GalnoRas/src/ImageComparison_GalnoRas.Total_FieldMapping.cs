@@ -33,8 +33,9 @@ internal static class ImageComparison {
         // Both images are scaled to 16×16 and thresholded at brightness 0.5, which gives 256
         // dark/light flags for each image.
         var size = new Size(16, 16);
-        var bitmap1 = new Bitmap(new Bitmap(a), size);
-        var bitmap2 = new Bitmap(new Bitmap(b), size);
+        Bitmap bitmap1, bitmap2;
+        using (var full1 = new Bitmap(a)) bitmap1 = new Bitmap(full1, size);
+        using (var full2 = new Bitmap(b)) bitmap2 = new Bitmap(full2, size);
 
         for (var y = 0; y < bitmap2.Height; y++) {
             for (var x = 0; x < bitmap2.Width; x++) {
