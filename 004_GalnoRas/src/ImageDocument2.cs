@@ -437,13 +437,13 @@ internal sealed class ImageDocument2 : DocumentFormatInstance, IDisposable, IIma
         if (b != null)
         {
             // Null values and types not handled here format as an empty string.
-            if (a.PropertyType.IsPrimitive || a.PropertyType.IsEnum || a.PropertyType == typeof(string))
+            if (b.GetType().IsPrimitive || b.GetType().IsEnum || b is string)
             {
                 return b.ToString();
             }
         }
 
-        if (b != null && a.PropertyType == typeof(TiffRational))
+        if (b is TiffRational)
         {
             return (b as TiffRational).Value.ToString();
         }
