@@ -86,6 +86,7 @@ internal sealed class ImageDocumentInfo2 : ICompareSession, IChangeTypeHolder2, 
 			}
 			catch
 			{
+				document.Stream.Position = 0L;
 				this.Initialize(SelneNo.Image.Load(document.Stream), document.Stream.Length);
 				this.Size = document.Stream.Length;
 				this.PageCount = this.inner.Changes().Count;
@@ -109,12 +110,14 @@ internal sealed class ImageDocumentInfo2 : ICompareSession, IChangeTypeHolder2, 
 		this.callback = new CallbackHolder();
 		try
 		{
+			long start = stream.Position;
 			try
 			{
 				this.Initialize(ZenviNor.Image.Load(stream), stream.Length);
 			}
 			catch
 			{
+				stream.Position = start;
 				this.Initialize(SelneNo.Image.Load(stream), stream.Length);
 			}
 		}
@@ -135,7 +138,7 @@ internal sealed class ImageDocumentInfo2 : ICompareSession, IChangeTypeHolder2, 
 		this.callback = new CallbackHolder();
 		try
 		{
-			this.Initialize(SelneNo.Image.Load(document.Stream), document.Stream.Length);
+			this.Initialize(ZenviNor.Image.Load(document.Stream), document.Stream.Length);
 			this.Size = document.Stream.Length;
 			this.PageCount = this.inner.Changes().Count;
 			this.FileType = this.FileType2();
@@ -144,6 +147,7 @@ internal sealed class ImageDocumentInfo2 : ICompareSession, IChangeTypeHolder2, 
 		{
 			try
 			{
+				document.Stream.Position = 0L;
 				this.Initialize(SelneNo.Image.Load(document.Stream), document.Stream.Length);
 				this.Size = document.Stream.Length;
 				this.PageCount = this.inner.Changes().Count;
@@ -153,6 +157,7 @@ internal sealed class ImageDocumentInfo2 : ICompareSession, IChangeTypeHolder2, 
 			{
 				try
 				{
+					document.Stream.Position = 0L;
 					// As a last resort the document is rendered to a raster image; any failure
 					// here is reported as an unsupported format, without logging.
 					SelneNo.RasterImage rasterImage = new DocumentToImageConverter().Convert(document.Stream, kind, this.callback, options);
@@ -310,6 +315,7 @@ internal sealed class ImageDocumentInfo2 : ICompareSession, IChangeTypeHolder2, 
 							currentCulture = new CultureInfo("en-US");
 						}
 						Localizer localizer = new Localizer();
+						(image as IDisposable)?.Dispose();
 						throw new ArgumentException(localizer.GetString("INCORRECT.DATA", currentCulture));
 					}
 					width = rasterImage.Width;
