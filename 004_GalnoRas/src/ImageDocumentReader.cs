@@ -83,13 +83,21 @@ internal sealed class ImageDocumentReader : DocumentParserBase
 			pageImage = ((IMultipageImage)this.image).Pages[pageIndex];
 		}
 		// A null options value or 72 DPI keeps the native size. Other DPI values scale from 72: at
-		// 144 DPI an 800x600 page becomes 1600x1200. Resize changes the loaded image itself.
+		// 144 DPI an 800x600 page becomes 1600x1200. Resize works on a separately loaded image.
+		global::SelneNo.Image loaded = null;
 		if (options != null && options.Dpi != 72)
 		{
+			loaded = global::SelneNo.Image.Load(PassThroughStreams.ReturnStream(this.GetDocument().OpenStream()));
+			LazySingleton<PayloadHasher>.GetInstance().ProcessString(loaded, true, "");
+			pageImage = (loaded is IMultipageImage) ? ((IMultipageImage)loaded).Pages[pageIndex] : loaded;
 			double num = (double)options.Dpi / (double)72;
 			pageImage.Resize(System.Convert.ToInt32((double)pageImage.Width * num), System.Convert.ToInt32((double)pageImage.Height * num));
 		}
 		pageImage.Save(PassThroughStreams.ReturnStreamCopy(stream), exportOptions);
+		if (loaded != null)
+		{
+			loaded.Dispose();
+		}
 		// Rewound so the caller reads the preview from its start.
 		stream.Position = 0L;
 		return stream;
@@ -131,7 +139,7 @@ internal sealed class ImageDocumentReader : DocumentParserBase
 
 	public override IEnumerable<PageTextArea> GetTextAreas(int? pageIndex, PageTextAreaOptions options)
 	{
-		if (!this.GetOcrConnector().IsTextAreasSupported)
+		if (this.GetOcrConnector() == null || !this.GetOcrConnector().IsTextAreasSupported)
 		{
 			// Returns null rather than an empty list when text areas are unsupported.
 			return null;
