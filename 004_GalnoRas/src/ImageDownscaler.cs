@@ -66,7 +66,7 @@ internal static class ImageDownscaler
                 using (Graphics graphics = CreateGraphics(newImage)) 
                 { 
                     graphics.InterpolationMode = InterpolationMode.HighQualityBicubic; 
-                    graphics.DrawImage(sourceImage, 0, 0); 
+                    graphics.DrawImage(sourceImage, 0, 0, newImageWidth, newImageHeight); 
                 } 
      
                 using (var targetStream = new MemoryStream()) 
