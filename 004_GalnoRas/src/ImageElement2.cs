@@ -229,8 +229,8 @@ internal sealed partial class ImageElement2 : HtmlElementBase2, System.IEquatabl
 		if (!string.Equals(this.alternativeText, other.alternativeText) || this.width != other.width || this.height != other.height)
 			return false;
 		bool sameResource;
-		// If both resources are missing, this counts as a match. If only one is present, the
-		// elements differ.
+		// If both resources are missing, the external references are compared. If only one is
+		// present, the elements differ.
 		if (this.GetResource() != null || other.GetResource() != null)
 		{
 			sameResource = this.GetResource() != null && other.GetResource() != null
@@ -239,7 +239,7 @@ internal sealed partial class ImageElement2 : HtmlElementBase2, System.IEquatabl
 		}
 		else
 		{
-			sameResource = true;
+			sameResource = string.Equals(this.externalReference, other.externalReference);
 		}
 		if (!sameResource)
 			return false;
