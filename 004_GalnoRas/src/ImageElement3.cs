@@ -290,7 +290,7 @@ internal sealed partial class ImageElement3 : HtmlElementBase, System.IEquatable
 
 		// then compare major properties
 		return string.Equals(this.altText, other.altText) && this.width == other.width && this.height == other.height
-			   && ((this.GetImageResource() == null && other.GetImageResource() == null) || (this.GetImageResource() != null && other.GetImageResource() != null && this.imageResource.Type.Equals(other.imageResource.Type) && this.imageResource.LinearDimensions.Equals(other.imageResource.LinearDimensions)))
+			   && ((this.GetImageResource() == null && other.GetImageResource() == null && string.Equals(this.sourceUrl, other.sourceUrl)) || (this.GetImageResource() != null && other.GetImageResource() != null && this.imageResource.Type.Equals(other.imageResource.Type) && this.imageResource.LinearDimensions.Equals(other.imageResource.LinearDimensions)))
 			   && NamedItemCollection2.AreEqualExcept(this.htmlAttributes, other.htmlAttributes, new string[] { "src", "alt", "height", "width" });
 	}
 
