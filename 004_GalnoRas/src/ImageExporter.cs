@@ -30,15 +30,16 @@ internal sealed class ImageExporter : TypeCache<ImageExporter>, IDocumentReader
                 registrar.LogSaveStart();
                 // Page numbers are resolved against the current slide count.
                 List<int> pages = options.GetPageNumbers(registrar.Presentation().Slides.Count);
-                Image image = ImageLoader4.LoadImage(new MemoryStream(DocumentImageExporter.ExportImages(registrar.Presentation(), options, pages)));
-                ImageOptionsBase imageOptions = ImageSaveOptions.ResolveImageOptions(registrar.GetLoadOptions(), registrar.GetSaveOptions(), image);
-                string extension = ImageSaveOptions.GetFormatName(options.FileFormat, "png");
-                // The extension follows the chosen file format and falls back to "png".
-                Stream output = registrar.GetDocument3().CreateOutputStream(extension);
-                image.Save(output, imageOptions);
-                image.Dispose();
-                // The processed size is the length of the output stream after saving.
-                operation.GetProgressTracker().SetProcessedSize(output.Length);
+                using (Image image = ImageLoader4.LoadImage(new MemoryStream(DocumentImageExporter.ExportImages(registrar.Presentation(), options, pages))))
+                {
+                    ImageOptionsBase imageOptions = ImageSaveOptions.ResolveImageOptions(registrar.GetLoadOptions(), registrar.GetSaveOptions(), image);
+                    string extension = ImageSaveOptions.GetFormatName(options.FileFormat, "png");
+                    // The extension follows the chosen file format and falls back to "png".
+                    Stream output = registrar.GetDocument3().CreateOutputStream(extension);
+                    image.Save(output, imageOptions);
+                    // The processed size is the length of the output stream after saving.
+                    operation.GetProgressTracker().SetProcessedSize(output.Length);
+                }
             }
             catch (Exception ex)
             {
@@ -78,12 +79,13 @@ internal sealed class ImageExporter : TypeCache<ImageExporter>, IDocumentReader
             {
                 registrar.LogSaveStart();
                 List<int> pages = options.GetPageNumbers(registrar.Presentation().Slides.Count);
-                Image image = ImageLoader4.LoadImage(new MemoryStream(DocumentImageExporter.ExportImages(registrar.Presentation(), options, pages)));
-                ImageOptionsBase imageOptions = ImageSaveOptions.ResolveImageOptions(registrar.GetLoadOptions(), registrar.GetSaveOptions(), image);
-                ImageSaveOptions.GetFormatName(options.FileFormat, "png");
-                image.Save(stream, imageOptions);
-                image.Dispose();
-                operation.GetProgressTracker().SetProcessedSize(stream.Length);
+                using (Image image = ImageLoader4.LoadImage(new MemoryStream(DocumentImageExporter.ExportImages(registrar.Presentation(), options, pages))))
+                {
+                    ImageOptionsBase imageOptions = ImageSaveOptions.ResolveImageOptions(registrar.GetLoadOptions(), registrar.GetSaveOptions(), image);
+                    ImageSaveOptions.GetFormatName(options.FileFormat, "png");
+                    image.Save(stream, imageOptions);
+                    operation.GetProgressTracker().SetProcessedSize(stream.Length);
+                }
             }
             catch (Exception ex)
             {
