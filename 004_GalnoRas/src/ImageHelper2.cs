@@ -15,10 +15,8 @@ internal static class ImageHelper2
 			{
 				return null;
 			}
-			using (MemoryStream stream = new MemoryStream(a))
-			{
-				result = Image.FromStream(stream);
-			}
+			MemoryStream stream = new MemoryStream(a);
+			result = Image.FromStream(stream);
 			return result;
 		}
 
@@ -37,8 +35,10 @@ internal static class ImageHelper2
 
 		public static Image ResizeBytes(byte[] a, int b, int c, bool l)
 		{
-			Image a2 = LoadImage(a);
-			return ResizeImage(a2, b, c, l);
+			using (Image a2 = LoadImage(a))
+			{
+				return ResizeImage(a2, b, c, l);
+			}
 		}
 
 		/// <summary>
@@ -72,12 +72,14 @@ internal static class ImageHelper2
 
 		public static Size GetImageSize(byte[] a)
 		{
-			Image image = LoadImage(a);
-			if (image == null)
+			using (Image image = LoadImage(a))
 			{
-				// Unreadable-empty input gives a zero size.
-				return default(Size);
+				if (image == null)
+				{
+					// Unreadable-empty input gives a zero size.
+					return default(Size);
+				}
+				return image.Size;
 			}
-			return image.Size;
 		}
 	}
