@@ -98,7 +98,7 @@ internal sealed partial class ImageLayoutBuilder
         }
         float[] elements = transform.GetElements();
         float width = size.Width * Math.Abs(elements[0]);
-        float height = size.Height * Math.Abs(elements[1]);
+        float height = size.Height * Math.Abs(elements[3]);
         // Converts points to pixels at 96 DPI. For example, 72 points becomes 96 pixels.
         double pixelWidth = UnitConverter5.PointsToPixelsAtDpi(width, 96d);
         double pixelHeight = UnitConverter5.PointsToPixelsAtDpi(height, 96d);
