@@ -694,8 +694,7 @@ internal static class ImageMetadataConverter
                     val = value.ToInteger().ToString(format, provider);
                     break;
                 case ExifDataType.Long:                    
-                    val = value.ToInteger().ToString(format, provider);
-                    val = value.Value.ToString();
+                    val = value.ToLong().ToString(format, provider);
                     break;
                 case ExifDataType.Rational:
                     var tmpVersion = (Version2)value.Value;
