@@ -13,7 +13,7 @@ internal static class ImageNameHelper
 		{
 			if (item.IsTheSameObject(image))
 			{
-				return image.Name;
+				return item.Name;
 			}
 		}
 		int i = 0;
