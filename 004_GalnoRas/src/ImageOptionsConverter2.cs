@@ -216,10 +216,9 @@ internal class ImageOptionsConverter2 : LoadConverterBase<Image, ImageOptionsBas
             verticalResolution = rasterImage.VerticalResolution;
         }
 
-        // TIFF compression is chosen by the source image type, not the target format. A TIFF
-        // target built from a non-TIFF source keeps the TiffDeflate preset from
-        // GetOptionsForFormat. A TIFF source going to another format leaves the options untouched.
-        if (image is SelneNo.FileFormats.Tiff.TiffImage)
+        // TIFF compression is chosen by the target format, whatever the source image type. A
+        // TIFF source going to another format leaves the options untouched.
+        if (options is TiffOptions)
         {
             SetupTiffOptions(options, imageOptions);
         }
