@@ -36,6 +36,8 @@ internal class ImagePreviewWriter : PreviewGenerator4
 		string cacheFolder = Cache.CacheFolder;
 		int maxDiskSpaceForCache = Cache.MaxDiskSpaceForCache;
 		int maxMemoryForCache = Cache.MaxMemoryForCache;
+		try
+		{
 		Cache.CacheType = CacheType.CacheOnDiskOnly;
 		Cache.CacheFolder = GetPreviewOptions().CacheFolder;
 		Cache.MaxDiskSpaceForCache = GetPreviewOptions().MaxDiskSpaceForCache;
@@ -79,10 +81,14 @@ internal class ImagePreviewWriter : PreviewGenerator4
 				ResizeStream(output);
 			}
 		}
-		Cache.CacheType = cacheType;
-		Cache.CacheFolder = cacheFolder;
-		Cache.MaxDiskSpaceForCache = maxDiskSpaceForCache;
-		Cache.MaxMemoryForCache = maxMemoryForCache;
+		}
+		finally
+		{
+			Cache.CacheType = cacheType;
+			Cache.CacheFolder = cacheFolder;
+			Cache.MaxDiskSpaceForCache = maxDiskSpaceForCache;
+			Cache.MaxMemoryForCache = maxMemoryForCache;
+		}
 	}
 
 	/// <summary>
