@@ -37,7 +37,7 @@ internal static class ImageRedactionHelper
             }
             else if (WideChars.Contains(item))
             {
-                num += 0.5f;
+                num += 1.5f;
             }
             else if (LineBreakChars.Contains(item))
             {
@@ -196,7 +196,7 @@ internal static class ImageRedactionHelper
                 index -= fragment.Text.Length;
                 continue;
             }
-            if (index + length <= fragment.Text.Length)
+            if (index < fragment.Text.Length)
             {
                 Rectangle rectangle = LocateInFragment(fragment, index, length);
                 // Point.Empty marks that no rectangle has been taken yet. The first one fixes the
@@ -206,10 +206,10 @@ internal static class ImageRedactionHelper
                     empty = rectangle.Location;
                     num = rectangle.Height;
                 }
-                num2 += rectangle.Width;
-                index -= fragment.Text.Length;
-                length -= fragment.Text.Length;
-                if (index <= 0 || length <= 0)
+                num2 = rectangle.Right - empty.X;
+                length -= fragment.Text.Length - index;
+                index = 0;
+                if (length <= 0)
                 {
                     break;
                 }
@@ -236,7 +236,7 @@ internal static class ImageRedactionHelper
         {
             num = (int)System.Math.Round(MeasureTextWidth(fragment.Text.Substring(0, index)) * num2);
         }
-        int count = System.Math.Min(fragment.Text.Length, length);
+        int count = System.Math.Min(fragment.Text.Length - index, length);
         float num3 = MeasureTextWidth(fragment.Text.Substring(index, count));
         rectangle = fragment.Rectangle;
         int x = rectangle.X + num;
