@@ -12,7 +12,7 @@ internal sealed class ImageSignatureHandler4 : TypeCache<ImageSignatureHandler4>
 
     public bool Verify2(StyleSourceBinding binding)
     {
-        return SignatureVerifier6.VerifyAll<QrCodeVerifyOptions>(this, binding);
+        return SignatureVerifier6.VerifyAll<ImageVerifyOptions>(this, binding);
     }
 
     public List<VerifyOptions> GetVerifyOptions(StyleSourceBinding binding)
