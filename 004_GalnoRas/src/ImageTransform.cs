@@ -44,14 +44,19 @@ internal abstract class ImageTransform
     /// before it. The result is always a new PNG stream with alpha, positioned at 0.
     /// </summary>
     internal static Stream ApplyTransforms(Stream stream, ImageTransform[] transforms) {
-        Image image = ImageTransform.LoadImage(stream);
-        if (!image.IsCached)
-            image.CacheData();
-        Graphics graphics = new Graphics(image);
-        foreach (ImageTransform transform in transforms)
-            transform.Apply(image, graphics);
-        stream.Flush();
-        return ImageTransform.SaveAsPng(image);
+        using (Image image = ImageTransform.LoadImage(stream)) {
+            if (!image.IsCached)
+                image.CacheData();
+            Graphics graphics = new Graphics(image);
+            try {
+                foreach (ImageTransform transform in transforms)
+                    transform.Apply(image, graphics);
+                stream.Flush();
+                return ImageTransform.SaveAsPng(image);
+            } finally {
+                ((object) graphics as IDisposable)?.Dispose();
+            }
+        }
     }
 
     private static Image LoadImage(Stream stream) {
