@@ -35,6 +35,7 @@ internal sealed class ImageWatermarkPainter : WatermarkRenderer, IWatermarkAppli
             imageWatermark.GetResults().Add(WatermarkResultFactory.CreateWatermarkResult(imageWatermark, contentPart.GetPageLimit(), WatermarkAlignment.Absolute, imageWatermark.X, imageWatermark.Y, value.bnyf().GetY(), value.bnyf().GetX(), GalnoRas.Watermark.Watermarks.Results.WatermarkPosition.Default));
         } finally {
             ((System.IDisposable)watermarkPart).Dispose();
+            ((System.IDisposable)graphics).Dispose();
         }
     }
 }
