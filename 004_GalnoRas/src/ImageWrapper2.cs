@@ -15,10 +15,9 @@ internal sealed class ImageWrapper2 : IStreamBuffer, IDisposable
 
     public ImageWrapper2(byte[] data)
     {
-        using (MemoryStream stream = StreamHelper.ToMemoryStream(data))
-        {
-            SetImage(Image.FromStream(stream));
-        }
+        // The image reads from this stream for its whole lifetime, so it is left open.
+        MemoryStream stream = StreamHelper.ToMemoryStream(data);
+        SetImage(Image.FromStream(stream));
     }
 
     public ImageWrapper2(Stream stream)
