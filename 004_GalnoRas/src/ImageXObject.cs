@@ -99,7 +99,7 @@ internal sealed class ImageXObject : ContentStreamWriter3, IColorSpaceProvider
 		cosObject.WriteName("/Subtype", "/Image");
 		cosObject.Write("/Width", this.imageEncoder.GetImageInfo().GetWidth());
 		cosObject.Write("/Height", this.imageEncoder.GetImageInfo().GetHeight());
-		if (this.imageEncoder.GetColorSpace() == ColorSpace3.GetCmykSpace())
+		if (this.palette != null)
 		{
 			// The high index is one less than the entry count; for example, 256 entries give 255.
 			cosObject.WriteName("/ColorSpace", string.Format("[{0}/DeviceRGB {1} {2}]", this.imageEncoder.GetColorSpace().GetName(), this.paletteCount - 1, this.palette.ReferenceString()));
