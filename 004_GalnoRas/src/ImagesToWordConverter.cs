@@ -75,6 +75,7 @@ internal sealed class ImagesToWordConverter : ConversionJob
         using (Stream memoryStream = new MemoryStream())
         {
             loader.GetImage().Save(memoryStream, ImagesToWordConverter.CreatePngOptions(page));
+            memoryStream.Position = 0;
             builder.InsertImage(memoryStream);
         }
     }
