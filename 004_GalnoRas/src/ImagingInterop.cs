@@ -5,7 +5,7 @@ internal static class ImagingInterop
     /// </summary>
     internal static bool HasRotation(int degrees)
     {
-        return (degrees % 360) > 0;
+        return (degrees % 360) != 0;
     }
 
     /// <summary>
