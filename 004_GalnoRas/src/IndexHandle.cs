@@ -369,10 +369,11 @@ internal sealed partial class IndexHandle : IDisposable
     {
         ArgumentGuard3.ThrowIfNull((object)image, "image");
 
+        ParallelExecutor executor = null;
         try
         {
             var options2 = options == null ? SearchDefaults.DefaultImageSearchOptions : options;
-            ParallelExecutor executor = this.executorPool.Rent();
+            executor = this.executorPool.Rent();
             var searcher = new ImageSearcher(this.indexData, this.indexLock, executor, this.bucketSetPool);
             // ToArray finishes the search before the executor is notified. A null image throws
             // before the try block, but any later failure yields an empty frame list.
@@ -382,6 +383,8 @@ internal sealed partial class IndexHandle : IDisposable
         }
         catch (Exception exception)
         {
+            if (executor != null)
+                executor.NotifyCompleted();
             this.PostError(exception.ToString());
             return new ImageSearchResult(SearchDefaults.EmptyImageFrames);
         }
@@ -761,6 +764,9 @@ internal sealed partial class IndexHandle : IDisposable
             if (this.spellSuggesterPool != null)
                 this.spellSuggesterPool.Dispose();
 
+            if (this.bucketSetPool != null)
+                this.bucketSetPool.Dispose();
+
             if (this.sourceDocumentPool != null)
                 this.sourceDocumentPool.Dispose();
 
@@ -862,35 +868,45 @@ internal sealed partial class IndexHandle : IDisposable
 
         // Full-text search
         ParallelExecutor executor = this.executorPool.Rent();
-        var context = new SearchContext4(this.settings, this.events, this.dictionaries, executor, this.spellSuggesterPool, this.indexData, this.fileStorage, this.indexLock, searchOptions, cancellation, chunkSearchToken);
-        string queryError = searchQuery.FormatWith(context);
-        if (queryError != null)
+        bool executorCompleted = false;
+        try
         {
-            this.PostError(queryError);
-            return this.CreateEmptyResult(async);
+            var context = new SearchContext4(this.settings, this.events, this.dictionaries, executor, this.spellSuggesterPool, this.indexData, this.fileStorage, this.indexLock, searchOptions, cancellation, chunkSearchToken);
+            string queryError = searchQuery.FormatWith(context);
+            if (queryError != null)
+            {
+                this.PostError(queryError);
+                return this.CreateEmptyResult(async);
+            }
+            context.Start();
+            SearchOperation operation = searchQuery.CreateMatcher(context);
+            context.Finish();
+            string warnings = string.Join(Environment.NewLine, context.GetResults().ToArray());
+            // The continuation token is computed before the search so the returned result can carry it
+            // to the next SearchChunk call.
+            ChunkSearchToken nextToken = chunkSearchToken == null ? null : chunkSearchToken.Next();
+            var result = operation.SearchChunk(this.indexLock, warnings, this.indexData, searchOptions, nextToken, async);
+            // A token records the index creation time when the chunked search starts. If the index was
+            // recreated since then, results are still returned but carry this warning.
+            if (chunkSearchToken != null && chunkSearchToken.GetCreationTime() != this.indexData.GetCreatedAt())
+                result.AppendWarning("Index has been changed since chunk search start, therefore results may be incorrect.");
+
+            // Finalization
+            executorCompleted = true;
+            executor.NotifyCompleted();
+            operation.Release();
+            // Cancellation is checked again after the work is done. A cancelled search discards its
+            // results but still advances the chunk token.
+            if (cancellation.IsCancelled)
+                return this.CreateCancelledResult(chunkSearchToken);
+
+            return result;
         }
-        context.Start();
-        SearchOperation operation = searchQuery.CreateMatcher(context);
-        context.Finish();
-        string warnings = string.Join(Environment.NewLine, context.GetResults().ToArray());
-        // The continuation token is computed before the search so the returned result can carry it
-        // to the next SearchChunk call.
-        ChunkSearchToken nextToken = chunkSearchToken == null ? null : chunkSearchToken.Next();
-        var result = operation.SearchChunk(this.indexLock, warnings, this.indexData, searchOptions, nextToken, async);
-        // A token records the index creation time when the chunked search starts. If the index was
-        // recreated since then, results are still returned but carry this warning.
-        if (chunkSearchToken != null && chunkSearchToken.GetCreationTime() != this.indexData.GetCreatedAt())
-            result.AppendWarning("Index has been changed since chunk search start, therefore results may be incorrect.");
-
-        // Finalization
-        executor.NotifyCompleted();
-        operation.Release();
-        // Cancellation is checked again after the work is done. A cancelled search discards its
-        // results but still advances the chunk token.
-        if (cancellation.IsCancelled)
-            return this.CreateCancelledResult(chunkSearchToken);
-
-        return result;
+        finally
+        {
+            if (!executorCompleted)
+                executor.NotifyCompleted();
+        }
     }
 
     private void PostError(string errorMessage)
@@ -909,7 +925,9 @@ internal sealed partial class IndexHandle : IDisposable
         if (this.IsFailed())
             return;
 
-        this.stateHolder.TryInitialize(operation);
+        if (!this.stateHolder.TryInitialize(operation))
+            return;
+
         var report = new ProcessingMetrics();
         try
         {
