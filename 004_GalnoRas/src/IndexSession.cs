@@ -23,6 +23,7 @@ internal sealed class IndexSession
     public void SetSourcePath(string path)
     {
         sourcePath = path;
+        StopSession();
         StartSession();
     }
 
