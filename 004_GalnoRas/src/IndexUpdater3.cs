@@ -88,6 +88,7 @@ using System.Linq;
  // The write lock is held from here to the end of the method, covering both the file swaps and the
  // copy back into the source objects.
  indexLock.AcquireWriteLock();
+ try {
  
  // Old dictionaries are swapped out first, with their temp paths recorded for deletion. Then the
  // merged ones are swapped into the index directory.
@@ -179,7 +180,9 @@ using System.Linq;
  }
  }
  
+ } finally {
  indexLock.ReleaseWriteLock();
+ }
  }
  
  /// <summary>
