@@ -130,5 +130,6 @@ internal sealed class IndexingSession
     {
         this._eventHub.RaiseIndexingCompleted();
         this._operation.SetResult(null);
+        this._changeListeners?.Invoke();
     }
 }
