@@ -250,11 +250,12 @@ internal sealed partial class IndexingWorker
 
 	/// <summary>
 	/// The lock is taken per step so enqueue and confirmation calls can interleave. Dispatching
-	/// stops when both queues are empty, or when a document with no cached shard finds no shard to
-	/// pick.
+	/// stops when both queues are empty, when a document with no cached shard finds no shard to
+	/// pick, or when a full pass over the retry queue finds every cached shard unavailable.
 	/// </summary>
 	private void DispatchPending(Guid a)
 	{
+		int rotated = 0;
 		while (true)
 		{
 			lock (this.syncRoot)
@@ -299,7 +300,10 @@ internal sealed partial class IndexingWorker
 							// back of the retry queue.
 							ExtractedData extractedData2 = this.retryQueue.TakeFirst();
 							this.retryQueue.Add(extractedData2);
-							continue;
+							if (++rotated < this.retryQueue.GetCount())
+							{
+								continue;
+							}
 						}
 
 						break;
@@ -307,6 +311,7 @@ internal sealed partial class IndexingWorker
 
 					ExtractedData data2 = this.retryQueue.TakeFirst();
 					this.SendToShard(data2, index, a);
+					rotated = 0;
 					continue;
 				}
 			}
