@@ -122,7 +122,7 @@ internal sealed class InkStrokeTracker
     {
         // If the new points do not start where the open figure ends, within FloatComparer
         // tolerance, the figure is stored and a new one is started.
-        if (currentStroke.GetPointCount() != 0 && !PointsEqual(currentStroke.GetLastPoint(), point))
+        if (IsErasing() && currentStroke.GetPointCount() != 0 && !PointsEqual(currentStroke.GetLastPoint(), point))
         {
             currentStrokes.Segments().Add(currentStroke);
             currentStroke = new PathFigure();
@@ -162,6 +162,10 @@ internal sealed class InkStrokeTracker
         if (transform)
         {
             figure.Transform(drawingContext.GetPageTransform().GetMatrix());
+        }
+        if (!IsErasing())
+        {
+            return;
         }
         currentStrokes.Segments().Add(figure);
     }
