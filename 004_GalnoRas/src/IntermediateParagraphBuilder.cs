@@ -40,7 +40,7 @@ internal sealed class IntermediateParagraphBuilder
         {
             para1 = changes[i] as StyleChangeItem;
             para2 = changes[i - 1] as StyleChangeItem;
-            if (para1 != null)
+            if (para1 != null && para2 != null)
             {
                 if (para1.ChangeKind() != ChangeType.NotModified || para2.ChangeKind() != ChangeType.NotModified)
                 {
@@ -162,8 +162,8 @@ internal sealed class IntermediateParagraphBuilder
             }
         }
 
-        // Returns 0 when every child matches, the same as a hit at index 0.
-        return 0;
+        // Returns -1 when every child matches, so the whole paragraph forms the trailing run.
+        return -1;
     }
 
     private static int FindFirstIndexNot(ChangeType changeType, StyleChangeItem paragraph)
