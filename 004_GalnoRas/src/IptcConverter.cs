@@ -51,7 +51,7 @@ internal sealed class IptcConverter
     {	
 		// Dates are written as eight characters for year, month and day. For example, 5 March 2021
 		// becomes "20210305".
-		string str = value.ToString("yyyyMMdd");	
+		string str = value.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);	
 		return this.EncodeString(str);
 	}
 
