@@ -60,7 +60,7 @@ internal sealed class ItemCollection3 : IReadOnlyCollection<IDisplayNamed>, IEnu
     {
         if (isStub)
         {
-            return null;
+            return new List<IDisplayNamed>().GetEnumerator();
         }
         return items.GetEnumerator();
     }
