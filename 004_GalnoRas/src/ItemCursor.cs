@@ -56,6 +56,7 @@ internal sealed class ItemCursor
             nodeWithModifications = operations[index].TryRollback();
             if (!nodeWithModifications.bvar) break;
         }
+        if (index < 0) index = 0;
 
         return nodeWithModifications;
     }
