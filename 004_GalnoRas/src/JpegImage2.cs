@@ -132,7 +132,7 @@ internal sealed class JpegImage2 : RasterImageResourceBase2
         while (offset + 8 < data.Length)
         {
             ushort length = (ushort)(data[offset] << 8 | data[offset + 1]);
-            if (offset + length >= data.Length)
+            if (offset + length + 8 >= data.Length)
             {
                 break;
             }
