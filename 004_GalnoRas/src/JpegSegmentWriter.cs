@@ -33,7 +33,7 @@ internal class JpegSegmentWriter : ByteOrderedReader
 
         this.GetConverter().WriteBytes(this.ActiveStream, data);
 
-        return new SegmentEntry(position, type, (ushort)totalLength);
+        return new SegmentEntry(position, type, (ushort)(data.Length + 2));
     }
 
     internal void UpdateSegmentLength(SegmentEntry marker)
@@ -84,7 +84,7 @@ internal class JpegSegmentWriter : ByteOrderedReader
                 }
 
                 // App segments only
-                if (((byte)markerType >= 224 && (byte)markerType < 239) || markerType == JpegMarker.Soi)
+                if (((byte)markerType >= 224 && (byte)markerType <= 239) || markerType == JpegMarker.Soi)
                 {
                     // When SOI starts the file it becomes markers[0], the fallback in
                     // FindInsertOffset.
