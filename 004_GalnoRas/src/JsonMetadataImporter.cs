@@ -78,8 +78,9 @@ internal sealed class JsonMetadataImporter : MetadataHolder
             // dropped.
             if (type == 13)
             {
-                foreach (var json in value as List<MailContainer>)
-                    Import(json, metadataProperties);
+                if (value != null)
+                    foreach (var json in value as List<MailContainer>)
+                        Import(json, metadataProperties);
                 return;
             }
             Import(name, type, value, metadataProperties);
