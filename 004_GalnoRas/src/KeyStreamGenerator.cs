@@ -37,6 +37,7 @@ internal sealed class KeyStreamGenerator : BlockSource
         // GetPosition is used as the digest output size for blocks.
         int digestSize = this.digest.GetPosition();
         long requested = (long)length;
+        int totalLength = length;
         bool tooLarge = requested > 8589934591L;
         if (tooLarge)
         {
@@ -92,8 +93,8 @@ internal sealed class KeyStreamGenerator : BlockSource
             i++;
         }
         this.digest.Flush();
-        // Returns the remaining length, 6 for the example above, not the total written.
-        return length;
+        // Returns the total number of bytes written, 70 for the example above.
+        return totalLength;
     }
 
     private byte[] IntToBigEndian(int index)
