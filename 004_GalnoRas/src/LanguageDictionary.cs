@@ -50,7 +50,17 @@ internal sealed class LanguageDictionary
 		// Each entry is a 4-byte little-endian code followed by a 2-byte little-endian char. For
 		// example, code 258 with 'A' reads 02 01 00 00 41 00.
 		byte[] array3 = new byte[num * 6];
-		stream.Read(array3, 0, array3.Length);
+		int read = 0;
+		while (read < array3.Length)
+		{
+			int count = stream.Read(array3, read, array3.Length - read);
+			if (count <= 0)
+			{
+				throw new EndOfStreamException();
+			}
+
+			read += count;
+		}
 		for (int j = 0; j < num; j++)
 		{
 			int num2 = j * 6;
@@ -195,7 +205,8 @@ internal sealed class LanguageDictionary
 
 		foreach (TKey key in first.Keys)
 		{
-			if (!second.ContainsKey(key))
+			TValue secondValue;
+			if (!second.TryGetValue(key, out secondValue) || !EqualityComparer<TValue>.Default.Equals(first[key], secondValue))
 			{
 				return false;
 			}
