@@ -16,7 +16,18 @@ internal sealed partial class LanguageRegistry2 : IItemCollection
             languageLock = new ReaderWriterLock();
         }
         [System.Runtime.CompilerServices.SpecialName]
-        public IEnumerable<IMetadataSource> GetItems() => (IEnumerable<IMetadataSource>)this.languages.Values;
+        public IEnumerable<IMetadataSource> GetItems()
+        {
+            languageLock.AcquireReaderLock(5000);
+            try
+            {
+                return (IEnumerable<IMetadataSource>)new List<IMetadataSource>(this.languages.Values);
+            }
+            finally
+            {
+                languageLock.ReleaseReaderLock();
+            }
+        }
         public void AddItem(IMetadataSource language)
         {
             Guard2.ThrowIfNull((object)language, "language");
