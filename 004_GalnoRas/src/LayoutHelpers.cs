@@ -16,7 +16,7 @@ internal static partial class LayoutHelpers
             if (result != 0) {
                 return result;
             }
-            return 1;
+            return 0;
         }
     }
     private sealed partial class ShapePlacement {
