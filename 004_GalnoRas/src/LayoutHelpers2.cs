@@ -708,10 +708,11 @@ internal static class LayoutHelpers2
     {
         x.Reverse();
         List<int> newY = new List<int>();
+        int[] src = x.ToArray();
 
         for (int i = 0; i < x.Count - 1; i++)
         {
-            double meanY = (x[i] + x[i + 1]) / 2d;
+            double meanY = (src[i] + src[i + 1]) / 2d;
             bool add = false;
             foreach (ShapeStyleBase f in y)
             {
@@ -744,10 +745,11 @@ internal static class LayoutHelpers2
     internal static void AddVerticalSplitLines(List<int> x, List<ShapeStyleBase> y)
     {
         List<int> newX = new List<int>();
+        int[] src = x.ToArray();
 
         for (int i = 0; i < x.Count - 1; i++)
         {
-            double meanX = (x[i] + x[i + 1]) / 2d;
+            double meanX = (src[i] + src[i + 1]) / 2d;
             bool add = false;
             foreach (ShapeStyleBase f in y)
             {
