@@ -152,8 +152,7 @@ internal static class LexicalHelpers
                 return;
             if (CharRules.IsEscapedChar(curChar, src.PeekAt(1)))
                 ReadCharEscape(src);
-            else
-                curChar = src.ReadChar();
+            curChar = src.ReadChar();
         }
     }
 }
