@@ -129,9 +129,8 @@ internal partial class Line2
 		if (checkPointLies && !GeometryHelpers.AreApproximatelyEqual(this.ValueAt(p.X), p.Y))
 			return null;
 		line.SetSlope(-1f / this.GetSlope());
-		// The intercept comes from this line's point at p.X, so the result passes through p only
-		// when p lies on this line.
-		line.SetIntercept((p.X * (this.GetSlope() - line.GetSlope())) + this.GetIntercept());
+		// The intercept is chosen so that the result passes through p.
+		line.SetIntercept(p.Y - (line.GetSlope() * p.X));
 		return line;
 	}
 	
@@ -254,7 +253,7 @@ internal partial class Line2
 	public static bool CanIntersect(Line2 l1, Line2 l2, PointF[] result)
 	{
 		// Slopes are compared exactly here, not with the tolerance that IsCoincident uses.
-		if (((l1.IsVertical() && l2.IsVertical()) || (l1.GetSlope() == l2.GetSlope())))
+		if (((l1.IsVertical() && l2.IsVertical()) || (!l1.IsVertical() && !l2.IsVertical() && l1.GetSlope() == l2.GetSlope())))
 			return false;
 		return TryIntersect(l1, l2, result, false);
 	}
