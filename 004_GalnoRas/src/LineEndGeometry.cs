@@ -140,9 +140,16 @@ static class LineEndGeometry
 
                 edgeEndIndex -= addForNext;
                 // When the path runs out before reaching width, the target shrinks to half the
-                // farthest distance seen and the last vertex is tried again. If every vertex
+                // farthest distance seen and the last vertex is tried again, or the walk restarts
+                // from the end point if that vertex is still too close. If every vertex
                 // coincides, the width becomes 0 and the loop ends.
                 width = lineLength * 0.5f;
+                if (length < width)
+                {
+                    edgeEndIndex = directionIndex + addForNext;
+                    edgeStart = endPoint;
+                    edgeEnd = polyline.GetPoints()[edgeEndIndex];
+                }
                 continue;
             }
 
