@@ -605,8 +605,8 @@ internal sealed class LineEndRenderer : IAnnotationSink
             path.SetStyle(this.customPen.Clone());
             var pen = path.GetStyle();
             pen.Width(pen.Width() * shape.GetScale());
-            path.GetStyle().EndCap(shape.GetStartCap());
-            path.GetStyle().StartCap(shape.GetEndCap());
+            path.GetStyle().StartCap(shape.GetStartCap());
+            path.GetStyle().EndCap(shape.GetEndCap());
             path.GetStyle().LineJoin(shape.GetLineJoin());
             path.GetStyle().MiterLimit(shape.GetMiterLimit());
             path.SetFill((Brush2)null);
