@@ -60,9 +60,9 @@ internal sealed class LineLayout : LineLayoutBase
     public override string ToString()
     {
         var builder = new StringBuilder();
-        foreach (IMeasure item in allItems.GetSource())
+        for (int i = 0; i < allItems.GetLength(); i++)
         {
-            builder.Append(item);
+            builder.Append(allItems.GetAt(i));
         }
         return builder.ToString();
     }
