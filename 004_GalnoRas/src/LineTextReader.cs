@@ -26,7 +26,12 @@ internal abstract class LineTextReader : TextReader
 		}
 		int? current = positions.Current;
 		// Before the first Read, Current has no value, so Peek reports the line's first character.
-		int index = ((!current.HasValue) ? 0 : (current = positions.Current).Value);
+		int index = ((!current.HasValue) ? 0 : current.Value + 1);
+		if (index >= text.Length)
+		{
+			positions = null;
+			return Peek();
+		}
 		if (text.Length != 0)
 		{
 			return text[index];
