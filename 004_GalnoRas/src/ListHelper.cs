@@ -62,7 +62,7 @@ internal static class ListHelper
         bool equal = true;
         for (int i = 0; i < first.Count; i++)
         {
-            equal = first[i].Equals(second[i]);
+            equal = object.Equals(first[i], second[i]);
             if (!equal)
             {
                 return false;
