@@ -205,12 +205,11 @@ internal static partial class LoaderFactory2
         // for the copy as well as the parse.
         lock (global::LoaderFactory2.LockLoadPdfWithOptions)
         {
-            using (global::System.IO.MemoryStream buffer = new global::System.IO.MemoryStream())
-            {
-                stream.CopyTo(buffer);
-                buffer.Position = 0L;
-                return factory.CreateDocument(buffer, options);
-            }
+            // The copy is left open because the returned document keeps reading from it.
+            global::System.IO.MemoryStream buffer = new global::System.IO.MemoryStream();
+            stream.CopyTo(buffer);
+            buffer.Position = 0L;
+            return factory.CreateDocument(buffer, options);
         }
     }
 
