@@ -106,6 +106,15 @@ internal sealed class Lyrics3Handler : ByteOrderedReader, IMetadataTag, IAtomCon
     /// </summary>
     public void SetLyrics(LyricsTag metadata)
     {
+        // The six-digit size limit is checked before the stream is changed.
+        if (GetTotalLength(metadata) > 999999)
+        {
+            throw new GalnoRasMetadataException(
+                String.Format(
+                    "The total size of the Lyrics3 tag is too large. It must not exceed {0} characters",
+                    999999));
+        }
+
         // Any existing block is removed first, so only one block ever precedes the ID3v1 tag.
         RemoveTag();
 
@@ -170,15 +179,6 @@ internal sealed class Lyrics3Handler : ByteOrderedReader, IMetadataTag, IAtomCon
             }
         }
 
-        // The size field holds six digits, so 999999 is the largest size it can express.
-        if (totalLength > 999999)
-        {
-            throw new GalnoRasMetadataException(
-                String.Format(
-                    "The total size of the Lyrics3 tag is too large. It must not exceed {0} characters",
-                    999999));
-        }
-
         // Zero-padded to six digits, so 1234 is written as "001234".
         GetConverter().WriteString(ActiveStream(), totalLength.ToString("D6"));
         GetConverter().WriteString(ActiveStream(), "LYRICS200");
@@ -194,6 +194,20 @@ internal sealed class Lyrics3Handler : ByteOrderedReader, IMetadataTag, IAtomCon
     private int GetTagOffset(int tagSize)
     {
         return footerOffset + tagSize;
+    }
+
+    private int GetTotalLength(LyricsTag tag)
+    {
+        int totalLength = 11 + new LyricsField("IND", GetIndicators(tag.Lyrics)).GetTotalSize();
+        foreach (LyricsField field in tag.ToList())
+        {
+            if (String.Compare(field.Name, "IND", StringComparison.Ordinal) != 0)
+            {
+                totalLength += field.GetTotalSize();
+            }
+        }
+
+        return totalLength;
     }
 
     private void WriteField(LyricsField field)
