@@ -38,6 +38,7 @@ sealed class LzipArchiveDocument : ArchiveDocumentBase<LzipArchive>, IStreamSet,
     {
         var entryStream = new MemoryStream();
         this.GetArchive().Extract(entryStream);
+        entryStream.Position = 0;
         // A single unnamed entry. Extraction runs only when the sequence is enumerated.
         yield return new NamedStreamEntry("", entryStream);
     }
