@@ -86,7 +86,9 @@ internal sealed class MailMessageAdapter : MessageConverterBase
 			message.LinkedResources.RemoveAt(0, false);
 			mailMessage.LinkedResources.Add(item);
 		}
-		return new FlaggedText(converted.GetFlag(), message.HtmlBody);
+		FlaggedText result = new FlaggedText(converted.GetFlag(), message.HtmlBody);
+		message.Dispose();
+		return result;
 	}
 
 	protected override FlaggedText CreateHtmlBody()
