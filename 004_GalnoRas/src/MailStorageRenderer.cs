@@ -396,7 +396,7 @@ internal sealed class MailStorageRenderer
                         "<span class='gdv-mail-storage-subject'>Subject: {1} </span>" +
                         "<br>" +
                         "<span class='gdv-mail-storage-message-content'> Message: {2}</span>" +
-                    "<td>" +
+                    "</td>" +
                 "</tr>", to, System.Net.WebUtility.HtmlEncode(msg.Subject), content));
             if (messageIndex != messages.Count)
             {
