@@ -267,7 +267,8 @@ internal sealed class Margin2 : IVersionedItem, ITextSerializer, IEquatable<IVer
             return false;
         }
 
-        return first.top == second.top
+        return first.keyword == second.keyword
+            && first.top == second.top
             && first.right == second.right
             && first.bottom == second.bottom
             && first.left == second.left;
