@@ -21,7 +21,6 @@ internal static class MarginCssParser
             if ((ComponentValueType.Preserved == result.ReadContentType()) && (CssTokenType.SemicolonToken == result.GetPreservedToken().Shape))
             {
                 // A trailing semicolon counts as a valid end of the value.
-                inputSource.Skip(1);
                 return resultObject;
             }
             else
@@ -108,8 +107,8 @@ internal static class MarginCssParser
         if (CssTokenType.IdentToken == token.Shape)
         {
             var identToken = (IdentifierToken2)token;
-            // Ordinal, case-sensitive comparison, so "AUTO" falls through to the error below.
-            if (string.Equals("auto", identToken.GetName()))
+            // Ordinal, case-insensitive comparison, so "AUTO" is accepted as well.
+            if (string.Equals("auto", identToken.GetName(), StringComparison.OrdinalIgnoreCase))
                 return CssLength.Full;
 
             errors.Add(new ParseError(identToken.Range, $"Margin value contains an Ident token with value '{identToken.GetName()}', while only an 'auto' keyword is allowed"));
