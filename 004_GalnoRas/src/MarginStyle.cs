@@ -247,8 +247,8 @@ internal sealed class MarginStyle : IValueItem, ICssValue, IEquatable<IValueItem
 
     private static bool AreEqual(MarginStyle left, MarginStyle right)
     {
-        // Reference equality first, then the null checks, then the four sides are compared one by
-        // one.
+        // Reference equality first, then the null checks, then the global keyword code and the four
+        // sides are compared one by one.
         if ((object)left == (object)right)
         {
             return true;
@@ -263,7 +263,8 @@ internal sealed class MarginStyle : IValueItem, ICssValue, IEquatable<IValueItem
         {
             return false;
         }
-        return left.topValue == right.topValue &&
+        return left.globalKeyword == right.globalKeyword &&
+            left.topValue == right.topValue &&
             left.rightValue == right.rightValue &&
             left.bottomValue == right.bottomValue &&
             left.leftValue == right.leftValue;
@@ -287,6 +288,12 @@ internal sealed class MarginStyle : IValueItem, ICssValue, IEquatable<IValueItem
         // A null obj is rejected before AreEqual. Any other type becomes null through 'as' and so
         // compares unequal.
         return (obj != null) && AreEqual(this, p = obj as MarginStyle);
+    }
+
+    public override int GetHashCode()
+    {
+        // Only the readonly keyword code is used, because the sides can change after creation.
+        return this.globalKeyword.GetHashCode();
     }
 
     public static bool operator ==(MarginStyle left, MarginStyle right)
