@@ -262,7 +262,7 @@ internal sealed partial class MarkdownLine
             // the prefix length is 3, the closing length is 3, and the content is "Title".
             Match closing = closingHeading.Match(state.GetText());
             int length = group4.Length;
-            int length2 = state.GetText().Length - length - closing.Length;
+            int length2 = Math.Max(0, state.GetText().Length - length - closing.Length);
             state.SetContent(state.GetText().Substring(length, length2));
         }
 
