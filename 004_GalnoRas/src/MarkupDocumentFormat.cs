@@ -159,7 +159,9 @@ internal sealed class MarkupDocumentFormat : DocumentFormatInstance, ITextualFor
             { 
                 curr.TextContent = (ReplaceSensitiveData(curr.TextContent, sensitiveData, replaceWith, counter, out replaced)); 
             } 
-            ReplaceSensitiveAttribute(curr, sensitiveData, replaceWith, counter, out replaced); 
+            bool attrReplaced; 
+            ReplaceSensitiveAttribute(curr, sensitiveData, replaceWith, counter, out attrReplaced); 
+            replaced |= attrReplaced; 
         } 
         // Restores the walker's current node so the caller sees it unchanged after recursion.
         walker.CurrentNode = curr; 
@@ -316,6 +318,7 @@ internal sealed class MarkupDocumentFormat : DocumentFormatInstance, ITextualFor
             } 
         } 
      
+        stream.Seek(0, SeekOrigin.Begin); 
         return detectedFormat; 
     } 
      
