@@ -95,10 +95,13 @@ internal static class MatrixMath
 					rightSum += matrix[k, rightColumn];
 					for (int l = firstFullColumn; l < rightColumn; l++)
 					{
-						topSum += matrix[topRow, l];
 						centerSum += matrix[k, l];
-						bottomSum += matrix[bottomRow, l];
 					}
+				}
+				for (int l = firstFullColumn; l < rightColumn; l++)
+				{
+					topSum += matrix[topRow, l];
+					bottomSum += matrix[bottomRow, l];
 				}
 				topSum *= topPart;
 				leftSum *= leftPart;
@@ -134,14 +137,18 @@ internal static class MatrixMath
 	}
 
 	/// <summary>
-	/// The input is cloned so the caller's order is kept. Fewer than two values throws, since
-	/// middle-1 would be negative. For example, {4,1,3,2} sorts to 1,2,3,4 and returns 2.5.
+	/// The input is cloned so the caller's order is kept. An empty array throws, since there is
+	/// no middle value. For example, {4,1,3,2} sorts to 1,2,3,4 and returns 2.5.
 	/// </summary>
 	public static double Median(double[] values)
 	{
 		double[] sorted = (double[])values.Clone();
 		Array.Sort<double>(sorted);
 		int middle = sorted.Length / 2;
+		if (sorted.Length % 2 == 1)
+		{
+			return sorted[middle];
+		}
 		return (sorted[middle] + sorted[middle - 1]) / 2.0;
 	}
 
