@@ -201,35 +201,35 @@ internal static partial class MatroskaSchema
 	/// Tags may occur more than once per segment, and each Tag must contain a Targets element.
 	/// TargetTypeValue defaults to 50, TagLanguage to "und" and TagDefault to 1.
 	/// </summary>
-	public static readonly MasterElementDescriptor TagsElement = Describe(1, "Tags", 307544935L, ElementOccurrence.Multiple, new DocumentSettingsBase[1] { Describe(2, "Tag", 29555L, ElementOccurrence.MandatoryMultiple, new DocumentSettingsBase[1]
+	public static readonly MasterElementDescriptor TagsElement = Describe(1, "Tags", 307544935L, ElementOccurrence.Multiple, new DocumentSettingsBase[1] { Describe(2, "Tag", 29555L, ElementOccurrence.MandatoryMultiple, new DocumentSettingsBase[2]
 	{
-		Describe(3, "Targets", 25536L, ElementOccurrence.Mandatory, new DocumentSettingsBase[7]
+		Describe(3, "Targets", 25536L, ElementOccurrence.Mandatory, new DocumentSettingsBase[6]
 		{
 			Describe(4, "TargetTypeValue", 26826L, ElementOccurrence.Optional, ElementDataType.UnsignedInteger, 50),
 			Describe(4, "TargetType", 25546L, ElementOccurrence.Optional, ElementDataType.String),
 			Describe(4, "TagTrackUID", 25541L, ElementOccurrence.Multiple, ElementDataType.UnsignedInteger, 0),
 			Describe(4, "TagEditionUID", 25545L, ElementOccurrence.Multiple, ElementDataType.UnsignedInteger, 0),
 			Describe(4, "TagChapterUID", 25540L, ElementOccurrence.Multiple, ElementDataType.UnsignedInteger, 0),
-			Describe(4, "TagAttachmentUID", 25542L, ElementOccurrence.Multiple, ElementDataType.UnsignedInteger, 0),
-			Describe(3, "SimpleTag", 26568L, ElementOccurrence.MandatoryMultiple, new DocumentSettingsBase[6]
-			{
-				Describe(4, "TagName", 17827L, ElementOccurrence.Mandatory, ElementDataType.Utf8),
-				Describe(4, "TagLanguage", 17530L, ElementOccurrence.Mandatory, ElementDataType.String, "und"),
-				Describe(4, "TagLanguageIETF", 17531L, ElementOccurrence.Optional, ElementDataType.String),
-				Describe(4, "TagDefault", 17540L, ElementOccurrence.Mandatory, ElementDataType.UnsignedInteger, 1),
-				Describe(4, "TagString", 17543L, ElementOccurrence.Optional, ElementDataType.Utf8),
-				Describe(4, "TagBinary", 17541L, ElementOccurrence.Optional, ElementDataType.Binary)
-			})
+			Describe(4, "TagAttachmentUID", 25542L, ElementOccurrence.Multiple, ElementDataType.UnsignedInteger, 0)
+		}),
+		Describe(3, "SimpleTag", 26568L, ElementOccurrence.MandatoryMultiple, new DocumentSettingsBase[6]
+		{
+			Describe(4, "TagName", 17827L, ElementOccurrence.Mandatory, ElementDataType.Utf8),
+			Describe(4, "TagLanguage", 17530L, ElementOccurrence.Mandatory, ElementDataType.String, "und"),
+			Describe(4, "TagLanguageIETF", 17531L, ElementOccurrence.Optional, ElementDataType.String),
+			Describe(4, "TagDefault", 17540L, ElementOccurrence.Mandatory, ElementDataType.UnsignedInteger, 1),
+			Describe(4, "TagString", 17543L, ElementOccurrence.Optional, ElementDataType.Utf8),
+			Describe(4, "TagBinary", 17541L, ElementOccurrence.Optional, ElementDataType.Binary)
 		})
 	}) });
 
 	/// <summary>
 	/// Static initializers run in textual order, so every descriptor referenced here must be
-	/// declared above this line. Moving Segment above Info, Cluster, Tracks, Attachments, Chapters
+	/// declared above this line. Moving Segment above SeekHead, Info, Cluster, Tracks, Attachments, Chapters
 	/// or Tags would capture null children. The leading 0 puts Segment at the top depth, next to
 	/// the header group.
 	/// </summary>
-	public static readonly MasterElementDescriptor SegmentElement = Describe(0, "Segment", 408125543L, ElementOccurrence.Mandatory, new DocumentSettingsBase[6] { InfoElement, ClusterElement, TracksElement, AttachmentsElement, ChaptersElement, TagsElement });
+	public static readonly MasterElementDescriptor SegmentElement = Describe(0, "Segment", 408125543L, ElementOccurrence.Mandatory, new DocumentSettingsBase[7] { SeekHeadElement, InfoElement, ClusterElement, TracksElement, AttachmentsElement, ChaptersElement, TagsElement });
 
 	/// <summary>
 	/// Synthetic root with ID 0 and an underscore name, whose two children are the header group and
