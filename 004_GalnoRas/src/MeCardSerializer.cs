@@ -10,6 +10,10 @@ internal sealed class MeCardSerializer : FormattedTextBase, IDataSerializer
     internal static readonly string ListSeparator = ";";
     internal static readonly string DateFormat = "yyyyMMdd";
 
+    public MeCardSerializer() : base(ListSeparator)
+    {
+    }
+
     public string Serialize(object obj)
     {
         // Any object that is not a MeCard, including null, yields an empty string.
