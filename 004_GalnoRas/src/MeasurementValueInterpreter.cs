@@ -42,7 +42,7 @@ internal sealed class MeasurementValueInterpreter : EnumInterpreterBase, IEnumVa
         string key;
         if (IsNonEmptyArray(batchValue.RawValue))
         {
-            string unboxedValue = batchValue.RawValue as string;
+            string unboxedValue = ((System.Array)batchValue.RawValue).GetValue(0) as string;
             key = unboxedValue;
             return new PropertyValue(measurementStates[key]);
         }
