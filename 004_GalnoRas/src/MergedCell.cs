@@ -73,16 +73,16 @@ internal sealed class MergedCell
     }
 
     /// <summary>
-    /// Left and top are the smallest of any rectangle; width and height are the largest of any one
-    /// rectangle. Example: (0,0 10x5) and (20,0 5x8) give (0,0) with size 10x8.
+    /// Left and top are the smallest of any rectangle; width and height reach the largest right and
+    /// bottom edge of any rectangle. Example: (0,0 10x5) and (20,0 5x8) give (0,0) with size 25x8.
     /// </summary>
     private Rectangle CalculateBoundingBox()
     {
         Rectangle current;
         double? left = null;  // left
         double? top = null;  // top
-        double? maxWidth = null;  // max width
-        double? maxHeight = null;  // max height
+        double? right = null;  // right
+        double? bottom = null;  // bottom
 
         foreach (var rectangle in rectangles)
         {
@@ -98,14 +98,14 @@ internal sealed class MergedCell
                 top = current.Top;
             }
 
-            if (!maxWidth.HasValue || maxWidth < current.Size.Width)
+            if (!right.HasValue || right < current.Left + current.Size.Width)
             {
-                maxWidth = current.Size.Width;
+                right = current.Left + current.Size.Width;
             }
 
-            if (!maxHeight.HasValue || maxHeight < current.Size.Height)
+            if (!bottom.HasValue || bottom < current.Top + current.Size.Height)
             {
-                maxHeight = current.Size.Height;
+                bottom = current.Top + current.Size.Height;
             }
         }
 
@@ -116,6 +116,6 @@ internal sealed class MergedCell
             throw new InvalidOperationException();
         }
 
-        return new Rectangle(new Point(left.Value, top.Value), new Size(maxWidth.Value, maxHeight.Value));
+        return new Rectangle(new Point(left.Value, top.Value), new Size(right.Value - left.Value, bottom.Value - top.Value));
     }
 }
