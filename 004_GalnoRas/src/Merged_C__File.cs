@@ -462,6 +462,10 @@ internal sealed class DashedPathBuilder : IAnnotationSink
         // back to the first point; a closed unit square gives distances 0, 1, 2, 3, 4.
         points = isClosed ? new PointF[source.GetCount() + 1] : new PointF[source.GetCount()];
         source.CopyTo(points, 0);
+        if (isClosed)
+        {
+            points[points.Length - 1] = points[0];
+        }
         distances = new double[points.Length];
         distances[0] = 0d;
         for (int i = 1; i <= source.GetCount(); i++)
