@@ -541,7 +541,7 @@ abstract class MessageConverterBase : IObjectSerializer
                         var addressValue = address.Address;
                         if (!string.IsNullOrEmpty(addressValue))
                         {
-                            j = this.FindRecipient(recipientType, addressValue, true, recipientCount);
+                            j = this.FindRecipient(recipientType, addressValue, false, recipientCount);
                         }
 
                         if (j == -1)
@@ -549,7 +549,7 @@ abstract class MessageConverterBase : IObjectSerializer
                             addressValue = address.DisplayName;
                             if (!string.IsNullOrEmpty(addressValue))
                             {
-                                j = this.FindRecipient(recipientType, addressValue, false, recipientCount);
+                                j = this.FindRecipient(recipientType, addressValue, true, recipientCount);
                             }
                         }
 
