@@ -23,7 +23,7 @@ internal sealed class MessageFileStorage : ArchiveDocumentBase<NotesStorageFacil
         foreach (var element in messages)
         {
             var stream = new MemoryStream();
-            element.Save(stream, new EmlSaveOptions(MailMessageSaveType.EmlxFormat));
+            element.Save(stream, new MsgSaveOptions(MailMessageSaveType.OutlookMessageFormatUnicode));
             stream.Seek(0, SeekOrigin.Begin);
 
             var outputContent = new NamedStreamEntry(element.Subject + ".msg", stream);
