@@ -21,7 +21,7 @@ internal sealed partial class MetaElement : HtmlElementBase, System.IEquatable<M
     }
     protected internal override void UpdateAttributes(IStringAttributes attributes) {
         if (charset != null) {
-            this.Attributes.Set("charset", charset.BodyName);
+            this.Attributes.Set("charset", charset.WebName);
         }
         if (!TextDirectionAlt.IsNullOrEmpty(name) || Attributes.Contains("name")) {
             Attributes.Set("name", name);
