@@ -51,8 +51,8 @@ internal sealed partial class MetaElement2 : HtmlElementBase2, IEquatable<MetaEl
     {
         if (encoding != null)
         {
-            // BodyName is the encoding's mail-body name, used here as the charset label.
-            attributes.SetAttribute("charset", encoding.BodyName);
+            // WebName is the encoding's registered web name, used here as the charset label.
+            attributes.SetAttribute("charset", encoding.WebName);
         }
         if (!TextDirectionHelper.IsWhiteSpaceOnly(name) || attributes.Contains("name"))
         {
