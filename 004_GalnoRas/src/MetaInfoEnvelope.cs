@@ -128,7 +128,8 @@ internal sealed class MetaInfoEnvelope
         if (result)
         {
             string metaInfoValue = metadataSignature.Value.ToString();
-            if (!string.IsNullOrEmpty(metaInfoValue))
+            result = !string.IsNullOrEmpty(metaInfoValue);
+            if (result)
             {
                 if (metadataSignature is ImageMetadataSignature)
                 {
