@@ -13,6 +13,7 @@ internal static class MetadataFilterMap
         { "title", MetadataFilters.Title },
         { "description", MetadataFilters.Description },
         { "creator", MetadataFilters.Author },
+        { "subject", MetadataFilters.Subject },
         { "rights", MetadataFilters.None }
     };
 
