@@ -574,6 +574,14 @@ internal class MetafilePlayer : MetafileProcessor
         }
 
         PointFList offsets = new PointFList(textLength);
+        if (text == null)
+        {
+            for (int i = 0; i < textLength; i++)
+            {
+                offsets.Add(ReadOffset(options, 1));
+            }
+            return offsets;
+        }
         foreach (int codePoint in new CodePointEnumerator(text))
         {
             // A multibyte character has one offset per byte in its charset, and these are summed
@@ -628,7 +636,7 @@ internal class MetafilePlayer : MetafileProcessor
         PointF end = reader.ReadPointF();
         PointF start = reader.ReadPointF();
         RectangleF rectangle = reader.ReadRectangleReversed();
-        target.DrawArc(rectangle, end, start);
+        target.DrawArc(rectangle, start, end);
     }
 
     /// <summary>
