@@ -10,6 +10,7 @@ internal sealed class MeteringModeInterpreter : EnumInterpreterBase, IEnumValueI
 {
 	private static readonly Dictionary<int, string> MeteringModeDictionary = new Dictionary<int, string>
 	{
+		{ -1, "(none)" },
 		{ 0, "Evaluative" },
 		{ 1, "Partial" },
 		{ 2, "Spot" },
@@ -29,19 +30,23 @@ internal sealed class MeteringModeInterpreter : EnumInterpreterBase, IEnumValueI
 			{
 				return new PropertyValue(MeteringModeDictionary[-1]);
 			}
-			// Binary digits are read left to right and the key counts up from 0. For example, 5
+			// Binary digits are read right to left (least significant first) and the key counts
+			// up from 0. Bits without a name are skipped. For example, 5
 			// gives "101", which selects keys 0 and 2: "Evaluative, Spot".
 			string text2 = Convert.ToString(num, 2);
 			for (int i = 0; i < text2.Length; i++)
 			{
-				if (text2[i] == '1')
+				if (text2[text2.Length - 1 - i] == '1' && MeteringModeDictionary.ContainsKey(key))
 				{
 					text = text + MeteringModeDictionary[key] + ", ";
 				}
 				key++;
 			}
-			// A non-zero value has at least one '1', so the trailing ", " always exists here.
-			text = text.Remove(text.Length - 2);
+			// The trailing ", " exists only when at least one named bit was set.
+			if (text.Length > 0)
+			{
+				text = text.Remove(text.Length - 2);
+			}
 			return new PropertyValue(text);
 		}
 		return null;
