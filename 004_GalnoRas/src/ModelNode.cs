@@ -166,7 +166,7 @@ internal abstract class ModelNode<T0> : IWordsDocumentHost where T0 : DocumentNo
 					if (node.GetName2() == "li")
 					{
 						DocumentNode parent = node.GetParentElement();
-						if (parent.GetName2() == "ol" || parent.GetName2() == "ul")
+						if ((parent.GetName2() == "ol" || parent.GetName2() == "ul") && parent.GetContext().ValueExist())
 						{
 							CssClassList3 parentClasses = parent.GetContext().GetValue().GetClasses();
 							if (parentClasses != null)
