@@ -14,6 +14,9 @@ internal sealed class MonotonicRunEnumerator : IEnumerable<int>, IEnumerable, IE
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private int current;
 
+	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+	private readonly int origin;
+
 	public int Current => current;
 
 	object IEnumerator.Current => Current;
@@ -42,6 +45,7 @@ internal sealed class MonotonicRunEnumerator : IEnumerable<int>, IEnumerable, IE
 		step = -direction;
 		// Starts one step before the first index, so the first MoveNext lands on it.
 		current = start - step;
+		origin = current;
 	}
 
 	/// <summary>
@@ -102,7 +106,7 @@ internal sealed class MonotonicRunEnumerator : IEnumerable<int>, IEnumerable, IE
 
 	public void Reset()
 	{
-		current = -1;
+		current = origin;
 	}
 
 	public void Dispose()
