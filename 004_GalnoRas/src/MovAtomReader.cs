@@ -86,7 +86,7 @@ internal class MovAtomReader : Mp4BoxHandler<MovAtom>, IMovieMetadata, IAtomCont
 		// and size.
 		if (IsLoadedAtom(type))
 		{
-			List<MovAtom> children = __nc777ccbe91255ec99e3b1fb3(null, ActiveStream().Position, num);
+			List<MovAtom> children = __nc777ccbe91255ec99e3b1fb3(null, ActiveStream().Position, position + num - ActiveStream().Position);
 			return CreateContainerAtom(position, num, type, isSizeLarge, children.ToArray());
 		}
 
