@@ -46,7 +46,7 @@ internal sealed class MultiComparer
         int leftIndex = 0;
         int rightIndex = 0;
         // The branch order matters. Insertions are emitted first. Next, a change whose Author()
-        // text strictly contains the other's is split in place. Then equal pairs are taken once.
+        // text is longer and starts with the other's is split in place. Then equal pairs are taken once.
         while (leftIndex < left.Count && rightIndex < right.Count)
         {
             if (IsAnyInserted(left[leftIndex], right[rightIndex]))
@@ -68,7 +68,8 @@ internal sealed class MultiComparer
             else
             {
                 // This branch handles a pair with the same Author() and different kinds. A
-                // deletion on the left wins; otherwise the right entry is kept.
+                // deletion on the left wins; otherwise the right entry is kept. A pair with
+                // different Author() texts keeps both entries, left first.
                 AddMatching(left[leftIndex], right[rightIndex], ref leftIndex, ref rightIndex, list);
             }
         }
@@ -183,12 +184,12 @@ internal sealed class MultiComparer
     }
 
     /// <summary>
-    /// True only when the container's Author() is strictly longer and contains the other's. Equal
+    /// True only when the container's Author() is strictly longer and starts with the other's. Equal
     /// strings are not treated as contained, so they fall through to AreSame.
     /// </summary>
     private static bool ContainsText(IChangeInfo container, IChangeInfo contained)
     {
-        if (container.Author().Length > contained.Author().Length && container.Author().Contains(contained.Author()))
+        if (container.Author().Length > contained.Author().Length && container.Author().StartsWith(contained.Author(), StringComparison.Ordinal))
         {
             return true;
         }
@@ -205,6 +206,13 @@ internal sealed class MultiComparer
         }
         else if (left.Author() == right.Author())
         {
+            result.Add(right);
+            leftIndex++;
+            rightIndex++;
+        }
+        else
+        {
+            result.Add(left);
             result.Add(right);
             leftIndex++;
             rightIndex++;
