@@ -209,7 +209,8 @@ internal sealed class MultiPdfComparer
 
     /// <summary>
     /// Pads every row to the widest row's length with CellDiff entries carrying the last cell's
-    /// barcode. For example, with rows of 3 and 5 cells, the 3-cell row gets 2 padding cells. Rows
+    /// barcode, or the widest row's last cell barcode for an empty row. For example, with rows of
+    /// 3 and 5 cells, the 3-cell row gets 2 padding cells. Rows
     /// already at full length are reused as the same array.
     /// </summary>
     private static List<IMetadataBlock[]> FixMultiContainersCellsCount(List<IMetadataBlock[]> mc)
@@ -234,9 +235,10 @@ internal sealed class MultiPdfComparer
                 arrayCOrg.Add(c);
             }
 
+            IMetadataBlock[] barcodeSource = ca.Length > 0 ? ca : mc.Find(r => r.Length == maxCellsCount);
             for (i = arrayCOrg.Count; i < maxCellsCount; i++)
             {
-                dummyContainer = new CellDiff(ca[ca.Length - 1].GetBarcode());
+                dummyContainer = new CellDiff(barcodeSource[barcodeSource.Length - 1].GetBarcode());
                 arrayCOrg.Add(dummyContainer);
             }
 
