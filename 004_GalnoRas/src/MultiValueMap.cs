@@ -26,6 +26,11 @@ internal sealed class MultiValueMap<TKey, TValue>
             list.Add(item);
             return;
         }
+        if (list.Count == 0)
+        {
+            list.Add(item);
+            return;
+        }
         TValue first = list[0];
         if (comparer(first, item) < 0)
         {
