@@ -173,7 +173,7 @@ internal static class NamespaceRuleParser
 				if (TextDirectionHelper.IsWhiteSpaceOnly(urlString))
 				{
 					context.Add(new ParseError(
-						entity1.Range(),
+						entity2.Range(),
 						string.Format("Second preserved Url token, which follows a valid prefix '{0}', cannot contain an empty or whitespaced url", prefix)));
 					return null;
 				}
@@ -188,7 +188,7 @@ internal static class NamespaceRuleParser
 				if (TextDirectionHelper.IsWhiteSpaceOnly(urlString))
 				{
 					context.Add(new ParseError(
-						entity1.Range(),
+						entity2.Range(),
 						string.Format("Second preserved String token, which follows a valid prefix '{0}', cannot contain an empty or whitespaced url", prefix)));
 					return null;
 				}
