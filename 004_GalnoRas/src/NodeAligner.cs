@@ -38,6 +38,11 @@ internal sealed class NodeAligner<T>
 			new SequenceDiffer2<T>.AlignDelegate(CompareNodes),
 			new SequenceDiffer2<T>.EqualityDelegate(AreNodesEqual));
 		List<T>[] array = differ.cdbq(a, b);
+		if (array[0].Count == 0 || array[1].Count == 0)
+		{
+			return array;
+		}
+
 		// Only the first element of each aligned list picks a pass, so both lists need at least
 		// one element. Each pass works on the result of the one before.
 		if ((object)array[0][0] is ComparisonNodeBase || (object)array[1][0] is ComparisonNodeBase)
@@ -59,7 +64,7 @@ internal sealed class NodeAligner<T>
 	}
 
 	/// <summary>
-	/// For each non-null item in a, the first matching item in b is swapped into index i. The
+	/// For each non-null item in a, the first matching item in b at or after index i is swapped into index i. The
 	/// reordered lists are written back into c.
 	/// </summary>
 	private static List<TNode>[] MatchNodes<TNode>(List<TNode> a, List<TNode> b, List<TNode>[] c)
@@ -68,7 +73,7 @@ internal sealed class NodeAligner<T>
 		{
 			if ((object)a[i] != null)
 			{
-				for (int j = 0; j < b.Count; j++)
+				for (int j = i; j < b.Count; j++)
 				{
 					if ((object)b[j] != null && IsSameNode<TNode>(a[i], b[j]))
 					{
