@@ -145,9 +145,9 @@ sealed class NodeBoundsCalculator
         {
             Node nodeHF = nodeA.NodeType == NodeType.HeaderFooter ? nodeA : FindHeaderFooterAncestor(nodeA);
             var param = layoutRenderer.FindEntitiesFor(nodeHF).GetFirst().GetRectangle();
-            // Y is flipped against the height of page Pages()[Index()]: a page 792 high and an
-            // entity at Y 36 give 756.
-            param.Y = layoutRenderer.Pages()[textParamA.Index()].GetRectangle().Height - param.Y;
+            // Y is flipped against the height of the page selected by the 1-based Index(): a page
+            // 792 high and an entity at Y 36 give 756.
+            param.Y = layoutRenderer.Pages()[textParamA.Index() > 0 ? textParamA.Index() - 1 : 0].GetRectangle().Height - param.Y;
             return param;
         }
     }
@@ -188,12 +188,12 @@ sealed class NodeBoundsCalculator
             // neither text nor offset.
             foreach (Run r in paragraph.Runs)
             {
+                if (r == nodeA)
+                {
+                    break;
+                }
                 if (r.PreviousSibling == null || r.PreviousSibling.NodeType != NodeType.FieldStart)
                 {
-                    if (r == nodeA)
-                    {
-                        break;
-                    }
                     sbPlast.Append(r.Text);
                     currPosition += r.Text.Length;
                 }
@@ -234,7 +234,7 @@ sealed class NodeBoundsCalculator
                 foreach (LayoutEntity2 transLayout in layout)
                 {
                     // выход из цикла, если длина меньше 1
-                    if (textLength == 0) break;
+                    if (textLength <= 0) break;
 
                     // The outer loop walks the paragraph's lines and the inner loop walks the
                     // spans on each line. textLength counts the run's characters not yet located.
@@ -440,6 +440,7 @@ sealed class NodeBoundsCalculator
             {
                 res.X = arrRectf[0].X;
                 res.Y = arrRectf[0].Y;
+                res.Height = 0;
 
                 foreach (RectangleF item in arrRectf)
                 {
