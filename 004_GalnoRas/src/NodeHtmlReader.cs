@@ -324,6 +324,7 @@ internal sealed class NodeHtmlReader : LineTextReader
 
         while (node != null && node.GetTagName() != "shape")
         {
+            currentNode = node;
             stringBuilder.Append(ProcessCurrentNode());
             node = source.Read();
         }
@@ -522,15 +523,20 @@ internal sealed class NodeHtmlReader : LineTextReader
         bool isIncoherent = isBoldIncoherent || isItalicIncoherent;
 
         // Tags are popped from the top. With both open and a run that is neither bold nor italic,
-        // both close; otherwise only the top one closes.
+        // both close, as they do when the ended style lies below the still-active one, which then
+        // reopens; otherwise only the top one closes.
         if (tagStack.Count > 0 && isIncoherent)
         {
-            if (tagStack.Count == 2 && isBoldIncoherent && isItalicIncoherent)
+            if (tagStack.Count == 2 && ((isBoldIncoherent && isItalicIncoherent)
+                || tagStack.Peek() == (isBoldIncoherent ? "isItalic" : "isBold")))
             {
                 stringBuilder.Append(PreprocessXmlNodeNameTag(ConvertNodeName(tagStack.Pop()), false));
             }
 
             stringBuilder.Append(PreprocessXmlNodeNameTag(ConvertNodeName(tagStack.Pop()), false));
+
+            italicCheck = tagStack.Contains("isItalic");
+            boldCheck = tagStack.Contains("isBold");
         }
 
         // Italic opens before bold, so a run that starts both gets "<em><strong>".
@@ -538,7 +544,7 @@ internal sealed class NodeHtmlReader : LineTextReader
 
         PushInlineStyleIsBoldXmlNode(stringBuilder, tagStack, isBold, boldCheck);
 
-        stringBuilder.Append(PreprocessXmlNodeText(node.GetTagValue()));
+        stringBuilder.Append(PreprocessXmlNodeText(node.GetTagValue() ?? string.Empty));
     }
 
     private string PreprocessXmlNodeText(string nodeValue)
