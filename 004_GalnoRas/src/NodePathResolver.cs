@@ -5,10 +5,10 @@ internal sealed class NodePathResolver : IStyleMerger {
     /// </summary>
     public EllipticCurvePoint Merge(EllipticCurvePoint point, BigNumber scalar, ArrayHolderBase precomputed) {
         BigNumber tripled = scalar.Multiply(BigNumber.Three);
-        EllipticCurvePoint alternate = point.Twice();
+        EllipticCurvePoint alternate = point.Negate();
         EllipticCurvePoint result = point;
         for (int bit = tripled.GetBitLength() - 2; bit > 0; bit--) {
-            result = result.Negate();
+            result = result.Twice();
             bool tripledBit = tripled.TestBit(bit);
             bool scalarBit = scalar.TestBit(bit);
             if (tripledBit != scalarBit) {
