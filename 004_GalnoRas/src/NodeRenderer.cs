@@ -84,17 +84,23 @@ internal sealed class NodeRenderer : ContentWriterBase
         // Null when there is nothing to apply, and the final ApplySettings then does nothing.
         var oldSettings = CaptureSettings(this.graphics, settings);
 
-        using (this.fontLoader = new PrivateFontLoader())
-            node.Accept(this.GetVisitor());
-        // The loader is only valid during the visit. Clearing it stops the disposed instance from
-        // being reached later.
-        this.fontLoader = null;
+        try
+        {
+            using (this.fontLoader = new PrivateFontLoader())
+                node.Accept(this.GetVisitor());
+        }
+        finally
+        {
+            // The loader is only valid during the visit. Clearing it stops the disposed instance from
+            // being reached later.
+            this.fontLoader = null;
 
-        graphics.PageScale = oldPageScale;
-        graphics.PageUnit = oldPageUnit;
+            graphics.PageScale = oldPageScale;
+            graphics.PageUnit = oldPageUnit;
 
-        // restore settings
-        ApplySettings(this.graphics, oldSettings);
+            // restore settings
+            ApplySettings(this.graphics, oldSettings);
+        }
     }
 
     /// <summary>
@@ -717,7 +723,8 @@ internal sealed class NodeRenderer : ContentWriterBase
     /// </summary>
     private bool IsOutside(RectangleF bounds)
     {
-        bounds = MatrixSerializer.FromMatrix(graphics.Transform).TransformBounds(bounds);
+        using (var m = graphics.Transform)
+            bounds = MatrixSerializer.FromMatrix(m).TransformBounds(bounds);
         return !maxBounds.Contains(bounds);
     }
 
