@@ -490,7 +490,7 @@ internal sealed class NotesPageRenderer : DocumentLoader7<Aspose.Slides.Presenta
 		{
 			// Cancellation is checked before each page is added.
 			CancellationHelper.ThrowIfCancelled(cancellationToken, this.GetLogger());
-			bool pageIsVisible = !this.GetDocument().Slides[i - 1].Hidden;
+			bool pageIsVisible = !this.GetDocument().Slides[this.GetPresentationPageIndex(i)].Hidden;
 			list.Add(new GalnoRas.Viewer.Results.Page(i, pageIsVisible, slideSize.GetWidth(), slideSize.GetHeight()));
 		}
 		return list;
