@@ -29,9 +29,14 @@ internal sealed class NumberWordConverter2
     {
         // The cast truncates toward zero, and the cents come from the remainder times 100.
         long integerPart = (long)value;
+        int fraction = FloatComparer.RoundToInt((value - integerPart) * 100d);
+        if (fraction == 100 || fraction == -100)
+        {
+            integerPart += fraction / 100;
+            fraction = 0;
+        }
         StringBuilder builder = CreateWords(integerPart, true, false, language);
         builder.Append(' ').Append(GetConverter(language).GetConjunction()).Append(' ');
-        int fraction = FloatComparer.RoundToInt((value - integerPart) * 100d);
         builder.Append(NumberFormatter.Format((long)fraction));
         builder.Append("/100");
         return builder.ToString();
