@@ -26,7 +26,7 @@ internal sealed class NumberedEntryList : PdfIndirectObject
     for (int index = 0; index < this._entries.Count(); ++index)
     {
       this._entries.ValueAt(index).Visit(writer);
-      if (index != this._entries.Count())
+      if (index != this._entries.Count() - 1)
         writer.cawu();
     }
     writer.caws("]>>");
