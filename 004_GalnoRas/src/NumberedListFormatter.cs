@@ -88,7 +88,7 @@ internal sealed class NumberedListFormatter : FormatterBase
 				{
 					int limit = options.GetLimit().Value;
 					// Each line is cut to the width left after the prefix.
-					builder.Append(line, 0, Math.Min(line.Length, limit - indent)).AppendLine();
+					builder.Append(line, 0, Math.Max(0, Math.Min(line.Length, limit - indent))).AppendLine();
 				}
 				else
 				{
