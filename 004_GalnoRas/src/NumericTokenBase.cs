@@ -65,7 +65,7 @@ internal abstract class NumericTokenBase : IShapeProvider, ComponentValueBase
         // to them.
         var pxToken = token as PercentageTokenKind;
         if (pxToken != null)
-            return CssLength2.aasg(pxToken.Value(), CssLength2.Unit.Pixel);
+            return CssLength2.aasg(pxToken.Value(), CssLength2.Unit.Percent);
 
         var ptToken = token as NumericTokenNode;
         if (ptToken != null)
