@@ -69,12 +69,12 @@ internal sealed class ObjectSet : IItemCollection2, ICollection
 
     public bool IsReadOnly()
     {
-        return m_dictionary.Count == 0;
+        return m_dictionary.IsReadOnly;
     }
 
     public bool IsEmpty()
     {
-        return m_dictionary.IsFixedSize;
+        return m_dictionary.Count == 0;
     }
 
     public bool IsFixedSize()
