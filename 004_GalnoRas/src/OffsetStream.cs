@@ -54,7 +54,7 @@ internal sealed class OffsetStream : System.IO.Stream, System.IDisposable
 	{
 		get
 		{
-			return this.baseStream.Length;
+			return this.baseStream.Length - this.startOffset;
 		}
 	}
 
