@@ -45,7 +45,7 @@ internal sealed class OnOffValueInterpreter : EnumInterpreterBase, IEnumValueInt
 
 	internal override PropertyValue ConvertToInterpretedValue(PropertyValue rawValue)
 	{
-		// Only non-empty integer arrays are interpreted. Every other raw value gives null.
+		// Only integer arrays with at least five elements are interpreted. Every other raw value gives null.
 		if (!IsNonEmptyArray(rawValue.RawValue))
 		{
 			return null;
@@ -55,7 +55,12 @@ internal sealed class OnOffValueInterpreter : EnumInterpreterBase, IEnumValueInt
 			return null;
 		}
 		// Only the fifth element of the array is read.
-		int value = ((int[])rawValue.RawValue)[4];
+		int[] values = (int[])rawValue.RawValue;
+		if (values.Length < 5)
+		{
+			return null;
+		}
+		int value = values[4];
 		if (!s_names.ContainsKey(value))
 		{
 			return null;
