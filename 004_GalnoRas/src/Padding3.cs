@@ -181,6 +181,13 @@ sealed class Padding3 : IValueItem, ICssValue, IEquatable<IValueItem>, IEquatabl
 	/// </summary>
 	public string ValueText()
 	{
+		switch (state)
+		{
+			case 1: return "initial";
+			case 2: return "inherit";
+			case 3: return "unset";
+		}
+
 		if (IsUniform())
 		{
 			Length length = top.GetLength();
@@ -206,7 +213,7 @@ sealed class Padding3 : IValueItem, ICssValue, IEquatable<IValueItem>, IEquatabl
 	}
 
 	/// <summary>
-	/// Compares the four sides only. A null first with a non-null second is unequal.
+	/// Compares the state and the four sides. A null first with a non-null second is unequal.
 	/// </summary>
 	private static bool AreEqual(Padding3 first, Padding3 second)
 	{
@@ -221,7 +228,8 @@ sealed class Padding3 : IValueItem, ICssValue, IEquatable<IValueItem>, IEquatabl
 		}
 
 		return (object) first == null ? false
-			: first.top == second.top && first.right == second.right && first.bottom == second.bottom && first.left == second.left;
+			: first.state == second.state
+			  && first.top == second.top && first.right == second.right && first.bottom == second.bottom && first.left == second.left;
 	}
 
 	public bool Equals(Padding3 other)
