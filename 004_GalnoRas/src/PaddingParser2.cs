@@ -176,6 +176,10 @@ internal static class PaddingParser2
     {
         string str = string.Format("Internal error - Invalid keyword '{0}', which is not a Global value", propertyName);
         CssValue4 value = CssRuleParser.ParseComponentValue(reader);
+        if (value == null)
+        {
+            return null;
+        }
         if (value.GetKind() == CssValue4.ValueKind.Inherit)
         {
             string str1 = propertyName;
