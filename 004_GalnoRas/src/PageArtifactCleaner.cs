@@ -49,7 +49,7 @@ internal sealed class PageArtifactCleaner
 
     internal void StripArtifacts(Page page)
     {
-        // Any exception is swallowed, so the page can be left partly cleaned.
+        // Any exception is passed on to the caller; the page can be left partly cleaned.
         try
         {
             foreach (Artifact artifact in page.Artifacts)
@@ -94,6 +94,7 @@ internal sealed class PageArtifactCleaner
         }
         catch
         {
+            throw;
         }
     }
 
