@@ -109,7 +109,10 @@ internal class PageBuilder2
 
                 if (rowsCount == 0)
                 {
-                    _pages.Add(new IntRange2(rowStart, rowIndex - 1));
+                    if (rowIndex > rowStart)
+                    {
+                        _pages.Add(new IntRange2(rowStart, rowIndex - 1));
+                    }
 
                     rowStart = rowIndex;
                     rowsCount = _txtFormatOptions.Text().MaxRowsPerPage;
@@ -202,10 +205,7 @@ internal class PageBuilder2
         for (var i = 0; i < _cachedLines.Length; i++)
         {
             Utf8Writer.WriteUtf8(EncodeText(_cachedLines[i]), outputStream);
-            if (_txtFormatOptions.IsEnabled())
-            {
-                Utf8Writer.WriteUtf8("<br>", outputStream);
-            }
+            Utf8Writer.WriteUtf8(_txtFormatOptions.IsEnabled() ? "<br>" : Environment.NewLine, outputStream);
         }
         Utf8Writer.WriteUtf8(htmlParts[1], outputStream);
     }
