@@ -81,9 +81,10 @@ internal sealed class PageCanvas
 
     public void TransformSize(System.Drawing.SizeF offset)
     {
-        // The offset is mapped as a point, and its X and Y then serve as the scale factors.
+        // The offset is mapped as a vector (the mapped origin is subtracted), and its X and Y then serve as the scale factors.
         var transformedOffset = GetMeasurer().GetDescriptor().aqby(new PointF(offset.Width, offset.Height));
-        this.transformedRegion.Scale(new SizeF(transformedOffset.X, transformedOffset.Y));
+        var transformedOrigin = GetMeasurer().GetDescriptor().aqby(new PointF(0, 0));
+        this.transformedRegion.Scale(new SizeF(transformedOffset.X - transformedOrigin.X, transformedOffset.Y - transformedOrigin.Y));
     }
 
     public void TranslateX(int value)
