@@ -290,7 +290,7 @@ internal static partial class PageComparer2
                 {
                     List<byte> sourceColumn = PixelBuffers.addt(source.Output(), source.PageCount(), source.Width(), i, source.Height() / 8);
                     List<byte> targetColumn = PixelBuffers.addt(target.Output(), target.PageCount(), target.Width(), i - offset, source.Height() / 8);
-                    Dictionary<int, SelneNo.Color> changes = CompareColumnPixels(sourceColumn, targetColumn, target.Height() / 8);
+                    Dictionary<int, SelneNo.Color> changes = CompareColumnPixels(sourceColumn, targetColumn, source.Height() / 8);
                     ((IChangeTypeHolder2)source).SetChangeType(ChangeType.Modified);
                     if (changes.Count > 0)
                     {
@@ -324,7 +324,7 @@ internal static partial class PageComparer2
         {
             startColumn = differences[1].FindIndex((PageComparer2.PredicateCache.ColumnIndexPredicate == null) ? (PageComparer2.PredicateCache.ColumnIndexPredicate = new Predicate<KeyValuePair<bool, bool>>(PageComparer2.PredicateCache.Instance.buzk)) : PageComparer2.PredicateCache.ColumnIndexPredicate);
         }
-        for (int i = startColumn * step; i < second.Count; i += step)
+        for (int i = Math.Max(startColumn, 0) * step; i < second.Count; i += step)
         {
             // Each pixel spans 4 bytes in blue, green, red, alpha order.
             SelneNo.Color firstColor = SelneNo.Color.FromArgb((int)first[i + 3], (int)first[i + 2], (int)first[i + 1], (int)first[i]);
