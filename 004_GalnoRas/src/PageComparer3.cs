@@ -44,8 +44,8 @@ internal static class PageComparer3
 		}
 		for (int i = 0; i < num; i++)
 		{
-			// Both pages exist. Pages whose type names differ are dropped from the result
-			// entirely.
+			// Both pages exist. Pages whose type names differ are reported as Inserted and
+			// Deleted.
 			if (array2[i] != null && array[i] != null)
 			{
 				if (array2[i].GetType().Name == array[i].GetType().Name)
@@ -72,6 +72,10 @@ internal static class PageComparer3
 					LoggerHub.LogTrace("Source page with position " + i.ToString() + " was added.");
 					list.Add(value);
 					LoggerHub.LogTrace("Target page was added as Inserted.");
+				}
+				else
+				{
+					AddUnmatched(array, array2, list, i);
 				}
 				continue;
 			}
