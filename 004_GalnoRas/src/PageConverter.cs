@@ -41,6 +41,7 @@ internal sealed partial class PageConverter : IViewerTaskRunner
     }
     public void ConvertPages(Func<ViewOptions, CancellationToken, IDocumentViewer> loadDocument, ViewOptions viewOptions, CancellationToken token, int[] pageNumbers)
     {
+        cancellationToken = token;
         IDocumentViewer document = loadDocument(viewOptions, token);
         pageNumbers = FilterPages(pageNumbers, document.PageCount());
         // Only these four option types are handled. Any other ViewOptions subtype renders no page
