@@ -214,6 +214,7 @@ internal sealed class PageDrawingContext
         if (this.lastRectangle.IsEmpty)
             return;
 
+        rect = this.lastRectangle;
         AnnotationShape path = new AnnotationShape();
         PathFigure subPath = new PathFigure();
         path.GetGeometry().Segments().Add(subPath);
