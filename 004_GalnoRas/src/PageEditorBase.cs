@@ -16,7 +16,7 @@ internal abstract class PageEditorBase
     }
     catch (System.ObjectDisposedException)
     {
-      memoryStream = (System.IO.Stream) new System.IO.MemoryStream(((System.IO.MemoryStream) memoryStream).GetBuffer());
+      memoryStream = (System.IO.Stream) new System.IO.MemoryStream(((System.IO.MemoryStream) memoryStream).ToArray());
     }
     return memoryStream;
   }
