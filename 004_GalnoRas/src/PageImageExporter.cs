@@ -157,7 +157,7 @@ internal static class PageImageExporter
 
                         // Bottom line
                         graph.DrawLine(pen,
-                            p3.X + (space / 2),
+                            p3.X - (space / 2),
                             p3.Y,
                             p4.X + (space / 2),
                             p4.Y);
@@ -187,6 +187,8 @@ internal static class PageImageExporter
                         point.X += cairoImage.Width + (space * 2);
                     }
                 }
+
+                pen.Dispose();
 
                 // Save to Stream
             }
