@@ -35,8 +35,9 @@ internal abstract class MetafileImage : DisposableImage
 			throw new InvalidImageFormatException("Image is not " + (isWmf ? "WMF" : "EMF"));
 		}
 
-		// name is only validated. sourceName keeps the base64 text.
+		// sourceName keeps the base64 text.
 		sourceName = base64Content;
+		fileName = Path.GetFileNameWithoutExtension(name);
 		dataStream.Position = 0;
 	}
 
@@ -59,6 +60,8 @@ internal abstract class MetafileImage : DisposableImage
 		stream.Position = fileLength;
 		if (isWmf == false ? !IsEmfHeader(header) : !IsWmfHeader(header))
 			throw new InvalidImageFormatException("Image is not " + (isWmf ? "WMF" : "EMF"));
+		dataStream = stream;
+		fileName = Path.GetFileNameWithoutExtension(name);
 	}
 
 	protected static bool IsWmfStream(Stream stream)
