@@ -28,14 +28,22 @@ Cache.CacheType = CacheType.CacheOnDiskOnly;
 Cache.CacheFolder = GetPreviewOptions().CacheFolder;
 Cache.MaxDiskSpaceForCache = GetPreviewOptions().MaxDiskSpaceForCache;
 Cache.MaxMemoryForCache = GetPreviewOptions().MaxMemoryForCache;
+try
+{
 options = CreateImageOptions();
 try
 {
 TiffFrame activeFrame = image.ActiveFrame;
 // Pages are 1-based. The active frame is swapped to select the page, then restored.
+try
+{
 image.ActiveFrame = image.Frames[pageNumber - 1];
 image.Save(output, options);
+}
+finally
+{
 image.ActiveFrame = activeFrame;
+}
 ResizeStream(output);
 }
 finally
@@ -45,9 +53,13 @@ if (options != null)
 options.Dispose();
 }
 }
+}
+finally
+{
 Cache.CacheType = cacheType;
 Cache.CacheFolder = cacheFolder;
 Cache.MaxDiskSpaceForCache = maxDiskSpace;
 Cache.MaxMemoryForCache = maxMemory;
+}
 }
 }
