@@ -34,18 +34,21 @@ internal sealed class PsdPreviewWriter : PreviewGenerator4
         Cache.MaxDiskSpaceForCache = GetPreviewOptions().MaxDiskSpaceForCache;
         Cache.MaxMemoryForCache = GetPreviewOptions().MaxMemoryForCache;
 
-        using (ImageOptionsBase imageOptions = CreateImageOptions())
+        try
         {
-            image.Save(stream, imageOptions);
-            ResizeStream(stream);
+            using (ImageOptionsBase imageOptions = CreateImageOptions())
+            {
+                image.Save(stream, imageOptions);
+                ResizeStream(stream);
+            }
         }
-
-        // The old settings are restored only on a normal return. An exception from Save or
-        // ResizeStream leaves the preview settings in effect.
-        Cache.CacheType = oldLimit;
-        Cache.CacheFolder = oldCacheDirPath;
-        Cache.MaxDiskSpaceForCache = oldMaxDiskSize;
-        Cache.MaxMemoryForCache = oldMaxMemory;
+        finally
+        {
+            Cache.CacheType = oldLimit;
+            Cache.CacheFolder = oldCacheDirPath;
+            Cache.MaxDiskSpaceForCache = oldMaxDiskSize;
+            Cache.MaxMemoryForCache = oldMaxMemory;
+        }
     }
 
     protected ImageOptionsBase CreateImageOptions()
