@@ -35,34 +35,39 @@ internal sealed class CadPreviewGenerator : PreviewGenerator4
         Cache.MaxDiskSpaceForCache = GetPreviewOptions().MaxDiskSpaceForCache;
         Cache.MaxMemoryForCache = GetPreviewOptions().MaxMemoryForCache;
 
-        ImageOptionsBase imageOptions = CreateImageOptions();
-        CadRasterizationOptions rasterization = new CadRasterizationOptions();
-        rasterization.PageWidth = image.Width;
-        rasterization.PageHeight = image.Height;
-        imageOptions.VectorRasterizationOptions = rasterization;
-
-        // Later settings override earlier ones: image size, then the requested dimensions, then
-        // the resolution.
-        if (HasDimensions())
+        try
         {
-            imageOptions.VectorRasterizationOptions.PageWidth = GetPreviewOptions().Width;
-            imageOptions.VectorRasterizationOptions.PageHeight = GetPreviewOptions().Height;
-        }
+            ImageOptionsBase imageOptions = CreateImageOptions();
+            CadRasterizationOptions rasterization = new CadRasterizationOptions();
+            rasterization.PageWidth = image.Width;
+            rasterization.PageHeight = image.Height;
+            imageOptions.VectorRasterizationOptions = rasterization;
 
-        if (HasResolution())
+            // Later settings override earlier ones: image size, then the requested dimensions, then
+            // the resolution.
+            if (HasDimensions())
+            {
+                imageOptions.VectorRasterizationOptions.PageWidth = GetPreviewOptions().Width;
+                imageOptions.VectorRasterizationOptions.PageHeight = GetPreviewOptions().Height;
+            }
+
+            if (HasResolution())
+            {
+                // Resolution gives a square page of 16.67 × resolution units; for example, 96 gives
+                // about 1600.3 per side.
+                imageOptions.VectorRasterizationOptions.PageWidth = 16.67f * GetPreviewOptions().Resolution;
+                imageOptions.VectorRasterizationOptions.PageHeight = 16.67f * GetPreviewOptions().Resolution;
+            }
+
+            image.Save(output, imageOptions);
+        }
+        finally
         {
-            // Resolution gives a square page of 16.67 × resolution units; for example, 96 gives
-            // about 1600.3 per side.
-            imageOptions.VectorRasterizationOptions.PageWidth = 16.67f * GetPreviewOptions().Resolution;
-            imageOptions.VectorRasterizationOptions.PageHeight = 16.67f * GetPreviewOptions().Resolution;
+            Cache.CacheType = cacheType;
+            Cache.CacheFolder = cacheFolder;
+            Cache.MaxDiskSpaceForCache = maxDiskSpace;
+            Cache.MaxMemoryForCache = maxMemory;
         }
-
-        image.Save(output, imageOptions);
-
-        Cache.CacheType = cacheType;
-        Cache.CacheFolder = cacheFolder;
-        Cache.MaxDiskSpaceForCache = maxDiskSpace;
-        Cache.MaxMemoryForCache = maxMemory;
     }
 
     /// <summary>
