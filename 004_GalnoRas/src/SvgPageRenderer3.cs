@@ -364,7 +364,7 @@ internal abstract class SvgPageRenderer3 : HtmlPageRenderer2
     "{\r\n" +
     "    #main_image\r\n" +
     "    {  \r\n" +
-    "        width: 1248px;\r\n" +
+    "        height: 1248px;\r\n" +
     "        margin-left: 60px;\r\n" +
     "    }\r\n" +
     "}";
@@ -483,7 +483,7 @@ internal abstract class SvgPageRenderer3 : HtmlPageRenderer2
     "{\r\n" +
     "    #main_image\r\n" +
     "    {  \r\n" +
-    "        width: 1248px;\r\n" +
+    "        height: 1248px;\r\n" +
     "        margin-left: 60px;\r\n" +
     "    }\r\n" +
     "}";
