@@ -325,7 +325,7 @@ internal abstract class SvgPageRenderer : HtmlViewerBase
 {
     #main_image
     {  
-        width: 1248px;
+        height: 1248px;
         margin-left: 60px;
     }
 }";
@@ -442,7 +442,7 @@ internal abstract class SvgPageRenderer : HtmlViewerBase
 {
     #main_image
     {  
-        width: 1248px;
+        height: 1248px;
         margin-left: 60px;
     }
 }";
