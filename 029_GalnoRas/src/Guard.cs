@@ -20,9 +20,10 @@ internal static class Guard
 
     public static void ThrowIfDictionaryEmpty<TKey, TValue>(IDictionary<TKey, TValue> dictionary, string paramName)
     {
-        // Both null and empty throw ArgumentNullException, unlike ThrowIfListEmpty.
-        if (dictionary == null || dictionary.Count == 0)
+        if (dictionary == null)
             throw new ArgumentNullException(paramName);
+        if (dictionary.Count == 0)
+            throw new ArgumentException(string.Format(StringTable.Get(678437029), (object)paramName), paramName);
     }
 
     public static void ThrowIfListEmpty<T>(IList<T> list, string paramName)
