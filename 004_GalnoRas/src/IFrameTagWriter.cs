@@ -17,10 +17,10 @@ internal sealed class IFrameTagWriter : ElementNode4
     #region Instance Fields
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private ushort width;
+    private ushort width = 300;
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private ushort height;
+    private ushort height = 150;
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private string name;
