@@ -21,18 +21,18 @@
 		public void ReportUnsupportedRecord(EmfRecordType              recordType)
 		{
 			var text=RecordNameFormatter.anrp(recordType);
-			GetLogger().__n9191d37d23091104fdce607a(LogLevel3.Warning,LogCategory.ImageWorker,
+			GetLogger().Log(LogLevel3.Warning,LogCategory.ImageWorker,
 "'{0}' record is not supported.",text);
 			GetContext().SetEnabled(true);
 		}
 		public void ReportError(string              message)
 		{
-			this.GetLogger().__n9191d37d23091104fdce607a(LogLevel3.Warning,LogCategory.ImageWorker,message);
+			this.GetLogger().Log(LogLevel3.Warning,LogCategory.ImageWorker,message);
 			this.GetContext().SetEnabled(true);
 		}
 		public void ReportErrorWithValue(string              message,string              value)
 		{
-			this.GetLogger().__n9191d37d23091104fdce607a(LogLevel3.Warning,LogCategory.ImageWorker,message,value);
+			this.GetLogger().Log(LogLevel3.Warning,LogCategory.ImageWorker,message,value);
 			this.GetContext().SetEnabled(true);
 		}
 		/// <summary>
@@ -41,7 +41,7 @@
 		/// </summary>
 		public void ReportUnknownRecordType(EmfRecordType              recordType)
 		{
-			this.GetLogger().__n9191d37d23091104fdce607a(LogLevel3.Warning,LogCategory.ImageWorker,
+			this.GetLogger().Log(LogLevel3.Warning,LogCategory.ImageWorker,
 "Record with '{0}' type is not supported.",(int)recordType);
 		}
 		public EmfPlusRecordBuilder GetLexer(){
