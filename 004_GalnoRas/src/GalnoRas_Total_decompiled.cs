@@ -295,7 +295,7 @@ internal sealed class ItemsVisitor : NodeVisitor
 			// failure replaces the image data and clears its style.
 			if (ex is euz && logger != null)
 			{
-				logger.__n9191d37d23091104fdce607a(LogLevel3.Error, LogCategory.Rendering, ex.Message);
+				logger.Log(LogLevel3.Error, LogCategory.Rendering, ex.Message);
 			}
 			shape.SetData(ImageDecoder.bywc());
 			shape.SetStyle((RelativeBounds)null);
