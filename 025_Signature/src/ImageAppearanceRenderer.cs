@@ -42,18 +42,22 @@ internal sealed class ImageAppearanceRenderer : ImageEffectBase
                                         new[] { 0f, 0f, 0f, 1f, 0f },
                                         new[] { brightness, brightness, brightness, 0, 1f }
                                     });
-                var imageAttributes = new ImageAttributes();
-                imageAttributes.ClearColorMatrix();
-                imageAttributes.SetColorMatrix(colorMatrix, ColorMatrixFlag.Default,
-                    ColorAdjustType.Bitmap);
-                // Gamma is applied in the same draw as the colour matrix.
-                imageAttributes.SetGamma(gammaCorrection, ColorAdjustType.Bitmap);
-                System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(newBitmap);
-                // The source is drawn at its own size over the copy, so every pixel is replaced by
-                // its adjusted value.
-                g.DrawImage(sourceBitmap, new System.Drawing.Rectangle(0, 0, newBitmap.Width, newBitmap.Height),
-                    0, 0, sourceBitmap.Width, sourceBitmap.Height,
-                    System.Drawing.GraphicsUnit.Pixel, imageAttributes);
+                using (var imageAttributes = new ImageAttributes())
+                {
+                    imageAttributes.ClearColorMatrix();
+                    imageAttributes.SetColorMatrix(colorMatrix, ColorMatrixFlag.Default,
+                        ColorAdjustType.Bitmap);
+                    // Gamma is applied in the same draw as the colour matrix.
+                    imageAttributes.SetGamma(gammaCorrection, ColorAdjustType.Bitmap);
+                    using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(newBitmap))
+                    {
+                        // The source is drawn at its own size over the copy, so every pixel is replaced by
+                        // its adjusted value.
+                        g.DrawImage(sourceBitmap, new System.Drawing.Rectangle(0, 0, newBitmap.Width, newBitmap.Height),
+                            0, 0, sourceBitmap.Width, sourceBitmap.Height,
+                            System.Drawing.GraphicsUnit.Pixel, imageAttributes);
+                    }
+                }
                 newBitmap.Save(result, ImageFormat.Png);
             }
         }
