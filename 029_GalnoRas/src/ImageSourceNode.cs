@@ -277,11 +277,11 @@ internal sealed class ImageSourceNode : AttributedNodeBase, IMatchable
         }
 
         bool sameSource;
-        // Two missing sources are equal. If only one is missing they differ, and otherwise sources
-        // are compared by content, not by location.
+        // Two missing sources compare their raw source text. If only one is missing they differ,
+        // and otherwise sources are compared by content, not by location.
         if (Source() == null && other.Source() == null)
         {
-            sameSource = true;
+            sameSource = string.Equals(rawSource, other.rawSource);
         }
         else
         {
