@@ -51,10 +51,11 @@ sealed class SignatureImageExporter : TypeCache<SignatureImageExporter>, IDocume
                 List<int> pageNumbers = exportImageSaveOptions.PageNumbersToSave(pdfContext.PdfDocument().Pages.Count);
                 // All chosen pages are rendered into one buffer, then loaded as a single image so
                 // it can be saved with options resolved for it.
-                Image image = ImageLoader4.LoadImage(new MemoryStream(DocumentImageExporter.ExportImages(pdfContext.PdfDocument(), exportImageSaveOptions, pageNumbers)));
-                SelneNo.ImageOptionsBase imageOptions = ImageSaveOptions.ResolveImageOptions(pdfContext.GetLoadOptions(), pdfContext.GetSaveOptions(), image);
-                image.Save(output, imageOptions);
-                image.Dispose();
+                using (Image image = ImageLoader4.LoadImage(new MemoryStream(DocumentImageExporter.ExportImages(pdfContext.PdfDocument(), exportImageSaveOptions, pageNumbers))))
+                {
+                    SelneNo.ImageOptionsBase imageOptions = ImageSaveOptions.ResolveImageOptions(pdfContext.GetLoadOptions(), pdfContext.GetSaveOptions(), image);
+                    image.Save(output, imageOptions);
+                }
                 // The PDF is disposed only on this success path, so it cannot be rendered again
                 // afterwards.
                 pdfContext.PdfDocument().Dispose();
