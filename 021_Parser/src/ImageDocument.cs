@@ -152,7 +152,7 @@ internal sealed class ImageDocument : DocumentBase
     public override IEnumerable<PageTextArea> GetTextAreas(int? pageIndex, RegionSearchOptions options)
     {
         // A null return, rather than an empty list, signals that text areas are unsupported.
-        if (!GetOcrConnector().IsTextAreasSupported)
+        if (GetOcrConnector() == null || !GetOcrConnector().IsTextAreasSupported)
         {
             return null;
         }
