@@ -87,10 +87,9 @@ internal class Line2D
         }
         if (requireOnLine && !GeometryHelper2.FloatsAreEqual(ValueAt(point.X), point.Y)) return null;
         perpendicular.SetSlope(-1f / GetSlope());
-        // This intercept makes the result cross this line at (point.X, ValueAt(point.X)). For
-        // example, slope 2, intercept 1 and point (1,3) give slope -0.5 and intercept 1 * 2.5 + 1
-        // = 3.5, which passes through (1,3).
-        perpendicular.SetIntercept(point.X * (GetSlope() - perpendicular.GetSlope()) + GetIntercept());
+        // This intercept makes the result pass through point. For example, slope 2, intercept 1
+        // and point (1,3) give slope -0.5 and intercept 3 + 0.5 * 1 = 3.5.
+        perpendicular.SetIntercept(point.Y - perpendicular.GetSlope() * point.X);
         return perpendicular;
     }
 
