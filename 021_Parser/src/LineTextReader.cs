@@ -23,7 +23,12 @@ internal abstract class LineTextReader : TextReader
             return -1;
         }
 
-        var index = (this.positions.Current ?? 0);
+        var index = (this.positions.Current + 1 ?? 0);
+        if (index >= this.line.Length)
+        {
+            this.positions = null;
+            return this.Peek();
+        }
         return this.line.Length != 0 ? this.line[index] : 0;
     }
 
