@@ -42,6 +42,7 @@ internal sealed class ZipDocument : ArchiveDocumentBase<global::Aspose.Zip.Z.ZAr
 	{
 		MemoryStream memoryStream = new MemoryStream();
 		GetArchive().Extract(memoryStream);
+		memoryStream.Position = 0;
 		yield return new NamedStreamEntry("", memoryStream);
 	}
 }
