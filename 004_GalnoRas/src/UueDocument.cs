@@ -41,6 +41,7 @@ internal sealed class UueDocument : ArchiveDocumentBase<UueArchive>, IStreamSet,
 		MemoryStream memoryStream;
 		memoryStream = new MemoryStream();
 		this.brsy().Extract(memoryStream);
+		memoryStream.Position = 0;
 		// Only one stream is produced. It is not disposed here.
 		yield return new NamedStreamEntry("", memoryStream);
 	}
