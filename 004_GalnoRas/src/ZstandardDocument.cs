@@ -41,6 +41,7 @@ internal sealed class ZstandardDocument : ArchiveDocumentBase<ZstandardArchive>,
         // name.
         MemoryStream stream = new MemoryStream();
         GetArchive().Extract(stream);
+        stream.Position = 0;
         yield return new NamedStreamEntry("", stream);
     }
 }
