@@ -367,6 +367,7 @@ internal sealed class LzmaArchiveDocument : ArchiveDocumentBase<LzmaArchive>, IS
 		// One entry is yielded per enumeration. It is built lazily, only when enumeration starts.
 		MemoryStream stream = new MemoryStream();
 		this.brsy().Extract(stream);
+		stream.Position = 0;
 		yield return new NamedStreamEntry("", stream);
 	}
 }
