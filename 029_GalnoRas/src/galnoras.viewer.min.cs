@@ -909,9 +909,7 @@ if ((object)first == null)
 return false;
 }
 
-// Only the four measures are compared, not the keyword byte. The keyword instances share default
-// measures, so they compare equal to each other.
-return first.top == second.top && first.right == second.right && first.bottom == second.bottom && first.left == second.left;
+return first.keyword == second.keyword && first.top == second.top && first.right == second.right && first.bottom == second.bottom && first.left == second.left;
 }
 
 public bool Equals(Padding other) => AreEqual(this, other);
