@@ -44,7 +44,7 @@ internal sealed class DirectionInterpreter : EnumInterpreterBase, IEnumValueInte
         if (this.IsNonEmptyArray(value.RawValue))
         {
             // A code that is not in the table makes the indexer throw KeyNotFoundException.
-            return new PropertyValue(HemisphereValues[value.RawValue as string]);
+            return new PropertyValue(HemisphereValues[((System.Array)value.RawValue).GetValue(0) as string]);
         }
         return null;
     }
