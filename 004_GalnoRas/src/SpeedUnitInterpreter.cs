@@ -45,7 +45,7 @@ internal sealed class SpeedUnitInterpreter : EnumInterpreterBase, IEnumValueInte
     {
         if (IsNonEmptyArray(value.RawValue))
         {
-            string key = value.RawValue as string;
+            string key = ((System.Array)value.RawValue).GetValue(0) as string;
             return new PropertyValue(speedUnits[key]);
         }
         return null;
