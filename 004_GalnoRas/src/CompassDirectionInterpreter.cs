@@ -46,7 +46,7 @@ internal sealed class CompassDirectionInterpreter : EnumInterpreterBase, IEnumVa
     {
         if (this.IsNonEmptyArray(value.RawValue))
         {
-            var internalValue = (string)value.RawValue;
+            var internalValue = (string)((System.Array)value.RawValue).GetValue(0);
             // The dictionary indexer throws KeyNotFoundException for a code that is not in the
             // map.
             return new PropertyValue(BookColorNames[internalValue]);
