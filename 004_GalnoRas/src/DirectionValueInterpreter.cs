@@ -44,7 +44,7 @@ internal sealed class DirectionValueInterpreter : EnumInterpreterBase, IEnumValu
     {
         if (IsNonEmptyArray(value.RawValue))
         {
-            string key = (string)value.RawValue;
+            string key = (string)((System.Array)value.RawValue).GetValue(0);
             // A key other than "M" or "T" throws KeyNotFoundException. Keys are case-sensitive.
             return new PropertyValue(directions[key]);
         }
