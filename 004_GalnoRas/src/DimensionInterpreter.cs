@@ -48,7 +48,7 @@ internal sealed class DimensionInterpreter : EnumInterpreterBase, IEnumValueInte
     {
         if (this.IsNonEmptyArray(value.RawValue))
         {
-            string rawValue = value.RawValue as string;
+            string rawValue = ((System.Array)value.RawValue).GetValue(0) as string;
             string description;
             if (rawValue != null && DimensionInterpreter.dimensions.TryGetValue(rawValue, out description))
                 return new PropertyValue(description);
