@@ -46,7 +46,7 @@ internal sealed class DistanceUnitInterpreter : EnumInterpreterBase, IEnumValueI
     {
         if (IsNonEmptyArray(value.RawValue))
         {
-            string key = (string)value.RawValue;
+            string key = (string)((System.Array)value.RawValue).GetValue(0);
             return new PropertyValue(Units[key]);
         }
         return null;
