@@ -49,7 +49,7 @@ internal sealed class CompassDirectionInterpreter2 : EnumInterpreterBase, IEnumV
 	{
 		if (IsNonEmptyArray(raw.RawValue))
 		{
-			var rawString = (string)raw.RawValue;
+			var rawString = (string)((Array)raw.RawValue).GetValue(0);
 			// A code other than "M" or "T" throws KeyNotFoundException from the indexer instead of
 			// returning null.
 			return new PropertyValue(EnumDescriptions[rawString]);
