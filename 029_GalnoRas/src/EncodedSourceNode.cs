@@ -48,7 +48,7 @@ internal sealed class EncodedSourceNode : AttributedNodeBase, IMatchable, IReset
         // A null encoding leaves any existing encoding attribute as it is.
         if (encoding != null)
         {
-            attributes.SetValue(StringTable.Lookup(678476935), encoding.BodyName);
+            attributes.SetValue(StringTable.Lookup(678476935), encoding.WebName);
         }
 
         // Once one of these attributes exists it is always rewritten from its field, even when the
