@@ -3,6 +3,7 @@ internal sealed class AutoFocusModeInterpreter : EnumInterpreterBase, GalnoRas.M
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private static readonly System.Collections.Generic.Dictionary<int, string> autoFocusModes = new System.Collections.Generic.Dictionary<int, string>
     {
+        { -1, "(none)" },
         { 0, "Single-point AF" },
         { 1, "Auto" },
         { 2, "Zone AF" },
@@ -49,22 +50,25 @@ internal sealed class AutoFocusModeInterpreter : EnumInterpreterBase, GalnoRas.M
             {
                 return new GalnoRas.Metadata.Common.PropertyValue(autoFocusModes[-1]);
             }
-            // Each '1' digit adds the label at that digit's position, counted from the leftmost
-            // digit. For example, 5 gives "101", which yields "Single-point AF, Zone AF".
+            // Each '1' digit adds the label at that digit's position, counted from the rightmost
+            // digit; digits without a label are skipped. For example, 5 gives "101", which yields
+            // "Single-point AF, Zone AF".
             string text = System.Convert.ToString(key, 2);
             string text2 = "";
             int num = 0;
             for (int i = 0; i < text.Length; i++)
             {
-                if (text[i] == '1')
+                if (text[text.Length - 1 - i] == '1' && autoFocusModes.ContainsKey(num))
                 {
                     text2 = text2 + autoFocusModes[num] + ", ";
                 }
                 num++;
             }
-            // A nonzero value always has a leading '1' digit, so at least one label and its
-            // trailing ", " exist to trim.
-            text2 = text2.Remove(text2.Length - 2);
+            // The trailing ", " exists only when at least one labelled digit was set.
+            if (text2.Length > 0)
+            {
+                text2 = text2.Remove(text2.Length - 2);
+            }
             return new GalnoRas.Metadata.Common.PropertyValue(text2);
         }
         return null;
