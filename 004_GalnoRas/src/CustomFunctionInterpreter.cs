@@ -12,6 +12,7 @@ internal sealed class CustomFunctionInterpreter : EnumInterpreterBase, IEnumValu
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private static readonly Dictionary<int, string> Functions = new Dictionary<int, string>
     {
+        { -1, "(none)" },
         { 0, "Monochrome" },
         { 1, "WB corrected" },
         { 2, "One-touch image quality" },
@@ -59,14 +60,16 @@ internal sealed class CustomFunctionInterpreter : EnumInterpreterBase, IEnumValu
             string result = "";
             for (int i = 0; i < bits.Length; i++)
             {
-                if (bits[i] == '1')
+                if (bits[bits.Length - 1 - i] == '1' && Functions.ContainsKey(i))
                 {
                     result = result + Functions[i] + ", ";
                 }
             }
-            // flags is nonzero here, so the binary string starts with '1' and result ends in ", ",
-            // which this removes.
-            result = result.Remove(result.Length - 2);
+            // result ends in ", " only when at least one set bit has a name.
+            if (result.Length > 0)
+            {
+                result = result.Remove(result.Length - 2);
+            }
             return new PropertyValue(result);
         }
         // Returns null when the raw value is not a non-empty array.
