@@ -94,9 +94,8 @@ internal sealed class IndentedTextFormatter : ExtractorBase
             if (settings.GetLimit().HasValue)
             {
                 int limit = settings.GetLimit().Value;
-                // Each line is cut to the limit minus the prefix length. If the prefix is wider
-                // than the limit, the count becomes negative and Append throws.
-                stringBuilder.Append(line, 0, Math.Min(line.Length, limit - length)).AppendLine();
+                // Each line is cut to the limit minus the prefix length.
+                stringBuilder.Append(line, 0, Math.Max(0, Math.Min(line.Length, limit - length))).AppendLine();
             }
             else
             {
