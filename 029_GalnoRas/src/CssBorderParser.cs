@@ -160,6 +160,10 @@ internal static class CssBorderParser
         // The message is built up front so that every branch that throws uses the same text.
         string message = string.Format(StringTable.Lookup(678555445), side);
         CssValue4 value = CssTreeBuilder.ParseComponentValue(tokens);
+        if (value == null)
+        {
+            return null;
+        }
         if (value.GetKind() == CssValue4.ValueKind.Inherit)
         {
             if (!(side == StringTable.Lookup(678555459)))
