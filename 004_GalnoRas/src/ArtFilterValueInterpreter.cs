@@ -39,7 +39,7 @@ internal sealed class ArtFilterValueInterpreter : EnumInterpreterBase, IEnumValu
 	internal override PropertyValue ConvertToInterpretedValue(PropertyValue original) {
 		// Only element index 2 is looked up. Codes without a name, such as 10, 11 or anything
 		// above 15, give null.
-		if (IsNonEmptyArray(original.RawValue) && original.Type == MetadataPropertyType.IntegerArray && FilterNames.ContainsKey(((int[])original.RawValue)[2])) {
+		if (IsNonEmptyArray(original.RawValue) && original.Type == MetadataPropertyType.IntegerArray && ((int[])original.RawValue).Length > 2 && FilterNames.ContainsKey(((int[])original.RawValue)[2])) {
 			return new PropertyValue(FilterNames[((int[])original.RawValue)[2]]);
 		}
 
