@@ -128,7 +128,10 @@ internal class PlainTextPaginator
                 }
                 if (rowsLeft == 0)
                 {
-                    pages.Add(new Dimensions(start, i - 1));
+                    if (i > start)
+                    {
+                        pages.Add(new Dimensions(start, i - 1));
+                    }
                     start = i;
                     rowsLeft = options.GetTextOptions().MaxRowsPerPage;
                 }
@@ -220,10 +223,7 @@ internal class PlainTextPaginator
         for (int i = 0; i < lines.Length; i++)
         {
             StreamTextWriter.WriteUtf8(this.ProcessText(lines[i]), output);
-            if (options.UseLineBreakTags())
-            {
-                StreamTextWriter.WriteUtf8(StringTable.Lookup(678671497), output);
-            }
+            StreamTextWriter.WriteUtf8((!options.UseLineBreakTags()) ? Environment.NewLine : StringTable.Lookup(678671497), output);
         }
         StreamTextWriter.WriteUtf8(parts[1], output);
     }
