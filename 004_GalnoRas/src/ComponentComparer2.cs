@@ -75,6 +75,10 @@ internal sealed partial class ComponentComparer2
                     Compare(balas[i], tabas[i], options, diffModel);
                     TraceComponent("End comparing ", i, tabas[i]);
                 }
+                else
+                {
+                    this.HandleUnmatched((IList<ChangeStateBase>)balas, tabas, diffs, i, options);
+                }
 
             }
             else
