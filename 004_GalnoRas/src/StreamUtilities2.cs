@@ -110,7 +110,7 @@ internal static class StreamUtilities2
         }
         catch (ObjectDisposedException)
         {
-            stream = new MemoryStream(stream.GetBuffer());
+            stream = new MemoryStream(stream.ToArray());
         }
     }
 }
