@@ -71,9 +71,9 @@ internal abstract class DocumentStreamHelper
         }
         catch (ObjectDisposedException)
         {
-            // Reached when the saved stream is already disposed. Its buffer is then wrapped in a
-            // new stream.
-            contentStream = new MemoryStream(contentStream.GetBuffer());
+            // Reached when the saved stream is already disposed. Its written bytes are then wrapped
+            // in a new stream.
+            contentStream = new MemoryStream(contentStream.ToArray());
         }
 
         return contentStream;
