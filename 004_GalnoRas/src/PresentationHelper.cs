@@ -30,7 +30,7 @@ internal static class PresentationHelper
 		}
 		catch (ObjectDisposedException)
 		{
-			stream = new MemoryStream(stream.GetBuffer());
+			stream = new MemoryStream(stream.ToArray());
 		}
 		return stream;
 	}
