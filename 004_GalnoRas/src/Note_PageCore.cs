@@ -60,8 +60,8 @@ internal abstract class NoteSaveHelper
 		catch (System.ObjectDisposedException)
 		{
 			// If repositioning finds the stream disposed, a new stream is built over its
-			// underlying buffer. GetBuffer stays usable after a MemoryStream is disposed.
-			memoryStream = new System.IO.MemoryStream(memoryStream.GetBuffer());
+			// written bytes. ToArray stays usable after a MemoryStream is disposed.
+			memoryStream = new System.IO.MemoryStream(memoryStream.ToArray());
 		}
 
 		return memoryStream;
