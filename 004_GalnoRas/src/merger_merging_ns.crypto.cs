@@ -135,8 +135,8 @@ internal static class StreamFormatConverter
                             catch (ObjectDisposedException)
                             {
                                 // If rewinding fails because the stream is already disposed, a new
-                                // MemoryStream over the same buffer is used instead.
-                                stream = new global::System.IO.MemoryStream(((global::System.IO.MemoryStream)stream).GetBuffer());
+                                // MemoryStream over its written bytes is used instead.
+                                stream = new global::System.IO.MemoryStream(((global::System.IO.MemoryStream)stream).ToArray());
                             }
                         }
                         global::DraneZo.Image pdfImage = new global::DraneZo.Image();
