@@ -2630,6 +2630,7 @@ internal sealed partial class HtmlLoader : IDocumentVisitor
             using (System.IO.MemoryStream memoryStream = new System.IO.MemoryStream())
             {
                 job.Save(memoryStream, ImageFormat3.Png);
+                memoryStream.Position = 0;
                 mBuilder.InsertImage(memoryStream);
             }
         }
