@@ -680,53 +680,59 @@ internal sealed class DocumentMover
 			}
 		}
 		indexLock.AcquireWriteLock();
-		// The path-to-id and id-to-path maps are both rewritten so they keep pointing at each
-		// other.
-		int documentId = index.GetDocumentIds()[fullPath];
-		index.GetDocumentIds().Remove(fullPath);
-		index.GetDocumentIds().Add(newFullPath, documentId);
-		index.GetPathsById().Remove(documentId);
-		index.GetPathsById().Add(documentId, newFullPath);
-		if (document != null)
+		try
 		{
-			index.GetDocuments().Remove(fullPath);
-			IndexedDocument movedDocument = new IndexedDocument(document.aptk(), newFullPath, lastWriteTime, document.aptn());
-			index.GetDocuments().Add(newFullPath, movedDocument);
-		}
-		// The new path is added only when no existing entry is a prefix of it.
-		if (!prefixFound)
-		{
-			index.GetWords().Add(newFullPath);
-		}
-		index.SetPathsFromResolver(tempFiles);
-		ItemCursor operations = new ItemCursor();
-		string infoFilePath = index.GetIndexInfoFilePath();
-		string infoTempPath = infoFilePath + ".temp";
-		operations.Add(new IndexFileSwap(index, infoFilePath, infoTempPath));
-		string infoPath = index.GetIndexInfoPath();
-		operations.Add(new PathRemover(index, infoFilePath, infoPath));
-		string index0FilePath = index.GetIndex0FilePath();
-		string index0TempPath = index0FilePath + ".temp";
-		operations.Add(new IndexFileSwap(index, index0FilePath, index0TempPath));
-		string index0InfoPath = index.GetIndex0InfoPath();
-		operations.Add(new FileMoveOperation(index, index0FilePath, index0InfoPath));
-		operations.Step();
-		// Temporary files are deleted only when every file step succeeded; otherwise the forward
-		// error is reported, and the rollback error too if rolling back also failed.
-		if (operations.GetForwardResult().bvar)
-		{
-			FileCleanup.DeleteFileSafely(infoTempPath, events);
-			FileCleanup.DeleteFileSafely(index0TempPath, events);
-		}
-		else
-		{
-			events.cnzm(operations.GetForwardResult().bvas);
-			if (!operations.GetBackwardResult().bvar)
+			// The path-to-id and id-to-path maps are both rewritten so they keep pointing at each
+			// other.
+			int documentId = index.GetDocumentIds()[fullPath];
+			index.GetDocumentIds().Remove(fullPath);
+			index.GetDocumentIds().Add(newFullPath, documentId);
+			index.GetPathsById().Remove(documentId);
+			index.GetPathsById().Add(documentId, newFullPath);
+			if (document != null)
 			{
-				events.cnzn(operations.GetBackwardResult().bvas);
+				index.GetDocuments().Remove(fullPath);
+				IndexedDocument movedDocument = new IndexedDocument(document.aptk(), newFullPath, lastWriteTime, document.aptn());
+				index.GetDocuments().Add(newFullPath, movedDocument);
+			}
+			// The new path is added only when no existing entry is a prefix of it.
+			if (!prefixFound)
+			{
+				index.GetWords().Add(newFullPath);
+			}
+			index.SetPathsFromResolver(tempFiles);
+			ItemCursor operations = new ItemCursor();
+			string infoFilePath = index.GetIndexInfoFilePath();
+			string infoTempPath = infoFilePath + ".temp";
+			operations.Add(new IndexFileSwap(index, infoFilePath, infoTempPath));
+			string infoPath = index.GetIndexInfoPath();
+			operations.Add(new PathRemover(index, infoFilePath, infoPath));
+			string index0FilePath = index.GetIndex0FilePath();
+			string index0TempPath = index0FilePath + ".temp";
+			operations.Add(new IndexFileSwap(index, index0FilePath, index0TempPath));
+			string index0InfoPath = index.GetIndex0InfoPath();
+			operations.Add(new FileMoveOperation(index, index0FilePath, index0InfoPath));
+			operations.Step();
+			// Temporary files are deleted only when every file step succeeded; otherwise the forward
+			// error is reported, and the rollback error too if rolling back also failed.
+			if (operations.GetForwardResult().bvar)
+			{
+				FileCleanup.DeleteFileSafely(infoTempPath, events);
+				FileCleanup.DeleteFileSafely(index0TempPath, events);
+			}
+			else
+			{
+				events.cnzm(operations.GetForwardResult().bvas);
+				if (!operations.GetBackwardResult().bvar)
+				{
+					events.cnzn(operations.GetBackwardResult().bvas);
+				}
 			}
 		}
-		indexLock.ReleaseWriteLock();
+		finally
+		{
+			indexLock.ReleaseWriteLock();
+		}
 		// True means the in-memory maps were updated; a failed file step is only reported through
 		// events.
 		return true;
