@@ -163,42 +163,48 @@ internal sealed class IndexUpdater2
         // The write lock is held across the file operations and the copy back into the shared
         // index, so file state and in-memory state change together under it.
         this.indexLock.AcquireWriteLock();
-        string indexInfoPath = this.indexCopy.GetIndexInfoFilePath();
-        // Each file path P gets a partner P + ".temp". The name is recorded in tempFiles so it can
-        // be deleted after a successful run.
-        string indexInfoTempPath = indexInfoPath + ".temp";
-        this.operations.Add(new global::IndexFileSwap(this.indexCopy, indexInfoPath, indexInfoTempPath));
-        this.tempFiles.Add(indexInfoTempPath);
-        string indexInfoTarget = this.indexCopy.GetIndexInfoPath();
-        this.operations.Add(new global::PathRemover(this.indexCopy, indexInfoPath, indexInfoTarget));
-        string index0Path = this.indexCopy.GetIndex0FilePath();
-        string index0TempPath = index0Path + ".temp";
-        this.operations.Add(new global::IndexFileSwap(this.indexCopy, index0Path, index0TempPath));
-        this.tempFiles.Add(index0TempPath);
-        string index0Target = this.indexCopy.GetIndex0InfoPath();
-        this.operations.Add(new global::FileMoveOperation(this.indexCopy, index0Path, index0Target));
-        // Operations queued earlier by Reindex and AddDocument sit ahead of the four added here,
-        // so they run first.
-        this.operations.Step();
-        // Only a successful forward run copies the staged index and entries into the shared
-        // objects and deletes the recorded .temp files. On failure the shared objects are not
-        // touched and the .temp files stay.
-        if (this.operations.GetForwardResult().bvar) {
-            this.index.CopyFrom(this.indexCopy);
-            this.entries.CopyFrom(this.entriesCopy);
-            for (global::System.Int32 i = 0; i < this.tempFiles.Count; i++) {
-                global::FileCleanup.DeleteFileSafely(this.tempFiles[i], this.eventHub);
+        try
+        {
+            string indexInfoPath = this.indexCopy.GetIndexInfoFilePath();
+            // Each file path P gets a partner P + ".temp". The name is recorded in tempFiles so it can
+            // be deleted after a successful run.
+            string indexInfoTempPath = indexInfoPath + ".temp";
+            this.operations.Add(new global::IndexFileSwap(this.indexCopy, indexInfoPath, indexInfoTempPath));
+            this.tempFiles.Add(indexInfoTempPath);
+            string indexInfoTarget = this.indexCopy.GetIndexInfoPath();
+            this.operations.Add(new global::PathRemover(this.indexCopy, indexInfoPath, indexInfoTarget));
+            string index0Path = this.indexCopy.GetIndex0FilePath();
+            string index0TempPath = index0Path + ".temp";
+            this.operations.Add(new global::IndexFileSwap(this.indexCopy, index0Path, index0TempPath));
+            this.tempFiles.Add(index0TempPath);
+            string index0Target = this.indexCopy.GetIndex0InfoPath();
+            this.operations.Add(new global::FileMoveOperation(this.indexCopy, index0Path, index0Target));
+            // Operations queued earlier by Reindex and AddDocument sit ahead of the four added here,
+            // so they run first.
+            this.operations.Step();
+            // Only a successful forward run copies the staged index and entries into the shared
+            // objects and deletes the recorded .temp files. On failure the shared objects are not
+            // touched and the .temp files stay.
+            if (this.operations.GetForwardResult().bvar) {
+                this.index.CopyFrom(this.indexCopy);
+                this.entries.CopyFrom(this.entriesCopy);
+                for (global::System.Int32 i = 0; i < this.tempFiles.Count; i++) {
+                    global::FileCleanup.DeleteFileSafely(this.tempFiles[i], this.eventHub);
+                }
+            }
+            else {
+                // On failure the forward error is always reported; the backward error is reported only
+                // when that result is also unsuccessful.
+                this.eventHub.cnzm(this.operations.GetForwardResult().bvas);
+                if (!this.operations.GetBackwardResult().bvar) {
+                    this.eventHub.cnzn(this.operations.GetBackwardResult().bvas);
+                }
             }
         }
-        else {
-            // On failure the forward error is always reported; the backward error is reported only
-            // when that result is also unsuccessful.
-            this.eventHub.cnzm(this.operations.GetForwardResult().bvas);
-            if (!this.operations.GetBackwardResult().bvar) {
-                this.eventHub.cnzn(this.operations.GetBackwardResult().bvas);
-            }
+        finally
+        {
+            this.indexLock.ReleaseWriteLock();
         }
-        this.indexLock.ReleaseWriteLock();
     }
 
     /// <summary>
