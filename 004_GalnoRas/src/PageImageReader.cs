@@ -82,7 +82,7 @@ internal sealed class PageImageReader : IDisposable {
     private static FileType GetFileType(string contentType) {
         // The match ignores case; any other content type gives null, so such elements are not
         // collected.
-        switch (contentType.ToUpperInvariant()) {
+        switch ((contentType ?? string.Empty).ToUpperInvariant()) {
             case "IMAGE/JPEG":
                 return FileType.JPEG;
             case "IMAGE/BMP":
