@@ -69,16 +69,16 @@ internal abstract class PagePreviewer
 			Stream stream2 = Options().CreatePageStream(pageIndex);
 			stream = stream2;
 			WritePage(pageIndex, stream);
-			// When ReleasePageStream is set, the caller owns the stream and gets it back after
-			// writing. Otherwise the finally block disposes it here.
-			if (Options().ReleasePageStream != null)
-			{
-				Options().ReleasePageStream(pageIndex, stream);
-			}
 		}
 		finally
 		{
-			if (Options().ReleasePageStream == null && stream != null)
+			// When ReleasePageStream is set, the caller owns the stream and gets it back after
+			// writing, also when writing fails. Otherwise it is disposed here.
+			if (Options().ReleasePageStream != null && stream != null)
+			{
+				Options().ReleasePageStream(pageIndex, stream);
+			}
+			else if (stream != null)
 			{
 				stream.Dispose();
 			}
