@@ -29,7 +29,7 @@ internal sealed class PageRangeExtractor : DocumentStreamHelper, IStreamProcesso
 			state.splitter = layoutCollector;
 			state.sourceDocument = layoutCollector.ExtractPages(options.GetWidth());
 
-			// When both pages are equal, neither branch runs and all flags stay false.
+			// When both pages are equal, neither branch runs and the document is kept whole below.
 			if (state.CurrentPage < state.endPage)
 			{
 				state.hasPrefix = state.CurrentPage > 1;
@@ -43,7 +43,9 @@ internal sealed class PageRangeExtractor : DocumentStreamHelper, IStreamProcesso
 				state.reversed = true;
 			}
 
-			var result = BuildDocument(state);
+			var result = state.CurrentPage == state.endPage
+				? state.splitter.ExtractPages(1, state.pageCount)
+				: BuildDocument(state);
 
 			// Detaches the collector before the result is reworked.
 			collector.Document = null;
