@@ -174,9 +174,10 @@ sealed class PageRenderVisitor : NodeVisitor, IAnnotationSink
                     bitmapData = imageStream.ToArray();
                 }
             }
-        } catch {
+        } catch (Exception ex) {
             // Any failure while drawing or encoding drops the element: nothing is added to the
-            // container.
+            // container, and a warning is logged.
+            this.viewState.Handle().Log(LogLevel3.Warning, LogCategory.Rendering, "Element could not be rasterized and has been omitted: " + ex.Message);
             bitmapData = null;
         }
         if (bitmapData == null)
