@@ -51,12 +51,12 @@ internal static class PageSelector2
 		{
 			if (pagesSetup.FirstPage)
 			{
-				list.Add(1);
+				list.Add(num);
 			}
 
 			if (pagesSetup.LastPage)
 			{
-				list.Add(pageCount);
+				list.Add(num2);
 			}
 
 			if (pagesSetup.OddPages || pagesSetup.EvenPages)
