@@ -231,6 +231,8 @@ internal static class PageSelectorParser
                         return result;
 
                     // END — tolerate whitespace
+                    errors.ReportError(new ErrorDetails(input.Previous().Source(), string.Format("Whitespace in the selectors list for the @page at-rule must be followed by EOF or comma token, while actually is followed by '{0}' with value '{1}' on position {2}", input.PeekToken().GetComponentType().ToString(), input.PeekToken().ToString(), i)));
+                    return null;
                 }
                 else
                 {
