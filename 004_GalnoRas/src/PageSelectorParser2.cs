@@ -88,6 +88,13 @@ internal static class PageSelectorParser2
                     // A comma closes a selector that has no pseudo-classes. Whitespace after the
                     // comma is skipped before the next selector.
                     input.ConsumeWhitespace();
+                    if (input.azub())
+                    {
+                        errors.Add(new ParseError(propertyToken.Range(),
+                            "Comma token in the selectors list for the @page at-rule must be followed by a page selector"));
+                        return null;
+                    }
+
                     topLevelSelectorItem.bxji(componentValuePageTypeSelector);
                     continue;
                 }
@@ -126,8 +133,15 @@ internal static class PageSelectorParser2
 
                 if (input.NextToken().IsCommaToken())
                 {
-                    input.azuf();
+                    var commaToken = input.azuf();
                     input.ConsumeWhitespace();
+                    if (input.azub())
+                    {
+                        errors.Add(new ParseError(commaToken.Range(),
+                            "Comma token in the selectors list for the @page at-rule must be followed by a page selector"));
+                        return null;
+                    }
+
                     topLevelSelectorItem.bxji(componentValuePageTypeSelector);
                     continue;
                 }
@@ -162,8 +176,15 @@ internal static class PageSelectorParser2
 
                 if (input.NextToken().IsCommaToken())
                 {
-                    input.azuf();
+                    var commaToken = input.azuf();
                     input.ConsumeWhitespace();
+                    if (input.azub())
+                    {
+                        errors.Add(new ParseError(commaToken.Range(),
+                            "Comma token in the selectors list for the @page at-rule must be followed by a page selector"));
+                        return null;
+                    }
+
                     topLevelSelectorItem.bxji(componentValuePageTypeSelector);
                     continue;
                 }
