@@ -21,13 +21,15 @@ internal static class PageSizeHelper
 
         foreach (Section section in document.Sections)
         {
-            // Only sections wider than the target are resized. They reuse the builder's scale
-            // factors, not ratios from their own page size.
+            // Only sections wider than the target are resized. Their margins are scaled by
+            // ratios from their own page size.
             if (section.PageSetup.PageWidth > pixelWidth)
             {
+                var sectionScaleX = pixelWidth / section.PageSetup.PageWidth;
+                var sectionScaleY = pixelHeight / section.PageSetup.PageHeight;
                 section.PageSetup.PageWidth = pixelWidth;
                 section.PageSetup.PageHeight = pixelHeight;
-                ScaleMargins(section.PageSetup, normalizationScaleX, normalizationScaleY);
+                ScaleMargins(section.PageSetup, sectionScaleX, sectionScaleY);
             }
         }
     }
