@@ -149,7 +149,7 @@ internal static class PageSizeParser
                                                 // rejected.
                                                 if (componentValueAfterFirstDimension.GetPreservedToken().Shape() != CssTokenType.DimensionToken)
                                                 {
-                                                    errorHandlingContext.Add(new ParseError(topLevelComponentValue.Range(), string.Format("First token in the value of 'size' descriptor for the @page at-rule is a valid Dimension token '{0}', so second token must be a Dimension token too, while actually is a '{1}' token with '{2}' value", widthDimension.ToString(), componentValueAfterFirstDimension.GetPreservedToken().Shape().ToString(), componentValueAfterFirstDimension.GetPreservedToken().ToString())));
+                                                    errorHandlingContext.Add(new ParseError(componentValueAfterFirstDimension.Range(), string.Format("First token in the value of 'size' descriptor for the @page at-rule is a valid Dimension token '{0}', so second token must be a Dimension token too, while actually is a '{1}' token with '{2}' value", widthDimension.ToString(), componentValueAfterFirstDimension.GetPreservedToken().Shape().ToString(), componentValueAfterFirstDimension.GetPreservedToken().ToString())));
                                                     return null;
                                                 }
                                                 else
