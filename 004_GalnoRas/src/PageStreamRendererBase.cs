@@ -52,6 +52,7 @@ internal abstract class PageStreamRendererBase : IPageRenderJob
         {
             string message = string.Format("IPageStreamFactory inheritor '{0}' has returned a stream '{1}' for a page #{2}, which does not support a seek operation (moving a pointer)", pageStreamFactory.GetType().Name, pageStream.GetType().Name, pageNumber);
             logger.Error(message, new InvalidOperationException(message));
+            ReleaseRejectedStream(pageNumber, pageStreamFactory, pageStream, logger);
             throw new GalnoRasViewerException(message);
         }
 
@@ -59,6 +60,7 @@ internal abstract class PageStreamRendererBase : IPageRenderJob
         {
             string message = string.Format("IPageStreamFactory inheritor '{0}' has returned a stream '{1}' for a page #{2}, which does not support a write operation", pageStreamFactory.GetType().Name, pageStream.GetType().Name, pageNumber);
             logger.Error(message, new InvalidOperationException(message));
+            ReleaseRejectedStream(pageNumber, pageStreamFactory, pageStream, logger);
             throw new GalnoRasViewerException(message);
         }
 
@@ -107,7 +109,7 @@ internal abstract class PageStreamRendererBase : IPageRenderJob
         finally
         {
             // Release runs on both success and failure. Streams rejected by the checks above are
-            // never released, because those checks throw before this try.
+            // released by those checks before they throw.
             try
             {
                 pageStreamFactory.ReleasePageStream(pageNumber, pageStream);
@@ -119,6 +121,18 @@ internal abstract class PageStreamRendererBase : IPageRenderJob
                 // already propagating.
                 logger.Warning(message);
             }
+        }
+    }
+
+    private static void ReleaseRejectedStream(int pageNumber, IPageStreamFactory pageStreamFactory, Stream pageStream, ILogger logger)
+    {
+        try
+        {
+            pageStreamFactory.ReleasePageStream(pageNumber, pageStream);
+        }
+        catch (Exception ex)
+        {
+            logger.Warning(string.Format("IPageStreamFactory inheritor '{0}' has failed to release a page stream for a page #{1} — a {2} ({3}) was thrown", new object[] { pageStreamFactory.GetType().Name, pageNumber, ex.GetType().Name, ex.Message }));
         }
     }
 
