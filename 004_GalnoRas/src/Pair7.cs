@@ -30,8 +30,8 @@ internal struct Pair7<T>
     public bool IsDefault()
     {
         // True only when both values equal default(T). A single default value is not enough.
-        if (this.First().Equals(default(T)))
-            return this.Second().Equals(default(T));
+        if (object.Equals(this.First(), default(T)))
+            return object.Equals(this.Second(), default(T));
 
         return false;
     }
