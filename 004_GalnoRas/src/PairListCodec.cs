@@ -8,6 +8,10 @@ internal static class PairListCodec
     /// </summary>
     internal static ResourceReference[] ParsePairs(string value)
     {
+        if (value == string.Empty)
+        {
+            return new ResourceReference[0];
+        }
         string[] pairs = value.Split(new char[]
         {
             ','
