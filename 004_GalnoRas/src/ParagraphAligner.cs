@@ -64,7 +64,7 @@ internal sealed partial class ParagraphAligner : CellMergeDispatcher
             table.Slide.Shapes.Remove(table);
             return;
         }
-        while (remaining != 0)
+        while (remaining > 0)
         {
             int before = table.Rows.Count;
             // Removing with attached rows can drop more than one row. The count is reduced by the
