@@ -85,7 +85,7 @@ internal sealed class ParagraphComparer2
     private static bool ContainsOther(StyleChangeBase first, StyleChangeBase second)
     {
         return first.Caption().Length > second.Caption().Length &&
-               first.Caption().Contains(second.Caption());
+               first.Caption().StartsWith(second.Caption(), StringComparison.Ordinal);
     }
 
     private void SplitParagraph(List<StyleChangeBase> firstParagraphs, List<StyleChangeBase> secondParagraphs, int pos1, int pos2)
@@ -101,8 +101,8 @@ internal sealed class ParagraphComparer2
 
     /// <summary>
     /// This edits the given list in place. Both pieces keep the change type, formatting and style
-    /// changes of the original. The cut uses length only, so when the shorter text sits inside the
-    /// longer one rather than at its start, the first piece differs from it.
+    /// changes of the original. The cut is at the shorter caption's length, which the longer one
+    /// starts with.
     /// </summary>
     private void SplitLonger(IList<StyleChangeBase> firstParagraphs, IList<StyleChangeBase> secondParagraphs, int pos1, int pos2)
     {
