@@ -306,6 +306,11 @@ internal sealed class ParagraphComparisonItem2 : ComparisonNodeList, IStringColl
                     fieldStartCount++;
                 }
 
+                if (node is FieldEnd)
+                {
+                    fieldEndCount++;
+                }
+
                 if (node is Run run)
                 {
                     builder.Append(run.Text);
@@ -321,6 +326,7 @@ internal sealed class ParagraphComparisonItem2 : ComparisonNodeList, IStringColl
 
                 if (node is FieldEnd)
                 {
+                    fieldEndCount++;
                     if (fieldEndCount > fieldSeparatorCount)
                     {
                         fieldStartCount--;
