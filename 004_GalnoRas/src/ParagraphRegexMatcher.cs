@@ -64,6 +64,11 @@ internal sealed class ParagraphRegexMatcher
             // Each search runs on the text after the previous match, so match.Index is relative to
             // the cursor offset.
             match = regex.Match(cursor.GetRemainder());
+            // Empty matches cover no nodes, so the search moves on to the next non-empty match.
+            while (match != null && match.Success && match.Length == 0)
+            {
+                match = match.NextMatch();
+            }
             if (match != null && match.Success)
             {
                 var builder = new RedactionTextBuilder();
