@@ -178,10 +178,9 @@ internal sealed class ParagraphWriter : FillFormatContainer
     internal Aspose.Slides.IPortion ApplyInheritedFormat(Aspose.Slides.IPortion portion)
     {
         ParagraphWriter ancestor = this.GetParent() as ParagraphWriter;
-        while (ancestor != null)
+        if (ancestor != null)
         {
             ancestor.ApplyInheritedFormat(portion);
-            ancestor = ancestor.GetParent() as ParagraphWriter;
         }
         AnchorElement2 anchor = this.GetNode() as AnchorElement2;
         if (anchor != null)
