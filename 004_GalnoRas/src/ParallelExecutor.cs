@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 
 /// <summary>
@@ -20,6 +21,8 @@ sealed class ParallelExecutor : IDisposable
     private volatile ISizeSetter currentTask;
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private volatile bool isRunning = true;
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    private Exception taskError;
     public ParallelExecutor(ObjectPool<ParallelExecutor> a, int b)
     {
         this.pool = a;
@@ -57,6 +60,9 @@ sealed class ParallelExecutor : IDisposable
         for (int i = 0; i < doneSignals.Length; i++) {
             doneSignals[i].WaitOne();}
         currentTask = null;
+        Exception error = Interlocked.Exchange(ref taskError, null);
+        if (error != null) {
+            ExceptionDispatchInfo.Capture(error).Throw();}
     }
     /// <summary>
     /// Hands this executor back to the pool for reuse instead of disposing it.
@@ -101,7 +107,7 @@ sealed class ParallelExecutor : IDisposable
                         {
                             try {
                                 currentTask.SetSize(workerId);
-                            } catch (Exception ex) { throw ex; }} }
+                            } catch (Exception ex) when (!(ex is ObjectDisposedException)) { Interlocked.CompareExchange(ref taskError, ex, null); }} }
                     finally{ doneSignal.Set(); } }}
         }
         catch (ObjectDisposedException)
