@@ -287,7 +287,7 @@ internal sealed class PatchBuilder : StreamBuffer2
         long num = b << 3;
         int num2 = num <= 255L ? 1 : num <= 65535L ? 2 : num <= 16777215L ? 3 : num <= 4294967295L ? 4 : num <= 1099511627775L ? 5 : num <= 281474976710655L ? 6 : num <= 72057594037927935L ? 7 : 8;
         num |= num2 - 1;
-        if (a + num2 > this.Data.Length) {
+        while (a + num2 > this.Data.Length) {
             this.Grow();
         }
         for (int i = 0; i < num2; i++) {
@@ -302,7 +302,7 @@ internal sealed class PatchBuilder : StreamBuffer2
     /// </summary>
     private void WriteShort(int a, int b)
     {
-        if (a + 2 > this.Data.Length) {
+        while (a + 2 > this.Data.Length) {
             this.Grow();
         }
         this.Data[a] = (byte)(b >> 8);
@@ -311,7 +311,7 @@ internal sealed class PatchBuilder : StreamBuffer2
 
     private void WriteInt(int a, int b)
     {
-        if (a + 4 > this.Data.Length) {
+        while (a + 4 > this.Data.Length) {
             this.Grow();
         }
         this.Data[a] = (byte)(b >> 24);
@@ -325,7 +325,7 @@ internal sealed class PatchBuilder : StreamBuffer2
     /// </summary>
     private void WriteValue(int a, int b, int c)
     {
-        if (a + c > this.Data.Length) {
+        while (a + c > this.Data.Length) {
             this.Grow();
         }
         for (int i = 0; i < c; i++) {
