@@ -25,7 +25,7 @@ internal sealed class PathBuilder4
     public void AddSegment(int x, int y, bool trk, bool tri, bool rel)
     {
         int scrX, scrY;
-        if (!rel)
+        if (rel)
         {
             scrX = UnitConverter5.PointsToTwips(x * scale);
             scrY = UnitConverter5.PointsToTwips(y * scale);
