@@ -87,18 +87,18 @@ internal sealed class PathBuilder7
     }
 
     /// <summary>
-    /// Closes the current path into the merged region. When either side is null, the merged region
+    /// Closes the current path into the merged region. When the merged region is null, it
     /// takes the current one as it is. The current region is then cleared.
     /// </summary>
     public void MergeCurrentPath()
     {
-        if (mergedRegion == null || currentRegion == null)
+        if (mergedRegion == null)
         {
             mergedRegion = currentRegion;
         }
-        else
+        else if (currentRegion != null)
         {
-            mergedRegion.Intersect(currentRegion);
+            mergedRegion = mergedRegion.Intersect(currentRegion);
         }
         currentRegion = null;
     }
