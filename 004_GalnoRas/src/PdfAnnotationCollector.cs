@@ -30,36 +30,36 @@ internal sealed class PdfAnnotationCollector
     public void CollectFromPage(Page p)
     {
         List<AlignedItem> list = new List<AlignedItem>();
+        Dictionary<Annotation, AnnotationChange> changes = new Dictionary<Annotation, AnnotationChange>();
         foreach (Annotation annotation in p.Annotations)
         {
             object obj = FindComparisonType(annotation);
             if (obj != null)
             {
-                AnnotationChange change = new AnnotationChange(annotation);
+                AnnotationChange change = GetChange(changes, annotation);
                 change.AnnotationType((ComparisonAnnotationType)obj);
                 AlignedItem item = change;
                 if (annotation is TextAnnotation && ((TextAnnotation)annotation).InReplyTo != null)
                 {
-                    // The parent recorded here is a new wrapper around the InReplyTo annotation,
-                    // not the matching item in the list.
-                    item.Parent(new AnnotationChange(((TextAnnotation)annotation).InReplyTo));
+                    // The parent recorded here is the same wrapper that the list holds for the
+                    // InReplyTo annotation when that annotation is kept.
+                    item.Parent(GetChange(changes, ((TextAnnotation)annotation).InReplyTo));
                 }
                 list.Add(item);
             }
         }
-        SetAnnotations(LinkReplies(list));
+        SetAnnotations(list);
     }
 
-    private static List<AlignedItem> LinkReplies(List<AlignedItem> theAnnotations)
+    private static AnnotationChange GetChange(Dictionary<Annotation, AnnotationChange> changes, Annotation a)
     {
-        for (int i = 0; i < theAnnotations.Count; i++)
+        AnnotationChange change;
+        if (!changes.TryGetValue(a, out change))
         {
-            if (theAnnotations[i].Parent() != null)
-            {
-                theAnnotations[i].Parent(theAnnotations[i - 2]);
-            }
+            change = new AnnotationChange(a);
+            changes.Add(a, change);
         }
-        return theAnnotations;
+        return change;
     }
 
     /// <summary>
