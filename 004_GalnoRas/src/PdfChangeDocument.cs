@@ -192,7 +192,7 @@ internal sealed class PdfChangeDocument : ComparisonResultBase
         {
             // No groups and no changes gives a one-page blank document instead of running the page
             // builder.
-            if (this.GetGroups().Count == 0 && this.GetComponents().Count == 0)
+            if ((this.GetGroups() == null || this.GetGroups().Count == 0) && this.GetComponents().Count == 0)
             {
                 return CreatePdfDocument(); 
             }
