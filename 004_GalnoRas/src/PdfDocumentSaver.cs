@@ -39,10 +39,11 @@ internal sealed class PdfDocumentSaver : TypeCache<PdfDocumentSaver>, IDocumentR
         var rez = info;
         DraneZo.SaveFormat saveFormat;
         Exception error = null;
+        DraneZo.Document document = null;
         try
         {
             documentInfo.LogSaveStart();
-            DraneZo.Document document = info.PdfDocument();
+            document = info.PdfDocument();
             var isTemp = tempFlag is bool && (bool)tempFlag;
             var tempFile = isTemp ? string.Empty : SignatureOptionsMapper.GetPassword((SignedDocumentProcessor)rez);
             saveFormat = isTemp ? DraneZo.SaveFormat.Pdf : SignableDocument.GetSaveFormat(info.GetSaveOptions());
@@ -76,8 +77,6 @@ internal sealed class PdfDocumentSaver : TypeCache<PdfDocumentSaver>, IDocumentR
             }
 
             document.Save(outputStream, saveFormat);
-            // The document is disposed here, so it cannot be used after saving.
-            document.Dispose();
             // Reading Length requires a stream that supports it.
             documentInfo.GetProgressTracker().ReportSavedLength(outputStream.Length);
         }
@@ -91,6 +90,8 @@ internal sealed class PdfDocumentSaver : TypeCache<PdfDocumentSaver>, IDocumentR
         finally
         {
             documentInfo.LogSaveResult(error);
+            // The document is disposed here, so it cannot be used after saving.
+            ReleaseResources(document, null);
         }
 
         return info;
