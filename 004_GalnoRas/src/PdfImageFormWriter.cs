@@ -31,6 +31,7 @@ internal sealed class PdfImageFormWriter
                 // If encoding fails, a blank image replaces the original and the form is sized
                 // from it. A second failure propagates.
                 image = ImageEncoder.CreateForImage(entryWriter, ImageDecoder.GetBlankImage(), null);
+                buffer.SetLength(0);
                 image.WriteImage(buffer);
             }
 
