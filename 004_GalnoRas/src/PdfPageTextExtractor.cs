@@ -146,20 +146,22 @@ internal sealed class PdfPageTextExtractor
     private List<Character> GetCharsData(TextFragment word, Rectangle cropBox, double fromLeftMediaBox, double fromBottomMediaBox)
     {
         var listChars = new List<Character>();
-        // Segments and characters are 1-based, and j - 1 indexes word.Text.
+        // Segments and characters are 1-based, and offset + j - 1 indexes word.Text.
+        int offset = 0;
         for(int i = 1; i <= IfUsedFirstFourWords(word.Segments.Count); i++)
         {
             var segment = word.Segments[i];
             for(int j = 1; j <= IfUsedFirstFourWords(segment.Characters.Count); j++)
             {
                 DraneZo.Text.CharInfo character = segment.Characters[j];
-                char charSymbol = word.Text[j - 1];
+                char charSymbol = word.Text[offset + j - 1];
                 double resX = Math.Round(character.Rectangle.LLX - cropBox.LLX + fromLeftMediaBox, 3);
                 double resY = Math.Round(cropBox.URY - character.Rectangle.URY + fromBottomMediaBox, 3);
                 double resW = Math.Round(character.Rectangle.Width, 3);
                 double resH = Math.Round(character.Rectangle.Height, 3);
                 listChars.Add(new Character(charSymbol, resX, resY, resW, resH));
             }
+            offset += segment.Characters.Count;
         }
         return listChars;
     }
