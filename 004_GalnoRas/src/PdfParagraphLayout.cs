@@ -174,7 +174,7 @@ internal sealed class PdfParagraphLayout
         c.FormattingOptions.WrapMode = TextFormattingOptions.WordWrapMode.ByWords;
         c.FirstLineIndent = (float)((IParagraphFormat2)b.GetFormatting()).FirstLineIndent;
         c.Rectangle.LLX = b.GetLayout().FillColor().GetX();
-        c.Rectangle.URX = b.GetLayout().LineColor().GetX() + b.GetLayout().Opacity();
+        c.Rectangle.URX = b.GetLayout().ShadowColor().GetX() + b.GetLayout().Opacity();
         c.Position = new Position(0, 0);
         return c;
     }
