@@ -183,7 +183,7 @@ sealed class PdfRedactor : DocumentFormatInstance, ITextualFormatInstance, IDisp
         }
         else
         {
-            regex = new Regex(input);
+            regex = new Regex(Regex.Escape(input));
         }
         return regex;
     }
@@ -722,7 +722,7 @@ sealed class PdfRedactor : DocumentFormatInstance, ITextualFormatInstance, IDisp
         format.TransparencyAction = ConvertTransparencyAction.Mask;
         if (!document.Convert(format))
         {
-            return;
+            throw new InvalidOperationException("Failed to convert document to PDF-A1A.");
         }
         // These XMP entries declare the file as PDF/A part 1, conformance level A.
         document.Metadata.RegisterNamespaceUri("pdfaid", "http://www.aiim.org/pdfa/ns/id/");
