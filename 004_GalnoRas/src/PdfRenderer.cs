@@ -111,9 +111,9 @@ internal sealed partial class ImageConverter5 : ConversionJob
         if (platformId == PlatformID.Unix
             || platformId == PlatformID.MacOSX)
         {
-            // On Unix and MacOSX, Tiff skips the map and renders through PngDevice.
+            // On Unix and MacOSX, Tiff and Tif skip the map and render through PngDevice.
             // ProcessImageDevice then re-encodes those bytes as TIFF.
-            targetDevice = deviceMap.ContainsKey(imageType) && imageType != ImageFileType.Tiff
+            targetDevice = deviceMap.ContainsKey(imageType) && imageType != ImageFileType.Tiff && imageType != ImageFileType.Tif
                 ? deviceMap[imageType] : new PngDevice(_resolution);
             imageDevice = targetDevice as ImageDevice;
         }
@@ -144,9 +144,9 @@ internal sealed partial class ImageConverter5 : ConversionJob
     {
         imageDevice.Process(pdfDocument.Pages[pageNumber], outputStream);
 
-        // Reached for Tiff rendered by an image device, such as the PngDevice fallback above. The
+        // Reached for Tiff or Tif rendered by an image device, such as the PngDevice fallback above. The
         // rendered bytes are read back and replaced with an LZW RGBA TIFF.
-        if (imageType == ImageFileType.Tiff)
+        if (imageType == ImageFileType.Tiff || imageType == ImageFileType.Tif)
         {
             // Rewind so the loader reads, from the start, the bytes the device just wrote.
             outputStream.Position = 0;
