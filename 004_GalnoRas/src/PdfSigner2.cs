@@ -99,8 +99,8 @@ internal sealed class PdfSigner2 : TypeCache<PdfSigner2>, ISigner
         }
 
         List<SignOptions> optionList = document.GetSignOptions().GetOptionList();
-        // Last means no pages remain and these options are the final entry of the option list.
-        return optionList.IndexOf(options) == document.GetSignOptions().GetOptionList().Count - 1;
+        // Last means no pages remain and these options are the final digital entry of the option list.
+        return optionList.IndexOf(options) == optionList.FindLastIndex(o => o is DigitalSignOptions);
     }
 
     private void SignPage(SignableDocument document, Stream input, DigitalSignOptions options, int pageNumber, Stream output)
