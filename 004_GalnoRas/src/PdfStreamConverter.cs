@@ -58,13 +58,13 @@ internal sealed class PdfStreamConverter : IFileStreamFactoryHolder
                 output = factory.CreateFileStream();
 
                 // Stream's last position to rollback it at the end of the method.
-                long lastPosition = output.Position;
+                long lastPosition = output.CanSeek ? output.Position : 0;
 
                 // Write modified stream to output
                 SaveReordered(pages, pdfStream, output);
 
                 // Rollback to an initial position
-                if (output.Position != lastPosition && output.CanSeek)
+                if (output.CanSeek && output.Position != lastPosition)
                 {
                     output.Position = lastPosition;
                 }
