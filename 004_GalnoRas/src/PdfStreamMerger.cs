@@ -18,23 +18,38 @@ internal sealed class PdfStreamMerger : PageEditorBase, IStreamProvider3
             {
                 PageEditorBase.ApplySourceSettings(target.resource, sources[index]);
             }
-            for (int index1 = 0; index1 < sources.Count; ++index1)
+            List<System.IDisposable> opened = new List<System.IDisposable>();
+            try
             {
-                SourceItem source = sources[index1];
-                Stream stream = source.GetStream();
-                PdfLoadOptions2 loadOptions = new PdfLoadOptions2(format, source.GetOptions());
-                PdfLoader2 pdfDocument = new PdfLoader2(stream, loadOptions, true);
-                // The page count is passed in so the source can build its index list against the
-                // loaded document.
-                foreach (int pageIndex in source.GetPageIndexes(pdfDocument.resource.Pages.Count))
+                for (int index1 = 0; index1 < sources.Count; ++index1)
                 {
-                    Page page = target.resource.Pages.Add(pdfDocument.resource.Pages[pageIndex]);
-                    PageEditorBase.CopyPageSettings(target.resource, pageIndex, pdfDocument.resource, page);
+                    SourceItem source = sources[index1];
+                    Stream stream = source.GetStream();
+                    PdfLoadOptions2 loadOptions = new PdfLoadOptions2(format, source.GetOptions());
+                    PdfLoader2 pdfDocument = new PdfLoader2(stream, loadOptions, true);
+                    opened.Add(pdfDocument);
+                    // The page count is passed in so the source can build its index list against the
+                    // loaded document.
+                    foreach (int pageIndex in source.GetPageIndexes(pdfDocument.resource.Pages.Count))
+                    {
+                        Page page = target.resource.Pages.Add(pdfDocument.resource.Pages[pageIndex]);
+                        PageEditorBase.CopyPageSettings(target.resource, pageIndex, pdfDocument.resource, page);
+                    }
+                }
+                PageEditorBase.FinalizeDocument(target.resource);
+                // Saved inside the using block, before target is disposed.
+                return PageEditorBase.SaveDocument(target.resource, format);
+            }
+            finally
+            {
+                for (int index2 = opened.Count - 1; index2 >= 0; --index2)
+                {
+                    if (opened[index2] != null)
+                    {
+                        opened[index2].Dispose();
+                    }
                 }
             }
-            PageEditorBase.FinalizeDocument(target.resource);
-            // Saved inside the using block, before target is disposed.
-            return PageEditorBase.SaveDocument(target.resource, format);
         }
     }
 }
