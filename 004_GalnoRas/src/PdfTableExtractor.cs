@@ -108,11 +108,12 @@ internal sealed class PdfTableExtractor
     }
 
     /// <summary>
-    /// The colour, line and line-width lists are recreated on each call. Fragments and segments are
-    /// created once in the constructor, so they keep what earlier scans added.
+    /// The colour, line, line-width, fragment and segment lists are recreated on each call.
     /// </summary>
     private System.Collections.Generic.List<System.Collections.Generic.List<ShapeStyleBase>> GroupFragments(DraneZo.Page page)
     {
+        SetFragments(new System.Collections.Generic.List<ShapeStyleBase>());
+        SetSegments(new System.Collections.Generic.List<IPointSet>());
         SetBorderColorRects(new System.Collections.Generic.List<ColoredRect>());
         SetFillRects(new System.Collections.Generic.List<ColoredRect>());
         SetLines(new System.Collections.Generic.List<ColoredLine>());
@@ -443,11 +444,9 @@ internal sealed class PdfTableExtractor
                     items.Remove(cell2);
                     items.Remove(cell3);
                     items.Remove(cell4);
-                    i += 3;
+                    i--;
                     continue;
                 }
-
-                i++;
             }
         }
     }
@@ -960,10 +959,11 @@ internal sealed class PdfTableExtractor
                     }
                     else if (re.Height <= 6.0 || re.Width <= 6.0)
                     {
+                        Quad borderQuad = new Quad(PdfTableExtractor.CurrentMatrix(matrices), re);
                         ColoredRect borderRect = new ColoredRect
                         {
                             Color = ((operators[i] is DraneZo.Operators.SetRGBColor) ? (operators[i] as DraneZo.Operators.SetRGBColor).getColor() : System.Drawing.Color.Black),
-                            Bounds = new DraneZo.Rectangle(re.X, re.Y, re.X + re.Width, re.Y + re.Height, true)
+                            Bounds = new DraneZo.Rectangle(borderQuad.FillColor().Width(), borderQuad.FillColor().Height(), borderQuad.ShadowColor().Width(), borderQuad.ShadowColor().Height(), true)
                         };
                         this.GetBorderColorRects().Add(borderRect);
                     }
@@ -975,8 +975,8 @@ internal sealed class PdfTableExtractor
     }
 
     /// <summary>
-    /// A cm pushes its matrix together with the current q depth. A Q pops the top matrix only when
-    /// it was pushed at that same depth, then lowers the depth. Example: q, cm, q, cm, Q, Q pops
+    /// A cm pushes its matrix together with the current q depth. A Q pops every top matrix that was
+    /// pushed at that same depth, then lowers the depth. Example: q, cm, q, cm, Q, Q pops
     /// the second matrix at depth 2 and the first at depth 1. Returns true for cm, q and Q so the
     /// caller skips shape detection for them.
     /// </summary>
@@ -1008,7 +1008,7 @@ internal sealed class PdfTableExtractor
     {
         // saveLevels and matrices are always pushed and popped together, so a non-empty matrices
         // stack means Peek has an entry.
-        if (matrices.Count > 0 && saveLevels.Peek() == level)
+        while (matrices.Count > 0 && saveLevels.Peek() == level)
         {
             matrices.Pop();
             saveLevels.Pop();
