@@ -41,13 +41,8 @@ internal sealed class PdfVectorWatermarkSearch : ContentSearcher<PdfPage>
                         current is DraneZo.Operators.CurveTo2 || current is DraneZo.Operators.Fill || current is DraneZo.Operators.FillStroke)
                     {
                         PdfVectorPossibleWatermark watermark = new PdfVectorPossibleWatermark(currentPage, current, color);
-                        // Once one path operator matches, every later path operator on the page is
-                        // yielded without being tested. Operators before the first match are never
-                        // yielded.
-                        if (found || criteria.Matches(watermark))
-                        {
-                            found = true;
-                        }
+                        // Each path operator is tested on its own and yielded only if it matches.
+                        found = criteria.Matches(watermark);
 
                         if (found)
                         {
