@@ -74,10 +74,11 @@ internal sealed class PersonalStorageDocument : ArchiveDocumentBase<PersonalStor
                         break;
                     case MapiCalendar calendar:
                         calendar.Save(messageStream, AppointmentSaveFormat.Msg);
+                        contentType = "application/vnd.ms-outlook";
                         break;
                     case MapiTask task:
                         task.Save(messageStream, TaskSaveFormat.Msg);
-                        contentType = "text/calendar";
+                        contentType = "application/vnd.ms-outlook";
                         break;
                     case MapiMessage message:
                         message.Save(messageStream, Aspose.Email.SaveOptions.DefaultMsgUnicode);
