@@ -119,6 +119,7 @@ internal abstract partial class PipeChannelBase : System.IDisposable
     /// <summary>Releases unmanaged and - optionally - managed resources.</summary>
     public void Dispose()
     {
+        isRunning = false;
         if (pipeStream != null)
             pipeStream.Dispose();
     }
@@ -188,6 +189,9 @@ internal abstract partial class PipeChannelBase : System.IDisposable
                 while (offset < receiveHeader.Length)
                 {
                     int read = pipeStream.Read(receiveHeader, offset, receiveHeader.Length - offset);
+                    // A closed pipe returns 0 from Read; no more messages can arrive.
+                    if (read <= 0)
+                        return;
                     offset += read;
                 }
 
