@@ -72,7 +72,7 @@ internal static class PlatformUtils
         }
         if (version.Major == 6)
         {
-            return version.Minor > 0;
+            return version.Minor >= 0;
         }
         return version.Major > 6;
     }
@@ -87,7 +87,7 @@ internal static class PlatformUtils
         }
         if (version.Major == 6)
         {
-            return version.Minor > 1;
+            return version.Minor >= 1;
         }
         return version.Major > 6;
     }
@@ -134,8 +134,9 @@ internal static class PlatformUtils
         {
             using (var process = Process.Start(processStart))
             {
+                var errorTask = process.StandardError.ReadToEndAsync();
                 string output = process.StandardOutput.ReadToEnd();
-                string errorOutput = process.StandardError.ReadToEnd();
+                string errorOutput = errorTask.Result;
                 // Waits only after both streams reach end of file, so ExitCode is available.
                 process.WaitForExit();
                 int exitCode = process.ExitCode;
