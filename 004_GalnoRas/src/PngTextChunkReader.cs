@@ -10,7 +10,7 @@ using GalnoRas.Metadata.Formats.Image;
 internal sealed class PngTextChunkReader : PngMetadataReader
 {
     /// <summary>
-    /// PNG keywords and tEXt/zTXt text are Latin-1. Compressed iTXt text is decoded as UTF-8
+    /// PNG keywords and tEXt/zTXt text are Latin-1. iTXt text is decoded as UTF-8
     /// further down.
     /// </summary>
     private readonly Encoding latin1 = Encoding.GetEncoding("ISO-8859-1");
@@ -132,7 +132,9 @@ internal sealed class PngTextChunkReader : PngMetadataReader
             }
             else
             {
-                textChunk.SetText(ReadNullTerminatedString(chunkData, ref index));
+                int textStart = index;
+                ReadNullTerminatedString(chunkData, ref index);
+                textChunk.SetText(Encoding.UTF8.GetString(Subarray(chunkData, textStart, index - 1 - textStart)));
             }
 
             chunks.Add(textChunk);
