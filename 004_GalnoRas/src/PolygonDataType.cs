@@ -132,6 +132,11 @@ internal sealed class PolygonDataType : ICssValue2, ICssDataType, IEquatable<ICs
 		return AreEqual(this, obj as PolygonDataType);
 	}
 
+	public override int GetHashCode()
+	{
+		return ((int)fillRule * 397) ^ points.Count;
+	}
+
 	public static bool operator ==(PolygonDataType a, PolygonDataType b)
 	{
 		return AreEqual(a, b);
