@@ -17,8 +17,10 @@ internal static class PolygonMerger
         IList<PointPath> intersectionPolygons = firstStepList;
         for (int i = 1; i < polygons.Count; i++)
         {
+            intersectionPolygons = new List<PointPath>();
             for (int j = 0; j < firstStepList.Count; j++)
-                intersectionPolygons = CreateIntersectionPolygons(firstStepList[j], polygons[i]);
+                foreach (var merged in CreateIntersectionPolygons(firstStepList[j], polygons[i]))
+                    intersectionPolygons.Add(merged);
             firstStepList = intersectionPolygons;
         }
         return intersectionPolygons;
