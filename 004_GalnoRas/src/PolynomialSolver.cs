@@ -89,9 +89,13 @@ internal sealed class PolynomialSolver
     a = coefficients[2];
     b = coefficients[1] / a;
     c = coefficients[0] / a;
-    // Normalised to monic: x^2 - 3x + 2 gives dis 9 - 8 = 1 and roots 2 and 1. A negative dis
-    // gives an empty array.
+    // Normalised to monic: x^2 - 3x + 2 gives dis 9 - 8 = 1 and roots 2 and 1. A dis below
+    // -Tolerance gives an empty array.
     dis = b * b - 4 * c;
+    if (System.Math.Abs(dis) <= Tolerance)
+    {
+      dis = 0;
+    }
     if (dis > 0.0)
     {
       double e = System.Math.Sqrt(dis);
