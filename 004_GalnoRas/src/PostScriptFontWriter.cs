@@ -38,13 +38,15 @@ internal sealed class PostScriptFontWriter
         streamWriter.WriteLine("/FontSetInit /ProcSet findresource begin");
         MemoryStream memoryStream = new MemoryStream();
         byte[] numArray;
+        int headerLength;
         try
         {
             StreamWriter streamWriter1 = new StreamWriter(memoryStream);
             streamWriter1.WriteLine("StartData");
             // Flushing before Save puts "StartData" ahead of the font bytes, and the length
-            // written later counts that line too.
+            // written later leaves that line out.
             streamWriter1.Flush();
+            headerLength = (int)memoryStream.Length;
             Save(memoryStream);
             numArray = memoryStream.ToArray();
         }
@@ -52,9 +54,9 @@ internal sealed class PostScriptFontWriter
         {
             memoryStream.Dispose();
         }
-        // This line holds the resource name and the byte count, header included, ahead of the hex
+        // This line holds the resource name and the byte count, header excluded, ahead of the hex
         // body.
-        streamWriter.WriteLine("/{0} {1}", fontName, numArray.Length);
+        streamWriter.WriteLine("/{0} {1}", fontName, numArray.Length - headerLength);
         streamWriter.WriteLine("currentfile /ASCIIHexDecode filter cvx exec");
         streamWriter.WriteLine(ConvertBytesToHex(numArray));
         // ">" ends the data for ASCIIHexDecode.
