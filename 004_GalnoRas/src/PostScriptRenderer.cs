@@ -68,8 +68,8 @@ int capStyle = StrokeStyleHelper.GetCapStyleCode(pen);
 GetWriter().Write("{0} setlinecap", capStyle.ToString());
 int joinStyle = StrokeStyleHelper.GetJoinStyleCode(pen);
 GetWriter().Write("{0} setlinejoin", joinStyle.ToString());
-// A miter limit is written only for MiterClipped joins.
-if (pen.LineJoin() == LineJoin.MiterClipped)
+// A miter limit is written only for Miter and MiterClipped joins.
+if (pen.LineJoin() == LineJoin.Miter || pen.LineJoin() == LineJoin.MiterClipped)
 {
 GetWriter().Write("{0} setmiterlimit", NumberFormatter.FormatFloat(pen.MiterLimit()));
 }
