@@ -95,7 +95,14 @@ internal sealed class PresentationAnnotationSaver : IVersionStore
         {
             throw new CorruptedOrDamagedFileException(_cultureFormatter.LocalizeWithCulture("CANNOT.OPEN.SLIDES", _cultureInfo), ex);
         }
-        return AnnotationVersionWriter.GetInstance().LoadVersions(presentation);
+        try
+        {
+            return AnnotationVersionWriter.GetInstance().LoadVersions(presentation);
+        }
+        finally
+        {
+            presentation.Dispose();
+        }
     }
 
     public void WriteVersions(Stream destination, Document source, VersionsList versions)
