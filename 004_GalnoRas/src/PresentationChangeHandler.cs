@@ -163,6 +163,8 @@ internal sealed class PresentationChangeHandler : ComparisonResultBase
             {
                 document.Slides[i].Shapes.Remove(shapesToRemove[j]);
             }
+
+            shapesToRemove.Clear();
         }
     }
 
@@ -1033,7 +1035,8 @@ internal sealed class PresentationChangeHandler : ComparisonResultBase
 
         foreach (var component in tempComponents)
         {
-            // Order is node, then a slide node's annotations, then its ReadChildren, recursively.
+            // Order is node, then a slide node's annotations, then its ReadChildren (or, without
+            // them and with MarkNestedContent, its child nodes), recursively.
             // This order has to match the one GetChanges numbers nodes in.
             usedComponents.Add(component);
             if (component is MeasuredElement)
@@ -1044,6 +1047,10 @@ internal sealed class PresentationChangeHandler : ComparisonResultBase
             if (component.ReadChildren().Count > 0)
             {
                 usedComponents.AddRange(this.TraverseComponents(component.ReadChildren()));
+            }
+            else if (this._compareOptions.MarkNestedContent && component.GetChildNodes().Count > 0)
+            {
+                usedComponents.AddRange(this.TraverseComponents(new List<ComparisonNode3>(component.GetChildNodes())));
             }
         }
 
