@@ -27,32 +27,34 @@ internal sealed partial class PresentationExporter : DocumentConverter3
     /// </summary>
     protected override bool SavePresentation(StreamSource4 source, StreamWrapper destination, DocumentAssemblyContext context, object loadOptions, int code)
     {
-        var document = LoadPresentation(source, loadOptions, context.GetUserData());
-        var validator = new PresentationValidator();
-        // The mode, the cached types and the attachment to the context must all be in place before
-        // ValidateAll runs.
-        validator.SetMode((ExportMode)BitPacker.ReadHighBits((int)context.GetOptions(), ExportModeMasks));
-        foreach (Type type in context.GetCollection())
+        using (var document = LoadPresentation(source, loadOptions, context.GetUserData()))
         {
-            validator.GetCache().Add(type);
-        }
-        DocumentConverter3.AttachValidator(context, validator);
-        var success = validator.ValidateAll(document, context.GetValues(), context.GetNames());
+            var validator = new PresentationValidator();
+            // The mode, the cached types and the attachment to the context must all be in place before
+            // ValidateAll runs.
+            validator.SetMode((ExportMode)BitPacker.ReadHighBits((int)context.GetOptions(), ExportModeMasks));
+            foreach (Type type in context.GetCollection())
+            {
+                validator.GetCache().Add(type);
+            }
+            DocumentConverter3.AttachValidator(context, validator);
+            var success = validator.ValidateAll(document, context.GetValues(), context.GetNames());
 
-        var format = FromCode(code);
-        // An HTML save with a save folder path goes through a LinkEmbedController built from the
-        // context. A null or empty path, and every other format, use the default save.
-        if (format == SaveFormat.Html && !string.IsNullOrEmpty(context.GetSaveFolderPath()))
-        {
-            var options = new HtmlOptions(new LinkEmbedController(context));
-            document.Save(destination.GetStream(), format, options);
+            var format = FromCode(code);
+            // An HTML save with a save folder path goes through a LinkEmbedController built from the
+            // context. A null or empty path, and every other format, use the default save.
+            if (format == SaveFormat.Html && !string.IsNullOrEmpty(context.GetSaveFolderPath()))
+            {
+                var options = new HtmlOptions(new LinkEmbedController(context));
+                document.Save(destination.GetStream(), format, options);
+
+                return success;
+            }
+
+            document.Save(destination.GetStream(), format);
 
             return success;
         }
-
-        document.Save(destination.GetStream(), format);
-
-        return success;
     }
 
     protected override SequenceCursor CreateResult(StreamSource4 source, object loadOptions, object userData)
