@@ -36,6 +36,7 @@ internal sealed class PresentationFileSaver : ConversionJob
 		using (Stream stream = new MemoryStream())
 		{
 			loader.brsy().Save(stream, CreatePageOptions(pageNumber));
+			stream.Position = 0;
 			// The page is added to the presentation's images while its stream is still open.
 			image = presentation.Images.AddImage(stream);
 		}
