@@ -106,7 +106,8 @@ internal sealed class PresentationMetadataEnumerator : IChangeSession, IDisposab
     {
         if (paragraphs.Count > currentIndex + 1)
         {
-            return paragraphs[currentIndex].ParagraphFormat.Depth < paragraphs[currentIndex + 1].ParagraphFormat.Depth;
+            IParagraph next = paragraphs[currentIndex + 1];
+            return paragraphs[currentIndex].ParagraphFormat.Depth < next.ParagraphFormat.Depth && IsListParagraph(next.ParagraphFormat.Bullet) && !string.IsNullOrEmpty(next.Text);
         }
         return false;
     }
@@ -359,7 +360,7 @@ internal sealed class PresentationMetadataEnumerator : IChangeSession, IDisposab
         }
         tags.Enqueue(new XmlTag(NodeKind.Start, text));
         ReadPortions(paragraph);
-        // A list item followed by a deeper paragraph stays open so the nested list sits inside it.
+        // A list item followed by a deeper list paragraph stays open so the nested list sits inside it.
         // CloseLists writes its closing "li" later.
         if (!flag || !IsFollowedByDeeperParagraph(textFrame.Paragraphs, currentIndex))
         {
@@ -436,7 +437,7 @@ internal sealed class PresentationMetadataEnumerator : IChangeSession, IDisposab
     {
         IHyperlink hyperlinkClick = portion.PortionFormat.HyperlinkClick;
         string result = openHyperlinkHRef;
-        if (hyperlinkClick == null)
+        if (hyperlinkClick == null || hyperlinkClick.ActionType != HyperlinkActionType.Hyperlink)
         {
             if (result != null)
             {
