@@ -50,6 +50,9 @@ internal sealed class PresentationPreviewGenerator : PagePreviewer
             bitmap = (Bitmap)this.presentation.Slides[pageNumber - 1].GetThumbnail(1, 1);
         }
 
-        bitmap.Save(stream, imageFormat);
+        using (bitmap)
+        {
+            bitmap.Save(stream, imageFormat);
+        }
     }
 }
