@@ -36,8 +36,14 @@ internal sealed class PreviewGenerator2 : TypeCache<PreviewGenerator2>, IVisitor
           System.IO.Stream stream = options.CreatePageStream(pageData);
           // DraneZo page collections are 1-based, while the options and page data use a 0-based
           // index.
-          imageDevice.Process(document1.Pages[index + 1], stream);
-          options.ReleasePageStream(pageData, stream);
+          try
+          {
+            imageDevice.Process(document1.Pages[index + 1], stream);
+          }
+          finally
+          {
+            options.ReleasePageStream(pageData, stream);
+          }
         }
       }
     }
