@@ -35,13 +35,15 @@ internal sealed class PreviewImageWriter : PreviewPageRenderer
                 saveOptions = new JpegOptions();
             }
         }
-        Image image = ImageLoader10.LoadImageFromStream(source);
-        // Resizes to the exact width and height only when either differs. The aspect ratio is not
-        // kept.
-        if (image.Width != width || image.Height != height)
+        using (Image image = ImageLoader10.LoadImageFromStream(source))
         {
-            image.Resize(width, height);
+            // When both are set, resizes to the exact width and height only when either differs.
+            // The aspect ratio is not kept.
+            if (width > 0 && height > 0 && (image.Width != width || image.Height != height))
+            {
+                image.Resize(width, height);
+            }
+            image.Save(output, saveOptions);
         }
-        image.Save(output, saveOptions);
     }
 }
