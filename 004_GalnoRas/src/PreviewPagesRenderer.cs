@@ -22,8 +22,17 @@ internal sealed class PreviewPagesRenderer : TypeCache<PreviewPagesRenderer>, IV
           // was created.
           if (stream != null)
           {
-            StreamHelper.Copy(TransparentSignatureRenderer.RenderPreviewPage(image, i, previewOptions), stream);
-            previewOptions.ReleasePageStream(previewPageData, stream);
+            try
+            {
+              using (var renderedStream = TransparentSignatureRenderer.RenderPreviewPage(image, i, previewOptions))
+              {
+                StreamHelper.Copy(renderedStream, stream);
+              }
+            }
+            finally
+            {
+              previewOptions.ReleasePageStream(previewPageData, stream);
+            }
           }
         }
       }
