@@ -108,18 +108,18 @@ internal abstract class PreviewRenderer2
         {
             stream = GetOptions().CreatePageStream(pageNumber);
             SavePageStreamPreview(pageNumber, stream);
-            // When a release callback is supplied, the stream is handed to it and closing it
-            // becomes the callback's job.
-            if (releasePageStream != null)
-            {
-                releasePageStream(pageNumber, stream);
-            }
         }
         finally
         {
+            // When a release callback is supplied, the stream is handed to it and closing it
+            // becomes the callback's job.
+            if (releasePageStream != null && stream != null)
+            {
+                releasePageStream(pageNumber, stream);
+            }
             // Without a callback, the stream is closed here even when saving throws; the null
             // check covers CreatePageStream throwing before assignment.
-            if (releasePageStream == null && stream != null)
+            else if (releasePageStream == null && stream != null)
             {
                 stream.Close();
             }
