@@ -54,7 +54,7 @@ internal sealed class PreviewSignatureRenderer : TransparentSignatureRenderer
                         // Clearing with the barcode background colour makes the border match the
                         // code's background.
                         gr.Clear(DrawingCopyExtensions.CopyColor(codeGenerator.Parameters.BackColor));
-                        gr.DrawImage(originalImage, borderWidth, borderWidth, originalImage.Width, originalImage.Height);
+                        gr.DrawImage(originalImage, borderWidth, borderWidth, (int)(originalImage.Width * horizontalFactor), (int)(originalImage.Height * verticalFactor));
                         gr.Save();
                     }
 
@@ -89,8 +89,10 @@ internal sealed class PreviewSignatureRenderer : TransparentSignatureRenderer
                         // not touch the logo.
                         var logoDest = new Rectangle(logoBorder.X - 3, logoBorder.Y - 3, logoBorder.Width + 6, logoBorder.Height + 6);
 
-                        var whiteBrush = new SolidBrush(DrawingCopyExtensions.CopyColor(codeGenerator.Parameters.BackColor));
-                        graph.FillRectangle(whiteBrush, logoDest);
+                        using (var whiteBrush = new SolidBrush(DrawingCopyExtensions.CopyColor(codeGenerator.Parameters.BackColor)))
+                        {
+                            graph.FillRectangle(whiteBrush, logoDest);
+                        }
                         graph.DrawImage(displayImage, logoBorder);
                         graph.Save();
                     }
