@@ -209,6 +209,10 @@ internal sealed partial class PrintRangeUtility : DocumentLoader7<Workbook>
                 GetDocument().Dispose();
                 SetDocument(other);
             }
+            else
+            {
+                other.Dispose();
+            }
         }
     }
 
