@@ -1,12 +1,12 @@
-using ProgressCallback = System.Action<long>;
+using ProgressAction = System.Action<long>;
 
 /// <summary>
 /// Thin wrapper that forwards progress values to a callback.
 /// </summary>
 internal class ProgressReporter
 {
-    private readonly ProgressCallback callback;
-    public ProgressReporter(ProgressCallback callback)
+    private readonly ProgressAction callback;
+    public ProgressReporter(ProgressAction callback)
     {
         this.callback = callback;
     }
