@@ -27,6 +27,10 @@ internal class PsdImageConverter : LoadConverterBase<global::Aspose.PSD.Image, g
 			() => new global::Aspose.PSD.ImageOptions.JpegOptions()
 		},
 		{
+			ImageFileType.Jfif,
+			() => new global::Aspose.PSD.ImageOptions.JpegOptions()
+		},
+		{
 			ImageFileType.Jp2,
 			() => new global::Aspose.PSD.ImageOptions.Jpeg2000Options()
 		},
