@@ -365,7 +365,7 @@ internal sealed class PstMailRenderer
             folderCount = folder.GetContents(query).Count;
         }
 
-        int pageCount = options.GetMaxMessages() == 0 ? folderCount : options.GetMaxMessages();
+        int pageCount = options.GetMaxMessages() == 0 || options.GetMaxMessages() > folderCount ? folderCount : options.GetMaxMessages();
         string folderContent = this.RenderFolder(folder, options, 0, pageCount);
 
         return string.Format(templateMessage, this.RenderOutlookCss(options, false), watermark, folderContent);
@@ -392,6 +392,7 @@ internal sealed class PstMailRenderer
         finally
         {
             source.Dispose();
+            this.SetHideBodies(false);
         }
     }
 
@@ -419,6 +420,7 @@ internal sealed class PstMailRenderer
         finally
         {
             source.Dispose();
+            this.SetHideBodies(false);
         }
     }
 
@@ -711,7 +713,7 @@ internal sealed class PstMailRenderer
                     from = this.GetFromAddress(message);
                 }
                 catch { }
-                if (to.Length > 100)
+                if (this.ShouldHideBodies() && to.Length > 100)
                 {
                     to = to.Substring(0, 100) + "...";
                 }
