@@ -35,7 +35,10 @@ internal sealed class RandomSpotRenderer : ImageTransform
                 // bottom edge can extend past the image.
                 Point point = new Point(RandomBelow(filteredImage.Width), RandomBelow(filteredImage.Height));
                 int spotSize = 1 + RandomBelow(maxSize);
-                graphics.FillEllipse(new SelneNo.Brushes.SolidBrush(Color.Black), new Rectangle(point, new Size(spotSize, spotSize)));
+                using (SelneNo.Brushes.SolidBrush brush = new SelneNo.Brushes.SolidBrush(Color.Black))
+                {
+                    graphics.FillEllipse(brush, new Rectangle(point, new Size(spotSize, spotSize)));
+                }
             }
         }
     }
