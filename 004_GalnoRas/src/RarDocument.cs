@@ -49,7 +49,7 @@ internal sealed class RarDocument : ArchiveDocumentBase<RarArchive>, IStreamSet,
 
             // The check runs per entry, so earlier unencrypted files may already have been yielded
             // before this throws.
-            if (entry is RarArchiveEntryEncrypted && string.IsNullOrEmpty(((CompressionLoadOptions)LoadOptions()).Password))
+            if (entry is RarArchiveEntryEncrypted && string.IsNullOrEmpty(((CompressionLoadOptions)LoadOptions())?.Password))
                 throw new PasswordRequiredException();
 
             entry.Extract(memoryStream, null);
