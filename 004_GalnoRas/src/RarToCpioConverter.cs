@@ -22,6 +22,7 @@ internal sealed class RarToCpioConverter : ConverterBase2
                     // Each file is extracted fully into memory before it is added.
                     MemoryStream entryStream = new MemoryStream();
                     entry.Extract(entryStream, null);
+                    entryStream.Seek(0, SeekOrigin.Begin);
                     archive.CreateEntry(entry.Name, entryStream);
                 }
                 else
