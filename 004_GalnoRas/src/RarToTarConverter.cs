@@ -27,6 +27,7 @@ internal sealed class RarToTarConverter : ConverterBase2
                 {
                     var memoryStream = new System.IO.MemoryStream();
                     archiveFile.Extract(memoryStream);
+                    memoryStream.Position = 0;
                     targetArchive.CreateEntry(archiveFile.Name, memoryStream);
                     continue;
                 }
