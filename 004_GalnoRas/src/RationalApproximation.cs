@@ -43,9 +43,10 @@ internal static class RationalApproximation
         var q0 = new long[] { 1, 0, 0 };
         var denominator = 1L;
 
-        // Doubling until the value is whole makes number/denominator exact with a power-of-two
-        // denominator. Example: 0.75 becomes 3/4, and the loop returns 3/4.
-        while (number != System.Math.Floor(number))
+        // Doubling until the value is whole, or the denominator reaches 2^62, makes
+        // number/denominator exact or very close with a power-of-two denominator.
+        // Example: 0.75 becomes 3/4, and the loop returns 3/4.
+        while (number != System.Math.Floor(number) && denominator < (1L << 62))
         {
             number *= 2;
             denominator <<= 1;
