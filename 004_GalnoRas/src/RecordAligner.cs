@@ -45,6 +45,8 @@ internal sealed class RecordAligner
                 if ((object)b[1][i] is IStringCollection && "\f" != text2) {
                     text2 = text2 + "\r" + b[1][i].GetText();
                     scores.Add(RecordAligner.Similarity(text, text2, c));
+                } else {
+                    scores.Add(double.NegativeInfinity);
                 }
                 i++;
                 if (i >= b[0].Count) {
@@ -82,6 +84,8 @@ internal sealed class RecordAligner
                 if ((object)b[1][i] is IStringCollection && "\f" != text2) {
                     text2 = b[1][i].GetText() + "\r" + text2;
                     scores.Add(RecordAligner.Similarity(text, text2, c));
+                } else {
+                    scores.Add(double.NegativeInfinity);
                 }
                 i--;
                 if (i < 0) {
@@ -114,6 +118,8 @@ internal sealed class RecordAligner
                 if ((object)b[0][i] is IStringCollection && "\f" != text) {
                     text = text + "\r" + b[0][i].GetText();
                     scores.Add(RecordAligner.Similarity(text, text2, c));
+                } else {
+                    scores.Add(double.NegativeInfinity);
                 }
                 i++;
                 if (i >= b[1].Count) {
@@ -146,6 +152,8 @@ internal sealed class RecordAligner
                 if ((object)b[0][i] is IStringCollection && "\f" != text) {
                     text = b[0][i].GetText() + "\r" + text;
                     scores.Add(RecordAligner.Similarity(text, text2, c));
+                } else {
+                    scores.Add(double.NegativeInfinity);
                 }
                 i--;
                 if (i < 0) {
