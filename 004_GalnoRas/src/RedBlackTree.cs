@@ -112,6 +112,7 @@ internal sealed class RedBlackTree
                     {
                         current.Left = new BinaryTreeNode<IndexTerm>(term, true);
                         current.Left.Parent = current;
+                        current = current.Left;
                         break;
                     }
 
@@ -123,6 +124,7 @@ internal sealed class RedBlackTree
                     {
                         current.Right = new BinaryTreeNode<IndexTerm>(term, true);
                         current.Right.Parent = current;
+                        current = current.Right;
                         break;
                     }
 
@@ -144,7 +146,11 @@ internal sealed class RedBlackTree
     public System.Collections.Generic.List<int> GetBlackCounts()
     {
         System.Collections.Generic.List<int> depths = new System.Collections.Generic.List<int>(count);
-        root.CollectDepths(depths, 0);
+        if (root != null)
+        {
+            root.CollectDepths(depths, 0);
+        }
+
         return depths;
     }
 
@@ -165,6 +171,11 @@ internal sealed class RedBlackTree
     public void Validate()
     {
         var depths = GetBlackCounts();
+        if (depths.Count == 0)
+        {
+            return;
+        }
+
         int firstDepth = depths[0];
         for (int i = 1; i < depths.Count; i++)
         {
