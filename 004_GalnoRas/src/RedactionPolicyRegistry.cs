@@ -35,8 +35,8 @@ internal static class RedactionPolicyRegistry
     {
         lock (syncRoot)
         {
-            handlersByType = new Dictionary<string, RedactionOptionsSerializer>();
-            handlersByName = new Dictionary<string, RedactionOptionsSerializer>();
+            Dictionary<string, RedactionOptionsSerializer> byType = new Dictionary<string, RedactionOptionsSerializer>();
+            Dictionary<string, RedactionOptionsSerializer> byName = new Dictionary<string, RedactionOptionsSerializer>();
             RedactionOptionsSerializer[] array = new RedactionOptionsSerializer[8]
             {
                 new AnnotationRedactionLoader(),
@@ -51,13 +51,15 @@ internal static class RedactionPolicyRegistry
             for (int i = 0; i < array.Length; i++)
             {
                 RedactionOptionsSerializer handler = array[i];
-                handlersByName.Add(handler.GetName(), handler);
+                byName.Add(handler.GetName(), handler);
                 string name = handler.GetRedactionType().Name;
-                if (!handlersByType.ContainsKey(name))
+                if (!byType.ContainsKey(name))
                 {
-                    handlersByType.Add(name, handler);
+                    byType.Add(name, handler);
                 }
             }
+            handlersByType = byType;
+            handlersByName = byName;
         }
     }
 
