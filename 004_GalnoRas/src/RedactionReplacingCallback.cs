@@ -182,7 +182,10 @@ internal sealed class RedactionReplacingCallback : IReplacingCallback
         {
             using (Graphics graphics = Graphics.FromImage(bitmap))
             {
-                graphics.FillRectangle(new SolidBrush(this.GetReplacementOptions().BoxColor), 0f, 0f, (float)size.Width, (float)size.Height);
+                using (SolidBrush brush = new SolidBrush(this.GetReplacementOptions().BoxColor))
+                {
+                    graphics.FillRectangle(brush, 0f, 0f, (float)size.Width, (float)size.Height);
+                }
             }
             using (MemoryStream memoryStream = new MemoryStream())
             {
@@ -218,13 +221,18 @@ internal sealed class RedactionReplacingCallback : IReplacingCallback
             fontStyle = FontStyle.Strikeout;
         }
         // The size is reduced by half a point, so 12pt text is measured at 11.5pt.
-        return new System.Drawing.Font(fontFamily, Convert.ToSingle(font.Size - 0.5), fontStyle);
+        System.Drawing.Font drawingFont = new System.Drawing.Font(fontFamily, Convert.ToSingle(font.Size - 0.5), fontStyle);
+        fontFamily.Dispose();
+        return drawingFont;
     }
 
     private Size MeasureRun(Run run)
     {
-        Size size = TextMeasurer.MeasureText(run.Text, this.ToDrawingFont(run.Font), run.Font.AllCaps);
-        return size;
+        using (System.Drawing.Font drawingFont = this.ToDrawingFont(run.Font))
+        {
+            Size size = TextMeasurer.MeasureText(run.Text, drawingFont, run.Font.AllCaps);
+            return size;
+        }
     }
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
