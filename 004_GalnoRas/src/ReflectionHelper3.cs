@@ -311,6 +311,8 @@ internal sealed class MediaQuery : System.IEquatable<MediaQuery>
     }
 
     public override string ToString() => this.content;
+
+    public override int GetHashCode() => StringComparer.OrdinalIgnoreCase.GetHashCode(this.content);
 }
 
 /// <summary>
