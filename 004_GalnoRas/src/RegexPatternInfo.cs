@@ -39,8 +39,8 @@ internal sealed class RegexPatternInfo
     {
         // With ignoreCapture, the pattern is wrapped in ^ and $, so the result must match the
         // whole input.
-        var pattern = ignoreCapture ? string.Format("^{0}$", expr.ToString()) : expr.ToString();
-        // For example, "abc" with IgnoreCase and Multiline becomes "(?im)abc", or "(?im)^abc$"
+        var pattern = ignoreCapture ? string.Format("^(?:{0})$", expr.ToString()) : expr.ToString();
+        // For example, "abc" with IgnoreCase and Multiline becomes "(?im)abc", or "(?im)^(?:abc)$"
         // when anchored. The letters follow the table's enumeration order.
         if (!OptionsWithUnderscores.IsMatch(pattern) && expr.Options != RegexOptions.None)
         {
