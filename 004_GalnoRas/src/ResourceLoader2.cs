@@ -54,12 +54,18 @@ internal static partial class ResourceLoader2
                     }
                     else if (format is AudioFormat)
                     {
+                        FileStream audioStream = null;
                         try
                         {
-                            AudioResource resource = new AudioResource(file.Name, file.OpenRead(), false);
+                            audioStream = file.OpenRead();
+                            AudioResource resource = new AudioResource(file.Name, audioStream, false);
                             resources.Add(resource);
                         }
-                        catch {}
+                        catch
+                        {
+                            if (audioStream != null)
+                                audioStream.Close();
+                        }
                     }
                 }
 
