@@ -752,7 +752,7 @@ internal sealed partial class ResourcePath2 : IEquatable<ResourcePath2>, ICompar
 
         // For /a/b/ and /a/b/c.txt, the loop matches "a" and this check matches "b", which gives
         // /a/b/.
-        if (first.Level() != second.Level())
+        if (first.Level() != second.Level() && index == minCount)
         {
             if (first.IsFolder() || second.IsFolder())
             {
