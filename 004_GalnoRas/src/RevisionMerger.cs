@@ -121,13 +121,23 @@ internal sealed class RevisionMerger
                 if (breakItem != null)
                 {
                     // For a break with a concrete kind different from the mark's, the break is
-                    // dropped and the children on both sides of the mark are reset. The mark needs
-                    // a child on each side.
+                    // dropped and the children on either side of the mark, where present, are
+                    // reset.
                     if (breakItem.ChangeKind() != item.Children()[markIndex].ChangeKind() && breakItem.ChangeKind() != ChangeType.NotModified && breakItem.ChangeKind() != ChangeType.Modified)
                     {
-                        item.Children()[markIndex + 1].SetChangeKind(ChangeType.NotModified);
-                        item.Children()[markIndex - 1].SetChangeKind(ChangeType.NotModified);
+                        if (markIndex + 1 < item.Children().Count)
+                        {
+                            item.Children()[markIndex + 1].SetChangeKind(ChangeType.NotModified);
+                        }
+                        if (markIndex > 0)
+                        {
+                            item.Children()[markIndex - 1].SetChangeKind(ChangeType.NotModified);
+                        }
                         item.Children().RemoveAt(i);
+                        if (i < markIndex)
+                        {
+                            markIndex--;
+                        }
                     }
                     // A break with the same kind as the mark is reset, because the mark already
                     // carries that change.
@@ -140,6 +150,7 @@ internal sealed class RevisionMerger
                         if (breakItem.Children()[j].ChangeKind() != ChangeType.NotModified && breakItem.Children()[j].ChangeKind() != item.Children()[markIndex].ChangeKind())
                         {
                             breakItem.Children().RemoveAt(j);
+                            j--;
                         }
                         else if (breakItem.Children()[j].ChangeKind() == item.Children()[markIndex].ChangeKind())
                         {
@@ -398,6 +409,7 @@ internal sealed class RevisionMerger
             {
                 target.Children().RemoveAt(i);
                 num--;
+                end--;
             }
         }
     }
@@ -479,7 +491,7 @@ internal sealed class RevisionMerger
         else if (((INamedNode2)item.Children()[deleted]).Label2() != "\r" && ((INamedNode2)item.Children()[deleted]).Label2() != " " && ((INamedNode2)item.Children()[inserted]).Label2() != "\r" && ((INamedNode2)item.Children()[inserted]).Label2() != " " && RevisionMerger.MoveCommonPrefix((INamedNode2)item.Children()[inserted], (INamedNode2)item.Children()[deleted], anchor) && item.Children()[deleted].ChangeKind() == ChangeType.Deleted && item.Children()[inserted].ChangeKind() == ChangeType.Inserted && item.Children()[inserted + 1].ChangeKind() == item.Children()[inserted].ChangeKind())
         {
             item.Children().Insert(inserted, item.Children()[deleted]);
-            item.Children().RemoveAt(deleted + 1);
+            item.Children().RemoveAt(deleted < inserted ? deleted : deleted + 1);
         }
     }
 
