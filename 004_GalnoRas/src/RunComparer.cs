@@ -84,7 +84,7 @@ internal sealed class RunComparer
         var targetBoundaries = GetRunBoundaries(target);
         // Both boundary arrays are shared by every change and shifted as changes are consumed, so
         // changes must be mapped in document order.
-        return this.MapChanges(mergedChanges, sourceBoundaries, targetBoundaries, new IComparisonContainer[] { source }, new IComparisonContainer[] { target });
+        return this.MapChanges(mergedChanges, sourceBoundaries, targetBoundaries, new List<IComparisonContainer>(source.ChildsList).ToArray(), new List<IComparisonContainer>(target.ChildsList).ToArray());
     }
 
     /// <summary>
@@ -116,7 +116,7 @@ internal sealed class RunComparer
             {
                 AddUnchanged(current, targetBoundaries, sourceBoundaries, sources, targets, result);
                 this.AddInserted(current, targetBoundaries, result, targets);
-                this.AddDeleted(current, sourceBoundaries, result, targets);
+                this.AddDeleted(current, sourceBoundaries, result, sources);
             }
             catch (Exception)
             {
@@ -225,7 +225,7 @@ internal sealed class RunComparer
             {
                 var run = CreateChangedRun(change.GetKind(), change.GetText(), runs[index]);
                 for (int position = 0; (position < boundaries.Count); position++) {
-                    boundaries[position] += change.GetText().Length;
+                    boundaries[position] -= change.GetText().Length;
                 }
                 result.Add(run);
                 break;
@@ -292,7 +292,7 @@ internal sealed class RunComparer
                         newValue = property.GetGetMethod().Invoke(targetStyle, new object[0]);
                         // Values whose types are both generic are compared by dci.ahdb, which
                         // appends to the same list.
-                        if ((oldValue.GetType().IsGenericType && newValue.GetType().IsGenericType))
+                        if ((oldValue != null && newValue != null && oldValue.GetType().IsGenericType && newValue.GetType().IsGenericType))
                         {
                             dci.ahdb(oldValue, newValue, styleChanges);
                         }
