@@ -134,6 +134,7 @@ internal static class RunComparer2
                 ((ITextNode)list[i]).Text += ((ITextNode)list[i + 1]).Text;
                 list.Remove(list[i + 1]);
                 deleteBlock = false;
+                continue;
             }
             else
             {
@@ -186,7 +187,7 @@ internal static class RunComparer2
                     }
                     else if (run.Type == ChangeType.Deleted)
                     {
-                        InsertMarkerToPosition(compareArray, deletedPos, list);
+                        InsertMarkerToPosition(merge, deletedPos, list);
                     }
                 }
 
@@ -326,6 +327,8 @@ internal static class RunComparer2
                     res.Add(clonedS[j]);
                     continue;
                 }
+                if (fullLength >= l)
+                    break;
                 c = (ITextNode)ms.Clone();
                 var cText = c.Text;
                 var currentLength = c.Text.Length;
