@@ -27,6 +27,7 @@ internal sealed partial class RunLengthEncoder : NonDisposingStream
       switch (state)
       {
         case RunLengthEncoder.RleState.Start:
+          index2 = buffer[index4];
           state = RunLengthEncoder.RleState.Pending;
           index1 = 0;
           break;
@@ -94,7 +95,7 @@ internal sealed partial class RunLengthEncoder : NonDisposingStream
     {
       this.WritePacket(index2, index1);
     }
-    else
+    else if (state != RunLengthEncoder.RleState.Start)
     {
       throw new InvalidOperationException("Unknown RLE state.");
     }
