@@ -23,6 +23,8 @@ internal sealed class GisFileTypeDetector : IFileTypeDetector2 {
 
         // The first format whose loader accepts the stream wins, so list order decides between
         // formats that could both read it. If none loads, Unknown is returned.
+        long startPosition = stream.CanSeek ? stream.Position : 0;
+
         foreach (GalnoRas.Conversion.FileTypes.FileType format in formatList) {
             FileType format_local = format;
 
@@ -32,6 +34,9 @@ internal sealed class GisFileTypeDetector : IFileTypeDetector2 {
                 return format_local;
             }
             catch (Exception _) {
+                if (stream.CanSeek) {
+                    stream.Position = startPosition;
+                }
                 using (MemoryStream shm = new MemoryStream()) {
                     using (VectorLayer layer = VectorLayer.Create(AbstractPath.FromStream(shm), Drivers.Gpx)) {
                     }
