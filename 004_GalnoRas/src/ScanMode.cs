@@ -28,7 +28,7 @@ internal struct ScanMode : IOrientation, INamed, IEquatable<INamed>, IEquatable<
 
     public string ShortName()
     {
-        return value == 0 ? "interlace" : "progressive";
+        return value == 0 ? "progressive" : "interlace";
     }
 
     public bool Equals(ScanMode other)
