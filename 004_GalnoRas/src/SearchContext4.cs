@@ -109,12 +109,18 @@ internal sealed class SearchContext4
 
     public void Finish()
     {
-        for (int i = 0; i < this.entryStores.GetItems().Count; i++)
+        try
         {
-            this.entryStores.GetItems()[i].Flush();
+            for (int i = 0; i < this.entryStores.GetItems().Count; i++)
+            {
+                this.entryStores.GetItems()[i].Flush();
+            }
         }
-        // The lock is released only after every store has flushed.
-        this.segmentLock.ReleaseReadLock();
+        finally
+        {
+            // The lock is released after the stores flush, even if a flush fails.
+            this.segmentLock.ReleaseReadLock();
+        }
     }
 
     public void SearchSegments(string segmentKey, string term, SearchOperation operation, string folder)
