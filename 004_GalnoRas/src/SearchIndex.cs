@@ -54,7 +54,7 @@ internal sealed class SearchIndex
     {
         indexId = Guid.NewGuid();
         indexFolder = dir;
-        indexFilePath = Path.Combine(indexFolder, "index.info");
+        indexFilePath = indexFolder == null ? null : Path.Combine(indexFolder, "index.info");
         this.settings = settings == null ? new IndexSettings() : settings;
         this.settings.SetInMemoryIndex(string.IsNullOrEmpty(dir));
 
@@ -410,12 +410,12 @@ internal sealed class SearchIndex
         writer.WriteInt32(totalDocuments);
         writer.WriteInt32Array(sortedDocumentIds);
         writer.WriteInt32Array(removedDocumentIds);
-        writer.WriteInt32ArrayDictionary(termIds);
-        writer.WriteInt32ArrayDictionary(fieldNameIds);
-        writer.WriteInt32ArrayDictionary(postingEntries);
-        writer.WriteInt32ArrayDictionary(documentPositions);
-        writer.WriteInt32ArrayDictionary(documentLengths);
-        writer.WriteInt32ArrayDictionary(documentNames);
+        writer.WriteStringInt32Dictionary(termIds);
+        writer.WriteStringInt32Dictionary(fieldNameIds);
+        writer.WriteInt32StringPairDictionary(postingEntries);
+        writer.WriteInt32IntPairDictionary(documentPositions);
+        writer.WriteInt32Dictionary(documentLengths);
+        writer.WriteInt32StringDictionary(documentNames);
         WriteSettings(writer, settings);
         writer.WriteStringList(indexedPaths);
         writer.WriteInt32(indexingReportLimit);
