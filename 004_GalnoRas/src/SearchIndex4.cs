@@ -67,8 +67,8 @@ internal sealed class SearchIndex4
         createdAt = DateTime.Now;
         indexId = Guid.NewGuid();
         directoryPath = indexDirectory;
-        indexInfoPath = Path.Combine(directoryPath, IndexFileName);
-        index0InfoPath = Path.Combine(directoryPath, DocumentsIndexFileName);
+        indexInfoPath = Path.Combine(directoryPath ?? string.Empty, IndexFileName);
+        index0InfoPath = Path.Combine(directoryPath ?? string.Empty, DocumentsIndexFileName);
         entryCount = 0;
         startOffsets = new Int32[0];
         lengths = new Int32[0];
