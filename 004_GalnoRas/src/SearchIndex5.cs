@@ -506,7 +506,7 @@ internal sealed class SearchIndex5
 	{
 		this.indexId = Guid.NewGuid();
 		this.indexDirectory = directoryName;
-		this.infoPath = Path.Combine(this.indexDirectory, "index.info");
+		this.infoPath = Path.Combine(this.indexDirectory ?? string.Empty, "index.info");
 		this.settings = ((settings == null) ? new IndexSettings() : settings);
 		this.settings.SetInMemoryIndex(string.IsNullOrEmpty(directoryName));
 		this.formatVersion = "21.8.1";
