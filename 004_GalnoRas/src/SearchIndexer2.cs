@@ -303,15 +303,26 @@ internal sealed partial class SearchIndexer2 : NodeContext
         }
 
         // A failed index is reopened without overwrite before the job runs.
-        if (index.GetStatus() == IndexStatus.Failed)
+        try
         {
-            CloseIndex();
-            OpenIndex(false);
-
             if (index.GetStatus() == IndexStatus.Failed)
             {
-                throw new Exception("Index reloaded with error.");
+                CloseIndex();
+                OpenIndex(false);
+
+                if (index.GetStatus() == IndexStatus.Failed)
+                {
+                    throw new Exception("Index reloaded with error.");
+                }
             }
+        }
+        catch
+        {
+            lock (syncRoot)
+            {
+                isProcessing = false;
+            }
+            throw;
         }
 
         // ExecuteSynchronize, ExecuteRemoveAllData, ExecuteDeletions and ExecuteAdditions call
