@@ -18,7 +18,10 @@ internal sealed class SearchResultBuilder : TypeCache<SearchResultBuilder>, ISea
                 if (option != null)
                 {
                     BaseSignature signature = AddSignature(option);
-                    result.AddSignature(signature);
+                    if (signature != null)
+                    {
+                        result.AddSignature(signature);
+                    }
                 }
                 // Cancellation is checked after each option, so the current option is added before
                 // the loop stops. Null options are skipped but still reach this check.
