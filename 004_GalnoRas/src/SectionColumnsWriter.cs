@@ -54,11 +54,11 @@ internal static class SectionColumnsWriter
 				}
 			}
 
-			// Widths and gaps are summed, and the last column's SpaceAfter is ignored. Widths 100,
-			// 150 and 200 with gaps 20 and 30 give a column-width of 450pt and a column-gap of
-			// 50pt.
-			double columnWidth = columnWidthList.Sum();
-			double columnSpacing = columnSpacingList.Sum();
+			// Widths and gaps are averaged, and the last column's SpaceAfter is ignored. Widths 100,
+			// 150 and 200 with gaps 20 and 30 give a column-width of 150pt and a column-gap of
+			// 25pt.
+			double columnWidth = columnWidthList.Average();
+			double columnSpacing = columnSpacingList.Average();
 			styleDeclarationList.Add(ColumnWidth.FromLength(Length.FromValueWithUnit(columnWidth, Length.Unit.Pt)));
 			styleDeclarationList.Add(CssColumnGap.FromLength(Length.FromValueWithUnit(columnSpacing, Length.Unit.Pt)));
 		}
