@@ -147,14 +147,23 @@ internal static class SelectorMatcher
 	/// </returns>
 	private static bool MatchesComplex(DocumentNode element, ComplexSelector3 selector)
 	{
+		return MatchesComplex(element, selector, selector.CompoundCount() - 1);
+	}
+
+	/// <summary>
+	/// Checks the compounds from startIndex leftwards, with element as the one that must match
+	/// the compound at startIndex.
+	/// </summary>
+	private static bool MatchesComplex(DocumentNode element, ComplexSelector3 selector, int startIndex)
+	{
 		// Compounds are checked right to left. At each step, either rootNode holds the single
 		// element to test or elements holds the candidates, never both.
 		DocumentNode rootNode = element;
 		global::System.Collections.Generic.List<DocumentNode> elements = new global::System.Collections.Generic.List<DocumentNode>();
 		// There is one combinator fewer than compounds. With 3 compounds, index 2 pairs with
 		// combinator 1, index 1 with combinator 0, and index 0 has none.
-		int combinatorIndex = selector.CombinatorCount() - 1;
-		for (int index = selector.CompoundCount() - 1; index >= 0; index--, combinatorIndex--)
+		int combinatorIndex = selector.CombinatorCount() - 1 - (selector.CompoundCount() - 1 - startIndex);
+		for (int index = startIndex; index >= 0; index--, combinatorIndex--)
 		{
 			ComplexSelector tail = selector[index];
 			// The leftmost compound ends the walk. It tests the single current element, or
@@ -193,10 +202,16 @@ internal static class SelectorMatcher
 				{
 					return false;
 				}
-				// Only the first matching candidate is kept. Farther candidates are not retried if
-				// a later compound fails.
-				rootNode = match;
-				elements.Clear();
+				// Each candidate is tried in turn, so a farther one is used when a nearer one fails
+				// a later compound.
+				for (int i = 0; i < elements.Count; i++)
+				{
+					if (MatchesComplex(elements[i], selector, index))
+					{
+						return true;
+					}
+				}
+				return false;
 			}
 			else
 			{
@@ -214,8 +229,8 @@ internal static class SelectorMatcher
 			}
 			else if (combinator == CombinatorKind.SubsequentSiblingCombinator)
 			{
-				// Earlier siblings are collected nearest first, so FindMatch picks the closest one
-				// that matches.
+				// Earlier siblings are collected nearest first, so the closest one that matches is
+				// tried first.
 				for (DocumentNode sibling = rootNode.FindPreviousOfType(); sibling != null; sibling = sibling.FindPreviousOfType())
 				{
 					elements.Add(sibling);
