@@ -100,7 +100,7 @@ internal abstract class SequenceCursor2<T0>
         // end value past the list.
         return offset < 0
             ? (this.IsAtInitialIndex() || this.GetStepCount() + offset < 1 ? this.GetStartValue() : this.source[this.GetPreviousIndex() + offset])
-            : (this.IsAtEnd() || this.GetPreviousIndex() + offset >= this.source.Count ? this.GetEndValue() : this.source[this.GetPreviousIndex() + offset]);
+            : (this.IsAtEnd() || this.currentIndex - 1 + offset >= this.source.Count ? this.GetEndValue() : this.source[this.currentIndex - 1 + offset]);
     }
 
     internal int Rewind(int stepsNumber)
