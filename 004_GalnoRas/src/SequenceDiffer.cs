@@ -55,7 +55,7 @@ internal sealed class SequenceDiffer
 			var tupleNumbers1 = minus.Count - 1;
 			// Walks both lists backwards from their ends, so suffix pairs are appended in reverse
 			// order.
-			for (int k = tupleNumbers; k >= 0 && tupleNumbers1 >= 0; k--, tupleNumbers1--)
+			for (int k = tupleNumbers; k >= i1 && tupleNumbers1 >= i1; k--, tupleNumbers1--)
 			{
 				if (((object)minus[tupleNumbers1] is IStringCollection) && ((object)plus[k] is IStringCollection))
 				{
