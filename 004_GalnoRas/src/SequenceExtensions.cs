@@ -127,14 +127,14 @@ static partial class SequenceExtensions
         T default_value
     )
     {
-        IEnumerator<T> enumerator = source.GetEnumerator();
-        return !enumerator.MoveNext() ? default_value : enumerator.Current;
+        using (IEnumerator<T> enumerator = source.GetEnumerator())
+            return !enumerator.MoveNext() ? default_value : enumerator.Current;
     }
 
     public static T FirstOrDefault<T>(this IEnumerable<T> source)
     {
-        IEnumerator<T> enumerator = source.GetEnumerator();
-        return !enumerator.MoveNext() ? default(T) : enumerator.Current;
+        using (IEnumerator<T> enumerator = source.GetEnumerator())
+            return !enumerator.MoveNext() ? default(T) : enumerator.Current;
     }
 
     public static T FirstOrDefaultWhere<T>(
