@@ -70,10 +70,10 @@ internal static class SequenceOps
             {
                 // This case matches only when both items are byte arrays and their bytes differ.
                 // Equal byte arrays fall through to the Array case below, which compares them
-                // again as unordered collections.
+                // again element by element.
                 case byte[] bytes when second.Current is byte[] otherBytes && !Equality(bytes, otherBytes):
                     return false;
-                // Nested arrays, lists and dictionaries are compared with the unordered Equality,
+                // Nested arrays, lists and dictionaries are compared with the ordered Equality,
                 // not the default comparer. The continue keeps them from reaching the comparer.
                 case Array _ when second.Current is Array:
                 case IList _ when second.Current is IList:
@@ -246,35 +246,23 @@ internal static class SequenceOps
     }
 
     /// <summary>
-    /// This is true when every element of a equals some element of b. Lengths and repeat counts are
-    /// not compared, so {1, 1} against {1, 2} gives true. b is enumerated once for each element of
-    /// a.
+    /// This is true when a and b have the same length and each element of a equals the element of
+    /// b at the same position. a and b are each enumerated once.
     /// </summary>
     static bool Equality(IEnumerable a, IEnumerable b)
     {
-        int aCount = 0;
-        int sameCount = 0;
+        IEnumerator enumB = b.GetEnumerator();
         foreach (object itemA in a)
         {
-            aCount++;
-            var found = false;
-            foreach (object itemB in b)
+            // object.Equals on arrays compares references, so nested arrays inside these
+            // collections match only if they are the same instance.
+            if (!enumB.MoveNext() || !object.Equals(itemA, enumB.Current))
             {
-                // object.Equals on arrays compares references, so nested arrays inside these
-                // collections match only if they are the same instance.
-                if (object.Equals(itemA, itemB))
-                {
-                    found = true;
-                    break;
-                }
-            }
-            if (found)
-            {
-                sameCount++;
+                return false;
             }
         }
 
-        return aCount == sameCount;
+        return !enumB.MoveNext();
     }
 
     static bool Equality(byte[] @this, byte[] otherBytes)
