@@ -171,9 +171,9 @@ internal static class SequenceUtilities
             {
                 TOutput[] result = new TOutput[CountElements(firstSequence) + CountElements(secondSequence)];
                 int index = 0;
-                foreach (TOutput item in secondSequence)
-                    result[index++] = item;
                 foreach (TOutput item in firstSequence)
+                    result[index++] = item;
+                foreach (TOutput item in secondSequence)
                     result[index++] = item;
                 return result;
             }
@@ -422,7 +422,7 @@ internal static class SequenceUtilities
     }
 
     /// <summary>
-    /// Null or empty input throws ArgumentException. The checked additions throw OverflowException
+    /// Null or empty input throws ArgumentException. The checked count addition throws OverflowException
     /// instead of wrapping.
     /// </summary>
     internal static float Average(System.Collections.Generic.IEnumerable<float> source)
@@ -430,11 +430,11 @@ internal static class SequenceUtilities
         if (IsNullOrEmpty(source))
             throw new ArgumentException("Input collection cannot be NULL or empty", nameof(source));
 
-        long sum = 0;
+        double sum = 0;
         long size = 0;
         foreach (float single in source)
         {
-            sum = checked(sum + (int)single);
+            sum = sum + single;
             size = checked(size + 1);
         }
 
@@ -446,11 +446,11 @@ internal static class SequenceUtilities
         if (IsNullOrEmpty(source))
             throw new ArgumentException("Input collection cannot be NULL or empty", nameof(source));
 
-        long sum = 0;
+        double sum = 0;
         long size = 0;
         foreach (double single in source)
         {
-            sum = checked(sum + (int)single);
+            sum = sum + single;
             size = checked(size + 1);
         }
 
@@ -467,7 +467,7 @@ internal static class SequenceUtilities
 
         foreach (string collectionItem in collection)
         {
-            if (collectionItem.Equals(value, stringComparison))
+            if (string.Equals(collectionItem, value, stringComparison))
                 return true;
         }
 
