@@ -31,8 +31,11 @@ internal sealed class SevenZipConverter2 : ConverterBase2
                 {
                     // Each file's whole content is buffered in memory before being added to the
                     // new archive.
-                    var mstr = new System.IO.MemoryStream(ReadAllBytes(entry.Open()));
-                    archive.CreateEntry(entry.Name, mstr);
+                    using (var entryStream = entry.Open())
+                    {
+                        var mstr = new System.IO.MemoryStream(ReadAllBytes(entryStream));
+                        archive.CreateEntry(entry.Name, mstr);
+                    }
                 }
                 else
                 {
