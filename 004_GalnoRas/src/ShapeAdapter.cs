@@ -86,7 +86,13 @@ internal sealed class ShapeAdapter : ResourceBase2
     internal override List<ChangeStateBase> ChangeStates()
     {
         List<ChangeStateBase> fonts = new List<ChangeStateBase>();
-        foreach (ItemBase textPortion in this.Style().GetParagraphs())
+        var paragraphs = this.Style().GetParagraphs();
+        if (paragraphs == null)
+        {
+            return fonts;
+        }
+
+        foreach (ItemBase textPortion in paragraphs)
         {
             fonts.Add((ChangeStateBase)textPortion);
         }
