@@ -431,17 +431,32 @@ internal static partial class ShapeFillBuilder
         {
             GradientStopData stopData = new GradientStopData(enumerator.Current);
             ColorStop value = ColorStop.FromColorAndPosition(stopData.GetColor(), CssLength2.aasg(stopData.GetPosition() * 100f, CssLength2.Unit.Percent));
-            // A repeated position is keyed one past the largest key, so it sorts after all other
-            // stops. Positions 0, 0.5 and 0.5 get keys 0, 0.5 and 1.5, and the third still sits at
-            // 50%.
+            // A repeated position is keyed just above its position, so it sorts after the stops
+            // already there and before any later position. Positions 0, 0.5 and 0.5 keep their
+            // order, and the third still sits at 50%.
             if (sortedList.ContainsKey(stopData.GetPosition()))
             {
-                sortedList.Add(sortedList.Keys[sortedList.Keys.Count - 1] + 1f, value);
+                float key = NextKey(stopData.GetPosition());
+                while (sortedList.ContainsKey(key))
+                {
+                    key = NextKey(key);
+                }
+                sortedList.Add(key, value);
                 continue;
             }
             sortedList.Add(stopData.GetPosition(), value);
         }
         return sortedList;
+    }
+    private static float NextKey(float key)
+    {
+        if (key == 0f)
+        {
+            return float.Epsilon;
+        }
+        int bits = BitConverter.ToInt32(BitConverter.GetBytes(key), 0);
+        bits += (key > 0f) ? 1 : -1;
+        return BitConverter.ToSingle(BitConverter.GetBytes(bits), 0);
     }
     /// <summary>
     /// Adds a centered picture rule. Adds nothing when the image is null or cannot be turned into
