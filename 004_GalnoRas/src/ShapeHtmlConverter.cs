@@ -494,6 +494,12 @@ internal static class ShapeHtmlConverter
 
         float width = shape.Width;
         float height = shape.Height;
+        // A flat shape has no area to clip, so it gets no clip-path.
+        if (width == 0 || height == 0)
+        {
+            return;
+        }
+
         float valsaVo = shape.Frame.X;
         float shapeY = shape.Frame.Y;
 
@@ -502,8 +508,7 @@ internal static class ShapeHtmlConverter
         foreach (PointF point in shapeElement.GraphicsPath.PathPoints)
         {
             // Points become percentages of the shape box, rounded to 4 decimals. For example, X
-            // 150 with frame X 100 and width 200 gives 25%. A zero width or height gives
-            // non-finite values.
+            // 150 with frame X 100 and width 200 gives 25%.
             double xValPercent = Math.Round((point.X - valsaVo) / width * 100, 4);
             double yValPercent = Math.Round((point.Y - shapeY) / height * 100, 4);
             points.GetPoints().Add(CssPosition3.Create(Length.FromValueWithUnit(xValPercent, Length.Unit.Percent), Length.FromValueWithUnit(yValPercent, Length.Unit.Percent)));
