@@ -64,8 +64,10 @@ internal sealed class ShapeImageWrapper : IImageSource
 
     public SelneNo.Image Image()
     {
-        using (Stream stream = OpenStream())
+        using (MemoryStream stream = new MemoryStream())
         {
+            GetImageData().Save(stream);
+            stream.Seek(0L, SeekOrigin.Begin);
             return ImageLoader10.LoadImageFromStream(stream);
         }
     }
