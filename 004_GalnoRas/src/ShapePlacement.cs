@@ -492,8 +492,9 @@ internal sealed class ShapePlacement : IRectangle, IAlignment
 			SizeF size = GetPageSize();
 			boxHeight = (int)size.Height;
 			boxHeight -= padding.Top + padding.Bottom;
-			// On a reversed axis the box starts from the bottom margin instead.
-			positionTop = ((!IsReversed()) ? padding.Top : padding.Bottom);
+			// On a reversed axis the default case mirrors this, so the box still keeps the top
+			// margin above it.
+			positionTop = padding.Top;
 		}
 		result.Width = boxWidth;
 		result.Height = boxHeight;
