@@ -51,6 +51,8 @@ internal sealed class ShapeStateCollector
         DefaultShapeState shapeState = GetSavedShapeState(source);
         if (!(shapeState == null))
         {
+            for (int i = 0; i < shapeState.ParagraphStates.Length && i < source.TextFrame.Paragraphs.Count; i++)
+                paragraphStates[shapeState.ParagraphStates[i]] = source.TextFrame.Paragraphs[i];
             return shapeState;
         }
 
