@@ -216,7 +216,7 @@ internal abstract class ShapeWrapperBase : PlaceholderShapeBase
         ShapeKind4 kind = ShapeKind4.bjzh(shape.GetElement());
         // Group shapes skip format.Load(); every other kind loads the format before its values are
         // read.
-        if (!kind.Equals(ShapeKind4.GroupShape))
+        if (kind == null || !kind.Equals(ShapeKind4.GroupShape))
         {
             format.Load();
         }
@@ -230,7 +230,7 @@ internal abstract class ShapeWrapperBase : PlaceholderShapeBase
         }
         // SmartArt goes through AddSmartArt and ignores index. Table requires the wrapper to be a
         // TextBlockContainer, and the cast throws otherwise.
-        IShape result = kind.__n3986650ff5624796dec5124f() switch
+        IShape result = kind?.__n3986650ff5624796dec5124f() switch
         {
             "SmartArt" => shapes.AddSmartArt(format.GetMarginBottom(), format.GetMarginRight(), format.GetMarginTop(), format.GetMarginLeft(), shape.GetSmartArtLayout()),
             "AutoShape" => shapes.InsertAutoShape(index, shape.GetShapeType(), format.GetMarginBottom(), format.GetMarginRight(), format.GetMarginTop(), format.GetMarginLeft()),
