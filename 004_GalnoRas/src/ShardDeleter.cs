@@ -122,11 +122,15 @@ sealed class ShardDeleter : IDisposable
                 }
             }
 
-            // If every path sat on a disconnected shard, nothing is pending and no request is
-            // sent.
+            // If every path sat on a disconnected shard, nothing is pending, no request is
+            // sent and the session completes at once.
             if (pendingDocuments.Count() > 0)
             {
                 SendDeletionRequests(sourceIDs, disconnectedShards);
+            }
+            else
+            {
+                Complete(operationHandle.GetId());
             }
         }
 
