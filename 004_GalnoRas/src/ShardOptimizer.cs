@@ -172,14 +172,28 @@ internal sealed class ShardOptimizer : IDisposable
 		Guid sessionId = entry.GetIdentifier();
 		int sourceShard = entry.GetTask().GetSourceShard();
 		int targetShard = entry.GetTask().GetTargetShard();
-		startTimes.Remove(targetShard);
-		string s = targetShard.ToString(CultureInfo.InvariantCulture);
-		bool flag = pendingShards.Remove(s);
-		completedShards++;
-		eventHub.RaiseOptimizationProgressChanged(sourceShard, targetShard, completedShards, totalShards);
-		if (flag)
+		object obj = syncRoot;
+		bool lockTaken = false;
+		try
 		{
-			Complete(sessionId);
+			Monitor.Enter(obj, ref lockTaken);
+			startTimes.Remove(targetShard);
+			string s = targetShard.ToString(CultureInfo.InvariantCulture);
+			bool flag = pendingShards.Remove(s);
+			completedShards++;
+			eventHub.RaiseOptimizationProgressChanged(sourceShard, targetShard, completedShards, totalShards);
+			if (flag)
+			{
+				Complete(sessionId);
+			}
+		}
+		finally
+		{
+
+			if (lockTaken)
+			{
+				Monitor.Exit(obj);
+			}
 		}
 	}
 	public void CheckTimeouts(FileMetadataRecord record)
