@@ -66,12 +66,21 @@ internal sealed class ShardRouter
     /// </summary>
     public int[] GetLiveServices()
     {
-      System.Collections.Generic.IEnumerator<int> loads = shardsByLoad.Keys.GetEnumerator();
-      loads.MoveNext();
-      System.Collections.Generic.Dictionary<int, bool> shards = shardsByLoad[loads.Current];
-      int[] result = new int[shards.Count];
-      shards.Keys.CopyTo(result, 0);
-      return result;
+      object lockObject = syncRoot;
+      System.Threading.Monitor.Enter(lockObject);
+      try
+      {
+        System.Collections.Generic.IEnumerator<int> loads = shardsByLoad.Keys.GetEnumerator();
+        loads.MoveNext();
+        System.Collections.Generic.Dictionary<int, bool> shards = shardsByLoad[loads.Current];
+        int[] result = new int[shards.Count];
+        shards.Keys.CopyTo(result, 0);
+        return result;
+      }
+      finally
+      {
+        System.Threading.Monitor.Exit(lockObject);
+      }
     }
     
 
