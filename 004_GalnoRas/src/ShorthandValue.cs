@@ -59,14 +59,17 @@ internal sealed class ShorthandValue : AsnEncodable
     {
         ItemList items = new ItemList(new AsnEncodable[] { mainValue });
 
-        // firstSide is optional and omitted when null. secondSide is always written after it,
-        // numbered 2.
+        // firstSide is optional and omitted when null. secondSide is likewise optional and, when
+        // present, written after it, numbered 2.
         if (firstSide != null)
         {
             items.AddRange(new AsnEncodable[] { new ByteValueEntry(0, (AsnEncodable)firstSide) });
         }
 
-        items.AddRange(new AsnEncodable[] { new ByteValueEntry(2, (AsnEncodable)secondSide) });
+        if (secondSide != null)
+        {
+            items.AddRange(new AsnEncodable[] { new ByteValueEntry(2, (AsnEncodable)secondSide) });
+        }
 
         return new DerSequence(items);
     }
