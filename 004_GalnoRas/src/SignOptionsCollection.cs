@@ -389,9 +389,11 @@ internal sealed class SignOptionsCollection : ICloneable, IEnumerable<SignOption
         bool result = HasSignatureType(Domain.SignatureType.Digital);
         if (result)
         {
+            result = false;
             foreach (SignOptions val in GetDigitalSignatures())
             {
-                if ((val as DigitalSignOptions).HasImageSourceData())
+                DigitalSignOptions digital = val as DigitalSignOptions;
+                if (digital != null && digital.HasImageSourceData())
                 {
                     result = true;
                     break;
