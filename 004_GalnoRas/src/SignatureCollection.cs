@@ -201,11 +201,18 @@ internal sealed class SignatureCollection
     internal void Load(List<BaseSignature> signatures)
     {
         this.GetSignatures().Clear();
+        this.GetTextSignatures().Clear();
+        this.GetImageSignatures().Clear();
+        this.GetDigitalSignatures().Clear();
+        this.GetBarcodeSignatures().Clear();
+        this.GetQrCodeSignatures().Clear();
+        this.GetFormFieldSignatures().Clear();
+        this.GetMetadataSignatures().Clear();
         this.GetSignatures().AddRange(signatures);
         // Gives every enum value an empty list first, so the dictionary lookup below finds a key
         // for any defined signature type.
         foreach (SignatureType item in Enum.GetValues(typeof(SignatureType))) {
-            this.GetSignaturesByType().Add(item, new List<BaseSignature>());
+            this.GetSignaturesByType()[item] = new List<BaseSignature>();
         }
 
         foreach (BaseSignature signature in signatures) {
@@ -234,6 +241,9 @@ internal sealed class SignatureCollection
                     break;
                 case SignatureType.Digital:
                     this.GetDigitalSignatures().Add(signature as DigitalSignature);
+                    break;
+                case SignatureType.Metadata:
+                    this.GetMetadataSignatures().Add(signature as MetadataSignature);
                     break;
             }
         }
