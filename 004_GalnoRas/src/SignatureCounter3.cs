@@ -31,8 +31,8 @@ internal sealed class SignatureCounter3 : TypeCache<SignatureCounter3>, ISizeRes
         var presentation = context.GetDocument().GetInnerDocument() as Presentation;
         if (presentation is not null)
         {
-           // Only barcode signatures are removed; other signature types stay on the slides.
-           return  SlideSignatureHelper.RemoveSignaturesOfType(presentation, context, SignatureType.Barcode);
+           // Only image signatures are removed; other signature types stay on the slides.
+           return  SlideSignatureHelper.RemoveSignaturesOfType(presentation, context, SignatureType.Image);
         }
         return 0;
     }
