@@ -66,6 +66,7 @@ internal sealed class SignatureDocument : SignatureSource
                 {
                     streamToDispose = stream;
                 }
+                memoryStream.Position = 0;
                 SetStream(memoryStream);
                 stream = GetStream();
             }
