@@ -63,7 +63,7 @@ internal sealed class SignatureHandler : SignatureHandlerBase2 {
             DocumentResultHolder result = rule.AddSignature(file);
             System.IO.Stream source = new System.IO.MemoryStream();
             try {
-                file.OpenStream().CopyTo(source);
+                using (System.IO.Stream input = file.OpenStream()) { input.CopyTo(source); }
             } catch (System.Exception ex) {
                 result.srh(ex);
                 result.srh((System.IO.Stream)null);
@@ -189,7 +189,7 @@ internal sealed class SignatureHandler : SignatureHandlerBase2 {
             DocumentResultHolder result = rule.AddResult(file);
             System.IO.Stream source = new System.IO.MemoryStream();
             try {
-                file.OpenStream().CopyTo(source);
+                using (System.IO.Stream input = file.OpenStream()) { input.CopyTo(source); }
             } catch (System.Exception ex) {
                 result.srh(ex);
                 result.srh((System.IO.Stream)null);
