@@ -61,8 +61,8 @@ internal sealed class SignatureImageRenderer : TransparentSignatureRenderer
                     {
                         // These defaults apply when there is no appearance. An empty or null label
                         // drops its line entirely.
-                        string signedLabel = appearance != null ? appearance.DigitalSignedLabel : "Digitally signed by:";
-                        string dateLabel = appearance != null ? appearance.DateSignedAtLabel : "Date:";
+                        string signedLabel = appearance != null ? appearance.DigitalSignedLabel : "Digitally signed by";
+                        string dateLabel = appearance != null ? appearance.DateSignedAtLabel : "Date";
                         string reasonLabel = appearance != null ? appearance.ReasonLabel : "Reason";
                         string contactLabel = appearance != null ? appearance.ContactInfoLabel : "Contact";
                         string locationLabel = appearance != null ? appearance.LocationLabel : "Location";
@@ -97,21 +97,21 @@ internal sealed class SignatureImageRenderer : TransparentSignatureRenderer
                         }
                         // Reason, location and contact lines appear only when both the label and
                         // the value are non-empty.
-                        if (!string.IsNullOrEmpty(reasonLabel) && !string.IsNullOrEmpty(digitalOptions.Reason))
+                        if (!string.IsNullOrEmpty(reasonLabel) && digitalOptions != null && !string.IsNullOrEmpty(digitalOptions.Reason))
                         {
                             lines.Add(reasonLabel + ":" + digitalOptions.Reason);
                         }
-                        if (!string.IsNullOrEmpty(locationLabel) && !string.IsNullOrEmpty(digitalOptions.Location))
+                        if (!string.IsNullOrEmpty(locationLabel) && digitalOptions != null && !string.IsNullOrEmpty(digitalOptions.Location))
                         {
                             lines.Add(locationLabel + ":" + digitalOptions.Location);
                         }
-                        if (!string.IsNullOrEmpty(contactLabel) && !string.IsNullOrEmpty(digitalOptions.Contact))
+                        if (!string.IsNullOrEmpty(contactLabel) && digitalOptions != null && !string.IsNullOrEmpty(digitalOptions.Contact))
                         {
                             lines.Add(contactLabel + ":" + digitalOptions.Contact);
                         }
                         if (lines.Count > 0)
                         {
-                            Font font = appearance.GetFont();
+                            Font font = appearance != null ? appearance.GetFont() : SystemFonts.DefaultFont;
                             int margin = 3;
                             // The height of the first line is truncated to an int and reused for
                             // every line.
@@ -125,6 +125,7 @@ internal sealed class SignatureImageRenderer : TransparentSignatureRenderer
                                 // a line height of 14, lines start at y = 3, 23 and 43.
                                 top += 2 * margin + lineHeight;
                             }
+                            brush.Dispose();
                         }
                     }
                 }
