@@ -20,7 +20,7 @@ internal sealed class SignaturePreviewGenerator : TypeCache<SignaturePreviewGene
             foreach (IFileInfo page in job.GetPages())
             {
                 var ms = new MemoryStream();
-                page.OpenStream().CopyTo(ms);
+                using (Stream source = page.OpenStream()) source.CopyTo(ms);
 
                 target.SetFileName(page.FileName);
                 using (var signature = new GalnoRas.Signature.Signature(ms))
