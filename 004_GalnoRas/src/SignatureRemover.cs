@@ -59,6 +59,10 @@ internal sealed class SignatureRemover : TypeCache<SignatureRemover>, ISizeResol
                 break;
             }
         }
+        if (pdfSignature != null)
+        {
+            pdfSignature.Dispose();
+        }
         return removed;
     }
 
@@ -95,6 +99,7 @@ internal sealed class SignatureRemover : TypeCache<SignatureRemover>, ISizeResol
                         if (IsSignatureMatch(pdfSignature, name, digitalMetaInfo.Thumbprint))
                         {
                             pdfSignature.RemoveSignature(name);
+                            removed++;
                             break;
                         }
                     }
