@@ -140,8 +140,8 @@ internal sealed class SignatureSettings2
     {
         if (stamp?.Rectangle != null)
         {
-            this.Top((int)stamp.Rectangle.URX);
-            this.Left((int)stamp.Rectangle.URY);
+            this.Top((int)stamp.Rectangle.URY);
+            this.Left((int)stamp.Rectangle.URX);
             this.Height((int)stamp.Rectangle.Height);
             this.Width((int)stamp.Rectangle.Width);
         }
