@@ -53,6 +53,11 @@ internal sealed class SignatureVerifier : TypeCache<SignatureVerifier>, IVerifie
         return binding.GetSource().GetOptions();
     }
 
+    public List<VerifyOptions> GetVerifyOptions(StyleSourceBinding binding)
+    {
+        return GetOptions(binding);
+    }
+
     /// <summary>
     /// Per-page verification is not used by this verifier and always reports false.
     /// </summary>
