@@ -72,7 +72,10 @@ internal sealed class SignatureVerifier5 : TypeCache<SignatureVerifier5>, IVerif
                     if (!item2.IsValid)
                     {
                         GalnoRas.Signature.Options.DigitalVerifyOptions digitalVerifyOptions = item2 as GalnoRas.Signature.Options.DigitalVerifyOptions;
-                        VerifyDigitalSignature(digitalVerifyOptions, signatureField);
+                        if (digitalVerifyOptions != null)
+                        {
+                            VerifyDigitalSignature(digitalVerifyOptions, signatureField);
+                        }
                     }
                     // A false from the progress callback ends only the loop over options; the loop
                     // over fields stops only on cancellation.
