@@ -99,7 +99,7 @@ internal sealed class SimpleGlyph : ElementBase3 {
 
     public void ComputeBounds() {
         // With no points the stored bounds stay as they were.
-        if (Points.Length == 0) {
+        if (Points == null || Points.Length == 0) {
             return;
         }
 
