@@ -97,6 +97,7 @@ internal sealed class SizedFont
         roundedLineHeight = -1;
         roundedAscent = -1;
         roundedDescent = -1;
+        italicTransform = null;
     }
 
     public FontDescriptor2 GetFontFile()
