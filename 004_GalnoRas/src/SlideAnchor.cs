@@ -61,7 +61,7 @@ internal sealed class SlideAnchor : PdfLocatorBase
 
     private void CheckItem(IComment comment)
     {
-        this.page = comment.Slide.SlideNumber;
+        this.page = comment.Slide.SlideNumber - 1;
         // A comment has only a point, so its bounds are a 1 x 1 box at that point.
         this.SetBounds(Rectangle.Round(new RectangleF(comment.Position, new SizeF(1, 1))));
     }
