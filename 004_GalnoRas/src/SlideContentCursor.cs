@@ -234,7 +234,7 @@ internal sealed class SlideContentCursor : ICellReader, IFlagReader
 			
 			cell = null;
 		
-			if (MoveToNextTextInParagraphs())
+			if (table == null && MoveToNextTextInParagraphs())
 			{
 				return true;
 			}
