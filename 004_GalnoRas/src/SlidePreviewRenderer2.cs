@@ -40,14 +40,19 @@ internal sealed class SlidePreviewRenderer2 : TypeCache<SlidePreviewRenderer2>, 
             float scale = options.Resolution / 96f;
 
             // The thumbnail is then redrawn to the target width, keeping its aspect ratio.
-            using (Image thumbnail = scale == 0f ? slide.GetThumbnail(size) : slide.GetThumbnail(scale, scale))
-            using (Image resized = ResizeToWidth(thumbnail, size.Width))
+            try
             {
-                resized.Save(stream, format);
+                using (Image thumbnail = scale == 0f ? slide.GetThumbnail(size) : slide.GetThumbnail(scale, scale))
+                using (Image resized = ResizeToWidth(thumbnail, size.Width))
+                {
+                    resized.Save(stream, format);
+                }
             }
-
-            // The stream is handed back only after the image has been saved.
-            options.ReleasePageStream(pageData, stream);
+            finally
+            {
+                // The stream is handed back after the image has been saved, or when rendering fails.
+                options.ReleasePageStream(pageData, stream);
+            }
         }
     }
 
