@@ -46,11 +46,12 @@ internal sealed class SlideThumbnailConverter : ConversionJob
         SizeF slideSize = presentation.GetWrappedDocument().SlideSize.Size;
         // The thumbnail is rendered at the full slide size, with the fractional part dropped when
         // SizeF becomes Size.
-        Bitmap thumbnail = slide.GetThumbnail(slideSize.ToSize());
-
-        // The image is written first; the second call then works on what was written to the same
-        // stream.
-        ImageConverter3.SaveImage(output, thumbnail, (ImageQuavaLioptions)GetQuavaLioptions());
+        using (Bitmap thumbnail = slide.GetThumbnail(slideSize.ToSize()))
+        {
+            // The image is written first; the second call then works on what was written to the same
+            // stream.
+            ImageConverter3.SaveImage(output, thumbnail, (ImageQuavaLioptions)GetQuavaLioptions());
+        }
         ImageConverter.ConvertImage(output, (ImageQuavaLioptions)GetQuavaLioptions());
     }
 }
