@@ -60,10 +60,14 @@ internal sealed class SlideThumbnailRenderer2 : PreviewGenerator4
         if (this.HasResolution())
         {
             var resolutionRatio = this.GetPreviewOptions().Resolution / 96f;
+            bmp.Dispose();
             bmp = (this.GetPreviewOptions().Width > 0 && this.GetPreviewOptions().Height > 0) ? this.presentation.Slides[pageNumber - 1].GetThumbnail(new System.Drawing.Size(this.GetPreviewOptions().Width, this.GetPreviewOptions().Height)) : this.presentation.Slides[pageNumber - 1].GetThumbnail(resolutionRatio, resolutionRatio);
         }
 
         // Only the last rendered bitmap is saved.
-        bmp.Save(stream, this.imageFormat);
+        using (bmp)
+        {
+            bmp.Save(stream, this.imageFormat);
+        }
     }
 }
