@@ -149,7 +149,7 @@ internal static class PageSizeParser2
             if (secondComponentValue.GetToken().ValueKind != CssTokenKind.DimensionToken)
             {
                 logger.Report(new ErrorDetails(
-                    firstComponentValue.Source,
+                    secondComponentValue.Source,
                     $"First token in the value of 'size' descriptor for the @page at-rule is a valid Dimension token '{dimensionToken.ToString()}', so second token must be a Dimension token too, while actually is a '{secondComponentValue.GetToken().ValueKind.ToString()}' token with '{secondComponentValue.GetToken().ToString()}' value"));
                 return null;
             }
