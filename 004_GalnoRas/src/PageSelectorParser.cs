@@ -84,6 +84,11 @@ internal static class PageSelectorParser
                 if (nextCssSelector.GetPreservedToken().ValueKind() == CssTokenKind.CommaToken)
                 {
                     input.CountWhitespace();
+                    if (input.IsAtEnd())
+                    {
+                        errors.ReportError(new ErrorDetails(nextCssSelector.Source(), "Comma token in the selectors list for the @page at-rule must be followed by a page selector"));
+                        return null;
+                    }
                     result.Add(cssSelector);
                     continue;
                 }
@@ -114,8 +119,13 @@ internal static class PageSelectorParser
                 // else here is an internal failure, not an input error.
                 if (input.PeekToken().IsComma())
                 {
-                    input.Next(); // for comma token
+                    ComponentValue2 comma = input.Next(); // for comma token
                     input.CountWhitespace();
+                    if (input.IsAtEnd())
+                    {
+                        errors.ReportError(new ErrorDetails(comma.Source(), "Comma token in the selectors list for the @page at-rule must be followed by a page selector"));
+                        return null;
+                    }
                     result.Add(cssSelector);
                     continue;
                 }
@@ -147,8 +157,13 @@ internal static class PageSelectorParser
 
                 if (input.PeekToken().IsComma())
                 {
-                    input.Next(); // for comma token
+                    ComponentValue2 comma = input.Next(); // for comma token
                     input.CountWhitespace();
+                    if (input.IsAtEnd())
+                    {
+                        errors.ReportError(new ErrorDetails(comma.Source(), "Comma token in the selectors list for the @page at-rule must be followed by a page selector"));
+                        return null;
+                    }
                     result.Add(cssSelector);
                     continue;
                 }
