@@ -266,6 +266,12 @@ internal static class PageSelectorParser2
                 {
                     return list;
                 }
+
+                errors.Add(new ParseError(input.azuh().Range(),
+                    string.Format(
+                        "Whitespace in the selectors list for the @page at-rule must be followed by EOF or comma token, while actually is followed by '{0}' with value '{1}' on position {2}",
+                        input.NextToken().ReadContentType().ToString(), input.NextToken(), i)));
+                return null;
             }
 
             var componentValuePageTypePseudoClass = ParsePseudoClass(input, errors);
