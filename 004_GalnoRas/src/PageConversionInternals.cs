@@ -279,6 +279,7 @@ internal abstract class PostProcessingPageConverterBase : IPageRenderJob
             {
                 error = $"IPageStreamFactory inheritor '{pageStreamFactory.GetType().Name}' has returned a stream '{pageDestinationStream.GetType().Name}', which does not support a seek operation (moving a pointer)";
                 logger.Error(error, new global::System.InvalidOperationException(error));
+                ReleaseRejectedStream(pageNumber, pageStreamFactory, pageDestinationStream, logger);
                 throw new GalnoRas.Viewer.Exceptions.GalnoRasViewerException(error);
             }
             
@@ -286,6 +287,7 @@ internal abstract class PostProcessingPageConverterBase : IPageRenderJob
             {
                 error = $"IPageStreamFactory inheritor '{pageStreamFactory.GetType().Name}' has returned a stream '{pageDestinationStream.GetType().Name}', which does not support a write operation";
                 logger.Error(error, new global::System.InvalidOperationException(error));
+                ReleaseRejectedStream(pageNumber, pageStreamFactory, pageDestinationStream, logger);
                 throw new GalnoRas.Viewer.Exceptions.GalnoRasViewerException(error);
             }
             
@@ -319,6 +321,18 @@ internal abstract class PostProcessingPageConverterBase : IPageRenderJob
                     logger.Warning(error);
                 }
             }
+        }
+    }
+
+    private static void ReleaseRejectedStream(int pageNumber, GalnoRas.Viewer.Interfaces.IPageStreamFactory pageStreamFactory, global::System.IO.Stream pageDestinationStream, GalnoRas.Viewer.Logging.ILogger logger)
+    {
+        try
+        {
+            pageStreamFactory.ReleasePageStream(pageNumber, pageDestinationStream);
+        }
+        catch (global::System.Exception ex)
+        {
+            logger.Warning($"IPageStreamFactory inheritor '{pageStreamFactory.GetType().Name}' has failed to release a page stream for a page #{pageNumber} — a {ex.GetType().Name} ({ex.Message}) was thrown");
         }
     }
 }
