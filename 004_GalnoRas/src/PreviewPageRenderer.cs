@@ -32,16 +32,16 @@ internal abstract class PreviewPageRenderer
 			{
 				stream = GetOptions().CreatePageStream(num);
 				RenderPage(num, stream);
-				if (GetOptions().ReleasePageStream != null)
-				{
-					GetOptions().ReleasePageStream(num, stream);
-				}
 			}
 			finally
 			{
-				// When ReleasePageStream is set, the callback owns the stream and it is never
-				// closed here, even if rendering throws. Otherwise the stream is always closed.
-				if (GetOptions().ReleasePageStream == null && stream != null)
+				// When ReleasePageStream is set, the callback owns the stream and gets it back,
+				// even if rendering throws. Otherwise the stream is always closed.
+				if (GetOptions().ReleasePageStream != null && stream != null)
+				{
+					GetOptions().ReleasePageStream(num, stream);
+				}
+				else if (stream != null)
 				{
 					stream.Close();
 				}
