@@ -73,7 +73,7 @@ abstract class PreviewGenerator4
 
     /// <summary>
     /// The stream comes from the caller's factory. With ReleasePageStream set, the caller owns the
-    /// stream and gets it back only on success. Otherwise it is closed here, even on failure.
+    /// stream and gets it back, also on failure. Otherwise it is closed here, even on failure.
     /// </summary>
     private void WritePage(int pageNumber)
     {
@@ -85,15 +85,14 @@ abstract class PreviewGenerator4
             WritePageTo(pageNumber, pageStream);
             // Post-processing runs after the page is written and before the stream is handed back.
             SetWatermarkInPreview(pageStream);
-
-            if (GetPreviewOptions().ReleasePageStream != null)
-            {
-                GetPreviewOptions().ReleasePageStream(pageNumber, pageStream);
-            }
         }
         finally
         {
-            if (GetPreviewOptions().ReleasePageStream == null && pageStream != null)
+            if (GetPreviewOptions().ReleasePageStream != null && pageStream != null)
+            {
+                GetPreviewOptions().ReleasePageStream(pageNumber, pageStream);
+            }
+            else if (pageStream != null)
             {
                 pageStream.Close();
             }
