@@ -146,19 +146,20 @@ internal sealed class SpreadsheetPreviewGenerator : PagePreviewer
 				}
 				pageStream = Options().CreatePageStream(pageNumber);
 				renderer.ToImage(i, pageStream);
-				// When a release callback is set, it owns the stream and this method never closes
-				// it.
-				if (Options().ReleasePageStream != null)
-				{
-					Options().ReleasePageStream(pageNumber, pageStream);
-				}
 			}
 			finally
 			{
-				if (Options().ReleasePageStream == null && pageStream != null)
+				// When a release callback is set, it owns the stream and gets it back, also when
+				// rendering throws. The variable is cleared so a skipped page does not repeat it.
+				if (Options().ReleasePageStream != null && pageStream != null)
+				{
+					Options().ReleasePageStream(pageNumber, pageStream);
+				}
+				else if (pageStream != null)
 				{
 					pageStream.Close();
 				}
+				pageStream = null;
 			}
 		}
 		// Returned so the next worksheet continues numbering after this one.
