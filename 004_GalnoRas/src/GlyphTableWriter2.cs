@@ -243,7 +243,7 @@ internal sealed class GlyphTableWriter2 : StreamBuffer2
 
         encoded |= byteCount - 1;
 
-        if (position + byteCount > Data.Length)
+        while (position + byteCount > Data.Length)
         {
             Grow();
         }
@@ -258,7 +258,7 @@ internal sealed class GlyphTableWriter2 : StreamBuffer2
 
     private void WriteUInt16(int position, int value)
     {
-        if (position + 2 > Data.Length)
+        while (position + 2 > Data.Length)
         {
             Grow();
         }
@@ -271,7 +271,7 @@ internal sealed class GlyphTableWriter2 : StreamBuffer2
 
     private void WriteInt32(int position, int value)
     {
-        if (position + 4 > Data.Length)
+        while (position + 4 > Data.Length)
         {
             Grow();
         }
@@ -284,7 +284,7 @@ internal sealed class GlyphTableWriter2 : StreamBuffer2
 
     private void WriteFixedWidth(int position, int value, int width)
     {
-        if (position + width > Data.Length)
+        while (position + width > Data.Length)
         {
             Grow();
         }
@@ -298,8 +298,8 @@ internal sealed class GlyphTableWriter2 : StreamBuffer2
 
     private void Grow()
     {
-        // One call grows the buffer by half (1024 becomes 1536), and each write assumes that
-        // covers its shortfall. A buffer under 2 bytes never grows, because 1 * 3 / 2 is 1.
+        // One call grows the buffer by half (1024 becomes 1536); writes call it until their bytes
+        // fit. A buffer under 2 bytes never grows, because 1 * 3 / 2 is 1.
         byte[] grown = new byte[Data.Length * 3 / 2];
         Array.Copy(Data, grown, Data.Length);
         Data = grown;
