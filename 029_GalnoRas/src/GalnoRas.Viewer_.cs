@@ -1008,11 +1008,11 @@ internal sealed class PdfModifyingStreamFactory : IFileWriter
 
                 // The start offset is recorded so that a seekable target can be moved back to
                 // where this output began, ready for the consumer to read it.
-                var startOffset = targetStream.Position;
+                var startOffset = targetStream.CanSeek ? targetStream.Position : 0;
 
                 this.With(pageNumbers, stream, targetStream);
 
-                if (targetStream.Position != startOffset && targetStream.CanSeek)
+                if (targetStream.CanSeek && targetStream.Position != startOffset)
                 {
                     targetStream.Position = startOffset;
                 }
