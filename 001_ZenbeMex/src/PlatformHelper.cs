@@ -70,9 +70,9 @@ internal static class PlatformHelper
 	{
 		System.OperatingSystem oSVersion = System.Environment.OSVersion;
 		System.Version version = oSVersion.Version;
-		// Version 6.0 gives false and 6.1 gives true. Without a compatibility manifest, newer
-		// Windows reports 6.2 here.
-		if (oSVersion.Platform == System.PlatformID.Win32NT && ((version.Major == 6 && version.Minor > 0) || version.Major > 6))
+		// Version 6.0 or later gives true. Without a compatibility manifest, newer Windows reports
+		// 6.2 here.
+		if (oSVersion.Platform == System.PlatformID.Win32NT && ((version.Major == 6 && version.Minor >= 0) || version.Major > 6))
 		{
 			return true;
 		}
@@ -85,8 +85,8 @@ internal static class PlatformHelper
 	{
 		System.OperatingSystem oSVersion = System.Environment.OSVersion;
 		System.Version version = oSVersion.Version;
-		// Version 6.1 gives false, and 6.2 or later gives true.
-		if (oSVersion.Platform == System.PlatformID.Win32NT && ((version.Major == 6 && version.Minor > 1) || version.Major > 6))
+		// Version 6.1 or later gives true.
+		if (oSVersion.Platform == System.PlatformID.Win32NT && ((version.Major == 6 && version.Minor >= 1) || version.Major > 6))
 		{
 			return true;
 		}
@@ -126,10 +126,11 @@ internal static class PlatformHelper
 		{
 			using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(processStartInfo))
 			{
-				// Both ReadToEnd calls return once the child closes its streams. WaitForExit then
-				// makes ExitCode readable.
+				// Standard error is read alongside standard output, so a child that fills one pipe
+				// cannot block. WaitForExit then makes ExitCode readable.
+				var errorTask = process.StandardError.ReadToEndAsync();
 				string output = process.StandardOutput.ReadToEnd();
-				string error = process.StandardError.ReadToEnd();
+				string error = errorTask.Result;
 				process.WaitForExit();
 				int exitCode = process.ExitCode;
 				result = new ProcessResult(output, exitCode == 0, error, null);
