@@ -82,9 +82,11 @@ internal sealed class PolynomialSolver
         double num2 = this.coefficients[1] / num;
         double num3 = this.coefficients[0] / num;
         // This is the discriminant of the monic form. For x² - 3x + 2 it is 9 - 8 = 1, giving
-        // roots 2 and 1. A negative value returns no roots, and only an exact 0 yields the single
-        // double root.
+        // roots 2 and 1. A value within 1e-6 of 0 is snapped to 0 and yields the single double
+        // root; a value below that returns no roots.
         double num4 = num2 * num2 - 4.0 * num3;
+        if (Math.Abs(num4) <= 1e-06f)
+            num4 = 0.0;
         if (num4 > 0.0)
         {
             double num5 = Math.Sqrt(num4);
