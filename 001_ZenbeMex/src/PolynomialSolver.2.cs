@@ -104,6 +104,9 @@ internal sealed class PolynomialSolver
         double m = this.coefficients[0] / a;
         q = i * i - 4 * m;
 
+        if (Math.Abs(q) <= NumericEps)
+            q = 0;
+
         if (q > 0)
         {
             double wq = Math.Sqrt(q);
