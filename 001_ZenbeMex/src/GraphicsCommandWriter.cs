@@ -67,8 +67,8 @@ internal sealed class GraphicsCommandWriter
 		GetWriter().ceqq(StringTable.cgza(1247209969), lineCap.ToString());
 		int lineJoin = StrokeHelper.GetLineJoinCode(stroke);
 		GetWriter().ceqq(StringTable.cgza(1247209956), lineJoin.ToString());
-		// The miter value is only written for MiterClipped joins.
-		if (stroke.eial() == System.Drawing.Drawing2D.LineJoin.MiterClipped)
+		// The miter value is only written for Miter and MiterClipped joins.
+		if (stroke.eial() == System.Drawing.Drawing2D.LineJoin.Miter || stroke.eial() == System.Drawing.Drawing2D.LineJoin.MiterClipped)
 		{
 			GetWriter().ceqq(StringTable.cgza(1247209934), FormatHelper.FormatFloatDefault(stroke.eian()));
 		}
