@@ -73,8 +73,8 @@ internal sealed class MetafileShapeWriter
         this.GetWriter().clbx(StringTable2.Lookup(-2076718755), num.ToString());
         int num2 = ona.dehw(stroke);
         this.GetWriter().clbx(StringTable2.Lookup(-2076718784), num2.ToString());
-        // The miter limit is written only for clipped miter joins.
-        if (stroke.ceed() == LineJoin.MiterClipped)
+        // The miter limit is written only for miter and clipped miter joins.
+        if (stroke.ceed() == LineJoin.Miter || stroke.ceed() == LineJoin.MiterClipped)
         {
             this.GetWriter().clbx(StringTable2.Lookup(-2076718742), NumberFormatter3.dxgm(stroke.ceef()));
         }
