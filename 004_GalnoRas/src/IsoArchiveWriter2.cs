@@ -30,6 +30,7 @@ internal sealed class IsoArchiveWriter2 : ConverterBase2
                     // Each file is extracted in full into memory before it is added.
                     var ms = new MemoryStream();
                     entry.Extract(ms);
+                    ms.Position = 0;
                     iso.CreateEntry(entry.Name, ms);
                 }
                 else
