@@ -27,6 +27,7 @@ internal sealed class SevenZipSaveHandler : ConverterBase2
                 if (!entry.IsDirectory) {
                     MemoryStream stream = new MemoryStream();
                     entry.Extract(stream, null);
+                    stream.Position = 0;
                     sevenZip.CreateEntry(entry.Name, stream);
                 }
                 else
