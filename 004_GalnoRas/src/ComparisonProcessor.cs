@@ -538,7 +538,7 @@ internal sealed partial class ComparisonProcessor
                         var pvalue2 = p.GetGetMethod().Invoke(targetStyle, null);
                         // Two generic values, such as the style lists, go to the list comparer;
                         // anything else is compared with Equals.
-                        if (BoolArrays.AllTrue(new[] { pvalue.GetType().IsGenericType, pvalue2.GetType().IsGenericType }))
+                        if (pvalue != null && pvalue2 != null && BoolArrays.AllTrue(new[] { pvalue.GetType().IsGenericType, pvalue2.GetType().IsGenericType }))
                         {
                             StyleListComparer.CompareLists(pvalue, pvalue2, styleChanges);
                         }
