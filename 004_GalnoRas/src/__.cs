@@ -268,9 +268,9 @@ internal struct ScanMode2 : IPageAttribute, IKeyedBase, System.IEquatable<IKeyed
 	{
 		if (value == 0)
 		{
-			return "interlace";
+			return "progressive";
 		}
-		return "progressive";
+		return "interlace";
 	}
 
 	public bool Equals(ScanMode2 other)
