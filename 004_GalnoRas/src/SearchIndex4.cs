@@ -464,12 +464,12 @@ internal sealed class SearchIndex4
         writer.WriteInt32(entryCount);
         writer.WriteInt32Array(startOffsets);
         writer.WriteInt32Array(lengths);
-        writer.WriteInt32ArrayDictionary(documentIds);
-        writer.WriteInt32ArrayDictionary(folderIds);
-        writer.WriteInt32ArrayDictionary(documentNodes);
-        writer.WriteInt32ArrayDictionary(documentSlots);
-        writer.WriteInt32ArrayDictionary(documentLengths);
-        writer.WriteInt32ArrayDictionary(documentTitles);
+        writer.WriteStringInt32Dictionary(documentIds);
+        writer.WriteStringInt32Dictionary(folderIds);
+        writer.WriteInt32StringPairDictionary(documentNodes);
+        writer.WriteInt32IntPairDictionary(documentSlots);
+        writer.WriteInt32Dictionary(documentLengths);
+        writer.WriteInt32StringDictionary(documentTitles);
         WriteSettings(writer, settings);
         writer.WriteStringList(words);
         writer.WriteInt32(nextWordId);
@@ -481,7 +481,7 @@ internal sealed class SearchIndex4
         writer.WriteInt32ArrayDictionary(wordDocuments);
         writer.WriteBlob(positionIndex);
         writer2.WriteRecord(termIndex);
-        writer2.WriteInt32ArrayDictionary(postingLists);
+        writer2.WriteRangeRecordDictionary(postingLists);
     }
 
     public void Save() {
