@@ -293,12 +293,12 @@ internal sealed class SearchIndex5
 		binaryWriter.WriteInt32(this.recordCount);
 		binaryWriter.WriteInt32Array(this.entrySizes);
 		binaryWriter.WriteInt32Array(this.entryOffsetList);
-		binaryWriter.WriteInt32ArrayDictionary(this.termIds);
-		binaryWriter.WriteInt32ArrayDictionary(this.documentIds);
-		binaryWriter.WriteInt32ArrayDictionary(this.entryLocations);
-		binaryWriter.WriteInt32ArrayDictionary(this.entryOffsets);
-		binaryWriter.WriteInt32ArrayDictionary(this.entryCounts);
-		binaryWriter.WriteInt32ArrayDictionary(this.fileNamesById);
+		binaryWriter.WriteStringInt32Dictionary(this.termIds);
+		binaryWriter.WriteStringInt32Dictionary(this.documentIds);
+		binaryWriter.WriteInt32StringPairDictionary(this.entryLocations);
+		binaryWriter.WriteInt32IntPairDictionary(this.entryOffsets);
+		binaryWriter.WriteInt32Dictionary(this.entryCounts);
+		binaryWriter.WriteInt32StringDictionary(this.fileNamesById);
 		SearchIndex5.WriteSettings(binaryWriter, this.settings);
 		binaryWriter.WriteStringList(this.documentPaths);
 		binaryWriter.WriteInt32(this.filterCount);
