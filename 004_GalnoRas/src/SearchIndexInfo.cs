@@ -403,12 +403,12 @@ internal sealed class SearchIndexInfo
         w.WriteInt32(this.entryCount);
         w.WriteInt32Array(this.termOffsets);
         w.WriteInt32Array(this.termSizes);
-        w.WriteInt32ArrayDictionary(this.termToId);
-        w.WriteInt32ArrayDictionary(this.pathToId);
-        w.WriteInt32ArrayDictionary(this.termEntries);
-        w.WriteInt32ArrayDictionary(this.pairEntries);
-        w.WriteInt32ArrayDictionary(this.docLengths);
-        w.WriteInt32ArrayDictionary(this.documentNames);
+        w.WriteStringInt32Dictionary(this.termToId);
+        w.WriteStringInt32Dictionary(this.pathToId);
+        w.WriteInt32StringPairDictionary(this.termEntries);
+        w.WriteInt32IntPairDictionary(this.pairEntries);
+        w.WriteInt32Dictionary(this.docLengths);
+        w.WriteInt32StringDictionary(this.documentNames);
         WriteSettings(w, this.settings);
         w.WriteStringList(this.stopWords);
         w.WriteInt32(this.totalTerms);
