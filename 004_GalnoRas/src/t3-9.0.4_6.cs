@@ -73,7 +73,7 @@ internal sealed class SearchIndex3
         // Each new index gets a fresh id; the loading constructor restores the stored id instead.
         indexId = Guid.NewGuid();
         directory = indexDirectory;
-        infoPath = Path.Combine(directory, "index.info");
+        infoPath = Path.Combine(directory ?? string.Empty, "index.info");
         // The caller's settings object is used as is, so the in-memory flag set below also changes
         // the caller's instance.
         settings = indexSettings ?? new IndexSettings();
@@ -410,12 +410,12 @@ internal sealed class SearchIndex3
         writer.WriteInt32(nextId);
         writer.WriteInt32Array(wordCounts);
         writer.WriteInt32Array(fieldCounts);
-        writer.WriteInt32ArrayDictionary(termIds);
-        writer.WriteInt32ArrayDictionary(pathIds);
-        writer.WriteInt32ArrayDictionary(entryWordMap);
-        writer.WriteInt32ArrayDictionary(entryPositions);
-        writer.WriteInt32ArrayDictionary(documentLengths);
-        writer.WriteInt32ArrayDictionary(documentNames);
+        writer.WriteStringInt32Dictionary(termIds);
+        writer.WriteStringInt32Dictionary(pathIds);
+        writer.WriteInt32StringPairDictionary(entryWordMap);
+        writer.WriteInt32IntPairDictionary(entryPositions);
+        writer.WriteInt32Dictionary(documentLengths);
+        writer.WriteInt32StringDictionary(documentNames);
         WriteSettings(writer, settings);
         writer.WriteStringList(stopWords);
         writer.WriteInt32(indexedCount);
