@@ -135,9 +135,9 @@ internal abstract class SequenceCursor<T>
                 return GetBeginSentinel();
             return items[GetPreviousIndex() + offset];
         }
-        if (IsAtEnd() || GetPreviousIndex() + offset >= items.Count)
+        if (IsAtEnd() || position - 1 + offset >= items.Count)
             return GetEndSentinel();
-        return items[GetPreviousIndex() + offset];
+        return items[position - 1 + offset];
     }
 
     /// <summary>
