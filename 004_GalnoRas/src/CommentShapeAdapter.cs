@@ -149,6 +149,11 @@ internal sealed class CommentShapeAdapter : NumberStyleBase
     {
         List<ChangeStateBase> list = new List<ChangeStateBase>();
         ItemBase[] array = Style().GetParagraphs();
+        if (array == null)
+        {
+            return list;
+        }
+
         foreach (ItemBase item in array)
         {
             list.Add((ChangeStateBase)item);
