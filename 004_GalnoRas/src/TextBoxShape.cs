@@ -120,7 +120,13 @@ internal sealed class TextBoxShape : BinaryBlockBase
     {
         var docItems = new System.Collections.Generic.List<ChangeStateBase>();
         // Each paragraph is cast to ChangeStateBase, so other types throw InvalidCastException.
-        foreach (ChangeStateBase part in this.Style().GetParagraphs())
+        var paragraphs = this.Style().GetParagraphs();
+        if (paragraphs == null)
+        {
+            return docItems;
+        }
+
+        foreach (ChangeStateBase part in paragraphs)
         {
             docItems.Add(part);
         }
