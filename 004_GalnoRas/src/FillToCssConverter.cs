@@ -444,12 +444,17 @@ internal static partial class FillToCssConverter
             Color c = gradientStop.GetColor();
             ColorStop2 info = ColorStop2.FromColorAndPosition(ArgbColor.FromRgba(c.R, c.G, c.B, c.A), Length.FromValueWithUnit(gradientStop.GetPosition() * 100,
                                                                              Length.Unit.Percent));
-            // A SortedList key must be unique, so a repeated position is keyed one past the
-            // current largest key. With keys 0, 0.5 and 1, a second 0.5 stop is keyed 2 and sorts
-            // last, yet still renders at 50%.
+            // A SortedList key must be unique, so a repeated position is keyed just above its
+            // position. With keys 0, 0.5 and 1, a second 0.5 stop sorts between 0.5 and 1 and
+            // renders at 50%.
             if (stops.ContainsKey(gradientStop.GetPosition()))
             {
-                stops.Add(stops.Keys[stops.Keys.Count - 1] + 1, info);
+                float key = NextKey(gradientStop.GetPosition());
+                while (stops.ContainsKey(key))
+                {
+                    key = NextKey(key);
+                }
+                stops.Add(key, info);
             }
             else
             {
@@ -459,6 +464,17 @@ internal static partial class FillToCssConverter
         }
 
         return stops;
+    }
+
+    private static float NextKey(float key)
+    {
+        if (key == 0f)
+        {
+            return float.Epsilon;
+        }
+        int bits = BitConverter.ToInt32(BitConverter.GetBytes(key), 0);
+        bits += (key > 0f) ? 1 : -1;
+        return BitConverter.ToSingle(BitConverter.GetBytes(bits), 0);
     }
 
 
