@@ -459,9 +459,8 @@ internal static partial class FillConverter
 
     /// <summary>
     /// Keys stops by position (0 to 1) and labels each as a percentage, so 0.25 becomes 25%.
-    /// SortedList.Add throws on a duplicate key. A repeated position is therefore re-keyed one past
-    /// the current largest key: positions 0, 0.5, 0.5 give keys 0, 0.5, 1.5. The repeat moves to
-    /// the end, while its label still reads 50%.
+    /// SortedList.Add throws on a duplicate key. A repeated position is therefore re-keyed just
+    /// above its position, so it sorts after the stops already there and before any later one.
     /// </summary>
     private static System.Collections.Generic.SortedList<float, CssValue2> CollectStops(System.Collections.IEnumerable stops)
     {
@@ -471,11 +470,25 @@ internal static partial class FillConverter
             GradientStopInfo stop = new GradientStopInfo(item);
             CssValue2 value = CssValue2.FromPrimaryWithUnit(CssColor.jms(stop.mia()), CssLength2.dsz(stop.hjo() * 100, CssLength2.Unit.Percent));
             if (sortedStops.ContainsKey(stop.hjo()))
-                sortedStops.Add(sortedStops.Keys[sortedStops.Keys.Count - 1] + 1, value);
+            {
+                float key = NextKey(stop.hjo());
+                while (sortedStops.ContainsKey(key))
+                    key = NextKey(key);
+                sortedStops.Add(key, value);
+            }
             else
                 sortedStops.Add(stop.hjo(), value);
         }
         return sortedStops;
+    }
+
+    private static float NextKey(float key)
+    {
+        if (key == 0f)
+            return float.Epsilon;
+        int bits = BitConverter.ToInt32(BitConverter.GetBytes(key), 0);
+        bits += (key > 0f) ? 1 : -1;
+        return BitConverter.ToSingle(BitConverter.GetBytes(bits), 0);
     }
 
     /// <summary>
