@@ -370,6 +370,10 @@ internal static class ShapeConverter
 
         var width = shape.Width;
         var height = shape.Height;
+        // A flat shape has no area to clip, so it gets no clip-path.
+        if (width == 0 || height == 0)
+            return;
+
         var offsetX = shape.Frame.X;
         var offsetY = shape.Frame.Y;
 
