@@ -81,7 +81,10 @@ foreach (GalnoRas.Signature.Options.VerifyOptions o in a0.GetSource().GetVerifyO
 if(!o.IsValid)
 {
 var x=o as GalnoRas.Signature.Options.DigitalVerifyOptions;
+if(x!=null)
+{
 o.SetValid(VerifySignature(x,d));
+}
 }
 // A false return ends the option loop for this signature only.
 if(!a0.RaiseProcessProgress())
