@@ -102,7 +102,10 @@ internal sealed class DigitalSignatureVerifier2 : TypeCache<DigitalSignatureVeri
                     {
                         DigitalVerifyOptions options = opt as DigitalVerifyOptions;
 
-                        opt.SetValid(IsMatch(options: options, signature: digitalSignature));
+                        if (options != null)
+                        {
+                            opt.SetValid(IsMatch(options: options, signature: digitalSignature));
+                        }
                     }
 
                     // A false result leaves only the loop over options. The remaining signatures
