@@ -39,8 +39,14 @@ internal sealed class PreviewImageGenerator : TypeCache<PreviewImageGenerator>, 
 			Stream stream = previewOptions.CreatePageStream(pageData);
 			if (stream != null)
 			{
-				StreamHelper.Copy(page.Export(imageOptionsBase), stream);
-				previewOptions.ReleasePageStream(pageData, stream);
+				try
+				{
+					StreamHelper.Copy(page.Export(imageOptionsBase), stream);
+				}
+				finally
+				{
+					previewOptions.ReleasePageStream(pageData, stream);
+				}
 			}
 		}
 	}
