@@ -72,7 +72,7 @@ internal static class PlatformHelper
 		System.Version version = oSVersion.Version;
 		// Version 6.0 or later gives true. Without a compatibility manifest, newer Windows reports
 		// 6.2 here.
-		if (oSVersion.Platform == System.PlatformID.Win32NT && ((version.Major == 6 && version.Minor >= 0) || version.Major > 6))
+		if (oSVersion.Platform == System.PlatformID.Win32NT && version.Major >= 6)
 		{
 			return true;
 		}
