@@ -199,8 +199,6 @@ internal static class IdentReader
             if (EscapeRules.IsIdentifierStart(current, source.PeekAhead(1)))
             {
                 ReadUnicodeEscape(source);
-                current = source.Next();
-                continue;
             }
 
             current = source.Next();
