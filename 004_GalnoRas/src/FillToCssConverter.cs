@@ -447,19 +447,12 @@ internal static partial class FillToCssConverter
             // A SortedList key must be unique, so a repeated position is keyed just above its
             // position. With keys 0, 0.5 and 1, a second 0.5 stop sorts between 0.5 and 1 and
             // renders at 50%.
-            if (stops.ContainsKey(gradientStop.GetPosition()))
+            float key = gradientStop.GetPosition();
+            while (stops.ContainsKey(key))
             {
-                float key = NextKey(gradientStop.GetPosition());
-                while (stops.ContainsKey(key))
-                {
-                    key = NextKey(key);
-                }
-                stops.Add(key, info);
+                key = NextKey(key);
             }
-            else
-            {
-                stops.Add(gradientStop.GetPosition(), info);
-            }
+            stops.Add(key, info);
 
         }
 
