@@ -196,23 +196,20 @@ internal static class ImageRedactionHelper
                 index -= fragment.Text.Length;
                 continue;
             }
-            if (index < fragment.Text.Length)
+            Rectangle rectangle = LocateInFragment(fragment, index, length);
+            // Point.Empty marks that no rectangle has been taken yet. The first one fixes the
+            // position and height, and later ones only add width.
+            if (empty == Point.Empty)
             {
-                Rectangle rectangle = LocateInFragment(fragment, index, length);
-                // Point.Empty marks that no rectangle has been taken yet. The first one fixes the
-                // position and height, and later ones only add width.
-                if (empty == Point.Empty)
-                {
-                    empty = rectangle.Location;
-                    num = rectangle.Height;
-                }
-                num2 = rectangle.Right - empty.X;
-                length -= fragment.Text.Length - index;
-                index = 0;
-                if (length <= 0)
-                {
-                    break;
-                }
+                empty = rectangle.Location;
+                num = rectangle.Height;
+            }
+            num2 = rectangle.Right - empty.X;
+            length -= fragment.Text.Length - index;
+            index = 0;
+            if (length <= 0)
+            {
+                break;
             }
         }
         return new Rectangle(empty, new Size(num2, num));
