@@ -434,18 +434,15 @@ internal sealed class ImageDocument2 : DocumentFormatInstance, IDisposable, IIma
 
     private string FormatValue(PropertyInfo a, object b)
     {
-        if (b != null)
-        {
-            // Null values and types not handled here format as an empty string.
-            if (b.GetType().IsPrimitive || b.GetType().IsEnum || b is string)
-            {
-                return b.ToString();
-            }
-        }
-
+        // Null values and types not handled here format as an empty string.
         if (b is TiffRational)
         {
             return (b as TiffRational).Value.ToString();
+        }
+
+        if (this.IsSimpleValue(b))
+        {
+            return b.ToString();
         }
 
         return string.Empty;
