@@ -107,7 +107,8 @@ internal sealed class Lyrics3Handler : ByteOrderedReader, IMetadataTag, IAtomCon
     public void SetLyrics(LyricsTag metadata)
     {
         // The six-digit size limit is checked before the stream is changed.
-        if (GetTotalLength(metadata) > 999999)
+        int totalLength = GetTotalLength(metadata);
+        if (totalLength > 999999)
         {
             throw new GalnoRasMetadataException(
                 String.Format(
@@ -126,7 +127,7 @@ internal sealed class Lyrics3Handler : ByteOrderedReader, IMetadataTag, IAtomCon
             byte[] id3v1Data = new byte[128];
             ActiveStream().Read(id3v1Data, 0, id3v1Data.Length);
             ActiveStream().SetLength(ActiveStream().Length - id3v1Data.Length);
-            WriteFields(metadata);
+            WriteFields(metadata, totalLength);
             ActiveStream().Seek(0, SeekOrigin.End);
             ActiveStream().Write(id3v1Data, 0, id3v1Data.Length);
         }
@@ -134,7 +135,7 @@ internal sealed class Lyrics3Handler : ByteOrderedReader, IMetadataTag, IAtomCon
         {
             // An ID3v1 tag is appended after the fields, because IsPresent cannot find the block
             // without one.
-            WriteFields(metadata);
+            WriteFields(metadata, totalLength);
             // Append ID3v1 tag
             var id3v1TagHandler = new Id3v1Handler(ActiveStream());
             id3v1TagHandler.WriteTag(new ID3V1Tag());
@@ -155,27 +156,21 @@ internal sealed class Lyrics3Handler : ByteOrderedReader, IMetadataTag, IAtomCon
         GetConverter().DeleteRange(ActiveStream(), tagPos, tagSize + 6 + 9);
     }
 
-    private void WriteFields(LyricsTag tag)
+    private void WriteFields(LyricsTag tag, int totalLength)
     {
         ActiveStream().Seek(0, SeekOrigin.End);
-
-        const int LyricsBeginTagLength = 11;
-        int totalLength = LyricsBeginTagLength;
 
         GetConverter().WriteString(ActiveStream(), "LYRICSBEGIN");
 
         // "IND" is always written first and built from the lyrics, so any "IND" field in the tag
         // is skipped below to avoid a duplicate.
-        var indicatorsField = new LyricsField("IND", GetIndicators(tag.Lyrics));
-        WriteField(indicatorsField);
-        totalLength += indicatorsField.GetTotalSize();
+        WriteField(new LyricsField("IND", GetIndicators(tag.Lyrics)));
         foreach (LyricsField field in tag.ToList())
         {
             // 'IND' field has been added above
             if (String.Compare(field.Name, "IND", StringComparison.Ordinal) != 0)
             {
                 WriteField(field);
-                totalLength += field.GetTotalSize();
             }
         }
 
@@ -198,7 +193,8 @@ internal sealed class Lyrics3Handler : ByteOrderedReader, IMetadataTag, IAtomCon
 
     private int GetTotalLength(LyricsTag tag)
     {
-        int totalLength = 11 + new LyricsField("IND", GetIndicators(tag.Lyrics)).GetTotalSize();
+        const int LyricsBeginTagLength = 11;
+        int totalLength = LyricsBeginTagLength + new LyricsField("IND", GetIndicators(tag.Lyrics)).GetTotalSize();
         foreach (LyricsField field in tag.ToList())
         {
             if (String.Compare(field.Name, "IND", StringComparison.Ordinal) != 0)
