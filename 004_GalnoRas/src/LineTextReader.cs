@@ -32,11 +32,7 @@ internal abstract class LineTextReader : TextReader
 			positions = null;
 			return Peek();
 		}
-		if (text.Length != 0)
-		{
-			return text[index];
-		}
-		return 0;
+		return text[index];
 	}
 	public override int Read()
 	{
