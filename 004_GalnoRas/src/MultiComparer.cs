@@ -201,21 +201,17 @@ internal sealed class MultiComparer
         if (left.Author() == right.Author() && left.Kind() == ChangeType.Deleted)
         {
             result.Add(left);
-            leftIndex++;
-            rightIndex++;
         }
         else if (left.Author() == right.Author())
         {
             result.Add(right);
-            leftIndex++;
-            rightIndex++;
         }
         else
         {
             result.Add(left);
             result.Add(right);
-            leftIndex++;
-            rightIndex++;
         }
+        leftIndex++;
+        rightIndex++;
     }
 }
