@@ -52,7 +52,7 @@ internal abstract class PageStreamRendererBase : IPageRenderJob
         {
             string message = string.Format("IPageStreamFactory inheritor '{0}' has returned a stream '{1}' for a page #{2}, which does not support a seek operation (moving a pointer)", pageStreamFactory.GetType().Name, pageStream.GetType().Name, pageNumber);
             logger.Error(message, new InvalidOperationException(message));
-            ReleaseRejectedStream(pageNumber, pageStreamFactory, pageStream, logger);
+            ReleasePageStreamOrWarn(pageNumber, pageStreamFactory, pageStream, logger);
             throw new GalnoRasViewerException(message);
         }
 
@@ -60,7 +60,7 @@ internal abstract class PageStreamRendererBase : IPageRenderJob
         {
             string message = string.Format("IPageStreamFactory inheritor '{0}' has returned a stream '{1}' for a page #{2}, which does not support a write operation", pageStreamFactory.GetType().Name, pageStream.GetType().Name, pageNumber);
             logger.Error(message, new InvalidOperationException(message));
-            ReleaseRejectedStream(pageNumber, pageStreamFactory, pageStream, logger);
+            ReleasePageStreamOrWarn(pageNumber, pageStreamFactory, pageStream, logger);
             throw new GalnoRasViewerException(message);
         }
 
@@ -110,21 +110,13 @@ internal abstract class PageStreamRendererBase : IPageRenderJob
         {
             // Release runs on both success and failure. Streams rejected by the checks above are
             // released by those checks before they throw.
-            try
-            {
-                pageStreamFactory.ReleasePageStream(pageNumber, pageStream);
-            }
-            catch (Exception ex)
-            {
-                string message = string.Format("IPageStreamFactory inheritor '{0}' has failed to release a page stream for a page #{1} — a {2} ({3}) was thrown", new object[] { pageStreamFactory.GetType().Name, pageNumber, ex.GetType().Name, ex.Message });
-                // A release failure is only warned about, so it does not replace an exception
-                // already propagating.
-                logger.Warning(message);
-            }
+            // A release failure is only warned about, so it does not replace an exception
+            // already propagating.
+            ReleasePageStreamOrWarn(pageNumber, pageStreamFactory, pageStream, logger);
         }
     }
 
-    private static void ReleaseRejectedStream(int pageNumber, IPageStreamFactory pageStreamFactory, Stream pageStream, ILogger logger)
+    private static void ReleasePageStreamOrWarn(int pageNumber, IPageStreamFactory pageStreamFactory, Stream pageStream, ILogger logger)
     {
         try
         {
