@@ -279,7 +279,7 @@ internal abstract class PostProcessingPageConverterBase : IPageRenderJob
             {
                 error = $"IPageStreamFactory inheritor '{pageStreamFactory.GetType().Name}' has returned a stream '{pageDestinationStream.GetType().Name}', which does not support a seek operation (moving a pointer)";
                 logger.Error(error, new global::System.InvalidOperationException(error));
-                ReleaseRejectedStream(pageNumber, pageStreamFactory, pageDestinationStream, logger);
+                ReleasePageStreamOrWarn(pageNumber, pageStreamFactory, pageDestinationStream, logger);
                 throw new GalnoRas.Viewer.Exceptions.GalnoRasViewerException(error);
             }
             
@@ -287,7 +287,7 @@ internal abstract class PostProcessingPageConverterBase : IPageRenderJob
             {
                 error = $"IPageStreamFactory inheritor '{pageStreamFactory.GetType().Name}' has returned a stream '{pageDestinationStream.GetType().Name}', which does not support a write operation";
                 logger.Error(error, new global::System.InvalidOperationException(error));
-                ReleaseRejectedStream(pageNumber, pageStreamFactory, pageDestinationStream, logger);
+                ReleasePageStreamOrWarn(pageNumber, pageStreamFactory, pageDestinationStream, logger);
                 throw new GalnoRas.Viewer.Exceptions.GalnoRasViewerException(error);
             }
             
@@ -311,20 +311,12 @@ internal abstract class PostProcessingPageConverterBase : IPageRenderJob
             }
             finally
             {
-                try
-                {
-                    pageStreamFactory.ReleasePageStream(pageNumber, pageDestinationStream);
-                }
-                catch (global::System.Exception ex)
-                {
-                    error = $"IPageStreamFactory inheritor '{pageStreamFactory.GetType().Name}' has failed to release a page stream for a page #{pageNumber} — a {ex.GetType().Name} ({ex.Message}) was thrown";
-                    logger.Warning(error);
-                }
+                ReleasePageStreamOrWarn(pageNumber, pageStreamFactory, pageDestinationStream, logger);
             }
         }
     }
 
-    private static void ReleaseRejectedStream(int pageNumber, GalnoRas.Viewer.Interfaces.IPageStreamFactory pageStreamFactory, global::System.IO.Stream pageDestinationStream, GalnoRas.Viewer.Logging.ILogger logger)
+    private static void ReleasePageStreamOrWarn(int pageNumber, GalnoRas.Viewer.Interfaces.IPageStreamFactory pageStreamFactory, global::System.IO.Stream pageDestinationStream, GalnoRas.Viewer.Logging.ILogger logger)
     {
         try
         {
