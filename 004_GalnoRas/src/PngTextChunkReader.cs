@@ -132,9 +132,7 @@ internal sealed class PngTextChunkReader : PngMetadataReader
             }
             else
             {
-                int textStart = index;
-                ReadNullTerminatedString(chunkData, ref index);
-                textChunk.SetText(Encoding.UTF8.GetString(Subarray(chunkData, textStart, index - 1 - textStart)));
+                textChunk.SetText(ReadNullTerminatedString(chunkData, ref index, Encoding.UTF8));
             }
 
             chunks.Add(textChunk);
@@ -154,6 +152,11 @@ internal sealed class PngTextChunkReader : PngMetadataReader
 
     private string ReadNullTerminatedString(byte[] data, ref int index)
     {
+        return ReadNullTerminatedString(data, ref index, latin1);
+    }
+
+    private string ReadNullTerminatedString(byte[] data, ref int index, Encoding encoding)
+    {
         int start = index;
         // Without a terminator, the string takes everything up to the end of the data.
         while (index < data.Length && data[index] != 0)
@@ -166,7 +169,7 @@ internal sealed class PngTextChunkReader : PngMetadataReader
         // This steps past the terminator. With no terminator, index ends at Length + 1, which the
         // callers' length checks catch.
         index += 1;
-        return latin1.GetString(bytes);
+        return encoding.GetString(bytes);
     }
 
     private byte[] Subarray(byte[] data, int start, int length)
