@@ -18,12 +18,10 @@ internal sealed class PdfVectorWatermarkSearch : ContentSearcher<PdfPage>
         PdfPage currentPage = page;
         System.Collections.Generic.IEnumerator<DraneZo.Operator> operators;
         Color color;
-        bool found;
         if ((objectsToSearch.PdfSearchableObjects & PdfSearchableObjects.Vector) != 0 && criteria is VectorSearchCriteria)
         {
             DraneZo.OperatorCollection contents = currentPage.GetAsposePage().Contents;
             color = Color.Empty;
-            found = false;
             operators = contents.GetEnumerator();
             try
             {
@@ -42,9 +40,7 @@ internal sealed class PdfVectorWatermarkSearch : ContentSearcher<PdfPage>
                     {
                         PdfVectorPossibleWatermark watermark = new PdfVectorPossibleWatermark(currentPage, current, color);
                         // Each path operator is tested on its own and yielded only if it matches.
-                        found = criteria.Matches(watermark);
-
-                        if (found)
+                        if (criteria.Matches(watermark))
                         {
                             yield return (watermark);
                         }
