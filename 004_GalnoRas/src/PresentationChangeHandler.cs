@@ -1050,7 +1050,7 @@ internal sealed class PresentationChangeHandler : ComparisonResultBase
             }
             else if (this._compareOptions.MarkNestedContent && component.GetChildNodes().Count > 0)
             {
-                usedComponents.AddRange(this.TraverseComponents(new List<ComparisonNode3>(component.GetChildNodes())));
+                usedComponents.AddRange(this.TraverseComponents(component.GetChildNodes()));
             }
         }
 
