@@ -50,51 +50,44 @@ internal sealed class PageArtifactCleaner
     internal void StripArtifacts(Page page)
     {
         // Any exception is passed on to the caller; the page can be left partly cleaned.
-        try
+        foreach (Artifact artifact in page.Artifacts)
         {
-            foreach (Artifact artifact in page.Artifacts)
+            if (artifact.Subtype == Artifact.ArtifactSubtype.Header)
             {
-                if (artifact.Subtype == Artifact.ArtifactSubtype.Header)
+                // A header is kept only if at least one entry has non-whitespace text.
+                // Otherwise the current block is reset to null, which drops any header kept
+                // before.
+                SetCurrentBlock(ArtifactParser.ParseArtifact(artifact));
+                GetCurrentBlock().SetDepth(page.Number);
+                if (GetCurrentBlock().Entries().Count != 0 && !AllBlank(GetCurrentBlock().Entries()))
                 {
-                    // A header is kept only if at least one entry has non-whitespace text.
-                    // Otherwise the current block is reset to null, which drops any header kept
-                    // before.
-                    SetCurrentBlock(ArtifactParser.ParseArtifact(artifact));
-                    GetCurrentBlock().SetDepth(page.Number);
-                    if (GetCurrentBlock().Entries().Count != 0 && !AllBlank(GetCurrentBlock().Entries()))
-                    {
-                        continue;
-                    }
-                    SetCurrentBlock(null);
+                    continue;
                 }
-                else if (artifact.Subtype == Artifact.ArtifactSubtype.Footer)
+                SetCurrentBlock(null);
+            }
+            else if (artifact.Subtype == Artifact.ArtifactSubtype.Footer)
+            {
+                // A blank footer clears the pending block in the same way.
+                SetPendingBlock(ArtifactParser.ParseArtifact(artifact));
+                GetPendingBlock().SetDepth(page.Number);
+                if (GetPendingBlock().Entries().Count == 0 || AllBlank(GetPendingBlock().Entries()))
                 {
-                    // A blank footer clears the pending block in the same way.
-                    SetPendingBlock(ArtifactParser.ParseArtifact(artifact));
-                    GetPendingBlock().SetDepth(page.Number);
-                    if (GetPendingBlock().Entries().Count == 0 || AllBlank(GetPendingBlock().Entries()))
-                    {
-                        SetPendingBlock(null);
-                    }
-                }
-                else if (artifact.Subtype == Artifact.ArtifactSubtype.Watermark)
-                {
-                    // The watermark is recorded before its operators are removed from the page.
-                    GetBlocks().Add(new ArtifactTextItem(artifact, page.Number));
-                    RemoveArtifact(artifact, page);
+                    SetPendingBlock(null);
                 }
             }
-
-            // RemoveArtifact ignores subtypes other than watermark, so headers and footers are
-            // never removed from the page here.
-            foreach (Artifact artifact in page.Artifacts)
+            else if (artifact.Subtype == Artifact.ArtifactSubtype.Watermark)
             {
+                // The watermark is recorded before its operators are removed from the page.
+                GetBlocks().Add(new ArtifactTextItem(artifact, page.Number));
                 RemoveArtifact(artifact, page);
             }
         }
-        catch
+
+        // RemoveArtifact ignores subtypes other than watermark, so headers and footers are
+        // never removed from the page here.
+        foreach (Artifact artifact in page.Artifacts)
         {
-            throw;
+            RemoveArtifact(artifact, page);
         }
     }
 
