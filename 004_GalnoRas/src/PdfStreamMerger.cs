@@ -44,10 +44,7 @@ internal sealed class PdfStreamMerger : PageEditorBase, IStreamProvider3
             {
                 for (int index2 = opened.Count - 1; index2 >= 0; --index2)
                 {
-                    if (opened[index2] != null)
-                    {
-                        opened[index2].Dispose();
-                    }
+                    opened[index2].Dispose();
                 }
             }
         }
