@@ -445,7 +445,6 @@ internal sealed class PdfTableExtractor
                     items.Remove(cell3);
                     items.Remove(cell4);
                     i--;
-                    continue;
                 }
             }
         }
