@@ -197,13 +197,8 @@ internal static class SelectorMatcher
 			}
 			else if (rootNode == null && elements.Count > 0)
 			{
-				DocumentNode match = FindMatch(elements, tail);
-				if (match == null)
-				{
-					return false;
-				}
 				// Each candidate is tried in turn, so a farther one is used when a nearer one fails
-				// a later compound.
+				// a later compound. Each call first tests its candidate against this compound.
 				for (int i = 0; i < elements.Count; i++)
 				{
 					if (MatchesComplex(elements[i], selector, index))
