@@ -84,7 +84,7 @@ internal sealed class RunComparer
         var targetBoundaries = GetRunBoundaries(target);
         // Both boundary arrays are shared by every change and shifted as changes are consumed, so
         // changes must be mapped in document order.
-        return this.MapChanges(mergedChanges, sourceBoundaries, targetBoundaries, new List<IComparisonContainer>(source.ChildsList).ToArray(), new List<IComparisonContainer>(target.ChildsList).ToArray());
+        return this.MapChanges(mergedChanges, sourceBoundaries, targetBoundaries, source.ChildsList.ToArray(), target.ChildsList.ToArray());
     }
 
     /// <summary>
