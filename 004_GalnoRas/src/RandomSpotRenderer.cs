@@ -29,14 +29,14 @@ internal sealed class RandomSpotRenderer : ImageTransform
     {
         if (filteredImage is RasterImage)
         {
-            for (int i = 0; i < spotCount; i++)
+            using (SelneNo.Brushes.SolidBrush brush = new SelneNo.Brushes.SolidBrush(Color.Black))
             {
-                // The point is the top-left of the bounding square, so spots near the right or
-                // bottom edge can extend past the image.
-                Point point = new Point(RandomBelow(filteredImage.Width), RandomBelow(filteredImage.Height));
-                int spotSize = 1 + RandomBelow(maxSize);
-                using (SelneNo.Brushes.SolidBrush brush = new SelneNo.Brushes.SolidBrush(Color.Black))
+                for (int i = 0; i < spotCount; i++)
                 {
+                    // The point is the top-left of the bounding square, so spots near the right or
+                    // bottom edge can extend past the image.
+                    Point point = new Point(RandomBelow(filteredImage.Width), RandomBelow(filteredImage.Height));
+                    int spotSize = 1 + RandomBelow(maxSize);
                     graphics.FillEllipse(brush, new Rectangle(point, new Size(spotSize, spotSize)));
                 }
             }
