@@ -68,11 +68,15 @@ internal static class SequenceOps
             var current = first.Current;
             switch (current)
             {
-                // This case matches only when both items are byte arrays and their bytes differ.
-                // Equal byte arrays fall through to the Array case below, which compares them
-                // again element by element.
-                case byte[] bytes when second.Current is byte[] otherBytes && !Equality(bytes, otherBytes):
-                    return false;
+                // Two byte arrays are compared by the byte overload. The continue keeps equal ones
+                // from being compared again by the Array case below.
+                case byte[] bytes when second.Current is byte[] otherBytes:
+                    if (!Equality(bytes, otherBytes))
+                    {
+                        return false;
+                    }
+
+                    continue;
                 // Nested arrays, lists and dictionaries are compared with the ordered Equality,
                 // not the default comparer. The continue keeps them from reaching the comparer.
                 case Array _ when second.Current is Array:
