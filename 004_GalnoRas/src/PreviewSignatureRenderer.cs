@@ -45,16 +45,19 @@ internal sealed class PreviewSignatureRenderer : TransparentSignatureRenderer
                 // The cast truncates. Scale 4 with factor 3.125 gives 12.5, so the border is 12
                 // px.
                 var borderWidth = (int)(signatureImage.Scale * horizontalFactor);
+                // The code is drawn at this scaled size inside the border.
+                var scaledWidth = (int)(originalImage.Width * horizontalFactor);
+                var scaledHeight = (int)(originalImage.Height * verticalFactor);
                 // Adds the border on both sides. A 200 px width with factor 3.125 and border 12
                 // gives 625 + 24 = 649.
-                using (var newImage = new Bitmap((int)(originalImage.Width * horizontalFactor) + borderWidth * 2, (int)(originalImage.Height * verticalFactor) + borderWidth * 2))
+                using (var newImage = new Bitmap(scaledWidth + borderWidth * 2, scaledHeight + borderWidth * 2))
                 {
                     using (var gr = Graphics.FromImage(newImage))
                     {
                         // Clearing with the barcode background colour makes the border match the
                         // code's background.
                         gr.Clear(DrawingCopyExtensions.CopyColor(codeGenerator.Parameters.BackColor));
-                        gr.DrawImage(originalImage, borderWidth, borderWidth, (int)(originalImage.Width * horizontalFactor), (int)(originalImage.Height * verticalFactor));
+                        gr.DrawImage(originalImage, borderWidth, borderWidth, scaledWidth, scaledHeight);
                         gr.Save();
                     }
 
