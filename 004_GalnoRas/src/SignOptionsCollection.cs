@@ -386,18 +386,14 @@ internal sealed class SignOptionsCollection : ICloneable, IEnumerable<SignOption
     }
     internal bool HasFlaggedDigitalSignature()
     {
-        bool result = HasSignatureType(Domain.SignatureType.Digital);
-        if (result)
+        bool result = false;
+        foreach (SignOptions val in GetDigitalSignatures())
         {
-            result = false;
-            foreach (SignOptions val in GetDigitalSignatures())
+            DigitalSignOptions digital = val as DigitalSignOptions;
+            if (digital != null && digital.HasImageSourceData())
             {
-                DigitalSignOptions digital = val as DigitalSignOptions;
-                if (digital != null && digital.HasImageSourceData())
-                {
-                    result = true;
-                    break;
-                }
+                result = true;
+                break;
             }
         }
         return result;
