@@ -131,10 +131,10 @@ internal sealed class SpreadsheetPreviewGenerator : PagePreviewer
 	private int RenderPage(int initialPageNumber, int worksheetNumber)
 	{
 		int pageNumber = initialPageNumber;
-		Stream pageStream = null;
 		Aspose.Cells.Rendering.SheetRender renderer = new Aspose.Cells.Rendering.SheetRender(this.workbook.Worksheets[worksheetNumber - 1], this.renderOptions);
 		for (int i = 0; i < renderer.PageCount; i++)
 		{
+			Stream pageStream = null;
 			try
 			{
 				pageNumber++;
@@ -150,7 +150,7 @@ internal sealed class SpreadsheetPreviewGenerator : PagePreviewer
 			finally
 			{
 				// When a release callback is set, it owns the stream and gets it back, also when
-				// rendering throws. The variable is cleared so a skipped page does not repeat it.
+				// rendering throws.
 				if (Options().ReleasePageStream != null && pageStream != null)
 				{
 					Options().ReleasePageStream(pageNumber, pageStream);
@@ -159,7 +159,6 @@ internal sealed class SpreadsheetPreviewGenerator : PagePreviewer
 				{
 					pageStream.Close();
 				}
-				pageStream = null;
 			}
 		}
 		// Returned so the next worksheet continues numbering after this one.
