@@ -29,7 +29,7 @@ internal abstract class LineTextReader : TextReader
             this.positions = null;
             return this.Peek();
         }
-        return this.line.Length != 0 ? this.line[index] : 0;
+        return this.line[index];
     }
 
     public override int Read()
