@@ -434,17 +434,12 @@ internal static partial class ShapeFillBuilder
             // A repeated position is keyed just above its position, so it sorts after the stops
             // already there and before any later position. Positions 0, 0.5 and 0.5 keep their
             // order, and the third still sits at 50%.
-            if (sortedList.ContainsKey(stopData.GetPosition()))
+            float key = stopData.GetPosition();
+            while (sortedList.ContainsKey(key))
             {
-                float key = NextKey(stopData.GetPosition());
-                while (sortedList.ContainsKey(key))
-                {
-                    key = NextKey(key);
-                }
-                sortedList.Add(key, value);
-                continue;
+                key = NextKey(key);
             }
-            sortedList.Add(stopData.GetPosition(), value);
+            sortedList.Add(key, value);
         }
         return sortedList;
     }
