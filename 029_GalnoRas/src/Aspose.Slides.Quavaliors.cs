@@ -469,15 +469,10 @@ internal static partial class FillConverter
         {
             GradientStopInfo stop = new GradientStopInfo(item);
             CssValue2 value = CssValue2.FromPrimaryWithUnit(CssColor.jms(stop.mia()), CssLength2.dsz(stop.hjo() * 100, CssLength2.Unit.Percent));
-            if (sortedStops.ContainsKey(stop.hjo()))
-            {
-                float key = NextKey(stop.hjo());
-                while (sortedStops.ContainsKey(key))
-                    key = NextKey(key);
-                sortedStops.Add(key, value);
-            }
-            else
-                sortedStops.Add(stop.hjo(), value);
+            float key = stop.hjo();
+            while (sortedStops.ContainsKey(key))
+                key = NextKey(key);
+            sortedStops.Add(key, value);
         }
         return sortedStops;
     }
