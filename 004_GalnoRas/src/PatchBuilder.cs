@@ -287,9 +287,7 @@ internal sealed class PatchBuilder : StreamBuffer2
         long num = b << 3;
         int num2 = num <= 255L ? 1 : num <= 65535L ? 2 : num <= 16777215L ? 3 : num <= 4294967295L ? 4 : num <= 1099511627775L ? 5 : num <= 281474976710655L ? 6 : num <= 72057594037927935L ? 7 : 8;
         num |= num2 - 1;
-        while (a + num2 > this.Data.Length) {
-            this.Grow();
-        }
+        this.Grow(a + num2);
         for (int i = 0; i < num2; i++) {
             int num3 = i * 8;
             this.Data[a + i] = (byte)(num >> num3);
@@ -302,18 +300,14 @@ internal sealed class PatchBuilder : StreamBuffer2
     /// </summary>
     private void WriteShort(int a, int b)
     {
-        while (a + 2 > this.Data.Length) {
-            this.Grow();
-        }
+        this.Grow(a + 2);
         this.Data[a] = (byte)(b >> 8);
         this.Data[a + 1] = (byte)b;
     }
 
     private void WriteInt(int a, int b)
     {
-        while (a + 4 > this.Data.Length) {
-            this.Grow();
-        }
+        this.Grow(a + 4);
         this.Data[a] = (byte)(b >> 24);
         this.Data[a + 1] = (byte)(b >> 16);
         this.Data[a + 2] = (byte)(b >> 8);
@@ -325,19 +319,25 @@ internal sealed class PatchBuilder : StreamBuffer2
     /// </summary>
     private void WriteValue(int a, int b, int c)
     {
-        while (a + c > this.Data.Length) {
-            this.Grow();
-        }
+        this.Grow(a + c);
         for (int i = 0; i < c; i++) {
             int num = i * 8;
             this.Data[a + i] = (byte)(b >> num);
         }
     }
 
-    private void Grow()
+    private void Grow(int length)
     {
-        // Grows the scratch buffer by half, keeping the bytes already written.
-        byte[] array = new byte[this.Data.Length * 3 / 2];
+        // Grows the scratch buffer by half until length bytes fit, keeping the bytes already
+        // written.
+        if (length <= this.Data.Length) {
+            return;
+        }
+        int size = this.Data.Length;
+        while (length > size) {
+            size = size * 3 / 2;
+        }
+        byte[] array = new byte[size];
         System.Array.Copy(this.Data, array, this.Data.Length);
         this.Data = array;
     }
