@@ -243,10 +243,7 @@ internal sealed class GlyphTableWriter2 : StreamBuffer2
 
         encoded |= byteCount - 1;
 
-        while (position + byteCount > Data.Length)
-        {
-            Grow();
-        }
+        Grow(position + byteCount);
 
         for (int index = 0; index < byteCount; index++)
         {
@@ -258,10 +255,7 @@ internal sealed class GlyphTableWriter2 : StreamBuffer2
 
     private void WriteUInt16(int position, int value)
     {
-        while (position + 2 > Data.Length)
-        {
-            Grow();
-        }
+        Grow(position + 2);
 
         // WriteUInt16 and WriteInt32 are big-endian, while WriteFixedWidth and WriteVariableLength
         // are little-endian.
@@ -271,10 +265,7 @@ internal sealed class GlyphTableWriter2 : StreamBuffer2
 
     private void WriteInt32(int position, int value)
     {
-        while (position + 4 > Data.Length)
-        {
-            Grow();
-        }
+        Grow(position + 4);
 
         Data[position] = (byte)(value >> 24);
         Data[position + 1] = (byte)(value >> 16);
@@ -284,10 +275,7 @@ internal sealed class GlyphTableWriter2 : StreamBuffer2
 
     private void WriteFixedWidth(int position, int value, int width)
     {
-        while (position + width > Data.Length)
-        {
-            Grow();
-        }
+        Grow(position + width);
 
         for (int index = 0; index < width; index++)
         {
@@ -296,11 +284,20 @@ internal sealed class GlyphTableWriter2 : StreamBuffer2
         }
     }
 
-    private void Grow()
+    private void Grow(int length)
     {
-        // One call grows the buffer by half (1024 becomes 1536); writes call it until their bytes
-        // fit. A buffer under 2 bytes never grows, because 1 * 3 / 2 is 1.
-        byte[] grown = new byte[Data.Length * 3 / 2];
+        // The buffer grows by half (1024 becomes 1536) until length bytes fit. A buffer under 2
+        // bytes never grows, because 1 * 3 / 2 is 1.
+        if (length <= Data.Length)
+        {
+            return;
+        }
+        int size = Data.Length;
+        while (length > size)
+        {
+            size = size * 3 / 2;
+        }
+        byte[] grown = new byte[size];
         Array.Copy(Data, grown, Data.Length);
         Data = grown;
     }
