@@ -17,8 +17,8 @@ internal sealed class ImageWatermarkPainter : WatermarkRenderer, IWatermarkAppli
         SelneNo.Graphics graphics = new SelneNo.Graphics(contentPart.GetImage());
         imageWatermark.GetImage().bzhy();
         ImageContentPart watermarkPart = new ImageContentPart(imageWatermark.GetImage().bzhz());
-        // The try ensures the temporary watermark image part is disposed even if placement or
-        // drawing throws.
+        // The try ensures the temporary watermark image part and the graphics are disposed even if
+        // placement or drawing throws.
         try {
             WatermarkBase2 value = imageWatermark.BuildResult(new WatermarkPlacement(contentPart));
             // Rotation is set on the graphics before drawing, so the image drawn below comes out
