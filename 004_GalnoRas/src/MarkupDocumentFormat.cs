@@ -292,8 +292,8 @@ internal sealed class MarkupDocumentFormat : DocumentFormatInstance, ITextualFor
     private LoadFormat DataFormat(Stream stream) 
     { 
         LoadFormat detectedFormat; 
-        // Rewinds before and after detection so detection and the caller both start from the
-        // beginning.
+        // Rewinds before and after detection so detection and the checks below start from the
+        // beginning; the caller gets the stream rewound at the end.
         stream.Seek(0, SeekOrigin.Begin); 
         detectedFormat = FileFormatUtil.DetectFileFormat(stream).LoadFormat; 
         stream.Seek(0, SeekOrigin.Begin); 
