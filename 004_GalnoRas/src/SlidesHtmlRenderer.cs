@@ -121,6 +121,7 @@ internal sealed class SlidesHtmlRenderer : HtmlPageRenderer2
     private void SaveSlide(Stream stream, int slideNumber)
     {
         HtmlOptions options = null;
+        long startPosition = stream.CanSeek ? stream.Position : -1;
         int[] slides = new[] { slideNumber };
         // When this holds, every visible page is saved together instead of the single slide.
         if (htmlOptions.cqnc())
@@ -128,7 +129,8 @@ internal sealed class SlidesHtmlRenderer : HtmlPageRenderer2
             slides = GetNotesPageRenderer().GetVisiblePageNumbers();
         }
         // Any failure, including one while building the options, triggers a retry without custom
-        // options. That retry bypasses the link embed controller, so no resources are registered
+        // options, unless a failed save cannot be rewound on a non-seekable stream. That retry
+        // bypasses the link embed controller, so no resources are registered
         // with resourceHolder.
         try
         {
@@ -137,6 +139,17 @@ internal sealed class SlidesHtmlRenderer : HtmlPageRenderer2
         }
         catch (Exception)
         {
+            if (options != null)
+            {
+                if (startPosition < 0)
+                {
+                    throw;
+                }
+
+                stream.Position = startPosition;
+                stream.SetLength(startPosition);
+            }
+
             //// Save without the custom export options.
             GetNotesPageRenderer().GetDocument().Save(stream, slides, SaveFormat.Html);
         }
