@@ -33,7 +33,7 @@ internal sealed class SmartArtFrame : SmartArtShapeBase, IComponentBinder
 					binder.Apply(shape, GetNode2().TextFrame);
 				}
 			}
-			binder.Apply(null, null);
+			binder?.Apply(null, null);
 		}
 	}
 }
