@@ -50,9 +50,9 @@ internal sealed class SourceReference
 
     public bool IsHtmlFile()
     {
-        // An entry counts as HTML only if it has a non-zero length and one of the special
+        // An entry counts as HTML only if it has a non-zero length and none of the special
         // prefixes. The extension is upper-cased first, so ".htm", ".Html" and ".HTML" all match.
-        if (GetLength() > 0 && HasSpecialPrefix())
+        if (GetLength() > 0 && !HasSpecialPrefix())
         {
             return Array.IndexOf(htmlExtensions, Path.GetExtension(GetFilePath()).ToUpperInvariant()) > -1;
         }
