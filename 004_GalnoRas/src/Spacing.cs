@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 
 /// <summary>
-/// Two-axis spacing: horizontal first, vertical second. Create and Uniform reject unitless,
+/// Two-axis spacing: horizontal first, vertical second. Create and Uniform reject unitless non-zero,
 /// negative and percentage lengths.
 /// </summary>
 internal struct Spacing : IStatusSource, IEquatable<Spacing>
@@ -98,9 +98,9 @@ internal struct Spacing : IStatusSource, IEquatable<Spacing>
     /// </summary>
     public static Spacing Create(CssLength2 value, CssLength2 value2)
     {
-        if (value.IsUnitless)
+        if (value.IsUnitless && !value.IsZero)
             throw new ArgumentOutOfRangeException("horizontal", value, "Horizontal spacing cannot be a unitless non-zero value");
-        if (value2.IsUnitless)
+        if (value2.IsUnitless && !value2.IsZero)
             throw new ArgumentOutOfRangeException("vertical", value2, "Vertical spacing cannot be a unitless non-zero value");
         if (value.IsNegative)
             throw new ArgumentOutOfRangeException("horizontal", value, "Horizontal spacing cannot be a negative value");
