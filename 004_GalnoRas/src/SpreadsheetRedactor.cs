@@ -112,7 +112,7 @@ internal sealed class SpreadsheetRedactor : DocumentFormatInstance, ITextualForm
 			{ ".xlsx", Aspose.Cells.LoadFormat.Xlsx },
 			{ ".xlsm", Aspose.Cells.LoadFormat.Xlsx },
 			{ ".xls", Aspose.Cells.LoadFormat.Excel97To2003 },
-			{ ".xlsb", Aspose.Cells.LoadFormat.Excel97To2003 },
+			{ ".xlsb", Aspose.Cells.LoadFormat.Xlsb },
 			{ ".ods", Aspose.Cells.LoadFormat.Ods },
 			{ ".csv", Aspose.Cells.LoadFormat.Csv },
 			{ ".tab", Aspose.Cells.LoadFormat.TabDelimited },
@@ -322,12 +322,12 @@ internal sealed class SpreadsheetRedactor : DocumentFormatInstance, ITextualForm
 	}
 
 	/// <summary>
-	/// Any index at or below zero matches every area. Otherwise the column must lie between
+	/// Any negative index matches every area. Otherwise the column must lie between
 	/// StartColumn and EndColumn inclusive.
 	/// </summary>
 	private bool IsInColumn(int columnIndex, Aspose.Cells.CellArea area)
 	{
-		if (columnIndex <= 0)
+		if (columnIndex < 0)
 		{
 			return true;
 		}
