@@ -34,7 +34,7 @@ internal sealed class SpreadsheetTextWatermarkRenderer2 : SpreadsheetWatermarkBu
             stringBuilder.Append("&S");
         }
 
-        stringBuilder.Append(watermark.Text);
+        stringBuilder.Append(watermark.Text?.Replace("&", "&&"));
         // Carriage returns are removed from the whole string, the text included, so CRLF line
         // breaks become plain LF.
         stringBuilder.Replace("\r", string.Empty);
