@@ -84,7 +84,7 @@ using System.Drawing;
                         continue;
 
                     var height2 = StampLayout2.ScaleInt(line.Height, this.scale);
-                    if ((space + line.Height) > yLimit)
+                    if ((space + height2) > yLimit)
                         continue;
 
                     var item = new StampLinePainter(line, scale);
