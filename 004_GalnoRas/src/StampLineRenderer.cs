@@ -108,11 +108,12 @@ internal sealed class StampLineRenderer : IStampRenderer
                 options.Alignment = ShapeOptions.AlignmentMode.Center;
 
                 int pointCount = points.Length;
-                System.Drawing.Font font = StampLayout2.CreateScaledFont(this.GetLine().Font, this.ratio);
-
-                // draw text based on points with specified repeat type
-                options.Color = this.GetLine().TextColor;
-                options.DrawText(this.GetLine().Text, font, points, pointCount, graphics, this.GetLine().TextRepeatType);
+                using (System.Drawing.Font font = StampLayout2.CreateScaledFont(this.GetLine().Font, this.ratio))
+                {
+                    // draw text based on points with specified repeat type
+                    options.Color = this.GetLine().TextColor;
+                    options.DrawText(this.GetLine().Text, font, points, pointCount, graphics, this.GetLine().TextRepeatType);
+                }
             }
         }
 
