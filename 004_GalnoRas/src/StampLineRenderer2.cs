@@ -36,6 +36,7 @@ internal sealed class StampLineRenderer2 : IStampRenderer {
             // the stroke fills exactly the band from bounds out to bounds plus ringWidth.
             var rect = new System.Drawing.Rectangle(bounds.X - ringWidth / 2, bounds.Y - ringWidth / 2, width + ringWidth, height + ringWidth);
             graphics.DrawEllipse(pen, rect);
+            pen.Dispose();
         }
         // The text path sits outside bounds by the scaled TextBottomIntent. A negative intent
         // shrinks it, and a non-positive size skips the text.
@@ -52,6 +53,8 @@ internal sealed class StampLineRenderer2 : IStampRenderer {
             var font = StampLayout2.CreateScaledFont(Line().Font, scale);
             shapeOptions.Color = Line().TextColor;
             shapeOptions.DrawText(Line().Text, font, pointF, num2, graphics, Line().TextRepeatType);
+            font.Dispose();
+            graphicsPath.Dispose();
         }
         if (Line().OuterBorder != null && Line().OuterBorder.IsVisible()) {
             float thickness = StampLayout2.ScaleFloat(Line().OuterBorder.Weight, scale);
@@ -68,6 +71,7 @@ internal sealed class StampLineRenderer2 : IStampRenderer {
                 }
                 System.Drawing.RectangleF rect3 = new System.Drawing.RectangleF(bounds.X - ringWidth + thickness / 2f, bounds.Y - ringWidth + thickness / 2f, width2, height2);
                 graphics.DrawEllipse(pen2, rect3);
+                pen2.Dispose();
             }
         }
         if (Line().InnerBorder != null && Line().InnerBorder.IsVisible()) {
@@ -83,6 +87,7 @@ internal sealed class StampLineRenderer2 : IStampRenderer {
                 // bounds and the line falls inside the ring band.
                 System.Drawing.RectangleF rect4 = new System.Drawing.RectangleF(bounds.X - thickness2 / 2f, bounds.Y - thickness2 / 2f, width3 + thickness2, height3 + thickness2);
                 graphics.DrawEllipse(pen3, rect4);
+                pen3.Dispose();
             }
         }
     }
