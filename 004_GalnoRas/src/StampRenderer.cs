@@ -25,7 +25,10 @@ internal sealed class StampRenderer : IStampRenderer
     public void Draw(Graphics graphics)
     {
         // Draws only a one-pixel black outline of the bounds.
-        graphics.DrawRectangle(new Pen(Color.Black), GetBounds());
+        using (Pen pen = new Pen(Color.Black))
+        {
+            graphics.DrawRectangle(pen, GetBounds());
+        }
     }
 
     /// <summary>
@@ -48,10 +51,13 @@ internal sealed class StampRenderer : IStampRenderer
             brush.Dispose();
         }
 
-        GraphicsPath graphicsPath = new GraphicsPath();
-        graphicsPath.AddEllipse(0, 0, image.Width, image.Height);
-        graphics.SetClip(graphicsPath);
-        graphics.DrawImage(source, 0, 0);
+        using (GraphicsPath graphicsPath = new GraphicsPath())
+        {
+            graphicsPath.AddEllipse(0, 0, image.Width, image.Height);
+            graphics.SetClip(graphicsPath);
+            graphics.DrawImage(source, 0, 0);
+        }
+        graphics.Dispose();
         return image;
     }
 
