@@ -61,11 +61,14 @@ internal sealed class StampRenderer2 : TransparentSignatureRenderer
                 }
 
                 outer.Save(stamp, ImageFormat.Png);
+                outer.Dispose();
             }
             else
             {
                 fullSize.Save(stamp, ImageFormat.Png);
             }
+
+            fullSize.Dispose();
         }
         else
         {
@@ -119,6 +122,7 @@ internal sealed class StampRenderer2 : TransparentSignatureRenderer
             using (var innerStream = new MemoryStream())
             {
                 image.Save(innerStream, ImageFormat.Png);
+                image.Dispose();
                 StreamHelper.RewindIfSeekable(innerStream);
 
                 using (var innerImageData = ImageLoader4.LoadImage(innerStream))
@@ -128,7 +132,11 @@ internal sealed class StampRenderer2 : TransparentSignatureRenderer
                     using (var imageStream = new MemoryStream())
                     {
                         innerImageData.Save(imageStream);
-                        innerImage = Image.FromStream(imageStream);
+                        StreamHelper.RewindIfSeekable(imageStream);
+                        using (var loadedImage = Image.FromStream(imageStream))
+                        {
+                            innerImage = new Bitmap(loadedImage);
+                        }
 
                         break;
                     }
@@ -195,6 +203,7 @@ internal sealed class StampRenderer2 : TransparentSignatureRenderer
                                     outerRectangle.Width,
                                     outerRectangle.Height);
                             graph.FillRectangle(brush, 0, 0, outerRectangle.Width, outerRectangle.Height);
+                            brush.Dispose();
                         }
                         else
                         {
@@ -219,6 +228,15 @@ internal sealed class StampRenderer2 : TransparentSignatureRenderer
                         {
                             graph.ResetClip();
                         }
+                    }
+                    else if (stampOptions.GetBackgroundBrush() != null)
+                    {
+                        var fullBrush =
+                            stampOptions.GetBackgroundBrush().CreateBrush(stampOptions.GetSignatureSettings(),
+                                outerRectangle.Width,
+                                outerRectangle.Height);
+                        graph.FillRectangle(fullBrush, 0, 0, outerRectangle.Width, outerRectangle.Height);
+                        fullBrush.Dispose();
                     }
                     else
                     {
