@@ -149,6 +149,13 @@ internal static class StreamGuard
         try
         {
             stream.Flush();
+        }
+        catch
+        {
+        }
+
+        try
+        {
             stream.Dispose();
         }
         catch
@@ -168,9 +175,9 @@ internal static class StreamGuard
             throw new ArgumentException("Input stream cannot be a null-stream (with no backing store)", "stream");
         if (!stream.CanRead)
             throw new ArgumentException("Input stream should be readable", "stream");
-        if (stream.Length < 1)
+        if (stream.CanSeek && stream.Length < 1)
             throw new ArgumentException(string.Format("Input stream has a zero length. CanRead: {0}; CanSeek: {1}; CanWrite: {2}", stream.CanRead, stream.CanSeek, stream.CanWrite), "stream");
-        if (stream.Position >= stream.Length)
+        if (stream.CanSeek && stream.Position >= stream.Length)
             throw new ArgumentException(string.Format("Position in the input stream ({0}) points to the last byte", stream.Position), "stream");
         if (requireSeekable && !stream.CanSeek)
             throw new ArgumentException("Input stream should be seekable", "stream");
