@@ -8,7 +8,16 @@ internal static class StreamHelper3
         // whatever the current position. The length must fit in an int.
         stream.Position = 0L;
         byte[] buffer = new byte[(int)stream.Length];
-        stream.Read(buffer, 0, buffer.Length);
+        int offset = 0;
+        while (offset < buffer.Length)
+        {
+            int read = stream.Read(buffer, offset, buffer.Length - offset);
+            if (read <= 0)
+            {
+                break;
+            }
+            offset += read;
+        }
         return buffer;
     }
 
