@@ -115,14 +115,26 @@ internal sealed class StreamSource3 : IDisposable
         if (result == null && !string.IsNullOrEmpty(FilePath()))
         {
             ReleaseStreams();
-            // Opening with ReadWrite fails on read-only files.
-            Stream fileStr = new FileStream(FilePath(), FileMode.Open, FileAccess.ReadWrite);
+            // Opened for writing too, so Save can write back to the source file. A file without
+            // write access is opened for reading only, and saving back to it is then refused.
+            Stream fileStr;
+            try
+            {
+                fileStr = new FileStream(FilePath(), FileMode.Open, FileAccess.ReadWrite);
+            }
+            catch (UnauthorizedAccessException)
+            {
+                fileStr = new FileStream(FilePath(), FileMode.Open, FileAccess.Read);
+            }
 
             if (copyToMemoryStreamIfFromFile)
             {
                 result = new MemoryStream();
                 // The copy leaves the memory stream at its end. It is rewound below.
-                StreamHelpers.CopyStreamContents(fileStr, result);
+                using (fileStr)
+                {
+                    StreamHelpers.CopyStreamContents(fileStr, result);
+                }
                 SetCachedStream(result);
             }
             else
