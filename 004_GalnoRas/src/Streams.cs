@@ -458,7 +458,7 @@ internal sealed class DecodingStreamReader
         int code = this.fileStream.PeekInt32();
         if (this.fileStream.GetBytePosition() >= this.fileStream.GetBufferEnd() && !this.fileStream.RefillBuffer())
             throw new InvalidDataException(string.Format("Premature termination of stream."));
-        this.length = (long)this.fileStream.PeekInt32();
+        this.length = (long)(uint)this.fileStream.PeekInt32();
         // For example, a low word of 5 and a high word of 0 give a length of 5.
         this.length = this.length | (long)this.fileStream.PeekInt32() << 32;
         this.byteOffset = 0L;
