@@ -62,9 +62,15 @@ internal sealed partial class StringIntDictionary
         use_custom_hashing = !useDefaultHashing;
     }
 
-    public StringIntDictionary (StringIntDictionary dictionary, bool useDefaultHashing) : this (dictionary)
+    public StringIntDictionary (StringIntDictionary dictionary, bool useDefaultHashing) : this (dictionary != null ? dictionary.Count () : 0)
     {
         use_custom_hashing = !useDefaultHashing;
+
+        ArgumentGuard.CheckNotNull (dictionary, "dictionary");
+
+        Enumerator2 enumerator = dictionary.GetEnumerator ();
+        while (enumerator.MoveNext ())
+            Add (enumerator.CurrentKey (), enumerator.CurrentValue ());
     }
 
     /// <summary>
