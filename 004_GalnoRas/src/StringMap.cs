@@ -156,9 +156,15 @@ internal sealed partial class StringMap
     /// True for case sensitive comparisons, false otherwise.
     /// </param>
     public StringMap(StringMap dictionary, bool caseSensitive)
-        : this(dictionary)
+        : this(dictionary?.GetCount() ?? 0, caseSensitive)
     {
-        this.ignoreCase = !caseSensitive;
+        ArgumentGuard.alts(dictionary, "dictionary");
+
+        var e = dictionary.GetCursor();
+        while (e.bmyt())
+        {
+            Add(e.bmyx(), e.bmyy());
+        }
     }
 
     /// <summary>
@@ -505,7 +511,7 @@ internal sealed partial class StringMap
     {
         if (this.ignoreCase)
         {
-            return TextUtilities.EqualsCaseSensitive(value1, value2);
+            return string.Equals(value1, value2, StringComparison.OrdinalIgnoreCase);
         }
         return value1.Equals(value2);
     }
