@@ -59,10 +59,10 @@ internal sealed partial class StyleComparer3
             {
                 return false;
             }
-            double num = ((IPositionable)shape).OffsetX() + ((IPositionable)shape).OffsetX() * 0.03;
-            double num2 = ((IPositionable)shape).OffsetX() - ((IPositionable)shape).OffsetX() * 0.03;
-            double num3 = ((IPositionable)shape).OffsetY() + ((IPositionable)shape).OffsetY() * 0.03;
-            double num4 = ((IPositionable)shape).OffsetY() - ((IPositionable)shape).OffsetY() * 0.03;
+            double num = ((IPositionable)shape).OffsetX() + Math.Abs(((IPositionable)shape).OffsetX() * 0.03);
+            double num2 = ((IPositionable)shape).OffsetX() - Math.Abs(((IPositionable)shape).OffsetX() * 0.03);
+            double num3 = ((IPositionable)shape).OffsetY() + Math.Abs(((IPositionable)shape).OffsetY() * 0.03);
+            double num4 = ((IPositionable)shape).OffsetY() - Math.Abs(((IPositionable)shape).OffsetY() * 0.03);
             if (BoolArrays.AllTrue(new bool[]
             {
                 num2 <= ((IPositionable)obj).OffsetX(),
