@@ -153,14 +153,14 @@ internal sealed class StyleElementNode :
 		do
 		{
 			int startBracket = textWithoutLineSeparator.IndexOf("{", System.StringComparison.Ordinal);
-			int endBracket = textWithoutLineSeparator.IndexOf("}", System.StringComparison.Ordinal);
+			int endBracket = startBracket == -1 ? -1 : textWithoutLineSeparator.IndexOf("}", startBracket, System.StringComparison.Ordinal);
 			// Stops when no complete block is left; trailing text without braces is dropped.
 			if (startBracket == -1 || endBracket == -1)
 			{
 				break;
 			}
 
-			// The text before the first '{' is the selector and the block runs to the first '}',
+			// The text before the first '{' is the selector and the block runs to the first '}' after it,
 			// so nested blocks are not followed.
 			string sectionText = textWithoutLineSeparator.Substring(0, startBracket);
 			Dictionary<string, string> itemText = ExtractItem(textWithoutLineSeparator.Substring(startBracket, endBracket - startBracket + 1));
@@ -187,7 +187,7 @@ internal sealed class StyleElementNode :
 			string prop = property.Trim();
 			if (prop.Length > 0)
 			{
-				string[] items2 = prop.Split(':');
+				string[] items2 = prop.Split(new[] { ':' }, 2);
 				if (2 == items2.Length)
 				{
 					// A repeated property keeps its last value.
