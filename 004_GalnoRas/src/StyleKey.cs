@@ -100,6 +100,6 @@ internal sealed partial class StyleKey : IEquatable<StyleKey>
 	{
 		int num = Category().GetHashCode();
 		int num2 = Level();
-		return num ^ num2.GetHashCode() ^ Label().GetHashCode() ^ Description().GetHashCode() ^ Marker().GetHashCode();
+		return num ^ num2.GetHashCode() ^ (Label() == null ? 0 : Label().GetHashCode()) ^ (Description() == null ? 0 : Description().GetHashCode()) ^ Marker().GetHashCode();
 	}
 }
