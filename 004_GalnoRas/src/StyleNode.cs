@@ -44,16 +44,17 @@ internal abstract class StyleNode : ITextExporter, IResultHolder
         }
 
         this.treeNode = node;
-        // Depth is 1 when the holder has no value yet, otherwise one more than the value it still
-        // holds; this must run before SetValue below overwrites that value.
-        if (this.treeNode.GetValue() == null)
+        // Depth is 1 when the holder has no parent value, otherwise one more than the depth of the
+        // value its parent holds.
+        TreeNode7<StyleNode> parentNode = this.treeNode.GetParent();
+        if (parentNode == null || parentNode.GetValue() == null)
         {
             this.depth = 1;
         }
         else
         {
             // The byte arithmetic wraps past 255 rather than failing in an unchecked context.
-            this.depth = (byte)(this.treeNode.GetValue().depth + 1);
+            this.depth = (byte)(parentNode.GetValue().depth + 1);
         }
 
         // From here on, navigation through this tree node yields this instance.
