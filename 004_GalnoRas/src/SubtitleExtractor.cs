@@ -67,10 +67,10 @@ internal sealed class SubtitleExtractor
             // 0.
             long clusterTimecode = (timecodeField != null) ? (long)timecodeField.Compute() : 0L;
             ulong timecode = (ulong)clusterTimecode;
-            ulong duration = 0uL;
             foreach (ResourceItem item in cluster.Children())
             {
                 BinaryValue block = null;
+                ulong duration = 0uL;
                 // Items at offset 160 are containers holding the block (161) and an optional
                 // duration (155). Items at 163 are blocks themselves. All other items are ignored.
                 if (item.StartOffset() == 160L)
@@ -123,7 +123,11 @@ internal sealed class SubtitleExtractor
     {
         foreach (MatroskaSubtitleTrack matroskaSubtitleTrack in tracks)
         {
-            matroskaSubtitleTrack.SetSubtitles(this.subtitles[matroskaSubtitleTrack.TrackNumber].ToArray());
+            System.Collections.Generic.List<MatroskaSubtitle> list;
+            if (this.subtitles.TryGetValue(matroskaSubtitleTrack.TrackNumber, out list))
+            {
+                matroskaSubtitleTrack.SetSubtitles(list.ToArray());
+            }
         }
     }
 }
