@@ -209,6 +209,7 @@ internal sealed class SvgDocument : DisposableImage {
 			writer.Write(svgContent);
 			writer.Flush();
 			dataStream.Position = 0L;
+			fileLength = 0L;
 		}
 		else
 		{
