@@ -26,7 +26,7 @@ internal sealed class SvgImageConverter : ConversionJob
         {
             if (d.GetRootHeight() < 1200f)
             {
-                var f = d.GetRootWidth() / d.GetRootHeight() * 1920f;
+                var f = d.GetRootHeight() / d.GetRootWidth() * 1920f;
                 d.ResizeCanvas(1920f, f);
             }
         }
