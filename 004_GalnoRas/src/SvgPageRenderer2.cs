@@ -6,9 +6,9 @@ internal sealed class SvgPageRenderer2 : SvgPageRenderer
 {
     private readonly WordDocumentLoader documentLoader;
 
-    protected override bool UsePageSuffixedIds
+    protected override bool UsePageSuffixedIds()
     {
-        get { return true; }
+        return true;
     }
 
     private WordDocumentLoader GetDocumentLoader()
