@@ -62,7 +62,7 @@ internal static class SvgPathParser
         foreach (var segment in segments)
         {
             string expanded = ExpandSegment(segment, segments);
-            string[] values = expanded.Substring(0, expanded.Length).Split(new char[] { 'l', 'L', 'M', 'm', 'h', 'H', 'V', 'v', 'Z', 'z', 'C', 'c', 'S', 's' });
+            string[] values = expanded.Substring(0, expanded.Length).Split(new char[] { 'l', 'L', 'M', 'm', 'h', 'H', 'V', 'v', 'Z', 'z', 'C', 'c', 'S', 's', 'Q', 'q', 'T', 't', 'A', 'a' });
             result.Add(values[1]);
         }
         // Loops over a copy, so removing entries does not break the enumeration.
