@@ -34,12 +34,13 @@ internal sealed class SvgToPdfConverter : ConversionJob
         // Removes self-closing <link .../> elements that carry a double-quoted href, ignoring
         // case. Link elements with a separate closing tag are kept. The source bytes are read as
         // UTF-8.
-        string s = System.Text.RegularExpressions.Regex.Replace(System.Text.Encoding.UTF8.GetString(StreamExtensions.ToByteArray(source)), "<link\\b[^>]*href=\"(\\.*?[a-z1-9/\\.]*)\"[^>]*/>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.IgnorePatternWhitespace);
+        string s = System.Text.RegularExpressions.Regex.Replace(System.Text.Encoding.UTF8.GetString(StreamExtensions.ToByteArray(source)), "<link\\b[^>]*href=\"([^\"]*)\"[^>]*/>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.IgnorePatternWhitespace);
         // The caller owns and disposes the returned stream. The source stream is not disposed
         // here.
         System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();
         byte[] bytes = System.Text.Encoding.UTF8.GetBytes(s);
         memoryStream.Write(bytes, 0, bytes.Length);
+        memoryStream.Position = 0;
         return memoryStream;
     }
 }
