@@ -86,6 +86,7 @@ internal sealed class SynchronizedStateHolder
     public bool TryInitialize(IndexOperation value)
     {
         string location;
+        bool canPause = true;
 
         lock (padlock)
         {
@@ -94,24 +95,28 @@ internal sealed class SynchronizedStateHolder
             location = model.CheckConflict(value);
             if (null == location)
                 model = value;
+            else
+                canPause = model.CanPause();
         }
 
         // The handlers run after the lock is released, so they never execute while the lock is
         // held.
         if (null == location)
         {
-            if (null != onFileChange)
-                onFileChange();
+            ActionHandler completedHandler = onFileChange;
+            if (null != completedHandler)
+                completedHandler();
 
             return true;
         }
 
         // Error handlers fire only when the current operation cannot pause or the new one cannot
         // resume.
-        if (!model.CanPause() || !value.CanResume())
+        if (!canPause || !value.CanResume())
         {
-            if (null != onOfflineModificationDetect)
-                onOfflineModificationDetect(location);
+            ItemEventHandler<string> errorHandler = onOfflineModificationDetect;
+            if (null != errorHandler)
+                errorHandler(location);
         }
         return false;
     }
