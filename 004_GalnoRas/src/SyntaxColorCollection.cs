@@ -149,7 +149,7 @@ internal sealed class SyntaxColorCollection : KeyedCollection<string, ScopeInfo>
         types.Add(item);
 
         item = new ScopeInfo("XML Name");
-        item.SetPrefix("#FF#E6E6E6");
+        item.SetPrefix("#FFE6E6E6");
         item.SetDescription("gdv-scc-xmlName");
         types.Add(item);
 
