@@ -671,7 +671,7 @@ internal sealed class BufferStream : DataStream, IDisposable
 		default:
 			throw new System.ArgumentException();
 		}
-		return position;
+		return position - this.origin;
 	}
 
 	public override void TruncateTo(long value)
@@ -826,6 +826,6 @@ internal sealed class BufferStream : DataStream, IDisposable
 			position = length;
 			throw new System.Exception();
 		}
-		return (buffer[end - 1] << 24) | (buffer[end - 2] << 8) | (buffer[end - 3] << 16) | buffer[end - 4];
+		return (buffer[end - 1] << 24) | (buffer[end - 2] << 16) | (buffer[end - 3] << 8) | buffer[end - 4];
 	}
 }
