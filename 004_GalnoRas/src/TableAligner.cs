@@ -30,7 +30,7 @@ internal sealed class TableAligner
         // The logged key is cut to at most 30 characters. A 45-character key logs its first 30,
         // and a 12-character key logs in full.
         LoggerHub.LogTrace("Start comparing style of " + secondAligned[index].GetType().Name + " (" + secondAligned[index].Key().Substring(0, secondAligned[index].Key().Length >= 30 ? 30 : secondAligned[index].Key().Length) + ") with position " + index.ToString() + ".");
-        ((ChangeElement) table).SetStyleChanges(StyleComparer4.CompareStyles((ChangeElement) secondAligned[index], (ChangeElement) firstAligned[index]));
+        ((ChangeElement) table).SetStyleChanges(StyleComparer4.CompareStyles((ChangeElement) firstAligned[index], (ChangeElement) secondAligned[index]));
         string[] endMessage = new string[7]
         {
           "End comparing style of ",
