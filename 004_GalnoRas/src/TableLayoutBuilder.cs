@@ -43,7 +43,7 @@ internal static class TableLayoutBuilder
             // call next cycle if table areas defined
             currTable++;
         }
-        while (areTablesParamsDefined && currTable < parameters.Length && currTableLayout != null);
+        while (areTablesParamsDefined && currTable < parameters.Length && (currTableLayout != null || pageAreas.Count == 0));
 
         return layouts;
     }
