@@ -169,9 +169,9 @@ internal sealed class TableLayoutBuilder2
         right = nullable.Value;
       }
       bool isSeparated;
-      // Only group 0 is separated without a check. A first table row further down is measured
+      // Only the first table row is separated without a check. Every later row is measured
       // against the group above it.
-      if (index != 0)
+      if (index != startIndex)
       {
         nullable = _grouper[index].GetTop();
         double top = nullable.Value;
