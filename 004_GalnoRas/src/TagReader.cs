@@ -47,8 +47,9 @@ internal sealed class TagReader {
                     var attrValue = match.Groups["attr_value"].Captures[i].Value;
                     var apostrophesUsed = attrValue.StartsWith("'", true, System.Globalization.CultureInfo.CurrentCulture);
                     var quotesUsed = attrValue.StartsWith("\"", true, System.Globalization.CultureInfo.CurrentCulture);
-                    if (apostrophesUsed || quotesUsed) {
-                        // Only the first character is checked before the outer pair is removed,
+                    if ((apostrophesUsed && attrValue.Length > 1 && attrValue.EndsWith("'", StringComparison.Ordinal))
+                        || (quotesUsed && attrValue.Length > 1 && attrValue.EndsWith("\"", StringComparison.Ordinal))) {
+                        // The outer pair is removed only when the value both starts and ends with it,
                         // e.g. 'a b' becomes a b.
                         attrValue = attrValue.Substring(1, attrValue.Length - 2);
                     }
