@@ -26,6 +26,9 @@ internal sealed class TcpSocketConnection : AsyncSocketBase, ISocketHost, IDispo
     private bool _reconnecting;
 
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+    private volatile bool _disposed;
+
+    [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private readonly object _syncRoot = new object();
 
     public TcpSocketConnection(ErrorLogger log, TcpSettings settings, int bufferSize, IPEndPoint endPoint)
@@ -44,13 +47,20 @@ internal sealed class TcpSocketConnection : AsyncSocketBase, ISocketHost, IDispo
     /// </summary>
     public override void Dispose()
     {
+        _disposed = true;
         try
         {
             if (_socket != null)
             {
-                _socket.Shutdown(SocketShutdown.Both);
-                _socket.Dispose();
-                _socket = null;
+                try
+                {
+                    _socket.Shutdown(SocketShutdown.Both);
+                }
+                finally
+                {
+                    _socket.Dispose();
+                    _socket = null;
+                }
             }
         }
         catch (ObjectDisposedException)
@@ -109,7 +119,7 @@ internal sealed class TcpSocketConnection : AsyncSocketBase, ISocketHost, IDispo
 
     private void Connect(object state)
     {
-        while (true)
+        while (!_disposed)
         {
             try
             {
@@ -126,6 +136,12 @@ internal sealed class TcpSocketConnection : AsyncSocketBase, ISocketHost, IDispo
                     throw new SocketException(10060);
                 }
                 _socket.EndConnect(asyncResult);
+                if (_disposed)
+                {
+                    _socket.Dispose();
+                    _socket = null;
+                    break;
+                }
                 NotifyFinished();
                 // The flag is cleared only after a successful connect, so failed attempts keep new
                 // reconnects from starting.
@@ -138,6 +154,8 @@ internal sealed class TcpSocketConnection : AsyncSocketBase, ISocketHost, IDispo
             catch (Exception e)
             {
                 _log.LogError("Connection error", e);
+                _socket?.Dispose();
+                _socket = null;
             }
             // Every failed attempt, including a timeout, waits here before a new socket is
             // created.
