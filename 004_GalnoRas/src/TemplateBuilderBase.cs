@@ -86,6 +86,8 @@ internal abstract class TemplateBuilderBase : TemplateBase
 		}
 		catch (ChartTemplateException ex)
 		{
+			_containers.Clear();
+			_bands.Clear();
 			// When wrapping, the error is written at the current cell and its key is marked as
 			// failed, and the caller gets null. Otherwise the message is localized and rethrown.
 			if (_wrapError)
