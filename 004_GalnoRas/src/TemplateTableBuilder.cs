@@ -77,7 +77,7 @@ internal sealed partial class TemplateTableBuilder
                     current.ayte(line.GetHeight().Value);
                 }
 
-                if (i > 0)
+                if (i > current.aytd())
                 {
                     // Gap from the previous group's bottom to this group's top. Value throws if
                     // either bound is null.
