@@ -107,7 +107,7 @@ internal sealed class TextBoxShape : BinaryBlockBase
     {
         var stream = new System.IO.MemoryStream();
         this.textBox.ToImage(stream, ImageType.Png);
-        var bytes = stream.GetBuffer();
+        var bytes = stream.ToArray();
         stream.Dispose();
         return bytes;
     }
