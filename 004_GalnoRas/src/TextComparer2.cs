@@ -106,7 +106,7 @@ internal static partial class TextComparer2
             {
                 if (change.Kind() == type)
                 {
-                    sb.Append(change.Author());
+                    sb.Append(change.Text());
                 }
                 else
                 {
@@ -115,7 +115,7 @@ internal static partial class TextComparer2
                     info.SetText(sb.ToString());
                     list.Add(info);
                     type = change.Kind();
-                    sb = new System.Text.StringBuilder(change.Author());
+                    sb = new System.Text.StringBuilder(change.Text());
                 }
             }
 
