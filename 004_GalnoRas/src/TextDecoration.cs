@@ -164,12 +164,12 @@ internal sealed class TextDecoration : IVersionedItem, ITextSerializer, IEquatab
 	}
 
 	/// <summary>
-	/// The "none" check runs before the keyword check.
+	/// The "none" check runs first but does not apply to the keyword values.
 	/// </summary>
 	[SpecialName]
 	public string Revision()
 	{
-		if (HashKey() || line.IsBusy())
+		if (!IsStable() && (HashKey() || line.IsBusy()))
 		{
 			return "none";
 		}
