@@ -185,9 +185,9 @@ internal sealed class TextDecorationProperty : IValueItem, ICssValue, IEquatable
     {
         get
         {
-            // This runs before the keyword check. A value whose line is in its initial state
-            // writes "none", whatever its style, colour, thickness or solidVariant.
-            if (this.IsInitialState || this.textDecorationLine.IsInitial)
+            // This runs before the keyword check but skips keyword values. A component value whose
+            // line is in its initial state writes "none", whatever its style, colour or thickness.
+            if (!this.HasGlobalValue && (this.IsInitialState || this.textDecorationLine.IsInitial))
             {
                 return "none";
             }
