@@ -157,4 +157,22 @@ internal sealed class TextFormat : IEquatable<TextFormat>, ICloneable
 
         return other is TextFormat && Equals((TextFormat)other);
     }
+
+    /// <summary>
+    /// Combines the same six values that AreEqual compares, so equal formats give equal codes.
+    /// </summary>
+    public override int GetHashCode()
+    {
+        unchecked
+        {
+            int hash = 17;
+            hash = hash * 31 + stretch.GetHashCode();
+            hash = hash * 31 + decoration.GetHashCode();
+            hash = hash * 31 + style.GetHashCode();
+            hash = hash * 31 + color.GetHashCode();
+            hash = hash * 31 + weight.GetHashCode();
+            hash = hash * 31 + (fontFamily == null ? 0 : StringComparer.Ordinal.GetHashCode(fontFamily));
+            return hash;
+        }
+    }
 }
