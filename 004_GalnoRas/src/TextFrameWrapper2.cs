@@ -51,11 +51,12 @@ internal sealed class TextFrameWrapper2 : TextFrameBase
         {
             if (_paragraphs == null)
             {
-                _paragraphs = new List<BlockStyleBase>();
+                List<BlockStyleBase> paragraphs = new List<BlockStyleBase>();
                 foreach (IParagraph paragraph in _textFrame.Paragraphs)
                 {
-                    _paragraphs.Add(new ParagraphComparisonItem(paragraph));
+                    paragraphs.Add(new ParagraphComparisonItem(paragraph));
                 }
+                _paragraphs = paragraphs;
             }
 
             return _paragraphs;
