@@ -39,6 +39,6 @@ internal sealed class TextIdentifier : SelectorNode
 
     internal bool HasText()
     {
-        return TextDirectionHelper.IsWhiteSpaceOnly(text);
+        return !TextDirectionHelper.IsWhiteSpaceOnly(text);
     }
 }
