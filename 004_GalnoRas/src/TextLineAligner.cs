@@ -158,7 +158,7 @@ internal static class TextLineAligner
             if (target != null)
             {
                 IRecordSet source = columns[column][i];
-                if (source != null && target.Rows().Count > 0)
+                if (source != null)
                 {
                     // Each source is inserted at 0, walking from start downward, so the final
                     // order is the original order: start-count through start.
