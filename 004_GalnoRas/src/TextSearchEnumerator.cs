@@ -74,19 +74,21 @@ internal sealed class TextSearchEnumerator : IEnumerator<TextSpan>, IDisposable,
     // The keyword is used as a regex pattern, so characters such as '.' or '(' are pattern syntax,
     // and a bad pattern throws here. The first call starts the search and later calls continue
     // from the last match.
-    this.match = this.match == null ? Regex.Match(this.text, this.keyword, this.regexOptions) : this.match.NextMatch();
-    if (!this.match.Success)
-      return false;
-    int index = this.match.Index;
-    int length = this.match.Length;
-    // A match rejected under MatchWholeWord is skipped by a recursive call. Each rejection in a
-    // row adds one stack frame.
-    if (!this.options.MatchWholeWord || AreaFilter.bmuq(this.text, index, length))
+    while (true)
     {
-      this.current = new TextSpan(this.match.Index, this.match.Length);
-      return true;
+      this.match = this.match == null ? Regex.Match(this.text, this.keyword, this.regexOptions) : this.match.NextMatch();
+      if (!this.match.Success)
+        return false;
+      int index = this.match.Index;
+      int length = this.match.Length;
+      // A match rejected under MatchWholeWord is skipped and the loop moves on to the next
+      // match.
+      if (!this.options.MatchWholeWord || AreaFilter.bmuq(this.text, index, length))
+      {
+        this.current = new TextSpan(this.match.Index, this.match.Length);
+        return true;
+      }
     }
-    return this.MoveNext();
   }
 
   /// <summary>Sets the enumerator to its initial position, which is before the first element in the collection.</summary>
