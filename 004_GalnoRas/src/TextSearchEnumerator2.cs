@@ -54,6 +54,7 @@ internal sealed class TextSearchEnumerator2 : IEnumerator<TextSpan>
 	{
 		// The search resumes at start, which every earlier hit or rejected hit moved past the
 		// whole keyword.
+	search:
 		this.start = this.text.IndexOf(this.keyword, this.start, this.stringComparison);
 		if (this.start == -1)
 		{
@@ -61,11 +62,11 @@ internal sealed class TextSearchEnumerator2 : IEnumerator<TextSpan>
 		}
 
 		// A hit inside a longer word is skipped by the full keyword length. Each consecutive
-		// rejected hit adds one recursive call.
+		// rejected hit restarts the search without growing the stack.
 		if (this.searchOptions.MatchWholeWord && !AreaFilter.IsWholeWord(this.text, this.start, this.keyword.Length))
 		{
 			this.start += this.keyword.Length;
-			return this.MoveNext();
+			goto search;
 		}
 
 		this.current = new TextSpan(this.start, this.keyword.Length);
