@@ -37,17 +37,19 @@ internal sealed class TextSignRenderer : TypeCache<TextSignRenderer>, ISignature
             using (var gr = System.Drawing.Graphics.FromImage(img))
             {
                 sourceImage = gr;
-                var f = ImagingInterop.ToDrawingFont(nFont);
-                font = f;
-                var size = sourceImage.MeasureString(baseOption.Text, font);
-                res = size;
+                using (var f = ImagingInterop.ToDrawingFont(nFont))
+                {
+                    font = f;
+                    var size = sourceImage.MeasureString(baseOption.Text, font);
+                    res = size;
+                }
             }
         }
         var xShift = 0;
         var yShift = 0;
-        // C# remainder keeps the sign. A negative angle such as -90 matches no branch, so both
-        // shifts stay 0.
-        var realAngle = angle % 360;
+        // C# remainder keeps the sign, so a negative angle such as -90 is brought into the range
+        // 0 to 359 first.
+        var realAngle = ((angle % 360) + 360) % 360;
         var subAngle = 0f;
         if (realAngle == 0 || realAngle == 360)
         {
@@ -111,13 +113,13 @@ internal sealed class TextSignRenderer : TypeCache<TextSignRenderer>, ISignature
             {
                 continue;
             }
-            // The shadow position comes only from the shadow's Distance and Angle.
+            // The shadow is offset from the text position by the shadow's Distance and Angle.
             var shift = ImagingInterop.PolarToPoint((float)extento.Distance, (float)extento.Angle);
             var shadowColor = StampLayout2.FadeColor(extento.Color, extento.Transparency);
             var shadowSolidBrush = new SolidBrush();
             // Transparency is already applied by FadeColor, so the alpha factor here is 1.
             shadowSolidBrush.Color = ImagingInterop.ToImagingColor(shadowColor, 1f);
-            graphics.DrawString(option.Text, nFont, shadowSolidBrush, shift.X, shift.Y, format);
+            graphics.DrawString(option.Text, nFont, shadowSolidBrush, x + shift.X, y + shift.Y, format);
         }
         graphics.DrawString(option.Text, nFont, solidBrush, x, y, format);
         {
