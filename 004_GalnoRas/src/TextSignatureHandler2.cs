@@ -20,9 +20,8 @@ internal sealed partial class TextSignatureHandler2 : TypeCache<TextSignatureHan
         return num;
     }
     /// <summary>
-    /// For each text meta info, the first shape that matches is removed and counted. At most one
-    /// shape is removed per meta info, so the result is between 0 and the number of text meta
-    /// infos.
+    /// The first shape that matches the given text meta info is removed and counted, so the result
+    /// is 0 or 1; the caller runs this once per text meta info.
     /// </summary>
     public int ApplyTextSignatures(WordsSignatureContext context, TextSignatureMetaInfo signature)
     {
@@ -48,7 +47,7 @@ internal sealed partial class TextSignatureHandler2 : TypeCache<TextSignatureHan
                     {
                         item.Remove();
                         ++num;
-                        break;
+                        return num;
                     }
                 }
             }
