@@ -109,6 +109,10 @@ internal sealed class TextSignatureSearch : TypeCache<TextSignatureSearch>, ISea
 						num = 1;
 					}
 				}
+				else
+				{
+					continue;
+				}
 				// Native is tried before Watermark. The first that yields a signature wins, so
 				// each option gives at most one signature per shape.
 				TextSignatureImplementation[] implementations = new TextSignatureImplementation[2]
