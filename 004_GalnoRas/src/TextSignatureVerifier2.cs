@@ -31,6 +31,7 @@ internal sealed class TextSignatureVerifier2 : TypeCache<TextSignatureVerifier2>
         bool verified = !string.IsNullOrEmpty(textOptions.Text);
         if (verified)
         {
+            verified = false;
             foreach (Shape shape in worksheet.Shapes)
             {
                 // Only text boxes and rectangles are checked; every other shape type is skipped.
