@@ -41,8 +41,8 @@ internal sealed class TextStampVerifier : TypeCache<TextStampVerifier>, ISignatu
                     options.ImportSignature(settings);
                     result = settings.Visible();
                 }
-                // When no text is given, result is still true here, so the ID alone decides.
-                if (result && options.SignatureID > 0)
+                // When no text is given, the ID alone decides.
+                if ((result || string.IsNullOrEmpty(options.Text)) && options.SignatureID > 0)
                 {
                     result = stamp != null ? stamp.StampId == options.SignatureID : true;
                 }
