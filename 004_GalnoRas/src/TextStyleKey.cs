@@ -123,7 +123,8 @@ internal sealed class TextStyleKey : IEquatable<TextStyleKey>
     {
         // Shifting binds tighter than XOR, so a true primary flag adds 4 and a true secondary flag
         // adds 16 before the XOR.
-        return GetText().GetHashCode() ^ GetSize().GetHashCode() ^ GetPrimary().GetHashCode() << 2 ^ GetSecondary().GetHashCode() << 4;
+        // Size is left out because Equals compares it with a tolerance.
+        return GetText().GetHashCode() ^ GetPrimary().GetHashCode() << 2 ^ GetSecondary().GetHashCode() << 4;
     }
     #endregion
 }
