@@ -129,8 +129,8 @@ internal sealed class TextTableRenderer : ProcessorBase
     /// </returns>
     private bool AreAllColumnsEmpty()
     {
-        // Checks columns 0 to lastColumn - 1, so it returns true whenever lastColumn is 0.
-        for (int i = 0; i < this.lastColumn; i++)
+        // Checks columns 0 to lastColumn inclusive.
+        for (int i = 0; i <= this.lastColumn; i++)
         {
             if (!this.IsEmptyColumn(i))
             {
@@ -422,6 +422,7 @@ internal sealed class TextTableRenderer : ProcessorBase
             return;
         }
 
+        this.lineCount = 0;
         for (int i = 0; i < row.GetCellCount(); i++)
         {
             TableCell cell = row[i];
