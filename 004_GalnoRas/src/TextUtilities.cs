@@ -349,7 +349,7 @@ static internal class TextUtilities
         {
         foreach (char c in a)
             {
-            if (!IsAsciiDigit((int)c))
+            if (!IsQuoteChar(c))
                 return false;
             }
         return true;
@@ -457,7 +457,7 @@ static internal class TextUtilities
     [FeatureFlag(false)]
     public static bool EqualsCaseSensitive(string a, string b)
         {
-        return EqualsOrdinalIgnoreCase(a, b, false);
+        return string.Equals(a, b, StringComparison.Ordinal);
         }
 
     [LabelAttribute12("Manual porting for better performance")]
