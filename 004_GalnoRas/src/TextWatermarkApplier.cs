@@ -52,10 +52,10 @@ internal sealed partial class TextWatermarkApplier : ShapeWatermarkBase, IWaterm
                 }
             }
             double num = autoShape.Width;
-            double width = autoShape.Width;
+            double height = autoShape.Height;
             // The measuring shape is removed before tiling so it never stays on the slide.
             slide.GetBaseSlide().Shapes.Remove(autoShape);
-            foreach (Position2 item in WatermarkTiler.ComputeTilePoints(watermark.TileOptions, slide.GetSlideWidth(), slide.GetSlideHeight(), num, width, watermark.RotateAngle, false))
+            foreach (Position2 item in WatermarkTiler.ComputeTilePoints(watermark.TileOptions, slide.GetSlideWidth(), slide.GetSlideHeight(), num, height, watermark.RotateAngle, false))
             {
                 // The same watermark object is reused for each tile. After the loop it keeps the
                 // last tile's X, Y and, when a tile supplied one, RotateAngle.
