@@ -41,8 +41,8 @@ internal sealed class TextWatermarkMetrics : WatermarkBase2
             using (Graphics graphics = Graphics.FromImage(bitmap))
             {
                 using (System.Drawing.Font font2 = new System.Drawing.Font(font.FamilyName, font.Size, (System.Drawing.FontStyle)font.Style))
+                using (StringFormat stringFormat = new StringFormat())
                 {
-                    StringFormat stringFormat = new StringFormat();
                     // MeasureString ignores trailing spaces unless this flag is set.
                     if (HasTrailingWhitespace(text))
                     {
