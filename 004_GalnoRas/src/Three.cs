@@ -923,6 +923,7 @@ internal sealed class TiffPageSource : ImageLoader5<TiffImage>
             // The message names the detected format as an upper-case enum name, e.g. "PNG", so the
             // caller can rename the file.
             string actualFormat = image.FileFormat.ToString("G").ToUpper();
+            image.Dispose();
             throw new GalnoRas.Viewer.Exceptions.GalnoRasViewerException(string.Format("Failed to load TIFF. Actual file format is: {0}. Please change file extension and try one more time.", actualFormat));
         }
 
@@ -945,7 +946,7 @@ internal sealed class BackgroundReceiver : IDisposable
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private readonly ISocketHost socket;
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private bool disposed;
+    private volatile bool disposed;
 
     public BackgroundReceiver(ErrorLogger error, NodeContext2 recTask, ISocketHost socketHost)
     {
@@ -959,15 +960,14 @@ internal sealed class BackgroundReceiver : IDisposable
 
     public void Dispose()
     {
-        // The flag is read only in the reader's catch block, so once it is set, receive errors are
-        // no longer logged.
+        // Once the flag is set, the reader stops and receive errors are no longer logged.
         disposed = true;
     }
 
     private void reader()
     {
         byte[] data = null;
-        while (true)
+        while (!disposed)
         {
             try
             {
@@ -979,8 +979,9 @@ internal sealed class BackgroundReceiver : IDisposable
             }
             catch (Exception ex) 
             {
-                if (!disposed)
-                    error.LogError("Error receiving data", ex);
+                if (disposed)
+                    return;
+                error.LogError("Error receiving data", ex);
                 socket.SetBlocking(true);
             }
         }
