@@ -21,7 +21,7 @@ internal sealed class ThreeDSaveOptionsFactory : LoadConverterBase<Scene, SaveOp
         // its own options object.
         var dic = new Dictionary<FileType, Func<SaveOptions>>
         {
-            { ThreeDFileType.ThreeDS , () => new Aspose.ThreeD.Formats.StlSaveOptions() },
+            { ThreeDFileType.ThreeDS , () => new Aspose.ThreeD.Formats.Discreet3dsSaveOptions() },
             { ThreeDFileType.Amf , () => new Aspose.ThreeD.Formats.AmfSaveOptions() },
             { ThreeDFileType.Rvm , () => new Aspose.ThreeD.Formats.RvmSaveOptions() },
             { ThreeDFileType.Dae , () => new Aspose.ThreeD.Formats.ColladaSaveOptions() },
