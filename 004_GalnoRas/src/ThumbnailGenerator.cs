@@ -33,6 +33,7 @@ internal sealed class ThumbnailGenerator : IEntryReader
 				Bitmap bitmap = useScale ? slide.GetThumbnail(scale, scale) : slide.GetThumbnail(size);
 				var imageStream = new MemoryStream();
 				bitmap.Save(imageStream, SaveFormatMapper.ToBitmapFormat(options.Format()));
+				bitmap.Dispose();
 				ImageResult result = new ImageResult(slideNumber, imageStream);
 				results.Add(result);
 			}
