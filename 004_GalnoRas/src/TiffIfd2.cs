@@ -42,7 +42,7 @@ internal sealed class TiffIfd2 : IEquatable<TiffIfd2>
     internal void SetOffset(long value)
     {
         // Negative offsets are rejected.
-        if (value < 0) throw new ArgumentNullException("value");
+        if (value < 0) throw new ArgumentOutOfRangeException("value");
         _offset = value;
     }
 
@@ -89,7 +89,7 @@ internal sealed class TiffIfd2 : IEquatable<TiffIfd2>
 
     public override int GetHashCode()
     {
-        return GetOffset().GetHashCode() + GetEntryCount();
+        return GetEntryCount();
     }
 
     #endregion
