@@ -195,9 +195,9 @@ internal sealed class TiffImageInfo
 	{
 		uint num = ReadUInt32(reader, bigEndian);
 		uint num2 = ReadUInt32(reader, bigEndian);
-		// The division is done on integers, so 721/2 gives 360, not 360.5. A zero denominator
+		// The division is done in floating point, so 721/2 gives 360.5. A zero denominator
 		// gives 0.
-		return (num2 != 0) ? (num / num2) : 0u;
+		return (num2 != 0) ? ((double)num / num2) : 0.0;
 	}
 
 	public int GetWidth()
