@@ -24,14 +24,16 @@ internal sealed class TiffMerger : IStreamProvider3
 			{
 				for (int i = 1; i < pages.Count; i++)
 				{
-					JpegLoader pageLoader = new JpegLoader(pages[i].LoadStreamIfNeeded(), true);
-					if (pageLoader.resource is TiffImage tiffImage3)
+					using (JpegLoader pageLoader = new JpegLoader(pages[i].LoadStreamIfNeeded(), true))
 					{
-						int[] array = pages[i].GetPageNumbers(tiffImage3.Frames.Length);
-						foreach (int num in array)
+						if (pageLoader.resource is TiffImage tiffImage3)
 						{
-							TiffFrame frame = TiffFrame.CopyFrame(tiffImage3.Frames[num - 1]);
-							tiffImage.AddFrame(frame);
+							int[] array = pages[i].GetPageNumbers(tiffImage3.Frames.Length);
+							foreach (int num in array)
+							{
+								TiffFrame frame = TiffFrame.CopyFrame(tiffImage3.Frames[num - 1]);
+								tiffImage.AddFrame(frame);
+							}
 						}
 					}
 				}
