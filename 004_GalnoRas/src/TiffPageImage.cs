@@ -54,7 +54,7 @@ internal sealed partial class TiffPageImage : SignatureContainer
 	{
 		ImageSignature2 signature = properties as ImageSignature2;
 		MemoryStream memoryStream = new MemoryStream();
-		if (signature.GetPreviewImage() != null)
+		if (signature != null && signature.GetPreviewImage() != null)
 		{
 			signature.GetPreviewImage().Save(memoryStream, System.Drawing.Imaging.ImageFormat.Tiff);
 		}
@@ -75,7 +75,7 @@ internal sealed partial class TiffPageImage : SignatureContainer
 				.FirstOrDefault();
 			if (image != null)
 			{
-				signature.LogResult(image);
+				signature?.LogResult(image);
 				// Only the first matching image is drawn, at the frame's top-left corner.
 				new Graphics(signedImage.Frames[holder.FrameIndex - 1]).DrawImage(image, 0, 0);
 			}
