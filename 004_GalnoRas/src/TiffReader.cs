@@ -76,7 +76,17 @@ internal class TiffReader : ByteOrderedReader
             ActiveStream().Seek(this._tiffHeaderOffset + TiffTagUtils.GetIntegerValue(tag, (ByteConverter)GetConverter()), SeekOrigin.Begin);
             // read data bytes
             byte[] data = new byte[(int)tag.GetDataLength()];
-            ActiveStream().Read(data, 0, data.Length);
+            int read = 0;
+            while (read < data.Length)
+            {
+                int count = ActiveStream().Read(data, read, data.Length - read);
+                if (count <= 0)
+                {
+                    throw new EndOfStreamException();
+                }
+
+                read += count;
+            }
             // set a data value
             tag.SetDataBytes(data);
         }
