@@ -14,7 +14,15 @@ internal sealed class ToUnicodeCMap : CMapWriterBase
         SortedValueList<int[]> mappings = source.GetMappings();
         // Writes a bfchar block: a decimal entry count, then one <code><unicode> line per mapping,
         // then endbfchar.
-        writer.WriteLineFormat("{0} beginbfchar", NumberFormatter.ToDecimalString(mappings.Count()));
+        int count = 0;
+        for (int i = 0; i < mappings.Count(); i++)
+        {
+            if (mappings.ValueAt(i).Length != 0)
+            {
+                count++;
+            }
+        }
+        writer.WriteLineFormat("{0} beginbfchar", NumberFormatter.ToDecimalString(count));
         for (int i = 0; i < mappings.Count(); i++)
         {
             int code = mappings.KeyAt(i);
