@@ -90,6 +90,7 @@ internal abstract class TokenScanner
                     {
                         this.length = position - this.start;
                         this.isMatchAtStart = false;
+                        this.endsToken = false;
                     }
                     return true;
                 }
