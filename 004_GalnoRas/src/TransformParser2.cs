@@ -60,6 +60,7 @@ internal static class TransformParser2
             // declaration ends.
             if (parser.PeekToken().GetContentType() == ComponentValue2.ContentType2.PreservedToken && parser.PeekToken().GetToken().ValueKind() == CssTokenKind.SemicolonToken)
             {
+                parser.Next();
                 parser.Rewind(1);
                 return result;
             }
