@@ -27,6 +27,9 @@ internal sealed class TransformStream : Stream
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private bool endOfStream;
 
+	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+	private bool closed;
+
 	public TransformStream(Stream stream, ICryptoTransform2 readTransform, ICryptoTransform2 writeTransform)
 	{
 		innerStream = stream;
@@ -180,7 +183,7 @@ internal sealed class TransformStream : Stream
 			{
 				return false;
 			}
-			return readTransform != null;
+			return true;
 		}
 	}
 
@@ -192,7 +195,7 @@ internal sealed class TransformStream : Stream
 			{
 				return false;
 			}
-			return writeTransform != null;
+			return true;
 		}
 	}
 
@@ -230,8 +233,9 @@ internal sealed class TransformStream : Stream
 	/// </summary>
 	public override void Close()
 	{
-		if (writeTransform != null)
+		if (writeTransform != null && !closed)
 		{
+			closed = true;
 			byte[] array = writeTransform.Flush();
 			innerStream.Write(array, 0, array.Length);
 			innerStream.Flush();
