@@ -86,7 +86,7 @@ internal sealed class TransformValue : IValueItem, ICssValue, IEquatable<IValueI
     public string PropertyName => Name;
 
     /// <inheritdoc/>
-    public bool IsValid => false;
+    public bool IsValid => true;
 
     /// <summary>
     /// Kind of the value.
