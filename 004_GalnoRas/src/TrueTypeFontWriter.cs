@@ -59,7 +59,7 @@ internal sealed class TrueTypeFontWriter : ExportOptions2
         writer.WriteLine("/FontInfo");
         writer.WriteLine("<<");
         writer.WriteLine("/FamilyName ({0})", this.font.GetFamilyName());
-        writer.WriteLine("/FullName ({0})", this.font.GetPostScriptName());
+        writer.WriteLine("/FullName ({0})", this.font.GetFullName());
         writer.WriteLine("/UnderlinePosition {0}", NumberFormatter.Format((float) this.postTable.underlinePosition / (float) this.font.GetUnitsPerEm()));
         writer.WriteLine("/UnderlineThickness {0}", NumberFormatter.Format((float) this.postTable.underlineThickness / (float) this.font.GetUnitsPerEm()));
         // Unlike the underline values, the italic angle is written without scaling.
