@@ -97,7 +97,7 @@ internal sealed class TrueTypeReader
 	public float ReadSingle()
 	{
 		stream.Read(buffer4, 0, 4);
-		return converter.ReadInt32(buffer4);
+		return converter.ReadInt32(buffer4) / 65536f;
 	}
 
 	/// <summary>
