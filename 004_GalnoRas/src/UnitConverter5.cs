@@ -553,9 +553,9 @@ internal static class UnitConverter5
         {
             value = 32767.99998474121;
         }
-        else if (value < -32768.99998474121)
+        else if (value < -32768)
         {
-            value = -32768.99998474121;
+            value = -32768;
         }
         return FloatComparer.RoundToInt(value * 65536);
     }
