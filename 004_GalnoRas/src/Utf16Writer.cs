@@ -116,8 +116,8 @@ internal sealed class Utf16Writer : ITextWriter
 
 	public void Flush()
 	{
-		// Only the reference to output is dropped, and any later write to it throws.
-		this.output = null;
+		// Pushes buffered output through to the underlying stream; output stays usable afterwards.
+		this.output.Flush();
 	}
 	
 	private void WriteInt32(int value)
