@@ -109,7 +109,7 @@ internal sealed partial class Utf7Detector : ItemDescriptor {
 
     private static bool IsShiftedChar(int a) {
         return a >= 65 && a <= 90 || a >= 97 && a <= 122 || a >= 48 && a <= 57
-            || a == 43 || a == 92 || a == 126 || a >= 0 && a <= 8 || a == 11 || a == 12 || a == 127 || a >= 14 && a <= 31;
+            || a == 43 || a == 47 || a == 92 || a == 126 || a >= 0 && a <= 8 || a == 11 || a == 12 || a == 127 || a >= 14 && a <= 31;
     }
 
     private sealed partial class CharReader {
