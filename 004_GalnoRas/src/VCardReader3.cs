@@ -64,16 +64,18 @@ internal sealed class VCardReader3
                     {
                         string assortOne = val.Substring(0, commaPos);
                         string assortTwo = val.Substring(commaPos + 1);
-                        // The copy is made on the first split, so it keeps every original value
-                        // and the halves are appended after them.
+                        // The copy is made on the first split; each split value is removed from it
+                        // and its halves are appended at the end.
                         if (attr_list == null)
                         {
                             attr_list = new List<string>();
                             attr_list.AddRange(vals);
                         }
 
+                        attr_list.Remove(val);
                         attr_list.Add(assortOne);
                         attr_list.Add(assortTwo);
+                        break;
                     }
                 }
             }
