@@ -28,7 +28,7 @@ internal sealed class ValueFormatter2
                         // first 12 values.
                         if (i > 10)
                         {
-                            str.Append("...");
+                            str.Append("...,");
                             break;
                         }
                     }
