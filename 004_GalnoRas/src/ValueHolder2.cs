@@ -749,9 +749,9 @@ internal abstract class ShapeWatermarkBase
         case GalnoRas.Watermark.Contents.OfficeLineStyle.Double:
             return Aspose.Slides.LineStyle.ThinThin;
         case GalnoRas.Watermark.Contents.OfficeLineStyle.ThickThin:
-            return Aspose.Slides.LineStyle.ThinThick;
-        case GalnoRas.Watermark.Contents.OfficeLineStyle.ThinThick:
             return Aspose.Slides.LineStyle.ThickThin;
+        case GalnoRas.Watermark.Contents.OfficeLineStyle.ThinThick:
+            return Aspose.Slides.LineStyle.ThinThick;
         case GalnoRas.Watermark.Contents.OfficeLineStyle.Triple:
             return Aspose.Slides.LineStyle.ThickBetweenThin;
         default:
@@ -864,7 +864,7 @@ internal sealed class TextFieldAnnotation2 : AnnotationBase2
             true,
             watermarkProperties.GetText(),
             font,
-            watermarkProperties.GetFontFamily(),
+            watermarkProperties.GetText(),
             fontHeight,
             fontShift,
             watermarkProperties.GetFontSize()));
