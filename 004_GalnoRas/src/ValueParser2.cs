@@ -140,9 +140,9 @@ internal static class ValueParser2
             }
             length++;
         }
-        // The loop reads one non-blank character past the run. Stepping back leaves it for the
-        // next tokenizer, except at the end-of-input sentinel.
-        if (source.GetCurrent() < char.MaxValue)
+        // When the loop stops on a non-blank character past the run, stepping back leaves it for
+        // the next tokenizer; a run that reaches the end of input is consumed whole.
+        if (source.GetCurrent() < char.MaxValue && !CharTests.IsBlank(source.GetCurrent()))
         {
             source.StepBack(1);
         }
