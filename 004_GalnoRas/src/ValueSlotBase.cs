@@ -5,6 +5,10 @@ using System;
 /// </summary>
 internal abstract class ValueSlotBase : ValueWrapper
 {
+    protected ValueSlotBase(int kind) : base(kind)
+    {
+    }
+
     public override object GetValue()
     {
         throw new InvalidOperationException();
