@@ -105,7 +105,8 @@ internal static class ValueValidator
             if (value.IndexOf("https://", 0, System.StringComparison.OrdinalIgnoreCase) == -1)
                 return false;
         Uri _out;
-        return Uri.TryCreate(value, UriKind.Absolute, out _out);
+        return Uri.TryCreate(value, UriKind.Absolute, out _out)
+            && (_out.Scheme == Uri.UriSchemeHttp || _out.Scheme == Uri.UriSchemeHttps);
     }
 
     internal static string DescribeString(string val)
