@@ -94,6 +94,7 @@ internal sealed class VectorizationConverter : IConvertProcessor
         }
         finally
         {
+            ((IDisposable)svgDoc).Dispose();
             ((IDisposable)resourceHandler).Dispose();
         }
     }
