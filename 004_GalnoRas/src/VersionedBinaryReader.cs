@@ -57,7 +57,13 @@ internal sealed class VersionedBinaryReader : IDataSource, ICharReader, IDisposa
             // Chunks are limited to the 10000-byte buffer size.
             if (d > 10000) d = 10000;
 
-            stream.Read(buffer, 0, d);
+            int p = 0;
+            while (p < d)
+            {
+                int q = stream.Read(buffer, p, d - p);
+                if (q == 0) throw new EndOfStreamException();
+                p += q;
+            }
 
             int l = d / 2,
                 m = b + j / 2;
