@@ -34,17 +34,24 @@ internal sealed class VideoTotalHandler : ConversionJob
             throw new InvalidConverterSettingsException("VideoConnector provider class is not set in VideoLoadOptions");
 
         Stream converted = loadOptions.GetVideoConnector().ConvertVideo(videoDocument.GetStream(), GetQuavaLioptions() as VideoQuavaLioptions);
-        var buffer = new byte[16384];
-        // The connector's stream may sit at its end after writing, so it is rewound first. This
-        // requires it to be seekable.
-        converted.Seek(0, SeekOrigin.Begin);
-        int read;
-        // Copied in 16 KB chunks until Read returns 0.
-        while ((read = converted.Read(buffer, 0, buffer.Length)) > 0)
+        try
         {
-            output.Write(buffer, 0, read);
+            var buffer = new byte[16384];
+            // The connector's stream may sit at its end after writing, so it is rewound first. This
+            // requires it to be seekable.
+            converted.Seek(0, SeekOrigin.Begin);
+            int read;
+            // Copied in 16 KB chunks until Read returns 0.
+            while ((read = converted.Read(buffer, 0, buffer.Length)) > 0)
+            {
+                output.Write(buffer, 0, read);
+            }
         }
-        converted.Dispose();
+        finally
+        {
+            if (converted != null)
+                converted.Dispose();
+        }
     }
 
     protected override void WriteOutputPage(IConvertibleDocument document, Stream output, int pageNumber, CancellationToken cancellationToken = default(CancellationToken))
