@@ -235,7 +235,7 @@ internal sealed partial class ViewerCadDocument : DocumentLoader7<ZenviNor.Image
         // to fit the page.
         cadRasterizationOptions.NoScaling = GetRenderMode() == RenderState.ByCoordinates;
         cadRasterizationOptions.DrawType = CadDrawTypeMode.UseObjectColor;
-        if (FileType() == ViewerFileType.DWG && IsLoaded() && GetDocument().Width > 10000 || GetDocument().Height > 10000)
+        if (FileType() == ViewerFileType.DWG && IsLoaded() && (GetDocument().Width > 10000 || GetDocument().Height > 10000))
         {
             cadRasterizationOptions.UnitType = UnitType.Millimeter;
             cadRasterizationOptions.Quality.TextThicknessNormalization = true;
