@@ -210,10 +210,11 @@ internal sealed class VisioPageLoader : DocumentLoader7<Diagram>
         {
             CancellationHelper.ThrowIfCancellationRequested(cancellationToken, this.GetLogger());
             int number = index1 + 1;
-            // Walks document pages directly in index order, not through the page map. Hidden pages
-            // are listed too, flagged through IsPageVisible.
-            Aspose.Diagram.Page page1 = this.GetDocument().Pages[index1];
-            Pair7<int> pageSize = this.GetRenderer().GetPageSize(index1);
+            // Walks document pages through the page map, so hidden pages are listed only when they
+            // are shown, flagged through IsPageVisible.
+            int pageIndex = this.GetPageIndexMap() != null && this.GetPageIndexMap().ContainsKey(index1) ? this.GetPageIndexMap()[index1] : index1;
+            Aspose.Diagram.Page page1 = this.GetDocument().Pages[pageIndex];
+            Pair7<int> pageSize = this.GetRenderer().GetPageSize(pageIndex);
             string name = page1.Name;
             int width = pageSize.First();
             int height = pageSize.Second();
