@@ -176,6 +176,7 @@ internal sealed class VisioPageRenderer : IDisposable
     private DraneZo.Document CreatePdfForPage(int pageIndex)
     {
         MemoryStream memoryStream = new MemoryStream();
+        pages = pages ?? RenderFigurePages(CancellationToken.None, 40, 40, 40);
         ImageWrapper3 image = pages[pageIndex].GetCanvas();
         using (MemoryStream imageStream = new MemoryStream())
         {
