@@ -126,8 +126,8 @@ internal abstract class WatermarkApplier2
             case OfficeLineStyle.Single: return MsoLineStyle.Single;
             // Double maps to ThinThin and Triple to ThickBetweenThin. Values without a case throw.
             case OfficeLineStyle.Double: return MsoLineStyle.ThinThin;
-            case OfficeLineStyle.ThickThin: return MsoLineStyle.ThinThick;
-            case OfficeLineStyle.ThinThick: return MsoLineStyle.ThickThin;
+            case OfficeLineStyle.ThickThin: return MsoLineStyle.ThickThin;
+            case OfficeLineStyle.ThinThick: return MsoLineStyle.ThinThick;
             case OfficeLineStyle.Triple: return MsoLineStyle.ThickBetweenThin;
             default: throw new ArgumentOutOfRangeException(nameof(lineStyle));
         }
