@@ -27,7 +27,10 @@ internal sealed class WatermarkApplier3 : IConvertProcessor
         // loaded from resources once, before any page.
         if (!vsdx.brsy().Masters.IsExist("Square"))
         {
-            vsdx.brsy().AddMaster(Assembly.GetExecutingAssembly().GetManifestResourceStream("GalnoRas.Conversion.Resources.Square.vss"), "Square");
+            using (Stream masterStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("GalnoRas.Conversion.Resources.Square.vss"))
+            {
+                vsdx.brsy().AddMaster(masterStream, "Square");
+            }
         }
 
         foreach (Page page in vsdx.brsy().Pages)
@@ -53,7 +56,7 @@ internal sealed class WatermarkApplier3 : IConvertProcessor
         double y = page.PageSheet.PageProps.PageHeight.Value - (options.Top / 96.0) - (options.Height / 96.0);
         Shape shape = page.Shapes.GetShape(page.AddShape(x, y, 0.0, 0.0, "Square"));
         // The shape turns the opposite way to the option's rotation angle.
-        shape.XForm.Angle.Value = options.RotationAngle * -1.0;
+        shape.XForm.Angle.Value = Math.PI * (options.RotationAngle * -1.0) / 180.0;
         shape.XForm.Width.Value = options.Width / 96.0;
         shape.XForm.Height.Value = options.Height / 96.0;
         ((Collection) shape.Text.Value).Clear();
@@ -109,12 +112,12 @@ internal sealed class WatermarkApplier3 : IConvertProcessor
         float fontSize = TextImageTools.FitFontSize(new SizeF((float) page.PageSheet.PageProps.PageWidth.Value * 72f, (float) (page.PageSheet.PageProps.PageHeight.Value * 72.0)), new string[]
         {
             options.Text
-        }, options.WatermarkFont);
+        }, font);
         // The angle of the page diagonal. An 11 x 8.5 page gives atan2(8.5, 11), about 37.7
         // degrees, which the next line turns back to radians.
         double degrees = (Math.Atan2(page.PageSheet.PageProps.PageHeight.Value, page.PageSheet.PageProps.PageWidth.Value) / Math.PI) * 180.0;
         double angle = Math.PI * degrees / 180.0;
-        Font sizedFont = options.WatermarkFont.WithSize(fontSize);
+        Font sizedFont = font.WithSize(fontSize);
         SizeF sizeF = TextImageTools.MeasureTextSize(options.Text, sizedFont);
         double heightSin = sizeF.Height * Math.Sin(angle);
         double heightCos = sizeF.Height * Math.Cos(angle);
@@ -139,7 +142,7 @@ internal sealed class WatermarkApplier3 : IConvertProcessor
         shape.Chars[0].IX = 0;
         string text = "#" + options.Color.R.ToString("X2") + options.Color.G.ToString("X2") + options.Color.B.ToString("X2");
         shape.Chars[0].Color.Value = text;
-        shape.Chars[0].FontName.Value = options.WatermarkFont.FamilyName;
+        shape.Chars[0].FontName.Value = font.FamilyName;
         shape.Chars[0].Size.Value = fontSize / 72.0;
         StyleValue styleValue = GetStyle(font);
         shape.Chars[0].Style.Value = styleValue;
@@ -211,7 +214,7 @@ internal sealed class WatermarkApplier3 : IConvertProcessor
             // Rewound so each page's AddShape reads the image from its start.
             stream.Position = 0L;
             Shape shape = current.Shapes.GetShape(current.AddShape(x, y, width, height, stream));
-            shape.SetAngle(options.RotationAngle * -1.0);
+            shape.SetAngle(Math.PI * (options.RotationAngle * -1.0) / 180.0);
             ApplyBackground(shape, options);
         }
 
@@ -223,12 +226,14 @@ internal sealed class WatermarkApplier3 : IConvertProcessor
     {
         using (Stream input = new MemoryStream(data))
         {
-            SelneNo.Image image = LoaderFactory2.LoadImage(input);
-            image.Resize((int) width, (int) height, SelneNo.ResizeType.HighQualityResample);
-            using (MemoryStream output = new MemoryStream())
+            using (SelneNo.Image image = LoaderFactory2.LoadImage(input))
             {
-                image.Save(output);
-                return StreamExtensions.ToByteArray(output);
+                image.Resize((int) width, (int) height, SelneNo.ResizeType.HighQualityResample);
+                using (MemoryStream output = new MemoryStream())
+                {
+                    image.Save(output);
+                    return StreamExtensions.ToByteArray(output);
+                }
             }
         }
     }
