@@ -78,10 +78,10 @@ internal sealed class WatermarkConverter : IConvertProcessor
         var slideSize = ss.Size;
         var sectorSize = new SizeF(slideSize.Width, slideSize.Height);
         var fontSize = TextImageTools.FitFontSize(sectorSize, new[] { wo.Text },
-            wo.WatermarkFont);
+            GetFont(wo));
 
         var angle = Math.Atan2(sectorSize.Height, sectorSize.Width) * (180 / Math.PI);
-        var wf = wo.WatermarkFont.WithSize(fontSize);
+        var wf = GetFont(wo).WithSize(fontSize);
         var fontExtentsSize = TextImageTools.MeasureTextSize(wo.Text, wf);
 
         // These offsets centre the unrotated text box. Rotation turns the shape about its own
