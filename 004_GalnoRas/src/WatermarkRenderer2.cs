@@ -11,7 +11,7 @@ internal static class WatermarkRenderer2 {
     /// </summary>
     internal static ImageWrapper3 ApplyWatermark(ImageWrapper3 image, Watermark watermark, IList<GalnoRas.Viewer.Fonts.IFontSource> fontSources) {
         ImageWrapper3 result = ImageWrapper3.FromWrapper(image);
-        PrivateFontCollection fonts = new PrivateFontCollection();
+        using (PrivateFontCollection fonts = new PrivateFontCollection())
         using (Graphics graphics = Graphics.FromImage(result.GetImage())) {
             TextMetrics metrics = MeasureText(graphics, fonts, image.GetSize(), watermark, fontSources);
             RectangleF bounds = GetTextBounds(graphics, image.GetSize(), metrics, watermark);
@@ -44,7 +44,7 @@ internal static class WatermarkRenderer2 {
             using (System.Drawing.Font font = FontResolver.CreateFont(fontSize, watermark, fontSources, fonts))
             {
                 SizeF textSize = graphics.MeasureString(watermark.Text, font);
-                if (!(textSize.Width < maxWidth))
+                if (!(textSize.Width < maxWidth) || textSize.Width <= 0)
                 {
                     return metrics;
                 }
@@ -58,10 +58,11 @@ internal static class WatermarkRenderer2 {
         graphics.FillRectangle(paint.BackgroundBrush, bounds);
         // Typographic format with trailing spaces measured, so the drawn text lines up with the
         // bounds taken from MeasureString.
-        StringFormat format = StringFormat.GenericTypographic;
-        format.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
-        format.Alignment = StringAlignment.Near;
-        graphics.DrawString(watermark.Text, paint.Font, paint.TextBrush, bounds, format);
+        using (StringFormat format = StringFormat.GenericTypographic) {
+            format.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
+            format.Alignment = StringAlignment.Near;
+            graphics.DrawString(watermark.Text, paint.Font, paint.TextBrush, bounds, format);
+        }
     }
 
     /// <summary>
