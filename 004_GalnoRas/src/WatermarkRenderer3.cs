@@ -151,7 +151,7 @@ internal sealed class WatermarkRenderer3 : IConvertProcessor
                 font-weight: {(font.Bold ? "bold" : "")} {(font.Italic ? "italic" : "")};
                 color: {hexColor};
                 opacity: {(Math.Round(1 - textWatermarkOptions.Transparency, 2)).ToString(CultureInfo.CurrentCulture).Replace(',', '.')};
-                filter: alpha(opacity={Math.Round(textWatermarkOptions.Transparency * 100, 0)}); /* For IE8 and earlier */
+                filter: alpha(opacity={Math.Round((1 - textWatermarkOptions.Transparency) * 100, 0)}); /* For IE8 and earlier */
                 -ms-transform: rotate({textWatermarkOptions.RotationAngle}deg); /* IE 9 */
                 -webkit-transform: rotate({textWatermarkOptions.RotationAngle}deg); /* Chrome, Safari, Opera */
                 transform: rotate({textWatermarkOptions.RotationAngle}deg);
@@ -170,7 +170,7 @@ internal sealed class WatermarkRenderer3 : IConvertProcessor
             var style = $@"            
                 color: {hexColor};
                 opacity: {(Math.Round(1 - textWatermarkOptions.Transparency, 2)).ToString(CultureInfo.CurrentCulture).Replace(',', '.')};
-                filter: alpha(opacity={Math.Round(textWatermarkOptions.Transparency * 100, 0)}); /* For IE8 and earlier */,
+                filter: alpha(opacity={Math.Round((1 - textWatermarkOptions.Transparency) * 100, 0)}); /* For IE8 and earlier */,
                 -ms-transform: rotate(-45deg); /* IE 9 */
                 -webkit-transform: rotate(-45deg); /* Chrome, Safari, Opera */
                 transform: rotate(-45deg);
@@ -195,7 +195,7 @@ internal sealed class WatermarkRenderer3 : IConvertProcessor
                 width: {imageWatermarkOptions.Width}px;
                 height: {imageWatermarkOptions.Height}px;
                 opacity: {(Math.Round(1 - imageWatermarkOptions.Transparency, 2)).ToString(CultureInfo.CurrentCulture).Replace(',', '.')};
-                filter: alpha(opacity={Math.Round(imageWatermarkOptions.Transparency * 100, 0)}); /* For IE8 and earlier */,
+                filter: alpha(opacity={Math.Round((1 - imageWatermarkOptions.Transparency) * 100, 0)}); /* For IE8 and earlier */,
                 -ms-transform: rotate({imageWatermarkOptions.RotationAngle}deg); /* IE 9 */
                 -webkit-transform: rotate({imageWatermarkOptions.RotationAngle}deg); /* Chrome, Safari, Opera */
                 transform: rotate({imageWatermarkOptions.RotationAngle}deg);
@@ -211,7 +211,7 @@ internal sealed class WatermarkRenderer3 : IConvertProcessor
         {
             var style = $@"
                 opacity: {(Math.Round(1 - imageWatermarkOptions.Transparency, 2)).ToString(CultureInfo.CurrentCulture).Replace(',', '.')};
-                filter: alpha(opacity={Math.Round(imageWatermarkOptions.Transparency * 100, 0)}); /* For IE8 and earlier */,
+                filter: alpha(opacity={Math.Round((1 - imageWatermarkOptions.Transparency) * 100, 0)}); /* For IE8 and earlier */,
                 -ms-transform: rotate({imageWatermarkOptions.RotationAngle}deg); /* IE 9 */
                 -webkit-transform: rotate({imageWatermarkOptions.RotationAngle}deg); /* Chrome, Safari, Opera */
                 transform: rotate(-45deg);
