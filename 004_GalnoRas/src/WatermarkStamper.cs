@@ -159,7 +159,7 @@ internal sealed partial class WatermarkStamper : IPageReorderer
         }
         while (fits);
 
-        fontSize -= 0.1f;
+        fontSize -= 0.2f;
         // Repeated float steps of 0.1 are inexact, so a floor of 0.1 keeps the size positive.
         if (fontSize < 0.1f)
         {
