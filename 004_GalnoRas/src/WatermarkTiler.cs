@@ -145,7 +145,7 @@ internal static class WatermarkTiler
                 coef = 0;
                 break;
         }
-        double xcoef = (watermarkWidth + dy) * coef;
+        double xcoef = (watermarkWidth + dx) * coef;
 
         int k = 0;
         for (double r = rstart; r <= pageWidth; r += horizWidth)
