@@ -62,6 +62,7 @@ internal sealed partial class WebPFrameSequence : SignatureContainer
         var memoryStream = new MemoryStream();
 
         this.Underlying.Save(memoryStream);
+        memoryStream.Position = 0;
 
         image = ImageLoader4.LoadImage(memoryStream) as WebPImage;
 
