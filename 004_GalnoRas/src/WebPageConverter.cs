@@ -11,7 +11,7 @@ using System.Collections.Generic;
 
 internal sealed partial class WebPageConverter : ConversionJob
 {
-	public new static readonly IEnumerable<KeyValuePair<FileType, FileType>> CanSaveTo = ConversionJob.PairFileTypes(WordProcessingConverter.CanLoad, new FileType[] { WebFileType.Htm, WebFileType.Html, WebFileType.Mht, WebFileType.Mhtml });
+	public new static readonly IEnumerable<KeyValuePair<FileType, FileType>> CanSaveTo = ConversionJob.PairFileTypes(new FileType[] { WebFileType.Htm, WebFileType.Html, WebFileType.Mht, WebFileType.Mhtml }, new FileType[] { WebFileType.Htm, WebFileType.Html, WebFileType.Mht, WebFileType.Mhtml });
 
 	protected override void WriteOutput(IConvertibleDocument document, Stream outStream, CancellationToken token = default)
 	{
