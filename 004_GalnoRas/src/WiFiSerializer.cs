@@ -62,12 +62,17 @@ internal sealed partial class WiFiSerializer : FormattedTextBase, IDataSerialize
                     hidden = ExtractValue("H:", part, hidden);
                 }
             }
-            // Hidden is set only when the final part, trimmed and lower-cased, is exactly hidden
-            // or h. Input ending in ; leaves the default.
+            if (!string.IsNullOrEmpty(hidden))
+            {
+                string hiddenValue = hidden.Trim().ToLower();
+                wifi.Hidden = hiddenValue == "hidden" || hiddenValue == "h";
+            }
+            // Hidden is also set when the final part, trimmed and lower-cased, is exactly hidden
+            // or h. Input ending in ; without an H: value leaves the default.
             if (parts.Length != 0 && !string.IsNullOrEmpty(parts[parts.Length - 1]))
             {
                 string last = parts[parts.Length - 1].Trim().ToLower();
-                wifi.Hidden = last == "hidden" || last == "h";
+                wifi.Hidden = wifi.Hidden || last == "hidden" || last == "h";
             }
         }
         return result;
@@ -81,7 +86,7 @@ internal sealed partial class WiFiSerializer : FormattedTextBase, IDataSerialize
             string lowerKey = key.ToLower();
             // The presence check ignores case and line breaks. The value captured runs up to the
             // next ;.
-            if (text.ToLower().Replace("\n", string.Empty).Contains(lowerKey))
+            if (text.ToLower().Replace("\n", string.Empty).StartsWith(lowerKey))
             {
                 value = ExtractData(text, key + "(?<DATA>[^;]*)");
             }
