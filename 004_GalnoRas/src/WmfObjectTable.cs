@@ -104,7 +104,7 @@ internal sealed class WmfObjectTable
   public void AddDefaultObjects()
   {
     this.AddBrush(ArgbColor3.White);
-    this.AddBrush(ArgbColor3.Black);
+    this.AddBrush(new ArgbColor3(192, 192, 192));
     this.AddBrush(ArgbColor3.Gray);
     this.AddBrush(new ArgbColor3(64, 64, 64));
     this.AddBrush(ArgbColor3.Black);
