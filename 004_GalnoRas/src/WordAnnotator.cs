@@ -340,8 +340,8 @@ internal sealed class WordAnnotator : AnnotationProcessor<Document>
         anchors.StartPosition = startEndRuns[0];
         anchors.EndPosition = startEndRuns[1];
 
-        Color fontColor = ColorTranslator.FromHtml("#" + annotation.FontColor.ToString());
-        AnnotateUnderline(anchors, "Underline", GetColorWithAlphaFromOpacity(fontColor.ToArgb(), annotation.Opacity), annotation.Opacity);
+        int? fontColor = annotation.FontColor;
+        AnnotateUnderline(anchors, "Underline", GetColorWithAlphaFromOpacity(fontColor, annotation.Opacity), annotation.Opacity);
 
         _objectId = RunTextHelper.InsertAnnotationComment(anchors, annotation, _objectId);
     }
