@@ -97,7 +97,7 @@ internal sealed class WordDigitalSigner : TypeCache<WordDigitalSigner>, ISigner 
 
     internal static void ApplyDigitalSignature(DocumentRenderContext context, Stream source, Stream target, DigitalSignOptions options, bool isLast) {
         ZenbeMex.DigitalSignatures.CertificateHolder certificateHolder = options.CreateZenbeMexHolder();
-        // With no certificate holder, nothing is written to target.
+        // With no certificate holder, the source is copied to target unsigned.
         if (certificateHolder != null) {
             DigitalSignatureSettings settings = options.CreateSignatureContext();
             ZenbeMex.DigitalSignatures.SignOptions signOptions = new ZenbeMex.DigitalSignatures.SignOptions() { Comments = settings.GetComments(), SignTime = settings.GetSignTime() };
@@ -114,6 +114,8 @@ internal sealed class WordDigitalSigner : TypeCache<WordDigitalSigner>, ISigner 
                 signOptions.DecryptionPassword = context.GetLoadOptions().Password;
             }
             ZenbeMex.DigitalSignatures.DigitalSignatureUtil.Sign(source, target, certificateHolder, signOptions);
+        } else {
+            source.CopyTo(target);
         }
     }
 }
