@@ -138,8 +138,8 @@ internal sealed class WordDocumentComparer : ComparisonResultBase
   {
     // The change text must equal the field code exactly, spacing included, and both source and
     // target text must begin with two tabs.
-    if ((change.Type == ChangeType.Inserted || change.Type == ChangeType.Deleted) && change.Text == field && change.TargetText.StartsWith("\t\t"))
-      return change.SourceText.StartsWith("\t\t");
+    if ((change.Type == ChangeType.Inserted || change.Type == ChangeType.Deleted) && change.Text == field && change.TargetText != null && change.TargetText.StartsWith("\t\t"))
+      return change.SourceText != null && change.SourceText.StartsWith("\t\t");
     return false;
   }
 
@@ -673,7 +673,8 @@ internal sealed class WordDocumentComparer : ComparisonResultBase
     foreach (IStyledChange child in node.Children())
     {
       IStyledChange input = child;
-      this.CaptureOriginalState(input as StyleChangeItem);
+      if (input is StyleChangeItem)
+        this.CaptureOriginalState((StyleChangeItem) input);
       input.SetChangeKind(ChangeType.None);
       if (input is StyleChangeItem && ((StyleChangeItem) input).Children().Count > 0)
         this.ResetChildren((StyleChangeItem) input);
