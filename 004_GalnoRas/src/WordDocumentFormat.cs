@@ -366,7 +366,7 @@ internal sealed class WordDocumentFormat : DocumentFormatInstance, ITextualForma
 
             var parts = new List<Document>();
             // Out-of-range requests leave the document untouched and return Skipped, not Failed.
-            if (start + count > 0 && start + count <= this._document.PageCount)
+            if (start >= 0 && start + count > 0 && start + count <= this._document.PageCount)
             {
                 // Pages before the range are kept as one block, and so are pages after it. Inside
                 // the range, a page the user rejects is kept as its own single-page part.
@@ -423,7 +423,7 @@ internal sealed class WordDocumentFormat : DocumentFormatInstance, ITextualForma
     {
         var bounds = new System.Drawing.Rectangle(0, 0, 0, 0);
         if (shape != null)
-            bounds = new System.Drawing.Rectangle((int)shape.Top, (int)shape.Left, (int)shape.Width, (int)shape.Height);
+            bounds = new System.Drawing.Rectangle((int)shape.Left, (int)shape.Top, (int)shape.Width, (int)shape.Height);
         return bounds;
     }
 
