@@ -72,7 +72,7 @@ internal sealed class WordDocumentInfoBuilder : TypeCache<WordDocumentInfoBuilde
                 field = new ComboboxFormFieldSignature(formField.Name, dropDownItems, dropDownItem);
                 break;
             case FieldType.FieldFormTextInput:
-                field = new TextFormFieldSignature(formField.Name);
+                field = new TextFormFieldSignature(formField.Name, formField.Result);
                 break;
         }
 
