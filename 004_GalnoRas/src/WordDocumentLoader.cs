@@ -131,7 +131,7 @@ internal sealed class WordDocumentLoader : DocumentLoader7<Document>
     private void PrepareDocument()
     {
         this.GetDocument().CustomXmlParts.Clear();
-        foreach (Run run in this.GetDocument().GetChildNodes(NodeType.Run, true))
+        foreach (Run run in this.GetDocument().GetChildNodes(NodeType.Run, true).ToArray())
         {
             if (run.Font.Hidden)
             {
