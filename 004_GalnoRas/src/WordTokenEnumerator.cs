@@ -61,6 +61,8 @@ internal sealed class WordTokenEnumerator : IEnumerator<string>, IDisposable, IE
 	public void Reset()
 	{
 		this.source.Reset();
+		this.token.Length = 0;
+		this.pendingCodePoint = int.MinValue;
 	}
 
 	public void Dispose()
