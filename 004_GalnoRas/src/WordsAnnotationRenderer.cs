@@ -359,6 +359,7 @@ internal sealed class WordsAnnotationRenderer : AnnotationProcessor<Document>
             {
                 //it is true - reduce fontSize and repeat check
                 initialFontHeight--;
+                font.Dispose();
                 font = new System.Drawing.Font(wmAnnotation.FontFamily, initialFontHeight);
                 textSize = drawing.MeasureString(wmShape.Title(), font);
 
@@ -373,6 +374,9 @@ internal sealed class WordsAnnotationRenderer : AnnotationProcessor<Document>
                     break;
                 }
             }
+            font.Dispose();
+            drawing.Dispose();
+            img.Dispose();
         }
         AnnotationWordsHelper.ApplyTextShapeModel(document, shape, wmShape);
         return shape;
