@@ -50,6 +50,7 @@ internal sealed class WordsStreamConverter : DocumentStreamHelper, IStreamWriter
             var saveOptions = SaveFormatMapper2.ToWordsFormat(_options.GetPayload());
             var viewStream = new MemoryStream();
             doc.arfk.Save(viewStream, saveOptions);
+            viewStream.Position = 0L;
             return viewStream;
         }
     }
