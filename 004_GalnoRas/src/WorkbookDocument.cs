@@ -460,7 +460,7 @@ internal sealed class GlyphData : ElementBase3
         writer.WriteBytes(glyphData, 0, glyphData.Length);
         if (HasInstructions)
         {
-            writer.Write(instructions.Length);
+            writer.Write((ushort)instructions.Length);
             writer.WriteBytes(instructions, 0, instructions.Length);
         }
     }
