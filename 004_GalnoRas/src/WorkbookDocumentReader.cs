@@ -49,7 +49,7 @@ internal sealed class WorkbookDocumentReader : DocumentParserBase
         int j = 0;
         foreach (Worksheet worksheet in this.GetWorkbook().Worksheets)
         {
-            SheetRender sr = new SheetRender(worksheet, options);
+            using (SheetRender sr = new SheetRender(worksheet, options))
             for (int i = 0; i < sr.PageCount; i++)
             {
                 float[] size = sr.GetPageSizeInch(i);
@@ -222,6 +222,7 @@ internal sealed class WorkbookDocumentReader : DocumentParserBase
                 this.workbook = null;
             }
             this.textExtractor = null;
+            this.container = null;
         }
         base.DisposeResources(disposing);
     }
