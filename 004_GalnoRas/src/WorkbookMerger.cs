@@ -35,6 +35,8 @@ internal class WorkbookMerger : IStreamProvider3
                     int index = workbook.resource.Worksheets.Add(sourceSheet.Type);
                     workbook.resource.Worksheets[index].Copy(sourceSheet);
                 }
+
+                source.resource.Dispose();
             }
 
             WorkbookTrimmer.TrimWorksheets(workbook.resource);
