@@ -8,7 +8,6 @@ abstract class WorkbookProcessor : ArchiveDocumentBase<Workbook>
 	{
 		var count = brsy().Worksheets.Count(z =>
 		{
-			z.IsVisible = false;
 			return true;
 		});
 		return count;
@@ -47,7 +46,7 @@ abstract class WorkbookProcessor : ArchiveDocumentBase<Workbook>
 			{
 				Borders = true
 			};
-			range.ApplyStyle(ng, flags);
+			range?.ApplyStyle(ng, flags);
 		}
 	}
 }
