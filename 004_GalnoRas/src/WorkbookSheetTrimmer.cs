@@ -13,6 +13,8 @@ internal sealed class WorkbookSheetTrimmer : FormatHandler
       for (int index = options.GetPages().Count - 1; index >= 0; --index)
       {
         int num = options.GetPages()[index];
+        if (index + 1 < options.GetPages().Count && options.GetPages()[index + 1] == num)
+          continue;
         int count = document.resource.Worksheets.Count;
         // Page numbers are 1-based, and numbers above the current sheet count are skipped.
         if (count >= num)
