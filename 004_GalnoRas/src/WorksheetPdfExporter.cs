@@ -67,7 +67,7 @@ internal sealed class WorksheetPdfExporter : IPdfExporter
 
     private void ConvertTablesToRanges(Worksheet sheet)
     {
-        for (int i = 0; i < sheet.ListObjects.Count; i++)
+        for (int i = sheet.ListObjects.Count - 1; i >= 0; i--)
         {
             sheet.ListObjects[i].ConvertToRange();
         }
