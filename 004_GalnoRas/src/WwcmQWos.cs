@@ -295,7 +295,7 @@ internal sealed class WordAnnotationExporter : IVersionSaver {
                         DocumentAnnotationWriter.RemoveCommentById(document, commentId.Value);
                     }
                 }
-                document.Range.Bookmarks["bk_" + item.Id.ToString()].Remove();
+                document.Range.Bookmarks["bk_" + item.Id.ToString().Replace('-', '_')].Remove();
             }
         }
     }
