@@ -115,7 +115,7 @@ internal sealed class XmlDocumentReader
 		while (!IsEndElement(text))
 		{
 			reader.Read();
-			if (reader.NodeType == XmlNodeType.Element)
+			while (reader.NodeType == XmlNodeType.Element)
 			{
 				// Nested elements are skipped whole so an inner end tag with the same name isn't
 				// taken as ours.
