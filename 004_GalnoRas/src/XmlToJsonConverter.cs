@@ -19,6 +19,7 @@ internal sealed class XmlToJsonConverter : ConversionJob {
         try {
             // The XML is imported at A1 of "Sheet1", which must be the first worksheet read back
             // below.
+            source.GetStream().Seek(0L, System.IO.SeekOrigin.Begin);
             workbook.ImportXml(source.GetStream(), "Sheet1", 0, 0);
             Aspose.Cells.Cell lastCell = workbook.Worksheets[0].Cells.LastCell;
             Aspose.Cells.Utility.ExportRangeToJsonOptions options = new Aspose.Cells.Utility.ExportRangeToJsonOptions();
