@@ -141,8 +141,8 @@ internal sealed class XmlToTextReader : LineTextReader
                     {
                         // Two spaces of indent per list level beyond the first: one open list
                         // gives none, two give two spaces.
-                        stringBuilder.Append(new string(' ', (element.Count - 1) * 2));
-                        if (element.Peek() == "ol")
+                        stringBuilder.Append(new string(' ', Math.Max(element.Count - 1, 0) * 2));
+                        if (element.Count > 0 && element.Peek() == "ol")
                         {
                             // Takes the counter of the innermost ol and pushes it back
                             // incremented; e.g. the third item prints "3. ".
@@ -150,7 +150,7 @@ internal sealed class XmlToTextReader : LineTextReader
                             stringBuilder.Append(i.ToString() + ". ");
                             numOfElements.Push(i + 1);
                         }
-                        else if (element.Peek() == "ul")
+                        else if (element.Count > 0 && element.Peek() == "ul")
                         {
                             stringBuilder.Append("* ");
                         }
@@ -191,7 +191,7 @@ internal sealed class XmlToTextReader : LineTextReader
                             element.Pop();
                             numOfElements.Pop();
                         }
-                        if (this.xmlReader.NodeType == XmlNodeType.Element)
+                        if (this.xmlReader.NodeType == XmlNodeType.Element && !this.xmlReader.IsEmptyElement)
                         {
                             element.Push(nextNode);
                             numOfElements.Push(1);
@@ -205,7 +205,7 @@ internal sealed class XmlToTextReader : LineTextReader
                     if (stringBuilder.Length > 0 && this.xmlReader.NodeType == XmlNodeType.Element)
                     {
                         stringBuilder.Append('[');
-                        links.Push(this.xmlReader.GetAttribute(0));
+                        links.Push(this.xmlReader.AttributeCount > 0 ? this.xmlReader.GetAttribute(0) : string.Empty);
                     }
                     if (stringBuilder.Length > 0 && this.xmlReader.NodeType == XmlNodeType.EndElement && links.Count > 0)
                     {
