@@ -82,9 +82,10 @@ internal sealed class XmpMetadataItem : MetadataRedactor
         Dictionary<string, DraneZo.XmpValue> values = Value().ToDictionary();
         values[Key()] = new DraneZo.XmpValue(item.ActualValue);
         // Handlers are optional; with none subscribed the redaction still happens silently.
-        if (changeHandler != null)
+        MetadataItemHandler handler = changeHandler;
+        if (handler != null)
         {
-            changeHandler(this, item);
+            handler(this, item);
         }
     }
 }
