@@ -56,9 +56,9 @@ internal sealed class XmpMetadataItem3 :
             }
             else if (metadata is XmpMetadataItem)
             {
-                // The dash comes before the prefix. For example, prefix "" with key "dc" gives
+                // The dash comes after the prefix. For example, prefix "" with key "dc" gives
                 // -Dict["dc"].
-                xpathString = string.Format("-{0}Dict[\"{1}\"]", xpathString, ((XmpMetadataItem)metadata).Key());
+                xpathString = string.Format("{0}-Dict[\"{1}\"]", xpathString, ((XmpMetadataItem)metadata).Key());
             }
             if (metadata.Children().Count == 0)
             {
