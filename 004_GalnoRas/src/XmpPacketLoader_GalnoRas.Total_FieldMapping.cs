@@ -99,7 +99,7 @@ internal sealed class XmpPacketLoader : XmpPacketBase {
                                          "RDF")) as System.Xml.XmlElement;
 
                 if (xmlElement != null) {
-                    var xmlNodeList = a.DocumentElement.SelectNodes(string.Format("//*[namespace-uri()='{0}']", b));
+                    var xmlNodeList = a.GetElementsByTagName("*", b);
                     xmlElement.SetAttribute(string.Format("xmlns:{0}", s), b);
 
                     if (xmlNodeList != null) {
