@@ -41,6 +41,7 @@ internal sealed class ZipCompressionConverter : ConverterBase2
                     // archive reads entry sources when Save runs.
                     MemoryStream memoryStream = new MemoryStream();
                     entry.Extract(memoryStream);
+                    memoryStream.Position = 0;
                     archive.CreateEntry(entry.Name, memoryStream, null);
                 }
                 else
