@@ -85,7 +85,7 @@ internal sealed class CompressedTextReader : IDataSource, ICharReader, IDisposab
         // Little-endian 32-bit value from the block header; this is what the method returns, not
         // the compressed length.
         int block_length = buffer[0] + buffer[1] * 0x100 + buffer[2] * 0x10000 + buffer[3] * 0x1000000;
-        blockLength = ReadInt32();              // compressed text length in bytes
+        blockLength = (uint)ReadInt32();        // compressed text length in bytes
         // The compressed length is stored as two little-endian 32-bit halves, low half first,
         // after the 4-byte value above.
         blockLength |= (long)ReadInt32() << 32;
