@@ -107,9 +107,15 @@ internal sealed partial class StringCharDictionary
         _useStableHashing = !useDefaultHashing;
     }
 
-    public StringCharDictionary(StringCharDictionary dictionary, bool useDefaultHashing) : this(dictionary)
+    public StringCharDictionary(StringCharDictionary dictionary, bool useDefaultHashing) : this(dictionary != null ? dictionary.GetCount() : 0, useDefaultHashing)
     {
-        _useStableHashing = !useDefaultHashing;
+        ArgumentGuard.alts(dictionary, nameof(dictionary));
+
+        Snapshot snapshot = dictionary.CreateSnapshot();
+        while (snapshot.auzw())
+        {
+            Add(snapshot.avaa(), snapshot.avab());
+        }
     }
     #endregion
 
