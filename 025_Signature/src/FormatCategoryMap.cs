@@ -433,6 +433,7 @@ internal sealed class StampLineRenderer3 : StampElement
         {
             System.Drawing.Pen backgroundPen = new System.Drawing.Pen(this.Line2().BackgroundColor, this.lineWidth);
             graphics.DrawPolygon(backgroundPen, points);
+            backgroundPen.Dispose();
         }
         // The text runs along a rectangle moved outward by the indent; a negative indent moves it
         // inward. For example, Bounds of 180×80 with an indent of 3 give 186×86. Text is skipped
@@ -457,6 +458,8 @@ internal sealed class StampLineRenderer3 : StampElement
             var font = DrawingHelpers2.CreateScaledFont(this.Line2().Font, this.Scale);
             renderer.TextColor = this.Line2().TextColor;
             renderer.DrawTextAlongPath(this.Line2().Text, font, tpoints, textCount, graphics, this.Line2().TextRepeatType);
+            font.Dispose();
+            graphicsPath.Dispose();
         }
 
         // Borders are drawn after the fill and the text, so they paint over both.
@@ -487,6 +490,7 @@ internal sealed class StampLineRenderer3 : StampElement
                 new System.Drawing.Point(this.Bounds.X - offset, this.Bounds.Y + this.Bounds.Height + offset) };
 
                 graphics.DrawPolygon(borderPen, points1);
+                borderPen.Dispose();
             }
         }
 
@@ -515,6 +519,7 @@ internal sealed class StampLineRenderer3 : StampElement
                 new System.Drawing.Point(this.Bounds.X - offset, this.Bounds.Y + this.Bounds.Height + offset) };
 
                 graphics.DrawPolygon(borderPen, points1);
+                borderPen.Dispose();
             }
         }
     }
