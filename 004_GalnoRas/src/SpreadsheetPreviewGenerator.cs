@@ -106,7 +106,7 @@ internal sealed class SpreadsheetPreviewGenerator : PagePreviewer
 		for (int i = 0; i < sizes.Length; i++)
 		{
 			double size = sizes[i];
-			if (size + pageLeft > pageSize)
+			if (i > 0 && size + pageLeft > pageSize)
 			{
 				list.Add(i);
 				pageLeft = 0;
@@ -177,12 +177,12 @@ internal sealed class SpreadsheetPreviewGenerator : PagePreviewer
 					continue;
 				}
 			}
-			double pageWidth = worksheet.PageSetup.PaperHeight - worksheet.PageSetup.LeftMarginInch - worksheet.PageSetup.RightMarginInch;
-			double pageHeight = worksheet.PageSetup.PaperWidth - worksheet.PageSetup.TopMarginInch - worksheet.PageSetup.BottomMarginInch;
+			double pageWidth = worksheet.PageSetup.PaperWidth - worksheet.PageSetup.LeftMarginInch - worksheet.PageSetup.RightMarginInch;
+			double pageHeight = worksheet.PageSetup.PaperHeight - worksheet.PageSetup.TopMarginInch - worksheet.PageSetup.BottomMarginInch;
 			double[] heights = GetRowHeightInches(worksheet);
 			double[] widths = GetColumnWidthInches(worksheet);
-			IList<int> rows = GetPrintIndexes(pageWidth, heights);
-			IList<int> columns = GetPrintIndexes(pageHeight, widths);
+			IList<int> rows = GetPrintIndexes(pageHeight, heights);
+			IList<int> columns = GetPrintIndexes(pageWidth, widths);
 			// The callback receives the sheet number and the row and column tile counts before any
 			// tile is rendered.
 			if (Options().PreviewPageRender != null)
