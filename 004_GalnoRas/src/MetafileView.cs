@@ -1,9 +1,9 @@
 internal sealed class MetafileView : SvgPageRenderer
 {
     private readonly ImageViewHandler handler;
-    protected override bool UsePageSuffixedIds
+    protected override bool UsePageSuffixedIds()
     {
-        get { return false; }
+        return false;
     }
     private ImageViewHandler GetHandler()
     {
