@@ -8,7 +8,7 @@ internal sealed class SvgDiagramExporter : SvgPageRenderer
 {
     private readonly VisioPageLoader _loader;
 
-    protected override bool UsePageSuffixedIds => false;
+    protected override bool UsePageSuffixedIds() => false;
 
     private VisioPageLoader GetLoader()
     {
