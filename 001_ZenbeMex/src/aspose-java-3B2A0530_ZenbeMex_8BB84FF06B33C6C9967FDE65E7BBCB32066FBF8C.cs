@@ -332,7 +332,7 @@ internal sealed class BufferStream : ByteSource5, System.IDisposable {
 		default:
 			throw new System.ArgumentException();
 		}
-		return position;
+		return position - origin;
 	}
 
 	public override void SetLength(long value) {
