@@ -133,9 +133,9 @@ class ImagesTextSigner : SingletonBase<ImagesTextSigner>, ISignHandler2
 		}
 
 		int offsetX = 0, offsetY = 0;
-		// The C# remainder keeps the sign, so a negative angle such as -90 matches no branch below
-		// and leaves both offsets at zero.
-		int normalized = angle % 360;
+		// The C# remainder keeps the sign, so a negative angle such as -90 is first brought into
+		// the range 0 to 359.
+		int normalized = ((angle % 360) + 360) % 360;
 		float ratio = 0;
 		// The offsets go a quarter turn per quadrant: (0, -h/2) at 0, (h/2, 0) at 90, (0, h/2) at
 		// 180 and (-h/2, 0) at 270. Between these points they change linearly, then are truncated
