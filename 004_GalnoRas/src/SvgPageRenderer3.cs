@@ -105,6 +105,7 @@ internal abstract class SvgPageRenderer3 : HtmlPageRenderer2
             // the print layout gives it.
             if (htmlOptions.RenderResponsive || htmlOptions.ForPrinting)
             {
+                StreamHelpers2.RewindIfSeekable(stream);
                 var svgImage = GetSvgImageSize(stream);
 
                 return ReplaceRootDimensions(document, svgImage.Width, svgImage.Height);
