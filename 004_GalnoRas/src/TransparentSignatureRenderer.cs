@@ -249,14 +249,14 @@ internal class TransparentSignatureRenderer : DocumentSource2, ITransparency
         var asposeWmfImage = image as SelneNo.FileFormats.Wmf.WmfImage;
         if (asposeTiffImage != null)
         {
-            if (frameNumber <= asposeTiffImage.Frames.Length)
+            if (frameNumber < asposeTiffImage.Frames.Length)
             {
                 asposeTiffImage.Frames[frameNumber].Save(result, save_options);
             }
         }
         else if (solvoRixdrImage != null)
         {
-            if (frameNumber <= solvoRixdrImage.Pages.Length)
+            if (frameNumber < solvoRixdrImage.Pages.Length)
             {
                 SelneNo.FileFormats.Cdr.CdrImagePage page =
                    (SelneNo.FileFormats.Cdr.CdrImagePage)solvoRixdrImage.Pages[frameNumber];
@@ -270,7 +270,7 @@ internal class TransparentSignatureRenderer : DocumentSource2, ITransparency
         }
         else if (solvoRixmxImage != null)
         {
-            if (frameNumber <= solvoRixmxImage.Pages.Length)
+            if (frameNumber < solvoRixmxImage.Pages.Length)
             {
                 SelneNo.FileFormats.Cmx.CmxImagePage page =
                     (SelneNo.FileFormats.Cmx.CmxImagePage)solvoRixmxImage.Pages[frameNumber];
@@ -322,7 +322,7 @@ internal class TransparentSignatureRenderer : DocumentSource2, ITransparency
         SelneNo.ImageOptionsBase result = new SelneNo.ImageOptions.JpegOptions();
         if (format == System.Drawing.Imaging.ImageFormat.Bmp)
         {
-            result = new SelneNo.ImageOptions.JpegOptions();
+            result = new SelneNo.ImageOptions.BmpOptions();
         }
         if (format == System.Drawing.Imaging.ImageFormat.Gif)
         {
@@ -535,6 +535,10 @@ internal class TransparentSignatureRenderer : DocumentSource2, ITransparency
             g2.InterpolationMode = InterpolationMode.HighQualityBilinear;
             g2.DrawImageUnscaled(tmp, 0, 0);
         }
+
+        tmp.Dispose();
+        gp.Dispose();
+        m.Dispose();
 
         return dst;            
     }
