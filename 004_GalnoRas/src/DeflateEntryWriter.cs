@@ -112,9 +112,8 @@ internal sealed class DeflateEntryWriter : ITextWriter
 
     public void Flush()
     {
-        // This only detaches the output stream without flushing or closing it, and any later write
-        // fails.
-        stream = null;
+        // Pushes buffered output through to the underlying stream; it stays usable afterwards.
+        stream.Flush();
     }
 
 
