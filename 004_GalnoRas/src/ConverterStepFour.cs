@@ -58,7 +58,7 @@ internal sealed partial class ConverterStepFour : IConvertProcessor
 		double fontSize = options.AutoAlign ? ((double)TextImageTools.FitFontSize(size, new string[]
 		{
 			options.Text
-		}, options.WatermarkFont)) : font.Size;
+		}, font)) : font.Size;
 		Aspose.Svg.SVGGElement group = (Aspose.Svg.SVGGElement)document.CreateElementNS("http://www.w3.org/2000/svg", "g");
 		Aspose.Svg.SVGTextElement textElement = (Aspose.Svg.SVGTextElement)document.CreateElementNS("http://www.w3.org/2000/svg", "text");
 		textElement.TextContent = options.Text;
