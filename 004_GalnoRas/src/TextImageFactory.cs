@@ -49,7 +49,7 @@ internal static class TextImageFactory {
 		}
 		using (var bitmap = new Bitmap(width, height))
 		using (var graphics = Graphics.FromImage(bitmap)) {
-			var format = StringFormat.GenericTypographic;
+			using var format = StringFormat.GenericTypographic;
 			format.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
 			format.Alignment = StringAlignment.Near;
 			var bitmapWidth = bitmap.Width;
