@@ -66,10 +66,10 @@ internal static class TextImageFactory {
 					fits = textSize.Width < targetWidth;
 				}
 				// The size is increased even after the failing measurement, so the loop exit is
-				// followed by one step back.
+				// followed by two steps back, to the last size that fit.
 				fontSize += 0.1f;
 			} while (fits);
-			fontSize -= 0.1f;
+			fontSize -= 0.2f;
 			// Clamped so the font is never smaller than the 0.1 px starting size.
 			if (fontSize < 0.1f) {
 				fontSize = 0.1f;
