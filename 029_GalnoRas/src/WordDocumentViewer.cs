@@ -133,7 +133,7 @@ internal sealed class WordDocumentViewer : DocumentViewerBase<Document>
     private void RemovePrivateInfo()
     {
         Payload().CustomXmlParts.Clear();
-        foreach (Run run in Payload().GetChildNodes(NodeType.Run, true))
+        foreach (Run run in Payload().GetChildNodes(NodeType.Run, true).ToArray())
         {
             if (run.Font.Hidden)
                 run.Remove();
