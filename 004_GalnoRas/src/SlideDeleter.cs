@@ -16,6 +16,8 @@ internal sealed class SlideDeleter : FormatHandler
 			for (int i = options.GetPageNumbers().Count - 1; i >= 0; i--)
 			{
 				int pageNumber = options.GetPageNumbers()[i];
+				if (i + 1 < options.GetPageNumbers().Count && options.GetPageNumbers()[i + 1] == pageNumber)
+					continue;
 				loader.Presentation.Slides.RemoveAt(pageNumber - 1);
 			}
 			// The result is saved without encryption even when the input needed a password.
