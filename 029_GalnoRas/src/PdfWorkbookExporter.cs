@@ -66,7 +66,7 @@ internal sealed class PdfWorkbookExporter : IPdfExporter
         }
         foreach (var worksheet in listObjectSheets)
         {
-            for (index = 0; index < worksheet.ListObjects.Count; index++)
+            for (index = worksheet.ListObjects.Count - 1; index >= 0; index--)
             {
                 worksheet.ListObjects[index].ConvertToRange();
             }
