@@ -18,6 +18,8 @@ sealed class PageRemover2 : DocumentMergerBase, FormatHandler
             for (int pageNumber = option.wpy().Count - 1; pageNumber >= 0; pageNumber--)
             {
                 int currentPageNumber = option.wpy()[pageNumber];
+                if (pageNumber + 1 < option.wpy().Count && option.wpy()[pageNumber + 1] == currentPageNumber)
+                    continue;
 
                 // Page numbers are 1-based.
                 Aspose.Diagram.Page currentPage = diagram.resource.Pages[currentPageNumber - 1];
