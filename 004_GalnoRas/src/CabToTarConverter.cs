@@ -38,6 +38,7 @@ internal sealed class CabToTarConverter : ConverterBase2
         cancellationToken.ThrowIfCancellationRequested();
         MemoryStream memoryStream = new MemoryStream();
         entry.Extract(memoryStream);
+        memoryStream.Position = 0;
         arQ.CreateEntry(entry.Name, memoryStream);
       }
       // Output is written only after every entry has been added.
