@@ -23,6 +23,7 @@ internal sealed class TarArchiveConverter : ConverterBase2
                     // Each file entry is fully buffered in memory before it is added.
                     MemoryStream memoryStream = new MemoryStream();
                     entry.Extract(memoryStream);
+                    memoryStream.Position = 0;
                     tarArchive.CreateEntry(entry.Name, memoryStream);
                 }
                 else
