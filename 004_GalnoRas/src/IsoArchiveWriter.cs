@@ -30,6 +30,7 @@ internal sealed class IsoArchiveWriter : ConverterBase2
 				// Each file's content is extracted fully into memory before it is added.
 				MemoryStream memoryStream = new MemoryStream();
 				fileEntry.Extract(memoryStream);
+				memoryStream.Position = 0;
 				isoArchive.CreateEntry(fileEntry.Name, memoryStream);
 			}
 			isoArchive.Save(output, null);
