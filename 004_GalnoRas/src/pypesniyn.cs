@@ -531,6 +531,7 @@ internal sealed class SevenZipConverter : ConverterBase2 {
                 if (!entry.IsDirectory) {
                     entryStream = new System.IO.MemoryStream();
                     entry.Extract(entryStream);
+                    entryStream.Position = 0;
                     archive.CreateEntry(entry.Name, entryStream, (Aspose.Zip.Saving.SevenZipEntrySettings)null);
                 } else {
                     // Directories go in as empty entries whose name ends in "/".
