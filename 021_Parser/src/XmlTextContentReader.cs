@@ -139,11 +139,10 @@ internal sealed class XmlTextContentReader : LineTextReader
                 }
                 else
                 {
-                    // Indents two spaces per nesting level beyond the first; Peek assumes the item
-                    // sits inside a list pushed below, and an item outside any list throws on the
-                    // empty stack.
-                    builder.Append(new string(' ', (listTypes.Count - 1) * 2));
-                    if (listTypes.Peek() == ResourceStrings.azv(844077459))
+                    // Indents two spaces per nesting level beyond the first; an item outside any
+                    // list gets no indent and no number or bullet.
+                    builder.Append(new string(' ', Math.Max(listTypes.Count - 1, 0) * 2));
+                    if (listTypes.Count > 0 && listTypes.Peek() == ResourceStrings.azv(844077459))
                     {
                         // The counter for the current list is replaced with its next value after
                         // being printed.
@@ -151,7 +150,7 @@ internal sealed class XmlTextContentReader : LineTextReader
                         builder.Append(number + ResourceStrings.azv(844078920));
                         listCounters.Push(number + 1);
                     }
-                    else if (listTypes.Peek() == ResourceStrings.azv(844077466))
+                    else if (listTypes.Count > 0 && listTypes.Peek() == ResourceStrings.azv(844077466))
                     {
                         builder.Append(ResourceStrings.azv(844078963));
                     }
@@ -188,7 +187,7 @@ internal sealed class XmlTextContentReader : LineTextReader
                         listCounters.Pop();
                     }
 
-                    if (reader.NodeType == XmlNodeType.Element)
+                    if (reader.NodeType == XmlNodeType.Element && !reader.IsEmptyElement)
                     {
                         listTypes.Push(listName);
                         listCounters.Push(1);
@@ -202,7 +201,7 @@ internal sealed class XmlTextContentReader : LineTextReader
                     builder.Append('[');
                     // The first attribute is taken as the link target; nothing is bracketed while
                     // the builder is still empty.
-                    linkTargets.Push(reader.GetAttribute(0));
+                    linkTargets.Push(reader.AttributeCount > 0 ? reader.GetAttribute(0) : string.Empty);
                 }
 
                 // Checking the stack count keeps an end tag without a recorded start from popping
