@@ -25,7 +25,7 @@ namespace DorroNix.Operate
                     // place.
                     input.DeletePages.Sort();
                     input.DeletePages.Reverse();
-                    foreach (int pageNum in input.DeletePages)
+                    foreach (int pageNum in input.DeletePages.Distinct())
                     {
                         pdfDoc.Pages.Delete(pageNum);
                         if (!SetProgress(pageNum))
