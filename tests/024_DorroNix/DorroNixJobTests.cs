@@ -339,6 +339,11 @@ namespace EnterpriseApplications.Tests.DorroNix
             Assert.Equal(1, Tools.PdfPages(dest));
             Assert.Contains("Second chapter", Tools.PdfText(dest));
             Assert.Equal(new[] { 3, 1 }, _progress);
+            // A page listed twice is deleted once.
+            string once = Path.Combine(_files.NewOut(), "once.pdf");
+            json = "{\"source_file\":\"" + _files.In("report.pdf") + "\",\"pwd\":\"\",\"dest_path\":\"" + once + "\",\"pages\":[2,2]}";
+            Assert.Equal(0, _engine.PDFDeletePages(json, OperateGoesOn, out errorInfo));
+            Assert.Equal(2, Tools.PdfPages(once));
         }
 
         [Fact]
