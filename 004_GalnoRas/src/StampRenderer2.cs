@@ -175,7 +175,7 @@ internal sealed class StampRenderer2 : TransparentSignatureRenderer
 
                 if (stampOptions.GetBackgroundColor() != Color.Transparent || stampOptions.GetBackgroundBrush() != null)
                 {
-                    if (stampOptions.BackgroundColorCropType != StampBackgroundCropType.None)
+                    if (stampOptions.BackgroundColorCropType != StampBackgroundCropType.None || stampOptions.GetBackgroundBrush() != null)
                     {
                         // Outer and Middle both clip to the outer region first. Middle then clears
                         // the inner region, which leaves only the ring.
@@ -228,15 +228,6 @@ internal sealed class StampRenderer2 : TransparentSignatureRenderer
                         {
                             graph.ResetClip();
                         }
-                    }
-                    else if (stampOptions.GetBackgroundBrush() != null)
-                    {
-                        var fullBrush =
-                            stampOptions.GetBackgroundBrush().CreateBrush(stampOptions.GetSignatureSettings(),
-                                outerRectangle.Width,
-                                outerRectangle.Height);
-                        graph.FillRectangle(fullBrush, 0, 0, outerRectangle.Width, outerRectangle.Height);
-                        fullBrush.Dispose();
                     }
                     else
                     {
