@@ -77,11 +77,12 @@ internal sealed class WatermarkConverter : IConvertProcessor
     {
         var slideSize = ss.Size;
         var sectorSize = new SizeF(slideSize.Width, slideSize.Height);
+        var font = GetFont(wo);
         var fontSize = TextImageTools.FitFontSize(sectorSize, new[] { wo.Text },
-            GetFont(wo));
+            font);
 
         var angle = Math.Atan2(sectorSize.Height, sectorSize.Width) * (180 / Math.PI);
-        var wf = GetFont(wo).WithSize(fontSize);
+        var wf = font.WithSize(fontSize);
         var fontExtentsSize = TextImageTools.MeasureTextSize(wo.Text, wf);
 
         // These offsets centre the unrotated text box. Rotation turns the shape about its own
