@@ -33,8 +33,7 @@ internal sealed class VideoTotalHandler : ConversionJob
         if (loadOptions.GetVideoConnector() == null)
             throw new InvalidConverterSettingsException("VideoConnector provider class is not set in VideoLoadOptions");
 
-        Stream converted = loadOptions.GetVideoConnector().ConvertVideo(videoDocument.GetStream(), GetQuavaLioptions() as VideoQuavaLioptions);
-        try
+        using (Stream converted = loadOptions.GetVideoConnector().ConvertVideo(videoDocument.GetStream(), GetQuavaLioptions() as VideoQuavaLioptions))
         {
             var buffer = new byte[16384];
             // The connector's stream may sit at its end after writing, so it is rewound first. This
@@ -46,11 +45,6 @@ internal sealed class VideoTotalHandler : ConversionJob
             {
                 output.Write(buffer, 0, read);
             }
-        }
-        finally
-        {
-            if (converted != null)
-                converted.Dispose();
         }
     }
 
