@@ -76,16 +76,9 @@ internal class TiffReader : ByteOrderedReader
             ActiveStream().Seek(this._tiffHeaderOffset + TiffTagUtils.GetIntegerValue(tag, (ByteConverter)GetConverter()), SeekOrigin.Begin);
             // read data bytes
             byte[] data = new byte[(int)tag.GetDataLength()];
-            int read = 0;
-            while (read < data.Length)
+            if (StreamUtility.ReadFully(ActiveStream(), data) < data.Length)
             {
-                int count = ActiveStream().Read(data, read, data.Length - read);
-                if (count <= 0)
-                {
-                    throw new EndOfStreamException();
-                }
-
-                read += count;
+                throw new EndOfStreamException();
             }
             // set a data value
             tag.SetDataBytes(data);
