@@ -86,15 +86,8 @@ internal sealed partial class StringCharDictionary
     /// from the specified <paramref name="dictionary"/>.
     /// </summary>
     /// <param name="dictionary">The dictionary whose elements are copied to the new dictionary started with the same capacity.</param>
-    public StringCharDictionary(StringCharDictionary dictionary) : this(dictionary != null ? dictionary.GetCount() : 0)
+    public StringCharDictionary(StringCharDictionary dictionary) : this(dictionary, true)
     {
-        ArgumentGuard.alts(dictionary, nameof(dictionary));
-
-        Snapshot snapshot = dictionary.CreateSnapshot();
-        while (snapshot.auzw())
-        {
-            Add(snapshot.avaa(), snapshot.avab());
-        }
     }
 
     public StringCharDictionary(bool useDefaultHashing) : this()

@@ -39,17 +39,8 @@ internal sealed partial class StringIntDictionary
             Initialize (capacity);
     }
 
-    /// <summary>
-    /// Pre-sizes to the source count. A null source passes 0 here so that the guard below can
-    /// report it.
-    /// </summary>
-    public StringIntDictionary (StringIntDictionary dictionary) : this (dictionary != null ? dictionary.Count () : 0)
+    public StringIntDictionary (StringIntDictionary dictionary) : this (dictionary, true)
     {
-        ArgumentGuard.CheckNotNull (dictionary, "dictionary");
-
-        Enumerator2 enumerator = dictionary.GetEnumerator ();
-        while (enumerator.MoveNext ())
-            Add (enumerator.CurrentKey (), enumerator.CurrentValue ());
     }
 
     public StringIntDictionary (bool useDefaultHashing) : this ()
@@ -62,6 +53,10 @@ internal sealed partial class StringIntDictionary
         use_custom_hashing = !useDefaultHashing;
     }
 
+    /// <summary>
+    /// Pre-sizes to the source count. A null source passes 0 here so that the guard below can
+    /// report it.
+    /// </summary>
     public StringIntDictionary (StringIntDictionary dictionary, bool useDefaultHashing) : this (dictionary != null ? dictionary.Count () : 0)
     {
         use_custom_hashing = !useDefaultHashing;

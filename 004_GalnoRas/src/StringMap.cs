@@ -102,19 +102,8 @@ internal sealed partial class StringMap
     /// Dictionary to copy.
     /// </param>
     public StringMap(StringMap dictionary)
-        : this(dictionary?.GetCount() ?? 0)
+        : this(dictionary, true)
     {
-        // The chained constructor falls back to a capacity of 0 for a null source, so the argument
-        // is only examined here.
-        ArgumentGuard.alts(dictionary, "dictionary");
-
-        // Entries are copied through Add, so each one is rehashed into this map's own buckets
-        // rather than copied slot by slot.
-        var e = dictionary.GetCursor();
-        while (e.bmyt())
-        {
-            Add(e.bmyx(), e.bmyy());
-        }
     }
 
     /// <summary>
@@ -158,8 +147,12 @@ internal sealed partial class StringMap
     public StringMap(StringMap dictionary, bool caseSensitive)
         : this(dictionary?.GetCount() ?? 0, caseSensitive)
     {
+        // The chained constructor falls back to a capacity of 0 for a null source, so the argument
+        // is only examined here.
         ArgumentGuard.alts(dictionary, "dictionary");
 
+        // Entries are copied through Add, so each one is rehashed into this map's own buckets
+        // rather than copied slot by slot.
         var e = dictionary.GetCursor();
         while (e.bmyt())
         {
