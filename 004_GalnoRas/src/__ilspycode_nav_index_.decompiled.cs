@@ -750,8 +750,10 @@ internal sealed class PackagePartSerializer : TypeCache<PackagePartSerializer>, 
 		if (A_0 is MaxDocumentCountRule val)
 		{
 			string name = A_0.GetDocumentExtension();
-			Stream stream = val.GetDocument3().OpenPart(name);
-			result = ExportToStream(stream, A_0, (object)false);
+			using (Stream stream = val.GetDocument3().OpenPart(name))
+			{
+				result = ExportToStream(stream, A_0, (object)false);
+			}
 		}
 		return result;
 	}
