@@ -263,7 +263,7 @@ internal static class DashStyleConverter
             case GalnoRas.Signature.Domain.DashStyle.DashLongDash:
                 return System.Drawing.Drawing2D.DashStyle.Dash;
             case GalnoRas.Signature.Domain.DashStyle.DashLongDashDot:
-                return System.Drawing.Drawing2D.DashStyle.Dash;
+                return System.Drawing.Drawing2D.DashStyle.DashDot;
             default:
                 return System.Drawing.Drawing2D.DashStyle.Solid;
         }
