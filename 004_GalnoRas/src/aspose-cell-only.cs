@@ -229,9 +229,9 @@ internal sealed partial class InlineChangeAligner
         }
 
         //make changes to the new space nodes
-        for (int i = 1; i < count; i++)
+        for (int i = 1; i <= count; i++)
         {
-            // Starts at i = 1, so at most count - 1 trailing rows of previous are reset to
+            // Starts at i = 1, so at most count trailing rows of previous are reset to
             // NotModified.
             if (previous.Rows().Count - i >= 0 && (previous.Rows()[previous.Rows().Count - i].GetChangeType() == ChangeType.Inserted || previous.Rows()[previous.Rows().Count - i].GetText() == " "))
             {
