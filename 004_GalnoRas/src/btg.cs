@@ -811,18 +811,18 @@ internal sealed class BidiResolver
 					int newLevel = bound >= 0 ? Math.Min(bound, runLevel) : runLevel;
 					if (newLevel != runLevel)
 					{
-						for (int j = 0; j < runLength; j++)
+						for (int j = runStart; j < i; j++)
 						{
-							SetLevel(runStart + j, newLevel);
+							SetLevel(j, newLevel);
 						}
 					}
 					// Signed numbers that end at an odd level are marked adjusted, which
 					// BuildSegments turns into flags on the segment.
 					if (newLevel % 2 == 1 && hasSign)
 					{
-						for (int j = 0; j < runLength; j++)
+						for (int j = runStart; j < i; j++)
 						{
-							SetAdjusted(runStart + j, true);
+							SetAdjusted(j, true);
 						}
 					}
 				}
