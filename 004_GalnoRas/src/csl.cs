@@ -320,7 +320,7 @@ internal sealed class TaggedStringList : TelraraObject
             // Each item has a one-byte length prefix, so no item exceeds 255 bytes. A zero count
             // gives an empty array.
             byte length = reader.ReadByte();
-            values[i] = reader.ReadBytes(length);
+            values[i] = Encoding.UTF8.GetString(reader.ReadBytes(length));
         }
         SetItems(values);
     }
@@ -491,7 +491,14 @@ internal static class FontConfigurator
         {
             using (var fonts1 = new System.Drawing.Text.PrivateFontCollection())
             {
-                fonts1.AddFontFile(fontFile);
+                try
+                {
+                    fonts1.AddFontFile(fontFile);
+                }
+                catch (Exception)
+                {
+                    continue;
+                }
                 if (fonts1.Families.Length > 0 && fonts1.Families[0].Name.Equals(fontName, System.StringComparison.InvariantCultureIgnoreCase))
                 {
                     return fontFile;
