@@ -288,10 +288,13 @@ internal static class SelectorMatcher2
 	/// </summary>
 	private static bool Matches(CssNodeBase a, ComplexSelector2 b)
 	{
+		return Matches(a, b, b.GetSelectorCount() - 1, b.GetCombinatorCount() - 1);
+	}
+
+	private static bool Matches(CssNodeBase a, ComplexSelector2 b, int num, int num2)
+	{
 		CssNodeBase element = a;
 		System.Collections.Generic.List<CssNodeBase> list = new System.Collections.Generic.List<CssNodeBase>();
-		int num = b.GetSelectorCount() - 1;
-		int num2 = b.GetCombinatorCount() - 1;
 		while (num >= 0)
 		{
 			AttributeSelector2 compound = b[num];
@@ -304,6 +307,10 @@ internal static class SelectorMatcher2
 				if (element == null && list.Count > 0)
 				{
 					return FindFirstMatch(list, compound) != null;
+				}
+				if (element == null && list.Count == 0)
+				{
+					return false;
 				}
 				throw new System.InvalidOperationException(string.Format("Internal error — Code flow should not reach such conditions at last iteration: currentElem = '{0}', currentList = '{1}', current Compound selector = '{2}''", (element == null) ? "null" : element.GetTagName(), list.Count.ToString() + " items", compound.ToString()));
 			}
@@ -321,15 +328,16 @@ internal static class SelectorMatcher2
 			}
 			else if (element == null && list.Count > 0)
 			{
-				// Takes the first matching candidate, which is the nearest ancestor or previous
-				// sibling, and continues only from that node.
-				CssNodeBase match = FindFirstMatch(list, compound);
-				if (match == null)
+				// Each candidate is tried in turn, nearest ancestor or previous sibling first, and
+				// the rest of the selector is matched from it.
+				foreach (CssNodeBase candidate in list)
 				{
-					return false;
+					if (Matches(candidate, b, num, num2))
+					{
+						return true;
+					}
 				}
-				element = match;
-				list.Clear();
+				return false;
 			}
 			else
 			{
