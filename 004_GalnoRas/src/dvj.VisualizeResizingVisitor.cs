@@ -167,6 +167,8 @@ internal sealed class ComparisonReportBuilder2
         if (compareOptions.ExtendedSummaryPage)
         {
             // Calculation statistic
+            this.wordsCount = 0;
+            this.symbolsCount = 0;
             this.CalculationStatistic(comparisons, null);
 
             AppendSummaryPageExtendedInfo(wordDocument, compareOptions, sComparisonSummaryPageResources, currentCulture, body);
