@@ -254,6 +254,7 @@ namespace hlz
             state.SetLayout(new BoxLayout());
             // A new Document is created on every BuildDocument call.
             document = new Document();
+            pageIndex = 0;
             state.GetSession().SetCoordinates(elementFactory);
             state.SetPdfDocument(document);
         }
