@@ -107,7 +107,7 @@ internal class AuthorityKeyIdentifier : AsnEncodable {
         return new DerSequence(items);
     }
     public override string ToString() {
-        return string.Concat((object)"AuthorityKeyIdentifier: KeyID(", (object)KeyIdentifier.GetEncoded(), (object)")");
+        return string.Concat((object)"AuthorityKeyIdentifier: KeyID(", (object)GetKeyIdentifier(), (object)")");
     }
 }
 
