@@ -124,7 +124,7 @@ internal static class StreamFormatConverter
                         page.PageInfo.Margin.Right = 0;
                         page.PageInfo.Width = width;
                         page.PageInfo.Height = height;
-                        if (sourceType == global::GalnoRas.Merger.Domain.FileType.SVGZ)
+                        if (sourceType == global::GalnoRas.Merger.Domain.FileType.SVGZ || sourceType == global::GalnoRas.Merger.Domain.FileType.EMF || sourceType == global::GalnoRas.Merger.Domain.FileType.EMZ)
                         {
                             // The PNG save above leaves the stream at its end. Rewinding makes the
                             // PDF image read from the start.
@@ -210,7 +210,7 @@ internal static class StreamFormatConverter
     /// </summary>
     public static global::System.IO.Stream ConvertWithJoinOptions(global::System.IO.Stream stream, global::GalnoRas.Merger.Domain.FileType sourceType, global::GalnoRas.Merger.Domain.FileType targetType, ref global::GalnoRas.Merger.Domain.Options.IJoinOptions joinOptions)
     {
-        if (joinOptions is global::GalnoRas.Merger.Domain.Options.IPageJoinOptions && (joinOptions as global::GalnoRas.Merger.Domain.Options.IPageJoinOptions).Pages.Length != 0)
+        if (joinOptions is global::GalnoRas.Merger.Domain.Options.IPageJoinOptions && (joinOptions as global::GalnoRas.Merger.Domain.Options.IPageJoinOptions).Pages != null && (joinOptions as global::GalnoRas.Merger.Domain.Options.IPageJoinOptions).Pages.Length != 0)
         {
             DocumentFormat format = FileTypeMapping.ToTargetFormat(sourceType);
             IStreamTransform handler = new FormatHandlerRegistry().GetHandler(format);
