@@ -580,8 +580,8 @@ internal sealed class ArchiveEntryWrapper : IFileInfo
     [System.Runtime.CompilerServices.SpecialName]
     public string FilePath()
     {
-        // The path is taken from the entry's comment, not from its name.
-        return GetEntry().Comment;
+        // The path is taken from the entry's name, which holds its full path in the archive.
+        return GetEntry().Name;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
