@@ -31,7 +31,7 @@ internal sealed class QueryNode : IComparisonTarget {
         for (int i = 0; i < children.Length; i++) {
             children[i].Reset();
         }
-        children = null;
+        children = EmptyChildren;
     }
     /// <summary>
     /// A FieldName node carries the field name in its term. Otherwise the nearest such ancestor
