@@ -404,6 +404,7 @@ internal sealed class AudioElement : ParentElement
         copy.muted = this.muted;
 
         copy.source = this.source;
+        copy.resource = this.resource;
 
         // The five attributes held in fields are left out of the copy, so they come back from the
         // fields instead of being carried twice.
