@@ -22,9 +22,11 @@ internal sealed class FileStreamSource : ContentSourceBase, ContentReader2
 
     public void CopyTo(Stream destination)
     {
-        Stream source = OpenStream();
-        StreamUtility.CopyStream(source, destination);
-        source.Close();
+        using (Stream source = OpenStream())
+        {
+            StreamUtility.CopyStream(source, destination);
+            source.Close();
+        }
     }
 
     public object Clone()
