@@ -26,7 +26,7 @@ using System.Runtime.CompilerServices;
             int position = start - 1;
             for (int j = 0; j < count; j++)
             {
-                inflater.PushBits(array[position % count]);
+                inflater.PushBits(array[((position % count) + count) % count]);
                 position += ((start > 0) ? 1 : (-1));
             }
         }
