@@ -97,7 +97,7 @@ internal sealed class NodeMerger
 		{
 			int key = pair.Key;
 			int target = pair.Value;
-			if (nodeLists[1][key] is IComparisonContainer && key != target)
+			if (nodeLists[1][key] is IComparisonContainer && key != target && target < nodeLists[1].Count)
 			{
 				Swap(nodeLists[1], key, target);
 			}
@@ -223,6 +223,8 @@ internal abstract partial class ImageExporterBase2
 	private readonly HashedCache<ResourceEntry3> renderCache = new HashedCache<ResourceEntry3>();
 
 	private readonly IntKeyDictionary<byte[]> normalizedImages = new IntKeyDictionary<byte[]>();
+
+	private readonly IntKeyDictionary<byte[]> normalizedSources = new IntKeyDictionary<byte[]>();
 
 	private readonly FieldDictionary<FontCacheBase> indexTables = new FieldDictionary<FontCacheBase>();
 
@@ -377,10 +379,11 @@ internal abstract partial class ImageExporterBase2
 		// normalized copy.
 		int hashCode = key.GetHashCode();
 		byte[] array = this.normalizedImages[hashCode];
-		if (array == null)
+		if (array == null || !object.ReferenceEquals(this.normalizedSources[hashCode], key))
 		{
 			array = converter.cdeu(key);
 			normalizedImages[hashCode] = array;
+			normalizedSources[hashCode] = key;
 		}
 		return array;
 	}
