@@ -118,6 +118,7 @@ internal static class ColorParser
             Stack<byte> stack = new Stack<byte>(3);
             byte alpha = byte.MaxValue;
             bool isPercent = false;
+            bool hasAlpha = false;
             for (int i = 0; i < funcBlock.GetArguments().Count; i++)
             {
                 ComponentValue2 componentValue = funcBlock.GetArguments()[i];
@@ -239,8 +240,9 @@ internal static class ColorParser
                     }
                     throw new InvalidOperationException("Internal error - Unknown inheritor of the NumericTokenBase abstract class");
                 }
-                else if (stack.Count == 3)
+                else if (stack.Count == 3 && !hasAlpha)
                 {
+                    hasAlpha = true;
                     // When all three colour components are already on the stack, the next numeric
                     // argument is alpha. Alpha may be a percentage or a number whatever mode the
                     // colour components used.
@@ -762,10 +764,11 @@ internal sealed class CustomIdent : IEquatable<CustomIdent>
             for (int i = 0; i < value.Length; i++)
             {
                 char c = value[i];
-                // Three position rules apply inside this loop. A digit in the second position is
-                // rejected, so "a1" fails while "ab1" passes. A '-' in the third position is
+                // Three position rules apply inside this loop. A digit in the first position, or in
+                // the second after a leading '-', is rejected, so "1a" and "-1a" fail while "a1"
+                // passes. A '-' in the third position is
                 // rejected when the first character is also '-'. Whitespace is rejected anywhere.
-                if ((i == 1 && char.IsDigit(c)) || (i == 2 && c == '-' && value[0] == '-') || char.IsWhiteSpace(c))
+                if ((i == 0 && char.IsDigit(c)) || (i == 1 && char.IsDigit(c) && value[0] == '-') || (i == 2 && c == '-' && value[0] == '-') || char.IsWhiteSpace(c))
                 {
                     return false;
                 }
