@@ -372,7 +372,7 @@ internal static class CmsParser
 
             cms.SetDigestAlgorithms(ParseDigestAlgorithms(digestAlgorithms));
             cms.SetEncapsulatedContent(ParseEncapsulatedContent(encapsulatedContent));
-            cms.SetCertificates(ParseCertificates(certificates));
+            cms.SetCertificates(certificates != null ? ParseCertificates(certificates) : new CmsCertificate[0]);
             cms.SetSigners(ParseSigners(signerInfos));
             // The result is assigned before the subject is built, so a failure while building it
             // still returns the parsed Cms without a subject. The subject depends on the signers
@@ -597,11 +597,13 @@ internal static class CmsParser
     {
         try
         {
-            System.Security.Cryptography.X509Certificates.X509Certificate2 x509 = new System.Security.Cryptography.X509Certificates.X509Certificate2(certificate.RawData);
-            // X509Certificate2 reports local times, so they are converted to UTC here. If parsing
-            // fails, both dates stay unset.
-            certificate.SetNotAfter(x509.NotAfter.ToUniversalTime());
-            certificate.SetNotBefore(x509.NotBefore.ToUniversalTime());
+            using (System.Security.Cryptography.X509Certificates.X509Certificate2 x509 = new System.Security.Cryptography.X509Certificates.X509Certificate2(certificate.RawData))
+            {
+                // X509Certificate2 reports local times, so they are converted to UTC here. If parsing
+                // fails, both dates stay unset.
+                certificate.SetNotAfter(x509.NotAfter.ToUniversalTime());
+                certificate.SetNotBefore(x509.NotBefore.ToUniversalTime());
+            }
         }
         catch
         {
