@@ -45,9 +45,13 @@ namespace MFiles.DocUtils
                 page.PageInfo.Margin.Left = 0;
                 page.PageInfo.Margin.Right = 0;
 
-                // The temp name comes from the vault file name, so two conversions of the same
-                // file at once would use the same path.
-                String imageFilePath = Path.GetTempPath() + File.GetNameForFileSystem();
+                // The temp name comes from the vault file name with a unique prefix, so two conversions
+                // of the same file at once use different paths.
+                String imageFilePath = Path.GetTempPath() + Guid.NewGuid().ToString("N") + "_" + File.GetNameForFileSystem();
+
+                // The temp file is tracked so Close deletes it; it must outlive Open because
+                // the PDF image refers to it by path.
+                this._tmpPaths.Add(imageFilePath);
                 // The format is looked up before decoding, so an unsupported extension fails
                 // without reading the stream.
                 ImageFormat imageFormat = this.GetImageFormat(this.File.Extension);
@@ -61,9 +65,10 @@ namespace MFiles.DocUtils
                         // Image.FromStream has read the stream, so it is rewound to copy the
                         // original TIFF bytes unchanged.
                         DownloadStream.Seek(0, SeekOrigin.Begin);
-                        FileStream fs = System.IO.File.Create(imageFilePath);
-                        DownloadStream.CopyTo(fs);
-                        fs.Close();
+                        using (FileStream fs = System.IO.File.Create(imageFilePath))
+                        {
+                            DownloadStream.CopyTo(fs);
+                        }
                     }
                     else if (imageFormat == ImageFormat.Gif)
                     {
@@ -85,11 +90,6 @@ namespace MFiles.DocUtils
                     {
                         image.Save(imageFilePath);
                     }
-
-                    // The temp file is tracked so Close deletes it; it must outlive Open because
-                    // the PDF image refers to it by path.
-                    this._tmpPaths.Add(imageFilePath);
-
 
                     // Aspose suggests that we use ConvertUtil to convert from pixels to points, so that's why we use this
                     // rather than image.Width and image.Height etc. Required to keep in PDF/A-1:b compliance
