@@ -332,10 +332,9 @@ namespace MFiles.DocUtils
 
         protected internal virtual bool save()
         {
-            // The result of SaveToFile is ignored, so save reports success even when saving failed
+            // The result of SaveToFile is returned, so save reports failure when saving failed
             // with exceptions turned off.
-            SaveToFile(LocalPath);
-            return true;
+            return SaveToFile(LocalPath);
         }
 
         /// <summary>
