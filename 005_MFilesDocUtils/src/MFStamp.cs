@@ -459,6 +459,11 @@ namespace MFiles.DocUtils
 					throw new InvalidCastException(
 						string.Format("Failed to parse page definition string.\nValue '{0}' in '{1}'", pagesRangeText, pages), e);
 				}
+				catch (FormatException e)
+				{
+					throw new InvalidCastException(
+						string.Format("Failed to parse page definition string.\nValue '{0}' in '{1}'", pagesRangeText, pages), e);
+				}
 			}
 
 			return pagesList.ToArray();
