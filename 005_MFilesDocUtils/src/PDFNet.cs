@@ -82,44 +82,49 @@ namespace MFiles.DocUtils
             {
                 int pdfIndex = 0;
                 List<PDFDoc> docList = new List<PDFDoc>();
-                foreach (Stream stream in sourceStreams)
+                try
                 {
-                    PDFDoc result = new PDFDoc(stream);
-                    docList.Add(result);
-                    // Each input's pages, with their bookmarks, are appended after the current
-                    // last page. PDFTron page numbers start at 1.
-                    resultant.InsertPages(resultant.GetPageCount() + 1, result, 1, result.GetPageCount(), PDFDoc.InsertFlag.e_insert_bookmark);
-
-                    // copy metadata
-                    if (pdfIndex == mainPdf)
+                    foreach (Stream stream in sourceStreams)
                     {
-                        // Update our Info
-                        PDFDocInfo docInfo = result.GetDocInfo();
-                        // Only these eight info fields are copied from the main input. Custom info
-                        // keys are not carried over.
-                        resultant.GetDocInfo().SetAuthor(docInfo.GetAuthor());
-                        resultant.GetDocInfo().SetCreationDate(docInfo.GetCreationDate());
-                        resultant.GetDocInfo().SetCreator(docInfo.GetCreator());
-                        resultant.GetDocInfo().SetKeywords(docInfo.GetKeywords());
-                        resultant.GetDocInfo().SetTitle(docInfo.GetTitle());
-                        resultant.GetDocInfo().SetSubject(docInfo.GetSubject());
-                        resultant.GetDocInfo().SetProducer(docInfo.GetProducer());
-                        resultant.GetDocInfo().SetModDate(docInfo.GetModDate());
+                        PDFDoc result = new PDFDoc(stream);
+                        docList.Add(result);
+                        // Each input's pages, with their bookmarks, are appended after the current
+                        // last page. PDFTron page numbers start at 1.
+                        resultant.InsertPages(resultant.GetPageCount() + 1, result, 1, result.GetPageCount(), PDFDoc.InsertFlag.e_insert_bookmark);
+
+                        // copy metadata
+                        if (pdfIndex == mainPdf)
+                        {
+                            // Update our Info
+                            PDFDocInfo docInfo = result.GetDocInfo();
+                            // Only these eight info fields are copied from the main input. Custom info
+                            // keys are not carried over.
+                            resultant.GetDocInfo().SetAuthor(docInfo.GetAuthor());
+                            resultant.GetDocInfo().SetCreationDate(docInfo.GetCreationDate());
+                            resultant.GetDocInfo().SetCreator(docInfo.GetCreator());
+                            resultant.GetDocInfo().SetKeywords(docInfo.GetKeywords());
+                            resultant.GetDocInfo().SetTitle(docInfo.GetTitle());
+                            resultant.GetDocInfo().SetSubject(docInfo.GetSubject());
+                            resultant.GetDocInfo().SetProducer(docInfo.GetProducer());
+                            resultant.GetDocInfo().SetModDate(docInfo.GetModDate());
+                        }
+
+                        pdfIndex++;
                     }
 
-                    pdfIndex++;
+                    // write the result to the output file
+                    SDFDoc.SaveOptions options = 0;
+                    resultant.Save(outputStream, options);
                 }
-
-                // write the result to the output file
-                SDFDoc.SaveOptions options = 0;
-                resultant.Save(outputStream, options);
-
-                // after finished, dispose the objects
-                foreach (PDFDoc p in docList)
+                finally
                 {
-                    p.Dispose();
+                    // after finished, dispose the objects
+                    foreach (PDFDoc p in docList)
+                    {
+                        p.Dispose();
+                    }
+                    docList.Clear();
                 }
-                docList.Clear();
             }
         }
 
