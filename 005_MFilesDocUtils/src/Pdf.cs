@@ -133,7 +133,9 @@ namespace MFiles.DocUtils
             // time.
             if (outputPath == "")
             {
-                outputPath = Path.ChangeExtension(Path.GetTempFileName(), "pdf");
+                outputPath = Path.GetTempFileName();
+                File.Delete(outputPath);
+                outputPath = Path.ChangeExtension(outputPath, "pdf");
             }
 
             // A path such as "C:\out\merged" becomes "C:\out\merged.pdf". Callers rely on the
@@ -168,6 +170,7 @@ namespace MFiles.DocUtils
                     {
                         input = new MFBufferedDownloadStream(vault, (FileVer)currentItem);
                     }
+                    inputArray[i] = input;
 
                     // input might be encrypted if it has a digital signature
                     // which breaks the concatenation. remove encryption for these
@@ -175,39 +178,44 @@ namespace MFiles.DocUtils
                     // Signed inputs are rebuilt without their signatures before merging, because
                     // the signatures break concatenation.
                     var signedPDffacade = new PdfFileSignature();
-                    signedPDffacade.BindPdf(input);
-                    if (signedPDffacade.ContainsSignature())
+                    try
                     {
-                        var names = signedPDffacade.GetSignNames();
-                        foreach (var name in names)
+                        signedPDffacade.BindPdf(input);
+                        if (signedPDffacade.ContainsSignature())
                         {
-                            // Blank signature names are skipped. The output is only rewritten when
-                            // at least one named signature was removed.
-                            if (!string.IsNullOrWhiteSpace(name))
+                            var names = signedPDffacade.GetSignNames();
+                            foreach (var name in names)
                             {
-                                signedPDffacade.RemoveSignature(name);
-                                removedEncryption = true;
+                                // Blank signature names are skipped. The output is only rewritten when
+                                // at least one named signature was removed.
+                                if (!string.IsNullOrWhiteSpace(name))
+                                {
+                                    signedPDffacade.RemoveSignature(name);
+                                    removedEncryption = true;
+                                }
                             }
                         }
-                    }
 
-                    if (removedEncryption)
-                    {
-                        var ms = new MemoryStream();
-                        // The stripped copy goes into the slot, and the original stream is no
-                        // longer needed. The MemoryStream is left at its end after Save, so the
-                        // readers below must not depend on its position.
-                        signedPDffacade.Save(inputArray[i] = ms);
-                        input.Dispose();
+                        if (removedEncryption)
+                        {
+                            var ms = new MemoryStream();
+                            // The stripped copy goes into the slot, and the original stream is no
+                            // longer needed. The MemoryStream is left at its end after Save, so the
+                            // readers below must not depend on its position.
+                            signedPDffacade.Save(inputArray[i] = ms);
+                            input.Dispose();
+                        }
+                        else
+                        {
+                            inputArray[i] = input;
+                        }
                     }
-                    else
+                    finally
                     {
-                        inputArray[i] = input;
+                        // The facade is released per input, but the stream in the slot stays open for
+                        // the merge.
+                        signedPDffacade.Dispose();
                     }
-
-                    // The facade is released per input, but the stream in the slot stays open for
-                    // the merge.
-                    signedPDffacade.Dispose();
                 }
 
                 // concatenate files
@@ -439,9 +447,11 @@ namespace MFiles.DocUtils
                 throw new ArgumentNullException("outputPath");
             }
 
-            Document document = new Document();
-            document.BindXml(xmlPath, xslPath);
-            document.Save(outputPath);
+            using (Document document = new Document())
+            {
+                document.BindXml(xmlPath, xslPath);
+                document.Save(outputPath);
+            }
 
             // The PDF is written to outputPath. Errors surface as exceptions, not as a return
             // value.
