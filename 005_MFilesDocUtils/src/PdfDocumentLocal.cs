@@ -20,6 +20,7 @@ namespace MFiles.DocUtils
     public class PdfDocumentLocal : MFDocumentLocal
     {
         private Document _doc = null;
+        private bool _ownsDoc;
         private bool m_fastWebView;
         private PdfFormat m_pdfFormat;
         private DocumentPrivilege m_privilege;
@@ -151,6 +152,7 @@ namespace MFiles.DocUtils
             try
             {
                 this._doc = new Document(this.LocalPath);
+                this._ownsDoc = true;
                 this._open = true;
             }
             catch (Exception e)
@@ -168,6 +170,7 @@ namespace MFiles.DocUtils
         public void InitializeWithPdf(Document pdf)
         {
             this._doc = pdf;
+            this._ownsDoc = false;
             this._open = true;
         }
 
@@ -260,6 +263,11 @@ namespace MFiles.DocUtils
             base.Close();
             try
             {
+                if (this._ownsDoc && this._doc != null)
+                {
+                    this._doc.Dispose();
+                }
+                this._ownsDoc = false;
                 this._doc = null;
             }
             catch (Exception e)
