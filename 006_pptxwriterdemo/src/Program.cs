@@ -55,12 +55,12 @@ namespace pptxwriterdemo
 
             foreach (var file in txtFiles)
             {
-                // An empty text file has no line 0, so the title check throws here.
+                // An empty text file has no line 0, so its slide gets an empty title and body.
                 var table = File.ReadAllLines(file);
                 // A first line over 80 characters is taken as body text, not a title. The title is
                 // then left empty and every line, including the first, goes into the body.
-                var title = table[0].Length > 80 ? "" : table[0];
-                var body = table[0].Length > 80 ? string.Join("\n", table) : string.Join("\n", table.Skip(1));
+                var title = table.Length == 0 || table[0].Length > 80 ? "" : table[0];
+                var body = table.Length == 0 || table[0].Length > 80 ? string.Join("\n", table) : string.Join("\n", table.Skip(1));
 
                 pptSlide = pptPresentation.Slides.AddSlide(pptPresentation.Slides.Count + 1, pptLayout);
 
