@@ -381,9 +381,11 @@ namespace ApptOutNET
                 }
                 catch (Exception ex)
                 {
+                    oSoftwareKey.Dispose();
                     return null;
                 }
             }
+            oSoftwareKey.Dispose();
             if (oEvlavelKey == null)
             {
                 return null;
@@ -405,9 +407,11 @@ namespace ApptOutNET
                 }
                 catch (Exception ex)
                 {
+                    oEvlavelKey.Dispose();
                     return null;
                 }
             }
+            oEvlavelKey.Dispose();
             if (oAppKey == null)
             {
                 return null;
