@@ -36,6 +36,12 @@ namespace Microsoft.Office.Interop.Excel
 
         public Range Columns => new Range(worksheet, firstRow, firstColumn, lastRow, lastColumn, 'k');
 
+        /// <summary>The number of the range's first row, counted from 1.</summary>
+        public int Row => firstRow + 1;
+
+        /// <summary>The number of the range's first column, counted from 1.</summary>
+        public int Column => firstColumn + 1;
+
         /// <summary>The cell at RowIndex, ColumnIndex counted from 1 at the range's top left; a missing index counts as 1.</summary>
         public object this[object RowIndex, object ColumnIndex]
         {

@@ -72,8 +72,8 @@ namespace EnterpriseApplications.Tests.OfficeOperation
             Assert.Equal(2.5, first.GetRow(0).GetCell(1).NumericCellValue);
             Assert.Equal(20, first.GetColumnWidth(0) / 256.0, 1);
             Assert.Equal(30, first.GetRow(0).HeightInPoints);
-            // The used range C3 is pasted at the new sheet's A1.
-            Assert.Equal("moved", result.GetSheet("Offset").GetRow(0).GetCell(0).StringCellValue);
+            // The used range C3 is pasted at the new sheet's C3.
+            Assert.Equal("moved", result.GetSheet("Offset").GetRow(2).GetCell(2).StringCellValue);
             Assert.Contains("in path:" + source.Replace("/", @"\") + ",out path:" + copy.Replace("/", @"\"),
                 File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log.txt")));
         }

@@ -123,9 +123,9 @@ namespace OfficeOperation
                         {
                            Clipboard.Clear();
                            oldsheet.UsedRange.Copy(objOpt);
-                           // Pasting onto the target's UsedRange anchors the paste at that range's
-                           // top-left cell. On a fresh sheet this is A1.
-                           _newworksheet.UsedRange.PasteSpecial(XlPasteType.xlPasteAll,
+                           // Pasting at the cell where the source's UsedRange starts keeps the
+                           // data at the same positions as in the source sheet.
+                           (_newworksheet.Cells[oldsheet.UsedRange.Row, oldsheet.UsedRange.Column] as Range).PasteSpecial(XlPasteType.xlPasteAll,
                            XlPasteSpecialOperation.xlPasteSpecialOperationNone,
                            Type.Missing, Type.Missing);
                         }
@@ -133,7 +133,7 @@ namespace OfficeOperation
                         {
                             Clipboard.Clear();
                             oldsheet.UsedRange.Copy(objOpt);
-                            _newworksheet.UsedRange.PasteSpecial(XlPasteType.xlPasteAll,
+                            (_newworksheet.Cells[oldsheet.UsedRange.Row, oldsheet.UsedRange.Column] as Range).PasteSpecial(XlPasteType.xlPasteAll,
                             XlPasteSpecialOperation.xlPasteSpecialOperationNone,
                             Type.Missing, Type.Missing);
                         }
