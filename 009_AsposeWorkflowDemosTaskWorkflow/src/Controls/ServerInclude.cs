@@ -150,7 +150,7 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Controls
 
         private string GetHtml()
         {
-            using (StreamReader tr = new StreamReader(HttpContext.Current.Server.MapPath(FileName)))
+            using (StreamReader tr = new StreamReader(IsDesignMode() ? FileName : HttpContext.Current.Server.MapPath(FileName)))
             {
                 Html = tr.ReadToEnd();
             }
