@@ -158,6 +158,9 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository {
 				Engine.IInstanceAdmin instanceAdmin=engine.InstanceAdmin;
 				Repeater1.DataSource = instanceAdmin.GetProcessInstanceList(HttpUtility.HtmlDecode(lblPackageId.Text.Trim()), HttpUtility.HtmlDecode(lblProcessId.Text.Trim()),false);
 				Repeater1.DataBind();
+				if (error.Count > 0) {
+					Form1.Controls.Add(new LiteralControl("<p>" + HttpUtility.HtmlEncode(String.Join("; ", (string[])error.ToArray(typeof(string)))) + "</p>"));
+				}
 			}
 
 		}
