@@ -507,7 +507,7 @@ namespace CyviRel.AuditLogView
 	/// <typeparam name="T">Element type of the list to sort.</typeparam>
 	public class PropertyComparer<T> : System.Collections.Generic.IComparer<T>
 	{
-		private readonly System.Collections.IComparer comparer;
+		private System.Collections.IComparer comparer;
 		private PropertyDescriptor propertyDescriptor;
 		private int reverse;
 
@@ -550,6 +550,10 @@ namespace CyviRel.AuditLogView
 		private void SetPropertyDescriptor(PropertyDescriptor descriptor)
 		{
 			propertyDescriptor = descriptor;
+			Type comparerForPropertyType = typeof(System.Collections.Generic.Comparer<>).MakeGenericType(descriptor.PropertyType);
+			this.comparer = (System.Collections.IComparer)comparerForPropertyType.InvokeMember("Default",
+				BindingFlags.Static | BindingFlags.Public | BindingFlags.GetProperty,
+				null, null, null);
 		}
 
 		private void SetListSortDirection(ListSortDirection direction)
