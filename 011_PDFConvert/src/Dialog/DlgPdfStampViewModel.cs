@@ -40,9 +40,9 @@ namespace PDFConvert.Dialog
 
         public string StampType { get => stampType; set { this.SetProperty(ref stampType, value); } }
         private string stampType = "Text";
-        public double Size { get => size; set { base.SetProperty(ref size, value); } }
+        public double Size { get => size; set { this.SetProperty(ref size, value); } }
         private double size = 100;
-        public double Transparency { get => transparency; set { base.SetProperty(ref transparency, value); } }
+        public double Transparency { get => transparency; set { this.SetProperty(ref transparency, value); } }
         private double transparency = 100;
         public string Spin { get => spin; set { this.SetProperty(ref spin, value); } }
         private string spin = "0";
