@@ -167,10 +167,11 @@ namespace PDFConvert.Dialog
             if (sender is TextBox tb)
             {
                 // Spaces become commas so "1 3 5" parses like "1,3,5". Setting Text raises
-                // TextChanged again, and the caret is moved to the end because the reassignment
-                // resets it.
+                // TextChanged again, and the caret is put back where it was because the
+                // reassignment resets it.
+                var caret = tb.SelectionStart;
                 tb.Text = tb.Text.Replace(" ", ",");
-                tb.SelectionStart = tb.Text.Length;
+                tb.SelectionStart = caret;
                 UpdateSelectValue(tb.Name, tb.Text);
             }
         }
