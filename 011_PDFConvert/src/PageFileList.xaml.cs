@@ -102,12 +102,11 @@ namespace PDFConvert
                     break; // 其实可以不Break，可以 continue 到下一次循环，ill效果一样
                 }
 
-                // An item stays only if some snapshot entry has the same source path, or if any
-                // snapshot entry has Remove status. Non-matching rows are dropped from both the
+                // An item stays only if some snapshot entry has the same source path.
+                // Non-matching rows are dropped from both the
                 // grid and m_FileNameList so the two stay in step.
                 if (!convertFileList.Any(
-                    x => x.SourceFilePath == m_ConvertList[i].SourceFilePath
-                    || x.Status == StatusType.Remove))
+                    x => x.SourceFilePath == m_ConvertList[i].SourceFilePath))
                 {
                     m_FileNameList.Remove(m_ConvertList[i].SourceFilePath);
                     m_ConvertList.RemoveAt(i);
@@ -591,7 +590,7 @@ namespace PDFConvert
                     }
                 });
                 // 文件最终未读取成功，不缓存
-                if (m_ConvertList.Contains(item))
+                if (Dispatcher.Invoke(() => m_ConvertList.Contains(item)))
                 {
                     lock (SystemInfos.Singleton.CurrentConverterListLock)
                     {
@@ -931,7 +930,7 @@ namespace PDFConvert
                 // TextChanged again; the second pass finds nothing to replace.
                 tbox.Text = tbox.Text.Replace(" ", ",");
                 tbox.Text = tbox.Text.Replace("，", ",");
-                Regex regex = new Regex("^[^0-9,，-]*$");
+                Regex regex = new Regex("^[0-9,，-]*$");
                 if (!regex.IsMatch(tbox.Text))//通过正则表达式来判断是否有非法字符
                 {
                     // Only the custom-range box has other characters stripped; the every-N box
