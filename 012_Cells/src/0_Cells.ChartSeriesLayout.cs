@@ -152,6 +152,7 @@ internal partial struct ChartSeriesLayout
                     // between neighbouring strips.
                     OutlinePen pen = new OutlinePen(brush);
                     canvas.lpn(pen, sidePath);
+                    pen.Dispose();
                     canvas.lpn(brush, sidePath);
                 }
                 sidePath.Dispose();
@@ -250,6 +251,8 @@ internal partial struct ChartSeriesLayout
                 canvas.lpo(outlinePen, frontLeft.X, frontLeft.Y, backLeft.X, backLeft.Y);
                 canvas.lpo(outlinePen, frontRight.X, frontRight.Y, backRight.X, backRight.Y);
             }
+            frontPath.Dispose();
+            backPath.Dispose();
         }
     }
 
@@ -324,5 +327,6 @@ internal partial struct ChartSeriesLayout
         System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
         path.AddCurve(array);
         canvas.lpn(pen, path);
+        path.Dispose();
     }
 }
