@@ -369,13 +369,13 @@ internal sealed class AnchorCollection : CollectionBase
 			{
 				continue;
 			}
-			// Unlike ShiftRows, removal here has no continue, so execution falls through and still
-			// shifts the removed shape.
+			// As in ShiftRows, a removed shape is skipped so it is not shifted.
 			if (count < 0 && start - count > shape.Height())
 			{
 				RemoveAt(i);
 				sheet.ork().RemoveRecursive(shape.Drawing());
 				i--;
+				continue;
 			}
 			// 16383 is the last zero-based column.
 			if (shape.Height() + count > 16383)
