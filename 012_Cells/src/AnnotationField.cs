@@ -135,7 +135,7 @@ internal sealed class AnnotationField : CellData
 	{
 		if (HasContent2())
 		{
-			if (!string.IsNullOrEmpty(Shadow.yja))
+			if (!string.IsNullOrEmpty(Shadow.yja) || Shadow.yiz == -1)
 			{
 				return null;
 			}
