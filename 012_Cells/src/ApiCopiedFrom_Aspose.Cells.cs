@@ -811,6 +811,7 @@ internal sealed class RoundedRectShape : ShapeBase3
                             bodyPath.AddLine(points[2], points[1]);
                             bodyPath.CloseFigure();
                             GraphicsCanvas.lpn(brush, bodyPath);
+                            bodyPath.Dispose();
                             break;
                         }
                     case 2:
@@ -831,6 +832,7 @@ internal sealed class RoundedRectShape : ShapeBase3
                             bodyPath.AddLine(points[2], points[1]);
                             bodyPath.CloseFigure();
                             GraphicsCanvas.lpn(brush, bodyPath);
+                            bodyPath.Dispose();
                             break;
                         }
                 }
@@ -892,6 +894,9 @@ internal sealed class RoundedRectShape : ShapeBase3
 
         base.DrawText(textRect);
         GraphicsCanvas.lpn(graphicsState);
+        brush.Dispose();
+        pen.Dispose();
+        graphicsPath.Dispose();
     }
 
     private void FillLightened(Brush br, GraphicsPath gp, RectangleF rectf)
