@@ -240,6 +240,7 @@ internal sealed class ArcPathRenderer : ShapeBase3 {
 				}
 				// The outline is stroked after the fill, so it stays visible on top of it.
 				this.GraphicsCanvas.lpn(brush, array[count]);
+				brush.Dispose();
 			}
 			if (!this.ShapeSettings.bfmk().bcjx())
 			{
