@@ -487,10 +487,10 @@ internal partial struct ArcRenderer {
                         }
                     }
                 }
-                // When the middle holds no point between the ends, the new point goes just before
-                // end.
-                if (upper == end && lower == start) {
-                    points.Insert(end, point);
+                // When no real point lies between start and the middle, the new point goes just
+                // before the next real point above the middle.
+                if (lower == start) {
+                    points.Insert(upper, point);
                 }
             }
         }
@@ -795,7 +795,7 @@ internal partial struct ArcRenderer {
                             }
                             // Only the last clustered series has a minimum height of 1 px, so a
                             // near-zero bar at the top of the stack still shows.
-                            if (barRect.Height < 1f && seriesPosition == totalSeries - 1) {
+                            if (barRect.Height < 1f && seriesPosition == seriesCount - 1) {
                                 barRect.Height = 1;
                             }
                             if (barRect.Y < plotArea.Bottom) {
