@@ -928,9 +928,9 @@ internal partial struct ArcRenderer
                     {
                         ErrorBarRenderer.ComputeErrorRange(valueAxis, errorBars, value, i, series.GetPoints(), pointCount, ref plus, ref minus);
                         // Error amounts become fractions of the category total, to match the
-                        // percent scale. sum can be 0 here, since this branch does not check it.
-                        minus /= sum;
-                        plus /= sum;
+                        // percent scale. When sum is 0 the error amounts are set to zero.
+                        minus = sum != 0d ? minus / sum : 0d;
+                        plus = sum != 0d ? plus / sum : 0d;
                         plusLength = (float)plus / (float)(valueAxis.GetMaximum() - valueAxis.GetMinimum()) * bounds.Height;
                         minusLength = (float)minus / (float)(valueAxis.GetMaximum() - valueAxis.GetMinimum()) * bounds.Height;
                         if (!valueAxis.IsReversed())
