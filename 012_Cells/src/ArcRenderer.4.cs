@@ -205,16 +205,16 @@ internal partial struct ArcRenderer
 						ErrorBarRenderer.ComputeErrorRange(valueAxis, errorBar, value, i, series.GetPoints(), pointCount, ref errorLow, ref errorHigh);
 						// The error range is turned into a share of the same total before
 						// converting it to pixels.
-						errorHigh /= total;
-						errorLow /= total;
+						errorHigh = total != 0d ? errorHigh / total : 0d;
+						errorLow = total != 0d ? errorLow / total : 0d;
 						param = (float)errorLow / (float)(valueAxis.GetMaximum() - valueAxis.GetMinimum()) * drawRect.Height;
 						param2 = (float)errorHigh / (float)(valueAxis.GetMaximum() - valueAxis.GetMinimum()) * drawRect.Height;
 						// The error bar is anchored at the bar's far end: above the baseline for
-						// positive values, below it for zero and negative values, and mirrored on
+						// positive and zero values, below it for negative values, and mirrored on
 						// a reversed axis.
 						if (!valueAxis.GetIsReversed())
 						{
-							if (value <= 0d)
+							if (value < 0d)
 							{
 								location.Y += stackHeight;
 							}
@@ -223,7 +223,7 @@ internal partial struct ArcRenderer
 								location.Y -= stackHeight;
 							}
 						}
-						else if (value <= 0d)
+						else if (value < 0d)
 						{
 							location.Y -= stackHeight;
 						}
