@@ -482,6 +482,14 @@ internal partial struct ArcRenderer
         // plot height at the last point. Example: values 5, 3, 2 give line heights at 50%, 80% and
         // 100%.
         double total = chart.knl().aqjg();
+        if (histogram != null)
+        {
+            total = 0d;
+            for (int k = 0; k < histogram.binCount; k++)
+            {
+                total += histogram.counts[k];
+            }
+        }
         double cumulative = 0d;
         System.Collections.ArrayList linePoints = new System.Collections.ArrayList();
         int groupCount = 1;
@@ -511,9 +519,9 @@ internal partial struct ArcRenderer
 
             if (point != null && !point.GetIsReadOnly())
             {
-                double pointValue = point.GetOpacity();
-                // The bar uses the bin count when there is a histogram, but the cumulative line
-                // always adds the point's own value.
+                double pointValue = histogram == null ? point.GetOpacity() : histogram.counts[i];
+                // The bar and the cumulative line both use the bin count when there is a
+                // histogram.
                 double value = histogram == null ? point.GetOpacity() : histogram.counts[i];
                 float barHeight = (float)(Math.Abs(value) / (max - min) * rect.Height);
                 float yPos = yOrigin - barHeight;
@@ -584,6 +592,7 @@ internal partial struct ArcRenderer
             GraphicsPath path = new GraphicsPath();
             path.AddLines(ToPointArray(linePoints));
             chart.kmv().cbll(path);
+            path.Dispose();
             canvas.lpn(state);
         }
         return arrayList;
