@@ -870,6 +870,10 @@ internal partial struct ArcRenderer
 						object[] value4 = new object[4] { seriesIndex2, pointIndex2, p3, p4 };
 						placements.Add(value4);
 					}
+					else
+					{
+						slices.Add(null);
+					}
 				}
 				DrawSlices(canvas, chartArea, slices);
 				slices.Clear();
