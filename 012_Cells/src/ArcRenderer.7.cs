@@ -75,16 +75,13 @@ internal partial struct ArcRenderer
 			point = GetCornerPoint(area, position, distance, ApplyEdgeOffset(offset, isFront, width, ratio), face);
 			points[i + 4].X = point.X;
 			points[i + 4].Y = point.Y + depth;
-			// When ratio is 1, ApplyEdgeOffset adds nothing, so only in that case does the second
-			// inner corner move a full width from the first.
-			if (ratio == 1f)
-			{
-				if (isFront)
-					offset -= width * 2f;
-				else
-					offset += width * 2f;
-			}
-			point = GetCornerPoint(area, position, distance, ApplyEdgeOffset(offset, isFront, width, ratio), face);
+			// The second inner corner moves a full width from the first and is pulled back toward
+			// it, so the inner edge spans the width times ratio.
+			if (isFront)
+				offset -= width * 2f;
+			else
+				offset += width * 2f;
+			point = GetCornerPoint(area, position, distance, ApplyEdgeOffset(offset, !isFront, width, ratio), face);
 			points[i + next + 4].X = point.X;
 			points[i + next + 4].Y = point.Y + depth;
 
@@ -337,9 +334,10 @@ internal partial struct ArcRenderer
 		canvas.DrawLine(pen, current[1], previous[1]);
 		canvas.DrawLine(pen, previous[1], previous[0]);
 
-		// The path is only filled and is not disposed here.
+		// The path is disposed once it has been filled and outlined.
 		brush.Dispose();
 		pen.Dispose();
+		path.Dispose();
 	}
 
 	private static PointF ComputeLabelPosition(ChartArea area, float left, float shift, float top, float depth, float width, int index, int count, bool isInside)
@@ -737,6 +735,8 @@ internal partial struct ArcRenderer
 				}
 				brush2.Dispose();
 				brush3.Dispose();
+				path2.Dispose();
+				path3.Dispose();
 			}
 			else if (area.GetRotationAngle() <= 360)
 			{
@@ -768,6 +768,8 @@ internal partial struct ArcRenderer
 				}
 				brush4.Dispose();
 				brush.Dispose();
+				path4.Dispose();
+				path5.Dispose();
 			}
 
 			// The sign of the perspective and the sign of the depth together pick which cap is
@@ -863,6 +865,7 @@ internal partial struct ArcRenderer
 		// The pen is disposed before the saved graphics state is restored.
 		if (pen != null)
 			pen.Dispose();
+		path.Dispose();
 		canvas.Restore(state);
 	}
 
