@@ -341,6 +341,7 @@ internal partial struct ArcRenderer
 		PointF[] allArray = ToPointArray(allPoints);
 		if (allArray.Length <= 1)
 		{
+			path.Dispose();
 			return;
 		}
 		// The path exists only so the pen can be built from the whole curve's shape. It is not
@@ -546,6 +547,7 @@ internal partial struct ArcRenderer
 		{
 			pen.Dispose();
 		}
+		path.Dispose();
 	}
 
 	private static void DrawPolyline(Canvas canvas, OutlinePen pen, PointF[] points, float tension)
