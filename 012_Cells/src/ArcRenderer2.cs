@@ -208,7 +208,7 @@ internal sealed class ArcRenderer2
 		Matrix matrix = new Matrix(cos * radiusX, -sin * radiusX, sin * radiusY, cos * radiusY, (endX + startX) / 2f, (endY + startY) / 2f);
 		if (!scaled)
 		{
-			matrix.Translate(offsetX, offsetY, MatrixOrder.Append);
+			matrix.Translate(offsetX, offsetY, MatrixOrder.Prepend);
 		}
 		float cosStep;
 		float sinStep;
@@ -250,6 +250,7 @@ internal sealed class ArcRenderer2
 			new PointF(last.X - endControlX, last.Y - endControlY)
 		};
 		matrix.TransformPoints(tail);
+		matrix.Dispose();
 		points.Add(tail[0]);
 		points.Add(tail[1]);
 		// The exact end point is used so the path ends on the requested point rather than on a
