@@ -316,21 +316,24 @@ internal sealed class ArchiveWriter : Stream
 
     public override void Close()
     {
-        this.Dispose(false);
+        this.Dispose(true);
     }
 
     /// <summary>
-    /// Only with disposing true and not faulted: completes the open entry, writes the archive, then
-    /// releases the output. disposed is set in every case, so later calls throw.
+    /// Only with disposing true and not faulted: completes the open entry and writes the archive.
+    /// With disposing true the output is then released. disposed is set in every case, so later calls throw.
     /// </summary>
     protected override void Dispose(bool disposing)
     {
         if (!this.disposed)
         {
-            if (disposing && !this.faulted)
+            if (disposing)
             {
-                this.CloseCurrentEntry();
-                this.archiveWritten = ZipArchiveWriter.WriteArchive(this.baseStream, this.entries.Values, 1u, this.codec, this.GetComment(), new ResourceLocator2(this));
+                if (!this.faulted)
+                {
+                    this.CloseCurrentEntry();
+                    this.archiveWritten = ZipArchiveWriter.WriteArchive(this.baseStream, this.entries.Values, 1u, this.codec, this.GetComment(), new ResourceLocator2(this));
+                }
                 Stream stream = null;
                 TrackingStream tracking = this.baseStream as TrackingStream;
                 if (tracking != null)
