@@ -74,6 +74,7 @@ internal sealed class ArrayCell : CellRange7
 		firstIndex = source.firstIndex;
 		lastIndex = source.lastIndex;
 		trimmed = source.trimmed;
+		empty = source.empty;
 		position = source.position;
 		current = source.current;
 		sparse = source.sparse;
@@ -832,13 +833,13 @@ internal sealed class ArrayCell : CellRange7
 			{
 				if (values.GetItem(i).pvj(context).IsFault())
 				{
-					return i;
+					return i - offset;
 				}
 			}
 		}
 		else if (values.Layout() == ArrayLayout.Single && values.GetItem(0).pvj(context).IsFault())
 		{
-			return firstIndex;
+			return firstIndex - offset;
 		}
 		if (flag && lastIndex - offset + 1 < length && defaultValue.pvj(context).IsFault())
 		{
