@@ -1114,13 +1114,13 @@ internal sealed class ArrayCursor : ArrayIteratorBase
                 }
                 if (fill)
                 {
-                    // Stored cells that remain in this row; the slots after them are filled. This
-                    // assumes CopyTo writes exactly that many, as the flat variant shows by its
-                    // returned count.
+                    // Slot just past the last stored cell of this row; the slots after it are
+                    // filled. This assumes CopyTo writes exactly the stored cells, as the flat
+                    // variant shows by its returned count.
                     int copied = length - offset;
                     if (copied < columnCount)
                     {
-                        ArrayHelper.Fill(target, voidColumns + copied, columnCount, filler);
+                        ArrayHelper.Fill(target, copied, columnCount, filler);
                     }
                 }
             }
@@ -1318,7 +1318,7 @@ internal sealed class ArrayCursor : ArrayIteratorBase
             {
                 if (defaultPending && DefaultValue.Evaluate(index).IsFault())
                 {
-                    return (i - firstRow) * rowCount;
+                    return (i - firstRow) * columnCount;
                 }
                 defaultPending = false;
                 // GetWriter reports the row's layout. In col layout each cell is read separately;
@@ -1355,9 +1355,9 @@ internal sealed class ArrayCursor : ArrayIteratorBase
                         }
                     }
                 }
-                else if (source.GetWriter(i) == ArrayLayout.row && source.ReadAt(i, 0).Evaluate(index).IsFault())
+                else if (source.GetWriter(i) == ArrayLayout.row && source.ReadAt(i, offset).Evaluate(index).IsFault())
                 {
-                    return (i - firstRow) * columnCount - offset;
+                    return (i - firstRow) * columnCount;
                 }
             }
             else
