@@ -246,7 +246,7 @@ internal abstract class ArrayEvaluator
                     {
                         return value;
                     }
-                    if (first.Context() == ValueKind4.Range)
+                    if (second.Context() == ValueKind4.Range)
                     {
                         return NumberValue.Zero;
                     }
@@ -468,15 +468,17 @@ internal abstract class ArrayEvaluator
                 {
                     if (!cursors[index].GetValue(0, 0).ToValue(context).IsNumber() && cursors[index].Context() != ValueKind4.Range)
                     {
-                        // The cursor at index is skipped because its flag is not set before the
-                        // early return.
-                        index++;
-                        for (; index < cursors.Length; index++)
+                        // Every cursor is flagged before the early return.
+                        for (index = 0; index < cursors.Length; index++)
                         {
                             ((ComponentBase) cursors[index]).SetFlag(true);
                         }
                         return ErrorValue.InvalidValue;
                     }
+                }
+                for (index = 0; index < cursors.Length; index++)
+                {
+                    ((ComponentBase) cursors[index]).SetFlag(true);
                 }
                 return NumberValue.Zero;
             }
@@ -650,6 +652,7 @@ internal abstract class ArrayEvaluator
                     }
                     return value;
                 }
+                ((ComponentBase) cursors[index]).SetFlag(true);
                 continue;
             }
             value = cursors[index].GetValue(row, column).ToValue(context);
@@ -689,6 +692,7 @@ internal abstract class ArrayEvaluator
                     return value;
                 }
             }
+            ((ComponentBase) cursors[index]).SetFlag(true);
         }
         if (fallback)
         {
