@@ -255,7 +255,7 @@ internal abstract class ArraySorter : IComparer
                     this.InsertItem(provider.GetValue(groupStart), groupStart, 1, groupStart);
                     single = false;
                 }
-                if (this.InsertItem(provider.GetValue(groupStart), i, 1, groupStart))
+                if (this.InsertItem(provider.GetValue(i), i, 1, groupStart))
                 {
                     result = true;
                 }
