@@ -428,7 +428,7 @@ internal abstract class ArrayViewFactory
         }
         else
         {
-            left = WrapByRowsAndColumns(left, num4, num);
+            left = WrapByRowsAndColumns(left, right.RowCount(), right.ColumnCount());
         }
         return new ComparisonOperation(left, right, result, context);
     }
@@ -493,13 +493,16 @@ internal abstract class ArrayViewFactory
                 }
                 // A null filler leaves gap entries untouched, so they keep whatever the array
                 // already held.
-                if (filler != null)
+                if (index >= values.Length)
                 {
-                    if (index >= values.Length)
+                    if (filler != null)
                     {
                         ArrayHelper.Fill(values, startIndex, values.Length, filler);
-                        return;
                     }
+                    return;
+                }
+                if (filler != null)
+                {
                     ArrayHelper.Fill(values, startIndex, index, filler);
                 }
                 startIndex = index + 1;
@@ -1171,7 +1174,7 @@ internal abstract class ArrayViewFactory
                         Array.Copy(indices, 0, trimmed, 0, count);
                         indices = trimmed;
                     }
-                    return new ArrayIndexView(fill, value, kind, indices, false, offset, length, -1, false);
+                    return new ArrayIndexView(fill, value, kind, indices, vertical, offset, length, -1, false);
                 }
             }
         }
@@ -1599,7 +1602,7 @@ internal abstract class ArrayViewFactory
                     {
                         items[k] = new IndexedValue(order[k + from]);
                     }
-                    DiffTracker tracker = new DiffTracker(items, desc, context, true, stable, null);
+                    DiffTracker tracker = new DiffTracker(items, desc, context, strict, stable, null);
                     bool changed = false;
                     Cell2 blank = null;
                     view.Reset();
