@@ -132,6 +132,7 @@ internal sealed class ArrowIconRenderer : ShapeBase3
                 }
                 Brush brush2 = new TextureBrush((Image) bitmap2);
                 GraphicsCanvas.lpn(brush2, path2);
+                brush2.Dispose();
             }
             finally
             {
@@ -152,5 +153,8 @@ internal sealed class ArrowIconRenderer : ShapeBase3
             GraphicsCanvas.lpo(pen, point14.X, point6.Y - num5 / 4f, point14.X, point14.Y);
         }
         GraphicsCanvas.lpn(state);
+        path1.Dispose();
+        path2.Dispose();
+        brush1.Dispose();
     }
 }
