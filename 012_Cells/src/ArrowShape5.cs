@@ -35,7 +35,7 @@ internal sealed class ArrowShape5 : ShapeBase3 {
 		float headHeight;
 		float headLength;
 		float boxWidth;
-		if (shape.GetAdjustments() != null && shape.GetAdjustments().Values.Count > 0)
+		if (shape.GetAdjustments() != null && shape.GetAdjustments().Values.Count > 3)
 		{
 			// Adjustments are in units of 1/100000. The first three scale the shorter side, the
 			// fourth scales the width, and they are read in that fixed order. For example, 25000
@@ -112,7 +112,7 @@ internal sealed class ArrowShape5 : ShapeBase3 {
 		float middleY = top + bounds.Height / 2f;
 		float width = bounds.Width;
 		float boxWidth = width * 0.64616f;
-		if (adjustments != null && adjustments.GetOrCreateItems().Count > 0)
+		if (adjustments != null && adjustments.GetOrCreateItems().Count > 3)
 		{
 			// Here item 3 is used directly as a fraction of the width, not divided by 100000.
 			boxWidth = width * (float)adjustments.GetOrCreateItems()[3].GetValue();
