@@ -79,7 +79,6 @@ internal sealed class ArrowShapeFactory : ShapeBase3
 	{
 		// The vertices here pair kinds 1 with 4 and 2 with 3, unlike CreatePath, so the text box
 		// follows only whether the apex is at top or bottom.
-		new GraphicsPath();
 		PointF[] array = new PointF[3];
 		float num;
 		if (ShapeSettings.GetAdjustments() != null)
