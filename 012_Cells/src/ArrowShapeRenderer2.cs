@@ -46,7 +46,7 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 			// the shape fill.
 			if (this.bevelDepth == 0f)
 			{
-				this.Canvas.FillRectangle(new SolidBrush(Color.White), rectangleF);
+				this.Canvas.FillRectangle(Brushes.White, rectangleF);
 			}
 			else
 			{
@@ -76,6 +76,8 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath.CloseFigure();
 					Brush brush2 = CanvasPainter.CreateFillBrushAt(this.Shape.GetFill(), graphicsPath, 1f, 20f);
 					this.Canvas.FillPath(brush2, graphicsPath);
+					brush2.Dispose();
+					graphicsPath.Dispose();
 					GraphicsPath graphicsPath2 = new GraphicsPath();
 					graphicsPath2.AddLine(array[0], array[3]);
 					graphicsPath2.AddLine(array[3], array[5]);
@@ -84,6 +86,8 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath2.CloseFigure();
 					Brush brush3 = CanvasPainter.CreateFillBrush(this.Shape.GetFill(), graphicsPath2);
 					this.Canvas.FillPath(brush3, graphicsPath2);
+					brush3.Dispose();
+					graphicsPath2.Dispose();
 					GraphicsPath graphicsPath3 = new GraphicsPath();
 					graphicsPath3.AddLine(array[3], array[2]);
 					graphicsPath3.AddLine(array[2], array[4]);
@@ -92,6 +96,8 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath3.CloseFigure();
 					Brush brush4 = CanvasPainter.CreateFillBrushAt(this.Shape.GetFill(), graphicsPath3, 0.8f, 0f);
 					this.Canvas.FillPath(brush4, graphicsPath3);
+					brush4.Dispose();
+					graphicsPath3.Dispose();
 					break;
 				}
 				case 2:
@@ -114,6 +120,8 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath4.CloseFigure();
 					Brush brush5 = CanvasPainter.CreateFillBrush(this.Shape.GetFill(), graphicsPath4);
 					this.Canvas.FillPath(brush5, graphicsPath4);
+					brush5.Dispose();
+					graphicsPath4.Dispose();
 					GraphicsPath graphicsPath5 = new GraphicsPath();
 					graphicsPath5.AddLine(array[3], array[2]);
 					graphicsPath5.AddLine(array[2], array[4]);
@@ -122,6 +130,8 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath5.CloseFigure();
 					Brush brush6 = CanvasPainter.CreateFillBrushAt(this.Shape.GetFill(), graphicsPath5, 0.8f, 0f);
 					this.Canvas.FillPath(brush6, graphicsPath5);
+					brush6.Dispose();
+					graphicsPath5.Dispose();
 					GraphicsPath graphicsPath6 = new GraphicsPath();
 					graphicsPath6.AddLine(array[0], array[3]);
 					graphicsPath6.AddLine(array[3], array[5]);
@@ -130,6 +140,8 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath6.CloseFigure();
 					Brush brush7 = CanvasPainter.CreateFillBrushAt(this.Shape.GetFill(), graphicsPath6, 1f, 20f);
 					this.Canvas.FillPath(brush7, graphicsPath6);
+					brush7.Dispose();
+					graphicsPath6.Dispose();
 					break;
 				}
 				case 3:
@@ -152,6 +164,8 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath7.CloseFigure();
 					Brush brush8 = CanvasPainter.CreateFillBrush(this.Shape.GetFill(), graphicsPath7);
 					this.Canvas.FillPath(brush8, graphicsPath7);
+					brush8.Dispose();
+					graphicsPath7.Dispose();
 					GraphicsPath graphicsPath8 = new GraphicsPath();
 					graphicsPath8.AddLine(array[1], array[4]);
 					graphicsPath8.AddLine(array[4], array[5]);
@@ -160,6 +174,8 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath8.CloseFigure();
 					Brush brush9 = CanvasPainter.CreateFillBrushAt(this.Shape.GetFill(), graphicsPath8, 0.8f, 0f);
 					this.Canvas.FillPath(brush9, graphicsPath8);
+					brush9.Dispose();
+					graphicsPath8.Dispose();
 					GraphicsPath graphicsPath9 = new GraphicsPath();
 					graphicsPath9.AddLine(array[4], array[5]);
 					graphicsPath9.AddLine(array[5], array[6]);
@@ -168,6 +184,8 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath9.CloseFigure();
 					Brush brush10 = CanvasPainter.CreateFillBrushAt(this.Shape.GetFill(), graphicsPath9, 1f, 20f);
 					this.Canvas.FillPath(brush10, graphicsPath9);
+					brush10.Dispose();
+					graphicsPath9.Dispose();
 					break;
 				}
 				case 4:
@@ -190,6 +208,8 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath10.CloseFigure();
 					Brush brush11 = CanvasPainter.CreateFillBrushAt(this.Shape.GetFill(), graphicsPath10, 1f, 20f);
 					this.Canvas.FillPath(brush11, graphicsPath10);
+					brush11.Dispose();
+					graphicsPath10.Dispose();
 					GraphicsPath graphicsPath11 = new GraphicsPath();
 					graphicsPath11.AddLine(array[3], array[0]);
 					graphicsPath11.AddLine(array[0], array[6]);
@@ -198,6 +218,8 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath11.CloseFigure();
 					Brush brush12 = CanvasPainter.CreateFillBrushAt(this.Shape.GetFill(), graphicsPath11, 0.8f, 0f);
 					this.Canvas.FillPath(brush12, graphicsPath11);
+					brush12.Dispose();
+					graphicsPath11.Dispose();
 					GraphicsPath graphicsPath12 = new GraphicsPath();
 					graphicsPath12.AddLine(array[3], array[2]);
 					graphicsPath12.AddLine(array[2], array[4]);
@@ -206,6 +228,8 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath12.CloseFigure();
 					Brush brush13 = CanvasPainter.CreateFillBrush(this.Shape.GetFill(), graphicsPath12);
 					this.Canvas.FillPath(brush13, graphicsPath12);
+					brush13.Dispose();
+					graphicsPath12.Dispose();
 					break;
 				}
 				}
@@ -253,6 +277,7 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath13.AddLine(array[5], array[3]);
 					graphicsPath13.CloseFigure();
 					this.Canvas.DrawPath(pen, graphicsPath13);
+					graphicsPath13.Dispose();
 					break;
 				}
 				case 2:
@@ -281,6 +306,7 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath14.AddLine(array[6], array[0]);
 					graphicsPath14.CloseFigure();
 					this.Canvas.DrawPath(pen, graphicsPath14);
+					graphicsPath14.Dispose();
 					break;
 				}
 				case 3:
@@ -307,6 +333,7 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath15.AddLine(array[3], array[4]);
 					graphicsPath15.CloseFigure();
 					this.Canvas.DrawPath(pen, graphicsPath15);
+					graphicsPath15.Dispose();
 					break;
 				}
 				case 4:
@@ -335,6 +362,7 @@ internal sealed class ArrowShapeRenderer2 : ShapeBase2
 					graphicsPath16.AddLine(array[5], array[3]);
 					graphicsPath16.CloseFigure();
 					this.Canvas.DrawPath(pen, graphicsPath16);
+					graphicsPath16.Dispose();
 					break;
 				}
 				}
