@@ -152,7 +152,7 @@ internal partial class BiffRecordReader : RecordReaderBase2
                         pending--;
                         image = null;
                         offset = 0;
-                        if (length <= 38)
+                        if (length < 36)
                         {
                             length = 36;
                         }
@@ -197,7 +197,7 @@ internal partial class BiffRecordReader : RecordReaderBase2
                         {
                             offset += nameLength;
                         }
-                        if (length == 36)
+                        if (length <= 38)
                         {
                             if (emptyUid || refCount <= 8u)
                             {
@@ -268,6 +268,10 @@ internal partial class BiffRecordReader : RecordReaderBase2
                         isMetafile = false;
                         switch (instance)
                         {
+                            case 5:
+                                hasUid = (blip.apgh() ^ 1130) == 1 || (blip.apgh() ^ 1762) == 1;
+                                break;
+
                             case 6:
                                 hasUid = (blip.apgh() ^ 1760) == 1;
                                 break;
