@@ -834,12 +834,17 @@ sealed class CornerFoldRenderer : ShapeBase2
 			// a separate flap over the body.
 			Brush cornerBrush = CanvasPainter.CreateFillBrushAt(this.birh.rlv(), cornerPath, 0.8f, 0f);
 			this.bird.lpo(cornerBrush, corner);
+			cornerBrush.Dispose();
+			cornerPath.Dispose();
+			outlineBrush.Dispose();
+			outlinePath.Dispose();
 		}
 		if (!this.birh.rlw().nzn())
 		{
 			this.bird.lpu(pen, outline);
 			this.bird.lpu(pen, corner);
 		}
+		pen.Dispose();
 		base.pdx();
 		// The graphics state saved before antialiasing was enabled is restored last, after the
 		// base drawing.
