@@ -473,7 +473,7 @@ internal sealed class SheetRecordParser
 			if (nameOffset + 3 <= this.data.Length)
 			{
 				int nameLength = (int)BitConverter.ToInt16(this.data, nameOffset);
-				if (this.data[offset + 2] == 1)
+				if (this.data[nameOffset + 2] == 1)
 				{
 					nameLength += nameLength;
 				}
@@ -678,7 +678,7 @@ internal sealed class SheetRecordParser
 		if ((alignFlags & 32768) != 0)
 		{
 			// The 10-bit value in bits 5 to 14 is used only when bit 15 is set.
-			definition.aqrb = ClassDefinition.aqri(alignFlags >> 5 & 767);
+			definition.aqrb = ClassDefinition.aqri(alignFlags >> 5 & 1023);
 		}
 		cursor += 4;
 		definition.aqrf = BitConverter.ToInt32(data, cursor);
@@ -997,14 +997,13 @@ internal sealed class RecordStreamReader
 					{
 						shape.Label = (string)this.labels[labelIndex];
 					}
-					// recordSize is only updated in the default branch, so this compares against
-					// the size of the last record that was skipped, not this payload.
-					if (this.recordSize == 36)
+					// The key is present only when this payload is exactly 36 bytes long.
+					if (this.payload.Length == 36)
 					{
 						bool hasKey = false;
 						// Bytes 20 to 35 hold a key. An all-zero key means none, and no reference
 						// key is set.
-						for (int i = 20; i < this.recordSize; i++)
+						for (int i = 20; i < this.payload.Length; i++)
 						{
 							if (this.payload[i] != 0)
 							{
