@@ -867,9 +867,8 @@ internal class PixelEntry {
   internal void ResetAttributeFlags(bool value) {
     flags &= 0xf0ff;
     if (value) {
-      // With true, flags becomes exactly 0x100. This also wipes the fill type back to Automatic
-      // and clears the dash code, not just the change bits.
-      flags = 0x100;
+      // With true, only the fill change marker 0x100 is set again. Fill type and dash code stay.
+      flags |= 0x100;
     }
   }
 
