@@ -25,7 +25,7 @@ internal sealed class DialPainter : ShapeBase2
         OutlinePen p = CanvasPainter.CreateOutlinePen(this.RenderContext.rlw());
 
         this.Canvas3.lpn(b, rect);
-        this.Canvas3.lpn(CanvasPainter.CreateOutlinePen(this.RenderContext.rlw()), rect);
+        this.Canvas3.lpn(p, rect);
 
         System.Drawing.Drawing2D.GraphicsPath gPath1 = new System.Drawing.Drawing2D.GraphicsPath();
         System.Drawing.Drawing2D.GraphicsPath circlePath1 = gPath1;
@@ -133,13 +133,21 @@ internal sealed class DialPainter : ShapeBase2
         }
         else
         {
-            this.Canvas3.lpo(p, gaugeWidth + this.Space, gaugeHeight + arcHeight / 2 + this.Space + this.RenderContext.rlr(), gaugeWidth + arcWidth + this.Space + this.RenderContext.rlq(), gaugeHeight + arcHeight / 2 + this.Space + this.RenderContext.rlr());
+            this.Canvas3.lpo(p, gaugeWidth + this.Space + this.RenderContext.rlq(), gaugeHeight + arcHeight / 2 + this.Space + this.RenderContext.rlr(), gaugeWidth + arcWidth + this.Space + this.RenderContext.rlq(), gaugeHeight + arcHeight / 2 + this.Space + this.RenderContext.rlr());
         }
 
         // The base drawing runs before the saved graphics state is restored, so it still uses
         // anti-aliasing.
         base.pdx();
         this.Canvas3.lpn(state);
+
+        gPath.Dispose();
+        gPath1.Dispose();
+        gPath2.Dispose();
+        b.Dispose();
+        sourceBrush.Dispose();
+        targetBrush.Dispose();
+        p.Dispose();
     }
 }
 /// <summary>
@@ -967,7 +975,7 @@ internal abstract class CombinedBranch : CellRange7
 				return false;
 			}
 		}
-		return false;
+		return true;
 	}
 	[System.Runtime.CompilerServices.SpecialName]
 	public override void SetFlag(bool flag)
