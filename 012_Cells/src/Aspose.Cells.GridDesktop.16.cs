@@ -854,8 +854,8 @@ internal sealed class SheetStreamWriter
 		}
 		xfRecord.Write(this.sink);
 		this.sink.bucc(4147);
-		// This throws when legend is null, because soj is called without a check.
-		this.WriteFontReference(font, legend.soj(), 0, null);
+		// A missing legend gives index -1.
+		this.WriteFontReference(font, (legend == null) ? -1 : legend.soj(), 0, null);
 		ScopeEnd scopeEnd = new ScopeEnd();
 		scopeEnd.buph();
 		scopeEnd.Write(this.sink);
@@ -1078,7 +1078,7 @@ internal sealed class SheetStreamWriter
 		{
 			// The chart area leaves HasPendingBlock set so WriteSheet can close the block later;
 			// in other cases the caller reads the return value.
-			this.HasPendingBlock = true;
+			this.HasPendingBlock |= isChartArea;
 			if (isChartArea)
 			{
 				FixedRecordWriter beginRecord = new FixedRecordWriter();
