@@ -763,6 +763,9 @@ internal sealed class PathRenderer3 : ShapeBase3
             }
             DrawText(ShapeSettings.bfmi());
             GraphicsCanvas.lpn(gsTmp);
+            bhBrush.Dispose();
+            gPathTmp.Dispose();
+            foreach (GraphicsPath p in gPath) p.Dispose();
         }
     }
 
