@@ -119,7 +119,7 @@ internal partial struct ChartSeriesLayout
             ArrayList current = new ArrayList();
             double value = point.GetValue();
             double total = value;
-            // Positive values stack only on the positive values below them. Zero or negative
+            // Zero or positive values stack only on the positive values below them. Negative
             // values stack only on the non-positive values below them. The two directions
             // therefore grow away from zero independently. Example: below are 10 and -4, and this
             // value is 5, so total is 15. If this value is -3, total is -7.
@@ -1004,7 +1004,7 @@ internal partial struct ChartSeriesLayout
                             firstY = position.Y;
                             hasFirst = true;
                         }
-                        else if (k == seriesCount - 1)
+                        else if (k == allPositions.Count - 1)
                         {
                             lastY = position.Y;
                             hasLast = true;
