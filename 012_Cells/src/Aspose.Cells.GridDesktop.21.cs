@@ -887,8 +887,8 @@ internal sealed class PipelineBuilder
 
     /// <summary>
     /// Formatter and writer are mutually exclusive with reader and the default sink; reader
-    /// excludes writer and the default sink. Each guard checks only what was set before it, so the
-    /// order of calls decides which setter throws.
+    /// excludes formatter, writer and the default sink. Each guard checks only what was set before
+    /// it, so the order of calls decides which setter throws.
     /// </summary>
     public PipelineBuilder WithFormatter(FormatterStep step)
     {
@@ -902,7 +902,7 @@ internal sealed class PipelineBuilder
 
     public PipelineBuilder WithReader(ToggleState state)
     {
-        if (reader != null || defaultSink != null || writer != null)
+        if (formatter != null || reader != null || defaultSink != null || writer != null)
         {
             throw new InvalidOperationException(StringPool.Lookup(-188294926));
         }
@@ -913,7 +913,7 @@ internal sealed class PipelineBuilder
 
     public PipelineBuilder WithReaderMode(int mode, ToggleState state)
     {
-        if (reader != null || defaultSink != null || writer != null)
+        if (formatter != null || reader != null || defaultSink != null || writer != null)
         {
             throw new InvalidOperationException(StringPool.Lookup(-188294926));
         }
