@@ -241,11 +241,11 @@ internal sealed class FormatDetector {
       if (stream != null)
       {
         // A stream of 8 bytes or fewer cannot hold the 8-byte signature read below, so it is
-        // reported as unreadable, which here returns true.
+        // reported as unreadable, which here returns false.
         if (stream.Length <= 8)
         {
           state.Kind = DocumentFormat2.Unknown;
-          return true;
+          return false;
         }
         position = stream.Position;
         signature = new System.IO.BinaryReader(stream).ReadInt64();
@@ -718,6 +718,7 @@ internal sealed class FormatDetector {
       reader.MoveToContent();
       if (reader.IsEmptyElement())
       {
+        reader.Close();
         return;
       }
       bool typeFound=false;
@@ -1231,7 +1232,7 @@ internal sealed class FormatDetector {
       if (path != null)
       {
         extension = System.IO.Path.GetExtension(path);
-        if (extension == null)
+        if (string.IsNullOrEmpty(extension))
         {
           return DocumentFormat.Xlsx;
         }
