@@ -274,151 +274,171 @@ internal sealed class BarPainter : ChartElement
             }
             GraphicsPath graphicsPath = new GraphicsPath();
             Brush brush = null;
-            RectangleF bar;
-            if (value2 < 0.0 && value > 0.0 && Options.bfxa() != imx.Additional)
+            Graphics graphics = null;
+            Bitmap bitmap = null;
+            try
             {
-                // Bars that grow leftward from the axis start at the axis minus their width. Bars
-                // that grow rightward start at the axis.
-                if ((direction == TextDirection2.RightToLeft && akqx >= 0.0) || (direction == TextDirection2.LeftToRight && akqx < 0.0))
+                RectangleF bar;
+                if (value2 < 0.0 && value > 0.0 && Options.bfxa() != imx.Additional)
                 {
-                    PointF location = rc.Location;
-                    float num = location.X + rc.Width * num2 - rc.Width * width;
-                    location = rc.Location;
-                    bar = new RectangleF(new PointF(num, location.Y + 1f), new SizeF(rc.Width * width, rc.Height - 2f));
-                    // FitToCell pulls edges that touch the cell boundary in by one unit. Y and
-                    // Height are then widened back by 1 and 2, and X is reset to 0, because the
-                    // bitmap is sized to the bar itself rather than to the cell.
-                    bar = FitToCell(bar, rc);
-                    bar.Y -= 1f;
-                    bar.X = 0f;
-                    bar.Height += 2f;
-                    graphicsPath.AddRectangle(bar);
-                    if (Options.bfxb() == fhy.Automatic)
+                    // Bars that grow leftward from the axis start at the axis minus their width. Bars
+                    // that grow rightward start at the axis.
+                    if ((direction == TextDirection2.RightToLeft && akqx >= 0.0) || (direction == TextDirection2.LeftToRight && akqx < 0.0))
                     {
-                        brush = new SolidBrush(color);
+                        PointF location = rc.Location;
+                        float num = location.X + rc.Width * num2 - rc.Width * width;
+                        location = rc.Location;
+                        bar = new RectangleF(new PointF(num, location.Y + 1f), new SizeF(rc.Width * width, rc.Height - 2f));
+                        // FitToCell pulls edges that touch the cell boundary in by one unit. Y and
+                        // Height are then widened back by 1 and 2, and X is reset to 0, because the
+                        // bitmap is sized to the bar itself rather than to the cell.
+                        bar = FitToCell(bar, rc);
+                        bar.Y -= 1f;
+                        bar.X = 0f;
+                        bar.Height += 2f;
+                        graphicsPath.AddRectangle(bar);
+                        if (Options.bfxb() == fhy.Automatic)
+                        {
+                            brush = new SolidBrush(color);
+                        }
+                        else
+                        {
+                            // The gradient angle makes the colour strongest at the axis end. Negative
+                            // bars run at 0 degrees, positive bars at 180 degrees.
+                            brush = new LinearGradientBrush(bar, NegativeColor, color, (akqx < 0.0) ? 0f : 180f);
+                        }
                     }
                     else
                     {
-                        // The gradient angle makes the colour strongest at the axis end. Negative
-                        // bars run at 0 degrees, positive bars at 180 degrees.
-                        brush = new LinearGradientBrush(bar, NegativeColor, color, (akqx < 0.0) ? 0f : 180f);
+                        PointF location3 = rc.Location;
+                        float num = location3.X + rc.Width * num2;
+                        location3 = rc.Location;
+                        bar = new RectangleF(new PointF(num, location3.Y + 1f), new SizeF(rc.Width * width, rc.Height - 2f));
+                        bar = FitToCell(bar, rc);
+                        bar.Y -= 1f;
+                        bar.X = 0f;
+                        bar.Height += 2f;
+                        graphicsPath.AddRectangle(bar);
+                        if (Options.bfxb() == fhy.Automatic)
+                        {
+                            brush = new SolidBrush(color);
+                        }
+                        else
+                        {
+                            brush = new LinearGradientBrush(bar, NegativeColor, color, 180f);
+                        }
                     }
                 }
                 else
                 {
-                    PointF location3 = rc.Location;
-                    float num = location3.X + rc.Width * num2;
-                    location3 = rc.Location;
-                    bar = new RectangleF(new PointF(num, location3.Y + 1f), new SizeF(rc.Width * width, rc.Height - 2f));
-                    bar = FitToCell(bar, rc);
-                    bar.Y -= 1f;
-                    bar.X = 0f;
-                    bar.Height += 2f;
-                    graphicsPath.AddRectangle(bar);
-                    if (Options.bfxb() == fhy.Automatic)
+                    if ((direction == TextDirection2.RightToLeft && akqx >= 0.0) || (akqx < 0.0 && ((direction == TextDirection2.RightToLeft && Options.bfxa() == imx.Additional) || (direction == TextDirection2.LeftToRight && Options.bfxa() != imx.Additional))))
                     {
-                        brush = new SolidBrush(color);
+                        PointF location5 = rc.Location;
+                        float num = location5.X + rc.Width * num2 - rc.Width * width;
+                        location5 = rc.Location;
+                        bar = new RectangleF(new PointF(num, location5.Y + 1f), new SizeF(rc.Width * width, rc.Height - 2f));
+                        bar = FitToCell(bar, rc);
+                        bar.Y -= 1f;
+                        bar.X = 0f;
+                        bar.Height += 2f;
+                        graphicsPath.AddRectangle(bar);
+                        if (Options.bfxb() == fhy.Automatic)
+                        {
+                            brush = new SolidBrush(color);
+                        }
+                        else
+                        {
+                            brush = new LinearGradientBrush(bar, NegativeColor, color, 180f);
+                        }
                     }
                     else
                     {
-                        brush = new LinearGradientBrush(bar, NegativeColor, color, 180f);
+                        PointF location7 = rc.Location;
+                        float num = location7.X + rc.Width * num2;
+                        location7 = rc.Location;
+                        bar = new RectangleF(new PointF(num, location7.Y + 1f), new SizeF(rc.Width * width, rc.Height - 2f));
+                        bar = FitToCell(bar, rc);
+                        bar.Y -= 1f;
+                        bar.X = 0f;
+                        bar.Height += 2f;
+                        graphicsPath.AddRectangle(bar);
+                        if (Options.bfxb() == fhy.Automatic)
+                        {
+                            brush = new SolidBrush(color);
+                        }
+                        else
+                        {
+                            brush = new LinearGradientBrush(bar, NegativeColor, color, 180f);
+                        }
                     }
                 }
-            }
-            else
-            {
-                if ((direction == TextDirection2.RightToLeft && akqx >= 0.0) || (akqx < 0.0 && ((direction == TextDirection2.RightToLeft && Options.bfxa() == imx.Additional) || (direction == TextDirection2.LeftToRight && Options.bfxa() != imx.Additional))))
+                int num7 = (int)bar.Width;
+                int num8 = (int)bar.Height;
+                // Bitmap dimensions must be positive, so a zero-sized bar falls back to a 1x1 image.
+                if (num7 == 0 || num8 == 0)
                 {
-                    PointF location5 = rc.Location;
-                    float num = location5.X + rc.Width * num2 - rc.Width * width;
-                    location5 = rc.Location;
-                    bar = new RectangleF(new PointF(num, location5.Y + 1f), new SizeF(rc.Width * width, rc.Height - 2f));
-                    bar = FitToCell(bar, rc);
-                    bar.Y -= 1f;
-                    bar.X = 0f;
-                    bar.Height += 2f;
-                    graphicsPath.AddRectangle(bar);
-                    if (Options.bfxb() == fhy.Automatic)
-                    {
-                        brush = new SolidBrush(color);
-                    }
-                    else
-                    {
-                        brush = new LinearGradientBrush(bar, NegativeColor, color, 180f);
-                    }
+                    num7 = 1;
+                    num8 = 1;
                 }
-                else
-                {
-                    PointF location7 = rc.Location;
-                    float num = location7.X + rc.Width * num2;
-                    location7 = rc.Location;
-                    bar = new RectangleF(new PointF(num, location7.Y + 1f), new SizeF(rc.Width * width, rc.Height - 2f));
-                    bar = FitToCell(bar, rc);
-                    bar.Y -= 1f;
-                    bar.X = 0f;
-                    bar.Height += 2f;
-                    graphicsPath.AddRectangle(bar);
-                    if (Options.bfxb() == fhy.Automatic)
-                    {
-                        brush = new SolidBrush(color);
-                    }
-                    else
-                    {
-                        brush = new LinearGradientBrush(bar, NegativeColor, color, 180f);
-                    }
-                }
-            }
-            int num7 = (int)bar.Width;
-            int num8 = (int)bar.Height;
-            // Bitmap dimensions must be positive, so a zero-sized bar falls back to a 1x1 image.
-            if (num7 == 0 || num8 == 0)
-            {
-                num7 = 1;
-                num8 = 1;
-            }
-            Graphics graphics;
-            Bitmap bitmap = new Bitmap(num7, num8);
-            graphics = Graphics.FromImage(bitmap);
-            // All GDI+ drawing here goes through one static lock, shared by every BarPainter
-            // instance.
-            lock (DrawLock)
-            {
-                graphics.FillPath(brush, graphicsPath);
-            }
-            // The border is drawn only when a bar is visible. Negative bars take the negative
-            // border colour unless that colour is set to Manual.
-            if (Options.bfxd().ancd() == Direction.Automatic && width > 0f)
-            {
-                Color color3;
-                if (akqx >= 0.0 || Options.bfxe().awis() == cev.Manual)
-                {
-                    color3 = Color.FromArgb(255, Options.bfxd().ancc());
-                }
-                else
-                {
-                    color3 = Color.FromArgb(255, Options.bfxe().awir());
-                }
-                // The border is inset by one pixel on the right and two at the bottom so the pen
-                // stays inside the bitmap.
-                Rectangle rectangle = new Rectangle((int)bar.X, (int)bar.Y, (int)bar.Width - 1, (int)bar.Height - 2);
-                Pen pen = new Pen(color3, 1f);
+                bitmap = new Bitmap(num7, num8);
+                graphics = Graphics.FromImage(bitmap);
+                // All GDI+ drawing here goes through one static lock, shared by every BarPainter
+                // instance.
                 lock (DrawLock)
                 {
-                    graphics.DrawRectangle(pen, rectangle);
+                    graphics.FillPath(brush, graphicsPath);
                 }
+                // The border is drawn only when a bar is visible. Negative bars take the negative
+                // border colour unless that colour is set to Manual.
+                if (Options.bfxd().ancd() == Direction.Automatic && width > 0f)
+                {
+                    Color color3;
+                    if (akqx >= 0.0 || Options.bfxe().awis() == cev.Manual)
+                    {
+                        color3 = Color.FromArgb(255, Options.bfxd().ancc());
+                    }
+                    else
+                    {
+                        color3 = Color.FromArgb(255, Options.bfxe().awir());
+                    }
+                    // The border is inset by one pixel on the right and two at the bottom so the pen
+                    // stays inside the bitmap.
+                    Rectangle rectangle = new Rectangle((int)bar.X, (int)bar.Y, (int)bar.Width - 1, (int)bar.Height - 2);
+                    using (Pen pen = new Pen(color3, 1f))
+                    lock (DrawLock)
+                    {
+                        graphics.DrawRectangle(pen, rectangle);
+                    }
+                }
+                graphics.Dispose();
+                MemoryStream memoryStream = new MemoryStream();
+                bitmap.Save(memoryStream, ImageFormat.Png);
+                memoryStream.Flush();
+                // The result holds three items in order: the PNG stream, the bar width and the bar
+                // height. The stream is left positioned at its end after Save.
+                arrayList = new ArrayList
+                {
+                    memoryStream,
+                    (int)bar.Width,
+                    (int)bar.Height
+                };
             }
-            graphics.Dispose();
-            MemoryStream memoryStream = new MemoryStream();
-            bitmap.Save(memoryStream, ImageFormat.Png);
-            memoryStream.Flush();
-            // The result holds three items in order: the PNG stream, the bar width and the bar
-            // height. The stream is left positioned at its end after Save.
-            arrayList = new ArrayList
+            finally
             {
-                memoryStream,
-                (int)bar.Width,
-                (int)bar.Height
-            };
+                if (graphics != null)
+                {
+                    graphics.Dispose();
+                }
+                if (bitmap != null)
+                {
+                    bitmap.Dispose();
+                }
+                if (brush != null)
+                {
+                    brush.Dispose();
+                }
+                graphicsPath.Dispose();
+            }
         }
         catch
         {
