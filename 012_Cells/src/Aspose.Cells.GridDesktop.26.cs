@@ -846,6 +846,7 @@ internal sealed class SparseRangeTable : IndexMapping, IKeyedSource
                 return;
             }
             key--;
+            index--;
             if (key < 0)
             {
                 run[1] = 0;
