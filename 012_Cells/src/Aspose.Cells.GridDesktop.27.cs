@@ -406,11 +406,13 @@ internal struct BrushFactory
         Brush brush = null;
         if (iunVar.bcgx())
         {
-            GraphicsPath graphicsPath = new GraphicsPath();
-            graphicsPath.AddRectangle(rectangleF);
-            // When bcgx holds, the brush is built on a path spanning exactly rectangleF. Otherwise
-            // z chooses bcgn over bcgo for the solid colour.
-            brush = iunVar.GetBrush().mvx(graphicsPath, z, 1f);
+            using (GraphicsPath graphicsPath = new GraphicsPath())
+            {
+                graphicsPath.AddRectangle(rectangleF);
+                // When bcgx holds, the brush is built on a path spanning exactly rectangleF. Otherwise
+                // z chooses bcgn over bcgo for the solid colour.
+                brush = iunVar.GetBrush().mvx(graphicsPath, z, 1f);
+            }
         }
         else if (z)
         {
@@ -428,9 +430,11 @@ internal struct BrushFactory
         Brush brush = null;
         if (iunVar.bcgx())
         {
-            GraphicsPath graphicsPath = new GraphicsPath();
-            graphicsPath.AddRectangle(rectangleF);
-            brush = iunVar.GetBrush().mvx(graphicsPath, false, f);
+            using (GraphicsPath graphicsPath = new GraphicsPath())
+            {
+                graphicsPath.AddRectangle(rectangleF);
+                brush = iunVar.GetBrush().mvx(graphicsPath, false, f);
+            }
         }
         else
         {
