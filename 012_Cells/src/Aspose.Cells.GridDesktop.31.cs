@@ -468,7 +468,7 @@ internal sealed class ArrowGeometry : ShapeBase3
         PointF[] points = new PointF[8];
         // Points 0 to 4 mark the arrowhead tips and the shaft corners. Points 5 and 6 sit halfway
         // along each arm's inner edge, and point 7 reuses the Y of point 1 on the right edge.
-        points[0] = new PointF(right - adj1, y);
+        points[0] = new PointF(right - adj2, y);
         points[1] = new PointF(right - 2 * adj2, y + adj3);
         points[2] = new PointF(x + adj3, bottom - 2 * adj2);
         points[3] = new PointF(x, bottom - adj2);
