@@ -31,6 +31,7 @@ internal sealed class NodeList : IMatrixSource
 		itemStore = sheet.GetWorkbook().ItemStore;
 		cells = sheet.Cells;
 		store = new NodeStore(source.store, itemStore, cells);
+		defaultSlots = source.defaultSlots;
 	}
 
 	public override CursorContext Fork(Worksheet2 sheet)
