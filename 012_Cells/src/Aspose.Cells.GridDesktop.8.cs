@@ -311,7 +311,7 @@ internal abstract class BaseItem
   /// </summary>
   internal virtual bool IsEquivalentTo(BaseItem other)
   {
-    if (this.Tags != other.Tags || this.Flags != other.Flags || this.CredentialsMethod != other.GetCredentialsMethod() || this.Label != other.GetLabel() || this.Index != other.GetCurrentIndex() || this.Timeout != other.GetTimeout() || this.Retries != other.GetRetries() || this.Server != other.GetServer() || this.Domain != other.GetDomain() || this.ReconnectionMethod != other.GetReconnectionMethod() || this.Version != other.GetVersion() || this.RememberCredentials != other.GetRememberCredentials() || this.UserName != other.GetUserName() || this.Secret != other.GetSecret() || this.Mode != other.Mode || !this.Entries.cbpg(other.Entries))
+    if (this.Tags != other.Tags || this.Flags != other.Flags || this.CredentialsMethod != other.GetCredentialsMethod() || this.Label != other.GetLabel() || this.Index != other.GetCurrentIndex() || this.Timeout != other.GetTimeout() || this.Retries != other.GetRetries() || this.Server != other.GetServer() || this.Domain != other.GetDomain() || this.ReconnectionMethod != other.GetReconnectionMethod() || this.Version != other.GetVersion() || this.RememberCredentials != other.GetRememberCredentials() || this.UserName != other.GetUserName() || this.Secret != other.GetSecret() || this.Mode != other.Mode || !this.GetEntries().cbpg(other.GetEntries()))
       return false;
     return true;
   }
