@@ -182,8 +182,8 @@ internal sealed class DrawingCollection : CollectionBase
 
 	internal int IndexOfName(string name)
 	{
-		// Passes false, so this never searches and always appends a new node.
-		return IndexOfOrCreate(name, false);
+		// Passes true, so an existing enabled node with this name is reused before appending.
+		return IndexOfOrCreate(name, true);
 	}
 
 	internal int IndexOfOrCreate(string name, bool searchExisting)
