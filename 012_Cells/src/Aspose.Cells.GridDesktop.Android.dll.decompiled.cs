@@ -534,7 +534,7 @@ internal sealed class BevelShape2 : ShapeBase3
 		graphicsPath.StartFigure();
 		graphicsPath.AddLine(x + adjX3 + offsetX, y + adjY3 + offsetY, x + adjX4 + offsetX, y + adjY4 + offsetY);
 		graphicsPath.StartFigure();
-		graphicsPath.AddLine(x + adjX1 + offsetX, y + y + offsetY, x + adjX1 + offsetX, y + height + offsetY);
+		graphicsPath.AddLine(x + adjX1 + offsetX, y + offsetY, x + adjX1 + offsetX, y + height + offsetY);
 		return graphicsPath;
 	}
 
@@ -552,7 +552,7 @@ internal sealed class BevelShape2 : ShapeBase3
 		float adjY3 = 0f;
 		float adjX4 = 0f;
 		float adjY4 = 0f;
-		if (ShapeSettings.GetAdjustments() != null)
+		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().Values.Count > 0)
 		{
 			adjX1 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[1]) / 100000f * ShapeSettings.GetWidth();
 			adjY1 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[0]) / 100000f * ShapeSettings.GetHeight();
