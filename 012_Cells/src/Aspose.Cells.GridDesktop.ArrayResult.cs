@@ -213,7 +213,7 @@ sealed class ArrayResult : ArrayType
 		{
 			return this.defaultValue;
 		}
-		if (this.columnOffset >= this.source.SetCount(0))
+		if (this.rowOffset >= this.source.GetCount() || this.columnOffset >= this.source.SetCount(this.rowOffset))
 		{
 			return this.defaultValue;
 		}
@@ -284,7 +284,7 @@ sealed class ArrayResult : ArrayType
 		indexes[1] = this.columnCount;
 		// Outside the window gives NotAvailable; inside the window but outside the source gives
 		// defaultValue.
-		if (row >= this.rowCount || column >= this.columnCount)
+		if (row < 0 || row >= this.rowCount || column < 0 || column >= this.columnCount)
 		{
 			return ErrorValue.NotAvailable;
 		}
