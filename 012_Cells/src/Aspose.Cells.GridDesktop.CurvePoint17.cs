@@ -216,6 +216,6 @@ sealed partial class CurvePoint17 : CurvePointBase
 		{
 			return this;
 		}
-		return new CurvePoint17(this.brqt(), this.brqz(), this.brra().Half(), this.brrb(), this.brrf());
+		return new CurvePoint17(this.brqt(), this.brqz(), this.brra().Negate(), this.brrb(), this.brrf());
 	}
 }
