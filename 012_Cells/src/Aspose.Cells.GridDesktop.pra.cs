@@ -197,7 +197,7 @@ internal sealed class ResultSetWriter : WriterBase, System.IDisposable
 		bool nested = false;
 		for (int i = 0; i < this.columnNodes.Length; i++)
 		{
-			if (this.columnNodes[i].Position > 1)
+			if (this.columnNodes[i] != null && this.columnNodes[i].Position > 1)
 			{
 				nested = true;
 				break;
@@ -295,6 +295,10 @@ internal sealed class ResultSetWriter : WriterBase, System.IDisposable
 							{
 								value = link.ToFormula();
 							}
+						}
+						else
+						{
+							value = cell.GetDisplayText();
 						}
 					}
 					else
