@@ -49,8 +49,8 @@ internal sealed class LabelLayout : IPositionSetter
         this.plotColumn = (int) commentRange[4];
         this.plotOffset = commentRange[5];
         this.marginLeft = commentRange[8];
-        // Adds half a point so that later rounding goes to the nearest value.
-        this.widthPoints = commentRange[9] + 0.5;
+        // Rounding to the nearest value is done later, when converting to pixels.
+        this.widthPoints = commentRange[9];
         this.ApplyHyperlinkAnchor(rangeArr);
     }
 
@@ -473,10 +473,13 @@ internal sealed class LabelLayout : IPositionSetter
             while ((double) num2 > (double) y)
             {
                 --num3;
-                // Walking upward stops past either end of the valid index range (0 to 1048575),
-                // leaving the index beyond the limit.
+                // Walking upward stops at either end of the valid index range (0 to 1048575),
+                // keeping the index within the limit.
                 if (num3 < 0 || num3 > 1048575)
+                {
+                    num3 = Math.Max(0, Math.Min(num3, 1048575));
                     break;
+                }
                 num2 -= sheet.aigq(num3);
             }
         }
