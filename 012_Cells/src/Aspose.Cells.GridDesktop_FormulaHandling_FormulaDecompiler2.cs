@@ -431,6 +431,8 @@ internal sealed class FormulaDecompiler2
 			case 43:
 			case 75:
 			case 107:
+				positions.Add(builder.Length);
+				builder.Append(StringPool.Lookup(-187722323));
 				offset += 13;
 				break;
 			case 44:
@@ -1745,7 +1747,7 @@ internal sealed class FormulaDecompiler2
 			}
 			position = (int)positions[positions.Count - 3];
 			builder.Insert(position, StringPool.Lookup(-187797321));
-			positions.RemoveRange(positions.Count - 3, 3);
+			positions.RemoveRange(positions.Count - 2, 2);
 			if (positions.Count > 0)
 			{
 				positions[positions.Count - 1] = position;
@@ -1781,7 +1783,7 @@ internal sealed class FormulaDecompiler2
 			}
 			position = (int)positions[positions.Count - 3];
 			builder.Insert(position, StringPool.Lookup(-187797367));
-			positions.RemoveRange(positions.Count - 3, 3);
+			positions.RemoveRange(positions.Count - 2, 2);
 			if (positions.Count > 0)
 			{
 				positions[positions.Count - 1] = position;
@@ -1835,7 +1837,7 @@ internal sealed class FormulaDecompiler2
 			}
 			position = (int)positions[positions.Count - 3];
 			builder.Insert(position, StringPool.Lookup(-187796623));
-			positions.RemoveRange(positions.Count - 3, 3);
+			positions.RemoveRange(positions.Count - 2, 2);
 			if (positions.Count > 0)
 			{
 				positions[positions.Count - 1] = position;
@@ -1853,7 +1855,7 @@ internal sealed class FormulaDecompiler2
 			}
 			position = (int)positions[positions.Count - 3];
 			builder.Insert(position, StringPool.Lookup(-187796665));
-			positions.RemoveRange(positions.Count - 3, 3);
+			positions.RemoveRange(positions.Count - 2, 2);
 			if (positions.Count > 0)
 			{
 				positions[positions.Count - 1] = position;
@@ -1912,7 +1914,7 @@ internal sealed class FormulaDecompiler2
 			}
 			position = (int)positions[positions.Count - 3];
 			builder.Insert(position, StringPool.Lookup(-187796681));
-			positions.RemoveRange(positions.Count - 3, 3);
+			positions.RemoveRange(positions.Count - 2, 2);
 			if (positions.Count > 0)
 			{
 				positions[positions.Count - 1] = position;
@@ -2149,7 +2151,7 @@ internal sealed class FormulaDecompiler2
 			}
 			position = (int)positions[positions.Count - 3];
 			builder.Insert(position, StringPool.Lookup(-187796142));
-			positions.RemoveRange(positions.Count - 3, 3);
+			positions.RemoveRange(positions.Count - 2, 2);
 			if (positions.Count > 0)
 			{
 				positions[positions.Count - 1] = position;
@@ -2171,7 +2173,7 @@ internal sealed class FormulaDecompiler2
 			}
 			position = (int)positions[positions.Count - 3];
 			builder.Insert(position, StringPool.Lookup(-187796163));
-			positions.RemoveRange(positions.Count - 3, 3);
+			positions.RemoveRange(positions.Count - 2, 2);
 			if (positions.Count > 0)
 			{
 				positions[positions.Count - 1] = position;
@@ -2189,7 +2191,7 @@ internal sealed class FormulaDecompiler2
 			}
 			position = (int)positions[positions.Count - 3];
 			builder.Insert(position, StringPool.Lookup(-187796222));
-			positions.RemoveRange(positions.Count - 3, 3);
+			positions.RemoveRange(positions.Count - 2, 2);
 			if (positions.Count > 0)
 			{
 				positions[positions.Count - 1] = position;
@@ -2211,7 +2213,7 @@ internal sealed class FormulaDecompiler2
 			}
 			position = (int)positions[positions.Count - 3];
 			builder.Insert(position, StringPool.Lookup(-187796000));
-			positions.RemoveRange(positions.Count - 3, 3);
+			positions.RemoveRange(positions.Count - 2, 2);
 			if (positions.Count > 0)
 			{
 				positions[positions.Count - 1] = position;
@@ -2296,7 +2298,7 @@ internal sealed class FormulaDecompiler2
 			}
 			position = (int)positions[positions.Count - 3];
 			builder.Insert(position, StringPool.Lookup(-187796414));
-			positions.RemoveRange(positions.Count - 3, 3);
+			positions.RemoveRange(positions.Count - 2, 2);
 			if (positions.Count > 0)
 			{
 				positions[positions.Count - 1] = position;
