@@ -21,14 +21,15 @@ internal struct TextLayoutHelper
 		if (verticalMode != 0)
 		{
 			DrawWrappedText(canvas, text, font, color, bounds.X, bounds.Y, bounds.Width, bounds.Height, verticalMode, direction);
+			stringFormat.Dispose();
 			return;
 		}
 		switch (System.Math.Abs(rotation))
 		{
 		case 0:
 		{
-			System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color);
-			canvas.DrawString(text, font, brush, bounds, stringFormat);
+			using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color))
+				canvas.DrawString(text, font, brush, bounds, stringFormat);
 			break;
 		}
 		case 90:
@@ -39,8 +40,8 @@ internal struct TextLayoutHelper
 			// After the 90-degree rotation about the centre, the layout box swaps width and height
 			// and is centred on the origin, so the text lines run along the cell's height.
 			bounds = new System.Drawing.RectangleF((0f - bounds.Height) / 2f, (0f - bounds.Width) / 2f, bounds.Height, bounds.Width);
-			System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color);
-			canvas.DrawString(text, font, brush, bounds, stringFormat);
+			using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color))
+				canvas.DrawString(text, font, brush, bounds, stringFormat);
 			canvas.Restore(gstate);
 			break;
 		}
@@ -57,12 +58,13 @@ internal struct TextLayoutHelper
 			// The rectangle is centred on the translated origin, so the text rotates around the
 			// cell's centre.
 			System.Drawing.RectangleF rectangleF = new System.Drawing.RectangleF((0f - size.Width) / 2f, (0f - size.Height) / 2f, size.Width, size.Height);
-			System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color);
-			canvas.DrawString(text, font, brush, rectangleF, stringFormat);
+			using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color))
+				canvas.DrawString(text, font, brush, rectangleF, stringFormat);
 			canvas.Restore(gstate);
 			break;
 		}
 		}
+		stringFormat.Dispose();
 	}
 
 	public static System.Drawing.Size MeasureTextBounds(Canvas canvas, string text, int rotation, System.Drawing.Font font, System.Drawing.Size bounds, TextAlignment2 horizontal, TextAlignment2 vertical, int verticalMode, bool typographic)
@@ -494,10 +496,12 @@ internal struct TextLayoutHelper
 		for (int i = 0; i < lines.Length; i++)
 		{
 			System.Drawing.SizeF size = System.Drawing.SizeF.Empty;
-			// The typographic choice here has no effect on the measurement below, which does not
-			// receive it.
+			// The typographic choice here selects the string format passed to the measurement
+			// below.
 			StringFormat stringFormat = (typographic ? new StringFormat(StringFormat.GenericTypographic) : new StringFormat());
-			size = ExportHelper.MeasureTextSize(canvas, useFallback, lines[i], font);
+			stringFormat.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
+			size = ExportHelper.MeasureTextSizeWithFormat(canvas, useFallback, lines[i], font, stringFormat);
+			stringFormat.Dispose();
 			if (size.Width > longest)
 			{
 				longest = size.Width;
