@@ -213,7 +213,7 @@ namespace Aspose.Cells
             j = 0;
             index = 0;
             i = 0;	// 指向前一段的起始位置
-            for (int t = 1; t < a.Length; t++)
+            for (int t = 0; t < a.Length; t++)
             {
 
                 len = a[t];
@@ -224,7 +224,7 @@ namespace Aspose.Cells
                     Array.Copy(this.apyo, i, posArray, j, len);
                     Array.Copy(this.members, i, values, j, len);
                     j += len;
-                    i = len;
+                    i = a[t];
                 }
                 members[index++] = this.members[a[t]];
                 i++;
