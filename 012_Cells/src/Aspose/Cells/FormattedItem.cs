@@ -94,8 +94,8 @@ namespace Aspose.Cells
 				}
 				if (other.State != null)
 				{
-					// State must already exist here. It is filled from the source, not replaced.
-					State.aggr(other.State, context);
+					// State is created here if missing. It is filled from the source, not replaced.
+					EnsureState().aggr(other.State, context);
 				}
 				else
 				{
