@@ -89,6 +89,19 @@ namespace Aspose.Cells.GridDesktop
 			{
 				writer.WriteLine();
 			}
+			int lastItemRow = lastRow;
+			if (settings.GetEnabled())
+			{
+				while (lastItemRow >= row)
+				{
+					Row tailRow = sheet.aify().bigi(lastItemRow, true, false, false);
+					if (tailRow != null && !tailRow.IsEmpty())
+					{
+						break;
+					}
+					lastItemRow--;
+				}
+			}
 			while (row <= lastRow)
 			{
 				Row dataRow = sheet.aify().bigi(row, true, false, false);
@@ -97,7 +110,10 @@ namespace Aspose.Cells.GridDesktop
 					if (!settings.GetEnabled())
 					{
 						writer.Write(emptyItem);
-						writer.Write(',');
+						if (row != lastItemRow)
+						{
+							writer.Write(',');
+						}
 						if (indented)
 						{
 							writer.WriteLine();
@@ -204,9 +220,9 @@ namespace Aspose.Cells.GridDesktop
 					{
 						writer.WriteLine();
 					}
-					// The closing text differs on the last row, which controls whether a separator
+					// The closing text differs on the last written row, which controls whether a separator
 					// follows the item.
-					writer.WriteLine(settings.Text + ((row == lastRow) ? StringPool.Lookup(-187720493) : StringPool.Lookup(-187836641)));
+					writer.WriteLine(settings.Text + ((row == lastItemRow) ? StringPool.Lookup(-187720493) : StringPool.Lookup(-187836641)));
 				}
 				row++;
 			}
