@@ -36,7 +36,7 @@ namespace Aspose.Cells.GridDesktop {
 
 		private static ArrayList changedKeys = new ArrayList();
 
-        public string ToString() {
+        public override string ToString() {
 			return this.cell.ToString();
 		}
 
@@ -425,7 +425,7 @@ namespace Aspose.Cells.GridDesktop {
 			Style style = this.Style;
 			style.bbjt(font);
 			this.Style = style;
-			if (isSetUndoList && gridDisplay.EnableUndo) {
+			if (isSetUndoList && gridDisplay != null && gridDisplay.EnableUndo) {
 				CellRange range = new CellRange(Row, Column, Row, Column);
 				range.basa(worksheet);
 				CellUndoState relateObject = new CellUndoState(this, uObject, uFont);
@@ -482,16 +482,16 @@ namespace Aspose.Cells.GridDesktop {
 					}
 					catch (Exception ex)
 					{
-						if (!isThow) {
-							MessageBox.Show(ex.Message, StringResources.ausg(1894845937), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-						} else {
-							throw ex;
-						}
-
 						if (IsFormula()) {
 							cell.sds((string)oldValue);
 						} else {
 							cell.sdn(oldValue);
+						}
+
+						if (!isThow) {
+							MessageBox.Show(ex.Message, StringResources.ausg(1894845937), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+						} else {
+							throw ex;
 						}
 						return;
 					}
