@@ -134,7 +134,10 @@ namespace Aspose.Cells.GridDesktop
             {
                 values[i] = Convert.ToDouble(sortedValues[i]);
             }
-            // With no non-empty values this divides 0 by 0 and gives NaN.
+            if (values.Length == 0)
+            {
+                return labels;
+            }
             double mean = sum / values.Length;
             double lowerQuartile;
             double median;
@@ -322,9 +325,8 @@ namespace Aspose.Cells.GridDesktop
                     {
                         continue;
                     }
-                    // Points are always placed relative to baseY, even on axes that do not cross
-                    // zero, unlike the box positions computed above.
-                    float pointY = baseY - (float) (value / valueRange * bounds.Height);
+                    // Points are placed the same way as the box positions computed above.
+                    float pointY = valueAxis.GetMaximum() < 0.0 || valueAxis.GetMinimum() > 0.0 ? baseY + (float) ((valueAxis.GetMaximum() - value) / valueRange * bounds.Height) : baseY - (float) (value / valueRange * bounds.Height);
                     RectangleF marker = new RectangleF(centerX - 2f, pointY - 2f, 4f, 4f);
                     canvas.DrawEllipse(pen, marker);
                     // Only markers beyond the box are added to the series bounds.
@@ -411,9 +413,9 @@ namespace Aspose.Cells.GridDesktop
             statistics.AddValue(upperQuartile);
             statistics.AddValue(mean);
             // With no style points the loop adds all four statistic nodes, since pointCount + 4 -
-            // pointCount = 4. With fewer style points, fewer statistic nodes are appended, but all
-            // four are still labeled below.
-            for (int i = 0; i < pointCount + statistics.Count - styledCount; i++)
+            // pointCount = 4. With more style points, fewer statistic nodes are appended, and the
+            // count never exceeds four, but all four are still labeled below.
+            for (int i = 0; i < Math.Min(statistics.Count, pointCount + statistics.Count - styledCount); i++)
             {
                 // Each statistic node keeps its value as its default value, and MeasureLabel shows
                 // that default value for placeholder nodes.
@@ -638,7 +640,7 @@ namespace Aspose.Cells.GridDesktop
                 boxWidth -= spacing;
                 // Boxes are placed by category slot, indented by the gap in box widths, then
                 // shifted one box width per earlier series.
-                float boxLeft = bounds.Width / distinctValues.Count * group + (boxWidth + spacing) * gapWidth;
+                float boxLeft = bounds.Width / distinctValues.Count * distinctValues.IndexOf(groups[group]) + (boxWidth + spacing) * gapWidth;
                 if (seriesIndex > 0)
                 {
                     boxLeft += seriesIndex * (boxWidth + spacing);
@@ -683,7 +685,7 @@ namespace Aspose.Cells.GridDesktop
                         {
                             continue;
                         }
-                        float pointY = baseY - (float) (value / valueRange * bounds.Height);
+                        float pointY = valueAxis.GetMaximum() < 0.0 || valueAxis.GetMinimum() > 0.0 ? baseY + (float) ((valueAxis.GetMaximum() - value) / valueRange * bounds.Height) : baseY - (float) (value / valueRange * bounds.Height);
                         RectangleF marker = new RectangleF(centerX - 2f, pointY - 2f, 4f, 4f);
                         canvas.DrawEllipse(pen, marker);
                         if (value < lowerQuartile || value > upperQuartile)
@@ -1362,7 +1364,7 @@ namespace Aspose.Cells.GridDesktop
                     }
                     if (label.IsVertical() || label.IsStackedText())
                     {
-                        TextLayoutHelper.DrawTextRectangle(canvas, textBounds, text, 255, label.GetTextBox().GetFont(), label.GetTextBox().GetColor(), label.GetHorizontalAlignment(), label.GetVerticalAlignment(), label.GetTextDirection(), label.GetTextOptions());
+                        TextLayoutHelper.DrawTextRectangle(canvas, textBounds, text, 255, label.GetTextBox().GetFont(), color, label.GetHorizontalAlignment(), label.GetVerticalAlignment(), label.GetTextDirection(), label.GetTextOptions());
                     }
                     else
                     {
@@ -1379,12 +1381,11 @@ namespace Aspose.Cells.GridDesktop
                         ArrayList runs = ExportHelper.SplitTextIntoRuns(text, label.GetTextOptions(), (FontSpec) label.GetStyleSource(), false);
                         if (runs.Count > 0)
                         {
-                            // Saving again overwrites the outer state, so the final Restore
-                            // returns to the inner state. That inner state still carries the
-                            // label's rotation.
-                            state = canvas.Save();
+                            // The run state is saved separately, so the final Restore returns
+                            // to the outer state.
+                            GraphicsState runState = canvas.Save();
                             RectangleF runBounds = new RectangleF(textBounds.X, textBounds.Y, textBounds.Width, textBounds.Height);
-                            if (label.GetRotation() != 0)
+                            if (label.GetRotation() != 0 && !rotated)
                             {
                                 centerX = runBounds.X + runBounds.Width / 2f;
                                 centerY = runBounds.Y + runBounds.Height / 2f;
@@ -1401,12 +1402,14 @@ namespace Aspose.Cells.GridDesktop
                             alignment.SetHorizontalAlignment(TextLayoutHelper.ToStringAlignment(horizontal));
                             alignment.SetVerticalAlignment(TextLayoutHelper.ToStringAlignment(vertical));
                             new TextLayoutEngine3(runBounds, alignment, (ITextStyleCollection) runStyles, font, isNumeric, true) { styleSource = label.GetStyleSource(), fontUsageSink = area.GetRenderContext().GetFontUsageSink() }.Render(canvas, area.IsAntiAliased());
-                            canvas.Restore(state);
+                            canvas.Restore(runState);
                         }
                         else
                         {
                             canvas.DrawString(text, font, brush, textBounds, format);
                         }
+                        brush.Dispose();
+                        format.Dispose();
                     }
                 }
             }
