@@ -187,6 +187,8 @@ namespace Aspose.Cells.GridDesktop
 			if (cellName != null)
 			{
 				cellName = "=" + cellName;
+				if (_worksheet.GetStyleCache()[cellName] != null)
+					return (Aspose.Cells.GridDesktop.Data.GridName)_worksheet.GetStyleCache()[cellName];
 				// The lookup is cached on the worksheet under the reference text, and only a found
 				// name is stored, so a miss scans the names again next time.
 				if (_worksheet.GetStyleCache()[cellName]==null) 
