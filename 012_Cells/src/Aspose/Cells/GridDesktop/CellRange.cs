@@ -463,24 +463,24 @@ public class CellRange
 
                 break;
             case CellRangeKind.piBorderLeft:
-                if (row < this.startRow || col > this.endRow)
+                if (row < this.startRow || row > this.endRow)
                 {
                     return false;
                 }
 
                 break;
             case CellRangeKind.piBorderRight:
-                if (row < this.startRow || col > this.endRow)
+                if (row < this.startRow || row > this.endRow)
                 {
                     return false;
                 }
 
-                if (row == this.startColumn && col < this.startColumn)
+                if (row == this.startRow && col < this.startColumn)
                 {
                     return false;
                 }
 
-                if (row == this.startColumn && col > this.endColumn)
+                if (row == this.startRow && col > this.endColumn)
                 {
                     return false;
                 }
