@@ -65,9 +65,9 @@ namespace Aspose.Cells.GridDesktop
             get { return _isChecked; }
             set
             {
-                // The previous state is read from the cell value rather than the field, so a cell
-                // edited directly still counts as the old state.
-                bool selBef = this.IsCheckedValue(_worksheet.Cells[_row,_col].Value);
+                // For a single-cell box the previous state is read from the cell value rather than the
+                // field, so a cell edited directly still counts as the old state.
+                bool selBef = _row >= 0 ? this.IsCheckedValue(_worksheet.Cells[_row,_col].Value) : _isChecked;
                 _isChecked = value;
                 // A marked column-wide box with row -1 writes every row of its column; otherwise
                 // only its own cell is written.
