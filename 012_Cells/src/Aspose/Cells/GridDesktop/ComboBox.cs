@@ -344,6 +344,9 @@ namespace Aspose.Cells.GridDesktop
             ComboBox cb = new ComboBox(_worksheet, _row, _col, items, values);
             // Duplicates values
             cb._selectedIndex = _selectedIndex;
+            cb._isInputable = _isInputable;
+            cb._width = _width;
+            cb._height = _height;
 
             // Returns result
             return cb;
