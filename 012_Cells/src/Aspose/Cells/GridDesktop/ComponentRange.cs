@@ -21,7 +21,7 @@ namespace Aspose.Cells.GridDesktop
 		}
 		public override ElementBase WithContext(EvalContext context)
 		{
-			return new ComponentRange(this);
+			return new ComponentRange(context, sba, cells, offset);
 		}
 		public void Reset()
 		{
