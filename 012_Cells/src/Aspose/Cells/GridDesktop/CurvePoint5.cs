@@ -142,8 +142,8 @@ namespace Aspose.Cells.GridDesktop
                 {
                     l3 = l3.Multiply(z2);
                 }
-                l3 = au2.Add(b).SquarePlusProduct(l3, l1.Add(z1));
                 z3 = l3;
+                l3 = au2.Add(b).SquarePlusProduct(z3, l1.Add(z1));
                 if (!z1IsOne)
                 {
                     z3 = z3.Multiply(z1);
