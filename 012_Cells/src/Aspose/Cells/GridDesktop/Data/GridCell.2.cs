@@ -292,8 +292,9 @@ namespace Aspose.Cells.GridDesktop.Data
             // Null, empty or whitespace-only input does nothing.
             if ((stringValue == null) || (stringValue.Trim().Length <= 0))
                 return;
-            // Only the custom format is set here; the cell value is left as it is. If no pattern
-            // matches, the style is not touched.
+            // The value is stored with conversion, then the detected custom format is set. If no
+            // pattern matches, the style is not touched.
+            PutValue(stringValue, true);
             FormatMatch strfmt = FormatHelper.FindSubstitutionTable(stringValue, DefaultFormatContext);
             if (strfmt != null)
             {
