@@ -78,7 +78,8 @@ namespace Aspose.Cells.GridDesktop.Data
 		/// <param name="source">The Cell.</param>
 		public void Copy(GridCell source)
 		{
-			CellData.PutValue(source.CellData);
+			CellData.PutValue(source.Value);
+			this.Style = source.Style;
 		}
 
 		/// <summary>
@@ -734,7 +735,7 @@ namespace Aspose.Cells.GridDesktop.Data
 				{
 					// Empty text is treated as null before it is stored.
 					if (strValue != null && strValue == String.Empty) strValue = null;
-					if (AutoDetermineType == true)
+					if (AutoDetermineType == true && strValue != null)
 						cell.SetValue(strValue.ToUpper().Equals("TRUE"));
 					else
 						cell.PutValue(strValue, true);
