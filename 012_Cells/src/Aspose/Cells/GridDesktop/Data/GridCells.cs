@@ -681,7 +681,7 @@ namespace Aspose.Cells.GridDesktop.Data
         /// <param name="height">Row's height.</param>
         public void UnhideRow(int row, int height)
         {
-            grid.acjq(row, (double)-height);
+            grid.acjq(row, (double)height);
         }
 
         /// <summary>Hides the rows from the worksheet.</summary>
