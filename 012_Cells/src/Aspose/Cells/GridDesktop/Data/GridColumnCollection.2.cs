@@ -80,7 +80,7 @@ namespace Aspose.Cells.GridDesktop.Data
         }
 
         /// <summary>
-        /// Moves keys after colIndex down by count and drops the key equal to colIndex, for example
+        /// Moves keys at or after colIndex + count down by count and drops keys from colIndex to colIndex + count - 1, for example
         /// with colIndex 2 and count 1, keys 2 and 5 become just 4.
         /// </summary>
         internal static void ShiftKeysDown(int colIndex, int count, System.Collections.SortedList sortedList)
@@ -102,7 +102,7 @@ namespace Aspose.Cells.GridDesktop.Data
                 {
                     string text = (string)sortedList[key];
                     sortedList.Remove(key);
-                    if (key != colIndex) sortedList[key - count] = text;
+                    if (key >= colIndex + count) sortedList[key - count] = text;
                 }
             }
         }
