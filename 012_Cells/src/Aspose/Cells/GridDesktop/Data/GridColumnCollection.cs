@@ -91,9 +91,9 @@ namespace Aspose.Cells.GridDesktop.Data
 		}
 
 		/// <summary>
-		/// Moves entries after removeBeginIndex down by offset and drops the entry at
-		/// removeBeginIndex. Keys go lowest first, so each one lands on a slot that is already
-		/// free.
+		/// Moves entries at or after removeBeginIndex + offset down by offset and drops the
+		/// entries from removeBeginIndex to removeBeginIndex + offset - 1. Keys go lowest first, so
+		/// each one lands on a slot that is already free.
 		/// </summary>
 		static internal void ShiftColumnsLeft(int removeBeginIndex, int offset, SortedList listItems)
 		{
@@ -116,7 +116,7 @@ namespace Aspose.Cells.GridDesktop.Data
 				// Values must be strings, because the cast throws for any other type.
 				string newData = (string)listItems[key];
 				listItems.Remove(key);
-				if (key != removeBeginIndex)
+				if (key >= removeBeginIndex + offset)
 					listItems[key - offset] = newData;
 			}
 		}
