@@ -282,7 +282,9 @@ namespace Aspose.Cells.GridDesktop.Data
 		public override bool Equals(object o)
 		{
 			// Comments are equal when they sit on the same cell, whatever their text.
-			GridComment comment = (GridComment) o;
+			GridComment comment = o as GridComment;
+			if (comment == null)
+				return false;
 			return Row == comment.Row && Column == comment.Column;
 		}
 	}
