@@ -114,7 +114,7 @@ namespace Aspose.Cells.GridDesktop.Data
 			set
 			{
 				CellLink cellLink = link;
-				string prefix = "IMAGE";
+				string prefix = "=IMAGE(\"";
 				string url = value;
 				cellLink.SaveDisplayText(prefix + url + "\")");
 			}
