@@ -89,7 +89,7 @@ namespace Aspose.Cells.GridDesktop.Data
 				int count = regions.Count;
 				for (int i = 0; i < count; i++)
 				{
-					if (regions[i].GetAddress().bhmd(row, col) && regions[i] != null)
+					if (regions[i] != null && regions[i].GetAddress().bhmd(row, col))
 					{
 						return (GridHyperlink)InnerList[i];
 					}
@@ -115,13 +115,12 @@ namespace Aspose.Cells.GridDesktop.Data
 		}
 
 		/// <summary>
-		/// The loop bound is read once before removals, while each RemoveAt shifts later entries
-		/// down.
+		/// The loop walks from the end, so each RemoveAt only shifts entries already visited.
 		/// </summary>
 		public void Remove(int row, int col)
 		{
 			int count = regions.Count;
-			for (int i = 0; i < count; i++)
+			for (int i = count - 1; i >= 0; i--)
 			{
 				if (regions[i].GetAddress().bhmd(row, col))
 				{
