@@ -73,7 +73,7 @@ namespace Aspose.Cells.GridDesktop.Data
 					return (GridHyperlink)this.InnerList[index];
 				else
 				{
-					this.InnerList.RemoveAt(index);
+					this.RemoveAt(index);
 					return null;
 				}
 			}
@@ -88,7 +88,7 @@ namespace Aspose.Cells.GridDesktop.Data
 			{
 				for (int i = this.hyperlinks.Count, j = 0; j < i; j++)
 				{
-					if (this.hyperlinks[j].bgka().avcm(row, col))
+					if (this.hyperlinks[j] != null && this.hyperlinks[j].bgka().avcm(row, col))
 					{
 						if (this.hyperlinks[j] != null)
 							return (GridHyperlink)this.InnerList[j];
@@ -121,7 +121,7 @@ namespace Aspose.Cells.GridDesktop.Data
 			// link covering the cell is removed.
 			for (int j = this.hyperlinks.Count - 1; j >= 0; j--)
 			{
-				if (this.hyperlinks[j].bgka().avcm(row, col))
+				if (this.hyperlinks[j] != null && this.hyperlinks[j].bgka().avcm(row, col))
 					this.RemoveAt(j);
 			}
 		}
