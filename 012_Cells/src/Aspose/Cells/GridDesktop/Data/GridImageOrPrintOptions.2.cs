@@ -255,7 +255,7 @@ namespace Aspose.Cells.GridDesktop.Data
 			}
 			set
 			{
-				settings.bnfc(value: true);
+				settings.bnfc(value);
 			}
 		}
 
