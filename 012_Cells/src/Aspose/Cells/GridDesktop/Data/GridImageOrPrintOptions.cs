@@ -247,7 +247,7 @@ namespace Aspose.Cells.GridDesktop.Data
 			}
 			set
 			{
-				impl.IsOptimized = true;
+				impl.IsOptimized = value;
 			}
 		}
 
