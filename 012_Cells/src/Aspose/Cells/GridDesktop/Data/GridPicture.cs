@@ -42,6 +42,7 @@ namespace Aspose.Cells.GridDesktop.Data
                 // The array reference is stored as given and also passed to the handle. A null or
                 // empty array means the Image getter will not decode anything.
                 imageBytes = value;
+                m_image = null;
                 ((ShapeHandle)mPicture).setImageData(imageBytes);
             }
         }
@@ -89,7 +90,7 @@ namespace Aspose.Cells.GridDesktop.Data
 
                 // The image is decoded lazily, at most once, and only when image bytes exist.
                 // After that the cached instance is returned until it is replaced through the
-                // setter.
+                // setter or Data is set again.
                 if (imageBytes != null && imageBytes.Length > 0 && m_image == null)
                 {
                     Stream stream = ((ShapeHandle)mPicture).getImageStream();
