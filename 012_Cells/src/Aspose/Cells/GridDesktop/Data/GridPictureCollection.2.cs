@@ -64,7 +64,10 @@ public class GridPictureCollection : CollectionBase
 	{
 		int num = entries.AppendFile(upperLeftRow, upperLeftColumn, fileName);
 		base.InnerList.Add(new GridPicture(entries[num]));
-		EnlargeCellForImage(upperLeftRow, upperLeftColumn, Image.FromFile(fileName));
+		using (Image image = Image.FromFile(fileName))
+		{
+			EnlargeCellForImage(upperLeftRow, upperLeftColumn, image);
+		}
 		worksheet.GridDesktop.Invalidate();
 		return num;
 	}
