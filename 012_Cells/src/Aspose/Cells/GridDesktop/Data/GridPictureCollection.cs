@@ -70,7 +70,10 @@ namespace Aspose.Cells.GridDesktop.Data
 		{
 			int num = pictureStore.Add(upperLeftRow, upperLeftColumn, fileName);
 			InnerList.Add(new GridPicture(pictureStore[num]));
-			FitCellToImage(upperLeftRow, upperLeftColumn, Image.FromFile(fileName));
+			using (Image image = Image.FromFile(fileName))
+			{
+				FitCellToImage(upperLeftRow, upperLeftColumn, image);
+			}
 			worksheet.GridDesktop.Invalidate();
 			return num;
 		}
