@@ -346,7 +346,7 @@ namespace Aspose.Cells.GridDesktop.Data {
 				case GridValidationType.CustomFunction:
 				case GridValidationType.CheckBox:
 					// These types keep the raw formula text rather than the calculated result.
-					retVal = this.dataValidation.GetFormula1();
+					retVal = value;
 					break;
 				case GridValidationType.WholeNumber:
 				case GridValidationType.Decimal:
