@@ -332,9 +332,9 @@ namespace Aspose.Cells.GridDesktop.Data
 			{
 				string[] ss=strarr[0].Split('!');
 				string shn=ss[0];
-				if(shn.StartsWith("['"))
+				if(shn.StartsWith("'"))
 				{
-					if(shn.EndsWith("['"))
+					if(shn.EndsWith("'"))
 						shn=shn.Substring(1,shn.Length-2);
 				}
 				cr=arg.Workbook.Worksheets[shn].CreateRange(ss[1],strarr[1]);
@@ -382,7 +382,7 @@ namespace Aspose.Cells.GridDesktop.Data
 					case GridValidationType.DateTime:
 					case GridValidationType.CustomFunction:
 					case GridValidationType.CheckBox:
-						r=Record.GetFormula1();
+						r=arg;
 						break;
 					case GridValidationType.WholeNumber:
 					case GridValidationType.Decimal:
@@ -390,10 +390,10 @@ namespace Aspose.Cells.GridDesktop.Data
 						r=obj.ToString();
 						break;
 					case GridValidationType.Time:
-						r=((DateTime)obj).ToString("HH:MM:SS");
+						r=((DateTime)obj).ToString("HH:mm:ss");
 						break;
 					case GridValidationType.Date:
-						r=((DateTime)obj).ToString("YYYY-MM-DD");
+						r=((DateTime)obj).ToString("yyyy-MM-dd");
 						break;
 				}
 				return r;
