@@ -93,12 +93,12 @@ namespace Aspose.Cells.GridDesktop.Data {
 		/// </summary>
 		public GridValidation this[int index]{
 			get{
-				// A null underlying entry drops the wrapper at that index, which shifts later
-				// items and can break the pairing with validations while Count is unchanged.
+				// A null underlying entry clears the wrapper at that index in place, so later
+				// items keep their pairing with validations.
 				if(this.validations[index] != null){
 					return ( GridValidation ) this.items[index];
 				}else{
-					this.items.RemoveAt(index);
+					this.items[index] = null;
 					return null;
 				}
 			}
