@@ -93,7 +93,7 @@ namespace Aspose.Cells.GridDesktop.Data
 				// A null record drops its cached wrapper and returns null.
 				if(records[index]!=null)
 				return (GridValidation)validations[index];
-				validations.RemoveAt(index);
+				validations[index]=null;
 				return null;
 			}
 		}
