@@ -23,10 +23,10 @@ namespace Aspose.Cells.GridDesktop
 			OutlinePen pen = BrushTransforms.CreatePen(ShapeSettings.bfmk());
 			GraphicsPath[] paths = geometry.BuildPaths(area.X, area.Y, area.Width, area.Height);
 			int count = paths.Length;
-			// The graphics state is restored only at the end, so this early return happens before
-			// the state needs restoring.
+			// The saved graphics state is restored before this early return as well as at the end.
 			if (count == 0)
 			{
+				GraphicsCanvas.lpn(state);
 				return;
 			}
 			for (int i = 0; i < count; i++)
@@ -37,6 +37,7 @@ namespace Aspose.Cells.GridDesktop
 				{
 					Brush brush = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.bfmj(), paths[i]);
 					GraphicsCanvas.lpn(brush, paths[i]);
+					brush.Dispose();
 				}
 				if (!ShapeSettings.bfmk().bcjx())
 				{
