@@ -39,6 +39,10 @@ namespace Aspose.Cells.GridDesktop
 			}
 			// Ceiling of range over width. It depends on binWidth, which comes out as zero when
 			// every value is equal.
+			if (binWidth <= 0)
+			{
+				return 1;
+			}
 			return (int)Math.Ceiling((max - min) / (double)binWidth);
 		}
 		internal void ComputeExtremes()
