@@ -94,7 +94,7 @@ namespace Aspose.Cells.GridDesktop
 
                 // The container is switched on only when the options ask for high quality
                 // interpolation; any other mode leaves it off.
-                renderer.SetActive(imageAttributes.GetInterpolationMode() == InterpolationMode2.HighQuality);
+                renderer.SetActive(imageAttributes != null && imageAttributes.GetInterpolationMode() == InterpolationMode2.HighQuality);
                 renderer.BeginWithGraphics((IDrawable)vectorImg, graphics);
                 renderer.VisitBegin();
 
@@ -913,11 +913,11 @@ namespace Aspose.Cells.GridDesktop
             finally
             {
                 // Clean up the units
-                if (metafile != null)
-                    metafile.Dispose();
-
                 if (graphics2 != null)
                     graphics2.Dispose();
+
+                if (metafile != null)
+                    metafile.Dispose();
 
                 if (graphics != null)
                 {
