@@ -142,7 +142,7 @@ namespace Aspose.Cells.GridDesktop
                     {
                         // The matched pool string is removed from the run text before measuring,
                         // as it is in MeasureRun.
-                        run.bggv = run.bggv.Replace(StringPool.Lookup(-187751097), string.Empty);
+                        run.bggv = (run.bggv == null) ? null : run.bggv.Replace(StringPool.Lookup(-187751097), string.Empty);
                         this.AppendRun(run, ref offset);
                     }
                 }
