@@ -31,7 +31,7 @@ namespace Aspose.Cells.GridDesktop
                 PointF current = points[i];
                 PointF next = points[i + 1];
                 float angle = rotation;
-                // When aligning, the angle is half the difference between the outgoing and
+                // When aligning, the angle is the mean of the outgoing and
                 // incoming segment angles, in degrees. For example, incoming 0° and outgoing 90°
                 // give 45°.
                 if (alignToPath)
@@ -40,7 +40,7 @@ namespace Aspose.Cells.GridDesktop
                     float nextAngle = (float) (Math.Atan2((double) (next.Y - current.Y), (double) dx) * 180.0 / 3.1415926535897931);
                     dx = current.X - previous.X;
                     angle = (float) (Math.Atan2((double) (current.Y - previous.Y), (double) dx) * 180.0 / 3.1415926535897931);
-                    angle = 0.5f * (nextAngle - angle);
+                    angle = 0.5f * (nextAngle + angle);
                 }
                 // GDI+ prepends each operation by default. A glyph is therefore offset first, then
                 // scaled, rotated, and finally moved to the path point; reordering these calls
