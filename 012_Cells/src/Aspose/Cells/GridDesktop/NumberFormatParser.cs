@@ -1018,7 +1018,7 @@ namespace Aspose.Cells.GridDesktop
 									builder.Append('e');
 								}
 							}
-							else if (m_type == FormatKind.DateTime && (chTask[startIndex-1] | 32) == 121)
+							else if (m_type == FormatKind.DateTime && startIndex > 1 && (chTask[startIndex-2] | 32) == 121)
 							{
 								m_blank = false;
 								builder.Append('e');
