@@ -77,13 +77,14 @@ namespace Aspose.Cells.GridDesktop
             {
                 Byte num1 = ReadByte();
                 // High bit set means a two-byte value: the low 7 bits of the first byte are the
-                // high byte and the second byte is the low byte, giving 0..32767. Example: 0x81
-                // 0x02 reads as (1 << 8) + 2 = 258.
-                return (Int32)((Int32)((num & 127) << 8) + (num1 & 255));
+                // high byte and the second byte is the low byte, a signed 15-bit value giving
+                // -16384..16383. Example: 0x81 0x02 reads as (1 << 8) + 2 = 258.
+                Int32 value = (Int32)((Int32)((num & 127) << 8) + (num1 & 255));
+                return (value & 16384) != 0 ? value - 32768 : value;
             }
-            // High bit clear means a single-byte value in 0..127; the result is never negative, so
-            // deltas read this way can only move forward.
-            return (Int32)(num & 127);
+            // High bit clear means a single-byte signed 7-bit value in -64..63, so deltas read
+            // this way can move in either direction.
+            return (num & 64) != 0 ? (Int32)(num & 127) - 128 : (Int32)(num & 127);
         }
 
         internal RectangleF ReadRectangleFFlagged(Boolean compressed)
