@@ -194,7 +194,7 @@ namespace Aspose.Cells.GridDesktop
 
         /// <summary>
         /// Handles a row that the cursor skipped entirely. On the first pass it is filled with aivq
-        /// unless aivp is set. On later passes it is multiplied, which assumes the row is non-null.
+        /// unless aivp is set. On later passes it is multiplied, unless an earlier pass nulled it.
         /// </summary>
         private void ProcessFullRow()
         {
@@ -214,6 +214,10 @@ namespace Aspose.Cells.GridDesktop
                 return;
             }
             this.currentRow = this.rows[this.row];
+            if (this.currentRow == null)
+            {
+                return;
+            }
             this.column = this.leftColumn;
             while (this.column < this.columnEnd)
             {
@@ -288,7 +292,7 @@ namespace Aspose.Cells.GridDesktop
             }
             else
             {
-                if (this.targetColumn == this.leftColumn)
+                if ((this.targetColumn == this.leftColumn) || (this.currentRow == null))
                 {
                     // The target row has already been nulled. Skip ahead to the next non-null row,
                     // or end the pass if none remains.
@@ -312,7 +316,7 @@ namespace Aspose.Cells.GridDesktop
                             }
                             this.row++;
                         }
-                        while (this.row != this.bottomRow);
+                        while (this.row <= this.bottomRow);
                         this.aivm = false;
                         this.aivn = true;
                         return;
@@ -558,7 +562,7 @@ namespace Aspose.Cells.GridDesktop
                         {
                             if (this.rows[newBottom] != null)
                             {
-                                if (this.rows[newBottom][this.leftColumn] != 0.0)
+                                if (this.RowHasNonZero(this.rows[newBottom]))
                                 {
                                     break;
                                 }
@@ -653,6 +657,21 @@ namespace Aspose.Cells.GridDesktop
         }
 
         /// <summary>
+        /// Returns true when any cell of the row between leftColumn and columnEnd is nonzero.
+        /// </summary>
+        private bool RowHasNonZero(double[] values)
+        {
+            for (int col = this.leftColumn; col < this.columnEnd; col++)
+            {
+                if (values[col] != 0.0)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
         /// Runs one pass per cursor in aivj. The final answer is the sum of the surviving rows over
         /// the trimmed column span. If every row is null, the sum is 0.
         /// </summary>
@@ -704,7 +723,7 @@ namespace Aspose.Cells.GridDesktop
                                 }
                                 else
                                 {
-                                    this.AdvanceScanCell(this.columnEnd);
+                                    this.AdvanceScanCell(this.areaWidth);
                                 }
                             }
                             this.targetColumn = this.cursorColumn - this.startColumn;
