@@ -71,10 +71,12 @@ namespace Aspose.Cells.GridDesktop.ToolBar
         /// <param name="gridDesktop"></param>
         public FormulaBar(GridDesktop gridDesktop)
         {
-            // The grid is stored before the child controls are built, but this constructor does
-            // not hook grid events; only the GridDesktop setter does.
+            // The grid is stored before the child controls are built, and its events are hooked
+            // once the child controls exist.
             this.fieldGridDesktop = gridDesktop;
             this.InitializeComponent();
+            if (gridDesktop != null)
+                this.InitilizeFormulaBar();
             
         }
 
@@ -89,9 +91,9 @@ namespace Aspose.Cells.GridDesktop.ToolBar
         public GridDesktop GridDesktop
         {
             get { return fieldGridDesktop; }
-            // Each assignment subscribes every handler again and removes none, so handlers from an
-            // earlier assignment stay attached.
-            set { fieldGridDesktop = value; InitilizeFormulaBar(); }
+            // Each assignment removes the handlers from the earlier grid before subscribing to the
+            // new one.
+            set { if (fieldGridDesktop != null) UnhookGridDesktop(); fieldGridDesktop = value; InitilizeFormulaBar(); }
         }
 
         #endregion
@@ -102,16 +104,31 @@ namespace Aspose.Cells.GridDesktop.ToolBar
         void InitilizeFormulaBar()
         {
 
+            this.fieldFormulaBox.SizeChanged -= new EventHandler(FormulaBox_SizeChanged);
             this.fieldFormulaBox.SizeChanged += new EventHandler(FormulaBox_SizeChanged);
             this.fieldGridDesktop.FocusedCellChanged += new CellEventHandler(gridDesktop_FocusCellChanged);
             this.fieldGridDesktop.CellDataChanged += new CellEventHandler( cdCellDataChanged);
             this.fieldGridDesktop.CellTextBoxChanging += new System.EventHandler(GridDesktop_OnKeyPress);
             this.fieldGridDesktop.FinishLoadFile += new Aspose.Cells.GridDesktop.WorkbookEventHandler(gridDesktop_FinishLoadFile);
+            this.SizeChanged -= new EventHandler(FormulaBar_SizeChanged);
             this.SizeChanged += new EventHandler(FormulaBar_SizeChanged);
             // A sheet switch goes to the EventArgs overload, which reads the new sheet's focused
             // cell rather than trusting the event data.
             this.fieldGridDesktop.SelectedSheetIndexChanged += new EventHandler(gridDesktop_FocusCellChanged);
-            this.fieldFormulaBox.AddResize(new EventHandler(OnFormulabarResize));
+            if (!this.fieldResizeHooked)
+            {
+                this.fieldFormulaBox.AddResize(new EventHandler(OnFormulabarResize));
+                this.fieldResizeHooked = true;
+            }
+        }
+
+        private void UnhookGridDesktop()
+        {
+            this.fieldGridDesktop.FocusedCellChanged -= new CellEventHandler(gridDesktop_FocusCellChanged);
+            this.fieldGridDesktop.CellDataChanged -= new CellEventHandler(cdCellDataChanged);
+            this.fieldGridDesktop.CellTextBoxChanging -= new System.EventHandler(GridDesktop_OnKeyPress);
+            this.fieldGridDesktop.FinishLoadFile -= new Aspose.Cells.GridDesktop.WorkbookEventHandler(gridDesktop_FinishLoadFile);
+            this.fieldGridDesktop.SelectedSheetIndexChanged -= new EventHandler(gridDesktop_FocusCellChanged);
         }
 
         /// <summary>
@@ -373,7 +390,7 @@ namespace Aspose.Cells.GridDesktop.ToolBar
                 MessageBox.Show(e.Message);
 
                 // Tells the caller that the commit failed. ProcessCmdKey then consumes the key
-                // without moving, and the later Invalidate and ResumeLayout are skipped.
+                // without moving, and the later Invalidate is skipped.
                 IgnoreRefreshEdit = true;
 
                 fieldFormulaBox.Text = orgin;
@@ -391,6 +408,8 @@ namespace Aspose.Cells.GridDesktop.ToolBar
                     this.fieldGridDesktop.Invalidate(false);
                     this.ResumeLayout(true);
                 }
+                else
+                    this.ResumeLayout(false);
                 // Cleared in finally, so mirroring resumes even after an exception.
                 this.fieldIsFormulaing = false;
 
@@ -545,6 +564,8 @@ namespace Aspose.Cells.GridDesktop.ToolBar
 
         bool fieldEventOff;
 
+        bool fieldResizeHooked;
+
        
 
         protected override void Dispose(bool disposing)
@@ -552,6 +573,10 @@ namespace Aspose.Cells.GridDesktop.ToolBar
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && fieldGridDesktop != null)
+            {
+                UnhookGridDesktop();
             }
             base.Dispose(disposing);
         }
