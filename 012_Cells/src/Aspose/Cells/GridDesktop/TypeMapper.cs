@@ -77,7 +77,7 @@ internal sealed class TypeMapper : PayloadRecord
 		}
 		Array.Copy(data, 2, payload, offset, data.Length - 2);
 		offset += data.Length - 2;
-		if (argumentKind == ArgumentKind.brcs || argumentKind == ArgumentKind.brdk)
+		if (cellKind == CellKind7.ascr && cell.arqo() != null && (argumentKind == ArgumentKind.brcs || argumentKind == ArgumentKind.brdk))
 		{
 			byte[] extra = cell.arqo();
 			Array.Copy(extra, 2, payload, offset, extra.Length - 2);
