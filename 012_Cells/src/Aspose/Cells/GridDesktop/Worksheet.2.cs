@@ -687,11 +687,10 @@ namespace Aspose.Cells.GridDesktop
 			columns[arrIndex] = c;
 			string tempVS = s.Substring(index + 1);
 			tempVS = tempVS.Trim();
-			// When the value starts and ends with the given markers, only the first character is
-			// removed.
+			// When the value starts and ends with the given markers, both markers are removed.
 			if (tempVS.StartsWith(StringPool.Lookup(-187749581)) && tempVS.EndsWith(StringPool.Lookup(-187749573)))
 			{
-				tempVS = tempVS.Substring(1);
+				tempVS = tempVS.Substring(1, Math.Max(0, tempVS.Length - 1 - StringPool.Lookup(-187749573).Length));
 			}
 			tempVC[arrIndex] = tempVS;
 		}
@@ -707,7 +706,13 @@ namespace Aspose.Cells.GridDesktop
 		public bool IsVeryHidden
 		{
 			get { return m_Worksheet.oqw(); }
-			set { m_Worksheet.opc(FillStyle2.VeryHidden); }
+			set
+			{
+				if (value)
+					m_Worksheet.opc(FillStyle2.VeryHidden);
+				else if (m_Worksheet.oqw())
+					m_Worksheet.oqr(true);
+			}
 		}
 
 		public void MoveTo(int index)
@@ -942,10 +947,9 @@ namespace Aspose.Cells.GridDesktop
 			string key = this.Name + StringPool.Lookup(-187701736) + r.ToString() + StringPool.Lookup(-187749589) + c.ToString();
 			if (value)
 			{
-				// ArrayList.Add does not check for duplicates, so setting the same cell twice adds
-				// two entries; a single Remove then clears only one of them and the cell stays
-				// overridden.
-				m_ReadonlyOverrides.Add(key);
+				// Each cell is stored at most once, so a single Remove clears its override.
+				if (!m_ReadonlyOverrides.Contains(key))
+					m_ReadonlyOverrides.Add(key);
 				return;
 			}
 			m_ReadonlyOverrides.Remove(key);
@@ -962,7 +966,8 @@ namespace Aspose.Cells.GridDesktop
 			string key = this.Name + StringPool.Lookup(-187701736) + r.ToString() + StringPool.Lookup(-187749589) + c.ToString();
 			if (value)
 			{
-				m_EditableOverrides.Add(key);
+				if (!m_EditableOverrides.Contains(key))
+					m_EditableOverrides.Add(key);
 				return;
 			}
 			m_EditableOverrides.Remove(key);
@@ -4084,8 +4089,8 @@ namespace Aspose.Cells.GridDesktop
 			RowFilter.ccsi(col);
 			m_GridDesktop.ccqj();
 			RefreshFilter();
-			// Clearing one column also forgets the remembered exclusions of all columns.
-			filterSelections.Clear();
+			// Clearing one column forgets the remembered exclusions of that column only.
+			filterSelections.Remove(col);
 		}
 
 		internal bool IsFilterColumnActive(int col)
@@ -4265,8 +4270,9 @@ namespace Aspose.Cells.GridDesktop
 				RowFilter.ccsi(col);
 			}
 			RefreshFilter();
-			// All remembered exclusions are dropped after applying, for every column.
-			filterSelections.Clear();
+			// Remembered exclusions are dropped after applying only when the column has none.
+			if (allChecked)
+				filterSelections.Remove(col);
 		}
 
 		internal void SetAutoRefresh(bool value)
