@@ -603,7 +603,7 @@ namespace Aspose.Cells.GridDesktop
 
         /// <summary>
         /// critira is split on ';'. Each part is four characters, a sheet column number, '=' and
-        /// the criterion; the criterion is trimmed, and a leading quote is dropped when it is
+        /// the criterion; the criterion is trimmed, and its quotes are dropped when it is
         /// quoted.
         /// </summary>
         public void AddCustomFilter(int row, string critira)
@@ -687,7 +687,7 @@ namespace Aspose.Cells.GridDesktop
             cri = cri.Trim();
             if (cri.StartsWith("\"") && cri.EndsWith("\""))
             {
-                cri = cri.Substring(1);
+                cri = cri.Substring(1, Math.Max(0, cri.Length - 2));
             }
             cris[fieldListIndex] = cri;
         }
@@ -2395,7 +2395,7 @@ namespace Aspose.Cells.GridDesktop
 
         public CellRange GetMerge(int index)
         {
-            if (index < 0 && index >= this.mergedRanges.Count)
+            if (index < 0 || index >= this.mergedRanges.Count)
                 return null;
             return this.mergedRanges[index];
         }
@@ -2998,7 +2998,7 @@ namespace Aspose.Cells.GridDesktop
             int top = this.GridDesktop.cdwt();
             // Zoom is a percent, and the product is taken before dividing. Example: 64 * 150 / 100
             // = 96, with integer truncation.
-            return top * this.Zoom / 100 + this.GetFocusedColumnOffset();
+            return top * this.Zoom / 100 + this.GetFocusedRowOffset();
         }
 
         internal int GetFocusedColumnOffset()
@@ -3010,7 +3010,7 @@ namespace Aspose.Cells.GridDesktop
         internal int GetFocusedCellPixelX()
         {
             int left = this.GridDesktop.cdwu();
-            return left * this.Zoom / 100 + this.GetFocusedRowOffset();
+            return left * this.Zoom / 100 + this.GetFocusedColumnOffset();
         }
 
         internal int GetFocusedRowOffset()
@@ -3486,9 +3486,9 @@ namespace Aspose.Cells.GridDesktop
         {
             string str = pattern;
             if (matchWholeWord)
-                str = @"\b" + str + @"\b";
+                str = @"\b" + (useRegExp ? str : Regex.Escape(str)) + @"\b";
 
-            if (useRegExp)
+            if (useRegExp || matchWholeWord)
             {
                 RegexOptions regExOptions = RegexOptions.Multiline | RegexOptions.Compiled;
                 if (!matchCase)
@@ -3496,7 +3496,7 @@ namespace Aspose.Cells.GridDesktop
                 try
                 {
                     Regex regex = new Regex(str, regExOptions);
-                    return regex.Replace(obj, replacement);
+                    return regex.Replace(obj, useRegExp ? replacement : replacement.Replace("$", "$$"));
                 }
                 catch
                 {
@@ -3990,7 +3990,7 @@ namespace Aspose.Cells.GridDesktop
             this.RowFilter.cdzr(column);
             this.grid.cdxs();
             this.RefreshFilter();
-            this.filterHiddenValues.Clear();
+            this.filterHiddenValues.Remove(column);
         }
 
         internal bool IsFilterColumnHidden(int column)
@@ -4156,7 +4156,8 @@ namespace Aspose.Cells.GridDesktop
                 this.RowFilter.cdzr(column);
 
             this.RefreshFilter();
-            this.filterHiddenValues.Clear();
+            if (allChecked && this.resetFilterWhenAllChecked)
+                this.filterHiddenValues.Remove(column);
         }
 
         internal void SetResetFilterWhenAllChecked(bool value)
