@@ -125,7 +125,7 @@ public class WorksheetCollection : System.Collections.CollectionBase {
       this.InnerList.RemoveAt(index);
       this.NotifySheetsChanged();
       if(index != activeIndex) {
-         this.ActiveSheetIndex = activeIndex;
+         this.ActiveSheetIndex = index < activeIndex ? activeIndex - 1 : activeIndex;
       }
 
    }
@@ -143,7 +143,7 @@ public class WorksheetCollection : System.Collections.CollectionBase {
 
       this.NotifySheetsChanged();
       if(index != -1 && index != activeIndex) {
-         this.ActiveSheetIndex = activeIndex;
+         this.ActiveSheetIndex = index < activeIndex ? activeIndex - 1 : activeIndex;
       }
 
    }
