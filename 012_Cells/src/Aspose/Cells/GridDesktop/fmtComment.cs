@@ -17,6 +17,7 @@ namespace Aspose.Cells.GridDesktop
 		internal int styleIndex;
 		internal int underlineState;
 		internal int strikeoutState;
+		private Font previewFont;
 		public fmtComment()
 		{
 			//
@@ -171,10 +172,14 @@ namespace Aspose.Cells.GridDesktop
 				fontStyle = FontStyle.Bold;
 			else
 				fontStyle = FontStyle.Bold | FontStyle.Italic;
-			// When the family lacks the requested style, Italic replaces it outright; underline
+			// When the family lacks the requested style, Italic replaces it outright, or the first
+			// other style the family has when Italic is missing too; underline
 			// and strikeout are added after this so the fallback keeps them.
 			if(fontFamily != null && !fontFamily.IsStyleAvailable(fontStyle))
 				fontStyle = FontStyle.Italic;
+			if(fontFamily != null && !fontFamily.IsStyleAvailable(fontStyle))
+				fontStyle = fontFamily.IsStyleAvailable(FontStyle.Regular) ? FontStyle.Regular
+					: fontFamily.IsStyleAvailable(FontStyle.Bold) ? FontStyle.Bold : FontStyle.Bold | FontStyle.Italic;
             if (chkUnderline.CheckState == CheckState.Checked)
                 fontStyle = fontStyle | FontStyle.Underline;
             if (chkStrikeout.CheckState == CheckState.Checked)
@@ -183,7 +188,9 @@ namespace Aspose.Cells.GridDesktop
 			try
 			{
 				fontSize = System.Convert.ToSingle(txtSize.Text);
-				lblPreview.Visible = true;
+				if(!(fontSize > 0))
+					fontSize = -1;
+				lblPreview.Visible = fontSize != -1;
 			}
 			catch(System.Exception)
 			{
@@ -202,7 +209,13 @@ namespace Aspose.Cells.GridDesktop
 				// A null family or an unusable size leaves lblPreview.Font unchanged, while the
 				// colour below is still applied.
 				if(fontFamily != null && fontSize != -1)
-					lblPreview.Font = new Font(fontFamily, fontSize, fontStyle);
+				{
+					Font oldFont = previewFont;
+					previewFont = new Font(fontFamily, fontSize, fontStyle);
+					lblPreview.Font = previewFont;
+					if(oldFont != null)
+						oldFont.Dispose();
+				}
 				lblPreview.ForeColor = fontColor;
 			}
 			catch(Exception ex)
