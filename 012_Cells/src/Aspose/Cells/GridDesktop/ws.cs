@@ -704,7 +704,7 @@ internal sealed class DoubleList
 
 	internal void InsertArray(int index, double[] values)
 	{
-		InsertRange(index, values, 0, 1);
+		InsertRange(index, values, 0, values.Length);
 	}
 
 	internal void EnsureCapacity(int extra)
