@@ -26,6 +26,7 @@ namespace Aspose.Cells.GridDesktopForWindows
 			// An empty root element means there are no entries, so nothing is found.
 			if (reader.ajig())
 			{
+				reader.ajhn();
 				return null;
 			}
 			reader.ajhq();
@@ -38,11 +39,13 @@ namespace Aspose.Cells.GridDesktopForWindows
 					// other entries are skipped.
 					if (reader.ajho(StringPool.Lookup(-187696086), null) == StringPool.Lookup(-187916429))
 					{
+						reader.ajhn();
 						return result;
 					}
 				}
 				reader.ajhx();
 			}
+			reader.ajhn();
 			return null;
 		}
 
@@ -52,6 +55,7 @@ namespace Aspose.Cells.GridDesktopForWindows
 			MoveToRoot(reader);
 			if (reader.ajig())
 			{
+				reader.ajhn();
 				return DocumentFormat2.Angular;
 			}
 			reader.ajhq();
@@ -72,22 +76,27 @@ namespace Aspose.Cells.GridDesktopForWindows
 					{
 						if (value == StringPool.Lookup(-187812152))
 						{
+							reader.ajhn();
 							return DocumentFormat2.Angular;
 						}
 						if (value == StringPool.Lookup(-187812197))
 						{
+							reader.ajhn();
 							return DocumentFormat2.Number;
 						}
 						if (value == StringPool.Lookup(-187823817))
 						{
+							reader.ajhn();
 							return DocumentFormat2.Currency;
 						}
 						if (value == StringPool.Lookup(-187823699))
 						{
+							reader.ajhn();
 							return DocumentFormat2.PersianHindi;
 						}
 						if (value == StringPool.Lookup(-187823640))
 						{
+							reader.ajhn();
 							return DocumentFormat2.SwedishFinnish;
 						}
 					}
@@ -378,9 +387,9 @@ namespace Aspose.Cells.GridDesktopForWindows
 
 		private void AddLabel(bool isEnabled, string name, string text, string tag)
 		{
-			// Only values with the given prefix or from the known key list become labels; text
-			// must not be null here.
-			if (!text.StartsWith(StringPool.Lookup(-187856604)) && !this.IsKnownKey(text))
+			// Only values with the given prefix or from the known key list become labels; a null
+			// text never becomes a label.
+			if (text == null || (!text.StartsWith(StringPool.Lookup(-187856604)) && !this.IsKnownKey(text)))
 			{
 				return;
 			}
