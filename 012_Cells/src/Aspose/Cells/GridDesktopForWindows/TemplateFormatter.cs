@@ -235,7 +235,7 @@ namespace Aspose.Cells.GridDesktopForWindows
 				{
 					result.SetMarks(partStyles);
 				}
-				char[] valueChars = value.ToCharArray();
+				char[] valueChars = (hideValue ? string.Empty : value).ToCharArray();
 				// Buffer size is all literals plus one copy of the value per '@'; for example
 				// literals "a" and "bc" with value "xy" give 3 + 2*1 = 5 chars.
 				char[] output = new char[literalLength + valueChars.Length * (parts.Length - 1)];
