@@ -52,7 +52,7 @@ internal sealed class SymbolReference : ObjectNode
 		{
 			return;
 		}
-		if (ChildLinkKey != null)
+		if (!string.IsNullOrEmpty(ChildLinkKey))
 		{
 			// The linked parent is initialized before its options are linked, so the options it
 			// passes on are fully set up.
@@ -60,7 +60,7 @@ internal sealed class SymbolReference : ObjectNode
 			parent.Initialize();
 			options.Link(parent.options);
 		}
-		if (CanvasLinkKey != null)
+		if (!string.IsNullOrEmpty(CanvasLinkKey))
 		{
 			Canvas2 canvas = (Canvas2)Registry[TrimPrefix(CanvasLinkKey)];
 			canvas.Initialize();
@@ -1078,7 +1078,16 @@ internal class BinaryReaderBase
 	protected BinaryReaderBase(Stream stream)
 	{
 		data = new byte[stream.Length];
-		stream.Read(data, 0, data.Length);
+		int offset = 0;
+		while (offset < data.Length)
+		{
+			int read = stream.Read(data, offset, data.Length - offset);
+			if (read <= 0)
+			{
+				break;
+			}
+			offset += read;
+		}
 		ParseHeader();
 	}
 
