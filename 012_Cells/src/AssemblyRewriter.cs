@@ -97,6 +97,8 @@ internal sealed class AssemblyRewriter
 		// written and its offset is patched in after the cell records.
 		bool hasDrawing = new TypeCodeParser().ResolveFlags(workbook)[0];
 		FileStream stream = File.Create(tempPath);
+		try
+		{
 		ByteSink2 sink = new ByteSink2(stream);
 		BinaryPacketWriter writer = new BinaryPacketWriter(sink, 8224);
 		if (hasDrawing)
@@ -123,6 +125,12 @@ internal sealed class AssemblyRewriter
 			new ImageWriter(workbook.GetWorksheets()[workbook.GetWorksheets().Count - 1], new RowBlock(referenceMap, workbook.GetWorksheets().Count - 1), saveOptions, null).WriteImage(sink, writer);
 		}
 		return stream;
+		}
+		catch
+		{
+			stream.Close();
+			throw;
+		}
 	}
 
 	private void LoadSourceWorkbooks(string[] files)
