@@ -92,7 +92,10 @@ internal sealed class AssemblyTreeReport : INameLookup
 	public string BuildReport(string name)
 	{
 		// Entries must be collected before writing, because WriteNode reads them by path.
-		GetChildren();
+		if (HasRoot())
+		{
+			GetChildren();
+		}
 		StringBuilder stringBuilder = new StringBuilder();
 		MarkupWriter writer = new MarkupWriter(stringBuilder);
 		writer.SetIndent(true);
@@ -133,9 +136,9 @@ internal sealed class AssemblyTreeReport : INameLookup
 
 	private void WriteNode(ElementNode5 node, MarkupWriter writer, int level, string path)
 	{
-		// This path omits the prefix that CollectNode adds to each name, so with a non-empty
-		// prefix the lookup into entries finds nothing.
-		path = path + StringPool.Lookup(-187744852) + node.Name;
+		// This path includes the prefix that CollectNode adds to each name, so it matches the
+		// keys in entries.
+		path = path + StringPool.Lookup(-187744852) + prefix + node.Name;
 		writer.WriteStartElement(StringPool.Lookup(-188019424));
 		if (level > 0)
 		{
