@@ -349,6 +349,7 @@ internal sealed class AstroLayer : ShapeBase3
 			{
 				Brush brush = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.GetHandler(), array[num9]);
 				GraphicsCanvas.FillPath(brush, array[num9]);
+				brush.Dispose();
 			}
 			if (!ShapeSettings.GetOutline().IsNoLine())
 			{
