@@ -29,7 +29,7 @@ internal sealed class AttributeSet : SerializableBase
         int start = 0;
         // An untagged first element is taken as the subject; tagged elements are read from there
         // on.
-        if (!(sequence[0] is Source))
+        if (sequence.Count() > 0 && !(sequence[0] is Source))
         {
             start++;
             this.Subject = ElementList3.FromObject(sequence[0]);
