@@ -84,6 +84,7 @@ internal sealed class AuthenticatedCipher : ByteSink
 		// A signature of the wrong length is rejected without being passed on for verification.
 		if (gul.bhuj != signature.Length)
 		{
+			Finish();
 			return false;
 		}
 		byte[] keyBytes = publicKey.aarx();
