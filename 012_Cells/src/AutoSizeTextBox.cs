@@ -77,7 +77,9 @@ internal sealed class AutoSizeTextBox : UserControl
     private void ResizeToText(object sender, EventArgs e)
     {
         this.textWidth = textBox.Width;
-        SizeF textSize = this.CreateGraphics().MeasureString(textBox.Text, textBox.Font, this.measureWidth);
+        SizeF textSize;
+        using (Graphics graphics = this.CreateGraphics())
+            textSize = graphics.MeasureString(textBox.Text, textBox.Font, this.measureWidth);
         int width = Convert.ToInt32(textSize.Width);
         // Height grows 20 pixels per full text width of overflow. Text measured at 2.5 widths adds
         // 40 to baseHeight.
