@@ -326,6 +326,7 @@ internal partial struct AxisGridPainter
 						StringFormat format = new StringFormat(StringFormat.GenericTypographic);
 						format.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
 						SizeF textSize = canvas.lpn(label, textStyle.GetFont(), 10000, format);
+						format.Dispose();
 						if (textRect.Width < textSize.Width)
 						{
 							textRect.Width = (float)ExportHelper.CeilingToInt((double)textSize.Width);
