@@ -1228,7 +1228,8 @@ internal partial struct AxisGridPainter
 						axis.bxrz().SetExtraOffset((float)ExportHelper.RoundToInt((double)(sampleSize.Width * axis.bxrz().cbvh() / baseDpi)));
 					}
 					string label = string.Empty;
-					if (pass <= 0 || labelTexts[i] == null)
+					bool firstVisit = pass <= 0 || labelTexts[i] == null;
+					if (firstVisit)
 					{
 						if (useNumberFormat)
 						{
@@ -1255,7 +1256,7 @@ internal partial struct AxisGridPainter
 					}
 					float lineWidth;
 					float unboundedWidth;
-					if (pass <= 0)
+					if (firstVisit)
 					{
 						lineWidth = TextLayoutHelper.MeasureLongestLine(canvas, area.rno(), label, style.GetFont(), !areaFlag);
 						SizeF unboundedSize = TextLayoutHelper.MeasureTextUnbounded(canvas, label, style.GetFont());
