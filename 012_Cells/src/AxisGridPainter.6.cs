@@ -579,7 +579,7 @@ internal partial struct AxisGridPainter
                             // On ticks, the label is centred on the tick position instead of
                             // filling a slot.
                             currentRect.X = deltaXPerTick < 0
-                                                ? pointPair[0].X + i * deltaXPerTick + deltaXPerTick / 2
+                                                ? pointPair[0].X + i * deltaXPerTick - width / 2
                                                 : pointPair[0].X + i * deltaXPerTick - width / 2;
                             currentRect.Y = pointPair[0].Y + labelOffsetFromAxis;
                             currentRect.Width = width;
@@ -826,7 +826,7 @@ internal partial struct AxisGridPainter
         }
         else
         {
-            deltaXPerTick = (float)(pointPair[1].X - pointPair[0].X) / (listLabels.Count - 1);
+            deltaXPerTick = (float)(pointPair[1].X - pointPair[0].X) / Math.Max(listLabels.Count - 1, 1);
         }
 
         for (int i = 0; i < listLabels.Count; i++)
