@@ -400,7 +400,7 @@ internal partial struct AxisGridPainter
             {
                 // An entry is skipped when its gap to the neighbour differs from majorStep by more
                 // than the ratio shown. Index 1 and below compare with the next value.
-                if (System.Math.Abs(ExportHelper.SubtractPrecise(majorStep, System.Math.Abs(ExportHelper.SubtractPrecise(rawValue, System.Convert.ToDouble(values[index - 1]))))) / majorStep > 1e+10)
+                if (System.Math.Abs(ExportHelper.SubtractPrecise(majorStep, System.Math.Abs(ExportHelper.SubtractPrecise(rawValue, System.Convert.ToDouble(values[index - 1]))))) / majorStep > tolerance)
                 {
                     continue;
                 }
