@@ -239,7 +239,7 @@ internal partial struct AxisGridPainter
                     {
                         int units = DiffUnits(axis.aaxg(), (int)value, (int)minValue, axis.bxru().aded());
                         offset = unitLength * units;
-                        if (units % majorUnits == 0 && axis.bxrx().aedk())
+                        if (majorUnits != 0 && units % majorUnits == 0 && axis.bxrx().aedk())
                         {
                             onMajorLine = true;
                         }
