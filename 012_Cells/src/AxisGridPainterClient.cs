@@ -554,7 +554,7 @@ internal partial struct AxisGridPainter
 		else 
 		{
 			difference = firstDate.Year - secondDate.Year;
-			if (firstDate.Month - secondDate.Month > 0 || firstDate.Day - secondDate.Day > 0) 
+			if (firstDate.Month - secondDate.Month > 0 || (firstDate.Month == secondDate.Month && firstDate.Day - secondDate.Day > 0)) 
 			{
 				difference ++;
 			}
@@ -823,9 +823,14 @@ internal partial struct AxisGridPainter
 		{
 			if (ExportHelper.TryDrawTextElement(canvas, text, bounds, item, font, color, horizontal, vertical, useRichText, ExportHelper.IsStrictNumber(text))) 
 			{
+				format.Dispose();
 				return;
 			}
-			canvas.lpn(text, font, new System.Drawing.SolidBrush(color), bounds, format);
+			using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(color))
+			{
+				canvas.lpn(text, font, brush, bounds, format);
+			}
+			format.Dispose();
 			return;
 		}
 		else if (absAngle == 90) 
@@ -840,9 +845,13 @@ internal partial struct AxisGridPainter
 			bounds = new System.Drawing.Rectangle(- bounds.Height / 2, - bounds.Width / 2, bounds.Height, bounds.Width);
 			if (!ExportHelper.TryDrawTextElement(canvas, text, bounds, item, font, color, horizontal, vertical, useRichText, ExportHelper.IsStrictNumber(text))) 
 			{
-				canvas.lpn(text, font, new System.Drawing.SolidBrush(color), bounds, format);
+				using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(color))
+				{
+					canvas.lpn(text, font, brush, bounds, format);
+				}
 			}
 			canvas.lpn(state);
+			format.Dispose();
 			return;
 		}
 		else 
@@ -858,9 +867,13 @@ internal partial struct AxisGridPainter
 			System.Drawing.RectangleF layout = new System.Drawing.RectangleF(-textSize.Width / 2, -textSize.Height / 2, textSize.Width, textSize.Height);
 			if (!ExportHelper.TryDrawTextElement(canvas, text, System.Drawing.Rectangle.Round(layout), item, font, color, horizontal, vertical, useRichText, ExportHelper.IsStrictNumber(text))) 
 			{
-				canvas.lpn(text, font, new System.Drawing.SolidBrush(color), layout, format);
+				using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(color))
+				{
+					canvas.lpn(text, font, brush, layout, format);
+				}
 			}
 			canvas.lpn(state);
+			format.Dispose();
 		}
 	}
 	
@@ -919,7 +932,11 @@ internal partial struct AxisGridPainter
 		format = new System.Drawing.StringFormat(System.Drawing.StringFormat.GenericTypographic);
 		format.Trimming = System.Drawing.StringTrimming.EllipsisCharacter;
 		System.Drawing.RectangleF layout;
-		System.Drawing.SizeF textSize = canvas.lpn(text, font, anchor, new System.Drawing.StringFormat(System.Drawing.StringFormat.GenericTypographic));
+		System.Drawing.SizeF textSize;
+		using (System.Drawing.StringFormat measureFormat = new System.Drawing.StringFormat(System.Drawing.StringFormat.GenericTypographic))
+		{
+			textSize = canvas.lpn(text, font, anchor, measureFormat);
+		}
 		radians = System.Math.Abs(angle) / 180d * System.Math.PI;
 		// This is the horizontal extent of the rotated text box. If it exceeds maxSize.Width, the
 		// width is solved back so that w·cos + h·sin equals the limit.
@@ -990,6 +1007,8 @@ internal partial struct AxisGridPainter
 		layout.Width += 1;
 		canvas.lpn(text, font, brush, layout, format);
 		canvas.lpn(state);
+		brush.Dispose();
+		format.Dispose();
 	}
 
 	[Toggle(true)]
