@@ -22,6 +22,7 @@ namespace MFiles.DocUtils
         /// Gets the <see cref="DraneZo.Document"/> representing current document.
         /// </summary>
         private DraneZo.Document _doc;
+        private bool _ownsDoc;
 
         private Document Document
         {
@@ -52,6 +53,7 @@ namespace MFiles.DocUtils
                 // The whole download is parsed here. A failure is reported through handleException
                 // and the method returns false instead of throwing.
                 _doc = new Document(DownloadStream);
+                _ownsDoc = true;
                 _open = true;
             }
             catch (Exception e)
@@ -76,6 +78,7 @@ namespace MFiles.DocUtils
         public void InitializeWithPdf(Document pdf)
         {
             _doc = pdf;
+            _ownsDoc = false;
             _open = true;
         }
 
@@ -112,6 +115,11 @@ namespace MFiles.DocUtils
             base.Close();
             try
             {
+                if (_ownsDoc && _doc != null)
+                {
+                    _doc.Dispose();
+                }
+                _ownsDoc = false;
                 _doc = null;
             }
             catch (Exception e)
