@@ -138,9 +138,11 @@ namespace DaldaNo
                 }
                 catch (Exception ex1)
                 {
+                    objRegKey.Dispose();
                     return null;
                 }
             }
+            objRegKey.Dispose();
             if (objSubKey == null)
                 return null;
 
@@ -160,9 +162,11 @@ namespace DaldaNo
                 }
                 catch (Exception ex1)
                 {
+                    objSubKey.Dispose();
                     return null;
                 }
             }
+            objSubKey.Dispose();
 
             if (objSubKey2 == null)
                 return null;
