@@ -274,7 +274,7 @@ internal sealed class AltNameChoice : SerializableBase, IEncodable
 
     private AltNameChoice(Source source)
     {
-        // A count of 0 selects the full-name choice and 2 the relative-name choice; any other
+        // A count of 0 selects the full-name choice and 1 the relative-name choice; any other
         // count is rejected.
         if (source.GetCount() == 0)
         {
@@ -282,7 +282,7 @@ internal sealed class AltNameChoice : SerializableBase, IEncodable
             return;
         }
 
-        if (source.GetCount() == 2)
+        if (source.GetCount() == 1)
         {
             relativeName = ElementSet.FromAsn1Object(source, false);
             return;
@@ -323,9 +323,9 @@ internal sealed class AltNameChoice : SerializableBase, IEncodable
             return new AsnContextTag(false, 0, fullName);
         }
 
-        // Context tag 0 holds the full name and tag 2 the relative name; exactly one of the two
+        // Context tag 0 holds the full name and tag 1 the relative name; exactly one of the two
         // fields is set.
-        return new AsnContextTag(false, 2, relativeName);
+        return new AsnContextTag(false, 1, relativeName);
     }
 }
 internal sealed class ResumableChannel : CellReferenceBase, CellCursor2, ElementBase
@@ -450,8 +450,8 @@ internal sealed class MarshalDescriptor
         }
         else
         {
-            length += 3 + Address.Length;
-            if (!StringCodec.IsSingleByte(Address))
+            length += Address == null ? 0 : 3 + Address.Length;
+            if (Address != null && !StringCodec.IsSingleByte(Address))
             {
                 // A text that is not single-byte takes two bytes per character, so its length is
                 // added a second time.
