@@ -178,6 +178,10 @@ internal static class SelectorMatcher
 				{
 					return FindMatch(elements, tail) != null;
 				}
+				if (rootNode == null && elements.Count == 0)
+				{
+					return false;
+				}
 				throw new global::System.InvalidOperationException(string.Format("Internal error — Code flow should not reach such conditions at last iteration: currentElem = '{0}', currentList = '{1}', current Compound selector = '{2}''", (rootNode != null) ? rootNode.GetName2() : "null", elements.Count + " items", tail.ToString()));
 			}
 			// Read here, but it is used only after the current compound has matched.
