@@ -50,6 +50,7 @@ internal sealed class AudioElement2 : ElementNode4
 		copy.loop = this.loop;
 		copy.muted = this.muted;
 		copy.source = this.source;
+		copy.audioFile = this.audioFile;
 		NamedItemCollection2.CopyAllExcept(this.GetContext(), copy.GetContext(), new string[]
 		{
 			"src",
