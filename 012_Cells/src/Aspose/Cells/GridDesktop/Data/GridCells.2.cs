@@ -838,9 +838,7 @@ namespace Aspose.Cells.GridDesktop.Data
         /// </example>
         public void UnhideRow(int row, int height)
         {
-            // The height is passed to the underlying call with its sign negated, while UnhideRows
-            // passes its height unchanged.
-            cells.UnhideRow(row, (double)(-height));
+            cells.UnhideRow(row, (double)height);
         }
 
         /// <summary>
