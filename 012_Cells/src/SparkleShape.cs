@@ -178,10 +178,11 @@ new Connector(-27273042329614L, -27273042329615L, -27273042329618L)}, new Sessio
         OutlinePen pen = BrushTransforms.CreatePen(ShapeSettings.GetOutline());
         GraphicsPath[] paths = geometry.BuildPaths(drawBounds.X, drawBounds.Y, drawBounds.Width, drawBounds.Height);
         int pathCount = paths.Length;
-        // If no paths are built, this returns early. It skips DrawContent and also skips restoring
-        // the saved state.
+        // If no paths are built, this returns early. It skips DrawContent but restores the saved
+        // state first.
         if (pathCount == 0)
         {
+            GraphicsCanvas.lpn(savedState);
             return;
         }
 
@@ -193,6 +194,7 @@ new Connector(-27273042329614L, -27273042329615L, -27273042329618L)}, new Sessio
             {
                 Brush brush = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.GetHandler(), paths [index]);
                 GraphicsCanvas.lpn(brush, paths [index]);
+                brush.Dispose();
             }
 
             if (!ShapeSettings.GetOutline().bcjx())
