@@ -208,6 +208,7 @@ internal sealed class SmoothedRegionPainter : ShapeBase3
 		int pathCount = paths.Length;
 		if (pathCount == 0)
 		{
+			GraphicsCanvas.lpn(state);
 			return;
 		}
 		// Paths are walked from the second-to-last down to index 0, so the first path is painted
@@ -226,6 +227,7 @@ internal sealed class SmoothedRegionPainter : ShapeBase3
 					BrushTransforms.TransformColors(brush, new DarkerColorScheme());
 				}
 				GraphicsCanvas.lpn(brush, paths[index]);
+				brush.Dispose();
 			}
 			if (!ShapeSettings.bfmk().bcjx())
 			{
