@@ -27,8 +27,8 @@ internal sealed class PathFigureBuilder : ShapeRenderer2
             var previousPoint = controlPoints[i - 1];
             var currentPoint = controlPoints[i];
             var nextPoint = controlPoints[i + 1];
-            // The angle becomes half the difference between outgoing and incoming directions in
-            // degrees, so incoming 0 and outgoing 90 give 45. Otherwise the given angle is used
+            // The angle becomes the mean of the outgoing and incoming directions in degrees, so
+            // incoming 0 and outgoing 90 give 45. Otherwise the given angle is used
             // for every point.
             if (setupAngleAutomatically)
             {
@@ -36,7 +36,7 @@ internal sealed class PathFigureBuilder : ShapeRenderer2
                 nextAngle = (float)(System.Math.Atan2(nextPoint.Y - currentPoint.Y, deltaX) * 180.0 / 3.1415926535897931);
                 deltaX = currentPoint.X - previousPoint.X;
                 currentAngle = (float)(System.Math.Atan2(currentPoint.Y - previousPoint.Y, deltaX) * 180.0 / 3.1415926535897931);
-                currentAngle = 0.5f * (nextAngle - currentAngle);
+                currentAngle = 0.5f * (nextAngle + currentAngle);
             }
 
             matrix.bonq(currentPoint.X, currentPoint.Y);
