@@ -42,12 +42,12 @@ internal sealed class CurveSegmentBuilder : PathRenderer3
                 float y3 = pointF3.Y;
                 float num4 = x3 - x2;
                 // Worked example: an incoming segment at 0° and an outgoing one at 90° give a
-                // rotation of 0.5 × (90 − 0) = 45°. Without autoOrient, startAngle is used at
+                // rotation of 0.5 × (90 + 0) = 45°. Without autoOrient, startAngle is used at
                 // every point.
                 float num5 = (float)(Math.Atan2(y3 - y2, num4) * 180.0 / Math.PI);
                 num4 = x2 - x;
                 num3 = (float)(Math.Atan2(y2 - y, num4) * 180.0 / Math.PI);
-                num3 = 0.5f * (num5 - num3);
+                num3 = 0.5f * (num5 + num3);
             }
             // The order matters: move to the point, rotate, scale, then apply the local offset.
             // The offset is given in the rotated and scaled frame.
