@@ -44,9 +44,9 @@ internal sealed class CurvePathBuilder : SymbolBuilderBase
                 float num5 = (float) (Math.Atan2((double) (point3.GetY() - point2.GetY()), (double) dx) * 180.0 / Math.PI);
                 dx = point2.GetX() - point1.GetX();
                 num4 = (float) (Math.Atan2((double) (point2.GetY() - point1.GetY()), (double) dx) * 180.0 / Math.PI);
-                // The rotation is half the turn between the incoming and outgoing segments; in the
-                // example it is 0.5 × (90 − 0) = 45 degrees.
-                num4 = 0.5f * (num5 - num4);
+                // The rotation is the mean of the incoming and outgoing directions; in the example
+                // it is 0.5 × (90 + 0) = 45 degrees.
+                num4 = 0.5f * (num5 + num4);
             }
             // The transform is applied in the order translate to the point, rotate, scale, then
             // add the x,y offset; changing the order moves where the symbol lands.
