@@ -199,7 +199,7 @@ internal partial struct ChartSeriesLayout
                     {
                         // The error anchor sits at the far end of the stack, on the side of zero
                         // the value lies on. That side flips when the value axis is reversed.
-                        if (value <= 0d)
+                        if (value < 0d)
                         {
                             anchor.Y += top;
                         }
@@ -208,7 +208,7 @@ internal partial struct ChartSeriesLayout
                             anchor.Y -= top;
                         }
                     }
-                    else if (value <= 0d)
+                    else if (value < 0d)
                     {
                         anchor.Y -= top;
                     }
@@ -576,7 +576,7 @@ internal partial struct ChartSeriesLayout
                         minusHeight = (float)minus / (float)(valueAxis.GetMaximum() - valueAxis.GetMinimum()) * bounds.Height;
                         if (!valueAxis.IsReversed())
                         {
-                            if (value <= 0d)
+                            if (value < 0d)
                             {
                                 anchor.Y += top;
                             }
@@ -585,7 +585,7 @@ internal partial struct ChartSeriesLayout
                                 anchor.Y -= top;
                             }
                         }
-                        else if (value <= 0d)
+                        else if (value < 0d)
                         {
                             anchor.Y -= top;
                         }
