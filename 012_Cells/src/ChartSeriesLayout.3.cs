@@ -610,7 +610,7 @@ internal partial struct ChartSeriesLayout
                         minusHeight = (float)minus / (float)(valueAxis.GetMaxValue() - valueAxis.GetMinValue()) * bounds.Height;
                         if (!valueAxis.IsReversed())
                         {
-                            if (value <= 0d)
+                            if (value < 0d)
                             {
                                 location.Y += stackedY;
                             }
@@ -619,7 +619,7 @@ internal partial struct ChartSeriesLayout
                                 location.Y -= stackedY;
                             }
                         }
-                        else if (value <= 0d)
+                        else if (value < 0d)
                         {
                             location.Y -= stackedY;
                         }
