@@ -935,7 +935,7 @@ internal partial struct ArcRenderer
                         minusLength = (float)minus / (float)(valueAxis.GetMaximum() - valueAxis.GetMinimum()) * bounds.Height;
                         if (!valueAxis.IsReversed())
                         {
-                            if (value <= 0d)
+                            if (value < 0d)
                             {
                                 anchor.Y += top;
                             }
@@ -944,7 +944,7 @@ internal partial struct ArcRenderer
                                 anchor.Y -= top;
                             }
                         }
-                        else if (value <= 0d)
+                        else if (value < 0d)
                         {
                             anchor.Y -= top;
                         }
