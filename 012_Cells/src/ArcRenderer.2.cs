@@ -714,12 +714,12 @@ internal partial struct ArcRenderer {
                         // positive values, below it for negatives, and the other way round on a
                         // reversed axis.
                         if (!valueAxis.IsReversed()) {
-                            if (value <= 0) {
+                            if (value < 0) {
                                 anchor.Y += barTop;
                             } else {
                                 anchor.Y -= barTop;
                             }
-                        } else if (value <= 0) {
+                        } else if (value < 0) {
                             anchor.Y -= barTop;
                         } else {
                             anchor.Y += barTop;
@@ -1023,12 +1023,12 @@ internal partial struct ArcRenderer {
                         minusExtent = (float)minusError / (float)(valueAxis.GetMax() - valueAxis.GetMin()) * plotArea.Height;
                         plusExtent = (float)plusError / (float)(valueAxis.GetMax() - valueAxis.GetMin()) * plotArea.Height;
                         if (!valueAxis.IsReversed()) {
-                            if (value <= 0) {
+                            if (value < 0) {
                                 anchor.Y += barTop;
                             } else {
                                 anchor.Y -= barTop;
                             }
-                        } else if (value <= 0) {
+                        } else if (value < 0) {
                             anchor.Y -= barTop;
                         } else {
                             anchor.Y += barTop;
