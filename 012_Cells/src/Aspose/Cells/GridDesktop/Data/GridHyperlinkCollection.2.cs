@@ -63,8 +63,8 @@ namespace Aspose.Cells.GridDesktop.Data
 		}
 
 		/// <summary>
-		/// A null region drops its wrapper at that index and returns null, shifting later entries
-		/// down.
+		/// A null region is dropped with its wrapper at that index and null is returned, shifting
+		/// later entries down.
 		/// </summary>
 		public GridHyperlink this[int index]
 		{
@@ -72,6 +72,7 @@ namespace Aspose.Cells.GridDesktop.Data
 			{
 				if (regions[index] == null)
 				{
+					regions.RemoveAtIndex(index);
 					InnerList.RemoveAt(index);
 					return null;
 				}
@@ -122,7 +123,7 @@ namespace Aspose.Cells.GridDesktop.Data
 			int count = regions.Count;
 			for (int i = count - 1; i >= 0; i--)
 			{
-				if (regions[i].GetAddress().bhmd(row, col))
+				if (regions[i] != null && regions[i].GetAddress().bhmd(row, col))
 				{
 					RemoveAt(i);
 				}
