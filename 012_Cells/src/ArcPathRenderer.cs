@@ -219,9 +219,10 @@ internal sealed class ArcPathRenderer : ShapeBase3 {
 		System.Drawing.Drawing2D.GraphicsPath[] array = shapeGeometry.BuildPaths(rectangleF.X, rectangleF.Y, rectangleF.Width, rectangleF.Height);
 		int pathCount = array.Length;
 		// If no paths are built there is nothing to draw. The method returns early, which also
-		// skips the text content and the state restore.
+		// skips the text content, after restoring the saved state.
 		if (pathCount == 0)
 		{
+			this.GraphicsCanvas.lpn(graphicsState);
 			return;
 		}
 		// Paths are drawn from index pathCount - 2 down to 0, so the last path is never filled or
