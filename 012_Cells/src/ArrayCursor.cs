@@ -1378,7 +1378,7 @@ internal sealed class ArrayCursor : ArrayIteratorBase
                 }
                 if (defaultPending && DefaultValue.Evaluate(index).IsFault())
                 {
-                    return (i - firstRow) * rowCount;
+                    return (i - firstRow) * columnCount;
                 }
                 defaultPending = false;
             }
