@@ -839,6 +839,9 @@ internal Worksheet.ComboFilterTag Host;
             ComboBox cb = new ComboBox(_worksheet, _row, _col, _list, _values);
             // selectedIndex is copied as it is, and the clone's cell value is not rewritten.
             cb.selectedIndex = selectedIndex;
+            cb.isInputable = isInputable;
+            cb.width = width;
+            cb.height = height;
             return cb;
 
         }
