@@ -430,9 +430,9 @@ internal static int BoxHeight = 20;
             }
             set
             {
-                // The previous state is read from the cell, not from isChecked, so a cell value
-                // changed elsewhere still counts when comparing.
-                bool oldChecked = ToBoolean(_worksheet.Cells[_row, _col].Value);
+                // For a single-cell box the previous state is read from the cell, not from
+                // isChecked, so a cell value changed elsewhere still counts when comparing.
+                bool oldChecked = _row >= 0 ? ToBoolean(_worksheet.Cells[_row, _col].Value) : isChecked;
 
                 isChecked = value;
                 if (IsDisplayed())
