@@ -266,10 +266,11 @@ namespace Aspose.Cells.GridDesktop.Data
 
 		public void PutValueAndSetFormatByValue(string stringValue)
 		{
-			// Null or blank input leaves the style unchanged, and so does text the parser cannot
-			// match.
+			// Null or blank input does nothing. Other input is stored with conversion; text the
+			// parser cannot match leaves the style unchanged.
 			if (stringValue != null && stringValue.Trim().Length > 0)
 			{
+				PutValue(stringValue, true);
 				CustomFormat spec = FormatParser.Parse(stringValue, forExpression);
 				if (spec != null)
 				{
