@@ -147,11 +147,12 @@ namespace Aspose.Cells.GridDesktop {
         }
 
         /// <summary>
-        /// Null, empty or whitespace-only text, and text the parser cannot match, leave the style
-        /// as it is.
+        /// Null, empty or whitespace-only text does nothing. Other text is stored with conversion;
+        /// text the parser cannot match leaves the style as it is.
         /// </summary>
         public void PutValueAndSetFormatByValue(String stringValue) {
 			if (stringValue != null && stringValue.Trim().Length > 0) {
+				PutValue(stringValue, true);
 				FormatMatch co = FormatParser.afkj(stringValue, formatCache);
 				if (co != null)
 					SetCustom(co.spe());
