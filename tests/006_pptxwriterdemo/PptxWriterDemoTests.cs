@@ -81,6 +81,8 @@ namespace EnterpriseApplications.Tests.PptxWriterDemo
             File.WriteAllLines(Path.Combine(slides, "slide2.txt"), new[] { "Title" }.Concat(Enumerable.Repeat("line", 11)).Concat(new[] { new string('x', 250) }));
             File.WriteAllLines(Path.Combine(slides, "slide3.txt"), new[] { "Title" }.Concat(Enumerable.Repeat("line", 19)));
             File.WriteAllLines(Path.Combine(slides, "slide4.txt"), new[] { new string('y', 81), "next" });
+            // An empty file is a slide with no title and no body, and the run goes on.
+            File.WriteAllText(Path.Combine(slides, "slide5.txt"), "");
 
             Tools.Main("pptxwriterdemo", slides, media, output);
 
@@ -88,6 +90,7 @@ namespace EnterpriseApplications.Tests.PptxWriterDemo
             // 13 lines and 2 for the 250 characters: 24 - (15 - 11) * 2 = 16; 20 lines give less than 14, so 14.
             Assert.Equal(new[] { "@24", "@16", "@14" }, deck.Take(3).Select(s => s[1].Substring(s[1].LastIndexOf('@'))));
             Assert.Equal(new[] { "", new string('y', 81) + "|next @24" }, deck[3]);
+            Assert.Equal(new[] { "", "" }, deck[4]);
         }
 
         [Fact]
