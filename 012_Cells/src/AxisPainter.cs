@@ -239,7 +239,7 @@ internal partial struct AxisPainter
                         minorOffset = unitLength * periods;
                         // Minor positions falling on a major line are not drawn, so the major
                         // stroke is not overdrawn when major lines are enabled.
-                        if ((periods % majorPeriods == 0)
+                        if ((majorPeriods != 0) && (periods % majorPeriods == 0)
                             && (axis.bnun().aedk() == true))
                         {
                             onMajor = true;
