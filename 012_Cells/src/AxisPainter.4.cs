@@ -249,7 +249,7 @@ internal partial struct AxisPainter
             bool showLabel;
             if (index - 1 > 0)
             {
-                showLabel = !((Math.Abs(ExportHelper.SubtractPrecise(majorUnit, Math.Abs(ExportHelper.SubtractPrecise(value, System.Convert.ToDouble(values[index - 1]))))) / majorUnit) > 10000000000.0);
+                showLabel = !((Math.Abs(ExportHelper.SubtractPrecise(majorUnit, Math.Abs(ExportHelper.SubtractPrecise(value, System.Convert.ToDouble(values[index - 1]))))) / majorUnit) > epsilon);
             }
             else
             {
