@@ -401,7 +401,7 @@ internal partial struct AxisPainter
 		else
 		{
 			count = endDate.Year - startDate.Year;
-			if (endDate.Month - startDate.Month > 0 || endDate.Day - startDate.Day > 0)
+			if (endDate.Month - startDate.Month > 0 || (endDate.Month == startDate.Month && endDate.Day - startDate.Day > 0))
 			{
 				count++;
 			}
