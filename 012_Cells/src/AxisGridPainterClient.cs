@@ -892,7 +892,11 @@ internal partial struct AxisGridPainter
 		int absAngle = System.Math.Abs(angle);
 		if (absAngle == 0) 
 		{
-			canvas.lpn(text, font, new System.Drawing.SolidBrush(color), bounds, format);
+			using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(color))
+			{
+				canvas.lpn(text, font, brush, bounds, format);
+			}
+			format.Dispose();
 			return;
 		}
 		else if (absAngle == 90) 
@@ -902,8 +906,12 @@ internal partial struct AxisGridPainter
 			canvas.lpn(-angle);
 			bounds = new System.Drawing.RectangleF(- bounds.Height / 2, - bounds.Width / 2, bounds.Height, bounds.Width);
 			format.Trimming = System.Drawing.StringTrimming.EllipsisCharacter;
-			canvas.lpn(text, font, new System.Drawing.SolidBrush(color), bounds, format);
+			using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(color))
+			{
+				canvas.lpn(text, font, brush, bounds, format);
+			}
 			canvas.lpn(state);
+			format.Dispose();
 			return;
 		}
 		else 
@@ -915,8 +923,12 @@ internal partial struct AxisGridPainter
 			canvas.lpt(bounds.Left + bounds.Width / 2, bounds.Top + bounds.Height / 2);
 			canvas.lpn(-angle);
 			System.Drawing.RectangleF layout = new System.Drawing.RectangleF(- textSize.Width / 2, - textSize.Height / 2, textSize.Width, textSize.Height);
-			canvas.lpn(text, font, new System.Drawing.SolidBrush(color), layout, format);
+			using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(color))
+			{
+				canvas.lpn(text, font, brush, layout, format);
+			}
 			canvas.lpn(state);
+			format.Dispose();
 		}
 	}
 
