@@ -652,7 +652,10 @@ internal partial struct AxisPainter
 		angle = Math.Abs(rotation);
 		if (angle == 0)
 		{
-			canvas.lpn(text, font, new SolidBrush(color), bounds, format);
+			using (SolidBrush brush = new SolidBrush(color))
+			{
+				canvas.lpn(text, font, brush, bounds, format);
+			}
 		}
 		else if (angle == 90)
 		{
@@ -660,7 +663,10 @@ internal partial struct AxisPainter
 			canvas.lpn(-rotation);
 			// Width and height swap because the text runs along the rotated axis.
 			Rectangle rotated = new Rectangle(-bounds.Height / 2, -bounds.Width / 2, bounds.Height, bounds.Width);
-			canvas.lpn(text, font, new SolidBrush(color), rotated, format);
+			using (SolidBrush brush = new SolidBrush(color))
+			{
+				canvas.lpn(text, font, brush, rotated, format);
+			}
 		}
 		else
 		{
@@ -672,9 +678,13 @@ internal partial struct AxisPainter
 			canvas.lpt(bounds.Left + bounds.Width / 2, bounds.Top + bounds.Height / 2);
 			canvas.lpn(-rotation);
 			RectangleF layout = new RectangleF(-textSize.Width / 2f, -textSize.Height / 2f, textSize.Width, textSize.Height);
-			canvas.lpn(text, font, new SolidBrush(color), layout, format);
+			using (SolidBrush brush = new SolidBrush(color))
+			{
+				canvas.lpn(text, font, brush, layout, format);
+			}
 		}
 		canvas.lpn(state);
+		format.Dispose();
 	}
 
 	public static void DrawRotatedTextInRectangle(Canvas canvas, RectangleF bounds, string text, int rotation, Font font, Color color, TextAlignment2 horizontal, TextAlignment2 vertical)
@@ -696,14 +706,20 @@ internal partial struct AxisPainter
 		int angle = Math.Abs(rotation);
 		if (angle == 0)
 		{
-			canvas.lpn(text, font, new SolidBrush(color), bounds, format);
+			using (SolidBrush brush = new SolidBrush(color))
+			{
+				canvas.lpn(text, font, brush, bounds, format);
+			}
 		}
 		else if (angle == 90)
 		{
 			canvas.lpt(bounds.Left + bounds.Width / 2, bounds.Top + bounds.Height / 2);
 			canvas.lpn(-rotation);
 			bounds = new Rectangle(-bounds.Height / 2, -bounds.Width / 2, bounds.Height, bounds.Width);
-			canvas.lpn(text, font, new SolidBrush(color), bounds, format);
+			using (SolidBrush brush = new SolidBrush(color))
+			{
+				canvas.lpn(text, font, brush, bounds, format);
+			}
 		}
 		else
 		{
@@ -713,9 +729,13 @@ internal partial struct AxisPainter
 			canvas.lpt(bounds.Left + bounds.Width / 2, bounds.Top + bounds.Height / 2);
 			canvas.lpn(-rotation);
 			RectangleF layout = new RectangleF(-textSize.Width / 2f, -textSize.Height / 2f, textSize.Width, textSize.Height);
-			canvas.lpn(text, font, new SolidBrush(color), layout, format);
+			using (SolidBrush brush = new SolidBrush(color))
+			{
+				canvas.lpn(text, font, brush, layout, format);
+			}
 		}
 		canvas.lpn(state);
+		format.Dispose();
 	}
 
 	internal static void DrawAxisTitle(Canvas canvas, string text, PointF origin, SizeF size, int rotation, Font font, Color color, LabelPlacement placement)
@@ -730,7 +750,11 @@ internal partial struct AxisPainter
 			// Angle in radians, taken from the size of the rotation so the sign does not affect
 			// the fit.
 			double angle = (double)Math.Abs(rotation) / 180.0 * Math.PI;
-			SizeF textSize = canvas.lpn(text, font, origin, new StringFormat(StringFormat.GenericTypographic));
+			SizeF textSize;
+			using (StringFormat measureFormat = new StringFormat(StringFormat.GenericTypographic))
+			{
+				textSize = canvas.lpn(text, font, origin, measureFormat);
+			}
 			// The horizontal footprint of the rotated text. When it is wider than the space, the
 			// text width is cut so the footprint fits, and the rest is trimmed with an ellipsis.
 			float extent = (float)(textSize.Width * Math.Cos(angle) + textSize.Height * Math.Sin(angle));
@@ -800,6 +824,7 @@ internal partial struct AxisPainter
 			// Three extra units stop the bottom of glyphs from being clipped.
 			layout.Height += 3f;
 			canvas.lpn(text, font, brush, layout, format);
+			format.Dispose();
 		}
 		finally
 		{
