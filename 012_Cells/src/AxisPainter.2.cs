@@ -184,6 +184,7 @@ internal partial struct AxisPainter {
                             StringFormat stringFormat = new StringFormat(StringFormat.GenericTypographic);
                             stringFormat.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
                             SizeF stringSize = canvas.MeasureString(text, style.GetFont(), 10000, stringFormat);
+                            stringFormat.Dispose();
                             if (textRect.Width < stringSize.Width) {
                                 textRect.Width = (float)ExportHelper.CeilingToInt((double)stringSize.Width);
                                 textRect.Height = (float)ExportHelper.CeilingToInt((double)stringSize.Height);
