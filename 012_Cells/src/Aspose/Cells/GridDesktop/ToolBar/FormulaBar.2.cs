@@ -54,6 +54,8 @@ namespace Aspose.Cells.GridDesktop.ToolBar
 		{
 			this.gridDesktop=gridDesktop;
 			InitializeFormulaBar();
+			if (gridDesktop != null)
+				this.AttachGridEvents();
 		}
 				
 
@@ -70,9 +72,11 @@ namespace Aspose.Cells.GridDesktop.ToolBar
 			}
 			set
 			{
+				if (this.gridDesktop != null)
+					this.DetachGridEvents();
 				this.gridDesktop = value;
-				// Handlers are added on every set and never removed, so assigning the grid twice
-				// subscribes twice. The setter assumes a non-null grid.
+				// The earlier grid's handlers are removed first, so each set subscribes once. The
+				// setter assumes a non-null grid.
 				this.AttachGridEvents();
 			}
 		}
@@ -90,6 +94,18 @@ namespace Aspose.Cells.GridDesktop.ToolBar
             gridDesktop.SelectedSheetIndexChanged += new EventHandler(this.HandleSelectedSheetChanged);
 
             this.cellTextBox.AddContentChangedHandler(new EventHandler(this.HandleContentChanged));
+        }
+
+        private void DetachGridEvents()
+        {
+            this.cellTextBox.SizeChanged -= new EventHandler(this.HandleTextBoxSizeChanged);
+            this.gridDesktop.FocusedCellChanged -= new CellEventHandler(this.HandleFocusedCellChanged);
+            this.gridDesktop.CellDataChanged -= new CellEventHandler(this.HandleCellDataChanged);
+            this.gridDesktop.CellTextBoxChanging -= new EventHandler(this.HandleCellTextBoxChanging);
+            this.gridDesktop.FinishLoadFile -= new WorkbookEventHandler(this.HandleFinishLoadFile);
+            this.SizeChanged -= new EventHandler(this.HandleSizeChanged);
+            gridDesktop.SelectedSheetIndexChanged -= new EventHandler(this.HandleSelectedSheetChanged);
+            this.cellTextBox.RemoveContentChangedHandler(new EventHandler(this.HandleContentChanged));
         }
 
         void HandleSelectedSheetChanged(object a, EventArgs b)
@@ -264,8 +280,8 @@ namespace Aspose.Cells.GridDesktop.ToolBar
             catch (System.Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                // b reports failure to the caller. On failure the layout stays suspended and the
-                // grid is not repainted, and the user keeps the rejected text.
+                // b reports failure to the caller. On failure the grid is not repainted, and the
+                // user keeps the rejected text.
                 b = true;
                 this.cellTextBox.SetText(c);
                 this.cellTextBox.ScheduleLayout(this.cellTextBox.GetText().Length);
@@ -282,6 +298,10 @@ namespace Aspose.Cells.GridDesktop.ToolBar
                 {
                     this.gridDesktop.Invalidate(false);
                     this.ResumeLayout(true);
+                }
+                else
+                {
+                    this.ResumeLayout(false);
                 }
                 // Cleared last so grid text events raised during the commit are ignored.
                 this.isCommitting = false;
@@ -408,6 +428,10 @@ namespace Aspose.Cells.GridDesktop.ToolBar
             if (disposing && this.components != null)
             {
                 this.components.Dispose();
+            }
+            if (disposing && this.gridDesktop != null)
+            {
+                this.DetachGridEvents();
             }
             base.Dispose(disposing);
         }
