@@ -702,7 +702,13 @@ namespace Aspose.Cells.GridDesktop
         public bool IsVeryHidden
         {
             get { return this.sheetData.aqnz(); }
-            set { this.sheetData.aqme(apr.VeryHidden); }
+            set
+            {
+                if (value)
+                    this.sheetData.aqme(apr.VeryHidden);
+                else if (this.sheetData.aqnz())
+                    this.sheetData.aqnu(true);
+            }
         }
 
         public void MoveTo(int index)
@@ -913,9 +919,9 @@ namespace Aspose.Cells.GridDesktop
             string key = this.Name + StringTable.buhs(-1669473585) + row.ToString() + StringTable.buhs(-1669527345) + column.ToString();
             if (add)
             {
-                // ArrayList keeps duplicates and Remove drops only the first match, so a key added
-                // twice needs two removals.
-                editableCellKeys.Add(key);
+                // Each cell is stored at most once, so a single Remove clears its key.
+                if (!editableCellKeys.Contains(key))
+                    editableCellKeys.Add(key);
                 return;
             }
             editableCellKeys.Remove(key);
@@ -932,8 +938,9 @@ namespace Aspose.Cells.GridDesktop
             string key = this.Name + StringTable.buhs(-1669473585) + row.ToString() + StringTable.buhs(-1669527345) + column.ToString();
             if (add)
             {
-                // Same duplicate rule as SetCellReadonlyKey: two adds need two removals.
-                readonlyCellKeys.Add(key);
+                // Same rule as SetCellReadonlyKey: each cell is stored at most once.
+                if (!readonlyCellKeys.Contains(key))
+                    readonlyCellKeys.Add(key);
                 return;
             }
             readonlyCellKeys.Remove(key);
