@@ -102,9 +102,8 @@ namespace PDFConvert
                     break; // 其实可以不Break，可以 continue 到下一次循环，ill效果一样
                 }
 
-                // An item stays only if some snapshot entry has the same source path.
-                // Non-matching rows are dropped from both the
-                // grid and m_FileNameList so the two stay in step.
+                // An item stays only if some snapshot entry has the same source path. Non-matching
+                // rows are dropped from both the grid and m_FileNameList so the two stay in step.
                 if (!convertFileList.Any(
                     x => x.SourceFilePath == m_ConvertList[i].SourceFilePath))
                 {
