@@ -99,32 +99,32 @@ internal sealed class AssemblyRewriter
 		FileStream stream = File.Create(tempPath);
 		try
 		{
-		ByteSink2 sink = new ByteSink2(stream);
-		BinaryPacketWriter writer = new BinaryPacketWriter(sink, 8224);
-		if (hasDrawing)
-		{
-			PublishWorksheets();
-		}
-		ReferenceMap referenceMap = new ReferenceMap(workbook.GetWorksheets().bcvn(saveOptions), workbook, saveOptions);
-		int[] offsets = new int[workbook.GetWorksheets().Count];
-		// Writes the merged globals and fills offsets with the position of each sheet's 4-byte
-		// stream-position field. WriteRecords later backpatches those fields.
-		new WorkbookSerializer(workbook, referenceMap).WriteSheet(sink, writer, offsets);
-		GC.Collect();
-		GC.WaitForPendingFinalizers();
-		WriteRecords(files, stream, fileName, offsets);
-		if (hasDrawing)
-		{
-			long position = stream.Position;
-			// The last sheet's offset field is repointed at the image block written next. This
-			// overwrites the value that WriteRecords stored there.
-			long offset = offsets[offsets.Length - 1];
-			stream.Seek(offset, SeekOrigin.Begin);
-			stream.Write(BitConverter.GetBytes((uint)position), 0, 4);
-			stream.Seek(position, SeekOrigin.Begin);
-			new ImageWriter(workbook.GetWorksheets()[workbook.GetWorksheets().Count - 1], new RowBlock(referenceMap, workbook.GetWorksheets().Count - 1), saveOptions, null).WriteImage(sink, writer);
-		}
-		return stream;
+			ByteSink2 sink = new ByteSink2(stream);
+			BinaryPacketWriter writer = new BinaryPacketWriter(sink, 8224);
+			if (hasDrawing)
+			{
+				PublishWorksheets();
+			}
+			ReferenceMap referenceMap = new ReferenceMap(workbook.GetWorksheets().bcvn(saveOptions), workbook, saveOptions);
+			int[] offsets = new int[workbook.GetWorksheets().Count];
+			// Writes the merged globals and fills offsets with the position of each sheet's 4-byte
+			// stream-position field. WriteRecords later backpatches those fields.
+			new WorkbookSerializer(workbook, referenceMap).WriteSheet(sink, writer, offsets);
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+			WriteRecords(files, stream, fileName, offsets);
+			if (hasDrawing)
+			{
+				long position = stream.Position;
+				// The last sheet's offset field is repointed at the image block written next. This
+				// overwrites the value that WriteRecords stored there.
+				long offset = offsets[offsets.Length - 1];
+				stream.Seek(offset, SeekOrigin.Begin);
+				stream.Write(BitConverter.GetBytes((uint)position), 0, 4);
+				stream.Seek(position, SeekOrigin.Begin);
+				new ImageWriter(workbook.GetWorksheets()[workbook.GetWorksheets().Count - 1], new RowBlock(referenceMap, workbook.GetWorksheets().Count - 1), saveOptions, null).WriteImage(sink, writer);
+			}
+			return stream;
 		}
 		catch
 		{
