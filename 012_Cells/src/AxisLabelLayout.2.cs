@@ -253,7 +253,7 @@ internal partial struct AxisLabelLayout
                     {
                         // A BoxWhisker series whose first entry has text takes its colour from
                         // kou() rather than from its own palette index.
-                        if (series.knm()[0].GetText() != null)
+                        if (series.knm().Count != 0 && series.knm()[0].GetText() != null)
                         {
                             currentColoInBlueGreyPalette = palettes[series.kou()];
                         }
