@@ -75,7 +75,7 @@ internal partial struct AxisLabelLayout {
     /// amount. An extent past cdem or cden is first shifted back, and if shifting is not enough it
     /// is trimmed. This step is skipped when addm().bebw() is true.
     /// </summary>
-    private static void ClampRectangle(ChartArea a,ref Rectangle r){if(a.addm().bebw()){return;}int t,y;if(a.adbf<0){var s=r.X-a.adbf;a.adbf=0;r.X=s;}if(a.adbf+a.adbh>a.cdem){t=a.adbf+a.adbh-a.cdem;if(t<a.adbf){a.adbf-=t;r.X-=t;}else{var w=r.X-a.adbf;a.adbf=0;r.X=w;t=a.adbf+a.adbh-a.cdem;a.adbh-=t;r.Width-=t;}}if(a.adbg<0){var n=r.Y-a.adbg;a.adbg=0;r.Y=n;}if(a.adbg+a.adbi>a.cden){y=a.adbg+a.adbi-a.cden;a.adbi-=y;r.Height-=y;}}
+    private static void ClampRectangle(ChartArea a,ref Rectangle r){if(a.addm().bebw()){return;}int t,y;if(a.adbf<0){var s=r.X-a.adbf;a.adbf=0;r.X=s;}if(a.adbf+a.adbh>a.cdem){t=a.adbf+a.adbh-a.cdem;if(t<a.adbf){a.adbf-=t;r.X-=t;}else{var w=r.X-a.adbf;a.adbf=0;r.X=w;t=a.adbf+a.adbh-a.cdem;a.adbh-=t;r.Width-=t;}}if(a.adbg<0){var n=r.Y-a.adbg;a.adbg=0;r.Y=n;}if(a.adbg+a.adbi>a.cden){y=a.adbg+a.adbi-a.cden;if(y<a.adbg){a.adbg-=y;r.Y-=y;}else{var m=r.Y-a.adbg;a.adbg=0;r.Y=m;y=a.adbg+a.adbi-a.cden;a.adbi-=y;r.Height-=y;}}}
     /// <summary>
     /// Takes room for the labels out of the plot rectangle r, or grows the chart-area extents,
     /// depending on the same three-way check used in ApplyStackedLayout. Afterwards the plot keeps
