@@ -1009,11 +1009,10 @@ internal partial struct AxisLabelLayout
             else if (!saved.IsDeleted())
             {
                 replacement = new ChartElement2(area, legend, entryIndex);
-                // This indexes the category points by entryIndex, which is only in range when it
-                // is zero.
+                // A single series with a single category shows that category's value as its text.
                 if (area.GetSeriesCollection().GetCategoryPoints().Count == 1 && seriesList.Count == 1)
                 {
-                    singlePoint = (DataPoint)area.GetSeriesCollection().GetCategoryPoints()[entryIndex];
+                    singlePoint = (DataPoint)area.GetSeriesCollection().GetCategoryPoints()[0];
                     replacement.SetText(CellRenderer3.FormatValue(area.GetFormatProvider(), singlePoint.GetValue(), singlePoint.GetCaption(), singlePoint.GetVisible(), area.UsesDate1904()));
                 }
                 else
