@@ -1188,7 +1188,9 @@ internal partial struct AxisLabelLayout
         // exact hundredths.
         double right = 100 * minvalue % 100 + (minvalue - (int)minvalue);
         tmpAll = right;
-        if (tmpAll >= 58 && tmpAll < 96)
+        if (tmpAll >= 96)
+            tmpAll = right;
+        else if (tmpAll >= 58 && tmpAll < 96)
             tmpAll = 90;
         else if (tmpAll > 38)
             tmpAll = 50;
