@@ -880,7 +880,7 @@ internal partial struct AxisLabelLayout
                 SplitNiceStep(fixedRange, out fixedStep, out fixedBound);
                 // When the nice step contains a 5 and the bound exceeds the range by exactly one
                 // step, use 0.4 of the step, e.g. 5 → 2.
-                if (fixedStep.ToString().IndexOf('5') > 0 && ExportHelper.SubtractPrecise(fixedBound, fixedRange) == fixedStep)
+                if (fixedStep.ToString().IndexOf('5') >= 0 && ExportHelper.SubtractPrecise(fixedBound, fixedRange) == fixedStep)
                 {
                     step = fixedStep * 0.4;
                 }
