@@ -16,9 +16,9 @@ internal partial struct AxisLabelLayout
 		chartArea = axis.bxru();
 		textStyle = axis.bxrz();
 		firstPoint = series.knl().aqjd(0);
-		string format = firstPoint.GetLabel();
+		string format = firstPoint != null ? firstPoint.GetLabel() : null;
 		bool useFormat;
-		bool isChecked = firstPoint.GetIsChecked();
+		bool isChecked = firstPoint != null && firstPoint.GetIsChecked();
 		useFormat = false;
 		if (textStyle.cbvg() && firstPoint != null)
 		{
@@ -167,8 +167,8 @@ internal partial struct AxisLabelLayout
 			tick = 0.0;
 			if (chartType == ChartType2.Bar)
 			{
-				double lastPrevious = (double)previous[previous.Count - 1];
-				double firstPrevious = (double)previous[0];
+				double lastPrevious = previous.Count > 0 ? (double)previous[previous.Count - 1] : 0.0;
+				double firstPrevious = previous.Count > 0 ? (double)previous[0] : 0.0;
 				if (previous.Count > 2 && firstPrevious > lastPrevious)
 				{
 					double span = Math.Abs(firstPrevious - lastPrevious);
@@ -788,12 +788,12 @@ internal partial struct AxisLabelLayout
 			DateUnit unit = DetectDateUnit(sorted, chartArea.aded());
 			axis.aaww(unit);
 		}
-		if (axis.aayh())
+		if (axis.aayh() && sorted.Count > 0)
 		{
 			double extra = AxisGridPainter.AddUnits(DateUnit.Days, axis.aaxg(), (int)maxWeight, 0, chartArea.aded());
 			axis.aawy(AxisGridPainter.StartOf(axis.aaxg(), (int)sorted[sorted.Count - 1], chartArea.aded()) + extra);
 		}
-		if (axis.aayi())
+		if (axis.aayi() && sorted.Count > 0)
 		{
 			double extra = AxisGridPainter.AddUnits(DateUnit.Days, axis.aaxg(), (int)maxHeight, 0, chartArea.aded());
 			axis.aaxb(AxisGridPainter.StartOf(axis.aaxg(), (int)sorted[0], chartArea.aded()) - extra);
@@ -830,7 +830,7 @@ internal partial struct AxisLabelLayout
 		}
 		// A single tick would leave no span to draw. One more tick is added, and the maximum is
 		// extended past it by maxWeight day units.
-		if (ticks.Count == 1 && !axis.aaxb() && ((axis.aaxg() == DateUnit.Days && current == (int)sorted[sorted.Count - 1] + 1) || axis.aaxg() != DateUnit.Days))
+		if (ticks.Count == 1 && !axis.aaxb() && ((axis.aaxg() == DateUnit.Days && sorted.Count > 0 && current == (int)sorted[sorted.Count - 1] + 1) || axis.aaxg() != DateUnit.Days))
 		{
 			ticks.Add(current);
 			double extra = AxisGridPainter.AddUnits(DateUnit.Days, axis.aaxg(), (int)maxWeight, 0, chartArea.aded());
