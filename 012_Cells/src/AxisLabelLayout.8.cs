@@ -133,11 +133,11 @@ internal partial struct AxisLabelLayout
 						{
 							// Labels per line, rounded to nearest; needed45 is the ceiling of
 							// count over that, i.e. how many units each label must span.
-							int perLine45 = ( int ) ( length / ( labelSize + gap ) + 0.5 );
+							int perLine45 = Math.Max( 1 , ( int ) ( length / ( labelSize + gap ) + 0.5 ) );
 							int needed45 = count % perLine45 == 0 ? count / perLine45 : count / perLine45 + 1;
 							if ( axis.aaxg() == DateUnit.Days && needed45 > 14 )
 							{
-								perLine45 = ( int ) ( length / ( textSize.Height + gap ) + 0.5 );
+								perLine45 = Math.Max( 1 , ( int ) ( length / ( textSize.Height + gap ) + 0.5 ) );
 								int neededUpright = count % perLine45 == 0 ? count / perLine45 : count / perLine45 + 1;
 								// Between 14 and 42 units per label at 45 degrees, upright text is
 								// used only if it would still need more than 17; otherwise the
@@ -158,7 +158,7 @@ internal partial struct AxisLabelLayout
 					}
 					else if ( axis.bxrz().cbvi() == 90 )
 					{
-						int perLine90 = ( int ) ( length / ( labelSize + gap ) + 0.5 );
+						int perLine90 = Math.Max( 1 , ( int ) ( length / ( labelSize + gap ) + 0.5 ) );
 						int needed90 = count % perLine90 == 0 ? count / perLine90 : count / perLine90 + 1;
 						// With 3 to 5 units per label at 90 degrees, the axis moves to monthly
 						// labels laid flat.
@@ -191,7 +191,7 @@ internal partial struct AxisLabelLayout
 				{
 					if ( unitChanges == 0 )
 					{
-						int perLineRotated = ( int ) ( length / ( labelSize + gap ) + 0.5 );
+						int perLineRotated = Math.Max( 1 , ( int ) ( length / ( labelSize + gap ) + 0.5 ) );
 						int needed = count % perLineRotated == 0 ? count / perLineRotated : count / perLineRotated + 1;
 						interval = needed;
 						// More than seven days per label at 45 degrees: switch to whole months,
@@ -365,8 +365,8 @@ internal partial struct AxisLabelLayout
 			}
 			if ( autoRotate && !keepRotation && axis.bxrz().cbvi() > 0 )
 				labelSize *= 2f;
-			int perLine = ( int ) ( length / ( labelSize + gap ) );
-			// perLine is truncated, not rounded, and is not checked for zero on this path.
+			int perLine = Math.Max( 1 , ( int ) ( length / ( labelSize + gap ) ) );
+			// perLine is truncated, not rounded, and is kept at one or more on this path.
 			int majorCount = count % perLine == 0 ? count / perLine : count / perLine + 1;
 			if ( axis.aaxg() == DateUnit.Days )
 			{
