@@ -157,15 +157,15 @@ internal partial struct AxisLabelLayout
 		left = bounds.Left;
 		int top = bounds.Top;
 		// Value labels sit on gridlines rather than in slots, so N labels span N-1 gaps. A single
-		// value label makes this a division by zero, giving an infinite spacing.
-		double num4 = (double)bounds.Height / (double)(num3 - 1);
+		// value label is treated as spanning one gap.
+		double num4 = (double)bounds.Height / (double)Math.Max(1, num3 - 1);
 		int num5 = (int)(area.GetValueLabels().GetTickMarks().GetLength() + 0.5);
 		for (int j = 0; j < num3; j++)
 		{
 			valueAxis.GetLayout().Positions[j] = new BarPosition();
 			valueAxis.GetLayout().Positions[j].Y = ((double)top + num4 * (double)j - (num4 - (double)valueSizes[j].Height) / 2.0) / (double)area.ScaleY;
 			// Labels are right-aligned left of the plot, past the axis offset and tick length.
-			valueAxis.GetLayout().Positions[j].X = (double)(left - axis.GetOffset() - num5 - valueSizes[j].Width) / (double)area.ScaleX;
+			valueAxis.GetLayout().Positions[j].X = (double)(left - valueAxis.GetOffset() - num5 - valueSizes[j].Width) / (double)area.ScaleX;
 			valueAxis.GetLayout().Positions[j].Width = (double)valueSizes[j].Width / (double)area.ScaleX;
 			valueAxis.GetLayout().Positions[j].Height = (double)valueSizes[j].Height / (double)area.ScaleY;
 		}
