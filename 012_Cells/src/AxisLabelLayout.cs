@@ -33,7 +33,7 @@ internal partial struct AxisLabelLayout {
                     a.RemoveAt(i);
                     i--;
                     count1--;
-                } else if (count2 > 1) {
+                } else if (ser.kpa() != AxisGroup.Primary && count2 > 1) {
                     a.RemoveAt(i);
                     i--;
                     count2--;
@@ -157,11 +157,11 @@ internal partial struct AxisLabelLayout {
                 case ChartType2.PiePie:
                 case ChartType2.PieExploded:
                 case ChartType2.BarOfPie:
+                case ChartType2.Pie3DExploded:
                     s.kmj(ChartType2.Pie);
                     break;
                 case ChartType2.Doughnut:
                 case ChartType2.DoughnutExploded:
-                case ChartType2.Pie3DExploded:
                     s.kmj(ChartType2.Doughnut);
                     break;
                 case ChartType2.LineStacked:
