@@ -80,7 +80,7 @@ internal partial struct AxisPainter {
 
         // After the loop, majorY is the first position past the end. When this condition holds,
         // the halfway point behind it is tested and drawn as one last minor tick.
-        if(axis.aayf()*step>end.Y-start.Y)
+        if(Math.Abs(axis.aayf()*step)<Math.Abs(end.Y-start.Y))
         {
             lastMinorY=(float)(majorY-axis.aayf()*step/2);
 
