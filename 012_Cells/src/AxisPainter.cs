@@ -1009,7 +1009,7 @@ internal partial struct AxisPainter
             step = -step;
         }
         // The do-while always draws at least the first tick at the edge, then stops once y leaves
-        // [top, bottom]. A zero step would never leave that range.
+        // [top, bottom]. A zero step stops after that first tick.
         do
         {
             if (drawRight)
@@ -1022,7 +1022,7 @@ internal partial struct AxisPainter
             }
             tickY += step;
         }
-        while (top <= tickY && tickY <= bottom);
+        while (step != 0 && top <= tickY && tickY <= bottom);
     }
 
     /// <summary>
