@@ -625,7 +625,7 @@ internal sealed partial class AxisScaleHelper
 	}
 
 	/// <summary>
-	/// The first series, index 0, is never checked. True only if later series include both a pie
+	/// Every series is checked. True only if the series include both a pie
 	/// and a doughnut. The non-short-circuit &amp; is harmless because both values are plain
 	/// booleans.
 	/// </summary>
@@ -633,7 +633,7 @@ internal sealed partial class AxisScaleHelper
 	{
 		bool hasPie = false;
 		bool hasDoughnut = false;
-		for (int i = 1; i < chart.axnq().Count; i++)
+		for (int i = 0; i < chart.axnq().Count; i++)
 		{
 			if (chart.axnq().azfl(i).bwza(ChartType2.Pie))
 			{
@@ -720,12 +720,12 @@ internal sealed partial class AxisScaleHelper
 				case ChartType2.PiePie:
 				case ChartType2.PieExploded:
 				case ChartType2.PieBar:
+				// Pie3DExploded is grouped with the pie kinds, not with the doughnut kinds.
+				case ChartType2.Pie3DExploded:
 					series.bwyb(ChartType2.Pie);
 					break;
 				case ChartType2.Doughnut:
 				case ChartType2.DoughnutExploded:
-				// Pie3DExploded is grouped with the doughnut kinds, not with the pie kinds.
-				case ChartType2.Pie3DExploded:
 					series.bwyb(ChartType2.Doughnut);
 					break;
 				case ChartType2.AreaStacked:
