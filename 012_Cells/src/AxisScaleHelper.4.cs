@@ -446,7 +446,7 @@ internal sealed partial class AxisScaleHelper
                 GetNiceBounds(magnifierByOneOrder, out double rangeStep, out double magnifierForCaculate);
                 if (minValueFromAll / magnifierByOneOrder >= 5)
                 {
-                    min = ExportHelper.SubtractPrecise(minValueFromAll, magnifierForCaculate) / 2;
+                    min = ExportHelper.SubtractPrecise(minValueFromAll, magnifierForCaculate / 2);
                     max = minValueFromAll + magnifierForCaculate;
 
                     majorSpace = System.Math.Abs(rangeStep);
@@ -1015,7 +1015,7 @@ internal sealed partial class AxisScaleHelper
         ChartType2 type = series.bwyz();
         LabelStyle2 labelStyle = scale.bnup();
         DataPoint2 firstPoint = series.bwyn().afqb(0);
-        string numberFormat = firstPoint.bnry();
+        string numberFormat = firstPoint != null ? firstPoint.bnry() : null;
         bool isCurrency = false;
         if (labelStyle.cbvg())
             if (firstPoint != null)
