@@ -370,9 +370,9 @@ internal sealed partial class AxisScaleHelper
 		DataPoint2 firstPoint = series.GetPoints().GetAt(0);
 		float num1;
 		string fraction;
-		string str = firstPoint.GetNumberFormat();
+		string str = firstPoint?.GetNumberFormat();
 		bool useSourceFormat;
-		bool bool1 = firstPoint.IsSourceFormat();
+		bool bool1 = firstPoint != null && firstPoint.IsSourceFormat();
 		useSourceFormat = false;
 		if (labelStyle.IsSourceLinked())
 		{
