@@ -647,10 +647,10 @@ internal sealed partial class AxisScaleHelper
         }
         ChartContext chart = axis.GetChart();
         labels = axis.GetTickLabels();
-        // This reads the first point before the null check below.
+        // The first point may be null when the series has no data points.
         DataPoint2 firstPoint = series.GetPoints().GetItem(0);
-        numberFormat = firstPoint.GetNumberFormat();
-        sourceLinked = firstPoint.IsSourceLinked();
+        numberFormat = null != firstPoint ? firstPoint.GetNumberFormat() : null;
+        sourceLinked = null != firstPoint && firstPoint.IsSourceLinked();
         useSourceFormat = false;
         if (labels.IsLinkedToSource())
         {
