@@ -722,7 +722,7 @@ internal sealed partial class AxisScaleHelper
                 int secondaryExtent = (int)(context.axnl().bnup().oml() + (double)context.axnl().aayt() + (double)context.axnl().aayu() + 0.5);
                 if (firstSecondary.bwyz() == ChartType2.Scatter || firstSecondary.bwyz() == ChartType2.Bubble)
                 {
-                    ApplyAltRotation(context.axnk(), secondaryRotated);
+                    ApplyAltRotation(context.axnl(), secondaryRotated);
                     System.Drawing.SizeF limit;
                     limit = default(System.Drawing.SizeF);
                     if (secondaryRotated)
@@ -733,7 +733,7 @@ internal sealed partial class AxisScaleHelper
                     {
                         limit = new System.Drawing.SizeF((float)plotArea.Width * 0.9f, (float)plotArea.Height * 0.2f);
                     }
-                    System.Drawing.Size axisTitleSize = ElementRenderer.MeasureBlock(context, context.axnk().bnur(), limit, outerArea);
+                    System.Drawing.Size axisTitleSize = ElementRenderer.MeasureBlock(context, context.axnl().bnur(), limit, outerArea);
                     secondaryExtent += axisTitleSize.Height;
                 }
                 if (primaryRotated == secondaryRotated)
