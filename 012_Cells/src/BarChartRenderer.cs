@@ -401,7 +401,7 @@ internal sealed class BarChartRenderer : IDisposable
 				PointF[] segmentPoints = ToPointArray(segment);
 				if (useCanvas)
 				{
-					GraphicsPath graphicsPath = new GraphicsPath();
+					using GraphicsPath graphicsPath = new GraphicsPath();
 					graphicsPath.AddLines(segmentPoints);
 					canvas.lpn(pen, graphicsPath);
 				}
@@ -427,7 +427,7 @@ internal sealed class BarChartRenderer : IDisposable
 		PointF[] lastPoints = ToPointArray(segment);
 		if (useCanvas)
 		{
-			GraphicsPath lastPath = new GraphicsPath();
+			using GraphicsPath lastPath = new GraphicsPath();
 			lastPath.AddLines(lastPoints);
 			canvas.lpn(pen, lastPath);
 			return;
@@ -511,6 +511,7 @@ internal sealed class BarChartRenderer : IDisposable
 			if (useCanvas)
 			{
 				canvas.lpo(brush, bounds);
+				brush.Dispose();
 				return;
 			}
 			ShapeElement4 shape = new ShapeElement4(bounds);
