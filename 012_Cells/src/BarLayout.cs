@@ -132,7 +132,7 @@ internal struct BarLayout
 					{
 						float valueLength = (float)pointValue / (float)(upperBound - lowerBound) * (float)contentRange.Width;
 						minusLength = valueLength - (float)minusValue / (float)(upperBound - lowerBound) * (float)contentRange.Width;
-						plusLength = (float)plusValue / (float)(upperBound - lowerBound) * (float)contentRange.Height - valueLength;
+						plusLength = (float)plusValue / (float)(upperBound - lowerBound) * (float)contentRange.Width - valueLength;
 					}
 					if (!valueAxis.aaxo())
 					{
@@ -143,7 +143,10 @@ internal struct BarLayout
 						anchor.X += barLength;
 					}
 				}
-				errorBars.rvz(anchor, minusLength, plusLength);
+				if (errorBars != null)
+				{
+					errorBars.rvz(anchor, minusLength, plusLength);
+				}
 				float barLeft = left;
 				if (valueAxis.aaxo())
 				{
