@@ -79,6 +79,13 @@ internal sealed class BarPainter2 : ShapeBase2
 			this.Canvas.DrawRectangle(pen, a + 0.06444f * rehMarkwidthOneSecondwidth, num + num5, num8, num6);
 			this.Canvas.DrawPath(pen, graphicsPath2);
 		}
+		graphicsPath.Dispose();
+		graphicsPath2.Dispose();
+		if (brush != null)
+		{
+			brush.Dispose();
+		}
+		pen.Dispose();
 		base.RenderContent();
 	}
 }
