@@ -585,7 +585,7 @@ internal struct BarRenderer3D
                     case 1:
                     case 8:
                         // The GraphicsPath objects here are only used to compute bounds and are
-                        // not disposed.
+                        // disposed once the brush has been used.
                         GraphicsPath leftPath = new GraphicsPath();
                         leftPath.AddPolygon(new[] { corners[0], corners[3], corners[7], corners[4] });
                         using (Brush leftBrush = BrushFactory.bvjk(chart.axnw().awku(), ImageTextHelper.GetPathBounds(leftPath)))
@@ -593,12 +593,15 @@ internal struct BarRenderer3D
                             canvas.lpo(leftBrush, new[] { corners[0], corners[3], corners[7], corners[4] });
                         }
 
+                        leftPath.Dispose();
                         GraphicsPath backPath = new GraphicsPath();
                         backPath.AddPolygon(new[] { corners[2], corners[3], corners[7], corners[6] });
                         using (Brush backBrush = BrushFactory.bvjk(chart.axnw().awku(), ImageTextHelper.GetPathBounds(backPath)))
                         {
                             canvas.lpo(backBrush, new[] { corners[2], corners[3], corners[7], corners[6] });
                         }
+
+                        backPath.Dispose();
 
                         if (!chart.axns().aaxo())
                         {
@@ -1100,9 +1103,9 @@ internal struct BarRenderer3D
                 }
                 else
                 {
-                    // The step uses the raw minor unit rather than its log10 value, so on a
-                    // logarithmic axis positions advance in raw units while max is in log space.
-                    minorPosition = minorPosition + axis.aaxy();
+                    // The step uses minorUnit, which on a logarithmic axis is in log space
+                    // like min and max.
+                    minorPosition = minorPosition + minorUnit;
                 }
             }
         }
