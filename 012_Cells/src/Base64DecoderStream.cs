@@ -54,6 +54,9 @@ internal sealed class Base64DecoderStream : ReadOnlyStream
 	private bool readHeaders = true;
 
 	[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+	private IOException pendingError;
+
+	[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 	private IList headerLines = StreamUtil.CreateArrayList();
 
 	static Base64DecoderStream()
@@ -399,6 +402,12 @@ internal sealed class Base64DecoderStream : ReadOnlyStream
 	public override int ReadByte()
 	{
 		// Headers of the next block are read lazily, on the first read after an end marker.
+		if (pendingError != null)
+		{
+			IOException error = pendingError;
+			pendingError = null;
+			throw error;
+		}
 		if (restartPending)
 		{
 			if (readHeaders)
@@ -419,12 +428,19 @@ internal sealed class Base64DecoderStream : ReadOnlyStream
 
 	public override int Read(byte[] buffer, int offset, int count)
 	{
+		if (pendingError != null && count > 0)
+		{
+			IOException error = pendingError;
+			pendingError = null;
+			throw error;
+		}
 		if (restartPending && count > 0)
 		{
 			if (readHeaders)
 			{
 				ReadHeaders();
 			}
+			crc.pws();
 			restartPending = false;
 		}
 		if (clearText)
@@ -452,6 +468,7 @@ internal sealed class Base64DecoderStream : ReadOnlyStream
 			{
 				throw ex;
 			}
+			pendingError = ex;
 		}
 		return position - offset;
 	}
