@@ -115,9 +115,9 @@ internal abstract class BaseCodecContext : fdl, IConfigStore, dof
 
 	public virtual void SetEnabled(bool enabled)
 	{
-		// Enabling throws error 86 when the minimum level passes the nym test against the
+		// Enabling throws error 86 when the maximum level passes the nym test against the
 		// configured Level.
-		if (enabled && GetMinimumLevel().nym(Level))
+		if (enabled && GetMaximumLevel().nym(Level))
 		{
 			throw new ProtocolException2(86);
 		}
@@ -160,22 +160,22 @@ internal abstract class BaseCodecContext : fdl, IConfigStore, dof
 	}
 
 	/// <summary>
-	/// Level must sit within the maximum; at or above the minimum it is kept, otherwise the minimum
+	/// Level must sit at or above the minimum; within the maximum it is kept, otherwise the maximum
 	/// is used. Anything else throws error 70. The outcome is saved in Negotiated, which GetVersion
 	/// reads, so this must run first.
 	/// </summary>
 	public virtual Channel GetProfile()
 	{
-		if (GetMaximumLevel().nyl(Level))
+		if (GetMinimumLevel().nyl(Level))
 		{
-			Channel minimum = GetMinimumLevel();
-			if (Level.nyl(minimum))
+			Channel maximum = GetMaximumLevel();
+			if (Level.nyl(maximum))
 			{
 				return Negotiated = Level;
 			}
-			if (Level.nym(minimum))
+			if (Level.nym(maximum))
 			{
-				return Negotiated = minimum;
+				return Negotiated = maximum;
 			}
 		}
 		throw new ProtocolException2(70);
