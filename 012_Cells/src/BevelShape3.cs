@@ -146,7 +146,7 @@ internal sealed class BevelShape3 : ShapeBase3
 		float y3 = 0f;
 		float x4 = 0f;
 		float y4 = 0f;
-		if (ShapeSettings.GetAdjustments() != null)
+		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().avsr.Count > 0)
 		{
 			x1 = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[1]) / 100000f * ShapeSettings.GetWidth();
 			y1 = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[0]) / 100000f * ShapeSettings.GetHeight();
