@@ -1128,6 +1128,9 @@ internal partial class BiffRecordReader : RecordReaderBase2 {
             case 2148:
                 this.ReadLayoutData(reader, target.owner);
                 break;
+            default:
+                SkipRecord3(reader);
+                break;
             }
         }
     }
