@@ -231,7 +231,7 @@ internal partial class BiffRecordReader : RecordReaderBase2
             }
         }
         reader.SeekRelative(-2);
-        if (skipCell || axwl || parsed == null)
+        if (skipCell || axwl || (axwj && parsed == null))
         {
             return;
         }
@@ -998,6 +998,7 @@ internal partial class BiffRecordReader : RecordReaderBase2
                 }
                 if (offset + ruleCount * 2 < RecordLength)
                 {
+                    RecordType = reader.ReadUInt16(ReadBuffer);
                     if (RecordType == 60 || RecordType == 175)
                     {
                         this.amaz(reader, 0);
