@@ -116,6 +116,7 @@ internal partial class BiffRecordReader : RecordReaderBase2
         plotGroup3D.avgg = range;
         plotGroup3D.avgk(BitConverter.ToInt32(this.Data, offset + 4));
         bool not3Ddata = this.Data[offset + 8] == 1;
+        bool isQueryTable = this.Data[offset] == 3;
         BitConverter.ToInt32(this.Data, offset + 28);
         BitConverter.ToInt32(this.Data, offset + 32);
         BitConverter.ToInt32(this.Data, offset + 36);
@@ -251,7 +252,7 @@ internal partial class BiffRecordReader : RecordReaderBase2
                 }
                 offset += 4;
             }
-            if (this.Data[12] == 3)
+            if (isQueryTable)
             {
                 offset += 4;
             }
@@ -763,7 +764,7 @@ internal partial class BiffRecordReader : RecordReaderBase2
             if (((uint)mask & 2048u) == 0u)
             {
                 font.bmju()[BorderSide.RightBorder].uvw((BorderStyle2)((border & 240) >> 4));
-                fontindex = (int)(border2 & 1016u) >> 7;
+                fontindex = (int)(border2 & 16256u) >> 7;
                 font.bmju()[BorderSide.RightBorder].uvw(wbx.bcwf().pwh(fontindex));
             }
             diagDown = ((border2 & 16384u) != 0u);
@@ -778,19 +779,19 @@ internal partial class BiffRecordReader : RecordReaderBase2
             if (((uint)mask & 8192u) == 0u)
             {
                 font.bmju()[BorderSide.BottomBorder].uvw((BorderStyle2)((border & 61440) >> 12));
-                fontindex = (int)(border2 & 1016u) >> 7;
+                fontindex = (int)(border2 & 16256u) >> 7;
                 font.bmju()[BorderSide.BottomBorder].uvw(wbx.bcwf().pwh(fontindex));
             }
             if (((uint)mask & 16384u) == 0u & diagDown)
             {
                 font.bmju()[BorderSide.DiagonalDown].uvw((BorderStyle2)((border2 & 31457280u) >> 21));
-                fontindex = (int)(border2 & 130048u) >> 14;
+                fontindex = (int)(border2 & 2080768u) >> 14;
                 font.bmju()[BorderSide.DiagonalDown].uvw(wbx.bcwf().pwh(fontindex));
             }
             if (((uint)mask & 32768u) == 0u & diagUp)
             {
                 font.bmju()[BorderSide.DiagonalUp].uvw((BorderStyle2)((border2 & 31457280u) >> 21));
-                fontindex = (int)(border2 & 130048u) >> 14;
+                fontindex = (int)(border2 & 2080768u) >> 14;
                 font.bmju()[BorderSide.DiagonalUp].uvw(wbx.bcwf().pwh(fontindex));
             }
             srcIndex += 8;
