@@ -197,8 +197,8 @@ internal partial class BiffRecordReader : RecordReaderBase2
 		}
 		finally
 		{
-			AddFilterCondition(filter, condition);
 		}
+		AddFilterCondition(filter, condition);
 		return stringOffset;
 	}
 
@@ -887,7 +887,7 @@ internal partial class BiffRecordReader : RecordReaderBase2
 		changes.ApplyChanges(format, HeaderText, FooterText);
 		if (start + 4 + total != position)
 		{
-			position = start + 6 + total;
+			position = start + 4 + total;
 		}
 		return position;
 	}
@@ -922,7 +922,7 @@ internal partial class BiffRecordReader : RecordReaderBase2
 		offset++;
 		query.arqb = BitConverter.ToUInt16(Data, offset);
 		offset += 2;
-		if (query.arqb > query.arps.owner.Revision)
+		if (query.arqb >= query.arps.owner.Revision)
 		{
 			query.arps.owner.Revision = query.arqb + 1;
 		}
