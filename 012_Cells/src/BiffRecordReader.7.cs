@@ -357,7 +357,7 @@ internal partial class BiffRecordReader : RecordReaderBase2 {
 			int templateType = Data[pos];
 			pos++;
 			cell.arqb = System.BitConverter.ToUInt16(Data, pos);
-			if (cell.arqb > group.owner.Revision) {
+			if (cell.arqb >= group.owner.Revision) {
 				group.owner.Revision = cell.arqb + 1;
 			}
 			pos += 2;
