@@ -343,12 +343,16 @@ internal partial class BiffRecordReader : RecordReaderBase2
                 }
                 if (hasHash && !decryptor.VerifyPassword(encryptedVerifier, verifierHash))
                 {
+                    bool verified = false;
                     if (password != "VelvetSweatshop")
                     {
                         decryptor = new BinaryDecryptor("VelvetSweatshop", salt, providerName, providerType, 0, hashAlgorithmId, algorithmId, keySize);
-                        decryptor.VerifyPassword(encryptedVerifier, verifierHash);
+                        verified = decryptor.VerifyPassword(encryptedVerifier, verifierHash);
                     }
-                    throw new FormulaException(ErrorKind.IncorrectPassword, "\x57\x72\x6f\x6e\x67\x20\x70\x61\x73\x73\x77\x6f\x72\x64\x20\x66\x6f\x72\x20\x70\x72\x6f\x74\x65\x63\x74\x69\x6f\x6e\x2e");
+                    if (!verified)
+                    {
+                        throw new FormulaException(ErrorKind.IncorrectPassword, "\x57\x72\x6f\x6e\x67\x20\x70\x61\x73\x73\x77\x6f\x72\x64\x20\x66\x6f\x72\x20\x70\x72\x6f\x74\x65\x63\x74\x69\x6f\x6e\x2e");
+                    }
                 }
                 this.WriteStreamsWithProperties(reader.baseStream, this.archive, decryptor);
                 this.Context.GetSettings().SetEncryptionType(ColorSet.RC4);
