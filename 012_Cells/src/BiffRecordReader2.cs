@@ -135,12 +135,11 @@ internal class BiffRecordReader2 : RecordReaderBase
     }
 
     /// <summary>
-    /// One 16-bit word is read, yet shifts of 16 and 24 are applied to it. Whether those sides get
-    /// a value depends on how the word's sign is extended.
+    /// One 32-bit value is read, and shifts of 0, 8, 16 and 24 select the byte for each side.
     /// </summary>
     internal void ApplyBorders(CellFormat7 format, byte[] data, int offset)
     {
-        int value = (int)BitConverter.ToInt16(data, offset);
+        int value = BitConverter.ToInt32(data, offset);
         this.ApplyBorder(format, BorderSide.TopBorder, value, 0);
         this.ApplyBorder(format, BorderSide.LeftBorder, value, 8);
         this.ApplyBorder(format, BorderSide.BottomBorder, value, 16);
@@ -156,7 +155,7 @@ internal class BiffRecordReader2 : RecordReaderBase
     {
         // Bits 0–2 give the line style and bits 3–7 the colour index, so 0x0A gives style 2 and
         // colour 1.
-        int bits = value >> shift;
+        int bits = (value >> shift) & 255;
         if (bits == 0)
         {
             return;
@@ -251,11 +250,6 @@ internal class BiffRecordReader2 : RecordReaderBase
             format.SetFlag(BorderFlags3.HorizontalAlignment);
             this.hasAlignment = true;
         }
-        if (format.GetVerticalAlignment() != Alignment8.Bottom)
-        {
-            format.SetFlag(BorderFlags3.VerticalAlignment);
-            this.hasAlignment = true;
-        }
         bits = (int)(data[4] & 8);
         if (bits == 0)
         {
@@ -270,6 +264,11 @@ internal class BiffRecordReader2 : RecordReaderBase
         // AlignmentBits.
         bits = (int)((data[4] & 48) >> 4);
         format.AlignmentBits |= (byte)(bits << 3);
+        if (format.GetVerticalAlignment() != Alignment8.Bottom)
+        {
+            format.SetFlag(BorderFlags3.VerticalAlignment);
+            this.hasAlignment = true;
+        }
         switch ((data[4] & 192) >> 6)
         {
             case 1:
