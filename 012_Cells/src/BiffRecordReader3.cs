@@ -412,13 +412,13 @@ internal sealed class BiffRecordReader3
       if ((flags & 16384U) == 0U & hasDiagonalDown)
       {
         format.GetBorders()[BorderSide.DiagonalDown].SetLineStyle((BorderStyle2) (int) ((colors & 31457280U) >> 21));
-        int colorIndex = ((int) colors & 130048) >> 14;
+        int colorIndex = ((int) colors & 2080768) >> 14;
         format.GetBorders()[BorderSide.DiagonalDown].SetColor(this.workbook.GetPalette().GetColor(colorIndex));
       }
       if ((flags & 32768U) == 0U & hasDiagonalUp)
       {
         format.GetBorders()[BorderSide.DiagonalUp].SetLineStyle((BorderStyle2) (int) ((colors & 31457280U) >> 21));
-        int colorIndex = ((int) colors & 130048) >> 14;
+        int colorIndex = ((int) colors & 2080768) >> 14;
         format.GetBorders()[BorderSide.DiagonalUp].SetColor(this.workbook.GetPalette().GetColor(colorIndex));
       }
       offset += 8;
@@ -607,10 +607,13 @@ internal sealed class BiffRecordReader3
           ++index2;
         }
         rows.Add(new DataRow2(values, false, null));
-        if (offset == this.data.Length && (int) this.stream.ReadUInt16(this.typeBuffer) == 181)
+        if (offset == this.data.Length)
         {
+          int nextType = (int) this.stream.ReadUInt16(this.typeBuffer);
           this.stream.SeekRelative(-2);
-          return;
+          if (nextType != 60)
+            return;
+          continue;
         }
       }
       values = new int[length];
@@ -958,8 +961,8 @@ internal sealed class BiffRecordReader3
           item.SetItemIndex((int) BitConverter.ToUInt16(this.data, 4));
           if (!item.IsOpen())
             ++closedCount;
-          if (item.IsDisabled() && this.view.Source != null && this.view.Source.Children != null)
-            ((PivotField) this.view.Source.Children[field.Index]).Points[item.GetItemIndex()].IsUnused = true;
+          if (item.IsDisabled() && field.CacheField != null)
+            field.CacheField.Points[item.GetItemIndex()].IsUnused = true;
           if (item.IsChecked() && field.CacheField != null)
             field.CacheField.Points[item.GetItemIndex()].IsSelected = true;
           nameLength = BitConverter.ToUInt16(this.data, 6);
@@ -999,7 +1002,7 @@ internal sealed class BiffRecordReader3
       short subtotalLength = BitConverter.ToInt16(this.data, 10);
       if ((int) subtotalLength == -1)
         return;
-      if ((int) subtotalLength + 21 <= this.data.Length)
+      if ((int) subtotalLength + 21 <= this.data.Length && this.data[20] == (byte) 0)
       {
         byte[] numArray = new byte[2 * (int) subtotalLength];
         for (int index = 0; index < (int) subtotalLength; ++index)
@@ -1010,7 +1013,7 @@ internal sealed class BiffRecordReader3
         extension.SubtotalName = field.Header.Name + extension.SubtotalName.Substring(1);
       }
       else
-        extension.SubtotalName = Encoding.Unicode.GetString(this.data, 20, (int) subtotalLength * 2);
+        extension.SubtotalName = Encoding.Unicode.GetString(this.data, 21, (int) subtotalLength * 2);
     }
   }
 
