@@ -109,7 +109,7 @@ internal sealed class BinaryCodec
         Buffer.BlockCopy(data, offset + 8, buffer, 4, firstLength);
         Buffer.BlockCopy(data, offset + 4, buffer, firstLength + 4, 4);
         offset += firstLength + 8;
-        Buffer.BlockCopy(data, offset, buffer, (firstLength + secondLength) + 8, secondLength);
+        Buffer.BlockCopy(data, offset, buffer, firstLength + 8, secondLength);
         offset += secondLength;
         position[0] = offset;
         return buffer;
@@ -402,7 +402,7 @@ internal sealed class BinaryCodec
     internal static int ReadCompressedInt(byte[] data, ref int position)
     {
         int value = 0;
-        if (data[position] > 128)
+        if (data[position] >= 128)
         {
             value = (data[position++] & 0x7f) + (data[position++] * 0x80);
         }
@@ -416,7 +416,7 @@ internal sealed class BinaryCodec
     internal static int ReadCompressedInt(BinaryReader reader)
     {
         int value = reader.ReadByte();
-        if (value > 128)
+        if (value >= 128)
         {
             value &= 0x7f;
             value += reader.ReadByte() << 7;
