@@ -124,9 +124,9 @@ internal sealed class BinaryDecryptor
 	}
 
 	/// <summary>
-	/// Re-keys for block 0, then processes the 16-byte verifier and the 20-byte hash in place, in
-	/// this order. The keystream runs on from the first call into the second. Both arrays are
-	/// modified.
+	/// Re-keys for block 0, then processes the 16-byte verifier and as many hash bytes as the
+	/// hasher yields in place, in this order. The keystream runs on from the first call into the
+	/// second. Both arrays are modified.
 	/// </summary>
 	internal bool VerifyPassword(byte[] verifier, byte[] verifierHash)
 	{
@@ -134,8 +134,8 @@ internal sealed class BinaryDecryptor
 		ApplyBlockKey(0u);
 		CipherHelper.EncryptStream(cipher, verifier, 0u, length, verifier, 0u, length);
 		byte[] hash = hasher.Transform(verifier);
-		CipherHelper.EncryptStream(cipher, verifierHash, 0u, 20u, verifierHash, 0u, 20u);
-		return BitConverter.ToString(verifierHash).Equals(BitConverter.ToString(hash));
+		CipherHelper.EncryptStream(cipher, verifierHash, 0u, (uint)hash.Length, verifierHash, 0u, (uint)hash.Length);
+		return BitConverter.ToString(verifierHash, 0, hash.Length).Equals(BitConverter.ToString(hash));
 	}
 
 	/// <summary>
@@ -157,7 +157,7 @@ internal sealed class BinaryDecryptor
 		// Skipped bytes are run through the cipher as filler so the keystream lines up with
 		// offset. When the gap crosses a boundary, the old block is finished first and the key
 		// changes.
-		if (gap + (streamPosition & 0x3FF) > 1024)
+		if (gap + (streamPosition & 0x3FF) >= 1024)
 		{
 			byte[] buffer = new byte[1024 - (int)(streamPosition & 0x3FF)];
 			for (int i = 0; i < buffer.Length; i++)
