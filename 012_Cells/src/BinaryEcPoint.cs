@@ -211,6 +211,6 @@ internal sealed partial class BinaryEcPoint : CurvePointBase
 		{
 			return this;
 		}
-		return new BinaryEcPoint(GetCurve(), GetRawX(), GetRawY().Square(), GetRawZs(), IsCompressed());
+		return new BinaryEcPoint(GetCurve(), GetAffineX(), GetAffineY());
 	}
 }
