@@ -83,7 +83,7 @@ internal sealed class BinaryRecordWriter2
 			ValueKind6.DateTime => 12, 
 			ValueKind6.Boolean => 6, 
 			ValueKind6.Int16 => 6, 
-			ValueKind6.String => 6 + StringCodec.GetByteCount(item.GetString()), 
+			ValueKind6.String => string.IsNullOrEmpty(item.GetString()) ? 7 : 6 + StringCodec.GetByteCount(item.GetString()), 
 			ValueKind6.Byte => 6, 
 			ValueKind6.Double => 12, 
 			_ => 4, 
