@@ -105,10 +105,13 @@ internal sealed class BinaryUtil
         int num1 = text.IndexOf(StringPool.Lookup(-187698629) + tag);
         if (num1 < 0)
             return (string) null;
-        // The closing marker's own IndexOf result is not checked, and the end is taken as its
-        // start plus 3 plus the tag length, so the substring runs through the whole closing
-        // marker.
-        int num2 = text.IndexOf(StringPool.Lookup(-187698670) + tag + StringPool.Lookup(-187698678)) + 3 + tag.Length;
+        // The closing marker is searched from the opening marker on; without one the result is
+        // null. The end is taken as its start plus 3 plus the tag length, so the substring runs
+        // through the whole closing marker.
+        int num2 = text.IndexOf(StringPool.Lookup(-187698670) + tag + StringPool.Lookup(-187698678), num1);
+        if (num2 < 0)
+            return (string) null;
+        num2 += 3 + tag.Length;
         return text.Substring(num1, num2 - num1);
     }
 
