@@ -28,8 +28,8 @@ internal sealed class BindableRowList : IArgumentSource
         for (int index = 0; index < descriptors.Count; index++)
         {
             this.UpperNames[index] = descriptors[index].Name.ToUpper();
-            // Keyed by the original-case name, so GetValue needs exact case. A duplicate name
-            // makes Add throw.
+            // Keyed by the original-case name; GetValue also accepts the names in UpperNames. A
+            // duplicate name makes Add throw.
             this.propertyMap.Add(descriptors[index].Name, descriptors[index]);
         }
 
@@ -55,7 +55,14 @@ internal sealed class BindableRowList : IArgumentSource
 
     public object GetValue(string name)
     {
-        return ((PropertyDescriptor)propertyMap[name]).GetValue(enumerator.Current);
+        object? entry = propertyMap[name];
+        if (entry is null)
+        {
+            int index = Array.IndexOf(UpperNames, name);
+            if (index >= 0)
+                entry = properties[index];
+        }
+        return ((PropertyDescriptor)entry!).GetValue(enumerator.Current);
     }
 
     public bool HasValue()
