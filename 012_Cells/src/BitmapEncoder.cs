@@ -42,7 +42,9 @@ internal sealed class BitmapEncoder : PayloadRecord
 	{
 		using (MemoryStream stream = new MemoryStream(data))
 		{
-			Bitmap bitmap = new Bitmap(Image.FromStream(stream));
+			Image image = Image.FromStream(stream);
+			Bitmap bitmap = new Bitmap(image);
+			image.Dispose();
 			ushort width = (ushort)bitmap.Width;
 			ushort height = (ushort)bitmap.Height;
 			// Rows are padded to a multiple of 4 bytes; width 5 gives 15 bytes plus 1 padding
@@ -85,6 +87,7 @@ internal sealed class BitmapEncoder : PayloadRecord
 						payload[position++] = 0;
 					}
 				}
+				bitmap.Dispose();
 			}
 			else
 			{
