@@ -290,6 +290,11 @@ internal sealed class BitmapPainter : RecordRendererBase
 
    private void StretchBlt()
    {
+      this.StretchBlt(true);
+   }
+
+   private void StretchBlt(bool hasSourceSize)
+   {
       long num1 = this.asfn().BaseStream.Position - 8L;
       this.asfn().bbqp();
       int num2 = this.asfn().ReadInt32();
@@ -314,8 +319,8 @@ internal sealed class BitmapPainter : RecordRendererBase
       }
       else
       {
-         int width = this.asfn().ReadInt32();
-         int height = this.asfn().ReadInt32();
+         int width = hasSourceSize ? this.asfn().ReadInt32() : num4;
+         int height = hasSourceSize ? this.asfn().ReadInt32() : num5;
          byte[] buffer = ImageUtilities.BuildBitmapWithOffset(this.asfn(), num1 + (long) num8, (long) num9, num1 + (long) num10, (long) count);
          System.Drawing.RectangleF rectangleF = new System.Drawing.RectangleF((float) num6, (float) num7, (float) width, (float) height);
          this.asfo().bunj(rectangleF, recDest, mat, transColor, cdh, buffer);
@@ -324,7 +329,7 @@ internal sealed class BitmapPainter : RecordRendererBase
 
    private void BitBlt()
    {
-      this.StretchBlt();
+      this.StretchBlt(false);
    }
 
    private void AlphaBlend()
@@ -538,10 +543,10 @@ internal sealed class BitmapPainter : RecordRendererBase
       int num2 = this.asfn().ReadInt32();
       int num3 = this.asfn().ReadInt32();
       int num4 = this.asfn().ReadInt32();
-      bool flag = num1 == 0 || num3 == 0;
+      bool flag = num2 == 0 || num4 == 0;
       if (flag)
          throw ErrorFactory.bwjh(ErrorKind.InvalidData, StringPool.Lookup(-187851680));
-      return new System.Drawing.SizeF(bounds.Width * num4 / num3, bounds.Height * num2 / num1);
+      return new System.Drawing.SizeF(bounds.Width * num1 / num2, bounds.Height * num3 / num4);
    }
 
    private void ScaleWindowExtent()
