@@ -215,11 +215,13 @@ internal sealed class BitmapPixelSource : PixelSource
 				}
 				num4 += 3;
 			}
+			num6 += Math.Abs(num8) - width * (Image.GetPixelFormatSize(bitmap.PixelFormat) / 8);
 			if (num8 < 0)
 			{
-				// The read position runs back two rows, one for the row just read and one to step
+				// The write positions run back two rows, one for the row just written and one to step
 				// upward.
-				num6 -= width * 3 * 2;
+				num4 -= width * 3 * 2;
+				num5 -= width * 2;
 			}
 		}
 	}
