@@ -74,7 +74,7 @@ internal sealed class BookArchiveWriter : IStreamTarget, IDisposable
         MemoryStream textStream = new MemoryStream();
         try
         {
-            StreamWriter textWriter = new StreamWriter(textStream, encoding, 4096);
+            StreamWriter textWriter = new StreamWriter(textStream, Encoding.UTF8, 4096);
             try
             {
                 int textStart = (int)textStream.Position;
@@ -105,16 +105,15 @@ internal sealed class BookArchiveWriter : IStreamTarget, IDisposable
                         {
                             textItem = i;
                             byte[] itemBytes = collector.Items[textItem];
-                            // Item bytes are always read as UTF-8, then re-encoded by textWriter
-                            // in the chosen encoding.
+                            // Item bytes are always read as UTF-8, then written by textWriter
+                            // as UTF-8.
                             string text = Encoding.UTF8.GetString(itemBytes, 0, itemBytes.Length);
                             int rowStart = (int)textStream.Position;
                             int tagPosition = (int)textStream.Position;
                             textWriter.Write(text);
                             textWriter.Flush();
                             int afterText = (int)textStream.Position;
-                            // textSize is the UTF-8 byte count, which matches the bytes written
-                            // only when the chosen encoding is UTF-8.
+                            // textSize is the UTF-8 byte count, which matches the bytes written.
                             byte[] textBytes = Encoding.UTF8.GetBytes(text);
                             int textSize = textBytes.Length;
                             int entryOffset = (int)textStream.Position - afterText;
@@ -200,7 +199,7 @@ internal sealed class BookArchiveWriter : IStreamTarget, IDisposable
                 // The last byte of each record holds the number of continuation bytes appended,
                 // from 0 to 15.
                 record.WriteByte(trailing);
-                position += (uint)record.Position;
+                position += size;
                 recordsSize += (uint)record.Length;
                 recordCount++;
             }
