@@ -34,7 +34,7 @@ internal sealed class BorderDrawer : ShapeBase3
 		RectangleF rectF = new RectangleF(num2, num3, ShapeSettings.bfmi().Width, ShapeSettings.bfmi().Height);
 		GraphicsPath graphicsPath = new GraphicsPath();
 		graphicsPath.AddRectangle(rectF);
-		BrushTransforms.CreateDefaultPathBrush(ShapeSettings.bfmj(), graphicsPath);
+		Brush brush = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.bfmj(), graphicsPath);
 		OutlinePen pen = BrushTransforms.CreatePen(ShapeSettings.bfmk());
 		for (int i = 0; i < num; i++)
 		{
@@ -45,5 +45,7 @@ internal sealed class BorderDrawer : ShapeBase3
 		}
 		base.DrawContent();
 		GraphicsCanvas.lpn(gstate);
+		brush.Dispose();
+		graphicsPath.Dispose();
 	}
 }
