@@ -102,9 +102,10 @@ internal sealed class BorderMerger
                     ExtendShape(isHorizontal);
                     return;
                 }
-                // A style or color change ends the run; the entry that breaks it is not taken in
+                // A style or color change ends the run; the entry that breaks it is taken in
                 // as the start of a new run.
                 FlushRun(isHorizontal);
+                ProcessEntry(key, currentLine, firstLine, lastLine, isHorizontal);
                 return;
             }
         }
