@@ -788,7 +788,7 @@ internal sealed class BorderMetrics
 
     /// <summary>
     /// Tier per style: 0.5 for the dashed, dotted and hair styles; 1 for Thin, Medium and the
-    /// medium dashed styles; 2 for Thick; 3 for Double. MediumDashDotDot, null and any unlisted
+    /// medium dashed styles; 2 for Thick; 3 for Double. Null and any unlisted
     /// style give 0, which every Calc method treats as no border.
     /// </summary>
     internal static float GetWidthValue(BorderLine border)
@@ -816,7 +816,7 @@ internal sealed class BorderMetrics
             case BorderStyle2.Double:
                 return 3.0F;
             case BorderStyle2.MediumDashDotDot:
-                return 0.0F;
+                return 1.0F;
         }
     }
 
