@@ -135,7 +135,7 @@ internal sealed class BorderPainter : ShapeBase3 {
                         end = new PointF(bssi.bfmc() + offsetX + bounds.Width + 1.5f * bssi.bfmk().bckf() + 1f, bssi.bfme() + offsetY + bounds.Height / 2f);
                     } else {
                         start = new PointF(bssi.bfmc() + offsetX, bssi.bfme() + offsetY + bounds.Height / 2f);
-                        end = new PointF(bssi.bfmc() + offsetX + bounds.Width, bssi.bfme() + offsetY + bounds.Height / 2f);
+                        end = new PointF(bssi.bfmc() + offsetX + bounds.Width - (1.5f * bssi.bfmk().bckf() + 1f), bssi.bfme() + offsetY + bounds.Height / 2f);
                     }
                     break;
                 case ArrowHeadType.Diamond:
@@ -433,11 +433,10 @@ internal sealed class BorderPainter : ShapeBase3 {
                         break;
                     case 4:
                         if (bssi.bfmk().bckf() > 1f) {
-                            // Only case 4 checks bfma() against bfmb() for a thick Oval pen. When
-                            // bfma() is greater, the bottom-left point is raised by 4 times the
-                            // width.
+                            // Only case 4 checks bfma() against bfmb() for a thick Oval pen. Both
+                            // branches span the full corner to corner.
                             if (bssi.bfma() > bssi.bfmb()) {
-                                ovalCorners[1] = new PointF(bssi.bfmc() + offsetX, bounds.Height + offsetY + bssi.bfme() - bssi.bfmk().bckf() * 4f);
+                                ovalCorners[1] = new PointF(bssi.bfmc() + offsetX, bounds.Height + offsetY + bssi.bfme());
                                 ovalCorners[2] = new PointF(bounds.Width + offsetX + bssi.bfmc(), bssi.bfme() + offsetY);
                             } else {
                                 ovalCorners[1] = new PointF(bssi.bfmc() + offsetX, bounds.Height + offsetY + bssi.bfme());
