@@ -94,6 +94,7 @@ internal sealed class BorderPainter2 : ShapeBase2
 					gp.CloseFigure();
 
 					Canvas3.lpn(fillb, gp);
+					gp.Dispose();
 				}
 				if (!(RenderContext.rlw().nzn()))
 				{
@@ -121,6 +122,7 @@ internal sealed class BorderPainter2 : ShapeBase2
 					fillp.CloseFigure();
 
 					Canvas3.lpn(fillb, fillp);
+					fillp.Dispose();
 				}
 				if (!(RenderContext.rlw().nzn()))
 				{
