@@ -239,10 +239,10 @@ internal sealed partial class BorderPainter3
 						{
 							BorderOptions options3 = new BorderOptions();
 							options3.kxs = true;
-							// This merge reads and writes the format at row 2 but stores the
-							// result index at row 1.
+							// This merge reads and writes the format at row 2 and stores the
+							// result index at row 2.
 							CellFormat7 left25 = this.CreateSelection(this.layout.amnk[2, num7]);
-							this.borderIndexes[1, num7] = CellFormatMerger.MergeWithFlags(left25, left24, options3, BorderPainter3.DefaultLimit, this.borderIndexes[1, num7]);
+							this.borderIndexes[2, num7] = CellFormatMerger.MergeWithFlags(left25, left24, options3, BorderPainter3.DefaultLimit, this.borderIndexes[2, num7]);
 							this.layout.amnk[2, num7] = this.layout.Outline.bbws(left25);
 							firstRow = this.layout.DataLeft - this.layout.amle;
 							for (int num8 = firstRow; num8 < this.rowCount; num8++)
@@ -930,9 +930,8 @@ internal sealed partial class BorderPainter3
 							{
 								this.ApplyCellBorder(left13, 1, i, true);
 							}
-							// This reads the second index directly, so group labels must carry at
-							// least two indices when trailingCount is 3 or more.
-							if (this.trailingCount >= 3 && array[1] == 2)
+							// The second index is only read when it exists.
+							if (this.trailingCount >= 3 && array.Length >= 2 && array[1] == 2)
 							{
 								BorderOptions options = new BorderOptions();
 								options.kxs = true;
@@ -942,9 +941,8 @@ internal sealed partial class BorderPainter3
 							}
 							if (this.trailingCount >= 4)
 							{
-								// This reads the third index, so labels need three indices when
-								// trailingCount is 4 or more.
-								if (array[2] == 3 || array[1] == 3)
+								// The second and third indices are only read when they exist.
+								if ((array.Length >= 3 && array[2] == 3) || (array.Length >= 2 && array[1] == 3))
 								{
 									BorderOptions options2 = new BorderOptions();
 									options2.kxs = true;
