@@ -215,8 +215,8 @@ internal sealed partial class BorderPainter3
 		CellFormat7 centeredGrid = CellStyleFactory.BuildCenteredGrid(context);
 		ApplyRowStyles(centeredGrid);
 		// The inner test on trailingCount repeats the outer one. The indices[1] and indices[2]
-		// checks below are guarded by trailingCount >= 3 and trailingCount >= 4, which assumes the
-		// label lists at least that many levels.
+		// checks below are guarded by trailingCount >= 3 and trailingCount >= 4, and by the
+		// number of levels the label lists.
 		if (trailingCount > 1)
 		{
 			singleColumn = CellStyleFactory.CreateSingleColumnAlt2(context);
@@ -239,7 +239,7 @@ internal sealed partial class BorderPainter3
 								ApplyCellBorder(singleColumn, 1, column, true);
 							}
 							cell = null;
-							if (trailingCount >= 3 && indices[1] == 2)
+							if (trailingCount >= 3 && indices.Length > 1 && indices[1] == 2)
 							{
 								secondOptions = new BorderOptions();
 								secondOptions.kxs = true;
@@ -249,7 +249,7 @@ internal sealed partial class BorderPainter3
 							}
 							if (trailingCount >= 4)
 							{
-								if (indices[2] == 3 || indices[1] == 3)
+								if ((indices.Length > 2 && indices[2] == 3) || (indices.Length > 1 && indices[1] == 3))
 								{
 									thirdOptions = new BorderOptions();
 									thirdOptions.kxs = true;
