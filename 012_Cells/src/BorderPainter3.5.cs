@@ -767,7 +767,7 @@ internal sealed partial class BorderPainter3
 						int stopIndex = this.FindStopIndex(level);
 						int spanIndex = this.FindPreviousSpan(headerIndex, stopIndex, LayoutMode.Rows);
 						header = this.columnHeaders[spanIndex];
-						for (int position = 0; position < header.GetLength(); position++)
+						for (int position = 0; position < header.GetLength() && position <= stopIndex; position++)
 						{
 							CellValue4 value = new CellValue4();
 							headerState.Commands.Add(value);
