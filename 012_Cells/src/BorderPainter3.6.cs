@@ -295,7 +295,26 @@ internal sealed partial class BorderPainter3
 				{
 					// Empty cells extend a run only if they touch no existing merge. There is no
 					// contiguity check here, unlike in the horizontal pass.
-					if (hasValue && !TouchesMergeRegion(cell))
+					if (hasValue && TouchesMergeRegion(cell))
+					{
+						// An empty cell inside an existing merge ends the open run before itself.
+						if (mergeCount > 1)
+						{
+							//mergeRange
+							cells.aigy(indexStart, x, mergeCount, 1);
+							var resRange = cells.aifr(indexStart, x, mergeCount, 1);
+							if (style != null)
+							{
+								style.bmjm(Alignment8.Center);
+								style.bmjl(Alignment8.Center);
+								style.bmkn(true);
+								resRange.armf(style);
+							}
+						}
+						hasValue = false;
+						mergeCount = 1;
+					}
+					else if (hasValue)
 					{
 						mergeCount++;
 						// DataLeft - 1 is the last position of the inner loop, so any open run is
@@ -330,7 +349,7 @@ internal sealed partial class BorderPainter3
 		int index;
 		// Past the end of amld there is no entry to compare, so the cells themselves must all be
 		// empty from startRow through endRow.
-		if (endColumn >= layout.amld.Count)
+		if (endColumn - layout.amlk >= layout.amld.Count)
 		{
 			for (index = startRow; index <= endRow; index++)
 			{
