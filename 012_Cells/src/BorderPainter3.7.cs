@@ -264,7 +264,7 @@ internal sealed partial class BorderPainter3
 					{
 						// Stops before reaching the data area so frozen header rows never spill
 						// into data cells.
-						if (column >= layout.amlk + layout.Top)
+						if (column >= layout.amlk)
 						{
 							break;
 						}
@@ -850,8 +850,8 @@ internal sealed partial class BorderPainter3
 				ArrayList matched = new ArrayList();
 				for (int j = 0; j < tracks.Count; j++)
 				{
-					// Rows are always read from columnHeaders here, whatever mode is.
-					DataRow2 row = columnHeaders[(int)tracks[j]];
+					// Rows are read from columnHeaders when mode is brtg, otherwise from colBands.
+					DataRow2 row = ((mode != LayoutMode.brtg) ? colBands[(int)tracks[j]] : columnHeaders[(int)tracks[j]]);
 					if (dirty)
 					{
 						if ((int)row.avfh() != 0 && row.avfh() != ActionKind.ayrl && row.avfh() != ActionKind.ayrm)
