@@ -103,6 +103,7 @@ internal sealed class BorderPainter4 : ShapeBase2
                             graphicsPath.AddLine(points[2], points[1]);
                             graphicsPath.CloseFigure();
                             bird.lpn(brush, graphicsPath);
+                            graphicsPath.Dispose();
                             break;
                         }
                     case 2:
@@ -144,6 +145,7 @@ internal sealed class BorderPainter4 : ShapeBase2
                             graphicsPath2.AddLine(points[2], points[1]);
                             graphicsPath2.CloseFigure();
                             bird.lpn(brush, graphicsPath2);
+                            graphicsPath2.Dispose();
                             break;
                         }
                 }
@@ -205,6 +207,7 @@ internal sealed class BorderPainter4 : ShapeBase2
         // anti-aliasing set above.
         DrawContent();
         bird.lpn(gs);
+        graphicsPath3.Dispose();
     }
 
     internal override void DrawContent()
