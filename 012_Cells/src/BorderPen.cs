@@ -34,8 +34,8 @@ internal sealed class BorderPen
         _dashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
         _dashPattern = null;
         _miterlimit = 1.0f;
-        // PenType stays SolidColor, and ToNativePen uses the brush only when PenType is not
-        // SolidColor.
+        // PenType stays SolidColor, and ToNativePen uses the brush whenever one is set or PenType
+        // is not SolidColor.
         _penType = System.Drawing.Drawing2D.PenType.SolidColor;
         _dashOffset = 0.0f;
         _customCapData = null;
@@ -267,7 +267,7 @@ internal sealed class BorderPen
     internal static OutlinePen ToNativePen(BorderPen pen, float dpi)
     {
         OutlinePen spp;
-        if (pen.PenType == System.Drawing.Drawing2D.PenType.SolidColor)
+        if (pen.PenType == System.Drawing.Drawing2D.PenType.SolidColor && pen.Brush == null)
             spp = new OutlinePen(pen.PenColor);
         else
             spp = new OutlinePen(pen.Brush);
@@ -277,6 +277,9 @@ internal sealed class BorderPen
         spp.DashCap = pen.DashCap;
         spp.DashStyle = pen.DashStyle;
         spp.LineJoin = pen.LineJoin;
+        // The default 1.0 is not copied, so default pens keep the native miter limit.
+        if (pen.MiterLimit != 1.0f)
+            spp.MiterLimit = pen.MiterLimit;
         // The pattern is copied only for non-solid styles.
         if (pen.DashStyle != System.Drawing.Drawing2D.DashStyle.Solid)
             spp.DashPattern = pen.CustomDashPattern;
