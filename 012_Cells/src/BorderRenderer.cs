@@ -46,18 +46,20 @@ internal sealed class BorderRenderer : ShapeBase3
                 float diameter = radius * 2f;
                 RectangleF arc = new RectangleF(new PointF(currentX, currentY), new SizeF(diameter, diameter));
                 // Arcs go clockwise from top right, so fill corners form one closed rounded shape.
-                arc.X = bounds.Right - diameter;
+                arc.X = bounds.Width - diameter + currentX;
                 fillPath.AddArc(arc, 270f, 90f);
-                arc.Y = bounds.Bottom - diameter;
+                arc.Y = bounds.Height - diameter + currentY;
                 fillPath.AddArc(arc, 0f, 90f);
-                arc.X = bounds.Left;
+                arc.X = currentX;
                 fillPath.AddArc(arc, 90f, 90f);
-                arc.Y = bounds.Top;
+                arc.Y = currentY;
                 fillPath.AddArc(arc, 180f, 90f);
                 fillPath.CloseFigure();
             }
             Brush brush = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.GetFill(), fillPath);
             GraphicsCanvas.FillPath(brush, fillPath);
+            brush.Dispose();
+            fillPath.Dispose();
         }
 
         if (!ShapeSettings.GetLine().IsNone())
@@ -104,6 +106,7 @@ internal sealed class BorderRenderer : ShapeBase3
                 linePath.StartFigure();
             }
             GraphicsCanvas.DrawPath(pen, linePath);
+            linePath.Dispose();
         }
 
         // Content is drawn while the smoothing state is still active, then restored.
