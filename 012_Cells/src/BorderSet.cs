@@ -278,7 +278,7 @@ internal sealed class BorderSet
 			// The mode is captured before opc, so the value held beforehand is the one written
 			// onto ajan().
 			byte b = this.mode;
-			this.owner.aizp.opc((this.height == 0) ? 0 : this.height, (this.width == 0) ? 0 : this.width, this.height, this.width);
+			this.owner.aizp.opc((this.height == 0) ? 0 : this.row, (this.width == 0) ? 0 : (int)this.column, this.height, this.width);
 			this.owner.ajan().mode = b;
 		}
 	}
@@ -370,6 +370,10 @@ internal sealed class BorderSet
 					// This scales the column sum by 1440 / msv(), rounded. For example, a sum of
 					// 64 with msv() returning 96 gives 960.
 					this.width = (int)(this.width * 72f * 20f / UnitConverter3.msv() + 0.5);
+				}
+				else
+				{
+					this.width = 8070;
 				}
 				this.column = (short)columns;
 				this.row = 0;
