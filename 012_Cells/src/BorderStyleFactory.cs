@@ -108,7 +108,7 @@ internal struct BorderStyleFactory
 	{
 		// Every chart type that is not a line, scatter, radar or bubble type draws a filled box as
 		// its legend key. The listed types draw a line and/or a marker instead.
-		if (chartType != ChartType2.Line && chartType != ChartType2.LineWithDataMarkers && chartType != ChartType2.LineStackedWithDataMarkers && chartType != ChartType2.Line100PercentStackedWithDataMarkers && chartType != ChartType2.LineStacked && chartType != ChartType2.Line100PercentStacked && chartType != ChartType2.Scatter && chartType != ChartType2.ScatterConnectedByLinesWithDataMarker && chartType != ChartType2.ScatterConnectedByLinesWithoutDataMarker && chartType != ChartType2.ScatterConnectedByCurvesWithDataMarker && chartType != ChartType2.ScatterConnectedByCurvesWithoutDataMarker && chartType != ChartType2.Radar && chartType != ChartType2.Bubble)
+		if (chartType != ChartType2.Line && chartType != ChartType2.LineWithDataMarkers && chartType != ChartType2.LineStackedWithDataMarkers && chartType != ChartType2.Line100PercentStackedWithDataMarkers && chartType != ChartType2.LineStacked && chartType != ChartType2.Line100PercentStacked && chartType != ChartType2.Scatter && chartType != ChartType2.ScatterConnectedByLinesWithDataMarker && chartType != ChartType2.ScatterConnectedByLinesWithoutDataMarker && chartType != ChartType2.ScatterConnectedByCurvesWithDataMarker && chartType != ChartType2.ScatterConnectedByCurvesWithoutDataMarker && chartType != ChartType2.Radar && chartType != ChartType2.RadarWithDataMarkers && chartType != ChartType2.Bubble)
 		{
 			return true;
 		}
@@ -513,7 +513,7 @@ internal struct BorderStyleFactory
 		{
 			columns = 1;
 			rows = 1;
-			columnGap = (width - BorderStyleFactory.CellPadding - singleRowWidth) / itemCount;
+			columnGap = (width - BorderStyleFactory.CellPadding - singleRowWidth) / (itemCount > 0 ? itemCount : 1);
 			rowGap = (int)(((float)height - labelSize.Height * (float)rows) / (float)rows);
 		}
 		float x = context.afbm().bebl.X + BorderStyleFactory.CellPadding;
@@ -579,7 +579,10 @@ internal struct BorderStyleFactory
 			// rows line up whatever the text is.
 			System.Drawing.RectangleF layoutRectangle = new System.Drawing.RectangleF(cellBounds.X + textOffset, centerY - sampleHeight / 2f - 0.5f, fittedSize.Width, fittedSize.Height);
 			layoutRectangle.Height += 1f;
-			canvas.lpn(text, context.afbm().akvu(), new System.Drawing.SolidBrush(context.afbm().akvx()), layoutRectangle, format);
+			using (System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(context.afbm().akvx()))
+			{
+				canvas.lpn(text, context.afbm().akvu(), textBrush, layoutRectangle, format);
+			}
 			// In single-row mode x moves by each item's own measured width, not by a fixed cell.
 			if (singleRowWidth <= width - BorderStyleFactory.CellPadding)
 			{
@@ -599,6 +602,7 @@ internal struct BorderStyleFactory
 			}
 		}
 		canvas.lpn(state);
+		format.Dispose();
 	}
 
 	internal static void DrawItemContentSimple(Canvas canvas, LayoutContext2 context, ChartSeries3 series)
@@ -725,7 +729,10 @@ internal struct BorderStyleFactory
 				float cellWidth = ExportHelper.CeilingToInt((double)textBounds.Width);
 				float cellHeight = ExportHelper.CeilingToInt((double)textBounds.Height);
 				System.Drawing.RectangleF textRectangle = new System.Drawing.RectangleF(textPoint.X, textPoint.Y, cellWidth, cellHeight);
-				canvas.lpn(text, context.afbm().akvu(), new System.Drawing.SolidBrush(context.afbm().akvx()), textRectangle, format);
+				using (System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(context.afbm().akvx()))
+				{
+					canvas.lpn(text, context.afbm().akvu(), textBrush, textRectangle, format);
+				}
 				x += itemWidth;
 				x += columnGap;
 				if (i % columns == 0)
@@ -736,7 +743,10 @@ internal struct BorderStyleFactory
 				}
 				continue;
 			}
-			canvas.lpn(text, context.afbm().akvu(), new System.Drawing.SolidBrush(context.afbm().akvx()), textPoint.X, textPoint.Y, format);
+			using (System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(context.afbm().akvx()))
+			{
+				canvas.lpn(text, context.afbm().akvu(), textBrush, textPoint.X, textPoint.Y, format);
+			}
 			System.Drawing.SizeF textSize = ExportHelper.MeasureTextWithBounds(canvas, chart.rno(), text, context.afbm().akvu(), ImageTextHelper.ToSizeF(context.afbm().bebl.Size));
 			x += keySize.Width + textSize.Width + (float)(2 * spacing);
 			x += columnGap;
@@ -831,9 +841,14 @@ internal struct BorderStyleFactory
 		canvas.lpz();
 		canvas.lpr(context.afbm().bebl);
 		System.Drawing.StringFormat format = new System.Drawing.StringFormat(System.Drawing.StringFormat.GenericTypographic);
+		int drawn = 0;
 		for (int i = 0; i < runs.Count; i++)
 		{
 			LayoutItem item = runs[i];
+			if (item.bswc())
+			{
+				continue;
+			}
 			if (y > (float)context.afbm().bebl.Bottom)
 			{
 				break;
@@ -847,11 +862,14 @@ internal struct BorderStyleFactory
 				float cellWidth = ExportHelper.CeilingToInt((double)textBounds.Width);
 				float cellHeight = ExportHelper.CeilingToInt((double)textBounds.Height);
 				System.Drawing.RectangleF textRectangle = new System.Drawing.RectangleF(textPoint.X, textPoint.Y, cellWidth, cellHeight);
-				canvas.lpn(text, item.ssf(), new System.Drawing.SolidBrush(item.ssi()), textRectangle, format);
+				using (System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(item.ssi()))
+				{
+					canvas.lpn(text, item.ssf(), textBrush, textRectangle, format);
+				}
 				x += itemWidth;
 				x += columnGap;
-				// i is 0-based here, so the row ends after every columns-th item.
-				if ((i + 1) % columns == 0)
+				// Only shown items are counted, so the row ends after every columns-th shown item.
+				if (++drawn % columns == 0)
 				{
 					x = context.afbm().bebl.X + (float)padding + columnGap / 2f;
 					y += labelSize.Height;
@@ -859,7 +877,10 @@ internal struct BorderStyleFactory
 				}
 				continue;
 			}
-			canvas.lpn(text, item.ssf(), new System.Drawing.SolidBrush(item.ssi()), textPoint.X, textPoint.Y, format);
+			using (System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(item.ssi()))
+			{
+				canvas.lpn(text, item.ssf(), textBrush, textPoint.X, textPoint.Y, format);
+			}
 			Size bodySize = context.afbm().bebl.Size;
 			// Text measuring gets at least one line of height, so that a body that is too short
 			// does not report zero width.
@@ -1148,10 +1169,10 @@ internal struct BorderStyleFactory
 						fittedHeight = ExportHelper.CeilingToInt((double)((float)shown / (float)columns)) * (int)rowSize.Height + 2 * padding;
 						shown += columns;
 					}
-					// If every item fits, or the limit is hit exactly, the last height is kept.
+					// If the last height is within the limit, it is kept.
 					// Otherwise the last row goes past the limit, so it is dropped and the legend
 					// shows only the rows that fit.
-					if (shown >= itemCount || fittedHeight == maxHeight)
+					if (fittedHeight <= maxHeight)
 					{
 						height = fittedHeight;
 					}
@@ -1841,7 +1862,10 @@ internal struct BorderStyleFactory
 			}
 			if (singleRow)
 			{
-				canvas.lpn(text, item.ssf(), new System.Drawing.SolidBrush(item.ssi()), textPoint.X, textPoint.Y, format);
+				using (System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(item.ssi()))
+				{
+					canvas.lpn(text, item.ssf(), textBrush, textPoint.X, textPoint.Y, format);
+				}
 				Size bodySize = bounds.Size;
 				if (bodySize.Height < context.afbm().beci())
 				{
@@ -1855,7 +1879,10 @@ internal struct BorderStyleFactory
 			float cellWidth = ExportHelper.CeilingToInt((double)textBounds.Width);
 			float cellHeight = textBounds.Height;
 			System.Drawing.RectangleF textRectangle = new System.Drawing.RectangleF(textPoint.X, textPoint.Y, cellWidth, cellHeight);
-			canvas.lpn(text, item.ssf(), new System.Drawing.SolidBrush(item.ssi()), textRectangle, format);
+			using (System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(item.ssi()))
+			{
+				canvas.lpn(text, item.ssf(), textBrush, textRectangle, format);
+			}
 			x += itemWidth;
 			x += columnGap;
 			if ((i + 1) % columns == 0)
