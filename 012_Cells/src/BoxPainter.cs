@@ -17,14 +17,16 @@ internal sealed class BoxPainter : ShapeBase3
             path.AddRectangle(bounds);
             Brush brush = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.bfmj(), path);
             GraphicsCanvas.lpn(brush, bounds);
+            brush.Dispose();
+            path.Dispose();
         }
         if (!ShapeSettings.bfmk().bcjx())
         {
             PointF[] points = new PointF[4];
-            points[0] = new PointF(bounds.X, bounds.Bottom / 2f);
-            points[1] = new PointF(bounds.Right / 2f, bounds.Y);
-            points[2] = new PointF(bounds.Right, bounds.Bottom / 2f);
-            points[3] = new PointF(bounds.Right / 2f, bounds.Bottom);
+            points[0] = new PointF(bounds.X, bounds.Y + bounds.Height / 2f);
+            points[1] = new PointF(bounds.X + bounds.Width / 2f, bounds.Y);
+            points[2] = new PointF(bounds.Right, bounds.Y + bounds.Height / 2f);
+            points[3] = new PointF(bounds.X + bounds.Width / 2f, bounds.Bottom);
             // Draws the outline and then one horizontal and one vertical line between the points
             // above.
             GraphicsCanvas.lpn(pen, bounds);
