@@ -63,7 +63,7 @@ internal sealed class BracketRenderer : ShapeBase3
 		}
 		// The radius may not exceed the space between the middle point and either end, or the
 		// upper and lower arcs would overlap.
-		gap = (height - num4) / 2f;
+		gap = Math.Min(num4, height - num4) / 2f;
 		if (gap < num3)
 		{
 			num3 = gap;
@@ -87,6 +87,7 @@ internal sealed class BracketRenderer : ShapeBase3
 				graphicsPath2.AddArc(num + (width / 2f), originY + height - 2f * num3 - ShapeSettings.GetOutline().bckf() / 2f, width, 2f * num3, 180f, -90f);
 				graphicsPath2.CloseFigure();
 				GraphicsCanvas.lpn(pen, graphicsPath2);
+				graphicsPath2.Dispose();
 			}
 			if (!ShapeSettings.GetOutline().bcjx())
 			{
@@ -118,9 +119,10 @@ internal sealed class BracketRenderer : ShapeBase3
 				graphicsPath3.AddArc(num + (width / 2f), originY + num4 - 2f * num3 - ShapeSettings.GetOutline().bckf() / 2f, width, 2f * num3, 180f, -90f);
 				graphicsPath3.AddArc(num + (width / 2f), originY + num4 - ShapeSettings.GetOutline().bckf() / 2f, width, 2f * num3, 270f, -90f);
 				graphicsPath3.AddLine(num + (width / 2f), originY + num3 + num4 - ShapeSettings.GetOutline().bckf() / 2f, num + (width / 2f), originY + height - num3 - ShapeSettings.GetOutline().bckf() / 2f);
-				graphicsPath3.AddArc(num - (width / 2f), originY + height - 2f * num3 - ShapeSettings.GetOutline().bckf(), width, 2f * num3, 0f, 90f);
+				graphicsPath3.AddArc(num - (width / 2f), originY + height - 2f * num3 - ShapeSettings.GetOutline().bckf() / 2f, width, 2f * num3, 0f, 90f);
 				graphicsPath3.CloseFigure();
 				GraphicsCanvas.lpn(pen, graphicsPath3);
+				graphicsPath3.Dispose();
 			}
 			if (!ShapeSettings.GetOutline().bcjx())
 			{
@@ -129,7 +131,7 @@ internal sealed class BracketRenderer : ShapeBase3
 				GraphicsCanvas.lpn(pen2, num + (width / 2f), originY + num4 - 2f * num3 - ShapeSettings.GetOutline().bckf() / 2f, width, 2f * num3, 180f, -90f);
 				GraphicsCanvas.lpn(pen2, num + (width / 2f), originY + num4 - ShapeSettings.GetOutline().bckf() / 2f, width, 2f * num3, 270f, -90f);
 				GraphicsCanvas.lpo(pen2, num + (width / 2f), originY + num4 + num3 - ShapeSettings.GetOutline().bckf() / 2f, num + (width / 2f), originY + height - num3 - ShapeSettings.GetOutline().bckf() / 2f);
-				GraphicsCanvas.lpn(pen2, num - (width / 2f), originY + height - 2f * num3 - ShapeSettings.GetOutline().bckf(), width, 2f * num3, 0f, 90f);
+				GraphicsCanvas.lpn(pen2, num - (width / 2f), originY + height - 2f * num3 - ShapeSettings.GetOutline().bckf() / 2f, width, 2f * num3, 0f, 90f);
 				float num10 = width / 2f;
 				float num11 = num3;
 				float num12 = 3f * num3 / 4f;
@@ -142,6 +144,8 @@ internal sealed class BracketRenderer : ShapeBase3
 		// antialiasing.
 		DrawContent();
 		GraphicsCanvas.lpn(gState);
+		pen.Dispose();
+		graphicsPath.Dispose();
 	}
 
 	internal override void DrawContent()
