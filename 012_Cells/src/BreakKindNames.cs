@@ -2,7 +2,7 @@ internal abstract class BreakKindNames
 {
 	public static string DescribeKind(byte kind)
 	{
-		return KindName(kind) + "Unknown break class: " + kind + ")";
+		return KindName(kind) + " (" + kind + ")";
 	}
 
 	/// <summary>
