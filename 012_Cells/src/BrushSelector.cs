@@ -58,9 +58,8 @@ internal sealed class BrushSelector
     public Brush CreateBrush(CellFormat4 format, System.Drawing.Drawing2D.GraphicsPath area, float scaleX, float scaleY) {
         switch (brushKind) {
             case FillType.GradientFillType:
-                // Uses the field directly, not GetSolidProvider, so a gradient kind set without a
-                // provider gives a null reference here.
-                return solidProvider.CreateBrush(format, area, scaleX, scaleY);
+                // Uses GetSolidProvider, so the provider is created when it does not exist yet.
+                return GetSolidProvider().CreateBrush(format, area, scaleX, scaleY);
             case FillType.TextureFillType:
             case FillType.PatternFillType:
                 return CreatePathBrush(area, false, 1);
