@@ -39,8 +39,10 @@ internal sealed class BrushSerializer
             ColorPairBrush pairBrush = (ColorPairBrush)brush;
             // A colour-pair brush is converted to a GDI+ linear gradient so that it shares the
             // gradient writer.
-            System.Drawing.Drawing2D.LinearGradientBrush gradientBrush = new System.Drawing.Drawing2D.LinearGradientBrush(pairBrush.cacw(), pairBrush.cacv(), pairBrush.cacu(), pairBrush.cact());
-            this.WriteLinearGradientBrush(writer, gradientBrush);
+            using (System.Drawing.Drawing2D.LinearGradientBrush gradientBrush = new System.Drawing.Drawing2D.LinearGradientBrush(pairBrush.cacw(), pairBrush.cacv(), pairBrush.cacu(), pairBrush.cact()))
+            {
+                this.WriteLinearGradientBrush(writer, gradientBrush);
+            }
         }
     }
 
@@ -64,7 +66,10 @@ internal sealed class BrushSerializer
         if (transform != null)
         {
             // The transform is cloned before formatting, so the caller's matrix is not touched.
-            writer.WriteElement(StringPool.Lookup(-187695254), this.options.bzqw(transform.Clone()));
+            using (System.Drawing.Drawing2D.Matrix copy = transform.Clone())
+            {
+                writer.WriteElement(StringPool.Lookup(-187695254), this.options.bzqw(copy));
+            }
         }
         writer.WriteElement(StringPool.Lookup(-187839085), this.options.bzqw(wrapMode));
         writer.NewLine();
@@ -135,7 +140,10 @@ internal sealed class BrushSerializer
             {
                 ScaledRectangle size = BiffStreamReader.adlq(array);
                 System.Drawing.RectangleF rect = new System.Drawing.RectangleF(0f, 0f, (float)size.GetWidth(), (float)size.GetHeight());
-                this.WriteImageBrush(writer, resources, array, rect, brush.WrapMode, brush.Transform.Clone());
+                using (System.Drawing.Drawing2D.Matrix transform = brush.Transform)
+                {
+                    this.WriteImageBrush(writer, resources, array, rect, brush.WrapMode, transform);
+                }
             }
             catch
             {
