@@ -415,9 +415,11 @@ internal sealed class BrushSet : CellFormat5
 
     internal void FillRectangle(RectangleF bounds)
     {
-        GraphicsPath path = new GraphicsPath();
-        path.AddRectangle(bounds);
-        FillPath(path, 1f);
+        using (GraphicsPath path = new GraphicsPath())
+        {
+            path.AddRectangle(bounds);
+            FillPath(path, 1f);
+        }
     }
 
     internal void FillPath(GraphicsPath path)
@@ -438,9 +440,11 @@ internal sealed class BrushSet : CellFormat5
 
     internal void FillPath(RectangleF bounds, GraphicsPath brushPath)
     {
-        GraphicsPath path = new GraphicsPath();
-        path.AddRectangle(bounds);
-        FillPath(path, 1f, brushPath);
+        using (GraphicsPath path = new GraphicsPath())
+        {
+            path.AddRectangle(bounds);
+            FillPath(path, 1f, brushPath);
+        }
     }
 
     internal void FillPath(GraphicsPath path, GraphicsPath brushPath)
