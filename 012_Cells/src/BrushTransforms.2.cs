@@ -327,6 +327,7 @@ internal partial struct BrushTransforms
                 maxW += widthTemp;
             }
         }
+        format.Dispose();
         // The paragraph ends with a ParagraphMarker. The next BuildRuns call may take it off again
         // to continue in the same column.
         if (!isEmptyLine)
@@ -370,6 +371,7 @@ internal partial struct BrushTransforms
         CharacterCell item;
         float y1 = 0f;
         float y2 = 0f;
+        float maxOffset = 0f;
         ArrayList list = new ArrayList();
         ArrayList tempList = new ArrayList();
 
@@ -400,7 +402,8 @@ internal partial struct BrushTransforms
                     list = new ArrayList();
                     // The largest offset applied is added to infolist[3], so the reported extent
                     // covers text that was shifted down.
-                    infolist[3] += y1;
+                    if (y1 > maxOffset)
+                        maxOffset = y1;
                     y1 = 0f;
                     y2 = 0f;
                     // A ParagraphMarker adds to the width only when it is the last item. A
@@ -450,7 +453,8 @@ internal partial struct BrushTransforms
                         tempList.Add(rtitem);
                     }
                     list = new ArrayList();
-                    infolist[3] += y1;
+                    if (y1 > maxOffset)
+                        maxOffset = y1;
                     y1 = 0f;
                     y2 = 0f;
                     if (ParagraphMarker == item.FontName && stack.Count - 1 == i)
@@ -480,6 +484,7 @@ internal partial struct BrushTransforms
             }
         }
 
+        infolist[3] += maxOffset;
         // The caller's list is refilled in place, because the caller keeps a reference to it.
         stack.Clear();
         for (int i = 0; i < tempList.Count; i++)
@@ -631,6 +636,8 @@ internal partial struct BrushTransforms
                         DrawUnderline(canvas, s1, font, b, rf, null);
                 }
             }
+            if (useItemColor)
+                b.Dispose();
         }
     }
 
@@ -885,16 +892,19 @@ internal partial struct BrushTransforms
             sy = rect.Height / textSizeF.Height;
         }
         state = null;
+        SolidBrush brush = new SolidBrush(cl);
         int rotatedInt = Math.Abs(rotatedAngle);
         switch (rotatedInt)
         {
             case 0:
+                state = canvas.Save();
                 if (isSaturated)
                 {
                     canvas.ScaleTransform(sx, sy);
                     rect = adjustedRect;
                 }
-                DrawText(canvas, g.engine, tx, ft, new SolidBrush(cl), rect, strFormat);
+                DrawText(canvas, g.engine, tx, ft, brush, rect, strFormat);
+                canvas.Restore(state);
                 break;
             case 90:
                 state = canvas.Save();
@@ -908,7 +918,7 @@ internal partial struct BrushTransforms
                 // Once rotated a quarter turn, the rectangle is rebuilt with its sides swapped and
                 // centred on the origin.
                 rect = new RectangleF(-rect.Height / 2f, -rect.Width / 2f, rect.Height, rect.Width);
-                DrawText(canvas, g.engine, tx, ft, new SolidBrush(cl), rect, strFormat);
+                DrawText(canvas, g.engine, tx, ft, brush, rect, strFormat);
                 canvas.Restore(state);
                 break;
             case 180:
@@ -921,7 +931,7 @@ internal partial struct BrushTransforms
                 canvas.TranslateTransform(rect.Left + rect.Width / 2f, rect.Top + rect.Height / 2f);
                 canvas.RotateTransform(-rotatedAngle);
                 rect = new RectangleF(-rect.Width / 2f, -rect.Height / 2f, rect.Width, rect.Height);
-                DrawText(canvas, g.engine, tx, ft, new SolidBrush(cl), rect, strFormat);
+                DrawText(canvas, g.engine, tx, ft, brush, rect, strFormat);
                 canvas.Restore(state);
                 break;
             default:
@@ -940,14 +950,17 @@ internal partial struct BrushTransforms
                 canvas.TranslateTransform(rect.Left + rect.Width / 2f, rect.Top + rect.Height / 2f);
                 canvas.RotateTransform(-rotatedAngle);
                 RectangleF newRectangle = new RectangleF(-textSize.Width / 2f, -textSize.Height / 2f, textSize.Width, textSize.Height);
-                DrawText(canvas, g.engine, tx, ft, new SolidBrush(cl), newRectangle, strFormat);
+                DrawText(canvas, g.engine, tx, ft, brush, newRectangle, strFormat);
                 canvas.Restore(state);
                 break;
         }
+        brush.Dispose();
+        strFormat.Dispose();
     }
 
     internal static void DrawText(Canvas canvas, ShapeWriter g, string s, Font f, Brush b, RectangleF rect, StringFormat format)
     {
+        Font orgFont = f;
         // In this state, text that would take more than one line is drawn with its font made
         // smaller by the shape's autofit scale rate.
         if (g != null && g.GetContext() != null && g.GetContext().isActive && g.GetContext().IsCancelled())
@@ -963,6 +976,8 @@ internal partial struct BrushTransforms
             }
         }
         DrawTextWithEffects(canvas, g, s, f, null, b, rect, format);
+        if (f != orgFont)
+            f.Dispose();
     }
 
     internal static void DrawTextWithEffects(Canvas canvas, ShapeWriter g, string s, Font f, IFlagSet flags, Brush b, RectangleF rect, StringFormat format)
@@ -1037,6 +1052,8 @@ internal partial struct BrushTransforms
             bgPath.AddRectangle(newrect);
             Brush gBrush = CreateDefaultPathBrush(fillSettings, bgPath);
             canvas.FillPath(gBrush, gp);
+            gBrush.Dispose();
+            bgPath.Dispose();
         }
         ArrowSpec arrowSpec = g.GetWriter();
         if (!arrowSpec.IsEmpty())
@@ -1054,10 +1071,12 @@ internal partial struct BrushTransforms
             newrectRect.AddRectangle(g.GetContext().GetBounds());
             OutlinePen pen = CreatePenForShape(arrowSpec, newrectRect);
             canvas.DrawPath(pen, gp);
+            newrectRect.Dispose();
 
             arrowSpec.SetStartArrow(oldStartArrow);
             arrowSpec.SetEndArrow(oldEndArrow);
 
         }
+        gp.Dispose();
     }
 }
