@@ -82,7 +82,10 @@ internal partial struct BrushTransforms
 			// shadow colour of pure white would vanish with the background.
 			Canvas graphics = ImageFactory.CreateImage(ImageFactory.ModeFixed, width, height, ImageFormat.Png, canvas.GetRenderSettings(), null, null, new FontFallbackResolver());
 			Color blue = Color.White;
-			graphics.FillRectangle(new SolidBrush(blue), 0, 0, width, height);
+			using (SolidBrush fill = new SolidBrush(blue))
+			{
+				graphics.FillRectangle(fill, 0, 0, width, height);
+			}
 			graphics.DrawString(text, font, brush, new RectangleF(0f, 0f, width, height), format);
 			Bitmap bitmap = graphics.ToBitmap();
 			bitmap.MakeTransparent(blue);
@@ -94,6 +97,7 @@ internal partial struct BrushTransforms
 			canvas.DrawImage(bitmap, new RectangleF(bounds.X + dx, bounds.Y + dy, bitmap.Width - dx, bitmap.Height - dy), new RectangleF(0f, 0f, bitmap.Width - dx, bitmap.Height - dy), GraphicsUnit.Pixel);
 			bitmap.Dispose();
 		}
+		brush.Dispose();
 	}
 
 	/// <summary>
@@ -468,6 +472,7 @@ internal partial struct BrushTransforms
 			PointF center = new PointF(layout.X + layout.Width / 2f, layout.Y + layout.Height / 2f);
 			matrix.RotateAt((float)shape.GetAngle(), center);
 			matrix.TransformPoints(corners);
+			matrix.Dispose();
 		}
 		return BoundsOfPoints(corners);
 	}
