@@ -607,10 +607,14 @@ internal partial struct BrushTransforms
 		rotation.RotateAt((float)shape.GetAngle(),new PointF(ExportHelper.PassThroughFloat(centerX),ExportHelper.PassThroughFloat(centerY)));
 		points = path.PathPoints;
 		rotation.TransformPoints(points);
+		rotation.Dispose();
 		// The path is rebuilt from the rotated points with the original point types, so its curves
 		// and closures are kept.
-		path = new GraphicsPath(points,path.PathTypes);
+		GraphicsPath original = path;
+		path = new GraphicsPath(points,original.PathTypes);
+		original.Dispose();
 		RectangleF rotatedBounds = path.GetBounds();
+		path.Dispose();
 		// The stroke sits on the centre of the path, so the box grows by half the line width on
 		// each side.
 		rotatedBounds.Inflate(shape.GetOutline().bckf() / 2,shape.GetOutline().bckf() / 2);
