@@ -290,6 +290,8 @@ internal partial struct BrushTransforms
 		GraphicsPath graphicsPath = new GraphicsPath();
 		graphicsPath.AddPolygon(array);
 		rectangleF = graphicsPath.GetBounds();
+		graphicsPath.Dispose();
+		matrix.Dispose();
 		// This moves the local bounds back to the page. Since pointF is the origin, this adds the
 		// left and top.
 		rectangleF.X += a.GetLeft() - pointF.X;
@@ -352,6 +354,8 @@ internal partial struct BrushTransforms
 		// does not affect the result.
 		graphicsPath.AddLines(array);
 		RectangleF rect = ImageTextHelper.GetPathBounds(graphicsPath);
+		graphicsPath.Dispose();
+		matrix.Dispose();
 		rect.Inflate(a.GetOutline().bckf() / 2f, a.GetOutline().bckf() / 2f);
 		return new ArrayList
 		{
