@@ -54,8 +54,12 @@ internal partial struct BrushTransforms
 			PointF[] pathPoints = graphicsPath.PathPoints;
 			// Rotating the path points first and then measuring gives a tight box for the turned
 			// shape. Rotating the unturned box would give a wider one.
-			BrushTransforms.GetRotationMatrix(a).TransformPoints(pathPoints);
+			using (Matrix rotationMatrix = BrushTransforms.GetRotationMatrix(a))
+			{
+				rotationMatrix.TransformPoints(pathPoints);
+			}
 			result2 = CanvasPainter.GetPointsBounds(pathPoints);
+			graphicsPath.Dispose();
 		}
 		else
 		{
@@ -656,6 +660,8 @@ internal partial struct BrushTransforms
 				}
 				break;
 			}
+			bool widthFlag = flag;
+			flag = false;
 			switch (c)
 			{
 			case ArrowLength.Short:
@@ -775,9 +781,12 @@ internal partial struct BrushTransforms
 				}
 				break;
 			}
-			if (flag)
+			if (widthFlag)
 			{
 				width /= (float)num;
+			}
+			if (flag)
+			{
 				height /= (float)num;
 			}
 		}
