@@ -673,6 +673,7 @@ internal partial struct BrushTransforms
 		}
 		Brush brush = new SolidBrush(color);
 		BrushTransforms.DrawRuns(canvas, font, brush, charSize, cells, offsetX, offsetY, useStyle);
+		brush.Dispose();
 	}
 
 	public static void DrawWrappedLines(Canvas canvas, Shape2 shape, RectangleF bounds, AutoFitMode verticalAlign, AutoFitMode horizontalAlign, Fill2 direction)
@@ -862,6 +863,7 @@ internal partial struct BrushTransforms
 		MatchCollection matches = new Regex(StringPool.Lookup(-188070403)).Matches(text);
 		float lineHeight = 0f;
 		int lineStart = cells.Count;
+		int firstCell = cells.Count;
 		if(matches.Count > 0)
 		{
 			string part = string.Empty;
@@ -888,6 +890,11 @@ internal partial struct BrushTransforms
 		else
 		{
 			BrushTransforms.WrapText(canvas, text, ref lineHeight, out lineStart, font, isPaused, top, height, charSize, direction, cells, alignment, cursor);
+		}
+		lineStart = cells.Count;
+		while(lineStart > firstCell && ((CharacterCell)cells[lineStart - 1]).Left == ((CharacterCell)cells[cells.Count - 1]).Left)
+		{
+			lineStart--;
 		}
 		BrushTransforms.AlignTrailingRuns(alignment, cells, lineStart, top, height, lineHeight, cursor);
 	}
@@ -938,7 +945,10 @@ internal partial struct BrushTransforms
 			Font font = ExportHelper.CreateFontForItem(match.Value.Substring(0, 1), layoutCell.GetFormatter(), null, null);
 			// With no cell yet, spacing is measured from a sample string in the font of the run at
 			// the match position, and rounded up like the cell size.
-			spacing = BrushTransforms.CeilToInt((double)canvas.lpn(StringPool.Lookup(-188065230), font, default(PointF), new StringFormat(StringFormat.GenericTypographic)).Width);
+			StringFormat measureFormat = new StringFormat(StringFormat.GenericTypographic);
+			spacing = BrushTransforms.CeilToInt((double)canvas.lpn(StringPool.Lookup(-188065230), font, default(PointF), measureFormat).Width);
+			measureFormat.Dispose();
+			font.Dispose();
 		}
 		for(int i = 0; i < match.Length; i++)
 		{
@@ -1074,8 +1084,8 @@ internal partial struct BrushTransforms
 				cell.Bottom = size.Height;
 				cell.Font = font;
 				cells.Add(cell);
-				cursor[0] += charSize.Height;
-				lineHeight += charSize.Height;
+				cursor[0] += advance;
+				lineHeight += advance;
 			}
 		}
 		// cursor[3] keeps the tallest column seen, which the caller uses as the block height for
