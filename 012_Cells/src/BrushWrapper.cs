@@ -30,9 +30,9 @@ internal sealed class BrushWrapper : IDisposable
     }
     public BrushWrapper(System.Drawing.TextureBrush brush)
     {
-        // Borrows the brush's image, so releasing this wrapper leaves the brush usable.
+        // The brush's image getter returns a copy, which this wrapper owns; releasing it leaves the brush usable.
         this.SetBitmap((Bitmap)brush.Image);
-        this.ownsBitmap = false;
+        this.ownsBitmap = true;
     }
     private void SetBitmap(Bitmap value)
     {
