@@ -14,6 +14,10 @@ internal sealed class BufferValue : IValueArray
     public BufferValue(bool[] values)
     {
         bits = BitArrayBase.bglq(values.Length);
+        for (int i = 0;i < values.Length;i++)
+        {
+            bits[i] = values[i];
+        }
     }
     internal BitArrayBase GetBits()
     {
