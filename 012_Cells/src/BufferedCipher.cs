@@ -54,9 +54,6 @@ internal sealed class BufferedCipher : bad, IDisposable
 		this.forEncryption = forEncryption;
 		this.parameters = parameters;
 		this.skipFallback = skipFallback;
-		// This overrides the constructor argument, so skipFallback is always true and
-		// EnsureInitialized never takes the fallback path.
-		this.skipFallback = true;
 		int bitLength = parameters.GetFirst().bhwr();
 		inputBlockSize = GetInputBlockSize(bitLength, forEncryption);
 		outputBlockSize = GetOutputBlockSize(bitLength, forEncryption);
