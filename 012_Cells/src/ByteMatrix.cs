@@ -234,6 +234,8 @@ internal sealed class ByteMatrix : BlockListBase
 					num++;
 				}
 			}
+
+			index += count;
 		}
 		else
 		{
