@@ -41,6 +41,6 @@ internal sealed class ByteSource2 : FileSourceBase
 
 	public override string ToString()
 	{
-		return StringPool.Lookup(-187840424) + data.ToString() + StringPool.Lookup(-187794014);
+		return StringPool.Lookup(-187840424) + data?.ToString() + StringPool.Lookup(-187794014);
 	}
 }
