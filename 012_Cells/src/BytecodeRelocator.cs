@@ -284,11 +284,11 @@ internal sealed class BytecodeRelocator {
                 size = BitConverter.ToUInt16(tokens, pos + 1) * 2 + 3;
                 break;
             case 25:
-                // Unlike every other token, a 25 token with sub-kind 4 is skipped without being
-                // copied to the output.
+                // A 25 token with sub-kind 4 is copied whole, including its 2×count trailing
+                // bytes.
                 if (tokens[pos + 1] == 4) {
-                    pos += BitConverter.ToUInt16(tokens, pos + 2) * 2 + 6;
-                    continue;
+                    size = BitConverter.ToUInt16(tokens, pos + 2) * 2 + 6;
+                    break;
                 }
                 size = 4;
                 break;
@@ -434,6 +434,7 @@ internal sealed class BytecodeRelocator {
                         row += rowDelta;
                         if (row > 1048575) {
                             row = 1048575;
+                            BinaryFieldCodec.WriteRelative32(tokens, pos + 1, row, 0, false, false);
                         } else {
                             // A row that would go negative is not clamped. Instead, the tag is
                             // raised by 6 (for example 36 becomes 42), and the token's column is
@@ -1002,22 +1003,22 @@ internal sealed class BytecodeRelocator {
                 if (enabled) {
                     if (rowDelta != 0) {
                         bool rowRelative = PayloadRouter.HasHighFlag(tokens[pos + 6]);
-                        // Here the relative rows are read and written against firstRow, not
-                        // against a separate anchor.
-                        row = BinaryFieldCodec.ReadRelative20(tokens, pos + 1, firstRow, tokens[pos + 6]);
+                        // Here the relative rows are read against anchorRow and written back
+                        // relative to targetRow.
+                        row = BinaryFieldCodec.ReadRelative20(tokens, pos + 1, anchorRow, tokens[pos + 6]);
                         if (ClampOffset(firstRow, rowDelta, ref row, 1048575)) {
                             tokens[pos] = (byte)(tokens[pos] - 2);
                         } else {
-                            BinaryFieldCodec.WriteRelative32(tokens, pos + 1, row, firstRow, !rowRelative, true);
+                            BinaryFieldCodec.WriteRelative32(tokens, pos + 1, row, targetRow, !rowRelative, true);
                         }
                     }
                     if (columnDelta != 0) {
                         bool columnRelative = PayloadRouter.HasSecondFlag(tokens[pos + 6]);
-                        column = BinaryFieldCodec.ReadRelative14(tokens, pos + 5, firstColumn, tokens[pos + 6]);
+                        column = BinaryFieldCodec.ReadRelative14(tokens, pos + 5, anchorColumn, tokens[pos + 6]);
                         if (ClampOffset(firstColumn, columnDelta, ref column, 16383)) {
                             tokens[pos] = (byte)(tokens[pos] - 2);
                         } else {
-                            BinaryFieldCodec.WriteRelativeShort(tokens, pos + 5, column, firstColumn, !columnRelative, true);
+                            BinaryFieldCodec.WriteRelativeShort(tokens, pos + 5, column, targetColumn, !columnRelative, true);
                         }
                     }
                 }
@@ -1028,25 +1029,25 @@ internal sealed class BytecodeRelocator {
                     if (rowDelta != 0) {
                         bool firstRelative = PayloadRouter.HasHighFlag(tokens[pos + 10]);
                         bool lastRelative = PayloadRouter.HasHighFlag(tokens[pos + 12]);
-                        row = BinaryFieldCodec.ReadRelative20(tokens, pos + 1, firstRow, tokens[pos + 10]);
-                        lastRow = BinaryFieldCodec.ReadRelative20(tokens, pos + 5, firstRow, tokens[pos + 12]);
+                        row = BinaryFieldCodec.ReadRelative20(tokens, pos + 1, anchorRow, tokens[pos + 10]);
+                        lastRow = BinaryFieldCodec.ReadRelative20(tokens, pos + 5, anchorRow, tokens[pos + 12]);
                         if (ClampOffsetPair(firstRow, rowDelta, ref row, ref lastRow, 1048575)) {
                             tokens[pos] = (byte)(tokens[pos] - 2);
                         } else {
-                            BinaryFieldCodec.WriteRelative32(tokens, pos + 1, row, firstRow, !firstRelative, true);
-                            BinaryFieldCodec.WriteRelative32(tokens, pos + 5, lastRow, firstRow, !lastRelative, true);
+                            BinaryFieldCodec.WriteRelative32(tokens, pos + 1, row, targetRow, !firstRelative, true);
+                            BinaryFieldCodec.WriteRelative32(tokens, pos + 5, lastRow, targetRow, !lastRelative, true);
                         }
                     }
                     if (columnDelta != 0) {
                         bool firstRelative = PayloadRouter.HasSecondFlag(tokens[pos + 10]);
                         bool lastRelative = PayloadRouter.HasSecondFlag(tokens[pos + 12]);
-                        column = BinaryFieldCodec.ReadRelative14(tokens, pos + 9, firstColumn, tokens[pos + 10]);
-                        lastColumn = BinaryFieldCodec.ReadRelative14(tokens, pos + 11, firstColumn, tokens[pos + 12]);
+                        column = BinaryFieldCodec.ReadRelative14(tokens, pos + 9, anchorColumn, tokens[pos + 10]);
+                        lastColumn = BinaryFieldCodec.ReadRelative14(tokens, pos + 11, anchorColumn, tokens[pos + 12]);
                         if (ClampOffsetPair(firstColumn, columnDelta, ref column, ref lastColumn, 16383)) {
                             tokens[pos] = (byte)(tokens[pos] - 2);
                         } else {
-                            BinaryFieldCodec.WriteRelativeShort(tokens, pos + 9, column, firstColumn, !firstRelative, true);
-                            BinaryFieldCodec.WriteRelativeShort(tokens, pos + 11, lastColumn, firstColumn, !lastRelative, true);
+                            BinaryFieldCodec.WriteRelativeShort(tokens, pos + 9, column, targetColumn, !firstRelative, true);
+                            BinaryFieldCodec.WriteRelativeShort(tokens, pos + 11, lastColumn, targetColumn, !lastRelative, true);
                         }
                     }
                 }
@@ -1077,8 +1078,8 @@ internal sealed class BytecodeRelocator {
                     column = BinaryFieldCodec.ReadUInt14(tokens, pos + 5);
                     if (column >= firstColumn) {
                         column += columnCount;
-                        if (column > 1048575) {
-                            column = 1048575;
+                        if (column > 16383) {
+                            column = 16383;
                         }
                         BinaryFieldCodec.WriteRelative14(tokens, pos + 5, column, 0, false, false);
                     }
@@ -1154,7 +1155,7 @@ internal sealed class BytecodeRelocator {
                     pos += 14;
                     break;
                 case 29:
-                    pos += 5;
+                    pos += 6;
                     break;
                 default:
                     pos++;
