@@ -770,7 +770,7 @@ internal class ParserSettings : BaseOptions
         Encoding = System.Text.Encoding.UTF8;
     }
 
-    internal bool IsHtml() => Format == FileFormat.HtmlDocument;
+    internal bool IsHtml() => Format == FileFormat.Html || Format == FileFormat.HtmlDocument;
     internal bool IsPlainText() => Format == FileFormat.PlainText;
 
     [System.Obsolete("Use HtmlLoadOptions.StreamProvider property instead.")]
