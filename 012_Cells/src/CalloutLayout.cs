@@ -1855,8 +1855,7 @@ internal struct CalloutLayout
                 plotArea.Height -= titleSize.Height + InnerPadding - space;
             }
         }
-
-        if (chart.adcw() > 0)
+        else if (chart.adcw() > 0)
         {
             if (endpoints[0].Y == endpoints[1].Y)
             {
