@@ -72,7 +72,7 @@ sealed class CalloutShape2 : ShapeBase3
         float cornerSize = 2f * Math.Min(shapeRect.Width, shapeRect.Height) * 0.15f;
         if (Adjustments != null)
         {
-            if (Adjustments.Values.Count > 0)
+            if (Adjustments.Values.Count > 1)
             {
                 adjustX = Convert.ToSingle(Adjustments.Values[0]);
                 adjustY = Convert.ToSingle(Adjustments.Values[1]);
@@ -84,7 +84,7 @@ sealed class CalloutShape2 : ShapeBase3
             }
             else
             {
-                // With an empty adjustment list the default tip offsets of -20473 and 61957 apply,
+                // With fewer than two adjustment values the default tip offsets of -20473 and 61957 apply,
                 // the same as when no adjustments are given.
                 adjustX = -20473f;
                 adjustY = 61957f;
@@ -429,8 +429,10 @@ sealed class CalloutShape2 : ShapeBase3
             case 4:
             {
                 float centerX = textRect.X + textRect.Width / 2f;
-                Matrix matrix = new Matrix(-1f, 0f, 0f, 1f, centerX * 2f, 0f);
-                GraphicsCanvas.MultiplyTransform(matrix);
+                using (Matrix matrix = new Matrix(-1f, 0f, 0f, 1f, centerX * 2f, 0f))
+                {
+                    GraphicsCanvas.MultiplyTransform(matrix);
+                }
                 break;
             }
         }
