@@ -36,9 +36,9 @@ internal sealed class CalloutShape3 : ShapeBase3
 		float ratio;
 		if (bssi.GetAdjustments() != null)
 		{
-			// Once avsr has any entry, both avsr[0] and avsr[1] are read, so it needs at least
+			// Both avsr[0] and avsr[1] are read, so the values are used only when it has at least
 			// two.
-			if (bssi.GetAdjustments().avsr.Count > 0)
+			if (bssi.GetAdjustments().avsr.Count > 1)
 			{
 				barHeight = rect.Height * Convert.ToSingle(bssi.GetAdjustments().avsr[0]) / 100000f;
 				// ratio exceeds 1 only for wide rects. A 200x100 rect gives ratio 2.
@@ -55,16 +55,16 @@ internal sealed class CalloutShape3 : ShapeBase3
 			else
 			{
 				barHeight = rect.Height * 0.5f;
-				// ratio is not held at 1 here. For example, 200x100 gives inset = 200 * (1 -
-				// 50000/200000) = 150, while 100x200 gives ratio 0.5 and inset 0.
-				ratio = rect.Width / rect.Height;
+				// ratio is held at 1 for tall rects. For example, 200x100 gives inset = 200 * (1 -
+				// 50000/200000) = 150, while 100x200 gives ratio 1 and inset 50.
+				ratio = rect.Width > rect.Height ? rect.Width / rect.Height : 1f;
 				inset = rect.Width * (1f - 50000f / (100000f * ratio));
 			}
 		}
 		else
 		{
 			barHeight = rect.Height * 0.5f;
-			ratio = rect.Width / rect.Height;
+			ratio = rect.Width > rect.Height ? rect.Width / rect.Height : 1f;
 			inset = rect.Width * (1f - 50000f / (100000f * ratio));
 		}
 		// With zero bar height and a full-width inset, three open lines meet at the right-middle
@@ -151,7 +151,7 @@ internal sealed class CalloutShape3 : ShapeBase3
 		float ratio = width > height ? width / height : 1f;
 		float barHeight = height / 2f;
 		float inset = width * (1f - 0.5f / ratio);
-		if (adjustments != null && adjustments.GetOrCreateItems().Count > 0)
+		if (adjustments != null && adjustments.GetOrCreateItems().Count > 1)
 		{
 			barHeight = height * (float)adjustments.GetOrCreateItems()[0].argg();
 			inset = width * (1f - (float)adjustments.GetOrCreateItems()[1].argg() / ratio);
