@@ -88,7 +88,7 @@ internal sealed class CalloutShape4 : ShapeBase2
             }
             else if (mW > rect.Width && mH < rect.Height / 2)
             {
-                rotation = 360 - (float)(Math.Atan((rect.Height / 2 + mH) / (mW - rect.Width / 2)) * 180 / Math.PI);
+                rotation = 360 - (float)(Math.Atan((rect.Height / 2 - mH) / (mW - rect.Width / 2)) * 180 / Math.PI);
             }
             else
             {
@@ -350,7 +350,7 @@ internal sealed class CalloutShape4 : ShapeBase2
             }
             else if (mW > Shape.GetWidth() && mH < Shape.GetHeight() / 2)
             {
-                rotation = 360 - (float)(Math.Atan((Shape.GetHeight() / 2 + mH) / (mW - Shape.GetWidth() / 2)) * 180 / Math.PI);
+                rotation = 360 - (float)(Math.Atan((Shape.GetHeight() / 2 - mH) / (mW - Shape.GetWidth() / 2)) * 180 / Math.PI);
             }
             else
             {
