@@ -100,8 +100,8 @@ internal sealed class CalloutShape6 : ShapeBase3
 			array[9] = new PointF(left + boxEdge, top + height);
 			array[10] = new PointF(left, top + height);
 		}
-		// The text area is taken from points 0 to 2, so those points must stay on the box.
-		textBounds = new RectangleF(array[0].X, array[0].Y, array[1].X - array[0].X, array[2].Y - array[1].Y);
+		// The text area is taken from points 0 and 1 and the full height, so those points must stay on the box.
+		textBounds = new RectangleF(array[0].X, array[0].Y, array[1].X - array[0].X, height);
 		graphicsPath.AddPolygon(array);
 		return graphicsPath;
 	}
