@@ -365,11 +365,13 @@ internal  struct CanvasPainter{
             shpList.ajkw(ToStringAlignment(dhAligntype));
             shpList.ajkx(ToStringAlignment(dvAligntype));
             var rect = x;
+            System.Drawing.Drawing2D.GraphicsState stat = null;
             // At angle 0 the box is expanded to the bounds of the element's own rotation.
             if (ang == 0)
                 rect = InflateBoundsBy(x, style.rls());
             else if (!style.rkp.aldq().axqw() && Math.Abs(ang) == 90)
             {
+                stat = canvas.lpx();
                 Point p = new Point((int)(x.Left + x.Width / 2), (int)(x.Top + x.Height / 2));
                 canvas.lpt(p.X, p.Y);
                 canvas.lpn(-ang);
@@ -382,6 +384,8 @@ internal  struct CanvasPainter{
             TextLayout hy = new TextLayout(rect, shpList, style.rmk(), style.rlx());
             hy.SetVisible(style.rkp.aldq().axru() == Alignment8.Center);
             hy.Render(canvas, -ang, style.rno());
+            if (stat != null)
+                canvas.lpn(stat);
         }
 
         /// <summary>
@@ -1015,10 +1019,11 @@ internal  struct CanvasPainter{
             sf.LineAlignment = ToStringAlignment(dvAligntype);
 
             System.Drawing.Drawing2D.GraphicsState stat = null;
+            Brush brush = new SolidBrush(color);
             int angflg = Math.Abs(ang);
             if (angflg == 0)
             {
-                canvas.lpn(str, font, new SolidBrush(color), x, sf);
+                canvas.lpn(str, font, brush, x, sf);
             }
             else if (angflg == 90)
             {
@@ -1029,7 +1034,7 @@ internal  struct CanvasPainter{
                 canvas.lpt(mid.X, mid.Y);
                 canvas.lpn(-ang);
                 x = new RectangleF(-x.Height / 2, -x.Width / 2, x.Height, x.Width);
-                canvas.lpn(str, font, new SolidBrush(color), x, sf);
+                canvas.lpn(str, font, brush, x, sf);
                 canvas.lpn(stat);
             }
             else
@@ -1045,9 +1050,11 @@ internal  struct CanvasPainter{
                 canvas.lpt(x.Left + x.Width / 2, x.Top + x.Height / 2);
                 canvas.lpn(-ang);
                 RectangleF x1 = new RectangleF(-size.Width / 2, -size.Height / 2, size.Width, size.Height);
-                canvas.lpn(str, font, new SolidBrush(color), x1, sf);
+                canvas.lpn(str, font, brush, x1, sf);
                 canvas.lpn(stat);
             }
+            brush.Dispose();
+            sf.Dispose();
         }
 
         /// <summary>
@@ -1091,6 +1098,7 @@ internal  struct CanvasPainter{
             // The first line advances by 20 pixels. After that, each line advances by the measured
             // height of the line before it, when that height is positive.
             int rowheight = 20;
+            Brush brush = new SolidBrush(color);
             for (i = 0; i < ilen; i++)
             {
                 tlist[i] = TextMeasurer4.MeasureString(font.Name, font.Size, array[i], font.Style);
@@ -1104,20 +1112,20 @@ internal  struct CanvasPainter{
                         ArrayList Letterlist = SplitToFit(array[i], canvas, font, columnwidth, element);
                         for (int k = 0; k < Letterlist.Count; k++)
                         {
-                            canvas.lpn((string)Letterlist[k], font, new SolidBrush(color), (float)x, (float)y + columncheight, format);
+                            canvas.lpn((string)Letterlist[k], font, brush, (float)x, (float)y + columncheight, format);
                             columncheight += 16;
                         }
                     }
                     else
                     {
-                        canvas.lpn(array[i], font, new SolidBrush(color), (float)x, (float)y + columncheight, format);
+                        canvas.lpn(array[i], font, brush, (float)x, (float)y + columncheight, format);
                     }
                 }
                 else
                 {
                     // A single line is drawn into the full bounds with the given format, so the
                     // bounds alignment applies. Several lines are drawn at explicit points.
-                    canvas.lpn(array[i], font, new SolidBrush(color), bounds, format);
+                    canvas.lpn(array[i], font, brush, bounds, format);
                 }
 
                 columncheight += rowheight;
@@ -1127,6 +1135,7 @@ internal  struct CanvasPainter{
                     rowheight = tlist[i].Height;
                 }
             }
+            brush.Dispose();
         }
 
         /// <summary>
