@@ -39,6 +39,7 @@ internal sealed class CbcMac2 : BlockCipher3
 		if (parameters is KeyBytes)
 		{
 			cipher.lff(true, (KeyBytes)parameters);
+			Array.Clear(finalMask, 0, finalMask.Length);
 			// The mask is computed in place right after keying; Reset repeats this.
 			cipher.lff(finalMask, 0, finalMask, 0);
 			return;
