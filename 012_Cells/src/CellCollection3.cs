@@ -602,7 +602,7 @@ internal sealed class CellCollection3
 							}
 							probe.Column = cell.Column;
 							found = worksheet.GetRowStore().Cells.Find(cell.Row, probe, 4);
-							if (found == null || found.Kind == ValueKind11.Formula)
+							if (found == null || found.Kind != ValueKind11.Formula)
 							{
 								continue;
 							}
