@@ -170,7 +170,7 @@ internal class CellEditor
             FormulaCell2 newFormula = (FormulaCell2)value;
             // A new formula over a plain value records a change when the formula's cached result
             // differs from the stored plain value.
-            if (Cell.akts != newFormula.auqk || newFormula.auqk != ValueKind11.Null && !Cell.aktt.Equals(value))
+            if (Cell.akts != newFormula.auqk || newFormula.auqk != ValueKind11.Null && !Cell.aktt.Equals(newFormula.auql))
             {
                 RecordChange();
             }
@@ -410,10 +410,10 @@ internal class CellEditor
         // double. Values at or above that magnitude are kept as Double.
         if (value < 2.2250738585072014e-308 && value > -2.2250738585072014e-308)
         {
-            SetTypedValue(ValueKind11.RK, 2, false);
+            SetTypedValue(ValueKind11.RK, 2, true);
             return;
         }
-        SetTypedValue(ValueKind11.Double, value, false);
+        SetTypedValue(ValueKind11.Double, value, true);
     }
 
     internal bool HasValueFlag()
@@ -1212,8 +1212,8 @@ internal class CellEditor
         if (value.akts == ValueKind11.Error)
         {
             MarkedText error = new MarkedText();
-            error.SetText(FormatKind.Text, GetBook().opi().GetSettings().bsns().yon(value.akue()));
             error.SetText(FormatKind.Text, value.akue());
+            error.SetText(FormatKind.Text, GetBook().opi().GetSettings().bsns().yon(value.akue()));
             return error;
         }
         RangeContext range = new RangeContext(Context);
@@ -2835,6 +2835,7 @@ internal class CellEditor
         {
             FormulaParser parser = new FormulaParser(book, ParseMode2.Check, false);
             book.CalculateWithContext(parser);
+            parser.Dispose();
         }
         BinaryReader2 reader = book.CreateWriteStrategy();
         reader.rqh(formula.auqj, 0, -1);
@@ -2901,6 +2902,10 @@ internal class CellEditor
         if (!Context.workbook.saveOptions.bdvw(LayoutFlags.CachedEvaluator))
         {
             context.Dispose();
+        }
+        else
+        {
+            context.akqh.yvl();
         }
         return result;
     }
@@ -3707,6 +3712,10 @@ internal class CellEditor
     {
         Context.aifk(2);
         Reposition();
+        if (Cell.akts != ValueKind11.Formula)
+        {
+            return;
+        }
         FormulaCell2 formula = (FormulaCell2)Cell.aktt;
         if (!formula.auqt())
         {
