@@ -899,7 +899,7 @@ internal sealed class CellExpression
         {
             var area = areas[i];
             clienttype = Math.Max(clienttype,
-                flag ? area.brjy() ? 1 : area.brjz() : area.brjx() ? 1 : area.brka());
+                flag ? area.brjx() ? 1 : area.brjz() : area.brjy() ? 1 : area.brka());
         }
         return clienttype;
     }
@@ -932,7 +932,7 @@ internal sealed class CellExpression
             CellRef linePtg = area.brjh();
             // A reference into another workbook ends the walk at once: literal values, when
             // present, win over the external cells, and the result is always one flat list.
-            if (linePtg.bpbc != GetWorkbook().bcwr())
+            if ((linePtg != null) && (linePtg.bpbc != GetWorkbook().bcwr()))
             {
                 if ((GetValues() == null) || (GetValues().Count == 0))
                 {
@@ -965,7 +965,7 @@ internal sealed class CellExpression
             }
             // A sheet index outside this workbook yields the literal values wrapped as results, or
             // null when there are none.
-            if ((linePtg.bpbd < 0) || (linePtg.bpbd >= GetWorkbook().Count))
+            if ((linePtg == null) || (linePtg.bpbd < 0) || (linePtg.bpbd >= GetWorkbook().Count))
             {
                 clienttype = 1;
                 if (GetValues() != null && GetValues().Count != 0)
@@ -1391,7 +1391,7 @@ internal sealed class CellExpression
             {
                 int h1 = ub.FirstColumn() + ub.Width();
                 int h2 = ub2.FirstColumn() + ub2.Width();
-                int index = h1 - ub.FirstRow();
+                int index = h1 - ub.FirstColumn();
                 if (h2 > h1)
                 {
                     // The tail is only cut when the computed index is strictly inside the list, so
@@ -1427,7 +1427,7 @@ internal sealed class CellExpression
     {
         NameDefinition sheet = GetWorkbook().bcwu()[sheetnum];
         // Out-of-range sheet indexes and unloaded external sheets count as having no values.
-        if ((sheetind < 0) || (sheet.aofv() == null) || (sheetind > sheet.aofv().Length))
+        if ((sheetind < 0) || (sheet.aofv() == null) || (sheetind >= sheet.aofv().Length))
         {
             return false;
         }
