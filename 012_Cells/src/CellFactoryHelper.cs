@@ -80,14 +80,14 @@ internal sealed class CellFactoryHelper : IBlockBuffer
   {
     this.rows = trueValues;
     this.source = ig;
+    this.columns = columns;
+    this.counter = new SymbolCounter(this.rows.Length * this.columns);
     if (nullEntry != null)
       this.SetBlank(nullEntry);
     else
       this.blankPending = true;
     this.pageHeight = pageHeight;
     this.pageWidth = pageWidth;
-    this.columns = columns;
-    this.counter = new SymbolCounter(this.rows.Length * this.columns);
     this.rowOffset = startRow;
     this.colOffset = startCol;
     this.followRows = hor;
@@ -237,6 +237,11 @@ internal sealed class CellFactoryHelper : IBlockBuffer
       if (col >= this.colEnd)
       {
         ++row;
+        if (row >= this.rowEnd)
+        {
+          this.currentCol = this.colEnd;
+          return false;
+        }
         col = this.colOffset;
       }
     }
@@ -253,11 +258,12 @@ internal sealed class CellFactoryHelper : IBlockBuffer
       this.currentRow = row;
       this.rowValues = this.rows[row];
       this.currentCol = col;
-      // This freshly made row is not stored into rows, unlike the allocations in the other
+      // This freshly made row is stored into rows, like the allocations in the other
       // methods.
       if (this.rowValues == null)
       {
         this.rowValues = new Cell2[this.columns];
+        this.rows[row] = this.rowValues;
         this.current = (Cell2) null;
         return true;
       }
@@ -477,7 +483,7 @@ internal sealed class CellFactoryHelper : IBlockBuffer
   public IBlockBuffer Reserve(int col)
   {
     col += this.colOffset;
-    return col < this.colStart || col >= this.colStart ? (IBlockBuffer) new ScopeWrapper(this.blank, this.pageHeight, 1) : (IBlockBuffer) new CellCursor(this.rows, this.source, this.blank, this.rowOffset, this.colOffset, this.pageHeight, this.columns, this.stepRow, this.stepCol, this.followRows, this.followColumns, this.counter);
+    return col < this.colStart || col >= this.colEnd ? (IBlockBuffer) new ScopeWrapper(this.blank, this.pageHeight, 1) : (IBlockBuffer) new CellCursor(this.rows, this.source, this.blank, this.rowOffset, this.colOffset, this.pageHeight, this.columns, this.stepRow, this.stepCol, this.followRows, this.followColumns, this.counter);
   }
 
   /// <summary>
@@ -515,10 +521,13 @@ internal sealed class CellFactoryHelper : IBlockBuffer
     {
       if (this.blankPending)
         this.SetBlank(this.source.MinValue());
-      // The current cell is overwritten with the blank even if it already held a value.
-      this.rowValues[this.currentCol] = this.blank;
+      // The current cell is filled with the blank only if it is still unset.
+      if (this.rowValues[this.currentCol] == null)
+      {
+        this.rowValues[this.currentCol] = this.blank;
+        this.counter.Increment();
+      }
       ++this.currentCol;
-      this.counter.Increment();
       if (this.currentCol < this.colEnd)
       {
         do
@@ -675,8 +684,8 @@ internal sealed class CellFactoryHelper : IBlockBuffer
       return this.blank;
     }
     col += this.colOffset;
-    // The upper check uses greater-than, so col equal to colEnd falls through to the array read.
-    if (col < this.colStart || col > this.colEnd)
+    // The upper check uses greater-or-equal, so col equal to colEnd reads as the blank.
+    if (col < this.colStart || col >= this.colEnd)
     {
       if (this.blankPending)
         this.SetBlank(this.source.MinValue());
