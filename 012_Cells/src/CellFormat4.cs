@@ -17,8 +17,8 @@ internal sealed class CellFormat4
 	}
 
 	/// <summary>
-	/// A set tint or an existing fill makes the result depend on the enabled flag. GetFill never
-	/// returns null, so the true branch is never reached.
+	/// A set tint or an existing fill makes the result depend on the enabled flag. With neither
+	/// set, the format is default.
 	/// </summary>
 	public bool IsDefault()
 	{
@@ -26,7 +26,7 @@ internal sealed class CellFormat4
 		{
 			return this.enabled;
 		}
-		if (this.GetFill() == null)
+		if (!this.HasFill())
 		{
 			return true;
 		}
