@@ -127,6 +127,10 @@ internal sealed class CellFormat9
 		{
 			nameIndex = new Hashtable();
 		}
+		else
+		{
+			nameIndex.Clear();
+		}
 		StringBuilder stringBuilder = new StringBuilder();
 		// Each name is followed by a comma, so the stored list ends with one; splitting it later
 		// yields an extra empty last name.
@@ -148,13 +152,13 @@ internal sealed class CellFormat9
 
 	internal void SetCheckedReference(ColorPalette2 source, int index)
 	{
-		colorKind = ColorKind.Theme;
-		reference = source;
 		int count = ColorCodec.GetColorCount(source);
 		if (index >= count)
 		{
 			throw new FormulaException(ErrorKind.InvalidData, StringPool.Lookup(-187701620) + source.ToString() + StringPool.Lookup(-187696786) + count.ToString());
 		}
+		colorKind = ColorKind.Theme;
+		reference = source;
 		referenceIndex = index;
 	}
 }
