@@ -137,6 +137,9 @@ internal sealed class CellFormatDialog : Form
 	private FontStyle selectedFontStyle;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+	private Font previewFont;
+
+	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private bool optionChecked;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -578,11 +581,19 @@ internal sealed class CellFormatDialog : Form
 			{
 				this.selectedFontStyle = (FontStyle.Bold | FontStyle.Italic);
 			}
-			// If the family lacks the chosen style, italic is used instead. Underline and
-			// strikeout are added after this, so they survive the fallback.
+			// If the family lacks the chosen style, the first available of italic, regular, bold
+			// and bold italic is used instead. Underline and strikeout are added after this, so
+			// they survive the fallback.
 			if (this.selectedFontFamily != null && !this.selectedFontFamily.IsStyleAvailable(this.selectedFontStyle))
 			{
-				this.selectedFontStyle = FontStyle.Italic;
+				foreach (FontStyle style in new FontStyle[] { FontStyle.Italic, FontStyle.Regular, FontStyle.Bold, FontStyle.Bold | FontStyle.Italic })
+				{
+					if (this.selectedFontFamily.IsStyleAvailable(style))
+					{
+						this.selectedFontStyle = style;
+						break;
+					}
+				}
 			}
 			// Only a fully checked box adds the flag. An indeterminate box, meaning mixed cells,
 			// adds nothing.
@@ -594,12 +605,17 @@ internal sealed class CellFormatDialog : Form
 			{
 				this.selectedFontStyle |= FontStyle.Strikeout;
 			}
-			// Text that does not parse as a number sets the -1 sentinel and hides the preview.
-			// Callers treat -1 as "no size".
+			// Text that does not parse as a positive number sets the -1 sentinel and hides the
+			// preview. Callers treat -1 as "no size".
 			try
 			{
 				this.selectedFontSize = Convert.ToSingle(this.fontSizeTextBox.Text);
 				this.previewLabel.Visible = true;
+				if (!(this.selectedFontSize > 0f))
+				{
+					this.selectedFontSize = -1f;
+					this.previewLabel.Visible = false;
+				}
 			}
 			catch (Exception)
 			{
@@ -613,7 +629,13 @@ internal sealed class CellFormatDialog : Form
 			{
 				if (this.selectedFontFamily != null && this.selectedFontSize != -1f)
 				{
-					this.previewLabel.Font = new Font(this.selectedFontFamily, this.selectedFontSize, this.selectedFontStyle);
+					Font oldFont = this.previewFont;
+					this.previewFont = new Font(this.selectedFontFamily, this.selectedFontSize, this.selectedFontStyle);
+					this.previewLabel.Font = this.previewFont;
+					if (oldFont != null)
+					{
+						oldFont.Dispose();
+					}
 				}
 				this.previewLabel.ForeColor = this.fontColor;
 				// An empty background means no fill. The preview shows it as white, but the field
@@ -1772,10 +1794,12 @@ internal sealed class CellFormatDialog : Form
 		}
 		else if (category == StringPool.Lookup(-187771084))
 		{
+			this.ShowDateSample();
 			this.SetTextValue((string)this.dateFormats[this.dateListBox.SelectedIndex]);
 		}
 		else if (category == StringPool.Lookup(-187771079))
 		{
+			this.ShowTimeSample();
 			this.SetTextValue((string)this.timeFormats[this.timeListBox.SelectedIndex]);
 		}
 		else if (category == StringPool.Lookup(-187771134))
