@@ -1348,7 +1348,7 @@ internal sealed class CellFormatMerger
 				}
 				if (((BoolValue)(object)outcome).ayra())
 				{
-					builder.ajsj(upper);
+					builder.ajsj(upper.pvj(evalContext));
 					outcome = builder.pef(evalContext);
 					if (!outcome.she())
 					{
