@@ -47,9 +47,11 @@ internal sealed class CellFormatRecord : PayloadRecord
 				num = num2;
 			}
 			this.SetSize((short)(this.GetSize() + (short)num));
-			// The payload is reallocated here, so every byte written before this point, including
-			// payload[1] = 2 from the constructor, is reset to zero.
-			this.payload = new byte[(int)this.GetSize()];
+			// The payload is reallocated here; every byte written before this point, including
+			// payload[1] = 2 from the constructor, is carried over.
+			byte[] grown = new byte[(int)this.GetSize()];
+			Array.Copy(this.payload, grown, this.payload.Length);
+			this.payload = grown;
 			Array.Copy(BitConverter.GetBytes((ushort)num), 0, this.payload, 16, 2);
 			Array.Copy(BitConverter.GetBytes((ushort)cellData.ImageBytes.Length), 0, this.payload, 18, 2);
 			Array.Copy(BitConverter.GetBytes(174200844), 0, this.payload, 20, 4);
