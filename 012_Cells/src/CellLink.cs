@@ -416,7 +416,7 @@ internal sealed class CellLink
 			CellRange4 area = areaList[0];
 			num = area.GetSheetRef().GetIndex();
 			Worksheet3 worksheet2 = inputWorksheet.workbook[num];
-			CellEditor result = worksheet2.GetCells().GetCell(area.FirstColumn(), area.FirstRow(), false);
+			CellEditor result = worksheet2.GetCells().GetCell(area.FirstRow(), area.FirstColumn(), false);
 			return result;
 		}
 		return null;
