@@ -125,7 +125,12 @@ internal sealed class CellMap : ItemCollection16
                 {
                     if (methodRecord.HasValue())
                     {
-                        methodRecord.SetValue(this.workbook.bcwy(methodRecord.FindValue()).GetValue());
+                        CellRange4 gcsrv = this.workbook.bcwy(methodRecord.FindValue());
+
+                        if (gcsrv != null)
+                        {
+                            methodRecord.SetValue(gcsrv.GetValue());
+                        }
                     }
                 }
             }
