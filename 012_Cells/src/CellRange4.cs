@@ -695,9 +695,9 @@ internal sealed class CellRange4
       if (format != null)
         styleIndex = this.GetWorksheet().workbook.RegisterStyle(format);
     }
-    // When the area includes row index 16383, column records are styled too and the loop runs to
-    // the sheet's max row.
-    if (this.IsRowIncluded(16383))
+    // When the area includes the grid's last row, column records are styled too and the loop runs
+    // to the sheet's max row.
+    if (this.IsRowIncluded(this.sheet.workbook.GetSettings().IsLargeGrid() ? 1048575 : 65535))
     {
       lastRow = this.sheet.GetMaxRow();
       for (int column = range.StartColumn; column <= range.EndColumn; ++column)
@@ -1652,10 +1652,10 @@ internal sealed class CellRange4
     bool overlapping = false;
     int rowCount = this.Width();
     int columnCount = this.Height();
-    // Column records move only when the range spans 65536 rows, and row records only when it spans
-    // 256 columns. When moving forward, records are processed from the far end, so none is
-    // overwritten before it is read.
-    if (this.Width() == 65536)
+    // Column records move only when the range spans every row of the grid, and row records only
+    // when it spans every column. When moving forward, records are processed from the far end, so
+    // none is overwritten before it is read.
+    if (this.Width() == (this.sheet.workbook.GetSettings().IsLargeGrid() ? 1048576 : 65536))
     {
       if (this.area.StartColumn < column)
       {
@@ -1668,7 +1668,7 @@ internal sealed class CellRange4
           this.MoveColumnInfo(this.area.StartColumn + index, column + index);
       }
     }
-    if (this.Height() == 256)
+    if (this.Height() == (this.sheet.workbook.GetSettings().IsLargeGrid() ? 16384 : 256))
     {
       if (this.area.StartRow < row)
       {
@@ -2647,7 +2647,7 @@ internal sealed class CellRange4
                       if (mapped > 15)
                       {
                         if (targetRow == null)
-                          targetRow = this.sheet.GetRows().GetCellWithOptions(rowOffset + this.area.StartRow, false, true, true);
+                          targetRow = this.sheet.GetRows().GetCellWithOptions(rowOffset + this.area.StartRow - skippedRows, false, true, true);
                         targetRow.LoadCell(columnOffset + this.area.StartColumn, false, true).SetStyleIndex(mapped);
                       }
                     }
@@ -2768,7 +2768,7 @@ internal sealed class CellRange4
                       if (style >= 15)
                       {
                         if (targetRow == null)
-                          targetRow = this.sheet.GetRows().GetCellWithOptions(rowOffset + this.area.StartRow, false, true, true);
+                          targetRow = this.sheet.GetRows().GetCellWithOptions(rowOffset + this.area.StartRow - skippedRows, false, true, true);
                         target = targetRow.LoadCell(columnOffset + this.area.StartColumn - skipped, false, true);
                         target.SetStyleIndex(style);
                       }
