@@ -865,11 +865,10 @@ internal abstract class CellRange7 : ICursor, DescriptorBase, ComponentBase
                         {
                             values[currentRow][currentColumn] = number.axdv();
                         }
-                        else
+                        else if (failOnInvalid)
                         {
-                            // Unlike the other loops, a non-numeric cell fails here even without
-                            // the invalid-value option, since this branch is entered only when
-                            // that option is set or the fill is a fault.
+                            // As in the other loops, a non-numeric cell fails here only when the
+                            // invalid-value option is set.
                             return options.bkcp();
                         }
                     }
