@@ -190,6 +190,10 @@ internal sealed class CellRangeCollection : CollectionBase
 			foreach (CellRange item3 in arrayList)
 			{
 				r = item3;
+				if (r.StartColumn == b && r.EndColumn == b)
+				{
+					continue;
+				}
 				if (r.StartColumn > b)
 				{
 					r.StartColumn--;
@@ -222,6 +226,10 @@ internal sealed class CellRangeCollection : CollectionBase
 			foreach (CellRange item6 in arrayList2)
 			{
 				CellRange cellRange2 = (r = item6);
+				if (cellRange2.StartRow == a && cellRange2.EndRow == a)
+				{
+					continue;
+				}
 				if (cellRange2.StartRow > a)
 				{
 					cellRange2.StartRow--;
