@@ -184,7 +184,7 @@ internal sealed class CellRangeCollection2 : CollectionBase
 				{
 					cellRange.EndColumn--;
 				}
-				if (cellRange.StartRow != cellRange.EndRow || cellRange.StartColumn != cellRange.EndColumn)
+				if (cellRange.EndColumn >= cellRange.StartColumn && (cellRange.StartRow != cellRange.EndRow || cellRange.StartColumn != cellRange.EndColumn))
 				{
 					List.Add(cellRange);
 				}
@@ -214,7 +214,7 @@ internal sealed class CellRangeCollection2 : CollectionBase
 				{
 					cellRange.EndRow--;
 				}
-				if (cellRange.StartRow != cellRange.EndRow || cellRange.StartColumn != cellRange.EndColumn)
+				if (cellRange.EndRow >= cellRange.StartRow && (cellRange.StartRow != cellRange.EndRow || cellRange.StartColumn != cellRange.EndColumn))
 				{
 					List.Add(cellRange);
 				}
