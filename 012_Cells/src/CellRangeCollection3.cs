@@ -80,6 +80,7 @@ internal sealed class CellRangeCollection3 : CollectionBase
 		{
 			FilterList2 range = (FilterList2)source.InnerList[i];
 			FilterList2 copy = new FilterList2(this, range.GetStartIndex(), range.GetEndIndex());
+			copy.CopyFrom(range);
 			base.InnerList.Add(copy);
 		}
 	}
