@@ -42,11 +42,11 @@ internal sealed class CellRangeSnapshot3 : WorksheetViewState
 	}
 
 	/// <summary>
-	/// Only the -1, -1 position is accepted.
+	/// Only the -1, -1 position on the captured sheet is accepted.
 	/// </summary>
 	internal override bool TryBegin(Worksheet sheet, int row, int column)
 	{
-		return row == -1 && column == -1;
+		return sheet == worksheet && row == -1 && column == -1;
 	}
 
 	internal override void Begin()
