@@ -97,7 +97,11 @@ internal sealed class CellReferenceParser
 				}
 				// Rows are one-based in the text, so "3" gives 2. The digits must end the text, so
 				// a column after the row is rejected.
-				row = int.Parse(text.Substring(start, i - start)) - 1;
+				if (!int.TryParse(text.Substring(start, i - start), out row) || row < 1)
+				{
+					return false;
+				}
+				row--;
 				if (row > 1048575)
 				{
 					return false;
@@ -179,7 +183,11 @@ internal sealed class CellReferenceParser
 				{
 					i++;
 				}
-				row = int.Parse(text.Substring(start, i - start)) - 1;
+				if (!int.TryParse(text.Substring(start, i - start), out row))
+				{
+					return false;
+				}
+				row--;
 				if (row > 1048575)
 				{
 					return false;
@@ -221,7 +229,7 @@ internal sealed class CellReferenceParser
 			items[i] = items[i].Trim();
 		}
 		// A leading '=' is dropped from the first item only.
-		if (items.Length != 0 && items[0][0] == '=')
+		if (items.Length != 0 && items[0].Length != 0 && items[0][0] == '=')
 		{
 			items[0] = items[0].Substring(1);
 		}
@@ -233,10 +241,19 @@ internal sealed class CellReferenceParser
 		for (int i = 0; i < items.Length; i++)
 		{
 			string item = items[i];
+			if (item.Length == 0)
+			{
+				success = false;
+				return null;
+			}
 			byte[] encoded = EncodeFormula(workbook, sheetIndex, item, true, allowNames, true, out success);
 			if (!success)
 			{
 				return null;
+			}
+			if (position + encoded.Length + 12 * (items.Length - i) + 1 > buffer.Length)
+			{
+				System.Array.Resize(ref buffer, position + encoded.Length + 12 * (items.Length - i) + 1);
 			}
 			System.Array.Copy(encoded, 0, buffer, position, encoded.Length);
 			position += encoded.Length;
@@ -324,7 +341,7 @@ internal sealed class CellReferenceParser
 				result = new byte[11];
 				result[0] = 59;
 				System.Array.Copy(System.BitConverter.GetBytes((ushort)externIndex), 0, result, 1, 2);
-				if (TryParseReference(formula.Substring(0, rangeMatch.Index).Trim(), out row, out column, ref rowAbsolute, ref columnAbsolute, ref noColumn, ref noRow))
+				if (TryParseReference(formula.Substring(0, rangeMatch.Index).Trim(), out row, out column, ref rowAbsolute, ref columnAbsolute, ref noColumn, ref noRow) && row <= ushort.MaxValue && column <= byte.MaxValue)
 				{
 					if (!noRow)
 					{
@@ -339,7 +356,7 @@ internal sealed class CellReferenceParser
 				{
 					throw new FormulaException(ErrorKind.InvalidData, StringPool.Lookup(-187809308));
 				}
-				if (TryParseReference(formula.Substring(rangeMatch.Index + 1).Trim(), out row, out column, ref rowAbsolute, ref columnAbsolute, ref noColumn, ref noRow))
+				if (TryParseReference(formula.Substring(rangeMatch.Index + 1).Trim(), out row, out column, ref rowAbsolute, ref columnAbsolute, ref noColumn, ref noRow) && row <= ushort.MaxValue && column <= byte.MaxValue)
 				{
 					if (!noRow)
 					{
@@ -414,7 +431,7 @@ internal sealed class CellReferenceParser
 		}
 		// A single-cell token needs both a row and a column; partial references fall through to
 		// name lookup.
-		if (TryParseReference(formula, out row, out column, ref rowAbsolute, ref columnAbsolute, ref noColumn, ref noRow) && !noColumn && !noRow)
+		if (TryParseReference(formula, out row, out column, ref rowAbsolute, ref columnAbsolute, ref noColumn, ref noRow) && !noColumn && !noRow && row <= ushort.MaxValue && column <= byte.MaxValue)
 		{
 			if (hasSheet || forceExternal)
 			{
