@@ -468,7 +468,7 @@ internal partial class CellRegion : lw
 			lastColumn = 0;
 			position++;
 		}
-		int lastMatchColumn = -1;
+		int lastMatchColumn = end == start ? 0 : -1;
 		// Keys are sorted, so the first key whose row passes rowCount ends the scan; keys in a row
 		// but outside the columns are skipped.
 		for (; position < keys.Length; position++)
