@@ -883,7 +883,12 @@ internal struct CellRenderer
 		switch (chartType)
 		{
 			case ChartType2.Scatter:
+			case ChartType2.ScatterConnectedByCurvesWithDataMarker:
+			case ChartType2.ScatterConnectedByCurvesWithoutDataMarker:
+			case ChartType2.ScatterConnectedByLinesWithDataMarker:
+			case ChartType2.ScatterConnectedByLinesWithoutDataMarker:
 			case ChartType2.Bubble:
+			case ChartType2.Bubble3D:
 				return true;
 		}
 
@@ -992,6 +997,7 @@ internal struct CellRenderer
 		}
 
         StringFormat format = new StringFormat();
+        SolidBrush brush = new SolidBrush(color);
         format.Alignment = TextMeasurer3.ToStringAlignment(horizontal);
         format.LineAlignment = TextMeasurer3.ToStringAlignment(vertical);
 
@@ -999,7 +1005,7 @@ internal struct CellRenderer
 
         if (angle == 0)
         {
-            canvas.DrawString(text, font, new SolidBrush(color), bounds, format);
+            canvas.DrawString(text, font, brush, bounds, format);
         }
         else if (angle == 90)
         {
@@ -1007,7 +1013,7 @@ internal struct CellRenderer
             canvas.RotateTransform(-rotation);
             bounds = new Rectangle(-bounds.Height / 2, -bounds.Width / 2, bounds.Height, bounds.Width);
 
-            canvas.DrawString(text, font, new SolidBrush(color), bounds, format);
+            canvas.DrawString(text, font, brush, bounds, format);
         }
         else
         {
@@ -1023,9 +1029,11 @@ internal struct CellRenderer
             canvas.RotateTransform(-rotation);
 
             RectangleF rotatedBounds = new RectangleF(-size.Width / 2, -size.Height / 2, size.Width, size.Height);
-            canvas.DrawString(text, font, new SolidBrush(color), rotatedBounds, format);
+            canvas.DrawString(text, font, brush, rotatedBounds, format);
         }
 
+        brush.Dispose();
+        format.Dispose();
         canvas.Restore(state);
     }
 
