@@ -769,9 +769,9 @@ internal sealed class CellRenderer2
 							   BorderSide.RightBorder) * (float) this.ScaleFactors[1];
 					centerEnd = BorderMetrics.aqgq(this.Cell, lastRow, lastColumn, lastRow, lastColumn + 1, BorderSide.BottomBorder, lastRow + 1, lastColumn,
 							  BorderSide.RightBorder) * (float) this.ScaleFactors[1];
-					firstLine = ShapeElement4.CreateLine(new PointF(x - offset + width, y + outerStart),
-							new PointF(x - offset + width, y + height - outerEnd));
-					secondLine = ShapeElement4.CreateLine(new PointF(x + offset + width, y + innerStart), new PointF(x + offset + width, y + height - innerEnd));
+					firstLine = ShapeElement4.CreateLine(new PointF(x - offset + width, y + innerStart),
+							new PointF(x - offset + width, y + height - innerEnd));
+					secondLine = ShapeElement4.CreateLine(new PointF(x + offset + width, y + outerStart), new PointF(x + offset + width, y + height - outerEnd));
 					centerLine = ShapeElement4.CreateLine(new PointF(x + width, y + centerStart), new PointF(x + width, y + height - centerEnd));
 					break;
 				case 3:
@@ -789,7 +789,7 @@ internal sealed class CellRenderer2
 						   (float) this.ScaleFactors[0];
 					centerStart = BorderMetrics.aqgq(this.Cell, lastRow, lastColumn, lastRow + 1, lastColumn, BorderSide.LeftBorder, lastRow, lastColumn - 1,
 							  BorderSide.BottomBorder) * (float) this.ScaleFactors[0];
-					centerEnd = BorderMetrics.aqgq(this.Cell, lastRow, lastColumn, lastRow + 1, lastColumn, BorderSide.RightBorder, lastRow, lastColumn + this.CellFormat.vde(),
+					centerEnd = BorderMetrics.aqgq(this.Cell, lastRow, lastColumn, lastRow + 1, lastColumn, BorderSide.RightBorder, lastRow, lastColumn + 1,
 							   BorderSide.BottomBorder) * (float) this.ScaleFactors[0];
 					firstLine = ShapeElement4.CreateLine(new PointF(x + innerStart, y + height - offset),
 							new PointF(x + width - innerEnd, y + height - offset));
