@@ -952,6 +952,8 @@ internal struct CellRenderer3
 					{
 						canvas.lpn(text, font, brush, textRect, format);
 					}
+					brush.Dispose();
+					format.Dispose();
 				}
 			}
 		}
@@ -1313,12 +1315,12 @@ internal struct CellRenderer3
 	{
 		double number = 0;
 		// The number must end at the terminator token and have at least one character before it.
-		// Otherwise the result is 0. double.Parse uses the current culture and throws on text it
+		// Otherwise the result is 0. double.Parse uses the invariant culture and throws on text it
 		// cannot read.
 		int end = text.IndexOf(StringPool.Lookup(-187794014));
 		if (end > 0)
 		{
-			number = double.Parse(text.Substring(0, end));
+			number = double.Parse(text.Substring(0, end), System.Globalization.CultureInfo.InvariantCulture);
 		}
 		return number;
 	}
@@ -1519,7 +1521,7 @@ internal struct CellRenderer3
 			angle = Math.Abs(rotation);
 			if (angle == 0)
 			{
-				canvas.lpn(text, font, new SolidBrush(color), bounds, format);
+				using (Brush textBrush = new SolidBrush(color)) canvas.lpn(text, font, textBrush, bounds, format);
 			}
 			else if (angle == 90)
 			{
@@ -1529,7 +1531,7 @@ internal struct CellRenderer3
 				// Half a pixel of extra height keeps the last line of 90-degree text from being
 				// clipped.
 				bounds.Height += 0.5f;
-				canvas.lpn(text, font, new SolidBrush(color), bounds, format);
+				using (Brush textBrush = new SolidBrush(color)) canvas.lpn(text, font, textBrush, bounds, format);
 			}
 			else
 			{
@@ -1541,9 +1543,10 @@ internal struct CellRenderer3
 				canvas.lpt(bounds.Left + bounds.Width / 2f, bounds.Top + bounds.Height / 2f);
 				canvas.lpn((float)(-rotation));
 				RectangleF textBounds = new RectangleF(-textSize.Width / 2f, -textSize.Height / 2f, textSize.Width, textSize.Height);
-				canvas.lpn(text, font, new SolidBrush(color), textBounds, format);
+				using (Brush textBrush = new SolidBrush(color)) canvas.lpn(text, font, textBrush, textBounds, format);
 			}
 		}
+		format.Dispose();
 		canvas.lpn(state);
 	}
 
@@ -1568,7 +1571,7 @@ internal struct CellRenderer3
 		int angle = Math.Abs(rotation);
 		if (angle == 0)
 		{
-			canvas.lpn(text, font, new SolidBrush(color), bounds, format);
+			using (Brush textBrush = new SolidBrush(color)) canvas.lpn(text, font, textBrush, bounds, format);
 		}
 		else if (angle == 90)
 		{
@@ -1576,7 +1579,7 @@ internal struct CellRenderer3
 			canvas.lpt(bounds.Left + bounds.Width / 2, bounds.Top + bounds.Height / 2);
 			canvas.lpn((float)(-rotation));
 			bounds = new Rectangle(-bounds.Height / 2, -bounds.Width / 2, bounds.Height, bounds.Width);
-			canvas.lpn(text, font, new SolidBrush(color), bounds, format);
+			using (Brush textBrush = new SolidBrush(color)) canvas.lpn(text, font, textBrush, bounds, format);
 			canvas.lpn(state);
 		}
 		else
@@ -1588,9 +1591,10 @@ internal struct CellRenderer3
 			canvas.lpt(bounds.Left + bounds.Width / 2, bounds.Top + bounds.Height / 2);
 			canvas.lpn((float)(-rotation));
 			RectangleF textBounds = new RectangleF(-textSize.Width / 2f, -textSize.Height / 2f, textSize.Width, textSize.Height);
-			canvas.lpn(text, font, new SolidBrush(color), textBounds, format);
+			using (Brush textBrush = new SolidBrush(color)) canvas.lpn(text, font, textBrush, textBounds, format);
 			canvas.lpn(state);
 		}
+		format.Dispose();
 	}
 
 	internal static void DrawConnector(Canvas canvas, ChartLineStyle style, Rectangle bounds, PointF anchor, float offset, RectangleF plotArea)
@@ -1636,6 +1640,7 @@ internal struct CellRenderer3
 				canvas.lpn(pen, path);
 				break;
 			case 3:
+				path.Dispose();
 				path = new GraphicsPath();
 				path.AddLine(bottomMid, anchor);
 				pen = style.cblm(path);
@@ -1643,6 +1648,7 @@ internal struct CellRenderer3
 				break;
 			case 4:
 			case 6:
+				path.Dispose();
 				path = new GraphicsPath();
 				bend = new PointF(leftMid.X - offset, leftMid.Y);
 				path.AddLine(leftMid, bend);
@@ -1655,6 +1661,7 @@ internal struct CellRenderer3
 				// the left midpoint and less than 22.5 to its left.
 				if (style.cbll().addw() != ChartType2.Bubble || (!(anchor.Y - leftMid.Y < 7.5) || !(leftMid.X - anchor.X < 22.5)))
 				{
+					path.Dispose();
 					path = new GraphicsPath();
 					path.AddLine(leftMid, anchor);
 					pen = style.cblm(path);
@@ -1666,6 +1673,7 @@ internal struct CellRenderer3
 				{
 					if (topMid.Y > plotArea.Bottom)
 					{
+						path.Dispose();
 						path = new GraphicsPath();
 						path.AddLine(topMid, anchor);
 						pen = style.cblm(path);
@@ -1679,6 +1687,7 @@ internal struct CellRenderer3
 		{
 			pen.Dispose();
 		}
+		path.Dispose();
 	}
 
 	/// <summary>
