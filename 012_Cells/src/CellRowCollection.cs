@@ -355,8 +355,8 @@ internal sealed class CellRowCollection : CollectionBase
 		for (int i = 0; i < base.Count; i++)
 		{
 			SequenceMatcher spans = this[i].spans;
-			// Any group not yet covering (row, column) gets the single target cell added.
-			if (spans.IndexOfPoint(row, column) <= -1)
+			// Any group covering (row, column) gets the single target cell added.
+			if (spans.IndexOfPoint(row, column) > -1)
 			{
 				spans.IndexOfPacked(targetRow, targetColumn, targetRow, targetColumn);
 			}
@@ -442,8 +442,8 @@ internal sealed class CellRowCollection : CollectionBase
 		{
 			System.Collections.ArrayList arrayList = RangeOps.RemoveColumns(spans[num], targetRow, rowCount);
 			spans.RemoveAt(num);
-			// arrayList may be null here, and then the foreach below would throw.
-			if (arrayList != null && arrayList.Count <= 0)
+			// arrayList may be null here, and then nothing is put back.
+			if (arrayList == null || arrayList.Count <= 0)
 			{
 				continue;
 			}
