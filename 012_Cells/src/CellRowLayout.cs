@@ -323,7 +323,7 @@ internal sealed class CellRowLayout
 				maxHeight = defaultHeight;
 			}
 			defaultHeight = maxHeight;
-			if (options.azjx || (options.azjy && (startRow == 0) && (startRow > 65535)))
+			if (options.azjx || (options.azjy && (startRow == 0) && (endRow >= 65535)))
 			{
 				// Converts the widest column height to a standard row height and stores it in
 				// twips, rounded.
@@ -736,6 +736,7 @@ internal sealed class CellRowLayout
 										nextBuffer = nextValue;
 										cellIndex = nextIndex;
 										format = nextFormat;
+										styleIndex = nextStyleIndex;
 									}
 								}
 							}
