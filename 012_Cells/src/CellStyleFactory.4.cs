@@ -190,8 +190,8 @@ internal sealed partial class CellStyleFactory
 		Color black = Color.Black;
 		CellFormat7 format = new CellFormat7(workbook);
 		format.bmkp().tip(true);
-		// Color.FromArgb(128, 128, 0) is olive, not the dark red that the method name suggests.
-		format.bmkp().tig(Color.FromArgb(128, 128, 0));
+		// Color.FromArgb(128, 0, 0) is the dark red that the method name suggests.
+		format.bmkp().tig(Color.FromArgb(128, 0, 0));
 		format.bmkp().tit(12);
 		// Passing 90 turns the text a quarter turn, and the size is set to 12 just before it.
 		format.bmjz(90);
