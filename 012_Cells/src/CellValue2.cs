@@ -354,8 +354,8 @@ internal sealed class CellValue2
 	{
 		if ((rk & 3) == 2)
 		{
-			target.Kind = ValueKind11.RK;
-			target.Value = rk >> 2;
+			target.Kind = ValueKind11.Double;
+			target.Value = (double)(rk >> 2);
 		}
 		else
 		{
