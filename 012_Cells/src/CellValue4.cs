@@ -47,7 +47,7 @@ internal sealed class CellValue4
         }
         if (HasFlag(BranchFlag.Default))
         {
-            flagBits &= 253;
+            flagBits &= 65533;
         }
         else if (a == BranchFlag.None && b)
         {
