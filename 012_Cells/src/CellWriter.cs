@@ -640,7 +640,7 @@ internal sealed class CellWriter
                         }
                         break;
                     case TypeCode.Int64:
-                        if ((long)obj > 536870911L)
+                        if ((long)obj > 536870911L || (long)obj < int.MinValue)
                         {
                             cell.SetNumber((double)(long)obj);
                         }
