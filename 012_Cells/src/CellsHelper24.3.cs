@@ -476,6 +476,10 @@ internal sealed class SheetRangeCursor : IRangeCursor
             -1
         };
         CellItem rows = this.engine.CreateRangeIterator(this.startRow, this.endRow, false);
+        if (rows == null)
+        {
+            return;
+        }
         // Starts past the last column so that the first filled cell always lowers it, and so that
         // the check at the end can tell that nothing was found.
         this.firstColumn = this.endColumn + 1;
@@ -1098,12 +1102,12 @@ internal sealed class ArrowCalloutShape : ShapeBase2
         }
         else if (this.RenderContext.Geometry.Adjustments.Count == 2)
         {
-            adjustX1 = width * 9146f / 21600f;
-            adjustX2 = width * System.Convert.ToSingle(((ShapeAdjustment)this.RenderContext.Geometry.Adjustments[0]).GetValue()) / 21600f;
-            adjustX3 = width * System.Convert.ToSingle(((ShapeAdjustment)this.RenderContext.Geometry.Adjustments[1]).GetValue()) / 21600f;
-            adjustY1 = height * 9146f / 21600f;
-            adjustY2 = height * System.Convert.ToSingle(((ShapeAdjustment)this.RenderContext.Geometry.Adjustments[0]).GetValue()) / 21600f;
-            adjustY3 = height * System.Convert.ToSingle(((ShapeAdjustment)this.RenderContext.Geometry.Adjustments[1]).GetValue()) / 21600f;
+            adjustX1 = width * System.Convert.ToSingle(((ShapeAdjustment)this.RenderContext.Geometry.Adjustments[0]).GetValue()) / 21600f;
+            adjustX2 = width * System.Convert.ToSingle(((ShapeAdjustment)this.RenderContext.Geometry.Adjustments[1]).GetValue()) / 21600f;
+            adjustX3 = width * 6314f / 21600f;
+            adjustY1 = height * System.Convert.ToSingle(((ShapeAdjustment)this.RenderContext.Geometry.Adjustments[0]).GetValue()) / 21600f;
+            adjustY2 = height * System.Convert.ToSingle(((ShapeAdjustment)this.RenderContext.Geometry.Adjustments[1]).GetValue()) / 21600f;
+            adjustY3 = height * 6314f / 21600f;
         }
         else if (this.RenderContext.Geometry.Adjustments.Count == 1)
         {
