@@ -31,8 +31,7 @@ internal sealed class CertificateEntry
 	private Metadata policy;
 
 	/// <summary>
-	/// The getter reads from the credential, not from the field the setter writes, so a set value
-	/// is not returned.
+	/// The getter reads from the credential, which the setter rebuilds from the assigned certificate.
 	/// </summary>
 	[InternalUse]
 	public System.Security.Cryptography.X509Certificates.X509Certificate2 Certificate
@@ -48,6 +47,7 @@ internal sealed class CertificateEntry
 		set
 		{
 			certificate = value;
+			credential = value == null ? null : new CertificateSigner(value);
 		}
 	}
 
