@@ -93,6 +93,13 @@ internal class CertificateSigner
 			// Passing true checks only the signature, not the certificate chain; this certificate
 			// is supplied as an extra store for the lookup.
 			signedCms.CheckSignature(extraStore, true);
+			foreach (SignerInfo signerInfo in signedCms.SignerInfos)
+			{
+				if (signerInfo.Certificate != null && signerInfo.Certificate.Thumbprint != this.GetCertificate().Thumbprint)
+				{
+					return false;
+				}
+			}
 			return true;
 		}
 		catch
@@ -181,10 +188,19 @@ internal class CertificateSigner
 
 	internal static byte[] ComputeStreamHash(Stream stream, Digest hashAlgo)
 	{
-		// Reads from the current position for Length bytes and ignores the count returned by Read,
-		// so a short read leaves trailing zeros in the hashed buffer.
+		// Reads the whole stream from the start, repeating Read until Length bytes are filled.
 		byte[] array = new byte[stream.Length];
-		stream.Read(array, 0, array.Length);
+		stream.Position = 0L;
+		int offset = 0;
+		while (offset < array.Length)
+		{
+			int read = stream.Read(array, offset, array.Length - offset);
+			if (read <= 0)
+			{
+				throw new EndOfStreamException();
+			}
+			offset += read;
+		}
 		CipherAdapter cipherAdapter = new CipherAdapter(CertificateSigner.GetHashName(hashAlgo));
 		return cipherAdapter.Transform(array);
 	}
