@@ -188,7 +188,12 @@ internal sealed class ChainSource
 
     public override int GetHashCode()
     {
-        return this.CopyEntries().GetHashCode();
+        int hc = entries.Count;
+        foreach (object o in entries)
+        {
+            hc = unchecked(hc * 31 + (o == null ? 0 : o.GetHashCode()));
+        }
+        return hc;
     }
 
     public byte[] GetDefaultBytes()
