@@ -115,7 +115,7 @@ internal sealed class ChartElement2 : Cell5
 
     public bool IsVisible()
     {
-        return ExportHelper.IsEmptyRectangle(bsvy);
+        return !ExportHelper.IsEmptyRectangle(bsvy);
     }
 
     public void SetSuppressed(bool value)
