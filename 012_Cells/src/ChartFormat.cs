@@ -9,16 +9,16 @@ sealed class ChartFormat : BlockCipherBase
 
     /// <summary>
     /// Field degree 409 with middle term 87: the reduction polynomial is x^409 + x^87 + 1, and a =
-    /// 0 with cofactor 1.
+    /// 1 with cofactor 2.
     /// </summary>
     public ChartFormat()
         : base(409, 87, 0, 0)
     {
         holder = new RationalFraction(this, null, null);
-        curveA = CreateItem(BigNumber2.Zero);
+        curveA = CreateItem(BigNumber2.One);
         curveB = CreateItem(new BigNumber2(1, ByteEncoder2.Decode(StringPool.Lookup(-188332022))));
         order = new BigNumber2(1, ByteEncoder2.Decode(StringPool.Lookup(-188331160)));
-        cofactor = BigNumber2.One;
+        cofactor = new BigNumber2(1, new byte[] { 2 });
         // Coordinate system 6 is the only one that IsValidState accepts.
         coordinateSystem = 6;
     }
