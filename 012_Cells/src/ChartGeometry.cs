@@ -577,67 +577,71 @@ internal sealed class ChartGeometry
         /// </summary>
         internal static bool IsLinePathVisible(Canvas canvas_, ArrayList el_, ChartLineStyle a_, ArrayList paths_, ArrayList penCache_)
         {
-            GraphicsPath arrayPath_ = new GraphicsPath();
-            arrayPath_.AddLine((PointF)el_[0], (PointF)el_[1]);
-            if (el_.Count == 3)
+            using (GraphicsPath arrayPath_ = new GraphicsPath())
             {
-                arrayPath_.AddLine((PointF)el_[1], (PointF)el_[2]);
-            }
-            else if (el_.Count == 4)
-            {
-                arrayPath_.AddLine((PointF)el_[2], (PointF)el_[3]);
-            }
-            if (penCache_.Count == 0)
-            {
-                // penCache_ holds only the current outline pen at slot 0, so callers can reach it
-                // after the call.
-                penCache_.Add(a_.CreateOutlinePen(arrayPath_));
-            }
-            else
-                penCache_[0] = a_.CreateOutlinePen(arrayPath_);
-            arrayPath_.Widen(((OutlinePen)penCache_[0]).GetPen());
-            for (int i = 0; i < paths_.Count; i++)
-            {
-                GraphicsPath pPath_ = (GraphicsPath)paths_[i];
-                using (Region r = new Region(arrayPath_))
+                arrayPath_.AddLine((PointF)el_[0], (PointF)el_[1]);
+                if (el_.Count == 3)
                 {
-                    r.Intersect(pPath_);
-                    if (!canvas_.GetClipState().IsVisible(r))
-                        return false;
+                    arrayPath_.AddLine((PointF)el_[1], (PointF)el_[2]);
                 }
+                else if (el_.Count == 4)
+                {
+                    arrayPath_.AddLine((PointF)el_[2], (PointF)el_[3]);
+                }
+                if (penCache_.Count == 0)
+                {
+                    // penCache_ holds only the current outline pen at slot 0, so callers can reach it
+                    // after the call.
+                    penCache_.Add(a_.CreateOutlinePen(arrayPath_));
+                }
+                else
+                    penCache_[0] = a_.CreateOutlinePen(arrayPath_);
+                arrayPath_.Widen(((OutlinePen)penCache_[0]).GetPen());
+                for (int i = 0; i < paths_.Count; i++)
+                {
+                    GraphicsPath pPath_ = (GraphicsPath)paths_[i];
+                    using (Region r = new Region(arrayPath_))
+                    {
+                        r.Intersect(pPath_);
+                        if (!canvas_.GetClipState().IsVisible(r))
+                            return false;
+                    }
+                }
+                return true;
             }
-            return true;
         }
         internal static bool IsLinePathVisibleAlt(Canvas canvas_, ArrayList el_, BrushStyle2 a_, ArrayList paths_, ArrayList penCache_)
         {
-            GraphicsPath arrayPath_ = new GraphicsPath();
-            arrayPath_.AddLine((PointF)el_[0], (PointF)el_[1]);
-            if (el_.Count == 3)
+            using (GraphicsPath arrayPath_ = new GraphicsPath())
             {
-                arrayPath_.AddLine((PointF)el_[1], (PointF)el_[2]);
-            }
-            else if (el_.Count == 4)
-            {
-                arrayPath_.AddLine((PointF)el_[2], (PointF)el_[3]);
-            }
-            if (penCache_.Count == 0)
-            {
-                penCache_.Add(ShapeDrawing2.CreateOutlinePen(a_));
-            }
-            else
-                penCache_[0] = ShapeDrawing2.CreateOutlinePen(a_);
-            arrayPath_.Widen(((OutlinePen)penCache_[0]).GetPen());
-            for (int i = 0; i < paths_.Count; i++)
-            {
-                GraphicsPath pPath_ = (GraphicsPath)paths_[i];
-                using (Region r = new Region(arrayPath_))
+                arrayPath_.AddLine((PointF)el_[0], (PointF)el_[1]);
+                if (el_.Count == 3)
                 {
-                    r.Intersect(pPath_);
-                    if (!canvas_.GetClipState().IsVisible(r))
-                        return false;
+                    arrayPath_.AddLine((PointF)el_[1], (PointF)el_[2]);
                 }
+                else if (el_.Count == 4)
+                {
+                    arrayPath_.AddLine((PointF)el_[2], (PointF)el_[3]);
+                }
+                if (penCache_.Count == 0)
+                {
+                    penCache_.Add(ShapeDrawing2.CreateOutlinePen(a_));
+                }
+                else
+                    penCache_[0] = ShapeDrawing2.CreateOutlinePen(a_);
+                arrayPath_.Widen(((OutlinePen)penCache_[0]).GetPen());
+                for (int i = 0; i < paths_.Count; i++)
+                {
+                    GraphicsPath pPath_ = (GraphicsPath)paths_[i];
+                    using (Region r = new Region(arrayPath_))
+                    {
+                        r.Intersect(pPath_);
+                        if (!canvas_.GetClipState().IsVisible(r))
+                            return false;
+                    }
+                }
+                return true;
             }
-            return true;
         }
 
 
@@ -647,83 +651,95 @@ internal sealed class ChartGeometry
         /// </summary>
         internal static bool AreSectorsVisible(Canvas canvas_, ArrayList el_, ChartLineStyle a_, PieSector[] sectors_, ArrayList penCache_)
         {
-            GraphicsPath arrayPath_ = new GraphicsPath();
-            arrayPath_.AddLine((PointF)el_[0], (PointF)el_[1]);
-            arrayPath_.AddLine((PointF)el_[1], (PointF)el_[2]);
-            if (penCache_.Count == 0)
+            using (GraphicsPath arrayPath_ = new GraphicsPath())
             {
-                penCache_.Add(a_.CreateOutlinePen(arrayPath_));
-            }
-            else
-                penCache_[0] = a_.CreateOutlinePen(arrayPath_);
-            arrayPath_.Widen(((OutlinePen)penCache_[0]).GetPen());
-            RectangleF rect_;
-            foreach (PieSector p_ in sectors_)
-            {
-
-                GraphicsPath pPath_ = new GraphicsPath();
-                rect_ = p_.GetBounds();
-                pPath_.AddPie(rect_.X, rect_.Y, rect_.Width, rect_.Height, p_.GetStartAngle(), p_.GetSweepAngle());
-                using (Region r = new Region(arrayPath_))
+                arrayPath_.AddLine((PointF)el_[0], (PointF)el_[1]);
+                arrayPath_.AddLine((PointF)el_[1], (PointF)el_[2]);
+                if (penCache_.Count == 0)
                 {
-                    r.Intersect(pPath_);
-                    if (!canvas_.GetClipState().IsVisible(r))
-                        return false;
+                    penCache_.Add(a_.CreateOutlinePen(arrayPath_));
                 }
-
-                GraphicsPath pPath2_ = new GraphicsPath();
-                rect_ = p_.GetBounds();
-                RectangleF PieRect2_ = new RectangleF(rect_.X, rect_.Y + p_.GetDepth(), rect_.Width, rect_.Height);
-                pPath2_.AddPie(PieRect2_.X, PieRect2_.Y, PieRect2_.Width, PieRect2_.Height, p_.GetStartAngle(), p_.GetSweepAngle());
-                using (Region r2 = new Region(arrayPath_))
+                else
+                    penCache_[0] = a_.CreateOutlinePen(arrayPath_);
+                arrayPath_.Widen(((OutlinePen)penCache_[0]).GetPen());
+                RectangleF rect_;
+                foreach (PieSector p_ in sectors_)
                 {
-                    r2.Intersect(pPath2_);
-                    if (!canvas_.GetClipState().IsVisible(r2))
-                        return false;
+
+                    using (GraphicsPath pPath_ = new GraphicsPath())
+                    {
+                        rect_ = p_.GetBounds();
+                        pPath_.AddPie(rect_.X, rect_.Y, rect_.Width, rect_.Height, p_.GetStartAngle(), p_.GetSweepAngle());
+                        using (Region r = new Region(arrayPath_))
+                        {
+                            r.Intersect(pPath_);
+                            if (!canvas_.GetClipState().IsVisible(r))
+                                return false;
+                        }
+                    }
+
+                    using (GraphicsPath pPath2_ = new GraphicsPath())
+                    {
+                        rect_ = p_.GetBounds();
+                        RectangleF PieRect2_ = new RectangleF(rect_.X, rect_.Y + p_.GetDepth(), rect_.Width, rect_.Height);
+                        pPath2_.AddPie(PieRect2_.X, PieRect2_.Y, PieRect2_.Width, PieRect2_.Height, p_.GetStartAngle(), p_.GetSweepAngle());
+                        using (Region r2 = new Region(arrayPath_))
+                        {
+                            r2.Intersect(pPath2_);
+                            if (!canvas_.GetClipState().IsVisible(r2))
+                                return false;
+                        }
+                    }
                 }
+                return true;
             }
-            return true;
         }
 
 
         internal static bool AreSectorsVisibleAlt(Canvas canvas_, ArrayList el_, BrushStyle2 a_, PieSlice[] sectors_, ArrayList penCache_)
         {
             RectangleF rect_;
-            GraphicsPath arrayPath_ = new GraphicsPath();
-            arrayPath_.AddLine((PointF)el_[0], (PointF)el_[1]);
-            arrayPath_.AddLine((PointF)el_[1], (PointF)el_[2]);
-            if (penCache_.Count == 0)
+            using (GraphicsPath arrayPath_ = new GraphicsPath())
             {
-                penCache_.Add(ShapeDrawing2.CreateOutlinePen(a_));
-            }
-            else
-                penCache_[0] = ShapeDrawing2.CreateOutlinePen(a_);
-            arrayPath_.Widen(((OutlinePen)penCache_[0]).GetPen());
-
-            foreach (PieSlice p_ in sectors_)
-            {
-                GraphicsPath pPath_ = new GraphicsPath();
-                rect_ = p_.GetBounds();
-                pPath_.AddPie(rect_.X, rect_.Y, rect_.Width, rect_.Height, p_.GetStartAngle(), p_.GetSweepAngle());
-                using (Region r = new Region(arrayPath_))
+                arrayPath_.AddLine((PointF)el_[0], (PointF)el_[1]);
+                arrayPath_.AddLine((PointF)el_[1], (PointF)el_[2]);
+                if (penCache_.Count == 0)
                 {
-                    r.Intersect(pPath_);
-                    if (!canvas_.GetClipState().IsVisible(r))
-                        return false;
+                    penCache_.Add(ShapeDrawing2.CreateOutlinePen(a_));
                 }
+                else
+                    penCache_[0] = ShapeDrawing2.CreateOutlinePen(a_);
+                arrayPath_.Widen(((OutlinePen)penCache_[0]).GetPen());
 
-                GraphicsPath pPath2_ = new GraphicsPath();
-                rect_ = p_.GetBounds();
-                RectangleF PieRect2_ = new RectangleF(rect_.X, rect_.Y + p_.GetDepth(), rect_.Width, rect_.Height);
-                pPath2_.AddPie(PieRect2_.X, PieRect2_.Y, PieRect2_.Width, PieRect2_.Height, p_.GetStartAngle(), p_.GetSweepAngle());
-                using (Region r2 = new Region(arrayPath_))
+                foreach (PieSlice p_ in sectors_)
                 {
-                    r2.Intersect(pPath2_);
-                    if (!canvas_.GetClipState().IsVisible(r2))
-                        return false;
+                    using (GraphicsPath pPath_ = new GraphicsPath())
+                    {
+                        rect_ = p_.GetBounds();
+                        pPath_.AddPie(rect_.X, rect_.Y, rect_.Width, rect_.Height, p_.GetStartAngle(), p_.GetSweepAngle());
+                        using (Region r = new Region(arrayPath_))
+                        {
+                            r.Intersect(pPath_);
+                            if (!canvas_.GetClipState().IsVisible(r))
+                                return false;
+                        }
+                    }
+
+                    using (GraphicsPath pPath2_ = new GraphicsPath())
+                    {
+                        rect_ = p_.GetBounds();
+                        RectangleF PieRect2_ = new RectangleF(rect_.X, rect_.Y + p_.GetDepth(), rect_.Width, rect_.Height);
+                        pPath2_.AddPie(PieRect2_.X, PieRect2_.Y, PieRect2_.Width, PieRect2_.Height, p_.GetStartAngle(), p_.GetSweepAngle());
+                        using (Region r2 = new Region(arrayPath_))
+                        {
+                            r2.Intersect(pPath2_);
+                            if (!canvas_.GetClipState().IsVisible(r2))
+                                return false;
+                        }
+                    }
                 }
+                return true;
             }
-            return true;
         }
 
         internal static Color ToGrayscale(Color color)
