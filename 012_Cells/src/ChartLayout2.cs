@@ -122,6 +122,7 @@ internal struct ChartLayout2
             graphicsPath.AddEllipse(circle);
             series.GetArea().Fill(graphicsPath);
             lineStyle.Draw(graphicsPath);
+            graphicsPath.Dispose();
             return;
         }
         if (!series.IsLineType()) {
@@ -396,6 +397,7 @@ internal struct ChartLayout2
         canvas.ResetClip();
         canvas.SetClip(panel.GetOwner().Bounds);
         StringFormat stringFormat = new StringFormat(StringFormat.GenericTypographic);
+        int drawn = 0;
         for (int i = 0; i < panel.GetEntries().Count; i++) {
             ChartElement2 entry = panel.GetEntries()[i];
             if (entry.IsHidden()) {
@@ -444,11 +446,13 @@ internal struct ChartLayout2
                 if (richText != null) {
                     DrawRichText(canvas, textRect, richText, panel.GetRotation(), entry.GetFont(), isNumber, panel.GetTextFormat().GetFontSpec() as FormattedItem, host.GetWorkbook().GetDeviceSettings(), host.IsPaused());
                 } else {
-                    canvas.DrawString(text, entry.GetFont(), new SolidBrush(entry.GetColor()), textRect, stringFormat);
+                    using (SolidBrush brush = new SolidBrush(entry.GetColor())) {
+                        canvas.DrawString(text, entry.GetFont(), brush, textRect, stringFormat);
+                    }
                 }
                 x += entryWidth;
                 x += columnGap;
-                if ((i + 1) % columns == 0) {
+                if (++drawn % columns == 0) {
                     x = panel.GetOwner().Bounds.X + padding + columnGap / 2f;
                     y += entrySize.Height;
                     y += rowGap;
@@ -1472,7 +1476,9 @@ internal struct ChartLayout2
                         allowBaselineAdjust = false
                     }.Render(canvas, area.IsPaused());
                 } else {
-                    canvas.DrawString(entryText, font, new SolidBrush(entry.GetColor()), textRect, stringFormat);
+                    using (SolidBrush brush = new SolidBrush(entry.GetColor())) {
+                        canvas.DrawString(entryText, font, brush, textRect, stringFormat);
+                    }
                 }
             }
             x += entryWidth;
