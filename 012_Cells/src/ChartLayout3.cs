@@ -293,6 +293,7 @@ internal struct ChartLayout3
 		System.Drawing.StringFormat stringFormat = new System.Drawing.StringFormat();
 		stringFormat.Alignment = System.Drawing.StringAlignment.Center;
 		stringFormat.LineAlignment = System.Drawing.StringAlignment.Center;
+		stringFormat.Dispose();
 		ChartContext chart = layout.arzw().GetSheetModel();
 		double total = 0.0;
 		foreach (double value in layout.arzv())
