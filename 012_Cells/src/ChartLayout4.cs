@@ -72,9 +72,17 @@ internal struct ChartLayout4
 				double y = baseline;
 				// The height is measured from origin and is negative below it. With range 0..10,
 				// height 300 and origin 0, a value of 5 gives 150 px.
-				double height = (point.GetYValue() - origin) / (valueMax - valueMin) * bounds.Height;
+				double height = ((valueAxis.IsLogarithmic() ? ExportHelper.SafeLog10(point.GetYValue()) : point.GetYValue()) - origin) / (valueMax - valueMin) * bounds.Height;
 				DataLabel3 xErrorBar = series.GetXErrorBar();
 				PointF anchor = new PointF((float)x, baseline);
+				if (!valueAxis.IsReversed())
+				{
+					anchor.Y -= (float)height;
+				}
+				else
+				{
+					anchor.Y += (float)height;
+				}
 				double plus = 0d;
 				double minus = 0d;
 				float plusLength = 0f;
@@ -102,16 +110,8 @@ internal struct ChartLayout4
 					// span.
 					plusLength = (float)(plus / (categoryMax - categoryMin) * bounds.Width);
 					minusLength = (float)(minus / (categoryMax - categoryMin) * bounds.Width);
-					if (!valueAxis.IsReversed())
-					{
-						anchor.Y -= (float)height;
-					}
-					else
-					{
-						anchor.Y += (float)height;
-					}
+					xErrorBar.SetPosition(anchor, plusLength, minusLength);
 				}
-				xErrorBar.SetPosition(anchor, plusLength, minusLength);
 				DataLabel3 yErrorBar = series.GetYErrorBar();
 				plus = 0d;
 				minus = 0d;
@@ -136,8 +136,8 @@ internal struct ChartLayout4
 					}
 					plusLength = (float)plus / (float)(valueMax - valueMin) * bounds.Height;
 					minusLength = (float)minus / (float)(valueMax - valueMin) * bounds.Height;
+					yErrorBar.SetPosition(anchor, plusLength, minusLength);
 				}
-				yErrorBar.SetPosition(anchor, plusLength, minusLength);
 				// Screen y grows downward, so positive heights move up unless the value axis is
 				// reversed.
 				if (!valueAxis.IsReversed())
