@@ -50,8 +50,8 @@ internal struct ChartRenderer2
 			{
 				continue;
 			}
-			double xValue = point.bnrp();
-			double yValue = point.bnrv();
+			double xValue = (xValueAxis.aaxl() ? ExportHelper.SafeLog10(point.bnrp()) : point.bnrp());
+			double yValue = (yValueAxis.aaxl() ? ExportHelper.SafeLog10(point.bnrv()) : point.bnrv());
 			// Points outside the current axis range are skipped rather than clamped.
 			if (yValue > yMax || yValue < yMin || xValue > xMax || xValue < xMin)
 			{
@@ -73,6 +73,14 @@ internal struct ChartRenderer2
 			double offset = (yValue - maxtemp) / (yMax - yMin) * area.Height;
 			DataLabel3 errorBarsX = chartPlot.bwyg();
 			PointF anchor = new PointF((float)pixelX, leftTop);
+			if (!yValueAxis.aaxo())
+			{
+				anchor.Y -= (float)offset;
+			}
+			else
+			{
+				anchor.Y += (float)offset;
+			}
 			double plus = 0.0;
 			double minus = 0.0;
 			float plusLength = 0f;
@@ -88,7 +96,7 @@ internal struct ChartRenderer2
 				case ValueMode.Percentage:
 					// Percentage mode scales by the point's own value, e.g. 10 percent of 50 gives
 					// bars of 5 each way.
-					plus = errorBarsX.rwd() * xValue / 100.0;
+					plus = errorBarsX.rwd() * point.bnrp() / 100.0;
 					minus = plus;
 					break;
 				case ValueMode.Custom:
@@ -99,16 +107,8 @@ internal struct ChartRenderer2
 				}
 				plusLength = (float)(plus / (xMax - xMin) * area.Width);
 				minusLength = (float)(minus / (xMax - xMin) * area.Width);
-				if (!yValueAxis.aaxo())
-				{
-					anchor.Y -= (float)offset;
-				}
-				else
-				{
-					anchor.Y += (float)offset;
-				}
+				errorBarsX.budw(anchor, plusLength, minusLength);
 			}
-			errorBarsX.budw(anchor, plusLength, minusLength);
 			DataLabel3 errorBarsY = chartPlot.bwyf();
 			plus = 0.0;
 			minus = 0.0;
@@ -123,7 +123,7 @@ internal struct ChartRenderer2
 					minus = plus;
 					break;
 				case ValueMode.Percentage:
-					plus = errorBarsY.rwd() * yValue / 100.0;
+					plus = errorBarsY.rwd() * point.bnrv() / 100.0;
 					minus = plus;
 					break;
 				case ValueMode.Custom:
@@ -134,8 +134,8 @@ internal struct ChartRenderer2
 				// Lengths are the error amounts converted to pixels by the axis range.
 				plusLength = (float)plus / (float)(yMax - yMin) * area.Height;
 				minusLength = (float)minus / (float)(yMax - yMin) * area.Height;
+				errorBarsY.budw(anchor, plusLength, minusLength);
 			}
-			errorBarsY.budw(anchor, plusLength, minusLength);
 			if (!yValueAxis.aaxo())
 			{
 				pixelY -= offset;
