@@ -38,7 +38,8 @@ internal sealed class ChartRenderer3 : ShapeBase2
         if (RenderContext.rkv.amgj.Count > 0)
         {
             int count = RenderContext.rkv.amgj.Count;
-            // With two stored values in any other pairing, all three stay 0.
+            // With two stored values in any other pairing, each is matched by its id and the
+            // others keep their defaults.
             if (count != 2)
             {
                 if (count != 3)
@@ -106,6 +107,29 @@ internal sealed class ChartRenderer3 : ShapeBase2
                             adjust1 = 5400;
                             adjust2 = System.Convert.ToInt32(((ShapeAdjustment)RenderContext.rkv.amgj[0]).aygm());
                             adjust3 = System.Convert.ToInt32(((ShapeAdjustment)RenderContext.rkv.amgj[1]).aygm());
+                        }
+                        else
+                        {
+                            adjust1 = 5400;
+                            adjust2 = 16200;
+                            adjust3 = 2700;
+                            for (int i = 0; i < 2; i++)
+                            {
+                                ShapeAdjustment adj = (ShapeAdjustment)RenderContext.rkv.amgj[i];
+                                int value = System.Convert.ToInt32(adj.aygm());
+                                if (adj.aygn() == 327)
+                                {
+                                    adjust1 = value;
+                                }
+                                else if (adj.aygn() == 328)
+                                {
+                                    adjust2 = value;
+                                }
+                                else if (adj.aygn() == 329)
+                                {
+                                    adjust3 = value;
+                                }
+                            }
                         }
                     }
                 }
