@@ -787,10 +787,9 @@ internal sealed partial class ChartSeriesBuilder
 				{
 					for (int previous = index - 1; previous >= 0; previous--)
 					{
-						// The loop reads ColumnSources[index] rather than [previous], so the same
-						// entry is tested on every step. Any change here alters which earlier
-						// columns feed the grand total.
-						DataRow2 candidate = ColumnSources[index];
+						// Each earlier entry is tested in turn. Any change here alters which
+						// earlier columns feed the grand total.
+						DataRow2 candidate = ColumnSources[previous];
 						if (candidate.avfm() && candidate.avfg() == 0)
 						{
 							cell = bquf.aigh(row, column + previous);
@@ -806,7 +805,7 @@ internal sealed partial class ChartSeriesBuilder
 				{
 					for (int previous = index - 1; previous >= 0; previous--)
 					{
-						if (!ColumnSources[index].avfm())
+						if (!ColumnSources[previous].avfm())
 						{
 							cell = bquf.aigh(row, column + previous);
 							if (cell != null && !cell.tor() && !ValueKinds.AddValue(values, cell, ref valueCount))
@@ -1098,8 +1097,8 @@ internal sealed partial class ChartSeriesBuilder
 					}
 					else
 					{
-						end = row;
-						for (int level = row - 1; level >= 0; level--)
+						end = row - bque.DataLeft;
+						for (int level = end - 1; level >= 0; level--)
 						{
 							if (Fields[level].avfm())
 							{
