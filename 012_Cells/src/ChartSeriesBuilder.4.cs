@@ -460,6 +460,10 @@ internal sealed partial class ChartSeriesBuilder
 			{
 				return SortKey.Constant5;
 			}
+			if (cell is ArgumentSentinels)
+			{
+				return SortKey.Constant7;
+			}
 			double baseValue = ((double[])table[baseKey])[rowIndex];
 			if (baseValue == 0.0)
 			{
@@ -712,9 +716,9 @@ internal sealed partial class ChartSeriesBuilder
 					total += Values[i, columnIndex];
 				}
 			}
-			// A zero total only yields empty for sentinel cells; in other cases the division
-			// yields infinity or NaN.
-			if (total == 0.0 && cell is ArgumentSentinels)
+			// A zero total has no defined share, so the cell is left empty and no division by
+			// zero takes place.
+			if (total == 0.0)
 			{
 				return ArgumentSentinels.Empty2;
 			}
@@ -802,7 +806,7 @@ internal sealed partial class ChartSeriesBuilder
 					total += Values[rowIndex, i];
 				}
 			}
-			if (total == 0.0 && cell is ArgumentSentinels)
+			if (total == 0.0)
 			{
 				return ArgumentSentinels.Empty2;
 			}
@@ -863,7 +867,7 @@ internal sealed partial class ChartSeriesBuilder
 						break;
 					}
 				}
-				if (matches)
+				if (matches && candidate[level] != 32767)
 				{
 					result += Values[i, columnIndex];
 				}
@@ -891,7 +895,7 @@ internal sealed partial class ChartSeriesBuilder
 						break;
 					}
 				}
-				if (matches)
+				if (matches && candidate[level] != 32767)
 				{
 					result += Values[rowIndex, i];
 				}
