@@ -522,6 +522,10 @@ internal sealed partial class ChartSeriesBuilder
 		for (int i = row.avfj() - 1; i >= 0; i--)
 		{
 			int itemIndex = row[i];
+			if (itemIndex == 32767)
+			{
+				continue;
+			}
 			CellFormula formula = fields[i].brux()[itemIndex].FindMatch();
 			if (formula != null)
 			{
