@@ -500,7 +500,7 @@ sealed partial class ChartSeriesBuilder
                         // Checked items do not constrain the match.
                         if (!item.IsChecked())
                         {
-                            if (field.Grouping.Settings != null && field.Axis == LayoutMode.Column && field.Grouping.Settings.Revision != -1)
+                            if (field.Grouping != null && field.Grouping.Settings != null && field.Axis == LayoutMode.Column && field.Grouping.Settings.Revision != -1)
                             {
                                 int revision = field.Grouping.Settings.Revision;
                                 bool found = false;
@@ -594,11 +594,11 @@ sealed partial class ChartSeriesBuilder
         ArrayList result = new ArrayList();
         ReportSettings settings = field.Grouping.Settings;
         // Discrete grouping returns the positions in the layout list that hold this key. The loop
-        // runs up to and including GetCount.
+        // runs up to but not including GetCount.
         if (settings.GetStatus() == ColumnKind.Discrete)
         {
             IntList layout = settings.Layout;
-            for (i = 0; i <= layout.GetCount(); i++)
+            for (i = 0; i < layout.GetCount(); i++)
             {
                 if (layout[i] == key)
                 {
