@@ -611,7 +611,7 @@ internal sealed partial class ChartSeriesBuilder
 			else
 			{
 				DataRow2 columnContext2 = this.ActiveColumnContext;
-				list = FilterByCell(rowContext2.avff, columnContext2, this.Mode == LayoutMode.ExistingColumnHeader, this.bque.ColumnFields());
+				list = FilterByCell(columnContext2.avff, columnContext2, this.Mode == LayoutMode.ExistingColumnHeader, this.bque.ColumnFields());
 			}
 		}
 		if (list != null)
