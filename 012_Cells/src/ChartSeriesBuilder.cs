@@ -159,10 +159,10 @@ internal sealed partial class ChartSeriesBuilder
 
             // Spacing is the number of page fields per column or row block. With 5 page fields and
             // spacing 2, nCount is 2 and bNeedRest is true, so 3 blocks are laid out. A spacing of
-            // zero makes this modulo and division throw, because the assignment above does not
-            // change the value GetSpacing returns.
-            bool bNeedRest = (this.RowCount2 % Graphic.GetSpacing()) != 0;
-            int nCount = (this.RowCount2 / Graphic.GetSpacing());
+            // zero places all page fields in one block.
+            int spacing = Graphic.GetSpacing() == 0 ? this.RowCount2 : Graphic.GetSpacing();
+            bool bNeedRest = (this.RowCount2 % spacing) != 0;
+            int nCount = (this.RowCount2 / spacing);
 
 
             // Fill mode 0 stacks page fields down before moving across, so the number of blocks
@@ -171,12 +171,12 @@ internal sealed partial class ChartSeriesBuilder
             if ((int)Graphic.GetFillMode() == 0)
             {
                 Graphic.CachedColumn = nCount + (bNeedRest ? 1 : 0);
-                Graphic.CachedRow = Graphic.GetSpacing();
+                Graphic.CachedRow = spacing;
             }
             else
             {
                 Graphic.CachedRow = nCount + (bNeedRest ? 1 : 0);
-                Graphic.CachedColumn = Graphic.GetSpacing();
+                Graphic.CachedColumn = spacing;
             }
         }
 
@@ -325,17 +325,18 @@ internal sealed partial class ChartSeriesBuilder
         {
             // The same spacing arithmetic as in InitializeLayout. It must stay in step with it,
             // because the page area computed here is later cleared by ClearRegion.
-            bool bNeedRest = (this.RowCount2 % Graphic.GetSpacing()) != 0;
-            int nCount = (this.RowCount2 / Graphic.GetSpacing());
+            int spacing = Graphic.GetSpacing() == 0 ? this.RowCount2 : Graphic.GetSpacing();
+            bool bNeedRest = (this.RowCount2 % spacing) != 0;
+            int nCount = (this.RowCount2 / spacing);
             if ((int)Graphic.GetFillMode() == 0)
             {
                 // Page fields sit above the table, spacing rows plus one blank row. If the table
                 // is too close to the top for that, it is pushed down so the page area starts at
                 // row 0.
-                range.FirstRow = Graphic.Left - Graphic.GetSpacing() - 1;
+                range.FirstRow = Graphic.Left - spacing - 1;
                 if (range.FirstRow < 0)
                 {
-                    Graphic.Left = Graphic.GetSpacing() + 1;
+                    Graphic.Left = spacing + 1;
                     range.FirstRow = 0;
                 }
 
@@ -364,7 +365,7 @@ internal sealed partial class ChartSeriesBuilder
 
                 range.LastRow = Graphic.Left - 1 - 1;
                 range.FirstColumn = Graphic.Top;
-                range.LastColumn = Graphic.Top + 2 + (Graphic.GetSpacing() - 1) * 3 - 1;
+                range.LastColumn = Graphic.Top + 2 + (spacing - 1) * 3 - 1;
             }
         }
 
@@ -556,7 +557,7 @@ internal sealed partial class ChartSeriesBuilder
                 fieldDropDown = this.ResolveField(fieldRow, null);
                 // The caption comes from the first data field that has a header or a label id.
                 // Later fields do not overwrite it.
-                if (String.IsNullOrEmpty(reference.GetCaptions().GetFirstText()))
+                if (fieldDropDown != null && String.IsNullOrEmpty(reference.GetCaptions().GetFirstText()))
                 {
                     if (!String.IsNullOrEmpty(fieldDropDown.GetHeader()))
                     {
