@@ -15,6 +15,7 @@ internal partial struct ChartSeriesLayout
 			canvas.lpn(pen, graphicsPath);
 			pen.Dispose();
 		}
+		graphicsPath.Dispose();
 	}
 	private static bool ClipSegmentToBounds(System.Drawing.Rectangle bounds, ref System.Drawing.PointF start, ref System.Drawing.PointF end)
 	{
@@ -359,6 +360,10 @@ internal partial struct ChartSeriesLayout
 								if (!overflow)
 								{
 									markerPoints.Add(point);
+								}
+								else
+								{
+									markerPoints.Add(null);
 								}
 								object[] labelEntry = new object[]
 								{
@@ -928,7 +933,7 @@ internal partial struct ChartSeriesLayout
 							first = linePoint.Y;
 							hasFirst = true;
 						}
-						else if (l == seriesCount - 1)
+						else if (l == seriesPoints.Count - 1)
 						{
 							last = linePoint.Y;
 							hasLast = true;
