@@ -371,7 +371,7 @@ internal partial struct ChartSeriesLayout
                             firstY = screenPoint.Y;
                             hasFirst = true;
                         }
-                        else if (i == seriesCount - 1)
+                        else if (i == seriesPoints.Count - 1)
                         {
                             lastY = screenPoint.Y;
                             hasLast = true;
@@ -998,8 +998,8 @@ internal partial struct ChartSeriesLayout
                     {
                         r3.Width -= r3.Right - bounds.Right;
                     }
-                    // Unlike the category layout, a negative clipped height is not rejected here.
-                    if (r3.Width + 1f >= (barWidth - 1f) / 3f)
+                    // As in the category layout, a negative clipped height is rejected here.
+                    if (r3.Width + 1f >= (barWidth - 1f) / 3f && r3.Height >= 0f)
                     {
                         // Empty points are neither drawn nor labelled, but they can still add
                         // connector data.
