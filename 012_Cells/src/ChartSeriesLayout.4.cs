@@ -206,10 +206,9 @@ internal partial struct ChartSeriesLayout
 							num18 = ((dataLabel.rwg().Count > j) ? dataLabel.budw(dataLabel.rwg()[j]) : 0.0);
 							break;
 						}
-						// Here the category total is not checked for zero, unlike the stack height
-						// above.
-						num18 = num18 * 100.0 / num12;
-						num17 = num17 * 100.0 / num12;
+						// As with the stack height above, a category total of 0 gives offsets of 0.
+						num18 = ((num12 == 0.0) ? 0.0 : (num18 * 100.0 / num12));
+						num17 = ((num12 == 0.0) ? 0.0 : (num17 * 100.0 / num12));
 						y = (float)num17 / (float)(hsrVar2.aaxw() - hsrVar2.aaya()) * bounds.Height;
 						y2 = (float)num18 / (float)(hsrVar2.aaxw() - hsrVar2.aaya()) * bounds.Height;
 						if (!hsrVar2.aaxo())
@@ -578,8 +577,8 @@ internal partial struct ChartSeriesLayout
 							num23 = ((dataLabel.rwg().Count > j) ? dataLabel.budw(dataLabel.rwg()[j]) : 0.0);
 							break;
 						}
-						num23 = num23 * 100.0 / num17;
-						num22 = num22 * 100.0 / num17;
+						num23 = ((num17 == 0.0) ? 0.0 : (num23 * 100.0 / num17));
+						num22 = ((num17 == 0.0) ? 0.0 : (num22 * 100.0 / num17));
 						y = (float)num22 / (float)(hsrVar2.aaxw() - hsrVar2.aaya()) * bounds.Height;
 						y2 = (float)num23 / (float)(hsrVar2.aaxw() - hsrVar2.aaya()) * bounds.Height;
 						if (!hsrVar2.aaxo())
