@@ -639,9 +639,9 @@ using System.Drawing;
                                 pointIndex = categoryCount - 1 - categoryIndex;
                             }
                             DataPoint2 point = points.GetItem(pointIndex);
-                            // In this quadrant only the first flag is checked, so points marked by
-                            // bxpi are still drawn here, unlike in the first quadrant.
-                            if (point != null && !point.bnrj())
+                            // In this quadrant both flags are checked, so points marked by bxpi
+                            // are skipped here, as in the first quadrant.
+                            if (point != null && !point.bnrj() && !point.bxpi())
                             {
                                 double scaledValue = valueAxis.bnuk(point.bnrv());
                                 float height = (float)((value - scaledValue) / (minValue - maxValue) * (double)context.axnw().awkz());
@@ -1005,10 +1005,9 @@ using System.Drawing;
                                 pointIndex = categoryCount - 1 - categoryIndex;
                             }
                             DataPoint2 point = points.GetItem(pointIndex);
-                            // Unlike the first quadrant, this branch adds no null placeholder for
-                            // a skipped point. The entries in segments then no longer line up with
-                            // categories, and neighbours on either side of a gap are drawn as if
-                            // they were next to each other.
+                            // As in the first quadrant, this branch adds a null placeholder for a
+                            // skipped point. The entries in segments then line up with categories,
+                            // and neighbours on either side of a gap are not joined.
                             if (point != null && !point.bnrj())
                             {
                                 double scaledValue = valueAxis.bnuk(point.bnrv());
@@ -1035,6 +1034,10 @@ using System.Drawing;
                                     ((PointF[])segment[1])[edge]
                                 };
                                 labels.Add(label);
+                            }
+                            else
+                            {
+                                segments.Add(null);
                             }
                         }
                         // Drawing and labelling happen once per series, after all its categories,
