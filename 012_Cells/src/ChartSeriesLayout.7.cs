@@ -179,6 +179,7 @@ internal partial struct ChartSeriesLayout
 			{
 				brush.Dispose();
 			}
+			path.Dispose();
 		}
 	}
 
@@ -528,6 +529,8 @@ internal partial struct ChartSeriesLayout
 						canvas.lpn(pen, frontPath);
 						canvas.lpn(pen, sidePath);
 					}
+					frontPath.Dispose();
+					sidePath.Dispose();
 				}
 				else if (context.addg() > 45 && context.addg() <= 90)
 				{
@@ -567,6 +570,8 @@ internal partial struct ChartSeriesLayout
 						canvas.lpn(pen, frontPath);
 						canvas.lpn(pen, sidePath);
 					}
+					frontPath.Dispose();
+					sidePath.Dispose();
 				}
 				else if (context.addg() > 90 && context.addg() <= 135)
 				{
@@ -606,6 +611,8 @@ internal partial struct ChartSeriesLayout
 						canvas.lpn(pen, frontPath);
 						canvas.lpn(pen, sidePath);
 					}
+					frontPath.Dispose();
+					sidePath.Dispose();
 				}
 				else if (context.addg() > 135 && context.addg() <= 180)
 				{
@@ -645,6 +652,8 @@ internal partial struct ChartSeriesLayout
 						canvas.lpn(pen, frontPath);
 						canvas.lpn(pen, sidePath);
 					}
+					frontPath.Dispose();
+					sidePath.Dispose();
 				}
 				else if (context.addg() > 180 && context.addg() <= 225)
 				{
@@ -684,6 +693,8 @@ internal partial struct ChartSeriesLayout
 						canvas.lpn(pen, frontPath);
 						canvas.lpn(pen, sidePath);
 					}
+					frontPath.Dispose();
+					sidePath.Dispose();
 				}
 				else if (context.addg() > 225 && context.addg() <= 270)
 				{
@@ -723,6 +734,8 @@ internal partial struct ChartSeriesLayout
 						canvas.lpn(pen, frontPath);
 						canvas.lpn(pen, sidePath);
 					}
+					frontPath.Dispose();
+					sidePath.Dispose();
 				}
 				else if (context.addg() > 270 && context.addg() <= 315)
 				{
@@ -762,6 +775,8 @@ internal partial struct ChartSeriesLayout
 						canvas.lpn(pen, frontPath);
 						canvas.lpn(pen, sidePath);
 					}
+					frontPath.Dispose();
+					sidePath.Dispose();
 				}
 				else if (context.addg() > 315 && context.addg() < 360)
 				{
@@ -801,6 +816,8 @@ internal partial struct ChartSeriesLayout
 						canvas.lpn(pen, frontPath);
 						canvas.lpn(pen, sidePath);
 					}
+					frontPath.Dispose();
+					sidePath.Dispose();
 				}
 				// The sign of adcw() together with the sign of height chooses which ring is the
 				// visible cap. The 4-7 ring always gets the 0.6666667 shade and the 0-3 ring the 0
@@ -822,6 +839,7 @@ internal partial struct ChartSeriesLayout
 							canvas.lpn(capBrush, capPath);
 						}
 						canvas.lpn(pen, capPath);
+						capPath.Dispose();
 					}
 					else
 					{
@@ -838,6 +856,7 @@ internal partial struct ChartSeriesLayout
 							canvas.lpn(capBrush, capPath);
 						}
 						canvas.lpn(pen, capPath);
+						capPath.Dispose();
 					}
 				}
 				else if (context.adcw() < 0)
@@ -857,6 +876,7 @@ internal partial struct ChartSeriesLayout
 							canvas.lpn(capBrush, capPath);
 						}
 						canvas.lpn(pen, capPath);
+						capPath.Dispose();
 					}
 					else
 					{
@@ -873,6 +893,7 @@ internal partial struct ChartSeriesLayout
 							canvas.lpn(capBrush, capPath);
 						}
 						canvas.lpn(pen, capPath);
+						capPath.Dispose();
 					}
 				}
 			}
@@ -901,6 +922,7 @@ internal partial struct ChartSeriesLayout
 					faceBrush.Dispose();
 				}
 				canvas.lpn(pen, path);
+				path.Dispose();
 			}
 		}
 	}
