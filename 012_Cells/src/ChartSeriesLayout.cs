@@ -598,6 +598,7 @@ internal partial struct ChartSeriesLayout
 						shadowPath.AddLine(bounds.X + inset, bounds.Bottom + shadowOffset, bounds.Right + shadowOffset, bounds.Bottom + shadowOffset);
 					}
 					canvas.DrawPath(shadowPen, shadowPath);
+					shadowPath.Dispose();
 				}
 				finally
 				{
@@ -860,6 +861,8 @@ internal partial struct ChartSeriesLayout
 									DrawSmoothSegments(canvas, pen, run, bounds, runStart, index, skipped, series);
 									run.Clear();
 									run.Add(location);
+									runStart = index;
+									skipped.Clear();
 									continue;
 								}
 							}
@@ -915,9 +918,9 @@ internal partial struct ChartSeriesLayout
 					break;
 				}
 			}
-			// This resets the loop to position 1 no matter where the first usable point was found.
-			// A leading null or invalid point can therefore be reached again as the current point.
-			position = 1;
+			// The loop continues after the first usable point, or from position 1 when none was found.
+			// A leading null or invalid point is therefore not reached again as the current point.
+			position = Math.Max(position, 1);
 			for (; position < points.Count; position++)
 			{
 				current = points [position];
