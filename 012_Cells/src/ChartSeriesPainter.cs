@@ -24,7 +24,7 @@ internal struct ChartSeriesPainter {
         }
         // When valueAxis.aaxl() is set, the axis limits and the base value all pass through aaxq()
         // first. Every offset below is then measured in that transformed space. The point value
-        // itself is not transformed.
+        // is passed through aaxq() too when its offset is taken.
         double axisMax = (valueAxis.aaxl() ? valueAxis.aaxq(valueAxis.aaxw()) : valueAxis.aaxw());
         double axisMin = (valueAxis.aaxl() ? valueAxis.aaxq(valueAxis.aaya()) : valueAxis.aaya());
         baseValue = (valueAxis.aaxl() ? valueAxis.aaxq(baseValue) : baseValue);
@@ -97,7 +97,7 @@ internal struct ChartSeriesPainter {
                 double value = (point == null ? 0d : point.GetOpacity());
                 // The offset is in pixels from the base value. Example: a value of 30, a base of
                 // 0, an axis from 0 to 100 and a height of 200 move the point 60 px above yValue.
-                double offset = (value - baseValue) / (axisMax - axisMin) * rect.Height;
+                double offset = ((valueAxis.aaxl() ? valueAxis.aaxq(value) : value) - baseValue) / (axisMax - axisMin) * rect.Height;
                 // GDI+ y grows downward, so a positive offset is subtracted unless
                 // valueAxis.aaxo() is true.
                 if (!valueAxis.aaxo())
@@ -479,10 +479,10 @@ internal struct ChartSeriesPainter {
                         errorBar.rvz(location, lower, upper);
                     }
                 }
-                else if (!currentSeries.Equals(series))
+                else
                 {
                     System.Drawing.PointF location = new System.Drawing.PointF((float)x, yValue);
-                    // A missing point in a series below is given the position of the nearest
+                    // A missing point is given the position of the nearest
                     // earlier drawn series at the same index, so its band collapses to zero
                     // thickness there. With i equal to 0 this search does not run, and the point
                     // falls back to the baseline.
@@ -1199,7 +1199,7 @@ internal struct ChartSeriesPainter {
             for (int j = 0; j < points.Count; j++)
             {
                 System.Drawing.PointF location = (System.Drawing.PointF)points[j];
-                if (!ChartSeriesPainter.ContainsIndex(j, skippedIndexes))
+                if (!ChartSeriesPainter.ContainsIndex((int)seriesIndexes[j], skippedIndexes))
                 {
                     ShapeNode3 point = series.knl().aqjd((int)seriesIndexes[j]);
                     if (point != null && !point.IsPlaceholder())
@@ -1289,9 +1289,8 @@ internal struct ChartSeriesPainter {
             for (int m = 1; m < points.Count - 1; m++)
             {
                 System.Drawing.PointF location = (System.Drawing.PointF)points[m];
-                // This check uses the list position m, not the stored data index. It matches only
-                // while positions and indexes agree.
-                if (!ChartSeriesPainter.ContainsIndex(m, skippedIndexes))
+                // This check uses the stored data index of list position m.
+                if (!ChartSeriesPainter.ContainsIndex((int)seriesIndexes[m], skippedIndexes))
                 {
                     zeroLine.cbll(location.X, location.Y, location.X, yValue);
                 }
@@ -2154,7 +2153,7 @@ internal struct ChartSeriesPainter {
                 for (int m = 0; m < seriesList.Count; m++)
                 {
                     ShapeNode3 stackedPoint = ((Series)seriesList[m]).knl().aqjd(pointIndex);
-                    if (stackedPoint != null && !point.GetIsReadOnly())
+                    if (stackedPoint != null && !stackedPoint.GetIsReadOnly())
                     {
                         double stackedValue = stackedPoint.GetOpacity();
                         absoluteSum = absoluteSum + System.Math.Abs(stackedValue);
@@ -2162,7 +2161,7 @@ internal struct ChartSeriesPainter {
                 }
                 // The point's value is read again here to set the label middle, and the middle
                 // sits half the value below the running total.
-                double middle = total - point.GetOpacity() / 2d;
+                double middle = total - (point == null ? 0d : point.GetOpacity()) / 2d;
                 float topOffset;
                 float middleOffset;
                 if (!percent)
@@ -2178,9 +2177,9 @@ internal struct ChartSeriesPainter {
                         continue;
                     }
                     topOffset = (float)(System.Math.Abs(total) / absoluteSum / (valueAxis.aaxw() - valueAxis.aaya()) * chartArea.addx().acgl());
-                    // In this percent branch, middleOffset is computed from the total, the same as
+                    // In this percent branch, middleOffset is computed from the middle, scaled like
                     // topOffset.
-                    middleOffset = (float)(System.Math.Abs(total) / absoluteSum / (valueAxis.aaxw() - valueAxis.aaya()) * chartArea.addx().acgl());
+                    middleOffset = (float)(System.Math.Abs(middle) / absoluteSum / (valueAxis.aaxw() - valueAxis.aaya()) * chartArea.addx().acgl());
                 }
                 float top;
                 float middleY;
