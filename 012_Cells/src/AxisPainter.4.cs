@@ -253,7 +253,7 @@ internal partial struct AxisPainter
             }
             else
             {
-                showLabel = !(((index + 1) < values.Count) && ((Math.Abs(ExportHelper.SubtractPrecise(majorUnit, Math.Abs(ExportHelper.SubtractPrecise(value, System.Convert.ToDouble(values[index + 1]))))) / epsilon) > 10000000000.0));
+                showLabel = !(((index + 1) < values.Count) && ((Math.Abs(ExportHelper.SubtractPrecise(majorUnit, Math.Abs(ExportHelper.SubtractPrecise(value, System.Convert.ToDouble(values[index + 1]))))) / majorUnit) > epsilon));
             }
             if (!showLabel)
             {
