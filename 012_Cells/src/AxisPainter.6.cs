@@ -699,7 +699,7 @@ internal partial struct AxisPainter
 
 	public static void DrawTypographicTextWithFormat(Canvas canvas, Rectangle bounds, string text, int rotation, Font font, Color color, TextAlignment2 horizontal, TextAlignment2 vertical, StringFormat baseFormat)
 	{
-		StringFormat format = new StringFormat(StringFormat.GenericTypographic);
+		StringFormat format = new StringFormat(baseFormat ?? StringFormat.GenericTypographic);
 		format.Alignment = TextLayoutHelper.ToStringAlignment(horizontal);
 		format.LineAlignment = TextLayoutHelper.ToStringAlignment(vertical);
 		GraphicsState state = canvas.lpx();
