@@ -538,7 +538,7 @@ internal partial struct AxisPainter
             }
             current += step;
         }
-        while (top <= current && current <= bottom);
+        while (step != 0 && top <= current && current <= bottom);
     }
 
     /// <summary>
