@@ -346,7 +346,7 @@ internal partial struct AxisGridPainter
                 axis.bxrv().cbll(x - axis.aayu(), position, x, position);
             }
             position = position + step;
-        } while (top <= position && position <= bottom);
+        } while (step != 0 && top <= position && position <= bottom);
     }
 
     internal static void DrawCategoryAxis(Canvas graphics, ValueAxis axis, int innerTickCount, Rectangle logicalRect, bool groupFlag)
