@@ -431,9 +431,9 @@ internal partial struct AxisLabelLayout {
             }
             if (serie2.kml(ChartType2.BoxWhisker)) {
                 ArrayList c13 = null;
-                // The grouped box plot is used when the first point's bnrt() is not null, so the
-                // series must have at least one point.
-                if (serie2.knm()[0].bnrt() == null) c13 = BoxPlotDrawer.DrawBoxPlot(canvas, list, serie2, rectangle2, ay7, ax4, v3);
+                // The grouped box plot is used when the first point's bnrt() is not null; a
+                // series with no points takes the plain box plot.
+                if (serie2.knm().Count == 0 || serie2.knm()[0].bnrt() == null) c13 = BoxPlotDrawer.DrawBoxPlot(canvas, list, serie2, rectangle2, ay7, ax4, v3);
                 else c13 = BoxPlotDrawer.DrawGroupedBoxPlots(canvas, serie2, rectangle2, ay7, ax4, v3);
                 list7.AddRange(c13);
                 continue;
