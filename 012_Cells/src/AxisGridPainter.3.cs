@@ -117,7 +117,7 @@ internal partial struct AxisGridPainter
 		}
 		else if (chartArea.addw() == (ChartType2)73)
 		{
-			if (firstSeries.knm()[0].GetText() == null)
+			if (firstSeries.knm().Count == 0 || firstSeries.knm()[0].GetText() == null)
 			{
 				count = 1;
 				step = (double)plotRect.Width;
@@ -183,7 +183,7 @@ internal partial struct AxisGridPainter
 			}
 			string label = string.Empty;
 			object value;
-			if (chartArea.addw() == (ChartType2)73 && firstSeries.knm()[0].GetText() != null)
+			if (chartArea.addw() == (ChartType2)73 && firstSeries.knm().Count != 0 && firstSeries.knm()[0].GetText() != null)
 			{
 				value = boxValues[itemIndex];
 			}
