@@ -141,7 +141,7 @@ internal sealed class PathPointHelper : ShapeBase3
             this.GraphicsCanvas.lpn(SmoothingMode.AntiAlias, true);
             GraphicsPath graphicsPath = new GraphicsPath();
             graphicsPath.AddRectangle(rect);
-            BrushTransforms.CreateDefaultPathBrush(this.ShapeSettings.GetHandler(), graphicsPath);
+            Brush brush = BrushTransforms.CreateDefaultPathBrush(this.ShapeSettings.GetHandler(), graphicsPath);
             OutlinePen pen = BrushTransforms.CreatePen(this.ShapeSettings.GetOutline());
             for (int i = 0; i < num3; i++)
             {
@@ -154,6 +154,8 @@ internal sealed class PathPointHelper : ShapeBase3
             // Content is drawn after the outlines and before the saved state is handed back.
             base.DrawContent();
             this.GraphicsCanvas.lpn(graphicsState);
+            brush.Dispose();
+            graphicsPath.Dispose();
         }
     }
 }
