@@ -611,7 +611,10 @@ internal sealed class ArrowShapeRenderer : ShapeBase2
         {
             System.Drawing.Drawing2D.GraphicsPath graphicsPath = new System.Drawing.Drawing2D.GraphicsPath();
             graphicsPath.AddEllipse(rectangleF);
-            bird.lpn(CanvasPainter.CreateFillBrush(birh.rlv(), graphicsPath), rectangleF);
+            System.Drawing.Brush fillBrush = CanvasPainter.CreateFillBrush(birh.rlv(), graphicsPath);
+            bird.lpn(fillBrush, rectangleF);
+            fillBrush.Dispose();
+            graphicsPath.Dispose();
         }
 
         // The outline is drawn only when the pen is in use. It is the rectangle plus two lines
@@ -620,10 +623,10 @@ internal sealed class ArrowShapeRenderer : ShapeBase2
         {
             System.Drawing.PointF[] array = new System.Drawing.PointF[4]
             {
-                new System.Drawing.PointF(rectangleF.X, rectangleF.Bottom / 2f),
-                new System.Drawing.PointF(rectangleF.Right / 2f, rectangleF.Y),
-                new System.Drawing.PointF(rectangleF.Right, rectangleF.Bottom / 2f),
-                new System.Drawing.PointF(rectangleF.Right / 2f, rectangleF.Bottom)
+                new System.Drawing.PointF(rectangleF.X, rectangleF.Y + rectangleF.Height / 2f),
+                new System.Drawing.PointF(rectangleF.X + rectangleF.Width / 2f, rectangleF.Y),
+                new System.Drawing.PointF(rectangleF.Right, rectangleF.Y + rectangleF.Height / 2f),
+                new System.Drawing.PointF(rectangleF.X + rectangleF.Width / 2f, rectangleF.Bottom)
             };
             bird.lpn(brush, rectangleF);
             bird.lpn(brush, array[0], array[2]);
