@@ -337,14 +337,13 @@ internal partial struct ChartSeriesLayout
 							y4 = pointF3.Y;
 						}
 					}
-					// Up-down bars link the first series to the one at index seriesCount - 1 of
-					// the full collection.
+					// Up-down bars link the first series to the last of the collected series.
 					if (n == 0)
 					{
 						num21 = pointF3.Y;
 						flag3 = true;
 					}
-					else if (n == seriesCount - 1)
+					else if (n == arrayList4.Count - 1)
 					{
 						y5 = pointF3.Y;
 						flag4 = true;
@@ -709,7 +708,7 @@ internal partial struct ChartSeriesLayout
 						y6 = pointF3.Y;
 						flag3 = true;
 					}
-					else if (n == seriesCount - 1)
+					else if (n == arrayList3.Count - 1)
 					{
 						y7 = pointF3.Y;
 						flag4 = true;
