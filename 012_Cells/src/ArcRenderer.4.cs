@@ -519,8 +519,8 @@ internal partial struct ArcRenderer
 								ErrorBarRenderer.ComputeErrorRange(verticalAxis, errorBar, value, j, series.GetPoints(), length, ref num8, ref num9);
 								// The error range is converted to a percentage of the total,
 								// unlike the column layout, which uses a plain fraction.
-								num9 = num9 * 100.0 / num7;
-								num8 = num8 * 100.0 / num7;
+								num9 = ((num7 == 0.0) ? 0.0 : (num9 * 100.0 / num7));
+								num8 = ((num7 == 0.0) ? 0.0 : (num8 * 100.0 / num7));
 								param = (float)num8 / (float)(verticalAxis.GetMaximum() - verticalAxis.GetMinimum()) * drawRect.Height;
 								param2 = (float)num9 / (float)(verticalAxis.GetMaximum() - verticalAxis.GetMinimum()) * drawRect.Height;
 								if (!verticalAxis.GetIsReversed())
@@ -909,8 +909,8 @@ internal partial struct ArcRenderer
 							float param = 0f;
 							float param2 = 0f;
 							ErrorBarRenderer.ComputeErrorRange(verticalAxis, errorBar, value, j, series.GetPoints(), pointCount, ref num8, ref num9);
-							num9 = num9 * 100.0 / num7;
-							num8 = num8 * 100.0 / num7;
+							num9 = ((num7 == 0.0) ? 0.0 : (num9 * 100.0 / num7));
+							num8 = ((num7 == 0.0) ? 0.0 : (num8 * 100.0 / num7));
 							param = (float)num8 / (float)(verticalAxis.GetMaximum() - verticalAxis.GetMinimum()) * drawRect.Height;
 							param2 = (float)num9 / (float)(verticalAxis.GetMaximum() - verticalAxis.GetMinimum()) * drawRect.Height;
 							if (!verticalAxis.GetIsReversed())
