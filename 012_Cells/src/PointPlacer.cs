@@ -120,6 +120,14 @@ internal struct PointPlacer
 				// finite drawable coordinates.
 				offset = Math.Max((double)(-bounds.Height * 10), Math.Min(offset, (double)(bounds.Height * 10)));
 				PointF location = new PointF((float)position, baseY);
+				if (!valueAxis.aaxo())
+				{
+					location.Y -= (float)offset;
+				}
+				else
+				{
+					location.Y += (float)offset;
+				}
 				double minus = 0.0;
 				double plus = 0.0;
 				float minusLength = 0f;
@@ -149,18 +157,8 @@ internal struct PointPlacer
 					}
 					minusLength = (float)(minus / (categoryMax - categoryMin) * width);
 					plusLength = (float)(plus / (categoryMax - categoryMin) * width);
-					if (!valueAxis.aaxo())
-					{
-						location.Y -= (float)offset;
-					}
-					else
-					{
-						location.Y += (float)offset;
-					}
+					xErrorBar.rvz(location, minusLength, plusLength);
 				}
-				// Runs even when xErrorBar is null, so a series is expected to always have this
-				// object.
-				xErrorBar.rvz(location, minusLength, plusLength);
 				DataLabel yErrorBar = series.kmp();
 				minus = 0.0;
 				plus = 0.0;
@@ -185,7 +183,10 @@ internal struct PointPlacer
 						plusLength = (float)plus / (float)(valueMax - valueMin) * bounds.Height - scaled;
 					}
 				}
-				yErrorBar.rvz(location, minusLength, plusLength);
+				if (yErrorBar != null)
+				{
+					yErrorBar.rvz(location, minusLength, plusLength);
+				}
 				if (!measureOnly)
 				{
 					if (!valueAxis.aaxo())
