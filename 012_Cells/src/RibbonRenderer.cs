@@ -80,6 +80,13 @@ internal sealed class RibbonRenderer : ShapeBase3
 			GraphicsCanvas.lpn(fillEntry, array);
 			GraphicsCanvas.lpn(fillEntry, graphicsPath2);
 		}
+		graphicsPath.Dispose();
+		graphicsPath2.Dispose();
+		if (brush != null)
+		{
+			brush.Dispose();
+		}
+		fillEntry.Dispose();
 		base.DrawContent();
 	}
 }
