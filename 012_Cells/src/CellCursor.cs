@@ -32,6 +32,7 @@ internal sealed class CellCursor : IBlockBuffer
     {
         this.rows = rows;
         this.source = source;
+        this.counter = counter;
         if (fillValue != null)
         {
             SetFillValue(fillValue);
@@ -49,7 +50,6 @@ internal sealed class CellCursor : IBlockBuffer
         this.originColumn = originColumn;
         this.relativeRows = relativeRows;
         this.relativeColumns = relativeColumns;
-        this.counter = counter;
         start = Math.Max(0, this.rowOffset);
         end = Math.Min(this.rows.Length, (this.rowOffset + this.height));
         // A column outside the block width makes the range empty, so every walk ends at once.
@@ -350,9 +350,8 @@ internal sealed class CellCursor : IBlockBuffer
         SetCapacity(row);
     }
     /// <summary>
-    /// Fills the cells from the current one up to the target with the fill value. Only the current
-    /// cell is overwritten unconditionally; later ones are filled only when null. Each fill is
-    /// counted.
+    /// Fills the unset cells from the current one up to the target with the fill value. Each fill
+    /// is counted.
     /// </summary>
     public void SetCapacity(int row)
     {
@@ -367,8 +366,11 @@ internal sealed class CellCursor : IBlockBuffer
             SetFillValue(source.MinValue());
         }
 
-        rows[current][columnIndex] = fillValue;
-        counter.Increment();
+        if (rows[current][columnIndex] == null)
+        {
+            rows[current][columnIndex] = fillValue;
+            counter.Increment();
+        }
         current++;
         if (current < row)
         {
