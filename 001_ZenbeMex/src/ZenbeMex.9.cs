@@ -44,6 +44,7 @@ internal sealed class CbcMac2 : IStreamWriter
         if (parameters is KeyMaterial6)
         {
             cipher.yxy(true, parameters);
+            Array.Clear(subkey, 0, subkey.Length);
             // Encrypts the subkey block in place, turning it into the key-dependent value that
             // Read mixes into the last block.
             cipher.yxy(subkey, 0, subkey, 0);
