@@ -1591,6 +1591,7 @@ internal struct ChartSeriesRenderer
                                 }
                                 if (gtValues[1] == 0)
                                 {
+                                    fontStringList.Add(gtString);
                                     break;
                                 }
                                 if (gtValues[1] > 0)
@@ -2015,9 +2016,9 @@ internal struct ChartSeriesRenderer
                         {
                             if (fontStringList.Count == 1)
                             {
-                                g.DrawString((string)fontStringList[0],
+                                ChartSeriesRenderer.DrawLabelPiece(g, (string)fontStringList[0],
                                     regression.GetFrame().GetFont(),
-                                    new System.Drawing.SolidBrush(regression.GetFrame().GetFontColor()),
+                                    regression.GetFrame().GetFontColor(),
                                     point1);
                             }
                             else
@@ -2093,8 +2094,8 @@ internal struct ChartSeriesRenderer
                                             LayoutRun oneFontStruct = (LayoutRun)fontLines[k];
                                             PointF tfPoint = oneFontStruct.Bounds.Location;
                                             tfPoint.X += offset;
-                                            g.DrawString(oneFontStruct.GetText(), oneFontStruct.GetFont(),
-                                            new System.Drawing.SolidBrush(oneFontStruct.GetColor()), tfPoint);
+                                            ChartSeriesRenderer.DrawLabelPiece(g, oneFontStruct.GetText(), oneFontStruct.GetFont(),
+                                            oneFontStruct.GetColor(), tfPoint);
                                         }
                                         fontLines.Clear();
                                         // prepare for the next line of font text
@@ -2144,8 +2145,8 @@ internal struct ChartSeriesRenderer
                                                 LayoutRun oneFontStruct = (LayoutRun)fontLines[k];
                                                 PointF tfPoint = oneFontStruct.Bounds.Location;
                                                 tfPoint.X += offset;
-                                                g.DrawString(oneFontStruct.GetText(), oneFontStruct.GetFont(),
-                                                new System.Drawing.SolidBrush(oneFontStruct.GetColor()), tfPoint);
+                                                ChartSeriesRenderer.DrawLabelPiece(g, oneFontStruct.GetText(), oneFontStruct.GetFont(),
+                                                oneFontStruct.GetColor(), tfPoint);
 
                                             }
                                             fontLines.Clear();
@@ -2156,7 +2157,7 @@ internal struct ChartSeriesRenderer
                                             lastFontOrgDrawStruct.Bounds.Y = point1.Y;
                                             fontLines.Add(lastFontOrgDrawStruct);
                                             point1.X += lastFontSize.Width;
-                                            height += lastFontSize.Width;
+                                            height = lastFontSize.Width;
                                         }
                                     }
                                     string lastModelOtherString = (string)fontStringList[fontStringList.Count - 1];
@@ -2182,8 +2183,8 @@ internal struct ChartSeriesRenderer
                                             LayoutRun oneFontStruct = (LayoutRun)fontLines[k];
                                             PointF tfPoint = oneFontStruct.Bounds.Location;
                                             tfPoint.X += offset;
-                                            g.DrawString(oneFontStruct.GetText(), oneFontStruct.GetFont(),
-                                            new System.Drawing.SolidBrush(oneFontStruct.GetColor()), tfPoint);
+                                            ChartSeriesRenderer.DrawLabelPiece(g, oneFontStruct.GetText(), oneFontStruct.GetFont(),
+                                            oneFontStruct.GetColor(), tfPoint);
                                         }
                                         fontLines.Clear();
                                         //after drawing, go to the next line
@@ -2207,8 +2208,8 @@ internal struct ChartSeriesRenderer
                                         LayoutRun oneFontStruct = (LayoutRun)fontLines[k];
                                         PointF tfPoint = oneFontStruct.Bounds.Location;
                                         tfPoint.X += offset;
-                                        g.DrawString(oneFontStruct.GetText(), oneFontStruct.GetFont(),
-                                        new System.Drawing.SolidBrush(oneFontStruct.GetColor()), tfPoint);
+                                        ChartSeriesRenderer.DrawLabelPiece(g, oneFontStruct.GetText(), oneFontStruct.GetFont(),
+                                        oneFontStruct.GetColor(), tfPoint);
                                     }
                                     fontLines.Clear();
                                 }
@@ -2226,9 +2227,9 @@ internal struct ChartSeriesRenderer
                             point1.Y += modelSpace;
                             // draw R2
                             string modelString1 = (string)modelStringList[0];
-                            g.DrawString(modelString1,
+                            ChartSeriesRenderer.DrawLabelPiece(g, modelString1,
                                 regression.GetFrame().GetFont(),
-                                new System.Drawing.SolidBrush(regression.GetFrame().GetFontColor()),
+                                regression.GetFrame().GetFontColor(),
                                 point1);
 
                             // draw superscript
@@ -2237,9 +2238,9 @@ internal struct ChartSeriesRenderer
                             point1.Y -= modelSpace;
 
                             string modelString2 = (string)modelStringList[1];
-                            g.DrawString(modelString2,
+                            ChartSeriesRenderer.DrawLabelPiece(g, modelString2,
                                 modelFont,
-                                new System.Drawing.SolidBrush(regression.GetFrame().GetFontColor()),
+                                regression.GetFrame().GetFontColor(),
                                 point1);
 
                             if (modelStringList.Count > 2)
@@ -2249,12 +2250,13 @@ internal struct ChartSeriesRenderer
                                 point1.Y += modelSpace;
                                 // draw rest string 
                                 string modelString3 = (string)modelStringList[2];
-                                g.DrawString(modelString3,
+                                ChartSeriesRenderer.DrawLabelPiece(g, modelString3,
                                     regression.GetFrame().GetFont(),
-                                    new System.Drawing.SolidBrush(regression.GetFrame().GetFontColor()),
+                                    regression.GetFrame().GetFontColor(),
                                     point1);
                             }
                         }
+                        modelFont.Dispose();
                     }
 
 
@@ -2489,6 +2491,15 @@ internal struct ChartSeriesRenderer
             i--;
         }
         return value.Substring(0, i + 1);
+    }
+
+    // draws one piece of label text with a short-lived brush
+    private static void DrawLabelPiece(Canvas g, string text, Font font, Color color, PointF point)
+    {
+        using (SolidBrush brush = new SolidBrush(color))
+        {
+            g.DrawString(text, font, brush, point);
+        }
     }
     #endregion
 }
