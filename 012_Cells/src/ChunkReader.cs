@@ -138,6 +138,10 @@ internal sealed class ChunkReader
                         store.displayText = displayText;
                     }
                 }
+                else
+                {
+                    reader.Close();
+                }
             }
         }
     }
@@ -447,7 +451,7 @@ internal sealed class ChunkReader
         if (isScrollBar && element.HasProperty(PropertyId.ThumbSize))
         {
             position = position + StatusCodes.Align(position - blockStart, 2);
-            shape.ThumbSize = BitConverter.ToInt32(buffer, position);
+            shape.ThumbSize = BitConverter.ToInt16(buffer, position);
             position = position + 2;
         }
         if (element.HasProperty(PropertyId.RepeatInterval))
@@ -769,7 +773,7 @@ internal sealed class ChunkReader
             format.NumberFormat = ReadPackedString(buffer, ref position, blockStart, numberFormatHeader);
         }
         blockStart = blockStart + (4 + size);
-        blockStart = position;
+        position = blockStart;
         ReadBlobsReversed(element);
         ReadFont(element.GetToolTipInfo());
         if (blockStart < buffer.Length)
