@@ -17,6 +17,8 @@ internal sealed class CipherFeedbackMode2 : IStreamTransform
 
 	private readonly IStreamTransform cipher;
 
+	private bool encrypting;
+
 	public CipherFeedbackMode2(IStreamTransform engine, int bitBlockSize)
 	{
 		cipher = engine;
@@ -39,6 +41,7 @@ internal sealed class CipherFeedbackMode2 : IStreamTransform
 			{
 				// A short IV is right-aligned with leading zeros, and a long one is cut to the
 				// engine block. Without an IV wrapper the previous IV, zeros at first, stays.
+				Array.Clear(initialVector, 0, initialVector.Length);
 				Array.Copy(array, 0, initialVector, initialVector.Length - array.Length, array.Length);
 			}
 			else
@@ -47,6 +50,7 @@ internal sealed class CipherFeedbackMode2 : IStreamTransform
 			}
 			parameters = cascade.atmj();
 		}
+		encrypting = forEncryption;
 		Reset();
 		// The engine only ever enciphers the register, so it is initialised with true whatever
 		// forEncryption is.
@@ -83,14 +87,15 @@ internal sealed class CipherFeedbackMode2 : IStreamTransform
 			throw new CipherException2(StringPool.Lookup(-188389629));
 		}
 		cipher.TransformBlock(register, 0, output, 0);
-		for (int i = 0; i < blockSize; i++)
-		{
-			outBuffer[outOffset + i] = (byte)(output[i] ^ input[inOffset + i]);
-		}
-		// Shifts the register left by one segment and appends the output segment as the next
+		// Shifts the register left by one segment and appends the ciphertext segment as the next
 		// feedback. With a 16-byte engine and 8-byte segment, bytes 8-15 move to 0-7.
 		Array.Copy(register, blockSize, register, 0, register.Length - blockSize);
-		Array.Copy(outBuffer, outOffset, register, register.Length - blockSize, blockSize);
+		for (int i = 0; i < blockSize; i++)
+		{
+			byte inByte = input[inOffset + i];
+			outBuffer[outOffset + i] = (byte)(output[i] ^ inByte);
+			register[register.Length - blockSize + i] = encrypting ? outBuffer[outOffset + i] : inByte;
+		}
 		return blockSize;
 	}
 
