@@ -57,9 +57,9 @@ internal sealed class ClientOptions
 
 	internal void ApplyLegacyDefaults()
 	{
-		// Differs from ApplyDefaults only in the "bottom" string and in leaving flag 30 untouched.
+		// Differs from ApplyDefaults only in the "bottom" position and in leaving flag 30 untouched.
 		m_strPosition = "bottom";
-		this.m_legendPosition = ProfileTier.RIGHT;
+		this.m_legendPosition = ProfileTier.BOTTOM;
 		this.m_intLayoutWidth = 120000; //default value
 		// default option
 		SetFlag4Enabled(true);
