@@ -323,6 +323,12 @@ internal sealed class CmapTable : BinaryWriterBase
             hasFormat12 = false;
             return;
         }
+        if (!hasFormat12)
+        {
+            format12PlatformId = 3;
+            format12EncodingId = 10;
+        }
+        hasFormat12 = true;
         groupCount = a.Count();
         groupStartChars = new int[groupCount];
         groupEndChars = new int[groupCount];
@@ -344,26 +350,29 @@ internal sealed class CmapTable : BinaryWriterBase
         a.WriteUInt16(hasFormat12 ? 2 : 1);
         a.WriteUInt16(platformId);
         a.WriteUInt16(encodingId);
-        // The format 4 subtable starts right after the 4-byte header and two 8-byte records, at
-        // offset 12.
-        a.WriteUInt32(12u);
-        WriteFormat4(a);
+        // The format 4 subtable starts right after the 4-byte header and the 8-byte records, at
+        // offset 12 with one record or 20 with two.
+        int format4Offset = hasFormat12 ? 20 : 12;
+        a.WriteUInt32((uint)format4Offset);
         if (hasFormat12)
         {
             a.WriteUInt16(format12PlatformId);
             a.WriteUInt16(format12EncodingId);
-            // The 4 bytes added account for the offset field itself, so the offset points just
-            // past it where the subtable begins.
-            int offset = (int)a.GetStream().Position - tableStart + 4;
+            // The format 12 subtable follows the format 4 subtable directly.
+            int offset = format4Offset + 16 + segCountX2 * 4 + glyphIds.Length * 2;
             a.WriteUInt32((uint)offset);
+        }
+        WriteFormat4(a);
+        if (hasFormat12)
+        {
             WriteFormat12(a);
         }
     }
 
     private void WriteFormat12(BigEndianWriter a)
     {
-        a.WriteUInt32((ushort)12);
-        a.WriteUInt32((ushort)0);
+        a.WriteUInt16(12);
+        a.WriteUInt16(0);
         // A 16-byte header plus 12 bytes per group; 3 groups give 52.
         int length = 16 + groupCount * 3 * 4;
         a.WriteUInt32(length);
