@@ -337,7 +337,7 @@ internal sealed partial class ColorCodec
 
 	/// <summary>
 	/// Scans the shared collection in order, and the first entry that IsSameAs the item wins.
-	/// Otherwise the item is appended and the count after the append is returned.
+	/// Otherwise the item is appended and the index assigned to it is returned.
 	/// </summary>
 	internal static int IndexOrAppendItem(FontSpec paramItem, Workbook3 paramWorkbook)
 	{
@@ -361,7 +361,7 @@ internal sealed partial class ColorCodec
 			paramItem.SetIndex(items.Count);
 		}
 		items.AddItem(paramItem);
-		return items.Count;
+		return paramItem.GetIndex();
 	}
 
 	internal static int IndexOrAppendWithContext(ReferenceTarget paramTarget, Workbook3 paramWorkbook)
