@@ -727,6 +727,8 @@ internal sealed partial class ColorCodec {
         case ColorPalette2.TrafficLights32:
         case ColorPalette2.Stars3:
         case ColorPalette2.Triangles3:
+        case ColorPalette2.Smilies3:
+        case ColorPalette2.ColorSmilies3:
             result = 3;
             break;
         case ColorPalette2.Arrows4:
