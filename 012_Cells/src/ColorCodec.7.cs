@@ -573,7 +573,7 @@ internal sealed partial class ColorCodec : object
 						if(a == StringPool.Lookup(-187905244)) code = 10;
 						break;
 					case 'p':
-						if(a == StringPool.Lookup(-188077053)) code = 12;
+						if(a == StringPool.Lookup(-188077053)) code = 15;
 						break;
 				}
 				break;
