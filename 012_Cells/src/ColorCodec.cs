@@ -209,7 +209,7 @@ internal sealed partial class ColorCodec
     }
     // Equal-length digit strings order the same way as their numeric values. Exactly ten
     // significant digits are therefore parsed only if they are not above the limit's own digits.
-    return num.Length - num2 < 10 || num.Length - num2 == 10 && string.Compare(num.Substring(num2), num1.ToString()) <= 0 ? int.Parse(num, CultureInfo.InvariantCulture) : num1;
+    return num.Length - num2 < 10 || num.Length - num2 == 10 && string.CompareOrdinal(num.Substring(num2), num1.ToString(CultureInfo.InvariantCulture).TrimStart('-')) <= 0 ? int.Parse(num, CultureInfo.InvariantCulture) : num1;
   }
 
   internal static uint ParseUInt(string num) => uint.Parse(num, CultureInfo.InvariantCulture);
@@ -331,7 +331,7 @@ internal sealed partial class ColorCodec
       strArray[0] = str + (index == 0 ? fragment : fragment.Substring(index));
       if (bVelidateSchem)
       {
-        int length = ColorCodec.FindPathSeparator(fragmentChars, fragment.Length - 1);
+        int length = Math.Max(ColorCodec.FindPathSeparator(fragmentChars, fragment.Length - 1), index - 1);
         strArray[2] = str + fragment.Substring(index, length - index + 1);
         strArray[1] = strArray[2] + StringPool.Lookup(-187972160) + fragment.Substring(length + 1) + StringPool.Lookup(-187695607);
       }
