@@ -51,9 +51,9 @@ internal sealed class ColorPalette3
         }
         for (int i = 0; i < colors.Count; i++)
         {
-            // Takes values by position through the indexer of the given list. For a SortedList
+            // Takes values by position through GetByIndex of the given list. For a SortedList
             // that means key order, and each value must be an int for GetColor.
-            palette[index++] = colors[i];
+            palette[index++] = colors.GetByIndex(i);
         }
     }
 
