@@ -24,7 +24,7 @@ internal sealed class ColorParser3
 		case 1:
 			break;
 		case 2:
-			return Color.FromArgb(packed & 0xFFFFFF);
+			return Color.FromArgb(255, Color.FromArgb(packed & 0xFFFFFF));
 		}
 		return NamedColor(index);
 	}
