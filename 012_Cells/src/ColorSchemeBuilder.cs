@@ -40,7 +40,9 @@ internal sealed class ColorSchemeBuilder
           };
           for (int index = 0; index < 6; ++index)
             colorArray1[index] = ColorMath.AdjustLinearBrightness(accentColor, numArray[index]);
-          return ColorSchemeBuilder.BuildShades(colorArray1, kind, count);
+          result = ColorSchemeBuilder.BuildShades(colorArray1, kind, count);
+          ColorSchemeBuilder.MakeOpaque(result);
+          return result;
         }
         double[] numArray1 = new double[6]
         {
