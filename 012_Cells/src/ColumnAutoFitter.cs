@@ -360,6 +360,7 @@ internal sealed class ColumnAutoFitter
 			middle = (low + high) / 2;
 			if (middle == low)
 			{
+				middle = high;
 				break;
 			}
 			fitted = this.TryFitLines(middle, lineCount, lines);
@@ -1035,7 +1036,7 @@ internal sealed class ColumnAutoFitter
 			{
 				lineCount = lineCount - lines.Length + 1;
 				// Explicit line breaks use up lines, so only the spare lines split the width.
-				width = (width - indentWidth) / lineCount + indentWidth * lineCount;
+				width = (width - indentWidth) / lineCount + indentWidth;
 			}
 			else if (lineCount > 1)
 			{
