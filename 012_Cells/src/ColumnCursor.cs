@@ -101,6 +101,8 @@ internal sealed class ColumnCursor : CellArea
             index = -2;
             return false;
         }
+        if (current == null)
+            return false;
         // Stay on the current entry while its inner cursor is ready, and move on only when it is
         // not.
         if (current.IsReady())
