@@ -1506,7 +1506,7 @@ internal sealed partial class ColumnEncoder {
                 AddOne(value);
             }
             if (1 < (added = bufferCount - added)) {
-                bitWriter.Add(bufferCount);
+                bitWriter.Add(bufferCount - added);
                 bitWriter.Add(added);
             }
         }
@@ -1517,7 +1517,7 @@ internal sealed partial class ColumnEncoder {
                 AddOne(start++);
             }
             if (1 < (added = bufferCount - added)) {
-                bitWriter.Add(bufferCount);
+                bitWriter.Add(bufferCount - added);
                 bitWriter.Add(added);
             }
         }
@@ -1535,7 +1535,7 @@ internal sealed partial class ColumnEncoder {
                     }
                 }
                 if (1 < (added = bufferCount - added)) {
-                    bitWriter.Add(bufferCount);
+                    bitWriter.Add(bufferCount - added);
                     bitWriter.Add(added);
                 }
             }
@@ -1893,7 +1893,7 @@ internal sealed partial class ColumnEncoder {
                 return false;
             }
 
-            if (index > 1) {
+            if (index > 0) {
                 for (index--; index > -1; index--) {
                     value = ends[index] - 1;
                     if (value <= current) {
@@ -2285,7 +2285,7 @@ internal sealed partial class ColumnEncoder {
         }
 
         internal override bool Advance(int[] values) {
-            int value = values[0];
+            int value = values[values.Length - 1];
             if (value <= current) {
                 return false;
             }
