@@ -516,6 +516,7 @@ internal sealed class ColumnInfoCollection : CollectionBase
         DefaultWidth = source.DefaultWidth;
         // Entries are appended in source order, so the sorted order of the source carries over.
         InnerList.Clear();
+        DefaultColumnInfo = null;
 
         // -1 lets a first source entry at column 0 count as adjacent, with no filler.
         int last = -1;
@@ -1289,6 +1290,7 @@ internal sealed class ColumnInfoCollection : CollectionBase
             this[edge.GetIndex() + 1].SetCollapsed(hidden);
         }
 
+        edge = group;
         for (int i = index - 1; i >= 0; i--)
         {
             ColumnInfo2 info = GetEntryAt(i);
