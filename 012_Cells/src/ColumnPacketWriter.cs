@@ -30,6 +30,8 @@ internal sealed class ColumnPacketWriter : HeaderBase
         }
         if (run.aspj() != null)
             this.buir = new byte[5 + run.aspj().Length * 2 + 4 + count * 4];
+        else
+            this.buir = new byte[5 + 4 + count * 4];
         this.buir[0] = (byte) 1;
         int offset = 1;
         offset = BufferWriter.bdue(this.buir, offset, run.aspj());
