@@ -85,7 +85,7 @@ internal sealed class ColumnSpec
 		{
 			bool patterned = false;
 			bool fine = false;
-			string name = header.patternName.ToLower();
+			string name = header.patternName != null ? header.patternName.ToLower() : null;
 			if (name == StringPool.Lookup(-187906024))
 			{
 				patterned = true;
@@ -228,7 +228,7 @@ internal sealed class ColumnSpec
 		if (header != null)
 		{
 			BorderSet fill = entry.GetFill();
-			string text = header.patternName.ToLower();
+			string text = header.patternName != null ? header.patternName.ToLower() : null;
 			if (text == StringPool.Lookup(-187906024) || text == StringPool.Lookup(-187905809))
 			{
 				entry.SetPatterned(true);
@@ -277,6 +277,10 @@ internal sealed class ColumnSpec
 						CellRange6 range = (CellRange6)CellRange6.Parse(text2, true);
 						builder.Ranges().Add(range);
 					}
+				}
+				if (builder.Ranges().Count == 0)
+				{
+					builder.Ranges().Add(default(CellRange6));
 				}
 			}
 			else
