@@ -375,7 +375,7 @@ internal sealed class ColumnSpec : jwt
 
   internal bool SameAs(ColumnSpec other)
   {
-    if (this.CacheIndex != -1 && other.CacheIndex != -1 && this.GetEntryBytes() != other.GetEntryBytes())
+    if (this.CacheIndex != -1 && other.CacheIndex != -1 && !ArrayHelper.ArrayEquals(this.GetEntryBytes(), other.GetEntryBytes()))
       return false;
     if (this.Format != other.Format)
       return false;
@@ -388,10 +388,10 @@ internal sealed class ColumnSpec : jwt
         return false;
       if (other.value is gmb)
       {
-        if (!((gmb) this.value).begq(other.GetGroupValue()))
+        if (!(this.value is gmb) || !((gmb) this.value).begq(other.GetGroupValue()))
           return false;
       }
-      else if (!((efd) this.value).arkj(other.GetPrimaryValue()))
+      else if (!(this.value is efd) || !((efd) this.value).arkj(other.GetPrimaryValue()))
         return false;
     }
     return true;
