@@ -212,11 +212,13 @@ internal sealed class CommentBubble : Panel
         noteEditor.Visible = true;
         noteEditor.Focus();
         noteEditor.AutoWordSelection = false;
+        ContextMenuStrip oldMenu = noteEditor.ContextMenuStrip;
         ContextMenuStrip tempMenu = new ContextMenuStrip();
         ToolStripMenuItem applyItem = new ToolStripMenuItem(grid.GetLocalizedText("r.copyToolStripMenuItem.Text"));
         applyItem.Click += OnFormatClick;
         tempMenu.Items.Add(applyItem);
         noteEditor.ContextMenuStrip = tempMenu;
+        if (oldMenu != null) oldMenu.Dispose();
     }
 
     private void OnFormatClick(object sender, EventArgs e)
@@ -228,6 +230,7 @@ internal sealed class CommentBubble : Panel
         {
             commentCNF.ApplySelectionStyle(noteEditor, s, l, comment);
         }
+        commentCNF.Dispose();
     }
 
     private void OnEditorLostFocus(object sender, EventArgs e)
