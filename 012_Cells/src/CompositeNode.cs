@@ -111,7 +111,7 @@ internal sealed class CompositeNode : ComponentBase
 		{
 			// On early exit, results already built for earlier slots are flagged and index is
 			// rolled back to -1.
-			if (index > 0)
+			if (index >= 0)
 			{
 				index--;
 				while (index > -1)
@@ -130,7 +130,7 @@ internal sealed class CompositeNode : ComponentBase
 		}
 		else if (area.GetRowCount() != rowCount || area.GetColumnCount() != columnCount)
 		{
-			if (index > 0)
+			if (index >= 0)
 			{
 				index--;
 				while (index > -1)
@@ -146,7 +146,7 @@ internal sealed class CompositeNode : ComponentBase
 		if (criteriaValue.IsText()
 			&& ((SortKey)criteriaValue).Text().Length > 255)
 		{
-			if (index > 0)
+			if (index >= 0)
 			{
 				index--;
 				while (index > -1)
