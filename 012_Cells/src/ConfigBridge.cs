@@ -121,9 +121,9 @@ internal sealed class ConfigBridge
 			return;
 		}
 		TextBodyProperties properties = text.ExtraState;
-		// Flag one is written from the auto-fit state, while ApplyToDocument reads auto-fit from
-		// flag three, so a load then apply does not round-trip the same flag.
-		this.WriteFlagOne(properties.GetAutoFitText());
+		// Flag three is written from the auto-fit state, matching the flag ApplyToDocument reads
+		// auto-fit from.
+		this.WriteFlagThree(properties.GetAutoFitText());
 		if (!properties.GetAutoFitText())
 		{
 			this.WriteLimitA(properties.GetLeftInsetEmu());
