@@ -47,7 +47,12 @@ internal abstract class Container2 : Calculator
 
 	public override Cell2 Reduce(EvalContext context)
 	{
-		return Simplify(context).Reduce(context);
+		Cell2 cell = Simplify(context);
+		if (cell == this)
+		{
+			return this;
+		}
+		return cell.Reduce(context);
 	}
 
 	public override bool IsResolved()
