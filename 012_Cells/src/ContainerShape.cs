@@ -175,6 +175,10 @@ internal class ContainerShape : ReportVisitor
                     // advance the x offset of the next run.
                     offsetX += ToPixels(run.GetWidth(), target.GetScale());
                 }
+                if (element.GetAlignment() == TextAlignment.Underline && !IsVisible())
+                {
+                    font.Dispose();
+                }
             }
         }
         if (!ColorHelper.IsEmpty(element.GetOutlineColor()))
@@ -358,7 +362,7 @@ internal class ContainerShape : ReportVisitor
     }
     private void ApplyClip(ShapeElement4 clip)
     {
-        var clipPath = new GraphicsPath();
+        using var clipPath = new GraphicsPath();
         foreach (PathCollection figure in clip.GetItems())
         {
             clipPath.StartFigure();
