@@ -73,7 +73,7 @@ internal sealed class ContentBlock
         for (int i = 0; i < this.conditions.Count; i++)
         {
             ContentItem2 item = this.conditions[i];
-            double limit = (item.Opacity == 0.0) ? item.Opacity : item.Spacing;
+            double limit = (item.Opacity == 0.0) ? item.Spacing : item.Opacity;
             // A zero limit writes the section's pattern with no bracketed condition.
             if (limit != 0.0)
             {
