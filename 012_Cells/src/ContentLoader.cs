@@ -85,6 +85,7 @@ internal sealed class ContentLoader
             return stream;
         }
 
+        stream.Close();
         return package.bypn(entry);
     }
 
@@ -107,11 +108,14 @@ internal sealed class ContentLoader
             try
             {
                 StreamHelper.CopyStreamTo(source, stream);
-                source.Close();
             }
             catch (FormulaException error)
             {
                 this.workbook.GetSettings().bspu().xfy(ErrorRecord.auvh(error));
+            }
+            finally
+            {
+                source.Close();
             }
             stream.Seek(0L, SeekOrigin.Begin);
         }
@@ -185,13 +189,15 @@ internal sealed class ContentLoader
                 }
             }
             this.styleParser = null;
-            // Closes the reader only after a parse that finished normally; the early returns and
-            // the catch leave it open.
-            this.reader.ajhn();
         }
         catch (FormulaException error)
         {
             this.workbook.GetSettings().bspu().xfy(ErrorRecord.auvh(error));
+        }
+        finally
+        {
+            // Closes the reader on every path, including the early returns and the catch.
+            this.reader.ajhn();
         }
     }
 
@@ -312,7 +318,6 @@ internal sealed class ContentLoader
     /// </summary>
     private void ReadObject()
     {
-        this.exportIndex = 0;
         if (this.reader.ajif())
         {
             while (this.reader.ajie())
@@ -1139,8 +1144,11 @@ internal sealed class ContentLoader
                 formula = formula.Substring(3);
             }
         }
-        // Always set on alxy, even when alxz does the compiling.
-        this.document.alxy.bkyc = nameEntry.bjdg;
+        // Set on alxy whenever it exists, even when alxz does the compiling.
+        if (this.document.alxy != null)
+        {
+            this.document.alxy.bkyc = nameEntry.bjdg;
+        }
         nameEntry.bjdg.rri = parser.CompileString(formula, false);
         CellRange4 range = nameEntry.bjdu(false);
         // A reference starting at row 0 with a height of 1024 is widened so its last column
