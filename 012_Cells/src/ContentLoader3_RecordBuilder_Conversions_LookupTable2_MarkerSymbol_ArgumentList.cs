@@ -43,10 +43,16 @@ internal sealed class ContentLoader3
         EntryReader reader = new EntryReader();
         encoding = DetectEncoding(stream);
         entryStore.SetEntries(reader.ReadEntries(stream, encoding));
-        ProcessEntries();
-        // Streams are closed only after every document has been processed, because style-sheet and
-        // document entries share the store.
-        entryStore.CloseStreams();
+        try
+        {
+            ProcessEntries();
+        }
+        finally
+        {
+            // Streams are closed only after every document has been processed, because style-sheet and
+            // document entries share the store.
+            entryStore.CloseStreams();
+        }
     }
 
     /// <summary>
@@ -79,9 +85,16 @@ internal sealed class ContentLoader3
                     if (charsetIndex != -1)
                     {
                         int valueStart = charsetIndex + 8;
-                        // Encoding.GetEncoding throws for an unknown name. Unlike
-                        // GetEntryEncoding, no fallback is applied here.
-                        result = Encoding.GetEncoding(part.Substring(valueStart).Trim(ValueParser.TrimChars));
+                        // Encoding.GetEncoding throws for an unknown name. As in
+                        // GetEntryEncoding, UTF-8 is used then.
+                        try
+                        {
+                            result = Encoding.GetEncoding(part.Substring(valueStart).Trim(ValueParser.TrimChars));
+                        }
+                        catch (Exception)
+                        {
+                            result = Encoding.UTF8;
+                        }
                         break;
                     }
                 }
@@ -360,7 +373,7 @@ internal sealed class MarkerSymbol : IStreamSession, IDisposable
     {
         if (HasShape() != other.HasShape())
         {
-            return true;
+            return false;
         }
         if (HasShape() && (GetWriter() != other.GetWriter() || !GetCanvas().Matches(other.GetCanvas()) || !GetPathWriter().Matches(other.GetPathWriter()) || GetWriter() != other.GetWriter() || GetPosition() != other.GetPosition()))
         {
@@ -790,11 +803,11 @@ internal sealed class Conversions
                     string rightText = (string)right;
                     if (ErrorValue.Parse(rightText) != null)
                     {
-                        return 1;
+                        return leftText.CompareTo(rightText);
                     }
-                    // Two error texts compare as 1 in both directions, so their order among
-                    // themselves is not stable.
-                    return leftText.CompareTo(rightText);
+                    // Two error texts compare by their text, and an error text sorts after
+                    // plain text.
+                    return 1;
                 }
                 }
             }
