@@ -41,7 +41,7 @@ internal sealed class ContentReader
 	public byte[] ReadContentLimit(int size)
 	{
 		byte[] result = null;
-		// The blob's bytes are wrapped read-only; unlike ReadContent this stream is not released
+		// The blob's bytes are wrapped read-only; like ReadContent this stream is released
 		// here.
 		InflaterStream iDStream = new InflaterStream(new MemoryStream(((BlobValue)AlgorithmEntry.FromObject(Source.oyw()).GetValue().oyw()).bjvb(), writable: false));
 		try
@@ -52,6 +52,11 @@ internal sealed class ContentReader
 		catch (IOException ex2)
 		{
 			throw new PackageException(StringPool.Lookup(-188285627), ex2);
+		}
+		finally
+		{
+			// The inflater stream is released whether or not reading succeeded.
+			StreamUtil.CloseStream(iDStream);
 		}
 		return result;
 	}
