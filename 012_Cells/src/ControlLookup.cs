@@ -813,7 +813,7 @@ internal sealed class ControlLookup : StatusReaderBase
 				ReportArgumentShortage(functionIndex, argumentCount - 1);
 				return false;
 			}
-			Cell2[] arguments = null;
+			Cell2[] arguments = new Cell2[0];
 			if (argumentCount > 1)
 			{
 				arguments = new Cell2[argumentCount - 1];
