@@ -126,6 +126,8 @@ internal sealed class CornerCutShapePainter : ShapeBase3
             System.Drawing.Brush brush = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.GetFill(), path);
             GraphicsCanvas.FillPolygon(brush, outline);
             GraphicsCanvas.FillPolygon(brush, corner);
+            brush.Dispose();
+            path.Dispose();
         }
         if (!ShapeSettings.GetLine().IsHidden())
         {
