@@ -260,7 +260,12 @@ internal sealed class CriteriaHelper
         }
         // xcx is reset so that only flags raised while evaluating this operand are seen.
         validation.xcx = false;
-        Cell2 firstResult = ControlLookup.CreateFromBytes((EvalContext2)context, validation.xcz, 0, -1).pvj(context);
+        Cell2 firstResult = ControlLookup.CreateFromBytes((EvalContext2)context, validation.xcz, 0, -1);
+        if (firstResult == null)
+        {
+            return true;
+        }
+        firstResult = firstResult.pvj(context);
         if (validation.xea())
         {
             if (validation.xcx || firstResult.pef())
@@ -271,7 +276,12 @@ internal sealed class CriteriaHelper
         Cell2 secondResult = null;
         if (validation.xdr() == ArgumentKind.Between || validation.xdr() == ArgumentKind.NotBetween)
         {
-            secondResult = ControlLookup.CreateFromBytes((EvalContext2)context, validation.xda, 0, -1).pvj(context);
+            secondResult = ControlLookup.CreateFromBytes((EvalContext2)context, validation.xda, 0, -1);
+            if (secondResult == null)
+            {
+                return true;
+            }
+            secondResult = secondResult.pvj(context);
             if (validation.xea())
             {
                 if (validation.xcx || secondResult.pef())
