@@ -122,43 +122,41 @@ internal sealed class CsvFormatLoader
 		if (importResult != null)
 		{
 			Stream csvStream = this.OpenEntry(state.avbh.aazm);
-			// Returning here also skips linking the fields collected from the imported sheets
-			// further down.
-			if (csvStream == null)
+			// The main document is read only when its entry exists in the package.
+			if (csvStream != null)
 			{
-				return;
-			}
-			var pg = new ISheetContext(null, csvStream, workbook, options);
-			Worksheet3 sheet = this.workbook.GetWorksheets()[0];
-			pg.bmyh.aadj(sheet);
-			pg.bmyh.aadj(sharedEntries);
-			pg.bmyh.aadn(sharedExtraEntries);
-			foreach (string key in resourceStreams.Keys)
-			{
-				pg.bmyh.aabv.Add(key, resourceStreams[key]);
-			}
-			pg.bnba((string)null, csvStream, sheet.opo());
-			// AddHyperlink resolves targets through the contents list, so links are only added
-			// when a contents list was parsed.
-			if (state.avbl != null)
-			{
-				foreach (ICommentEntry field in pg.bnbo())
+				var pg = new ISheetContext(null, csvStream, workbook, options);
+				Worksheet3 sheet = this.workbook.GetWorksheets()[0];
+				pg.bmyh.aadj(sheet);
+				pg.bmyh.aadj(sharedEntries);
+				pg.bmyh.aadn(sharedExtraEntries);
+				foreach (string key in resourceStreams.Keys)
 				{
-					CellEditor importR = field.admd;
-					if (importR != null)
+					pg.bmyh.aabv.Add(key, resourceStreams[key]);
+				}
+				pg.bnba((string)null, csvStream, sheet.opo());
+				// AddHyperlink resolves targets through the contents list, so links are only added
+				// when a contents list was parsed.
+				if (state.avbl != null)
+				{
+					foreach (ICommentEntry field in pg.bnbo())
 					{
-						this.AddHyperlink(sheet, importR.GetRow(), importR.GetColumn(), field.admc, null);
+						CellEditor importR = field.admd;
+						if (importR != null)
+						{
+							this.AddHyperlink(sheet, importR.GetRow(), importR.GetColumn(), field.admc, null);
+						}
 					}
 				}
-			}
-			if (tocPath == null)
-			{
-				// 导入单个文件
-				string name = this.workbook.GetWorksheets().bcyc().qrg();
-				// This drops the last 8 characters. A name shorter than that makes Substring
-				// throw.
-				name = name.Substring(0, name.Length - 8);
-				sheet.opp(MakeUniqueName(workbook, name));
+				if (tocPath == null)
+				{
+					// 导入单个文件
+					string name = this.workbook.GetWorksheets().bcyc().qrg();
+					// This drops the last 8 characters. A name shorter than that makes Substring
+					// throw.
+					name = name.Substring(0, name.Length - 8);
+					sheet.opp(MakeUniqueName(workbook, name));
+				}
 			}
 		}
 		// This runs last so that every node already has its sheet and every sheet's fields are
@@ -212,7 +210,7 @@ internal sealed class CsvFormatLoader
 		// below returns early for it. Otherwise that call gives it a sheet of its own.
 		foreach (NodeEntry child in file.amil)
 		{
-			if (child.amik.Contains(Path.GetFileName(sheetName)))
+			if (child.amik != null && child.amik.Contains(Path.GetFileName(sheetName)))
 			{
 				child.amim = file.amim;
 			}
@@ -238,14 +236,14 @@ internal sealed class CsvFormatLoader
 		r1c1.ApplyStyle(range);
 		Worksheet3 linkSheet = file.amim;
 		this.AddHyperlink(sheet, tocRow, 0, file.amik, linkSheet);
+		tocRow++;
 		foreach (NodeEntry child in file.amil)
 		{
-			if (child.amik.Contains(StringPool.Lookup(-187815467)) || child.amik.Contains(StringPool.Lookup(-187815463)))
+			if (child.amik != null && (child.amik.Contains(StringPool.Lookup(-187815467)) || child.amik.Contains(StringPool.Lookup(-187815463))))
 			{
 				this.AddTocEntry(child, level + 1);
 			}
 		}
-		tocRow++;
 	}
 	private Stream OpenEntry(string name)
 	{
@@ -384,7 +382,7 @@ internal sealed class CsvFormatLoader
 	{
 		foreach (NodeEntry file in fileList)
 		{
-			if (file.amik.Contains(fnSuffix))
+			if (file.amik != null && file.amik.Contains(fnSuffix))
 			{
 				return file;
 			}
