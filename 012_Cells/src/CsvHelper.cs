@@ -127,7 +127,7 @@ internal sealed class CsvHelper
 			else if (obj is double)
 			{
 				double num = (double)obj;
-				if (num == Math.Floor(num))
+				if (num == Math.Floor(num) && num >= int.MinValue && num <= int.MaxValue)
 				{
 					stringBuilder.Append((int)num);
 				}
@@ -142,8 +142,8 @@ internal sealed class CsvHelper
 			}
 			stringBuilder.Append(',');
 		}
-		// Drops the trailing comma. With an empty list this cuts the lone opening brace.
-		return stringBuilder.ToString(0, stringBuilder.Length - 1) + StringPool.Lookup(-187720493);
+		// Drops the trailing comma. An empty list has no comma, so nothing is cut.
+		return stringBuilder.ToString(0, stringBuilder.Length - (a.Count > 0 ? 1 : 0)) + StringPool.Lookup(-187720493);
 	}
 
 	internal static string[] SplitFields(string a)
