@@ -86,8 +86,14 @@ internal sealed class CsvOptions : SaveOptions
 
     internal override SaveOptions Clone()
     {
-        // Returns fresh defaults rather than a copy of this instance's settings.
-        return new CsvOptions();
+        // Returns a copy of this instance's settings.
+        CsvOptions copy = new CsvOptions(barr);
+        copy.CopyFrom(this);
+        copy.skipBlankLines = skipBlankLines;
+        copy.emptyValue = emptyValue;
+        copy.WriteHeader = WriteHeader;
+        copy.WriteFooter = WriteFooter;
+        return copy;
     }
 
     internal override void CopyFrom(SaveOptions source)
