@@ -86,29 +86,34 @@ internal sealed class CurveGeometryBuilder
 		// startY).
 		if (current.kind == PathCommand.CurveTo || current.kind == PathCommand.CurveToRelative)
 		{
-			array[0] = startX;
-			array[1] = startY;
-			if (current.kind == PathCommand.CurveToRelative)
+			for (i = 0; i < current.primaryMap.Count; i += 6)
 			{
-				array[2] = startX + (float)current.primaryMap[0];
-				array[3] = startY + (float)current.primaryMap[1];
-				array[4] = startX + (float)current.primaryMap[2];
-				array[5] = startY + (float)current.primaryMap[3];
-				array[6] = startX + (float)current.primaryMap[4];
-				array[7] = startY + (float)current.primaryMap[5];
-			}
-			else
-			{
-				array[2] = (float)current.primaryMap[0];
-				array[3] = (float)current.primaryMap[1];
-				array[4] = (float)current.primaryMap[2];
-				array[5] = (float)current.primaryMap[3];
-				array[6] = (float)current.primaryMap[4];
-				array[7] = (float)current.primaryMap[5];
-			}
-			foreach (float value2 in array)
-			{
-				current.secondaryMap.Add(current.secondaryMap.Count, value2);
+				array[0] = startX;
+				array[1] = startY;
+				if (current.kind == PathCommand.CurveToRelative)
+				{
+					array[2] = startX + (float)current.primaryMap[i];
+					array[3] = startY + (float)current.primaryMap[1 + i];
+					array[4] = startX + (float)current.primaryMap[2 + i];
+					array[5] = startY + (float)current.primaryMap[3 + i];
+					array[6] = startX + (float)current.primaryMap[4 + i];
+					array[7] = startY + (float)current.primaryMap[5 + i];
+				}
+				else
+				{
+					array[2] = (float)current.primaryMap[i];
+					array[3] = (float)current.primaryMap[1 + i];
+					array[4] = (float)current.primaryMap[2 + i];
+					array[5] = (float)current.primaryMap[3 + i];
+					array[6] = (float)current.primaryMap[4 + i];
+					array[7] = (float)current.primaryMap[5 + i];
+				}
+				foreach (float value2 in array)
+				{
+					current.secondaryMap.Add(current.secondaryMap.Count, value2);
+				}
+				startX = array[6];
+				startY = array[7];
 			}
 		}
 		else
@@ -394,8 +399,7 @@ internal sealed class CurveGeometryBuilder
 		// Closing the shape keeps two extra slots so the first point can be repeated at the end.
 		if (closed)
 		{
-			// The array is sized from the raw piece count, so skipped empty pieces leave zeros at
-			// the end.
+			// The array is sized from the raw piece count and trimmed once the pieces are read.
 			values = new float[array.Length + 2];
 		}
 		int num = 0;
@@ -433,6 +437,7 @@ internal sealed class CurveGeometryBuilder
 			values[num] = values[0];
 			values[num + 1] = values[1];
 		}
+		Array.Resize(ref values, closed ? num + 2 : num);
 		return values;
 	}
 
