@@ -37,6 +37,7 @@ internal sealed class CurveShape : IDisposable
 			bytes[3] |= 0x80;
 		}
 
+		_graphicsPath.Dispose();
 		_graphicsPath = new GraphicsPath(new PointF[] {ULPoint, URPoint, LLPoint, LRPoint}, bytes);
 	}
 
@@ -68,13 +69,18 @@ internal sealed class CurveShape : IDisposable
 			return;
 		}
 		// A shaded foreground replaces the brush passed in with one fitted to the path bounds.
+		Brush shadedBrush = null;
 		if (info.GetForeShading().IsShaded())
 		{
-			borderBrush = BrushFactory.CreateShadedBrush(info.GetForeShading(), ImageTextHelper.GetPathBounds(_graphicsPath), 0.5F);
+			borderBrush = shadedBrush = BrushFactory.CreateShadedBrush(info.GetForeShading(), ImageTextHelper.GetPathBounds(_graphicsPath), 0.5F);
 		}
 		if (info.GetForeShading().GetPattern() != 0)
 		{
 			context.FillPath(borderBrush, _graphicsPath);
+		}
+		if (shadedBrush != null)
+		{
+			shadedBrush.Dispose();
 		}
 		if (info.GetBackShading().IsVisible())
 		{
