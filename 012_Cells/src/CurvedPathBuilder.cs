@@ -50,5 +50,10 @@ internal sealed partial class CurvedPathBuilder : ShapeBase3
         }
         base.DrawContent();
         GraphicsCanvas.lpn(state);
+        pen.Dispose();
+        for (var i = 0; i < length; i++)
+        {
+            paths[i].Dispose();
+        }
     }
 }
