@@ -34,9 +34,12 @@ internal sealed class CylinderGlyph : ShapeBase3
 
         if (ShapeSettings.GetFill().IsNone() == false)
         {
-            // Fills the bounding box of the top ellipse; the path below only adds the lower half
-            // of that ellipse.
-            GraphicsCanvas.FillRectangle(_brush, _x, _y, _w, _h / 3);
+            // Fills the top ellipse; the path below only adds the lower half of that ellipse.
+            using (GraphicsPath cap = new GraphicsPath())
+            {
+                cap.AddEllipse(_x, _y, _w, _h / 3);
+                GraphicsCanvas.FillPath(_brush, cap);
+            }
 
             path = new GraphicsPath();
             // Lower half of the top ellipse, sweeping 0 to 180 degrees, from the right edge to the
@@ -50,13 +53,14 @@ internal sealed class CylinderGlyph : ShapeBase3
             path.CloseFigure();
 
             GraphicsCanvas.FillPath(_brush, path);
+            path.Dispose();
         }
 
         if (ShapeSettings.GetBorder().IsNone() == false)
         {
-            // Outline traces the top ellipse's bounding rectangle, matching the fill above, then
+            // Outline traces the upper half of the top ellipse, matching the fill above, then
             // the body edges.
-            GraphicsCanvas.DrawRectangle(_pen, _x, _y, _w, _h / 3);
+            GraphicsCanvas.DrawArc(_pen, _x, _y, _w, _h / 3, 180, 180);
 
             GraphicsCanvas.DrawArc(_pen, _x, _y, _w, _h / 3, 0, 180);
             GraphicsCanvas.DrawLine(_pen, _x, _y + _h / 6, _x, _y + 5 * _h / 6);
@@ -68,6 +72,10 @@ internal sealed class CylinderGlyph : ShapeBase3
         base.DrawContent();
 
         GraphicsCanvas.Restore(state);
+
+        _brush.Dispose();
+        path0.Dispose();
+        _pen.Dispose();
     }
 
     internal override void DrawText(RectangleF _Rect)
