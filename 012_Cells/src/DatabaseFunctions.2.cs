@@ -598,6 +598,7 @@ internal abstract class DatabaseFunctions
                         }
                     }
                 }
+                ((ComponentBase)cursor).SetFlag(true);
                 return aggregator.Current();
             }
             // When the field column is the rightmost column with criteria, maxField is moved to
