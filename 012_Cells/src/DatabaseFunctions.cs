@@ -143,7 +143,7 @@ internal abstract class DatabaseFunctions
                     headerColumn++;
                 }
             }
-            else if (currentField > -1 && cells.nac() > headerColumn)
+            else if (currentField > -1 && cells.nac() >= headerColumn)
             {
                 int column = cells.nac();
                 fieldCriteriaCounts[currentField] += column - headerColumn;
@@ -668,6 +668,7 @@ internal abstract class DatabaseFunctions
                     }
                 }
             }
+            ((IPdfMarker)cells).ldd(true);
             return aggregate.muu();
         }
         // When the target is the last field with conditions, maxField is pulled back to the last
