@@ -33,7 +33,7 @@ internal sealed class DateAndPointHelpers
 			flags.bwmx(true);
 			// Mode 0 sets bwna when any fill value is set. Mode 1 sets it only when all three are
 			// set. Other modes pass no flags.
-			if (source.blkx() == Color.Empty && source.blkv() == Color.Empty && source.blkr() == 0)
+			if (source == null || (source.blkx() == Color.Empty && source.blkv() == Color.Empty && source.blkr() == 0))
 			{
 				flags.bwna(false);
 			}
@@ -47,7 +47,7 @@ internal sealed class DateAndPointHelpers
 		{
 			flags.bwmi(true);
 			flags.bwmt(true);
-			if (source.blkx() != Color.Empty && source.blkv() != Color.Empty && source.blkr() != 0)
+			if (source != null && source.blkx() != Color.Empty && source.blkv() != Color.Empty && source.blkr() != 0)
 			{
 				flags.bwna(true);
 			}
