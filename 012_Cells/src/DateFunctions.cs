@@ -253,6 +253,17 @@ internal sealed class DateFunctions
                         // This moves the base back to the Monday on or before it. For a Wednesday
                         // (3), (3 + 2) % 7 = 5, so the base shifts by 2 - 5 = -3 days.
                         weekBase = weekBase.AddDays((double)(2 - (((int)weekBase.DayOfWeek + 2) % 7)));
+                        // From 29 December on, a date in the week that holds the next year's first
+                        // Thursday is counted from the next year's base.
+                        if (date.Month == 12 && date.Day >= 29 && date.Year < 9999)
+                        {
+                            DateTime nextBase = new DateTime(date.Year + 1, 1, 1);
+                            nextBase = nextBase.AddDays((double)(2 - (((int)nextBase.DayOfWeek + 2) % 7)));
+                            if (date >= nextBase.AddDays(1.0))
+                            {
+                                weekBase = nextBase;
+                            }
+                        }
                     }
                     else
                     {
@@ -1218,7 +1229,8 @@ internal sealed class DateFunctions
                     }
                     else
                     {
-                        endDate = new DateTime(endDate.Year, startDate.Month, startDate.Day);
+                        // 29 February rolls over to 1 March, so the leap day stays in the span.
+                        endDate = new DateTime(endDate.Year, startDate.Month, 1).AddDays(startDate.Day - 1);
                     }
                     // Divides by the mean days per year covered. Example: from 2019 to 2020 the
                     // span is 731 days over 2 years, so the divisor is 365.5.
