@@ -351,9 +351,9 @@ internal sealed class DateTimeFormatParser
 				{
 					if (copiedUpTo > 0)
 					{
-						// The comparison is copiedUpTo > i, so this copy runs only when copiedUpTo
-						// is past i.
-						if (copiedUpTo > i)
+						// The comparison is i > copiedUpTo, so this copy runs only when characters
+						// before i are still pending.
+						if (i > copiedUpTo)
 						{
 							builder.Append(chars, copiedUpTo, i - copiedUpTo);
 							copiedUpTo = i + 1;
@@ -747,7 +747,7 @@ internal sealed class DateTimeFormatParser
 				{
 					if (copiedUpTo > 0)
 					{
-						if (copiedUpTo > i)
+						if (i > copiedUpTo)
 						{
 							builder.Append(chars, copiedUpTo, i - copiedUpTo);
 							copiedUpTo = i + 1;
@@ -766,13 +766,13 @@ internal sealed class DateTimeFormatParser
 							}
 							else
 							{
-								builder.Append('/');
+								builder.Append(chars[i]);
 								separatorIndex = -separatorIndex - 1;
 							}
 						}
 						else if (builder[-separatorIndex - 1] == chars[i])
 						{
-							builder.Append('/');
+							builder.Append(chars[i]);
 						}
 						else
 						{
@@ -793,7 +793,7 @@ internal sealed class DateTimeFormatParser
 						{
 							if (chars[separatorIndex] != '/')
 							{
-								chars[i] = '/';
+								chars[i] = chars[separatorIndex];
 								changed = true;
 							}
 							separatorIndex = -separatorIndex - 1;
@@ -801,7 +801,7 @@ internal sealed class DateTimeFormatParser
 					}
 					else if (chars[-separatorIndex - 1] == chars[i] && chars[i] != '/')
 					{
-						chars[i] = '/';
+						chars[i] = chars[-separatorIndex - 1];
 						changed = true;
 					}
 				}
