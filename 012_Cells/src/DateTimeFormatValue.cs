@@ -401,7 +401,7 @@ internal sealed class DateTimeFormatValue : DateTimeTokenWriter
 						}
 						this.AddLiteral(arrayList, stringBuilder);
 						waitForColor = false;
-						num2 = num;
+						num2 = num7;
 					}
 					marked = true;
 					break;
@@ -540,7 +540,7 @@ internal sealed class DateTimeFormatValue : DateTimeTokenWriter
 							{
 								dayToken2 = new DayToken(this.Context, null, null, true, this.flags);
 								num++;
-								while (num < length && ((int)array[num] | 32) == 100)
+								while (num < length && ((int)array[num] | 32) == 97)
 								{
 									num++;
 								}
@@ -627,7 +627,7 @@ internal sealed class DateTimeFormatValue : DateTimeTokenWriter
 				}
 				break;
 			case '上':
-				if (num + 5 < length && array[num + 1] == LocaleConstants.AmChars[1] && array[num + 2] == '/' && array[num + 3] == LocaleConstants.PmChars[0] && array[num + 4] == LocaleConstants.PmChars[1])
+				if (num + 4 < length && array[num + 1] == LocaleConstants.AmChars[1] && array[num + 2] == '/' && array[num + 3] == LocaleConstants.PmChars[0] && array[num + 4] == LocaleConstants.PmChars[1])
 				{
 					if (num2 < num)
 					{
@@ -642,8 +642,13 @@ internal sealed class DateTimeFormatValue : DateTimeTokenWriter
 				}
 				else
 				{
+					if (num2 < num)
+					{
+						stringBuilder.Append(array, num2, num - num2);
+					}
 					stringBuilder.Append(array[num]);
 					num++;
+					num2 = num;
 				}
 				break;
 			default:
