@@ -17,8 +17,8 @@ internal sealed class DateValue : CellValue5
 
 	internal override String lqv()
 	{
-		// Invariant culture with a 12-hour "hh" clock, so the text carries no AM/PM marker.
-		return this.Value.ToString("d/M/yyyy hh:mm:ss", CultureInfo.InvariantCulture);
+		// Invariant culture with a 24-hour "HH" clock, so the text needs no AM/PM marker.
+		return this.Value.ToString("d/M/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 	}
 
 	internal override ValueKind6 lqw()
