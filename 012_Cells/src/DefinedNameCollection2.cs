@@ -735,6 +735,7 @@ internal sealed class DefinedNameCollection2 : System.Collections.CollectionBase
                                         }
                                     }
                                     InnerList[i] = InnerList[minIndex];
+                                    style.MoveIndex = i;
                                     if (nullcount > 1)
                                     {
                                         i++;
@@ -1185,7 +1186,7 @@ internal sealed class DefinedNameCollection2 : System.Collections.CollectionBase
                             // This entry's MoveIndex points forward at an entry that has not been
                             // placed yet. It is remembered here so that it can be fixed after the
                             // scan, once every remap slot is known.
-                            noRemap = i;
+                            noRemap = newEnd - 1;
                         }
                     }
                 }
