@@ -53,9 +53,9 @@ internal sealed class DefinedNameEntry
             }
             if (allDigits)
             {
-              // Very long digit suffixes overflow int and make int.Parse throw.
-              int number = int.Parse(name.Substring(length));
-              if (number > maxNumber)
+              // Very long digit suffixes overflow int and are skipped.
+              int number;
+              if (int.TryParse(name.Substring(length), out number) && number > maxNumber)
                 maxNumber = number;
             }
           }
