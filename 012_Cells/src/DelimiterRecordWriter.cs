@@ -78,8 +78,8 @@ internal sealed class DelimiterRecordWriter : PayloadRecord
             payload[12] |= 16;
         }
 
-        // Returns here with no text part when neither a delimiter kind nor text is present.
-        if (box.qde() == ValueKind.None && text.Length == 0)
+        // Returns here with no text part when there is no delimiter kind, or a custom one with no text.
+        if (box.qde() == ValueKind.None || (box.qde() == ValueKind.Custom && text.Length == 0))
         {
             return;
         }
