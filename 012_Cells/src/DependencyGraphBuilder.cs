@@ -67,6 +67,10 @@ internal sealed class DependencyGraphBuilder
                 }
                 resolved.Add(key);
             }
+            if (resolved.Count == 0)
+            {
+                break;
+            }
             foreach (string key in resolved)
             {
                 references.Remove(key);
