@@ -160,13 +160,13 @@ internal class DerBitString : NamedItem2
             int last = dataBytes[dataBytes.Length - 1];
             int mask = (1 << padBits) - 1;
             int unused = last & mask;
-            // Nonzero pad bits are cleared in the encoded output. Here the pad byte is appended
-            // and then overwritten with the cleaned last byte.
+            // Nonzero pad bits are cleared in the encoded output. Here a copy of the data has its
+            // last byte replaced with the cleaned value.
             if (unused != 0)
             {
-                byte[] array = ByteUtil.Append(dataBytes, (byte)padBits);
+                byte[] array = ByteUtil.Clone(dataBytes);
                 array[array.Length - 1] = (byte)(last ^ unused);
-                writer.WriteTaggedBytes(3, array);
+                writer.WriteTaggedByteAndBytes(3, (byte)padBits, array);
                 return;
             }
         }
