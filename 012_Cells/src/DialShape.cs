@@ -86,7 +86,7 @@ internal sealed class DialShape : ShapeBase
     {
         RectangleF bounds = bcet.bsoj();
         // The text box covers the middle 48 percent of the bounds in each direction.
-        RectangleF textRect = new RectangleF(bounds.X + (bounds.Width * 0.26f), bounds.Y + (bounds.Height * 0.27f), bounds.Width * 0.48f, bounds.Height * 0.48f);
+        RectangleF textRect = new RectangleF(bounds.X + (bounds.Width * 0.26f), bounds.Y + (bounds.Height * 0.26f), bounds.Width * 0.48f, bounds.Height * 0.48f);
         if (!bcet.bsni().phl())
         {
             textRect.Inflate(-(bcet.bsni().pht() / 2f), -(bcet.bsni().pht() / 2f));
