@@ -13,8 +13,8 @@ internal sealed class DifHandler : SaveOptions
 
     internal override SaveOptions Clone()
     {
-        // Returns default settings; options copied in by the internal constructor are not carried
+        // Returns a copy; options copied in by the internal constructor are carried
         // over.
-        return new DifHandler();
+        return new DifHandler(this);
     }
 }
