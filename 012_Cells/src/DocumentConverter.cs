@@ -196,7 +196,7 @@ internal sealed class DocumentConverter
 							if ( this.document.bmym != null )
 							{
 								path = string.Concat(this.document.bmym, StringPool.Lookup(-187744852), StyleParser2.RemoveMarkup(href));
-								this.document.bmyp = string.Concat(this.document.bmym, folder, StringPool.Lookup(-187744852));
+								this.document.bmyp = string.Concat(this.document.bmym, StringPool.Lookup(-187744852), folder, StringPool.Lookup(-187744852));
 							}
 						}
 						part = new EmbeddedPart();
@@ -223,13 +223,13 @@ internal sealed class DocumentConverter
 					{
 						ApplyAnchorStyle(option, sheet, (ControlProperties)this.document.bmzh);
 					}
-					sheet.opc(state);
-					state = SheetState.Visible;
-					if ( stream != null )
-					{
-						string source = (path == string.Empty) ? href : path;
-						this.document.bmyi.Add(string.Concat(sheet.opo(), StringPool.Lookup(-187843109), source), stream);
-					}
+				}
+				sheet.opc(state);
+				state = SheetState.Visible;
+				if ( stream != null )
+				{
+					string source = (path == string.Empty) ? href : path;
+					this.document.bmyi.Add(string.Concat(sheet.opo(), StringPool.Lookup(-187843109), source), stream);
 				}
 				if ( index == 0 || this.document.bmyi.Count == 0 )
 				{
@@ -554,7 +554,7 @@ internal sealed class DocumentConverter
 			}
 			else if ( string.IsNullOrEmpty(Path.GetDirectoryName(source)) && sourceName != null )
 			{
-				string baseName = sourceName.Substring(0, sourceName.Length - sourceName.Substring(sourceName.LastIndexOf('.')).Length);
+				string baseName = (sourceName.LastIndexOf('.') < 0) ? sourceName : sourceName.Substring(0, sourceName.LastIndexOf('.'));
 				string suffix = StringPool.Lookup(-187875176);
 				char separator = Path.DirectorySeparatorChar;
 				source = string.Concat(baseName, suffix, separator.ToString(), StyleParser2.RemoveMarkup(source));
