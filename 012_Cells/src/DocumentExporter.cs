@@ -478,7 +478,10 @@ internal sealed partial class DocumentExporter
 		ImageFormatCode format = options.bneq();
 		try
 		{
-			this.RestoreRenderState(options);
+			if (format != ImageFormatCode.Svsx)
+			{
+				this.RestoreRenderState(options);
+			}
 			if (format == ImageFormatCode.Svsx)
 			{
 				BaseEncoder encoder = BaseEncoder.Create(options, (options.bnen() == guj.Landscape) ? 2 : 1, true, stream);
@@ -633,6 +636,7 @@ internal sealed partial class DocumentExporter
 			}
 			else
 			{
+				this.savedFlags[i] = sheet.saveOptions.GetFlags();
 				Worksheet2 worksheet = sheet.opj();
 				worksheet.aify().InitCellIndex(ChangeFlags.Partial);
 				this.formulaEngines[i] = worksheet.aify().bigc;
@@ -1053,7 +1057,7 @@ internal sealed partial class DocumentExporter
 			this.ExportPdf(stream, handler);
 			// The page list is dropped after a successful export, so page rendering calls
 			// afterwards find no pages.
-			this.pageItems = null;
+			this.pageItems = new ArrayList();
 		}
 		catch (FormulaException ex)
 		{
@@ -1085,7 +1089,7 @@ internal sealed partial class DocumentExporter
 		try
 		{
 			this.ExportXps(stream, handler);
-			this.pageItems = null;
+			this.pageItems = new ArrayList();
 		}
 		catch (FormulaException ex)
 		{
@@ -1242,7 +1246,7 @@ internal sealed partial class DocumentExporter
 			{
 				CellRange4 range = ranges[0];
 				position = range.army().orp();
-				CellEditor namedCell = this.workbook.GetWorksheets()[position].opj().aifr(range.FirstColumn(), range.FirstRow(), false);
+				CellEditor namedCell = this.workbook.GetWorksheets()[position].opj().aifr(range.FirstRow(), range.FirstColumn(), false);
 				if (this.linkTargets[link] == null)
 				{
 					this.linkTargets.Add(link, namedCell);
