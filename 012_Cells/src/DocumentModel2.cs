@@ -332,10 +332,8 @@ internal sealed class DocumentModel2 {
             if (imageIndex != -1) {
                 imageIndex++;
                 if (!ResolvedNames.ContainsKey(imageIndex)) {
-                    // Expects the file name for this image to be recorded in bbaw already.
-                    string path = Context.bbcf + (string)Context.bbaw[imageIndex];
-                    string name = InternString(Context.bbcj.atgw(), path, (string)null);
-                    ResolvedNames.Add(imageIndex, name);
+                    // Records the file name for this image in bbaw when it is not there yet.
+                    RegisterImage(imageIndex);
                 }
             }
         }
@@ -353,9 +351,7 @@ internal sealed class DocumentModel2 {
         if (imageIndex != -1) {
             imageIndex++;
             if (!ResolvedNames.ContainsKey(imageIndex)) {
-                string path = Context.bbcf + (string)Context.bbaw[imageIndex];
-                string resolved = InternString(Context.bbcj.atgw(), path, (string)null);
-                ResolvedNames.Add(imageIndex, resolved);
+                RegisterImage(imageIndex);
             }
         }
         RegisterShapeNames(proxy.cbkh());
