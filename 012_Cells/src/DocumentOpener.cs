@@ -40,7 +40,7 @@ internal sealed class DocumentOpener
 			ReadEncryptionInfo();
 			ProcessCommandStream();
 			document.alxw = FormatConverter.ParseBooleanFlag(workbook.GetStyles().qqx());
-			PrefixedEntryCopier copier = new PrefixedEntryCopier(source, workbook);
+			PrefixedEntryCopier copier = new PrefixedEntryCopier(package, workbook);
 			copier.CopyMatchingEntries();
 			ReadBackup();
 			// Content loads twice, before and after worksheets, with the flag telling which pass
@@ -155,6 +155,7 @@ internal sealed class DocumentOpener
 		if (reader != null)
 		{
 			worksheetReader.ReadDocument(reader);
+			reader.ajhn();
 		}
 	}
 
