@@ -138,6 +138,11 @@ internal sealed class DocumentParser
 	private ArrayList ReadRecords()
 	{
 		ArrayList arrayList = new ArrayList();
+		if (reader.IsEmptyElement())
+		{
+			reader.Skip();
+			return arrayList;
+		}
 		reader.Read();
 		while (NodeLookup.ReadToElement(reader))
 		{
@@ -264,62 +269,58 @@ internal sealed class DocumentParser
 					boxEntry.Length = reader.ParseValue();
 				}
 			}
-			// The empty-element check and child loop sit inside the attribute branch, so an entry
-			// with no attributes never has its children read and is left for the caller's loop to
-			// pass over.
 			reader.MoveToElement();
-			if (reader.IsEmptyElement())
+		}
+		// The empty-element check and child loop apply to every entry, with or without
+		// attributes.
+		if (reader.IsEmptyElement())
+		{
+			reader.Skip();
+			return;
+		}
+		reader.Read();
+		while (NodeLookup.ReadToElement(reader))
+		{
+			string text = reader.GetLocalName().ToLower();
+			if (text == StringPool.Lookup(-187814692))
 			{
-				reader.Skip();
-				return;
+				boxEntry.Records = ReadRecords();
 			}
-			reader.Read();
-			while (NodeLookup.ReadToElement(reader))
+			else if (text == StringPool.Lookup(-187845802))
 			{
-				string text = reader.GetLocalName().ToLower();
-				if (text == StringPool.Lookup(-187814692))
-				{
-					boxEntry.Records = ReadRecords();
-				}
-				else if (text == StringPool.Lookup(-187845802))
-				{
-					// Items on an entry that is not a list holder are passed over without Skip.
-					if (!(boxEntry is ArrayListHolder))
-					{
-						continue;
-					}
-					EntryItem item = new EntryItem();
-					((ArrayListHolder)boxEntry).Items.Add(item);
-					if (reader.HasAttributes())
-					{
-						while (reader.MoveToNextAttribute())
-						{
-							string text2 = reader.GetLocalName();
-							if (!(text2 == StringPool.Lookup(-187845686)))
-							{
-								if (text2 == StringPool.Lookup(-187927944))
-								{
-									item.IsEnabled = reader.ReadBoolean(false);
-								}
-							}
-							else
-							{
-								item.Label = reader.GetValue();
-							}
-						}
-						reader.MoveToElement();
-					}
-					// A non-empty item element is not skipped, so its children are visited by this
-					// same loop.
-					if (reader.IsEmptyElement())
-					{
-						reader.Skip();
-					}
-				}
-				else
+				// Items on an entry that is not a list holder are skipped whole.
+				if (!(boxEntry is ArrayListHolder))
 				{
 					reader.Skip();
+					continue;
 				}
+				EntryItem item = new EntryItem();
+				((ArrayListHolder)boxEntry).Items.Add(item);
+				if (reader.HasAttributes())
+				{
+					while (reader.MoveToNextAttribute())
+					{
+						string text2 = reader.GetLocalName();
+						if (!(text2 == StringPool.Lookup(-187845686)))
+						{
+							if (text2 == StringPool.Lookup(-187927944))
+							{
+								item.IsEnabled = reader.ReadBoolean(false);
+							}
+						}
+						else
+						{
+							item.Label = reader.GetValue();
+						}
+					}
+					reader.MoveToElement();
+				}
+				// Every item element is skipped whole, so any children it has are never read.
+				reader.Skip();
+			}
+			else
+			{
+				reader.Skip();
 			}
 		}
 	}
