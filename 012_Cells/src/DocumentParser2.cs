@@ -54,6 +54,11 @@ internal sealed class DocumentParser2
                     {
                         ParseEntry(reader, settings.GetItems());
                     }
+                    else
+                    {
+                        /* ignore other elements */
+                        reader.ajhx();
+                    }
                 }
             }
             else
