@@ -48,8 +48,14 @@ internal sealed class DocumentPartWriter : WriterBase3
             {
                 PackageEntry entry = context.bbbh.bypw(workbook.ExternalLinks.aqef);
                 Stream stream = context.bbbh.bypn(entry);
-                archive = NodeLookup.ParseStreamDefault(stream);
-                stream.Close();
+                try
+                {
+                    archive = NodeLookup.ParseStreamDefault(stream);
+                }
+                finally
+                {
+                    stream.Close();
+                }
             }
             else
             {
