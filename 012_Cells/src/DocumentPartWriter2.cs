@@ -462,12 +462,12 @@ internal sealed class DocumentPartWriter2
 				writer.biez(stringBuilder.ToString());
 				return;
 			}
+			bool flag = false;
 			try
 			{
-				bool flag = false;
 				// The access mode is switched temporarily, with a white color, for the HTML
-				// render. It is switched back only if it was changed, and only on success: an
-				// exception skips the restore, and the empty catch swallows it.
+				// render. It is switched back only if it was changed, also when an exception
+				// is thrown, and the exception is passed on to the caller.
 				if (item.bwqt().kfy().bntt() == AccessKind.bput)
 				{
 					item.bwqt().kfy().bntk(AccessKind.bpuw);
@@ -486,13 +486,13 @@ internal sealed class DocumentPartWriter2
 				text = host.awwe(part);
 				string value = StringPool.Lookup(-187786725) + text + StringPool.Lookup(-187859040);
 				writer.biez(value);
+			}
+			finally
+			{
 				if (flag)
 				{
 					item.bwqt().kfy().bntk(AccessKind.bput);
 				}
-			}
-			catch
-			{
 			}
 		}
 	}
