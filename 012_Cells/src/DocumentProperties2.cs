@@ -135,10 +135,10 @@ internal sealed class DocumentProperties2 : ItemCollection16
 			//Builtin properties.
 			if(prop == null)
 			{
-				// Lookup in the definition table is by the name as the caller gave it, not the
-				// alias-mapped name. A property missing from the collection is created here on
+				// Lookup in the definition table is by the alias-mapped name, not the name as
+				// the caller gave it. A property missing from the collection is created here on
 				// first read, so reading through the indexer can add items.
-				PropertyDef d = FindDefinition(str);
+				PropertyDef d = FindDefinition(mappedStr);
 				if(d != null)
 				{
 					// The new item takes its owner chunk, index, name and value kind from the
