@@ -45,6 +45,12 @@ internal sealed class DoubleBracketShape : ShapeBase3
 		// State is restored after the content draws so the antialias setting does not carry into
 		// later shapes.
 		base.GraphicsCanvas.Restore(gState);
+		graphicsPath.Dispose();
+		if (brush != null)
+		{
+			brush.Dispose();
+		}
+		pen.Dispose();
 	}
 
 	internal override void DrawText(System.Drawing.RectangleF bounds)
