@@ -70,6 +70,8 @@ internal sealed class DrawingImporter {
 
   private string[] anchorParts;
 
+  private CellData lastGroup;
+
   internal DrawingImporter(ConversionContext context, System.Collections.Hashtable fileEntries, Package sourcePackage, string partName) {
     conversion = context;
     parserContext = context.ajqm;
@@ -203,7 +205,9 @@ internal sealed class DrawingImporter {
         }
         // Each top-level node is disposed once its handler returns, so handlers must not keep a
         // reference to it. Shape types stored in shapeTypes are the exception.
-        node.Dispose();
+        if (name != StringPool.Lookup(-187843698)) {
+          node.Dispose();
+        }
       } else {
         reader.ajhx();
       }
@@ -258,6 +262,7 @@ internal sealed class DrawingImporter {
           this.ReadShape(children, child, (ShapeKind4)1, (ShapeKind2)4095);
         } else if (name == StringPool.Lookup(-187950629)) {
           this.ReadShapeElement(child);
+          children.Add(lastGroup);
         }
       }
     }
@@ -276,6 +281,7 @@ internal sealed class DrawingImporter {
         frame.axsx(child);
       }
     }
+    lastGroup = group;
   }
 
   /// <summary>
