@@ -2088,13 +2088,13 @@ internal sealed class DrawingRecordReader
 			{
 			case 61443:
 			case 61444:
-				if (!skip)
-				{
-					this.AddToGroup(shape);
-				}
 				this.recordType = this.stream.ReadUInt16(this.buffer);
 				if (this.recordType != 93)
 				{
+					if (!skip)
+					{
+						this.AddToGroup(shape);
+					}
 					this.stream.SeekRelative(-2);
 					return shape;
 				}
@@ -2406,7 +2406,7 @@ internal sealed class DrawingRecordReader
 		{
 			while (true)
 			{
-				if (count - targetOffset <= end)
+				if (offset + (count - targetOffset) <= end)
 				{
 					int rest = count - targetOffset;
 					Array.Copy(this.recordData, offset, target, targetOffset, rest);
