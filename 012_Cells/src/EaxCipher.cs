@@ -339,7 +339,7 @@ internal sealed class EaxCipher : BlockBase, IBlockTransform
         Array.Copy(output, outOff - macSize, buffer, 0, macSize);
 
         // The MAC is recomputed over everything written before the tag.
-        CalculateMac(output, 0, outOff - macSize);
+        CalculateMac(output, outOff - len, len - macSize);
 
         Array.Copy(macBlock, 0, mac, 0, macSize);
 
