@@ -40,6 +40,12 @@ internal sealed class EdgePainter : ShapeBase2
 
         base.PaintContent();
         Canvas3.Restore(state);
+        if (brush != null)
+        {
+            brush.Dispose();
+        }
+        path.Dispose();
+        pen.Dispose();
     }
 
     /// <summary>
