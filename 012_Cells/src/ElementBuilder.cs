@@ -568,8 +568,11 @@ internal sealed class ElementBuilder
         {
             ChartExReader exReader = new ChartExReader(m_reexpr.Options, m_reexpr, chart, relations);
             reader = StreamFactory.OpenPart(m_workbook, partPath, true);
-            nestedId = exReader.Read(reader);
-            reader.Close();
+            if (reader != null)
+            {
+                nestedId = exReader.Read(reader);
+                reader.Close();
+            }
             // If either the style part or the color part is missing, a fixed default style pair is
             // applied. That pair is built from 395 and two pooled strings.
             if (chart.StyleData == null || chart.ColorData == null)
@@ -644,7 +647,10 @@ internal sealed class ElementBuilder
         }
         // The nested drawing part is removed as a standalone external-link source, because it now
         // belongs to the chart.
-        m_names.ExternalLinks.RemoveSource(partPath);
+        if (m_names.ExternalLinks != null)
+        {
+            m_names.ExternalLinks.RemoveSource(partPath);
+        }
     }
 
     private void ParseProfile(ElementNode5 element, ShapeAnchor va)
