@@ -124,11 +124,13 @@ internal sealed class ElementContext : ChangeObserver
                 // shape to be set for every Group.
                 if (shape.GetNormalizedRotation() > 0d || shape.alcw() || shape.alcx())
                 {
-                    Matrix matrix = ItemPainter.BuildRotationMatrix(this);
-                    // The matrix goes to the canvas before the loop, so it applies to every child,
-                    // and this method never passes it back out. Each child's GraphicsState is
-                    // taken after this call, so it already includes the rotation.
-                    canvas.lpn(matrix);
+                    using (Matrix matrix = ItemPainter.BuildRotationMatrix(this))
+                    {
+                        // The matrix goes to the canvas before the loop, so it applies to every child,
+                        // and this method never passes it back out. Each child's GraphicsState is
+                        // taken after this call, so it already includes the rotation.
+                        canvas.lpn(matrix);
+                    }
                 }
 
                 for (int i = 0; i < children.Count; i++)
