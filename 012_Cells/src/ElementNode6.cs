@@ -225,10 +225,10 @@ internal class ElementNode6
         });
         if (parts.Length >= 2)
         {
-          // Parts after the second one are dropped, and a repeated name makes Hashtable.Add throw.
+          // Parts after the second one are dropped, and a repeated name keeps its last value.
           string name = parts[0].Trim();
           string value = parts[1].Trim();
-          hashtable.Add((object) name, (object) value);
+          hashtable[(object) name] = (object) value;
         }
       }
       return hashtable;
