@@ -82,13 +82,10 @@ internal sealed class ElementParser
         NestedContent nested;
         run = new ContentRun(context.bdhs.apnn());
         context.bdhs.apnn().bcya().nvc(run);
-        if (!reader.ajif())
-        {
-            return;
-        }
+        bool hasAttributes = reader.ajif();
         // Several attribute names feed the same setters; when attributes repeat, the last one read
         // wins.
-        while (reader.ajie())
+        while (hasAttributes && reader.ajie())
         {
             if (reader.ajii() == StringPool.Lookup(-187811387))
             {
