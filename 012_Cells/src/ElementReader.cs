@@ -191,8 +191,12 @@ sealed class ElementReader
 		FontSpec borderCollection = null;
 		if (!string.IsNullOrEmpty(text))
 		{
-			// A style name that is not in the table makes this cast dereference null and throw.
-			borderCollection = ((StyleEntry)this.document.alxl[text]).mcf;
+			// A style name that is not in the table leaves the paragraph without its own font.
+			StyleEntry styleEntry = (StyleEntry)this.document.alxl[text];
+			if (styleEntry != null)
+			{
+				borderCollection = styleEntry.mcf;
+			}
 		}
 		this.reader.ajhq();
 		while (this.reader.ajik() != NodeKind2.EndElement)
@@ -240,6 +244,7 @@ sealed class ElementReader
 			return;
 		}
 		TextRun4 cssAttr = new TextRun4();
+		cssAttr.Target = font;
 		if (this.reader.ajif())
 		{
 			while (this.reader.ajie())
