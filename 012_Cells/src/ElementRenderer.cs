@@ -113,65 +113,67 @@ internal struct ElementRenderer {
     public static void DrawRotatedText(
             Canvas canvas, System.Drawing.RectangleF bounds,
             string text, int rotation, System.Drawing.Font font, System.Drawing.Color color, TextAlignment2 horizontal, TextAlignment2 vertical, TextDirection2 direction) {
-        System.Drawing.StringFormat format = new System.Drawing.StringFormat();
-        format.Alignment = TextMeasurer3.ToStringAlignment(horizontal);
-        format.LineAlignment = TextMeasurer3.ToStringAlignment(vertical);
-        System.Drawing.Drawing2D.GraphicsState state = null;
-        // The sign of rotation is dropped when choosing the case, but the signed value is still
-        // used when rotating.
-        switch (System.Math.Abs(rotation)) {
-            case 0:
-                canvas.lpn(
-                    text,
-                    font,
-                    new System.Drawing.SolidBrush(color),
-                    bounds,
-                    format);
-                break;
-            case 90:
-                state = canvas.lpx();
-                // The origin moves to the centre of the rectangle. After rotating by 90 degrees,
-                // width and height swap, so the layout box becomes Height by Width centred on
-                // zero.
-                canvas.lpt(bounds.Left + (bounds.Width / 2), bounds.Top + (bounds.Height / 2));
-                canvas.lpn((float)-rotation);
-                System.Drawing.RectangleF rotatedBounds = new System.Drawing.RectangleF(-bounds.Height / 2, -bounds.Width / 2, bounds.Height, bounds.Width);
-                canvas.lpn(
-                    text,
-                    font,
-                    new System.Drawing.SolidBrush(color),
-                    rotatedBounds,
-                    format);
+        using (System.Drawing.StringFormat format = new System.Drawing.StringFormat())
+        using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(color)) {
+            format.Alignment = TextMeasurer3.ToStringAlignment(horizontal);
+            format.LineAlignment = TextMeasurer3.ToStringAlignment(vertical);
+            System.Drawing.Drawing2D.GraphicsState state = null;
+            // The sign of rotation is dropped when choosing the case, but the signed value is still
+            // used when rotating.
+            switch (System.Math.Abs(rotation)) {
+                case 0:
+                    canvas.lpn(
+                        text,
+                        font,
+                        brush,
+                        bounds,
+                        format);
+                    break;
+                case 90:
+                    state = canvas.lpx();
+                    // The origin moves to the centre of the rectangle. After rotating by 90 degrees,
+                    // width and height swap, so the layout box becomes Height by Width centred on
+                    // zero.
+                    canvas.lpt(bounds.Left + (bounds.Width / 2), bounds.Top + (bounds.Height / 2));
+                    canvas.lpn((float)-rotation);
+                    System.Drawing.RectangleF rotatedBounds = new System.Drawing.RectangleF(-bounds.Height / 2, -bounds.Width / 2, bounds.Height, bounds.Width);
+                    canvas.lpn(
+                        text,
+                        font,
+                        brush,
+                        rotatedBounds,
+                        format);
 
-                canvas.lpn(state);
-                break;
-            case 255:
-                TextMeasurer3.DrawText(canvas, text, font, color, bounds.X, bounds.Y, bounds.Width, bounds.Height, direction);
-                break;
-            default:
-                state = canvas.lpx();
-                // At any other angle the text is measured on one line, no wider than the
-                // rectangle's diagonal. For example, 30x40 gives a width of 50. The measured box
-                // is then centred on the origin before drawing.
-                double diagonal = System.Math.Sqrt(System.Math.Pow(bounds.Width, 2) + System.Math.Pow(bounds.Height, 2));
-                format.FormatFlags = System.Drawing.StringFormatFlags.NoWrap;
-                System.Drawing.SizeF textSize = canvas.lpn(
-                    text,
-                    font,
-                    (int)diagonal,
-                    format);
+                    canvas.lpn(state);
+                    break;
+                case 255:
+                    TextMeasurer3.DrawText(canvas, text, font, color, bounds.X, bounds.Y, bounds.Width, bounds.Height, direction);
+                    break;
+                default:
+                    state = canvas.lpx();
+                    // At any other angle the text is measured on one line, no wider than the
+                    // rectangle's diagonal. For example, 30x40 gives a width of 50. The measured box
+                    // is then centred on the origin before drawing.
+                    double diagonal = System.Math.Sqrt(System.Math.Pow(bounds.Width, 2) + System.Math.Pow(bounds.Height, 2));
+                    format.FormatFlags = System.Drawing.StringFormatFlags.NoWrap;
+                    System.Drawing.SizeF textSize = canvas.lpn(
+                        text,
+                        font,
+                        (int)diagonal,
+                        format);
 
-                canvas.lpt(bounds.Left + (bounds.Width / 2), bounds.Top + (bounds.Height / 2));
-                canvas.lpn((float)-rotation);
-                System.Drawing.RectangleF textBounds = new System.Drawing.RectangleF(-textSize.Width / 2, -textSize.Height / 2, textSize.Width, textSize.Height);
-                canvas.lpn(
-                    text,
-                    font,
-                    new System.Drawing.SolidBrush(color),
-                    textBounds,
-                    format);
-                canvas.lpn(state);
-                break;
+                    canvas.lpt(bounds.Left + (bounds.Width / 2), bounds.Top + (bounds.Height / 2));
+                    canvas.lpn((float)-rotation);
+                    System.Drawing.RectangleF textBounds = new System.Drawing.RectangleF(-textSize.Width / 2, -textSize.Height / 2, textSize.Width, textSize.Height);
+                    canvas.lpn(
+                        text,
+                        font,
+                        brush,
+                        textBounds,
+                        format);
+                    canvas.lpn(state);
+                    break;
+            }
         }
     }
 }
