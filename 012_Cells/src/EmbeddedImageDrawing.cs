@@ -17,9 +17,9 @@ internal sealed class EmbeddedImageDrawing : TextLayoutBase2
 	public EmbeddedImageDrawing(MemoryStream stream, RectangleF source, SizeF size)
 	{
 		sourceRect = source;
-		Width = size.Height;
-		Height = size.Width;
-		Baseline = Width;
+		Width = size.Width;
+		Height = size.Height;
+		Baseline = Height;
 		imageStream = stream;
 		drawSize = size;
 	}
