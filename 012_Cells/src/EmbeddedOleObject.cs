@@ -232,7 +232,7 @@ internal sealed class EmbeddedOleObject : CellData
 	{
 		// The stored value is one higher than the image position in the store, and zero means no
 		// image, so it is set to zero before the old image is removed.
-		if (GetStoredIndex() != -1)
+		if (GetStoredIndex() > 0)
 		{
 			int position = GetStoredIndex();
 			SetStoredIndex(0);
@@ -1325,7 +1325,7 @@ internal sealed class EmbeddedOleObject : CellData
 		// The stored item position is one-based, so one is subtracted before it is used as an
 		// index.
 		int itemIndex = BitConverter.ToUInt16(array, offset);
-		CellReference3 reference = (CellReference3)definition.GetItems()[itemIndex - 1];
+		CellReference3 reference = itemIndex > 0 ? (CellReference3)definition.GetItems()[itemIndex - 1] : null;
 		if (definition.GetKind() == LinkKind.OLELink)
 		{
 			if (workbook.GetOleStorage() == null)
@@ -1335,8 +1335,11 @@ internal sealed class EmbeddedOleObject : CellData
 			MemoryStream stream = new MemoryStream();
 			string streamName = StringPool.Lookup(-187705131) + StringConverter.FormatIntSpecG(linkId);
 			workbook.GetOleStorage().GetRoot().SetStream(streamName, stream);
-			reference.SetId(linkId);
-			reference.SetFlags((ushort)(reference.GetFlags() | 16));
+			if (reference != null)
+			{
+				reference.SetId(linkId);
+				reference.SetFlags((ushort)(reference.GetFlags() | 16));
+			}
 			// The link's source name fills in the file name only when none is set yet.
 			if (string.IsNullOrEmpty(FileName))
 			{
