@@ -14,7 +14,7 @@ internal sealed class EncodedRecord2 : RecordBase3
         length += LengthHelper.GetSize(verifier);
         Data = new byte[length];
         Array.Copy(BitConverter.GetBytes(verifier.SpinCount), 0, Data, 0, 4);
-        int offset = PacketBuilder.WriteFlags(protection, Data, 2);
+        int offset = PacketBuilder.WriteFlags(protection, Data, 4);
         LengthHelper.Write(verifier, Data, offset);
     }
 }
