@@ -284,11 +284,12 @@ internal abstract class EntryBase : IDisposable
 		}
 		catch (Exception)
 		{
+			throw;
 		}
 	}
 
 	/// <summary>
-	/// Decodes on first demand; may still return null if decoding fails or yields nothing.
+	/// Decodes on first demand; may still return null if decoding yields nothing, and throws if decoding fails.
 	/// </summary>
 	internal RowSet GetElements()
 	{
