@@ -90,7 +90,7 @@ internal sealed class EntryCollection2 : CollectionBase
 		{
 			// Every matching entry is removed, not just the first; i is stepped back so the item
 			// shifted into slot i is still checked.
-			if (this[i].aqou() == oqg && this[i].aqov().Equals(graphic.GetCellName()))
+			if (this[i].aqou() == oqg && this[i].aqov() != null && this[i].aqov().Equals(graphic.GetCellName()))
 			{
 				this.RemoveAt(i);
 				i--;
@@ -115,7 +115,7 @@ internal sealed class EntryCollection2 : CollectionBase
 		int oqg = graphic.GetSheet().oqg();
 		for (int i = 0; i < this.Count; i++)
 		{
-			if (this[i].aqou() == oqg && this[i].aqov().Equals(graphic.GetCellName()))
+			if (this[i].aqou() == oqg && this[i].aqov() != null && this[i].aqov().Equals(graphic.GetCellName()))
 			{
 				this.RemoveAt(i);
 				i--;
