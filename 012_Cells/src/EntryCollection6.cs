@@ -120,7 +120,7 @@ internal sealed class EntryCollection6 : CollectionBase
             // Add returns the index of the new name, which is used at once to tag it with the
             // "dataimporter" category.
             int count = GetOwnerNode().GetNames().Add(miuser.Name);
-            GetOwnerNode().GetNames()[count].SetCategory("DataImporter".ToLower());
+            GetOwnerNode().GetNames()[count].SetCategory("DataImporter".ToLowerInvariant());
             miuser.TableName=tableName;
             Sheet.SetBinding(miuser.GetBinding());
             miuser.GetConnector().Attach(dict);
