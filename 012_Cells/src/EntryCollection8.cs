@@ -204,8 +204,8 @@ internal sealed class EntryCollection8
 		while (enumerator.MoveNext())
 		{
 			FileEntry entry = (FileEntry)enumerator.Current;
-			// An entry with a null Directory throws here.
-			if (entry.Directory.Equals(linkId))
+			// An entry with a null Directory is skipped.
+			if (entry.Directory != null && entry.Directory.Equals(linkId))
 			{
 				return entry.FullPath;
 			}
@@ -224,7 +224,7 @@ internal sealed class EntryCollection8
 		while (enumerator.MoveNext())
 		{
 			FileEntry entry = (FileEntry)enumerator.Current;
-			if (entry.Directory.Equals(linkId))
+			if (entry.Directory != null && entry.Directory.Equals(linkId))
 			{
 				found = entry;
 				break;
