@@ -19,6 +19,10 @@ internal sealed class EntryComparer2 : IComparer
 			{
 				return 1;
 			}
+			if (first.GetOffset() == second.GetOffset())
+			{
+				return 0;
+			}
 			return -1;
 		}
 		return -1;
