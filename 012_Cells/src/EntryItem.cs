@@ -565,7 +565,7 @@ internal sealed class EntryItem
             this.options |= 1536;
             return;
         }
-        this.options &= 65023;
+        this.options &= 64511;
     }
 
     public int GetItemCount()
