@@ -109,9 +109,9 @@ internal sealed class EntryList4 : CollectionBase, IDisposable
       string[] array = entry.GetNamesFor(options);
       if (array != null)
       {
-        // Entries are compared element by element only when the kind matches or the lengths are
-        // equal; otherwise matches stays true and that entry is returned.
-        if (entry.CreateNode() == a || array.Length == b.Length)
+        // Entries are compared element by element only when the kind matches and the lengths are
+        // equal; otherwise the entry does not match.
+        if (entry.CreateNode() == a && array.Length == b.Length)
         {
           for (int index = 0; index < b.Length; ++index)
           {
@@ -122,6 +122,8 @@ internal sealed class EntryList4 : CollectionBase, IDisposable
             }
           }
         }
+        else
+          matches = false;
         if (matches)
           return position;
       }
