@@ -336,8 +336,7 @@ internal sealed class EntryReader
 
 	/// <summary>
 	/// Each CRLF, or a lone LF, counts as one line. Returns the index just after the last skipped
-	/// line, or -1 if the data ends first. A CR in the last byte reads one byte past the end of the
-	/// array.
+	/// line, or -1 if the data ends first. A CR in the last byte does not count as a line.
 	/// </summary>
 	private int SkipLines(byte[] data, int index, int lineCount)
 	{
@@ -346,7 +345,7 @@ internal sealed class EntryReader
 			byte current = data[index];
 			if (current != 10)
 			{
-				if (current == 13 && data[index + 1] == 10)
+				if (current == 13 && index + 1 < data.Length && data[index + 1] == 10)
 				{
 					index++;
 					lineCount--;
