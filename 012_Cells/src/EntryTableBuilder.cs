@@ -99,6 +99,9 @@ internal sealed class EntryTableBuilder : PayloadRecord
                 if (temp2 == this.payload)
                 {
                     base.SetSize((short)index);									//now update the length
+                    byte[] filled = new byte[index];
+                    Array.Copy(this.payload, 0, filled, 0, index);
+                    this.payload = filled;
                     if (len > 8224)
                     {
                         temp2 = new byte[8224];
@@ -133,6 +136,7 @@ internal sealed class EntryTableBuilder : PayloadRecord
             {
                 base.SetSize((short)8224);
                 temp2 = new byte[other];
+                index = other;
             }
             else
             {
