@@ -853,7 +853,7 @@ internal sealed class PayloadPackager : SerializerBase
             CipherParameters cipherParameters;
             algorithm = bcnu(algorithmName, key, parameters, out cipherParameters);
             BlockCipher3 cipher = CryptoFactory.byfe(algorithmName);
-            cipher.kiu(key);
+            cipher.kiu(cipherParameters);
             System.IO.MemoryStream buffer = new System.IO.MemoryStream();
             // Output goes through the cipher into a memory buffer. The stream must be finished
             // before the buffer is read, or the final cipher block would be missing.
