@@ -312,9 +312,8 @@ internal struct ErrorBarRenderer
             if (!current.IsFiltered())
             {
                 DataPointCollection collection = current.GetPoints();
-                // A point is removed only when index is less than Count - 1, so the last point of
-                // a series is never removed here.
-                if (collection.Count - 1 > index)
+                // A point is removed only when index lies within the series.
+                if (collection.Count > index)
                 {
                     collection.RemoveAt(index);
                 }
