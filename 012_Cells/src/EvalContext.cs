@@ -398,7 +398,7 @@ internal sealed class EvalContext : EvalContext2
 	internal Worksheet3 GetAnchorSheet(int index)
 	{
 		RefTable block = Engine.Sheets.GetRefTable();
-		if (index > block.Count) {
+		if (index >= block.Count) {
 			return null;
 		}
 
@@ -597,9 +597,12 @@ internal sealed class EvalContext : EvalContext2
 				}
 
 				Engine.FormulaOptions.SetTracking(false);
-				Cell2 result2 = u.Resolve(this);
-				Engine.FormulaOptions.SetTracking(true);
-				return result2;
+				try {
+					Cell2 result2 = u.Resolve(this);
+					return result2;
+				} finally {
+					Engine.FormulaOptions.SetTracking(true);
+				}
 			}
 		}
 
