@@ -96,7 +96,7 @@ internal abstract class ExchangeHelpers
 
     public static void ValidateNonOne(BigNumber2 value)
     {
-        if (value.Equals(Zero))
+        if (value.Equals(One))
         {
             throw new CryptoException(StringPool.Lookup(-188388022));
         }
@@ -115,7 +115,7 @@ internal abstract class ExchangeHelpers
         BigNumber2 challenge = ComputeHash(generator, commitment, publicKey, message, digest);
         if (publicKey.CompareTo(One) != 1
             || publicKey.CompareTo(prime) != -1
-            || publicKey.ModPow(order, prime).CompareTo(Zero) != 0
+            || publicKey.ModPow(order, prime).CompareTo(One) != 0
             || generator.ModPow(response, prime).Multiply(publicKey.ModPow(challenge, prime)).Mod(prime).CompareTo(commitment) != 0)
         {
             throw new CryptoException(StringPool.Lookup(-188387883));
