@@ -23,7 +23,10 @@ internal sealed class ExpCandidate : IByteBuffer, IDisposable
 
     public IByteBuffer Copy()
     {
-        return new ExpCandidate();
+        ExpCandidate copy = new ExpCandidate();
+        copy._secureString.Dispose();
+        copy._secureString = _secureString.Copy();
+        return copy;
     }
 
     public void GetCharAt(int index, out byte value)
