@@ -65,8 +65,20 @@ internal sealed class ExportHelper
 		if (format == ImageFormatCode.Tiff)
 		{
 			BaseEncoder encoder = BaseEncoder.Create(options, 0, false, stream);
-			encoder.WriteBitmap(RenderBitmap(drawable, options, width, height));
-			encoder.Dispose();
+			Bitmap bitmap = null;
+			try
+			{
+				bitmap = RenderBitmap(drawable, options, width, height);
+				encoder.WriteBitmap(bitmap);
+			}
+			finally
+			{
+				encoder.Dispose();
+				if (bitmap != null)
+				{
+					bitmap.Dispose();
+				}
+			}
 			return;
 		}
 
@@ -198,6 +210,7 @@ internal sealed class ExportHelper
 	internal static Bitmap RenderBitmap(IDrawable drawable, RenderOptions5 options, int width, int height)
 	{
 		Bitmap bitmap = null;
+		Graphics graphics = null;
 		try
 		{
 			float scaleX = options.GetHorizontalResolution() / DpiHelper.GetDpi();
@@ -206,7 +219,7 @@ internal sealed class ExportHelper
 			int pixelHeight = (int)(height * scaleY + 0.5);
 
 			bitmap = new Bitmap(pixelWidth, pixelHeight, options.GetPixelFormat());
-			Graphics graphics = Graphics.FromImage(bitmap);
+			graphics = Graphics.FromImage(bitmap);
 			graphics.SmoothingMode = options.GetSmoothingMode();
 			graphics.TextRenderingHint = options.GetTextRenderingHint();
 			graphics.PageUnit = GraphicsUnit.Pixel;
@@ -229,6 +242,14 @@ internal sealed class ExportHelper
 		}
 		catch (Exception ex)
 		{
+			if (graphics != null)
+			{
+				graphics.Dispose();
+			}
+			if (bitmap != null)
+			{
+				bitmap.Dispose();
+			}
 			throw new FormulaException(ErrorKind.FileFormat, ex.Message);
 		}
 
@@ -742,9 +763,9 @@ internal sealed class ExportHelper
 				return 0.0;
 			}
 			double days = timeSpan.TotalDays;
-			// 1 Mar 1900 is exactly 0 days past leapBugDate, so it falls to the 31 Dec origin.
+			// Midnight on 1 Mar 1900 is exactly 0 days past leapBugDate, so it falls to the 31 Dec origin.
 			// Adding one day here brings it to serial 61, in line with the later dates.
-			if (date.Year == 1900 && date.Month == 3 && date.Day == 1)
+			if (date == leapBugDate)
 			{
 				days += 1.0;
 			}
@@ -1197,7 +1218,7 @@ internal sealed class ExportHelper
 			{
 				return new Size(1, 1);
 			}
-			return new Size(1, height);
+			return new Size(1, Math.Min(height, 4096));
 		}
 		else if (width > 4096)
 		{
@@ -1703,6 +1724,10 @@ internal sealed class ExportHelper
 		Stream stream = OpenSourceStream(field);
 		if (stream == null || stream.Length == 0L)
 		{
+			if (stream != null)
+			{
+				stream.Close();
+			}
 			return null;
 		}
 		return Image.FromStream(stream);
