@@ -30,7 +30,7 @@ internal sealed class ExportOptions3
 
     /// <summary>
     /// Copies every setting, and the encryption object is shared by reference. Keywords go into a
-    /// new list, in reverse order, only when the source has any; otherwise this instance keeps its
+    /// new list, in the same order, only when the source has any; otherwise this instance keeps its
     /// current list.
     /// </summary>
     internal void CopyFrom(ExportOptions3 source)
@@ -43,7 +43,7 @@ internal sealed class ExportOptions3
         if (source.keywords != null && source.keywords.Count > 0)
         {
             keywords = new List<string>(source.keywords.Count);
-            for (int i = source.keywords.Count - 1; i >= 0; i--)
+            for (int i = 0; i < source.keywords.Count; i++)
             {
                 keywords.Add(source.keywords[i]);
             }
