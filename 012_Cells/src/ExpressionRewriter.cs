@@ -63,6 +63,7 @@ internal abstract class ExpressionRewriter : ExpressionBase, IVisitor2
                         DataBlock parameter = FormulaFunctionContext.bqna(array[i]);
                         if (parameter == null)
                         {
+                            this.RestoreScope(scope);
                             return ErrorValue.aell;
                         }
                         this.BindName(parameter);
@@ -93,6 +94,7 @@ internal abstract class ExpressionRewriter : ExpressionBase, IVisitor2
                         DataBlock variable = FormulaFunctionContext.bqna(array2[k]);
                         if (variable == null)
                         {
+                            this.RestoreScope(scope2);
                             return ErrorValue.aell;
                         }
                         this.BindName(variable);
