@@ -41,10 +41,10 @@ internal sealed class FactorialFunction : Accumulator
 
 	protected override Cell2 Accumulate(double value, bool flag)
 	{
-		// Arguments are truncated to int. A zero stops with BoolValue.ayqy instead of being
+		// Arguments are truncated to int. A negative stops with BoolValue.ayqy instead of being
 		// accumulated.
 		int number = (int)value;
-		if (number == 0)
+		if (number < 0)
 		{
 			return BoolValue.ayqy;
 		}
@@ -56,7 +56,7 @@ internal sealed class FactorialFunction : Accumulator
 	protected override Cell2 Accumulate(double value, int count)
 	{
 		int number = (int)value;
-		if (number == 0)
+		if (number < 0)
 		{
 			return BoolValue.ayqy;
 		}
