@@ -3,8 +3,8 @@ using System;
 internal sealed class FieldValueUpdater
 {
 	/// <summary>
-	/// bslg is raised during the load and cleared afterwards. If RunLoadPipeline throws, it stays
-	/// set and the loader is not disposed, because only the cache check is inside the try block.
+	/// bslg is raised during the load and cleared afterwards. If RunLoadPipeline throws, it is
+	/// cleared and the loader is disposed before the exception propagates.
 	/// </summary>
 	internal static void ApplyCalculation(Workbook a, ControlProperties b, bool e)
 	{
@@ -18,7 +18,16 @@ internal sealed class FieldValueUpdater
 		{
 			loader = new PageLoader3(a, b);
 		}
-		loader.RunLoadPipeline();
+		try
+		{
+			loader.RunLoadPipeline();
+		}
+		catch
+		{
+			a.GetSettings().bslg = false;
+			loader.Dispose();
+			throw;
+		}
 		try
 		{
 			// The external link caches are cleared when the loader reports bdhr, or when aqec
