@@ -292,7 +292,7 @@ internal struct ChartLayoutHelper {
 				if (!chartArea.addo().aaxo()) {
 					SelectCorners(axisPoints, corners, 1, 5, 2, 6, 3, 7);
 				} else {
-					SelectCorners(axisPoints, corners, 4, 0, 7, 3, 6, 2);
+					SelectCorners(axisPoints, corners, 5, 1, 6, 2, 7, 3);
 				}
 			}
 			DrawAxisGridLines(canvas, chartArea.addo(), axisPoints);
