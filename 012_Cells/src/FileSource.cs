@@ -24,8 +24,8 @@ internal sealed class FileSource : FileSourceBase
 			return 0;
 		}
 		FileInfo physicalFile = new FileInfo(FullPath());
-		// Files of 2 GB or more overflow this int cast.
-		return (int)physicalFile.Length;
+		// Files of 2 GB or more report int.MaxValue, the largest length an int can hold.
+		return physicalFile.Length > int.MaxValue ? int.MaxValue : (int)physicalFile.Length;
 	}
 	[Toggle(false)]
 	public override bool Exists()
