@@ -819,6 +819,8 @@ internal class FillFormatCore {
         int dataOffset = offset + propertyCount * 6;
         int chunkIndex = 0;
         for (int index = 0; index < propertyCount; ++index) {
+            if (offset + 6 > data.Length)
+                break;
             ushort tag = BitConverter.ToUInt16(data, offset);
             int length = BitConverter.ToInt32(data, offset + 2);
             // The high bit of the tag marks a complex property. Its 4-byte field is then a byte
