@@ -291,9 +291,9 @@ internal sealed class FillPlanner
 			if (list.Count == 0)
 			{
 				first.ComputeIncrement();
-				// Returns from the whole method, leaving later steps and the reverse adjustment
-				// untouched.
-				return;
+				// Moves on to the next step, so later steps and the reverse adjustment still
+				// apply.
+				continue;
 			}
 			if (list.Count == 1)
 			{
@@ -550,7 +550,7 @@ internal sealed class FillPlanner
 			do
 			{
 				// A forward fill cycles through the steps until the target runs out; a reverse
-				// fill applies each step at most once.
+				// fill cycles through them backward.
 				index %= steps.Count;
 				StepCounter step = steps[index];
 				cell = NextCell();
@@ -564,7 +564,7 @@ internal sealed class FillPlanner
 			while (cell != null);
 			return;
 		}
-		for (int i = steps.Count - 1; i >= 0; i--)
+		for (int i = steps.Count - 1; ; i = (i + steps.Count - 1) % steps.Count)
 		{
 			StepCounter step = steps[i];
 			cell = PreviousCell();
@@ -619,8 +619,8 @@ internal sealed class FillPlanner
 			list.Add(step);
 			step.options = cell;
 			CellRange4 mergedArea = cell.GetMergedArea();
-			// Row is compared with the merged area's first column and column with its first row.
-			if (mergedArea != null && cell.GetRow() == mergedArea.FirstColumn() && cell.GetColumn() == mergedArea.FirstRow())
+			// Row is compared with the merged area's first row and column with its first column.
+			if (mergedArea != null && cell.GetRow() == mergedArea.FirstRow() && cell.GetColumn() == mergedArea.FirstColumn())
 			{
 				step.direction = mergedArea.Bounds;
 			}
