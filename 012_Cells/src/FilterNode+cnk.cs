@@ -685,7 +685,12 @@ internal abstract partial class FilterNode
 								return null;
 							}
 						}
-						return new PairNode(OperandEncoder.CreateImmediateOperand(start).ElementAt(left.Width()), right);
+						Expression2 pair = new PairNode(OperandEncoder.CreateImmediateOperand(start).ElementAt(left.Width()), right);
+						if (width != 0)
+						{
+							pair = pair.ElementAt(width);
+						}
+						return pair;
 					}
 				}
 				if (b.Dialect != ParseMode2.Structured || right.ValueKind() != 252 || ((BracketedRef)left).nhv() == null)
