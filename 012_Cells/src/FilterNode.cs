@@ -285,6 +285,10 @@ internal abstract partial class FilterNode : ExpressionNode4
             {
                 b.airn = CellFlags.FLAG_REF;
                 this.left = this.left.Rebind(a, b);
+                if (this.left == null)
+                {
+                    return null;
+                }
                 if (this.left.ValueKind() == 251 || this.left.ValueKind() == 250)
                 {
                     b.airo = false;
@@ -295,6 +299,10 @@ internal abstract partial class FilterNode : ExpressionNode4
                     return null;
                 }
                 this.right = this.right.Rebind(a, b);
+                if (this.right == null)
+                {
+                    return null;
+                }
                 b.airo = (this.right.ValueKind() != 251 && this.right.ValueKind() != 250);
                 this.right = this.right.ParseLenient(a, b, e);
                 if (this.right == null)
