@@ -345,6 +345,7 @@ internal sealed class FilteredCursor : ForwardingNode
 		int row;
 		int found;
 		bool moved;
+		bool started = position >= 0;
 		if (position < 0)
 		{
 			if (boundsKnown && firstRow < 0)
@@ -382,13 +383,18 @@ internal sealed class FilteredCursor : ForwardingNode
 			else
 			{
 				found = -1;
-				limitRow = row - 1;
-				if (row == 0)
+				// Only a miss on the first lookup says this row is empty; running out after it still
+				// leaves the current row holding cells.
+				if (!started)
 				{
-					MarkEmpty();
-					return false;
+					limitRow = row - 1;
+					if (row == 0)
+					{
+						MarkEmpty();
+						return false;
+					}
+					limitColumn = (inner.IsFiltered() ? inner.LastColumn() : (inner.ColumnCount() - 1));
 				}
-				limitColumn = (inner.IsFiltered() ? inner.LastColumn() : (inner.ColumnCount() - 1));
 			}
 			position++;
 			if (position == rows.Length)
@@ -475,8 +481,8 @@ internal sealed class FilteredCursor : ForwardingNode
 			}
 			return false;
 		}
-		// The source is exhausted, so nothing remains at or after this row.
-		if (row <= limitRow)
+		// When the first lookup finds nothing, nothing remains at or after this row.
+		if (!started && row <= limitRow)
 		{
 			limitRow = row - 1;
 			if (row == 0)
