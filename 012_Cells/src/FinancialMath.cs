@@ -1100,9 +1100,9 @@ internal abstract class FinancialMath
     internal static Cell2 OddPeriodYield(DateTime settlement, DateTime maturity, double rate, double price, double redemption, int frequency, int basis)
     {
         DateTime dateTime = FinancialMath.NextCouponDate(settlement, maturity, 12 / frequency);
-        // True when maturity is at most one coupon cycle past the coupon date NextCouponDate
-        // returns, counted by year and month.
-        bool flag = maturity.Year == dateTime.Year || (maturity.Year - dateTime.Year == 1 && maturity.Month <= dateTime.Month);
+        // True when at most one coupon remains, counted from the coupon date NextCouponDate
+        // returns to maturity.
+        bool flag = FinancialMath.MonthsBetween(settlement, maturity, frequency, basis) <= 1.0;
         Cell2 result;
         if (flag)
         {
@@ -1115,7 +1115,7 @@ internal abstract class FinancialMath
         }
         else
         {
-            result = IterativeSolver.bhnc(settlement, maturity, rate, price, (int)redemption, frequency, basis, 0.001, 0.05);
+            result = IterativeSolver.bhnc(settlement, maturity, rate, price, redemption, frequency, basis, 0.001, 0.05);
         }
         return result;
     }
@@ -1497,7 +1497,7 @@ internal abstract class FinancialMath
             // Discount factor for the finance rate runs from the first value, so value i is
             // discounted by (1 + financeRate)^(i - start + 1).
             num3 *= financeRate + 1.0;
-            bool flag = num6 < 0.0;
+            bool flag = num6 <= 0.0;
             if (flag)
             {
                 num2 += num6 / num3;
@@ -1555,7 +1555,7 @@ internal abstract class FinancialMath
 
     /// <summary>
     /// US 30/360 day count. method true always turns an end day 31 into 30; false does it only when
-    /// the start day is before 30.
+    /// the start day is 30 or later.
     /// </summary>
     private static double Days360(DateTime start, DateTime end, bool method)
     {
@@ -1565,7 +1565,7 @@ internal abstract class FinancialMath
             bool flag2 = method;
             if (!flag2)
             {
-                flag2 = (start.Day < 30);
+                flag2 = (start.Day >= 30);
             }
             bool flag3 = flag2;
             if (flag3)
