@@ -39,6 +39,7 @@ internal sealed partial class FlowchartBoundsHelper : ShapeBase3
 			}
 			base.DrawContent();
 			GraphicsCanvas.lpn(graphicsState);
+			graphicsPath.Dispose();
 		}
 	}
 }
