@@ -141,8 +141,10 @@ internal sealed class FontFallbackResolver : RenderContext4
             {
                 try
                 {
-                    var family = new FontFamily(a);
-                    return family.Name;
+                    using (var family = new FontFamily(a))
+                    {
+                        return family.Name;
+                    }
                 }
                 catch
                 {
