@@ -733,7 +733,7 @@ internal sealed class FontFileReader
 				}
 				break;
 			}
-			if (encoding != null && languageId != 0)
+			if (encoding != null)
 			{
 				int position = (int)this.reader.GetStream().Position;
 				this.reader.GetStream().Position = (long)(tableOffset + (int)stringOffset + offset);
