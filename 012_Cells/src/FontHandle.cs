@@ -203,14 +203,18 @@ internal sealed class FontHandle
 							if (FontCatalog2.awxp().ResolveFamilyName(fontFamily.Name).Equals(resolvedName))
 							{
 								found = true;
-								font = new Font(fontFamily, fontSize, style, GraphicsUnit.Point, 128, true);
+								Font replacement = new Font(fontFamily, fontSize, style, GraphicsUnit.Point, 128, true);
+								font.Dispose();
+								font = replacement;
 								break;
 							}
 						}
 					}
 					if (!found && collection.Families.Length != 0)
 					{
-						font = new Font(collection.Families[0], fontSize, style, GraphicsUnit.Point, 128, true);
+						Font replacement = new Font(collection.Families[0], fontSize, style, GraphicsUnit.Point, 128, true);
+						font.Dispose();
+						font = replacement;
 					}
 				}
 				catch
