@@ -199,10 +199,10 @@ internal sealed class FontPickerForm : System.Windows.Forms.Form
 		{
 			m_style = FontStyle.Bold | FontStyle.Italic;
 		}
-		// If the family lacks the chosen style, the code falls back to italic.
+		// If the family lacks the chosen style, the code falls back to italic, or to regular when italic is missing too.
 		if (m_font != null && !m_font.IsStyleAvailable(m_style))
 		{
-			m_style = FontStyle.Italic;
+			m_style = m_font.IsStyleAvailable(FontStyle.Italic) ? FontStyle.Italic : FontStyle.Regular;
 		}
 		if (checkBox1.CheckState == CheckState.Checked)
 		{
@@ -226,15 +226,15 @@ internal sealed class FontPickerForm : System.Windows.Forms.Form
 		PreviewColor = labelcolor.BackColor;
 		try
 		{
-			if (m_font != null && FontSize != -1)
+			if (m_font != null && FontSize > 0)
 			{
 				labelsample.Font = new Font(this.m_font, this.FontSize, this.m_style);
 			}
 			this.labelsample.ForeColor = this.PreviewColor;
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
-			throw ex;
+			throw;
 		}
 	}
 
