@@ -185,9 +185,8 @@ internal sealed class FormFieldCollector
 
         FieldGroup created = new FieldGroup(frame);
         this.groups.Add(created);
-        // A new group is added as an item itself; index -1 passes to AddItem, which reads
-        // ShapeGroups[-2].
-        AddItem(-1, created);
+        // A new group is added as an item itself.
+        this.Items.Add(created);
         return created;
     }
     
