@@ -745,9 +745,9 @@ internal sealed class FormatConverter
         }
       }
     }
-    // A seventh group above 1000 is dropped to zero, because DateTime accepts milliseconds only up
+    // A seventh group of 1000 or more is dropped to zero, because DateTime accepts milliseconds only up
     // to 999. Slots left at 0 for month or day make the DateTime constructor throw.
-    return new DateTime(parts[0], parts[1], parts[2], parts[3], parts[4], parts[5], parts[6] > 1000 ? 0 : parts[6]);
+    return new DateTime(parts[0], parts[1], parts[2], parts[3], parts[4], parts[5], parts[6] > 999 ? 0 : parts[6]);
   }
 
   internal static double ParseElapsedTime(string text)
@@ -755,6 +755,7 @@ internal sealed class FormatConverter
     double days = 0.0;
     int whole = 0;
     int fraction = -1;
+    double scale = 1.0;
     // Digits are collected into the integer part until a '.' switches collection into the
     // fraction. Each unit letter H, M or S adds the pending value as a fraction of a day and
     // resets it. For example, "1H30M" gives 1/24 + 30/1440 = 0.0625 days.
@@ -772,7 +773,7 @@ internal sealed class FormatConverter
           whole = 0;
           break;
         case 'S':
-          days += (whole + fraction / 1000) / 86400.0;
+          days += (whole + (fraction > 0 ? fraction / scale : 0.0)) / 86400.0;
           whole = 0;
           break;
         case '.':
@@ -784,7 +785,10 @@ internal sealed class FormatConverter
             if (fraction == -1)
               whole = whole * 10 + ch - 48;
             else
+            {
               fraction = fraction * 10 + ch - 48;
+              scale *= 10.0;
+            }
           }
           break;
       }
@@ -918,8 +922,8 @@ internal sealed class FormatConverter
 
   internal static string FormatPercentage(double value)
   {
-    // Uses the current culture's number format, unlike the invariant formatting used elsewhere.
-    return (value * 100.0).ToString() + StringPool.Lookup(-187807336);
+    // Uses the invariant number format, like the invariant formatting used elsewhere.
+    return (value * 100.0).ToString((IFormatProvider) CultureInfo.InvariantCulture) + StringPool.Lookup(-187807336);
   }
 
   internal static bool IsEnabledFlag(string value)
@@ -1115,7 +1119,7 @@ internal sealed class FormatConverter
       case PatternType.None:
         return StringPool.Lookup(-187951623);
       case PatternType.Solid:
-        return StringPool.Lookup(-187927283);
+        return StringPool.Lookup(-187927175);
       case PatternType.Gray50:
         return StringPool.Lookup(-187927283);
       case PatternType.Gray75:
@@ -1349,12 +1353,12 @@ internal sealed class FormatConverter
       {
         if (args.Length == 2)
         {
-          float scaleX = ConvertLengthToPixels((double) dpi, args[0]);
-          float scaleY = ConvertLengthToPixels((double) dpi, args[1]);
+          float scaleX = (float) StringConverter.ParseDouble(args[0]);
+          float scaleY = (float) StringConverter.ParseDouble(args[1]);
           matrix.Scale(scaleX, scaleY);
           continue;
         }
-        float scale = ConvertLengthToPixels((double) dpi, args[0]);
+        float scale = (float) StringConverter.ParseDouble(args[0]);
         matrix.Scale(scale, scale);
       }
       else if (name == StringPool.Lookup(-187938567))
