@@ -215,5 +215,6 @@ internal sealed class FormatFlags2 : CoderBase
 		BorderBottom = source.BorderBottom;
 		FontName = source.FontName;
 		NumberFormat = source.NumberFormat;
+		LastIndex = source.LastIndex;
 	}
 }
