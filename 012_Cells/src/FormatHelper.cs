@@ -520,7 +520,7 @@ internal sealed class FormatHelper
                                     i++;
                                     continue;
                                 }
-                                if (num < i)
+                                if (num <= i)
                                 {
                                     fractionPos = buffer.Length + i - num;
                                     chars [i] = defaultDecimalSeparator;
