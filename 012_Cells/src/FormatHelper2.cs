@@ -124,13 +124,14 @@ internal sealed class FormatHelper2
                     strcur.Append(chs[j]);
                     // A nested '(' is copied through its matching ')'. This depth counter is
                     // shared with the bracket case.
+                    depth = 1;
                     for (j++; j < chs.Length; j++)
                     {
                         strcur.Append(chs[j]);
                         if (chs[j] == ')')
                         {
                             depth--;
-                            if (depth == 1)
+                            if (depth == 0)
                                 break;
                         }
                         else if (chs[j] == '(')
@@ -343,7 +344,7 @@ internal sealed class FormatHelper2
             {
                 return new DictionaryDataIterator(data, firstObj);
             }
-            Type primitiveType = firstObj.GetType();
+            Type primitiveType = firstObj == null ? typeof(object) : firstObj.GetType();
 
             PropertyInfo[] props2 = null;
             TypeCode tc = Type.GetTypeCode(primitiveType);
@@ -417,10 +418,9 @@ internal sealed class FormatHelper2
         int rr;
         for (int i = 0; i < sb.Length; i++)
         {
-            if (sb[i] == '{')
+            if (sb[i] == '{' && i + 2 < sb.Length)
             {
-                // sb[i + 1] and sb[i + 2] are read unchecked, so a '{' near the end of the path
-                // throws.
+                // A '{' too near the end of the path to hold a placeholder is left as it is.
                 if ((sb[i + 1] == 'R' || sb[i + 1] == 'r') && sb[i + 2] == '}')
                 {
                     sb.Remove(i, 3);
