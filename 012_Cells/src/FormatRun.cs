@@ -169,9 +169,8 @@ internal sealed class FormatRun
 				if (i - 1 > num)
 				{
 					arrayList.Add(new FormatRun(CellKind.Literal, font, new String(chars, num, i - 1 - num)));
-					i++;
-					num = i;
 				}
+				num = i + 1;
 			}
 			else
 			{
@@ -317,7 +316,7 @@ internal sealed class FormatRun
 				}
 				// After "&&" num stays on the second '&', so it becomes the first character of the
 				// next literal.
-				if (chars[i] != '&')
+				if (i >= chars.Length || chars[i] != '&')
 				{
 					num = i + 1;
 				}
