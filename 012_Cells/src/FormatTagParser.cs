@@ -87,6 +87,10 @@ internal sealed class FormatTagParser : TagParserBase
                     index++;
                 }
                 Cache.AppendText(text.Substring(start, index - start));
+                if (index == text.Length)
+                {
+                    index--;
+                }
                 break;
             }
             default:
