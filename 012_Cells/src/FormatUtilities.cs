@@ -918,10 +918,9 @@ sealed class FormatUtilities
 			if (cnt != -1)
 			{
 				chars = name.ToCharArray();
-				name = name.Substring(0, cnt).TrimEnd();
 				cnt++;
 				// Only digits up to the closing parenthesis are read. Any other character cancels
-				// the numbered form, but the name has already been cut at '('.
+				// the numbered form, and the name is then kept whole.
 				for (; cnt < chars.Length - 1; cnt++)
 				{
 					if (char.IsDigit(chars[cnt]))
@@ -939,6 +938,7 @@ sealed class FormatUtilities
 			if (flagIsNum == true)
 			{
 				nums = num + 1;
+				name = name.Substring(0, name.LastIndexOf('(')).TrimEnd();
 			}
 		}
 		String temp;
