@@ -91,6 +91,7 @@ internal sealed class FormattedNode : NodeBase
 		FormattedNode obj = (FormattedNode)a;
 		flags = obj.flags;
 		text = obj.text;
+		diacriticKind = obj.diacriticKind;
 		base.CopyStateFrom(a, b);
 	}
 
