@@ -1332,7 +1332,8 @@ internal sealed class FormulaCompiler2 : PatternNode
         bool columnAbsolute = false;
         bool rowOnly = false;
         bool columnOnly = false;
-        TryParseCellToken(start, out row, out column, true, ref rowAbsolute, ref columnAbsolute, ref rowOnly, ref columnOnly);
+        if (!TryParseCellToken(start, out row, out column, true, ref rowAbsolute, ref columnAbsolute, ref rowOnly, ref columnOnly))
+            throw CreateError();
         if (IsNested())
             rowAbsolute = columnAbsolute = true;
         WriteAreaStart(data, 3, row, column, rowAbsolute, columnAbsolute, rowOnly, columnOnly);
@@ -1343,7 +1344,8 @@ internal sealed class FormulaCompiler2 : PatternNode
         columnAbsolute = false;
         rowOnly = false;
         columnOnly = false;
-        TryParseCellToken(end, out row, out column, true, ref rowAbsolute, ref columnAbsolute, ref rowOnly, ref columnOnly);
+        if (!TryParseCellToken(end, out row, out column, true, ref rowAbsolute, ref columnAbsolute, ref rowOnly, ref columnOnly))
+            throw CreateError();
         if (IsNested())
             rowAbsolute = columnAbsolute = true;
         if (startRowOnly != rowOnly || startColumnOnly != columnOnly)
