@@ -285,6 +285,17 @@ internal sealed partial class FormulaContext : IDisposable
 		{
 			Diagnostics.aykn();
 		}
+		if (m_subContexts != null)
+		{
+			for (int i = 0; i < m_subContexts.Length; i++)
+			{
+				if (m_subContexts[i] != null)
+				{
+					m_subContexts[i].Dispose();
+					m_subContexts[i] = null;
+				}
+			}
+		}
 		ValueBuffer.aruv();
 		ObjectPool.ResetState();
 		NodePool.ahar();
@@ -1742,7 +1753,7 @@ internal sealed partial class FormulaContext : IDisposable
 		}
 
 		// The lookup result is cached even when the environment returns null.
-		NameCache.Add(name, res);
+		NameCache[name] = res;
 		return res;
 	}
 
