@@ -1022,7 +1022,7 @@ internal sealed class FormulaDecoder
 
           if (number >= 1E+21 || System.Math.Abs(number) <= 1E-21)
           {
-            target.Append(number.ToString());
+            target.Append(StringConverter.DoubleToInvariantText(number));
             return;
           }
 
@@ -1035,6 +1035,10 @@ internal sealed class FormulaDecoder
       case 96:
         {
           object[][] rows = (node.GetChildren() == null || node.GetChildren().Count == 0) ? null : ((object[][])node.GetChildren()[0]);
+          if (rows == null)
+          {
+            return;
+          }
           for (int j = 0; j < rows.Length; j++)
           {
             for (int k = 0; k < rows[j].Length; k++)
@@ -1466,7 +1470,7 @@ internal sealed class FormulaDecoder
 
                 if (tokens[tokenEnd + 2] == 0)
                 {
-                  value2 = System.Text.Encoding.ASCII.GetString(tokens, tokenEnd + 3, charCount);
+                  value2 = System.Text.Encoding.GetEncoding("iso-8859-1").GetString(tokens, tokenEnd + 3, charCount);
                   tokenEnd += 3 + charCount;
                 }
                 else
