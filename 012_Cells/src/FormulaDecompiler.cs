@@ -743,11 +743,11 @@ internal sealed class FormulaDecompiler
 						builder.Append(',');
 					}
 					continue;
-				// The number is appended with the default formatting of
-				// StringBuilder.Append(double), which follows the current culture.
+				// The number is appended with invariant-culture formatting, so its decimal
+				// separator never collides with the column separator.
 				case 1:
 					dataPosition++;
-					builder.Append(BitConverter.ToDouble(data, dataPosition));
+					builder.Append(BitConverter.ToDouble(data, dataPosition).ToString(System.Globalization.CultureInfo.InvariantCulture));
 					dataPosition += 8;
 					if (j != columns - 1)
 					{
@@ -766,7 +766,12 @@ internal sealed class FormulaDecompiler
 						string text = null;
 						if (data[dataPosition + 2] == 0)
 						{
-							text = Encoding.ASCII.GetString(data, dataPosition + 3, length);
+							char[] chars = new char[length];
+							for (int k = 0; k < length; k++)
+							{
+								chars[k] = (char)data[dataPosition + 3 + k];
+							}
+							text = new string(chars);
 							dataPosition += 3 + length;
 						}
 						else
@@ -968,15 +973,15 @@ internal sealed class FormulaDecompiler
 				{
 					columnAbsolute = false;
 				}
-				// The last column is moved by the offset whenever it is relative, whether or not
-				// shiftRelative is set.
+				// The last column is moved by the offset when it is relative and shiftRelative is
+				// set.
 				byte lastColumn = data[offset + 6];
 				shiftedColumn = lastColumn;
 				if (columnAbsolute)
 				{
 					text.Append('$');
 				}
-				else
+				else if (shiftRelative)
 				{
 					if (lastColumn + columnOffset > 255)
 					{
@@ -1019,8 +1024,12 @@ internal sealed class FormulaDecompiler
 				{
 					text.Append('$');
 				}
-				// The last row is written as stored, without any offset.
+				// A relative last row is moved by the offset when shiftRelative is set.
 				ushort lastRow = BitConverter.ToUInt16(data, offset + 2);
+				if (!rowAbsolute && shiftRelative)
+				{
+					lastRow = (ushort)((lastRow + rowOffset > 65535) ? lastRow + rowOffset - 65535 - 1 : lastRow + rowOffset);
+				}
 				text.Append(lastRow + 1);
 				return text.ToString();
 			}
@@ -1163,8 +1172,8 @@ internal sealed class FormulaDecompiler
 		}
 		int first = starts.Count - argumentCount;
 		int start;
-		// With no real arguments there is no stacked start to use, so the current end is pushed
-		// and the opening text goes there.
+		// With no real arguments there is no stacked start to use, so the opening text goes at
+		// the current end and the name entry stays the start of the call.
 		if (first < starts.Count)
 		{
 			start = (int)starts[first];
@@ -1172,7 +1181,6 @@ internal sealed class FormulaDecompiler
 		else
 		{
 			start = builder.Length;
-			starts.Add(start);
 		}
 		builder.Insert(start, StringPool.Lookup(-187749581));
 		// Pops everything above the name entry, so the name's start becomes the start of the whole
