@@ -254,7 +254,7 @@ internal sealed partial class FormulaEvaluator : ScaledBarBase
 			ValueBuffer buffer = HostPlot.akpt.aify().bigc.tyd(cell.auqm);
 			SetCurrentNode(buffer);
 		}
-		else
+		else if (endEntry != null)
 		{
 			HostPlot.akqh.yvj(EndOffsetTicks, endEntry.afmf);
 		}
