@@ -235,8 +235,14 @@ internal sealed class FormulaEvaluator3 : ScaledBarBase
 				return;
 			}
 			IsPending = true;
-			Evaluate(cell);
-			IsPending = false;
+			try
+			{
+				Evaluate(cell);
+			}
+			finally
+			{
+				IsPending = false;
+			}
 			bdye--;
 		}
 		finally
