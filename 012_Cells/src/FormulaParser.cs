@@ -757,11 +757,10 @@ internal sealed partial class FormulaParser : ConfigurationBase
 								{
 									this.definedNames = new Hashtable(8);
 								}
-								// Add cannot collide here. The only way to reach this line with a
-								// cached entry for the name is when that entry was rejected above,
-								// so a rejected name that is found again would throw on the
-								// duplicate key.
-								this.definedNames.Add(name, operand);
+								// The indexer is used here. A cached entry for the name can only
+								// reach this line when it was rejected above, and it is then
+								// replaced by the entry found again.
+								this.definedNames[name] = operand;
 								return operand;
 							}
 						}
@@ -3039,7 +3038,7 @@ internal sealed partial class FormulaParser : ConfigurationBase
 					return false;
 				}
 				string text = part.Encode(this.chars);
-				if (start + text.Length >= this.endIndex && this.chars[start] != text[0])
+				if (start + text.Length > this.endIndex || this.chars[start] != text[0])
 				{
 					this.bkyk(StringPool.Lookup(-187783109));
 					return false;
