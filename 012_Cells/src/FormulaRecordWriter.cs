@@ -393,8 +393,9 @@ internal sealed class FormulaRecordWriter : PayloadRecord
         int num = 6;
         if (iconSet.GetGradient().Count > 0)
         {
-            foreach (ConditionalRule rule in iconSet.GetGradient())
-                num += this.DvrCfRulePartHelper(rule) + 5;
+            int count = iconSet.GetPalette() == ColorPalette2.CustomSet ? iconSet.GetGradient().Count : ColorCodec.agrl(iconSet.GetPalette());
+            for (int i = 0; i < count && i < iconSet.GetGradient().Count; i++)
+                num += this.DvrCfRulePartHelper(iconSet.GetGradient()[i]) + 5;
         }
         return num;
     }
@@ -403,7 +404,8 @@ internal sealed class FormulaRecordWriter : PayloadRecord
     {
         int destinationIndex = offset;
         destinationIndex += 3;
-        destData[destinationIndex] = (byte)iconSet.GetGradient().Count;
+        int count = iconSet.GetPalette() == ColorPalette2.CustomSet ? iconSet.GetGradient().Count : ColorCodec.agrl(iconSet.GetPalette());
+        destData[destinationIndex] = (byte)count;
         destinationIndex++;
         destData[destinationIndex] = (byte)ColorConverter.sxc(iconSet.GetPalette());
         destinationIndex++;
@@ -414,7 +416,6 @@ internal sealed class FormulaRecordWriter : PayloadRecord
         destinationIndex++;
         // Built-in icon palettes need as many rules as the palette defines; extra rules beyond
         // that are not written, and too few throw.
-        int count = iconSet.GetPalette() == ColorPalette2.CustomSet ? iconSet.GetGradient().Count : ColorCodec.agrl(iconSet.GetPalette());
         if (iconSet.GetGradient().Count < count)
             throw new FormulaException(ErrorKind.ConditionalFormatting, this.GenErrorMsg((StringBuilder)null).Append(StringPool.Lookup(-188056480)).ToString());
         for (int i = 0; i < count; i++)
