@@ -576,7 +576,7 @@ internal sealed class FormulaWriter
                     object[][] obj = (node.GetChildren() == null || node.GetChildren().Count == 0) ? null : (object[][])node.GetChildren()[0];
                     output.Append('{');
 
-                    for (int i = 0; i < obj.Length; i++)
+                    for (int i = 0; obj != null && i < obj.Length; i++)
                     {
                         for (int z = 0; z < obj[i].Length; z++)
                         {
@@ -680,7 +680,7 @@ internal sealed class FormulaWriter
 
             case 0x6D:
                 {
-                    AppendArea(output, bytes, 1);
+                    AppendRelativeArea(output, bytes, 1, row, column);
                     return;
                 }
 
@@ -4422,18 +4422,18 @@ internal sealed class FormulaWriter
                             at = (int)positions[positions.Count - i];
                             this.builder.Insert(at, ',');
                         }
-                        // With no pending operands the call starts at 0.
-                        if (positions.Count > 0)
+                        // With no arguments the call starts at the current end.
+                        if (func.ses > 0)
                             at = (int)positions[positions.Count - func.ses];
                         else
-                            at = 0;
+                            at = this.builder.Length;
 
                         this.builder.Insert(at, func.seq + StringPool.Lookup(-187749581));
                         if (func.ses > 1)
                         {
                             positions.RemoveRange(positions.Count - func.ses + 1, func.ses - 1);
                         }
-                        if (positions.Count > 0)
+                        if (func.ses > 0)
                         {
                             positions[positions.Count - 1] = at;
                         }
