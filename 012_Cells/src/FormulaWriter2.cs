@@ -989,7 +989,12 @@ internal sealed class FormulaWriter2
 							string text;
 							if (data[dataOffset + 2] == 0)
 							{
-								text = Encoding.ASCII.GetString(data, dataOffset + 3, length);
+								char[] chars = new char[length];
+								for (int i = 0; i < length; i++)
+								{
+									chars[i] = (char)data[dataOffset + 3 + i];
+								}
+								text = new string(chars);
 								dataOffset += 3 + length;
 							}
 							else
