@@ -160,7 +160,7 @@ internal abstract class FunctionBase3
 			current = next;
 		}
 		this.root = next;
-		return true;
+		return error < tolerance;
 	}
 
 	/// <summary>
@@ -443,12 +443,13 @@ internal abstract class FunctionBase3
 	public bool RefineRoots(int rootCount, double[] roots, double start, double end, double step, double tolerance)
 	{
 		// With a tolerance of 1e-20, only sign changes or near-exact zeros register as roots.
-		if (FindAllRoots(rootCount, roots, start, end, step, 1E-20) == 0)
+		int found = FindAllRoots(rootCount, roots, start, end, step, 1E-20);
+		if (found == 0)
 		{
 			return false;
 		}
 		int index = 0;
-		while (index < rootCount)
+		while (index < found)
 		{
 			// Each estimate is refined by the secant method between points 0.5 on either side,
 			// clamped to start..end.
