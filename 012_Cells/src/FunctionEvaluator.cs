@@ -482,8 +482,8 @@ internal sealed class FunctionEvaluator
             case FunctionId.GESTEP:
                 return new NumberValue(numbers[0] >= ((numbers.Length > 1) ? numbers[1] : 0.0) ? 1.0 : 0.0);
             case FunctionId.ERF:
-                // Negative limits are rejected. With two limits the result is erf(first) -
-                // erf(second), so it can be negative.
+                // Negative limits are rejected. With two limits the result is erf(second) -
+                // erf(first), so it can be negative.
                 if (numbers[0] < 0.0)
                 {
                     return ErrorValue.NumberInvalid;
@@ -496,7 +496,7 @@ internal sealed class FunctionEvaluator
                 {
                     return ErrorValue.NumberInvalid;
                 }
-                return new NumberValue(BitStringCodec.Erf(numbers[0]) - BitStringCodec.Erf(numbers[1]));
+                return new NumberValue(BitStringCodec.Erf(numbers[1]) - BitStringCodec.Erf(numbers[0]));
             case FunctionId.COMPLEX:
                 if (args.Length > 2)
                 {
@@ -1055,7 +1055,7 @@ internal sealed class FunctionEvaluator
                 }
                 if (function == FunctionId.TEXTAFTER)
                 {
-                    return new SortKey(texts[0].Substring(position + 1));
+                    return new SortKey(texts[0].Substring(position + delimiter.Length));
                 }
                 return new SortKey(texts[0].Substring(0, position));
             }
@@ -1329,7 +1329,7 @@ internal sealed class FunctionEvaluator
                             if (args.Length > 7)
                             {
                                 bool[] methods = new bool[1];
-                                error = ValueFactory2.FillBoolArgs(args, context, 2, methods);
+                                error = ValueFactory2.FillBoolArgs(args, context, 7, methods);
                                 if (error != null)
                                 {
                                     return error;
@@ -2068,7 +2068,7 @@ internal sealed class FunctionEvaluator
     internal static Cell2 EvaluateConditional(Cell2[] args, EvalContext context)
     {
         Cell2 condition = args[0];
-        if (!condition.IsVector())
+        if (!condition.IsVector() && args.Length > 1)
         {
             // Dependencies are linked before the condition is resolved, while it is still a
             // cell-level expression. Vector conditions are skipped.
@@ -2275,7 +2275,10 @@ internal sealed class FunctionEvaluator
             // position >= 0 here, so the text is at least as long as the delimiter and the
             // capacity is never negative.
             ArrayList parts = new ArrayList(Math.Min(text.Length - delimiter.Length, 8));
-            parts.Add(text.Substring(0, position));
+            if (position > 0 || !ignoreEmpty)
+            {
+                parts.Add(text.Substring(0, position));
+            }
             while (true)
             {
                 position += delimiter.Length;
@@ -2831,16 +2834,16 @@ internal sealed class FunctionEvaluator
         else if (decimals < 0)
         {
             // factor is 10^decimals, which is below 1 here. Example: 1234.5 with -2 gives
-            // (int)(12.345 + 0.5) / 0.01 = 1200, and -1250 gives -1300 because negatives subtract
+            // Math.Truncate(12.345 + 0.5) / 0.01 = 1200, and -1250 gives -1300 because negatives subtract
             // 0.5.
             double factor = Math.Pow(10.0, decimals);
             if (value > 0.0)
             {
-                value = (int)(value * factor + 0.5) / factor;
+                value = Math.Truncate(value * factor + 0.5) / factor;
             }
             else
             {
-                value = (int)(value * factor - 0.5) / factor;
+                value = Math.Truncate(value * factor - 0.5) / factor + 0.0;
             }
         }
         return context.Workbook.FormatNumber(format, TypeCode.Double, value).GetText();
