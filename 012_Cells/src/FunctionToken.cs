@@ -365,7 +365,7 @@ internal abstract partial class FunctionToken : ExpressionNode4
 			WriteTo(stats);
 			if (savedOperandClass != byte.MaxValue)
 			{
-				stats.Buffer[stats.Position++] = (byte)((context.OperandClass & 0x60) | 2);
+				stats.Buffer[stats.Position++] = (byte)((savedOperandClass & 0x60) | 2);
 			}
 			else
 			{
@@ -481,6 +481,10 @@ internal abstract partial class FunctionToken : ExpressionNode4
 			default:
 				{
 					Expression2 rebound = nameExpression.Rebind(word, context);
+					if (rebound == null)
+					{
+						return null;
+					}
 					// A rebound callee has to produce a reference to be callable.
 					if (rebound.ValueType() != CellFlags.REF)
 					{
@@ -1001,6 +1005,10 @@ internal abstract partial class FunctionToken : ExpressionNode4
 				else
 				{
 					result = result.ParseLenient(word, context, stats);
+				}
+				if (result == null)
+				{
+					return null;
 				}
 				arguments[0] = result;
 				WriteTo(stats);
