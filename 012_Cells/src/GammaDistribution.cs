@@ -324,7 +324,7 @@ internal abstract partial class GammaDistribution
 
 	private static double ContinuedFraction(double shape, double x)
 	{
-		double tiny = double.Epsilon;
+		double tiny = Math.Sqrt(double.Epsilon);
 		double huge = 1.0 / tiny;
 		double iteration = 0.0;
 		double factor = 0.0;
