@@ -54,12 +54,12 @@ internal sealed class GaussianBlurFilter
         int[] greenBlurred = new int[checked(this.width * this.height) - 1 + 1];
         int[] blueBlurred = new int[checked(this.width * this.height) - 1 + 1];
         int[] pixels = new int[checked(this.width * this.height) - 1 + 1];
-        // BlurChannel writes into the source arrays too, so these channel planes are overwritten
-        // and a second Blur call starts from blurred data.
-        this.BlurChannel(this.alpha, alphaBlurred, radius);
-        this.BlurChannel(this.red, redBlurred, radius);
-        this.BlurChannel(this.green, greenBlurred, radius);
-        this.BlurChannel(this.blue, blueBlurred, radius);
+        // BlurChannel writes into the source arrays too, so it is given copies and these channel
+        // planes stay intact for later Blur calls.
+        this.BlurChannel((int[])this.alpha.Clone(), alphaBlurred, radius);
+        this.BlurChannel((int[])this.red.Clone(), redBlurred, radius);
+        this.BlurChannel((int[])this.green.Clone(), greenBlurred, radius);
+        this.BlurChannel((int[])this.blue.Clone(), blueBlurred, radius);
         checked
         {
             int lastIndex = pixels.Length - 1;
@@ -176,6 +176,7 @@ internal sealed class GaussianBlurFilter
                 int offset = row * width;
                 int left = offset;
                 int right = offset + radius;
+                int rowEnd = offset + width - 1;
                 int first = source[offset];
                 int last = source[(offset + width) - 1];
                 // Seeds the window as if radius+1 copies of the first pixel lay to the left,
@@ -183,20 +184,20 @@ internal sealed class GaussianBlurFilter
                 int sum = (radius + 1) * first;
                 for (int i = 0; i < radius; i++)
                 {
-                    if ((offset + i) > (source.Length - 1))
+                    if (Math.Min(offset + i, rowEnd) > (source.Length - 1))
                     {
                         break;
                     }
-                    sum += source[offset + i];
+                    sum += source[Math.Min(offset + i, rowEnd)];
                 }
                 for (int i = 0; i <= radius; i++)
                 {
-                    if (right > (source.Length - 1) || offset > (target.Length - 1))
+                    if (i >= width || offset > (target.Length - 1))
                     {
                         break;
                     }
                     // Leading part: the window grows right while the padded first value drops out.
-                    sum += source[right] - first;
+                    sum += source[Math.Min(right, rowEnd)] - first;
                     right++;
                     target[offset] = (int)Math.Round(sum * scale);
                     offset++;
@@ -213,7 +214,7 @@ internal sealed class GaussianBlurFilter
                     target[offset] = (int)Math.Round(sum * scale);
                     offset++;
                 }
-                for (int i = width - radius; i < width; i++)
+                for (int i = Math.Max(width - radius, radius + 1); i < width; i++)
                 {
                     if (left > (source.Length - 1) || offset > (target.Length - 1))
                     {
