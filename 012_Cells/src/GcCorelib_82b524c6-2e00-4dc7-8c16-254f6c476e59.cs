@@ -825,7 +825,7 @@ internal sealed class OverlappingPictureBox : PictureBox
 				// The flag is set only after the current control is handled, so this control
 				// itself is neither invalidated nor painted as a sibling; siblings in front of it
 				// (including itself never) get their overlapping image drawn first.
-				flag = control == this;
+				flag |= control == this;
 			}
 		}
 		base.OnPaint(pe);
