@@ -259,11 +259,11 @@ internal sealed class GeneralizedSeries : FunctionBase2
 			{
 				return true;
 			}
-			// Any recorded near-miss ends the search at this point, and the caller then falls back
-			// to that best value.
+			// Any recorded near-miss ends this search at this point, and the caller then falls back
+			// to that best value if no later attempt converges.
 			if (best[1] > 0d)
 			{
-				return true;
+				return false;
 			}
 			delta *= 0.1;
 		}
