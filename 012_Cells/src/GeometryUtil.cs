@@ -61,12 +61,17 @@ internal sealed class GeometryUtil
 			new PointF(rect.Right, rect.Bottom),
 			new PointF(rect.X, rect.Bottom)
 		};
+		bool ownsMatrix = matrix == null;
 		if (matrix == null)
 		{
 			// A null matrix is replaced by the identity, so the corners pass through unchanged.
 			matrix = new Matrix();
 		}
 		matrix.TransformPoints(corners);
+		if (ownsMatrix)
+		{
+			matrix.Dispose();
+		}
 		if (0f == bounds.Width || 0f == bounds.Height)
 		{
 			bounds = GetBoundingRect(corners);
