@@ -140,6 +140,7 @@ internal sealed class GlyphLookup
 		Cell2 cell = ControlLookup.CreateFromBytes((EvalContext2)context, data, offset, length);
 		if (cell == null)
 		{
+			context.Dispose();
 			return null;
 		}
 
@@ -158,7 +159,7 @@ internal sealed class GlyphLookup
 				result = token;
 			}
 		}
-		// The context is not disposed on the early null return above, unlike in FindSegments.
+		// The context is also disposed on the early null return above, as in FindSegments.
 		context.Dispose();
 		return result;
 	}
