@@ -333,6 +333,8 @@ internal sealed class GlyphRangeSet : IKeyedSource, FormulaEngine
 
         this.keys[index] = (int[])buffer.GetSyncRoot();
 
+        this.cellPositions[index] = -1;
+
         this.count++;
 
         return buffer;
@@ -621,9 +623,14 @@ internal sealed class GlyphRangeSet : IKeyedSource, FormulaEngine
 
         CellEditor editor = row.Cells.GetEditor(column, true, false);
 
-        // Depends on lastIndex still pointing at the row FindRecord just found or loaded, so the
-        // cursor position is saved for that row.
-        cellPositions[this.lastIndex] = row.Cells.GetPosition();
+        // The row's index is looked up by key, so the cursor position is saved for the row
+        // FindRecord just found or loaded.
+        int index = BinarySearchHelper.BinarySearchIndexedRange(this, key, this.lastIndex);
+
+        if (index > -1)
+        {
+            cellPositions[index] = row.Cells.GetPosition();
+        }
 
         return editor;
     }
