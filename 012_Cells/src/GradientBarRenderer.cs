@@ -85,8 +85,8 @@ internal sealed class GradientBarRenderer : ShapeBase3
         // gives 100.
         if (ShapeSettings.GetAdjustments() != null)
         {
-            // A non-empty list is indexed up to 7, so it must hold at least eight values.
-            if (ShapeSettings.GetAdjustments().Values.Count > 0)
+            // The list is indexed up to 7, so it must hold at least eight values.
+            if (ShapeSettings.GetAdjustments().Values.Count > 7)
             {
                 x1 = System.Convert.ToSingle(ShapeSettings.GetAdjustments().Values[1]) / 100000f * (float)ShapeSettings.GetWidth();
                 y1 = System.Convert.ToSingle(ShapeSettings.GetAdjustments().Values[0]) / 100000f * (float)ShapeSettings.GetHeight();
@@ -190,6 +190,10 @@ internal sealed class GradientBarRenderer : ShapeBase3
         GraphicsCanvas.DrawLine(pen, left + x1 + shiftX, top + y1 + shiftY, left + x2 + shiftX, top + y2 + shiftY);
         GraphicsCanvas.DrawLine(pen, left + x2 + shiftX, top + y2 + shiftY, left + x3 + shiftX, top + y3 + shiftY);
         GraphicsCanvas.DrawLine(pen, left + x3 + shiftX, top + y3 + shiftY, left + x4 + shiftX, top + y4 + shiftY);
+        fillPath.Dispose();
+        boundsPath.Dispose();
+        brush.Dispose();
+        pen.Dispose();
         DrawContent();
     }
     /// <summary>
@@ -210,9 +214,9 @@ internal sealed class GradientBarRenderer : ShapeBase3
         y3 = (float)0;
         x4 = (float)0;
         y4 = (float)0;
-        // Unlike Draw, there is no check for an empty list here; any non-null adjustments are read
-        // at indices 0 to 7.
-        if (ShapeSettings.GetAdjustments() != null)
+        // As in Draw, adjustments are read at indices 0 to 7 only when at least eight values are
+        // present.
+        if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().Values.Count > 7)
         {
             x1 = System.Convert.ToSingle(ShapeSettings.GetAdjustments().Values[1]) / 100000f * (float)ShapeSettings.GetWidth();
             y1 = System.Convert.ToSingle(ShapeSettings.GetAdjustments().Values[0]) / 100000f * (float)ShapeSettings.GetHeight();
