@@ -55,10 +55,12 @@ internal sealed class GradientColorRule : ChartElement
                     // of being extrapolated.
                     if (Value >= max)
                     {
+                        context.Release();
                         return maxColor;
                     }
                     if (Value < min)
                     {
+                        context.Release();
                         return minColor;
                     }
                     // Example: min 0, max 100, Value 25 gives 0.25; with min red 0 and max red 200
@@ -146,10 +148,12 @@ internal sealed class GradientColorRule : ChartElement
                     }
                     if (Value < min)
                     {
+                        context.Release();
                         return minColor;
                     }
                     if (Value > max)
                     {
+                        context.Release();
                         return maxColor;
                     }
                     // A collapsed span would divide by zero; the ratio becomes 1 when mid is at or
@@ -200,8 +204,8 @@ internal sealed class GradientColorRule : ChartElement
             if (cell.IsNumeric())
             {
                 double min = ((NumberValue)cell).ToDouble();
-                // Unlike InterpolateColor this path has no early returns, so Value outside
-                // min..max yields a ratio outside 0..1.
+                // Unlike InterpolateColor this path has no early returns; Value outside
+                // min..max is held to the end colour by limiting the ratio to 0..1.
                 if (max == min)
                 {
                     if (Value >= max)
@@ -215,9 +219,9 @@ internal sealed class GradientColorRule : ChartElement
                 }
                 else
                 {
-                    // Example: min 0, max 10, Value 15 gives 1.5, which then feeds the channel
-                    // formula directly.
-                    ratio = (float)((Value - min) / (max - min));
+                    // Example: min 0, max 10, Value 15 gives 1.5, which is limited to 1 before it
+                    // feeds the channel formula.
+                    ratio = System.Math.Max(0d, System.Math.Min(1d, (float)((Value - min) / (max - min))));
                 }
             }
         }
