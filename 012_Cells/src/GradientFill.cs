@@ -117,13 +117,13 @@ internal sealed class GradientFill
         ColorBand style = ColorBand.Horizontal;
         int variant = 0;
         // An empty or missing stop list leaves the format unchanged; a list of exactly one stop
-        // still reaches StopColors[1] and throws IndexOutOfRangeException.
+        // uses that stop for both colours.
         if (fill.StopColors == null || fill.StopColors.Length == 0)
         {
             return;
         }
         CellColor color1 = fill.StopColors[0];
-        CellColor color2 = fill.StopColors[1];
+        CellColor color2 = fill.StopColors.Length > 1 ? fill.StopColors[1] : color1;
         if (fill.PathType != null)
         {
             // A path-type fill is radial: FillToRight of 0.5 means it grows from the centre,
