@@ -135,7 +135,7 @@ internal sealed class GradientFill4 : IPenSettings
 	/// </summary>
 	private ColorBlend BuildColorBlend(float brightness)
 	{
-		if (stops.Count == 0)
+		if (stops == null || stops.Count == 0)
 		{
 			return null;
 		}
