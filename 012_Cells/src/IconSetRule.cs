@@ -283,6 +283,8 @@ internal sealed class IconSetRule : ChartElement
 			ColorPalette2.Boxes5 => 5, 
 			ColorPalette2.Stars3 => 3, 
 			ColorPalette2.Triangles3 => 3, 
+			ColorPalette2.Smilies3 => 3, 
+			ColorPalette2.ColorSmilies3 => 3, 
 			_ => 0, 
 		};
 	}
