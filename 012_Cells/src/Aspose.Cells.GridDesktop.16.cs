@@ -338,6 +338,10 @@ internal sealed class SheetStreamWriter
 		int size = 0;
 		for (int i = 0; i < count; i++)
 		{
+			if (position + 6 > data.Length)
+			{
+				break;
+			}
 			id = System.BitConverter.ToUInt16(data, position);
 			size = System.BitConverter.ToInt32(data, position + 2);
 			// Bit 0x8000 marks a complex entry whose 4-byte field is a length; its data is taken
