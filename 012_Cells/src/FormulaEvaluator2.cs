@@ -119,10 +119,16 @@ internal sealed class FormulaEvaluator2 : ScaledBarBase
          }
 
          // IsPending marks the running evaluation so that nested calls take the branch above. It
-         // is not reset if ProcessCell throws.
+         // is reset even if ProcessCell throws.
          this.IsPending = true;
-         this.ProcessCell(a);
-         this.IsPending = false;
+         try
+         {
+            this.ProcessCell(a);
+         }
+         finally
+         {
+            this.IsPending = false;
+         }
          this.bdye--;
       }
       finally
