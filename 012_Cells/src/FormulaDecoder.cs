@@ -2440,13 +2440,13 @@ internal sealed class FormulaDecoder
       }
 
       int start;
-      if (starts.Count > 0)
+      if (info.ses > 0)
       {
         start = (int)starts[starts.Count - info.ses];
       }
       else
       {
-        start = 0;
+        start = builder.Length;
       }
 
       builder.Insert(start, info.seq + StringPool.Lookup(-187749581));
@@ -2456,7 +2456,7 @@ internal sealed class FormulaDecoder
         starts.RemoveRange(starts.Count - info.ses + 1, info.ses - 1);
       }
 
-      if (starts.Count > 0)
+      if (info.ses > 0)
       {
         starts[starts.Count - 1] = start;
       }
