@@ -2499,7 +2499,7 @@ internal sealed class FormulaDecompiler
 						index = (int)starts[starts.Count - i];
 						builder.Insert(index, ';');
 					}
-					index = (int)starts[starts.Count - info.ses];
+					index = info.ses > 0 ? (int)starts[starts.Count - info.ses] : builder.Length;
 					// The name text from FunctionInfo is followed by the pooled opening text and
 					// placed in front of the first argument.
 					builder.Insert(index, info.seq + StringPool.Lookup(-187749581));
@@ -2507,9 +2507,13 @@ internal sealed class FormulaDecompiler
 					{
 						starts.RemoveRange(starts.Count - info.ses + 1, info.ses - 1);
 					}
-					if (starts.Count > 0)
+					if (info.ses > 0)
 					{
 						starts[starts.Count - 1] = index;
+					}
+					else
+					{
+						starts.Add(index);
 					}
 				}
 				else
