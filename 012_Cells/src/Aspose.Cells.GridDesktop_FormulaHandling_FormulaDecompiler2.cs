@@ -3056,16 +3056,20 @@ internal sealed class FormulaDecompiler2
 				position = (int)positions[positions.Count - i];
 				builder.Insert(position, ',');
 			}
-			position = (int)positions[positions.Count - info.ses];
+			position = info.ses > 0 ? (int)positions[positions.Count - info.ses] : builder.Length;
 			builder.Insert(position, info.seq + StringPool.Lookup(-187749581));
 			if (info.ses > 1)
 			{
 				// One entry is kept for the whole call; with a single argument nothing is popped.
 				positions.RemoveRange(positions.Count - info.ses + 1, info.ses - 1);
 			}
-			if (positions.Count > 0)
+			if (info.ses > 0)
 			{
 				positions[positions.Count - 1] = position;
+			}
+			else
+			{
+				positions.Add(position);
 			}
 			break;
 		}
