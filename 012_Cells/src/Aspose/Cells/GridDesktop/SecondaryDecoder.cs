@@ -2756,12 +2756,15 @@ internal sealed class SecondaryDecoder
 						pos = (int)positions[positions.Count - index];
 						formula.Insert(pos, ';');
 					}
-					pos = (int)positions[positions.Count - func.ses];
+					pos = func.ses > 0 ? (int)positions[positions.Count - func.ses] : formula.Length;
 					formula.Insert(pos, func.seq + StringPool.Lookup(-187749581));
 					if (func.ses > 1)
 						positions.RemoveRange(positions.Count - func.ses + 1, func.ses - 1);
-					if (positions.Count <= 0)
+					if (func.ses <= 0)
+					{
+						positions.Add(pos);
 						break;
+					}
 					positions[positions.Count - 1] = pos;
 					break;
 				}
