@@ -214,9 +214,8 @@ internal struct SectionBorders
 		for (int i = 0; i < seriesList.Count; i++)
 		{
 			ItemCollection7 points = seriesList.azfl(i).bwyn();
-			// A point is removed only when the series holds more than index + 1 points. With 5
-			// points, index 3 is removed.
-			if (points.Count - 1 > index)
+			// A point is removed only when index lies within the series.
+			if (points.Count > index)
 			{
 				points.RemoveAt(index);
 			}
