@@ -184,10 +184,6 @@ internal sealed class GaussianBlurFilter
                 int sum = (radius + 1) * first;
                 for (int i = 0; i < radius; i++)
                 {
-                    if (Math.Min(offset + i, rowEnd) > (source.Length - 1))
-                    {
-                        break;
-                    }
                     sum += source[Math.Min(offset + i, rowEnd)];
                 }
                 for (int i = 0; i <= radius; i++)
