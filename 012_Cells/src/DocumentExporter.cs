@@ -478,10 +478,6 @@ internal sealed partial class DocumentExporter
 		ImageFormatCode format = options.bneq();
 		try
 		{
-			if (format != ImageFormatCode.Svsx)
-			{
-				this.RestoreRenderState(options);
-			}
 			if (format == ImageFormatCode.Svsx)
 			{
 				BaseEncoder encoder = BaseEncoder.Create(options, (options.bnen() == guj.Landscape) ? 2 : 1, true, stream);
@@ -560,6 +556,7 @@ internal sealed partial class DocumentExporter
 				encoder.Dispose();
 				return true;
 			}
+			this.RestoreRenderState(options);
 			if (options.cdmw == DocumentFormat.Xps)
 			{
 				GraphicsStreamWriter writer = new GraphicsStreamWriter(new FontFallbackResolver(options.bnfm() ? this.workbook.GetWorksheets().bcyf().tjc() : null, options.bnfl()), stream);
