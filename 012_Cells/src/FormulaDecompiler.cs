@@ -766,12 +766,7 @@ internal sealed class FormulaDecompiler
 						string text = null;
 						if (data[dataPosition + 2] == 0)
 						{
-							char[] chars = new char[length];
-							for (int k = 0; k < length; k++)
-							{
-								chars[k] = (char)data[dataPosition + 3 + k];
-							}
-							text = new string(chars);
+							text = Encoding.GetEncoding("iso-8859-1").GetString(data, dataPosition + 3, length);
 							dataPosition += 3 + length;
 						}
 						else

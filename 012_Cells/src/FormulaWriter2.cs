@@ -989,12 +989,7 @@ internal sealed class FormulaWriter2
 							string text;
 							if (data[dataOffset + 2] == 0)
 							{
-								char[] chars = new char[length];
-								for (int i = 0; i < length; i++)
-								{
-									chars[i] = (char)data[dataOffset + 3 + i];
-								}
-								text = new string(chars);
+								text = Encoding.GetEncoding("iso-8859-1").GetString(data, dataOffset + 3, length);
 								dataOffset += 3 + length;
 							}
 							else
