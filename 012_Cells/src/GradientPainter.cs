@@ -123,6 +123,8 @@ internal sealed class GradientPainter
 				GraphicsPath graphicsPath = new GraphicsPath();
 				graphicsPath.AddRectangle(rectangle);
 				RectangleF bounds = graphicsPath.GetBounds(transform);
+				graphicsPath.Dispose();
+				transform.Dispose();
 				bounds = new RectangleF((float)UnitConverter2.bqzv((double)bounds.X), (float)UnitConverter2.bqzv((double)bounds.Y), (float)UnitConverter2.bqzv((double)bounds.Width), (float)UnitConverter2.bqzv((double)bounds.Height));
 				int step = 0;
 				// The 1-unit margin matches the band overlap. Tiling stops once the next copy
@@ -144,13 +146,16 @@ internal sealed class GradientPainter
 					rightCopy.aroh(group);
 					tiled.aroh(rightCopy);
 				}
+				DrawingGroup row = tiled;
+				tiled = new DrawingGroup();
+				tiled.aroh(row);
 				step = 0;
 				while (bounds.Y - 1f - (float)step * bounds.Height > area.Y)
 				{
 					step++;
 					DrawingGroup topCopy = new DrawingGroup();
 					topCopy.SetTransform(new Matrix(1f, 0f, 0f, 1f, 0f, -(float)step * bounds.Height));
-					topCopy.aroh(group);
+					topCopy.aroh(row);
 					tiled.aroh(topCopy);
 				}
 				step = 0;
@@ -159,12 +164,13 @@ internal sealed class GradientPainter
 					step++;
 					DrawingGroup bottomCopy = new DrawingGroup();
 					bottomCopy.SetTransform(new Matrix(1f, 0f, 0f, 1f, 0f, (float)step * bounds.Height));
-					bottomCopy.aroh(group);
+					bottomCopy.aroh(row);
 					tiled.aroh(bottomCopy);
 				}
 				return tiled;
 			}
 		}
+		transform.Dispose();
 		return group;
 	}
 
@@ -274,7 +280,10 @@ internal sealed class GradientPainter
 			recorder.Initialize();
 			recorder.StartRecording(bounds, EmfType.EmfPlusDual, memoryStream, true);
 			recorder.metafileGraphics.SetClip(bounds);
-			recorder.metafileGraphics.FillRectangle(new SolidBrush(Color.Empty), bounds);
+			using (SolidBrush emptyBrush = new SolidBrush(Color.Empty))
+			{
+				recorder.metafileGraphics.FillRectangle(emptyBrush, bounds);
+			}
 			int x = (int)bounds.X;
 			for (int i = 0; i < columns; i++)
 			{
