@@ -46,7 +46,7 @@ internal sealed class GradientStop3 : NameTableBuilder
 			PointWriter.boet((float)((int)this.color.G) / 256f, stringBuilder);
 			stringBuilder.Append("\" B=\"");
 			PointWriter.boet((float)((int)this.color.B) / 256f, stringBuilder);
-			stringBuilder.Append("\" Color=\"");
+			stringBuilder.Append("\"");
 		}
 		else
 		{
