@@ -1014,6 +1014,10 @@ internal sealed partial class BorderPainter3
                         }
                         targetColumn++;
                     }
+                    else
+                    {
+                        targetColumn++;
+                    }
                 }
                 else
                 {
@@ -1149,7 +1153,8 @@ internal sealed partial class BorderPainter3
                                     // rowLabels.
                                     if (!layout.HasCustomStyle && layout.Definition.GetChartType() == ChartType3.Outline
                                         && row + 1 - firstRow < rowLabels.Count
-                                        && ((string)rowLabels[row + 1 - firstRow]).IndexOf(StringPool.Lookup(-188060775)) == -1)
+                                        && (rowLabels[row + 1 - firstRow] == null
+                                            || ((string)rowLabels[row + 1 - firstRow]).IndexOf(StringPool.Lookup(-188060775)) == -1))
                                     {
                                         // Zero means no shared format has been built yet. The
                                         // first column to the right builds one format and every
