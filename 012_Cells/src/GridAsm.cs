@@ -546,12 +546,13 @@ internal sealed class ImageEffect
 		// Crop values are percentages of the bitmap size, in the range -100 to 100. Negative
 		// values push the image past the bitmap edge.
 		float left = (float)(bitmap.Width * GetCropLeft() / 100.0);
-		float top = (float)(bitmap.Height * GetCropRight() / 100.0);
-		float right = bitmap.Width - (float)(bitmap.Width * GetCropTop() / 100.0);
+		float top = (float)(bitmap.Height * GetCropTop() / 100.0);
+		float right = bitmap.Width - (float)(bitmap.Width * GetCropRight() / 100.0);
 		float bottom = bitmap.Height - (float)(bitmap.Height * GetCropBottom() / 100.0);
 		RectangleF destRect = new RectangleF(left, top, right - left, bottom - top);
 		RectangleF srcRect = new RectangleF(0f, 0f, source.Width, source.Height);
 		graphics.DrawImage(source, destRect, srcRect, GraphicsUnit.Pixel);
+		graphics.Dispose();
 		return new BrushSource(bitmap, bounds);
 	}
 }
