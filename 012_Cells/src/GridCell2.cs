@@ -217,9 +217,8 @@ internal class GridCell2 : IDisposable
 	{
 		if (Kind == CellKind4.Title || Kind == CellKind4.Legend)
 		{
-			// This test reads the width auto flag, not the height one, so height is clamped
-			// exactly when width is.
-			if (!GetWidthAuto())
+			// Clamping applies only once a height has been set by hand.
+			if (!GetHeightAuto())
 			{
 				if (Height == 4000)
 				{
@@ -242,8 +241,8 @@ internal class GridCell2 : IDisposable
 	public virtual void SetHeight(int A_0)
 	{
 		Height = A_0;
-		// This clears the width auto flag, not the height one, which is the flag GetHeight tests.
-		WidthAuto = false;
+		// This clears the height auto flag, which is the flag GetHeight tests.
+		HeightAuto = false;
 	}
 
 	protected virtual int GetScaleFactor()
@@ -293,7 +292,7 @@ internal class GridCell2 : IDisposable
 		Height = A_0.Height;
 		LeftAuto = false;
 		TopAuto = false;
-		// The height auto flag is left as it was.
+		HeightAuto = false;
 		WidthAuto = false;
 	}
 
