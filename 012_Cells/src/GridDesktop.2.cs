@@ -125,8 +125,8 @@ internal sealed class HttpRequestClient
                 request.ContentType = StringPool.Lookup(-188220501);
                 payload = BuildBody(parts, string.Empty);
             }
-            // ContentLength covers only the built payload, not the optional string body written
-            // after it.
+            // ContentLength covers the built payload here and is extended below when a string body
+            // is written after it.
             request.ContentLength = payload.Length;
         }
         else
@@ -167,6 +167,7 @@ internal sealed class HttpRequestClient
                         StreamWriter writer = new StreamWriter(buffer);
                         writer.Write(body);
                         writer.Flush();
+                        request.ContentLength = buffer.Length;
                     }
                 }
                 else
@@ -237,6 +238,13 @@ internal sealed class HttpRequestClient
         {
             content.Dispose();
             throw;
+        }
+        finally
+        {
+            if (typeof(T) != typeof(HttpWebResponse))
+            {
+                response.Close();
+            }
         }
     }
 
