@@ -597,6 +597,8 @@ internal sealed class RangeSequence : CellRange7
 
     public override void Reset()
     {
+        this.currentPart = 0;
+        this.currentRow = -1;
         this.currentColumn = -1;
     }
 
@@ -619,6 +621,7 @@ internal sealed class RangeSequence : CellRange7
             }
 
             this.currentPart = -1;
+            this.currentRow = 0;
             return this.AdvancePart();
         }
 
@@ -666,7 +669,7 @@ internal sealed class RangeSequence : CellRange7
 
     public override bool IsValidIndex(int a)
     {
-        return this.Contains(a / this.rowCount, a % this.rowCount);
+        return this.Contains(a / this.columnCount, a % this.columnCount);
     }
 
     public override bool Contains(int a, int b)
@@ -689,7 +692,11 @@ internal sealed class RangeSequence : CellRange7
         int c = System.Array.BinarySearch<int>(this.columnEnds, b);
         if (c < 0)
         {
-            c = -c - 2;
+            c = -c - 1;
+        }
+        else
+        {
+            c++;
         }
 
         this.currentPart = c;
@@ -789,7 +796,6 @@ internal sealed class RangeSequence : CellRange7
         if (!a.MinValue().IsSameValue(this.defaultValue))
         {
             this.onDefinedCell = false;
-            this.currentRow = 0;
             this.currentColumn = 0;
             return true;
         }
@@ -871,18 +877,14 @@ internal sealed class RangeSequence : CellRange7
             return this.children[r].SliceWithRange(a, b, e, g);
         }
 
-        int t = System.Array.BinarySearch<int>(this.columnEnds, r + 1, this.columnEnds.Length - r, b + e);
+        int t = System.Array.BinarySearch<int>(this.columnEnds, r + 1, this.columnEnds.Length - r - 1, (r == 0 ? b : (b + this.columnEnds[r - 1])) + e);
         if (t < 0)
         {
-            t = -t - 2;
-        }
-        else
-        {
-            t--;
+            t = -t - 1;
         }
 
         ICursor[] v = new ICursor[t - r + 1];
-        v[0] = this.children[r].SliceWithRange(a, b, e, g);
+        v[0] = this.children[r].SliceWithRange(a, b, this.children[r].ColumnCount() - b, g);
         v[v.Length - 1] = this.children[t].SliceWithRange(a, 0, (r == 0 ? b : (b + this.columnEnds[r - 1])) + e - this.columnEnds[t - 1], g);
         if (r + 1 < t)
         {
@@ -996,11 +998,11 @@ internal sealed class RangeSequence : CellRange7
         {
             if (this.children[a] != null && !this.children[a].IsReadOnly())
             {
-                return true;
+                return false;
             }
         }
 
-        return false;
+        return true;
     }
 
     public override bool IsEmpty()
@@ -1009,11 +1011,11 @@ internal sealed class RangeSequence : CellRange7
         {
             if (this.children[a] != null && !this.children[a].IsEmpty())
             {
-                return true;
+                return false;
             }
         }
 
-        return false;
+        return true;
     }
 
     public override bool IsFiltered()
@@ -1070,7 +1072,7 @@ internal sealed class RangeSequence : CellRange7
 
         if (this.lastRow >= 0)
         {
-            return this.firstRow * this.rowCount + this.firstColumn;
+            return this.firstRow * this.columnCount + this.firstColumn;
         }
 
         return -1;
@@ -1085,7 +1087,7 @@ internal sealed class RangeSequence : CellRange7
 
         if (this.lastRow >= 0)
         {
-            return this.lastRow * this.rowCount + this.lastColumn;
+            return this.lastRow * this.columnCount + this.lastColumn;
         }
 
         return -1;
