@@ -245,7 +245,7 @@ internal sealed class BitmapExporter : GraphicsCanvas2
 		{
 			// With bnck set and retries allowed, drawing goes to an in-memory EMF. ApplyResolution
 			// later rasterizes that EMF at the target resolution.
-			if (options.bnck && observer.AllowRetry())
+			if (options.bnck && observer != null && observer.AllowRetry())
 			{
 				metafileStream = new MemoryStream();
 				Canvas canvas = ImageFactory.CreateImage(ImageFactory.ModeFixed, bitmap.Width, bitmap.Height, System.Drawing.Imaging.ImageFormat.Emf, null, metafileStream, observer, new FontFallbackResolver());
@@ -282,7 +282,7 @@ internal sealed class BitmapExporter : GraphicsCanvas2
 		Bitmap result;
 		try
 		{
-			if (options.bnck && observer.AllowRetry())
+			if (options.bnck && observer != null && observer.AllowRetry())
 			{
 				if (options.bnck)
 				{
@@ -301,7 +301,10 @@ internal sealed class BitmapExporter : GraphicsCanvas2
 			else if (options.bnck)
 			{
 				CacheTransform(Surface.Transform);
-				observer.Execute();
+				if (observer != null)
+				{
+					observer.Execute();
+				}
 				result = ApplyResolution(bitmap);
 			}
 			else
@@ -399,9 +402,12 @@ internal sealed class BitmapExporter : GraphicsCanvas2
 
 	private void SaveTiff(Bitmap source, Stream stream)
 	{
-		using (BaseEncoder encoder = BaseEncoder.Create(options, 0, false, stream))
+		using (Bitmap image = ApplyResolution(source))
 		{
-			encoder.WriteBitmap(ApplyResolution(source));
+			using (BaseEncoder encoder = BaseEncoder.Create(options, 0, false, stream))
+			{
+				encoder.WriteBitmap(image);
+			}
 		}
 	}
 
@@ -415,7 +421,7 @@ internal sealed class BitmapExporter : GraphicsCanvas2
 		}
 		if (options != null && options.bnck)
 		{
-			source.SetResolution(options.bnej(), options.bnej());
+			source.SetResolution(options.bnej(), options.bnek());
 		}
 		return source;
 	}
