@@ -62,7 +62,7 @@ internal sealed class GridExporter
         {
             System.Web.UI.WebControls.DataGridItem ei = gridWeb.Items[k];
             CellEditor cellObj = null;
-            for (int n = 0; n < ei.Cells.Count; n++)
+            for (int n = 0; n < ei.Cells.Count && n < c2; n++)
             {
                 System.Web.UI.WebControls.TableCell tcell = ei.Cells[n];
                 string txt = tcell.Text;
@@ -212,12 +212,12 @@ internal sealed class GridExporter
                     // leaves the cursor, and later rows skip it via the merged-area check.
                     if (colSpan > 1)
                     {
-                        w.Merge(r, c, rowSpan, colSpan);
+                        w.Merge(r, c, Math.Max(rowSpan, 1), colSpan);
                         c += colSpan - 1;
                     }
                     else if (rowSpan > 1)
                     {
-                        w.Merge(r, c, rowSpan, colSpan);
+                        w.Merge(r, c, rowSpan, Math.Max(colSpan, 1));
                     }
                 }
                 c++;
@@ -368,8 +368,10 @@ internal sealed class GridExporter
             case System.Web.UI.WebControls.UnitType.Mm:
                 return (u.Value * 72.0) / 25.4;
 
-            case System.Web.UI.WebControls.UnitType.Pica:
             case System.Web.UI.WebControls.UnitType.Percentage:
+                return defaultValue;
+
+            case System.Web.UI.WebControls.UnitType.Pica:
                 return (u.Value * 12.0);
 
             case System.Web.UI.WebControls.UnitType.Pixel:
@@ -413,7 +415,7 @@ internal sealed class GridExporter
         {
             return -1.0;
         }
-        return (parentValue * u.Value);
+        return (parentValue * u.Value) / 100.0;
     }
 
     internal static void ApplyFont(FontSpec font, System.Web.UI.WebControls.FontInfo fo, int dpi)
