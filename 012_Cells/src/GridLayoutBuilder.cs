@@ -23,7 +23,7 @@ internal sealed class GridLayoutBuilder
         this.Sheet = sheet;
         this.StartRow = startRow;
         this.StartColumn = startColumn;
-        this.maxRow = startRow;
+        this.maxRow = 0;
         this.maxColumn = startColumn;
         this.Options = options;
     }
@@ -46,7 +46,7 @@ internal sealed class GridLayoutBuilder
             this.currentRow = this.maxRow + 1;
         }
         bool isArray = root.CreateFrame() == NodeKind.Array;
-        this.WriteValue(root, this.currentRow, isArray);
+        this.currentRow = this.WriteValue(root, this.currentRow, isArray);
         this.Sheet.workbook.oqk();
         return new int[]
         {
@@ -78,8 +78,8 @@ internal sealed class GridLayoutBuilder
             }
         }
         // While the tree is built, maxRow counts header depth plus one because depth starts at 0
-        // at the root; this brings it back to the last header row offset.
-        this.maxRow--;
+        // at the root; this turns it into the absolute row of the last header row.
+        this.maxRow += this.StartRow - 1;
         return region;
     }
 
@@ -454,15 +454,16 @@ internal sealed class GridLayoutBuilder
         foreach (GroupEntry current in source.entries)
         {
             // Every entry of an object starts at the same row because its members sit in separate
-            // columns; the returned row comes from the last entry.
-            nextRow = row;
+            // columns; the returned row is the furthest row any entry reached.
+            int entryRow = row;
             ContextBase value = current.kua;
             bool childIsArray = value.CreateFrame() == NodeKind.Array;
-            nextRow = this.WriteValue(value, nextRow, childIsArray);
+            entryRow = this.WriteValue(value, entryRow, childIsArray);
             if (isArray)
             {
-                nextRow++;
+                entryRow++;
             }
+            nextRow = Math.Max(nextRow, entryRow);
         }
         return nextRow;
     }
@@ -626,7 +627,7 @@ internal sealed class GridLayoutBuilder
                             // Text longer than 17 characters, or with a leading zero not followed
                             // by '.', such as "007", stays text so it is not rounded and keeps its
                             // leading zeros; "0.5" still becomes a number.
-                            if (text.Length > 2)
+                            if (text.Length >= 2)
                             {
                                 if (text.Length > 17)
                                 {
