@@ -133,16 +133,16 @@ internal sealed class GridMatrixView : ArrayType
 					writer.FillRange(row, currentRow, columnCount);
 					row = currentRow;
 				}
-				column = currentColumn;
+				column = 0;
 			}
-			else if (column < currentColumn)
+			if (column == 0)
+			{
+				writer.WriteInt(currentRow, columnCount);
+			}
+			if (column < currentColumn)
 			{
 				writer.Fill(column, currentColumn);
 				column = currentColumn;
-			}
-			else if (column == 0)
-			{
-				writer.WriteInt(currentRow, columnCount);
 			}
 			writer.WriteObject(column, cursor.Current());
 			column++;
