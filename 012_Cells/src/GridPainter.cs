@@ -85,6 +85,7 @@ internal struct GridPainter
             format.LineAlignment = System.Drawing.StringAlignment.Near;
             format.Alignment = System.Drawing.StringAlignment.Center;
             canvas.lpn(text, font, brush, cellRect, format);
+            format.Dispose();
         }
         if (levels != null && levels.Length != 0 && context.axnq().azfl().Count > 0)
         {
@@ -162,6 +163,7 @@ internal struct GridPainter
                             position = new System.Drawing.PointF(textLeft, rowTop + rowHeight / 2f - textSize.Height / 2f);
                             System.Drawing.StringFormat cellFormat = new System.Drawing.StringFormat(System.Drawing.StringFormat.GenericTypographic);
                             canvas.lpn(text, font, brush, position, cellFormat);
+                            cellFormat.Dispose();
                         }
                     }
                 }
