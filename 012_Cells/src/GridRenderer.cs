@@ -41,6 +41,7 @@ internal sealed class GridRenderer {
             Image image1 = Image.FromStream(memoryStream);
             image = image1;
             g.DrawImage(image, x, y, width, height);
+            image.Dispose();
         }
     }
     /// <summary>
@@ -441,7 +442,13 @@ internal sealed class GridRenderer {
         // Measures the whole string as one character range. The bounds include the font's leading
         // padding, unlike a plain MeasureString.
         format.SetMeasurableCharacterRanges(new CharacterRange[1] { new CharacterRange(0, str.Length) });
-        return g.MeasureCharacterRanges(str, font, rect, format)[0].GetBounds(g);
+        Region[] regions = g.MeasureCharacterRanges(str, font, rect, format);
+        RectangleF bounds = regions[0].GetBounds(g);
+        foreach (Region region in regions) {
+            region.Dispose();
+        }
+        format.Dispose();
+        return bounds;
     }
     public static int MeasureTextWidth(Graphics g, string str, Font font) {
         // Adds one pixel and truncates toward zero. A right edge at 52.4 gives 53.
@@ -461,12 +468,13 @@ internal sealed class GridRenderer {
             graphics.Clear(Color.White);
             graphics.DrawString(str + "#", font, Brushes.Black, 32 - width, -font.Height / 2);
             for (int index = 31; index >= 0; --index) {
-                --width;
                 if (image.GetPixel(index, 0).R != 255) {
                     break;
                 }
+                --width;
             }
         }
+        image.Dispose();
         return width;
     }
     public static double ToRadians(double angle) {
