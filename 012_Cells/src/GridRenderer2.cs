@@ -114,6 +114,7 @@ internal struct GridRenderer2
             stringFormat.LineAlignment = StringAlignment.Near;
             stringFormat.Alignment = StringAlignment.Center;
             canvas.lpn(caption, font, brush, captionRect, stringFormat);
+            stringFormat.Dispose();
         }
         // Level rows are drawn only when levels exist and there is at least one point; levels[0]
         // must then hold at least one point, or the indexing below throws.
@@ -200,6 +201,7 @@ internal struct GridRenderer2
                             PointF point = new PointF(cellLeft, rowTop + rowHeight / 2f - textSize.Height / 2f);
                             StringFormat stringFormat = new StringFormat(StringFormat.GenericTypographic);
                             canvas.lpn(text, font, brush, point, stringFormat);
+                            stringFormat.Dispose();
                         }
                     }
                 }
