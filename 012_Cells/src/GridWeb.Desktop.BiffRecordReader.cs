@@ -776,9 +776,8 @@ internal partial class BiffRecordReader : RecordReaderBase2 {
                 return;
             }
             styles.SetStyleName(System.Text.Encoding.Unicode.GetString(Data, offset, defaultTableLength * 2));
-            if (styles.ResolveStyleName() != null) {
-                offset += defaultTableLength * 2;
-            }
+            styles.ResolveStyleName();
+            offset += defaultTableLength * 2;
             styles.SetCustomName(System.Text.Encoding.Unicode.GetString(Data, offset, defaultPivotLength * 2));
             while (true) {
                 RecordType = a.ReadUInt16(ReadBuffer);
