@@ -47,7 +47,7 @@ internal sealed class HaloTextPainter : ITextDrawer
 
 	public bool DrawTextAt(Canvas g, FontFamily ff, FontStyle fs, int size, string s, Point location, StringFormat stringformat)
 	{
-		GraphicsPath path = new GraphicsPath();
+		using GraphicsPath path = new GraphicsPath();
 		path.AddString(s, ff, (int)fs, size, location, stringformat);
 
 		// The halo pen is StrokeWidth + HaloSpread wide so it shows around the outline; with the
@@ -63,7 +63,7 @@ internal sealed class HaloTextPainter : ITextDrawer
 
 		if (UseSolidFill)
 		{
-			SolidBrush frontbrush = new SolidBrush(FillColor);
+			using SolidBrush frontbrush = new SolidBrush(FillColor);
 			g.FillPath(frontbrush, path);
 		}
 		else
@@ -76,7 +76,7 @@ internal sealed class HaloTextPainter : ITextDrawer
 
 	public bool DrawTextInRect(Canvas g, FontFamily ff, FontStyle fs, int size, string s, Rectangle layoutrect, StringFormat stringformat)
 	{
-		GraphicsPath path = new GraphicsPath();
+		using GraphicsPath path = new GraphicsPath();
 		path.AddString(s, ff, (int)fs, size, layoutrect, stringformat);
 
 		OutlinePen backpen = new OutlinePen(HaloColor, StrokeWidth + HaloSpread);
@@ -88,7 +88,7 @@ internal sealed class HaloTextPainter : ITextDrawer
 
 		if (UseSolidFill)
 		{
-			SolidBrush frontbrush = new SolidBrush(FillColor);
+			using SolidBrush frontbrush = new SolidBrush(FillColor);
 			g.FillPath(frontbrush, path);
 		}
 		else
@@ -102,7 +102,7 @@ internal sealed class HaloTextPainter : ITextDrawer
 	public bool MeasureTextAt(Canvas g, FontFamily ff, FontStyle fs, int size, string s, Point location,
 		StringFormat stringformat, ref float adjustx, ref float adjusty)
 	{
-		GraphicsPath path = new GraphicsPath();
+		using GraphicsPath path = new GraphicsPath();
 		path.AddString(s, ff, (int)fs, size, location, stringformat);
 		adjustx = location.X;
 		adjusty = location.Y;
@@ -127,7 +127,7 @@ internal sealed class HaloTextPainter : ITextDrawer
 
 	public bool MeasureTextInRect(Canvas g, FontFamily ff, FontStyle fs, int size, string s, Rectangle layoutrect, StringFormat stringformat, ref float adjustx, ref float adjusty)
 	{
-		GraphicsPath path = new GraphicsPath();
+		using GraphicsPath path = new GraphicsPath();
 		path.AddString(s, ff, (int)fs, size, layoutrect, stringformat);
 		adjustx = layoutrect.Width;
 		adjusty = layoutrect.Height;
