@@ -123,7 +123,7 @@ internal sealed class HtmlConverter
 				continue;
 			}
 			int num = i + 1;
-			while (num < array.Length && array[num] == ' ')
+			while (num <= end && array[num] == ' ')
 			{
 				num++;
 			}
@@ -317,6 +317,7 @@ internal sealed class HtmlConverter
 						flag = false;
 					}
 					WriteSegment(text, horizontal, styledText.ExtraState.axrv(), item2, writer);
+					i = j;
 				}
 			}
 			else
@@ -927,7 +928,10 @@ internal sealed class HtmlConverter
 							{
 								// Leaving a list drops its kind and any counters deeper than the
 								// remaining nesting, so a sibling list restarts numbering.
-								listTags.RemoveAt(listTags.Count - 1);
+								if (listTags.Count > 0)
+								{
+									listTags.RemoveAt(listTags.Count - 1);
+								}
 								if (listCounters.Count > listTags.Count)
 								{
 									listCounters.RemoveRange(listTags.Count, listCounters.Count - listTags.Count);
@@ -1169,8 +1173,8 @@ internal sealed class HtmlConverter
 						}
 						else if (tagName == StringPool.Lookup(-187744795))
 						{
-							// Pushes a new state only when the tag has a style or nothing has been
-							// pushed yet; otherwise bold is set on the current state in place.
+							// Applies attributes only when the tag has a style or nothing has been
+							// pushed yet; otherwise bold is set on a pushed copy of the current state.
 							if (attributes[StringPool.Lookup(-187745432)] != null || font == baseFont)
 							{
 								font = PushState(workbook, font, flags, cellData);
@@ -1179,6 +1183,7 @@ internal sealed class HtmlConverter
 							}
 							else
 							{
+								font = PushState(workbook, font, flags, cellData);
 								font.tip(true);
 							}
 						}
@@ -1431,8 +1436,15 @@ internal sealed class HtmlConverter
 			LayoutCell first = (LayoutCell)arrayList[0];
 			if (first.GetFormatter().IsSameAs(second.GetFormatter()))
 			{
-				first.column = text.Length;
-				arrayList.RemoveAt(1);
+				if (first.GetKind() == (ItemKind)1)
+				{
+					arrayList.RemoveAt(0);
+				}
+				else
+				{
+					first.column = text.Length;
+					arrayList.RemoveAt(1);
+				}
 			}
 		}
 		// A link is recorded for the cell only when the text ends up as a single run.
@@ -1462,8 +1474,8 @@ internal sealed class HtmlConverter
 		}
 		if (hashtable[StringPool.Lookup(-187744869)] != null)
 		{
+			format = flag ? format : cell.GetStyleCopy();
 			flag = true;
-			format = cell.GetStyleCopy();
 			format.bmkn(true);
 		}
 		if (flag)
