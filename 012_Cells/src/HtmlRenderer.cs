@@ -413,9 +413,14 @@ internal sealed class HtmlRenderer : Visitor2
             element.antd(this);
         }
 
-        // Elements still open after the last element are closed here, using the last rendered
-        // element.
+        // Elements still open after the last element are closed here, starting with the list
+        // check for the last rendered element.
         CloseOpenList();
+
+        while (IsInList() || IsListItemOpen() || IsParagraphOpen())
+        {
+            EndBlock(true);
+        }
     }
 
     /// <summary>
@@ -515,29 +520,31 @@ internal sealed class HtmlRenderer : Visitor2
 
         ConnectionOptions format = element.GetTarget();
 
-        switch (format.GetFilter())
+        if (!IsParagraphOpen() && !IsListItemOpen())
         {
-            case Alignment5.Center:
-                // Style attributes added here are held by HtmlTextWriter until the next
-                // RenderBeginTag, so they land on the paragraph opened below; if a paragraph or
-                // list item is already open, they fall to the next tag that is begun, such as
-                // bold.
-                GetWriter().AddStyleAttribute(
-                    System.Web.UI.HtmlTextWriterStyle.TextAlign,
-                    StringPool.Lookup(-187710533));
-                break;
+            switch (format.GetFilter())
+            {
+                case Alignment5.Center:
+                    // Style attributes added here are held by HtmlTextWriter until the next
+                    // RenderBeginTag, so they land on the paragraph opened below; they are added
+                    // only when that paragraph is about to be opened.
+                    GetWriter().AddStyleAttribute(
+                        System.Web.UI.HtmlTextWriterStyle.TextAlign,
+                        StringPool.Lookup(-187710533));
+                    break;
 
-            case Alignment5.Right:
-                GetWriter().AddStyleAttribute(
-                    System.Web.UI.HtmlTextWriterStyle.TextAlign,
-                    StringPool.Lookup(-187748207));
-                break;
+                case Alignment5.Right:
+                    GetWriter().AddStyleAttribute(
+                        System.Web.UI.HtmlTextWriterStyle.TextAlign,
+                        StringPool.Lookup(-187748207));
+                    break;
 
-            case Alignment5.Justify:
-                GetWriter().AddStyleAttribute(
-                    System.Web.UI.HtmlTextWriterStyle.TextAlign,
-                    StringPool.Lookup(-187773972));
-                break;
+                case Alignment5.Justify:
+                    GetWriter().AddStyleAttribute(
+                        System.Web.UI.HtmlTextWriterStyle.TextAlign,
+                        StringPool.Lookup(-187773972));
+                    break;
+            }
         }
 
         // Inside a list item the text goes straight into the li, with no nested paragraph.
