@@ -947,7 +947,7 @@ internal sealed partial class HtmlSheetRenderer
 				this.writer.thh();
 				if (array[1] != num + count - 1)
 				{
-					this.WriteColumn(column, num + count - array[1], style);
+					this.WriteColumn(column, num + count - 1 - array[1], style);
 				}
 				return;
 			}
