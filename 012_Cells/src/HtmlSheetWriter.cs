@@ -421,7 +421,7 @@ internal sealed class HtmlSheetWriter
                         PictureShape cached = cache[i];
                         if (picture.wqo().EqualsShape(cached.wqo()))
                         {
-                            data = picture.wqn();
+                            data = cached.wqc;
                             break;
                         }
                     }
@@ -1284,7 +1284,7 @@ internal sealed class HtmlSheetWriter
         {
             if (style.IndexOf(StringPool.Lookup(-187868313)) > 0 || content.IndexOf(StringPool.Lookup(-187868300)) > 0)
             {
-                html.Append(StringPool.Lookup(-187868343) + cell.DisplayText + StringPool.Lookup(-187750150));
+                html.Append(StringPool.Lookup(-187868343) + StyleFormatter.EscapeAttributeValue(cell.DisplayText) + StringPool.Lookup(-187750150));
             }
         }
         if (handler.byun() == SheetKind.Normal)
