@@ -810,13 +810,13 @@ internal sealed class HtmlStyleParser
 		bool applied = false;
 		string[] classNames = pElement.ClassName.Split(new char[] { ' ' });
 		int classIndex = 0;
-		// Finds the last of the element's classes that is known; when none is known, the index
-		// stays 0.
+		// Finds the last of the element's classes that is known and stores its position plus one;
+		// when none is known, the index stays 0.
 		for (int i = classNames.Length - 1; i >= 0; i--)
 		{
 			if (mClasses.Contains(classNames[i]))
 			{
-				classIndex = i;
+				classIndex = i + 1;
 				break;
 			}
 		}
@@ -851,7 +851,7 @@ internal sealed class HtmlStyleParser
 			}
 
 			// An index of 0 is moved to 1 so that classNames[classIndex - 1] becomes the first
-			// class; for any other index, the class before the found one is used.
+			// class; for any other index, the found class is used.
 			if (classIndex == 0)
 			{
 				classIndex = 1;
