@@ -122,7 +122,7 @@ internal sealed class IPackage : BinaryReaderBase
             int size = 0;
             for (int i = Math.Max(data.Length - 4, 0); i < data.Length; i++)
             {
-                if (data[i] > 128)
+                if ((data[i] & 128) != 0)
                 {
                     size = 0;
                 }
@@ -363,7 +363,7 @@ internal sealed class IPackage : BinaryReaderBase
         }
 
         int entryIndex = 0;
-        foreach (EntryRange range in Mappings)
+        foreach (EntryRange range in Mappings ?? new List<EntryRange>())
         {
             CheckRange((long)range.bxxd, (long)range.bxxe, (long)content.Length);
             int position = range.bxxd + range.bxxe;
