@@ -19,10 +19,9 @@ internal sealed class IconPainter : ShapeBase3
 				// Adjustment values are in units of 1/100000 of the shorter side; for example
 				// 23520 on a 100 by 200 shape gives 23.52.
 				num = Math.Min(ShapeSettings.bfma(), ShapeSettings.bfmb()) * Convert.ToSingle(ShapeSettings.bfno().avsr[0]) / 100000f;
-				// Reads indexes 0 to 2 whenever the list is non-empty, so a list with fewer than
-				// three values throws.
-				num2 = Math.Min(ShapeSettings.bfma(), ShapeSettings.bfmb()) * Convert.ToSingle(ShapeSettings.bfno().avsr[1]) / 100000f * num4;
-				num3 = Math.Min(ShapeSettings.bfma(), ShapeSettings.bfmb()) * Convert.ToSingle(ShapeSettings.bfno().avsr[2]) / 100000f;
+				// Values missing from the end of the list fall back to the defaults used below.
+				num2 = Math.Min(ShapeSettings.bfma(), ShapeSettings.bfmb()) * (ShapeSettings.bfno().avsr.Count > 1 ? Convert.ToSingle(ShapeSettings.bfno().avsr[1]) : 2930f) / 100000f * num4;
+				num3 = Math.Min(ShapeSettings.bfma(), ShapeSettings.bfmb()) * (ShapeSettings.bfno().avsr.Count > 2 ? Convert.ToSingle(ShapeSettings.bfno().avsr[2]) : 11760f) / 100000f;
 			}
 			else
 			{
@@ -62,6 +61,8 @@ internal sealed class IconPainter : ShapeBase3
 		GraphicsCanvas.lpn(brush, currentX + ShapeSettings.bfmi().Width / 2f - num8, currentY + ShapeSettings.bfmi().Height - num5 - (ShapeSettings.bfmi().Height - (num6 + num5 * 2f + num7 * 2f)) / 2f, num5, num5);
 		GraphicsCanvas.lpn(pen, currentX + ShapeSettings.bfmi().Width / 2f - num8, currentY + ShapeSettings.bfmi().Height - num5 - (ShapeSettings.bfmi().Height - (num6 + num5 * 2f + num7 * 2f)) / 2f, num5, num5);
 		base.DrawText(rectangleF);
+		brush.Dispose();
+		graphicsPath.Dispose();
 		GraphicsCanvas.lpn(state);
 	}
 
@@ -82,14 +83,14 @@ internal sealed class IconPainter : ShapeBase3
 		// Defaults equal the drawing defaults above expressed as fractions, for example 23520 /
 		// 100000 = 0.2352.
 		float num6 = num5 * 0.2352f;
-		float num7 = num5 * 0.293f;
+		float num7 = num5 * 0.0293f;
 		float num8 = num5 * 0.1176f;
-		// Like Draw, a non-empty list must hold at least three items.
+		// Values missing from the end of the list keep these defaults, as in Draw.
 		if (adjustments != null && adjustments.GetOrCreateItems().Count > 0)
 		{
 			num6 = num5 * (float)adjustments.GetOrCreateItems()[0].argg();
-			num7 = num5 * (float)adjustments.GetOrCreateItems()[1].argg();
-			num8 = num5 * (float)adjustments.GetOrCreateItems()[2].argg();
+			num7 = adjustments.GetOrCreateItems().Count > 1 ? num5 * (float)adjustments.GetOrCreateItems()[1].argg() : num7;
+			num8 = adjustments.GetOrCreateItems().Count > 2 ? num5 * (float)adjustments.GetOrCreateItems()[2].argg() : num8;
 		}
 		float num9 = bounds.Width * 0.135f;
 		float num10 = 2f * num8;
