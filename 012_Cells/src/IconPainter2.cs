@@ -52,6 +52,7 @@ using System.Drawing.Drawing2D;
 				frontPath.AddLine(frontPoints[3], frontPoints[0]);
 				frontPath.CloseFigure();
 				GraphicsCanvas.FillPath(brush, frontPath);
+				frontPath.Dispose();
 				System.Drawing.Drawing2D.GraphicsPath middlePath = new System.Drawing.Drawing2D.GraphicsPath();
 				System.Drawing.PointF[] middlePoints = new System.Drawing.PointF[6];
 				// The middle and back pages are L-shaped strips: only the band above the page in
@@ -66,6 +67,7 @@ using System.Drawing.Drawing2D;
 				middlePoints[5] = new System.Drawing.PointF(currentX + ShapeSettings.GetWidth() - (2 * offsetX), currentY + (2 * offsetY));
 				middlePath.AddPolygon(middlePoints);
 				GraphicsCanvas.FillPath(brush, middlePath);
+				middlePath.Dispose();
 				
 				System.Drawing.Drawing2D.GraphicsPath backPath = new System.Drawing.Drawing2D.GraphicsPath();
 				System.Drawing.PointF[] backPoints = new System.Drawing.PointF[6];
@@ -77,6 +79,7 @@ using System.Drawing.Drawing2D;
 				backPoints[5] = new System.Drawing.PointF(currentX + (ShapeSettings.GetWidth()) - offsetX, currentY + offsetY);
 				backPath.AddPolygon(backPoints);
 				GraphicsCanvas.FillPath(brush, backPath);
+				backPath.Dispose();
 			}
 			if (!ShapeSettings.GetLineFormat().IsHidden()) {
 				// The outline pass rebuilds the same three paths as the fill pass, so a change to
@@ -96,6 +99,7 @@ using System.Drawing.Drawing2D;
 				frontPath.AddLine(frontPoints[3], frontPoints[0]);
 				frontPath.CloseFigure();
 				GraphicsCanvas.DrawPath(pen, frontPath);
+				frontPath.Dispose();
 				System.Drawing.Drawing2D.GraphicsPath middlePath = new System.Drawing.Drawing2D.GraphicsPath();
 
 				System.Drawing.PointF[] middlePoints = new System.Drawing.PointF[6];
@@ -107,6 +111,7 @@ using System.Drawing.Drawing2D;
 				middlePoints[5] = new System.Drawing.PointF(currentX + ShapeSettings.GetWidth() - (2 * offsetX), currentY + (2 * offsetY));
 				middlePath.AddPolygon(middlePoints);
 				GraphicsCanvas.DrawPath(pen, middlePath);
+				middlePath.Dispose();
 				
 				System.Drawing.Drawing2D.GraphicsPath backPath = new System.Drawing.Drawing2D.GraphicsPath();
 				System.Drawing.PointF[] backPoints = new  System.Drawing.PointF[6];
@@ -118,9 +123,14 @@ using System.Drawing.Drawing2D;
 				backPoints[5] = new System.Drawing.PointF(currentX + (ShapeSettings.GetWidth()) - (offsetX), currentY + (offsetY));
 				backPath.AddPolygon(backPoints);
 				GraphicsCanvas.DrawPath(pen, backPath);
+				backPath.Dispose();
 			}
 			base.DrawContent();
 			GraphicsCanvas.RestoreState(state);
+			if (brush != null) {
+				brush.Dispose();
+			}
+			fillArea.Dispose();
 		}
 		
 		
