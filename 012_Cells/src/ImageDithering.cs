@@ -90,9 +90,9 @@ internal sealed class ImageDithering {
             current = 0;
             mask = 128;
             for (column = 0; column < width; column++) {
-                // Offsets +1, +2 and +3 are green, red and alpha, not blue, green and red, so
-                // alpha counts toward brightness and blue is ignored.
-                if (pixels[offset + 1] + pixels[offset + 2] + pixels[offset + 3] > threshold) {
+                // Offsets +0, +1 and +2 are blue, green and red; alpha at +3 does not count
+                // toward brightness.
+                if (pixels[offset] + pixels[offset + 1] + pixels[offset + 2] > threshold) {
                     current += (byte) mask;
                 }
                 if (mask == 1) {
