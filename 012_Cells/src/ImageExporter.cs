@@ -38,9 +38,9 @@ internal sealed class ImageExporter
             string filename = string.Empty;
             if (string.IsNullOrEmpty(outputDir))
             {
-                // Every occurrence of the extension text in the path is replaced, not only the one
+                // Every occurrence of the extension text in the file name is replaced, not only the one
                 // at the end.
-                filename = sourcePath.Replace(StringPool.Lookup(-187720634), StringPool.Lookup(-187705033));
+                filename = Path.Combine(Path.GetDirectoryName(sourcePath), Path.GetFileName(sourcePath).Replace(StringPool.Lookup(-187720634), StringPool.Lookup(-187705033)));
             }
             else
             {
@@ -73,8 +73,8 @@ internal sealed class ImageExporter
         foreach (string text in arrayList)
         {
             string targetDir = string.Empty;
-            // Both checks test the same thing; a null outputDir passes them.
-            if (string.Empty != outputDir && string.Empty != outputDir)
+            // A null or empty outputDir leaves targetDir empty.
+            if (!string.IsNullOrEmpty(outputDir))
             {
                 targetDir = Path.GetDirectoryName(text.Replace(sourceDir, outputDir));
             }
