@@ -39,7 +39,7 @@ internal sealed class ImageFactory
 				float scaleY;
 				// When the options ask for it and the observer allows it, the bitmap is drawn at
 				// the given pixel size with no DPI scaling.
-				if (options != null && options.bnck && observer.AllowRetry())
+				if (options != null && options.bnck && observer != null && observer.AllowRetry())
 				{
 					bitmap = new Bitmap(width, height);
 					graphics = Graphics.FromImage(bitmap);
@@ -82,6 +82,12 @@ internal sealed class ImageFactory
 						// canvas is made.
 						if (source == null || source.Length == 0L)
 						{
+							if (source != null)
+							{
+								source.Dispose();
+							}
+							probe.Dispose();
+							target.Dispose();
 							return null;
 						}
 						try
@@ -100,6 +106,10 @@ internal sealed class ImageFactory
 						}
 						catch
 						{
+						}
+						finally
+						{
+							source.Dispose();
 						}
 					}
 					graphics = Graphics.FromImage(target);
