@@ -355,14 +355,19 @@ internal sealed class ImageFillBrush
             GraphicsHelper.ApplyQuality(graphics);
             // With a crop of 25 on a 200-pixel-wide bitmap, this gives 50.
             float left = (float)(result.Width * CropLeft() / 100d);
-            float top = (float)(result.Height * CropRight() / 100d);
-            float right = result.Width - (float)(result.Width * CropTop() / 100d);
+            float top = (float)(result.Height * CropTop() / 100d);
+            float right = result.Width - (float)(result.Width * CropRight() / 100d);
             float bottom = result.Height - (float)(result.Height * CropBottom() / 100d);
             RectangleF target = new RectangleF(left, top, right - left, bottom - top);
             RectangleF sourceRect = new RectangleF(0f, 0f, source.Width, source.Height);
             // The whole source is scaled into the target rectangle, so a negative crop draws past
             // the bitmap edge and is clipped.
             graphics.DrawImage(source, target, sourceRect, GraphicsUnit.Pixel);
+            graphics.Dispose();
+            if (image == null)
+            {
+                source.Dispose();
+            }
         }
 
         // Clamp wrap draws the image once instead of repeating it.
