@@ -292,7 +292,7 @@ internal sealed class ImageFilter: IShapeStyle, IDisposable
                     return false;
                 }
             }
-            else if (this.GetShadow() == ImageFillMode.Scale && this.GetOpacity() != clone.GetOpacity())
+            else if (this.GetKeepAspect() != clone.GetKeepAspect() || (this.GetShadow() != ImageFillMode.Tile && (this.GetOpacity() != clone.GetOpacity() || this.GetSpacing() != clone.GetSpacing())))
             {
                 return false;
             }
@@ -365,6 +365,11 @@ internal sealed class ImageFilter: IShapeStyle, IDisposable
                     RectangleF destRect = new RectangleF(x, y, width - x, height - y);
                     RectangleF srcRect = new RectangleF(0, 0, img.Width, img.Height);
                     graphics.DrawImage(img, destRect, srcRect, GraphicsUnit.Pixel);
+                    graphics.Dispose();
+                    if (img != this.image)
+                    {
+                        img.Dispose();
+                    }
                     return new BrushSource(bitmap, bounds);
                 }
             case ImageFillMode.Tile:
@@ -397,6 +402,7 @@ internal sealed class ImageFilter: IShapeStyle, IDisposable
 
                             left = width;
                         }
+                        gp.Dispose();
                     }
                     else
                     {
@@ -422,6 +428,11 @@ internal sealed class ImageFilter: IShapeStyle, IDisposable
 
                             bottom = y;
                         }
+                        gp.Dispose();
+                    }
+                    if (img != this.image)
+                    {
+                        img.Dispose();
                     }
                     return new BrushSource(newImg, bounds);
                 }
@@ -437,7 +448,7 @@ internal sealed class ImageFilter: IShapeStyle, IDisposable
                     {
                         // Rounding up keeps the tile at least one pixel wide while the ratio stays
                         // finite and positive.
-                        int zoomScaledWidth = ExportHelper.CeilingToInt(newImg.Width / zoomRate);
+                        int zoomScaledWidth = Math.Max(1, ExportHelper.CeilingToInt(newImg.Width / zoomRate));
                         Graphics gp = Graphics.FromImage(newImg);
                         ImageTextHelper.ClearGraphics(gp);
                         int tCount = (int)bounds.Width / zoomScaledWidth + 1;
@@ -452,10 +463,11 @@ internal sealed class ImageFilter: IShapeStyle, IDisposable
                             RectangleF srcRect = new RectangleF(0, 0, img.Width - 1, img.Height);
                             gp.DrawImage(img, destRect, srcRect, GraphicsUnit.Pixel);
                         }
+                        gp.Dispose();
                     }
                     else
                     {
-                        int zoomScaledHeight = ExportHelper.CeilingToInt(newImg.Height / zoomRate);
+                        int zoomScaledHeight = Math.Max(1, ExportHelper.CeilingToInt(newImg.Height / zoomRate));
                         Graphics gp = Graphics.FromImage(newImg);
                         ImageTextHelper.ClearGraphics(gp);
                         int tCount = (int)bounds.Height / zoomScaledHeight + 1;
@@ -472,6 +484,11 @@ internal sealed class ImageFilter: IShapeStyle, IDisposable
                             RectangleF srcRect = new RectangleF(0, 0, img.Width, img.Height - 1);
                             gp.DrawImage(img, destRect, srcRect, GraphicsUnit.Pixel);
                         }
+                        gp.Dispose();
+                    }
+                    if (img != this.image)
+                    {
+                        img.Dispose();
                     }
                     return new BrushSource(newImg, bounds);
                 }
