@@ -51,14 +51,14 @@ internal sealed class ImageTextHelper
     {
         System.Drawing.Bitmap result = null;
         // Metafiles are rasterised at four times their size per 100 dpi, ignoring width and
-        // height. DpiX is used for both axes.
+        // height. Each axis uses its own dpi.
         float num = 4f;
         if (image is System.Drawing.Imaging.Metafile)
         {
             System.Drawing.Imaging.Metafile metafile = (System.Drawing.Imaging.Metafile)image;
             System.Drawing.Imaging.MetafileHeader metafileHeader = metafile.GetMetafileHeader();
             int num2 = (int)Math.Round((double)(num * (float)metafile.Width / metafileHeader.DpiX * 100f), 0, MidpointRounding.ToEven);
-            int num3 = (int)Math.Round((double)(num * (float)metafile.Height / metafileHeader.DpiX * 100f), 0, MidpointRounding.ToEven);
+            int num3 = (int)Math.Round((double)(num * (float)metafile.Height / metafileHeader.DpiY * 100f), 0, MidpointRounding.ToEven);
             result = new System.Drawing.Bitmap(image, num2, num3);
         }
         else
