@@ -710,7 +710,7 @@ internal sealed class ImageUtilities
 				}
 				else if (tag == 296 && type == 3)
 				{
-					resolutionUnit = (int)(value >> 16) & 0xFFFF;
+					resolutionUnit = (int)(bigEndian ? (value >> 16) : value) & 0xFFFF;
 				}
 			}
 		}
@@ -1240,6 +1240,7 @@ internal sealed class ImageUtilities
 		Graphics graphics = Graphics.FromImage(bitmap);
 		graphics.Clear(Color.White);
 		graphics.DrawImage(image, new Point(0, 0));
+		graphics.Dispose();
 		return bitmap;
 	}
 
