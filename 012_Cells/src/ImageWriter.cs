@@ -1031,8 +1031,8 @@ internal sealed class ImageWriter
                             i++;
                             cell.buqr = previous.buqr + 1;
                         }
-                        Array.Copy(cells, i, cells, i + 1, total - i);
-                        cells[i] = cell;
+                        Array.Copy(cells, groupStart + i, cells, groupStart + i + 1, total - (groupStart + i));
+                        cells[groupStart + i] = cell;
                         total++;
                     }
                     else
