@@ -227,7 +227,7 @@ internal sealed class IndexCollection : CollectionBase
             for (int j = 0;j < sheet.orm().Count;j++)
             {
                 TableStyleSettings settings = sheet.orm()[j];
-                if (name.Equals(settings.GetKeyText()) || settings.GetKeyText().Equals(name + "_" + num))
+                if (name.Equals(settings.GetKeyText()) || (name + "_" + num).Equals(settings.GetKeyText()))
                 {
                     num++;
                 }
@@ -299,8 +299,9 @@ internal sealed class IndexCollection : CollectionBase
         {
             text2 += num;
         }
-        // Only the style name is sanitized here; the source keeps the raw text2.
-        settings.SetStyleName(SanitizeName(text2));
+        text2 = SanitizeName(text2);
+        // The style name and the source both use the sanitized text2.
+        settings.SetStyleName(text2);
         AddItem(settings);
         if (FindSource(text2) == null)
         {
