@@ -433,7 +433,7 @@ internal sealed class IndexEntry
 		}
 		else
 		{
-			SetCellCount(key);
+			IncrementFragmentCount();
 		}
 		int newSize = ComputeCellSize(contiguous, kind, value);
 		// ResizeGap may replace data, so the tag and payload are written only after it.
@@ -480,6 +480,10 @@ internal sealed class IndexEntry
 				if (array.Length != text.Length)
 				{
 					data[offset + position] = 1;
+				}
+				else
+				{
+					data[offset + position] = 0;
 				}
 				Array.Copy(array, 0, data, offset + position + 1, array.Length);
 			}
