@@ -549,6 +549,7 @@ internal abstract class BlockListBase : IndexedCollectionBase {
         if (maxFreeSize < -1)
         {
             rate = 1.0F + ((maxFreeSize + 1) / 100.0F);
+            perc = true;
         }
         else if (maxFreeSize < 0)
         {
