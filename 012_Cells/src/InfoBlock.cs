@@ -33,12 +33,16 @@ internal sealed class InfoBlock
 		ColumnIndex = source.ColumnIndex;
 		Operator = source.Operator;
 		Label = source.Label;
-		// Border is only replaced when the source has one; Fill always exists, so it is
+		// Border is copied when the source has one and cleared otherwise; Fill always exists, so it is
 		// overwritten in place.
 		if (source.Border != null)
 		{
 			Border = new Section3();
 			Border.CopyFrom(source.Border);
+		}
+		else
+		{
+			Border = null;
 		}
 		if (source.Fill != null)
 		{
