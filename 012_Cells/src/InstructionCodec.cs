@@ -519,7 +519,9 @@ internal sealed class InstructionCodec {
 				if (tokens[index + 1] == 4)
 				{
 					ushort entryCount = BitConverter.ToUInt16(tokens, index + 2);
-					// A sub-code 4 record advances the input without copying anything into dst.
+					// A sub-code 4 record is copied whole into dst.
+					Array.Copy(tokens, index, dst, dstOffset, (entryCount * 2) + 6);
+					dstOffset += (entryCount * 2) + 6;
 					index += (entryCount * 2) + 6;
 				}
 				else
@@ -872,7 +874,7 @@ internal sealed class InstructionCodec {
 				if (rowDelta != 0)
 				{
 					// Area flags sit at +6 for the first corner and +8 for the last. The first row
-					// clamps to 0..65535. The last row is capped only at 65535.
+					// and the last row both clamp to 0..65535.
 					flags = tokens[index + 6];
 					if ((flags & 0x80) != 0)
 					{
@@ -896,6 +898,10 @@ internal sealed class InstructionCodec {
 						if (row > 65535)
 						{
 							row = 0xffff;
+						}
+						else if (row < 0)
+						{
+							row = 0;
 						}
 						Array.Copy(BitConverter.GetBytes((ushort)row), 0, tokens, index + 3, 2);
 					}
@@ -1698,21 +1704,23 @@ internal sealed class InstructionCodec {
 				if (enabled)
 				{
 					// The row and the column are tested separately, so one record can be marked by
-					// either. Once the row marks it, the column branch still runs and can add 6
-					// again.
+					// either. Once the row marks it, the column branch is skipped, so the code
+					// gains 6 only once.
+					bool rowMarked = false;
 					if ((rowDelta != 0) && PayloadRouter.HasHighFlag(tokens[index + 4]))
 					{
 						row = BitConverter.ToUInt16(tokens, index + 1);
 						if (InstructionCodec.ClampAdvance(rowStart, rowDelta, ref row, 0xffff))
 						{
 							tokens[index] = (byte)(tokens[index] + 6);
+							rowMarked = true;
 						}
 						else
 						{
 							Array.Copy(BitConverter.GetBytes((ushort)row), 0, tokens, index + 1, 2);
 						}
 					}
-					if ((columnDelta != 0) && PayloadRouter.HasSecondFlag(tokens[index + 4]))
+					if (!rowMarked && (columnDelta != 0) && PayloadRouter.HasSecondFlag(tokens[index + 4]))
 					{
 						column = tokens[index + 3];
 						if (InstructionCodec.ClampAdvance(columnStart, columnDelta, ref column, 0xff))
@@ -1741,6 +1749,7 @@ internal sealed class InstructionCodec {
 			{
 				if (enabled)
 				{
+					bool rowMarked = false;
 					if (rowDelta != 0)
 					{
 						int firstRow = BitConverter.ToUInt16(tokens, index + 1);
@@ -1750,6 +1759,7 @@ internal sealed class InstructionCodec {
 						if (InstructionCodec.ClampPairWithFlags(rowStart, rowDelta, ref firstRow, tokens[index + 6], ref lastRow, tokens[index + 8], 0xffff))
 						{
 							tokens[index] = (byte)(tokens[index] + 6);
+							rowMarked = true;
 						}
 						else
 						{
@@ -1757,7 +1767,7 @@ internal sealed class InstructionCodec {
 							Array.Copy(BitConverter.GetBytes((ushort)lastRow), 0, tokens, index + 3, 2);
 						}
 					}
-					if (columnDelta != 0)
+					if (!rowMarked && columnDelta != 0)
 					{
 						int firstColumn = tokens[index + 5];
 						int lastColumn = tokens[index + 7];
@@ -1819,19 +1829,21 @@ internal sealed class InstructionCodec {
 				}
 				else
 				{
+					bool rowMarked = false;
 					if ((rowDelta != 0) && PayloadRouter.HasHighFlag(tokens[index + 6]))
 					{
 						row = BitConverter.ToUInt16(tokens, index + 3);
 						if (InstructionCodec.ClampAdvance(rowStart, rowDelta, ref row, 0xffff))
 						{
 							tokens[index] = (byte)(tokens[index] + 2);
+							rowMarked = true;
 						}
 						else
 						{
 							Array.Copy(BitConverter.GetBytes((ushort)row), 0, tokens, index + 3, 2);
 						}
 					}
-					if ((columnDelta != 0) && PayloadRouter.HasSecondFlag(tokens[index + 6]))
+					if (!rowMarked && (columnDelta != 0) && PayloadRouter.HasSecondFlag(tokens[index + 6]))
 					{
 						column = tokens[index + 5];
 						if (InstructionCodec.ClampAdvance(columnStart, columnDelta, ref column, 0xff))
@@ -1858,6 +1870,7 @@ internal sealed class InstructionCodec {
 				}
 				else
 				{
+					bool rowMarked = false;
 					if (rowDelta != 0)
 					{
 						int firstRow = BitConverter.ToUInt16(tokens, index + 3);
@@ -1865,6 +1878,7 @@ internal sealed class InstructionCodec {
 						if (InstructionCodec.ClampPairWithFlags(rowStart, rowDelta, ref firstRow, tokens[index + 8], ref lastRow, tokens[index + 10], 0xffff))
 						{
 							tokens[index] = (byte)(tokens[index] + 2);
+							rowMarked = true;
 						}
 						else
 						{
@@ -1872,7 +1886,7 @@ internal sealed class InstructionCodec {
 							Array.Copy(BitConverter.GetBytes((ushort)lastRow), 0, tokens, index + 5, 2);
 						}
 					}
-					if (columnDelta != 0)
+					if (!rowMarked && columnDelta != 0)
 					{
 						int firstColumn = tokens[index + 7];
 						int lastColumn = tokens[index + 9];
@@ -1903,6 +1917,7 @@ internal sealed class InstructionCodec {
 			{
 				if (enabled)
 				{
+					bool rowMarked = false;
 					if (rowDelta != 0)
 					{
 						bool relative = PayloadRouter.HasHighFlag(tokens[index + 4]);
@@ -1917,6 +1932,7 @@ internal sealed class InstructionCodec {
 						if (InstructionCodec.ClampAdvance(rowStart, rowDelta, ref row, 0xffff))
 						{
 							tokens[index] = (byte)(tokens[index] - 2);
+							rowMarked = true;
 						}
 						else if (relative)
 						{
@@ -1927,7 +1943,7 @@ internal sealed class InstructionCodec {
 							Array.Copy(BitConverter.GetBytes((ushort)row), 0, tokens, index + 1, 2);
 						}
 					}
-					if (columnDelta != 0)
+					if (!rowMarked && columnDelta != 0)
 					{
 						// Column parts of relative records are read and written through
 						// OffsetCodec.atcg and atcf with the flag byte at +4. They resolve against
@@ -1952,6 +1968,7 @@ internal sealed class InstructionCodec {
 			{
 				if (enabled)
 				{
+					bool rowMarked = false;
 					if (rowDelta != 0)
 					{
 						bool firstRelative = PayloadRouter.HasHighFlag(tokens[index + 6]);
@@ -1963,6 +1980,7 @@ internal sealed class InstructionCodec {
 						if (InstructionCodec.ClampRangePair(rowStart, rowDelta, ref firstRow, ref lastRow, 0xffff))
 						{
 							tokens[index] = (byte)(tokens[index] - 2);
+							rowMarked = true;
 						}
 						else
 						{
@@ -1984,7 +2002,7 @@ internal sealed class InstructionCodec {
 							}
 						}
 					}
-					if (columnDelta != 0)
+					if (!rowMarked && columnDelta != 0)
 					{
 						int firstColumn = OffsetCodec.atcg(tokens, index + 5, columnBase, tokens[index + 6]);
 						int lastColumn = OffsetCodec.atcg(tokens, index + 7, columnBase, tokens[index + 8]);
