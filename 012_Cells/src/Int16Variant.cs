@@ -85,7 +85,7 @@ internal sealed class Int16Variant : CellBase
 		switch (source.aerg())
 		{
 		case 15:
-			SetValue((short)Convert.ToByte(((DecimsytaFennt)(object)source).GetValue()));
+			SetValue(Convert.ToInt16(((DecimsytaFennt)(object)source).GetValue()));
 			break;
 		case 12:
 			SetValue((short)((ByteValue)(object)source).GetByte());
