@@ -80,6 +80,7 @@ internal sealed class Iso9796Signer : EngineBase, ByteSink
 	public void Configure(bool forSigning, CipherParameters parameters)
 	{
 		KeyHolder keyHolder;
+		standardSalt = null;
 		if (parameters is AuthOptionsWrapper)
 		{
 			AuthOptionsWrapper obj = (AuthOptionsWrapper)parameters;
