@@ -549,10 +549,10 @@ internal sealed class ItemCollection6 : CollectionBase
         if (vertical)
         {
             string categoryData = string.Empty;
-            // Categories exist only when a header row was found; their columns run from
-            // firstColumn to just before dataColumn, so this range is empty of columns when
-            // dataColumn equals firstColumn.
-            if (dataRow > firstRow)
+            // Categories exist only when a header column was found; their columns run from
+            // firstColumn to just before dataColumn, so there are none when dataColumn equals
+            // firstColumn.
+            if (dataColumn > firstColumn)
                 categoryData = string.Concat(sheetName, RangeOps.FormatRange(dataRow, firstColumn, lastRow, dataColumn - 1));
             for (int column = dataColumn; column <= lastColumn; column++)
             {
