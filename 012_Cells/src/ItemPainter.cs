@@ -297,10 +297,14 @@ a.lpn(brush, graphicsPath);
 }
 if (!b.rlw().nzn())
 {
-// Arrowheads are cleared here and not put back after the pen is built.
+// Arrowheads are cleared only while the pen is built and are put back afterwards.
+ArrowKind nzu = b.rlw().nzu();
+ArrowKind nzx = b.rlw().nzx();
 b.rlw().nzn(ArrowKind.None);
 b.rlw().nzo(ArrowKind.None);
 OutlinePen pen = CanvasPainter.CreateOutlinePen(b.rlw());
+b.rlw().nzn(nzu);
+b.rlw().nzo(nzx);
 a.lpn(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 }
 System.Drawing.RectangleF textRect = b.rlu();
@@ -604,7 +608,7 @@ a.lpo(new System.Drawing.SolidBrush(System.Drawing.Color.Black), rectangleF2.X +
 // length is 10/20*78 = 39 and the offset is 1/20*78 = 3.9.
 if (b.rmm() != null && lastRow - b.rmn() < b.rmm().Count - 1)
 {
-num4 = (float)(lastRow + 1) / (float)b.rmm().Count * (rectangleF.Height - rect2.Height - rectangleF2.Height);
+num4 = (float)(lastRow - b.rmn() + 1) / (float)b.rmm().Count * (rectangleF.Height - rect2.Height - rectangleF2.Height);
 float num5 = (float)(b.rmn() + 1) / (float)b.rmm().Count * (rectangleF.Height - rect2.Height - rectangleF2.Height);
 System.Drawing.RectangleF rectangle = new System.Drawing.RectangleF(r2.X, r2.Y + rect2.Height + num5, num, num4);
 ItemPainter.PaintButton(a, rectangle);
@@ -1228,9 +1232,9 @@ int[,] array4 = new int[,]
 }
 };
 // This is the thumb's vertical position. The track runs between two end buttons, each one width
-// tall, and the position is scaled by rmq over the span rms - rmr. For Y = 0, width 17, height
-// 200, rmq = 50 and a span of 100, it is 17 + 166*0.5 = 100.
-height = rect.Y + rect.Width + (rect.Height - 2f * rect.Width) * b.rmq() / (b.rms() - b.rmr());
+// tall, and the position is scaled by rmq - rmr over the span rms - rmr. For Y = 0, width 17, height
+// 200, rmr = 0, rmq = 50 and a span of 100, it is 17 + 166*0.5 = 100.
+height = rect.Y + rect.Width + (b.rms() == b.rmr() ? 0f : (rect.Height - 2f * rect.Width) * (b.rmq() - b.rmr()) / (b.rms() - b.rmr()));
 num5 = ArrayHelper.GetDimensionLength(array4, 0);
 lo = ArrayHelper.GetDimensionLength(array4, 1);
 x = rect.X + 2f;
@@ -1407,7 +1411,9 @@ else
 // A zero-sized target skips the grey conversion, because it would create a 0x0 bitmap.
 if ((int)b.rlo() != 0 && (int)b.rlp() != 0)
 {
-image = ItemPainter.CreateGrayscaleBitmap(image, b);
+System.Drawing.Image grey = ItemPainter.CreateGrayscaleBitmap(image, b);
+image.Dispose();
+image = grey;
 }
 a.lpn(image, b.rlq(), b.rlr(), b.rlo(), b.rlp());
 }
