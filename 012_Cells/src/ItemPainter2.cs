@@ -325,6 +325,7 @@ internal partial struct ItemPainter2
 				}
 				shadowCanvas.lpn(shadowPen, shadowPoints[0], shadowPoints[1]);
 				Bitmap shadowImage = shadowCanvas.lps();
+				Bitmap unblurredImage = shadowImage;
 				if (blurRadius > 0f)
 				{
 					GaussianBlurFilter blurFilter = new GaussianBlurFilter(shadowImage);
@@ -336,6 +337,12 @@ internal partial struct ItemPainter2
 				// undoes the translation used when it was painted.
 				canvas.lpo(new Matrix());
 				canvas.lpn((Image)shadowImage, new RectangleF(-shiftX, -shiftY, (float)shadowImage.Width, (float)shadowImage.Height), new RectangleF(0f, 0f, (float)shadowImage.Width, (float)shadowImage.Height), GraphicsUnit.Pixel);
+				shadowImage.Dispose();
+				if (unblurredImage != shadowImage)
+				{
+					unblurredImage.Dispose();
+				}
+				shadowCanvas.Dispose();
 				canvas.lpn(graphicsState);
 			}
 		}
@@ -896,7 +903,7 @@ internal partial struct ItemPainter2
 		// items, rows 0 to 9 shown and a track of 78, the thumb is 39 high.
 		if (shape.GetInputs() != null && lastVisible - shape.GetPriority() < shape.GetInputs().Count - 1)
 		{
-			float thumbHeight = (float)(lastVisible + 1) / (float)shape.GetInputs().Count * (rectF.Height - rectF2.Height - rectF3.Height);
+			float thumbHeight = (float)(lastVisible - shape.GetPriority() + 1) / (float)shape.GetInputs().Count * (rectF.Height - rectF2.Height - rectF3.Height);
 			float thumbOffset = (float)(shape.GetPriority() + 1) / (float)shape.GetInputs().Count * (rectF.Height - rectF2.Height - rectF3.Height);
 			RectangleF rectF4 = new RectangleF(rectangleF.X, rectangleF.Y + rectF2.Height + thumbOffset, scrollBarWidth, thumbHeight);
 			ItemPainter2.DrawRaisedButton(canvas, rectF4);
@@ -1345,9 +1352,9 @@ internal partial struct ItemPainter2
 			{ 228, 241, 239, 236, 235, 234 }
 		};
 		// The thumb centre moves between the two square end buttons in proportion to
-		// GetPaddingLeft within the range GetPaddingRight - GetPaddingTop. Example: width 17,
-		// height 200, position 5 and range 10 give a centre of Y + 17 + 83.
-		float thumbCenter = rectangleF.Y + rectangleF.Width + (rectangleF.Height - 2f * rectangleF.Width) * (float)shape.GetPaddingLeft() / (float)(shape.GetPaddingRight() - shape.GetPaddingTop());
+		// GetPaddingLeft - GetPaddingTop within the range GetPaddingRight - GetPaddingTop. Example: width 17,
+		// height 200, minimum 0, position 5 and range 10 give a centre of Y + 17 + 83.
+		float thumbCenter = rectangleF.Y + rectangleF.Width + (shape.GetPaddingRight() == shape.GetPaddingTop() ? 0f : (rectangleF.Height - 2f * rectangleF.Width) * (float)(shape.GetPaddingLeft() - shape.GetPaddingTop()) / (float)(shape.GetPaddingRight() - shape.GetPaddingTop()));
 		rows = ArrayHelper.GetDimensionLength(gripPixels, 0);
 		columns = ArrayHelper.GetDimensionLength(gripPixels, 1);
 		startX = rectangleF.X + 2f;
@@ -2505,14 +2512,14 @@ internal partial struct ItemPainter2
 		RectangleF rectangleF = shape.GetBounds();
 		canvas.lpo(new SolidBrush(Color.FromArgb(240, 240, 240)), rectangleF);
 		float range = shape.GetPaddingRight() - shape.GetPaddingTop();
-		float position = shape.GetPaddingLeft();
+		float position = shape.GetPaddingLeft() - shape.GetPaddingTop();
 		float buttonSize = 17f;
 		float arrowWidth = 9f;
 		float arrowHeight = 5f;
 		RectangleF upButton = new RectangleF(rectangleF.X, rectangleF.Y, rectangleF.Width, buttonSize);
 		ItemPainter2.DrawButtonFace(canvas, upButton, false);
 		ItemPainter2.DrawArrowGlyph(canvas, upButton, arrowWidth, arrowHeight, 0f);
-		float thumbTop = rectangleF.Y + buttonSize + (rectangleF.Height - 3f * buttonSize) * position / range;
+		float thumbTop = rectangleF.Y + buttonSize + (range == 0f ? 0f : (rectangleF.Height - 3f * buttonSize) * position / range);
 		RectangleF thumb = new RectangleF(rectangleF.X, thumbTop, rectangleF.Width, buttonSize);
 		ItemPainter2.DrawButtonFace(canvas, thumb, false);
 		RectangleF downButton = new RectangleF(rectangleF.X, rectangleF.Bottom - buttonSize, rectangleF.Width, buttonSize);
