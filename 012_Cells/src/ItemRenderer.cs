@@ -271,7 +271,7 @@ internal sealed class ItemRenderer
 			{
 				Canvas.opx(title);
 			}
-			if (pass == 1)
+			if (pass == 1 && defaultRowHeight > 0.0)
 			{
 				currentRow = ComputeColumnIndex(item);
 			}
@@ -371,6 +371,10 @@ internal sealed class ItemRenderer
 			// white thin bottom, left and top borders.
 			if (Model.agln.awze != null && Model.agln.awze.Contains(StringPool.Lookup(-187944820)))
 			{
+				if (result == null)
+				{
+					result = new CellFormat7(Model.aglf.apnn());
+				}
 				result.bmjl(Color.Black);
 				result.bmjm(BorderStyle4.lineStyle);
 				result.bmjm(BorderSide.BottomBorder | BorderSide.LeftBorder | BorderSide.TopBorder, BorderStyle2.Thin, Color.White);
