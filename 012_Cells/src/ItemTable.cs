@@ -243,7 +243,7 @@ internal sealed class ItemTable : IItemStore
 
     internal bool HasPendingChanges()
     {
-        for (int i = 0; i < count; i++)
+        for (int i = 0; i < Slots.Length; i++)
         {
             if (Slots[i] != null && Slots[i].IsReadOnly())
             {
@@ -354,12 +354,12 @@ internal sealed class ItemTable : IItemStore
                         if (num4 != num)
                         {
                             num3 += item.RefCount;
+                            Slots[num4] = null;
                         }
                         count++;
                         oldToNewXFArray[num4] = num;
                         item.Index = num;
                         Slots[num] = item;
-                        Slots[num4] = null;
                         num++;
                     }
                 }
@@ -381,11 +381,11 @@ internal sealed class ItemTable : IItemStore
                     source.RefCount = oldnCellXFs[num5];
                     source.Index = count;
                     oldToNewXFArray[num5] = count;
-                    count++;
                     if (count != num5)
                     {
                         num3 += source.RefCount;
                     }
+                    count++;
                 }
             }
             CellStyleRef[] array = new CellStyleRef[arrayList.Count + 16];
