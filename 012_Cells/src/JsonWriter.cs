@@ -100,7 +100,7 @@ internal sealed class JsonWriter
       if (this.isIndented)
       {
         this.writer.WriteLine();
-        this.writer.Write(b);
+        this.writer.Write(this.indent + b);
       }
       GroupEntry entry = a.entries[index];
       string name = entry.Name;
