@@ -942,6 +942,7 @@ internal sealed partial class CsvCellImporter
         // Reading always starts again from the beginning of the stream, whatever position the
         // caller left it at.
         reader.BaseStream.Seek(0, SeekOrigin.Begin);
+        reader.DiscardBufferedData();
         MessageHelper.Notify(sheet.aihd().bcwg());
         PageSplitter splitter = null;
         char separator = options.yam();
@@ -1120,12 +1121,17 @@ internal sealed partial class CsvCellImporter
                                 }
                                 index += separatorChars.Length - 1;
                             }
-                            else if (view.axwl == false)
+                            else
                             {
                                 // When fewer characters remain than the separator is long, the
                                 // rest of the line is appended as data, so a partial separator at
                                 // the end of a line never splits a field.
-                                buffer.Append(line, index, line.Length - index);
+                                hasValue = true;
+                                if (view.axwl == false)
+                                {
+                                    buffer.Append(line, index, line.Length - index);
+                                }
+                                break;
                             }
                         }
                         // Empty fields take up a column unless the option to skip them is set; a
