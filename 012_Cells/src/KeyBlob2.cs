@@ -187,9 +187,8 @@ internal sealed class KeyBlob2 : ICloneable
 		byte[] bytes = encoding.GetBytes(password);
 		byte[] array = new byte[bytes.Length + salt.Length];
 		Array.Copy(bytes, 0, array, 0, bytes.Length);
-		// The salt goes after the password bytes at an offset taken from the password's character
-		// count, which equals the byte count only for single-byte encodings.
-		Array.Copy(salt, 0, array, password.Length, salt.Length);
+		// The salt goes after the password bytes at an offset taken from the encoded byte count.
+		Array.Copy(salt, 0, array, bytes.Length, salt.Length);
 		try
 		{
 			CipherAdapter cipher = new CipherAdapter(StringPool.Lookup(-187695750));
