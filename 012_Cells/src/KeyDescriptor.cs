@@ -16,7 +16,8 @@ internal sealed class KeyDescriptor : SerializableBase
 		{
 			this.secondaryOid = ((Header)containerVar[5]).GetValue();
 		}
-		CurveData curveData = new CurveData(TypedPair2.FromObject(containerVar[1]), this.primaryOid, this.secondaryOid, ElementSet.FromObject(containerVar[2]));
+		this.geometry = TypedPair2.FromObject(containerVar[1]);
+		CurveData curveData = new CurveData(this.geometry, this.primaryOid, this.secondaryOid, ElementSet.FromObject(containerVar[2]));
 		this.keyData = curveData.GetContext();
 		object obj = containerVar[3];
 		// Element 3 may already be an EncodedPoint; otherwise it is raw bytes decoded against the
