@@ -43,6 +43,10 @@ internal sealed class KeyedDigest : BlockCipher
         digestLength = other.digestLength;
         chain = ByteUtil.mhb(other.chain);
         personalization = ByteUtil.mhb(other.personalization);
+        salt = ByteUtil.mhb(other.salt);
+        counter0 = other.counter0;
+        counter1 = other.counter1;
+        finalFlag = other.finalFlag;
     }
 
     /// <summary>
