@@ -627,18 +627,18 @@ internal struct LabelLayout2
                 {
                     if (corners[0].Y == corners[1].Y)
                     {
-                        // The test includes the table height and Padding, but the correction at
-                        // lines 529 and 533 uses neither. The rectangle can therefore change by a
-                        // different amount than the test measured.
+                        // The test includes the table height and Padding, and the correction below
+                        // uses the same measure. The rectangle therefore changes by the amount the
+                        // test measured.
                         if (rectangle.Bottom - categoryTitleSize.Height - (int)corners[0].Y - chartArea.adcr().ztw.Height < neededHeight + Padding)
                         {
                             if (!chartArea.addl().bebw() && chartArea.addn())
                             {
-                                rectangle.Height += neededHeight - (rectangle.Bottom - categoryTitleSize.Height - (int)corners[0].Y);
+                                rectangle.Height += neededHeight + Padding - (rectangle.Bottom - categoryTitleSize.Height - (int)corners[0].Y - chartArea.adcr().ztw.Height);
                             }
                             else
                             {
-                                rectangle.Height -= neededHeight - (rectangle.Bottom - categoryTitleSize.Height - (int)corners[0].Y);
+                                rectangle.Height -= neededHeight + Padding - (rectangle.Bottom - categoryTitleSize.Height - (int)corners[0].Y - chartArea.adcr().ztw.Height);
                             }
                         }
                     }
@@ -1579,7 +1579,7 @@ internal struct LabelLayout2
                 rect.Height -= size.Height + Padding - space;
             }
         }
-        if (chartArea.adcw() > 0)
+        else if (chartArea.adcw() > 0)
         {
             if (axisOutPoints[0].Y == axisOutPoints[1].Y)
             {
