@@ -167,6 +167,7 @@ internal sealed class LabelNode : LayoutNode
 		LabelNode other = (LabelNode)source;
 		// The flags are copied too, so the copy reports the same explicitly set properties.
 		setFlags = other.setFlags;
+		font = other.font;
 		text = other.text;
 		bold = other.bold;
 		alignment = other.alignment;
