@@ -87,7 +87,8 @@ internal abstract class LabelRenderer
 		{
 			// The bitmap is sized from the marker dimensions truncated to int, and it only
 			// supplies a Graphics for measuring the path.
-			Graphics graphics = Graphics.FromImage(new Bitmap((int)markerWidth, (int)markerHeight));
+			Bitmap bitmap = new Bitmap((int)markerWidth, (int)markerHeight);
+			Graphics graphics = Graphics.FromImage(bitmap);
 			graphics.Clear(Color.Transparent);
 			graphics.PageUnit = GraphicsUnit.Pixel;
 			ContainerShape container = new ContainerShape(new FontFallbackResolver());
@@ -121,6 +122,8 @@ internal abstract class LabelRenderer
 				// path point.
 				DrawPath(pathPoints, 0f - refX, 0f - refY, transforms, markerWidth, markerHeight, orient, autoOrient, scale);
 			}
+			graphics.Dispose();
+			bitmap.Dispose();
 		}
 		// Without options the groups are built but not passed on for layout.
 		if (options == null)
