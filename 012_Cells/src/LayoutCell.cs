@@ -120,7 +120,7 @@ internal class LayoutCell
 			ShapeNode2 owner = FindKindOwner();
 			// When the owner has flag 4096 set, the owner's own horizontal alignment takes
 			// priority over the group state.
-			if (owner.IsFlagSet(4096))
+			if (owner != null && owner.IsFlagSet(4096))
 			{
 				return owner.GetHorizontalAlign2();
 			}
