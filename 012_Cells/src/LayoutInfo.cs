@@ -610,6 +610,9 @@ internal sealed class LayoutInfo
 											case ShapeKind4.OleObject:
 												imageIndex = ((EmbeddedOleObject)shape).GetStoredIndex() - 1;
 												break;
+											default:
+												name = null;
+												break;
 										}
 									}
 								}
@@ -674,8 +677,14 @@ internal sealed class LayoutInfo
 			part.IsBinary = true;
 			part.Name = fileName;
 			Context.Package.Open(part);
-			shape.SaveWithOptions(part.GetStream(), handler.GetImageOptions());
-			Context.Package.Close(part);
+			try
+			{
+				shape.SaveWithOptions(part.GetStream(), handler.GetImageOptions());
+			}
+			finally
+			{
+				Context.Package.Close(part);
+			}
 			return Context.GetPartUrl(part);
 		}
 		return fileName;
@@ -958,7 +967,7 @@ internal sealed class LayoutInfo
 			for (int i = 0; i < merges.Count; i++)
 			{
 				CellRange6 mergeArea = merges[i];
-				if (last < mergeArea.LastColumn && last <= worksheet.GetLimits().GetMaxColumn() && IsVisibleMerge(mergeArea))
+				if (last < mergeArea.LastColumn && mergeArea.LastColumn <= worksheet.GetLimits().GetMaxColumn() && IsVisibleMerge(mergeArea))
 				{
 					last = mergeArea.LastColumn;
 				}
@@ -1489,6 +1498,7 @@ internal sealed class LayoutInfo
 								{
 									Labels.RemoveAt(i--);
 									writer.Notes.Add(label);
+									break;
 								}
 							}
 						}
