@@ -141,7 +141,7 @@ internal sealed class LayoutMath
                 cell.GetDocument().opj().aify().bigd.mcb(position);
                 if (position[0] > 1048575) position[0] = 1048575;
             }
-            if (delta > 0 && position[2] == 0) return new double[2] { position[0] + 1, 0 };
+            if (delta > 0 && position[2] == 0 && delta == steps) return new double[2] { position[0] + 1, 0 };
             return new double[2] { position[0], position[1] - (steps - delta) };
         }
     }
