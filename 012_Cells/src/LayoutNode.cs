@@ -128,12 +128,11 @@ internal abstract class LayoutNode : LayoutCell
 			LayoutNode parentNode = GetParent();
 			node = Create(kind, parentNode.GetContext(), parentNode);
 			int index = parentNode.EnsureChildren().IndexOf(this);
-			// Moving back one places the new node one slot before the one ahead of this node, not
-			// directly before this node; when this node is at 0 or missing, the insert goes at the
-			// front.
-			if (index > 0)
+			// Inserting at this node's index places the new node directly before this node; when
+			// this node is missing, the insert goes at the front.
+			if (index < 0)
 			{
-				index--;
+				index = 0;
 			}
 			parentNode.EnsureChildren().Insert(index, node);
 		}
@@ -171,7 +170,10 @@ internal abstract class LayoutNode : LayoutCell
 
 	public void ClearChildren()
 	{
-		children.Clear();
+		if (children != null)
+		{
+			children.Clear();
+		}
 	}
 
 	public override bool Equals(object obj)
