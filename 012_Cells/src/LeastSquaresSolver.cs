@@ -1150,7 +1150,7 @@ internal sealed class LeastSquaresSolver
 					reordered[m] = column;
 					for (int n = 0; n < count; n++)
 					{
-						column[n] = xValues[n][m];
+						column[n] = xValues[n][variableCount - 1 - m];
 					}
 				}
 			}
@@ -1220,7 +1220,7 @@ internal sealed class LeastSquaresSolver
 				int source = xValues.Length - 1;
 				for (int k = removed.GetCount() - 1; k > -1; k--)
 				{
-					for (int limit = removed[k]; target > limit; target--)
+					for (int limit = removed[k]; source > limit; )
 					{
 						selected[target--] = source--;
 					}
@@ -1238,11 +1238,15 @@ internal sealed class LeastSquaresSolver
 				int source = selected.Length - 1;
 				for (int k = removed.GetCount() - 1; k > -1; k--)
 				{
-					for (int limit = removed[k]; target > limit; target--)
+					for (int limit = removed[k]; source > limit; )
 					{
-						selected[target--] = selected[source--];
+						remaining[target--] = selected[source--];
 					}
 					source--;
+				}
+				while (target >= 0)
+				{
+					remaining[target] = selected[target--];
 				}
 				selected = remaining;
 			}
@@ -1372,7 +1376,7 @@ internal sealed class LeastSquaresSolver
 		results[4] = new DoubleArray(new double[2] { regressionSum, residualSum });
 		// Degrees of freedom are the observation count minus the number of fitted columns,
 		// constant included. For 10 points, 2 variables and a constant this gives 10 - 3 = 7.
-		double degreesOfFreedom = count - xValues.Length;
+		double degreesOfFreedom = count - (rowMajor ? xValues[0].Length : xValues.Length);
 		// With no degrees of freedom left, the variance cannot be formed. The standard errors stay
 		// zero and the F cell reports NumberInvalid.
 		if (degreesOfFreedom <= 0.0)
@@ -1669,10 +1673,10 @@ internal sealed class LeastSquaresSolver
 				for (int k = i + 1; k < matrix.Length; k++)
 				{
 					descending *= matrix[matrix.Length - k + i][k];
-				}
-				if (Math.Abs(descending) < double.Epsilon)
-				{
-					break;
+					if (Math.Abs(descending) < double.Epsilon)
+					{
+						break;
+					}
 				}
 			}
 			for (int l = 0; l <= i; l++)
