@@ -620,8 +620,8 @@ internal sealed class FormulaConverter
         }
 
         // Text is copied through AppendSegment when the letters are not followed by row digits,
-        // the digits run past the token, or there are four or more letters. ParseColumnIndex still
-        // rejects three letters, so only one- and two-letter columns convert.
+        // the digits run past the token, or there are four or more letters. ParseColumnIndex
+        // accepts up to three letters, so one- to three-letter columns convert.
         if (lettersEnd == -1 || digitsStart == -1 || digitsStart > end || lettersEnd - start >= 3)
         {
             AppendSegment(builder, text, start, end);
@@ -661,9 +661,9 @@ internal sealed class FormulaConverter
 
     private static int ParseColumnIndex(string text, int start, int end)
     {
-        // Only one or two letters are accepted. Longer runs, an empty range or null text throw a
+        // Only one to three letters are accepted. Longer runs, an empty range or null text throw a
         // FormulaException.
-        if (text == null || start > end || end - start > 1)
+        if (text == null || start > end || end - start > 2)
         {
             throw new FormulaException(ErrorKind.InvalidData, StringPool.Lookup(-187701483) + text);
         }
@@ -923,6 +923,11 @@ internal sealed class FormulaConverter
                 }
                 else
                 {
+                    if (position != end && (column == -1 || text[position + 1] != '['))
+                    {
+                        builder.Append('$');
+                    }
+
                     DateConverter3.AppendColumnName(builder, columnIndex);
                     break;
                 }
@@ -1052,6 +1057,7 @@ internal sealed class FormulaConverter
                         }
                     }
 
+                    rowAbsolute = true;
                     // A '[' or ':' right after the R makes the row relative. An "R" with no digits
                     // and relative rows then adds zero, giving the anchor row itself.
                     if (text[rowPos + 1] == '[' || text[rowPos + 1] == ':')
