@@ -51,10 +51,10 @@ internal sealed class ListNode : CombinedBranch {
   }
   var node=new ListNode(ResolveAllAlt(),(CellReader)(object)((ElementBase)awee).ktj(awec),awec,awef,columnWise) {boundsComputed=boundsComputed};
   if(boundsComputed) {
-   // Bounds are mirrored against count. For example, count 10 with min 2 and max 5 gives min 5 and
-   // max 8.
-   node.minIndex=count-maxIndex;
-   node.maxIndex=count-minIndex;
+   // Bounds are mirrored against count-1. For example, count 10 with min 2 and max 5 gives min 4 and
+   // max 7.
+   node.minIndex=count-1-maxIndex;
+   node.maxIndex=count-1-minIndex;
   }
   return node;
  }
