@@ -31,14 +31,15 @@ internal sealed class ListParser
     // Both deltas are paired into one number. Zigzag values 2 and 1 give 3*4/2+2 = 8.
     value = ( deltaX + deltaY ) * ( deltaX + deltaY + 1L ) / 2L + deltaX ;
     // Each character carries five bits, lowest first, and adding 32 marks that more follow. A
-    // value of 0 writes nothing, so a point equal to the previous one leaves no characters.
-    while(value > 0L)
+    // value of 0 still writes one character, so a point equal to the previous one is kept.
+    do
     {
     chunk = (int)(value & 31L);
     value = (value - chunk) / 32L;
     if(value > 0L) { chunk += 32; }
     result.Append(Alphabet[chunk]);
-    }   
+    }
+    while(value > 0L);
     }
     return result.ToString();
     }
