@@ -87,8 +87,8 @@ internal sealed class LocaleConstants
 
 	/// <summary>
 	/// True when text2 is a whole entry in the comma-separated text, with no spaces around commas.
-	/// A null list gives false, and a null item throws on Length. Only the first occurrence is
-	/// checked in the middle, so "ab,xab,b" for "b"… matches via EndsWith, while a prefix-only hit
+	/// A null list gives false, and a null item throws on Length. Every occurrence is checked, so
+	/// "ab,xab,b" for "b"… matches via EndsWith, while a prefix-only hit
 	/// like "a,bc" for "b" fails.
 	/// </summary>
 	internal static bool ContainsListItem(string text, string text2)
@@ -103,18 +103,22 @@ internal sealed class LocaleConstants
 		}
 		if (text.Length > text2.Length)
 		{
-			if (text.StartsWith(text2))
+			if (text.StartsWith(text2) && text[text2.Length] == ',')
 			{
-				return text[text2.Length] == ',';
+				return true;
 			}
-			if (text.EndsWith(text2))
+			if (text.EndsWith(text2) && text[text.Length - text2.Length - 1] == ',')
 			{
-				return text[text.Length - text2.Length - 1] == ',';
+				return true;
 			}
 			int num = text.IndexOf(text2);
-			if (num > 0 && text[num - 1] == ',')
+			while (num >= 0 && num < text.Length)
 			{
-				return text[num + text2.Length] == ',';
+				if (num > 0 && text[num - 1] == ',' && num + text2.Length < text.Length && text[num + text2.Length] == ',')
+				{
+					return true;
+				}
+				num = text.IndexOf(text2, num + 1);
 			}
 		}
 		return false;
