@@ -15,7 +15,7 @@ internal sealed class MarkedText
     private bool dirty;
     private int[] marks;
     /// <summary>
-    /// One shared array for the common '#' case, so SetSingleChar('#') allocates nothing.
+    /// The packed mark for the common '#' case; SetSingleChar('#') gives each instance its own copy.
     /// </summary>
     private static readonly int[] DefaultMarks = new int[] { PackMark(true, 0, '#') };
 
@@ -70,7 +70,7 @@ internal sealed class MarkedText
         this.chars = EmptyChars;
         if (markChar == '#')
         {
-            this.marks = DefaultMarks;
+            this.marks = (int[]) DefaultMarks.Clone();
         }
         else
         {
