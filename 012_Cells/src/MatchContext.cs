@@ -55,6 +55,7 @@ internal sealed class MatchContext
     internal void Reset()
     {
         scanFinished = false;
+        currentEditor = null;
         // With no source, no bhzw or biab false, the scan is marked finished and no cursor is
         // taken, so TryExtend never scans.
         if (Source != null)
