@@ -1195,7 +1195,7 @@ internal sealed class MathSymbolMaps
         {
             return StringTable.Get(-1669464830);
         }
-        return StringTable.Get(-1669464603);
+        return StringTable.Get(-1669524049);
     }
 
     /// <summary>
