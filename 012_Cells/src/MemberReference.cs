@@ -77,9 +77,8 @@ internal sealed class MemberReference : ResolverBase
 		int num = BitConverter.ToUInt16(anme, anmf + 2);
 		Workbook3 workbook = context.mnj();
 		RefTable refTable = workbook.bcwl();
-		// The check is for greater than and not greater or equal, so num equal to Count still
-		// reaches the indexer.
-		if (num > refTable.Count)
+		// An index at or past Count gives #REF before the indexer is reached.
+		if (num >= refTable.Count)
 		{
 			return ErrorValue.InvalidReference;
 		}
