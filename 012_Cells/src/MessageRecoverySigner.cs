@@ -214,12 +214,14 @@ internal sealed class MessageRecoverySigner : EngineBase, ByteSink
             header = (byte) 96;
             delta -= length;
             Array.Copy((Array) this.messageBuffer, 0, (Array) this.block, delta, length);
+            this.recoveredMessage = new byte[length];
         }
         else
         {
             header = (byte) 64;
             delta -= this.messageLength;
             Array.Copy((Array) this.messageBuffer, 0, (Array) this.block, delta, this.messageLength);
+            this.recoveredMessage = new byte[this.messageLength];
         }
         if (delta - 1 > 0)
         {
@@ -237,6 +239,8 @@ internal sealed class MessageRecoverySigner : EngineBase, ByteSink
             this.block[0] |= header;
         }
         byte[] result = this.cipher.Transform(this.block, 0, this.block.Length);
+        this.fullMessage = ((int) header & 32) == 0;
+        Array.Copy((Array) this.messageBuffer, 0, (Array) this.recoveredMessage, 0, this.recoveredMessage.Length);
         this.messageLength = 0;
         this.ClearBlock(this.messageBuffer);
         this.ClearBlock(this.block);
