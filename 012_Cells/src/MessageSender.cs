@@ -87,9 +87,9 @@ internal sealed class OpenTypeFont : FontResource
             int uni = (int)cmapData.aapg ().ajwf (c);
             int gid = bsaa ().Glyphs ().bjgl (cpid).aqyd ();
             int dif = this.brzp (gid);
-            // Values above 32768 are turned into signed 16-bit values. For example, 65535 becomes
+            // Values of 32768 and above are turned into signed 16-bit values. For example, 65535 becomes
             // -1.
-            if (dif > 32768)
+            if (dif >= 32768)
             {
                 dif -= 65536;
             }
