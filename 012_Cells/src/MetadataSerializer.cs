@@ -822,7 +822,7 @@ internal sealed class MetadataSerializer
 			this.WriteContinuedText(attr4.atgb(), Hbslen);
 		}
 
-		if (hasHeaderF)
+		if (hasHeaderF && (valueLen != 0))
 		{
 			PropertyRecord attr4 = (PropertyRecord)this.item;
 			this.WriteContinuedText(attr4.atfy, valueLen);
@@ -833,7 +833,10 @@ internal sealed class MetadataSerializer
 			NodeState attr5 = (NodeState)this.item;
 			// Notes reuse Hbslen, the field the formula count uses for other kinds; a node never
 			// sets hasHeaderH, so the two never clash.
-			this.WriteContinuedText(attr5.Notes(), Hbslen);
+			if (Hbslen != 0)
+			{
+				this.WriteContinuedText(attr5.Notes(), Hbslen);
+			}
 			if (hyperLen != 0)
 			{
 				this.WriteContinuedText(attr5.EditPageUrl(), hyperLen);
