@@ -104,7 +104,10 @@ internal sealed class MetafileRenderer : GraphicsCanvas2
 			this.Surface.SmoothingMode = this.options.bnfb();
 			this.Surface.TextRenderingHint = this.options.bnfa();
 			this.State(new GraphicsMeasurer(this.Surface));
-			this.Surface.FillRectangle(new SolidBrush(Color.Empty), 0, 0, this.width, this.height);
+			using (SolidBrush backgroundBrush = new SolidBrush(Color.Empty))
+			{
+				this.Surface.FillRectangle(backgroundBrush, 0, 0, this.width, this.height);
+			}
 
 			float ratioX = 1;
 			float ratioY = 1;
@@ -176,7 +179,10 @@ internal sealed class MetafileRenderer : GraphicsCanvas2
 			this.Surface.SmoothingMode = this.options.bnfb();
 			this.Surface.TextRenderingHint = this.options.bnfa();
 			this.State(new GraphicsMeasurer(this.Surface));
-			this.Surface.FillRectangle(new SolidBrush(Color.Empty), 0, 0, this.width, this.height);
+			using (SolidBrush backgroundBrush = new SolidBrush(Color.Empty))
+			{
+				this.Surface.FillRectangle(backgroundBrush, 0, 0, this.width, this.height);
+			}
 
 			if (!this.Scaled && this.options.bnck)
 			{
