@@ -400,6 +400,7 @@ internal sealed class BevelShape : ShapeBase3
 		// restored after the text.
 		GraphicsCanvas.lpn(state);
 		state = GraphicsCanvas.lpx();
+		Matrix mirror = null;
 		// The text is mirrored horizontally when exactly one of the two flags is set. When both
 		// are set, the two flips cancel.
 		if ((!ShapeSettings.bfnk() && ShapeSettings.bfnj()) || (ShapeSettings.bfnk() && !ShapeSettings.bfnj()))
@@ -407,11 +408,27 @@ internal sealed class BevelShape : ShapeBase3
 			centerX = faceBounds.X + faceBounds.Width / 2f;
 			// This matrix reflects x around centerX as x' = 2*centerX - x. With centerX = 50, x =
 			// 30 maps to 70.
-			Matrix mirror = new Matrix(-1f, 0f, 0f, 1f, centerX * 2f, 0f);
+			mirror = new Matrix(-1f, 0f, 0f, 1f, centerX * 2f, 0f);
 			GraphicsCanvas.lpn(mirror);
 		}
 		base.DrawText(faceBounds);
 		GraphicsCanvas.lpn(state);
+		if (mirror != null)
+		{
+			mirror.Dispose();
+		}
+		IDisposable disposablePen = (object)pen as IDisposable;
+		if (disposablePen != null)
+		{
+			disposablePen.Dispose();
+		}
+		topBrush?.Dispose();
+		frontBrush?.Dispose();
+		sideBrush?.Dispose();
+		boundsPath.Dispose();
+		topPath.Dispose();
+		frontPath.Dispose();
+		sidePath.Dispose();
 	}
 
 	internal static PointF[] ComputeBevelPoints(RectangleF bounds, CopyableItem adjustments)
