@@ -14,10 +14,11 @@ internal sealed class MimeTextPart : IdentifiedItem
         : base(context)
     {
         this.properties = properties;
-        // When the date is DateTime.MinValue, no content is built. Process then fails on the null
+        // When the date is DateTime.MinValue, no content is built. Process then writes an empty
         // stream.
         if (this.properties.lsy() == DateTime.MinValue)
         {
+            this.content = new MemoryStream();
             return;
         }
         this.content = new MemoryStream();
