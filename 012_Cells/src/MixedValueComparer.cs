@@ -132,7 +132,15 @@ internal sealed class MixedValueComparer : IComparer
         }
         if (a != null)
         {
-            return (!this.ascending) ? (-1) : 1;
+            if (b != null && !(b is string) && !(b is double) && !(b is long) && !(b is int) && !(b is DateTime))
+            {
+                return 0;
+            }
+            return (!this.ascending) ? 1 : (-1);
+        }
+        if (b == null)
+        {
+            return 0;
         }
         if (!this.ascending)
         {
