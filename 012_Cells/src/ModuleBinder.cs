@@ -175,6 +175,7 @@ internal sealed class ModuleBinder
 						view.SetKind(FillStyle2.VeryHidden);
 				}
 			}
+			reader.MoveToElement();
 		}
 
 		if(reader.IsEmptyElement())
@@ -187,13 +188,13 @@ internal sealed class ModuleBinder
 		while(NodeLookup.ReadToElement(reader))
 		{
 			name = reader.GetLocalName();
-			// Inside a custom view, header/footer and page setup go to the view's filter, while
-			// margins go to the sheet's page setup. The extension element is kept as raw outer XML
+			// Inside a custom view, header/footer, margins and page setup go to the view's filter.
+			// The extension element is kept as raw outer XML
 			// without parsing.
 			if(name == StringPool.Lookup(-188006583))
 				ReadHeaderFooter(reader, view.GetFilter());
 			else if(name == StringPool.Lookup(-188007928))
-				ReadMeasure(reader, sheet.GetPageSetup());
+				ReadMeasure(reader, view.GetFilter());
 			else if(name == StringPool.Lookup(-188007910))
 				ReadElement(reader, view.GetFilter(), context);
 			else if(name == StringPool.Lookup(-188009671))
@@ -282,6 +283,11 @@ internal sealed class ModuleBinder
 			// to the current value, so an absent attribute changes nothing.
 			if(reader.GetLocalName() == StringPool.Lookup(-188006759))
 			{
+				if(reader.IsEmptyElement())
+				{
+					reader.Skip();
+					continue;
+				}
 				reader.ReadStartElement();
 				while(reader.GetNodeType() != NodeKind2.EndElement)
 				{
