@@ -127,9 +127,9 @@ internal sealed class MultiPageTiffWriter : BaseEncoder
         this.firstFrame = null;
         this.frameCount = 0;
         ImageCodecInfo[] infoArray = ImageCodecInfo.GetImageEncoders();
-        // The last encoder in the list is never examined; if nothing matches, tiffCodec stays
+        // Every encoder in the list is examined; if nothing matches, tiffCodec stays
         // null.
-        for (int i = 0; i < (infoArray.Length - 1); i++)
+        for (int i = 0; i < infoArray.Length; i++)
         {
             if (infoArray[i].FormatDescription.ToUpper().Equals(StringPool.Lookup(-187711403)))
             {
