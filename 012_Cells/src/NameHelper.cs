@@ -74,7 +74,8 @@ internal sealed class NameHelper
           stringBuilder.Append(charArray[index]);
         }
       }
-      return new string[1] {str};
+      arrayList.Add((object) stringBuilder.ToString());
+      return (string[]) arrayList.ToArray(typeof (string));
     }
     return str.Split(separator);
   }
@@ -162,7 +163,10 @@ internal sealed class NameHelper
             --index2;
             break;
           }
-          index2 = NameHelper.MatchWildcardAt(charArray1, charArray2, index1 + 1, index2);
+          int start = index2;
+          index2 = NameHelper.MatchWildcardAt(charArray1, charArray2, index1 + 1, start);
+          while (index2 + 1 < length2)
+            index2 = NameHelper.MatchWildcardAt(charArray1, charArray2, index1 + 1, ++start);
           // After a *, the literal run that follows must end exactly at the last text character,
           // or there is no match.
           if (index2 >= length2)
@@ -231,7 +235,15 @@ internal sealed class NameHelper
                         --num1;
                         break;
                     }
-                    num1 = NameHelper.MatchWildcardAt(charArray1, charArray2, index1 + 1, num1);
+                    int start = num1;
+                    num1 = NameHelper.MatchWildcardAt(charArray1, charArray2, index1 + 1, start);
+                    while (num1 + 1 < length2)
+                    {
+                        int next = NameHelper.MatchWildcardAt(charArray1, charArray2, index1 + 1, ++start);
+                        if (next >= length2)
+                            break;
+                        num1 = next;
+                    }
                     if (num1 >= length2)
                         return 1;
                     if (num1 + 1 == length2)
@@ -404,12 +416,20 @@ internal sealed class NameHelper
             stringBuilder.Append('\\');
             stringBuilder.Append(charArray[index1]);
             break;
+          case '~':
+            if (index1 + 1 < charArray.Length && ((int) charArray[index1 + 1] == 42 || (int) charArray[index1 + 1] == 63))
+            {
+              ++index1;
+              stringBuilder.Append('\\');
+            }
+            stringBuilder.Append(charArray[index1]);
+            break;
           case '?':
             stringBuilder.Append('.');
             break;
           case '*':
             // A run of * collapses to one ".*".
-            if (index1 != 0 && (int) charArray[index1 - 1] == 42)
+            if (index1 != 0 && (int) charArray[index1 - 1] == 42 && (index1 < 2 || (int) charArray[index1 - 2] != 126))
               break;
             stringBuilder.Append('.');
             stringBuilder.Append(charArray[index1]);
@@ -420,7 +440,7 @@ internal sealed class NameHelper
         }
         ++index1;
       }
-      if (flg && (int) charArray[charArray.Length - 1] != 42)
+      if (flg && ((int) charArray[charArray.Length - 1] != 42 || charArray.Length > 1 && (int) charArray[charArray.Length - 2] == 126))
         stringBuilder.Append('$');
       return (object) new Regex(stringBuilder.ToString(), isRegex ? RegexOptions.IgnoreCase : RegexOptions.None);
     }
