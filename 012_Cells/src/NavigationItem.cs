@@ -528,9 +528,9 @@ internal sealed class NavigationItem
 				{
 					return Host.behr.brub.GetWorkbook().apni().bsns().ypb();
 				}
+				return CachedName;
 			}
-			// With ItemIndex -1 and a non-null cached name, the lookups below use index -1 and
-			// bypass the cache.
+			// Only items with a backing index reach the lookups below.
 			if (GetOwnerTree().HasGroupingOption())
 			{
 				if (GetOwnerTree().Grouping.oze[GetItemIndex()] == null)
