@@ -80,6 +80,7 @@ internal abstract class NodeBuilder
           }
           else
             this.expectedFlags = b.IsEmpty() ? CellFlags3.Horizontal : CellFlags3.Full;
+          this.hasExpectedFlags = true;
         }
         ++this.rowWiseCount;
         if (this.rowWiseCount == 1)
@@ -127,6 +128,7 @@ internal abstract class NodeBuilder
           }
           else
             this.expectedFlags = b.IsReadOnly() ? CellFlags3.Vertical : CellFlags3.Full;
+          this.hasExpectedFlags = true;
         }
         ++this.columnWiseCount;
         if (this.columnWiseCount == 1)
@@ -176,6 +178,7 @@ internal abstract class NodeBuilder
             this.expectedFlags = !b.IsEmpty() ? CellFlags3.Vertical : CellFlags3.None;
           else
             this.expectedFlags = !b.IsEmpty() ? CellFlags3.Full : CellFlags3.Horizontal;
+          this.hasExpectedFlags = true;
         }
         ++this.fullCount;
         if (this.fullCount == 1)
@@ -538,9 +541,10 @@ internal abstract class NodeBuilder
                 if (reordered)
                 {
                   order[fullIndex] = index;
-                  ordered[fullIndex] = cursor;
-                  ++fullIndex;
                 }
+                if (ordered != null)
+                  ordered[fullIndex] = cursor;
+                ++fullIndex;
               }
             }
             else if (!reordered && fullIndex > 0 && seen < total)
