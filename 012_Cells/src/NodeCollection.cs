@@ -184,6 +184,7 @@ internal sealed class NodeCollection : CollectionBase
 
                 // Put in cache
                 source.bcxb().AddRecord( newHyperlink );
+                item.sourceIndex = newHyperlink.tjo();
             }
         }
     }
@@ -205,7 +206,7 @@ internal sealed class NodeCollection : CollectionBase
 
             // The copy keeps the source item's ID and is appended at the same position, so the ID
             // to index mapping carries over.
-            clonedResult.CopyFrom( item, null );
+            clonedResult.CopyFrom( item, pathResolver );
             clonedResult.tjg( item.tjo() );
 
             this.AddItem( clonedResult );
