@@ -291,7 +291,7 @@ internal sealed partial class NormalDistribution
         result = Math.Pow(a + 5.5, a + 0.5) * result / Math.Exp(a + 5.5);
         if (reflect)
         {
-            result = Math.PI * a / Math.Sin(Math.PI * a);
+            result = Math.PI * a / (result * Math.Sin(Math.PI * a));
         }
         return result;
     }
