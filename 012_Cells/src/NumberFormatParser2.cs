@@ -218,7 +218,7 @@ internal sealed class NumberFormatParser2
                     run.Properties.Add(numeratorEntry);
                     pos = end;
                     end = SkipChar(chars, '?', end);
-                    string[] denominatorEntry = new string[] { StringPool.Lookup(-187953857), FormatConverter.FormatInt(end - pos) };
+                    string[] denominatorEntry = new string[] { StringPool.Lookup(-187953857), FormatConverter.FormatInt(end - pos - 1) };
                     run.Properties.Add(denominatorEntry);
                     run = Runs.AppendRun(run);
                     // end is already past the last '?', so pos is set back by one to allow for the
@@ -343,9 +343,9 @@ internal sealed class NumberFormatParser2
                 case 'd':
                     end = SkipCharIgnoreCase(chars, 'd', pos);
                     Kind = CellFormatKind.Date;
-                    // Only exactly four 'd' characters give a weekday run. Any other width is a
-                    // day of the month.
-                    if (end - pos == 4)
+                    // Three or four 'd' characters give a weekday run, four being the long form.
+                    // Any other width is a day of the month.
+                    if (end - pos == 3 || end - pos == 4)
                     {
                         run = new WorksheetSnapshot(Document3.DayOfWeek, null);
                     }
@@ -353,7 +353,7 @@ internal sealed class NumberFormatParser2
                     {
                         run = new WorksheetSnapshot(Document3.Day, null);
                     }
-                    if (end - pos >= 2)
+                    if (end - pos >= 2 && end - pos != 3)
                     {
                         run.Properties.Add(DefaultProperties);
                     }
@@ -418,12 +418,13 @@ internal sealed class NumberFormatParser2
                     continue;
                 case 'E':
                 case 'e':
-                    // An 'e' with no earlier run is plain text. Otherwise it turns the previous
-                    // run into scientific notation.
-                    if (run == null)
+                    // An 'e' with no earlier run, or after a literal run, is plain text. Otherwise
+                    // it turns the previous run into scientific notation.
+                    if (run == null || run.Kind == Document3.Literal)
                     {
                         run = new WorksheetSnapshot(Document3.Literal, ch.ToString());
                         run = Runs.AppendRun(run);
+                        end = pos + 1;
                     }
                     else
                     {
@@ -476,6 +477,7 @@ internal sealed class NumberFormatParser2
                         {
                             Kind = CellFormatKind.Number;
                         }
+                        hasComma = false; requiredDigits = 0; totalDigits = 0;
                         end = ParseDecimalPlaces(chars, pos, ref hasComma, ref hasDecimalPoint, ref requiredDigits, ref totalDigits);
                         run = new WorksheetSnapshot(Document3.Number, null);
                         run = Runs.AppendRun(run);
@@ -509,6 +511,8 @@ internal sealed class NumberFormatParser2
                         run = Runs.AppendRun(run);
                         continue;
                     }
+                    decimalDigits = 0;
+                    allOptional = true;
                     end = ParseDigitPlaceholders(chars, pos + 1, ref decimalDigits, ref allOptional);
                     // A pattern that starts with '.' gets a Number run made here so the decimal
                     // entry has a run to attach to.
