@@ -108,15 +108,15 @@ internal sealed class NumberFormatSection : ExpressionNode4
             }
             return single;
         }
-        // The end corner is shifted without the whole-row or whole-column checks the start corner
-        // gets.
+        // The end corner is shifted with the same whole-row and whole-column checks the start
+        // corner gets.
         int endRow = next.integerPlaces;
-        if (next.hasIntegerGrouping)
+        if (next.hasIntegerGrouping && endRow != 1048576)
         {
             endRow += parser.bkye;
         }
         int endColumn = next.fractionPlaces;
-        if (next.hasFractionGrouping)
+        if (next.hasFractionGrouping && endColumn != 16384)
         {
             endColumn += parser.bkyf;
         }
