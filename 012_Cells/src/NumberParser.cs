@@ -379,7 +379,7 @@ internal sealed class NumberParser : INamedProperty
 			}
 			// Text that ends right after a separator, or has fewer than three digits after one, is
 			// rejected. "1,23" fails this check.
-			if (groupPos > -1 && start - groupPos < 3)
+			if (groupPos > -1 && start - groupPos < 4)
 			{
 				return null;
 			}
