@@ -569,9 +569,9 @@ internal abstract class NumberPatternFormatter : PatternNumberFormatter
                     }
                 }
             }
-            segmentStarts = new int[runGroups.Length + 1];
-            segmentSkips = new int[segmentStarts.Length];
         }
+        segmentStarts = new int[(runGroups != null ? runGroups.Length : 1) + 1];
+        segmentSkips = new int[segmentStarts.Length];
         subFormatter = new SubFormatter(LocaleProvider, pattern);
     }
 
