@@ -29,6 +29,7 @@ internal sealed class NumericAccumulator : IMatcher {
 
 	public void Reset() {
 		sum = 0.0;
+		count = 0;
 	}
 
 	public double GetSum() {
