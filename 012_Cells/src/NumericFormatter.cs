@@ -205,7 +205,7 @@ internal sealed class NumericFormatter : CharScanner
 				if (!val.IsTextEmpty())
 				{
 					char[] array2 = val.GetChars();
-					Array.Copy(array2, array, array2.Length);
+					Array.Copy(array2, 0, array, num3, array2.Length);
 					num3 += array2.Length;
 				}
 			}
