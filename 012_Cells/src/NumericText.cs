@@ -52,6 +52,7 @@ internal sealed class NumericText
 		int decimalPoints = 0;
 		int exponents = 0;
 		int lastGroup = -1;
+		int groupEnd = -1;
 		for (int i = 0; i < text.Length; i++)
 		{
 			switch (text[i])
@@ -89,6 +90,10 @@ internal sealed class NumericText
 				// "1,23.5" fails.
 				if (lastGroup == -1 || i - lastGroup == 4)
 				{
+					if (groupEnd == -1)
+					{
+						groupEnd = i;
+					}
 					break;
 				}
 				return false;
@@ -105,6 +110,10 @@ internal sealed class NumericText
 					if (i == 0)
 					{
 						return false;
+					}
+					if (groupEnd == -1)
+					{
+						groupEnd = i;
 					}
 					// An exponent marker needs at least one following character; a sign right
 					// after it is consumed here without requiring a digit after it.
@@ -138,7 +147,7 @@ internal sealed class NumericText
 		}
 		// The final group must end with exactly three digits, e.g. "1,234" has its comma at 1 and
 		// length 5.
-		if (lastGroup != -1 && text.Length - lastGroup != 4)
+		if (lastGroup != -1 && (groupEnd == -1 ? text.Length : groupEnd) - lastGroup != 4)
 		{
 			return false;
 		}
@@ -594,7 +603,7 @@ internal sealed class NumericText
 			char[] small;
 			// Negative exponents: if leading zeros would make the text longer than maxDigits
 			// allows, scientific form is kept.
-			if (ePos - exponent > (negative ? (maxDigits + 2) : (maxDigits + 1)))
+			if (ePos - exponent - (negative ? 2 : 1) > maxDigits)
 			{
 				small = new char[text.Length - 2];
 				if (negative)
@@ -634,7 +643,7 @@ internal sealed class NumericText
 			}
 			return new string(small);
 		}
-		if (ePos - exponent > (negative ? (maxDigits + 1) : maxDigits))
+		if (ePos - exponent - (negative ? 1 : 0) > maxDigits)
 		{
 			if (separator != '.')
 			{
