@@ -70,16 +70,16 @@ internal sealed class ObjectCollection : IEnumerable
 		if (links.Count < 1)
 		{
 			links.Add(definition);
-			return 1;
+			return 0;
 		}
 		int index = 0;
-		for (int i = links.Count - 1; i > -1; i--)
+		for (int i = 0; i < links.Count; i++)
 		{
 			NameDefinition existing = links[i];
 			if (existing.aoga())
 			{
 				// Names compare case-insensitively. On a match, the return is the number of
-				// matching entries met so far walking from the end, and nothing is added.
+				// such entries met before it walking from the start, and nothing is added.
 				if (string.Compare(existing.aogg(), name, true) == 0)
 				{
 					return index;
