@@ -803,7 +803,7 @@ internal sealed class ObjectLayoutRenderer
 		case EntryMode.TopRight:
 			return BlendMode.TopLeft;
 		case EntryMode.Left:
-			return BlendMode.TopRight;
+			return BlendMode.Left;
 		case EntryMode.Center:
 			return BlendMode.Center;
 		case EntryMode.Right:
