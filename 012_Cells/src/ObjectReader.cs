@@ -2081,7 +2081,7 @@ internal class ObjectReader : BiffRecordReader
 			case 56:
 			case 88:
 			case 120:
-				output.pwb((byte)(34 | (formula[readPosition] & 0x3F)));
+				output.pwb((byte)(2 | (formula[readPosition] & 0x60)));
 				output.pwb(formula[readPosition + 1]);
 				output.pwb(formula[readPosition + 2]);
 				output.pwb((byte)128);
