@@ -107,7 +107,7 @@ internal sealed class ObjectValue : CellBase
 
 	public override CellBase Clone()
 	{
-		ObjectValue copy = new ObjectValue(boxed);
+		ObjectValue copy = new ObjectValue(RuntimeHelpers.GetObjectValue(boxed));
 		copy.SetFlags(GetFlags());
 		return copy;
 	}
