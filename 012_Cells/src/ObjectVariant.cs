@@ -52,7 +52,7 @@ internal sealed partial class ObjectVariant : CellBase
 	{
 		aeri(source.aerh());
 		int kind = source.aerg();
-		// Kind 15 passes through Convert.ToByte, so a decimal that rounds outside 0 to 255 throws
+		// Kind 15 passes through Convert.ToInt32, so a decimal that rounds outside the int range throws
 		// OverflowException.
 		int value = kind switch
 		{
@@ -62,7 +62,7 @@ internal sealed partial class ObjectVariant : CellBase
 			3 => (int)((Int32Variant)source).akap(), 
 			13 => Convert.ToInt32(((CharVariant)source).atox()), 
 			20 => (int)(uint)((UIntPtrVariant)source).bbsq(), 
-			15 => Convert.ToByte(((DecimsytaFennt)source).GetValue()), 
+			15 => Convert.ToInt32(((DecimsytaFennt)source).GetValue()), 
 			17 => ((SByteVariant)source).apra(), 
 			22 => (int)((UInt16Variant)source).buef(), 
 			16 => ((SingleVariant)source).aqjo(), 
