@@ -63,8 +63,8 @@ internal sealed class OctagonShape : ShapeBase3
         float width = bounds.Width;
         float height = bounds.Height;
         float adjust = 0f;
-        // The first adjustment value, when present, moves the eighth point from the centre toward
-        // the top right; it defaults to 0, the centre.
+        // The first adjustment value, when present, is read into adjust; it defaults to 0. The
+        // eighth point is the top-right corner, cut like the other corners.
         if (adjustments != null && adjustments.GetOrCreateItems().Count > 0)
         {
             adjust = (float)adjustments.GetOrCreateItems()[0].argg();
@@ -81,7 +81,7 @@ internal sealed class OctagonShape : ShapeBase3
             new PointF(left, centerY),
             new PointF(left + width * inset, top + height * inset),
             new PointF(centerX, top),
-            new PointF(centerX + adjust * width / 2f, centerY - adjust * height / 2f)
+            new PointF(left + width * (1f - inset), top + height * inset)
         };
     }
 }
