@@ -79,8 +79,8 @@ internal sealed class OffsetStream : Stream, IDisposable
 	{
 		get
 		{
-			// Length is the base stream's full length, not reduced by the start offset.
-			long value = this.baseStream.Length;
+			// Length is the base stream's full length, reduced by the start offset.
+			long value = this.baseStream.Length - this.startOffset;
 			return value;
 		}
 	}
