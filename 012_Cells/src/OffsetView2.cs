@@ -3,7 +3,7 @@ using System.Text;
 /// <summary>
 /// Mirrors the source so that row r maps to lastIndex - r and column c maps to lastPosition - c.
 /// Both bounds are captured once, so later changes to the source are not seen. For example, a
-/// source count of 9 gives a view count of 10, with row 0 reading row 9.
+/// source count of 9 gives a view count of 9, with row 0 reading row 8.
 /// </summary>
 internal sealed class OffsetView2 : IReaderSource
 {
@@ -14,8 +14,8 @@ internal sealed class OffsetView2 : IReaderSource
     internal OffsetView2(IReaderSource source)
     {
         this.source = source;
-        this.lastIndex = this.source.GetCount();
-        this.lastPosition = this.source.GetPosition();
+        this.lastIndex = this.source.GetCount() - 1;
+        this.lastPosition = this.source.GetPosition() - 1;
     }
 
     public int GetCount()
