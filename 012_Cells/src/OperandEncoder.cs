@@ -296,7 +296,7 @@ internal sealed partial class OperandEncoder
 				{
 				case 36:
 				case 68:
-					OperandEncoder.CombinePairs(a, b);
+					return OperandEncoder.CombinePairs(a, b);
 					break;
 				case 58:
 				{
@@ -304,7 +304,7 @@ internal sealed partial class OperandEncoder
 					BaseOffsetOperand second = (BaseOffsetOperand)b;
 					if (first.GetBaseOperand().GetIndex() == second.GetBaseOperand().GetIndex())
 					{
-						OperandEncoder.CombinePairs(a, b);
+						return OperandEncoder.CombinePairs(a, b);
 					}
 					break;
 				}
@@ -321,12 +321,12 @@ internal sealed partial class OperandEncoder
 					BaseOffsetOperand second = (BaseOffsetOperand)b;
 					if (first.GetBaseOperand().GetIndex() == second.GetBaseOperand().GetIndex())
 					{
-						OperandEncoder.CombinePairs(a, b);
+						return OperandEncoder.CombinePairs(a, b);
 					}
 					break;
 				}
 				case 100:
-					OperandEncoder.CombinePairs(a, b);
+					return OperandEncoder.CombinePairs(a, b);
 					break;
 				}
 			}
