@@ -71,13 +71,13 @@ internal sealed class OperandSequence : Asn1Object
 
 	internal override void Emit(TaggedWriter writer)
 	{
-		// Null optional parts are skipped when writing; the tail is always wrapped in context tag
-		// 8, and the whole body is written as a constructed element with tag 8.
+		// Null optional parts are skipped when writing; the tail is wrapped in a context tag equal
+		// to the variant, and the whole body is written as a constructed element with tag 8.
 		MemoryStream memoryStream = new MemoryStream();
 		WriteElement(memoryStream, primaryMarker);
 		WriteElement(memoryStream, secondaryMarker);
 		WriteElement(memoryStream, payload);
-		WriteElement(memoryStream, new AsnContextTag(8, tail));
+		WriteElement(memoryStream, new AsnContextTag(variant, tail));
 		writer.WriteTaggedIntAndBytes(32, 8, memoryStream.ToArray());
 	}
 
@@ -141,11 +141,10 @@ internal sealed class OperandSequence : Asn1Object
 
 	public void SetVariant(int value)
 	{
-		// Checks the value already stored, not the new argument, so an out-of-range value is
-		// accepted once and only rejected on the next call.
-		if (variant < 0 || variant > 2)
+		// Rejects any new value outside the range 0 to 2 before storing it.
+		if (value < 0 || value > 2)
 		{
-			throw new InvalidOperationException(StringPool.Lookup(-188338535) + variant);
+			throw new InvalidOperationException(StringPool.Lookup(-188338535) + value);
 		}
 		variant = value;
 	}
