@@ -134,7 +134,7 @@ internal sealed class OrderedDictionary : IDictionary
     /// <summary>
     /// Gets an object that can be used for synchronization.
     /// </summary>
-    public object SyncRoot => false;
+    public object SyncRoot => this;
 
     /// <summary>
     /// Gets a list of all keys in the collection, sorted to the order of insertion.
