@@ -191,6 +191,10 @@ internal sealed class OutlineGrouper
 				else
 				{
 					start = cell.Index + 1;
+					if (!hasNext || ((OutlineCell)cells[i + 1]).Remaining == 0 || ((OutlineCell)cells[i]).Index != ((OutlineCell)cells[i + 1]).Index - 1)
+					{
+						end = cell.Index + 1;
+					}
 				}
 			}
 			if (start > 0 && end > 0)
