@@ -174,6 +174,7 @@ internal sealed partial class OutlinePen : ICloneable, IDisposable
         // shares cap instances with this wrapper.
         OutlinePen copy = new OutlinePen();
         copy.pen = (Pen)pen.Clone();
+        copy.sourceBrush = sourceBrush;
         if (customStartCap != null)
         {
             copy.customStartCap = (CustomLineCap)customStartCap.Clone();
