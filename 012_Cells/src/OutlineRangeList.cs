@@ -145,6 +145,18 @@ internal sealed class OutlineRangeList
 						range.StartVisible = false;
 					}
 				}
+				if (range.End > lastVisible)
+				{
+					range.EndPosition = lastVisiblePosition;
+					range.EndVisible = false;
+				}
+				if (range.Start > lastVisible)
+				{
+					range.StartPosition = 0;
+					range.StartVisible = false;
+					range.EndPosition = 0;
+					range.EndVisible = false;
+				}
 			}
 		}
 		else
