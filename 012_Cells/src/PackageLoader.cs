@@ -370,6 +370,7 @@ internal abstract class PackageLoader : IDisposable
             return;
         WorkbookPartReader partReader = new WorkbookPartReader(this.context);
         partReader.ReadLeadingPart(reader);
+        reader.Close();
         // Recording the path in ProcessedParts marks the part as consumed, so later handling of
         // unread parts can tell it apart. Empty string is only a placeholder value.
         this.context.ProcessedParts[paths[0]] = string.Empty;
@@ -378,12 +379,14 @@ internal abstract class PackageLoader : IDisposable
         if (reader == null)
             return;
         partReader.ReadPart(reader);
+        reader.Close();
         this.context.ProcessedParts[paths[0]] = string.Empty;
         paths = ColorCodec.ResolvePartPaths(this.basePath, trailingPath, false);
         reader = StreamFactory.OpenPart(this.package, paths[0], true);
         if (reader == null)
             return;
         partReader.ReadTrailingPart(reader);
+        reader.Close();
         this.context.ProcessedParts[paths[0]] = string.Empty;
         if (extraPath != null)
         {
@@ -403,6 +406,7 @@ internal abstract class PackageLoader : IDisposable
         {
             IconReader iconReader = new IconReader(this.host.GetWorksheets());
             iconReader.Read(reader);
+            reader.Close();
         }
     }
 
@@ -560,7 +564,7 @@ internal abstract class PackageLoader : IDisposable
         }
         // Without KeepCalcChain the loaded calc data is reset. Here calc is non-null, because of
         // the return above.
-        if (!this.context.Controls.KeepCalcChain)
+        if (this.context.Controls != null && !this.context.Controls.KeepCalcChain)
         {
             calc.Reset();
         }
@@ -641,6 +645,7 @@ internal abstract class PackageLoader : IDisposable
         ConfigDirectiveReader directives = new ConfigDirectiveReader(this.context);
         if (!directives.ReadDirectives(reader))
         {
+            reader.Close();
             // If the directive reader already set HasError, the failure is reported as an IO
             // error, otherwise as a file format error.
             if (this.context.HasError)
@@ -884,7 +889,7 @@ internal abstract class PackageLoader : IDisposable
         else
         {
             ApplyValue(sheet);
-            if (this.context.Controls.GetBinder() != null)
+            if (this.context.Controls != null && this.context.Controls.GetBinder() != null)
             {
                 sheet.Sheet.Attach(this.context.Controls.GetBinder());
             }
