@@ -60,15 +60,13 @@ internal sealed class PackageSaver : WriterBase, IDisposable
         }
         if (workbookData.LinkEntries != null)
         {
-            // Only the first link entry with StartIndex 0 gets a new id from the counter. Later
-            // zero entries keep 0.
+            // Every link entry with StartIndex 0 gets a new id from the counter.
             foreach (EntryBase entry in workbookData.LinkEntries)
             {
                 if (entry.StartIndex == 0)
                 {
                     workbookData.LinkEntries.IdCounter++;
                     entry.StartIndex = workbookData.LinkEntries.IdCounter;
-                    break;
                 }
             }
         }
@@ -257,11 +255,12 @@ internal sealed class PackageSaver : WriterBase, IDisposable
                     MemoryStream documentStream = new MemoryStream();
                     recordWriter.WriteToStream(documentStream);
                     string documentName = StringConverter.FormatIntSpecE(document.Entry.StartIndex);
-                    // A document stream already in the folder is kept, not overwritten.
-                    if (!documentsFolder.Contains(documentName))
+                    // A document stream already in the folder is replaced with the current content.
+                    if (documentsFolder.Contains(documentName))
                     {
-                        documentsFolder.SetStream(documentName, documentStream);
+                        documentsFolder.Remove(documentName);
                     }
+                    documentsFolder.SetStream(documentName, documentStream);
                 }
             }
         }
