@@ -138,7 +138,7 @@ internal sealed class PackageWriter : IStreamTarget, IDisposable {
 		if (a.CanSeek) {
 			a.Seek(0L, SeekOrigin.Begin);
 			byte[] array = new byte[(int)a.Length];
-			a.Read(array, 0, array.Length);
+			for (int n = 0, k; n < array.Length && (k = a.Read(array, n, array.Length - n)) > 0; n += k) {}
 			return array;
 		}
 		byte[] result;
@@ -161,9 +161,12 @@ internal sealed class PackageWriter : IStreamTarget, IDisposable {
 	internal void WriteIndex(ddy a, jty b) {
 		aab entry = a.akod(StringTable.buhs(-1669451106));
 		Stream stream = a.aknu(entry);
-		// Only the index entry is written with r true, so the header rewrite applies to it alone.
-		this.WriteEntry(this.headerOptions, entry.qtf(), stream, b, true);
-		stream.Close();
+		try {
+			// Only the index entry is written with r true, so the header rewrite applies to it alone.
+			this.WriteEntry(this.headerOptions, entry.qtf(), stream, b, true);
+		} finally {
+			stream.Close();
+		}
 	}
 	/// <summary>
 	/// The index goes in first. Entries matched by name are then copied unchanged, and other
@@ -172,31 +175,37 @@ internal sealed class PackageWriter : IStreamTarget, IDisposable {
 	/// </summary>
 	internal void WriteAll(jty a) {
 		Stream stream = FeatureFlags.axrd(StringTable.buhs(-1669451072));
-		ddy source = ddy.aknu(stream);
-		this.WriteIndex(source, a);
-		IEnumerator enumerator = source.GetEnumerator();
-		while (enumerator.MoveNext()) {
-			aab entry = (aab)enumerator.Current;
-			if (entry.qtf().Contains(StringTable.buhs(-1669451034)) || entry.qtf().EndsWith(StringTable.buhs(-1669451263)) || entry.qtf().EndsWith(StringTable.buhs(-1669528129))) {
-				Stream stream2 = source.aknu(entry);
-				try {
-					this.CopyEntry(a, entry.qtf(), stream2);
-				} finally {
-					if (stream2 != null) {
-						((IDisposable)stream2).Dispose();
+		try {
+			ddy source = ddy.aknu(stream);
+			this.WriteIndex(source, a);
+			IEnumerator enumerator = source.GetEnumerator();
+			while (enumerator.MoveNext()) {
+				aab entry = (aab)enumerator.Current;
+				if (entry.qtf().Contains(StringTable.buhs(-1669451034)) || entry.qtf().EndsWith(StringTable.buhs(-1669451263)) || entry.qtf().EndsWith(StringTable.buhs(-1669528129))) {
+					Stream stream2 = source.aknu(entry);
+					try {
+						this.CopyEntry(a, entry.qtf(), stream2);
+					} finally {
+						if (stream2 != null) {
+							((IDisposable)stream2).Dispose();
+						}
+					}
+				} else if (!entry.qtn()) {
+					try {
+						Stream stream3 = source.aknu(entry);
+						try {
+							this.WriteEntry(this.headerOptions, entry.qtf(), stream3, a, false);
+						} finally {
+							stream3.Close();
+						}
+					} catch (Exception ex) {
+						throw new DataTypeException(LoadErrorKind.InvalidData, ex.Message);
 					}
 				}
-			} else if (!entry.qtn()) {
-				try {
-					Stream stream3 = source.aknu(entry);
-					this.WriteEntry(this.headerOptions, entry.qtf(), stream3, a, false);
-					stream3.Close();
-				} catch (Exception ex) {
-					throw new DataTypeException(LoadErrorKind.InvalidData, ex.Message);
-				}
 			}
+		} finally {
+			stream.Close();
 		}
-		stream.Close();
 		a.bzlr();
 	}
 	internal static epr CreateEntry(string a, jty b, string e) {
