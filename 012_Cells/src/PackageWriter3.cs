@@ -439,24 +439,26 @@ internal sealed class PackageWriter3 : XmlSignatureBuilder
 		int num = 0;
 		PackageEntry entry = package.bypw(StringPool.Lookup(-187701697));
 		ArchiveBuilder builder = new ArchiveBuilder();
-		Stream source = package.bypn(entry);
-		builder.AddStream(source);
-		foreach (ElementNode5 node in builder.GetSource().bwuu())
+		using (Stream source = package.bypn(entry))
 		{
-			if (node.apvu() == StringPool.Lookup(-187695538))
+			builder.AddStream(source);
+			foreach (ElementNode5 node in builder.GetSource().bwuu())
 			{
-				if (XmlSignatureWriter2.GetAttributeValue(node, StringPool.Lookup(-187696086)) == StringPool.Lookup(-187698341))
+				if (node.apvu() == StringPool.Lookup(-187695538))
 				{
-					string partName = XmlSignatureWriter2.GetAttributeValue(node, StringPool.Lookup(-187695889));
-					Match match = partNamePattern.Match(partName);
-					if (match.Groups.Count == 3)
+					if (XmlSignatureWriter2.GetAttributeValue(node, StringPool.Lookup(-187696086)) == StringPool.Lookup(-187698341))
 					{
-						// int.Parse throws if the first capture is not a valid int, for example
-						// when it overflows.
-						int num2 = int.Parse(match.Groups[1].Value);
-						if (num2 > num)
+						string partName = XmlSignatureWriter2.GetAttributeValue(node, StringPool.Lookup(-187695889));
+						Match match = partNamePattern.Match(partName);
+						if (match.Success && match.Groups.Count == 3)
 						{
-							num = num2;
+							// int.Parse throws if the first capture is not a valid int, for example
+							// when it overflows.
+							int num2 = int.Parse(match.Groups[1].Value);
+							if (num2 > num)
+							{
+								num = num2;
+							}
 						}
 					}
 				}
