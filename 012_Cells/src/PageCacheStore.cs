@@ -78,7 +78,7 @@ internal sealed class PageCacheStore : IDisposable
 				{
 					if (cell.MarginLeft == 1 && cell.MarginTop == 1)
 					{
-						// Counts every empty entry after this one, not only adjacent ones, and
+						// Counts the empty entries directly after this one, and
 						// HideFollowingCells hides that many entries right after this one.
 						int extraWidth = this.CountEmptyFollowing(count, i);
 						if (extraWidth > 0)
@@ -198,6 +198,10 @@ internal sealed class PageCacheStore : IDisposable
 			if (string.IsNullOrEmpty(this.entries[j].Text))
 			{
 				extra++;
+			}
+			else
+			{
+				break;
 			}
 		}
 		return extra;
