@@ -11,9 +11,8 @@ internal sealed class PageCollection : CollectionBase
 	public int Insert(int index, IPathSegment segment)
 	{
 		InnerList.Insert(index, segment);
-		// Returns the index of the last element, not the insertion point, unless index equals the
-		// old count.
-		return InnerList.Count - 1;
+		// Returns the index at which the segment was inserted.
+		return index;
 	}
 
 	[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
