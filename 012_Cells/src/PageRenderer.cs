@@ -37,8 +37,8 @@ internal sealed class PageRenderer
 	}
 
 	/// <summary>
-	/// Stops at the first block with no section or an empty section, so later blocks are not laid
-	/// out. Bounds are always overwritten with a fixed 800 by 600 rectangle, whatever the model
+	/// Skips any block with no section or an empty section and lays out the later blocks.
+	/// Bounds are always overwritten with a fixed 800 by 600 rectangle, whatever the model
 	/// holds.
 	/// </summary>
 	public void LayoutElements(PageModel model, DrawingGroup group, ref System.Drawing.RectangleF bounds, bool measure)
@@ -59,7 +59,7 @@ internal sealed class PageRenderer
 			}
 			if (section == null || section.Items.Count == 0)
 			{
-				return;
+				continue;
 			}
 			for (int itemIndex = 0; itemIndex < section.Items.Count; itemIndex++)
 			{
@@ -210,8 +210,8 @@ internal sealed class PageRenderer
 
 	/// <summary>
 	/// Uses only the first style whose Title matches and whose Subtitle equals the pooled key. For
-	/// example, a Footer of 50 with a factor of 25.4 gives about 1.97. A factor of 0 gives
-	/// infinity, or NaN when the Footer is 0.
+	/// example, a Footer of 50 with a factor of 25.4 gives about 1.97. A factor of 0 leaves the
+	/// scale undivided.
 	/// </summary>
 	public double ScaleFor(string name, System.Collections.ArrayList styles)
 	{
@@ -231,7 +231,10 @@ internal sealed class PageRenderer
 							scale = double.Parse(style.Footer);
 						}
 						double factor = UnitFactor(style.Caption);
-						scale /= factor;
+						if (factor != 0d)
+						{
+							scale /= factor;
+						}
 						break;
 					}
 				}
@@ -241,8 +244,7 @@ internal sealed class PageRenderer
 	}
 
 	/// <summary>
-	/// Unknown units map to 1. One pooled unit maps to 0, which makes any division by this factor
-	/// in ScaleFor blow up.
+	/// Unknown units map to 1. One pooled unit maps to 0, which ScaleFor does not divide by.
 	/// </summary>
 	public double UnitFactor(string unit)
 	{
