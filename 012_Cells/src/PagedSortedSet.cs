@@ -62,6 +62,7 @@ internal sealed class PagedSortedSet : IndexedCollectionBase
 		isLoadOnActivation = toClone.isLoadOnActivation;
 		initialModelCount = toClone.initialModelCount;
 		modelSize = toClone.modelSize;
+		ApplyConfiguration(minListSize, blockSize);
 		// Each live page array is copied, so edits through the view never touch the source's
 		// pages.
 		models = new byte[toClone.models.Length][];
@@ -530,7 +531,7 @@ internal sealed class PagedSortedSet : IndexedCollectionBase
 		if (slot == page[0])
 		{
 			SetModelStart(page, slot, end + needed);
-			if (trim && page.Length > end + needed && (page[0] == 32 || (pageIndex << 5) + 32 - 1 == ReadPageValue(page, start)))
+			if (trim && page.Length > end + needed && (page[0] == 32 || GetModelShift(page) + 32 - 1 == ReadPageValue(page, start)))
 			{
 				byte[] shrunk = new byte[end + needed];
 				Array.Copy(page, 0, shrunk, 0, end);
@@ -913,6 +914,7 @@ internal sealed class PagedSortedSet : IndexedCollectionBase
 			byte[] newPage = new byte[Math.Max(chunkBuffer.Offset(), initialBinSize)];
 			models[pageIndex] = newPage;
 			newPage[0] = (byte)take;
+			ChangeModelShift(newPage, PageBaseOf(entries[first].andf));
 			starts = chunkBuffer.WriteBlocks(newPage, 99);
 			for (int k = 1; k < starts.Length; k++)
 			{
@@ -1867,7 +1869,7 @@ internal sealed class PagedSortedSet : IndexedCollectionBase
 		{
 			return (current + 1) << 5;
 		}
-		return -((initialModelCount << 5) | models[initialModelCount][0]);
+		return -((initialModelCount << 5) + models[initialModelCount][0]);
 	}
 
 	public override Cursor GetReverseCursor()
@@ -1900,7 +1902,7 @@ internal sealed class PagedSortedSet : IndexedCollectionBase
 			if (pageIndex > initialModelCount)
 			{
 				byte[] page = models[initialModelCount];
-				from = (pageIndex << 5) + page[0];
+				from = (initialModelCount << 5) + page[0];
 				fromValue = ReadPageValue(page, ModelStart(page, page[0] - 1)) + 1;
 			}
 			else
@@ -1943,7 +1945,7 @@ internal sealed class PagedSortedSet : IndexedCollectionBase
 				int slot = to & 31;
 				if (slot >= page[0])
 				{
-					to = (initialModelCount << 5) + (page[0] - 1);
+					to = (pageIndex << 5) + (page[0] - 1);
 					toValue = ReadPageValue(page, ModelStart(page, page[0] - 1));
 				}
 				else
@@ -1990,7 +1992,7 @@ internal sealed class PagedSortedSet : IndexedCollectionBase
 		extra++;
 		if (initialModelCount + extra >= models.Length)
 		{
-			byte[][] grown = new byte[initialModelCount + extra][];
+			byte[][] grown = new byte[initialModelCount + 1 + extra][];
 			Array.Copy(models, 0, grown, 0, initialModelCount + 1);
 			models = grown;
 		}
@@ -2038,6 +2040,7 @@ internal sealed class PagedSortedSet : IndexedCollectionBase
 					RemoveEntries(i, models[i][0] - length, pageIndex, position);
 					return;
 				}
+				length -= models[i][0];
 			}
 			RemoveEntries(0, 0, pageIndex, position);
 			return;
@@ -2066,6 +2069,7 @@ internal sealed class PagedSortedSet : IndexedCollectionBase
 				RemoveEntries(firstPage, position, i, length - 1);
 				return;
 			}
+			length -= models[i][0];
 		}
 		RemoveEntries(firstPage, position, initialModelCount, models[initialModelCount][0] - 1);
 	}
