@@ -403,7 +403,7 @@ internal sealed partial class PartitionEncoder : StatusReaderBase
         int j;
         if (i - q.bhly < 4)
         {
-            fl[q.bhmi()] = true;
+            fl[p.Size()] = true;
             if (q.bhlz - i < 4)
             {
                 p.IndexOfSpan(q);
@@ -419,7 +419,7 @@ internal sealed partial class PartitionEncoder : StatusReaderBase
         {
             j2 = q.bhlw;
             p.IndexOfSpan(CellRange6.bhma(j2, q.bhly, j2, i - 1));
-            fl[q.bhmi()] = true;
+            fl[p.Size()] = true;
             p.IndexOfSpan(CellRange6.bhma(j2, i, j2, q.bhlz));
             return;
         }
@@ -437,7 +437,7 @@ internal sealed partial class PartitionEncoder : StatusReaderBase
         int j;
         if (i - q.bhlw < 4)
         {
-            fl[q.bhmi()] = true;
+            fl[p.Size()] = true;
             if (q.bhlx - i < 4)
             {
                 p.IndexOfSpan(q);
@@ -453,7 +453,7 @@ internal sealed partial class PartitionEncoder : StatusReaderBase
         {
             j2 = q.bhly;
             p.IndexOfSpan(CellRange6.bhma(q.bhlw, j2, i - 1, j2));
-            fl[q.bhmi()] = true;
+            fl[p.Size()] = true;
             p.IndexOfSpan(CellRange6.bhma(i, j2, q.bhlx, j2));
             return;
         }
@@ -853,7 +853,7 @@ internal sealed class ByteReader2
     
     internal void PopLimit()
     {
-        if (this.limitStack.GetCount() > 1)
+        if (this.limitStack.GetCount() > 0)
         {
             int size = this.limitStack.GetCount() - 1;
             this.limit = this.limitStack[size];
@@ -938,7 +938,7 @@ internal sealed class ByteReader2
                             for (int i = 0; i < 5; i++)
                             {
                                 num4 = (int)this.buffer[num++];
-                                num3 |= (num4 & 127) << (i * 7 + 35);
+                                num3 |= (int)((long)(num4 & 127) << (i * 7 + 35));
                                 if (num4 < 128)
                                 {
                                     this.position = num;
