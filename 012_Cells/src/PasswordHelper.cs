@@ -47,13 +47,13 @@ internal sealed class PasswordHelper
         int SaltSize = BitConverter.ToInt32(message, offset);
         offset += 4;
 
-        byte[] EncryptSalt = new byte[SaltSize];
-        byte[] EncryptVHI = new byte[SaltSize];
         //SaltSize + message to the constructor
-        if (SaltSize < 0 || (offset + SaltSize * 2) > message.Length)
+        if (SaltSize < 0 || (offset + (long)SaltSize * 2) > message.Length)
         {
             return null;
         }
+        byte[] EncryptSalt = new byte[SaltSize];
+        byte[] EncryptVHI = new byte[SaltSize];
         // Salt and verifier input are SaltSize bytes each, so both must fit after the size field.
         Array.Copy(message, offset, EncryptSalt, 0, SaltSize);
         offset += SaltSize;
