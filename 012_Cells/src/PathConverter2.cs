@@ -71,8 +71,6 @@ internal sealed class PathConverter2
         // PathPoints returns a copy, so it is read once here instead of once per point.
         PointF[] pathPoints = path.PathPoints;
 
-        GraphicsPathIterator iterator = new GraphicsPathIterator(path);
-
         int startIndex;
         int endIndex;
         byte pointType;
@@ -81,6 +79,7 @@ internal sealed class PathConverter2
         int subpathStartIndex;
         int subpathEndIndex;
 
+        using (GraphicsPathIterator iterator = new GraphicsPathIterator(path))
         while (iterator.NextSubpath(out subpathStartIndex, out subpathEndIndex, out isClosed) > 0)
         {
             PathCollection subpath = new PathCollection();
