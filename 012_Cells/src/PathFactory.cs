@@ -94,6 +94,7 @@ internal sealed class PathFactory
         line.aamr().Add(arc.CornerPoint());
         line.aamr().Add(arc.StartPoint());
         path.aroh(line);
+        path.IsClosed(true);
         return element;
     }
 
@@ -127,25 +128,25 @@ internal sealed class PathFactory
         BezierCurve topLine = new BezierCurve();
         topLine.aamr().Add(new PointF(bounds.Right - halfCorner.Width, bounds.Top));
         path.aroh(topLine);
-        ArcShape3 topRight = CreateArcFromPoints(new RectangleF((bounds.Right - cornerSize.Width), bounds.Top, cornerSize.Width, cornerSize.Height), new PointF((bounds.Right - halfCorner.Width), bounds.Top), new PointF(bounds.Right, (bounds.Top + halfCorner.Height)));
+        ArcShape3 topRight = CreateArcFromAngles(new RectangleF((bounds.Right - cornerSize.Width), bounds.Top, cornerSize.Width, cornerSize.Height), 270f, 90f);
         path.aroh(topRight);
 
         BezierCurve rightLine = new BezierCurve();
         rightLine.aamr().Add(new PointF(bounds.Right, (bounds.Bottom - halfCorner.Height)));
         path.aroh(rightLine);
-        ArcShape3 bottomRight = CreateArcFromPoints(new RectangleF((bounds.Right - cornerSize.Width), (bounds.Bottom - cornerSize.Height), cornerSize.Width, cornerSize.Height), new PointF(bounds.Right, (bounds.Bottom - halfCorner.Height)), new PointF((bounds.Right - halfCorner.Width), bounds.Bottom));
+        ArcShape3 bottomRight = CreateArcFromAngles(new RectangleF((bounds.Right - cornerSize.Width), (bounds.Bottom - cornerSize.Height), cornerSize.Width, cornerSize.Height), 0f, 90f);
         path.aroh(bottomRight);
 
         BezierCurve bottomLine = new BezierCurve();
         bottomLine.aamr().Add(new PointF((bounds.Left + halfCorner.Width), bounds.Bottom));
         path.aroh(bottomLine);
-        ArcShape3 bottomLeft = CreateArcFromPoints(new RectangleF(bounds.Left, (bounds.Bottom - cornerSize.Height), cornerSize.Width, cornerSize.Height), new PointF((bounds.Left + halfCorner.Width), bounds.Bottom), new PointF(bounds.Left, (bounds.Bottom - halfCorner.Height)));
+        ArcShape3 bottomLeft = CreateArcFromAngles(new RectangleF(bounds.Left, (bounds.Bottom - cornerSize.Height), cornerSize.Width, cornerSize.Height), 90f, 90f);
         path.aroh(bottomLeft);
 
         BezierCurve leftLine = new BezierCurve();
         leftLine.aamr().Add(new PointF(bounds.Left, (bounds.Top + halfCorner.Height)));
         path.aroh(leftLine);
-        ArcShape3 topLeft = CreateArcFromPoints(new RectangleF(bounds.Left, bounds.Top, cornerSize.Width, cornerSize.Height), new PointF(bounds.Left, (bounds.Top + halfCorner.Height)), new PointF((bounds.Left + halfCorner.Width), bounds.Top));
+        ArcShape3 topLeft = CreateArcFromAngles(new RectangleF(bounds.Left, bounds.Top, cornerSize.Width, cornerSize.Height), 180f, 90f);
         path.aroh(topLeft);
 
         return element;
@@ -297,10 +298,6 @@ internal sealed class PathFactory
         currentType = SegmentType2.Start;
         for (index = 0; index < points.Length; index++)
         {
-            if (types[index] == SegmentType2.Start)
-            {
-                currentPoints = new ArrayList();
-            }
             if ((currentType != SegmentType2.Start) && (currentType != types[index]))
             {
                 AppendSegment(ref path, currentPoints, currentType);
@@ -310,6 +307,10 @@ internal sealed class PathFactory
                 {
                     currentPoints.Add(points[index - 1]);
                 }
+            }
+            if (types[index] == SegmentType2.Start)
+            {
+                currentPoints = new ArrayList();
             }
             // Points are dropped until a Start type has created a list.
             if (currentPoints != null)
