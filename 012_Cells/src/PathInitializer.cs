@@ -36,6 +36,10 @@ internal sealed class PathInitializer
 		float currentY = 0f;
 		// Commas count as separators, so "10,20" and "10 20" parse alike.
 		string text = shape.GetTitle().Replace(',', ' ').Trim();
+		if (text.Length == 0)
+		{
+			return;
+		}
 		// The text must open with a command letter. An empty title returns earlier.
 		char c = text[num++];
 		char c2 = ' ';
@@ -303,6 +307,10 @@ internal sealed class PathInitializer
 				controlY = currentY;
 			}
 		}
+		if ((c == 'Z' || c == 'z') && c2 != c)
+		{
+			ClosePath();
+		}
 	}
 
 	private void MoveTo(float x, float y, bool absolute)
@@ -380,7 +388,7 @@ internal sealed class PathInitializer
 		PointF end = current;
 		if (radiusX == 0f && radiusY == 0f)
 		{
-			LineTo(radiusX, radiusY, absolute);
+			shape.AddVertex(current);
 			return;
 		}
 		// Turns the endpoint form into a centre form. x1 and y1 are half the chord, rotated into
@@ -389,11 +397,11 @@ internal sealed class PathInitializer
 		float cos = (float)Math.Cos(angle * ((float)Math.PI / 180f));
 		float x1 = cos * (start.X - end.X) / 2f + sin * (start.Y - end.Y) / 2f;
 		float y1 = (0f - sin) * (start.X - end.X) / 2f + cos * (start.Y - end.Y) / 2f;
-		float radicand = radiusX * radiusX * radiusY * radiusY - radiusX * radiusY * y1 * y1 - radiusY * radiusY * x1 * x1;
+		float radicand = radiusX * radiusX * radiusY * radiusY - radiusX * radiusX * y1 * y1 - radiusY * radiusY * x1 * x1;
 		float coefficient;
 		if (radicand < 0.0)
 		{
-			coefficient = (float)Math.Sqrt(1.0 - radicand / (radiusX * radiusY * radiusY * radiusY));
+			coefficient = (float)Math.Sqrt(1.0 - radicand / (radiusX * radiusX * radiusY * radiusY));
 			radiusX *= coefficient;
 			radiusY *= coefficient;
 			coefficient = 0f;
