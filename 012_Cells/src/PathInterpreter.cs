@@ -110,10 +110,10 @@ internal sealed class PathInterpreter
                     EnsureStarted();
                     for (j = 0; j + 2 < curCoord.Length; j += 3)
                     {
-                        stl = curCoord[0];
+                        stl = curCoord[j];
                         str = curCoord[j + 1];
                         ctr = curCoord[j + 2];
-                        sz = new SizeF(str.X * (float)Math.Cos(ctr.X * 180f / Math.PI), str.Y * (float)Math.Sin(ctr.X));
+                        sz = new SizeF(str.X * (float)Math.Cos(ctr.X * Math.PI / 180f), str.Y * (float)Math.Sin(ctr.X * Math.PI / 180f));
                         pt = new PointF(stl.X + sz.Width, stl.Y + sz.Height);
                         adgAngle = this.SweepDegrees(ctr.X, ctr.Y, false);
                         if (isArc)
@@ -137,10 +137,10 @@ internal sealed class PathInterpreter
                     // radians.
                     for (j = 0; j + 3 < curCoord.Length; j += 4)
                     {
-                        stl = curCoord[0];
-                        sbr = curCoord[1];
-                        ctr = curCoord[2];
-                        ptR = curCoord[3];
+                        stl = curCoord[j];
+                        sbr = curCoord[j + 1];
+                        ctr = curCoord[j + 2];
+                        ptR = curCoord[j + 3];
                         rect = this.MakeRect(stl, sbr);
                         aw = rect.Width / 2;
                         ah = rect.Height / 2;
@@ -177,7 +177,7 @@ internal sealed class PathInterpreter
                         stAngle = -(isAnything ? (y > 0 ? 90 : 270) : (x < 0 ? 0 : 180));
                         adgAngle = -(isAnything ? ((x * y) < 0 ? 90 : -90) : ((x * y) > 0 ? 90 : -90));
                         sz = new SizeF(2 * Math.Abs(x), 2 * Math.Abs(y));
-                        pt = new PointF(currentPoint.X, startPoint.Y);
+                        pt = new PointF(currentPoint.X, currentPoint.Y);
                         if (stAngle < 0)
                             stAngle += 360.0f;
                         if (stAngle == 0)
