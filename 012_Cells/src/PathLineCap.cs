@@ -35,7 +35,7 @@ internal sealed class PathLineCap : CustomLineCap
 		{
 			StrokeJoin = base.StrokeJoin
 		};
-		GetStrokeCaps(out endCap, out baseCap);
+		GetStrokeCaps(out baseCap, out endCap);
 		obj.SetStrokeCaps(baseCap, endCap);
 		return obj;
 	}
