@@ -37,11 +37,17 @@ internal sealed class PathNode : TreeNode2
 		}
 		CompositeTextNode rootNode = new CompositeTextNode();
 		Stream stream = package.OpenStream(entry);
-		builder.AddStream(stream);
-		rootNode.text = StringPool.Lookup(-187695686);
-		base.AddChild(rootNode);
-		this.BuildTree(builder, rootNode);
-		stream.Close();
+		try
+		{
+			builder.AddStream(stream);
+			rootNode.text = StringPool.Lookup(-187695686);
+			base.AddChild(rootNode);
+			this.BuildTree(builder, rootNode);
+		}
+		finally
+		{
+			stream.Close();
+		}
 	}
 
 	/// <summary>
