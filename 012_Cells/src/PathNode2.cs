@@ -548,9 +548,8 @@ internal sealed class PathNode2
                 total[3] = 8192;
                 if (level != 0)
                 {
-                    // level*2 copies more slots than the levels above this one. The source array
-                    // must therefore be at least 4+3*level long.
-                    Array.Copy(path, 4, total, 4, level * 2);
+                    // Copies only the positions of the levels above this one.
+                    Array.Copy(path, 4, total, 4, level);
                 }
                 total[4 + level] = this.position;
                 result.Add(total);
