@@ -54,8 +54,8 @@ internal sealed class PathPointHelper : ShapeBase3
         long num2 = 0L;
         if (shape.GetAdjustments() != null)
         {
-            // A non-empty list is read at indexes 0 and 1, so it must hold at least two values.
-            if (shape.GetAdjustments().avsr.Count > 0)
+            // The list is read at indexes 0 and 1 only when it holds at least two values.
+            if (shape.GetAdjustments().avsr.Count > 1)
             {
                 num = Convert.ToInt64(shape.GetAdjustments().avsr[0]);
                 num2 = Convert.ToInt64(shape.GetAdjustments().avsr[1]);
@@ -156,6 +156,10 @@ internal sealed class PathPointHelper : ShapeBase3
             this.GraphicsCanvas.lpn(graphicsState);
             brush.Dispose();
             graphicsPath.Dispose();
+        }
+        foreach (GraphicsPath path in array)
+        {
+            path.Dispose();
         }
     }
 }
