@@ -122,10 +122,16 @@ internal sealed class PathRenderer4 : ShapeBase2
         System.Drawing.Brush brush = null;
 
         if (shapePath == null)
+        {
+            this.Canvas.RestoreState(savedState);
             return;
+        }
         int pathCount = shapePath.Length;
         if (pathCount == 0)
+        {
+            this.Canvas.RestoreState(savedState);
             return;
+        }
         for (int i = 0; i < pathCount; i++)
         {
             // Filling needs both a shape fill and the figure's IsComplete flag. Outlining needs a
@@ -134,6 +140,7 @@ internal sealed class PathRenderer4 : ShapeBase2
             {
                 brush = CanvasPainter.CreateFillBrush(this.Shape.GetFill(), shapePath[i].Path);
                 this.Canvas.FillPath(brush, shapePath[i].Path);
+                brush.Dispose();
             }
             if (!this.Shape.GetLine().IsNone() && (shapePath[i].IsClosed))
                 this.Canvas.DrawPath(pen, shapePath[i].Path);
