@@ -74,7 +74,7 @@ internal abstract class PathResolverBase
         // "xl/media/a.png" it keeps "xl/", then adds one "../" per '/' left in fromPath, giving
         // "../media/a.png".
         int length = System.Math.Min(fromPath.Length, toPath.Length);
-        int lastSlash = 0;
+        int lastSlash = -1;
         int i;
         for (i = 0; i < length; i++)
         {
