@@ -98,17 +98,20 @@ internal sealed class PathShapeRenderer2 : ShapeBase2
         // the callout geometry, then return early.
         if (adjustX > 0 && adjustY > 0 && scaledX <= bounds.Width && scaledY <= bounds.Height)
         {
+            if (!Shape.rlv().arwz())
+            {
+                using (GraphicsPath fillPath = new GraphicsPath())
+                {
+                    fillPath.AddRectangle(bounds);
+                    fill = CanvasPainter.CreateFillBrush(Shape.rlv(), fillPath);
+                    bird.lpn(fill, bounds);
+                    fill.Dispose();
+                }
+            }
+
             if (!Shape.rlw().nzn())
             {
                 bird.lpn(pen, bounds);
-            }
-
-            if (!Shape.rlv().arwz())
-            {
-                GraphicsPath fillPath = new GraphicsPath();
-                fillPath.AddRectangle(bounds);
-                fill = CanvasPainter.CreateFillBrush(Shape.rlv(), fillPath);
-                bird.lpn(fill, bounds);
             }
 
             DrawContent(Shape.rlu());
