@@ -207,7 +207,7 @@ internal abstract class PatternNode
 	{
 		int childrenSize = 0;
 		bool special = false;
-		if (node.GetBytes() == null)
+		if (node.GetBytes() != null)
 		{
 			CellFlags[] symbols = GetSymbols(node, kind, counter);
 			special = node.IsSpecialPrefix();
@@ -284,7 +284,7 @@ internal abstract class PatternNode
 				childrenSize += MeasureSize(child, childKind, counter, asArray, false);
 			}
 		}
-		int total = childrenSize + node.GetBytes().Length;
+		int total = childrenSize + (node.GetBytes() == null ? 0 : node.GetBytes().Length);
 		switch (node.GetMode())
 		{
 		case TokenKind.External:
