@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -81,7 +82,7 @@ internal sealed class PenRenderer
 		{
 			this.RenderBrush(pen.Brush(), true);
 		}
-		stateWriter.WriteFlatness(pen.Width() < 0 ? 0 : pen.Width(), builder);
+		builder.WriteOperator((pen.Width() < 0 ? 0 : pen.Width()).ToString("0.####", CultureInfo.InvariantCulture) + " w");
 		// The start cap wins. The end cap is used only when the start cap is neither square nor
 		// round.
 		int lineCap = GetLineCapCode(pen);
@@ -90,7 +91,7 @@ internal sealed class PenRenderer
 		stateWriter.WriteLineJoin(lineJoin, builder);
 		if (pen.LineJoin() == LineJoin.MiterClipped)
 		{
-			stateWriter.WriteDashOffset(pen.MiterLimit(), builder);
+			builder.WriteOperator(pen.MiterLimit().ToString("0.####", CultureInfo.InvariantCulture) + " M");
 		}
 		if (pen.DashStyle() != DashStyle.Solid)
 		{
