@@ -23,6 +23,7 @@ internal sealed class PendingRemovalList : ListBase
 					i++;
 				}
 			}
+			count = i;
 			removed = null;
 		}
 		return base.Compact(trim);
