@@ -383,7 +383,7 @@ internal sealed partial class PieChart : IDisposable
 		canvas.lpn(gstate2);
 		GraphicsState gstate3 = canvas.lpx();
 		canvas.lpn(SmoothingMode.AntiAlias, clearPath: true);
-		if (HoleSize > 0f)
+		if (!(HoleSize > 0f))
 		{
 			PaintSlices(canvas);
 		}
@@ -528,7 +528,9 @@ internal sealed partial class PieChart : IDisposable
 		{
 			total += value;
 		}
-		RectangleF pieBounds = ImageTextHelper.GetPathBounds(BuildOutlinePath());
+		GraphicsPath outlinePath = BuildOutlinePath();
+		RectangleF pieBounds = ImageTextHelper.GetPathBounds(outlinePath);
+		outlinePath.Dispose();
 		ArrayList placedRects = new ArrayList();
 		ArrayList anchorPoints = new ArrayList();
 		Slice2[] slices = Slices;
@@ -1126,6 +1128,7 @@ internal sealed partial class PieChart : IDisposable
 			using (Region region = new Region(boundsPath))
 			{
 				region.Xor(slicePath);
+				slicePath.Dispose();
 				if (slice.baxh().GetLineFormat().atob().auwx()
 					.aedd() == aia.aptm || slice.baxh().GetLineFormat().atob().auwx()
 					.aedi()
@@ -1748,7 +1751,7 @@ internal sealed partial class PieChart : IDisposable
 		{
 			Slice2[] parts = ((Slice2)ordered[0]).bawq(180f);
 			ordered[0] = parts[1];
-			if (parts[1].bawq() > 0f)
+			if (parts[0].bawq() > 0f)
 			{
 				ordered.Add(parts[0]);
 			}
