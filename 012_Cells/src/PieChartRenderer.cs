@@ -198,7 +198,7 @@ internal struct PieChartRenderer
 		}
 		else
 		{
-			categoryText = (index == -1) ? chart.GetDefaultCategoryText() : CellRenderer3.FormatValue(chart.GetNumberSettings(), categoryAxis.Values[index], categoryFormat, seriesFormat.ShowCategoryName(), chart.IsDate1904());
+			categoryText = (index < 0 || index >= categoryAxis.Values.Count) ? chart.GetDefaultCategoryText() : CellRenderer3.FormatValue(chart.GetNumberSettings(), categoryAxis.Values[index], categoryFormat, seriesFormat.ShowCategoryName(), chart.IsDate1904());
 		}
 		bool valueLinked = seriesFormat.IsLinkedToSource();
 		if (seriesFormat.ShowPercentage())
