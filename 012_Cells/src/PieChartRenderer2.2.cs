@@ -133,7 +133,10 @@ internal partial struct PieChartRenderer2
 					float width = GetLabelScale(series.kox());
 					GraphicsPath graphicsPath4 = new GraphicsPath();
 					graphicsPath4.AddArc(rect, (float)num3, (float)num4);
-					canvas.lpn(new OutlinePen(Color.Black, width), graphicsPath4);
+					OutlinePen outlinePen = new OutlinePen(Color.Black, width);
+					canvas.lpn(outlinePen, graphicsPath4);
+					outlinePen.Dispose();
+					graphicsPath4.Dispose();
 				}
 			}
 			// The stored bounds use the placed centre for exploded slices and the pie centre
@@ -199,6 +202,7 @@ internal partial struct PieChartRenderer2
 			{
 				SolidBrush brush = new SolidBrush(node2.GetTextFrame().aedi());
 				canvas.lpn(brush, pointF.X - 0.5f, pointF.Y - 0.5f, 1f, 1f, 0f, 360f);
+				brush.Dispose();
 				flag = true;
 			}
 			if ((double)node2.GetWidth() > 0.0)
@@ -219,11 +223,11 @@ internal partial struct PieChartRenderer2
 		{
 			ShapeNode3 node3 = points.aqjd(l);
 			DataLabel2 label = node3.GetLineFormat();
+			num4 = AngleSweep(node3.GetOpacity(), num2);
 			if (!IsRenderable(node3) && label.atoc())
 			{
 				// A zero total yields fraction 0 instead of dividing by zero.
 				double num10 = ((num2 == 0.0) ? 0.0 : (node3.GetOpacity() / num2));
-				num4 = AngleSweep(node3.GetOpacity(), num2);
 				// This is the mid-slice angle in radians, taken from the counter-clockwise angle
 				// num3 minus half the sweep. The remainder keeps it inside one turn.
 				double num11 = (num3 - num4 / 2.0) * (Math.PI * 2.0) / 360.0 % (Math.PI * 2.0);
@@ -254,8 +258,8 @@ internal partial struct PieChartRenderer2
 					object[] value3 = new object[7] { label, rectangleF, arrayList, series.koj(), atnf, label.atnq, num9 };
 					leaderEntries.Add(value3);
 				}
-				num3 -= num4;
 			}
+			num3 -= num4;
 		}
 	}
 
@@ -754,6 +758,7 @@ internal partial struct PieChartRenderer2
 		y = ExportHelper.PassThroughFloat(y);
 		matrix.Translate(x, y);
 		chartArea.rnj().lpn(matrix);
+		matrix.Dispose();
 		return pointF;
 	}
 
