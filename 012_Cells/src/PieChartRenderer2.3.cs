@@ -357,8 +357,14 @@ internal partial struct PieChartRenderer2
 		{
 			Brush brush = new SolidBrush(Color.FromArgb(64, 64, 64));
 			canvas.lpn(brush, secondaryRect.X, secondaryRect.Y, secondaryRect.Width, secondaryRect.Height);
+			brush.Dispose();
 			OutlinePen pen = new OutlinePen(Color.FromArgb(0, 0, 0), 3f);
 			canvas.lpn(pen, secondaryRect.X, secondaryRect.Y, secondaryRect.Width, secondaryRect.Height);
+			IDisposable penHandle = (object)pen as IDisposable;
+			if (penHandle != null)
+			{
+				penHandle.Dispose();
+			}
 		}
 		if (series.kop() && primaryTotal != 0.0 && secondaryValues.Count > 0)
 		{
@@ -380,11 +386,9 @@ internal partial struct PieChartRenderer2
 					lowerStart.X += shift;
 				}
 				int sliceIndex = FindSliceIndex(secondaryStarts, secondarySweeps, tangent * 180.0 / Math.PI);
-				// The secondary nodes follow the primary nodes in point order, and primaryValues
-				// has one extra entry for the "other" slice. So Count - 1 + sliceIndex maps to a
-				// point index. This holds only when the secondary points form the tail of the
-				// series, as they do in the Bottom and default modes.
-				ShapeNode3 edgeNode = series.knl().aqjd(primaryValues.Count - 1 + sliceIndex);
+				// The secondary nodes are stored in slice order, so sliceIndex picks the matching
+				// node in secondaryNodes whichever mode chose the secondary points.
+				ShapeNode3 edgeNode = (ShapeNode3)secondaryNodes[sliceIndex];
 				if (edgeNode.GetWidth() > 0f)
 				{
 					float shift = (float)(secondaryPieRadius * (double)edgeNode.GetWidth() / 100.0);
@@ -396,7 +400,7 @@ internal partial struct PieChartRenderer2
 					lowerEnd.Y -= (float)((double)shift * Math.Sin(direction));
 				}
 				sliceIndex = FindSliceIndex(secondaryStarts, secondarySweeps, 360.0 - tangent * 180.0 / Math.PI);
-				edgeNode = series.knl().aqjd(primaryValues.Count - 1 + sliceIndex);
+				edgeNode = (ShapeNode3)secondaryNodes[sliceIndex];
 				if (edgeNode.GetWidth() > 0f)
 				{
 					float shift = (float)(secondaryPieRadius * (double)edgeNode.GetWidth() / 100.0);
@@ -435,7 +439,7 @@ internal partial struct PieChartRenderer2
 					lowerStart.X += shift;
 				}
 				int sliceIndex = FindSliceIndex(secondaryStarts, secondarySweeps, tangent * 180.0 / Math.PI);
-				ShapeNode3 edgeNode = series.knl().aqjd(primaryValues.Count - 1 + sliceIndex);
+				ShapeNode3 edgeNode = (ShapeNode3)secondaryNodes[sliceIndex];
 				if (edgeNode.GetWidth() > 0f)
 				{
 					float shift = (float)(secondaryPieRadius * (double)edgeNode.GetWidth() / 100.0);
@@ -444,7 +448,7 @@ internal partial struct PieChartRenderer2
 					lowerEnd.Y -= (float)((double)shift * Math.Sin(direction));
 				}
 				sliceIndex = FindSliceIndex(secondaryStarts, secondarySweeps, 360.0 - tangent * 180.0 / Math.PI);
-				edgeNode = series.knl().aqjd(primaryValues.Count - 1 + sliceIndex);
+				edgeNode = (ShapeNode3)secondaryNodes[sliceIndex];
 				if (edgeNode.GetWidth() > 0f)
 				{
 					float shift = (float)(secondaryPieRadius * (double)edgeNode.GetWidth() / 100.0);
