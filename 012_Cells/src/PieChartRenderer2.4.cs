@@ -293,8 +293,10 @@ internal partial struct PieChartRenderer2
 			RectangleF emptyRect = new RectangleF(barX, (float)barY, barWidth, 2f * barWidth);
 			Brush brush = new SolidBrush(Color.FromArgb(64, 64, 64));
 			canvas.lpo(brush, emptyRect.X, emptyRect.Y, emptyRect.Width, emptyRect.Height);
+			brush.Dispose();
 			OutlinePen pen = new OutlinePen(Color.FromArgb(0, 0, 0), 3f);
 			canvas.lpr(pen, emptyRect.X, emptyRect.Y, emptyRect.Width, emptyRect.Height);
+			pen.Dispose();
 		}
 		if (series.kop() && mainTotal != 0.0 && secondaryValues.GetCount() > 0)
 		{
