@@ -93,8 +93,8 @@ internal partial struct PieChartRenderer2
 					flag = true;
 					// outerRadius is recomputed here from this point's explosion and keeps that
 					// value for later points and for the leader length below.
-					outerRadius = (double)bounds.Width / 2.0 / (double)(1f + points[k].GetWidth());
-					double distance = outerRadius * (double)points[k].GetWidth() + outerRadius * (double)(1f + LabelInset);
+					outerRadius = (double)bounds.Width / 2.0 / (double)(1f + points[k].GetWidth() / 100f);
+					double distance = outerRadius * (double)points[k].GetWidth() / 100.0 + outerRadius * (double)(1f + LabelInset);
 					x = distance * Math.Cos(angle);
 					y = distance * Math.Sin(angle);
 					OffsetLabelByQuadrant(ref x, ref y, midAngle - 360.0, sizeF);
@@ -173,6 +173,7 @@ internal partial struct PieChartRenderer2
 							}
 						}
 					}
+					region.Dispose();
 				}
 				startAngle += sweep;
 			}
@@ -555,14 +556,15 @@ internal partial struct PieChartRenderer2
 				label.atnr = elbow;
 				label.atns = anchor;
 			}
-			else if (elbow.Y >= anchor.Y)
+			else if ((elbow = new PointF(topPoint.X, topPoint.Y - leaderLength)).Y >= anchor.Y)
 			{
 				label.atnq = topPoint;
 				label.atnr = elbow;
 				label.atns = anchor;
 			}
-			else if (rightPoint.X - (float)InitialDepth <= anchor.X)
+			else if (!flat && rightPoint.X - (float)InitialDepth <= anchor.X)
 			{
+				corner = new PointF(rightPoint.X - (float)InitialDepth, bottomPoint.Y - leaderLength);
 				label.atnq = anchor;
 				label.atnr = corner;
 				label.atns = corner;
@@ -894,14 +896,14 @@ internal partial struct PieChartRenderer2
 				{
 					area.adce(ref rectangleF);
 					double dy = centerY - (double)rectangleF.Y - (double)rectangleF.Height;
-					double dx = (int)Math.Sqrt(radius * radius - dy * dy);
+					double dx = (int)Math.Sqrt(Math.Max(0, radius * radius - dy * dy));
 					rectangleF.X = (float)(centerX + dx);
 				}
 				if (rectangleF.Right > area.cdem)
 				{
 					area.adce(ref rectangleF);
 					double dy = (double)area.cdem - centerY - (double)rectangleF.Height;
-					double dx = (int)Math.Sqrt(radius * radius - dy * dy);
+					double dx = (int)Math.Sqrt(Math.Max(0, radius * radius - dy * dy));
 					rectangleF.X = (float)(centerX + dx);
 				}
 			}
