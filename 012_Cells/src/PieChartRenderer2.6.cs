@@ -121,6 +121,8 @@ internal partial struct PieChartRenderer2
 		piePath.AddPie(pieRect.X, 0f - pieRect.Y, pieRect.Width, pieRect.Height, pieStartAngle, sweepAngle);
 		Region region = new Region(outerPath);
 		region.Xor(piePath);
+		outerPath.Dispose();
+		piePath.Dispose();
 		// With no visible border, the label box is shrunk before the test so its blank edge does
 		// not count as overlap. Pie-of-pie labels shrink by their padding plus 1 on each side
 		// instead.
