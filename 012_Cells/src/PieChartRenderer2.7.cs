@@ -311,7 +311,7 @@ internal partial struct PieChartRenderer2
                     label = series.knl().aqjd(ordered[ordered.GetCount() - 1]).lhw();
                     DataLabel2 afterPivot = series.knl().aqjd(ordered[pivot + 1]).lhw();
                     float step = plotArea.Bottom - afterPivot.atnf.Bottom;
-                    step /= pivot - 1;
+                    step /= ordered.GetCount() - pivot - 2;
                     for (int i = ordered.GetCount() - 2; i > pivot; i--)
                     {
                         DataLabel2 next = series.knl().aqjd(ordered[i]).lhw();
@@ -343,15 +343,13 @@ internal partial struct PieChartRenderer2
                 }
                 if (label.atnf.X > plotArea.X)
                 {
-                    // The second test is true whenever X is above plotArea.X, so the else branch
-                    // is not reached from here.
-                    if (label.atnf.X + label.atnf.Width / 2 > plotArea.X)
+                    if (label.atnf.X - label.atnf.Width / 2 > plotArea.X)
                     {
                         label.atnf.X -= label.atnf.Width / 2;
                     }
                     else
                     {
-                        label.atnf.X = plotArea.X + label.atnf.Width;
+                        label.atnf.X = plotArea.X;
                     }
                 }
                 label = series.knl().aqjd(ordered[pivot]).lhw();
@@ -382,13 +380,13 @@ internal partial struct PieChartRenderer2
                     label = next;
                     if (label.atnf.X > plotArea.X)
                     {
-                        if (label.atnf.X + label.atnf.Width > plotArea.X)
+                        if (label.atnf.X - label.atnf.Width > plotArea.X)
                         {
                             label.atnf.X -= label.atnf.Width;
                         }
                         else
                         {
-                            label.atnf.X = plotArea.X + label.atnf.Width;
+                            label.atnf.X = plotArea.X;
                         }
                     }
                 }
@@ -402,13 +400,13 @@ internal partial struct PieChartRenderer2
                     label = series.knl().aqjd(ordered[i]).lhw();
                     if (label.atnf.X > plotArea.X)
                     {
-                        if (label.atnf.X + label.atnf.Width / 2 > plotArea.X)
+                        if (label.atnf.X - label.atnf.Width / 2 > plotArea.X)
                         {
                             label.atnf.X -= label.atnf.Width / 2;
                         }
                         else
                         {
-                            label.atnf.X = plotArea.X + label.atnf.Width;
+                            label.atnf.X = plotArea.X;
                         }
                     }
                 }
@@ -444,13 +442,13 @@ internal partial struct PieChartRenderer2
                 }
                 if (label.atnf.X > plotArea.X)
                 {
-                    if (label.atnf.X + label.atnf.Width / 2 > plotArea.X)
+                    if (label.atnf.X - label.atnf.Width / 2 > plotArea.X)
                     {
                         label.atnf.X -= label.atnf.Width / 2;
                     }
                     else
                     {
-                        label.atnf.X = plotArea.X + label.atnf.Width;
+                        label.atnf.X = plotArea.X;
                     }
                 }
                 for (int i = pivot - 1; i >= 0; i--)
@@ -461,13 +459,13 @@ internal partial struct PieChartRenderer2
                     label = next;
                     if (label.atnf.X > plotArea.X)
                     {
-                        if (label.atnf.X + label.atnf.Width > plotArea.X)
+                        if (label.atnf.X - label.atnf.Width > plotArea.X)
                         {
                             label.atnf.X -= label.atnf.Width;
                         }
                         else
                         {
-                            label.atnf.X = plotArea.X + label.atnf.Width;
+                            label.atnf.X = plotArea.X;
                         }
                     }
                 }
@@ -574,7 +572,7 @@ internal partial struct PieChartRenderer2
                 {
                     label = series.knl().aqjd(ordered[ordered.GetCount() - 1]).lhw();
                     float step = series.knl().aqjd(ordered[pivot + 1]).lhw().atnf.Y - plotArea.Y;
-                    step /= pivot - 1;
+                    step /= ordered.GetCount() - pivot - 2;
                     for (int i = ordered.GetCount() - 2; i > pivot; i--)
                     {
                         DataLabel2 next = series.knl().aqjd(ordered[i]).lhw();
@@ -669,8 +667,8 @@ internal partial struct PieChartRenderer2
                 double dy = center.Y - label.atnf.Y - label.atnf.Height;
                 // The horizontal offset of the pie's edge at this label's height, by Pythagoras.
                 // For example, radius 100 and dy 60 give sqrt(10000 - 3600) = 80. The cast
-                // truncates to whole pixels. If |dy| exceeds the radius, the square root is NaN.
-                double dx = (int)System.Math.Sqrt(radius * radius - dy * dy);
+                // truncates to whole pixels. If |dy| exceeds the radius, the offset is zero.
+                double dx = (int)System.Math.Sqrt(System.Math.Max(0, radius * radius - dy * dy));
                 label.atnf.X = center.X - (float)dx - label.atnf.Width;
                 float nextRight = label.atnf.X - spacing;
                 // The loop stops above index 0, so the first label keeps its clamped X.
@@ -687,7 +685,7 @@ internal partial struct PieChartRenderer2
                 // it are packed rightward with spacing between them.
                 label = series.knl().aqjd(ordered[split]).lhw();
                 double dy = center.Y - label.atnf.Y - label.atnf.Height;
-                double dx = (int)System.Math.Sqrt(radius * radius - dy * dy);
+                double dx = (int)System.Math.Sqrt(System.Math.Max(0, radius * radius - dy * dy));
                 label.atnf.X = center.X + (float)dx;
                 float nextLeft = label.atnf.X + label.atnf.Width + spacing;
                 for (int i = split + 1; i < ordered.GetCount(); i++)
@@ -1075,13 +1073,13 @@ internal partial struct PieChartRenderer2
                     ((ArrayList)groups[0]).Add(indices[i]);
                     break;
                 case 2:
-                    ((ArrayList)groups[0]).Add(indices[i]);
+                    ((ArrayList)groups[1]).Add(indices[i]);
                     break;
                 case 3:
-                    ((ArrayList)groups[0]).Add(indices[i]);
+                    ((ArrayList)groups[2]).Add(indices[i]);
                     break;
                 case 4:
-                    ((ArrayList)groups[0]).Add(indices[i]);
+                    ((ArrayList)groups[3]).Add(indices[i]);
                     break;
             }
         }
