@@ -261,7 +261,7 @@ internal partial struct PieChartRenderer2
 				num++;
 			}
 		}
-		SortIndexRange(series, indices, start, end + num - 1, ascending);
+		SortIndexRange(series, indices, start, start + num - 1, ascending);
 		SortIndexRange(series, indices, start + num + 1, end, ascending);
 	}
 
@@ -464,11 +464,16 @@ internal partial struct PieChartRenderer2
 	/// </summary>
 	internal static RectangleF GetPieBounds(RectangleF bounds, double startAngle, double sweepAngle)
 	{
-		GraphicsPath graphicsPath = new GraphicsPath();
-		graphicsPath.AddPie(bounds.X, bounds.Y, bounds.Width, bounds.Height, (float)startAngle, (float)sweepAngle);
-		OutlinePen pen = new OutlinePen(Color.Black, 1f);
-		graphicsPath.Widen(pen.auqc());
-		return ImageTextHelper.GetPathBounds(graphicsPath);
+		using (GraphicsPath graphicsPath = new GraphicsPath())
+		{
+			graphicsPath.AddPie(bounds.X, bounds.Y, bounds.Width, bounds.Height, (float)startAngle, (float)sweepAngle);
+			OutlinePen pen = new OutlinePen(Color.Black, 1f);
+			using (Pen widenPen = pen.auqc())
+			{
+				graphicsPath.Widen(widenPen);
+			}
+			return ImageTextHelper.GetPathBounds(graphicsPath);
+		}
 	}
 
 	/// <summary>
@@ -540,7 +545,7 @@ internal partial struct PieChartRenderer2
 		}
 		else
 		{
-			text2 = ((pointIndex != -1) ? CellRenderer3.FormatValue(chartArea.adex(), axis.aaur[pointIndex], categoryFormat, label.ajdc(), chartArea.aded()) : chartArea.adeh());
+			text2 = ((pointIndex >= 0 && pointIndex < axis.aaur.Count) ? CellRenderer3.FormatValue(chartArea.adex(), axis.aaur[pointIndex], categoryFormat, label.ajdc(), chartArea.aded()) : chartArea.adeh());
 		}
 		bool linkedValue = label.ajdw();
 		if (label.ajde())
@@ -1024,11 +1029,13 @@ internal partial struct PieChartRenderer2
 				{
 					forecolor = Color.Red;
 				}
-				StringFormat stringFormat = new StringFormat(StringFormat.GenericTypographic);
-				stringFormat.Alignment = TextLayoutHelper.ToStringAlignment(horizontalAlignment);
-				stringFormat.LineAlignment = TextLayoutHelper.ToStringAlignment(verticalAlignment);
-				Brush brush = new SolidBrush(forecolor);
-				canvas.lpn(text, font, brush, layoutRectangle2, stringFormat);
+				using (StringFormat stringFormat = new StringFormat(StringFormat.GenericTypographic))
+				using (Brush brush = new SolidBrush(forecolor))
+				{
+					stringFormat.Alignment = TextLayoutHelper.ToStringAlignment(horizontalAlignment);
+					stringFormat.LineAlignment = TextLayoutHelper.ToStringAlignment(verticalAlignment);
+					canvas.lpn(text, font, brush, layoutRectangle2, stringFormat);
+				}
 			}
 		}
 		// Restores the transform and text rendering hint changed above.
