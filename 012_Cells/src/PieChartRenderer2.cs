@@ -557,6 +557,9 @@ internal partial struct PieChartRenderer2
                         SolidBrush brush = new SolidBrush(label.atob().akvx());
                         paint.lpn(text, font, brush, layoutRectangle, format);
                         paint.lpn(state);
+                        brush.Dispose();
+                        format.Dispose();
+                        matrix.Dispose();
                         startAngle += sweep;
                     }
                 }
@@ -644,6 +647,9 @@ internal partial struct PieChartRenderer2
                 SolidBrush brush = new SolidBrush(sliceLabel.atob().akvx());
                 paint.lpn(text, font, brush, layoutRectangle, format);
                 paint.lpn(state);
+                brush.Dispose();
+                format.Dispose();
+                matrix.Dispose();
                 startAngle += sweep;
             }
         }
@@ -801,6 +807,9 @@ internal partial struct PieChartRenderer2
         SolidBrush brush = new SolidBrush(element.atob().akvx());
         paint.lpn(text, font, brush, layoutRectangle, format);
         paint.lpn(state);
+        brush.Dispose();
+        format.Dispose();
+        matrix.Dispose();
         double childStart = startAngle;
         foreach (TreeNode3 child in data.azwm())
         {
