@@ -246,6 +246,7 @@ internal struct PieLabelLayout
                     }
 
                     canvas.lpn(pen, path);
+                    path.Dispose();
                 }
             }
 
@@ -281,11 +282,11 @@ internal struct PieLabelLayout
         {
             DataPoint2 point = points.GetItem(i);
             LabelBox label = point.bxpd();
+            sweep = SliceAngle(points[i].bnrv(), total);
 
             if (label.ajdb())
             {
                 double share = total == 0 ? 0.0 : Math.Abs(points[i].bnrv()) / total;
-                sweep = SliceAngle(points[i].bnrv(), total);
                 // Angle at the slice middle in radians, measured the same way as labelAngle. The
                 // modulo keeps it within one turn.
                 double mid = (start - sweep / 2) * Math.PI / 180.0 % (2 * Math.PI);
@@ -305,12 +306,16 @@ internal struct PieLabelLayout
                 {
                     DrawLeaderLine(canvas, outlineBounds, paths, series.bwys(), labelRect, label.ajcp, leaderLength);
                 }
-
-                // Labels advance counter-clockwise, opposite to the drawing direction used by the
-                // fill passes.
-                start -= sweep;
             }
+
+            // Labels advance counter-clockwise, opposite to the drawing direction used by the
+            // fill passes.
+            start -= sweep;
         }
+
+        outline.Dispose();
+        foreach (GraphicsPath slicePath in paths)
+            slicePath.Dispose();
     }
 
     /// <summary>
@@ -1231,9 +1236,11 @@ internal struct PieLabelLayout
         {
             Brush brush2 = new SolidBrush(Color.FromArgb(64, 64, 64));
             g.lpn(brush2, rF2.X, rF2.Y, rF2.Width, rF2.Height);
+            brush2.Dispose();
 
             OutlinePen pen2 = new OutlinePen(Color.FromArgb(0, 0, 0), 3f);
             g.lpn(pen2, rF2.X, rF2.Y, rF2.Width, rF2.Height);
+            pen2.Dispose();
         }
 
         if (series.kop() && sz != 0 && valuesSmall.Count > 0)
@@ -1264,9 +1271,8 @@ internal struct PieLabelLayout
                 // the slice along its middle angle.
                 int k3 = FindSliceIndex(ge, ge2, ang * 180 / Math.PI);
 
-                // Second-pie points follow the main pie's real points in series order.
-                // valuesBig.Count - 1 is the number of points kept in the main pie.
-                DataPoint2 point2 = series.bwyn().GetItem(valuesBig.Count - 1 + k3);
+                // Second-pie points are kept in fbs2 in the same order as ge and ge2.
+                DataPoint2 point2 = (DataPoint2)fbs2[k3];
                 if (point2.bnsd() > 0)
                 {
                     float rum = (float)(r3_2 * point2.bnsd() / 100);
@@ -1277,7 +1283,7 @@ internal struct PieLabelLayout
 
                 k3 = FindSliceIndex(ge, ge2, 360 - ang * 180 / Math.PI);
 
-                point2 = series.bwyn().GetItem(valuesBig.Count - 1 + k3);
+                point2 = (DataPoint2)fbs2[k3];
                 if (point2.bnsd() > 0)
                 {
                     float rum = (float)(r3_2 * point2.bnsd() / 100);
@@ -1319,7 +1325,7 @@ internal struct PieLabelLayout
 
                 int k3 = FindSliceIndex(ge, ge2, angle * 180 / Math.PI);
 
-                DataPoint2 point2 = series.bwyn().GetItem(valuesBig.Count - 1 + k3);
+                DataPoint2 point2 = (DataPoint2)fbs2[k3];
                 if (point2.bnsd() > 0)
                 {
                     float rum = (float)(r3_2 * point2.bnsd() / 100);
@@ -1330,7 +1336,7 @@ internal struct PieLabelLayout
 
                 k3 = FindSliceIndex(ge, ge2, 360 - angle * 180 / Math.PI);
 
-                point2 = series.bwyn().GetItem(valuesBig.Count - 1 + k3);
+                point2 = (DataPoint2)fbs2[k3];
                 if (point2.bnsd() > 0)
                 {
                     float rum = (float)(r3_2 * point2.bnsd() / 100);
@@ -1807,10 +1813,12 @@ internal struct PieLabelLayout
             Brush brush2 = new SolidBrush(Color.FromArgb(64, 64, 64));
 
             g.lpo(brush2, rF3.X, rF3.Y, rF3.Width, rF3.Height);
+            brush2.Dispose();
 
             OutlinePen pen2 = new OutlinePen(Color.FromArgb(0, 0, 0), 3f);
 
             g.lpr(pen2, rF3.X, rF3.Y, rF3.Width, rF3.Height);
+            pen2.Dispose();
         }
 
         if (series.kop() && sz != 0 && valuesSmall.Count > 0)
@@ -2172,6 +2180,9 @@ internal struct PieLabelLayout
             rF.Width += 2f * (float)r02;
             rF.Height += 2f * (float)r02;
         }
+
+        ox = r.X + r.Width / 2.0;
+        oy = r.Y + r.Height / 2.0;
 
         float len;
         if (chart.axnr().bebt())
@@ -3252,7 +3263,7 @@ internal struct PieLabelLayout
                 {
                     label = points.GetItem((int)ordered[ordered.Count - 1]).bxpd();
                     float spacing = plot.Bottom - points.GetItem((int)ordered[middle + 1]).bxpd().ajce.Bottom;
-                    spacing /= middle - 1;
+                    spacing /= ordered.Count - middle - 2;
                     for (int i = ordered.Count - 2; i > middle; i--)
                     {
                         LabelBox other = points.GetItem((int)ordered[i]).bxpd();
@@ -3276,10 +3287,10 @@ internal struct PieLabelLayout
                 }
                 if (label.ajce.X > plot.X)
                 {
-                    if (label.ajce.X + label.ajce.Width / 2f > plot.X)
+                    if (label.ajce.X - label.ajce.Width / 2f > plot.X)
                         label.ajce.X -= label.ajce.Width / 2f;
                     else
-                        label.ajce.X = plot.X + label.ajce.Width;
+                        label.ajce.X = plot.X;
                 }
                 label = points.GetItem((int)ordered[middle]).bxpd();
                 for (int i = middle - 1; i >= 0; i--)
@@ -3305,10 +3316,10 @@ internal struct PieLabelLayout
                     label = other;
                     if (label.ajce.X > plot.X)
                     {
-                        if (label.ajce.X + label.ajce.Width > plot.X)
+                        if (label.ajce.X - label.ajce.Width > plot.X)
                             label.ajce.X -= label.ajce.Width;
                         else
-                            label.ajce.X = plot.X + label.ajce.Width;
+                            label.ajce.X = plot.X;
                     }
                 }
                 break;
@@ -3318,10 +3329,10 @@ internal struct PieLabelLayout
                     label = points.GetItem((int)ordered[i]).bxpd();
                     if (label.ajce.X > plot.X)
                     {
-                        if (label.ajce.X + label.ajce.Width / 2f > plot.X)
+                        if (label.ajce.X - label.ajce.Width / 2f > plot.X)
                             label.ajce.X -= label.ajce.Width / 2f;
                         else
-                            label.ajce.X = plot.X + label.ajce.Width;
+                            label.ajce.X = plot.X;
                     }
                 }
                 label = points.GetItem((int)ordered[middle]).bxpd();
@@ -3352,10 +3363,10 @@ internal struct PieLabelLayout
                 }
                 if (label.ajce.X > plot.X)
                 {
-                    if (label.ajce.X + label.ajce.Width / 2f > plot.X)
+                    if (label.ajce.X - label.ajce.Width / 2f > plot.X)
                         label.ajce.X -= label.ajce.Width / 2f;
                     else
-                        label.ajce.X = plot.X + label.ajce.Width;
+                        label.ajce.X = plot.X;
                 }
                 for (int i = middle - 1; i >= 0; i--)
                 {
@@ -3365,10 +3376,10 @@ internal struct PieLabelLayout
                     label = other;
                     if (label.ajce.X > plot.X)
                     {
-                        if (label.ajce.X + label.ajce.Width > plot.X)
+                        if (label.ajce.X - label.ajce.Width > plot.X)
                             label.ajce.X -= label.ajce.Width;
                         else
-                            label.ajce.X = plot.X + label.ajce.Width;
+                            label.ajce.X = plot.X;
                     }
                 }
                 label = points.GetItem((int)ordered[middle]).bxpd();
@@ -3435,7 +3446,7 @@ internal struct PieLabelLayout
                 {
                     label = points.GetItem((int)ordered[ordered.Count - 1]).bxpd();
                     float spacing = points.GetItem((int)ordered[middle + 1]).bxpd().ajce.Y - plot.Y;
-                    spacing /= middle - 1;
+                    spacing /= ordered.Count - middle - 2;
                     for (int i = ordered.Count - 2; i > middle; i--)
                     {
                         LabelBox other = points.GetItem((int)ordered[i]).bxpd();
@@ -3678,6 +3689,7 @@ internal struct PieLabelLayout
             path.Widen(lineP.auqc());
 
             RectangleF r2 = ImageTextHelper.GetPathBounds(path);
+            path.Dispose();
 
             result = r2;
         }
