@@ -93,15 +93,26 @@ internal sealed class PieShape : ShapeBase2
                             adjust2 = Convert.ToInt32(((ShapeAdjustment)Shape.rkv.amgj[0]).aygm());
                             adjust3 = Convert.ToInt32(((ShapeAdjustment)Shape.rkv.amgj[1]).aygm());
                         }
-                        // A pair in any other order or combination matches no branch and leaves
-                        // all three values at 0.
+                        // A pair in any other order or combination is placed by identifier, and
+                        // any slot not supplied gets its default.
+                        else
+                        {
+                            adjust1 = 5400;
+                            adjust2 = 5400;
+                            adjust3 = 18900;
+                            ApplyAdjustment((ShapeAdjustment)Shape.rkv.amgj[0], ref adjust1, ref adjust2, ref adjust3);
+                            ApplyAdjustment((ShapeAdjustment)Shape.rkv.amgj[1], ref adjust1, ref adjust2, ref adjust3);
+                        }
                         break;
 
                     case 3:
-                        // 当有三个参数时，按标准顺序
-                        adjust1 = Convert.ToInt32(((ShapeAdjustment)Shape.rkv.amgj[0]).aygm());
-                        adjust2 = Convert.ToInt32(((ShapeAdjustment)Shape.rkv.amgj[1]).aygm());
-                        adjust3 = Convert.ToInt32(((ShapeAdjustment)Shape.rkv.amgj[2]).aygm());
+                        // 当有三个参数时，按标识符填入
+                        adjust1 = 5400;
+                        adjust2 = 5400;
+                        adjust3 = 18900;
+                        ApplyAdjustment((ShapeAdjustment)Shape.rkv.amgj[0], ref adjust1, ref adjust2, ref adjust3);
+                        ApplyAdjustment((ShapeAdjustment)Shape.rkv.amgj[1], ref adjust1, ref adjust2, ref adjust3);
+                        ApplyAdjustment((ShapeAdjustment)Shape.rkv.amgj[2], ref adjust1, ref adjust2, ref adjust3);
                         break;
 
                     // With more than three adjustments, all of them are ignored and the defaults
@@ -136,5 +147,16 @@ internal sealed class PieShape : ShapeBase2
             // Restores the state saved before antialiasing was switched on, so the smoothing
             // setting does not carry over to later drawing.
             bird.lpn(gs);
+    }
+
+    private static void ApplyAdjustment(ShapeAdjustment adjustment, ref int adjust1, ref int adjust2, ref int adjust3)
+    {
+        int value = Convert.ToInt32(adjustment.aygm());
+        if (adjustment.aygn() == 327)
+            adjust1 = value;
+        else if (adjustment.aygn() == 328)
+            adjust2 = value;
+        else
+            adjust3 = value;
     }
 }
