@@ -146,7 +146,7 @@ internal sealed class PivotCacheRefresher
     private void RemapLinkReferences(PivotView view)
     {
         int num = graphic.GetLinks().Count;
-        if (num < 1)
+        if (num < 1 && graphic.Headers.Count < 1)
         {
             return;
         }
@@ -428,6 +428,11 @@ internal sealed class PivotCacheRefresher
     private int MapItemIndex(ushort sheetIndex, int oldItemIndex)
     {
         ArrayList previousItems = graphic.AllFields()[sheetIndex].PreviousItems;
+        if (previousItems == null)
+        {
+            return oldItemIndex;
+        }
+
         if (oldItemIndex >= previousItems.Count)
         {
             return -1;
@@ -712,9 +717,9 @@ internal sealed class PivotCacheRefresher
                 }
             }
 
-            if (sortPending)
+            if (rebuild)
             {
-                if (field.GetSortFieldIndex() == -1)
+                if (sortPending)
                 {
                     int[] order = ChartSeriesBuilder.ComputeSortOrder(field, field.GetItems().InnerList, false);
                     ordered = field.GetItems().InnerList;
@@ -820,12 +825,13 @@ internal sealed class PivotCacheRefresher
                     }
                 }
 
-                // A selection that is out of range or disabled falls back to the first item.
-                if (field.GetSelectedIndex() >= field.Items.GetCount())
+                // Apart from the special selection 32765, a selection that is out of range or
+                // disabled falls back to the first item.
+                if (field.GetSelectedIndex() != 32765 && field.GetSelectedIndex() >= field.Items.GetCount())
                 {
                     field.SetSelectedIndex(0);
                 }
-                else if (field.Items[field.GetSelectedIndex()].IsDisabled())
+                else if (field.GetSelectedIndex() != 32765 && field.Items[field.GetSelectedIndex()].IsDisabled())
                 {
                     field.SetSelectedIndex(0);
                 }
