@@ -108,9 +108,9 @@ internal sealed class PivotCacheWriter2:WriterBase3
 
             case ItemKind5.Number:
 
-				// Only values below int.MaxValue get the narrower type name; larger ones keep the
-				// default name set before the switch.
-				if (condition.GetInt64() < int.MaxValue)
+				// Only values from int.MinValue up to below int.MaxValue get the narrower type name;
+				// others keep the default name set before the switch.
+				if (condition.GetInt64() < int.MaxValue && condition.GetInt64() >= int.MinValue)
 				{
 					operatorName = StringPool.Lookup(-188016258);
 				}
