@@ -122,9 +122,9 @@ internal sealed partial class PivotField
 		}
 		else
 		{
-			// Disabled fields take dates only, so the lower end starts at the minimum date serial
-			// and the upper end starts at zero.
-			Bounds[0] = LocaleConstants.MinDateSerial;
+			// Disabled fields take dates only, so the lower end starts high and falls back to the
+			// minimum date serial when no date is found; the upper end starts at zero.
+			Bounds[0] = double.MaxValue;
 		}
 		foreach (ColumnDef item in Points)
 		{
@@ -153,6 +153,10 @@ internal sealed partial class PivotField
 					Bounds[1] = num;
 				}
 			}
+		}
+		if (flag && Bounds[0] == double.MaxValue)
+		{
+			Bounds[0] = LocaleConstants.MinDateSerial;
 		}
 	}
 
