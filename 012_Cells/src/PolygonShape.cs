@@ -161,8 +161,12 @@ internal sealed class PolygonShape : ShapeBase3
         GraphicsCanvas.lpo(pen, left + x1 + offsetX, top + y1 + offsetY, left + x2 + offsetX, top + y2 + offsetY);
         GraphicsCanvas.lpo(pen, left + x2 + offsetX, top + y2 + offsetY, left + x3 + offsetX, top + y3 + offsetY);
         GraphicsCanvas.lpo(pen, left + x3 + offsetX, top + y3 + offsetY, left + x4 + offsetX, top + y4 + offsetY);
-        // The vertical line starts at top + top, so top is counted twice.
-        GraphicsCanvas.lpo(pen, left + x1 + offsetX, top + top + offsetY, left + x1 + offsetX, top + height + offsetY);
+        // The vertical line runs from the box top to the box bottom.
+        GraphicsCanvas.lpo(pen, left + x1 + offsetX, top + offsetY, left + x1 + offsetX, top + height + offsetY);
+        fillPath.Dispose();
+        brushPath.Dispose();
+        brush.Dispose();
+        pen.Dispose();
         DrawContent();
     }
 
