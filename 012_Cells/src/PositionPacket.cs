@@ -51,9 +51,8 @@ internal sealed class PositionPacket : PayloadRecord
 		{
 			style.Owner().Refresh(false, false);
 		}
-		// Only two bytes of Left are copied, so the upper half of the field at offset 4 keeps
-		// whatever was there before.
-		Array.Copy(BitConverter.GetBytes(style.Left()), 0, this.payload, 4, 2);
+		// All four bytes of Left are copied into the field at offset 4.
+		Array.Copy(BitConverter.GetBytes(style.Left()), 0, this.payload, 4, 4);
 		Array.Copy(BitConverter.GetBytes(style.Top()), 0, this.payload, 8, 4);
 		Array.Copy(BitConverter.GetBytes(style.OffsetX()), 0, this.payload, 12, 4);
 		Array.Copy(BitConverter.GetBytes(style.OffsetY()), 0, this.payload, 16, 4);
