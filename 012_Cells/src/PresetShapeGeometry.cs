@@ -14,6 +14,7 @@ internal sealed class PresetShapeGeometry : ShapeBase3
 	{
 		GraphicsPath[] paths = BuildPaths(ShapeSettings, a, false);
 		textBounds = paths[1].GetBounds();
+		paths[1].Dispose();
 		return paths[0];
 	}
 
@@ -28,7 +29,7 @@ internal sealed class PresetShapeGeometry : ShapeBase3
 		if (a.GetAdjustments() != null && a.GetAdjustments().Values.Count > 0)
 		{
 			stemWidth = b.Width * Convert.ToSingle(a.GetAdjustments().Values[0]) / 100000f;
-			headHeight = b.Height * (1f - Convert.ToSingle(a.GetAdjustments().Values[1]) / (100000f * ratio));
+			headHeight = b.Height * (1f - (a.GetAdjustments().Values.Count > 1 ? Convert.ToSingle(a.GetAdjustments().Values[1]) : 50000f) / (100000f * ratio));
 		}
 		else
 		{
@@ -52,9 +53,10 @@ internal sealed class PresetShapeGeometry : ShapeBase3
 		}
 		else if (headHeight <= 0f)
 		{
-			points[0] = new PointF(b.X + b.Width / 2f, b.Y);
-			points[1] = new PointF(b.X + b.Width, b.Height + b.Y);
-			points[2] = new PointF(b.X, b.Height + b.Y);
+			bool pointsDown = a.nesting == 2 || a.nesting == 3;
+			points[0] = new PointF(b.X + b.Width / 2f, pointsDown ? b.Height + b.Y : b.Y);
+			points[1] = new PointF(b.X + b.Width, pointsDown ? b.Y : b.Height + b.Y);
+			points[2] = new PointF(b.X, pointsDown ? b.Y : b.Height + b.Y);
 			outline.AddLine(points[0], points[1]);
 			outline.AddLine(points[1], points[2]);
 			outline.AddLine(points[2], points[0]);
@@ -165,10 +167,12 @@ internal sealed class PresetShapeGeometry : ShapeBase3
 				}
 				Brush brush = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.GetHandler(), path);
 				GraphicsCanvas.FillPath(brush, path);
+				brush.Dispose();
 				if ((transformApplied & rotateFill) || ShapeSettings.nesting == 2 || ShapeSettings.nesting == 3)
 				{
 					ShapeSettings.GetHandler().GetFillFormat().GetGradient().SetAngle(angle);
 				}
+				path.Dispose();
 			}
 		}
 		if (!ShapeSettings.GetOutline().IsNone())
@@ -176,6 +180,8 @@ internal sealed class PresetShapeGeometry : ShapeBase3
 			GraphicsPath outlinePath = CreatePath(bounds);
 			OutlinePen pen = BrushTransforms.CreatePen(ShapeSettings.GetOutline());
 			GraphicsCanvas.DrawPath(pen, outlinePath);
+			outlinePath.Dispose();
+			(pen as object as IDisposable)?.Dispose();
 		}
 		GraphicsCanvas.Restore(state);
 		DrawContent();
@@ -193,7 +199,7 @@ internal sealed class PresetShapeGeometry : ShapeBase3
 		// The callout offset defaults to half the smaller side; otherwise the second adjustment
 		// item scales it, so that list needs at least two entries.
 		float offset = Math.Min(width, height) * 0.5f;
-		if (b != null && b.GetOrCreateItems().Count > 0)
+		if (b != null && b.GetOrCreateItems().Count > 1)
 		{
 			offset = Math.Min(width, height) * (float)b.GetOrCreateItems()[1].GetValue();
 		}
