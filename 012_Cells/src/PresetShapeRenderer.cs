@@ -34,10 +34,9 @@ internal sealed class PresetShapeRenderer : ShapeBase3
                 // Head length is scaled against the shorter side: a 200x50 rect gives ratio 4, so
                 // an adjustment of 50000 gives a head 200*(1-50000/400000) = 175 into the width.
                 ratio = rect.Width > rect.Height ? rect.Width / rect.Height : 1f;
-                // Values[1] is read whenever Count > 0, so a list holding only one value throws
-                // here.
-                headStart = rect.Width * (1f - Convert.ToSingle(shape.GetAdjustments().Values[1]) /
-                    (100000f * ratio));
+                // Values[1] is read only when present; otherwise the default of 50000 is used.
+                headStart = rect.Width * (1f - (shape.GetAdjustments().Values.Count > 1 ?
+                    Convert.ToSingle(shape.GetAdjustments().Values[1]) : 50000f) / (100000f * ratio));
             }
 
             else
@@ -79,9 +78,10 @@ internal sealed class PresetShapeRenderer : ShapeBase3
         // A head taking the whole width or more turns the shape into a single triangle.
         if (headStart <= 0f)
         {
-            p[0] = new PointF(rect.X, rect.Height / 2f + rect.Y);
-            p[1] = new PointF(rect.Width + rect.X, rect.Y);
-            p[2] = new PointF(rect.Width + rect.X, rect.Height + rect.Y);
+            bool pointsRight = shape.nesting == 3 || shape.nesting == 4;
+            p[0] = new PointF(pointsRight ? rect.Width + rect.X : rect.X, rect.Height / 2f + rect.Y);
+            p[1] = new PointF(pointsRight ? rect.X : rect.Width + rect.X, rect.Y);
+            p[2] = new PointF(pointsRight ? rect.X : rect.Width + rect.X, rect.Height + rect.Y);
             path.AddLine(p[0], p[1]);
             path.AddLine(p[1], p[2]);
             path.AddLine(p[2], p[0]);
@@ -165,7 +165,8 @@ internal sealed class PresetShapeRenderer : ShapeBase3
 
                 // Same head-length formula as BuildShapePath, with width reused first as the
                 // aspect ratio and then as the head extent.
-                width = src.Width * (1f - Convert.ToSingle(ShapeSettings.GetAdjustments().Values[1]) /
+                width = src.Width * (1f - (ShapeSettings.GetAdjustments().Values.Count > 1 ?
+                    Convert.ToSingle(ShapeSettings.GetAdjustments().Values[1]) : 50000f) /
                     (100000f * width));
             }
 
@@ -308,10 +309,12 @@ internal sealed class PresetShapeRenderer : ShapeBase3
 
                 Brush b = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.GetHandler(), shapepath);
                 GraphicsCanvas.FillPath(b, shapepath);
+                b.Dispose();
                 if (transformApplied && bnofill)
                 {
                     ShapeSettings.GetHandler().GetFillFormat().GetGradientFill().SetAngle(fillend);
                 }
+                shapepath.Dispose();
             }
         }
 
@@ -323,6 +326,8 @@ internal sealed class PresetShapeRenderer : ShapeBase3
             shapepath2 = BuildShapePath(ShapeSettings, hx, false);
             OutlinePen pen = BrushTransforms.CreatePen(ShapeSettings.GetOutline());
             GraphicsCanvas.DrawPath(pen, shapepath2);
+            shapepath2.Dispose();
+            pen.Dispose();
         }
 
         DrawContent();
@@ -379,9 +384,9 @@ internal sealed class PresetShapeRenderer : ShapeBase3
         Adj = (float)(Math.Min(w, h) * 0.5);
         if (no != null)
         {
-            if (no.GetOrCreateItems().Count > 0)
+            if (no.GetOrCreateItems().Count > 1)
             {
-                // Reads the second item, so a list with only one item throws; its value is a
+                // Reads the second item when present; its value is a
                 // fraction of the shorter side.
                 Adj = Math.Min(w, h) *
                     (float)no.GetOrCreateItems()[1].GetValue();
