@@ -157,15 +157,22 @@ internal sealed class PreviewInfo
 			int width = 256;
 			int height = 134;
 			Canvas canvas = ImageFactory.CreateImage(ImageFactory.ModeFixed, width, height, ImageFormat.Png, options, memoryStream, null, new FontFallbackResolver());
-			canvas.lpo((Brush)new SolidBrush(Color.White), new Rectangle(0, 0, width, height));
-			canvas.lpn(StringPool.Lookup(-187706924), new Font(StringPool.Lookup(-187710511), 24f), (Brush)new SolidBrush(Color.Black), 5f, 30f);
-			OutlinePen pen = new OutlinePen(Color.Black, 2f);
-			canvas.lpo(pen, 0, 65, width, 65);
-			canvas.lpn(firstLine, new Font(StringPool.Lookup(-187710511), 11f), (Brush)new SolidBrush(Color.Black), 5f, 70f);
-			canvas.lpn(secondLine, new Font(StringPool.Lookup(-187710511), 11f), (Brush)new SolidBrush(Color.Black), 5f, 90f);
-			// The buffer is read only after this call, still inside the using block.
-			canvas.lpr();
-			return memoryStream.ToArray();
+			using (SolidBrush whiteBrush = new SolidBrush(Color.White))
+			using (SolidBrush blackBrush = new SolidBrush(Color.Black))
+			using (Font headingFont = new Font(StringPool.Lookup(-187710511), 24f))
+			using (Font bodyFont = new Font(StringPool.Lookup(-187710511), 11f))
+			{
+				canvas.lpo((Brush)whiteBrush, new Rectangle(0, 0, width, height));
+				canvas.lpn(StringPool.Lookup(-187706924), headingFont, (Brush)blackBrush, 5f, 30f);
+				OutlinePen pen = new OutlinePen(Color.Black, 2f);
+				canvas.lpo(pen, 0, 65, width, 65);
+				canvas.lpn(firstLine, bodyFont, (Brush)blackBrush, 5f, 70f);
+				canvas.lpn(secondLine, bodyFont, (Brush)blackBrush, 5f, 90f);
+				// The buffer is read only after this call, still inside the using block.
+				canvas.lpr();
+				pen.Dispose();
+				return memoryStream.ToArray();
+			}
 		}
 	}
 }
