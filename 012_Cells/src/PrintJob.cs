@@ -125,8 +125,8 @@ internal sealed class PrintJob
         {
             this.pageIndex++;
             // Stops after pageCount pages. With the default of int.MaxValue, this test alone never
-            // ends the job. Then pageItems must hold the next page.
-            if (this.pageIndex - this.firstPageIndex < this.pageCount)
+            // ends the job. The job also ends after the last page in pageItems.
+            if (this.pageIndex - this.firstPageIndex < this.pageCount && this.pageIndex < this.exporter.pageItems.Count)
             {
                 e.HasMorePages = true;
                 // Sets the next page's settings in the event args so the printer uses them for the
