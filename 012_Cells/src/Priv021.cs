@@ -408,15 +408,29 @@ internal sealed class PageLoader3: PackageLoader
 		if (e || g.GetLength() <= 0x2000)
 		{
 			byte[] t = new byte[g.GetLength()];
-			// Only one Read call is made, so the buffer is full only if the stream returns every
-			// byte at once.
-			r.Read(t, 0, t.Length);
+			// Read is called until the buffer is full or the stream ends.
 			try
 			{
-				r.Close();
+				int n = 0;
+				while (n < t.Length)
+				{
+					int k = r.Read(t, n, t.Length - n);
+					if (k <= 0)
+					{
+						break;
+					}
+					n += k;
+				}
 			}
-			catch
+			finally
 			{
+				try
+				{
+					r.Close();
+				}
+				catch
+				{
+				}
 			}
 			return ByteSource.FromBytes(t);
 		}
