@@ -195,6 +195,7 @@ internal sealed class SvgExporter : ReportVisitor
 							array[0] = new PointF(rectangle.Left, rectangle.Top + rectangle.Height / 2f);
 							array[1] = new PointF(rectangle.Right, rectangle.Top + rectangle.Height / 2f);
 							transform.TransformPoints(array);
+							transform.Dispose();
 							this.writer.WriteStartElement(StringPool.Lookup(-187829898));
 							this.WriteAttribute(StringPool.Lookup(-187707662), StringPool.Lookup(-187826504) + id.ToString());
 							this.WriteAttribute(StringPool.Lookup(-187829939), array[0].X);
