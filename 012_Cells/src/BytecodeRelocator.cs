@@ -901,17 +901,19 @@ internal sealed class BytecodeRelocator {
                 break;
             case 36: case 68: case 100:
                 if (enabled) {
+                    bool rowMarked = false;
                     if (rowDelta != 0 && PayloadRouter.HasHighFlag(tokens[pos + 6])) {
                         row = BitConverter.ToInt32(tokens, pos + 1);
                         // The row and the column are each checked for deletion. Either one can
-                        // flip the tag by 6, and if both do, the tag is raised twice.
+                        // flip the tag by 6; once the row has, the column is skipped.
                         if (ClampOffset(firstRow, rowDelta, ref row, 1048575)) {
                             tokens[pos] = (byte)(tokens[pos] + 6);
+                            rowMarked = true;
                         } else {
                             BinaryFieldCodec.WriteRelative32(tokens, pos + 1, row, 0, false, false);
                         }
                     }
-                    if (columnDelta != 0 && PayloadRouter.HasSecondFlag(tokens[pos + 6])) {
+                    if (!rowMarked && columnDelta != 0 && PayloadRouter.HasSecondFlag(tokens[pos + 6])) {
                         column = BinaryFieldCodec.ReadUInt14(tokens, pos + 5);
                         if (ClampOffset(firstColumn, columnDelta, ref column, 16383)) {
                             tokens[pos] = (byte)(tokens[pos] + 6);
@@ -924,6 +926,7 @@ internal sealed class BytecodeRelocator {
                 break;
             case 37: case 69: case 101:
                 if (enabled) {
+                    bool rowMarked = false;
                     if (rowDelta != 0) {
                         row = BitConverter.ToInt32(tokens, pos + 1);
                         lastRow = BitConverter.ToInt32(tokens, pos + 5);
@@ -931,12 +934,13 @@ internal sealed class BytecodeRelocator {
                         // bit set, so an end without that bit keeps its row.
                         if (ClampOffsetPairFlagged(firstRow, rowDelta, ref row, tokens[pos + 10], ref lastRow, tokens[pos + 12], 1048575)) {
                             tokens[pos] = (byte)(tokens[pos] + 6);
+                            rowMarked = true;
                         } else {
                             BinaryFieldCodec.WriteRelative32(tokens, pos + 1, row, 0, false, false);
                             BinaryFieldCodec.WriteRelative32(tokens, pos + 5, lastRow, 0, false, false);
                         }
                     }
-                    if (columnDelta != 0) {
+                    if (!rowMarked && columnDelta != 0) {
                         column = BinaryFieldCodec.ReadUInt14(tokens, pos + 9);
                         lastColumn = BinaryFieldCodec.ReadUInt14(tokens, pos + 11);
                         if (ClampOffsetPairFlagged(firstColumn, columnDelta, ref column, tokens[pos + 10], ref lastColumn, tokens[pos + 12], 16383)) {
@@ -954,15 +958,17 @@ internal sealed class BytecodeRelocator {
                 // For 3D cells, the HasHighFlag check on pos+8 gates both the row shift and the
                 // column shift.
                 if (sheet.workbook.bcwl().bzou(sheetRef, sheet) && PayloadRouter.HasHighFlag(tokens[pos + 8])) {
+                    bool rowMarked = false;
                     if (rowDelta != 0) {
                         row = BitConverter.ToInt32(tokens, pos + 3);
                         if (ClampOffset(firstRow, rowDelta, ref row, 1048575)) {
                             tokens[pos] = (byte)(tokens[pos] + 2);
+                            rowMarked = true;
                         } else {
                             BinaryFieldCodec.WriteRelative32(tokens, pos + 3, row, 0, false, false);
                         }
                     }
-                    if (columnDelta != 0) {
+                    if (!rowMarked && columnDelta != 0) {
                         column = BinaryFieldCodec.ReadUInt14(tokens, pos + 7);
                         if (ClampOffset(firstColumn, columnDelta, ref column, 16383)) {
                             tokens[pos] = (byte)(tokens[pos] + 2);
@@ -976,17 +982,19 @@ internal sealed class BytecodeRelocator {
             case 59: case 91: case 123:
                 sheetRef = BitConverter.ToUInt16(tokens, pos + 1);
                 if (sheet.workbook.bcwl().bzou(sheetRef, sheet)) {
+                    bool rowMarked = false;
                     if (rowDelta != 0) {
                         row = BitConverter.ToInt32(tokens, pos + 3);
                         lastRow = BitConverter.ToInt32(tokens, pos + 7);
                         if (ClampOffsetPairFlagged(firstRow, rowDelta, ref row, tokens[pos + 12], ref lastRow, tokens[pos + 14], 1048575)) {
                             tokens[pos] = (byte)(tokens[pos] + 2);
+                            rowMarked = true;
                         } else {
                             BinaryFieldCodec.WriteRelative32(tokens, pos + 3, row, 0, false, false);
                             BinaryFieldCodec.WriteRelative32(tokens, pos + 7, lastRow, 0, false, false);
                         }
                     }
-                    if (columnDelta != 0) {
+                    if (!rowMarked && columnDelta != 0) {
                         column = BinaryFieldCodec.ReadUInt14(tokens, pos + 11);
                         lastColumn = BinaryFieldCodec.ReadUInt14(tokens, pos + 13);
                         if (ClampOffsetPairFlagged(firstColumn, columnDelta, ref column, tokens[pos + 12], ref lastColumn, tokens[pos + 14], 16383)) {
@@ -1001,6 +1009,7 @@ internal sealed class BytecodeRelocator {
                 break;
             case 44: case 76: case 108:
                 if (enabled) {
+                    bool rowMarked = false;
                     if (rowDelta != 0) {
                         bool rowRelative = PayloadRouter.HasHighFlag(tokens[pos + 6]);
                         // Here the relative rows are read against anchorRow and written back
@@ -1008,11 +1017,12 @@ internal sealed class BytecodeRelocator {
                         row = BinaryFieldCodec.ReadRelative20(tokens, pos + 1, anchorRow, tokens[pos + 6]);
                         if (ClampOffset(firstRow, rowDelta, ref row, 1048575)) {
                             tokens[pos] = (byte)(tokens[pos] - 2);
+                            rowMarked = true;
                         } else {
                             BinaryFieldCodec.WriteRelative32(tokens, pos + 1, row, targetRow, !rowRelative, true);
                         }
                     }
-                    if (columnDelta != 0) {
+                    if (!rowMarked && columnDelta != 0) {
                         bool columnRelative = PayloadRouter.HasSecondFlag(tokens[pos + 6]);
                         column = BinaryFieldCodec.ReadRelative14(tokens, pos + 5, anchorColumn, tokens[pos + 6]);
                         if (ClampOffset(firstColumn, columnDelta, ref column, 16383)) {
@@ -1026,6 +1036,7 @@ internal sealed class BytecodeRelocator {
                 break;
             case 45: case 77: case 109:
                 if (enabled) {
+                    bool rowMarked = false;
                     if (rowDelta != 0) {
                         bool firstRelative = PayloadRouter.HasHighFlag(tokens[pos + 10]);
                         bool lastRelative = PayloadRouter.HasHighFlag(tokens[pos + 12]);
@@ -1033,12 +1044,13 @@ internal sealed class BytecodeRelocator {
                         lastRow = BinaryFieldCodec.ReadRelative20(tokens, pos + 5, anchorRow, tokens[pos + 12]);
                         if (ClampOffsetPair(firstRow, rowDelta, ref row, ref lastRow, 1048575)) {
                             tokens[pos] = (byte)(tokens[pos] - 2);
+                            rowMarked = true;
                         } else {
                             BinaryFieldCodec.WriteRelative32(tokens, pos + 1, row, targetRow, !firstRelative, true);
                             BinaryFieldCodec.WriteRelative32(tokens, pos + 5, lastRow, targetRow, !lastRelative, true);
                         }
                     }
-                    if (columnDelta != 0) {
+                    if (!rowMarked && columnDelta != 0) {
                         bool firstRelative = PayloadRouter.HasSecondFlag(tokens[pos + 10]);
                         bool lastRelative = PayloadRouter.HasSecondFlag(tokens[pos + 12]);
                         column = BinaryFieldCodec.ReadRelative14(tokens, pos + 9, anchorColumn, tokens[pos + 10]);
