@@ -162,7 +162,7 @@ internal sealed class Archive : ContainerBase
 		int value = 0;
 		for (int i = Math.Max(data.Length - 4, 0); i < data.Length; i++)
 		{
-			if (data[i] > 128)
+			if ((data[i] & 0x80) != 0)
 			{
 				value = 0;
 			}
@@ -414,7 +414,7 @@ internal sealed class Archive : ContainerBase
 			code = Data;
 		}
 		int methodIndex = 0;
-		foreach (TypeRecord type in Types)
+		foreach (TypeRecord type in Types ?? new List<TypeRecord>())
 		{
 			int size = type.rho;
 			if (type.rhn < 0 || size < 0 || type.rhn >= code.Length)
