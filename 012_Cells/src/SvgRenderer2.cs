@@ -793,12 +793,15 @@ internal sealed class SvgRenderer2
 	internal void RasterizeToImage(ElementNode6 filter, DrawingGroup group, SizeF size, ShapeElement4 shape)
 	{
 		RectangleF pathBounds = RectangleF.Empty;
-		Graphics graphics = Graphics.FromImage(new Bitmap(1, 1));
+		Bitmap measureBitmap = new Bitmap(1, 1);
+		Graphics graphics = Graphics.FromImage(measureBitmap);
 		graphics.Clear(Color.Transparent);
 		graphics.PageUnit = GraphicsUnit.Pixel;
 		ContainerShape container = new ContainerShape(new FontFallbackResolver());
 		container.BeginWithGraphics(shape, graphics);
 		pathBounds = container.GetPath().GetBounds();
+		graphics.Dispose();
+		measureBitmap.Dispose();
 		RectangleF area = new RectangleF(pathBounds.X, pathBounds.Y, pathBounds.Width, pathBounds.Height);
 		float blurRadius = 1f;
 		if (filter.GetAttributes().Contains(StringPool.Lookup(-188054192)))
@@ -921,11 +924,14 @@ internal sealed class SvgRenderer2
 
 	internal RectangleF MeasureContent(ShapeElement4 shape, bool inPoints)
 	{
-		Graphics graphics = Graphics.FromImage(new Bitmap(1, 1));
+		Bitmap bitmap = new Bitmap(1, 1);
+		Graphics graphics = Graphics.FromImage(bitmap);
 		graphics.Clear(Color.Transparent);
 		graphics.PageUnit = GraphicsUnit.Pixel;
 		ContainerShape container = new ContainerShape(new FontFallbackResolver());
 		container.BeginWithGraphics(shape, graphics);
+		graphics.Dispose();
+		bitmap.Dispose();
 		if (inPoints)
 		{
 			return new RectangleF((float)UnitConverter2.bqzx((double)container.GetPath().GetBounds().X, 96.0), (float)UnitConverter2.bqzx((double)container.GetPath().GetBounds().Y, 96.0), (float)UnitConverter2.bqzx((double)container.GetPath().GetBounds().Width, 96.0), (float)UnitConverter2.bqzx((double)container.GetPath().GetBounds().Height, 96.0));
