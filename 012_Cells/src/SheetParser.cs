@@ -845,6 +845,7 @@ internal sealed partial class SheetParser
                     }
                 }
             }
+            reader.ajid();
         }
         if (reader.ajig())
         {
