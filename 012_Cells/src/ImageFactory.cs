@@ -43,7 +43,10 @@ internal sealed class ImageFactory
 				{
 					bitmap = new Bitmap(width, height);
 					graphics = Graphics.FromImage(bitmap);
-					graphics.FillRectangle(new SolidBrush(Color.Empty), 0, 0, width, height);
+					using (SolidBrush backgroundBrush = new SolidBrush(Color.Empty))
+					{
+						graphics.FillRectangle(backgroundBrush, 0, 0, width, height);
+					}
 					canvas = new BitmapExporter(graphics, bitmap, format, options, stream, observer, context);
 					canvas.lpn(new GraphicsMeasurer(graphics));
 				}
@@ -133,11 +136,17 @@ internal sealed class ImageFactory
 					// one.
 					if (format == ImageFormat.Jpeg)
 					{
-						graphics.FillRectangle(new SolidBrush(Color.White), 0, 0, width, height);
+						using (SolidBrush backgroundBrush = new SolidBrush(Color.White))
+						{
+							graphics.FillRectangle(backgroundBrush, 0, 0, width, height);
+						}
 					}
 					else
 					{
-						graphics.FillRectangle(new SolidBrush(Color.Empty), 0, 0, width, height);
+						using (SolidBrush backgroundBrush = new SolidBrush(Color.Empty))
+						{
+							graphics.FillRectangle(backgroundBrush, 0, 0, width, height);
+						}
 					}
 					canvas = new BitmapExporter(graphics, target, format, options, stream, observer, context);
 					canvas.lpn(new GraphicsMeasurer(graphics));
