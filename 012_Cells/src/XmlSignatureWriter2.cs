@@ -314,11 +314,11 @@ internal sealed class XmlSignatureWriter2 {
 
         ArchiveBuilder builder = new ArchiveBuilder();
         System.IO.Stream stream = package.bypn(entry);
-        builder.AddStream(stream);
 
         enumerator = ids.GetEnumerator();
         try
         {
+            builder.AddStream(stream);
             while (enumerator.MoveNext())
             {
                 string id = (string)enumerator.Current;
@@ -358,10 +358,9 @@ internal sealed class XmlSignatureWriter2 {
             {
                 disposable.Dispose();
             }
+            stream.Close();
         }
 
-        // The stream is closed only on the normal path; an exception in the loops leaves it open.
-        stream.Close();
         root.kdo(ref xml);
     }
 }
