@@ -7,11 +7,11 @@ internal sealed class TextBoundsHelper : ShapeBase3
 	{
 		long adjust1 = default(long);
 		long adjust2 = default(long);
-		// A non-empty adjustment list must hold at least two values. When the list is missing or
-		// empty, both values fall back to 50000.
+		// The list is read only when it holds at least two values. Otherwise both values fall back
+		// to 50000.
 		if (shape.GetAdjustments() != null)
 		{
-			if (shape.GetAdjustments().avsr.Count > 0)
+			if (shape.GetAdjustments().avsr.Count > 1)
 			{
 				adjust1 = System.Convert.ToInt64(shape.GetAdjustments().avsr[0]);
 				adjust2 = System.Convert.ToInt64(shape.GetAdjustments().avsr[1]);
