@@ -75,11 +75,9 @@ internal sealed class SparkleShape : ShapeBase3
         long adjustY = 0L;
         if (ShapeSettings.GetAdjustments() != null)
         {
-            if (ShapeSettings.GetAdjustments().avsr.Count > 0)
+            if (ShapeSettings.GetAdjustments().avsr.Count > 1)
             {
                 adjustX = Convert.ToInt64(ShapeSettings.GetAdjustments().avsr [0]);
-                // This reads two entries whenever the list is not empty, so a list holding only
-                // one value throws here.
                 adjustY = Convert.ToInt64(ShapeSettings.GetAdjustments().avsr [1]);
             }
             else
@@ -236,10 +234,10 @@ new Connector(-27273042329614L, -27273042329615L, -27273042329618L)}, new Sessio
         dy = height * 0.625f;
         if (adjustments != null)
         {
-            if (adjustments.GetOrCreateItems().Count > 0)
+            if (adjustments.GetOrCreateItems().Count > 1)
             {
                 dx = width * (float)adjustments.GetOrCreateItems()[0].argg ();
-                // As in Draw, index 1 is read whenever the list is not empty.
+                // As in Draw, the list is read only when it holds both values.
                 dy = height * (float)adjustments.GetOrCreateItems()[1].argg ();
             }
         }
