@@ -41,8 +41,8 @@ internal sealed class WedgeCalloutShape : ShapeBase3
         PointF[] points = new PointF[7];
         if (aggregate.GetAdjustments() != null)
         {
-            // A non-empty list must hold at least two values, X then Y.
-            if (aggregate.GetAdjustments().avsr.Count > 0)
+            // The list is read only when it holds at least two values, X then Y.
+            if (aggregate.GetAdjustments().avsr.Count > 1)
             {
                 adjustX = Convert.ToSingle(aggregate.GetAdjustments().avsr[0]);
                 adjustY = Convert.ToSingle(aggregate.GetAdjustments().avsr[1]);
@@ -229,8 +229,8 @@ internal sealed class WedgeCalloutShape : ShapeBase3
         float centerY = y + height / 2f;
         float offsetX = width * -0.20473f;
         float offsetY = height * 0.61957f;
-        // A non-empty list must hold at least two items.
-        if (avList != null && avList.GetOrCreateItems().Count > 0)
+        // The list is read only when it holds at least two items.
+        if (avList != null && avList.GetOrCreateItems().Count > 1)
         {
             offsetX = width * (float)avList.GetOrCreateItems()[0].argg();
             offsetY = height * (float)avList.GetOrCreateItems()[1].argg();
