@@ -639,15 +639,13 @@ internal partial struct BrushTransforms
 		float ratio = area.Width / area.Height;
 		if (adjustments != null)
 		{
-			if (adjustments.avsr.Count > 0)
+			if (adjustments.avsr.Count > 1)
 			{
 				shaftHeight = area.Height * Convert.ToSingle(adjustments.avsr[0]) / scale;
 				if (area.Width < area.Height)
 				{
 					ratio = 1f;
 				}
-				// Reads a second adjustment whenever the first one exists. A list holding only one
-				// value will throw here.
 				headStart = area.Width * (1f - Convert.ToSingle(adjustments.avsr[1]) / (scale * ratio));
 			}
 			else
