@@ -19,7 +19,7 @@ internal sealed class RibbonRenderer : ShapeBase3
 		OutlinePen fillEntry = BrushTransforms.CreatePen(ShapeSettings.bfmk());
 		if (ShapeSettings.bfno() != null)
 		{
-			if (ShapeSettings.bfno().avsr.Count > 0)
+			if (ShapeSettings.bfno().avsr.Count > 1)
 			{
 				// Adjust values are in 1/100000 units: 50000 on a height of 100 gives a
 				// half-thickness of 25, so the shaft spans the middle 50.
