@@ -435,8 +435,8 @@ internal partial struct PieChartRenderer2
                 {
                     // outerRadius is recomputed here and stays changed for later points and for
                     // the leader length below.
-                    outerRadius = bounds.Width / 2d / (1f + points[pointIndex].GetWidth());
-                    System.Double labelDistance = outerRadius * points[pointIndex].GetWidth() + outerRadius * (1f + LabelInset);
+                    outerRadius = bounds.Width / 2d / (1f + points[pointIndex].GetWidth() / 100f);
+                    System.Double labelDistance = outerRadius * points[pointIndex].GetWidth() / 100d + outerRadius * (1f + LabelInset);
                     labelX = labelDistance * System.Math.Cos(labelAngle);
                     labelY = labelDistance * System.Math.Sin(labelAngle);
                     // The label is moved outward depending on its quadrant so that the box does
@@ -529,6 +529,8 @@ internal partial struct PieChartRenderer2
                             leaderLines.Add(leaderEntry);
                         }
                     }
+
+                    overlap.Dispose();
                 }
 
                 startAngle += sweep;
