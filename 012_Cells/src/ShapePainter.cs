@@ -68,9 +68,10 @@ internal sealed class ShapePainter : ShapeBase3
 		// When the head takes the whole width, the shape collapses to a triangle.
 		if (shaftLength <= 0f)
 		{
-			points[0] = new PointF(bounds.X, bounds.Y);
-			points[1] = new PointF(bounds.Width + bounds.X, bounds.Height / 2f + bounds.Y);
-			points[2] = new PointF(bounds.X, bounds.Height + bounds.Y);
+			bool pointsLeft = shape.nesting == 3 || shape.nesting == 4;
+			points[0] = new PointF(pointsLeft ? bounds.Width + bounds.X : bounds.X, bounds.Y);
+			points[1] = new PointF(pointsLeft ? bounds.X : bounds.Width + bounds.X, bounds.Height / 2f + bounds.Y);
+			points[2] = new PointF(pointsLeft ? bounds.Width + bounds.X : bounds.X, bounds.Height + bounds.Y);
 			graphicsPath.AddLine(points[0], points[1]);
 			graphicsPath.AddLine(points[1], points[2]);
 			graphicsPath.AddLine(points[2], points[0]);
@@ -208,10 +209,12 @@ internal sealed class ShapePainter : ShapeBase3
 				}
 				Brush brush = BrushTransforms.CreateDefaultPathBrush(shape.GetHandler(), graphicsPath);
 				canvas.FillPath(brush, graphicsPath);
+				brush.Dispose();
 				if (transformApplied && rotateGradient)
 				{
 					shape.GetHandler().GetFormat().GetGradient().SetAngle(angle);
 				}
+				graphicsPath.Dispose();
 			}
 		}
 		if (!shape.GetOutline().IsNone())
@@ -219,6 +222,8 @@ internal sealed class ShapePainter : ShapeBase3
 			GraphicsPath graphicsPath2 = BuildShapePath(shape, area, false);
 			OutlinePen pen = BrushTransforms.CreatePen(shape.GetOutline());
 			canvas.DrawPath(pen, graphicsPath2);
+			graphicsPath2.Dispose();
+			pen.Dispose();
 		}
 		CellLink link = shape.model.GetLink();
 		if (link != null && link.GetPath() != null && shape.swapAxes)
