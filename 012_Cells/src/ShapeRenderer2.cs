@@ -64,12 +64,13 @@ internal sealed class ShapeRenderer2 : ShapeBase3
 			return graphicsPath;
 		}
 		// When the head would consume the whole height, the arrow collapses to a triangle pointing
-		// up, with the apex at top centre.
+		// the same way as the head below, with the apex at top or bottom centre.
 		if (num2 <= 0f)
 		{
-			array[0] = new PointF(rect.Width / 2f + rect.X, rect.Y);
-			array[1] = new PointF(rect.Width + rect.X, rect.Height + rect.Y);
-			array[2] = new PointF(rect.X, rect.Height + rect.Y);
+			bool pointsDown = shape.nesting == 1 || shape.nesting == 4;
+			array[0] = new PointF(rect.Width / 2f + rect.X, pointsDown ? rect.Height + rect.Y : rect.Y);
+			array[1] = new PointF(rect.Width + rect.X, pointsDown ? rect.Y : rect.Height + rect.Y);
+			array[2] = new PointF(rect.X, pointsDown ? rect.Y : rect.Height + rect.Y);
 			graphicsPath.AddLine(array[0], array[1]);
 			graphicsPath.AddLine(array[1], array[2]);
 			graphicsPath.AddLine(array[2], array[0]);
@@ -243,10 +244,12 @@ internal sealed class ShapeRenderer2 : ShapeBase3
 				}
 				Brush brush = BrushTransforms.CreateDefaultPathBrush(this.ShapeSettings.GetHandler(), path);
 				this.GraphicsCanvas.lpn(brush, path);
+				brush.Dispose();
 				if (this.transformApplied & flag)
 				{
 					this.ShapeSettings.GetHandler().xgt().ahcl().SetAngle(num);
 				}
+				path.Dispose();
 			}
 		}
 		// The outline path is built separately with forSizeCalculation false, so a zero-width
@@ -256,6 +259,8 @@ internal sealed class ShapeRenderer2 : ShapeBase3
 			GraphicsPath outlinePath = ShapeRenderer2.BuildPath(this.ShapeSettings, rectangleF, false);
 			OutlinePen pen = BrushTransforms.CreatePen(this.ShapeSettings.GetOutline());
 			this.GraphicsCanvas.lpn(pen, outlinePath);
+			outlinePath.Dispose();
+			pen.Dispose();
 		}
 		this.DrawContent();
 		this.GraphicsCanvas.lpn(state);
