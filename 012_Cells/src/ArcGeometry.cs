@@ -45,14 +45,12 @@ sealed class ArcGeometry : ShapeBase3
 		float minSide = Math.Min(bounds.Width, bounds.Height);
 		if (bssi.GetAdjustments() != null)
 		{
-			if (bssi.GetAdjustments().avsr.Count > 0)
+			if (bssi.GetAdjustments().avsr.Count > 2)
 			{
 				// Adjustments use 60000 units per degree for angles and 100000 units per full side
 				// for thickness. For example, 10800000 gives 180 degrees and 25000 gives a quarter
 				// of the shorter side.
 				startAngle = Convert.ToSingle(bssi.GetAdjustments().avsr[0]) / 60000f;
-				// Assumes at least three adjustment values whenever the list is not empty; fewer
-				// would throw.
 				endAngle = Convert.ToSingle(bssi.GetAdjustments().avsr[1]) / 60000f;
 				thickness = minSide * Convert.ToSingle(bssi.GetAdjustments().avsr[2]) / 100000f;
 			}
@@ -109,7 +107,7 @@ sealed class ArcGeometry : ShapeBase3
 		// A thickness of 0.25 times the shorter side matches the 25000 per 100000 default used in
 		// CreatePath.
 		float thickness = minSide * 0.25f;
-		if (item != null && item.GetOrCreateItems().Count > 0)
+		if (item != null && item.GetOrCreateItems().Count > 2)
 		{
 			startAngle = (float)item.GetOrCreateItems()[0].argh() / 60000f;
 			endAngle = (float)item.GetOrCreateItems()[1].argh() / 60000f;
