@@ -10,12 +10,11 @@ internal sealed class ArcPathRenderer : ShapeBase3 {
 		long codeMargin = 0L;
 		long dataMargin = 0L;
 		long horizBearersMargin = 0L;
-		// Adjustment values come from the settings when present; with no settings, or an empty
-		// list, the defaults 25000, 50000 and 25000 apply. A non-empty list is read at indices 0
-		// to 2, so it must hold at least three entries.
+		// Adjustment values come from the settings when the list holds all three; with no
+		// settings, or a shorter list, the defaults 25000, 50000 and 25000 apply.
 		if (ShapeSettings.bfno() != null)
 		{
-			if (ShapeSettings.bfno().avsr.Count > 0)
+			if (ShapeSettings.bfno().avsr.Count > 2)
 			{
 				codeMargin = Convert.ToInt64(ShapeSettings.bfno().avsr[0]);
 				dataMargin = Convert.ToInt64(ShapeSettings.bfno().avsr[1]);
@@ -272,7 +271,7 @@ internal sealed class ArcPathRenderer : ShapeBase3 {
 		float thirdAdjust = minSide * 0.25f;
 		if (item != null)
 		{
-			if (item.GetOrCreateItems().Count > 0)
+			if (item.GetOrCreateItems().Count > 2)
 			{
 				firstAdjust = minSide * (float)item.GetOrCreateItems()[0].argg();
 				secondAdjust = minSide * (float)item.GetOrCreateItems()[1].argg();
