@@ -23,11 +23,9 @@ internal sealed class ArrowShapeGeometry : ShapeBase3
         float size = Math.Min(width, height);
         if (this.ShapeSettings.bfno() != null)
         {
-            if (this.ShapeSettings.bfno().avsr.Count > 0)
+            if (this.ShapeSettings.bfno().avsr.Count > 3)
             {
                 shaftWidth = size * (Convert.ToSingle(this.ShapeSettings.bfno().avsr[0]) / 100000f);
-                // When the list is not empty, all four entries are read, so it must hold at least
-                // four values.
                 headWidth = size * Convert.ToSingle(this.ShapeSettings.bfno().avsr[1]) / 100000f;
                 headLength = size * Convert.ToSingle(this.ShapeSettings.bfno().avsr[2]) / 100000f;
                 baseLength = height * Convert.ToSingle(this.ShapeSettings.bfno().avsr[3]) / 100000f;
@@ -108,8 +106,8 @@ internal sealed class ArrowShapeGeometry : ShapeBase3
         float offset = height * 0.64616f;
         if (adjustments != null)
         {
-            // Reads index 3, so a non-empty list must hold at least four items.
-            if (adjustments.GetOrCreateItems().Count > 0)
+            // Reads index 3 only when the list holds at least four items.
+            if (adjustments.GetOrCreateItems().Count > 3)
             {
                 offset = height * (float)adjustments.GetOrCreateItems()[3].argg();
             }
