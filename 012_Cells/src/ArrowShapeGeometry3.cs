@@ -27,13 +27,11 @@ internal sealed class ArrowShapeGeometry3 : ShapeBase3
         arrowsize = Math.Min(width, height);
         if (ShapeSettings.bfno() != null)
         {
-            if (ShapeSettings.bfno().avsr.Count > 0)
+            if (ShapeSettings.bfno().avsr.Count > 2)
             {
                 // Adjustment values are in 1/100000 units of the shorter side, so 25000 on a
                 // 100-unit side gives 25.
                 radius = arrowsize * (Convert.ToSingle(ShapeSettings.bfno().avsr[0]) / 100000);
-                // Reads indexes 1 and 2 whenever index 0 exists, so a list with fewer than three
-                // entries throws here.
                 hei = arrowsize * Convert.ToSingle(ShapeSettings.bfno().avsr[1]) / 100000;
                 arrowsityBottom = arrowsize * Convert.ToSingle(ShapeSettings.bfno().avsr[2]) / 100000;
                 // When the head value is exactly 50000 the bottom offset is forced to zero.
@@ -149,10 +147,10 @@ internal sealed class ArrowShapeGeometry3 : ShapeBase3
         hei = myMin * 0.25f;
         if (shp != null)
         {
-            if (shp.GetOrCreateItems().Count > 0)
+            if (shp.GetOrCreateItems().Count > 1)
             {
                 // These adjustments are used as fractions of the shorter side, not in 1/100000
-                // units; a second item must exist whenever the first does.
+                // units; both are read only when the list holds two items.
                 rad = myMin * (float)shp.GetOrCreateItems()[0].argg();
                 hei = myMin * (float)shp.GetOrCreateItems()[1].argg();
                 // A zero head height also zeroes the radius, as in CreatePath.
