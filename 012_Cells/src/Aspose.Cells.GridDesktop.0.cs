@@ -353,7 +353,7 @@ internal sealed class BrushBytes
 internal sealed class CalloutArrowShape : ShapeBase3
 {
 	/// <summary>
-	/// Adjust values are in 1/100000 units. Once avsr is non-empty, indices 0 to 3 are all read.
+	/// Adjust values are in 1/100000 units. Indices 0 to 3 are read only when avsr holds all four.
 	/// The first three scale with the shorter side and the fourth scales with the width.
 	/// </summary>
 	internal override System.Drawing.Drawing2D.GraphicsPath CreatePath(RectangleF dhf)
@@ -367,7 +367,7 @@ internal sealed class CalloutArrowShape : ShapeBase3
 		float val = Math.Min(dhf.Width, dhf.Height);
 		if (ShapeSettings.bfno() != null)
 		{
-			if (ShapeSettings.bfno().avsr.Count > 0)
+			if (ShapeSettings.bfno().avsr.Count > 3)
 			{
 				num = val * (Convert.ToSingle(ShapeSettings.bfno().avsr[0]) / 100000f);
 				num2 = val * Convert.ToSingle(ShapeSettings.bfno().avsr[1]) / 100000f;
@@ -423,7 +423,7 @@ internal sealed class CalloutArrowShape : ShapeBase3
 		float val = 0f;
 		if (ShapeSettings.bfno() != null)
 		{
-			if (ShapeSettings.bfno().avsr.Count > 0)
+			if (ShapeSettings.bfno().avsr.Count > 3)
 			{
 				// Uses the same width formula as CreatePath, so the text stays inside the center
 				// box. Keep the two in step.
