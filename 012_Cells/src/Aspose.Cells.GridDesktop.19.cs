@@ -60,8 +60,8 @@ internal sealed class BevelBorderRenderer : ShapeBase3
 		float num8 = 0f;
 		float num9 = 0f;
 		// Adjustment values are in 1/100000 of the shape size; for example, 50000 on a width of
-		// 200 gives 100. Any non-empty list must hold at least six values, or the indexing throws.
-		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().Values.Count > 0)
+		// 200 gives 100. The list is read only when it holds all six values.
+		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().Values.Count > 5)
 		{
 			num4 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[5]) / 100000f * ShapeSettings.GetWidth();
 			num5 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[4]) / 100000f * ShapeSettings.GetHeight();
@@ -157,7 +157,7 @@ internal sealed class BevelBorderRenderer : ShapeBase3
 		float num8 = 0f;
 		float num9 = 0f;
 		float num10 = 0f;
-		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().Values.Count > 0)
+		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().Values.Count > 5)
 		{
 			num5 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[5]) / 100000f * ShapeSettings.GetWidth();
 			num6 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[4]) / 100000f * ShapeSettings.GetHeight();
