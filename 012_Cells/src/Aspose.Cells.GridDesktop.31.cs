@@ -317,9 +317,8 @@ internal sealed class ArrowGeometry : ShapeBase3
         // present, each one falls back to a quarter of the shorter side.
         if (ShapeSettings.GetAdjustValues() != null)
         {
-            // Once any value is present, indices 0, 1 and 2 are all read. A non-empty list
-            // therefore needs at least three entries.
-            if (ShapeSettings.GetAdjustValues().Values.Count > 0)
+            // Indices 0, 1 and 2 are read only when all three values are present.
+            if (ShapeSettings.GetAdjustValues().Values.Count > 2)
             {
                 adj1 = minSide * (Convert.ToSingle(ShapeSettings.GetAdjustValues().Values[0]) / 100000.0f);
                 adj2 = minSide * Convert.ToSingle(ShapeSettings.GetAdjustValues().Values[1]) / 100000.0f;
@@ -426,7 +425,7 @@ internal sealed class ArrowGeometry : ShapeBase3
         AdjustValues values = ShapeSettings.GetAdjustValues();
         if (values != null)
         {
-            if (values.Values.Count > 0)
+            if (values.Values.Count > 2)
             {
                 adj1 = min * Convert.ToSingle(values.Values[0]) / 100000.0f;
                 adj2 = min * Convert.ToSingle(values.Values[1]) / 100000.0f;
@@ -453,10 +452,10 @@ internal sealed class ArrowGeometry : ShapeBase3
         float adj2 = minSide * 0.25f;
         float adj3 = minSide * 0.25f;
         // These item values are already fractions of the shorter side, unlike the 1/100000 values
-        // CreatePath reads. As there, a non-empty list needs three entries.
+        // CreatePath reads. As there, they are read only when all three are present.
         if (items != null)
         {
-            if (items.GetOrCreateItems().Count > 0)
+            if (items.GetOrCreateItems().Count > 2)
             {
                 adj1 = minSide * (float)items.GetOrCreateItems()[0].GetValue();
                 adj2 = minSide * (float)items.GetOrCreateItems()[1].GetValue();
