@@ -460,7 +460,7 @@ internal sealed class BevelShape2 : ShapeBase3
 		float adjY3 = 0f;
 		float adjX4 = 0f;
 		float adjY4 = 0f;
-		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().Values.Count > 0)
+		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().Values.Count > 7)
 		{
 			adjX1 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[1]) / 100000f * ShapeSettings.GetWidth();
 			adjY1 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[0]) / 100000f * ShapeSettings.GetHeight();
@@ -552,7 +552,7 @@ internal sealed class BevelShape2 : ShapeBase3
 		float adjY3 = 0f;
 		float adjX4 = 0f;
 		float adjY4 = 0f;
-		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().Values.Count > 0)
+		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().Values.Count > 7)
 		{
 			adjX1 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[1]) / 100000f * ShapeSettings.GetWidth();
 			adjY1 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[0]) / 100000f * ShapeSettings.GetHeight();
