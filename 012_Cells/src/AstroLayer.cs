@@ -45,7 +45,7 @@ internal sealed class AstroLayer : ShapeBase3
 		long num5 = 0L;
 		if (ShapeSettings.GetAdjustments() != null)
 		{
-			if (ShapeSettings.GetAdjustments().Values.Count > 0)
+			if (ShapeSettings.GetAdjustments().Values.Count > 4)
 			{
 				num = Convert.ToInt64(ShapeSettings.GetAdjustments().Values[0]);
 				num2 = Convert.ToInt64(ShapeSettings.GetAdjustments().Values[1]);
