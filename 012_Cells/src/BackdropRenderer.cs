@@ -11,7 +11,7 @@ internal sealed class BackdropRenderer : ShapeBase3
 		long num3 = 0L;
 		if (ShapeSettings.GetAdjustments() != null)
 		{
-			if (ShapeSettings.GetAdjustments().Values.Count > 0)
+			if (ShapeSettings.GetAdjustments().Values.Count > 2)
 			{
 				num = System.Convert.ToInt64(ShapeSettings.GetAdjustments().Values[0]);
 				num2 = System.Convert.ToInt64(ShapeSettings.GetAdjustments().Values[1]);
@@ -238,7 +238,7 @@ internal sealed class BackdropRenderer : ShapeBase3
 		float num8 = num7 * 0.25f;
 		float num9 = num7 * 0.5f;
 		float num10 = num7 * 0.25f;
-		if (adjustments != null && adjustments.GetOrCreateItems().Count > 0)
+		if (adjustments != null && adjustments.GetOrCreateItems().Count > 2)
 		{
 			num8 = num7 * (float)adjustments.GetOrCreateItems()[0].GetFraction();
 			num9 = num7 * (float)adjustments.GetOrCreateItems()[1].GetFraction();
