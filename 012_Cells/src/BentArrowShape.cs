@@ -37,7 +37,7 @@ internal sealed class BentArrowShape : ShapeBase3
 
         if (ShapeSettings.GetAdjustments() != null)
         {
-            if (ShapeSettings.GetAdjustments().Values.Count > 0)
+            if (ShapeSettings.GetAdjustments().Values.Count > 2)
             {
                 // Adjustment values are in 1/100000 units, so 25000 equals the 0.25 default.
                 shaftWidth = size * (Convert.ToSingle(ShapeSettings.GetAdjustments().Values[0]) / 100000.0f);
@@ -151,7 +151,7 @@ internal sealed class BentArrowShape : ShapeBase3
 
         if (adjustments != null)
         {
-            if (adjustments.GetOrCreateItems().Count > 0)
+            if (adjustments.GetOrCreateItems().Count > 2)
             {
                 first = size * (float)adjustments.GetOrCreateItems()[0].GetNumber();
                 second = size * (float)adjustments.GetOrCreateItems()[1].GetNumber();
