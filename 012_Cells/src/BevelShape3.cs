@@ -46,7 +46,7 @@ internal sealed class BevelShape3 : ShapeBase3
 		float y4 = 0f;
 		// Adjustments are stored in 1/100000 of the shape size, in y,x pairs: even index is y, odd
 		// index is x. For example, a value of -8333 on a width of 120 gives x1 = -10.
-		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().avsr.Count > 0)
+		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().avsr.Count > 7)
 		{
 			x1 = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[1]) / 100000f * ShapeSettings.GetWidth();
 			y1 = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[0]) / 100000f * ShapeSettings.GetHeight();
@@ -146,7 +146,7 @@ internal sealed class BevelShape3 : ShapeBase3
 		float y3 = 0f;
 		float x4 = 0f;
 		float y4 = 0f;
-		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().avsr.Count > 0)
+		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().avsr.Count > 7)
 		{
 			x1 = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[1]) / 100000f * ShapeSettings.GetWidth();
 			y1 = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[0]) / 100000f * ShapeSettings.GetHeight();
