@@ -54,11 +54,10 @@ internal sealed class BoxPlotRenderer : ShapeBase3
 		float height = bounds.Height;
 		if (ShapeSettings.GetAdjustments() != null)
 		{
-			if (ShapeSettings.GetAdjustments().avsr.Count > 0)
+			if (ShapeSettings.GetAdjustments().avsr.Count > 3)
 			{
 				// Adjustment values are in 1/100000 of the shape size; even indices scale by
-				// height, odd by width. For example, 50000 on a width of 200 gives 100. At least
-				// four entries are assumed once the list is non-empty.
+				// height, odd by width. For example, 50000 on a width of 200 gives 100.
 				startX = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[1]) / 100000f * ShapeSettings.GetWidth();
 				endX = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[3]) / 100000f * ShapeSettings.GetWidth();
 				startY = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[0]) / 100000f * ShapeSettings.GetHeight();
@@ -145,7 +144,7 @@ internal sealed class BoxPlotRenderer : ShapeBase3
 		endX = 0f;
 		startY = 0f;
 		endY = 0f;
-		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().avsr.Count > 0)
+		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().avsr.Count > 3)
 		{
 			startX = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[1]) / 100000f * ShapeSettings.GetWidth();
 			endX = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[3]) / 100000f * ShapeSettings.GetWidth();
