@@ -33,7 +33,7 @@ internal sealed class BracketRenderer : ShapeBase3
 		OutlinePen pen2 = BrushTransforms.CreatePen(ShapeSettings.GetOutline());
 		float num3 = 0f;
 		float num4 = 0f;
-		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().avsr.Count > 0)
+		if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().avsr.Count > 1)
 		{
 			// The first adjustment scales the curl radius against the shorter side. Example: short
 			// side 60 and adjustment 10000 give about 5.
