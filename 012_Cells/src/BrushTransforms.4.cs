@@ -639,7 +639,7 @@ internal partial struct BrushTransforms
 		float adjustX = 0f;
 		float adjustY = 0f;
 		float diagonalAngle;
-		if(shape.GetAdjustments() != null)
+		if(shape.GetAdjustments() != null && shape.GetAdjustments().avsr.Count > 1)
 		{
 			adjustX = Convert.ToSingle(shape.GetAdjustments().avsr[0]);
 			adjustY = Convert.ToSingle(shape.GetAdjustments().avsr[1]);
