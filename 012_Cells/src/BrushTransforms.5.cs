@@ -186,7 +186,7 @@ internal partial struct BrushTransforms
 		float num2 = 0f;
 		float num3 = 0f;
 		float num4 = 0f;
-		if (a.GetAdjustments() != null)
+		if (a.GetAdjustments() != null && a.GetAdjustments().avsr.Count > 3)
 		{
 			num = Convert.ToSingle(a.GetAdjustments().avsr[0]) / 100000f * a.GetHeight();
 			num2 = Convert.ToSingle(a.GetAdjustments().avsr[1]) / 100000f * a.GetWidth();
@@ -195,8 +195,8 @@ internal partial struct BrushTransforms
 		}
 		else
 		{
-			// These defaults are used only when the shape has no adjustments. They are fractions
-			// of the size, so a height of 160 puts the first point at 30.
+			// These defaults are used when the shape has fewer adjustments than are read. They are
+			// fractions of the size, so a height of 160 puts the first point at 30.
 			num = 0.1875f * a.GetHeight();
 			num2 = -0.08333f * a.GetWidth();
 			num3 = 1.125f * a.GetHeight();
@@ -250,7 +250,7 @@ internal partial struct BrushTransforms
 		float num2 = 0f;
 		float num3 = 0f;
 		float num4 = 0f;
-		if (a.GetAdjustments() != null)
+		if (a.GetAdjustments() != null && a.GetAdjustments().avsr.Count > 3)
 		{
 			num = Convert.ToSingle(a.GetAdjustments().avsr[0]) / 100000f * a.GetHeight();
 			num2 = Convert.ToSingle(a.GetAdjustments().avsr[1]) / 100000f * a.GetWidth();
@@ -314,7 +314,7 @@ internal partial struct BrushTransforms
 		float num4 = 0f;
 		float num5 = 0f;
 		float num6 = 0f;
-		if (a.GetAdjustments() != null)
+		if (a.GetAdjustments() != null && a.GetAdjustments().avsr.Count > 5)
 		{
 			// Index pairs are read y-then-x, such as 5 with 4, and 1 with 0, and each is scaled by
 			// width or height in turn.
@@ -375,7 +375,7 @@ internal partial struct BrushTransforms
 		float num4 = 0f;
 		float num5 = 0f;
 		float num6 = 0f;
-		if (a.GetAdjustments() != null)
+		if (a.GetAdjustments() != null && a.GetAdjustments().avsr.Count > 5)
 		{
 			num = Convert.ToSingle(a.GetAdjustments().avsr[5]) / 100000f * a.GetWidth();
 			num2 = Convert.ToSingle(a.GetAdjustments().avsr[4]) / 100000f * a.GetHeight();
@@ -441,7 +441,7 @@ internal partial struct BrushTransforms
 		float num6 = 0f;
 		float num7 = 0f;
 		float num8 = 0f;
-		if (a.GetAdjustments() != null)
+		if (a.GetAdjustments() != null && a.GetAdjustments().avsr.Count > 7)
 		{
 			num = Convert.ToSingle(a.GetAdjustments().avsr[1]) / 100000f * a.GetWidth();
 			num2 = Convert.ToSingle(a.GetAdjustments().avsr[0]) / 100000f * a.GetHeight();
@@ -521,7 +521,7 @@ internal partial struct BrushTransforms
 		// X and Y stay 0 unless a point lies left of or above the shape. In that case they keep
 		// their default instead of the shape's left and top.
 		RectangleF result = default(RectangleF);
-		if (a.GetAdjustments() != null)
+		if (a.GetAdjustments() != null && a.GetAdjustments().avsr.Count > 7)
 		{
 			num = Convert.ToSingle(a.GetAdjustments().avsr[1]) / 100000f * a.GetWidth();
 			num2 = Convert.ToSingle(a.GetAdjustments().avsr[0]) / 100000f * a.GetHeight();
@@ -597,7 +597,7 @@ internal partial struct BrushTransforms
 		float num2 = 0f;
 		float num3 = 0f;
 		float num4 = 0f;
-		if (a.GetAdjustments() != null)
+		if (a.GetAdjustments() != null && a.GetAdjustments().avsr.Count > 3)
 		{
 			num = Convert.ToSingle(a.GetAdjustments().avsr[1]) / 100000f * a.GetWidth();
 			num2 = Convert.ToSingle(a.GetAdjustments().avsr[3]) / 100000f * a.GetWidth();
@@ -653,7 +653,7 @@ internal partial struct BrushTransforms
 		float num4 = 0f;
 		float num5 = 0f;
 		float num6 = 0f;
-		if (a.GetAdjustments() != null)
+		if (a.GetAdjustments() != null && a.GetAdjustments().avsr.Count > 5)
 		{
 			num = Convert.ToSingle(a.GetAdjustments().avsr[5]) / 100000f * a.GetWidth();
 			num2 = Convert.ToSingle(a.GetAdjustments().avsr[4]) / 100000f * a.GetHeight();
@@ -714,7 +714,7 @@ internal partial struct BrushTransforms
 		PointF pointF2 = default(PointF);
 		PointF pointF3 = default(PointF);
 		RectangleF result = default(RectangleF);
-		if (a.GetAdjustments() != null)
+		if (a.GetAdjustments() != null && a.GetAdjustments().avsr.Count > 5)
 		{
 			pointF.X = Convert.ToSingle(a.GetAdjustments().avsr[5]) / 100000f * a.GetWidth();
 			pointF.Y = Convert.ToSingle(a.GetAdjustments().avsr[4]) / 100000f * a.GetHeight();
@@ -781,7 +781,7 @@ internal partial struct BrushTransforms
 		float num6 = 0f;
 		float num7 = 0f;
 		float num8 = 0f;
-		if (a.GetAdjustments() != null)
+		if (a.GetAdjustments() != null && a.GetAdjustments().avsr.Count > 7)
 		{
 			num = Convert.ToSingle(a.GetAdjustments().avsr[1]) / 100000f * a.GetWidth();
 			num2 = Convert.ToSingle(a.GetAdjustments().avsr[0]) / 100000f * a.GetHeight();
@@ -856,7 +856,7 @@ internal partial struct BrushTransforms
 		float num7 = 0f;
 		float num8 = 0f;
 		RectangleF result = default(RectangleF);
-		if (a.GetAdjustments() != null)
+		if (a.GetAdjustments() != null && a.GetAdjustments().avsr.Count > 7)
 		{
 			num = Convert.ToSingle(a.GetAdjustments().avsr[1]) / 100000f * a.GetWidth();
 			num2 = Convert.ToSingle(a.GetAdjustments().avsr[0]) / 100000f * a.GetHeight();
@@ -932,7 +932,7 @@ internal partial struct BrushTransforms
 		float num2 = 0f;
 		float num3 = 0f;
 		float num4 = 0f;
-		if (a.GetAdjustments() != null)
+		if (a.GetAdjustments() != null && a.GetAdjustments().avsr.Count > 1)
 		{
 			// Index 0 scales with the width and index 1 with the height, the opposite of the
 			// pairing in the methods above.
