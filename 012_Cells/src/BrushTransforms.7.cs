@@ -861,10 +861,10 @@ internal partial struct BrushTransforms
 		long num5 = 0L;
 		if (a.GetAdjustments() != null)
 		{
-			if (a.GetAdjustments().Values.Count > 0)
+			if (a.GetAdjustments().Values.Count > 2)
 			{
-				// Adjustment values are on a 0..100000 scale, divided by num below. A non-empty
-				// list must hold at least three values, or the index reads throw.
+				// Adjustment values are on a 0..100000 scale, divided by num below. They are read
+				// only when the list holds all three values.
 				num3 = Convert.ToInt64(a.GetAdjustments().Values[0]);
 				num4 = Convert.ToInt64(a.GetAdjustments().Values[1]);
 				num5 = Convert.ToInt64(a.GetAdjustments().Values[2]);
