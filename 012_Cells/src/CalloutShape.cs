@@ -60,9 +60,7 @@ internal sealed class CalloutShape : ShapeBase3
         float adjustEndX = 0f;
         if (ShapeSettings.GetAdjustments() != null)
         {
-            // Reads indices 0 to 3 whenever the list is non-empty, so a list holding fewer than
-            // four entries throws here.
-            if (ShapeSettings.GetAdjustments().avsr.Count > 0)
+            if (ShapeSettings.GetAdjustments().avsr.Count > 3)
             {
                 // Adjustments are in 1/100000 of the shape size: 18750 on a height of 80 gives 15.
                 adjustStartY = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[0]) / 100000f * ShapeSettings.GetHeight();
