@@ -59,12 +59,12 @@ internal sealed class CalloutShape5 : ShapeBase3
         float angle = 110f;
         float gap = 0f;
         // The first and third adjustments are fractions of the shape height in units of 1/100000,
-        // and the second is an angle in units of 1/60000 degree. A non-empty list is read at
-        // indexes 0 to 2, so it must hold at least three values. The defaults give, for a height
+        // and the second is an angle in units of 1/60000 degree. The list is read only when it
+        // holds all three values; otherwise the defaults apply. The defaults give, for a height
         // of 100, a thickness of 23.52, an angle of 110 and a gap of 11.759.
         if (ShapeSettings.GetAdjustments() != null)
         {
-            if (ShapeSettings.GetAdjustments().avsr.Count > 0)
+            if (ShapeSettings.GetAdjustments().avsr.Count > 2)
             {
                 thickness = ShapeSettings.GetHeight() * Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[0]) / 100000f;
                 angle = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[1]) / 60000f;
@@ -254,11 +254,11 @@ internal sealed class CalloutShape5 : ShapeBase3
         float thickness = height * 0.2352f;
         float angle = 110f;
         float gap = height * 0.1176f;
-        if (adjustments != null && adjustments.GetOrCreateItems().Count > 0)
+        if (adjustments != null && adjustments.GetOrCreateItems().Count > 2)
         {
             thickness = height * (float)adjustments.GetOrCreateItems()[0].argg();
-            // Here too the angle is in units of 1/60000 degree, and a non-empty list is read at
-            // indexes 0 to 2.
+            // Here too the angle is in units of 1/60000 degree, and the list is read at indexes 0
+            // to 2 only when it holds all three.
             angle = (float)adjustments.GetOrCreateItems()[1].argh() / 60000f;
             gap = height * (float)adjustments.GetOrCreateItems()[2].argg();
         }
