@@ -36,10 +36,9 @@ internal sealed class CalloutShape6 : ShapeBase3
 		float minSide = global::System.Math.Min(width, height);
 		if (bssi.GetAdjustments() != null)
 		{
-			if (bssi.GetAdjustments().avsr.Count > 0)
+			if (bssi.GetAdjustments().avsr.Count > 3)
 			{
 				// Adjustments are in 1/100000 of a side, so 25000 on a minSide of 100 gives 25.
-				// Once any entry exists, at least four are needed.
 				arrowWidth = minSide * (global::System.Convert.ToSingle(bssi.GetAdjustments().avsr[0]) / 100000f);
 				headWidth = minSide * global::System.Convert.ToSingle(bssi.GetAdjustments().avsr[1]) / 100000f;
 				headLength = minSide * global::System.Convert.ToSingle(bssi.GetAdjustments().avsr[2]) / 100000f;
@@ -123,7 +122,7 @@ internal sealed class CalloutShape6 : ShapeBase3
 		float boxWidth = width * 0.64616f;
 		// Here the fourth item is a plain fraction of the width, not scaled by 100000. The box is
 		// measured from the right edge.
-		if (item != null && item.GetOrCreateItems().Count > 0)
+		if (item != null && item.GetOrCreateItems().Count > 3)
 		{
 			boxWidth = width * (float)item.GetOrCreateItems()[3].argg();
 		}
