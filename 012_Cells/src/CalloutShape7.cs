@@ -40,8 +40,7 @@ internal sealed class CalloutShape7 : ShapeBase3
 		float num9 = Math.Min(width, height);
 		if (bssi.GetAdjustments() != null)
 		{
-			// A non-empty list needs at least four values, or indexing throws.
-			if (bssi.GetAdjustments().avsr.Count > 0)
+			if (bssi.GetAdjustments().avsr.Count > 3)
 			{
 				num = num9 * (Convert.ToSingle(bssi.GetAdjustments().avsr[0]) / 100000f);
 				num2 = num9 * Convert.ToSingle(bssi.GetAdjustments().avsr[1]) / 100000f;
@@ -130,7 +129,7 @@ internal sealed class CalloutShape7 : ShapeBase3
 		float num = x + bounds.Width / 2f;
 		float height = bounds.Height;
 		float num3 = height * 0.64616f;
-		if (adjustments != null && adjustments.GetOrCreateItems().Count > 0)
+		if (adjustments != null && adjustments.GetOrCreateItems().Count > 3)
 		{
 			num3 = height * (float)adjustments.GetOrCreateItems()[3].argg();
 		}
