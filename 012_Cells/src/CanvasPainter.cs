@@ -3710,7 +3710,7 @@ internal  struct CanvasPainter{
         /// With four adjustments, each is read as a fraction of 21600 of the width or height. When
         /// all four are positive and both vertical ones reach below the shape, the height becomes
         /// the first vertical reach and both sides grow by the pen width. Otherwise the element's
-        /// own size is used. At least four adjustments are assumed whenever any exist.
+        /// own size is used.
         /// </summary>
         internal static RectangleF GetSliceBounds(ElementContext element)
         {
@@ -3724,7 +3724,7 @@ internal  struct CanvasPainter{
             _intWidth = element.rlo();
             _intHeight = element.rlp();
             float tmpBorderWidth = element.rlw().nzt();
-            if (element.rkv.amgj.Count > 0)
+            if (element.rkv.amgj.Count > 3)
             {
                 _intRectWidth = ((ShapeAdjustment)element.rkv.amgj[0]).aygm() / 21600f * _intWidth;
                 _intRectHeight = ((ShapeAdjustment)element.rkv.amgj[1]).aygm() / 21600f * _intHeight;
