@@ -37,9 +37,9 @@ internal sealed class CornerShapePath : ShapeBase3
         float b = (height > width) ? R * (75000f / (100000f * (width / height))) : R * 0.75f;
         if (ShapeSettings.bfno() != null)
         {
-            // Stored adjustment values are in units of 1/100000 of the shorter side. Once the list
-            // is non-empty, all five entries are read, so a list with fewer than five throws.
-            if (ShapeSettings.bfno().avsr.Count > 0)
+            // Stored adjustment values are in units of 1/100000 of the shorter side. They are read
+            // only when the list holds all five; otherwise the defaults above stay.
+            if (ShapeSettings.bfno().avsr.Count > 4)
             {
                 l = R * (Convert.ToSingle(ShapeSettings.bfno().avsr[0]) / 100000f);
                 t = R * Convert.ToSingle(ShapeSettings.bfno().avsr[1]) / 100000f;
@@ -320,8 +320,8 @@ internal sealed class CornerShapePath : ShapeBase3
         float A2 = D * 0.75f / ((height > width) ? width / height : 1.0f);
 
         // Here the adjustment values are used directly as fractions of the shorter side, not
-        // divided by 100000. Five items are needed once any are present.
-        if (adjustments != null && adjustments.GetOrCreateItems().Count > 0)
+        // divided by 100000. They are read only when all five items are present.
+        if (adjustments != null && adjustments.GetOrCreateItems().Count > 4)
         {
             Y1 = D * (float)adjustments.GetOrCreateItems()[0].argg();
             Y2 = D * (float)adjustments.GetOrCreateItems()[1].argg();
