@@ -59,10 +59,10 @@ internal sealed class PolygonShape : ShapeBase3
         float width = ShapeSettings.GetWidth();
         float height = ShapeSettings.GetHeight();
         // Adjustments are in thousandths of a percent: index 1 gives x and index 0 gives y, so
-        // 50000 maps to half the width. Indices 0 to 7 must exist when the list is non-empty.
+        // 50000 maps to half the width. Indices 0 to 7 are read only when all eight exist.
         if (ShapeSettings.GetAdjustments() != null)
         {
-            if (ShapeSettings.GetAdjustments().avsr.Count > 0)
+            if (ShapeSettings.GetAdjustments().avsr.Count > 7)
             {
                 x1 = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[1]) / 100000f * ShapeSettings.GetWidth();
                 y1 = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[0]) / 100000f * ShapeSettings.GetHeight();
@@ -195,7 +195,7 @@ internal sealed class PolygonShape : ShapeBase3
         float top = ShapeSettings.GetTop();
         float width = ShapeSettings.GetWidth();
         float height = ShapeSettings.GetHeight();
-        if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().avsr.Count > 0)
+        if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().avsr.Count > 7)
         {
             x1 = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[1]) / 100000f * ShapeSettings.GetWidth();
             y1 = Convert.ToSingle(ShapeSettings.GetAdjustments().avsr[0]) / 100000f * ShapeSettings.GetHeight();
