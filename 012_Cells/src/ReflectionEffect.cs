@@ -74,10 +74,8 @@ internal sealed class ReflectionEffect : ShapeBase3
     // gives 100.
     if (ShapeSettings.GetAdjustments() != null)
     {
-      if (ShapeSettings.GetAdjustments().Values.Count > 0)
+      if (ShapeSettings.GetAdjustments().Values.Count > 3)
       {
-        // Indexes 0 to 3 are read once Count is above zero, so a list holding one to three values
-        // throws here.
         num10 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[1]) / 100000f * ShapeSettings.GetWidth();
         num11 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[3]) / 100000f * ShapeSettings.GetWidth();
         num12 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[0]) / 100000f * ShapeSettings.GetHeight();
@@ -169,7 +167,7 @@ internal sealed class ReflectionEffect : ShapeBase3
     float num10 = 0.0f;
     float num11 = 0.0f;
     float num12 = 0.0f;
-    if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().Values.Count > 0)
+    if (ShapeSettings.GetAdjustments() != null && ShapeSettings.GetAdjustments().Values.Count > 3)
     {
       num9 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[1]) / 100000f * ShapeSettings.GetWidth();
       num10 = Convert.ToSingle(ShapeSettings.GetAdjustments().Values[3]) / 100000f * ShapeSettings.GetWidth();
