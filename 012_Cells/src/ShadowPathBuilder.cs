@@ -16,7 +16,7 @@ internal sealed class ShadowPathBuilder : ShapeBase3
         adjustY1 = adjustX1 = adjustY2 = adjustX2 = 0f;
         if (ShapeSettings.bfno() != null)
         {
-            if (ShapeSettings.bfno().avsr.Count > 0)
+            if (ShapeSettings.bfno().avsr.Count > 3)
             {
                 // The adjust values mean 1/1000 %  
                 adjustY1 = Convert.ToSingle(ShapeSettings.bfno().avsr[0]) / 100000f * ShapeSettings.bfmb();
