@@ -766,7 +766,7 @@ internal sealed class ShapeLoader
                 // The raw adjustment is scaled by 21600. For example, 5400 gives 0.25.
                 shape.EnsureGeometry().GetAdjustValues().Add(StringPool.Lookup(-187703669), (float)first / 21600f);
             }
-            else if (shape.GetShapeType() == ShapeKind2.Arc)
+            else if (shape.GetShapeType() == ShapeKind2.Arc && descriptor.Adjustments.Count > 1)
             {
                 // The arc takes its two adjustments in reverse order. A negative angle is wrapped
                 // once, so -90 becomes 270, and that is stored as 270 × 0.6 = 162. Only one wrap
