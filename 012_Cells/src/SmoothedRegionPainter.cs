@@ -8,12 +8,12 @@ internal sealed class SmoothedRegionPainter : ShapeBase3
 		long adjust1 = 0L;
 		long adjust2 = 0L;
 		long adjust3 = 0L;
-		// Without settings, or with an empty adjust list, the three adjusts fall back to 25000,
+		// Without settings, or with fewer than three adjusts, the three fall back to 25000,
 		// 50000 and 25000. ComputeBubblePoints uses the same proportions as 0.25, 0.5 and 0.25 of
 		// the size.
 		if (ShapeSettings.bfno() != null)
 		{
-			if (ShapeSettings.bfno().avsr.Count > 0)
+			if (ShapeSettings.bfno().avsr.Count > 2)
 			{
 				adjust1 = System.Convert.ToInt64(ShapeSettings.bfno().avsr[0]);
 				adjust2 = System.Convert.ToInt64(ShapeSettings.bfno().avsr[1]);
@@ -256,7 +256,7 @@ internal sealed class SmoothedRegionPainter : ShapeBase3
 		{
 			// When items are present, entries 0, 1 and 2 give the fractions of size for leftWidth,
 			// rightWidth and dropDepth.
-			if (item.GetOrCreateItems().Count > 0)
+			if (item.GetOrCreateItems().Count > 2)
 			{
 				leftWidth = size * (float)item.GetOrCreateItems()[0].argg();
 				rightWidth = size * (float)item.GetOrCreateItems()[1].argg();
