@@ -21,9 +21,8 @@ internal sealed class StarShape3 : ShapeBase3
         // point 0.
         PointF[] tempPointsTriangle = new PointF[32];
         float Min = (float)Math.Min(rec.Width, rec.Height);//Get the min value
-        // A non-empty adjustment list must hold at least four entries, because indexes 0 to 3 are
-        // read.
-        if (ShapeSettings.bfno() != null && ShapeSettings.bfno().avsr.Count > 0)
+        // The adjustment list is read only when it holds all four entries, indexes 0 to 3.
+        if (ShapeSettings.bfno() != null && ShapeSettings.bfno().avsr.Count > 3)
         {
             // Adjustments are in 1/100000 of a length. value1 is the stem width, value2 is half
             // the arrowhead width and value3 is the arrowhead length, all scaled by the shorter
