@@ -121,7 +121,7 @@ internal sealed class SymbolShape : ShapeBase3
 		num4 = area.Top + height;
 		num = left + width / 2f;
 		num3 = top + height / 2f;
-		if (adjustments != null && adjustments.GetOrCreateItems().Count > 0)
+		if (adjustments != null && adjustments.GetOrCreateItems().Count > 1)
 		{
 			// When adjustments are present, items 0 and 1 replace the default width and height
 			// factors.
