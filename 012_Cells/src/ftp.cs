@@ -225,7 +225,7 @@ internal sealed class RoundedRectShape3 : ShapeBase3
 		float middle = 0f;
 		if (ShapeSettings.GetAdjustments() != null)
 		{
-			if (ShapeSettings.GetAdjustments().Values.Count > 0)
+			if (ShapeSettings.GetAdjustments().Values.Count > 1)
 			{
 				// For a size of 120 and an adjustment of 10000, the radius comes out just under
 				// 10.
