@@ -128,11 +128,10 @@ sealed class RibbonShape : ShapeBase3
 		System.Drawing.Drawing2D.GraphicsPath graphpath = new System.Drawing.Drawing2D.GraphicsPath();
 		if (ShapeSettings.GetAdjustments() != null)
 		{
-			if (ShapeSettings.GetAdjustments().Values.Count > 0)
+			if (ShapeSettings.GetAdjustments().Values.Count > 1)
 			{
 				// Adjustment values are in 1/100000 units: 16667 gives about a sixth of the
-				// height, 50000 half the half-width. Index 1 is read whenever any value exists, so
-				// one value alone throws.
+				// height, 50000 half the half-width. Both are read only when two values exist.
 				this._ribbonHeight = ((ShapeSettings.GetHeight() * System.Convert.ToSingle(ShapeSettings.GetAdjustments().Values[0])) / 100000);
 				this._centerHalfWidth = ((ShapeSettings.GetWidth() / 2) * System.Convert.ToSingle(ShapeSettings.GetAdjustments().Values[1])) / 100000;
 			}
