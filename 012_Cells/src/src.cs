@@ -14,9 +14,9 @@ internal sealed class ArcShapeRenderer : ShapeBase3
         // one must be made in both.
         if (ShapeSettings.GetAdjustValues() != null)
         {
-            // A non-null adjust list with zero entries falls back to the defaults rather than to
-            // zeros. A non-empty list is read at indexes 0 through 4.
-            if (ShapeSettings.GetAdjustValues().Values.Count > 0)
+            // A non-null adjust list with fewer than five entries falls back to the defaults
+            // rather than to zeros. A full list is read at indexes 0 through 4.
+            if (ShapeSettings.GetAdjustValues().Values.Count > 4)
             {
                 // The first value is converted with Convert.ToInt64, so a stored value that cannot
                 // be converted to a long throws here, before any drawing state is changed.
@@ -354,11 +354,11 @@ internal sealed class ArcShapeRenderer : ShapeBase3
         float endAngle = 340.96133F;
         float startAngle = 180.0F;
         float thickness = shortSide * 0.125F;
-        // When b has items, entries 0 through 4 are all read, in the same order as the five adjust
-        // values in Draw.
+        // When b has all five items, entries 0 through 4 are read, in the same order as the five
+        // adjust values in Draw.
         if (b != null)
         {
-            if (b.GetOrCreateItems().Count > 0)
+            if (b.GetOrCreateItems().Count > 4)
             {
                 // Fractions 0 and 4 are multiplied by the shorter side. Fraction 1 is used
                 // unscaled.
