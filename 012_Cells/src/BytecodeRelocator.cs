@@ -434,7 +434,6 @@ internal sealed class BytecodeRelocator {
                         row += rowDelta;
                         if (row > 1048575) {
                             row = 1048575;
-                            BinaryFieldCodec.WriteRelative32(tokens, pos + 1, row, 0, false, false);
                         } else {
                             // A row that would go negative is not clamped. Instead, the tag is
                             // raised by 6 (for example 36 becomes 42), and the token's column is
@@ -444,8 +443,8 @@ internal sealed class BytecodeRelocator {
                                 pos += 7;
                                 break;
                             }
-                            BinaryFieldCodec.WriteRelative32(tokens, pos + 1, row, 0, false, false);
                         }
+                        BinaryFieldCodec.WriteRelative32(tokens, pos + 1, row, 0, false, false);
                     }
                 }
                 if (columnDelta != 0 && PayloadRouter.HasSecondFlag(flags)) {
