@@ -33,7 +33,8 @@ internal sealed class CalloutShape3 : ShapeBase3
 		float inset = 1f;
 		PointF[] points = new PointF[10];
 		GraphicsPath path = new GraphicsPath();
-		float ratio;
+		// ratio exceeds 1 only for wide rects. A 200x100 rect gives ratio 2.
+		float ratio = rect.Width > rect.Height ? rect.Width / rect.Height : 1f;
 		if (bssi.GetAdjustments() != null)
 		{
 			// Both avsr[0] and avsr[1] are read, so the values are used only when it has at least
@@ -41,15 +42,6 @@ internal sealed class CalloutShape3 : ShapeBase3
 			if (bssi.GetAdjustments().avsr.Count > 1)
 			{
 				barHeight = rect.Height * Convert.ToSingle(bssi.GetAdjustments().avsr[0]) / 100000f;
-				// ratio exceeds 1 only for wide rects. A 200x100 rect gives ratio 2.
-				if (rect.Width > rect.Height)
-				{
-					ratio = rect.Width / rect.Height;
-				}
-				else
-				{
-					ratio = 1f;
-				}
 				inset = rect.Width * (1f - Convert.ToSingle(bssi.GetAdjustments().avsr[1]) / (100000f * ratio));
 			}
 			else
@@ -57,14 +49,12 @@ internal sealed class CalloutShape3 : ShapeBase3
 				barHeight = rect.Height * 0.5f;
 				// ratio is held at 1 for tall rects. For example, 200x100 gives inset = 200 * (1 -
 				// 50000/200000) = 150, while 100x200 gives ratio 1 and inset 50.
-				ratio = rect.Width > rect.Height ? rect.Width / rect.Height : 1f;
 				inset = rect.Width * (1f - 50000f / (100000f * ratio));
 			}
 		}
 		else
 		{
 			barHeight = rect.Height * 0.5f;
-			ratio = rect.Width > rect.Height ? rect.Width / rect.Height : 1f;
 			inset = rect.Width * (1f - 50000f / (100000f * ratio));
 		}
 		// With zero bar height and a full-width inset, three open lines meet at the right-middle
