@@ -366,25 +366,16 @@ internal sealed class CellCursor : IBlockBuffer
             SetFillValue(source.MinValue());
         }
 
-        if (rows[current][columnIndex] == null)
+        do
         {
-            rows[current][columnIndex] = fillValue;
-            counter.Increment();
-        }
-        current++;
-        if (current < row)
-        {
-            do
+            if (rows[current][columnIndex] == null)
             {
-                if (rows[current][columnIndex] == null)
-                {
-                    rows[current][columnIndex] = fillValue;
-                    counter.Increment();
-                }
-                current++;
+                rows[current][columnIndex] = fillValue;
+                counter.Increment();
             }
-            while (current != row);
+            current++;
         }
+        while (current != row);
 
         currentValue = rows[current][columnIndex];
     }
