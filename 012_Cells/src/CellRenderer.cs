@@ -880,19 +880,7 @@ internal struct CellRenderer
 	internal
 	static bool IsAggregateKind(ChartType2 chartType)
 	{
-		switch (chartType)
-		{
-			case ChartType2.Scatter:
-			case ChartType2.ScatterConnectedByCurvesWithDataMarker:
-			case ChartType2.ScatterConnectedByCurvesWithoutDataMarker:
-			case ChartType2.ScatterConnectedByLinesWithDataMarker:
-			case ChartType2.ScatterConnectedByLinesWithoutDataMarker:
-			case ChartType2.Bubble:
-			case ChartType2.Bubble3D:
-				return true;
-		}
-
-		return false;
+		return ChartGeometry.IsTertiaryCategory(chartType);
 	}
 
 	/// <summary>
