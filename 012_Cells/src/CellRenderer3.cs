@@ -1640,16 +1640,12 @@ internal struct CellRenderer3
 				canvas.lpn(pen, path);
 				break;
 			case 3:
-				path.Dispose();
-				path = new GraphicsPath();
 				path.AddLine(bottomMid, anchor);
 				pen = style.cblm(path);
 				canvas.lpn(pen, path);
 				break;
 			case 4:
 			case 6:
-				path.Dispose();
-				path = new GraphicsPath();
 				bend = new PointF(leftMid.X - offset, leftMid.Y);
 				path.AddLine(leftMid, bend);
 				path.AddLine(bend, anchor);
@@ -1661,8 +1657,6 @@ internal struct CellRenderer3
 				// the left midpoint and less than 22.5 to its left.
 				if (style.cbll().addw() != ChartType2.Bubble || (!(anchor.Y - leftMid.Y < 7.5) || !(leftMid.X - anchor.X < 22.5)))
 				{
-					path.Dispose();
-					path = new GraphicsPath();
 					path.AddLine(leftMid, anchor);
 					pen = style.cblm(path);
 					canvas.lpn(pen, path);
@@ -1673,8 +1667,6 @@ internal struct CellRenderer3
 				{
 					if (topMid.Y > plotArea.Bottom)
 					{
-						path.Dispose();
-						path = new GraphicsPath();
 						path.AddLine(topMid, anchor);
 						pen = style.cblm(path);
 						canvas.lpn(pen, path);
