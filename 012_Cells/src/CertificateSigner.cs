@@ -191,15 +191,9 @@ internal class CertificateSigner
 		// Reads the whole stream from the start, repeating Read until Length bytes are filled.
 		byte[] array = new byte[stream.Length];
 		stream.Position = 0L;
-		int offset = 0;
-		while (offset < array.Length)
+		if (StreamHelpers.ReadInto(stream, array) != array.Length)
 		{
-			int read = stream.Read(array, offset, array.Length - offset);
-			if (read <= 0)
-			{
-				throw new EndOfStreamException();
-			}
-			offset += read;
+			throw new EndOfStreamException();
 		}
 		CipherAdapter cipherAdapter = new CipherAdapter(CertificateSigner.GetHashName(hashAlgo));
 		return cipherAdapter.Transform(array);
