@@ -345,7 +345,6 @@ internal sealed class CmapTable : BinaryWriterBase
 
     internal override void WriteTo(BigEndianWriter a)
     {
-        int tableStart = (int)a.GetStream().Position;
         a.WriteUInt16(0);
         a.WriteUInt16(hasFormat12 ? 2 : 1);
         a.WriteUInt16(platformId);
@@ -359,7 +358,7 @@ internal sealed class CmapTable : BinaryWriterBase
             a.WriteUInt16(format12PlatformId);
             a.WriteUInt16(format12EncodingId);
             // The format 12 subtable follows the format 4 subtable directly.
-            int offset = format4Offset + 16 + segCountX2 * 4 + glyphIds.Length * 2;
+            int offset = format4Offset + GetFormat4Length();
             a.WriteUInt32((uint)offset);
         }
         WriteFormat4(a);
@@ -389,8 +388,7 @@ internal sealed class CmapTable : BinaryWriterBase
     private void WriteFormat4(BigEndianWriter a)
     {
         a.WriteUInt16(4);
-        // 16 bytes of header and pad plus four arrays of segCount words each.
-        int length = 16 + segCountX2 * 4 + glyphIds.Length * 2;
+        int length = GetFormat4Length();
         a.WriteUInt16(length);
         a.WriteUInt16(language);
         a.WriteUInt16(segCountX2);
@@ -403,6 +401,12 @@ internal sealed class CmapTable : BinaryWriterBase
         WriteUInt16Array(idDeltas, a);
         WriteUInt16Array(idRangeOffsets, a);
         WriteUInt16Array(glyphIds, a);
+    }
+
+    private int GetFormat4Length()
+    {
+        // 16 bytes of header and pad plus four arrays of segCount words each.
+        return 16 + segCountX2 * 4 + glyphIds.Length * 2;
     }
 
     private static int[] ReadUInt16Array(BigEndianReader a, int b)
