@@ -41,8 +41,7 @@ internal sealed class ColorSchemeBuilder
           for (int index = 0; index < 6; ++index)
             colorArray1[index] = ColorMath.AdjustLinearBrightness(accentColor, numArray[index]);
           result = ColorSchemeBuilder.BuildShades(colorArray1, kind, count);
-          ColorSchemeBuilder.MakeOpaque(result);
-          return result;
+          break;
         }
         double[] numArray1 = new double[6]
         {
