@@ -70,8 +70,6 @@ internal sealed class DrawingImporter {
 
   private string[] anchorParts;
 
-  private CellData lastGroup;
-
   internal DrawingImporter(ConversionContext context, System.Collections.Hashtable fileEntries, Package sourcePackage, string partName) {
     conversion = context;
     parserContext = context.ajqm;
@@ -221,7 +219,7 @@ internal sealed class DrawingImporter {
   /// in the collection and inherits its ids and UniqueId. Children are created first and attached
   /// to the group afterwards.
   /// </summary>
-  internal void ReadShapeElement(ElementNode5 element) {
+  internal CellData ReadShapeElement(ElementNode5 element) {
     ShapeCollection2 shapes = conversion.ajqb.ork();
     CellData group = shapes.CreateShape((ShapeKind4)0, (ShapeKind2)4095, parserContext.bdid);
     group.Hyperlink = new fly(true);
@@ -261,8 +259,7 @@ internal sealed class DrawingImporter {
         } else if (name == StringPool.Lookup(-187774346)) {
           this.ReadShape(children, child, (ShapeKind4)1, (ShapeKind2)4095);
         } else if (name == StringPool.Lookup(-187950629)) {
-          this.ReadShapeElement(child);
-          children.Add(lastGroup);
+          children.Add(this.ReadShapeElement(child));
         }
       }
     }
@@ -281,7 +278,7 @@ internal sealed class DrawingImporter {
         frame.axsx(child);
       }
     }
-    lastGroup = group;
+    return group;
   }
 
   /// <summary>
