@@ -252,40 +252,33 @@ internal abstract class EntryBase : IDisposable
 	[Toggle(false)]
 	private void Decode()
 	{
-		try
+		if (IsLoaded() || RawData == null)
 		{
-			if (IsLoaded() || RawData == null)
+			return;
+		}
+		// A first byte of 193 selects the binary reader; anything else is read as a token
+		// stream.
+		if (RawData[0] == 193)
+		{
+			PartFixer fixer = new PartFixer(this);
+			ByteSource source = ByteSource.FromBytes(RawData);
+			fixer.ovx(source, DataLength);
+		}
+		else
+		{
+			using (MemoryStream stream = new MemoryStream(RawData))
 			{
-				return;
-			}
-			// A first byte of 193 selects the binary reader; anything else is read as a token
-			// stream.
-			if (RawData[0] == 193)
-			{
-				PartFixer fixer = new PartFixer(this);
-				ByteSource source = ByteSource.FromBytes(RawData);
-				fixer.ovx(source, DataLength);
-			}
-			else
-			{
-				using (MemoryStream stream = new MemoryStream(RawData))
+				ValueWriter writer = new ValueWriter(this, DataLength);
+				// This early return skips clearing RawData, so the entry stays undecoded.
+				if (Document.Context.bcwg().apmv.zne())
 				{
-					ValueWriter writer = new ValueWriter(this, DataLength);
-					// This early return skips clearing RawData, so the entry stays undecoded.
-					if (Document.Context.bcwg().apmv.zne())
-					{
-						return;
-					}
-					writer.ypo(new TokenReader(stream));
+					return;
 				}
+				writer.ypo(new TokenReader(stream));
 			}
-			// Cleared only after a successful read, which keeps later calls from decoding twice.
-			RawData = null;
 		}
-		catch (Exception)
-		{
-			throw;
-		}
+		// Cleared only after a successful read, which keeps later calls from decoding twice.
+		RawData = null;
 	}
 
 	/// <summary>
