@@ -224,18 +224,11 @@ internal sealed class FontPickerForm : System.Windows.Forms.Form
 			labelsample.Visible = false;
 		}
 		PreviewColor = labelcolor.BackColor;
-		try
+		if (m_font != null && FontSize > 0)
 		{
-			if (m_font != null && FontSize > 0)
-			{
-				labelsample.Font = new Font(this.m_font, this.FontSize, this.m_style);
-			}
-			this.labelsample.ForeColor = this.PreviewColor;
+			labelsample.Font = new Font(this.m_font, this.FontSize, this.m_style);
 		}
-		catch (Exception)
-		{
-			throw;
-		}
+		this.labelsample.ForeColor = this.PreviewColor;
 	}
 
 	private void FormRichTextBox_Load(object sender, EventArgs e)
