@@ -388,12 +388,21 @@ internal sealed class FormulaRecordWriter : PayloadRecord
         return destinationIndex;
     }
 
+    /// <summary>
+    /// Number of icon rules written: every rule of a custom set, otherwise as many as the palette
+    /// defines.
+    /// </summary>
+    private static int GetIconRuleCount(ColorScaleModel iconSet)
+    {
+        return iconSet.GetPalette() == ColorPalette2.CustomSet ? iconSet.GetGradient().Count : ColorCodec.agrl(iconSet.GetPalette());
+    }
+
     private int GetIconSetSize(ColorScaleModel iconSet)
     {
         int num = 6;
         if (iconSet.GetGradient().Count > 0)
         {
-            int count = iconSet.GetPalette() == ColorPalette2.CustomSet ? iconSet.GetGradient().Count : ColorCodec.agrl(iconSet.GetPalette());
+            int count = GetIconRuleCount(iconSet);
             for (int i = 0; i < count && i < iconSet.GetGradient().Count; i++)
                 num += this.DvrCfRulePartHelper(iconSet.GetGradient()[i]) + 5;
         }
@@ -404,7 +413,7 @@ internal sealed class FormulaRecordWriter : PayloadRecord
     {
         int destinationIndex = offset;
         destinationIndex += 3;
-        int count = iconSet.GetPalette() == ColorPalette2.CustomSet ? iconSet.GetGradient().Count : ColorCodec.agrl(iconSet.GetPalette());
+        int count = GetIconRuleCount(iconSet);
         destData[destinationIndex] = (byte)count;
         destinationIndex++;
         destData[destinationIndex] = (byte)ColorConverter.sxc(iconSet.GetPalette());
