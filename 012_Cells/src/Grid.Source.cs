@@ -1012,12 +1012,8 @@ internal sealed partial class BorderPainter3
                             borderIndexes[row, targetColumn] = CellFormatMerger.MergeWithFlags(cellFormat, source, options, channel, borderIndexes[row, targetColumn]);
                             layout.StyleIndexes[row, targetColumn] = layout.Outline.Add(cellFormat);
                         }
-                        targetColumn++;
                     }
-                    else
-                    {
-                        targetColumn++;
-                    }
+                    targetColumn++;
                 }
                 else
                 {
