@@ -1173,18 +1173,14 @@ internal sealed class HtmlConverter
 						}
 						else if (tagName == StringPool.Lookup(-187744795))
 						{
-							// Applies attributes only when the tag has a style or nothing has been
-							// pushed yet; otherwise bold is set on a pushed copy of the current state.
-							if (attributes[StringPool.Lookup(-187745432)] != null || font == baseFont)
+							// Bold is always set on a pushed copy of the current state; attributes are
+							// applied only when the tag has a style or nothing had been pushed yet.
+							bool applyAttributes = attributes[StringPool.Lookup(-187745432)] != null || font == baseFont;
+							font = PushState(workbook, font, flags, cellData);
+							font.tip(true);
+							if (applyAttributes)
 							{
-								font = PushState(workbook, font, flags, cellData);
-								font.tip(true);
 								ApplyAttributes(workbook, font, attributes, flags);
-							}
-							else
-							{
-								font = PushState(workbook, font, flags, cellData);
-								font.tip(true);
 							}
 						}
 						else if (tagName == "A")
@@ -1474,7 +1470,10 @@ internal sealed class HtmlConverter
 		}
 		if (hashtable[StringPool.Lookup(-187744869)] != null)
 		{
-			format = flag ? format : cell.GetStyleCopy();
+			if (!flag)
+			{
+				format = cell.GetStyleCopy();
+			}
 			flag = true;
 			format.bmkn(true);
 		}
