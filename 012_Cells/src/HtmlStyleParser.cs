@@ -810,13 +810,13 @@ internal sealed class HtmlStyleParser
 		bool applied = false;
 		string[] classNames = pElement.ClassName.Split(new char[] { ' ' });
 		int classIndex = 0;
-		// Finds the last of the element's classes that is known and stores its position plus one;
-		// when none is known, the index stays 0.
+		// Finds the last of the element's classes that is known; when none is known, the index
+		// stays 0, the first class.
 		for (int i = classNames.Length - 1; i >= 0; i--)
 		{
 			if (mClasses.Contains(classNames[i]))
 			{
-				classIndex = i + 1;
+				classIndex = i;
 				break;
 			}
 		}
@@ -850,13 +850,7 @@ internal sealed class HtmlStyleParser
 				}
 			}
 
-			// An index of 0 is moved to 1 so that classNames[classIndex - 1] becomes the first
-			// class; for any other index, the found class is used.
-			if (classIndex == 0)
-			{
-				classIndex = 1;
-			}
-			string classKey = parentClass + StringPool.Lookup(-187807336) + classNames[classIndex - 1];
+			string classKey = parentClass + StringPool.Lookup(-187807336) + classNames[classIndex];
 			if (mClasses.ContainsKey(classKey))
 			{
 				CellFormat7 style = mWorkbook.GetFormats().GetFormat((int)mClasses[classKey]);
