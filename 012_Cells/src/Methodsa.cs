@@ -417,11 +417,7 @@ internal sealed class BevelShape : ShapeBase3
 		{
 			mirror.Dispose();
 		}
-		IDisposable disposablePen = (object)pen as IDisposable;
-		if (disposablePen != null)
-		{
-			disposablePen.Dispose();
-		}
+		pen?.Dispose();
 		topBrush?.Dispose();
 		frontBrush?.Dispose();
 		sideBrush?.Dispose();
