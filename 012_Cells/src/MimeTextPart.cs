@@ -14,14 +14,13 @@ internal sealed class MimeTextPart : IdentifiedItem
         : base(context)
     {
         this.properties = properties;
+        this.content = new MemoryStream();
         // When the date is DateTime.MinValue, no content is built. Process then writes an empty
         // stream.
         if (this.properties.lsy() == DateTime.MinValue)
         {
-            this.content = new MemoryStream();
             return;
         }
-        this.content = new MemoryStream();
         StreamWriter writer = new StreamWriter(this.content);
         writer.WriteLine(StringPool.Lookup(-187827964));
         writer.WriteLine(StringPool.Lookup(-187827797));
