@@ -173,8 +173,6 @@ internal sealed class NameHelper
             return false;
           if (index2 + 1 == length2)
             return true;
-          if (index2 + 1 < length2)
-            return false;
           break;
         case '?':
           break;
