@@ -297,7 +297,6 @@ internal sealed partial class OperandEncoder
 				case 36:
 				case 68:
 					return OperandEncoder.CombinePairs(a, b);
-					break;
 				case 58:
 				{
 					BaseOffsetOperand first = (BaseOffsetOperand)a;
@@ -327,7 +326,6 @@ internal sealed partial class OperandEncoder
 				}
 				case 100:
 					return OperandEncoder.CombinePairs(a, b);
-					break;
 				}
 			}
 		}
