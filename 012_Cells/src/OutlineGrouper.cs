@@ -156,7 +156,7 @@ internal sealed class OutlineGrouper
 			{
 				cell.Remaining--;
 				cells[i] = cell;
-				if (i == 0)
+				if (start <= 0)
 				{
 					// Start and end are stored as index+1 so that 0 can mean "not set".
 					start = cell.Index + 1;
@@ -174,7 +174,7 @@ internal sealed class OutlineGrouper
 						end = cell.Index + 1;
 					}
 				}
-				else if (start > 0)
+				else
 				{
 					if (i < cells.Count - 1)
 					{
@@ -184,14 +184,6 @@ internal sealed class OutlineGrouper
 						}
 					}
 					else if (i >= cells.Count - 1)
-					{
-						end = cell.Index + 1;
-					}
-				}
-				else
-				{
-					start = cell.Index + 1;
-					if (!hasNext || ((OutlineCell)cells[i + 1]).Remaining == 0 || ((OutlineCell)cells[i]).Index != ((OutlineCell)cells[i + 1]).Index - 1)
 					{
 						end = cell.Index + 1;
 					}
