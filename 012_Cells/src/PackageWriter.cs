@@ -138,7 +138,7 @@ internal sealed class PackageWriter : IStreamTarget, IDisposable {
 		if (a.CanSeek) {
 			a.Seek(0L, SeekOrigin.Begin);
 			byte[] array = new byte[(int)a.Length];
-			for (int n = 0, k; n < array.Length && (k = a.Read(array, n, array.Length - n)) > 0; n += k) {}
+			StreamHelpers.ReadInto(a, array);
 			return array;
 		}
 		byte[] result;
