@@ -56,13 +56,10 @@ internal sealed class PagedSortedSet : IndexedCollectionBase
 		itemStore = worksheet.aihd().bctj;
 		cells = worksheet.aier;
 		initialBinSize = toClone.initialBinSize;
-		minListSize = toClone.minListSize;
-		blockSize = toClone.blockSize;
-		bitWidth = toClone.bitWidth;
 		isLoadOnActivation = toClone.isLoadOnActivation;
 		initialModelCount = toClone.initialModelCount;
 		modelSize = toClone.modelSize;
-		ApplyConfiguration(minListSize, blockSize);
+		ApplyConfiguration(toClone.minListSize, toClone.blockSize);
 		// Each live page array is copied, so edits through the view never touch the source's
 		// pages.
 		models = new byte[toClone.models.Length][];
