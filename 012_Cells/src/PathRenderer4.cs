@@ -121,17 +121,12 @@ internal sealed class PathRenderer4 : ShapeBase2
         PathRenderItem[] shapePath = this.CreatePathItems(dstBounds);
         System.Drawing.Brush brush = null;
 
-        if (shapePath == null)
+        if (shapePath == null || shapePath.Length == 0)
         {
             this.Canvas.RestoreState(savedState);
             return;
         }
         int pathCount = shapePath.Length;
-        if (pathCount == 0)
-        {
-            this.Canvas.RestoreState(savedState);
-            return;
-        }
         for (int i = 0; i < pathCount; i++)
         {
             // Filling needs both a shape fill and the figure's IsComplete flag. Outlining needs a
