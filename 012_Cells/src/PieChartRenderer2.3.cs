@@ -360,11 +360,7 @@ internal partial struct PieChartRenderer2
 			brush.Dispose();
 			OutlinePen pen = new OutlinePen(Color.FromArgb(0, 0, 0), 3f);
 			canvas.lpn(pen, secondaryRect.X, secondaryRect.Y, secondaryRect.Width, secondaryRect.Height);
-			IDisposable penHandle = (object)pen as IDisposable;
-			if (penHandle != null)
-			{
-				penHandle.Dispose();
-			}
+			pen.Dispose();
 		}
 		if (series.kop() && primaryTotal != 0.0 && secondaryValues.Count > 0)
 		{
