@@ -555,8 +555,10 @@ internal partial struct PieChartRenderer2
 				label.atnq = rightPoint;
 				label.atnr = elbow;
 				label.atns = anchor;
+				break;
 			}
-			else if ((elbow = new PointF(topPoint.X, topPoint.Y - leaderLength)).Y >= anchor.Y)
+			elbow = new PointF(topPoint.X, topPoint.Y - leaderLength);
+			if (elbow.Y >= anchor.Y)
 			{
 				label.atnq = topPoint;
 				label.atnr = elbow;
