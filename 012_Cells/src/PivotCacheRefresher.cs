@@ -827,11 +827,7 @@ internal sealed class PivotCacheRefresher
 
                 // Apart from the special selection 32765, a selection that is out of range or
                 // disabled falls back to the first item.
-                if (field.GetSelectedIndex() != 32765 && field.GetSelectedIndex() >= field.Items.GetCount())
-                {
-                    field.SetSelectedIndex(0);
-                }
-                else if (field.GetSelectedIndex() != 32765 && field.Items[field.GetSelectedIndex()].IsDisabled())
+                if (field.GetSelectedIndex() != 32765 && (field.GetSelectedIndex() >= field.Items.GetCount() || field.Items[field.GetSelectedIndex()].IsDisabled()))
                 {
                     field.SetSelectedIndex(0);
                 }
