@@ -181,7 +181,7 @@ internal sealed class PresetShapeGeometry : ShapeBase3
 			OutlinePen pen = BrushTransforms.CreatePen(ShapeSettings.GetOutline());
 			GraphicsCanvas.DrawPath(pen, outlinePath);
 			outlinePath.Dispose();
-			(pen as object as IDisposable)?.Dispose();
+			pen.Dispose();
 		}
 		GraphicsCanvas.Restore(state);
 		DrawContent();
