@@ -411,16 +411,7 @@ internal sealed class PageLoader3: PackageLoader
 			// Read is called until the buffer is full or the stream ends.
 			try
 			{
-				int n = 0;
-				while (n < t.Length)
-				{
-					int k = r.Read(t, n, t.Length - n);
-					if (k <= 0)
-					{
-						break;
-					}
-					n += k;
-				}
+				StreamHelpers.ReadInto(r, t);
 			}
 			finally
 			{
