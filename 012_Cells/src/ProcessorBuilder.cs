@@ -181,7 +181,10 @@ internal sealed class ProcessorBuilder
 			entry.ClassId = dd.GetAttribute(StringPool.Lookup(-187696177), null);
 			// A later entry with the same class id replaces the earlier one in the index. The last
 			// one read becomes LastClassId.
-			this.entriesByClassId[entry.ClassId] = entry;
+			if (entry.ClassId != null)
+			{
+				this.entriesByClassId[entry.ClassId] = entry;
+			}
 			cList.LastClassId = entry.ClassId;
 			entry.SetElementName(dd.GetElementName());
 			if (!dd.IsEmptyElement())
