@@ -183,9 +183,15 @@ internal sealed class ProjectLoader : PackageLoader
 				TokenReader reader = StreamFactory.OpenPart(this.package, partPath, true);
 				if (reader != null)
 				{
-					LinkReader linkReader = new LinkReader(this.loadState, relations);
-					linkReader.ReadBody(reader);
-					reader.Close();
+					try
+					{
+						LinkReader linkReader = new LinkReader(this.loadState, relations);
+						linkReader.ReadBody(reader);
+					}
+					finally
+					{
+						reader.Close();
+					}
 				}
 			}
 			catch (Exception ex)
@@ -242,10 +248,10 @@ internal sealed class ProjectLoader : PackageLoader
 			{
 				if (relations != null)
 				{
-					// The relation id is looked up with no existence check, so an id missing from
-					// the table gives a null entry before the part is opened.
+					// The relation id is looked up with no existence check; an id missing from
+					// the table gives a null entry, and that section is then skipped.
 					FileEntry entry = (FileEntry)relations[hub.items.RelationId];
-					reader = StreamFactory.OpenPart(sourcePackage, StringPool.Lookup(-187911963) + entry.FullPath, true);
+					reader = entry == null ? null : StreamFactory.OpenPart(sourcePackage, StringPool.Lookup(-187911963) + entry.FullPath, true);
 					if (reader != null)
 					{
 						session.ReadLink(reader, hub);
@@ -571,6 +577,7 @@ internal sealed class ProjectLoader : PackageLoader
 		}
 		catch (FormulaException ex)
 		{
+			reader.Close();
 			this.host.GetSettings().GetWarnings().Add(ErrorRecord.FromException(ex));
 			this.loadState.HasErrors = true;
 		}
@@ -652,10 +659,12 @@ internal sealed class ProjectLoader : PackageLoader
 				// the current document.
 				if (this.loadState.Workbook.CancellationChecker.IsCancelled())
 				{
+					reader.Close();
 					return;
 				}
 				ItemBinder2 binder = new ItemBinder2(document, relations, this.loadState);
 				binder.Read(reader);
+				reader.Close();
 				if (document.Entry.IsLoaded())
 				{
 					document.Entry.Signature = Compressor.ReadPart(this.package, partPath, false);
@@ -698,9 +707,11 @@ internal sealed class ProjectLoader : PackageLoader
 			this.loadState.ReadParts[path] = string.Empty;
 			if (this.loadState.Workbook.CancellationChecker.IsCancelled())
 			{
+				reader.Close();
 				return;
 			}
 			writer.Read(reader);
+			reader.Close();
 			return;
 		}
 		entry.RawData = Compressor.ReadPart(this.package, path, false);
@@ -721,6 +732,7 @@ internal sealed class ProjectLoader : PackageLoader
 		{
 			if (this.loadState.Workbook.CancellationChecker.IsCancelled())
 			{
+				reader.Close();
 				return;
 			}
 			this.loadState.ReadParts[path] = string.Empty;
@@ -739,6 +751,7 @@ internal sealed class ProjectLoader : PackageLoader
 			this.loadState.ReadParts[path] = string.Empty;
 			ClassBinder binder = new ClassBinder(this.loadState);
 			binder.Read(reader);
+			reader.Close();
 		}
 	}
 
