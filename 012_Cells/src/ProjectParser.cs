@@ -144,14 +144,21 @@ internal sealed class ProjectParser
 			return;
 		}
 		// Any mode other than 0 or 1 opens the main part but parses nothing.
-		switch (mode)
+		try
 		{
-		case 1:
-			ParseRules(reader, hashtable);
-			break;
-		case 0:
-			ParseLinks(reader, hashtable);
-			break;
+			switch (mode)
+			{
+			case 1:
+				ParseRules(reader, hashtable);
+				break;
+			case 0:
+				ParseLinks(reader, hashtable);
+				break;
+			}
+		}
+		finally
+		{
+			reader.ajhn();
 		}
 	}
 
@@ -206,6 +213,7 @@ internal sealed class ProjectParser
 			reader.ajhx();
 			return;
 		}
+		reader.ajhq();
 		while (NodeLookup.ReadToElement(reader))
 		{
 			if (reader.ajii() == StringPool.Lookup(-187747941))
