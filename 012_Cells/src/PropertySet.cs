@@ -249,7 +249,8 @@ internal sealed class PropertySet
 		{
 			array[i] = ReadValue((byte)type, reader, codePage);
 			// 31 is VT_LPWSTR, whose elements are each padded to 4 bytes.
-			if ((byte)type == 31)
+			// In a vector of VT_VARIANT (12), string elements are padded to 4 bytes as well.
+			if ((byte)type == 31 || ((byte)type == 12 && array[i] is string))
 			{
 				ValueHelpers.AlignStream(reader.BaseStream, 4);
 			}
