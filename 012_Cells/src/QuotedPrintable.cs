@@ -19,6 +19,11 @@ internal sealed class QuotedPrintable
 	{
 		int num = 1;
 		StreamReader streamReader = new StreamReader(input, encoding);
+		if (streamReader.Peek() == -1)
+		{
+			writer.Flush();
+			return;
+		}
 		char c = (char)streamReader.Read();
 		while (streamReader.Peek() != -1)
 		{
@@ -88,7 +93,14 @@ internal sealed class QuotedPrintable
 			c = c2;
 		}
 		// The loop writes each character one step late, so the last one read is written here.
-		writer.Write(c);
+		if ((c >= '!' && c <= '~' && c != '=') || c == '\r' || c == '\n' || c > '\u007f')
+		{
+			writer.Write(c);
+		}
+		else
+		{
+			writer.Write(StringPool.Lookup(c < '\u0010' ? -187856412 : -187751041) + Convert.ToString((int)c, 16));
+		}
 		writer.Flush();
 	}
 
@@ -237,7 +249,8 @@ internal sealed class QuotedPrintable
 					StringBuilder stringBuilder = new StringBuilder();
 					stringBuilder.Append(c);
 					stringBuilder.Append(c2);
-					current = (char)reader.Read();
+					int next = reader.Read();
+					current = (char)next;
 					// Collects following =XX escapes, skipping soft breaks, so multi-byte
 					// characters decode as one byte array.
 					while (current == '=')
@@ -250,14 +263,18 @@ internal sealed class QuotedPrintable
 							stringBuilder.Append(c);
 							stringBuilder.Append(c2);
 						}
-						current = (char)reader.Read();
+						next = reader.Read();
+						current = (char)next;
 					}
 					bool flag5 = stringBuilder.Length > 0;
 					if (flag5)
 					{
 						writer.Write(QuotedPrintable.DecodeHex(stringBuilder.ToString(), encoding.WebName));
 					}
-					QuotedPrintable.DecodeChar(current, reader, writer, encoding);
+					if (next != -1)
+					{
+						QuotedPrintable.DecodeChar(current, reader, writer, encoding);
+					}
 					result = false;
 				}
 			}
@@ -271,8 +288,8 @@ internal sealed class QuotedPrintable
 
 	private static void DecodeChar(char current, StreamReader reader, StreamWriter writer, Encoding encoding)
 	{
-		// Reading the next character to test for LF consumes it even when it is not LF.
-		bool flag = (current == '\r' && reader.Read() == 10) || current == '\n';
+		// The next character is consumed only when it is the LF of a CRLF pair.
+		bool flag = (current == '\r' && reader.Peek() == 10 && reader.Read() == 10) || current == '\n';
 		if (flag)
 		{
 			int num = reader.Read();
@@ -295,13 +312,17 @@ internal sealed class QuotedPrintable
 					}
 					writer.Write('\r');
 					writer.Write('\n');
+					writer.Write(' ');
 					bool flag6 = (char)num2 == '=';
 					if (flag6)
 					{
 						QuotedPrintable.DecodeEscape('=', reader, writer, encoding);
 						return;
 					}
-					writer.Write((char)num2);
+					if (flag4)
+					{
+						QuotedPrintable.DecodeChar((char)num2, reader, writer, encoding);
+					}
 				}
 				else
 				{
@@ -313,7 +334,7 @@ internal sealed class QuotedPrintable
 						QuotedPrintable.DecodeEscape('=', reader, writer, encoding);
 						return;
 					}
-					writer.Write((char)num);
+					QuotedPrintable.DecodeChar((char)num, reader, writer, encoding);
 				}
 			}
 			else
