@@ -81,23 +81,29 @@ internal sealed class RadarChartRenderer
 						// Alpha 128 makes overlapping layers show through; Next's upper bound is
 						// exclusive, so 255 is never picked.
 						Color color = Color.FromArgb(128, random.Next(0, 255), random.Next(0, 255), random.Next(0, 255));
-						Brush brush = new SolidBrush(color);
-						foreach (ColumnSpec2 shape in shapes)
+						using (Brush brush = new SolidBrush(color))
 						{
-							GraphicsPath path = new GraphicsPath();
-							foreach (global::System.Collections.ArrayList polygon in shape.GetParsedValues())
+							foreach (ColumnSpec2 shape in shapes)
 							{
-								PointF[] points = new PointF[polygon.Count];
-								for (int i = 0; i < polygon.Count; i++)
+								using (GraphicsPath path = new GraphicsPath())
 								{
-									points[i] = this.ToPoint((Dimensions)polygon[i]);
+									foreach (global::System.Collections.ArrayList polygon in shape.GetParsedValues())
+									{
+										PointF[] points = new PointF[polygon.Count];
+										for (int i = 0; i < polygon.Count; i++)
+										{
+											points[i] = this.ToPoint((Dimensions)polygon[i]);
+										}
+										path.AddPolygon(points);
+									}
+									// Outline uses the same colour at full opacity.
+									using (Pen pen = new Pen(Color.FromArgb(255, color)))
+									{
+										graphics.DrawPath(pen, path);
+										graphics.FillPath(brush, path);
+									}
 								}
-								path.AddPolygon(points);
 							}
-							// Outline uses the same colour at full opacity.
-							Pen pen = new Pen(Color.FromArgb(255, color));
-							graphics.DrawPath(pen, path);
-							graphics.FillPath(brush, path);
 						}
 					}
 				}
