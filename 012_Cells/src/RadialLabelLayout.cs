@@ -47,7 +47,7 @@ internal struct RadialLabelLayout
             DataPoint2 point = points.GetItem(i);
             if (point != null && !point.bnrj() && !point.bxpi())
             {
-                double value = point.bnrv();
+                double value = valueAxis.aaxl() ? ExportHelper.SafeLog10(point.bnrv()) : point.bnrv();
                 double num8 = Math.Abs(value - num2);
                 // Distance from the minimum, scaled to the radius; with min 0, max 10, value 5 and
                 // radius 100 this gives 50. Equal min and max divide by zero.
@@ -87,13 +87,13 @@ internal struct RadialLabelLayout
                 list.Add(new PointF((float)num3, (float)num4));
             }
             // After the last point, point 0 is added again at the start angle to close the line;
-            // this check does not test the second flag used above.
+            // this check tests the same flags used above.
             if (i == pointCount - 1)
             {
                 point = points.GetItem(0);
-                if (point != null && !point.bnrj())
+                if (point != null && !point.bnrj() && !point.bxpi())
                 {
-                    double value3 = point.bnrv();
+                    double value3 = valueAxis.aaxl() ? ExportHelper.SafeLog10(point.bnrv()) : point.bnrv();
                     double num8 = Math.Abs(value3 - num2);
                     double num9 = num5 * num8 / (num - num2);
                     double num10 = num3 + num9 * Math.Cos(1.5707963267948966);
@@ -175,6 +175,8 @@ internal struct RadialLabelLayout
             }
         }
         // The outline goes over the fill, so it stays visible.
-        canvas.lpu(ShapeDrawing2.aibm(series.bwyh()), array);
+        OutlinePen outlinePen = ShapeDrawing2.aibm(series.bwyh());
+        canvas.lpu(outlinePen, array);
+        outlinePen.Dispose();
     }
 }
