@@ -42,6 +42,9 @@ internal sealed class RadialMarkerShape : ShapeBase3
             GraphicsCanvas.DrawLine(pen, x + width / 2f + (float)(width / 2f * Math.Cos(AngleMath2.ToRadians(45d))), y + height / 2f - (float)(height / 2f * Math.Sin(AngleMath2.ToRadians(45d))), x + width / 2f + (float)(width / 2f * Math.Cos(AngleMath2.ToRadians(225d))), y + height / 2f - (float)(height / 2f * Math.Sin(AngleMath2.ToRadians(225d))));
             GraphicsCanvas.DrawLine(pen, x + width / 2f + (float)(width / 2f * Math.Cos(AngleMath2.ToRadians(135d))), y + height / 2f - (float)(height / 2f * Math.Sin(AngleMath2.ToRadians(135d))), x + width / 2f + (float)(width / 2f * Math.Cos(AngleMath2.ToRadians(315d))), y + height / 2f - (float)(height / 2f * Math.Sin(AngleMath2.ToRadians(315d))));
         }
+        brush.Dispose();
+        path.Dispose();
+        ((object)pen as IDisposable)?.Dispose();
         base.DrawContent();
         GraphicsCanvas.RestoreState(state);
     }
