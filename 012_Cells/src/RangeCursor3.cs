@@ -155,12 +155,12 @@ internal sealed class RangeCursor3 : CursorBase
         return xcq(rangeStyles.nce(index), column);
     }
     /// <summary>
-    /// In the single-entry case firstEntry can be -1, and position 0 then lets MoveNext report the
-    /// cached cell once.
+    /// In the single-entry case position is set to 0, which lets MoveNext report the cached cell
+    /// once.
     /// </summary>
     public override void Reset()
     {
-        if (firstEntry > -1)
+        if (firstEntry > -1 && firstOffset != lastOffset)
         {
             position = firstEntry - 1;
             return;
@@ -417,6 +417,7 @@ internal sealed class RangeCursor3 : CursorBase
                 lastEntry = firstEntry;
                 lastOffset = firstOffset;
                 currentOffset = firstOffset;
+                current = xcq(rangeStyles.nce(firstEntry), column);
                 return;
             }
             position++;
