@@ -257,6 +257,10 @@ internal sealed partial class RangeGroup
 
 	private int AddEntry(Cell4 entry)
 	{
+		if (entries.Length == 0)
+		{
+			entries = new Cell4[3];
+		}
 		// Every addition consumes one revision number. The pre-increment value becomes the highest
 		// order handed out.
 		int revision = owner.Revision;
@@ -337,7 +341,7 @@ internal sealed partial class RangeGroup
 		}
 		entry.arqb = previous;
 		// Capacity doubles when full. This relies on entries.Length being at least 1, which the
-		// constructor guarantees with three slots.
+		// start of this method guarantees.
 		if (entryCount == entries.Length)
 		{
 			Cell4[] grown = new Cell4[entryCount << 1];
@@ -1026,6 +1030,7 @@ internal sealed partial class RangeGroup
 							// value and cannot repeat.
 							if (searching && span.bhmd(ctx.bkye, ctx.bkyf))
 							{
+								ReleaseCursors(cursors, used);
 								return false;
 							}
 							continue;
@@ -1034,6 +1039,7 @@ internal sealed partial class RangeGroup
 						// stored and the call recurses into the uncached scan path.
 						if (trimmed.bhmh() > 8192 && trimmed.bhmg() > 16384)
 						{
+							ReleaseCursors(cursors, used);
 							cache.biou = BitArrayBase.bglq(0);
 							return MatchesAt(ctx, duplicateResult);
 						}
@@ -1041,6 +1047,7 @@ internal sealed partial class RangeGroup
 						// never matches.
 						if (searching && !trimmed.bhmd(ctx.bkye, ctx.bkyf) && span.bhmd(ctx.bkye, ctx.bkyf))
 						{
+							ReleaseCursors(cursors, used);
 							return false;
 						}
 						span = trimmed;
@@ -1066,6 +1073,7 @@ internal sealed partial class RangeGroup
 				}
 				if (searching)
 				{
+					ReleaseCursors(cursors, used);
 					return false;
 				}
 				if (used < cursors.Length)
@@ -1250,6 +1258,14 @@ internal sealed partial class RangeGroup
 			}
 		}
 		return false;
+	}
+
+	private static void ReleaseCursors(ICursor[] cursors, int used)
+	{
+		for (int k = 0; k < used; k++)
+		{
+			((ComponentBase)cursors[k]).SetFlag(true);
+		}
 	}
 
 	private CellRange6 TrimToUsed(CellRange6 span, EvalContext ctx)
