@@ -226,8 +226,8 @@ internal sealed class RangeItemCollection : CollectionBase, IDisposable
 	}
 
 	/// <summary>
-	/// Every workbook name equal to entry is removed at its index, but the loop keeps the starting
-	/// count and does not step back.
+	/// Every workbook name equal to entry is removed at its index. The loop runs from last to first,
+	/// so a removal does not disturb the entries still to be visited.
 	/// </summary>
 	internal void RemoveForSheet(EntryBase entry)
 	{
@@ -236,7 +236,7 @@ internal sealed class RangeItemCollection : CollectionBase, IDisposable
 		{
 			count = worksheet.GetParent().GetWorkbook().GetNames().Count;
 		}
-		for (int i = 0; i < count; i++)
+		for (int i = count - 1; i >= 0; i--)
 		{
 			EntryBase current = worksheet.GetParent().GetWorkbook().GetNames()[i];
 			if (entry == current)
@@ -448,11 +448,11 @@ internal sealed class RangeItemCollection : CollectionBase, IDisposable
 				}
 				if (!hasPageFields)
 				{
-					item.Left = bounds.FirstRow;
+					item.Left = shifted.FirstRow;
 				}
 				else
 				{
-					item.Left = bounds.FirstRow + item.PageFields().Count() + 1;
+					item.Left = shifted.FirstRow + item.PageFields().Count() + 1;
 				}
 			}
 		}
@@ -475,7 +475,7 @@ internal sealed class RangeItemCollection : CollectionBase, IDisposable
 			{
 				throw new FormulaException(ErrorKind.PivotTable, "The api is not support for now.");
 			}
-			item.Top = (short)bounds.FirstColumn;
+			item.Top = (short)shifted.FirstColumn;
 		}
 	}
 
