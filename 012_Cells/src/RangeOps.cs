@@ -345,7 +345,7 @@ internal sealed class RangeOps
                     merged = true;
                     break;
                 }
-                if (range.EndColumn == existing.StartColumn + 1)
+                if (range.EndColumn == existing.StartColumn - 1)
                 {
                     existing.StartColumn = range.StartColumn;
                     ranges[i] = existing;
@@ -362,7 +362,7 @@ internal sealed class RangeOps
                     merged = true;
                     break;
                 }
-                if (range.EndRow == existing.StartRow + 1)
+                if (range.EndRow == existing.StartRow - 1)
                 {
                     existing.StartRow = range.StartRow;
                     ranges[i] = existing;
@@ -839,9 +839,9 @@ internal sealed class RangeOps
             }
             else
             {
-                // area.StartRow is already known to be at most range.EndRow, so the else branch
-                // below is reached only if that guarantee changes.
-                if (area.StartRow <= range.EndRow)
+                // When area starts at or above the range, the covered columns move as one block.
+                // Otherwise the rows above area.StartRow stay and the rest moves.
+                if (area.StartRow <= range.StartRow)
                 {
                     CellRange6 shifted = default(CellRange6);
                     shifted.StartColumn = range.StartColumn;
@@ -995,7 +995,7 @@ internal sealed class RangeOps
                 }
                 else
                 {
-                    if (area.StartRow <= range.EndRow)
+                    if (area.StartRow <= range.StartRow)
                     {
                         CellRange6 shifted = default(CellRange6);
                         shifted.StartColumn = range.StartColumn;
@@ -1118,7 +1118,7 @@ internal sealed class RangeOps
                 }
                 else
                 {
-                    if (area.StartRow <= range.EndRow)
+                    if (area.StartRow <= range.StartRow)
                     {
                         CellRange6 shifted = default(CellRange6);
                         shifted.StartColumn = range.StartColumn;
@@ -1273,7 +1273,7 @@ internal sealed class RangeOps
             }
             else
             {
-                if (area.StartRow <= range.EndRow)
+                if (area.StartRow <= range.StartRow)
                 {
                     CellRange6 shifted = default(CellRange6);
                     shifted.StartColumn = range.StartColumn;
