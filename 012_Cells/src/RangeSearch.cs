@@ -654,6 +654,7 @@ internal sealed class RangeSearch {
 				return cursor.CurrentIndex();
 			}
 		}
+		((ComponentBase)cursor).SetFlag(true);
 		return -1;
 	}
 	private static int FindApproximateInReference(ReferenceOperand2 reference, ValueMatcher matcher, EvalContext context, bool nextLarger, bool reverse) {
@@ -1020,7 +1021,7 @@ internal sealed class RangeSearch {
 			int gapRank = matcher.ComputeRank(gapValue);
 			// When the implied gap value lies on the wrong side, gaps can never qualify.
 			if (gapRank != 0 && gapRank > 0 != nextLarger) {
-				return -bestIndex - 1;
+				inGap = false;
 			}
 			int count = cursor.CellCount();
 			int expected = 0;
@@ -1054,12 +1055,17 @@ internal sealed class RangeSearch {
 					}
 				}
 			}
-			// A gap remaining after the last listed cell that matches exactly is returned as its
-			// first index.
-			if (expected >= count) {
-				return -bestIndex - 1;
+			// A gap remaining after the last listed cell is handled like an earlier gap: an exact
+			// match returns its first index plus one, otherwise it competes as a nearest value.
+			if (inGap && expected < count) {
+				if (gapRank == 0) {
+					return expected + 1;
+				}
+				if (bestIndex < 0 || matcher.CompareValues(gapValue, best) < 0 == nextLarger) {
+					bestIndex = expected;
+				}
 			}
-			return expected;
+			return -bestIndex - 1;
 		}
 		while (cursor.MoveNext()) {
 			Cell2 value = cursor.Current().Measure(context);
@@ -1122,7 +1128,7 @@ internal sealed class RangeSearch {
 						if (found < 0) {
 							return cursor.CellCount() + found;
 						}
-						return cursor.CellCount() - found - 1;
+						return cursor.CellCount() - found;
 					}
 					case -2:
 					case 2: {
@@ -1189,7 +1195,7 @@ internal sealed class RangeSearch {
 						if (found < 0) {
 							return cursor.CellCount() + found;
 						}
-						return cursor.CellCount() - found - 1;
+						return cursor.CellCount() - found;
 					}
 					case -2:
 					case 2: {
