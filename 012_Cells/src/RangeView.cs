@@ -89,16 +89,17 @@ internal sealed class RangeView : IRangeCursor
 	{
 		// The copy inherits the position and, when loaded, the found bounds, so it never has to
 		// run Load again.
-		RangeView copy = new RangeView(ownerContext, ownerSheet, valueTemplate.Style, start, end, rowRange, reversed);
+		RangeView copy = new RangeView(context, ownerSheet, valueTemplate.Style, start, end, rowRange, reversed);
 		copy.CopyStateFrom(this);
 		copy.currentIndex = currentIndex;
 		if (loaded)
 		{
+			copy.loaded = true;
 			copy.firstFound = firstFound;
 			copy.lastFound = lastFound;
-			if (lastFound > -1)
+			if (lastFound > firstFound)
 			{
-				iterator = engine.CreateRangeIterator(firstFound, lastFound, isReversed);
+				copy.iterator = engine.CreateRangeIterator(firstFound, lastFound, reversed);
 			}
 		}
 		return copy;
@@ -246,8 +247,8 @@ internal sealed class RangeView : IRangeCursor
 	}
 
 	/// <summary>
-	/// Once loaded, a target past lastFound fails, and a target before firstFound is moved forward
-	/// to firstFound.
+	/// Once loaded, a target past the last stored cell in walk order fails, and a target before the
+	/// first stored cell in walk order is moved forward to it.
 	/// </summary>
 	public override bool SeekTo(int index)
 	{
@@ -261,7 +262,7 @@ internal sealed class RangeView : IRangeCursor
 		}
 		if (loaded)
 		{
-			if (index > lastFound)
+			if (isReversed ? index < firstFound : index > lastFound)
 			{
 				return false;
 			}
@@ -272,9 +273,13 @@ internal sealed class RangeView : IRangeCursor
 				currentIndex = -1;
 				return true;
 			}
-			if (index < firstFound)
+			if (isReversed ? index > lastFound : index < firstFound)
 			{
-				index = firstFound;
+				index = isReversed ? lastFound : firstFound;
+			}
+			if (iterator == null)
+			{
+				iterator = engine.CreateRangeIterator(firstFound, lastFound, isReversed);
 			}
 		}
 		else
