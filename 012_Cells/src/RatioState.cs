@@ -63,10 +63,10 @@ internal sealed class RatioState : Accumulator
             multiple = 0;
             return BoolValue.Terminal;
         }
-        // A value of 1 leaves the LCM as it is, but it still returns Terminal.
+        // A value of 1 leaves the LCM as it is.
         if (number == 1)
         {
-            return BoolValue.Terminal;
+            return null;
         }
 
         int divisor = StatisticsHelper.Gcd(multiple, number);
@@ -96,7 +96,7 @@ internal sealed class RatioState : Accumulator
         }
         if (number == 1)
         {
-            return BoolValue.Terminal;
+            return null;
         }
 
         // Combining the same number again gives the same LCM, so every pass after the first leaves
