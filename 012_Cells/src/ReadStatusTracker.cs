@@ -34,10 +34,10 @@ internal sealed class ReadStatusTracker : StatusReaderBase
 
     public override bool TryReadStatusExtended()
     {
-        // Both operands of this OR read the same register, so a single read decides the result.
+        // The pending bits may be set in either of the two values, rqo() or rqp().
         StatusRegister.btxt();
         if ((StatusRegister.rqo() & 192) != 0 ||
-            (StatusRegister.rqo() & 192) != 0)
+            (StatusRegister.rqp() & 192) != 0)
         {
             this.hasStatus = true;
             return true;
