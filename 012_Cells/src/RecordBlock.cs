@@ -159,6 +159,7 @@ internal sealed class RecordBlock
         this.isVisible = source.isVisible;
         this.isPersistent = source.isPersistent;
         this.isSealed = source.isSealed;
+        this.isHidden = source.isHidden;
 
         if (source.data != null)
         {
