@@ -79,6 +79,7 @@ internal abstract partial class RecordIndex : IKeyedSource, FormulaEngine
 		// later searches within that row.
 		this.cellPositions = new int[this.records.Length];
 		this.boundKey = lastKey;
+		this.currentBuffer = null;
 	}
 
 	internal ValueBuffer GetNode(int index)
