@@ -5,8 +5,8 @@ internal sealed class RecordItem : RecordBase3
 	internal RecordItem(ListenerHub hub)
 	{
 		cagp = 411;
-		// Sized as 64 bytes plus two bytes per element of each array.
-		byte[] array = new byte[64 + hub.items.bget.Length * 2 + hub.items.bgex.Length * 2 + hub.items.Indices.Length * 2 + ((hub.items.Offsets != null) ? (hub.items.Offsets.Length * 2) : 0)];
+		// Sized as 64 bytes plus two bytes per element of each array, and four per element of Offsets.
+		byte[] array = new byte[64 + hub.items.bget.Length * 2 + hub.items.bgex.Length * 2 + hub.items.Indices.Length * 2 + ((hub.items.Offsets != null) ? (hub.items.Offsets.Length * 4) : 0)];
 		cago = array;
 		HeaderWriter4 writer = new HeaderWriter4(hub);
 		int offset = writer.xex(array);
