@@ -255,10 +255,13 @@ internal sealed class RecordReader
                 return;
             case 2:
                 this.definition.aofs(LinkKind.OLELink);
-                // Unlike the external case, the file table is used here with no null check, and
-                // the key must be present.
-                text = ((FileEntry)this.files[text]).FullPath;
-                text = UriPathEncoder.UnescapePercent(text);
+                // The file table is used only when passed, and then the key must be present;
+                // without it the raw target string is kept.
+                if (this.files != null)
+                {
+                    text = ((FileEntry)this.files[text]).FullPath;
+                    text = UriPathEncoder.UnescapePercent(text);
+                }
                 this.definition.aoft(text2, text);
                 return;
             default:
