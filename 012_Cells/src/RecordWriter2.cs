@@ -85,11 +85,22 @@ sealed class RecordWriter2 : PayloadRecord
 			this.payload[0] = (byte)((CellValue2)cells[cells.Count - 1]).Column;
 			this.payload[1] = (byte)((CellValue2)cells[0]).Column;
 			Array.Copy(BitConverter.GetBytes((ushort)row), 0, this.payload, 2, 2);
-			// Unlike the single-record path, this path skips no gap columns, so each cell is
-			// written right after the previous one.
+			// Like the single-record path, missing columns between cells are left as zeroed
+			// 9-byte slots.
+			int lastColumn = ((CellValue2)cells[0]).Column - 1;
 			for (int index = 0; index < cells.Count; index++)
 			{
 				CellValue2 cell = (CellValue2)cells[index];
+				for (int gap = lastColumn + 1; gap < cell.Column; gap++)
+				{
+					if (offset + 9 > buffer.Length)
+					{
+						record = this.StartContinuation(record, ref offset);
+						buffer = record.GetPayload();
+					}
+					offset += 9;
+				}
+				lastColumn = cell.Column;
 				if (cell.Kind == ValueKind11.String)
 				{
 					string text = cell.Value.ToString();
@@ -105,6 +116,7 @@ sealed class RecordWriter2 : PayloadRecord
 					buffer[offset + 3] = 0;
 					if (encoded == null)
 					{
+						offset += 4;
 						continue;
 					}
 					offset += 3;
@@ -131,9 +143,9 @@ sealed class RecordWriter2 : PayloadRecord
 								buffer[offset] = (byte)(!singleByte ? 1 : 0);
 								offset++;
 								space--;
-								// After the flag byte, an odd leftover space in the single-byte
+								// After the flag byte, an odd leftover space in the two-byte
 								// case is reduced by one so the chunk length stays even.
-								if (singleByte && space % 2 != 0)
+								if (!singleByte && space % 2 != 0)
 								{
 									space--;
 								}
@@ -202,6 +214,7 @@ sealed class RecordWriter2 : PayloadRecord
 					}
 				}
 			}
+			record.SetSize((short)offset);
 			return;
 		}
 		this.SetSize((short)this.remaining);
