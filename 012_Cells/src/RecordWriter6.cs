@@ -237,7 +237,11 @@ internal sealed class RecordWriter6
 				// values into the data block.
 				if (fields[i].IsDirty())
 				{
-					if (fields[i].HasTooManyPoints())
+					if (!fields[i].IsShown())
+					{
+						// Dirty fields that are not shown take no header bytes.
+					}
+					else if (fields[i].HasTooManyPoints())
 					{
 						// Two-byte indexes truncate to ushort; one-byte indexes truncate to byte,
 						// so values over 255 wrap there.
@@ -342,9 +346,9 @@ internal sealed class RecordWriter6
 
 	internal int WriteCountHeader(byte[] buffer, int offset, ConsolidatedView view)
 	{
-		// Low bits carry the page item count, bit 15 the auto-page flag. PageItems is read here
-		// without a null check, unlike GetBodySize.
-		short flags = (short)(view.PageItems.Length | (view.HasAutoPage ? 32768 : 0));
+		// Low bits carry the page item count, bit 15 the auto-page flag. A null PageItems counts
+		// as zero, as in GetBodySize.
+		short flags = (short)(((view.PageItems == null) ? 0 : view.PageItems.Length) | (view.HasAutoPage ? 32768 : 0));
 		buffer[offset++] = 208;
 		buffer[offset++] = 0;
 		buffer[offset++] = 6;
