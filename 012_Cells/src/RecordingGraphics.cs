@@ -514,16 +514,20 @@ internal abstract class RecordingGraphics : Canvas, IDisposable
     /// </summary>
     public void DrawLines(OutlinePen pen, Point[] points)
     {
-        GraphicsPath graphicsPath = new GraphicsPath();
-        graphicsPath.AddLines(points);
-        DrawPath(pen, graphicsPath);
+        using (GraphicsPath graphicsPath = new GraphicsPath())
+        {
+            graphicsPath.AddLines(points);
+            DrawPath(pen, graphicsPath);
+        }
     }
 
     public void DrawLines(OutlinePen pen, PointF[] points)
     {
-        GraphicsPath graphicsPath = new GraphicsPath();
-        graphicsPath.AddLines(points);
-        DrawPath(pen, graphicsPath);
+        using (GraphicsPath graphicsPath = new GraphicsPath())
+        {
+            graphicsPath.AddLines(points);
+            DrawPath(pen, graphicsPath);
+        }
     }
 
     public void DrawPath(OutlinePen pen, GraphicsPath path)
@@ -1615,26 +1619,27 @@ internal abstract class RecordingGraphics : Canvas, IDisposable
     }
 
     /// <summary>
-    /// Takes the custom caps off the given pen and sets them to Flat on that same pen before
-    /// cloning it. The clone therefore draws the stroke body without caps, and the cap drawer adds
-    /// the caps separately. The caller's pen keeps Flat caps afterwards.
+    /// Takes the custom caps from the given pen and sets them to Flat on a clone of that pen.
+    /// The clone therefore draws the stroke body without caps, and the cap drawer adds
+    /// the caps separately. The caller's pen keeps its caps afterwards.
     /// </summary>
     private CustomCapState ExtractCustomCaps(OutlinePen pen)
     {
         CustomCapState state = new CustomCapState();
+        OutlinePen copy = (OutlinePen)pen.Clone();
         if (pen.GetEndCap() == LineCap.Custom)
         {
             state.SetEndCap(pen.GetCustomEndCap());
-            pen.SetEndCap(LineCap.Flat);
+            copy.SetEndCap(LineCap.Flat);
         }
 
         if (pen.GetStartCap() == LineCap.Custom)
         {
             state.SetStartCap(pen.GetCustomStartCap());
-            pen.SetStartCap(LineCap.Flat);
+            copy.SetStartCap(LineCap.Flat);
         }
 
-        state.SetPen((OutlinePen)pen.Clone());
+        state.SetPen(copy);
         return state;
     }
 
