@@ -45,7 +45,7 @@ internal class RectangleSet : IEnumerable
 	/// <summary>
 	/// With shareArrays both sets write to the same arrays but keep separate counts. Once either
 	/// one grows it gets new arrays, and the two stop seeing each other's writes. Without
-	/// shareArrays the copy is sized to exactly Count, so its first add doubles it.
+	/// shareArrays the copy is sized to Count, or 1 when empty, so its first add doubles it.
 	/// </summary>
 	internal RectangleSet(RectangleSet source, bool shareArrays)
 	{
@@ -57,9 +57,9 @@ internal class RectangleSet : IEnumerable
 			this.PackedY = source.PackedY;
 			return;
 		}
-		this.StartX = new int[this.Count];
-		this.EndX = new int[this.Count];
-		this.PackedY = new int[this.Count];
+		this.StartX = new int[Math.Max(this.Count, 1)];
+		this.EndX = new int[Math.Max(this.Count, 1)];
+		this.PackedY = new int[Math.Max(this.Count, 1)];
 		Array.Copy(source.StartX, 0, this.StartX, 0, this.Count);
 		Array.Copy(source.EndX, 0, this.EndX, 0, this.Count);
 		Array.Copy(source.PackedY, 0, this.PackedY, 0, this.Count);
@@ -2415,8 +2415,9 @@ internal class RectangleSet : IEnumerable
 							this.EndX[i] = startX - 1;
 							break;
 						}
+						int packed = this.PackedY[i];
 						this.RemoveAt(i);
-						this.WriteEntry(this.Count, x0, startX - 1, this.PackedY[i]);
+						this.WriteEntry(this.Count, x0, startX - 1, packed);
 						i--;
 					}
 					else
@@ -2443,8 +2444,9 @@ internal class RectangleSet : IEnumerable
 						this.StartX[i] = endX + 1;
 						break;
 					}
+					int packed = this.PackedY[i];
 					this.RemoveAt(i);
-					this.WriteEntry(this.Count, endX + 1, x1, this.PackedY[i]);
+					this.WriteEntry(this.Count, endX + 1, x1, packed);
 					i--;
 				}
 			}
@@ -2583,8 +2585,10 @@ internal class RectangleSet : IEnumerable
 							this.PackedY[i] = PackRange(y0, startY - 1);
 							break;
 						}
+						int x0 = this.StartX[i];
+						int x1 = this.EndX[i];
 						this.RemoveAt(i);
-						this.SetEntryFull(this.Count, this.StartX[i], y0, this.EndX[i], startY - 1);
+						this.SetEntryFull(this.Count, x0, y0, x1, startY - 1);
 						i--;
 					}
 					else
@@ -2607,8 +2611,10 @@ internal class RectangleSet : IEnumerable
 						this.PackedY[i] = PackRange(endY + 1, y1);
 						break;
 					}
+					int x0 = this.StartX[i];
+					int x1 = this.EndX[i];
 					this.RemoveAt(i);
-					this.SetEntryFull(this.Count, this.StartX[i], endY + 1, this.EndX[i], y1);
+					this.SetEntryFull(this.Count, x0, endY + 1, x1, y1);
 					i--;
 				}
 				else
@@ -2970,7 +2976,7 @@ internal class RectangleSet : IEnumerable
 					this.EndX[i] = x - 1;
 					if (this.IsReadOnly())
 					{
-						this.EnsureRoom(tail, 1);
+						this.EnsureRoom(tail, 2);
 						this.SetEntryFull(tail++, x, y0, x, y - 1);
 						this.SetEntryFull(tail++, x, y + 1, x, y1);
 					}
@@ -3344,6 +3350,15 @@ internal class RectangleSet : IEnumerable
 								this.AddRectangle(x0, endY + 1, x1, y1);
 								this.AddRectangle(x0 + delta, startY, Math.Min(x1 + delta, limit), endY);
 							}
+						}
+						else if (this.IsReadOnly() || this.CanModifyInPlace())
+						{
+							this.EnsureRoom(tail, 1);
+							this.SetEntryFull(tail++, x0, endY + 1, x1, y1);
+						}
+						else
+						{
+							this.AddRectangle(x0, endY + 1, x1, y1);
 						}
 						if (this.CanModifyInPlace())
 						{
@@ -4724,6 +4739,8 @@ internal class RectangleSet : IEnumerable
 			this.AddRectangle(range.bhlx + 1, y0, x1, y1);
 			this.EndX[index] = range.bhlx;
 		}
+		x0 = this.StartX[index];
+		x1 = this.EndX[index];
 		if (range.bhly > y0)
 		{
 			result = true;
