@@ -70,7 +70,8 @@ internal sealed class ReferenceExpression: SerializableBase
 		// The element order must match what the set constructor reads: the target at index 0, then
 		// the lock.
 		ElementCollection tag = new ElementCollection(new SerializableBase[]{this.target});
-		tag.AddElements(new SerializableBase[]{this.targetLock});
+		if (this.targetLock != null)
+			tag.AddElements(new SerializableBase[]{this.targetLock});
 		return new DerSequence(tag);
 	}
 }
