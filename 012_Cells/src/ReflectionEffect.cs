@@ -29,6 +29,7 @@ internal sealed class ReflectionEffect : ShapeBase3
         Matrix matrix = new Matrix(num1, num2, num3, num4, num5, rectangleF.Height);
         GraphicsCanvas.ResetTransform();
         GraphicsCanvas.MultiplyTransform(matrix);
+        matrix.Dispose();
         break;
       case 3:
         float num6 = -1f;
@@ -44,6 +45,7 @@ internal sealed class ReflectionEffect : ShapeBase3
         Matrix matrix1 = new Matrix(num6, num7, num8, num9, width, height);
         GraphicsCanvas.ResetTransform();
         GraphicsCanvas.MultiplyTransform(matrix1);
+        matrix1.Dispose();
         break;
       case 4:
         float num10 = -1f;
@@ -55,6 +57,7 @@ internal sealed class ReflectionEffect : ShapeBase3
         Matrix matrix2 = new Matrix(num10, num11, num12, num13, width1, 0.0f);
         GraphicsCanvas.ResetTransform();
         GraphicsCanvas.MultiplyTransform(matrix2);
+        matrix2.Dispose();
         break;
     }
   }
@@ -150,6 +153,10 @@ internal sealed class ReflectionEffect : ShapeBase3
     // start x.
     GraphicsCanvas.DrawLine(bvb2, num6 + num10 + num18, num7 + num12 + num20, num6 + num11 + num18, num7 + num13 + num20);
     GraphicsCanvas.DrawLine(bvb2, num6 + num10 + num18, num7 + num20, num6 + num10 + num18, num7 + num9 + num20);
+    graphicsPath1.Dispose();
+    graphicsPath2.Dispose();
+    if (brush != null)
+      brush.Dispose();
     this.DrawContent();
   }
 
