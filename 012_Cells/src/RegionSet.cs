@@ -1675,13 +1675,13 @@ internal sealed class RegionSet
                     rowLen = -1;
 
                     // per column...
-                    for (int j = 1; j < colsLength; j++)
+                    for (int j = 1; j <= colsLength; j++)
                     {
                         int col = r[j] + 1;
                         int k = j + 1;
-                        // For the last value r[k] reads past the count; whatever sits there is
-                        // taken as a break unless it happens to equal col.
-                        if (r[k] != col)
+                        // For the last value there is no following value, so it is taken as a
+                        // break.
+                        if (k > colsLength || r[k] != col)
                         {
                             if (rowLen > 0)
                             {
@@ -1717,9 +1717,8 @@ internal sealed class RegionSet
                         }
                         else
                         {
-                            // The run is removed from the list, leaving later values to shift
-                            // down.
-                            RemoveSpan(i, j, k);
+                            // The run is left out of the list; later values that stay are copied
+                            // down to the write position.
                             if (rowLen < 0)
                             {
                                 rowLen = j;
@@ -1730,14 +1729,19 @@ internal sealed class RegionSet
                         k--;
                         MergeRange(CellRange6.bhma(r[j], cellsIndicesSTORE[i],
                             r[k], cellsIndicesSTORE[i]));
-                        // j = k then the loop increment continue after the run; this assumes r
-                        // still holds the values of the run after RemoveSpan shifted them.
+                        // j = k then the loop increment continue after the run; writes only land
+                        // behind j, so r still holds the values still to be read.
                         j = k;
                     }
 
                     // An entry fully moved to a rectangle is not copied back.
                     if (rowLen == 1)
                     {
+                        if (rangesIndex < 0)
+                        {
+                            rangesIndex = i;
+                        }
+
                         continue;
                     }
 
