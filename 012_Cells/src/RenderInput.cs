@@ -13,10 +13,16 @@ internal sealed class RenderInput
 	{
 		this.needContent = needContent;
 		this.records = new ArrayList();
-		// The buffer is sized from Length, so the stream must support Length; reading starts at
-		// the stream's current position.
-		byte[] array = new byte[(int)s.Length];
-		s.Read(array, 0, array.Length);
+		// The buffer is sized from Length and Position, so the stream must support both; reading
+		// starts at the stream's current position.
+		byte[] array = new byte[(int)(s.Length - s.Position)];
+		int total = 0;
+		int n;
+		while (total < array.Length && (n = s.Read(array, total, array.Length - total)) > 0)
+		{
+			total += n;
+		}
+		Array.Resize(ref array, total);
 		this.Parse(array);
 	}
 
