@@ -78,8 +78,8 @@ internal sealed class RepeatedValueRun : IValueArray
 					break;
 				}
 				// Int storage is used only when the run's value and every later incoming value are
-				// integers. The value at index itself is not checked for being an integer.
-				bool allIntegers = ((NumberValue)value).IsInteger();
+				// integers. The value at index itself is checked as well.
+				bool allIntegers = ((NumberValue)value).IsInteger() && ((NumberValue)values[index]).IsInteger();
 				bool allNumbers = true;
 				for (int j = index + 1; j < to; j++)
 				{
@@ -270,7 +270,7 @@ internal sealed class RepeatedValueRun : IValueArray
 			}
 			// A non-run array merges with this value itself. The order flag is flipped because the
 			// roles of the two sides are swapped.
-			return other.ConcatWithValue(from, to, value, count, !thisFirst);
+			return other.ConcatWithValue(from, to, value, end - start, !thisFirst);
 		}
 		// The combined length is the sum of both lengths. For example, 4 from this run and 3 from
 		// the other gives a run of 7.
@@ -285,7 +285,7 @@ internal sealed class RepeatedValueRun : IValueArray
 	{
 		if (value.IsSameAs(other))
 		{
-			return new RepeatedValueRun(value, count + repeat);
+			return new RepeatedValueRun(value, end - start + repeat);
 		}
 		end -= start;
 		// Int storage needs both values to be integers, while double storage needs only both to be
@@ -468,7 +468,7 @@ internal sealed class RepeatedValueRun : IValueArray
 	}
 
 	/// <summary>
-	/// The fill covers count slots from offset, not length slots. When the value cannot be
+	/// The fill covers length slots from offset. When the value cannot be
 	/// resolved, a set error or zero takes precedence over the length result.
 	/// </summary>
 	public Cell2 FillDoubles(int index, double[] target, int offset, int length, EvalContext context, CopyOptions options)
@@ -476,7 +476,7 @@ internal sealed class RepeatedValueRun : IValueArray
 		NumberValue number = value.Resolve(context, options.GetResolveMode());
 		if (number != null)
 		{
-			ArrayHelper.Fill(target, offset, count + offset, number.GetDoubleValue());
+			ArrayHelper.Fill(target, offset, offset + length, number.GetDoubleValue());
 		}
 		else
 		{
