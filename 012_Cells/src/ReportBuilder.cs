@@ -475,9 +475,9 @@ internal sealed class ReportBuilder : IDisposable
 	}
 	private string WriteFieldParts(FormFieldCollector collector, bool isHeader)
 	{
-		// Field parts are named from the sheet index, so header and shape field parts of one sheet
-		// share the same name.
-		string arg = StringPool.Lookup(-187894463) + ColorCodec.ToText(this.Context.GetSheetIndex()) + StringPool.Lookup(-187894448);
+		// Field parts are named from the sheet index; a header part gets an extra marker when the
+		// sheet's shape field part was already written, so the two names differ.
+		string arg = StringPool.Lookup(-187894463) + ((isHeader && this.ResourceKey != null) ? "HF" : string.Empty) + ColorCodec.ToText(this.Context.GetSheetIndex()) + StringPool.Lookup(-187894448);
 		string text = StringPool.Lookup(-187917211) + arg;
 		ContentBase part = null;
 		if (isHeader)
