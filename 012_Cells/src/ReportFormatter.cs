@@ -210,7 +210,7 @@ internal sealed class ReportFormatter
                 if (-1 == value.ToLower().IndexOf(StringPool.Lookup(-187703450)))
                 {
                     int index = value.LastIndexOf(' ');
-                    color = value.Substring(index).Trim();
+                    color = value.Substring(index + 1).Trim();
                     style = value.Substring(0, value.Length - color.Length).Trim();
                 }
                 else
@@ -226,7 +226,7 @@ internal sealed class ReportFormatter
                 if (-1 == value.ToLower().IndexOf(StringPool.Lookup(-187703450)))
                 {
                     int index = value.LastIndexOf(' ');
-                    color = value.Substring(index).Trim();
+                    color = value.Substring(index + 1).Trim();
                     style = value.Substring(0, value.Length - color.Length).Trim();
                 }
                 else
@@ -242,7 +242,7 @@ internal sealed class ReportFormatter
                 if (-1 == value.ToLower().IndexOf(StringPool.Lookup(-187703450)))
                 {
                     int index = value.LastIndexOf(' ');
-                    color = value.Substring(index).Trim();
+                    color = value.Substring(index + 1).Trim();
                     style = value.Substring(0, value.Length - color.Length).Trim();
                 }
                 else
@@ -258,7 +258,7 @@ internal sealed class ReportFormatter
                 if (-1 == value.ToLower().IndexOf(StringPool.Lookup(-187703450)))
                 {
                     int index = value.LastIndexOf(' ');
-                    color = value.Substring(index).Trim();
+                    color = value.Substring(index + 1).Trim();
                     style = value.Substring(0, value.Length - color.Length).Trim();
                 }
                 else
@@ -274,7 +274,7 @@ internal sealed class ReportFormatter
                 if (-1 == value.ToLower().IndexOf(StringPool.Lookup(-187703450)))
                 {
                     int index = value.LastIndexOf(' ');
-                    color = value.Substring(index).Trim();
+                    color = value.Substring(index + 1).Trim();
                     style = value.Substring(0, value.Length - color.Length).Trim();
                 }
                 else
