@@ -47,7 +47,7 @@
 
             for (int i = 0; i < count; i++)
             {
-                gfq item = new gfq(source.Items);
+                gfq item = new gfq(Items);
                 item.bemk(source.Items[i]);
                 Items.alsk(item);
             }
