@@ -51,9 +51,10 @@ internal sealed class ResolvedReference : Calculator
 
 	public override Cell2 Clone(bool withState)
 	{
-		// The copy keeps index at its default 0, so a cloned external or sheet-scoped reference
-		// reports itself as workbook-local.
+		// The copy keeps the same index, so a cloned external or sheet-scoped reference keeps its
+		// scope.
 		ResolvedReference copy = new ResolvedReference();
+		copy.index = index;
 		copy.category = category;
 		copy.source = source;
 		copy.descriptor = descriptor;
@@ -120,7 +121,7 @@ internal sealed class ResolvedReference : Calculator
 	{
 		if (index > 0)
 		{
-			return OperandEncoder.CreateNamedOffsetOperand(CalendarInfo.FromIndex((short)index), descriptor.Name);
+			return OperandEncoder.CreateNamedOffsetOperand(CalendarInfo.FromIndex((short)(index - 1)), descriptor.Name);
 		}
 		if (index < 0)
 		{
