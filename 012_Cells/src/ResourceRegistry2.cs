@@ -56,7 +56,7 @@ internal sealed class ResourceRegistry2
 	/// <summary>
 	/// The embedding mode comes from the font's properties. The key joins name, style, mode and
 	/// both flags, so the same font with different options gets a separate resource. For example,
-	/// "Arial", style 1, mode 2 and two flags give "Arial12" followed by the two flag strings.
+	/// "Arial", style 1, mode 2 and two flags give "5:Arial_1_2" followed by the two flag strings, each after '_'.
 	/// </summary>
 	internal FontResource GetFont(FontHandle a, bool b, bool e)
 	{
@@ -302,20 +302,20 @@ internal sealed class ResourceRegistry2
 	}
 
 	/// <summary>
-	/// The style and mode are written as integers with no separator between parts. Keys from
-	/// different fields could therefore collide when a name ends in digits.
+	/// The name is prefixed with its length, and the parts are joined with '_', so a name ending in
+	/// digits cannot merge with the style and mode integers.
 	/// </summary>
 	private static string BuildFontKey(string a, System.Drawing.FontStyle b, RenderOptions3 e, bool g, bool r)
 	{
 		string[] array = new string[]
 		{
-			a,
+			a.Length.ToString() + ":" + a,
 			((int)b).ToString(),
 			((int)e).ToString(),
 			g ? StringPool.Lookup(-187808454) : StringPool.Lookup(-187799878),
 			r ? StringPool.Lookup(-187808454) : StringPool.Lookup(-187799878)
 		};
-		return string.Concat(array);
+		return string.Join("_", array);
 	}
 
 	[ToggleAttribute(true)]
