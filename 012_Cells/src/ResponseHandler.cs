@@ -55,8 +55,8 @@ internal class ResponseHandler : bdh
 
 	public override void mdo()
 	{
-		// Mode 11 rejects this step with error 10.
-		if (yeh == 11)
+		// Only mode 11 may skip this step; other modes reject it with error 10.
+		if (yeh != 11)
 		{
 			throw new ProtocolException2(10);
 		}
