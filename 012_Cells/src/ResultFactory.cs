@@ -419,7 +419,7 @@ internal abstract partial class ResultFactory : Container2
         Cell2 left = Left.BindDefault(bounds, context);
         int rows = bounds[0];
         bounds[0] = savedRows;
-        Cell2 right = Right.BindSimple(bounds, context);
+        Cell2 right = Right.BindDefault(bounds, context);
         if (rows > bounds[0])
         {
             bounds[0] = rows;
