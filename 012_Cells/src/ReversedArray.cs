@@ -66,12 +66,14 @@ internal sealed class ReversedArray : IValueArray
     {
         // A last-occurrence search here is a first-occurrence search inward from the mirrored
         // start.
-        return this.lastIndex - this.inner.FirstIndexOf(this.lastIndex - start, value);
+        var index = this.inner.FirstIndexOf(this.lastIndex - start, value);
+        return index < 0 ? index : this.lastIndex - index;
     }
 
     public int FirstIndexOf(int start, Cell2 value)
     {
-        return this.lastIndex - this.inner.LastIndexOf(this.lastIndex - start, value);
+        var index = this.inner.LastIndexOf(this.lastIndex - start, value);
+        return index < 0 ? index : this.lastIndex - index;
     }
 
     public Cell2 GetItem(int index)
