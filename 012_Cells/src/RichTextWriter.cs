@@ -51,6 +51,8 @@ internal sealed class RichTextWriter
 				if (last >= value.Length)
 					break;
 			}
+			if (last + 1 < value.Length)
+				WriteRun(writer, value.Substring(last + 1), text.GetFontIndex(), style);
 		}
 		writer.WriteEndElement();
 	}
