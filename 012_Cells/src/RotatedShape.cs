@@ -144,7 +144,7 @@ internal sealed class RotatedShape : ShapeBase
 					return TextLayoutHelper.MeasureTextBoundsF(((ChangeObserver)host).Handler(), text, 255, brush.GetFont(), available, aixm(), aixn(), aixq(), brush.auwu().IsPaused());
 				}
 			}
-			if (item != null && TextLayoutEngine3.ContainsCjk(text) && FontCatalog2.awxp().txc(item.GetSecondaryLabel(), brush.GetFont().Style, text))
+			if (item != null && (TextLayoutEngine3.ContainsCjk(text) || item.GetSecondNumber() > 0.0) && FontCatalog2.awxp().txc(item.GetSecondaryLabel(), brush.GetFont().Style, text))
 			{
 				TextAlignmentSettings alignment = new TextAlignmentSettings();
 				alignment.HorizontalAlignment(TextLayoutHelper.ToStringAlignment(aixm()));
