@@ -81,6 +81,7 @@ internal sealed class RoundRectShape : ShapeBase2
 				graphicsPath.AddArc(x - width / 2f, y + height - 2f * arcHeight, width, 2f * arcHeight, 0f, 90f);
 				graphicsPath.CloseFigure();
 				bird.lpn(fillBrush, graphicsPath);
+				graphicsPath.Dispose();
 			}
 			if (!Shape.rlw().nzn() && width > 0f && arcHeight > 0f)
 			{
@@ -96,7 +97,7 @@ internal sealed class RoundRectShape : ShapeBase2
 		}
 		else if (rki == 3 || rki == 4)
 		{
-			if (!Shape.rlv().arwz())
+			if (!Shape.rlv().arwz() && width > 0f && arcHeight > 0f)
 			{
 				var         graphicsPath2 =
 					new GraphicsPath();
@@ -108,8 +109,9 @@ internal sealed class RoundRectShape : ShapeBase2
 				graphicsPath2.AddArc(x + width / 2f, y + height - 2f * arcHeight, width, 2f * arcHeight, 180f, -90f);
 				graphicsPath2.CloseFigure();
 				bird.lpn(fillBrush, graphicsPath2);
+				graphicsPath2.Dispose();
 			}
-			if (!Shape.rlw().nzn())
+			if (!Shape.rlw().nzn() && width > 0f && arcHeight > 0f)
 			{
 				bird.lpn(pen, x + width / 2f, y, width, 2f * arcHeight, 270f, -90f);
 				bird.lpn(pen, x - width / 2f, y + splitOffset - 2f * arcHeight, width, 2f * arcHeight, 0f, 90f);
