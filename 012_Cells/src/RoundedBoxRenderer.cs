@@ -124,6 +124,7 @@ internal sealed partial class RoundedBoxRenderer : ShapeBase3
                     float left = bounds.X + ((bounds.Width - result.Width) / 2.0f);
                     float top = bounds.Y + ((bounds.Height - result.Height) / 2.0f);
                     canvas.DrawImage(result, left, top, result.Width, result.Height);
+                    result.Dispose();
                     image.Dispose();
 
                     return;
@@ -228,8 +229,8 @@ internal sealed partial class RoundedBoxRenderer : ShapeBase3
             insetY = 0;
         }
 
-        left = inner.X;
-        top = inner.Y;
+        left = bounds.X + insetX;
+        top = bounds.Y + insetY;
 
         return new RectangleF(left, top, bounds.Width - (2 * insetX), bounds.Height - (2 * insetY));
     }
