@@ -85,6 +85,13 @@ internal sealed class RoundedFrameRenderer : ShapeBase3
         base.DrawText(textBounds);
         // Restores the graphics state saved on entry, which also undoes the anti-alias setting.
         GraphicsCanvas.lpn(state);
+        topBrush.Dispose();
+        rightBrush.Dispose();
+        bottomBrush.Dispose();
+        leftBrush.Dispose();
+        centerBrush.Dispose();
+        ((object)pen as IDisposable)?.Dispose();
+        path.Dispose();
     }
 
     /// <summary>
