@@ -817,6 +817,7 @@ internal sealed class Row : IEnumerable {
         } else {
             // Converts points to twentieths and rounds to nearest. For example, 12.75 becomes 255.
             // Zero or negative sets the flag and stores 0 instead.
+            info.SetOutlined(false);
             info.Height = (short)(e * 20.0 + 0.5);
         }
         info.SetHidden(false);
