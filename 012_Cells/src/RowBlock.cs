@@ -63,9 +63,18 @@ internal sealed class RowBlock
 					// deletes it after copying it out.
 					cacheFile = references.buvm + "sheetpagedata" + sheetIndex + ".ida";
 					FileStream fileStream = File.Create(cacheFile);
-					ByteSink2 value = new ByteSink2(fileStream);
-					WriteRows(value, factory);
-					num = (int)fileStream.Length;
+					try
+					{
+						ByteSink2 value = new ByteSink2(fileStream);
+						WriteRows(value, factory);
+						num = (int)fileStream.Length;
+					}
+					catch
+					{
+						fileStream.Close();
+						File.Delete(cacheFile);
+						throw;
+					}
 					fileStream.Close();
 				}
 				else
@@ -141,10 +150,16 @@ internal sealed class RowBlock
 			{
 				// The cache file can be replayed only once because it is deleted after the copy.
 				FileStream stream = File.OpenRead(cacheFile);
-				Stream target = sink.bucc();
-				ValueHelpers.CopyStream(stream, target);
-				stream.Close();
-				File.Delete(cacheFile);
+				try
+				{
+					Stream target = sink.bucc();
+					ValueHelpers.CopyStream(stream, target);
+				}
+				finally
+				{
+					stream.Close();
+					File.Delete(cacheFile);
+				}
 			}
 			else if (cacheStream != null)
 			{
