@@ -195,7 +195,7 @@ internal sealed class RowCellCursor : CursorBase
 				return false;
 			}
 		}
-		if (currentOffset == offset)
+		if (currentOffset + startOffset == offset)
 		{
 			return true;
 		}
@@ -304,9 +304,9 @@ internal sealed class RowCellCursor : CursorBase
 		{
 			return this;
 		}
-		// start and count are relative here but are passed as absolute offsets, unlike startOffset
-		// + offset elsewhere.
-		return new RowCellCursor(xcm, index, start, start + count - 1, xco);
+		// start and count are relative here and are shifted by startOffset, as offsets are
+		// elsewhere.
+		return new RowCellCursor(xcm, index, startOffset + start, startOffset + start + count - 1, xco);
 	}
 
 	public override ICursor GetRow(int offset)
