@@ -90,6 +90,7 @@ internal sealed class RowCollection : CollectionBase
     {
         this.maxColumn = 0L;
         this.maxRow = 0L;
+        this.withinLimits = true;
         for (int i = 0; i < this.RowCount(); i++)
         {
             Row2 row = this[i];
@@ -102,7 +103,7 @@ internal sealed class RowCollection : CollectionBase
                     {
                         ValuePair5 pair = pairs[k];
                         // Any index below zero or above 65535 clears withinLimits; the flag is
-                        // never set back to true here, even on a later rescan.
+                        // set back to true at the start of each rescan.
                         if ((long)pair.GetFirstInt() > 65535L || pair.GetFirstInt() < 0 || (long)pair.GetSecondInt() > 65535L || pair.GetSecondInt() < 0)
                         {
                             this.withinLimits = false;
