@@ -428,6 +428,7 @@ internal sealed class RowCollection2 : IEnumerable {
 							converter = new ScaleConverter(scale);
 							defaultSize = converter.GetCountAt(defaultSize);
 							sizes[index] = converter.GetCountAt(size);
+							pixels[index] = (int)(size * scale);
 							// Sizes stored before this index were still raw. They are converted
 							// now that the lookup converter is active. Their pixels were already
 							// set when they were scanned.
@@ -750,7 +751,7 @@ internal sealed class RowCollection2 : IEnumerable {
 	}
 
 	internal CellEditor GetCellAnchor(int key, int col, bool returnNullIfNotInit, bool putRecord, bool mark) {
-		Row row = GetCellWithOptions(key, returnNullIfNotInit, mark, true);
+		Row row = GetCellWithOptions(key, returnNullIfNotInit, putRecord, mark);
 		if (row == null) {
 			return null;
 		}
@@ -1351,7 +1352,7 @@ internal sealed class RowCollection2 : IEnumerable {
 			Row to = sameCollection ? from : null;
 			if (from.HasValue()) {
 				for (int i = 0; i < count; i++) {
-					if (merged.IndexOfStartPoint(from.GetCount(), sourceColumn + i) != -1) {
+					if (merged.IndexOfStartPoint(from.GetCount(), destColumn + i) != -1) {
 						continue;
 					}
 					CellEditor cell = from.RequireCell(sourceColumn + i);
@@ -1670,8 +1671,8 @@ internal sealed class RowCollection2 : IEnumerable {
 							column++;
 						}
 					}
-					if (column < area.bhlz) {
-						for (; column < area.bhlz; column++) {
+					if (column <= area.bhlz) {
+						for (; column <= area.bhlz; column++) {
 							target.LoadCell(column, false, true).SetStyleIndex(rowStyle);
 						}
 					}
@@ -2686,7 +2687,9 @@ internal sealed class RowCollection2 : IEnumerable {
 	internal void ResetRowFlags(IMatrixSource source, int firstRow, int lastRow, bool clear) {
 		FormatUtilities.ValidateRowSpan(firstRow, lastRow);
 		Cursor cursor = source.ResolveRange(firstRow, lastRow, false);
-		if (clear) {
+		// A span with no stored rows has nothing to clear or lower, but maxLevel is still
+		// recomputed below.
+		if (cursor != null && clear) {
 			while (true) {
 				int item = cursor.ackx();
 				if (item < 0) {
@@ -2697,7 +2700,7 @@ internal sealed class RowCollection2 : IEnumerable {
 				flags = BorderInfo.WriteShaded(flags, false);
 				source.mwp(item, 0, flags);
 			}
-		} else {
+		} else if (cursor != null) {
 			while (true) {
 				int item = cursor.ackx();
 				if (item < 0) {
