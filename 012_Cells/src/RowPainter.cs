@@ -39,8 +39,8 @@ internal sealed class RowPainter : ShapeBase3
 		GraphicsPath rectPath = new System.Drawing.Drawing2D.GraphicsPath();
 		rectPath.AddRectangle(dataRect);
 		OutlinePen borderPen = this.GetShadowPen(obj.Style.Borders[BorderSide.LeftBorder].UIColor, ShapeSettings.GetSheetView().ScrollbarThickness);
-		GraphicsCanvas.DrawPath(borderPen, rectPath);
 		GraphicsCanvas.FillPath(new System.Drawing.SolidBrush(obj.Style.BackgroundColor), rectPath);
+		GraphicsCanvas.DrawPath(borderPen, rectPath);
 
 		float wMargin = obj.Margin;
 		float hMargin = 5.0f;
@@ -276,12 +276,9 @@ internal sealed class RowPainter : ShapeBase3
 						}
 						if (startIndex + skipLen > item.Name.Length)
 						{
-							if (startIndex == 0)
-							{
-								startIndex = item.Name.Length;
-								text = item.Name;
-								widthStr = GraphicsCanvas.MeasureText(text, font, int.MaxValue, strFormat).Width;
-							}
+							startIndex = item.Name.Length;
+							text = item.Name;
+							widthStr = GraphicsCanvas.MeasureText(text, font, int.MaxValue, strFormat).Width;
 							finished = true;
 							break;
 						}
