@@ -626,7 +626,7 @@ internal sealed class RowWriter : IDisposable
 			{
 				result.Append("javascript:document.");
 			}
-			result.Append(link);
+			result.Append(ifz.bqfi(link));
 			result.Append('"');
 			if (cell.auwq)
 			{
@@ -719,8 +719,9 @@ internal sealed class RowWriter : IDisposable
 				settings.cahj(SmoothingMode.AntiAlias);
 				settings.cahj(TextRenderingHint.AntiAlias);
 				string encoded = null;
+				bool fromCache = false;
 				// Sheet.bdkm caches runs already encoded. A run whose shape matches one of them
-				// via xoc reuses run.aycd() instead of rendering again.
+				// via xoc reuses that run's encoded image instead of rendering again.
 				List<TextRun2> renderedRuns = Sheet.bdkm;
 				if (renderedRuns != null)
 				{
@@ -735,7 +736,8 @@ internal sealed class RowWriter : IDisposable
 							TextRun2 other = renderedRuns[i];
 							if (run.ayce().xoc(other.ayce()))
 							{
-								encoded = run.aycd();
+								encoded = other.aybs;
+								fromCache = encoded != null;
 								break;
 							}
 						}
@@ -783,7 +785,7 @@ internal sealed class RowWriter : IDisposable
 					result.Append(encoded);
 				}
 				result.Append('"');
-				if (renderedRuns != null && encoded != null && renderedRuns.Count < 65)
+				if (renderedRuns != null && encoded != null && !fromCache && renderedRuns.Count < 65)
 				{
 					run.aybs = encoded;
 					renderedRuns.Add(run);
@@ -2250,7 +2252,7 @@ internal sealed class RowWriter : IDisposable
 			{
 				result.Append("javascript:document.");
 			}
-			result.Append(link);
+			result.Append(ifz.bqfi(link));
 			result.Append("\"");
 			if (cell.auwq)
 			{
@@ -2368,11 +2370,12 @@ internal sealed class RowWriter : IDisposable
 				sheetName = string.Empty;
 			}
 			string target = string.Empty;
-			// Targets without '!' are looked up as defined names; others come from the area.
+			// Targets without '!' are looked up as defined names; others, and names not found,
+			// come from the area.
 			if (hyperlink.bgjy().IndexOf('!') == -1)
 			{
 				int index = FindNameIndex(names, hyperlink.bgjy());
-				target = "#" + ResolveName(names, index);
+				target = (index == -1) ? ifz.bqfh(area) : "#" + ResolveName(names, index);
 			}
 			else
 			{
@@ -2514,7 +2517,7 @@ internal sealed class RowWriter : IDisposable
 	{
 		StringBuilder stringBuilder = new StringBuilder(50);
 		string attributes = BuildCellAttributes(cell, isPresentation, false);
-		AppendCellStart(stringBuilder, cell, true, false);
+		AppendCellStart(stringBuilder, cell, true, isPresentation);
 		stringBuilder.Append(attributes);
 		stringBuilder.Append('>');
 		if (cell.auvy != null)
