@@ -45,7 +45,16 @@ internal sealed class RtfReader : ListenerHost
         NotifyOpening();
         try
         {
-            Parse(source.GetReader());
+            TextReader reader = source.GetReader();
+            try
+            {
+                Parse(reader);
+            }
+            finally
+            {
+                reader.Close();
+            }
+
             NotifyLayoutChanged();
         }
         catch (ChangeArgs ex)
@@ -217,7 +226,7 @@ internal sealed class RtfReader : ListenerHost
 
             // Once the outermost group closes, parsing stops if IsEnabled returns true, even if
             // input remains.
-            if (groupDepth == 0 && IsEnabled())
+            if (groupDepth == 0 && closedGroups > 0 && IsEnabled())
             {
                 break;
             }
@@ -541,8 +550,9 @@ internal sealed class RtfReader : ListenerHost
         {
             byteBuffer[count] = (byte)ReadRequired(reader);
             count++;
-            decoder.Convert(byteBuffer, 0, count, charBuffer, 0, 1, flush: true, out var bytesUsed, out var charsUsed, out completed);
-            if (completed && (bytesUsed != count || charsUsed != 1))
+            decoder.Convert(byteBuffer, count - 1, 1, charBuffer, 0, 1, flush: false, out var bytesUsed, out var charsUsed, out completed);
+            completed = charsUsed > 0;
+            if (completed && (bytesUsed != 1 || charsUsed != 1))
             {
                 throw new DecodingException(StringFormatter.FormatBytesHex(byteBuffer, count, encoding));
             }
