@@ -472,7 +472,7 @@ internal sealed class RunFormatting
 				FontSpec font = editor.kgc();
 				if (segmentStyle != null)
 				{
-					segmentStyle.wxq(font);
+					segmentStyle.wxn(font);
 				}
 				editor.AssignText(segment.casd);
 			}
