@@ -230,7 +230,7 @@ internal sealed class RunMerger
 		mirrorPairs[10749] = 10748;
 		mirrorPairs[10795] = 10796;
 		mirrorPairs[10796] = 10795;
-		mirrorPairs[10797] = 10796;
+		mirrorPairs[10797] = 10798;
 		mirrorPairs[10798] = 10797;
 		mirrorPairs[10804] = 10805;
 		mirrorPairs[10805] = 10804;
