@@ -88,7 +88,7 @@ internal sealed class ScientificFormatter : PatternNumberFormatter
                 num /= 10.0;
                 num2++;
             }
-            else if (b < 0.0)
+            if (b < 0.0)
             {
                 num = -num;
             }
@@ -134,12 +134,9 @@ internal sealed class ScientificFormatter : PatternNumberFormatter
         if (num >= roundUpLimit)
         {
             num2 += exponentStep;
-            if (num2 != 0)
-            {
-                // Dividing the signed input here keeps its sign, so no negation is needed in this
-                // branch.
-                num = b / Math.Pow(10.0, num2);
-            }
+            // Dividing the signed input here keeps its sign, so no negation is needed in this
+            // branch.
+            num = b / Math.Pow(10.0, num2);
         }
         else if (b < 0.0)
         {
