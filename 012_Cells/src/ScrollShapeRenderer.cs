@@ -34,6 +34,7 @@ internal sealed class ScrollShapeRenderer : ShapeBase2
 			graphicsPath2.AddLine(num + width, num2 + 5f * num3 / 6f, num + width, num2 + num3 / 6f);
 			graphicsPath2.CloseFigure();
 			bird.lpn(brush, graphicsPath2);
+			graphicsPath2.Dispose();
 		}
 		if (!Shape.rlw().nzn())
 		{
@@ -44,6 +45,11 @@ internal sealed class ScrollShapeRenderer : ShapeBase2
 			bird.lpo(pen, num + width, num2 + 5f * num3 / 6f, num + width, num2 + num3 / 6f);
 		}
 		base.RenderContent();
+		if (brush != null)
+		{
+			brush.Dispose();
+		}
+		graphicsPath.Dispose();
 		bird.lpn(graphicsState);
 	}
 
