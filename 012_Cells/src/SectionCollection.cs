@@ -51,7 +51,7 @@ internal sealed class SectionCollection : CollectionBase
 	internal string defaultTitle = "DELETE_ROW";
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	internal bool rendered = true;
+	internal bool rendered = false;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	internal ItemList8 properties;
