@@ -547,7 +547,7 @@ internal sealed class SectionWriter3
         // The | is a non-short-circuit OR and gives the same result as || here. hasBlock decides
         // whether EndRecord(2) is written later. When EmitDefinition already wrote the block, the
         // opening (2,4,…) record is skipped but the close is still needed.
-        bool hasBlock = (hasExtra || editor.kfn() != null) | wroteDefinition;
+        bool hasBlock = (hasExtra || editor.kfn() != null || editor.kee != null) | wroteDefinition;
         FrameHeader frame = new FrameHeader();
         // Body kinds other than the three listed leave the frame header at its default type.
         switch (body.akdc())
