@@ -108,9 +108,13 @@ internal sealed class SecureDocument
 	public bool IsSimpleAccess()
 	{
 		SheetInfo sheetInfo = this.document.qgh();
-		// This dereferences GetPrefix() without a null check, so it needs a direct-mode sheet
-		// whose expression has a prefix.
-		return sheetInfo.amkn() == SecureDocument.ModeDirect && IndexExpression.FromObject(sheetInfo.amko()).GetPrefix().bfbm() != null;
+		// A direct-mode sheet whose expression has no prefix is not simple access.
+		if (sheetInfo.amkn() != SecureDocument.ModeDirect)
+		{
+			return false;
+		}
+		IndexExpression expression = IndexExpression.FromObject(sheetInfo.amko());
+		return expression.GetPrefix() != null && expression.GetPrefix().bfbm() != null;
 	}
 
 	public bool Unlock(IValueResolver resolver)
