@@ -17,7 +17,7 @@ internal sealed class SegmentedWriter : PayloadRecord {
   // The size is 31 fixed bytes plus 8 per range (four 2-byte values). For example, 3 ranges give
   // 55 bytes.
   remaining=rangeCount*8+31;
-  SetSize((short)this.remaining);
+  SetSize((short)Math.Min(this.remaining, 8224));
   if(GetSize()>8224) {
    SetSize((short)8224);
   }
