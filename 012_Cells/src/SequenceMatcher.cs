@@ -68,7 +68,7 @@ internal class SequenceMatcher : MatcherBase
 								{
 									// Once all pieces are absorbed, the caller gets the merged
 									// index encoded the same way as a plain "not found" result.
-									return -index - 1;
+									return -merged - 1;
 								}
 								return merged;
 							}
