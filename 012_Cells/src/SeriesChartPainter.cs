@@ -244,7 +244,10 @@ internal struct SeriesChartPainter
             if (point.GetOffset() < 0.0 &&
                 (point.GetFrame().bcgp() == FillStyle4.Automatic || point.GetFrame().bcgp() == FillStyle4.Solid))
             {
-                canvas.lpn(new SolidBrush(Color.White), bounds);
+                using (var whiteBrush = new SolidBrush(Color.White))
+                {
+                    canvas.lpn(whiteBrush, bounds);
+                }
             }
             else
             {
@@ -252,6 +255,7 @@ internal struct SeriesChartPainter
             }
         }
         point.GetTextFrame().cbll(path);
+        path.Dispose();
         diameter = bounds.Width;
         return true;
     }
