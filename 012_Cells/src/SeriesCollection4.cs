@@ -66,7 +66,7 @@ internal sealed class SeriesCollection4 : CollectionBase
         {
             foreach (Match match in SourcePattern.Matches(sourceText))
             {
-                ranges[match.Groups[2].Value] = match.Groups[1].Value;
+                ranges[match.Groups[3].Value] = match.Groups[1].Value;
             }
         }
 
@@ -145,7 +145,7 @@ internal sealed class SeriesCollection4 : CollectionBase
     {
         foreach (ContentRun run in this)
         {
-            if (run.GetArgumentName().Equals(name))
+            if (run.GetArgumentName() != null && run.GetArgumentName().Equals(name))
             {
                 return run;
             }
@@ -341,6 +341,7 @@ internal sealed class SeriesCollection4 : CollectionBase
             changed = false;
             foreach (Table table in sheet.GetTables())
             {
+                changed = false;
                 foreach (Cell cell in table.GetColumns())
                 {
                     if (cell.GetComment() != null)
