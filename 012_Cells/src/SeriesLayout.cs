@@ -161,8 +161,8 @@ internal struct SeriesLayout
 					{
 						pointF.X += barLength;
 					}
+					errorBar.budw(pointF, plusLength, minusLength);
 				}
-				errorBar.budw(pointF, plusLength, minusLength);
 				float barX = xPos;
 				// From here on the rectangle needs a positive width. The sign decides only which
 				// side of the crossing position the bar starts on, and that depends on the axis
@@ -624,8 +624,8 @@ internal struct SeriesLayout
 					{
 						pointF.X += barLength;
 					}
+					errorBar.budw(pointF, plusLength, minusLength);
 				}
-				errorBar.budw(pointF, plusLength, minusLength);
 				if (!valueAxis.aaxo())
 				{
 					if (barLength < 0f)
@@ -883,8 +883,8 @@ internal struct SeriesLayout
 					{
 						pointF.X -= stackedWidth;
 					}
+					errorBar.budw(pointF, plusLength, minusLength);
 				}
-				errorBar.budw(pointF, plusLength, minusLength);
 				float barX;
 				if (!valueAxis.aaxo())
 				{
@@ -1193,8 +1193,8 @@ internal struct SeriesLayout
 					{
 						pointF.X -= stackedWidth;
 					}
+					errorBar.budw(pointF, plusLength, minusLength);
 				}
-				errorBar.budw(pointF, plusLength, minusLength);
 				float barX;
 				if (!valueAxis.aaxo())
 				{
@@ -1437,8 +1437,8 @@ internal struct SeriesLayout
 					}
 					// Error amounts are turned into percent of the same total, so they match the
 					// bar scale.
-					minusValue = minusValue * 100.0 / total;
-					plusValue = plusValue * 100.0 / total;
+					minusValue = ((total != 0.0) ? (minusValue * 100.0 / total) : 0.0);
+					plusValue = ((total != 0.0) ? (plusValue * 100.0 / total) : 0.0);
 					plusLength = (float)plusValue / (float)(valueAxis.aaxw() - valueAxis.aaya()) * rImage.Width;
 					minusLength = (float)minusValue / (float)(valueAxis.aaxw() - valueAxis.aaya()) * rImage.Width;
 					if (!valueAxis.aaxo())
@@ -1460,8 +1460,8 @@ internal struct SeriesLayout
 					{
 						pointF.X -= stackedWidth;
 					}
+					errorBar.budw(pointF, plusLength, minusLength);
 				}
-				errorBar.budw(pointF, plusLength, minusLength);
 				float barX;
 				if (!valueAxis.aaxo())
 				{
@@ -1700,8 +1700,8 @@ internal struct SeriesLayout
 						minusValue = ((errorBar.rwg().Count > i) ? errorBar.budw(errorBar.rwg()[i]) : 0.0);
 						break;
 					}
-					minusValue = minusValue * 100.0 / total;
-					plusValue = plusValue * 100.0 / total;
+					minusValue = ((total != 0.0) ? (minusValue * 100.0 / total) : 0.0);
+					plusValue = ((total != 0.0) ? (plusValue * 100.0 / total) : 0.0);
 					plusLength = (float)plusValue / (float)(valueAxis.aaxw() - valueAxis.aaya()) * rImage.Width;
 					minusLength = (float)minusValue / (float)(valueAxis.aaxw() - valueAxis.aaya()) * rImage.Width;
 					if (!valueAxis.aaxo())
@@ -1723,8 +1723,8 @@ internal struct SeriesLayout
 					{
 						pointF.X -= stackedWidth;
 					}
+					errorBar.budw(pointF, plusLength, minusLength);
 				}
-				errorBar.budw(pointF, plusLength, minusLength);
 				float barX;
 				if (!valueAxis.aaxo())
 				{
@@ -2730,6 +2730,8 @@ internal struct SeriesLayout
 				}
 				graph.lpn(pen, frontPath);
 				graph.lpn(pen, topPath);
+				frontPath.Dispose();
+				topPath.Dispose();
 			}
 			// The cap at the far end faces the viewer for rightward bars. Leftward bars show the
 			// start cap in the darkest shade, and zero-length bars show the start cap at half
@@ -2743,6 +2745,7 @@ internal struct SeriesLayout
 					graph.lpn(brush3, sidePath);
 				}
 				graph.lpn(pen, sidePath);
+				sidePath.Dispose();
 			}
 			else if (barLength < 0f)
 			{
@@ -2753,6 +2756,7 @@ internal struct SeriesLayout
 					graph.lpn(brush4, sidePath2);
 				}
 				graph.lpn(pen, sidePath2);
+				sidePath2.Dispose();
 			}
 			else
 			{
@@ -2763,6 +2767,7 @@ internal struct SeriesLayout
 					graph.lpn(brush5, sidePath3);
 				}
 				graph.lpn(pen, sidePath3);
+				sidePath3.Dispose();
 			}
 		}
 	}
@@ -2978,11 +2983,13 @@ internal struct SeriesLayout
 				graph.lpn(edgePen, pointF3, pointF4);
 				graph.lpn(edgePen, pointF4, pointF2);
 				graph.lpn(edgePen, pointF, pointF3);
+				edgePen.Dispose();
 				graph.lpn(brush, graphicsPath);
 				if (brush != null)
 				{
 					brush.Dispose();
 				}
+				graphicsPath.Dispose();
 				// These two steps together advance by the segment, which covers both doubled and
 				// shortened strips.
 				angle += segment - step;
@@ -3025,7 +3032,7 @@ internal struct SeriesLayout
 						graph.lpn(brush3, graphicsPath2);
 					}
 					graph.lpn(pen, graphicsPath2);
-					ChartSeriesLayout.DrawCurveRange(graph, startMaxKey, startMinKey, hashtable2, pen);
+					ChartSeriesLayout.DrawCurveRange(graph, endMaxKey, endMinKey, hashtable2, pen);
 				}
 				else
 				{
@@ -3046,6 +3053,8 @@ internal struct SeriesLayout
 				graph.lpo(pen, startMin.X, startMin.Y, endMin.X, endMin.Y);
 				graph.lpo(pen, startMax.X, startMax.Y, endMax.X, endMax.Y);
 			}
+			graphicsPath2.Dispose();
+			graphicsPath3.Dispose();
 		}
 	}
 
