@@ -110,7 +110,7 @@ internal struct SeriesRenderer
 				// This is the pixel distance from the base row. Example: value 30, base 0, axis
 				// 0..100, height 200 gives 60 px, which moves up on a normal axis and down on a
 				// reversed one.
-				double offset = (value - baseValue) / (maxValue - minValue) * (double)plotArea.Height;
+				double offset = ((valueAxis.aaxl() ? ExportHelper.SafeLog10(value) : value) - baseValue) / (maxValue - minValue) * (double)plotArea.Height;
 				if (!valueAxis.aaxo())
 				{
 					y -= offset;
@@ -2423,7 +2423,7 @@ internal struct SeriesRenderer
 				for (int k = 0; k < seriesList.Count; k++)
 				{
 					DataPoint2 other = ((ChartSeries3)seriesList[k]).bwyn().GetItem(pointIndex);
-					if (other != null && !point.bnrj())
+					if (other != null && !other.bnrj())
 					{
 						double otherValue = other.bnrv();
 						total += Math.Abs(otherValue);
