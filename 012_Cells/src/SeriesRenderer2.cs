@@ -123,7 +123,7 @@ internal struct SeriesRenderer2
                     // Values outside an axis range that does not include zero get no label. The
                     // small epsilon stops values equal to the bound from being dropped by
                     // rounding.
-                    if (min > 0d && value + 9.999999974752427E-07 < min || max < 0d && value + 9.999999974752427E-07 > max)
+                    if (min > 0d && value + 9.999999974752427E-07 < min || max < 0d && value - 9.999999974752427E-07 > max)
                     {
                         inRange = false;
                     }
@@ -914,7 +914,7 @@ internal struct SeriesRenderer2
             {
                 float valueLength = (float)value / (float)(max - min) * plotArea.Width;
                 minusLength = valueLength - (float)minus / (float)(max - min) * plotArea.Width;
-                plusLength = (float)plus / (float)(max - min) * plotArea.Height - valueLength;
+                plusLength = (float)plus / (float)(max - min) * plotArea.Width - valueLength;
             }
             if (!valueAxis.IsReversed())
             {
@@ -927,7 +927,10 @@ internal struct SeriesRenderer2
                 origin.X += barLength;
             }
         }
-        errorBar.SetPosition(origin, minusLength, plusLength);
+        if (errorBar != null)
+        {
+            errorBar.SetPosition(origin, minusLength, plusLength);
+        }
     }
 
     /// <summary>
@@ -968,7 +971,10 @@ internal struct SeriesRenderer2
                 origin.X -= stackLength;
             }
         }
-        errorBar.SetPosition(origin, minusLength, plusLength);
+        if (errorBar != null)
+        {
+            errorBar.SetPosition(origin, minusLength, plusLength);
+        }
     }
 
     /// <summary>
@@ -1918,6 +1924,8 @@ internal struct SeriesRenderer2
             frame.Fill(top, 0.6666667f);
             outline.Draw(side);
             outline.Draw(top);
+            side.Dispose();
+            top.Dispose();
         }
         // Only one end cap is visible: the end for bars extending right, the start for bars
         // extending left, and a single flat face for zero length.
@@ -1927,6 +1935,7 @@ internal struct SeriesRenderer2
             endFace.AddPolygon(new PointF[] { corners[1], corners[2], corners[6], corners[5] });
             frame.Fill(endFace, 0.5f);
             outline.Draw(endFace);
+            endFace.Dispose();
             return;
         }
         if (length < 0f)
@@ -1935,12 +1944,14 @@ internal struct SeriesRenderer2
             startFace.AddPolygon(new PointF[] { corners[0], corners[3], corners[7], corners[4] });
             frame.Fill(startFace, 0f);
             outline.Draw(startFace);
+            startFace.Dispose();
             return;
         }
         GraphicsPath flatFace = new GraphicsPath();
         flatFace.AddPolygon(new PointF[] { corners[0], corners[3], corners[7], corners[4] });
         frame.Fill(flatFace, 0.5f);
         outline.Draw(flatFace);
+        flatFace.Dispose();
     }
 
     /// <summary>
@@ -2053,7 +2064,9 @@ internal struct SeriesRenderer2
                 canvas.DrawLine(pen, startTo, endTo);
                 canvas.DrawLine(pen, endTo, endFrom);
                 canvas.DrawLine(pen, startFrom, startTo);
+                pen.Dispose();
                 frame.Fill(band, shade);
+                band.Dispose();
                 angle += span;
             }
         }
@@ -2086,7 +2099,7 @@ internal struct SeriesRenderer2
             {
                 frame.Fill(startPath, 0f);
                 outline.Draw(startPath);
-                ArcRenderer.DrawCurveSegment(canvas, point, startMaxAngle, startMinAngle, endRing);
+                ArcRenderer.DrawCurveSegment(canvas, point, endMaxAngle, endMinAngle, endRing);
             }
             else
             {
@@ -2104,6 +2117,8 @@ internal struct SeriesRenderer2
             outline.Draw(startMin.X, startMin.Y, endMin.X, endMin.Y);
             outline.Draw(startMax.X, startMax.Y, endMax.X, endMax.Y);
         }
+        startPath.Dispose();
+        endPath.Dispose();
     }
 
     /// <summary>
