@@ -82,6 +82,9 @@ using System.ComponentModel;
 				trendlineFormat = new TrendlineFormatter(chartItem, this, SeriesKind.DataTable);
 				trendlineFormat.CopyFrom(source.trendlineFormat, context);
 			}
+			else {
+				trendlineFormat = null;
+			}
 		}
 
 		/// <summary>
