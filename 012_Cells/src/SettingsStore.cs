@@ -41,7 +41,7 @@ internal sealed class SettingsStore : FontProvider
 	public SettingsStore(SettingsStore other)
 		: this()
 	{
-		this.SetValues(other.GetValues(), true);
+		this.SetValues(other.GetValues(), other.includeSubfolders);
 		this.label = other.label;
 	}
 
