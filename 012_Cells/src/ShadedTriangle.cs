@@ -51,11 +51,11 @@ internal struct ShadedTriangle
 	{
 		int width = ArrayHelper.GetUpperBound(depthBuffer, 0) + 1;
 		int height = ArrayHelper.GetUpperBound(depthBuffer, 1) + 1;
-		// Maps x from -1..1 to 0..width and flips y. With width 200, x = 0 maps to pixel 100, and
-		// y = 1 maps to row 0.
-		Point point = new Point((int)Math.Round((vertexA.bfvp().buas + 1.0) * width / 2.0), (int)Math.Round((1.0 - vertexA.bfvp().buat) * height / 2.0));
-		Point point2 = new Point((int)Math.Round((vertexB.bfvp().buas + 1.0) * width / 2.0), (int)Math.Round((1.0 - vertexB.bfvp().buat) * height / 2.0));
-		Point point3 = new Point((int)Math.Round((vertexC.bfvp().buas + 1.0) * width / 2.0), (int)Math.Round((1.0 - vertexC.bfvp().buat) * height / 2.0));
+		// Maps x from -1..1 to 0..width - 1 (the last column and row are the upper limit) and
+		// flips y. With width 200, x = 0 maps to pixel 100, and y = 1 maps to row 0.
+		Point point = new Point(Math.Min(width - 1, (int)Math.Round((vertexA.bfvp().buas + 1.0) * width / 2.0)), Math.Min(height - 1, (int)Math.Round((1.0 - vertexA.bfvp().buat) * height / 2.0)));
+		Point point2 = new Point(Math.Min(width - 1, (int)Math.Round((vertexB.bfvp().buas + 1.0) * width / 2.0)), Math.Min(height - 1, (int)Math.Round((1.0 - vertexB.bfvp().buat) * height / 2.0)));
+		Point point3 = new Point(Math.Min(width - 1, (int)Math.Round((vertexC.bfvp().buas + 1.0) * width / 2.0)), Math.Min(height - 1, (int)Math.Round((1.0 - vertexC.bfvp().buat) * height / 2.0)));
 		Triangle triangle = new Triangle(point, point2, point3);
 		// Zero-area triangles would make the barycentric weights undefined, so they are skipped.
 		if (triangle.Area() == 0.0)
