@@ -36,6 +36,9 @@ internal sealed class ShadowBoxPainter : ShapeBase3
 
         DrawContent();
         GraphicsCanvas.RestoreState(graphicsState);
+        ((object)pen as System.IDisposable)?.Dispose();
+        brush?.Dispose();
+        graphicsPath.Dispose();
     }
 
     internal override void DrawText(RectangleF bounds)
