@@ -55,6 +55,7 @@ internal sealed class ShadowRenderer : ShapeBase3
 			GraphicsCanvas.lpn(edgeBrush, array[5]);
 			// The text area follows the filled path instead of the plain bounds.
 			baseRect = array[0].GetBounds();
+			foreach (GraphicsPath p in array) p?.Dispose();
 		}
 		if (!ShapeSettings.GetOutline().bcjx())
 		{
@@ -66,8 +67,13 @@ internal sealed class ShadowRenderer : ShapeBase3
 			// When an outline is drawn, its first path sets the text area, overriding the fill
 			// bounds.
 			baseRect = array2[0].GetBounds();
+			foreach (GraphicsPath p in array2) p?.Dispose();
 		}
 		DrawText(baseRect);
 		GraphicsCanvas.lpn(gState);
+		((object)drawingPen as System.IDisposable)?.Dispose();
+		edgeBrush.Dispose();
+		color.Dispose();
+		path.Dispose();
 	}
 }
