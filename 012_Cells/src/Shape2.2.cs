@@ -61,6 +61,7 @@ internal sealed class Shape2 : ChangeObserver
     internal ChartItem frame;
     internal CellData model;
     private bool boundsValid;
+    private bool layoutBoundsValid;
     private AdjustValues adjustments;
     private Canvas canvas;
     private Graphics measurer;
@@ -1599,8 +1600,7 @@ internal sealed class Shape2 : ChangeObserver
 
         // Shadow room is added last, so it wraps all the shape-specific growth above.
         renderBounds = ApplyShadowExtent(renderBounds);
-        // This sets the flag that ComputeLayoutBounds also sets. After this runs, GetLayoutBounds
-        // returns whatever layoutBounds already holds and does not recompute it.
+        // This marks the render bounds as computed. The layout bounds keep their own flag.
         boundsValid = true;
     }
 
@@ -2027,9 +2027,8 @@ internal sealed class Shape2 : ChangeObserver
         }
 
         layoutBounds = ApplyShadowExtent(layoutBounds);
-        // This sets the same flag as ComputeRenderBounds. After this runs, Draw and
-        // GetRenderBounds use the existing renderBounds and do not recompute them.
-        boundsValid = true;
+        // This marks the layout bounds as computed. The render bounds keep their own flag.
+        layoutBoundsValid = true;
     }
 
     /// <summary>
@@ -3519,7 +3518,7 @@ internal sealed class Shape2 : ChangeObserver
 
     internal RectangleF GetLayoutBounds()
     {
-        if (!boundsValid)
+        if (!layoutBoundsValid)
         {
             ComputeLayoutBounds();
         }
@@ -3578,7 +3577,7 @@ internal sealed class Shape2 : ChangeObserver
 
     public void EnsureLayoutBounds()
     {
-        if (!boundsValid)
+        if (!layoutBoundsValid)
         {
             ComputeLayoutBounds();
         }
