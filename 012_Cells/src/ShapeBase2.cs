@@ -211,6 +211,7 @@ internal class ShapeBase2 : IDisposable
 		}
 		gra.lpn(pen, path);
 		gra.lpn(gstate);
+		path.Dispose();
 	}
 
 	internal virtual void FillShape(Canvas gra, float x, float y, float width, float height)
@@ -222,6 +223,8 @@ internal class ShapeBase2 : IDisposable
 		gra.lpn(SmoothingMode.AntiAlias, true);
 		gra.lpn(brush, path);
 		gra.lpn(gstate);
+		brush.Dispose();
+		path.Dispose();
 	}
 
 	/// <summary>
