@@ -483,7 +483,12 @@ internal class ShapeBase3 : IDisposable
         if (innerShadow.ValueAsDouble() > 0d)
         {
             GaussianBlurFilter blurFilter = new GaussianBlurFilter(textureBmp);
-            textureBmp = blurFilter.Blur((int)innerShadow.ValueAsDouble());
+            Bitmap blurredBmp = blurFilter.Blur((int)innerShadow.ValueAsDouble());
+            if (!ReferenceEquals(blurredBmp, textureBmp))
+            {
+                textureBmp.Dispose();
+            }
+            textureBmp = blurredBmp;
         }
         // create texture bitmap
         Bitmap bfinal = new Bitmap(textureBmp.Width, textureBmp.Height);
@@ -495,6 +500,8 @@ internal class ShapeBase3 : IDisposable
             gpGraphics.FillRegion(new TextureBrush(textureBmp), new Region(path));
         }
         target.DrawImage(bfinal, rect, new RectangleF(0f, 0f, textureBmp.Width, textureBmp.Height), GraphicsUnit.Pixel);
+        bfinal.Dispose();
+        textureBmp.Dispose();
     }
 
     /// <summary>
@@ -742,7 +749,7 @@ internal class ShapeBase3 : IDisposable
     /// </summary>
     internal virtual void DrawText(RectangleF shapeBounds)
     {
-        if (shape.GetText().Equals(StringPool.Lookup(-187721542)))
+        if (string.Equals(shape.GetText(), StringPool.Lookup(-187721542)))
             return;
         if (shape.engine != null &&
             shape.engine.GetFormatState().fillKind == FillKind2.None &&
