@@ -738,7 +738,10 @@ internal sealed class ShapeCollection2 : CollectionBase
 			height = (int)(format.Length * heightScale / 100f + 0.5);
 		}
 		picture.SetRawLayout(row, 0, column, 0, height, width);
-		worksheet.GetPictures().Add(picture);
+		if (!(data != null && BiffStreamReader.IsOleStorage(data)))
+		{
+			worksheet.GetPictures().Add(picture);
+		}
 		return picture;
 	}
 
@@ -1529,6 +1532,7 @@ internal sealed class ShapeCollection2 : CollectionBase
 			GetManagers().GetTextBoxes().Clear();
 			GetManagers().GetCheckBoxes().Clear();
 			GetManagers().GetComments().Clear();
+			GetManagers().GetOleObjects().Clear();
 		}
 	}
 
