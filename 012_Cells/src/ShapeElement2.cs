@@ -196,9 +196,9 @@ class ShapeElement2
 							PointF second = curve.GetSecondPoint();
 							PointF third = curve.GetThirdPoint();
 
-							// The curve starts and ends at the third point, with the first and
-							// second points as its controls.
-							path.AddBezier(third, first, second, third);
+							// The curve starts at the current point and ends at the third point, with
+							// the first and second points as its controls.
+							path.AddBezier(current, first, second, third);
 
 							current = third;
 						}
