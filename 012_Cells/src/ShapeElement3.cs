@@ -62,11 +62,11 @@ internal abstract class ShapeElement3 : NodeFactory4
 	}
 
 	/// <summary>
-	/// The Hidden flag is stored as the inverse of value, and IsVisible reads it negated.
+	/// The Hidden flag stores value, and IsVisible reads it negated.
 	/// </summary>
 	public void SetHidden(bool value)
 	{
-		bhwz.bgow(FlagId.Hidden, !value);
+		bhwz.bgow(FlagId.Hidden, value);
 		bhxb(PropertyId.Appearance);
 	}
 
