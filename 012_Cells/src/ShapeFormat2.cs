@@ -171,7 +171,7 @@ internal sealed partial class ShapeFormat2
 
 	internal void SetFocus(float focus)
 	{
-		GetProperties().Set(396, AccessMode.Integer, (int)(focus * 100f + 0.5));
+		GetProperties().Set(396, AccessMode.Integer, (int)Math.Floor(focus * 100f + 0.5));
 	}
 
 	internal double GetToLeft()
@@ -694,6 +694,7 @@ internal sealed partial class ShapeFormat2
 			}
 			offset += 4;
 		}
+		GetProperties().Set(49559, AccessMode.Binary, data);
 	}
 
 	internal static ColorBlend GetPresetBlend(GradientPreset preset)
@@ -742,7 +743,7 @@ internal sealed partial class ShapeFormat2
 			return false;
 		}
 		int count = blend.Positions.Length;
-		if (blend.Colors.Length != count || (count < 2 || count != 0 || count != 1))
+		if (blend.Colors.Length != count || count < 2 || blend.Positions[0] != 0f || blend.Positions[count - 1] != 1f)
 		{
 			return false;
 		}
