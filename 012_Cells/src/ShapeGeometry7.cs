@@ -37,9 +37,15 @@ internal sealed class ShapeGeometry7 : ShapeBase3
 			adjVal = rect.Height * 0.5f;
 			adjVal2 = rect.Width * 0.5f;
 		}
-		// A non-positive cut draws the triangle through the top-left, top-right and bottom-left
+		// For kinds 2 to 4 a non-positive cut is treated as zero, leaving that kind's full triangle.
+		// Otherwise it draws the triangle through the top-left, top-right and bottom-left
 		// corners instead.
-		if (adjVal <= 0f)
+		if (adjVal <= 0f && ShapeSettings.ShapeKind >= 2 && ShapeSettings.ShapeKind <= 4)
+		{
+			adjVal = 0f;
+			adjVal2 = 0f;
+		}
+		else if (adjVal <= 0f)
 		{
 			basicPoints[0] = new PointF(0f + currentX, 0f + currentY);
 			basicPoints[1] = new PointF(rect.Width + currentX, 0f + currentY);
