@@ -1815,12 +1815,16 @@ internal sealed class ShapeLoader
                     {
                         chartDocument = NodeLookup.ParseText(link.Content);
                     }
-                    // A parsed chart document takes priority. Its continue leaves the part stream
-                    // open, and the stream is closed only on the fallback path.
+                    // A parsed chart document takes priority. The part stream is closed on both
+                    // the chart path and the fallback path.
                     if (chartDocument != null && chartDocument.GetSource() != null)
                     {
                         ChartBuilder builder = new ChartBuilder(document, sheet, item);
                         builder.RenderDocument(chartDocument);
+                        if (partStream != null)
+                        {
+                            partStream.Close();
+                        }
                         continue;
                     }
                     if (partStream != null)
@@ -1860,11 +1864,11 @@ internal sealed class ShapeLoader
                         // Otherwise control falls through to the picture handling.
                         if (linkData != null && linkData.Length != 0 || linkReference != null)
                         {
-                            byte[] image = item.TextFormat.Payload;
+                            byte[] image = item.TextFormat != null ? item.TextFormat.Payload : null;
                             // The image comes from the embedded payload, then from the package
                             // entry, and finally from a built-in resource, so the object always
                             // has a preview.
-                            if (image == null)
+                            if (image == null && item.TextFormat != null)
                             {
                                 image = LoadPackageBytes(document.Package, item.TextFormat.Description(), true);
                             }
