@@ -533,6 +533,7 @@ sealed class ShapeNode2 : LayoutCell
 		this.rotationPercent = other.rotationPercent;
 		this.shadowPercent = other.shadowPercent;
 		this.isLocked = other.isLocked;
+		this.effects = null;
 		if (other.effects != null && other.effects.Count > 0)
 		{
 			foreach (EffectItem effect in other.effects)
@@ -540,9 +541,7 @@ sealed class ShapeNode2 : LayoutCell
 				this.GetEffects().cbjj(effect.brqf, effect.brqg);
 			}
 		}
-		// The effects were copied one by one just above, but this line then shares the source list
-		// itself, replacing that copy.
-		this.effects = other.effects;
+		// The effects were copied one by one just above, so this node holds its own list.
 		this.tag = other.tag;
 		this.isVisible = other.isVisible;
 		if (other.fill != null)
