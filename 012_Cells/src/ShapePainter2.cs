@@ -42,11 +42,15 @@ internal sealed class ShapePainter2 : ShapeBase3
 
 		if (hasFill)
 		{
-			GraphicsPath path = new GraphicsPath();
-			path.AddRectangle(shape.GetBounds());
+			using (GraphicsPath path = new GraphicsPath())
+			{
+				path.AddRectangle(shape.GetBounds());
 
-			Brush brush = BrushTransforms.CreateDefaultPathBrush( shape.GetHandler(), path);
-			canvas.lpo(brush, shape.GetBounds());
+				using (Brush brush = BrushTransforms.CreateDefaultPathBrush( shape.GetHandler(), path))
+				{
+					canvas.lpo(brush, shape.GetBounds());
+				}
+			}
 		}
 
 		if (hasOutline)
@@ -150,14 +154,18 @@ internal sealed class ShapePainter2 : ShapeBase3
 		// with centerX 50 a point at 10 draws at 90.
 		if (corner == 2 || corner == 4)
 		{
+			if (graphicsState == null)
+			{
+				graphicsState = this.bsse.lpx();
+			}
 			this.bsse.lpn( new Matrix( -1, 0, 0, 1, centerX * 2, 0));
 		}
 		
 		this.DrawText(textRect);
 		
-		// The graphics state is restored under the same condition it was saved, so save and
+		// The graphics state is restored whenever it was saved, so save and
 		// restore stay paired.
-		if ( bssi.GetHandler().xgr() && bssi.isEnabled )
+		if ( graphicsState != null )
 		{
 			bsse.lpn(graphicsState);
 		}
