@@ -62,6 +62,7 @@ internal sealed class ShapeRenderer : ShapeBase3
 		{
 			Brush fillBrush = BrushTransforms.CreateDefaultPathBrush(this.bssi.bfmj(), graphicsPath);
 			canvas.lpn(fillBrush, graphicsPath);
+			fillBrush.Dispose();
 		}
 		else
 		{
@@ -140,7 +141,7 @@ internal sealed class ShapeRenderer : ShapeBase3
 		// The text is measured at the origin first; nothing is drawn if measurement fails.
 		if (renderer.MeasureTextAt(this.bsse, fontFamily, fontStyle, rotation, this.bssi.bfmz(), new Point (0, 0), stringFormat, ref num, ref num2))
 		{
-			this.bsse.lpx();
+			GraphicsState textState = this.bsse.lpx();
 			// Scale factors map the measured size onto the shape bounds, e.g. a 50-wide measure in
 			// a 200-wide shape scales by 4. A zero measure gives an infinite factor.
 			float num3 = this.bssi.bfmi().Width / num;
@@ -172,12 +173,18 @@ internal sealed class ShapeRenderer : ShapeBase3
 				renderer.SetStyle(brush, hit.bstw(), (int)this.bssi.bfmk().bckf());
 				renderer.DrawTextAt(this.bsse, fontFamily, fontStyle, rotation, this.bssi.bfmz(), new Point (0, 0), stringFormat);
 				this.bsse.lpn(gstate);
+				brush.Dispose();
 			}
 			GraphicsPath graphicsPath = new GraphicsPath();
 			graphicsPath.AddRectangle(this.bssi.bfmi());
 			Brush brush2 = BrushTransforms.CreateDefaultPathBrush(this.bssi.bfmj(), graphicsPath);
 			renderer.SetStyle(brush2, this.bssi.bfmk().bcjy(), (int)this.bssi.bfmk().bckf());
 			renderer.DrawTextAt(this.bsse, fontFamily, fontStyle, rotation, this.bssi.bfmz(), new Point (0, 0), stringFormat);
+			brush2.Dispose();
+			graphicsPath.Dispose();
+			this.bsse.lpn(textState);
 		}
+		fontFamily.Dispose();
+		stringFormat.Dispose();
 	}
 }
