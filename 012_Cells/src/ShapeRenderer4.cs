@@ -724,7 +724,21 @@ internal sealed class ShapeRenderer4
 		}
 		if (extentX <= rectangleF.Width && extentY <= rectangleF.Height)
 		{
-			graphicsPath.AddRectangle(rectangleF);
+			float cornerDiameter = 2f * Math.Min(rectangleF.Width, rectangleF.Height) * 0.15f;
+			if (cornerDiameter <= 0f)
+			{
+				graphicsPath.AddRectangle(rectangleF);
+				return graphicsPath;
+			}
+			RectangleF cornerRect = new RectangleF(rectangleF.Location, new SizeF(cornerDiameter, cornerDiameter));
+			graphicsPath.AddArc(cornerRect, 180f, 90f);
+			cornerRect.X = rectangleF.Right - cornerDiameter;
+			graphicsPath.AddArc(cornerRect, 270f, 90f);
+			cornerRect.Y = rectangleF.Bottom - cornerDiameter;
+			graphicsPath.AddArc(cornerRect, 0f, 90f);
+			cornerRect.X = rectangleF.Left;
+			graphicsPath.AddArc(cornerRect, 90f, 90f);
+			graphicsPath.CloseFigure();
 			return graphicsPath;
 		}
 		float left = rectangleF.X;
@@ -1391,10 +1405,8 @@ internal sealed class ShapeRenderer4
 			startY = Convert.ToSingle(this.label.GetAdjustments()[0].GetValue()) * height;
 			tipX = Convert.ToSingle(this.label.GetAdjustments()[3].GetValue()) * width;
 			tipY = Convert.ToSingle(this.label.GetAdjustments()[2].GetValue()) * height;
-			// In this branch the start point is taken from ArrowPoint and replaces adjustments [0]
-			// and [1]. The tip still comes from [2] and [3].
-			startY = arrowPoint.Y - rectangleF.Y;
-			startX = arrowPoint.X - rectangleF.X;
+			// In this branch the start point comes from adjustments [0]
+			// and [1]. The tip comes from [2] and [3].
 			if (rectangleF.X + startX < left)
 			{
 				left = rectangleF.X + startX;
