@@ -183,7 +183,7 @@ internal sealed partial class ShapeStyle
 
 	internal void SetAngle(float angle)
 	{
-		GetStore().bncw(396, 0, (int)(angle * 100f + 0.5));
+		GetStore().bncw(396, 0, (int)Math.Floor(angle * 100f + 0.5));
 	}
 
 	internal double GetSize()
@@ -809,7 +809,7 @@ internal sealed partial class ShapeStyle
 		ColorBlend colorBlend = new ColorBlend();
 		int count = BitConverter.ToUInt16(data, 0);
 		int entrySize = BitConverter.ToUInt16(data, 4);
-		if (entrySize != 8 && count * entrySize != data.Length - 6)
+		if (entrySize != 8 || count * entrySize > data.Length - 6)
 		{
 			return null;
 		}
