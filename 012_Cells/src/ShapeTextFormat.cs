@@ -276,6 +276,7 @@ internal class ShapeTextFormat : CellStyle2 {
         horizontalAlign = a.horizontalAlign;
         verticalAlign = a.verticalAlign;
         isVerticalText = a.isVerticalText;
+        isRotatedText = a.isRotatedText;
         fill = a.fill;
         isDefault = a.isDefault;
         isNull = a.isNull;
@@ -314,6 +315,7 @@ internal class ShapeTextFormat : CellStyle2 {
         horizontalAlign = a.horizontalAlign;
         verticalAlign = a.verticalAlign;
         isVerticalText = a.isVerticalText;
+        isRotatedText = a.isRotatedText;
         fill = a.fill;
         isNull = a.isNull;
         isVisible = a.isVisible;
