@@ -355,23 +355,28 @@ internal sealed class SheetCell
 		RectangleF bounds = new RectangleF(0f, 1f, this.ContentWidth, (float)(this.ContentHeight() * 4.0 / 3.0 - 2.0));
 		PicturesPlaced = true;
 		ChartElement element = (ChartElement)hashtable[StringPool.Lookup(-187700597)];
+		ChartElement element2 = (ChartElement)hashtable[StringPool.Lookup(-187700546)];
 		bool flag = false;
 		if (element != null)
 		{
 			flag |= element.akrb();
-			AddConditionalImage(bounds, element, -2);
 		}
-		element = (ChartElement)hashtable[StringPool.Lookup(-187700546)];
+		if (element2 != null)
+		{
+			flag |= element2.akrb();
+		}
+		// NoPictures is true unless one of the elements reports akrb. It is set before any image
+		// is added, because AddConditionalImage reads it to decide alignment.
+		NoPictures = !flag;
 		if (element != null)
 		{
-			HasPicture = true;
-			flag |= element.akrb();
-			AddConditionalImage(bounds, element, -1);
+			AddConditionalImage(bounds, element, -2);
 		}
-		// NoPictures ends true unless one of the elements reports akrb. AddConditionalImage reads
-		// NoPictures to decide alignment, and at that point it still holds its value from before
-		// this call.
-		NoPictures = !flag;
+		if (element2 != null)
+		{
+			HasPicture = true;
+			AddConditionalImage(bounds, element2, -1);
+		}
 	}
 
 	/// <summary>
@@ -799,7 +804,7 @@ internal sealed class SheetCell
 		case Alignment8.Center:
 			if (Column != writer.bdde.GetRowLimit() && Style.bmkq() == 0)
 			{
-				SheetCell previous2 = (c > 1) ? ((SheetCell)writer.Cells[c - 1]) : null;
+				SheetCell previous2 = (c > 0) ? ((SheetCell)writer.Cells[c - 1]) : null;
 				if (previous2 != null && !previous2.HasDisplayText())
 				{
 					// Centre shift is half the overflow minus 10. For example, (100 - 40) / 2 - 10
@@ -1008,7 +1013,7 @@ internal sealed class SheetCell
 			// nothing is cut.
 			if (num2 > 0)
 			{
-				string[] array = metrics.WrapLine(Style.bmko(), run.bggv, num2, Style.bmkr());
+				string[] array = metrics.WrapLine(Style.bmko(), run.bggv, spaceToAlign - num2, Style.bmkr());
 				string text = run.bggv;
 				string text2 = null;
 				if (array != null)
@@ -1336,7 +1341,7 @@ internal sealed class SheetCell
 
 	/// <summary>
 	/// Reads the target and optional display text from a formula with the matching prefix.
-	/// Arguments start at a fixed offset of 11 and end at the first ')'. Quoted literals lose their
+	/// Arguments start at a fixed offset of 11 and end at the closing ')'. Quoted literals lose their
 	/// first and last characters. A reference to a missing cell drops the link.
 	/// </summary>
 	internal void ParseHyperlink()
@@ -1344,10 +1349,9 @@ internal sealed class SheetCell
 		string text = Formula;
 		if (text.StartsWith(StringPool.Lookup(-187867971)))
 		{
-			int num = text.IndexOf(')');
 			int num2 = 11;
-			// Splitting on ',' also splits any commas inside quoted arguments.
-			string[] array = text.Substring(num2, num - num2).Split(',');
+			// Commas and parentheses inside quoted arguments do not split or end the arguments.
+			string[] array = SplitArguments(text, num2);
 			Hyperlink = new CellLink();
 			string text2;
 			if (StyleFormatter.MatchesValuePattern(array[0]))
@@ -1382,6 +1386,46 @@ internal sealed class SheetCell
 				}
 			}
 		}
+	}
+
+	private static string[] SplitArguments(string text, int start)
+	{
+		ArrayList parts = new ArrayList();
+		bool quoted = false;
+		int depth = 0;
+		int begin = start;
+		for (int i = start; i < text.Length; i++)
+		{
+			char ch = text[i];
+			if (ch == '"')
+			{
+				quoted = !quoted;
+			}
+			else if (quoted)
+			{
+				continue;
+			}
+			else if (ch == '(')
+			{
+				depth++;
+			}
+			else if (ch == ')')
+			{
+				if (depth == 0)
+				{
+					parts.Add(text.Substring(begin, i - begin));
+					return (string[])parts.ToArray(typeof(string));
+				}
+				depth--;
+			}
+			else if (ch == ',' && depth == 0)
+			{
+				parts.Add(text.Substring(begin, i - begin));
+				begin = i + 1;
+			}
+		}
+		parts.Add(text.Substring(begin));
+		return (string[])parts.ToArray(typeof(string));
 	}
 
 	private string GetCellText(string reference)
