@@ -538,7 +538,7 @@ internal sealed class SheetExportWriter : PageImageWriter
 	/// </summary>
 	private void WriteBorder(MarkupWriter writer, CellFormat7 format, BorderFlags3 flag, BorderSide side, string elementName)
 	{
-		if (!format.HasBorder(BorderFlags3.LeftBorderType))
+		if (!format.HasBorder(flag))
 		{
 			return;
 		}
@@ -821,7 +821,7 @@ internal sealed class SheetExportWriter : PageImageWriter
 		FileEntry entry = new FileEntry(reserveName, StringPool.Lookup(-187706089), StringPool.Lookup(-187919162) + fileName, null);
 		Elements.Add(entry);
 		partCount++;
-		SheetKeys.Add(key, UnitConverter3.PointsToPixels(width) + StringPool.Lookup(-187701736) + UnitConverter3.PointsToPixels(height));
+		SheetKeys.Add(key, width + StringPool.Lookup(-187701736) + height);
 	}
 
 	/// <summary>
