@@ -432,7 +432,7 @@ internal sealed partial class SheetGraphic : IDisposable
 			CellQuery query = new CellQuery();
 			query.SetRange(rowHeaders);
 			query.SetMode(SearchMode.ReferenceStyle);
-			CellEditor editor = cells.FindEditor(name, null);
+			CellEditor editor = cells.FindEditor(name, query);
 			if (editor != null)
 			{
 				return editor;
@@ -444,7 +444,7 @@ internal sealed partial class SheetGraphic : IDisposable
 			CellQuery query2 = new CellQuery();
 			query2.SetRange(columnHeaders);
 			query2.SetMode(SearchMode.ReferenceStyle);
-			CellEditor editor2 = cells.FindEditor(name, null);
+			CellEditor editor2 = cells.FindEditor(name, query2);
 			if (editor2 != null)
 			{
 				return editor2;
@@ -479,7 +479,7 @@ internal sealed partial class SheetGraphic : IDisposable
 						string text = references[k];
 						// A reference with neither a sheet separator nor a range colon is treated
 						// as a name and replaced by the address it resolves to. ParseRange needs
-						// both characters.
+						// the sheet separator.
 						if (text.IndexOf('!') < 0 && text.IndexOf(':') < 0)
 						{
 							text = GetSourceAddress(k, referenceCount, other.Source.Store);
@@ -768,6 +768,17 @@ internal sealed partial class SheetGraphic : IDisposable
 		}
 	}
 
+	private CellFormat7 ApplyAreaOrResolve(CellFormat7 format, Context3 area)
+	{
+		if (format == null)
+		{
+			SelectionState element = GetStyle().GetElements().Find(area);
+			return (element != null) ? element.ResolveItem() : null;
+		}
+		ApplyArea(format, area);
+		return format;
+	}
+
 	private CellFormat7 GetCellFormat(int row, int column)
 	{
 		// Left/Right bound the row index and Top/Bottom bound the column index, just as GetBounds
@@ -783,87 +794,87 @@ internal sealed partial class SheetGraphic : IDisposable
 		// style part wins when several apply to one cell.
 		if (row >= Left && row <= Left + ColumnFields().GetCount())
 		{
-			ApplyArea(format, Context3.HeaderColumn);
+			format = ApplyAreaOrResolve(format, Context3.HeaderColumn);
 		}
 		if (column >= Top && column <= Top + RowFields().GetCount())
 		{
-			ApplyArea(format, Context3.HeaderRow);
+			format = ApplyAreaOrResolve(format, Context3.HeaderRow);
 		}
 		if (row == DataLeft)
 		{
-			ApplyArea(format, Context3.FirstColumn);
+			format = ApplyAreaOrResolve(format, Context3.FirstColumn);
 		}
 		if (row == DataLeft + 1)
 		{
-			ApplyArea(format, Context3.FirstColumnStripe);
+			format = ApplyAreaOrResolve(format, Context3.FirstColumnStripe);
 		}
 		if (row == DataTop)
 		{
-			ApplyArea(format, Context3.FirstRow);
+			format = ApplyAreaOrResolve(format, Context3.FirstRow);
 		}
 		if (row == DataTop + 1)
 		{
-			ApplyArea(format, Context3.FirstRowStripe);
+			format = ApplyAreaOrResolve(format, Context3.FirstRowStripe);
 		}
 		if (RowFields().GetCount() >= 4)
 		{
 			if (row == DataLeft && column >= Top + 2)
 			{
-				ApplyArea(format, Context3.FirstHeaderCell);
+				format = ApplyAreaOrResolve(format, Context3.FirstHeaderCell);
 			}
 			if (row == DataLeft + 1 && column >= Top + 1)
 			{
-				ApplyArea(format, Context3.FirstSubtotalTop);
+				format = ApplyAreaOrResolve(format, Context3.FirstSubtotalTop);
 			}
 			if (row == DataLeft + 2)
 			{
-				ApplyArea(format, Context3.LastColumn);
+				format = ApplyAreaOrResolve(format, Context3.LastColumn);
 			}
 		}
 		if (RowFields().GetCount() >= 3)
 		{
 			if (row == DataLeft + 1 && column >= Top + 1)
 			{
-				ApplyArea(format, Context3.FirstSubtotalTop);
+				format = ApplyAreaOrResolve(format, Context3.FirstSubtotalTop);
 			}
 			if (row == DataLeft + 2)
 			{
-				ApplyArea(format, Context3.LastColumn);
+				format = ApplyAreaOrResolve(format, Context3.LastColumn);
 			}
 		}
 		if (RowFields().GetCount() >= 2 && row == DataLeft + 1 && column >= Top + 1)
 		{
-			ApplyArea(format, Context3.LastColumn);
+			format = ApplyAreaOrResolve(format, Context3.LastColumn);
 		}
 		if (ColumnFields().GetCount() >= 4)
 		{
 			if (column == DataTop && row >= Left + 2)
 			{
-				ApplyArea(format, Context3.FirstRowHeaderCell);
+				format = ApplyAreaOrResolve(format, Context3.FirstRowHeaderCell);
 			}
 			if (column == DataTop + 1 && row >= Left + 1)
 			{
-				ApplyArea(format, Context3.FirstSubtotalLeft);
+				format = ApplyAreaOrResolve(format, Context3.FirstSubtotalLeft);
 			}
 			if (column == DataTop + 2)
 			{
-				ApplyArea(format, Context3.LastRow);
+				format = ApplyAreaOrResolve(format, Context3.LastRow);
 			}
 		}
 		if (ColumnFields().GetCount() >= 3)
 		{
 			if (column == DataTop + 1 && row >= Left + 1)
 			{
-				ApplyArea(format, Context3.FirstSubtotalLeft);
+				format = ApplyAreaOrResolve(format, Context3.FirstSubtotalLeft);
 			}
 			if (column == DataTop + 2)
 			{
-				ApplyArea(format, Context3.LastRow);
+				format = ApplyAreaOrResolve(format, Context3.LastRow);
 			}
 		}
 		if (ColumnFields().GetCount() >= 2 && column == DataTop + 1 && row >= Left + 1)
 		{
-			ApplyArea(format, Context3.LastRow);
+			format = ApplyAreaOrResolve(format, Context3.LastRow);
 		}
 		// The last-total style applies only on the table's final column when some row entry is
 		// blank. It is merged once for each such entry.
@@ -874,7 +885,7 @@ internal sealed partial class SheetGraphic : IDisposable
 			{
 				if (Rows[i].GetKind() == ActionKind.Blank)
 				{
-					ApplyArea(format, Context3.LastTotalRow);
+					format = ApplyAreaOrResolve(format, Context3.LastTotalRow);
 				}
 			}
 		}
@@ -885,13 +896,13 @@ internal sealed partial class SheetGraphic : IDisposable
 			{
 				if (Columns[j].GetKind() == ActionKind.Blank)
 				{
-					ApplyArea(format, Context3.LastTotalColumn);
+					format = ApplyAreaOrResolve(format, Context3.LastTotalColumn);
 				}
 			}
 		}
 		if (row == Left && column == Top)
 		{
-			ApplyArea(format, Context3.TopLeftCell);
+			format = ApplyAreaOrResolve(format, Context3.TopLeftCell);
 		}
 		return format;
 	}
@@ -2714,6 +2725,7 @@ internal sealed partial class SheetGraphic : IDisposable
 			{
 				continue;
 			}
+			shared = false;
 			foreach (Worksheet3 sheet in parser.Locale)
 			{
 				int count = sheet.GetGraphics().Count;
@@ -3521,13 +3533,13 @@ internal sealed partial class SheetGraphic : IDisposable
 		int bang = reference.IndexOf('!');
 		int colon = reference.IndexOf(':');
 		sheetName = reference.Substring(0, bang);
-		string first = reference.Substring(bang + 1, colon - bang - 1);
+		string first = reference.Substring(bang + 1, ((colon < 0) ? reference.Length : colon) - bang - 1);
 		first = first.Replace(StringPool.Lookup(-187745926), string.Empty);
 		if (first.Length == 1)
 		{
 			first += StringPool.Lookup(-187720485);
 		}
-		string last = reference.Substring(colon + 1);
+		string last = (colon < 0) ? first : reference.Substring(colon + 1);
 		last = last.Replace(StringPool.Lookup(-187745926), string.Empty);
 		if (last.Length == 1)
 		{
