@@ -124,7 +124,7 @@ internal sealed class SheetList : CollectionBase
         int column;
         DateConverter3.bbyy(text, out row, out column);
         byte kind = GetKind();
-        if (base.Count == 0)
+        if (FindByKind(kind) == null)
         {
             ColumnBuilder item = new ColumnBuilder(kind);
             item.bcmq(row, column);
