@@ -770,7 +770,8 @@ internal sealed class SheetLoader
 			// aligned with columns[i].
 			if (options.SelectionActive())
 			{
-				for (int i = 0; i < columns.Length; i++)
+				int requested = columnCount;
+				for (int i = 0; i < requested; i++)
 				{
 					if (sheet.aigl(columns[i]))
 					{
@@ -778,11 +779,11 @@ internal sealed class SheetLoader
 						columnCount--;
 					}
 				}
-				if (columnCount != columns.Length)
+				if (columnCount != requested)
 				{
 					int[] visibleColumns = new int[columnCount];
 					int k = 0;
-					for (int i = 0; i < columns.Length; i++)
+					for (int i = 0; i < requested; i++)
 					{
 						if (columns[i] != -1)
 						{
@@ -1045,12 +1046,12 @@ internal sealed class SheetLoader
 			ConversionState state = new ConversionState();
 			for (int column = firstColumn; column < firstColumn + columnCount; column++)
 			{
-				DataRow dataRow = table.NewRow();
-				table.Rows.Add(dataRow);
 				if (options.SelectionActive() && sheet.aigl(column))
 				{
 					continue;
 				}
+				DataRow dataRow = table.NewRow();
+				table.Rows.Add(dataRow);
 				for (int i = 0; i < rowCount; i++)
 				{
 					WriteDataCell(sheet.aifr(rowIndexes[i], column, true), rowIndexes[i], column, table, dataRow, i, options, state, sheet);
@@ -1285,7 +1286,6 @@ internal sealed class SheetLoader
 				break;
 			}
 			object item = Activator.CreateInstance(itemType);
-			list.Add((T)item);
 			foreach (CellEditor cell in row)
 			{
 				if (cell.GetColumn() >= firstColumn)
@@ -1303,6 +1303,7 @@ internal sealed class SheetLoader
 					}
 				}
 			}
+			list.Add((T)item);
 		}
 		return list;
 	}
