@@ -1460,6 +1460,8 @@ internal sealed partial class SheetParser
         }
         if (reference == null)
         {
+            reader.ajid();
+            reader.ajhx();
             return;
         }
         formatter.AddItem(item);
@@ -1533,7 +1535,7 @@ internal sealed partial class SheetParser
 
     internal static void ReadLegend(TokenReader reader, AutoFilter autoFilter)
     {
-        string reference = reader.ajho(StringPool.Lookup(-187942039), string.Empty);
+        string reference = reader.ajho(StringPool.Lookup(-187942039), (string)null);
         if (reference == null)
         {
             if (autoFilter.bnjn())
@@ -1868,7 +1870,7 @@ internal sealed partial class SheetParser
             {
                 string operatorText = reader.ajho(StringPool.Lookup(-187983549), (string)null);
                 string value = reader.ajho(StringPool.Lookup(-187710620), (string)null);
-                string trimmed = value.Trim();
+                string trimmed = value == null ? string.Empty : value.Trim();
                 ArgumentSource argument = new ArgumentSource(emitter);
                 criteria.maf(argument);
                 CompareOp op = ColorCodec.agul(operatorText);
@@ -4570,7 +4572,7 @@ internal sealed partial class SheetParser
             return;
         }
         RangeGroup group = new RangeGroup(sheet.osm());
-        int index = 0;
+        int index = -1;
         ArrayList formulas = new ArrayList();
         bool hasRules = false;
         group.isInverted = reader.ajhn(StringPool.Lookup(-187982043), string.Empty, false);
@@ -4660,7 +4662,10 @@ internal sealed partial class SheetParser
             group.Touch();
             return;
         }
-        sheet.osm().RemoveAt(index);
+        if (index >= 0)
+        {
+            sheet.osm().RemoveAt(index);
+        }
     }
 
     private void ReadRuleIds(TokenReader reader, Cell4 rule)
@@ -4893,7 +4898,7 @@ internal sealed partial class SheetParser
                 }
                 else if (name == StringPool.Lookup(-188009671))
                 {
-                    if (!isExtension && rule.arqz() == (CellKind7)65536)
+                    if (!isExtension && rule != null && rule.arqz() == (CellKind7)65536)
                     {
                         ReadRuleIds(reader, rule);
                         continue;
