@@ -606,7 +606,7 @@ internal sealed class SheetProtection
 				return 0;
 			}
 			int num = this.PasswordHashState.GetLegacyHash();
-			if (num != 0 && this.PasswordHashState.Hash.Length == 20)
+			if (num != 0 && this.PasswordHashState.Hash != null && this.PasswordHashState.Hash.Length == 20)
 			{
 				return 0;
 			}
