@@ -659,6 +659,10 @@ internal sealed class SheetRangeFormatter
 				}
 				provider.Reset();
 			}
+			if (context != null)
+			{
+				context.Dispose();
+			}
 			// The order array is built only if some item moved. The loop copies identity up to the
 			// first moved index, then the sorted indices. If nothing moved the method returns
 			// null.
@@ -825,6 +829,7 @@ internal sealed class SheetRangeFormatter
 					column = outerStart + position;
 				}
 			}
+			RestoreShapes(shapes);
 			return result;
 		}
 		// A row sort first copies every affected row into a scratch collection and clears the
@@ -872,6 +877,7 @@ internal sealed class SheetRangeFormatter
 		{
 			regions[i].ahft(mergedRanges[i]);
 		}
+		RestoreShapes(shapes);
 		return result;
 	}
 
@@ -1456,6 +1462,7 @@ internal sealed class SheetRangeFormatter
 				drawing.SetTop(top);
 				drawing.ApplyAnchor(anchor);
 				source.Context.workbook.ord().afpl(shape);
+				shapes.Remove(key);
 			}
 		}
 		CellFormat7 mergedStyle = null;
@@ -1541,6 +1548,18 @@ internal sealed class SheetRangeFormatter
 		{
 			byte[] tokens = target.GetFormulaBytes();
 			PayloadRouter.WriteRecordRef(worksheet.workbook, true, 0, rowOffset, 0, 0, 0, columnOffset, 0, 0, -1, -1, tokens);
+		}
+	}
+
+	private void RestoreShapes(System.Collections.Hashtable shapes)
+	{
+		if (shapes == null)
+		{
+			return;
+		}
+		foreach (DiagramShape shape in shapes.Values)
+		{
+			worksheet.workbook.ord().afpl(shape);
 		}
 	}
 
