@@ -1172,6 +1172,7 @@ internal sealed class SheetReader
 				if (rowIndex > 65535)
 				{
 					reader.Skip();
+					columnIndex += columnRepeat - 1;
 					return hasContent;
 				}
 				cellStyle = document.GetStyleIndex(styleName);
@@ -2521,6 +2522,7 @@ internal sealed class SheetReader
 		// style.
 		if (value == null)
 		{
+			reader.Skip();
 			return;
 		}
 		ConditionalStyleMap.AssignStyle(condition, styleName, document);
@@ -2809,6 +2811,10 @@ internal sealed class SheetReader
 					bar.MaxRule = rule;
 				}
 			}
+			else
+			{
+				reader.Skip();
+			}
 		}
 		condition.SetDataBar(bar);
 	}
@@ -2880,10 +2886,10 @@ internal sealed class SheetReader
 					{
 						target = target.Replace('.', '!');
 					}
-					else if (document.Owner.GetWorkbook().GetWorksheet(target) != null)
-					{
-						target = target + StringPool.Lookup(-187751250) + document.Owner.GetWorkbook().GetWorksheet(target).GetFirstCell();
-					}
+				}
+				else
+				{
+					target = target + StringPool.Lookup(-187751250) + document.Owner.GetWorkbook().GetWorksheet(target).GetFirstCell();
 				}
 			}
 			// The link is kept in currentLink so AssignRuns can set its display text once all runs
