@@ -161,14 +161,14 @@ internal sealed class SheetTabBar : Control
 
 	/// <summary>
 	/// Commits the rename when the box loses focus. The first duplicate name shows a warning and
-	/// takes focus back. A second loss of focus commits even a duplicate, because
-	/// duplicateNameWarned is then already set.
+	/// takes focus back. A second loss of focus with a duplicate closes the box and keeps the old
+	/// name, because duplicateNameWarned is then already set.
 	/// </summary>
 	private void OnRenameBoxLostFocus(object a, EventArgs b)
 	{
-		// The comparison also matches the sheet's own current name, so leaving the name unchanged
-		// still triggers the warning once.
-		if (this.ContainsSheetName(renameBox.Text) && !duplicateNameWarned)
+		// The sheet's own current name is not counted as a duplicate.
+		bool duplicate = !renameBox.Text.Equals(GetSheets()[activeIndex].Name) && this.ContainsSheetName(renameBox.Text);
+		if (duplicate && !duplicateNameWarned)
 		{
 			MessageBox.Show(this, desktop.GetLocalizedText(StringPool.Lookup(-187762968)), StringPool.Lookup(-187787120),
 			MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -177,7 +177,10 @@ internal sealed class SheetTabBar : Control
 		}
 		else
 		{
-			GetSheets()[activeIndex].Name = renameBox.Text;
+			if (!duplicate)
+			{
+				GetSheets()[activeIndex].Name = renameBox.Text;
+			}
 			renameBox.Hide();
 			desktop.SetTabEditing(false);
 			Invalidate();
@@ -747,6 +750,7 @@ internal sealed class SheetTabBar : Control
 		pen.Dispose();
 		brush.Dispose();
 		brush2.Dispose();
+		stringFormat.Dispose();
 	}
 
 	/// <summary>
@@ -924,6 +928,7 @@ internal sealed class SheetTabBar : Control
 				}
 			}
 		}
+		Invalidate();
 	}
 
 	#endregion
