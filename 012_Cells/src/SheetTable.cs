@@ -553,7 +553,7 @@ internal sealed class SheetTable : EntryBase
 			{
 				if (items.Count >= maxItems)
 				{
-					for (int j = 0; j < items.Count; j--)
+					for (int j = 0; j < items.Count; j++)
 					{
 						ColumnDef candidate = items[j];
 						if (!candidate.IsRetained)
@@ -1348,9 +1348,9 @@ internal sealed class SheetTable : EntryBase
 					Elements.SetValue(record, 1, columnItemIndexes[k]);
 					cell = sheet.FindCell(j + firstColumn, firstRow + k + 1);
 					StoreValue(sheet, cell == null ? null : cell.Model.Data, cell == null ? null : cell.Cell, valueField, 2, record);
-					// pageItems is null when the range has no ItemIndexes, so this loop needs
-					// ItemIndexes on every range.
-					for (int p = 0; p < pageItems.Length; p++)
+					// pageItems is null when the range has no ItemIndexes, and then no page values
+					// are stored.
+					for (int p = 0; pageItems != null && p < pageItems.Length; p++)
 					{
 						Elements.SetValue(record, 3 + p, (int)pageItems[p]);
 					}
