@@ -107,6 +107,8 @@ internal sealed class SheetWriter
 		foreach (ContextBase item in group.Items)
 		{
 			int[] result = this.WriteNode(item, row, column);
+			array[0] = Math.Max(array[0], result[0]);
+			array[1] = Math.Max(array[1], result[1]);
 			if (nested || this.options.Locked)
 			{
 				row = result[0] + 1;
