@@ -594,7 +594,7 @@ internal sealed class SheetXmlWriter2
                     text3 = null;
                     break;
             }
-            if (verticalAlignment != Alignment8.General)
+            if (text3 != null)
             {
                 writer.thg(StringPool.Lookup(-187747897), StringPool.Lookup(-187869401), null, text3);
             }
