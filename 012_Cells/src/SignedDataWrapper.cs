@@ -135,7 +135,7 @@ internal sealed class SignedDataWrapper : ResourceAccessorBase
 		Command result = null;
 		try
 		{
-			result = CollectionFactory.Create("In my file SignedData, GetAttribute! key = " + key, new ListWrapper(GetCertificateList()));
+			result = CollectionFactory.Create(key, new ListWrapper(GetCertificateList()));
 			return result;
 		}
 		catch (Exception se)
