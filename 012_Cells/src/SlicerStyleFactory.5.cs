@@ -170,7 +170,7 @@ internal sealed class SlicerStyleFactory
 		gradient.badn[0] = startColor;
 		gradient.badm[1] = 1.0;
 		endColor = new CellColor(false);
-		color = Color.FromArgb(255, 252, 247, 244);
+		color = Color.FromArgb(255, 252, 247, 224);
 		endColor.anii(ColorModel.Rgb, color.ToArgb());
 		gradient.badn[1] = endColor;
 
