@@ -33,7 +33,16 @@ internal sealed class SnappyDecoder
                 throw new InvalidOperationException(StringPool.Lookup(-188052717));
             }
             array = new byte[chunkLength];
-            stream.Read(array, 0, chunkLength);
+            int readTotal = 0;
+            while (readTotal < chunkLength)
+            {
+                int readCount = stream.Read(array, readTotal, chunkLength - readTotal);
+                if (readCount <= 0)
+                {
+                    throw new InvalidOperationException(StringPool.Lookup(-188052717));
+                }
+                readTotal += readCount;
+            }
             byte[] item = DecompressBlock(array, 0, chunkLength);
             list.Add(item);
         }
@@ -84,7 +93,10 @@ internal sealed class SnappyDecoder
             throw new InvalidOperationException(StringPool.Lookup(-188052717));
         }
         byte[] array = new byte[length];
-        DecodeElements(input, position, count + offset - position, array, 0, array.Length);
+        if (DecodeElements(input, position, count + offset - position, array, 0, array.Length) != array.Length)
+        {
+            throw new InvalidOperationException(StringPool.Lookup(-188052717));
+        }
         return array;
     }
 
