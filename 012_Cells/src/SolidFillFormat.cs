@@ -194,7 +194,7 @@ internal sealed class SolidFillFormat : IFillProvider
 
 	public override int GetHashCode()
 	{
-		return base.GetHashCode();
+		return (GetLineWidth() * 397) ^ (GetPrimaryColor().ToArgb() & 0xFFFFFF);
 	}
 
 	public override bool Equals(object obj)
