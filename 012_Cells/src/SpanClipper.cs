@@ -433,7 +433,7 @@ internal abstract class SpanClipper
     private void EmitClippedY(int anchor, int startY, int endY, int limitY, int startX, int endX, int flags)
     {
         if (limitY == 0) {
-            this.Emit(0, startX, startY, endX, endY);
+            this.Emit(flags, startX, startY, endX, endY);
             return;
         }
         int shift = anchor - this.ReadOffsetY();
