@@ -109,7 +109,7 @@ internal sealed class SparseIndexView : ArrayIndexView {
             return false;
         }
         current = Starts[CurrentSlot] - Offset;
-        segmentEnd = ends[CurrentSlot] - Offset;
+        segmentEnd = System.Math.Min(ends[CurrentSlot] - Offset, rangeEnd + 1);
         return true;
     }
 
@@ -154,7 +154,7 @@ internal sealed class SparseIndexView : ArrayIndexView {
                         return false;
                     }
                     current = Starts[CurrentSlot] - Offset;
-                    segmentEnd = ends[CurrentSlot] - Offset;
+                    segmentEnd = System.Math.Min(ends[CurrentSlot] - Offset, rangeEnd + 1);
                     return true;
                 }
                 CurrentSlot++;
@@ -168,19 +168,19 @@ internal sealed class SparseIndexView : ArrayIndexView {
         }
         if (CurrentSlot > -1) {
             current = Starts[CurrentSlot] - Offset;
-            segmentEnd = ends[CurrentSlot] - Offset;
+            segmentEnd = System.Math.Min(ends[CurrentSlot] - Offset, rangeEnd + 1);
             return true;
         }
         // Not found: the segment before the insertion point may still cover index. If it does not,
         // the next segment's start is the answer.
         CurrentSlot = -CurrentSlot - 1;
-        segmentEnd = ends[CurrentSlot - 1] - Offset;
+        segmentEnd = System.Math.Min(ends[CurrentSlot - 1] - Offset, rangeEnd + 1);
         if (segmentEnd > index) {
             CurrentSlot--;
             current = index;
         } else {
             current = Starts[CurrentSlot] - Offset;
-            segmentEnd = ends[CurrentSlot] - Offset;
+            segmentEnd = System.Math.Min(ends[CurrentSlot] - Offset, rangeEnd + 1);
         }
         return true;
     }
