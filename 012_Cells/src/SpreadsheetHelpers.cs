@@ -358,15 +358,17 @@ internal sealed class SpreadsheetHelpers
             return index;
         }
         length -= size;
-        index++;
-        do {
+        if (index < 255) {
+            index++;
+        }
+        while (index < 255) {
             size = provider.GetIndex(index);
             length -= size;
             if (length <= 0) {
                 break;
             }
             index++;
-        } while (index != 255);
+        }
         // With `stepBack`, a column that only partly fits is excluded, so the result is the last
         // index that fits completely.
         if (length < 0 & stepBack) {
@@ -384,15 +386,17 @@ internal sealed class SpreadsheetHelpers
             return index;
         }
         points -= size;
-        index++;
-        do {
+        if (index < limit) {
+            index++;
+        }
+        while (index < limit) {
             size = provider.GetWeight(index) * 72 * scale;
             points -= size;
             if (!(points > 0)) {
                 break;
             }
             index++;
-        } while (index < limit);
+        }
         if (points < 0 & stepBack) {
             index--;
         }
@@ -904,11 +908,12 @@ internal sealed class SpreadsheetHelpers
                     AnnotationField field = (AnnotationField)shape;
                     if (field.IsLinked()) {
                         if (field.GetSourcePath() != null) {
-                            System.IO.Stream source = field.OpenLinkedStream();
-                            if (source != null) {
-                                StreamHelper.CopyStreamTo(source, (System.IO.Stream)stream);
-                                stream.Seek(0, System.IO.SeekOrigin.Begin);
-                                return stream;
+                            using (System.IO.Stream source = field.OpenLinkedStream()) {
+                                if (source != null) {
+                                    StreamHelper.CopyStreamTo(source, (System.IO.Stream)stream);
+                                    stream.Seek(0, System.IO.SeekOrigin.Begin);
+                                    return stream;
+                                }
                             }
                         }
                     }
@@ -929,12 +934,21 @@ internal sealed class SpreadsheetHelpers
                 if (rawC + rawD + rawA + rawB == 0 && (adjustments.GetOffsetPercent() != 0 || adjustments.GetGain() != 0)) {
                     System.Drawing.Image adjusted = ExportHelper.LoadImageFromSource((AnnotationField)shape);
                     if (adjustments.GetOffsetPercent() != 0) {
+                        System.Drawing.Image previous = adjusted;
                         adjusted = ExportHelper.ApplyBrightness(adjusted, adjusted.Width, adjusted.Height, adjustments.GetOffsetPercent());
+                        if (!object.ReferenceEquals(previous, adjusted)) {
+                            previous.Dispose();
+                        }
                     }
                     if (adjustments.GetGain() != 0) {
+                        System.Drawing.Image previous = adjusted;
                         adjusted = ExportHelper.ApplyContrast(adjusted, adjusted.Width, adjusted.Height, adjustments.GetGain());
+                        if (!object.ReferenceEquals(previous, adjusted)) {
+                            previous.Dispose();
+                        }
                     }
                     adjusted.Save((System.IO.Stream)stream, System.Drawing.Imaging.ImageFormat.Png);
+                    adjusted.Dispose();
                 }
                 else if (BiffStreamReader.IsCompressed(data.GetFormatId())) {
                     byte[] bytes = BiffStreamReader.Decompress(data.GetBytes(), data.GetFormatId());
@@ -972,6 +986,9 @@ internal sealed class SpreadsheetHelpers
                         image.Dispose();
                         image = ExportHelper.CopyBitmap(copy);
                         converted = true;
+                        if (!object.ReferenceEquals(image, copy)) {
+                            copy.Dispose();
+                        }
                     }
                     catch {
                         image = copy;
