@@ -2097,7 +2097,7 @@ internal sealed class SpreadsheetImporter
 										text = builder.ToString();
 									}
 									reader.SetRawText(false);
-									reader.PreserveMarkup = true;
+									reader.PreserveMarkup = false;
 									if (reader.GetNodeType() == NodeKind2.Text)
 									{
 										reader.Skip();
@@ -3652,7 +3652,6 @@ internal sealed class SpreadsheetImporter
 				{
 					validation.SetAlertStyle(UnderlineStyle2.Information);
 				}
-				reader.Skip();
 			}
 			else if (name == StringPool.Lookup(-188066471))
 			{
