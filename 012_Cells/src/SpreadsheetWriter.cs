@@ -93,6 +93,10 @@ internal sealed class SpreadsheetWriter
                 }
                 else
                 {
+                    if (entry.Data == null)
+                    {
+                        continue;
+                    }
                     folder.SetStream(StringPool.Lookup(-187814673), new MemoryStream(entry.Data));
                 }
                 if (entry.OriginalData != null)
@@ -142,9 +146,11 @@ internal sealed class SpreadsheetWriter
         // of the package.
         WriteDefinitionPart(null, groups, content);
         content.Flush();
+        content.Seek(0L, SeekOrigin.Begin);
         MemoryStream original = new MemoryStream();
         WriteTypeListPart(null, groups, original);
         original.Flush();
+        original.Seek(0L, SeekOrigin.Begin);
         folder = new ResourceFolder();
         folder.SetStream(StringPool.Lookup(-187814673), content);
         folder.SetStream(StringPool.Lookup(-188008524), original);
@@ -153,9 +159,11 @@ internal sealed class SpreadsheetWriter
         content = new MemoryStream();
         WriteSettingsPart(null, content);
         content.Flush();
+        content.Seek(0L, SeekOrigin.Begin);
         original = new MemoryStream();
         WriteEmptyListPart(null, original);
         original.Flush();
+        original.Seek(0L, SeekOrigin.Begin);
         folder = new ResourceFolder();
         folder.SetStream(StringPool.Lookup(-187814673), content);
         folder.SetStream(StringPool.Lookup(-188008524), original);
