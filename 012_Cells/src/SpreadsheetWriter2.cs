@@ -96,7 +96,7 @@ internal sealed class SpreadsheetWriter2 : PageImageWriter
 						MaxHeight = size[1];
 					}
 				}
-				if (document.Flagged)
+				if (document == null || document.Flagged)
 				{
 					using (MemoryStream stream = new MemoryStream())
 					{
@@ -165,7 +165,7 @@ internal sealed class SpreadsheetWriter2 : PageImageWriter
 		LabelInfo label = new LabelInfo(false, StringPool.Lookup(-188039952), StringPool.Lookup(-187823343), null);
 		Descriptors.Add(label);
 		WriteSheets();
-		if (!document.Flagged)
+		if (document != null && !document.Flagged)
 		{
 			foreach (NoteTracker tracker in trackers)
 			{
