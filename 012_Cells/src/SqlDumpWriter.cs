@@ -120,9 +120,8 @@ internal sealed class SqlDumpWriter : WriterBase, IDisposable
             {
                 return;
             }
-            if (options.HasHeaderRow())
             {
-                // The scanner is only needed here to read the header row; it is positioned on the
+                // The scanner reads the header row, if any, and the data; it is positioned on the
                 // first cell of the block.
                 scanner = new SelectionScanner(workbook.GetWorksheets()[sheetIndexes[sheetIndex]].GetInnerSheet(), firstRow, (short)firstColumn, lastRow, (short)lastColumn, true, 7);
                 scanner.MoveNext();
@@ -589,6 +588,7 @@ internal sealed class SqlDumpWriter : WriterBase, IDisposable
             }
             int column = firstColumn;
             CellValue2 keyCell = null;
+            int rowId = 0;
             while (true)
             {
                 CellValue2 cell = cursor.GetSink();
@@ -600,8 +600,15 @@ internal sealed class SqlDumpWriter : WriterBase, IDisposable
                 {
                     if (column == firstColumn && idColumnCount != 0)
                     {
-                        line.Append(nextId++);
-                        line.Append(',');
+                        rowId = nextId++;
+                        if (options.KeyColumnIndex != 0)
+                        {
+                            line.Append(columnNames[0]);
+                            line.Append(StringPool.Lookup(-188021938));
+                            line.Append(rowId);
+                            line.Append(',');
+                            line.Append(options.Spacing);
+                        }
                     }
                     if (column < cell.Column)
                     {
@@ -652,11 +659,10 @@ internal sealed class SqlDumpWriter : WriterBase, IDisposable
                 line.Append(options.Spacing);
             }
             line.Append(whereClause);
-            // With the generated id as key, the where clause matches the next id. This draws a
-            // second number from nextId after the row's own id value.
+            // With the generated id as key, the where clause matches the row's own id value.
             if (idColumnCount != 0 && options.KeyColumnIndex == 0)
             {
-                line.Append(nextId++);
+                line.Append(rowId);
             }
             else if (keyCell == null)
             {
