@@ -8,8 +8,8 @@ internal sealed class StagePipeline
 	private Session                      session;
 
 	/// <summary>
-	/// Collect never clears this list. A second call therefore also rebuilds sub data for headers
-	/// from earlier calls.
+	/// Collect clears this list at the start of each read, so a call builds sub data only for the
+	/// headers it reads itself.
 	/// </summary>
 	private List<Header2> headers;
 
@@ -29,6 +29,7 @@ internal sealed class StagePipeline
 
 		if (reader == null)
 			return;
+		headers.Clear();
 		// Only a negative depth reads a length prefix, so starting at 1 reads records directly.
 		CollectHeaders(reader, 1);
 		var          document = session.agmg;
