@@ -237,7 +237,11 @@ internal sealed class StatisticalDistributions
 		}
 		try
 		{
-			// cumulative is ignored here; the cumulative value is always returned.
+			// The density is the gamma density with shape df/2 and scale 2.
+			if (!cumulative)
+			{
+				return new NumberValue(global::GammaDistribution.SafeDensity(x, degreesFreedom * 0.5, 2.0));
+			}
 			return new NumberValue(global::GammaDistribution.RegularizedGammaP(degreesFreedom * 0.5, x * 0.5));
 		}
 		catch (Exception)
@@ -408,9 +412,9 @@ internal sealed class StatisticalDistributions
 			statistic = WelchStatistic(mean1, mean2, variance1, variance2, sample1.Length, sample2.Length);
 			degreesFreedom = WelchDegreesOfFreedom(variance1, sample1.Length, variance2, sample2.Length);
 		}
-		// The statistic must be non-negative for TailProbability; negative pooled or Welch
-		// statistics return an error.
-		return TailProbability(statistic, degreesFreedom, tails);
+		// The statistic must be non-negative for TailProbability, so its absolute value is
+		// passed.
+		return TailProbability(Math.Abs(statistic), degreesFreedom, tails);
 	}
 
 	private static double PairedTStatistic(double[] sample1, double[] sample2)
