@@ -787,7 +787,8 @@ internal sealed class StatisticalFunctions
 				// Paired functions need the same number of cells in each array. Shapes may differ.
 				if ( cellCount != cursors[1].CellCount() )
 				{
-					return ErrorValue.NotAvailable;
+					result = ErrorValue.NotAvailable;
+					break;
 				}
 				result = LeastSquaresSolver.EvaluateArrayArguments( context, first, cursors[1], new PairedMomentResolver( functionId, cellCount ) );
 				break;
@@ -797,7 +798,8 @@ internal sealed class StatisticalFunctions
 			case FunctionId.FORECAST_LINEAR:
 				if ( cursors[0].CellCount() != cursors[1].CellCount() )
 				{
-					return ErrorValue.NotAvailable;
+					result = ErrorValue.NotAvailable;
+					break;
 				}
 				result = LeastSquaresSolver.EvaluateArrayArguments( context, cursors[0], cursors[1], new LinearTrendResolver( functionId, context, args[0] ) );
 				break;
@@ -810,35 +812,40 @@ internal sealed class StatisticalFunctions
 			case FunctionId.PEARSON:
 				if ( cursors[0].CellCount() != cursors[1].CellCount() )
 				{
-					return ErrorValue.NotAvailable;
+					result = ErrorValue.NotAvailable;
+					break;
 				}
 				result = LeastSquaresSolver.EvaluateArrayArguments( context, cursors[0], cursors[1], new CorrelationResolver() );
 				break;
 			case FunctionId.SUMXMY2:
 				if ( cursors[0].CellCount() != cursors[1].CellCount() )
 				{
-					return ErrorValue.NotAvailable;
+					result = ErrorValue.NotAvailable;
+					break;
 				}
 				result = LeastSquaresSolver.EvaluateArrayArguments( context, cursors[0], cursors[1], new SumSquaredDifferenceResolver() );
 				break;
 			case FunctionId.SUMX2MY2:
 				if ( cursors[0].CellCount() != cursors[1].CellCount() )
 				{
-					return ErrorValue.NotAvailable;
+					result = ErrorValue.NotAvailable;
+					break;
 				}
 				result = LeastSquaresSolver.EvaluateArrayArguments( context, cursors[0], cursors[1], new SumSquaresDifferenceResolver() );
 				break;
 			case FunctionId.SUMX2PY2:
 				if ( cursors[0].CellCount() != cursors[1].CellCount() )
 				{
-					return ErrorValue.NotAvailable;
+					result = ErrorValue.NotAvailable;
+					break;
 				}
 				result = LeastSquaresSolver.EvaluateArrayArguments( context, cursors[0], cursors[1], new SumSquaresSumResolver() );
 				break;
 			case FunctionId.RSQ:
 				if ( cursors[0].CellCount() != cursors[1].CellCount() )
 				{
-					return ErrorValue.NotAvailable;
+					result = ErrorValue.NotAvailable;
+					break;
 				}
 				result = LeastSquaresSolver.EvaluateArrayArguments( context, cursors[0], cursors[1], new CorrelationResolver() );
 				// RSQ squares the Pearson correlation. An error result is passed through
@@ -1386,7 +1393,8 @@ internal sealed class StatisticalFunctions
 						fillPending = false;
 						fillValue = ( (NumberValue)gapValue ).Value();
 					}
-					ArrayHelper.Fill( values, vector.CurrentIndex(), position, fillValue );
+					ArrayHelper.Fill( values, position, vector.CurrentIndex(), fillValue );
+					position = vector.CurrentIndex();
 				}
 
 				Cell2 item = vector.Current().Resolve( context );
@@ -1448,7 +1456,8 @@ internal sealed class StatisticalFunctions
 						fillValue = ( (NumberValue)gapValue ).Value() * scalar;
 					}
 
-					ArrayHelper.Fill( values, vector.CurrentIndex(), position, fillValue );
+					ArrayHelper.Fill( values, position, vector.CurrentIndex(), fillValue );
+					position = vector.CurrentIndex();
 				}
 
 				Cell2 item = vector.Current().Resolve( context );
@@ -1601,6 +1610,7 @@ internal sealed class StatisticalFunctions
 				// The first error in the data is returned at once. Non-numeric, non-error values
 				// are ignored.
 				case ValueKind4.Error:
+					( (ComponentBase)data ).SetFlag( true );
 					return item;
 			}
 		}
@@ -1728,6 +1738,7 @@ internal sealed class StatisticalFunctions
 			NumberValue rate = rates.Current().Resolve( context, ArgFlags.Blank );
 			if ( rate == null )
 			{
+				( (ComponentBase)rates ).SetFlag( true );
 				return ErrorValue.ValueError;
 			}
 			total *= 1 + rate.Value();
@@ -1992,7 +2003,7 @@ internal sealed class StatisticalFunctions
 		{
 			ComparisonOperation operation = new ComparisonOperation( matches, sumCursor, new LinkHandler( context ), context );
 			ICursorOps accumulator;
-			if ( functionId == FunctionId.SUMIF )
+			if ( functionId == FunctionId.SUMIF || functionId == FunctionId.SUMIFS )
 			{
 				accumulator = new ScalarAccumulator( false );
 			}
@@ -2074,7 +2085,22 @@ internal sealed class StatisticalFunctions
 					}
 					else
 					{
-						if ( !sumCursor.Contains( criteriaRow, criteriaColumn ) )
+						if ( matchesEmpty )
+						{
+							item = sumCursor.Current().Resolve( context );
+							if ( item.IsNumber() )
+							{
+								count++;
+								sum += ( (NumberValue)item ).Value();
+							}
+							if ( !sumCursor.MoveNext() )
+							{
+								( (ComponentBase)criteriaCursor ).SetFlag( true );
+								( (ComponentBase)sumCursor ).SetFlag( true );
+								return CreateConditionalResult( functionId, sum, count );
+							}
+						}
+						else if ( !sumCursor.Contains( criteriaRow, criteriaColumn ) )
 						{
 							( (ComponentBase)criteriaCursor ).SetFlag( true );
 							( (ComponentBase)sumCursor ).SetFlag( true );
@@ -2726,16 +2752,21 @@ internal sealed class StatisticalFunctions
 		ICursor dateCursor = args[1].ToCursor( context, CellFlags.Value );
 		if ( dateCursor.Context() == ValueKind4.Error )
 		{
+			( (ComponentBase)amountCursor ).SetFlag( true );
 			return dateCursor.GetValue( 0, 0 );
 		}
 
 		if ( amountCursor.RowCount() != dateCursor.RowCount() || amountCursor.ColumnCount() != dateCursor.ColumnCount() )
 		{
+			( (ComponentBase)amountCursor ).SetFlag( true );
+			( (ComponentBase)dateCursor ).SetFlag( true );
 			return ErrorValue.NumberInvalid;
 		}
 
 		if ( amountCursor.IsSingleCell() )
 		{
+			( (ComponentBase)amountCursor ).SetFlag( true );
+			( (ComponentBase)dateCursor ).SetFlag( true );
 			return ErrorValue.NotAvailable;
 		}
 
@@ -3048,7 +3079,7 @@ internal sealed class StatisticalFunctions
 						{
 							duplicates.Add( false );
 						}
-						blankRow = rowCount;
+						blankRow = rowCount - 1;
 						currentRow = new Cell2[currentRow.Length];
 						fillTarget = currentRow;
 						ArrayHelper.Fill( fillTarget, 0, currentRow.Length, defaultValue );
@@ -4202,7 +4233,7 @@ internal sealed class StatisticalFunctions
 				{
 					return argument;
 				}
-				// The mode is only checked for null when a third argument is present.
+				// With a third argument, the mode is checked for null after that argument is resolved.
 				if ( mode == null )
 				{
 					return ErrorValue.ValueError;
@@ -4226,6 +4257,10 @@ internal sealed class StatisticalFunctions
 			}
 			else
 			{
+				if ( mode == null )
+				{
+					return ErrorValue.ValueError;
+				}
 				ignoreMode = mode.IntValue();
 				if ( ignoreMode < 0 || ignoreMode > 3 )
 				{
