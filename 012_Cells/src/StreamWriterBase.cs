@@ -294,8 +294,15 @@ internal abstract class StreamWriterBase : WriterBase, IDisposable
 		// Records read from the source part are added to the external links before being written
 		// to the target part.
 		TokenReader reader = StreamFactory.OpenPart(entries, sourceName, true);
-		ArrayList list = EntryCollection8.ReadEntryList(reader);
-		reader.Close();
+		ArrayList list;
+		try
+		{
+			list = EntryCollection8.ReadEntryList(reader);
+		}
+		finally
+		{
+			reader.Close();
+		}
 		context.ExternalLinks.AddRecords(list);
 		MarkupWriter markupWriter = StreamFactory.CreatePartWriter(targetName, writer, true);
 		ElementHelper.WriteRecords(markupWriter, list);
