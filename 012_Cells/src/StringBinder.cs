@@ -19,21 +19,35 @@ internal sealed class StringBinder
 			if (start >= 0)
 			{
 				int depth = 0;
+				bool inString = false;
+				bool escaped = false;
 				// Skips the quote, the name and the three separator characters so scanning starts
 				// at the opening brace.
 				for (int i = start + name.Length + 3; i < text.Length; i++)
 				{
-					if (text[i] == '{')
+					if (escaped)
+					{
+						escaped = false;
+					}
+					else if (inString && text[i] == '\\')
+					{
+						escaped = true;
+					}
+					else if (text[i] == '"')
+					{
+						inString = !inString;
+					}
+					if (!inString && text[i] == '{')
 					{
 						depth++;
 					}
-					if (text[i] == '}')
+					if (!inString && text[i] == '}')
 					{
 						depth--;
 					}
 					stringBuilder.Append(text[i]);
 					// Stops once depth returns to zero, so nested objects stay inside the block.
-					// Braces inside string values are counted too.
+					// Braces inside string values are not counted.
 					if (depth <= 0)
 					{
 						break;
@@ -61,22 +75,36 @@ internal sealed class StringBinder
 			{
 				int bracketDepth = 0;
 				int braceDepth = 0;
+				bool inString = false;
+				bool escaped = false;
 				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 				for (int i = start + name.Length + 3; i < text.Length; i++)
 				{
-					if (text[i] == '[')
+					if (escaped)
+					{
+						escaped = false;
+					}
+					else if (inString && text[i] == '\\')
+					{
+						escaped = true;
+					}
+					else if (text[i] == '"')
+					{
+						inString = !inString;
+					}
+					if (!inString && text[i] == '[')
 					{
 						bracketDepth++;
 					}
-					if (text[i] == ']')
+					if (!inString && text[i] == ']')
 					{
 						bracketDepth--;
 					}
-					if (text[i] == '{')
+					if (!inString && text[i] == '{')
 					{
 						braceDepth++;
 					}
-					if (text[i] == '}')
+					if (!inString && text[i] == '}')
 					{
 						braceDepth--;
 					}
@@ -164,9 +192,9 @@ internal sealed class StringBinder
 					{
 						value = result2.ToString();
 					}
-					else if (decimal.TryParse(value, out result3))
+					else if (decimal.TryParse(value, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out result3))
 					{
-						value = result3.ToString();
+						value = result3.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					}
 					else if (bool.TryParse(value, out result4))
 					{
@@ -203,7 +231,7 @@ internal sealed class StringBinder
 					}
 					else if (propertyInfo.PropertyType == typeof(decimal) || propertyInfo.PropertyType == typeof(decimal?))
 					{
-						if (decimal.TryParse(value, out result3))
+						if (decimal.TryParse(value, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out result3))
 						{
 							propertyInfo.SetValue(newInstance, result3, null);
 						}
