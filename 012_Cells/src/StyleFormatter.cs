@@ -62,10 +62,10 @@ internal sealed class StyleFormatter
                     double pr = ParseMeasure(-1000, strPs[2], -1);
                     double pb = ParseMeasure(-1000, strPs[3], -1);
 
-                    // With four parts the first, third and fourth values must be positive; the
-                    // second is not checked and is stored in slot 2 of the result.
+                    // With four parts all four values must be positive; the second is stored in
+                    // slot 2 of the result.
                     if (r > 0)
-                        if (pb > 0 && pr > 0)
+                        if (pb > 0 && pr > 0 && pl > 0)
                         {
                             ps = new double[] { pb, r, pl, pr };
                         }
@@ -601,9 +601,8 @@ internal sealed class StyleFormatter
         if (value.Length == 0)
             return string.Empty;
 
-        // &amp; is replaced first, so input "&amp;lt;" comes back as "<" instead of the literal
-        // text "&lt;".
-        return value.Replace("&amp;", "&").Replace("&#10;", "\n").Replace("&#13;", "\r").Replace("&quot;", "\"").Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#32;", " ");
+        // &amp; is replaced last, so input "&amp;lt;" comes back as the literal text "&lt;".
+        return value.Replace("&#10;", "\n").Replace("&#13;", "\r").Replace("&quot;", "\"").Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#32;", " ").Replace("&amp;", "&");
     }
 
     private static String GetUrlEscape(char ch)
@@ -618,9 +617,8 @@ internal sealed class StyleFormatter
             case '/':
             case '=':
             case '?':
-                // Each reserved character is replaced by a bare "%", so the character's own code
-                // is not written.
-                return "%";
+                // Each reserved character is replaced by "%" followed by its two-digit hex code.
+                return "%" + ((int)ch).ToString("X2");
         }
         return null;
     }
@@ -2011,8 +2009,8 @@ internal sealed class StyleFormatter
             bytes = new byte[2];
             // The first hex pair is the high byte; they are stored little-endian for UTF-16, so
             // "_x0041_" becomes 'A'.
-            bytes[1] = byte.Parse(int.Parse(encodedStr.Substring(1, 2), NumberStyles.HexNumber).ToString());
-            bytes[0] = byte.Parse(int.Parse(encodedStr.Substring(3, 2), NumberStyles.HexNumber).ToString());
+            bytes[1] = byte.Parse(int.Parse(encodedStr.Substring(2, 2), NumberStyles.HexNumber).ToString());
+            bytes[0] = byte.Parse(int.Parse(encodedStr.Substring(4, 2), NumberStyles.HexNumber).ToString());
             String outStr = System.Text.Encoding.Unicode.GetString(bytes);
             // Replace swaps every occurrence of the match text, so a later repeat of the same
             // sequence finds nothing left to replace.
