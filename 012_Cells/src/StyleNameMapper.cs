@@ -16,17 +16,19 @@ internal sealed class StyleNameMapper
         // by 1.0 gives 614 pixels.
         int width = (int)Math.Ceiling(page.adxy * options.bnej()) + 1;
         int height = (int)Math.Ceiling(page.PaperHeight * options.bnek()) + 1;
-        Bitmap bitmap = ImageUtilities.CreateBitmapWithFormat(width, height, options.bnfd());
-        size[0] = bitmap.Size.Width;
-        size[1] = bitmap.Size.Height;
-        Graphics graphics = Graphics.FromImage(bitmap);
-        graphics.PageUnit = GraphicsUnit.Pixel;
-        graphics.Clear(Color.White);
-        writer.WriteTo(page, graphics);
-        writer.Commit();
-        bitmap.Dispose();
-        graphics.Save();
-        graphics.Dispose();
+        using (Bitmap bitmap = ImageUtilities.CreateBitmapWithFormat(width, height, options.bnfd()))
+        {
+            size[0] = bitmap.Size.Width;
+            size[1] = bitmap.Size.Height;
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                graphics.PageUnit = GraphicsUnit.Pixel;
+                graphics.Clear(Color.White);
+                writer.WriteTo(page, graphics);
+                writer.Commit();
+                graphics.Save();
+            }
+        }
     }
 
     /// <summary>
