@@ -225,11 +225,11 @@ internal sealed class StyleParser
         // entry per table.
         exportContext = new ExportContext2(document, worksheet);
         document.alxr.Add(exportContext);
-        if (styleName != null)
+        FontInfo2 style = styleName == null ? null : (FontInfo2)document.alxq[styleName];
+        if (style != null)
         {
-            FontInfo2 style = (FontInfo2)document.alxq[styleName];
-            // Assumes the style name is present in alxq; a missing entry leaves style null and the
-            // call throws.
+            // A style name missing from alxq leaves style null, and the style settings are
+            // skipped.
             if (!style.baob())
             {
                 worksheet.opp(false, false);
