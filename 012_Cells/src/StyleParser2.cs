@@ -461,8 +461,12 @@ internal sealed class StyleParser2
         if (A_0.StartsWith(StringPool.Lookup(-187870920)))
         {
             int length = A_0.LastIndexOf(')');
-            // Substring(4) skips the prefix and its parenthesis; a missing ')' makes the length
-            // negative and throws.
+            if (length < 0)
+            {
+                return Color.Empty;
+            }
+            // Substring(4) skips the prefix and its parenthesis; a missing ')' gives an empty
+            // color.
             string[] strArray = ExtractNumbers(A_0.Substring(4, length - 4)).Trim().Split(new char[] { ',' });
             if (strArray.Length < 3)
             {
@@ -476,6 +480,10 @@ internal sealed class StyleParser2
         if (A_0.StartsWith(StringPool.Lookup(-187746157)))
         {
             int num4 = A_0.LastIndexOf(')');
+            if (num4 < 0)
+            {
+                return Color.Empty;
+            }
             string[] strArray2 = ExtractNumbers(A_0.Substring(5, num4 - 5).Trim()).Trim().Split(new char[] { ',' });
             if (strArray2.Length < 3)
             {
