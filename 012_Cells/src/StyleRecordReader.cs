@@ -32,9 +32,9 @@ internal sealed class StyleRecordReader : FrameHeaderDecoder
 
 	internal override int ReadCellFormat(byte[] data, int offset)
 	{
-		// The cache key packs bytes 0, 1 and offset+2, so a repeated combination reuses the stored
+		// The cache key packs bytes offset, offset+1 and offset+2, so a repeated combination reuses the stored
 		// index.
-		int key = data[0] | (data[1] << 8) | (data[offset + 2] << 16);
+		int key = data[offset] | (data[offset + 1] << 8) | (data[offset + 2] << 16);
 		object cached = this.formatCache[key];
 		if (cached != null)
 		{
