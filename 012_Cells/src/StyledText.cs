@@ -1040,7 +1040,7 @@ internal sealed class StyledText : CollectionBase
 					body.CopyFormatFrom(previous);
 					items.RemoveAt(items.Count - 1);
 					items.Add(body);
-					LayoutCell lineBreak = new LayoutCell(previous.GetRow() + previous.column, 1, cell.GetPresentation(), this);
+					LayoutCell lineBreak = new LayoutCell(previous.GetRow() + previous.column - 1, 1, cell.GetPresentation(), this);
 					lineBreak.presenter = cell.Effects.agim;
 					items.Add(lineBreak);
 				}
@@ -1127,15 +1127,19 @@ internal sealed class StyledText : CollectionBase
 				FlagSet4 flags = CreateFlagSet(cell.GetFormatter());
 				int start = cell.GetRow();
 				int length = cell.GetColumn();
-				// '\n' characters are left out of a pending run, so line breaks never get that
-				// run's format. Each break counted here moves the start forward and shortens the
-				// length by one.
-				for (int j = 0; j < length; j++)
+				// Leading and trailing '\n' characters are left out of a pending run, so those
+				// line breaks never get that run's format. Each leading break counted here moves
+				// the start forward and shortens the length by one.
+				for (int j = 0; j < cell.GetColumn(); j++)
 				{
 					if (text[j + cell.row] == '\n')
 					{
 						start++;
 						length--;
+					}
+					else
+					{
+						break;
 					}
 				}
 				for (int j = cell.row + cell.GetColumn() - 1; j >= start; j--)
@@ -1143,6 +1147,10 @@ internal sealed class StyledText : CollectionBase
 					if (text[j] == '\n')
 					{
 						length--;
+					}
+					else
+					{
+						break;
 					}
 				}
 				if (length > 0)
