@@ -308,7 +308,7 @@ internal sealed class SubtotalInserter {
                     }
                 }
 
-                text = cell.GetRawText();
+                text = cell == null ? string.Empty : cell.GetRawText();
                 if (!hasSubtotal) {
                     if (start == -1) {
                         previous = text;
@@ -503,7 +503,7 @@ internal sealed class SubtotalInserter {
                         // end starts at the bottom of the range even when the last rows have no
                         // group value, so those rows fall into the bottom group.
                         end = currentRow < range.bhlx ? range.bhlx : currentRow;
-                    } else if (!(text == previous)) {
+                    } else if (string.Compare(text, previous, true) != 0) {
                         if (!replace) {
                             row = sheet.aify().GetCellWithOptions(currentRow, true, false, false);
                             hasSubtotal = false;
