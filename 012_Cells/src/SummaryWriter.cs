@@ -63,8 +63,12 @@ internal sealed class SummaryWriter : WriterBase3
 				writer.thh(FormatHelper.FormatUtcTimestamp(properties.DateSix()));
 				writer.thh();
 			}
-			writer.thj(StringPool.Lookup(-187854574), properties.TextFive());
-			string text = properties.TextSix();
+			string text = properties.TextFive();
+			if (!string.IsNullOrEmpty(text))
+			{
+				writer.thj(StringPool.Lookup(-187854574), text);
+			}
+			text = properties.TextSix();
 			if (!string.IsNullOrEmpty(text))
 			{
 				writer.thj(StringPool.Lookup(-188021196), text);
