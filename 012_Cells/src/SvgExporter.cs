@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.IO;
 using System.Drawing;
 using System.Text;
@@ -211,7 +212,7 @@ internal sealed class SvgExporter : ReportVisitor
 								this.writer.WriteStartElement(StringPool.Lookup(-187829966));
 								// Blend positions are 0-1 and are written as percentages. For
 								// example, 0.25 becomes 25.
-								string value3 = Convert.ToString(positions[i] * 100f) + StringPool.Lookup(-187807336);
+								string value3 = Convert.ToString(positions[i] * 100f, CultureInfo.InvariantCulture) + StringPool.Lookup(-187807336);
 								this.WriteAttribute(StringPool.Lookup(-187830009), value3);
 								string value4 = ColorFormatter.ToHex(colors[i]);
 								this.WriteAttribute(StringPool.Lookup(-187830006), value4);
@@ -619,6 +620,7 @@ internal sealed class SvgExporter : ReportVisitor
 		}
 		catch (Exception)
 		{
+			this.WriteAttribute(StringPool.Lookup(-187748302), StringPool.Lookup(-187703450));
 			return;
 		}
 		RectangleF rectangle = new RectangleF(0f, 0f, (float)imageBounds.GetWidth(), (float)imageBounds.GetHeight());
