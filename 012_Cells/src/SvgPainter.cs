@@ -39,6 +39,7 @@ internal sealed class SvgPainter
 	internal void ApplyStyles(ShapeElement4 shape, ElementNode6 node, SizeF size, DrawingGroup group, RenderOptions4 options)
 	{
 		StrokeStyle style = new StrokeStyle();
+		shape.SetFillMode(FillMode.Winding);
 		// The inline style attribute is applied first, and the node's own attributes after it, so
 		// an attribute with the same name overrides the style entry.
 		if (node.GetAttributes().ContainsKey(StringPool.Lookup(-187747897)))
@@ -46,7 +47,11 @@ internal sealed class SvgPainter
 			foreach (string entry in GeometryUtil.SplitByDelimiter(node.GetAttributes()[StringPool.Lookup(-187747897)].ToString().Replace('\r', ' ').Replace('\n', ' ').Replace('\t', ' '), StringPool.Lookup(-187745842)))
 			{
 				// Each entry is split on the first colon only as far as index 1; an entry with no
-				// colon throws IndexOutOfRange, and any text after a second colon is dropped.
+				// colon is skipped, and any text after a second colon is dropped.
+				if (entry.IndexOf(':') < 0)
+				{
+					continue;
+				}
 				this.ApplyStyleProperty(entry.Split(new char[] { ':' })[0].Trim(), entry.Split(new char[] { ':' })[1].Trim(), shape, node, size, style, group, options);
 			}
 		}
@@ -115,7 +120,7 @@ internal sealed class SvgPainter
 			{
 				switch (style.atja)
 				{
-					case 2:
+					case 1:
 						pen.azqq(DashCap.Round);
 						break;
 					case 3:
@@ -125,10 +130,11 @@ internal sealed class SvgPainter
 						pen.azqq(DashCap.Flat);
 						break;
 				}
-				// The start and end caps are set straight from the parsed cap index, cast to
-				// LineCap.
-				pen.azqq((LineCap)style.atja);
-				pen.azqr((LineCap)style.atja);
+				// The start and end caps are mapped from the parsed cap index: 1 is round, 2 is
+				// square, and any other value is flat.
+				LineCap lineCap = style.atja == 1 ? LineCap.Round : (style.atja == 2 ? LineCap.Square : LineCap.Flat);
+				pen.azqq(lineCap);
+				pen.azqr(lineCap);
 			}
 			if (style.secondIndex != -1)
 			{
@@ -166,9 +172,6 @@ internal sealed class SvgPainter
 		{
 			return;
 		}
-		// Every applied property first resets the fill mode to Winding; only a later fill-rule
-		// entry switches it to Alternate.
-		shape.SetFillMode(FillMode.Winding);
 		if (name != null)
 		{
 			if (name == StringPool.Lookup(-187748302))
@@ -412,7 +415,7 @@ internal sealed class SvgPainter
 				ElementNode6 paintNode = (ElementNode6)this.elementsById[id];
 				if (paintNode.GetTag() == StringPool.Lookup(-187829898))
 				{
-					if (paintNode.GetAttributes().ContainsKey(StringPool.Lookup(-187830173)))
+					if (paintNode.GetAttributes().ContainsKey(StringPool.Lookup(-187830173)) && paintNode.GetChildren().Count == 0)
 					{
 						string referenceId = this.renderer.ExtractReferenceId(paintNode.GetAttributes()[StringPool.Lookup(-187830173)].ToString());
 						if (this.elementsById.ContainsKey(referenceId))
@@ -421,8 +424,8 @@ internal sealed class SvgPainter
 							for (int i = 0; i < referenced.GetChildren().Count; i++)
 							{
 								// Children copied from the referenced gradient are inserted at
-								// keys 0..n-1 of the paint node; Add throws if the node already
-								// owns one of those keys.
+								// keys 0..n-1 of the paint node, only while the node has no
+								// children, so no key is added twice.
 								paintNode.GetChildren().Add(i, (ElementNode6)referenced.GetChildren()[i]);
 							}
 						}
@@ -434,13 +437,17 @@ internal sealed class SvgPainter
 						if (((ElementNode6)paintNode.GetChildren()[i]).GetTag() == StringPool.Lookup(-187829966))
 						{
 							ElementNode6 stop = (ElementNode6)paintNode.GetChildren()[i];
-							Color color = this.ParseColor(stop.GetAttributes()[StringPool.Lookup(-187830006)].ToString());
+							Color color = stop.GetAttributes().ContainsKey(StringPool.Lookup(-187830006)) ? this.ParseColor(stop.GetAttributes()[StringPool.Lookup(-187830006)].ToString()) : Color.Black;
 							if (stop.GetAttributes().ContainsKey(StringPool.Lookup(-187829787)))
 							{
 								color = Color.FromArgb((int)(color.A * Convert.ToSingle(stop.GetAttributes()[StringPool.Lookup(-187829787)].ToString(), CultureInfo.InvariantCulture)), color.R, color.G, color.B);
 							}
 							float offset;
-							if (stop.GetAttributes()[StringPool.Lookup(-187830009)].ToString().Contains(StringPool.Lookup(-187807336)))
+							if (!stop.GetAttributes().ContainsKey(StringPool.Lookup(-187830009)))
+							{
+								offset = offsets.Count > 0 ? (float)offsets[offsets.Count - 1] : 0f;
+							}
+							else if (stop.GetAttributes()[StringPool.Lookup(-187830009)].ToString().Contains(StringPool.Lookup(-187807336)))
 							{
 								offset = Convert.ToSingle(stop.GetAttributes()[StringPool.Lookup(-187830009)].ToString().Replace(StringPool.Lookup(-187807336), string.Empty), CultureInfo.InvariantCulture) / 100f;
 							}
@@ -505,7 +512,7 @@ internal sealed class SvgPainter
 				}
 				if (paintNode.GetTag() == StringPool.Lookup(-188054949))
 				{
-					if (paintNode.GetAttributes().ContainsKey(StringPool.Lookup(-187830173)))
+					if (paintNode.GetAttributes().ContainsKey(StringPool.Lookup(-187830173)) && paintNode.GetChildren().Count == 0)
 					{
 						string referenceId = this.renderer.ExtractReferenceId(paintNode.GetAttributes()[StringPool.Lookup(-187830173)].ToString());
 						if (this.elementsById.ContainsKey(referenceId))
@@ -523,8 +530,6 @@ internal sealed class SvgPainter
 					float centerX = bounds.X + this.evaluator.bakr(bounds, 50f, false);
 					float centerY = bounds.Y + this.evaluator.bakr(bounds, 50f, true);
 					float radius = this.evaluator.bakr(bounds, 50f, false);
-					float focusX = 0f;
-					float focusY = 0f;
 					if (paintNode.GetAttributes().ContainsKey(StringPool.Lookup(-188021666)))
 					{
 						centerX = this.evaluator.bakr(paintNode.GetAttributes()[StringPool.Lookup(-188021666)].ToString(), StringPool.Lookup(-187886137), node, bounds.Size);
@@ -533,6 +538,8 @@ internal sealed class SvgPainter
 					{
 						centerY = this.evaluator.bakr(paintNode.GetAttributes()[StringPool.Lookup(-188021727)].ToString(), StringPool.Lookup(-187830158), node, bounds.Size);
 					}
+					float focusX = centerX;
+					float focusY = centerY;
 					if (paintNode.GetAttributes().ContainsKey(StringPool.Lookup(-188054986)))
 					{
 						focusX = this.evaluator.bakr(paintNode.GetAttributes()[StringPool.Lookup(-188054986)].ToString(), StringPool.Lookup(-187886137), node, bounds.Size);
@@ -553,9 +560,9 @@ internal sealed class SvgPainter
 						{
 							GradientStop gradientStop = new GradientStop();
 							ElementNode6 stop = (ElementNode6)paintNode.GetChildren()[i];
-							// An offset is only added when the stop has one, while every stop is
-							// added to the stop list, so the two lists can differ in length. Stop
-							// colour defaults to the GradientStop default when absent.
+							// A stop without an offset repeats the previous offset, or 0 for the
+							// first, so both lists have the same length. Stop colour defaults to
+							// the GradientStop default when absent.
 							if (stop.GetAttributes().ContainsKey(StringPool.Lookup(-187830009)))
 							{
 								if (stop.GetAttributes()[StringPool.Lookup(-187830009)].ToString().Contains(StringPool.Lookup(-187807336)))
@@ -566,6 +573,10 @@ internal sealed class SvgPainter
 								{
 									offsets.Add(Convert.ToSingle(stop.GetAttributes()[StringPool.Lookup(-187830009)].ToString(), CultureInfo.InvariantCulture));
 								}
+							}
+							else
+							{
+								offsets.Add(offsets.Count > 0 ? offsets[offsets.Count - 1] : (object)0f);
 							}
 							if (stop.GetAttributes().ContainsKey(StringPool.Lookup(-187830006)))
 							{
@@ -578,9 +589,23 @@ internal sealed class SvgPainter
 							stops.Add(gradientStop);
 						}
 					}
-					// The stops are reversed but the offsets are not. A PathGradientBrush blends
-					// from the boundary to the centre, the opposite order to the stop list.
+					// The stops and offsets are reversed, and each offset is measured from the
+					// boundary. A PathGradientBrush blends from the boundary to the centre, the
+					// opposite order to the stop list. The ends are forced to 0 and 1.
 					stops.Reverse();
+					offsets.Reverse();
+					for (int i = 0; i < offsets.Count; i++)
+					{
+						offsets[i] = 1f - (float)offsets[i];
+					}
+					if (offsets.Count > 0)
+					{
+						offsets[0] = 0f;
+					}
+					if (offsets.Count > 1)
+					{
+						offsets[offsets.Count - 1] = 1f;
+					}
 					ShapeElement4 pathShape = null;
 					if (node.GetAttributes().ContainsKey(StringPool.Lookup(-188055040)))
 					{
@@ -649,7 +674,10 @@ internal sealed class SvgPainter
 		pathShape.Accept(container);
 		PathGradientBrush brush = new PathGradientBrush(container.GetPath());
 		brush.CenterPoint = center;
-		brush.FocusScales = new PointF(focusX, focusY);
+		if (focusX != centerX || focusY != centerY)
+		{
+			brush.CenterPoint = new PointF(focusX, focusY);
+		}
 		ColorBlend blend = new ColorBlend(stops.Length);
 		// Clamp keeps the path gradient from tiling outside its boundary.
 		brush.WrapMode = WrapMode.Clamp;
