@@ -400,14 +400,14 @@ internal sealed class SvgRenderer : RenderOptions4, IDisposable
     }
     public SizedBlock LoadFromFile(string filePath, bool includeStyle, Size viewSize)
     {
-        // With style loading on, the file name and directory are saved on the model; the footer
-        // saved here is later passed as the base path for font faces.
+        // With style loading on, the directory is saved on the model; the footer saved here is
+        // later passed as the base path for font faces.
         ViewState5 WorkbookModel = DocumentLoader.LoadFromText(filePath, includeStyle);
         if (includeStyle)
         {
             if (filePath != null && string.Empty != filePath)
             {
-                WorkbookModel.SetFooter(Path.GetFileName(filePath));
+                WorkbookModel.SetFooter(Path.GetDirectoryName(filePath));
                 WorkbookModel.SetTitle(Path.GetDirectoryName(filePath));
             }
         }
@@ -510,10 +510,9 @@ internal sealed class SvgRenderer : RenderOptions4, IDisposable
         {
             foreach (string vstr in GeometryUtil.SplitByAny(TextLayouter.StripDecorations(layout.GetAttributes()[(object)StringPool.Lookup(-187747897)].ToString()), new string[] { StringPool.Lookup(-187745842) }))
             {
-                // A pair with no colon gives a one-part array, and reading the second part then
-                // throws.
+                // A pair with no colon gives a one-part array and is skipped.
                 string[] cstyle = vstr.Split(new char[]{':'});
-                if (!layout.GetClasses().ContainsKey((object)cstyle[0].Trim()))
+                if (cstyle.Length >= 2 && !layout.GetClasses().ContainsKey((object)cstyle[0].Trim()))
                 {
                     layout.GetClasses().Add((object)cstyle[0].Trim(), (object)cstyle[1].Trim());
                 }
@@ -642,9 +641,8 @@ internal sealed class SvgRenderer : RenderOptions4, IDisposable
 
                     if (cur.GetTag() == StringPool.Lookup(-188049403) && cur.GetAttributes().ContainsKey((object)StringPool.Lookup(-187830173)) && this.shapeRenderer.GetStyleApplier().bhqd().ContainsKey(cur.GetAttributes()[(object)StringPool.Lookup(-187830173)].ToString().Replace(StringPool.Lookup(-187750772), string.Empty)))
                     {
-                        // Returning here stops the whole child loop for this parent, not just this
-                        // element, so any later siblings are not laid out.
-                        return;
+                        // Only this element is skipped; later siblings are still laid out.
+                        continue;
                     }
                     else if (cur.GetTag() == StringPool.Lookup(-187829770) || cur.GetTag() == StringPool.Lookup(-187829770).ToLower())
                     {
@@ -987,9 +985,8 @@ internal sealed class SvgRenderer : RenderOptions4, IDisposable
                         StringPool.Lookup(-187870036),
                         StringPool.Lookup(-187869850)});
                 }
-                // Add throws when two symbols share an id, including on a second render that
-                // reuses this table.
-                this.symbolsById.Add((object)(string)lyt.GetAttributes()[(object)StringPool.Lookup(-188049189)], (object)lyt);
+                // A later symbol with the same id replaces the earlier entry in this table.
+                this.symbolsById[(object)(string)lyt.GetAttributes()[(object)StringPool.Lookup(-188049189)]] = (object)lyt;
             }
         }
 
@@ -1021,9 +1018,9 @@ internal sealed class SvgRenderer : RenderOptions4, IDisposable
 
                 if (paste.GetAttributes().ContainsKey((object)StringPool.Lookup(-187915904)))
                 {
-                    // This changes the shared symbol node, and Add throws if a paste already added
-                    // this key to the same symbol.
-                    attrList2.GetAttributes().Add((object)StringPool.Lookup(-187915904), (object)paste.GetAttributes()[(object)StringPool.Lookup(-187915904)].ToString());
+                    // This changes the shared symbol node; a later paste replaces the value an
+                    // earlier paste set on the same symbol.
+                    attrList2.GetAttributes()[(object)StringPool.Lookup(-187915904)] = (object)paste.GetAttributes()[(object)StringPool.Lookup(-187915904)].ToString();
                 }
                 this.pasteIndex++;
                 this.RenderShape(attrList2, resultTransformer, szViewsize, ref rcDpRect);
@@ -1038,7 +1035,7 @@ internal sealed class SvgRenderer : RenderOptions4, IDisposable
 
                 if (paste.GetAttributes().ContainsKey((object)StringPool.Lookup(-187915904)))
                 {
-                    xiAttrList.GetAttributes().Add((object)StringPool.Lookup(-187915904), (object)paste.GetAttributes()[(object)StringPool.Lookup(-187915904)].ToString());
+                    xiAttrList.GetAttributes()[(object)StringPool.Lookup(-187915904)] = (object)paste.GetAttributes()[(object)StringPool.Lookup(-187915904)].ToString();
                 }
                 xiAttrList.SetIndex(this.pasteIndex);
                 this.pasteIndex++;
