@@ -163,7 +163,7 @@ internal sealed class SvgRenderer
 					Declaration declaration = (Declaration)nodes[StringTable.Get(-1669523980)];
 					// Only values beginning with '#' change the colour; the '#' is dropped before
 					// parsing.
-					if (declaration.Value[0] == '#')
+					if (!string.IsNullOrEmpty(declaration.Value) && declaration.Value[0] == '#')
 						backgroundColor = ColorFormatter.FromHtml(declaration.Value.Substring(1));
 				}
 				if (nodes[StringTable.Get(-1669346346)] != null)//透明
@@ -191,6 +191,8 @@ internal sealed class SvgRenderer
 				// Each point becomes a box centred on it; point (10, 20) with width 4 and height 2
 				// gives corners (8, 19), (12, 19), (12, 21), (8, 21).
 				int len = previousPoints.Count * 2;
+				if (len == 0)
+					continue;
 				float[] topLeft = new float[len];
 				float[] topRight = new float[len];
 				float[] bottomRight = new float[len];
@@ -424,7 +426,7 @@ internal sealed class SvgRenderer
 				case '.':
 					if (hasDot)
 					{
-						hasDot = false;
+						hasDot = true;
 						tokens.Add(current);
 						current = c.ToString();
 					}
@@ -523,6 +525,8 @@ internal sealed class SvgRenderer
 				return;
 			case '"':
 			case '\'':
+				if (offset == float.MinValue)
+					offset = 0f;
 				offset = offset + number;
 				value = value + offset;
 				return;
