@@ -53,13 +53,17 @@ internal sealed class SymbolCounter
 		currentCounter = (CounterHolder)counters[cell];
 		if (currentCounter != null)
 		{
-			// Once set to -1 this stays -1, since only the constructor resets it to 0.
+			// Once set to -1 this stays -1 until an ordinary untracked value is entered.
 			untrackedCount = -1;
 		}
 		else if (cell.IsNumeric() && ((NumberValue)(object)cell).IsSpecial())
 		{
 			currentCounter = numberCounter;
 			return NumberValue.Canonical;
+		}
+		else if (untrackedCount < 0)
+		{
+			untrackedCount = 0;
 		}
 		return cell;
 	}
