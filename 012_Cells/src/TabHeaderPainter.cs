@@ -54,6 +54,7 @@ internal sealed class TabHeaderPainter : ShapeBase2
 			graphicsPath2.AddLine(array[3], array[0]);
 			graphicsPath2.CloseFigure();
 			Canvas3.lpn(fillBrush, graphicsPath2);
+			graphicsPath2.Dispose();
 			GraphicsPath graphicsPath3 = new GraphicsPath();
 			// Middle tab: one rx and ry in from the outer edge, reaching down to 66% of the height
 			// behind the panel.
@@ -68,6 +69,7 @@ internal sealed class TabHeaderPainter : ShapeBase2
 			};
 			graphicsPath3.AddPolygon(points);
 			Canvas3.lpn(fillBrush, graphicsPath3);
+			graphicsPath3.Dispose();
 			GraphicsPath graphicsPath4 = new GraphicsPath();
 			// Back tab sits at the top edge and spans from 2rx to the full width.
 			PointF[] points2 = new PointF[6]
@@ -81,7 +83,10 @@ internal sealed class TabHeaderPainter : ShapeBase2
 			};
 			graphicsPath4.AddPolygon(points2);
 			Canvas3.lpn(fillBrush, graphicsPath4);
+			graphicsPath4.Dispose();
 		}
+		fillBrush?.Dispose();
+		graphicsPath.Dispose();
 		// The outline pass follows the fill pass so strokes sit on top of every fill.
 		if (!RenderContext.rlw().nzn())
 		{
@@ -101,6 +106,7 @@ internal sealed class TabHeaderPainter : ShapeBase2
 			graphicsPath5.AddLine(array2[3], array2[0]);
 			graphicsPath5.CloseFigure();
 			Canvas3.lpn(outlinePen, graphicsPath5);
+			graphicsPath5.Dispose();
 			GraphicsPath graphicsPath6 = new GraphicsPath();
 			PointF[] points3 = new PointF[6]
 			{
@@ -113,6 +119,7 @@ internal sealed class TabHeaderPainter : ShapeBase2
 			};
 			graphicsPath6.AddPolygon(points3);
 			Canvas3.lpn(outlinePen, graphicsPath6);
+			graphicsPath6.Dispose();
 			GraphicsPath graphicsPath7 = new GraphicsPath();
 			PointF[] points4 = new PointF[6]
 			{
@@ -125,6 +132,7 @@ internal sealed class TabHeaderPainter : ShapeBase2
 			};
 			graphicsPath7.AddPolygon(points4);
 			Canvas3.lpn(outlinePen, graphicsPath7);
+			graphicsPath7.Dispose();
 		}
 		// Runs after both passes and before the graphics state is restored, so it still has the
 		// anti-aliasing set above.
