@@ -19,6 +19,7 @@ internal sealed class BevelBorderRenderer : ShapeBase3
 			Matrix matrix = new Matrix(1f, 0f, 0f, -1f, 0f, ShapeSettings.GetRenderBounds().Height);
 			GraphicsCanvas.ResetTransform();
 			GraphicsCanvas.MultiplyTransform(matrix);
+			matrix.Dispose();
 			return;
 		}
 		case 3:
@@ -27,6 +28,7 @@ internal sealed class BevelBorderRenderer : ShapeBase3
 			Matrix matrix = new Matrix(-1f, 0f, 0f, -1f, ShapeSettings.GetRenderBounds().Width, ShapeSettings.GetRenderBounds().Height);
 			GraphicsCanvas.ResetTransform();
 			GraphicsCanvas.MultiplyTransform(matrix);
+			matrix.Dispose();
 			return;
 		}
 		case 4:
@@ -39,6 +41,7 @@ internal sealed class BevelBorderRenderer : ShapeBase3
 		Matrix matrix2 = new Matrix(-1f, 0f, 0f, 1f, ShapeSettings.GetRenderBounds().Width, 0f);
 		GraphicsCanvas.ResetTransform();
 		GraphicsCanvas.MultiplyTransform(matrix2);
+		matrix2.Dispose();
 	}
 
 	/// <summary>
