@@ -15,6 +15,7 @@ internal sealed class AstroLayer : ShapeBase3
 			Matrix matrix3 = new Matrix(1f, 0f, 0f, -1f, 0f, bounds.Height);
 			GraphicsCanvas.ResetTransform();
 			GraphicsCanvas.MultiplyTransform(matrix3);
+			matrix3.Dispose();
 			break;
 		}
 		case 3:
@@ -23,6 +24,7 @@ internal sealed class AstroLayer : ShapeBase3
 			Matrix matrix2 = new Matrix(-1f, 0f, 0f, -1f, bounds.Width, bounds.Height);
 			GraphicsCanvas.ResetTransform();
 			GraphicsCanvas.MultiplyTransform(matrix2);
+			matrix2.Dispose();
 			break;
 		}
 		case 4:
@@ -31,6 +33,7 @@ internal sealed class AstroLayer : ShapeBase3
 			Matrix matrix = new Matrix(-1f, 0f, 0f, 1f, bounds.Width, 0f);
 			GraphicsCanvas.ResetTransform();
 			GraphicsCanvas.MultiplyTransform(matrix);
+			matrix.Dispose();
 			break;
 		}
 		}
