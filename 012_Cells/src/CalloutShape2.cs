@@ -29,16 +29,19 @@ sealed class CalloutShape2 : ShapeBase3
                 Matrix matrix = new Matrix(1f, 0f, 0f, -1f, 0f, centerY * 2f);
                 GraphicsCanvas.ResetTransform();
                 GraphicsCanvas.MultiplyTransform(matrix);
+                matrix.Dispose();
                 break;
             case 3:
                 Matrix matrix2 = new Matrix(-1f, 0f, 0f, -1f, centerX * 2f, centerY * 2f);
                 GraphicsCanvas.ResetTransform();
                 GraphicsCanvas.MultiplyTransform(matrix2);
+                matrix2.Dispose();
                 break;
             case 4:
                 Matrix matrix3 = new Matrix(-1f, 0f, 0f, 1f, centerX * 2f, 0f);
                 GraphicsCanvas.ResetTransform();
                 GraphicsCanvas.MultiplyTransform(matrix3);
+                matrix3.Dispose();
                 break;
         }
 
