@@ -264,7 +264,7 @@ internal sealed class RoundedRectShape3 : ShapeBase3
 		// together.
 		if (kind == 1 || kind == 2)
 		{
-			if (!ShapeSettings.GetFill().IsNone())
+			if (!ShapeSettings.GetFill().IsNone() && width > 0f && radius > 0f)
 			{
 				GraphicsPath path = new GraphicsPath();
 				path.AddArc(left - width / 2f, top, width, 2f * radius, 270f, 90f);
@@ -276,8 +276,9 @@ internal sealed class RoundedRectShape3 : ShapeBase3
 				path.CloseFigure();
 				Brush brush = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.GetFill(), path);
 				GraphicsCanvas.FillPath(brush, path);
+				path.Dispose();
 			}
-			if (!ShapeSettings.GetLine().IsNone())
+			if (!ShapeSettings.GetLine().IsNone() && width > 0f && radius > 0f)
 			{
 				GraphicsCanvas.DrawArc(pen, left - width / 2f, top, width, 2f * radius, 270f, 90f);
 				GraphicsCanvas.DrawArc(pen, left + width / 2f, top + middle - 2f * radius, width, 2f * radius, 180f, -90f);
@@ -289,7 +290,7 @@ internal sealed class RoundedRectShape3 : ShapeBase3
 		}
 		else if (kind == 3 || kind == 4)
 		{
-			if (!ShapeSettings.GetFill().IsNone())
+			if (!ShapeSettings.GetFill().IsNone() && width > 0f && radius > 0f)
 			{
 				GraphicsPath path = new GraphicsPath();
 				path.AddArc(left + width / 2f, top, width, 2f * radius, 270f, -90f);
@@ -301,8 +302,9 @@ internal sealed class RoundedRectShape3 : ShapeBase3
 				path.CloseFigure();
 				Brush brush = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.GetFill(), path);
 				GraphicsCanvas.FillPath(brush, path);
+				path.Dispose();
 			}
-			if (!ShapeSettings.GetLine().IsNone())
+			if (!ShapeSettings.GetLine().IsNone() && width > 0f && radius > 0f)
 			{
 				GraphicsCanvas.DrawArc(pen, left + width / 2f, top, width, 2f * radius, 270f, -90f);
 				GraphicsCanvas.DrawArc(pen, left - width / 2f, top + middle - 2f * radius, width, 2f * radius, 0f, 90f);
