@@ -200,7 +200,7 @@ internal partial struct ChartSeriesLayout
                         canvas.lpn(brush3, frontPath);
                     }
                     canvas.lpn(outlinePen, frontPath);
-                    DrawCurveRange(canvas, frontRightKey, frontLeftKey, backPoints, outlinePen);
+                    DrawCurveRange(canvas, backRightKey, backLeftKey, backPoints, outlinePen);
                 }
                 else
                 {
@@ -220,7 +220,7 @@ internal partial struct ChartSeriesLayout
                         canvas.lpn(brush5, frontPath);
                     }
                     canvas.lpn(outlinePen, frontPath);
-                    DrawCurveRange(canvas, frontRightKey, frontLeftKey, backPoints, outlinePen);
+                    DrawCurveRange(canvas, backRightKey, backLeftKey, backPoints, outlinePen);
                 }
                 else if (depth > 0f)
                 {
