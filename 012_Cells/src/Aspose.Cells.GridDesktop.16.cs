@@ -931,7 +931,7 @@ internal sealed class SheetStreamWriter
 		frameHeader.Write(this.sink);
 		// The OR with flag means a written shape block counts as extra data, but the opening
 		// record below is written only when no shape block opened one.
-		bool hasExtraData = (textBox.kec != null || textBox.kfn() != null || textBox.ked != null) | flag;
+		bool hasExtraData = (textBox.kec != null || textBox.kfn() != null || textBox.ked != null || textBox.kee != null) | flag;
 		if (hasExtraData && !flag)
 		{
 			FixedRecordWriter fixedRecord = new FixedRecordWriter();
