@@ -783,7 +783,7 @@ internal sealed class ProgramSerializer
 		bool flag2 = cell.qdm();
 		bool flag3 = cell.kec != null;
 		bool flag4 = cell.kfn() != null;
-		bool hasFrame = flag2 || flag3 || flag4 || flag;
+		bool hasFrame = flag2 || flag3 || flag4 || flag || cell.kee != null;
 		FrameHeader frame = new FrameHeader();
 		frame.SetFields(4, row, col);
 		frame.Write(sink);
