@@ -46,11 +46,12 @@ internal sealed class ElementContext : ChangeObserver
     internal CellData shape;
     private System.Drawing.RectangleF renderBounds;
     /// <summary>
-    /// One flag guards both ComputeRenderBounds and ComputeLayoutBounds. Whichever runs first marks
-    /// both as done, and no member here clears it. Changing X, Y, Width, Height, Angle or Border
-    /// afterwards does not refresh either rectangle.
+    /// Marks the render bounds as computed; the layout bounds keep their own flag. No member here
+    /// clears them. Changing X, Y, Width, Height, Angle or Border afterwards does not refresh
+    /// either rectangle.
     /// </summary>
     private bool boundsComputed;
+    private bool layoutBoundsComputed;
     internal ValueList measurer;
     private ShapeKind2 elementType;
     private int row;
@@ -1146,13 +1147,9 @@ internal sealed class ElementContext : ChangeObserver
         }
     }
 
-    /// <summary>
-    /// Uses the same flag as the render bounds. If render bounds were computed first, this does
-    /// nothing and layoutBounds keeps its earlier value.
-    /// </summary>
     public void EnsureLayoutBounds()
     {
-        if (!boundsComputed)
+        if (!layoutBoundsComputed)
         {
             ComputeLayoutBounds();
         }
@@ -1244,8 +1241,7 @@ internal sealed class ElementContext : ChangeObserver
 
     /// <summary>
     /// Bordered cells and blocks are always treated as visible. Every other type needs a render box
-    /// with positive width and height. Calling this computes render bounds and sets the shared
-    /// flag.
+    /// with positive width and height. Calling this computes render bounds and sets their flag.
     /// </summary>
     internal bool HasVisibleArea()
     {
@@ -1262,7 +1258,7 @@ internal sealed class ElementContext : ChangeObserver
 
     internal System.Drawing.RectangleF GetLayoutBounds()
     {
-        if (!boundsComputed)
+        if (!layoutBoundsComputed)
         {
             ComputeLayoutBounds();
         }
@@ -1420,7 +1416,7 @@ internal sealed class ElementContext : ChangeObserver
                 break;
         }
 
-        boundsComputed = true;
+        layoutBoundsComputed = true;
     }
 
     public bool IsPaused()
