@@ -107,9 +107,11 @@ internal sealed partial class ShapeRenderer5 : ShapeBase3
         float centerX = bounds.X + bounds.Width / 2;
         int code = BrushTransforms.GetCombinationCode(flippedV, flippedH);
         // Codes 2 and 4 mirror horizontally about the centre. With centerX = 50, a point at x = 30
-        // maps to -30 + 100 = 70.
+        // maps to -30 + 100 = 70. The state is saved first and restored after drawing.
+        GraphicsState mirrorState = null;
         if (code == 2 || code == 4)
         {
+            mirrorState = GraphicsCanvas.Save();
             Matrix mirror = new Matrix(-1, 0, 0, 1, centerX * 2, 0);
             GraphicsCanvas.MultiplyTransform(mirror);
         }
@@ -127,6 +129,10 @@ internal sealed partial class ShapeRenderer5 : ShapeBase3
                 float y = bounds.Y + (bounds.Height - image.Height) / 2;
                 GraphicsCanvas.DrawImage(image, x, y, image.Width, image.Height);
                 image.Dispose();
+                if (mirrorState != null)
+                {
+                    GraphicsCanvas.Restore(mirrorState);
+                }
                 return;
             }
             finally
@@ -138,5 +144,9 @@ internal sealed partial class ShapeRenderer5 : ShapeBase3
             }
         }
         base.DrawText(bounds);
+        if (mirrorState != null)
+        {
+            GraphicsCanvas.Restore(mirrorState);
+        }
     }
 }
