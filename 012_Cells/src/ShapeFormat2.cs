@@ -710,15 +710,10 @@ internal sealed partial class ShapeFormat2
 	{
 		ColorBlend colorBlend = new ColorBlend();
 		int count = BitConverter.ToUInt16(data, 0);
-		// The size check only runs when the entry size is not 8; with size 8 the data length is
-		// assumed to fit the count.
 		int entrySize = BitConverter.ToUInt16(data, 4);
-		if (entrySize != 8)
+		if (entrySize != 8 || count * entrySize > data.Length - 6)
 		{
-			if (count * entrySize != data.Length - 6)
-			{
-				return null;
-			}
+			return null;
 		}
 		int offset = 6;
 		Color[] colors = new Color[count];
