@@ -608,8 +608,8 @@ internal sealed class ConflictBlockWriter
                 groupEnd = ((row < range.EndRow) ? range.EndRow : row);
                 continue;
             }
-            // Unlike the below layout, this comparison is exact and case-sensitive.
-            if (text == value)
+            // As in the below layout, keys are compared ignoring case.
+            if (string.Compare(text, value, true) == 0)
             {
                 continue;
             }
