@@ -11,18 +11,19 @@ internal sealed class ChartImageRenderer
 	/// </summary>
 	internal static void Render(PageRenderer3 page, Stream stream, RecordWriter4 writer, RenderOptions5 options, int[] size)
 	{
-		Bitmap bitmap = ImageUtilities.CreateBitmapWithFormat((int)Math.Ceiling((double)page.PaperWidth * options.GetScaleX()) + 1, (int)Math.Ceiling((double)page.PaperHeight * options.GetScaleY()) + 1, options.GetPixelFormat());
-		size[0] = bitmap.Size.Width;
-		size[1] = bitmap.Size.Height;
-		Graphics graphics = Graphics.FromImage(bitmap);
-		graphics.PageUnit = GraphicsUnit.Pixel;
-		graphics.Clear(Color.White);
-		writer.WriteTo(page, graphics);
-		// The page state range is set after drawing and before the writer commits.
-		page.State.Range = page.Range;
-		writer.Commit();
-		graphics.Dispose();
-		bitmap.Dispose();
-		bitmap = null;
+		using (Bitmap bitmap = ImageUtilities.CreateBitmapWithFormat((int)Math.Ceiling((double)page.PaperWidth * options.GetScaleX()) + 1, (int)Math.Ceiling((double)page.PaperHeight * options.GetScaleY()) + 1, options.GetPixelFormat()))
+		{
+			size[0] = bitmap.Size.Width;
+			size[1] = bitmap.Size.Height;
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			{
+				graphics.PageUnit = GraphicsUnit.Pixel;
+				graphics.Clear(Color.White);
+				writer.WriteTo(page, graphics);
+				// The page state range is set after drawing and before the writer commits.
+				page.State.Range = page.Range;
+				writer.Commit();
+			}
+		}
 	}
 }
