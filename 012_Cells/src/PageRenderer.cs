@@ -144,7 +144,7 @@ internal sealed class PageRenderer
 			        // A second dot starts a new token, so "1.2.3" splits as "1.2" and ".3".
 			        if (hasDot)
 			        {
-			            hasDot = false;
+			            hasDot = true;
 			            tokens.Add(current);
 			            current = ch.ToString() ?? string.Empty;
 			            continue;
