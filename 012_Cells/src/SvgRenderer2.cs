@@ -188,8 +188,8 @@ internal sealed class SvgRenderer2
 					lineY = (float)segment.primaryMap[l + 1];
 					if (builder.aivf(lineX, lineY))
 					{
-						segment.secondaryMap.Add(segment.secondaryMap.Count, currentX);
-						segment.secondaryMap.Add(segment.secondaryMap.Count, currentY);
+						segment.secondaryMap.Add(segment.secondaryMap.Count, lineX);
+						segment.secondaryMap.Add(segment.secondaryMap.Count, lineY);
 					}
 				}
 				currentX = lineX;
@@ -394,7 +394,7 @@ internal sealed class SvgRenderer2
 			{
 				offsetY = this.evaluator.bakr(element.GetAttributes()[StringPool.Lookup(-187830158)].ToString(), StringPool.Lookup(-187830158), element);
 			}
-			translation = StringPool.Lookup(-188054830) + offsetX.ToString() + StringPool.Lookup(-187749600) + offsetY.ToString() + StringPool.Lookup(-187749573);
+			translation = StringPool.Lookup(-188054830) + offsetX.ToString(CultureInfo.InvariantCulture) + StringPool.Lookup(-187749600) + offsetY.ToString(CultureInfo.InvariantCulture) + StringPool.Lookup(-187749573);
 			if (element.GetAttributes().ContainsKey(StringPool.Lookup(-187748663)))
 			{
 				element.GetAttributes()[StringPool.Lookup(-187748663)] = string.Concat(new object[]
@@ -863,13 +863,13 @@ internal sealed class SvgRenderer2
 			{
 				float value = Convert.ToSingle((string)element.GetAttributes()[key], CultureInfo.InvariantCulture);
 				value *= box.Width;
-				element.GetAttributes()[name] = value.ToString() + StringPool.Lookup(-187822018);
+				element.GetAttributes()[name] = value.ToString(CultureInfo.InvariantCulture) + StringPool.Lookup(-187822018);
 			}
 			else if (name == StringPool.Lookup(-187830158) || name == StringPool.Lookup(-188021727) || name == StringPool.Lookup(-187869850))
 			{
 				float value = Convert.ToSingle((string)element.GetAttributes()[key], CultureInfo.InvariantCulture);
 				value *= box.Height;
-				element.GetAttributes()[name] = value.ToString() + StringPool.Lookup(-187822018);
+				element.GetAttributes()[name] = value.ToString(CultureInfo.InvariantCulture) + StringPool.Lookup(-187822018);
 			}
 		}
 	}
@@ -1048,7 +1048,7 @@ internal sealed class SvgRenderer2
 				tokens.Add(c.ToString());
 				break;
 			default:
-				if (inArc && (argumentIndex == 2 || argumentIndex == 3 || argumentIndex == 4))
+				if (inArc && (argumentIndex == 3 || argumentIndex == 4))
 				{
 					hasDecimalPoint = false;
 					tokens.Add(c.ToString());
