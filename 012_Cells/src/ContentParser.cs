@@ -65,15 +65,10 @@ internal sealed class ContentParser
 			case 14:
 				this.pageSetup.bmnr(UnitConverter3.mtg(reader.ReadFloat()));
 				break;
-			// Fields 15 and 16 are accepted and ignored; their values, like unknown fields,
-			// are skipped by wire type.
-			case 15:
-			case 16:
-				reader.SkipField(token.rrb);
-				break;
 			case 17:
 				this.Current = Header2.Read(reader);
 				break;
+			// Fields 15 and 16 are ignored and, like unknown fields, skipped by wire type.
 			default:
 				reader.SkipField(token.rrb);
 				break;
