@@ -196,6 +196,8 @@ internal sealed class DrawingImporter {
           this.ReadShape(null, element, (ShapeKind4)30, (ShapeKind2)4095);
         } else if (name == StringPool.Lookup(-187843698)) {
           RegisterShapeType(element);
+          // The stored type node stays in use, so it skips the Dispose below.
+          continue;
         } else if (name == StringPool.Lookup(-187974297)) {
           this.rawMarkup = element.kje();
         } else {
@@ -203,9 +205,7 @@ internal sealed class DrawingImporter {
         }
         // Each top-level node is disposed once its handler returns, so handlers must not keep a
         // reference to it. Shape types stored in shapeTypes are the exception.
-        if (name != StringPool.Lookup(-187843698)) {
-          node.Dispose();
-        }
+        node.Dispose();
       } else {
         reader.ajhx();
       }
