@@ -135,8 +135,6 @@ internal sealed class EntryTableBuilder : PayloadRecord
             if (temp2 == this.payload)
             {
                 base.SetSize((short)8224);
-                temp2 = new byte[other];
-                index = other;
             }
             else
             {
@@ -147,9 +145,9 @@ internal sealed class EntryTableBuilder : PayloadRecord
                     this.overflowChunks = new ArrayList();
                 }
                 this.overflowChunks.Add(ums);
-                temp2 = new byte[other];
-                index = other;
             }
+            temp2 = new byte[other];
+            index = other;
         }
         else
         {
