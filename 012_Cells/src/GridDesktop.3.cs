@@ -877,7 +877,8 @@ internal sealed class RangeSequence : CellRange7
             return this.children[r].SliceWithRange(a, b, e, g);
         }
 
-        int t = System.Array.BinarySearch<int>(this.columnEnds, r + 1, this.columnEnds.Length - r - 1, (r == 0 ? b : (b + this.columnEnds[r - 1])) + e);
+        int end = (r == 0 ? b : (b + this.columnEnds[r - 1])) + e;
+        int t = System.Array.BinarySearch<int>(this.columnEnds, r + 1, this.columnEnds.Length - r - 1, end);
         if (t < 0)
         {
             t = -t - 1;
@@ -885,7 +886,7 @@ internal sealed class RangeSequence : CellRange7
 
         ICursor[] v = new ICursor[t - r + 1];
         v[0] = this.children[r].SliceWithRange(a, b, this.children[r].ColumnCount() - b, g);
-        v[v.Length - 1] = this.children[t].SliceWithRange(a, 0, (r == 0 ? b : (b + this.columnEnds[r - 1])) + e - this.columnEnds[t - 1], g);
+        v[v.Length - 1] = this.children[t].SliceWithRange(a, 0, end - this.columnEnds[t - 1], g);
         if (r + 1 < t)
         {
             for (int x = r + 1; x < t; x++)
