@@ -413,10 +413,7 @@ internal sealed class HtmlRenderer : Visitor2
             element.antd(this);
         }
 
-        // Elements still open after the last element are closed here, starting with the list
-        // check for the last rendered element.
-        CloseOpenList();
-
+        // Elements still open after the last element are closed here.
         while (IsInList() || IsListItemOpen() || IsParagraphOpen())
         {
             EndBlock(true);
@@ -833,19 +830,6 @@ internal sealed class HtmlRenderer : Visitor2
         WriteListItem();
 
         return true;
-    }
-
-    /// <summary>
-    /// 处理遗漏的标记。
-    /// </summary>
-    private void CloseOpenList()
-    {
-        if (previousElement == null)
-        {
-            return;
-        }
-
-        CloseListIfNeeded(previousElement);
     }
 
     /// <summary>
