@@ -256,10 +256,6 @@ internal sealed class PackageSaver : WriterBase, IDisposable
                     recordWriter.WriteToStream(documentStream);
                     string documentName = StringConverter.FormatIntSpecE(document.Entry.StartIndex);
                     // A document stream already in the folder is replaced with the current content.
-                    if (documentsFolder.Contains(documentName))
-                    {
-                        documentsFolder.Remove(documentName);
-                    }
                     documentsFolder.SetStream(documentName, documentStream);
                 }
             }
