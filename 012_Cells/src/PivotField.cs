@@ -115,16 +115,12 @@ internal sealed partial class PivotField
 		Bounds = new double[2];
 		// The sentinels make the first value seen replace both ends. For example, the values 3 and
 		// 7 give Bounds {3, 7}. If nothing matches, the sentinels stay in place.
+		// Disabled fields take dates only, so the lower end falls back to the minimum date serial
+		// when no date is found, and the upper end starts at zero.
+		Bounds[0] = double.MaxValue;
 		if (!flag)
 		{
-			Bounds[0] = double.MaxValue;
 			Bounds[1] = double.MinValue;
-		}
-		else
-		{
-			// Disabled fields take dates only, so the lower end starts high and falls back to the
-			// minimum date serial when no date is found; the upper end starts at zero.
-			Bounds[0] = double.MaxValue;
 		}
 		foreach (ColumnDef item in Points)
 		{
