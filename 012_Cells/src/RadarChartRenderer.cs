@@ -82,6 +82,8 @@ internal sealed class RadarChartRenderer
 						// exclusive, so 255 is never picked.
 						Color color = Color.FromArgb(128, random.Next(0, 255), random.Next(0, 255), random.Next(0, 255));
 						using (Brush brush = new SolidBrush(color))
+						// Outline uses the same colour at full opacity.
+						using (Pen pen = new Pen(Color.FromArgb(255, color)))
 						{
 							foreach (ColumnSpec2 shape in shapes)
 							{
@@ -96,12 +98,8 @@ internal sealed class RadarChartRenderer
 										}
 										path.AddPolygon(points);
 									}
-									// Outline uses the same colour at full opacity.
-									using (Pen pen = new Pen(Color.FromArgb(255, color)))
-									{
-										graphics.DrawPath(pen, path);
-										graphics.FillPath(brush, path);
-									}
+									graphics.DrawPath(pen, path);
+									graphics.FillPath(brush, path);
 								}
 							}
 						}
