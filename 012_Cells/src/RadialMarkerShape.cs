@@ -44,7 +44,7 @@ internal sealed class RadialMarkerShape : ShapeBase3
         }
         brush.Dispose();
         path.Dispose();
-        ((object)pen as IDisposable)?.Dispose();
+        pen?.Dispose();
         base.DrawContent();
         GraphicsCanvas.RestoreState(state);
     }
