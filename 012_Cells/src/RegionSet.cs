@@ -1708,11 +1708,6 @@ internal sealed class RegionSet
                         if (j == 1 && k > colsLength)
                         {
                             // the whole entry is one run
-                            if (rangesIndex < 0)
-                            {
-                                rangesIndex = i;
-                            }
-
                             rowLen = 1;
                         }
                         else
