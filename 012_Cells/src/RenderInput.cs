@@ -16,12 +16,7 @@ internal sealed class RenderInput
 		// The buffer is sized from Length and Position, so the stream must support both; reading
 		// starts at the stream's current position.
 		byte[] array = new byte[(int)(s.Length - s.Position)];
-		int total = 0;
-		int n;
-		while (total < array.Length && (n = s.Read(array, total, array.Length - total)) > 0)
-		{
-			total += n;
-		}
+		int total = StreamHelpers.ReadInto(s, array);
 		Array.Resize(ref array, total);
 		this.Parse(array);
 	}
