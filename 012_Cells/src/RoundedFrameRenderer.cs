@@ -90,7 +90,7 @@ internal sealed class RoundedFrameRenderer : ShapeBase3
         bottomBrush.Dispose();
         leftBrush.Dispose();
         centerBrush.Dispose();
-        ((object)pen as IDisposable)?.Dispose();
+        pen?.Dispose();
         path.Dispose();
     }
 
