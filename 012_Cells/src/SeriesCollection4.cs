@@ -334,14 +334,12 @@ internal sealed class SeriesCollection4 : CollectionBase
     /// </summary>
     public void ClearAll()
     {
-        bool changed;
         foreach (Worksheet3 sheet in workbook)
         {
             sheet.connections = null;
-            changed = false;
             foreach (Table table in sheet.GetTables())
             {
-                changed = false;
+                bool changed = false;
                 foreach (Cell cell in table.GetColumns())
                 {
                     if (cell.GetComment() != null)
