@@ -36,7 +36,7 @@ internal sealed class ShadowBoxPainter : ShapeBase3
 
         DrawContent();
         GraphicsCanvas.RestoreState(graphicsState);
-        ((object)pen as System.IDisposable)?.Dispose();
+        pen?.Dispose();
         brush?.Dispose();
         graphicsPath.Dispose();
     }
