@@ -71,7 +71,7 @@ internal sealed class ShadowRenderer : ShapeBase3
 		}
 		DrawText(baseRect);
 		GraphicsCanvas.lpn(gState);
-		((object)drawingPen as System.IDisposable)?.Dispose();
+		drawingPen?.Dispose();
 		edgeBrush.Dispose();
 		color.Dispose();
 		path.Dispose();
