@@ -716,9 +716,10 @@ internal sealed class ShapeCollection2 : CollectionBase
 			throw new FormulaException(ErrorKind.InvalidData, StringPool.Lookup(-187707107));
 		}
 		AnnotationField picture = null;
+		bool isOle = data != null && BiffStreamReader.IsOleStorage(data);
 		// OLE compound data is passed on to CreateImageFromBytes, which renders a preview image
 		// from it.
-		if (data != null && BiffStreamReader.IsOleStorage(data))
+		if (isOle)
 		{
 			picture = CreateImageFromBytes(row, 0, column, 0, -1, -1, data, null);
 		}
@@ -738,7 +739,7 @@ internal sealed class ShapeCollection2 : CollectionBase
 			height = (int)(format.Length * heightScale / 100f + 0.5);
 		}
 		picture.SetRawLayout(row, 0, column, 0, height, width);
-		if (!(data != null && BiffStreamReader.IsOleStorage(data)))
+		if (!isOle)
 		{
 			worksheet.GetPictures().Add(picture);
 		}
