@@ -755,7 +755,7 @@ internal sealed partial class SheetGraphic : IDisposable
 		}
 	}
 
-	private void ApplyArea(CellFormat7 format, Context3 area)
+	private CellFormat7 ApplyArea(CellFormat7 format, Context3 area)
 	{
 		SelectionState element = GetStyle().GetElements().Find(area);
 		if (element != null && format != null)
@@ -764,18 +764,8 @@ internal sealed partial class SheetGraphic : IDisposable
 		}
 		else if (element != null)
 		{
-			format = element.FindSelectedItem();
+			format = element.ResolveItem();
 		}
-	}
-
-	private CellFormat7 ApplyAreaOrResolve(CellFormat7 format, Context3 area)
-	{
-		if (format == null)
-		{
-			SelectionState element = GetStyle().GetElements().Find(area);
-			return (element != null) ? element.ResolveItem() : null;
-		}
-		ApplyArea(format, area);
 		return format;
 	}
 
@@ -794,87 +784,87 @@ internal sealed partial class SheetGraphic : IDisposable
 		// style part wins when several apply to one cell.
 		if (row >= Left && row <= Left + ColumnFields().GetCount())
 		{
-			format = ApplyAreaOrResolve(format, Context3.HeaderColumn);
+			format = ApplyArea(format, Context3.HeaderColumn);
 		}
 		if (column >= Top && column <= Top + RowFields().GetCount())
 		{
-			format = ApplyAreaOrResolve(format, Context3.HeaderRow);
+			format = ApplyArea(format, Context3.HeaderRow);
 		}
 		if (row == DataLeft)
 		{
-			format = ApplyAreaOrResolve(format, Context3.FirstColumn);
+			format = ApplyArea(format, Context3.FirstColumn);
 		}
 		if (row == DataLeft + 1)
 		{
-			format = ApplyAreaOrResolve(format, Context3.FirstColumnStripe);
+			format = ApplyArea(format, Context3.FirstColumnStripe);
 		}
 		if (row == DataTop)
 		{
-			format = ApplyAreaOrResolve(format, Context3.FirstRow);
+			format = ApplyArea(format, Context3.FirstRow);
 		}
 		if (row == DataTop + 1)
 		{
-			format = ApplyAreaOrResolve(format, Context3.FirstRowStripe);
+			format = ApplyArea(format, Context3.FirstRowStripe);
 		}
 		if (RowFields().GetCount() >= 4)
 		{
 			if (row == DataLeft && column >= Top + 2)
 			{
-				format = ApplyAreaOrResolve(format, Context3.FirstHeaderCell);
+				format = ApplyArea(format, Context3.FirstHeaderCell);
 			}
 			if (row == DataLeft + 1 && column >= Top + 1)
 			{
-				format = ApplyAreaOrResolve(format, Context3.FirstSubtotalTop);
+				format = ApplyArea(format, Context3.FirstSubtotalTop);
 			}
 			if (row == DataLeft + 2)
 			{
-				format = ApplyAreaOrResolve(format, Context3.LastColumn);
+				format = ApplyArea(format, Context3.LastColumn);
 			}
 		}
 		if (RowFields().GetCount() >= 3)
 		{
 			if (row == DataLeft + 1 && column >= Top + 1)
 			{
-				format = ApplyAreaOrResolve(format, Context3.FirstSubtotalTop);
+				format = ApplyArea(format, Context3.FirstSubtotalTop);
 			}
 			if (row == DataLeft + 2)
 			{
-				format = ApplyAreaOrResolve(format, Context3.LastColumn);
+				format = ApplyArea(format, Context3.LastColumn);
 			}
 		}
 		if (RowFields().GetCount() >= 2 && row == DataLeft + 1 && column >= Top + 1)
 		{
-			format = ApplyAreaOrResolve(format, Context3.LastColumn);
+			format = ApplyArea(format, Context3.LastColumn);
 		}
 		if (ColumnFields().GetCount() >= 4)
 		{
 			if (column == DataTop && row >= Left + 2)
 			{
-				format = ApplyAreaOrResolve(format, Context3.FirstRowHeaderCell);
+				format = ApplyArea(format, Context3.FirstRowHeaderCell);
 			}
 			if (column == DataTop + 1 && row >= Left + 1)
 			{
-				format = ApplyAreaOrResolve(format, Context3.FirstSubtotalLeft);
+				format = ApplyArea(format, Context3.FirstSubtotalLeft);
 			}
 			if (column == DataTop + 2)
 			{
-				format = ApplyAreaOrResolve(format, Context3.LastRow);
+				format = ApplyArea(format, Context3.LastRow);
 			}
 		}
 		if (ColumnFields().GetCount() >= 3)
 		{
 			if (column == DataTop + 1 && row >= Left + 1)
 			{
-				format = ApplyAreaOrResolve(format, Context3.FirstSubtotalLeft);
+				format = ApplyArea(format, Context3.FirstSubtotalLeft);
 			}
 			if (column == DataTop + 2)
 			{
-				format = ApplyAreaOrResolve(format, Context3.LastRow);
+				format = ApplyArea(format, Context3.LastRow);
 			}
 		}
 		if (ColumnFields().GetCount() >= 2 && column == DataTop + 1 && row >= Left + 1)
 		{
-			format = ApplyAreaOrResolve(format, Context3.LastRow);
+			format = ApplyArea(format, Context3.LastRow);
 		}
 		// The last-total style applies only on the table's final column when some row entry is
 		// blank. It is merged once for each such entry.
@@ -885,7 +875,7 @@ internal sealed partial class SheetGraphic : IDisposable
 			{
 				if (Rows[i].GetKind() == ActionKind.Blank)
 				{
-					format = ApplyAreaOrResolve(format, Context3.LastTotalRow);
+					format = ApplyArea(format, Context3.LastTotalRow);
 				}
 			}
 		}
@@ -896,13 +886,13 @@ internal sealed partial class SheetGraphic : IDisposable
 			{
 				if (Columns[j].GetKind() == ActionKind.Blank)
 				{
-					format = ApplyAreaOrResolve(format, Context3.LastTotalColumn);
+					format = ApplyArea(format, Context3.LastTotalColumn);
 				}
 			}
 		}
 		if (row == Left && column == Top)
 		{
-			format = ApplyAreaOrResolve(format, Context3.TopLeftCell);
+			format = ApplyArea(format, Context3.TopLeftCell);
 		}
 		return format;
 	}
