@@ -120,12 +120,10 @@ internal sealed class SqlDumpWriter : WriterBase, IDisposable
             {
                 return;
             }
-            {
-                // The scanner reads the header row, if any, and the data; it is positioned on the
-                // first cell of the block.
-                scanner = new SelectionScanner(workbook.GetWorksheets()[sheetIndexes[sheetIndex]].GetInnerSheet(), firstRow, (short)firstColumn, lastRow, (short)lastColumn, true, 7);
-                scanner.MoveNext();
-            }
+            // The scanner reads the header row, if any, and the data; it is positioned on the
+            // first cell of the block.
+            scanner = new SelectionScanner(workbook.GetWorksheets()[sheetIndexes[sheetIndex]].GetInnerSheet(), firstRow, (short)firstColumn, lastRow, (short)lastColumn, true, 7);
+            scanner.MoveNext();
         }
         else
         {
