@@ -2036,7 +2036,7 @@ internal sealed class StatisticalFunctions
 			sumColumn = sumCursor.CurrentColumn();
 			while ( true )
 			{
-				if ( criteriaRow == sumRow )
+				if ( criteriaRow == sumRow && criteriaColumn <= sumColumn )
 				{
 					if ( criteriaColumn == sumColumn )
 					{
@@ -2074,7 +2074,7 @@ internal sealed class StatisticalFunctions
 						sumRow = sumCursor.CurrentRow();
 						sumColumn = sumCursor.CurrentColumn();
 					}
-					else if ( criteriaColumn < sumColumn )
+					else
 					{
 						if ( !criteriaCursor.Contains( sumRow, sumColumn ) )
 						{
@@ -2082,32 +2082,6 @@ internal sealed class StatisticalFunctions
 						}
 						criteriaRow = criteriaCursor.CurrentRow();
 						criteriaColumn = criteriaCursor.CurrentColumn();
-					}
-					else
-					{
-						if ( matchesEmpty )
-						{
-							item = sumCursor.Current().Resolve( context );
-							if ( item.IsNumber() )
-							{
-								count++;
-								sum += ( (NumberValue)item ).Value();
-							}
-							if ( !sumCursor.MoveNext() )
-							{
-								( (ComponentBase)criteriaCursor ).SetFlag( true );
-								( (ComponentBase)sumCursor ).SetFlag( true );
-								return CreateConditionalResult( functionId, sum, count );
-							}
-						}
-						else if ( !sumCursor.Contains( criteriaRow, criteriaColumn ) )
-						{
-							( (ComponentBase)criteriaCursor ).SetFlag( true );
-							( (ComponentBase)sumCursor ).SetFlag( true );
-							return CreateConditionalResult( functionId, sum, count );
-						}
-						sumRow = sumCursor.CurrentRow();
-						sumColumn = sumCursor.CurrentColumn();
 					}
 				}
 				else if ( criteriaRow < sumRow )
