@@ -20,9 +20,7 @@ internal sealed class StreamHelper {
             if (stream.CanSeek)stream.Position = 0;buffer = new byte [4096];System.IO.MemoryStream memory = new System.IO.MemoryStream();while (true) {
                 int count = stream.Read(buffer, 0, buffer.Length);if (count > 0)memory.Write(buffer, 0, count);else break;
             }return memory.ToArray();
-        }buffer = new byte [length];if (stream.CanSeek)stream.Position = 0;int offset = 0;while (offset < length) {
-            int read = stream.Read(buffer, offset, length - offset);if (read <= 0)break;offset += read;
-        }if (offset < length)System.Array.Resize(ref buffer, offset);if (close)stream.Close();return buffer;
+        }buffer = new byte [length];if (stream.CanSeek)stream.Position = 0;int offset = StreamHelpers.ReadBlock(stream, buffer, 0, length);if (offset < length)System.Array.Resize(ref buffer, offset);if (close)stream.Close();return buffer;
     }
     internal static byte[] ReadFileBytes(string path) {
         // Streams over 2 GB overflow the int cast. The file is disposed even if the read throws.
