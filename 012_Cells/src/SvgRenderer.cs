@@ -426,7 +426,6 @@ internal sealed class SvgRenderer
 				case '.':
 					if (hasDot)
 					{
-						hasDot = true;
 						tokens.Add(current);
 						current = c.ToString();
 					}
