@@ -144,7 +144,6 @@ internal sealed class PageRenderer
 			        // A second dot starts a new token, so "1.2.3" splits as "1.2" and ".3".
 			        if (hasDot)
 			        {
-			            hasDot = true;
 			            tokens.Add(current);
 			            current = ch.ToString() ?? string.Empty;
 			            continue;
