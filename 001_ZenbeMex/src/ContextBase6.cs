@@ -184,7 +184,7 @@ internal abstract class ContextBase6 : IPropertyStore
 
     private ColorValue2 GetAutoShadingColor()
     {
-        if (!this.IsThemeEnabled())
+        if (!this.IsThemeEnabled() || this.GetTheme() == null)
         {
             return ColorValue2.Empty;
         }
