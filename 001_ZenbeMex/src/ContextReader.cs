@@ -260,7 +260,7 @@ internal sealed class ContextReader
             attributes.Add((int) PropertyId3.DoubleBuffer);
         }
 
-        if (style.GetRow() > 1)
+        if (style.GetRow() > 0)
         {
             attributes.Add((int) PropertyId3.StencilSize);
             attributes.Add(style.GetRow());
