@@ -113,9 +113,9 @@ internal sealed class ContextStore : IEqualityComparer<ImageFrame> {
    }
 
    /// <summary>
-   /// Only the length of amqm() feeds the hash.
+   /// Equality tolerates size and pixel differences, so every frame shares one hash.
    /// </summary>
    public int GetHashCode(ImageFrame frame) {
-      return frame.amqm().Length;
+      return 0;
    }
 }
