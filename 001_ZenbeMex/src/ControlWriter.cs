@@ -59,12 +59,13 @@ internal static class ControlWriter
         groupShape.GetShapeAttrs().SetAttrInternal(135, TextBoxAnchor.Middle);
 
         // The record's stored attributes are applied first, then the border style.
-        record.GetStore().SetAttrs(groupShape.GetShapeAttrs());
+        if (record != null)
+            record.GetStore().SetAttrs(groupShape.GetShapeAttrs());
         ShapeImporter.ApplyBorderStyle(helper, groupShape.GetShapeAttrs());
 
         // One caption value makes the box inline, another places it relative to the page on both
         // axes. Any other value keeps the shape's default wrapping and positioning.
-        string groupShapeWrapType = record.GetCaption();
+        string groupShapeWrapType = record != null ? record.GetCaption() : null;
         if (groupShapeWrapType == StringTable.GetString(1247748258))
             groupShape.WrapType = WrapType.Inline;
         else if (groupShapeWrapType == StringTable.GetString(1247259847))
