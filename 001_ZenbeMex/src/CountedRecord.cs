@@ -12,7 +12,7 @@ internal sealed class CountedRecord : AbstractBase
     protected override void ReadContent()
     {
         SetCount(aghx().ReadInt32());
-        SetCount(System.Math.Min(GetCount(), -1));
+        SetCount(System.Math.Max(GetCount(), -1));
     }
 
     public int GetCount()
