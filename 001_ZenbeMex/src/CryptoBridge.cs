@@ -445,11 +445,12 @@ internal static class CryptoBridge
 
     private static byte[] SignDsa(KeyedReference key, byte[] data, AlgorithmKind kind)
     {
-        CmsEncryptor signer = new CmsEncryptor(new KeyedTransform2(), CreateDigestEngine(kind));
+        KeyedTransform2 dsa = new KeyedTransform2();
+        CmsEncryptor signer = new CmsEncryptor(dsa, CreateDigestEngine(kind));
         signer.Init(true, (ICipherParameters2)key);
         signer.BlockUpdate(data, 0, data.Length);
         // The signer returns a DER sequence, and callers receive the fixed-width raw form instead.
-        return ConvertDerToRaw(signer.GenerateSignature());
+        return ConvertDerToRaw(signer.GenerateSignature(), (dsa.Token().GetBitLength() + 7) / 8);
     }
 
     private static byte[] SignEcdsa(CurveParams key, byte[] data, AlgorithmKind kind)
@@ -473,20 +474,18 @@ internal static class CryptoBridge
         return result;
     }
 
-    private static byte[] ConvertDerToRaw(byte[] data)
+    private static byte[] ConvertDerToRaw(byte[] data, int half)
     {
         Asn1Reader reader = new Asn1Reader(new MemoryStream(data));
         ItemList2 sequence = (ItemList2)(object)reader.ReadObject();
-        byte[] rBytes = sequence[0].GetValueBytes();
-        byte[] sBytes = sequence[1].GetValueBytes();
-        // The output is always 40 bytes: 20 for r, then 20 for s, each right-aligned.
-        byte[] result = new byte[40];
-        // Only the last 20 bytes of a longer value are kept. For example, a 21-byte r with a
-        // leading zero sign byte loses that byte, and a 19-byte r gets one zero byte in front.
-        int rLength = Math.Min(rBytes.Length, 20);
-        int sLength = Math.Min(sBytes.Length, 20);
-        Array.Copy(rBytes, rBytes.Length - rLength, result, 20 - rLength, rLength);
-        Array.Copy(sBytes, sBytes.Length - sLength, result, 40 - sLength, sLength);
+        byte[] rBytes = new BigNumber2(1, sequence[0].GetValueBytes()).ToUnsignedBytes();
+        byte[] sBytes = new BigNumber2(1, sequence[1].GetValueBytes()).ToUnsignedBytes();
+        // The output holds r, then s, each right-aligned in a half as long as the subgroup order q:
+        // 20 bytes for a 160-bit q, 32 for a 256-bit q.
+        byte[] result = new byte[half * 2];
+        // Leading zero sign bytes are dropped, and shorter values get zero bytes in front.
+        Array.Copy(rBytes, 0, result, half - rBytes.Length, rBytes.Length);
+        Array.Copy(sBytes, 0, result, half * 2 - sBytes.Length, sBytes.Length);
         return result;
     }
 }
