@@ -311,7 +311,7 @@ internal static class CssConverter {
 		// Superscript or subscript text is shrunk to two thirds of the size, e.g. 24 half-points,
 		// which is 12pt, becomes 8pt. Emphasis not present in this run is read through FetchAttr.
 		bool isShifted = false;
-		if (hasFontSize) {
+		if (hasFontSize || hasEmphasis) {
 			isShifted = emphasis != FontEmphasis.Baseline;
 			if (!hasEmphasis) {
 				isShifted = ((FontEmphasis)font.FetchAttr(210) != FontEmphasis.Baseline);
