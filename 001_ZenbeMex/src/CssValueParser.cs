@@ -70,7 +70,7 @@ internal static class CssValueParser
         // back to a percent, so "50%" gives 0.5 and then 50.
         float percent = ParseLengthWithUnit(value, resolver, defaultValue, out isPercent) * 100;
         // Non-percent text is parsed again with unit conversion instead of using the first result.
-        if (!isPercent)
+        if (!isPercent || resolver == null)
             return ParseLength(value, resolver, element);
 
         return (float)ConvertRelative(resolver, name, defaultValue, percent);
@@ -338,7 +338,8 @@ internal static class CssValueParser
             }
             else
             {
-                resolver.RaiseWarning(ZenbeMex.WarningType.UnexpectedContent, string.Format(StringTable2.Lookup(-2076664146), function));
+                if (resolver != null)
+                    resolver.RaiseWarning(ZenbeMex.WarningType.UnexpectedContent, string.Format(StringTable2.Lookup(-2076664146), function));
             }
         }
 
