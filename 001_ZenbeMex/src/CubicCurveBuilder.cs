@@ -21,8 +21,8 @@ internal sealed class CubicCurveBuilder : ListCapacityTrimmer
 		BezierPath path = new BezierPath();
 		path.AppendPoint(args[args.Count - 4].AsDouble());
 		path.AppendControlPoint(args[args.Count - 3].AsDouble());
-		path.AppendControlPoint(args[args.Count - 2].AsSingle());
-		path.AppendPoint(args[args.Count - 1].AsSingle());
+		path.AppendControlPoint(args[args.Count - 2].AsDouble());
+		path.AppendPoint(args[args.Count - 1].AsDouble());
 		path.SetFlatness(0d);
 		state.EmitAndFinish(path);
 	}
