@@ -62,7 +62,7 @@ internal sealed class CurveRemapper : INodeVisitor2, IAcceptanceRule
 		// Later segments are appended to this figure, so each figure must be visited before its
 		// segments.
 		currentFigure = new PathFigure();
-		currentFigure.SetStartPoint(figure.GetStartPoint());
+		currentFigure.SetStartPoint(MapPoint(figure.GetStartPoint()));
 		pathData.GetFigures().Add(currentFigure);
 		return true;
 	}
