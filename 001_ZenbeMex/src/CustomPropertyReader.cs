@@ -16,10 +16,10 @@ internal sealed class CustomPropertyReader : ControlWordHandler
     /// </summary>
     internal override void OnBeginProperty()
     {
-        // A pending property is saved when a cdkr element begins.
+        // A pending property is saved when a cdkp element begins.
         switch (cbxk().coze())
         {
-            case NodeKind4.cdkr:
+            case NodeKind4.cdkp:
                 SaveProperty();
                 break;
         }
@@ -102,7 +102,7 @@ internal sealed class CustomPropertyReader : ControlWordHandler
             case PropertyType.Double:
                 double value = NumberFormatter3.ParseDouble(propertyValue);
                 // A second parse depends on the current decimal separator. With '.', commas are
-                // removed first, so "1,234.5" is read as "1234.5". With ',', dxhg parses the value
+                // removed first, so "1,234.5" is read as "1234.5". With ',', dxhc parses the value
                 // again.
                 if (double.IsNaN(value))
                 {
@@ -110,7 +110,7 @@ internal sealed class CustomPropertyReader : ControlWordHandler
                     if (decimalSeparator == '.')
                         value = NumberFormatter3.dxhc(propertyValue.Replace(",", string.Empty));
                     if (decimalSeparator == ',')
-                        value = NumberFormatter3.dxhg(propertyValue);
+                        value = NumberFormatter3.dxhc(propertyValue);
                 }
                 if (!double.IsNaN(value))
                     prop = customProps.fhin(propertyName, value);
@@ -122,13 +122,13 @@ internal sealed class CustomPropertyReader : ControlWordHandler
                     // Twelve hours are added, so a date parsed at midnight is stored at 12:00 on
                     // the same day.
                     date += TimeSpan.FromHours(12);
-                    customProps.fhin(propertyName, date);
+                    prop = customProps.fhin(propertyName, date);
                 }
                 break;
             case PropertyType.Boolean:
                 // Any value other than the exact string "false" becomes true, including null and
                 // "False".
-                customProps.fhin(propertyName, propertyValue != "false");
+                prop = customProps.fhin(propertyName, propertyValue != "false");
                 break;
             case PropertyType.String:
                 // A missing value is stored as an empty string.
