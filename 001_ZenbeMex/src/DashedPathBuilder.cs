@@ -56,10 +56,15 @@ internal sealed class DashedPathBuilder : IPathVisitor
 		double start = 0;
 		double end = 0;
 		int index = 0;
+		float patternLength = 0f;
+		foreach (float entry in pattern)
+		{
+			patternLength += entry;
+		}
 		// Pattern entries are multiples of stroke width: even entries are dashes and odd entries
 		// are gaps. With width 2 and pattern {3,1}, dashes cover 0-6 and 8-14. The last piece is
 		// clipped at totalLength.
-		while (end < totalLength)
+		while (end < totalLength && stroke.GetWidth() * patternLength > 0f)
 		{
 			float dash = stroke.GetWidth() * pattern[index];
 			end = start + dash;
@@ -76,7 +81,7 @@ internal sealed class DashedPathBuilder : IPathVisitor
 				{
 					// The dot's diameter is the stroke width, and its center sits one width past
 					// the dash start.
-					figure = CreateDot(new SizeF(stroke.GetWidth(), stroke.GetWidth()), PointAt(start + stroke.GetWidth()));
+					figure = CreateDot(new SizeF(stroke.GetWidth(), stroke.GetWidth()), PointAt(Math.Min(start + stroke.GetWidth(), totalLength)));
 				}
 				else if (dashCap == DashCap.Flat)
 				{
@@ -136,6 +141,10 @@ internal sealed class DashedPathBuilder : IPathVisitor
 		// vertex 0.
 		points = new PointF[closed ? (path.Count() + 1) : path.Count()];
 		path.CopyTo(points, 0);
+		if (closed)
+		{
+			points[path.Count()] = points[0];
+		}
 		lengths = new double[points.Length];
 		lengths[0] = 0;
 		for (int i = 1; i <= path.Count(); ++i)
