@@ -145,9 +145,9 @@ internal sealed class DashedPathTracer : DashedStrokeConverter {
         bool isFirst = true;
         // Each pass steps through the pattern entries, so one segment may wrap round the pattern
         // several times.
-        while (covered < length)
+        while (covered < length && !MathUtil.AreClose(length, covered))
         {
-            for (int index = this.GetStartIndex(isFirst); index < this.GetDashPen().GetDashPattern().Length; index++)
+            for (int index = this.GetStartIndex(isFirst); index < System.Math.Max(1, this.GetDashPen().GetDashPattern().Length); index++)
             {
                 if (MathUtil.AreClose(length, covered))
                 {
@@ -167,7 +167,7 @@ internal sealed class DashedPathTracer : DashedStrokeConverter {
                 {
                     // When a dash ends exactly at the segment end, the next segment starts with
                     // the following pattern entry, wrapping to 0.
-                    this.dashIndex = ((index == this.GetDashPen().GetDashPattern().Length - 1) ? 0 : (index + 1));
+                    this.dashIndex = ((index >= this.GetDashPen().GetDashPattern().Length - 1) ? 0 : (index + 1));
                     this.remainingDash = 0f;
                 }
                 System.Drawing.PointF point = GeometryHelper3.PointAlong(start, end, dashLength);
@@ -212,7 +212,7 @@ internal sealed class DashedPathTracer : DashedStrokeConverter {
         }
         else
         {
-            if (!MathUtil.IsZero(this.remainingDash) & isFirst)
+            if (!MathUtil.IsZero(this.remainingDash) & isFirst & this.CurrentState().IsContinuous())
             {
                 result = this.remainingDash;
             }
