@@ -85,6 +85,7 @@ internal sealed class DashedPathVisitor : NodeVisitor5
 				this.GetStroke().eiae(1f);
 			}
 			shape.GetPath().cmcr(this);
+			this.FlushFigure();
 			return this.dogi();
 		}
 		catch
@@ -157,9 +158,9 @@ internal sealed class DashedPathVisitor : NodeVisitor5
 		float travelled = 0f;
 		float length = GeometryHelper2.PointDistance(start, end);
 		bool isFirst = true;
-		while (travelled < length)
+		while (travelled < length && !MathUtil.adye(length, travelled))
 		{
-			for (int i = this.GetStartIndex(isFirst); i < this.GetDashStroke().eias().Length; i++)
+			for (int i = this.GetStartIndex(isFirst); i < System.Math.Max(1, this.GetDashStroke().eias().Length); i++)
 			{
 				if (MathUtil.adye(length, travelled))
 				{
@@ -179,7 +180,7 @@ internal sealed class DashedPathVisitor : NodeVisitor5
 				{
 					// A dash that ends exactly at the segment end advances the pattern, wrapping
 					// to 0 after the last entry.
-					this.dashIndex = ((i == this.GetDashStroke().eias().Length - 1) ? 0 : (i + 1));
+					this.dashIndex = ((i >= this.GetDashStroke().eias().Length - 1) ? 0 : (i + 1));
 					this.remainingDash = 0f;
 				}
 				System.Drawing.PointF next = GeometryHelper2.OffsetTowardPoint(start, end, dashLength);
@@ -223,7 +224,7 @@ internal sealed class DashedPathVisitor : NodeVisitor5
 			// one dash.
 			result = length;
 		}
-		else if (!MathUtil.adyg(this.remainingDash) & isFirst)
+		else if (!MathUtil.adyg(this.remainingDash) & isFirst & this.dogh().cvtw())
 		{
 			result = this.remainingDash;
 		}
