@@ -68,7 +68,12 @@ internal sealed class DashedStrokeBuilder : IAcceptanceRule
 
         dashEnd = 0d;
         patternIndex = 0;
-        while (dashEnd < totalLength)
+        float patternLength = 0f;
+        foreach (float entry in dashPattern)
+        {
+            patternLength += entry;
+        }
+        while (dashEnd < totalLength && stroke.ceea() * patternLength > 0f)
         {
             PathFigure figure;
             // Pattern entries are multiples of the stroke width; a pattern of {3,1} at width 2
@@ -249,7 +254,7 @@ internal sealed class DashedStrokeBuilder : IAcceptanceRule
     private PointF GetPointAt(double distance)
     {
         double pointDistance = 0d;
-        PointF end = sourcePoints[0];
+        PointF end = sourcePoints[sourcePoints.Length - 1];
         PointF start = end;
 
         for (int n = 0; n < sourcePoints.Length; ++n)
