@@ -12,6 +12,8 @@ internal sealed class DataChunk : ChunkBase
         flags = d.ReadInt32();
 
         var e = d.ReadInt32();
+        d.ReadInt32();
+        d.ReadInt32();
 
         // The stored length counts eight bytes beyond the payload, so a length of 108 reads 100
         // payload bytes.
