@@ -216,7 +216,7 @@ internal class DateFormatter
         string wait = format.Substring(indexInBuilder).ToUpper();
         // The first match in array order wins, so MONTH must stay before MON or it could never
         // match.
-        string[] accept = {"/", "WK", "MONTH", "MON", "DD"};
+        string[] accept = {"WK", "MONTH", "MON", "DD"};
         int te = this.AppendSpecialToken(wait, accept, false);
         if (te <= 0)
         {
