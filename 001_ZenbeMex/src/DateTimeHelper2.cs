@@ -203,7 +203,7 @@ internal static class DateTimeHelper2
 		int num = d.GetStart();
 		// The prefix and suffix come from the string table; a match needs '/' first and at least 9
 		// characters.
-		if (d[num] == '/' && d.GetLength() >= 9 && CharSpanExtensions.StartsWith(d, StringTable.GetString(1247189161)) && CharSpanExtensions.EndsWith(d, StringTable.GetString(1247189156)) && TryParseJsonDateValue(d, e, out x))
+		if (d.GetLength() >= 9 && d[num] == '/' && CharSpanExtensions.StartsWith(d, StringTable.GetString(1247189161)) && CharSpanExtensions.EndsWith(d, StringTable.GetString(1247189156)) && TryParseJsonDateValue(d, e, out x))
 		{
 			return true;
 		}
