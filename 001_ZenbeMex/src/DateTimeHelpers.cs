@@ -197,7 +197,7 @@ internal static class DateTimeHelpers
 
     internal static DateTime ParseDate(string text)
     {
-        if (TryParseTicksDate(new CharSegment(text), ModeKind.RoundtripKind, out DateTime result))
+        if (!string.IsNullOrEmpty(text) && TryParseTicksDate(new CharSegment(text), ModeKind.RoundtripKind, out DateTime result))
             return result;
 
         return DateTime.MinValue;
