@@ -25,6 +25,6 @@ internal struct DebugInfo
         // Result appears both as its integer value and as its name. Flags is not included.
         return string.Format(
             StringTable.Get(1246020930),
-            new object[] { (int)Result, Result.ToString(), Context.ToInt32(), Source.ToInt32(), Target.ToInt32(), Position });
+            new object[] { (int)Result, Result.ToString(), Context.ToInt64(), Source.ToInt64(), Target.ToInt64(), Position });
     }
 }
