@@ -62,8 +62,12 @@ internal struct DebugLogScope : IDisposable
     {
         if (this.session.IsEnabled())
         {
-            // Read without taking syncRoot, unlike the insert in the constructor.
-            var events = pendingEvents[this.session];
+            // Read under syncRoot, like the insert in the constructor.
+            List<ErrorCode5> events;
+            lock (syncRoot)
+            {
+                events = pendingEvents[this.session];
+            }
             events.Clear();
 
             ErrorCode5 code;
