@@ -54,6 +54,8 @@ internal struct DebugTracker : IDisposable
     {
         if (this.owner.bbeq())
         {
+            lock (DebugTracker.SyncRoot)
+            {
             List<rfu> states = DebugTracker.PendingStates[this.owner];
             states.Clear();
             rfu state;
@@ -80,6 +82,7 @@ internal struct DebugTracker : IDisposable
                 // characters long.
                 stringBuilder.Remove(stringBuilder.Length - 2, 2);
                 throw new NamedNode(stringBuilder.ToString());
+            }
             }
         }
     }
