@@ -156,14 +156,14 @@ internal static partial class DecimalStringConverter
         // 10^count before the second group is added, and any further digits are ignored.
         count = Math.Min(remaining, 9);
         remaining -= count;
-        mantissa = ReadDigits(digits, count);
+        mantissa = ReadDigits(digits.Slice(position), count);
 
         if (remaining > 0)
         {
             count = Math.Min(remaining, 9);
             remaining -= count;
             uint scale = (uint)(PowersOfTen[count - 1] >> (64 - PowerShifts[count - 1]));
-            mantissa = Multiply((uint)mantissa, scale) + ReadDigits(digits.SliceFrom(9), count);
+            mantissa = Multiply((uint)mantissa, scale) + ReadDigits(digits.Slice(position + 9), count);
         }
 
         // The decimal exponent is the buffer length minus the digits actually consumed into the
