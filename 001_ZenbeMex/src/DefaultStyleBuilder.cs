@@ -201,7 +201,7 @@ internal sealed partial class DefaultStyleBuilder
     private Style GetOrCreateParagraphStyle(string className)
     {
         string name = className;
-        var list = this.definitionReader.ahvv(StringTable.cgza(1247024177));
+        var list = this.definitionReader.ahvv(StringTable.cgza(1247024177), name);
         bool flag = false;
         foreach (var item in list)
         {
@@ -911,7 +911,7 @@ internal sealed partial class DefaultStyleBuilder
             var options = StyleCollection.fixd().fixf()[style2.StyleIdentifier];
             if (options != null)
             {
-                style2.Locked = options.GetIsSemiHidden();
+                style2.SemiHidden = options.GetIsSemiHidden();
                 style2.IsQuickStyle = options.GetIsQuickStyle();
                 style2.Priority = options.GetPriority();
             }
