@@ -57,6 +57,11 @@ internal sealed class DeflateBlockReader : RecordReaderBase
                 {
                     short next = reader.ReadShort();
                     count++;
+                    while (next == firstMarker && next != secondMarker)
+                    {
+                        next = reader.ReadShort();
+                        count++;
+                    }
                     if (next == secondMarker)
                         break;
                 }
