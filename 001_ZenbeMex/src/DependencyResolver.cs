@@ -326,13 +326,13 @@ internal sealed class SynthesisBuffer
 	}
 
 	/// <summary>
-	/// Copies the row at offset+from-1, the last filled row, into rows from..to-1.
+	/// Copies the row at offset+from-1, the last filled row, into rows offset+from..offset+to-1.
 	/// </summary>
 	private static void ReplicateRows(byte[][] rows, int offset, int width, int from, int to)
 	{
 		for (int i = from; i < to; i++)
 		{
-			ArrayFactory.azaj(rows, offset + from - 1, rows, i, 1, width);
+			ArrayFactory.azaj(rows, offset + from - 1, rows, offset + i, 1, width);
 		}
 	}
 }
