@@ -72,6 +72,10 @@ internal sealed partial class DeviceNotifier : IIndexLookup
             NotifierEntry entry = _entries.Find(key);
             if (entry != null)
             {
+                if (usesInterop)
+                {
+                    interopIndex++;
+                }
                 entry.SetActive(true);
                 continue;
             }
@@ -348,11 +352,14 @@ internal sealed partial class DeviceNotifier : IIndexLookup
         {
             known = _entries.Find(key) != null;
         }
-        // An unknown handle triggers a full Refresh before the second lookup; Refresh itself runs
-        // outside the lock.
+        // An unknown handle triggers a full Refresh before the second lookup; Refresh runs under
+        // the lock.
         if (!known)
         {
-            Refresh();
+            lock (_locker)
+            {
+                Refresh();
+            }
         }
         lock (_locker)
         {
