@@ -273,7 +273,7 @@ internal static class DictCodec {
         byte b1 = source.bkoq();
         byte b2 = source.bkoq();
         // Reads the two bytes big-endian.
-        source.bkoq(b1 << 8 | b2);
+        source.bkoq((int)(short)(b1 << 8 | b2));
     }
 
     private static void WriteShortInt(ByteWriter writer, int value) {
