@@ -144,7 +144,7 @@ internal abstract class DiffEngine
 
     /// <summary>
     /// Removes matching token pairs from the end of a block, one pair at a time, until either side
-    /// is empty. Two separators count as equal when either of them is whitespace. Other tokens must
+    /// is empty. Two separators count as equal when both of them are whitespace. Other tokens must
     /// have the same id.
     /// </summary>
     private void TrimTrailingEqualTokens(DiffBlock interval)
@@ -159,7 +159,7 @@ internal abstract class DiffEngine
 
             bool equal;
             if (oldToken.IsSeparator() && newToken.IsSeparator())
-                equal = oldToken.IsWhitespace() || newToken.IsWhitespace();
+                equal = oldToken.IsWhitespace() && newToken.IsWhitespace();
             else
                 equal = oldToken.Id == newToken.Id;
 
