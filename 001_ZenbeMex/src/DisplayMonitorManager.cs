@@ -82,6 +82,7 @@ internal sealed class DisplayMonitorManager : DisplayMonitorBase
                 if ((adapter.bvxg & DeviceStateFlags.AttachedToDesktop) != 0)
                 {
                     DeviceMode devMode = new DeviceMode();
+                    currentSettings = null;
 
                     // Current settings first, registry settings as fallback.
                     if (NativeDisplay.fcdu(adapter.bvxe.ToString(), DisplayModeIndex.CurrentSettings, devMode, 0) ||
@@ -103,6 +104,11 @@ internal sealed class DisplayMonitorManager : DisplayMonitorBase
                                                            (float)devMode.cxra);
 
                         isPreferredAdapter(adapter, ref isPrimary);
+                    }
+
+                    if (currentSettings == null)
+                    {
+                        continue;
                     }
 
                     // The mode index restarts at 0 for each adapter. The same DeviceMode instance
