@@ -527,6 +527,7 @@ internal sealed partial class DoclingVisitor : DocumentVisitor
 
     private void ExportTextBox(ShapeBase s)
     {
+        ShapeBase previousShape = this.currentShape;
         this.currentShape = s;
         this.builder.AddParagraphBreak();
         for (Node n = s.FirstChild; n != null; n = n.NextSibling)
@@ -534,7 +535,7 @@ internal sealed partial class DoclingVisitor : DocumentVisitor
             n.Accept(this);
         }
         this.builder.MovePastBoundary();
-        this.currentShape = null;
+        this.currentShape = previousShape;
     }
 
     private void ExportGroupShape(ShapeBase d)
