@@ -153,14 +153,17 @@ internal sealed partial class DocumentConverter : IDocumentMergerPlugin, IDocume
                     imageData.Seek(0, SeekOrigin.Begin);
 
                     var writer = new PageDocumentWriter(outputStream, properties);
-                    var bitmap = new Bitmap2(imageData);
-                    // The page size in points comes from the pixel size at a resolution chosen
-                    // from that size. The image below is stretched to the full page, so it fills
-                    // the page exactly.
-                    uint resolution = ImageMetrics.GetResolution(new Size(bitmap.GetWidth(), bitmap.GetHeight()));
-                    var page = new LayoutItem2(
-                        System.Convert.ToInt32(UnitConverter4.PixelsToPoints(bitmap.GetWidth(), resolution)),
-                        System.Convert.ToInt32(UnitConverter4.PixelsToPoints(bitmap.GetHeight(), resolution)));
+                    LayoutItem2 page;
+                    using (var bitmap = new Bitmap2(imageData))
+                    {
+                        // The page size in points comes from the pixel size at a resolution chosen
+                        // from that size. The image below is stretched to the full page, so it
+                        // fills the page exactly.
+                        uint resolution = ImageMetrics.GetResolution(new Size(bitmap.GetWidth(), bitmap.GetHeight()));
+                        page = new LayoutItem2(
+                            System.Convert.ToInt32(UnitConverter4.PixelsToPoints(bitmap.GetWidth(), resolution)),
+                            System.Convert.ToInt32(UnitConverter4.PixelsToPoints(bitmap.GetHeight(), resolution)));
+                    }
 
                     var group = new GroupShape4(null);
                     page.AppendChild(group);
@@ -337,7 +340,9 @@ internal sealed partial class DocumentConverter : IDocumentMergerPlugin, IDocume
             else
                 quality = optionsList
                     .Where(DelegateCache.OptionsFilter ?? (DelegateCache.OptionsFilter = DelegateCache.Instance.IsSpecified))
-                    .Max(DelegateCache.OptionsSelector ?? (DelegateCache.OptionsSelector = DelegateCache.Instance.SelectQuality));
+                    .Select(DelegateCache.OptionsSelector ?? (DelegateCache.OptionsSelector = DelegateCache.Instance.SelectQuality))
+                    .DefaultIfEmpty((byte)100)
+                    .Max();
 
             var outputStream = new MemoryStream();
             var properties = new ShapeProperties(s_layoutContext);
