@@ -170,13 +170,13 @@ internal sealed class DocumentConverterVisitor : global::ZenbeMex.DocumentVisito
     public override global::ZenbeMex.VisitorAction VisitFieldStart(global::ZenbeMex.Fields.FieldStart fieldStart)
     {
         fieldStack.Push(fieldStart);
-        afterSeparator = false;
+        afterSeparator = afterSeparator && fieldStack.Count > 1;
         return global::ZenbeMex.VisitorAction.Continue;
     }
 
     public override global::ZenbeMex.VisitorAction VisitFieldSeparator(global::ZenbeMex.Fields.FieldSeparator fieldSeparator)
     {
-        afterSeparator = true;
+        afterSeparator = afterSeparator || fieldStack.Count <= 1;
         return global::ZenbeMex.VisitorAction.Continue;
     }
 
@@ -185,7 +185,7 @@ internal sealed class DocumentConverterVisitor : global::ZenbeMex.DocumentVisito
     /// </summary>
     public override global::ZenbeMex.VisitorAction VisitFieldEnd(global::ZenbeMex.Fields.FieldEnd fieldEnd)
     {
-        afterSeparator = false;
+        afterSeparator = afterSeparator && fieldStack.Count > 1;
         fieldStack.Pop();
         return global::ZenbeMex.VisitorAction.Continue;
     }
