@@ -31,7 +31,7 @@ internal sealed class DocumentEncryptor : lsg {
         this.userKey = DocumentEncryptor.ComputeUserKey(userBytes, userSalt, this.fileKey, algorithms);
         this.ownerValue = DocumentEncryptor.ComputeOwnerValue(ownerBytes, ownerSalt, this.userValue, algorithms);
         this.ownerKey = DocumentEncryptor.ComputeOwnerKey(ownerBytes, ownerSalt, this.userValue, this.fileKey, algorithms);
-        this.permsValue = DocumentEncryptor.ComputePermissions(permissions, this.fileKey);
+        this.permsValue = DocumentEncryptor.ComputePermissions(this.permissions, this.fileKey);
     }
 
     /// <summary>
