@@ -491,7 +491,9 @@ internal sealed class DocumentHtmlWriter
 
             case NodeType.FieldStart:
                 fieldStarts.Push((FieldStart)node);
-                // A single flag serves all nesting levels, and it is reset on every start and end.
+                // The flag is saved for the enclosing level on every start and restored on the
+                // matching end.
+                separatorStates.Push(afterFieldSeparator);
                 afterFieldSeparator = false;
                 break;
 
@@ -503,7 +505,7 @@ internal sealed class DocumentHtmlWriter
                 // An unmatched FieldEnd makes Pop throw InvalidOperationException on an empty
                 // stack.
                 fieldStarts.Pop();
-                afterFieldSeparator = false;
+                afterFieldSeparator = separatorStates.Pop();
                 break;
 
             default:
@@ -575,4 +577,5 @@ internal sealed class DocumentHtmlWriter
     private bool afterFieldSeparator;
 
     private readonly System.Collections.Generic.Stack<FieldStart> fieldStarts = new System.Collections.Generic.Stack<FieldStart>();
+    private readonly System.Collections.Generic.Stack<bool> separatorStates = new System.Collections.Generic.Stack<bool>();
 }
