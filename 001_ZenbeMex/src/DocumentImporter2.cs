@@ -237,7 +237,6 @@ internal static class DocumentImporter2
 		ContextHolder2 holder = new ContextHolder2();
 		ReadFieldAttributes(context);
 		ReadFieldContent(context, holder);
-		context.GetFields().Add(holder);
 	}
 
 	private static void ReadFieldAttributes(DocumentContext3 context)
