@@ -44,9 +44,9 @@ internal sealed partial class EntryCache
         long targetKey = GetKey(navigator.GetCurrentKey());
         NodeNavigator2 walker = new NodeNavigator2(navigator);
         walker.Reset();
-        // Becomes false if the current entry's key is passed on the way to the target, meaning the
-        // target lies after the current entry.
-        bool forward = true;
+        // False if the current entry's key is at the start or is passed on the way to the target,
+        // meaning the target lies after the current entry.
+        bool forward = GetKey(walker.GetCurrentKey()) != GetCurrentEntry().GetKey();
         long kay = GetKey(walker.GetCurrentKey());
         while (kay != targetKey)
         {
