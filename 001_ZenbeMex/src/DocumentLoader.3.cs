@@ -12,6 +12,7 @@ internal sealed partial class DocumentLoader
 	private readonly IServiceProvider serviceProvider;
 	private NodeResolver resolver;
 	private ExecutionContext reader;
+	private readonly HashSet<long> chainOffsets = new HashSet<long>();
 
 	public DocumentLoader(IStringSet labels, EncryptionTransformer transformer, ExecutionContext reader, IServiceProvider serviceProvider)
 	{
@@ -68,6 +69,7 @@ internal sealed partial class DocumentLoader
 		valueMap.Clear();
 		resolver = null;
 		entries.Clear();
+		chainOffsets.Clear();
 
 		try
 		{
@@ -175,6 +177,7 @@ internal sealed partial class DocumentLoader
 				long offset = entries[i].efdj();
 				if (offset != -1L)
 				{
+					chainOffsets.Clear();
 					ReadSection(offset, true);
 				}
 			}
@@ -185,6 +188,10 @@ internal sealed partial class DocumentLoader
 
 	private void ReadSection(long offset, bool followChain)
 	{
+		if (followChain && !chainOffsets.Add(offset))
+		{
+			return;
+		}
 		StoredRecord2 record = Reader().ejso(offset);
 		valueMap.AddAll(record.cbkx());
 		valueMap.AddAll(record.cbkw());
@@ -211,9 +218,10 @@ internal sealed partial class DocumentLoader
 			entries.Add(first);
 		}
 		tkm current = first;
+		HashSet<long> seen = new HashSet<long>();
 		while (current != null && current.efde() != -1L)
 		{
-			if (!Reader().ejsl(current.efde(), valueMap))
+			if (!seen.Add(current.efde()) || !Reader().ejsl(current.efde(), valueMap))
 			{
 				throw new InvalidOperationException(StringTable2.Lookup(-2077025965));
 			}
@@ -233,11 +241,11 @@ internal sealed partial class DocumentLoader
 		valueMap.Clear();
 		NamedItemCollection trailer = null;
 		List<long> offsets = new List<long>();
-		try
+		while (!Reader().ejsm())
 		{
-			while (!Reader().ejsm())
+			long position = Reader().ejsl();
+			try
 			{
-				long position = Reader().ejsl();
 				ChoiceSetFive kind = Reader().ejsq();
 				if (kind == ChoiceSetFive.IndirectObject || kind == ChoiceSetFive.Dictionary)
 				{
@@ -262,17 +270,17 @@ internal sealed partial class DocumentLoader
 						trailer = collection;
 					}
 				}
-
-				// If a token consumed nothing, the scan moves one byte on so it cannot loop
-				// forever.
-				if (Reader().ejsl() == position)
-				{
-					Reader().ejsl(Reader().ejsl() + 1L);
-				}
 			}
-		}
-		catch (FormatException)
-		{
+			catch (FormatException)
+			{
+			}
+
+			// If a token consumed nothing, the scan moves one byte on so it cannot loop
+			// forever.
+			if (Reader().ejsl() == position)
+			{
+				Reader().ejsl(Reader().ejsl() + 1L);
+			}
 		}
 		if (trailer != null)
 		{
