@@ -26,6 +26,8 @@ internal sealed class DocumentLoader
     internal DocumentLoader(Stream stream, Document document, LoadOptions options)
     {
         tempFiles = new TempFileManager(options.TempFolder);
+        try
+        {
         // Only package formats are accepted. Zipped formats are opened with the temp file manager
         // and, if the document has a warning callback, an adapter for it. Flat formats use
         // FlatOpcReader. Any other load format throws.
@@ -56,6 +58,12 @@ internal sealed class DocumentLoader
         // Signatures are collected while the loader is constructed, before FinalizeDocument loads
         // any other part.
         this.LoadSignatures();
+        }
+        catch
+        {
+            tempFiles.aqbe();
+            throw;
+        }
     }
 
     /// <summary>
