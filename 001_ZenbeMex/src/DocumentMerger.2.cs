@@ -293,7 +293,7 @@ internal sealed class DocumentMerger
         {
             RevisionGroup revisionGroup = (RevisionGroup)revisionPair.GetFirst();
             RevisionGroup revisionGroup2 = (RevisionGroup)revisionPair.GetSecond();
-            string text = revisionGroup.Text.Trim();
+            string text = DocumentMerger.GetMatchText(revisionGroup);
             int num = text.Length;
             int num2 = revisionGroup.Text.IndexOf(text, StringComparison.Ordinal);
             int num3 = revisionGroup2.Text.IndexOf(text, StringComparison.Ordinal);
