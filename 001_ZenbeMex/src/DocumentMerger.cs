@@ -360,7 +360,7 @@ internal sealed class DocumentMerger
 				RevisionGroup delGroup = (RevisionGroup)group.aehd();
 				RevisionGroup insGroup = (RevisionGroup)group.aehe();
 
-				string commonText = delGroup.Text.Trim();
+				string commonText = GetRevisionKey(delGroup);
 				int commonTextLength = commonText.Length;
 				int start1 = delGroup.Text.IndexOf(commonText, StringComparison.Ordinal);
 				int start2 = insGroup.Text.IndexOf(commonText, StringComparison.Ordinal);
