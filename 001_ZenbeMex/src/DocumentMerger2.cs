@@ -67,9 +67,8 @@ internal sealed class DocumentMerger2
 
 	private void AppendSections()
 	{
-		// Stays null until a section that unlinks; a later linked section before that would throw
-		// when reading it.
-		UniqueSet<HeaderFooterType> unlinkedTypes = null;
+		// Stays empty until a section that unlinks; a linked section before that removes nothing.
+		UniqueSet<HeaderFooterType> unlinkedTypes = new UniqueSet<HeaderFooterType>();
 		FieldTypeFilter filter = new FieldTypeFilter(new FieldType[1] { FieldType.FieldNumPages });
 		// Destination sections get the same page-count field processing as each imported section.
 		ProcessHeadersFooters(DestinationDocument(), filter);
