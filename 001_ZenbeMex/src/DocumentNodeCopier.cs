@@ -58,14 +58,15 @@ internal static partial class DocumentNodeCopier
             switch (GetMarkupKind(node))
             {
                 case NodeKind2.Node:
-                    result = ImportParagraph(node, r, importer);
+                    ZenbeMex.Node target = r ?? refNode;
+                    result = ImportParagraph(node, target, importer);
 
-                    // When the node after r is a Body, the paragraph ended its section. r becomes
-                    // the new refNode and is reset, so the next solid node starts a fresh
-                    // placement.
-                    if (GetNextNode(r).NodeType == ZenbeMex.NodeType.Body)
+                    // When the node after target is a Body, the paragraph ended its section.
+                    // target becomes the new refNode and r is reset, so the next solid node
+                    // starts a fresh placement.
+                    if (GetNextNode(target).NodeType == ZenbeMex.NodeType.Body)
                     {
-                        refNode = r;
+                        refNode = target;
                         r = null;
                     }
 
