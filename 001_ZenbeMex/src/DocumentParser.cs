@@ -59,6 +59,7 @@ internal static class DocumentParser
             {
                 // This child type is only reported as data loss.
                 context.Warn(WarningType.DataLoss, true, StringTable.GetString(1247335763));
+                reader.Skip();
             }
             else
             {
