@@ -255,8 +255,8 @@ internal sealed class DocumentPropertiesSerializer
                     break;
                 case 0x0016:
                     SetBuiltInProperty(StringTable2.Lookup(-2076321788), prop.GetValue(), PropertyType.Boolean);
-                    // The cast assumes this value is a boolean; any other type throws here.
-                    mHyperlinksChanged = (bool)prop.GetValue();
+                    // A value that is not a boolean counts as false.
+                    mHyperlinksChanged = prop.GetValue() is bool && (bool)prop.GetValue();
                     break;
                 default:
                     Warn(StringTable2.Lookup(-2076342760), new object[] { prop.GetId() });
@@ -299,7 +299,7 @@ internal sealed class DocumentPropertiesSerializer
                     byte[] buf = (byte[])prop.GetValue();
 
                     // The byte array is read as unicode null-terminated string
-                    mBuiltInProps.HyperlinkBase = Encoding.Unicode.GetString(buf, 0, buf.Length - 2);
+                    mBuiltInProps.HyperlinkBase = Encoding.Unicode.GetString(buf, 0, Math.Max(0, buf.Length - 2));
                 }
                 else if (prop.GetValue() is string)
                 {
