@@ -159,8 +159,8 @@ internal sealed partial class DocumentRangeCursor : IDocumentElement, ICharReade
             return false;
 
         // A marker is recognised only when the whole pattern starts at this exact index; the cheap
-        // first-character and length checks come before IndexOf.
-        isMarker = ((currentText[charIndex] == MarkerPattern[0]) && ((charIndex + MarkerPattern.Length) <= currentText.Length) && (currentText.IndexOf(MarkerPattern, StringComparison.Ordinal) == charIndex));
+        // first-character and length checks come before the full comparison.
+        isMarker = ((currentText[charIndex] == MarkerPattern[0]) && ((charIndex + MarkerPattern.Length) <= currentText.Length) && (String.CompareOrdinal(currentText, charIndex, MarkerPattern, 0, MarkerPattern.Length) == 0));
         if (isMarker)
         {
             // Skips the rest of the marker, so the whole pattern counts as one character.
