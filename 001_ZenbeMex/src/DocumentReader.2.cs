@@ -482,7 +482,7 @@ internal sealed class DocumentReader
 				context.WarnUnsupportedAttribute(StringTable2.Lookup(-2076304274), context.GetReader().GetLocalName());
 		}
 
-		// No MoveToElement precedes this loop, unlike the other readers.
+		context.GetReader().MoveToElement();
 		while (context.GetReader().ReadNextChild(StringTable2.Lookup(-2076325595)))
 		{
 			if (context.GetReader().GetLocalName() == StringTable2.Lookup(-2076887490))
