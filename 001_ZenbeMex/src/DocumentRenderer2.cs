@@ -200,6 +200,7 @@ internal sealed class DocumentRenderer2 : DocumentVisitor4
 		BlockData page = new BlockData(pageSize, horizontalResolution, !isWide);
 		this.output = new FontProvider2(page, options);
 		this.listener.auoy(page.aadv(), this.output);
+		this.EnsureCommentLayout(options.GetCommentDisplayMode());
 		if (behindText != null)
 		{
 			float dx;
@@ -652,11 +653,11 @@ internal sealed class DocumentRenderer2 : DocumentVisitor4
 		this.nodeTracker.acqt(parameter);
 		// A continued cell lays out its next part only after this part's groups are closed and its
 		// clip entry is popped.
-		this.VisitFollowingCell(parameter);
 		if (parameter.HasDrawableBorders())
 		{
 			this.clipBounds.Pop();
 		}
+		this.VisitFollowingCell(parameter);
 	}
 
 	private void VisitFollowingCell(BorderLayoutItem endParameter)
