@@ -131,7 +131,10 @@ internal sealed class DocumentSaveVisitor : DocumentVisitor
 			this.mathShapeConverter.ReplaceAllMathWithShapes();
 			this.fieldEquationTracker.Process();
 			this.equationFieldMover.RemoveMovedNodes();
-			this.tableLayoutFixer.ApplyPendingRowRemovals();
+			foreach (TableLayoutFixer2 fixer in this.tableLayoutFixers)
+			{
+				fixer.ApplyPendingRowRemovals();
+			}
 		}
 	}
 
@@ -184,6 +187,7 @@ internal sealed class DocumentSaveVisitor : DocumentVisitor
 		this.fieldStateTracker = new FieldStateTracker(this.GetWarningCallback(), this.context.GetSaveFormat());
 		this.mathMatrixVisitor = new MathMatrixVisitor(d);
 		this.tableLayoutFixer = new TableLayoutFixer2(this.exportFlags, this.context);
+		this.tableLayoutFixers.Add(this.tableLayoutFixer);
 		this.saveScope.Process(d, this.bookmarkRegistry);
 		// fontNames is null unless fonts are collected. EndDocument reads it only under the same
 		// condition.
@@ -1127,7 +1131,7 @@ internal sealed class DocumentSaveVisitor : DocumentVisitor
 		// A paragraph carrying key 1440 whose drop cap position is None is folded into the next
 		// paragraph. Its children are moved to the front of that paragraph, with runs taking the
 		// next paragraph's first-run properties, or its paragraph-mark properties when it has no
-		// runs. Prepending the current first child each time keeps the original order, and this
+		// runs. Prepending the current last child each time keeps the original order, and this
 		// paragraph is removed only if a next paragraph exists.
 		if (format.HasKey(1440) && format.GetDropCap() == DropCapPosition.None)
 		{
@@ -1136,7 +1140,7 @@ internal sealed class DocumentSaveVisitor : DocumentVisitor
 			{
 				while (d.HasChildNodes)
 				{
-					Node firstChild = d.FirstChild;
+					Node firstChild = d.LastChild;
 					if (firstChild != null && firstChild.NodeType == NodeType.Run)
 					{
 						((Run)firstChild).SetRunProperties((paragraph.GetFirstRun() != null) ? paragraph.GetFirstRun().GetRunProperties() : paragraph.GetBreakRunProperties());
@@ -1391,6 +1395,9 @@ internal sealed class DocumentSaveVisitor : DocumentVisitor
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private readonly IdTracker idTracker = new IdTracker();
+
+	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+	private readonly List<TableLayoutFixer2> tableLayoutFixers = new List<TableLayoutFixer2>();
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private readonly Stack<Table> tableStack = new Stack<Table>();
