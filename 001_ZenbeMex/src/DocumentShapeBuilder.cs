@@ -622,9 +622,9 @@ internal static partial class DocumentShapeBuilder
         double position = ((inNode.eppv().aclb() || inNode.eppv().ackk() != 0) ? 0.0 : UnitConverter.dpsa((double)inNode.eppv().ackm()));
         tabStopCollection.Add(new TabStop(position, TabAlignment.Left, TabLeader.None));
         paragraph.fhfa().emkm(tabStopCollection);
-        // This changes the document-wide default tab stop, so the last paragraph processed decides
-        // its value.
-        if (tabStopCollection[0].Position >= 0.0)
+        // This changes the document-wide default tab stop, so the last paragraph processed with a
+        // positive tab position decides its value.
+        if (tabStopCollection[0].Position > 0.0)
         {
             ((Document)paragraph.Document).DefaultTabStop = tabStopCollection[0].Position;
         }
