@@ -29,9 +29,9 @@ internal sealed class DocumentSplitter
         this.partIndex = partIndex;
 
         // The content element is the second child of the root returned by ciyu(). If that child is
-        // named "body", the constructor throws and treats the document as empty.
+        // not named "body", the constructor throws and treats the document as empty.
         contentElement = (ContainerNode) this.document.ciyu().ejhj()[1];
-        if (contentElement.ejhi() == "body")
+        if (contentElement.ejhi() != "body")
             throw new InvalidOperationException("The document is empty.");
 
         largeElements = new List<ContainerNode>();
@@ -129,7 +129,7 @@ internal sealed class DocumentSplitter
         contents.Append(GetPage().dgca());
 
         foreach (PageEntry run in GetEntries())
-            contents.Append(run.bjaa());
+            contents.Append(run.bjad());
 
         return contents.ToString();
     }
@@ -149,7 +149,7 @@ internal sealed class DocumentSplitter
     /// </summary>
     private void CollectLargeElements(ContainerNode element)
     {
-        if (element.ejhi() == "colgroup")
+        if (element.ejhi() == "p")
         {
             if (element.ejhj().aqor() == 1 && (element.ejhj()[0] is TextNode))
             {
