@@ -176,7 +176,6 @@ internal sealed partial class DocumentTransformer : VisitorChain
         // instead.
         copy.SetTransform(new TransformMatrix());
         copy.SetImageBounds(combined.Transform(image.GetOriginalBounds()));
-        copy.GetImageBounds().Transform(combined);
         return copy;
     }
     private static BrushTarget TransformFill(BrushTarget brush, TransformMatrix transform)
@@ -197,9 +196,9 @@ internal sealed partial class DocumentTransformer : VisitorChain
         {
             return null;
         }
-        // Only the M11 magnitude scales the width, so a stretch in Y alone leaves the width
-        // unchanged.
-        float scale = System.Math.Abs(transform.GetM11());
+        // Only the length of the mapped X axis scales the width, so a stretch in Y alone leaves the
+        // width unchanged.
+        float scale = (float)System.Math.Sqrt(transform.GetM11() * transform.GetM11() + transform.GetM12() * transform.GetM12());
         NodeWriter2 copy = stroke.Clone();
         copy.SetFill(TransformFill(stroke.GetFill(), transform));
         copy.SetWidth(copy.GetWidth() * scale);
