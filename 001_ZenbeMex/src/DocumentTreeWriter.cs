@@ -872,13 +872,6 @@ internal sealed partial class DocumentTreeWriter : INodeVisitor
 				{
 					sectionClone.fcoa(story.NextSibling, null, storyClone);
 				}
-				foreach (ZenbeMex.Node child in section.GetChildNodes(ZenbeMex.NodeType.Any, false))
-				{
-					if (child != story)
-					{
-						sectionClone.AppendChild(child.Clone(true));
-					}
-				}
 				section = (Section)section.NextSibling;
 				story = endSection.FirstChild;
 				start = ((CompositeNode)story).FirstChild;
