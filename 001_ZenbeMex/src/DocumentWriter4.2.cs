@@ -52,7 +52,7 @@ internal sealed partial class DocumentWriter4
     /// <summary>
     /// Charsets treated as Far East. A resolved font with one of these needs no replacement.
     /// </summary>
-    static readonly System.Collections.Generic.List<int> farEastCharsets = new System.Collections.Generic.List<int>(new[] { 80, 128, 134, 136 });
+    static readonly System.Collections.Generic.List<int> farEastCharsets = new System.Collections.Generic.List<int>(new[] { 128, 129, 134, 136 });
 
     static readonly char[] lineBreakChars = new[] { '\r', '\n' };
     internal static void Reset()
@@ -1306,7 +1306,7 @@ internal sealed partial class DocumentWriter4
         if (rowLeftIndent <= RowMaxWidth)
             return;
 
-        if (verticalMarginCellIndex > 0 && verticalMarginCellIndex < tgl.dhug())
+        if (verticalMarginCellIndex >= 0 && verticalMarginCellIndex < tgl.dhug())
         {
             CellProperties margCell = tgl[verticalMarginCellIndex];
             int marginWidth = margCell.agvq().fitv();
