@@ -69,6 +69,16 @@ internal sealed class DocumentWriter4 : WriterVisitor
 	private bool isPreserveSpacingNeeded;
 	private TableAlignment? savedTableAlignment;
 
+	// Table settings of enclosing tables, restored when a nested table ends
+	private sealed class TableState
+	{
+		public float TableWidth, RowWidth, MarginWidth;
+		public float? LeftIndent, CellSpacing;
+		public bool PreserveSpacing, TableRow;
+		public TableAlignment? Alignment;
+	}
+	private readonly Stack<TableState> tableStateStack = new Stack<TableState>();
+
 	// Last text style, used when no style is given
 	private TextStyle savedTextBoxStyle;
 	private bool isTableRow;
@@ -323,6 +333,7 @@ internal sealed class DocumentWriter4 : WriterVisitor
 		document.RemoveAllChildren();
 		isDocumentRestrictionsApplied = false;
 		isEastAsianTextUsed = false;
+		footnoteNumberHack = null;
 
 		document.CompatibilityOptions.SplitPgBreakAndParaMark  = true;
 		document.CompatibilityOptions.FootnoteLayoutLikeWW8    = true;
@@ -651,6 +662,7 @@ internal sealed class DocumentWriter4 : WriterVisitor
 
 	public void BeginTable(PropertyBag3 p_style)
 	{
+		tableStateStack.Push(new TableState { TableWidth = currentTableWidth, RowWidth = currentRowWidth, MarginWidth = currentTableMarginWidth, LeftIndent = savedLeftIndent, CellSpacing = savedTableCellSpacing, PreserveSpacing = isPreserveSpacingNeeded, TableRow = isTableRow, Alignment = savedTableAlignment });
 		currentTableWidth = 0;
 		isPreserveSpacingNeeded = false;
 
@@ -742,6 +754,16 @@ internal sealed class DocumentWriter4 : WriterVisitor
 
 			currentTableMarginWidth = 0;
 		}
+
+		TableState state = tableStateStack.Pop();
+		currentTableWidth = state.TableWidth;
+		currentRowWidth = state.RowWidth;
+		currentTableMarginWidth = state.MarginWidth;
+		savedLeftIndent = state.LeftIndent;
+		savedTableCellSpacing = state.CellSpacing;
+		isPreserveSpacingNeeded = state.PreserveSpacing;
+		isTableRow = state.TableRow;
+		savedTableAlignment = state.Alignment;
 	}
 
 	public void BeginRow(float p_rowHeight, PropertyBag3 p_style)
