@@ -381,7 +381,7 @@ internal sealed class DocumentXmlSaver : IPageSaver
     private void WriteGrid(BlockNode table)
     {
         // Without this return, row 0 would open a row array and then break for lack of a cell,
-        // leaving that array unclosed.
+        // leaving an empty row in the grid.
         if (table.cqkg().Count == 0)
         {
             mXmlWriter.WriteEmptyArray(StringTable.cgza(1247571307));
@@ -407,7 +407,10 @@ internal sealed class DocumentXmlSaver : IPageSaver
             {
                 CellNode2 spanning;
                 if (!spanningCells.TryGetValue(column, out spanning))
+                {
+                    mXmlWriter.WriteEndArray(null);
                     break;
+                }
 
                 if (spanning.cotc() <= row + 1)
                     spanningCells.Remove(column);
