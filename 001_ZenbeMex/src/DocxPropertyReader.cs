@@ -206,10 +206,12 @@ internal abstract class DocxPropertyReader
 			}
 			else
 			{
-				// Unknown names go to the subclass first; its result is ignored and the field
-				// writer is always called afterwards with true.
-				HandleUnknownField(reader.aavj(), context, format, runFormat);
-				fieldWriter.aenv(context, runFormat, true);
+				// Unknown names go to the subclass first; the field writer is called with true
+				// only when the subclass returns false.
+				if (!HandleUnknownField(reader.aavj(), context, format, runFormat))
+				{
+					fieldWriter.aenv(context, runFormat, true);
+				}
 			}
 		}
 
