@@ -120,6 +120,11 @@ internal sealed class DownsamplingRaster : ColorSeriesBase
 					newFragment = indexStart + field.ahqk;
 					minStop1 = iframe;
 					maxStop1 = indexStart;
+					if (frameid == 1)
+					{
+						Array.Copy(dydw[index], minStop1, target, maxStop1, field.ahqk);
+						continue;
+					}
 					// For the same columns 3..6, the odd start writes column 1 once, the loop
 					// writes column 2 twice, and the even end writes column 3 once.
 					if ((ahqi & 1) == 1)
@@ -161,6 +166,11 @@ internal sealed class DownsamplingRaster : ColorSeriesBase
 
 					minStop2 = iframe;
 					maxStop2 = indexStart;
+					if (frameid == 1)
+					{
+						Array.Copy(dydx[index], minStop2, wbmp, maxStop2, field.ahqk);
+						continue;
+					}
 					if ((ahqi & 1) == 1)
 						wbmp[maxStop2++] = dydx[index][minStop2++];
 
