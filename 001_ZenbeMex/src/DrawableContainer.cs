@@ -54,7 +54,7 @@ internal abstract class DrawableContainer : DrawingStyleBase
 
 	internal LayoutOptions3 GetOwner()
 	{
-		return owner;
+		return (LayoutOptions3)owner;
 	}
 
 	internal void SetOwner(LayoutOptions3 value)
