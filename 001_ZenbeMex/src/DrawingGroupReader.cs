@@ -76,9 +76,10 @@ internal static class DrawingGroupReader
             }
             else if (currentChildNodeName == StringTable.Get(-746080370))
             {
-                // This child kind raises a data-loss warning but is not skipped here, so the next
-                // peek starts from wherever the stream now stands.
+                // This child kind raises a data-loss warning and is skipped entirely, including its
+                // children.
                 ctx.AddWarning(ZenbeMex.WarningType.DataLoss, true, StringTable.Get(-746080334));
+                dataStream.SkipCurrentNode();
             }
             else
             {
@@ -237,9 +238,9 @@ internal static class DrawingGroupReader
             return;
         }
 
-        // Assumes the last drawing of the last group is a shape drawing with extents set; a text
-        // box or missing extent would fail here.
-        DrawingExtent extent = ((ShapeDrawing)lastGroup.GetLastDrawing()).GetShapeProperties();
+        // Assumes the last drawing of the last group has extents set; a missing extent would fail
+        // here.
+        DrawingExtent extent = lastGroup.GetLastDrawing().GetShapeProperties();
         host.GetRanges().Add(new DrawingRange(DrawingRangeKind.Default, extent.GetReference(), extent.GetOffset()));
     }
 }
