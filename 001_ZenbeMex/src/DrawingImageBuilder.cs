@@ -106,7 +106,7 @@ internal sealed class DrawingImageBuilder : LayoutRenderer, IBuilder
         DrawingShape shape;
         // Shapes from the insert index onward, the outlines placed after the fills, are shrunk to
         // 99 percent before rasterizing.
-        if (startIndex > 0)
+        if (startIndex >= 0)
         {
             for (index = startIndex; index < group.Count(); index++)
             {
