@@ -7,7 +7,7 @@ internal static class DrawingMLWriter
 		bool flag = context.GetWarningInfo() == ExportMode3.fkyw;
 		writer.brdm("pic");
 		// The namespace declarations go on the pic element before any child content is written.
-		writer.eycp("a", NamespaceRegistry.GetPartName(OpenXmlNamespace.DrawingMLDiagram, flag));
+		writer.eycp("a", NamespaceRegistry.GetPartName(OpenXmlNamespace.DrawingMLMain, flag));
 		writer.eycp("ve", NamespaceRegistry.GetPartName(OpenXmlNamespace.DrawingMLDiagram2008, flag));
 		writer.eycp("p", NamespaceRegistry.GetPartName(OpenXmlNamespace.DrawingMLMain, flag));
 		WriteElement("nvPicPr", shape, context);
