@@ -165,8 +165,8 @@ internal sealed class DrawingRenderer : ElementWriterBase
 			|| pen.eiap() == DashCap.Flat && pen.eiaj() == LineCap.Square)
 		{
 			// Cloned so the source pen's array is not altered.
-			dashPattern = (float[])dashPattern.Clone();
-			for (int i = 0; i < dashPattern.Length; i++)
+			dashPattern = dashPattern != null ? (float[])dashPattern.Clone() : null;
+			for (int i = 0; dashPattern != null && i < dashPattern.Length; i++)
 			{
 				if (MathUtil.adye(i))
 					dashPattern[i] = dashPattern[i] + 1;
@@ -230,8 +230,8 @@ internal sealed class DrawingRenderer : ElementWriterBase
 
 		GetWriter().WriteAttribute(StringTable.cgza(1247210880), StringTable.cgza(1247086518) + cevm().enly(shape.zwf(), shape.zwh(), bmpSize));
 
-		GetWriter().WriteAttribute(StringTable.cgza(1247139337), AttributeFormatter.FormatSingle(shape.zwd().Width, true));
-		GetWriter().WriteAttribute(StringTable.cgza(1247139313), AttributeFormatter.FormatSingle(shape.zwd().Height, true));
+		GetWriter().WriteAttribute(StringTable.cgza(1247139337), AttributeFormatter.FormatSingle(bmpSize.Width, false));
+		GetWriter().WriteAttribute(StringTable.cgza(1247139313), AttributeFormatter.FormatSingle(bmpSize.Height, false));
 
 		if (!imageTransform.IsIdentity())
 			GetWriter().WriteAttribute(StringTable.cgza(1247080756), AttributeFormatter.FormatRoundedBounds(imageTransform));
