@@ -18,6 +18,7 @@ internal sealed class DrawingShapeReader
         // drawings read by the same instance.
         this.properties = new DrawingDefaults();
         this.shape = null;
+        this.extensions = null;
 
         while (this.reader.bcub(StringTable2.Lookup(-2076312160)))
         {
@@ -225,9 +226,8 @@ internal sealed class DrawingShapeReader
         }
 
         // The closing point repeats the first when the outline is closed; dropping it keeps each
-        // vertex once. This indexes the first element without a count check, so an outline with no
-        // points reaches here unguarded.
-        if (points[0] == points[points.cbgi() - 1])
+        // vertex once. An outline with no points is left empty.
+        if (points.cbgi() > 0 && points[0] == points[points.cbgi() - 1])
             points.cbgc(points.cbgi() - 1);
 
         CoordinatePair[] vertices = new CoordinatePair[points.cbgi()];
