@@ -46,7 +46,10 @@ internal sealed class DrawingShapeReader : ParserBase2
             // When the name yields no markup, an empty diagram is returned and the element's
             // children are not read.
             if (fragment == null)
+            {
+                SkipElement(mReader);
                 return new Diagram();
+            }
 
             ReadElements(StringTable.GetString(1247248652), false, fragment);
             return fragment;
