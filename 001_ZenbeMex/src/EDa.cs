@@ -276,14 +276,16 @@ internal sealed class EDa : uDa
     }
 
     /// <summary>
-    /// True if any cell in the group of 22 has key 3170 set. When it is false, o writes nothing at
-    /// all.
+    /// True if any cell in the range that o writes has key 3170 set. When it is false, o writes
+    /// nothing at all.
     /// </summary>
     private bool p(bDa a)
     {
         int num = hza.i(a);
-        int num2 = num * 22;
-        for (int i = num2; i < Math.Min(this.b.d(), (num + 1) * 22); i++)
+        bool all = a == bDa.TDefTableShd80;
+        int num2 = all ? 0 : num * 22;
+        int end = all ? this.b.d() : Math.Min(this.b.d(), (num + 1) * 22);
+        for (int i = num2; i < end; i++)
         {
             if (this.b[i].Df1RIB(3170))
             {
