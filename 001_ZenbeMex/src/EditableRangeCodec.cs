@@ -85,10 +85,19 @@ internal sealed class EditableRangeCodec
     internal void AddRangeStart(int position, ZenbeMex.EditableRangeStart rangeStart)
     {
         int code;
-        // A start with a single user stores that user's index in the name table plus one, so code
-        // 0 means the name was not found. Otherwise it stores the editor group's code.
+        // A start with a single user stores that user's index in the name table plus one, adding
+        // the name first if the table lacks it. Otherwise it stores the editor group's code.
         if (StringHelper.IsValid(rangeStart.GetSingleUser()))
-            code = userNames.GetNames().IndexOf(rangeStart.GetSingleUser()) + 1;
+        {
+            var names = userNames.GetNames();
+            int nameIndex = names.IndexOf(rangeStart.GetSingleUser());
+            if (nameIndex < 0)
+            {
+                names.Add(rangeStart.GetSingleUser());
+                nameIndex = names.Count - 1;
+            }
+            code = nameIndex + 1;
+        }
         else
             code = PageSizeConverter.ToCode(rangeStart.GetEditorGroup());
         editorCodes.Add(code);
@@ -130,7 +139,8 @@ internal sealed class EditableRangeCodec
         int columnInfo = reader.ReadUInt16();
         ZenbeMex.EditableRangeStart r = new ZenbeMex.EditableRangeStart(null, index, s, et, columnInfo);
         rangeStarts.Add(position, r);
-        GetEnd(endIndex).Id = index;
+        if (endIndex >= 0)
+            GetEnd(endIndex).Id = index;
     }
 
     private int GetEndIndex(int id)
