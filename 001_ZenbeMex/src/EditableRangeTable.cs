@@ -28,10 +28,10 @@ internal sealed class EditableRangeTable
         mNames.Read(reader, context.Header.EditorNames);
 
         reader.BaseStream.Seek((long)context.Header.EndTable.Offset, SeekOrigin.Begin);
-        RecordLoader.Load(reader, context.Header.EndTable.Length, 0, new RangeStartReader(this), StringTable.GetString(1247583913));
+        RecordLoader.Load(reader, context.Header.EndTable.Length, 0, new RangeEndReader(this), StringTable.GetString(1247583913));
 
         reader.BaseStream.Seek((long)context.Header.StartTable.Offset, SeekOrigin.Begin);
-        RecordLoader.Load(reader, context.Header.StartTable.Length, 6, new RangeEndReader(this), StringTable.GetString(1247583903));
+        RecordLoader.Load(reader, context.Header.StartTable.Length, 6, new RangeStartReader(this), StringTable.GetString(1247583903));
 
         mStarts.Finish(int.MaxValue);
         mEnds.Finish(int.MaxValue);
@@ -160,7 +160,8 @@ internal sealed class EditableRangeTable
 
         EditableRangeStart start = new EditableRangeStart((DocumentBase)null, id, singleUser, editorGroup, flags);
         mStarts.Add(position, start);
-        GetEnd(endIndex).Id = id;
+        if (endIndex >= 0)
+            GetEnd(endIndex).Id = id;
     }
 
     private int GetEndIndex(int id)
