@@ -547,7 +547,7 @@ internal sealed partial class ElementEnumerator : IEnumerable<IDocumentElement>,
 
     private void SaveState(Paragraph d)
     {
-        savedStates.Push(new SavedState(runReader, Builder.IsKeepWithNext(), Builder.IsCellOpen()));
+        savedStates.Push(new SavedState(runReader, Builder.IsCellOpen(), Builder.IsKeepWithNext()));
         Builder.SetCellOpen(ElementFactory2.GetCellState(d, Options).IsOpen());
         Builder.SetKeepWithNext(LayoutConverter.IsVerticalText(d));
 
