@@ -46,11 +46,10 @@ internal sealed class EmbeddedObjectData2 : PropertyHolderBase
 
         EmbeddedObjectData2 dataOmma = (EmbeddedObjectData2)o;
 
-        // Raw data is compared with object.Equals on the unwrapped arrays. For arrays that is a
-        // reference comparison.
+        // Raw data is compared byte by byte on the unwrapped arrays.
         return dataOmma.GetFormat() == GetFormat() &&
             object.Equals(dataOmma.GetPath(), GetPath()) &&
-            object.Equals(dataOmma.GetRawDataCopy(), GetRawDataCopy()) &&
+            ArrayUtil2.ArraysEqual(dataOmma.GetRawDataCopy(), GetRawDataCopy()) &&
             EntriesEqual(dataOmma);
     }
 
@@ -102,7 +101,7 @@ internal sealed class EmbeddedObjectData2 : PropertyHolderBase
     internal byte[] GetBytes()
     {
         // Raw data takes precedence over the path. Bytes loaded by path are cached after the first
-        // load, and the cache is not reset when the path changes.
+        // load, and the cache is reset when the path changes.
         if (rawData != null)
             return PayloadCodec.UnwrapPayload(rawData);
 
@@ -139,6 +138,7 @@ internal sealed class EmbeddedObjectData2 : PropertyHolderBase
     internal void SetPath(string value)
     {
         path = value;
+        cachedBytes = null;
     }
 
     internal EmphasisMark2 GetFormat()
