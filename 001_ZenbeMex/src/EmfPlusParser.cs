@@ -205,7 +205,7 @@ internal sealed partial class EmfPlusParser
 
         if ((penInfoFlags & 4096) != 0)
         {
-            hasTransform = !this.ReadCustomLineCap(pen.eiag().dslg());
+            hasTransform |= !this.ReadCustomLineCap(pen.eiag().dslg());
         }
 
         return new ItemScope(pen, hasTransform);
