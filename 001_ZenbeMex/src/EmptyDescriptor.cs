@@ -1,5 +1,5 @@
 /// <summary>
-/// Color space that yields no component values for any color.
+/// Color space that yields a single zero component value for any color.
 /// </summary>
 internal sealed class EmptyDescriptor : ColorSpace3
 {
@@ -27,7 +27,7 @@ internal sealed class EmptyDescriptor : ColorSpace3
 
     internal override float[] GetComponents(ColorValue color)
     {
-        return new float[0];
+        return new float[1];
     }
 
     internal override int GetComponentCount()
