@@ -72,6 +72,10 @@ internal sealed class EmptyValueScanner : IShapeVisitor
 			return;
 		}
 		this.SetFound(!ColorInterpolator.ahlm(shape.GetFill()) || !ColorInterpolator.ahlm(shape.GetBorder()));
+		if (this.IsFound())
+		{
+			return;
+		}
 		base.Visit(shape);
 	}
 
