@@ -20,8 +20,7 @@ internal sealed class EncryptedKeyInfo : IBytesProvider
 
     /// <summary>
     /// The field order is version (big-endian int), packet, format kind, then GetStep() blocks of
-    /// GetDepth() bytes each. Read's return value is not checked, so short input leaves zero bytes
-    /// at the end.
+    /// GetDepth() bytes each. Short input throws an EndOfStreamException.
     /// </summary>
     internal static EncryptedKeyInfo Read(BinaryReader reader)
     {
@@ -34,8 +33,9 @@ internal sealed class EncryptedKeyInfo : IBytesProvider
         array = new byte[kind.GetStep()][];
         for (index = 0; index < array.Length; index++)
         {
-            array[index] = new byte[kind.GetDepth()];
-            reader.Read(array[index], 0, array[index].Length);
+            array[index] = reader.ReadBytes(kind.GetDepth());
+            if (array[index].Length != kind.GetDepth())
+                throw new EndOfStreamException();
         }
 
         return new EncryptedKeyInfo(versionValue, packet, kind, array);
