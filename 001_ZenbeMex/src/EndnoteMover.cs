@@ -65,7 +65,7 @@ internal sealed class EndnoteMover : LineLayouter {
             System.Collections.Generic.List<CloneableBase> owners = new System.Collections.Generic.List<CloneableBase>();
             // Walks backward through the previous links from the first layer until it passes the
             // last one. Each owner is added only once.
-            for (LayerNode layer = first; layer != last.GetPrevious(); layer = layer.GetPrevious()) {
+            for (LayerNode layer = first; first != null && layer != last.GetPrevious(); layer = layer.GetPrevious()) {
                 if (!owners.Contains((CloneableBase)layer.GetOwner())) {
                     owners.Add((CloneableBase)layer.GetOwner());
                 }
