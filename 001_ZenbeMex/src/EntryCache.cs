@@ -74,7 +74,7 @@ internal sealed class EntryCache<T>
 			{
 				this.Unlink(node);
 				this.nodes.Remove(key);
-				if (node.ReferenceCount == 0)
+				if (node.ReferenceCount > 0)
 					this.referencedCount--;
 
 				CacheTrace trace = CacheTrace.elne;
