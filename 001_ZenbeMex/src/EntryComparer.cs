@@ -11,8 +11,8 @@ internal sealed class EntryComparer : IComparer<Layer>
     /// </summary>
     public int Compare(Layer x, Layer y)
     {
-        int first = x.GetPrimaryOrder() * 1000 + x.GetSecondaryOrder() * 100 + (int)y.GetTertiaryOrder();
-        int second = y.GetPrimaryOrder() * 1000 + y.GetSecondaryOrder() * 100 + (int)x.GetTertiaryOrder();
+        int first = x.GetPrimaryOrder() * 1000 + x.GetSecondaryOrder() * 100 + (int)x.GetTertiaryOrder();
+        int second = y.GetPrimaryOrder() * 1000 + y.GetSecondaryOrder() * 100 + (int)y.GetTertiaryOrder();
         return first - second;
     }
 }
