@@ -59,9 +59,9 @@ internal sealed class EntryTracker<T> {
             if (!onlyIfExhausted || node.refCount == 1) {
                 Unlink(node);
                 nodes.Remove(entry);
-                // The counter is lowered only when refCount is already 0, and a node reaches
-                // refCount 0 without removal only if it was linked with a non-positive count.
-                if (node.refCount == 0) {
+                // A counted node keeps a positive refCount until removal, since a conditional
+                // release removes it at 1 instead of lowering it to 0.
+                if (node.refCount > 0) {
                     countedEntries--;
                 }
                 TraceEvents log = TraceEvents.Log;
