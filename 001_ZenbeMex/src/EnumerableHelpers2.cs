@@ -198,20 +198,22 @@ internal abstract class EnumerableHelpers2
 	/// </summary>
 	public static string JoinForDisplay<T>(IEnumerable<T> enumerable)
 	{
-		IEnumerator<T> enumerator = enumerable.GetEnumerator();
-		if (!enumerator.MoveNext())
+		using (IEnumerator<T> enumerator = enumerable.GetEnumerator())
 		{
-			return "null";
-		}
-		StringBuilder stringBuilder = new StringBuilder("[");
-		stringBuilder.Append(enumerator.Current);
-		while (enumerator.MoveNext())
-		{
-			stringBuilder.Append(", ");
+			if (!enumerator.MoveNext())
+			{
+				return "null";
+			}
+			StringBuilder stringBuilder = new StringBuilder("[");
 			stringBuilder.Append(enumerator.Current);
+			while (enumerator.MoveNext())
+			{
+				stringBuilder.Append(", ");
+				stringBuilder.Append(enumerator.Current);
+			}
+			stringBuilder.Append(']');
+			return stringBuilder.ToString();
 		}
-		stringBuilder.Append(']');
-		return stringBuilder.ToString();
 	}
 
 	/// <summary>
