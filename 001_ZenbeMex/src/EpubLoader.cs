@@ -359,7 +359,7 @@ internal sealed class EpubLoader : IResourceLoadingCallback
                     // same file-and-anchor table as bookmark renaming.
                     if (!StringHelper.HasChars(hyperlink.GetAddress()))
                     {
-                        hyperlink.SetSubAddress(GetAnchorBookmarkName(file, hyperlink.GetSubAddress()));
+                        hyperlink.SetSubAddress(GetAnchorBookmarkName(file.ToLowerInvariant(), hyperlink.GetSubAddress()));
                     }
                     else
                     {
@@ -371,9 +371,9 @@ internal sealed class EpubLoader : IResourceLoadingCallback
                         {
                             path = PathCombiner.Combine(file, target);
                             string subAddress;
-                            // Every relative link loses its address. Only navigation and cover
-                            // targets keep a bookmark sub-address; others get an empty one.
-                            if (!manifest.IsNavigationItem(path) && !manifest.IsCoverItem(path))
+                            // Every relative link loses its address. Navigation and cover targets
+                            // get an empty sub-address; others keep a bookmark sub-address.
+                            if (manifest.IsNavigationItem(path) || manifest.IsCoverItem(path))
                             {
                                 subAddress = string.Empty;
                             }
