@@ -90,7 +90,7 @@ internal sealed class EpubManifestReader
 					string key = text7.ToLowerInvariant();
 					if (!itemProperties.ContainsKey(key))
 					{
-						itemProperties.Add(key, text4.ToLowerInvariant());
+						itemProperties.Add(key, (text4 == null) ? null : text4.ToLowerInvariant());
 					}
 				}
 			}
