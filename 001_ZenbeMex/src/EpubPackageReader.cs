@@ -90,7 +90,7 @@ internal sealed class EpubPackageReader
                             // Because the check runs on the lower-cased path, two items whose
                             // paths differ only in case share one property entry.
                             if (!itemProperties.ContainsKey(fontNameKey))
-                                itemProperties.Add(fontNameKey, tableTag.ToLowerInvariant());
+                                itemProperties.Add(fontNameKey, tableTag?.ToLowerInvariant());
                         }
                     }
                     break;
