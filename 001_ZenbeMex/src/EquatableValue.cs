@@ -29,7 +29,10 @@ internal sealed class EquatableValue {
         }
 
         // Equality is delegated to the source, with nothing excluded from the comparison. A null
-        // source throws here, even though GetHashCode treats null as 0.
+        // source equals only another null source, consistent with GetHashCode treating null as 0.
+        if (source == null) {
+            return (object)other.GetValue() == null;
+        }
         return source.EqualsExcept(other.GetValue(), null);
     }
     public override int GetHashCode() {
