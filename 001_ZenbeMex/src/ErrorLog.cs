@@ -90,8 +90,8 @@ internal class ErrorLog
     }
 
     /// <summary>
-    /// Codes 0 to 104 each map to one table entry; any other code gets the same text as code 0
-    /// rather than null, so the null fallback in GetMessage only runs if an override returns null.
+    /// Codes 0 to 104 each map to one table entry; any other code returns null, so GetMessage
+    /// falls back to message 0 with the code itself as the format argument.
     /// </summary>
     protected virtual string GetMessageText(int code)
     {
@@ -202,7 +202,7 @@ internal class ErrorLog
             102 => StringTable2.Lookup(-2076449716),
             103 => StringTable2.Lookup(-2076449645),
             104 => StringTable2.Lookup(-2076449630),
-            _ => StringTable2.Lookup(-2076446192),
+            _ => null,
         };
     }
 }
