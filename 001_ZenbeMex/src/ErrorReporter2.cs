@@ -395,7 +395,7 @@ internal sealed partial class ErrorReporter2
                     break;
             }
 
-            if (this.currentChar > 0)
+            if (this.currentChar > 0 && this.currentChar != 10)
             {
                 if (this.characterTypes[this.currentChar] == (sbyte) 8)
                 {
