@@ -50,10 +50,10 @@ internal sealed partial class EscherBitmapBlip : BlobData
         if (this.dlur() == ImageType.Bmp)
         {
             // BMP data is written without its first 14 bytes, the size of the BMP file header.
-            d.etbe(this.imageBytes, 14, this.imageBytes.Length - 14);
+            d.etbe(this.ImageBytes, 14, this.ImageBytes.Length - 14);
             return;
         }
-        d.etbe(this.imageBytes);
+        d.etbe(this.ImageBytes);
     }
 
     internal override byte[] ImageBytes
