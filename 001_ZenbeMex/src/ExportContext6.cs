@@ -39,11 +39,11 @@ internal sealed class ExportContext6
             name = StringTable.cgza(1247088180);
         }
 
-        // Only the first use of a name is recorded. Later duplicates get the layer-qualified form
-        // without registering it, so two duplicates on the same layer produce the same text.
-        if (usedNames.ContainsKey(name))
+        // Every returned name is recorded. A duplicate gets the layer-qualified form, qualified
+        // again until it is not yet in use, so repeated duplicates stay distinct.
+        while (usedNames.ContainsKey(name))
         {
-            return string.Format(StringTable.cgza(1247108812), name, curLayer);
+            name = string.Format(StringTable.cgza(1247108812), name, curLayer);
         }
 
         usedNames.Add(name, null);
