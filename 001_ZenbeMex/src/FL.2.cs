@@ -1300,7 +1300,7 @@ internal sealed partial class TrimmingStream : ByteReader3
             int value;
             bool more;
             // The loop always reads one byte before testing. position is decremented before the
-            // range check, so after it exits position + 1 is the first byte to keep.
+            // range check, so after it exits position + 1 is the last byte to keep.
             do
             {
                 etwz().Position = position;
@@ -1319,9 +1319,9 @@ internal sealed partial class TrimmingStream : ByteReader3
             etwz().Position = 0L;
             // SetLength is called only when at least one trailing newline was found. A stream with
             // none keeps its length.
-            if (position + 1L < etwz().Length)
+            if (position + 2L < etwz().Length)
             {
-                etwz().SetLength(position + 1L);
+                etwz().SetLength(position + 2L);
             }
         }
     }
