@@ -76,7 +76,7 @@ internal sealed class FieldArithmetic4
         // Any 256-bit input is below twice the prime, so a single correction yields the canonical
         // form.
         if (limbs[7] == uint.MaxValue && BigIntArithmetic.eblu(limbs, FieldArithmetic4.PrimeLimbs))
-            BigIntArithmetic.eblr(FieldArithmetic4.PrimeLimbs, limbs, 0U);
+            FieldArithmetic4.AddPrimeComplement(limbs);
         return limbs;
     }
 
