@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
@@ -44,6 +45,7 @@ internal static class FieldCodeConverter
         // Child order is kept: each recognised child appends its code in the order it appears.
         StringBuilder pattern = new StringBuilder();
         bool useLowerCaseHours = false;
+        List<int> literalRanges = new List<int>();
         while (reader.ReadNextChild(elementName))
         {
             string name = reader.GetName();
@@ -53,7 +55,10 @@ internal static class FieldCodeConverter
             }
             else if (name == StringTable.GetString(1247207609))
             {
-                pattern.Append(QuoteText(reader.ReadString()));
+                string literal = QuoteText(reader.ReadString());
+                literalRanges.Add(pattern.Length);
+                pattern.Append(literal);
+                literalRanges.Add(pattern.Length);
             }
             else if (name == StringTable.GetString(1247746095))
             {
@@ -87,7 +92,8 @@ internal static class FieldCodeConverter
             }
             else if (name == StringTable.GetString(1247746063))
             {
-                // This part also sets a flag that later lowercases every 'H' in the whole pattern.
+                // This part also sets a flag that later lowercases every 'H' in the whole pattern,
+                // outside quoted literal text.
                 pattern.Append(StringTable.GetString(1247031584));
                 useLowerCaseHours = true;
             }
@@ -117,11 +123,21 @@ internal static class FieldCodeConverter
         }
 
         string result = pattern.ToString();
-        // The replacement covers the whole result. That includes parts appended before the flag
-        // and quoted literal text.
+        // The replacement covers the whole result, including parts appended before the flag, but
+        // not quoted literal text.
         if (useLowerCaseHours)
         {
-            result = result.Replace('H', 'h');
+            int start = 0;
+            for (int i = 0; i <= literalRanges.Count; i += 2)
+            {
+                int end = i < literalRanges.Count ? literalRanges[i] : pattern.Length;
+                pattern.Replace('H', 'h', start, end - start);
+                if (i + 1 < literalRanges.Count)
+                {
+                    start = literalRanges[i + 1];
+                }
+            }
+            result = pattern.ToString();
         }
         style.SetLabel(result);
     }
