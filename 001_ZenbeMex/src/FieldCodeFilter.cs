@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ZenbeMex;
 
 /// <summary>
@@ -14,6 +15,11 @@ internal class FieldCodeFilter : FieldFilterBase
     /// Indicates whether the FieldSeparator has been processed already.
     /// </summary>
     private bool separatorSeen;
+
+    /// <summary>
+    /// For each open field, whether its FieldSeparator has been processed already.
+    /// </summary>
+    private readonly Stack<bool> separatorStates = new Stack<bool>();
 
     /// <summary>
     /// Returns a flag that indicates if the <paramref name="node"/> node should be included.
@@ -42,14 +48,19 @@ internal class FieldCodeFilter : FieldFilterBase
         {
             case NodeType.FieldStart:
                 fieldDepth += 1;
+                separatorStates.Push(false);
                 break;
             case NodeType.FieldSeparator:
                 fieldDepth -= 1;
                 separatorSeen = true;
+                if (separatorStates.Count > 0)
+                    separatorStates.Pop();
+                separatorStates.Push(true);
                 break;
             case NodeType.FieldEnd:
                 // A field with no separator closes at its end. After a separator the depth has
                 // already dropped, so only the flag is cleared.
+                separatorSeen = separatorStates.Count > 0 && separatorStates.Pop();
                 if (!separatorSeen)
                 {
                     fieldDepth -= 1;
