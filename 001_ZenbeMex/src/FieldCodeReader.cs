@@ -213,8 +213,8 @@ abstract class FieldCodeReader
                 shape = (Shape)next;
                 break;
             case NodeType.GroupShape:
-                // Inside a group, the shape is taken as the node right after the group.
-                shape = (Shape)next.NextSibling;
+                // Inside a group, the shape is taken as the first shape within the group.
+                shape = (Shape)((CompositeNode)next).GetChildNodes(NodeType.Shape, true)[0];
                 break;
             case NodeType.FieldEnd:
                 shape = new Shape(writer.GetDocument(), ShapeType.Image);
@@ -252,7 +252,8 @@ abstract class FieldCodeReader
     /// </summary>
     private static void RemoveFieldNodes(FieldRange field)
     {
-        for (Node node = field.StartChar; node != field.GetEnd().NextSibling; )
+        Node stop = field.GetEnd().NextSibling;
+        for (Node node = field.StartChar; node != stop; )
         {
             Node current = node;
             node = node.NextSibling;
