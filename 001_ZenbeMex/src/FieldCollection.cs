@@ -123,6 +123,7 @@ internal sealed class FieldCollection : IEnumerable<PropertyEntry>
 
     internal bool TryAddName(string fieldName)
     {
+        EnsureWritable();
         return m_store.AddName(fieldName, EntryFlags.Marked);
     }
 
