@@ -101,8 +101,8 @@ internal sealed class FieldElement384 : FieldElementBase
     public override IFieldElement Divide(IFieldElement b)
     {
         uint[] z = ArrayOps.cefj(12);
-        FieldOps.avop(((FieldElement384)b).words, z);
-        FieldOps.avop(z, this.words, z);
+        FieldOps.avoq(((FieldElement384)b).words, z);
+        FieldOps.avon(z, this.words, z);
         return new FieldElement384(z);
     }
 
