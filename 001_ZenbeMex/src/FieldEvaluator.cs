@@ -569,7 +569,7 @@ internal sealed partial class FieldEvaluator : IKeyLookup2, IFieldArguments
 
     /// <summary>
     /// Switches that require an argument are recognised before the lookup is consulted. The lookup
-    /// receives the name lower-cased with the current culture.
+    /// receives the name lower-cased with the invariant culture.
     /// </summary>
     public FieldKind2 FindEntry(string name)
     {
@@ -579,7 +579,7 @@ internal sealed partial class FieldEvaluator : IKeyLookup2, IFieldArguments
         if (mLookup == null)
             return FieldKind2.None;
 
-        return mLookup.FindEntry(name.ToLower());
+        return mLookup.FindEntry(name.ToLowerInvariant());
     }
 
     internal IList<FieldMarker> GetItems()
