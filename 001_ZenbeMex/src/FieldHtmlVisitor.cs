@@ -997,7 +997,10 @@ internal sealed class FieldHtmlVisitor
         // hyperlinks do not count depth themselves.
         if (IsNestedEnd(fieldEnd))
         {
-            writer.SetFieldDepth(writer.GetFieldDepth() - 1);
+            if (CountsDepth(fieldEnd))
+            {
+                writer.SetFieldDepth(writer.GetFieldDepth() - 1);
+            }
 
             return ZenbeMex.VisitorAction.SkipThisNode;
         }
@@ -1616,7 +1619,7 @@ internal sealed class FieldHtmlVisitor
         {
             content.WriteRaw(StringTable2.Lookup(-2076874239));
         }
-        content.WriteRaw(currentField.Result);
+        content.WriteText(currentField.Result);
 
         content.EndElement(elementName);
 
@@ -1911,7 +1914,6 @@ internal sealed class FieldHtmlVisitor
             case ZenbeMex.Fields.FieldType.FieldAutoNum:
             case ZenbeMex.Fields.FieldType.FieldLink:
             case ZenbeMex.Fields.FieldType.FieldSymbol:
-            case ZenbeMex.Fields.FieldType.FieldUserInitials:
             case ZenbeMex.Fields.FieldType.FieldUserAddress:
             case ZenbeMex.Fields.FieldType.FieldBarcode:
             case ZenbeMex.Fields.FieldType.FieldDocVariable:
@@ -1962,6 +1964,7 @@ internal sealed class FieldHtmlVisitor
             case ZenbeMex.Fields.FieldType.FieldEmbed:
             case ZenbeMex.Fields.FieldType.FieldMergeField:
             case ZenbeMex.Fields.FieldType.FieldUserName:
+            case ZenbeMex.Fields.FieldType.FieldUserInitials:
             case ZenbeMex.Fields.FieldType.FieldIncludePicture:
             case ZenbeMex.Fields.FieldType.FieldFormTextInput:
             case ZenbeMex.Fields.FieldType.FieldFormCheckBox:
