@@ -51,7 +51,7 @@ internal class FieldLinkBase
 
 	internal string OnFieldEnd(FieldEnd fieldEnd)
 	{
-		UpdatePosition(null);
+		UpdatePosition(fieldEnd);
 		return RenderLink();
 	}
 
