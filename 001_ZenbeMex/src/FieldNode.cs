@@ -624,7 +624,7 @@ internal sealed class FieldNode : IndexedItemBase, eno
 			return false;
 		}
 		Container container = fieldStart.didd();
-		if ((object)container != (object)fieldEnd.didd())
+		if (fieldEnd != null && (object)container != (object)fieldEnd.didd())
 		{
 			return false;
 		}
