@@ -248,7 +248,8 @@ internal abstract partial class FieldParserBase {
 		private static void RemoveFieldNodes(FieldBoundary boundary)
 		{
 			Node node = boundary.fjsc;
-			while (node != boundary.apko().NextSibling)
+			Node stop = boundary.apko().NextSibling;
+			while (node != stop)
 			{
 				Node nextSibling = node.NextSibling;
 				switch (node.NodeType)
