@@ -65,9 +65,9 @@ internal sealed partial class FieldStateTracker
             Warn(WarningType.DataLoss, WarningSource.Validator, StringTable2.Lookup(-2076694363));
             range.RemoveAll();
         }
-        // Runs even when the range was just removed, so the depth stays balanced with the
+        // Runs only when the range has a start, so the depth stays balanced with the
         // increment made at the start.
-        if (FieldTypes.IsFormInput(fieldEnd.FieldType))
+        if (range.StartChar != null && FieldTypes.IsFormInput(fieldEnd.FieldType))
         {
             formFieldDepth--;
         }
