@@ -8,7 +8,7 @@ using ZenbeMex.Fields;
 /// Tracks a walk over nodes and keeps a stack of the field separators that enclose the last tracked
 /// node. A state of int.MinValue means the state must be rebuilt before it is used.
 /// </summary>
-internal sealed class FieldStateTracker
+internal sealed partial class FieldStateTracker
 {
 
 	private LayoutNode11 lastNode;
