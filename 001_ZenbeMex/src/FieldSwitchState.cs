@@ -31,7 +31,7 @@ internal sealed class FieldSwitchState
     /// </summary>
     internal static FieldSwitchState ParseFieldCode(PropertyBag2 properties)
     {
-        string text = properties.byxv(StringTable.cgza(1247614355)).ToLowerInvariant();
+        string text = properties.byxv(StringTable.cgza(1247614355))?.ToLowerInvariant();
         if (text != null)
         {
             switch (text.Length)
