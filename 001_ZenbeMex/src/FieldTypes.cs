@@ -8,7 +8,7 @@ internal static class FieldTypes
 
     static FieldTypes()
     {
-        keywordToType = new BookmarkIds(ignoreCase: false);
+        keywordToType = new BookmarkIds(ignoreCase: true);
         typeToKeyword = new IndexedList<string>();
         keywordRegex = new System.Text.RegularExpressions.Regex(StringTable2.Lookup(-2076809938), System.Text.RegularExpressions.RegexOptions.Compiled);
         Register(string.Empty, ZenbeMex.Fields.FieldType.FieldNone);
