@@ -76,8 +76,8 @@ internal abstract partial class FieldVisitor
     {
         ZenbeMex.Fields.Field field = d.GetField();
 
-        // The start, separator and end must share one parent.
-        if ((object)field.Start.ParentNode != (object)field.Separator.ParentNode ||
+        // The start, separator (if any) and end must share one parent.
+        if ((field.Separator != null && (object)field.Start.ParentNode != (object)field.Separator.ParentNode) ||
             (object)field.Start.ParentNode != (object)field.End.ParentNode)
             return false;
 
