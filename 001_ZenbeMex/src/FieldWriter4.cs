@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
@@ -64,6 +65,7 @@ internal static class FieldWriter4
         // appended before that child.
         bool useLowerCaseHours = false;
         StringBuilder code = new StringBuilder();
+        List<int> quotedRanges = new List<int>();
 
         while (reader.MoveToNextChild(elementName))
         {
@@ -71,7 +73,12 @@ internal static class FieldWriter4
             if (name == StringTable2.Lookup(-2076310438))
                 code.Append(ReadFormattedValue(context, (TextBoxSettings)field));
             else if (name == StringTable2.Lookup(-2076721033))
+            {
+                int start = code.Length;
                 code.Append(QuoteText(reader.ReadText()));
+                quotedRanges.Add(start);
+                quotedRanges.Add(code.Length);
+            }
             else if (name == StringTable2.Lookup(-2076310407))
                 code.Append(FormatFieldName(reader, StringTable2.Lookup(-2076887090)));
             else if (name == StringTable2.Lookup(-2076310419))
@@ -100,7 +107,10 @@ internal static class FieldWriter4
             else if (name == StringTable2.Lookup(-2076310341))
                 code.Append(FormatFieldName(reader, StringTable2.Lookup(-2076887514)));
             else if (MatchesAny(name, -2076259602, -2076310347, -2076310361))
+            {
                 context.Warn(ZenbeMex.WarningType.MajorFormattingLoss, true, elementName);
+                reader.SkipElement();
+            }
             else
                 reader.SkipElement();
 
@@ -109,11 +119,27 @@ internal static class FieldWriter4
         }
 
         string result = code.ToString();
-        // Every 'H' becomes 'h', even inside quoted text. For example, "HH:mm" becomes "hh:mm".
+        // Every 'H' outside quoted text becomes 'h'. For example, "HH:mm" becomes "hh:mm".
         if (useLowerCaseHours)
-            result = result.Replace('H', 'h');
+            result = LowerHoursOutsideQuotes(result, quotedRanges);
 
         field.SetValue(result);
+    }
+
+    private static string LowerHoursOutsideQuotes(string code, List<int> quotedRanges)
+    {
+        char[] chars = code.ToCharArray();
+        int range = 0;
+        for (int i = 0; i < chars.Length; i++)
+        {
+            while (range < quotedRanges.Count && i >= quotedRanges[range + 1])
+                range += 2;
+            bool quoted = range < quotedRanges.Count && i >= quotedRanges[range];
+            if (!quoted && chars[i] == 'H')
+                chars[i] = 'h';
+        }
+
+        return new string(chars);
     }
 
     /// <summary>
