@@ -284,7 +284,7 @@ internal sealed class ShapeExporter
             case ShapeType.Image:
             case ShapeType.OleControl:
                 // Image-like shapes become SVG only when the metafile format is SVG and the shape
-                // holds JPEG data; other shapes follow the vector-rendering option.
+                // holds metafile data; other shapes follow the vector-rendering option.
                 return this.options.MetafileFormat == HtmlMetafileFormat.Svg
                     && (d is Shape)
                     && ImageCodecHelper.IsJpegFormat(((Shape)d).ImageData.GetImageFormat());
