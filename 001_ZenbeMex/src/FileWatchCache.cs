@@ -280,7 +280,7 @@ internal sealed class FileWatchCache : IEntryReader
 	/// </summary>
 	private void Release(CacheEntry entry)
 	{
-		entries.Remove(entry.Handle);
+		entries.Remove(entry.Index);
 		NativeFile.Close(entry.Handle);
 		entry.Handle = -1;
 		entry.State = default(ResultBuffer);
@@ -375,7 +375,7 @@ internal sealed class FileWatchCache : IEntryReader
 		if (!disposed)
 		{
 			watcher.Dispose();
-			foreach (var entry in entries.GetAll())
+			foreach (var entry in new List<CacheEntry>(entries.GetAll()))
 			{
 				this.Release(entry);
 			}
@@ -394,13 +394,16 @@ internal sealed class FileWatchCache : IEntryReader
 	/// </summary>
 	ResultBuffer IEntryReader.ReadState(int index)
 	{
-		CacheEntry entry = entries.Get(index);
-		if (entry != null)
+		lock (syncRoot)
 		{
-			this.Poll(entry);
-			return entry.State;
+			CacheEntry entry = entries.Get(index);
+			if (entry != null)
+			{
+				this.Poll(entry);
+				return entry.State;
+			}
+			return default(ResultBuffer);
 		}
-		return default(ResultBuffer);
 	}
 
 	TimingInfo IEntryReader.GetTiming(int index)
