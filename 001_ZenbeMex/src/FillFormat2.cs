@@ -48,7 +48,7 @@ internal abstract class FillFormat2 : IFormatHolder, IFillElement, INode
 	[System.Runtime.CompilerServices.SpecialName]
 	public ColorValue BackColor()
 	{
-		return ForeFormat() == null ? ColorValue.Empty : ForeFormat().ToColor(ResolveContext());
+		return BackFormat() == null ? ColorValue.Empty : BackFormat().ToColor(ResolveContext());
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
@@ -1089,7 +1089,8 @@ internal sealed class SettingsStore2
 		// "A" and "B".
 		foreach (string font in value.Split(new char[] { ',' }))
 		{
-			alternativeNames.Add(font.Trim());
+			if (StringHelper.HasText(font))
+				alternativeNames.Add(font.Trim());
 		}
 
 		return alternativeNames;
