@@ -276,7 +276,7 @@ internal sealed partial class FindReplacer
 					additionalLastReplacementLength = 0;
 				}
 
-				int matchEndOffset = matchOffset + matches[matchIndex].Length;
+				int matchEndOffset = match.Index + matches[matchIndex].Length;
 				Node endNode = stack.GetNode(matchEndOffset);
 
 				ReplacingArgs args = new ReplacingArgs(match, matchOffset, startNode, endNode, mReplacement);
@@ -415,11 +415,11 @@ internal sealed partial class FindReplacer
 			if (run.Text == string.Empty)
 				run.Remove();
 
-			// The net change, replacement length minus match length, is recorded only when the
-			// state refers to the start run. ReplaceAll adds this value to later offsets in that
-			// run.
+			// The inserted length is recorded only when the state refers to the start run. With the
+			// removed lengths above it gives the net change, which ReplaceAll adds to later offsets
+			// in that run.
 			if (replacementInfo.GetNode() == run)
-				replacementInfo.Add(args.Replacement.Length - group.Length);
+				replacementInfo.Add(args.Replacement.Length);
 		}
 
 		return replacementInfo;
