@@ -111,8 +111,8 @@ internal struct FixedPoint : ISerializable, IEquatable<FixedPoint>
 
 	public FixedPoint(SerializationInfo info, StreamingContext context)
 	{
-		X = (HalfPrecision)info.GetValue(StringTable2.Lookup(-2076896503), typeof(HalfPrecision));
-		Y = (HalfPrecision)info.GetValue(StringTable2.Lookup(-2076887218), typeof(HalfPrecision));
+		X = new HalfPrecision(info.GetSingle(StringTable2.Lookup(-2076896503)));
+		Y = new HalfPrecision(info.GetSingle(StringTable2.Lookup(-2076887218)));
 	}
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -162,7 +162,7 @@ internal struct FixedPoint : ISerializable, IEquatable<FixedPoint>
 
 	public void GetObjectData(SerializationInfo info, StreamingContext context)
 	{
-		// Values are saved as float but read back as HalfPrecision by the serialization
+		// Values are saved as float and read back as float by the serialization
 		// constructor, so both sides must agree on the stored type.
 		info.AddValue(StringTable2.Lookup(-2076896503), (float)X);
 		info.AddValue(StringTable2.Lookup(-2076887218), (float)Y);
