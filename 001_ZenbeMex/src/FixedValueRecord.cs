@@ -51,8 +51,8 @@ internal class FixedValueRecord : TagRecord
         byte[] second = BinaryRecord.ToBytesLong(SecondValue);
         byte[] third = BinaryRecord.ToBytesLong(ThirdValue);
 
-        stream.Write(first, 4, 0);
-        stream.Write(second, 4, 0);
-        stream.Write(third, 4, 0);
+        stream.Write(first, 0, 4);
+        stream.Write(second, 0, 4);
+        stream.Write(third, 0, 4);
     }
 }
