@@ -617,6 +617,7 @@ internal sealed class FlatOpcSaveVisitor : DocumentVisitor, IPageSaver
 		case Fields.FieldType.FieldTOCEntry:
 			fdie();
 			WriteTocEntry(fieldEnd);
+			entryFieldStart = null;
 			GetWriter().bjzh();
 			break;
 		case Fields.FieldType.FieldIndexEntry:
@@ -627,6 +628,7 @@ internal sealed class FlatOpcSaveVisitor : DocumentVisitor, IPageSaver
 		case Fields.FieldType.FieldLink:
 			if (HasFieldSeparatorObject(fieldEnd))
 			{
+				isCollectingLinkText = false;
 				OleObjectWriter.WriteEmptyObject(context);
 			}
 			else
@@ -1100,7 +1102,7 @@ internal sealed class FlatOpcSaveVisitor : DocumentVisitor, IPageSaver
 		{
 			return false;
 		}
-		if (run.PreviousSibling.NodeType != NodeType.Run)
+		if (run.PreviousSibling == null || run.PreviousSibling.NodeType != NodeType.Run)
 		{
 			return false;
 		}
@@ -1131,6 +1133,11 @@ internal sealed class FlatOpcSaveVisitor : DocumentVisitor, IPageSaver
 	{
 		MathWriter.euze(GetWriter());
 		mathDepth--;
+		// A math shape right after this node closes the outer group in VisitShapeEnd instead.
+		if (mathDepth == 0 && !(officeMath.NextSibling is ZenbeMex.Drawing.Shape && IsMathShape((ZenbeMex.Drawing.Shape)officeMath.NextSibling)))
+		{
+			GetWriter().bjzi();
+		}
 		return VisitorAction.Continue;
 	}
 
