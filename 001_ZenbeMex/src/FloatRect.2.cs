@@ -121,9 +121,9 @@ internal struct FloatRect : IEquatable<FloatRect>
 
     public bool Contains(FloatRect other)
     {
-        // The far corner lies on the right and bottom edges, which Contains(point) excludes, so a
-        // rectangle with nonzero width and height never contains itself.
-        return Contains(other.Location()) && Contains(other.Location() + other.Size());
+        // The edges of other are compared inclusively, so a rectangle contains itself.
+        return other.Left() >= this.Left() && other.Right() <= this.Right() &&
+               other.Top() >= this.Top() && other.Bottom() <= this.Bottom();
     }
 
     public static bool operator ==(FloatRect left, FloatRect right)
