@@ -245,7 +245,7 @@ internal sealed class CurveClipper
 
     private static void ApplySegmentIntersection(BezierPath first, int firstIndex, BezierPath second, int secondIndex, BezierPath firstResult, BezierPath secondResult, bool reversed, ParseState hit)
     {
-        float best = float.MinValue;
+        float best = reversed ? float.MinValue : float.MaxValue;
         int bestIndex = 0;
         for (int i = 0; i < hit.GetLeftNode().GetCount(); i++)
         {
