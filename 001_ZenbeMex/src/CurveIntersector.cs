@@ -270,13 +270,12 @@ internal static class CurveIntersector
     }
 
     /// <summary>
-    /// With several crossings, picks the largest first-curve parameter when reversed. Otherwise the
-    /// comparison with &lt;= against float.MinValue selects by the rule as written, not necessarily
-    /// the smallest.
+    /// With several crossings, picks the largest first-curve parameter when reversed. Otherwise it
+    /// picks the smallest.
     /// </summary>
     private static void ApplyCurveIntersection(BezierPointList first, int firstIndex, BezierPointList second, int secondIndex, BezierPointList firstResult, BezierPointList secondResult, bool reversed, CurveIntersection intersection)
     {
-        float best = float.MinValue;
+        float best = reversed ? float.MinValue : float.MaxValue;
         int bestIndex = 0;
         int index;
         for (index = 0; index < intersection.GetFirstParameters().GetCount(); index++)
