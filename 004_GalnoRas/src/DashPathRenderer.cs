@@ -174,9 +174,9 @@ internal sealed class DashPathRenderer : DashedPathBuilder2
 
         // Each pass of the outer loop restarts the pattern at entry 0 until the whole length is
         // covered.
-        while (travelled < total)
+        while (travelled < total && !FloatComparer.aswe(total, travelled))
         {
-            for (index = GetStartDashIndex(first); index < GetPatternPen().DashPattern().Length; index++)
+            for (index = GetStartDashIndex(first); index < System.Math.Max(1, GetPatternPen().DashPattern().Length); index++)
             {
                 if (FloatComparer.aswe(total, travelled))
                 {
@@ -198,7 +198,7 @@ internal sealed class DashPathRenderer : DashedPathBuilder2
                 {
                     // On an exact fit, the next segment starts at the following entry, wrapping to
                     // 0 after the last one.
-                    dashIndex = index == GetPatternPen().DashPattern().Length - 1 ? 0 : index + 1;
+                    dashIndex = index >= GetPatternPen().DashPattern().Length - 1 ? 0 : index + 1;
                     remainingDash = 0f;
                 }
 
@@ -248,7 +248,7 @@ internal sealed class DashPathRenderer : DashedPathBuilder2
         {
             length = total;
         }
-        else if (!FloatComparer.aswf(remainingDash) && first)
+        else if (!FloatComparer.aswf(remainingDash) && first && GetState().GetDirty())
         {
             length = remainingDash;
         }
