@@ -227,7 +227,7 @@ internal sealed class HandleFactory
             attributes.Add((int)PropertyId.DoubleBuffer);
         }
 
-        if (mode.GetStencil() > 1)
+        if (mode.GetStencil() > 0)
         {
             attributes.Add((int)PropertyId.StencilSize);
             attributes.Add(mode.GetStencil());
