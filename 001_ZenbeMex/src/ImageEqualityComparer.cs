@@ -92,6 +92,6 @@ internal sealed class ImageEqualityComparer : System.Collections.Generic.IEquali
 
 	public int GetHashCode(ComparableKey obj)
 	{
-		return obj.cmfa().Length;
+		return 0;
 	}
 }
