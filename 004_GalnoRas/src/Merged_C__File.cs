@@ -377,7 +377,12 @@ internal sealed class DashedPathBuilder : IAnnotationSink
         double start = 0d;
         end = 0d;
         patternIndex = 0;
-        while (end < totalLength)
+        float patternLength = 0f;
+        foreach (float entry in pattern)
+        {
+            patternLength += entry;
+        }
+        while (end < totalLength && pen.Width() * patternLength > 0f)
         {
             PathFigure figure;
             // Each pattern entry is scaled by the pen width, so width 2 with pattern {3, 1} gives
@@ -396,7 +401,7 @@ internal sealed class DashedPathBuilder : IAnnotationSink
                 {
                     // A round dot is a circle one pen width across, centred one pen width past the
                     // dash start.
-                    figure = CreateDotFigure(new SizeF(pen.Width(), pen.Width()), GetPointAt(start + pen.Width()));
+                    figure = CreateDotFigure(new SizeF(pen.Width(), pen.Width()), GetPointAt(Math.Min(start + pen.Width(), totalLength)));
                 }
                 else
                 {
