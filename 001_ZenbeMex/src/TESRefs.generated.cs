@@ -182,11 +182,11 @@ internal static class DocumentPropertyReader
                 {
                     tokens.Warn(ZenbeMex.WarningType.MinorFormattingLoss, ZenbeMex.WarningSource.WordML, ex.Message);
                 }
-                properties.AddInternal(name, (object)value);
+                property = properties.AddInternal(name, (object)value);
             }
             else if (type == StringTable.Get(1247181845) || type == StringTable.Get(1247775081))
             {
-                properties.AddInternal(name, (object)FormatHelper.ParseDate(text));
+                property = properties.AddInternal(name, (object)FormatHelper.ParseDate(text));
             }
             // The link source is applied only when it is non-empty and a property object was kept
             // by the branches above.
