@@ -186,7 +186,7 @@ internal abstract class ThemedPropertyHost : IItemStore
     private ColorValue GetDefaultColor()
     {
         // Charts that are not embedded get ColorValue.Empty.
-        if (!UsesDarkTheme())
+        if (!UsesDarkTheme() || GetTheme() == null)
             return ColorValue.Empty;
 
         AngleCalculator hslColor = new AngleCalculator(ColorValue.FromColor(GetTheme().Colors.Dark1));
