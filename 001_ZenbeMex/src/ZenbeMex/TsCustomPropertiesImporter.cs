@@ -57,10 +57,8 @@ namespace ZenbeMex
             {
                 DocumentProperty userProp = null;
                 string element = reader.s();
-                // Only some value kinds capture the added property, so a link target is attached
-                // only to those.
                 if (element == YFP.O(-745938200))
-                    properties.v(propName, (object)reader.A(false));
+                    userProp = properties.v(propName, (object)reader.A(false));
                 else if (element == YFP.O(-746379626))
                     userProp = properties.v(propName, (object)reader.Q());
                 else if (element == YFP.O(-746379617))
@@ -68,7 +66,7 @@ namespace ZenbeMex
                 else if (element == YFP.O(-746379648))
                     userProp = properties.v(propName, reader.f(true));
                 else if (element == YFP.O(-746379659))
-                    properties.v(propName, (object)bu.K(reader.j()));
+                    userProp = properties.v(propName, (object)bu.K(reader.j()));
                 else
                     reader.TUbiFb();
 
