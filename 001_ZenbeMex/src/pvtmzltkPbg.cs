@@ -482,7 +482,7 @@ internal static class CustomPropertyImporter
 			string name2 = node.GetLocalName();
 			if (name2 == StringTable2.Lookup(-2076734803))
 			{
-				customDocumentProperties.AddValue(text, node.ReadBoolOr(false));
+				documentProperty = customDocumentProperties.AddValue(text, node.ReadBoolOr(false));
 			}
 			else if (name2 == StringTable2.Lookup(-2076357074))
 			{
@@ -498,14 +498,13 @@ internal static class CustomPropertyImporter
 			}
 			else if (name2 == StringTable2.Lookup(-2076357041))
 			{
-				customDocumentProperties.AddValue(text, NumberFormatter3.ParseDateTime(node.ReadText()));
+				documentProperty = customDocumentProperties.AddValue(text, NumberFormatter3.ParseDateTime(node.ReadText()));
 			}
 			else
 			{
 				node.SkipToEnd();
 			}
-			// Only the integer, double and string branches assign documentProperty. Boolean and
-			// date values therefore never receive a link.
+			// The link is applied to whichever property the branches above added.
 			if (StringHelper.IsValid(arg) && documentProperty != null)
 			{
 				documentProperty.SetLink(arg);
