@@ -63,7 +63,7 @@ internal static class sEa
                 string elementName = reader.z();
                 if (elementName == iEb.i(-613136093))
                 {
-                    properties.b(name, (object) reader.A(false));
+                    property = properties.b(name, (object) reader.A(false));
                 }
                 else if (elementName == iEb.i(-613376746))
                 {
@@ -79,14 +79,14 @@ internal static class sEa
                 }
                 else if (elementName == iEb.i(-613376649))
                 {
-                    properties.b(name, (object) Tf.q(reader.w()));
+                    property = properties.b(name, (object) Tf.q(reader.w()));
                 }
                 else
                 {
                     reader.Lua1RIg();
                 }
 
-                // The link source is attached only where the added property was kept in property.
+                // The link source is attached only when a property was added.
                 if (VO.d(linkSource) && property != null)
                 {
                     property.j(linkSource);
