@@ -21,6 +21,8 @@ internal sealed class BinaryBlobRecord : BinaryRecord
         {
             throw new InvalidDataException();
         }
+        dataReader.ReadInt32();
+        dataReader.ReadInt32();
 
         mData = ReadBlock(dataReader, totalSize - 8);
     }
