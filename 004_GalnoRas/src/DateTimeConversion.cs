@@ -224,7 +224,7 @@ internal static class DateTimeConversion
     {
         int start = text.aztp();
         // Nine characters is the shortest possible match: "/Date(" plus one digit plus ")/".
-        if (text[start] == '/' && text.aztq() >= 9 && TextBufferExtensions.StartsWith(text, "/Date(") && TextBufferExtensions.EndsWith(text, ")/") && TryParseMsDateCore(text, handling, out result))
+        if (text.aztq() >= 9 && text[start] == '/' && TextBufferExtensions.StartsWith(text, "/Date(") && TextBufferExtensions.EndsWith(text, ")/") && TryParseMsDateCore(text, handling, out result))
         {
             return true;
         }
