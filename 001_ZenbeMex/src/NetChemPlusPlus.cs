@@ -478,10 +478,10 @@ internal struct NativeHandleInfo {
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     internal Position Owner;
     /// <summary>
-    /// Handle and pointer values are shown through ToInt32, which can overflow on 64-bit addresses.
+    /// Handle and pointer values are shown through ToInt64, so 64-bit addresses do not overflow.
     /// </summary>
     public override string ToString() {
-        return string.Format(StringTable2.Lookup(-2077888683), new object[]{(int)Kind, Kind.ToString(), Handle.ToInt32(), Start.ToInt32(), End.ToInt32(), Owner});
+        return string.Format(StringTable2.Lookup(-2077888683), new object[]{(int)Kind, Kind.ToString(), Handle.ToInt64(), Start.ToInt64(), End.ToInt64(), Owner});
     }
 }
 internal sealed class ProtectionChecker : INodeVisitor2 {
