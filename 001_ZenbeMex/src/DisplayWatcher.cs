@@ -71,6 +71,10 @@ internal sealed class DisplayWatcher : ItemCollectionBase
                     current = new PageLayout4((int)(mode.Color.X / scale), (int)(mode.Color.Y / scale), (int)(mode.Reserved02 / scale), (int)(mode.Reserved03 / scale), mode.Reserved01, (float)mode.DisplayFrequency);
                     isPrimary = (device.payload & EnumFlags.PrimaryDevice) != 0;
                 }
+                else
+                {
+                    continue;
+                }
                 // The mode list is reused per device, so it must be cleared before enumerating.
                 modes.Clear();
                 modeIndex = 0;
@@ -81,8 +85,6 @@ internal sealed class DisplayWatcher : ItemCollectionBase
                     PageLayout4 item = new PageLayout4((int)(mode.Color.X / modeScale), (int)(mode.Color.Y / modeScale), (int)(mode.Reserved02 / modeScale), (int)(mode.Reserved03 / modeScale), mode.Reserved01, (float)mode.DisplayFrequency);
                     modes.Add(item);
                 }
-                // current and isPrimary carry over from the previous device if neither settings
-                // query succeeded, and current is null if that happens on the first device.
                 ControlContainer entry = new ControlContainer(current, isPrimary, modes, current.GetBounds(), device.title);
                 foreach (ControlContainer old in previous)
                 {
