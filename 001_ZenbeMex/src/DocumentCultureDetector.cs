@@ -126,9 +126,8 @@ internal sealed class DocumentCultureDetector : DocumentVisitor, IDateParser, IF
         // The stack depth lets the collector tell field code from field result, including in
         // nested fields.
         mFields.Push(fieldStart);
-        // A new field starts in its code part, even when it is nested inside an outer field's
-        // result.
-        mIsInsideFieldSeparator = false;
+        // Only the outermost field moves the flag; a nested field counts as inside either way.
+        mIsInsideFieldSeparator = mIsInsideFieldSeparator && mFields.Count > 1;
 
         return VisitorAction.Continue;
     }
@@ -138,7 +137,7 @@ internal sealed class DocumentCultureDetector : DocumentVisitor, IDateParser, IF
     /// </summary>
     public override VisitorAction VisitFieldSeparator(FieldSeparator fieldSeparator)
     {
-        mIsInsideFieldSeparator = true;
+        mIsInsideFieldSeparator = mIsInsideFieldSeparator || mFields.Count <= 1;
 
         return VisitorAction.Continue;
     }
@@ -148,9 +147,9 @@ internal sealed class DocumentCultureDetector : DocumentVisitor, IDateParser, IF
     /// </summary>
     public override VisitorAction VisitFieldEnd(FieldEnd fieldEnd)
     {
-        // Closing a field returns to the enclosing field's result. The separator flag is reset, so
-        // InsideField again counts the remaining open fields against zero.
-        mIsInsideFieldSeparator = false;
+        // Closing a nested field returns to the enclosing field's result, so the flag is kept;
+        // closing the outermost field clears it.
+        mIsInsideFieldSeparator = mIsInsideFieldSeparator && mFields.Count > 1;
         mFields.Pop();
 
         return VisitorAction.Continue;
