@@ -155,19 +155,19 @@ internal sealed class ParagraphSpacingVisitor : DocumentVisitor, IFontApplier
     public override VisitorAction VisitFieldStart(FieldStart fieldStart)
     {
         fieldStarts.Push(fieldStart);
-        afterSeparator = false;
+        afterSeparator = afterSeparator && fieldStarts.Count > 1;
         return VisitorAction.Continue;
     }
 
     public override VisitorAction VisitFieldSeparator(FieldSeparator fieldSeparator)
     {
-        afterSeparator = true;
+        afterSeparator = afterSeparator || fieldStarts.Count <= 1;
         return VisitorAction.Continue;
     }
 
     public override VisitorAction VisitFieldEnd(FieldEnd fieldEnd)
     {
-        afterSeparator = false;
+        afterSeparator = afterSeparator && fieldStarts.Count > 1;
         // Every field end must follow its field start within the visited range, or the pop throws.
         fieldStarts.Pop();
         return VisitorAction.Continue;
