@@ -552,6 +552,7 @@ internal sealed class ShapeHtmlExporter
             case NodeType.FieldStart:
                 // A field end with no matching start makes Stack.Pop throw on an empty stack.
                 _fieldStack.Push((FieldStart)node);
+                _separatorStates.Push(_afterSeparator);
                 _afterSeparator = false;
                 break;
 
@@ -561,7 +562,7 @@ internal sealed class ShapeHtmlExporter
 
             case NodeType.FieldEnd:
                 _fieldStack.Pop();
-                _afterSeparator = false;
+                _afterSeparator = _separatorStates.Pop();
                 break;
 
             case NodeType.FormField:
@@ -633,4 +634,5 @@ internal sealed class ShapeHtmlExporter
     private int _wmrtcCounter;
     private bool _afterSeparator;
     private readonly Stack<FieldStart> _fieldStack = new Stack<FieldStart>();
+    private readonly Stack<bool> _separatorStates = new Stack<bool>();
 }
