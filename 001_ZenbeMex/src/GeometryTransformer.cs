@@ -167,7 +167,6 @@ internal sealed partial class GeometryTransformer : NodeVisitorBase {
         // identity to avoid applying it twice.
         copy.ecdp(new TransformMatrix());
         copy.bkew(combined.cdov(brush.bkex()));
-        copy.bkew().cmcr(combined);
         return copy;
     }
 
