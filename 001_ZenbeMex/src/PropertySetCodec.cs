@@ -235,7 +235,7 @@ internal sealed class PropertySetCodec
 					break;
 				case 22:
 					LoadPropertyToC(StringTable.cgza(1247608464), prop.cncm(), PropertyType.Boolean);
-					m_hyperlinksChanged = (bool)prop.cncm();
+					m_hyperlinksChanged = prop.cncm() is bool && (bool)prop.cncm();
 					break;
 				case 21:
 				default:
@@ -269,7 +269,7 @@ internal sealed class PropertySetCodec
 				{
 					byte[] b = (byte[])prop.cncm();
 					// Drops the trailing two-byte null terminator that the writer appends.
-					m_opbuiltin.HyperlinkBase = Encoding.Unicode.GetString(b, 0, b.Length - 2);
+					m_opbuiltin.HyperlinkBase = Encoding.Unicode.GetString(b, 0, Math.Max(0, b.Length - 2));
 				}
 				else if (prop.cncm() is string)
 				{
