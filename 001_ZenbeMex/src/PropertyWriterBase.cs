@@ -198,10 +198,12 @@ internal abstract class PropertyWriterBase
             }
             else
             {
-                // The handler's result is ignored: an unknown element is always also sent as
-                // flagged to the channel writer, even when the subclass handled it.
-                HandleUnknownElement(reader.GetLocalName(), writer, data, runProperties);
-                channelWriter.SendFlagged(writer, runProperties, true);
+                // Unknown elements go to the subclass first; they are sent as flagged to the
+                // channel writer only when the subclass returns false.
+                if (!HandleUnknownElement(reader.GetLocalName(), writer, data, runProperties))
+                {
+                    channelWriter.SendFlagged(writer, runProperties, true);
+                }
             }
         }
         return hasSection;
