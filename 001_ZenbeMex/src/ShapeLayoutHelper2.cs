@@ -599,8 +599,8 @@ internal static partial class ShapeLayoutHelper2
 		double position = ((!source.EnsureParagraphProps().HasListNumbering() && source.EnsureParagraphProps().GetOutlineLevel() == 0) ? UnitConverter4.dosx(source.EnsureParagraphProps().GetLeftIndent()) : 0.0);
 		tabStopCollection.Add(new ZenbeMex.TabStop(position, ZenbeMex.TabAlignment.Left, ZenbeMex.TabLeader.None));
 		paragraph.fhlu().cghf(tabStopCollection);
-		// The default tab stop is document-wide, so the last paragraph formatted decides it.
-		if (tabStopCollection[0].Position >= 0.0)
+		// The default tab stop is document-wide, so the last paragraph with a positive tab decides it.
+		if (tabStopCollection[0].Position > 0.0)
 		{
 			((ZenbeMex.Document)paragraph.Document).DefaultTabStop = tabStopCollection[0].Position;
 		}
