@@ -110,13 +110,17 @@ internal sealed class EditableRangeTable
 
     /// <summary>
     /// A single user takes precedence over the editor group. A user not found in the name table
-    /// gives record 0. The record is added alongside the start so both lists stay parallel.
+    /// is added to it first. The record is added alongside the start so both lists stay parallel.
     /// </summary>
     internal void AddStart(int position, EditableRangeStart start)
     {
         int record;
         if (StringHelper.HasValue(start.GetSingleUser()))
+        {
+            if (mNames.GetNames().IndexOf(start.GetSingleUser()) < 0)
+                mNames.GetNames().Add(start.GetSingleUser());
             record = mNames.GetNames().IndexOf(start.GetSingleUser()) + 1;
+        }
         else
             record = EditorTypeMapper.ToCode(start.GetEditorGroup());
 
