@@ -86,7 +86,7 @@ internal sealed class ShapeImageBuilder : RenderNodeBase, IContextResolver
 	/// </summary>
 	private static void rasterizeChart(GroupShape4 chart, int ppIndex, LayoutContext7 args)
 	{
-		if (ppIndex > 0)
+		if (ppIndex >= 0)
 		{
 			for (var i = ppIndex; i < chart.ChildCount(); i++)
 			{
