@@ -39,10 +39,10 @@ internal sealed partial class MetafileImage : BlobData
 
     protected override void WriteContent(RecordWriter6 writer)
     {
-        byte[] data = ImageCodecHelper.StripHeaderBytes(imageBytes);
+        byte[] data = ImageCodecHelper.StripHeaderBytes(ImageBytes);
         this.dluq(writer);
         writer.etbe(data.Length);
-        ImageInfo2 info = ImageCodecHelper.LoadFromBytes(imageBytes);
+        ImageInfo2 info = ImageCodecHelper.LoadFromBytes(ImageBytes);
         writer.etbe(info.beys());
         writer.etbe(info.beyt());
         writer.etbe(info.beyu());
