@@ -693,7 +693,7 @@ internal sealed class SupportClass {
                     text.Append(YFP.O(-744940769));
                     break;
             }
-            if (TokenType > 0) {
+            if (TokenType > 0 && TokenType != 10) {
                 if (characterTypes[TokenType] == 8) {
                     text.Append(YFP.O(-744940799));
                     text.Append(StringValue);
