@@ -111,6 +111,7 @@ internal static class FieldCodeConverter
             {
                 // These parts have no code. Nothing is appended, and a loss warning is raised.
                 context.Warn(ZenbeMex.WarningType.MajorFormattingLoss, true, elementName);
+                reader.Skip();
             }
             else
             {
