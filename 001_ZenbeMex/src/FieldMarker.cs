@@ -257,7 +257,7 @@ internal sealed class FieldMarker : IndexedValue, INamedItem2
     if (this.aqwz().elcg() != Document4.uyx.Incremental || currentField.Type != FieldType.FieldNumPages || !isUpdating || !currentField.fewj())
       return false;
     LayoutNode2 line = first.GetLine();
-    if (line != last.GetLine())
+    if (last != null && line != last.GetLine())
       return false;
     // The line is switched by ezil(true) for the replace and realignment and switched back to
     // false before returning.
