@@ -192,7 +192,7 @@ internal abstract partial class FieldParserBase {
 
 		/// <summary>
 		/// Picks the shape after the separator. A Shape is used directly, and a GroupShape uses the
-		/// node after it. A missing next node (treated as FieldEnd) gets a new 1x1 inline image. A
+		/// first shape within it. A missing next node (treated as FieldEnd) gets a new 1x1 inline image. A
 		/// bookmark start uses its shape and moves the bookmark before the field start. Any other
 		/// node leaves the field untouched.
 		/// </summary>
@@ -206,7 +206,7 @@ internal abstract partial class FieldParserBase {
 				shape = (Shape)node;
 				break;
 			case NodeType.GroupShape:
-				shape = (Shape)node.NextSibling;
+				shape = (Shape)((CompositeNode)node).GetChildNodes(NodeType.Shape, true)[0];
 				break;
 			case NodeType.FieldEnd:
 			{
