@@ -578,7 +578,7 @@ internal sealed class FieldResultReader : IDisposable
     {
         // With no field parser, no switch is ever recognised. Switch text is lowercased before
         // lookup.
-        return this.fieldParser != null && this.fieldParser.bmbj(this.switchBuffer.djgo().ToLower()) != default(kgh);
+        return this.fieldParser != null && this.fieldParser.bmbj(this.switchBuffer.djgo().ToLowerInvariant()) != default(kgh);
     }
 
     private pix GetActiveBuffer()
