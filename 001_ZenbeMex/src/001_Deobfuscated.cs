@@ -508,7 +508,7 @@ internal sealed class FileFormatDetector
             DocumentSource3 mainPart = ((AssemblyModel) package).duvu((DocumentSource3) null, ListContext.crck(PackagePartKind.OfficeDocument, false));
             if (mainPart == null)
                 mainPart = ((AssemblyModel) package).duvu((DocumentSource3) null, ListContext.crck(PackagePartKind.OfficeDocument, true));
-            string str = mainPart.dlmr();
+            string str = mainPart != null ? mainPart.dlmr() : null;
             if (str == StringTable.cgza(1247276627))
                 this.info.ffvx(LoadFormat.FlatOpc);
             else if (str == StringTable.cgza(1247035224))
