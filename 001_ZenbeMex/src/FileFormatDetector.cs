@@ -641,15 +641,15 @@ internal sealed class FileFormatDetector
         {
             source.MoveToStart();
             FlatOpcPackage package = new FlatOpcPackage(source.GetStream());
-            // The part name is looked up in one form and then in the other; entry is dereferenced
-            // without a null check, so a package with neither part will throw here.
+            // The part name is looked up in one form and then in the other; a package with neither
+            // part yields no content type and is treated as not matching.
             ArchiveEntry entry = ((ArchiveBase)package).FindEntry(null, PartNameTable.LookupPartName(BuiltInProperty.OfficeDocument, false));
             if (entry == null)
             {
                 entry = ((ArchiveBase)package).FindEntry(null, PartNameTable.LookupPartName(BuiltInProperty.OfficeDocument, true));
             }
 
-            string contentType = entry.GetContentType();
+            string contentType = entry != null ? entry.GetContentType() : null;
             if (contentType == StringTable2.Lookup(-2076783839))
             {
                 info.Set(LoadFormat.FlatOpc);
