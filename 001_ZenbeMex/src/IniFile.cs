@@ -67,7 +67,8 @@ internal sealed class IniFile
         List<string> names = new List<string>();
 
         foreach (string part in text.Split(new[] { ',' }))
-            names.Add(part.Trim());
+            if (StringHelper.IsValid(part))
+                names.Add(part.Trim());
         return names;
     }
 
