@@ -119,11 +119,10 @@ internal struct MeasureVector3 : ISerializable, IEquatable<MeasureVector3>
 
     public MeasureVector3(SerializationInfo info, StreamingContext context)
     {
-        // Reads the values back as HalfPrecision although GetObjectData stores floats, so reading
-        // works only if the stored float converts to HalfPrecision.
-        X = (HalfPrecision)info.GetValue(StringTable2.Lookup(-2076896503), typeof(HalfPrecision));
-        Y = (HalfPrecision)info.GetValue(StringTable2.Lookup(-2076887218), typeof(HalfPrecision));
-        Z = (HalfPrecision)info.GetValue(StringTable2.Lookup(-2076887226), typeof(HalfPrecision));
+        // Reads the values back as float, the type GetObjectData stores.
+        X = new HalfPrecision(info.GetSingle(StringTable2.Lookup(-2076896503)));
+        Y = new HalfPrecision(info.GetSingle(StringTable2.Lookup(-2076887218)));
+        Z = new HalfPrecision(info.GetSingle(StringTable2.Lookup(-2076887226)));
     }
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
