@@ -107,8 +107,8 @@ internal struct PointPair : ISerializable, IEquatable<PointPair>
     public PointPair(SerializationInfo info, StreamingContext context)
     {
         // These keys must match the ones written in GetObjectData.
-        X = (Coordinate)info.GetValue(StringTable.GetString(1247031785), typeof(Coordinate));
-        Y = (Coordinate)info.GetValue(StringTable.GetString(1247024385), typeof(Coordinate));
+        X = new Coordinate(info.GetSingle(StringTable.GetString(1247031785)));
+        Y = new Coordinate(info.GetSingle(StringTable.GetString(1247024385)));
     }
 
     /// <summary>
