@@ -583,6 +583,7 @@ internal sealed class RtfDocumentWriter2 : DocumentVisitor, ISaveOptionsResolver
 
                 fdbi();
                 WriteTocEntry(d);
+                currentEntryFieldStart = null;
                 GetEmitter().cbsr();
                 break;
             case FieldType.FieldIndexEntry:
@@ -595,7 +596,10 @@ internal sealed class RtfDocumentWriter2 : DocumentVisitor, ISaveOptionsResolver
                 // Linked fields hand their collected text to the updater in place of the usual
                 // field end.
                 if (IsLinkedField(d))
+                {
+                    isCollectingLinkText = false;
                     DocumentFieldUpdater.dods(writer);
+                }
                 else
                     writer.GetListWriter().dggu(d.HasSeparator || d.IsDeleteRevision);
                 break;
@@ -1055,7 +1059,7 @@ internal sealed class RtfDocumentWriter2 : DocumentVisitor, ISaveOptionsResolver
 
         // Inside a TOC entry, the looked-up string is removed from run text. A run left empty
         // writes nothing.
-        if (d.PreviousSibling.NodeType != NodeType.Run)
+        if (d.PreviousSibling == null || d.PreviousSibling.NodeType != NodeType.Run)
             return false;
 
         Run prevRun = (Run)d.PreviousSibling;
@@ -1083,6 +1087,9 @@ internal sealed class RtfDocumentWriter2 : DocumentVisitor, ISaveOptionsResolver
     {
         OfficeMathWriter.EndElement(GetEmitter());
         officeMathDepth--;
+        // A math shape right after this node closes the outer group in VisitShapeEnd instead.
+        if (officeMathDepth == 0 && !(d.NextSibling is Shape && IsMathShape((Shape)d.NextSibling)))
+            GetEmitter().cbss();
 
         return VisitorAction.Continue;
     }
