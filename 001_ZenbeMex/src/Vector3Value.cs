@@ -93,9 +93,9 @@ internal struct Vector3Value : System.Runtime.Serialization.ISerializable, Syste
     /// Reads the three components under the same names that GetObjectData writes.
     /// </summary>
     public Vector3Value(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
-        X = (HalfFloat)info.GetValue(StringTable.Get(1247031785), typeof(HalfFloat));
-        Y = (HalfFloat)info.GetValue(StringTable.Get(1247024385), typeof(HalfFloat));
-        Z = (HalfFloat)info.GetValue(StringTable.Get(1247024377), typeof(HalfFloat));
+        X = new HalfFloat(info.GetSingle(StringTable.Get(1247031785)));
+        Y = new HalfFloat(info.GetSingle(StringTable.Get(1247024385)));
+        Z = new HalfFloat(info.GetSingle(StringTable.Get(1247024377)));
     }
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public static readonly int SizeInBytes = 6;
