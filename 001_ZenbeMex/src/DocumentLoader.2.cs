@@ -46,7 +46,7 @@ internal sealed partial class EntryCache
         walker.Reset();
         // False if the current entry's key is at the start or is passed on the way to the target,
         // meaning the target lies after the current entry.
-        bool forward = GetKey(walker.GetCurrentKey()) != GetCurrentEntry().GetKey();
+        bool forward = !IsCurrentKey(walker.GetCurrentKey());
         long kay = GetKey(walker.GetCurrentKey());
         while (kay != targetKey)
         {
