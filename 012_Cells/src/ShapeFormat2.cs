@@ -694,7 +694,7 @@ internal sealed partial class ShapeFormat2
 			}
 			offset += 4;
 		}
-		GetProperties().Set(49559, AccessMode.Binary, data);
+		SetShadeColors(data);
 	}
 
 	internal static ColorBlend GetPresetBlend(GradientPreset preset)
