@@ -33,9 +33,7 @@ internal sealed class EncryptedKeyInfo : IBytesProvider
         array = new byte[kind.GetStep()][];
         for (index = 0; index < array.Length; index++)
         {
-            array[index] = reader.ReadBytes(kind.GetDepth());
-            if (array[index].Length != kind.GetDepth())
-                throw new EndOfStreamException();
+            array[index] = EndianReader.ReadExactBytes(reader, kind.GetDepth());
         }
 
         return new EncryptedKeyInfo(versionValue, packet, kind, array);
