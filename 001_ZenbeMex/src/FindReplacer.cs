@@ -276,7 +276,7 @@ internal sealed partial class FindReplacer
 					additionalLastReplacementLength = 0;
 				}
 
-				int matchEndOffset = match.Index + matches[matchIndex].Length;
+				int matchEndOffset = match.Index + match.Length;
 				Node endNode = stack.GetNode(matchEndOffset);
 
 				ReplacingArgs args = new ReplacingArgs(match, matchOffset, startNode, endNode, mReplacement);
