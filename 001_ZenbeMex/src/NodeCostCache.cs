@@ -33,7 +33,7 @@ internal sealed partial class NodeCostCache
         ElementCursor nodeRangeCopy = new ElementCursor(range);
         nodeRangeCopy.dtrp();
 
-        bool noTopFound = GetKey(nodeRangeCopy.dtry()) != GetRoot().ersp();
+        bool noTopFound = !IsRootKey(nodeRangeCopy.dtry());
         long startNodeHashcode = GetKey(nodeRangeCopy.dtry());
         // The walk stops early when the copy cannot advance. In that case the root is set at the
         // stepped-back position with cost 0.
