@@ -550,7 +550,7 @@ internal sealed class RtfReader : ListenerHost
         {
             byteBuffer[count] = (byte)ReadRequired(reader);
             count++;
-            decoder.Convert(byteBuffer, count - 1, 1, charBuffer, 0, 1, flush: false, out var bytesUsed, out var charsUsed, out completed);
+            decoder.Convert(byteBuffer, count - 1, 1, charBuffer, 0, 1, flush: false, out var bytesUsed, out var charsUsed, out _);
             completed = charsUsed > 0;
             if (completed && (bytesUsed != 1 || charsUsed != 1))
             {
