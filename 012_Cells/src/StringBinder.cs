@@ -25,18 +25,7 @@ internal sealed class StringBinder
 				// at the opening brace.
 				for (int i = start + name.Length + 3; i < text.Length; i++)
 				{
-					if (escaped)
-					{
-						escaped = false;
-					}
-					else if (inString && text[i] == '\\')
-					{
-						escaped = true;
-					}
-					else if (text[i] == '"')
-					{
-						inString = !inString;
-					}
+					TrackQuote(text[i], ref inString, ref escaped);
 					if (!inString && text[i] == '{')
 					{
 						depth++;
@@ -80,18 +69,7 @@ internal sealed class StringBinder
 				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 				for (int i = start + name.Length + 3; i < text.Length; i++)
 				{
-					if (escaped)
-					{
-						escaped = false;
-					}
-					else if (inString && text[i] == '\\')
-					{
-						escaped = true;
-					}
-					else if (text[i] == '"')
-					{
-						inString = !inString;
-					}
+					TrackQuote(text[i], ref inString, ref escaped);
 					if (!inString && text[i] == '[')
 					{
 						bracketDepth++;
@@ -132,6 +110,26 @@ internal sealed class StringBinder
 		{
 		}
 		return list;
+	}
+
+	/// <summary>
+	/// Steps the string state over one character: a '"' opens or closes a string value, and inside
+	/// one a backslash escapes the next character.
+	/// </summary>
+	private static void TrackQuote(char c, ref bool inString, ref bool escaped)
+	{
+		if (escaped)
+		{
+			escaped = false;
+		}
+		else if (inString && c == '\\')
+		{
+			escaped = true;
+		}
+		else if (c == '"')
+		{
+			inString = !inString;
+		}
 	}
 
 	private static string ToCamelCase(string name)
