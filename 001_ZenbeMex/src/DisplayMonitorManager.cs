@@ -82,7 +82,6 @@ internal sealed class DisplayMonitorManager : DisplayMonitorBase
                 if ((adapter.bvxg & DeviceStateFlags.AttachedToDesktop) != 0)
                 {
                     DeviceMode devMode = new DeviceMode();
-                    currentSettings = null;
 
                     // Current settings first, registry settings as fallback.
                     if (NativeDisplay.fcdu(adapter.bvxe.ToString(), DisplayModeIndex.CurrentSettings, devMode, 0) ||
@@ -105,8 +104,7 @@ internal sealed class DisplayMonitorManager : DisplayMonitorBase
 
                         isPreferredAdapter(adapter, ref isPrimary);
                     }
-
-                    if (currentSettings == null)
+                    else
                     {
                         continue;
                     }
