@@ -922,8 +922,8 @@ internal sealed class FormatConverter
 
   internal static string FormatPercentage(double value)
   {
-    // Uses the invariant number format, like the invariant formatting used elsewhere.
-    return (value * 100.0).ToString((IFormatProvider) CultureInfo.InvariantCulture) + StringPool.Lookup(-187807336);
+    // Uses the invariant number format through FormatDouble, like the formatting used elsewhere.
+    return FormatDouble(value * 100.0) + StringPool.Lookup(-187807336);
   }
 
   internal static bool IsEnabledFlag(string value)
