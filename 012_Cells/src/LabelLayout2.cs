@@ -632,13 +632,14 @@ internal struct LabelLayout2
                         // test measured.
                         if (rectangle.Bottom - categoryTitleSize.Height - (int)corners[0].Y - chartArea.adcr().ztw.Height < neededHeight + Padding)
                         {
+                            int overflow = neededHeight + Padding - (rectangle.Bottom - categoryTitleSize.Height - (int)corners[0].Y - chartArea.adcr().ztw.Height);
                             if (!chartArea.addl().bebw() && chartArea.addn())
                             {
-                                rectangle.Height += neededHeight + Padding - (rectangle.Bottom - categoryTitleSize.Height - (int)corners[0].Y - chartArea.adcr().ztw.Height);
+                                rectangle.Height += overflow;
                             }
                             else
                             {
-                                rectangle.Height -= neededHeight + Padding - (rectangle.Bottom - categoryTitleSize.Height - (int)corners[0].Y - chartArea.adcr().ztw.Height);
+                                rectangle.Height -= overflow;
                             }
                         }
                     }
