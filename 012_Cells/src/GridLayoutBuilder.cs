@@ -455,10 +455,9 @@ internal sealed class GridLayoutBuilder
         {
             // Every entry of an object starts at the same row because its members sit in separate
             // columns; the returned row is the furthest row any entry reached.
-            int entryRow = row;
             ContextBase value = current.kua;
             bool childIsArray = value.CreateFrame() == NodeKind.Array;
-            entryRow = this.WriteValue(value, entryRow, childIsArray);
+            int entryRow = this.WriteValue(value, row, childIsArray);
             if (isArray)
             {
                 entryRow++;
