@@ -128,16 +128,15 @@ internal static class FieldCodeConverter
         // not quoted literal text.
         if (useLowerCaseHours)
         {
+            // literalRanges holds start/end pairs; the text before, between and after them is
+            // lowercased.
             int start = 0;
-            for (int i = 0; i <= literalRanges.Count; i += 2)
+            for (int i = 0; i < literalRanges.Count; i += 2)
             {
-                int end = i < literalRanges.Count ? literalRanges[i] : pattern.Length;
-                pattern.Replace('H', 'h', start, end - start);
-                if (i + 1 < literalRanges.Count)
-                {
-                    start = literalRanges[i + 1];
-                }
+                pattern.Replace('H', 'h', start, literalRanges[i] - start);
+                start = literalRanges[i + 1];
             }
+            pattern.Replace('H', 'h', start, pattern.Length - start);
             result = pattern.ToString();
         }
         style.SetLabel(result);
