@@ -413,10 +413,7 @@ internal sealed class BevelShape : ShapeBase3
 		}
 		base.DrawText(faceBounds);
 		GraphicsCanvas.lpn(state);
-		if (mirror != null)
-		{
-			mirror.Dispose();
-		}
+		mirror?.Dispose();
 		pen?.Dispose();
 		topBrush?.Dispose();
 		frontBrush?.Dispose();
