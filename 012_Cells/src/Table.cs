@@ -1762,8 +1762,8 @@ internal sealed partial class Table
 	}
 
 	/// <summary>
-	/// Empty becomes null. The workbook index holds the upper-cased name, but the old entry is
-	/// removed by its stored case.
+	/// Empty becomes null. The workbook index holds the upper-cased name, and the old entry is
+	/// removed by its upper-cased form.
 	/// </summary>
 	internal void SetResolvedName(string value)
 	{
@@ -1775,7 +1775,7 @@ internal sealed partial class Table
 		{
 			if (this.resolvedName != null)
 			{
-				this.GetWorkbook().bctl.Remove(this.resolvedName);
+				this.GetWorkbook().bctl.Remove(this.resolvedName.ToUpper());
 			}
 			if (value != null)
 			{
