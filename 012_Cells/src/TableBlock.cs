@@ -90,7 +90,6 @@ internal sealed class TableBlock : ExecutableBase
             bounds[j] = new Bounds2(reader.GetFirstByte(j), bits, 0, reader.GetSecondByte(j));
         }
         Hashtable hashtable = new Hashtable();
-        IntList values = new IntList();
         Bounds2[] array = bounds;
         foreach (Bounds2 entry in array)
         {
@@ -98,6 +97,7 @@ internal sealed class TableBlock : ExecutableBase
             {
                 continue;
             }
+            IntList values = new IntList();
             if (entry.Top != 0)
             {
                 for (int k = 0; k < entry.Top; k++)
