@@ -393,7 +393,7 @@ internal sealed class TableRenderer
 		{
 			tuples = table.aldm;
 		}
-		int startRow = table.alds;
+		int startRow = -1;
 		int startColumn = table.aldt;
 		int endRow = startRow;
 		int endColumn = startColumn;
@@ -1501,7 +1501,7 @@ internal sealed class TableRenderer
 				object value = GetItemValue(item);
 				cell.akxd(value);
 				CellFormat format = BuildCellStyle(styles, sheet.alfp()[i], item);
-				if (value is DateTime || !format.bllw().Equals(string.Empty) || format.blls() != 0)
+				if (value is DateTime && format.bllw().Equals(string.Empty) && format.blls() == 0)
 				{
 					format.blkw(14);
 				}
@@ -2068,7 +2068,7 @@ internal sealed class TableRenderer
 							break;
 						}
 					}
-					if (same)
+					if (same && other[basePosition] == baseItem)
 					{
 						return iterator.tyw;
 					}
@@ -3888,7 +3888,7 @@ internal sealed class TableRenderer
 		for (int i = 0; i < itemCount; i++)
 		{
 			FieldDefinition field = sheet.alfq()[i];
-			if (field.qfy() >= 0 && field.qfy() <= field.qdv().vzv())
+			if (field.qfy() >= 0 && field.qfy() < field.qdv().vzv())
 			{
 				count++;
 			}
@@ -4374,7 +4374,7 @@ internal sealed class TableRenderer
 		for (int j = 0; j < itemCount; j++)
 		{
 			FieldDefinition field2 = sheet.alfq()[j];
-			if (field2.qfy() >= 0 && field2.qfy() <= field2.qdv().vzv())
+			if (field2.qfy() >= 0 && field2.qfy() < field2.qdv().vzv())
 			{
 				ItemValue item = field2.qdv()[field2.qfy()];
 				keys[count] = new int[2];
@@ -4829,7 +4829,7 @@ internal sealed class TableRenderer
 			{
 				SourceRecord record = records[j];
 				ccs value = record.aahb[sourceIndex];
-				if (value.obb() == app.SharedItem && value.affa() == itemIndex)
+				if (value != null && value.obb() == app.SharedItem && value.affa() == itemIndex)
 				{
 					list.Add(record);
 					taken[j] = true;
@@ -4851,7 +4851,7 @@ internal sealed class TableRenderer
 		string text = item.apzz();
 		bool isEmpty = string.IsNullOrEmpty(text) || IsEmptyLabel(text);
 		int count = sourceItems.Count;
-		bool matchesEmpty = itemIndex == 0 && text.StartsWith(StringTable.buhs(-1669474642));
+		bool matchesEmpty = itemIndex == 0 && text != null && text.StartsWith(StringTable.buhs(-1669474642));
 		int year = -1;
 		int rangeKind = -1;
 		double lower = -1.0;
@@ -5424,7 +5424,7 @@ internal sealed class TableRenderer
 		{
 			MatchSet matches = new MatchSet();
 			MatchSet mapping = grouping.arde;
-			for (int i = 0; i <= mapping.uis(); i++)
+			for (int i = 0; i < mapping.uis(); i++)
 			{
 				if (mapping[i] == itemIndex)
 				{
