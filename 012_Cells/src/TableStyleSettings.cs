@@ -80,9 +80,9 @@ internal sealed class TableStyleSettings
 
 	/// <summary>
 	/// Copies every scalar field, then rebinds the style and the cache to the target workbook. A
-	/// style key that parses as Custom falls back to SlicerStyleLight1. Otherwise the source's
-	/// style definition is copied into the target only when the target has no style of that name. A
-	/// null key copies StyleValue as it is.
+	/// style key that parses as a built-in style keeps that style. Otherwise the key is kept as a
+	/// name, and the source's style definition is copied into the target only when the target has
+	/// no style of that name. A null key copies StyleValue as it is.
 	/// </summary>
 	internal void CopyFrom(TableStyleSettings other, CopyContext context)
 	{
@@ -107,12 +107,13 @@ internal sealed class TableStyleSettings
 		SlicerStyle slicerStyle = FontCodec.ParseStyle(other.GetStyleKey());
 		if (other.GetStyleKey() != null)
 		{
-			if (slicerStyle == SlicerStyle.Custom)
+			if (slicerStyle != SlicerStyle.Custom)
 			{
-				StyleValue = SlicerStyle.SlicerStyleLight1;
+				StyleValue = slicerStyle;
 			}
 			else
 			{
+				StyleValue = other.GetStyleKey();
 				Workbook3 sourceWorkbook = other.Owner.GetSchema();
 				Workbook3 targetWorkbook = Owner.GetSchema();
 				if (sourceWorkbook.GetTableStyles().Find(other.GetStyleDefinition().GetName()) != null && (targetWorkbook.GetTableStyles().Count == 0 || targetWorkbook.GetTableStyles().Find(other.GetStyleDefinition().GetName()) == null))
