@@ -694,6 +694,14 @@ internal sealed class TextBodyProperties
 
   public override int GetHashCode()
   {
-    return base.GetHashCode();
+    int hash = this.layout;
+    hash = hash * 31 + this.bottomInset;
+    hash = hash * 31 + this.columnCount;
+    hash = hash * 31 + this.leftInset;
+    hash = hash * 31 + this.rightInset;
+    hash = hash * 31 + this.Rotation;
+    hash = hash * 31 + this.topInset;
+    hash = hash * 31 + (this.Label == null ? 0 : this.Label.GetHashCode());
+    return hash;
   }
 }
