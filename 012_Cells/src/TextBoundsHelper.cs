@@ -117,6 +117,7 @@ internal sealed class TextBoundsHelper : ShapeBase3
 			// Content is drawn after the outline and before the saved state is restored.
 			DrawContent();
 			bsse.lpn(state);
+			graphicsPath.Dispose();
 		}
 	}
 }
