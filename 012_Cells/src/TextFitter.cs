@@ -113,7 +113,7 @@ internal abstract class TextFitter : TextMeasureBase
     {
         if (UsesPrimary())
         {
-            if (string.IsNullOrEmpty(strSrc))
+            if (string.IsNullOrEmpty(strSrc) && !affectsStringWidth)
                 return (int)GetAvailable();
 
             if (Primary == null)
@@ -125,7 +125,7 @@ internal abstract class TextFitter : TextMeasureBase
 
             if (affectsStringWidth)
             {
-                return (int)((GetAvailable() - Primary.apao(strSrc)) / PrimaryScale);
+                return (int)((string.IsNullOrEmpty(strSrc) ? GetAvailable() : GetAvailable() - Primary.apao(strSrc)) / PrimaryScale);
             }
 
             // Only the measured width is divided by the scale here, not the difference. Example:
