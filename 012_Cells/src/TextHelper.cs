@@ -315,11 +315,11 @@ internal sealed class TextHelper
 				{
 					// The capacity assumes at least one pair of quotes is dropped; it is only a
 					// size hint.
-					stringBuilder = new StringBuilder(length - offset - 2);
-					if (offset < index)
-					{
-						stringBuilder.Append(chars, offset, index - offset);
-					}
+					stringBuilder = new StringBuilder(Math.Max(0, length - offset - 2));
+				}
+				if (offset < index)
+				{
+					stringBuilder.Append(chars, offset, index - offset);
 				}
 				index++;
 				offset = index;
