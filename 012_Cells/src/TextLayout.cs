@@ -180,8 +180,10 @@ internal sealed class TextLayout
 					ptDraw.Y -= strCenterPoint.Y;
 				}
 
-				canvas.lpn(am.bwcc(),am.bwcd(),new SolidBrush(am.bwce()),ptDraw,sf3);
+				using(SolidBrush br = new SolidBrush(am.bwce()))
+					canvas.lpn(am.bwcc(),am.bwcd(),br,ptDraw,sf3);
 			}
+			sf3.Dispose();
 		}
 		if(angle != 0)
 		{
@@ -682,7 +684,7 @@ internal sealed class TextLayout
 								// Special case for a list of exactly a special character and one
 								// word: the word is placed at the top, right-aligned within the
 								// width.
-								cav.bwbw.X = remainLen - cav.bwby.Width;
+								cav.bwbw.X = osPt.X + remainLen - cav.bwby.Width;
 								cav.bwbw.Y = bounds.Y;
 							}
 
@@ -719,9 +721,8 @@ internal sealed class TextLayout
 		if(s == string.Empty)
 			return false;
 
-		// Only the range that lies strictly between 0x4E00 and 0x9FA5 counts; both endpoint
-		// characters return false.
-		if(s[0] > (char)0x4e00 && s[0] < (char)0x9fa5)
+		// Only the range from 0x4E00 up to, but not including, 0x9FA5 counts.
+		if(s[0] >= (char)0x4e00 && s[0] < (char)0x9fa5)
 			return true;
 
 		return false;
