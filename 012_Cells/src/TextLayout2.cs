@@ -159,9 +159,8 @@ internal sealed class TextLayout2
 		// Assumes at least one item. With an empty list, items[count - 1] throws.
 		EnsureLayout();
 		int count = items.Count;
-		// Only the last item's bottom is tested against bounds.Height, not bounds.Bottom. So the
-		// check treats the layout as if it started at Y = 0.
-		if (((ChildShape) items[count - 1]).Bounds.Bottom > bounds.Height)
+		// Only the last item's bottom is tested against bounds.Bottom.
+		if (((ChildShape) items[count - 1]).Bounds.Bottom > bounds.Bottom)
 			return true;
 		return false;
 	}
@@ -232,6 +231,7 @@ internal sealed class TextLayout2
 		bool isFade = kind == ShapeKind2.TextFadeUp || kind == ShapeKind2.TextFadeDown ||
 					  kind == ShapeKind2.TextFadeLeft || kind == ShapeKind2.TextFadeRight;
 		RectangleF content = RectangleF.Empty;
+		RectangleF unscaledBounds = bounds;
 		if (isFade)
 		{
 			savedState = canvas.Save();
@@ -240,9 +240,12 @@ internal sealed class TextLayout2
 			content = MeasureContent(angle);
 			bounds = saved;
 			// For example, bounds 200 wide and content 100 wide give scaleX = 2, so the text is
-			// drawn twice as wide. A zero content width divides by zero here.
-			scaleX = bounds.Width / content.Width;
-			scaleY = bounds.Height / content.Height;
+			// drawn twice as wide. An empty content size keeps the scale at 1.
+			if (content.Width > 0f && content.Height > 0f)
+			{
+				scaleX = bounds.Width / content.Width;
+				scaleY = bounds.Height / content.Height;
+			}
 			bounds.X /= scaleX;
 			bounds.Y /= scaleY;
 			canvas.ScaleTransform(scaleX, scaleY);
@@ -370,8 +373,9 @@ internal sealed class TextLayout2
 							canvas.Transform(matrix);
 						}
 
-						BrushTransforms.DrawTextWithEffects(canvas, item.Owner, item.Text(), item.TextFont(), (IFlagSet) item.Style(),
-							new SolidBrush(item.TextColor()), new RectangleF(location.X, location.Y, float.PositiveInfinity, float.PositiveInfinity), stringFormat);
+						using (SolidBrush brush = new SolidBrush(item.TextColor()))
+							BrushTransforms.DrawTextWithEffects(canvas, item.Owner, item.Text(), item.TextFont(), (IFlagSet) item.Style(),
+								brush, new RectangleF(location.X, location.Y, float.PositiveInfinity, float.PositiveInfinity), stringFormat);
 						canvas.Restore(state);
 					}
 					else
@@ -409,16 +413,19 @@ internal sealed class TextLayout2
 							location.X -= center.X;
 							location.Y -= center.Y;
 						}
-						BrushTransforms.DrawTextWithEffects(canvas, item.Owner, text, drawFont, (IFlagSet) item.Style(),
-							new SolidBrush(item.TextColor()), new RectangleF(location.X, location.Y, float.PositiveInfinity, float.PositiveInfinity), stringFormat);
+						using (SolidBrush brush = new SolidBrush(item.TextColor()))
+							BrushTransforms.DrawTextWithEffects(canvas, item.Owner, text, drawFont, (IFlagSet) item.Style(),
+								brush, new RectangleF(location.X, location.Y, float.PositiveInfinity, float.PositiveInfinity), stringFormat);
+						drawFont.Dispose();
 					}
 				}
+				stringFormat.Dispose();
 			}
 		}
-		// State is restored only when an angle was applied. A fade shape drawn with angle 0 leaves
-		// its scale transform on the canvas.
-		if (angle != 0f)
+		// State is restored whenever it was saved, for fade scaling or for rotation.
+		if (savedState != null)
 			canvas.Restore(savedState);
+		bounds = unscaledBounds;
 	}
 
 	/// <summary>
@@ -780,9 +787,9 @@ internal sealed class TextLayout2
 					}
 					else
 					{
-						// Selected or locked styles are measured with a font 0.7 times the size,
-						// matching the smaller font used when drawing.
-						if (item.Style().IsSelected() || item.Style().IsLocked())
+						// Selected or locked styles that are not read-only are measured with a font
+						// 0.7 times the size, matching the smaller font used when drawing.
+						if (!item.Style().IsReadOnly() && (item.Style().IsSelected() || item.Style().IsLocked()))
 						{
 							float reduced = item.TextFont().Size * 0.7f;
 							item.MeasureFont(new Font(item.TextFont().FontFamily, reduced, item.TextFont().Style, item.TextFont().Unit));
@@ -881,10 +888,9 @@ internal sealed class TextLayout2
 			}
 			else if (item.LineSpacing().Value > 0)
 			{
-				// break, not continue: a percent spacing of exactly 100000 ends height adjustment
-				// for this and all later items.
+				// A percent spacing of exactly 100000 leaves this item's height as measured.
 				if (item.LineSpacing().Unit == FitMode.Percent && item.LineSpacing().Value == 100000)
-					break;
+					continue;
 				float height = ExportHelper.CeilingToInt(ChildShape.ComputeSpacing(item.LineSpacing(), measured));
 				size.Height = height;
 				item.Bounds.Size = size;
@@ -1448,7 +1454,7 @@ internal sealed class TextLayout2
 										string[] parts = SplitToWidth(next.Text(), bounds.Width, next.TextFont());
 										ChildShape head = new ChildShape(parts[0], next.TextFont(), next.TextColor(), next.Style(), ItemKind7.Text, item.Alignment());
 										head.Source(item);
-										SizeF nextSize = ExportHelper.MeasureTextSize(canvas, exactMeasure, next.Text(), next.TextFont());
+										SizeF nextSize = ExportHelper.MeasureTextSize(canvas, exactMeasure, head.Text(), next.TextFont());
 										if (head.Text() == string.Empty || head.Text().Length == 1 && nextSize.Width > remaining + 0.5 && nextSize.Width <= bounds.Width)
 										{
 											if (WrapText())
@@ -2011,6 +2017,7 @@ internal sealed class TextLayout2
 			if (trailing.Kind == ItemKind7.Separator)
 			{
 				lineWidth -= trailing.Bounds.Size.Width;
+				gaps--;
 			}
 		}
 		for (int k = lineStart; k < list.Count; k++)
@@ -2385,9 +2392,8 @@ internal sealed class TextLayout2
 		{
 			return false;
 		}
-		// True only for a first character strictly between 19968 and 40869; 19968 itself counts as
-		// false.
-		if (text[0] <= 19968)
+		// True only for a first character from 19968 up to, but not including, 40869.
+		if (text[0] < 19968)
 		{
 			return false;
 		}
