@@ -95,14 +95,18 @@ internal sealed class TextLayout3
 				useFont = true;
 			}
 		}
-		// When the font is not used, the appender left from an earlier call stays in place,
-		// because it is not reset here.
+		// When the font is not used, the appender left from an earlier call is cleared,
+		// so that it is not applied here.
 		if (useFont)
 		{
 			FontSpec spec = format.GetFont();
 			font.Set(spec.GetName(), spec.GetSize(), spec.GetStyle());
 			font.Set(cellbackground);
 			stmtConstruct.SetAppender(font);
+		}
+		else
+		{
+			stmtConstruct.SetAppender(null);
 		}
 		return factory.Create(stmtConstruct, v);
 	}
