@@ -329,10 +329,14 @@ internal abstract class TextLayoutBase
 							}
 						}
 					}
-					// inLink never resets within a call, so every later group-2 token in every
-					// later run is marked too.
+					// inLink stays set only while consecutive tokens are links; any other token
+					// clears it.
 					inLink = true;
 					token.bggy |= (RunKind)32;
+				}
+				else
+				{
+					inLink = false;
 				}
 				if (match.Groups[2].Success && (underlineAll || inLink))
 				{
