@@ -160,7 +160,7 @@ internal sealed class TextLayouter
 				// Extra length is spread evenly over the gaps between characters. Target 100,
 				// measured 80 and 5 characters give 5 per gap. A shorter target leaves the spacing
 				// unchanged.
-				if (targetLength > measuredLength)
+				if (targetLength > measuredLength && text.Length > 1)
 				{
 					float extra = targetLength - measuredLength;
 					style.LetterSpacing = extra / (float)(text.Length - 1);
@@ -246,23 +246,22 @@ internal sealed class TextLayouter
 				// The line starts at the run start and has the width of the whole run. For size 10
 				// it sits 1 below the baseline for underline, 8 above for overline, or about 3.33
 				// above for line-through, and is 10/14 thick.
-				line.GetAttributes().Add(StringPool.Lookup(-187886137), ((double)startX).ToString());
+				line.GetAttributes().Add(StringPool.Lookup(-187886137), ((double)startX).ToString(CultureInfo.InvariantCulture));
 				if (style.Underline)
 				{
-					line.GetAttributes().Add(StringPool.Lookup(-187830158), ((double)startY + (double)(style.FontSize / 10f)).ToString());
+					line.GetAttributes().Add(StringPool.Lookup(-187830158), ((double)startY + (double)(style.FontSize / 10f)).ToString(CultureInfo.InvariantCulture));
 				}
 				else if (style.Overline)
 				{
-					line.GetAttributes().Add(StringPool.Lookup(-187830158), ((double)startY - (double)(style.FontSize * 0.8f)).ToString());
+					line.GetAttributes().Add(StringPool.Lookup(-187830158), ((double)startY - (double)(style.FontSize * 0.8f)).ToString(CultureInfo.InvariantCulture));
 				}
 				else if (style.LineThrough)
 				{
-					line.GetAttributes().Add(StringPool.Lookup(-187830158), ((double)startY - (double)(style.FontSize / 3f)).ToString());
+					line.GetAttributes().Add(StringPool.Lookup(-187830158), ((double)startY - (double)(style.FontSize / 3f)).ToString(CultureInfo.InvariantCulture));
 				}
-				// These numbers use current-culture ToString, unlike RenderGlyphPath, which
-				// formats with the invariant culture.
-				line.GetAttributes().Add(StringPool.Lookup(-187870036), ((double)this.currentX - (double)startX).ToString());
-				line.GetAttributes().Add(StringPool.Lookup(-187869850), (style.FontSize / 14.0).ToString());
+				// These numbers use the invariant culture, like RenderGlyphPath.
+				line.GetAttributes().Add(StringPool.Lookup(-187870036), ((double)this.currentX - (double)startX).ToString(CultureInfo.InvariantCulture));
+				line.GetAttributes().Add(StringPool.Lookup(-187869850), (style.FontSize / 14.0).ToString(CultureInfo.InvariantCulture));
 				if (node.GetAttributes().ContainsKey(StringPool.Lookup(-187748663)))
 				{
 					line.GetAttributes().Add(StringPool.Lookup(-187748663), node.GetAttributes()[StringPool.Lookup(-187748663)].ToString());
@@ -472,25 +471,28 @@ internal sealed class TextLayouter
 			float width = style.FontSize * 2f;
 			float height = width;
 			RectangleF area = new RectangleF(0f, 0f, width, height);
-			Bitmap bitmap = new Bitmap((int)Math.Truncate((double)width), (int)Math.Truncate((double)height), PixelFormat.Format24bppRgb);
+			using (Bitmap bitmap = new Bitmap((int)Math.Truncate((double)width), (int)Math.Truncate((double)height), PixelFormat.Format24bppRgb))
 			// The bitmap and graphics are sized twice the font size on each side, so a glyph drawn
 			// at 0.8 of the font size fits with room to spare. For size 10 the canvas is 20x20 and
 			// the glyph is drawn at 8.
-			Graphics graphics = Graphics.FromImage(bitmap);
-			graphics.FillRectangle(Brushes.White, area);
-			graphics.DrawString(c.ToString(), new Font(style.FontName, style.FontSize * TextLayouter.glyphScale), Brushes.Black, new PointF(0f, 0f));
-			graphics.DrawImageUnscaled(bitmap, 0, 0);
-			// This scans columns from right to left and returns the index of the rightmost column
-			// holding any non-white pixel, which then serves as the glyph's advance. A glyph whose
-			// ink ends at column 7 yields 7.
-			for (int i = (int)Math.Truncate((double)(width - 1f)); i >= 0; i--)
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			using (Font font = new Font(style.FontName, style.FontSize * TextLayouter.glyphScale))
 			{
-				for (int j = (int)Math.Truncate((double)(height - 1f)); j >= 0; j--)
+				graphics.FillRectangle(Brushes.White, area);
+				graphics.DrawString(c.ToString(), font, Brushes.Black, new PointF(0f, 0f));
+				graphics.DrawImageUnscaled(bitmap, 0, 0);
+				// This scans columns from right to left and returns the index of the rightmost column
+				// holding any non-white pixel, which then serves as the glyph's advance. A glyph whose
+				// ink ends at column 7 yields 7.
+				for (int i = (int)Math.Truncate((double)(width - 1f)); i >= 0; i--)
 				{
-					Color pixel = bitmap.GetPixel(i, j);
-					if (pixel.R < 255 || pixel.G < 255 || pixel.B < 255)
+					for (int j = (int)Math.Truncate((double)(height - 1f)); j >= 0; j--)
 					{
-						return (float)i;
+						Color pixel = bitmap.GetPixel(i, j);
+						if (pixel.R < 255 || pixel.G < 255 || pixel.B < 255)
+						{
+							return (float)i;
+						}
 					}
 				}
 			}
@@ -629,9 +631,9 @@ internal sealed class TextLayouter
 				{
 					glyphNode.GetAttributes().Add(StringPool.Lookup(-187799174), ((TextGlyph)source.GetGlyphMap()[c.ToString()]).GetCategory());
 				}
-				string transform = StringPool.Lookup(-188054405) + 0.01f.ToString() + StringPool.Lookup(-188054450);
+				string transform = StringPool.Lookup(-188054405) + 0.01f.ToString(CultureInfo.InvariantCulture) + StringPool.Lookup(-188054450);
 				transform += StringPool.Lookup(-188054446);
-				transform = transform + StringPool.Lookup(-188054830) + ((double)x + (double)offset).ToString() + StringPool.Lookup(-187725979) + ((double)y).ToString() + StringPool.Lookup(-187749573);
+				transform = transform + StringPool.Lookup(-188054830) + ((double)x + (double)offset).ToString(CultureInfo.InvariantCulture) + StringPool.Lookup(-187725979) + ((double)y).ToString(CultureInfo.InvariantCulture) + StringPool.Lookup(-187749573);
 				glyphNode.GetAttributes().Add(StringPool.Lookup(-187748663), transform);
 				this.renderer.RenderElement(glyphNode, group, viewport, ref bounds, options);
 				offset += this.MeasureGlyphWidth(c, style);
@@ -651,7 +653,29 @@ internal sealed class TextLayouter
 			bool keepFamily = false;
 			if (node.GetAttributes().ContainsKey(StringPool.Lookup(-187747897)))
 			{
-				GeometryUtil.SplitByAny(TextLayouter.StripDecorations(node.GetAttributes()[StringPool.Lookup(-187747897)].ToString()), new string[] { StringPool.Lookup(-187745842) });
+				foreach (string declaration in GeometryUtil.SplitByAny(TextLayouter.StripDecorations(node.GetAttributes()[StringPool.Lookup(-187747897)].ToString()), new string[] { StringPool.Lookup(-187745842) }))
+				{
+					int colon = declaration.IndexOf(':');
+					if (colon < 0)
+					{
+						continue;
+					}
+					string name = declaration.Substring(0, colon).Trim();
+					string value = declaration.Substring(colon + 1).Trim();
+					if (name == StringPool.Lookup(-187748302) && value != StringPool.Lookup(-187703450))
+					{
+						style.FillColor = this.renderer.GetStyleApplier().ParseColor(value);
+					}
+					else if (name == StringPool.Lookup(-187869832))
+					{
+						style.FontSize = this.evaluator.EvaluateLength(value, string.Empty, node);
+					}
+					else if (name == StringPool.Lookup(-187869725))
+					{
+						style.FontName = this.ResolveFontFamily(value);
+						keepFamily = true;
+					}
+				}
 			}
 			if (node.GetAttributes().ContainsKey(StringPool.Lookup(-188054481)))
 			{
@@ -664,8 +688,8 @@ internal sealed class TextLayouter
 					style.SecondVariant = true;
 				}
 			}
-			// keepFamily is never set, so a node without a family attribute gets the default
-			// family instead of inheriting its parent's.
+			// keepFamily is set only by an inline family, so a node without either gets the
+			// default family instead of inheriting its parent's.
 			if (node.GetAttributes().ContainsKey(StringPool.Lookup(-187869725)) && !keepFamily)
 			{
 				style.FontName = this.ResolveFontFamily(node.GetAttributes()[StringPool.Lookup(-187869725)].ToString());
@@ -792,10 +816,12 @@ internal sealed class TextLayouter
 			{
 				fallback = names[0];
 			}
-			Font font = new Font(families, this.defaultFontSize);
-			if (font.Name.IndexOf(families, StringComparison.CurrentCultureIgnoreCase) > -1)
+			using (Font font = new Font(families, this.defaultFontSize))
 			{
-				return font.Name;
+				if (font.Name.IndexOf(families, StringComparison.CurrentCultureIgnoreCase) > -1)
+				{
+					return font.Name;
+				}
 			}
 			if (this.embeddedFonts.ContainsKey(families))
 			{
