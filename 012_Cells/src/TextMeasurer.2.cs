@@ -57,7 +57,7 @@ sealed class TextMeasurer : IDisposable
 			return 0;
 		}
 		
-		ResourceKey2 key = new ResourceKey2(font, text);
+		ResourceKey2 key = new ResourceKey2(font, text, useTextWidth ? 1 : 0, Alignment8.Left);
 		object cached = widthCache[key];
 		if (cached != null)
 		{
@@ -205,9 +205,9 @@ sealed class TextMeasurer : IDisposable
 	/// </summary>
 	internal string[] WrapLineAround(FontSpec font, string text, int width, int leftSpace, int rightSpace)
 	{
-		// The three sizes are packed into one integer to form the cache key. Different sizes can
-		// collide, for example leftSpace 1 and width 0 against width 10.
-		ResourceKey2 key = new ResourceKey2(font, text, leftSpace * 100 + width * 10 + rightSpace, Alignment8.Center);
+		// The three sizes are packed into one integer and also appended to the text to form the
+		// cache key, so different sizes do not collide.
+		ResourceKey2 key = new ResourceKey2(font, text + "\0" + leftSpace + "," + width + "," + rightSpace, leftSpace * 100 + width * 10 + rightSpace, Alignment8.Center);
 		object cached = wrapCache[key];
 		if (cached != null)
 		{
@@ -235,7 +235,7 @@ sealed class TextMeasurer : IDisposable
 		int current = firstHalfWidth;
 		// Moves the split right while the left width gets closer to half the total. Zero-width
 		// characters are skipped.
-		for (int i = split + 1; i < text.Length; i++)
+		for (int i = split; i < text.Length; i++)
 		{
 			if (!IsZeroWidth(text[i]))
 			{
@@ -245,7 +245,7 @@ sealed class TextMeasurer : IDisposable
 				{
 					break;
 				}
-				split = i;
+				split = i + 1;
 				bestDifference = difference;
 				leftWidth = current;
 			}
