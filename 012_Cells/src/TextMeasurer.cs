@@ -42,12 +42,15 @@ internal struct TextMeasurer
 		{
 			StringFormat format = new StringFormat(StringFormat.GenericTypographic);
 			textSize = MeasureText(run.GetText(), font, layoutArea, format);
+			format.Dispose();
 		}
 		else
 		{
 			StringFormat format = new StringFormat(StringFormat.GenericTypographic);
 			textSize = MeasureRuns(run, layoutArea, format);
+			format.Dispose();
 		}
+		font.Dispose();
 
 		// With wrapping on, the shape keeps its own width and only the height is measured.
 		int width = shape.GetWidth();
@@ -180,16 +183,16 @@ internal struct TextMeasurer
 							// not back to the last space.
 							if (IsDigit(chars[i + 1].CodePoint) && IsDigit(previous))
 							{
-								i = lastDigit;
+								i = lastDigit == -1 ? i : lastDigit;
 							}
 							else
 							{
-								i = lastSpace;
+								i = lastSpace == -1 ? i : lastSpace;
 							}
 						}
 						else
 						{
-							i = lastSpace;
+							i = lastSpace == -1 ? i : lastSpace;
 						}
 					}
 					// Without a rewind the punctuation stays on the ending line past the width,
@@ -264,6 +267,7 @@ internal struct TextMeasurer
 			string resolvedName = FontManager.GetInstance().ResolveFontName(font.Name);
 			string fontName = FontHelper.GetSubstituteFontName(segment, resolvedName, style);
 			FontInfo fontInfo = FontManager.GetInstance().GetFontInfo(fontName, style, false);
+			font.Dispose();
 
 			float lineHeight = GetLineSpacing(fontName, fontSize);
 			if (lineHeight == 0f)
@@ -287,6 +291,8 @@ internal struct TextMeasurer
 				lineCount = 0;
 			}
 			previousLineHeight = lineHeight;
+			lastSpace = -1;
+			lastDigit = -1;
 
 			CodePointInfo[] chars = CharDecoder.GetInstance().Decode(segment);
 			for (int i = 0; i < chars.Length; i++)
@@ -326,16 +332,16 @@ internal struct TextMeasurer
 							{
 								if (IsDigit(chars[i + 1].CodePoint) && IsDigit(previous))
 								{
-									i = lastDigit;
+									i = lastDigit == -1 ? i : lastDigit;
 								}
 								else
 								{
-									i = lastSpace;
+									i = lastSpace == -1 ? i : lastSpace;
 								}
 							}
 							else
 							{
-								i = lastSpace;
+								i = lastSpace == -1 ? i : lastSpace;
 							}
 						}
 						lineWidth = 0f;
@@ -528,7 +534,7 @@ internal struct TextMeasurer
 			}
 			else if (points > 9 && points < 31)
 			{
-				spacing = commonFontLineHeights[points - 10];
+				spacing = commonFontLineHeights[Math.Min(points - 10, commonFontLineHeights.Length - 1)];
 			}
 			else
 			{
@@ -551,7 +557,7 @@ internal struct TextMeasurer
 			}
 			else
 			{
-				spacing = secondFontLineHeights[points - 6];
+				spacing = secondFontLineHeights[Math.Min(points - 6, secondFontLineHeights.Length - 1)];
 			}
 		}
 		else if (fontName == StringTable.GetString(-1669593427))
@@ -567,7 +573,7 @@ internal struct TextMeasurer
 			}
 			else
 			{
-				spacing = thirdFontLineHeights[points - 6];
+				spacing = thirdFontLineHeights[Math.Min(points - 6, thirdFontLineHeights.Length - 1)];
 			}
 		}
 		return spacing;
