@@ -31,7 +31,7 @@ internal struct TextMeasurer2
             msgSize[i] = TextMeasurer4.MeasureString(workbookTitle.GetFont().GetName(), (float)workbookTitle.GetFont().GetSize(), arMsg[i], workbookTitle.GetFont().GetStyle());
             pointHeight = msgSize[i].Height;
             textWidth = msgSize[i].Width;
-            if (textWidth > quavalior.GetWidthPixels())
+            if (textWidth > quavalior.GetWidthPixels() - leftMargin - rightMargin)
             {
                 // Usable width is the cell width minus both margins, e.g. 300-pixel text in a
                 // 100-pixel cell with 10-pixel margins gives 3 full lines and a remainder of 60,
@@ -89,8 +89,10 @@ internal struct TextMeasurer2
             {
                 using (System.Drawing.Graphics gImage = System.Drawing.Graphics.FromImage(tempImage))
                 {
-                    System.Drawing.StringFormat tempStringFormat = new System.Drawing.StringFormat(System.Drawing.StringFormat.GenericTypographic);
-                    textSize = gImage.MeasureString(workbookTitle.GetText(), titleFont, titleWidth, tempStringFormat);
+                    using (System.Drawing.StringFormat tempStringFormat = new System.Drawing.StringFormat(System.Drawing.StringFormat.GenericTypographic))
+                    {
+                        textSize = gImage.MeasureString(workbookTitle.GetText(), titleFont, titleWidth, tempStringFormat);
+                    }
                 }
             }
         }
@@ -106,8 +108,10 @@ internal struct TextMeasurer2
                 {
                     using (System.Drawing.Graphics gImage = System.Drawing.Graphics.FromImage(tempImage))
                     {
-                        System.Drawing.StringFormat tempStringFormat = new System.Drawing.StringFormat(System.Drawing.StringFormat.GenericTypographic);
-                        textSize = gImage.MeasureString(workbookTitle.GetText(), titleFont, titleWidth, tempStringFormat);
+                        using (System.Drawing.StringFormat tempStringFormat = new System.Drawing.StringFormat(System.Drawing.StringFormat.GenericTypographic))
+                        {
+                            textSize = gImage.MeasureString(workbookTitle.GetText(), titleFont, titleWidth, tempStringFormat);
+                        }
                     }
                 }
             }
@@ -128,6 +132,7 @@ internal struct TextMeasurer2
             }
         }
 
+        titleFont.Dispose();
         imageWidth = quavalior.GetWidthPixels();
         if (!quavalior.GetTextFrame().ExtraState.IsTextWrapped())
         {
