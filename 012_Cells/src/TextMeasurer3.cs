@@ -89,7 +89,9 @@ internal struct TextMeasurer3
 		}
 		default:
 		{
-			SizeF sizeF = string.IsNullOrEmpty(text) ? SizeF.Empty : ExportHelper.MeasureTextSizeWithFormat(canvas, flag, text, font, new StringFormat(StringFormat.GenericTypographic));
+			StringFormat typographicFormat = new StringFormat(StringFormat.GenericTypographic);
+			SizeF sizeF = string.IsNullOrEmpty(text) ? SizeF.Empty : ExportHelper.MeasureTextSizeWithFormat(canvas, flag, text, font, typographicFormat);
+			typographicFormat.Dispose();
 			if (item != null)
 			{
 				sizeF.Height += 2 * item.atku();
@@ -114,6 +116,7 @@ internal struct TextMeasurer3
 		stringFormat.LineAlignment = ToStringAlignment(vertical);
 		stringFormat.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
 		SizeF sizeF = canvas.lpn(text, font, bounds, stringFormat);
+		stringFormat.Dispose();
 		return new Size(ExportHelper.CeilingToInt((double)sizeF.Width), ExportHelper.CeilingToInt((double)sizeF.Height));
 	}
 
@@ -158,7 +161,12 @@ internal struct TextMeasurer3
 			return new Size(size.Height, size.Width);
 		}
 		default:
-			return FitRotated(string.IsNullOrEmpty(text) ? SizeF.Empty : ExportHelper.MeasureTextSizeWithFormat(canvas, flag, text, font, new StringFormat(StringFormat.GenericTypographic)), bounds, Math.Abs(rotation));
+		{
+			StringFormat typographicFormat = new StringFormat(StringFormat.GenericTypographic);
+			Size fitted = FitRotated(string.IsNullOrEmpty(text) ? SizeF.Empty : ExportHelper.MeasureTextSizeWithFormat(canvas, flag, text, font, typographicFormat), bounds, Math.Abs(rotation));
+			typographicFormat.Dispose();
+			return fitted;
+		}
 		}
 	}
 
@@ -169,6 +177,7 @@ internal struct TextMeasurer3
 		stringFormat.Alignment = ToStringAlignment(horizontal);
 		stringFormat.LineAlignment = ToStringAlignment(vertical);
 		SizeF sizeF = string.IsNullOrEmpty(text) ? SizeF.Empty : ExportHelper.MeasureTextWithFontFallback(canvas, flag, text, font, bounds, stringFormat);
+		stringFormat.Dispose();
 		return new Size(ExportHelper.CeilingToInt((double)sizeF.Width), ExportHelper.CeilingToInt((double)sizeF.Height));
 	}
 
@@ -176,6 +185,7 @@ internal struct TextMeasurer3
 	{
 		StringFormat format = new StringFormat(StringFormat.GenericTypographic);
 		SizeF sizeF = canvas.lpn(text, font, int.MaxValue, format);
+		format.Dispose();
 		return new SizeF((float)ExportHelper.CeilingToInt((double)sizeF.Width), (float)ExportHelper.CeilingToInt((double)sizeF.Height));
 	}
 
@@ -205,7 +215,9 @@ internal struct TextMeasurer3
 		}
 		if (!regex.IsMatch(text) && regex2.IsMatch(text))
 		{
-			SizeF sizeF = canvas.lpn(text, font, new PointF(0f, 0f), new StringFormat(StringFormatFlags.MeasureTrailingSpaces));
+			StringFormat trailingFormat = new StringFormat(StringFormatFlags.MeasureTrailingSpaces);
+			SizeF sizeF = canvas.lpn(text, font, new PointF(0f, 0f), trailingFormat);
+			trailingFormat.Dispose();
 			// A result more than one and a half lines tall means the text wrapped, and it is
 			// returned as measured.
 			if ((double)sizeF.Height > (double)lineHeight * 1.5)
@@ -240,6 +252,7 @@ internal struct TextMeasurer3
 			// Degenerate measurements skip the pixel probe, because a bitmap cannot be zero-sized.
 			if (height < 1 || (double)measured.Width < 1.0)
 			{
+				stringFormat.Dispose();
 				return measured;
 			}
 			// The probe bitmap covers only the right tenth of the text, and never less than 10
@@ -297,6 +310,7 @@ internal struct TextMeasurer3
 			{
 				graphics.Dispose();
 			}
+			stringFormat.Dispose();
 			// If the scan trims past zero, the width falls back to the measured width.
 			if ((double)width < 0.0)
 			{
@@ -405,7 +419,7 @@ internal struct TextMeasurer3
 				// In a last column that is only partly filled, the characters are centred
 				// vertically. Example: 5 rows with 12 characters leaves 2 in the last column,
 				// which start 1.5 cells down.
-				if (i == columns - 1 && i != 0)
+				if (i == columns - 1 && i != 0 && rows > 0)
 				{
 					int remainder = text.Length % rows;
 					if (remainder != 0)
