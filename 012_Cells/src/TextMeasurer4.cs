@@ -636,7 +636,7 @@ internal sealed class TextMeasurer4
 			if (array != null && array.Length != 0)
 			{
 				int num9 = array[(c - 2) * 96 + b - 32];
-				if (num9 > 128)
+				if (num9 >= 128)
 				{
 					num9 -= 256;
 				}
@@ -1003,14 +1003,14 @@ internal sealed class TextMeasurer4
 		int num8 = 0;
 		for (int n = 0; n < array.Length; n++)
 		{
-			int num9 = array[n] - 1;
+			int num9 = array[n];
 			Point[] array6 = new Point[num9 - num8 + 1];
 			while (num9 >= num8)
 			{
 				array6[num9 - num8] = array4[num9];
 				num9--;
 			}
-			num8 = array[n] - 1;
+			num8 = array[n] + 1;
 			contours.Add(array6);
 		}
 		return outline;
