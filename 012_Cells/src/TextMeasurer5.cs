@@ -60,6 +60,8 @@ internal sealed class TextMeasurer5 : FontMetrics2, IDisposable
 	}
 	public float GetHeight(Font font)
 	{
+		measureGraphics.PageUnit = owner.GetPageUnit();
+		measureGraphics.PageScale = owner.GetPageScale();
 		return font.GetHeight(measureGraphics);
 	}
 	public bool IsEmpty(Region region)
