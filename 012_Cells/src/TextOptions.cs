@@ -81,6 +81,13 @@ internal sealed class TextOptions : BaseOptions
 		copy.quoteChar = quoteChar;
 		copy.whitespaceSeparator = whitespaceSeparator;
 		copy.autoWhitespaceSeparator = autoWhitespaceSeparator;
+		copy.quoteCharSet = quoteCharSet;
+		copy.skipComments = skipComments;
+		copy.preserveQuotes = preserveQuotes;
+		copy.bufferSize = bufferSize;
+		copy.fieldSize = fieldSize;
+		copy.maxBufferSize = maxBufferSize;
+		copy.maxFieldSize = maxFieldSize;
 		return copy;
 	}
 	/// <summary>
