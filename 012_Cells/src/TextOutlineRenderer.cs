@@ -55,15 +55,18 @@ internal sealed class TextOutlineRenderer : ITextRenderer
         // The stroke is drawn before the fill, so the fill covers the part of the outline lying
         // inside the glyphs.
         target.kmg(pen, graphicsPath);
+        pen.Dispose();
         if (useSolidFill)
         {
             SolidBrush brush = new SolidBrush(fillColor);
             target.kmg(brush, graphicsPath);
+            brush.Dispose();
         }
         else
         {
             target.kmg(fillBrush, graphicsPath);
         }
+        graphicsPath.Dispose();
         // This path always reports success.
         return true;
     }
@@ -75,15 +78,18 @@ internal sealed class TextOutlineRenderer : ITextRenderer
         OutlinePen pen = new OutlinePen(outlineColor, outlineWidth);
         pen.xbq(LineJoin.Round);
         target.kmg(pen, graphicsPath);
+        pen.Dispose();
         if (useSolidFill)
         {
             SolidBrush brush = new SolidBrush(fillColor);
             target.kmg(brush, graphicsPath);
+            brush.Dispose();
         }
         else
         {
             target.kmg(fillBrush, graphicsPath);
         }
+        graphicsPath.Dispose();
         return true;
     }
 
@@ -94,7 +100,9 @@ internal sealed class TextOutlineRenderer : ITextRenderer
         // Seeded from the origin point, then replaced by the path measurement.
         width = point.X;
         height = point.Y;
-        if (!TextMeasure.afwo(target, graphicsPath, ref width, ref height))
+        bool pathOk = TextMeasure.afwo(target, graphicsPath, ref width, ref height);
+        graphicsPath.Dispose();
+        if (!pathOk)
         {
             return false;
         }
@@ -117,7 +125,9 @@ internal sealed class TextOutlineRenderer : ITextRenderer
         graphicsPath.AddString(s, fontFamily, (int)style, emSize, rect, sf);
         width = rect.Width;
         height = rect.Height;
-        if (!TextMeasure.afwo(target, graphicsPath, ref width, ref height))
+        bool pathOk = TextMeasure.afwo(target, graphicsPath, ref width, ref height);
+        graphicsPath.Dispose();
+        if (!pathOk)
         {
             return false;
         }
