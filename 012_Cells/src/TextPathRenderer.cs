@@ -54,15 +54,18 @@ internal sealed class TextPathRenderer : ITextDrawer
 		// The outline is stroked first and the fill drawn over it, so the fill covers the inner
 		// half of the pen width; only the outer half stays visible.
 		graphics.DrawPath(p, path);
+		p.Dispose();
 		if (UseSolidFill)
 		{
 			SolidBrush s = new SolidBrush(FillColor);
 			graphics.FillPath(s, path);
+			s.Dispose();
 		}
 		else
 		{
 			graphics.FillPath(FillBrush, path);
 		}
+		path.Dispose();
 		return true;
 	}
 	public bool DrawTextInRect(Canvas graphics, FontFamily fontFamily, FontStyle fontStyle, int emSize, string stringText, Rectangle origin, StringFormat format)
@@ -75,15 +78,18 @@ internal sealed class TextPathRenderer : ITextDrawer
 		OutlinePen p = new OutlinePen(OutlineColor, OutlineWidth);
 		p.SetLineJoin(System.Drawing.Drawing2D.LineJoin.Round);
 		graphics.DrawPath(p, path);
+		p.Dispose();
 		if (UseSolidFill)
 		{
 			SolidBrush s = new SolidBrush(FillColor);
 			graphics.FillPath(s, path);
+			s.Dispose();
 		}
 		else
 		{
 			graphics.FillPath(FillBrush, path);
 		}
+		path.Dispose();
 		return true;
 	}
 	public bool MeasureTextAt(Canvas graphics, FontFamily fontFamily, FontStyle fontStyle, int emSize, string stringText, Point origin, StringFormat format, ref float width, ref float height)
@@ -97,7 +103,9 @@ internal sealed class TextPathRenderer : ITextDrawer
 
 		// A false from either conversion is passed on to the caller, and width and height may be
 		// left partly updated.
-		if (!GraphicsPathUnits.ConvertPathMin(graphics, path, ref width, ref height))
+		bool pathOk = GraphicsPathUnits.ConvertPathMin(graphics, path, ref width, ref height);
+		path.Dispose();
+		if (!pathOk)
 		{
 			return false;
 		}
@@ -122,7 +130,9 @@ internal sealed class TextPathRenderer : ITextDrawer
 		width = origin.Width;
 		height = origin.Height;
 
-		if (!GraphicsPathUnits.ConvertPathMin(graphics, path, ref width, ref height))
+		bool pathOk = GraphicsPathUnits.ConvertPathMin(graphics, path, ref width, ref height);
+		path.Dispose();
+		if (!pathOk)
 		{
 			return false;
 		}
