@@ -51,6 +51,7 @@ internal sealed class TextStyle3 : TextStyleBase
 			font = ExportHelper.CloneFontWithName(GetHost().GetChartArea().GetTextFont());
 			if (!GetHost().GetChartArea().HasStyleTheme())
 			{
+				font.Dispose();
 				SetFont(axis.GetChartArea().GetDefaultFontSettings().CreateFont());
 			}
 		}
