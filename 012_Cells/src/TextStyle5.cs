@@ -109,6 +109,8 @@ internal sealed class TextStyle5 : IGraphicsCanvas
 		Graphics graphics = Graphics.FromImage(backgroundBitmap);
 		SolidBrush solidBrush = new SolidBrush(color);
 		graphics.FillRectangle(solidBrush, 0, 0, backgroundBitmap.Width, backgroundBitmap.Height);
+		solidBrush.Dispose();
+		graphics.Dispose();
 	}
 
 	public void Clear()
@@ -150,7 +152,7 @@ internal sealed class TextStyle5 : IGraphicsCanvas
 		glowBrush.amfk(Color.FromArgb(0, 0, 0, 0), color, thickness, true);
 		shadowColor = color;
 		GlowBrush highlightBrush = new GlowBrush();
-		highlightBrush.amfk(Color.FromArgb(color.A, 255, 255), Color.FromArgb(0, 0, 0, 0), 0, true);
+		highlightBrush.amfk(Color.FromArgb(color.A, 255, 255, 255), Color.FromArgb(0, 0, 0, 0), 0, true);
 		highlightPaint = highlightBrush;
 		offset = glowOffset;
 		shadowPaint = glowBrush;
@@ -166,7 +168,7 @@ internal sealed class TextStyle5 : IGraphicsCanvas
 		innerBrush.bphv(color, color, thickness, shadowOffset.X, shadowOffset.Y);
 		shadowColor = color;
 		InnerGlowBrush highlightBrush = new InnerGlowBrush();
-		highlightBrush.bphv(Color.FromArgb(color.A, 255, 255), Color.FromArgb(0, 0, 0, 0), 0, shadowOffset.X, shadowOffset.Y);
+		highlightBrush.bphv(Color.FromArgb(color.A, 255, 255, 255), Color.FromArgb(0, 0, 0, 0), 0, shadowOffset.X, shadowOffset.Y);
 		highlightPaint = highlightBrush;
 		offset = shadowOffset;
 		shadowPaint = innerBrush;
@@ -186,7 +188,7 @@ internal sealed class TextStyle5 : IGraphicsCanvas
 		{
 			shadowPaint.DrawTextAt(canvas, fontFamily, fontStyle, fontSize, text, new Point(location.X + offset.X, location.Y + offset.Y), format);
 		}
-		if (useOutline)
+		if (useOutline && outlinePaint != null)
 		{
 			outlinePaint.DrawTextAt(canvas, fontFamily, fontStyle, fontSize, text, new Point(location.X + offset.X, location.Y + offset.Y), format);
 		}
@@ -219,7 +221,7 @@ internal sealed class TextStyle5 : IGraphicsCanvas
 		}
 		float num3 = 0f;
 		float num4 = 0f;
-		if (useShadow)
+		if (useShadow && shadowPaint != null)
 		{
 			if (shadowPaint.MeasureTextAt(canvas, fontFamily, fontStyle, fontSize, text, location, format, ref num3, ref num4))
 			{
@@ -261,7 +263,7 @@ internal sealed class TextStyle5 : IGraphicsCanvas
 		}
 		float num3 = 0f;
 		float num4 = 0f;
-		if (useShadow)
+		if (useShadow && shadowPaint != null)
 		{
 			if (shadowPaint.MeasureTextInRect(canvas, fontFamily, fontStyle, fontSize, text, bounds, format, ref num3, ref num4))
 			{
