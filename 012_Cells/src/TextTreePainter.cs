@@ -283,13 +283,13 @@ internal sealed class TextTreePainter
                         }
                     }
                     // With no degree, the full tick width is reserved to the left and the sign
-                    // rises tickHeight above the base. The centre line therefore moves down by two
-                    // ticks.
+                    // rises tickHeight above the base. The extent above the centre line therefore
+                    // grows by one tick.
                     if (radical.hideDegree)
                     {
                         node.size.Width += radical.tickWidth;
                         node.size.Height = radical.baseHeight + radical.tickHeight;
-                        node.offsetY = radical.baseOffsetY + radical.tickHeight * 2f;
+                        node.offsetY = radical.baseOffsetY + radical.tickHeight;
                         return;
                     }
                     // With a degree shown, only half the tick is added, because the degree's own
@@ -533,7 +533,7 @@ internal sealed class TextTreePainter
             item = text.GetFormattedItem();
         else
             item = this.FindFormat(text.GetParent());
-        Font baseFont = this.CreateFont(item);
+        Font baseFont = item != null ? this.CreateFont(item) : this.CreateDefaultFont();
         Font font = new Font(baseFont.Name, baseFont.Size * this.GetLevelScale(level), baseFont.Style);
         text.size = this.MeasureString(text.GetText(), canvas, font);
         if (level == 0)
@@ -583,7 +583,7 @@ internal sealed class TextTreePainter
                     }
                     if (i == length - 1)
                     {
-                        if (index > 0)
+                        if (index > 0 && index != siblings - 1)
                         {
                             num++;
                             breakPoint.TextZoonSplitAfter = 1;
@@ -1132,9 +1132,9 @@ internal sealed class TextTreePainter
             item = text.GetFormattedItem();
         else
             item = this.FindFormat(parent);
-        Font baseFont = this.CreateFont(item);
+        Font baseFont = item != null ? this.CreateFont(item) : this.CreateDefaultFont();
         Font font = new Font(baseFont.Name, baseFont.Size * this.GetLevelScale(level), baseFont.Style);
-        Color color = item.GetColor();
+        Color color = item != null ? item.GetColor() : text.GetOrCreateStyle().GetColor();
         string value = text.GetText();
         SizeF size = text.size;
         if (level == 0)
