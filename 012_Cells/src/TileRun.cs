@@ -944,7 +944,7 @@ internal sealed class TileRun : ArrayIteratorBase
                     // end before the window does.
                     if (this.lineIndex < this.breadth - 1 || this.values.Count() - this.offset < this.length)
                     {
-                        int end = filled + (this.breadth - this.lineIndex) * this.length - this.values.Count() + this.offset;
+                        int end = this.breadth * this.length;
                         ArrayHelper.Fill(array, filled, end, fillValue);
                         return new NumberValue(end);
                     }
@@ -1125,7 +1125,7 @@ internal sealed class TileRun : ArrayIteratorBase
                             if (options.IsEnabled())
                             {
                                 options.SetEnabled(false);
-                                Cell2 result = this.ConvertFromArray(array[this.lineIndex], context, options);
+                                Cell2 result = this.DataRow().ConvertFromArray(array[this.lineIndex], context, options);
                                 options.SetEnabled(true);
                                 if (result.IsFault())
                                 {
@@ -1134,7 +1134,7 @@ internal sealed class TileRun : ArrayIteratorBase
                             }
                             else
                             {
-                                Cell2 result = this.ConvertFromArray(array[this.lineIndex], context, options);
+                                Cell2 result = this.DataRow().ConvertFromArray(array[this.lineIndex], context, options);
                                 if (result.IsFault())
                                 {
                                     return (ErrorValue)result;
@@ -1304,7 +1304,7 @@ internal sealed class TileRun : ArrayIteratorBase
         if (options.IsEnabled())
         {
             options.SetEnabled(false);
-            Cell2 result = this.ConvertFromArray(array[this.lineIndex], context, options);
+            Cell2 result = this.DataRow().ConvertFromArray(array[this.lineIndex], context, options);
             options.SetEnabled(true);
             if (result.IsFault())
             {
@@ -1313,7 +1313,7 @@ internal sealed class TileRun : ArrayIteratorBase
         }
         else
         {
-            Cell2 result = this.ConvertFromArray(array[this.lineIndex], context, options);
+            Cell2 result = this.DataRow().ConvertFromArray(array[this.lineIndex], context, options);
             if (result.IsFault())
             {
                 return (ErrorValue)result;
@@ -1361,6 +1361,14 @@ internal sealed class TileRun : ArrayIteratorBase
     }
 
     /// <summary>
+    /// A one-line view of the data row alone, so a flat copy of it starts at slot 0.
+    /// </summary>
+    private TileRun DataRow()
+    {
+        return new TileRun(values, false, offset, length, 0, 1, parameters, cipher, macBits, nonceLength, forEncryption, usesPadding, sparse);
+    }
+
+    /// <summary>
     /// first and last at -1 signal that no non-default values exist.
     /// </summary>
     private void MarkEmpty()
@@ -1380,8 +1388,8 @@ internal sealed class TileRun : ArrayIteratorBase
         this.scanned = false;
         this.empty = false;
         // The line must lie between 0 and breadth - 1, and offset must stay within (-length,
-        // length); otherwise no stored value can fall in the view.
-        if (this.lineIndex < 0 || this.lineIndex >= this.breadth || this.offset >= this.length || this.offset <= -this.length)
+        // Count); otherwise no stored value can fall in the view.
+        if (this.lineIndex < 0 || this.lineIndex >= this.breadth || this.offset >= this.values.Count() || this.offset <= -this.length)
         {
             this.scanned = true;
             this.MarkEmpty();
