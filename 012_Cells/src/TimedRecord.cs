@@ -28,12 +28,21 @@ internal sealed class TimedRecord : RecordBase
             payload[i] = (byte)value;
         }
 
+        int b0 = reader.ReadByte();
+        int b1 = reader.ReadByte();
+        int b2 = reader.ReadByte();
+        int b3 = reader.ReadByte();
+        if ((b0 | b1 | b2 | b3) < 0)
+        {
+            throw new System.IO.IOException(StringTable.Get(-1670054173));
+        }
+
         // Cast to uint before scaling, so 0xFFFFFFFF reads as 4294967295 seconds, which is
         // 4294967295000 ms.
-        timestampMs = (uint)(reader.ReadByte() << 24 |
-                             reader.ReadByte() << 16 |
-                             reader.ReadByte() << 8 |
-                             reader.ReadByte()) * 1000L;
+        timestampMs = (uint)(b0 << 24 |
+                             b1 << 16 |
+                             b2 << 8 |
+                             b3) * 1000L;
     }
 
     public int RecordType()
