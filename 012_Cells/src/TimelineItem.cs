@@ -387,7 +387,7 @@ internal sealed class TimelineItem
 
         model.SelectionHeight = 7f;
         model.SelectionWidth = trackWidth * selected / total;
-        int before = total;
+        int before = 0;
         if (selection != null)
         {
             before = CountPeriods(range.StartDate, selection.StartDate, this.Level);
