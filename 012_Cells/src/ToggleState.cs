@@ -1,7 +1,7 @@
 /// <summary>
 /// Both flags start as false on construction.
 /// </summary>
-internal sealed class ToggleState
+internal sealed partial class ToggleState
 {
     internal bool IsActive;
 
