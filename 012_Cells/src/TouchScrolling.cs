@@ -55,6 +55,7 @@ internal sealed class RowCursor : IDocumentFactory
 		if (this.m_item == null)
 		{
 			this.m_finished = true;
+			this.m_exhausted = true;
 			this.m_buffer = null;
 			return;
 		}
