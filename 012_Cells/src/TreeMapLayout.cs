@@ -220,7 +220,7 @@ internal sealed class TreeMapLayout {
 			double ratio = this.LayoutRow(visible, rowStart, rowEnd, columnMode);
 			// A worse ratio, or one below 1, closes the row without the newest item and places the
 			// accepted items along the current strip.
-			if (ratio > lastRatio || ratio < 1.0)
+			if ((ratio > lastRatio || ratio < 1.0) && rowEnd > rowStart)
 			{
 				double dx = 0.0;
 				double dy = 0.0;
@@ -352,7 +352,7 @@ internal sealed class TreeMapLayout {
 				while (rowEnd != children.Count)
 				{
 					double ratio = this.LayoutRow(children, rowStart, rowEnd, columnMode);
-					if (ratio > lastRatio || ratio < 1.0)
+					if ((ratio > lastRatio || ratio < 1.0) && rowEnd > rowStart)
 					{
 						double dx = 0.0;
 						double dy = 0.0;
@@ -379,10 +379,9 @@ internal sealed class TreeMapLayout {
 						{
 							this.offsetY += first.qtf();
 						}
-						// Remaining space is measured from the whole control's size rather than
-						// the parent's.
-						this.remainingWidth = (double)this.totalWidth - this.offsetX;
-						this.remainingHeight = (double)this.totalHeight - this.offsetY;
+						// Remaining space is measured from the parent's rectangle.
+						this.remainingWidth = parent.qtc() + parent.qte() - this.offsetX;
+						this.remainingHeight = parent.qtd() + parent.qtf() - this.offsetY;
 						columnMode = this.IsWider(this.remainingWidth, this.remainingHeight);
 						rowStart = rowEnd;
 						rowEnd = rowStart;
