@@ -172,6 +172,8 @@ internal sealed class TreeSerializer
           }
           else if (name == StringTable.buhs(-1670008755))
           {
+            if (path == null)
+              continue;
             if (target.yvf[path] == null)
               target.yvf[path] = JsonValueKind.IsObject;
             string typeName = entry.arrp.mpu().ToString();
