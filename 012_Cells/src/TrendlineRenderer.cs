@@ -322,8 +322,8 @@ internal struct TrendlineRenderer
 
 	/// <summary>
 	/// Same as DrawSeriesTrendlines but for a layout whose category axis runs up the height and
-	/// whose value axis runs across the width. Here the coefficient check is applied to every kind,
-	/// moving average included.
+	/// whose value axis runs across the width. Here the coefficient check is applied to every kind
+	/// except the moving average.
 	/// </summary>
 	internal static void DrawTrendlines(Canvas canvas, ChartSeries3 series, Rectangle plotArea, float baseline, double baseValue)
 	{
@@ -336,7 +336,7 @@ internal struct TrendlineRenderer
 		for (int i = 0; i < series.GetTrendlines().Count; i++)
 		{
 			CollectionItem trendline = series.GetTrendlines().GetTrendline(i);
-			if (!trendline.GetLine().IsVisible() || !HasValidCoefficients(trendline.GetCoefficients()))
+			if (!trendline.GetLine().IsVisible() || (trendline.GetKind() != TrendlineKind.MovingAverage && !HasValidCoefficients(trendline.GetCoefficients())))
 			{
 				continue;
 			}
@@ -1012,8 +1012,8 @@ internal struct TrendlineRenderer
 								text += StringPool.Lookup(-188082808);
 							}
 							text += formatted[1];
-							equationParts.Add(text);
 						}
+						equationParts.Add(text);
 						break;
 					case TrendlineKind.Polynomial:
 						text = StringPool.Lookup(-188064987);
@@ -1155,6 +1155,7 @@ internal struct TrendlineRenderer
 					labelBox.SetText(equation + StringPool.Lookup(-187721542) + rSquared);
 					// Exponent parts use 70% of the label font size.
 					Font smallFont = new Font(labelBox.GetFontSettings().GetFont().FontFamily, labelBox.GetFontSettings().GetFont().Size * 0.7f);
+					SolidBrush fontBrush = new SolidBrush(labelBox.GetFrame().GetFontColor());
 					SizeF equationSize = new SizeF(0f, 0f);
 					if (equationParts.Count > 0)
 					{
@@ -1202,7 +1203,7 @@ internal struct TrendlineRenderer
 						equationSize.Height += equationShift;
 					}
 					float rSquaredShift = rSquaredSize.Height / 4f;
-					if (equationParts.Count > 1)
+					if (rSquaredParts.Count > 1)
 					{
 						rSquaredSize.Height += rSquaredShift;
 					}
@@ -1240,26 +1241,26 @@ internal struct TrendlineRenderer
 					{
 						if (equationParts.Count == 1)
 						{
-							canvas.DrawString(equation, labelBox.GetFrame().GetFont(), new SolidBrush(labelBox.GetFrame().GetFontColor()), location);
+							canvas.DrawString(equation, labelBox.GetFrame().GetFont(), fontBrush, new PointF(location.X + equationIndent, location.Y));
 						}
 						else
 						{
 							location.X += equationIndent;
 							location.Y += equationShift;
 							string firstPart = (string)equationParts[0];
-							canvas.DrawString(firstPart, labelBox.GetFrame().GetFont(), new SolidBrush(labelBox.GetFrame().GetFontColor()), location);
+							canvas.DrawString(firstPart, labelBox.GetFrame().GetFont(), fontBrush, location);
 							SizeF firstSize = TextMeasurer3.MeasureTextF(canvas, firstPart, labelBox.GetFrame().GetFont());
 							location.X += firstSize.Width;
 							location.Y -= equationShift;
 							string exponentPart = (string)equationParts[1];
-							canvas.DrawString(exponentPart, smallFont, new SolidBrush(labelBox.GetFrame().GetFontColor()), location);
+							canvas.DrawString(exponentPart, smallFont, fontBrush, location);
 							if (equationParts.Count > 2)
 							{
 								SizeF exponentSize = TextMeasurer3.MeasureTextF(canvas, exponentPart, smallFont);
 								location.X += exponentSize.Width;
 								location.Y += equationShift;
 								string lastPart = (string)equationParts[2];
-								canvas.DrawString(lastPart, labelBox.GetFrame().GetFont(), new SolidBrush(labelBox.GetFrame().GetFontColor()), location);
+								canvas.DrawString(lastPart, labelBox.GetFrame().GetFont(), fontBrush, location);
 							}
 						}
 					}
@@ -1270,21 +1271,23 @@ internal struct TrendlineRenderer
 						location.X += rSquaredIndent;
 						location.Y += rSquaredShift;
 						string firstPart = (string)rSquaredParts[0];
-						canvas.DrawString(firstPart, labelBox.GetFrame().GetFont(), new SolidBrush(labelBox.GetFrame().GetFontColor()), location);
+						canvas.DrawString(firstPart, labelBox.GetFrame().GetFont(), fontBrush, location);
 						SizeF firstSize = TextMeasurer3.MeasureTextF(canvas, firstPart, labelBox.GetFrame().GetFont());
 						location.X += firstSize.Width;
 						location.Y -= rSquaredShift;
 						string exponentPart = (string)rSquaredParts[1];
-						canvas.DrawString(exponentPart, smallFont, new SolidBrush(labelBox.GetFrame().GetFontColor()), location);
+						canvas.DrawString(exponentPart, smallFont, fontBrush, location);
 						if (rSquaredParts.Count > 2)
 						{
 							SizeF exponentSize = TextMeasurer3.MeasureTextF(canvas, exponentPart, smallFont);
 							location.X += exponentSize.Width;
 							location.Y += rSquaredShift;
 							string lastPart = (string)rSquaredParts[2];
-							canvas.DrawString(lastPart, labelBox.GetFrame().GetFont(), new SolidBrush(labelBox.GetFrame().GetFontColor()), location);
+							canvas.DrawString(lastPart, labelBox.GetFrame().GetFont(), fontBrush, location);
 						}
 					}
+					fontBrush.Dispose();
+					smallFont.Dispose();
 				}
 				continue;
 			}
@@ -1421,7 +1424,7 @@ internal struct TrendlineRenderer
 		}
 		int index = value.Length - 1;
 		char c = value[index];
-		while (c == '0' || c == separator)
+		while (c == '0')
 		{
 			index--;
 			if (index < 0)
@@ -1429,6 +1432,10 @@ internal struct TrendlineRenderer
 				break;
 			}
 			c = value[index];
+		}
+		if (index >= 0 && c == separator)
+		{
+			index--;
 		}
 		return value.Substring(0, index + 1);
 	}
