@@ -91,6 +91,7 @@ internal sealed class ValueEncoder : RecordBase3
 		{
 		case TypeCode.Boolean:
 			this.payload = new byte[num];
+			this.payload[0] = 8;
 			if ((bool)value)
 			{
 				this.payload[2] = 1;
@@ -174,6 +175,9 @@ internal sealed class ValueEncoder : RecordBase3
 			num2 = BinaryCodec.WriteString(this.payload, num2, text);
 			break;
 		}
+		default:
+			this.payload = new byte[num];
+			break;
 		}
 		// Operators not listed leave byte 1 as zero.
 		switch (op)
