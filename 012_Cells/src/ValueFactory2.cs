@@ -1528,9 +1528,8 @@ internal abstract class ValueFactory2
                     }
                     if (k)
                     {
-                        // This tests o, which is the first entry or g when the first entry was
-                        // null, not g itself.
-                        k = ((NumberValue)o).axdz();
+                        // This tests the fill value g, which stands in for the null entries.
+                        k = ((NumberValue)g).axdz();
                     }
                     hptail = false;
                 }
