@@ -168,8 +168,12 @@ internal sealed class ValueFormatter
                                 {
                                     break;
                                 }
-                                // A backslash as the last character reads past the end of the
-                                // string and throws IndexOutOfRangeException.
+                                // A backslash as the last character ends the run.
+                                if (index + 1 >= length)
+                                {
+                                    reachedEnd = true;
+                                    break;
+                                }
                                 builder.Append(str[index + 1]);
                                 index++;
                             }
@@ -312,9 +316,9 @@ internal sealed class ValueFormatter
                         break;
                     }
                     builder.Append(str[index]);
-                    // The General check reads six characters ahead, and its conditions are joined
-                    // with &&, so any letter after g that is not e is enough to make it match.
-                    if (index + 6 >= length || (str[index + 1] | ' ') != 'e' && (str[index + 2] | ' ') != 'n' && (str[index + 3] | ' ') != 'e' && (str[index + 4] | ' ') != 'r' && (str[index + 5] | ' ') != 'a' && (str[index + 6] | ' ') != 'l')
+                    // The General check reads six characters ahead, and every one of them must
+                    // match for the word to count.
+                    if (index + 6 >= length || (str[index + 1] | ' ') != 'e' || (str[index + 2] | ' ') != 'n' || (str[index + 3] | ' ') != 'e' || (str[index + 4] | ' ') != 'r' || (str[index + 5] | ' ') != 'a' || (str[index + 6] | ' ') != 'l')
                     {
                         break;
                     }
@@ -353,8 +357,8 @@ internal sealed class ValueFormatter
                 case 'A':
                 case 'a':
                     // A run of three or more 'a' characters is treated as a weekday name: exactly
-                    // three gives the short form and more gives the long form. The count includes
-                    // every later 'a' in the string, not only the adjacent ones.
+                    // three gives the short form and more gives the long form. Only the adjacent
+                    // 'a' characters are counted.
                     if (str.Length - index >= 3)
                     {
                         int count = 1;
@@ -363,6 +367,10 @@ internal sealed class ValueFormatter
                             if (str[k] == 'a')
                             {
                                 count++;
+                            }
+                            else
+                            {
+                                break;
                             }
                         }
                         if (count >= 3)
@@ -382,7 +390,7 @@ internal sealed class ValueFormatter
                     }
                     // AM/PM switches every H written so far to 12-hour h. For German, this is
                     // skipped when the format starts with the pooled prefix.
-                    if (str.Length > index + 4 && str[index + 1] == 'M' && str[index + 2] == '/' && str[index + 3] == 'P' && str[index + 4] == 'M')
+                    if (str.Length > index + 4 && (str[index + 1] | ' ') == 'm' && str[index + 2] == '/' && (str[index + 3] | ' ') == 'p' && (str[index + 4] | ' ') == 'm')
                     {
                         if (locale == IFontProvider.Germany)
                         {
@@ -575,14 +583,7 @@ internal sealed class ValueFormatter
         }
         format = format.Replace('m', 'M');
         string text = StringPool.Lookup(-187775799);
-        global::System.Text.RegularExpressions.Match match = global::System.Text.RegularExpressions.Regex.Match(format, text, global::System.Text.RegularExpressions.RegexOptions.Compiled);
-        string replacement = string.Empty;
-        if (match.Success)
-        {
-            replacement = match.Value;
-            replacement = replacement.Replace('M', 'm');
-        }
-        format = global::System.Text.RegularExpressions.Regex.Replace(format, text, replacement, global::System.Text.RegularExpressions.RegexOptions.Compiled);
+        format = global::System.Text.RegularExpressions.Regex.Replace(format, text, minuteMatch => minuteMatch.Value.Replace('M', 'm'), global::System.Text.RegularExpressions.RegexOptions.Compiled);
         if (format.ToUpper() == StringPool.Lookup(-187775867))
         {
             format = StringPool.Lookup(-187775864);
@@ -654,9 +655,17 @@ internal sealed class ValueFormatter
                     }
                 }
             }
-            // The numerator is rounded, and it can equal the denominator, e.g. 0.999 gives 1/2
-            // shown as 2/2. The whole part is not carried up.
+            // The numerator is rounded; a zero numerator drops the fraction, and one equal to the
+            // denominator is carried into the whole part.
             int numerator = (int)(fraction * bestDenominator + 0.5);
+            if (numerator == 0 || numerator == bestDenominator)
+            {
+                if (numerator != 0)
+                {
+                    whole += value < 0.0 ? -1 : 1;
+                }
+                return whole.ToString(StringPool.Lookup(-187721598));
+            }
             if (value < 0.0)
             {
                 if (whole == 0)
