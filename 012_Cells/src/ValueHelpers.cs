@@ -24,7 +24,7 @@ internal sealed class ValueHelpers
 	{
 		// Pads the stream with SetLength when the aligned position passes its end; e.g. position
 		// 5, alignment 4 moves to 8.
-		int position = RoundUpToMultiple(stream.Position, alignment);
+		long position = (stream.Position + alignment - 1) / alignment * alignment;
 		if (stream.Length < position)
 		{
 			stream.SetLength(position);
