@@ -60,12 +60,15 @@ internal sealed class ViewState6 : ObjectNode
 
         // The mirror's items are rebuilt from fresh copies rather than shared, so later edits to
         // Items do not reach the mirror.
-        this.options.auju.Items.Clear();
-        for (int i = 0; i < this.Items.Count; i++)
+        if (this.options.auju != null)
         {
-            TextStyleState item = new TextStyleState();
-            item.Link((TextStyleState)this.Items[i]);
-            this.options.auju.Items.Add(item);
+            this.options.auju.Items.Clear();
+            for (int i = 0; i < this.Items.Count; i++)
+            {
+                TextStyleState item = new TextStyleState();
+                item.Link((TextStyleState)this.Items[i]);
+                this.options.auju.Items.Add(item);
+            }
         }
 
         this.acmd = true;
