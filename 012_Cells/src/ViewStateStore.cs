@@ -48,6 +48,7 @@ internal sealed class ViewStateStore
             Package clone = ViewStateStore.CloneStream(this.Content);
             if (clone != null)
             {
+                this.Content.bypw();
                 this.Content = clone;
                 return true;
             }
