@@ -89,7 +89,7 @@ internal sealed class WedgeCalloutGeometry : ShapeBase2
             }
             else if (num3 > B.Width && num4 < B.Height / 2f)
             {
-                num8 = 360f - (float)(Math.Atan((B.Height / 2f + num4) / (num3 - B.Width / 2f)) * 180.0 / Math.PI);
+                num8 = 360f - (float)(Math.Atan((B.Height / 2f - num4) / (num3 - B.Width / 2f)) * 180.0 / Math.PI);
             }
             else
             {
@@ -445,7 +445,7 @@ internal sealed class WedgeCalloutGeometry : ShapeBase2
             }
             else if (offsetX > RenderContext.GetWidth() && offsetY < RenderContext.GetHeight() / 2f)
             {
-                num3 = 360f - (float)(Math.Atan((RenderContext.GetHeight() / 2f + offsetY) / (offsetX - RenderContext.GetWidth() / 2f)) * 180.0 / Math.PI);
+                num3 = 360f - (float)(Math.Atan((RenderContext.GetHeight() / 2f - offsetY) / (offsetX - RenderContext.GetWidth() / 2f)) * 180.0 / Math.PI);
             }
             else
             {
