@@ -19,6 +19,7 @@ internal sealed class WedgeCalloutShape : ShapeBase3
         if (paths.Length > 1)
         {
             this.textBounds = ImageTextHelper.GetPathBounds(paths[1]);
+            paths[1].Dispose();
         }
         return paths[0];
     }
