@@ -616,6 +616,11 @@ internal class WildcardFilter2 : ValueMatcher
                     }
                     return CreateLiteral(text, caseSensitive, settings);
                 }
+                if (copyStart > 0)
+                {
+                    Array.Copy(chars, copyStart, buffer, length, chars.Length - 1 - copyStart);
+                    length += chars.Length - 1 - copyStart;
+                }
                 if (hasWildcard)
                 {
                     // A trailing tilde is stored doubled, so the wildcard matcher reads it as a
@@ -680,6 +685,11 @@ internal class WildcardFilter2 : ValueMatcher
                     return CreateLiteral(new string(chars, 0, chars.Length - length), caseSensitive, settings);
                 }
                 return CreateLiteral(text, caseSensitive, settings);
+            }
+            if (copyStart > 0)
+            {
+                Array.Copy(chars, copyStart, buffer, length, chars.Length - copyStart);
+                length += chars.Length - copyStart;
             }
             if (hasWildcard)
             {
