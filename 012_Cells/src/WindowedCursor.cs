@@ -8,7 +8,7 @@ internal sealed class WindowedCursor : ForwardingNode
 
 	private readonly int lastRow;
 
-	private int currentRow;
+	private int currentRow = -1;
 
 	internal WindowedCursor(ICursor source, int columnIndex)
 		: base(source)
@@ -98,7 +98,7 @@ internal sealed class WindowedCursor : ForwardingNode
 	/// </summary>
 	public override bool IsValidIndex(int index)
 	{
-		if (index == currentRow)
+		if (index == currentRow && inner.Contains(index, column) && inner.CurrentRow() == index && inner.CurrentColumn() == column)
 		{
 			return true;
 		}
