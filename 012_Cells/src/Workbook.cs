@@ -242,7 +242,7 @@ internal sealed class Workbook : IDisposable
 		if (b.basn())
 		{
 			string directoryName = Path.GetDirectoryName(a);
-			if (!Directory.Exists(directoryName))
+			if (!string.IsNullOrEmpty(directoryName) && !Directory.Exists(directoryName))
 			{
 				Directory.CreateDirectory(directoryName);
 			}
@@ -782,7 +782,7 @@ internal sealed class Workbook : IDisposable
 									if (column.FormulaData != null)
 									{
 										key.aktq = (short)column.GetAbsoluteIndex();
-										for (int i = num2; i < num3; i++)
+										for (int i = num2; i <= num3; i++)
 										{
 											CellValue2 entry = engine.LookupEntry(i, key, 4);
 											if (entry != null && entry.akts == ValueKind11.Formula)
@@ -812,7 +812,8 @@ internal sealed class Workbook : IDisposable
 							key.aktq = formulaCell2.auqn;
 							CellValue2 entry2 = engine.LookupEntry(formulaCell2.auqm, key, 4);
 							// As in CalculateWithContext, cells whose engine entry no longer
-							// refers to them are dropped; j is not decreased after RemoveAt.
+							// refers to them are dropped; RemoveAt only empties the slot, so j is
+							// not decreased.
 							if (entry2 == null || entry2.aktt != formulaCell2)
 							{
 								cells.RemoveAt(j);
