@@ -771,7 +771,10 @@ internal sealed class WorkbookLoader
 			{
 				throw new FormulaException(ErrorKind.FileFormat, StringPool.Lookup(-187747155));
 			}
-			return;
+			if (format != DocumentFormat2.Unknown)
+			{
+				return;
+			}
 		}
 		int num4 = FormatUtilities.awwy(stream);
 		if (num4 != -1)
