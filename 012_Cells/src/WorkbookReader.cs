@@ -157,7 +157,7 @@ internal sealed class WorkbookReader
 	}
 
 	/// <summary>
-	/// Like ReadLinkedEntries but fills ajqk, and does not check that the entry table exists.
+	/// Like ReadLinkedEntries but fills ajqk.
 	/// </summary>
 	private void ReadLinkedEntriesAlt(TokenReader reader, string parentName, SheetParser fileNameSettingObject)
 	{
@@ -166,7 +166,7 @@ internal sealed class WorkbookReader
 			reader.ajhx();
 			return;
 		}
-		if (reader.ajig())
+		if (reader.ajig() || this.environment.ajqc == null)
 		{
 			reader.ajhx();
 			return;
