@@ -515,6 +515,7 @@ internal sealed class WorkbookReader2
 
 		if (indexText == null)
 		{
+			reader.Skip();
 			return;
 		}
 
@@ -696,12 +697,12 @@ internal sealed class WorkbookReader2
 					}
 					else if (alignment == StringPool.Lookup(-187720485))
 					{
-						info.Resource.SetHorizontalAlignment(Alignment8.Center);
+						info.Resource.SetVerticalAlignment(Alignment8.Center);
 					}
 				}
 				else
 				{
-					info.Resource.SetHorizontalAlignment(Alignment8.Top);
+					info.Resource.SetVerticalAlignment(Alignment8.Top);
 				}
 			}
 			else if (tag == StringPool.Lookup(-187943348))
@@ -1583,6 +1584,7 @@ internal sealed class WorkbookReader2
 						}
 
 						style.SetNumberFormat(14);
+						cell.ApplyStyle(style);
 						break;
 					}
 				case CellKind3.Boolean:
@@ -1653,6 +1655,8 @@ internal sealed class WorkbookReader2
 					}
 				}
 			}
+
+			reader.Skip();
 		}
 
 		items.Add(key, value);
@@ -1670,11 +1674,13 @@ internal sealed class WorkbookReader2
 				{
 					key = reader.ReadValue();
 				}
-
-				return key;
 			}
+
+			// Move the reader back to the element node.
+			reader.MoveToElement();
 		}
 
+		reader.Skip();
 		return key;
 	}
 
@@ -1803,6 +1809,8 @@ internal sealed class WorkbookReader2
 			formulaParser.SetWorksheet(currentSheet);
 			formulaParser.ResetFormulaState();
 		}
+
+		formulaParser.SetWorksheet(currentSheet);
 
 		formulaParser.Row = cell.GetRow();
 		formulaParser.Column = (short)cell.GetColumn();
