@@ -89,6 +89,8 @@ internal sealed class WorkbookWriter2:  RecordBase2
                 return;
         }
 
+        if (definition.aofv() == null)
+            return;
         int count = definition.aofv().Length;
         for (int _i = 0; _i < count; _i++)
         {
