@@ -218,11 +218,11 @@ internal sealed class WorkbookXmlExporter : WriterBase, IDisposable
 				cells.ReleaseStyleMarker();
 				cells.ReleaseColumnLookup();
 			}
+			this.RestoreStyles(this.styleRestoreTable);
 		}
 		writer.WriteEndElement();
 		writer.WriteEndDocument();
 		writer.Flush();
-		this.RestoreStyles(this.styleRestoreTable);
 	}
 
 	private static string MapPropertyName(string name)
