@@ -2202,8 +2202,8 @@ internal sealed class Worksheet3 : IDisposable
                 // because no data follows it.
                 if (num7 != 0 && num5 >= array.Length)
                 {
-                    array = (byte[])backgroundParts[num6++];
                     num5 -= array.Length;
+                    array = (byte[])backgroundParts[num6++];
                     num5 += 4;
                 }
             }
@@ -2472,6 +2472,10 @@ internal sealed class Worksheet3 : IDisposable
         else
         {
             context = new EvalContext(this, ContextKind.Evaluate, options);
+        }
+        if (!saveOptions.HasPermission(LayoutFlags.SharedParser))
+        {
+            parser.Dispose();
         }
         context.BaseRow = baseRow;
         context.BaseColumn = (short)baseColumn;
