@@ -157,6 +157,10 @@ internal sealed class WorksheetExporter : WriterBase, IDisposable
 		// -1 from the clamp or an empty sheet ends here, before any row element is opened.
 		if (lastRow < 0 || lastColumn < 0)
 		{
+			if (!options.EnabledFlag)
+			{
+				writer.thh();
+			}
 			return;
 		}
 		rowElementName = "Series";
@@ -326,17 +330,27 @@ internal sealed class WorksheetExporter : WriterBase, IDisposable
 		{
 			ClosePath(a.Next, b, e - 1);
 			b.thh();
+			openNodes[e].IsMarked = false;
+			openNodes[e] = null;
 		}
 	}
 
 	/// <summary>
-	/// Writes one end element per openNodes slot, no matter how many levels are open.
+	/// Closes the levels still open above the last written cell and clears them for the next row.
 	/// </summary>
 	private void CloseAll(MarkupWriter a)
 	{
 		for (int num = openNodes.Length - 1; num >= 0; num--)
 		{
-			a.thh();
+			if (openNodes[num] != null)
+			{
+				if (num < openNodes.Length - 1)
+				{
+					a.thh();
+				}
+				openNodes[num].IsMarked = false;
+				openNodes[num] = null;
+			}
 		}
 	}
 
