@@ -251,12 +251,11 @@ internal sealed class WorksheetReader
 		this.reader.ajhq();
 		while (NodeLookup.ReadToElement(this.reader))
 		{
-			// An empty option element ends this sheet without applying any of the values read so
-			// far.
+			// An empty option element carries nothing, so it is skipped.
 			if (this.reader.ajig())
 			{
 				this.reader.ajhx();
-				return;
+				continue;
 			}
 			if (this.reader.ajii() == StringPool.Lookup(-187940491))
 			{
@@ -285,9 +284,8 @@ internal sealed class WorksheetReader
 					}
 					else if (name == StringPool.Lookup(-187940397))
 					{
-						// The preview zoom takes the zoom read so far, so the result depends on
-						// option order in the file.
-						previewZoom = zoom;
+						// The preview zoom takes its own stored value.
+						previewZoom = StringConverter.ParseInt(value);
 					}
 					else if (name == StringPool.Lookup(-187940437))
 					{
