@@ -550,7 +550,7 @@ internal sealed class XfRecord2 : PayloadRecord
 			bits = (byte)(data[10] & 64);
 			bits >>= 6;
 			this.payload[13] = bits;
-			bits = (byte)(this.payload[14] & 127);
+			bits = (byte)(data[14] & 127);
 			bits <<= 1;
 			this.payload[13] |= bits;
 			this.payload[14] = data[12];
