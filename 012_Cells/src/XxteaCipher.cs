@@ -73,7 +73,7 @@ internal static class XxteaCipher
 		{
 			throw new System.ArgumentException();
 		}
-		int end = offset + length;
+		int end = offset + count * 4;
 		for (int i = offset; i < end; i += 4)
 		{
 			// Little-endian packing, so bytes 01 02 03 04 become 0x04030201.
