@@ -8,11 +8,11 @@ internal sealed class ZigZagCodec
 	public static int ZigZagDecode(int value)
 	{
 		// Example: 3 decodes to -2, 4 decodes to 2.
-		return (value >> 1) ^ -(value & 1);
+		return (int)((uint)value >> 1) ^ -(value & 1);
 	}
 
 	public static long ZigZagDecode(long value)
 	{
-		return (value >> 1) ^ -(value & 1L);
+		return (long)((ulong)value >> 1) ^ -(value & 1L);
 	}
 }
