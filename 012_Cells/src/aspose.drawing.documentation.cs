@@ -538,7 +538,7 @@ internal sealed class RunCodeReader : BoundedSolver {
                                 }
                                 this.CommitRun();
                                 this.RecordValue();
-                                if (this.atjr > this.rightBound) {
+                                if (this.atjr == this.rightBound) {
                                     this.aivm = false;
                                     this.aivn = true;
                                 } else {
