@@ -311,6 +311,7 @@ internal partial class RelocatableSection : CellStyleRef
                 if (j >= bjzw.Length)
                 {
                     SetRangesList(arrayList);
+                    data = null;
                     return;
                 }
                 // Text before the first entry gets a run in the cell's own style font, so the runs
@@ -590,14 +591,12 @@ internal partial class RelocatableSection : CellStyleRef
                 if (bjzx <= 0)
                 {
                     stringAttributes = this;
-                    stringAttributes.bjzw = newStrValue;
                 }
 
                 else
                 {
                     stringAttributes = new RelocatableSection();
                     stringAttributes.CloneRanges(this, fonts);
-                    stringAttributes.bjzw = newStrValue;
                     stringAttributes.bjzx = 0;
                 }
 
@@ -608,10 +607,10 @@ internal partial class RelocatableSection : CellStyleRef
                 {
                     // Split with the old text length, since the runs still describe the old text
                     // here.
-                    ArrayList attrin = SplitRanges(fonts, bjzw.Length, editor.GetCellStyle().bmkp());
+                    ArrayList attrin = stringAttributes.SplitRanges(fonts, bjzw.Length, editor.GetCellStyle().bmkp());
                     stringAttributes.Ranges = attrin;
                     stringAttributes.data = null;
-                    for (int i = stringAttributes.Ranges.Count - 1; i >= 0; i--)
+                    for (int i = (attrin == null ? 0 : attrin.Count) - 1; i >= 0; i--)
                     {
                         LayoutCell attrRun = (LayoutCell)stringAttributes.Ranges[i];
                         if (attrRun.row < newStrValue.Length)
@@ -625,6 +624,7 @@ internal partial class RelocatableSection : CellStyleRef
                         }
                     }
                 }
+                stringAttributes.bjzw = newStrValue;
 
             }
         }
@@ -636,14 +636,12 @@ internal partial class RelocatableSection : CellStyleRef
                  if (bjzx <= 0)
                 {
                     stringAttributes = this;
-                    stringAttributes.bjzw = modifiedStr;
                 }
 
                 else
                 {
                     stringAttributes = new RelocatableSection();
                     stringAttributes.CloneRanges(this, fonts);
-                    stringAttributes.bjzw = modifiedStr;
                     stringAttributes.bjzx = 0;
                 }
                 // Caller-supplied runs for the replacement win over trimming the old runs.
@@ -653,10 +651,10 @@ internal partial class RelocatableSection : CellStyleRef
                 }
                 else if (modifiedStr.Length != bjzw.Length)
                 {
-                    ArrayList strin = SplitRanges(fonts, bjzw.Length, editor.GetCellStyle().bmkp());
+                    ArrayList strin = stringAttributes.SplitRanges(fonts, bjzw.Length, editor.GetCellStyle().bmkp());
                     stringAttributes.Ranges = strin;
                     stringAttributes.data = null;
-                    for (int i = stringAttributes.Ranges.Count - 1; i >= 0; i--)
+                    for (int i = (strin == null ? 0 : strin.Count) - 1; i >= 0; i--)
                     {
                         LayoutCell attrRun = (LayoutCell)stringAttributes.Ranges[i];
                         if (attrRun.row < modifiedStr.Length)
@@ -671,6 +669,7 @@ internal partial class RelocatableSection : CellStyleRef
 
                     }
                 }
+                stringAttributes.bjzw = modifiedStr;
             }
         }
         else
@@ -702,7 +701,7 @@ internal partial class RelocatableSection : CellStyleRef
                 }
                 if (matchFontAttActive)
                 {
-                    System.Collections.ArrayList attrin = SplitRanges(fonts, bjzw.Length, editor.GetCellStyle().bmkp());
+                    System.Collections.ArrayList attrin = stringAttributes.SplitRanges(fonts, bjzw.Length, editor.GetCellStyle().bmkp());
                     stringAttributes.Ranges = attrin;
                     stringAttributes.data = null;
                 }
@@ -711,8 +710,12 @@ internal partial class RelocatableSection : CellStyleRef
                     if (matchPos > ppos)
                         buffer.Append(sourceStr, ppos, matchPos - ppos);
                     buffer.Append(modstr);
-                    if (matchFontAttActive)
+                    if (matchFontAttActive && stringAttributes.GetRanges() != null)
                     {
+                        // Runs already describe the text with earlier matches replaced, so the
+                        // match is located by its position in the output.
+                        int origPos = matchPos;
+                        matchPos = buffer.Length - modstr.Length;
                         for (; rangeIndex < stringAttributes.GetRanges().Count; rangeIndex++)
                         {
                             LayoutCell attrrunTmp1 = (LayoutCell)stringAttributes.GetRanges()[rangeIndex];
@@ -793,15 +796,19 @@ internal partial class RelocatableSection : CellStyleRef
                                         attrIndex++;
                                     }
                                 }
-                                attrIndex++;
+                                // A run the match spilled into was already moved to follow the
+                                // replacement, so it is skipped like the run holding the match.
+                                if (findopts.ahjz == null || (object)attrrunTmp2 != (object)attrrunTmp1)
+                                    attrIndex++;
                                 // Runs after the edited area shift by the length difference.
                                 for (; attrIndex < stringAttributes.Ranges.Count; attrIndex++)
                                 {
                                     ((LayoutCell)stringAttributes.GetRanges()[attrIndex]).row += modstr.Length - orgstr.Length;
                                 }
-                                rangeIndex = attrIndex;
+                                break;
                             }
                         }
+                        matchPos = origPos;
                     }
 
                     // Matches do not overlap; the search resumes after the replaced part of the
@@ -840,7 +847,7 @@ internal partial class RelocatableSection : CellStyleRef
             stringAttributes.bjzx = 0;
         }
 
-            System.Collections.ArrayList attrin = SplitRanges(fonts, bjzw.Length, editor.GetCellStyle().bmkp());
+            System.Collections.ArrayList attrin = stringAttributes.SplitRanges(fonts, bjzw.Length, editor.GetCellStyle().bmkp());
             stringAttributes.Ranges = attrin;
             stringAttributes.data = null;
         
@@ -850,7 +857,7 @@ internal partial class RelocatableSection : CellStyleRef
 
         int attrIdx = 0;
 
-        for (; attrIdx < stringAttributes.GetRanges().Count; attrIdx++)
+        for (; attrin != null && attrIdx < stringAttributes.GetRanges().Count; attrIdx++)
         {
             LayoutCell attrrunTmp = (LayoutCell)stringAttributes.GetRanges()[attrIdx];
             // The run containing the offset absorbs the inserted text and all later runs shift
@@ -870,7 +877,7 @@ internal partial class RelocatableSection : CellStyleRef
         }
         // Offset equal to the text end falls in no run, so the last run is extended. This assumes
         // at least one run exists.
-        if (!hitValue)
+        if (!hitValue && attrin != null)
         {
             //检查是否是插入在尾部
             LayoutCell lastAttRun = (LayoutCell)stringAttributes.GetRanges()[stringAttributes.GetRanges().Count - 1];
