@@ -971,7 +971,7 @@ internal sealed class SignatureCodec
                             defstring = defstring.Substring(1, defstring.Length - 2);
                         }
                     }
-                    if (defstring[0] == '#' && defstring.Length > 1)
+                    if (defstring.Length > 1 && defstring[0] == '#')
                     {
                         type = defstring.Substring(1);
                     }
