@@ -54,6 +54,7 @@ using System.IO.Compression;
         {
             this.name = ca;
             this.Caption = string.Empty;
+            this.Components = new List<string>();
             this.Scale = f;
             // A code carrying the known prefix has the prefix and a second marker removed, and the
             // rest is read as hex for Codepoint; a non-hex remainder throws FormatException.
