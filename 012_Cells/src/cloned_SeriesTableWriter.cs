@@ -695,17 +695,22 @@ internal sealed class SeriesTableWriter
         {
             foreach (Table table in sheet.GetTables())
             {
-                bool matches = true;
+                bool matches = false;
                 foreach (Cell tableColumn in table.GetColumns())
                 {
-                    // Tables whose columns carry no annotation are not guarded against here. A
-                    // table matches only when every column belongs to the run and the table
-                    // contains the start cell.
+                    // Columns with no annotation are skipped, as in RefreshTables. A table matches
+                    // only when it has an annotated column, every annotated column belongs to the
+                    // run and the table contains the start cell.
+                    if (tableColumn.GetComment() == null)
+                    {
+                        continue;
+                    }
                     if (tableColumn.GetComment().GetIndex() != run.GetId())
                     {
                         matches = false;
                         break;
                     }
+                    matches = true;
                 }
                 if (matches && table.GetBounds().Contains(row, column))
                 {
@@ -764,7 +769,7 @@ internal sealed class SeriesTableWriter
         // the digits are compared as strings with the limit. For equal-length digit strings,
         // ordinal order matches numeric order, e.g. "2147483648" compares above "2147483647" and
         // is rejected.
-        if (text.Length - start < 10 || text.Substring(start).CompareTo(limit.ToString()) <= 0)
+        if (text.Length - start < 10 || text.Substring(start).CompareTo(limit.ToString().TrimStart('-')) <= 0)
         {
             return int.Parse(text, CultureInfo.InvariantCulture);
         }
