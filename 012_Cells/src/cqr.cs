@@ -417,10 +417,13 @@ internal sealed class CurveSettings
 			return;
 		}
 		IsDefault = false;
-		// Level.Custom has no preset here and GetPreset returns null for it, so CopyFrom would
-		// throw.
+		// Level.Custom has no preset here and GetPreset returns null for it, so the current
+		// values are kept.
 		CurveSettings preset = GetPreset(level);
-		CopyFrom(preset);
+		if (preset != null)
+		{
+			CopyFrom(preset);
+		}
 	}
 
 	private static CurveSettings GetPreset(Level level)
@@ -505,11 +508,11 @@ internal sealed class CurveSettings
 	}
 
 	/// <summary>
-	/// Unlike the other geometry setters, this does not call MakeCustom, so IsDefault stays
-	/// unchanged.
+	/// Like the other geometry setters, this calls MakeCustom before storing the value.
 	/// </summary>
 	public void SetOffset(double value)
 	{
+		MakeCustom();
 		Offset = UnitConverter3.mtd(value);
 	}
 
