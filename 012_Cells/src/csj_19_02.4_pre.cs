@@ -101,8 +101,8 @@ internal sealed partial class AxisScaleHelper {
 							}
 							if (hasMarkers) {
 								if (point.GetMarker().GetShape() != MarkerShape.None) {
-									point.GetMarker().GetBorder().SetColor(pointColor);
-									point.GetMarker().GetArea().SetForegroundColor(System.Drawing.Color.Black);
+									point.GetMarker().GetBorder().SetColor(System.Drawing.Color.Black);
+									point.GetMarker().GetArea().SetForegroundColor(pointColor);
 								}
 								point.GetMarker().SetShape(MarkerShape.Square);
 							}
@@ -608,8 +608,8 @@ internal sealed partial class AxisScaleHelper {
 				if (!chart.GetPlotArea().IsAutoSize() && (chart.GetChartArea().IsAutoSize() || chart.HasManualLayout())) {
 					chart.MarginTop -= titleSize.Height;
 					chart.MarginHeight += titleSize.Height;
-					chart.MarginTop -= labelSize.Height;
 					if (axis.GetTickLabels().GetOffset().GetX() == 0 || axis.GetTickLabels().GetOffset().GetY() == 0) {
+						chart.MarginTop -= labelSize.Height;
 						chart.MarginHeight += labelSize.Height;
 					}
 				} else {
