@@ -685,11 +685,17 @@ internal sealed class FontManager
 						byte[] array = new byte[(int)stream.Length];
 						stream.Read(array, 0, array.Length);
 						IntPtr intPtr = Marshal.AllocCoTaskMem(array.Length);
-						Marshal.Copy(array, 0, intPtr, array.Length);
-						privateFontCollection.AddMemoryFont(intPtr, array.Length);
-						// The memory is freed right after AddMemoryFont. An exception before this
-						// line skips the free, while the finally still disposes the stream.
-						Marshal.FreeCoTaskMem(intPtr);
+						try
+						{
+							Marshal.Copy(array, 0, intPtr, array.Length);
+							privateFontCollection.AddMemoryFont(intPtr, array.Length);
+						}
+						finally
+						{
+							// The memory is freed right after AddMemoryFont. It is also freed when
+							// copying or adding throws, and the outer finally disposes the stream.
+							Marshal.FreeCoTaskMem(intPtr);
+						}
 					}
 					finally
 					{
