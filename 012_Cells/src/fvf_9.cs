@@ -22,8 +22,10 @@ internal sealed class PartOptions : SaveOptions
     }
     internal override SaveOptions Clone()
     {
-        // Returns fresh defaults; none of the current field values are carried into the clone.
-        return new PartOptions();
+        // Copies the current field values into the clone.
+        PartOptions copy = (PartOptions)this.MemberwiseClone();
+        if (this.OffsetList != null) copy.OffsetList = (int[])this.OffsetList.Clone();
+        return copy;
     }
 
     public int[] Offsets()
@@ -704,19 +706,31 @@ internal sealed class ShapeElement
     }
 
     /// <summary>
-    /// The hash stays the reference hash while Equals compares values, so equal elements may hash
-    /// differently in sets and dictionaries.
+    /// The hash is built from fields that Equals compares by value, so equal elements hash alike.
     /// </summary>
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        unchecked
+        {
+            int h = TopMarginRaw;
+            h = h * 31 + LeftMarginRaw;
+            h = h * 31 + RightMarginRaw;
+            h = h * 31 + posX;
+            h = h * 31 + posY;
+            h = h * 31 + extentX;
+            h = h * 31 + extentY;
+            h = h * 31 + KindValue.GetHashCode();
+            h = h * 31 + (Caption == null ? 0 : Caption.GetHashCode());
+            h = h * 31 + (Tag == null ? 0 : Tag.GetHashCode());
+            return h;
+        }
     }
     public override bool Equals(Object obj)
     {
         if (obj == null) return false;
-        // The cast throws InvalidCastException when given a non-ShapeElement, instead of returning
-        // false.
-        ShapeElement obj1 = (ShapeElement)obj;
+        // A non-ShapeElement is never equal.
+        ShapeElement obj1 = obj as ShapeElement;
+        if (obj1 == null) return false;
         if (!obj1.SameLayout(this))
             return false;
         if (!obj1.SameDetails(this))
