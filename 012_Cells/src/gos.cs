@@ -431,7 +431,7 @@ internal sealed class ReportArchiveWriter : WriterBase3
         // The length prefix counts the fixed fields, the generated markup and the trailer. With
         // 100 bytes of markup it is 12 + 100 + 4 + 22 = 138.
         a.Write(BitConverter.GetBytes((int)(12L + stream1.Length + 4L + buffer.Length)), 0, 4);
-        a.Write(new byte[4], 0, 0);
+        a.Write(new byte[4], 0, 4);
         a.Write(BitConverter.GetBytes((int)stream1.Length), 0, 4);
         a.Write(stream1.GetBuffer(), 0, (int)stream1.Length);
         a.Write(BitConverter.GetBytes(buffer.Length), 0, 4);
