@@ -119,7 +119,7 @@ internal sealed class LazyNodeAccessor
     {
         if (_current == null)
             _current = _source.GetNext();
-        if (_current != null)
+        if (_current is IPdfNode)
         {
             IHasHeader node = _current;
             _current = null;
