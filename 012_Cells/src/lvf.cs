@@ -700,9 +700,9 @@ internal sealed class BinaryBlockReader
         if (flag == 1)
         {
 
-            // This returns null when the wide text would be larger than the whole block. It does
+            // This returns null when the wide text would run past the end of the block. It does
             // not follow continuation blocks.
-            if (length * 2 > blockLength)
+            if (position + length * 2 > blockLength)
             {
 
                 return null;
