@@ -133,14 +133,15 @@ internal sealed class TransformParser
 		int pos;
 		len = 0;
 		int siz;
+		int searchFrom = 0;
 		for (siz=0; siz<transformList.Length; siz++)
 		{
 			string elem = transformList[siz];
 			if (elem.Trim().Length == 0) continue;
-			// IndexOf finds the first occurrence of this text in the whole input. When two
-			// transforms carry identical parameter text, both resolve to the same position and
-			// name.
-			int inde = a.IndexOf(elem);
+			// IndexOf searches from the end of the previous piece, so two transforms with
+			// identical parameter text each resolve to their own position and name.
+			int inde = a.IndexOf(elem, searchFrom);
+			searchFrom = inde + elem.Length;
 			// The loop walks back from the parameter text to the nearest space, comma or ')', and
 			// the span in between is taken as the transform name. If none is found, len ends at 0
 			// and the name starts at the beginning of the string.
