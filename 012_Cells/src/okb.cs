@@ -57,6 +57,8 @@ internal sealed class OptionsParser
 		{
 			return;
 		}
+		try
+		{
 		reader.MoveToContent();
 		this.displayName = reader.GetAttribute(StringPool.Lookup(-187814654), null);
 		this.description = reader.GetAttribute(StringPool.Lookup(-187814922), null);
@@ -275,7 +277,11 @@ internal sealed class OptionsParser
 				reader.Skip();
 			}
 		}
-		reader.Close();
+		}
+		finally
+		{
+			reader.Close();
+		}
 	}
 }
 
