@@ -222,7 +222,7 @@ internal sealed class ObjectFormatter : IBufferWriter
 			{
 				if (columnCount > maxColumns)
 				{
-					builder.Append(columnSeparator);
+					builder.Append(rowSeparator);
 				}
 				else
 				{
@@ -336,7 +336,7 @@ internal sealed class ObjectFormatter : IBufferWriter
 		{
 			if (columnCount > maxColumns)
 			{
-				builder.Append(columnSeparator);
+				builder.Append(rowSeparator);
 			}
 			else
 			{
