@@ -46,7 +46,7 @@ internal sealed class EntryStreamCollection : IEnumerable
     }
     public void Flush()
     {
-        // The pending list is not cleared, so a second call would reuse closed streams.
+        // The pending list is cleared afterwards, so each stream is written only once.
         foreach (fzq entry in pending)
         {
             entry.bdgd().Position = 0L;
@@ -54,6 +54,7 @@ internal sealed class EntryStreamCollection : IEnumerable
             entry.bdgd().Close();
             entry.bdga((MemoryStream)null);
         }
+        pending.Clear();
     }
     public bool Contains(string name)
     {
