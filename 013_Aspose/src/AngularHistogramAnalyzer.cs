@@ -275,7 +275,7 @@ internal sealed class AngularHistogramAnalyzer : RegionProcessor
                     {
                         // Checks whether the previous strip's last row had black at this column
                         // and the current pixel below is not black.
-                        if (orderedMapBounds.ContainsColumn(i + (int)hub.irq()) && !IsBlack(m.d()[(j + 1) * anglesCount + i]))
+                        if (orderedMapBounds.ContainsColumn(i + (int)hub.irq()) && !IsBlack(m.d()[j * anglesCount + i]))
                         {
                             AddVotes(i + (int)hub.irq() - tb.irq(), j + (int)hub.v() - tb.v(), histogram);
                         }
