@@ -283,9 +283,8 @@ internal abstract partial class RasterImage2 : BitmapProvider, IIntProvider, IPr
     }
     public static bool OpenFileWithFilter(string path, ConfigBase config) {
         lock (BitmapProvider.gzt) {
-            // The file is opened read-write under a global lock, so a read-only file throws rather
-            // than returning false.
-            using (FileStream stream = File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite)) {
+            // The file is opened for reading under a global lock.
+            using (FileStream stream = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) {
                 return CanLoadStreamWithFilter(stream, config);
             }
         }
@@ -785,24 +784,29 @@ internal abstract partial class RasterImage2 : BitmapProvider, IIntProvider, IPr
         return ExecuteOperation(source, options, region);
     }
     /// <summary>
-    /// Not reentrant: a nested call throws. The depth is reset only on success, so after an
-    /// exception every later call throws too.
+    /// Not reentrant: a nested call throws. The depth is reset when the call ends, whether it
+    /// succeeds or throws.
     /// </summary>
     internal virtual ImageResult ExecuteOperation(ImageBase options, TileOptions tileOptions, BlockRegion region) {
         if (this.operationDepth > 0) {
             throw new InvalidOperationException();
         }
         this.operationDepth++;
-        int index;
-        Stream stream = OpenEncodedStream(options, region, out index);
-        DUb reader = new DUb();
-        zUb result = (zUb)reader.d(stream);
-        this.operationDepth = 0;
-        if (result is ImageResult) {
-            return (ImageResult)result;
+        try {
+            int index;
+            using (Stream stream = OpenEncodedStream(options, region, out index)) {
+                DUb reader = new DUb();
+                zUb result = (zUb)reader.d(stream);
+                if (result is ImageResult) {
+                    return (ImageResult)result;
+                }
+                // A container result is indexed by the index from OpenEncodedStream, which is
+                // always 0.
+                return (ImageResult)result[index];
+            }
+        } finally {
+            this.operationDepth = 0;
         }
-        // A container result is indexed by the index from OpenEncodedStream, which is always 0.
-        return (ImageResult)result[index];
     }
     internal virtual void SetRawTag(object value) {
         this.tag = value;
@@ -1007,8 +1011,8 @@ internal abstract partial class RasterImage2 : BitmapProvider, IIntProvider, IPr
         try {
             Uri uri = new Uri(path, UriKind.RelativeOrAbsolute);
             if (uri.IsFile) {
-                if (File.Exists(uri.AbsolutePath)) {
-                    return Vv.v(uri.AbsolutePath, true);
+                if (File.Exists(uri.LocalPath)) {
+                    return Vv.v(uri.LocalPath, true);
                 }
                 throw new IOException(message);
             }
