@@ -177,11 +177,11 @@ internal sealed class SampleCodec: OffsetBase
             // Each chunk is limited to what fits in the current byte. After the first byte, writes
             // start at bit 0.
             int chunk = System.Math.Min(remaining, 8 - bitPosition);
-            int mask = (1 << chunk) - 1 << bitPosition;
+            int mask = (1 << chunk) - 1 << 8 - bitPosition - chunk;
             // This takes the next most significant chunk of value, so the value is laid down high
             // bits first.
             byte bits = (byte)(value >> remaining - chunk & (1 << chunk) - 1);
-            bits <<= bitPosition;
+            bits <<= 8 - bitPosition - chunk;
             // The destination bits are cleared before OR-ing, so any stale bits in that range do
             // not survive.
             data[offset] &= (byte)(mask ^ 255);
@@ -343,7 +343,7 @@ internal partial class TiffImageValidator: IValidatable
                         }
                         else
                         {
-                            throw new DecodeException(string.Format(StringTable.GetString(2013419656), subsampling[0], subsampling[1]));
+                            throw new DecodeException(string.Format(StringTable.GetString(2013419656), subsampling.Length > 0 ? (object)subsampling[0] : string.Empty, subsampling.Length > 1 ? (object)subsampling[1] : string.Empty));
                         }
                     }
                     else
