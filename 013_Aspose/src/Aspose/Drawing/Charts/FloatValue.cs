@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Aspose.Drawing.Sys.Xml;
 
 namespace Aspose.Drawing.Charts;
@@ -13,8 +14,8 @@ internal sealed class FloatValue: ParameterBase
 		this.Value = value;
 	}
 	/// <summary>
-	/// Parsing uses the current culture, so the same text can give different values, or throw, on
-	/// different machines.
+	/// Parsing uses the invariant culture, falling back to the current culture for text that the
+	/// invariant culture cannot read.
 	/// </summary>
 	public FloatValue(string text): base()
 	{
@@ -22,7 +23,11 @@ internal sealed class FloatValue: ParameterBase
 		{
 			throw new ArgumentNullException(StringTable.d(2013403649));
 		}
-		float num = float.Parse(text);
+		float num;
+		if(!float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out num))
+		{
+			num = float.Parse(text);
+		}
 		this.Value = num;
 	}
 	[Exposed]
@@ -39,7 +44,7 @@ internal sealed class FloatValue: ParameterBase
 	}
 	public override string ToText()
 	{
-		// Culture-dependent formatting, matching the parse in the text constructor.
-		return this.Value.ToString();
+		// Invariant-culture formatting, matching the parse in the text constructor.
+		return this.Value.ToString(CultureInfo.InvariantCulture);
 	}
 }
