@@ -105,8 +105,8 @@ namespace Aspose.Drawing.Drawing2D
         }
         
         /// <summary>
-        /// Copies from the first point across the whole array length. The argument checks repeat
-        /// CopyData's so that they still throw when the path is empty.
+        /// Copies from the first point, as many points as both the arrays and the path hold. The
+        /// argument checks repeat CopyData's so that they still throw when the path is empty.
         /// </summary>
         public int Enumerate(ref PointF[] points, ref byte[] types)
         {
@@ -117,7 +117,7 @@ namespace Aspose.Drawing.Drawing2D
             if (Count == 0)
                 return 0;
 
-            return CopyData(ref points, ref types, 0, points.Length - 1);
+            return CopyData(ref points, ref types, 0, Math.Min(points.Length, Count) - 1);
         }
 
         /// <summary>
@@ -365,7 +365,7 @@ namespace Aspose.Drawing.Drawing2D
             }
             
             endIndex = curVerb + 1;
-            isClosed = false;
+            isClosed = (points.Current.Kind & 0x80) == 0x80;
             curVerbOnly = (byte)(points.Current.Kind & 0x07);
             int startIndex = curVerb;
             while (points.MoveNext())
