@@ -101,6 +101,7 @@ namespace Aspose.Drawing.Drawing2D
         /// </summary>
         private LinearGradientBrush(LinearGradientBrush other)
         {
+            matrix.Dispose();
             matrix = other.matrix?.Clone();
             colorBounds = (Color[])other.colorBounds.Clone();
             
@@ -125,6 +126,7 @@ namespace Aspose.Drawing.Drawing2D
             }
 
             this.WrapMode = other.WrapMode;
+            this.GammaCorrection = other.GammaCorrection;
         }
 
         public Color[] LinearColors
@@ -424,6 +426,7 @@ namespace Aspose.Drawing.Drawing2D
             resultMatrix.Scale((float)multWidth, (float)translateY, MatrixOrder.Append);
             resultMatrix.Rotate((float)AngleConverter2.RadianToDegree(angle), MatrixOrder.Append);
             resultMatrix.Translate(centroid.X, centroid.Y, MatrixOrder.Append);
+            this.matrix?.Dispose();
             this.matrix = resultMatrix;
         }
 
@@ -453,6 +456,7 @@ namespace Aspose.Drawing.Drawing2D
             resultMatrix.Scale((float)translateX, (float)translateY, MatrixOrder.Append);
             resultMatrix.Rotate((float)AngleConverter2.RadianToDegree(radian), MatrixOrder.Append);
             resultMatrix.Translate(centroid.X, centroid.Y, MatrixOrder.Append);
+            this.matrix?.Dispose();
             this.matrix = resultMatrix;
         }
 
@@ -493,6 +497,7 @@ namespace Aspose.Drawing.Drawing2D
             resultMatrix.Rotate((float)angle, MatrixOrder.Append);
             resultMatrix.Scale((float)b, (float)(b / translateX), MatrixOrder.Append);
             resultMatrix.Translate(centroid.X, centroid.Y, MatrixOrder.Append);
+            this.matrix?.Dispose();
             this.matrix = resultMatrix;
         }
     }
