@@ -127,13 +127,14 @@ namespace Aspose.Drawing.Imaging
                 if (current != null)
                 {
                     current.Dispose();
+                    this.segment = null;
                 }
 
                 try
                 {
                     // If allocation fails, the segment is left as it was after the old one was
                     // disposed.
-                    current = this.GetSource().Allocate<int>(this.GetColumnCount() * this.GetRowCount(), true);
+                    current = this.GetSource().Allocate<int>(this.GetColumnCount() * (long)this.GetRowCount(), true);
                     this.CopyBufferTo(current, current.GetLength());
                     this.segment = current;
                 }
