@@ -112,7 +112,7 @@ namespace Aspose.Drawing.Imaging
             BlockRegion destination = this.region;
             // Rows map from the source y back to the target region, with the offset given by
             // location.
-            destination.SetY(area.GetY() - this.location.GetY());
+            destination.SetY(this.region.GetY() + area.GetY() - this.location.GetY());
             destination.SetSize(area.GetSize());
             RasterImageBase image = this.target;
             if (FalsePredicates.IsNever(image))
