@@ -311,7 +311,10 @@ namespace Aspose.Drawing
                 dashStyle = dashStyle,
                 dashCap = dashCap,
                 dashOffset = dashOffset,
-                dashPattern = dashPattern
+                dashPattern = dashPattern,
+                transform = transform.Clone(),
+                customStartCap = customStartCap,
+                customEndCap = customEndCap
             };
             return newPen;
         }
