@@ -32,7 +32,7 @@ internal abstract partial class AsyncTask : DisposableBase, IAsyncWorkItem, Syst
     protected AsyncTask()
         : base()
     {
-        this.completedEvent = new System.Threading.ManualResetEvent(false);
+        this.completedEvent = new System.Threading.ManualResetEvent(true);
         this.completedCallback = new System.Threading.SendOrPostCallback(this.OnCompleted);
     }
 
@@ -55,9 +55,8 @@ internal abstract partial class AsyncTask : DisposableBase, IAsyncWorkItem, Syst
     {
         get
         {
-            // When not running, a new already-signalled handle is returned, so waiting never
-            // blocks; that handle is never disposed here.
-            return this.IsRunning() ? this.completedEvent : new System.Threading.ManualResetEvent(true);
+            // When not running, the owned event is already signalled, so waiting never blocks.
+            return this.completedEvent;
 
         }
     }
@@ -200,6 +199,7 @@ internal abstract partial class AsyncTask : DisposableBase, IAsyncWorkItem, Syst
             if (this.thread.IsAlive)
                 this.thread.Abort();
         }
+        this.completedEvent.Close();
         base.Release();
     }
 
