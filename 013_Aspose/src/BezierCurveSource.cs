@@ -74,7 +74,7 @@ internal sealed class BezierCurveSource : RecordBase2
     {
         StringBuilder matrix = new StringBuilder();
         matrix.Append('[');
-        foreach (PointSource val in items)
+        foreach (PointSource val in items ?? new PointSource[0])
         {
             matrix.Append(val);
             matrix.Append(StringTable.d(2013324188));
@@ -117,7 +117,13 @@ internal sealed class BezierCurveSource : RecordBase2
         unchecked
         {
             int hashCode = index * 397;
-            hashCode ^= (items != null ? items.GetHashCode() : 0);
+            if (items != null)
+            {
+                foreach (PointSource val in items)
+                {
+                    hashCode = (hashCode * 31) ^ (val != null ? val.GetHashCode() : 0);
+                }
+            }
             return hashCode;
         }
     }
