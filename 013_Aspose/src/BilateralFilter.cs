@@ -77,7 +77,7 @@ internal sealed class BilateralFilter : ImageFilterBase
         for (int i = 0; i < size + 1; i++)
         {
             int dy = (i - center) * (i - center);
-            for (int j = 0; j < size; j++)
+            for (int j = 0; j < size + 1; j++)
             {
                 int dx = (j - center) * (j - center);
                 kernel[i, j] = Math.Exp(-0.5 * Math.Pow(Math.Sqrt((dy + dx) / scale), exponent));
@@ -124,8 +124,9 @@ internal sealed class BilateralFilter : ImageFilterBase
                     for (int dx = -Radius; dx <= Radius; dx++)
                     {
                         int neighbor = index + dx + rowOffset;
-                        // Neighbours past the right or bottom edge are skipped, and so is index 0.
-                        if (neighbor > 0 && x + dx < Width && row + dy < Height)
+                        // Neighbours past the left, right or bottom edge are skipped, and so is
+                        // index 0.
+                        if (neighbor > 0 && x + dx >= 0 && x + dx < Width && row + dy < Height)
                         {
                             int neighborPixel = Source[neighbor];
                             byte neighborRed = (byte)(neighborPixel >> 16);
