@@ -72,7 +72,7 @@ internal sealed class BilateralFilter2 : ProcessorBase, IKernelFilter, IKernelSo
 				long newGreen = (ushort)((green > 65535.0) ? 65535.0 : ((green < 0.0) ? 0.0 : green));
 				long newBlue = (ushort)((blue > 65535.0) ? 65535.0 : ((blue < 0.0) ? 0.0 : blue));
 				int index = i * width + j;
-				target[index] = (source[index] & -65536L) | (newRed << 48) | (newGreen << 32) | newBlue;
+				target[index] = (source[index] & 0xFFFF0000L) | (newRed << 48) | (newGreen << 32) | newBlue;
 			}
 		}
 		// Border pass over the tiles around the interior; neighbours past an edge are mirrored
@@ -119,7 +119,7 @@ internal sealed class BilateralFilter2 : ProcessorBase, IKernelFilter, IKernelSo
 					long newGreen = (ushort)((green > 65535.0) ? 65535.0 : ((green < 0.0) ? 0.0 : green));
 					long newBlue = (ushort)((blue > 65535.0) ? 65535.0 : ((blue < 0.0) ? 0.0 : blue));
 					int index = m * width + n;
-					target[index] = (source[index] & -65536L) | (newRed << 48) | (newGreen << 32) | newBlue;
+					target[index] = (source[index] & 0xFFFF0000L) | (newRed << 48) | (newGreen << 32) | newBlue;
 				}
 			}
 		}
