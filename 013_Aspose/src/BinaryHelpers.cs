@@ -105,7 +105,7 @@ internal sealed class BinaryHelpers
 
             // Resume one byte after the previous start. For example, searching "aab" in "aaab"
             // retries at offset 1 after the miss at 0 and finds it there.
-            index = startPos + 1;
+            index = startPos;
         }
 
         return -1;
