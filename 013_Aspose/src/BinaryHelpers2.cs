@@ -61,12 +61,12 @@ static class BinaryHelpers2
         writer.Write(bytes);
     }
     /// <summary>
-    /// Stops at the first 16-bit zero found at an even offset. With none, the last byte is dropped,
-    /// so an odd trailing byte is ignored.
+    /// Stops at the first 16-bit zero found at an even offset. With none, the whole buffer is read,
+    /// and an odd trailing byte is ignored.
     /// </summary>
     internal static string ReadUnicodeString(byte[] bytes)
     {
-        int length = bytes.Length - 1;
+        int length = bytes.Length & ~1;
         for (int i = 0; i < bytes.Length - 1; i += 2) 
         {
             if (bytes[i] == 0 && bytes[i + 1] == 0) 
