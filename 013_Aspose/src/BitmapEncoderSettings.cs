@@ -13,9 +13,10 @@ internal sealed class BitmapEncoderSettings : ImageEncoder
 
     public BitmapEncoderSettings(BitmapEncoderSettings other) : base(other)
     {
-        this.bitsPerPixel = 32;
+        this.bitsPerPixel = other.GetBitsPerPixel();
         this.pixelFormat = PixelFormat.Bitfields;
         this.SetPixelFormat(other.GetPixelFormat());
+        this.SetColorProfile(other.GetColorProfile());
     }
 
     public int GetBitsPerPixel() => this.bitsPerPixel;
