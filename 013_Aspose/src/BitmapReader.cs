@@ -20,7 +20,7 @@ internal class BitmapReader
         // The row address is Scan0 + iRow * stride, computed in 64 bits. For example, row 3 with
         // stride 400 starts 1200 bytes past Scan0. iRow is not range-checked.
         System.Runtime.InteropServices.Marshal.Copy(
-            new IntPtr(GetScan0().ToInt64() + (iRow * GetStride())),
+            new IntPtr(GetScan0().ToInt64() + ((long)iRow * GetStride())),
             result,
             0,
             GetStride());
