@@ -75,8 +75,14 @@ internal sealed class BlockEncoder : ImageBlockBase, IBlockEncoder
                     {
                         var column = bzx * blockColumn + x;
                         var row = bzy * blockRow + y;
-                        // Unlike the averaging pass, this pass does not skip cells outside the
-                        // image, so edge blocks read past the row or past the end of data.
+                        // Like the averaging pass, this pass skips cells outside the image; their
+                        // bytes stay zero but they still take their slot in the block.
+                        if (row >= t || column >= c)
+                        {
+                            index++;
+                            continue;
+                        }
+
                         var pixelIndex = pixelStride * (column + c * row);
                         array[index] = data[pixelIndex];
                         for (var extra = 0; extra < b; extra++)
