@@ -53,7 +53,7 @@ internal class BlockPassWriter : TiledBitmapLoader<byte[]>, IBlockWriter
             long sourceIndex = (y - rectangle.GetTop()) * fetchedDataScanWidth + (overlap.GetLeft() - rectangle.GetLeft()) * bitsPerPixel;
             stream.Position = sourceIndex;
             long outputIndex = (y - toRectangle.GetTop()) * resultScanWidth + (overlap.GetLeft() - toRectangle.GetLeft()) * bitsPerPixel;
-            stream.CopyTo(to, outputIndex, fetchedDataScanWidth);
+            stream.CopyTo(to, outputIndex, overlap.GetWidth() * bitsPerPixel);
         }
     }
 
