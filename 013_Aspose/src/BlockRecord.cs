@@ -105,9 +105,22 @@ internal class BlockRecord : FileHeader3
         int hash = base.GetHashCode();
         // Each field is mixed in with the 397 multiplier; a null field adds 0.
         hash = (hash * 397) ^ (header != null ? header.GetHashCode() : 0);
-        hash = (hash * 397) ^ (data != null ? data.GetHashCode() : 0);
-        hash = (hash * 397) ^ (this.checksum != null ? this.checksum.GetHashCode() : 0);
+        hash = (hash * 397) ^ ArrayHash(data);
+        hash = (hash * 397) ^ ArrayHash(this.checksum);
         hash = (hash * 397) ^ (this.label != null ? this.label.GetHashCode() : 0);
         return hash;
+    }
+
+    private static int ArrayHash(byte[] value)
+    {
+        if (value == null)
+            return 0;
+        int h = 0;
+        unchecked
+        {
+            foreach (byte b in value)
+                h = (h * 31) ^ b;
+        }
+        return h;
     }
 }
