@@ -235,7 +235,7 @@ internal class BoxRecord : ShallowCopyable
 
     public override int GetHashCode()
     {
-        return ((((this.resources != null ? this.resources.GetHashCode() : 0) * 397 ^ (int)this.kind) * 397 ^
+        return ((((int)this.kind) * 397 ^
                  this.flags.GetHashCode()) * 397 ^ this.length) * 397 ^ this.extra;
     }
 }
