@@ -81,7 +81,7 @@ internal class ByteBlockBuffer : BlockBuffer<byte[]>, IBufferEncoder
                                       + (inflatedBounds.nov() - output.nov())
                                       * pixelSize;
 
-            outputStream.mItWzDMnXYNIguNeCY(outputData, destinationPosition, rowSpan);
+            outputStream.mItWzDMnXYNIguNeCY(outputData, destinationPosition, inflatedBounds.c() * pixelSize);
         }
     }
 
