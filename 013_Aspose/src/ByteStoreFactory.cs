@@ -15,9 +15,10 @@ internal static class ByteStoreFactory
     [Pure]
     private static IBitReader CreateFromNativeStore()
     {
+        NativeByteStore nativeStore = null;
         try
         {
-            var nativeStore = new NativeByteStore();
+            nativeStore = new NativeByteStore();
             if (!AssertStoreIsValid(nativeStore))
             {
                 nativeStore.Dispose();
@@ -28,6 +29,7 @@ internal static class ByteStoreFactory
         }
         catch (Exception ex) when (!EHandled(ex))
         {
+            nativeStore?.Dispose();
             return null;
         }
     }
