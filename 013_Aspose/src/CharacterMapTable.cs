@@ -39,15 +39,15 @@ internal sealed class CharacterMapTable : CharacterMapBase
     internal override CharMap BuildCharacterMap(CharMapSource source)
     {
         CharMap charMap = new CharMap(((FontFile) this.d()).ihw());
-        // The char loop variable stops at 65535, so only code points in the BMP are visited. A
+        // The loop stops at 65535, so only code points in the BMP are visited. A
         // code for which GetGlyphId returns 0 is skipped.
-        for (char code = (char) this.firstCode; code <= this.firstCode + this.entryCount; ++code)
+        for (int code = (int) this.firstCode; code <= this.firstCode + this.entryCount && code <= (int) char.MaxValue; ++code)
         {
             int glyphId = this.GetGlyphId((int) code);
             if (glyphId != 0)
             {
                 ValuePair pair = source.d(glyphId);
-                Bounds bounds = new Bounds(code, glyphId, pair.index, pair.delta);
+                Bounds bounds = new Bounds((char) code, glyphId, pair.index, pair.delta);
                 charMap.d(bounds);
                 if (bounds.Top() == 0)
                     charMap.v(bounds);
