@@ -59,6 +59,11 @@ internal sealed class ChromaSubsampling : pl, Fl {
                     int pixY = ghd * r + y;
                     int k = (pixY * h + pixX) * ji;
 
+                    if (pixY >= this.t || pixX >= this.c) {
+                        z++;
+                        continue;
+                    }
+
                     // индекс
                     outData[z] = d[k];
 
