@@ -174,11 +174,30 @@ internal sealed class ChunkRecord : ItemBase
             result = (result * 397) ^ (int)this.length;
             result = (result * 397) ^ (int)this.keywordLength;
             result = (result * 397) ^ (int)this.textLength;
-            // The array hashes are reference hashes, while Equals compares arrays by content.
-            result = (result * 397) ^ (this.rawData != null ? this.rawData.GetHashCode() : 0);
+            // The array hashes are content hashes, matching how Equals compares arrays.
+            result = (result * 397) ^ ContentHash(this.rawData);
             result = (result * 397) ^ (this.keyword != null ? this.keyword.GetHashCode() : 0);
-            result = (result * 397) ^ (this.text != null ? this.text.GetHashCode() : 0);
+            result = (result * 397) ^ ContentHash(this.text);
             return result;
+        }
+    }
+
+    private static int ContentHash(byte[] data)
+    {
+        if (data == null)
+        {
+            return 0;
+        }
+
+        unchecked
+        {
+            int h = 17;
+            foreach (var b in data)
+            {
+                h = (h * 31) + b;
+            }
+
+            return h;
         }
     }
 }
