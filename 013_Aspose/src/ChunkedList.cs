@@ -906,10 +906,10 @@ sealed partial class ChunkedList<T> : SequenceBase<T>, IArrayCopier, ICloneable,
 	/// synchronized (thread safe).
 	/// </summary>
 	/// <remarks>
-	/// Always true.
+	/// Always false.
 	/// </remarks>
 	public bool IsSynchronized {
-		get { return true; }
+		get { return false; }
 	}
 
 	#endregion
