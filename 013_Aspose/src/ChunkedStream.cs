@@ -20,10 +20,10 @@ internal sealed class ChunkedStream : FileStream
 	}
 
 	/// <summary>
-	/// Input opens a fresh temp name with FileMode.Open, which requires the file to exist already.
+	/// Input opens a fresh temp name with FileMode.OpenOrCreate, so the empty file is created for reading.
 	/// </summary>
 	public ChunkedStream(StreamDirection direction, bool deleteOnDispose)
-		: base(ChunkedStream.CreateTempFilePath(), (direction != StreamDirection.Output) ? FileMode.Open : FileMode.Create, (direction != StreamDirection.Output) ? FileAccess.Read : FileAccess.Write)
+		: base(ChunkedStream.CreateTempFilePath(), (direction != StreamDirection.Output) ? FileMode.OpenOrCreate : FileMode.Create, (direction != StreamDirection.Output) ? FileAccess.Read : FileAccess.Write)
 	{
 		this.deleteOnDispose = deleteOnDispose;
 	}
