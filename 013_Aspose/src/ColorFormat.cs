@@ -408,12 +408,12 @@ internal sealed class ColorFormat
             case 8:
                 return indexed8;
             default:
-                // Built without the isIndexed flag, so IsIndexed is false for these formats,
-                // unlike the presets.
+                // Built with the isIndexed flag, so IsIndexed is true for these formats,
+                // like the presets.
                 return new ColorFormat(new int[1]
                 {
                     bits
-                }, ColorSpace.Bgr, StringTable.GetString(2013413335) + bits + StringTable.GetString(2013413316));
+                }, ColorSpace.Bgr, StringTable.GetString(2013413335) + bits + StringTable.GetString(2013413316), true);
         }
     }
 
