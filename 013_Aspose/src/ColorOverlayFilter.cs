@@ -29,7 +29,7 @@ internal class ColorOverlayFilter : IIndexWriter, ILongTransform
     {
         // The blend is skipped when the overlay colour is 0 or its alpha is 0; in both cases the
         // pixels pass through unchanged.
-        if (this.OverlayArgb * this.OverlayAlpha != 0)
+        if (this.OverlayArgb != 0 && this.OverlayAlpha != 0)
         {
             for (int i = 0; i < pixels.Length; i++)
             {
