@@ -21,9 +21,9 @@ internal sealed class ColorTransform : ColorTransformBase {
     protected override byte ChannelCount() {return 4;}
     protected override void ConvertToFourChannel(byte[] source, byte[] target) {
         int targetIndex = 0;
-        // Throws only when both lengths are misaligned. An input whose length is not a multiple of
-        // 3 can still pass here and then read past its end in the loop.
-        if(((source.Length % 3) != (0)) && ((target.Length % 4) != (0)))
+        // Throws when the source length is not a multiple of 3, so the loop never reads past its
+        // end.
+        if((source.Length % 3) != (0))
         {
             throw new InvalidPixelDataException();
         }
