@@ -95,7 +95,7 @@ internal sealed class CompositeRecord : BrushBase
     public override string ToString()
     {
         StringBuilder pts = new StringBuilder();
-        foreach (var pt in GetChildren())
+        foreach (var pt in GetChildren() ?? new BrushBase2[0])
         {
             pts.Append(pt.ToString() + StringTable.d(2013324188));
         }
@@ -140,11 +140,30 @@ internal sealed class CompositeRecord : BrushBase
             hashCode = (hashCode * 397) ^ (target != null ? target.GetHashCode() : 0);
             hashCode = (hashCode * 397) ^ (link != null ? link.GetHashCode() : 0);
             hashCode = (hashCode * 397) ^ (int)count;
-            hashCode = (hashCode * 397) ^ (children != null ? children.GetHashCode() : 0);
+            hashCode = (hashCode * 397) ^ ChildrenHashCode(children);
             hashCode = (hashCode * 397) ^ (extra != null ? extra.GetHashCode() : 0);
             hashCode = (hashCode * 397) ^ (trailer != null ? trailer.GetHashCode() : 0);
             return hashCode;
         }
+    }
+
+    private static int ChildrenHashCode(BrushBase2[] items)
+    {
+        int h = 0;
+        if (items == null)
+        {
+            return h;
+        }
+
+        unchecked
+        {
+            foreach (var c in items)
+            {
+                h = (h * 397) ^ (c != null ? c.GetHashCode() : 0);
+            }
+        }
+
+        return h;
     }
 
     /// <summary>
