@@ -136,12 +136,12 @@ internal sealed class ContrastLimitedEqualizer : ImageFilterBase {
             double rowPosition = (((double) y) / height) * tileRows - 0.5;
             int upperTile = Math.Max((int) Math.Floor(rowPosition), 0);
             var lowerTile = Math.Min(upperTile + 1, tileRows - 1);
-            var rowWeight = rowPosition - upperTile;
+            var rowWeight = Math.Max(rowPosition - upperTile, 0d);
             for (var x = 0; x < width; ++x) {
                 double columnPosition = (((double) x) / width) * tileColumns - 0.5;
                 int leftTile = Math.Max((int) Math.Floor(columnPosition), 0);
                 var rightTile = Math.Min(leftTile + 1, tileColumns - 1);
-                var columnWeight = columnPosition - leftTile;
+                var columnWeight = Math.Max(columnPosition - leftTile, 0d);
                 var topLeft = upperTile * tileColumns + leftTile;
                 var topRight = upperTile * tileColumns + rightTile;
                 var bottomLeft = lowerTile * tileColumns + leftTile;
