@@ -48,7 +48,7 @@ internal sealed class DeclarationInfo : INameProvider, IEquatable<DeclarationInf
 
         public override int GetHashCode()
         {
-            return this.GetText()?.GetHashCode() ?? 0;
+            return this.GetText() == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(this.GetText());
         }
 
         /// <summary>
