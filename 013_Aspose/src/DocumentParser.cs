@@ -22,7 +22,7 @@ internal sealed class DocumentParser {
         if (reader.lin(0u, 4u) != StringTable.d(2013320160)) {
             throw new System.Exception(StringTable.d(2013320151));
         }
-        result.SetScale(reader.lio(default(System.Nullable<uint>)));
+        result.SetOffsetX(reader.lio(default(System.Nullable<uint>)));
         if (result.OffsetX() <= 0 || result.OffsetX() > 100) {
             throw new System.Exception(StringTable.d(2013320131));
         }
