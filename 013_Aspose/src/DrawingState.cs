@@ -972,9 +972,9 @@ internal sealed class DrawingState
             case unchecked((uint)ErrorCode2.Code12):
                 return FontFactory.CreateFont(Aspose.Drawing.SystemFonts.DefaultFont.Name, 12.0f, Aspose.Drawing.FontStyle.Bold);
             case unchecked((uint)ErrorCode2.Code17):
-                return this.GetBrush();
+                return this.GetBrushIndex() == unchecked((uint)ErrorCode2.Code17) ? this.GetStockObject(ErrorCode2.Code0) : this.GetBrush();
             case unchecked((uint)ErrorCode2.Code18):
-                return this.GetPen();
+                return this.GetPenIndex() == unchecked((uint)ErrorCode2.Code18) ? this.GetStockObject(ErrorCode2.Code7) : this.GetPen();
             default:
                 return null;
         }
@@ -1183,12 +1183,13 @@ internal sealed class DrawingState
             this.SetFillMode(saveFrame.kyu());
             this.SetPosition(saveFrame.kys());
             this.SetRasterOperation(saveFrame.kyx());
-            // The saved pen is restored only if its handle slot still holds an equal object. If
+            // A stock or zero index is always restored. Any other saved pen is restored only if
+            // its handle slot still holds an equal object. If
             // the handle was deleted or reused since the Save, the current pen is kept, so a stale
             // pen object is never brought back.
             ShallowCopyable currentPen = this.GetHandleTable().GetObject(saveFrame.kyi());
             ShallowCopyable savedPen = saveFrame.kzf().GetObject(saveFrame.kyi());
-            if ((savedPen != null) && savedPen.Equals(currentPen))
+            if (((savedPen != null) && savedPen.Equals(currentPen)) || (saveFrame.kyi() == 0) || System.Enum.IsDefined(typeof(ErrorCode2), saveFrame.kyi()))
             {
                 this.SetPenIndex(saveFrame.kyi());
                 this.SetPen(saveFrame.kyj());
@@ -1196,7 +1197,7 @@ internal sealed class DrawingState
 
             ShallowCopyable currentBrush = this.GetHandleTable().GetObject(saveFrame.v());
             ShallowCopyable savedBrush = saveFrame.kzf().GetObject(saveFrame.v());
-            if ((savedBrush != null) && savedBrush.Equals(currentBrush))
+            if (((savedBrush != null) && savedBrush.Equals(currentBrush)) || (saveFrame.v() == 0) || System.Enum.IsDefined(typeof(ErrorCode2), saveFrame.v()))
             {
                 this.SetBrushIndex(saveFrame.v());
                 this.SetBrush(saveFrame.kyk());
