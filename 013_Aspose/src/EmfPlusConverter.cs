@@ -560,7 +560,10 @@ static class EmfPlusConverter
         MemoryStream stream = new MemoryStream();
         try
         {
-            icon.ToBitmap().Save(stream, ImageFormat.Png);
+            using (Bitmap iconBitmap = icon.ToBitmap())
+            {
+                iconBitmap.Save(stream, ImageFormat.Png);
+            }
             compressed.SetData(EmfPlusConverter.PadToFourBytes(stream.ToArray()));
         }
         finally
