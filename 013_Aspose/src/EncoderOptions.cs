@@ -72,9 +72,9 @@ internal sealed class EncoderOptions : EncoderBase
         int paletteSize = (int)Math.Pow(2d, depth);
         if (palette != null)
         {
-            // BMP palettes shorter than 2^depth are padded up to full size; the added entries are
-            // zero.
-            if (GetPixelFormat() == PixelFormat.Bmp && palette.GetEntryCount() < paletteSize)
+            // At 8 bits or less, BMP palettes shorter than 2^depth are padded up to full size; the
+            // added entries are zero.
+            if (GetPixelFormat() == PixelFormat.Bmp && depth <= 8 && palette.GetEntryCount() < paletteSize)
             {
                 int[] entries = GetPalette().GetEntries();
                 Array.Resize(ref entries, paletteSize);
