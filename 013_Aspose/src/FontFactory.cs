@@ -41,7 +41,13 @@ internal sealed class FontFactory
 			string name = descriptor.GetCacheName().ToLower();
 			PrivateFontCollection collection = null;
 
-			if (fontCache.ContainsKey(descriptor.GetIndex()))
+			FontFileSource cachedFileSource = descriptor.GetFontSource() as FontFileSource;
+
+			if (cachedFileSource != null && fontCache.ContainsKey(cachedFileSource.GetFilePath()))
+			{
+				collection = fontCache[cachedFileSource.GetFilePath()];
+			}
+			else if (fontCache.ContainsKey(descriptor.GetIndex()))
 			{
 				collection = fontCache[descriptor.GetIndex()];
 			}
@@ -120,14 +126,19 @@ internal sealed class FontFactory
 					// Allocate some unmanaged memory for those bytes
 					IntPtr pUnmanagedBytes = Marshal.AllocHGlobal(arrFontData.Length);
 
-					// Copy those bytes into that unmanaged memory
-					Marshal.Copy(arrFontData, 0, pUnmanagedBytes, arrFontData.Length);
+					try
+					{
+						// Copy those bytes into that unmanaged memory
+						Marshal.Copy(arrFontData, 0, pUnmanagedBytes, arrFontData.Length);
 
-					// Load the font from its location in unmanaged memory
-					collection.AddMemoryFont(pUnmanagedBytes, arrFontData.Length);
-
-					// Free the unmanaged memory
-					Marshal.FreeHGlobal(pUnmanagedBytes);
+						// Load the font from its location in unmanaged memory
+						collection.AddMemoryFont(pUnmanagedBytes, arrFontData.Length);
+					}
+					finally
+					{
+						// Free the unmanaged memory
+						Marshal.FreeHGlobal(pUnmanagedBytes);
+					}
 				}
 
 				fontCacheNames.Add(name);
