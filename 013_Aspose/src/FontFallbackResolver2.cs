@@ -103,6 +103,9 @@ return result;
 private static IEnumerable<string> GetConfigFiles() {
 List<string> result=new List<string>();
 string root=Environment.GetEnvironmentVariable("windir");
+if(root==null){
+return result;
+}
 string fileName="font.conf";
 string path=Path.Combine(root,Path.Combine("System32",fileName));
 if(File.Exists(path)){
@@ -110,12 +113,14 @@ result.Add(path);
 }
 // Only the first match in each font folder is used, and the search stops at the first folder that
 // has one.
-string[] found=Directory.GetFiles(Path.Combine(root,Path.Combine("Fonts","truetype")),fileName,SearchOption.AllDirectories);
+string folder=Path.Combine(root,Path.Combine("Fonts","truetype"));
+string[] found=Directory.Exists(folder)?Directory.GetFiles(folder,fileName,SearchOption.AllDirectories):new string[0];
 if(found.Length!=0){
 result.Add(found[0]);
 return result;
 }
-found=Directory.GetFiles(Path.Combine(root,Path.Combine("Fonts","Windows")),fileName,SearchOption.AllDirectories);
+folder=Path.Combine(root,Path.Combine("Fonts","Windows"));
+found=Directory.Exists(folder)?Directory.GetFiles(folder,fileName,SearchOption.AllDirectories):new string[0];
 if(found.Length!=0){
 result.Add(found[0]);
 return result;
@@ -127,7 +132,7 @@ List<int> result=new List<int>();
 foreach(int codePoint in GetCodePoints(text)){
 // Whitespace is never reported as missing, since fonts often have no visible glyph for it; glyph
 // id 0 means the font has no glyph for the code point.
-if(!char.IsWhiteSpace(char.ConvertFromUtf32(codePoint)[0])&&((GlyphId)font.pyiFd().XyiFd(codePoint)).d()==0){
+if(!(codePoint<=0xFFFF&&char.IsWhiteSpace((char)codePoint))&&((GlyphId)font.pyiFd().XyiFd(codePoint)).d()==0){
 result.Add(codePoint);
 }
 }
@@ -138,7 +143,7 @@ List<int> result=new List<int>();
 for(int index=0;index<text.Length;index++){
 // A high surrogate at the very end of the text has no partner, so it is added on its own as a
 // single unit.
-if(char.IsHighSurrogate(text[index])&&index+1<text.Length){
+if(char.IsHighSurrogate(text[index])&&index+1<text.Length&&char.IsLowSurrogate(text[index+1])){
 result.Add(char.ConvertToUtf32(text[index],text[index+1]));
 index++;
 }else{
