@@ -7,8 +7,8 @@ using System.Text;
 using Aspose.Drawing;
 
 /// <summary>
-/// All shared state below is read and replaced under fontCloneLock; FindFamily is the one member
-/// that reads fallBackFontCollections without taking it.
+/// All shared state below is read and replaced under fontCloneLock, including the reads in
+/// FindFamily.
 /// </summary>
 internal static class FontRegistry3
 {
@@ -163,8 +163,8 @@ internal static class FontRegistry3
                         }
                         // The first four bytes are compared with a stored signature, and only
                         // matching files are normalized and loaded. A file shorter than four bytes
-                        // throws here.
-                        if (data != null && Encoding.UTF8.GetString(data, 0, 4) == StringTable.Get(2013320160))
+                        // is skipped.
+                        if (data != null && data.Length >= 4 && Encoding.UTF8.GetString(data, 0, 4) == StringTable.Get(2013320160))
                         {
                             byte[] bytesToLoad = CurveSmoother.Normalize(data);
                             GCHandle pinnedFontLoadBuffer = GCHandle.Alloc(bytesToLoad, GCHandleType.Pinned);
@@ -190,6 +190,10 @@ internal static class FontRegistry3
             // If neither load path succeeded, the new collection is empty, so the counts match and
             // null is returned.
             List<FontFamily> newFamilies = NewFamilies(originalFamilies, originalFontCollection.GetFamilies());
+            if (!fallBackFontCollections.ContainsKey(fullFontFilePath))
+            {
+                originalFontCollection.Dispose();
+            }
             if (newFamilies != null)
             {
                 fileSystemFontFileFamilles.Add(fullFontFilePath, newFamilies);
@@ -208,19 +212,22 @@ internal static class FontRegistry3
     {
         // The path is used as given and is not made full, so it only matches when it has the same
         // full-path form that LoadFromFile stored.
-        if (!String.IsNullOrEmpty(shrinkFont.GetFontFilePath()) && fallBackFontCollections.ContainsKey(shrinkFont.GetFontFilePath()))
+        lock (fontCloneLock)
         {
-            foreach (FontFamily family in fallBackFontCollections[shrinkFont.GetFontFilePath()].GetFamilies())
+            if (!String.IsNullOrEmpty(shrinkFont.GetFontFilePath()) && fallBackFontCollections.ContainsKey(shrinkFont.GetFontFilePath()))
             {
-                // The first family that has the requested style is returned, in the order
-                // GetFamilies gives them.
-                if (family.IsStyleAvailable(shrinkFont.GetStyle()))
+                foreach (FontFamily family in fallBackFontCollections[shrinkFont.GetFontFilePath()].GetFamilies())
                 {
-                    return family;
+                    // The first family that has the requested style is returned, in the order
+                    // GetFamilies gives them.
+                    if (family.IsStyleAvailable(shrinkFont.GetStyle()))
+                    {
+                        return family;
+                    }
                 }
             }
+            return null;
         }
-        return null;
     }
 
     /// <summary>
