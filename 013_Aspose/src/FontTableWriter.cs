@@ -176,10 +176,10 @@ class FontTableWriter : CodecParameterBase
         // counted, the divisor is 1 and the result is 0.
         settings[StringTable.Get(2013321092)][StringTable.Get(2013320937)] = (short)(advanceSum / (outlineCount != 0 ? outlineCount : 1));
         settings[StringTable.Get(2013321092)][StringTable.Get(2013320901)] = 268435456u;
-        // With no code points found, firstChar stays 1114111 and lastChar stays -1, and both are
-        // truncated when cast to ushort.
-        settings[StringTable.Get(2013321092)][StringTable.Get(2013320895)] = (ushort)firstChar;
-        settings[StringTable.Get(2013321092)][StringTable.Get(2013320854)] = (ushort)lastChar;
+        // Code points above 65535 are capped at 65535. With no code points found, firstChar stays
+        // 1114111 and lastChar stays -1, and both are written as 65535.
+        settings[StringTable.Get(2013321092)][StringTable.Get(2013320895)] = (ushort)Math.Min(firstChar, 65535);
+        settings[StringTable.Get(2013321092)][StringTable.Get(2013320854)] = (ushort)Math.Min(lastChar, 65535);
 
         // Keys already holding a value keep it; only missing ones get these defaults.
         if (settings[StringTable.Get(2013325440)][StringTable.Get(2013329320)] == null)
