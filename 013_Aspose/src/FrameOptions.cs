@@ -62,6 +62,7 @@ internal sealed class FrameOptions : ImageBase
         // Interleaved is nullable; null means it is not set and is copied as null.
         this.Interleaved = optionsBase?.Interleaved;
         this.SetAllowSubsampling(optionsBase.GetAllowSubsampling());
+        this.SetRestartInterval(optionsBase.GetRestartInterval());
     }
 
     /// <summary>
