@@ -12,7 +12,7 @@ internal sealed partial class FrameRepacker : ImageBlockBase, IImageReader
     {
         get
         {
-            // Plain data has one raw row of the current depth per chunk.
+            // Plain data has the raw size of one pixel of the current depth per chunk.
             if (IsBlock() == false)
             {
                 return BitTools.GetImageRawSize(Depth);
@@ -59,7 +59,7 @@ internal sealed partial class FrameRepacker : ImageBlockBase, IImageReader
 
         var blockX = width / BlockWidth;
         var blockY = height / BlockHeight;
-        return blockX * blockY * ChunkSize;
+        return (long)blockX * blockY * ChunkSize;
     }
 
     public long ComputeRowSize(int cpl)
