@@ -169,16 +169,27 @@ internal abstract class GdiRopPainter : h1
                 return;
             }
 
-            // Negative offsets are pulled to 0; the loop still writes the full source width from
-            // there.
+            // Negative offsets are clipped at 0, and the part of the image left of or above the
+            // target is skipped.
+            var offsetX = 0;
+            var offsetY = 0;
             if (expectValue.X < 0)
             {
+                offsetX = -expectValue.X;
+                expectValue.Width -= offsetX;
                 expectValue.X = 0;
             }
 
             if (expectValue.Y < 0)
             {
+                offsetY = -expectValue.Y;
+                expectValue.Height -= offsetY;
                 expectValue.Y = 0;
+            }
+
+            if (expectValue.Width <= 0 || expectValue.Height <= 0)
+            {
+                return;
             }
 
             // If the area would run past the target bitmap, nothing is drawn at all rather than
@@ -200,7 +211,7 @@ internal abstract class GdiRopPainter : h1
                 try
                 {
                     imAttr.SetWrapMode(WrapMode.TileFlipXY);
-                    graphics.DrawImage(image, new Rectangle(0, 0, expectValue.Width, expectValue.Height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, imAttr);
+                    graphics.DrawImage(image, new Rectangle(-offsetX, -offsetY, expectValue.Width + offsetX, expectValue.Height + offsetY), rect.X, rect.Y, rect.Width, rect.Height, GraphicsUnit.Pixel, imAttr);
                 }
                 finally
                 {
@@ -232,6 +243,7 @@ internal abstract class GdiRopPainter : h1
                 pixels = new int[isv.Width * isv.Height];
                 Marshal.Copy(isv.Scan0, pixels, 0, pixels.Length);
                 bmp2.UnlockBits(isv);
+                bmp2.Dispose();
             }
 
             var sourceData = temporaryBitmap.LockBits(new Rectangle(0, 0, temporaryBitmap.Width, temporaryBitmap.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
@@ -249,9 +261,8 @@ internal abstract class GdiRopPainter : h1
             {
                 for (var x = 0; x < sourceData.Width; x++)
                 {
-                    // Visibility is tested in the temporary bitmap's coordinates, not the offset
-                    // target position.
-                    if (visibleRegion.IsVisible((float)x, (float)y))
+                    // Visibility is tested at the offset target position of each pixel.
+                    if (visibleRegion.IsVisible((float)(x + expectValue.X), (float)(y + expectValue.Y)))
                     {
                         var xy = ((y + expectValue.Y) * backGround.Width) + x + expectValue.X;
                         var result = (uint)Marshal.ReadInt32(source, ((y * sourceData.Width) + x) * 4);
@@ -292,6 +303,7 @@ internal abstract class GdiRopPainter : h1
             // locked.
             state.jsk().UnlockBits(backGround);
             temporaryBitmap.UnlockBits(sourceData);
+            temporaryBitmap.Dispose();
         }
     }
 
