@@ -923,7 +923,7 @@ internal sealed class GroupLayer : MultiFrameImage, ISourceCollection, IPagedIma
 				BeginUpdate();
 				ThrowIfDisposed();
 				// The scale factors come from the canvas size. Each frame is scaled and rounded to
-				// the nearest pixel; frame offsets are not changed.
+				// the nearest pixel, and its offsets are scaled the same way.
 				double scaleX = (double)width / Width;
 				double scaleY = (double)height / ReadInt();
 				foreach (Block block in children)
@@ -934,6 +934,8 @@ internal sealed class GroupLayer : MultiFrameImage, ISourceCollection, IPagedIma
 						int newWidth = (int)(scaleX * layer.Width + 0.5);
 						int newHeight = (int)(scaleY * layer.ReadInt() + 0.5);
 						layer.ResampleRect(newWidth, newHeight, mode);
+						layer.OffsetX = (ushort)(scaleX * layer.OffsetX + 0.5);
+						layer.OffsetY = (ushort)(scaleY * layer.OffsetY + 0.5);
 					}
 				}
 
@@ -990,7 +992,7 @@ internal sealed class GroupLayer : MultiFrameImage, ISourceCollection, IPagedIma
 		{
 			if (children[i] is ControlBlock)
 			{
-				List<int> pending = new List<int>();
+				List<int> pending = new List<int> { i };
 				int j = i + 1;
 				for (; j < children.Count; j++)
 				{
@@ -1001,6 +1003,7 @@ internal sealed class GroupLayer : MultiFrameImage, ISourceCollection, IPagedIma
 					}
 					else if (next is BlockFactory || next is ParsedHeader2)
 					{
+						pending.RemoveAt(pending.Count - 1);
 						toRemove.AddRange(pending);
 						i = j;
 						break;
@@ -1031,7 +1034,13 @@ internal sealed class GroupLayer : MultiFrameImage, ISourceCollection, IPagedIma
 	internal void ClearEntries()
 	{
 		ThrowIfDisposed();
+		foreach (Block block in children)
+		{
+			(block as RasterImage2)?.SetParent(null);
+		}
+
 		children.Clear();
+		RebuildChildCache(null);
 	}
 
 	/// <summary>
@@ -1291,8 +1300,12 @@ internal sealed class GroupLayer : MultiFrameImage, ISourceCollection, IPagedIma
 			}
 		}
 
-		// With no differing pixel, right and bottom stay 0 while left=width and top=height, so the
-		// width and height come out negative or zero rather than an empty box at the origin.
+		// With no differing pixel, left stays above right, and the whole frame is returned.
+		if (left > right)
+		{
+			return new BlockRegion(0, 0, width, height);
+		}
+
 		int regionWidth = right < width
 			? right - left + 1
 			: right - left;
