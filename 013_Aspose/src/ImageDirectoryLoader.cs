@@ -174,7 +174,12 @@ internal sealed class ImageDirectoryLoader
 
                 for (var index = 0; index < valuesPerWord && deltas.Count <= (Int64)(endSize - startSize); index++)
                 {
-                    var delta = (Int32)((word >> (index * bits)) & mask);
+                    var delta = (Int32)((word >> (16 - bits * (index + 1))) & mask);
+                    if (delta > (mask >> 1))
+                    {
+                        delta -= mask + 1;
+                    }
+
                     deltas.Add(size++, delta);
                 }
             } while (size <= endSize);
