@@ -381,9 +381,8 @@ internal sealed class ImageInfo2 : IFrameSource, INodeAccessor, IImageSource, IR
 
     public override int GetHashCode()
     {
-        // Chromaticity, metadata, title and background are dereferenced without null checks, so
-        // this throws if any of them is null.
-        return ((((((((((((((((((91 + GetChromaticity().GetHashCode()) * 7 + GetBitDepth().GetHashCode()) * 7 + GetChannelCount().GetHashCode()) * 7 + GetColorType().GetHashCode()) * 7 + GetCompression().GetHashCode()) * 7 + GetMetadata().GetHashCode()) * 7 + GetInterlaced().GetHashCode()) * 7 + GetWidth().GetHashCode()) * 7 + GetGamma().GetHashCode()) * 7 + GetRenderingIntent().GetHashCode()) * 7 + (GetPalette()?.GetHashCode() ?? 0)) * 7 + GetBytesPerPixelRounded().GetHashCode()) * 7 + GetTitle().GetHashCode()) * 7 + GetBackground().GetHashCode()) * 7 + GetResolution().GetHashCode()) * 7 + GetHeight().GetHashCode()) * 7 + GetHasTransparencyChunk().GetHashCode()) * 7 + IsPacked().GetHashCode()) * 7 + (GetTransparency()?.GetHashCode() ?? 0);
+        // Title is dereferenced without a null check, so this throws if it is null.
+        return ((((((((((((((((((91 + GetChromaticity().GetHashCode()) * 7 + GetBitDepth().GetHashCode()) * 7 + GetChannelCount().GetHashCode()) * 7 + GetColorType().GetHashCode()) * 7 + GetCompression().GetHashCode()) * 7 + (GetMetadata()?.GetHashCode() ?? 0)) * 7 + GetInterlaced().GetHashCode()) * 7 + GetWidth().GetHashCode()) * 7 + GetGamma().GetHashCode()) * 7 + GetRenderingIntent().GetHashCode()) * 7 + (GetPalette()?.GetHashCode() ?? 0)) * 7 + GetBytesPerPixelRounded().GetHashCode()) * 7 + GetTitle().GetHashCode()) * 7 + GetBackground().GetHashCode()) * 7 + GetResolution().GetHashCode()) * 7 + GetHeight().GetHashCode()) * 7 + GetHasTransparencyChunk().GetHashCode()) * 7 + IsPacked().GetHashCode()) * 7 + (GetTransparency()?.GetHashCode() ?? 0);
     }
 
     public bool WriteTo(IPackage package)
