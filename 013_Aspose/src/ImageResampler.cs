@@ -1,5 +1,4 @@
 using System;
-using System.Threading.Tasks;
 
 /// <summary>
 /// Resamples with a 7x7 Lanczos kernel (a = 3), keeping only the source rows the kernel needs, in
@@ -81,7 +80,7 @@ internal sealed class ImageResampler : ScaledResampler, IValueContainer, IRowWri
                     sampler.Allocate(size);
                 }
             }
-            Parallel.For(0, region.GetHeight(), row =>
+            for (int row = 0; row < region.GetHeight(); row++)
             {
                 sampler.FillBuffer(data, row * region.GetWidth(), region.GetWidth(), region.GetY() + row);
                 // Output rows are only produced once a row is complete up to the right edge, and
@@ -96,11 +95,11 @@ internal sealed class ImageResampler : ScaledResampler, IValueContainer, IRowWri
                         {
                             ProcessRow(sampler, region.GetY() + row + i - 3);
                         }
-                        return;
+                        continue;
                     }
                     ProcessRow(sampler, region.GetY() + row - 3);
                 }
-            });
+            }
         }
         GetOptions().Complete();
     }
