@@ -6,47 +6,6 @@ using System;
 internal static class ImageResampler2
 {
   /// <summary>
-  /// Pre-calculated window coefficients grid.
-  /// </summary>
-  private static readonly double[,] windowCoefficients;
-
-  /// <summary>Initializes static members of the <see cref="ImageResampler2"/> class. </summary>
-  static ImageResampler2()
-  {
-    // The grid holds the separable Lanczos-3 kernel sampled at integer offsets -3..3 in each axis,
-    // indexed by offset plus 3.
-    windowCoefficients = new double[7, 7];
-
-    // Calculating and caching window coefficients.
-    for (int i = -3; i <= 3; i++)
-    {
-      for (int j = -3; j <= 3; j++)
-      {
-        double productValueForI = 1;
-        // Offset 0 is special-cased because the formula divides by i squared; the kernel's limit
-        // there is 1.
-        if (i != 0)
-        {
-          // At every nonzero integer i, Math.Sin(i * Math.PI) is only floating-point noise near
-          // zero, so these weights are tiny and the centre weight of 1 dominates.
-          productValueForI = 3 * Math.Sin(i * Math.PI) * Math.Sin(i * Math.PI / 3d) / (Math.PI * Math.PI * i * i);
-        }
-
-        double productValueForJ = 1;
-        if (j != 0)
-        {
-          productValueForJ = 3 * Math.Sin(j * Math.PI) * Math.Sin(j * Math.PI / 3d) / (Math.PI * Math.PI * j * j);
-        }
-
-        // The 2D weight is the product of the two 1D weights, so the grid is symmetric in i and j.
-        double productValue = productValueForI * productValueForJ;
-
-        windowCoefficients[i + 3, j + 3] = productValue;
-      }
-    }
-  }
-
-  /// <summary>
   /// Resamples the given image to the requested size.
   /// </summary>
   /// <param name="image">Source image.</param>
@@ -225,6 +184,13 @@ internal static class ImageResampler2
     double xScaleCoeff = 1 / xResampleCoeff;
     double yScaleCoeff = 1 / yResampleCoeff;
 
+    // When shrinking, the kernel is stretched by the scale factor so that it also
+    // filters out detail.
+    double xSupport = Math.Max(1d, xScaleCoeff);
+    double ySupport = Math.Max(1d, yScaleCoeff);
+    int xRadius = (int)Math.Ceiling(3 * xSupport);
+    int yRadius = (int)Math.Ceiling(3 * ySupport);
+
     var newImageRedValue = new double[newHeight, newWidth];
     var newImageGreenValue = new double[newHeight, newWidth];
     var newImageBlueValue = new double[newHeight, newWidth];
@@ -241,9 +207,9 @@ internal static class ImageResampler2
         int oldXCenter = (int)(xScaleCoeff * (x + 0.5));
         int oldYCenter = (int)(yScaleCoeff * (y + 0.5));
 
-        for (int i = -3; i <= 3; i++)
+        for (int i = -xRadius; i <= xRadius; i++)
         {
-          for (int j = -3; j <= 3; j++)
+          for (int j = -yRadius; j <= yRadius; j++)
           {
             int oldX = oldXCenter + i;
             int oldY = oldYCenter + j;
@@ -255,7 +221,8 @@ internal static class ImageResampler2
               continue;
             }
 
-            double value = windowCoefficients[i + 3, j + 3];
+            double value = LanczosKernel((oldX + 0.5 - (xScaleCoeff * (x + 0.5))) / xSupport)
+              * LanczosKernel((oldY + 0.5 - (yScaleCoeff * (y + 0.5))) / ySupport);
 
             sumWeights[y, x] += value;
 
@@ -333,6 +300,22 @@ internal static class ImageResampler2
     }
 
     return newImage;
+  }
+
+  private static double LanczosKernel(double x)
+  {
+    if (x == 0)
+    {
+      return 1;
+    }
+
+    if (x <= -3 || x >= 3)
+    {
+      return 0;
+    }
+
+    double px = Math.PI * x;
+    return 3 * Math.Sin(px) * Math.Sin(px / 3d) / (px * px);
   }
 
   private static ColorMap2[] ResampleNearest(ColorMap2[] pixels, int origWidth, int origHeight, int newWidth, int newHeight)
