@@ -282,7 +282,7 @@ internal sealed partial class ImageTileFilter : ImageFilterBase, IKernelFilter, 
 	{
 		int releasedRow = currentRow - radius;
 		int nextRow = currentRow + radius;
-		int rowStart = nextRow * width;
+		int rowStart = (nextRow + 1) * width;
 		PixelValue[] buffer = rows[releasedRow];
 		rows[releasedRow] = null;
 		nextRow++;
