@@ -34,11 +34,16 @@ internal sealed class ItemList : List<ObjectBase>
         return !(other.GetType() != this.GetType()) && this.SequenceEquals( (ItemList)other );
     }
     /// <summary>
-    /// The hash code stays reference-based even though Equals compares contents.
+    /// The hash code is computed from the items in order, matching Equals.
     /// </summary>
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        int hash = 17;
+        foreach ( ObjectBase item in this )
+        {
+            hash = unchecked( hash * 31 + ( item == null ? 0 : item.GetHashCode() ) );
+        }
+        return hash;
     }
     protected bool SequenceEquals( ItemList other )
     {
