@@ -445,9 +445,8 @@ internal sealed partial class JpegImage : PixelBuffer3, IEncodeOptions, INodeAcc
 	{
 		byte[] data = exif.ToBytes();
 		// The segment length field is 16 bits and counts itself, the six-byte Exif header and the
-		// padding, so 65528 data bytes plus 8 make the largest value, 65536 minus one byte of
-		// headroom.
-		if (data.Length > 65528) {
+		// padding, so 65527 data bytes plus 8 make the largest value, 65535.
+		if (data.Length > 65527) {
 			throw new JpegException(StringTable.GetString(2013430174));
 		}
 		using (DataSource output = new DataSource(new MemoryStream(), true)) {
@@ -894,12 +893,15 @@ internal sealed partial class JpegImage : PixelBuffer3, IEncodeOptions, INodeAcc
 			return;
 		}
 		byte[] data = Encoding.UTF8.GetBytes(comment);
+		if (data.Length > 65533) {
+			throw new JpegException("The image comment does not fit in one comment segment.");
+		}
 		byte[] segment;
 		using (DataSource output = new DataSource(new MemoryStream(), true)) {
 			MarkerWriter markerWriter = new MarkerWriter(output);
 			markerWriter.Write(new byte[] { 255, 254 });
-			// The length counts its own 2 bytes; comments over 65533 UTF-8 bytes wrap the 16-bit
-			// value.
+			// The length counts its own 2 bytes; comments over 65533 UTF-8 bytes are rejected
+			// above.
 			markerWriter.WriteUInt16((ushort)(data.Length + 2));
 			markerWriter.Write(data);
 			segment = output.ToArray();
