@@ -105,6 +105,8 @@ internal sealed partial class JpegMarkerWriter : StreamProducer
                 case MarkerStep.EndOfImage:
                     WriteEndOfImage(out data, out length);
                     break;
+                default:
+                    return;
             }
         }
         while (length == 0L);
@@ -207,7 +209,7 @@ internal sealed partial class JpegMarkerWriter : StreamProducer
     }
 
     /// <summary>
-    /// The step is not advanced, so FFD9 is written on each call.
+    /// FFD9 is written once; the step then advances past the last marker, which ends the stream.
     /// </summary>
     private void WriteEndOfImage(out byte[] data, out long length)
     {
@@ -216,6 +218,7 @@ internal sealed partial class JpegMarkerWriter : StreamProducer
         header[1] = 217;
         length = 2L;
         data = header;
+        step++;
     }
 
     private void WriteQuantTable(byte index, out byte[] data, out long length)
