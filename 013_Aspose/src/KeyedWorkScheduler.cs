@@ -53,6 +53,7 @@ internal sealed class KeyedWorkScheduler : SchedulerBase
         {
             // Workers start at once and loop for the life of the process; there is no stop signal.
             var thread = new Thread(Run);
+            thread.IsBackground = true;
             _threads.Add(thread);
             thread.Start();
         }
@@ -134,7 +135,13 @@ internal sealed class KeyedWorkScheduler : SchedulerBase
                 // to wait on the event again.
                 while ((work = Take()) != null)
                 {
-                    work.QNiFd();
+                    try
+                    {
+                        work.QNiFd();
+                    }
+                    catch (Exception)
+                    {
+                    }
                     lock (_running)
                     {
                         // Freeing the group id lets the next job of that group be taken; Set wakes
@@ -249,9 +256,9 @@ internal sealed class KeyedWorkScheduler : SchedulerBase
             {
                 throw new ArgumentNullException("Cannot copy to a null array. Did you mean to create an empty set instead?");
             }
-            // An index equal to or past Count is rejected as well, so copying into an empty set
-            // always throws.
-            if (arrayIndex < 0 || arrayIndex >= array.Length || arrayIndex >= Count)
+            // An index past the end of the array is rejected; the copy itself checks that the
+            // elements fit.
+            if (arrayIndex < 0 || arrayIndex > array.Length)
             {
                 throw new ArgumentOutOfRangeException("Array index must be greater than 0 but less than the length of the array");
             }
