@@ -179,9 +179,9 @@ internal sealed class TiffInfo
     {
         uint numerator = ReadUInt32(reader, bigEndian);
         uint denominator = ReadUInt32(reader, bigEndian);
-        // The division is integer, so 72/1 gives 72 and 145/2 gives 72, not 72.5. A zero
+        // The division is floating-point, so 72/1 gives 72 and 145/2 gives 72.5. A zero
         // denominator yields 0.
-        return denominator != 0 ? numerator / denominator : 0;
+        return denominator != 0 ? (double)numerator / denominator : 0;
     }
 
     public int ImageWidth()
