@@ -52,7 +52,10 @@ internal sealed partial class LinkSolver {
         // The bound is re-read each pass because a ligature removes the next item, shortening the
         // list; the merged item is then paired with the new neighbour.
         for (pairIndex = 0; pairIndex < items.Count - 1; pairIndex++) {
+            int countBefore = items.Count;
             LinkSolver.ApplyPairSubstitution(pairIndex, items, font);
+            if (items.Count < countBefore)
+                pairIndex--;
         }
     }
     /// <summary>
