@@ -104,7 +104,7 @@ internal sealed class MatrixUtil
         }
 
         // combine the four channels into one
-        return MatrixUtil.CombinePlanes(initialPixelValues[0], initialPixelValues[1], initialPixelValues[2], initialPixelValues[3], out width);
+        return MatrixUtil.CombinePlanes(trimmedPixelValues[0], trimmedPixelValues[1], trimmedPixelValues[2], trimmedPixelValues[3], out width);
     }
 
     /// <summary>
