@@ -95,7 +95,9 @@ internal struct TextLayoutHelper
 			}
 			default:
 			{
-				System.Drawing.SizeF rotatedSize = ((!string.IsNullOrEmpty(text)) ? ExportHelper.MeasureTextSizeWithFormat(canvas, typographic, text, font, new System.Drawing.StringFormat(System.Drawing.StringFormat.GenericTypographic)) : System.Drawing.SizeF.Empty);
+				System.Drawing.StringFormat typographicFormat = new System.Drawing.StringFormat(System.Drawing.StringFormat.GenericTypographic);
+				System.Drawing.SizeF rotatedSize = ((!string.IsNullOrEmpty(text)) ? ExportHelper.MeasureTextSizeWithFormat(canvas, typographic, text, font, typographicFormat) : System.Drawing.SizeF.Empty);
+				typographicFormat.Dispose();
 				return FitRotatedSize(rotatedSize, bounds, System.Math.Abs(rotation));
 			}
 			}
@@ -238,6 +240,7 @@ internal struct TextLayoutHelper
 		catch
 		{
 		}
+		stringFormat.Dispose();
 		int width = ExportHelper.CeilingToInt(size.Width);
 		int height = ExportHelper.CeilingToInt(size.Height);
 		return new System.Drawing.Size(width, height);
@@ -320,6 +323,7 @@ internal struct TextLayoutHelper
 		stringFormat.Alignment = ToStringAlignment(horizontal);
 		stringFormat.LineAlignment = ToStringAlignment(vertical);
 		System.Drawing.SizeF sizeF = ExportHelper.MeasureTextWithFontFallback(canvas, true, text, font, layoutArea, stringFormat);
+		stringFormat.Dispose();
 		int width = ExportHelper.CeilingToInt(sizeF.Width);
 		int height = ExportHelper.CeilingToInt(sizeF.Height);
 		return new System.Drawing.Size(width, height);
@@ -330,6 +334,7 @@ internal struct TextLayoutHelper
 		StringFormat stringFormat = new StringFormat(StringFormat.GenericTypographic);
 		stringFormat.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
 		System.Drawing.SizeF sizeF = canvas.MeasureString(text, font, 2147483647, stringFormat);
+		stringFormat.Dispose();
 		int width = ExportHelper.CeilingToInt(sizeF.Width);
 		int height = ExportHelper.CeilingToInt(sizeF.Height);
 		return new System.Drawing.SizeF(width, height);
@@ -364,6 +369,7 @@ internal struct TextLayoutHelper
 				FormatFlags = StringFormatFlags.MeasureTrailingSpaces
 			};
 			System.Drawing.SizeF measured = canvas.MeasureString(text, font, new System.Drawing.PointF(0f, 0f), stringFormat);
+			stringFormat.Dispose();
 			if (measured.Height > (float)fontHeight * 1.5f)
 			{
 				return measured;
@@ -395,6 +401,7 @@ internal struct TextLayoutHelper
 		int bitmapHeight = ExportHelper.CeilingToInt(textSize.Height);
 		if (bitmapHeight < 1 || textSize.Width < 1f)
 		{
+			typographic.Dispose();
 			return textSize;
 		}
 		// The bitmap is only about a tenth as wide as the text, with a floor of 10 pixels. The
@@ -461,6 +468,7 @@ internal struct TextLayoutHelper
 		{
 			graphics.Dispose();
 		}
+		typographic.Dispose();
 		// If no ink was found at all, the width falls back to the typographic measurement.
 		if (inkWidth < 0f)
 		{
