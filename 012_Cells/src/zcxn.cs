@@ -1323,10 +1323,10 @@ internal abstract class DateTimeTokenWriter : CharScanner
                 if (stringBuilder == null)
                 {
                     stringBuilder = new StringBuilder(end - start - 1);
-                    if (start < i)
-                    {
-                        stringBuilder.Append(chars, start, i - start);
-                    }
+                }
+                if (start < i)
+                {
+                    stringBuilder.Append(chars, start, i - start);
                 }
                 i++;
                 stringBuilder.Append(chars[i]);
@@ -1341,11 +1341,11 @@ internal abstract class DateTimeTokenWriter : CharScanner
                 if (stringBuilder == null)
                 {
                     // Capacity allows for the two quote characters that are dropped.
-                    stringBuilder = new StringBuilder(end - start - 2);
-                    if (start < i)
-                    {
-                        stringBuilder.Append(chars, start, i - start);
-                    }
+                    stringBuilder = new StringBuilder(Math.Max(0, end - start - 2));
+                }
+                if (start < i)
+                {
+                    stringBuilder.Append(chars, start, i - start);
                 }
                 i++;
                 start = i;
