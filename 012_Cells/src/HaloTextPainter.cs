@@ -52,12 +52,12 @@ internal sealed class HaloTextPainter : ITextDrawer
 
 		// The halo pen is StrokeWidth + HaloSpread wide so it shows around the outline; with the
 		// defaults that is 2 + 2 = 4.
-		OutlinePen backpen = new OutlinePen(HaloColor, StrokeWidth + HaloSpread);
+		using OutlinePen backpen = new OutlinePen(HaloColor, StrokeWidth + HaloSpread);
 		// Round joins stop sharp glyph corners from spiking out past the halo.
 		backpen.SetLineJoin(LineJoin.Round);
 		g.DrawPath(backpen, path);
 
-		OutlinePen frontpen = new OutlinePen(StrokeColor, StrokeWidth);
+		using OutlinePen frontpen = new OutlinePen(StrokeColor, StrokeWidth);
 		frontpen.SetLineJoin(LineJoin.Round);
 		g.DrawPath(frontpen, path);
 
@@ -79,10 +79,10 @@ internal sealed class HaloTextPainter : ITextDrawer
 		using GraphicsPath path = new GraphicsPath();
 		path.AddString(s, ff, (int)fs, size, layoutrect, stringformat);
 
-		OutlinePen backpen = new OutlinePen(HaloColor, StrokeWidth + HaloSpread);
+		using OutlinePen backpen = new OutlinePen(HaloColor, StrokeWidth + HaloSpread);
 		backpen.SetLineJoin(LineJoin.Round);
 		g.DrawPath(backpen, path);
-		OutlinePen frontpen = new OutlinePen(StrokeColor, StrokeWidth);
+		using OutlinePen frontpen = new OutlinePen(StrokeColor, StrokeWidth);
 		frontpen.SetLineJoin(LineJoin.Round);
 		g.DrawPath(frontpen, path);
 
