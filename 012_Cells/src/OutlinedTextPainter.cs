@@ -124,7 +124,7 @@ internal sealed class OutlinedTextPainter : ITextDrawer
 	{
 		// First pass: a sheared, squashed copy of the text is filled under the transform, and then
 		// the saved graphics state is restored.
-		GraphicsPath graphicsPath = new GraphicsPath();
+		using GraphicsPath graphicsPath = new GraphicsPath();
 		graphicsPath.AddString(text, family, (int)style, size, location, format);
 		Matrix matrix = new Matrix();
 		matrix.Shear(shearX, shearY);
@@ -134,7 +134,7 @@ internal sealed class OutlinedTextPainter : ITextDrawer
 		canvas.lpn(matrix);
 		if (useSolid)
 		{
-			SolidBrush solidBrush = new SolidBrush(startColor);
+			using SolidBrush solidBrush = new SolidBrush(startColor);
 			canvas.lpn(solidBrush, graphicsPath);
 		}
 		else
@@ -146,7 +146,7 @@ internal sealed class OutlinedTextPainter : ITextDrawer
 		// strokes three times; a thickness of 0 or less draws no outline.
 		for (int i = 1; i <= thickness; i++)
 		{
-			OutlinePen pen = new OutlinePen(endColor, i);
+			using OutlinePen pen = new OutlinePen(endColor, i);
 			pen.aupl(LineJoin.Round);
 			canvas.lpn(pen, graphicsPath);
 		}
@@ -154,7 +154,7 @@ internal sealed class OutlinedTextPainter : ITextDrawer
 		// shows outside the glyphs.
 		if (useSolid)
 		{
-			SolidBrush solidBrush2 = new SolidBrush(startColor);
+			using SolidBrush solidBrush2 = new SolidBrush(startColor);
 			canvas.lpn(solidBrush2, graphicsPath);
 		}
 		else
@@ -166,19 +166,19 @@ internal sealed class OutlinedTextPainter : ITextDrawer
 
 	public bool DrawTextInRect(Canvas canvas, FontFamily family, FontStyle style, int size, string text, Rectangle bounds, StringFormat format)
 	{
-		GraphicsPath graphicsPath = new GraphicsPath();
+		using GraphicsPath graphicsPath = new GraphicsPath();
 		graphicsPath.AddString(text, family, (int)style, size, bounds, format);
 		// Unlike DrawTextAt, this method has no sheared shadow pass: it draws only the outline and
 		// then the fill.
 		for (int i = 1; i <= thickness; i++)
 		{
-			OutlinePen pen = new OutlinePen(endColor, i);
+			using OutlinePen pen = new OutlinePen(endColor, i);
 			pen.aupl(LineJoin.Round);
 			canvas.lpn(pen, graphicsPath);
 		}
 		if (useSolid)
 		{
-			SolidBrush solidBrush = new SolidBrush(startColor);
+			using SolidBrush solidBrush = new SolidBrush(startColor);
 			canvas.lpn(solidBrush, graphicsPath);
 		}
 		else
@@ -190,7 +190,7 @@ internal sealed class OutlinedTextPainter : ITextDrawer
 
 	public bool MeasureTextAt(Canvas canvas, FontFamily family, FontStyle style, int size, string text, Point location, StringFormat format, ref float x, ref float y)
 	{
-		GraphicsPath graphicsPath = new GraphicsPath();
+		using GraphicsPath graphicsPath = new GraphicsPath();
 		graphicsPath.AddString(text, family, (int)style, size, location, format);
 		x = location.X;
 		y = location.Y;
@@ -214,7 +214,7 @@ internal sealed class OutlinedTextPainter : ITextDrawer
 
 	public bool MeasureTextInRect(Canvas canvas, FontFamily family, FontStyle style, int size, string text, Rectangle bounds, StringFormat format, ref float width, ref float height)
 	{
-		GraphicsPath graphicsPath = new GraphicsPath();
+		using GraphicsPath graphicsPath = new GraphicsPath();
 		graphicsPath.AddString(text, family, (int)style, size, bounds, format);
 		width = bounds.Width;
 		height = bounds.Height;
