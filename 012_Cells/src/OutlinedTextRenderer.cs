@@ -41,14 +41,14 @@ internal sealed class OutlinedTextRenderer : ITextDrawer
 
     public bool DrawTextAt(Canvas a, FontFamily b, FontStyle e, int g, string r, Point t, StringFormat v)
     {
-        var path = new GraphicsPath();
+        using var path = new GraphicsPath();
         path.AddString(r, b, (int)e, g, t, v);
         var num = 1;
         // Strokes with every width from 1 to outlineWidth, each with round joins, to build a solid
         // outline.
         while (num <= outlineWidth)
         {
-            OutlinePen pen = new OutlinePen(fillColor, num);
+            using OutlinePen pen = new OutlinePen(fillColor, num);
             pen.SetLineJoin(LineJoin.Round);
             a.RenderPath(pen, path);
             num++;
@@ -57,7 +57,7 @@ internal sealed class OutlinedTextRenderer : ITextDrawer
         // outlineColor.
         if (useSolidFill)
         {
-            var brush = new SolidBrush(outlineColor);
+            using var brush = new SolidBrush(outlineColor);
             a.RenderPath(brush, path);
         }
         else
@@ -69,19 +69,19 @@ internal sealed class OutlinedTextRenderer : ITextDrawer
 
     public bool DrawTextInRect(Canvas a, FontFamily b, FontStyle e, int g, string r, Rectangle t, StringFormat v)
     {
-        var path = new GraphicsPath();
+        using var path = new GraphicsPath();
         path.AddString(r, b, (int)e, g, t, v);
         int num = 1;
         while (num <= outlineWidth)
         {
-            OutlinePen pen = new OutlinePen(fillColor, num);
+            using OutlinePen pen = new OutlinePen(fillColor, num);
             pen.SetLineJoin(LineJoin.Round);
             a.RenderPath(pen, path);
             num++;
         }
         if (useSolidFill)
         {
-            var brush = new SolidBrush(outlineColor);
+            using var brush = new SolidBrush(outlineColor);
             a.RenderPath(brush, path);
         }
         else
@@ -93,7 +93,7 @@ internal sealed class OutlinedTextRenderer : ITextDrawer
 
     public bool MeasureTextAt(Canvas a, FontFamily b, FontStyle e, int g, string r, Point t, StringFormat v, ref float x, ref float y)
     {
-        var path = new GraphicsPath();
+        using var path = new GraphicsPath();
         path.AddString(r, b, (int)e, g, t, v);
         x = t.X;
         y = t.Y;
@@ -116,7 +116,7 @@ internal sealed class OutlinedTextRenderer : ITextDrawer
 
     public bool MeasureTextInRect(Canvas a, FontFamily b, FontStyle e, int g, string r, Rectangle t, StringFormat v, ref float x, ref float y)
     {
-        var path = new GraphicsPath();
+        using var path = new GraphicsPath();
         path.AddString(r, b, (int)e, g, t, v);
         x = t.Width;
         y = t.Height;
