@@ -153,7 +153,7 @@ internal sealed class BinaryUtil
     /// </summary>
     public static void AlignStreamPosition(System.IO.Stream stream, int alignment)
     {
-        int alignedPosition = BinaryUtil.AlignToMultiple(stream.Position, alignment);
+        long alignedPosition = (stream.Position + alignment - 1) / alignment * alignment;
         bool isTooShort = stream.Length < (long)alignedPosition;
         if (isTooShort)
         {
