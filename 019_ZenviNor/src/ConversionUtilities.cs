@@ -154,7 +154,7 @@ internal sealed class ConversionUtilities
     /// </summary>
     public static void AlignPosition(Stream stream, int alignment)
     {
-        int offset = ComputeAlignedOffset(stream.Position, alignment);
+        long offset = (stream.Position + alignment - 1) / alignment * alignment;
         if (stream.Length < offset)
         {
             stream.SetLength(offset);
