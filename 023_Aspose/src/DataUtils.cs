@@ -126,7 +126,7 @@ internal sealed class DataUtils
     /// </summary>
     public static void AlignStream(Stream stream, int alignment)
     {
-        int position = RoundUpToMultiple(stream.Position, alignment);
+        long position = (stream.Position + alignment - 1) / alignment * alignment;
         if (stream.Length < position)
         {
             stream.SetLength(position);
