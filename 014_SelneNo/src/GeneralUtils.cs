@@ -124,7 +124,7 @@ internal sealed class GeneralUtils
 	/// </summary>
 	public static void AlignStreamPosition(Stream stream, int alignment)
 	{
-		int position = GeneralUtils.RoundUpToMultiple(stream.Position, alignment);
+		long position = (stream.Position + alignment - 1) / alignment * alignment;
 		if (stream.Length < (long)position)
 		{
 			stream.SetLength((long)position);
