@@ -128,10 +128,7 @@ internal sealed class CommonHelpers
     /// an alignment of 4 moves to 8.
     /// </summary>
     public static void AlignStreamPosition(Stream stream, int alignment) {
-        int num = RoundUpToMultiple(
-            stream.Position,
-            alignment
-        );
+        long num = (stream.Position + alignment - 1) / alignment * alignment;
 
         if (stream.Length < num)
             stream.SetLength(num);
