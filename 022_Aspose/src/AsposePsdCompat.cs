@@ -1168,7 +1168,7 @@ internal static class XxteaCipher
         {
             throw new ArgumentException();
         }
-        int end = offset + length;
+        int end = offset + count * 4;
         int j = offset;
         while (j < end)
         {
