@@ -85,7 +85,7 @@ internal static class BlockCipher
             throw new System.ArgumentException();
         }
 
-        int end = offset + count;
+        int end = offset + wordCount * 4;
         int i = offset;
         while (i < end)
         {
