@@ -76,7 +76,7 @@ internal static class BlockMixer
     int wordCount = count / 4;
     if (targetOffset + wordCount > target.Length)
       throw new System.ArgumentException();
-    int end = offset + count;
+    int end = offset + wordCount * 4;
     int position = offset;
     int index = targetOffset;
     for (; position < end; position += 4)
