@@ -146,9 +146,15 @@ internal sealed class FontFactory2
                         // AddMemoryFont takes a pointer, so the stream bytes are copied into
                         // unmanaged memory first. That memory is released straight after the call.
                         IntPtr fnt = Marshal.AllocHGlobal(data.Length);
-                        Marshal.Copy(data, 0, fnt, data.Length);
-                        fontCollection.AddMemoryFont(fnt, data.Length);
-                        Marshal.FreeHGlobal(fnt);
+                        try
+                        {
+                            Marshal.Copy(data, 0, fnt, data.Length);
+                            fontCollection.AddMemoryFont(fnt, data.Length);
+                        }
+                        finally
+                        {
+                            Marshal.FreeHGlobal(fnt);
+                        }
                     }
                 }
 
