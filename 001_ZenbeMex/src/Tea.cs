@@ -70,7 +70,7 @@ internal static class Tea
 		{
 			throw new global::System.ArgumentException();
 		}
-		int end = offset + length;
+		int end = offset + count * 4;
 		for (int i = offset; i < end; i += 4)
 		{
 			// Little-endian: the first byte becomes the low byte.
