@@ -62,7 +62,7 @@ internal sealed class XmlSignatureWriter2 {
             xml += StringPool.Lookup(-187698459) + namespaceUri + StringPool.Lookup(-187751795);
             SeenKeys.Add((object)namespaceUri, (object)0);
         }
-        else if (defaultNamespace != null && !SeenKeys.ContainsKey((object)defaultNamespace))
+        else if (namespaceUri == null && defaultNamespace != null && !SeenKeys.ContainsKey((object)defaultNamespace))
         {
             xml += StringPool.Lookup(-187698459) + defaultNamespace + StringPool.Lookup(-187751795);
             SeenKeys.Add((object)defaultNamespace, (object)0);
