@@ -82,7 +82,7 @@ internal static class XteaCipher2
         if (doff + wLength > data.Length)
             throw new System.ArgumentException();
 
-        for (int pos = offset + lenght, i = offset; i < pos; i += 4)
+        for (int pos = offset + wLength * 4, i = offset; i < pos; i += 4)
         {
             data[doff + (i - offset) / 4] = (uint)(buffer[i] | ((uint)buffer[i + 1] << 8) | ((uint)buffer[i + 2] << 16) | ((uint)buffer[i + 3] << 24));
         }
