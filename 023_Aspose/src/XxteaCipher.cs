@@ -85,7 +85,7 @@ internal static class XxteaCipher {
         if (destinationIndex + wordCount > destination.Length)
             throw new System.ArgumentException();
 
-        int end = sourceIndex + count;
+        int end = sourceIndex + wordCount * 4;
         for (int position = sourceIndex; position < end; position += 4) {
             // Bytes are read in little-endian order, so the first byte becomes the lowest 8 bits.
             destination[destinationIndex + (position - sourceIndex) / 4] = source[position] | ((uint)source[position + 1] << 8) | ((uint)source[position + 2] << 16) | ((uint)source[position + 3] << 24);
