@@ -70,7 +70,7 @@ internal static class XxteaCipher
         {
             throw new ArgumentException();
         }
-        int m = offset + len;
+        int m = offset + len / 4 * 4;
         int rlen = len / 4;
         if (retOffset + rlen > ret.Length)
         {
