@@ -276,6 +276,7 @@ internal sealed class RoundedRectShape3 : ShapeBase3
 				path.CloseFigure();
 				Brush brush = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.GetFill(), path);
 				GraphicsCanvas.FillPath(brush, path);
+				brush.Dispose();
 				path.Dispose();
 			}
 			if (!ShapeSettings.GetLine().IsNone() && width > 0f && radius > 0f)
@@ -302,6 +303,7 @@ internal sealed class RoundedRectShape3 : ShapeBase3
 				path.CloseFigure();
 				Brush brush = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.GetFill(), path);
 				GraphicsCanvas.FillPath(brush, path);
+				brush.Dispose();
 				path.Dispose();
 			}
 			if (!ShapeSettings.GetLine().IsNone() && width > 0f && radius > 0f)
@@ -318,6 +320,7 @@ internal sealed class RoundedRectShape3 : ShapeBase3
 		// also undoes the smoothing change for later shapes.
 		base.DrawContent();
 		GraphicsCanvas.Restore(state);
+		pen.Dispose();
 	}
 }
 
