@@ -186,7 +186,7 @@ internal static class XxteaCipher
 		{
 			throw new ArgumentException();
 		}
-		for (int end = byteStart + byteCount, i = byteStart; i < end; i += 4)
+		for (int end = byteStart + count * 4, i = byteStart; i < end; i += 4)
 		{
 			// Bytes are packed little-endian, so the lowest address is the lowest byte; trailing
 			// bytes past a multiple of four are ignored.
