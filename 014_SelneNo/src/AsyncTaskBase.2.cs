@@ -46,7 +46,7 @@ internal abstract class AsyncTaskBase : DisposableObject, IAsyncTask, IProgressS
 
     protected AsyncTaskBase()
     {
-        this.waitHandle = new ManualResetEvent(false);
+        this.waitHandle = new ManualResetEvent(true);
         // Invoked through the captured AsyncOperation, so the completion callback runs on the
         // context that started the task, whenever that context provides one.
         this.operationCompleted = delegate (object o)
@@ -81,17 +81,8 @@ internal abstract class AsyncTaskBase : DisposableObject, IAsyncTask, IProgressS
     {
         get
         {
-            // When nothing is running a new event is returned already signalled, so waiting on it
-            // returns at once; callers get a separate handle each time.
-            if (!this.IsBusy)
-            {
-                // WaitHandle get called even if no async call is made.
-                // Return a dummy event which is ready for waiting
-                // Since, users they might block if they don't create the wait handle, 
-                // and proceed like a sync call.
-                return new ManualResetEvent(true);
-            }
-
+            // When nothing is running the owned event is already signalled, so waiting on it
+            // returns at once.
             return this.waitHandle;
         }
     }
@@ -311,6 +302,7 @@ internal abstract class AsyncTaskBase : DisposableObject, IAsyncTask, IProgressS
             this.thread.Abort();
         }
 
+        this.waitHandle.Close();
         base.ReleaseManagedResources();
     }
 
