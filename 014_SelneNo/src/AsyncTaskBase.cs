@@ -28,7 +28,7 @@ internal abstract class AsyncTaskBase : DisposableObject, IAsyncTask, IAsyncResu
 
 	protected AsyncTaskBase()
 	{
-		this.completedEvent = new ManualResetEvent(false);
+		this.completedEvent = new ManualResetEvent(true);
 		this.completionCallback = new SendOrPostCallback(state =>
 		{
 			CompletionState completion = (CompletionState)state;
@@ -73,11 +73,6 @@ internal abstract class AsyncTaskBase : DisposableObject, IAsyncTask, IAsyncResu
 	{
 		get
 		{
-			if (!IsBusy)
-			{
-				return new ManualResetEvent(true);
-			}
-
 			return this.completedEvent;
 		}
 	}
@@ -238,6 +233,7 @@ internal abstract class AsyncTaskBase : DisposableObject, IAsyncTask, IAsyncResu
 			this.workerThread.Abort();
 		}
 
+		this.completedEvent.Close();
 		base.ReleaseManagedResources();
 	}
 
