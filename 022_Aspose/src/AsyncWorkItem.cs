@@ -31,7 +31,7 @@ internal abstract class AsyncWorkItem : DisposableObject, IAsyncTask, IAsyncResu
 
     protected AsyncWorkItem()
     {
-        waitHandle = new ManualResetEvent(false);
+        waitHandle = new ManualResetEvent(true);
         completeCallbackPoster = new SendOrPostCallback(OnCompletePosted);
         progressCallbackPoster = new SendOrPostCallback(OnProgressPosted);
     }
@@ -45,12 +45,7 @@ internal abstract class AsyncWorkItem : DisposableObject, IAsyncTask, IAsyncResu
     {
         get
         {
-            // When idle a fresh signalled handle is returned, so waiting never blocks; each such
-            // call allocates a new event.
-            if (!IsBusy)
-            {
-                return new ManualResetEvent(true);
-            }
+            // When idle the owned event is already signalled, so waiting never blocks.
             return waitHandle;
         }
     }
@@ -191,6 +186,7 @@ internal abstract class AsyncWorkItem : DisposableObject, IAsyncTask, IAsyncResu
         {
             workerThread.Abort();
         }
+        waitHandle.Close();
         base.ReleaseManagedResources();
     }
 
