@@ -702,10 +702,10 @@ internal sealed class StrideMapper : IndexMapping
             }
 
             // Counts whole strides to step back past the one that holds the remainder. With stride
-            // 10 and {5, 3, -14}, remainder is 11 and steps is 1, giving {4, 9, 1}.
+            // 10 and {5, 3, -14}, remainder is 11 and steps is 1, giving {3, 9, 1}.
             steps = (remainder - 1) / stride;
             // Stepping back past index 0 clamps to the start instead of going negative.
-            if (index < steps)
+            if (index <= steps)
             {
                 position[0] = 0;
                 position[1] = 0;
@@ -714,7 +714,7 @@ internal sealed class StrideMapper : IndexMapping
             }
 
             remainder -= steps * stride;
-            position[0] = index - steps;
+            position[0] = index - steps - 1;
             position[1] = stride - remainder;
             position[2] = remainder;
         }
@@ -791,7 +791,7 @@ internal sealed class PathBuilder2
 
     public void StartFigure(System.Drawing.PointF start, bool filled, bool stroked)
     {
-        if (currentFigure == null && geometry == null)
+        if (geometry == null)
         {
             geometry = new ElementCollection3();
         }
@@ -885,10 +885,9 @@ internal sealed class PathBuilder2
 
         float width = radius.Width;
         float height = radius.Height;
-        // The arc is split into quarter turns. The loop below runs until i reaches segmentCount,
-        // so a fractional count still yields a whole extra segment, and each segment has a step of
-        // 90 degrees with the sign of the sweep.
-        float segmentCount = System.Math.Abs(sweepAngle / 90f);
+        // The arc is split into equal segments of at most a quarter turn each. The count is
+        // rounded up to a whole number, and each step carries the sign of the sweep.
+        float segmentCount = (float)System.Math.Ceiling(System.Math.Abs(sweepAngle / 90f));
         float startRadians = startAngle * (float)System.Math.PI / 180f;
         float step = sweepAngle / segmentCount;
         float angle = startAngle + step;
@@ -901,7 +900,7 @@ internal sealed class PathBuilder2
         System.Drawing.PointF current = startPoint;
         // The center is derived backwards from the start point and the start angle, so the first
         // segment begins exactly at startPoint.
-        System.Drawing.PointF center = new System.Drawing.PointF(current.X - startCos * width, current.Y - startSin * height);
+        System.Drawing.PointF center = new System.Drawing.PointF(current.X - startCos * width, current.Y + startSin * height);
         // Each pass adds three points: two control points and an end point. A 180 degree sweep
         // gives 2 segments and 6 points, and a zero sweep returns an empty array before this
         // point.
