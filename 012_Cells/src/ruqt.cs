@@ -120,6 +120,16 @@ sealed class RibbonShape : ShapeBase3
 			GraphicsCanvas.RenderPath(lineupder, filterbush);
 		}
 
+		path.Dispose();
+		backfil.Dispose();
+		darkshow.Dispose();
+		lineupder.Dispose();
+		blockshow.Dispose();
+		downshow.Dispose();
+		writster.Dispose();
+		blooker.Dispose();
+		filterbush.Dispose();
+
 		this.DrawContent();
 	}
 
