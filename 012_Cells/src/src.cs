@@ -313,6 +313,7 @@ internal sealed class ArcShapeRenderer : ShapeBase3
                 System.Drawing.Brush fillOverlayBrush = BrushTransforms.CreateDefaultPathBrush(ShapeSettings.GetFill(),
                     gpaths[index]);
                 GraphicsCanvas.FillPath(fillOverlayBrush, gpaths[index]);
+                fillOverlayBrush.Dispose();
             }
             // A line of None leaves the shape as fill only, and the pen created above goes unused.
             if (!ShapeSettings.GetLine().IsNone())
