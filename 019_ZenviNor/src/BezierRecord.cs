@@ -129,9 +129,17 @@ internal sealed class BezierRecord : ObjectBase2
     /// </returns>
     public override int GetHashCode()
     {
-        // Hashes the items array reference, not its contents, so two records with equal contents
-        // can hash differently while Equals reports them equal.
-        return count * 397 ^ (items != null ? items.GetHashCode() : 0);
+        // Hashes the items element by element, matching how Equals compares them.
+        int hash = count * 397;
+        if (items != null)
+        {
+            foreach (RecordBase2 item in items)
+            {
+                hash = (hash * 31) ^ (item != null ? item.GetHashCode() : 0);
+            }
+        }
+
+        return hash;
     }
 
     internal override int GetSerializedSize()
