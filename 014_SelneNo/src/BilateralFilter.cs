@@ -78,7 +78,7 @@ Destination=destBytes
         for (var i = 0; i < r; i++)
         {
             var i2 = (i - fs)*(i - fs);
-            for (var j = 0; j < filterSize; j++)
+            for (var j = 0; j < r; j++)
             {
                 var j2 = (j - fs)*(j - fs);
                 // Example: size 5 and the corner (2,2) give a squared distance of 8. With factor 2
@@ -128,7 +128,7 @@ Destination=destBytes
                         int neighbor = index + dx + rowOffset;
                         // Neighbours failing these tests are skipped. Dividing by the weight sums
                         // below still yields a weighted mean from fewer samples near edges.
-                        if (neighbor > 0 && x + dx < Width && row + dy < RowCount)
+                        if (neighbor > 0 && x + dx >= 0 && x + dx < Width && row + dy < RowCount)
                         {
                             int value = Source[neighbor];
                             byte red = (byte)(value >> 16);
