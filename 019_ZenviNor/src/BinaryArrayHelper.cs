@@ -82,12 +82,12 @@ internal static class BinaryArrayHelper
     }
 
     /// <summary>
-    /// Stops at the first two-byte zero pair on an even offset. With no terminator, an even-length
-    /// array drops its last byte.
+    /// Stops at the first two-byte zero pair on an even offset. With no terminator, the whole array
+    /// is read, and an odd trailing byte is dropped.
     /// </summary>
     internal static string ReadUnicodeString(byte[] value)
     {
-        int length = value.Length - 1;
+        int length = value.Length & ~1;
         for (int i = 0; i < value.Length - 1; i += 2)
         {
             if (value[i] == 0 && value[i + 1] == 0)
