@@ -32,7 +32,7 @@ internal class BitmapDataReader
         // times bytes per pixel.
         var retVal = new byte[this.GetStride()];
         Marshal.Copy(
-            new IntPtr(this.GetScan0().ToInt64() + rowIndex * this.GetStride()),
+            new IntPtr(this.GetScan0().ToInt64() + (long)rowIndex * this.GetStride()),
             retVal,
             0,
             this.GetStride());
