@@ -18,7 +18,7 @@ internal class BitmapDataReader
 		byte[] h = new byte[this.GetStride()];
 		// Row d starts d times the stride past Scan0, and the whole stride, padding included, is
 		// copied.
-		Marshal.Copy(new IntPtr(this.GetScan0().ToInt64() + (long)(d * this.GetStride())), h, 0, this.GetStride());
+		Marshal.Copy(new IntPtr(this.GetScan0().ToInt64() + (long)d * this.GetStride()), h, 0, this.GetStride());
 		return h;
 	}
 
