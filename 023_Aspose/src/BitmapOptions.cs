@@ -14,7 +14,9 @@ internal sealed class BitmapOptions : DirectoryBase
 
     public BitmapOptions(BitmapOptions other) : base(other)
     {
+        SetResolution(other.GetResolution());
         SetBitfields(other.GetBitfields());
+        SetColorTable(other.GetColorTable());
     }
 
     public int GetResolution()
