@@ -44,8 +44,9 @@ internal sealed class CharacterMapTable : CodecSettings
 	internal override GlyphTable CreateHandler(EntryTable2 entries)
 	{
 		GlyphTable glyphTable = new GlyphTable(((RecordTable2)GetOwner()).HasRecords());
-		for (char c = (char)firstCode; c <= firstCode + entryCount; c = (char)(c + 1))
+		for (uint code = firstCode; code <= firstCode + entryCount && code <= char.MaxValue; code++)
 		{
+			char c = (char)code;
 			int glyphIndex = GetCharWidth(c);
 			if (glyphIndex == 0)
 			{
