@@ -70,6 +70,12 @@ internal sealed class ChromaSubsampler : RasterLayout, IByteTransform
                     {
                         int pixelX = SubsamplingX * blockColumn + outColumn;
                         int pixelY = SubsamplingY * blockRow + outRow;
+                        // Cells past the image edge keep zero bytes but still take their slot.
+                        if (pixelY >= ImageHeight || pixelX >= ImageWidth)
+                        {
+                            outIndex++;
+                            continue;
+                        }
                         pixelOffset = bytesPerPixel * (pixelX + ImageWidth * pixelY);
                         result[outIndex] = data[pixelOffset];
                         for (channel = 0; channel < StripSize; channel++)
