@@ -78,13 +78,13 @@ internal sealed class CmapRangeSubtable : NameRecord
     internal override GlyphIndexResult Visit(CodeMapper mapper)
     {
         var result = new GlyphIndexResult(((FontContext)this.GetOwner()).kkc());
-        for (char code = (char)firstCode; code <= firstCode + count; ++code)
+        for (uint code = firstCode; code <= firstCode + count && code <= char.MaxValue; ++code)
         {
-            int glyph = ResolveGlyph(code);
+            int glyph = ResolveGlyph((int)code);
             if (glyph != 0)
             {
                 GlyphInfo info = mapper.d(glyph);
-                var region = new GridRegion(code, glyph, info.azk, info.v);
+                var region = new GridRegion((char)code, glyph, info.azk, info.v);
                 result.d(region);
                 if (region.Top() == 0)
                 {
