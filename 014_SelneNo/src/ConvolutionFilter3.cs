@@ -74,7 +74,7 @@ internal sealed class ConvolutionFilter3 : PixelBufferReader, IBitmapFilter, IKe
                     g = (ushort)(totalG > 65535 ? 65535 : totalG < 0 ? 0 : totalG);
                     b = (ushort)(totalB > 65535 ? 65535 : totalB < 0 ? 0 : totalB);
                     int index = y * width + x;
-                    dest[index] = (src[index] & -65536L) | (r << 48) | (g << 32) | b;
+                    dest[index] = (src[index] & 0xFFFF0000L) | (r << 48) | (g << 32) | b;
                 }
             }
 
@@ -126,7 +126,7 @@ internal sealed class ConvolutionFilter3 : PixelBufferReader, IBitmapFilter, IKe
                         g = (ushort)(totalG > 65535 ? 65535 : totalG < 0 ? 0 : totalG);
                         b = (ushort)(totalB > 65535 ? 65535 : totalB < 0 ? 0 : totalB);
                         int index = y * width + x;
-                        dest[index] = (src[index] & -65536L) | (r << 48) | (g << 32) | b;
+                        dest[index] = (src[index] & 0xFFFF0000L) | (r << 48) | (g << 32) | b;
                     }
                 }
             }
