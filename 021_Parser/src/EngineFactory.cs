@@ -12,9 +12,10 @@ static class EngineFactory
 
     private static IByteBuffer TryCreateProbe()
     {
+        EngineProbe probe = null;
         try
         {
-            EngineProbe probe = new EngineProbe();
+            probe = new EngineProbe();
             if (Verify(probe))
             {
                 return probe;
@@ -26,6 +27,7 @@ static class EngineFactory
         }
         catch (Exception ex) when (!IsCriticalException(ex))
         {
+            probe?.Dispose();
             return null;
         }
     }
