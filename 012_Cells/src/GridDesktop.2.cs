@@ -283,9 +283,10 @@ internal static class ProbeFactory
 
     private static IByteBuffer TryCreate()
     {
+        ExpCandidate candidate = null;
         try
         {
-            ExpCandidate candidate = new ExpCandidate();
+            candidate = new ExpCandidate();
             if (Verify(candidate))
             {
                 return candidate;
@@ -297,6 +298,7 @@ internal static class ProbeFactory
         }
         catch (Exception ex) when (!IsCritical(ex))
         {
+            candidate?.Dispose();
             return null;
         }
     }
