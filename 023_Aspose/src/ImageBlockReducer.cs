@@ -81,6 +81,12 @@ internal sealed class ImageBlockReducer : ChromaTileConverter, IBitmapEncoder
 						blockColumn + px;
 						int pixelRow = VerticalSubsampling * 
 						blockRow + py;
+						// Cells past the image edge keep zero bytes but still take their slot.
+						if (pixelRow >= Height || pixelColumn >= Width)
+						{
+							position++;
+							continue;
+						}
 						source = pixelSize * (pixelColumn + Width * pixelRow);
 						result[position] = data[source];
 						for (channel = 0; channel < Flags; channel++)
