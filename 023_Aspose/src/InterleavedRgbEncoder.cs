@@ -64,8 +64,14 @@ internal sealed class InterleavedRgbEncoder : Gp, op
 						int px = bsq * blockX + col;
 						int py = bsr * blockY + row;
 
-						// Pixels past the image edge are not skipped here, so the input must cover
-						// whole blocks.
+						// Pixels past the image edge are skipped here too; their bytes stay zero
+						// but they still take their slot.
+						if (py >= this.t || px >= this.c)
+						{
+							out_idx++;
+							continue;
+						}
+
 						src_idx = comp * (px + (this.c * py));
 
 						//y
