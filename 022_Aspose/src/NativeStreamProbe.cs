@@ -14,9 +14,10 @@ internal static class NativeStreamProbe
 
     private static IByteAccessor CreateResilientlyImpl()
     {
+        SecureByteString unmanaged = null;
         try
         {
-            var unmanaged = new SecureByteString();
+            unmanaged = new SecureByteString();
             if (!IsValid(unmanaged))
             {
                 // A rejected instance is disposed here because no caller will ever own it.
@@ -28,7 +29,7 @@ internal static class NativeStreamProbe
         }
         catch (Exception ex) when (!IsAsyncException(ex))
         {
-            // ignore
+            unmanaged?.Dispose();
             return null;
         }
     }
