@@ -235,10 +235,7 @@ internal class PacketHeader3 : ShallowCloneable
 
     public override int GetHashCode()
     {
-        // The context feeds the hash but not AreEqual, so equal headers from different stores can
-        // hash differently.
-        int hashCode = this.context != null ? this.context.GetHashCode() : 0;
-        hashCode = (hashCode * 397) ^ (short)this.tag;
+        int hashCode = (short)this.tag;
         hashCode = (hashCode * 397) ^ this.flags.GetHashCode();
         hashCode = (hashCode * 397) ^ this.size;
         hashCode = (hashCode * 397) ^ this.offset;
