@@ -59,7 +59,7 @@ internal class PartialRawDataLoader : RasterRegionProcessor<byte[]>, SelneNo.IPa
             long sourceOffset = (long) (y - sourceRegion.Y) * sourceStride + (long) (rectangle.X - sourceRegion.X) * bitsPerPixel;
             reader.Position = sourceOffset;
             long targetOffset = (long) (y - targetRegion.Y) * targetStride + (long) (rectangle.X - targetRegion.X) * bitsPerPixel;
-            reader.BY10s4RgKHGjb(targetBuffer, targetOffset, sourceStride);
+            reader.BY10s4RgKHGjb(targetBuffer, targetOffset, rectangle.Width * bitsPerPixel);
         }
     }
 
