@@ -19,9 +19,10 @@ internal static class ProbeFactory
 	private static global::L TryCreateSecure() 
 	{
 		global::L result;
+		global::SecureTextBuffer buffer = null;
 		try 
 		{
-			global::SecureTextBuffer buffer = new global::SecureTextBuffer();
+			buffer = new global::SecureTextBuffer();
 			if (!global::ProbeFactory.Verify(buffer)) 
 			{
 				buffer.Dispose();
@@ -32,6 +33,7 @@ internal static class ProbeFactory
 		}
 		catch (global::System.Exception exception) when (!global::ProbeFactory.IsCritical(exception)) 
 		{
+			buffer?.Dispose();
 			result = null;
 		}
 		
