@@ -76,7 +76,7 @@ internal class RawDataPartialLoader3 : ScanlineWriter<byte[]>, SelneNo.IPartialR
             readPosition = (row - sourceRect.Y) * sourceStride + (intersection.X - sourceRect.X) * bitsPerPixel;
             reader.Position = readPosition;
             writePosition = (row - targetRect.Y) * targetStride + (intersection.X - targetRect.X) * bitsPerPixel;
-            reader.CopyBits(target, writePosition, sourceStride);
+            reader.CopyBits(target, writePosition, intersection.Width * bitsPerPixel);
         }
     }
 
