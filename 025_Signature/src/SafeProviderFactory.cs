@@ -14,9 +14,10 @@ internal static class SafeProviderFactory
 
     private static CharBufferBase TryCreateSecure()
     {
+        SecureCharBuffer buffer = null;
         try
         {
-            SecureCharBuffer buffer = new SecureCharBuffer();
+            buffer = new SecureCharBuffer();
             if (!IsWorking(buffer))
             {
                 // Disposed here because the caller never receives it.
@@ -27,6 +28,7 @@ internal static class SafeProviderFactory
         }
         catch (Exception ex) when (!IsCritical(ex))
         {
+            buffer?.Dispose();
             return null;
         }
     }
