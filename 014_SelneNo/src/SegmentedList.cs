@@ -812,13 +812,13 @@ internal sealed partial class SegmentedList<T> : ListBase<T>, ISegmentOwner, ICl
 	/// <summary>
 	/// Gets a value indicating whether access to the Array is synchronized (thread safe).
 	/// </summary>
-	/// <value><b>Always returns true</b></value>
+	/// <value><b>Always returns false</b></value>
 	/// <returns>
 	/// <see langword="true"/> if access to the <see cref="ICollection"/> is synchronized (thread safe); otherwise, <b>False</b>.
 	/// </returns>
     public bool IsSynchronized
     {
-        get { return true; }
+        get { return false; }
     }
 
 		#endregion
