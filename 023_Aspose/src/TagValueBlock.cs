@@ -61,6 +61,16 @@ using System;
 
       public override int GetHashCode()
       {
-        return (((((base.GetHashCode() * 397 ^ (int) this.typeId) * 397 ^ (int) this.valueOffset) * 397 ^ (int) this.valueLength) * 397 ^ (this.rawData != null ? this.rawData.GetHashCode() : 0)) * 397 ^ (this.asciiText != null ? this.asciiText.GetHashCode() : 0)) * 397 ^ (this.binaryData != null ? this.binaryData.GetHashCode() : 0);
+        return (((((base.GetHashCode() * 397 ^ (int) this.typeId) * 397 ^ (int) this.valueOffset) * 397 ^ (int) this.valueLength) * 397 ^ TagValueBlock.ContentHash(this.rawData)) * 397 ^ (this.asciiText != null ? this.asciiText.GetHashCode() : 0)) * 397 ^ TagValueBlock.ContentHash(this.binaryData);
+      }
+
+      private static int ContentHash(byte[] data)
+      {
+        if (data == null)
+          return 0;
+        int hash = 17;
+        foreach (byte b in data)
+          hash = hash * 31 + b;
+        return hash;
       }
     }
