@@ -19,7 +19,7 @@ internal sealed class TempFileStream : FileStream
     }
 
     public TempFileStream(StreamMode fileOp, bool temporary)
-        : base(CreateTempFilePath(), fileOp == StreamMode.Open ? FileMode.Open : FileMode.Create, fileOp == StreamMode.Open ? FileAccess.Read : FileAccess.Write)
+        : base(CreateTempFilePath(), fileOp == StreamMode.Open ? FileMode.OpenOrCreate : FileMode.Create, fileOp == StreamMode.Open ? FileAccess.Read : FileAccess.Write)
     {
         this.isTemporary = temporary;
     }
