@@ -51,6 +51,13 @@ internal sealed class TiledRasterConverter : TiffTileLayout, IByteCodec
                     {
                         int pixelX = tileWidth * tileColumn + x;
                         int pixelY = tileHeight * tileRow + y;
+                        // Cells past the image edge keep zero bytes but still take their slot.
+                        if (pixelY >= imageHeight || pixelX >= imageWidth)
+                        {
+                            outputIndex++;
+                            continue;
+                        }
+
                         int sourceIndex = bytesPerPixel * (pixelX + imageWidth * pixelY);
                         result[outputIndex] = data[sourceIndex];
                         for (int extra = 0; extra < extraSampleCount; extra++)
