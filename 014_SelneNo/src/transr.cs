@@ -588,7 +588,7 @@ internal sealed partial class BlockSource<T> : IChunkWriter<T>, tz, ICloneable, 
         }
     public bool IsSynchronized
         {
-            get { return true; }
+            get { return false; }
         }
     /// <summary>
     /// Gets a value determining if the collection is read-only.
