@@ -907,12 +907,12 @@ internal static class BinaryHelpers
     }
 
     /// <summary>
-    /// Cuts at the first aligned 16-bit zero. With no terminator, the length is the byte count
-    /// minus one, so an odd final byte is dropped.
+    /// Cuts at the first aligned 16-bit zero. With no terminator, the whole buffer is read, and an
+    /// odd final byte is dropped.
     /// </summary>
     public static string DecodeUnicodeString(byte[] bytes)
     {
-        int length = bytes.Length - 1;
+        int length = bytes.Length & ~1;
         for (int index = 0; index < bytes.Length - 1; index += 2)
         {
             if (bytes[index] == 0 && bytes[index + 1] == 0)
