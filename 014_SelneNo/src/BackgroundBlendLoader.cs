@@ -8,7 +8,7 @@ internal sealed class BackgroundBlendLoader : TransparentColorPixelLoader, IPart
 
 	public void Process64(Rectangle A_1, long[] A_2, Point A_3, Point A_4)
 	{
-		if (this.ArgbColor * this.AlphaValue != 0)
+		if (this.ArgbColor != 0 && this.AlphaValue != 0)
 		{
 			for (int i = 0; i < A_2.Length; i++)
 			{
