@@ -4,9 +4,9 @@ internal sealed class BackgroundBlendingLoader : BackgroundBlendLoader, IPartial
 {
     public void Process64(Rectangle rectangle, long[] doublewordPixels, Point imageSizeIfInterlacingIsUsed, Point areaOffset)
     {
-        // Blending runs only when the product of the base fields argb and alpha is nonzero.
-        // Otherwise pixels pass through unchanged. Opaque pixels are always left as they are.
-        if (this.argb * this.alpha != 0)
+        // Blending runs only when both the base fields argb and alpha are nonzero. Otherwise
+        // pixels pass through unchanged. Opaque pixels are always left as they are.
+        if (this.argb != 0 && this.alpha != 0)
         {
             for (int i = 0; i < doublewordPixels.Length; i++)
             {
