@@ -116,6 +116,6 @@ internal sealed class BlockEncoder : ImageBlockBase, IBlockEncoder
     [SpecialName]
     public long TotalByteCount()
     {
-        return n * B * BlockByteCount();
+        return (long)n * B * BlockByteCount();
     }
 }
