@@ -37,7 +37,7 @@ internal sealed class CmykConverter3 : ColorConverterBase
 
         // Both buffers are assumed to be sized for the same number of pixels, three bytes in and
         // four bytes out each.
-        if (rgb.Length % 3 != 0 && cmyk.Length % 4 != 0)
+        if (rgb.Length % 3 != 0)
         {
             throw new ArrayLengthException();
         }
