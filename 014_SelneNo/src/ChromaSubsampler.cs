@@ -106,6 +106,6 @@ internal sealed class ChromaSubsampler : RasterLayout, IByteTransform
     [System.Runtime.CompilerServices.SpecialName]
     public long GetInt64Value()
     {
-        return BlockCountX * BlockCountY * GetInt32Value();
+        return (long)BlockCountX * BlockCountY * GetInt32Value();
     }
 }
