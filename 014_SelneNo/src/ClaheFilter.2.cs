@@ -199,14 +199,14 @@ internal sealed class ClaheFilter
                     // and end to the last tile keeps the four tile indexes in range.
                     int startY = Math.Max((int)Math.Floor(midY), 0);
                     int endY = Math.Min(startY + 1, _tilesNumberVertical - 1);
-                    double yd = midY - startY;
+                    double yd = Math.Max(midY - startY, 0d);
 
                     for (int x = 0; x < width; x++)
                     {
                         double midX = (x / (double)width * _tilesNumberHorizontal) - 0.5;
                         int startX = Math.Max((int)Math.Floor(midX), 0);
                         int endX = Math.Min(startX + 1, _tilesNumberHorizontal - 1);
-                        double xd = midX - startX;
+                        double xd = Math.Max(midX - startX, 0d);
 
                         int tileIndex = startY * _tilesNumberHorizontal + startX;
                         int tileIndM = startY * _tilesNumberHorizontal + endX;
