@@ -154,14 +154,14 @@ internal sealed class ClaheFilter : PixelBufferSource
             int yi1 = Math.Max((int)Math.Floor(yp), 0);
             // Clamped to the last tile, so pixels past the final tile center reuse that tile.
             int yi2 = Math.Min(yi1 + 1, tilesVertical - 1);
-            double yw = yp - yi1;
+            double yw = Math.Max(yp - yi1, 0d);
 
             for (int x = 0; x < width; x++)
             {
                 double xp = (double)x / width * tilesHorizontal - 0.5;
                 int xi1 = Math.Max((int)Math.Floor(xp), 0);
                 int xi2 = Math.Min(xi1 + 1, tilesHorizontal - 1);
-                double xw = xp - xi1;
+                double xw = Math.Max(xp - xi1, 0d);
                 byte pixel = grayPixels[y * width + x];
                 // Getting 4 tiles for bilinear interpolation
                 int tile1 = yi1 * tilesHorizontal + xi1;
