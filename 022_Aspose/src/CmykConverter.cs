@@ -78,7 +78,7 @@ internal sealed class CmykConverter : JpegPixelLoader
 		int outPixelsIndex = 0;
 		// Input is packed as 3 bytes per pixel and output as 4 bytes per pixel, so outPixels must
 		// hold at least pixels.Length / 3 * 4 bytes.
-		if (pixels.Length % 3 != 0 && outPixels.Length % 4 != 0)
+		if (pixels.Length % 3 != 0)
 		{
 			throw new ImageDecodeException2();
 		}
