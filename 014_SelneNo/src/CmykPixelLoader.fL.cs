@@ -67,9 +67,9 @@ internal sealed class CmykConverter : JpegPixelLoader
 	private void TransformRow(byte[] source, byte[] destination, ColorTransformPipeline transform)
 	{
 		int index = 0;
-		// Throws only when both lengths are wrong; if just one is off, the loop can still run past
-		// the end of an array.
-		if (source.Length % 3 != 0 && destination.Length % 4 != 0)
+		// Throws when the source length is not a multiple of 3, so the loop never reads past its
+		// end.
+		if (source.Length % 3 != 0)
 		{
 			throw new ProcessingException4();
 		}
