@@ -842,9 +842,9 @@ internal sealed class DeviceContext
 		case HandleRange.SYSTEM_FONT:
 			return FontFactory.CreateFont(FontPresets.CreateWideFont().GetFamilyName(), 12f, FontStyle3.Bold);
 		case HandleRange.DC_BRUSH:
-			return GetFont();
+			return GetFontHandle() == (uint)HandleRange.DC_BRUSH ? CreateStockObject(HandleRange.WHITE_BRUSH) : GetFont();
 		case HandleRange.DC_PEN:
-			return GetPen();
+			return GetPenHandle() == (uint)HandleRange.DC_PEN ? CreateStockObject(HandleRange.BLACK_PEN) : GetPen();
 		default:
 			return null;
 		}
@@ -1027,22 +1027,20 @@ internal sealed class DeviceContext
 			SetRegion(state.GetClip());
 			SetCurrentBitmap(state.GetFilterMatrix());
 			SetRasterOp(state.GetLayer());
-			// The pen and font are restored only when the live table still maps their handle to an
-			// equal object. Otherwise the current selection is kept, so a handle deleted or reused
-			// since the save is not brought back.
+			// A stock or zero handle is always restored. Any other pen and font are restored only
+			// when the live table still maps their handle to an equal object. Otherwise the
+			// current selection is kept, so a handle deleted or reused since the save is not
+			// brought back.
 			ShallowCloneable current = GetObjectTable().Get(state.GetPalette());
 			object savedPen = state.GetOwner().Get(state.GetPalette());
-			if (savedPen != null)
+			if ((savedPen != null && savedPen.Equals(current)) || state.GetPalette() == 0 || global::System.Enum.IsDefined(typeof(HandleRange), state.GetPalette()))
 			{
-				if (savedPen.Equals(current))
-				{
-					SetPenHandle(state.GetPalette());
-					SetPen(state.GetColorMatrix());
-				}
+				SetPenHandle(state.GetPalette());
+				SetPen(state.GetColorMatrix());
 			}
 			current = GetObjectTable().Get(state.GetPrimaryBrush());
 			object savedFont = state.GetOwner().Get(state.GetPrimaryBrush());
-			if (savedFont != null && savedFont.Equals(current))
+			if ((savedFont != null && savedFont.Equals(current)) || state.GetPrimaryBrush() == 0 || global::System.Enum.IsDefined(typeof(HandleRange), state.GetPrimaryBrush()))
 			{
 				SetFontHandle(state.GetPrimaryBrush());
 				SetFont(state.GetContext());
