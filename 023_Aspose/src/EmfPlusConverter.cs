@@ -562,7 +562,10 @@ internal static class EmfPlusConverter
 		System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();
 		try
 		{
-			icon.ToBitmap().Save(memoryStream, System.Drawing.Imaging.ImageFormat.Png);
+			using (System.Drawing.Bitmap iconBitmap = icon.ToBitmap())
+			{
+				iconBitmap.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Png);
+			}
 			// The image blob is padded to a multiple of four bytes because EMF+ records are 4-byte
 			// aligned.
 			blobData.d(PadToMultipleOfFour(memoryStream.ToArray()));
