@@ -893,11 +893,13 @@ internal sealed class GraphicsState3
                 return FontFactory2.d(SystemFonts.DefaultFont.Name, 12f, FontStyle.Regular);
             case 13:
                 return FontFactory2.d(SystemFonts.DefaultFont.Name, 12f, FontStyle.Bold);
-            // Indexes 18 and 19 return the current brush and pen, not new objects.
+            // Indexes 18 and 19 return the current brush and pen, not new objects. When the current
+            // one is itself index 18 or 19, the default white brush or black pen is returned, since
+            // the getter would come back here.
             case 18:
-                return GetBrush();
+                return GetBrushId() == 0x80000012u ? CreateStockObject(unchecked((StockObject)0x80000000u)) : GetBrush();
             case 19:
-                return GetPen();
+                return GetPenId() == 0x80000013u ? CreateStockObject(unchecked((StockObject)0x80000007u)) : GetPen();
             default:
                 return null;
         }
@@ -1111,12 +1113,12 @@ internal sealed class GraphicsState3
             SetClipState(snapshot.nne());
             SetPosition(snapshot.nnc());
             SetRasterOperation(snapshot.nnh());
-            // Pen and brush are restored only when the saved table and the current table hold an
-            // equal record under the saved id, so an id whose object has since changed or gone is
-            // not revived.
+            // A stock or zero id is always restored. Any other pen or brush is restored only when
+            // the saved table and the current table hold an equal record under the saved id, so an
+            // id whose object has since changed or gone is not revived.
             Record currentPen = GetObjectTable().ibo(snapshot.nms());
             Record savedPen = snapshot.nnp().ibo(snapshot.nms());
-            if (savedPen != null && savedPen.Equals(currentPen))
+            if ((savedPen != null && savedPen.Equals(currentPen)) || snapshot.nms() == 0 || global::System.Enum.IsDefined(typeof(StockObject), snapshot.nms()))
             {
                 // The id must be set before the object, because SetPenId clears the cached pen;
                 // the brush, font, image and pattern below keep the same order.
@@ -1125,7 +1127,7 @@ internal sealed class GraphicsState3
             }
             Record currentBrush = GetObjectTable().ibo(snapshot.v());
             Record savedBrush = snapshot.nnp().ibo(snapshot.v());
-            if (savedBrush != null && savedBrush.Equals(currentBrush))
+            if ((savedBrush != null && savedBrush.Equals(currentBrush)) || snapshot.v() == 0 || global::System.Enum.IsDefined(typeof(StockObject), snapshot.v()))
             {
                 SetBrushId(snapshot.v());
                 SetBrush(snapshot.nmu());
