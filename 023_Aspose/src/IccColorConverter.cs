@@ -67,14 +67,13 @@ internal sealed class IccColorConverter : ColorTransformBase
     private void ConvertWithProfile(byte[] source, byte[] destination, ColorTransform transform)
     {
         int index = 0;
-        if (source.Length % 3 != 0 && destination.Length % 4 != 0)
+        if (source.Length % 3 != 0)
         {
             throw new InvalidDataFormatException();
         }
         float[] rgb = new float[3];
         float[] cmyk = new float[4];
-        // The source is read as packed RGB triples. A trailing partial triple makes the reads past
-        // the end throw.
+        // The source is read as packed RGB triples; a trailing partial triple was rejected above.
         for (int i = 0; i < source.Length; i += 3)
         {
             rgb[0] = source[i] / 255f;
