@@ -95,15 +95,15 @@ namespace SelneNo.ImageOptions
             var palette = Palette;
             var bitsPerPixel = BitsPerPixel;
             // The number of palette entries for this depth, for example 2^8 = 256 at 8 bits or 2^1
-            // = 2 at 1 bit. At 24 or 32 bits the value is huge and is used only by the palette
-            // branches below.
+            // = 2 at 1 bit. At 24 or 32 bits the value is huge, so it is used only for depths of 8
+            // bits or less.
             var entriesCount = (int)Math.Pow(2, bitsPerPixel);
 
             if (palette != null)
             {
-                // Only BMP output has a supplied palette that is too short padded up to 2^bpp
-                // entries. PNG gets the palette exactly as supplied.
-                if (Format == FileFormat.Bmp && palette.EntriesCount < entriesCount)
+                // Only BMP output at 8 bits or less has a supplied palette that is too short padded
+                // up to 2^bpp entries. PNG gets the palette exactly as supplied.
+                if (Format == FileFormat.Bmp && bitsPerPixel <= 8 && palette.EntriesCount < entriesCount)
                 {
                     // Pad the palette with zeroes.
                     var entries = Palette.Argb32Entries;
