@@ -98,8 +98,9 @@ namespace SelneNo.ImageOptions
 
             if (palette != null)
             {
-                // Only Bmp output pads a short palette; Png keeps the palette as given.
-                if (this.Format == FileFormat.Bmp && palette.EntriesCount < paletteSize)
+                // Only Bmp output at 8 bits or less pads a short palette; Png keeps the palette as
+                // given.
+                if (this.Format == FileFormat.Bmp && bitOnPixel <= 8 && palette.EntriesCount < paletteSize)
                 {
                     var argb32Entries = Palette.Argb32Entries;
                     // The added entries are zero, so a 16-entry palette at 8 bits gains 240 zero
