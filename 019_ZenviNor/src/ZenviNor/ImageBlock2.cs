@@ -15,7 +15,7 @@ internal sealed class ImageBlock2 : TiffTileLayout, IByteTransformer
 	[SpecialName]
 	public long Offset()
 	{
-		// The product is computed in int before widening to long, so large grids can overflow.
-		return tilesAcross * tilesDown * GetTileByteCount();
+		// The product is computed in long, so large grids do not overflow.
+		return (long)tilesAcross * tilesDown * GetTileByteCount();
 	}
 }
