@@ -98,7 +98,7 @@ internal sealed class ImageDownsampler : RasterBase, IImageReducer
 	{
 		get
 		{
-			return acpn * acpo * OutputBlockSize;
+			return (long)acpn * acpo * OutputBlockSize;
 		}
 	}
 }
