@@ -105,6 +105,9 @@ internal static class SchemaCache {
                 }
             }
             System.Collections.Generic.List<FontFace> added = GetAdded(before, buffer.GetBuffers());
+            if (!fileBuffers.ContainsKey(fullPath)) {
+                buffer.Dispose();
+            }
             if (added != null) {
                 facesByPath.Add(fullPath, added);
             }
@@ -112,15 +115,17 @@ internal static class SchemaCache {
         }
     }
     public static FontFace FindEntry(GlyphFont font) {
-        // The lookup takes no lock and matches the display name directly against full-path keys.
-        if (!string.IsNullOrEmpty(font.GetDisplayName()) && fileBuffers.ContainsKey(font.GetDisplayName())) {
-            foreach (FontFace face in fileBuffers[font.GetDisplayName()].GetBuffers()) {
-                if (face.SupportsStyle(font.GetOutlines())) {
-                    return face;
+        // The lookup takes the lock and matches the display name directly against full-path keys.
+        lock (syncRoot) {
+            if (!string.IsNullOrEmpty(font.GetDisplayName()) && fileBuffers.ContainsKey(font.GetDisplayName())) {
+                foreach (FontFace face in fileBuffers[font.GetDisplayName()].GetBuffers()) {
+                    if (face.SupportsStyle(font.GetOutlines())) {
+                        return face;
+                    }
                 }
             }
+            return null;
         }
-        return null;
     }
     public static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<FontFace>> LoadFromDirectory(string directory, bool recursive) {
         System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<FontFace>> result = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<FontFace>>();
