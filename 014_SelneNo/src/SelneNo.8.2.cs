@@ -402,7 +402,7 @@ internal sealed class TiffTileWriter : TiffSubsampledWriter, IChunkedStream {
         }
         int blocksX = width / subsampleHorizontal;
         int blocksY = height / subsampleVertical;
-        return blocksX * blocksY * GetChunkCount();
+        return (long)blocksX * blocksY * GetChunkCount();
     }
     public long GetOffsetOf(int length) {
         if (!GetUseSubsampling()) {
