@@ -126,7 +126,7 @@ internal sealed class TiledPixelSource : RasterLayout, IChunkedStream
 
         int blocksX = width / SubsamplingX;
         int blocksY = height / SubsamplingY;
-        return blocksX * blocksY * ChunkSize;
+        return (long)blocksX * blocksY * ChunkSize;
     }
 
     /// <summary>
