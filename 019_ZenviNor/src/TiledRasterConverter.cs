@@ -85,6 +85,6 @@ internal sealed class TiledRasterConverter : TiffTileLayout, IByteCodec
 
     public long GetPosition()
     {
-        return tilesAcross * tilesDown * GetBlockSize();
+        return (long)tilesAcross * tilesDown * GetBlockSize();
     }
 }
