@@ -47,7 +47,7 @@ internal class TransparentColorPixelLoader : IPartialArgb32PixelLoader, IScaler
     {
         // Blending is skipped when the colour value is zero or its alpha is zero, so a fully
         // transparent background leaves pixels unchanged.
-        if (ArgbColor*AlphaValue != 0)
+        if (ArgbColor != 0 && AlphaValue != 0)
         {
             for (int i = 0; i < pixels.Length; i++)
             {
