@@ -113,23 +113,27 @@ internal sealed class UnicodeRangeFontResolver : ISettingsMerger
 
   /// <summary>
   /// Returns at most two files: one at a fixed path, then the first match of the first search
-  /// folder that has any. Directory.GetFiles throws if a folder does not exist.
+  /// folder that has any. Missing folders, or a missing environment variable, are skipped.
   /// </summary>
   private static IEnumerable<string> GetDefaultConfigFiles()
   {
     List<string> stringList = new List<string>();
     string environmentVariable = Environment.GetEnvironmentVariable(ResourceStrings2.GetString(-922951743));
+    if (environmentVariable == null)
+      return (IEnumerable<string>) stringList;
     string str = ResourceStrings2.GetString(-922951871);
     string path = Path.Combine(environmentVariable, Path.Combine(ResourceStrings2.GetString(-923709106), str));
     if (File.Exists(path))
       stringList.Add(path);
-    string[] files1 = Directory.GetFiles(Path.Combine(environmentVariable, Path.Combine(ResourceStrings2.GetString(-922951895), ResourceStrings2.GetString(-922951931))), str, SearchOption.AllDirectories);
+    string folder1 = Path.Combine(environmentVariable, Path.Combine(ResourceStrings2.GetString(-922951895), ResourceStrings2.GetString(-922951931)));
+    string[] files1 = Directory.Exists(folder1) ? Directory.GetFiles(folder1, str, SearchOption.AllDirectories) : new string[0];
     if (files1.Length != 0)
     {
       stringList.Add(files1[0]);
       return (IEnumerable<string>) stringList;
     }
-    string[] files2 = Directory.GetFiles(Path.Combine(environmentVariable, Path.Combine(ResourceStrings2.GetString(-922951895), ResourceStrings2.GetString(-922951917))), str, SearchOption.AllDirectories);
+    string folder2 = Path.Combine(environmentVariable, Path.Combine(ResourceStrings2.GetString(-922951895), ResourceStrings2.GetString(-922951917)));
+    string[] files2 = Directory.Exists(folder2) ? Directory.GetFiles(folder2, str, SearchOption.AllDirectories) : new string[0];
     if (files2.Length != 0)
     {
       stringList.Add(files2[0]);
@@ -145,7 +149,7 @@ internal sealed class UnicodeRangeFontResolver : ISettingsMerger
     {
       // Whitespace never counts as missing. A code point is missing when the font lookup returns
       // 0.
-      if (!char.IsWhiteSpace(char.ConvertFromUtf32(codePoint)[0]) && ((IntegerKey) font.GetPalette().__n72af7fea9d69a6a38b8f40b9(codePoint)).GetValue() == 0)
+      if (!(codePoint <= 0xFFFF && char.IsWhiteSpace((char) codePoint)) && ((IntegerKey) font.GetPalette().__n72af7fea9d69a6a38b8f40b9(codePoint)).GetValue() == 0)
         missing.Add(codePoint);
     }
     return missing;
@@ -156,9 +160,8 @@ internal sealed class UnicodeRangeFontResolver : ISettingsMerger
     List<int> intList = new List<int>();
     for (int index = 0; index < text.Length; ++index)
     {
-      // A surrogate pair becomes one code point. A trailing lone high surrogate is kept as its raw
-      // value.
-      if (char.IsHighSurrogate(text[index]) && index + 1 < text.Length)
+      // A surrogate pair becomes one code point. A lone surrogate is kept as its raw value.
+      if (char.IsHighSurrogate(text[index]) && index + 1 < text.Length && char.IsLowSurrogate(text[index + 1]))
       {
         intList.Add(char.ConvertToUtf32(text[index], text[checked (index + 1)]));
         checked { ++index; }
