@@ -20,7 +20,7 @@ internal sealed class YcckConverter : PartialPixelLoader5 {
     /// </summary>
     protected override void ConvertRow(byte[] source, byte[] destination) {
         int count = 0;
-        if (source.Length % 3 != 0 && destination.Length % 4 != 0) throw new UnsupportedFormatException();
+        if (source.Length % 3 != 0) throw new UnsupportedFormatException();
         float[] rgb = new float[3];
         float[] cmyk = new float[4];
         for (int index = 0; index < source.Length; index += 3) {
