@@ -41,7 +41,7 @@ internal sealed class YcckConverter : JpegPixelLoader
     protected override void ConvertBytes(byte[] source, byte[] target)
     {
         int index = 0;
-        if (source.Length % 3 != 0 && target.Length % 4 != 0)
+        if (source.Length % 3 != 0)
             throw new ImageDecodeException2();
         double[] rgb = new double[3];
         double[] cmyk = new double[4];
