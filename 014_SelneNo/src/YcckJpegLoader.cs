@@ -27,7 +27,7 @@ internal sealed class YcckJpegLoader : JpegPixelLoader
 	protected override void ConvertRow(byte[] source, byte[] destination)
 	{
 		int offset = 0;
-		if (source.Length % 3 != 0 && destination.Length % 4 != 0)
+		if (source.Length % 3 != 0)
 		{
 			throw new ProcessingException4();
 		}
