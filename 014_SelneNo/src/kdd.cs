@@ -296,7 +296,7 @@ internal class BackgroundBlendLoader : IPartialArgb32PixelLoader, INormalizer
     {
         // Blending runs only when both the background colour and its alpha are nonzero. Otherwise
         // pixels pass through unchanged.
-        if (argb * alpha != 0)
+        if (argb != 0 && alpha != 0)
         {
             {
                 int i = 0;
