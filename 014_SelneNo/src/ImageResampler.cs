@@ -1,37 +1,5 @@
 internal static class ImageResampler
 {
-    private static readonly double[,] lanczosKernel;
-
-    /// <summary>
-    /// Precomputes a 7x7 separable Lanczos kernel (a = 3) for integer offsets -3..3, stored at
-    /// offset + 3. The centre weight is 1.
-    /// </summary>
-    static ImageResampler()
-    {
-        lanczosKernel = new double[7, 7];
-        for (int a = -3; a <= 3; a++)
-        {
-            for (int b = -3; b <= 3; b++)
-            {
-                double c = 1d;
-                if (a != 0)
-                {
-                    // L(x) = 3·sin(πx)·sin(πx/3) / (π²x²), where 9.8696... is π².
-                    c = 3d * System.Math.Sin(a * 3.141592653589793) * System.Math.Sin(a * 3.141592653589793 / 3d) / (9.869604401089358 * a * a);
-                }
-
-                double g = 1d;
-                if (b != 0)
-                {
-                    g = 3d * System.Math.Sin(b * 3.141592653589793) * System.Math.Sin(b * 3.141592653589793 / 3d) / (9.869604401089358 * b * b);
-                }
-
-                double l = c * g;
-                lanczosKernel[a + 3, b + 3] = l;
-            }
-        }
-    }
-
     public static void ResizeCachedImage(SelneNo.RasterCachedImage image, int newWidth, int newHeight, SelneNo.ImageResizeSettings settings)
     {
         // Arguments go to the invoker positionally, in the order image, width, height, settings.
@@ -141,6 +109,22 @@ internal static class ImageResampler
         return result;
     }
 
+    private static double LanczosWeight(double x)
+    {
+        if (x == 0)
+        {
+            return 1d;
+        }
+
+        if (x <= -3 || x >= 3)
+        {
+            return 0d;
+        }
+
+        double px = System.Math.PI * x;
+        return 3d * System.Math.Sin(px) * System.Math.Sin(px / 3d) / (px * px);
+    }
+
     private static System.Drawing.Color[] LanczosResample(System.Drawing.Color[] pixels, int sourceWidth, int sourceHeight, int targetWidth, int targetHeight)
     {
         if (pixels == null)
@@ -161,6 +145,12 @@ internal static class ImageResampler
         double scaleY = (double)targetHeight / (double)sourceHeight;
         double inverseScaleX = 1d / scaleX;
         double inverseScaleY = 1d / scaleY;
+        // When shrinking, the kernel is stretched by the scale factor so that it also filters out
+        // detail.
+        double supportX = System.Math.Max(1d, inverseScaleX);
+        double supportY = System.Math.Max(1d, inverseScaleY);
+        int radiusX = (int)System.Math.Ceiling(3 * supportX);
+        int radiusY = (int)System.Math.Ceiling(3 * supportY);
         // Sums are indexed [y, x] while the loops run x outer and y inner.
         double[,] redSums = new double[targetHeight, targetWidth];
         double[,] greenSums = new double[targetHeight, targetWidth];
@@ -173,9 +163,9 @@ internal static class ImageResampler
             {
                 int centerX = (int)(inverseScaleX * (x + 0.5));
                 int centerY = (int)(inverseScaleY * (y + 0.5));
-                for (int offsetX = -3; offsetX <= 3; offsetX++)
+                for (int offsetX = -radiusX; offsetX <= radiusX; offsetX++)
                 {
-                    for (int offsetY = -3; offsetY <= 3; offsetY++)
+                    for (int offsetY = -radiusY; offsetY <= radiusY; offsetY++)
                     {
                         int sampleX = centerX + offsetX;
                         int sampleY = centerY + offsetY;
@@ -184,7 +174,8 @@ internal static class ImageResampler
                         // of clamping coordinates.
                         if (sampleX >= 0 && sampleX < sourceWidth && sampleY >= 0 && sampleY < sourceHeight)
                         {
-                            double weight = lanczosKernel[offsetX + 3, offsetY + 3];
+                            double weight = LanczosWeight((sampleX + 0.5 - (inverseScaleX * (x + 0.5))) / supportX)
+                                * LanczosWeight((sampleY + 0.5 - (inverseScaleY * (y + 0.5))) / supportY);
                             weightSums[y, x] += weight;
                             int argb = pixels[sampleX + sampleY * sourceWidth].ToArgb();
                             // Unpacks the A, R, G, B bytes from the 32-bit ARGB value.
