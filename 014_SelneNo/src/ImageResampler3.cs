@@ -7,37 +7,6 @@ using System.Drawing;
 internal static class ImageResampler3
 {
     /// <summary>
-    /// The Lanczos kernel weights for offsets from -3 to 3.
-    /// </summary>
-    private static readonly double[,] LanczosKernel;
-
-    /// <summary>
-    /// Initializes static members of the <see cref="ImageResampler3"/> class.
-    /// </summary>
-    static ImageResampler3()
-    {
-        LanczosKernel = new double[7, 7];
-        for (int i = -3; i <= 3; i++)
-        {
-            for (int j = -3; j <= 3; j++)
-            {
-                double weightX = 1;
-                if (i != 0)
-                {
-                    weightX = 3 * Math.Sin(i * Math.PI) * Math.Sin(i * Math.PI / 3) / (9.8696044010893586 * i * i);
-                }
-                double weightY = 1;
-                if (j != 0)
-                {
-                    weightY = 3 * Math.Sin(j * Math.PI) * Math.Sin(j * Math.PI / 3) / (9.8696044010893586 * j * j);
-                }
-                double weight = weightX * weightY;
-                LanczosKernel[i + 3, j + 3] = weight;
-            }
-        }
-    }
-
-    /// <summary>
     /// Resizes the cached image with the specified settings.
     /// </summary>
     /// <param name="rasterImage">The image to resize.</param>
@@ -168,6 +137,22 @@ internal static class ImageResampler3
         return array;
     }
 
+    private static double LanczosWeight(double x)
+    {
+        if (x == 0)
+        {
+            return 1d;
+        }
+
+        if (x <= -3 || x >= 3)
+        {
+            return 0d;
+        }
+
+        double px = Math.PI * x;
+        return 3d * Math.Sin(px) * Math.Sin(px / 3d) / (px * px);
+    }
+
     private static Color[] ResizeLanczos(Color[] pixels, int oldWidth, int oldHeight, int newWidth, int newHeight)
     {
         if (pixels == null)
@@ -182,6 +167,12 @@ internal static class ImageResampler3
         double scaleY = newHeight / (double)oldHeight;
         double stepX = 1 / scaleX;
         double stepY = 1 / scaleY;
+        // When shrinking, the kernel is stretched by the scale factor so that it also filters out
+        // detail.
+        double supportX = Math.Max(1d, stepX);
+        double supportY = Math.Max(1d, stepY);
+        int radiusX = (int)Math.Ceiling(3 * supportX);
+        int radiusY = (int)Math.Ceiling(3 * supportY);
         double[,] redSum = new double[newHeight, newWidth];
         double[,] greenSum = new double[newHeight, newWidth];
         double[,] blueSum = new double[newHeight, newWidth];
@@ -193,15 +184,16 @@ internal static class ImageResampler3
             {
                 int centerX = (int)(stepX * (i + 0.5));
                 int centerY = (int)(stepY * (j + 0.5));
-                for (int k = -3; k <= 3; k++)
+                for (int k = -radiusX; k <= radiusX; k++)
                 {
-                    for (int l = -3; l <= 3; l++)
+                    for (int l = -radiusY; l <= radiusY; l++)
                     {
                         int x = centerX + k;
                         int y = centerY + l;
                         if (x >= 0 && x < oldWidth && y >= 0 && y < oldHeight)
                         {
-                            double weight = LanczosKernel[k + 3, l + 3];
+                            double weight = LanczosWeight((x + 0.5 - (stepX * (i + 0.5))) / supportX)
+                                * LanczosWeight((y + 0.5 - (stepY * (j + 0.5))) / supportY);
                             weightSum[j, i] += weight;
                             int argb = pixels[x + y * oldWidth].ToArgb();
                             byte alpha = (byte)((uint)argb >> 24);
