@@ -8,12 +8,6 @@ using ZenviNor;
 internal static class ImageResampler3
 {
     /// <summary>
-    /// A 7 by 7 table of separable Lanczos weights for offsets -3 to 3 on each axis, filled once by
-    /// the static constructor.
-    /// </summary>
-    private static readonly double[,] LanczosKernel;
-
-    /// <summary>
     /// A transform of zero skips resampling, so only the completion step and the flush run.
     /// </summary>
     public static void DrawBlock(CachedImage3 image, int width, int height, ImageTransform transform)
@@ -174,9 +168,25 @@ internal static class ImageResampler3
         return result;
     }
 
+    private static double LanczosWeight(double x)
+    {
+        if (x == 0)
+        {
+            return 1;
+        }
+
+        if (x <= -3 || x >= 3)
+        {
+            return 0;
+        }
+
+        double px = Math.PI * x;
+        return 3 * Math.Sin(px) * Math.Sin(px / 3d) / (px * px);
+    }
+
     /// <summary>
-    /// Each target pixel is a weighted average of a 7 by 7 source neighbourhood around its mapped
-    /// centre.
+    /// Each target pixel is a weighted average of a 7 by 7 source neighbourhood, wider when
+    /// shrinking, around its mapped centre.
     /// </summary>
     private static Color2[] ResampleLanczos(Color2[] argbData, int sourceWidth, int sourceHeight, int targetWidth, int targetHeight)
     {
@@ -194,6 +204,10 @@ internal static class ImageResampler3
         // if the array is empty.
         double scaleX = (((double)targetWidth / sourceWidth)), scaleY = (((double)targetHeight / sourceHeight));
         double invScaleX = (1.0 / scaleX), invScaleY = (1.0 / scaleY);
+        // When shrinking, the kernel is stretched by the scale factor so that it also filters out
+        // detail.
+        double supportX = Math.Max(1d, invScaleX), supportY = Math.Max(1d, invScaleY);
+        int radiusX = (int)Math.Ceiling(3 * supportX), radiusY = (int)Math.Ceiling(3 * supportY);
         var redSums = new double[targetHeight, targetWidth];
         var greenSums = new double[targetHeight, targetWidth];
         var blueSums = new double[targetHeight, targetWidth];
@@ -207,9 +221,9 @@ internal static class ImageResampler3
                 // source column 7.
                 var centerX = ((int)(invScaleX * (x + 0.5)));
                 var centerY = ((int)(invScaleY * (y + 0.5)));
-                for (var offsetX = -3; offsetX <= 3; offsetX++)
+                for (var offsetX = -radiusX; offsetX <= radiusX; offsetX++)
                 {
-                    for (var offsetY = -3; offsetY <= 3; offsetY++)
+                    for (var offsetY = -radiusY; offsetY <= radiusY; offsetY++)
                     {
                         var sampleX = centerX + offsetX;
                         var sampleY = centerY + offsetY;
@@ -217,7 +231,8 @@ internal static class ImageResampler3
                         // over fewer weights.
                         if (sampleX >= 0 && sampleX < sourceWidth && sampleY >= 0 && sampleY < sourceHeight)
                         {
-                            double weight = LanczosKernel[offsetX + 3, offsetY + 3];
+                            double weight = LanczosWeight((sampleX + 0.5 - (invScaleX * (x + 0.5))) / supportX)
+                                * LanczosWeight((sampleY + 0.5 - (invScaleY * (y + 0.5))) / supportY);
                             weightSums[y, x] += weight;
                             // Channels are split from the packed ARGB value, alpha in the top
                             // byte.
@@ -341,34 +356,6 @@ internal static class ImageResampler3
         public void FillRegion(Rectangle area, int[] pixels, Point source, Point destination)
         {
             session.WriteRegion(pixels, area, source, destination);
-        }
-    }
-
-    static ImageResampler3()
-    {
-        // The weight is sinc(j)·sinc(j/3) per axis with window 3; the zero offset uses the limit
-        // value 1.
-        LanczosKernel = new double[7, 7];
-        for (var j = -3; j <= 3; j++)
-        {
-            for (var k = -3; k <= 3; k++)
-            {
-                var yf = 1.0;
-                if (j != 0)
-                {
-                    // For whole j, sin(jπ) is zero only in exact maths; in floating point it
-                    // leaves tiny residues, so off-centre weights are near zero.
-                    yf = (3 * Math.Sin(j * Math.PI) * Math.Sin(j * Math.PI / 3)) / ((Math.PI * Math.PI) * j * j);
-                }
-
-                var zf = 1.0;
-                if (k != 0)
-                {
-                    zf = (3 * Math.Sin(k * Math.PI) * Math.Sin(k * Math.PI / 3)) / ((Math.PI * Math.PI) * k * k);
-                }
-
-                LanczosKernel[j + 3, k + 3] = yf * zf;
-            }
         }
     }
 }
