@@ -677,10 +677,10 @@ internal sealed class JpegImage : CachedImage3
     internal static byte[] BuildExifSegment(ExifBlockBuilder exifProfile)
     {
         byte[] data = exifProfile.BuildExifBytes();
-        // 65528 leaves room for the 8 bytes counted in the length field (2 length bytes plus the
+        // 65527 leaves room for the 8 bytes counted in the length field (2 length bytes plus the
         // 6-byte Exif header), so the total stays within the 65535 limit of an unsigned 16-bit
         // segment length.
-        if (data.Length > 65528)
+        if (data.Length > 65527)
         {
             throw new ZenviNor.CadExceptions.ImageFormats.JpegException(ResourceStrings2.GetString(-923680450));
         }
@@ -1269,14 +1269,18 @@ internal sealed class JpegImage : CachedImage3
         }
 
         byte[] data = System.Text.Encoding.UTF8.GetBytes(comment);
+        if (data.Length > 65533)
+        {
+            throw new ZenviNor.CadExceptions.ImageFormats.JpegException("The image comment does not fit in one comment segment.");
+        }
         byte[] segment;
         using (StreamContainer buffer = new StreamContainer(new MemoryStream(), true))
         {
             TiffDataWriter writer = new TiffDataWriter(buffer);
             byte[] signature = { 0xFF, 0xFE };
             writer.Write(signature);
-            // The length covers the 2 length bytes and the UTF-8 bytes, not the marker; there is
-            // no size check, so a comment over 65533 encoded bytes wraps the ushort.
+            // The length covers the 2 length bytes and the UTF-8 bytes, not the marker; comments
+            // over 65533 encoded bytes are rejected above.
             writer.WriteUShort((ushort)(data.Length + 2));
             writer.Write(data);
             segment = buffer.ToBytes();
