@@ -967,7 +967,7 @@ internal sealed class JpegImage : RasterCachedImage
         var data = exif.SerializeExifData();
         // The length field is a 16-bit value that also counts its own two bytes and the
         // identifier. The body must therefore stay near 64 KB.
-        if (data.Length > 65528)
+        if (data.Length > 65527)
             throw new
                 Aspose.PSD.CoreExceptions.
                 ImageFormats.
@@ -2548,6 +2548,12 @@ internal sealed class JpegImage : RasterCachedImage
                     UTF8.
                     GetBytes(
                         comment);
+        if (commentBytes.Length > 65533)
+            throw new
+                Aspose.PSD.CoreExceptions.
+                ImageFormats.
+                JpegException(
+                    "The image comment does not fit in one comment segment.");
         byte[]
             bytes;
         using (
