@@ -684,7 +684,7 @@ internal sealed class TiffIfdParser
 		uint numerator = ReadUInt32(reader, isBigEndian);
 		uint denominator = ReadUInt32(reader, isBigEndian);
 		// A zero denominator yields 0 instead of throwing.
-		return denominator != 0u ? numerator / denominator : 0u;
+		return denominator != 0u ? (double)numerator / denominator : 0.0;
 	}
 	public int GetWidth()
 	{
