@@ -425,7 +425,7 @@ internal sealed class PairAdjustmentReader
             table = new System.Collections.Generic.Dictionary<uint, int>();
             // The delta format sets the bits per value as 2 to that power. A format value of 2
             // gives 4-bit values, 4 per 16-bit word and a mask of 15. Values are taken from the
-            // low bits of each word first.
+            // high bits of each word first and are signed.
             int bits = (int)System.Math.Pow(2, (int)deltaFormat);
             int valuesPerWord = 16 / bits;
             int mask = (int)(System.Math.Pow(2, bits) - 1);
@@ -437,7 +437,11 @@ internal sealed class PairAdjustmentReader
                 // Because of the do-while, at least one word is always read.
                 for (int i = 0; i < valuesPerWord && table.Count <= (endSize - startSize); i++)
                 {
-                    int delta = (int)((word >> (i * bits)) & mask);
+                    int delta = (int)((word >> (16 - bits * (i + 1))) & mask);
+                    if (delta > (mask >> 1))
+                    {
+                        delta -= mask + 1;
+                    }
                     table.Add(size++, delta);
                 }
             }
