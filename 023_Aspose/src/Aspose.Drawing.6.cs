@@ -98,8 +98,8 @@ internal sealed partial class ContextualShaper
 
     /// <summary>
     /// Only a two-glyph ligature returns a single index with consumed 2. The pair is then merged
-    /// into the first glyph and the second is removed. The loop then moves past the merged glyph
-    /// without checking it again.
+    /// into the first glyph and the second is removed. The merged glyph is then checked again
+    /// with its new neighbour.
     /// </summary>
     private static void ApplyChainSubstitutions(List<Glyph> glyphs, DocumentHost host)
     {
@@ -111,6 +111,7 @@ internal sealed partial class ContextualShaper
             {
                 glyphs[h].SetGlyphIndex(array[0]);
                 glyphs.RemoveAt(h + 1);
+                h--;
                 continue;
             }
 
