@@ -6,32 +6,6 @@ internal static class ColorResampler
 {
     private const double PiSquared = 9.869604401089358;
 
-    private static readonly double[,] LanczosWeights;
-
-    static ColorResampler()
-    {
-        LanczosWeights = new double[7, 7];
-        for (int x = -3; x <= 3; x++)
-        {
-            for (int y = -3; y <= 3; y++)
-            {
-                double weightX = 1d;
-                if (x != 0)
-                {
-                    weightX = 3d * Math.Sin(x * Math.PI) * Math.Sin(x * Math.PI / 3d) / (PiSquared * x * x);
-                }
-
-                double weightY = 1d;
-                if (y != 0)
-                {
-                    weightY = 3d * Math.Sin(y * Math.PI) * Math.Sin(y * Math.PI / 3d) / (PiSquared * y * y);
-                }
-
-                LanczosWeights[x + 3, y + 3] = weightX * weightY;
-            }
-        }
-    }
-
     public static void ResizeCachedImage(RasterCachedImage image, int newWidth, int newHeight, ResizeType resizeType)
     {
         object[] args = new object[4];
@@ -134,6 +108,21 @@ internal static class ColorResampler
         return result;
     }
 
+    private static double LanczosWeight(double x)
+    {
+        if (x == 0)
+        {
+            return 1d;
+        }
+
+        if (x <= -3 || x >= 3)
+        {
+            return 0d;
+        }
+
+        return 3d * Math.Sin(x * Math.PI) * Math.Sin(x * Math.PI / 3d) / (PiSquared * x * x);
+    }
+
     private static Color[] LanczosResample(Color[] colors, int width, int height, int newWidth, int newHeight)
     {
         if (colors == null)
@@ -151,6 +140,13 @@ internal static class ColorResampler
         double invScaleX = 1d / scaleX;
         double invScaleY = 1d / scaleY;
 
+        // When shrinking, the kernel is stretched by the scale factor so that it also filters out
+        // detail.
+        double supportX = Math.Max(1d, invScaleX);
+        double supportY = Math.Max(1d, invScaleY);
+        int radiusX = (int)Math.Ceiling(3 * supportX);
+        int radiusY = (int)Math.Ceiling(3 * supportY);
+
         double[,] red = new double[newHeight, newWidth];
         double[,] green = new double[newHeight, newWidth];
         double[,] blue = new double[newHeight, newWidth];
@@ -164,15 +160,16 @@ internal static class ColorResampler
                 int centerX = (int)(invScaleX * (x + 0.5));
                 int centerY = (int)(invScaleY * (y + 0.5));
 
-                for (int dx = -3; dx <= 3; dx++)
+                for (int dx = -radiusX; dx <= radiusX; dx++)
                 {
-                    for (int dy = -3; dy <= 3; dy++)
+                    for (int dy = -radiusY; dy <= radiusY; dy++)
                     {
                         int sourceX = centerX + dx;
                         int sourceY = centerY + dy;
                         if (sourceX >= 0 && sourceX < width && sourceY >= 0 && sourceY < height)
                         {
-                            double weight = LanczosWeights[dx + 3, dy + 3];
+                            double weight = LanczosWeight((sourceX + 0.5 - (invScaleX * (x + 0.5))) / supportX)
+                                * LanczosWeight((sourceY + 0.5 - (invScaleY * (y + 0.5))) / supportY);
                             weights[y, x] += weight;
 
                             uint argb = (uint)colors[sourceX + sourceY * width].ToArgb();
