@@ -205,7 +205,7 @@ internal sealed partial class ConvolutionFilter4 : PixelBufferSource, IBitmapFil
     {
         int removeIndex = y - r;
         int addIndex = y + r;
-        int addRowBase = addIndex * width;
+        int addRowBase = (addIndex + 1) * width;
 
         var reuse = rows[removeIndex];
         rows[removeIndex] = null;
