@@ -1168,7 +1168,7 @@ internal sealed class GifImage : ImageBase2, IImageContainer, IImageContainer2, 
         {
             if (blocks[index] is GifTerminator)
             {
-                List<int> pending = new List<int>();
+                List<int> pending = new List<int> { index };
                 int next;
                 for (next = index + 1; next < blocks.Count; next++)
                 {
@@ -1179,6 +1179,7 @@ internal sealed class GifImage : ImageBase2, IImageContainer, IImageContainer2, 
                     }
                     else if (nextBlock is GifFrame || nextBlock is GifPlainTextBlock)
                     {
+                        pending.RemoveAt(pending.Count - 1);
                         indicesToRemove.AddRange(pending);
                         index = next;
                         break;
