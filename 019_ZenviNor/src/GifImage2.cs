@@ -1077,7 +1077,7 @@ internal sealed partial class GifImage2 : CompositeLayer, IRenderableEntity, ISc
 
     /// <summary>
     /// Removes surplus graphic control extensions. In a run of extensions before a frame or a
-    /// PrintStyleRecord, the first one is kept and every later one in the run is removed.
+    /// PrintStyleRecord, the last one is kept and every earlier one in the run is removed.
     /// Extensions that no frame follows are never removed.
     /// </summary>
     internal void RemoveOrphanBlocksCore()
@@ -1091,7 +1091,7 @@ internal sealed partial class GifImage2 : CompositeLayer, IRenderableEntity, ISc
                 continue;
             }
 
-            var pending = new List<int>();
+            var pending = new List<int> { i };
             int next = i + 1;
             // Scans forward from the extension at i, collecting further extensions as candidates.
             // These only become removals once a frame or print-style block ends the run.
@@ -1104,6 +1104,7 @@ internal sealed partial class GifImage2 : CompositeLayer, IRenderableEntity, ISc
                 }
                 else if (block is GifImage || block is PrintStyleRecord)
                 {
+                    pending.RemoveAt(pending.Count - 1);
                     toRemove.AddRange(pending);
                     // Jumps i to the terminating block, so the loop's i++ resumes scanning after
                     // it.
