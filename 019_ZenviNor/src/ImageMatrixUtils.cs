@@ -92,7 +92,7 @@ internal sealed class ImageMatrixUtils
             bordered[i] = TrimRows(img[i], width);
         }
 
-        return ComposeArgb(img[0], img[1], img[2], img[3], out n);
+        return ComposeArgb(bordered[0], bordered[1], bordered[2], bordered[3], out n);
     }
 
     /// <summary>
