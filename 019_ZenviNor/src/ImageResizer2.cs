@@ -4,32 +4,6 @@ using ZenviNor;
 /// <summary>Scaling filter</summary>
 internal static class ImageResizer2
 {
-    private static readonly double[,] lanczosKernel;
-
-    /// <summary>
-    /// Lanczos kernel with a = 3, computed once for integer offsets −3..3 on each axis, as a 7×7
-    /// product of 1D weights. Index [x+3, y+3] holds offset (x, y).
-    /// </summary>
-    static ImageResizer2() {
-        lanczosKernel = new double[7, 7];
-        for (int x = -3; x <= 3; x++)
-        {
-            for (int y = -3; y <= 3; y++)
-            {
-                double kernelX = 1; //< sinc(0) =1
-                if (x != 0)
-                    kernelX = (3.0 * Math.Sin(Math.PI * x) * Math.Sin((Math.PI * x / 3.0)) / (Math.PI * Math.PI * x * x));
-
-                double kernelY = 1;
-                if (y != 0)
-                    kernelY = (3.0 * Math.Sin(Math.PI * y) * Math.Sin((Math.PI * y / 3.0)) / (Math.PI * Math.PI * y * y));
-
-                double weight = (kernelX * kernelY);
-                lanczosKernel[x + 3, y + 3] = weight;
-            }
-        }
-    }
-
     /// <summary>Performs the resizing of the existing raster data to preferred one.</summary>
     /// <param name="data"> Raster data, one value encodes one pixel in ARGB format, natural order of pixels.</param>
     /// <param name="width">The original image width.</param>
@@ -118,6 +92,15 @@ internal static class ImageResizer2
         return result;
     }
 
+    private static double LanczosWeight(double x) {
+        if (x == 0)
+            return 1;
+        if (x <= -3 || x >= 3)
+            return 0;
+        double px = Math.PI * x;
+        return 3 * Math.Sin(px) * Math.Sin(px / 3d) / (px * px);
+    }
+
     private static Color2[] LanczosResample(Color2[] data, int width, int height, int newWidth, int newHeight) {
         if (data == null)
             throw new ArgumentNullException("data");
@@ -128,6 +111,9 @@ internal static class ImageResizer2
 
         double scaleX = newWidth / (double) width, scaleY = newHeight / (double) height;
         double inverseScaleX = 1 / scaleX, inverseScaleY = 1 / scaleY;
+        // When shrinking, the kernel is stretched by the scale factor so that it also filters out detail.
+        double supportX = Math.Max(1d, inverseScaleX), supportY = Math.Max(1d, inverseScaleY);
+        int radiusX = (int) Math.Ceiling(3 * supportX), radiusY = (int) Math.Ceiling(3 * supportY);
 
         double[,] redSum, greenSum, blueSum, alphaSum, weightSum;
 
@@ -144,16 +130,17 @@ internal static class ImageResizer2
                 // Maps the destination pixel centre back to the source. With scale 2, x = 3 gives
                 // (int)(0.5 × 3.5) = 1.
                 int sourceX = (int) (inverseScaleX * (x + .5)), sourceY = (int) (inverseScaleY * (y + .5));
-                for (int dx = -3; dx <= 3; dx++)
+                for (int dx = -radiusX; dx <= radiusX; dx++)
                 {
-                    for (int dy = -3; dy <= 3; dy++)
+                    for (int dy = -radiusY; dy <= radiusY; dy++)
                     {
                         int px = sourceX + dx, py = sourceY + dy;
                         // Samples outside the image are skipped, and the weight sum only counts
                         // the samples used, so edge pixels are normalised by it.
                         if (px >= 0 && px < width && py >= 0 && py < height)
                         {
-                            double weight = lanczosKernel[dx + 3, dy + 3];
+                            double weight = LanczosWeight((px + .5 - inverseScaleX * (x + .5)) / supportX)
+                                * LanczosWeight((py + .5 - inverseScaleY * (y + .5)) / supportY);
                             weightSum[y, x] += weight;
                             // Shifts and casts split ARGB into its bytes; the cast keeps only the
                             // low byte.
