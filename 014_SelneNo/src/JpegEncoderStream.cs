@@ -105,6 +105,8 @@ internal sealed partial class JpegEncoderStream : JpegStreamReader
                         case (hmr)18:
                               this.WriteEndOfImage(out data, out length);
                               break;
+                        default:
+                              return;
                   }
                   if (length != 0L)
                   {
@@ -202,6 +204,7 @@ internal sealed partial class JpegEncoderStream : JpegStreamReader
             this.state.bcuz()[1] = 217;
             length = 2L;
             data = this.state.bcuz();
+            this.stage += 1;
       }
 
       private void WriteQuantizationTable(byte index, out byte[] data, out long length)
