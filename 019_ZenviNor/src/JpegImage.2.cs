@@ -405,7 +405,7 @@ internal static byte[] BuildSegment(ExifData exif)
 byte[] data=exif.Serialize();
 // The written length counts the two length bytes plus the six-byte header. For example, 100 bytes
 // of serialized data gives a length of 108.
-bool tooLarge=data.Length>65528;
+bool tooLarge=data.Length>65527;
 if(tooLarge){
 throw new JpegException(ResourceStrings.GetString(1778437474));
 }
@@ -1031,6 +1031,9 @@ private static void WriteComment(StreamContainer output, string comment)
     else
     {
         var bytes=System.Text.Encoding.UTF8.GetBytes(comment);
+        if(bytes.Length>65533){
+        throw new JpegException("The image comment does not fit in one comment segment.");
+        }
         byte[] segment;
         using(var container = new StreamContainer(new MemoryStream(),true)){
         JpegMarkerWriter writer=new JpegMarkerWriter(container);
