@@ -62,7 +62,7 @@ internal sealed class JpegSegmentWriter : InputReader
 			Buffer.Position = 0L;
 		}
 		// False only when GetNextChunk handed back no bytes, which happens when image data has run
-		// out.
+		// out or EOI has been written.
 		return numBytesInChunk > 0;
 	}
 
@@ -71,8 +71,8 @@ internal sealed class JpegSegmentWriter : InputReader
 		nextChunk = null;
 		numBytesInChunk = 0L;
 		// Loops past states that yield nothing, such as absent tables, a zero restart interval or
-		// image data with nothing pending yet, so only the image-data exit can leave with zero
-		// bytes.
+		// image data with nothing pending yet, so only the image-data exit and the state after EOI
+		// can leave with zero bytes.
 		do
 		{
 			switch (segment)
@@ -137,6 +137,8 @@ internal sealed class JpegSegmentWriter : InputReader
 			case SegmentKind.EndOfImage:
 				EOF(out nextChunk, out numBytesInChunk);
 				break;
+			default:
+				return;
 			}
 		}
 		while (numBytesInChunk == 0);
@@ -247,6 +249,8 @@ internal sealed class JpegSegmentWriter : InputReader
 		encoderState.GetSegmentBuffer()[1] = 217;
 		numBytesInChunk = 2L;
 		nextChunk = encoderState.GetSegmentBuffer();
+		// EOI is written once; the state then moves past the last segment, which ends the stream.
+		segment++;
 	}
 
 	private void AcTableGet(byte tableIndex, out byte[] nextChunk, out long numBytesInChunk)
