@@ -113,9 +113,12 @@ internal sealed class KerningReader
 				// last word are ignored.
 				for (int i = 0; i < valuesPerWord && deltas.Count <= (long)(endSize - startSize); i++)
 				{
-					// The mask keeps the raw unsigned bits; no sign extension is applied to the
-					// delta.
-					int delta = (int)((word >> (i * bits)) & mask);
+					// Values are taken from the high bits first and sign-extended.
+					int delta = (int)((word >> (16 - bits * (i + 1))) & mask);
+					if (delta > (mask >> 1))
+					{
+						delta -= mask + 1;
+					}
 					deltas.Add(size++, delta);
 				}
 			}
