@@ -89,9 +89,9 @@ internal sealed partial class KeyedWorkQueue : IPacketSink
                 throw new ArgumentNullException(ResourceStrings2.GetString(-923738722));
             }
 
-            // The index must also be below Count, so copying into an array no larger than the set,
-            // or at an index past the element count, is rejected.
-            if (arrayIndex < 0 || arrayIndex >= array.Length || arrayIndex >= Count)
+            // An index past the end of the array is rejected; the copy itself checks that the
+            // elements fit.
+            if (arrayIndex < 0 || arrayIndex > array.Length)
             {
                 throw new ArgumentOutOfRangeException(ResourceStrings2.GetString(-923738781));
             }
@@ -130,6 +130,7 @@ internal sealed partial class KeyedWorkQueue : IPacketSink
         for (int i = 0; i < num; i++)
         {
             Thread thread = new Thread(WorkerLoop);
+            thread.IsBackground = true;
             workers.Add(thread);
             thread.Start();
         }
@@ -212,7 +213,13 @@ internal sealed partial class KeyedWorkQueue : IPacketSink
                     continue;
                 }
                 
-                command.Reset();
+                try
+                {
+                    command.Reset();
+                }
+                catch (Exception)
+                {
+                }
                 lock (activeRanks)
                 {
                     // Frees the rank so the next job of the same rank can be taken, then signals
