@@ -364,7 +364,7 @@ internal sealed class TiffImageHeader
 	{
 		uint numerator = ReadUInt32(reader, isBigEndian);
 		uint denominator = ReadUInt32(reader, isBigEndian);
-		return (double)(uint)((denominator != 0) ? ((int)(numerator / denominator)) : 0);
+		return (denominator != 0) ? ((double)numerator / denominator) : 0.0;
 	}
 
 	public int GetImageWidth()
