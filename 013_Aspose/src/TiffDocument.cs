@@ -179,9 +179,9 @@ internal sealed class TiffDocument
 	{
 		uint numerator = ReadUInt32(reader, bigEndian);
 		uint denominator = ReadUInt32(reader, bigEndian);
-		// The division is done on integers, so 300/1 gives 300 but 72/100 gives 0; a zero
+		// The division is floating-point, so 300/1 gives 300 and 72/100 gives 0.72; a zero
 		// denominator gives 0.
-		return (denominator != 0) ? (numerator / denominator) : 0u;
+		return (denominator != 0) ? ((double)numerator / denominator) : 0.0;
 	}
 
 	public int Width()
