@@ -132,9 +132,9 @@ internal sealed class TiffImageReader {
     }
     private static double ReadRational(TiffBinaryReader reader, bool bigEndian) {
         uint numerator = TiffImageReader.ReadUInt32(reader, bigEndian), denominator = TiffImageReader.ReadUInt32(reader, bigEndian);
-        // Uses integer division and drops the fraction: 720/10 gives 72, 1/3 gives 0. A zero
-        // denominator gives 0.
-        return (uint)(denominator != 0 ? (int)(numerator / denominator) : 0);
+        // Uses floating-point division: 720/10 gives 72, 1/3 gives 0.333. A zero denominator
+        // gives 0.
+        return denominator != 0 ? (double)numerator / denominator : 0;
     }
     public int GetImageWidth() {
         // A missing or zero width is reported as 100.
