@@ -217,14 +217,14 @@ internal sealed class TiffReader
 
 
 	/// <summary>
-	/// Returns the integer quotient, so 300/1 gives 300 and 7/2 gives 3. A zero denominator gives
-	/// 0.
+	/// Returns the floating-point quotient, so 300/1 gives 300 and 7/2 gives 3.5. A zero denominator
+	/// gives 0.
 	/// </summary>
 	private static double ReadRational(EndianBinaryReader reader, bool littleEdian)
 	{
 		uint numerator = ReadUInt32(reader, littleEdian);
 		uint denominator = ReadUInt32(reader, littleEdian);
-		return (uint) (denominator != 0u ? (int) (numerator / denominator) : 0);
+		return denominator != 0u ? (double) numerator / denominator : 0.0;
 	}
 
 	/// <summary>
