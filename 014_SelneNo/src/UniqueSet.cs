@@ -60,7 +60,7 @@ internal sealed class UniqueSet<T0> : System.Collections.Generic.ICollection<T0>
     public void CopyTo(T0[] array, int arrayIndex)
     {
         if (array == null) throw new System.ArgumentNullException(StringTable.GetString(1522533836));
-        if (arrayIndex < 0 || arrayIndex >= array.Length || arrayIndex >= Count) throw new System.ArgumentOutOfRangeException(StringTable.GetString(1522533809));
+        if (arrayIndex < 0 || arrayIndex > array.Length) throw new System.ArgumentOutOfRangeException(StringTable.GetString(1522533809));
         this.items.Keys.CopyTo(array, arrayIndex);
     }
 
