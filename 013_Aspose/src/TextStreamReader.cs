@@ -17,13 +17,20 @@ internal sealed class TextStreamReader
     {
         // One buffer is reused for every chunk; only the first count bytes are decoded.
         byte[] buffer = new byte[bufferSize];
+        Decoder decoder = encoding.GetDecoder();
+        char[] chars = new char[encoding.GetMaxCharCount(bufferSize)];
         int count;
         // Reading stops when the source returns 0 or less.
         while ((count = source.oziFd(buffer, 0, bufferSize)) > 0)
         {
-            // Each chunk is decoded on its own, so a multi-byte character split across two reads
-            // does not decode correctly.
-            yield return encoding.GetString(buffer, 0, count);
+            // One decoder serves all chunks, so a multi-byte character split across two reads
+            // is completed by the next read.
+            yield return new string(chars, 0, decoder.GetChars(buffer, 0, count, chars, 0));
+        }
+        int charsLeft = decoder.GetChars(buffer, 0, 0, chars, 0, true);
+        if (charsLeft > 0)
+        {
+            yield return new string(chars, 0, charsLeft);
         }
     }
 }
