@@ -19,12 +19,19 @@ internal sealed class TextStreamReader
         // One buffer is reused for every chunk. bufferSize must be positive, since a zero size
         // reads nothing and ends the loop at once.
         byte[] buffer = new byte[bufferSize];
+        Decoder decoder = encoding.GetDecoder();
+        char[] chars = new char[encoding.GetMaxCharCount(bufferSize)];
         int read;
         while ((read = stream.Read(buffer, 0, bufferSize)) > 0)
         {
-            // Each chunk is decoded alone, so a multi-byte character split across two chunks is
-            // decoded wrongly at the border.
-            yield return encoding.GetString(buffer, 0, read);
+            // One decoder serves all chunks, so a multi-byte character split across two chunks is
+            // completed by the next chunk.
+            yield return new string(chars, 0, decoder.GetChars(buffer, 0, read, chars, 0));
+        }
+        int charsLeft = decoder.GetChars(buffer, 0, 0, chars, 0, true);
+        if (charsLeft > 0)
+        {
+            yield return new string(chars, 0, charsLeft);
         }
     }
 }
