@@ -3,7 +3,7 @@ using System.IO;
 
 internal sealed class ValueHelpers
 {
-	public static int CeilDivide(long value, int divisor)
+	public static long CeilDivide(long value, int divisor)
 	{
 		// Rounds up for positive values: 10/4 gives 3. For negative values truncation makes the
 		// increment round toward zero.
@@ -12,10 +12,10 @@ internal sealed class ValueHelpers
 		{
 			result++;
 		}
-		return (int)result;
+		return result;
 	}
 
-	public static int RoundUpToMultiple(long value, int multiple)
+	public static long RoundUpToMultiple(long value, int multiple)
 	{
 		return CeilDivide(value, multiple) * multiple;
 	}
@@ -24,7 +24,7 @@ internal sealed class ValueHelpers
 	{
 		// Pads the stream with SetLength when the aligned position passes its end; e.g. position
 		// 5, alignment 4 moves to 8.
-		long position = (stream.Position + alignment - 1) / alignment * alignment;
+		long position = RoundUpToMultiple(stream.Position, alignment);
 		if (stream.Length < position)
 		{
 			stream.SetLength(position);

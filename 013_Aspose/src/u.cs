@@ -105,18 +105,17 @@ internal sealed class CommonHelpers
     public static bool IsOdd(long value) => (value & 1L) != 0L;
 
     /// <summary>
-    /// Integer ceiling division for a positive divisor: 10 divided by 4 gives 3. The result is cast
-    /// to int, so values above int range are truncated.
+    /// Integer ceiling division for a positive divisor: 10 divided by 4 gives 3.
     /// </summary>
-    public static int DivideRoundUp(long value, int divisor) {
+    public static long DivideRoundUp(long value, int divisor) {
         long num = value / divisor;
         if (value % divisor != 0)
             num++;
 
-        return (int)num;
+        return num;
     }
 
-    public static int RoundUpToMultiple(long value, int multiple) => DivideRoundUp(
+    public static long RoundUpToMultiple(long value, int multiple) => DivideRoundUp(
             value,
             multiple
         )
@@ -128,7 +127,10 @@ internal sealed class CommonHelpers
     /// an alignment of 4 moves to 8.
     /// </summary>
     public static void AlignStreamPosition(Stream stream, int alignment) {
-        long num = (stream.Position + alignment - 1) / alignment * alignment;
+        long num = RoundUpToMultiple(
+            stream.Position,
+            alignment
+        );
 
         if (stream.Length < num)
             stream.SetLength(num);

@@ -103,17 +103,17 @@ internal sealed class GeneralUtils
 	/// <summary>
 	/// Rounds the quotient up for positive values, e.g. 10 divided by 4 gives 3.
 	/// </summary>
-	public static int CeilDivide(long value, int divisor)
+	public static long CeilDivide(long value, int divisor)
 	{
 		long result = value / (long)divisor;
 		if (value % (long)divisor != 0L)
 		{
 			result += 1L;
 		}
-		return (int)result;
+		return result;
 	}
 
-	public static int RoundUpToMultiple(long value, int multiple)
+	public static long RoundUpToMultiple(long value, int multiple)
 	{
 		return GeneralUtils.CeilDivide(value, multiple) * multiple;
 	}
@@ -124,7 +124,7 @@ internal sealed class GeneralUtils
 	/// </summary>
 	public static void AlignStreamPosition(Stream stream, int alignment)
 	{
-		long position = (stream.Position + alignment - 1) / alignment * alignment;
+		long position = GeneralUtils.RoundUpToMultiple(stream.Position, alignment);
 		if (stream.Length < (long)position)
 		{
 			stream.SetLength((long)position);

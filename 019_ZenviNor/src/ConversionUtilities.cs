@@ -126,24 +126,23 @@ internal sealed class ConversionUtilities
 
     /// <summary>
     /// Rounds toward positive for positive values: 10 / 4 gives 3. For negative values the
-    /// increment moves away from zero, so -10 / 4 gives -2. The result is cast to int and can
-    /// overflow for large values.
+    /// increment moves away from zero, so -10 / 4 gives -2.
     /// </summary>
-    public static int DivideRoundUp(long value, int divisor)
+    public static long DivideRoundUp(long value, int divisor)
     {
         long quotient = value / divisor;
         if (value % divisor != 0)
         {
             quotient++;
         }
-        return (int)quotient;
+        return quotient;
     }
 
     /// <summary>
     /// Rounds value up to a multiple of alignment: 10 with alignment 4 gives 12; an already aligned
     /// value is unchanged.
     /// </summary>
-    public static int ComputeAlignedOffset(long value, int alignment)
+    public static long ComputeAlignedOffset(long value, int alignment)
     {
         return DivideRoundUp(value, alignment) * alignment;
     }
@@ -154,7 +153,7 @@ internal sealed class ConversionUtilities
     /// </summary>
     public static void AlignPosition(Stream stream, int alignment)
     {
-        long offset = (stream.Position + alignment - 1) / alignment * alignment;
+        long offset = ComputeAlignedOffset(stream.Position, alignment);
         if (stream.Length < offset)
         {
             stream.SetLength(offset);

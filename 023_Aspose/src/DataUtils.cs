@@ -102,20 +102,19 @@ internal sealed class DataUtils
     }
 
     /// <summary>
-    /// Rounds the quotient up for positive values; for example, 10 divided by 4 gives 3. The result
-    /// is cast to int without any overflow check.
+    /// Rounds the quotient up for positive values; for example, 10 divided by 4 gives 3.
     /// </summary>
-    public static int DivideRoundUp(long value, int divisor)
+    public static long DivideRoundUp(long value, int divisor)
     {
         long result = value / divisor;
         if (value % divisor != 0L)
         {
             result++;
         }
-        return (int)result;
+        return result;
     }
 
-    public static int RoundUpToMultiple(long value, int multiple)
+    public static long RoundUpToMultiple(long value, int multiple)
     {
         return DivideRoundUp(value, multiple) * multiple;
     }
@@ -126,7 +125,7 @@ internal sealed class DataUtils
     /// </summary>
     public static void AlignStream(Stream stream, int alignment)
     {
-        long position = (stream.Position + alignment - 1) / alignment * alignment;
+        long position = RoundUpToMultiple(stream.Position, alignment);
         if (stream.Length < position)
         {
             stream.SetLength(position);
