@@ -235,10 +235,9 @@ internal sealed class TextLayout2
 		if (isFade)
 		{
 			savedState = canvas.Save();
-			RectangleF saved = bounds;
 
 			content = MeasureContent(angle);
-			bounds = saved;
+			bounds = unscaledBounds;
 			// For example, bounds 200 wide and content 100 wide give scaleX = 2, so the text is
 			// drawn twice as wide. An empty content size keeps the scale at 1.
 			if (content.Width > 0f && content.Height > 0f)
