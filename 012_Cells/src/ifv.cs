@@ -117,15 +117,7 @@ internal sealed class LazyNodeAccessor
 
     public INodeWrapper GetTextNode()
     {
-        if (_current == null)
-            _current = _source.GetNext();
-        if (_current is IPdfNode)
-        {
-            IHasHeader node = _current;
-            _current = null;
-            return (INodeWrapper)((IPdfNode)node).Lookup(17, false);
-        }
-        return null;
+        return GetStyleNode();
     }
 }
 
