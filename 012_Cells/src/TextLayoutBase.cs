@@ -338,7 +338,7 @@ internal abstract class TextLayoutBase
 				{
 					inLink = false;
 				}
-				if (match.Groups[2].Success && (underlineAll || inLink))
+				if (match.Groups[2].Success && underlineAll)
 				{
 					token.bggy |= (RunKind)32; // 所有的语句块都下划线
 				}
