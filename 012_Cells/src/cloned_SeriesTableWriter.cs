@@ -393,24 +393,7 @@ internal sealed class SeriesTableWriter
         {
             foreach (Table table in sheet.GetTables())
             {
-                bool matches = false;
-                // A table is refreshed only if it has at least one annotated column and every
-                // annotated column belongs to this run. A single foreign column excludes the
-                // table.
-                foreach (Cell column in table.GetColumns())
-                {
-                    if (column.GetComment() == null)
-                    {
-                        continue;
-                    }
-                    if (column.GetComment().GetIndex() != run.GetId())
-                    {
-                        matches = false;
-                        break;
-                    }
-                    matches = true;
-                }
-                if (!matches)
+                if (!BelongsToRun(table, run))
                 {
                     continue;
                 }
@@ -689,30 +672,36 @@ internal sealed class SeriesTableWriter
         }
     }
 
+    /// <summary>
+    /// A table belongs to a run only if it has at least one annotated column and every annotated
+    /// column belongs to the run. A single foreign column excludes the table.
+    /// </summary>
+    private static bool BelongsToRun(Table table, ContentRun run)
+    {
+        bool matches = false;
+        foreach (Cell column in table.GetColumns())
+        {
+            if (column.GetComment() == null)
+            {
+                continue;
+            }
+            if (column.GetComment().GetIndex() != run.GetId())
+            {
+                return false;
+            }
+            matches = true;
+        }
+        return matches;
+    }
+
     private static ContentRun FindRunAt(ArrayList candidates, Worksheet3 sheet, int row, int column)
     {
         foreach (ContentRun run in candidates)
         {
             foreach (Table table in sheet.GetTables())
             {
-                bool matches = false;
-                foreach (Cell tableColumn in table.GetColumns())
-                {
-                    // Columns with no annotation are skipped, as in RefreshTables. A table matches
-                    // only when it has an annotated column, every annotated column belongs to the
-                    // run and the table contains the start cell.
-                    if (tableColumn.GetComment() == null)
-                    {
-                        continue;
-                    }
-                    if (tableColumn.GetComment().GetIndex() != run.GetId())
-                    {
-                        matches = false;
-                        break;
-                    }
-                    matches = true;
-                }
-                if (matches && table.GetBounds().Contains(row, column))
+                // A table matches only when it belongs to the run and contains the start cell.
+                if (BelongsToRun(table, run) && table.GetBounds().Contains(row, column))
                 {
                     return run;
                 }
