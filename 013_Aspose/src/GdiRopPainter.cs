@@ -162,12 +162,7 @@ internal abstract class GdiRopPainter : h1
         {
             Region visibleRegion = this.GetRenderer().bU3iFd(state);
 
-            // A destination with zero width or height means nothing would be visible.
             var expectValue = Rectangle.Round(this.GetRenderer().bU3iFd(drawRect, state));
-            if (expectValue.Width == 0 || expectValue.Height == 0)
-            {
-                return;
-            }
 
             // Negative offsets are clipped at 0, and the part of the image left of or above the
             // target is skipped.
@@ -187,6 +182,7 @@ internal abstract class GdiRopPainter : h1
                 expectValue.Y = 0;
             }
 
+            // A destination with no width or height left means nothing would be visible.
             if (expectValue.Width <= 0 || expectValue.Height <= 0)
             {
                 return;
