@@ -70,8 +70,8 @@ internal static class XxteaCipher
         {
             throw new ArgumentException();
         }
-        int m = offset + len / 4 * 4;
         int rlen = len / 4;
+        int m = offset + rlen * 4;
         if (retOffset + rlen > ret.Length)
         {
             throw new ArgumentException();
