@@ -204,8 +204,10 @@ internal static class ImageResampler2
       for (int y = 0; y < newHeight; y++)
       {
         // Coordinates of new pixel in the old image
-        int oldXCenter = (int)(xScaleCoeff * (x + 0.5));
-        int oldYCenter = (int)(yScaleCoeff * (y + 0.5));
+        double sourceX = xScaleCoeff * (x + 0.5);
+        double sourceY = yScaleCoeff * (y + 0.5);
+        int oldXCenter = (int)sourceX;
+        int oldYCenter = (int)sourceY;
 
         for (int i = -xRadius; i <= xRadius; i++)
         {
@@ -221,8 +223,8 @@ internal static class ImageResampler2
               continue;
             }
 
-            double value = LanczosKernel((oldX + 0.5 - (xScaleCoeff * (x + 0.5))) / xSupport)
-              * LanczosKernel((oldY + 0.5 - (yScaleCoeff * (y + 0.5))) / ySupport);
+            double value = LanczosKernel((oldX + 0.5 - sourceX) / xSupport)
+              * LanczosKernel((oldY + 0.5 - sourceY) / ySupport);
 
             sumWeights[y, x] += value;
 

@@ -161,8 +161,10 @@ internal static class ImageResampler
         {
             for (int y = 0; y < targetHeight; y++)
             {
-                int centerX = (int)(inverseScaleX * (x + 0.5));
-                int centerY = (int)(inverseScaleY * (y + 0.5));
+                double sourceX = inverseScaleX * (x + 0.5);
+                double sourceY = inverseScaleY * (y + 0.5);
+                int centerX = (int)sourceX;
+                int centerY = (int)sourceY;
                 for (int offsetX = -radiusX; offsetX <= radiusX; offsetX++)
                 {
                     for (int offsetY = -radiusY; offsetY <= radiusY; offsetY++)
@@ -174,8 +176,8 @@ internal static class ImageResampler
                         // of clamping coordinates.
                         if (sampleX >= 0 && sampleX < sourceWidth && sampleY >= 0 && sampleY < sourceHeight)
                         {
-                            double weight = LanczosWeight((sampleX + 0.5 - (inverseScaleX * (x + 0.5))) / supportX)
-                                * LanczosWeight((sampleY + 0.5 - (inverseScaleY * (y + 0.5))) / supportY);
+                            double weight = LanczosWeight((sampleX + 0.5 - sourceX) / supportX)
+                                * LanczosWeight((sampleY + 0.5 - sourceY) / supportY);
                             weightSums[y, x] += weight;
                             int argb = pixels[sampleX + sampleY * sourceWidth].ToArgb();
                             // Unpacks the A, R, G, B bytes from the 32-bit ARGB value.

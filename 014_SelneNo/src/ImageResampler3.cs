@@ -182,8 +182,10 @@ internal static class ImageResampler3
         {
             for (int j = 0; j < newHeight; j++)
             {
-                int centerX = (int)(stepX * (i + 0.5));
-                int centerY = (int)(stepY * (j + 0.5));
+                double sourceX = stepX * (i + 0.5);
+                double sourceY = stepY * (j + 0.5);
+                int centerX = (int)sourceX;
+                int centerY = (int)sourceY;
                 for (int k = -radiusX; k <= radiusX; k++)
                 {
                     for (int l = -radiusY; l <= radiusY; l++)
@@ -192,8 +194,8 @@ internal static class ImageResampler3
                         int y = centerY + l;
                         if (x >= 0 && x < oldWidth && y >= 0 && y < oldHeight)
                         {
-                            double weight = LanczosWeight((x + 0.5 - (stepX * (i + 0.5))) / supportX)
-                                * LanczosWeight((y + 0.5 - (stepY * (j + 0.5))) / supportY);
+                            double weight = LanczosWeight((x + 0.5 - sourceX) / supportX)
+                                * LanczosWeight((y + 0.5 - sourceY) / supportY);
                             weightSum[j, i] += weight;
                             int argb = pixels[x + y * oldWidth].ToArgb();
                             byte alpha = (byte)((uint)argb >> 24);

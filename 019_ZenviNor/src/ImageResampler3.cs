@@ -219,8 +219,10 @@ internal static class ImageResampler3
             {
                 // The pixel centre maps back to the source; with invScaleX 2, target x 3 maps to
                 // source column 7.
-                var centerX = ((int)(invScaleX * (x + 0.5)));
-                var centerY = ((int)(invScaleY * (y + 0.5)));
+                var sourceX = invScaleX * (x + 0.5);
+                var sourceY = invScaleY * (y + 0.5);
+                var centerX = ((int)sourceX);
+                var centerY = ((int)sourceY);
                 for (var offsetX = -radiusX; offsetX <= radiusX; offsetX++)
                 {
                     for (var offsetY = -radiusY; offsetY <= radiusY; offsetY++)
@@ -231,8 +233,8 @@ internal static class ImageResampler3
                         // over fewer weights.
                         if (sampleX >= 0 && sampleX < sourceWidth && sampleY >= 0 && sampleY < sourceHeight)
                         {
-                            double weight = LanczosWeight((sampleX + 0.5 - (invScaleX * (x + 0.5))) / supportX)
-                                * LanczosWeight((sampleY + 0.5 - (invScaleY * (y + 0.5))) / supportY);
+                            double weight = LanczosWeight((sampleX + 0.5 - sourceX) / supportX)
+                                * LanczosWeight((sampleY + 0.5 - sourceY) / supportY);
                             weightSums[y, x] += weight;
                             // Channels are split from the packed ARGB value, alpha in the top
                             // byte.

@@ -129,7 +129,8 @@ internal static class ImageResizer2
             {
                 // Maps the destination pixel centre back to the source. With scale 2, x = 3 gives
                 // (int)(0.5 × 3.5) = 1.
-                int sourceX = (int) (inverseScaleX * (x + .5)), sourceY = (int) (inverseScaleY * (y + .5));
+                double mappedX = inverseScaleX * (x + .5), mappedY = inverseScaleY * (y + .5);
+                int sourceX = (int) mappedX, sourceY = (int) mappedY;
                 for (int dx = -radiusX; dx <= radiusX; dx++)
                 {
                     for (int dy = -radiusY; dy <= radiusY; dy++)
@@ -139,8 +140,8 @@ internal static class ImageResizer2
                         // the samples used, so edge pixels are normalised by it.
                         if (px >= 0 && px < width && py >= 0 && py < height)
                         {
-                            double weight = LanczosWeight((px + .5 - inverseScaleX * (x + .5)) / supportX)
-                                * LanczosWeight((py + .5 - inverseScaleY * (y + .5)) / supportY);
+                            double weight = LanczosWeight((px + .5 - mappedX) / supportX)
+                                * LanczosWeight((py + .5 - mappedY) / supportY);
                             weightSum[y, x] += weight;
                             // Shifts and casts split ARGB into its bytes; the cast keeps only the
                             // low byte.

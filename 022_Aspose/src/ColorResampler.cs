@@ -157,8 +157,10 @@ internal static class ColorResampler
         {
             for (int y = 0; y < newHeight; y++)
             {
-                int centerX = (int)(invScaleX * (x + 0.5));
-                int centerY = (int)(invScaleY * (y + 0.5));
+                double mappedX = invScaleX * (x + 0.5);
+                double mappedY = invScaleY * (y + 0.5);
+                int centerX = (int)mappedX;
+                int centerY = (int)mappedY;
 
                 for (int dx = -radiusX; dx <= radiusX; dx++)
                 {
@@ -168,8 +170,8 @@ internal static class ColorResampler
                         int sourceY = centerY + dy;
                         if (sourceX >= 0 && sourceX < width && sourceY >= 0 && sourceY < height)
                         {
-                            double weight = LanczosWeight((sourceX + 0.5 - (invScaleX * (x + 0.5))) / supportX)
-                                * LanczosWeight((sourceY + 0.5 - (invScaleY * (y + 0.5))) / supportY);
+                            double weight = LanczosWeight((sourceX + 0.5 - mappedX) / supportX)
+                                * LanczosWeight((sourceY + 0.5 - mappedY) / supportY);
                             weights[y, x] += weight;
 
                             uint argb = (uint)colors[sourceX + sourceY * width].ToArgb();
