@@ -32,8 +32,14 @@ internal abstract class NodeProcessorBase : NodeProcessor
 
             PaletteImage palette = (PaletteImage)image;
             this.BeginItem(key, palette);
-            raster = this.CreateReader(options, sourceRegion, palette);
-            this.EndItem(key, palette);
+            try
+            {
+                raster = this.CreateReader(options, sourceRegion, palette);
+            }
+            finally
+            {
+                this.EndItem(key, palette);
+            }
         }
         else if (options.IsDirty && (image is IVersionInfo))
         {
@@ -47,14 +53,20 @@ internal abstract class NodeProcessorBase : NodeProcessor
         try
         {
             this.BeginItem(key, raster);
-            // The full-region value stands for the whole raster and is replaced by its bounds.
-            if (region == this.GetFullRegion())
+            try
             {
-                region = raster.Bounds();
-            }
+                // The full-region value stands for the whole raster and is replaced by its bounds.
+                if (region == this.GetFullRegion())
+                {
+                    region = raster.Bounds();
+                }
 
-            this.ProcessImage(key, raster, stream, options, region);
-            this.EndItem(key, raster);
+                this.ProcessImage(key, raster, stream, options, region);
+            }
+            finally
+            {
+                this.EndItem(key, raster);
+            }
         }
         finally
         {
