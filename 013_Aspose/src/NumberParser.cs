@@ -80,7 +80,7 @@ internal static class NumberParser
         return false;
       text = text.Substring(2);
     }
-    if (!double.TryParse(text, System.Globalization.NumberStyles.HexNumber, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out double result))
+    if (!long.TryParse(text, System.Globalization.NumberStyles.HexNumber, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out long result))
       return false;
     value = (int) result;
     return true;
