@@ -178,8 +178,19 @@ internal sealed class PagedMemoryStream : Stream
 			throw new ArgumentOutOfRangeException(StringTable.d(2013414960));
 		}
 
-		// Shrinking keeps the pages, so bytes past the new length stay in memory and can reappear
+		// Shrinking keeps the pages but zeroes bytes past the new length, so they read as zero
 		// if the stream grows again.
+		long clearFrom = value;
+		while (clearFrom < this.length)
+		{
+			byte[] page;
+			int pageOffset;
+			this.Locate(clearFrom, out page, out pageOffset);
+			int chunk = (int)Math.Min(this.length - clearFrom, page.Length - pageOffset);
+			Array.Clear(page, pageOffset, chunk);
+			clearFrom += chunk;
+		}
+
 		this.EnsureCapacity(value);
 		this.length = value;
 		if (this.position > value)
