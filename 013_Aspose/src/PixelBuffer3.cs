@@ -272,9 +272,10 @@ internal abstract class PixelBuffer3 : RasterImageBase
                 this.BeginAccess(true);
                 MaskImage combined = RotationMath.Combine(ObjectHelper.ToRotateFlip(ObjectHelper.GetOrientation(this)), rotateFlip);
                 // These two combined values leave the pixels as they are, so no buffer is
-                // allocated. The stored orientation is not cleared on this path.
+                // allocated. The stored orientation is cleared here too.
                 if (combined == MaskImage.Rotate180FlipXY || combined == MaskImage.RotateNoneFlipNone)
                 {
+                    ObjectHelper.ClearOrientationOf(this);
                     RenderTracer.Trace(this, PolicyKind.Complete);
                     return;
                 }
@@ -398,7 +399,7 @@ internal abstract class PixelBuffer3 : RasterImageBase
                     // background value.
                     if (this.GetColorMapValue() > 32)
                     {
-                        operation = WideRotationBuilder.Create(this.GetWidth(), this.ReadInt(), angle, resize, (long)background.ToArgb());
+                        operation = WideRotationBuilder.Create(this.GetWidth(), this.ReadInt(), angle, resize, ColorWidening.ToLong(background.ToArgb()));
                     }
                     else
                     {
