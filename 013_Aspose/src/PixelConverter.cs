@@ -186,6 +186,11 @@ internal sealed class PixelConverter
             blue = argb & 0x0000ff;
             for (i = 0; i < palette.Entries.Length; i++)
             {
+                if (i == transparentIndex)
+                {
+                    continue;
+                }
+
                 var entry = palette.Entries[i];
                 var deltaRed = red - entry.R;
                 deltaGreen = green - entry.G;
@@ -204,7 +209,7 @@ internal sealed class PixelConverter
                 }
             }
 
-            // Stays -1 only for an empty palette.
+            // Stays -1 only when the palette has no entry besides the transparent one.
             return bestIndex;
         }
 
