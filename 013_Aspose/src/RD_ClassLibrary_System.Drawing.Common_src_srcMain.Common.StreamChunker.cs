@@ -48,9 +48,9 @@ internal static partial class StreamChunker
 
         var position = offset * elementSize;
         var end = position + totalBytes;
-        // The bound is checked against the whole stream length, not the bytes left after the
-        // current position.
-        if (end > stream.Length)
+        // The end is checked against the byte length of the array, so the elements must fit in
+        // it; a stream that ends early is handled by the loop below.
+        if (end > Buffer.ByteLength(array))
             throw new ArgumentOutOfRangeException(StringTable.d(2013453607));
 
         int totalRead = 0;
