@@ -19,9 +19,9 @@ internal sealed class RasterReader : RecordReaderBase
 			imageData.SetPalette((PaletteData)(object)new PaletteReader().ReadImageData(reader));
 		}
 		byte[][] rows;
-		// Row length is bits-per-pixel times width over 8, rounded down; 24 bits at width 10 gives
+		// Row length is bits-per-pixel times width over 8, rounded up; 24 bits at width 10 gives
 		// 30 bytes.
-		int rowLength = FlagBits.HighByte(this.bitmapData.GetFlags()) * this.bitmapData.GetWidth() / 8;
+		int rowLength = (FlagBits.HighByte(this.bitmapData.GetFlags()) * this.bitmapData.GetWidth() + 7) / 8;
 		int padding = this.bitmapData.GetStride() - rowLength;
 		int height = this.bitmapData.GetHeight();
 		// Negative sizes come from a stride shorter than the row or from bad header values.
@@ -44,7 +44,14 @@ internal sealed class RasterReader : RecordReaderBase
 		{
 			rows[row] = reader.ReadBytes(rowLength);
 			// Padding is skipped after every row, the last one included.
-			reader.BaseStream.Seek((long)padding, SeekOrigin.Current);
+			if (reader.BaseStream.CanSeek)
+			{
+				reader.BaseStream.Seek((long)padding, SeekOrigin.Current);
+			}
+			else if (padding > 0)
+			{
+				reader.ReadBytes(padding);
+			}
 		}
 		imageData.SetRows(rows);
 		return imageData;
