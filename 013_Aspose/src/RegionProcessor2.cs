@@ -76,7 +76,7 @@ internal abstract partial class RegionProcessor2 : ProcessorBase3
         // full-width gap.
         if (this.GetOffset() < rectangle.noy())
         {
-            BlockRegion gap = new BlockRegion(0, 0, area.c(), rectangle.noy() - this.GetOffset());
+            BlockRegion gap = new BlockRegion(0, this.GetOffset(), area.c(), rectangle.noy() - this.GetOffset());
             ProcessRegion(gap);
         }
     }
