@@ -216,21 +216,8 @@ internal sealed class ResampleFilter2 : LutTransformBase
 				double y = State.ScaleY * (row + State.OffsetY + State.TileY + half) - State.OriginY;
 				var left = (int)x;
 				var top = (int)y;
-				const int zero = 0;
 				double fractionX = x - left;
 				double fractionY = y - top;
-				// An exact zero fraction becomes 1, which weights the right or bottom neighbour
-				// fully.
-				if (fractionX == zero)
-				{
-					fractionX++;
-				}
-
-				if (fractionY == zero)
-				{
-					fractionY++;
-				}
-
 				var index = top * State.Stride + left;
 				// Near the end of the source a 2x2 block would read past the array, so the nearest
 				// pixel is copied instead, clamped to the last element.
