@@ -92,7 +92,7 @@ internal sealed class ResampleFilter3 : IArrayTransformer
             last = (int)System.Math.Ceiling((double)(center + radius));
             for (source = first; source <= last; source++)
             {
-                weight = this.kernel.Evaluate(center - source - 0.5);
+                weight = scale < 1.0 ? (scale * this.kernel.Evaluate((center - source - 0.5) * scale)) : this.kernel.Evaluate(center - source - 0.5);
                 // Taps outside the source are skipped, so rows near an edge hold fewer taps and a
                 // smaller sum.
                 if ((weight != 0.0) && ((source >= 0) && (source < sourceLength)))
