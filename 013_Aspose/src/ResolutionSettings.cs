@@ -20,7 +20,8 @@ internal sealed partial class ResolutionSettings : SettingsBase
     {
         img = BitfieldSource.Bitfields;
         imh = 32;
-        // This replaces the default set above, so img follows source while imh stays 32.
+        // This replaces the defaults set above, so img and imh follow source.
         img = source.img;
+        imh = source.imh;
     }
 }
