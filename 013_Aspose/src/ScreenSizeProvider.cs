@@ -13,7 +13,10 @@ internal static class ScreenSizeProvider
         Aspose.Drawing.Size size = new Aspose.Drawing.Size(1024, 768);
         try
         {
-            return Aspose.Drawing.Graphics.FromHwnd(IntPtr.Zero).VisibleClipBounds.Size.ToSize();
+            using (Aspose.Drawing.Graphics graphics = Aspose.Drawing.Graphics.FromHwnd(IntPtr.Zero))
+            {
+                return graphics.VisibleClipBounds.Size.ToSize();
+            }
         }
         catch (SecurityException)
         {
