@@ -51,9 +51,10 @@ internal sealed class SegmentedCharMap : CharacterMapBase
             this.segments[segmentIndex].Length = reader.ReadBigEndianUInt16();
             this.segments[segmentIndex].IdDelta = reader.ReadBigEndianInt16();
             this.segments[segmentIndex].IdRangeOffset = reader.ReadBigEndianUInt16();
-            this.segments[segmentIndex].GlyphArrayOffset = reader.GetStream().Position;
-            long rangeStart = reader.GetStream().Position + (long)this.segments[segmentIndex].IdRangeOffset;
-            long rangeEnd = (reader.GetStream().Position + (long)this.segments[segmentIndex].IdRangeOffset) + (long)(this.segments[segmentIndex].Length * 2);
+            // idRangeOffset counts from the start of its own word, two bytes back.
+            this.segments[segmentIndex].GlyphArrayOffset = reader.GetStream().Position - 2L;
+            long rangeStart = this.segments[segmentIndex].GlyphArrayOffset + (long)this.segments[segmentIndex].IdRangeOffset;
+            long rangeEnd = rangeStart + (long)(this.segments[segmentIndex].Length * 2);
             if (rangeStart < this.glyphIdStart) {
                 this.glyphIdStart = rangeStart;
             }
@@ -109,7 +110,6 @@ internal sealed class SegmentedCharMap : CharacterMapBase
             }
 
             glyph = (int) this.glyphIds[glyphIdIndex];
-            glyph--;
             if (glyph != 0) {
                 glyph += (int)segment.IdDelta;
                 glyph %= 65536;
