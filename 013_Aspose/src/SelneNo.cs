@@ -38,7 +38,7 @@ sealed partial class ImageFormatSettings : EncoderBase
     public ImageFormatSettings(ImageFormatSettings d)
         : base((EncoderBase)d)
     {
-        hpi = 32;
+        hpi = d.BitsPerPixel();
         v = rF.Bitfields;
         SetBitfields(d.GetBitfields());
     }
