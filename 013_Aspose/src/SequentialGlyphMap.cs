@@ -49,13 +49,13 @@ internal sealed class SequentialGlyphMap : CharacterMapBase
         var ret = new CharMap(((FontFile)(object)d()).ihw());
         // The loop runs up to first + count inclusive. That last code falls outside the range, so
         // it maps to glyph 0 and is skipped.
-        for (char g = (char)this._firstCode; g <= this._firstCode + this._codesCount; g++)
+        for (int g = this._firstCode; g <= this._firstCode + this._codesCount; g++)
         {
             int glyph = GetGlyphIndex(g);
             if (glyph != 0)
             {
                 ValuePair leftRight = kern.d(glyph);
-                Bounds ggi = new Bounds(g, glyph, leftRight.index, leftRight.delta);
+                Bounds ggi = new Bounds((char)g, glyph, leftRight.index, leftRight.delta);
                 ret.d(ggi);
                 // Entries with Top equal to 0 are also passed to the second list of the map.
                 if (ggi.Top() == 0)
