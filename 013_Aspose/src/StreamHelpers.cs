@@ -183,9 +183,9 @@ internal static class StreamHelpers
         {
             if (buf == -1)
             {
-                // End of stream before the terminator returns a one-byte array instead of
-                // throwing.
-                return new byte[1];
+                // End of stream before the terminator means the record is truncated.
+                source.Seek(data, SeekOrigin.Begin);
+                throw new DecodeException2("Could not read ICM profile data from record");
             }
 
             length += buf;
