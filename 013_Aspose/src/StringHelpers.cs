@@ -4,11 +4,15 @@ using System.Globalization;
 internal static class StringHelpers
 {
     /// <summary>
-    /// Ordinal comparison of length characters from each start index; a region running past the end
-    /// of either string compares as unequal rather than throwing.
+    /// Culture-sensitive comparison of length characters from each start index; a region running
+    /// past the end of either string compares as unequal rather than throwing.
     /// </summary>
     public static bool RegionEquals(string first, int firstIndex, string second, int secondIndex, int length)
     {
+        if ((first != null && firstIndex > first.Length - length) || (second != null && secondIndex > second.Length - length))
+        {
+            return false;
+        }
         return String.Compare(first, firstIndex, second, secondIndex, length) == 0;
     }
 
