@@ -94,8 +94,10 @@ internal sealed class SumDifferencePredictor : OffsetBase
 
     for (int i = 0; i < scanLineIdx; i++)
     {
-      // This always reads samples as little-endian, whatever byte order was given.
-      cs += (ushort)(bits[index] | (bits[index + 1] << 8));
+      // Samples are read in the byte order given at construction.
+      cs += this.isLittleEndian
+        ? (ushort)(bits[index] | (bits[index + 1] << 8))
+        : (ushort)(bits[index + 1] | (bits[index] << 8));
       index = index + 2;
     }
 
