@@ -458,11 +458,10 @@ internal sealed partial class TiffDirectory : EncoderBase
         ushort[] values = GetUShortArray(TiffTag.ExtraSamples);
         if (values != null)
         {
-            // This read has no null guard, so ExtraSamples without a BitsPerSample tag fails at
-            // the Length access.
+            // ExtraSamples without a BitsPerSample tag is reported with the same error.
             ushort[] bitsPerSample = GetUShortArray(TiffTag.BitsPerSample);
             int count = values.Length;
-            if (bitsPerSample.Length < count || count > GetSamplesPerPixel())
+            if (bitsPerSample == null || bitsPerSample.Length < count || count > GetSamplesPerPixel())
             {
                 throw new TiffException(string.Format(ResourceDecoder.GetString(-1300547353), (object)count));
             }
@@ -1053,8 +1052,10 @@ internal sealed partial class TiffDirectory : EncoderBase
         }
         else
         {
-            SetXResolution((Rational)null);
-            SetYResolution((Rational)null);
+            RemoveTags(new TiffTag[] {
+                TiffTag.Xresolution,
+                TiffTag.Yresolution
+            });
         }
     }
     public Rational GetXResolution()
@@ -1334,12 +1335,15 @@ internal sealed partial class TiffDirectory : EncoderBase
         {
             lock (tagLookup)
             {
-                // A replaced tag keeps its original position in the ordered list; only the lookup
-                // points to the new entry. Because the list slot keeps the old object, the list
-                // and the lookup can then disagree.
+                // A replaced tag keeps its original position in the ordered list, and the new
+                // entry takes that slot.
                 if (!tagLookup.ContainsKey(entry.leh()))
                 {
                     entries.Add(entry);
+                }
+                else
+                {
+                    entries[entries.IndexOf(tagLookup[entry.leh()])] = entry;
                 }
                 tagLookup[entry.leh()] = entry;
             }
@@ -1952,6 +1956,7 @@ internal sealed partial class TiffDirectory : EncoderBase
     {
         TiffEntry created = factory.qpiFd((ushort)tag);
         TiffEntry entry = null;
+        lock (entries)
         lock (tagLookup)
         {
             if (tagLookup.ContainsKey(tag))
@@ -1959,8 +1964,8 @@ internal sealed partial class TiffDirectory : EncoderBase
                 entry = tagLookup[tag];
                 if (entry.aliFd() != created.aliFd())
                 {
-                    // RemoveTag takes the entries lock while tagLookup is already held, the
-                    // reverse of the order used elsewhere.
+                    // Both locks are already held in the order entries then tagLookup, so
+                    // RemoveTag re-enters them in the same order used elsewhere.
                     RemoveTag(tag);
                     entry = null;
                 }
