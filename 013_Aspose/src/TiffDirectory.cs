@@ -323,7 +323,7 @@ internal sealed class TiffDirectory : ClipRegion
 		{
 			Yv exifVersion = new Yv(36864);
 			// The Exif version is stored as four bytes, not as a number.
-			exifVersion.d = new byte[4] { 0, 2, 3, 0 };
+			exifVersion.d = new byte[4] { (byte)'0', (byte)'2', (byte)'3', (byte)'0' };
 			exifTags.Add(exifVersion);
 		}
 		if (!((jS)(object)this).d(37121))
