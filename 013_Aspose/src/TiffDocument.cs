@@ -249,8 +249,9 @@ internal sealed class TiffDocument
 	{
 		if (photometric == PhotometricKind.WhiteIsZero || photometric == PhotometricKind.BlackIsZero)
 		{
-			// Bilevel images are matched by a first bits-per-sample value of 0.
-			if (bitsPerSample[0] == 0)
+			// Bilevel images are matched by a first bits-per-sample value of 1, or 0 when the tag is
+			// absent.
+			if (bitsPerSample[0] == 1 || bitsPerSample[0] == 0)
 			{
 				if (compression != CompressionType.None && compression != CompressionType.Rle && compression != CompressionType.Ccitt3 && compression != CompressionType.Ccitt4 && compression != CompressionType.Lzw)
 				{
