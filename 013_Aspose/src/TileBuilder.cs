@@ -88,21 +88,22 @@ internal sealed class TileBuilder
         }
 
         int[] previousColors = previous.eoiFd();
-        // Sorted so BinarySearch below can test membership; BinarySearch needs ascending order.
-        System.Array.Sort(previousColors);
+        int[] sortedColors = (int[])previousColors.Clone();
+        // A sorted copy lets BinarySearch below test membership; BinarySearch needs ascending
+        // order.
+        System.Array.Sort(sortedColors);
 
-        // The list starts as a copy of every built color, and the loop then appends those not in
-        // the old palette, so new colors can appear twice in the list.
-        List<int> addedColors = new List<int>(built.eoiFd());
+        // The list starts empty, and the loop appends the built colors not in the old palette.
+        List<int> addedColors = new List<int>();
         foreach (int color in built.eoiFd())
         {
-            if (Array.BinarySearch(previousColors, color) < 0)
+            if (Array.BinarySearch(sortedColors, color) < 0)
             {
                 addedColors.Add(color);
             }
         }
 
-        // Count is zero only when the built palette is empty.
+        // Count is zero when every built color is already in the old palette.
         if (addedColors.Count == 0)
         {
             return previous;
@@ -117,7 +118,7 @@ internal sealed class TileBuilder
         }
 
         int[] merged = new int[previousColors.Length + addedColors.Count];
-        // Old colors keep their slots, in sorted order, ahead of the added ones.
+        // Old colors keep their slots, in their original order, ahead of the added ones.
         Array.Copy(previousColors, 0, merged, 0, previousColors.Length);
         int position = previousColors.Length;
         foreach (int color in addedColors)
@@ -204,13 +205,6 @@ internal sealed class TileBuilder
         {
             BlockRegion bounds = new BlockRegion(0, 0, ((RasterImage2)image).Bounds(), image.ReadInt());
 
-            ColorProfile2 storedPalette = TileBuilder.ReadStoredResult(image);
-            // Without a stored palette nothing is built and null is returned.
-            if (storedPalette == null)
-            {
-                return null;
-            }
-
             CachedObject pool = image.GetBufferPool();
             BlockCodec codec = BlockCodec.iho(mode);
 
@@ -268,13 +262,13 @@ internal sealed class TileBuilder
                 pool.jlv();
             }
 
-            // Result() returns the same palette each time; it is read up to three times here.
+            // Result() returns the same palette each time; it is read several times here.
             if (transformSink.Result() != null)
             {
                 int[] resultColors = transformSink.Result().eoiFd();
 
-                // The check is made on the stored palette, not on the freshly built one.
-                if (BlockCodec.d(storedPalette))
+                // The check is made on the freshly built palette.
+                if (BlockCodec.d(transformSink.Result()))
                 {
                     TileBuilder.StoreResult(image, new ArrayPalette(resultColors));
                 }
