@@ -100,11 +100,17 @@ internal sealed class TileDecoder : DisposableBase, IBlockSource, IBufferEncoder
         }
         // All offsets are zero because each extracted segment starts at its own beginning.
         int[] offsets = new int[this.layout.GetComponentCount()];
-        TileDecoder.Process( components, offsets, writer, this.layout );
-        // Segments come from the pool and are released once written.
-        foreach (BufferSegment<byte> segment in segments)
+        try
         {
-            ((IDisposable)segment).Dispose();
+            TileDecoder.Process( components, offsets, writer, this.layout );
+        }
+        finally
+        {
+            // Segments come from the pool and are released once written.
+            foreach (BufferSegment<byte> segment in segments)
+            {
+                ((IDisposable)segment).Dispose();
+            }
         }
     }
     private readonly BigEndianWriter writer;
