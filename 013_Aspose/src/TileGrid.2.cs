@@ -13,7 +13,7 @@ internal sealed partial class TileGrid
     {
         // The region spans the full width and BlockCount rows, and it is reused for every step.
         this.region = new BlockRegion(0, 0, this.GetWidth(), this.BlockCount);
-        for (int row = 0; row < this.GetHeight(); row += this.BlockCount)
+        for (int row = 0; row <= this.GetHeight() - this.BlockCount; row += this.BlockCount)
         {
             // Each step loads BlockCount rows from row on and returns the same lumaPlane array, so
             // a caller keeping it sees it overwritten by the next block.
