@@ -234,9 +234,9 @@ internal abstract class ValueBuffer<T0> : BitmapProvider, IHasSource, IBufferOwn
             return true;
         }
 
-        // This int product can wrap past the maximum and come out negative, which is treated as
-        // too large to handle.
-        return this.GetColumnCount() * this.GetRowCount() * this.ElementSize < 0;
+        // This product is computed as long so it cannot wrap; a byte count past the int maximum is
+        // treated as too large to handle.
+        return this.GetPixelCount() * this.ElementSize > int.MaxValue;
     }
 
     /// <summary>
