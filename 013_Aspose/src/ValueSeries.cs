@@ -12,7 +12,7 @@ internal sealed class ValueSeries : FourierTransform, As, IFlagHolder
     public void CopyValues(IList<Int64> values, Int32 offset)
     {
         var itemCount = this.Items.Count;
-        var available = values.Count - offset - 1;
+        var available = values.Count - offset;
         var count = System.Math.Min(available, itemCount);
 
         var items = this.Items as IList<Complex>;
