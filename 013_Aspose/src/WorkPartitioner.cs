@@ -339,7 +339,7 @@ internal sealed class WorkPartitioner
 				stepRows = rows;
 				return;
 			}
-			stepColumns /= 2;
+			stepColumns = Math.Max(stepColumns / 2, 1);
 			if (stepColumns == 1)
 			{
 				atMinimum = true;
@@ -385,7 +385,7 @@ internal sealed class WorkPartitioner
 						}
 						else
 						{
-							fits = ComputeEngine.GetAllocator(WorkPartitioner.timeBudget).CanAllocate(limit);
+							fits = ComputeEngine.GetAllocator(WorkPartitioner.timeBudget).CanAllocate(required);
 						}
 					}
 					else
