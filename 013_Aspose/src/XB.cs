@@ -57,7 +57,7 @@ internal abstract partial class XB : UB {
 
         // A block starting below the rows done leaves a gap, which gets filled first.
         if(this.d() < pixels.lmp()) {
-            dI rest = new dI(0, 0, destPos.c(), pixels.lmp() - this.d());
+            dI rest = new dI(0, this.d(), destPos.c(), pixels.lmp() - this.d());
             this.XBiFd(rest);
         }
     }
