@@ -274,9 +274,8 @@ internal static class XmlHelper
 
 		start = index;
 
-		// The extra +1 skips the first character after the opening quote, so it is left out of the
-		// value.
-		index += key.Length + 1;
+		// The value starts at the first character after the opening quote.
+		index += key.Length;
 
 		var closing = data.IndexOf('"', index);
 		if (closing < 0)
