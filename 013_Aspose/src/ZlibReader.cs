@@ -84,7 +84,7 @@ internal sealed class ZlibReader
 
 
         int currentByte = _header[1];
-        byte dictPresented = (byte)((currentByte & 16) >> 4);
+        byte dictPresented = (byte)((currentByte & 32) >> 5);
 
         //a check bits for cmINFO and FLG
         if (((cmFlags << 8) | currentByte) % 31 != 0)
@@ -92,7 +92,7 @@ internal sealed class ZlibReader
             throw new CorruptDataException(StringTable.d(2013448713));
         }
 
-        // Bit 5 of the second header byte (mask 16) is the preset-dictionary flag.
+        // Bit 5 of the second header byte (mask 32) is the preset-dictionary flag.
         _hasPresetDictionary = dictPresented > 0;
 
         if (_hasPresetDictionary && !_allowsDictionary)
@@ -116,8 +116,8 @@ internal sealed class ZlibReader
                 if (_decompressor.d())
                 {
                     _lastAdler32Checksum = Adler32.Update(_lastAdler32Checksum, buffer, offset, decompressedBytesCount);
-                    // The count is reduced by offset. When offset is non-zero, v is smaller than
-                    // the number of bytes that were written.
+                    // The decoder returns the end position in buffer, so v is the number of bytes
+                    // written from offset on.
                     result.v = decompressedBytesCount - offset;
 
                     // When the caller skips verification, the 4-byte trailer is left unread in the
