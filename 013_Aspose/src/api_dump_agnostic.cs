@@ -35,11 +35,11 @@ internal sealed class RowColumnRange : RowBoundsBase
         firstRow = -1;
         firstColumn = -1;
         row = 0;
-        if (this.HasRange() == false || region.noy() < rowStart)
+        if (this.HasRange() == false || region.noy() < rowStart || region.nov() < columnStart)
         {
             // Rows from the recorded start onward cannot give a smaller row, so the scan height is
             // cut to stop there.
-            if (this.HasRange() && region.m() > rowStart)
+            if (this.HasRange() && region.nov() >= columnStart && region.m() > rowStart)
             {
                 height -= region.m() - rowStart;
             }
