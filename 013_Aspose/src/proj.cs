@@ -111,9 +111,9 @@ internal sealed class SectionReader
                 throw new BadLayoutException(StringTable.Get(2013524370));
             }
 
-            // Unsigned subtraction: if an entry declares more than what remains, this wraps to a
-            // large value and the loop keeps reading.
-            remaining -= (uint)entry.GetLength();
+            // Unsigned subtraction: an entry that declares more than what remains ends the loop
+            // instead of wrapping the count.
+            remaining = ((uint)entry.GetLength() > remaining) ? 0u : remaining - (uint)entry.GetLength();
         } while (remaining >= 12u);
 
         return entries.ToArray();
