@@ -667,7 +667,8 @@ internal abstract class FourierTransform : IFlagHolder
         // Reorders the items into bit-reversed order before the butterflies, using half the count
         // as the length argument; the butterfly loops below assume this order, so moving or
         // removing this call yields scrambled output.
-        Select(count / 2);
+        if (count > 1)
+            Select(count / 2);
 
         double dpi = direction ? 1 : -1;
         double num = dpi
@@ -1135,23 +1136,27 @@ internal sealed class ChunkedBuffer<T> : IDisposable
 
     /// <summary>
     /// Pairs destination and source segments of equal length and copies each pair while holding
-    /// both locks. The lock order is always destination first, then source; keeping one fixed order
-    /// matters when copies run at the same time.
+    /// both locks. The destination lock is taken first and the source lock only if it is free at
+    /// once; otherwise both are released and retried, so copies running at the same time in
+    /// opposite directions cannot block each other.
     /// </summary>
     private static void CopySegments(System.Collections.Generic.IEnumerable<ChunkRange<T>> destination, System.Collections.Generic.IEnumerable<ChunkRange<T>> source) {
         foreach (SegmentPair<T> item in new PairedSegmentEnumerator(destination, source)) {
-            Monitor.Enter(item.d.FviFv());
+            object first = item.d.FviFv();
+            object second = item.v.FviFv();
+            while (true) {
+                Monitor.Enter(first);
+                if (Monitor.TryEnter(second))
+                    break;
+                Monitor.Exit(first);
+                Thread.Yield();
+            }
             try {
-                Monitor.Enter(item.v.FviFv());
-                try {
-                    IntArrayChunker.d(item.d.GetData(), item.d.d, item.v.GetData(), item.v.d, item.c);
-                }
-                finally {
-                    Monitor.Exit(item.v.FviFv());
-                }
+                IntArrayChunker.d(item.d.GetData(), item.d.d, item.v.GetData(), item.v.d, item.c);
             }
             finally {
-                Monitor.Exit(item.d.FviFv());
+                Monitor.Exit(second);
+                Monitor.Exit(first);
             }
         }
     }
