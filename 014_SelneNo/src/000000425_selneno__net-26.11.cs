@@ -810,7 +810,7 @@ sealed class RleEncoder
                 for (int i = 0; i <= header + 1; i++)
                     output[i] = output[lastHeaderIndex + i];
 
-                outputPosition = header + lengthEntrySize;
+                outputPosition = header + 2;
                 lastHeaderIndex = 0;
             }
 
