@@ -22,6 +22,7 @@ internal sealed class WarpedTextDescriptor : ResourceBase
     private short textVersion;
     [Newtonsoft.Json.JsonPropertyAttribute]
     private double[] transformMatrix;
+    [Newtonsoft.Json.JsonPropertyAttribute]
     private int bottom;
     [Newtonsoft.Json.JsonPropertyAttribute]
     private int right;
@@ -965,12 +966,12 @@ internal partial class StreamList<T0> : System.Collections.Generic.IList<T0>, IC
     }
     public void ReadRange(long offset, T0[] buffer, int bufferOffset, int count)
     {
-        this.stream.Seek(offset * this.accessor.Size(), System.IO.SeekOrigin.Begin);
+        this.stream.Seek(this.streamOffset + offset * this.accessor.Size(), System.IO.SeekOrigin.Begin);
         StreamHelpers2.WriteArray(this.stream, buffer, bufferOffset, count);
     }
     public void WriteRange(long offset, T0[] buffer, int bufferOffset, int count)
     {
-        this.stream.Seek(offset * this.accessor.Size(), System.IO.SeekOrigin.Begin);
+        this.stream.Seek(this.streamOffset + offset * this.accessor.Size(), System.IO.SeekOrigin.Begin);
         StreamHelpers2.ReadIntoArray(this.stream, buffer, bufferOffset, count);
     }
     public void ReadRangeUntyped(long offset, System.Array buffer, int bufferOffset, int count)
