@@ -14,10 +14,10 @@ internal sealed class MetafileRecordHeader : ResourceDataBase
 
     protected override byte[] BuildData()
     {
-        // Six bytes: the handle goes big-endian at offset 2, and bytes 4–5 stay zero.
+        // Six bytes: the handle goes big-endian at offset 4, after the four-byte constant.
         byte[] data = new byte[6];
         ByteOrderConverter.WriteUInt32BigEndian(1649100612u, data, 0);
-        ByteOrderConverter.WriteUInt16BigEndian(handle, data, 2);
+        ByteOrderConverter.WriteUInt16BigEndian(handle, data, 4);
         return data;
     }
 }
