@@ -597,9 +597,10 @@ internal sealed class EmfPlusBitmapSource : IRegionInvalidator, IDisposable
         // other format returns without saving anything.
         int[] pixels = new int[rectangle.Width * rectangle.Height];
         index = 0;
-        offset = rectangle.Y * (int)this.bounds.Width;
-        int leftSkip = rectangle.X;
-        int rightSkip = (int)this.bounds.Width - rectangle.Width - leftSkip;
+        int bytesPerPixel = this.bitmap.PixelFormat == EmfPlusPixelFormat.PixelFormat24bppRGB ? 3 : 4;
+        offset = rectangle.Y * (int)this.bounds.Width * bytesPerPixel;
+        int leftSkip = rectangle.X * bytesPerPixel;
+        int rightSkip = ((int)this.bounds.Width - rectangle.Width - rectangle.X) * bytesPerPixel;
         data = ((EmfPlusBitmapData)this.bitmap.BitmapData).PixelData;
         EmfPlusPixelFormat format = this.bitmap.PixelFormat;
         if (format != EmfPlusPixelFormat.PixelFormat24bppRGB)
@@ -608,10 +609,10 @@ internal sealed class EmfPlusBitmapSource : IRegionInvalidator, IDisposable
             {
                 case EmfPlusPixelFormat.PixelFormat32bppRGB:
                 {
-                    for (int i = 0; i < this.bounds.Width; i++)
+                    for (int i = 0; i < rectangle.Height; i++)
                     {
                         offset += leftSkip;
-                        for (int j = 0; j < this.bounds.Height; j++)
+                        for (int j = 0; j < rectangle.Width; j++)
                         {
                             int blue = data[offset++];
                             int green = data[offset++];
@@ -628,10 +629,10 @@ internal sealed class EmfPlusBitmapSource : IRegionInvalidator, IDisposable
                 }
                 case EmfPlusPixelFormat.PixelFormat32bppARGB:
                 {
-                    for (int i = 0; i < this.bounds.Width; i++)
+                    for (int i = 0; i < rectangle.Height; i++)
                     {
                         offset += leftSkip;
-                        for (int j = 0; j < this.bounds.Height; j++)
+                        for (int j = 0; j < rectangle.Width; j++)
                         {
                             // Source bytes are in blue, green, red, alpha order, and the fourth
                             // byte is kept as alpha.
@@ -651,10 +652,10 @@ internal sealed class EmfPlusBitmapSource : IRegionInvalidator, IDisposable
         }
         else
         {
-            for (int i = 0; i < this.bounds.Width; i++)
+            for (int i = 0; i < rectangle.Height; i++)
             {
                 offset += leftSkip;
-                for (int j = 0; j < this.bounds.Height; j++)
+                for (int j = 0; j < rectangle.Width; j++)
                 {
                     // In this format the bytes are taken in red, green, blue order, and alpha is
                     // forced opaque.
