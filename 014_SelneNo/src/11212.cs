@@ -60,6 +60,7 @@ internal sealed class EmfPathWriter
 				Point[] array = GeometryHelper2.FlattenFigure(figure);
 				Rectangle rectangle = GeometryHelper3.GetUnion(array);
 				target.DrawPolygon(array, rectangle);
+				list.Add(array);
 			}
 			else
 			{
@@ -316,7 +317,16 @@ internal sealed class EmfCommentReader2
 		}
 		if (dataSize > 4)
 		{
-			baseStream.Read(data, 4, data.Length - 4);
+			int offset = 4;
+			while (offset < data.Length)
+			{
+				int count = baseStream.Read(data, offset, data.Length - offset);
+				if (count <= 0)
+				{
+					break;
+				}
+				offset += count;
+			}
 		}
 		emfComment.PrivateData = data;
 		record = emfComment;
