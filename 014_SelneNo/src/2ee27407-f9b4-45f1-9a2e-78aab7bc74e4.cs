@@ -179,17 +179,18 @@ internal abstract partial class ChunkedRasterLoader<T0>
         while (pixelCount > 0)
         {
             offset = Math.Min(1048576, pixelCount);
-            if (_2.Read(buffer, 0, offset) == 0)
+            int read = _2.Read(buffer, 0, offset);
+            if (read == 0)
             {
                 break;
             }
-            Buffer.BlockCopy(buffer, 0, data0, totalRead, offset);
-            totalRead += offset;
-            pixelCount -= offset;
+            Buffer.BlockCopy(buffer, 0, data0, totalRead, read);
+            totalRead += read;
+            pixelCount -= read;
         }
         if (pixelCount > 0)
         {
-            ArrayUtils2.FillRange(data0, default(T0), totalRead, pixelCount / _pixelSizeAsLayerTarget);
+            ArrayUtils2.FillRange(data0, default(T0), totalRead / _pixelSizeAsLayerTarget, pixelCount / _pixelSizeAsLayerTarget);
         }
     }
     protected void ReadRows(T0[] data0, int topLeftColumIndex,
@@ -393,12 +394,12 @@ internal static class GifFrameHelper
     [Api]
     public static bool HasLocalColorTable(byte flags)
     {
-        return (flags & 64) != 0;
+        return (flags & 128) != 0;
     }
     [Api]
     public static bool HasInterlace(byte flags)
     {
-        return (flags & 32) != 0;
+        return (flags & 64) != 0;
     }
     [Api]
     public static void SetFrameBounds(GifImage image, Rectangle bounds)
