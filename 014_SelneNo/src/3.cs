@@ -408,6 +408,9 @@ internal static class ErrorDiffusionDither {
         previous = 0;
         current = width;
         next = current + width;
+        if (height < 3) {
+            return;
+        }
         // Preloads rows 0 and 1 into the previous and current slots.
         ArrayUtils.CopyElements<int>(pixels, (System.Collections.Generic.IList<int>)rows, (long)(width * 2));
         for (y = 1; y < height - 1; y++) {
