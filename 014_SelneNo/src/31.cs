@@ -63,8 +63,6 @@ internal sealed class ImageResampler {
     internal static void ApplyResampleKernel(int[] source, int[] destination, int width, int height, int stride, int x, int y, int edgeMode, float[] kernel, float divisor, float bias, bool preserveAlpha, int kernelWidth, int kernelHeight, int targetX, int targetY) {
         int channel, ky, kx, outChannel;
         float[] sums = new float[4];
-        // The bias argument is overwritten, so every result gets 255 added before clamping.
-        bias = 255f;
         int[] channelOrder = new int[]{2, 1, 0, 3};
         int sourceY, sourceX;
         // When alpha is preserved only three channels are summed, and alpha is copied from the
@@ -77,13 +75,13 @@ internal sealed class ImageResampler {
                 sourceX = x + kx - targetX;
                 bool outsideX = sourceX < 0 || !(sourceX < width);
                 for (channel = 0; channel < channelCount; channel++) {
-                    // Edge mode 0 clamps to the nearest edge pixel; mode 1 reads one fixed index
-                    // past the image; other modes skip out-of-range samples.
+                    // Edge mode 0 clamps to the nearest edge pixel; mode 1 wraps around to the
+                    // opposite edge; other modes skip out-of-range samples.
                     if (outsideY | outsideX) {
                         if (edgeMode == 0) {
                             sums[channel] += source[Clamp(sourceY, height) * stride + Clamp(sourceX, width) * 4 + channelOrder[channel]] * kernel[kernelWidth * ky + kx];
                         } else if (edgeMode == 1) {
-                            sums[channel] += source[height * stride + width * 4 + channelOrder[channel]] * kernel[kernelWidth * ky + kx];
+                            sums[channel] += source[((sourceY % height) + height) % height * stride + ((sourceX % width) + width) % width * 4 + channelOrder[channel]] * kernel[kernelWidth * ky + kx];
                         }
                     } else {
                         sums[channel] += source[sourceY * stride + 4 * sourceX + channelOrder[channel]] * kernel[kernelWidth * ky + kx];
@@ -92,8 +90,8 @@ internal sealed class ImageResampler {
             }
         }
         for (outChannel = 0; outChannel < channelCount; outChannel++) {
-            // The result is clamped to 0..255; for example a sum of 100 with divisor 1 gives 355,
-            // which clamps to 255.
+            // The result is clamped to 0..255; for example a sum of 300 with divisor 1 and bias 0
+            // gives 300, which clamps to 255.
             destination[y * stride + 4 * x + channelOrder[outChannel]] = Clamp((int)(sums[outChannel] / divisor + bias), 256);
         }
         if (preserveAlpha) {
