@@ -290,7 +290,7 @@ internal sealed class WmfReader
 
 	internal Point ReadPoint()
 	{
-		return new Point(ReadUInt16(), ReadUInt16());
+		return new Point(ReadInt16(), ReadInt16());
 	}
 
 	internal Point[] ReadPoints(int count)
@@ -496,7 +496,7 @@ internal sealed class TgaImageWriter
 			{
 				image.cvpa().SetDeveloperDirectoryOffset(0u);
 			}
-			if (image.cvoy().GetFieldCount() > 2)
+			if (image.cvoy().GetFieldCount() > 1)
 			{
 				image.cvoy().GetFields().Sort((TaggedField x, TaggedField y) => x.Tag.CompareTo(y.Tag));
 				for (int j = 0; j < image.cvoy().GetFieldCount() - 1; j++)
