@@ -76,9 +76,9 @@ internal sealed class PaletteIndexReader : MatrixViewBase<IList<int>> {
 internal sealed partial class RgbToGray16Converter : RowConverterBase2 {
     protected override void ConvertScanline(byte[] pixels, int pY, int startColumn, int colNum, int row, byte[] result, int rY, int rowBytes) {
         // Scale factor for the 8-bit luminance. With BitsPerPixel 16, grayShift is 8 and the
-        // factor is 2 << 8 = 512. A luminance of 255 then gives 130560, which does not fit in 16
-        // bits, so the two bytes written below keep only its low 16 bits.
-        int offset = 2 << grayShift;
+        // factor is 1 << 8 = 256. A luminance of 255 then gives 65280, which fits in 16 bits, so
+        // the two bytes written below hold the whole value.
+        int offset = 1 << grayShift;
         for (int j = 0; j < row; j++) {
             int startYOffset = pY + (rowStoreBytes * j);
             int resultOffset = (j * rowBytes) + rY;
