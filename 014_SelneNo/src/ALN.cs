@@ -211,7 +211,7 @@ internal static partial class SequenceHelpers
     [MarkerAttribute4]
     public static IItemList<Node> CreateSequence(IEnumerable<Node> nodes)
     {
-        return CreateSequence(nodes, null);
+        return EnsureQueryable(CreateSequence<Node, Node>(nodes, null));
     }
 
     [MarkerAttribute4]
@@ -975,9 +975,9 @@ internal sealed class PixelDataConverter
         // multiple of 8.
         int leadingBits = area.Left * bitsPerPixel % 8;
         int rowOffset = (area.Top - bufferBounds.Top) * lineSize;
-        // Rounding up moves to the byte holding the first partial pixel; leadingBits then keeps
+        // Rounding down moves to the byte holding the first partial pixel; leadingBits then keeps
         // the bits in front of it.
-        rowOffset += (leftBits + 7) / 8;
+        rowOffset += leftBits / 8;
         // The mask has one bit per pixel, rows sourceWidth apart, so pixelIndex / 8 and pixelIndex
         // % 8 give the mask byte and the bit in it.
         int pixelIndex = area.Top * sourceWidth + area.Left;
@@ -999,7 +999,7 @@ internal sealed class PixelDataConverter
                 // already in the destination byte are kept and the new pixel bits are appended
                 // after them. For example, with 4 bits per pixel and area.Left = 3, leadingBits is
                 // 4 and the top nibble of that byte survives.
-                accumulator = (byte)(buffer[position] & ~((256 >> leadingBits) - 1));
+                accumulator = (byte)(buffer[position] & ~((256 >> leadingBits) - 1)) << 24;
                 bitCount = leadingBits;
             }
             while (pixelCount > 0)
