@@ -58,12 +58,13 @@ internal sealed class AdaptiveHuffmanTree
         // Create initial (artificial) heap with all values 1
         BuildHeap(1);
 
-        // Symbols 256 and 257 gain one unit each, symbol n-3 gains twelve and symbol n-2 gains
-        // six, so these start ahead of the rest.
+        // Symbols 256 and 257 (where present) gain one unit each, symbol n-3 gains twelve and
+        // symbol n-2 gains six, so these start ahead of the rest.
         if (denseTreeLevels > 0)
         {
             UpdateWeight(Leaves[256]);
-            UpdateWeight(Leaves[257]);
+            if (sizeOfAlphabet > 257)
+                UpdateWeight(Leaves[257]);
             for (int n=0; n<(12); n++)
                 UpdateWeight(Leaves[sizeOfAlphabet-3]);
             for (int n=0; n<(6);  n++)
