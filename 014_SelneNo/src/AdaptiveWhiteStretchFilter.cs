@@ -142,15 +142,16 @@ internal sealed class AdaptiveWhiteStretchFilter : PixelBufferSource
         int highCount = (int)((long)total * this.highPercentile / 100);
         accumulated = 0;
         int lowValue = 0;
+        bool lowFound = false;
         highValue = 255;
         for (level = 0; level < 256; level++)
         {
             accumulated += histogram[level];
-            // A zero lowValue means "not yet found", so the first level whose running count
-            // reaches lowCount becomes lowValue.
-            if (accumulated >= lowCount && lowValue == 0)
+            // The first level whose running count reaches lowCount becomes lowValue.
+            if (accumulated >= lowCount && !lowFound)
             {
                 lowValue = level;
+                lowFound = true;
             }
 
             if (accumulated >= highCount)
