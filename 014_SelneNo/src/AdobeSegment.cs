@@ -89,8 +89,18 @@ internal sealed class AdobeSegment
     {
         AdobeSegment marker = new AdobeSegment();
         reader.TryReadMarker(out var length);
+        if (length < 2)
+        {
+            return null;
+        }
+
         byte[] data = new byte[length - 2];
         reader.ReadBytes(data, 0, data.Length);
+        if (data.Length < 12)
+        {
+            return null;
+        }
+
         if (data[0x00] == 'A')
         {
             if (data[0x01] == 'd' && data[0x02] == 'o' && data[0x03] == 'b' && 
