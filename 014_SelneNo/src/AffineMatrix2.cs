@@ -19,8 +19,8 @@ internal sealed class AffineMatrix2
         if (global::System.Math.Abs(this.values[1]) > 0.0f || global::System.Math.Abs(this.values[2]) > 0.0f
             || global::System.Math.Abs(this.values[3]) > 0.0f || global::System.Math.Abs(this.values[5]) > 0.0f
             || global::System.Math.Abs(this.values[6]) > 0.0f || global::System.Math.Abs(this.values[7]) > 0.0f
-            || global::System.Math.Abs(this.values[9]) > 0.0f || global::System.Math.Abs(this.values[10]) > 0.0f
-            || global::System.Math.Abs(this.values[11]) > 0.0f)
+            || (this.values.Length == 12 && (global::System.Math.Abs(this.values[9]) > 0.0f || global::System.Math.Abs(this.values[10]) > 0.0f
+            || global::System.Math.Abs(this.values[11]) > 0.0f)))
         {
             return false;
         }
