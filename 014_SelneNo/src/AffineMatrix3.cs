@@ -75,8 +75,8 @@ internal sealed class AffineMatrix3 : System.ICloneable {
     public void InverseTransform(double x, double y, out double resultX, out double resultY) {
         // Divides by the determinant M11*M22 - M21*M12; a singular matrix yields infinities or NaN
         // rather than an exception.
-        resultX = (GetM22() * x - GetM21() * y + GetM21() * GetOffsetY()) / (GetM11() * GetM22() - GetM21() * GetM12());
-        resultY = (GetM11() * y - GetM12() * x + GetM12() * GetOffsetX()) / (GetM11() * GetM22() - GetM21() * GetM12());
+        resultX = (GetM22() * x - GetM21() * y + GetM21() * GetOffsetY() - GetM22() * GetOffsetX()) / (GetM11() * GetM22() - GetM21() * GetM12());
+        resultY = (GetM11() * y - GetM12() * x + GetM12() * GetOffsetX() - GetM11() * GetOffsetY()) / (GetM11() * GetM22() - GetM21() * GetM12());
     }
 
     /// <summary>
