@@ -49,11 +49,11 @@ internal sealed class AlignmentBaselineProperty : PropertyBase
     }
     
     /// <summary>
-    /// The default is sub, not auto or baseline.
+    /// The default is baseline.
     /// </summary>
     public override ValueCodeBase GetDefaultValue()
     {
-        return CssValues.CssValueSet.Sub;
+        return CssValues.CssValueSet.Baseline;
     }
     
     public override NamedDictionary<ValueCodeBase> GetLookupTable()
