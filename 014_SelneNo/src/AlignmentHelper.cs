@@ -153,9 +153,9 @@ internal static class AlignmentHelper
 
 	public static string DecodeUnicodeString(byte[] data)
 	{
-		// This stops at the first zero pair on an even offset. Without one it decodes data.Length
-		// - 1 bytes, so the final byte is left out. An empty array gives -1 and throws.
-		int num = data.Length - 1;
+		// This stops at the first zero pair on an even offset. Without one it decodes every code
+		// unit, so only an odd trailing byte is left out. An empty array gives an empty string.
+		int num = data.Length & ~1;
 		for (int i = 0; i < data.Length - 1; i += 2)
 		{
 			if (data[i] == 0 && data[i + 1] == 0)
