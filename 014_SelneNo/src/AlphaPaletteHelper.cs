@@ -7,7 +7,7 @@ internal static class AlphaPaletteHelper
     {
         var entries = palette.Argb32Entries;
 
-        for (var i = 0; i < alphaData.Length; i++)
+        for (var i = 0; i < System.Math.Min(alphaData.Length, entries.Length); i++)
         {
             // move alpha channel into high-order byte, wiping old alpha
             entries[i] = (alphaData[i] << 24) | (entries[i] & 0x00ffffff);
