@@ -1,16 +1,16 @@
 internal sealed class AngleArcRecordHandler : EmfRecordHandlerBase
 {
     /// <summary>
-    /// Reads the centre, then radius, start angle and sweep angle as 32-bit ints, and replaces
-    /// record with the typed arc.
+    /// Reads the centre, then radius as a 32-bit int and start and sweep angles as 32-bit floats,
+    /// and replaces record with the typed arc.
     /// </summary>
     public override bool ReadRecord(ref SelneNo.FileFormats.Emf.Emf.Records.EmfRecord record, System.IO.BinaryReader reader, ReadContext context)
     {
         SelneNo.FileFormats.Emf.Emf.Records.EmfAngleArc angleArc = new SelneNo.FileFormats.Emf.Emf.Records.EmfAngleArc(record);
         angleArc.Center = PointSerializer.ReadPoint(reader);
         angleArc.Radius = reader.ReadInt32();
-        angleArc.StartAngle = reader.ReadInt32();
-        angleArc.SweepAngle = reader.ReadInt32();
+        angleArc.StartAngle = reader.ReadSingle();
+        angleArc.SweepAngle = reader.ReadSingle();
         record = angleArc;
         return true;
     }
