@@ -137,6 +137,11 @@ internal sealed class ApngImageLoader : IImageLoader
         public void AddFrame(IntHolder frameData)
         {
             CheckSequence(frameData.GetValue());
+            if (currentFrame == null)
+            {
+                throw new ImageLoadException("Frame data chunk found before any frame control chunk.");
+            }
+
             currentFrame.Blocks.Add((StreamSegmentReader)frameData);
         }
 
