@@ -152,6 +152,11 @@ internal sealed class ApngLoader : IImageLoader
             this.UpdateLastSequenceNumber(chunk.GetIndex());
             // Requires an earlier frame control chunk; until one arrives the current entry is
             // null.
+            if (this.apngFrameRepresentation == null)
+            {
+                throw new ImageLoadException("The APNG image is invalid, frame data appears before any frame control chunk.");
+            }
+
             this.apngFrameRepresentation.FrameImageDataChunks.Add((ChunkedStream)chunk);
         }
 
