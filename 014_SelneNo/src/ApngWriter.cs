@@ -330,12 +330,13 @@ internal sealed class ApngWriter
         {
             var chunkStream =
                 new PngChunkStream(this.pngStream, FileFormat.Png, 0);
+            Rectangle imageBounds = ImageBoundsHelper.GetFrameBounds(image);
             Rectangle param = this.canvasBounds;
-            param.Offset(-frameControl.Bounds.X, -frameControl.Bounds.Y);
+            param.Offset(-imageBounds.X, -imageBounds.Y);
             PngImageSaver.WritePixelData(chunkStream, image, this.imageState, param);
             this.firstFrameSize = param.Size;
             this.firstFrameControl = frameControl;
-            this.firstFrameBounds = ImageBoundsHelper.GetFrameBounds(image);
+            this.firstFrameBounds = imageBounds;
             this.firstFrameStart = position;
             this.firstFrameEnd = this.pngStream.Position;
         }
