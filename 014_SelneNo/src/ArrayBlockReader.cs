@@ -28,6 +28,7 @@ internal sealed class ArrayBlockReader<T> : ResourceHolder2<T>
             }
 
             ReleaseResources();
+            finished = true;
             return false;
         }
 
