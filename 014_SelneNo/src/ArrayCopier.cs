@@ -309,8 +309,8 @@ internal sealed partial class ArrayCopier
 
     public static ulong SizeOfElement<T>(int length)
     {
-        // The product is computed as int before the cast, so large lengths can wrap.
-        return (ulong)(Marshal.SizeOf(typeof(T)) * length);
+        // The product is computed as long before the cast, so large lengths do not wrap.
+        return (ulong)((long)Marshal.SizeOf(typeof(T)) * length);
     }
 
     /// <summary>
