@@ -27,7 +27,7 @@ internal sealed class ArrayFiller
     {
         for (int i = 0; i < array.GetLength(0); i++)
         {
-            for (int j = 0; j < array[0].Length; j++)
+            for (int j = 0; j < array[i].Length; j++)
             {
                 array[i][j] = value;
             }
@@ -54,7 +54,7 @@ internal sealed class ArrayFiller
     {
         for (int i = 0; i < array.GetLength(0); i++)
         {
-            for (int j = 0; j < array[0].Length; j++)
+            for (int j = 0; j < array[i].Length; j++)
             {
                 array[i][j] = value;
             }
