@@ -277,7 +277,7 @@ internal static class ArrayHelper
         var min = Math.Min(expected.Length, actual.Length);
         for (var i = 0; i < min; i++)
         {
-            if (expected[i] - actual[i] > tolerance)
+            if (Math.Abs(expected[i] - actual[i]) > tolerance)
             {
                 throw new InvalidOperationException(string.Format(
                                                                      StringDecoder.DecodeString(312485744),
