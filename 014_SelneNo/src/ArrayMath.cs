@@ -16,7 +16,10 @@ internal static class ArrayMath
 		for (int i = 0; i < values.Count; i++)
 		{
 			values[i] -= min;
-			values[i] /= range;
+			if (range != 0f)
+			{
+				values[i] /= range;
+			}
 		}
 		return values;
 	}
