@@ -43,8 +43,8 @@ internal sealed class ArrayStatistics
 
 	public static double Sum(int[] values)
 	{
-		// The total is accumulated as int and only converted to double on return.
-		int sum = 0;
+		// The total is accumulated as long and only converted to double on return.
+		long sum = 0;
 		foreach (int value in values)
 		{
 			sum += value;
