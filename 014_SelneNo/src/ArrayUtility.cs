@@ -261,8 +261,8 @@ internal sealed partial class ArrayUtility
     /// </summary>
     public static ulong SizeInBytes<T>(int count)
     {
-        return ((ulong)(System.Runtime.InteropServices.Marshal.SizeOf(typeof(T)) 
-                    * count));
+        return ((ulong)System.Runtime.InteropServices.Marshal.SizeOf(typeof(T)) 
+                    * (ulong)count);
     }
 
     /// <summary>
