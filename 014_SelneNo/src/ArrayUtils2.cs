@@ -35,7 +35,7 @@ internal static class ArrayUtils2
         }
         else
         {
-            int lenItem = ArrayUtils2.GetElementSize(array.GetType().GetElementType());
+            int lenItem = array is bool[] ? 1 : ArrayUtils2.GetElementSize(array.GetType().GetElementType());
             // Example: 1000 ints with maxBufferSize 1024 give 4000 bytes and segments of 1024,
             // 1024, 1024 and 928. Buffer.BlockCopy accepts only arrays of primitive types.
             int bufferLength = count * lenItem;
