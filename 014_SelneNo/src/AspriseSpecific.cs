@@ -207,7 +207,7 @@ internal sealed class SegmentStream : ByteArrayStream3
 		}
 		set
 		{
-			offset = value;
+			offset = value - baseOffset;
 		}
 	}
 
