@@ -35,12 +35,12 @@ internal class AttributedTextIterator : AttributedTextBase
 	    /// </summary>
 	    public AttributedTextIterator(string s)
 		{
-			if (!this.GetAttributes().ContainsKey(s))
-			{
-				this.GetAttributes().Add(s, string.Empty);
-			}
 			this.CharData = string.Empty;
 	        this.ResetAttributeTable();
+			if (!this.attributesCollection.ContainsKey(s))
+			{
+				this.attributesCollection.Add(s, string.Empty);
+			}
 		}
 		
 	    public AttributedTextIterator(AttributedTextIterator multilineString)
@@ -213,8 +213,20 @@ internal class AttributedTextIterator : AttributedTextBase
 			do
 			{
 				i++;
-			} while (attributes.Equals(this.TableList[i]));
+			} while (SameEntries(attributes, this.TableList[i]));
 			return i;
+		}
+
+	    private static bool SameEntries(Hashtable attributes, IDictionary table)
+		{
+			if (attributes.Count != table.Count)
+				return false;
+			foreach (DictionaryEntry entry in attributes)
+			{
+				if (!table.Contains(entry.Key) || !object.Equals(entry.Value, table[entry.Key]))
+					return false;
+			}
+			return true;
 		}
 	    /// <summary>
 	    /// Compares entries from CurrentIndex - 2 downward and returns one past the first entry
@@ -233,7 +245,7 @@ internal class AttributedTextIterator : AttributedTextBase
 					while (value.Equals(((IDictionary) this.TableList[i - 1])[stringIterator]))
 						i--;
 			}
-			catch (global::System.IndexOutOfRangeException e)
+			catch (global::System.ArgumentOutOfRangeException e)
 			{			    _ = e.Message;
 			}
 
@@ -244,10 +256,10 @@ internal class AttributedTextIterator : AttributedTextBase
 			var i = this.CurrentIndex;
 			try
 			{
-				while (attribs.Equals(this.TableList[i - 1]))
+				while (SameEntries(attribs, this.TableList[i - 1]))
 					i--;
 			}
-			catch (global::System.IndexOutOfRangeException e)
+			catch (global::System.ArgumentOutOfRangeException e)
 			{			    _ = e.Message;
 			}
 
@@ -354,7 +366,7 @@ internal class AttributedTextIterator : AttributedTextBase
 				text[i] = iter;
 				this.CharTable[i] = NoBoundary;
 				this.TableList.Add(new Dictionary<AttributedTextIterator, object>((IDictionary<AttributedTextIterator, object>) multilineString.GetCurrentTable()));
-				iter = multilineString.GetNextChar();
+				iter = multilineString.SetPositionAndGetChar(multilineString.CurrentPosition() + 1);
 			}
 			
 			this.CharData = new string(text);
