@@ -43,9 +43,11 @@ internal sealed partial class AutoMaskGenerator : MaskingOperation
 
 
 		AutoMaskingArgs objectsList = araz();
-		// Step divides the gradient range into 50 levels; if min equals max the step is 0 and the
-		// loop below never advances.
+		// Step divides the gradient range into 50 levels; if min equals max a single level covers
+		// every pixel.
 		double height = (qiu - qit) / 50;
+		if (height == 0)
+			height = double.PositiveInfinity;
 
 		allQueue = qiw();
 		queue = new PixelQueue();
@@ -367,7 +369,8 @@ internal sealed partial class AutoMaskGenerator : MaskingOperation
 					ik = i;
 				}
 			}
-			del[ik].Add(elem);
+			if (ik < del.Length)
+				del[ik].Add(elem);
 		}
 
 		var dick = new Dictionary<int, int>();
