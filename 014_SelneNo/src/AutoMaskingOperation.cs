@@ -348,9 +348,9 @@ internal sealed partial class AutoMaskingOperation : MaskingOperation
     {
         Size S = abcg();
 
-        // The loop starts at 1 so that x - 1 and y - 1 always stay inside the image. It links each
-        // pixel to its left and upper neighbours, which covers every adjacent pair once.
-        Rectangle r = new Rectangle(1, 1, S.Width - 1, S.Height - 1);
+        // The loop visits every pixel and links it to its left and upper neighbours where they
+        // exist, which covers every adjacent pair once.
+        Rectangle r = new Rectangle(0, 0, S.Width, S.Height);
         bfk dr = new bfk(r);
         using (ij points = dr.ygf())
         {
@@ -361,13 +361,19 @@ internal sealed partial class AutoMaskingOperation : MaskingOperation
 
                 int sourceForward = GetNodeIndex(x, y);
                 double startValueForward = arba(x, y);
-                int sourceUp = GetNodeIndex(x - 1, y);
-                double startValueUp = arba(x - 1, y);
-                Graph.oag(sourceForward, sourceUp, (float)GetEdgeWeight(startValueForward, startValueUp));
+                if (x > 0)
+                {
+                    int sourceUp = GetNodeIndex(x - 1, y);
+                    double startValueUp = arba(x - 1, y);
+                    Graph.oag(sourceForward, sourceUp, (float)GetEdgeWeight(startValueForward, startValueUp));
+                }
 
-                int sourceBack = GetNodeIndex(x, y - 1);
-                double startValueBack = arba(x, y - 1);
-                Graph.oag(sourceForward, sourceBack, (float)GetEdgeWeight(startValueForward, startValueBack));
+                if (y > 0)
+                {
+                    int sourceBack = GetNodeIndex(x, y - 1);
+                    double startValueBack = arba(x, y - 1);
+                    Graph.oag(sourceForward, sourceBack, (float)GetEdgeWeight(startValueForward, startValueBack));
+                }
             }
         }
     }
