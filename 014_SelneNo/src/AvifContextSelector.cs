@@ -861,16 +861,15 @@ internal class AvifContextSelector {
         return contextTables.DecodeSymbol(cdf);
     }
     /// <summary>
-    /// The flags compare the stored above width and left height against this transform's width and
-    /// height. Only present neighbours count, so the context is 0..2.
+    /// The flags compare the above width and left height, taken from the block size for an inter
+    /// neighbour, against this transform's width and height. Only present neighbours count, so the
+    /// context is 0..2.
     /// </summary>
     public int GetLastCoefContext(BlockContext block) {
         int maxWidth = LookupTables.GetByteTable18()[(int)block.pixelReader.GetInfo().SizeIndex], maxHeight = LookupTables.GetByteTable19()[(int)block.pixelReader.GetInfo().SizeIndex];
         byte[] aboveWidths = image.GetImageInfo().GetFrameHeader().FrameState.AboveTxWidths, leftHeights = image.GetImageInfo().GetFrameHeader().FrameState.LeftTxHeights;
         int aboveIndex = image.GetImageInfo().GetFrameHeader().FrameState.AboveTxIndex, leftIndex = image.GetImageInfo().GetFrameHeader().FrameState.LeftTxIndex;
-        bool aboveWide = aboveWidths[aboveIndex] >= maxWidth;
-        bool leftTall = leftHeights[leftIndex] >= maxHeight;
-        int aboveFlag = ((aboveWide) ? 1 : 0), leftFlag = ((leftTall) ? 1 : 0), aboveWidth = aboveFlag, leftHeight = leftFlag;
+        int aboveFlag, leftFlag, aboveWidth = aboveWidths[aboveIndex], leftHeight = leftHeights[leftIndex];
         if (block.stride > 0u) {
             if (image.GetImageInfo().GetFrameHeader().FrameState.GetIsInters()[(int)checked(block.blueMask - 1u), (int)block.greenMask] > 0) {
                 int aboveSize = image.GetImageInfo().GetFrameHeader().FrameState.GetMiSizes()[(int)checked(block.blueMask - 1u), (int)block.greenMask];
@@ -881,8 +880,9 @@ internal class AvifContextSelector {
             int leftSize = image.GetImageInfo().GetFrameHeader().FrameState.GetMiSizes()[(int)block.blueMask, (int)checked(block.greenMask - 1u)];
             leftHeight = LookupTables.GetIntTable02()[leftSize];
         }
-        int context = checked(((aboveWidth >= maxWidth) ? 1 : 0) + ((leftHeight >= maxHeight) ? 1 : 0));
-        context = checked(aboveWidth + leftHeight);
+        aboveFlag = (aboveWidth >= maxWidth) ? 1 : 0;
+        leftFlag = (leftHeight >= maxHeight) ? 1 : 0;
+        int context = checked(aboveFlag + leftFlag);
         if (block.stride > 0u && block.width > 0u) {
             context = checked(aboveFlag + leftFlag);
         } else if (block.stride > 0u) {
