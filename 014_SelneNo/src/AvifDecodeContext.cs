@@ -108,8 +108,8 @@ internal sealed class AvifDecodeContext
         {
             // Chroma x is shifted up by the subsampling. With subsampling 1, x=3 becomes 6. The
             // checked conversion throws if the result exceeds int.
-            int column = checked((int)Math.Max((long)state.GetContext().MiRow, (long)(x << image.GetImageInfo().GetSequenceHeader().ColorConfig.SubsamplingX)));
-            int row = checked((int)Math.Max((long)state.GetContext().MiCol, (long)(y << image.GetImageInfo().GetSequenceHeader().ColorConfig.SubsamplingY)));
+            int column = checked((int)Math.Max((long)state.GetContext().MiCol, (long)(x << image.GetImageInfo().GetSequenceHeader().ColorConfig.SubsamplingX)));
+            int row = checked((int)Math.Max((long)state.GetContext().MiRow, (long)(y << image.GetImageInfo().GetSequenceHeader().ColorConfig.SubsamplingY)));
             sample = header.SampleMap[row, column];
             if (!IsSampleAllowed(txType, sample, state))
             {
