@@ -34,18 +34,18 @@ internal sealed class AvifFrameDecoder : AvifBlockReader
         }
         else
         {
-            this.image.GetImageContainer().GetRevisionMarker().SetRevision(1);
+            this.image.GetImageContainer().GetRevisionMarker()?.SetRevision(1);
             this.frameNode.FrameState = this.ReadFrameHeader();
 
             if (this.frameNode.FrameState.IsTransparent)
             {
                 this.Context.LoadReferenceFrame(this.image.GetImageContainer().GetSequenceHeader(), this.image.GetImageContainer().GetReferences(), this.image.GetImageContainer().GetLastFrame().FrameState, decoderState);
-                this.image.GetImageContainer().GetRevisionMarker().SetRevision(0);
+                this.image.GetImageContainer().GetRevisionMarker()?.SetRevision(0);
             }
             else
             {
                 this.frameNode.Status = 0;
-                this.image.GetImageContainer().GetRevisionMarker().SetRevision(1);
+                this.image.GetImageContainer().GetRevisionMarker()?.SetRevision(1);
             }
         }
 
@@ -737,8 +737,9 @@ internal sealed class AvifFrameDecoder : AvifBlockReader
                             byte limit = this.featureMax[j];
                             if (this.featureSigned[j] == 1)
                             {
-                                segmentation.depth = (byte)this.Reader.ReadSignedBits(1 + bits);
-                                clipped = IntMath2.Clamp(-limit, limit, segmentation.depth);
+                                int signedValue = (int)this.Reader.ReadSignedBits(1 + bits);
+                                segmentation.depth = (byte)signedValue;
+                                clipped = IntMath2.Clamp(-limit, limit, signedValue);
                             }
                             else
                             {
