@@ -2579,7 +2579,7 @@ internal sealed class AvifTileDecoder : AvifBlockReader
 				ret.ColorsY = new short[ret.SizeY];
 				if (node.Cursor().Table == null)
 				{
-					node.Cursor().Table = new short[ret.SizeY];
+					node.Cursor().Table = new short[16];
 				}
 				int cacheN = GetPaletteCache(0, node);
 				idx = 0;
@@ -2626,7 +2626,7 @@ internal sealed class AvifTileDecoder : AvifBlockReader
 				ret.ColorsV = new short[ret.SizeUv];
 				if (node.Cursor().Table == null)
 				{
-					node.Cursor().Table = new short[ret.SizeUv];
+					node.Cursor().Table = new short[16];
 				}
 				int cacheN = GetPaletteCache(1, node);
 				idx = 0;
@@ -2879,7 +2879,7 @@ internal sealed class AvifTileDecoder : AvifBlockReader
 				blockHeight += 2;
 				onscreenHeight += 2L;
 			}
-			ret.MapUv = new short[Math.Max(onscreenWidth + blockWidth, onscreenWidth + onscreenHeight), onscreenWidth + blockWidth];
+			ret.MapUv = new short[Math.Max(onscreenHeight + onscreenWidth, onscreenHeight + blockHeight), Math.Max(onscreenWidth + blockWidth, onscreenWidth + onscreenHeight)];
 			ret.MapUv[0, 0] = ret.FirstUv;
 			for (i = 1; i < onscreenHeight + onscreenWidth - 1L; i++)
 			{
