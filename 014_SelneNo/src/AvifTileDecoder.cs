@@ -1056,7 +1056,7 @@ internal sealed class AvifTileDecoder : TileDecodingContext
                 }
             }
             txModel.GetOptions().actd = txSize;
-            UpdateTxContext(checked(frame.akma + col), checked(frame.aknc + row), txSize, txSize);
+            UpdateTxContext(checked(col - frame.akma), checked(row - (int)block.blueMask), txSize, txSize);
             return;
         }
         split.IsEnabled = symbolReader.GetEdgeFlagContext(block, row, col, txSize) > 0;
@@ -1077,7 +1077,7 @@ internal sealed class AvifTileDecoder : TileDecodingContext
                     }
                 }
                 txModel.GetOptions().actd = subTxSize;
-                UpdateTxContext(checked(frame.akma + col), checked(frame.aknc + row), subTxSize, txSize);
+                UpdateTxContext(checked(col - frame.akma), checked(row - (int)block.blueMask), subTxSize, txSize);
                 return;
             }
             for (int y = 0; y < height4; y = checked(y + stepY))
@@ -1097,7 +1097,7 @@ internal sealed class AvifTileDecoder : TileDecodingContext
             }
         }
         txModel.GetOptions().actd = txSize;
-        UpdateTxContext(checked(frame.akma + col), checked(frame.aknc + row), txSize, txSize);
+        UpdateTxContext(checked(col - frame.akma), checked(row - (int)block.blueMask), txSize, txSize);
     }
 
     /// <summary>
