@@ -58,6 +58,7 @@ internal sealed partial class BackgroundRemover
                 annotatedPaths = new List<Region2>();
                 pathCounter = 0;
                 cropRectangleF = settings.Bounds.Value;
+                replaceWithColor = false;
                 // A colour range switches from deleting nodes to recolouring them. A missing
                 // Color2 makes the range a single colour.
                 if (settings.Color1.HasValue)
