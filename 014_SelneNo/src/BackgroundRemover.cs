@@ -191,6 +191,7 @@ internal sealed partial class BackgroundRemover
 		list = new List<Segment>();
 		maxLayer = 0;
 		bounds = settings.Bounds.Value;
+		useColorRange = false;
 		if (settings.Color1 != null)
 		{
 			useColorRange = true;
