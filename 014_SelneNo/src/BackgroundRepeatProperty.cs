@@ -16,7 +16,7 @@ internal sealed class BackgroundRepeatProperty : NamedValueReader
 
     public override string GetName()
     {
-        return "background-position-x";
+        return "background-repeat";
     }
 
     public override CssProperty GetKind()
