@@ -70,7 +70,7 @@ internal sealed class BandRange : IRangeCheck, IDocumentItem
     /// <returns>is equal?</returns>
     public bool IsInRange(double value)
     {
-        for (int i = 0; i < _xValues.Length; i++)
+        for (int i = 0; _xValues != null && i < _xValues.Length; i++)
         {
             int x = i;
             var y = ++i;
@@ -80,7 +80,7 @@ internal sealed class BandRange : IRangeCheck, IDocumentItem
             }
         }
 
-        for (int i = 0; i < _yValues.Length; i++)
+        for (int i = 0; _yValues != null && i < _yValues.Length; i++)
         {
             int x = i;
             var y = ++i;
