@@ -160,13 +160,13 @@ internal abstract partial class Jpeg2000TileDecoder2 : StateHolder2
 		summary.GetPrimaryPen().SetProgressionOrder(encoderState.GetProgressionOrder());
 		summary.GetPrimaryPen().SetComponentCount(encoderState.GetComponentCount());
 		summary.GetPrimaryPen().SetLayerCount(encoderState.GetLayerCount());
-		// The array holds componentCount entries; each entry is read back below through
-		// GetComponentInfos.
+		// The array holds componentCount entries; each entry is created and stored below.
 		summary.GetPrimaryPen().SetComponentInfos(new InflateState[componentCount]);
 		for (uint componentIndex = 0u; componentIndex < componentCount; componentIndex++)
 		{
 			CodecState2 codec = encoderState.GetTiles()[componentIndex];
-			InflateState componentInfo = summary.GetPrimaryPen().GetComponentInfos()[componentIndex];
+			InflateState componentInfo = new InflateState();
+			summary.GetPrimaryPen().GetComponentInfos()[componentIndex] = componentInfo;
 			componentInfo.SetDistanceCount(codec.GetLow());
 			componentInfo.SetCodeLengthCount(codec.GetRange());
 			componentInfo.SetHeaderBits(codec.GetCode());
@@ -445,13 +445,16 @@ internal abstract partial class Jpeg2000TileDecoder2 : StateHolder2
 	protected bool TryDecodeImage(BufferedStreamState stream, ImageState image, ref Jpeg2000Tile header)
 	{
 		BigEndianConverter3.ValidateArgs(image, stream);
-		image.SetPrimaryData(new Jpeg2000Tile());
 		// Only a fresh state with handle 0 may be decoded; a second call on the same state throws.
 		if (image.GetImageSource().GetHandle() != 0)
 		{
 			throw new SelneNo.FileFormats.Jpeg2000.Jpeg2000CustomException(StringTable.GetString(1522707107));
 		}
-		TryReadHeaderMarkers(image, stream);
+		image.SetPrimaryData(new Jpeg2000Tile());
+		if (!TryReadHeaderMarkers(image, stream))
+		{
+			return false;
+		}
 		ReadMainHeader(image, stream);
 		header = new Jpeg2000Tile();
 		CopyImageHeader(image.GetPrimaryData(), ref header);
@@ -469,10 +472,16 @@ internal abstract partial class Jpeg2000TileDecoder2 : StateHolder2
 		// Handle 1 marks header reading; success moves it to 8, which TrySetRegion and
 		// TryAdvanceToTile require.
 		image.GetImageSource().SetHandle(1u);
-		Jpeg2000MarkerParser.GetInstance().ReadSizeMarker(image, stream);
+		if (!Jpeg2000MarkerParser.GetInstance().ReadSizeMarker(image, stream))
+		{
+			return false;
+		}
 		byte[] buffer = image.GetImageSource().GetData();
 		uint position = 0u;
-		BigEndianConverter3.ReadIntoBuffer(stream, buffer, ref position, 2u);
+		if (BigEndianConverter3.ReadIntoBuffer(stream, buffer, ref position, 2u) != 2)
+		{
+			return false;
+		}
 		BigEndianConverter3.ReadBigEndianUInt32(image.GetImageSource().GetData(), 0u, ref marker, 2u);
 		if (!ProcessMarkers(image, stream, marker, 0u))
 		{
@@ -616,9 +625,10 @@ internal sealed class XmpDocumentEditor
 		// instead of a second copy.
 		if (existingNode != null && existingNode.NodeType == XmlNodeType.Element && importedElement != null)
 		{
-			foreach (XmlElement item in importedElement.ChildNodes[0].ChildNodes)
+			XmlNode sourceNode = importedElement.ChildNodes[0];
+			while (sourceNode.HasChildNodes)
 			{
-				existingNode.AppendChild(item);
+				existingNode.AppendChild((XmlElement)sourceNode.FirstChild);
 			}
 			return;
 		}
