@@ -228,11 +228,12 @@ internal sealed partial class BezierCurve : CurveMath {
 		half.pointStartSecond.X = (pointStartSecond.X + pointStartFirst.X) * 0.5f; half.pointStartSecond.Y = (pointStartSecond.Y + pointStartFirst.Y) * 0.5f;
 		half.pointEndFirst.X = midX - tangentX; half.pointEndFirst.Y = midY - tangentY;
 		half.pointEndSecond.X = midX; half.pointEndSecond.Y = midY;
+		float length = half.ApproximateLength(GeometryHelper.Distance(half.pointStartFirst, half.pointStartSecond), GeometryHelper.Distance(half.pointEndFirst, half.pointEndSecond), limit);
 		half.pointStartFirst.X = midX; half.pointStartFirst.Y = midY;
 		half.pointStartSecond.X = midX + tangentX; half.pointStartSecond.Y = midY + tangentY;
 		half.pointEndFirst.X = (pointEndSecond.X + pointEndFirst.X) * 0.5f; half.pointEndFirst.Y = (pointEndSecond.Y + pointEndFirst.Y) * 0.5f;
 		half.pointEndSecond.X = pointEndSecond.X; half.pointEndSecond.Y = pointEndSecond.Y;
-		return 0;
+		return length + half.ApproximateLength(GeometryHelper.Distance(half.pointStartFirst, half.pointStartSecond), GeometryHelper.Distance(half.pointEndFirst, half.pointEndSecond), limit);
 	}
 	private static void GetExtent(float start, float firstControl, float secondControl, float end, float[] range) {
 		if (end > start) {
@@ -241,6 +242,30 @@ internal sealed partial class BezierCurve : CurveMath {
 		} else {
 			range[0] = end;
 			range[1] = start;
+		}
+		// The derivative divided by 3 is a t² + b t + c; its roots inside 0..1 may be extremes.
+		float a = end - start + 3 * (firstControl - secondControl);
+		float b = 2 * (start - 2 * firstControl + secondControl);
+		float c = firstControl - start;
+		float[] roots = new float[2];
+		int count = 0;
+		if (a == 0) {
+			if (b != 0) roots[count++] = -c / b;
+		} else {
+			float disc = b * b - 4 * a * c;
+			if (disc >= 0) {
+				float root = (float)System.Math.Sqrt(disc);
+				roots[count++] = (-b + root) / (2 * a);
+				roots[count++] = (-b - root) / (2 * a);
+			}
+		}
+		for (int i = 0; i < count; i++) {
+			float t = roots[i];
+			if (t <= 0 || t >= 1) continue;
+			float u = 1 - t;
+			float value = u * u * u * start + 3 * (t * u * u * firstControl + t * t * u * secondControl) + t * t * t * end;
+			if (value < range[0]) range[0] = value;
+			if (value > range[1]) range[1] = value;
 		}
 	}
 }
