@@ -379,11 +379,11 @@ internal sealed class BezierCurve2 : SceneNode, IRenderSink, IFactory
 			var distance = Distance(point, point1) + Distance(point1, point2) + Distance(point2, point3);
 			intervalStep = distance < 100 ? 0.1 : 0.01;
 
-			// t accumulates by repeated addition, so the sampled values carry floating-point
-			// rounding.
-			for (var t = 0.0; t < 1.0 + intervalStep; t += intervalStep)
+			// t is derived from an integer step index, so the last sample lands exactly on t = 1.
+			var steps = (int)Math.Round(1.0 / intervalStep);
+			for (var i = 0; i <= steps; i++)
 			{
-				pointFs.Add(ComputeBezierPoint(t, point, point1, point2, point3));
+				pointFs.Add(ComputeBezierPoint((double)i / steps, point, point1, point2, point3));
 			}
 			// Each segment begins at the previous segment's end point, which gets sampled in both
 			// segments.
