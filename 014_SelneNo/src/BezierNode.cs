@@ -204,9 +204,9 @@ internal sealed class BezierNode : GarmenixNode, ITransformable, INodeProvider
             // Control-polygon length under 100 gives about 11 samples per segment, otherwise about
             // 101.
             double step = ((Distance(start, control1) + Distance(control1, control2)) + Distance(control2, end)) < 100.0 ? 0.1 : 0.01;
-            // Limit is one step past 1.0 so floating-point drift still lets the sample near t = 1
-            // be taken; the last sample can slightly overshoot t = 1.
-            double limit = 1.0 + step;
+            // Limit is half a step past 1.0 so floating-point drift still lets the sample near
+            // t = 1 be taken; the last sample can slightly overshoot t = 1.
+            double limit = 1.0 + (step / 2.0);
             while (t < limit)
             {
                 list.Add(EvaluateBezier(t, start, control1, control2, end));
