@@ -48,7 +48,7 @@ internal static class BezierShapeConverter
         // The length record precedes the knots and holds their count. Every knot repeats the
         // shape's closed flag.
         records.Add(new LengthRecord() { IsClosed = shape.IsClosed, BezierKnotRecordsCount = knotCount });
-        for (int i = 0; i < points.Length; i += 3)
+        for (int i = 0; i + 2 < points.Length; i += 3)
         {
             BezierKnotRecord knot = new BezierKnotRecord();
             knot.IsClosed = shape.IsClosed;
