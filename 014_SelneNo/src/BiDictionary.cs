@@ -54,8 +54,8 @@ internal sealed class BiDictionary<
                 global::System.Globalization.CultureInfo.InvariantCulture, t1));
         }
 
-        this.forward.Add(t0, t1);
-        this.backward.Add(t1, t0);
+        this.forward[t0] = t1;
+        this.backward[t1] = t0;
     }
 
     public bool TryGetSecond(
