@@ -347,9 +347,9 @@ internal sealed class BicubicFilter : IIntFilter
         // These four delegates sample at the point given and at offsets of one unit left, up, or
         // both.
         SampleFunction rx = (a, b) => selection.Interpolate(3, 3, a, b);
-        SampleFunction svecx = (a, b) => selection.Interpolate(3, 3, a - 1, b);
+        SampleFunction svecx = (a, b) => selection.Interpolate(3, 3, a, b - 1);
         SampleFunction uvecx = (a, b) => selection.Interpolate(3, 3, a - 1, b - 1);
-        SampleFunction denomx = (a, b) => selection.Interpolate(3, 3, a, b - 1);
+        SampleFunction denomx = (a, b) => selection.Interpolate(3, 3, a - 1, b);
 
         var r = new double[4];
         var svec = new double[4];
