@@ -190,8 +190,6 @@ internal sealed class BigEndianConverter3
                 // only provides partial buffer, so you will repeat
                 // reading, until the byte requirement is fulfilled
                 cio.SetBufferRemaining((uint)cio.ulq(out buffer, size));
-                Array.Copy(buffer, 0, b, (int)c, (int)cio.GetBufferRemaining());
-                c = 0;
 
                 if (cio.GetBufferRemaining() == EndOfStream)
                 {
@@ -200,6 +198,8 @@ internal sealed class BigEndianConverter3
                     numbytes = ret > 0 ? ret : EndOfStream;
                     return true;
                 }
+
+                Array.Copy(buffer, 0, b, (int)c, (int)cio.GetBufferRemaining());
 
                 if (cio.GetBufferRemaining() < size)
                 {
