@@ -74,7 +74,7 @@ internal sealed class BigEndianWriter : IDisposable
 	{
 		while (byteCount-- > 0)
 		{
-			this.stream.WriteByte((byte)(value >> 8 * (byteCount + 1)));
+			this.stream.WriteByte((byte)(value >> 8 * byteCount));
 		}
 	}
 
