@@ -52,9 +52,9 @@ internal sealed class BilateralFilter2 : CachedRowFilter
                     for (offsetX = -radius; offsetX <= radius; offsetX++)
                     {
                         int neighborIndex = index + offsetX + rowOffset;
-                        // Neighbours outside the cached rows or past the right edge are skipped
-                        // rather than clamped, so edge pixels average over fewer samples.
-                        if (neighborIndex > 0 && column + offsetX < width && row + offsetY < rowCount)
+                        // Neighbours outside the cached rows or past the left or right edge are
+                        // skipped rather than clamped, so edge pixels average over fewer samples.
+                        if (neighborIndex >= 0 && column + offsetX >= 0 && column + offsetX < width && row + offsetY < rowCount)
                         {
                             long neighbor = source[neighborIndex];
                             neighborHigh = (ushort)(neighbor >> 32);
