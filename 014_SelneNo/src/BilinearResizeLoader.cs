@@ -99,12 +99,6 @@ internal sealed class BilinearResizeLoader : ImageResizeBase, SelneNo.IPartialAr
                 int y = (int)sourceY;
                 double weightX = sourceX - x;
                 double weightY = sourceY - y;
-                if (weightX == 0d) {
-                    weightX = weightX + 1d;
-                }
-                if (weightY == 0d) {
-                    weightY = weightY + 1d;
-                }
                 int index = y * Stride + x;
                 // If the 2x2 block would run past the buffer, the nearest pixel (clamped to the
                 // last one) is copied without blending.
@@ -115,11 +109,12 @@ internal sealed class BilinearResizeLoader : ImageResizeBase, SelneNo.IPartialAr
                     Output.GetData()[column + row * OutputWidth] = Pixels[index];
                     continue;
                 }
+                int rightOffset = x + 1 < Stride ? 1 : 0;
                 long topLeft = Pixels[index];
-                long topRight = Pixels[index + 1];
+                long topRight = Pixels[index + rightOffset];
                 index += Stride;
                 long bottomLeft = Pixels[index];
-                long bottomRight = Pixels[index + 1];
+                long bottomRight = Pixels[index + rightOffset];
                 long average;
                 // Transparent corners are replaced by the average of the visible ones, so their
                 // colour does not bleed into the blend.
