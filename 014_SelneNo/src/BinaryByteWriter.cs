@@ -68,7 +68,7 @@ internal sealed partial class BinaryByteWriter : ByteBuffer7 {
     }
     public int FillBytes(int position, int count, byte value) {
         for (int i = 0; i < count; i++) {
-            Source.WriteByte(position + i, value);
+            WriteByte(position + i, value);
         }
         return count;
     }
@@ -90,8 +90,8 @@ internal sealed partial class BinaryByteWriter : ByteBuffer7 {
     /// Low byte first. Example: 0x1234 writes 0x34, then 0x12.
     /// </summary>
     public int WriteUInt16LittleEndian(int position, int value) {
-        Source.WriteByte(position, (byte)value);
-        Source.WriteByte(position + 1, (byte)(value >> 8));
+        WriteByte(position, (byte)value);
+        WriteByte(position + 1, (byte)(value >> 8));
         return 2;
     }
     /// <summary>
@@ -120,10 +120,10 @@ internal sealed partial class BinaryByteWriter : ByteBuffer7 {
         return 4;
     }
     public int WriteUInt32LittleEndian(int position, long value) {
-        Source.WriteByte(position, (byte)value);
-        Source.WriteByte(position + 1, (byte)(value >> 8));
-        Source.WriteByte(position + 2, (byte)(value >> 16));
-        Source.WriteByte(position + 3, (byte)(value >> 24));
+        WriteByte(position, (byte)value);
+        WriteByte(position + 1, (byte)(value >> 8));
+        WriteByte(position + 2, (byte)(value >> 16));
+        WriteByte(position + 3, (byte)(value >> 24));
         return 4;
     }
     public int WriteUInt32(int position, long value) {
