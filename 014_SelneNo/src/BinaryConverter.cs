@@ -172,7 +172,7 @@ internal static class BinaryConverter
 
 	public static string DecodeUnicodeString(byte[] array, SurfaceState encoding)
 	{
-		return DecodeUnicodeSegment(array, 0, array.Length, encoding);
+		return DecodeUnicodeSegment(array, 0, array.Length / 2, encoding);
 	}
 
 	/// <summary>
@@ -260,7 +260,6 @@ internal static class BinaryConverter
 	{
 		if (array != null)
 		{
-			count *= 2;
 			return System.Text.Encoding.UTF8.GetString(array, start, count);
 		}
 		return null;
