@@ -505,10 +505,10 @@ internal abstract class BinaryDecoder
             written += record.Payload.Length;
         }
 
-        if (element.ExtraCount != 0)
+        if (element.ExtraCount != 0 || element.Components.Exists(c => (c.Flags & 256) != 0))
         {
             written += sink.WriteUInt16(element.ExtraCount);
-            foreach (byte value in element.ExtraData)
+            foreach (byte value in element.ExtraData ?? new byte[0])
             {
                 sink.WriteUInt8(value);
                 written++;
