@@ -31,6 +31,10 @@ internal abstract partial class BinaryRecord
         if (label != null)
         {
             int c = EncodingHelper.GetEncodingByName(StringTable.GetString(1522677839)).GetByteCount(label);
+            if (c > 255)
+            {
+                c = 255;
+            }
 
             // Count byte plus text, padded so the pair is even; a 4-byte label gives 6.
             a = c + ((c + 1) % 2) + 1;
@@ -138,7 +142,7 @@ internal abstract partial class BinaryRecord
             int c = b.Length;
 
             // The count is a single byte, so longer labels are truncated to 255 bytes, which
-            // GetSize does not reflect.
+            // GetSize also reflects.
             if (c > 255)
             {
                 c = 255; // cut off string..
