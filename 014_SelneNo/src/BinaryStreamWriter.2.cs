@@ -35,7 +35,7 @@ internal sealed class BinaryStreamWriter
     [CLSCompliant(false)]
     public void WriteUInt16(ushort value)
     {
-        this._bw.Write((int)BitUtilities.ReverseUInt16Bytes(value));
+        this._bw.Write((ushort)BitUtilities.ReverseUInt16Bytes(value));
     }
 
     public void WriteInt16(int value)
