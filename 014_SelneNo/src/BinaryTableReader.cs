@@ -96,7 +96,7 @@ internal sealed class BinaryTableReader : OperatorParser
             }
             // Summary lines are written only into a TextLines entry at key 0, with a fixed culture
             // so formatting does not follow the current thread.
-            if (pageDescriptors.Count != 0 && pageDescriptors[0] is TextLines textLines)
+            if (pageDescriptors.TryGetValue(0, out ColorEntry firstDescriptor) && firstDescriptor is TextLines textLines)
             {
                 var cultureInfo = new CultureInfo(StringDecoder.DecodeString(312674232));
                 
