@@ -44,6 +44,12 @@ internal static class BinaryValueSizer
             return 4;
         }
 
+        ushort[] ushortArr = value as ushort[];
+        if (ushortArr != null)
+        {
+            return ushortArr.Length * 2;
+        }
+
         StreamSegment2 segment = value as StreamSegment2;
         if (segment != null)
         {
