@@ -220,12 +220,12 @@ internal sealed class BitBuffer : IEnumerable, IEnumerable<bool>
     }
 
     /// <summary>
-    /// Copies destination.m_length bits starting at bit 0 of this buffer, so index plus that count
-    /// must fit in destination, and this buffer must hold that many bits.
+    /// Copies all m_length bits of this buffer into destination, starting at index, so index plus
+    /// m_length must fit in destination.
     /// </summary>
     public void CopyTo(BitBuffer destination, long index)
     {
-        for (long i = 0L; i < destination.m_length; i++)
+        for (long i = 0L; i < m_length; i++)
         {
             destination[index + i] = this[i];
         }
@@ -233,9 +233,8 @@ internal sealed class BitBuffer : IEnumerable, IEnumerable<bool>
 
     public void CopyTo(bool[] destination, long index)
     {
-        // Copies destination.Length bits, so with a non-zero index the last writes go past the end
-        // of the array and throw.
-        for (long i = 0L; i < destination.Length; i++)
+        // Copies all m_length bits of this buffer into destination, starting at index.
+        for (long i = 0L; i < m_length; i++)
         {
             destination[index + i] = this[i];
         }
