@@ -79,8 +79,9 @@ internal sealed class BitPackedEncoder : PackedPixelDecoder
             while (component < componentBits.Length)
             {
                 bits = componentBits[component];
-                int targetOffset = offset;
-                targetBit = bitShift;
+                long startBit = (long)offset * 8 + bitShift - bitCount;
+                int targetOffset = (int)(startBit / 8);
+                targetBit = (int)(startBit % 8);
                 while (bitCount < bits)
                 {
                     bitBuffer <<= 8 - bitShift;
@@ -150,9 +151,9 @@ internal sealed class BitPackedEncoder : PackedPixelDecoder
         while (remaining > 0)
         {
             int count = Math.Min(remaining, 8 - bitShift);
-            int mask = ((1 << count) - 1) << bitShift;
+            int mask = ((1 << count) - 1) << (8 - bitShift - count);
             byte bits = (byte)((value >> remaining - count) & ((1 << count) - 1));
-            bits = (byte)(bits << bitShift);
+            bits = (byte)(bits << (8 - bitShift - count));
             data[offset] &= (byte)((uint)mask ^ 0xFFu);
             data[offset] |= (byte)(bits & mask);
             remaining -= count;
