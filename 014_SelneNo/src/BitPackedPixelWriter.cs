@@ -325,7 +325,7 @@ internal abstract class BitPackedPixelWriter : ScanlineReader
             bitOffset = (int)(_xmax % 8L);
             // Bits left in the chunk after the current bit offset within the first byte.
             availableBits = ((long)endByte - offsetByte) * 8L - bitOffset;
-            while (availableBits >= bitsPerPixel && index < scanLineLength)
+            while (availableBits >= bitsPerPixel && index < scanLineLength && lineNumber < _height)
             {
                 pixelCount = 0;
                 if (_croppingArea.IsEmpty)
@@ -377,7 +377,14 @@ internal abstract class BitPackedPixelWriter : ScanlineReader
                 availableBits = ((long)endByte - offsetByte) * 8L - bitOffset;
             }
 
-            BufferRemainder(data, offsetByte, endByte, bitOffset, availableBits, xmin, lineNumber);
+            if (lineNumber < _height)
+            {
+                BufferRemainder(data, offsetByte, endByte, bitOffset, availableBits, xmin, lineNumber);
+            }
+            else
+            {
+                Reset();
+            }
         }
     }
 
