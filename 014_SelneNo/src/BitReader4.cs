@@ -34,10 +34,11 @@ internal sealed class BitReader4
 
     public ulong GetBitPosition()
     {
-        // Before anything is read, the position is 0 even though the formula below would not be.
-        if (Source.Position == 0L && Buffer.GetBytePosition() == -1)
+        // While nothing is buffered, the position is the stream position in bits, which the formula
+        // below would not give.
+        if (Buffer.GetBytePosition() == -1)
         {
-            return 0ul;
+            return (ulong)Source.Position * 8ul;
         }
 
         // The buffer has already been read from the stream, so its length is subtracted: stream
@@ -60,7 +61,7 @@ internal sealed class BitReader4
 
     public bool HasMoreBits()
     {
-        return Buffer.GetBytePosition() >= 0 && Buffer.GetBitPosition() < 8 || Source.CanRead && Source.Position < Source.Length;
+        return Buffer.GetBytePosition() >= 0 && (Buffer.GetBitPosition() < 8 || Buffer.GetBytePosition() + 1 < Buffer.GetDataLength()) || Source.CanRead && Source.Position < Source.Length;
     }
 
     protected int FillBuffer()
@@ -161,8 +162,15 @@ internal sealed class BitReader4
     {
         int remaining = count;
         // Bits left in the buffer: with 4 bytes, byte 1 and bit 3 there are 3*8-3 = 21.
-        int available = Math.Min(remaining, (Buffer.GetData().Length - Buffer.GetBytePosition()) * 8 - Buffer.GetBitPosition());
+        int available = Math.Min(remaining, (Buffer.GetData().Length - Math.Max(Buffer.GetBytePosition(), 0)) * 8 - Buffer.GetBitPosition());
         int bits = Math.Min(remaining, available);
+        while (bits > 32)
+        {
+            ReadBits(32);
+            bits -= 32;
+            remaining -= 32;
+        }
+
         ReadBits(bits);
         remaining -= bits;
         if (remaining == 0)
@@ -178,7 +186,7 @@ internal sealed class BitReader4
         Buffer.SetBitPosition(0);
         if (Source.CanRead && Source.Position < Source.Length)
         {
-            Source.Read(Buffer.GetData(), 0, Buffer.GetData().Length);
+            FillBuffer();
         }
         else
         {
