@@ -56,7 +56,14 @@ internal sealed class BitReader5
     public byte[] ReadBytes(int readLength)
     {
         byte[] readBuf = new byte[readLength];
-        this.GetStream().Read(readBuf, 0, readLength);
+        // Reads until the array is full or the stream ends; past the end the tail stays zero.
+        int offset = 0;
+        int read;
+        while (offset < readLength && (read = this.GetStream().Read(readBuf, offset, readLength - offset)) > 0)
+        {
+            offset += read;
+        }
+
         return readBuf;
     }
 
