@@ -209,23 +209,22 @@ internal sealed class BitSequence : IEnumerable<bool>
     }
 
     /// <summary>
-    /// The count comes from the target's length, not this one's. This sequence must therefore hold
-    /// at least bits.length bits, and the target must have room from index on.
+    /// The target is filled from index on, up to its end or the end of this sequence.
     /// </summary>
     public void CopyTo(BitSequence bits, long index)
     {
-        for (var i = 0L; i < bits.length; i++)
+        for (var i = 0L; i < Math.Min(bits.length - index, this.length); i++)
         {
             bits[index + i] = this[i];
         }
     }
 
     /// <summary>
-    /// The whole array is filled from index on, so bits.Length must fit after index.
+    /// The array is filled from index on, up to its end or the end of this sequence.
     /// </summary>
     public void CopyTo(bool[] bits, long index)
     {
-        for (var i = 0L; i < bits.Length; i++)
+        for (var i = 0L; i < Math.Min(bits.Length - index, this.length); i++)
         {
             bits[index + i] = this[i];
         }
