@@ -258,9 +258,9 @@ internal sealed class BitStream : IEnumerable<bool>
     /// <param name="offset">Where to copy</param>
     public void CopyTo(BitStream a, long offset)
     {
-        // The count is the target's bit length, not this stream's. Every index passes both
-        // indexers' range checks.
-        for (long i = 0L; i < a.m_bitsContained; i++)
+        // The count is the smaller of this stream's bit length and the room left in the target
+        // after offset. Every index passes both indexers' range checks.
+        for (long i = 0L; i < Math.Min(this.m_bitsContained, a.m_bitsContained - offset); i++)
         {
             a[offset + i] = this[i];
         }
@@ -273,8 +273,9 @@ internal sealed class BitStream : IEnumerable<bool>
     /// <param name="offset">Where to copy</param>
     public void CopyTo(bool[] boolArray, long offset)
     {
-        // The count is the target array's length.
-        for (long i = 0L; i < boolArray.Length; i++)
+        // The count is the smaller of this stream's bit length and the room left in the array
+        // after offset.
+        for (long i = 0L; i < Math.Min(this.m_bitsContained, boolArray.Length - offset); i++)
         {
             boolArray[offset + i] = this[i];
         }
