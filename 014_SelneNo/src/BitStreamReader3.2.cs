@@ -64,10 +64,15 @@ internal sealed class BitStreamReader3
     {
         var result = new byte[bytesToRead];
 
-        // Stream.Read may return fewer bytes than asked for near the end of the stream; the return
-        // value is ignored, so any unread tail of the array stays zero.
-        GetStream()
-            .Read(result, 0, bytesToRead);
+        // Stream.Read may return fewer bytes than asked for, so reading repeats until the array is
+        // full or the stream ends; any unread tail of the array stays zero.
+        int offset = 0;
+        int read;
+        while (offset < bytesToRead && (read = GetStream()
+            .Read(result, offset, bytesToRead - offset)) > 0)
+        {
+            offset += read;
+        }
 
         return result;
     }
