@@ -30,7 +30,7 @@ internal sealed class BitStreamReader3
         }
 
         // E.g. bits 00101: two zeros, suffix 01 = 1, giving 1 + 4 - 1 = 4.
-        return checked(ReadBits(leadingZeros) + (uint)(1 << leadingZeros) - 1);
+        return checked(ReadBits(leadingZeros) + (1u << leadingZeros) - 1);
     }
 
     public uint ReadLittleEndian(int byteCount)
