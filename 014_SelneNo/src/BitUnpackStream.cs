@@ -3,7 +3,7 @@ using System.IO;
 
 internal sealed class BitUnpackStream : SeekableStreamWrapper
 {
-    private static readonly int[] BitMasks;
+    private static readonly int[] BitMasks = { 0x80, 0x40, 0x20, 0x10, 0x08, 0x04, 0x02, 0x01 };
 
     private readonly Queue<int> bits = new Queue<int>(8);
 
