@@ -68,14 +68,14 @@ internal sealed class BitWriter3
     }
 
     /// <summary>
-    /// Write stops once the byte count reaches pos + len - 1, so at most len - 1 bytes are written.
-    /// For example, pos 10 and len 4 give writes at 10, 11 and 12 only. A bit count of 8 means the
+    /// Write stops once the byte count reaches pos + len, so at most len bytes are written. For
+    /// example, pos 10 and len 4 give writes at 10, 11, 12 and 13 only. A bit count of 8 means the
     /// current byte is still empty.
     /// </summary>
     public static void Attach(BitWriter3 obj, System.Collections.Generic.IList<byte> buf, int pos, int len)
     {
         obj.SetPosition(pos);
-        obj.SetLimit(pos + len - 1);
+        obj.SetLimit(pos + len);
         obj.SetByteCount(pos);
         obj.SetBuffer(buf);
         obj.SetBitBuffer(0);
