@@ -66,7 +66,7 @@ internal sealed class BitWriter5 : IEnumerable, IEnumerator
 		{
 			return new byte[0];
 		}
-		return bits.GetBytesFrom(0L);
+		return Snapshot().GetBytesFrom(0L);
 	}
 
 	public void PushState()
@@ -133,6 +133,7 @@ internal sealed class BitWriter5 : IEnumerable, IEnumerator
 		{
 			return;
 		}
+		remainder = 8 - remainder;
 		EnsureCapacity(position + remainder);
 		for (int i = 0; i < remainder; i++)
 		{
