@@ -8,8 +8,8 @@ using System.Runtime.InteropServices;
 internal sealed class BitmapBinarizer
 {
     /// <summary>
-    /// Only ToBinaryBitmap sets this to true, and nothing resets it. Later ToPackedBytes calls on
-    /// the same instance use the inverted test too.
+    /// ToBinaryBitmap sets this to true and ToPackedBytes sets it to false, so each call uses its
+    /// own test.
     /// </summary>
     private bool invertThreshold;
 
@@ -17,6 +17,7 @@ internal sealed class BitmapBinarizer
     {
         byte[] result;
         int bytesPerRow;
+        invertThreshold = false;
         using (BitmapLock temporaryBitmap = LockSource(monochromeBitmap))
         {
             // This is width / 8 rounded up, for example width 10 gives 2 bytes.
@@ -76,8 +77,9 @@ internal sealed class BitmapBinarizer
             int sum = 0;
             if (bytesPerPixel == 4)
             {
-                // Bytes 1–3 of each 4-byte pixel are summed; byte 0 is skipped.
-                sum = scanline[index + 1] + scanline[index + 2] + scanline[index + 3];
+                // Bytes 0–2 (blue, green, red) of each 4-byte pixel are summed; byte 3 (alpha) is
+                // skipped.
+                sum = scanline[index] + scanline[index + 1] + scanline[index + 2];
                 index += 4;
             }
             else if (bytesPerPixel == 3)
@@ -100,11 +102,11 @@ internal sealed class BitmapBinarizer
     private static BitmapLock LockSource(Bitmap source)
     {
         Bitmap bitmap = source;
-        // 32bpp ARGB and 24bpp RGB are used directly. Any other format is redrawn onto a new 32bpp
-        // ARGB bitmap at the same resolution.
+        // 32bpp ARGB, and 24bpp RGB at least 4 pixels wide, are used directly. Any other image is
+        // redrawn onto a new 32bpp ARGB bitmap at the same resolution.
         if (source.PixelFormat != PixelFormat.Format32bppArgb)
         {
-            if (source.PixelFormat != PixelFormat.Format24bppRgb)
+            if (source.PixelFormat != PixelFormat.Format24bppRgb || source.Width < 4)
             {
                 bitmap = new Bitmap(source.Width, source.Height, PixelFormat.Format32bppArgb);
                 bitmap.SetResolution(source.HorizontalResolution, source.VerticalResolution);
