@@ -17,9 +17,11 @@ internal static class BitmapBrushFactory
 
         using (var graphics = Graphics.FromImage(bitmap))
         {
-            var hatchBrush = new HatchBrush(hatch.GetHatchStyle(), hatch.GetForeBrush().ToDrawingColor(), hatch.GetBackBrush().ToDrawingColor());
-            graphics.Clear(DrawingColor.White);
-            graphics.FillRectangle(hatchBrush, 0, 0, bitmap.Width, bitmap.Height);
+            using (var hatchBrush = new HatchBrush(hatch.GetHatchStyle(), hatch.GetForeBrush().ToDrawingColor(), hatch.GetBackBrush().ToDrawingColor()))
+            {
+                graphics.Clear(DrawingColor.White);
+                graphics.FillRectangle(hatchBrush, 0, 0, bitmap.Width, bitmap.Height);
+            }
         }
 
         return bitmap;
@@ -29,26 +31,29 @@ internal static class BitmapBrushFactory
         if (genericImage == null)
             throw new ArgumentNullException(nameof(genericImage));
 
-        var image = ImageConverter.FromByteArray(genericImage.GetImageData());
-
-        var bitmap = new Bitmap(image.Width, image.Height);
-        using (var graphics = Graphics.FromImage(bitmap))
+        using (var image = ImageConverter.FromByteArray(genericImage.GetImageData()))
         {
-            var textureBrush = GetTextureBrush(image, genericImage);
-            graphics.FillRectangle(textureBrush, 0, 0, image.Width, image.Height);
-        }
+            var bitmap = new Bitmap(image.Width, image.Height);
+            using (var graphics = Graphics.FromImage(bitmap))
+            using (var textureBrush = GetTextureBrush(image, genericImage))
+            {
+                graphics.FillRectangle(textureBrush, 0, 0, image.Width, image.Height);
+            }
 
-        return bitmap;
+            return bitmap;
+        }
     }
     private static TextureBrush GetTextureBrush(DrawingImage image, ImageTextureBrush genericImage)
     {
-        var value = GetImageAttributes(genericImage.GetColors());
-        var destinationRectangle = new DrawingRectangleF(0, 0, image.Width, image.Height);
-        var brush = new TextureBrush(image, destinationRectangle, value)
+        using (var value = GetImageAttributes(genericImage.GetColors()))
         {
-            WrapMode = genericImage.GetWrapMode()
-        };
-        return brush;
+            var destinationRectangle = new DrawingRectangleF(0, 0, image.Width, image.Height);
+            var brush = new TextureBrush(image, destinationRectangle, value)
+            {
+                WrapMode = genericImage.GetWrapMode()
+            };
+            return brush;
+        }
     }
 
     private static ImageAttributes GetImageAttributes(ArgbColor[] sourceColors)
