@@ -777,8 +777,9 @@ internal abstract class BitmapCoder : ShapeCodecBase
         {
             node.SetParent(Convert.ToInt32(this.GetLib2Shape()[index]));
         }
-        block.GetShape(node.Parent()).Bitmap();
+        GrayscaleRaster reference = block.GetShape(node.Parent()).Bitmap();
         Bounds2 info = this.libinfo[index];
         this.ProcessRegion(raster, 1 + info.GetLeft() - info.GetRight(), 1 + info.GetTop() - info.GetBottom(), 4);
+        this.ProcessBlock(raster, reference, index);
     }
 }
