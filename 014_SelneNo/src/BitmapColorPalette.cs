@@ -298,7 +298,7 @@ internal sealed class ExportOptions3
     /// <param name="linkToSource">The link to source.</param>
     public void CopyFrom(ExportOptions3 linkToSource)
     {
-        // Priority and depth are neither reset here nor copied below.
+        // Priority and depth are not reset here.
         if (linkToSource == null)
         {
             this.SetEncoding(null);
@@ -332,6 +332,8 @@ internal sealed class ExportOptions3
         this.SetEncoding(linkToSource.GetEncoding());
         this.SetAlias(linkToSource.GetAlias());
         this.SetSource(linkToSource.GetSource());
+        this.SetPriority(linkToSource.GetPriority());
+        this.SetDepth(linkToSource.GetDepth());
     }
 
     /// <summary>
