@@ -39,13 +39,13 @@ internal sealed class GlyphIndexMap : CodecSettings
     internal override GlyphTable CreateHandler(EntryTable2 entries)
     {
         GlyphTable result = new GlyphTable(((RecordTable2)GetOwner()).HasRecords());
-        for (char c = (char)_beginMapping; c <= _beginMapping + _mappingCount; c++)
+        for (int c = _beginMapping; c <= _beginMapping + _mappingCount; c++)
         {
-            int glyph = GetCharWidth(c);
+            int glyph = GetCharWidth((char)c);
             if (glyph != 0)
             {
                 CodePair entry = entries.GetEntry(glyph);
-                GlyphMetrics2 metrics = new GlyphMetrics2(c, glyph, entry.AdvanceWidth, entry.LeftSideBearing);
+                GlyphMetrics2 metrics = new GlyphMetrics2((char)c, glyph, entry.AdvanceWidth, entry.LeftSideBearing);
                 result.Add(metrics);
                 if (metrics.OldGlyphIndex == 0)
                 {
