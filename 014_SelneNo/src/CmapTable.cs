@@ -41,13 +41,13 @@ internal sealed class CmapTable : NameRecord2
             ranges[i].entryCount = stream.ReadUInt16();
             ranges[i].delta = stream.ReadInt16();
             ranges[i].idRangeOffset = stream.ReadUInt16();
-            // idRangeOffset counts from the position just after that field, which is why the
-            // position is recorded here. For example, position 100, idRangeOffset 20 and
-            // entryCount 5 span bytes 120 to 130.
-            ranges[i].position = stream.GetPosition();
+            // idRangeOffset counts from the start of that field, two bytes before the current
+            // position, so that position is recorded here. For example, position 100,
+            // idRangeOffset 20 and entryCount 5 span bytes 120 to 130.
+            ranges[i].position = stream.GetPosition() - 2;
 
-            long start = stream.GetPosition() + ranges[i].idRangeOffset;
-            long end = stream.GetPosition() + ranges[i].idRangeOffset + ranges[i].entryCount * 2;
+            long start = ranges[i].position + ranges[i].idRangeOffset;
+            long end = start + ranges[i].entryCount * 2;
             // glyphIdsOffset ends at the lowest start and tmpOffset at the highest end, so a
             // single read covers every range. The end is capped at the stream length.
             if (start < glyphIdsOffset) glyphIdsOffset = start;
@@ -103,7 +103,6 @@ internal sealed class CmapTable : NameRecord2
             if (glyphIndex < 0 || glyphIndex >= glyphIds.Length)
                 return 0;
             int k = glyphIds[(int)glyphIndex];
-            --k;
             if (k != 0)
             {
                 k += t.delta;

@@ -40,9 +40,10 @@ internal sealed class DoubleByteCharMap : PlatformEncodingRecord
             this.segments[j].codeCount = reader.ReadUInt16();
             this.segments[j].idDelta = reader.ReadInt16();
             this.segments[j].rangeOffset = reader.ReadUInt16();
-            this.segments[j].glyphPosition = reader.GetPosition();
-            long num2 = reader.GetPosition() + this.segments[j].rangeOffset;
-            long num3 = reader.GetPosition() + this.segments[j].rangeOffset + this.segments[j].codeCount * 2;
+            // rangeOffset counts from the start of its own word, two bytes back.
+            this.segments[j].glyphPosition = reader.GetPosition() - 2;
+            long num2 = this.segments[j].glyphPosition + this.segments[j].rangeOffset;
+            long num3 = num2 + this.segments[j].codeCount * 2;
             if (num2 < this.glyphArrayStart)
             {
                 this.glyphArrayStart = num2;
@@ -108,7 +109,6 @@ internal sealed class DoubleByteCharMap : PlatformEncodingRecord
                 return 0u;
             }
             i = (int) this.glyphIndices[(int)glyphIndex];
-            i--;
             if (i != 0)
             {
                 i += (int) range.idDelta;

@@ -33,9 +33,10 @@ internal sealed class FallbackCharMap : CodecSettings {
             this.subHeaders[i].EntryCount = stream.bskd();
             this.subHeaders[i].IdDelta = (short) stream.bskc();
             this.subHeaders[i].IdRangeOffset = stream.bskd();
-            this.subHeaders[i].GlyphArrayPosition = stream.bsjz().Position;
-            long x = stream.bsjz().Position + this.subHeaders[i].IdRangeOffset;
-            long x2 = stream.bsjz().Position + this.subHeaders[i].IdRangeOffset + (this.subHeaders[i].EntryCount * 2);
+            // IdRangeOffset counts from the start of its own word, two bytes back.
+            this.subHeaders[i].GlyphArrayPosition = stream.bsjz().Position - 2;
+            long x = this.subHeaders[i].GlyphArrayPosition + this.subHeaders[i].IdRangeOffset;
+            long x2 = x + (this.subHeaders[i].EntryCount * 2);
             if (x < firstGlyphOffset) {
                 firstGlyphOffset = x;
             }
@@ -83,7 +84,6 @@ internal sealed class FallbackCharMap : CodecSettings {
         SubHeader subHeader = subHeaders[num1];
         if (subHeader.FirstCode <= b && b < subHeader.FirstCode + subHeader.EntryCount) {
             int num2 = glyphIndexArray[((subHeader.GlyphArrayPosition + (subHeader.IdRangeOffset + 0)) - firstGlyphOffset) / 2 + (b - subHeader.FirstCode)];
-            num2 -= 1;
             if (num2 != 0) {
                 num2 += subHeader.IdDelta;
                 num2 %= 65536;

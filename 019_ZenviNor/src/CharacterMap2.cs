@@ -38,9 +38,10 @@ internal sealed class CharacterMap2 : CharMapFontBase
             this.segments[segmentIndex].entryCount = reader.ReadBigEndianUInt16();
             this.segments[segmentIndex].idDelta = reader.ReadBigEndianInt16();
             this.segments[segmentIndex].idRangeOffset = reader.ReadBigEndianUInt16();
-            this.segments[segmentIndex].glyphIndexOffset = reader.GetBaseStream().Position;
-            long start = reader.GetBaseStream().Position + this.segments[segmentIndex].idRangeOffset;
-            long end = reader.GetBaseStream().Position + this.segments[segmentIndex].idRangeOffset + this.segments[segmentIndex].entryCount * 2;
+            // idRangeOffset counts from the start of its own word, two bytes back.
+            this.segments[segmentIndex].glyphIndexOffset = reader.GetBaseStream().Position - 2;
+            long start = reader.GetBaseStream().Position - 2 + this.segments[segmentIndex].idRangeOffset;
+            long end = reader.GetBaseStream().Position - 2 + this.segments[segmentIndex].idRangeOffset + this.segments[segmentIndex].entryCount * 2;
             if (start < this.glyphArrayStart)
             {
                 this.glyphArrayStart = start;
@@ -115,7 +116,6 @@ internal sealed class CharacterMap2 : CharMapFontBase
             }
 
             glyph = this.glyphIndices[glyphPosition];
-            glyph--;
             if (glyph != 0)
             {
                 glyph += segment.idDelta;

@@ -94,9 +94,10 @@ internal sealed class RangeCharMap : CharacterMap
             this.ranges[rangeIndex].codeCount = reader.ReadUInt16Raw();
             this.ranges[rangeIndex].idDelta = reader.ReadInt16();
             this.ranges[rangeIndex].idRangeOffset = reader.ReadUInt16Raw();
-            this.ranges[rangeIndex].idRangeAddress = reader.GetPosition();
-            long start = reader.GetPosition() + ranges[rangeIndex].idRangeOffset;
-            long end = reader.GetPosition() + ranges[rangeIndex].idRangeOffset + ranges[rangeIndex].codeCount * 2;
+            // idRangeOffset counts from the start of its own word, two bytes back.
+            this.ranges[rangeIndex].idRangeAddress = reader.GetPosition() - 2;
+            long start = reader.GetPosition() - 2 + ranges[rangeIndex].idRangeOffset;
+            long end = reader.GetPosition() - 2 + ranges[rangeIndex].idRangeOffset + ranges[rangeIndex].codeCount * 2;
             if (start < this.glyphIdsOffset)
                 this.glyphIdsOffset = start;
             if (end > maxAddress)
@@ -144,7 +145,6 @@ internal sealed class RangeCharMap : CharacterMap
         if (range.startCode <= code && code < range.startCode + range.codeCount)
         {
             glyphId = this.glyphIds[(range.idRangeAddress + range.idRangeOffset - this.glyphIdsOffset) / 2 + (code - range.startCode)];
-            glyphId--;
             if (glyphId != 0)
             {
                 glyph = glyphId + range.idDelta;

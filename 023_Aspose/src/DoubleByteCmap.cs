@@ -37,9 +37,10 @@ internal sealed class DoubleByteCmap : NameRecord2
             this.segments[index].rangeLength = reader.jpb();
             this.segments[index].idDelta = reader.joz();
             this.segments[index].idRangeOffset = reader.jpb();
-            this.segments[index].dataOffset = reader.d();
-            long start = reader.d() + this.segments[index].idRangeOffset;
-            long end = reader.d() + this.segments[index].idRangeOffset + this.segments[index].rangeLength * 2;
+            // idRangeOffset counts from the start of its own word, two bytes back.
+            this.segments[index].dataOffset = reader.d() - 2;
+            long start = reader.d() - 2 + this.segments[index].idRangeOffset;
+            long end = reader.d() - 2 + this.segments[index].idRangeOffset + this.segments[index].rangeLength * 2;
             if (start < baseOffset)
             {
                 baseOffset = start;
@@ -104,7 +105,6 @@ internal sealed class DoubleByteCmap : NameRecord2
                 return 0;
             }
             glyph = glyphIds[(int)glyphIndex];
-            glyph--;
             if (glyph != 0)
             {
                 glyph += segment.idDelta;
