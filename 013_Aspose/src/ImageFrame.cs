@@ -8,11 +8,10 @@ internal sealed partial class ImageFrame : ImageBase {
     SetResolution(new Resolution(96.0, 96.0));
   }
   /// <summary>
-  /// Bit depth is reset to 32 rather than copied from the other frame; only the pixel format is
-  /// taken over.
+  /// Bit depth and pixel format are copied from the other frame.
   /// </summary>
   public ImageFrame(ImageFrame other) : base(other) {
-    bitsPerSample = 32;
+    bitsPerSample = other.BitsPerSample();
     this.pixelFormat = BitmapEncoding.Bitfields;
     this.SetPixelFormat(other.GetPixelFormat());
   }

@@ -365,11 +365,12 @@ internal sealed partial class ImageSettings : bde
 	public ImageSettings(ImageSettings other)
 		: base(other)
 	{
-		// Sets the defaults first, then copies only the sample format from the source. The bit
-		// depth keeps the default of 32.
+		// Sets the defaults first, then copies the sample format and the bit depth from the
+		// source.
 		sampleFormat = gmm.Bitfields;
 		bitDepth = 32;
 		sampleFormat = other.sampleFormat;
+		bitDepth = other.GetBitDepth();
 	}
 }
 internal sealed class ByteSizeCalculator : RasterBase, ddi
