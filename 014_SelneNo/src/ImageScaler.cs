@@ -122,16 +122,6 @@ internal sealed class ImageScaler : ResizingFilterBase
                 sourceY = (int) positionY;
                 fractionX = positionX - sourceX;
                 fractionY = positionY - sourceY;
-                if (fractionX == 0.0)
-                {
-                    ++fractionX;
-                }
-
-                if (fractionY == 0.0)
-                {
-                    ++fractionY;
-                }
-
                 index = sourceY * context.SourceWidth + sourceX;
                 // Interpolation needs the pixel to the right and the row below. Near the end of
                 // the source, the nearest pixel is copied as is, clamped to the last element.
