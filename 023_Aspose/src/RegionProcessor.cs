@@ -50,9 +50,9 @@ internal abstract partial class RegionProcessor : ScanBase
         }
         if (GetDepth() < region.GetY())
         {
-            // The gap fill starts at y 0, not at the current depth; e.g. depth 10 and region at y
-            // 25 fills a 15-high strip placed at the origin.
-            Rect ar = new Rect(0, 0, bounds.GetWidth(), region.GetY() - GetDepth());
+            // The gap fill starts at the current depth; e.g. depth 10 and region at y 25 fills a
+            // 15-high strip from y 10.
+            Rect ar = new Rect(0, GetDepth(), bounds.GetWidth(), region.GetY() - GetDepth());
             ProcessRegion(ar);
         }
     }
