@@ -345,7 +345,7 @@ internal static class ValueConverter2
             }
             text = text.Substring(2);
         }
-        if (double.TryParse(text, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out var result))
+        if (long.TryParse(text, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out var result))
         {
             value = (int)result;
             return true;
