@@ -103,7 +103,7 @@ internal sealed class FilterResampler : ISignalFilter
             right = (int)System.Math.Ceiling(center + support);
             for (int j = left; j <= right; j++)
             {
-                weight = this._vectorProvider.Transform(center - j - 0.5);
+                weight = scale < 1d ? (scale * this._vectorProvider.Transform((center - j - 0.5) * scale)) : this._vectorProvider.Transform(center - j - 0.5);
                 // Zero weights and indices outside the source are dropped, and WeightSum holds
                 // only the weights kept.
                 if (weight != 0d && j >= 0 && j < sourceLength)

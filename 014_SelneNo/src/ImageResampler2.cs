@@ -85,7 +85,7 @@ internal sealed class ImageResampler2 : IIntFilter
                 source = first;
                 for (; source <= last; source++)
                 {
-                    weight = this.kernelProvider.Evaluate(center - source - 0.5);
+                    weight = scale < 1 ? (scale * this.kernelProvider.Evaluate((center - source - 0.5) * scale)) : this.kernelProvider.Evaluate(center - source - 0.5);
                     // Taps outside the source range are dropped, so the edge weight sums are
                     // smaller and are normalised later.
                     if (weight != 0.0 && source >= 0 && source < sourceSize)

@@ -105,7 +105,7 @@ internal sealed class KernelResampler : IInt64Transformer
             right = (int)Math.Ceiling(center + support);
             for (int j = left; j <= right; j++)
             {
-                weight = this.filterKernel.GetWeight(center - j - 0.5);
+                weight = scale < 1d ? (scale * this.filterKernel.GetWeight((center - j - 0.5) * scale)) : this.filterKernel.GetWeight(center - j - 0.5);
                 // Taps outside the input or with zero weight are skipped, so TotalWeight holds
                 // only the weights that were kept and is used later for normalisation.
                 if (weight != 0d && j >= 0 && j < inSize)

@@ -118,7 +118,7 @@ internal sealed class ResizeFilter : IIntFilter
 
             for (int index = left; index <= right; index++)
             {
-                double weight = this._filter.Transform(center - index - 0.5);
+                double weight = scale < 1d ? (scale * this._filter.Transform((center - index - 0.5) * scale)) : this._filter.Transform(center - index - 0.5);
                 // Indices outside 0..sourceSize-1 are dropped, not clamped, so edge lines hold
                 // fewer points and a smaller SumOfCoeffs.
                 if (weight != 0d && index >= 0 && index < sourceSize)

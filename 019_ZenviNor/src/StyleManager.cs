@@ -695,7 +695,7 @@ internal sealed class KernelResampler2 : ResamplerBase3
 			int j = (int)Math.Floor(center - support);
 			for (last = (int)Math.Ceiling(center + support); j <= last; j++)
 			{
-				weight = kernel.SetValue(center - (double)j - 0.5);
+				weight = ((scale < 1.0) ? (scale * kernel.SetValue((center - (double)j - 0.5) * scale)) : kernel.SetValue(center - (double)j - 0.5));
 				// Taps outside the source, or with zero weight, are dropped. Edge rows therefore
 				// have fewer entries and a smaller weight sum.
 				if (weight != 0.0 && j >= 0 && j < sourceSize)
