@@ -143,7 +143,7 @@ internal sealed class PixelFormatConverter2
 			}
 			// This starting distance is one more than the largest possible squared RGB distance, 3
 			// × 255² = 195075. Any real entry therefore replaces it, and -1 is returned only for
-			// an empty palette.
+			// a palette with no entry besides the transparent one.
 			int bestDistance = 195076;
 			int result = -1;
 			int red = (color >> 16) & 0xFF;
@@ -151,6 +151,10 @@ internal sealed class PixelFormatConverter2
 			int blue = color & 0xFF;
 			for (int i = 0; i < colors.GetItems().Length; i++)
 			{
+				if (i == transparentIndex)
+				{
+					continue;
+				}
 				Color2 entry = colors.GetItems()[i];
 				int dr = red - entry.fgmv();
 				int dg = green - entry.fgmw();

@@ -380,9 +380,8 @@ internal sealed class PixelConverter3
             }
             if (palette != null)
             {
-                // The transparent entry is left out of the exact-match map. Its RGB is 0, so
-                // opaque black cannot resolve to it by lookup, though the nearest-colour scan
-                // still visits it.
+                // The transparent entry is left out of the exact-match map and of the
+                // nearest-colour scan, so opaque black cannot resolve to it.
                 this.transparentIndex = generated ? -1 : PixelConverter3.PaletteMap.FindTransparentIndex(palette);
                 this.colorIndices = PixelConverter3.PaletteMap.BuildIndexMap(palette, this.transparentIndex);
             }
@@ -444,7 +443,7 @@ internal sealed class PixelConverter3
                 return index;
             }
             // One more than 3 × 255² = 195075, so any entry beats it, and -1 is returned only for
-            // an empty palette.
+            // a palette with no entry besides the transparent one.
             bestDistance = 195076;
             bestIndex = -1;
             red = (argb >> 16) & 0xFF;
@@ -452,6 +451,10 @@ internal sealed class PixelConverter3
             blue = argb & 0xFF;
             for (i = 0; i < palette.Entries.Length; i++)
             {
+                if (i == this.transparentIndex)
+                {
+                    continue;
+                }
                 Color entry = palette.Entries[i];
                 int dRed = red - entry.R;
                 dGreen = green - entry.G;
