@@ -44,7 +44,14 @@ internal sealed class RasterRowReader : RecordParserBase
 			rows[i] = reader.ReadBytes(rowSize);
 			// Padding between the row and the stride is skipped so each row starts at a stride
 			// boundary.
-			reader.BaseStream.Seek(padding, SeekOrigin.Current);
+			if (baseStream.CanSeek)
+			{
+				baseStream.Seek(padding, SeekOrigin.Current);
+			}
+			else if (padding > 0)
+			{
+				reader.ReadBytes(padding);
+			}
 		}
 
 		block.SetScanlines(rows);
