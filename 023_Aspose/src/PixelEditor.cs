@@ -294,6 +294,7 @@ abstract class PixelEditor : ImageSource2
                 // rewritten.
                 if (combined == RotateFlip.Rotate180FlipXY || combined == RotateFlip.RotateNoneFlipNone)
                 {
+                    RotateFlipHelper.ResetRotateFlip(this);
                     CursorHelpers.WriteToStream(this, ProgressStage.Completed);
                     return;
                 }
