@@ -68,9 +68,9 @@ internal static class StreamHelper
         buffer = new byte[bufferLen];
         var startOffset = index * length;
         var bytesTotal = startOffset + countInBytes;
-        // Compares the end offset in the array with the total stream length, not with the bytes
-        // left to read.
-        if (bytesTotal > source.Length)
+        // Compares the end offset with the byte length of the array; a stream that ends early is
+        // handled by the loop below.
+        if (bytesTotal > Buffer.ByteLength(array))
         	throw new ArgumentOutOfRangeException(StringTable.GetString(1522904337));
 
         var result = 0;

@@ -48,10 +48,10 @@ internal static class StreamExtensions
         var val = Math.Min(4096, num2);
         var array2 = new byte[val];
         // From here on, positions and totals are byte positions scaled by the same factor as
-        // count. They index both the stream bound and the destination through Buffer.BlockCopy.
+        // count. They index both the array bound and the destination through Buffer.BlockCopy.
         var num3 = offset * num;
         var num4 = num3 + num2;
-        if (num4 > stream.Length) 
+        if (num4 > Buffer.ByteLength(array)) 
                 throw new ArgumentOutOfRangeException(ResourceCache.Lookup(596825338));
 
         var result = 0;

@@ -6,7 +6,7 @@ internal static class StreamHelper
   [MarkerAttribute2]
   internal static int ReadArray(Stream stream, Array array, int offset, int count)
   {
-    // A zero count returns before the stream length check runs.
+    // A zero count returns before the bound check runs.
     if (count == 0)
       return 0;
     // Byte arrays are read straight from the stream in a single call and may return fewer bytes
@@ -21,9 +21,9 @@ internal static class StreamHelper
     byte[] numArray = new byte[num2];
     int num3 = offset * elementSize;
     int num4 = num3 + num1;
-    // The end position is checked against the whole stream length, not against the current
-    // position.
-    if ((long) num4 > stream.Length)
+    // The end position is checked against the byte length of the array; a stream that ends
+    // early is handled by the loop below.
+    if (num4 > Buffer.ByteLength(array))
       throw new ArgumentOutOfRangeException("offset");
     int num5 = 0;
     while (num3 < num4)
