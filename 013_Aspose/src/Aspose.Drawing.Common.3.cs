@@ -100,9 +100,9 @@ internal sealed class PixelDataWriter : ComponentSerializer
       ImageData imageData = (ImageData) record;
       if (FlagBits.HasBit16(this.bitmapData.GetFlags()))
         new PaletteSerializer().Serialize(imageData.GetPalette(), writer);
-      // Bits per pixel times width over eight gives the unpadded row size; 24 bits at width 10
-      // gives 30 bytes.
-      int rowBytes = FlagBits.HighByte(this.bitmapData.GetFlags()) * this.bitmapData.GetWidth() / 8;
+      // Bits per pixel times width over eight, rounded up, gives the unpadded row size; 24 bits
+      // at width 10 gives 30 bytes.
+      int rowBytes = (FlagBits.HighByte(this.bitmapData.GetFlags()) * this.bitmapData.GetWidth() + 7) / 8;
       // A stride of 32 with 30 row bytes leaves 2 padding bytes per row.
       int padding = this.bitmapData.GetStride() - rowBytes;
       byte[][] rows = imageData.GetRows();

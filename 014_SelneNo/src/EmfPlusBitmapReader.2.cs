@@ -18,8 +18,8 @@ internal sealed class EmfPlusBitmapReader
         }
 
         // Computed in long so that a large width times bits per pixel cannot overflow before the
-        // range check. For example, 24 bits at width 10 gives 30 bytes.
-        long rowBytes = (long)PixelFormatBits.GetPixelFormatIndex(bitmap.PixelFormat) * bitmap.Width / 8;
+        // range check, and rounded up. For example, 24 bits at width 10 gives 30 bytes.
+        long rowBytes = ((long)PixelFormatBits.GetPixelFormatIndex(bitmap.PixelFormat) * bitmap.Width + 7) / 8;
         if (bitmap.Width < 0 || bitmap.Height < 0 || rowBytes < 0 || rowBytes > int.MaxValue || bitmap.Stride < rowBytes)
         {
             throw new System.IO.InvalidDataException();

@@ -13,9 +13,9 @@ internal sealed class EmfPlusBitmapReader
     // For indexed formats the palette comes before the pixel rows, so it must be read first.
     if (PixelFormatFlags.IsIndexedFormat(this.bitmap.PixelFormat))
       plusBitmapData.Colors = PaletteSerializer.ReadPalette(new BinaryReader(stream));
-    // Bytes per row are the high byte of the pixel format times width over 8. For example, 24 × 10
-    // / 8 = 30; with a stride of 32, each row is followed by 2 padding bytes.
-    long rowLength = (long) PixelFormatFlags.GetHighByte(this.bitmap.PixelFormat) * (long) this.bitmap.Width / 8L;
+    // Bytes per row are the high byte of the pixel format times width over 8, rounded up. For
+    // example, 24 × 10 / 8 = 30; with a stride of 32, each row is followed by 2 padding bytes.
+    long rowLength = ((long) PixelFormatFlags.GetHighByte(this.bitmap.PixelFormat) * (long) this.bitmap.Width + 7L) / 8L;
     long padding = (long) this.bitmap.Stride - rowLength;
     if (this.bitmap.Width < 0 || this.bitmap.Height < 0 || rowLength < 0L || padding < 0L)
       throw new InvalidDataException();

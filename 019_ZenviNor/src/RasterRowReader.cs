@@ -19,9 +19,9 @@ internal sealed class RasterRowReader : RecordParserBase
 
 		long height = record.GetHeight();
 		long stride = record.GetStride();
-		// Row length in bytes is bits per pixel times width divided by 8. For example, 24 bits and
-		// width 10 give 30 bytes.
-		long rowLength = (long)StyleBits.GetHighByte(record.GetPixelFormat()) * record.GetWidth() / 8;
+		// Row length in bytes is bits per pixel times width divided by 8, rounded up. For example,
+		// 24 bits and width 10 give 30 bytes.
+		long rowLength = ((long)StyleBits.GetHighByte(record.GetPixelFormat()) * record.GetWidth() + 7) / 8;
 		if (height < 0 || rowLength < 0 || rowLength > stride)
 		{
 			throw new InvalidDataException();

@@ -22,9 +22,9 @@ internal sealed class BlockDataReader : BlobReaderBase
         }
 
         byte[][] rows;
-        // Bytes per row come from the high byte of the flags times c(), divided by 8; for example
-        // 24 times 10 gives 30 bytes.
-        int rowLength = PackedFlags2.HighByte(this.header.mkx()) * this.header.c() / 8;
+        // Bytes per row come from the high byte of the flags times c(), divided by 8 and rounded
+        // up; for example 24 times 10 gives 30 bytes.
+        int rowLength = (PackedFlags2.HighByte(this.header.mkx()) * this.header.c() + 7) / 8;
         int skip = this.header.v() - rowLength;
         long rowCount = this.header.mkw();
         long remaining = reader.BaseStream.Length - reader.BaseStream.Position;

@@ -20,8 +20,9 @@ internal sealed class PaddedRowWriter : RecordWriterBase
 
         int index;
 
-        // Bits per pixel times width, divided by 8: 24 bits at width 10 gives 30 bytes.
-        int rowBytes = (PackedFlags2.HighByte(this.layout.GetFormat()) * this.layout.GetWidth()) / 8;
+        // Bits per pixel times width, divided by 8 and rounded up: 24 bits at width 10 gives 30
+        // bytes.
+        int rowBytes = (PackedFlags2.HighByte(this.layout.GetFormat()) * this.layout.GetWidth() + 7) / 8;
         // Stride minus data bytes; a stride of 32 leaves 2 bytes of padding per row.
         int padding = this.layout.GetStride() - rowBytes;
         byte[][] rows = rowRecord.GetRows();
