@@ -17,7 +17,8 @@ internal static class ScreenSize
         var defaultSize = new Size(0x400, 0x300);
         try
         {
-            var bounds = Graphics.FromHwnd(IntPtr.Zero).VisibleClipBounds;
+            using var graphics = Graphics.FromHwnd(IntPtr.Zero);
+            var bounds = graphics.VisibleClipBounds;
 
             var size = bounds.Size;
 
