@@ -312,8 +312,16 @@ internal sealed class ChunkedMemoryStream : global::System.IO.Stream
             throw new global::System.ArgumentOutOfRangeException(StringDecoder.DecodeString(312927352));
         }
 
-        // Growing allocates chunks up front. Shrinking keeps the chunks already held and only
-        // lowers length.
+        // Growing allocates chunks up front. Shrinking keeps the chunks already held but zeroes
+        // the bytes past the new length, so they read as zero if the stream grows again.
+        for (long current = value; current < length;)
+        {
+            Locate(current, out var chunk, out var chunkOffset);
+            int num = (int)global::System.Math.Min(length - current, chunk.Length - chunkOffset);
+            global::System.Array.Clear(chunk, chunkOffset, num);
+            current += num;
+        }
+
         EnsureCapacity(value);
         length = value;
         // Keeps position within the new length after a shrink.
