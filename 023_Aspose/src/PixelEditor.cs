@@ -418,7 +418,7 @@ abstract class PixelEditor : ImageSource2
                     // background widened to long.
                     if (GetBitsPerPixel() > 32)
                     {
-                        tiles = LongRotationTransform.Create(GetWidth(), GetHeight(), angle, expand, (long)background.ToArgb());
+                        tiles = LongRotationTransform.Create(GetWidth(), GetHeight(), angle, expand, ColorPacking.ExpandTo16(background.ToArgb()));
                     }
                     else
                     {
