@@ -378,7 +378,7 @@ internal sealed class TileProcessor
 							heightFits = false;
 						}
 						else {
-							heightFits = PolicyFactory.GetSharedPolicy(TileProcessor.MemoryContext).__ncf7116501311d386777af11e(memoryLimit);
+							heightFits = PolicyFactory.GetSharedPolicy(TileProcessor.MemoryContext).__ncf7116501311d386777af11e(heightMemory);
 						}
 					}
 					else {

@@ -336,7 +336,7 @@ internal sealed class RectangleTiler
 						}
 						else
 						{
-							fits = AllocatorFactory.GetSharedAllocator(RectangleTiler.MemoryChecker).CanAllocate(available);
+							fits = AllocatorFactory.GetSharedAllocator(RectangleTiler.MemoryChecker).CanAllocate(required);
 						}
 					}
 					else
