@@ -259,8 +259,8 @@ internal sealed class TiffImageInfo
 		{
 		case PhotometricType.WhiteIsZero:
 		case PhotometricType.BlackIsZero:
-			// Zero depth is the default when bits-per-sample was never read, and it is accepted
-			// only with a bilevel compression. Otherwise the image needs 4, 8 or 16 bits.
+			// A depth of 1, or zero when bits-per-sample was never read, is accepted only with a
+			// bilevel compression. Otherwise the image needs 4, 8 or 16 bits.
 			if (!IsSupportedZeroDepth())
 			{
 				return IsSupportedGrayscale();
@@ -284,7 +284,7 @@ internal sealed class TiffImageInfo
 
 	private bool IsSupportedZeroDepth()
 	{
-		if (bitsPerSample[0] != 0)
+		if (bitsPerSample[0] != 0 && bitsPerSample[0] != 1)
 		{
 			return false;
 		}

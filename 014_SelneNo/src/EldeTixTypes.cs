@@ -235,8 +235,8 @@ internal sealed class TiffImageInfo {
 	// Bilevel (min-is-white or min-is-black).
 	private Boolean IsBilevel() {
 		if (photometric == PhotometricInterpretation.MinIsWhite || photometric == PhotometricInterpretation.MinIsBlack) {
-			// This branch only accepts a first BitsPerSample of 0.
-			if (bitsPerSample[0] == 0) {
+			// This branch accepts a first BitsPerSample of 1, or 0 when the tag is absent.
+			if (bitsPerSample[0] == 1 || bitsPerSample[0] == 0) {
 				return compression == ImageCompression.None || compression == ImageCompression.Rle ||
 					compression == ImageCompression.Ccitt3 || compression == ImageCompression.Ccitt4 ||
 					compression == ImageCompression.Lzw || compression == ImageCompression.PackBits;

@@ -270,7 +270,7 @@ internal sealed class TiffReader
 	private bool IsBilevelSupported()
 	{
 		if ((photometric == PhotometricInterpretation2.MinIsWhite || photometric == PhotometricInterpretation2.MinIsBlack) &&
-		    bitsPerSample[0] == 0)
+		    (bitsPerSample[0] == 1 || bitsPerSample[0] == 0))
 		{
 			return compression == CompressionScheme.None || compression == CompressionScheme.Ccitt ||
 			       compression == CompressionScheme.CcittFax3 || compression == CompressionScheme.CcittFax4 ||

@@ -167,9 +167,9 @@ internal sealed class TiffImageReader {
     }
     private bool IsBilevel() {
         if (photometric == PhotometricType.WhiteIsZero || photometric == PhotometricType.BlackIsZero) {
-            // For black-and-white images, this condition is met only when the first
-            // bits-per-sample value is 0.
-            if (bitsPerSample[0] == 0) {
+            // For black-and-white images, this condition is met when the first
+            // bits-per-sample value is 1, or 0 when the tag is absent.
+            if (bitsPerSample[0] == 1 || bitsPerSample[0] == 0) {
                 return compression == Compression2.None || compression == Compression2.Rle ||
                     compression == Compression2.Ccitt3 || compression == Compression2.Ccitt4 ||
                     compression == Compression2.Lzw || compression == Compression2.PackBits;
