@@ -192,9 +192,9 @@ internal abstract class CachedDataItem<T0> : SelneNo.DataStreamSupporter, IDispo
         {
             return true;
         }
-        // The int product overflows to a negative number for large images, and that is taken as
-        // the sign to cache on disk.
-        return this.GetWidth() * this.GetHeight() * this.BytesPerPixel < 0;
+        // The byte count is computed as long so it cannot wrap; a count past the int maximum is
+        // taken as the sign to cache on disk.
+        return this.GetPixelCount() * this.BytesPerPixel > int.MaxValue;
     }
 
     private void FillStreamWithValue()

@@ -101,8 +101,8 @@ internal sealed partial class CachedPixelData : DataStreamSupporter, IInfoHolder
 
     private bool ShouldUseDisk()
     {
-        // The int product turns negative on overflow, which sends images of 2 GB or more to disk.
-        return Cache.CacheType == CacheType.CacheOnDiskOnly || this.GetWidth() * this.GetHeight() * 4 < 0;
+        // The product is computed as long so it cannot wrap; images of 2 GB or more go to disk.
+        return Cache.CacheType == CacheType.CacheOnDiskOnly || (long)this.GetWidth() * this.GetHeight() * 4 > int.MaxValue;
     }
 
     private void WriteCache(TiledBuffer<int> source)
