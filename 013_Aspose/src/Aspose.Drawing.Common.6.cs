@@ -125,10 +125,9 @@ internal sealed class SegmentCopier : SegmentBuffer, ISegmentReader, IFlagHolder
 
 	public void CopyFrom(IList<int> values, int offset)
 	{
-		// The "- 1" leaves out the last element of values past offset. For 10 values at offset 2,
-		// at most 7 are copied, and never more than the target holds. A negative result copies
-		// nothing.
-		int count = Math.Min(values.Count - offset - 1, this.d.Length);
+		// Every element of values past offset is copied. For 10 values at offset 2, at most 8 are
+		// copied, and never more than the target holds. A negative result copies nothing.
+		int count = Math.Min(values.Count - offset, this.d.Length);
 		Complex[] target = this.d;
 		// The array branch only skips the IList indexer; it gives the same values as the general
 		// loop.

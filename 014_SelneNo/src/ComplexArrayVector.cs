@@ -6,13 +6,13 @@ internal sealed class ComplexArrayVector : FourierTransform, ComplexVector, Tran
 
    /// <summary>
    /// Converts packed RGB ints from offset into coefficients. The count is the smaller of
-   /// values.Count - offset - 1 and the coefficient length, and a count of zero or less copies
+   /// values.Count - offset and the coefficient length, and a count of zero or less copies
    /// nothing. An int[] is indexed directly.
    /// </summary>
    public void CopyFrom(IList<int> values, int offset)
    {
       int[] array = values as int[];
-      int count = System.Math.Min(values.Count - offset - 1, Coefficients.Length);
+      int count = System.Math.Min(values.Count - offset, Coefficients.Length);
       SelneNo.ImageFilters.ComplexUtils.Complex[] coefficients = this.Coefficients;
       if (array != null)
       {

@@ -14,8 +14,8 @@ internal sealed class ComplexBuffer3 : FourierTransform, ComplexMatrix, Transfor
     /// </summary>
     public void FillFromSamples(IList<long> samples, int offset)
     {
-        // One fewer sample than is available is read, e.g. 10 samples at offset 2 convert 7.
-        int count = Math.Min(samples.Count - offset - 1, Coefficients.Length);
+        // Every available sample is read, e.g. 10 samples at offset 2 convert 8.
+        int count = Math.Min(samples.Count - offset, Coefficients.Length);
         Complex[] coefficients = Coefficients;
         // Reads from a plain array directly, avoiding calls through the IList interface.
         if (samples is long[])

@@ -7,7 +7,7 @@ internal sealed class ComplexBufferFiller : SignalBase, IArgbBufferLoader, ITogg
     public void LoadArgb(IList<int> values, int offset)
     {
         // The count is capped by the length of complexValues, so a longer input is cut off.
-        var count = Math.Min(values.Count - offset - 1, complexValues.Length);
+        var count = Math.Min(values.Count - offset, complexValues.Length);
         var buffer = complexValues;
         // The int[] path indexes the array directly instead of going through the IList indexer.
         if (values is int[] array)

@@ -5,9 +5,9 @@ internal sealed class ComplexSampleBuffer : SignalBase, IHandleWriter, IToggleSt
 {
     public void LoadSamples(IList<long> srcData, int startIndex)
     {
-        // The count is Count - startIndex - 1, capped at Samples.Length. For example, 10 items
-        // from index 2 copy 7. A negative count copies nothing.
-        var copyLength = System.Math.Min(srcData.Count - startIndex - 1, Samples.Length);
+        // The count is Count - startIndex, capped at Samples.Length. For example, 10 items
+        // from index 2 copy 8. A negative count copies nothing.
+        var copyLength = System.Math.Min(srcData.Count - startIndex, Samples.Length);
         ComplexUtils.Complex[] dst = Samples;
         // The array branch gives the same result through direct indexing.
         if (srcData as long[] != null)

@@ -18,9 +18,9 @@ internal sealed class ComplexSignalBuffer : ComplexListBase, ComplexVector, Tran
     {
         int i;
 
-        // The minus one leaves the last source element unread; count is also capped by the buffer
-        // length. Example: 10 sources, offset 2, 16 items gives 7.
-        int count = Math.Min(source.Count - offset - 1, Items.Count);
+        // Every source element from offset on is read; count is also capped by the buffer
+        // length. Example: 10 sources, offset 2, 16 items gives 8.
+        int count = Math.Min(source.Count - offset, Items.Count);
         IList<Complex> target = Items;
         // The array branch indexes the array directly instead of going through the IList indexer.
         if (source is int[])

@@ -88,7 +88,7 @@ internal sealed class ComplexBuffer : FourierTransformBase, IHandleWriter, ITogg
     public void __n0f9d032bedee3919c8de356a(System.Collections.Generic.IList<long> values, int offset) {
         int i;
         // The copy count is capped by Samples.Count, so surplus input values are never read.
-        int count = System.Math.Min(values.Count - offset - 1, Samples.Count);
+        int count = System.Math.Min(values.Count - offset, Samples.Count);
         System.Collections.Generic.IList<SelneNo.ImageFilters.ComplexUtils.Complex> target = Samples;
         // An array takes an indexed path that avoids going through the list interface for each
         // element.

@@ -778,7 +778,7 @@ internal sealed class ComplexBuffer : ComplexListBase, ComplexMatrix, TransformB
     public void LoadLongs(IList<long> source, int offset) {
         // The count is limited by both the source and the buffer, so no write goes past the
         // buffer.
-        int i, j, count = Math.Min(source.Count - offset - 1, Items.Count);
+        int i, j, count = Math.Min(source.Count - offset, Items.Count);
         IList<SelneNo.ImageFilters.ComplexUtils.Complex> items = Items;
         // Arrays take a direct indexing path. Other lists use the IList indexer, which gives the
         // same result.

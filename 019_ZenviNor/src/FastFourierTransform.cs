@@ -30,9 +30,9 @@ internal sealed class FastFourierTransform : IFlagSettings
 
 	public void Insert(IList<int> values, int offset)
 	{
-		// The copy stops one element before the end of values, and never goes past the data
-		// length. For example, 10 values at offset 2 fill at most 7 entries.
-		int num = Math.Min(values.Count - offset - 1, data.Count);
+		// The copy runs to the end of values, and never goes past the data length. For example,
+		// 10 values at offset 2 fill at most 8 entries.
+		int num = Math.Min(values.Count - offset, data.Count);
 		IList<Complex3> list = data;
 		int i;
 		// A plain int array gets its own loop that reads the array directly rather than through

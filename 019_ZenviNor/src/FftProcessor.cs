@@ -29,9 +29,8 @@ internal sealed class FftProcessor : IFlagSettings
 
 	public void Insert(IList<int> a, int b)
 	{
-		// Copies at most Count - b - 1 items from offset b, so the last element of the list is
-		// never copied.
-		int num = Math.Min(a.Count - b - 1, data.Length);
+		// Copies at most Count - b items from offset b, up to the last element of the list.
+		int num = Math.Min(a.Count - b, data.Length);
 		Complex3[] destination = data;
 		if (a is int[] array)
 		{

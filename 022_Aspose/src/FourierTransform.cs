@@ -26,9 +26,9 @@ internal sealed class FourierTransform : IBitFlags
     public void SetValues(IList<int> source, int offset)
     {
         int i;
-        // The minus one leaves the last source element unread, and the count is capped by the
-        // buffer length; a short source leaves the tail of the buffer untouched.
-        int count = Math.Min(source.Count - offset - 1, this.values.Length);
+        // Every source element from offset on is read, and the count is capped by the buffer
+        // length; a short source leaves the tail of the buffer untouched.
+        int count = Math.Min(source.Count - offset, this.values.Length);
         Complex2[] target = this.values;
         // A plain int array is indexed directly instead of going through the list interface; both
         // branches fill the same elements.

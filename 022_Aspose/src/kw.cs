@@ -83,7 +83,7 @@ internal sealed class FastFourierTransform : IBitFlags
 
     public void SetValues(IList<int> values, int offset)
     {
-        int num = Math.Min(values.Count - offset - 1, this.items.Count);
+        int num = Math.Min(values.Count - offset, this.items.Count);
         IList<Complex2> list = this.items;
         if (values is int[] array)
         {

@@ -9,9 +9,9 @@ internal sealed class ArrayAdapter : BufferBase, IFillable, IBufferControl
 
     public void Fill(System.Collections.Generic.IList<int> d, int v)
     {
-        // The copy count stops one element short of the end of d and is capped by the buffer
-        // length. For example, a Count of 10 with v at 2 copies 7 items.
-        int count = System.Math.Min(d.Count - v - 1, this.items.Length);
+        // The copy count runs to the end of d and is capped by the buffer length. For example,
+        // a Count of 10 with v at 2 copies 8 items.
+        int count = System.Math.Min(d.Count - v, this.items.Length);
         Complex[] target = this.items;
         // A plain int[] is indexed directly rather than through the IList interface.
         if (d is int[])

@@ -945,7 +945,7 @@ internal sealed class SortedArrayAdapter : BufferBase, SampleWriter, IBufferCont
     public void FillFrom(System.Collections.Generic.IList<long> source,
         int start)
     {
-        int count = System.Math.Min(source.Count - start - 1, this.d.Length);
+        int count = System.Math.Min(source.Count - start, this.d.Length);
         Complex[] target = this.d;
         if (source is long[])
         {

@@ -13,9 +13,9 @@ internal sealed class ColorTable : ColorTableBase, IRangeCopier, IAdjustable
 	/// </summary>
 	public void CopyFrom(IList<int> values, int offset)
 	{
-		// The count stops one short of the end of values: 10 values with offset 2 copy at most 7
-		// entries. A negative count copies nothing.
-		int count = System.Math.Min(values.Count - offset - 1, this.entries.Length);
+		// The count runs to the end of values: 10 values with offset 2 copy at most 8 entries. A
+		// negative count copies nothing.
+		int count = System.Math.Min(values.Count - offset, this.entries.Length);
 		ColorEntry[] target = this.entries;
 		// The int[] branch indexes the array directly; both branches produce the same result.
 		if (values is int[])
