@@ -45,12 +45,28 @@ internal sealed class PagedArray<T> : IDisposable
     {
         foreach (var range in new PairedSegmentEnumerator(from, to))
         {
-            lock (range.Start.GetBoxedValue())
+            // The second lock is only tried; if another copy holds it, the first is released and
+            // both are retried, so copies in opposite directions cannot deadlock.
+            object first = range.Start.GetBoxedValue();
+            object second = range.End.GetBoxedValue();
+            while (true)
             {
-                lock (range.End.GetBoxedValue())
+                System.Threading.Monitor.Enter(first);
+                if (System.Threading.Monitor.TryEnter(second))
                 {
-                    ArrayCopier.Copy(range.Start.GetElements(), range.Start.Offset, range.End.GetElements(), range.End.Offset, range.Step);
+                    break;
                 }
+                System.Threading.Monitor.Exit(first);
+                System.Threading.Thread.Yield();
+            }
+            try
+            {
+                ArrayCopier.Copy(range.Start.GetElements(), range.Start.Offset, range.End.GetElements(), range.End.Offset, range.Step);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(second);
+                System.Threading.Monitor.Exit(first);
             }
         }
     }

@@ -50,25 +50,29 @@ internal sealed class TiledBuffer<T> : IDisposable
 	{
 		foreach (BoundedPair<T> pair in new TiledBuffer<T>.PairedSegmentSequence(first, second))
 		{
-			// Both blocks are locked so neither changes during the copy. Locks are always taken
-			// Start first, then End. The first lock uses Monitor.Enter(ref flag) so the finally
-			// releases it only if it was actually acquired.
+			// Both blocks are locked so neither changes during the copy. The End lock is only
+			// tried; if another copy holds it, the Start lock is released and both are retried,
+			// so copies in opposite directions cannot deadlock.
 			object startLock = pair.Start.GetSyncRoot();
-			bool flag = false;
+			object endLock = pair.End.GetSyncRoot();
+			while (true)
+			{
+				Monitor.Enter(startLock);
+				if (Monitor.TryEnter(endLock))
+				{
+					break;
+				}
+				Monitor.Exit(startLock);
+				Thread.Yield();
+			}
 			try
 			{
-				Monitor.Enter(startLock, ref flag);
-				lock (pair.End.GetSyncRoot())
-				{
-					ArrayUtils.CopyArray(pair.Start.GetArray(), pair.Start.Offset, pair.End.GetArray(), pair.End.Offset, pair.Length);
-				}
+				ArrayUtils.CopyArray(pair.Start.GetArray(), pair.Start.Offset, pair.End.GetArray(), pair.End.Offset, pair.Length);
 			}
 			finally
 			{
-				if (flag)
-				{
-					Monitor.Exit(startLock);
-				}
+				Monitor.Exit(endLock);
+				Monitor.Exit(startLock);
 			}
 		}
 	}

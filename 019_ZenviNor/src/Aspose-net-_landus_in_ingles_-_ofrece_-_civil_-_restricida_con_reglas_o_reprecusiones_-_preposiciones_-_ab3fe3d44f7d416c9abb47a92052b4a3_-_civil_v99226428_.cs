@@ -330,14 +330,28 @@ internal sealed class ChunkedBuffer<T> : IDisposable
             var source = pair.Left;
             var target = pair.Right;
             var count = pair.Offset;
-            // Every copy step locks source then target. Two copies that run in opposite directions
-            // between the same backings lock in opposite order.
-            lock (source.GetBacking())
+            // The second lock is only tried; if another copy holds it, the first is released and
+            // both are retried, so copies in opposite directions cannot deadlock.
+            object first = source.GetBacking();
+            object second = target.GetBacking();
+            while (true)
             {
-                lock (target.GetBacking())
+                System.Threading.Monitor.Enter(first);
+                if (System.Threading.Monitor.TryEnter(second))
                 {
-                    MemoryUtility.CopyArrayRange((Array)source.ToArray(), source.StartOffset, (Array)target.ToArray(), target.StartOffset, count);
+                    break;
                 }
+                System.Threading.Monitor.Exit(first);
+                System.Threading.Thread.Yield();
+            }
+            try
+            {
+                MemoryUtility.CopyArrayRange((Array)source.ToArray(), source.StartOffset, (Array)target.ToArray(), target.StartOffset, count);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(second);
+                System.Threading.Monitor.Exit(first);
             }
         }
     }

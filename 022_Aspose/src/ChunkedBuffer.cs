@@ -56,14 +56,30 @@ internal sealed class ChunkedBuffer<T> : IDisposable
 
         foreach (IndexRange<T> range in ranges)
         {
-            lock (range.source.AsObject())
+            // The second lock is only tried; if another copy holds it, the first is released and
+            // both are retried, so copies in opposite directions cannot deadlock.
+            object first = range.source.AsObject();
+            object second = range.destination.AsObject();
+            while (true)
             {
-                lock (range.destination.AsObject())
+                System.Threading.Monitor.Enter(first);
+                if (System.Threading.Monitor.TryEnter(second))
                 {
-                    ArrayHelper2.CopyArrayRange((Array)range.source.ToArray(), range.source.start,
-                        (Array)range.destination.ToArray(), range.destination.start,
-                        range.length);
+                    break;
                 }
+                System.Threading.Monitor.Exit(first);
+                System.Threading.Thread.Yield();
+            }
+            try
+            {
+                ArrayHelper2.CopyArrayRange((Array)range.source.ToArray(), range.source.start,
+                    (Array)range.destination.ToArray(), range.destination.start,
+                    range.length);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(second);
+                System.Threading.Monitor.Exit(first);
             }
         }
     }
