@@ -429,8 +429,8 @@ internal sealed class ExifBlockBuilder : ExifData
 
         if (!this.Exists(ExifVersionTag))
         {
-            // Four ASCII-free raw bytes, stored as undefined data rather than a string.
-            var temp5 = new TiffUndefinedType(ExifVersionTag) { Data = new byte[] { 0, 2, 3, 0 } };
+            // Four ASCII digit bytes "0230", stored as undefined data rather than a string.
+            var temp5 = new TiffUndefinedType(ExifVersionTag) { Data = new byte[] { (byte)'0', (byte)'2', (byte)'3', (byte)'0' } };
             tagsWithoutValues.Add(temp5);
         }
 

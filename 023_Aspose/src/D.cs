@@ -178,7 +178,7 @@ internal sealed class ImageFileDirectory : EntryGroups
             ByteEntry2 exifVersion = new ByteEntry2(0x9000);
             // The four bytes are written as given; their order here decides the version bytes in
             // the output.
-            exifVersion.d = new byte[] { 0, 2, 3, 0 };
+            exifVersion.d = new byte[] { (byte)'0', (byte)'2', (byte)'3', (byte)'0' };
             exifEntries.Add(exifVersion);
         }
         if (!((EntryStore)this).d(0x9101))

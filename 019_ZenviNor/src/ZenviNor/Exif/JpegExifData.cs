@@ -416,7 +416,7 @@ namespace ZenviNor.Exif
 
             // The tag IDs are written in hex but checked in decimal: 0x9000 is 36864, 0x9101 is
             // 37121 and 0xA001 is 40961. Both forms must be changed together.
-            TiffDataType constExifVersion = new TiffUndefinedType(0x9000) { Data = new byte[] { 0, 2, 3, 0 } };
+            TiffDataType constExifVersion = new TiffUndefinedType(0x9000) { Data = new byte[] { (byte)'0', (byte)'2', (byte)'3', (byte)'0' } };
             if (!this.Exists(36864))
             {
                 exif.Add(constExifVersion);
