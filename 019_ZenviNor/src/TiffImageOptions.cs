@@ -655,14 +655,14 @@ internal sealed class TiffImageOptions : ImageBase
     internal ushort[] GetExtraSamples()
     {
         // The count of ExtraSamples entries may not exceed either the BitsPerSample length or
-        // SamplesPerPixel. The comparison reads BitsPerSample as stored, so if that tag is absent
-        // the length access throws.
+        // SamplesPerPixel. The comparison reads BitsPerSample as stored, so an absent tag is
+        // reported with the same error.
         ushort[] extraSamples = GetUShortArrayPropertyValue(TiffTags.ExtraSamples);
         if (extraSamples != null)
         {
             ushort[] bitsPerSampleValues = GetUShortArrayPropertyValue(TiffTags.BitsPerSample);
             int extraSamplesValuesCount = extraSamples.Length;
-            if (extraSamplesValuesCount > bitsPerSampleValues.Length
+            if (bitsPerSampleValues == null || extraSamplesValuesCount > bitsPerSampleValues.Length
                || extraSamplesValuesCount > GetSamplesPerPixel())
             {
                 throw new TiffImageException(String.Format("TiffTag_ExtraSamples contains too many entries; expecting up to {0}", extraSamplesValuesCount));

@@ -570,8 +570,8 @@ internal sealed class TiffDirectory : DirectoryBase
 			int extraChannelsCount = extraSamples.Length;
 
 			// The number of extra channels may exceed neither the stored bits per sample array nor
-			// the samples per pixel count.
-			if ((bitsPerSample.Length < extraChannelsCount) || (extraChannelsCount > GetSamplesPerPixel()))
+			// the samples per pixel count; a missing bits per sample array is reported the same way.
+			if (bitsPerSample == null || (bitsPerSample.Length < extraChannelsCount) || (extraChannelsCount > GetSamplesPerPixel()))
 			{
 				throw new ResultException(string.Format(ResourceStrings.GetString(-1405856288), extraChannelsCount));
 			}
