@@ -30,7 +30,10 @@ internal abstract class FourierTransform : TransformBase2
             throw new ArgumentException(nameof(length) + "(" + length + ") must be a power of 2");
         }
 
-        BitReversePermute(length / 2);
+        if (length > 1)
+        {
+            BitReversePermute(length / 2);
+        }
 
         var angleNumerator = forward ? 1 : -1;
         for (var halfSign = 1; length > halfSign; halfSign = 2 * halfSign)

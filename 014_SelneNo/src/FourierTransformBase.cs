@@ -46,7 +46,10 @@ internal abstract class FourierTransformBase : IToggleState
         }
 
         // The samples are reordered before the butterfly passes; the passes assume that order.
-        SetLevel(n / 2);
+        if (n > 1)
+        {
+            SetLevel(n / 2);
+        }
         int k;
         double angle;
         IList<Complex> data;

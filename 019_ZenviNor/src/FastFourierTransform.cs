@@ -61,7 +61,10 @@ internal sealed class FastFourierTransform : IFlagSettings
 			throw new ArgumentException(ResourceStrings2.GetString(-923750451) + num.ToString() + ResourceStrings2.GetString(-923750438));
 		}
 		// The bit-reversal reorder is given half the length and swaps pairs inside both halves.
-		ReorderBits(num / 2);
+		if (num > 1)
+		{
+			ReorderBits(num / 2);
+		}
 		int num2 = 1;
 		IList<Complex3> list = data;
 		// The sign picks the direction: +1 gives the inverse transform and -1 gives the forward

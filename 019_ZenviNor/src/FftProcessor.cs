@@ -55,7 +55,10 @@ internal sealed class FftProcessor : IFlagSettings
 		{
 			throw new ArgumentException(ResourceStrings2.GetString(-923750451) + num.ToString() + ResourceStrings2.GetString(-923750438));
 		}
-		BitReverse(num / 2);
+		if (num > 1)
+		{
+			BitReverse(num / 2);
+		}
 		// True selects a positive twiddle angle, false a negative one, giving the two transform
 		// directions.
 		int num2 = (a ? 1 : (-1));

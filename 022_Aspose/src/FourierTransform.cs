@@ -57,7 +57,8 @@ internal sealed class FourierTransform : IBitFlags
             throw new ArgumentException(StringTable.DecodeString(2109691554) + length + StringTable.DecodeString(2109691601));
         // The bit-reversal permutation must run before the butterflies, which expect inputs in
         // bit-reversed order.
-        this.SetLevel(length / 2);
+        if (length > 1)
+            this.SetLevel(length / 2);
         // Forward and inverse passes differ only in the sign of the twiddle angle.
         double sign = forward ? 1.0 : -1.0;
         int step = 1;

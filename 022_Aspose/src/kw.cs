@@ -107,7 +107,10 @@ internal sealed class FastFourierTransform : IBitFlags
         {
             throw new ArgumentException(StringTable.DecodeString(2109691554) + count + StringTable.DecodeString(2109691601));
         }
-        this.SetLevel(count / 2);
+        if (count > 1)
+        {
+            this.SetLevel(count / 2);
+        }
         double num = (forward ? 1 : -1);
         int num2 = 1;
         IList<Complex2> list = this.items;

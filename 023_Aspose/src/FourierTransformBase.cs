@@ -38,7 +38,10 @@ using System.Runtime;
             }
             // Reordering into bit-reversed order first lets the butterflies below produce output
             // in natural order.
-            BitReversePermute(count / 2);
+            if (count > 1)
+            {
+                BitReversePermute(count / 2);
+            }
             int index;
             int step;
             // A negative exponent sign gives the forward transform and a positive one the inverse.
