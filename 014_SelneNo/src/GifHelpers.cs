@@ -163,8 +163,7 @@ internal static class GifHelpers
 	public static byte[] ReadSubBlocks(Stream stream)
 	{
 		// First pass: sum the block sizes by seeking. Second pass: rewind and copy. If the chain
-		// ends at end of stream during the first pass, a 1-byte array is returned instead of
-		// throwing.
+		// ends at end of stream during the first pass, the data is truncated and this throws.
 		long position = stream.Position;
 		int num = stream.ReadByte();
 		int num2 = 0;
@@ -175,7 +174,7 @@ internal static class GifHelpers
 			num = stream.ReadByte();
 			if (num == -1)
 			{
-				return new byte[1];
+				throw new GifImageException("Data sub-block is too short");
 			}
 		}
 		byte[] array = new byte[num2];

@@ -135,7 +135,7 @@ internal static class GifStreamHelpers {
       stream.Seek(blockSize, System.IO.SeekOrigin.Current);
       blockSize = stream.ReadByte();
       if (blockSize == -1) {
-        return new byte[1];
+        throw new GifImageException(StringTable.GetString(1522700467));
       }
     }
 

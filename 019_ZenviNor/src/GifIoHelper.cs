@@ -119,9 +119,8 @@ internal sealed class GifIoHelper
 			value = stream.ReadByte();
 			if (value == -1)
 			{
-				// A stream that ends before the terminator returns a one-byte array and not an
-				// exception.
-				return new byte[1];
+				// A stream that ends before the terminator is truncated.
+				throw new GifImageException("Reading of miscellaneous data is failed");
 			}
 		}
 		byte[] bytes = new byte[totalSize];

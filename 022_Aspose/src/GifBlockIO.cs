@@ -104,10 +104,9 @@ internal sealed class GifBlockIO
       totalLength += blockSize;
       stream.Seek(blockSize, SeekOrigin.Current);
       blockSize = stream.ReadByte();
-      // If the stream ends before the terminator, a one-byte array is returned instead of an
-      // exception being thrown.
+      // If the stream ends before the terminator, the data is truncated.
       if (blockSize == -1)
-        return new byte[1];
+        throw new GifImageException("lack of data");
     }
     byte[] data = new byte[totalLength];
     stream.Seek(position, SeekOrigin.Begin);

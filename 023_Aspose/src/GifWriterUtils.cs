@@ -180,9 +180,8 @@ internal static class GifWriterUtils
             num = input.ReadByte();
             if (num == -1)
             {
-                // Reaching the end of the stream during this scan returns a one-byte array rather
-                // than throwing.
-                return new byte[1];
+                // Reaching the end of the stream during this scan means the data is truncated.
+                throw new DecodingException(ResourceCache.Lookup(596824012));
             }
         }
 

@@ -205,8 +205,8 @@ internal static class PaletteUtilities
 
 			if (length == unchecked((int)0xFFFFFFFF))
 			{
-				// eof reached, nothing to read
-				return new byte[1];
+				// eof reached before the terminator, the blocks are truncated
+				throw new ImageDecodingException(ResourceStrings.GetString(-1405864033));
 			}
 		}
 
