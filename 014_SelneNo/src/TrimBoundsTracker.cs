@@ -55,10 +55,10 @@ internal sealed class TrimBoundsTracker : ImageOperation
         foundTop = -1;
         foundLeft = -1;
         row = 0;
-        if (!CanApply() || rectangle.Y < top)
+        if (!CanApply() || rectangle.Y < top || rectangle.X < left)
         {
             /// <summary>Find top border.</summary>
-            if (CanApply() && rectangle.Bottom > top)
+            if (CanApply() && rectangle.X >= left && rectangle.Bottom > top)
             {
                 // Rows at or below a known top cannot improve it. For example, with top 25, region
                 // Y 20 and height 10, only rows 20 to 24 are scanned.

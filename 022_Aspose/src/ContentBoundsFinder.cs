@@ -50,11 +50,11 @@ internal sealed class ContentBoundsFinder : RasterRegionProcessor
 		int y = -1;
 		int x = -1;
 		int num = 0;
-		if (!HasBounds() || region.Y < minY)
+		if (!HasBounds() || region.Y < minY || region.X < minX)
 		{
 			// Rows at or below the known top bound cannot improve it, so the scan stops there.
 			// Example: region Y=10, height 20, minY=15 leaves 5 rows.
-			if (HasBounds() && region.Bottom > minY)
+			if (HasBounds() && region.X >= minX && region.Bottom > minY)
 			{
 				height -= region.Bottom - minY;
 			}

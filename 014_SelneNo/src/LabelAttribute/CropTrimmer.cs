@@ -77,9 +77,9 @@ using SelneNo;
             yTop = -1;
             xTop = -1;
             y = 0;
-            if ((this.HasBounds && (rect.Y < this.hasComponent)) || !this.HasBounds)
+            if ((this.HasBounds && (rect.Y < this.hasComponent || rect.X < this.componentIndex)) || !this.HasBounds)
             {
-                if ((this.HasBounds && (rect.Bottom > this.hasComponent)))
+                if ((this.HasBounds && (rect.X >= this.componentIndex) && (rect.Bottom > this.hasComponent)))
                 {
                     // Cuts the scan off at the known top edge, because rows below it cannot raise
                     // it.
