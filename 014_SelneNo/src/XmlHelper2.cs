@@ -321,9 +321,8 @@ internal static class XmlHelper2
         }
 
         startIndex = valueIndex;
-        // The extra 1 moves past the first character after the opening quote, so that character is
-        // not part of the returned value.
-        valueIndex += nameToken.Length + 1;
+        // The value starts at the first character after the opening quote.
+        valueIndex += nameToken.Length;
         var endIndex = data.IndexOf('\"', valueIndex);
         if (endIndex < 0)
         {
