@@ -1675,11 +1675,9 @@ internal sealed class TiffImageOptions : ImageBase
         }
         else
         {
-            // Passing null through the rational setter stores a Rational tag that holds a single
-            // null value, so the tag itself stays present. GetXresolution then returns null
-            // because the first element is null.
-            this.SetXresolution(null);
-            this.SetYresolution(null);
+            // A null setting removes both resolution tags.
+            this.RemoveTag(TiffTags.Xresolution);
+            this.RemoveTag(TiffTags.Yresolution);
         }
     }
 

@@ -1296,10 +1296,8 @@ internal sealed class TiffDirectory : DirectoryBase
 			return;
 		}
 
-		// A null resolution stores null rationals, and UpdateResolution then leaves the base value
-		// untouched.
-		SetXResolution(null);
-		SetYResolution(null);
+		// A null resolution removes both resolution fields.
+		RemoveTags(new FieldKind2[] { FieldKind2.Xresolution, FieldKind2.Yresolution });
 	}
 
 	public Rational GetXResolution()
