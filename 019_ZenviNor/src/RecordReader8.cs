@@ -57,10 +57,9 @@ internal sealed class RecordReader8
                 {
                     throw new CorruptDataException(ResourceStrings2.GetString(-923691125));
                 }
-                // The unsigned subtraction wraps if a declared size exceeds the remaining length,
-                // which lets the loop continue. For example, 20 minus 24 becomes a very large
-                // value.
-                remaining -= (uint)record.Size();
+                // A declared size past the remaining length ends the loop instead of wrapping the
+                // unsigned count.
+                remaining = ((uint)record.Size() > remaining) ? 0u : remaining - (uint)record.Size();
             }
             while (remaining >= 12);
             return list.ToArray();

@@ -41,7 +41,7 @@ using System.IO;
           else if (padding < 0) {
             throw new InvalidInputException(ResourceCache.Lookup(596786131));
           }
-          remaining -= (uint)record.WUfiFd();
+          remaining = ((uint)record.WUfiFd() > remaining) ? 0u : remaining - (uint)record.WUfiFd();
         }
         while (remaining >= 12);
         return list.ToArray();
