@@ -10,12 +10,18 @@ internal sealed class StreamTextReader {
         GeneralUtils.CopyStream(a, b != null ? b.Stream : null);
     }
     public static IEnumerable<string> ReadChunks(StreamContainer source, int chunkSize, Encoding encoding) {
-        // The last chunk may be shorter than chunkSize. A multi-byte character split across chunks
-        // decodes separately in each part.
+        // The last chunk may be shorter than chunkSize. One decoder serves all chunks, so a
+        // multi-byte character split across chunks is completed by the next chunk.
         byte[] buffer = new byte[chunkSize];
+        Decoder decoder = encoding.GetDecoder();
+        char[] chars = new char[encoding.GetMaxCharCount(chunkSize)];
         int read;
         while ((read = source.Read(buffer, 0, chunkSize)) > 0) {
-            yield return encoding.GetString(buffer, 0, read);
+            yield return new string(chars, 0, decoder.GetChars(buffer, 0, read, chars, 0));
+        }
+        int charsLeft = decoder.GetChars(buffer, 0, 0, chars, 0, true);
+        if (charsLeft > 0) {
+            yield return new string(chars, 0, charsLeft);
         }
     }
     /// <summary>

@@ -15,15 +15,20 @@ internal sealed class TextStreamUtils
     }
 
     /// <summary>
-    /// Each chunk is decoded on its own, so a multi-byte character split across two chunks may
-    /// decode wrongly.
+    /// One decoder serves all chunks, so a multi-byte character split across two chunks is
+    /// completed by the next chunk.
     /// </summary>
     public static IEnumerable<string> ReadLines(StreamContainer source, int bufferSize, Encoding encoding)
     {
         byte[] buffer = new byte[bufferSize];
+        Decoder decoder = encoding.GetDecoder();
+        char[] chars = new char[encoding.GetMaxCharCount(bufferSize)];
         int count;
         while ((count = source.Read(buffer, 0, bufferSize)) > 0)
-            yield return encoding.GetString(buffer, 0, count);
+            yield return new string(chars, 0, decoder.GetChars(buffer, 0, count, chars, 0));
+        int charsLeft = decoder.GetChars(buffer, 0, 0, chars, 0, true);
+        if (charsLeft > 0)
+            yield return new string(chars, 0, charsLeft);
     }
 
     public static string ReadUntil(StreamContainer source, string marker, bool includeMarker, Encoding encoding)

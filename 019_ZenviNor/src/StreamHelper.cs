@@ -62,13 +62,20 @@ internal sealed class StreamHelper
     /// </summary>
     public static IEnumerable<string> ReadTextChunks(ZenviNor.StreamContainer container, int chunkSize, Encoding encoding)
     {
-        // Each chunk is decoded on its own, so a multi-byte character split across a chunk
-        // boundary will not decode correctly.
+        // One decoder serves all chunks, so a multi-byte character split across a chunk
+        // boundary is completed by the next chunk.
         var buffer = new byte[chunkSize];
+        var decoder = encoding.GetDecoder();
+        var chars = new char[encoding.GetMaxCharCount(chunkSize)];
         int bytesRead;
         while ((bytesRead = container.Read(buffer, 0, chunkSize)) > 0)
         {
-            yield return encoding.GetString(buffer, 0, bytesRead);
+            yield return new string(chars, 0, decoder.GetChars(buffer, 0, bytesRead, chars, 0));
+        }
+        var charsLeft = decoder.GetChars(buffer, 0, 0, chars, 0, true);
+        if (charsLeft > 0)
+        {
+            yield return new string(chars, 0, charsLeft);
         }
     }
 

@@ -45,9 +45,14 @@ internal sealed class StreamTextUtils
   public static IEnumerable<string> ReadChunks(StreamContainer stream, int chunkSize, Encoding encoding)
   {
     byte[] buffer = new byte[chunkSize];
+    Decoder decoder = encoding.GetDecoder();
+    char[] chars = new char[encoding.GetMaxCharCount(chunkSize)];
     int bytesRead;
     while ((bytesRead = stream.Read(buffer, 0, chunkSize)) > 0)
-      yield return encoding.GetString(buffer, 0, bytesRead);
+      yield return new string(chars, 0, decoder.GetChars(buffer, 0, bytesRead, chars, 0));
+    int charsLeft = decoder.GetChars(buffer, 0, 0, chars, 0, true);
+    if (charsLeft > 0)
+      yield return new string(chars, 0, charsLeft);
   }
 
   public static string ReadUntil(StreamContainer stream, string marker, bool includeMarker, Encoding encoding)

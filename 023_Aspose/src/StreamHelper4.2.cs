@@ -6,7 +6,7 @@ using System.Text;
 internal sealed partial class StreamHelper4
 {
     /// <summary>
-    /// Reads the stream in chunks of chunkSize bytes and decodes each chunk separately with the
+    /// Reads the stream in chunks of chunkSize bytes and decodes them with one decoder of the
     /// given encoding.
     /// </summary>
     private sealed class DecodedTextEnumerator : IEnumerable<string>, IEnumerator<string>
@@ -21,6 +21,7 @@ internal sealed partial class StreamHelper4
         private readonly int initialThreadId;
         private string current;
         private byte[] buffer;
+        private Decoder decoder;
 
         public DecodedTextEnumerator(int state)
         {
@@ -42,6 +43,7 @@ internal sealed partial class StreamHelper4
                     state = -1;
                     // One buffer is allocated per enumeration and reused for every read.
                     buffer = new byte[chunkSize];
+                    decoder = encoding.GetDecoder();
                     break;
                 case 1:
                     state = -1;
@@ -54,12 +56,24 @@ internal sealed partial class StreamHelper4
             // Stops at the first read returning zero or less, taken as end of stream.
             if (read <= 0)
             {
-                return false;
+                // The decoder is flushed once, so the bytes of a character left unfinished at the
+                // end still decode.
+                char[] tail = new char[decoder.GetCharCount(buffer, 0, 0, true)];
+                if (tail.Length == 0)
+                {
+                    return false;
+                }
+                decoder.GetChars(buffer, 0, 0, tail, 0, true);
+                current = new string(tail);
+                state = 2;
+                return true;
             }
 
-            // Each chunk is decoded on its own, so a multi-byte character split across two reads
-            // decodes as separate fragments.
-            current = encoding.GetString(buffer, 0, read);
+            // One decoder serves all chunks, so a multi-byte character split across two reads
+            // is completed by the next read.
+            char[] chars = new char[decoder.GetCharCount(buffer, 0, read)];
+            decoder.GetChars(buffer, 0, read, chars, 0);
+            current = new string(chars);
             state = 1;
             return true;
         }
