@@ -322,7 +322,7 @@ internal sealed class TileProcessor
 				this.tileHeight = newHeight;
 			}
 			else {
-				this.tileWidth /= 2;
+				this.tileWidth = System.Math.Max(this.tileWidth / 2, 1);
 				if (this.tileWidth == 1) {
 					this.cannotReduce = true;
 				}

@@ -294,7 +294,7 @@ internal sealed class RectangleTiler
 				tileHeight = newHeight;
 				return;
 			}
-			tileWidth /= 2;
+			tileWidth = System.Math.Max(tileWidth / 2, 1);
 			if (tileWidth == 1)
 			{
 				exhausted = true;
