@@ -180,7 +180,9 @@ internal sealed class Horizontal16Predictor : ScanlineBitReader {
 	protected override void OnRowSegment(byte[] data, int offset, int start, int count) {
 		ushort sum = this.accumulator;
 		for (int i = 0; i < count; i++) {
-			sum = (ushort)(sum + (data[offset] | (data[offset + 1] << 8)));
+			sum = (ushort)(sum + (this.isLittleEndian
+				? data[offset] | (data[offset + 1] << 8)
+				: data[offset + 1] | (data[offset] << 8)));
 			offset += 2;
 		}
 

@@ -85,7 +85,9 @@ internal sealed class Delta16Predictor : ArrayTransformBase
 		ushort num = this.accumulator;
 		for (int i = 0; i < count; i++)
 		{
-			num = (ushort)(num + (ushort)(buffer[offset] | (buffer[offset + 1] << 8)));
+			num = (ushort)(num + (ushort)(this.littleEndian
+				? buffer[offset] | (buffer[offset + 1] << 8)
+				: buffer[offset + 1] | (buffer[offset] << 8)));
 			offset += 2;
 		}
 		this.accumulator = num;
