@@ -2671,6 +2671,7 @@ internal sealed class TiffImageOptions : ImageBase
         // needed to compare TagType.
         TiffDataType value = creator.CreateInstance((ushort)tag);
         TiffDataType tempVal = null;
+        lock (this._tiffDataTypesQueue)
         lock (this._tiffDataTypes)
         {
             if (this._tiffDataTypes.ContainsKey(tag))
@@ -2678,9 +2679,8 @@ internal sealed class TiffImageOptions : ImageBase
                 tempVal = this._tiffDataTypes[tag];
                 if (tempVal.TagType != value.TagType)
                 {
-                    // RemoveTag takes the queue lock while this thread holds the dictionary lock.
-                    // Every other method takes the queue lock first, so this is the one place
-                    // where the locks are nested in the opposite order.
+                    // Both locks are already held in the order queue then dictionary, so
+                    // RemoveTag re-enters them in the same order used elsewhere.
                     this.RemoveTag(tag);
                     tempVal = null;
                 }
