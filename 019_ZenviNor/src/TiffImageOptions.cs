@@ -2066,8 +2066,7 @@ internal sealed class TiffImageOptions : ImageBase
         {
             lock (this._tiffDataTypes)
             {
-                // The queue entry is removed by reference. If the queue holds a different instance
-                // for this id than the dictionary, that instance stays queued.
+                // The queue entry is removed by reference.
                 if (this._tiffDataTypes.ContainsKey(tiffTag))
                 {
                     var tiffType = this._tiffDataTypes[tiffTag];
@@ -2125,13 +2124,15 @@ internal sealed class TiffImageOptions : ImageBase
         {
             lock (this._tiffDataTypes)
             {
-                // A tag id that is already present is not queued again. The dictionary entry is
-                // replaced, but the queue keeps the earlier instance in its original slot. When a
-                // setter reuses the stored instance the two are the same object. Otherwise the
-                // queue and the dictionary can disagree for that id.
+                // A tag id that is already present is not queued again; it keeps its original
+                // slot in the queue, and that slot is given the new instance.
                 if (!this._tiffDataTypes.ContainsKey(value.TagId))
                 {
                     this._tiffDataTypesQueue.Add(value);
+                }
+                else
+                {
+                    this._tiffDataTypesQueue[this._tiffDataTypesQueue.IndexOf(this._tiffDataTypes[value.TagId])] = value;
                 }
 
                 this._tiffDataTypes[value.TagId] = value;
