@@ -80,8 +80,8 @@ internal sealed class ImageBlockProcessor
     internal IEnumerable<int[,]> GetBlocks()
     {
         this.region = new SelneNo.Rectangle(0, 0, this.GetWidth(), this.BlockHeight);
-        // A final partial strip makes the pixel-count check in LoadRow throw.
-        for (int row = 0; row < this.GetHeight(); row += this.BlockHeight)
+        // Only whole strips are loaded; rows below the last whole strip are left out.
+        for (int row = 0; row <= this.GetHeight() - this.BlockHeight; row += this.BlockHeight)
         {
             this.LoadRow(row);
             yield return this.lumaValues;
