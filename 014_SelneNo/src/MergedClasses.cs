@@ -605,7 +605,7 @@ internal sealed class ZlibDecoder {
         method = (byte)(cmf & 15);
         info = (byte)((cmf & 240) >> 4);
         byte flags = headerBuffer[1];
-        finalFlag = (byte)((flags & 16) >> 4);
+        finalFlag = (byte)((flags & 32) >> 5);
         // RFC 1950 header check: CMF*256+FLG must be a multiple of 31. For example, 0x78 0x9C
         // gives 30876 = 31*996. Any other pair is rejected before decoding starts.
         if ((cmf << 8 | flags) % 31 != 0) {

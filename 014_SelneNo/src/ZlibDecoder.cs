@@ -78,7 +78,7 @@ internal sealed class ZlibDecoder
         var compressionMethod = (byte)(headerBuffer[0] & 15);
         var compressionInfo = (byte)((headerBuffer[0] & 240) >> 4);
         var flags = headerBuffer[1];
-        var dictionaryFlag = (byte)((flags & 16) >> 4);
+        var dictionaryFlag = (byte)((flags & 32) >> 5);
         // CMF*256+FLG must be a multiple of 31, for example 0x78 0x9C gives 30876 = 31*996.
         if ((headerBuffer[0] << 8 | flags) % 31 != 0)
         {

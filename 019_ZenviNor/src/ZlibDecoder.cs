@@ -64,7 +64,7 @@ internal sealed class ZlibDecoder
         byte method = (byte)(cmf & 15);
         byte info = (byte)((cmf & 240) >> 4);
         byte flags = _buffer[1];
-        byte dictionaryFlag = (byte)((flags & 16) >> 4);
+        byte dictionaryFlag = (byte)((flags & 32) >> 5);
         // The two header bytes, read as a big-endian number, must be a multiple of 31, so 0x789C
         // gives 30876, which is 31 times 996.
         if ((cmf << 8 | flags) % 31 != 0)

@@ -218,7 +218,7 @@ internal sealed class Inflater {
         windowBits = (byte)((cmf & 240) >> 4);
         flags = this.buffer[1];
         byte dictionaryFlag;
-        dictionaryFlag = (byte)((flags & 16) >> 4);
+        dictionaryFlag = (byte)((flags & 32) >> 5);
         // The header is valid only when CMF * 256 + FLG is a multiple of 31.
         if ((cmf << 8 | flags) % 31 != 0) {
             throw new CorruptDataException(ResourceStrings.GetString(-1405627247));

@@ -60,7 +60,7 @@ internal sealed class ZlibReader
     byte method = (byte) ((uint) cmf & 15U);
     byte info = (byte) (((int) cmf & 240) >> 4);
     int flags = (int) this.buffer[1];
-    byte presetDictionary = (byte) ((flags & 16) >> 4);
+    byte presetDictionary = (byte) ((flags & 32) >> 5);
     // The two header bytes, read as a big-endian number, must be a multiple of 31; for example,
     // 0x78 0x9C gives 30876 = 31 × 996.
     if (((int) cmf << 8 | flags) % 31 != 0)
