@@ -59,13 +59,18 @@ namespace Aspose.Drawing
             AdobeApp14Header header = new AdobeApp14Header();
             int length;
             reader.ReadMarkerLength(out length);
+            if (length < 2)
+            {
+                return null;
+            }
+
             // The marker length counts its own two bytes, so the payload is two shorter. A length
             // of 14 gives 12 payload bytes.
             byte[] data = new byte[length - 2];
             reader.ReadBytes(data, 0, data.Length);
             // The segment is consumed even when the signature does not match. In that case null is
             // returned, so callers must allow for a missing header.
-            if (data[0] == 0x41 && data[1] == 0x64 && data[2] == 0x6F && data[3] == 0x62 && data[4] == 0x65)
+            if (data.Length >= 12 && data[0] == 0x41 && data[1] == 0x64 && data[2] == 0x6F && data[3] == 0x62 && data[4] == 0x65)
             {
                 // All multi-byte fields are big-endian; for example, bytes 0x00 0x65 give version
                 // 101.
