@@ -36,19 +36,19 @@ internal sealed class PngPixelWriter : IBoundsAware, System.IDisposable {
     public void SetBounds(ZenviNor.Rectangle area) {
         int[] pixels = new int[area.Width * area.Height];
         int pixelIndex = 0;
-        // The starting offset counts pixels, area.Y times the full width. It is not scaled by
-        // bytes per pixel.
-        int offset = area.Y * (int)this.bounds.GetWidth();
-        int leftSkip = area.X;
+        // The starting offset is in bytes, area.Y times the full width times bytes per pixel.
+        int bytesPerPixel = this.style.GetPen() == BitmapColorMode.Rgb24 ? 3 : 4;
+        int offset = area.Y * (int)this.bounds.GetWidth() * bytesPerPixel;
+        int leftSkip = area.X * bytesPerPixel;
         // The pixels skipped left and right of the area add up to the full width, so each row
         // consumes the full source width.
-        int rightSkip = (int)this.bounds.GetWidth() - area.Width - leftSkip;
+        int rightSkip = ((int)this.bounds.GetWidth() - area.Width - area.X) * bytesPerPixel;
         byte[] data = ((PayloadHolder7)this.style.GetFont()).GetBlob();
         BitmapColorMode mode = this.style.GetPen();
         if (mode == BitmapColorMode.Rgb24) {
-            for (int row = 0; row < this.bounds.GetWidth(); row++) {
+            for (int row = 0; row < area.Height; row++) {
                 offset += leftSkip;
-                for (int column = 0; column < this.bounds.GetHeight(); column++) {
+                for (int column = 0; column < area.Width; column++) {
                     int red = data[offset++];
                     int green = data[offset++];
                     int blue = data[offset++];
@@ -60,9 +60,9 @@ internal sealed class PngPixelWriter : IBoundsAware, System.IDisposable {
                 offset += rightSkip;
             }
         } else if (mode == BitmapColorMode.Rgb32) {
-            for (int row = 0; row < this.bounds.GetWidth(); row++) {
+            for (int row = 0; row < area.Height; row++) {
                 offset += leftSkip;
-                for (int column = 0; column < this.bounds.GetHeight(); column++) {
+                for (int column = 0; column < area.Width; column++) {
                     int red = data[offset++];
                     int green = data[offset++];
                     int blue = data[offset++];
@@ -74,9 +74,9 @@ internal sealed class PngPixelWriter : IBoundsAware, System.IDisposable {
                 offset += rightSkip;
             }
         } else if (mode == BitmapColorMode.Rgba32) {
-            for (int row = 0; row < this.bounds.GetWidth(); row++) {
+            for (int row = 0; row < area.Height; row++) {
                 offset += leftSkip;
-                for (int column = 0; column < this.bounds.GetHeight(); column++) {
+                for (int column = 0; column < area.Width; column++) {
                     // Rgba32 is stored in B, G, R, A byte order and keeps its own alpha.
                     int blue = data[offset++];
                     int green = data[offset++];
