@@ -162,7 +162,7 @@ internal sealed class IndexedBitmapPainter
         int leadingBits = (region.Left - bounds.Left) * this.bitsPerPixel;
         int startBit = region.Left * this.bitsPerPixel % 8;
         int rowOffset = (region.Top - bounds.Top) * this.stride;
-        rowOffset += (leadingBits + 7) / 8;
+        rowOffset += leadingBits / 8;
         int pixelIndex = region.Top * this.width + region.Left;
         for (int row = 0; row < region.Height; row++)
         {
@@ -180,7 +180,7 @@ internal sealed class IndexedBitmapPainter
             // Keeps the existing high bits of the first target byte that lie before the region.
             if (startBit != 0)
             {
-                accumulator = (byte)(target[targetIndex] & ~((256 >> startBit) - 1));
+                accumulator = (byte)(target[targetIndex] & ~((256 >> startBit) - 1)) << 24;
                 accumulatedBits = startBit;
             }
             while (pixelCount > 0)

@@ -104,7 +104,7 @@ internal sealed class PixelRowConverter
   {
     int w = bounds.Width;
 
-    int xBias = ((bounds.Left - destBounds.Left) * bitsPerPixel + 7) / 8;
+    int xBias = (bounds.Left - destBounds.Left) * bitsPerPixel / 8;
 
     int offset = (bounds.Top - destBounds.Top) * lineSize + xBias;
 
@@ -138,7 +138,7 @@ internal sealed class PixelRowConverter
 
       if (resid != 0)
       {
-        oBits = (byte) (dest[i] & ~((256 >> resid) - 1));
+        oBits = (byte) (dest[i] & ~((256 >> resid) - 1)) << 24;
 
         o = resid;
       }

@@ -81,10 +81,10 @@ internal sealed class RawDataConverter2
 			Rectangle rectangle = Rectangle.Intersect(destinationRect, bufferRect);
 			int leadingBits = (rectangle.Left - bufferRect.Left) * bitsPerPixel;
 			int bitOffset = rectangle.Left * bitsPerPixel % 8;
-			// Skip the rows above the intersection, then round the skipped bits up to whole bytes.
-			// Example: 5 pixels at 2 bpp is 10 bits, which is 2 bytes.
+			// Skip the rows above the intersection, then round the skipped bits down to the byte
+			// holding the first partial pixel. Example: 5 pixels at 2 bpp is 10 bits, in byte 1.
 			int rowStart = (rectangle.Top - bufferRect.Top) * lineSize;
-			rowStart += (leadingBits + 7) / 8;
+			rowStart += leadingBits / 8;
 			// Counts source bits. The source is packed one bit per pixel, sourceWidth bits per
 			// row, with no row padding.
 			int pixelIndex = rectangle.Top * sourceWidth + rectangle.Left;
@@ -108,7 +108,7 @@ internal sealed class RawDataConverter2
 				{
 					// The mask keeps the top bitOffset bits of the first destination byte.
 					// Example: bitOffset 3 keeps 0xE0.
-					accumulator = (byte)(destination[outIndex] & ~((256 >> bitOffset) - 1));
+					accumulator = (byte)(destination[outIndex] & ~((256 >> bitOffset) - 1)) << 24;
 					pendingBits = bitOffset;
 				}
 				while (count > 0)
