@@ -229,10 +229,10 @@ internal abstract partial class RasterLoaderBase<TPacket>
 		int offset = 0;
 		while (length > 0)
 		{
-			read = Math.Min(1048576, length);
+			read = src.Read(bytes, 0, Math.Min(1048576, length));
 			// When the stream reports end of data the loop stops early. The remaining length is
 			// then cleared below.
-			if (src.Read(bytes, 0, read) == 0)
+			if (read == 0)
 			{
 				break;
 			}
@@ -244,7 +244,7 @@ internal abstract partial class RasterLoaderBase<TPacket>
 		if (length > 0)
 		{
 			// Clear not processed content
-			ArrayHelper2.Fill(packet, default(TPacket), offset, length / this.PacketLength);
+			ArrayHelper2.Fill(packet, default(TPacket), offset / this.PacketLength, (offset + length) / this.PacketLength);
 		}
 	}
 
