@@ -31,7 +31,16 @@ internal sealed class EmfCommentFactory
 		array[1] = (byte)(identifier >> 8);
 		array[2] = (byte)(identifier >> 16);
 		array[3] = (byte)(identifier >> 24);
-		reader.BaseStream.Read(array, 4, array.Length - 4);
+		int offset = 4;
+		while (offset < array.Length)
+		{
+			int count = reader.BaseStream.Read(array, offset, array.Length - offset);
+			if (count <= 0)
+			{
+				break;
+			}
+			offset += count;
+		}
 		emfComment.PrivateData = array;
 		record = emfComment;
 		return true;
