@@ -31,6 +31,10 @@ internal static class SmoothingFilter
 		int previous = 0;
 		int current = width;
 		int next = current + width;
+		if (height < 3)
+		{
+			return;
+		}
 		// Seeds slots 0 and 1 with the first two image rows; the top and bottom rows and the edge
 		// columns are never smoothed.
 		ArrayCopier.CopyList(pixels, rows, width * 2);

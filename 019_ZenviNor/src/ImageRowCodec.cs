@@ -31,6 +31,8 @@ internal static class ImageRowCodec
         previous = 0;
         current = width;
         next = current + width;
+        if (height < 3)
+            return;
         // The first two rows seed the previous and current slots; the first and last rows are
         // never modified.
         MemoryUtility.CopyList<int>(pixels, rows, width * 2);
