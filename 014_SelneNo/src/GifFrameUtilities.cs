@@ -8,13 +8,13 @@ internal static class GifFrameUtilities
     [SingleUse]
     public static bool HasLocalColorTable(byte flags)
     {
-        return (flags & 64) != 0;
+        return (flags & 128) != 0;
     }
 
     [SingleUse]
     public static bool HasInterlaceFlag(byte flags)
     {
-        return (flags & 32) != 0;
+        return (flags & 64) != 0;
     }
 
     [SingleUse]
