@@ -10,9 +10,8 @@ internal sealed class Gray16RowConverter : Gray16ConverterBase
 			var destRowStart = row * destinationStride + destinationOffset;
 			destIndex = destRowStart;
 			int srcIndex, x;
-			// 2 << BitShift doubles 1 << BitShift; with 8-bit sources (BitShift 8) the gray value
-			// is multiplied by 512.
-			var scale = 2 << this.BitShift;
+			// With 8-bit sources (BitShift 8) the gray value is multiplied by 256.
+			var scale = 1 << this.BitShift;
 			srcIndex = rowStart;
 			for (x = 0; x < width; x++)
 			{
@@ -21,7 +20,7 @@ internal sealed class Gray16RowConverter : Gray16ConverterBase
 				var blue = source[srcIndex + this.BlueOffset];
 				var gray = (int)(0.2126 * red + 0.7152 * green + 0.0722 * blue) * scale;
 				destination[destIndex++] = (byte)gray;
-				// Written little-endian. Values above 65535 lose their upper bits.
+				// Written little-endian.
 				destination[destIndex++] = (byte)(gray >> 8);
 				srcIndex += this.PixelStep;
 			}

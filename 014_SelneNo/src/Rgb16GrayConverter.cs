@@ -14,9 +14,9 @@ internal sealed partial class Rgb16GrayConverter : PixelLayoutBase
         int sourceOffset;
         int argb;
         int x, y;
-        // With 12 bits per pixel, bitShift is 4 and the factor is 32, so gray 255 becomes 8160,
-        // written as 0xE0, 0x1F.
-        int _shift = 2 << bitShift;
+        // With 12 bits per pixel, bitShift is 4 and the factor is 16, so gray 255 becomes 4080,
+        // written as 0xF0, 0x0F.
+        int _shift = 1 << bitShift;
         for (y = 0; y < linesPerBlock; y++)
         {
             argb = sourceIndex + TargetStride * y;
