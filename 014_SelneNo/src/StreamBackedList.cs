@@ -284,8 +284,7 @@ internal partial class StreamBackedList<T> : IList<T>, ICollection<T>, IEnumerab
 	/// <param name="count">Item count.</param>
 	public void WriteBlock(long firstItemIndex, T[] buffer, int bufferOffset, int count)
 	{
-		// The seek is from the start of the stream and ignores startOffset, unlike the indexer.
-		this.stream.Seek(firstItemIndex * (long)this.structCache.GetStructSize(), SeekOrigin.Begin);
+		this.stream.Seek(this.startOffset + firstItemIndex * (long)this.structCache.GetStructSize(), SeekOrigin.Begin);
 		StreamHelper.WriteArray(this.stream, buffer, bufferOffset, count);
 	}
 
@@ -298,9 +297,8 @@ internal partial class StreamBackedList<T> : IList<T>, ICollection<T>, IEnumerab
 	/// <param name="count">Item count.</param>
 	public void WriteRange(long firstItemIndex, T[] buffer, int bufferOffset, int count)
 	{
-		// Despite the name, this reads from the stream into the buffer, again without adding
-		// startOffset.
-		this.stream.Seek(firstItemIndex * (long)this.structCache.GetStructSize(), SeekOrigin.Begin);
+		// Despite the name, this reads from the stream into the buffer.
+		this.stream.Seek(this.startOffset + firstItemIndex * (long)this.structCache.GetStructSize(), SeekOrigin.Begin);
 		StreamHelper.ReadArray(this.stream, buffer, bufferOffset, count);
 	}
 

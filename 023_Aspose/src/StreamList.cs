@@ -107,11 +107,11 @@ internal class StreamList<T>:IList<T>, ICollection<T>, IEnumerable<T>, IEnumerab
     }
   }
   public void ReadItems(long index, T[] array, int arrayOffset, int length) {
-    baseStream.Seek(index*sizer.d(), SeekOrigin.Begin);
+    baseStream.Seek(offset+index*sizer.d(), SeekOrigin.Begin);
     StreamExtensions.WriteArray(baseStream, array, arrayOffset, length);
   }
   public void WriteItems(long index, T[] array, int arrayOffset, int length) {
-    baseStream.Seek(index*sizer.d(), SeekOrigin.Begin);
+    baseStream.Seek(offset+index*sizer.d(), SeekOrigin.Begin);
     StreamExtensions.ReadArray(baseStream, array, arrayOffset, length);
   }
   public void ReadArray(long index, Array array, int arrayOffset, int length) {
