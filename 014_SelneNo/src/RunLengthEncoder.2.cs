@@ -254,7 +254,7 @@ internal sealed class RunLengthEncoder {
 				for (i = 0; (i <= (previousCount + 1)); i++) {
 					this.outputBuffer[i] = this.outputBuffer[(this.lastHeaderIndex + i)];
 				}
-				this.outputPosition = (previousCount + this.countSize);
+				this.outputPosition = (previousCount + 2);
 				this.lastHeaderIndex = 0;
 			}
 			int added = (mergedCount - previousCount);

@@ -290,7 +290,7 @@ internal sealed class RleEncoder2
                 {
                     this.packetBuffer[i] = this.packetBuffer[this.lastHeaderIndex + i];
                 }
-                this.packetPosition = previousCount + this.lengthSize;
+                this.packetPosition = previousCount + 2;
                 this.lastHeaderIndex = 0;
             }
 
