@@ -152,17 +152,19 @@ internal sealed class PercentileStretch : TileSource
 
         // 找到黑点和白点（从低端开始）
         int blackPoint = 0;
+        bool blackFound = false;
         int whitePoint = 255;
 
         int cumulative = 0;
         for (int level = 0; level < 256; level++)
         {
             cumulative += hist[level];
-            // A level of 0 also means "not yet found", so a black point truly at level 0 is found
-            // again at later levels. The first nonzero level reaching the low threshold wins.
-            if (cumulative >= lowThreshold && blackPoint == 0)
+            // The first level whose running count reaches the low threshold becomes the black
+            // point.
+            if (cumulative >= lowThreshold && !blackFound)
             {
                 blackPoint = level;
+                blackFound = true;
             }
 
             // If the high threshold is never reached, the white point stays 255 and no stretch
