@@ -94,7 +94,7 @@ internal sealed class TgaWriter2
                 image.dnjs().SetLanguageId(0);
             }
 
-            if (image.dnjq().GetCount() > 2)
+            if (image.dnjq().GetCount() > 1)
             {
                 image.dnjq().GetItems().Sort((a, b) => a.djfn().CompareTo(b.djfn()));
                 for (var i = 0; i < image.dnjq().GetCount() - 1; i++)
