@@ -191,9 +191,8 @@ internal sealed class TiffImageInfo {
 		uint numerator = ReadUInt32(reader, isMotorolaOrder);
 		uint denominator = ReadUInt32(reader, isMotorolaOrder);
 
-		// Integer division drops the fraction before the widening to double, so 7/2 gives 3. A
-		// zero denominator gives 0.
-		return (denominator != 0) ? (uint)(numerator / denominator) : 0;
+		// The division is done in floating point, so 7/2 gives 3.5. A zero denominator gives 0.
+		return (denominator != 0) ? ((double)numerator / denominator) : 0.0;
 	}
 
 	public int GetImageWidth() {
