@@ -240,7 +240,7 @@ internal sealed class BinaryStreamReader
 
 	internal Point ReadPoint()
 	{
-		return new Point(ReadUInt16(), ReadUInt16());
+		return new Point(ReadInt16(), ReadInt16());
 	}
 
 	internal Point[] ReadPoints(int a)
