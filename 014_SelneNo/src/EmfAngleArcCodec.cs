@@ -11,8 +11,8 @@ internal sealed class EmfAngleArcCodec : EmfRecordHandler2
 		// Replaces the generic record with the typed one through the ref parameter.
 		g.Center = PointIO.ReadPoint(b);
 		g.Radius = b.ReadInt32();
-		g.StartAngle = b.ReadInt32();
-		g.SweepAngle = b.ReadInt32();
+		g.StartAngle = b.ReadSingle();
+		g.SweepAngle = b.ReadSingle();
 		a = g;
 		return true;
 	}

@@ -435,10 +435,8 @@ internal sealed class JmeRecordWriter : BinaryPayloadWriter
         var record = (SampledValueRecord)key;
         new PairSerializer4().WriteTo(writer, record.SampleSource());
         writer.Write(record.SampleId());
-        // The coordinates are cast to unsigned 32-bit, so negative values are written as their
-        // two's-complement bit pattern.
-        writer.Write((UInt32)record.SampleX());
-        writer.Write((UInt32)record.SampleY());
+        writer.Write(record.SampleX());
+        writer.Write(record.SampleY());
         return true;
     }
 }

@@ -807,8 +807,8 @@ internal sealed class DrawingReader : FrameReader {
         var d = new SampledValueRecord(a);
         d.caaa((IntegerPoint)new IntPairReader3().ReadEntity(c));
         d.caac(c.ReadUInt32());
-        d.caae(c.ReadUInt32());
-        d.caag(c.ReadUInt32());
+        d.caae(c.ReadSingle());
+        d.caag(c.ReadSingle());
 
         a = d;
 
