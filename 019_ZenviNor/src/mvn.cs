@@ -226,9 +226,8 @@ static class PaletteAlphaApplier
 		// built from that array.
 		int[] entries = palette.Argb32Entries;
 		// Only as many entries as there are alpha bytes are changed; entries past the end of the
-		// alpha array keep their alpha. More alpha bytes than palette entries throws an index
-		// exception.
-		for (int index = 0; index < alphas.Length; index++)
+		// alpha array keep their alpha. Alpha bytes past the last palette entry are ignored.
+		for (int index = 0; index < System.Math.Min(alphas.Length, entries.Length); index++)
 		{
 			// Keeps the low 24 bits (red, green, blue) of the palette entry and puts the alpha
 			// byte in the top 8 bits. For example, alpha 0x80 over entry 0xFF112233 gives

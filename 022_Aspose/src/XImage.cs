@@ -429,7 +429,7 @@ internal static class PaletteAlpha
     public static IColorPalette ApplyAlpha(IColorPalette palette, byte[] table)
     {
         var entries = palette.Argb32Entries;
-        for (var i = 0; i < table.Length; i++)
+        for (var i = 0; i < Math.Min(table.Length, entries.Length); i++)
         {
             entries[i] = table[i] << 24 | (entries[i] & 0xFFFFFF);
         }
