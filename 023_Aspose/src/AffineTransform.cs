@@ -25,7 +25,7 @@ internal sealed class AffineTransform
     {
         if (Math.Abs(matrix[1]) > 0f || Math.Abs(matrix[2]) > 0f || Math.Abs(matrix[3]) > 0f
             || Math.Abs(matrix[5]) > 0f || Math.Abs(matrix[6]) > 0f || Math.Abs(matrix[7]) > 0f
-            || Math.Abs(matrix[9]) > 0f || Math.Abs(matrix[10]) > 0f || Math.Abs(matrix[11]) > 0f)
+            || (matrix.Length == 12 && (Math.Abs(matrix[9]) > 0f || Math.Abs(matrix[10]) > 0f || Math.Abs(matrix[11]) > 0f)))
         {
             return false;
         }
