@@ -36,7 +36,7 @@ internal static partial class ArrayChunking
       return IntPtr.Size;
     if (type == typeof(char))
       return 2;
-    return type == typeof(decimal) ? 16 : Marshal.SizeOf(type);
+    return type == typeof(bool) ? 1 : type == typeof(decimal) ? 16 : Marshal.SizeOf(type);
   }
 
   /// <summary>

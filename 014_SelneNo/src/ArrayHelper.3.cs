@@ -62,10 +62,10 @@ internal static class ArrayHelper
     /// <returns>Size of structure.</returns>
     public static int GetElementSize(Type type)
     {
-        // Reference types take the pointer size. char and decimal are handled separately because
-        // Marshal.SizeOf reports their marshaled size, which differs from their size in a managed
-        // array.
-        return !type.IsValueType ? IntPtr.Size : type == typeof(char) ? 2 : type == typeof(decimal) ? 16 : Marshal.SizeOf(type);
+        // Reference types take the pointer size. char, bool and decimal are handled separately
+        // because Marshal.SizeOf reports their marshaled size, which differs from their size in a
+        // managed array.
+        return !type.IsValueType ? IntPtr.Size : type == typeof(char) ? 2 : type == typeof(bool) ? 1 : type == typeof(decimal) ? 16 : Marshal.SizeOf(type);
     }
 
 	/// <summary>

@@ -43,7 +43,7 @@ internal static class ArrayHelper2
         }
 
         // The offset and length count elements, not bytes, so both are scaled by the element size.
-        var typeSize = GetElementSize(buffers.GetType().GetElementType());
+        var typeSize = buffers is bool[] ? 1 : GetElementSize(buffers.GetType().GetElementType());
         var lengthInBytes = length * typeSize;
         // The buffer is capped at the total byte count; for example, 10 ints with a 1024 limit
         // give a 40-byte buffer.

@@ -15,7 +15,7 @@ internal static partial class ArrayHelpers
             yield return new ArraySegment<byte>(bytes, offset, count);
             yield break;
         }
-        int elementSize = GetElementSize(array.GetType().GetElementType());
+        int elementSize = array is bool[] ? 1 : GetElementSize(array.GetType().GetElementType());
         int byteCount = count * elementSize;
         int packetSize = Math.Min(maxPacket, byteCount);
         var packet = new byte[packetSize];
