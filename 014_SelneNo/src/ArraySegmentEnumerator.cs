@@ -31,6 +31,7 @@ internal sealed class ArraySegmentEnumerator<T> : TypedRenderBase<T>
 			}
 
 			Process();
+			this.finished = true;
 
 			return false;
 		}

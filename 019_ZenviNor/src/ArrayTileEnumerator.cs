@@ -31,6 +31,7 @@ internal sealed class ArrayTileEnumerator<T0> : ResourceHandleBase<T0>
 				MemoryUtility.CopyArrayRange(frozenCopy, 0L, sourceArray, base.Source.ceog, base.Source.EndIndex);
 			}
 			ReleaseHandle();
+			finished = true;
 			return false;
 		}
 		if (!base.Source.ceok && base.Source.Wrap)

@@ -38,6 +38,7 @@ internal sealed class ArrayChunkReader<T> : ddh<T>
             }
 
             ResetChunk();
+            isCompleted = true;
             return false; // Skip value assignment, go to next.
         }
 

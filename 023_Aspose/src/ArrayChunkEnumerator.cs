@@ -32,6 +32,7 @@ internal sealed class ArrayChunkEnumerator<T0> : ChunkEnumeratorBase<T0>
             }
 
             ResetChunk();
+            finished = true;
             return false;
         }
 
