@@ -317,9 +317,9 @@ internal sealed class AutoMaskingProcessor : AutoMaskingBase
 	private void CreateGraphEdges()
 	{
 		var size = GetSize();
-		// Starting at (1,1) ensures every visited pixel has a left and top neighbour, so each pair
-		// is added once.
-		var area = new PixelGrid(new Rectangle(1, 1, size.Width - 1, size.Height - 1));
+		// Every pixel is visited and linked to its left and top neighbours where they exist, so
+		// each pair is added once.
+		var area = new PixelGrid(new Rectangle(0, 0, size.Width, size.Height));
 		using (var enumerator = area.GetPointIterator())
 		{
 			while (enumerator.MoveNext())
@@ -327,13 +327,19 @@ internal sealed class AutoMaskingProcessor : AutoMaskingBase
 				int index = GetVertexIndex(enumerator.X, enumerator.Y);
 				double value = GetDiffC(enumerator.X, enumerator.Y);
 
-				int leftIndex = GetVertexIndex(enumerator.X - 1, enumerator.Y);
-				double leftValue = GetDiffC(enumerator.X - 1, enumerator.Y);
-				graph.AddEdge(index, leftIndex, (float)ComputeEdgeWeight(value, leftValue));
+				if (enumerator.X > 0)
+				{
+					int leftIndex = GetVertexIndex(enumerator.X - 1, enumerator.Y);
+					double leftValue = GetDiffC(enumerator.X - 1, enumerator.Y);
+					graph.AddEdge(index, leftIndex, (float)ComputeEdgeWeight(value, leftValue));
+				}
 
-				int topIndex = GetVertexIndex(enumerator.X, enumerator.Y - 1);
-				double topValue = GetDiffC(enumerator.X, enumerator.Y - 1);
-				graph.AddEdge(index, topIndex, (float)ComputeEdgeWeight(value, topValue));
+				if (enumerator.Y > 0)
+				{
+					int topIndex = GetVertexIndex(enumerator.X, enumerator.Y - 1);
+					double topValue = GetDiffC(enumerator.X, enumerator.Y - 1);
+					graph.AddEdge(index, topIndex, (float)ComputeEdgeWeight(value, topValue));
+				}
 			}
 		}
 	}

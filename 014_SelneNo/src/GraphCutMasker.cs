@@ -350,10 +350,9 @@ internal sealed class GraphCutMasker : MaskingAlgorithmBase
     /// </summary>
     private void BuildEdges()
     {
-        // The walk starts at (1, 1) so each pixel links back to its left and upper neighbour,
-        // creating every grid edge exactly once; the edges of row 0 and column 0 are therefore
-        // never added.
-        var region = new RectangleRegion(new Rectangle(1, 1, this.GetBoundsSize().Width - 1, this.GetBoundsSize().Height - 1));
+        // The walk visits every pixel and links it back to its left and upper neighbour where they
+        // exist, creating every grid edge exactly once.
+        var region = new RectangleRegion(new Rectangle(0, 0, this.GetBoundsSize().Width, this.GetBoundsSize().Height));
         using (IPointEnumerator enumerator = region.CreateEnumerator())
         {
             while (enumerator.MoveNext())
@@ -362,12 +361,18 @@ internal sealed class GraphCutMasker : MaskingAlgorithmBase
                 int y = enumerator.GetCount();
                 int node = this.GetNodeIndex(x, y);
                 double value = this.GetStoredValue(x, y);
-                int leftNode = this.GetNodeIndex(x - 1, y);
-                double leftValue = this.GetStoredValue(x - 1, y);
-                this.graph.AddEdge(node, leftNode, (float)GetEdgeWeight(value, leftValue));
-                int topNode = this.GetNodeIndex(x, y - 1);
-                double topValue = this.GetStoredValue(x, y - 1);
-                this.graph.AddEdge(node, topNode, (float)GetEdgeWeight(value, topValue));
+                if (x > 0)
+                {
+                    int leftNode = this.GetNodeIndex(x - 1, y);
+                    double leftValue = this.GetStoredValue(x - 1, y);
+                    this.graph.AddEdge(node, leftNode, (float)GetEdgeWeight(value, leftValue));
+                }
+                if (y > 0)
+                {
+                    int topNode = this.GetNodeIndex(x, y - 1);
+                    double topValue = this.GetStoredValue(x, y - 1);
+                    this.graph.AddEdge(node, topNode, (float)GetEdgeWeight(value, topValue));
+                }
             }
         }
     }

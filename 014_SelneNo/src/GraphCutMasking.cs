@@ -270,11 +270,11 @@ internal sealed partial class GraphCutMasking : MaskingAlgorithmBase
     private void AddNeighbourEdges()
     {
         Size size = this.bnya();
-        int width = size.Width - 1;
+        int width = size.Width;
         size = this.bnya();
-        // Starts at (1,1) so every pixel has a left and an upper neighbour. Each link is added
-        // once.
-        Rectangle value = new Rectangle(1, 1, width, size.Height - 1);
+        // Visits every pixel and links it to its left and upper neighbours where they exist. Each
+        // link is added once.
+        Rectangle value = new Rectangle(0, 0, width, size.Height);
         PointSet region = new PointSet(value);
         using (PointEnumerator enumerator = region.ailm())
         {
@@ -282,12 +282,18 @@ internal sealed partial class GraphCutMasking : MaskingAlgorithmBase
             {
                 int index = this.GetPixelIndex(enumerator.__nb417ce1d5aaf44dc960597c3(), enumerator.__n1a8a81059adbd025598cfa1d());
                 double cost = this.bplw(enumerator.__nb417ce1d5aaf44dc960597c3(), enumerator.__n1a8a81059adbd025598cfa1d());
-                int leftIndex = this.GetPixelIndex(enumerator.__nb417ce1d5aaf44dc960597c3() - 1, enumerator.__n1a8a81059adbd025598cfa1d());
-                double leftCost = this.bplw(enumerator.__nb417ce1d5aaf44dc960597c3() - 1, enumerator.__n1a8a81059adbd025598cfa1d());
-                this.graph.bybx(index, leftIndex, (float)GraphCutMasking.ComputeEdgeWeight(cost, leftCost));
-                int topIndex = this.GetPixelIndex(enumerator.__nb417ce1d5aaf44dc960597c3(), enumerator.__n1a8a81059adbd025598cfa1d() - 1);
-                double topCost = this.bplw(enumerator.__nb417ce1d5aaf44dc960597c3(), enumerator.__n1a8a81059adbd025598cfa1d() - 1);
-                this.graph.bybx(index, topIndex, (float)GraphCutMasking.ComputeEdgeWeight(cost, topCost));
+                if (enumerator.__nb417ce1d5aaf44dc960597c3() > 0)
+                {
+                    int leftIndex = this.GetPixelIndex(enumerator.__nb417ce1d5aaf44dc960597c3() - 1, enumerator.__n1a8a81059adbd025598cfa1d());
+                    double leftCost = this.bplw(enumerator.__nb417ce1d5aaf44dc960597c3() - 1, enumerator.__n1a8a81059adbd025598cfa1d());
+                    this.graph.bybx(index, leftIndex, (float)GraphCutMasking.ComputeEdgeWeight(cost, leftCost));
+                }
+                if (enumerator.__n1a8a81059adbd025598cfa1d() > 0)
+                {
+                    int topIndex = this.GetPixelIndex(enumerator.__nb417ce1d5aaf44dc960597c3(), enumerator.__n1a8a81059adbd025598cfa1d() - 1);
+                    double topCost = this.bplw(enumerator.__nb417ce1d5aaf44dc960597c3(), enumerator.__n1a8a81059adbd025598cfa1d() - 1);
+                    this.graph.bybx(index, topIndex, (float)GraphCutMasking.ComputeEdgeWeight(cost, topCost));
+                }
             }
         }
         return;

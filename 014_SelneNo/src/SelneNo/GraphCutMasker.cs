@@ -252,20 +252,26 @@ internal sealed partial class GraphCutMasker : AutoMaskingFilter
 
 	private void AddNeighborEdges()
 	{
-		// Starting at (1,1) gives every visited pixel a left and a top neighbor. Each 4-neighbor
-		// edge is therefore added exactly once.
-		RectangleRegion region = new RectangleRegion(new Rectangle(1, 1, GetImageSize().Width - 1, GetImageSize().Height - 1));
+		// Every pixel is visited and linked to its left and top neighbors where they exist. Each
+		// 4-neighbor edge is therefore added exactly once.
+		RectangleRegion region = new RectangleRegion(new Rectangle(0, 0, GetImageSize().Width, GetImageSize().Height));
 		using IPointCursor cursor = region.CreateRectangleEnumerator();
 		while (cursor.MoveNext())
 		{
 			int node = GetNodeIndex(cursor.GetCurrentX(), cursor.GetCurrentY());
 			double weight = GetWeight(cursor.GetCurrentX(), cursor.GetCurrentY());
-			int leftNode = GetNodeIndex(cursor.GetCurrentX() - 1, cursor.GetCurrentY());
-			double leftWeight = GetWeight(cursor.GetCurrentX() - 1, cursor.GetCurrentY());
-			solver.AddConstraint(node, leftNode, (float)ComputeEdgeWeight(weight, leftWeight));
-			int topNode = GetNodeIndex(cursor.GetCurrentX(), cursor.GetCurrentY() - 1);
-			double topWeight = GetWeight(cursor.GetCurrentX(), cursor.GetCurrentY() - 1);
-			solver.AddConstraint(node, topNode, (float)ComputeEdgeWeight(weight, topWeight));
+			if (cursor.GetCurrentX() > 0)
+			{
+				int leftNode = GetNodeIndex(cursor.GetCurrentX() - 1, cursor.GetCurrentY());
+				double leftWeight = GetWeight(cursor.GetCurrentX() - 1, cursor.GetCurrentY());
+				solver.AddConstraint(node, leftNode, (float)ComputeEdgeWeight(weight, leftWeight));
+			}
+			if (cursor.GetCurrentY() > 0)
+			{
+				int topNode = GetNodeIndex(cursor.GetCurrentX(), cursor.GetCurrentY() - 1);
+				double topWeight = GetWeight(cursor.GetCurrentX(), cursor.GetCurrentY() - 1);
+				solver.AddConstraint(node, topNode, (float)ComputeEdgeWeight(weight, topWeight));
+			}
 		}
 	}
 
