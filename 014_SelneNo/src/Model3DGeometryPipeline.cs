@@ -444,8 +444,8 @@ internal static class MathUtil2
 
     public static double Sum(int[] priorities)
     {
-        // The sum is kept in an int, so a large total overflows before it is converted to double.
-        var sum = 0;
+        // The sum is kept in a long and only converted to double when it is returned.
+        var sum = 0L;
         for (var index = 0; index < priorities.Length; index++)
         {
             sum += priorities[index];

@@ -61,8 +61,8 @@ internal sealed class MathUtils
 
     public static double Sum(int[] v)
     {
-        // The sum is built in an int and only converted to double when it is returned.
-        int resultVector = 0;
+        // The sum is built in a long and only converted to double when it is returned.
+        long resultVector = 0;
         foreach (int n in v)
         {
             resultVector += n;

@@ -62,11 +62,11 @@ namespace Aspose.Drawing
         }
 
         /// <summary>
-        /// Sums in int, so a total past int.MaxValue wraps before it is widened to double.
+        /// Sums in long, so a total past int.MaxValue does not wrap before it is widened to double.
         /// </summary>
         public static double Sum(int[] values)
         {
-            int total = 0;
+            long total = 0;
             foreach (int item in values)
             {
                 total += item;
