@@ -371,11 +371,10 @@ internal sealed class ArrayFiller
 
     public static void Fill(double[][] array, double value)
     {
-        // The column count comes from the first row, so jagged arrays must have rows at least that
-        // long. An empty outer array does nothing.
+        // Each row is filled to its own length. An empty outer array does nothing.
         for (int row = 0; row < array.GetLength(0); row++)
         {
-            for (int column = 0; column < array[0].Length; column++)
+            for (int column = 0; column < array[row].Length; column++)
             {
                 array[row][column] = value;
             }
@@ -394,9 +393,7 @@ internal sealed class ArrayFiller
     {
         for (int row = 0; row < array.GetLength(0); row++)
         {
-            // The column count comes from the first row, so jagged arrays must have rows at least
-            // that long.
-            for (int column = 0; column < array[0].Length; column++)
+            for (int column = 0; column < array[row].Length; column++)
             {
                 array[row][column] = value;
             }

@@ -18,7 +18,7 @@ sealed class ArrayFiller
         var num = a.GetLength(0);
         for (var i = 0; i < num; i++)
         {
-            for (var j = 0; j < a[0].Length; j++)
+            for (var j = 0; j < a[i].Length; j++)
             {
                 a[i][j] = b;
             }
@@ -39,7 +39,7 @@ sealed class ArrayFiller
         var num = a.GetLength(0);
         for (var i = 0; i < num; i++)
         {
-            for (var j = 0; j < a[0].Length; j++)
+            for (var j = 0; j < a[i].Length; j++)
             {
                 a[i][j] = b;
             }
