@@ -10,8 +10,8 @@ internal sealed class PositionOffsetStream : ByteArrayStream2
     }
 
     /// <summary>
-    /// Reads add the buffer's base offset to the relative position, but the setter stores the value
-    /// as relative, so get after set differs by baseOffset.
+    /// Position counts in the whole buffer: the getter adds the base offset to the relative
+    /// position and the setter takes it off again, so get after set returns the value set.
     /// </summary>
     public override long Position
     {
@@ -21,7 +21,7 @@ internal sealed class PositionOffsetStream : ByteArrayStream2
         }
         set
         {
-            relativePosition = value;
+            relativePosition = value - baseOffset;
             return ;
         }
     }
