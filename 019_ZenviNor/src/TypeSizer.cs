@@ -15,9 +15,9 @@ internal sealed class TypeSizer
     public static ulong GetByteSize<T>(int length)
     {
         var size = GetTypeSize(typeof(T));
-        // The product is computed in int, so it can overflow before widening; a negative length
-        // wraps to a huge ulong.
-        var val = (long)(size * length);
+        // The product is computed in long, so it does not overflow; a negative length wraps to a
+        // huge ulong.
+        var val = (long)size * length;
         return (ulong)val;
     }
 

@@ -348,7 +348,7 @@ internal sealed partial class ArrayHelper2
 
     public static ulong SizeInBytes<T>(int count)
     {
-        return (ulong)(System.Runtime.InteropServices.Marshal.SizeOf(typeof(T)) * count);
+        return (ulong)((long)System.Runtime.InteropServices.Marshal.SizeOf(typeof(T)) * count);
     }
 
     /// <summary>

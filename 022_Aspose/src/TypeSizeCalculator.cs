@@ -6,7 +6,7 @@ internal sealed class TypeSizeCalculator
 
 	public static ulong SizeOf<T>(int count)
 	{
-		return (ulong)(SizeOf(typeof(T)) * count);
+		return (ulong)((long)SizeOf(typeof(T)) * count);
 	}
 
 	public static int SizeOf(System.Type type)

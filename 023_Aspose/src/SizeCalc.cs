@@ -4,11 +4,11 @@ using System.Reflection;
 internal sealed class SizeCalc
 {
     /// <summary>
-    /// Multiplies in int before widening, so a large count can overflow before the cast to ulong.
+    /// Multiplies in long before the cast to ulong, so a large count does not overflow.
     /// </summary>
     public static ulong TotalSize<T>(int count)
     {
-        return (ulong)(SizeOf(typeof(T)) * count);
+        return (ulong)((long)SizeOf(typeof(T)) * count);
     }
 
     /// <summary>

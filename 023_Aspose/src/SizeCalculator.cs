@@ -9,7 +9,7 @@ internal sealed class SizeCalculator
 
 	public static ulong SizeOfArray<T>(int count)
 	{
-      return (ulong)(SizeCalculator.SizeOfType(typeof(T)) * count);
+      return (ulong)((long)SizeCalculator.SizeOfType(typeof(T)) * count);
 	}
 
 	/// <summary>
