@@ -15,7 +15,10 @@ internal static class SeriesScaling
         for (var i = 0; i < x.Count; i++)
         {
             x[i] -= min;
-            x[i] /= ptp;
+            if (ptp != 0f)
+            {
+                x[i] /= ptp;
+            }
         }
 
         return x;
