@@ -220,7 +220,8 @@ internal sealed class BezierCurve : BezierGeometry {
     }
 
     /// <summary>
-    /// Only b and e are compared. minmax[0] receives the smaller value and minmax[1] the larger.
+    /// b and e, and any extreme of the curve inside 0..1, are compared. minmax[0] receives the
+    /// smaller value and minmax[1] the larger.
     /// </summary>
     private static void ComputeExtrema(
         float b,
@@ -234,6 +235,34 @@ internal sealed class BezierCurve : BezierGeometry {
         } else {
             minmax[0] = e;
             minmax[1] = b;
+        }
+        // The derivative divided by 3 is a*t² + bt*t + c; its roots inside 0..1 may be extremes.
+        float a = e - b + 3f * (cp1 - cp2);
+        float bt = 2f * (b - 2f * cp1 + cp2);
+        float c = cp1 - b;
+        float[] roots = new float[2];
+        int count = 0;
+        if (a == 0f) {
+            if (bt != 0f)
+                roots[count++] = -c / bt;
+        } else {
+            float disc = bt * bt - 4f * a * c;
+            if (disc >= 0f) {
+                float root = (float) Math.Sqrt(disc);
+                roots[count++] = (-bt + root) / (2f * a);
+                roots[count++] = (-bt - root) / (2f * a);
+            }
+        }
+        for (int i = 0; i < count; i++) {
+            float t = roots[i];
+            if (t <= 0f || t >= 1f)
+                continue;
+            float u = 1f - t;
+            float value = u * u * u * b + 3f * (t * u * u * cp1 + t * t * u * cp2) + t * t * t * e;
+            if (value < minmax[0])
+                minmax[0] = value;
+            if (value > minmax[1])
+                minmax[1] = value;
         }
     }
 
