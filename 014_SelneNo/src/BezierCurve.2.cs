@@ -269,7 +269,7 @@ internal sealed class BezierCurve : BezierGeometry {
     /// <summary>
     /// Increments a static counter shared by all instances. Returns the mean of the polygon length
     /// and the chord length when the polygon, or its excess over the chord, is below lenmax;
-    /// otherwise returns 0.
+    /// otherwise splits the curve in half and adds the lengths of the halves.
     /// </summary>
     internal float ApproximateLength(float L1, float L2, float lenmax) {
         ++approximationCount;
@@ -282,6 +282,12 @@ internal sealed class BezierCurve : BezierGeometry {
         float polygonLength = L1 + L2 + middleLength;
         if (polygonLength < lenmax || polygonLength - chordLength < lenmax)
             return (polygonLength + chordLength) / 2f;
-        return 0.0f;
+        BezierCurve first = new BezierCurve();
+        BezierCurve second = new BezierCurve();
+        this.Split(first, second);
+        float tangentX = first.EndPoint.X - first.ControlPoint2.X;
+        float tangentY = first.EndPoint.Y - first.ControlPoint2.Y;
+        float tangentLength = (float) Math.Sqrt(tangentX * tangentX + tangentY * tangentY);
+        return first.ApproximateLength(L1 / 2f, tangentLength, lenmax) + second.ApproximateLength(tangentLength, L2 / 2f, lenmax);
     }
 }

@@ -302,13 +302,21 @@ internal sealed partial class QuadraticCurve : GeometryMath2
         half.controlPoint.SetY(midY - dy);
         half.endPoint.SetX(midX);
         half.endPoint.SetY(midY);
+        float length = half.ApproximateLength(Leg(half.startPoint, half.controlPoint), Leg(half.controlPoint, half.endPoint), threshold);
         half.startPoint.SetX(midX);
         half.startPoint.SetY(midY);
         half.controlPoint.SetX(midX + dx);
         half.controlPoint.SetY(midY + dy);
         half.endPoint.SetX(endPoint.GetX());
         half.endPoint.SetY(endPoint.GetY());
-        return 0f;
+        return length + half.ApproximateLength(Leg(half.startPoint, half.controlPoint), Leg(half.controlPoint, half.endPoint), threshold);
+    }
+
+    private static float Leg(Offset2D from, Offset2D to)
+    {
+        float dx = to.GetX() - from.GetX();
+        float dy = to.GetY() - from.GetY();
+        return (float)Math.Sqrt((double)(dx * dx + dy * dy));
     }
 
     public FloatRect GetBounds()
