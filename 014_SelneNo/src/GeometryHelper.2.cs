@@ -69,10 +69,10 @@ internal static class GeometryHelper
             // get 10 steps, longer ones 100.
             double len = distance(p0, p1) + distance(p1, p2) + distance(p2, p3);
             double step = len < 100 ? 0.1 : 0.01;
-            // Runs to t just past 1 so the end point is included; with step 0.1 that is about 11
-            // samples, and float drift can add one more. Each segment repeats the shared joint
-            // point of the previous segment.
-            while (t < 1 + step)
+            // Runs to half a step past 1 so the end point is included despite float drift; with
+            // step 0.1 that is 11 samples. Each segment repeats the shared joint point of the
+            // previous segment.
+            while (t < 1 + step / 2)
             {
                 result.Add(EvaluateCubicBezier(t, p0, p1, p2, p3));
                 t += step;

@@ -57,9 +57,9 @@ internal static class GeometryHelper2
 
             // A control polygon shorter than 100 units gets coarse steps of 0.1, otherwise 0.01.
             var step1 = GetDistance(center, control1) + GetDistance(control1, control2) + GetDistance(control2, end) < 100 ? 0.1 : 0.01;
-            // Looping while below 1 + step1 rather than 1 keeps the sample near t = 1 despite
+            // Looping while below 1 + step1 / 2 rather than 1 keeps the sample near t = 1 despite
             // rounding in the accumulated t.
-            var step = 1 + step1;
+            var step = 1 + step1 / 2;
             while (t < step)
             {
                 resPoints.Add(EvaluateBezierPoint(t, center, control1, control2, end));

@@ -215,9 +215,9 @@ internal sealed class BezierSegment : NodeBase5, IBufferWriter, ITransformable
             // Control polygon length picks the step: under 100 units gives 0.1 (about 11 samples),
             // otherwise 0.01 (about 101).
             double step = (Distance(start, startHandle) + Distance(startHandle, endHandle) + Distance(endHandle, end) < 100.0) ? 0.1 : 0.01;
-            // The loop runs to one step past 1.0 so the end point is still sampled despite
+            // The loop runs to half a step past 1.0 so the end point is still sampled despite
             // floating-point drift in t; t can exceed 1 slightly.
-            double limit = 1.0 + step;
+            double limit = 1.0 + (step / 2.0);
             while (t < limit)
             {
                 list.Add(EvaluateBezier(t, start, startHandle, endHandle, end));

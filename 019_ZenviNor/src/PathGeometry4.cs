@@ -39,7 +39,7 @@ internal static class PathGeometry4
         ZenviNor.PointF p2 = p[index1++];
         ZenviNor.PointF p3 = p[index1++];
         double num1 = PathGeometry4.GetDistance(p0, p1) + PathGeometry4.GetDistance(p1, p2) + PathGeometry4.GetDistance(p2, p3) < 100.0 ? 0.1 : 0.01;
-        while (t < 1.0 + num1)
+        while (t < 1.0 + num1 / 2.0)
         {
           pointFList.Add(PathGeometry4.EvaluateBezier(t, p0, p1, p2, p3));
           t += num1;

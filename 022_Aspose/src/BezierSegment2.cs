@@ -232,9 +232,9 @@ internal sealed class BezierSegment2 : Aspose.Rendering.GarmenixNode, INodeVisit
 			// Polygons shorter than 100 use 11 samples per segment (step 0.1), longer ones 101
 			// (step 0.01).
 			double step = ((!(length < 100.0)) ? 0.01 : 0.1);
-			// The extra step lets floating-point drift still reach t near 1, so the end point is
-			// sampled.
-			double limit = 1.0 + step;
+			// The extra half step lets floating-point drift still reach t near 1, so the end point
+			// is sampled.
+			double limit = 1.0 + (step / 2.0);
 			while (t < limit)
 			{
 				result.Add(EvaluateBezierPoint(t, start, control1, control2, end));
