@@ -668,9 +668,6 @@ internal abstract partial class TileDecoderBase : MemoryManagedItem
     {
         BinaryReadHelpers.CheckStreamArgs(codec, stream);
 
-        // Each load starts from a fresh PrivateImage.
-        codec.PrivateImage = new Jpeg2000Tile();
-
         // Only a codec in the initial state 0 is accepted, so a codec whose header was already
         // read cannot be loaded again.
         if (codec.Decoder.State != 0u)
@@ -678,7 +675,13 @@ internal abstract partial class TileDecoderBase : MemoryManagedItem
             throw new Jpeg2000CustomException("Wrong codec state, expected UNKONWN");
         }
 
-        this.TryReadMainHeader(codec, stream);
+        // Each load starts from a fresh PrivateImage.
+        codec.PrivateImage = new Jpeg2000Tile();
+
+        if (!this.TryReadMainHeader(codec, stream))
+        {
+            return false;
+        }
 
         this.SetupOutputImage(codec, stream);
 
@@ -711,13 +714,19 @@ internal abstract partial class TileDecoderBase : MemoryManagedItem
         codec.Decoder.State = 1u;
 
         // Try to read the SOC marker, the codestream must begin with SOC marker segment;
-        Jpeg2000MarkerReader.GetInstance().ReadStartOfCodestream(codec, stream);
+        if (!Jpeg2000MarkerReader.GetInstance().ReadStartOfCodestream(codec, stream))
+        {
+            return false;
+        }
 
         // Read the next marker value into the decoder header data
         byte[] headerData = codec.Decoder.HeaderData;
         // The marker code is read into the start of HeaderData.
         uint position = 0;
-        BinaryReadHelpers.ReadStreamBytes(stream, headerData, ref position, 2);
+        if (BinaryReadHelpers.ReadStreamBytes(stream, headerData, ref position, 2) != 2)
+        {
+            return false;
+        }
         BinaryReadHelpers.ReadUInt32(codec.Decoder.HeaderData, 0, ref m, 2); // read value
 
         if (!this.MarkerError(codec, stream, m, 0))

@@ -430,13 +430,16 @@ internal abstract partial class Jpeg2000TileDecoder : StyleHolder2
     protected bool BeginDecode(SegmentedStreamReader reader, MetadataContext context, ref JpegScanDecoder image)
     {
         ByteConverterHelper.ValidateArgs(context, reader);
-        context.SetLayer1(new JpegScanDecoder());
         if (context.GetMainInfo().GetChecksum() != 0U)
         {
             throw new JpegFormatException(ResourceStrings2.GetString(-923672690));
         }
 
-        ReadMainHeader(context, reader);
+        context.SetLayer1(new JpegScanDecoder());
+        if (!ReadMainHeader(context, reader))
+        {
+            return false;
+        }
         ReadHeaderSegments(context, reader);
         image = new JpegScanDecoder();
         CopyImageHeader(context.GetLayer1(), ref image);
@@ -456,10 +459,16 @@ internal abstract partial class Jpeg2000TileDecoder : StyleHolder2
         uint marker = 0;
         ByteConverterHelper.ValidateArgs(context, reader);
         context.GetMainInfo().SetChecksum(1U);
-        DecoderFactory.GetInstance().ReadStartOfCodestream(context, reader);
+        if (!DecoderFactory.GetInstance().ReadStartOfCodestream(context, reader))
+        {
+            return false;
+        }
         byte[] payload = context.GetMainInfo().GetPayload();
         uint position = 0;
-        ByteConverterHelper.ReadBlock(reader, payload, ref position, 2);
+        if (ByteConverterHelper.ReadBlock(reader, payload, ref position, 2) != 2)
+        {
+            return false;
+        }
         ByteConverterHelper.ReadUInt32FromStream(context.GetMainInfo().GetPayload(), 0U, ref marker, 2);
         if (!ReadMarkerSegments(context, reader, marker, 0U))
         {
