@@ -138,7 +138,7 @@ internal static class BezierShapeConverter {
         records = new System.Collections.Generic.List<SelneNo.FileFormats.Core.VectorPaths.VectorPathRecord>();
         if (knotCount == 0) return records;
         records.Add(new SelneNo.FileFormats.Core.VectorPaths.LengthRecord(){IsClosed = shape.IsClosed, BezierKnotRecordsCount = knotCount});
-        for (index = 0; index < points.Length; index += 3) {
+        for (index = 0; index + 2 < points.Length; index += 3) {
             System.Collections.Generic.List<SelneNo.FileFormats.Core.VectorPaths.VectorPathRecord> target = records;
             knot = new SelneNo.FileFormats.Core.VectorPaths.BezierKnotRecord();
             knot.IsClosed = shape.IsClosed;
