@@ -44,18 +44,18 @@ internal sealed class ValueRanges : IRangeMapper, IRangeSet
     
     /// <summary>
     /// Each consecutive pair in either array is a range in either order, widened by the smoothing
-    /// on both ends. For example, pair (10,4) with smoothing 1 accepts 3 through 11. Both arrays
-    /// must be non-null and hold an even count.
+    /// on both ends. For example, pair (10,4) with smoothing 1 accepts 3 through 11. Each array
+    /// must hold an even count; a null array holds no ranges.
     /// </summary>
     public bool IsInRange(double value)
     {
-        for (int i = 0; i < _values.Length; i += 2)
+        for (int i = 0; _values != null && i < _values.Length; i += 2)
         {
             int j = i + 1;
             if ((value >= _values[i] - AutoMaskingDefaults.GetInstance().GetSmoothing() && value <= _values[j] + AutoMaskingDefaults.GetInstance().GetSmoothing()) || (value <= _values[i] + AutoMaskingDefaults.GetInstance().GetSmoothing() && value >= _values[j] - AutoMaskingDefaults.GetInstance().GetSmoothing()))
                 return true;
         }
-        for (int l = 0; l < _valuesIndefinite.Length; l += 2)
+        for (int l = 0; _valuesIndefinite != null && l < _valuesIndefinite.Length; l += 2)
         {
             int n = l + 1;
             if ((value >= _valuesIndefinite[l] - AutoMaskingDefaults.GetInstance().GetSmoothing() && value <= _valuesIndefinite[n] + AutoMaskingDefaults.GetInstance().GetSmoothing()) || (value <= _valuesIndefinite[l] + AutoMaskingDefaults.GetInstance().GetSmoothing() && value >= _valuesIndefinite[n] - AutoMaskingDefaults.GetInstance().GetSmoothing()))

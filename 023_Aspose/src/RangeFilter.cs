@@ -16,7 +16,7 @@ internal sealed class RangeFilter : FilterBase3, IRangeFilter
     /// </summary>
     public RangeFilter(double[] ranges, double[] otherRanges, double start, double end)
     {
-        // Null arrays are kept as null; IsInRange then throws when it reads their Length.
+        // Null arrays are kept as null; IsInRange then skips them.
         if (ranges != null)
         {
             // The arrays are copied, so later changes to the caller's arrays do not affect the
@@ -74,7 +74,7 @@ internal sealed class RangeFilter : FilterBase3, IRangeFilter
     {
         // The entries are read as pairs, with the index moving two places per pass, so 0.0, 2.0
         // checks the span from 0 to 2.
-        for (int i = 0; i < ranges.Length; i++)
+        for (int i = 0; ranges != null && i < ranges.Length; i++)
         {
             int first = i;
             // With an odd length the last pass reads past the end and throws.
@@ -89,7 +89,7 @@ internal sealed class RangeFilter : FilterBase3, IRangeFilter
         }
 
         // Only reached when no pair in the first array matched.
-        for (int j = 0; j < otherRanges.Length; j++)
+        for (int j = 0; otherRanges != null && j < otherRanges.Length; j++)
         {
             int first = j;
             int second = j = j + 1;
