@@ -3070,7 +3070,7 @@ internal sealed class AvifTileDecoder : TileDecodingContext
                 blockHeight = checked(blockHeight + 2);
                 onscreenHeight = checked(onscreenHeight + 2L);
             }
-            tokens.bjad = checked(new short[Math.Max(onscreenWidth + blockWidth, onscreenWidth + onscreenHeight), onscreenWidth + blockWidth]);
+            tokens.bjad = checked(new short[Math.Max(onscreenHeight + onscreenWidth, onscreenHeight + blockHeight), Math.Max(onscreenWidth + blockWidth, onscreenWidth + onscreenHeight)]);
             tokens.bjad[0, 0] = tokens.bizy;
             for (int i = 1; i < checked(onscreenHeight + onscreenWidth - 1L); i++)
             {
