@@ -1036,7 +1036,7 @@ internal sealed class AvifTileDecoder : AvifBlockReader
 				}
 			}
 			tf.GetRoot().Offset = subsize;
-			UpdateTxContext(CurrentState.BitOffset + c, CurrentState.SampleCount + r, subsize, subsize);
+			UpdateTxContext(c - CurrentState.BitOffset, r - (int) r_current.Count, subsize, subsize);
 			return;
 		}
 		isNotSplit = (_symbols.ReadTxfmSplit(r_current, r, c, subsize) > 0);
@@ -1058,7 +1058,7 @@ internal sealed class AvifTileDecoder : AvifBlockReader
 					}
 				}
 				tf.GetRoot().Offset = rawsplit;
-				UpdateTxContext(CurrentState.BitOffset + c, CurrentState.SampleCount + r, rawsplit, subsize);
+				UpdateTxContext(c - CurrentState.BitOffset, r - (int) r_current.Count, rawsplit, subsize);
 				return;
 			}
 			for (tx = 0; tx < quarterBlockHeight; tx = tx + splith)
@@ -1078,7 +1078,7 @@ internal sealed class AvifTileDecoder : AvifBlockReader
 			}
 		}
 		tf.GetRoot().Offset = subsize;
-		UpdateTxContext(CurrentState.BitOffset + c, CurrentState.SampleCount + r, subsize, subsize);
+		UpdateTxContext(c - CurrentState.BitOffset, r - (int) r_current.Count, subsize, subsize);
 	}
 	
 	private void UpdateTxContext(int distance, int offset, int val, int b4)
