@@ -28,8 +28,8 @@ internal sealed class BiDictionary<T0, T1>
 
     /// <summary>
     /// Both sides are checked before either dictionary is written, so a throw leaves the two
-    /// dictionaries consistent. Adding a pair that already exists gets past both checks, but
-    /// forward.Add then throws.
+    /// dictionaries consistent. Adding a pair that already exists gets past both checks and leaves
+    /// the mapping unchanged.
     /// </summary>
     public void Add(T0 left, T1 right)
     {
@@ -47,8 +47,8 @@ internal sealed class BiDictionary<T0, T1>
             throw new System.ArgumentException(KeyComparisons.Format(rightDuplicateMessage, System.Globalization.CultureInfo.InvariantCulture, right));
         }
 
-        forward.Add(left, right);
-        reverse.Add(right, left);
+        forward[left] = right;
+        reverse[right] = left;
     }
 
     public bool TryGetRight(T0 left,
