@@ -419,10 +419,7 @@ internal sealed class BinaryStreamWriter3 : IDisposable
         int index = count;
         while (index-- > 0)
         {
-            // Shifts by 8*(index+1) bytes, so with count 2 the bytes written are value>>16 then
-            // value>>8; the lowest byte of value is never written and a count of 4 shifts by 32,
-            // which C# masks to 0 for an int.
-            stream.WriteByte((byte)(value >> 8 * (index + 1)));
+            stream.WriteByte((byte)(value >> 8 * index));
         }
     }
 
