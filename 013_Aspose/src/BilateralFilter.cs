@@ -124,9 +124,8 @@ internal sealed class BilateralFilter : ImageFilterBase
                     for (int dx = -Radius; dx <= Radius; dx++)
                     {
                         int neighbor = index + dx + rowOffset;
-                        // Neighbours past the left, right or bottom edge are skipped, and so is
-                        // index 0.
-                        if (neighbor > 0 && x + dx >= 0 && x + dx < Width && row + dy < Height)
+                        // Neighbours past the left, right, top or bottom edge are skipped.
+                        if (neighbor >= 0 && x + dx >= 0 && x + dx < Width && row + dy < Height)
                         {
                             int neighborPixel = Source[neighbor];
                             byte neighborRed = (byte)(neighborPixel >> 16);

@@ -83,10 +83,9 @@ internal sealed class BilateralFilter : RegionCachingFilter
 						for (var l = -radius; l <= radius; l++)
 						{
 							var i = index + l + plI;
-							// Neighbours past the right edge or the buffer's last row are skipped.
-							// Index 0 is skipped too, and there is no check for the left or top
-							// edge.
-							if (i <= 0 || x + l >= originalWidth || y + k >= height) continue;
+							// Neighbours past the left or right edge, above the first row or past
+							// the buffer's last row are skipped.
+							if (i < 0 || x + l < 0 || x + l >= originalWidth || y + k >= height) continue;
 
 							var pix = input[i];
 							var pixR = (byte) (pix >> 16);

@@ -128,7 +128,7 @@ Destination=destBytes
                         int neighbor = index + dx + rowOffset;
                         // Neighbours failing these tests are skipped. Dividing by the weight sums
                         // below still yields a weighted mean from fewer samples near edges.
-                        if (neighbor > 0 && x + dx >= 0 && x + dx < Width && row + dy < RowCount)
+                        if (neighbor >= 0 && x + dx >= 0 && x + dx < Width && row + dy < RowCount)
                         {
                             int value = Source[neighbor];
                             byte red = (byte)(value >> 16);

@@ -852,7 +852,7 @@ internal sealed class BilateralSmoothingFilter : PixelFilterBase
 					for (int dx = -radius; dx <= radius; dx++)
 					{
 						int neighborIndex = index + dx + rowOffset;
-						if (neighborIndex <= 0 || x + dx >= width || y + dy >= rowCount)
+						if (neighborIndex < 0 || x + dx < 0 || x + dx >= width || y + dy >= rowCount)
 						{
 							continue;
 						}

@@ -66,9 +66,9 @@ sealed internal class BilateralFilter : TileSource
                     for (int j = -radius; j <= radius; j++)
                     {
                         int pos = idx + j + rowOffset;
-                        // Only the right and bottom edges are checked against the width and row
-                        // count. Position 0 is also left out.
-                        if (pos > 0 && x + j < width && y + i < availableRows)
+                        // Neighbours past the left or right edge, above the first row or at or
+                        // past the row count are left out.
+                        if (pos >= 0 && x + j >= 0 && x + j < width && y + i < availableRows)
                         {
                             int pixel = source[pos];
                             byte r = (byte)(pixel >> 16);
