@@ -54,11 +54,12 @@ internal sealed class BilinearResampler : ResamplerBase, IRowWriter, IIndexWrite
                         outputBuffer.c()[column + row * rowStride] = sourcePixels[index];
                         continue;
                     }
+                    int rightOffset = pixelX + 1 < stride ? 1 : 0;
                     long topLeft = sourcePixels[index];
-                    long topRight = sourcePixels[index + 1];
+                    long topRight = sourcePixels[index + rightOffset];
                     index += stride;
                     long bottomLeft = sourcePixels[index];
-                    long bottomRight = sourcePixels[index + 1];
+                    long bottomRight = sourcePixels[index + rightOffset];
                     long average;
                     if (TryGetOpaqueAverage(new long[]{topLeft, topRight, bottomLeft, bottomRight}, out average)) {
                         ushort topLeftAlpha = (ushort)(topLeft >> 48);

@@ -125,11 +125,12 @@ internal sealed class PixelResampler : ResizingPixelLoader
                 }
                 else
                 {
+                    var rightOffset = x1 + 1 < Context.SourceStride ? 1 : 0;
                     var c11 = SourcePixels[tlocation];
-                    var c12 = SourcePixels[tlocation + 1];
+                    var c12 = SourcePixels[tlocation + rightOffset];
                     tlocation += Context.SourceStride;
                     var c21 = SourcePixels[tlocation];
-                    var c22 = SourcePixels[tlocation + 1];
+                    var c22 = SourcePixels[tlocation + rightOffset];
 
                     int equivalentColor;
                     // Transparent corners take the visible average so their colors do not darken

@@ -76,11 +76,12 @@ internal sealed class BilinearResampler : ImageResizer
                         buffer.GetIndices()[x + y * stride] = array[index];
                         continue;
                     }
+                    int rightOffset = column + 1 < sourceWidth ? 1 : 0;
                     int topLeft = array[index];
-                    int topRight = array[index + 1];
+                    int topRight = array[index + rightOffset];
                     index += sourceWidth;
                     int bottomLeft = array[index];
-                    int bottomRight = array[index + 1];
+                    int bottomRight = array[index + rightOffset];
                     // Each ARGB channel is interpolated separately by shifting out its byte (24,
                     // 16, 8, 0).
                     double alpha = Interpolate(topLeft, topRight, bottomLeft, bottomRight, fractionX, fractionY, 24);

@@ -109,11 +109,12 @@ internal sealed class AlphaAwareResampler : ProfiledTransform
                         continue;
                     }
 
+                    int rightOffset = ix + 1 < sourceStride ? 1 : 0;
                     int topLeft = pixels[index];
-                    int topRight = pixels[index + 1];
+                    int topRight = pixels[index + rightOffset];
                     index += sourceStride;
                     int bottomLeft = pixels[index];
-                    int bottomRight = pixels[index + 1];
+                    int bottomRight = pixels[index + rightOffset];
 
                     int averageColor;
                     // Fully transparent corners take the average of the opaque ones, so their zero
