@@ -40,12 +40,6 @@ internal sealed class BilinearResampler : ResamplerBase, IRowWriter, IIndexWrite
                     int pixelY = (int)sourceY;
                     double fractionX = sourceX - pixelX;
                     double fractionY = sourceY - pixelY;
-                    if (fractionX == 0d) {
-                        fractionX++;
-                    }
-                    if (fractionY == 0d) {
-                        fractionY++;
-                    }
                     int index = pixelY * stride + pixelX;
                     if (index + stride + 1 >= sourcePixels.Length) {
                         if (index >= sourcePixels.Length) {

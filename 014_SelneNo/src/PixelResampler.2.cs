@@ -105,13 +105,6 @@ internal sealed class PixelResampler : ResizingPixelLoader
                 double fracW = xcoord - x1;
                 double fracH = ycoord - y1;
 
-                // A zero fraction is set to 1, which weights the next sample fully instead of the
-                // current one.
-                if (fracW == 0)
-                    fracW += 1;
-                if (fracH == 0)
-                    fracH += 1;
-
                 tlocation = y1*Context.SourceStride + x1;
 
                 // Near the end of the buffer the 2x2 block would overrun, so the nearest pixel is

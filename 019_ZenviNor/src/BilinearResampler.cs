@@ -54,16 +54,6 @@ internal sealed class BilinearResampler : ImageResizer
                     int row = (int)sourceY;
                     double fractionX = sourceX - column;
                     double fractionY = sourceY - row;
-                    // A zero fraction becomes 1, which gives full weight to the right or lower
-                    // neighbour.
-                    if (fractionX == 0.0)
-                    {
-                        fractionX += 1.0;
-                    }
-                    if (fractionY == 0.0)
-                    {
-                        fractionY += 1.0;
-                    }
                     int index = row * sourceWidth + column;
                     // Near the end of the data there is no 2x2 neighbourhood, so the nearest
                     // available pixel is copied, clamped to the last element.

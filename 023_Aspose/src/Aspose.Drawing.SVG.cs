@@ -83,17 +83,6 @@ internal sealed class AlphaAwareResampler : ProfiledTransform
                     int iy = (int)srcY;
                     double fx = srcX - ix;
                     double fy = srcY - iy;
-                    // A zero fraction becomes 1, which gives full weight to the right or lower
-                    // neighbour instead of the left or upper one.
-                    if (fx == 0d)
-                    {
-                        fx++;
-                    }
-
-                    if (fy == 0d)
-                    {
-                        fy++;
-                    }
 
                     int index = iy * sourceStride + ix;
                     // Near the end of the buffer there is no full 2x2 block, so the nearest pixel
