@@ -345,9 +345,9 @@ internal sealed class ColorTransform2 : IArrayTransformer
             // Each output collects the weights of the neighbours on one side. If every weight
             // underflows to zero, all is 0 and the results are NaN.
             x[i] = (total[6][i] + total[8][i] + total[9][i]) / all;
-            y[i] = (total[2][i] + total[3][i] + total[6][i]) / all;
+            y[i] = (total[4][i] + total[7][i] + total[8][i]) / all;
             r[i] = (total[1][i] + total[2][i] + total[4][i]) / all;
-            l[i] = (total[4][i] + total[7][i] + total[8][i]) / all;
+            l[i] = (total[2][i] + total[3][i] + total[6][i]) / all;
         }
     }
 

@@ -300,9 +300,9 @@ internal sealed class WbrfResizer : IDataFilter
             double partitionSum = diffProducts[1][c] + diffProducts[3][c] + diffProducts[7][c] + diffProducts[9][c] + 2 * (diffProducts[2][c] + diffProducts[4][c] + diffProducts[6][c] + diffProducts[8][c]);
 
             east[c] = (diffProducts[6][c] + diffProducts[8][c] + diffProducts[9][c]) / partitionSum;
-            south[c] = (diffProducts[2][c] + diffProducts[3][c] + diffProducts[6][c]) / partitionSum;
+            south[c] = (diffProducts[4][c] + diffProducts[7][c] + diffProducts[8][c]) / partitionSum;
             west[c] = (diffProducts[1][c] + diffProducts[2][c] + diffProducts[4][c]) / partitionSum;
-            north[c] = (diffProducts[4][c] + diffProducts[7][c] + diffProducts[8][c]) / partitionSum;
+            north[c] = (diffProducts[2][c] + diffProducts[3][c] + diffProducts[6][c]) / partitionSum;
         }
     }
 

@@ -267,10 +267,10 @@ internal sealed class EdgeAwareResizer : IInt64Transformer
         result.SetHeight((int)System.Math.Floor(y));
         // Each channel is a weighted blend of four interpolated samples, floored and clamped into
         // the 16-bit range 0..65535.
-        result.SetRedMask((ushort)System.Math.Max(System.Math.Min((int)System.Math.Floor(bottomRightWeights[0] * originValues[0] + topRightWeights[0] * shiftXValues[0] + topLeftWeights[0] * shiftXYValues[0] + bottomLeftWeights[0] * shiftYValues[0]), 65535), 0));
-        result.SetGreenMask((ushort)System.Math.Max(System.Math.Min((int)System.Math.Floor(bottomRightWeights[1] * originValues[1] + topRightWeights[1] * shiftXValues[1] + topLeftWeights[1] * shiftXYValues[1] + bottomLeftWeights[1] * shiftYValues[1]), 65535), 0));
-        result.SetBlueMask((ushort)System.Math.Max(System.Math.Min((int)System.Math.Floor(bottomRightWeights[2] * originValues[2] + topRightWeights[2] * shiftXValues[2] + topLeftWeights[2] * shiftXYValues[2] + bottomLeftWeights[2] * shiftYValues[2]), 65535), 0));
-        result.SetAlphaMask((ushort)System.Math.Max(System.Math.Min((int)System.Math.Floor(bottomRightWeights[3] * originValues[3] + topRightWeights[3] * shiftXValues[3] + topLeftWeights[3] * shiftXYValues[3] + bottomLeftWeights[3] * shiftYValues[3]), 65535), 0));
+        result.SetRedMask((ushort)System.Math.Max(System.Math.Min((int)System.Math.Floor(bottomRightWeights[0] * originValues[0] + topRightWeights[0] * shiftYValues[0] + topLeftWeights[0] * shiftXYValues[0] + bottomLeftWeights[0] * shiftXValues[0]), 65535), 0));
+        result.SetGreenMask((ushort)System.Math.Max(System.Math.Min((int)System.Math.Floor(bottomRightWeights[1] * originValues[1] + topRightWeights[1] * shiftYValues[1] + topLeftWeights[1] * shiftXYValues[1] + bottomLeftWeights[1] * shiftXValues[1]), 65535), 0));
+        result.SetBlueMask((ushort)System.Math.Max(System.Math.Min((int)System.Math.Floor(bottomRightWeights[2] * originValues[2] + topRightWeights[2] * shiftYValues[2] + topLeftWeights[2] * shiftXYValues[2] + bottomLeftWeights[2] * shiftXValues[2]), 65535), 0));
+        result.SetAlphaMask((ushort)System.Math.Max(System.Math.Min((int)System.Math.Floor(bottomRightWeights[3] * originValues[3] + topRightWeights[3] * shiftYValues[3] + topLeftWeights[3] * shiftXYValues[3] + bottomLeftWeights[3] * shiftXValues[3]), 65535), 0));
         return result;
     }
 

@@ -286,9 +286,9 @@ internal sealed partial class ImageSurfaceProcessor : IIntFilter
             // four samples.
             var temp = newGaussianCoefficients[1][index] + newGaussianCoefficients[3][index] + newGaussianCoefficients[7][index] + newGaussianCoefficients[9][index] + 2 * (newGaussianCoefficients[2][index] + newGaussianCoefficients[4][index] + newGaussianCoefficients[6][index] + newGaussianCoefficients[8][index]);
             gaussianCoefficients[index] = (newGaussianCoefficients[6][index] + newGaussianCoefficients[8][index] + newGaussianCoefficients[9][index]) / temp;
-            gaussianEdge[index] = (newGaussianCoefficients[2][index] + newGaussianCoefficients[3][index] + newGaussianCoefficients[6][index]) / temp;
+            gaussianEdge[index] = (newGaussianCoefficients[4][index] + newGaussianCoefficients[7][index] + newGaussianCoefficients[8][index]) / temp;
             gaussianJac[index] = (newGaussianCoefficients[1][index] + newGaussianCoefficients[2][index] + newGaussianCoefficients[4][index]) / temp;
-            gaussianEdgeJac[index] = (newGaussianCoefficients[4][index] + newGaussianCoefficients[7][index] + newGaussianCoefficients[8][index]) / temp;
+            gaussianEdgeJac[index] = (newGaussianCoefficients[2][index] + newGaussianCoefficients[3][index] + newGaussianCoefficients[6][index]) / temp;
         }
     }
 

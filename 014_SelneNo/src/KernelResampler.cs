@@ -269,9 +269,9 @@ internal sealed partial class KernelResampler : ISignalFilter
 		ComputeBlendWeights(c.Grid, array, array2, array7, array8);
 		c.Grid.GetCellCenter(3, 3, out var x, out var y);
 		ChannelFunction channelFunction = new ChannelFunction(c.SampleCenter);
-		ChannelFunction channelFunction2 = new ChannelFunction(c.SampleLeft);
+		ChannelFunction channelFunction2 = new ChannelFunction(c.SampleBelow);
 		ChannelFunction channelFunction3 = new ChannelFunction(c.SampleLowerLeft);
-		ChannelFunction channelFunction4 = new ChannelFunction(c.SampleBelow);
+		ChannelFunction channelFunction4 = new ChannelFunction(c.SampleLeft);
 		double[] array3 = channelFunction.Invoke(x, y);
 		double[] array4 = channelFunction2.Invoke(x, y);
 		double[] array5 = channelFunction3.Invoke(x, y);

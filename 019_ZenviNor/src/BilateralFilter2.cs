@@ -552,9 +552,9 @@ internal sealed partial class BilateralFilter2 : IArrayRemapper
 			double total = combined[1][k] + combined[3][k] + combined[7][k] + combined[9][k] + 2.0 * (combined[2][k] + combined[4][k] + combined[6][k] + combined[8][k]);
 			// If every combined product is zero the total is zero and these become NaN.
 			selfWeights[k] = (combined[6][k] + combined[8][k] + combined[9][k]) / total;
-			previousWeights[k] = (combined[2][k] + combined[3][k] + combined[6][k]) / total;
+			previousWeights[k] = (combined[4][k] + combined[7][k] + combined[8][k]) / total;
 			diagonalWeights[k] = (combined[1][k] + combined[2][k] + combined[4][k]) / total;
-			aboveWeights[k] = (combined[4][k] + combined[7][k] + combined[8][k]) / total;
+			aboveWeights[k] = (combined[2][k] + combined[3][k] + combined[6][k]) / total;
 		}
 	}
 

@@ -269,9 +269,9 @@ internal sealed partial class ImageUpscaler : ResamplerBase3
 		total = combined[1] + combined[3] + combined[7] + combined[9] + 2.0 * (combined[2] + combined[4] + combined[6] + combined[8]);
 		// If every combined weight is zero, total is zero and these become NaN.
 		centerWeight = (combined[6] + combined[8] + combined[9]) / total;
-		leftWeight = (combined[2] + combined[3] + combined[6]) / total;
+		leftWeight = (combined[4] + combined[7] + combined[8]) / total;
 		cornerWeight = (combined[1] + combined[2] + combined[4]) / total;
-		upWeight = (combined[4] + combined[7] + combined[8]) / total;
+		upWeight = (combined[2] + combined[3] + combined[6]) / total;
 	}
 
 	private Point3D3 ComputeSample(ImageUpscaler.Patch patch)

@@ -210,9 +210,9 @@ internal sealed class HermiteResampler : ISequenceTransform
                           (2.0 * (list4[2][k] + list4[4][k] + list4[6][k] + list4[8][k]));
 
             p[k] = (list4[6][k] + list4[8][k] + list4[9][k]) / num2;
-            r[k] = (list4[2][k] + list4[3][k] + list4[6][k]) / num2;
+            r[k] = (list4[4][k] + list4[7][k] + list4[8][k]) / num2;
             t[k] = (list4[1][k] + list4[2][k] + list4[4][k]) / num2;
-            b[k] = (list4[4][k] + list4[7][k] + list4[8][k]) / num2;
+            b[k] = (list4[2][k] + list4[3][k] + list4[6][k]) / num2;
         }
     }
 
