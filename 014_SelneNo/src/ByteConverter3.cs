@@ -167,7 +167,7 @@ internal static class ByteConverter3
 
 	public static string DecodeUnicodeString(byte[] data, ChannelSettings settings)
 	{
-		return DecodeUnicodeString(data, 0, data.Length, settings);
+		return DecodeUnicodeString(data, 0, data.Length / 2, settings);
 	}
 
 	/// <summary>

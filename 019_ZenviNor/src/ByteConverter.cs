@@ -218,7 +218,7 @@ internal static class ByteConverter
     public static string DecodeUnicodeString(byte[] bytes, CodePageSettings settings)
     {
         int termIndex;
-        return DecodeUnicodeString(bytes, 0, bytes.Length, settings, out termIndex);
+        return DecodeUnicodeString(bytes, 0, bytes.Length / 2, settings, out termIndex);
     }
 
     /// <summary>
