@@ -29,8 +29,7 @@ internal sealed class BinaryStreamWriter
 	[CLSCompliant(false)]
 	public void WriteUShort(ushort value)
 	{
-		// A ushort is encoded and then widened, so it takes four bytes in the stream, not two.
-		writer.Write((int)ValueEncoder.d(value));
+		writer.Write((ushort)ValueEncoder.d(value));
 	}
 
 	public void WriteShort(int value)

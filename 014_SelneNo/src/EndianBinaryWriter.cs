@@ -57,7 +57,7 @@ internal sealed class EndianBinaryWriter
     [CLSCompliant(false)]
     public void WriteUInt16(ushort value)
     {
-        _innerWriter.Write((int)EndianConverter.SwapUInt16(value));
+        _innerWriter.Write((ushort)EndianConverter.SwapUInt16(value));
     }
 
     /// <summary>

@@ -50,8 +50,7 @@ internal sealed class BinaryPayloadWriter3
     public void WriteUInt16(ushort value)
     {
         BinaryPayloadWriter3 b = this;
-        // The 16-bit value is cast to int before writing, so four bytes are written, not two.
-        b.writer.Write((int)BitUtils.SwapUInt16Bytes(value));
+        b.writer.Write((ushort)BitUtils.SwapUInt16Bytes(value));
     }
 
     /// <summary>Writes an 16-bit value.</summary>

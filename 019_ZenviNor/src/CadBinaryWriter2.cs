@@ -32,8 +32,7 @@ internal sealed class CadBinaryWriter2
     [System.CLSCompliantAttribute(false)]
     public void WriteUInt16(ushort value)
     {
-        // Widening to int means four bytes are written for a 16-bit value.
-        writer.Write((int)BitHelpers.SwapUInt16Bytes(value));
+        writer.Write((ushort)BitHelpers.SwapUInt16Bytes(value));
     }
 
     public void WriteInt16(int value)

@@ -26,7 +26,7 @@ internal sealed class BigEndianWriter2
     [System.CLSCompliant(false)]
     public void Write(ushort value)
     {
-        writer.Write((int)BitOperations.SwapUShort(value));
+        writer.Write((ushort)BitOperations.SwapUShort(value));
     }
 
     public void WriteInt16(int value)
