@@ -250,15 +250,10 @@ internal static class ByteConverter3
 		return null;
 	}
 
-	/// <summary>
-	/// Count is doubled like the UTF-16 variants, so it is read as a number of two-byte units even
-	/// though the bytes are decoded as UTF-8.
-	/// </summary>
 	public static string DecodeUtf8String(byte[] data, int offset, int count)
 	{
 		if (data != null)
 		{
-			count *= 2;
 			return System.Text.Encoding.UTF8.GetString(data, offset, count);
 		}
 		return null;

@@ -307,14 +307,10 @@ internal static class ByteConverter
         }
     }
 
-    /// <summary>
-    /// Length is doubled here as for UTF-16, so the byte count read is twice the value passed.
-    /// </summary>
     public static string DecodeUtf8String(byte[] a, int offset, int length)
     {
         if (a != null)
         {
-            length *= 2;
             return Encoding.UTF8.GetString(a, offset, length);
         }
         else
