@@ -102,13 +102,10 @@ internal sealed class ByteBufferView : jcm
         return this.FillBytes(dstIndex, count, (byte) 0);
     }
 
-    /// <summary>
-    /// Writes at raw buffer indexes, not offsets relative to the view.
-    /// </summary>
     public int FillBytes(int dstIndex, int count, byte @default)
     {
         for (int index = 0; index < count; ++index)
-            source.WriteByte(dstIndex + index, @default);
+            source.WriteByte(ToAbsoluteIndex(dstIndex + index), @default);
         return count;
     }
 
@@ -129,14 +126,10 @@ internal sealed class ByteBufferView : jcm
         return 2;
     }
 
-    /// <summary>
-    /// Unlike the big-endian writers, the little-endian ones write straight to the underlying
-    /// buffer without offset mapping.
-    /// </summary>
     public int WriteUInt16LittleEndian(int i, int n)
     {
-        source.WriteByte(i, (byte) n);
-        source.WriteByte(i + 1, (byte) (n >> 8));
+        this.WriteByte(i, (byte) n);
+        this.WriteByte(i + 1, (byte) (n >> 8));
         return 2;
     }
 
@@ -167,10 +160,10 @@ internal sealed class ByteBufferView : jcm
 
     public int WriteUInt32LittleEndian(int i, long n)
     {
-        source.WriteByte(i, (byte) n);
-        source.WriteByte(i + 1, (byte) (n >> 8));
-        source.WriteByte(i + 2, (byte) (n >> 16));
-        source.WriteByte(i + 3, (byte) (n >> 24));
+        this.WriteByte(i, (byte) n);
+        this.WriteByte(i + 1, (byte) (n >> 8));
+        this.WriteByte(i + 2, (byte) (n >> 16));
+        this.WriteByte(i + 3, (byte) (n >> 24));
         return 4;
     }
 
