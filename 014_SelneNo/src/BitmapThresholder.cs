@@ -61,8 +61,9 @@ internal sealed class BitmapThresholder {
         for (x = 0; x < reader.GetWidth(); x++) {
             brightness = 0;
             if (bytesPerPixel == 4) {
-                // For 4-byte pixels the first byte is skipped and the next three are summed.
-                brightness = pixels[offset + 1] + pixels[offset + 2] + pixels[offset + 3];
+                // For 4-byte pixels bytes 0 to 2 (blue, green, red) are summed; byte 3 (alpha) is
+                // skipped.
+                brightness = pixels[offset] + pixels[offset + 1] + pixels[offset + 2];
                 offset += 4;
             } else if (bytesPerPixel == 3) {
                 brightness = pixels[offset] + pixels[offset + 1] + pixels[offset + 2];

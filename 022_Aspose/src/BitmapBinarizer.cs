@@ -87,9 +87,9 @@ internal sealed class BitmapBinarizer
     {
         for (int x = 0; x < pixels.GetWidth(); x++)
         {
-            // Adds the three bytes after the first of each four-byte pixel; the sum ranges from 0
-            // to 765.
-            int sum = pixels.GetPixels()[offset + 1] + pixels.GetPixels()[offset + 2] + pixels.GetPixels()[offset + 3];
+            // Adds bytes 0 to 2 (blue, green, red) of each four-byte pixel, skipping alpha; the sum
+            // ranges from 0 to 765.
+            int sum = pixels.GetPixels()[offset] + pixels.GetPixels()[offset + 1] + pixels.GetPixels()[offset + 2];
             // 500 is the threshold; a sum of exactly 500 is never set in either mode.
             bool isSet = this.lightPixelsSet ? sum > 500 : sum < 500;
             if (isSet)
