@@ -9,6 +9,7 @@ internal sealed class BitmapThresholder {
     /// gives 2 bytes per row.
     /// </summary>
     public byte[] ToBytes(System.Drawing.Bitmap bitmap) {
+        invert = false;
         using (LockedBitmap locked = Lock(bitmap)) {
             int rowBytes = locked.GetWidth() / 8 + (locked.GetWidth() % 8 > 0 ? 1 : 0);
             return Pack(locked, rowBytes);
@@ -16,8 +17,7 @@ internal sealed class BitmapThresholder {
     }
 
     /// <summary>
-    /// Sets invert for this and every later call on the instance, so ToBytes afterwards packs with
-    /// the inverted test as well.
+    /// Sets invert, and ToBytes clears it again, so each call packs with its own test.
     /// </summary>
     public System.Drawing.Bitmap Threshold(System.Drawing.Bitmap bitmap) {
         invert = true;

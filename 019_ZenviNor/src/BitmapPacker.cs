@@ -12,6 +12,7 @@ internal sealed class BitmapPacker
     /// <returns>Packed 1bpp pixel rows.</returns>
     public byte[] GetPackedBitmap(RasterImage3 src)
     {
+        invert = false;
         RowBuffer img = ReadPixels(src);
         // Each packed row is rounded up to whole bytes, so a width of 10 pixels gives 2 bytes per
         // row.
@@ -27,8 +28,7 @@ internal sealed class BitmapPacker
     /// <param name="src">The source image.</param>
     public RasterImage3 ConvertToBitonal(RasterImage3 src)
     {
-        // Once set, the flag stays set on this instance, so later GetPackedBitmap calls also use
-        // the inverted threshold.
+        // GetPackedBitmap clears the flag again, so each call uses its own threshold.
         invert = true;
 
         RowBuffer img = ReadPixels(src);

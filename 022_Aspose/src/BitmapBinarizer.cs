@@ -26,6 +26,7 @@ internal sealed class BitmapBinarizer
     /// <returns>The packed bytes.</returns>
     public byte[] ToPackedBytes(Bitmap bitmap)
     {
+        this.lightPixelsSet = false;
         PixelBuffer3 pixels = ReadPixels(bitmap);
         // Rounds the width up to whole bytes; for example 17 pixels need 3 bytes.
         int rowBytes = (pixels.GetWidth() / 8) + (pixels.GetWidth() % 8 > 0 ? 1 : 0);
@@ -39,8 +40,7 @@ internal sealed class BitmapBinarizer
     /// <returns>The binarized bitmap.</returns>
     public Bitmap Binarize(Bitmap bitmap)
     {
-        // Sets light pixels in the result and stays set for any later ToPackedBytes call on this
-        // instance.
+        // Sets light pixels in the result; ToPackedBytes clears the flag again.
         this.lightPixelsSet = true;
         PixelBuffer3 pixels = ReadPixels(bitmap);
         Bitmap result = new Bitmap(bitmap.Width, bitmap.Height, PixelFormat.Format1bppIndexed);
