@@ -81,12 +81,12 @@ internal sealed class BitmapThresholder {
     }
 
     /// <summary>
-    /// Formats other than 32bpp ARGB or 24bpp RGB are redrawn into a new 32bpp ARGB copy so PackRow
-    /// sees 3 or 4 bytes per pixel.
+    /// Formats other than 32bpp ARGB or 24bpp RGB at least 4 pixels wide are redrawn into a new
+    /// 32bpp ARGB copy so PackRow sees 3 or 4 bytes per pixel.
     /// </summary>
     private static LockedBitmap Lock(System.Drawing.Bitmap bitmap) {
         System.Drawing.Bitmap source = null;
-        if (bitmap.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppArgb && bitmap.PixelFormat != System.Drawing.Imaging.PixelFormat.Format24bppRgb) {
+        if (bitmap.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppArgb && (bitmap.PixelFormat != System.Drawing.Imaging.PixelFormat.Format24bppRgb || bitmap.Width < 4)) {
             source = new System.Drawing.Bitmap(bitmap.Width, bitmap.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             source.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
             using (System.Drawing.Graphics graphics = ImageFormatDetector.CreateGraphics(source)) {
