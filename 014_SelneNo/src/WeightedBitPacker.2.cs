@@ -140,11 +140,11 @@ internal sealed class WeightedBitPacker : ScanlineBitReader
         while (remaining > 0)
         {
             int count = System.Math.Min(remaining, 8 - bitOffset);
-            // Fills from the given bit offset upward within each byte, taking the most significant
-            // remaining bits of the value first.
-            int mask = ((1 << count) - 1) << bitOffset;
+            // Fills from the given bit offset downward from the most significant bit of each byte,
+            // taking the most significant remaining bits of the value first.
+            int mask = ((1 << count) - 1) << (8 - bitOffset - count);
             byte bits = (byte)((value >> remaining - count) & ((1 << count) - 1));
-            bits <<= bitOffset;
+            bits <<= 8 - bitOffset - count;
             buffer[index] &= (byte)(mask ^ 0xFF);
             buffer[index] |= (byte)(bits & mask);
             remaining -= count;

@@ -874,17 +874,17 @@ internal sealed class BitPackedSampler : RasterRowWriter {
   }
 
   /// <summary>
-  /// Writes the top bits of value first, filling each byte from bitOffset upward and clearing only
-  /// the masked bits so that neighbouring samples in the same byte are kept. Every byte after the
-  /// first starts at bit 0.
+  /// Writes the top bits of value first, filling each byte from bitOffset counted from the most
+  /// significant bit and clearing only the masked bits so that neighbouring samples in the same
+  /// byte are kept. Every byte after the first starts at bit 0.
   /// </summary>
   private void WriteSample(IList<byte> data, int byteIndex, int bitOffset, int bitCount, int value) {
     int bitsLeft = bitCount;
     while (bitsLeft > 0) {
       int chunk = Math.Min(bitsLeft, 8 - bitOffset);
-      int mask = (1 << chunk) - 1 << bitOffset;
+      int mask = (1 << chunk) - 1 << 8 - bitOffset - chunk;
       byte bits = (byte)(value >> bitsLeft - chunk & (1 << chunk) - 1);
-      byte shifted = (byte)((uint)bits << (bitOffset & 31));
+      byte shifted = (byte)((uint)bits << 8 - bitOffset - chunk);
       data[byteIndex] &= (byte)((uint)mask ^ (uint)byte.MaxValue);
       data[byteIndex] |= (byte)((uint)shifted & (uint)mask);
       bitsLeft -= chunk;

@@ -231,11 +231,11 @@ internal sealed class ChannelBitPacker : BitRowStream
         while (bitsRemaining > 0)
         {
             int write = Math.Min(bitsRemaining, 8 - laceStart);
-            int mask = ((1 << write) - 1) << laceStart;
+            int mask = ((1 << write) - 1) << (8 - laceStart - write);
             byte output = (byte)((value >> bitsRemaining - write) & ((1 << write) - 1));
 
             // move bits to start position
-            output <<= laceStart;
+            output <<= 8 - laceStart - write;
 
             // zero where bits to be stored
             bytes[position] = (byte)(bytes[position] & (mask ^ 0xff));

@@ -142,9 +142,9 @@ internal sealed class BitPackingCodec : AdvancerBase
         {
             int count = System.Math.Min(remaining, 8 - bitPosition);
             byte b;
-            int mask = (1 << count) - 1 << bitPosition;
+            int mask = (1 << count) - 1 << 8 - bitPosition - count;
             b = (byte)(value >> remaining - count & (1 << count) - 1);
-            b <<= bitPosition;
+            b <<= 8 - bitPosition - count;
             data[byteIndex] &= (byte)(mask ^ 255);
             data[byteIndex] |= (byte)(b & mask);
             remaining -= count;

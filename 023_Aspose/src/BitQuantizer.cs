@@ -157,13 +157,13 @@ internal sealed class BitQuantizer : ArrayTransformBase
 		while (left > 0)
 		{
 			// Writes the highest remaining bits first. The first chunk starts at bitOffset counted
-			// from the least significant bit, and later chunks start at bit 0 of the following
-			// bytes. Example: bitOffset 6 and value 10110 put 10 into bits 6–7, then 110 into bits
-			// 0–2 of the next byte.
+			// from the most significant bit, and later chunks start at the most significant bit of
+			// the following bytes. Example: bitOffset 6 and value 10110 put 10 into bits 1–0, then
+			// 110 into bits 7–5 of the next byte.
 			int chunk = Math.Min(left, 8 - bitOffset);
-			int mask = (1 << chunk) - 1 << bitOffset;
+			int mask = (1 << chunk) - 1 << 8 - bitOffset - chunk;
 			byte bits = (byte)(value >> left - chunk & (1 << chunk) - 1);
-			bits <<= bitOffset;
+			bits <<= 8 - bitOffset - chunk;
 			// Clears the target bits before the OR so that old contents don't mix in.
 			buffer[offset] &= (byte)(mask ^ 255);
 			buffer[offset] |= (byte)(bits & mask);
