@@ -84,10 +84,12 @@ internal sealed class SampleCodec: OffsetBase
             while (sampleIndex < this.bitsPerSample.Length)
             {
                 sampleBits = (int)this.bitsPerSample[sampleIndex];
-                // The write position is captured before refilling the buffer, so a decoded sample
-                // is written back where its bits started, not where reading stopped.
-                int writeOffset = offset;
-                writeBit = bitPosition;
+                // The write position is where the sample's first bit lies, counting back over the
+                // bits already buffered, so a decoded sample is written back where its bits
+                // started.
+                long firstBit = (long)offset * 8 + bitPosition - this.bitCount;
+                int writeOffset = (int)(firstBit / 8);
+                writeBit = (int)(firstBit % 8);
                 // The buffer is refilled a byte fragment at a time until it holds a whole sample.
                 // A fragment never goes past the remaining bit budget for the pixels requested.
                 while (this.bitCount < sampleBits)

@@ -73,8 +73,9 @@ internal sealed class WeightedBitPacker : ScanlineBitReader
             while (channel < channelBits.Length)
             {
                 int bits = channelBits[channel];
-                int writeIndex = index;
-                int writeBit = bitOffset;
+                long firstBit = (long)index * 8 + bitOffset - bufferedBits;
+                int writeIndex = (int)(firstBit / 8);
+                int writeBit = (int)(firstBit % 8);
                 while (bufferedBits < bits)
                 {
                     accumulator <<= 8 - bitOffset;

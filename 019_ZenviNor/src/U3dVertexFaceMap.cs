@@ -820,8 +820,9 @@ internal sealed class BitPackedSampler : RasterRowWriter {
       int channel = 0;
       while (channel < this.bitCounts.Length) {
         int bitCount = (int)this.bitCounts[channel];
-        int sampleByte = byteIndex;
-        int sampleBit = bitOffset;
+        long firstBit = (long)byteIndex * 8 + bitOffset - this.pendingBits;
+        int sampleByte = (int)(firstBit / 8);
+        int sampleBit = (int)(firstBit % 8);
         // sampleByte and sampleBit remember where the first sample starts so WriteSample can put
         // the decoded value back at the same bit position.
         while (this.pendingBits < bitCount) {

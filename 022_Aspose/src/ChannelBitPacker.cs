@@ -144,8 +144,9 @@ internal sealed class ChannelBitPacker : BitRowStream
             for (int c = 0; c < this.bitsPerSample.Length;)
             {
                 int depth = this.bitsPerSample[c];
-                int startBytePosition = startBit;
-                int laceStartBit = bitOffset;
+                long firstBit = (long)startBit * 8 + bitOffset - this.bufferedBitCount;
+                int startBytePosition = (int)(firstBit / 8);
+                int laceStartBit = (int)(firstBit % 8);
 
                 while (this.bufferedBitCount < depth)
                 {

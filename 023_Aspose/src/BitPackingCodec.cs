@@ -75,8 +75,9 @@ internal sealed class BitPackingCodec : AdvancerBase
             while (component < this.bitWidths.Length)
             {
                 width = this.bitWidths[component];
-                int outputByte = byteIndex;
-                outputBit = bitPosition;
+                long firstBit = (long)byteIndex * 8 + bitPosition - this.bufferedBits;
+                int outputByte = (int)(firstBit / 8);
+                outputBit = (int)(firstBit % 8);
                 while (this.bufferedBits < width)
                 {
                     this.bitBuffer <<= 8 - bitPosition;

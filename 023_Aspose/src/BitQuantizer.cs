@@ -88,8 +88,9 @@ internal sealed class BitQuantizer : ArrayTransformBase
 			while (index < bitCounts.Length)
 			{
 				width = bitCounts[index];
-				int writeOffset = offset;
-				writeBit = bitOffset;
+				long firstBit = (long)offset * 8 + bitOffset - this.bitCount;
+				int writeOffset = (int)(firstBit / 8);
+				writeBit = (int)(firstBit % 8);
 				while (this.bitCount < width)
 				{
 					// Makes room for the new bits; when fewer bits are still wanted than the byte
