@@ -55,9 +55,11 @@ internal sealed class BitStreamReader
     /// </summary>
     public ulong BitPosition()
     {
-        if (BaseStream.Position == 0 && buffer.GetByteIndex() == -1)
+        // While nothing is buffered, the position is the stream position in bits, which the formula
+        // below would not give.
+        if (buffer.GetByteIndex() == -1)
         {
-            return 0;
+            return (ulong)BaseStream.Position * 8ul;
         }
 
         // Bits before the buffer's start plus bits consumed inside it. Example: stream position 8
