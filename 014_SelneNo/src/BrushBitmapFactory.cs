@@ -21,12 +21,13 @@ internal static class BrushBitmapFactory
         var image = new Bitmap(256, 256);
         using (var graphics = Graphics.FromImage(image))
         {
-            var brush = new HatchBrush(paintServer.GetHatchStyle(), paintServer.GetForegroundColor().ToDrawingColor(), paintServer.GetBackgroundColor().ToDrawingColor());
-
-            // Clearing to white first makes any transparent part of the hatch colors show white
-            // rather than the new bitmap's fully transparent pixels.
-            graphics.Clear(Color.White);
-            graphics.FillRectangle(brush, 0, 0, image.Width, image.Height);
+            using (var brush = new HatchBrush(paintServer.GetHatchStyle(), paintServer.GetForegroundColor().ToDrawingColor(), paintServer.GetBackgroundColor().ToDrawingColor()))
+            {
+                // Clearing to white first makes any transparent part of the hatch colors show white
+                // rather than the new bitmap's fully transparent pixels.
+                graphics.Clear(Color.White);
+                graphics.FillRectangle(brush, 0, 0, image.Width, image.Height);
+            }
         }
 
         return image;
