@@ -47,16 +47,17 @@ internal static class BrushBitmapFactory
 
         // The output bitmap takes the decoded image's size. The brush then draws that image once
         // across it, with the remap table and wrap mode applied.
-        var rasterImage = ImageConversions.FromBytes(paintServer.GetImageBytes());
-        var bmp = new Bitmap(rasterImage.Width, rasterImage.Height);
-        using (var graphics = Graphics.FromImage(bmp))
+        using (var rasterImage = ImageConversions.FromBytes(paintServer.GetImageBytes()))
         {
-            var brush = GetPatternBrush(rasterImage, paintServer);
+            var bmp = new Bitmap(rasterImage.Width, rasterImage.Height);
+            using (var graphics = Graphics.FromImage(bmp))
+            using (var brush = GetPatternBrush(rasterImage, paintServer))
+            {
+                graphics.FillRectangle(brush, 0, 0, rasterImage.Width, rasterImage.Height);
+            }
 
-            graphics.FillRectangle(brush, 0, 0, rasterImage.Width, rasterImage.Height);
+            return bmp;
         }
-
-        return bmp;
     }
 
     /// <summary>
@@ -67,15 +68,16 @@ internal static class BrushBitmapFactory
     /// <returns>Texture brush</returns>
     private static TextureBrush GetPatternBrush(System.Drawing.Image rasterImage, TextureBrushModel paintServer)
     {
-        var imageAttributes = GetRemapImageAttribute(paintServer.GetColorMap());
-
-        // The texture uses the whole source image, starting at its top-left corner.
-        var destRect = new RectangleF(0, 0, rasterImage.Width, rasterImage.Height);
-
-        return new TextureBrush(rasterImage, destRect, imageAttributes)
+        using (var imageAttributes = GetRemapImageAttribute(paintServer.GetColorMap()))
         {
-            WrapMode = paintServer.GetWrapMode()
-        };
+            // The texture uses the whole source image, starting at its top-left corner.
+            var destRect = new RectangleF(0, 0, rasterImage.Width, rasterImage.Height);
+
+            return new TextureBrush(rasterImage, destRect, imageAttributes)
+            {
+                WrapMode = paintServer.GetWrapMode()
+            };
+        }
     }
 
     /// <summary>
