@@ -224,23 +224,22 @@ internal sealed class BitVector : IEnumerable<bool>, IEnumerable
 	}
 
 	/// <summary>
-	/// Copies as many bits as the target holds, starting at the target's bit offset; this vector
-	/// must hold at least target.bitLength bits, or the indexer throws.
+	/// Copies all bitLength bits of this vector into the target, starting at offset.
 	/// </summary>
 	public void CopyTo(BitVector target, long offset)
 	{
-		for (long index = 0L; index < target.bitLength; index++)
+		for (long index = 0L; index < bitLength; index++)
 		{
 			target[offset + index] = this[index];
 		}
 	}
 
 	/// <summary>
-	/// Fills the whole array from bit 0 of this vector onward, writing from the offset given.
+	/// Copies all bitLength bits of this vector into the array, starting at offset.
 	/// </summary>
 	public void CopyTo(bool[] target, long offset)
 	{
-		for (long index = 0L; index < target.Length; index++)
+		for (long index = 0L; index < bitLength; index++)
 		{
 			target[offset + index] = this[index];
 		}

@@ -419,9 +419,7 @@ internal sealed class BitBuffer : IEnumerable<bool>
 
 	public void CopyTo(BitBuffer array, long startIndex)
 	{
-		// Copies as many bits as the target holds, so this buffer must have at least that many
-		// bits past zero, and the target must have room from startIndex on.
-		for (long i = 0; i < array.length; i++)
+		for (long i = 0; i < length; i++)
 		{
 			array[startIndex + i] = this[i];
 		}
@@ -429,7 +427,7 @@ internal sealed class BitBuffer : IEnumerable<bool>
 
 	public void CopyTo(bool[] array, long startIndex)
 	{
-		for (long i = 0; i < array.Length; i++)
+		for (long i = 0; i < length; i++)
 		{
 			array[startIndex + i] = this[i];
 		}
