@@ -103,9 +103,9 @@ internal sealed class BitStreamReader
     /// <returns><c>true</c> if this instance has more data; otherwise, <c>false</c>.</returns>
     public bool HasMoreBits()
     {
-        // A loaded byte with unread bits counts as data. Otherwise only the stream position
-        // decides.
-        if (buffer.GetByteIndex() >= 0 && buffer.GetBitIndex() < 8)
+        // A loaded byte with unread bits, or unread bytes after it, counts as data. Otherwise only
+        // the stream position decides.
+        if (buffer.GetByteIndex() >= 0 && (buffer.GetBitIndex() < 8 || buffer.GetByteIndex() + 1 < buffer.GetValidLength()))
         {
             return true;
         }
