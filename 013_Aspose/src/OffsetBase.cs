@@ -256,7 +256,7 @@ internal abstract class OffsetBase : Jt
 	    {
 	        bitOffset = (int)(this.position % 8);
 	        available = (((long)end - (long)offset) * 8 - bitOffset);
-	        while ((available >= (long)this.BitsPerPixel()) && (count < maxPixels))
+	        while ((available >= (long)this.BitsPerPixel()) && (count < maxPixels) && (row < this.height))
 	        {
 	            pixels = 0;
 	            if (this.region.bs_)
@@ -298,7 +298,14 @@ internal abstract class OffsetBase : Jt
 	            bitOffset = (int)(this.position % 8);
 	            available = ((long)end - (long)offset) * 8 - bitOffset;
 	        }
-	        this.StorePending(data, offset, end, bitOffset, available, column, row);
+	        if (row < this.height)
+	        {
+	            this.StorePending(data, offset, end, bitOffset, available, column, row);
+	        }
+	        else
+	        {
+	            this.pending = null;
+	        }
 	    }
 	}
 	private void SkipToRegion(byte[] data, ref int offset, long available, ref int column, ref int row)

@@ -253,7 +253,7 @@ internal abstract class PixelDecoderBase : BitReader
 		}
 		bitOffset = (int)(bitPosition % 8);
 		availableBits = ((long)end - (long)offset) * 8 - bitOffset;
-		while (availableBits >= sampleBits && written < capacity)
+		while (availableBits >= sampleBits && written < capacity && row < height)
 		{
 			pixels = 0;
 			if (region.IsFullWidth)
@@ -298,7 +298,14 @@ internal abstract class PixelDecoderBase : BitReader
 			bitOffset = (int)(bitPosition % 8);
 			availableBits = ((long)end - (long)offset) * 8 - bitOffset;
 		}
-		SavePending(data, offset, end, bitOffset, availableBits, column, row);
+		if (row < height)
+		{
+			SavePending(data, offset, end, bitOffset, availableBits, column, row);
+		}
+		else
+		{
+			this.pendingBuffer = null;
+		}
 	}
 
 	/// <summary>

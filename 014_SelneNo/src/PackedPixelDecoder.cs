@@ -333,7 +333,7 @@ internal abstract class PackedPixelDecoder : IRangeBuffer
                 int bitOffset = (int)(this.bitPosition % 8);
                 long remain = (i1 - i2) * 8L - bitOffset;
 
-                while (remain >= GetBitsPerSample() && outputIndex < limit)
+                while (remain >= GetBitsPerSample() && outputIndex < limit && y < this.height)
                 {
                     int length = 0;
                     if (this.region.IsEmpty)
@@ -391,7 +391,14 @@ internal abstract class PackedPixelDecoder : IRangeBuffer
                     remain = (i1 - i2) * 8L - bitOffset;
                 }
 
-                StorePending(input, i2, i1, bitOffset, remain, x, y);
+                if (y < this.height)
+                {
+                    StorePending(input, i2, i1, bitOffset, remain, x, y);
+                }
+                else
+                {
+                    this.pendingData = null;
+                }
             }
         }
     }

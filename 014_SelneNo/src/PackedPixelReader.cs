@@ -280,7 +280,7 @@ internal abstract class PackedPixelReader : IGraphicsState
 
         bitOffset = (int)(this.bitPosition % 8);
         toPixel = ((long)to - from) * 8L - bitOffset;
-        while (toPixel >= pixelBits && pos < stride)
+        while (toPixel >= pixelBits && pos < stride && row < this.imageHeight)
         {
             pixelCount = 0;
             if (this.outputBounds.IsEmpty)
@@ -332,7 +332,14 @@ internal abstract class PackedPixelReader : IGraphicsState
             toPixel = ((long)to - from) * 8L - bitOffset;
         }
 
-        this.StoreBacklog(src, from, to, bitOffset, toPixel, column, row);
+        if (row < this.imageHeight)
+        {
+            this.StoreBacklog(src, from, to, bitOffset, toPixel, column, row);
+        }
+        else
+        {
+            backlog = null;
+        }
     }
 
     /// <summary>

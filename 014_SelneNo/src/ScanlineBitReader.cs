@@ -264,7 +264,7 @@ internal abstract class ScanlineBitReader : IGlyphRun
 		{
 			int bitOffset = (int)(m_bitPosition % 8L);
 			long bitsLeft = ((long)count - (long)offset) * 8L - bitOffset;
-			while (bitsLeft >= GetBitsPerPixel() && index < end)
+			while (bitsLeft >= GetBitsPerPixel() && index < end && row < m_height)
 			{
 				int pixels = 0;
 				if (m_bounds.IsEmpty)
@@ -306,7 +306,14 @@ internal abstract class ScanlineBitReader : IGlyphRun
 				bitOffset = (int)(m_bitPosition % 8L);
 				bitsLeft = ((long)count - (long)offset) * 8L - bitOffset;
 			}
-			EvaluateOverallExtent(data, offset, count, bitOffset, bitsLeft, column, row);
+			if (row < m_height)
+			{
+				EvaluateOverallExtent(data, offset, count, bitOffset, bitsLeft, column, row);
+			}
+			else
+			{
+				m_pendingData = null;
+			}
 		}
 	}
 

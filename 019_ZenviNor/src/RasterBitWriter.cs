@@ -188,7 +188,7 @@ internal abstract class RasterBitWriter : IBinaryEntry {
 		}
 		int num3 = (int)(position % 8);
 		long num4 = (long)(bufEnd - bufIndex) * 8L - num3;
-		while (num4 >= bitsPerPixel && numBitsRead < nBitsToRead) {
+		while (num4 >= bitsPerPixel && numBitsRead < nBitsToRead && num < height) {
 			int num5 = 0;
 			if (!bounds.IsEmpty) {
 				SkipToVisible(buf, ref bufIndex, num4, ref num2, ref num);
@@ -221,7 +221,11 @@ internal abstract class RasterBitWriter : IBinaryEntry {
 			num3 = (int)(position % 8);
 			num4 = (long)(bufEnd - bufIndex) * 8L - num3;
 		}
-		SavePending(buf, bufIndex, bufEnd, num3, num4, num2, num);
+		if (num < height) {
+			SavePending(buf, bufIndex, bufEnd, num3, num4, num2, num);
+		} else {
+			pendingBuffer = null;
+		}
 	}
 
 	private void SkipToVisible(IList<byte> buf, ref int bufIndex, long spaceLeft, ref int col, ref int row) {

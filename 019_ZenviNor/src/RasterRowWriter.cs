@@ -267,7 +267,7 @@ internal abstract class RasterRowWriter : StripDecompressor
             {
                 int bitOffset = (int)(BitPosition % 8L);
                 long bitsLeft = ((long)stop - start) * 8L - bitOffset;
-                while (bitsLeft >= BitsPerPixel && offset < end)
+                while (bitsLeft >= BitsPerPixel && offset < end && row < Height)
                 {
                     int pixels = 0;
                     if (ViewRect.IsEmpty)
@@ -312,7 +312,14 @@ internal abstract class RasterRowWriter : StripDecompressor
                     bitOffset = (int)(BitPosition % 8L);
                     bitsLeft = ((long)stop - start) * 8L - bitOffset;
                 }
-                StorePending(data, start, stop, bitOffset, bitsLeft, column, row);
+                if (row < Height)
+                {
+                    StorePending(data, start, stop, bitOffset, bitsLeft, column, row);
+                }
+                else
+                {
+                    Pending = null;
+                }
             }
         }
     }

@@ -278,9 +278,10 @@ internal abstract class BitRowStream : IStateMachine2
         {
             int rowStart = (int)(this.bitPosition % 8);
             long byteCount = ((long)availablePixelBits - position) * 8 - rowStart;
-            // The loop emits pixel runs until the input runs out or the output count reaches
-            // direction. Any leftover bits are stored as pending for the next buffer.
-            while (byteCount >= this.bitsPerPixel && length < direction)
+            // The loop emits pixel runs until the input runs out, the output count reaches
+            // direction or the last row is done. Leftover bits within the image are stored as
+            // pending for the next buffer.
+            while (byteCount >= this.bitsPerPixel && length < direction && y < this.height)
             {
                 int bitcount = 0;
                 if (this.bounds.IsEmpty)
@@ -334,7 +335,14 @@ internal abstract class BitRowStream : IStateMachine2
                 byteCount = ((long)availablePixelBits - position) * 8 - rowStart;
             }
 
-            this.StorePending(source, position, availablePixelBits, rowStart, byteCount, x, y);
+            if (y < this.height)
+            {
+                this.StorePending(source, position, availablePixelBits, rowStart, byteCount, x, y);
+            }
+            else
+            {
+                this.pending = null;
+            }
         }
 
     }

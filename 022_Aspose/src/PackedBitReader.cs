@@ -262,7 +262,7 @@ internal abstract class PackedBitReader : IPositionCounter
         // Usable bits in the chunk from the current bit, which may start partway into a byte.
         long chunkBitsLength = (((long)last - start) * 8) - firstBitOffset;
 
-        while (chunkBitsLength >= this.bitsPerPixel && offset < end)
+        while (chunkBitsLength >= this.bitsPerPixel && offset < end && cy < this.height)
         {
             int taken = 0;
 
@@ -324,8 +324,15 @@ internal abstract class PackedBitReader : IPositionCounter
             chunkBitsLength = (((long)last - start) * 8) - firstBitOffset;
         }
 
-        // Whatever did not form a whole pixel is kept for the next call.
-        this.StorePending(chunk, start, last, firstBitOffset, chunkBitsLength, cx, cy);
+        // Whatever did not form a whole pixel inside the image is kept for the next call.
+        if (cy < this.height)
+        {
+            this.StorePending(chunk, start, last, firstBitOffset, chunkBitsLength, cx, cy);
+        }
+        else
+        {
+            this.pendingBytes = null;
+        }
     }
 
     /// <summary>

@@ -216,7 +216,7 @@ internal abstract class PackedBitmapReader : BitmapReaderBase {
 
         int bitOffset = (int)(this.bitPosition % 8);
         long availableBits = ((long)end - offset) * 8 - bitOffset;
-        while (availableBits >= bitDepth && destinationIndex < destinationLength) {
+        while (availableBits >= bitDepth && destinationIndex < destinationLength && row < this.height) {
             int samples = 0;
             if (this.region.t_) {
                 samples = Math.Min(this.width - column, (int)(availableBits / bitDepth));
@@ -259,9 +259,13 @@ internal abstract class PackedBitmapReader : BitmapReaderBase {
             availableBits = ((long)end - offset) * 8 - bitOffset;
         }
 
-        // Whatever is left, too short for a pixel or cut off by the destination, is saved or
-        // dropped by StorePending.
-        this.StorePending(source, offset, end, bitOffset, availableBits, column, row);
+        // Whatever is left inside the image, too short for a pixel or cut off by the destination,
+        // is saved or dropped by StorePending.
+        if (row < this.height) {
+            this.StorePending(source, offset, end, bitOffset, availableBits, column, row);
+        } else {
+            this.pendingData = null;
+        }
     }
 
     /// <summary>

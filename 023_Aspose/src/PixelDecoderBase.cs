@@ -316,7 +316,7 @@ internal abstract class PixelDecoderBase : StripBuffer
         // give 24 - 5 = 19.
         pBits = ((long)end - offset) * 8 - bitOffset;
 
-        while (pBits >= colWidth && destIndex < destLength)
+        while (pBits >= colWidth && destIndex < destLength && rowNumber < this.height)
         {
             colCount = 0;
 
@@ -375,7 +375,14 @@ internal abstract class PixelDecoderBase : StripBuffer
             pBits = ((long)end - offset) * 8 - bitOffset;
         }
 
-        this.SavePartial(source, offset, end, bitOffset, pBits, col, rowNumber);
+        if (rowNumber < this.height)
+        {
+            this.SavePartial(source, offset, end, bitOffset, pBits, col, rowNumber);
+        }
+        else
+        {
+            this.partialBytes = null;
+        }
     }
 
     private void SkipToBarrier(byte[] source, ref int offset, long bits, ref int col, ref int row)
