@@ -19,12 +19,17 @@ sealed class BitStreamReader4
         this.baseStream = stream;
     }
     /// <summary>
-    /// The result of Stream.Read is ignored, so a short read leaves trailing zeros in the array.
+    /// Reads until the array is full or the stream ends; past the end the tail stays zero.
     /// </summary>
     public byte[] ReadBytes(int count)
     {
         byte[] arr = new byte[count];
-        this.GetBaseStream().Read(arr, 0, count);
+        int offset = 0;
+        int read;
+        while (offset < count && (read = this.GetBaseStream().Read(arr, offset, count - offset)) > 0)
+        {
+            offset += read;
+        }
         return arr;
     }
     public int ReadByteAsInt()
