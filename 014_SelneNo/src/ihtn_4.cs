@@ -255,8 +255,14 @@ internal sealed class BitStreamReader
         int count = bitCount;
 
         // Check if we can skip straight to bits in the file
-        int bytedistance = Math.Min(count, (buffer.GetBuffer().Length - buffer.GetByteIndex()) * 8 - buffer.GetBitIndex());
+        int bytedistance = Math.Min(count, (buffer.GetBuffer().Length - Math.Max(buffer.GetByteIndex(), 0)) * 8 - buffer.GetBitIndex());
         int skipdistance = Math.Min(count, bytedistance);
+        while (skipdistance > 32)
+        {
+            ReadBits(32);
+            skipdistance -= 32;
+            count -= 32;
+        }
 
         ReadBits(skipdistance);
 
