@@ -286,7 +286,7 @@ internal sealed class BitStreamReader
         // refill.
         if (BaseStream.CanRead && BaseStream.Position < BaseStream.Length)
         {
-            BaseStream.Read(buffer.GetBuffer(), 0, buffer.GetBuffer().Length);
+            FillBuffer();
         }
         else
         {
