@@ -59,7 +59,7 @@ internal sealed class BitWriter5 : System.Collections.IEnumerable, System.Collec
             return new byte[0];
         }
 
-        return buffer.ToBytes(0L);
+        return GetWrittenBits().ToBytes(0L);
     }
     public void BeginScope()
     {
