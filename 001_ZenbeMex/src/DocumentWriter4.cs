@@ -736,9 +736,6 @@ internal sealed class DocumentWriter4 : WriterVisitor
 			table.AutoFit(AutoFitBehavior.FixedColumnWidths);
 		}
 
-		savedTableAlignment = null;
-		savedTableCellSpacing = null;
-		savedLeftIndent = null;
 		// The cursor is popped before the spacer paragraph is written, so the spacer follows the
 		// table in its parent.
 		_node = contextStack.Pop();
@@ -751,8 +748,6 @@ internal sealed class DocumentWriter4 : WriterVisitor
 			BeginParagraph(0, 0, 0, currentTableMarginWidth - 1);
 			AddText("", TextStyle.Empty);
 			EndParagraph();
-
-			currentTableMarginWidth = 0;
 		}
 
 		TableState state = tableStateStack.Pop();
