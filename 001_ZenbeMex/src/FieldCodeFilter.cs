@@ -12,11 +12,6 @@ internal class FieldCodeFilter : FieldFilterBase
     private int fieldDepth;
 
     /// <summary>
-    /// Indicates whether the FieldSeparator has been processed already.
-    /// </summary>
-    private bool separatorSeen;
-
-    /// <summary>
     /// For each open field, whether its FieldSeparator has been processed already.
     /// </summary>
     private readonly Stack<bool> separatorStates = new Stack<bool>();
@@ -52,22 +47,17 @@ internal class FieldCodeFilter : FieldFilterBase
                 break;
             case NodeType.FieldSeparator:
                 fieldDepth -= 1;
-                separatorSeen = true;
                 if (separatorStates.Count > 0)
                     separatorStates.Pop();
                 separatorStates.Push(true);
                 break;
             case NodeType.FieldEnd:
                 // A field with no separator closes at its end. After a separator the depth has
-                // already dropped, so only the flag is cleared.
-                separatorSeen = separatorStates.Count > 0 && separatorStates.Pop();
+                // already dropped.
+                bool separatorSeen = separatorStates.Count > 0 && separatorStates.Pop();
                 if (!separatorSeen)
                 {
                     fieldDepth -= 1;
-                }
-                else
-                {
-                    separatorSeen = false;
                 }
                 break;
         }
