@@ -118,28 +118,21 @@ internal static class FieldWriter4
             CheckChildAttributes(context, reader);
         }
 
-        string result = code.ToString();
         // Every 'H' outside quoted text becomes 'h'. For example, "HH:mm" becomes "hh:mm".
         if (useLowerCaseHours)
-            result = LowerHoursOutsideQuotes(result, quotedRanges);
-
-        field.SetValue(result);
-    }
-
-    private static string LowerHoursOutsideQuotes(string code, List<int> quotedRanges)
-    {
-        char[] chars = code.ToCharArray();
-        int range = 0;
-        for (int i = 0; i < chars.Length; i++)
         {
-            while (range < quotedRanges.Count && i >= quotedRanges[range + 1])
-                range += 2;
-            bool quoted = range < quotedRanges.Count && i >= quotedRanges[range];
-            if (!quoted && chars[i] == 'H')
-                chars[i] = 'h';
+            // quotedRanges holds start/end pairs; the text before, between and after them is
+            // lowercased.
+            int start = 0;
+            for (int i = 0; i < quotedRanges.Count; i += 2)
+            {
+                code.Replace('H', 'h', start, quotedRanges[i] - start);
+                start = quotedRanges[i + 1];
+            }
+            code.Replace('H', 'h', start, code.Length - start);
         }
 
-        return new string(chars);
+        field.SetValue(code.ToString());
     }
 
     /// <summary>
