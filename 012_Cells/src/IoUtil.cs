@@ -134,7 +134,7 @@ internal sealed class IoUtil
     /// </summary>
     public static void AlignStream(Stream a, int b)
     {
-        long num = (a.Position + b - 1) / b * b;
+        long num = ValueHelpers.RoundUpToMultiple(a.Position, b);
         if (a.Length < num)
         {
             a.SetLength(num);
