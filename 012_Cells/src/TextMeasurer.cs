@@ -251,8 +251,6 @@ internal struct TextMeasurer
 		}
 
 		string text = run.GetText();
-		int lastDigit = -1;
-		int lastSpace = -1;
 		int lineCount = 0;
 		float lineWidth = 0f;
 		float totalHeight = 0f;
@@ -291,8 +289,8 @@ internal struct TextMeasurer
 				lineCount = 0;
 			}
 			previousLineHeight = lineHeight;
-			lastSpace = -1;
-			lastDigit = -1;
+			int lastSpace = -1;
+			int lastDigit = -1;
 
 			CodePointInfo[] chars = CharDecoder.GetInstance().Decode(segment);
 			for (int i = 0; i < chars.Length; i++)
