@@ -285,18 +285,6 @@ internal sealed class TileBuilder
     }
 
     /// <summary>
-    /// Gets the palette stored in the given image.
-    /// </summary>
-    /// <param name="image">The image.</param>
-    /// <returns>Stored palette, or null.</returns>
-    internal static ColorProfile2 ReadStoredResult(RasterImageBase image)
-    {
-        // Images that are not PixelBuffer3 have no stored palette and yield null.
-        PixelBuffer3 buffer = image as PixelBuffer3;
-        return buffer != null ? buffer.GetDefaultDepth() : null;
-    }
-
-    /// <summary>
     /// Stores the palette in the given image.
     /// </summary>
     /// <param name="image">The image.</param>
