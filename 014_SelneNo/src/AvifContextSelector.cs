@@ -882,7 +882,7 @@ internal class AvifContextSelector {
         }
         aboveFlag = (aboveWidth >= maxWidth) ? 1 : 0;
         leftFlag = (leftHeight >= maxHeight) ? 1 : 0;
-        int context = checked(aboveFlag + leftFlag);
+        int context;
         if (block.stride > 0u && block.width > 0u) {
             context = checked(aboveFlag + leftFlag);
         } else if (block.stride > 0u) {
