@@ -105,7 +105,7 @@ internal sealed class ByteBufferView : jcm
     public int FillBytes(int dstIndex, int count, byte @default)
     {
         for (int index = 0; index < count; ++index)
-            source.WriteByte(ToAbsoluteIndex(dstIndex + index), @default);
+            this.WriteByte(dstIndex + index, @default);
         return count;
     }
 
