@@ -36,15 +36,15 @@ internal sealed class PngPixelWriter : IBoundsAware, System.IDisposable {
     public void SetBounds(ZenviNor.Rectangle area) {
         int[] pixels = new int[area.Width * area.Height];
         int pixelIndex = 0;
+        BitmapColorMode mode = this.style.GetPen();
         // The starting offset is in bytes, area.Y times the full width times bytes per pixel.
-        int bytesPerPixel = this.style.GetPen() == BitmapColorMode.Rgb24 ? 3 : 4;
+        int bytesPerPixel = mode == BitmapColorMode.Rgb24 ? 3 : 4;
         int offset = area.Y * (int)this.bounds.GetWidth() * bytesPerPixel;
         int leftSkip = area.X * bytesPerPixel;
         // The pixels skipped left and right of the area add up to the full width, so each row
         // consumes the full source width.
         int rightSkip = ((int)this.bounds.GetWidth() - area.Width - area.X) * bytesPerPixel;
         byte[] data = ((PayloadHolder7)this.style.GetFont()).GetBlob();
-        BitmapColorMode mode = this.style.GetPen();
         if (mode == BitmapColorMode.Rgb24) {
             for (int row = 0; row < area.Height; row++) {
                 offset += leftSkip;
