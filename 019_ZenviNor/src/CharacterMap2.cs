@@ -40,8 +40,8 @@ internal sealed class CharacterMap2 : CharMapFontBase
             this.segments[segmentIndex].idRangeOffset = reader.ReadBigEndianUInt16();
             // idRangeOffset counts from the start of its own word, two bytes back.
             this.segments[segmentIndex].glyphIndexOffset = reader.GetBaseStream().Position - 2;
-            long start = reader.GetBaseStream().Position - 2 + this.segments[segmentIndex].idRangeOffset;
-            long end = reader.GetBaseStream().Position - 2 + this.segments[segmentIndex].idRangeOffset + this.segments[segmentIndex].entryCount * 2;
+            long start = this.segments[segmentIndex].glyphIndexOffset + this.segments[segmentIndex].idRangeOffset;
+            long end = start + this.segments[segmentIndex].entryCount * 2;
             if (start < this.glyphArrayStart)
             {
                 this.glyphArrayStart = start;

@@ -96,8 +96,8 @@ internal sealed class RangeCharMap : CharacterMap
             this.ranges[rangeIndex].idRangeOffset = reader.ReadUInt16Raw();
             // idRangeOffset counts from the start of its own word, two bytes back.
             this.ranges[rangeIndex].idRangeAddress = reader.GetPosition() - 2;
-            long start = reader.GetPosition() - 2 + ranges[rangeIndex].idRangeOffset;
-            long end = reader.GetPosition() - 2 + ranges[rangeIndex].idRangeOffset + ranges[rangeIndex].codeCount * 2;
+            long start = ranges[rangeIndex].idRangeAddress + ranges[rangeIndex].idRangeOffset;
+            long end = start + ranges[rangeIndex].codeCount * 2;
             if (start < this.glyphIdsOffset)
                 this.glyphIdsOffset = start;
             if (end > maxAddress)
