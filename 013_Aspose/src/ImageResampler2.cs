@@ -211,9 +211,10 @@ internal static class ImageResampler2
 
         for (int i = -xRadius; i <= xRadius; i++)
         {
+          int oldX = oldXCenter + i;
+          double valueX = LanczosKernel((oldX + 0.5 - sourceX) / xSupport);
           for (int j = -yRadius; j <= yRadius; j++)
           {
-            int oldX = oldXCenter + i;
             int oldY = oldYCenter + j;
 
             // Taps outside the source are skipped, so edge pixels use fewer weights; dividing by
@@ -223,8 +224,7 @@ internal static class ImageResampler2
               continue;
             }
 
-            double value = LanczosKernel((oldX + 0.5 - sourceX) / xSupport)
-              * LanczosKernel((oldY + 0.5 - sourceY) / ySupport);
+            double value = valueX * LanczosKernel((oldY + 0.5 - sourceY) / ySupport);
 
             sumWeights[y, x] += value;
 

@@ -167,17 +167,17 @@ internal static class ImageResampler
                 int centerY = (int)sourceY;
                 for (int offsetX = -radiusX; offsetX <= radiusX; offsetX++)
                 {
+                    int sampleX = centerX + offsetX;
+                    double weightX = LanczosWeight((sampleX + 0.5 - sourceX) / supportX);
                     for (int offsetY = -radiusY; offsetY <= radiusY; offsetY++)
                     {
-                        int sampleX = centerX + offsetX;
                         int sampleY = centerY + offsetY;
                         // Taps outside the source are skipped and their weight is left out of
                         // weightSums. Edge pixels are therefore normalized over fewer taps instead
                         // of clamping coordinates.
                         if (sampleX >= 0 && sampleX < sourceWidth && sampleY >= 0 && sampleY < sourceHeight)
                         {
-                            double weight = LanczosWeight((sampleX + 0.5 - sourceX) / supportX)
-                                * LanczosWeight((sampleY + 0.5 - sourceY) / supportY);
+                            double weight = weightX * LanczosWeight((sampleY + 0.5 - sourceY) / supportY);
                             weightSums[y, x] += weight;
                             int argb = pixels[sampleX + sampleY * sourceWidth].ToArgb();
                             // Unpacks the A, R, G, B bytes from the 32-bit ARGB value.

@@ -188,14 +188,14 @@ internal static class ImageResampler3
                 int centerY = (int)sourceY;
                 for (int k = -radiusX; k <= radiusX; k++)
                 {
+                    int x = centerX + k;
+                    double weightX = LanczosWeight((x + 0.5 - sourceX) / supportX);
                     for (int l = -radiusY; l <= radiusY; l++)
                     {
-                        int x = centerX + k;
                         int y = centerY + l;
                         if (x >= 0 && x < oldWidth && y >= 0 && y < oldHeight)
                         {
-                            double weight = LanczosWeight((x + 0.5 - sourceX) / supportX)
-                                * LanczosWeight((y + 0.5 - sourceY) / supportY);
+                            double weight = weightX * LanczosWeight((y + 0.5 - sourceY) / supportY);
                             weightSum[j, i] += weight;
                             int argb = pixels[x + y * oldWidth].ToArgb();
                             byte alpha = (byte)((uint)argb >> 24);

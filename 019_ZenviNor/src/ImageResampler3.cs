@@ -225,16 +225,16 @@ internal static class ImageResampler3
                 var centerY = ((int)sourceY);
                 for (var offsetX = -radiusX; offsetX <= radiusX; offsetX++)
                 {
+                    var sampleX = centerX + offsetX;
+                    double weightX = LanczosWeight((sampleX + 0.5 - sourceX) / supportX);
                     for (var offsetY = -radiusY; offsetY <= radiusY; offsetY++)
                     {
-                        var sampleX = centerX + offsetX;
                         var sampleY = centerY + offsetY;
                         // Samples outside the source are skipped, so edge pixels are normalised
                         // over fewer weights.
                         if (sampleX >= 0 && sampleX < sourceWidth && sampleY >= 0 && sampleY < sourceHeight)
                         {
-                            double weight = LanczosWeight((sampleX + 0.5 - sourceX) / supportX)
-                                * LanczosWeight((sampleY + 0.5 - sourceY) / supportY);
+                            double weight = weightX * LanczosWeight((sampleY + 0.5 - sourceY) / supportY);
                             weightSums[y, x] += weight;
                             // Channels are split from the packed ARGB value, alpha in the top
                             // byte.

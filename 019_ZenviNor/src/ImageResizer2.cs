@@ -133,15 +133,16 @@ internal static class ImageResizer2
                 int sourceX = (int) mappedX, sourceY = (int) mappedY;
                 for (int dx = -radiusX; dx <= radiusX; dx++)
                 {
+                    int px = sourceX + dx;
+                    double weightX = LanczosWeight((px + .5 - mappedX) / supportX);
                     for (int dy = -radiusY; dy <= radiusY; dy++)
                     {
-                        int px = sourceX + dx, py = sourceY + dy;
+                        int py = sourceY + dy;
                         // Samples outside the image are skipped, and the weight sum only counts
                         // the samples used, so edge pixels are normalised by it.
                         if (px >= 0 && px < width && py >= 0 && py < height)
                         {
-                            double weight = LanczosWeight((px + .5 - mappedX) / supportX)
-                                * LanczosWeight((py + .5 - mappedY) / supportY);
+                            double weight = weightX * LanczosWeight((py + .5 - mappedY) / supportY);
                             weightSum[y, x] += weight;
                             // Shifts and casts split ARGB into its bytes; the cast keeps only the
                             // low byte.

@@ -164,14 +164,14 @@ internal static class ColorResampler
 
                 for (int dx = -radiusX; dx <= radiusX; dx++)
                 {
+                    int sourceX = centerX + dx;
+                    double weightX = LanczosWeight((sourceX + 0.5 - mappedX) / supportX);
                     for (int dy = -radiusY; dy <= radiusY; dy++)
                     {
-                        int sourceX = centerX + dx;
                         int sourceY = centerY + dy;
                         if (sourceX >= 0 && sourceX < width && sourceY >= 0 && sourceY < height)
                         {
-                            double weight = LanczosWeight((sourceX + 0.5 - mappedX) / supportX)
-                                * LanczosWeight((sourceY + 0.5 - mappedY) / supportY);
+                            double weight = weightX * LanczosWeight((sourceY + 0.5 - mappedY) / supportY);
                             weights[y, x] += weight;
 
                             uint argb = (uint)colors[sourceX + sourceY * width].ToArgb();
