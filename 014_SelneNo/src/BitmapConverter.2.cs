@@ -99,7 +99,11 @@ internal static partial class BitmapConverter
 
     private static void WritePixels(Bitmap bitmap, ImageLockMode lockMode, byte[] pixels)
     {
-        WithLockedBits(bitmap, lockMode, data => WritePixels(data, pixels));
+        WithLockedBits(bitmap, lockMode, data =>
+        {
+            WritePixels(data, pixels);
+            return true;
+        });
     }
 
     private static void WritePixels(BitmapData data, byte[] pixels)
