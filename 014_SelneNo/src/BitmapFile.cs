@@ -558,7 +558,7 @@ internal sealed class BitmapFile
         else
         {
             // Otherwise the 2 bytes are un-read so that the 14-byte file header is read whole.
-            stream.Position -= 2;
+            stream.Position -= b;
         }
         tmp = new byte[14];
         b = stream.Read(tmp);
@@ -880,7 +880,7 @@ internal sealed class BitmapFile
     {
         // Abs makes a negative height count the same as a positive one. For example, a stride of
         // 32 and a height of -10 gives 320 bytes.
-        uint bitmap_size = (uint)(Math.Abs(this.GetRowStride() * this.GetHeight()));
+        uint bitmap_size = (uint)(CalculateWidthBytesLong(this.infoHeader) * Math.Abs((long)this.GetHeight()));
         // The file size is the pixel data plus everything before it. For example, 320 + 54 = 374.
         this.fileHeader.BitmapFileSize = bitmap_size + this.GetBitsOffset();
         this.infoHeader.BitmapImageSize = bitmap_size;
