@@ -110,7 +110,7 @@ internal static partial class BitmapHelper
                     {
                         // Only a rectangle that reaches both the bottom row and the right edge
                         // contains that final pixel.
-                        if ((iMax == source.Height) && (rectangle.Right == source.Width))
+                        if ((sourceRect.Bottom == source.Height) && (sourceRect.Right == source.Width))
                         {
                             handleLastPixel = true;
                             iMax--;
@@ -455,7 +455,7 @@ internal static partial class BitmapHelper
                                     int b = argb & 0xFF;
                                     // The weights sum to 1, and multiplying by 257 stretches
                                     // 0..255 onto 0..65535 (255 * 257 = 65535).
-                                    short gray = (short)(((r * 0.299) + (g * 0.587) + (b * 0.114)) * 257.0 + 0.5);
+                                    short gray = (short)(ushort)(((r * 0.299) + (g * 0.587) + (b * 0.114)) * 257.0 + 0.5);
                                     *((short*)(scan0 + x * 2 + offset)) = gray;
                                 }
                             }
@@ -588,7 +588,7 @@ internal static partial class BitmapHelper
                     bool handleLastPixel = false;
                     if (strideAligned)
                     {
-                        if ((imax == source.Height) && (rectangle.Right == source.Width))
+                        if ((sourceRect.Bottom == source.Height) && (sourceRect.Right == source.Width))
                         {
                             handleLastPixel = true;
                             imax--;
@@ -940,7 +940,7 @@ internal static partial class BitmapHelper
                     bool handleLastPixel = false;
                     if (strideAligned)
                     {
-                        if ((imax == source.Height) && (rectangle.Right == source.Width))
+                        if ((sourceRect.Bottom == source.Height) && (sourceRect.Right == source.Width))
                         {
                             handleLastPixel = true;
                             imax--;
@@ -1201,7 +1201,7 @@ internal static partial class BitmapHelper
                                     int r = (argb >> 16) & 0xFF;
                                     int g = (argb >> 8) & 0xFF;
                                     int b = argb & 0xFF;
-                                    short gray = (short)(((r * 0.299) + (g * 0.587) + (b * 0.114)) * 257.0 + 0.5);
+                                    short gray = (short)(ushort)(((r * 0.299) + (g * 0.587) + (b * 0.114)) * 257.0 + 0.5);
                                     *((short*)(scan0 + x * 2 + offset)) = gray;
                                 }
                             }
@@ -1366,6 +1366,7 @@ internal static partial class BitmapHelper
                 }
 
                 palette = new SelneNo.ColorPalette(index);
+                result.Palette = source.Palette;
             }
             // This overload writes the resampled colours into result.
             ReadPixels(result, indexTable, new SelneNo.Rectangle(0, 0, width, height), palette);
