@@ -33,7 +33,8 @@ internal sealed class BitmapInfoHeader2 {
                 this.BitCount = reader.ReadUInt16();
                 break;
             case 0x28:
-            // Unknown sizes are read as 40 bytes. Any extra header bytes are not consumed.
+            // Unknown sizes are read as 40 bytes. Any extra header bytes are skipped, except with
+            // bitfields, whose masks open them and are then read as the palette.
             default:
                 this.Width = reader.ReadInt32();
                 this.Height = reader.ReadInt32();
@@ -45,6 +46,12 @@ internal sealed class BitmapInfoHeader2 {
                 this.YPelsPerMeter = reader.ReadInt32();
                 this.ColorsUsed = reader.ReadUInt32();
                 this.ColorsImportant = reader.ReadUInt32();
+                if(this.HeaderSize > 0x28) {
+                    if(this.Compression != 3) {
+                        reader.ReadBytes(this.HeaderSize - 0x28);
+                    }
+                    this.HeaderSize = 0x28;
+                }
                 break;
         }
     }
@@ -64,12 +71,12 @@ internal sealed class BitmapInfoHeader2 {
     }
 
     /// <summary>
-    /// Size in bytes: 32-bit bitfields need 3 masks (12 bytes), and 24-bit images have no palette.
-    /// Otherwise it is ColorsUsed entries, or 2^BitCount entries, at 4 bytes each. For example, 8
-    /// bits gives 1024 bytes.
+    /// Size in bytes: 16- and 32-bit bitfields need 3 masks (12 bytes), and 24-bit images have no
+    /// palette. Otherwise it is ColorsUsed entries, or 2^BitCount entries, at 4 bytes each. For
+    /// example, 8 bits gives 1024 bytes.
     /// </summary>
     internal int CalculatePaletteSize() {
-        if(this.BitCount == 32) {
+        if(this.BitCount == 32 || this.BitCount == 16) {
             if(this.Compression == 3) {
                 return (12);
             }

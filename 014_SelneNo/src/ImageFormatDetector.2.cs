@@ -1009,9 +1009,9 @@ internal static class ImageFormatDetector
         fileHeader.ReadHeader(reader);
         var infoHeader = new BitmapInfoHeader2();
         infoHeader.ReadFrom(reader);
-        // Steps back over the 40-byte info header just read, so the copied DIB begins with its
-        // info header. The 14-byte file header is the only part dropped.
-        input.Seek(-40, SeekOrigin.Current);
+        // Goes back to the info header just read, whatever its size, so the copied DIB begins
+        // with it. The 14-byte file header is the only part dropped.
+        input.Seek(14, SeekOrigin.Begin);
         var dib = new byte[data.Length - 14];
         input.Read(dib, 0, dib.Length);
         // The StretchDIB record size is counted in 16-bit words. Its fixed part is 26 bytes: size
