@@ -515,7 +515,7 @@ internal static class BitmapPixelCopier
                         // can use byte stores.
                         bool mode = false;
                         //Possible crash on new Bitmap(bitmap.Width, bitmap.Height, PixelFormat.Format24bppRgb);
-                        if (hasFix && bottom == bitmap.Height && rectangle.Right == bitmap.Width)
+                        if (hasFix && lockRectangle.Bottom == bitmap.Height && lockRectangle.Right == bitmap.Width)
                         {
                             // The main loop then stops one row early.
                             mode = true;
@@ -668,10 +668,10 @@ internal static class BitmapPixelCopier
                             {
                                 int color = argbColors[bitmapIndex++];
 
-                                // alpha keeps the sign of the arithmetic shift, but (long)alpha *
-                                // 257 << 48 keeps only the low 16 bits of the result. For alpha
+                                // alpha is masked to 8 bits after the arithmetic shift, so
+                                // (long)alpha * 257 << 48 fills only the top 16 bits. For alpha
                                 // 255 that leaves 0xFFFF in the top word.
-                                int alpha = color >> 24;
+                                int alpha = color >> 24 & 0xff;
                                 int red = color >> 16 & 0xff;
                                 int green = color >> 8 & 0xff;
                                 int blue = color >> 0 & 0xff;
@@ -973,7 +973,7 @@ internal static class BitmapPixelCopier
                         int bottom = rectangle.Bottom;
                         bool mode = false;
                         //Possible crash on new Bitmap(bitmap.Width, bitmap.Height, PixelFormat.Format24bppRgb);
-                        if (hasFix && bottom == bitmap.Height && rectangle.Right == bitmap.Width)
+                        if (hasFix && lockRectangle.Bottom == bitmap.Height && lockRectangle.Right == bitmap.Width)
                         {
                             mode = true;
                             bottom--;
@@ -1319,7 +1319,7 @@ internal static class BitmapPixelCopier
                     int bottom = rectangle.Bottom;
                     bool mode = false;
                     //Possible crash on new Bitmap(bitmap.Width, bitmap.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-                    if (hasFix && bottom == bitmap.Height && rectangle.Right == bitmap.Width)
+                    if (hasFix && lockRectangle.Bottom == bitmap.Height && lockRectangle.Right == bitmap.Width)
                     {
                         mode = true;
                         bottom--;
@@ -1769,7 +1769,7 @@ internal static class BitmapPixelCopier
                     int bottom = rectangle.Bottom;
                     bool mode = false;
                     //Possible crash on new Bitmap(bitmap.Width, bitmap.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-                    if (hasFix && bottom == bitmap.Height && rectangle.Right == bitmap.Width)
+                    if (hasFix && lockRectangle.Bottom == bitmap.Height && lockRectangle.Right == bitmap.Width)
                     {
                         mode = true;
                         bottom--;
@@ -2018,6 +2018,7 @@ internal static class BitmapPixelCopier
                     pallete[i] = bitmapEntries[i].ToArgb();
 
                 bitmapPallete = new BL.ColorPalette(pallete);
+                resized.Palette = bitmap.Palette;
             }
 
             WriteColorPixels(resized, samples, new BL.Rectangle(0, 0, width, height), bitmapPallete);
