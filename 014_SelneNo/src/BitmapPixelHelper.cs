@@ -10,12 +10,12 @@ internal sealed class BitmapPixelHelper
 
 	internal static Color GetPixelAt(Bitmap bitmap, long index)
 	{
-		// Column and row both come from index divided by width, rounded to nearest, not from a
-		// remainder. Width 10, index 37 gives y = 4 and x = 10 - 4 = 6.
-		int x = bitmap.Width - Convert.ToInt32(Math.Round((decimal)index / (decimal)bitmap.Width, 0));
-		int y = Convert.ToInt32(Math.Round((decimal)index / (decimal)bitmap.Width, 0));
+		// Column is the remainder of index divided by width and row is the quotient.
+		// Width 10, index 37 gives y = 3 and x = 7.
+		int x = Convert.ToInt32(index % bitmap.Width);
+		int y = Convert.ToInt32(index / bitmap.Width);
 		// Anything outside this check falls back to gray, not an exception.
-		if (y >= bitmap.Width || x >= bitmap.Height)
+		if (y >= bitmap.Height || x >= bitmap.Width)
 		{
 			return Color.Gray;
 		}
@@ -24,8 +24,8 @@ internal sealed class BitmapPixelHelper
 
 	internal static void SetPixelAt(ref Bitmap bitmap, long index, Color color)
 	{
-		int x = bitmap.Width - Convert.ToInt32(Math.Round((decimal)index / (decimal)bitmap.Width, 0));
-		int y = Convert.ToInt32(Math.Round((decimal)index / (decimal)bitmap.Width, 0));
+		int x = Convert.ToInt32(index % bitmap.Width);
+		int y = Convert.ToInt32(index / bitmap.Width);
 		if (x < bitmap.Width && y < bitmap.Height)
 		{
 			bitmap.SetPixel(x, y, color);
