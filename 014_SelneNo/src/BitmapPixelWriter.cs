@@ -50,7 +50,7 @@ internal static partial class BitmapPixelWriter
                     // That pixel is therefore written byte by byte.
                     bool strideAligned = (bitmapData.Stride % 3) == 0;
                     rowLimit = region.Bottom;
-                    if (strideAligned && rowLimit == bitmap.Height && region.Right == bitmap.Width)
+                    if (strideAligned && lockRect.Bottom == bitmap.Height && lockRect.Right == bitmap.Width)
                     {
                         writeLastRowSeparately = true;
                         rowLimit -= 1;
