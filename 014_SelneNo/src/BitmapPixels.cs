@@ -41,7 +41,7 @@ internal static class BitmapPixels {
                         // The last row is handled on its own only when the rectangle reaches both
                         // the bottom and the right edge. Only then would the 4-byte store run past
                         // the end of the locked buffer.
-                        if (strideAligned && endY == bitmap.Height && rect.Right == bitmap.Width) {
+                        if (strideAligned && lockRect.Bottom == bitmap.Height && lockRect.Right == bitmap.Width) {
                             lastRowSeparate = true;
                             endY--;
                         }
@@ -398,7 +398,7 @@ internal static class BitmapPixels {
                             bool lastLine = bitmapData.Stride % 3 == 0;
                             int tYEnd = rect.Bottom;
                             bool redundantColumn = false;
-                            if (lastLine && tYEnd == bitmap.Height && rect.Right == bitmap.Width) {
+                            if (lastLine && lockRect.Bottom == bitmap.Height && lockRect.Right == bitmap.Width) {
                                 redundantColumn = true;
                                 tYEnd--;
                             }
