@@ -195,23 +195,25 @@ internal sealed class BitmapRasterizer : PageRenderer2
             using Bitmap tmp_image = new Bitmap(drawing!.GetPixelWidth(), drawing.GetPixelHeight());
             using var tmp_graph = Graphics.FromImage(tmp_image);
             RenderPage(drawing, tmp_graph);
+            skipping = false;
+            stopShape = null;
             tmp_graph.ResetTransform();
             tmp_graph.PageUnit = GraphicsUnit.Pixel;
             tmp_graph.PageScale = 1;
             var shapeRenderTransform = brush.GetTransform();
-            Matrix renderTransform = MatrixFactory2.biox(a.RenderTransform);
-            Matrix renderTransformInverted = MatrixFactory2.biox(shapeRenderTransform);
+            using Matrix renderTransform = MatrixFactory2.biox(a.RenderTransform);
+            using Matrix renderTransformInverted = MatrixFactory2.biox(shapeRenderTransform);
             renderTransform.Invert();
             renderTransformInverted.Invert();
             const float unitConvFactor = 3 / 4.0f;
 
             var pathBuilder = new GraphicsPathBuilder();
             a.__nd0648ff5de115ffec6462e08(pathBuilder);
-            GraphicsPath sh = pathBuilder.GetPath();
+            using GraphicsPath sh = pathBuilder.GetPath();
             sh.Transform(renderTransformInverted);
             sh.Transform(new Matrix(unitConvFactor, 0, 0, unitConvFactor, 0, 0));
 
-            TextureBrush br = (TextureBrush)BrushConverter.alxr(a.GetBrush());
+            using TextureBrush br = (TextureBrush)BrushConverter.alxr(a.GetBrush());
             br.MultiplyTransform(renderTransformInverted);
             br.ScaleTransform(unitConvFactor, unitConvFactor);
 
@@ -410,6 +412,8 @@ internal sealed class BitmapRasterizer : PageRenderer2
                 using (Graphics g0 = Graphics.FromImage(bitmap))
                 {
                     RenderPage(shape, g0);
+                    skipping = false;
+                    stopPicture = null;
                     // The canvas is at least as large as both the picture and the page.
                     var width = MathHelper.aodp((double)Math.Max(a.Size.Width, shape.GetWidth()));
                     var height = MathHelper.aodp((double)Math.Max(a.Size.Height, shape.GetHeight()));
