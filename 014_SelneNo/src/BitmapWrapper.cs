@@ -593,8 +593,14 @@ internal sealed partial class BitmapWrapper : IDisposable
 			break;
 		case ImageFormat6.Jpeg:
 		{
-			BitmapWrapper jpegWrapper = new BitmapWrapper(image as Bitmap);
+			// CMYK images are saved from a copy so the caller's image is never replaced or disposed.
+			Boolean isCmyk = image.PixelFormat == Format32bppCmyk;
+			BitmapWrapper jpegWrapper = new BitmapWrapper(isCmyk ? (Bitmap)image.Clone() : image as Bitmap);
 			jpegWrapper.SaveAsJpeg(stream, 80);
+			if (isCmyk)
+			{
+				jpegWrapper.ReleaseBitmap();
+			}
 			// Detaching the caller's image keeps this temporary wrapper from owning it.
 			jpegWrapper.wrappedBitmap = null;
 			break;
@@ -769,13 +775,13 @@ internal sealed partial class BitmapWrapper : IDisposable
 			return bitmap;
 		case AdjustmentMode.Grayscale:
 		{
-			ImageAttributes imageAttributes2 = new ImageAttributes();
+			using ImageAttributes imageAttributes2 = new ImageAttributes();
 			imageAttributes2.SetColorMatrix(CreateGrayscaleMatrix());
 			return RedrawWithAttributes(bitmap, imageAttributes2);
 		}
 		case AdjustmentMode.Monochrome:
 		{
-			ImageAttributes imageAttributes = new ImageAttributes();
+			using ImageAttributes imageAttributes = new ImageAttributes();
 			imageAttributes.SetColorMatrix(CreateGrayscaleMatrix());
 			imageAttributes.SetThreshold(0.5f);
 			return RedrawWithAttributes(bitmap, imageAttributes);
@@ -789,7 +795,7 @@ internal sealed partial class BitmapWrapper : IDisposable
 		{
 			return bitmap;
 		}
-		ImageAttributes imageAttributes = new ImageAttributes();
+		using ImageAttributes imageAttributes = new ImageAttributes();
 		imageAttributes.SetColorMatrix(CreateBrightnessContrastMatrix(newBrightness, newContrast));
 		return RedrawWithAttributes(bitmap, imageAttributes);
 	}
@@ -871,7 +877,7 @@ internal sealed partial class BitmapWrapper : IDisposable
 		BitmapData bitmapData = null;
 		try
 		{
-			BitmapData lockedData = wrappedBitmap.LockBits(new Rectangle(0, 0, wrappedBitmap.Width, wrappedBitmap.Height), ImageLockMode.ReadWrite, wrappedBitmap.PixelFormat);
+			BitmapData lockedData = wrappedBitmap.LockBits(new Rectangle(0, 0, wrappedBitmap.Width, wrappedBitmap.Height), ImageLockMode.ReadWrite, (Image.GetPixelFormatSize(wrappedBitmap.PixelFormat) == 32) ? wrappedBitmap.PixelFormat : PixelFormat.Format32bppArgb);
 			bitmapData = lockedData;
 			if (ToPixelLayout(wrappedBitmap.PixelFormat) == PixelLayout.Rgb)
 			{
