@@ -602,7 +602,7 @@ internal sealed class BlendEffects
 					j++;
 					backdropRow[j] = sourceRow[i] + BlendEffects.ShiftRight(backdropRow[j] * weight + rounding, 24);
 					i += 2;
-					j++;
+					j += 2;
 				}
 			}
 			this.WriteRow(ref result, 0, y, width, backdropRow);
