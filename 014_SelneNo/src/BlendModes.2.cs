@@ -108,7 +108,7 @@ internal sealed class BlendModes
 	}
 
 	/// <summary>
-	/// Blends the source region over the target across the target's bounds. When maskMode is 0 the
+	/// Blends the source region over the target where the two overlap. When maskMode is 0 the
 	/// per-pixel mask is used; modes 14 and up on four-channel data take the non-separable paths.
 	/// </summary>
 	internal static void BlendRegion(ref PixelRegion target, ref PixelRegion source, int opacity, int mode, int maskMode, ref PixelRegion mask)
@@ -130,19 +130,24 @@ internal sealed class BlendModes
 			}
 		}
 		Bounds2 bounds = ToBounds(ref target);
-		int left = bounds.Left;
-		int top = bounds.Top;
-		int width = bounds.Right - bounds.Left;
-		int rows = bounds.Bottom - bounds.Top;
+		Bounds2 sourceBounds = ToBounds(ref source);
+		int left = Math.Max(bounds.Left, sourceBounds.Left);
+		int top = Math.Max(bounds.Top, sourceBounds.Top);
+		int width = Math.Min(bounds.Right, sourceBounds.Right) - left;
+		int rows = Math.Min(bounds.Bottom, sourceBounds.Bottom) - top;
+		if (width <= 0 || rows <= 0)
+		{
+			return;
+		}
 		count = source.Channels;
-		// The offset of the target's top-left corner inside the source, in bytes; for example top
+		// The offset of the overlap's top-left corner inside the source, in bytes; for example top
 		// 2, left 3, width 10, 4 channels gives (2*10+3)*4 = 92.
 		int sourceOffset = ((top - source.OffsetY) * source.Width + (left - source.OffsetX)) * count;
 		sourcePixels = new byte[source.Pixels.Length - sourceOffset];
-		Buffer.BlockCopy(source.Pixels, sourceOffset, sourcePixels, 0, sourcePixels.Length - sourceOffset);
+		Buffer.BlockCopy(source.Pixels, sourceOffset, sourcePixels, 0, sourcePixels.Length);
 		int targetOffset = ((top - target.OffsetY) * target.Width + (left - target.OffsetX)) * count;
-		byte[] targetPixels = new byte[target.Pixels.Length - sourceOffset];
-		Buffer.BlockCopy(target.Pixels, targetOffset, targetPixels, 0, targetPixels.Length - targetOffset);
+		byte[] targetPixels = new byte[target.Pixels.Length - targetOffset];
+		Buffer.BlockCopy(target.Pixels, targetOffset, targetPixels, 0, targetPixels.Length);
 		if (maskMode == 0)
 		{
 			// The mask has a single channel, so its offset isn't multiplied by the channel count.
@@ -154,18 +159,26 @@ internal sealed class BlendModes
 			int maskRow = 0;
 			while (rows-- > 0)
 			{
+				byte[] sourceRowPixels = new byte[width * count];
+				byte[] targetRowPixels = new byte[width * count];
+				byte[] maskRowPixels = new byte[width];
+				Buffer.BlockCopy(sourcePixels, sourceRow, sourceRowPixels, 0, sourceRowPixels.Length);
+				Buffer.BlockCopy(targetPixels, targetRow, targetRowPixels, 0, targetRowPixels.Length);
+				Buffer.BlockCopy(maskPixels, maskRow, maskRowPixels, 0, maskRowPixels.Length);
 				if (count == 4 && mode >= 14)
 				{
-					BlendPixelsMasked(ref targetPixels, ref sourcePixels, width, mode, ref maskPixels, opacity);
+					BlendPixelsMasked(ref targetRowPixels, ref sourceRowPixels, width, mode, ref maskRowPixels, opacity);
 				}
 				else
 				{
-					BlendRowsWithMask(ref targetPixels, ref sourcePixels, count, width, mode, ref maskPixels, opacity);
+					BlendRowsWithMask(ref targetRowPixels, ref sourceRowPixels, count, width, mode, ref maskRowPixels, opacity);
 				}
+				Buffer.BlockCopy(targetRowPixels, 0, targetPixels, targetRow, targetRowPixels.Length);
 				sourceRow += source.Width * count;
 				targetRow += target.Width * count;
 				maskRow += mask.Width;
 			}
+			Buffer.BlockCopy(targetPixels, 0, target.Pixels, targetOffset, targetPixels.Length);
 			return;
 		}
 		int sourceRowOffset = 0;
@@ -183,6 +196,7 @@ internal sealed class BlendModes
 			sourceRowOffset += source.Width * count;
 			targetRowOffset += target.Width * count;
 		}
+		Buffer.BlockCopy(targetPixels, 0, target.Pixels, targetOffset, targetPixels.Length);
 	}
 
 	internal static int BlendColorBurn(int backdrop, int source)
@@ -210,7 +224,7 @@ internal sealed class BlendModes
 		}
 		// Above mid-grey the curve is sqrt(b) for backdrop 64 and up, and a polynomial
 		// approximation for darker values.
-		int curve = ((backdrop >= 64) ? ((int)Math.Sqrt((float)backdrop * 255f)) : Multiply(Multiply((backdrop << 4) - 12, backdrop) + 4, backdrop));
+		int curve = ((backdrop >= 64) ? ((int)Math.Sqrt((float)backdrop * 255f)) : Multiply(Multiply((backdrop << 4) - 3060, backdrop) + 1020, backdrop));
 		return backdrop + Multiply((source << 1) - 255, curve - backdrop);
 	}
 
@@ -241,17 +255,17 @@ internal sealed class BlendModes
 		int luminance = lr * 77 + lg * 151 + lb * 28 + 128 >> 8;
 		int scale;
 		// After the shift one channel can leave 0..255; the scale pulls the channels toward
-		// luminance so the extreme one lands on the limit. It divides by zero if that channel
-		// equals the luminance.
+		// luminance so the extreme one lands on the limit. If that channel stays within 0..255
+		// the scale stays at one.
 		if (delta > 0)
 		{
 			int max = Math.Max(r, Math.Max(g, b));
-			scale = (255 - luminance << 16) / (max - luminance);
+			scale = (max > 255) ? ((255 - luminance << 16) / (max - luminance)) : 65536;
 		}
 		else
 		{
 			int min = Math.Min(r, Math.Min(g, b));
-			scale = (luminance << 16) / (luminance - min);
+			scale = (min < 0) ? ((luminance << 16) / (luminance - min)) : 65536;
 		}
 		r = luminance + ((r - luminance) * scale + 32768 >> 16);
 		g = luminance + ((g - luminance) * scale + 32768 >> 16);
@@ -523,20 +537,21 @@ internal sealed class BlendModes
 	}
 
 	/// <summary>
-	/// Masked row blend. The mask byte is read before the pixel, and index is advanced first, so
-	/// pixel bytes are read one position ahead of the mask index.
+	/// Masked row blend. The mask byte is read before the pixel; the mask index steps by one and
+	/// the pixel index by the channel count.
 	/// </summary>
 	internal static void BlendRowsWithMask(ref byte[] target, ref byte[] source, int channels, int count, int mode, ref byte[] mask, int opacity)
 	{
 		int alphaIndex = channels - 1;
 		int index = 0;
+		int maskIndex = 0;
 		// Normal mode at full opacity copies source pixels wherever the mask isn't zero.
 		if (opacity == byte.MaxValue && mode == 0)
 		{
 			while (count-- > 0)
 			{
-				int maskValue = Multiply(mask[index], opacity);
-				index++;
+				int maskValue = Multiply(mask[maskIndex], opacity);
+				maskIndex++;
 				if (maskValue != 0)
 				{
 					int channel = 0;
@@ -552,8 +567,8 @@ internal sealed class BlendModes
 		}
 		while (count-- > 0)
 		{
-			byte maskByte = mask[index];
-			index++;
+			byte maskByte = mask[maskIndex];
+			maskIndex++;
 			int maskAlpha = Multiply(maskByte, opacity);
 			if (maskAlpha == 0)
 			{
@@ -652,10 +667,11 @@ internal sealed class BlendModes
 	internal static void BlendPixelsMasked(ref byte[] target, ref byte[] source, int count, int mode, ref byte[] mask, int opacity)
 	{
 		int index = 0;
+		int maskIndex = 0;
 		while (count-- > 0)
 		{
-			int maskValue = Convert.ToInt32(mask[index]);
-			index++;
+			int maskValue = Convert.ToInt32(mask[maskIndex]);
+			maskIndex++;
 			int maskAlpha = Multiply(maskValue, opacity);
 			if (maskAlpha != 0)
 			{
@@ -678,11 +694,11 @@ internal sealed class BlendModes
 					int targetGreen = target[1 + index] * targetScale >> 8;
 					int targetBlue = target[2 + index] * targetScale >> 8;
 					sourceRed = (sourceRed - targetRed) * maskScale >> 8;
-					sourceRed = targetRed + sourceRed;
+					sourceRed = Math.Max(0, Math.Min(255, targetRed + sourceRed));
 					sourceGreen = (sourceGreen - targetGreen) * maskScale >> 8;
-					sourceGreen = targetGreen + sourceGreen;
+					sourceGreen = Math.Max(0, Math.Min(255, targetGreen + sourceGreen));
 					sourceBlue = (sourceBlue - targetBlue) * maskScale >> 8;
-					sourceBlue = targetBlue + sourceBlue;
+					sourceBlue = Math.Max(0, Math.Min(255, targetBlue + sourceBlue));
 					switch (mode)
 					{
 					case 14:
@@ -701,11 +717,10 @@ internal sealed class BlendModes
 					blendedRed = Multiply(255 - maskAlpha, target[index]) + Multiply(Multiply(255 - targetAlpha, sourceRed), maskAlpha) + Multiply(combinedAlpha, blendedRed);
 					blendedGreen = Multiply(255 - maskAlpha, target[1 + index]) + Multiply(Multiply(255 - targetAlpha, sourceGreen), maskAlpha) + Multiply(combinedAlpha, blendedGreen);
 					blendedBlue = Multiply(255 - maskAlpha, target[2 + index]) + Multiply(Multiply(255 - targetAlpha, sourceBlue), maskAlpha) + Multiply(combinedAlpha, blendedBlue);
-					// Math.Abs keeps negative sums from making Convert.ToByte throw; a sum above
-					// 255 would still throw.
-					target[index] = Convert.ToByte(Multiply(resultAlpha, Math.Abs(blendedRed)));
-					target[1 + index] = Convert.ToByte(Multiply(resultAlpha, Math.Abs(blendedGreen)));
-					target[2 + index] = Convert.ToByte(Multiply(resultAlpha, Math.Abs(blendedBlue)));
+					// Sums are limited to 0..255, outside which Convert.ToByte throws.
+					target[index] = Convert.ToByte(Multiply(resultAlpha, Math.Min(255, Math.Max(0, blendedRed))));
+					target[1 + index] = Convert.ToByte(Multiply(resultAlpha, Math.Min(255, Math.Max(0, blendedGreen))));
+					target[2 + index] = Convert.ToByte(Multiply(resultAlpha, Math.Min(255, Math.Max(0, blendedBlue))));
 				}
 			}
 			index += 4;
