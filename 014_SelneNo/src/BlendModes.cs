@@ -41,32 +41,49 @@ internal sealed class BlendModes {
             }
         }
         BlendModes.Bounds2 bounds = GetBounds(ref target);
-        int left = bounds.Left;
-        int top = bounds.Top;
-        int width = bounds.Right - bounds.Left;
-        int height = bounds.Bottom - bounds.Top;
+        BlendModes.Bounds2 sourceBounds = GetBounds(ref source);
+        int left = System.Math.Max(bounds.Left, sourceBounds.Left);
+        int top = System.Math.Max(bounds.Top, sourceBounds.Top);
+        int width = System.Math.Min(bounds.Right, sourceBounds.Right) - left;
+        int height = System.Math.Min(bounds.Bottom, sourceBounds.Bottom) - top;
+        if (width <= 0 || height <= 0) {
+            return;
+        }
         int channels = source.Channels;
         // Byte offset of the rectangle's top-left corner inside source: (row * width + column) *
         // channels.
         int sourceOffset = ((top - source.Top) * source.Width + (left - source.Left)) * channels;
         byte[] sourceRow = new byte[source.Data.Length - sourceOffset];
-        System.Buffer.BlockCopy(source.Data, sourceOffset, sourceRow, 0, sourceRow.Length - sourceOffset);
+        System.Buffer.BlockCopy(source.Data, sourceOffset, sourceRow, 0, sourceRow.Length);
         int targetOffset = ((top - target.Top) * target.Width + (left - target.Left)) * channels;
-        byte[] targetRow = new byte[target.Data.Length - sourceOffset];
-        System.Buffer.BlockCopy(target.Data, targetOffset, targetRow, 0, targetRow.Length - targetOffset);
+        byte[] targetRow = new byte[target.Data.Length - targetOffset];
+        System.Buffer.BlockCopy(target.Data, targetOffset, targetRow, 0, targetRow.Length);
         if (flags == 0) {
             // The mask has one byte per pixel, so its offset has no channel factor.
             int maskOffset = (top - mask.Top) * mask.Width + (left - mask.Left);
             byte[] maskRow = new byte[mask.Data.Length - maskOffset];
             System.Buffer.BlockCopy(mask.Data, maskOffset, maskRow, 0, mask.Data.Length - maskOffset);
+            int sourceStart = 0;
+            int targetStart = 0;
+            int maskStart = 0;
             while (height-- > 0) {
+                byte[] sourceLine = new byte[width * channels];
+                byte[] targetLine = new byte[width * channels];
+                byte[] maskLine = new byte[width];
+                System.Buffer.BlockCopy(sourceRow, sourceStart, sourceLine, 0, sourceLine.Length);
+                System.Buffer.BlockCopy(targetRow, targetStart, targetLine, 0, targetLine.Length);
+                System.Buffer.BlockCopy(maskRow, maskStart, maskLine, 0, maskLine.Length);
                 // Modes 14 and up mix red, green and blue together, so they run only on 4-channel
                 // pixels. Every other case is blended channel by channel.
                 if (channels == 4 && mode >= 14) {
-                    BlendMaskedRowNonSeparable(ref targetRow, ref sourceRow, width, mode, ref maskRow, opacity);
+                    BlendMaskedRowNonSeparable(ref targetLine, ref sourceLine, width, mode, ref maskLine, opacity);
                 } else {
-                    BlendMaskedRow(ref targetRow, ref sourceRow, channels, width, mode, ref maskRow, opacity);
+                    BlendMaskedRow(ref targetLine, ref sourceLine, channels, width, mode, ref maskLine, opacity);
                 }
+                System.Buffer.BlockCopy(targetLine, 0, target.Data, targetOffset + targetStart, targetLine.Length);
+                sourceStart += source.Width * channels;
+                targetStart += target.Width * channels;
+                maskStart += mask.Width;
             }
             return;
         }
@@ -83,6 +100,7 @@ internal sealed class BlendModes {
             sourcePosition += source.Width * channels;
             targetPosition += target.Width * channels;
         }
+        System.Buffer.BlockCopy(targetRow, 0, target.Data, targetOffset, targetRow.Length);
     }
     /// <summary>
     /// Backdrop is inverted first. An inverted 0 returns 255, and past the second check source is
@@ -111,7 +129,7 @@ internal sealed class BlendModes {
         }
         int curve;
         if (backdrop < 64) {
-            curve = Multiply(Multiply((backdrop << 4) - 12, backdrop) + 4, backdrop);
+            curve = Multiply(Multiply((backdrop << 4) - 3060, backdrop) + 1020, backdrop);
         } else {
             curve = (int)System.Math.Sqrt((double)(255f * backdrop));
         }
@@ -127,9 +145,9 @@ internal sealed class BlendModes {
     /// <summary>
     /// Weights 77, 151 and 28 sum to 256, so +128 and &gt;&gt;8 give a rounded weighted luma. The
     /// colour is shifted by the luma difference and then rescaled about the new luma in 16.16 fixed
-    /// point. After an upward shift the largest channel lands on 255; otherwise the smallest lands
-    /// on 0. When that extreme already equals the luma, the scale stays 65536 and no division by
-    /// zero occurs.
+    /// point. After an upward shift a largest channel above 255 is pulled to 255; otherwise a
+    /// smallest channel below 0 is pulled to 0. A colour already within 0..255 keeps scale 65536,
+    /// and since the luma lies in 0..255 no division by zero occurs.
     /// </summary>
     internal static void SetLuminosity(ref int red, ref int green, ref int blue, int colorRed, int colorGreen, int colorBlue, int lumRed, int lumGreen, int lumBlue) {
         int luminosity, newRed, newGreen, newBlue;
@@ -141,10 +159,10 @@ internal sealed class BlendModes {
         int scale;
         if (delta > 0) {
             int max = System.Math.Max(newRed, System.Math.Max(newGreen, newBlue));
-            scale = max != luminosity ? (255 - luminosity << 16) / (max - luminosity) : 65536;
+            scale = max > 255 ? (255 - luminosity << 16) / (max - luminosity) : 65536;
         } else {
             int min = System.Math.Min(newRed, System.Math.Min(newGreen, newBlue));
-            scale = min != luminosity ? (luminosity << 16) / (luminosity - min) : 65536;
+            scale = min < 0 ? (luminosity << 16) / (luminosity - min) : 65536;
         }
         // Adding 32768 rounds the 16.16 product before the >>16.
         newRed = luminosity + ((newRed - luminosity) * scale + 32768 >> 16);
@@ -402,12 +420,13 @@ internal sealed class BlendModes {
         int sourceValue, result, position, targetValue, channel, maskAlpha, targetAlpha;
         int alphaIndex = channels - 1;
         position = 0;
+        int maskIndex = 0;
         // Full opacity with mode 0 is a plain copy. Multiply(m, 255) is nonzero exactly when m is,
         // so any pixel with a nonzero mask takes the source bytes as they are.
         if (opacity == 255 && mode == 0) {
             while (width-- > 0) {
-                int maskValue = Multiply(mask[position], opacity);
-                position++;
+                int maskValue = Multiply(mask[maskIndex], opacity);
+                maskIndex++;
                 if (maskValue != 0) {
                     for (channel = 0; channel < channels; channel++) {
                         target[channel + position] = source[channel + position];
@@ -418,8 +437,8 @@ internal sealed class BlendModes {
             return;
         }
         while (width-- > 0) {
-            int maskByte = mask[position];
-            position++;
+            int maskByte = mask[maskIndex];
+            maskIndex++;
             maskAlpha = Multiply(maskByte, opacity);
             if (maskAlpha != 0) {
                 int sourceAlpha = source[alphaIndex + position];
@@ -507,10 +526,11 @@ internal sealed class BlendModes {
     /// </summary>
     internal static void BlendMaskedRowNonSeparable(ref byte[] target, ref byte[] source, int width, int mode, ref byte[] mask, int opacity) {
         int position = 0;
+        int maskIndex = 0;
         while (width-- > 0) {
             int sourceRed, sourceGreen, sourceBlue, targetRed, targetGreen, targetBlue;
-            int maskByte = System.Convert.ToInt32(mask[position]);
-            position++;
+            int maskByte = System.Convert.ToInt32(mask[maskIndex]);
+            maskIndex++;
             int maskAlpha = Multiply(maskByte, opacity);
             if (maskAlpha != 0) {
                 int sourceAlpha = source[3 + position];
@@ -551,11 +571,11 @@ internal sealed class BlendModes {
                     red = Multiply(255 - maskAlpha, target[position]) + Multiply(Multiply(255 - targetAlpha, sourceRed), maskAlpha) + Multiply(sharedAlpha, red);
                     green = Multiply(255 - maskAlpha, target[1 + position]) + Multiply(Multiply(255 - targetAlpha, sourceGreen), maskAlpha) + Multiply(sharedAlpha, green);
                     blue = Multiply(255 - maskAlpha, target[2 + position]) + Multiply(Multiply(255 - targetAlpha, sourceBlue), maskAlpha) + Multiply(sharedAlpha, blue);
-                    // Abs turns negative sums positive before Convert.ToByte, which throws outside
+                    // Sums are clamped to 0..255 before Convert.ToByte, which throws outside
                     // 0..255.
-                    target[position] = System.Convert.ToByte(Multiply(newAlpha, System.Math.Abs(red)));
-                    target[1 + position] = System.Convert.ToByte(Multiply(newAlpha, System.Math.Abs(green)));
-                    target[2 + position] = System.Convert.ToByte(Multiply(newAlpha, System.Math.Abs(blue)));
+                    target[position] = System.Convert.ToByte(Multiply(newAlpha, System.Math.Min(255, System.Math.Max(0, red))));
+                    target[1 + position] = System.Convert.ToByte(Multiply(newAlpha, System.Math.Min(255, System.Math.Max(0, green))));
+                    target[2 + position] = System.Convert.ToByte(Multiply(newAlpha, System.Math.Min(255, System.Math.Max(0, blue))));
                 }
             }
             position += 4;
