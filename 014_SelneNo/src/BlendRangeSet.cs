@@ -96,18 +96,18 @@ internal sealed class BlendRangeSet
     /// <returns>BlendRangeSet object</returns>
     internal BlendRangeSet Clone()
     {
-        // The composite pair is assigned by reference, so the clone shares it with the original.
-        // Only the channel pairs are copied one by one.
+        // The composite pair and the channel pairs are copied one by one, so the clone shares none
+        // with the original.
         if (channelBlendRanges == null)
         {
-            return new BlendRangeSet { compositeBlendRange = compositeBlendRange };
+            return new BlendRangeSet { compositeBlendRange = CopyPair(compositeBlendRange) };
         }
 
         int blendRangesCount = channelBlendRanges.Length;
         SourceDestinationPair[] blendRanges = new SourceDestinationPair[blendRangesCount];
         BlendRangeSet result = new BlendRangeSet
         {
-            compositeBlendRange = compositeBlendRange,
+            compositeBlendRange = CopyPair(compositeBlendRange),
             channelBlendRanges = blendRanges
         };
         for (int i = 0; i < blendRangesCount; i++)
@@ -121,6 +121,19 @@ internal sealed class BlendRangeSet
         }
 
         return result;
+    }
+
+    private static SourceDestinationPair CopyPair(SourceDestinationPair pair)
+    {
+        if (pair == null)
+        {
+            return null;
+        }
+
+        SourceDestinationPair copy = new SourceDestinationPair();
+        copy.SetSource(pair.GetSource());
+        copy.SetDestination(pair.GetDestination());
+        return copy;
     }
 
     /// <summary>
