@@ -29,8 +29,8 @@ internal sealed partial class BlendingFilter : RegionCachingFilter
         // An empty intersection gives a zero rectangle. In that case no overlay row qualifies and
         // the source is copied.
         var correctRect = Rectangle.Intersect(clipRect, sourceRect);
-        var fromY = correctRect.Y;
-        var fromX = correctRect.X;
+        var fromY = correctRect.Y - clipRect.Y;
+        var fromX = correctRect.X - clipRect.X;
         // These offsets convert a bounds coordinate to an overlay-image coordinate. For example,
         // clip X 0 with overlay X -5 gives offsetX 5.
         var offsetX = correctRect.X - sourceRect.X;
@@ -38,8 +38,6 @@ internal sealed partial class BlendingFilter : RegionCachingFilter
 
         var inHeight = clipRect.Height;
         var clipWidth = clipRect.Width;
-        var imageWidth = sourceRect.Width;
-        var imageHeight = sourceRect.Height;
 
         BlendFunction blend;
         var mode = _blendingFilterOptions.BlendingMode;
@@ -103,21 +101,21 @@ internal sealed partial class BlendingFilter : RegionCachingFilter
         // can run in parallel.
         ParallelRunner.ParallelForRange(0, inHeight, new Action1<int>((y) =>
         {
-            var yy = offsetY + y;
+            var yy = offsetY + y - fromY;
             int[] bitArray = null;
             // The overlay row is read only when the local y lies inside the overlap. Otherwise the
             // whole row passes through.
-            if (y >= fromY && y < imageHeight)
+            if (y >= fromY && y < fromY + correctRect.Height)
                 bitArray = _blendingFilterOptions.Image.LoadArgb32Pixels(
-                    new Rectangle(offsetX, yy, clipWidth, 1));
+                    new Rectangle(offsetX, yy, correctRect.Width, 1));
 
             var i = y * clipRect.Width;
             for (var x = 0; x < clipWidth; x++)
             {
                 var source1 = source[i + x];
-                if (bitArray != null && x >= fromX && x < imageWidth)
+                if (bitArray != null && x >= fromX && x < fromX + correctRect.Width)
                 {
-                    var source2 = bitArray[x];
+                    var source2 = bitArray[x - fromX];
                     // A pixel value of exactly 0, meaning fully transparent black, short-circuits
                     // to the other layer without blending.
                     if (source1 == 0)
@@ -282,10 +280,10 @@ internal sealed partial class BlendingFilter : RegionCachingFilter
     {
         ColorValue newC = new ColorValue();
         // Bottom equal to 1 is tested first, then top equal to 0 to avoid dividing by zero. The
-        // result is capped at 1.
-        newC.Red = (bottom.Red == 1) ? 1 : (top.Red == 0) ? 0 : Math.Min((1 - bottom.Red) / top.Red, 1);
-        newC.Green = (bottom.Green == 1) ? 1 : (top.Green == 0) ? 0 : Math.Min((1 - bottom.Green) / top.Green, 1);
-        newC.Blue = (bottom.Blue == 1) ? 1 : (top.Blue == 0) ? 0 : Math.Min((1 - bottom.Blue) / top.Blue, 1);
+        // ratio is capped at 1.
+        newC.Red = (bottom.Red == 1) ? 1 : (top.Red == 0) ? 0 : 1 - Math.Min((1 - bottom.Red) / top.Red, 1);
+        newC.Green = (bottom.Green == 1) ? 1 : (top.Green == 0) ? 0 : 1 - Math.Min((1 - bottom.Green) / top.Green, 1);
+        newC.Blue = (bottom.Blue == 1) ? 1 : (top.Blue == 0) ? 0 : 1 - Math.Min((1 - bottom.Blue) / top.Blue, 1);
         return newC;
     }
 
@@ -416,11 +414,12 @@ internal sealed partial class BlendingFilter : RegionCachingFilter
             // entries in arr.
             mid.Value = (mid.Value - min.Value) * s / (max.Value - min.Value);
             max.Value = s;
+            min.Value = 0;
         }
         else return c;
 
         ColorValue newC = new ColorValue();
-        foreach (var color in arr)
+        foreach (var color in new[] {min, mid, max})
         {
             if (color.PieceType == ColorChannel.R) newC.Red = color.Value;
             else if (color.PieceType == ColorChannel.G) newC.Green = color.Value;
