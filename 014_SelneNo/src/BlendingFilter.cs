@@ -238,9 +238,9 @@ Bounds=GetBounds()
         // the division from dividing by zero.
         return new RgbaColor
         {
-            Red = b.Red == 1 ? 1 : a.Red == 0 ? 0 : Math.Min((1 - b.Red)/a.Red, 1),
-            Green = b.Green == 1 ? 1 : a.Green == 0 ? 0 : Math.Min((1 - b.Green)/a.Green, 1),
-            Blue = b.Blue == 1 ? 1 : a.Blue == 0 ? 0 : Math.Min((1 - b.Blue)/a.Blue, 1)
+            Red = b.Red == 1 ? 1 : a.Red == 0 ? 0 : 1 - Math.Min((1 - b.Red)/a.Red, 1),
+            Green = b.Green == 1 ? 1 : a.Green == 0 ? 0 : 1 - Math.Min((1 - b.Green)/a.Green, 1),
+            Blue = b.Blue == 1 ? 1 : a.Blue == 0 ? 0 : 1 - Math.Min((1 - b.Blue)/a.Blue, 1)
         }; 
     }
 
@@ -390,10 +390,12 @@ Bounds=GetBounds()
             // 0.15.
             cmid.Value = (cmid.Value - cmin.Value) * s / (cmax.Value - cmin.Value);
             cmax.Value = s;
+            cmin.Value = 0;
             // Writing back by (int)Id relies on slot i holding the channel whose Id casts to i, as
             // set up above.
             c[(int)cmid.Id] = cmid;
             c[(int)cmax.Id] = cmax;
+            c[(int)cmin.Id] = cmin;
         }
         else
         {
