@@ -790,7 +790,7 @@ internal sealed class BlockDecoder
             ArrayUtils.CopyElements(row, rrp0, data, dli0, len);
             if (len < s)
             {
-                FillRange(data, len, data[len - 1], s - len);
+                FillRange(data, dli0 + len, data[dli0 + len - 1], s - len);
             }
 
             dli0 += 0x20;
@@ -824,7 +824,7 @@ internal sealed class BlockDecoder
 
         for (; x < s; x++)
         {
-            h[x] = h[dY - 1];
+            h[dli0 + x] = h[dli0 + dY - 1];
         }
 
         return;
