@@ -1236,7 +1236,9 @@ internal sealed class BlockEncoder : DisposableObject
             {
                 if (i != j)
                 {
+                    ScanState t = GetSegments()[i];
                     GetSegments()[i] = GetSegments()[j];
+                    GetSegments()[j] = t;
                 }
 
                 i++;
@@ -1255,7 +1257,8 @@ internal sealed class BlockEncoder : DisposableObject
             m = i;
             while (m < l)
             {
-                GetSegments()[m] = GetSegments()[i - 1];
+                GetSegments()[m].SetBlockSize(GetSegments()[i - 1].GetBlockSize());
+                GetSegments()[m].SetQuality(GetSegments()[i - 1].GetQuality());
                 ++m;
             }
         }
