@@ -191,13 +191,18 @@ internal sealed partial class BlockEncoder2
 
 	private void SearchBlue(int startoff, int w, int colw, int rowh, RgbTriple ctx0, RgbTriple ctxm1, int strength, int[] grid, ref RgbTriple best)
 	{
-		// Halves the step from 32 on each pass; strength 256 gives 4 + 7 = 11 passes.
+		// Halves the step from 32 on each pass; strength 256 gives 4 + 7 = 11 passes, ending early
+		// once the step reaches zero.
 		int num = 4 + (7 * strength >> 8);
 		int num2 = 0;
 		double num3 = EstimateBlueCost(startoff, w, colw, rowh, ctx0, ctxm1, num2, grid);
 		for (int i = 0; i < num; i++)
 		{
 			int num4 = 32 >> i;
+			if (num4 == 0)
+			{
+				break;
+			}
 			// Tries only -step and +step around the current best value.
 			for (int j = -num4; j <= num4; j += 2 * num4)
 			{
