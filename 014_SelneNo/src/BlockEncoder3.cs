@@ -543,7 +543,7 @@ using System;
                     while (column < 4)
                     {
                         int context = coder.GetFlags()[column] + coder.GetLevels()[row];
-                        result = czsj(coefficients, block, state.GetRows16()[block], 0, context, 0, scan.GetPrimaryTable(), scan.GetMcuWidth());
+                        result = czsj(coefficients, block * 16, state.GetRows16()[block], 0, context, 0, scan.GetPrimaryTable(), scan.GetMcuWidth());
                         coder.GetLevels()[row] = result;
                         coder.GetFlags()[column] = result;
                         // The DC of each block is coded apart, so it is cleared here.
