@@ -24,6 +24,10 @@ internal sealed class BlockModeSearch {
 
     public BlockModeSearch(CodecContext codecContext) {
         this.context = codecContext;
+        this.candidateVectors = new int[8][];
+        for (int i = 0; i < 8; i++) {
+            this.candidateVectors[i] = new int[4];
+        }
     }
 
     public int[][][] SavedVectors() {
@@ -534,7 +538,7 @@ internal sealed class BlockModeSearch {
     }
 
     private void AddCompoundCandidate(int row, int col, int weight, FrameHeader frame, BlockContext block) {
-        int[][] vectors = frame.aksr()[row][col];
+        int[][] vectors = (int[][])frame.aksr()[row][col].Clone();
         int mode = frame.akst()[row, col];
         if (mode == 24) {
             for (int list = 0; list <= 1; list++) {
@@ -564,9 +568,9 @@ internal sealed class BlockModeSearch {
             GetWeights()[block.colorSpace.GetDepth()] = weight;
             block.colorSpace.SetDepth(block.colorSpace.GetDepth() + 1);
         }
-        // Unlike the single-reference path, the new-vector count stops rising once the list holds
+        // As in the single-reference path, the new-vector count rises even when the list holds
         // 8 entries.
-        if (block.colorSpace.GetDepth() < 8 && IsNewVectorMode(mode)) {
+        if (IsNewVectorMode(mode)) {
             SetNewVectorCount(GetNewVectorCount() + 1);
         }
     }
@@ -640,11 +644,9 @@ internal sealed class BlockModeSearch {
         GetWeights()[first] = GetWeights()[second];
         GetWeights()[second] = temp;
         for (int list = 0; list < 1 + mode; list++) {
-            for (int component = 0; component < 2; component++) {
-                temp = block.colorSpace.GetVolume()[first][list][component];
-                block.colorSpace.GetVolume()[first][list][component] = block.colorSpace.GetVolume()[second][list][component];
-                block.colorSpace.GetVolume()[second][list][component] = temp;
-            }
+            int[] vector = block.colorSpace.GetVolume()[first][list];
+            block.colorSpace.GetVolume()[first][list] = block.colorSpace.GetVolume()[second][list];
+            block.colorSpace.GetVolume()[second][list] = vector;
         }
     }
 
@@ -677,7 +679,7 @@ internal sealed class BlockModeSearch {
         }
         for (int list = 0; list < listCount; list++) {
             for (int index = 0; index < block.colorSpace.GetDepth(); index++) {
-                int[] vector = block.colorSpace.GetVolume()[index][list];
+                int[] vector = (int[])block.colorSpace.GetVolume()[index][list].Clone();
                 // The margin grows with block size; a 16 pixel tall block gets 128 + 16 * 8 = 256.
                 vector[0] = context.ancc.coqn(vector[0], 128 + pixelHeight * 8, block.colorSpace);
                 vector[1] = context.ancc.coqo(vector[1], 128 + pixelWidth * 8, block.colorSpace);
