@@ -2,7 +2,7 @@ using System;
 using System.IO;
 
 /// <summary>
-/// Write-only stream that frames data into blocks: an 8-byte header, a length prefix, up to 32767
+/// Write-only stream that frames data into blocks: an 8-byte header, a length prefix, up to 32763
 /// payload bytes and a CRC trailer.
 /// </summary>
 internal sealed class BlockWriteStream : Stream, IStateful
@@ -12,8 +12,8 @@ internal sealed class BlockWriteStream : Stream, IStateful
 	private readonly long startPosition;
 
 	/// <summary>
-	/// 32771 is 32767 payload bytes plus the 4-byte block number that follows the tag in the
-	/// header.
+	/// 32771 is 32763 payload bytes plus the 8-byte header: the tag and the 4-byte block number
+	/// that follows it.
 	/// </summary>
 	private readonly byte[] buffer = new byte[32771];
 
@@ -39,7 +39,7 @@ internal sealed class BlockWriteStream : Stream, IStateful
 		return blockCount;
 	}
 
-	public override bool CanRead => baseStream.CanRead;
+	public override bool CanRead => false;
 
 	public override bool CanSeek => baseStream.CanSeek;
 
@@ -53,10 +53,10 @@ internal sealed class BlockWriteStream : Stream, IStateful
 		{
 			// Maps a raw base-stream offset back to a payload position by removing per-block
 			// overhead; the getter and setter must stay inverse to each other.
-			long rawOffset = baseStream.Position + bufferUsed - startPosition;
-			long fullBlocks = rawOffset / 32783;
+			long rawOffset = baseStream.Position + (bufferUsed > 0 ? bufferUsed + 4 : 0) - startPosition;
+			long fullBlocks = rawOffset / 32779;
 			long position = rawOffset - fullBlocks * 16;
-			if (rawOffset % 32783 > 0)
+			if (rawOffset % 32779 > 0)
 			{
 				position -= 12;
 			}
@@ -68,9 +68,9 @@ internal sealed class BlockWriteStream : Stream, IStateful
 			{
 				throw new ArgumentOutOfRangeException(StringTable.GetString(1522903208));
 			}
-			// Example: value 40000 spans one full block of 32767, so the base position is start +
+			// Example: value 40000 spans one full block of 32763, so the base position is start +
 			// 40000 + 12 + 16.
-			long fullBlocks = value / 32767;
+			long fullBlocks = value / 32763;
 			baseStream.Position = startPosition + value + 12 + fullBlocks * 16;
 			if (maxPosition < value)
 			{
@@ -118,7 +118,7 @@ internal sealed class BlockWriteStream : Stream, IStateful
 			Position = Position + offset;
 			break;
 		case SeekOrigin.End:
-			Position = Length - offset;
+			Position = Length + offset;
 			break;
 		default:
 			throw new ArgumentOutOfRangeException(StringTable.GetString(1522903197));
@@ -139,6 +139,7 @@ internal sealed class BlockWriteStream : Stream, IStateful
 		state.SetIsDirty(isDirty);
 		state.SetBufferUsed(bufferUsed);
 		state.SetBasePosition(baseStream.Position);
+		state.SetBlockCount(blockCount);
 		return state;
 	}
 
@@ -152,6 +153,7 @@ internal sealed class BlockWriteStream : Stream, IStateful
 		isDirty = state.GetIsDirty();
 		bufferUsed = state.GetBufferUsed();
 		baseStream.Position = state.GetBasePosition();
+		blockCount = state.GetBlockCount();
 	}
 
 	/// <summary>
@@ -206,6 +208,8 @@ internal sealed class BlockWriteStream : Stream, IStateful
 
 		private long basePosition;
 
+		private int blockCount;
+
 		private bool isDirty;
 
 		public int GetBufferUsed()
@@ -236,6 +240,16 @@ internal sealed class BlockWriteStream : Stream, IStateful
 		public void SetIsDirty(bool value)
 		{
 			isDirty = value;
+		}
+
+		public int GetBlockCount()
+		{
+			return blockCount;
+		}
+
+		public void SetBlockCount(int value)
+		{
+			blockCount = value;
 		}
 	}
 }
