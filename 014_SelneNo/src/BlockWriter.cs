@@ -68,7 +68,7 @@ internal sealed class BlockWriter
             this.flagBytes[i] |= 2;
         }
 
-        return ((this.flagBytes[0] & 8) == 8);
+        return ((this.flagBytes[0] & 128) == 128);
     }
 
     internal bool AppendUnicodeText(byte[] data, string symbol)
