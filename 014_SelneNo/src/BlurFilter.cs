@@ -248,9 +248,9 @@ internal sealed class BlurFilter
                         result.GetValues()[i] = (byte) (b / total);
                         result.GetValues()[i + 1] = (byte) (g / total);
                         result.GetValues()[i + 2] = (byte) (r / total);
-                        // Vertical and combined modes always write alpha 0xFF; only horizontal
-                        // mode keeps averaged alpha.
-                        result.GetValues()[i + 3] = 0xFF;
+                        // Vertical and combined modes keep averaged alpha, as horizontal mode
+                        // does.
+                        result.GetValues()[i + 3] = (byte) (a / total);
                         i += 4;
                     }
                 }
