@@ -34,9 +34,15 @@ internal static class BmpFileLoader
                 return null;
             }
 
-            info.SetRegister1((uint)reader.ReadInt16() + (uint)reader.ReadInt16());
+            info.SetRegister1(ReadUInt32(reader));
             uint width = info.GetRegister1();
-            info.SetRegister2((uint)reader.ReadInt16() + (uint)reader.ReadInt16());
+            info.SetRegister2(ReadUInt32(reader));
+            bool topDown = (int)info.GetRegister2() < 0;
+            if (topDown)
+            {
+                info.SetRegister2((uint)-(int)info.GetRegister2());
+            }
+
             uint height = info.GetRegister2();
             info.SetShortRegister0(ReadUInt16(reader));
             info.SetShortRegister1(ReadUInt16(reader));
@@ -82,7 +88,7 @@ internal static class BmpFileLoader
                 int sample = 0;
                 for (uint row = 0u; row < height; row++)
                 {
-                    uint rowStart = (3u * width + padding) * (height - 1u - row);
+                    uint rowStart = (3u * width + padding) * (topDown ? row : height - 1u - row);
                     for (uint column = 0u; column < width; column++)
                     {
                         red[sample] = pixels[(int)rowStart + 3 * (int)column + 2];
@@ -108,10 +114,10 @@ internal static class BmpFileLoader
                 reader.BaseStream.Seek((long)fileHeader.GetDataOffset(), SeekOrigin.Begin);
                 width = info.GetRegister1();
                 height = info.GetRegister2();
-                bool oddWidth = (info.GetRegister1() & 1u) > 0u;
+                bool oddWidth = (info.GetRegister1() & 3u) > 0u;
                 if (oddWidth)
                 {
-                    width++;
+                    width = (width + 3u) & ~3u;
                 }
 
                 long available = reader.BaseStream.Length - (long)fileHeader.GetDataOffset();
@@ -126,7 +132,7 @@ internal static class BmpFileLoader
                     return null;
                 }
 
-                container = CreateContainer(isGray ? 1 : 3, isGray ? ArrowKind.Gray : ArrowKind.Rgb, width, height, step, threshold, state, tracker);
+                container = CreateContainer(isGray ? 1 : 3, isGray ? ArrowKind.Gray : ArrowKind.Rgb, info.GetRegister1(), height, step, threshold, state, tracker);
 
                 pixels = new byte[(int)total];
                 if (reader.Read(pixels, 0, (int)total) != total)
@@ -140,9 +146,9 @@ internal static class BmpFileLoader
                     int graySample = 0;
                     for (int i = 0; i < total; i++)
                     {
-                        if ((i % width < width - 1u && oddWidth) || !oddWidth)
+                        if (i % width < info.GetRegister1())
                         {
-                            byte index = pixels[total - (i / width + 1L) * width + i % width];
+                            byte index = pixels[topDown ? i : total - (i / width + 1L) * width + i % width];
                             gray[graySample] = paletteRed[index];
                             graySample++;
                         }
@@ -157,9 +163,9 @@ internal static class BmpFileLoader
                 int colorSample = 0;
                 for (int i = 0; i < total; i++)
                 {
-                    if ((i % width < width - 1u && oddWidth) || !oddWidth)
+                    if (i % width < info.GetRegister1())
                     {
-                        byte index = pixels[total - (i / width + 1L) * width + i % width];
+                        byte index = pixels[topDown ? i : total - (i / width + 1L) * width + i % width];
                         channel0[colorSample] = paletteRed[index];
                         channel1[colorSample] = paletteGreen[index];
                         channel2[colorSample] = paletteBlue[index];
@@ -189,6 +195,10 @@ internal static class BmpFileLoader
                 reader.BaseStream.Seek((long)fileHeader.GetDataOffset(), SeekOrigin.Begin);
 
                 uint line = 0u;
+                uint x = 0u;
+                IList<int> rleRed = container.GetEntries()[0].GetChannel().GetSamples();
+                IList<int> rleGreen = isGray ? null : container.GetEntries()[1].GetChannel().GetSamples();
+                IList<int> rleBlue = isGray ? null : container.GetEntries()[2].GetChannel().GetSamples();
                 while (line < height)
                 {
                     int code = reader.Read();
@@ -199,7 +209,12 @@ internal static class BmpFileLoader
 
                     if (code > 0)
                     {
-                        reader.Read();
+                        byte value = (byte)reader.Read();
+                        for (int k = 0; k < code; k++)
+                        {
+                            SetRlePixel(rleRed, rleGreen, rleBlue, paletteRed, paletteGreen, paletteBlue, width, height, line, x, value);
+                            x++;
+                        }
                     }
                     else
                     {
@@ -207,6 +222,7 @@ internal static class BmpFileLoader
                         if (code == 0)
                         {
                             line++;
+                            x = 0u;
                         }
                         else if (code == 1)
                         {
@@ -214,9 +230,22 @@ internal static class BmpFileLoader
                         }
                         else if (code == 2)
                         {
-                            reader.Read();
+                            x += (uint)reader.Read();
                             code = reader.Read();
                             line += (uint)code;
+                        }
+                        else if (code > 2)
+                        {
+                            for (int k = 0; k < code; k++)
+                            {
+                                SetRlePixel(rleRed, rleGreen, rleBlue, paletteRed, paletteGreen, paletteBlue, width, height, line, x, (byte)reader.Read());
+                                x++;
+                            }
+
+                            if ((code & 1) != 0)
+                            {
+                                reader.Read();
+                            }
                         }
                     }
                 }
@@ -250,20 +279,36 @@ internal static class BmpFileLoader
             info.SetRegister7(256u);
         }
 
-        bool hasGrayEntry = false;
+        bool hasColorEntry = false;
         for (int i = 0; i < info.GetRegister7(); i++)
         {
             blue[i] = (byte)reader.Read();
             green[i] = (byte)reader.Read();
             red[i] = (byte)reader.Read();
             reader.Read();
-            if (red[i] == green[i] && red[i] == blue[i])
+            if (red[i] != green[i] || red[i] != blue[i])
             {
-                hasGrayEntry = true;
+                hasColorEntry = true;
             }
         }
 
-        return hasGrayEntry;
+        return hasColorEntry;
+    }
+
+    private static void SetRlePixel(IList<int> r, IList<int> g, IList<int> b, byte[] red, byte[] green, byte[] blue, uint width, uint height, uint line, uint x, byte index)
+    {
+        if (x >= width || line >= height)
+        {
+            return;
+        }
+
+        int pos = (int)(((height - 1u - line) * width) + x);
+        r[pos] = red[index];
+        if (g != null)
+        {
+            g[pos] = green[index];
+            b[pos] = blue[index];
+        }
     }
 
     private static ContainerHeader CreateContainer(int channelCount, ArrowKind kind, uint width, uint height, int step, int threshold, DecoderState11 state, MemoryTracker tracker)
