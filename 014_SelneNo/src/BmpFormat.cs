@@ -134,7 +134,6 @@ internal static class BmpFormat
 		{
 			return null;
 		}
-		num += 2;
 		if ((long)num2 * num3 * 3 > data.Length - num)
 		{
 			return null;
@@ -153,7 +152,7 @@ internal static class BmpFormat
 				byte b=data[num5];
 				byte b2=data[num5 + 1];
 				byte b3=data[num5 + 2];
-				int num9=((b & 0xFF) << 16) | ((b2 & 0xFF) << 8) | (b3 & 0xFF) | num6;
+				int num9=((b3 & 0xFF) << 16) | ((b2 & 0xFF) << 8) | (b & 0xFF) | num6;
 				array[num8] = num9;
 				num5 += 3;
 				num8++;
@@ -200,13 +199,13 @@ internal static class BmpFormat
 					int argb32Color7=palette.GetArgb32Color((b >> 6) & 1);
 					int argb32Color8=palette.GetArgb32Color((b >> 7) & 1);
 					array[num6] = argb32Color8;
-					array[num6 + 1] = argb32Color7;
-					array[num6 + 2] = argb32Color6;
-					array[num6 + 3] = argb32Color5;
-					array[num6 + 4] = argb32Color4;
-					array[num6 + 5] = argb32Color3;
-					array[num6 + 6] = argb32Color2;
-					array[num6 + 7] = argb32Color;
+					if (num7 + 1 < num2) array[num6 + 1] = argb32Color7;
+					if (num7 + 2 < num2) array[num6 + 2] = argb32Color6;
+					if (num7 + 3 < num2) array[num6 + 3] = argb32Color5;
+					if (num7 + 4 < num2) array[num6 + 4] = argb32Color4;
+					if (num7 + 5 < num2) array[num6 + 5] = argb32Color3;
+					if (num7 + 6 < num2) array[num6 + 6] = argb32Color2;
+					if (num7 + 7 < num2) array[num6 + 7] = argb32Color;
 					i++;
 					num6 += 8;
 				}
@@ -225,7 +224,7 @@ internal static class BmpFormat
 					int num9=b2 & 0x0F;
 					int num10=(b2 >> 4) & 0x0F;
 					array[num6] = palette.GetArgb32Color(num10);
-					array[num6 + 1] = palette.GetArgb32Color(num9);
+					if (num7 + 1 < num2) array[num6 + 1] = palette.GetArgb32Color(num9);
 					i++;
 					num6 += 2;
 				}
@@ -316,7 +315,7 @@ internal static class BmpFormat
 		int num=palette?.Length ?? 0;
 		byte[] array=new byte[54];
 		BitmapFileHeader2 header=new BitmapFileHeader2();
-		header.SetFileSize(54 + (int)dataLength);
+		header.SetFileSize(54 + num + (int)dataLength);
 		header.SetDataOffset(54 + num);
 		header.WriteTo(array,ref j);
 		WriteInt32(array,ref j, 40);
