@@ -334,9 +334,9 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 					throw new NotSupportedException(
 						string.Format(StringDecoder.DecodeString(312538879), frameInfo.GetBitsPerPixel()));
 				}
-				// Two 4-bit pixels share a byte, and rows are addressed as area.Width / 2 bytes,
+				// Two 4-bit pixels share a byte, and rows are addressed as (area.Width + 1) / 2 bytes,
 				// e.g. a 6×4 tile takes 12 bytes.
-				byte[] buffer2 = new byte[(rectangle.Width * rectangle.Height) / 2];
+				byte[] buffer2 = new byte[((rectangle.Width + 1) / 2) * rectangle.Height];
 				using (StreamSegment3 s2 = new StreamSegment3(this.frameDataLoader.GetStreamSource().Stream, null))
 				{
                     s2.Position = s2.MainStream.Position; // move stream to current position from wrapper to wrapped
@@ -564,7 +564,7 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 				byte d1 = (byte)(buffer[j] >> 4);
 				if (area.Contains(xpixel, ydown))
 				{
-					int index = ((ydown - area.Top) * (area.Width / 2)) + ((xpixel - area.Left) / 2);
+					int index = ((ydown - area.Top) * ((area.Width + 1) / 2)) + ((xpixel - area.Left) / 2);
 
 					// Nibbles are ORed in, so this relies on the output buffer starting zeroed.
 					if ((scanLineAt & 7) == 0)
@@ -589,7 +589,7 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 				byte d2 = (byte)(buffer[j] & 0xF);
 				if (area.Contains(xpixel, ydown))
 				{
-					int index = ((ydown - area.Top) * (area.Width / 2)) + ((xpixel - area.Left) / 2);
+					int index = ((ydown - area.Top) * ((area.Width + 1) / 2)) + ((xpixel - area.Left) / 2);
 
 					if ((scanLineAt & 7) == 0)
 					{
@@ -637,7 +637,7 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 
 				if (area.Contains(xpixel, ydown))
 				{
-					int index = ((ydown - area.Top) * (area.Width / 2)) + ((xpixel - area.Left) / 2);
+					int index = ((ydown - area.Top) * ((area.Width + 1) / 2)) + ((xpixel - area.Left) / 2);
 					bool hasPosition = (scanLineAt & 7) == 0;
 					byte d = (j % 2) == 0 ? d1 : d2;
 
