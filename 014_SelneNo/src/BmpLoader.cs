@@ -65,11 +65,17 @@ internal static class BmpLoader
                 return null;
             }
 
-            bitmapInfoV1Data.SetImageWidth((uint)fs.ReadInt16());
-            bitmapInfoV1Data.SetImageWidth((uint)fs.ReadInt16() + bitmapInfoV1Data.GetImageWidth());
+            bitmapInfoV1Data.SetImageWidth((uint)fs.ReadUInt16());
+            bitmapInfoV1Data.SetImageWidth(((uint)fs.ReadUInt16() << 16) + bitmapInfoV1Data.GetImageWidth());
             uint width = bitmapInfoV1Data.GetImageWidth();
-            bitmapInfoV1Data.SetImageHeight((uint)fs.ReadInt16());
-            bitmapInfoV1Data.SetImageHeight((uint)fs.ReadInt16() + bitmapInfoV1Data.GetImageHeight());
+            bitmapInfoV1Data.SetImageHeight((uint)fs.ReadUInt16());
+            bitmapInfoV1Data.SetImageHeight(((uint)fs.ReadUInt16() << 16) + bitmapInfoV1Data.GetImageHeight());
+            bool topDown = (int)bitmapInfoV1Data.GetImageHeight() < 0;
+            if (topDown)
+            {
+                bitmapInfoV1Data.SetImageHeight((uint)-(int)bitmapInfoV1Data.GetImageHeight());
+            }
+
             uint height = bitmapInfoV1Data.GetImageHeight();
             bitmapInfoV1Data.SetPlaneCount((ushort)fs.Read());
             bitmapInfoV1Data.SetPlaneCount((ushort)((fs.Read() << 8) + bitmapInfoV1Data.GetPlaneCount()));
@@ -149,7 +155,7 @@ internal static class BmpLoader
                 // The end coordinate is inclusive. For example, offset 0, width 4 and bbB 2 give 0
                 // + 3*2 + 1 = 7.
                 result.SetFlags(result.GetTag() + (width - 1U) * (uint)bbB + 1U);
-                result.SetLength(result.GetVersion() + (height - 1U) * (uint)bbB + 1U);
+                result.SetLength(result.GetVersion() + (height - 1U) * (uint)bbH + 1U);
 
                 // BITMAPINFO
                 // COLORREF
@@ -170,9 +176,10 @@ internal static class BmpLoader
                 int num3 = 0;
                 for (uint num4 = 0U; num4 < height; num4++)
                 {
-                    // Rows are stored bottom-up, so output row 0 comes from the last stored row.
-                    // For example, with height 4, output row 0 reads stored row 3.
-                    uint num5 = (3U * width + num2) * (height - 1U - num4);
+                    // Unless the height is negative, rows are stored bottom-up, so output row 0
+                    // comes from the last stored row. For example, with height 4, output row 0
+                    // reads stored row 3.
+                    uint num5 = (3U * width + num2) * (topDown ? num4 : height - 1U - num4);
                     for (uint num6 = 0U; num6 < width; num6++)
                     {
                         // Each stored pixel is B, G, R. Entry 0 receives red, entry 1 green and
@@ -228,9 +235,9 @@ internal static class BmpLoader
                 fs.BaseStream.Seek(bitmapFile.GetChecksum(), SeekOrigin.Begin);
                 width = bitmapInfoV1Data.GetImageWidth();
                 height = bitmapInfoV1Data.GetImageHeight();
-                if ((bitmapInfoV1Data.GetImageWidth() & 1U) > 0U)
+                if ((bitmapInfoV1Data.GetImageWidth() & 3U) > 0U)
                 {
-                    width += 1U;
+                    width = (width + 3U) & ~3U;
                 }
 
                 if ((long)width * height > int.MaxValue || (long)width * height > available)
@@ -248,7 +255,7 @@ internal static class BmpLoader
                     planes[i].SetWord8(0U);
                     planes[i].SetWord0((uint)bbB);
                     planes[i].SetWord1((uint)bbH);
-                    planes[i].SetWord2(width);
+                    planes[i].SetWord2(bitmapInfoV1Data.GetImageWidth());
                     planes[i].SetWord3(height);
                 }
 
@@ -259,8 +266,8 @@ internal static class BmpLoader
                     bufferPool);
                 result.SetTag((uint)context.GetOffsetLeft());
                 result.SetVersion((uint)context.GetOffsetTop());
-                result.SetFlags(result.GetTag() + (width - 1U) * (uint)bbB + 1U);
-                result.SetLength(result.GetVersion() + (height - 1U) * (uint)bbB + 1U);
+                result.SetFlags(result.GetTag() + (bitmapInfoV1Data.GetImageWidth() - 1U) * (uint)bbB + 1U);
+                result.SetLength(result.GetVersion() + (height - 1U) * (uint)bbH + 1U);
 
                 var bytes = new byte[width * height];
                 if (fs.Read(bytes, 0, (int)(width * height)) != width * height)
@@ -274,13 +281,12 @@ internal static class BmpLoader
                     IList<int> list4 = result.GetEntries()[0].GetValues().GetYValues();
                     for (int i = 0; i < width * height; i++)
                     {
-                        if (((uint)(i % (int)width) < width - 1U && (bitmapInfoV1Data.GetImageWidth() & 1U) > 0U)
-                            || ((bitmapInfoV1Data.GetImageWidth() & 1U) == 0U))
+                        if ((uint)(i % (int)width) < bitmapInfoV1Data.GetImageWidth())
                         {
                             // This flips the bottom-up storage. For example, with width 4 and
                             // height 3, i = 1 (row 0, column 1) reads index 12 - 4 + 1 = 9, which
                             // is column 1 of the last stored row.
-                            byte b = bytes[(width * height) - ((i / (int)width + 1) * (int)width) + (i % (int)width)];
+                            byte b = bytes[topDown ? i : (width * height) - ((i / (int)width + 1) * (int)width) + (i % (int)width)];
                             // In the grayscale case all three tables hold the same values, so the
                             // red table alone gives the level.
                             list4[y] = array3[(int)b];
@@ -296,10 +302,9 @@ internal static class BmpLoader
                     IList<int> list7 = result.GetEntries()[2].GetValues().GetYValues();
                     for (int i = 0; i < width * height; i++)
                     {
-                        if (((uint)(i % (int)width) < width - 1U && (bitmapInfoV1Data.GetImageWidth() & 1U) > 0U)
-                            || ((bitmapInfoV1Data.GetImageWidth() & 1U) == 0U))
+                        if ((uint)(i % (int)width) < bitmapInfoV1Data.GetImageWidth())
                         {
-                            byte b = bytes[(width * height) - ((i / (int)width + 1) * (int)width) + (i % (int)width)];
+                            byte b = bytes[topDown ? i : (width * height) - ((i / (int)width + 1) * (int)width) + (i % (int)width)];
                             // The palette is applied per pixel: one index byte selects the red,
                             // green and blue values for the three planes.
                             list5[num8] = array3[(int)b];
@@ -362,13 +367,17 @@ internal static class BmpLoader
                 result.SetTag((uint)context.GetOffsetLeft());
                 result.SetVersion((uint)context.GetOffsetTop());
                 result.SetFlags(result.GetTag() + (width - 1U) * (uint)bbB + 1U);
-                result.SetLength(result.GetVersion() + (height - 1U) * (uint)bbB + 1U);
+                result.SetLength(result.GetVersion() + (height - 1U) * (uint)bbH + 1U);
 
                 fs.BaseStream.Seek(bitmapFile.GetChecksum(), SeekOrigin.Begin);
                 height = bitmapInfoV1Data.GetImageHeight();
 
                 // Walk the RLE8 records line by line
                 uint line = 0U;
+                uint x = 0U;
+                IList<int> rleRed = result.GetEntries()[0].GetValues().GetYValues();
+                IList<int> rleGreen = grayscale ? null : result.GetEntries()[1].GetValues().GetYValues();
+                IList<int> rleBlue = grayscale ? null : result.GetEntries()[2].GetValues().GetYValues();
                 while (line < height)
                 {
                     int code = fs.Read();
@@ -381,7 +390,12 @@ internal static class BmpLoader
 
                     if (code > 0)
                     {
-                        fs.Read();
+                        byte value = (byte)fs.Read();
+                        for (int k = 0; k < code; k++)
+                        {
+                            SetRlePixel(rleRed, rleGreen, rleBlue, red, green, blue, width, height, line, x, value);
+                            x++;
+                        }
                     }
                     else
                     {
@@ -389,6 +403,7 @@ internal static class BmpLoader
                         if (code == 0)
                         {
                             line++;
+                            x = 0U;
                         }
                         else
                         {
@@ -399,9 +414,22 @@ internal static class BmpLoader
 
                             if (code == 2)
                             {
-                                fs.Read();
+                                x += (uint)fs.Read();
                                 code = fs.Read();
                                 line += (uint)code;
+                            }
+                            else if (code > 2)
+                            {
+                                for (int k = 0; k < code; k++)
+                                {
+                                    SetRlePixel(rleRed, rleGreen, rleBlue, red, green, blue, width, height, line, x, (byte)fs.Read());
+                                    x++;
+                                }
+
+                                if ((code & 1) != 0)
+                                {
+                                    fs.Read();
+                                }
                             }
                         }
                     }
@@ -414,6 +442,22 @@ internal static class BmpLoader
             }
 
             return result;
+        }
+    }
+
+    private static void SetRlePixel(IList<int> r, IList<int> g, IList<int> b, byte[] red, byte[] green, byte[] blue, uint width, uint height, uint line, uint x, byte index)
+    {
+        if (x >= width || line >= height)
+        {
+            return;
+        }
+
+        int pos = (int)(((height - 1U - line) * width) + x);
+        r[pos] = red[index];
+        if (g != null)
+        {
+            g[pos] = green[index];
+            b[pos] = blue[index];
         }
     }
 }
