@@ -14,8 +14,8 @@ internal sealed class BorderTopHandler : ParameterWriterBase
     [System.Runtime.CompilerServices.SpecialName]
     public override String GetName()
     {
-        // GetName returns "border-bottom" although this handler sets the top longhands.
-        return "border-bottom";
+        // GetName returns "border-top", matching the top longhands this handler sets.
+        return "border-top";
     }
 
     [System.Runtime.CompilerServices.SpecialName]
