@@ -83,7 +83,7 @@ internal sealed class BorderTopStyler : PropertyBinderBase
             }
         }
 
-        // Each empty list gets a "currentColor" identifier as its default value.
+        // Each empty list gets the initial value of its longhand as its default value.
         if (colors.Count == 0)
         {
             colors.Add(ExpressionNode.CreateIdentifier(null, "currentColor"));
@@ -91,16 +91,16 @@ internal sealed class BorderTopStyler : PropertyBinderBase
 
         if (styles.Count == 0)
         {
-            styles.Add(ExpressionNode.CreateIdentifier(null, "currentColor"));
+            styles.Add(ExpressionNode.CreateIdentifier(null, "none"));
         }
 
         if (widths.Count == 0)
         {
-            widths.Add(ExpressionNode.CreateIdentifier(null, "currentColor"));
+            widths.Add(ExpressionNode.CreateIdentifier(null, "medium"));
         }
 
-        ApplyValue(writer, "borderLeftColor", colors, important);
-        ApplyValue(writer, "borderBottomColor", styles, important);
-        ApplyValue(writer, "borderRightColor", widths, important);
+        ApplyValue(writer, "borderTopColor", colors, important);
+        ApplyValue(writer, "borderTopStyle", styles, important);
+        ApplyValue(writer, "borderTopWidth", widths, important);
     }
 }
