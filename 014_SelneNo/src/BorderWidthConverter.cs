@@ -25,7 +25,7 @@ internal sealed class BorderWidthConverter : EnumConverterBase<global::Aspose.Cs
 
     /// <summary>
     /// Matching ignores case through ToLower, which uses the current culture. A null value throws,
-    /// and an unknown keyword throws instead of returning false.
+    /// and an unknown keyword returns false.
     /// </summary>
     public override bool TryParse(string value, out global::Aspose.Css.Model.Type.BorderWidth @enum)
     {
@@ -48,6 +48,7 @@ internal sealed class BorderWidthConverter : EnumConverterBase<global::Aspose.Cs
             return true;
         }
 
-        throw new System.ArgumentException(StringTable.GetString(1522930929));
+        @enum = default(global::Aspose.Css.Model.Type.BorderWidth);
+        return false;
     }
 }
