@@ -42,7 +42,7 @@ internal abstract class BoundedCursor
 	{
 		// Checked against capacity, not current length, so a cursor may reach space that is not
 		// written yet.
-		if (count + length > MaxRemaining() || count < 0 || length < 0)
+		if ((length == Unlimited ? count : (long)count + length) > MaxRemaining() || count < 0 || length < 0)
 		{
 			return false;
 		}
