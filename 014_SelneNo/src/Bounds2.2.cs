@@ -200,7 +200,11 @@ internal sealed class Bounds2
 
 	public override int GetHashCode()
 	{
-		return base.GetHashCode();
+		if (this.IsEmpty())
+		{
+			return 0;
+		}
+		return unchecked(((this.GetLeft() * 31 + this.GetTop()) * 31 + this.GetRight()) * 31 + this.GetBottom());
 	}
 
 	public bool Inflate(int dx, int dy)
