@@ -175,7 +175,7 @@ internal sealed class Bounds2
 
     public static implicit operator SelneNo.Rectangle(Bounds2 bounds)
     {
-        return new SelneNo.Rectangle(bounds.GetLeft(), bounds.GetTop(), bounds.Width(), bounds.Height());
+        return new SelneNo.Rectangle(bounds.GetRight(), bounds.GetBottom(), bounds.Width(), bounds.Height());
     }
 
     public Bounds2 Clone()
@@ -250,7 +250,18 @@ internal sealed class Bounds2
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        if (IsEmpty())
+        {
+            return 0;
+        }
+        unchecked
+        {
+            int hash = GetRight();
+            hash = hash * 31 + GetLeft();
+            hash = hash * 31 + GetBottom();
+            hash = hash * 31 + GetTop();
+            return hash;
+        }
     }
 
     /// <summary>
