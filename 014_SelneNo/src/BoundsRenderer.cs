@@ -222,8 +222,8 @@ internal sealed class BoundsRenderer : MetafileRendererBase
 		{
 			new PointF(location.X, location.Y),
 			new PointF(location.X + s.Width, location.Y),
-			new PointF(location.X, location.Y + (float)Math.Sign(location.Y) * s.Height),
-			new PointF(location.X + s.Width, location.Y + (float)Math.Sign(location.Y) * s.Height)
+			new PointF(location.X, location.Y + s.Height),
+			new PointF(location.X + s.Width, location.Y + s.Height)
 		};
 		transform.bonm(formBound);
 		// Text corners are added without pen padding.
