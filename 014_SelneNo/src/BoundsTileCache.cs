@@ -286,9 +286,12 @@ internal sealed class BoundsTileCache
         {
             // Copies only the parts of the tile already written, from tile storage into the
             // caller's buffer.
-            foreach (Rectangle item in this.GetCoveredRects(b))
+            lock (this.tileLock)
             {
-                CopyBits(a, c.LineSize, b, data, stride, this.GetBounds(), item, pixelFormat);
+                foreach (Rectangle item in this.GetCoveredRects(b))
+                {
+                    CopyBits(a, c.LineSize, b, data, stride, this.GetBounds(), item, pixelFormat);
+                }
             }
         }
 
@@ -297,10 +300,13 @@ internal sealed class BoundsTileCache
             Rectangle rectangle = Rectangle.Intersect(this.GetBounds(), c);
             if (rectangle.Width > 0 && rectangle.Height > 0)
             {
-                // Copies from the caller's buffer into the tile, then records the written area as
-                // covered.
-                CopyBits(data, stride, this.GetBounds(), a, b, c, rectangle, pixelFormat);
-                this.MarkCovered(rectangle);
+                lock (this.tileLock)
+                {
+                    // Copies from the caller's buffer into the tile, then records the written area
+                    // as covered.
+                    CopyBits(data, stride, this.GetBounds(), a, b, c, rectangle, pixelFormat);
+                    this.MarkCovered(rectangle);
+                }
             }
         }
 
@@ -350,6 +356,8 @@ internal sealed class BoundsTileCache
 
         private readonly Dictionary<int, RowSpanInfo> rows = new Dictionary<int, RowSpanInfo>();
 
+        protected readonly object tileLock = new object();
+
         protected TileRegionBase(Rectangle a)
         {
             this.bounds = a;
@@ -362,7 +370,10 @@ internal sealed class BoundsTileCache
 
         public bool IntersectsAny(Rectangle a)
         {
-            return this.GetCoveredRects(a).Count > 0;
+            lock (this.tileLock)
+            {
+                return this.GetCoveredRects(a).Count > 0;
+            }
         }
 
         protected void MarkCovered(Rectangle a)
@@ -474,7 +485,7 @@ internal sealed class BoundsTileCache
                         }
 
                         int num9 = 0;
-                        if (num6 < array.Length - 2)
+                        if (num6 > 0 && num6 < array.Length - 2)
                         {
                             num9 = array.Length - num6 - 1;
                         }
@@ -599,9 +610,12 @@ internal sealed class BoundsTileCache
 
         protected void CopyCoveredRegion(Rectangle a, Array b, Array c)
         {
-            foreach (Rectangle item in this.GetCoveredRects(a))
+            lock (this.tileLock)
             {
-                CopyRect(c, this.GetBounds(), b, a, item);
+                foreach (Rectangle item in this.GetCoveredRects(a))
+                {
+                    CopyRect(c, this.GetBounds(), b, a, item);
+                }
             }
         }
 
@@ -610,8 +624,11 @@ internal sealed class BoundsTileCache
             Rectangle rectangle = Rectangle.Intersect(this.GetBounds(), a);
             if (rectangle.Width > 0 && rectangle.Height > 0)
             {
-                CopyRect(b, a, c, this.GetBounds(), rectangle);
-                this.MarkCovered(rectangle);
+                lock (this.tileLock)
+                {
+                    CopyRect(b, a, c, this.GetBounds(), rectangle);
+                    this.MarkCovered(rectangle);
+                }
             }
         }
 
@@ -712,8 +729,11 @@ internal sealed class BoundsTileCache
             Rectangle rectangle = Rectangle.Intersect(this.GetBounds(), a);
             if (rectangle.Width > 0 && rectangle.Height > 0)
             {
-                CopyListRect(b, a, c, this.GetBounds(), rectangle);
-                this.MarkCovered(rectangle);
+                lock (this.tileLock)
+                {
+                    CopyListRect(b, a, c, this.GetBounds(), rectangle);
+                    this.MarkCovered(rectangle);
+                }
             }
         }
     }
