@@ -116,7 +116,13 @@ internal class Box
 
         if (end - start < (size * 8))
         {
-            reader.SkipBits((int)((size * 8) - (end - start)));
+            var remaining = (size * 8) - (end - start);
+            while (remaining > 0)
+            {
+                int chunk = remaining > int.MaxValue ? int.MaxValue : (int)remaining;
+                reader.SkipBits(chunk);
+                remaining -= (ulong)chunk;
+            }
         }
 
         return box;
