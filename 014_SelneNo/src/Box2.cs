@@ -195,8 +195,14 @@ internal class Box2
 
         if ((end - start) < boxSize * 8)
         {
-            // The cast to int limits a single skip to about 268 MB of remaining payload.
-            reader.SkipBits((int)(boxSize * 8 - (end - start)));
+            // The remaining payload is skipped in steps that each fit in an int.
+            ulong remaining = boxSize * 8 - (end - start);
+            while (remaining > 0)
+            {
+                int step = (int)Math.Min(remaining, (ulong)int.MaxValue);
+                reader.SkipBits(step);
+                remaining -= (ulong)step;
+            }
         }
 
         return box;
