@@ -54,6 +54,7 @@ internal abstract class BoxContainer : PositionedElement, IEnumerable, IEnumerat
 
 	public IEnumerator GetEnumerator()
 	{
+		Reset();
 		return this;
 	}
 
