@@ -102,7 +102,15 @@ internal sealed class BrushConverter
     /// </summary>
     private DefaultRecordWriter CreateImagePattern(Bitmap a)
     {
-        byte[] rawFrameData = ImageConverter.ToJpegBytes(a);
+        byte[] rawFrameData;
+        try
+        {
+            rawFrameData = ImageConverter.ToJpegBytes(a);
+        }
+        finally
+        {
+            a.Dispose();
+        }
         CommandContext imageSource = streamRegistry.OpenStream(rawFrameData);
         return stateBuilder.cnpf(imageSource);
     }
