@@ -159,6 +159,10 @@ internal static class BrushConverter2 {
                 CenterColor = DrawingTypeConverter.ToImagingColor(brush.CenterColor),
                 SurroundColors = surroundColors
             };
+
+            if(brush.GetFactors() != null) {
+                ((SelneNo.Brushes.PathGradientBrush)result).Blend = new SelneNo.Blend { Factors = brush.GetFactors(), Positions = brush.GetPositions() };
+            }
         }
 
         // Transform, wrap mode and center point are applied after construction, so they override
@@ -253,11 +257,12 @@ internal static class BrushConverter2 {
 
             result = new LinearGradientBrush2(rectangle, DrawingTypeConverter.FromImagingColor(linearBrush.StartColor), DrawingTypeConverter.FromImagingColor(linearBrush.EndColor));
             blend = linearBrush.Blend;
-            // Only the blend positions are copied here, not the factors.
             if(blend != null) {
-                result.SetPositions(blend.Positions);
+                CopyBlend(blend, result);
             }
 
+            result.SetTransform(DrawingTypeConverter.FromImagingMatrix(linearBrush.Transform));
+            result.SetWrapMode((System.Drawing.Drawing2D.WrapMode)linearBrush.WrapMode);
             result.SetAngle((double)linearBrush.Angle);
             result.SetAngleScalable(linearBrush.IsAngleScalable);
             return result;
