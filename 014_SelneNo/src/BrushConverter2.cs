@@ -144,12 +144,12 @@ internal static class BrushConverter2
     }
 
     /// <summary>
-    /// Wraps the index of the nearest 8-bit grayscale palette entry for the given color in an
+    /// Wraps the color of the nearest 8-bit grayscale palette entry for the given color in an
     /// ArgbColor.
     /// </summary>
     private static ArgbColor GetDitheredColor(int colorIndex)
     {
         var palette = GetGrayscalePalette();
-        return new ArgbColor(palette.GetNearestColorIndex(colorIndex));
+        return new ArgbColor(palette.GetArgb32Color(palette.GetNearestColorIndex(colorIndex)));
     }
 }
