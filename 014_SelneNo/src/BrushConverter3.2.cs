@@ -60,9 +60,9 @@ internal static class BrushConverter3
     private static LinearGradientBrush CreateLinearGradientBrush(LinearGradientBrush2 brush)
     {
         LinearGradientBrush result;
-        // When no usable start/end points exist, or they share a Y value, the brush is built from
+        // When no usable start/end points exist, or they coincide, the brush is built from
         // the rectangle and angle instead.
-        if ((brush.GetStartPoint().IsEmpty && brush.GetEndPoint().IsEmpty) || brush.GetEndPoint().Y - brush.GetStartPoint().Y == 0f)
+        if ((brush.GetStartPoint().IsEmpty && brush.GetEndPoint().IsEmpty) || brush.GetEndPoint() == brush.GetStartPoint())
         {
             // Zero width or height is replaced by 1 so the rectangle-based constructor gets a
             // non-empty rectangle.
@@ -148,16 +148,21 @@ internal static class BrushConverter3
 
     private static Brush CreateTextureBrush(ImageTextureBrush brush)
     {
-        ImageAttributes attributes = new ImageAttributes();
-        ApplyColorRemap(brush, attributes);
-        ApplyOpacity(brush, attributes);
-        Image image = Image.FromStream(new MemoryStream(brush.GetImageData()));
-        RectangleF bounds = GetSourceRectangle(brush, image);
-        return new TextureBrush(image, bounds, attributes)
-                   {
-                       Transform = MatrixConverter.ToMatrix(brush.GetTransform()),
-                       WrapMode = brush.GetWrapMode()
-                   };
+        using (ImageAttributes attributes = new ImageAttributes())
+        using (MemoryStream stream = new MemoryStream(brush.GetImageData()))
+        {
+            ApplyColorRemap(brush, attributes);
+            ApplyOpacity(brush, attributes);
+            using (Image image = Image.FromStream(stream))
+            {
+                RectangleF bounds = GetSourceRectangle(brush, image);
+                return new TextureBrush(image, bounds, attributes)
+                           {
+                               Transform = MatrixConverter.ToMatrix(brush.GetTransform()),
+                               WrapMode = brush.GetWrapMode()
+                           };
+            }
+        }
     }
 
     private static void ApplyColorRemap(ImageTextureBrush brush, ImageAttributes attributes)
