@@ -207,6 +207,11 @@ internal static class BrushConverter3
                 CenterColor = ImagingConverter.ToImagingColor(a.CenterColor),
                 SurroundColors = col
             };
+
+            if (a.GetBlendFactors() != null)
+            {
+                ((PathGradientBrush)nativeBrush).Blend = ToBlend(a);
+            }
         }
 
         // Transform, wrap mode and centre point are applied after the brush kind is chosen,
@@ -318,9 +323,11 @@ internal static class BrushConverter3
             Blend blend = br.Blend;
             if (blend != null)
             {
-                gb.SetBlendPositions(blend.Positions);
+                CopyBlend(blend, gb);
             }
 
+            gb.SetTransform(ImagingConverter.ToSystemMatrix(br.Transform));
+            gb.SetWrapMode(br.WrapMode);
             gb.SetAngle(br.Angle);
             gb.SetIsScaled(br.IsAngleScalable);
             return gb;
