@@ -159,7 +159,7 @@ internal static class BrushConverter4
 
     private static ArgbColor GetDitheredColor(int argbColorCode)
     {
-        // The nearest palette index is passed straight to ArgbColor as the colour value.
-        return new ArgbColor(GetGrayscalePalette().GetNearestColorIndex(argbColorCode));
+        var palette = GetGrayscalePalette();
+        return new ArgbColor(palette.GetArgb32Color(palette.GetNearestColorIndex(argbColorCode)));
     }
 }
