@@ -102,7 +102,11 @@ internal sealed class BrushConverter4
     /// </summary>
     private ImageBrush CreateImageBrush(System.Drawing.Bitmap bitmap)
     {
-        byte[] array = ImageConversions.ToJpegBytes(bitmap);
+        byte[] array;
+        using (bitmap)
+        {
+            array = ImageConversions.ToJpegBytes(bitmap);
+        }
         ValueFormatter cr = imageLoader.LoadImage(array);
         return operationWriter.bhwo(cr);
     }
