@@ -20,10 +20,10 @@ internal static class BrushOptionalDataCodec {
             data.TransformMatrix = MatrixSerializer2.ReadMatrix(reader);
         }
         SelneNo.FileFormats.Emf.EmfPlus.Objects.EmfPlusBlendBase blend = null;
-        // A blend is read only when BrushDataPresetColors is set. BrushDataBlendFactorsH then
-        // picks the format: clear means preset colors, set means blend factors.
-        // BrushDataBlendFactorsV alone causes no read.
-        if ((flags & SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataPresetColors) != 0) {
+        // A blend is read when BrushDataPresetColors or BrushDataBlendFactorsH is set.
+        // BrushDataBlendFactorsH picks the format: clear means preset colors, set means blend
+        // factors. BrushDataBlendFactorsV alone causes no read.
+        if ((flags & (SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataPresetColors | SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataBlendFactorsH)) != 0) {
             if ((flags & SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataBlendFactorsH) == 0) {
                 blend = EmfPlusBlendColorsSerializer.Read(reader);
             } else {
@@ -45,7 +45,7 @@ internal static class BrushOptionalDataCodec {
         if ((flags & SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataTransform) == SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataTransform) {
             MatrixSerializer2.WriteMatrix(data.TransformMatrix, writer);
         }
-        if ((flags & SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataPresetColors) != 0) {
+        if ((flags & (SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataPresetColors | SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataBlendFactorsH)) != 0) {
             if ((flags & SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataBlendFactorsH) == 0) {
                 // The as cast gives null if BlendPattern is not of the type the flags select.
                 EmfPlusBlendColorsSerializer.Write(data.BlendPattern as SelneNo.FileFormats.Emf.EmfPlus.Objects.EmfPlusBlendColors, writer);
