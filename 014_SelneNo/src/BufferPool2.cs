@@ -457,6 +457,7 @@ internal sealed partial class BufferPool2 : DisposableObject, ILongValue
             if (parent != null)
             {
                 parent._children.Add(this._identifier, this);
+                s_budgets.Remove(this._identifier);
             }
 
             this.m_parent = parent;
