@@ -135,6 +135,7 @@ internal sealed class BumpMapLighting
                 }
                 index += scanlineGap;
             }
+            WritePixels(outImage, pixels, width, height);
             return;
         }
 
@@ -170,6 +171,7 @@ internal sealed class BumpMapLighting
                 }
                 index += scanlineGap;
             }
+            WritePixels(outImage, pixels, width, height);
             return;
         }
 
@@ -197,6 +199,18 @@ internal sealed class BumpMapLighting
                 pixels[index++] = alpha << 24 | rgb;
             }
             index += scanlineGap;
+        }
+        WritePixels(outImage, pixels, width, height);
+    }
+
+    private static void WritePixels(Bitmap outImage, int[] pixels, int width, int height)
+    {
+        for (int row = 0; row < height; row++)
+        {
+            for (int col = 0; col < width; col++)
+            {
+                outImage.SetPixel(col, row, Color.FromArgb(pixels[row * width + col]));
+            }
         }
     }
 
