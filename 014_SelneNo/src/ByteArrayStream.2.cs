@@ -103,7 +103,7 @@ internal sealed class ByteArrayStream : DecoderStateBase
                 // Seeking beyond the end from origin 2 clamps to length.
                 if (offset > 0L)
                     position = length;
-                else if ((ulong)(-1L - offset) > length)
+                else if ((ulong)(-1L - offset) >= length)
                     position = 0ul;
                 else
                     position = length + (ulong)offset;
