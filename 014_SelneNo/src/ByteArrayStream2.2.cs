@@ -103,6 +103,7 @@ internal class ByteArrayStream2 : ByteStreamBase
         if (readBytes > 0)
         {
             Array.Copy(GetBuffer()!, Position, buffer, offset, readBytes);
+            Position += readBytes;
         }
         return readBytes;
     }
