@@ -84,6 +84,7 @@ internal class ByteArrayStream3 : ReadOnlyStream
         if (num > 0)
         {
             System.Array.Copy(GetBuffer2(), this.Position, buffer, offset, num);
+            this.Position += num;
         }
         return num;
     }
@@ -127,7 +128,7 @@ internal class ByteArrayStream3 : ReadOnlyStream
                 num = this.Position + offset;
                 break;
             case System.IO.SeekOrigin.End:
-                num = length - offset;
+                num = length + offset;
                 break;
             default:
                 throw new System.ArgumentOutOfRangeException(StringDecoder.DecodeString(312943681));
