@@ -6,7 +6,7 @@ internal sealed class ByteBlobTable
 	private IValueSource2 m_source;
 	private List<BlobEntry> m_entries = new List<BlobEntry>();
 	/// <summary>
-	/// Indices from GetOrAddIndex start at 1. AddEntry does not advance this counter.
+	/// Indices from GetOrAddIndex start at 1. AddEntry advances this counter past any index it loads.
 	/// </summary>
 	private int m_nextIndex = 1;
 	public ByteBlobTable(IValueSource2 source)
@@ -16,6 +16,10 @@ internal sealed class ByteBlobTable
 	public void AddEntry(int index, byte[] data)
 	{
 		m_entries.Add(new BlobEntry(index, data));
+		if (index >= m_nextIndex)
+		{
+			m_nextIndex = index + 1;
+		}
 	}
 	/// <summary>
 	/// Matching compares hashes only, so an equal hash reuses the existing index without comparing
