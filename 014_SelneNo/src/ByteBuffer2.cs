@@ -90,10 +90,20 @@ internal sealed class ByteBuffer2
             throw new EmfException(StringTable.GetString(1522682076));
         }
 
-        // The return value of Read is ignored. The counter advances by the requested length even
-        // if the stream returns fewer bytes.
-        reader.Read(this._recordData, this._recordDataBytesReaded, length);
-        this._recordDataBytesReaded += length;
+        // Read is repeated until the requested length arrives or the stream ends. The counter
+        // advances only by the bytes the stream actually returned.
+        var remaining = length;
+        while (remaining > 0)
+        {
+            var read = reader.Read(this._recordData, this._recordDataBytesReaded, remaining);
+            if (read <= 0)
+            {
+                break;
+            }
+
+            this._recordDataBytesReaded += read;
+            remaining -= read;
+        }
 
         // The return is true exactly when this piece completed the record.
         return this._recordDataBytesReaded == this._recordData.Length;
