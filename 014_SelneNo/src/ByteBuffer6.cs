@@ -43,9 +43,9 @@ internal sealed class ByteBuffer6
 
 		}
 
-		reader.Read(array, index, count);
+		int read = reader.Read(array, index, count);
 
-		index += count;
+		index += read;
 
 		return index == array.Length;
 
