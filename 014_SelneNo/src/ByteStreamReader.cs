@@ -108,7 +108,10 @@ internal sealed class ByteStreamReader
         }
 
         var list = new char[count];
-        Buffer.BlockCopy(this.dataBuf, (int)this.offset, list, 0, count);
+        for (int i = 0; i < count; i++)
+        {
+            list[i] = Convert.ToChar(this.dataBuf[this.offset + i]);
+        }
         return list;
     }
 
