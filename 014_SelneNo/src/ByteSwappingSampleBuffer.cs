@@ -721,7 +721,9 @@ internal sealed partial class GifExporter : ImageExporterBase {
             screenDescriptor.WriteTo(container);
             // The palette written here must take the same number of bytes as the placeholder from
             // BeginExport, or frame data after it is overwritten or a gap of stale bytes remains.
-            GifHelpers.WritePalette(container, palette);
+            if (gifOptions.GetColorType() == GifColorType.Global) {
+                GifHelpers.WritePalette(container, palette);
+            }
         }
     }
 
