@@ -405,7 +405,7 @@ internal class WmfEscapeHandler2 {
 	}
 
 	public virtual void WriteRecord(WmfEscapeRecordBase escapeRecord, WmfWriter writer) {
-		writer.WriteInt32(escapeRecord.Data.Length);
+		writer.WriteWord(escapeRecord.Data.Length);
 		writer.WriteBytes(escapeRecord.Data);
 	}
 }
