@@ -216,7 +216,7 @@ internal sealed class CachedColorPalette : global::SelneNo.IColorPalette
 				AddToCache(indexCache, GetCacheLimit(), key, index);
 			}
 
-			return index;
+			return (ushort)index;
 		}
 	}
 
@@ -378,7 +378,7 @@ internal sealed class CachedColorPalette : global::SelneNo.IColorPalette
 				AddToCache(indexCache, GetCacheLimit(), key, index);
 			}
 
-			return index;
+			return (ushort)index;
 		}
 	}
 }
