@@ -55,6 +55,7 @@ internal partial class CachedColorTransform : PixelConverter
     public void LoadProfiles(SelneNo.StreamContainer sourceProfile, SelneNo.StreamContainer targetProfile, bool firstFlag, bool secondFlag)
     {
         transform = new CmsTransform(true, firstFlag, secondFlag);
+        cache.Clear();
         try
         {
             transform.LoadProfile(sourceProfile.Stream);
