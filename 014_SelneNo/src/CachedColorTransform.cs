@@ -123,6 +123,11 @@ internal partial class CachedColorTransform : RowConverterBase
 		ProfileStream destination = new ProfileStream(destinationProfile);
 		chain.bxad(destination, new ProfileStream(ProfileLoader.adhb().Stream));
 		this.uuf = chain;
+		foreach (float[] entry in this.uud.Keys)
+		{
+			this.uuc.oll(entry);
+		}
+		this.uud.Clear();
 		this.SetCacheEnabled(true);
 	}
 
