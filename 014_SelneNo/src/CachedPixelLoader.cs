@@ -39,9 +39,9 @@ internal sealed class CachedPixelLoader : IPartialArgb32PixelLoader, System.IDis
 	public void Process(Rectangle pixelsRectangle, int[] pixels, Point start, Point end)
 	{
 		// The incoming rectangle is moved to the target location and clipped to the target bounds
-		// before the processor sees it. Its original location is discarded.
+		// before the processor sees it. Its offset within the source bounds is kept.
 		Rectangle rectangle = targetBounds;
-		pixelsRectangle.Location = rectangle.Location;
+		pixelsRectangle.Location = new Point(pixelsRectangle.X - sourceBounds.X + rectangle.X, pixelsRectangle.Y - sourceBounds.Y + rectangle.Y);
 		pixelsRectangle.Intersect(rectangle);
 		processor.Process(pixelsRectangle, pixels, pixelsRectangle.Location, pixelsRectangle.GetEndPoint());
 	}
