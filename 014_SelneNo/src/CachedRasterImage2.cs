@@ -122,6 +122,7 @@ internal sealed class CachedRasterImage2 : RasterImage
     {
         // Only an IImageLoader2 or a MetafileDeviceContext is accepted. Anything else throws.
         if (!(context is IImageLoader2) && !(context is MetafileDeviceContext)) throw new ArgumentException("Object should be a Metafile Device Context");
+        if (context is IImageLoader2) this.imageLoader = (IImageLoader2)context;
     }
 
     internal override bool IsEqual(EqualityStub other)
