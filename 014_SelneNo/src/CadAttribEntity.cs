@@ -229,6 +229,10 @@ internal sealed partial class CadAttribEntity : CadEntityBase
         TextFont font = new TextFont((float)GetTextHeight(), FontStyle.Regular, metrics);
         float oldWidth = font.akeu(GetTextValue());
         float ratio = font.akeu(newText) / oldWidth;
+        if (float.IsNaN(ratio) || float.IsInfinity(ratio))
+        {
+            return;
+        }
         double x = GetSecondAlignmentPoint().GetX() + (double)ratio * (GetAlignmentPoint().GetX() - GetSecondAlignmentPoint().GetX());
         double y = GetSecondAlignmentPoint().GetY() + (double)ratio * (GetAlignmentPoint().GetY() - GetSecondAlignmentPoint().GetY());
         double z = GetSecondAlignmentPoint().GetZ() + (double)ratio * (GetAlignmentPoint().GetZ() - GetSecondAlignmentPoint().GetZ());
