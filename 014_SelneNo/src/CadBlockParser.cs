@@ -37,11 +37,11 @@ internal sealed class CadBlockParser
     /// </summary>
     public NamedLayerSet FindBlockEntity(string blockName, string layoutName)
     {
-        // Throws KeyNotFoundException if blockName has no entry; a missing layer inside an
+        // Throws KeyNotFoundException if layoutName has no entry; a missing block inside an
         // existing entry gives null.
-        foreach (NamedLayerSet block in this._blocks[blockName])
+        foreach (NamedLayerSet block in this._blocks[layoutName])
         {
-            if (string.Equals(block.GetLayerName(), layoutName))
+            if (string.Equals(block.GetLayerName(), blockName))
             {
                 return block;
             }
