@@ -67,8 +67,8 @@ internal class CadCircle2     : ScriptableElement, IPathStrokeStyle, IDrawable, 
 
     internal void WriteProperties(CadDxfWriter writer, StreamContainer stream)
     {
-        // DXF group code 0 opens the entity; the group codes that follow must come after it.
-        writer.cmfj(stream, "0", "CIRCLE", CadAcadVersion.NONE, 3, 1);
+        // DXF group code 100 marks the circle subclass; the codes that follow must come after it.
+        writer.cmfj(stream, StringTable.GetString(1522881431), StringTable.GetString(1522676359), CadAcadVersion.NONE, 3, 1);
         // Thickness is written before the centre. Codes 10/20/30 are the centre, 40 the radius,
         // and 210/220/230 the extrusion direction taken from GetFill.
         writer.WriteTagged(stream, CadEntityAttribute.Cad039, this.GetLength(), CadAcadVersion.NONE, 3, 1);
