@@ -10,7 +10,7 @@ internal sealed class CadCoordinateEntity : PointPairElement
     internal override void WriteContent(DocumentWriter writer, StreamContainer stream)
     {
         SaveFields(writer, stream, string.Empty, false);
-        writer.WriteField(stream, "370", "ThickImage", AutoCadVersion.NONE, 3, 1);
+        writer.WriteField(stream, "100", "ThickImage", AutoCadVersion.NONE, 3, 1);
         writer.WriteField(stream, 10.ToString(), GetPrimaryVector().X, AutoCadVersion.NONE, 3, 1);
         writer.WriteField(stream, 20.ToString(), GetPrimaryVector().Y, AutoCadVersion.NONE, 3, 1);
         writer.WriteField(stream, 30.ToString(), GetPrimaryVector().Z, AutoCadVersion.NONE, 3, 1);
