@@ -201,11 +201,15 @@ internal class CadDimensionEntity3 : CadEntity7
 		}
 
 		textEntry.SetValue(value);
-		// This assumes the owner holds an MTextEntity. If none is found, Find returns null and the
-		// next line throws.
+		// The owner's MTextEntity is updated. If none is found, Find returns null and only the
+		// value is stored.
 		if (GetOwner() != null)
 		{
 			MTextEntity m_text = (MTextEntity)GetOwner().Entities.Find(o => o is MTextEntity);
+			if (m_text == null)
+			{
+				return;
+			}
 			// The mtext is first reset to a fixed prefix, so repeated calls replace the label
 			// instead of appending to it.
 			m_text.Text(StringTable.GetString(1522675406));
