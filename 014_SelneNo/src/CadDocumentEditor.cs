@@ -74,6 +74,11 @@ internal sealed class CadDocumentEditor : EldeTix
         asoNameDict.GetViewport().GetObjectDictionary().Add(string.Empty, cadObjs);
 
         viewportObjects.Add(asoNameDict);
+
+        CadStringEntry newDictEntry = (CadStringEntry)CadAttributeFactory.CreateAttribute(CadEntityAttribute.Cad350);
+        newDictEntry.SetObjectValue(handle);
+        GetModelSpace().GetNames().Add(StringTable.GetString(1522687095));
+        GetModelSpace().GetValues().Add(newDictEntry);
         return asoNameDict;
     }
 
