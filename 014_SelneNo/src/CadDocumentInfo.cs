@@ -272,12 +272,12 @@ internal sealed partial class CadDocumentInfo
             var timeFraction = (int)((value - days) * 100000000);
 
             var year = days / 10000;
-            var month = (days - year) / 100;
-            var day = days - year - month;
-            var hour = timeFraction / 100000;
-            var minute = (timeFraction - hour) / 10000;
-            var second = (timeFraction - hour - minute) / 100;
-            var fraction = timeFraction - hour - minute - second;
+            var month = (days - year * 10000) / 100;
+            var day = days - year * 10000 - month * 100;
+            var hour = timeFraction / 1000000;
+            var minute = (timeFraction - hour * 1000000) / 10000;
+            var second = (timeFraction - hour * 1000000 - minute * 10000) / 100;
+            var fraction = timeFraction - hour * 1000000 - minute * 10000 - second * 100;
             return new DateTime(year, month, day, hour, minute, second, fraction * 10, DateTimeKind.Utc);
         }
 
@@ -323,6 +323,7 @@ internal sealed partial class CadDocumentInfo
                 if (result == null)
                 {
                     result = ColumnFactory.CreateOptionalColumnNamed(tAttribute, AttributeFlag.Cad022, string.Empty);
+                    list[0] = result;
                 }
             }
             else
