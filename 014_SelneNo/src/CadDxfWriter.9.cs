@@ -414,7 +414,7 @@ internal sealed partial class CadDxfWriter : IFinalizable
              || codeNumber >= 210 && codeNumber <= 239 || codeNumber >= 460 && codeNumber <= 469
              || codeNumber >= 1010 && codeNumber <= 1059)
             {
-                WriteByAttribute(sc, codeNumber.ToString(), BitConverter.ToDouble(bytes, 0).ToString(), CadAcadVersion.NONE
+                WriteByAttribute(sc, codeNumber.ToString(), BitConverter.ToDouble(bytes, 0).ToString(CultureInfo.InvariantCulture), CadAcadVersion.NONE
                     , 3, 1);
             }
             else
