@@ -165,9 +165,8 @@ internal sealed partial class CadDxfWriter : IFinalizable
                     // value stored in this header entry.
                     this.textEncoding = Encoding.GetEncoding(CodePageHelper.GetCodePage(dwgContainer.GetSourceInfo().GetDrawingCodePage()), new LimitedEncoderFallback(), new DecoderReplacementFallback());
                 }
-                // The CELWEIGHT variable is written under the name $CELLWEIGHT. Every other
-                // variable keeps its enum name with a "$" prefix.
-                this.WriteGroup(container, "9", "$" + ((text == "CELWEIGHT") ? "CELLWEIGHT" : text), CadAcadVersion.NONE, 3, 1);
+                // Every variable keeps its enum name with a "$" prefix.
+                this.WriteGroup(container, "9", "$" + text, CadAcadVersion.NONE, 3, 1);
                 foreach (CadObjectBase headerValue in pair.Value)
                 {
                     this.WriteGroup(container, this.FormatCode(headerValue), this.FormatValue(headerValue), CadAcadVersion.NONE, 3, 1);
