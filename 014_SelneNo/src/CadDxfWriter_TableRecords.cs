@@ -254,9 +254,13 @@ internal sealed partial class CadDxfWriter : IFinalizable
 
     private void WriteTypedObjectData(CadAssocPersSubentManager entity, SelneNo.StreamContainer stream)
     {
-        // The handle list writes its own extended data, and this method writes extended data again
-        // after code 290, so the header's extended data appears twice.
-        WriteHandleList(entity, stream);
+        // The handle list is written here without its extended data, which this method writes
+        // once after code 290.
+        foreach (CadInt32EntityProperty subentity in entity.GetSubentities())
+        {
+            // 90
+            cmfj(stream, 90.ToString(), FormatValue(subentity.GetValue52()), CadConsts.CadAcadVersion.NONE, 3, 1);
+        }
         WriteAttribute(entity.EntityTable, stream, CadEntityAttribute.Cad290, FormatValue(entity.GetSubentManager()), StringTable.GetString(1522673495));
         WriteExtendedData(stream, entity.GetHeader());
     }
