@@ -576,6 +576,7 @@ internal abstract partial class CadEntity5 : CadEntityWithHandles, INodeBase, IS
 
             extensionData = entity.extensionData;
 
+            layoutName = entity.layoutName;
             trueColor = entity.trueColor;
             plotStyleName = entity.plotStyleName;
             transparency = entity.transparency;
