@@ -6,7 +6,7 @@ using SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad;
 
 #region CadEntityReader
 [Label]
-internal sealed class CadEntityReader : BinaryBufferReader
+internal sealed partial class CadEntityReader : BinaryBufferReader
 {
 	private List<CadPoint> points;
 
