@@ -411,12 +411,19 @@ internal class CadEntityVisitor
     /// </summary>
     public byte[] AppendHexData(byte[] data, CadEntityValue value)
     {
-        // A byte-array value returns its own bytes directly, and the incoming data is not included
-        // in the result.
+        // A byte-array value has its own bytes appended to the incoming data without hex decoding.
         var byteValue = (object)value as ByteArrayTagValue;
         if (byteValue != null)
         {
-            return byteValue.GetData();
+            var bytes = byteValue.GetData();
+            if (data == null || data.Length == 0)
+            {
+                return bytes;
+            }
+            var combined = new byte[data.Length + bytes.Length];
+            data.CopyTo(combined, 0);
+            bytes.CopyTo(combined, data.Length);
+            return combined;
         }
         string hex = value.GetRawValue();
         // A null or empty hex string returns null, not the original data, so callers must handle a
