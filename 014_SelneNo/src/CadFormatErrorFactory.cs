@@ -59,9 +59,12 @@ internal sealed class CadFormatErrorFactory : Object
                 types.AppendFormat("{0:g}({1}), ", tempEnum, format);
             }
         }
-        // Removes the final ", " separator (two characters), plus two more characters. If no known
-        // flag matched, the builder is empty and setting a negative Length throws.
-        types.Length -= 4;
+        // Removes the final ", " separator (two characters). If no known
+        // flag matched, the builder is empty and is left as it is.
+        if (types.Length >= 2)
+        {
+            types.Length -= 2;
+        }
         return types.ToString();
     }
 }
