@@ -269,20 +269,19 @@ internal sealed partial class CadHeader
 
         /// <summary>
         /// Splits a packed value into date digits before the point and time digits after it, scaled
-        /// by 1e8. The component arithmetic shown yields out-of-range months and days for real
-        /// dates, and the DateTime constructor throws on them.
+        /// by 1e8. The year takes the first four digits and each other component its own pair.
         /// </summary>
         private static DateTime FromPackedDateTime(double packed)
         {
             int datePart = (int) Math.Truncate(packed);
             int timePart = (int) ((packed - datePart) * 100000000);
             int year = datePart / 10000;
-            int month = (datePart - year) / 100;
-            int day = (datePart - year) - month;
-            int hour = timePart / 100000;
-            int minute = (timePart - hour) / 10000;
-            int second = ((timePart - hour) - minute) / 100;
-            int hundredths = ((timePart - hour) - minute) - second;
+            int month = (datePart - year * 10000) / 100;
+            int day = (datePart - year * 10000) - month * 100;
+            int hour = timePart / 1000000;
+            int minute = (timePart - hour * 1000000) / 10000;
+            int second = ((timePart - hour * 1000000) - minute * 10000) / 100;
+            int hundredths = ((timePart - hour * 1000000) - minute * 10000) - second * 100;
             return new DateTime(year, month, day, hour, minute, second, hundredths * 10, DateTimeKind.Utc);
         }
 
@@ -311,8 +310,8 @@ internal sealed partial class CadHeader
         }
 
         /// <summary>
-        /// When the key exists but its first entry has the wrong type, a fresh entry is created and
-        /// written, but it is not put into the list, so the stored value is unchanged.
+        /// When the key exists but its first entry has the wrong type, a fresh entry is created,
+        /// written, and stored in place of that first entry.
         /// </summary>
         private void SetValue<T>(CadConsts.CadHeaderAttribute key, CadEntityAttribute attribute, object value) where T: CadObjectBase
         {
@@ -324,6 +323,7 @@ internal sealed partial class CadHeader
                 if (entry == null)
                 {
                     entry = CadAttributeFactory.Create(attribute, AttributeDataKind.Simple, string.Empty);
+                    list[0] = entry;
                 }
             }
             else
