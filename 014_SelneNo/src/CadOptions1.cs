@@ -96,9 +96,9 @@ internal sealed class CadEntityReader3 : CadEntityVisitor {
 					break;
 				case CadEntityAttribute.Cad370:
 					properties.GetLineWeightDefault().twa(currentValue);
-					// This case reads ahead one group here, and the loop's own advance then reads
-					// one more, so two groups are consumed.
+					// This case reads ahead one group here, so the loop must not advance again.
 					currentValue = container.GetHeader();
+					readNext = false;
 					break;
 				case CadEntityAttribute.Cad006: // Linetype name
 					properties.GetLinetype().twa(currentValue);
