@@ -266,9 +266,8 @@ internal sealed partial class CadProxyEntity : CadEntity5
 			writer.WriteByteChunks(GetProxyData().GetBinaryValue(), container, CadEntityAttribute.Cad310, 254);
 		}
 		writer.WriteValue(container, GetProxyDataTrailerSize());
-		// The graphics bytes are written only when the object data is non-empty, not when the
-		// graphics data is.
-		if (GetObjectData().GetBinaryValue().Length != 0)
+		// The graphics bytes are written only when the graphics data is non-empty.
+		if (GetGraphicsData().GetBinaryValue().Length != 0)
 		{
 			writer.WriteByteChunks(GetGraphicsData().GetBinaryValue(), container, CadEntityAttribute.Cad311, 254);
 		}
