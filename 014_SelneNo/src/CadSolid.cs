@@ -20,15 +20,14 @@ internal sealed class CadSolid : CadEntity5 {
         normalVector.SaveTo(StringTable.GetString(1522674325), this);
         firstCorner = new CadPoint(CadEntityAttribute.Cad010, CadEntityAttribute.Cad020, CadEntityAttribute.Cad030);
         firstCorner.SaveTo(StringTable.GetString(1522674325), this);
-        // Group code 11 holds the second corner and 12 the fourth, so the file order differs from
-        // the field order.
+        // Group code 11 holds the second corner and 12 the third.
         secondCorner = new CadPoint(CadEntityAttribute.Cad011, CadEntityAttribute.Cad021, CadEntityAttribute.Cad031);
         secondCorner.SaveTo(StringTable.GetString(1522674325), this);
-        fourthCorner = new CadPoint(CadEntityAttribute.Cad012, CadEntityAttribute.Cad022, CadEntityAttribute.Cad032);
-        fourthCorner.SaveTo(StringTable.GetString(1522674325), this);
-        // Group codes 13/23/33 hold the third corner, which comes last in the file.
-        thirdCorner = new CadPoint(CadEntityAttribute.Cad013, CadEntityAttribute.Cad023, CadEntityAttribute.Cad033);
+        thirdCorner = new CadPoint(CadEntityAttribute.Cad012, CadEntityAttribute.Cad022, CadEntityAttribute.Cad032);
         thirdCorner.SaveTo(StringTable.GetString(1522674325), this);
+        // Group codes 13/23/33 hold the fourth corner, which comes last in the file.
+        fourthCorner = new CadPoint(CadEntityAttribute.Cad013, CadEntityAttribute.Cad023, CadEntityAttribute.Cad033);
+        fourthCorner.SaveTo(StringTable.GetString(1522674325), this);
         // Thickness uses group code 39; the cast assumes the factory returns a double property for
         // that code.
         thickness = (CadDoubleProperty)CadAttributeFactory.aseg(CadEntityAttribute.Cad039, (CadDocumentBase)this, StringTable.GetString(1522674325));
@@ -87,14 +86,12 @@ internal sealed class CadSolid : CadEntity5 {
         writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad011, GetSecondCorner().GetX(), StringTable.GetString(1522674325));
         writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad021, GetSecondCorner().GetY(), StringTable.GetString(1522674325));
         writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad031, GetSecondCorner().GetZ(), StringTable.GetString(1522674325));
-        // The fourth corner is written before the third so the codes stay in 12 then 13 order,
-        // matching how the constructor bound them.
-        writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad012, GetFourthCorner().GetX(), StringTable.GetString(1522674325));
-        writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad022, GetFourthCorner().GetY(), StringTable.GetString(1522674325));
-        writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad032, GetFourthCorner().GetZ(), StringTable.GetString(1522674325));
-        writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad013, GetThirdCorner().GetX(), StringTable.GetString(1522674325));
-        writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad023, GetThirdCorner().GetY(), StringTable.GetString(1522674325));
-        writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad033, GetThirdCorner().GetZ(), StringTable.GetString(1522674325));
+        writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad012, GetThirdCorner().GetX(), StringTable.GetString(1522674325));
+        writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad022, GetThirdCorner().GetY(), StringTable.GetString(1522674325));
+        writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad032, GetThirdCorner().GetZ(), StringTable.GetString(1522674325));
+        writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad013, GetFourthCorner().GetX(), StringTable.GetString(1522674325));
+        writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad023, GetFourthCorner().GetY(), StringTable.GetString(1522674325));
+        writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad033, GetFourthCorner().GetZ(), StringTable.GetString(1522674325));
         writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad039, GetThickness5(), StringTable.GetString(1522674325));
         writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad210, GetNormalVector().GetX(), StringTable.GetString(1522674325));
         writer.WriteAttribute(EntityTable, stream, CadEntityAttribute.Cad220, GetNormalVector().GetY(), StringTable.GetString(1522674325));
