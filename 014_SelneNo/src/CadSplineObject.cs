@@ -184,12 +184,13 @@ internal sealed class CadSplineObject : CadEntity, IStrokeStyle, INodeBase, ISty
     }
 
     /// <summary>
-    /// The order is header, then counts 71 to 74, tolerances 42 to 44, the 12/22/32 point, the
-    /// 13/23/33 point, the knot values, the control points and finally the fit points.
+    /// The order is header, then flag 70, counts 71 to 74, tolerances 42 to 44, the 12/22/32
+    /// point, the 13/23/33 point, the knot values, the control points and finally the fit points.
     /// </summary>
     internal void WriteSplineData(CadDxfWriter documentLayers, StreamContainer outputData)
     {
         documentLayers.WriteString(outputData, StringTable.GetString(1522881431), StringTable.GetString(1522674309), CadConsts.CadAcadVersion.NONE, 3, 1);
+        documentLayers.WriteTagged(outputData, CadEntityAttribute.Cad070, (short)GetRepeatCount(), CadConsts.CadAcadVersion.NONE, 3, 1);
         documentLayers.WriteTagged(outputData, CadEntityAttribute.Cad071, GetAlignment(), CadConsts.CadAcadVersion.NONE, 3, 1);
         documentLayers.WriteTagged(outputData, CadEntityAttribute.Cad072, GetJoinStyle(), CadConsts.CadAcadVersion.NONE, 3, 1);
         documentLayers.WriteTagged(outputData, CadEntityAttribute.Cad073, GetCapStyle(), CadConsts.CadAcadVersion.NONE, 3, 1);
