@@ -159,7 +159,7 @@ internal sealed class CadTypeRegistry
         {
             RegisterAll();
         }
-        if (entityHandlers.ContainsKey(CadConsts.CadSectionType.HEADER))
+        if (entityHandlers.Count > 0)
         {
             return new CadHeader();
         }
