@@ -143,7 +143,19 @@ internal abstract class CadValueBase
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        unchecked
+        {
+            string typeKey = GetTypeKey();
+            int hash = typeKey != null ? typeKey.GetHashCode() : 0;
+            if (intValues != null)
+            {
+                foreach (int value in intValues)
+                {
+                    hash = hash * 31 + value;
+                }
+            }
+            return hash;
+        }
     }
 
     /// <summary>
