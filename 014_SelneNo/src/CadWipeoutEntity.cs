@@ -252,8 +252,6 @@ internal partial class CadWipeoutEntity : CadEntity5
         writer.WriteValue(container, GetTint());
         writer.WriteValue(container, GetBoundary());
         writer.WriteValue(container, GetShade());
-        // The flags entry is written twice in a row.
-        writer.WriteValue(container, GetFlags());
         writer.WriteValue(container, GetFlags());
         writer.WriteValue(container, GetText());
         writer.WriteValue(container, GetFillColor());
