@@ -308,11 +308,13 @@ internal static class CanvasInfo
 		{
 			if (input.ReadByte() == firstCharInText)
 			{
+				long nextStart = input.Position;
 				for (int i = 1; i < textToSearch.Length; i++)
 				{
 					isFirstCharMatched = input.ReadByte() == textToSearch[i];
 					if (!isFirstCharMatched)
 					{
+						_ = input.Seek(nextStart, SeekOrigin.Begin);
 						break;
 					}
 				}
