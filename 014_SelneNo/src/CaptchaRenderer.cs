@@ -320,6 +320,7 @@ internal sealed class CaptchaRenderer : PixelTransformBase
                     matrix.Reset();
                     // Add transformed path
                     output.AddPath(path, false);
+                    path.Dispose();
                 }
                 // Apply final transform to all
                 var center = new PointF(width >> 1, height >> 1);
@@ -328,7 +329,11 @@ internal sealed class CaptchaRenderer : PixelTransformBase
                 // width of 201 gives 100.
                 matrix.RotateAt(45.0F, center);
                 output.Transform(matrix);
-                graph.FillPath(new SolidBrush(Color.White), output);
+                using (var brush = new SolidBrush(Color.White))
+                {
+                    graph.FillPath(brush, output);
+                }
+                output.Dispose();
             }
             watermark = new Int32[width * height];
             BitmapHelper.WritePixels(bmp, watermark);
