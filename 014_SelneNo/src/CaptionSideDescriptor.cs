@@ -30,8 +30,8 @@ internal sealed class CaptionSideDescriptor : PropertyBase
 
     public override bool IsInherited
     {
-        // Not inherited: each element starts from the initial value rather than its parent's.
-        get { return false; }
+        // Inherited: an element without its own value takes its parent's.
+        get { return true; }
     }
 
     public override ValueCodeBase InitialValue()
