@@ -9,7 +9,7 @@ using System.Net.Security;
 using System.Runtime.CompilerServices;
 
 /// <summary>
-/// Key/value list whose key lookup ignores case by comparing hash codes of upper-cased keys. Lookup
+/// Key/value list whose key lookup ignores case by comparing upper-cased keys. Lookup
 /// is a linear scan, so cost grows with Count.
 /// </summary>
 internal sealed class CaseInsensitiveTable : ICollection, IEnumerable {
@@ -112,9 +112,9 @@ internal sealed class CaseInsensitiveTable : ICollection, IEnumerable {
         }
 
         public Boolean KeyMatches(String key) {
-            // Matching compares hash codes only; two different keys whose upper-cased hashes
-            // collide are treated as equal.
-            return this.GetHashCode() == key.ToUpper().GetHashCode();
+            // Matching compares hash codes first, then the upper-cased keys themselves.
+            String upperKey = key.ToUpper();
+            return this.GetHashCode() == upperKey.GetHashCode() && this.GetKey().ToUpper() == upperKey;
         }
 
         #endregion
@@ -128,7 +128,7 @@ internal sealed class CaseInsensitiveTable : ICollection, IEnumerable {
             if (this == pairToCompare) {
                 return true;
             }
-            return this.GetHashCode() == pairToCompare.GetHashCode();
+            return this.KeyMatches(pairToCompare.GetKey());
         }
 
         public override int GetHashCode() {
