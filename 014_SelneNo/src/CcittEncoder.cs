@@ -278,7 +278,10 @@ internal sealed class CcittEncoder : PixelDataBase, IResettable
 
                     pixelsEncoded += WriteScanLine(colors, startIndex, endIndex, groupSize, stripWriter, currentChanges, ref currentChangeIndex, nextChanges, ref nextChangeIndex, false);
 
-                    currentChanges = nextChanges;
+                    if (pixelsEncoded % groupSize == 0)
+                    {
+                        currentChanges = nextChanges;
+                    }
                 }
                 else
                 {
@@ -429,7 +432,10 @@ internal sealed class CcittEncoder : PixelDataBase, IResettable
 
                     pixelsEncoded += WriteScanLine(colors, startIndex, endIndex, groupSize, writer, currentChanges, ref currentChangeIndex, nextChanges, ref nextChangeIndex, true);
 
-                    currentChanges = nextChanges;
+                    if (pixelsEncoded % groupSize == 0)
+                    {
+                        currentChanges = nextChanges;
+                    }
 
                 }
                 else
@@ -655,6 +661,7 @@ internal sealed class CcittEncoder : PixelDataBase, IResettable
         }
 
         currentRunLength = run;
+        this.currentChangeIndex = currentChangeIndex;
 
         return count - startIndex;
     }
