@@ -37,6 +37,8 @@ internal sealed class CdrBitmapNodeHandler : CdrObjectRenderer
         // exists.
         if (index >= output.GetDocument().ctce().Count && output.GetDocument().ctce().Count == 1)
             index = 0;
+        if (index >= output.GetDocument().ctce().Count)
+            return;
         RasterImage image;
         ImageBufferHolder buffer = output.GetDocument().ctce()[index].cysp;
         if (buffer == null)
