@@ -108,9 +108,18 @@ internal abstract class CdrClipPathBase : CdrTreeRenderer
 
             CdrListObjects powerClip = rasterizer.GetPowerClips()[graphicObject.ClipId];
 
-            // An early return here skips the restore calls that follow.
+            // An early return here runs the restore calls before leaving.
             if (powerClip == null)
             {
+                rasterizer.GetOptions()
+                    .dgdw();
+                if (rasterizer.GetDocument()
+                        .Version >= 2200)
+                {
+                    rasterizer.GetOptions()
+                        .dgdr(transform);
+                }
+
                 return;
             }
 
