@@ -169,7 +169,7 @@ internal sealed class CdrColorConverter : kjl
                 PixelRows target = bitmap.Data;
                 for (int row = 0; row < height; row++)
                 {
-                    stream.Read(input, 0, bytesPerLine);
+                    ReadRow(stream, input, bytesPerLine);
                     if (converter.CopyHandler == null)
                     {
                         converter.CopyHandler = new kn.ConversionDelegate(converter.CopyWithAlpha);
@@ -207,7 +207,7 @@ internal sealed class CdrColorConverter : kjl
                 CheckRowSize(state.Width, 1, bytesPerLine);
                 for (int row = 0; row < height; row++)
                 {
-                    stream.Read(input, 0, bytesPerLine);
+                    ReadRow(stream, input, bytesPerLine);
                     if (converter.GrayscaleHandler == null)
                     {
                         converter.GrayscaleHandler = new kn.ConversionDelegate(converter.ExpandGrayscale);
@@ -514,11 +514,11 @@ internal sealed class CdrColorConverter : kjl
                     {
                         byte[] rgb;
                         // With a profile, L is rescaled from 0..255 to 0..100 (255 becomes 100)
-                        // while a and b are passed through unchanged. Without a profile, LabToRgb
+                        // while a and b are passed as signed values. Without a profile, LabToRgb
                         // reads a and b as signed bytes.
                         if (resources.ContainsKey(ibq.brxb(873987628)))
                         {
-                            float[] lab = new float[] { first * 100f / 255f, second, third };
+                            float[] lab = new float[] { first * 100f / 255f, (sbyte)second, (sbyte)third };
                             StreamContainer profile = resources[ibq.brxb(873987628)];
                             rgb = TransformColor(profile, lab, false);
                         }
@@ -541,8 +541,8 @@ internal sealed class CdrColorConverter : kjl
                             float[] lab = new float[]
                             {
                                 first * 100f / 255f,
-                                (byte)(second - 128),
-                                (byte)(third - 128)
+                                second - 128,
+                                third - 128
                             };
                             StreamContainer profile = resources[ibq.brxb(873987628)];
                             rgb = TransformColor(profile, lab, false);
@@ -768,7 +768,7 @@ internal sealed class CdrColorConverter : kjl
         byte[] output = new byte[rowSize];
         for (int row = 0; row < height; row++)
         {
-            source.Read(input, 0, bytesPerLine);
+            ReadRow(source, input, bytesPerLine);
             kn.qdf(input, output, converter.Handler ?? (converter.Handler = new kn.ConversionDelegate(converter.ConvertPixels)));
             destination.Buffer.ydz().Invoke(output, position, output.Length);
             position += rowSize;
@@ -786,6 +786,22 @@ internal sealed class CdrColorConverter : kjl
             || (long)width * 4 > int.MaxValue || (long)width * bytesPerPixel > bytesPerLine)
         {
             throw new ArgumentException("Bitmap row size does not match its width and pixel format.");
+        }
+    }
+
+    private static void ReadRow(System.IO.Stream stream, byte[] buffer, int count)
+    {
+        int total = 0;
+        while (total < count)
+        {
+            int read = stream.Read(buffer, total, count - total);
+            if (read <= 0)
+            {
+                Array.Clear(buffer, total, count - total);
+                break;
+            }
+
+            total += read;
         }
     }
 
