@@ -180,9 +180,8 @@ internal sealed partial class CdrColorConverter : ColorConversionBase
                 CdrColorConverter.CheckRowSizes(writer.Width, writer.BytesPerPixel, count);
                 for (int index = 0; index < height; ++index)
                 {
-                    // The value returned by Read is not checked, so a short read leaves stale
-                    // bytes from the previous row in the buffer.
-                    source.Read(buffer, 0, count);
+                    // The whole row is read before conversion, and data that ends early throws.
+                    CdrColorConverter.ReadRow(source, buffer, count);
                     var action = writer.RowFilterCache ?? (writer.RowFilterCache = new RowTransforms.RowFilter(writer.CopyStreamRowsWithAlpha));
                     RowTransforms.adqb(buffer, row, action);
                     destination.Buffer.atqn()(row, destPosition, row.Length);
@@ -211,7 +210,7 @@ internal sealed partial class CdrColorConverter : ColorConversionBase
                 CdrColorConverter.CheckRowSizes(writer.Width, 1, count);
                 for (int index = 0; index < height; ++index)
                 {
-                    source.Read(buffer, 0, count);
+                    CdrColorConverter.ReadRow(source, buffer, count);
                     var action = writer.GrayRowFilterCache ?? (writer.GrayRowFilterCache = new RowTransforms.RowFilter(writer.ExpandStreamGrayRows));
                     RowTransforms.adqb(buffer, row, action);
                     destination.Buffer.atqn()(row, destPosition, row.Length);
@@ -446,15 +445,15 @@ internal sealed partial class CdrColorConverter : ColorConversionBase
             case CdrColorModel.LabX0C:
                 byte[] labRgb;
                 // With a Lab profile, L is rescaled from 0..255 to 0..100, and a and b are passed
-                // through unchanged. Without a profile, the built-in CIE conversion reads a and b
+                // as signed bytes. Without a profile, the built-in CIE conversion reads a and b
                 // as signed bytes.
                 if (profiles.ContainsKey(ColorModelKeys.addk(645748263)))
                 {
                     float[] labValues = new float[3]
                     {
                         first * 100f / byte.MaxValue,
-                        second,
-                        third
+                        (sbyte)second,
+                        (sbyte)third
                     };
                     labRgb = CdrColorConverter.ConvertWithProfile(profiles[ColorModelKeys.addk(645748263)], labValues, false);
                 }
@@ -473,8 +472,8 @@ internal sealed partial class CdrColorConverter : ColorConversionBase
                     float[] shiftedLabValues = new float[3]
                     {
                         first * 100f / byte.MaxValue,
-                        (byte)(second - 128),
-                        (byte)(third - 128)
+                        second - 128,
+                        third - 128
                     };
                     shiftedLabRgb = CdrColorConverter.ConvertWithProfile(profiles[ColorModelKeys.addk(645748263)], shiftedLabValues, false);
                 }
@@ -664,7 +663,7 @@ internal sealed partial class CdrColorConverter : ColorConversionBase
 
         for (int index = 0; index < height; ++index)
         {
-            source.Read(buffer, 0, bytesPerLine);
+            CdrColorConverter.ReadRow(source, buffer, bytesPerLine);
             var action = writer.RowFilterCache ?? (writer.RowFilterCache = new RowTransforms.RowFilter(writer.WriteStreamRows));
             RowTransforms.adqb(buffer, bytes, action);
             destination.Buffer.atqn()(bytes, destPosition, bytes.Length);
@@ -682,6 +681,18 @@ internal sealed partial class CdrColorConverter : ColorConversionBase
             || (long)width * 4 > int.MaxValue
             || (long)width * bytesPerPixel > bytesPerLine)
             throw new InvalidDataException("Bitmap row size does not match its width and bit depth.");
+    }
+
+    private static void ReadRow(Stream source, byte[] buffer, int count)
+    {
+        int read = 0;
+        while (read < count)
+        {
+            int n = source.Read(buffer, read, count - read);
+            if (n <= 0)
+                throw new EndOfStreamException("Bitmap data ended before the last row.");
+            read += n;
+        }
     }
 
     /// <summary>
