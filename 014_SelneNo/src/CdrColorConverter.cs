@@ -192,7 +192,7 @@ internal sealed partial class CdrColorConverter : CachedColorTransform
                     System.IO.Stream stream = bmpStream;
                     for (int i = 0; i < height; i += 1)
                     {
-                        stream.Read(bmpLine, 0, bpl);
+                        ReadFully(stream, bmpLine, bpl);
                         byte[] param0 = bmpLine;
                         byte[] param1 = destLine;
                         TiffPaletteSorter.RowTransform action = konst.CopyRowTransform;
@@ -248,7 +248,7 @@ internal sealed partial class CdrColorConverter : CachedColorTransform
                     int row = 0;
                     while (row < height)
                     {
-                        bmpStream1.Read(bmpLine, 0, bpl);
+                        ReadFully(bmpStream1, bmpLine, bpl);
                         byte[] param0 = bmpLine;
                         byte[] param1 = destLine;
                         TiffPaletteSorter.RowTransform action = konst.GrayRowTransform;
@@ -564,8 +564,8 @@ internal sealed partial class CdrColorConverter : CachedColorTransform
                         var color1 = new float[]
                         {
                             byte0 * 100f / 255f,
-                            byte1,
-                            byte2
+                            (sbyte)byte1,
+                            (sbyte)byte2
                         };
                         data1 = ConvertWithProfile(colorMap[ResourceStrings.GetString(37577684)], color1, false);
                     }
@@ -588,8 +588,8 @@ internal sealed partial class CdrColorConverter : CachedColorTransform
                         var color2 = new float[]
                         {
                             byte0 * 100f / 255f,
-                            (byte)(byte1 - 128),
-                            (byte)(byte2 - 128)
+                            byte1 - 128,
+                            byte2 - 128
                         };
                         data2 = ConvertWithProfile(colorMap[ResourceStrings.GetString(37577684)], color2, false);
                     }
@@ -781,7 +781,7 @@ internal sealed partial class CdrColorConverter : CachedColorTransform
         var destLine = new byte[destLineSize];
         for (int i = 0; i < bmpH; i += 1)
         {
-            cmykStream.Read(cmykLine, 0, bpl);
+            ReadFully(cmykStream, cmykLine, bpl);
             line = 0;
             ridx = 0;
             int j;
@@ -799,6 +799,21 @@ internal sealed partial class CdrColorConverter : CachedColorTransform
 
             bmpStream.WriteBytes(dptr, destLine, 0, destLine.Length);
             dptr += destLineSize;
+        }
+    }
+
+    private static void ReadFully(System.IO.Stream stream, byte[] buffer, int count)
+    {
+        int offset = 0;
+        while (offset < count)
+        {
+            int read = stream.Read(buffer, offset, count - offset);
+            if (read <= 0)
+            {
+                break;
+            }
+
+            offset += read;
         }
     }
 
