@@ -299,8 +299,7 @@ internal static class CdrConversion
 
 	internal static System.IO.Stream CreatePatternStream(SelneNo.FileFormats.Cdr.Objects.CdrPattern pattern, MemoryTracker memoryTracker, int foreColor, int backColor)
 	{
-		// The foreground is stored in BGRA order, but the background bytes are written in ARGB
-		// order.
+		// The foreground and background are both stored in BGRA order.
 		byte alpha = (byte)(foreColor >> 24);
 		byte red = (byte)(foreColor >> 16);
 		byte green = (byte)(foreColor >> 8);
@@ -311,10 +310,10 @@ internal static class CdrConversion
 			green,
 			red,
 			alpha,
-			(byte)(backColor >> 24),
-			(byte)(backColor >> 16),
+			(byte)backColor,
 			(byte)(backColor >> 8),
-			(byte)backColor
+			(byte)(backColor >> 16),
+			(byte)(backColor >> 24)
 		};
 		// Builds a 1-bit OS/2 BMP header. Width and height are truncated to short.
 		byte[] header = BmpCodec.CreateOs2Header((short)pattern.Width, (short)pattern.Height, 1, paletteData, pattern.Content.Buffer.Count);
