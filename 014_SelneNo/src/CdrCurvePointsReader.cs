@@ -23,9 +23,9 @@ internal sealed class CdrCurvePointsReader : RecordProcessorBase
 
         int points = ns.ReadInt32();
         short cbPoints = (short)((shPrms.BitDepth == 16 ? 2 : 4) * 2 + 1);
-        if (points > ns.GetRemainingLength() / cbPoints)
+        if (points < 0 || points > ns.GetRemainingLength() / cbPoints)
         {
-            points = (short)(ns.GetRemainingLength() / cbPoints);
+            points = (int)(ns.GetRemainingLength() / cbPoints);
         }
 
         var pointsCoords = new PointD[points];
