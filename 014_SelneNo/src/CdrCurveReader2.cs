@@ -17,9 +17,9 @@ internal sealed class CdrCurveReader2 : CdrObjectReader
         // plus one type byte, so 5 or 9 bytes.
         short structSize = (short)((2 * (loader.Precision == 16 ? 2 : 4)) + 1);
         // Caps the count by the bytes left, so a short chunk is not read past its end.
-        if (pointsCount > (reader.GetRemainingBytes() / structSize))
+        if (pointsCount < 0 || pointsCount > (reader.GetRemainingBytes() / structSize))
         {
-            pointsCount = (short)(reader.GetRemainingBytes() / structSize);
+            pointsCount = (int)(reader.GetRemainingBytes() / structSize);
         }
 
         PointD[] points = new PointD[pointsCount];
