@@ -78,10 +78,10 @@ internal sealed class CdrFileHandler : ImageFormatHandler
             return false;
         }
 
-        // Only the lower three bytes of the form type are compared, in either of two letter cases;
-        // the fourth byte carries the version.
+        // Only the lower three bytes of the form type are compared, in upper or lower case or with
+        // only the last letter lower-cased; the fourth byte carries the version.
         num1 = BitConverter.ToInt32(array, 8) & 0xFFFFFF;
-        if (num1 != (int)0x524443 && num1 != (int)0x724443)
+        if (num1 != (int)0x524443 && num1 != (int)0x724443 && num1 != (int)0x726463)
         {
             return false;
         }
