@@ -18,13 +18,17 @@ internal sealed class CdrFillParser : RecordProcessorBase
 
         short ibViewPoint;
         int id = reader.ReadInt32();
-        // Never changed from 0, so the branches below that compare fillType with 148, 140 or 398
-        // always take their other path.
+        // Read only for version 1300 and later; the branches below compare fillType with 148,
+        // 140 or 398.
         short fillType = 0;
 
         // Files of version 1300 and later carry 8 extra bytes before the fill type.
         if (properties.Version >= 1300)
-            reader.GetStream().Seek(8, SeekOrigin.Current);
+        {
+            reader.GetStream().Seek(4, SeekOrigin.Current);
+            fillType = reader.ReadInt16();
+            reader.GetStream().Seek(2, SeekOrigin.Current);
+        }
         ibViewPoint = reader.ReadInt16();
 
         CdrColor cdrColor1 = new CdrColor(), cdrColor2 = new CdrColor();
