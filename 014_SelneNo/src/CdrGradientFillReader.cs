@@ -26,7 +26,11 @@ internal sealed class CdrGradientFillReader : CdrObjectReader
 		var graphicType = (short)0;
 		// Version 1300 and later has 8 extra bytes before the fill type.
 		if (context.Version >= 1300)
-			reader.GetStream().Seek(8, SeekOrigin.Current);
+		{
+			reader.GetStream().Seek(4, SeekOrigin.Current);
+			graphicType = reader.ReadInt16();
+			reader.GetStream().Seek(2, SeekOrigin.Current);
+		}
 
 		var fillType = reader.ReadInt16();
 
