@@ -151,7 +151,7 @@ internal sealed partial class CdrImageDecoder : CmsRgbConverter
                 int row = 0;
                 while (row < height)
                 {
-                    stream.Read(inputLine, 0, bytesPerLine);
+                    ReadFully(stream, inputLine, bytesPerLine);
                     if (rowBuffer.CopyTable == null)
                         rowBuffer.CopyTable = new ColorConversion.ConversionTable(rowBuffer.CopyPaddedRows);
                     ColorConversion.ConvertRow(inputLine, outputLine, rowBuffer.CopyTable);
@@ -187,7 +187,7 @@ internal sealed partial class CdrImageDecoder : CmsRgbConverter
                 int grayRow = 0;
                 while (grayRow < height)
                 {
-                    stream.Read(inputLine, 0, bytesPerLine);
+                    ReadFully(stream, inputLine, bytesPerLine);
                     if (rowBuffer.GrayTable == null)
                         rowBuffer.GrayTable = new ColorConversion.ConversionTable(rowBuffer.ConvertGrayRows);
                     ColorConversion.ConvertRow(inputLine, outputLine, rowBuffer.GrayTable);
@@ -415,7 +415,7 @@ internal sealed partial class CdrImageDecoder : CmsRgbConverter
 
                     if (context.ContainsKey(ResourceStrings.GetString(-1713811767)))
                     {
-                        float[] lab = new[] {first * 100 / 255f, second, third};
+                        float[] lab = new[] {first * 100 / 255f, (sbyte) second, (sbyte) third};
                         byte[] labRgb = TransformWithProfile(context[ResourceStrings.GetString(-1713811767)], lab, false);
                         red = labRgb[0];
                         green = labRgb[1];
@@ -436,8 +436,8 @@ internal sealed partial class CdrImageDecoder : CmsRgbConverter
                     {
                         float[] shiftedLab = new[]
                         {
-                            first * 100 / 255f, (byte) (second - 128),
-                            (byte) (third - 128)
+                            first * 100 / 255f, (sbyte) (second - 128),
+                            (sbyte) (third - 128)
                         };
                         byte[] shiftedLabRgb = TransformWithProfile(context[ResourceStrings.GetString(-1713811767)], shiftedLab, false);
                         red = shiftedLabRgb[0];
@@ -641,6 +641,17 @@ internal sealed partial class CdrImageDecoder : CmsRgbConverter
             long writeOffset = offset + processed * 4;
             destination.WriteBytes((int) writeOffset, outputBuffer, 0, byteCount);
             processed += chunk.PixelCount;
+        }
+    }
+
+    private static void ReadFully(Stream stream, byte[] buffer, int count)
+    {
+        int bytesRead = 0;
+        while (bytesRead < count)
+        {
+            int read = stream.Read(buffer, bytesRead, count - bytesRead);
+            if (read == 0) throw new EndOfStreamException();
+            bytesRead += read;
         }
     }
 
