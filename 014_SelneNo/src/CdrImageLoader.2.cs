@@ -247,6 +247,10 @@ internal sealed class ScanlineReader : IEnumerable<PixelBlock>, IDisposable
                 buffer = new byte[size];
                 _croppedRow = buffer;
             }
+            else
+            {
+                buffer = null;
+            }
         }
         result = block;
         bool isCropped = buffer != null;
@@ -264,7 +268,7 @@ internal sealed class ScanlineReader : IEnumerable<PixelBlock>, IDisposable
     private bool TryUnpack(PixelBlock block, Rectangle region, bool unpack, out PixelBlock result)
     {
         Rectangle bounds = Rectangle.Intersect(block.GetBounds(), region);
-        byte[] buffer = _unpackedRow;
+        byte[] buffer = unpack ? _unpackedRow : null;
         int size = PngSampleUnpacker.GetRowByteCount(_imageState, bounds.Width);
         // A buffer is allocated only when unpacking is requested and the depth is under a byte.
         if ((buffer == null || buffer.Length != size) && unpack && PngSampleUnpacker.IsSubByteDepth(_imageState))
@@ -313,6 +317,7 @@ internal sealed class ScanlineReader : IEnumerable<PixelBlock>, IDisposable
         // Releases the previous stream if owned, then reopens from the chunks at row 0.
         Dispose();
         _stream = StreamFactory.cisl(_chunks);
+        Array.Clear(_previousRow, 0, _previousRow.Length);
         _lastBlock = null;
         SetRowIndex(0);
     }
