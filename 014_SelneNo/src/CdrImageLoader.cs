@@ -204,6 +204,7 @@ internal sealed class CdrImageLoader : DisposableObject
             {
                 this.BaseStream = new TempFileStream();
                 this.BaseStream.Write(value, 0, value.Length);
+                this.BaseStream.Position = 0L;
             }
         }
     }
@@ -334,6 +335,7 @@ internal sealed class CdrImageLoader : DisposableObject
         ChunkStreamReader data = null;
         int i;
         int count = disposeList.Count - 1;
+        Stream workStream = WorkStream;
 
         long tempPosition = BaseStream.Position;
         BaseStream.Position = 0;
@@ -343,6 +345,9 @@ internal sealed class CdrImageLoader : DisposableObject
             BaseStream.Position = 0;
 
             data = CreateStreamReader(fileType, memMgr, BaseStream, false);
+
+            if (data != null && this.BaseStream != data.GetStream())
+                disposeList.Add(data.GetStream());
 
             int v;
             if (data == null || !GetVersion(data, out v))
@@ -362,6 +367,7 @@ internal sealed class CdrImageLoader : DisposableObject
             }
 
             BaseStream.Position = tempPosition;
+            WorkStream = workStream;
             for (i = disposeList.Count - 1; i > count; i--)
             {
                 var item = disposeList[i];
@@ -386,6 +392,7 @@ internal sealed class CdrImageLoader : DisposableObject
         data.GetStream().Seek(0, SeekOrigin.Begin);
         // Each call builds a new document tree.
         this.CdrDocument = new CdrDocument(this.CdrLoadOptions, this.colorProfiles);
+        this.pageInfo.Clear();
         return this.ReadObjects(data, this.CdrDocument, null, -1);
     }
 
@@ -485,7 +492,9 @@ internal sealed class CdrImageLoader : DisposableObject
                 PageHandler pageHandler = new PageHandler();
                 pageHandler.ReadObject(data, this, page, 0);
 
-                this.CdrDocument.AddChildObject(page);
+                bool isNewPage = !this.pageInfo.ContainsKey(page.Id);
+                if (isNewPage)
+                    this.CdrDocument.AddChildObject(page);
                 PageInfo p = new PageInfo();
                 p.StreamReader = data;
                 p.Length = chunkSize;
@@ -493,8 +502,11 @@ internal sealed class CdrImageLoader : DisposableObject
                 p.Page = page;
                 this.pageInternalId = 0;
                 p.BlockLengths = lengths;
-                this.pageInfo.Add(page.Id, p);
-                this.CdrDocument.PageCount++;
+                if (isNewPage)
+                {
+                    this.pageInfo.Add(page.Id, p);
+                    this.CdrDocument.PageCount++;
+                }
 
                 // Only page 0 is parsed while loading. Later pages are skipped and parsed on
                 // demand by LoadPage from the recorded StartPoint.
@@ -574,9 +586,6 @@ internal sealed class CdrImageLoader : DisposableObject
             // kept as WorkStream.
             if (substream is MemoryStream)
             {
-                if (this.WorkStream != null)
-                    this.WorkStream.Dispose();
-
                 this.WorkStream = substream;
             }
 
@@ -958,8 +967,8 @@ internal sealed class CdrImageLoader : DisposableObject
     private static int GetStreamType(Stream stream)
     {
         byte[] header = new byte[4];
-        stream.Read(header, 0, 4);
-        stream.Seek(-4, SeekOrigin.Current);
+        int read = stream.Read(header, 0, 4);
+        stream.Seek(-read, SeekOrigin.Current);
 
         int signature = header[3] << 24 | header[2] << 16 | header[1] << 8 | header[0];
 
