@@ -42,10 +42,14 @@ internal sealed class CdrImageSynchronizer : CdrTreeRenderer
             return;
         }
         // With exactly one entry, any out-of-range index falls back to it; with several, an
-        // out-of-range index is not clamped here.
+        // out-of-range index is skipped.
         if (index >= rasterizationOptions.GetDocument().dkij().Count && rasterizationOptions.GetDocument().dkij().Count == 1)
         {
             index = 0;
+        }
+        if (index >= rasterizationOptions.GetDocument().dkij().Count)
+        {
+            return;
         }
 		var cep = rasterizationOptions.GetDocument().dkij()[index];
 		var bitstream = cep.dpya;
