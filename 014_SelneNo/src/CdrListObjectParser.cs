@@ -135,7 +135,7 @@ internal sealed class CdrListObjectParser : RecordProcessorBase
 					// zero.
 					if (cdrListObjects.Opacity == 0.0)
 					{
-						cdrListObjects.Opacity = DecodeOpacity(opacityValue);
+						cdrListObjects.Opacity = (double)DecodeOpacity(opacityValue) / 100.0;
 					}
 					reader.GetStream().Seek(36L, SeekOrigin.Current);
 					opacityFillId = reader.ReadInt16();
@@ -303,7 +303,7 @@ internal sealed class CdrListObjectParser : RecordProcessorBase
 			{
 				return 1;
 			}
-			return Interpolate(1072693248, 1076101120, 9, sizeVal);
+			return 1 + Interpolate(1072693248, 1076101120, 9, sizeVal);
 		}
 		if (sizeVal >= 1076101120 && sizeVal < 1077149696)
 		{
