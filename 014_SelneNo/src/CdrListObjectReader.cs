@@ -128,7 +128,7 @@ internal sealed class CdrListObjectReader : CdrObjectReader
                         // Only a zero opacity falls back to the value decoded from opacityBits.
                         if (listObject.Opacity == 0.0)
                         {
-                            listObject.Opacity = OpacityFromDoubleBits(opacityBits);
+                            listObject.Opacity = (double)OpacityFromDoubleBits(opacityBits) / 100.0;
                         }
                         reader.GetStream().Seek(36L, System.IO.SeekOrigin.Current);
                         opacityFillId = reader.ReadInt16();
@@ -301,7 +301,7 @@ internal sealed class CdrListObjectReader : CdrObjectReader
         }
         if (value > 1072693248 && value < 1076101120)
         {
-            return Interpolate(67043328, 1076101120, 9, value);
+            return 1 + Interpolate(1072693248, 1076101120, 9, value);
         }
         if (value >= 1076101120 && value < 1077149696)
         {
