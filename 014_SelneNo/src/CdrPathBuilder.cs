@@ -89,7 +89,17 @@ internal static class CdrPathBuilder
         {
             // Rows are read one after another, BytesPerLine bytes each, and only the first Width
             // bytes of each row are used.
-            stream.Read(pixel, 0, bytesPerLine);
+            var read = 0;
+            while (read < bytesPerLine)
+            {
+                var n = stream.Read(pixel, read, bytesPerLine - read);
+                if (n <= 0)
+                {
+                    break;
+                }
+
+                read += n;
+            }
 
             sourceBitmap.WriteBlock(dstIndex, outputBitmapLine, 0, outputBytesPerLine);
 
@@ -372,7 +382,7 @@ internal static class CdrPathBuilder
 
         if (cdrObject.R1 > 0.0)
         {
-            var num = Math.Abs(cdrObject.R1 / cdrObject.ScaleX) > Math.Abs(cdrObject.Width) ? cdrObject.Width : cdrObject.R1 / cdrObject.ScaleX;
+            var num = Math.Abs(cdrObject.R1 / cdrObject.ScaleX) > Math.Abs(cdrObject.Width) ? Math.Abs(cdrObject.Width) : cdrObject.R1 / cdrObject.ScaleX;
             var num2 = -(cdrObject.R1 / cdrObject.ScaleY) < cdrObject.Height ? -cdrObject.Height : cdrObject.R1 / cdrObject.ScaleY;
             // The horizontal radius is clamped in magnitude to |Width| and then given Width's
             // sign, so it points inward.
@@ -402,7 +412,7 @@ internal static class CdrPathBuilder
 
         if (cdrObject.R2 > 0.0)
         {
-            var num = Math.Abs(cdrObject.R2 / cdrObject.ScaleX) > Math.Abs(cdrObject.Width) ? cdrObject.Width : cdrObject.R2 / cdrObject.ScaleX;
+            var num = Math.Abs(cdrObject.R2 / cdrObject.ScaleX) > Math.Abs(cdrObject.Width) ? Math.Abs(cdrObject.Width) : cdrObject.R2 / cdrObject.ScaleX;
             var num2 = -(cdrObject.R2 / cdrObject.ScaleY) < cdrObject.Height ? -cdrObject.Height : cdrObject.R2 / cdrObject.ScaleY;
             num *= Math.Sign(cdrObject.Width);
             cdrPath.AddLineTo(new PointD(cdrObject.Width - num, cdrObject.Height));
@@ -426,7 +436,7 @@ internal static class CdrPathBuilder
 
         if (cdrObject.R3 > 0.0)
         {
-            var num = Math.Abs(cdrObject.R3 / cdrObject.ScaleX) > Math.Abs(cdrObject.Width) ? cdrObject.Width : cdrObject.R3 / cdrObject.ScaleX;
+            var num = Math.Abs(cdrObject.R3 / cdrObject.ScaleX) > Math.Abs(cdrObject.Width) ? Math.Abs(cdrObject.Width) : cdrObject.R3 / cdrObject.ScaleX;
             var num2 = -(cdrObject.R3 / cdrObject.ScaleY) < cdrObject.Height ? cdrObject.Height : -(cdrObject.R3 / cdrObject.ScaleY);
             num *= Math.Sign(cdrObject.Width);
             cdrPath.AddLineTo(new PointD(cdrObject.Width, num2));
@@ -450,7 +460,7 @@ internal static class CdrPathBuilder
 
         if (cdrObject.R0 > 0.0)
         {
-            var num = Math.Abs(cdrObject.R0 / cdrObject.ScaleX) > Math.Abs(cdrObject.Width) ? cdrObject.Width : cdrObject.R0 / cdrObject.ScaleX;
+            var num = Math.Abs(cdrObject.R0 / cdrObject.ScaleX) > Math.Abs(cdrObject.Width) ? Math.Abs(cdrObject.Width) : cdrObject.R0 / cdrObject.ScaleX;
             var num2 = -(cdrObject.R0 / cdrObject.ScaleY) < cdrObject.Height ? cdrObject.Height : -(cdrObject.R0 / cdrObject.ScaleY);
             num *= Math.Sign(cdrObject.Width);
             cdrPath.AddLineTo(new PointD(num, 0.0));
@@ -501,7 +511,7 @@ internal static class CdrPathBuilder
 
             if (points.Count == 2)
             {
-                cdrPath.AddLineTo(points[0]);
+                cdrPath.AddLineTo(points[1]);
             }
             else if (points.Count == 3)
             {
