@@ -77,7 +77,17 @@ internal static class CdrPathHelpers
         {
             // The stream position is the row cursor, so it must sit at the first mask row on
             // entry.
-            bitmapData.Read(sourceArr, 0, bytesPerLine);
+            var read = 0;
+            while (read < bytesPerLine)
+            {
+                var n = bitmapData.Read(sourceArr, read, bytesPerLine - read);
+                if (n <= 0)
+                {
+                    break;
+                }
+
+                read += n;
+            }
             resultBitmap.WriteBytes(offSetBitmap, beforeConv, 0, sizeBeforeConvert);
 
             int pos = 3;
@@ -345,7 +355,7 @@ internal static class CdrPathHelpers
         {
             double radiusX = rectangle.Radius1 / rectangle.ScaleX;
             double radiusY = rectangle.Radius1 / rectangle.ScaleY;
-            radiusX = Math.Abs(radiusX) > Math.Abs(rectangle.Width) ? rectangle.Width : radiusX;
+            radiusX = Math.Abs(radiusX) > Math.Abs(rectangle.Width) ? Math.Abs(rectangle.Width) : radiusX;
             radiusY = -radiusY < rectangle.Height ? -rectangle.Height : radiusY;
             // Follows the sign of the width so a mirrored rectangle keeps its corners inside.
             radiusX *= Math.Sign(rectangle.Width);
@@ -375,7 +385,7 @@ internal static class CdrPathHelpers
         {
             double radiusX = rectangle.Radius2 / rectangle.ScaleX;
             double radiusY = rectangle.Radius2 / rectangle.ScaleY;
-            radiusX = Math.Abs(radiusX) > Math.Abs(rectangle.Width) ? rectangle.Width : radiusX;
+            radiusX = Math.Abs(radiusX) > Math.Abs(rectangle.Width) ? Math.Abs(rectangle.Width) : radiusX;
             radiusY = -radiusY < rectangle.Height ? -rectangle.Height : radiusY;
             radiusX *= Math.Sign(rectangle.Width);
             path.AddMove(new PointD(rectangle.Width - radiusX, rectangle.Height));
@@ -401,7 +411,7 @@ internal static class CdrPathHelpers
         {
             double radiusX = rectangle.Radius3 / rectangle.ScaleX;
             double radiusY = rectangle.Radius3 / rectangle.ScaleY;
-            radiusX = Math.Abs(radiusX) > Math.Abs(rectangle.Width) ? rectangle.Width : radiusX;
+            radiusX = Math.Abs(radiusX) > Math.Abs(rectangle.Width) ? Math.Abs(rectangle.Width) : radiusX;
             radiusY = -radiusY < rectangle.Height ? rectangle.Height : -radiusY;
             radiusX *= Math.Sign(rectangle.Width);
             path.AddMove(new PointD(rectangle.Width, radiusY));
@@ -427,7 +437,7 @@ internal static class CdrPathHelpers
         {
             double radiusX = rectangle.Radius0 / rectangle.ScaleX;
             double radiusY = rectangle.Radius0 / rectangle.ScaleY;
-            radiusX = Math.Abs(radiusX) > Math.Abs(rectangle.Width) ? rectangle.Width : radiusX;
+            radiusX = Math.Abs(radiusX) > Math.Abs(rectangle.Width) ? Math.Abs(rectangle.Width) : radiusX;
             radiusY = -radiusY < rectangle.Height ? rectangle.Height : -radiusY;
             radiusX *= Math.Sign(rectangle.Width);
             path.AddMove(new PointD(radiusX, 0d));
