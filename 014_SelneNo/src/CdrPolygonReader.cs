@@ -37,7 +37,7 @@ internal sealed class CdrPolygonReader : CdrObjectReader
         // Each point takes two scaled lengths plus one type byte. That is 2*2+1 = 5 bytes at
         // precision 16 and 2*4+1 = 9 bytes otherwise. The count is clamped to what the remaining
         // bytes can hold; for example, 100 bytes at precision 16 allow at most 20 points.
-        if (count > reader.GetRemainingBytes()/nPoints)
+        if (count < 0 || count > reader.GetRemainingBytes()/nPoints)
         {
             count = (short) (reader.GetRemainingBytes()/nPoints);
         }
