@@ -267,7 +267,7 @@ internal sealed class CdrReader : DisposableObject
 		currentPage = pg;
 		currentPage.LastChild = pg;
 		ReadContainer(pg, q.Stream, q.ChildIndexes, -1);
-		// Cycles are removed after the page is read, so a container reached twice is dropped
+		// Cycles are removed after the page is read, so a container that closes a loop is dropped
 		// before the tree is walked.
 		RemoveCycles(pg, null);
 		isLoadingPage = false;
@@ -764,8 +764,8 @@ internal sealed class CdrReader : DisposableObject
 	private static int DetectContainerType(Stream a)
 	{
 		var b = new byte[4];
-		a.Read(b, 0, 4);
-		a.Seek(-4, SeekOrigin.Current);
+		var n = a.Read(b, 0, 4);
+		a.Seek(-n, SeekOrigin.Current);
 		// The first four bytes are read as a little-endian integer: the ZIP local header signature
 		// gives 0, RIFF gives 1, anything else gives -1.
 		var u = (b[3] << 24) | (b[2] << 16) | (b[1] << 8) | b[0];
@@ -822,6 +822,7 @@ internal sealed class CdrReader : DisposableObject
 				RemoveEmptyContainer(cont);
 			}
 		}
+		b.RemoveAt(b.Count - 1);
 	}
 
 	private static void RemoveEmptyContainer(CdrObjectContainer a)
