@@ -73,6 +73,10 @@ internal sealed class CdrRenderContext : DisposableObject
         public CdrRenderContext(ICdrImage image, VectorRasterizationOptions options, CdrImageLoader page) : this(image, options)
             {
                 this.SetParentPage(page);
+                if (image is CdrImage)
+                {
+                        this.pageSettings = page?.GetMemoryManager() ?? this.pageSettings;
+                    }
             }
 
         /// <summary>
@@ -91,7 +95,8 @@ internal sealed class CdrRenderContext : DisposableObject
                         // single-page document renders page 0.
                         this.pageNumber = cdrImage.CdrDocument.PageCount > 1 ? 1 : 0;
                         // The parent page is assigned only after this constructor returns, so
-                        // during construction this always resolves to cwen().
+                        // here this resolves to cwen(); the page constructor then applies the
+                        // page's memory manager.
                         this.pageSettings = this.GetParentPage()?.GetMemoryManager() ?? cdrImage.cwen();
                     }
                 else
