@@ -24,11 +24,13 @@ internal static class ResourceLoader2
 
     public static byte[] ReadBytes(string name)
     {
-        Stream stream = OpenResource(name);
-        int length = (int)stream.Length;
-        byte[] data = new byte[length];
-        stream.Read(data, 0, length);
-        return data;
+        using (Stream stream = OpenResource(name))
+        {
+            int length = (int)stream.Length;
+            byte[] data = new byte[length];
+            stream.Read(data, 0, length);
+            return data;
+        }
     }
 
     /// <summary>
