@@ -202,7 +202,7 @@ internal sealed class CdrStyleReader : CdrObjectReader
         }
 
         int bulletKeysNumber = bufReader.ReadInt32();
-        int bulletNumberLength = 4 + 3 * (docHeader.Precision == 16 ? 2 : 4);
+        int bulletNumberLength = 4 + 12 + 3 * (docHeader.Precision == 16 ? 2 : 4);
         // Проверка данных 
         if (bulletKeysNumber > bufReader.GetRemainingBytes() / bulletNumberLength)
         {
