@@ -78,7 +78,7 @@ internal sealed class CdrTextLoader : CdrObjectReader
 
         if (loader.Version >= 1600)
         {
-            ReadVersion16Text(reader, loader, textObject, pos1);
+            ReadVersion16Text(reader, loader, textObject);
             return;
         }
 
@@ -425,7 +425,7 @@ internal sealed class CdrTextLoader : CdrObjectReader
             var part = new CdrStyleHolder();
             part.StyleId = styleId;
             part.Styles = styles;
-            part.Text = new TextRunList { new StyledText(source, 0) };
+            part.Text = new TextRunList { new StyledText(source.Substring(0, Math.Min(fitted, source.Length)), 0) };
             box.AddTextPart(part);
 
             if (rest != string.Empty)
@@ -454,7 +454,7 @@ internal sealed class CdrTextLoader : CdrObjectReader
         return true;
     }
 
-    private void ReadVersion16Text(ChunkStreamReader reader, CdrImageLoader loader, CdrText textObject, long pos1)
+    private void ReadVersion16Text(ChunkStreamReader reader, CdrImageLoader loader, CdrText textObject)
     {
         var stream = reader.GetStream();
         var layoutFlag = reader.ReadInt32();
@@ -524,10 +524,10 @@ internal sealed class CdrTextLoader : CdrObjectReader
             ReadStyleProperties(reader, loader, propLength, baseStyle);
 
             var charCount = (uint)reader.ReadInt32();
-            var pos = stream.Position - pos1;
+            var remaining = reader.GetRemainingBytes();
             var offset = charCount * 8L;
             // bad chunk length check
-            if (offset < 0L || pos < offset)
+            if (offset < 0L || remaining < offset)
             {
                 return;
             }
@@ -564,9 +564,17 @@ internal sealed class CdrTextLoader : CdrObjectReader
                             using (var vectorStream = CdrConversion.GetStream(buffer))
                             {
                                 var rasterStream = new TempFileStream();
-                                var imageSize = CdrConversion.RasterizeVectorSize(vectorStream, rasterStream);
-                                rasterStream.Position = 0L;
-                                images.Add(new StreamSegment(rasterStream, imageSize.Width, imageSize.Height));
+                                try
+                                {
+                                    var imageSize = CdrConversion.RasterizeVectorSize(vectorStream, rasterStream);
+                                    rasterStream.Position = 0L;
+                                    images.Add(new StreamSegment(rasterStream, imageSize.Width, imageSize.Height));
+                                }
+                                catch
+                                {
+                                    rasterStream.Dispose();
+                                    throw;
+                                }
                             }
                         }
                         catch
@@ -750,7 +758,10 @@ internal sealed class CdrTextLoader : CdrObjectReader
             {
                 colorValue = parser.GetValue(StringDecoder.DecodeString(312509763));
                 fill.Color1 = ColorConverter3.cikn(colorValue);
-                fill.Color1.RgbColorValue = ColorConverter3.cikl(style.Fill.Color1, loader.GetColorProfiles());
+                if (fill.Color1 != null)
+                {
+                    fill.Color1.RgbColorValue = ColorConverter3.cikl(style.Fill.Color1, loader.GetColorProfiles());
+                }
                 colorValue = parser.GetValue(StringDecoder.DecodeString(312509793));
                 fill.Color2 = ColorConverter3.cikn(colorValue);
                 if (fill.Color2 != null)
@@ -871,7 +882,7 @@ internal sealed class CdrTextLoader : CdrObjectReader
             styleData[i] = (byte)(reader.ReadInt16() >> 3);
         }
 
-        var text = Encoding.UTF8.GetString(charData);
+        var text = ResolveEncoding(GetStyle(strStyleID, loader).Charset).GetString(charData);
         var box = new CdrTextBlock(strID, new PointD(0d, 0d), 0);
         var textObj = new CdrStyleHolder
         {
@@ -928,7 +939,7 @@ internal sealed class CdrTextLoader : CdrObjectReader
                     style.Charset = ff.Encoding;
                 }
 
-                var charsetId = reader.ReadByteValue();
+                var charsetId = reader.ReadInt16();
                 if (charsetId != 0)
                 {
                     charsetIdx = charsetId;
