@@ -55,7 +55,7 @@ internal sealed class CdrTextReader : RecordProcessorBase {
         }
 
         if (cdr.Version >= 1600) {
-            ReadTextVersion16(reader, cdr, text, startPosition);
+            ReadTextVersion16(reader, cdr, text);
             return;
         }
 
@@ -316,7 +316,7 @@ internal sealed class CdrTextReader : RecordProcessorBase {
             int fitted = CdrPathBuilder.FitText(remaining, style, frame.Origin, ref position);
             var collection = new CdrStyleCollection { Id = styleId, Styles = styles };
             var parts = new BlockList();
-            parts.Add(new ResourceKey(current, 0));
+            parts.Add(new ResourceKey(current.Substring(0, Math.Min(fitted, current.Length)), 0));
             collection.Parent = parts;
             frame.AddSegment(collection);
             if (remaining != string.Empty) {
@@ -339,7 +339,7 @@ internal sealed class CdrTextReader : RecordProcessorBase {
         return true;
     }
 
-    private void ReadTextVersion16(CdrBinaryReader reader, CdrReader cdr, CdrText text, long startPosition) {
+    private void ReadTextVersion16(CdrBinaryReader reader, CdrReader cdr, CdrText text) {
         int multiFrame = reader.ReadInt32();
         reader.GetStream().Seek(37, SeekOrigin.Current);
         int frameCount = reader.ReadInt32();
@@ -402,9 +402,9 @@ internal sealed class CdrTextReader : RecordProcessorBase {
             var paragraphStyle = GetStyle(styleId, cdr).Copy();
             ReadStyleDescription(reader, cdr, descriptionLength, paragraphStyle);
             uint styleCount = (uint)reader.ReadInt32();
-            long consumed = reader.GetStream().Position - startPosition;
+            long remaining = reader.GetRemainingLength();
             long required = styleCount * 8L;
-            if (required < 0 || consumed < required) {
+            if (required < 0 || remaining < required) {
                 return;
             }
 
@@ -436,9 +436,14 @@ internal sealed class CdrTextReader : RecordProcessorBase {
                             using (var chunk = reader.ReadChunk(chunkLength)) {
                                 using (var source = CdrConversion.GetStream(chunk)) {
                                     var imageStream = new TempFileStream();
-                                    Size size = CdrConversion.RasterizeAndMeasure(source, imageStream);
-                                    imageStream.Position = 0L;
-                                    images.Add(new StreamSegment2(imageStream, size.Width, size.Height));
+                                    try {
+                                        Size size = CdrConversion.RasterizeAndMeasure(source, imageStream);
+                                        imageStream.Position = 0L;
+                                        images.Add(new StreamSegment2(imageStream, size.Width, size.Height));
+                                    } catch {
+                                        imageStream.Dispose();
+                                        throw;
+                                    }
                                 }
                             }
                         } catch {
@@ -578,7 +583,9 @@ internal sealed class CdrTextReader : RecordProcessorBase {
             if ((short)fill.FillType != 0) {
                 colorText = parser.GetPathValue(StringTable.GetString(1522915849));
                 fill.Color1 = ColorConverter4.ParseColor(colorText);
-                fill.Color1.RgbColorValue = ColorConverter4.ConvertColorToArgb(style.Fill.Color1, cdr.GetStreamContainers());
+                if (fill.Color1 != null) {
+                    fill.Color1.RgbColorValue = ColorConverter4.ConvertColorToArgb(style.Fill.Color1, cdr.GetStreamContainers());
+                }
 
                 colorText = parser.GetPathValue(StringTable.GetString(1522916075));
                 fill.Color2 = ColorConverter4.ParseColor(colorText);
