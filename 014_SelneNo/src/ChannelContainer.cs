@@ -43,6 +43,7 @@ internal sealed class ChannelContainer : BinaryPayload
 		Data = data;
 		// The mode is set before loading so that the data goes to the matching manager.
 		SetStoredDiscretely(System.Convert.ToBoolean(data[0]));
+		EnsureChannelsData();
 		CreateManagers();
 		LoadChannelData(data);
 	}
