@@ -18,7 +18,7 @@ internal sealed class ChannelPixelWriter : IBlockDecoder
                         int color = colorTable[ps++];
                         // Multiplying by 257 spreads 0–255 over 0–65535. 255 gives 65535, which
                         // casts to short -1 and is written as FF FF, and 128 gives 32896.
-                        ByteOrderConverter.WriteInt16BigEndian((short)(((color >> 16) & 0xff) * 257d + 0.5), res, rd);
+                        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(int)(((color >> 16) & 0xff) * 257d + 0.5)), res, rd);
                         rd += 2;
                     }
 
@@ -30,7 +30,7 @@ internal sealed class ChannelPixelWriter : IBlockDecoder
                     for (int i = 0; i < rows; i++)
                     {
                         int color = colorTable[ps++];
-                        ByteOrderConverter.WriteInt16BigEndian((short)(((color >> 8) & 0xff) * 257d + 0.5), res, rd);
+                        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(int)(((color >> 8) & 0xff) * 257d + 0.5)), res, rd);
                         rd += 2;
                     }
 
@@ -42,7 +42,7 @@ internal sealed class ChannelPixelWriter : IBlockDecoder
                     for (int i = 0; i < rows; i++)
                     {
                         int color = colorTable[ps++];
-                        ByteOrderConverter.WriteInt16BigEndian((short)((color & 0xff) * 257d + 0.5), res, rd);
+                        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(int)((color & 0xff) * 257d + 0.5)), res, rd);
                         rd += 2;
                     }
 
@@ -54,7 +54,7 @@ internal sealed class ChannelPixelWriter : IBlockDecoder
                     for (int i = 0; i < rows; i++)
                     {
                         int color = colorTable[ps++];
-                        ByteOrderConverter.WriteInt16BigEndian((short)(((color >> 24) & 0xff) * 257d + 0.5), res, rd);
+                        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(int)(((color >> 24) & 0xff) * 257d + 0.5)), res, rd);
                         rd += 2;
                     }
 
