@@ -68,12 +68,14 @@ internal sealed class ChannelTable2 : ChannelCodec
         Array.Copy(version, 0, result, 0, version.Length);
         byte[] mask = ByteOrderConverter.Int32ToBigEndianBytes(BuildMask());
         Array.Copy(mask, 0, result, 2, mask.Length);
+        int written = 0;
         for (int i = 0; i < tables.Length; i++)
         {
             if (IsChannelSet(i))
             {
                 byte[] table = tables[i];
-                Array.Copy(table, 0, result, 6 + i * 256, table.Length);
+                Array.Copy(table, 0, result, 6 + written * 256, table.Length);
+                written++;
             }
         }
 
@@ -97,6 +99,7 @@ internal sealed class ChannelTable2 : ChannelCodec
         // The record buffer is reused. Each 256-byte table fills it completely, so no bytes carry
         // over between channels.
         byte[] record = new byte[258];
+        int written = 0;
         for (short channel = 0; channel < GetChannelLimit(); channel++)
         {
             if (IsChannelSet(channel))
@@ -105,7 +108,8 @@ internal sealed class ChannelTable2 : ChannelCodec
                 byte[] channelBytes = ByteOrderConverter.Int16ToBigEndianBytes(channel);
                 Array.Copy(channelBytes, 0, record, 0, channelBytes.Length);
                 Array.Copy(table, 0, record, 2, table.Length);
-                Array.Copy(record, 0, result, headerLength + channel * 258, record.Length);
+                Array.Copy(record, 0, result, headerLength + written * 258, record.Length);
+                written++;
             }
         }
 
