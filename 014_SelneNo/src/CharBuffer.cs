@@ -19,7 +19,7 @@ internal sealed class CharBuffer
 
     public void SetLength(int toSet)
     {
-        _chars.Length = ((toSet == 0) ? 0 : (toSet + 1));
+        _chars.Length = toSet;
     }
 
     public int Length()
