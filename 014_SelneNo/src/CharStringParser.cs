@@ -7,6 +7,7 @@ internal sealed partial class CharStringParser
     private System.Collections.Generic.List<object> operands;
     private int depth;
     private System.Collections.Generic.Stack<ReadContext> contexts;
+    private const int MaxSubroutineDepth = 10;
     private int sideBearingX;
     private int sideBearingY;
     private int advanceWidthX;
@@ -44,6 +45,7 @@ internal sealed partial class CharStringParser
         MarkedStack cache = this.GetCacheStack();
         int initialCount = cache.Count;
         this.contexts = new System.Collections.Generic.Stack<ReadContext>();
+        this.depth = 0;
         this.operands = new System.Collections.Generic.List<object>()
         {
             (object)new TextLabel2(StringTable.GetString(1522693690))
@@ -329,6 +331,11 @@ internal sealed partial class CharStringParser
     private void CallSubroutine()
     {
         int index = this.PopNumber();
+        if (this.depth >= MaxSubroutineDepth)
+        {
+            throw new System.InvalidOperationException();
+        }
+
         ByteText subroutine = (ByteText)this.subroutines[index];
         this.contexts.Push(new ReadContext(this.operands, this.stream, this.depth));
         this.stream = new CipherReadStream((System.IO.Stream)new PositionOffsetStream(subroutine), 4330, this.lenIV);
