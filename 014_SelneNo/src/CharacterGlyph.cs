@@ -4,10 +4,10 @@ internal sealed class CharacterGlyph : GlyphRunBounds
         : base(character.ToString(), character)
     {
         CharacterRangeInfo info = font.GetFont().GetCharacterMap().GetCharacterInfo(character);
-        // Width is scaled by size, but the left offset by height. The box runs from top 0 to
+        // Width and the left offset are scaled by size. The box runs from top 0 to
         // bottom height, and right equals left plus width.
         SetWidth(font.GetFont().Scale(info.GetHighBound(), size));
-        SetLeft(font.GetFont().Scale(info.GetCategory(), height));
+        SetLeft(font.GetFont().Scale(info.GetCategory(), size));
         SetTop(0f);
         SetRight(GetLeft() + GetWidth());
         SetBottom(height);
