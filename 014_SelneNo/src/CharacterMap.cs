@@ -112,16 +112,17 @@ internal sealed class CharacterMap : IHandleTable, IGlyphLookup
             {
                 if (nameToCode == null)
                 {
-                    nameToCode = new NameToCodeMap();
+                    NameToCodeMap map = new NameToCodeMap();
                     // Only codes 0 to 255 are scanned. When several codes share a name, the lowest
                     // code is kept.
                     for (int code = 0; code < 256; code++)
                     {
-                        if (GetCodeToNameMap().ContainsKey(code) && GetCodeToNameMap()[code] != null && !nameToCode.ContainsKey(GetCodeToNameMap()[code]))
+                        if (GetCodeToNameMap().ContainsKey(code) && GetCodeToNameMap()[code] != null && !map.ContainsKey(GetCodeToNameMap()[code]))
                         {
-                            nameToCode.Add(GetCodeToNameMap()[code], code);
+                            map.Add(GetCodeToNameMap()[code], code);
                         }
                     }
+                    nameToCode = map;
                 }
             }
         }
