@@ -23,9 +23,9 @@ internal sealed class CharacterRecord
 			throw new ArgumentNullException(nameof(output));
 		}
 
-		// The (byte) cast keeps only the low 8 bits of the character, written as a big-endian
+		// The (short) cast keeps all 16 bits of the character, written as a big-endian
 		// 16-bit value.
-		output.Write(ByteOrderConverter.Int16ToBigEndianBytes((byte)_character));
+		output.Write(ByteOrderConverter.Int16ToBigEndianBytes((short)_character));
 		output.Write(new byte[2] { 0, 1 });
 	}
 }
