@@ -12,7 +12,7 @@ internal static class CharsetResolver2
 			throw new DecodeException("htmlCharSetName" + htmlCharSetName);
 		case "Shift_FENDEVIA":
 			return CodePage.Japanese;
-		case "x-unicode-2-0-utf-7":
+		case "big5":
 			return CodePage.TradChinese;
 		case "ks_c_5601-1987":
 			return CodePage.Korean;
