@@ -15,7 +15,7 @@ internal sealed class ChildLoader : ElementSearchBase
 			CmxColor cmxColor = base.ruleContext.GetChildren()[i] as CmxColor;
 			if (cmxColor == null)
 			{
-				throw new PipelineException(string.Format("The passed object at index {0} is not a CMX color.", base.ruleContext.GetFlags()));
+				throw new PipelineException(string.Format("The passed object at index {0} is not a CMX color.", i));
 			}
 			base.childRules[i] = new SequenceMerger(cmxColor, base.ruleContext);
 		}
