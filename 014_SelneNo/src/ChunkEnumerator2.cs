@@ -5,15 +5,16 @@ internal sealed partial class ChunkEnumerator2<T0> : RingEnumerator<T0> {
     }
 
     /// <summary>
-    /// Walks positions downward. A chunk is loaded at position 0 or when the position crosses a
-    /// block boundary; with BlockLength 4, moving from 8 to 7 reloads.
+    /// Walks positions downward. A chunk is loaded at position 0, on the first step from the end,
+    /// or when the position crosses a block boundary; with BlockLength 4, moving from 8 to 7
+    /// reloads.
     /// </summary>
     public override bool MoveNext() {
         if (GetPosition() <= 0) 
             return false;
         long position = GetPosition();
         SetPosition(position - 1);
-        if ((GetPosition() == 0) || (GetPosition() / source.BlockLength != (GetPosition() + 1) / source.BlockLength)) 
+        if ((GetPosition() == 0) || (position == source.GetLength()) || (GetPosition() / source.BlockLength != (GetPosition() + 1) / source.BlockLength)) 
             LoadCurrentChunk();
         return true;
     }
