@@ -70,9 +70,9 @@ internal sealed class ChunkHeader
 
         // Up to three leftover bytes are zero-padded on the right. With offset 0 and count 6,
         // trailing bytes AB CD add 0xABCD0000.
-        var tail0 = (position >= count) ? 0 : data[position++];
-        var tail1 = (position >= count) ? 0 : data[position++];
-        var tail2 = (position >= count) ? 0 : data[position];
+        var tail0 = (position >= offset + count) ? 0 : data[position++];
+        var tail1 = (position >= offset + count) ? 0 : data[position++];
+        var tail2 = (position >= offset + count) ? 0 : data[position];
         int tail = 0 | (tail2 << 8) | (tail1 << 16) | (tail0 << 24);
         return (sum + tail);
     }
