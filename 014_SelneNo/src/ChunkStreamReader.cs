@@ -78,6 +78,7 @@ internal sealed class ChunkStreamReader : DisposableObject
                 // replaces any previous one.
                 baseStream = new TempFileStream();
                 baseStream.Write(value, 0, value.Length);
+                baseStream.Position = 0L;
             }
         }
     }
@@ -715,25 +716,28 @@ internal sealed class ChunkStreamReader : DisposableObject
             else
             {
                 colorId = (PaletteKind)ReadInt16();
-                if ((int)colorId >= 8716 && (int)colorId <= 9740)
-                {
-                    // Ids in this range are tried against the embedded palette first. On success
-                    // the result is returned at once; any exception falls through to the generic
-                    // read below.
-                    try
-                    {
-                        return ReadPaletteColor((int)cdrColorModel, (int)colorId);
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-
                 // Skips the 4 bytes between the palette id and the colour value.
                 GetStream().Seek(4L, System.IO.SeekOrigin.Current);
             }
 
             colorValue = ReadInt32();
+            if ((int)colorId >= 8716 && (int)colorId <= 9740)
+            {
+                // Ids in this range are tried against the embedded palette first. On success
+                // the result is returned at once; a failed lookup or any exception falls through
+                // to the generic resolution below.
+                try
+                {
+                    CdrColor paletteColor = ReadPaletteColor((int)cdrColorModel, (int)colorId);
+                    if (paletteColor != null)
+                    {
+                        return paletteColor;
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
         }
         else if (sizeDefinition >= 400)
         {
