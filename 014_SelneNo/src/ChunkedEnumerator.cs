@@ -17,9 +17,10 @@ internal sealed class ChunkedEnumerator<T> : BlockEnumerator<T> {
         }
         long current = Index();
         Index(current - 1L);
-        // A new page is loaded when the index crosses a page boundary or reaches zero, e.g. with
-        // page size 4, moving from 4 to 3 loads the page holding 0..3.
-        if (Index() == 0L || Index() / source.PageSize != (Index() + 1L) / source.PageSize) {
+        // A new page is loaded on the first step from the end, or when the index crosses a page
+        // boundary or reaches zero, e.g. with page size 4, moving from 4 to 3 loads the page
+        // holding 0..3.
+        if (current == source.GetLength() || Index() == 0L || Index() / source.PageSize != (Index() + 1L) / source.PageSize) {
             LoadBlock();
         }
         return true;
