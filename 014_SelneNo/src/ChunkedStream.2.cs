@@ -29,7 +29,7 @@ internal sealed class ChunkedStream :  System.IO.Stream,  IStateful
 		{
 			get
 			{
-				return _output.CanRead;
+				return false;
 			}
 		}
 
@@ -64,7 +64,7 @@ internal sealed class ChunkedStream :  System.IO.Stream,  IStateful
 				// Converts the raw output offset back to a data offset by removing per-chunk
 				// overhead. 32779 is 32767 data bytes plus 12 overhead bytes, and an unfinished
 				// chunk removes its 8 header bytes.
-				long rawPosition = _output.Position + _bufferLength - _startPosition;
+				long rawPosition = _output.Position + (_bufferLength > 0 ? _bufferLength + 4 : 0) - _startPosition;
 				long chunkCount = rawPosition / 32779L;
 				long position = rawPosition - chunkCount * 12L;
 				if (rawPosition % 32779L > 0L)
@@ -126,7 +126,7 @@ internal sealed class ChunkedStream :  System.IO.Stream,  IStateful
 					Position = Position + offset;
 					break;
 				case SeekOrigin.End:
-					Position = Length - offset;
+					Position = Length + offset;
 					break;
 				default:
 					throw new ArgumentOutOfRangeException(StringTable.GetString(1522715820));
