@@ -64,7 +64,6 @@ internal sealed class CipherTable
 			// The copy stream gets each chunk as read, including the final zero-length read.
 			inStream2.Write(array, 0, num2);
 		}
-		totalBytes += num2;
 		while (num2 > 0)
 		{
 			UpdateBytes(array, 0, num2);
@@ -73,7 +72,6 @@ internal sealed class CipherTable
 			{
 				inStream2.Write(array, 0, num2);
 			}
-			totalBytes += num2;
 		}
 		return (int)(~crc);
 	}
