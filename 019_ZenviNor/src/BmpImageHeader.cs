@@ -365,15 +365,15 @@ internal sealed class BmpImageHeader
             isValid = false;
         }
         // The value 16706 is the "BA" array signature. A 12-byte array entry is skipped and
-        // recorded in the cached value so the pixel-offset check allows for it. Otherwise the two
-        // bytes are put back.
+        // recorded in the cached value so the pixel-offset check allows for it. Otherwise the bytes
+        // read are put back.
         if (BitConverter.ToUInt16(buffer, 0) == 16706)
         {
             SkipArrayHeader(stream);
             fileHeader.SetCachedValue(14);
         }
         else
-            stream.Position -= 2L;
+            stream.Position -= bytesRead;
         buffer = new byte[14];
         bytesRead = stream.Read(buffer);
         if (bytesRead != 14)
@@ -572,7 +572,7 @@ internal sealed class BmpImageHeader
     private void UpdateSizes()
     {
         // The height may be negative for a top-down image, so its absolute value is used.
-        int imageSize = Math.Abs(this.GetRowStride() * this.GetHeight());
+        long imageSize = Math.Abs((long)this.GetRowStride() * this.GetHeight());
         this.fileHeader.ValueCount = (uint)imageSize + this.GetPixelDataOffset();
         this.infoHeader.SetCount((uint)imageSize);
         this.isDirty = false;
