@@ -396,7 +396,7 @@ internal sealed partial class BmpFile
         }
         // A leading 16706 marks an array container. Its 12 remaining array-header bytes are
         // skipped, and 14 is recorded so the validation offset math accounts for those extra
-        // bytes. Otherwise the two bytes are rewound so they can be read as the file-header
+        // bytes. Otherwise the bytes read are rewound so they can be read as the file-header
         // signature.
         int value = BitConverter.ToUInt16(array, 0);
         if (value == 16706)
@@ -406,7 +406,7 @@ internal sealed partial class BmpFile
         }
         else
         {
-            stream.Position -= 2;
+            stream.Position -= num1;
         }
         array = new byte[14];
         num1 = stream.Read(array);
@@ -619,7 +619,7 @@ internal sealed partial class BmpFile
     /// </summary>
     private void UpdateSizes()
     {
-        int num = Math.Abs(GetRowStride() * GetHeight());
+        long num = Math.Abs((long)GetRowStride() * GetHeight());
         header.Length = (uint)num + GetPixelOffset();
         infoHeader.phj((uint)num);
         sizesOutdated = false;
