@@ -442,7 +442,7 @@ internal sealed class BmpImageHeader
             @struct.SetPosition(14);
         }
         else
-            stream.Position -= 2L;
+            stream.Position -= num;
         src = new byte[14];
         int count = stream.Read(src);
         if (count != 14)
@@ -661,7 +661,7 @@ internal sealed class BmpImageHeader
     private void UpdateSizes()
     {
         // Height may be negative for top-down images, hence the absolute value.
-        int imageSize = Math.Abs(this.GetRowStride() * this.GetHeight());
+        long imageSize = Math.Abs((long)this.GetRowStride() * this.GetHeight());
         this.fileHeader.offset = (uint)imageSize + this.GetPixelDataOffset();
         this.infoHeader.BitmapImageSize = (uint)imageSize;
         this.isDirty = false;
