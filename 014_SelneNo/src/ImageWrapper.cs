@@ -594,8 +594,14 @@ internal sealed class ImageWrapper : System.IDisposable {
                 break;
 
             case ContentKind.Jpeg:
-                ImageWrapper jpegWrapper = new ImageWrapper(source);
+                // CMYK images are saved from a copy, so the caller's image is never replaced or
+                // disposed.
+                bool isCmyk = image.PixelFormat == (PixelFormat)8207;
+                ImageWrapper jpegWrapper = new ImageWrapper(isCmyk ? (Bitmap)image.Clone() : source);
                 jpegWrapper.SaveAsJpeg(stream, 80);
+                if (isCmyk) {
+                    jpegWrapper.ReleaseBitmap();
+                }
                 // The wrapper only borrows the caller's image. Clearing the field keeps that image
                 // alive, since the wrapper is never disposed.
                 jpegWrapper.bitmap = null;
@@ -766,16 +772,18 @@ internal sealed class ImageWrapper : System.IDisposable {
                 return image;
 
             case AxisKind.Indexed:
-                ImageAttributes thresholdAttributes = new ImageAttributes();
-                thresholdAttributes.SetColorMatrix(CreateLuminanceMatrix());
-                // The 0.5 threshold reduces the luminance result to two levels per channel.
-                thresholdAttributes.SetThreshold(0.5f);
-                return ApplyAttributes(image, thresholdAttributes);
+                using (ImageAttributes thresholdAttributes = new ImageAttributes()) {
+                    thresholdAttributes.SetColorMatrix(CreateLuminanceMatrix());
+                    // The 0.5 threshold reduces the luminance result to two levels per channel.
+                    thresholdAttributes.SetThreshold(0.5f);
+                    return ApplyAttributes(image, thresholdAttributes);
+                }
 
             case AxisKind.Grayscale:
-                ImageAttributes grayscaleAttributes = new ImageAttributes();
-                grayscaleAttributes.SetColorMatrix(CreateLuminanceMatrix());
-                return ApplyAttributes(image, grayscaleAttributes);
+                using (ImageAttributes grayscaleAttributes = new ImageAttributes()) {
+                    grayscaleAttributes.SetColorMatrix(CreateLuminanceMatrix());
+                    return ApplyAttributes(image, grayscaleAttributes);
+                }
 
             default:
                 throw new InvalidOperationException(StringTable.GetString(1522542595));
@@ -786,9 +794,10 @@ internal sealed class ImageWrapper : System.IDisposable {
         if (AlignmentOptions.IsHorizontallyCentered(brightness) && AlignmentOptions.IsVerticallyCentered(contrast)) {
             return image;
         }
-        ImageAttributes attributes = new ImageAttributes();
-        attributes.SetColorMatrix(CreateLevelsMatrix(contrast, brightness));
-        return ApplyAttributes(image, attributes);
+        using (ImageAttributes attributes = new ImageAttributes()) {
+            attributes.SetColorMatrix(CreateLevelsMatrix(contrast, brightness));
+            return ApplyAttributes(image, attributes);
+        }
     }
 
     /// <summary>
@@ -932,7 +941,7 @@ internal sealed class ImageWrapper : System.IDisposable {
         byte blue = (byte)color.GetBlue();
         BitmapData data = null;
         try {
-            data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, bitmap.PixelFormat);
+            data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, (Image.GetPixelFormatSize(bitmap.PixelFormat) == 32) ? bitmap.PixelFormat : PixelFormat.Format32bppArgb);
 
             PixelCategory category = GetCategory(bitmap.PixelFormat);
             if (category == PixelCategory.Rgb) {
