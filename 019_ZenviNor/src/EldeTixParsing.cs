@@ -331,6 +331,17 @@ internal sealed class BitmapInfoHeader
         YPelsPerMeter = reader.ReadInt32();
         ColorsUsed = reader.ReadUInt32();
         ColorsImportant = reader.ReadUInt32();
+        // Extra header bytes are skipped, except with bitfields, whose masks open them and are
+        // then read as the palette.
+        if (HeaderSize > 40)
+        {
+            if (Compression != 3u)
+            {
+                reader.ReadBytes(HeaderSize - 40);
+            }
+
+            HeaderSize = 40;
+        }
     }
 
     internal void Write(System.IO.BinaryWriter writer)
@@ -350,7 +361,7 @@ internal sealed class BitmapInfoHeader
 
     internal int GetPaletteByteCount()
     {
-        if (BitCount == 32)
+        if (BitCount == 32 || BitCount == 16)
         {
             if (Compression == 3u)
             {

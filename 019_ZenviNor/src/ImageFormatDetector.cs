@@ -957,8 +957,8 @@ internal static class ImageFormatDetector
         fileHeader.ReadFrom(reader);
         BitmapInfoHeader infoHeader = new BitmapInfoHeader();
         infoHeader.Read(reader);
-        // Rewinds over the 40-byte info header so the copied DIB starts with it.
-        stream.Seek(-40, SeekOrigin.Current);
+        // Goes back to the info header, whatever its size, so the copied DIB starts with it.
+        stream.Seek(14, SeekOrigin.Begin);
 
         byte[] dib = new byte[data.Length - 14];
         stream.Read(dib, 0, dib.Length);
