@@ -798,6 +798,16 @@ internal sealed class BitmapInfoHeader2
         YPixelsPerMeter = reader.ReadInt32();
         ColorsUsed = reader.ReadUInt32();
         ColorsImportant = reader.ReadUInt32();
+        // Extra header bytes are skipped, except with bitfields, whose masks open them and are
+        // then read as the palette.
+        if (HeaderSize > 40)
+        {
+            if (Compression != 3u)
+            {
+                reader.ReadBytes(HeaderSize - 40);
+            }
+            HeaderSize = 40;
+        }
     }
     internal void WriteTo(System.IO.BinaryWriter writer)
     {
@@ -816,7 +826,7 @@ internal sealed class BitmapInfoHeader2
     }
     internal int GetPaletteSize()
     {
-        if (BitsPerPixel == 32)
+        if (BitsPerPixel == 32 || BitsPerPixel == 16)
         {
             // Compression 3 means three 4-byte channel masks follow, hence 12.
             if (Compression != 3u)
