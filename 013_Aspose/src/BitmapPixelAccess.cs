@@ -390,7 +390,7 @@ internal static class BitmapPixelAccess
                         bool splitLastRow = false;
                         // The overrun only happens when the run touches the final row and the
                         // right edge. All other rows still have the next pixel's bytes after them.
-                        if (strideAligned && bottom == bitmap.Height && region.b() == bitmap.Width)
+                        if (strideAligned && rectangle.Bottom == bitmap.Height && rectangle.Right == bitmap.Width)
                         {
                             splitLastRow = true;
                             bottom--;
@@ -773,7 +773,7 @@ internal static class BitmapPixelAccess
                             bool strideAligned = bitmapData.Stride % 3 == 0;
                             int bottom = region.m();
                             bool splitLastRow = false;
-                            if (strideAligned && bottom == bitmap.Height && region.b() == bitmap.Width)
+                            if (strideAligned && rectangle.Bottom == bitmap.Height && rectangle.Right == bitmap.Width)
                             {
                                 splitLastRow = true;
                                 bottom--;
@@ -1090,7 +1090,7 @@ internal static class BitmapPixelAccess
                         bool strideAligned = bitmapData.Stride % 3 == 0;
                         int bottom = region.m();
                         bool splitLastRow = false;
-                        if (strideAligned && bottom == bitmap.Height && region.b() == bitmap.Width)
+                        if (strideAligned && rectangle.Bottom == bitmap.Height && rectangle.Right == bitmap.Width)
                         {
                             splitLastRow = true;
                             bottom--;
@@ -1520,7 +1520,7 @@ internal static class BitmapPixelAccess
                         bool strideAligned = bitmapData.Stride % 3 == 0;
                         int bottom = region.m();
                         bool splitLastRow = false;
-                        if (strideAligned && bottom == bitmap.Height && region.b() == bitmap.Width)
+                        if (strideAligned && rectangle.Bottom == bitmap.Height && rectangle.Right == bitmap.Width)
                         {
                             splitLastRow = true;
                             bottom--;
