@@ -382,7 +382,7 @@ internal static class BitmapTransforms
                     // Only when the span reaches the last row and the right edge would the 4-byte
                     // store below run past the end of the locked buffer. That one pixel is written
                     // byte by byte instead.
-                    if (noPadding && bottom == bitmap.Height && region.b() == bitmap.Width)
+                    if (noPadding && rect.Bottom == bitmap.Height && rect.Right == bitmap.Width)
                     {
                         lastRowSeparate = true;
                         bottom--;
@@ -750,7 +750,7 @@ internal static class BitmapTransforms
                         bool noPadding = data.Stride % 3 == 0;
                         int bottom = region.m();
                         bool lastRowSeparate = false;
-                        if (noPadding && bottom == bitmap.Height && region.b() == bitmap.Width)
+                        if (noPadding && rect.Bottom == bitmap.Height && rect.Right == bitmap.Width)
                         {
                             lastRowSeparate = true;
                             bottom--;
@@ -1064,7 +1064,7 @@ internal static class BitmapTransforms
                     bool lastRowSeparate = false;
                     // This avoids a 4-byte load past the end of an unpadded buffer on the very
                     // last pixel.
-                    if (noPadding && bottom == bitmap.Height && region.b() == bitmap.Width)
+                    if (noPadding && rect.Bottom == bitmap.Height && rect.Right == bitmap.Width)
                     {
                         lastRowSeparate = true;
                         bottom--;
@@ -1517,7 +1517,7 @@ internal static class BitmapTransforms
                     // When the span covers the bitmap's last pixel and rows have no padding, a
                     // 4-byte store there would write past the buffer. That pixel is written byte
                     // by byte instead.
-                    if (noPadding && bottom == bitmap.Height && region.b() == bitmap.Width)
+                    if (noPadding && rect.Bottom == bitmap.Height && rect.Right == bitmap.Width)
                     {
                         lastRowSeparate = true;
                         bottom--;
