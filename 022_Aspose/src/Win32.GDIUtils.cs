@@ -351,7 +351,7 @@ internal static class BitmapUtilities
                             // The overrun can happen only when the rectangle reaches the bitmap's
                             // bottom-right corner. For any other rectangle, the byte after the
                             // last pixel still belongs to the bitmap.
-                            if (shiftNeeded && bitmapHeight == sourceBitmap.Height && rect.Right == sourceBitmap.Width)
+                            if (shiftNeeded && sourceRectangle.Bottom == sourceBitmap.Height && sourceRectangle.Right == sourceBitmap.Width)
                             {
                                 lastPixelProcessNeeded = true;
                                 bitmapHeight--;
@@ -680,7 +680,7 @@ internal static class BitmapUtilities
                         int bitmapHeight = rect.Bottom;
                         bool lastPixelProcessNeeded = false;
 
-                        if (shiftNeeded && bitmapHeight == sourceBitmap.Height && rect.Right == sourceBitmap.Width)
+                        if (shiftNeeded && sourceRectangle.Bottom == sourceBitmap.Height && sourceRectangle.Right == sourceBitmap.Width)
                         {
                             lastPixelProcessNeeded = true;
                             bitmapHeight--;
@@ -934,7 +934,7 @@ internal static class BitmapUtilities
                             for (Int32 x = rect.Left; x < rect.Right; x++)
                             {
                                 Int32 argb = data[i++];
-                                Int32 a = argb >> 24;
+                                Int32 a = (argb >> 24) & 0xff;
                                 Int32 r = (argb >> 16) & 0xff;
                                 Int32 g = (argb >> 8) & 0xff;
                                 Int32 b = (argb >> 0) & 0xff;
@@ -1185,7 +1185,7 @@ internal static class BitmapUtilities
 
                         int bitmapHeight = rect.Bottom;
                         bool lastPixelProcessNeeded = false;
-                        if (shiftNeeded && bitmapHeight == destBitmap.Height && rect.Right == destBitmap.Width)
+                        if (shiftNeeded && destRectangle.Bottom == destBitmap.Height && destRectangle.Right == destBitmap.Width)
                         {
                             lastPixelProcessNeeded = true;
                             bitmapHeight--;
@@ -1434,7 +1434,7 @@ internal static class BitmapUtilities
                         for (Int32 x = rect.Left; x < rect.Right; x++)
                         {
                             Int32 argb = data[i++].ToArgb();
-                            Int32 a = argb >> 24;
+                            Int32 a = (argb >> 24) & 0xff;
                             Int32 r = (argb >> 16) & 0xff;
                             Int32 g = (argb >> 8) & 0xff;
                             Int32 b = (argb >> 0) & 0xff;
@@ -1646,7 +1646,7 @@ internal static class BitmapUtilities
 
                     int bitmapHeight = rect.Bottom;
                     bool lastPixelProcessNeeded = false;
-                    if (shiftNeeded && bitmapHeight == destBitmap.Height && rect.Right == destBitmap.Width)
+                    if (shiftNeeded && destRectangle.Bottom == destBitmap.Height && destRectangle.Right == destBitmap.Width)
                     {
                         lastPixelProcessNeeded = true;
                         bitmapHeight--;
@@ -1791,6 +1791,7 @@ internal static class BitmapUtilities
                 }
 
                 colorPalette = new Aspose.PSD.ColorPalette(packedColorPalette);
+                resizedBitmap.Palette = sourceBitmap.Palette;
             }
 
             WriteColors(resizedBitmap, pixels, new Aspose.PSD.Rectangle(0, 0, newWidth, newHeight), colorPalette);
