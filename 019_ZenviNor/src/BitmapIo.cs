@@ -1488,6 +1488,7 @@ internal static partial class BitmapIo
                 }
 
                 colorPalette = new ColorPalette(argbEntries);
+                result.SetTransform(image.GetTransform());
             }
 
             WritePixels(result, resampled, new Rectangle(0, 0, width, height), colorPalette);
