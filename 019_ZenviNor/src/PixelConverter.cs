@@ -1839,6 +1839,7 @@ internal static class PixelConverter
                     array2[num] = entries[num].ToArgb();
                 }
                 colorPalette = new ColorPalette(array2);
+                finalImage.SetTransform(image.GetTransform());
             }
             WritePackedPixels(finalImage, resized, new Rectangle(0, 0, newWidth, newHeight), colorPalette);
             image.Dispose();
