@@ -31,7 +31,7 @@ internal sealed class ChunkedWriteStream : System.IO.Stream, IValueHolder
     {
         get
         {
-            return this.output.CanRead;
+            return false;
         }
     }
 
@@ -66,7 +66,7 @@ internal sealed class ChunkedWriteStream : System.IO.Stream, IValueHolder
             var longBlockSize = 0x7FFF;
             var shortBlockSize = 0x000C;
 
-            var value = this.output.Position + this.bufferUsed - this.startPosition;
+            var value = this.output.Position + (this.bufferUsed > 0 ? this.bufferUsed + 4 : 0) - this.startPosition;
             
             // Each full block is 0x7FFF payload bytes plus 12 bytes of framing. Example: a raw
             // offset of 32779 gives one block and a payload position of 32779 - 12 = 32767.
