@@ -20,7 +20,7 @@ internal sealed partial class ChunkedWriteStream : Stream, IValueHolder
     {
         get
         {
-            return this.stream.CanRead;
+            return false;
         }
     }
 
@@ -52,7 +52,7 @@ internal sealed partial class ChunkedWriteStream : Stream, IValueHolder
     {
         get
         {
-            long offset = (this.stream.Position + (long)this.bufferLength - this.startPosition);
+            long offset = (this.stream.Position + (this.bufferLength > 0 ? (long)this.bufferLength + 4 : 0) - this.startPosition);
             long chunkCount = offset / (long)32779;
             long position = offset - chunkCount * (long)12;
             if (offset % (long)32779 > (long)0)

@@ -44,7 +44,7 @@ internal sealed partial class ChunkedWriteStream : Stream, dlo
     {
         get
         {
-            return baseStream.CanRead;
+            return false;
         }
     }
 
@@ -78,7 +78,7 @@ internal sealed partial class ChunkedWriteStream : Stream, dlo
         {
             // The base stream holds chunks of 32779 bytes: 32767 data bytes plus 12 extra, 8 of
             // them before the data.
-            long rawPosition = baseStream.Position + bufferOffset - startPosition;
+            long rawPosition = baseStream.Position + (bufferOffset > 0 ? bufferOffset + 4 : 0) - startPosition;
             long chunkCount = rawPosition / 32779L;
             // Example: raw 40020 is one full chunk, 40020 - 12 = 40008, and the remainder 7241 is
             // inside a chunk, so 8 more is taken off, giving 40000.
