@@ -271,9 +271,8 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 				{
 					throw new NotSupportedException(string.Format(ResourceStrings.GetString(-1405867450), header.GetBitCount()));
 				}
-				// RLE4 packs two pixels per byte. With an odd region width the integer division
-				// drops a half byte per row.
-				byte[] result = new byte[region.GetWidth() * region.GetHeight() / 2];
+				// RLE4 packs two pixels per byte, so a row takes (width + 1) / 2 bytes.
+				byte[] result = new byte[(region.GetWidth() + 1) / 2 * region.GetHeight()];
 				using (SubStream stream = new SubStream(owner.GetSource().GetStream(), (object)null))
 				{
 					stream.Position = stream.GetInnerStream().Position;
@@ -437,7 +436,7 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 				byte high = (byte)(data[i] >> 4);
 				if (region.Contains(x, y))
 				{
-					int index = (y - region.GetTop()) * (region.GetWidth() / 2) + (x - region.GetLeft()) / 2;
+					int index = (y - region.GetTop()) * ((region.GetWidth() + 1) / 2) + (x - region.GetLeft()) / 2;
 					// Even nibble positions fill the high half and odd ones OR into the low half.
 					// This relies on the output starting zeroed.
 					if ((bitOffset & 7) == 0)
@@ -459,7 +458,7 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 				byte low = (byte)(data[i] & 15);
 				if (region.Contains(x, y))
 				{
-					int index = (y - region.GetTop()) * (region.GetWidth() / 2) + (x - region.GetLeft()) / 2;
+					int index = (y - region.GetTop()) * ((region.GetWidth() + 1) / 2) + (x - region.GetLeft()) / 2;
 					if ((bitOffset & 7) == 0)
 					{
 						output[index] = (byte)(low << 4 | output[index]);
@@ -492,7 +491,7 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 				}
 				if (region.Contains(x, y))
 				{
-					int index = (y - region.GetTop()) * (region.GetWidth() / 2) + (x - region.GetLeft()) / 2;
+					int index = (y - region.GetTop()) * ((region.GetWidth() + 1) / 2) + (x - region.GetLeft()) / 2;
 					bool highNibble = (bitOffset & 7) == 0;
 					// An encoded run alternates the two nibbles of its value byte, starting with
 					// the high one.
