@@ -214,6 +214,10 @@ internal sealed partial class BlockEncoder
         for (int iteration = 0; iteration < iterations; iteration++)
         {
             int delta = 32 >> iteration;
+            if (delta == 0)
+            {
+                break;
+            }
             // Runs twice per iteration, trying best - delta and then best + delta.
             for (int shift = -delta; shift <= delta; shift += 2 * delta)
             {
