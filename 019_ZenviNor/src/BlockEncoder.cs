@@ -188,7 +188,8 @@ internal sealed partial class BlockEncoder
 	private void GetBestGreenToRed(int offset, int width, int tileWidth, int tileHeight, PackedColor2 previousX, PackedColor2 previousY, int quality, int[] accumulated, ref PackedColor2 result)
 	{
 		// Binary-style search around the current best: step 32 halves each round, with 4 to 10
-		// rounds depending on quality (quality 100 gives 4 + 700>>8 = 6).
+		// rounds depending on quality (quality 100 gives 4 + 700>>8 = 6), ending once the step
+		// reaches zero.
 		int num = 4 + ((7 * quality) >> 8);
 		int num2 = 0;
 		double num3 = this.GetRedCost(offset, width, tileWidth, tileHeight, previousX, previousY, num2, accumulated);
@@ -196,6 +197,10 @@ internal sealed partial class BlockEncoder
 		{
 			// Only -step and +step are tried each round, because the loop increment is 2*step.
 			int num4 = 32 >> i;
+			if (num4 == 0)
+			{
+				break;
+			}
 			for (int num5 = -num4; num5 <= num4; num5 += 2 * num4)
 			{
 				int num6 = num5 + num2;
