@@ -55,6 +55,7 @@ internal abstract class LayoutBase : LayoutBox, IEnumerable, IEnumerator
 
 		public IEnumerator GetEnumerator()
 		{
+			this.Reset();
 			return this;
 		}
 

@@ -50,6 +50,7 @@ internal abstract class TreeNodeList : PlacedElement, IEnumerable, IEnumerator
 
     public IEnumerator GetEnumerator()
     {
+        Reset();
         return this;
     }
 
@@ -76,8 +77,6 @@ internal abstract class TreeNodeList : PlacedElement, IEnumerable, IEnumerator
     public override NodeBase5[] GetItems()
     {
         List<NodeBase5> list = new List<NodeBase5>();
-        // Breaking out of this loop early would leave the position mid-list, and the next
-        // enumeration would resume from there.
         foreach (PlacedElement item in this)
         {
             NodeBase5[] items = item.GetItems();

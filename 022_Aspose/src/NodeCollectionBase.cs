@@ -50,6 +50,7 @@ internal abstract class NodeCollectionBase : LayoutElement, System.Collections.I
 
     public System.Collections.IEnumerator GetEnumerator()
     {
+        this.Reset();
         return this;
     }
 
