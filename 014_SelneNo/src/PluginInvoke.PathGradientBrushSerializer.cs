@@ -32,10 +32,9 @@ internal static class PathGradientBrushSerializer
         }
 
         EmfPlusBlendBase blendPattern = null;
-        if ((value & EmfPlusBrushDataFlags.BrushDataPresetColors) != 0)
+        if ((value & (EmfPlusBrushDataFlags.BrushDataPresetColors | EmfPlusBrushDataFlags.BrushDataBlendFactorsH)) != 0)
         {
-            // BlendFactorsH picks the factors layout over the colors layout, but only when
-            // PresetColors is set.
+            // BlendFactorsH picks the factors layout over the colors layout.
             blendPattern = ((value & EmfPlusBrushDataFlags.BrushDataBlendFactorsH) != 0)
                 ? EmfPlusBlendFactorsSerializer.ReadBlendFactors(reader)
                 : BlendColorsSerializer.ReadBlendColors(reader);
@@ -60,7 +59,7 @@ internal static class PathGradientBrushSerializer
         {
             MatrixIO2.WriteMatrix(value.TransformMatrix, writer);
         }
-        if ((brushDataFlags & EmfPlusBrushDataFlags.BrushDataPresetColors) != 0)
+        if ((brushDataFlags & (EmfPlusBrushDataFlags.BrushDataPresetColors | EmfPlusBrushDataFlags.BrushDataBlendFactorsH)) != 0)
         {
             if ((brushDataFlags & EmfPlusBrushDataFlags.BrushDataBlendFactorsH) != 0)
             {
