@@ -493,10 +493,8 @@ internal sealed class PathRenderer : GraphicsRendererBase
         PointF[] corners = new PointF[4];
         corners[0] = new PointF(location.X, location.Y);
         corners[1] = new PointF(location.X + size.Width, location.Y);
-        // The vertical offset takes the sign of location.Y, so the text box extends downward for
-        // positive Y and upward for negative Y; at Y of 0 the box has no height.
-        corners[2] = new PointF(location.X, location.Y + (float)Math.Sign(location.Y) * size.Height);
-        corners[3] = new PointF(location.X + size.Width, location.Y + (float)Math.Sign(location.Y) * size.Height);
+        corners[2] = new PointF(location.X, location.Y + size.Height);
+        corners[3] = new PointF(location.X + size.Width, location.Y + size.Height);
         // The corners are already transformed here, so they go through AddPointsUntransformed to
         // avoid transforming them twice; text gets no pen padding.
         transform.TransformPoints(corners);

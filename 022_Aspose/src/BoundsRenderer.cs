@@ -201,10 +201,8 @@ internal sealed class BoundsRenderer : RenderSink
 		PointF[] array3 = new PointF[4];
 		array3[0] = new PointF(pointF.X, pointF.Y);
 		array3[1] = new PointF(pointF.X + sizeF.Width, pointF.Y);
-		// The height extends in the direction of the sign of Y, so a baseline at zero adds no
-		// height.
-		array3[2] = new PointF(pointF.X, pointF.Y + (float)Math.Sign(pointF.Y) * sizeF.Height);
-		array3[3] = new PointF(pointF.X + sizeF.Width, pointF.Y + (float)Math.Sign(pointF.Y) * sizeF.Height);
+		array3[2] = new PointF(pointF.X, pointF.Y + sizeF.Height);
+		array3[3] = new PointF(pointF.X + sizeF.Width, pointF.Y + sizeF.Height);
 		matrix.alry(array3);
 		// Text corners are already transformed by the text matrix and get no pen padding.
 		ExpandBoundsAll(array3, 0f);
