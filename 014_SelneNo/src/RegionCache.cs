@@ -62,8 +62,11 @@ internal class RegionCache
 			{
 				if (targetBounds.Height > 0)
 				{
-					RegionCache.IntTile.CopyList(source, rectangle, target, this.GetBounds(), targetBounds);
-					this.UpdateSpans(targetBounds);
+					lock (this.tileLock)
+					{
+						RegionCache.IntTile.CopyList(source, rectangle, target, this.GetBounds(), targetBounds);
+						this.UpdateSpans(targetBounds);
+					}
 				}
 			}
 		}
@@ -126,10 +129,13 @@ internal class RegionCache
 		public void WriteBytes(byte[] source, Rectangle sourceBounds, RawDataSettings settings)
 		{
 			Rectangle targetBounds = default(Rectangle);
-			foreach (Rectangle item in this.GetVisibleRects(sourceBounds))
+			lock (this.tileLock)
 			{
-				targetBounds = item;
-				RegionCache.ByteTile.CopyBits(source, settings.LineSize, sourceBounds, this.data, this.lineSize, this.GetBounds(), targetBounds, this.format);
+				foreach (Rectangle item in this.GetVisibleRects(sourceBounds))
+				{
+					targetBounds = item;
+					RegionCache.ByteTile.CopyBits(source, settings.LineSize, sourceBounds, this.data, this.lineSize, this.GetBounds(), targetBounds, this.format);
+				}
 			}
 		}
 
@@ -144,8 +150,11 @@ internal class RegionCache
 			{
 				if (rectangle.Height > 0)
 				{
-					RegionCache.ByteTile.CopyBits(this.data, this.lineSize, this.GetBounds(), buffer, lineSize, dataBounds, rectangle, this.format);
-					this.UpdateSpans(rectangle);
+					lock (this.tileLock)
+					{
+						RegionCache.ByteTile.CopyBits(this.data, this.lineSize, this.GetBounds(), buffer, lineSize, dataBounds, rectangle, this.format);
+						this.UpdateSpans(rectangle);
+					}
 				}
 			}
 		}
@@ -482,10 +491,13 @@ internal class RegionCache
 		protected void ReadPixels(Rectangle source, Array buffer, Array target)
 		{
 			Rectangle targetBounds = default(Rectangle);
-			foreach (Rectangle item in this.GetVisibleRects(source))
+			lock (this.tileLock)
 			{
-				targetBounds = item;
-				RegionCache.PixelTile.CopyRect(target, this.GetBounds(), buffer, source, targetBounds);
+				foreach (Rectangle item in this.GetVisibleRects(source))
+				{
+					targetBounds = item;
+					RegionCache.PixelTile.CopyRect(target, this.GetBounds(), buffer, source, targetBounds);
+				}
 			}
 		}
 
@@ -497,8 +509,11 @@ internal class RegionCache
 			{
 				if (rectangle.Height > 0)
 				{
-					RegionCache.PixelTile.CopyRect(buffer, source, target, this.GetBounds(), rectangle);
-					this.UpdateSpans(rectangle);
+					lock (this.tileLock)
+					{
+						RegionCache.PixelTile.CopyRect(buffer, source, target, this.GetBounds(), rectangle);
+						this.UpdateSpans(rectangle);
+					}
 				}
 			}
 		}
@@ -550,6 +565,8 @@ internal class RegionCache
 	    private readonly Dictionary<int, RowSpan> rows = new Dictionary<int, RowSpan>();
 
 	    private Rectangle covered = Rectangle.Empty;
+
+	    protected readonly object tileLock = new object();
 	    protected TileBase(Rectangle rectangle)
 		{
 			this.bounds = rectangle;
@@ -562,7 +579,10 @@ internal class RegionCache
 		
 		public bool HasVisibleRegion(Rectangle rectangle)
 		{
-			return this.GetVisibleRects(rectangle).Count > 0;
+			lock (this.tileLock)
+			{
+				return this.GetVisibleRects(rectangle).Count > 0;
+			}
 		}
 
 		protected void UpdateSpans(Rectangle targetBounds)
@@ -651,7 +671,7 @@ internal class RegionCache
 								num7 = num4;
 							}
 							int num8 = 0;
-							if (num3 < array.Length - 2)
+							if (num3 > 0 && num3 < array.Length - 2)
 							{
 								num8 = array.Length - num3 - 1;
 							}

@@ -358,7 +358,7 @@ internal sealed partial class DirtyRegionTracker
 							copyLeftLength = newLeftIndex;				// copy values from the left
 						
 						var copyRightLength = 0;
-						if (newRightIndex < currArray.Length - 2)
+						if (newRightIndex > 0 && newRightIndex < currArray.Length - 2)
 							copyRightLength = currArray.Length - newRightIndex - 1;		// copy values from the right
 						else if (newRightIndex == 0)
 							copyRightLength = currArray.Length;							// copy from the right but there is another rect on the left

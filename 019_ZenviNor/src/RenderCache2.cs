@@ -553,7 +553,7 @@ internal sealed class RenderCache2
                         }
 
                         int countRight = 0;
-                        if (indexOutputRight < (regions.Length - 2))
+                        if (indexOutputRight > 0 && indexOutputRight < (regions.Length - 2))
                         {
                             countRight = regions.Length - indexOutputRight - 1;
                         }
