@@ -37,7 +37,7 @@ internal sealed class PartialPixelLoader2 : IPartialArgb32PixelLoader, IDisposab
       public void Process(Rectangle rectangle, int[] pixels, Point origin, Point pixelOrigin)
       {
             Rectangle target = this.destinationBounds;
-            rectangle.Location = target.Location;
+            rectangle.Location = new Point(rectangle.X - this.bounds.X + target.X, rectangle.Y - this.bounds.Y + target.Y);
             rectangle.Intersect(target);
             this.pixelSource.Process(rectangle, pixels, rectangle.Location, rectangle.GetEndPoint());
       }
