@@ -46,6 +46,7 @@ internal partial class ColorTransformer : PixelConverterBase
     public void LoadProfiles(StreamContainer sourceProfile, StreamContainer destinationProfile, bool c, bool g)
     {
         transformEngine = new kcz(true, c, g);
+        transformCache.Clear();
         // A source profile that fails to load is replaced by a built-in default, so loading
         // continues.
         try
