@@ -53,6 +53,7 @@ internal partial class CachedTransformConverter : FloatConverterBase
 	public void LoadProfiles(StreamContainer sourceProfile, StreamContainer targetProfile, bool firstOption, bool secondOption)
 	{
 		this.blfb = new IccTransform(true, firstOption, secondOption);
+		this.blez.Clear();
 		try
 		{
 			this.blfb.cbhz(sourceProfile.Stream);

@@ -78,6 +78,7 @@ internal class CachingColorConverter : ChannelConverterBase
 	public void LoadProfiles(ZenviNor.StreamContainer rgbSource, ZenviNor.StreamContainer cmykSource, bool useBpC, bool useAdI)
 	{
 		this._cmsDecoder = new ColorTransformPipeline(true, useBpC, useAdI);
+		this._transformCache.Clear();
 
 		try
 		{

@@ -52,6 +52,7 @@ internal class ColorTransformBase2 : PixelRowWriter {
 	/// </summary>
 	public void Initialize(StreamContainer a, StreamContainer b, bool usePCSv4ProfileWhenEnable, bool usePCSv2UserMatrixWhenEnable) {
 		this.profileConversion = new ColorTransformPipeline(true, usePCSv4ProfileWhenEnable, usePCSv2UserMatrixWhenEnable);
+		dic.Clear();
 		try {
 			this.profileConversion.AddProfileFromStream(a.Stream);
 		}
