@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Converts pixels through an ICC transform, optionally memoizing each colour tuple. Cache entries
-/// are never removed.
+/// are removed only when Initialize loads new profiles.
 /// </summary>
 internal class CachedColorTransform : PixelConverterBase
 {
@@ -85,6 +85,7 @@ internal class CachedColorTransform : PixelConverterBase
     public void Initialize(Aspose.PSD.StreamContainer pcsIccProfile, Aspose.PSD.StreamContainer devIccProfile, bool absIntent, bool externalCMM)
     {
         transform = new ColorTransform(true, absIntent, externalCMM);
+        cache.Clear();
         try
         {
             transform.LoadProfileStream(pcsIccProfile.Stream);
