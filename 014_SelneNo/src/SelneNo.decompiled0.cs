@@ -1220,7 +1220,10 @@ internal sealed class ByteStreamReader
 			throw new System.IndexOutOfRangeException(string.Format(StringTable.GetString(1522740624), count));
 		}
 		char[] array = new char[count];
-		System.Buffer.BlockCopy(buffer, (int)position, array, 0, count);
+		for (int i = 0; i < count; i++)
+		{
+			array[i] = System.Convert.ToChar(buffer[position + i]);
+		}
 		return array;
 	}
 
