@@ -57,9 +57,8 @@ internal sealed class ByteStreamReader
     if (this.position + (long) count > (long) this.data.Length)
       throw new IndexOutOfRangeException(string.Format(StringTable.DecodeString(2109646194), (object) count));
     char[] dataDest = new char[count];
-    // Buffer.BlockCopy counts bytes, so only the first count bytes of the two-byte char buffer are
-    // filled.
-    Buffer.BlockCopy((Array) this.data, (int) this.position, (Array) dataDest, 0, count);
+    for (int i = 0; i < count; i++)
+      dataDest[i] = Convert.ToChar(this.data[this.position + i]);
     return dataDest;
   }
 
