@@ -212,7 +212,7 @@ internal sealed class CachedColorPalette : IColorPalette
                 this.indexCache.Add(key, index);
             }
 
-            return index;
+            return (ushort) index;
         }
         #endregion
     }
@@ -241,7 +241,7 @@ internal sealed class CachedColorPalette : IColorPalette
                 this.indexCache.Add(key, index);
             }
 
-            return index;
+            return (ushort) index;
         }
         #endregion
     }
