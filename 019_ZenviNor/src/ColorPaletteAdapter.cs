@@ -314,7 +314,7 @@ internal sealed class ColorPaletteAdapter : ZenviNor.IColorPalette
                 this.nearestColourCache.Add(wideColour, index);
             }
 
-            return index;
+            return (ushort)index;
         }
     }
 
@@ -348,7 +348,7 @@ internal sealed class ColorPaletteAdapter : ZenviNor.IColorPalette
                 this.nearestColourCache.Add(wideColour, index);
             }
 
-            return index;
+            return (ushort)index;
         }
     }
 

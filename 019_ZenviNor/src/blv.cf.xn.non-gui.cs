@@ -324,7 +324,7 @@ internal sealed class CachedColorPalette : IColorPalette
                 colorPaletteCache.Add(colorArgb, index);
             }
 
-            return index;
+            return (ushort)index;
         }
         #endregion Public Methods and Operators
     }
@@ -432,13 +432,11 @@ internal sealed class CachedColorPalette : IColorPalette
             // containing translucent entries.
             if (!colorPaletteCache.TryGetValue(colorArgb, out short index))
             {
-                // The short cast keeps indices up to 32767 as they are; larger indices, up to
-                // 65535, come back negative.
                 index = (short)BaseColorPalette.GetNearestColorIndex(color);
                 colorPaletteCache.Add(colorArgb, index);
             }
 
-            return index;
+            return (ushort)index;
         }
         #endregion Public Methods and Operators
     }
