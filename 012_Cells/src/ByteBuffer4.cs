@@ -30,13 +30,11 @@ internal sealed class ByteBuffer4
 	}
 
 	/// <summary>
-	/// The position moves by count even if the reader returns fewer bytes, so a short read leaves
-	/// stale bytes counted as filled.
+	/// The position moves only by the bytes the reader returns.
 	/// </summary>
 	public bool ReadFrom(int count, BinaryReader reader)
 	{
-		reader.Read(this.buffer, this.position, count);
-		this.position += count;
+		this.position += reader.Read(this.buffer, this.position, count);
 		return this.position == this.buffer.Length;
 	}
 
