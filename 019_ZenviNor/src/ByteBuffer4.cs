@@ -41,8 +41,7 @@ internal sealed class ByteBuffer4
         if (position + length > data.Length)
             throw new BlockFormatException(ResourceStrings2.GetString(-923686240));
 
-        additionalData.Read(data, position, length);
-        position += length;
+        position += additionalData.Read(data, position, length);
         return position == data.Length;
     }
 
