@@ -216,6 +216,10 @@ internal sealed partial class TextEntity2 : ObjectBase
         // 1.
         float oldWidth = ((float)fontSpec.akkt(this.GetText()));
         ratio = ((float)(fontSpec.akkt(newText) / oldWidth));
+        if (float.IsNaN(ratio) || float.IsInfinity(ratio))
+        {
+            return;
+        }
         float factor = ((float)ratio);
         // Each axis uses the same formula. For example, alignment X 10, insertion X 4 and a width
         // ratio of 0.5 give 10 + 0.5 * (4 - 10) = 7, which halves the offset.
