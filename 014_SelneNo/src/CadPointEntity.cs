@@ -102,14 +102,14 @@ internal partial class CadPointEntity : CadObjectBase, IDimensionSettings, IFram
     }
 
     /// <summary>
-    /// Common fields are written first. Then come codes 370, 50 and 51, followed by the three
-    /// position coordinates and finally the xdata.
+    /// Common fields are written first. Then come the subclass marker and codes 50 and 51, followed
+    /// by the three position coordinates and finally the xdata.
     /// </summary>
     internal override void WriteData(DocumentWriter writer, StreamContainer stream)
     {
         SaveFields(writer, stream, string.Empty, false);
         bgbp(writer, stream);
-        writer.WriteField(stream, "370", "ThickBox", AutoCadVersion.NONE, 3, 1);
+        writer.WriteField(stream, "100", "ThickBox", AutoCadVersion.NONE, 3, 1);
         // The codes are formatted with the invariant culture, so the output does not depend on the
         // current locale.
         writer.WriteField(stream, 50.ToString(CultureInfo.InvariantCulture), Width(), AutoCadVersion.NONE, 3, 1);
