@@ -392,11 +392,18 @@
         public byte[] AppendHexBytes(byte[] data, CadAttribute attribute)
 #pragma warning restore
         {
-            // A binary attribute returns its own data as it is, and data is not prepended in that
-            // case.
+            // A binary attribute has its own data appended to data without hex decoding.
             var binary = (object)attribute as BinaryValue;
             if (binary != null)
-                return binary.GetData();
+            {
+                var bytes = binary.GetData();
+                if (data == null || data.Length == 0)
+                    return bytes;
+                var combined = new byte[data.Length + bytes.Length];
+                data.CopyTo(combined, 0);
+                bytes.CopyTo(combined, data.Length);
+                return combined;
+            }
 
             // Null or empty text yields null, not the input data, so callers must handle a null
             // result even when data held bytes. A null attribute throws NullReferenceException
