@@ -291,7 +291,7 @@ internal sealed partial class DocumentWriter : IRunnable
                      || (code >= 460 && code <= 469)
                      || (code >= 1010 && code <= 1059))
             {
-                this.WriteField(stream, code.ToString(), BitConverter.ToDouble(data, 0).ToString(), AutoCadVersion.NONE, 3, 1);
+                this.WriteField(stream, code.ToString(), BitConverter.ToDouble(data, 0).ToString(CultureInfo.InvariantCulture), AutoCadVersion.NONE, 3, 1);
             }
             else
             {
