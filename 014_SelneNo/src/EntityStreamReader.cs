@@ -111,6 +111,7 @@ internal sealed class EntityStreamReader : RecordVisitor
                 case CadGroupCode.Cad370:
                     settings.GetGain().AssignFrom(this.currentAttribute);
                     this.currentAttribute = this.source.GetFirstColor();
+                    haveProp = false;
                     break;
 
                 case CadGroupCode.Cad062:
