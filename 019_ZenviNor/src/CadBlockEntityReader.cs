@@ -107,11 +107,11 @@ internal sealed class CadBlockEntityReader : CadObjectVisitor2
                 case CadEntityAttribute.Cad330:
                     cadBlockEntity.SoftOwner = this.codeValue.GetStringValue();
                     break;
-                // This branch reads the next pair itself and still lets the common read run, so
-                // the pair right after code 370 is skipped.
+                // This branch reads the next pair itself, so the common read must not run again.
                 case CadEntityAttribute.Cad370:
                     cadBlockEntity.BlockAttribute370 = this.codeValue.GetShortValue();
                     this.codeValue = parser.GetVersion();
+                    isNeedReadNextCode = false;
                     break;
                 case CadEntityAttribute.Cad420:
                     cadBlockEntity.BlockAttribute420 = this.codeValue.GetIntValue();
