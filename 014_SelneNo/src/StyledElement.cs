@@ -458,6 +458,7 @@ internal abstract partial class StyledElement : DwgObjectBase, ITextStyleNode, I
         }
 
         visibility = other.visibility;
+        author = other.author;
         caption = other.caption;
         label = other.label;
         description = other.description;
