@@ -734,6 +734,7 @@ public abstract class CadEntityBase : CadOwnedObjectBase, IDrawingEntity, IMeasu
             ProxyBytesCount = obj.ProxyBytesCount;
             // The array reference is shared, so changes to its bytes show up in both entities.
             ProxyData = obj.ProxyData;
+            layoutTabName = obj.layoutTabName;
             ColorValue = obj.ColorValue;
             ColorName = obj.ColorName;
             Transparency = obj.Transparency;
