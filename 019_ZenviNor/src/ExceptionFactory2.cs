@@ -55,9 +55,11 @@ internal sealed class ExceptionFactory2
             }
         }
         // Takes four characters off the end, which assumes the last entry ends in a four-character
-        // separator and at least one flag matched; with no match the length would go negative and
-        // throw.
-        builder.Length -= 4;
+        // separator. With no match the builder is empty and is left as it is.
+        if (builder.Length >= 4)
+        {
+            builder.Length -= 4;
+        }
         return builder.ToString();
     }
 }
