@@ -67,7 +67,10 @@ internal sealed class FormatErrorFactory
             }
         }
 
-        formats.Length -= 4;
+        if (formats.Length >= 2)
+        {
+            formats.Remove(0, 2);
+        }
 
         return formats.ToString();
     }
