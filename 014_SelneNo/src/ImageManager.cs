@@ -81,6 +81,11 @@ internal sealed class ImageManager : EldeTix
         dictionaryObject.ApplicationCodesContainer.Codes.Add(string.Empty, dictionaryElements);
 
         Objects.Add(dictionaryObject);
+
+        StringProperty dictionaryEntry = (StringProperty)ColumnFactory.CreateColumn(CadGroupCode.Cad350);
+        dictionaryEntry.cdsf(handleString);
+        GetImageDictionary().GetNames().Add("ObjectDictionary");
+        GetImageDictionary().GetEntries().Add(dictionaryEntry);
         return dictionaryObject;
     }
 
