@@ -34,9 +34,8 @@ internal sealed class CadAcadProxyEntitySerializer : EntityWriterBase2
 			result.WriteBinary(cadAcadProxyEntity.BinaryGraphicsData, CadEntityAttribute.Cad310);
 		}
 		result.WriteOptionalAttribute(CadEntityAttribute.Cad162, cadAcadProxyEntity.BinaryDataSize);
-		// Binary entity data is written only when it is non-empty, and the 311 block is gated on
-		// the same check.
-		if (cadAcadProxyEntity.BinaryEntityData.Length != 0)
+		// The 311 block is written only when it is non-empty.
+		if (cadAcadProxyEntity.BinaryDataAttribute311.Length != 0)
 		{
 			result.WriteBinary(cadAcadProxyEntity.BinaryDataAttribute311, CadEntityAttribute.Cad311);
 		}
