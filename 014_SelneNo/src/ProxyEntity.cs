@@ -176,7 +176,7 @@ internal sealed partial class ProxyEntity : StyledElement
         }
 
         documentWriter.WriteOptional(container, GetHeadHandle());
-        if (GetPayloadBlob().Data.Length != 0)
+        if (GetSecondaryBlob().Data.Length != 0)
         {
             documentWriter.WriteBinaryChunks(GetSecondaryBlob().Data, container,
                 CadGroupCode.Cad311, 254);
