@@ -118,11 +118,14 @@ internal sealed partial class DocumentWriter : IRunnable
     }
 
     /// <summary>
-    /// The handle list written first already ends with this entity's xdata.
+    /// The handle list is written without its xdata, which follows once after code 290.
     /// </summary>
     private void WriteExtendedList(AssociationManagerHost pattern, StreamContainer stream)
     {
-        WriteHandleList(pattern, stream);
+        foreach (IntProperty item in pattern.GetEntries())
+        {
+            WriteField(stream, 90.ToString(), FormatValue(item.Value), AutoCadVersion.NONE, 3, 1);
+        }
         WriteProperty(pattern.EntriesByHandle, stream, CadGroupCode.Cad290, FormatValue(pattern.GetSession()), StringDecoder.DecodeString(312964839));
         WriteXdata(stream, pattern.XdataContainer);
     }
