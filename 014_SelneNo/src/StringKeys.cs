@@ -330,7 +330,7 @@ internal sealed class CaptionSideDescriptor : NamedValueReader
     [System.Runtime.CompilerServices.SpecialName]
     public override bool IsEmptyAllowed()
     {
-        return false;
+        return true;
     }
 
     public override ValueBase CreateRoot()
