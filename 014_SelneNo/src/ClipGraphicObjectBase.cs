@@ -68,6 +68,12 @@ internal abstract class ClipGraphicObjectBase : CdrObjectRenderer
         clipObjects = context.GetPowerClips()[graphicObject.ClipId];
         if (clipObjects == null)
         {
+            context.GetRasterization().bmho();
+            if (context.GetDocument().Version >= 2200)
+            {
+                context.GetRasterization().bmhj(savedTransform);
+            }
+
             return;
         }
 
