@@ -317,13 +317,13 @@ namespace SelneNo.FileFormats.Cdr
                 case CdrColorModel.LabX0C:
                     {
                         // With a Lab profile in the map, L is rescaled from 0–255 to 0–100 and a
-                        // and b are passed as unsigned 0–255 values. Without one, LabToRgb reads a
-                        // and b as signed bytes.
+                        // and b are passed as signed values. Without one, LabToRgb reads a and b
+                        // as signed bytes.
                         byte[] bytes = profiles.ContainsKey(StringDecoder.DecodeString(312508696)) ? ColorConverter3.TransformColor(profiles[StringDecoder.DecodeString(312508696)], new float[3]
                         {
                             (float) cByte * 100f / 255f,
-                            (float) mGreen,
-                            (float) yRed
+                            (float) (sbyte) mGreen,
+                            (float) (sbyte) yRed
                         }, false) : ColorConverter3.LabToRgb(new byte[3]
                         {
                             cByte,
@@ -345,8 +345,8 @@ namespace SelneNo.FileFormats.Cdr
                         byte[] bytes = profiles.ContainsKey(StringDecoder.DecodeString(312508696)) ? ColorConverter3.TransformColor(profiles[StringDecoder.DecodeString(312508696)], new float[3]
                         {
                             (float) cByte * 100f / 255f,
-                            (float) (byte) (mGreen - 128),
-                            (float) (byte) (yRed - 128)
+                            (float) (mGreen - 128),
+                            (float) (yRed - 128)
                         }, false) : ColorConverter3.LabToRgb(new byte[3]
                         {
                             cByte,
@@ -645,7 +645,7 @@ namespace SelneNo.FileFormats.Cdr
 
                     for (int y = 0; y < index2; ++y)
                     {
-                        stream.Read(buffer1, 0, bytesPerLine);
+                        ReadRow(stream, buffer1, bytesPerLine);
 
                         // The delegate is built once and kept in writer, so later rows reuse it.
                         NativeMemory.BytePointerAction copyAction = writer.CopyRowAction;
@@ -695,7 +695,7 @@ namespace SelneNo.FileFormats.Cdr
 
                     for (int y = 0; y < index2; ++y)
                     {
-                        stream.Read(buffer1, 0, bytesPerLine);
+                        ReadRow(stream, buffer1, bytesPerLine);
 
                         NativeMemory.BytePointerAction scaleAction = writer.ScaleRowAction;
                         if (scaleAction == null)
@@ -848,6 +848,21 @@ namespace SelneNo.FileFormats.Cdr
                 long targetPos = offset + done * 4L;
                 target.ReadBytes((int)targetPos, targetBuffer, 0, byteCount);
                 done += worker.RowCount;
+            }
+        }
+
+        private static void ReadRow(Stream stream, byte[] buffer, int count)
+        {
+            int totalRead = 0;
+            while (totalRead < count)
+            {
+                int read = stream.Read(buffer, totalRead, count - totalRead);
+                if (read == 0)
+                {
+                    throw new EndOfStreamException();
+                }
+
+                totalRead += read;
             }
         }
 
