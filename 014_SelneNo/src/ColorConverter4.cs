@@ -166,7 +166,7 @@ internal sealed class ColorConverter4 : ColorPredictor
                     int progress = 0;
                     while (progress < height)
                     {
-                        bmpStrean.Read(imgPixLines, 0, bytesPerLine);
+                        ReadRow(bmpStrean, imgPixLines, bytesPerLine);
                         NativeMemory.cpqk(imgPixLines, drawPixLines, (byte* source, byte* target) =>
                         {
                             int j = 0, k = 0, origpos = 0;
@@ -230,7 +230,7 @@ internal sealed class ColorConverter4 : ColorPredictor
 
                     while (idx < height)
                     {
-                        dataPixelStream.Read(imgPixLines, 0, bytesPerLine);
+                        ReadRow(dataPixelStream, imgPixLines, bytesPerLine);
                         NativeMemory.cpqk(imgPixLines, drawPixLines, (byte* source, byte* target) =>
                         {
                             int j = 0, k = 0;
@@ -522,7 +522,7 @@ internal sealed class ColorConverter4 : ColorPredictor
                     byte[] rgb;
                     if (profiles.ContainsKey(StringTable.GetString(1522917040)))
                     {
-                        float[] lab = new float[] { c0 * 100f / 255f, c1, c2 };
+                        float[] lab = new float[] { c0 * 100f / 255f, (sbyte)c1, (sbyte)c2 };
                         rgb = PredictRgb(profiles[StringTable.GetString(1522917040)], lab, false);
                     }
                     else
@@ -541,7 +541,7 @@ internal sealed class ColorConverter4 : ColorPredictor
                     byte[] rgb;
                     if (profiles.ContainsKey(StringTable.GetString(1522917040)))
                     {
-                        float[] lab = new float[] { c0 * 100f / 255f, (byte)(c1 - 128), (byte)(c2 - 128) };
+                        float[] lab = new float[] { c0 * 100f / 255f, c1 - 128, c2 - 128 };
                         rgb = PredictRgb(profiles[StringTable.GetString(1522917040)], lab, false);
                     }
                     else
@@ -711,6 +711,21 @@ internal sealed class ColorConverter4 : ColorPredictor
             long writeOffset = baseLine + done * 4L;
             targetData.ReadBlock((int)writeOffset, targetBuffer, 0, byteCount);
             done += count;
+        }
+    }
+
+    private static void ReadRow(Stream stream, byte[] buffer, int count)
+    {
+        int read = 0;
+        while (read < count)
+        {
+            int readNow = stream.Read(buffer, read, count - read);
+            if (readNow == 0)
+            {
+                throw new EndOfStreamException();
+            }
+
+            read += readNow;
         }
     }
 
