@@ -249,7 +249,10 @@ internal sealed class TiffCcittEncoder : TiffBufferedRaster, IFlushable
                     }
 
                     processedSamples += EncodeTwoDimensional(samples, y, ye, GetColumnCount(), bitWriter, referenceChanges, ref referenceChangeIndex, currentChanges, ref currentChangeIndex, false);
-                    referenceChanges = currentChanges;
+                    if (processedSamples % GetColumnCount() == 0)
+                    {
+                        referenceChanges = currentChanges;
+                    }
                 }
                 else
                 {
@@ -401,7 +404,10 @@ internal sealed class TiffCcittEncoder : TiffBufferedRaster, IFlushable
 
                         processedSamples += EncodeTwoDimensional(samples, y, ye, columnCount, output, referenceChanges, ref referenceChangeIndex, currentChanges, ref currentChangeIndex, true);
 
-                        referenceChanges = currentChanges;
+                        if (processedSamples % columnCount == 0)
+                        {
+                            referenceChanges = currentChanges;
+                        }
                     }
                     else
                     {
@@ -615,6 +621,7 @@ internal sealed class TiffCcittEncoder : TiffBufferedRaster, IFlushable
         }
 
         pendingRun = runLength;
+        referenceChangeIndex = a3;
         return xe - x;
     }
 
