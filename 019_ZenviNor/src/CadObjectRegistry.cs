@@ -164,9 +164,7 @@ internal sealed class CadObjectRegistry : CadRegistryBase
             CreateAllTypeMappingTables();
         }
 
-        // Whatever factory is stored under this key is never called. A new header is constructed
-        // directly, and the key is used only as a switch that allows it.
-        return entityTypes.ContainsKey(ZenviNor.FileFormats.Cad.CadConsts.CadSectionType.HEADER)
+        return entityTypes.Count > 0
             ? new ZenviNor.FileFormats.Cad.CadObjects.CadHeader()
             : null;
     }
