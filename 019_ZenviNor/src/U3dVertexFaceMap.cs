@@ -193,7 +193,7 @@ internal sealed class CaptionSideDescriptor : NamedValueReader2 {
 
   [SpecialName]
   public override bool IsConstant() {
-    return false;
+    return true;
   }
 
   public override CodedValue CreateDefault() {
