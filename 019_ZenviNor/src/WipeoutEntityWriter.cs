@@ -44,7 +44,6 @@
             if (-32768 != wipeout.frqp)
             {
                 writer.WriteAttribute(ZenviNor.FileFormats.Cad.CadEntityAttribute.Cad283, wipeout.frqp);
-                writer.WriteAttribute(ZenviNor.FileFormats.Cad.CadEntityAttribute.Cad283, wipeout.frqp);
             }
 
             writer.WriteAttribute(ZenviNor.FileFormats.Cad.CadEntityAttribute.Cad360, wipeout.ImageDefReactorReference);
