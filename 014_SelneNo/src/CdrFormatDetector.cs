@@ -76,7 +76,7 @@ internal sealed class CdrFormatDetector : FormatDetectorBase
 				// Only the low three bytes of the form type are compared; the fourth byte carries
 				// the version character.
 				value = (BitConverter.ToInt32(data, 8) & 16777215);
-				bool notCdr = value != 5391427 && value != 7488579;
+				bool notCdr = value != 5391427 && value != 7488579 && value != 7496803;
 				if (notCdr)
 				{
 					result = false;
