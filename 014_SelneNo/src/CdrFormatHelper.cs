@@ -81,10 +81,10 @@ internal sealed class CdrFormatHelper : ImageFormatDescriptor
             return false;
         }
         BitConverter.ToInt32(bytes, 4);
-        // Only the low three bytes of the third value are compared, and two values are accepted.
+        // Only the low three bytes of the third value are compared, and three values are accepted.
         // Its top byte, bytes[11], is the version mark.
         headerPart = BitConverter.ToInt32(bytes, 8) & 0xffffff;
-        if (headerPart != 0x524443 && headerPart != 0x724443)
+        if (headerPart != 0x524443 && headerPart != 0x724443 && headerPart != 0x726463)
         {
             return false;
         }
