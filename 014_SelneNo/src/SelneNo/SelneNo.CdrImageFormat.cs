@@ -112,6 +112,7 @@ namespace SelneNo
             {
                 case 5391427:
                 case 7488579:
+                case 7496803:
                     return TryGetVersion(header[11], out version);
                 default:
                     return false;
