@@ -47,6 +47,7 @@ internal sealed class SerialContainer : BinaryBlockRecord
         // The first byte is the enabled flag; it decides which payload object LoadPayload fills,
         // so it must be set before LoadPayload runs.
         SetEnabled(Convert.ToBoolean(bytes[0]));
+        AllocateParts();
         // Both payload objects must exist before LoadPayload calls SelectPayload.
         CreateValues();
         LoadPayload(bytes);
