@@ -34,6 +34,7 @@ internal sealed class ChunkedPayloadBlock : BinaryRecordBase
     this.channelCount = 4;
     this.Payload = a;
     this.SetCompressed(Convert.ToBoolean(a[0]));
+    this.EnsureChunks();
     this.CreateBlocks();
     this.LoadBlockData(a);
   }
@@ -55,8 +56,7 @@ internal sealed class ChunkedPayloadBlock : BinaryRecordBase
 
   public void SetCompressed(bool a)
   {
-    // Chunks are allocated only when the flag changes, so a block that keeps compressed false
-    // never gets chunks.
+    // Chunks are allocated only when the flag changes.
     if (a == this.compressed)
       return;
     this.compressed = a;
