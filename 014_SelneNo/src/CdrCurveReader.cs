@@ -67,7 +67,7 @@ internal sealed class CdrCurveReader : CdrObjectReader
             short pointRecordSize = (short)(2 * ((loader.Precision == 16) ? 2 : 4) + 1);
             // Clamps the count to the bytes that remain, so a truncated record yields fewer points
             // instead of reading past its end.
-            if (pointCount > reader.GetRemainingBytes() / pointRecordSize)
+            if (pointCount < 0 || pointCount > reader.GetRemainingBytes() / pointRecordSize)
             {
                 pointCount = (short)(reader.GetRemainingBytes() / pointRecordSize);
             }
