@@ -242,6 +242,10 @@ internal sealed class RowStreamReader : IEnumerable<BoundedBuffer>, IEnumerable,
                 buffer = new byte[size];
                 this.croppedRow = buffer;
             }
+            else
+            {
+                buffer = null;
+            }
         }
 
         result = row;
@@ -260,7 +264,7 @@ internal sealed class RowStreamReader : IEnumerable<BoundedBuffer>, IEnumerable,
     private bool ExpandRow(BoundedBuffer row, Rectangle region, bool applyMask, out BoundedBuffer result)
     {
         Rectangle intersection = Rectangle.Intersect(row.GetBounds(), region);
-        byte[] buffer = this.expandedRow;
+        byte[] buffer = applyMask ? this.expandedRow : null;
         int size = PngSampleReader.ComputeRowBytes(this.imageData, intersection.Width);
         if ((buffer != null ? !(buffer.Length == size) : true) & applyMask && PngSampleReader.IsBelowEightBits(this.imageData))
         {
@@ -308,6 +312,7 @@ internal sealed class RowStreamReader : IEnumerable<BoundedBuffer>, IEnumerable,
 
         this.Dispose();
         this.stream = StreamFactory2.dabj(this.segments);
+        Array.Clear(this.previousRow, 0, this.previousRow.Length);
         this.lastRow = default(BoundedBuffer?);
         this.SetRowIndex(0);
     }
