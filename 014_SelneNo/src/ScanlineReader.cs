@@ -245,7 +245,7 @@ internal sealed class ScanlineReader : IEnumerable<ImageFragment>, IDisposable
     private bool TryCrop(ImageFragment fragment, Rectangle region, out ImageFragment result)
     {
         Rectangle rectangle = Rectangle.Intersect(fragment.bldk(), region);
-        byte[] array = cropBuffer;
+        byte[] array = rectangle.Width != fragment.bldk().Width ? cropBuffer : null;
         int num = header.wmj(rectangle.Width);
         // A new buffer is made only when the region is narrower than the row; if the buffer is
         // still null, the fragment passes through uncropped.
@@ -274,7 +274,7 @@ internal sealed class ScanlineReader : IEnumerable<ImageFragment>, IDisposable
     private bool TryDecode(ImageFragment fragment, Rectangle region, bool decode, out ImageFragment result)
     {
         Rectangle rectangle = Rectangle.Intersect(fragment.bldk(), region);
-        byte[] array = decodeBuffer;
+        byte[] array = decode ? decodeBuffer : null;
         int w = rectangle.Width;
         int num = ScanlineCodec.bldg(header, w);
         // Conversion runs only when asked for and the header needs it; if the buffer stays null,
@@ -327,6 +327,7 @@ internal sealed class ScanlineReader : IEnumerable<ImageFragment>, IDisposable
         }
         Dispose();
         stream = StreamChain.btoq(sources);
+        Array.Clear(previousRow, 0, previousRow.Length);
         lastFragment = null;
         SetRowIndex(0);
     }
