@@ -643,7 +643,7 @@ internal sealed class CdrStyleReader : RecordProcessorBase
 			reader.GetStream().Seek(8L, System.IO.SeekOrigin.Current);
 		}
 		int indentCount = reader.ReadInt32();
-		int indentRecordSize = 4 + 3 * ((cdrReader.BitDepth == 16) ? 2 : 4);
+		int indentRecordSize = 4 + 12 + 3 * ((cdrReader.BitDepth == 16) ? 2 : 4);
 		if (indentCount > reader.GetRemainingLength() / indentRecordSize)
 		{
 			indentCount = (int)(reader.GetRemainingLength() / indentRecordSize);
