@@ -90,10 +90,10 @@ internal sealed class CdrBinaryReader : DisposableObject
         {
             if (value != null)
             {
-                // Replaces the stream with a new temporary stream; the position is left at the end
-                // of the written bytes, not rewound to zero.
+                // Replaces the stream with a new temporary stream, rewound to zero.
                 stream = new TempFileStream();
                 stream.Write(value, 0, value.Length);
+                stream.Position = 0L;
             }
         }
     }
@@ -659,23 +659,26 @@ internal sealed class CdrBinaryReader : DisposableObject
             else
             {
                 cdrPalletes = (CdrPalletes)ReadInt16();
-                // Palette ids in this range are decoded from the model value through the embedded
-                // table. On any failure the code falls through, skips 4 bytes and reads the value
-                // as usual.
-                if ((int)cdrPalletes >= 8716 && (int)cdrPalletes <= 9740)
-                {
-                    try
-                    {
-                        return ReadPaletteColor((int)cdrColorModel, (int)cdrPalletes);
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
                 // Skips 4 bytes that sit between the palette id and the colour value.
                 GetStream().Seek(4L, SeekOrigin.Current);
             }
             value = ReadInt32();
+            // Palette ids in this range are decoded from the model value through the embedded
+            // table. On any failure the code falls through to the usual resolution.
+            if ((int)cdrPalletes >= 8716 && (int)cdrPalletes <= 9740)
+            {
+                try
+                {
+                    CdrColor paletteColor = ReadPaletteColor((int)cdrColorModel, (int)cdrPalletes);
+                    if (paletteColor.ColorValue != 0)
+                    {
+                        return paletteColor;
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
         }
         else if (chunkSize >= 400)
         {
