@@ -847,7 +847,7 @@ internal sealed class PaddingChar
             throw new System.ArgumentNullException(ResourceStrings2.GetString(-923783636));
         }
 
-        stream.Write(BigEndianConverter.Int16ToBigEndianBytes((byte)fillChar));
+        stream.Write(BigEndianConverter.Int16ToBigEndianBytes((short)fillChar));
         stream.Write(new byte[]{0, 1});
     }
 }
