@@ -63,7 +63,6 @@ internal sealed class Crc32Calculator3
 		{
 			output.Write(buffer, 0, count);
 		}
-		totalBytesRead += count;
 		while (count > 0)
 		{
 			UpdateBlock(buffer, 0, count);
@@ -72,7 +71,6 @@ internal sealed class Crc32Calculator3
 			{
 				output.Write(buffer, 0, count);
 			}
-			totalBytesRead += count;
 		}
 		return (int)(~register);
 	}
