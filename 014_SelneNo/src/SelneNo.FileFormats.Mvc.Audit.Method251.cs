@@ -47,16 +47,12 @@ internal sealed class Crc32Calculator {
         if (copyTo != null) {
             copyTo.Write(buffer, 0, count);
         }
-        // Bytes are counted here and counted again inside Update, so after this call the byte
-        // count is double the stream length.
-        byteCount += count;
         while (count > 0) {
             Update(buffer, 0, count);
             count = inStream.Read(buffer, 0, readSize);
             if (copyTo != null) {
                 copyTo.Write(buffer, 0, count);
             }
-            byteCount += count;
         }
         return ~(int)crc;
     }
