@@ -65,7 +65,6 @@ internal sealed class Crc32Calculator
         // writes zero bytes.
         byte[] buffer = new byte[8192];
         int count = 8192;
-        // The length is reset and then counted twice: once here and again in UpdateBytes.
         totalLength = 0L;
         int read = input.Read(buffer, 0, count);
         if (output != null)
@@ -73,7 +72,6 @@ internal sealed class Crc32Calculator
             output.Write(buffer, 0, read);
         }
 
-        totalLength += read;
         while (read > 0)
         {
             UpdateBytes(buffer, 0, read);
@@ -82,8 +80,6 @@ internal sealed class Crc32Calculator
             {
                 output.Write(buffer, 0, read);
             }
-
-            totalLength += read;
         }
 
         // State is not reset, so calling this again continues from the previous checksum.
