@@ -109,8 +109,6 @@ internal sealed class Crc32Calculator
             output.Write(buffer, 0, count);
         }
 
-        m_totalBytesRead += count;
-
         while (count > 0)
         {
             UpdateChecksum(buffer, 0, count);
@@ -121,8 +119,6 @@ internal sealed class Crc32Calculator
             {
                 output.Write(buffer, 0, count);
             }
-
-            m_totalBytesRead += count;
         }
 
         return (int)~m_state;
