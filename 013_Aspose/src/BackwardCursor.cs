@@ -23,9 +23,9 @@ internal sealed class BackwardCursor<T> : CursorBase<T>
 
         var z = this.d() - 1;
         this.v(z);
-        // Reloads the chunk whenever the step crosses a chunk boundary; for example, with 4 items
-        // per chunk, moving from 4 to 3 reloads.
-        if (this.d() == 0 || this.d() / fjq.ItemsPerChunk != (this.d() + 1) / fjq.ItemsPerChunk)
+        // Reloads the chunk on the first step from the end and whenever the step crosses a chunk
+        // boundary; for example, with 4 items per chunk, moving from 4 to 3 reloads.
+        if (z + 1 == fjq.Capacity() || this.d() == 0 || this.d() / fjq.ItemsPerChunk != (this.d() + 1) / fjq.ItemsPerChunk)
         {
             this.b();
         }
