@@ -640,10 +640,10 @@ internal sealed partial class BatchedEnumerator<T0> : RingEnumerator<T0> {
         }
         long index = GetIndex();
         SetIndex(index - 1L);
-        // Reloads the segment when the step crossed a chunk boundary, or on reaching index 0.
-        // Example: with chunk size 4, moving from 8 to 7 gives 7 / 4 = 1 and 8 / 4 = 2, which
-        // differ, so the segment loads.
-        if (GetIndex() == 0L || GetIndex() / ring.ChunkSize != (GetIndex() + 1L) / ring.ChunkSize) {
+        // Reloads the segment on the first step from the end, when the step crossed a chunk
+        // boundary, or on reaching index 0. Example: with chunk size 4, moving from 8 to 7 gives
+        // 7 / 4 = 1 and 8 / 4 = 2, which differ, so the segment loads.
+        if (index == ring.GetLength() || GetIndex() == 0L || GetIndex() / ring.ChunkSize != (GetIndex() + 1L) / ring.ChunkSize) {
             LoadSegment();
         }
         return true;
