@@ -30,10 +30,10 @@ internal sealed class ChunkEnumerator<T> : PagedEnumerator<T>
             return false;
 
         this.SetPosition(this.Position() - 1);
-        // A page is loaded when the new position falls in a different chunk than the old one. For
-        // example, with chunkSize 4, moving from 8 to 7 changes chunk 2 to 1. Position 0 always
-        // loads.
-        bool notifyNeeded = this.Position() == 0 || this.Position() / this.source.chunkSize != (this.Position() + 1) / this.source.chunkSize;
+        // A page is loaded on the first step from the end, or when the new position falls in a
+        // different chunk than the old one. For example, with chunkSize 4, moving from 8 to 7
+        // changes chunk 2 to 1. Position 0 always loads.
+        bool notifyNeeded = this.Position() + 1 == this.source.GetLength() || this.Position() == 0 || this.Position() / this.source.chunkSize != (this.Position() + 1) / this.source.chunkSize;
         if (notifyNeeded)
             this.LoadPage();
 

@@ -1,7 +1,8 @@
 /*
  * Enumerates a sequence from a starting index downward. Each MoveNext lowers the position by one.
- * It calls jyl when the new position is 0, or when it lands in a different block of jyc.epi
- * indices from the previous position. Reset returns to jyc.epr() and clears jyk.
+ * It calls jyl when the new position is 0, on the first step from jyc.epr(), or when it lands in
+ * a different block of jyc.epi indices from the previous position. Reset returns to jyc.epr()
+ * and clears jyk.
  */
 using System;
 
@@ -52,7 +53,7 @@ internal sealed class ChunkedEnumerator<T> : EnumeratorBase<T>
 
         // With jyc.epi at 4, moving from 5 to 4 skips jyl, while moving from 4 to 3 calls it,
         // since 4/4 is 1 and 3/4 is 0. jyc.epi must be nonzero.
-        if ((jyg() == 0) || ((jyg() / jyc.epi) != ((jyg() + 1) / jyc.epi)))
+        if ((jyg() == 0) || (nextIndex == jyc.epr()) || ((jyg() / jyc.epi) != ((jyg() + 1) / jyc.epi)))
         {
             jyl();
         }
