@@ -16,8 +16,9 @@ internal sealed class CountingEnumerator<T> : ChunkEnumerator<T>
     }
 
     /// <summary>
-    /// Steps the position back by one. It reloads the block when it reaches zero or crosses a
-    /// BitUtility.ffh boundary. Returns false once the position is zero or below.
+    /// Steps the position back by one. It reloads the block on the first step from the end, when
+    /// it reaches zero or when it crosses a BitUtility.ffh boundary. Returns false once the
+    /// position is zero or below.
     /// </summary>
     public override bool MoveNext()
     {
@@ -27,7 +28,7 @@ internal sealed class CountingEnumerator<T> : ChunkEnumerator<T>
         long position = this.GetPosition();
         this.SetPosition(position - 1L);
 
-        if (this.GetPosition() == 0L || this.GetPosition() / BitUtility.ffh != (this.GetPosition() + 1L) / BitUtility.ffh)
+        if (position == BitUtility.b() || this.GetPosition() == 0L || this.GetPosition() / BitUtility.ffh != (this.GetPosition() + 1L) / BitUtility.ffh)
             this.LoadBlock();
 
         return true;
