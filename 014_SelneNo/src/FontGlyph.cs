@@ -10,7 +10,7 @@ internal sealed class FontGlyph : BoundedText
 	{
 		GlyphMetrics2 glyphObject = fontFeatures.TrueTypeFont.Glyphs.GetGlyphObject(ch);
 		MoveX(fontFeatures.TrueTypeFont.NormalizeGlyphWidthToEm(glyphObject.AdvanceWidth, x));
-		SetLeft(fontFeatures.TrueTypeFont.NormalizeGlyphWidthToEm(glyphObject.LeftSideBearing, y));
+		SetLeft(fontFeatures.TrueTypeFont.NormalizeGlyphWidthToEm(glyphObject.LeftSideBearing, x));
 		SetTop(0f);
 		SetRight(GetLeft() + GetWidth());
 		SetBottom(y);
