@@ -158,7 +158,7 @@ internal sealed class FontCharacterMap : IHandleTable, IGlyphLookup
             {
                 if (builtinEncodingMap == null)
                 {
-                    builtinEncodingMap = new NameToCodeMap();
+                    NameToCodeMap map = new NameToCodeMap();
                     // Walks all 256 single-byte codes; the first code that maps to a name wins and
                     // later duplicates are skipped.
                     for (int i = 0; i < 256; i++)
@@ -166,9 +166,10 @@ internal sealed class FontCharacterMap : IHandleTable, IGlyphLookup
                         string str1;
                         int std = cffTable.GetEncodingData().GetStandardEncoding().Codes[i];
                         str1 = GetGlyphName(std);
-                        if (!builtinEncodingMap.ContainsKey(str1))
-                            builtinEncodingMap.Add(str1, i);
+                        if (!map.ContainsKey(str1))
+                            map.Add(str1, i);
                     }
+                    builtinEncodingMap = map;
                 }
             }
         }
@@ -183,7 +184,7 @@ internal sealed class FontCharacterMap : IHandleTable, IGlyphLookup
             {
                 if (nameToGlyphMap == null)
                 {
-                    nameToGlyphMap = new NameToCodeMap();
+                    NameToCodeMap map = new NameToCodeMap();
                     // Runs from 0 through 390 plus the number of extra strings, covering every
                     // predefined and custom name.
                     for (int i = 0; i <= 390 + cffTable.GetStringIndex().GetStrings().GetExtraCount(); i++)
@@ -199,11 +200,12 @@ internal sealed class FontCharacterMap : IHandleTable, IGlyphLookup
                             {
                                 // Add is called once per name code, so two codes that share a name
                                 // string would add the same key twice.
-                                nameToGlyphMap.Add(glyphName, j);
+                                map.Add(glyphName, j);
                                 break;
                             }
                         }
                     }
+                    nameToGlyphMap = map;
                 }
             }
         }
@@ -220,14 +222,15 @@ internal sealed class FontCharacterMap : IHandleTable, IGlyphLookup
             {
                 if (nameToUnicodeMap == null)
                 {
-                    nameToUnicodeMap = new NameToCodeMap();
+                    NameToCodeMap map = new NameToCodeMap();
                     for (int i = 0; i <= 390 + cffTable.GetStringIndex().GetStrings().GetExtraCount(); i++)
                     {
                         string glyphName = GetGlyphName(i);
                         // The indexer overwrites, so a name repeated across codes maps to its
                         // highest code.
-                        nameToUnicodeMap[glyphName] = i;
+                        map[glyphName] = i;
                     }
+                    nameToUnicodeMap = map;
                 }
             }
         }

@@ -156,14 +156,15 @@ internal sealed class CmapGlyphMapper : CharMap, IGlyphEncoding
         Monitor.Enter(mapLock, ref lockTaken);
         if (this.nameToCode == null)
         {
-          this.nameToCode = new Aspose.Font.NameToCodeMap();
+          Aspose.Font.NameToCodeMap map = new Aspose.Font.NameToCodeMap();
           // Built once from codes 0 to 255; null names are skipped and the first code seen for a
           // name wins, so later table changes are not reflected.
           for (int key = 0; key < 256; ++key)
           {
-            if (this.GetCmapTable().ContainsKey(key) && this.GetCmapTable()[key] != null && !this.nameToCode.ContainsKey(this.GetCmapTable()[key]))
-              this.nameToCode.Add(this.GetCmapTable()[key], (ushort) key);
+            if (this.GetCmapTable().ContainsKey(key) && this.GetCmapTable()[key] != null && !map.ContainsKey(this.GetCmapTable()[key]))
+              map.Add(this.GetCmapTable()[key], (ushort) key);
           }
+          this.nameToCode = map;
         }
       }
       finally
