@@ -96,14 +96,15 @@ internal sealed class CharacterCodeMap : IGlyphTable, INameMapProvider
             {
                 if (nameMap == null)
                 {
-                    nameMap = new NameToCodeMap();
+                    NameToCodeMap map = new NameToCodeMap();
                     for (int i = 0; i < 256; i++)
                     {
-                        if (CodeTable().ContainsKey(i) && CodeTable()[i] != null && !nameMap.ContainsKey(CodeTable()[i]))
+                        if (CodeTable().ContainsKey(i) && CodeTable()[i] != null && !map.ContainsKey(CodeTable()[i]))
                         {
-                            nameMap.Add(CodeTable()[i], i);
+                            map.Add(CodeTable()[i], i);
                         }
                     }
+                    nameMap = map;
                 }
             }
             finally
