@@ -222,7 +222,7 @@ internal sealed class LazyDecompressedStream : MemoryStream
             this.MoveTo(this.position + offset);
             break;
         case SeekOrigin.End:
-            this.MoveTo(this.length - offset);
+            this.MoveTo(this.length + offset);
             break;
         }
         return this.position;
