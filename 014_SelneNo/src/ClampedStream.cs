@@ -151,7 +151,7 @@ internal class ClampedStream : Stream
                 this.Position += offset;
                 break;
             case SeekOrigin.End:
-                this.Position = this.Length - offset;
+                this.Position = this.Length + offset;
                 break;
             default:
                 throw new ArgumentOutOfRangeException(StringTable.GetString(1522711931));

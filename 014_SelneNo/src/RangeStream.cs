@@ -112,7 +112,7 @@ internal sealed class RangeStream : Stream, ISyncObject
                 break;
 
             case SeekOrigin.End:
-                this.Position = this.Length - offset;
+                this.Position = this.Length + offset;
                 break;
 
             default:

@@ -69,9 +69,7 @@ internal sealed class SliceStream : Stream {
 				this.Position = (this.Position + offset);
 				break;
 			case SeekOrigin.End:
-				// With End, the offset is subtracted from Length, so a positive offset moves back
-				// from the end.
-				this.Position = (this.Length - offset);
+				this.Position = (this.Length + offset);
 				break;
 			default:
 				throw new System.ArgumentOutOfRangeException(StringTable.GetString(1522915651));

@@ -97,8 +97,7 @@ internal class SubStream : Stream
 			Position = Position + offset;
 			break;
 		case SeekOrigin.End:
-			// End counts backward: offset 10 on length 100 gives 90.
-			Position = Length - offset;
+			Position = Length + offset;
 			break;
 		default:
 			throw new ArgumentOutOfRangeException(StringDecoder.DecodeString(312989860));

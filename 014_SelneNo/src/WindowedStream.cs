@@ -78,7 +78,7 @@ internal sealed class WindowedStream : Stream
                 }
             case SeekOrigin.End:
                 {
-                    this.Position = this.Length - offset;
+                    this.Position = this.Length + offset;
                     break;
                 }
             default:
