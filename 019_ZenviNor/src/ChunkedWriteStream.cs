@@ -126,7 +126,7 @@ internal sealed class ChunkedWriteStream : System.IO.Stream, IValueHolder
                 this.Position = this.Position + offset;
                 break;
             case System.IO.SeekOrigin.End:
-                this.Position = this.Length - offset;
+                this.Position = this.Length + offset;
                 break;
             default:
                 throw new ArgumentOutOfRangeException();

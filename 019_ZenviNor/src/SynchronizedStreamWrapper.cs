@@ -138,7 +138,7 @@ internal sealed class SynchronizedStreamWrapper : Stream, ISyncLocked, IDisposab
 			Position = Position + offset;
 			break;
 		case SeekOrigin.End:
-			Position = Length - offset;
+			Position = Length + offset;
 			break;
 		default:
 			throw new ArgumentOutOfRangeException(ResourceStrings2.GetString(-923742587));
