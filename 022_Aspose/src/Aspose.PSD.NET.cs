@@ -237,7 +237,7 @@
                     this.Position += offset;
                     break;
                 case System.IO.SeekOrigin.End:
-                    this.Position = this.Length - offset;
+                    this.Position = this.Length + offset;
                     break;
                 default:
                     throw new System.ArgumentOutOfRangeException(StringTable.DecodeString(2109675687));

@@ -126,10 +126,9 @@ internal sealed class ByteSequenceStream : Stream, ISynchronizable
                 break;
             }
 
-            // Measures back from the end. Offset 2 on a 10-byte stream gives position 8.
             case SeekOrigin.End:
             {
-                Position = Length - offset;
+                Position = Length + offset;
                 break;
             }
 

@@ -117,7 +117,7 @@ internal sealed partial class ChunkedWriteStream : Stream, IValueHolder
             }
             case SeekOrigin.End:
             {
-                this.Position = this.Length - offset;
+                this.Position = this.Length + offset;
                 break;
             }
             default:

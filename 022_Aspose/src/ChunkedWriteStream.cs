@@ -162,7 +162,7 @@ internal sealed partial class ChunkedWriteStream : Stream, dlo
                 }
             case SeekOrigin.End:
                 {
-                    Position = Length - offset;
+                    Position = Length + offset;
                     break;
                 }
             default:
