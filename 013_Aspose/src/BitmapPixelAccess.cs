@@ -297,7 +297,7 @@ internal static class BitmapPixelAccess
                                 // multiplying by 257 spreads it over 16 bits. For example, white
                                 // gives 255 * 257 = 65535. The cast to short wraps values above
                                 // 32767, but the stored bit pattern is still the unsigned value.
-                                short gray = (short)(((double)red * 0.299 + (double)green * 0.587 + (double)blue * 0.114) * 257.0 + 0.5);
+                                short gray = (short)(ushort)(((double)red * 0.299 + (double)green * 0.587 + (double)blue * 0.114) * 257.0 + 0.5);
                                 *(short*)(scan + x * 2 + rowOffset) = gray;
                             }
                         }
@@ -1438,7 +1438,7 @@ internal static class BitmapPixelAccess
                                 int green = pixel >> 8 & 255;
                                 int blue = pixel & 255;
                                 // Luma weights scaled to 16 bits, so white gives 65535.
-                                short gray = (short)(((double)red * 0.299 + (double)green * 0.587 + (double)blue * 0.114) * 257.0 + 0.5);
+                                short gray = (short)(ushort)(((double)red * 0.299 + (double)green * 0.587 + (double)blue * 0.114) * 257.0 + 0.5);
                                 *(short*)(scan + x * 2 + rowOffset) = gray;
                             }
                         }
