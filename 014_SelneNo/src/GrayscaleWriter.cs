@@ -35,7 +35,7 @@ internal sealed class GrayscaleWriter : ColorPalette2
             // adding 0.5 and truncating. Values above 32767 wrap to negative in the short cast,
             // but the bit pattern written is the same unsigned sample.
             BigEndianConverter.WriteBytesBigEndianInt16(
-                (short)(((0.2989 * red) + (0.587 * green) + (0.114 * blue)) * 257d + 0.5),
+                (short)(ushort)(((0.2989 * red) + (0.587 * green) + (0.114 * blue)) * 257d + 0.5),
                 raw,
                 rawOff);
             rawOff += 2;
