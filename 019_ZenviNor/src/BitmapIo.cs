@@ -822,7 +822,7 @@ internal static partial class BitmapIo
                                 int blue = argb & 0xFF;
                                 // The luma weights 0.299, 0.587 and 0.114 give an 8-bit gray, and
                                 // 257 widens it to 16 bits. White gives 255 * 257 = 65535.
-                                short gray = (short)((red * 0.299 + green * 0.587 + blue * 0.114) * 257.0 + 0.5);
+                                short gray = (short)(ushort)((red * 0.299 + green * 0.587 + blue * 0.114) * 257.0 + 0.5);
                                 *(short*)(ptr + x * 2 + rowOffset) = gray;
                             }
                         }
@@ -1303,7 +1303,7 @@ internal static partial class BitmapIo
                                 int red = (argb >> 16) & 0xFF;
                                 int green = (argb >> 8) & 0xFF;
                                 int blue = argb & 0xFF;
-                                short gray = (short)((red * 0.299 + green * 0.587 + blue * 0.114) * 257.0 + 0.5);
+                                short gray = (short)(ushort)((red * 0.299 + green * 0.587 + blue * 0.114) * 257.0 + 0.5);
                                 *(short*)(ptr + x * 2 + rowOffset) = gray;
                             }
                         }
