@@ -12,7 +12,7 @@ internal sealed class GrayscaleConverter6 : IBlockReader
       int red = pixel >> 16 & (int) byte.MaxValue;
       int green = pixel >> 8 & (int) byte.MaxValue;
       int blue = pixel & (int) byte.MaxValue;
-      short element = (short) (((double) red * 0.2989 + (double) green * 0.587 + (double) blue * 0.114) * 257.0 + 0.5);
+      short element = (short) (ushort) (((double) red * 0.2989 + (double) green * 0.587 + (double) blue * 0.114) * 257.0 + 0.5);
       BigEndianConverter.WriteBytes(element, output, outputIndex);
       outputIndex += 2L;
     }
