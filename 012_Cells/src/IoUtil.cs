@@ -134,13 +134,7 @@ internal sealed class IoUtil
     /// </summary>
     public static void AlignStream(Stream a, int b)
     {
-        long num = ValueHelpers.RoundUpToMultiple(a.Position, b);
-        if (a.Length < num)
-        {
-            a.SetLength(num);
-        }
-
-        a.Position = num;
+        ValueHelpers.AlignStream(a, b);
     }
 
     public static bool FileContentsEqual(string a, string b)
