@@ -869,7 +869,7 @@ internal class AvifContextSelector {
         int maxWidth = LookupTables.GetByteTable18()[(int)block.pixelReader.GetInfo().SizeIndex], maxHeight = LookupTables.GetByteTable19()[(int)block.pixelReader.GetInfo().SizeIndex];
         byte[] aboveWidths = image.GetImageInfo().GetFrameHeader().FrameState.AboveTxWidths, leftHeights = image.GetImageInfo().GetFrameHeader().FrameState.LeftTxHeights;
         int aboveIndex = image.GetImageInfo().GetFrameHeader().FrameState.AboveTxIndex, leftIndex = image.GetImageInfo().GetFrameHeader().FrameState.LeftTxIndex;
-        int aboveFlag, leftFlag, aboveWidth = aboveWidths[aboveIndex], leftHeight = leftHeights[leftIndex];
+        int aboveWidth = aboveWidths[aboveIndex], leftHeight = leftHeights[leftIndex];
         if (block.stride > 0u) {
             if (image.GetImageInfo().GetFrameHeader().FrameState.GetIsInters()[(int)checked(block.blueMask - 1u), (int)block.greenMask] > 0) {
                 int aboveSize = image.GetImageInfo().GetFrameHeader().FrameState.GetMiSizes()[(int)checked(block.blueMask - 1u), (int)block.greenMask];
@@ -880,8 +880,8 @@ internal class AvifContextSelector {
             int leftSize = image.GetImageInfo().GetFrameHeader().FrameState.GetMiSizes()[(int)block.blueMask, (int)checked(block.greenMask - 1u)];
             leftHeight = LookupTables.GetIntTable02()[leftSize];
         }
-        aboveFlag = (aboveWidth >= maxWidth) ? 1 : 0;
-        leftFlag = (leftHeight >= maxHeight) ? 1 : 0;
+        int aboveFlag = (aboveWidth >= maxWidth) ? 1 : 0;
+        int leftFlag = (leftHeight >= maxHeight) ? 1 : 0;
         int context;
         if (block.stride > 0u && block.width > 0u) {
             context = checked(aboveFlag + leftFlag);
