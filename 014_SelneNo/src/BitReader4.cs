@@ -182,7 +182,6 @@ internal sealed class BitReader4
         // the leftover bits are read.
         Source.Seek((long)(remaining / 8), SeekOrigin.Current);
         remaining %= 8;
-        Buffer.SetBytePosition(0);
         Buffer.SetBitPosition(0);
         if (Source.CanRead && Source.Position < Source.Length)
         {
