@@ -68,24 +68,19 @@ internal sealed class BitmapBinarizer
 
     private void EncodeRow(BitmapDataAccessor bitmap, ArithmeticEncoder data, int y)
     {
-        // 4 and 3 select the branches below; any other value leaves sum at 0 for every pixel.
+        // 4 and 3 select the branch below; any other value leaves sum at 0 for every pixel.
         int bytesPerPixel = bitmap.GetStride() / bitmap.GetWidth();
         int index = 0;
         byte[] scanline = bitmap.GetRowBytes(y);
         for (int x = 0; x < bitmap.GetWidth(); x++)
         {
             int sum = 0;
-            if (bytesPerPixel == 4)
+            if (bytesPerPixel == 4 || bytesPerPixel == 3)
             {
-                // Bytes 0–2 (blue, green, red) of each 4-byte pixel are summed; byte 3 (alpha) is
-                // skipped.
+                // Bytes 0–2 (blue, green, red) of each pixel are summed; byte 3 (alpha) of a
+                // 4-byte pixel is skipped.
                 sum = scanline[index] + scanline[index + 1] + scanline[index + 2];
-                index += 4;
-            }
-            else if (bytesPerPixel == 3)
-            {
-                sum = scanline[index] + scanline[index + 1] + scanline[index + 2];
-                index += 3;
+                index += bytesPerPixel;
             }
 
             // 500 is compared with a maximum of 765 (3 × 255). Normally sums below 500 set the
