@@ -60,14 +60,11 @@ internal sealed class BitmapThresholder {
         pixels = reader.GetRowBytes(row);
         for (x = 0; x < reader.GetWidth(); x++) {
             brightness = 0;
-            if (bytesPerPixel == 4) {
-                // For 4-byte pixels bytes 0 to 2 (blue, green, red) are summed; byte 3 (alpha) is
+            if (bytesPerPixel == 4 || bytesPerPixel == 3) {
+                // Bytes 0 to 2 (blue, green, red) are summed; for 4-byte pixels byte 3 (alpha) is
                 // skipped.
                 brightness = pixels[offset] + pixels[offset + 1] + pixels[offset + 2];
-                offset += 4;
-            } else if (bytesPerPixel == 3) {
-                brightness = pixels[offset] + pixels[offset + 1] + pixels[offset + 2];
-                offset += 3;
+                offset += bytesPerPixel;
             }
 
             // Brightness is the sum of three channels (0 to 765); 500 is the cut, and the test
