@@ -31,6 +31,8 @@ internal sealed partial class BlendingFilter : RegionCachingFilter
         var correctRect = Rectangle.Intersect(clipRect, sourceRect);
         var fromY = correctRect.Y - clipRect.Y;
         var fromX = correctRect.X - clipRect.X;
+        var toY = fromY + correctRect.Height;
+        var toX = fromX + correctRect.Width;
         // These offsets convert a bounds coordinate to an overlay-image coordinate. For example,
         // clip X 0 with overlay X -5 gives offsetX 5.
         var offsetX = correctRect.X - sourceRect.X;
@@ -105,7 +107,7 @@ internal sealed partial class BlendingFilter : RegionCachingFilter
             int[] bitArray = null;
             // The overlay row is read only when the local y lies inside the overlap. Otherwise the
             // whole row passes through.
-            if (y >= fromY && y < fromY + correctRect.Height)
+            if (y >= fromY && y < toY)
                 bitArray = _blendingFilterOptions.Image.LoadArgb32Pixels(
                     new Rectangle(offsetX, yy, correctRect.Width, 1));
 
@@ -113,7 +115,7 @@ internal sealed partial class BlendingFilter : RegionCachingFilter
             for (var x = 0; x < clipWidth; x++)
             {
                 var source1 = source[i + x];
-                if (bitArray != null && x >= fromX && x < fromX + correctRect.Width)
+                if (bitArray != null && x >= fromX && x < toX)
                 {
                     var source2 = bitArray[x - fromX];
                     // A pixel value of exactly 0, meaning fully transparent black, short-circuits
