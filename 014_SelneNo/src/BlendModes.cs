@@ -66,10 +66,10 @@ internal sealed class BlendModes {
             int sourceStart = 0;
             int targetStart = 0;
             int maskStart = 0;
+            byte[] sourceLine = new byte[width * channels];
+            byte[] targetLine = new byte[width * channels];
+            byte[] maskLine = new byte[width];
             while (height-- > 0) {
-                byte[] sourceLine = new byte[width * channels];
-                byte[] targetLine = new byte[width * channels];
-                byte[] maskLine = new byte[width];
                 System.Buffer.BlockCopy(sourceRow, sourceStart, sourceLine, 0, sourceLine.Length);
                 System.Buffer.BlockCopy(targetRow, targetStart, targetLine, 0, targetLine.Length);
                 System.Buffer.BlockCopy(maskRow, maskStart, maskLine, 0, maskLine.Length);
