@@ -157,11 +157,11 @@ internal sealed class BlendModes
 			int sourceRow = 0;
 			int targetRow = 0;
 			int maskRow = 0;
+			byte[] sourceRowPixels = new byte[width * count];
+			byte[] targetRowPixels = new byte[width * count];
+			byte[] maskRowPixels = new byte[width];
 			while (rows-- > 0)
 			{
-				byte[] sourceRowPixels = new byte[width * count];
-				byte[] targetRowPixels = new byte[width * count];
-				byte[] maskRowPixels = new byte[width];
 				Buffer.BlockCopy(sourcePixels, sourceRow, sourceRowPixels, 0, sourceRowPixels.Length);
 				Buffer.BlockCopy(targetPixels, targetRow, targetRowPixels, 0, targetRowPixels.Length);
 				Buffer.BlockCopy(maskPixels, maskRow, maskRowPixels, 0, maskRowPixels.Length);
