@@ -114,11 +114,7 @@ internal static class BmpFileLoader
                 reader.BaseStream.Seek((long)fileHeader.GetDataOffset(), SeekOrigin.Begin);
                 width = info.GetRegister1();
                 height = info.GetRegister2();
-                bool oddWidth = (info.GetRegister1() & 3u) > 0u;
-                if (oddWidth)
-                {
-                    width = (width + 3u) & ~3u;
-                }
+                width = (width + 3u) & ~3u;
 
                 long available = reader.BaseStream.Length - (long)fileHeader.GetDataOffset();
                 if (width != 0u && (long)height > available / width)
