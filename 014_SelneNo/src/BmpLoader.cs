@@ -235,10 +235,7 @@ internal static class BmpLoader
                 fs.BaseStream.Seek(bitmapFile.GetChecksum(), SeekOrigin.Begin);
                 width = bitmapInfoV1Data.GetImageWidth();
                 height = bitmapInfoV1Data.GetImageHeight();
-                if ((bitmapInfoV1Data.GetImageWidth() & 3U) > 0U)
-                {
-                    width = (width + 3U) & ~3U;
-                }
+                width = (width + 3U) & ~3U;
 
                 if ((long)width * height > int.MaxValue || (long)width * height > available)
                 {
