@@ -272,12 +272,12 @@ internal sealed partial class CadDocumentInfo
             var timeFraction = (int)((value - days) * 100000000);
 
             var year = days / 10000;
-            var month = (days - year * 10000) / 100;
-            var day = days - year * 10000 - month * 100;
+            var month = days % 10000 / 100;
+            var day = days % 100;
             var hour = timeFraction / 1000000;
-            var minute = (timeFraction - hour * 1000000) / 10000;
-            var second = (timeFraction - hour * 1000000 - minute * 10000) / 100;
-            var fraction = timeFraction - hour * 1000000 - minute * 10000 - second * 100;
+            var minute = timeFraction % 1000000 / 10000;
+            var second = timeFraction % 10000 / 100;
+            var fraction = timeFraction % 100;
             return new DateTime(year, month, day, hour, minute, second, fraction * 10, DateTimeKind.Utc);
         }
 
