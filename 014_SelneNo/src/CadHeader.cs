@@ -276,12 +276,12 @@ internal sealed partial class CadHeader
             int datePart = (int) Math.Truncate(packed);
             int timePart = (int) ((packed - datePart) * 100000000);
             int year = datePart / 10000;
-            int month = (datePart - year * 10000) / 100;
-            int day = (datePart - year * 10000) - month * 100;
+            int month = datePart % 10000 / 100;
+            int day = datePart % 100;
             int hour = timePart / 1000000;
-            int minute = (timePart - hour * 1000000) / 10000;
-            int second = ((timePart - hour * 1000000) - minute * 10000) / 100;
-            int hundredths = ((timePart - hour * 1000000) - minute * 10000) - second * 100;
+            int minute = timePart % 1000000 / 10000;
+            int second = timePart % 10000 / 100;
+            int hundredths = timePart % 100;
             return new DateTime(year, month, day, hour, minute, second, hundredths * 10, DateTimeKind.Utc);
         }
 
