@@ -108,30 +108,18 @@ internal abstract class CdrClipPathBase : CdrTreeRenderer
 
             CdrListObjects powerClip = rasterizer.GetPowerClips()[graphicObject.ClipId];
 
-            // An early return here runs the restore calls before leaving.
-            if (powerClip == null)
+            if (powerClip != null)
             {
-                rasterizer.GetOptions()
-                    .dgdw();
-                if (rasterizer.GetDocument()
-                        .Version >= 2200)
+                foreach (CdrObject child in powerClip.Childs)
                 {
-                    rasterizer.GetOptions()
-                        .dgdr(transform);
+                    // Each child's parent is rendered rather than the child itself, so a parent
+                    // shared by several children is rendered once for each of them.
+                    CdrObjectContainer parent = child.Parent;
+                    CdrTreeRenderer renderer = CdrObjectFactory3.CreateHandler(parent);
+                    var state = new liy();
+                    state.cxzz(true);
+                    renderer.RenderRecursive(rasterizer, parent, state);
                 }
-
-                return;
-            }
-
-            foreach (CdrObject child in powerClip.Childs)
-            {
-                // Each child's parent is rendered rather than the child itself, so a parent shared
-                // by several children is rendered once for each of them.
-                CdrObjectContainer parent = child.Parent;
-                CdrTreeRenderer renderer = CdrObjectFactory3.CreateHandler(parent);
-                var state = new liy();
-                state.cxzz(true);
-                renderer.RenderRecursive(rasterizer, parent, state);
             }
 
             rasterizer.GetOptions()
