@@ -66,26 +66,18 @@ internal abstract class ClipGraphicObjectBase : CdrObjectRenderer
         context.GetRasterization().bmhn(null);
         context.GetRasterization().bmhm(path);
         clipObjects = context.GetPowerClips()[graphicObject.ClipId];
-        if (clipObjects == null)
+        if (clipObjects != null)
         {
-            context.GetRasterization().bmho();
-            if (context.GetDocument().Version >= 2200)
+            foreach (SelneNo.FileFormats.Cdr.Objects.CdrObject child in clipObjects.Childs)
             {
-                context.GetRasterization().bmhj(savedTransform);
+                // Each child's Parent container is rendered with a fresh enabled state, not the
+                // child itself.
+                container = child.Parent;
+                CdrObjectRenderer renderer = CdrObjectWrapperFactory.CreateWrapper(container);
+                ToggleState3 state = new ToggleState3();
+                state.SetEnabled(true);
+                renderer.RenderTree(context, container, state);
             }
-
-            return;
-        }
-
-        foreach (SelneNo.FileFormats.Cdr.Objects.CdrObject child in clipObjects.Childs)
-        {
-            // Each child's Parent container is rendered with a fresh enabled state, not the child
-            // itself.
-            container = child.Parent;
-            CdrObjectRenderer renderer = CdrObjectWrapperFactory.CreateWrapper(container);
-            ToggleState3 state = new ToggleState3();
-            state.SetEnabled(true);
-            renderer.RenderTree(context, container, state);
         }
 
         context.GetRasterization().bmho();
