@@ -820,20 +820,7 @@ namespace SelneNo.FileFormats.Cdr
                 worker.Owner = settings;
                 worker.RowCount = (int)Math.Min((long)(sourceBuffer.Length / 4), pixelCount - done);
                 int byteCount = worker.RowCount * 4;
-                int totalRead = 0;
-
-                // Stream.Read may return fewer bytes than asked, so the chunk is filled in a loop.
-                // A zero return before the chunk is full raises EndOfStreamException.
-                while (totalRead < byteCount)
-                {
-                    int read = source.Read(sourceBuffer, totalRead, byteCount - totalRead);
-                    if (read == 0)
-                    {
-                        throw new EndOfStreamException();
-                    }
-
-                    totalRead += read;
-                }
+                ReadRow(source, sourceBuffer, byteCount);
 
                 using (PinnedArray<byte> sourcePin = new PinnedArray<byte>(sourceBuffer))
                 {
