@@ -687,17 +687,7 @@ internal sealed class ColorConverter4 : ColorPredictor
         {
             int count = (int)Math.Min((long)(sourceBuffer.Length / 4), pixelCount - done);
             int byteCount = count * 4;
-            int read = 0;
-            while (read < byteCount)
-            {
-                int readNow = sourceStream.Read(sourceBuffer, read, byteCount - read);
-                if (readNow == 0)
-                {
-                    throw new EndOfStreamException();
-                }
-
-                read += readNow;
-            }
+            ReadRow(sourceStream, sourceBuffer, byteCount);
 
             using (PinnedArray<byte> pinnedSource = new PinnedArray<byte>(sourceBuffer))
             using (PinnedArray<byte> pinnedTarget = new PinnedArray<byte>(targetBuffer))
