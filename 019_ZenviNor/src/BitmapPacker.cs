@@ -4,22 +4,19 @@
 /// </summary>
 internal sealed class BitmapPacker
 {
-    private bool invert = false;
-
     /// <summary>
     /// Binarizes the specified image
     /// </summary>
     /// <returns>Packed 1bpp pixel rows.</returns>
     public byte[] GetPackedBitmap(RasterImage3 src)
     {
-        invert = false;
         RowBuffer img = ReadPixels(src);
         // Each packed row is rounded up to whole bytes, so a width of 10 pixels gives 2 bytes per
         // row.
         int w = img.GetWidth() / 8;
         if ((img.GetWidth() % 8) > 0)
             w++;
-        return PackRows(img, w);
+        return PackRows(img, w, false);
     }
 
     /// <summary>
@@ -28,9 +25,6 @@ internal sealed class BitmapPacker
     /// <param name="src">The source image.</param>
     public RasterImage3 ConvertToBitonal(RasterImage3 src)
     {
-        // GetPackedBitmap clears the flag again, so each call uses its own threshold.
-        invert = true;
-
         RowBuffer img = ReadPixels(src);
         RasterImage3 dest = new RasterImage3(src.GetWidth(), src.GetHeight(), PixelFormat3.Format1bppIndexed);
         dest.SetResolution(src.GetDpiX(), src.GetDpiY());
@@ -39,14 +33,14 @@ internal sealed class BitmapPacker
 
         // The destination's own stride is used so that each packed row lands at the offset the
         // locked 1bpp buffer expects.
-        byte[] data = PackRows(img, lbc.ThirdIndex());
+        byte[] data = PackRows(img, lbc.ThirdIndex(), true);
         System.Runtime.InteropServices.Marshal.Copy(data, 0, lbc.Handle(), data.Length);
         dest.UnlockBits(lbc);
 
         return dest;
     }
 
-    private byte[] PackRows(RowBuffer img, int stride)
+    private byte[] PackRows(RowBuffer img, int stride, bool invert)
     {
         byte[] res = new byte[stride * img.GetHeight()];
 
@@ -57,14 +51,14 @@ internal sealed class BitmapPacker
             // Each row starts at its own stride boundary, and any padding bytes at the end of a
             // row are left as zero.
             s.SetPosition(y * stride);
-            PackRow(img, s, y);
+            PackRow(img, s, y, invert);
         }
         s.Flush();
 
         return res;
     }
 
-    private void PackRow(RowBuffer img, ArithmeticEncoder s, int y)
+    private void PackRow(RowBuffer img, ArithmeticEncoder s, int y, bool invert)
     {
         // Bytes per pixel, taken from the row stride: 4 means 32bpp ARGB and 3 means 24bpp RGB.
         int cpp = img.GetStride() / img.GetWidth();
