@@ -50,31 +50,28 @@ internal sealed class ContentBoundsFinder : RasterRegionProcessor
 		int y = -1;
 		int x = -1;
 		int num = 0;
-		if (!HasBounds() || region.Y < minY || region.X < minX)
+		// Rows at or below the known top bound cannot improve it, so the scan stops there.
+		// Example: region Y=10, height 20, minY=15 leaves 5 rows.
+		if (HasBounds() && region.X >= minX && region.Bottom > minY)
 		{
-			// Rows at or below the known top bound cannot improve it, so the scan stops there.
-			// Example: region Y=10, height 20, minY=15 leaves 5 rows.
-			if (HasBounds() && region.X >= minX && region.Bottom > minY)
+			height -= region.Bottom - minY;
+		}
+		while (num < height)
+		{
+			for (int i = 0; i < width; i++)
 			{
-				height -= region.Bottom - minY;
-			}
-			while (num < height)
-			{
-				for (int i = 0; i < width; i++)
+				if (pixels[i + num * width] != bufferSize)
 				{
-					if (pixels[i + num * width] != bufferSize)
-					{
-						y = num;
-						x = i;
-						break;
-					}
-				}
-				if (y != -1 || x != -1)
-				{
+					y = num;
+					x = i;
 					break;
 				}
-				num++;
 			}
+			if (y != -1 || x != -1)
+			{
+				break;
+			}
+			num++;
 		}
 		// x and y are set together, so both must be -1 or both found.
 		if ((x == -1 || y == -1) && y != x)
