@@ -77,36 +77,33 @@ using SelneNo;
             yTop = -1;
             xTop = -1;
             y = 0;
-            if ((this.HasBounds && (rect.Y < this.hasComponent || rect.X < this.componentIndex)) || !this.HasBounds)
+            if ((this.HasBounds && (rect.X >= this.componentIndex) && (rect.Bottom > this.hasComponent)))
             {
-                if ((this.HasBounds && (rect.X >= this.componentIndex) && (rect.Bottom > this.hasComponent)))
-                {
-                    // Cuts the scan off at the known top edge, because rows below it cannot raise
-                    // it.
-                    height -= rect.Bottom - this.hasComponent;
-                }
+                // Cuts the scan off at the known top edge, because rows below it cannot raise
+                // it.
+                height -= rect.Bottom - this.hasComponent;
+            }
 
-                while (y < height)
+            while (y < height)
+            {
+                for (x = 0; x < width; x++)
                 {
-                    for (x = 0; x < width; x++)
+                    // A pixel counts as content whenever it differs from the border colour
+                    // held in offset.
+                    if (pixels[x + (y * width)] != this.offset)
                     {
-                        // A pixel counts as content whenever it differs from the border colour
-                        // held in offset.
-                        if (pixels[x + (y * width)] != this.offset)
-                        {
-                            yTop = y;
-                            xTop = x;
-                            break;
-                        }
-                    }
-
-                    if ((yTop != -1) || (xTop != -1))
-                    {
+                        yTop = y;
+                        xTop = x;
                         break;
                     }
-
-                    y++;
                 }
+
+                if ((yTop != -1) || (xTop != -1))
+                {
+                    break;
+                }
+
+                y++;
             }
 
             if ((xTop == -1) || (yTop == -1))
