@@ -55,32 +55,29 @@ internal sealed class TrimBoundsTracker : ImageOperation
         foundTop = -1;
         foundLeft = -1;
         row = 0;
-        if (!CanApply() || rectangle.Y < top || rectangle.X < left)
+        /// <summary>Find top border.</summary>
+        if (CanApply() && rectangle.X >= left && rectangle.Bottom > top)
         {
-            /// <summary>Find top border.</summary>
-            if (CanApply() && rectangle.X >= left && rectangle.Bottom > top)
-            {
-                // Rows at or below a known top cannot improve it. For example, with top 25, region
-                // Y 20 and height 10, only rows 20 to 24 are scanned.
-                height -= rectangle.Bottom - top;
-            }
+            // Rows at or below a known top cannot improve it. For example, with top 25, region
+            // Y 20 and height 10, only rows 20 to 24 are scanned.
+            height -= rectangle.Bottom - top;
+        }
 
-            for (; row < height; row++)
+        for (; row < height; row++)
+        {
+            for (column = 0; column < width; column++)
             {
-                for (column = 0; column < width; column++)
+                if (pixels[column + row * width] != backgroundColor)
                 {
-                    if (pixels[column + row * width] != backgroundColor)
-                    {
-                        foundTop = row;
-                        foundLeft = column;
-                        break;
-                    }
-                }
-
-                if (foundTop != -1 || foundLeft != -1)
-                {
+                    foundTop = row;
+                    foundLeft = column;
                     break;
                 }
+            }
+
+            if (foundTop != -1 || foundLeft != -1)
+            {
+                break;
             }
         }
 
