@@ -39,8 +39,8 @@ internal sealed class DoubleByteCmap : NameRecord2
             this.segments[index].idRangeOffset = reader.jpb();
             // idRangeOffset counts from the start of its own word, two bytes back.
             this.segments[index].dataOffset = reader.d() - 2;
-            long start = reader.d() - 2 + this.segments[index].idRangeOffset;
-            long end = reader.d() - 2 + this.segments[index].idRangeOffset + this.segments[index].rangeLength * 2;
+            long start = this.segments[index].dataOffset + this.segments[index].idRangeOffset;
+            long end = start + this.segments[index].rangeLength * 2;
             if (start < baseOffset)
             {
                 baseOffset = start;
