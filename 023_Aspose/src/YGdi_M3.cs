@@ -365,10 +365,6 @@ internal sealed partial class ImageSettings : bde
 	public ImageSettings(ImageSettings other)
 		: base(other)
 	{
-		// Sets the defaults first, then copies the sample format and the bit depth from the
-		// source.
-		sampleFormat = gmm.Bitfields;
-		bitDepth = 32;
 		sampleFormat = other.sampleFormat;
 		bitDepth = other.GetBitDepth();
 	}
