@@ -30,7 +30,7 @@ internal sealed class ClassDataRecord : EnumTypeRecord
 
     public override int GetSize()
     {
-        return 1701737837;
+        return 1164864882;
     }
 
     public string GetClassName()
