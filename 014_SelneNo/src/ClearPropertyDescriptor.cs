@@ -33,7 +33,7 @@ internal sealed class ClearPropertyDescriptor : PropertyBase {
     [System.Runtime.CompilerServices.SpecialName]
     public override bool IsInheritable()
     {
-        return true;
+        return false;
     }
 
     public override ValueCodeBase DefaultValue()
