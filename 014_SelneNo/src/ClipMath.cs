@@ -101,9 +101,9 @@ internal sealed class ClipMath
 						sbyte destinationPixel = destinationData[destinationIndex + destinationFirst];
 						sbyte destinationPixel2 = destinationData[destinationIndex + destinationSecond];
 						sbyte destinationPixel3 = destinationData[destinationIndex + destinationThird];
-						destinationData[destinationIndex + destinationFirst] = (sbyte)(destinationPixel * (65536 - weight) + weight * gammaTable[(byte)sourcePixel]);
-						destinationData[destinationIndex + destinationSecond] = (sbyte)(destinationPixel2 * (65536 - weight) + weight * gammaTable[(byte)sourcePixel2]);
-						destinationData[destinationIndex + destinationThird] = (sbyte)(destinationPixel3 * (65536 - weight) + weight * gammaTable[(byte)sourcePixel3]);
+						destinationData[destinationIndex + destinationFirst] = (sbyte)(((byte)destinationPixel * (65536 - weight) + weight * gammaTable[(byte)sourcePixel]) >> 16);
+						destinationData[destinationIndex + destinationSecond] = (sbyte)(((byte)destinationPixel2 * (65536 - weight) + weight * gammaTable[(byte)sourcePixel2]) >> 16);
+						destinationData[destinationIndex + destinationThird] = (sbyte)(((byte)destinationPixel3 * (65536 - weight) + weight * gammaTable[(byte)sourcePixel3]) >> 16);
 					}
 				}
 				// The source index moves on only when the accumulator reaches scale.Y. With
@@ -221,9 +221,9 @@ internal sealed class ClipMath
 					{
 						int weight = interpolationLookupTable[coverage];
 						int inverseWeight = 65536 - weight;
-						data[index + thirdChannel] = (sbyte)ClampByte((data[index + thirdChannel] * weight + color.Y * inverseWeight) >> 16);
-						data[index + secondChannel] = (sbyte)ClampByte((data[index + secondChannel] * weight + color.Width * inverseWeight) >> 16);
-						data[index + firstChannel] = (sbyte)ClampByte((data[index + firstChannel] * weight + color.Height * inverseWeight) >> 16);
+						data[index + thirdChannel] = (sbyte)ClampByte(((byte)data[index + thirdChannel] * weight + color.Y * inverseWeight) >> 16);
+						data[index + secondChannel] = (sbyte)ClampByte(((byte)data[index + secondChannel] * weight + color.Width * inverseWeight) >> 16);
+						data[index + firstChannel] = (sbyte)ClampByte(((byte)data[index + firstChannel] * weight + color.Height * inverseWeight) >> 16);
 					}
 				}
 				index += pixelSize;
