@@ -14,6 +14,8 @@ internal sealed class ClipPixelLoader : IPartialArgb32PixelLoader
 
     private readonly ObservableItem fillSource;
 
+    private bool showTransparency = true;
+
     public ClipPixelLoader(ObservableItem fillSource, ClipMode clipMode, double width)
     {
         this.fillSource = fillSource;
@@ -28,6 +30,15 @@ internal sealed class ClipPixelLoader : IPartialArgb32PixelLoader
                 return;
         }
         throw new PsdFormatException2(StringTable.GetString(1522736432));
+    }
+
+    /// <summary>
+    /// False makes an inside pass write the full fill where the source alpha is at or below the
+    /// mask, as the inside half of a center stroke needs.
+    /// </summary>
+    public void SetShowTransparency(bool value)
+    {
+        showTransparency = value;
     }
 
     public void Process(Rectangle pixelsRectangle, int[] pixels, Point start, Point end)
@@ -138,6 +149,10 @@ internal sealed class ClipPixelLoader : IPartialArgb32PixelLoader
                     {
                         mask = (byte)(mask * alpha / 255d);
                         destination[index] = blender.adxx(0, fillColor, mask);
+                    }
+                    else if (showTransparency)
+                    {
+                        destination[index] = blender.adxx(0, fillColor, (byte)alpha);
                     }
                     else
                     {
