@@ -48,8 +48,12 @@ internal static class ClipRegionOps
                     if (!state.HasNoClip() || !state.HasNoClipPath())
                     {
                         Region region = state.GetClip();
-                        region.Union(GeometryConverter2.ToRegion(shape));
-                        state.SetClip(region);
+                        var shapeRegion = GeometryConverter2.ToRegion(shape);
+                        if (shapeRegion != null)
+                        {
+                            region.Union(shapeRegion);
+                            state.SetClip(region);
+                        }
                     }
 
                     break;
@@ -61,8 +65,12 @@ internal static class ClipRegionOps
                     Region region = state.HasNoClip() && state.HasNoClipPath()
                         ? new Region()
                         : state.GetClip();
-                    region.Xor(GeometryConverter2.ToRegion(shape));
-                    state.SetClip(region);
+                    var shapeRegion = GeometryConverter2.ToRegion(shape);
+                    if (shapeRegion != null)
+                    {
+                        region.Xor(shapeRegion);
+                        state.SetClip(region);
+                    }
                     return;
                 }
             case CombineMode.Complement:
@@ -72,8 +80,12 @@ internal static class ClipRegionOps
                     Region region = state.HasNoClip() && state.HasNoClipPath()
                         ? new Region()
                     : state.GetClip();
-                    region.Complement(GeometryConverter2.ToRegion(shape));
-                    state.SetClip(region);
+                    var shapeRegion = GeometryConverter2.ToRegion(shape);
+                    if (shapeRegion != null)
+                    {
+                        region.Complement(shapeRegion);
+                        state.SetClip(region);
+                    }
                     return;
                 }
             case CombineMode.Exclude:
@@ -82,8 +94,12 @@ internal static class ClipRegionOps
                     Region region = state.HasNoClip() && state.HasNoClipPath()
                         ? new Region()
                         : state.GetClip();
-                    region.Exclude(GeometryConverter2.ToRegion(shape));
-                    state.SetClip(region);
+                    var shapeRegion = GeometryConverter2.ToRegion(shape);
+                    if (shapeRegion != null)
+                    {
+                        region.Exclude(shapeRegion);
+                        state.SetClip(region);
+                    }
                     break;
                 }
         }
