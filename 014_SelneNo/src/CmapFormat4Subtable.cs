@@ -129,7 +129,8 @@ internal sealed class CmapFormat4Subtable : NameRecord2 {
                 if (idRangeOffsets[segment] > 0) {
                     int index = idRangeOffsets[segment] / 2 + (character - startCodes[segment]) - (segmentCount - segment);
                     if (index >= 0 && index < glyphIds.Length) {
-                        return glyphIds[index];
+                        int glyph = glyphIds[index];
+                        return glyph != 0 ? (glyph + idDeltas[segment]) % 65536 : 0;
                     }
                 } else {
                     return (idDeltas[segment] + character) % 65536;
