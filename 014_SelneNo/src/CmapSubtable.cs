@@ -204,7 +204,8 @@ internal sealed class CmapSubtable : PlatformEncodingRecord
                         int glyphIndex = (int)(this.idRangeOffsets[segment] / 2 + (long)(ulong)(code - this.startCodes[segment]) - (this.segCount - segment));
                         if (glyphIndex >= 0 && glyphIndex < this.glyphIds.Length)
                         {
-                            return (uint)this.glyphIds[glyphIndex];
+                            uint rawGlyph = (uint)this.glyphIds[glyphIndex];
+                            return rawGlyph == 0u ? 0u : (rawGlyph + (uint)this.idDeltas[segment]) & 65535u;
                         }
                     }
                     else
@@ -268,8 +269,12 @@ internal sealed class CmapSubtable : PlatformEncodingRecord
                     if (glyph >= 0 && glyph < this.glyphIds.Length)
                     {
                         glyph = this.glyphIds[glyph];
+                        if (glyph != 0)
+                        {
+                            glyph = (glyph + this.idDeltas[segment]) % 65536;
+                        }
                     }
-                    else if (glyph < 0)
+                    else
                     {
                         glyph = 0;
                     }
