@@ -286,6 +286,7 @@ internal sealed class CmxDocumentBuilder
         }
         StoreFirstRasterImage(null);
         StoreSecondRasterImage(null);
+        _clipPath = null;
     }
 
     /// <summary>
