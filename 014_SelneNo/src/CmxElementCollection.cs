@@ -51,8 +51,8 @@ internal sealed class CmxElementCollection : CmxProcedure, IRecordWriter
 
     protected bool IsEqualTo(CmxElementCollection other)
     {
-        // The elements are compared item by item, but the hash uses the list's own hash, so equal
-        // lists may hash differently.
+        // The elements are compared item by item, and the hash is likewise built from each item,
+        // so equal lists hash the same.
         return base.Equals(other) && ArrayHelper2.ArrayEquals(this.elements, other.elements);
     }
 
@@ -78,8 +78,25 @@ internal sealed class CmxElementCollection : CmxProcedure, IRecordWriter
     {
         unchecked
         {
-            return (base.GetHashCode() * 397) ^ (this.elements != null ? this.elements.GetHashCode() : 0);
+            return (base.GetHashCode() * 397) ^ GetElementsHashCode(this.elements);
         }
+    }
+
+    private static int GetElementsHashCode(IList<ICmxDocElement> list)
+    {
+        if (list == null)
+        {
+            return 0;
+        }
+        int hash = 0;
+        unchecked
+        {
+            foreach (ICmxDocElement element in list)
+            {
+                hash = (hash * 31) + (element != null ? element.GetHashCode() : 0);
+            }
+        }
+        return hash;
     }
     #endregion
 }
