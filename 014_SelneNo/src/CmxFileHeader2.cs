@@ -28,7 +28,7 @@ internal sealed class CmxFileHeader2 : ResourceBase
     {
         int size = 54;
 
-        foreach (CmxFileHeader layer in this.Layers)
+        foreach (CmxFileHeader layer in this.Layers ?? new CmxFileHeader[0])
         {
             size += layer.GetEncodedSize();
         }
@@ -39,7 +39,7 @@ internal sealed class CmxFileHeader2 : ResourceBase
         // Kind (2) + six Int32 bounds (24) + tag count (2).
         size += 28;
         // Four zero bytes after the tag count, then 4 bytes per tag.
-        size += 4 + 4 * this.Tags.Length;
+        size += 4 + 4 * this.GetTagCount();
         size += this.Data.Length;
 
         return size;
