@@ -110,7 +110,7 @@ internal sealed partial class CmxPageReader : CmxRecordReader, IEncoder<System.C
     long num4 = reader.GetStream().Position + (long) num2;
     if (num1 != 1414744396U || reader.GetReader().ReadUInt32() != 1734438249U)
       return;
-    if (!this.SkipRecords(reader, num2 - 4U))
+    if (num2 < 4U || !this.SkipRecords(reader, num2 - 4U))
       return;
     if (reader.GetStream().Position >= num4)
       return;
@@ -257,7 +257,7 @@ internal sealed partial class CmxPageReader : CmxRecordReader, IEncoder<System.C
         return;
     }
     reader.GetReader().BaseStream.Seek(3L, SeekOrigin.Current);
-    this.ReadImageData(reader, (CmxRasterImage) null);
+    this.ReadImageData(reader, rasterImage);
   }
 
   public void ReadRasterImage(StreamFilterState reader, CmxRasterImage rasterImage)
@@ -282,6 +282,8 @@ internal sealed partial class CmxPageReader : CmxRecordReader, IEncoder<System.C
         if ((int) num1 == (int) byte.MaxValue)
           return;
         uint num2 = reader.GetReader().ReadUInt32();
+        if (num2 == 0U)
+          return;
         if ((int) num1 == 2)
           this.ReadImageData(reader, rasterImage);
         reader.GetStream().Seek(position + (long) num2, SeekOrigin.Begin);
@@ -326,7 +328,7 @@ internal sealed partial class CmxPageReader : CmxRecordReader, IEncoder<System.C
     uint num = reader.GetReader().ReadUInt32();
     if (num == 0U)
       return;
-    long offset = (long) z - (long) num - 16L;
+    long offset = (long) z - (long) num - 24L;
     long remaining = StreamExtensions.GetRemainingLength(reader.GetStream());
     if (offset < 0L || offset > remaining)
       return;
