@@ -69,10 +69,18 @@ internal sealed class CmxRasterImageReader : CmxRecordReader, IEncoder<List<CmxR
 
         // Decompressed data is buffered in a stream created with a 1 << 24 (16 MiB) argument.
         TempFileBackedStream dataStream = new TempFileBackedStream(1 << 24, null);
-        DeflateStream deflateStream = new DeflateStream(state.GetStream(), CompressionMode.Decompress);
-        using (deflateStream)
+        try
         {
-            GeneralUtils.CopyStream(deflateStream, dataStream);
+            DeflateStream deflateStream = new DeflateStream(state.GetStream(), CompressionMode.Decompress);
+            using (deflateStream)
+            {
+                GeneralUtils.CopyStream(deflateStream, dataStream);
+            }
+        }
+        catch
+        {
+            dataStream.Dispose();
+            throw;
         }
 
         dataStream.Position = 0;
