@@ -150,7 +150,7 @@ internal sealed class CmxRasterizer : VectorRasterizerBase2<SelneNo.FileFormats.
         // For relative-only pages or an empty bound box, view and page size come from the drawn
         // content's extent; if any bound stays at its starting sentinel, nothing was measured and
         // the earlier values stand.
-        if (imageOptions.Positioning == SelneNo.ImageOptions.PositioningTypes.Relative && (image.CmxPage.IsRelativeOnly || (image.CmxPage.BoundBox.Width == 0f && image.CmxPage.BoundBox.Height == 0f)))
+        if ((imageOptions.Positioning == SelneNo.ImageOptions.PositioningTypes.Relative || (image.CmxPage.IsRelativeOnly && imageOptions.Positioning == SelneNo.ImageOptions.PositioningTypes.DefinedByOptions)) && (image.CmxPage.IsRelativeOnly || (image.CmxPage.BoundBox.Width == 0f && image.CmxPage.BoundBox.Height == 0f)))
         {
             System.Drawing.PointF minPoint = new System.Drawing.PointF(float.MaxValue, float.MaxValue);
             System.Drawing.PointF maxPoint = new System.Drawing.PointF(float.MinValue, float.MinValue);
