@@ -1,22 +1,23 @@
 using SelneNo.FileFormats.Cmx.ObjectModel;
 using SelneNo.FileFormats.Cmx.ObjectModel.Specs;
 using SelneNo.FileFormats.Cmx.ObjectModel.Styles;
-using System.Threading;
 
 internal static class CmxTypeRegistrar
 {
     private static int _regiatred = 0;
+    private static readonly object _registerLock = new object();
 
     /// <summary>
     /// Runs only once per process, even with concurrent callers.
     /// </summary>
     public static void RegisterAll()
     {
-        // Interlocked.Exchange lets only the first caller see 0, so no serializer is registered
-        // twice. Later callers return at once, possibly before the first caller has finished
-        // registering.
-        if (Interlocked.Exchange(ref _regiatred, 1) == 0)
+        // The lock lets only the first caller see 0, so no serializer is registered twice. Later
+        // callers wait until the first caller has finished registering.
+        lock (_registerLock)
+        if (_regiatred == 0)
         {
+            _regiatred = 1;
             // documents
             SerializerRegistry2.RegisterSerializer<CmxDocument>(new CmxDocumentSerializer());
             SerializerRegistry2.RegisterSerializer<CmxPage>(new CmxPageSerializer());
