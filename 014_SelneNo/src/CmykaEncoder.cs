@@ -8,8 +8,8 @@ using SelneNo.ImageOptions;
 internal sealed partial class CmykaEncoder : TiffPixelEncoders.IndexedRowEncoderBase
 {
     /// <summary>
-    /// Without raw-data settings, the base is given 4 bits per pixel; EncodeRow still dereferences
-    /// rawDataSettings.
+    /// Without raw-data settings, the base is given 4 bits per pixel; EncodeRow then uses the
+    /// input array as the buffer.
     /// </summary>
     public CmykaEncoder(TiffOptions options, int width, int height, int sampleCount, RawDataSettings rawDataSettings, StreamSink sink)
         : base(options, width, height, sampleCount, rawDataSettings != null ? rawDataSettings.PixelDataFormat.BitsPerPixel : 4, sink)
@@ -24,7 +24,7 @@ internal sealed partial class CmykaEncoder : TiffPixelEncoders.IndexedRowEncoder
     /// </summary>
     protected override void EncodeRow(byte[] data, int offset, int count)
     {
-        if (rawDataSettings.PixelDataFormat == PixelDataFormat.Cmyk)
+        if (rawDataSettings == null || rawDataSettings.PixelDataFormat == PixelDataFormat.Cmyk)
         {
             buffer = data;
         }
