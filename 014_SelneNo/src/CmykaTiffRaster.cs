@@ -26,7 +26,7 @@ internal sealed class CmykaTiffRaster : TiffRasterizerBase
     {
         // Plain CMYK input is already in the output layout, so the row array becomes the buffer
         // without a copy.
-        bool rawPixelData = settings.PixelDataFormat == PixelDataFormat.Cmyk;
+        bool rawPixelData = settings == null || settings.PixelDataFormat == PixelDataFormat.Cmyk;
         if (rawPixelData)
         {
             this.buffer = rgba;
