@@ -30,8 +30,9 @@ internal static class CodePointConverter
         List<int> errorBuffer = new List<int>();
         string currChar;
         int indexOfConvertError;
-        // Iterates text elements, not chars. A one-char element becomes that char's value. Any
-        // longer element is taken as a surrogate pair of its first two chars.
+        // Iterates text elements, not chars. A one-char element becomes that char's value. In a
+        // longer element a surrogate pair gives one value and every other char, such as a
+        // combining mark, its own.
         var textEnumerator = StringInfo.GetTextElementEnumerator(srcUnicodeString);
         indexOfConvertError = 0;
         while (textEnumerator.MoveNext())
@@ -43,14 +44,18 @@ internal static class CodePointConverter
             }
             else
             {
-                uint charCodepoint;
-                if (!ConvertSurrogatePairToCodepoint(currChar[0], currChar[1], out charCodepoint))
+                for (int charIndex = 0; charIndex < currChar.Length; charIndex++)
                 {
-                    // The index counts text elements, not chars. The computed value is still
-                    // added, so the output holds exactly one value per element.
-                    errorBuffer.Add(indexOfConvertError);
+                    uint charCodepoint = currChar[charIndex];
+                    if (char.IsSurrogatePair(currChar, charIndex) &&
+                        !ConvertSurrogatePairToCodepoint(currChar[charIndex], currChar[++charIndex], out charCodepoint))
+                    {
+                        // The index counts text elements, not chars. The computed value is still
+                        // added.
+                        errorBuffer.Add(indexOfConvertError);
+                    }
+                    utfBuffer.Add(charCodepoint);
                 }
-                utfBuffer.Add(charCodepoint);
             }
             indexOfConvertError++;
         }
@@ -76,7 +81,9 @@ internal static class CodePointConverter
         originalUnicodeChar = (uint)(surrogateIndexOffset +
                                     ((surrogateHigh - 0xD800) * 0x400) +
                                     (surrogateLow - 0xDC00));
-        // The pair is judged only by high being below low. The value is computed either way.
-        return (surrogateHigh < surrogateLow);
+        // The pair is judged by both values lying in their surrogate ranges. The value is computed
+        // either way.
+        return (surrogateHigh >= 0xD800 && surrogateHigh <= 0xDBFF &&
+                surrogateLow >= 0xDC00 && surrogateLow <= 0xDFFF);
     }
 }
