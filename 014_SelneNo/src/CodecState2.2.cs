@@ -10,8 +10,8 @@ internal sealed class CodecState2 : CodecStateBase
     private CodeBlockState[] slots = new CodeBlockState[97];
     private uint count;
     private uint index;
-    private readonly uint[] freqs = new uint[33];
-    private readonly uint[] cumFreqs = new uint[33];
+    private uint[] freqs = new uint[33];
+    private uint[] cumFreqs = new uint[33];
     private uint state;
 
     public CodecState2()
@@ -157,6 +157,8 @@ internal sealed class CodecState2 : CodecStateBase
         CodecState2 other = (CodecState2)this.MemberwiseClone();
         int dataTablesLength = this.GetCumFreqs().Length;
         int filterTablesLength = this.GetFreqs().Length;
+        other.cumFreqs = new uint[dataTablesLength];
+        other.freqs = new uint[filterTablesLength];
         System.Array.Copy(this.GetCumFreqs(), 0, other.GetCumFreqs(), 0, dataTablesLength);
         System.Array.Copy(this.GetFreqs(), 0, other.GetFreqs(), 0, filterTablesLength);
         other.SetSlots(TileCopyHelper.CloneArray(this.GetSlots()));
