@@ -12,8 +12,8 @@ internal sealed class CodingParameters2 : IValueHolder2 {
     private uint roiShift;
     private uint levelShift;
     private FloatComponents[] stepSizes = new FloatComponents[97];
-    private readonly uint[] precinctWidth = new uint[33];
-    private readonly uint[] precinctHeight = new uint[33];
+    private uint[] precinctWidth = new uint[33];
+    private uint[] precinctHeight = new uint[33];
 
     public CodingParameters2()
     {
@@ -153,6 +153,8 @@ internal sealed class CodingParameters2 : IValueHolder2 {
         CodingParameters2 c = (CodingParameters2)this.MemberwiseClone();
         int fi = this.PrecintHeight.Length;
         int fw = this.PrecintWidth.Length;
+        c.precinctHeight = new uint[fi];
+        c.precinctWidth = new uint[fw];
 
         Array.Copy(this.PrecintHeight, 0, c.PrecintHeight, 0, fi);
         Array.Copy(this.PrecintWidth, 0, c.PrecintWidth, 0, fw);
