@@ -39,7 +39,7 @@ internal sealed class CoefficientMatrix
 
     public double GetMax()
     {
-        double maxvalue = 0;
+        double maxvalue = this.rows > 0 && this.columns > 0 ? this.GetCells()[0][0] : 0;
         for (int i = 0; i < this.GetCells().GetLength(0); i++)
         {
             for (int j = 0; j < this.GetCells()[0].Length; j++)
