@@ -60,7 +60,7 @@ internal sealed class ColorBalanceBlock : BinaryRecordBase
         highlightMagentaGreen = BigEndianConverter.ReadBigEndianInt16(bytes, 14);
         highlightYellowBlue = BigEndianConverter.ReadBigEndianInt16(bytes, 16);
         // Convert.ToBoolean maps any nonzero byte to true.
-        preserveLuminosity = Convert.ToBoolean(bytes[17]);
+        preserveLuminosity = Convert.ToBoolean(bytes[18]);
     }
 
     public bool GetPreserveLuminosity()
