@@ -89,11 +89,12 @@ internal sealed class ColorClusterSet
 			num += i;
 			for (int k = 0; k < num18; k++)
 			{
-				long num20 = NextRandom(num) % num10;
+				num = (int)NextRandom(num);
+				long num20 = (0xFFFFFFFFu & num) % num10;
 				int num21 = (k & 7) + 1;
 				// For two of every eight samples the second index is 2 or 3 slots on; otherwise it
 				// is random. Equal indices are skipped.
-				long num19 = ((num21 < 3) ? num21 : (NextRandom(num) % (num10 - 1)));
+				long num19 = ((num21 < 3) ? num21 : ((0xFFFFFFFFu & (num = (int)NextRandom(num))) % (num10 - 1)));
 				long num22 = (num20 + num19 + 1) % num10;
 				if (num20 == num22)
 				{
@@ -206,6 +207,9 @@ internal sealed class ColorClusterSet
 						if (dest.Fingerprint() != -1 || (GetClusters()[num3].Fingerprint() == -1 && GetClusters()[num5].Fingerprint() == -1) || num4 >= 32)
 						{
 							GetClusters()[num5].SetBaseCost(0.0);
+							EntropyHistogram swap = GetClusters()[num3];
+							GetClusters()[num3] = dest;
+							dest = swap;
 						}
 						else
 						{
