@@ -141,9 +141,9 @@ internal sealed class ColorCodec : IChunkReader2
         double r = color.R / 255.0 * ushort.MaxValue;
         double g = color.G / 255.0 * ushort.MaxValue;
         double bb = color.B / 255.0 * ushort.MaxValue;
-        BigEndianConverter.WriteBytesBigEndianInt16(((short)(r)), data, 0);
-        BigEndianConverter.WriteBytesBigEndianInt16(((short)(g)), data, 2);
-        BigEndianConverter.WriteBytesBigEndianInt16(((short)(bb)), data, 4);
+        BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(ushort)(r)), data, 0);
+        BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(ushort)(g)), data, 2);
+        BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(ushort)(bb)), data, 4);
     }
 
     private static void WriteHsb(byte[] data, Color color)
@@ -160,9 +160,9 @@ internal sealed class ColorCodec : IChunkReader2
         h = h / 360.0 * ushort.MaxValue;
         s = s / 100.0 * ushort.MaxValue;
         v = v / 100.0 * ushort.MaxValue;
-        BigEndianConverter.WriteBytesBigEndianInt16(((short)(h)), data, 0);
-        BigEndianConverter.WriteBytesBigEndianInt16(((short)(s)), data, 2);
-        BigEndianConverter.WriteBytesBigEndianInt16(((short)(v)), data, 4);
+        BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(ushort)(h)), data, 0);
+        BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(ushort)(s)), data, 2);
+        BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(ushort)(v)), data, 4);
     }
 
     private static void WriteCmyk(byte[] data, Color color)
@@ -179,10 +179,10 @@ internal sealed class ColorCodec : IChunkReader2
         m = (1 - m) * ushort.MaxValue;
         yy = (1 - yy) * ushort.MaxValue;
         k = (1 - k) * ushort.MaxValue;
-        BigEndianConverter.WriteBytesBigEndianInt16(((short)(c)), data, 0);
-        BigEndianConverter.WriteBytesBigEndianInt16(((short)(m)), data, 2);
-        BigEndianConverter.WriteBytesBigEndianInt16(((short)(yy)), data, 4);
-        BigEndianConverter.WriteBytesBigEndianInt16(((short)(k)), data, 6);
+        BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(ushort)(c)), data, 0);
+        BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(ushort)(m)), data, 2);
+        BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(ushort)(yy)), data, 4);
+        BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(ushort)(k)), data, 6);
     }
 
     private static void WriteLab(byte[] data, Color color)
