@@ -239,12 +239,13 @@ internal static class ColorConversions2
         m = 1 - g;
         y = 1 - b;
 
-        // K takes the common part of C, M and Y, and at least one of them becomes 0; for example
-        // (0.2, 0.5, 0.8) becomes C=0, M=0.3, Y=0.6 and K=0.2.
+        // K takes the common part of C, M and Y, and at least one of them becomes 0; the rest are
+        // scaled by 1/(1-K), for example (0.2, 0.5, 0.8) becomes C=0, M=0.375, Y=0.75 and K=0.2.
         k = Math.Min(Math.Min(c, m), y);
-        c = Math.Min(1, Math.Max(0, c - k));
-        m = Math.Min(1, Math.Max(0, m - k));
-        y = Math.Min(1, Math.Max(0, y - k));
+        double d = k < 1 ? 1 - k : 1;
+        c = Math.Min(1, Math.Max(0, (c - k) / d));
+        m = Math.Min(1, Math.Max(0, (m - k) / d));
+        y = Math.Min(1, Math.Max(0, (y - k) / d));
     }
 
     private static byte ClampToByte(double value)
