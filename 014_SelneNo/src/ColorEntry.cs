@@ -106,7 +106,15 @@ internal abstract class ColorEntry {
     }
 
     public override int GetHashCode() {
-        return base.GetHashCode();
+        string identifier = this.GetIdentifier();
+        int hash = identifier == null ? 0 : identifier.GetHashCode();
+        if (this.indices != null) {
+            foreach (int index in this.indices) {
+                hash = unchecked(hash * 31 + index);
+            }
+        }
+
+        return hash;
     }
 
     internal static List<string> SplitIntoChunks(string str, int maxLength) {
