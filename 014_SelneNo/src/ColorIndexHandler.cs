@@ -167,12 +167,12 @@ internal sealed partial class ColorIndexHandler : Jpeg2000TileDecoder2
             ShortTriplet2[] entries = profile.GetSource().GetEntries();
             for (short count = profile.GetSource().GetEntryCount(), index = 0; index < count; index++)
             {
-                if (entries[index].GetFirstValue() >= (long)tile.GetComponentCount())
+                if ((ushort)entries[index].GetFirstValue() >= (long)tile.GetComponentCount())
                 {
                     return false;
                 }
 
-                if (entries[index].GetThirdValue() > 0 && (uint)(entries[index].GetThirdValue() - 1) >= tile.GetComponentCount())
+                if ((ushort)entries[index].GetThirdValue() != 0 && (ushort)entries[index].GetThirdValue() != 65535 && (uint)((ushort)entries[index].GetThirdValue() - 1) >= tile.GetComponentCount())
                 {
                     return false;
                 }
@@ -211,12 +211,12 @@ internal sealed partial class ColorIndexHandler : Jpeg2000TileDecoder2
         BigEndianConverter3.ReadBigEndianUInt32(header, offset, ref value, 4u);
         box.SetSecondIndex((int)value);
         uint extraRead;
-        // A length of 0 means the box runs to the end of the stream, so the remaining length is
-        // used.
+        // A length of 0 means the box runs to the end of the stream, so the remaining length plus
+        // the header already read is used.
         if (box.GetFirstIndex() == 0)
         {
             long remaining = BigEndianConverter3.GetRemainingLength(stream);
-            box.SetFirstIndex((int)remaining);
+            box.SetFirstIndex((int)(remaining + bytesRead));
             return true;
         }
 
