@@ -52,9 +52,9 @@ internal sealed class ColorKeyBlendLoader : PartialArgb32RowBase
 					// The background is weighted by (255-a)/a times its alpha; with a=128 and
 					// background alpha 255 the factor is about 0.99.
 					double factor = (255.0 - (double)alpha) / (double)alpha * (double)backgroundAlpha / 255.0;
-					red = (byte)((double)backgroundRed * factor + (double)red);
-					green = (byte)((double)backgroundGreen * factor + (double)green);
-					blue = (byte)((double)backgroundBlue * factor + (double)blue);
+					red = (byte)System.Math.Min(255.0, (double)backgroundRed * factor + (double)red);
+					green = (byte)System.Math.Min(255.0, (double)backgroundGreen * factor + (double)green);
+					blue = (byte)System.Math.Min(255.0, (double)backgroundBlue * factor + (double)blue);
 					cachedPixels[i] = ((int)alpha << 24 | (int)red << 16 | (int)green << 8 | (int)blue);
 				}
 				else
