@@ -18,7 +18,7 @@ internal sealed class ColorMatrices
 
     private static double[] d65Uv = { 1, 0.1978 /* un */, 0.4683 /* vn */ };
 
-    private static double[] cUv = { 0, 0.20918 /* un */, 0.48567 /* vn */ };
+    private static double[] cUv = { 1, 0.20918 /* un */, 0.48567 /* vn */ };
 
     /// <summary>
     /// Each of these methods returns a shared static array, so a caller that modifies it changes
