@@ -119,7 +119,10 @@ internal sealed class ColorOverlayEffect : EffectDescriptor
     public Pair<int[], Rectangle> RenderWithEffect(int[] buffer, PsdLayerEffects source, Rectangle srcBounds, Point jitter, Point offset, PsdLayer layer)
     {
         Pair<int[], Rectangle> buf = this.RenderColorOverlay(buffer, source, srcBounds, jitter, offset, layer);
-        PixelCompositor.BlendPixels(buffer, srcBounds, buf.First(), buf.Second(), this.BlendMode, this.Opacity);
+        if (buf.First() != buffer)
+        {
+            PixelCompositor.BlendPixels(buffer, srcBounds, buf.First(), buf.Second(), this.BlendMode, this.Opacity);
+        }
         buf = new Pair<int[], Rectangle>(PixelCompositor.CopyRegion(buffer, srcBounds, buf.Second()), buf.Second());
 
         return buf;
