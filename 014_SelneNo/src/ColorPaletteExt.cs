@@ -61,7 +61,7 @@ internal static class ColorPaletteExt
             return false;
         }
 
-        bool arePaletteColorsEqual = false;
+        bool arePaletteColorsEqual = true;
         for (int i = 0; i < palette1Length; i++)
         {
             arePaletteColorsEqual = palette1.GetArgb32Color(i) == palette2.GetArgb32Color(i);
