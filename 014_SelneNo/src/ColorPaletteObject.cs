@@ -23,9 +23,10 @@ internal sealed class ColorPaletteObject : PsdLayer
     [SpecialName]
     public override bool IsGroupVisible()
     {
-        // GetOwner can return null, for example before the layer is added to a PsdImage, and this
-        // line dereferences the result.
-        return this.GetOwner().IsVisible();
+        // GetOwner can return null, for example before the layer is added to a PsdImage, and a
+        // layer without an owning group is then treated as visible.
+        PsdLayerGroup owner = this.GetOwner();
+        return owner == null || owner.IsVisible();
     }
 
     public PsdLayerGroup GetOwner()
@@ -110,7 +111,7 @@ internal sealed class IndexedPredictor : PackedPixelReader
         ushort num = this.previousValue;
         for (int index = 0; index < samplesCount; ++index)
         {
-            num = (ushort) ((int) num + ((int) source[sourceOffset] | (int) source[sourceOffset + 1] << 8));
+            num = this.sampleMaxValue == 1U ? (ushort) ((uint) num + ((uint) source[sourceOffset] << 8)) : (ushort) ((int) num + ((int) source[sourceOffset] | (int) source[sourceOffset + 1] << 8));
             sourceOffset += 2;
         }
         this.previousValue = num;
