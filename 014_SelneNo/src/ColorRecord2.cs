@@ -42,7 +42,7 @@ internal sealed class ColorRecord2 : ResourceBase
         // Exactly 8 bytes are required, but only the first two are read.
         if (bytes.Length != 8)
         {
-            throw new ResourceException2("CmxColor record should be 8 bytes long. Got: " + this.GetType() + " bytes.");
+            throw new ResourceException2("CmxColor record should be 8 bytes long. Got: " + bytes.Length + " bytes.");
         }
 
         var val = ByteOrderConverter.ReadInt16BigEndian(bytes, 0);
