@@ -215,9 +215,9 @@ internal sealed class ColorSpaceCodec
         double red = color.R / 255.0d * 65535.0d;
         double green = color.G / 255.0d * 65535.0d;
         double blue = color.B / 255.0d * 65535.0d;
-        ByteOrderConverter.WriteInt16BigEndian((short)red, buffer, 0);
-        ByteOrderConverter.WriteInt16BigEndian((short)green, buffer, 2);
-        ByteOrderConverter.WriteInt16BigEndian((short)blue, buffer, 4);
+        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(ushort)red), buffer, 0);
+        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(ushort)green), buffer, 2);
+        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(ushort)blue), buffer, 4);
     }
     /// <summary>
     /// The components are rounded to whole degrees and whole percent before scaling, so precision
@@ -233,9 +233,9 @@ internal sealed class ColorSpaceCodec
         hue = hue / 360.0d * 65535.0d;
         saturation = saturation / 100.0d * 65535.0d;
         brightness = brightness / 100.0d * 65535.0d;
-        ByteOrderConverter.WriteInt16BigEndian((short)hue, buffer, 0);
-        ByteOrderConverter.WriteInt16BigEndian((short)saturation, buffer, 2);
-        ByteOrderConverter.WriteInt16BigEndian((short)brightness, buffer, 4);
+        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(ushort)hue), buffer, 0);
+        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(ushort)saturation), buffer, 2);
+        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(ushort)brightness), buffer, 4);
     }
     /// <summary>
     /// Each 0..1 component is stored as (1 - value) * 65535. This is the inversion that DecodeCmyk
@@ -249,10 +249,10 @@ internal sealed class ColorSpaceCodec
         magenta = (1 - magenta) * 65535.0d;
         yellow = (1 - yellow) * 65535.0d;
         black = (1 - black) * 65535.0d;
-        ByteOrderConverter.WriteInt16BigEndian((short)cyan, buffer, 0);
-        ByteOrderConverter.WriteInt16BigEndian((short)magenta, buffer, 2);
-        ByteOrderConverter.WriteInt16BigEndian((short)yellow, buffer, 4);
-        ByteOrderConverter.WriteInt16BigEndian((short)black, buffer, 6);
+        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(ushort)cyan), buffer, 0);
+        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(ushort)magenta), buffer, 2);
+        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(ushort)yellow), buffer, 4);
+        ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(ushort)black), buffer, 6);
     }
     /// <summary>
     /// The components are rounded to whole units and then stored in hundredths. For example, L
