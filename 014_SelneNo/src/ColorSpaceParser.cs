@@ -74,7 +74,7 @@ internal static class ColorSpaceParser
     }
 
     /// <summary>
-    /// The input must not be null. An unrecognised keyword throws ArgumentException.
+    /// The input must not be null. An unrecognised keyword returns false.
     /// </summary>
     public static bool TryParseType(string ink, out ColorSpaceType ret)
     {
@@ -133,6 +133,7 @@ internal static class ColorSpaceParser
                 return true;
         }
 
-        throw new ArgumentException();
+        ret = default(ColorSpaceType);
+        return false;
     }
 }
