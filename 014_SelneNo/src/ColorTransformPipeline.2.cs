@@ -384,9 +384,9 @@ internal sealed class ColorTransformPipeline
             return;
         }
         int sizeInBytes2 = output.Length;
-        // The working buffer holds four floats, so BlockCopy throws when the input or output has
-        // more than four channels. Extra slots stay zero.
-        var array = new float[4];
+        // The working buffer holds at least four floats and grows to fit the input and output
+        // channels. Extra slots stay zero.
+        var array = new float[Math.Max(4, Math.Max(sizeInBytes, sizeInBytes2))];
         Buffer.BlockCopy(input, 0, array, 0, sizeInBytes * 4);
         LabPelviliaConverter colorSpaceIdentifier = new LabPelviliaConverter();
         // The converter starts from the input space and adapts the values to what each transform
