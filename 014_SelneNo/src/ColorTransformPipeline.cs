@@ -190,7 +190,7 @@ internal sealed class ColorTransformPipeline
 	}
 
 	/// <summary>
-	/// Only the four listed device classes are accepted. Any other throws NotSupportedException
+	/// Only the listed device classes are accepted. Any other throws NotSupportedException
 	/// before the pipeline state changes.
 	/// </summary>
 	internal void AddProfileStage(IccProfile iccpChunk, RenderingIntent intent, bool yFlip, bool flipRb)
@@ -207,6 +207,7 @@ internal sealed class ColorTransformPipeline
 			case AlgorithmTag.Mntr:
 			case AlgorithmTag.Prtr:
 			case AlgorithmTag.Spac:
+			case AlgorithmTag.Abst:
 				break;
 			default:
 				throw new NotSupportedException(
