@@ -125,12 +125,13 @@ internal sealed partial class ColorWeightMasking : MaskingAlgorithmBase
             for (index = 0; index < samples.Length; index++)
             {
                 distances[index] = samples[index].DistanceTo(Color.FromArgb(argb));
+                distances[index] = distances[index] < 1 ? 0.0001 : distances[index];
             }
             for (index = 0; index < samples.Length; index++)
             {
                 distance = distances[index];
-                // Only the numerator is raised here. A zero distance in the divisor
-                // distances[other] is not raised.
+                // Distances under 1 are raised to 0.0001, in the numerator and in the divisors
+                // distances[other] alike, so no divisor is zero.
                 if (distance < 1)
                 {
                     distance = 0.0001;
