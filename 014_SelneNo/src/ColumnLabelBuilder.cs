@@ -9,7 +9,7 @@ internal sealed class ColumnLabelBuilder : FontSourceReader
 
         var r = new System.Text.StringBuilder();
         int digits = this.GetSource().GetDigits().Count;
-        int div = i % digits;
+        int div = (i - 1) % digits;
         int n = (i - 1) / digits;
         do
         {
