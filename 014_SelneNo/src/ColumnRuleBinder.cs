@@ -42,8 +42,8 @@ internal sealed class ColumnRuleBinder : PropertyBinderBase
             switch (element2.Kind())
             {
                 // Kind 12 goes to every list. A kind 35 keyword is lower-cased and routed by each
-                // lookup that knows it, so a keyword known to both the style and width lookups is
-                // added to the second list twice. Unlisted kinds are dropped.
+                // lookup that knows it, so a keyword known to several lookups is added to each of
+                // their lists. Unlisted kinds are dropped.
                 case 12:
                     cellElements.Add(element2);
                     borderElements.Add(element2);
@@ -63,7 +63,7 @@ internal sealed class ColumnRuleBinder : PropertyBinderBase
 
                     if (rowRuleWidth.ceqg(str) != null)
                     {
-                        borderElements.Add(element2);
+                        lineElements.Add(element2);
                     }
 
                     break;
