@@ -85,8 +85,7 @@ internal sealed class CommandDispatcher2 : IPropertyWriter
                 throw ErrorFactory.CreateShortError(value.GetValueType());
             }
 
-            ValueBase range = fontStyles.Find(value.GetStringValue());
-            fontFaceRule.SetUnicodeRange(((LineStyleBase)range).GetStringValue());
+            fontFaceRule.SetUnicodeRange(value.GetStringValue());
         }
         else
         {
