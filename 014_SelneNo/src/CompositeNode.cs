@@ -70,6 +70,8 @@ internal abstract class CompositeNode : SceneNode
             for (int i = 0; i < ChildCount(); i++)
             {
                 var child = this[i];
+                if (child == null)
+                    continue;
                 // IValueHolder passes through unchanged. Any other failure is wrapped in an
                 // ArgumentException whose message is the child's type name, with the original kept
                 // as the inner exception.
