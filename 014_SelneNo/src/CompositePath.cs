@@ -392,11 +392,13 @@ internal sealed class CompositePath : IPathSource
 		GraphicsPath pathToReturn = this.GetOutlineAll();
 
 		// process a transformation of points
-		Matrix matrix = new Matrix();
-		// Translation only; the path from GetOutlineAll is a fresh copy, so transforming it leaves
-		// the lines unchanged.
-		matrix.Translate(tx, ty);
-		pathToReturn.Transform(matrix);
+		using (Matrix matrix = new Matrix())
+		{
+			// Translation only; the path from GetOutlineAll is a fresh copy, so transforming it
+			// leaves the lines unchanged.
+			matrix.Translate(tx, ty);
+			pathToReturn.Transform(matrix);
+		}
 
 		return pathToReturn;
 	}
@@ -416,12 +418,12 @@ internal sealed class CompositePath : IPathSource
             // The return value is discarded; only the call is made.
             this.simpleLines[index].GetCount();
             var rect = this.simpleLines[index].GetBoundsFor(new TextRunMap());
-			// The first non-degenerate rectangle is taken as the start; later ones only inflate it
-			// by their size and do not union by position.
+			// The first non-degenerate rectangle is taken as the start; later ones are united
+			// with it.
 			if ((bounds.Height <= 0.0f) && (bounds.Width <= 0.0f))
 				bounds = rect;
 			else
-				bounds.Inflate(rect.Width, rect.Height);
+				bounds = RectangleF.Union(bounds, rect);
 		}
 
 		return bounds;
@@ -446,7 +448,7 @@ internal sealed class CompositePath : IPathSource
 			if (boundsToReturn.IsEmpty)
                 boundsToReturn = simpleLineBounds;
 			else
-                boundsToReturn.Inflate(simpleLineBounds.Width, simpleLineBounds.Height);
+                boundsToReturn = RectangleF.Union(boundsToReturn, simpleLineBounds);
 		}
 
 		// a return value
@@ -495,7 +497,7 @@ internal sealed class CompositePath : IPathSource
             if (boundsToReturn.IsEmpty)
                 boundsToReturn = simpleLineBounds;
             else
-                boundsToReturn.Inflate(simpleLineBounds.Width, simpleLineBounds.Height);
+                boundsToReturn = RectangleF.Union(boundsToReturn, simpleLineBounds);
         }
 
         // a return value
