@@ -86,7 +86,7 @@ internal sealed class CompositeRasterLoader : IRasterImageArgb32PixelLoader, IRa
         Pair2<Rectangle, byte[]> rendered = this.cache.GetOrRender(mask, this.brush.Container.Width, this.brush.Container.Height);
         CompositePartialArgb32PixelLoader loader = new CompositePartialArgb32PixelLoader(new IPartialArgb32PixelLoader[]
         {
-            new MaskBlender(rendered.GetSecond(), new Rectangle(Point.Empty, rendered.GetFirst().Size)),
+            new MaskBlender(rendered.GetSecond(), rendered.GetFirst()),
             new OffsetPixelLoader((IArgbPixelWriter)buffer)
         });
         PartialLoaderAdapter adapter = new PartialLoaderAdapter(buffer, loader);
