@@ -426,7 +426,7 @@ internal sealed partial class CompressionStream2 : Stream
 		}
 		if ((header[3] & 2) == 2)
 		{
-			Read(singleByte, 0, 1);
+			baseStream.Read(header, 0, 2);
 		}
 		return total;
 	}
