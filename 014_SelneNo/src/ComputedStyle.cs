@@ -419,7 +419,7 @@ internal sealed partial class ComputedStyle : CssPropertyRules
     #region 方法体
 
     if (contentSequence == null)
-        return contentSequence = ContentSequence.Create(ResolveValue(CssProperty2.Content), ResolveValue(CssProperty2.Quotes, null));
+        return contentSequence = ContentSequence.Create(ResolveValue(CssProperty2.Content), ResolveValue(CssProperty2.Quotes));
 
     return contentSequence;
 
