@@ -577,9 +577,9 @@ internal sealed partial class ArrayUtils
         {
             while (length > 0)
             {
-                // Each chunk stays below int.MaxValue bytes, so a length of 0x7fffffff is split
-                // into 0x7ffffffe and 1.
-                allocationLength = length < 0x7fffffff ? length : 0x7fffffff - 1;
+                // Each chunk is at most 0x40000000 bytes, well below the maximum array length, so
+                // a length of 0x7fffffff is split into 0x40000000 and 0x3fffffff.
+                allocationLength = length < 0x40000000 ? length : 0x40000000;
                 length -= allocationLength;
                 byte[] bytes = new byte[allocationLength];
                 list.Add(bytes);
