@@ -6,8 +6,8 @@ using System.Collections.Concurrent;
 
 /// <summary>
 /// Dictionary wrapper where the indexer, Add, both Remove overloads, Contains, ContainsKey,
-/// TryGetValue and CopyTo run under a spin reader/writer lock. Reads share the lock; mutations take
-/// it exclusively.
+/// TryGetValue, CopyTo and GetEnumerator (which returns a copy) run under a spin reader/writer
+/// lock. Reads share the lock; mutations take it exclusively.
 /// </summary>
 internal sealed class ConcurrentMap<TKey, TValue> : System.Collections.Generic.IDictionary<TKey
 , TValue>
@@ -80,7 +80,15 @@ internal sealed class ConcurrentMap<TKey, TValue> : System.Collections.Generic.I
     }
     public IEnumerator<KeyValuePair<TKey , TValue>> GetEnumerator()
     {
-        return this.dictionary.GetEnumerator();
+        this.rwLock.EnterRead();
+        try
+        {
+            return this.dictionary.ToList().GetEnumerator();
+        }
+        finally
+        {
+            this.rwLock.ExitRead();
+        }
     }
     IEnumerator System.Collections.IEnumerable.GetEnumerator()
     {
