@@ -632,14 +632,14 @@ public class ConfigNode
         var inlineStyles = tag.Properties[StringTable.GetString(1522717788)];
 
         // The inline style value is split into rules and then into name and value; rules without
-        // both parts are skipped, and a repeated name throws from Add.
+        // both parts are skipped, and a repeated name keeps its last value.
         var rules = inlineStyles.Split(new[] { StringTable.GetString(1522883709) }, StringSplitOptions.RemoveEmptyEntries);
         foreach (var rule in rules)
         {
             var ruleItem = rule.Split(new[] { StringTable.GetString(1522931419) }, StringSplitOptions.RemoveEmptyEntries);
             if (ruleItem.Length >= 2)
             {
-                result.Add(ruleItem[0].Trim(), ruleItem[1].Trim());
+                result[ruleItem[0].Trim()] = ruleItem[1].Trim();
             }
         }
 
