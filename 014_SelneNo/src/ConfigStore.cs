@@ -65,8 +65,8 @@ internal sealed class ConfigStore
             string key = pair.Key.ToString();
             if (regex.IsMatch(key))
             {
-                // The yielded value is the whole dictionary entry, not just its value.
-                yield return new KeyValuePair<string, object>(key, pair);
+                // The yielded value is the stored value of the entry.
+                yield return new KeyValuePair<string, object>(key, pair.Value);
             }
         }
     }
