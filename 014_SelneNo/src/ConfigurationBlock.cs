@@ -163,8 +163,8 @@ internal sealed class ConfigurationBlock : BinaryRecordBase
 
     /// <summary>
     /// Despite its name, this method writes to the stream and ignores length. It writes a count of
-    /// all entries but only the entries named in entryNames, so an extra key added through AddEntry
-    /// is counted but never written.
+    /// all entries, then the entries named in entryNames, then any extra key added through
+    /// AddEntry.
     /// </summary>
     public override void ReadFields(StreamContainer stream, int length)
     {
@@ -179,6 +179,14 @@ internal sealed class ConfigurationBlock : BinaryRecordBase
         foreach (string text in array)
         {
             entries[text].WriteRecord(stream);
+        }
+
+        foreach (KeyValuePair<string, WmfObjectBase> pair in entries)
+        {
+            if (Array.IndexOf(entryNames, pair.Key) < 0)
+            {
+                pair.Value.WriteRecord(stream);
+            }
         }
 
         // Pads the output, measured from the recorded start position, to the alignment that
