@@ -59,6 +59,8 @@ internal class ContainerWriter : PathEncoderBase {
                     // present it is dropped.
                     if (hasFirstFlag & hasSecondFlag) {
                         WriteFlagChunks(dataStream, sink, ref totalLength);
+                    } else if (hasFirstFlag | hasSecondFlag) {
+                        tableCount--;
                     }
                     // MemoryStream.ToArray still works after Close, so the buffers are read here.
                     dataStream.Close();
