@@ -572,6 +572,6 @@ internal sealed partial class ContentAwareFillFilter : TileMatrix
         Pair<int, int> size = FindEvenSize(image.GetWidth(), image.GetHeight(), levels);
         RunLengthRegion maskRegion = ImageFilters2.GetMaskRegion(mask);
         Pair<int, int> placement = FindPlacementRange(size.GetFirst(), size.GetSecond(), maskRegion);
-        return RunLengthRegion.Create(placement.GetFirst(), placement.GetFirst(), size.GetFirst(), size.GetSecond());
+        return RunLengthRegion.Create(placement.GetFirst(), placement.GetSecond(), size.GetFirst(), size.GetSecond());
     }
 }
