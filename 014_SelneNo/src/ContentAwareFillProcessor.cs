@@ -404,7 +404,7 @@ internal sealed partial class ContentAwareFillProcessor : ByteMatrixBase
         Pair2<int, int> gridSize = this.ComputeGridSize(image.GetWidth(), image.GetHeight(), levelCount);
         PixelRegion maskRegion = ImageFilters2.CreateMask(patch);
         Pair2<int, int> tileCounts = this.ComputeTileCounts(gridSize.First(), gridSize.__n39b138c8a2007343235ccab7(), maskRegion);
-        return PixelRegion.Create(tileCounts.First(), tileCounts.First(), gridSize.First(), gridSize.__n39b138c8a2007343235ccab7());
+        return PixelRegion.Create(tileCounts.First(), tileCounts.__n39b138c8a2007343235ccab7(), gridSize.First(), gridSize.__n39b138c8a2007343235ccab7());
     }
 
     private sealed class TargetFilter
