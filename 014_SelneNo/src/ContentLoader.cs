@@ -817,10 +817,11 @@ internal sealed class ContentLoader : FontProgram, IDisposableHandler
 		if (value.GetSource() == CompressionMode4.Ascii && value.GetPayload() is string)
 		{
 			double result = double.MinValue;
-			// If parsing fails, TryParse sets result to 0, not MinValue, so unreadable text yields
-			// 0.
-			double.TryParse(NumberParser.aehy((string)value.GetPayload()), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result);
-			return result;
+			// Unreadable text falls through to MinValue below, not the 0 that TryParse leaves.
+			if (double.TryParse(NumberParser.aehy((string)value.GetPayload()), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result))
+			{
+				return result;
+			}
 		}
 		return double.MinValue;
 	}
