@@ -78,7 +78,7 @@ internal sealed class ContentValueParser : PropertyBase
                     // sibling is an error.
                     if (function == StringTable.GetString(1522947611))
                     {
-                        if (node.GetNext().GetFirstChild() != null)
+                        if (node.GetNext() == null || node.GetNext().GetFirstChild() != null)
                         {
                             throw CreateString(node.GetPath());
                         }
