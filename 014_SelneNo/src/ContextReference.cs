@@ -191,7 +191,7 @@ internal class ContextReference : PropertyDictionary {
             return System.Drawing.FontStyle.Regular;
         }
         string family = fontInfo.cuiq(StringTable.GetString(1523040894));
-        string text = ((family != null && styleName.StartsWith(family)) ? styleName.Substring(family.Length) : family);
+        string text = ((family != null && styleName.StartsWith(family)) ? styleName.Substring(family.Length) : styleName);
         return ParseFontStyle(text);
     }
 
