@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 
@@ -11,6 +12,11 @@ internal static class ConverterRegistry
     /// Store types info.
     /// </summary>
     private static readonly ConcurrentMap<Type, IBinarySerializer> TypeSurrogates;
+
+    /// <summary>
+    /// Property handlers whose properties are still being filled in.
+    /// </summary>
+    private static readonly Dictionary<Type, PropertySerializer> PendingSerializers = new Dictionary<Type, PropertySerializer>();
 
     /// <summary>
     /// Initializes static members of the <see cref="ConverterRegistry"/> class.
@@ -108,30 +114,46 @@ internal static class ConverterRegistry
         }
 
         // handle properties
-        var typeHandler = new PropertySerializer(type);
-        // The handler is cached before its properties are filled in.
-        TypeSurrogates.TryAdd(type, typeHandler);
-
-        // Two passes fix the order of properties. Writable properties without a serializable type
-        // come first. Properties with a serializable type follow, whether or not they are
-        // writable.
-        foreach (var pi in ProxyTypeFactory.GetProperties(type))
+        lock (PendingSerializers)
         {
-            if (pi.CanWrite && !ProxyTypeFactory.HasSerializableType(pi))
+            if (TypeSurrogates.TryGetValue(type, out handler))
             {
-                typeHandler.AddProperty(pi);
+                return handler;
             }
-        }
 
-        foreach (var pi in ProxyTypeFactory.GetProperties(type))
-        {
-            if (ProxyTypeFactory.HasSerializableType(pi))
+            if (PendingSerializers.TryGetValue(type, out var pending))
             {
-                typeHandler.AddProperty(pi);
+                return pending;
             }
-        }
 
-        return typeHandler;
+            var typeHandler = new PropertySerializer(type);
+            // The handler is visible only to the building thread while its properties are filled
+            // in, and is cached once they are.
+            PendingSerializers.Add(type, typeHandler);
+
+            // Two passes fix the order of properties. Writable properties without a serializable
+            // type come first. Properties with a serializable type follow, whether or not they are
+            // writable.
+            foreach (var pi in ProxyTypeFactory.GetProperties(type))
+            {
+                if (pi.CanWrite && !ProxyTypeFactory.HasSerializableType(pi))
+                {
+                    typeHandler.AddProperty(pi);
+                }
+            }
+
+            foreach (var pi in ProxyTypeFactory.GetProperties(type))
+            {
+                if (ProxyTypeFactory.HasSerializableType(pi))
+                {
+                    typeHandler.AddProperty(pi);
+                }
+            }
+
+            TypeSurrogates.TryAdd(type, typeHandler);
+            PendingSerializers.Remove(type);
+            return typeHandler;
+        }
     }
 
     /// <summary>
