@@ -96,9 +96,9 @@ internal sealed class ConvolutionFilter2 : RegionCachingFilter, IRowFilter, IKer
                         var colorGreen = (color >> 8) & 0xff;
                         var colorBlue = (color) & 0xff;
 
-                        // Kernel is indexed [row, column] with its centre at (kernelHeight,
-                        // kernelWidth).
-                        var kernelValue = kernel[j + kernelHeight, i + kernelWidth];
+                        // Kernel is indexed [row, column] with its centre at (kernelSize.Height,
+                        // kernelSize.Width).
+                        var kernelValue = kernel[j + kernelSize.Height, i + kernelSize.Width];
                         red += colorRed * kernelValue;
                         green += colorGreen * kernelValue;
                         blue += colorBlue * kernelValue;
@@ -204,7 +204,7 @@ internal sealed class ConvolutionFilter2 : RegionCachingFilter, IRowFilter, IKer
                             var colorGreen = (color >> 8) & 0xff;
                             var colorBlue = (color) & 0xff;
 
-                            var kernelValue = kernel[j + kernelHeight, i + kernelWidth];
+                            var kernelValue = kernel[j + kernelSize.Height, i + kernelSize.Width];
                             red += colorRed * kernelValue;
                             green += colorGreen * kernelValue;
                             blue += colorBlue * kernelValue;
@@ -371,8 +371,8 @@ internal sealed class ConvolutionFilter2 : RegionCachingFilter, IRowFilter, IKer
             rightRect
         };
 
-        // Intersect runs on a copy of each struct, so the list entries stay as built.
-        rects.ForEach(rect => rect.Intersect(bounds));
+        // Each rectangle is clipped to the bounds.
+        rects = rects.ConvertAll(rect => { rect.Intersect(bounds); return rect; });
 
         // Keeps only rectangles that start at non-negative coordinates.
         return rects.FindAll(rect => (rect.X >= 0 && rect.Y >= 0)).ToArray();
