@@ -116,7 +116,7 @@ internal sealed class ConvolutionFilterProcessor : CachedRowFilter, IRowFilter, 
 
   private static long Compose(long original, double red, double green, double blue, double factor, int bias)
   {
-    return original & -65536L | Clamp(factor * red + bias) << 48 | Clamp(factor * green + bias) << 32 | Clamp(factor * blue + bias);
+    return original & 4294901760L | Clamp(factor * red + bias) << 48 | Clamp(factor * green + bias) << 32 | Clamp(factor * blue + bias);
   }
 
   /// <summary>
