@@ -12,17 +12,17 @@ internal sealed class CopyConverter : PixelConverterBase
     }
 
     /// <summary>
-    /// Interleaves the planar channels pixel by pixel into a packed destination, starting at index
-    /// 0.
+    /// Interleaves the planar channels pixel by pixel into a packed destination, starting at
+    /// destinationOffset and advancing by destinationStride per row.
     /// </summary>
     protected override void ConvertRectangle(Rectangle area, byte[][] planes, int planeOffset, int startX, int width,
         int height, byte[] destination, int destinationOffset, int destinationStride, int planeStride)
     {
-        int destinationIndex = 0;
         int channelCount = amwv.ChannelsCount;
         for (int row = area.Top; row < area.Bottom; row++)
         {
             int rowOffset = row * planeStride;
+            int destinationIndex = destinationOffset + (row - area.Top) * destinationStride;
             for (int column = area.Left; column < area.Right; column++)
             {
                 // Reads channelCount planes, so planes must hold at least that many arrays.
