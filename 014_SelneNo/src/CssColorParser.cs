@@ -545,9 +545,9 @@ internal abstract class CssColorParser : PropertyBase
         node = node.GetFirstChild().GetFirstChild();
         float lightness = node.GetWeight() / 100f;
         node = node.GetFirstChild().GetFirstChild();
-        float alpha = node.GetWeight();
-        // alpha is scaled by 255 inside HslToColor. A value above 1 or below 0 gives an argument
-        // outside 0–255, which Color.FromArgb rejects with an exception.
+        float alpha = System.Math.Max(0f, System.Math.Min(1f, node.GetWeight()));
+        // alpha is scaled by 255 inside HslToColor. It is clamped to 0–1 first, so the argument
+        // stays inside the 0–255 range that Color.FromArgb accepts.
         System.Drawing.Color color = CssColorParser.HslToColor(hue, saturation, lightness, alpha);
         if (color.A == 255)
         {
@@ -594,6 +594,8 @@ internal abstract class CssColorParser : PropertyBase
     /// </summary>
     private static System.Drawing.Color HslToColor(float hue, float saturation, float lightness, float alpha)
     {
+        saturation = System.Math.Max(0f, System.Math.Min(1f, saturation));
+        lightness = System.Math.Max(0f, System.Math.Min(1f, lightness));
         // q is the upper bound of the channel range. Below half lightness it grows with lightness,
         // and above it shrinks toward 1.
         float q = lightness < 0.5 ? lightness * (1f + saturation) : lightness + saturation - saturation * lightness;
