@@ -110,7 +110,14 @@ internal sealed partial class CssLexer {
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				int hash = braceDepth.GetHashCode();
+				hash = hash * 31 + parenDepth.GetHashCode();
+				hash = hash * 31 + inDoubleQuote.GetHashCode();
+				hash = hash * 31 + inSingleQuote.GetHashCode();
+				return hash;
+			}
 		}
 
 		public override string ToString()
