@@ -692,7 +692,7 @@ internal sealed partial class CssLexer : LexerBase {
         if (parseState.braceDepth != 0) {
           parseState.inDoubleQuote = false;
           parseState.inSingleQuote = false;
-          ScanContext.afxo = new CssToken(12, parseState, ScanContext.afxp, ScanContext.afxp + 1);
+          ScanContext.afxo = new CssToken(12, parseState, ScanContext.afxp, ScanContext.afxp);
           ScanContext.afxo.nvm(badw.axmy(ScanContext.afxp, ScanContext.afxp));
           CurrentStream.aiyx(ScanContext.afxp + 1);
           return;
