@@ -89,15 +89,15 @@ internal sealed class CurveFitter
         RenderSettings settings = components.GetStyles().axpz();
         DoubleVector closing = null;
 
-        // This scans backwards for the newest DoublePoint entry and appends a DoubleVector at its
+        // This scans backwards for the newest DoublePair entry and appends a DoubleVector at its
         // coordinates, which are already mapped. Entries of other types are skipped. If none is
         // found, nothing is appended and null is returned. The stored position is never changed.
         for (int i = settings.GetRenderOptions().dftz().Count - 1; i >= 0; i--)
         {
-            DoublePoint start = settings.GetRenderOptions().dftz()[i] as DoublePoint;
+            DoublePair start = settings.GetRenderOptions().dftz()[i] as DoublePair;
             if (start != null)
             {
-                closing = new DoubleVector(start.GetX(), start.GetY());
+                closing = new DoubleVector(start.GetFirst(), start.GetSecond());
                 settings.GetRenderOptions().dftz().Add(closing);
                 break;
             }
