@@ -59,7 +59,7 @@ internal sealed class CurveInterpolator
         y2 *= 1e+15;
         c1 *= 1e+15;
 
-        double a = 1 - 2 * y1 + y2;
+        double a = y0 - 2 * y1 + y2;
 
         return (y0 - y1 + Math.Sqrt((y1 - y0) * (y1 - y0) - a * (y0 - c1))) / a;
     }
