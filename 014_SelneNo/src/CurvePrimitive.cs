@@ -63,7 +63,17 @@ internal class CurvePrimitive : PenRenderer, IGraphicsPainter
 
     public override int GetHashCode()
     {
-        return (base.GetHashCode() * 397 ^ (points != null ? points.GetHashCode() : 0)) * 397 ^ tension.GetHashCode();
+        return (base.GetHashCode() * 397 ^ (points != null ? GetPointsHashCode(points) : 0)) * 397 ^ tension.GetHashCode();
+    }
+
+    private static int GetPointsHashCode(SelneNo.PointF[] values)
+    {
+        int hash = 0;
+        foreach (SelneNo.PointF value in values)
+        {
+            hash = hash * 397 ^ value.GetHashCode();
+        }
+        return hash;
     }
 
     /// <summary>
