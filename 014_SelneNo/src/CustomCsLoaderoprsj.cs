@@ -69,7 +69,7 @@ internal sealed class CharRecord {
         if (stream == null) {
             throw new System.ArgumentNullException(StringTable.GetString(1522729160));
         }
-        stream.Write(BigEndianConverter.GetBytesBigEndianInt16((byte)value));
+        stream.Write(BigEndianConverter.GetBytesBigEndianInt16((short)value));
         stream.Write(new byte[]{0, 1});
     }
 }
@@ -356,7 +356,7 @@ internal sealed partial class FloydSteinbergDitherLoader : PartialArgb32Loader {
                 row = currentRow;
             }
             if (isPaddingRow) {
-                for (int i = 1; i < Width(); i++) {
+                for (int i = 1; i < Width() + 1; i++) {
                     row[i] = acob;
                 }
             } else {
