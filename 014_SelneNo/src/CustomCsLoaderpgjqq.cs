@@ -71,7 +71,7 @@ internal sealed class TgaImageLoader : SelneNo.IImageLoader {
                     if (imageType >= 1 && imageType <= 3) {
                         int headerSize = 18;
                         int idLength = image.dnjk().GetLevel();
-                        int colorMapSize = image.dnjk().GetPalette().cajp() * (byte)image.dnjk().GetPalette().cajn() / 8;
+                        int colorMapSize = image.dnjk().GetPalette().cajp() * (int)System.Math.Ceiling((byte)image.dnjk().GetPalette().cajn() / 8d);
                         long expectedLength = headerSize + idLength + colorMapSize + imageDataSize;
                         isValid = stream.Length == expectedLength;
                     } else if (imageType >= 9 && imageType <= 11) {
