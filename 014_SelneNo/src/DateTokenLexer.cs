@@ -43,7 +43,6 @@ internal sealed class DateTokenLexer : TextScanner
                         }
                         // A dot not followed by a digit gets its own token code.
                         this.Token = 0x2b;
-                        this.ReadChar();
                         return;
                     }
 
@@ -108,6 +107,7 @@ internal sealed class DateTokenLexer : TextScanner
     /// </summary>
     internal int ScanKeyword(bool isDecimal)
     {
+        int first = this.Current;
         switch (this.Current)
         {
             case 0x25:
@@ -418,7 +418,7 @@ internal sealed class DateTokenLexer : TextScanner
                 break;
         }
         // A bare number gives 13 for integers and 14 for decimals.
-        if (this.Current == -1)
+        if (first == -1)
         {
             return (isDecimal ? 13 : 14);
         }
