@@ -68,7 +68,7 @@ internal sealed class DecoderRoutines
                     col += rbsh;
                 }
 
-                var lrawBase = (int)bit << (int)(64 - state.GetUnpackerData().acjd() - col) >> 64 - (int)state.GetUnpackerData().acjd();
+                var lrawBase = (int)((ulong)bit << (int)(64 - state.GetUnpackerData().acjd() - col) >> 64 - (int)state.GetUnpackerData().acjd());
                 // Bit 6 of acjn() swaps neighbouring samples, so 0 and 1 trade places, as do 2 and
                 // 3.
                 rawData.ctvh().ahrm()[channel * (int)rawData.ctvt().cogh() + (pb ^ (state.GetUnpackerData().acjn() >> 6 & 1))] = (ushort)lrawBase;
