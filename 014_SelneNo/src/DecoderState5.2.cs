@@ -1,6 +1,6 @@
 using System;
 
-internal sealed class DecoderState5 {
+internal sealed partial class DecoderState5 {
     public readonly byte[] Codes;
     public readonly Int32[,] Matrix;
     public Int32[][] Rows;
