@@ -1,4 +1,4 @@
-internal sealed class DecoderState7
+internal sealed partial class DecoderState7
 {
 	private short[][][] blockTables;
 
