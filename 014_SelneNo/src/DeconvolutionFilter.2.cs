@@ -124,9 +124,13 @@ internal sealed class DeconvolutionFilter : RegionCachingFilter, cdg, IKernelHol
 					byte b2 = (byte)(num7 >> 16);
 					byte b3 = (byte)(num7 >> 8);
 					byte b4 = (byte)num7;
-					// The channel average is the divisor below, so a black pixel divides by zero
-					// and yields an infinite or NaN scale factor.
+					// The channel average is the divisor below; a black pixel has no channel ratios
+					// to keep, so it is treated as grey.
 					byte b5 = (byte)((int)(b2 + b3 + b4) / 3);
+					if (b5 == 0)
+					{
+						b2 = b3 = b4 = b5 = 1;
+					}
 					double num8 = result[num5 + l + length].Magnitude / (double)b5;
 					// Each channel is scaled by the ratio of the result magnitude to the pixel's
 					// average brightness, capped at 255, so the hue stays about the same while the
