@@ -97,6 +97,10 @@ internal sealed class DeconvolutionFilter : PixelBufferReader, IFilterContext, I
                 ushort green = (ushort)(pixel >> 16);
                 ushort blue = (ushort)pixel;
                 ushort average = (ushort)((red + green + blue) / 3);
+                if (average == 0)
+                {
+                    red = green = blue = average = 1;
+                }
                 // Scales every channel by the magnitude over their mean, keeping their ratios.
                 // Results are truncated and capped at 65535.
                 double factor = source[srcRow + column + columnShift].Magnitude / average;
