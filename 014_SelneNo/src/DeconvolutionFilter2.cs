@@ -103,6 +103,12 @@ internal sealed class DeconvolutionFilter2 : CachedRowFilter, IRowFilter, IKerne
                 // channel ratios. For example, with 100, 200, 300 and magnitude 400, the ratio is
                 // 2 and the result is 200, 400, 600.
                 ushort average = (ushort)((red + green + blue) / 3);
+                if (average == 0)
+                {
+                    // A black pixel has no channel ratios to keep, so it is treated as gray.
+                    red = green = blue = 1;
+                    average = 1;
+                }
                 ratio = spectrum[sourceRowStart + column + kernelWidth].Magnitude / average;
                 red = (ushort)Math.Min((red * ratio), 65535);
                 green = (ushort)Math.Min((green * ratio), 65535);
