@@ -105,6 +105,10 @@ internal sealed class DeconvolutionProcessor : PixelBufferSource, IFilterContext
                     // and channel ratios hold until one reaches 255. E.g. (100, 50, 150) with
                     // magnitude 120 gives (120, 60, 180).
                     byte average = (byte)((red + green + blue) / 3);
+                    if (average == 0)
+                    {
+                        red = green = blue = average = 1;
+                    }
                     double ratio = magnitude / average;
                     red = (byte)Math.Min(red * ratio, 255d);
                     green = (byte)Math.Min(green * ratio, 255d);
