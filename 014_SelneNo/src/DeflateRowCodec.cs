@@ -42,9 +42,16 @@ internal sealed class DeflateRowCodec : PixelBuffer2
         Size size = this.GetSize();
         long count = size.Height * (long)this.GetRowBytes();
         PsdStrings.CheckAllocationSize(count);
-        if (this.deflateStream.Read(data, 0, (int)count) != count)
+        int total = 0;
+        while (total < count)
         {
-            throw new global::System.Exception("[DeflateDecoder] corrupted stream.");
+            int read = this.deflateStream.Read(data, total, (int)count - total);
+            if (read <= 0)
+            {
+                throw new global::System.Exception("[DeflateDecoder] corrupted stream.");
+            }
+
+            total += read;
         }
     }
 
