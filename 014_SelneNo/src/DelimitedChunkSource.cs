@@ -103,7 +103,7 @@ internal sealed class DelimitedChunkSource : PixelDataSource
 		int num = 0;
 		int num2;
 		// Returns false when the data ends before length bytes, leaving zeros in the tail.
-		while ((num2 = this.GetPalette().ReadByte()) >= 0 && num < length)
+		while (num < length && (num2 = this.GetPalette().ReadByte()) >= 0)
 		{
 			resultData[num] = (byte)num2;
 			num++;
