@@ -105,10 +105,10 @@ internal sealed class DelimitedDataReader : ByteReaderBase
 	{
 		value = new byte[size];
 		int num = 0;
-		while (true)
+		while (num < size)
 		{
 			int num2 = GetStream().ReadByte();
-			if (num2 < 0 || num >= size)
+			if (num2 < 0)
 			{
 				break;
 			}
