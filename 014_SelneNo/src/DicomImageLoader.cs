@@ -75,7 +75,18 @@ internal sealed class DicomImageLoader : ImageBase
                 // up to whole bytes.
                 long rowOffset = (long)y * BitUtils.BitsToBytes(ImageInfo.Width * bitsPerPixel);
                 this.stream.Position = pagesInfo[pageIndex].Offset + BitUtils.BitsToBytes(strip.Left * bitsPerPixel) + rowOffset;
-                this.stream.Read(buffer, bufferOffset, rowLength);
+                int totalRead = 0;
+                while (totalRead < rowLength)
+                {
+                    int bytesRead = this.stream.Read(buffer, bufferOffset + totalRead, rowLength - totalRead);
+                    if (bytesRead <= 0)
+                    {
+                        break;
+                    }
+
+                    totalRead += bytesRead;
+                }
+
                 bufferOffset += rowLength;
             }
 
