@@ -407,6 +407,7 @@ internal sealed partial class DicomImageReader
         if (group == 0x0800 && isBigEndian)
         {
             SetEndian(false);
+            group = 0x0008;
         }
 
         // Tag Element ID
@@ -543,10 +544,9 @@ internal sealed partial class DicomImageReader
             // use the read VR when the dictionary entry has none
             if (dict.Kind == null)
             {
-                // The two VR bytes are turned back into their two ASCII characters in the order
-                // BitConverter gives them.
-                byte[] data = BitConverter.GetBytes(valueRepresentation);
-                TagDescriptor descriptor = new TagDescriptor(new string(new[] { (char)data[0], (char)data[1] }), typeof(byte[]), false);
+                // The two VR bytes are turned back into their two ASCII characters, high byte first.
+                char[] code = { (char)(valueRepresentation >> 8), (char)(valueRepresentation & 0xFF) };
+                TagDescriptor descriptor = new TagDescriptor(new string(code), typeof(byte[]), false);
                 dict = new IndexedEntry(dict.Major, dict.Minor, descriptor, dict.Label);
             }
 
