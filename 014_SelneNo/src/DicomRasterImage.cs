@@ -10,8 +10,8 @@ using System;
 internal sealed class DicomRasterImage : DicomFragmentReader
 {
     /// <summary>
-    /// Set only until the first LoadPartialRawData finishes. While set, the stream is moved to the
-    /// rectangle's start once, and the first row of each strip reads without a column skip.
+    /// Set at the start of each LoadPartialRawData until it finishes. While set, the stream is moved
+    /// to the rectangle's start once, and the first row of the rectangle reads without a column skip.
     /// </summary>
     private bool isFrontToBack = true;
 
@@ -57,6 +57,7 @@ internal sealed class DicomRasterImage : DicomFragmentReader
         // Rewinds every fragment of the page, so the skips below count from the beginning of the
         // decompressed data.
         ClearCache(frame);
+        isFrontToBack = true;
 
         var data = pagesInfo[frame].Data as RleDecompressStream[];
         if (data == null)
@@ -73,7 +74,7 @@ internal sealed class DicomRasterImage : DicomFragmentReader
         var fullWidth = data.Length > 1 ? this.ImageInfo.Width : BitUtils.bkka(this.ImageInfo.Width * bitsPerPixel);
         // Byte offset of the rectangle's top-left pixel: the column part plus Y whole rows, e.g. Y
         // = 4 with fullWidth 512 adds 2048.
-        var start = BitUtils.bkka(rectangle.X * bitsPerPixel) + rectangle.Y * fullWidth;
+        var start = (data.Length > 1 ? rectangle.X : BitUtils.bkka(rectangle.X * bitsPerPixel)) + rectangle.Y * fullWidth;
         if (isFrontToBack)
         {
             //red, green, blue
@@ -107,7 +108,7 @@ internal sealed class DicomRasterImage : DicomFragmentReader
             for (int y = subrect.Y; y < subrect.Bottom; y++)
             {
                 //next row for all color planes, it's not next rect
-                if (y > subrect.Y || !isFrontToBack)
+                if (y > rectangle.Y || !isFrontToBack)
                 {
                     SkipStrings(data[0], colSkip);
                     if (data.Length == 3)
@@ -138,8 +139,8 @@ internal sealed class DicomRasterImage : DicomFragmentReader
             loader.Process(subrect, conv, subrect.Location, new Point(subrect.Right, subrect.Bottom));
         }
 
-        // Later calls no longer skip to the start offset; they skip colSkip before every row
-        // instead.
+        // Cleared once the load finishes; the next call sets it again after rewinding the
+        // streams.
         isFrontToBack = false;
     }
 
