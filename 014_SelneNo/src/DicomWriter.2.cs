@@ -52,10 +52,10 @@ internal sealed class DicomWriter
         WritePreamble();
         // An additional element whose key already exists among the defaults is dropped. Only new
         // keys are appended.
-        if (additionalElements != null && additionalElements.Count > 0)
+        if ((additionalElements != null && additionalElements.Count > 0) || elements != null)
         {
             System.Collections.Generic.List<ParameterBinding> missing = new System.Collections.Generic.List<ParameterBinding>();
-            foreach (ParameterBinding additional in additionalElements)
+            foreach (ParameterBinding additional in additionalElements ?? new System.Collections.Generic.List<ParameterBinding>())
             {
                 bool found = false;
                 foreach (ParameterBinding entry in entries)
@@ -72,8 +72,7 @@ internal sealed class DicomWriter
                 }
             }
             entries.AddRange(missing);
-            // Caller elements are merged only when additionalElements is non-empty. Otherwise
-            // elements is ignored.
+            // Caller elements are merged whenever elements is supplied.
             if (elements != null)
             {
                 foreach (ParameterBinding element in elements)
@@ -231,11 +230,15 @@ internal sealed class DicomWriter
         int total = 0;
         foreach (ParameterBinding entry in entries)
         {
-            // Only group 2 entries are summed, each rounded up to an even byte count.
+            // Only group 2 entries are summed: tag, VR, length field and value rounded up to an
+            // even byte count.
             if (entry.Descriptor.Major == 2)
             {
                 int byteCount = ValueByteConverter.GetByteCount(entry.Value);
-                total += EvenRounder.RoundUpToEven(byteCount);
+                int paddedLength = EvenRounder.RoundUpToEven(byteCount);
+                TagDescriptor kind = entry.Descriptor.Kind;
+                bool isShort = (kind == null && paddedLength <= ushort.MaxValue) || (kind != null && kind.IsEnabled);
+                total += 6 + (isShort ? 2 : 6) + paddedLength;
             }
         }
 
