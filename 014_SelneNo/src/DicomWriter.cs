@@ -54,14 +54,14 @@ internal sealed partial class DicomWriter
         // offset table follow in that order.
         this.WriteHeader();
 
-        // Caller entries in ifdEntries are merged only inside this branch, so with no additional
-        // entries only the built set is written.
-        if (this.additionalIfdEntry != null)
+        // Caller entries in ifdEntries are merged inside this branch, with or without additional
+        // entries.
+        if (this.additionalIfdEntry != null || ifdEntries != null)
         {
-            if (this.additionalIfdEntry.Count > 0)
+            if ((this.additionalIfdEntry != null && this.additionalIfdEntry.Count > 0) || ifdEntries != null)
             {
                 List<DataElement> mergeIfdEntries = new List<DataElement>();
-                foreach (var ifdEntryBlock in this.additionalIfdEntry)
+                foreach (var ifdEntryBlock in this.additionalIfdEntry ?? new List<DataElement>())
                 {
                     var matchIfdEntry = false;
                     foreach (var ifdEntry in ifdEntries1)
@@ -162,7 +162,8 @@ internal sealed partial class DicomWriter
 
     private void WriteNumberOfEntries(IEnumerable<DataElement> ifdEntries)
     {
-        // Only values in group 2 are counted, each rounded up to an even size.
+        // Only elements in group 2 are counted, each with its tag, VR and length field, and its
+        // value rounded up to an even size.
         int numberOfEntriesSize = this.GetGroupLength(ifdEntries);
         this.WriteValue(DicomTags.FileMetaInformationGroupLength, (uint)numberOfEntriesSize);
     }
@@ -253,7 +254,10 @@ internal sealed partial class DicomWriter
             }
 
             int valueSize = BinaryValueSizer.GetValueSize(ifdEntry.Value);
-            length += IntegerMath.RoundUpToEven(valueSize);
+            int paddedSize = IntegerMath.RoundUpToEven(valueSize);
+            var valueRepresentation = ifdEntry.Tag.ValueRepresentation;
+            bool is16BitLength = valueRepresentation == null ? paddedSize <= ushort.MaxValue : valueRepresentation.ValueLengthHas16Bit;
+            length += 4 + 2 + (is16BitLength ? 2 : 6) + paddedSize;
         }
 
         return length;
