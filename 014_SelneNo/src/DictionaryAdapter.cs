@@ -240,8 +240,8 @@ internal sealed partial class DictionaryAdapter<T0, T1> : IDictionary<T0, T1>, I
                 }
                 return false;
             }
-            // A key that is not present still returns true here, unlike the generic branch.
-            return true;
+            // A key that is not present returns false, matching the generic branch.
+            return false;
         }
         else
         {
