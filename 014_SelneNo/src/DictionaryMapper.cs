@@ -166,9 +166,14 @@ internal static class DictionaryMapper
         for (int i = 0; i < properties.Length; i++)
         {
             var prop = properties[i];
-            // nameIndex must be a valid index into every property's tag array. If two properties
+            // Properties with no tag at nameIndex are skipped. If two properties
             // share a tag, the later one wins.
-            result[prop.GetTags()[nameIndex]] = prop;
+            var tags = prop.GetTags();
+            if (nameIndex < 0 || nameIndex >= tags.Length)
+            {
+                continue;
+            }
+            result[tags[nameIndex]] = prop;
         }
 
         return result;
