@@ -35,11 +35,16 @@ internal sealed class DisplaySettingsBlock : ContentBlock
         writer.WriteEntry(StringTable.GetString(1522540900), StringTable.GetString(1522541154));
         writer.WriteEntry(StringTable.GetString(1522541139), this.nameTable.GetReference());
         writer.WriteEntry(StringTable.GetString(1522541126), this.nodeTree.GetRootLabel());
-        // This key is also written by the page-mode branch below, so both can appear in one
-        // dictionary.
-        if (!this.nodeTree.IsEmpty())
+        // This key is also written by the page-mode branch below, which takes precedence when set.
+        if (!this.nodeTree.IsEmpty() && this.pageMode == default(PageModeType))
         {
             writer.WriteEntry(StringTable.GetString(1522541110), StringTable.GetString(1522541094));
+        }
+        // Full-screen mode forces the secondary display options into existence, which in turn
+        // makes them be referenced and written below.
+        if (this.GetWindowState() == PageModeType.FullScreen)
+        {
+            this.GetSecondaryDisplay().SetOptionalContentEnabled(true);
         }
         if (this.exportOptions != null)
         {
@@ -53,14 +58,6 @@ internal sealed class DisplaySettingsBlock : ContentBlock
         if (this.pageMode != default(PageModeType))
         {
             writer.WriteEntry(StringTable.GetString(1522541110), PageNames.ModeToName(this.pageMode));
-            // Full-screen mode forces the secondary display options into existence, which in turn
-            // makes them be written below.
-            if (this.GetWindowState() == PageModeType.FullScreen)
-            {
-                // This runs after the options reference check above, so a newly created options
-                // object gets its content written but no reference entry.
-                this.GetSecondaryDisplay().SetOptionalContentEnabled(true);
-            }
         }
         // HasExtraBlock avoids creating the block through its lazy getter.
         if (this.HasExtraBlock())
