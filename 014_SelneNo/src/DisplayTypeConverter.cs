@@ -107,7 +107,7 @@ internal sealed class DisplayTypeConverter : EnumConverterBase<Display>
     {
         // The text is lower-cased before comparing, so a match is only found if ToString returns
         // lower-case text. A null argument throws.
-        string name = text.ToLower();
+        string name = text.ToLowerInvariant();
 
         foreach (Display candidate in KnownValues)
         {
