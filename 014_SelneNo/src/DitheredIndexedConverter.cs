@@ -90,7 +90,6 @@ internal sealed partial class DitheredIndexedConverter : CmykConverterBase
         byte[] lumaPlane = planes[0];
         byte[] cbPlane = planes[1];
         byte[] crPlane = planes[2];
-        int destinationIndex = 0;
         int maxIndex = aghu;
         int fallbackIndex = amxd;
         int bitsPerPixel = amwp;
@@ -99,6 +98,7 @@ internal sealed partial class DitheredIndexedConverter : CmykConverterBase
         for (int row = 0; row < area.Height; row++)
         {
             int shift = startShift;
+            int destinationIndex = row * destinationStride + destinationOffset;
             for (int column = area.Left; column < area.Right; column++)
             {
                 byte luma = lumaPlane[sourceIndex];
@@ -121,8 +121,9 @@ internal sealed partial class DitheredIndexedConverter : CmykConverterBase
 
                 packed |= (byte) (index << shift);
                 shift -= bitsPerPixel;
-                // This compares against width, but column starts at area.Left rather than 0.
-                if (shift < 0 || column + 1 == width)
+                // The last column of the area flushes even a partly filled byte, so every row ends on
+                // a byte boundary.
+                if (shift < 0 || column + 1 == area.Right)
                 {
                     shift = resetShift;
                     destination[destinationIndex++] = packed;
