@@ -64,7 +64,7 @@ internal sealed class DjvuPageRenderer
                         // factor; a result of 16 means no factor from 1 to 15 matched, so it is
                         // refused along with anything above 16.
                         int factor = FindSubsampleFactor(pageWidth, pageHeight, foregroundWidth, foregroundHeight);
-                        if (factor < 1 || factor > 16)
+                        if (factor < 1 || factor > 15)
                         {
                             return false;
                         }
@@ -307,8 +307,8 @@ internal sealed class DjvuPageRenderer
         }
         width = area.Width / subsample;
         height = area.Height / subsample;
-        left = area.X;
-        top = area.Y;
+        left = area.X / subsample;
+        top = area.Y / subsample;
         int[] argb = new int[width * height];
         pixels.FillRegion(left, top, width, height, argb, 0, width);
         DjvuRasterLoader loader = new DjvuRasterLoader(width, height, argb, page);
