@@ -62,7 +62,7 @@ internal sealed class DjvuPageRenderer
                         int foregroundWidth = foreground.GetWidth();
                         int foregroundHeight = foreground.GetHeight();
                         factor = FindSubsampleFactor(pageWidth, pageHeight, foregroundWidth, foregroundHeight);
-                        if (factor < 1 || factor > 16)
+                        if (factor < 1 || factor >= 16)
                         {
                             return false;
                         }
@@ -92,7 +92,7 @@ internal sealed class DjvuPageRenderer
         int colorOffset;
         System.Collections.Generic.List<int> group;
         ShapeBounds2 groupBlit;
-        int lastLeft = 0;
+        int lastLeft = int.MinValue;
         int[] blitColors = palette.BlitColors();
         int colorIndex = blitColors[pending[0]];
         colorOffset = colorIndex * paletteImage.GetBitDepth();
@@ -358,8 +358,8 @@ internal sealed class DjvuPageRenderer
         {
             width = rectangle.Width / subsample;
             height = rectangle.Height / subsample;
-            left = rectangle.X;
-            top = rectangle.Y;
+            left = rectangle.X / subsample;
+            top = rectangle.Y / subsample;
             pixels = new int[width * height];
             rendered.CopyPixels(left, top, width, height, pixels, 0, width);
             RasterImageLoader3 loader = new RasterImageLoader3(width, height, pixels, page);
@@ -559,14 +559,9 @@ internal sealed class DjvuPageRenderer
     /// </summary>
     private static void ApplyGammaCorrection(double gammaRatio, ImageGammaProcessor image)
     {
-        int pass;
         if (image != null && gammaRatio != 1.0)
         {
             image.ApplyGamma(gammaRatio);
-            for (pass = 0; pass < 9; pass++)
-            {
-                image.ApplyGamma(gammaRatio);
-            }
         }
 
         return;
