@@ -126,8 +126,8 @@ internal abstract class DjvuRecord : DjvuChunk
 		{
 			nameLength = reader.bqnm();
 			byte[] array = reader.ReadBytes(nameLength);
-			// The name bytes are decoded as UTF-7.
-			name = Encoding.UTF7.GetString(array, 0, array.Length);
+			// The name bytes are decoded as UTF-8.
+			name = Encoding.UTF8.GetString(array, 0, array.Length);
 			flags = reader.ReadSByte();
 			subChunk = new TreeNode2(reader, null, null, this);
 		}
