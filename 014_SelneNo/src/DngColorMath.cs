@@ -182,7 +182,7 @@ internal sealed partial class DngColorMath
                     imggdata.GetInternalOutputParams().aaug(m = 0);
                     for (; m < 12; m++)
                     {
-                        rawprocessing.ctvr().GetCameraPelviliaMatrix()[m / 3, m % 3] = (float)(PixelTables.Entries[i].bqzc()[m]) / 10000f;
+                        pelvilia_cam[m / 3, m % 3] = rawprocessing.ctvr().GetCameraPelviliaMatrix()[m / 3, m % 3] = (float)(PixelTables.Entries[i].bqzc()[m]) / 10000f;
                     }
 
                     if (useCoeff == 0)
@@ -250,6 +250,8 @@ internal sealed partial class DngColorMath
                         + (int)((c / 2u % rawprocessing.ctvr().GetChannelBlackLevels()[4] * rawprocessing.ctvr().GetChannelBlackLevels()[5]))
                         + (int)((c & 1) % rawprocessing.ctvr().GetChannelBlackLevels()[5])];
             }
+
+            rawprocessing.ctvr().GetChannelBlackLevels()[4] = rawprocessing.ctvr().GetChannelBlackLevels()[5] = 0;
         }
 
         ApplyChannelGains(scale_mul, imgdata, rawprocessing);
@@ -351,8 +353,8 @@ internal sealed partial class DngColorMath
                 for (int x = 0; x < 8; x++)
                     {
                     c = GetFilterColor(rawprocessing, y, x);
-                    if ((i = rawprocessing.ctvr().GetWhiteLevels()[y,x] - rawprocessing.ctvr().GetChannelBlackLevels()[(int)c]) > 0)
-                        sum[c] += i;
+                    if (rawprocessing.ctvr().GetWhiteLevels()[y,x] > rawprocessing.ctvr().GetChannelBlackLevels()[(int)c])
+                        sum[c] += rawprocessing.ctvr().GetWhiteLevels()[y,x] - rawprocessing.ctvr().GetChannelBlackLevels()[(int)c];
                     sum[(int)c+4]++;
                     }
                 }
@@ -488,7 +490,7 @@ internal sealed partial class DngColorMath
                 for (int c = 0; (long)c < (int)imgdata.GetUnpackerData().acjb(); c++)
                 {
                     rawprocessing.ctvn()[
-                            row * rawprocessing.ctvt().cogl()
+                            row * rawprocessing.ctvt().cogh()
                             + cur_block, (int)c] =
                         (rawprocessing.ctvr().GetCurve())[
                             fallbackoffset[count + c]];
