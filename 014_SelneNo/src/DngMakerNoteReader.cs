@@ -189,7 +189,7 @@ internal sealed class DngMakerNoteReader
             {
                 long blackBits = ReaderHelper.ReadUInt16(ref reader);
                 long maxData = ReaderHelper.ReadUInt16(ref reader);
-                data.GetRawDimensions().SetRawWidth((ushort)(blackBits & maxData));
+                data.GetRawDimensions().SetRawWidth((ushort)maxData);
                 data.GetRawDimensions().SetRawHeight((ushort)ReaderHelper.ReadUInt16(ref reader));
             }
             if (tag == 0x501c)
@@ -282,7 +282,8 @@ internal sealed class DngMakerNoteReader
         ushort[] pow = { 0x410, 0x45f3 };
         int bitTarget = 0;
         ulong bitData = 0;
-        if ((ReaderHelper.ReadUInt16(ref aIn) & ReaderHelper.ReadUInt32(ref aIn)) != 0x80008 || ReaderHelper.ReadUInt32(ref aIn) == 0)
+        ReaderHelper.ReadUInt16(ref aIn);
+        if (ReaderHelper.ReadUInt32(ref aIn) != 0x80008 || ReaderHelper.ReadUInt32(ref aIn) == 0)
         {
             return;
         }
@@ -303,8 +304,8 @@ internal sealed class DngMakerNoteReader
                                 bitTarget += 16;
                             }
 
-                            aData.GetColorData().GetCurve()[row, col] = (ushort)(bitData >> (bitTarget & ~(-1 << bit)));
                             bitTarget -= bit;
+                            aData.GetColorData().GetCurve()[row, col] = (ushort)((bitData >> bitTarget) & (ulong)~(-1 << bit));
                         }
                     }
 
