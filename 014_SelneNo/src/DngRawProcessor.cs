@@ -75,11 +75,11 @@ internal sealed partial class DngRawProcessor
         int height = rawData.GetImageSize().GetHeight();
         if (state.GetInternalOutputParams().GetShrink() > 0)
         {
-            ushort[,] expanded = new ushort[(width * height) / 4, 4];
+            ushort[,] expanded = new ushort[width * height, 4];
             int index = 0;
             for (row = 0; row < height; row++)
             {
-                int sourceRow = (row >> 1) * width;
+                int sourceRow = (row >> 1) * ((width + 1) >> 1);
                 for (col = 0; col < width; col++)
                 {
                     int color = DngDecodeHelpers.GetCfaColor(row, col, ref state, ref rawData, ref document);
@@ -88,6 +88,7 @@ internal sealed partial class DngRawProcessor
                 }
             }
             rawData.SetImage(expanded);
+            image = expanded;
             state.GetInternalOutputParams().SetShrink(0);
         }
         if (((rawData.ImageDataParameters.Filters > 1000)) && rawData.ImageDataParameters.ColorsCount == 3)
