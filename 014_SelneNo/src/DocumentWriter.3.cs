@@ -44,7 +44,7 @@ internal sealed partial class DocumentWriter : IRunnable
                         handlersValue = 90;
                         WriteField(container, handlersValue.ToString(), FormatValue(block.GetRegistryEntry().chls().EntriesByHandle[string.Empty][CadGroupCode.Cad090]), AutoCadVersion.NONE, 3, 6);
 
-                        WriteFilteredProperties(container, block.GetRegistryEntry().chls().EntriesByHandle, string.Empty, true, new CadGroupCode[] { CadGroupCode.Cad090, CadGroupCode.Cad091, CadGroupCode.Cad092, CadGroupCode.Cad093, CadGroupCode.Cad300, CadGroupCode.Cad040, CadGroupCode.Cad140, CadGroupCode.Cad094, CadGroupCode.Cad062, CadGroupCode.Cad340, CadGroupCode.Cad144 }, null, null);
+                        WriteFilteredProperties(container, block.GetRegistryEntry().chls().EntriesByHandle, string.Empty, true, new CadGroupCode[] { CadGroupCode.Cad091, CadGroupCode.Cad092, CadGroupCode.Cad093, CadGroupCode.Cad300, CadGroupCode.Cad040, CadGroupCode.Cad140, CadGroupCode.Cad094, CadGroupCode.Cad062, CadGroupCode.Cad340, CadGroupCode.Cad144 }, null, null);
 
                         handlersValue = 309;
                         WriteField(container, handlersValue.ToString(), string.Format(StringDecoder.DecodeString(312507013), ObjectType.CONTENTFORMAT, StringDecoder.DecodeString(312935361)), AutoCadVersion.NONE, 3, 1);
@@ -252,7 +252,6 @@ internal sealed partial class DocumentWriter : IRunnable
         WriteOptional(container, catalog.GetTextBinding29());
         WriteOptional(container, catalog.GetImageBinding30());
         WriteOptional(container, catalog.GetImageBinding31());
-        WriteOptional(container, catalog.GetImageBinding32());
         WriteOptional(container, catalog.GetImageBinding32());
 
         foreach (DoubleProperty appIdHandle246 in catalog.GetSoundBindingList33())
