@@ -357,8 +357,9 @@ internal sealed partial class DocumentWriter
     private void WriteHeader(BlockVisibilityGrip entity, StreamContainer sw)
     {
         WriteViewport(entity, sw);
-        // Ends with the marker alone, with no items and no WriteXdata call.
+        // Ends with the marker alone and no items, then the extended data.
         WriteField(sw, 100.ToString(), StringDecoder.DecodeString(312934953), AutoCadVersion.NONE, 3, 1);
+        WriteXdata(sw, entity.XdataContainer);
     }
 
     private void WriteFooter(BlockGripNode entity, StreamContainer sw)
@@ -395,6 +396,7 @@ internal sealed partial class DocumentWriter
         WriteProperty(entity.EntriesByHandle, sw, CadGroupCode.Cad140, FormatValue(entity.GetStartGrip()), subclass);
         WriteProperty(entity.EntriesByHandle, sw, CadGroupCode.Cad141, FormatValue(entity.GetMiddleGrip()), subclass);
         WriteProperty(entity.EntriesByHandle, sw, CadGroupCode.Cad142, FormatValue(entity.GetEndGrip()), subclass);
+        WriteXdata(sw, entity.XdataContainer);
     }
 
     /// <summary>
