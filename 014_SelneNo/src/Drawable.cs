@@ -144,7 +144,7 @@ internal class Drawable : System.ICloneable
             {
                 if (this.minY == double.MinValue)
                 {
-                    this.minY = this.GetBounds().GetBottom();
+                    this.minY = this.GetBounds().GetTop();
                 }
             }
         }
