@@ -224,7 +224,7 @@ internal sealed class DrawingTypeConverter
                 {
                     charOffsets[i0] = (lineWidth - charOffsets[i0 + 1]) + shift;
                 }
-                charOffsets[charOffsets.Count - 1] = horzpos + lastShift;
+                charOffsets[charOffsets.Count - 1] = lastShift;
             }
             float tm = vertical
                 ? bottomLimit - (lineTop - origin.Y) - (ignoreBearing ? (charBounds.Height / 0.75f) : charBounds.Height) - offsetX
@@ -289,10 +289,18 @@ internal sealed class DrawingTypeConverter
                 SelneNo.Extensions.StringFormatExtensions.ToGdiStringFormat(format));
             return new SelneNo.RectangleF(0f, 0f, size.Width + format.CustomCharIdent.X, font.Size + format.CustomCharIdent.Y);
         }
-        System.Drawing.StringFormat measureFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoClip);
-        measureFormat.SetMeasurableCharacterRanges(new System.Drawing.CharacterRange[] { new System.Drawing.CharacterRange(0, 1) });
-        System.Drawing.RectangleF bounds = graphics.MeasureCharacterRanges(ch.ToString(), font,
-            new System.Drawing.RectangleF(0f, 0f, width, height), measureFormat)[0].GetBounds(graphics);
+        System.Drawing.RectangleF bounds;
+        using (System.Drawing.StringFormat measureFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoClip))
+        {
+            measureFormat.SetMeasurableCharacterRanges(new System.Drawing.CharacterRange[] { new System.Drawing.CharacterRange(0, 1) });
+            System.Drawing.Region[] regions = graphics.MeasureCharacterRanges(ch.ToString(), font,
+                new System.Drawing.RectangleF(0f, 0f, width, height), measureFormat);
+            bounds = regions[0].GetBounds(graphics);
+            foreach (System.Drawing.Region region in regions)
+            {
+                region.Dispose();
+            }
+        }
         // Height is the font size plus the custom indent, not the measured glyph height, so every
         // line has the same step.
         return new SelneNo.RectangleF(bounds.X, bounds.Y, bounds.Width + format.CustomCharIdent.X, font.Size + format.CustomCharIdent.Y);
