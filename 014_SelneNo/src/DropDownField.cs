@@ -67,7 +67,7 @@ internal sealed class DropDownField : Annotation
             // smaller than that.
             float val1 = this.DefaultFont.SizePoints;
             float width = this.DefaultFont.SizePoints;
-            for (int index = 0; index < this.m_oListItems.Count; ++index)
+            for (int index = 0; this.m_oListItems != null && index < this.m_oListItems.Count; ++index)
             {
                 SizeF sizeF = this.DefaultFont.akku(this.m_oListItems[index]);
                 if ((double) sizeF.Width > (double) val1)
