@@ -168,7 +168,7 @@ internal sealed partial class DwgPropertyObject : Component
     {
         get
         {
-            return DwgObjectKind2.UCS;
+            return DwgObjectKind2.INSERT;
         }
     }
 
