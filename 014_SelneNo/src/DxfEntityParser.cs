@@ -189,6 +189,8 @@ internal sealed class DxfEntityParser : DxfEntityVisitorBase
             }
             if (bmig.GetEntityAttribute() == CadEntityAttribute.Cad040)
                 section.GetFooter().twa(bmig);
+            else
+                m_nextDataLine = bmig;
         }
     }
 
@@ -1232,15 +1234,11 @@ internal sealed class DxfEntityParser : DxfEntityVisitorBase
         {
             switch (bmig.GetEntityAttribute())
             {
-                // X values with a magnitude of at most double.Epsilon are not stored and start no
-                // point. Their matching 24 then sets Y on whichever point was added last.
+                // Each 14 starts a new point holding X. Its matching 24 then sets Y on that point.
                 case CadEntityAttribute.Cad014:
-                    if (Math.Abs(bmig.AsDouble()) > double.Epsilon)
-                    {
-                        CadPoint2D point = new CadPoint2D();
-                        point.SetX(bmig.AsDouble());
-                        image.GetClipVertices().Add(point);
-                    }
+                    CadPoint2D point = new CadPoint2D();
+                    point.SetX(bmig.AsDouble());
+                    image.GetClipVertices().Add(point);
                     break;
                 case CadEntityAttribute.Cad024:
                     if (Math.Abs(bmig.AsDouble()) > double.Epsilon)
@@ -2987,6 +2985,8 @@ internal sealed class DxfEntityParser : DxfEntityVisitorBase
                             }
                         }
                     }
+
+                    m_nextDataLine = bmig;
 
                     // The leader line is stored only after these trailing fields are read.
                     document.xqk().LeaderLines().cetm(leaderLine);
