@@ -156,6 +156,10 @@ internal sealed class DxfEntityReader : NullVisitor
             {
                 a.GetHeader().SetValue(context);
             }
+            else
+            {
+                nextEntity = context;
+            }
         }
     }
 
@@ -728,12 +732,13 @@ internal sealed class DxfEntityReader : NullVisitor
 
         if (context.Attribute == CadGroupCode.Cad014)
         {
+            BindablePoint layer = new BindablePoint();
             if (Math.Abs(context.GetDoubleValue()) > double.Epsilon)
             {
-                BindablePoint layer = new BindablePoint();
                 layer.X = context.GetDoubleValue();
-                a.GetLayers().Add(layer);
             }
+
+            a.GetLayers().Add(layer);
         }
         else if (context.Attribute == CadGroupCode.Cad024)
         {
@@ -2749,7 +2754,7 @@ internal sealed class DxfEntityReader : NullVisitor
             {
                 if (context.GetShortValue() != 1)
                 {
-                    break;
+                    return;
                 }
 
                 context = source.GetFirstColor();
