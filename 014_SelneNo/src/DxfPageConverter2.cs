@@ -178,7 +178,7 @@ internal sealed class DxfPageConverter2 : RenderVisitor
             reference = new ReferenceHolder(((SolidBrushHolder)path.ayjg()).GetBrush());
             settings = new TransformSettings(settings.GetTolerance(), ((SolidBrushHolder)path.ayjg()).GetBrush(), settings.GetWeights());
         }
-        if (path != null && path.ayje() != null && path.ayje().GetBrush() != null && ((SolidBrushHolder)path.ayje().GetBrush()).GetBrush() != null)
+        if (path != null && path.ayje() != null && path.ayje().GetBrush() is SolidBrushHolder && ((SolidBrushHolder)path.ayje().GetBrush()).GetBrush() != null)
         {
             settings = new TransformSettings(path.ayje().GetWidth(), ((SolidBrushHolder)path.ayje().GetBrush()).GetBrush(), path.ayje().GetDashPattern());
         }
