@@ -42,15 +42,15 @@ internal partial class CadEntity9 : CadEntity8
 		// Point fields take two attribute codes, one per coordinate, and must be registered with
 		// SaveTo before they take part in the object's stored values.
 		paperMargins = new CadPoint2D(SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad046, SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad047);
-		plotWindowUpperRight = new CadPoint2D(SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad048, SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad049);
-		plotWindowLowerLeft = new CadPoint2D(SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad140, SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad141);
+		plotWindowLowerLeft = new CadPoint2D(SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad048, SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad049);
+		plotWindowUpperRight = new CadPoint2D(SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad140, SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad141);
 		// The three points are registered only after all three are built; SaveTo registers each
 		// one with this object.
 		paperMargins.SaveTo(StringTable.GetString(1522676866), this);
-		plotWindowUpperRight.SaveTo(StringTable.GetString(1522676866), this);
 		plotWindowLowerLeft.SaveTo(StringTable.GetString(1522676866), this);
-		customScaleDenominator = (CadDoubleProperty)(object)CadAttributeFactory.CreateAttribute(SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad142, (CadDocumentBase)this, StringTable.GetString(1522676866));
-		customScaleNumerator = (CadDoubleProperty)(object)CadAttributeFactory.CreateAttribute(SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad143, (CadDocumentBase)this, StringTable.GetString(1522676866));
+		plotWindowUpperRight.SaveTo(StringTable.GetString(1522676866), this);
+		customScaleNumerator = (CadDoubleProperty)(object)CadAttributeFactory.CreateAttribute(SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad142, (CadDocumentBase)this, StringTable.GetString(1522676866));
+		customScaleDenominator = (CadDoubleProperty)(object)CadAttributeFactory.CreateAttribute(SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad143, (CadDocumentBase)this, StringTable.GetString(1522676866));
 		paperSize = (CadShortEntry)(object)CadAttributeFactory.CreateAttribute(SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad070, (CadDocumentBase)this, StringTable.GetString(1522676866));
 		plotOrientation = (CadShortEntry)(object)CadAttributeFactory.CreateAttribute(SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad072, (CadDocumentBase)this, StringTable.GetString(1522676866));
 		paperUnits = (CadShortEntry)(object)CadAttributeFactory.CreateAttribute(SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadEntityAttribute.Cad073, (CadDocumentBase)this, StringTable.GetString(1522676866));
