@@ -190,9 +190,8 @@ internal sealed class DxfRenderer : RenderVisitor
             context = new ContextWrapper2(((SolidBrushHolder)path.ayjg()).GetBrush());
             style = new StyleParameters(style.GetWeight(), ((SolidBrushHolder)path.ayjg()).GetBrush(), style.GetDashes());
         }
-        // This cast assumes the pen's brush is a SolidBrushHolder; any other brush type throws
-        // InvalidCastException.
-        if (path != null && path.ayje() != null && path.ayje().GetBrush() != null && ((SolidBrushHolder)path.ayje().GetBrush()).GetBrush() != null)
+        // The pen is used only when its brush is a SolidBrushHolder; other brush types are skipped.
+        if (path != null && path.ayje() != null && path.ayje().GetBrush() is SolidBrushHolder && ((SolidBrushHolder)path.ayje().GetBrush()).GetBrush() != null)
         {
             style = new StyleParameters(path.ayje().GetWidth(), ((SolidBrushHolder)path.ayje().GetBrush()).GetBrush(), path.ayje().GetDashPattern());
         }
@@ -389,6 +388,10 @@ internal sealed class DxfRenderer : RenderVisitor
                     if (previousOffset == -1f)
                     {
                         lineLength = GetMaxX(glyphPath);
+                        if (lineLength == float.MinValue)
+                        {
+                            lineLength = 0f;
+                        }
                     }
                     else
                     {
