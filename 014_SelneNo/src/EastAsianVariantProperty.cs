@@ -3,7 +3,7 @@ internal sealed class EastAsianVariantProperty : NamedValueReader
     [System.Runtime.CompilerServices.SpecialName]
     public override string GetName()
     {
-        return "UnicodeBidi";
+        return "font-variant-east-asian";
     }
 
     [System.Runtime.CompilerServices.SpecialName]
