@@ -66,8 +66,8 @@ internal sealed class EdgeAwareResizer : IInt64Transformer
         state.Stride = width;
         // Rows and Columns are how many 13x13 windows fit, so a target smaller than 13 in either
         // direction gives a zero or negative count and the loops write nothing.
-        state.Rows = height - 13;
-        state.Columns = state.Stride - 13;
+        state.Rows = height - 12;
+        state.Columns = state.Stride - 12;
         // The filter reads from this copy while writing into the pinned original, so results
         // already written never feed into later windows.
         state.Source = new long[pixels.Length];
@@ -83,7 +83,8 @@ internal sealed class EdgeAwareResizer : IInt64Transformer
         }
 
         // The patch samples every second pixel in a 7x7 grid, so it reads a 13x13 source window
-        // starting at (column, row); ApplyFilter stops 13 short of each edge for this reason.
+        // starting at (column, row); ApplyFilter starts its last window 13 pixels before each edge
+        // for this reason.
         AffineTransform[,] points = new AffineTransform[7, 7];
         for (int i = 0; i < 7; i++)
         {
@@ -186,10 +187,10 @@ internal sealed class EdgeAwareResizer : IInt64Transformer
         double[] right = patch.AverageCell(4, 3);
         for (int channel = 0; channel < 4; channel++)
         {
-            diagonal[channel] = center[channel] - topLeft[channel] - bottomRight[channel];
-            vertical[channel] = center[channel] - top[channel] - bottom[channel];
-            antiDiagonal[channel] = center[channel] - topRight[channel] - bottomLeft[channel];
-            horizontal[channel] = center[channel] - left[channel] - right[channel];
+            diagonal[channel] = 2d * center[channel] - topLeft[channel] - bottomRight[channel];
+            vertical[channel] = 2d * center[channel] - top[channel] - bottom[channel];
+            antiDiagonal[channel] = 2d * center[channel] - topRight[channel] - bottomLeft[channel];
+            horizontal[channel] = 2d * center[channel] - left[channel] - right[channel];
             diagonal[channel] = System.Math.Exp(-diagonal[channel] * diagonal[channel] / GetIntensitySigma());
             vertical[channel] = System.Math.Exp(-vertical[channel] * vertical[channel] / GetIntensitySigma());
             antiDiagonal[channel] = System.Math.Exp(-antiDiagonal[channel] * antiDiagonal[channel] / GetIntensitySigma());
