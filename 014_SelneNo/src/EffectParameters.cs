@@ -35,8 +35,8 @@ internal sealed class EffectParameters
         this.step = param.GetStep();
         this.gain = param.GetGain();
         this.limit = param.GetLimit();
-        this.inverse = -this.amount;
-        this.bias = this.limit;
+        this.inverse = param.GetInverse();
+        this.bias = param.GetBias();
     }
 
     public EffectParameters(EffectParameters param, float factor)
