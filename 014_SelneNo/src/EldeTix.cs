@@ -670,7 +670,7 @@ internal class EldeTix : ImageBase2
             return false;
         }
 
-        foreach (ITextStyleNode item in Entities)
+        foreach (ITextStyleNode item in Entities ?? new ClonableKykList())
         {
             if (item == null)
             {
@@ -702,7 +702,7 @@ internal class EldeTix : ImageBase2
             return false;
         }
 
-        foreach (ITextStyleNode item in Entities)
+        foreach (ITextStyleNode item in Entities ?? new ClonableKykList())
         {
             if (item == null)
             {
