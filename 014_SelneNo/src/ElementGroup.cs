@@ -70,7 +70,11 @@ internal sealed class ElementGroup : CadValueBase
                 if (item.GetType() == typeof(FallbackDescriptor))
                 {
                     FallbackDescriptor fallback = (FallbackDescriptor)item;
-                    CollectFallbacks(items, fallback);
+                    if (!fallbacks.Contains(fallback))
+                    {
+                        fallbacks.Add(fallback);
+                        CollectFallbacks(items, fallback);
+                    }
                 }
             }
         }
@@ -126,14 +130,12 @@ internal sealed class ElementGroup : CadValueBase
     {
         // Follows fallback references recursively. Meeting a fallback that is already collected
         // sets cycleDetected, which stops this call and every later call on this group.
-        while (!cycleDetected)
+        if (!cycleDetected)
         {
-            bool found = false;
             foreach (int key in fallback.GetIntValues())
             {
                 if (items.ContainsKey(key) && items[key].GetType() == typeof(FallbackDescriptor))
                 {
-                    found = true;
                     FallbackDescriptor next = (FallbackDescriptor)items[key];
                     if (fallbacks.Contains(next))
                     {
@@ -143,11 +145,6 @@ internal sealed class ElementGroup : CadValueBase
                     fallbacks.Add(next);
                     CollectFallbacks(items, next);
                 }
-            }
-            // A fallback that refers to no further fallback ends the chain.
-            if (!found)
-            {
-                return;
             }
         }
     }
