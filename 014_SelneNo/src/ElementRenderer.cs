@@ -59,10 +59,16 @@ internal sealed class ElementRenderer
 
             Dictionary<string, string> attributes = element.Properties;
 
+            //Common
+            foreach (KeyValuePair<string, string> stylePair in attributes)
+            {
+                ApplyAttribute(stylePair.Key.ToString().Trim(), stylePair.Value.ToString().Trim(), path, element, viewBoxSizes, styleData, g, renderer);
+            }
+
             //Style property. It is more priority than separate properties
             string style;
-            // The style attribute is parsed first, then every attribute is applied again, so a
-            // separate attribute with the same key is applied last and overrides the style entry.
+            // Every attribute is applied first, then the style attribute is parsed, so a style
+            // entry is applied last and overrides a separate attribute with the same key.
             if (attributes.TryGetValue("style", out style))
             {
                 string[] styleAttributes = style.ToString().Split(new string[] { StringTable.GetString(1522883709), StringTable.GetString(1522931345), StringTable.GetString(1522931367), StringTable.GetString(1522931331) }, StringSplitOptions.RemoveEmptyEntries);
@@ -75,12 +81,6 @@ internal sealed class ElementRenderer
                         continue;
                     ApplyAttribute(values[0].Trim(), values[1].Trim(), path, element, viewBoxSizes, styleData, g, renderer);
                 }
-            }
-
-            //Common
-            foreach (KeyValuePair<string, string> stylePair in attributes)
-            {
-                ApplyAttribute(stylePair.Key.ToString().Trim(), stylePair.Value.ToString().Trim(), path, element, viewBoxSizes, styleData, g, renderer);
             }
             #endregion
 
@@ -775,7 +775,7 @@ internal sealed class ElementRenderer
 
     /// <summary>
     /// Copies matching children of the referenced element onto this one. This changes the element,
-    /// so repeat calls add the same stops again.
+    /// but a child already present is not added again.
     /// </summary>
     private void AddReferencedChildren(ConfigNode element, string childName)
     {
@@ -803,7 +803,7 @@ internal sealed class ElementRenderer
                 for (int i = 0; i < referencedChildren.Count; i++)
                 {
                     ConfigNode childNode = referencedChildren[i];
-                    if (childNode.GetName() == childName)
+                    if (childNode.GetName() == childName && !children.ContainsValue(childNode))
                     {
                         // Appending at Count keeps the keys contiguous for index-based reads.
                         children.Add(children.Count, childNode);
