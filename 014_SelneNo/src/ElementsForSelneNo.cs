@@ -812,6 +812,7 @@ internal static class BlendFactorsIO
     /// </summary>
     public static void WriteBlendFactors(SelneNo.FileFormats.Emf.EmfPlus.Objects.EmfPlusBlendFactors value, System.IO.BinaryWriter writer)
     {
+        writer.Write(value.BlendPositions.Length);
         BinaryHelpers.WriteFloatArray(value.BlendPositions, writer);
         BinaryHelpers.WriteFloatArray(value.BlendFactors, writer);
     }
