@@ -68,8 +68,8 @@ internal sealed class EmbeddedRasterObject : EncodedStreamWriter
         if ((algorithmMode == AlgorithmMode.Standard) || (algorithmMode == AlgorithmMode.Optimized))
         {
             var outputStream = new PredictorStreamOptions();
-            outputStream.SetColumns(8);
-            outputStream.SetBitsPerComponent(_width);
+            outputStream.SetColumns(_width);
+            outputStream.SetBitsPerComponent(8);
             outputStream.SetColors(1);
             outputStream.SetOptimum(true);
 
