@@ -41,11 +41,13 @@ internal static class EmbeddedResources
     /// </summary>
     public static byte[] ReadAllBytes(string name)
     {
-        Stream stream = OpenResourceStream(name);
-        int length = (int)stream.Length;
-        byte[] bytes = new byte[length];
-        stream.Read(bytes, 0, length);
-        return bytes;
+        using (Stream stream = OpenResourceStream(name))
+        {
+            int length = (int)stream.Length;
+            byte[] bytes = new byte[length];
+            stream.Read(bytes, 0, length);
+            return bytes;
+        }
     }
     
     private static Stream OpenResourceStream(string name)
