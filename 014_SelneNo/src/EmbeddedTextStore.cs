@@ -161,8 +161,19 @@ internal class EmbeddedTextStore : global::SelneNo.DisposableObject
     {
         byte[] bytes = new byte[count];
         GetStream().Position = (long)GetOffset();
-        // A single Read may return fewer bytes than requested; the rest of the array stays zero.
-        GetStream().Read(bytes, 0, bytes.Length);
+        // Reads repeat until the array is full or the stream ends; any unread rest stays zero.
+        int read = 0;
+        while (read < bytes.Length)
+        {
+            int n = GetStream().Read(bytes, read, bytes.Length - read);
+            if (n <= 0)
+            {
+                break;
+            }
+
+            read += n;
+        }
+
         return bytes;
     }
 }
