@@ -185,7 +185,7 @@ internal class ClampedStream : Stream
             }
         }
 
-        this.Position += result != -1 ? 1 : 0;
+        this.position += result != -1 ? 1 : 0;
 
         return result;
     }
@@ -202,7 +202,7 @@ internal class ClampedStream : Stream
             this.baseStream.Seek(this.Position + this.offset, SeekOrigin.Begin);
             bytesRead = this.baseStream.Read(buffer, offset, num);
         }
-        this.Position += bytesRead;
+        this.position += bytesRead;
 
         return bytesRead;
     }
@@ -217,7 +217,7 @@ internal class ClampedStream : Stream
             this.baseStream.Seek(this.Position + this.offset, SeekOrigin.Begin);
             this.baseStream.Write(buffer, offset, bytesToWrite);
         }
-        this.Position += bytesToWrite;
+        this.position += bytesToWrite;
     }
 
     protected override void Dispose(bool disposing)
