@@ -130,7 +130,7 @@ internal class SubStream : Stream
 			result = stream.ReadByte();
 		}
 		// The position moves only when a byte was actually read.
-		Position = Position + (result != -1 ? 1 : 0);
+		position += result != -1 ? 1 : 0;
 		return result;
 	}
 
@@ -144,7 +144,7 @@ internal class SubStream : Stream
 			baseStream.Seek(Position + this.offset, SeekOrigin.Begin);
 			read = baseStream.Read(buffer, offset, available);
 		}
-		Position = Position + read;
+		position += read;
 		return read;
 	}
 
@@ -159,7 +159,7 @@ internal class SubStream : Stream
 		}
 		// Bytes beyond a bounded window are not written, and the position advances only by the
 		// written count.
-		Position = Position + available;
+		position += available;
 	}
 
 	protected override void Dispose(bool disposing)
