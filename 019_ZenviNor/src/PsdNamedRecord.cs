@@ -16,7 +16,7 @@ internal sealed class PsdNamedRecord : DualStringLayer
       this.innerRecord = inner;
     }
 
-    public override int GetPayloadSize() => 1701737837;
+    public override int GetPayloadSize() => 1164864882;
 
     public string GetLabel() => this.label;
 
