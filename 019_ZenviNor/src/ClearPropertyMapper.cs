@@ -1,5 +1,5 @@
 /// <summary>
-/// Maps the clear property's keywords to values. Defaults to none and reports itself as constant.
+/// Maps the clear property's keywords to values. Defaults to none and is not inherited.
 /// </summary>
 internal sealed class ClearPropertyMapper : NamedValueReader2
 {
@@ -15,7 +15,7 @@ internal sealed class ClearPropertyMapper : NamedValueReader2
 	}
 	public override bool IsConstant()
 	{
-		return true;
+		return false;
 	}
 	public override CodedValue CreateDefault()
 	{
