@@ -810,8 +810,7 @@ class ClearOptionDescriptor : NamedValueReader
     [System.Runtime.CompilerServices.SpecialName]
     public override bool IsEmptyAllowed()
     {
-        // An empty value is accepted for Clear.
-        return true;
+        return false;
     }
 
     /// <inheritdoc />
