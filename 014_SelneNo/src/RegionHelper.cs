@@ -91,9 +91,9 @@ internal sealed class RegionHelper {
                         sbyte to = targetBytes[targetIndex + targetRed];
                         sbyte t1 = targetBytes[targetIndex + targetGreen];
                         sbyte t2 = targetBytes[targetIndex + targetBlue];
-                        targetBytes[targetIndex + targetRed] = (sbyte) ((int) to * (65536 - weight) + weight * weightsRightLeft[(int) (byte) t]);
-                        targetBytes[targetIndex + targetGreen] = (sbyte) ((int) t1 * (65536 - weight) + weight * weightsRightLeft[(int) (byte) s1]);
-                        targetBytes[targetIndex + targetBlue] = (sbyte) ((int) t2 * (65536 - weight) + weight * weightsRightLeft[(int) (byte) s2]);
+                        targetBytes[targetIndex + targetRed] = (sbyte) (((int) (byte) to * (65536 - weight) + weight * weightsRightLeft[(int) (byte) t]) >> 16);
+                        targetBytes[targetIndex + targetGreen] = (sbyte) (((int) (byte) t1 * (65536 - weight) + weight * weightsRightLeft[(int) (byte) s1]) >> 16);
+                        targetBytes[targetIndex + targetBlue] = (sbyte) (((int) (byte) t2 * (65536 - weight) + weight * weightsRightLeft[(int) (byte) s2]) >> 16);
                     }
                 }
                 // Error accumulator for nearest-neighbour stepping. With columnError starting at 0
@@ -205,9 +205,9 @@ internal sealed class RegionHelper {
                     {
                         int weight = weigths[coverage];
                         int inverse = 65536 - weight;
-                        bytes[index + blue] = (sbyte) RegionHelper.ClampToByte(((int) bytes[index + blue] * weight + destRect.Y * inverse) >> 16);
-                        bytes[index + green] = (sbyte) RegionHelper.ClampToByte(((int) bytes[index + green] * weight + destRect.Width * inverse) >> 16);
-                        bytes[index + red] = (sbyte) RegionHelper.ClampToByte(((int) bytes[index + red] * weight + destRect.Height * inverse) >> 16);
+                        bytes[index + blue] = (sbyte) RegionHelper.ClampToByte(((int) (byte) bytes[index + blue] * weight + destRect.Y * inverse) >> 16);
+                        bytes[index + green] = (sbyte) RegionHelper.ClampToByte(((int) (byte) bytes[index + green] * weight + destRect.Width * inverse) >> 16);
+                        bytes[index + red] = (sbyte) RegionHelper.ClampToByte(((int) (byte) bytes[index + red] * weight + destRect.Height * inverse) >> 16);
                     }
                 }
                 index += step;
