@@ -218,6 +218,8 @@ internal sealed class StrokeEffect : IBitmapRenderer
         // Both passes write into the one buffer, the inside pass after the outside one.
         outsideLoader.ProcessInto(bounds, pixels, start, end, numArray);
         ClipPixelLoader insideLoader = new ClipPixelLoader(this.GetFillData(), ClipMode.Inside, insideWidth);
+        // The inside half writes the full fill on edge pixels, so the stroke has no seam there.
+        insideLoader.SetShowTransparency(false);
         insideLoader.ProcessInto(bounds, pixels, start, end, numArray);
         return new Pair2<int[], Rectangle>(numArray, bounds);
     }
