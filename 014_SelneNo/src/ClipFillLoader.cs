@@ -11,6 +11,7 @@ internal sealed class ClipFillLoader : IPartialArgb32PixelLoader
     private readonly StrokeAlignment drawType;
     private readonly GlowPixelLoader pixelLoader;
     private readonly FillDescriptor actualBorder;
+    private bool showTransparency = true;
     public ClipFillLoader(FillDescriptor vacqActualBorder, StrokeAlignment drawType, double opacity)
     {
         actualBorder = vacqActualBorder;
@@ -27,6 +28,14 @@ internal sealed class ClipFillLoader : IPartialArgb32PixelLoader
             default:
                 throw new ResourceException2(StrokeAlignment.Center + " is not implemented.");
         }
+    }
+    /// <summary>
+    /// False makes an inside pass write the full fill where the source alpha is at or below the
+    /// mask, as the inside half of a center stroke needs.
+    /// </summary>
+    public void SetShowTransparency(bool value)
+    {
+        showTransparency = value;
     }
     public void Process(Rectangle targetRectangle, int[] targetPixels, Point sourceOrigin, Point borderOrigin)
     {
@@ -100,6 +109,10 @@ internal sealed class ClipFillLoader : IPartialArgb32PixelLoader
                     // stored as 100.
                     dstAlpha = (byte) ((dstAlpha * srcAlpha) / 255.0);
                     dst[xy] = drawRight.ColorCombine(0, borderPix, dstAlpha);
+                }
+                else if (showTransparency)
+                {
+                    dst[xy] = drawRight.ColorCombine(0, borderPix, (byte) srcAlpha);
                 }
                 else
                 {
