@@ -139,6 +139,8 @@ internal sealed class StrokeEffect : EffectDescriptor
         outsideLoader.ProcessTo(b, a, c, d, pixels);
 
         ClipFillLoader insideLoader = new ClipFillLoader(this.FillSettings, StrokeAlignment.Inside, num1);
+        // The inside half writes the full fill on edge pixels, so the stroke has no seam there.
+        insideLoader.SetShowTransparency(false);
         insideLoader.ProcessTo(b, a, c, d, pixels);
 
         return new Pair<int[], Rectangle>(pixels, b);
