@@ -13,6 +13,7 @@ internal sealed class OutlineEffect : IRegionFiller
     private readonly LineAlignment alignment;
     private readonly GlowEffect glow;
     private readonly ChangeNotifier4 fillSource;
+    private bool showTransparency = true;
 
     public OutlineEffect(ChangeNotifier4 fillSource, LineAlignment alignment, double size)
     {
@@ -23,6 +24,15 @@ internal sealed class OutlineEffect : IRegionFiller
         {
             throw new FormatException(ResourceStrings2.GetString(-923795009));
         }
+    }
+
+    /// <summary>
+    /// False makes an inside pass write the full fill where the source alpha is at or below the
+    /// mask, as the inside half of a center outline needs.
+    /// </summary>
+    public void SetShowTransparency(bool value)
+    {
+        this.showTransparency = value;
     }
 
     public void FillRegion(Rectangle area, int[] pixels, Point source, Point destination)
@@ -98,6 +108,10 @@ internal sealed class OutlineEffect : IRegionFiller
                     {
                         strength = (byte)(strength * alpha / 255d);
                         target[index] = mixer.Blend(0, color, strength);
+                    }
+                    else if (this.showTransparency)
+                    {
+                        target[index] = mixer.Blend(0, color, (byte)alpha);
                     }
                     else
                     {
