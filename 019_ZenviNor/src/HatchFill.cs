@@ -211,6 +211,8 @@ internal sealed class HatchFill : IDrawingState
         OutlineEffect obj = new OutlineEffect(GetFillResult(), LineAlignment.Outside, outerWidth);
         obj.ApplyTo(rasterBounds, raster, offset, maskRectOffset, array);
         OutlineEffect obj2 = new OutlineEffect(GetFillResult(), LineAlignment.Inside, innerWidth);
+        // The inside half writes the full fill on edge pixels, so the outline has no seam there.
+        obj2.SetShowTransparency(false);
         obj2.ApplyTo(rasterBounds, raster, offset, maskRectOffset, array);
         return new Pair5<int[], Rectangle>(array, rasterBounds);
     }
