@@ -34,7 +34,10 @@ internal static class RegionCombiner
         if (shape.HasClipRegion() && shape.HasNoClipPath())
           break;
         System.Drawing.Region r = shape.GetClipRegion();
-        r.Union(GraphicsConversions.ToRegion(path));
+        System.Drawing.Region region2 = GraphicsConversions.ToRegion(path);
+        if (region2 == null)
+          break;
+        r.Union(region2);
         shape.SetClipRegion(r);
         break;
       case CombineMode.Xor:
@@ -43,7 +46,10 @@ internal static class RegionCombiner
           region1 = new System.Drawing.Region();
         else
           region1 = shape.GetClipRegion();
-        region1.Xor(GraphicsConversions.ToRegion(path));
+        System.Drawing.Region region3 = GraphicsConversions.ToRegion(path);
+        if (region3 == null)
+          break;
+        region1.Xor(region3);
         shape.SetClipRegion(region1);
         break;
       case CombineMode.Complement:
@@ -52,7 +58,10 @@ internal static class RegionCombiner
           region4 = new System.Drawing.Region();
         else
           region4 = shape.GetClipRegion();
-        region4.Complement(GraphicsConversions.ToRegion(path));
+        System.Drawing.Region region5 = GraphicsConversions.ToRegion(path);
+        if (region5 == null)
+          break;
+        region4.Complement(region5);
         shape.SetClipRegion(region4);
         break;
       case CombineMode.Exclude:
@@ -61,7 +70,10 @@ internal static class RegionCombiner
           region7 = new System.Drawing.Region();
         else
           region7 = shape.GetClipRegion();
-        region7.Exclude(GraphicsConversions.ToRegion(path));
+        System.Drawing.Region region8 = GraphicsConversions.ToRegion(path);
+        if (region8 == null)
+          break;
+        region7.Exclude(region8);
         shape.SetClipRegion(region7);
         break;
     }
