@@ -138,6 +138,7 @@ internal sealed class CmapTable : NameRecord2
             {
                 bytes[0] = (byte)i;
                 bytes[1] = (byte)j;
+                r.Add(BitConverter.ToUInt16(bytes, 0));
             }
         }
 
