@@ -143,6 +143,7 @@ internal sealed class DoubleByteCharMap : PlatformEncodingRecord
                 {
                     array[0] = (byte) num;
                     array[1] = (byte) num3;
+                    list.Add(BitConverter.ToUInt16(array, 0));
                 }
             }
         }
