@@ -189,6 +189,7 @@ internal sealed class RangeCharMap : CharacterMap
                 {
                     bytes[0] = (byte)highByte;
                     bytes[1] = (byte)lowByte;
+                    codePoints.Add(BitConverter.ToUInt16(bytes, 0));
                 }
             }
         }
