@@ -180,7 +180,8 @@ internal sealed class Format4CmapSubtable : NameRecord2
 						int index = (int)(this.idRangeOffsets[i] / 2 + (long)(ulong)(code - this.startCodes[i]) - (this.segmentCount - i));
 						if (index >= 0 && index < this.glyphIds.Length)
 						{
-							return this.glyphIds[index];
+							uint rawGlyph = (uint)this.glyphIds[index];
+							return rawGlyph == 0u ? 0u : (rawGlyph + (uint)this.idDeltas[i]) & 65535u;
 						}
 					}
 					else
@@ -242,6 +243,14 @@ internal sealed class Format4CmapSubtable : NameRecord2
 					if (glyph >= 0 && glyph < this.glyphIds.Length)
 					{
 						glyph = this.glyphIds[glyph];
+						if (glyph != 0)
+						{
+							glyph = (glyph + this.idDeltas[i]) % 65536;
+						}
+					}
+					else
+					{
+						glyph = 0;
 					}
 				}
 				else
