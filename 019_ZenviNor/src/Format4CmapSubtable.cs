@@ -170,7 +170,7 @@ internal sealed class Format4CmapSubtable : CharMapFontBase
                     int index = _idRangeOffsets[segment] / 2 + (character - _startCodes[segment]) - (_segmentCount - segment);
                     // An index outside the array falls through the loop and returns 0.
                     if (index >= 0 && index < _glyphIds.Length)
-                        return _glyphIds[index];
+                        return _glyphIds[index] != 0 ? (_glyphIds[index] + _idDeltas[segment]) % 65536 : 0;
                 }
                 else
                 {
