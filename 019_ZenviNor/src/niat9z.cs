@@ -512,7 +512,7 @@ internal sealed class CmapSubtableFormat4 : NameRecordBase
                         var glyphIndex = this.idRangeOffsets[segment] / 2 + (charCode - this.startCodes[segment]) - (this.segmentCount - segment);
                         if (glyphIndex >= 0 && glyphIndex < this.glyphIds.Length)
                         {
-                            return this.glyphIds[glyphIndex];
+                            return this.glyphIds[glyphIndex] != 0 ? (this.glyphIds[glyphIndex] + this.idDeltas[segment]) % 65536 : 0;
                         }
                     }
                     else
