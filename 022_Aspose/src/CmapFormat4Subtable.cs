@@ -179,7 +179,7 @@ internal sealed class CmapFormat4Subtable : CharEncoder
                     var opos = (idRangeOffsets[i] / 2) + (charcode - startCodes[i]) - (segCount - i);
                     if (opos >= 0 && opos < glyphIds.Length)
                     {
-                        return glyphIds[opos];
+                        return glyphIds[opos] != 0 ? (glyphIds[opos] + idDeltas[i]) % 65536 : 0;
                     }
 
                     // An index outside the glyph array skips to the next segment instead of
