@@ -112,7 +112,7 @@ internal sealed class CmapFormat4Subtable : CmapSubtable {
                         // segment 1 of 4, offset 10, code start + 2 gives 5 + 2 - 3 = 4.
                         int glyphIndex = rangeOffsets[segment] / 2 + (code - startCodes[segment]) - (segmentCount - segment);
                         if (glyphIndex >= 0 && glyphIndex < glyphIds.Length) {
-                            return glyphIds[glyphIndex];
+                            return glyphIds[glyphIndex] != 0 ? (glyphIds[glyphIndex] + idDeltas[segment]) % 65536 : 0;
                         }
                     } else {
                         // Wraps modulo 65536: delta 65533 plus code 100 gives 97.
