@@ -62,9 +62,10 @@ internal sealed class RangeGlyphMap : NameRecord2
             ranges[index].rangeLength = bfr.ReadBigUInt16();
             ranges[index].idDelta = bfr.ReadBigInt16();
             ranges[index].idRangeOffset = bfr.ReadBigUInt16();
-            ranges[index].glyphOffset = bfr.GetBaseStream().Position;
-            long num3 = bfr.GetBaseStream().Position + ranges[index].idRangeOffset;
-            long num4 = bfr.GetBaseStream().Position + ranges[index].idRangeOffset + ranges[index].rangeLength * 2;
+            // idRangeOffset counts from the start of its own word, two bytes back.
+            ranges[index].glyphOffset = bfr.GetBaseStream().Position - 2;
+            long num3 = bfr.GetBaseStream().Position - 2 + ranges[index].idRangeOffset;
+            long num4 = bfr.GetBaseStream().Position - 2 + ranges[index].idRangeOffset + ranges[index].rangeLength * 2;
             if (num3 < _startGlyphIndices)
                 _startGlyphIndices = num3;
             if (num4 > num2)
@@ -117,7 +118,6 @@ internal sealed class RangeGlyphMap : NameRecord2
                 return 0;
 
             index = glyphIndices[glyphPosition];
-            index--;
             if (index != 0)
             {
                 index = (index + segment.idDelta) % 65536;
