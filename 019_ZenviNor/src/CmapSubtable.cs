@@ -42,12 +42,12 @@ internal sealed class CmapSubtable : GlyphCodeEntry
 			subHeaders[i].entryCount = reader.ReadUInt16();
 			subHeaders[i].idDelta = reader.ReadInt16();
 			subHeaders[i].idRangeOffset = reader.ReadUInt16();
-			subHeaders[i].glyphOffset = reader.GetBaseStream().Position;
+			subHeaders[i].glyphOffset = reader.GetBaseStream().Position - 2;
 
-			// idRangeOffset is relative to the position just after the field. Each entry is two
-			// bytes.
-			long glyphStart = reader.GetBaseStream().Position + subHeaders[i].idRangeOffset;
-			long glyphEndTmp = reader.GetBaseStream().Position + subHeaders[i].idRangeOffset + subHeaders[i].entryCount * 2;
+			// idRangeOffset counts from the start of its own word, two bytes back. Each entry
+			// is two bytes.
+			long glyphStart = reader.GetBaseStream().Position - 2 + subHeaders[i].idRangeOffset;
+			long glyphEndTmp = reader.GetBaseStream().Position - 2 + subHeaders[i].idRangeOffset + subHeaders[i].entryCount * 2;
 
 			if (glyphStart < subHeadersStart)
 				subHeadersStart = glyphStart;
@@ -106,7 +106,6 @@ internal sealed class CmapSubtable : GlyphCodeEntry
 			if (glyphPosition < 0 || glyphPosition >= glyphsIndex.Length)
 				return 0;
 			glyphIndex = glyphsIndex[glyphPosition];
-			glyphIndex--;
 			// Zero stays zero and is not shifted by idDelta. The result is taken modulo 65536.
 			if (glyphIndex != 0)
 				glyphIndex += sunHeader.idDelta;
