@@ -53,10 +53,11 @@ internal sealed class CmapFormat4 : CharEncoder
             // Byte offset to glyphIdArray
             this.segments[i].IdRangeOffset = reader.apez();
             // Save position.
-            this.segments[i].GlyphOffset = reader.hth().Position;
+            // IdRangeOffset counts from the start of its own word, two bytes back.
+            this.segments[i].GlyphOffset = reader.hth().Position - 2;
             // Save current end (to calc minimum start)
-            long start = reader.hth().Position + this.segments[i].IdRangeOffset;
-            long end = (long)reader.hth().Position + (long)this.segments[i].IdRangeOffset + ((long)this.segments[i].EntryCount * 2);
+            long start = reader.hth().Position - 2 + this.segments[i].IdRangeOffset;
+            long end = (long)reader.hth().Position - 2 + (long)this.segments[i].IdRangeOffset + ((long)this.segments[i].EntryCount * 2);
             if (start < this.minimumOffset)
             {
                 this.minimumOffset = start;
@@ -127,7 +128,6 @@ internal sealed class CmapFormat4 : CharEncoder
             }
 
             glyphCode = (this.glyphIdArray[glyphIndex]);
-            glyphCode--;
 
             if (glyphCode != 0)
             {
