@@ -25,9 +25,10 @@ internal sealed class SegmentedCmapSubtable:CmapSubtable {
       subHeaders[i].EntryCount=reader.ihl();
       subHeaders[i].IdDelta=reader.ihj();
       subHeaders[i].IdRangeOffset=reader.ihl();
-      subHeaders[i].Position=reader.d();
-      long rangeStart=reader.d()+subHeaders[i].IdRangeOffset;
-      long rangeEnd=reader.d()+subHeaders[i].IdRangeOffset+subHeaders[i].EntryCount*2;
+      // IdRangeOffset counts from the start of its own word, two bytes back.
+      subHeaders[i].Position=reader.d()-2L;
+      long rangeStart=reader.d()-2L+subHeaders[i].IdRangeOffset;
+      long rangeEnd=reader.d()-2L+subHeaders[i].IdRangeOffset+subHeaders[i].EntryCount*2;
       if (rangeStart<arrayStart)
         arrayStart=rangeStart;
       if (rangeEnd>arrayEnd)
@@ -66,7 +67,6 @@ internal sealed class SegmentedCmapSubtable:CmapSubtable {
       if (glyphIndex<0L||glyphIndex>=glyphIds.Length)
         return 0;
       int result=glyphIds[(int)glyphIndex];
-      result--;
       if (result!=0) {
         result+=subHeader.IdDelta;
         result%=65536;
