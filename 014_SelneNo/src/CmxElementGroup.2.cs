@@ -29,7 +29,7 @@ internal sealed class CmxElementGroup : CmxGroup, IRecordWriter
 
     private bool ElementsEqual(CmxElementGroup other)
     {
-        // Elements are compared with ArrayEquals. The hash uses the list's own GetHashCode.
+        // Elements are compared with ArrayEquals, and the hash is built from each element.
         return Equals((CmxGroup)other) && ArrayHelper2.ArrayEquals<ICmxDocElement>(this.elements, other.elements);
     }
 
@@ -46,7 +46,7 @@ internal sealed class CmxElementGroup : CmxGroup, IRecordWriter
     {
         unchecked
         {
-            return (base.GetHashCode() * 397) ^ (this.elements != null ? this.elements.GetHashCode() : 0);
+            return (base.GetHashCode() * 397) ^ CmxContainer.GetElementsHashCode(this.elements);
         }
     }
 }
