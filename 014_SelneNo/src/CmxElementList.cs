@@ -117,7 +117,7 @@ internal sealed class CmxElementList : CmxProcedure, IElementContainer
         {
             int result = base.GetHashCode() * 397;
             // A null child list adds 0 to the hash.
-            result = result ^ (this.elements != null ? this.elements.GetHashCode() : 0);
+            result = result ^ CmxContainer.GetElementsHashCode(this.elements);
             return result;
         }
     }
