@@ -66,14 +66,14 @@ internal sealed class GradientBrushRecord : ImageHeaderBase
     /// <summary>
     /// The sum adds 54 fixed bytes, each color stop's own size, 2 plus 26 per path point, 28 for
     /// the bounds block, and 4 plus 4 per element, then the raw tail. For example, with no stops, 1
-    /// point, 2 elements and 40 raw bytes, the total is 54+28+28+12+40 = 162. The loops here read
-    /// ColorStops, Elements and RawBytes directly, so those must not be null when this is called.
+    /// point, 2 elements and 40 raw bytes, the total is 54+28+28+12+40 = 162. Null color stops or
+    /// elements count as none, as in the writer; RawBytes must not be null.
     /// </summary>
     [SpecialName]
     public override int GetFlags()
     {
         int size = 54;
-        for (int i = 0; i < this.ColorStops.Length; i++)
+        for (int i = 0; i < this.GetColorStopCount(); i++)
         {
             size = size + this.ColorStops[i].GetByteSize();
         }
@@ -81,7 +81,7 @@ internal sealed class GradientBrushRecord : ImageHeaderBase
         // 32767 points would wrap.
         size = size + (2 + this.GetPathPointCount() * 26);
         size = size + 28;
-        size = size + (4 + 4 * this.Elements.Length);
+        size = size + (4 + 4 * this.GetElementCount());
         size = size + this.RawBytes.Length;
         return size;
     }
