@@ -39,7 +39,7 @@ internal sealed class CadRecord : ChunkDescriptor {
     /// </summary>
     public override int GetCrc() {
         int a = 54;
-        for (int b = 0; b < GetNameRecords().Length; b++) {
+        for (int b = 0; b < GetNameRecordCount(); b++) {
             a += GetNameRecords()[b].ComputeLength();
         }
 
@@ -49,7 +49,7 @@ internal sealed class CadRecord : ChunkDescriptor {
         // takes 2.
         a += 28;
         // Counts the four zero bytes after the layer count plus 4 bytes for each layer entry.
-        a += 4 + 4 * GetLayerRecords().Length;
+        a += 4 + 4 * GetLayerRecordCount();
         a += GetRawBytes().Length;
         return a;
     }
