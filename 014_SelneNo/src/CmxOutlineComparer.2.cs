@@ -11,8 +11,7 @@ internal sealed class CmxOutlineComparer : IEqualityComparer<CmxOutline>
     }
 
     /// <summary>
-    /// Equality holds when the combined hashes match, so distinct outlines with colliding hashes
-    /// compare equal.
+    /// Equality compares each field that the hash combines.
     /// </summary>
     public bool Equals(CmxOutline x, CmxOutline y)
     {
@@ -24,7 +23,9 @@ internal sealed class CmxOutlineComparer : IEqualityComparer<CmxOutline>
         {
             return false;
         }
-        return GetHashCode(x) == GetHashCode(y);
+        return x.LineType == y.LineType && x.CapsType == y.CapsType && x.JoinType == y.JoinType
+            && x.LineWidth.Equals(y.LineWidth) && x.Stretch.Equals(y.Stretch) && x.Angle.Equals(y.Angle)
+            && colorComparer.Equals(x.Color, y.Color) && object.Equals(x.Stroke, y.Stroke);
     }
 
     public int GetHashCode(CmxOutline outline)
