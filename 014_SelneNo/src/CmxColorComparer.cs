@@ -2,8 +2,7 @@ using SelneNo.FileFormats.Cmx.ObjectModel.Styles;
 using System.Collections.Generic;
 
 /// <summary>
-/// Two nulls are equal and one null is unequal. Otherwise equality is decided by the combined hash
-/// of colour model and value.
+/// Two nulls are equal and one null is unequal. Otherwise colour model and value must both match.
 /// </summary>
 internal sealed class CmxColorComparer : IEqualityComparer<CmxColor>
 {
@@ -19,7 +18,7 @@ internal sealed class CmxColorComparer : IEqualityComparer<CmxColor>
             return false;
         }
 
-        return this.GetHashCode(x) == GetHashCode(y);
+        return x.ColorModel == y.ColorModel && x.Value == y.Value;
     }
 
     public int GetHashCode(CmxColor obj)
