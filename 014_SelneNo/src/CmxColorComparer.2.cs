@@ -8,8 +8,7 @@ internal sealed class CmxColorComparer : IEqualityComparer<CmxColor>
     }
 
     /// <summary>
-    /// Two nulls are equal. Otherwise equality compares only hash codes, so colliding colours count
-    /// as equal.
+    /// Two nulls are equal. Otherwise colour model and value must both match.
     /// </summary>
     public bool Equals(CmxColor x, CmxColor y)
     {
@@ -21,7 +20,7 @@ internal sealed class CmxColorComparer : IEqualityComparer<CmxColor>
         {
             return false;
         }
-        return GetHashCode(x) == GetHashCode(y);
+        return x.ColorModel == y.ColorModel && x.Value == y.Value;
     }
 
     public int GetHashCode(CmxColor color)
