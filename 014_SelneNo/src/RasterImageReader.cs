@@ -137,7 +137,7 @@ internal sealed partial class RasterImageReader : CmxRecordReader2, IRecordWrite
 
                 // The four-byte list type has already been consumed, so the children are bounded
                 // by the declared size minus four.
-                if (!ReadChildRecords(context, tagSizeRead - 4u))
+                if (tagSizeRead < 4u || !ReadChildRecords(context, tagSizeRead - 4u))
                 {
                         return;
                     }
@@ -424,10 +424,9 @@ internal sealed partial class RasterImageReader : CmxRecordReader2, IRecordWrite
                             }
                     }
 
-                // Three bytes come before the mask body. The body is read with a null image, so it
-                // falls back to the latest header.
+                // Three bytes come before the mask body.
                 context.GetActiveWriter().BaseStream.Seek(3, SeekOrigin.Current);
-                this.ReadImageBody(context, null);
+                this.ReadImageBody(context, image);
             }
 
         public void ReadImageData(NestedStreamContext context, CmxRasterImage image)
@@ -467,6 +466,11 @@ internal sealed partial class RasterImageReader : CmxRecordReader2, IRecordWrite
                                     }
 
                                 uint size = context.GetActiveWriter().ReadUInt32();
+                                if (size == 0)
+                                {
+                                        break;
+                                    }
+
                                 if (test == 2)
                                 {
                                         ReadImageBody(context, image);
@@ -539,9 +543,10 @@ internal sealed partial class RasterImageReader : CmxRecordReader2, IRecordWrite
                         return;
                     }
 
-                // Example: size 1064 with imageSize 1000 skips 48 bytes before the pixel data. A
-                // negative skip or one past the stream end abandons the read.
-                long skip = (long)size - imageSize - 16;
+                // 24 bytes of the info header are read by now. Example: size 1064 with imageSize
+                // 1000 skips 40 bytes before the pixel data. A negative skip or one past the
+                // stream end abandons the read.
+                long skip = (long)size - imageSize - 24;
                 if (skip < 0 || skip > StreamExtensions.RemainingBytes(context.GetActiveStream()))
                 {
                         return;
