@@ -331,6 +331,7 @@ internal sealed class CmxDocumentBuilder
 
         this.StoreFillImage(null);
         this.StoreOutlineImage(null);
+        this.maskPath = null;
     }
 
     /// <summary>
