@@ -60,8 +60,16 @@ internal sealed partial class CmxRasterImageReader : CmxRecordReader2, IRecordWr
         container.GetActiveStream().Seek(9, SeekOrigin.Current);
 
         var uncompressedImage = new SpillableStream(16777216, null);
-        using (var zstream = new DeflateStream(container.GetActiveStream(), CompressionMode.Decompress))
-            DataHelper.CopyStream(zstream, uncompressedImage);
+        try
+        {
+            using (var zstream = new DeflateStream(container.GetActiveStream(), CompressionMode.Decompress))
+                DataHelper.CopyStream(zstream, uncompressedImage);
+        }
+        catch
+        {
+            uncompressedImage.Dispose();
+            throw;
+        }
 
         uncompressedImage.Position = 0L;
         return uncompressedImage;
