@@ -168,9 +168,10 @@ internal sealed class CmxPageRasterizer : VectorPageRenderer<CmxImagePage, CmxRa
                 // Scales document units to 96 DPI pixels and flips Y so the vertical axis points
                 // upward.
                 canvas.akwu().Scale(96.0f, -96.0f);
-                // Checks the option value, not the resolved mode, so the fallback from
-                // options-defined to relative does not enter this branch.
-                if (options.Positioning == PositioningTypes.Relative)
+                // Relative mode, including the fallback from options-defined to relative for a
+                // flagged page, enters this branch.
+                if (options.Positioning == PositioningTypes.Relative
+                    || (CmxDocumentContext.CmxPage.dqtx && options.Positioning == PositioningTypes.DefinedByOptions))
                 {
                     // When the page is flagged, or its stored box is empty in both dimensions, the
                     // drawn content's actual extent is measured instead.
