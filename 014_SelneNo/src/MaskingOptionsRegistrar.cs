@@ -1,16 +1,18 @@
-using System.Threading;
 using SelneNo.Masking.Options;
 
 internal static class MaskingOptionsRegistrar
 {
     private static int registered;
+    private static readonly object registerLock = new object();
 
     public static void RegisterOnce()
     {
-        // Interlocked.Exchange lets only the first caller register, even under concurrent calls.
-        // Later callers return at once, possibly before that registration has finished.
-        if (Interlocked.Exchange(ref registered, 1) == 0)
+        // The lock lets only the first caller register, even under concurrent calls.
+        // Later callers wait until that registration has finished.
+        lock (registerLock)
+        if (registered == 0)
         {
+            registered = 1;
             // One serializer instance serves all three options types.
             MaskingOptionsSerializer serializer = new MaskingOptionsSerializer();
             ConverterRegistry.Register<MaskingOptions>(serializer);
