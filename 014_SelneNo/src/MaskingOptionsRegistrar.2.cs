@@ -1,14 +1,16 @@
-using System.Threading;
 using SelneNo.Masking.Options;
 
 internal static class MaskingOptionsRegistrar
 {
 	private static int registered;
+	private static readonly object registerLock = new object();
 
 	public static void RegisterMaskingOptions()
 	{
-		if (Interlocked.Exchange(ref registered, 1) == 0)
+		lock (registerLock)
+		if (registered == 0)
 		{
+			registered = 1;
 			MaskingOptionsSerializer val = new MaskingOptionsSerializer();
 			SerializerRegistry2.RegisterSerializer<MaskingOptions>(val);
 			SerializerRegistry2.RegisterSerializer<GraphCutMaskingOptions>(val);
