@@ -21,7 +21,7 @@ internal sealed partial class TiffCmykaStreamWriter : TiffScanlineEncoder.Palett
 
     protected override void ConvertRow(byte[] sourceBuffer, int offset, int length)
     {
-        if (this.rawDataSettings.PixelDataFormat == PixelDataFormat.Cmyk)
+        if (this.rawDataSettings == null || this.rawDataSettings.PixelDataFormat == PixelDataFormat.Cmyk)
         {
             // Plain CMYK already matches the output layout, so the source array is used directly
             // without copying.
