@@ -46,7 +46,7 @@ internal sealed partial class CmykReader : TiffPixelDecoder.TiffScanlineReader
     {
         // Plain CMYK input is used as it is: buffer refers to the caller's array and no copy is
         // made.
-        if (rawDataSettings.PixelDataFormat == PixelDataFormat.Cmyk)
+        if (rawDataSettings == null || rawDataSettings.PixelDataFormat == PixelDataFormat.Cmyk)
         {
             buffer = colors;
         }
