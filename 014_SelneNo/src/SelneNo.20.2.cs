@@ -633,7 +633,7 @@ internal sealed partial class CmykRawDataWriter : TiffDecoderBase.TiffStripReade
 	}
 
 	protected override void WriteBytes(byte[] data, int offset, int count) {
-		if (this.rawDataSettings.PixelDataFormat == SelneNo.PixelDataFormat.Cmyk) {
+		if (this.rawDataSettings == null || this.rawDataSettings.PixelDataFormat == SelneNo.PixelDataFormat.Cmyk) {
 			this.buffer = data;
 		} else
 			if (this.rawDataSettings.PixelDataFormat == SelneNo.PixelDataFormat.Cmyka) {
