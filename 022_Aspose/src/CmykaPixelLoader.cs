@@ -8,7 +8,7 @@ internal sealed class CmykaPixelLoader : TiffWriterFactory.ScanlineWriter {
     protected override void ProcessBytes(byte[] data, int offset, int length) {
         // Plain CMYK data is used as is; CMYKA is blended onto the background; other formats leave
         // the buffer as it was.
-        if (this.rawDataSettings.PixelDataFormat == Aspose.PSD.PixelDataFormat.Cmyk) {
+        if (this.rawDataSettings == null || this.rawDataSettings.PixelDataFormat == Aspose.PSD.PixelDataFormat.Cmyk) {
             this.OutputBuffer = new ChunkedByteArray(data);
         } else if (this.rawDataSettings.PixelDataFormat == Aspose.PSD.PixelDataFormat.Cmyka) {
             // Five input bytes become four, so 10 bytes of CMYKA give 8 bytes.
