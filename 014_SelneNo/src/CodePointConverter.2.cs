@@ -10,8 +10,8 @@ internal static class CodePointConverter
     }
 
     /// <summary>
-    /// Returns false when some two-char element is not a high/low surrogate pair; its element index
-    /// goes into positions.
+    /// Returns false when some surrogate pair fails the check; its element index goes into
+    /// positions.
     /// </summary>
     public static bool TryGetCodePoints(string text, out uint[] codes, out int[] positions)
     {
@@ -23,8 +23,8 @@ internal static class CodePointConverter
         int pos = 0;
         while (iterator.MoveNext())
         {
-            // Elements of more than two chars, such as combining sequences, use only their first
-            // two chars.
+            // In an element of more than one char a surrogate pair gives one code and every other
+            // char, such as a combining mark, its own.
             ch = iterator.Current.ToString();
             if (ch.Length == 1)
             {
@@ -32,13 +32,16 @@ internal static class CodePointConverter
             }
             else
             {
-                uint code;
-                if (!CombineSurrogates(ch[0], ch[1], out code))
+                for (int i = 0; i < ch.Length; i++)
                 {
-                    p.Add(pos);
-                }
+                    uint code = ch[i];
+                    if (char.IsSurrogatePair(ch, i) && !CombineSurrogates(ch[i], ch[++i], out code))
+                    {
+                        p.Add(pos);
+                    }
 
-                u.Add(code);
+                    u.Add(code);
+                }
             }
 
             pos++;
