@@ -10,7 +10,7 @@ internal static class CodePointConverter
     }
 
     /// <summary>
-    /// Walks text elements, not chars. The result has one entry per element, and errorIndices
+    /// Walks text elements, not chars. The result has one entry per code point, and errorIndices
     /// records element positions, not string offsets.
     /// </summary>
     public static bool ToCodePointsWithErrors(string text, out uint[] codePoints, out int[] errorIndices)
@@ -31,15 +31,19 @@ internal static class CodePointConverter
             }
             else
             {
-                // Only the first two chars are combined. Any further chars in the element, such as
-                // combining marks, are dropped.
-                uint codePoint;
-                if (!TryCombineSurrogates(element[0], element[1], out codePoint))
+                // A surrogate pair is combined into one code point. Every other char in the
+                // element, such as a combining mark, is added as its own.
+                for (int charIndex = 0; charIndex < element.Length; charIndex++)
                 {
-                    errors.Add(index);
-                }
+                    uint codePoint = element[charIndex];
+                    if (char.IsSurrogatePair(element, charIndex) &&
+                        !TryCombineSurrogates(element[charIndex], element[++charIndex], out codePoint))
+                    {
+                        errors.Add(index);
+                    }
 
-                points.Add(codePoint);
+                    points.Add(codePoint);
+                }
             }
 
             index++;
