@@ -54,8 +54,7 @@ internal sealed class Grid2 {
     /// Get biggest double value from the arrays
     /// </summary>
     public double GetMaxValue() {
-        // Starting at 0 means a table with no positive values reports 0.
-        double max = 0;
+        double max = componentCount > 0 && componentLength > 0 ? this.GetCells()[0][0] : 0;
         for (int row = 0; row < this.GetCells().GetLength(0); row++) {
             // Every component has the same length, so the length of row 0 bounds every row.
             for (int col = 0; col < this.GetCells()[0].Length; col++) {
