@@ -36,9 +36,8 @@ internal sealed class WeightMatrix
 
     public double GetMaxValue()
     {
-        // Starting at 0 means an empty or all-negative matrix returns 0. The inner bound uses row
-        // 0 because every row has the same height.
-        double maxV = 0;
+        // The inner bound uses row 0 because every row has the same height.
+        double maxV = width > 0 && height > 0 ? GetCells()[0][0] : 0;
         for (int i = 0; i < GetCells().GetLength(0); ++i)
         {
             for (int j = 0; j < GetCells()[0].Length; ++j)
