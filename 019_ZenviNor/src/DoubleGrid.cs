@@ -27,9 +27,8 @@ internal sealed class DoubleGrid
     /// </summary>
     public double MaxValue()
     {
-        // Starts at zero, so an all-negative grid reports 0. Rows are sized from row 0, so a zero
-        // width throws.
-        double result = 0;
+        // Rows are sized from row 0, so a zero width throws.
+        double result = width > 0 && height > 0 ? GetCells()[0][0] : 0;
         for (int x = 0; x < GetCells().GetLength(0); x++)
             for (int y = 0; y < GetCells()[0].Length; y++)
                 if (GetCells()[x][y] > result)
