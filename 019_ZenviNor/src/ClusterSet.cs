@@ -81,11 +81,12 @@ internal sealed class ClusterSet {
             int tries = pairCount < size ? pairCount : size;
             seed += iteration;
             for (attempt = 0; attempt < tries; attempt++) {
-                first = NextRandom(seed) % size;
+                seed = (int)NextRandom(seed);
+                first = (4294967295L & seed) % size;
                 step = (attempt & 7) + 1;
                 // The first offsets are the near neighbours 1 and 2; later ones are random across
                 // the set.
-                long offset = step < 3 ? step : NextRandom(seed) % (size - 1);
+                long offset = step < 3 ? step : (4294967295L & (seed = (int)NextRandom(seed))) % (size - 1);
                 second = (first + offset + 1L) % size;
                 if (first != second) {
                     diff = Clusters()[first].TryMerge(Clusters()[second], current, bestDiff);
@@ -190,6 +191,9 @@ internal sealed class ClusterSet {
                                 // After 32 rejected palette-related merges, the rest are accepted.
                                 if (scratch.GetPaletteId() != -1 || Clusters()[first].GetPaletteId() == -1 && Clusters()[other].GetPaletteId() == -1 || combineFailures >= 32) {
                                     Clusters()[other].SetTotalCost(0d);
+                                    ColorModel2 merged = Clusters()[first];
+                                    Clusters()[first] = scratch;
+                                    scratch = merged;
                                 } else {
                                     combineFailures++;
                                 }
