@@ -85,12 +85,13 @@ internal sealed class PixelNodeSet {
             int m = c < count ? c : count;
             nowBag += y;
             for (x = 0; x < m; x++) {
-                idx0 = GetRandom(nowBag) % count;
+                nowBag = (int)GetRandom(nowBag);
+                idx0 = (4294967295L & nowBag) % count;
                 id = (x & 7) + 1;
                 // The first two of every eight probes look at near neighbours at offsets 1 and 2;
                 // the rest jump to a random distance. This needs count > 1, otherwise the modulo
                 // divides by zero.
-                long skipOffset = (id < 3) ? id : GetRandom(nowBag) % (count - 1);
+                long skipOffset = (id < 3) ? id : (4294967295L & (nowBag = (int)GetRandom(nowBag))) % (count - 1);
                 idx1 = (idx0 + skipOffset + 1L) % count;
                 if (idx0 != idx1) {
                     dx = GetNodes()[idx0].EvaluateMerge(GetNodes()[idx1], xc, dy);
@@ -207,6 +208,9 @@ internal sealed class PixelNodeSet {
                             if (scratch.GetMode() != -1 || GetNodes()[first].GetMode() == -1 && GetNodes()[other].GetMode() == -1 ||
                                 attempts >= 32) {
                                 GetNodes()[other].SetCost(0.0);
+                                HistogramSet2 merged = GetNodes()[first];
+                                GetNodes()[first] = scratch;
+                                scratch = merged;
                             } else {
                                 attempts++;
                             }
