@@ -102,6 +102,7 @@ internal sealed partial class NormalizingClusterer : MaskingOperation {
                 clusterIndex = 0;
                 for (; clusterIndex < clusters.Length; clusterIndex++) {
                     distances[clusterIndex] = clusters[clusterIndex].ComputeDistance(SelneNo.Color.FromArgb(argb));
+                    distances[clusterIndex] = distances[clusterIndex] < 1d ? 0.0001 : distances[clusterIndex];
                 }
                 clusterIndex = 0;
                 for (; clusterIndex < clusters.Length; clusterIndex++) {
@@ -113,8 +114,7 @@ internal sealed partial class NormalizingClusterer : MaskingOperation {
                     }
                     sum = 0d;
                     for (otherIndex = 0; otherIndex < clusters.Length; otherIndex++) {
-                        // The divisor is the raw distance, so a zero entry here yields infinity
-                        // and a membership of zero.
+                        // The divisors are floored the same way, so none is zero.
                         sum += distance / distances[otherIndex];
                     }
                     clusters[clusterIndex].Memberships[colorIndex] = 1d / (sum * sum);
