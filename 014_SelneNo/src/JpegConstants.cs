@@ -245,14 +245,15 @@ internal sealed partial class PaletteWeightSolver : AutoMaskingBase
             for (int index = 0; index < palette.Length; index++)
             {
                 distances[index] = palette[index].DistanceTo(Color.FromArgb(knownColor));
+                distances[index] = distances[index] < 1 ? 0.0001 : distances[index];
             }
 
             // Loop through the palette entries again to set the weights
             for (int index = 0; index < palette.Length; index++)
             {
                 double minimumWeight = distances[index];
-                // Distances below 1 are replaced by 0.0001 as the numerator; a zero distance in
-                // the divisor still produces an infinite sum.
+                // Distances below 1 are replaced by 0.0001, in the divisors as well, so no
+                // divisor is zero.
                 if (minimumWeight < 1)
                 {
                     // Set a minimum weight to prevent towards 0
