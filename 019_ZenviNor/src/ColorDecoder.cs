@@ -150,10 +150,10 @@ internal sealed class ColorDecoder : IBlobDecoder
 		double num = (double)(int)c.R / 255.0 * 65535.0;
 		double num2 = (double)(int)c.G / 255.0 * 65535.0;
 		double num3 = (double)(int)c.B / 255.0 * 65535.0;
-		short val = (short)num;
+		short val = unchecked((short)(ushort)num);
 		BigEndianConverter.WriteInt16BigEndian(val, v, 0);
-		BigEndianConverter.WriteInt16BigEndian((short)num2, v, 2);
-		BigEndianConverter.WriteInt16BigEndian((short)num3, v, 4);
+		BigEndianConverter.WriteInt16BigEndian(unchecked((short)(ushort)num2), v, 2);
+		BigEndianConverter.WriteInt16BigEndian(unchecked((short)(ushort)num3), v, 4);
 	}
 
 	private static void EncodeHsb(byte[ ] v, Color c)
@@ -170,9 +170,9 @@ internal sealed class ColorDecoder : IBlobDecoder
 		num = num / 360.0 * 65535.0;
 		num2 = num2 / 100.0 * 65535.0;
 		num3 = num3 / 100.0 * 65535.0;
-		BigEndianConverter.WriteInt16BigEndian((short)num, v, 0);
-		BigEndianConverter.WriteInt16BigEndian((short)num2, v, 2);
-		BigEndianConverter.WriteInt16BigEndian((short)num3, v, 4);
+		BigEndianConverter.WriteInt16BigEndian(unchecked((short)(ushort)num), v, 0);
+		BigEndianConverter.WriteInt16BigEndian(unchecked((short)(ushort)num2), v, 2);
+		BigEndianConverter.WriteInt16BigEndian(unchecked((short)(ushort)num3), v, 4);
 	}
 
 	private static void EncodeCmyk(byte[ ] v, Color c)
@@ -187,10 +187,10 @@ internal sealed class ColorDecoder : IBlobDecoder
 		num2 = (1.0 - num2) * 65535.0;
 		num3 = (1.0 - num3) * 65535.0;
 		num4 = (1.0 - num4) * 65535.0;
-		BigEndianConverter.WriteInt16BigEndian((short)num, v, 0);
-		BigEndianConverter.WriteInt16BigEndian((short)num2, v, 2);
-		BigEndianConverter.WriteInt16BigEndian((short)num3, v, 4);
-		BigEndianConverter.WriteInt16BigEndian((short)num4, v, 6);
+		BigEndianConverter.WriteInt16BigEndian(unchecked((short)(ushort)num), v, 0);
+		BigEndianConverter.WriteInt16BigEndian(unchecked((short)(ushort)num2), v, 2);
+		BigEndianConverter.WriteInt16BigEndian(unchecked((short)(ushort)num3), v, 4);
+		BigEndianConverter.WriteInt16BigEndian(unchecked((short)(ushort)num4), v, 6);
 	}
 
 	private static void EncodeLab(byte[ ] v, Color c)
