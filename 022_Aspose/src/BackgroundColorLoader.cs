@@ -132,9 +132,9 @@ private static void WriteRgb(byte[] result, Aspose.PSD.Color c)
 double r = (c.R / 255.0) * 65535.0;
 double g = (c.G / 255.0) * 65535.0;
 double b = (c.B / 255.0) * 65535.0;
-BigEndianConverter.WriteBytes((short)r, result, 0L);
-BigEndianConverter.WriteBytes((short)g, result, 2L);
-BigEndianConverter.WriteBytes((short)b, result, 4L);
+BigEndianConverter.WriteBytes(unchecked((short)(ushort)r), result, 0L);
+BigEndianConverter.WriteBytes(unchecked((short)(ushort)g), result, 2L);
+BigEndianConverter.WriteBytes(unchecked((short)(ushort)b), result, 4L);
 }
 private static void WriteHsb(byte[] result, Aspose.PSD.Color c)
 {
@@ -146,9 +146,9 @@ brightness = System.Math.Round(brightness);
 hue = (hue / 360.0) * 65535.0;
 saturation = (saturation / 100.0) * 65535.0;
 brightness = (brightness / 100.0) * 65535.0;
-BigEndianConverter.WriteBytes((short)hue, result, 0L);
-BigEndianConverter.WriteBytes((short)saturation, result, 2L);
-BigEndianConverter.WriteBytes((short)brightness, result, 4L);
+BigEndianConverter.WriteBytes(unchecked((short)(ushort)hue), result, 0L);
+BigEndianConverter.WriteBytes(unchecked((short)(ushort)saturation), result, 2L);
+BigEndianConverter.WriteBytes(unchecked((short)(ushort)brightness), result, 4L);
 }
 private static void WriteCmyk(byte[] result, Aspose.PSD.Color c)
 {
@@ -159,10 +159,10 @@ cyan = (1 - cyan) * 65535.0;
 magenta = (1 - magenta) * 65535.0;
 yellow = (1 - yellow) * 65535.0;
 black = (1 - black) * 65535.0;
-BigEndianConverter.WriteBytes((short)cyan, result, 0L);
-BigEndianConverter.WriteBytes((short)magenta, result, 2L);
-BigEndianConverter.WriteBytes((short)yellow, result, 4L);
-BigEndianConverter.WriteBytes((short)black, result, 6L);
+BigEndianConverter.WriteBytes(unchecked((short)(ushort)cyan), result, 0L);
+BigEndianConverter.WriteBytes(unchecked((short)(ushort)magenta), result, 2L);
+BigEndianConverter.WriteBytes(unchecked((short)(ushort)yellow), result, 4L);
+BigEndianConverter.WriteBytes(unchecked((short)(ushort)black), result, 6L);
 }
 private static void WriteLab(byte[] result, Aspose.PSD.Color c)
 {   
