@@ -262,14 +262,15 @@ internal static class ColorConversion5
             cyan = 1 - r;
             magenta = 1 - g;
             yellow = 1 - b;
-            // Black is the part shared by all three inks. RGB(128,128,64) gives C=M≈0.498, Y≈0.749
-            // and K≈0.498, and then C=M=0 and Y≈0.251 after subtraction.
+            // Black is the part shared by all three inks, and the rest are scaled by 1/(1-K).
+            // RGB(128,128,64) gives C=M≈0.498, Y≈0.749 and K≈0.498, and then C=M=0 and Y≈0.5.
             black = Math.Min(Math.Min(cyan, magenta), yellow);
+            double d = black < 1 ? 1 - black : 1;
 
             // The clamps keep float rounding from producing values slightly below 0.
-            cyan = Math.Min(1, Math.Max(0, cyan - black));
-            magenta = Math.Min(1, Math.Max(0, magenta - black));
-            yellow = Math.Min(1, Math.Max(0, yellow - black));
+            cyan = Math.Min(1, Math.Max(0, (cyan - black) / d));
+            magenta = Math.Min(1, Math.Max(0, (magenta - black) / d));
+            yellow = Math.Min(1, Math.Max(0, (yellow - black) / d));
         }
 
         /// <summary>
