@@ -154,9 +154,16 @@ internal abstract class ValueNode
 
     public override int GetHashCode()
     {
-        // Stays reference-based even though Equals is value-based, so two equal nodes can give
-        // different hash codes in hashed collections.
-        return base.GetHashCode();
+        string typeName = GetTypeName();
+        int hash = typeName == null ? 0 : typeName.GetHashCode();
+        if (indices != null)
+        {
+            foreach (int index in indices)
+            {
+                hash = unchecked(hash * 31 + index);
+            }
+        }
+        return hash;
     }
 
     internal static List<string> SplitText(string text, int chunkLength)
