@@ -77,16 +77,16 @@ internal sealed partial class PathRecordHandler : TileDecoderBase {
         state.SetHeader(null);
     }
     /// <summary>
-    /// Each first value must index an existing component. A positive third value minus 1 must do so
-    /// too; zero or negative third values are exempt, matching the pass-through in
+    /// Each first value, read as unsigned, must index an existing component. A third value other
+    /// than 0 or 65535, minus 1, must do so too, matching the pass-through in
     /// ApplyComponentMappings.
     /// </summary>
     private bool ValidateStreamState(Jpeg2000Tile tile, StreamState state) {
         if (state.GetHeader() != null) {
             ThreeShortValues[] mappings = state.GetHeader().GetComponentMappings();
             for (short count = state.GetHeader().GetComponentMappingCount(), index = 0; index < count; index++) {
-                if (mappings[(int)(index)].GetFirstValue() >= tile.GetComponentCount()) return false;
-                if (mappings[(int)(index)].GetThirdValue() > 0 && (mappings[(int)(index)].GetThirdValue() - 1) >= tile.GetComponentCount()) return false;
+                if (((ushort)(mappings[(int)(index)].GetFirstValue())) >= tile.GetComponentCount()) return false;
+                if (((ushort)(mappings[(int)(index)].GetThirdValue())) != 0 && ((ushort)(mappings[(int)(index)].GetThirdValue())) != 65535 && (((ushort)(mappings[(int)(index)].GetThirdValue())) - 1) >= tile.GetComponentCount()) return false;
             }
         }
         if (state.GetBlocks() != null && state.GetBlocks().Length != 0 && state.GetBlocks()[0].GetData() != null && !ValidatePalette(tile,state)) return false;
@@ -113,11 +113,11 @@ internal sealed partial class PathRecordHandler : TileDecoderBase {
         BinaryReadHelpers.ReadUInt32(buffer,offset,ref value,4u);
         box.SetSecondValue(((int)(value)));
         uint extraRead;
-        // A length of 0 means the box runs to the end of the stream, so the remaining length is
-        // used.
+        // A length of 0 means the box runs to the end of the stream, so the remaining length plus
+        // the header already read is used.
         if (box.GetFirstValue() == 0) {
             long available = BinaryReadHelpers.GetAvailableLength(reader);
-            box.SetFirstValue(((int)(available)));
+            box.SetFirstValue(((int)(available + bytesRead)));
             return true;
         } else if (box.GetFirstValue() == 1) {
             uint highPart;
