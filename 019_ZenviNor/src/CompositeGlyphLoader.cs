@@ -125,11 +125,11 @@ internal sealed partial class CompositeGlyphLoader : Jpeg2000TileDecoder
 
             for (int i = 0; i < bufferStructLen; i++)
             {
-                if (idxsBfStruct[i].GetFirstValue() >= idxProp.GetComponentCount())
+                if ((ushort)idxsBfStruct[i].GetFirstValue() >= idxProp.GetComponentCount())
                 {
                     return false;
                 }
-                if (idxsBfStruct[i].GetThirdValue() > 0 && idxsBfStruct[i].GetThirdValue()-1 >= idxProp.GetComponentCount())
+                if ((ushort)idxsBfStruct[i].GetThirdValue() != 0 && (ushort)idxsBfStruct[i].GetThirdValue() != ushort.MaxValue && (ushort)idxsBfStruct[i].GetThirdValue()-1 >= idxProp.GetComponentCount())
                 {
                     return false;
                 }
@@ -169,7 +169,7 @@ internal sealed partial class CompositeGlyphLoader : Jpeg2000TileDecoder
         if (dataVariant.GetFirstValue() == 0)
         {
             long tmpIntVal = ByteConverterHelper.GetRemainingLength(buff);
-            dataVariant.SetFirstValue((int)tmpIntVal);
+            dataVariant.SetFirstValue((int)(tmpIntVal + pOffset));
             return true;
         }
         else if (dataVariant.GetFirstValue() == 1)
