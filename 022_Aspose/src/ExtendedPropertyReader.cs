@@ -130,9 +130,9 @@ internal sealed partial class ExtendedPropertyReader : Jpeg2000DecoderBase
         short num1 = resource.Source().GetPrecision();
         for (short num2 = 0; num2 < num1; num2++)
         {
-          if (array[num2].GetFirstValue() >= (long) (ulong) success.lpo())
+          if ((ushort) array[num2].GetFirstValue() >= (long) (ulong) success.lpo())
             return false;
-          if (array[num2].GetThirdValue() > 0 && (uint) (array[num2].GetThirdValue() - 1) >= success.lpo())
+          if ((ushort) array[num2].GetThirdValue() != 0 && (ushort) array[num2].GetThirdValue() != ushort.MaxValue && (uint) ((ushort) array[num2].GetThirdValue() - 1) >= success.lpo())
             return false;
         }
       }
@@ -164,7 +164,7 @@ internal sealed partial class ExtendedPropertyReader : Jpeg2000DecoderBase
       if (srcData.First() == 0)
       {
         long num = ByteReader.GetRemainingLength(srcStream);
-        srcData.First((int) num);
+        srcData.First((int) (num + originalSize));
         return true;
       }
       if (srcData.First() != 1)
