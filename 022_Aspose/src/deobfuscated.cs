@@ -477,9 +477,9 @@ internal sealed class RegionCopyLoader : Aspose.PSD.IPartialArgb32PixelLoader, I
                                     // red 200 and red 50, the factor is 127/128 ≈ 0.992 and the
                                     // red result is 200·0.992 + 50 ≈ 248.
                                     double factor = (double)(255 - alpha) / (double)alpha * (double)backAlpha / 255.0;
-                                    red = (byte)((double)backRed * factor + (double)red);
-                                    green = (byte)((double)backGreen * factor + (double)green);
-                                    blue = (byte)((double)backBlue * factor + (double)blue);
+                                    red = (byte)System.Math.Min(255.0, (double)backRed * factor + (double)red);
+                                    green = (byte)System.Math.Min(255.0, (double)backGreen * factor + (double)green);
+                                    blue = (byte)System.Math.Min(255.0, (double)backBlue * factor + (double)blue);
                                     // The foreground alpha is kept, and only the colour channels
                                     // change.
                                     pixels[index] = ((int)alpha << 24 | (int)red << 16 | (int)green << 8 | (int)blue);
