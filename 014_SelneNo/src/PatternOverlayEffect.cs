@@ -109,7 +109,10 @@ internal sealed class PatternOverlayEffect : EffectDescriptor
         // follows reads the blended pixels back out over the effect bounds.
         var result = this.BlendPixels(buffer, context, bounds, sourceOffset, pixelRatio, effectGroup);
 
-        PixelCompositor.BlendPixels(buffer, bounds, result.First(), result.Second(), this.BlendMode, this.Opacity);
+        if (result.First() != buffer)
+        {
+            PixelCompositor.BlendPixels(buffer, bounds, result.First(), result.Second(), this.BlendMode, this.Opacity);
+        }
 
         result = new Pair<int[], Rectangle>(PixelCompositor.CopyRegion(buffer, bounds, result.Second()), result.Second());
 
