@@ -268,7 +268,10 @@ internal sealed class ShadowEffect : EffectDescriptor
     public Pair<int[], SelneNo.Rectangle> ApplyEffect(int[] pixels, PsdLayerEffects effects, SelneNo.Rectangle bounds, SelneNo.Point origin, SelneNo.Point offset, PsdLayer layer)
     {
         Pair<int[], SelneNo.Rectangle> result = RenderShadow(pixels, effects, bounds, origin, offset, layer);
-        PixelCompositor.BlendPixels(pixels, bounds, result.First(), result.Second(), BlendMode, Opacity);
+        if (result.First() != pixels)
+        {
+            PixelCompositor.BlendPixels(pixels, bounds, result.First(), result.Second(), BlendMode, Opacity);
+        }
         result = new Pair<int[], SelneNo.Rectangle>(PixelCompositor.CopyRegion(pixels, bounds, result.Second()), result.Second());
         return result;
     }
