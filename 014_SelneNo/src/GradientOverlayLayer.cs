@@ -116,7 +116,10 @@ internal sealed class GradientOverlayLayer : EffectDescriptor
     public Pair<int[], Rectangle> ApplyBlend(int[] pixels, PsdLayerEffects layer, Rectangle pixelsRect, Point offset, Point origin, PsdLayer image)
     {
         Pair<int[], Rectangle> pair = this.RenderRegion(pixels, layer, pixelsRect, offset, origin, image);
-        PixelCompositor.BlendPixels(pixels, pixelsRect, pair.First(), pair.Second(), this.BlendMode, this.Opacity);
+        if (pair.First() != pixels)
+        {
+            PixelCompositor.BlendPixels(pixels, pixelsRect, pair.First(), pair.Second(), this.BlendMode, this.Opacity);
+        }
         pair = new Pair<int[], Rectangle>(PixelCompositor.CopyRegion(pixels, pixelsRect, pair.Second()), pair.Second());
         return pair;
     }
