@@ -130,7 +130,10 @@ internal sealed class ColorOverlayEffect : IDrawingState
     public Pair5<int[], ZenviNor.Rectangle> ApplyToImage(int[] pixels, PsdLayer layer, ZenviNor.Rectangle layerRect, ZenviNor.Point layerPosition, ZenviNor.Point offset, ImageSource size)
     {
         var ov = CreateOverlay(pixels, layer, layerRect, layerPosition, offset, size);
-        PixelCompositor.BlendPixels(pixels, layerRect, ov.GetFirst(), ov.GetSecond(), GetLayout(), GetFlags());
+        if (ov.GetFirst() != pixels)
+        {
+            PixelCompositor.BlendPixels(pixels, layerRect, ov.GetFirst(), ov.GetSecond(), GetLayout(), GetFlags());
+        }
         return new Pair5<int[], ZenviNor.Rectangle>(PixelCompositor.CopyRegion(pixels, layerRect, ov.GetSecond()), ov.GetSecond());
     }
 
