@@ -77,7 +77,10 @@ internal sealed class PatternOverlayEffect : IDrawingState
         // Render first, then blend the pattern into the layer pixels in place using the blend mode
         // and opacity.
         Pair5<int[], ZenviNor.Rectangle> result = RenderPattern(pixels, layer, bounds, origin, offset, source);
-        PixelCompositor.BlendPixels(pixels, bounds, result.GetFirst(), result.GetSecond(), GetLayout(), GetFlags());
+        if (result.GetFirst() != pixels)
+        {
+            PixelCompositor.BlendPixels(pixels, bounds, result.GetFirst(), result.GetSecond(), GetLayout(), GetFlags());
+        }
         // The returned pixels are the blended layer pixels copied out for the rendered area, not
         // the raw pattern.
         result = new Pair5<int[], ZenviNor.Rectangle>(PixelCompositor.CopyRegion(pixels, bounds, result.GetSecond()), result.GetSecond());
