@@ -204,7 +204,10 @@ internal sealed class InnerShadowEffect : IDrawingState
     public Pair5<int[], ZenviNor.Rectangle> ApplyEffect(int[] src, PsdLayer layer, ZenviNor.Rectangle srcBounds, Point offset, Point canvasSize, ImageSource image)
     {
         Pair5<int[], ZenviNor.Rectangle> shadowResult = GetShadow(src, layer, srcBounds, offset, canvasSize, image);
-        PixelCompositor.BlendPixels(src, srcBounds, shadowResult.GetFirst(), shadowResult.GetSecond(), GetLayout(), GetFlags());
+        if (shadowResult.GetFirst() != src)
+        {
+            PixelCompositor.BlendPixels(src, srcBounds, shadowResult.GetFirst(), shadowResult.GetSecond(), GetLayout(), GetFlags());
+        }
         return new Pair5<int[], ZenviNor.Rectangle>(PixelCompositor.CopyRegion(src, srcBounds, shadowResult.GetSecond()), shadowResult.GetSecond());
     }
 
