@@ -108,7 +108,10 @@ internal sealed class LayerStyleController : IDrawingState
 	public Pair5<int[], Rectangle> ApplyFilter(int[] originalData, PsdLayer layer, Rectangle bounds, Point scanLine, Point pixelsPosition, ImageSource pixelLoader)
 	{
 		Pair5<int[], Rectangle> valueTuple = RenderOverlay(originalData, layer, bounds, scanLine, pixelsPosition, pixelLoader);
-		PixelCompositor.BlendPixels(originalData, bounds, valueTuple.GetFirst(), valueTuple.GetSecond(), GetLayout(), GetFlags());
+		if (valueTuple.GetFirst() != originalData)
+		{
+			PixelCompositor.BlendPixels(originalData, bounds, valueTuple.GetFirst(), valueTuple.GetSecond(), GetLayout(), GetFlags());
+		}
 		valueTuple = new Pair5<int[], Rectangle>(PixelCompositor.CopyRegion(originalData, bounds, valueTuple.GetSecond()), valueTuple.GetSecond());
 		return valueTuple;
 	}
