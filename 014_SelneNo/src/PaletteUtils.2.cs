@@ -57,10 +57,11 @@ internal static class PaletteUtils
 			return false;
 		}
 		int entriesCount = first.EntriesCount;
+		num = true;
 		for (int i = 0; i < entriesCount; i++)
 		{
 			// Compares entries in index order and stops at the first mismatch. Two empty palettes
-			// leave num true from the earlier check.
+			// leave num true.
 			num = first.GetArgb32Color(i) == second.GetArgb32Color(i);
 			if (!num)
 			{
