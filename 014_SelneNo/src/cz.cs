@@ -402,6 +402,7 @@ internal static class PaletteUtils
             return false;
         }
 
+        equal = true;
         for (int index = 0; index < firstCount; index++)
         {
             // Stops at the first differing entry. Entries are compared as packed ARGB ints, so
