@@ -35,8 +35,9 @@ internal sealed class ImagePaletteLayer : PsdLayer
     public override bool IsGroupVisible()
     {
         // GetOwnerPalette returns null when the layer has no owning group or no container image,
-        // and this line does not check for that case.
-        return this.GetOwnerPalette().IsVisible();
+        // and such a layer is then treated as visible.
+        PsdLayerGroup owner = this.GetOwnerPalette();
+        return owner == null || owner.IsVisible();
     }
 
     /// <summary>
