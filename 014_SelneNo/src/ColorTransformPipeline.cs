@@ -319,9 +319,9 @@ internal sealed class ColorTransformPipeline
 		}
 
 		int max;
-		var float4 = new float[4];
-		// At most four channels fit. The count is in bytes, so 3 channels copy 12 bytes, and more
-		// than 4 channels make BlockCopy throw.
+		var float4 = new float[Math.Max(4, Math.Max(channelCount, destination.Length))];
+		// At least four channels fit, more when the source or destination has more. The count is in
+		// bytes, so 3 channels copy 12 bytes.
 		Buffer.BlockCopy(source, 0, float4, 0, channelCount * 4);
 
 		var pelvilia = new LabPelviliaConverter();
@@ -338,7 +338,7 @@ internal sealed class ColorTransformPipeline
 
 		pelvilia.ConvertTo(float4, targetSpace);
 
-		// destination.Length floats are copied out, so a destination longer than 4 throws.
+		// destination.Length floats are copied out.
 		max = destination.Length;
 		Buffer.BlockCopy(float4, 0, destination, 0, max * 4);
 	}
