@@ -246,9 +246,8 @@ internal sealed class ColorTransformPipeline
             throw new ArgumentNullException(StringTable.GetString(1522888222));
         }
         ewn cs = profile.GetHeader().ageb;
-        // Only input, display, output and colour-space device classes are accepted. Since Abstract
-        // is rejected here, the abstract branch below cannot be reached through this method.
-        if (cs != ewn.InputDevice && cs != ewn.DisplayDevice && cs != ewn.OutputDevice && cs != ewn.ColorSpace)
+        // Only input, display, output, colour-space and abstract device classes are accepted.
+        if (cs != ewn.InputDevice && cs != ewn.DisplayDevice && cs != ewn.OutputDevice && cs != ewn.ColorSpace && cs != ewn.Abstract)
         {
             throw new NotSupportedException(string.Format(StringTable.GetString(1522888195), ColorMath.clsu(cs)));
         }
