@@ -143,6 +143,7 @@ internal sealed class ColorTransformPipeline
             case ColorSpaceTag.DisplayDevice:
             case ColorSpaceTag.OutputDevice:
             case ColorSpaceTag.InputDevice:
+            case ColorSpaceTag.Abstract:
                 break;
             default:
                 throw new NotSupportedException(string.Format(ResourceStrings2.GetString(-923702456), ColorMath2.GetDataFormatName(profile.GetHeader().bulm)));
