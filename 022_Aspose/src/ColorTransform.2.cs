@@ -221,8 +221,8 @@ internal sealed class ColorTransform
     }
 
     /// <summary>
-    /// Only input, display and output device classes are accepted. In the reverse direction the
-    /// profile runs from its connection space to its data space.
+    /// Only input, display, output and abstract device classes are accepted. In the reverse
+    /// direction the profile runs from its connection space to its data space.
     /// </summary>
     internal void AddProfileWithIntent(IccProfile2 profile, RenderingIntent renderingIntent, bool uncalibratedWhiteOnScale, bool uncalibratedBlackOnScale)
     {
@@ -231,7 +231,7 @@ internal sealed class ColorTransform
             throw (new ArgumentNullException());
         }
         var deviceClass = profile.GetHeader().DeviceClass;
-        if (deviceClass != SignatureValue.InputDevice && deviceClass != SignatureValue.DisplayDevice && deviceClass != SignatureValue.OutputDevice)
+        if (deviceClass != SignatureValue.InputDevice && deviceClass != SignatureValue.DisplayDevice && deviceClass != SignatureValue.OutputDevice && deviceClass != SignatureValue.Abstract)
         {
             throw (new NotSupportedException(string.Format("Color profile must be RGB or CMYK, but actual color space is {0}", ColorMath3.GetName(deviceClass))));
         }
@@ -246,8 +246,6 @@ internal sealed class ColorTransform
         {
             source = profile.GetHeader().ConnectionSpace;
             destination = profile.GetHeader().DataColorSpace;
-            // This branch can never be reached, because the device-class check above has already
-            // rejected Abstract profiles.
             if (profile.GetHeader().DeviceClass == SignatureValue.Abstract)
             {
                 this.isForward = true;
