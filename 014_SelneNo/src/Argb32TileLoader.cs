@@ -87,9 +87,9 @@ internal sealed class Argb32TileLoader : PartialPixelLoaderBase
 						byte b7 = (byte)(num4 >> 8);
 						byte b8 = (byte)num4;
 						double num5 = (255.0 - (double)(int)b) / (double)(int)b * (double)(int)b5 / 255.0;
-						b2 = (byte)((double)(int)b6 * num5 + (double)(int)b2);
-						b3 = (byte)((double)(int)b7 * num5 + (double)(int)b3);
-						b4 = (byte)((double)(int)b8 * num5 + (double)(int)b4);
+						b2 = (byte)Math.Min(255.0, (double)(int)b6 * num5 + (double)(int)b2);
+						b3 = (byte)Math.Min(255.0, (double)(int)b7 * num5 + (double)(int)b3);
+						b4 = (byte)Math.Min(255.0, (double)(int)b8 * num5 + (double)(int)b4);
 						pixels[num + i] = ((int)b << 24) | ((int)b2 << 16) | ((int)b3 << 8) | b4;
 					}
 				}
