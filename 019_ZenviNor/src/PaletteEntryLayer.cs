@@ -9,7 +9,7 @@ internal sealed class PaletteEntryLayer : PsdImage
         this.acjl(palette);
     }
 
-    public override bool IsGroupHidden() => this.GetCurrentEntry().IsVisible();
+    public override bool IsGroupHidden() => this.GetCurrentEntry()?.IsVisible() ?? true;
 
     /// <summary>
     /// Returns null when the owner is not a PsdImage4 or when the lookup gives a negative index.
