@@ -418,7 +418,7 @@ internal sealed class Delta16LookupDecoder : BitPackedPixelWriter {
     protected override void CopyPixels(byte[] data, int offset, int unused, int count) {
         ushort value = accumulator;
         for (int i = 0; i < count; i++) {
-            value = (ushort)(value + (data[offset] | data[offset + 1] << 8));
+            value = sampleSize == 1u ? (ushort)(value + (data[offset] << 8)) : (ushort)(value + (data[offset] | data[offset + 1] << 8));
             offset += 2;
         }
         accumulator = value;
