@@ -29,12 +29,12 @@ internal sealed class TableDecoder : PixelDecoderBase {
         this.accumulator = 0;
     }
     /// <summary>
-    /// This advances the sum with no output and always reads two bytes, whatever the mode.
+    /// This advances the sum with no output, reading the bytes as ConvertPixels does for the mode.
     /// </summary>
     protected override void Accumulate(byte[] source, int sourceOffset, int sourceLength, int count) {
         ushort sum = this.accumulator;
         for (int i = 0; i < count; i++) {
-            sum = (ushort)(sum + (source[sourceOffset] | source[sourceOffset + 1] << 8));
+            sum = this.mode == 1u ? (ushort)(sum + (source[sourceOffset] << 8)) : (ushort)(sum + (source[sourceOffset] | source[sourceOffset + 1] << 8));
             sourceOffset += 2;
         }
         this.accumulator = sum;
