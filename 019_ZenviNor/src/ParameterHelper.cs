@@ -9,8 +9,7 @@ internal static class ParameterHelper
     public static void ApplyParameters(NodeBase5 entity, ConfigNode2 connector)
     {
         ParameterType dim;
-        // Any parsed type except Disabled enables the entity; an unknown value throws from
-        // TryParseType instead of returning false.
+        // Any parsed type except Disabled enables the entity; an unknown value leaves it unchanged.
         if (connector.GetAttributes().ContainsKey((object) ResourceStrings2.GetString(-923514040)) && ParameterHelper.TryParseType(connector.GetAttributes()[(object) ResourceStrings2.GetString(-923514040)].ToString().Trim(), out dim))
             entity.SetEnabled(dim != ParameterType.Disabled);
         if (!connector.GetAttributes().ContainsKey((object) ResourceStrings2.GetString(-923391418)))
@@ -72,8 +71,7 @@ internal static class ParameterHelper
     }
 
     /// <summary>
-    /// Never returns false: any unmatched string throws ArgumentException, so callers relying on
-    /// the bool still need to handle the exception.
+    /// An unmatched string returns false.
     /// </summary>
     public static bool TryParseType(string type, out ParameterType dimType)
     {
@@ -164,6 +162,7 @@ internal static class ParameterHelper
             dimType = ParameterType.Disabled;
             return true;
         }
-        throw new ArgumentException(ResourceStrings2.GetString(-922978989));
+        dimType = default(ParameterType);
+        return false;
     }
 }
