@@ -26,9 +26,9 @@ internal sealed class ColorTransferRecord : PsdResource
     /// <returns>The <see cref="int"/></returns>
     public override int GetDataSize()
     {
-        // The declared size is always 112 whatever the array holds. WriteContent writes the array
-        // as is, so its length must be 112 for the two to agree.
-        return 112;
+        // The declared size is the length of the array that WriteContent writes as is: 112 for a
+        // standard block, more for a longer block that was read.
+        return this.ColorTransferData.Length;
     }
 
     /// <summary>
