@@ -1,8 +1,7 @@
 using SelneNo;
 
 /// <summary>
-/// The fixed and data lengths are constants, so they do not follow the actual length of the
-/// payload.
+/// The fixed length is a constant; the data length is the length of the payload.
 /// </summary>
 [Configuration(FormatKind.Binary)]
 [Label]
@@ -19,7 +18,7 @@ internal sealed class DataRecord : BinaryRecord
 
     public override int GetDataLength()
 	{
-		return 112;
+		return Payload.Length;
 	}
 
     public override int GetFixedLength()
