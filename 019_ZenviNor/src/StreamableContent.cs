@@ -22,8 +22,8 @@ internal sealed class StreamableContent : BinaryRecord
 
     public override int GetBodyLength()
     {
-        // The body length is fixed at 112 bytes regardless of the payload size.
-        return 112;
+        // The body length is the length of the payload that WriteBody writes.
+        return GetPayload().Length;
     }
 
     public override int GetFlags()
@@ -43,8 +43,8 @@ internal sealed class StreamableContent : BinaryRecord
 
     protected override void WriteBody(StreamContainer stream)
     {
-        // Writes the payload as set; nothing here checks it against the fixed body length or
-        // handles a null payload.
+        // Writes the payload as set, which GetBodyLength declares; nothing here handles a null
+        // payload.
         stream.Write(GetPayload());
     }
 }
