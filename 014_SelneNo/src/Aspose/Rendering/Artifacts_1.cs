@@ -55,6 +55,10 @@ namespace Aspose.Rendering
                 for (int i = 0; i < this.ChildCount(); i++)
                 {
                     GarmenixNode child = this[i];
+                    if (child == null)
+                    {
+                        continue;
+                    }
                     // Failures from a child other than a ProcessingException are wrapped with the
                     // child's type name, so the failing node kind is visible in the error;
                     // ProcessingException passes through unchanged.
