@@ -47,9 +47,9 @@ internal sealed partial class ThumbnailRenderer : IBoundsHandler, IRegionRendere
 
         // The owner's X and Y DPI are passed as the last two arguments of GetOrRender.
         var rendered = this.pixelCache.GetOrRender(map, this.dxwl.GetOwner().GetDpiX(), this.dxwl.GetOwner().GetDpiY());
-        // The first filler applies the traced alpha mask, placed at the origin with the cached
-        // bounds size. The second filler forwards to the page buffer.
-        var contexts = new IRegionFiller[] { new AlphaMask(rendered.GetSecond(), new ZenviNor.Rectangle(ZenviNor.Point.Empty, rendered.GetFirst().Size)), new OffsetRenderer((ILayoutWriter)pageRenderer) };
+        // The first filler applies the traced alpha mask at the cached bounds. The second filler
+        // forwards to the page buffer.
+        var contexts = new IRegionFiller[] { new AlphaMask(rendered.GetSecond(), rendered.GetFirst()), new OffsetRenderer((ILayoutWriter)pageRenderer) };
         var cache = new CompositeRenderer(contexts);
         var drawer = new RectangleDrawer(pageRenderer, cache);
         TileWriter2.WriteTiles(bounds, (IBoundsAware)drawer, (IContentSource)null);
