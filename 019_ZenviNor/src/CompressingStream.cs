@@ -378,7 +378,7 @@ internal sealed partial class CompressingStream : Stream
         }
         if ((header[3] & 2) == 2)
         {
-            Read(SingleByte, 0, 1);
+            BaseStream.Read(header, 0, 2);
         }
         return totalRead;
     }
