@@ -287,12 +287,12 @@ internal sealed partial class CssStyle : ComponentRegistry
 	}
 
 	/// <summary>
-	/// Content is resolved once and cached together with quotes; quotes is resolved with a null
-	/// default instead of this style's fallback value.
+	/// Content is resolved once and cached together with quotes; both are resolved for this
+	/// style's own pseudo-element.
 	/// </summary>
 	public ShorthandValue GetContent()
 	{
-		return content ?? (content = ShorthandValue.Create(Resolve(CssProperty.Content), Resolve(CssProperty.Quotes, null)));
+		return content ?? (content = ShorthandValue.Create(Resolve(CssProperty.Content), Resolve(CssProperty.Quotes)));
 	}
 
 	public ColumnLayout GetCounter()
@@ -694,8 +694,7 @@ internal sealed partial class CssStyle : ComponentRegistry
 	}
 
 	/// <summary>
-	/// Same lookup as Resolve(key), but the caller's default replaces the style's fallback value,
-	/// so a null default can be passed for a property such as quotes.
+	/// Same lookup as Resolve(key), but the caller's default replaces the style's fallback value.
 	/// </summary>
 	internal override CodedValue Resolve(CssProperty key, string defaultValue)
 	{
