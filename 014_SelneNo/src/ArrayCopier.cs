@@ -433,10 +433,10 @@ internal sealed partial class ArrayCopier
             while (length > 0)
             {
                 ulong allocSize = length;
-                // Each piece is capped just below int.MaxValue bytes, the limit of one byte array.
-                if (allocSize > 0X7ffffffe)
+                // Each piece is capped at 0x40000000 bytes, well below the limit of one byte array.
+                if (allocSize > 0x40000000)
                 {
-                    allocSize = 0X7ffffffe;
+                    allocSize = 0x40000000;
                 }
 
                 length -= allocSize;
