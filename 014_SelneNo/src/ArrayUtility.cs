@@ -376,9 +376,9 @@ internal sealed partial class ArrayUtility
 
     /// <summary>
     /// The chunks are all held at once, so the whole amount must be available at the same time. For
-    /// example, 5,000,000,000 is split into 2147483646, 2147483646 and 705032708. Zero returns true
-    /// without allocating anything. Dropping the references does not free the memory until the
-    /// garbage collector runs.
+    /// example, 5,000,000,000 is split into four chunks of 1073741824 and one of 705032704. Zero
+    /// returns true without allocating anything. Dropping the references does not free the memory
+    /// until the garbage collector runs.
     /// </summary>
     public static bool CanAllocate(ulong arraylength)
     {
@@ -389,9 +389,9 @@ internal sealed partial class ArrayUtility
             while ((arraylength != 0))
             {
                 ulong size = arraylength;
-                if ((size > 2147483646))
+                if ((size > 1073741824))
                 {
-                    size = 2147483646;
+                    size = 1073741824;
                 }
 
                 arraylength -= size;
