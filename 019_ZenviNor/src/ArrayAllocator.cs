@@ -97,12 +97,12 @@ internal sealed class ArrayAllocator
 
     public static bool CanAllocate(ulong size)
     {
-        const int MAX_SIZE = 2147483646;
+        const int MAX_SIZE = 1073741824;
         var flag = false;
         var tempCollection= new System.Collections.Generic.List<byte[]>();
         try
         {   
-            //max 2GB each
+            //max 1GB each
             while (size > 0)
             {
                 ulong temp;
