@@ -120,9 +120,9 @@ internal sealed class MemoryAllocator : IGenericFactory
 			while (size > 0)
 			{
 				ulong num = size;
-				// Splits the request into chunks of at most 2147483646 bytes, below the
+				// Splits the request into chunks of at most 1073741824 bytes, well below the
 				// single-array limit.
-				ulong num2 = ((num > 2147483646UL) ? 2147483646UL : num);
+				ulong num2 = ((num > 1073741824UL) ? 1073741824UL : num);
 				size -= num2;
 				byte[] item = new byte[num2];
 				list.Add(item);
