@@ -253,7 +253,7 @@ internal sealed partial class MemoryUtility
     }
 
     /// <summary>
-    /// Probes whether size bytes can be allocated, in chunks of at most int.MaxValue - 1.
+    /// Probes whether size bytes can be allocated, in chunks of at most 0x40000000.
     /// Everything is released before returning, so true does not hold the memory.
     /// </summary>
     public static bool ReserveMemory(ulong size)
@@ -267,8 +267,8 @@ internal sealed partial class MemoryUtility
             while (size > 0)
             {
                 ulong currentBlockSize = 0;
-                if (size > int.MaxValue - 1)
-                    currentBlockSize = int.MaxValue - 1;
+                if (size > 0x40000000)
+                    currentBlockSize = 0x40000000;
                 else
                     currentBlockSize = size;
 
