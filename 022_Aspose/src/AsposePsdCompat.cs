@@ -448,7 +448,7 @@ internal sealed partial class ArrayHelper2
     }
 
     /// <summary>
-    /// Probes by actually allocating the size in chunks just below the maximum array length; the
+    /// Probes by actually allocating the size in chunks well below the maximum array length; the
     /// chunks are dropped again before returning.
     /// </summary>
     public static bool CanAllocate(ulong size)
@@ -462,9 +462,9 @@ internal sealed partial class ArrayHelper2
             {
                 ulong blockSize = size;
 
-                if (blockSize > 2147483646)
+                if (blockSize > 1073741824)
                 {
-                    blockSize = 2147483646;
+                    blockSize = 1073741824;
                 }
 
                 size -= blockSize;
