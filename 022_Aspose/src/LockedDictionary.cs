@@ -59,7 +59,15 @@ internal sealed class LockedDictionary<TKey, TValue> : System.Collections.Generi
 
     public System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<TKey, TValue>> GetEnumerator()
     {
-        return dictionary.GetEnumerator();
+        syncLock.EnterRead();
+        try
+        {
+            return new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<TKey, TValue>>(dictionary).GetEnumerator();
+        }
+        finally
+        {
+            syncLock.ExitRead();
+        }
     }
 
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
