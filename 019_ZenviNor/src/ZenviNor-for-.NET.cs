@@ -72,9 +72,17 @@ internal sealed partial class SyncDictionary<TKey, TValue> : System.Collections.
 
 	public System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<TKey, TValue>> GetEnumerator()
 	{
-		// The enumerator is taken without the lock, so a write during enumeration makes Dictionary
-		// throw on the next MoveNext.
-		return items.GetEnumerator();
+		// The entries are copied under the read lock, so a write during enumeration does not
+		// affect it.
+		lockObject.EnterReadLock();
+		try
+		{
+			return new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<TKey, TValue>>(items).GetEnumerator();
+		}
+		finally
+		{
+			lockObject.ExitReadLock();
+		}
 	}
 
 	System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
