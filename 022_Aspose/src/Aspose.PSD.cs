@@ -934,7 +934,15 @@ internal sealed class ObjectCache<TKey, TValue> : System.Collections.Generic.IDi
 
     public System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<TKey, TValue>> GetEnumerator()
     {
-        return items.GetEnumerator();
+        sync.fru();
+        try
+        {
+            return new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<TKey, TValue>>(items).GetEnumerator();
+        }
+        finally
+        {
+            sync.frv();
+        }
     }
 
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
