@@ -330,8 +330,8 @@ internal class ConfigNode2
             string[] pair = part.Split(new string[] { ResourceStrings2.GetString(-923330392) }, StringSplitOptions.RemoveEmptyEntries);
             if (pair.Length >= 2)
             {
-                // Dictionary.Add throws when a key repeats in the style text.
-                result.Add(pair[0].Trim(), pair[1].Trim());
+                // A key that repeats in the style text keeps its last value.
+                result[pair[0].Trim()] = pair[1].Trim();
             }
         }
 
