@@ -483,7 +483,7 @@ public class SvgElement2
 	/// <summary>
 	/// Returns an empty map when there is no style attribute. Declarations with fewer than two
 	/// parts are dropped, and parts after the second are ignored. Names and values are trimmed, and
-	/// a name declared twice throws on Add.
+	/// a name declared twice keeps its last value.
 	/// </summary>
 	private static Dictionary<string, string> ParseStyleAttribute(SvgElement2 node)
 	{
@@ -499,7 +499,7 @@ public class SvgElement2
 			string[] array2 = text.Split(new string[1] { StringDecoder.DecodeString(312691267) }, StringSplitOptions.RemoveEmptyEntries);
 			if (array2.Length >= 2)
 			{
-				dictionary.Add(array2[0].Trim(), array2[1].Trim());
+				dictionary[array2[0].Trim()] = array2[1].Trim();
 			}
 		}
 		return dictionary;
