@@ -93,9 +93,8 @@ internal sealed class SettingsStore
 			string text2 = item.Key.ToString();
 			if (regex.IsMatch(text2))
 			{
-				// The pair's value is the whole table entry, key included, not just the stored
-				// value.
-				yield return new KeyValuePair<string, object>(text2, item);
+				// The pair's value is the stored value of the entry.
+				yield return new KeyValuePair<string, object>(text2, item.Value);
 			}
 		}
 	}
