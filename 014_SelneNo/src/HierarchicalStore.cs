@@ -83,7 +83,7 @@ internal sealed class HierarchicalStore
             string stringKey = item.Key.ToString();
             if (!regex.IsMatch(stringKey))
                 continue;
-            yield return new KeyValuePair<string, object>(stringKey, item);
+            yield return new KeyValuePair<string, object>(stringKey, item.Value);
         }
     }
 
