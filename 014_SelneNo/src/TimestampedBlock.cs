@@ -95,12 +95,20 @@ internal sealed class TimestampedBlock : ImageHeaderBase
 		PsdStrings.WriteUnicodeString(stream, chunkName);
 		chunkHeader.WriteTo(stream);
 		stream.Write(BigEndianConverter.GetBytesBigEndianInt32(entries.Count));
-		// Entries are written in entryNames order, not dictionary order, so an entry added under a
-		// name outside entryNames is counted but never written.
+		// Entries named in entryNames are written in that order, then any entry added under
+		// another name.
 		foreach (var name in entryNames)
 		{
 			var entry = entries[name];
 			entry.WriteRecord(stream);
+		}
+
+		foreach (var pair in entries)
+		{
+			if (Array.IndexOf(entryNames, pair.Key) < 0)
+			{
+				pair.Value.WriteRecord(stream);
+			}
 		}
 
 		// Pads from the position just after the length field, so the padding matches the length
