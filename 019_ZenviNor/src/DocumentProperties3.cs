@@ -113,13 +113,20 @@ using System;
   PsdStreamHelper.WriteLengthPrefixedUnicode(stream, ResourceStrings2.GetString(-923292694));
   CadName name = new CadName(ResourceStrings2.GetString(-923330112));
   name.WriteTo(stream);
-  // The count written is the dictionary size, but the loop writes only the names in entryNames.
-  // Entries added by Register under other names are counted without being written.
+  // The count written is the dictionary size: the names in entryNames are written first, then
+  // the entries added by Register under other names.
   stream.Write(BigEndianConverter.Int32ToBigEndianBytes(this.entries.Count));
   for (int index = 0; index < this.entryNames.Length; index++)
   {
    string entryName = this.entryNames[index];
    this.entries[entryName].Load(stream);
+  }
+  foreach (System.Collections.Generic.KeyValuePair<string,ContainerSegment> pair in this.entries)
+  {
+   if (Array.IndexOf(this.entryNames, pair.Key) < 0)
+   {
+    pair.Value.Load(stream);
+   }
   }
   // Padding is measured from the position after the own header, so the header is not included in
   // the aligned length.
