@@ -83,10 +83,14 @@ internal class ContainerWriter : ResourceBuilder
             }
 
             // The metadata entries are written only when both keys are present; a single one is
-            // skipped and writes no table record.
+            // skipped, writes no table record and is taken out of the entry count.
             if (hasFirstMetadata & hasSecondMetadata)
             {
                 WriteMetadataEntries(dataStream, tableWriter, ref entriesSize);
+            }
+            else if (hasFirstMetadata | hasSecondMetadata)
+            {
+                entryCount--;
             }
 
             dataStream.Close();
