@@ -658,7 +658,10 @@ internal sealed class DocumentLoader2 : ConverterFactory, IEventSink2
         if (property.GetKind() == RecordKind6.Text && property.GetValue() is string)
         {
             double value = double.MinValue;
-            double.TryParse(AsciiNumberParser.NormalizeDecimal((string)property.GetValue()), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+            if (!double.TryParse(AsciiNumberParser.NormalizeDecimal((string)property.GetValue()), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                return double.MinValue;
+            }
             return value;
         }
         return double.MinValue;
