@@ -308,7 +308,7 @@ internal sealed class ValueParser : NamedValueReader
 				if (functionName == StringDecoder.DecodeString(312674956))
 				{
 					// This function takes exactly one argument; a second token throws.
-					if (token.__ne544d9c5930a9ad20a280b4a().__n3e50055970a61cd72dff2346() != null)
+					if (token.__ne544d9c5930a9ad20a280b4a() == null || token.__ne544d9c5930a9ad20a280b4a().__n3e50055970a61cd72dff2346() != null)
 					{
 						throw CreateFontFromKey(token.__n0e93095aeb7b2b555cb1dc01());
 					}
