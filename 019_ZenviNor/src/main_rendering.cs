@@ -93,7 +93,7 @@ internal sealed class ContentValueParser : NamedValueReader2
                     title = token.GetTitle().ToLowerInvariant();
                     if (title == ResourceStrings2.GetString(-923512561))
                     {
-                        if (token.GetSibling().GetNext() != null)
+                        if (token.GetSibling() == null || token.GetSibling().GetNext() != null)
                         {
                             throw FromTypeName(token.GetTitle());
                         }
