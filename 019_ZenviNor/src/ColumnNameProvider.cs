@@ -14,9 +14,9 @@ internal sealed class ColumnNameProvider : LabelAlphabetBase
 
         StringBuilder builder = new StringBuilder();
         int letterCount = emoh().avny().Count;
-        // With 26 letters, index 27 gives letter 1 repeated twice, (27-1)/26 = 1 extra, which
-        // yields "BB". Index 26 gives letter 0 once.
-        int letterIndex = index % letterCount;
+        // With 26 letters, index 27 gives letter 0 repeated twice, (27-1)/26 = 1 extra, which
+        // yields "AA". Index 26 gives letter 25 once.
+        int letterIndex = (index - 1) % letterCount;
         int repeats = (index - 1) / letterCount;
         do
         {
