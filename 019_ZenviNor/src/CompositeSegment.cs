@@ -272,7 +272,7 @@ internal sealed class CompositeSegment : IBlockReader
 				result = rect;
 				continue;
 			}
-			result.Inflate(rect.GetWidth(), rect.GetHeight());
+			result = FloatRect.Union(result, rect);
 		}
 		return result;
 	}
@@ -289,7 +289,7 @@ internal sealed class CompositeSegment : IBlockReader
 			}
 			else
 			{
-				result.Inflate(rect.GetWidth(), rect.GetHeight());
+				result = FloatRect.Union(result, rect);
 			}
 		}
 		return result;
@@ -321,7 +321,7 @@ internal sealed class CompositeSegment : IBlockReader
 			}
 			else
 			{
-				result.Inflate(rect.GetWidth(), rect.GetHeight());
+				result = FloatRect.Union(result, rect);
 			}
 		}
 		return result;
