@@ -353,9 +353,9 @@ internal sealed partial class LargeArrayUtils
         {
             while (size > 0)
             {
-                // Each chunk is capped at 2147483646 bytes, so a size above that is split into
-                // several arrays.
-                chunkSize = size > 2147483646 ? 2147483646 : size;
+                // Each chunk is capped at 1073741824 bytes, well below the largest byte array, so a
+                // size above that is split into several arrays.
+                chunkSize = size > 1073741824 ? 1073741824 : size;
                 size -= chunkSize;
                 var chunk = new byte[chunkSize];
                 chunks.Add(chunk);
