@@ -490,11 +490,16 @@ internal sealed class ColorTable : BinaryPayload {
 		PsdIoHelpers.WriteSwappedUnicodeString(stream, StringDecoder.DecodeString(312671224));
 		ClassIdentifier classId = new ClassIdentifier(StringDecoder.DecodeString(312692139));
 		classId.WriteTo(stream);
-		// The count written comes from the dictionary, but entries are written in propertiesOrder.
-		// The dictionary must therefore hold exactly the seven ordered keys.
+		// The count written comes from the dictionary. Entries are written in propertiesOrder, then
+		// any entry added by SetProperty under another name.
 		stream.Write(ByteOrderConverter.Int32ToBigEndianBytes(properties.Count));
 		foreach (string name in propertiesOrder) {
 			properties[name].Load(stream);
+		}
+		foreach (var pair in properties) {
+			if (Array.IndexOf(propertiesOrder, pair.Key) < 0) {
+				pair.Value.Load(stream);
+			}
 		}
 		// Padding is measured from the position after the default header.
 		PaddingHelper.PadStream(stream, start);
