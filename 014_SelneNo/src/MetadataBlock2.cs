@@ -112,6 +112,11 @@ internal sealed class MetadataBlock2 : ResourceBase
 			foreach (string text2 in propertiesOrder) {
 				properties[text2].Load(stream);
 			}
+			foreach (KeyValuePair<string, KeyedStreamBlock> item in properties) {
+				if (Array.IndexOf(propertiesOrder, item.Key) < 0) {
+					item.Value.Load(stream);
+				}
+			}
 			PaddingHelper.PadStream(stream, length);
 		}
 	}
