@@ -84,6 +84,11 @@ internal sealed class TimestampRecord2 : ChunkDescriptor {
 		foreach (string key in array) {
 			entries[key].Load(stream);
 		}
+		foreach (KeyValuePair<string, ContainerSegment> item in entries) {
+			if (Array.IndexOf(array, item.Key) < 0) {
+				item.Value.Load(stream);
+			}
+		}
 		StreamPaddingHelper.PadStream(stream, position);
 	}
 
