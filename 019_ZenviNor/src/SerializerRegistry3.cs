@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 
 internal static class SerializerRegistry3
 {
 	private static readonly SyncDictionary<Type, IBinarySerializer> serializers;
+
+	// Property serializers whose properties are still being added.
+	private static readonly Dictionary<Type, PropertySerializer> pendingSerializers = new Dictionary<Type, PropertySerializer>();
 
 	/// <summary>
 	/// The dictionary must exist before RegisterAll runs, because the registries it calls add
@@ -65,27 +69,42 @@ internal static class SerializerRegistry3
 			// Interfaces other than the generic list shape have no serializer and fail here.
 			throw new Exception(ResourceStrings2.GetString(-923689031));
 		}
-		// The serializer is cached before its properties are added, so a type that refers to
-		// itself finds this entry instead of recursing without end.
-		var propertySerializer = new PropertySerializer(type);
-		serializers.TryAdd(type, propertySerializer);
-		// Two passes fix the order: writable non-serializable properties come first, then
-		// serializable ones, and reading must follow the same order.
-		foreach (PropertyInfo property in PropertyProxyEmitter.GetProperties(type))
+		lock (pendingSerializers)
 		{
-			if (property.CanWrite && !PropertyProxyEmitter.IsSerializableProperty(property))
+			if (serializers.TryGetValue(type, out serializer))
 			{
-				propertySerializer.AddProperty(property);
+				return serializer;
 			}
-		}
-		foreach (PropertyInfo property in PropertyProxyEmitter.GetProperties(type))
-		{
-			if (PropertyProxyEmitter.IsSerializableProperty(property))
+			PropertySerializer pending;
+			if (pendingSerializers.TryGetValue(type, out pending))
 			{
-				propertySerializer.AddProperty(property);
+				return pending;
 			}
+			// The serializer is visible only to the building thread while its properties are
+			// added, so a type that refers to itself finds it instead of recursing without end.
+			// It is cached once they are all added.
+			var propertySerializer = new PropertySerializer(type);
+			pendingSerializers.Add(type, propertySerializer);
+			// Two passes fix the order: writable non-serializable properties come first, then
+			// serializable ones, and reading must follow the same order.
+			foreach (PropertyInfo property in PropertyProxyEmitter.GetProperties(type))
+			{
+				if (property.CanWrite && !PropertyProxyEmitter.IsSerializableProperty(property))
+				{
+					propertySerializer.AddProperty(property);
+				}
+			}
+			foreach (PropertyInfo property in PropertyProxyEmitter.GetProperties(type))
+			{
+				if (PropertyProxyEmitter.IsSerializableProperty(property))
+				{
+					propertySerializer.AddProperty(property);
+				}
+			}
+			serializers.TryAdd(type, propertySerializer);
+			pendingSerializers.Remove(type);
+			return propertySerializer;
 		}
-		return propertySerializer;
 	}
 
 	private static void RegisterAll()
