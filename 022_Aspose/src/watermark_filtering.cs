@@ -678,6 +678,8 @@ internal static partial class FormatterRegistry
 {
 	private static readonly LockedDictionary<Type, IBinarySerializer> serializers;
 
+	private static readonly Dictionary<Type, PropertySerializer> pendingSerializers = new Dictionary<Type, PropertySerializer>();
+
 	static FormatterRegistry()
 	{
 		serializers = new LockedDictionary<Type, IBinarySerializer>();
@@ -732,25 +734,42 @@ internal static partial class FormatterRegistry
 			throw new Exception(StringTable.DecodeString(2109624120));
 		}
 
-		PropertySerializer propertySerializer = new PropertySerializer(type);
-		serializers.TryAdd(type, propertySerializer);
-		foreach (PropertyInfo property in DynamicProxyFactory.GetSerializableProperties(type))
+		lock (pendingSerializers)
 		{
-			if (property.CanWrite && !DynamicProxyFactory.IsDirectlySerialized(property))
+			if (serializers.TryGetValue(type, out serializer))
 			{
-				propertySerializer.AddProperty(property);
+				return serializer;
 			}
-		}
 
-		foreach (PropertyInfo property in DynamicProxyFactory.GetSerializableProperties(type))
-		{
-			if (DynamicProxyFactory.IsDirectlySerialized(property))
+			PropertySerializer pending;
+			if (pendingSerializers.TryGetValue(type, out pending))
 			{
-				propertySerializer.AddProperty(property);
+				return pending;
 			}
-		}
 
-		return propertySerializer;
+			// Only the building thread sees the serializer until all its properties are added.
+			PropertySerializer propertySerializer = new PropertySerializer(type);
+			pendingSerializers.Add(type, propertySerializer);
+			foreach (PropertyInfo property in DynamicProxyFactory.GetSerializableProperties(type))
+			{
+				if (property.CanWrite && !DynamicProxyFactory.IsDirectlySerialized(property))
+				{
+					propertySerializer.AddProperty(property);
+				}
+			}
+
+			foreach (PropertyInfo property in DynamicProxyFactory.GetSerializableProperties(type))
+			{
+				if (DynamicProxyFactory.IsDirectlySerialized(property))
+				{
+					propertySerializer.AddProperty(property);
+				}
+			}
+
+			serializers.TryAdd(type, propertySerializer);
+			pendingSerializers.Remove(type);
+			return propertySerializer;
+		}
 	}
 
 	private static void RegisterBuiltIns()
