@@ -409,6 +409,8 @@ internal static class RegionNodeChildNodesCodec {
 }
 internal static class SerializerRegistry2 {
     private static readonly ThreadSafeDictionary2<System.Type, ISerializer> serializers;
+    // Bag serializers whose properties are still being added.
+    private static readonly System.Collections.Generic.Dictionary<System.Type, PropertyBagSerializer> pendingSerializers = new System.Collections.Generic.Dictionary<System.Type, PropertyBagSerializer>();
     /// <summary>
     /// The defaults are registered once, when the class is first used. Any later RegisterSerializer
     /// call for a type they already cover has no effect.
@@ -430,9 +432,9 @@ internal static class SerializerRegistry2 {
     }
     /// <summary>
     /// Resolves and caches a serializer for any type. Lookups go through the thread-safe
-    /// dictionary, and every add uses TryAdd. When two threads race to build one for the same type,
-    /// the first one stored stays registered, although each caller still gets back the instance it
-    /// built.
+    /// dictionary, and every add uses TryAdd. When two threads race to build an array or list one
+    /// for the same type, the first one stored stays registered, although each caller still gets
+    /// back the instance it built. Property bag serializers are built by one thread at a time.
     /// </summary>
     public static ISerializer ResolveSerializer(System.Type type) {
         // Enums share the serializer of their underlying integral type, so an enum backed by a
@@ -466,27 +468,38 @@ internal static class SerializerRegistry2 {
             }
             throw new System.Exception(StringTable.GetString(1522911437));
         }
-        // The bag serializer is stored before its properties are added. A property whose type
-        // leads back to this type then finds this same instance in the dictionary instead of
-        // recursing without end.
-        PropertyBagSerializer bagSerializer = new PropertyBagSerializer(type);
-        serializers.TryAdd(type, bagSerializer);
-        // Writable properties that are not simple come first. Non-simple properties without a
-        // setter are skipped.
-        foreach (System.Reflection.PropertyInfo property in DynamicProxyBuilder.agpn(type)) {
-            if (property.CanWrite && !DynamicProxyBuilder.IsSimpleProperty(property)) {
-                bagSerializer.AddProperty(property);
+        lock (pendingSerializers) {
+            if (serializers.TryGetValue(type, out serializer)) {
+                return serializer;
             }
-        }
-        // Simple properties are added in a second pass after all the others, whether or not they
-        // can be written. The order of the two loops fixes the order in which properties are
-        // written, so changing it breaks data that was already serialized.
-        foreach (System.Reflection.PropertyInfo simpleProperty in DynamicProxyBuilder.agpn(type)) {
-            if (DynamicProxyBuilder.IsSimpleProperty(simpleProperty)) {
-                bagSerializer.AddProperty(simpleProperty);
+            PropertyBagSerializer pending;
+            if (pendingSerializers.TryGetValue(type, out pending)) {
+                return pending;
             }
+            // The bag serializer is seen only by the building thread until its properties are
+            // added. A property whose type leads back to this type then finds this same instance
+            // instead of recursing without end; other threads wait and get the complete one.
+            PropertyBagSerializer bagSerializer = new PropertyBagSerializer(type);
+            pendingSerializers.Add(type, bagSerializer);
+            // Writable properties that are not simple come first. Non-simple properties without a
+            // setter are skipped.
+            foreach (System.Reflection.PropertyInfo property in DynamicProxyBuilder.agpn(type)) {
+                if (property.CanWrite && !DynamicProxyBuilder.IsSimpleProperty(property)) {
+                    bagSerializer.AddProperty(property);
+                }
+            }
+            // Simple properties are added in a second pass after all the others, whether or not
+            // they can be written. The order of the two loops fixes the order in which properties
+            // are written, so changing it breaks data that was already serialized.
+            foreach (System.Reflection.PropertyInfo simpleProperty in DynamicProxyBuilder.agpn(type)) {
+                if (DynamicProxyBuilder.IsSimpleProperty(simpleProperty)) {
+                    bagSerializer.AddProperty(simpleProperty);
+                }
+            }
+            serializers.TryAdd(type, bagSerializer);
+            pendingSerializers.Remove(type);
+            return bagSerializer;
         }
-        return bagSerializer;
     }
     private static void RegisterDefaults() {
         BinarySerializers.RegisterSerializers();
