@@ -42,7 +42,7 @@ internal sealed partial class ConvolutionFilter4 : PixelBufferSource, IBitmapFil
         var rect4 = new Rectangle(baseRect.Right - width, baseRect.Y + height, width, baseRect.Height - height * 2);
 
         var list = new List<Rectangle> { rect1, rect2, rect3, rect4 };
-        list.ForEach(r => r.Intersect(baseRect));
+        list = list.ConvertAll(r => { r.Intersect(baseRect); return r; });
         // Regions whose origin is negative are dropped.
         return list.FindAll(r => r.X >= 0 && r.Y >= 0).ToArray();
     }
@@ -151,7 +151,7 @@ internal sealed partial class ConvolutionFilter4 : PixelBufferSource, IBitmapFil
                             int red = (px >> 16) & 0xFF;
                             int green = (px >> 8) & 0xFF;
                             int blue = px & 0xFF;
-                            double w = kernel[y + radiusY, x + radiusX];
+                            double w = kernel[y + size.Height, x + size.Width];
 
                             sumR += red * w;
                             sumG += green * w;
