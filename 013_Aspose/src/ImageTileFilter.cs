@@ -82,6 +82,8 @@ internal sealed partial class ImageTileFilter : ImageFilterBase, IKernelFilter, 
 
 		internal void ApplyKernel(BlockRegion tile)
 		{
+			// The kernel is read about its own centre, even when the radius is capped.
+			Bitmap3 halfSize = ComputeHalfSize(kernel);
 			for (int y = tile.noy(); y < tile.m(); y++)
 			{
 				for (int x = tile.nov(); x < tile.b(); x++)
@@ -109,7 +111,7 @@ internal sealed partial class ImageTileFilter : ImageFilterBase, IKernelFilter, 
 							int pixelRed = (pixel >> 16) & 0xFF;
 							int pixelGreen = (pixel >> 8) & 0xFF;
 							int pixelBlue = pixel & 0xFF;
-							double weight = kernel[ky + kernelRadiusX, kx + kernelRadiusY];
+							double weight = kernel[ky + halfSize.v(), kx + halfSize.mak()];
 							red += (double)pixelRed * weight;
 							green += (double)pixelGreen * weight;
 							blue += (double)pixelBlue * weight;
@@ -133,9 +135,10 @@ internal sealed partial class ImageTileFilter : ImageFilterBase, IKernelFilter, 
 	{
 		public BlockRegion region;
 
-		internal void IntersectWith(BlockRegion tile)
+		internal BlockRegion IntersectWith(BlockRegion tile)
 		{
 			tile.npd(region);
+			return tile;
 		}
 	}
 
@@ -180,7 +183,7 @@ internal sealed partial class ImageTileFilter : ImageFilterBase, IKernelFilter, 
 		BlockRegion leftTile = new BlockRegion(left, top + halfHeight, halfWidth, height - halfHeight * 2);
 		BlockRegion rightTile = new BlockRegion(clipper.region.b() - halfWidth, top + halfHeight, halfWidth, height - halfHeight * 2);
 		List<BlockRegion> tiles = new List<BlockRegion> { topTile, bottomTile, leftTile, rightTile };
-		tiles.ForEach(clipper.IntersectWith);
+		tiles = tiles.ConvertAll<BlockRegion>(clipper.IntersectWith);
 		// Strips with a negative origin after clipping are dropped.
 		return tiles.FindAll(RegionValidator.validRegionPredicate ?? (RegionValidator.validRegionPredicate = new System.Predicate<BlockRegion>(RegionValidator.Instance.IsValidRegion))).ToArray();
 	}
