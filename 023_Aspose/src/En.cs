@@ -68,7 +68,7 @@ ImageRegion bottomRectangle=new ImageRegion(left,h.Target.m()-overlapHeight,widt
 ImageRegion leftRectangle=new ImageRegion(left,top+overlapHeight,overlapWidth,height-overlapHeight*2) ;
 ImageRegion rightRectangle=new ImageRegion(h.Target.b()-overlapWidth,top+overlapHeight,overlapWidth,height-overlapHeight*2);
 List<ImageRegion> result=new List<ImageRegion>{topRectangle,bottomRectangle,leftRectangle,rightRectangle};
-result.ForEach(new System.Action<ImageRegion>(h.ApplyTo));
+result=result.ConvertAll(new System.Converter<ImageRegion,ImageRegion>(h.ApplyTo));
 // Strips with a negative left or top edge are dropped.
 return result.FindAll(InBoundsChecker.CachedPredicate??(InBoundsChecker.CachedPredicate=new System.Predicate<ImageRegion>(InBoundsChecker.Instance.IsInBounds))).ToArray();
 }
@@ -91,9 +91,10 @@ public ImageRegion Target;
 public RegionTarget()
 {
 }
-internal void ApplyTo(ImageRegion region)
+internal ImageRegion ApplyTo(ImageRegion region)
 {
 region.iwj(Target);
+return region;
 }
 }
 protected override void FillBuffer(System.Collections.Generic.IList<int> source,System.Collections.Generic.IList<int> target){
@@ -139,7 +140,7 @@ int currentPixel=source[l*width+m];
 int currentR=(currentPixel>>16) & 0xff;
 int currentG=(currentPixel>>8) & 0xff;
 int currentB=currentPixel & 0xff;
-double currentKernel=kernel[overlapWidth+dy,overlapHeight+dx];
+double currentKernel=kernel[overlap.GetY()+dy,overlap.GetX()+dx];
 redSum+=currentR*currentKernel;
 greenSum+=currentG*currentKernel;
 blueSum+=currentB*currentKernel;
