@@ -63,7 +63,7 @@ internal sealed class ConvolutionFilter : FilterBase, IFilterBase, IKernelSource
                 long channel2 = (ushort)(sum2 > 65535d ? 65535d : sum2 < 0d ? 0d : sum2);
                 long channel3 = (ushort)(sum3 > 65535d ? 65535d : sum3 < 0d ? 0d : sum3);
                 int index = y * width + x;
-                target[index] = source[index] & -65536L | channel1 << 48 | channel2 << 32 | channel3;
+                target[index] = source[index] & 4294901760L | channel1 << 48 | channel2 << 32 | channel3;
             }
         }
 
@@ -107,7 +107,7 @@ internal sealed class ConvolutionFilter : FilterBase, IFilterBase, IKernelSource
                     long channel2 = (ushort)(sum2 > 65535d ? 65535d : sum2 < 0d ? 0d : sum2);
                     long channel3 = (ushort)(sum3 > 65535d ? 65535d : sum3 < 0d ? 0d : sum3);
                     int index = y * width + x;
-                    target[index] = source[index] & -65536L | channel1 << 48 | channel2 << 32 | channel3;
+                    target[index] = source[index] & 4294901760L | channel1 << 48 | channel2 << 32 | channel3;
                 }
             }
         }
