@@ -571,9 +571,9 @@ internal abstract class ColorValueResolver : NamedValueReader2
         node = node.GetNext().GetNext();
         float v = node.GetFloatValue() / 100f;
         node = node.GetNext().GetNext();
-        // The alpha is not clamped here. It is multiplied by 255 and cast to int inside
+        // The alpha is clamped to 0..1 here. It is multiplied by 255 and cast to int inside
         // SetColorByHe, so 0.5 gives 127.
-        float v2 = node.GetFloatValue();
+        float v2 = Math.Max(0f, Math.Min(1f, node.GetFloatValue()));
         Color2 color = SetColorByHe(num, bytesToReadForByte, v, v2);
         // Any alpha other than 255 produces the four-component form. This keeps a colour that is
         // fully opaque in the same three-component shape as SetColorByRgb.
@@ -628,6 +628,8 @@ internal abstract class ColorValueResolver : NamedValueReader2
     /// </summary>
     private static Color2 SetColorByHe(float h, float s, float v, float alpha)
     {
+        s = Math.Max(0f, Math.Min(1f, s));
+        v = Math.Max(0f, Math.Min(1f, v));
         // This is the upper bound q of the channel curve. Below half lightness it is v * (1 + s);
         // from half upward it is v + s - s * v. Both branches give q = v when s = 0, so every
         // channel then comes out equal, which is grey. Example: v = 0.25, s = 1 gives q = 0.5 and
