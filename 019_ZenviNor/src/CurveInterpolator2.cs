@@ -45,7 +45,7 @@ internal sealed class CurveInterpolator2
         control *= 1e+15;
         end *= 1e+15;
         value *= 1e+15;
-        double denominator = 1d - 2d * control + end;
+        double denominator = start - 2d * control + end;
         return (start - control + Math.Sqrt((control - start) * (control - start) - denominator * (start - value))) / denominator;
     }
 
