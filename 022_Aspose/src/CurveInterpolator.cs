@@ -105,7 +105,7 @@ internal sealed class CurveInterpolator
         valueAtPos *= 1e15;
         endValue *= 1e15;
         position *= 1e15;
-        double a = 1 - (2 * valueAtPos) + endValue;
+        double a = startValue - (2 * valueAtPos) + endValue;
         double b = startValue - valueAtPos + Math.Sqrt(((valueAtPos - startValue) * (valueAtPos - startValue)) - (a * (startValue - position)));
         b = b / a;
         return b;
