@@ -534,7 +534,7 @@ internal sealed class CurveInterpolator
 		p1 *= 1E+15;
 		p2 *= 1E+15;
 		value *= 1E+15;
-		double denominator = 1.0 - 2.0 * p1 + p2;
+		double denominator = p0 - 2.0 * p1 + p2;
 		return (p0 - p1 + Math.Sqrt((p1 - p0) * (p1 - p0) - denominator * (p0 - value))) / denominator;
 	}
 
