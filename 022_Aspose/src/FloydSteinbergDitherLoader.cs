@@ -92,7 +92,7 @@ internal sealed partial class FloydSteinbergDitherLoader : DitheringPixelLoader
             if (exitLoop)
             {
                 //fill with default values
-                for (int j = 1; j < GetWidth(); j++)
+                for (int j = 1; j < GetWidth() + 1; j++)
                 {
                     currentLine[j] = ReplacementValue;
                 }
