@@ -39,9 +39,18 @@ internal sealed class PointPolygon : PenRendererBase, IGraphicsRenderer
 
     public override int GetHashCode()
     {
-        // The array's hash is by reference, so two equal polygons with distinct point arrays can
-        // hash differently.
-        return base.GetHashCode() * 397 ^ (points != null ? points.GetHashCode() : 0);
+        return base.GetHashCode() * 397 ^ (points != null ? PointsHashCode(points) : 0);
+    }
+
+    // Hashes the points element by element, as Equals compares them.
+    private static int PointsHashCode(PointF[] values)
+    {
+        int hash = 0;
+        foreach (PointF value in values)
+        {
+            hash = hash * 397 ^ value.GetHashCode();
+        }
+        return hash;
     }
 
     public void Render(SelneNo.Graphics graphics)
