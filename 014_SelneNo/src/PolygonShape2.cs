@@ -55,9 +55,18 @@ internal sealed class PolygonShape2 : BrushedDrawOperation, IGraphicsRenderer
 
     public override int GetHashCode()
     {
-        // Hashes the array reference, while Equals compares elements, so equal shapes can hash
-        // differently.
-        return ((base.GetHashCode() * 397 ^ (int)fillMode) * 397 ^ (points != null ? points.GetHashCode() : 0)) * 397 ^ tension.GetHashCode();
+        return ((base.GetHashCode() * 397 ^ (int)fillMode) * 397 ^ (points != null ? PointsHashCode(points) : 0)) * 397 ^ tension.GetHashCode();
+    }
+
+    // Hashes the points element by element, as Equals compares them.
+    private static int PointsHashCode(SelneNo.PointF[] values)
+    {
+        int hash = 0;
+        foreach (SelneNo.PointF value in values)
+        {
+            hash = hash * 397 ^ value.GetHashCode();
+        }
+        return hash;
     }
 
     /// <summary>
