@@ -55,7 +55,18 @@ internal sealed class PolygonShape4 : BrushPainter, IGraphicsPainter
 
     public override int GetHashCode()
     {
-        return ((base.GetHashCode()*397) ^ ((points != null) ? points.GetHashCode() : 0))*397 ^ (int) (fillMode);
+        return ((base.GetHashCode()*397) ^ ((points != null) ? PointsHashCode(points) : 0))*397 ^ (int) (fillMode);
+    }
+
+    // Hashes the points element by element, as Equals compares them.
+    private static int PointsHashCode(SelneNo.PointF[] values)
+    {
+        int hash = 0;
+        foreach (SelneNo.PointF value in values)
+        {
+            hash = hash * 397 ^ value.GetHashCode();
+        }
+        return hash;
     }
 
     public void __n8030d65253cafe937d3586e6(SelneNo.Graphics graphics)
