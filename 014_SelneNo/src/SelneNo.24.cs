@@ -117,7 +117,15 @@ internal class CurveShape2 : PenRendererBase, IGraphicsRenderer {
         return obj is CurveShape2 other && EqualsCore(other);
     }
     public override int GetHashCode() {
-        return (base.GetHashCode() * 397 ^ (points != null ? points.GetHashCode() : 0)) * 397 ^ tension.GetHashCode();
+        return (base.GetHashCode() * 397 ^ (points != null ? PointsHashCode(points) : 0)) * 397 ^ tension.GetHashCode();
+    }
+    // Hashes the points element by element, as Equals compares them.
+    private static int PointsHashCode(SelneNo.PointF[] values) {
+        int hash = 0;
+        foreach (SelneNo.PointF value in values) {
+            hash = hash * 397 ^ value.GetHashCode();
+        }
+        return hash;
     }
     public void Render(SelneNo.Graphics graphics) {
         System.Drawing.PointF[] drawingPoints = GraphicsConversions.ToDrawing(GetPoints());
