@@ -132,9 +132,7 @@ internal sealed class FillClosedCurveRecord : KeyedEntity2
 		int num5;
 		if (this._points != null)
 		{
-			// Hashes the array reference, not its contents, so element-equal records in distinct
-			// arrays may hash differently.
-			num5 = this._points.GetHashCode();
+			num5 = PointsHashCode(this._points);
 		}
 		else
 		{
@@ -142,6 +140,17 @@ internal sealed class FillClosedCurveRecord : KeyedEntity2
 		}
 
 		return num4 ^ num5;
+	}
+
+	// Hashes the points element by element, as Equals compares them.
+	private static int PointsHashCode(RecordBase2[] values)
+	{
+		int hash = 0;
+		foreach (RecordBase2 value in values)
+		{
+			hash = hash * 397 ^ (value != null ? value.GetHashCode() : 0);
+		}
+		return hash;
 	}
 
 	internal override int ComputeHashCode()
