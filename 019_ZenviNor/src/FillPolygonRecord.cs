@@ -123,11 +123,20 @@ internal sealed class FillPolygonRecord : KeyedEntity2
 
         // ReSharper disable NonReadonlyMemberInGetHashCode
         hash = (hash ^ (int)vertexCount) * 397;
-        // Hashes the array reference, not its contents, so equal point arrays stored in separate
-        // instances can hash differently.
-        int pointsHash = points != null ? points.GetHashCode() : 0;
+        int pointsHash = points != null ? PointsHashCode(points) : 0;
         return hash ^ pointsHash;
         // ReSharper restore NonReadonlyMemberInGetHashCode
+    }
+
+    // Hashes the points element by element, as Equals compares them.
+    private static int PointsHashCode(RecordBase2[] values)
+    {
+        int hash = 0;
+        foreach (RecordBase2 value in values)
+        {
+            hash = hash * 397 ^ (value != null ? value.GetHashCode() : 0);
+        }
+        return hash;
     }
 
     /// <summary>
