@@ -155,10 +155,17 @@ internal sealed class PolygonFill : BrushItem {
 
     public override int GetHashCode() {
         int hash = base.GetHashCode();
-        // This hashes the array reference, not its contents, while Equals compares contents. Keep
-        // that in mind when changing either one.
-        hash = hash * 397 ^ (points != null ? points.GetHashCode() : 0);
+        hash = hash * 397 ^ (points != null ? PointsHashCode(points) : 0);
         hash = hash * 397 ^ (int)fillMode;
+        return hash;
+    }
+
+    // Hashes the points element by element, as Equals compares them.
+    private static int PointsHashCode(Aspose.PSD.PointF[] values) {
+        int hash = 0;
+        foreach (Aspose.PSD.PointF value in values) {
+            hash = hash * 397 ^ value.GetHashCode();
+        }
         return hash;
     }
 }
