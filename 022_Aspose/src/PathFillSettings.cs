@@ -28,7 +28,17 @@ internal sealed partial class PathFillSettings: BoundsFilterBase
     }
     public override int GetHashCode()
     {
-        // Array hashes are by reference, so the same contents in another array hash differently.
-        return (((base.GetHashCode() * 397 ^ (int)this.fillMode) * 397 ^ (this.points != null? this.points.GetHashCode(): 0)) * 397 ^ this.tension.GetHashCode());
+        return (((base.GetHashCode() * 397 ^ (int)this.fillMode) * 397 ^ (this.points != null? PointsHashCode(this.points): 0)) * 397 ^ this.tension.GetHashCode());
+    }
+
+    // Hashes the points element by element, as Equals compares them.
+    private static int PointsHashCode(PointF[] values)
+    {
+        int hash = 0;
+        foreach (PointF value in values)
+        {
+            hash = hash * 397 ^ value.GetHashCode();
+        }
+        return hash;
     }
 }
