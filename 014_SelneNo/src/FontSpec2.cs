@@ -345,8 +345,8 @@ internal partial class FontSpec2 : PropertyDictionary
 		var familyName = attributes.GetString(StringDecoder.DecodeString(312647537));
 		// The style words are whatever follows the family name in the full name. For family "Foo"
 		// and full name "Foo X Y", " X Y" is parsed. If the full name does not start with the
-		// family, the family name itself is parsed.
-		var str = familyName;
+		// family, or there is no family, the whole full name is parsed.
+		var str = fullName;
 
 		if (familyName != null)
 		{
