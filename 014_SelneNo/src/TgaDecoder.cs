@@ -105,7 +105,7 @@ internal sealed class TgaDecoder : SelneNo.IImageLoader
 					case 3:
 					{
 						int headerSize = 18;
-						int colorMapSize = colorMapLength * colorMapEntrySize / 8;
+						int colorMapSize = colorMapLength * ((colorMapEntrySize + 7) / 8);
 						long expectedLength = (long)(headerSize + idLength) + (long)colorMapSize + (long)pixelDataLength;
 						return (loadOptions != null && loadOptions.DataRecoveryMode == SelneNo.DataRecoveryMode.Disabled) ? (stream.Length == expectedLength) : (stream.Length >= expectedLength);
 					}
