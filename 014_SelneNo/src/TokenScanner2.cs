@@ -41,8 +41,8 @@ internal sealed class TokenScanner2 : StringScanner
                     this.TokenKind = this.ReadDecimal();
                     break;
                 case 46: // '.'
-                    // This moves past the '.', and a non-digit after it is consumed as well, so a
-                    // lone '.' takes two characters and yields kind 43.
+                    // This moves past the '.'; a non-digit after it is left for the next token,
+                    // and a lone '.' yields kind 43.
                     int num = this.ReadChar();
                     if (num >= 48 && num <= 57)
                     {
@@ -51,7 +51,6 @@ internal sealed class TokenScanner2 : StringScanner
                     else
                     {
                         this.TokenKind = 43;
-                        this.ReadChar();
                     }
                     break;
             }
@@ -416,7 +415,7 @@ internal sealed class TokenScanner2 : StringScanner
             }
         }
         // Any text left after the number that is not a full known suffix yields 42.
-        if (this.CurrentChar != -1)
+        if (num != -1)
         {
             this.ConsumeRemaining();
             return 42;
