@@ -49,7 +49,6 @@ internal sealed class TokenScanner : ScannerBase
                     else
                     {
                         bibt = 43;
-                        ReadChar();
                     }
                     break;
                 }
@@ -101,6 +100,7 @@ internal sealed class TokenScanner : ScannerBase
     internal int ScanUnit(bool isInteger)
     {
         int next;
+        int first = current;
         // Unit names are matched case-insensitively, one character at a time.
         switch (current)
         {
@@ -363,7 +363,7 @@ internal sealed class TokenScanner : ScannerBase
                 break;
         }
         // With no unit, an integer yields 13 and a number with a fraction yields 14.
-        if (current == -1)
+        if (first == -1)
         {
             if (!isInteger)
             {
