@@ -112,8 +112,12 @@ internal abstract class ImageFilterBase2 : TileSourceBase
 				byte red = (byte)(pixel >> 16);
 				byte green = (byte)(pixel >> 8);
 				byte blue = (byte)pixel;
-				// An average of 0 makes the ratio infinite or NaN before the cast.
+				// An average of 0 has no ratios to keep, so the pixel is treated as grey.
 				byte average = (byte)((red + green + blue) / 3);
+				if (average == 0)
+				{
+					red = green = blue = average = 1;
+				}
 				// Rescales colour so brightness follows the filtered magnitude while the channel
 				// ratios are kept.
 				double ratio = spectrum[sourceRow + x + kernelWidth].Magnitude() / (double)average;
