@@ -170,6 +170,11 @@ internal abstract class ImageCanvasFilter : PixelRowBuffer
 
 					var c = (byte)((r + g + b) / 3);
 
+					if (c == 0)
+					{
+						r = g = b = c = 1;
+					}
+
 					var g2 = value.Modulus() / c;
 
 					r = (byte)Math.Min(r * g2, 255);
