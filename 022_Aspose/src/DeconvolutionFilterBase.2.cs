@@ -105,8 +105,12 @@ internal abstract class DeconvolutionFilterBase : PixelFilterBase
 				byte b3 = (byte)(num7 >> 8);
 				byte b4 = (byte)num7;
 				byte b5 = (byte)((b2 + b3 + b4) / 3);
+				if (b5 == 0)
+				{
+					b2 = b3 = b4 = b5 = 1;
+				}
 				// Color mode scales each channel by filtered / mean of R, G and B, which keeps the
-				// hue. When the mean is 0 the ratio is infinite or NaN.
+				// hue. A mean of 0 has no hue to keep, so the pixel is taken as grey.
 				double num8 = filter[num5 + l + length].zef() / (double)(int)b5;
 				b2 = (byte)System.Math.Min((double)(int)b2 * num8, 255.0);
 				b3 = (byte)System.Math.Min((double)(int)b3 * num8, 255.0);
