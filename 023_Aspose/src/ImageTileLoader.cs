@@ -200,6 +200,10 @@ internal sealed class ImageTileLoader : FilterBase, ITileLayer, IKernelSource<Co
                 // Scaling by magnitude / average keeps the channel ratios. For example, 200, 100,
                 // 0 has an average of 100, and magnitude 150 gives 300, 150, 0.
                 ushort average = (ushort)((red + green + blue) / 3);
+                if (average == 0)
+                {
+                    red = green = blue = average = 1;
+                }
                 scale = samples[sampleRowStart + column + kernelRows].Magnitude() / (double)average;
                 red = (ushort)Math.Min((double)red * scale, 65535.0);
                 green = (ushort)Math.Min((double)green * scale, 65535.0);
