@@ -11,7 +11,7 @@ internal sealed class TiledRasterReader : ImageCodecBase
     /// <summary> Size of a scanline in bytes</summary>
     private int scanlineSize;
 
-    /// <summary> Flag marking that no region has been read yet</summary>
+    /// <summary> Flag marking that the current region read has not finished yet</summary>
     private bool isFirstRead = true;
 
     public TiledRasterReader(ImageDecodeState state)
@@ -70,6 +70,7 @@ internal sealed class TiledRasterReader : ImageCodecBase
     {
         // Get requested chunk array
         ResetStreams(recordNumber);
+        isFirstRead = true;
         // The tag holds the substreams built by SplitStreams; null means ReadImage was not called
         // for this record.
         var imageChunkStreams = Items[recordNumber].GetTag() as RleDecompressStream[];
@@ -101,7 +102,7 @@ internal sealed class TiledRasterReader : ImageCodecBase
 
         // Linear byte offset of the first requested pixel, e.g. X 2, Y 1, scanlineSize 3, row
         // width 30 gives 36.
-        destPointer = bounds.X * scanlineSize + bounds.Y * imageByteWidth;
+        destPointer = (imageChunkStreams.Length > 1 ? bounds.X : bounds.X * scanlineSize) + bounds.Y * imageByteWidth;
         if (isFirstRead)
         {
             SkipBytes(imageChunkStreams[0], destPointer);
@@ -138,9 +139,9 @@ internal sealed class TiledRasterReader : ImageCodecBase
                 curPos2Width = curPos2 + region.Width * region.Height;
                 for (int y = region.Y; y < region.Bottom; y++)
                 {
-                    // The first row of the first read was already positioned by the initial skip;
+                    // The first row of the bounds was already positioned by the initial skip;
                     // every other row must first skip the row gap.
-                    if (y > region.Y || !isFirstRead)
+                    if (y > bounds.Y || !isFirstRead)
                     {
                         SkipBytes(imageChunkStreams[0], destPointer);
                         if (imageChunkStreams.Length == 3)
@@ -174,8 +175,7 @@ internal sealed class TiledRasterReader : ImageCodecBase
             this.GetData().ReleaseRegion(this);
         }
 
-        // Cleared only after a successful read, so a failed first read repeats the initial skip
-        // next time.
+        // Cleared once the read finishes; the next read sets it again after rewinding the streams.
         isFirstRead = false;
     }
 
