@@ -187,8 +187,10 @@ internal sealed partial class TileWriter {
             if (element.GetOwner().HighWord != 2) {
                 continue;
             }
-            int size = ValueByteConverter.GetByteSize(element.GetTarget());
-            length += MathHelper.RoundUpToEven(size);
+            int size = MathHelper.RoundUpToEven(ValueByteConverter.GetByteSize(element.GetTarget()));
+            CodeMapping mapping = element.GetOwner().descriptor;
+            // Each element counts its tag, VR and length field as well as its padded value.
+            length += 4 + 2 + ((mapping == null ? size <= 65535 : mapping.HasShortLength) ? 2 : 6) + size;
         }
         return length;
     }
