@@ -397,6 +397,7 @@ internal sealed partial class DicomStreamReader
             if (switchToImplicitVr)
             {
                 CreateReader(false);
+                group = 8;
             }
         }
 
@@ -518,8 +519,8 @@ internal sealed partial class DicomStreamReader
         {
             if (dicomTag.ValueRepresentation == null)
             {
-                byte[] bytes = BitConverter.GetBytes(valueRepresentation);
-                var descriptor = new TagDescriptor(new string(new[] { (char)bytes[0], (char)bytes[1] }), typeof(byte[]), false);
+                char[] code = { (char)(valueRepresentation >> 8), (char)(valueRepresentation & 0xFF) };
+                var descriptor = new TagDescriptor(new string(code), typeof(byte[]), false);
                 dicomTag = new DicomTag(dicomTag.Group, dicomTag.Element, descriptor, dicomTag.Description);
             }
             var dataElement = new DataElement(dicomTag, (object)segment, value, true);
