@@ -251,8 +251,10 @@ internal sealed class RecordReader23 {
     // Group 2048 ends the file-meta section, so the big-endian choice takes effect only from that
     // group onward.
     if (group == 2048) {
-      if (useBigEndian)
+      if (useBigEndian) {
         CreateReader(false);
+        group = 8;
+      }
     }
 
     int element = reader.ReadUInt16();
@@ -396,8 +398,8 @@ internal sealed class RecordReader23 {
       // With no descriptor, the raw two-character type code read from the stream becomes the
       // entry's type, and the value is kept as bytes.
       if (key.descriptor == null) {
-        byte[] codeBytes = ValueByteConverter.GetBytes((object)rawValueRepresentation);
-        mapping = new CodeMapping(new string(new char[] {(char)codeBytes[0], (char)codeBytes[1]}), typeof(byte[]), false);
+        char[] code = {(char)(rawValueRepresentation >> 8), (char)(rawValueRepresentation & 0xFF)};
+        mapping = new CodeMapping(new string(code), typeof(byte[]), false);
         key = new HandleKey(key.HighWord, key.LowWord, mapping, key.label);
       }
 
