@@ -45,7 +45,14 @@ internal sealed class DicomRawDataLoader : DicomImageBase {
                 }
                 int rowOffset = row * LineSizeCalculator.BitsToBytes(Info.Width * bitsPerPixel);
                 stream.Position = Frames[frameIndex].StartOffset + LineSizeCalculator.BitsToBytes(chunk.Left * bitsPerPixel) + rowOffset;
-                stream.Read(buffer, position, lineSize);
+                int total = 0;
+                while (total < lineSize) {
+                    int read = stream.Read(buffer, position + total, lineSize - total);
+                    if (read <= 0) {
+                        break;
+                    }
+                    total += read;
+                }
                 position += lineSize;
             }
             loader.Process(chunk, buffer, chunk.Location, new SelneNo.Point(chunk.Right, chunk.Bottom));
