@@ -32,8 +32,13 @@ internal sealed class DeflateImageStream : ScanlineBuffer {
         long length = (long)size.Height * Stride();
         PsdStringIO.ValidateAllocationSize(length);
         // The buffer must hold at least height times stride bytes.
-        int read = deflateStream.Read(buffer, 0, (int)length);
-        // A short read throws, because each Load must fill exactly one full image of scanlines.
+        int read = 0;
+        int count;
+        // One Read may return less, so reads repeat; data that ends before one full image of
+        // scanlines throws, because each Load must fill exactly that.
+        while (read < length && (count = deflateStream.Read(buffer, read, (int)length - read)) > 0) {
+            read += count;
+        }
         if (read != length) {
             throw new System.Exception(StringTable.DecodeString(2109638415));
         }
