@@ -25,6 +25,7 @@ internal sealed class DicomPartialLoader : DicomFrameBase
     protected override void LoadPartialRaw(Rectangle rectangle, int frameIndex, IPartialRawDataLoader loader)
     {
         ResetDecompressors(frameIndex);
+        isFirstRead = true;
         RleDecompressor[] decompressors = aknt[frameIndex].Payload as RleDecompressor[];
         if(decompressors == null)
         {
@@ -47,7 +48,7 @@ internal sealed class DicomPartialLoader : DicomFrameBase
             lineSize = LineSizeCalculator.BitsToBytes(rectangle.Width*bytesPerPixel);
             imageLineSize = LineSizeCalculator.BitsToBytes(Info.Width*bytesPerPixel);
         }
-        int skip = LineSizeCalculator.BitsToBytes(rectangle.X*bytesPerPixel) + rectangle.Y*imageLineSize;
+        int skip = (decompressors.Length > 1 ? rectangle.X : LineSizeCalculator.BitsToBytes(rectangle.X*bytesPerPixel)) + rectangle.Y*imageLineSize;
         if(isFirstRead)
         {
             Skip(decompressors[0], skip);
@@ -69,7 +70,7 @@ internal sealed class DicomPartialLoader : DicomFrameBase
             int y = chunk.Y;
             while(y < chunk.Bottom)
             {
-                if(y > chunk.Y || !isFirstRead)
+                if(y > rectangle.Y || !isFirstRead)
                 {
                     Skip(decompressors[0], skip);
                     if(decompressors.Length == 3)
