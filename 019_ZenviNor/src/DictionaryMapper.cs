@@ -62,7 +62,7 @@ internal static class DictionaryMapper
         if (slot == -1)
         {
             // When no slot is given, the first alias index matching any key is used. With no match
-            // the slot is -1, and MapByAlias then throws IndexOutOfRange.
+            // the slot is -1, and MapByAlias maps no descriptor.
             slot = FindSlot(values.Keys, descriptors);
         }
 
@@ -137,8 +137,14 @@ internal static class DictionaryMapper
         var result = new Dictionary<string, CommandDescriptor>();
         foreach (var descriptor in descriptors)
         {
-            // If two descriptors share an alias, the later one wins.
-            result[descriptor.GetAliases()[slot]] = descriptor;
+            // Descriptors with no alias at slot are skipped. If two descriptors share an alias, the
+            // later one wins.
+            var aliases = descriptor.GetAliases();
+            if (slot < 0 || slot >= aliases.Length)
+            {
+                continue;
+            }
+            result[aliases[slot]] = descriptor;
         }
 
         return result;
