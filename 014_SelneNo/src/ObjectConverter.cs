@@ -159,8 +159,14 @@ internal static class ObjectConverter
         for (int i = 0; i < bindings.Length; i++)
         {
             ActionBinding binding = bindings[i];
-            // When two bindings share a name, the later one wins.
-            result[binding.GetNames()[nameIndex]] = binding;
+            // Bindings with no name at nameIndex are skipped. When two bindings share a name, the
+            // later one wins.
+            var names = binding.GetNames();
+            if (nameIndex < 0 || nameIndex >= names.Length)
+            {
+                continue;
+            }
+            result[names[nameIndex]] = binding;
         }
 
         return result;
