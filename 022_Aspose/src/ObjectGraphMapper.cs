@@ -251,8 +251,14 @@ internal static class ObjectGraphMapper
         for (var i = 0; i < primitives.Length; i++)
         {
             BindingDescriptor primitive = primitives[i];
-            // A later binding with the same name at this index replaces an earlier one.
-            potentialTypes[primitive.GetNames()[index]] = primitive;
+            // Bindings with no name at this index are skipped. A later binding with the same name
+            // at this index replaces an earlier one.
+            var names = primitive.GetNames();
+            if (index < 0 || index >= names.Length)
+            {
+                continue;
+            }
+            potentialTypes[names[index]] = primitive;
         }
 
         return potentialTypes;
