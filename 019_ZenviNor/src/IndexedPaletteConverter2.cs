@@ -85,7 +85,7 @@ internal sealed partial class IndexedPaletteConverter2 : YCbCrConverterBase
         byte[] lumaPlane = planes[0];
         byte[] cbPlane = planes[1];
         byte[] crPlane = planes[2];
-        int destIndex = 0;
+        int destIndex = destinationOffset;
         int maxColorIndex = maxIndex;
         int fallbackIndex = FallbackColorIndex;
         int bitsPerPixel = BitsPerPixel;
@@ -96,6 +96,7 @@ internal sealed partial class IndexedPaletteConverter2 : YCbCrConverterBase
         for (int row = 0; row < bounds.Height; row++)
         {
             shift = startShift;
+            destIndex = row * destinationStride + destinationOffset;
             for (int column = bounds.Left; column < bounds.Right; column++)
             {
                 byte luma = lumaPlane[sourceIndex];
@@ -115,9 +116,9 @@ internal sealed partial class IndexedPaletteConverter2 : YCbCrConverterBase
                 packed = (byte)(packed | bits);
                 shift -= bitsPerPixel;
 
-                // Ends a row against endColumn, not bounds.Right, so the last byte is flushed only
-                // when that column is inside the bounds.
-                if (shift < 0 || column + 1 == endColumn)
+                // The last column of the bounds flushes even a partly filled byte, so every row
+                // ends on a byte boundary.
+                if (shift < 0 || column + 1 == bounds.Right)
                 {
                     shift = resetShift;
                     destination[destIndex++] = packed;
