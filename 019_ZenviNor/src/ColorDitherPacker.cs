@@ -110,18 +110,18 @@ internal sealed class ColorDitherPacker : DitherBase
         byte[] lumaPlane = planes[0];
         byte[] blueDifferencePlane = planes[1];
         byte[] redDifferencePlane = planes[2];
-        int destinationIndex = 0;
+        int destinationIndex = destinationOffset;
         int maxIndex = maxColorIndex;
         int defaultIndex = DefaultColorIndex;
         int bitsPerPixel = BitsPerPixel;
-        // The working byte starts from the field, but it is never written back, so bits left
-        // unflushed here are dropped.
+        // The working byte starts from the field; each row flushes its last byte.
         byte packed = currentByte;
         int startShift = byteStartShift;
 
         for (int row = 0; row < region.Height; row++)
         {
             int shift = firstShift;
+            destinationIndex = row * destinationBitOffset + destinationOffset;
             for (int column = region.Left; column < region.Right; column++)
             {
                 byte luma = lumaPlane[sourceIndex];
@@ -144,7 +144,7 @@ internal sealed class ColorDitherPacker : DitherBase
                 packed |= shifted;
                 shift -= bitsPerPixel;
 
-                if (shift < 0 || column + 1 == width)
+                if (shift < 0 || column + 1 == region.Right)
                 {
                     shift = startShift;
                     destination[destinationIndex++] = packed;
