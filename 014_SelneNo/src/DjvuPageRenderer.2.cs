@@ -86,7 +86,7 @@ internal sealed class DjvuPageRenderer
     {
         Bounds2 groupBounds = new Bounds2();
         List<int> group = new List<int>();
-        int lastPosition = 0;
+        int lastPosition = int.MinValue;
         int colorIndex = palette.GetIndices()[pending[0]];
         int colorOffset = colorIndex * colors.GetBitsPerPixel();
         for (int i = 0; i < pending.Count; i++)
@@ -486,11 +486,6 @@ internal sealed class DjvuPageRenderer
         if (buffer != null && gammaCorrection != 1.0)
         {
             buffer.ApplyGamma(gammaCorrection);
-            // Gamma is applied ten times in total, once above and nine times in this loop.
-            for (int i = 0; i < 9; i++)
-            {
-                buffer.ApplyGamma(gammaCorrection);
-            }
         }
     }
 
