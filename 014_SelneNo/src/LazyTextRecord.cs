@@ -112,11 +112,11 @@ internal abstract class LazyTextRecord : DjvuChunk
         byte[] characters;
         using(SerializableBinaryReader dataStream = OpenReader(dataLocation))
         {
-            // Layout: a 24-bit big-endian length, that many UTF-7 bytes, one signed version byte,
+            // Layout: a 24-bit big-endian length, that many UTF-8 bytes, one signed version byte,
             // then the zone tree.
             this.textLength = dataStream.ReadInt24BigEndian();
             characters = dataStream.ReadBytes(this.textLength);
-            this.text = Encoding.UTF7.GetString(characters, 0, characters.Length);
+            this.text = Encoding.UTF8.GetString(characters, 0, characters.Length);
             this.version = dataStream.ReadSByte();
             this.zone = new LayoutNode(dataStream, (LayoutNode)null, (LayoutNode)null, this);
         }
