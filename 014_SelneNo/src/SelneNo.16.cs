@@ -1212,7 +1212,7 @@ internal sealed class DngTagReader
                     {
                         long val1 = DngDecodeHelpers.ReadUInt16Value(ref state);
                         long val2 = DngDecodeHelpers.ReadUInt16Value(ref state);
-                        rawData.ctvt().cogi((ushort)(val1 & val2));
+                        rawData.ctvt().cogi((ushort)val2);
                         rawData.ctvt().cogg((ushort)DngDecodeHelpers.ReadUInt16Value(ref state));
                         break;
                     }
@@ -1352,9 +1352,10 @@ internal sealed class DngTagReader
         ushort[] key = new ushort[] { 0x0410, 0x45f3 };
         int bwi = 0, bit;
         ulong buf = 0;
-        // The || short-circuits. The third read happens only when the masked word and dword equal
-        // 0x80008, so a failed first test leaves the position two values further on, not three.
-        if ((DngDecodeHelpers.ReadUInt16Value(ref state) & DngDecodeHelpers.ReadUInt32Value(ref state)) != 0x80008 || DngDecodeHelpers.ReadUInt32Value(ref state) == 0)
+        // The leading word is skipped. The || short-circuits, so the third read happens only when
+        // the dword equals 0x80008.
+        DngDecodeHelpers.ReadUInt16Value(ref state);
+        if (DngDecodeHelpers.ReadUInt32Value(ref state) != 0x80008 || DngDecodeHelpers.ReadUInt32Value(ref state) == 0)
         {
             return;
         }
@@ -1380,8 +1381,8 @@ internal sealed class DngTagReader
                             bwi += 16;
                         }
 
-                        rawData.ctvr().qgc()[row, col] = (ushort)(buf >> (bwi & (~(-1 << bit))));
                         bwi -= bit;
+                        rawData.ctvr().qgc()[row, col] = (ushort)((buf >> bwi) & (ulong)~(-1 << bit));
                     }
                 }
 
