@@ -96,11 +96,11 @@ internal sealed partial class DngDemosaicer
 		int color;
 		if (context.GetInfo().GetShrink() > 0)
 		{
-			expanded = new ushort[width * height >> 2, 4];
+			expanded = new ushort[width * height, 4];
 			index = 0;
 			for (row = 0; row < height; row++)
 			{
-				sourceRow = (row >> 1) * width;
+				sourceRow = (row >> 1) * ((width + 1) >> 1);
 
 				for (col = 0; col < width; col++)
 				{
@@ -110,6 +110,7 @@ internal sealed partial class DngDemosaicer
 				}
 			}
 			raw.SetImage(expanded);
+			image = expanded;
 			context.GetInfo().SetShrink(0);
 		}
 		if (raw.ImageDataParameters.Filters > 1000u && raw.ImageDataParameters.ColorsCount == 3)
