@@ -8,10 +8,10 @@ internal sealed class BlockAverager : IShortMatrixWriter
         sourceRow = 0;
         for (row = 0; row < (source.Length / 2); row++)
         {
-            result[row] = new short[source.Length / 2];
+            result[row] = new short[source[0].Length / 2];
             int rounding = 1;
             sourceColumn = 0;
-            for (column = 0; column < (source.Length / 2); column++)
+            for (column = 0; column < (source[0].Length / 2); column++)
             {
                 result[row][column] = (short)(((source[sourceRow][sourceColumn] + source[sourceRow][sourceColumn + 1] + source[sourceRow + 1][sourceColumn] + source[sourceRow + 1][sourceColumn + 1]) + rounding) >> 2);
                 rounding ^= 3;
