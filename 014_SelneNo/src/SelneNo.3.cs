@@ -582,16 +582,16 @@ internal sealed partial class HomePage : ParameterBag {
 
 internal sealed class HalfResolutionFilter : IJpegCodec {
     /// <summary>
-    /// The input is treated as square: column counts come from the row count as well. An 8x8 block
-    /// becomes 4x4, and with an odd size the last row and column are dropped.
+    /// Rows and columns are halved separately, the column count coming from the first row. An 8x8
+    /// block becomes 4x4, and with an odd size the last row and column are dropped.
     /// </summary>
     public short[][] Downsample(short[][] block) {
         short[][] result = new short[block.Length / 2][];
         int sourceRow = 0;
         for (int row = 0; row < block.Length / 2; row++) {
-            result[row] = new short[block.Length / 2];
+            result[row] = new short[block[0].Length / 2];
             int sourceColumn = 0;
-            for (int column = 0; column < block.Length / 2; column++) {
+            for (int column = 0; column < block[0].Length / 2; column++) {
                 // Averages each 2x2 cell. Addition binds tighter than the shift, so the four
                 // values are summed in int before the divide by 4, which rounds toward negative
                 // infinity.
