@@ -10,11 +10,10 @@ sealed class Downsampler : IShortMatrixTransform
 		short[][] array = new short[i.Length / 2][];
 		for (int l = 0; l < i.Length / 2; l++)
 		{
-			// Rows are sized from i.Length, so the input must be square.
-			array[l] = new short[i.Length / 2];
+			array[l] = new short[i[0].Length / 2];
 			int rounding = 1;
 			int column = 0;
-			for (int m = 0; m < i.Length / 2; m++)
+			for (int m = 0; m < i[0].Length / 2; m++)
 			{
 				array[l][m] = (short)((i[row][column] + i[row][column + 1] + i[row + 1][column] + i[row + 1][column + 1] + rounding) >> 2);
 				// Alternates 1 and 2 so halves do not always round the same way: a block sum of 10
