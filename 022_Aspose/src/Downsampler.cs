@@ -16,9 +16,9 @@ internal sealed class Downsampler : IJaggedShortProcessor
         sourceRow = 0;
         for (row = 0; row < source.Length / 2; row++)
         {
-            result[row] = new short[source.Length / 2];
+            result[row] = new short[source[0].Length / 2];
             sourceColumn = 0;
-            for (column = 0; column < source.Length / 2; column++)
+            for (column = 0; column < source[0].Length / 2; column++)
             {
                 // For example, 1, 2, 3 and 4 sum to 10, and the shift by 2 gives 2.
                 result[row][column] = (short)((source[sourceRow][sourceColumn] + source[sourceRow][sourceColumn + 1] + source[sourceRow + 1][sourceColumn] + source[sourceRow + 1][sourceColumn + 1]) >> 2);
