@@ -245,12 +245,20 @@ internal sealed class ImagingConverter
 			return result;
 		}
 		// A single range (0, 1) covers the one character, so region [0] is its bounds.
-		System.Drawing.StringFormat stringFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoClip);
-		stringFormat.SetMeasurableCharacterRanges(new System.Drawing.CharacterRange[1]
+		System.Drawing.RectangleF bounds;
+		using (System.Drawing.StringFormat stringFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoClip))
 		{
-			new System.Drawing.CharacterRange(0, 1)
-		});
-		System.Drawing.RectangleF bounds = graphics.MeasureCharacterRanges(ch.ToString(), font, new System.Drawing.RectangleF(0f, 0f, maxWidth, maxHeight), stringFormat)[0].GetBounds(graphics);
+			stringFormat.SetMeasurableCharacterRanges(new System.Drawing.CharacterRange[1]
+			{
+				new System.Drawing.CharacterRange(0, 1)
+			});
+			System.Drawing.Region[] regions = graphics.MeasureCharacterRanges(ch.ToString(), font, new System.Drawing.RectangleF(0f, 0f, maxWidth, maxHeight), stringFormat);
+			bounds = regions[0].GetBounds(graphics);
+			foreach (System.Drawing.Region region in regions)
+			{
+				region.Dispose();
+			}
+		}
 		float left = bounds.X;
 		float top = bounds.Y;
 		float charWidth = bounds.Width;
@@ -326,7 +334,7 @@ internal sealed class ImagingConverter
 				{
 					charOffsets[i] = lineWidth - charOffsets[i + 1] + gap;
 				}
-				charOffsets[charOffsets.Count - 1] = x + tailOffset;
+				charOffsets[charOffsets.Count - 1] = tailOffset;
 			}
 			// Vertical text is placed upward from the bottom edge instead of downward from
 			// lineTop.
