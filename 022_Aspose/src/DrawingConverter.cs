@@ -107,12 +107,19 @@ internal sealed partial class DrawingConverter
 			// run has the same height.
 			return new Aspose.PSD.RectangleF(0f, 0f, size.Width + format.CustomCharIdent.X, font.Size + format.CustomCharIdent.Y);
 		}
-		System.Drawing.StringFormat measureFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoClip);
-		System.Drawing.CharacterRange[] ranges = new System.Drawing.CharacterRange[1];
-		ranges[0] = new System.Drawing.CharacterRange(0, 1);
-		measureFormat.SetMeasurableCharacterRanges(ranges);
-		System.Drawing.Region[] regions = graphics.MeasureCharacterRanges(character.ToString(), font, new System.Drawing.RectangleF(0f, 0f, maxWidth, maxHeight), measureFormat);
-		System.Drawing.RectangleF bounds = regions[0].GetBounds(graphics);
+		System.Drawing.RectangleF bounds;
+		using (System.Drawing.StringFormat measureFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoClip))
+		{
+			System.Drawing.CharacterRange[] ranges = new System.Drawing.CharacterRange[1];
+			ranges[0] = new System.Drawing.CharacterRange(0, 1);
+			measureFormat.SetMeasurableCharacterRanges(ranges);
+			System.Drawing.Region[] regions = graphics.MeasureCharacterRanges(character.ToString(), font, new System.Drawing.RectangleF(0f, 0f, maxWidth, maxHeight), measureFormat);
+			bounds = regions[0].GetBounds(graphics);
+			foreach (System.Drawing.Region region in regions)
+			{
+				region.Dispose();
+			}
+		}
 		return new Aspose.PSD.RectangleF(bounds.X, bounds.Y, bounds.Width + format.CustomCharIdent.X, font.Size + format.CustomCharIdent.Y);
 	}
 	/// <summary>
