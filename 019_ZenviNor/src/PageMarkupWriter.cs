@@ -53,11 +53,17 @@ internal sealed class PageMarkupWriter : ContextualItem
 			writer.WriteCloseMarker();
 		}
 		writer.WriteEntry(ResourceStrings2.GetString(-922784002), bodyWriter.GetHeadName());
-		if (!bodyWriter.IsEmpty())
+		// A non-empty body table writes the same key as the page mode entry below, which takes
+		// precedence when a display mode is set.
+		if (!bodyWriter.IsEmpty() && displayMode == default(PageMode))
 		{
-			// A non-empty body table writes the same key as the page mode entry; when a display
-			// mode is set too, the key is written twice.
 			writer.WriteEntry(ResourceStrings2.GetString(-922784050), ResourceStrings2.GetString(-922784034));
+		}
+		// Full screen mode creates the overlay layer if it is missing, before the overlay check
+		// below, so that the layer is referenced and written.
+		if (GetDisplayMode() == PageMode.FullScreen)
+		{
+			GetOverlayLayer().SetOutlineModeSet(true);
 		}
 		if (overlayLayer != null)
 		{
@@ -70,12 +76,6 @@ internal sealed class PageMarkupWriter : ContextualItem
 		if (displayMode != default(PageMode))
 		{
 			writer.WriteEntry(ResourceStrings2.GetString(-922784050), PdfNameLookup.GetPageModeName(displayMode));
-			// Full screen mode creates the overlay layer if it is missing, but after the overlay
-			// checks above, so a layer created here is not written by this call.
-			if (GetDisplayMode() == PageMode.FullScreen)
-			{
-				GetOverlayLayer().SetOutlineModeSet(true);
-			}
 		}
 		// Checks the field rather than calling the getter, which would create the writer.
 		if (HasAnnotationWriter())
