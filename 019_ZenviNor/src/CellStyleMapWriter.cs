@@ -42,14 +42,6 @@ internal sealed class CellStyleMapWriter : CadObjectWriter2
 					writer.WriteAttribute(ZenviNor.FileFormats.Cad.CadEntityAttribute.Cad300, cadObjectTypeName.ToString());
 					writer.WriteAttribute(ZenviNor.FileFormats.Cad.CadEntityAttribute.Cad001, string.Format(ResourceStrings2.GetString(-923324538), ZenviNor.FileFormats.Cad.CadConsts.CadObjectTypeName.CONTENTFORMAT, ResourceStrings2.GetString(-923313060)));
 					writer.WriteAttribute(ZenviNor.FileFormats.Cad.CadEntityAttribute.Cad090, cellStyle.TableFormat.ContentFormat.gjyu.GetValueOrDefault());
-					// The 90 value has already been written above; a second 90 is added only when
-					// the value is missing or not zero, so a value of 0 appears once and a value
-					// of 5 appears twice.
-					int? num = cellStyle.TableFormat.ContentFormat.gjyu;
-					if (!(num.GetValueOrDefault() == 0 && num.HasValue))
-					{
-						writer.WriteOptionalAttribute(ZenviNor.FileFormats.Cad.CadEntityAttribute.Cad090, cellStyle.TableFormat.ContentFormat.gjyu);
-					}
 					writer.WriteOptionalAttribute(ZenviNor.FileFormats.Cad.CadEntityAttribute.Cad091, cellStyle.TableFormat.ContentFormat.gjyv);
 					writer.WriteOptionalAttribute(ZenviNor.FileFormats.Cad.CadEntityAttribute.Cad092, cellStyle.TableFormat.ContentFormat.gjyw);
 					writer.WriteOptionalAttribute(ZenviNor.FileFormats.Cad.CadEntityAttribute.Cad093, cellStyle.TableFormat.ContentFormat.gjyx);
