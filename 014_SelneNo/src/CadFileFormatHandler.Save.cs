@@ -155,16 +155,16 @@ using SelneNo.FileFormats.Dxf.Cad.FileFormats.Cad.CadConsts;
             WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad045, FormatValue(cadEntity.GetPlotStyleInfo().GetY()), "AcDbAssocDependency");
             WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad046, FormatValue(cadEntity.GetPaperMargins().GetX()), "AcDbAssocDependency");
             WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad047, FormatValue(cadEntity.GetPaperMargins().GetY()), "AcDbAssocDependency");
-            WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad048, FormatValue(cadEntity.GetPlotWindowUpperRight().GetX()), "AcDbAssocDependency");
-            WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad049, FormatValue(cadEntity.GetPlotWindowUpperRight().GetY()), "AcDbAssocDependency");
-            // Codes 48 and 49 hold the upper-right window corner and 140 and 141 the lower-left
-            // one. The order here follows the group codes, not the order of the corners.
-            WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad140, FormatValue(cadEntity.GetPlotWindowLowerLeft().GetX()), "AcDbAssocDependency");
-            WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad141, FormatValue(cadEntity.GetPlotWindowLowerLeft().GetY()), "AcDbAssocDependency");
-            // The denominator is written before the numerator, which matches the code order 142
+            WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad048, FormatValue(cadEntity.GetPlotWindowLowerLeft().GetX()), "AcDbAssocDependency");
+            WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad049, FormatValue(cadEntity.GetPlotWindowLowerLeft().GetY()), "AcDbAssocDependency");
+            // Codes 48 and 49 hold the lower-left window corner and 140 and 141 the upper-right
+            // one.
+            WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad140, FormatValue(cadEntity.GetPlotWindowUpperRight().GetX()), "AcDbAssocDependency");
+            WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad141, FormatValue(cadEntity.GetPlotWindowUpperRight().GetY()), "AcDbAssocDependency");
+            // The numerator is written before the denominator, which matches the code order 142
             // then 143.
-            WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad142, FormatValue(cadEntity.GetCustomScaleDenominator()), "AcDbAssocDependency");
-            WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad143, FormatValue(cadEntity.GetCustomScaleNumerator()), "AcDbAssocDependency");
+            WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad142, FormatValue(cadEntity.GetCustomScaleNumerator()), "AcDbAssocDependency");
+            WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad143, FormatValue(cadEntity.GetCustomScaleDenominator()), "AcDbAssocDependency");
             WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad070, FormatValue((short)cadEntity.GetPaperSize()), "AcDbAssocDependency");
             WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad072, FormatValue((short)cadEntity.GetPlotOrientation()), "AcDbAssocDependency");
             WriteAttribute(cadEntity.EntityTable, streamContainer, CadEntityAttribute.Cad073, FormatValue((short)cadEntity.GetPaperUnits()), "AcDbAssocDependency");
