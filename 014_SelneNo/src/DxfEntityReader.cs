@@ -2019,6 +2019,8 @@ internal sealed class DxfEntityReader : NullVisitor
                         }
                     }
 
+                    nextEntity = context;
+
                     a.GetContext().Details().SetChildren(scene);
                 }
             }
