@@ -1880,7 +1880,8 @@ internal sealed class DxfEntityParser : DxfEntityVisitorBase
                 break;
             // Vertices follow. Each VERTEX becomes a nested object, 1000 to 1071 lines are passed
             // on to the header's extended data reader, and anything else is handled as a polyline
-            // field. The loop ends at the terminating string, or at a 66 other than 1.
+            // field. The loop ends at the terminating string; a 66 other than 1 returns at once,
+            // since then no vertices and no SEQEND follow.
             case CadEntityAttribute.Cad066:
                 polyline.GetVerticesFollowFlag().twa(bmig);
                 while (bmig.GetRawValue() != StringTable.GetString(1522684958))
@@ -1888,7 +1889,7 @@ internal sealed class DxfEntityParser : DxfEntityVisitorBase
                     if (bmig.GetCode() == 66)
                     {
                         if (bmig.AsShort() != 1)
-                            break;
+                            return;
                         bmig = currentContext.GetHeader();
                     }
 
@@ -1939,8 +1940,7 @@ internal sealed class DxfEntityParser : DxfEntityVisitorBase
                     }
                 }
 
-                // A SEQEND is always read and added after the vertices, even when the loop ended
-                // on a 66 other than 1.
+                // A SEQEND is read and added after the vertices.
                 CadEntityReader2 seqendReader = new CadEntityReader2(currentContext, string.Empty, CadEntityAttribute.Cad000);
                 SeqendEntity seqend = new SeqendEntity();
                 if (m_useNativeCadObjects)
