@@ -303,19 +303,13 @@ internal sealed partial class CadEntityReader3 : CadObjectVisitor
             switch (EntityCodeValue.Attribute)
             {
                 case CadEntityAttribute.Cad014:
-                    // A zero X value does not start a vertex, so only values whose absolute value
-                    // is above double.Epsilon add one.
-                    if (Math.Abs(EntityCodeValue.GetDoubleValue()) > double.Epsilon)
-                    {
-                        Cad2DPoint vertex = new Cad2DPoint();
-                        vertex.X = EntityCodeValue.GetDoubleValue();
-                        target.ClipBoundaryVertexList.Add(vertex);
-                    }
+                    // Each 14 code starts a vertex holding X, zero included.
+                    Cad2DPoint vertex = new Cad2DPoint();
+                    vertex.X = EntityCodeValue.GetDoubleValue();
+                    target.ClipBoundaryVertexList.Add(vertex);
                     break;
                 case CadEntityAttribute.Cad024:
-                    // The Y value goes to the last vertex added, so a nonzero 24 code must follow
-                    // a vertex started by a nonzero 14 code; with an empty list the index is -1
-                    // and the indexer throws.
+                    // The Y value goes to the vertex started by the matching 14 code.
                     if (Math.Abs(EntityCodeValue.GetDoubleValue()) > double.Epsilon)
                     {
                         target.ClipBoundaryVertexList[target.ClipBoundaryVertexList.Count - 1].Y = EntityCodeValue.GetDoubleValue();
