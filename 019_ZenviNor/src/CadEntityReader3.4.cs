@@ -36,18 +36,19 @@ internal sealed partial class CadEntityReader3 : CadObjectVisitor
                     // Keeps the flag before the loop, which reads the following vertex records off
                     // the same stream.
                     polyline.VerticesFollowFlag = EntityCodeValue.GetShortValue();
-                    // The loop stops on an empty value or on a group 66 whose value is not 1; it
-                    // never stops on the vertex type name.
+                    // The loop stops on an empty value; a group 66 whose value is not 1 returns at
+                    // once, since then no vertices and no sequence end follow. It never stops on
+                    // the vertex type name.
                     while (EntityCodeValue.Value != "")
                     {
                         CadEntityAttribute currentCode = (CadEntityAttribute)EntityCodeValue.Code;
                         if (currentCode == CadEntityAttribute.Cad066)
                         {
                             // Only a value of 1 means that vertices follow; any other value ends
-                            // the vertex loop at once.
+                            // the read at once.
                             if (EntityCodeValue.GetShortValue() != 1)
                             {
-                                break;
+                                return;
                             }
                             EntityCodeValue = OwnerLink.ReadNext();
                         }
@@ -108,8 +109,7 @@ internal sealed partial class CadEntityReader3 : CadObjectVisitor
                             EntityCodeValue = OwnerLink.ReadNext();
                         }
                     }
-                    // A sequence end entity is always read after the loop and added as the last
-                    // child.
+                    // A sequence end entity is read after the loop and added as the last child.
                     CadEntityReader seqendReader = new CadEntityReader(OwnerLink, string.Empty, CadEntityAttribute.Cad000);
                     CadSeqend cadSeqend = new CadSeqend();
                     if (isBinaryReader)
