@@ -188,10 +188,14 @@ internal sealed partial class CadEntityReader3 : CadObjectVisitor
                     EntityCodeValue = OwnerLink.GetVersion();
                 }
                 // A seventeenth consecutive 40 value, when present, is the insertion unit factor.
-                // After this, the current value has been read ahead but is not stored as pending.
+                // Any other value has been read ahead and is stored as pending.
                 if (EntityCodeValue.Attribute == CadEntityAttribute.Cad040)
                 {
                     cadCoordinationModel.InsertionUnitFactor = EntityCodeValue.GetDoubleValue();
+                }
+                else
+                {
+                    pendingCodeValue = EntityCodeValue;
                 }
             }
         }
