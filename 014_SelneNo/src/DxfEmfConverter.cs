@@ -300,9 +300,11 @@ internal sealed class DxfEmfConverter : ElementVisitor {
                             offset = glyph.RenderTransform.M31 / scale;
                     }
                     float length;
-                    if (previousOffset == -1f)
+                    if (previousOffset == -1f) {
                         length = DxfEmfConverter.GetMaxX(glyph);
-                    else
+                        if (length == float.MinValue)
+                            length = 0f;
+                    } else
                         length = previousOffset - offset;
                     previousOffset = offset;
                     // Pre-increment, so the underline goes to slot +1 and the strikeout to the
