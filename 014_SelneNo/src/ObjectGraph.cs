@@ -68,7 +68,11 @@ internal sealed class ObjectGraph : ColorEntry
 			if (entry.GetType() == typeof(DefaultSegment))
 			{
 				DefaultSegment segment = (DefaultSegment)entry;
-				CollectSegments(dictObjects, segment);
+				if (!defaultSegments.Contains(segment))
+				{
+					defaultSegments.Add(segment);
+					CollectSegments(dictObjects, segment);
+				}
 			}
 		}
 		for (int num = 0; num < defaultSegments.Count; num++)
@@ -122,21 +126,19 @@ internal sealed class ObjectGraph : ColorEntry
 	}
 
 	/// <summary>
-	/// A child already in defaultSegments sets hasCycle. Once it is set, every while loop here
-	/// exits at its next check.
+	/// A child already in defaultSegments sets hasCycle. Once it is set, every later call here
+	/// returns at once.
 	/// </summary>
 	private void CollectSegments(Dictionary<int, ColorEntry> dictObjects, DefaultSegment segment)
 	{
-		while (!hasCycle)
+		if (!hasCycle)
 		{
-			bool found = false;
 			foreach (int item in segment.GetReferenceIds())
 			{
 				if (!dictObjects.ContainsKey(item) || dictObjects[item].GetType() != typeof(DefaultSegment))
 				{
 					continue;
 				}
-				found = true;
 				DefaultSegment child = (DefaultSegment)dictObjects[item];
 				if (defaultSegments.Contains(child))
 				{
@@ -145,10 +147,6 @@ internal sealed class ObjectGraph : ColorEntry
 				}
 				defaultSegments.Add(child);
 				CollectSegments(dictObjects, child);
-			}
-			if (!found)
-			{
-				return;
 			}
 		}
 	}
