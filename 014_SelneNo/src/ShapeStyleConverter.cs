@@ -63,9 +63,14 @@ internal sealed class ShapeStyleConverter
 
             var properties = element.Properties;
 
+            foreach (var property in properties)
+            {
+                ApplyProperty(property.Key.ToString().Trim(), property.Value.ToString().Trim(), container, element, parentSize, ps, group, measurer);
+            }
+
             string points;
-            // Entries from this property are applied before the element's own properties, so a
-            // property given in both places ends with the later value. An entry without ':'
+            // Entries from this property are applied after the element's own properties, so a
+            // property given in both places ends with this entry's value. An entry without ':'
             // throws, and the catch below then skips the remaining styling.
             if (properties.TryGetValue(StringDecoder.DecodeString(312968186), out points))
             {
@@ -75,11 +80,6 @@ internal sealed class ShapeStyleConverter
                     var dimension = dashVals[i].Split(':');
                     ApplyProperty(dimension[0].Trim(), dimension[1].Trim(), container, element, parentSize, ps, group, measurer);
                 }
-            }
-
-            foreach (var property in properties)
-            {
-                ApplyProperty(property.Key.ToString().Trim(), property.Value.ToString().Trim(), container, element, parentSize, ps, group, measurer);
             }
 
             // A stroke is built only when a visible stroke color was set and the width is neither
@@ -667,13 +667,13 @@ internal sealed class ShapeStyleConverter
             SvgElement2 referenced;
             if (definitionsTable.TryGetValue(key, out referenced))
             {
-                // The appended children stay on the definition after this call, and a later call
-                // on the same definition appends them again. Only one level of href is followed.
+                // The appended children stay on the definition after this call; a child already
+                // present is not appended again. Only one level of href is followed.
                 Dictionary<int, SvgElement2> referencedChildren = referenced.GetChildren();
                 for (int i = 0; i < referencedChildren.Count; i++)
                 {
                     SvgElement2 child = referencedChildren[i];
-                    if (child.GetSvgName() == childName)
+                    if (child.GetSvgName() == childName && !children.ContainsValue(child))
                         children.Add(children.Count, child);
                 }
             }
