@@ -40,8 +40,14 @@ internal sealed class SvgPainter
 	{
 		StrokeStyle style = new StrokeStyle();
 		shape.SetFillMode(FillMode.Winding);
-		// The inline style attribute is applied first, and the node's own attributes after it, so
-		// an attribute with the same name overrides the style entry.
+		foreach (object key in node.GetAttributes().Keys)
+		{
+			string name = key.ToString().Trim();
+			string value = node.GetAttributes()[key].ToString().Trim();
+			this.ApplyStyleProperty(name, value, shape, node, size, style, group, options);
+		}
+		// The node's own attributes are applied first, and the inline style attribute after
+		// them, so a style entry overrides an attribute with the same name.
 		if (node.GetAttributes().ContainsKey(StringPool.Lookup(-187747897)))
 		{
 			foreach (string entry in GeometryUtil.SplitByDelimiter(node.GetAttributes()[StringPool.Lookup(-187747897)].ToString().Replace('\r', ' ').Replace('\n', ' ').Replace('\t', ' '), StringPool.Lookup(-187745842)))
@@ -54,12 +60,6 @@ internal sealed class SvgPainter
 				}
 				this.ApplyStyleProperty(entry.Split(new char[] { ':' })[0].Trim(), entry.Split(new char[] { ':' })[1].Trim(), shape, node, size, style, group, options);
 			}
-		}
-		foreach (object key in node.GetAttributes().Keys)
-		{
-			string name = key.ToString().Trim();
-			string value = node.GetAttributes()[key].ToString().Trim();
-			this.ApplyStyleProperty(name, value, shape, node, size, style, group, options);
 		}
 		// Both factors must be non-zero to keep a fill; if either is zero the fill is removed
 		// entirely rather than painted at zero alpha.
