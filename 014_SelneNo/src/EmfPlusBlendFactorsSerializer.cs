@@ -23,6 +23,7 @@ internal static class EmfPlusBlendFactorsSerializer
 
 	public static void WriteBlendFactors(EmfPlusBlendFactors factors, BinaryWriter writer)
 	{
+		writer.Write(factors.BlendPositions.Length);
 		AlignmentHelper.WriteFloats(factors.BlendPositions, writer);
 		AlignmentHelper.WriteFloats(factors.BlendFactors, writer);
 	}
