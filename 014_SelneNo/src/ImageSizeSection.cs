@@ -43,8 +43,8 @@ internal sealed class ImageSizeSection : EncodedStreamWriter
         if (compression == CompressionKind.Auto || compression == CompressionKind.Flate)
         {
             PredictorStreamOptions options = new PredictorStreamOptions();
-            options.SetColumns(8);
-            options.SetBitsPerComponent(this.size.Width);
+            options.SetColumns(this.size.Width);
+            options.SetBitsPerComponent(8);
             options.SetColors(1);
             options.SetOptimum(true);
             return options;
