@@ -20,12 +20,13 @@ internal static class EmbeddedResources {
     }
 
     public static byte[] ReadAllBytes(string name) {
-        var stream = GetResourceStream(name);
-        var length = (int)stream.Length;
-        var array = new byte[length];
-        // A single Read call can return fewer bytes than asked, and this stream is not disposed.
-        stream.Read(array, 0, length);
-        return array;
+        using (var stream = GetResourceStream(name)) {
+            var length = (int)stream.Length;
+            var array = new byte[length];
+            // A single Read call can return fewer bytes than asked.
+            stream.Read(array, 0, length);
+            return array;
+        }
     }
 
     private static Stream GetResourceStream(string name) {
