@@ -165,7 +165,19 @@ internal class StreamSegment2 : DisposableObject
     {
         byte[] data = new byte[count];
         GetStream().Position = GetOffset();
-        GetStream().Read(data, 0, data.Length);
+        // Reads repeat until the array is full or the stream ends; any unread rest stays zero.
+        int read = 0;
+        while (read < data.Length)
+        {
+            int n = GetStream().Read(data, read, data.Length - read);
+            if (n <= 0)
+            {
+                break;
+            }
+
+            read += n;
+        }
+
         return data;
     }
 
