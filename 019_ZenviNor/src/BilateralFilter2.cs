@@ -25,12 +25,12 @@ internal sealed partial class BilateralFilter2 : IArrayRemapper
 		/// </summary>
 		internal unsafe void WriteRows(int* destination, int* secondary)
 		{
-			// Stops 13 short of the height for the same reason: rows up to row+12 are read.
+			// The last row start is height-13 for the same reason: rows up to row+12 are read.
 			for (int row = 0; row < OuterLimit; row++)
 			{
 				int column = 0;
-				// Stops 13 short of the width because BuildGrid reads up to column+12 (a 7x7 grid
-				// spaced every second pixel).
+				// The last column start is width-13 because BuildGrid reads up to column+12 (a 7x7
+				// grid spaced every second pixel).
 				while (column < InnerLimit)
 				{
 					BicubicGrid grid = Owner.BuildGrid(Source, Width, column, row);
@@ -385,8 +385,8 @@ internal sealed partial class BilateralFilter2 : IArrayRemapper
 		RowWriter writer = new RowWriter();
 		writer.Owner = this;
 		writer.Width = width;
-		writer.OuterLimit = height - 13;
-		writer.InnerLimit = writer.Width - 13;
+		writer.OuterLimit = height - 12;
+		writer.InnerLimit = writer.Width - 12;
 		// Keeps an unchanged copy as the source so the in-place writes do not feed later windows.
 		writer.Source = new int[pixels.Length];
 		Array.Copy(pixels, writer.Source, pixels.Length);
@@ -497,10 +497,10 @@ internal sealed partial class BilateralFilter2 : IArrayRemapper
 		{
 			// Second difference across each direction through the centre, turned into a Gaussian
 			// weight below.
-			diagonal[i] = center[i] - topLeft[i] - bottomRight[i];
-			vertical[i] = center[i] - top[i] - bottom[i];
-			antiDiagonal[i] = center[i] - topRight[i] - bottomLeft[i];
-			horizontal[i] = center[i] - left[i] - right[i];
+			diagonal[i] = 2.0 * center[i] - topLeft[i] - bottomRight[i];
+			vertical[i] = 2.0 * center[i] - top[i] - bottom[i];
+			antiDiagonal[i] = 2.0 * center[i] - topRight[i] - bottomLeft[i];
+			horizontal[i] = 2.0 * center[i] - left[i] - right[i];
 			diagonal[i] = Math.Exp(0.0 - diagonal[i] * diagonal[i] / GetTextureWeight());
 			vertical[i] = Math.Exp(0.0 - vertical[i] * vertical[i] / GetTextureWeight());
 			antiDiagonal[i] = Math.Exp(0.0 - antiDiagonal[i] * antiDiagonal[i] / GetTextureWeight());
