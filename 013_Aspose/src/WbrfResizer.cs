@@ -94,10 +94,11 @@ internal sealed class WbrfResizer : IDataFilter
     unsafe void Out(int[] grid, int width, int height)
     {
         // The 7x7 sample steps by 2, so it reaches 12 pixels right and down of (x, y). Both loops
-        // therefore stop 13 short of the edge: with width 20, x runs 0..6 and reads up to column
-        // 18. Below 13 the loops do nothing and the resampled pixels stay as they are.
-        int localWidth = width - 13;
-        int localHeight = height - 13;
+        // therefore stop where the last window ends at the edge: with width 20, x runs 0..7 and
+        // reads up to column 19. Below 13 the loops do nothing and the resampled pixels stay as
+        // they are.
+        int localWidth = width - 12;
+        int localHeight = height - 12;
 
         // Samples are read from this copy, so rows written by other threads never feed into a
         // neighbour's estimate.
@@ -236,8 +237,8 @@ internal sealed class WbrfResizer : IDataFilter
 
         double[] diffEast = new double[4], diffNorth = new double[4], diffWest = new double[4], diffSouth = new double[4];
 
-        // Each difference is the centre minus both cells of an opposite pair: the two diagonals,
-        // the vertical pair and the horizontal pair.
+        // Each difference is twice the centre minus both cells of an opposite pair: the two
+        // diagonals, the vertical pair and the horizontal pair.
         double[] centerCell = grid.GetCellAverages(3, 3);
         double[] westCell = grid.GetCellAverages(2, 2);
         double[] eastCell = grid.GetCellAverages(4, 4);
@@ -250,10 +251,10 @@ internal sealed class WbrfResizer : IDataFilter
 
         for (int i = 0; i < 4; i++)
         {
-            diffEast[i] = centerCell[i] - westCell[i] - eastCell[i];
-            diffNorth[i] = centerCell[i] - southCell[i] - northCell[i];
-            diffWest[i] = centerCell[i] - center_south[i] - center_north[i];
-            diffSouth[i] = centerCell[i] - west_north[i] - east_south[i];
+            diffEast[i] = 2 * centerCell[i] - westCell[i] - eastCell[i];
+            diffNorth[i] = 2 * centerCell[i] - southCell[i] - northCell[i];
+            diffWest[i] = 2 * centerCell[i] - center_south[i] - center_north[i];
+            diffSouth[i] = 2 * centerCell[i] - west_north[i] - east_south[i];
 
             diffEast[i] = Math.Exp(-diffEast[i] * diffEast[i] / Spread());
             diffNorth[i] = Math.Exp(-diffNorth[i] * diffNorth[i] / Spread());
