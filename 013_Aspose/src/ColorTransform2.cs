@@ -109,8 +109,8 @@ internal sealed class ColorTransform2 : IArrayTransformer
     {
         // The 7x7 window samples every second pixel, so it spans 13 pixels per axis; the limits
         // keep the window inside the image.
-        int rowLimit = height - 13;
-        int columnLimit = stride - 13;
+        int rowLimit = height - 12;
+        int columnLimit = stride - 12;
         // Windows read from an unchanged copy, so pixels written during this pass do not affect
         // later windows.
         var temp = new long[image.Length];
@@ -281,12 +281,12 @@ internal sealed class ColorTransform2 : IArrayTransformer
 
         for (var k = 0; k < 4; k++)
         {
-            // Each term subtracts two opposite neighbours from the centre average. The result is
-            // symmetric, so slots 1 to 4 are mirrored in slots 6 to 9.
-            r[k] = pixel[k] - leftTop[k] - rightBot[k];
-            l[k] = pixel[k] - top[k] - bot[k];
-            t[k] = pixel[k] - right[k] - left[k];
-            b[k] = pixel[k] - leftBot[k] - rightTop[k];
+            // Each term subtracts two opposite neighbours from twice the centre average. The
+            // result is symmetric, so slots 1 to 4 are mirrored in slots 6 to 9.
+            r[k] = 2 * pixel[k] - leftTop[k] - rightBot[k];
+            l[k] = 2 * pixel[k] - top[k] - bot[k];
+            t[k] = 2 * pixel[k] - right[k] - left[k];
+            b[k] = 2 * pixel[k] - leftBot[k] - rightTop[k];
 
             r[k] = Math.Exp((-(r[k] * r[k])) / (Gamma()));
             l[k] = Math.Exp((-(l[k] * l[k])) / (Gamma()));
