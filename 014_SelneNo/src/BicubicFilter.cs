@@ -103,10 +103,10 @@ internal sealed class BicubicFilter : IIntFilter
         var context = new ParallelContext();
         context.Owner = this;
         context.width = w;
-        // The sampling grid reaches 12 pixels past its origin (7 samples two pixels apart), so 13
-        // rows and columns are left out to stay inside the buffer.
-        context.rowCount = h - 13;
-        context.columnCount = context.width - 13;
+        // The sampling grid reaches 12 pixels past its origin (7 samples two pixels apart), so the
+        // last 12 rows and columns start no window, to stay inside the buffer.
+        context.rowCount = h - 12;
+        context.columnCount = context.width - 12;
         // Reads come from this copy so that rows already written in parallel never feed into other
         // rows.
         context.source = new int[pixelBuffer.Length];
@@ -272,12 +272,12 @@ internal sealed class BicubicFilter : IIntFilter
 
         for (int ch = 0; ch < 4; ch++)
         {
-            // Each difference compares the center with a pair of opposite neighbours, one
+            // Each difference compares twice the center with a pair of opposite neighbours, one
             // direction per value.
-            d1[ch] = center[ch] - xm1ym1[ch] - xp1yp1[ch];
-            d2[ch] = center[ch] - xyN[ch] - xyS[ch];
-            d3[ch] = center[ch] - xNyp1[ch] - xSym1[ch];
-            d4[ch] = center[ch] - xpyp1[ch] - ym1xp1[ch];
+            d1[ch] = 2.0 * center[ch] - xm1ym1[ch] - xp1yp1[ch];
+            d2[ch] = 2.0 * center[ch] - xyN[ch] - xyS[ch];
+            d3[ch] = 2.0 * center[ch] - xNyp1[ch] - xSym1[ch];
+            d4[ch] = 2.0 * center[ch] - xpyp1[ch] - ym1xp1[ch];
 
             d1[ch] = Math.Exp((-d1[ch] * d1[ch]) / GetSpatialBandwidth());
             d2[ch] = Math.Exp((-d2[ch] * d2[ch]) / GetSpatialBandwidth());
