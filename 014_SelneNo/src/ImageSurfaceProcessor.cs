@@ -73,11 +73,11 @@ internal sealed partial class ImageSurfaceProcessor : IIntFilter
         pars.Owner = this;
         pars.Width = width;
         // CreateSurface reads up to 12 pixels past its start in each direction (7 samples, 2
-        // apart), so starts stop 13 short of the edge. With 20 columns, InnerCount is 7, starts
-        // run 0 to 6, and the last sample is at column 18. A size of 13 or less gives a count of
-        // zero or below, and nothing is processed.
-        pars.ParallelCount = height - 13;
-        pars.InnerCount = pars.Width - 13;
+        // apart), so the last start is 13 short of the edge. With 20 columns, InnerCount is 8,
+        // starts run 0 to 7, and the last sample is at column 19. A size of 12 or less gives a
+        // count of zero or below, and nothing is processed.
+        pars.ParallelCount = height - 12;
+        pars.InnerCount = pars.Width - 12;
         // Surfaces are built only from this copy, never from the buffer handed to the row writer.
         // Values written by one row therefore cannot change the samples another row reads,
         // whatever order the parallel rows run in.
@@ -223,12 +223,12 @@ internal sealed partial class ImageSurfaceProcessor : IIntFilter
 
         for (var index = 0; index < 4; index++)
         {
-            // Each value is the centre gradient minus two opposite gradients. If all three are 6,
-            // the value is −6 and the weight is exp(−36 / 46) ≈ 0.46.
-            var edgeUpperLeft = centerEdgeColor[index] - upperEdgeColor[index] - lowerEdgeColor[index];
-            var edgeLeft = centerEdgeColor[index] - leftEdgeColor[index] - rightEdgeColor[index];
-            var edgeUpper = centerEdgeColor[index] - upperLeftEdgeColor[index] - lowerRightEdgeColor[index];
-            var edgeUpperRight = centerEdgeColor[index] - upperRightEdgeColor[index] - lowerLeftEdgeColor[index];
+            // Each value is twice the centre gradient minus two opposite gradients. If all three
+            // are 6, the value is 0 and the weight is exp(0) = 1.
+            var edgeUpperLeft = 2d * centerEdgeColor[index] - upperEdgeColor[index] - lowerEdgeColor[index];
+            var edgeLeft = 2d * centerEdgeColor[index] - leftEdgeColor[index] - rightEdgeColor[index];
+            var edgeUpper = 2d * centerEdgeColor[index] - upperLeftEdgeColor[index] - lowerRightEdgeColor[index];
+            var edgeUpperRight = 2d * centerEdgeColor[index] - upperRightEdgeColor[index] - lowerLeftEdgeColor[index];
             edgeUpperLeft = Math.Exp(-edgeUpperLeft * edgeUpperLeft / GetColorDecay());
             edgeLeft = Math.Exp(-edgeLeft * edgeLeft / GetColorDecay());
             edgeUpper = Math.Exp(-edgeUpper * edgeUpper / GetColorDecay());
