@@ -78,10 +78,10 @@ internal sealed partial class KernelResampler : ISignalFilter
 		ResultWriter g = new ResultWriter();
 		g.Owner = this;
 		g.Stride = b;
-		// A patch reads 13 rows and 13 columns from its anchor, so anchors stop 13 short. Stride
-		// 100 gives anchors 0..86. Under 13 rows or columns, nothing is refined.
-		g.Depth = c - 13;
-		g.Breadth = g.Stride - 13;
+		// A patch reads 13 rows and 13 columns from its anchor, so the last anchor is 13 short of
+		// the edge. Stride 100 gives anchors 0..87. Under 13 rows or columns, nothing is refined.
+		g.Depth = c - 12;
+		g.Breadth = g.Stride - 12;
 		// Patches read this snapshot, so values written during the pass never feed into later
 		// patches.
 		g.Source = new long[a.Length];
@@ -194,12 +194,12 @@ internal sealed partial class KernelResampler : ISignalFilter
 		double[] array11 = a.GetCellValues(4, 3);
 		for (int i = 0; i < 4; i++)
 		{
-			// Compares the centre with both cells on one line: diagonal, vertical, anti-diagonal,
-			// horizontal.
-			array[i] = array3[i] - array4[i] - array5[i];
-			array2[i] = array3[i] - array6[i] - array7[i];
-			array12[i] = array3[i] - array8[i] - array9[i];
-			array13[i] = array3[i] - array10[i] - array11[i];
+			// Compares twice the centre with both cells on one line: diagonal, vertical,
+			// anti-diagonal, horizontal.
+			array[i] = 2.0 * array3[i] - array4[i] - array5[i];
+			array2[i] = 2.0 * array3[i] - array6[i] - array7[i];
+			array12[i] = 2.0 * array3[i] - array8[i] - array9[i];
+			array13[i] = 2.0 * array3[i] - array10[i] - array11[i];
 			array[i] = Math.Exp((0.0 - array[i] * array[i]) / GetRangeScale());
 			array2[i] = Math.Exp((0.0 - array2[i] * array2[i]) / GetRangeScale());
 			array12[i] = Math.Exp((0.0 - array12[i] * array12[i]) / GetRangeScale());
