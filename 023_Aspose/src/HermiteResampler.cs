@@ -41,8 +41,8 @@ internal sealed class HermiteResampler : ISequenceTransform
         renderer.Stride = width;
         // Each output pixel needs a 7x7 patch sampled on every other pixel, which spans 13 pixels.
         // Rows and columns without a full patch below and to the right are not visited.
-        renderer.RowCount = height - 13;
-        renderer.ColumnCount = renderer.Stride - 13;
+        renderer.RowCount = height - 12;
+        renderer.ColumnCount = renderer.Stride - 12;
         // Patches read from a snapshot so each result is built from unsmoothed neighbours while
         // the live array is written.
         renderer.Pixels = new long[pixels.Length];
@@ -157,13 +157,13 @@ internal sealed class HermiteResampler : ISequenceTransform
         double[] array13 = grid.AverageCell(4, 3);
         for (int i = 0; i < 4; i++)
         {
-            // Centre minus the sum of two opposite neighbours, along the two diagonals, the
-            // vertical and the horizontal. The list below repeats each direction for both ends so
-            // slot k and 10-k share a weight.
-            array[i] = array5[i] - array6[i] - array7[i];
-            array2[i] = array5[i] - array8[i] - array9[i];
-            array3[i] = array5[i] - array10[i] - array11[i];
-            array4[i] = array5[i] - array12[i] - array13[i];
+            // Twice the centre minus the sum of two opposite neighbours, along the two diagonals,
+            // the vertical and the horizontal. The list below repeats each direction for both ends
+            // so slot k and 10-k share a weight.
+            array[i] = 2.0 * array5[i] - array6[i] - array7[i];
+            array2[i] = 2.0 * array5[i] - array8[i] - array9[i];
+            array3[i] = 2.0 * array5[i] - array10[i] - array11[i];
+            array4[i] = 2.0 * array5[i] - array12[i] - array13[i];
             array[i] = Math.Exp((-array[i] * array[i]) / EdgeVariance());
             array2[i] = Math.Exp((-array2[i] * array2[i]) / EdgeVariance());
             array3[i] = Math.Exp((-array3[i] * array3[i]) / EdgeVariance());
