@@ -84,11 +84,11 @@ internal sealed partial class ImageUpscaler : ResamplerBase3
 		// later windows.
 		byte[,] source = new byte[width, height];
 		this.CopyPlane(plane, source);
-		// A window needs 13 pixels past its origin; a plane 13 or fewer wide or high is left
+		// A window needs 13 pixels from its origin; a plane fewer than 13 wide or high is left
 		// unchanged.
-		for (int y = 0; y + 13 < height; y++)
+		for (int y = 0; y + 13 <= height; y++)
 		{
-			for (int x = 0; x + 13 < width; x++)
+			for (int x = 0; x + 13 <= width; x++)
 			{
 				ImageUpscaler.Patch patch = this.ExtractPatch(source, x, y);
 				Point3D3 sample = this.ComputeSample(patch);
