@@ -78,25 +78,8 @@ internal sealed class CmxElementCollection : CmxProcedure, IRecordWriter
     {
         unchecked
         {
-            return (base.GetHashCode() * 397) ^ GetElementsHashCode(this.elements);
+            return (base.GetHashCode() * 397) ^ CmxContainer.GetElementsHashCode(this.elements);
         }
-    }
-
-    private static int GetElementsHashCode(IList<ICmxDocElement> list)
-    {
-        if (list == null)
-        {
-            return 0;
-        }
-        int hash = 0;
-        unchecked
-        {
-            foreach (ICmxDocElement element in list)
-            {
-                hash = (hash * 31) + (element != null ? element.GetHashCode() : 0);
-            }
-        }
-        return hash;
     }
     #endregion
 }

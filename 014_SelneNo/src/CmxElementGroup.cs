@@ -46,19 +46,7 @@ internal sealed class CmxElementGroup : CmxGroup, IElementContainer
         // Unchecked lets the 397 multiply wrap on overflow instead of throwing.
         unchecked
         {
-            return (base.GetHashCode()*397) ^ ElementsHashCode(elements);
-        }
-    }
-
-    private static int ElementsHashCode(IList<ICmxDocElement> list)
-    {
-        if (list == null) return 0;
-        unchecked
-        {
-            int hash = 0;
-            foreach (var e in list)
-                hash = hash * 31 + (e != null ? e.GetHashCode() : 0);
-            return hash;
+            return (base.GetHashCode()*397) ^ CmxContainer.GetElementsHashCode(elements);
         }
     }
 }
