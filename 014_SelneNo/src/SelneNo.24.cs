@@ -627,7 +627,7 @@ internal sealed class CmxPageModel : SelneNo.FileFormats.Cmx.ObjectModel.CmxPage
         return IsEqualTo((CmxPageModel) (obj));
     }
     public override int GetHashCode() {
-        return base.GetHashCode() * 397 ^ (layers != null ? layers.GetHashCode() : 0);
+        return base.GetHashCode() * 397 ^ SelneNo.FileFormats.Cmx.ObjectModel.CmxContainer.GetElementsHashCode(layers);
     }
 }
 internal sealed class EmptyState {
