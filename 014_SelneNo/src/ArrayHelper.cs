@@ -108,6 +108,27 @@ internal static class ArrayHelper
         return true;
     }
 
+    /// <summary>
+    /// Hash built from each item, so lists whose items are equal in turn hash alike.
+    /// </summary>
+    public static int GetArrayHashCode<T>(System.Collections.Generic.IList<T> list)
+    {
+        if (list == null)
+        {
+            return 0;
+        }
+
+        int hash = 0;
+        unchecked
+        {
+            foreach (T item in list)
+            {
+                hash = hash * 397 ^ (item != null ? item.GetHashCode() : 0);
+            }
+        }
+        return hash;
+    }
+
     public static string ToHexString(byte[] data)
     {
         // A null array yields the decoded placeholder text instead of throwing.

@@ -78,7 +78,7 @@ internal sealed class CmxElementCollection : CmxProcedure, IRecordWriter
     {
         unchecked
         {
-            return (base.GetHashCode() * 397) ^ CmxContainer.GetElementsHashCode(this.elements);
+            return (base.GetHashCode() * 397) ^ ArrayHelper.GetArrayHashCode(this.elements);
         }
     }
     #endregion

@@ -46,7 +46,7 @@ internal sealed class CmxElementGroup : CmxGroup, IRecordWriter
     {
         unchecked
         {
-            return (base.GetHashCode() * 397) ^ CmxContainer.GetElementsHashCode(this.elements);
+            return (base.GetHashCode() * 397) ^ ArrayHelper.GetArrayHashCode(this.elements);
         }
     }
 }

@@ -46,7 +46,7 @@ internal sealed class CmxElementGroup : CmxGroup, IElementContainer
         // Unchecked lets the 397 multiply wrap on overflow instead of throwing.
         unchecked
         {
-            return (base.GetHashCode()*397) ^ CmxContainer.GetElementsHashCode(elements);
+            return (base.GetHashCode()*397) ^ ArrayHelper.GetArrayHashCode(elements);
         }
     }
 }

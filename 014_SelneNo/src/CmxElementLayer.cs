@@ -64,6 +64,6 @@ internal sealed class CmxElementLayer : CmxLayer, IRecordWriter
 	{
 		// Multiplying by the odd prime 397 before the XOR mixes the base hash with the list hash.
 		// A null list contributes 0.
-		return base.GetHashCode() * 397 ^ CmxContainer.GetElementsHashCode(this.elements);
+		return base.GetHashCode() * 397 ^ ArrayHelper.GetArrayHashCode(this.elements);
 	}
 }

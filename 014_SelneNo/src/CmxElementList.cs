@@ -117,7 +117,7 @@ internal sealed class CmxElementList : CmxProcedure, IElementContainer
         {
             int result = base.GetHashCode() * 397;
             // A null child list adds 0 to the hash.
-            result = result ^ CmxContainer.GetElementsHashCode(this.elements);
+            result = result ^ ArrayHelper.GetArrayHashCode(this.elements);
             return result;
         }
     }

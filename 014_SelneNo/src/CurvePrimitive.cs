@@ -63,17 +63,7 @@ internal class CurvePrimitive : PenRenderer, IGraphicsPainter
 
     public override int GetHashCode()
     {
-        return (base.GetHashCode() * 397 ^ (points != null ? GetPointsHashCode(points) : 0)) * 397 ^ tension.GetHashCode();
-    }
-
-    private static int GetPointsHashCode(SelneNo.PointF[] values)
-    {
-        int hash = 0;
-        foreach (SelneNo.PointF value in values)
-        {
-            hash = hash * 397 ^ value.GetHashCode();
-        }
-        return hash;
+        return (base.GetHashCode() * 397 ^ ArrayHelper.GetArrayHashCode(points)) * 397 ^ tension.GetHashCode();
     }
 
     /// <summary>

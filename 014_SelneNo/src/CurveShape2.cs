@@ -33,7 +33,7 @@ internal sealed class CurveShape2 : BrushPainter, IGraphicsPainter
   public override int GetHashCode()
   {
     // Points are hashed element by element, as equality compares them.
-    return ((((base.GetHashCode() * 397 ^ (int) this.fillMode) * 397 ^ PointsHashCode(this.points)) * 397) ^ this.tension.GetHashCode());
+    return ((((base.GetHashCode() * 397 ^ (int) this.fillMode) * 397 ^ ArrayHelper.GetArrayHashCode(this.points)) * 397) ^ this.tension.GetHashCode());
   }
 
   public void __n8030d65253cafe937d3586e6(SelneNo.Graphics a)
@@ -68,15 +68,5 @@ internal sealed class CurveShape2 : BrushPainter, IGraphicsPainter
     if (!base.Equals((object) other) || this.fillMode != other.fillMode || !ArrayUtils2.ArrayEquals<SelneNo.PointF>(this.points, other.points))
       return false;
     return this.tension.Equals(other.tension);
-  }
-
-  private static int PointsHashCode(SelneNo.PointF[] a)
-  {
-    if (a == null)
-      return 0;
-    int hash = 17;
-    foreach (SelneNo.PointF p in a)
-      hash = hash * 31 ^ p.GetHashCode();
-    return hash;
   }
 }

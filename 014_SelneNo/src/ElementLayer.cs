@@ -56,7 +56,7 @@ internal sealed class ElementLayer : CmxLayer, IElementContainer
             // Uses the same parts as Equals so equal layers hash alike. The unchecked block lets
             // overflow wrap instead of throwing.
             int hashCode = base.GetHashCode() * 397;
-            hashCode = hashCode ^ CmxContainer.GetElementsHashCode(this.elements);
+            hashCode = hashCode ^ ArrayHelper.GetArrayHashCode(this.elements);
             return hashCode;
         }
     }

@@ -39,18 +39,7 @@ internal sealed class PointPolygon : PenRendererBase, IGraphicsRenderer
 
     public override int GetHashCode()
     {
-        return base.GetHashCode() * 397 ^ (points != null ? PointsHashCode(points) : 0);
-    }
-
-    // Hashes the points element by element, as Equals compares them.
-    private static int PointsHashCode(PointF[] values)
-    {
-        int hash = 0;
-        foreach (PointF value in values)
-        {
-            hash = hash * 397 ^ value.GetHashCode();
-        }
-        return hash;
+        return base.GetHashCode() * 397 ^ ArrayHelper.GetArrayHashCode(points);
     }
 
     public void Render(SelneNo.Graphics graphics)

@@ -55,18 +55,7 @@ internal sealed class PolygonShape2 : BrushedDrawOperation, IGraphicsRenderer
 
     public override int GetHashCode()
     {
-        return ((base.GetHashCode() * 397 ^ (int)fillMode) * 397 ^ (points != null ? PointsHashCode(points) : 0)) * 397 ^ tension.GetHashCode();
-    }
-
-    // Hashes the points element by element, as Equals compares them.
-    private static int PointsHashCode(SelneNo.PointF[] values)
-    {
-        int hash = 0;
-        foreach (SelneNo.PointF value in values)
-        {
-            hash = hash * 397 ^ value.GetHashCode();
-        }
-        return hash;
+        return ((base.GetHashCode() * 397 ^ (int)fillMode) * 397 ^ ArrayHelper.GetArrayHashCode(points)) * 397 ^ tension.GetHashCode();
     }
 
     /// <summary>

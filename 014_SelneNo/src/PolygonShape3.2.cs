@@ -71,21 +71,10 @@ internal sealed class PolygonShape3 : BrushedDrawOperation, IGraphicsRenderer
         unchecked
         {
             int hashCode = base.GetHashCode();
-            hashCode = (hashCode * 397) ^ (points != null ? PointsHashCode(points) : 0);
+            hashCode = (hashCode * 397) ^ ArrayHelper.GetArrayHashCode(points);
             hashCode = (hashCode * 397) ^ (int)fillMode;
             return hashCode;
         }
-    }
-
-    // Hashes the points element by element, as Equals compares them.
-    private static int PointsHashCode(SelneNo.PointF[] values)
-    {
-        int hash = 0;
-        foreach (SelneNo.PointF value in values)
-        {
-            hash = hash * 397 ^ value.GetHashCode();
-        }
-        return hash;
     }
     #endregion
     #region Protected methods

@@ -68,19 +68,8 @@ internal sealed class PolygonShape3 : PenRenderer, IGraphicsPainter
 	public override int GetHashCode()
 	{
 		int num = base.GetHashCode() * 397;
-		int pointsHash = ((points != null) ? PointsHashCode(points) : 0);
+		int pointsHash = ArrayHelper.GetArrayHashCode(points);
 		return num ^ pointsHash;
-	}
-
-	// Hashes the points element by element, as Equals compares them.
-	private static int PointsHashCode(PointF[] values)
-	{
-		int hash = 0;
-		foreach (PointF value in values)
-		{
-			hash = hash * 397 ^ value.GetHashCode();
-		}
-		return hash;
 	}
 
 	/// <summary>

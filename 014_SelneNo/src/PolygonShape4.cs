@@ -55,18 +55,7 @@ internal sealed class PolygonShape4 : BrushPainter, IGraphicsPainter
 
     public override int GetHashCode()
     {
-        return ((base.GetHashCode()*397) ^ ((points != null) ? PointsHashCode(points) : 0))*397 ^ (int) (fillMode);
-    }
-
-    // Hashes the points element by element, as Equals compares them.
-    private static int PointsHashCode(SelneNo.PointF[] values)
-    {
-        int hash = 0;
-        foreach (SelneNo.PointF value in values)
-        {
-            hash = hash * 397 ^ value.GetHashCode();
-        }
-        return hash;
+        return ((base.GetHashCode()*397) ^ ArrayHelper.GetArrayHashCode(points))*397 ^ (int) (fillMode);
     }
 
     public void __n8030d65253cafe937d3586e6(SelneNo.Graphics graphics)

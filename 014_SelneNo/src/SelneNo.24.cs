@@ -117,15 +117,7 @@ internal class CurveShape2 : PenRendererBase, IGraphicsRenderer {
         return obj is CurveShape2 other && EqualsCore(other);
     }
     public override int GetHashCode() {
-        return (base.GetHashCode() * 397 ^ (points != null ? PointsHashCode(points) : 0)) * 397 ^ tension.GetHashCode();
-    }
-    // Hashes the points element by element, as Equals compares them.
-    private static int PointsHashCode(SelneNo.PointF[] values) {
-        int hash = 0;
-        foreach (SelneNo.PointF value in values) {
-            hash = hash * 397 ^ value.GetHashCode();
-        }
-        return hash;
+        return (base.GetHashCode() * 397 ^ ArrayHelper.GetArrayHashCode(points)) * 397 ^ tension.GetHashCode();
     }
     public void Render(SelneNo.Graphics graphics) {
         System.Drawing.PointF[] drawingPoints = GraphicsConversions.ToDrawing(GetPoints());
@@ -627,7 +619,7 @@ internal sealed class CmxPageModel : SelneNo.FileFormats.Cmx.ObjectModel.CmxPage
         return IsEqualTo((CmxPageModel) (obj));
     }
     public override int GetHashCode() {
-        return base.GetHashCode() * 397 ^ SelneNo.FileFormats.Cmx.ObjectModel.CmxContainer.GetElementsHashCode(layers);
+        return base.GetHashCode() * 397 ^ ArrayHelper.GetArrayHashCode(layers);
     }
 }
 internal sealed class EmptyState {

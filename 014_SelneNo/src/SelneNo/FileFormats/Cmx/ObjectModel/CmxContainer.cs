@@ -58,29 +58,7 @@ namespace SelneNo.FileFormats.Cmx.ObjectModel
                 return 0;
             }
 
-            return GetElementsHashCode(this.elements);
-        }
-
-        /// <summary>
-        /// Hash built from each element, so lists that ArrayEquals finds equal hash alike.
-        /// </summary>
-        internal static int GetElementsHashCode<T>(IList<T> list)
-        {
-            if (list == null)
-            {
-                return 0;
-            }
-
-            int hash = 0;
-            unchecked
-            {
-                foreach (T element in list)
-                {
-                    hash = (hash * 31) + (element != null ? element.GetHashCode() : 0);
-                }
-            }
-
-            return hash;
+            return ArrayHelper.GetArrayHashCode(this.elements);
         }
 
         internal void DisposeElements()

@@ -121,7 +121,7 @@ namespace SelneNo.FileFormats.Cmx.ObjectModel
         {
             unchecked
             {
-                var hashCode = CmxContainer.GetElementsHashCode(layers);
+                var hashCode = ArrayHelper.GetArrayHashCode(layers);
                 hashCode = (hashCode * 397) ^ BoundBox.GetHashCode();
                 hashCode = (hashCode * 397) ^ (int)Flags;
                 hashCode = (hashCode * 397) ^ PageNumber;
