@@ -35,29 +35,26 @@ internal sealed class RowColumnRange : RowBoundsBase
         firstRow = -1;
         firstColumn = -1;
         row = 0;
-        if (this.HasRange() == false || region.noy() < rowStart || region.nov() < columnStart)
+        // Rows from the recorded start onward cannot give a smaller row, so the scan height is
+        // cut to stop there.
+        if (this.HasRange() && region.nov() >= columnStart && region.m() > rowStart)
         {
-            // Rows from the recorded start onward cannot give a smaller row, so the scan height is
-            // cut to stop there.
-            if (this.HasRange() && region.nov() >= columnStart && region.m() > rowStart)
+            height -= region.m() - rowStart;
+        }
+        for (; row < height; row += 1)
+        {
+            for (column = 0; column < width; column += 1)
             {
-                height -= region.m() - rowStart;
-            }
-            for (; row < height; row += 1)
-            {
-                for (column = 0; column < width; column += 1)
+                if (pix[column + row * width] != gnv)
                 {
-                    if (pix[column + row * width] != gnv)
-                    {
-                        firstRow = row;
-                        firstColumn = column;
-                        break;
-                    }
-                }
-                if (firstRow != -1 || firstColumn != -1)
-                {
+                    firstRow = row;
+                    firstColumn = column;
                     break;
                 }
+            }
+            if (firstRow != -1 || firstColumn != -1)
+            {
+                break;
             }
         }
         // Exactly one coordinate being found would break the rule that both are set together. When
