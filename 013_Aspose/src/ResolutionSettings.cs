@@ -18,9 +18,6 @@ internal sealed partial class ResolutionSettings : SettingsBase
     /// </summary>
     public ResolutionSettings(ResolutionSettings source) : base (source)
     {
-        img = BitfieldSource.Bitfields;
-        imh = 32;
-        // This replaces the defaults set above, so img and imh follow source.
         img = source.img;
         imh = source.imh;
     }
