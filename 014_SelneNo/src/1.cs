@@ -597,12 +597,12 @@ internal sealed class EmfPlusBitmapSource : IRegionInvalidator, IDisposable
         // other format returns without saving anything.
         int[] pixels = new int[rectangle.Width * rectangle.Height];
         index = 0;
-        int bytesPerPixel = this.bitmap.PixelFormat == EmfPlusPixelFormat.PixelFormat24bppRGB ? 3 : 4;
+        EmfPlusPixelFormat format = this.bitmap.PixelFormat;
+        int bytesPerPixel = format == EmfPlusPixelFormat.PixelFormat24bppRGB ? 3 : 4;
         offset = rectangle.Y * (int)this.bounds.Width * bytesPerPixel;
         int leftSkip = rectangle.X * bytesPerPixel;
         int rightSkip = ((int)this.bounds.Width - rectangle.Width - rectangle.X) * bytesPerPixel;
         data = ((EmfPlusBitmapData)this.bitmap.BitmapData).PixelData;
-        EmfPlusPixelFormat format = this.bitmap.PixelFormat;
         if (format != EmfPlusPixelFormat.PixelFormat24bppRGB)
         {
             switch (format)
