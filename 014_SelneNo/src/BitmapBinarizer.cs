@@ -7,22 +7,15 @@ using System.Runtime.InteropServices;
 /// </summary>
 internal sealed class BitmapBinarizer
 {
-    /// <summary>
-    /// ToBinaryBitmap sets this to true and ToPackedBytes sets it to false, so each call uses its
-    /// own test.
-    /// </summary>
-    private bool invertThreshold;
-
     public byte[] ToPackedBytes(Bitmap monochromeBitmap)
     {
         byte[] result;
         int bytesPerRow;
-        invertThreshold = false;
         using (BitmapLock temporaryBitmap = LockSource(monochromeBitmap))
         {
             // This is width / 8 rounded up, for example width 10 gives 2 bytes.
             bytesPerRow = (temporaryBitmap.GetWidth() / 8) + (temporaryBitmap.GetWidth() % 8 > 0 ? 1 : 0);
-            byte[] data = EncodeRows(temporaryBitmap, bytesPerRow);
+            byte[] data = EncodeRows(temporaryBitmap, bytesPerRow, false);
             result = data;
         }
 
@@ -32,7 +25,6 @@ internal sealed class BitmapBinarizer
     public Bitmap ToBinaryBitmap(Bitmap monochromeBitmap)
     {
         Bitmap result;
-        invertThreshold = true;
         using (BitmapLock temporaryBitmap = LockSource(monochromeBitmap))
         {
             result = new Bitmap(monochromeBitmap.Width, monochromeBitmap.Height, PixelFormat.Format1bppIndexed);
@@ -43,7 +35,7 @@ internal sealed class BitmapBinarizer
                 PixelFormat.Format1bppIndexed);
             // Rows use the 1bpp bitmap's stride, so the buffer layout matches the locked bits when
             // copied.
-            byte[] buffer = EncodeRows(temporaryBitmap, bitmapData.Stride);
+            byte[] buffer = EncodeRows(temporaryBitmap, bitmapData.Stride, true);
             Marshal.Copy(buffer, 0, bitmapData.Scan0, buffer.Length);
             result.UnlockBits(bitmapData);
         }
@@ -51,7 +43,7 @@ internal sealed class BitmapBinarizer
         return result;
     }
 
-    private byte[] EncodeRows(BitmapDataAccessor temporaryBitmap, int bytesPerRow)
+    private byte[] EncodeRows(BitmapDataAccessor temporaryBitmap, int bytesPerRow, bool invertThreshold)
     {
         var buffer = new byte[bytesPerRow * temporaryBitmap.GetHeight()];
         var encoder = new ArithmeticEncoder(buffer);
@@ -59,14 +51,14 @@ internal sealed class BitmapBinarizer
         {
             // Each row starts at its own offset, so bytes past the row's pixels stay untouched.
             encoder.SetPosition(im * bytesPerRow);
-            EncodeRow(temporaryBitmap, encoder, im);
+            EncodeRow(temporaryBitmap, encoder, im, invertThreshold);
         }
 
         encoder.Flush();
         return buffer;
     }
 
-    private void EncodeRow(BitmapDataAccessor bitmap, ArithmeticEncoder data, int y)
+    private void EncodeRow(BitmapDataAccessor bitmap, ArithmeticEncoder data, int y, bool invertThreshold)
     {
         // 4 and 3 select the branch below; any other value leaves sum at 0 for every pixel.
         int bytesPerPixel = bitmap.GetStride() / bitmap.GetWidth();

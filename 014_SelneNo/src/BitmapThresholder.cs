@@ -1,6 +1,4 @@
 internal sealed class BitmapThresholder {
-    private bool invert;
-
     public BitmapThresholder() {
     }
 
@@ -9,25 +7,20 @@ internal sealed class BitmapThresholder {
     /// gives 2 bytes per row.
     /// </summary>
     public byte[] ToBytes(System.Drawing.Bitmap bitmap) {
-        invert = false;
         using (LockedBitmap locked = Lock(bitmap)) {
             int rowBytes = locked.GetWidth() / 8 + (locked.GetWidth() % 8 > 0 ? 1 : 0);
-            return Pack(locked, rowBytes);
+            return Pack(locked, rowBytes, false);
         }
     }
 
-    /// <summary>
-    /// Sets invert, and ToBytes clears it again, so each call packs with its own test.
-    /// </summary>
     public System.Drawing.Bitmap Threshold(System.Drawing.Bitmap bitmap) {
-        invert = true;
         using (LockedBitmap locked = Lock(bitmap)) {
             System.Drawing.Bitmap result = new System.Drawing.Bitmap(bitmap.Width, bitmap.Height, System.Drawing.Imaging.PixelFormat.Format1bppIndexed);
             result.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
             System.Drawing.Imaging.BitmapData data = result.LockBits(new System.Drawing.Rectangle(0, 0, result.Width, result.Height), System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format1bppIndexed);
             // Rows are padded to the target's stride, which GDI+ rounds up to a multiple of 4
             // bytes, so the buffer matches Scan0 byte for byte.
-            byte[] bits = Pack(locked, data.Stride);
+            byte[] bits = Pack(locked, data.Stride, true);
             System.Runtime.InteropServices.Marshal.Copy(bits, 0, data.Scan0, bits.Length);
             result.UnlockBits(data);
             return result;
@@ -37,19 +30,19 @@ internal sealed class BitmapThresholder {
     /// <summary>
     /// Each row starts at row * rowBytes, so padding bits at the end of a row stay zero.
     /// </summary>
-    private byte[] Pack(BitmapDataReader reader, int rowBytes) {
+    private byte[] Pack(BitmapDataReader reader, int rowBytes, bool invert) {
         byte[] bits = new byte[rowBytes * reader.GetHeight()];
         BitPacker2 packer = new BitPacker2(bits);
         for (int row = 0; row < reader.GetHeight(); row++) {
             packer.SeekTo(row * rowBytes);
-            PackRow(reader, packer, row);
+            PackRow(reader, packer, row, invert);
         }
 
         packer.FlushPending();
         return bits;
     }
 
-    private void PackRow(BitmapDataReader reader, BitPacker2 packer, int row) {
+    private void PackRow(BitmapDataReader reader, BitPacker2 packer, int row, bool invert) {
         int offset;
         byte[] pixels;
         int brightness, x;
