@@ -620,13 +620,7 @@ internal sealed partial class CdrImageDecoder : CmsRgbConverter
             chunk.Context = conversion;
             chunk.PixelCount = (int)System.Math.Min(inputBuffer.Length / 4, pixelCount - processed);
             int byteCount = chunk.PixelCount * 4;
-            int bytesRead = 0;
-            while (bytesRead < byteCount)
-            {
-                int read = source.Read(inputBuffer, bytesRead, byteCount - bytesRead);
-                if (read == 0) throw new EndOfStreamException();
-                bytesRead += read;
-            }
+            ReadFully(source, inputBuffer, byteCount);
 
             using (var pinnedInput = new PinnedBuffer<byte>(inputBuffer))
             using (var pinnedOutput = new PinnedBuffer<byte>(outputBuffer))
