@@ -122,19 +122,15 @@ internal sealed class ColorClusterizer : ColorClusterBase
             for (int i = 0; i < clusters.Length; i++)
             {
                 distances[i] = clusters[i].DistanceTo(Color.FromArgb(argb));
+                // Distances under 1 are treated as 0.0001, which drives that cluster's membership
+                // toward 1. The stored distances serve as numerator and divisors alike, so no
+                // divisor is zero.
                 distances[i] = distances[i] < 1d ? 0.0001 : distances[i];
             }
 
             for (int i = 0; i < clusters.Length; i++)
             {
                 double distance = distances[i];
-                // Distances under 1 are treated as 0.0001, which drives that cluster's membership
-                // toward 1. The stored distances are clamped the same way, so no divisor is zero.
-                if (distance < 1d)
-                {
-                    distance = 0.0001;
-                }
-
                 double sum = 0d;
                 for (int j = 0; j < clusters.Length; j++)
                 {

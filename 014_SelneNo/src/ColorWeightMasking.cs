@@ -125,17 +125,13 @@ internal sealed partial class ColorWeightMasking : MaskingAlgorithmBase
             for (index = 0; index < samples.Length; index++)
             {
                 distances[index] = samples[index].DistanceTo(Color.FromArgb(argb));
+                // Distances under 1 are raised to 0.0001, in the numerator and in the divisors
+                // distances[other] alike, so no divisor is zero.
                 distances[index] = distances[index] < 1 ? 0.0001 : distances[index];
             }
             for (index = 0; index < samples.Length; index++)
             {
                 distance = distances[index];
-                // Distances under 1 are raised to 0.0001, in the numerator and in the divisors
-                // distances[other] alike, so no divisor is zero.
-                if (distance < 1)
-                {
-                    distance = 0.0001;
-                }
                 sum = 0;
                 for (other = 0; other < samples.Length; other++)
                 {
