@@ -62,44 +62,20 @@ internal static class ClipRegionOps
                 {
                     // A new Region is infinite, so with no clip the shape is combined against the
                     // whole plane.
-                    Region region = state.HasNoClip() && state.HasNoClipPath()
-                        ? new Region()
-                        : state.GetClip();
-                    var shapeRegion = GeometryConverter2.ToRegion(shape);
-                    if (shapeRegion != null)
-                    {
-                        region.Xor(shapeRegion);
-                        state.SetClip(region);
-                    }
+                    CombineRegion(state, mode, GeometryConverter2.ToRegion(shape));
                     return;
                 }
             case CombineMode.Complement:
                 {
                     // Complement keeps the part of the shape outside the current clip, starting
                     // from the infinite region when unclipped.
-                    Region region = state.HasNoClip() && state.HasNoClipPath()
-                        ? new Region()
-                    : state.GetClip();
-                    var shapeRegion = GeometryConverter2.ToRegion(shape);
-                    if (shapeRegion != null)
-                    {
-                        region.Complement(shapeRegion);
-                        state.SetClip(region);
-                    }
+                    CombineRegion(state, mode, GeometryConverter2.ToRegion(shape));
                     return;
                 }
             case CombineMode.Exclude:
                 {
                     // With no clip, excluding the shape leaves everything outside it as the clip.
-                    Region region = state.HasNoClip() && state.HasNoClipPath()
-                        ? new Region()
-                        : state.GetClip();
-                    var shapeRegion = GeometryConverter2.ToRegion(shape);
-                    if (shapeRegion != null)
-                    {
-                        region.Exclude(shapeRegion);
-                        state.SetClip(region);
-                    }
+                    CombineRegion(state, mode, GeometryConverter2.ToRegion(shape));
                     break;
                 }
         }
