@@ -56,62 +56,59 @@ internal sealed partial class DicomWriter
 
         // Caller entries in ifdEntries are merged inside this branch, with or without additional
         // entries.
-        if (this.additionalIfdEntry != null || ifdEntries != null)
+        if ((this.additionalIfdEntry != null && this.additionalIfdEntry.Count > 0) || ifdEntries != null)
         {
-            if ((this.additionalIfdEntry != null && this.additionalIfdEntry.Count > 0) || ifdEntries != null)
+            List<DataElement> mergeIfdEntries = new List<DataElement>();
+            foreach (var ifdEntryBlock in this.additionalIfdEntry ?? new List<DataElement>())
             {
-                List<DataElement> mergeIfdEntries = new List<DataElement>();
-                foreach (var ifdEntryBlock in this.additionalIfdEntry ?? new List<DataElement>())
+                var matchIfdEntry = false;
+                foreach (var ifdEntry in ifdEntries1)
                 {
-                    var matchIfdEntry = false;
-                    foreach (var ifdEntry in ifdEntries1)
+                    if (ifdEntry.Tag.GetTagKey() == ifdEntryBlock.Tag.GetTagKey())
                     {
-                        if (ifdEntry.Tag.GetTagKey() == ifdEntryBlock.Tag.GetTagKey())
+                        matchIfdEntry = true;
+                        break;
+                    }
+                }
+                if (!matchIfdEntry)
+                {
+                    mergeIfdEntries.Add(ifdEntryBlock);
+                }
+            }
+
+            ifdEntries1.AddRange(mergeIfdEntries);
+
+            if (ifdEntries != null)
+            {
+                foreach (var newEntry in ifdEntries)
+                {
+                    var entryMatch = false;
+                    for (var i = 0; i < ifdEntries1.Count; i++)
+                    {
+                        if (ifdEntries1[i].Tag.GetTagKey() == newEntry.Tag.GetTagKey())
                         {
-                            matchIfdEntry = true;
+                            // A matching caller entry replaces the built one only if its value
+                            // converts; otherwise the built value is kept.
+                            if (newEntry.TryConvertValue())
+                            {
+                                ifdEntries1[i] = newEntry;
+                            }
+                            entryMatch = true;
                             break;
                         }
                     }
-                    if (!matchIfdEntry)
+                    if (!entryMatch)
                     {
-                        mergeIfdEntries.Add(ifdEntryBlock);
-                    }
-                }
-
-                ifdEntries1.AddRange(mergeIfdEntries);
-
-                if (ifdEntries != null)
-                {
-                    foreach (var newEntry in ifdEntries)
-                    {
-                        var entryMatch = false;
-                        for (var i = 0; i < ifdEntries1.Count; i++)
+                        if (newEntry.TryConvertValue())
                         {
-                            if (ifdEntries1[i].Tag.GetTagKey() == newEntry.Tag.GetTagKey())
-                            {
-                                // A matching caller entry replaces the built one only if its value
-                                // converts; otherwise the built value is kept.
-                                if (newEntry.TryConvertValue())
-                                {
-                                    ifdEntries1[i] = newEntry;
-                                }
-                                entryMatch = true;
-                                break;
-                            }
-                        }
-                        if (!entryMatch)
-                        {
-                            if (newEntry.TryConvertValue())
-                            {
-                                ifdEntries1.Add(newEntry);
-                            }
+                            ifdEntries1.Add(newEntry);
                         }
                     }
                 }
-                // Merged entries were appended at the end, so sorting by tag restores ascending
-                // tag order before writing.
-                ifdEntries1.Sort((x, y) => x.Tag.CompareTo(y.Tag));
             }
+            // Merged entries were appended at the end, so sorting by tag restores ascending
+            // tag order before writing.
+            ifdEntries1.Sort((x, y) => x.Tag.CompareTo(y.Tag));
         }
 
         this.WriteNumberOfEntries(ifdEntries1);
