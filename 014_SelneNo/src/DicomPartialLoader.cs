@@ -5,8 +5,6 @@ using System.IO;
 
 internal sealed class DicomPartialLoader : DicomFrameBase
 {
-    private bool isFirstRead = true;
-
     public DicomPartialLoader(DicomImageInfo info)
         : base(info)
     {
@@ -25,7 +23,6 @@ internal sealed class DicomPartialLoader : DicomFrameBase
     protected override void LoadPartialRaw(Rectangle rectangle, int frameIndex, IPartialRawDataLoader loader)
     {
         ResetDecompressors(frameIndex);
-        isFirstRead = true;
         RleDecompressor[] decompressors = aknt[frameIndex].Payload as RleDecompressor[];
         if(decompressors == null)
         {
@@ -49,14 +46,11 @@ internal sealed class DicomPartialLoader : DicomFrameBase
             imageLineSize = LineSizeCalculator.BitsToBytes(Info.Width*bytesPerPixel);
         }
         int skip = (decompressors.Length > 1 ? rectangle.X : LineSizeCalculator.BitsToBytes(rectangle.X*bytesPerPixel)) + rectangle.Y*imageLineSize;
-        if(isFirstRead)
+        Skip(decompressors[0], skip);
+        if(decompressors.Length == 3)
         {
-            Skip(decompressors[0], skip);
-            if(decompressors.Length == 3)
-            {
-                Skip(decompressors[1], skip);
-                Skip(decompressors[2], skip);
-            }
+            Skip(decompressors[1], skip);
+            Skip(decompressors[2], skip);
         }
         skip = imageLineSize - lineSize;
         byte[] line = new byte[lineSize];
@@ -70,7 +64,7 @@ internal sealed class DicomPartialLoader : DicomFrameBase
             int y = chunk.Y;
             while(y < chunk.Bottom)
             {
-                if(y > rectangle.Y || !isFirstRead)
+                if(y > rectangle.Y)
                 {
                     Skip(decompressors[0], skip);
                     if(decompressors.Length == 3)
@@ -95,7 +89,6 @@ internal sealed class DicomPartialLoader : DicomFrameBase
             }
             loader.Process(chunk, data, chunk.Location, new Point(chunk.Right, chunk.Bottom));
         }
-        isFirstRead = false;
     }
 
     protected override void LoadCore(Image image, Stream stream, int frameIndex, LoadOptions loadOptions)

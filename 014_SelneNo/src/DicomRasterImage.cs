@@ -10,12 +10,6 @@ using System;
 internal sealed class DicomRasterImage : DicomFragmentReader
 {
     /// <summary>
-    /// Set at the start of each LoadPartialRawData until it finishes. While set, the stream is moved
-    /// to the rectangle's start once, and the first row of the rectangle reads without a column skip.
-    /// </summary>
-    private bool isFrontToBack = true;
-
-    /// <summary>
     /// Initializes a new instance of the <see cref="DicomRasterImage" /> class.
     /// </summary>
     /// <param name="imageInfo">The image information.</param>
@@ -57,7 +51,6 @@ internal sealed class DicomRasterImage : DicomFragmentReader
         // Rewinds every fragment of the page, so the skips below count from the beginning of the
         // decompressed data.
         ClearCache(frame);
-        isFrontToBack = true;
 
         var data = pagesInfo[frame].Data as RleDecompressStream[];
         if (data == null)
@@ -75,15 +68,12 @@ internal sealed class DicomRasterImage : DicomFragmentReader
         // Byte offset of the rectangle's top-left pixel: the column part plus Y whole rows, e.g. Y
         // = 4 with fullWidth 512 adds 2048.
         var start = (data.Length > 1 ? rectangle.X : BitUtils.bkka(rectangle.X * bitsPerPixel)) + rectangle.Y * fullWidth;
-        if (isFrontToBack)
+        //red, green, blue
+        SkipStrings(data[0], start);
+        if (data.Length == 3)
         {
-            //red, green, blue
-            SkipStrings(data[0], start);
-            if (data.Length == 3)
-            {
-                SkipStrings(data[1], start);
-                SkipStrings(data[2], start);
-            }
+            SkipStrings(data[1], start);
+            SkipStrings(data[2], start);
         }
         // Bytes of each row that lie outside the rectangle, e.g. fullWidth 512 and a 100-byte row
         // gives 412 to skip before the next row.
@@ -108,7 +98,7 @@ internal sealed class DicomRasterImage : DicomFragmentReader
             for (int y = subrect.Y; y < subrect.Bottom; y++)
             {
                 //next row for all color planes, it's not next rect
-                if (y > rectangle.Y || !isFrontToBack)
+                if (y > rectangle.Y)
                 {
                     SkipStrings(data[0], colSkip);
                     if (data.Length == 3)
@@ -138,10 +128,6 @@ internal sealed class DicomRasterImage : DicomFragmentReader
             // how much is valid.
             loader.Process(subrect, conv, subrect.Location, new Point(subrect.Right, subrect.Bottom));
         }
-
-        // Cleared once the load finishes; the next call sets it again after rewinding the
-        // streams.
-        isFrontToBack = false;
     }
 
     /// <summary>

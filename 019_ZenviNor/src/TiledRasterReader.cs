@@ -11,9 +11,6 @@ internal sealed class TiledRasterReader : ImageCodecBase
     /// <summary> Size of a scanline in bytes</summary>
     private int scanlineSize;
 
-    /// <summary> Flag marking that the current region read has not finished yet</summary>
-    private bool isFirstRead = true;
-
     public TiledRasterReader(ImageDecodeState state)
         : base(state)
     {
@@ -70,7 +67,6 @@ internal sealed class TiledRasterReader : ImageCodecBase
     {
         // Get requested chunk array
         ResetStreams(recordNumber);
-        isFirstRead = true;
         // The tag holds the substreams built by SplitStreams; null means ReadImage was not called
         // for this record.
         var imageChunkStreams = Items[recordNumber].GetTag() as RleDecompressStream[];
@@ -103,16 +99,13 @@ internal sealed class TiledRasterReader : ImageCodecBase
         // Linear byte offset of the first requested pixel, e.g. X 2, Y 1, scanlineSize 3, row
         // width 30 gives 36.
         destPointer = (imageChunkStreams.Length > 1 ? bounds.X : bounds.X * scanlineSize) + bounds.Y * imageByteWidth;
-        if (isFirstRead)
+        SkipBytes(imageChunkStreams[0], destPointer);
+        // Only the three-plane case advances the second and third streams; other plane counts
+        // read stream 0 alone.
+        if (imageChunkStreams.Length == 3)
         {
-            SkipBytes(imageChunkStreams[0], destPointer);
-            // Only the three-plane case advances the second and third streams; other plane counts
-            // read stream 0 alone.
-            if (imageChunkStreams.Length == 3)
-            {
-                SkipBytes(imageChunkStreams[1], destPointer);
-                SkipBytes(imageChunkStreams[2], destPointer);
-            }
+            SkipBytes(imageChunkStreams[1], destPointer);
+            SkipBytes(imageChunkStreams[2], destPointer);
         }
 
         // offset
@@ -141,7 +134,7 @@ internal sealed class TiledRasterReader : ImageCodecBase
                 {
                     // The first row of the bounds was already positioned by the initial skip;
                     // every other row must first skip the row gap.
-                    if (y > bounds.Y || !isFirstRead)
+                    if (y > bounds.Y)
                     {
                         SkipBytes(imageChunkStreams[0], destPointer);
                         if (imageChunkStreams.Length == 3)
@@ -174,9 +167,6 @@ internal sealed class TiledRasterReader : ImageCodecBase
         {
             this.GetData().ReleaseRegion(this);
         }
-
-        // Cleared once the read finishes; the next read sets it again after rewinding the streams.
-        isFirstRead = false;
     }
 
     /// <summary> Prepares the data streams of the selected record for reading.</summary>
