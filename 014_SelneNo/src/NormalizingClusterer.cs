@@ -102,19 +102,16 @@ internal sealed partial class NormalizingClusterer : MaskingOperation {
                 clusterIndex = 0;
                 for (; clusterIndex < clusters.Length; clusterIndex++) {
                     distances[clusterIndex] = clusters[clusterIndex].ComputeDistance(SelneNo.Color.FromArgb(argb));
+                    // Distances under 1 are floored to 0.0001 so a colour sitting on a centre gets
+                    // a very large membership there.
                     distances[clusterIndex] = distances[clusterIndex] < 1d ? 0.0001 : distances[clusterIndex];
                 }
                 clusterIndex = 0;
                 for (; clusterIndex < clusters.Length; clusterIndex++) {
                     distance = distances[clusterIndex];
-                    // Distances under 1 are floored to 0.0001 so a colour sitting on a centre gets
-                    // a very large membership there.
-                    if (distance < 1d) {
-                        distance = 0.0001;
-                    }
                     sum = 0d;
                     for (otherIndex = 0; otherIndex < clusters.Length; otherIndex++) {
-                        // The divisors are floored the same way, so none is zero.
+                        // The divisors are the floored distances, so none is zero.
                         sum += distance / distances[otherIndex];
                     }
                     clusters[clusterIndex].Memberships[colorIndex] = 1d / (sum * sum);
