@@ -86,7 +86,8 @@ internal sealed partial class PathRecordHandler : TileDecoderBase {
             ThreeShortValues[] mappings = state.GetHeader().GetComponentMappings();
             for (short count = state.GetHeader().GetComponentMappingCount(), index = 0; index < count; index++) {
                 if (((ushort)(mappings[(int)(index)].GetFirstValue())) >= tile.GetComponentCount()) return false;
-                if (((ushort)(mappings[(int)(index)].GetThirdValue())) != 0 && ((ushort)(mappings[(int)(index)].GetThirdValue())) != 65535 && (((ushort)(mappings[(int)(index)].GetThirdValue())) - 1) >= tile.GetComponentCount()) return false;
+                ushort paletteColumn = ((ushort)(mappings[(int)(index)].GetThirdValue()));
+                if (paletteColumn != 0 && paletteColumn != 65535 && (paletteColumn - 1) >= tile.GetComponentCount()) return false;
             }
         }
         if (state.GetBlocks() != null && state.GetBlocks().Length != 0 && state.GetBlocks()[0].GetData() != null && !ValidatePalette(tile,state)) return false;
