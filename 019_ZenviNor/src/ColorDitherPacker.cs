@@ -110,7 +110,6 @@ internal sealed class ColorDitherPacker : DitherBase
         byte[] lumaPlane = planes[0];
         byte[] blueDifferencePlane = planes[1];
         byte[] redDifferencePlane = planes[2];
-        int destinationIndex = destinationOffset;
         int maxIndex = maxColorIndex;
         int defaultIndex = DefaultColorIndex;
         int bitsPerPixel = BitsPerPixel;
@@ -121,7 +120,7 @@ internal sealed class ColorDitherPacker : DitherBase
         for (int row = 0; row < region.Height; row++)
         {
             int shift = firstShift;
-            destinationIndex = row * destinationBitOffset + destinationOffset;
+            int destinationIndex = row * destinationBitOffset + destinationOffset;
             for (int column = region.Left; column < region.Right; column++)
             {
                 byte luma = lumaPlane[sourceIndex];

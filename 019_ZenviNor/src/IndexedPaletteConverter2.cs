@@ -85,7 +85,6 @@ internal sealed partial class IndexedPaletteConverter2 : YCbCrConverterBase
         byte[] lumaPlane = planes[0];
         byte[] cbPlane = planes[1];
         byte[] crPlane = planes[2];
-        int destIndex = destinationOffset;
         int maxColorIndex = maxIndex;
         int fallbackIndex = FallbackColorIndex;
         int bitsPerPixel = BitsPerPixel;
@@ -96,7 +95,7 @@ internal sealed partial class IndexedPaletteConverter2 : YCbCrConverterBase
         for (int row = 0; row < bounds.Height; row++)
         {
             shift = startShift;
-            destIndex = row * destinationStride + destinationOffset;
+            int destIndex = row * destinationStride + destinationOffset;
             for (int column = bounds.Left; column < bounds.Right; column++)
             {
                 byte luma = lumaPlane[sourceIndex];
