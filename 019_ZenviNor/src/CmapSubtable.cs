@@ -46,8 +46,8 @@ internal sealed class CmapSubtable : GlyphCodeEntry
 
 			// idRangeOffset counts from the start of its own word, two bytes back. Each entry
 			// is two bytes.
-			long glyphStart = reader.GetBaseStream().Position - 2 + subHeaders[i].idRangeOffset;
-			long glyphEndTmp = reader.GetBaseStream().Position - 2 + subHeaders[i].idRangeOffset + subHeaders[i].entryCount * 2;
+			long glyphStart = subHeaders[i].glyphOffset + subHeaders[i].idRangeOffset;
+			long glyphEndTmp = glyphStart + subHeaders[i].entryCount * 2;
 
 			if (glyphStart < subHeadersStart)
 				subHeadersStart = glyphStart;
