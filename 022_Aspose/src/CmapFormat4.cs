@@ -56,8 +56,8 @@ internal sealed class CmapFormat4 : CharEncoder
             // IdRangeOffset counts from the start of its own word, two bytes back.
             this.segments[i].GlyphOffset = reader.hth().Position - 2;
             // Save current end (to calc minimum start)
-            long start = reader.hth().Position - 2 + this.segments[i].IdRangeOffset;
-            long end = (long)reader.hth().Position - 2 + (long)this.segments[i].IdRangeOffset + ((long)this.segments[i].EntryCount * 2);
+            long start = this.segments[i].GlyphOffset + this.segments[i].IdRangeOffset;
+            long end = start + ((long)this.segments[i].EntryCount * 2);
             if (start < this.minimumOffset)
             {
                 this.minimumOffset = start;

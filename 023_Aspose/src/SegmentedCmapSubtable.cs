@@ -27,8 +27,8 @@ internal sealed class SegmentedCmapSubtable:CmapSubtable {
       subHeaders[i].IdRangeOffset=reader.ihl();
       // IdRangeOffset counts from the start of its own word, two bytes back.
       subHeaders[i].Position=reader.d()-2L;
-      long rangeStart=reader.d()-2L+subHeaders[i].IdRangeOffset;
-      long rangeEnd=reader.d()-2L+subHeaders[i].IdRangeOffset+subHeaders[i].EntryCount*2;
+      long rangeStart=subHeaders[i].Position+subHeaders[i].IdRangeOffset;
+      long rangeEnd=rangeStart+subHeaders[i].EntryCount*2;
       if (rangeStart<arrayStart)
         arrayStart=rangeStart;
       if (rangeEnd>arrayEnd)
