@@ -245,6 +245,8 @@ internal sealed partial class PaletteWeightSolver : AutoMaskingBase
             for (int index = 0; index < palette.Length; index++)
             {
                 distances[index] = palette[index].DistanceTo(Color.FromArgb(knownColor));
+                // Distances below 1 are replaced by 0.0001, in the numerator and in the divisors
+                // alike, so no divisor is zero.
                 distances[index] = distances[index] < 1 ? 0.0001 : distances[index];
             }
 
@@ -252,13 +254,6 @@ internal sealed partial class PaletteWeightSolver : AutoMaskingBase
             for (int index = 0; index < palette.Length; index++)
             {
                 double minimumWeight = distances[index];
-                // Distances below 1 are replaced by 0.0001, in the divisors as well, so no
-                // divisor is zero.
-                if (minimumWeight < 1)
-                {
-                    // Set a minimum weight to prevent towards 0
-                    minimumWeight = 0.0001;
-                }
                 double sum = 0;
 
                 // Figure the total weights
