@@ -41,40 +41,9 @@ internal static class RegionCombiner
         shape.SetClipRegion(r);
         break;
       case CombineMode.Xor:
-        System.Drawing.Region region1;
-        if (shape.HasClipRegion() && shape.HasNoClipPath())
-          region1 = new System.Drawing.Region();
-        else
-          region1 = shape.GetClipRegion();
-        System.Drawing.Region region3 = GraphicsConversions.ToRegion(path);
-        if (region3 == null)
-          break;
-        region1.Xor(region3);
-        shape.SetClipRegion(region1);
-        break;
       case CombineMode.Complement:
-        System.Drawing.Region region4;
-        if (shape.HasClipRegion() && shape.HasNoClipPath())
-          region4 = new System.Drawing.Region();
-        else
-          region4 = shape.GetClipRegion();
-        System.Drawing.Region region5 = GraphicsConversions.ToRegion(path);
-        if (region5 == null)
-          break;
-        region4.Complement(region5);
-        shape.SetClipRegion(region4);
-        break;
       case CombineMode.Exclude:
-        System.Drawing.Region region7;
-        if (shape.HasClipRegion() && shape.HasNoClipPath())
-          region7 = new System.Drawing.Region();
-        else
-          region7 = shape.GetClipRegion();
-        System.Drawing.Region region8 = GraphicsConversions.ToRegion(path);
-        if (region8 == null)
-          break;
-        region7.Exclude(region8);
-        shape.SetClipRegion(region7);
+        CombineRegion(shape, combineMode, GraphicsConversions.ToRegion(path));
         break;
     }
   }
