@@ -172,7 +172,8 @@ internal sealed partial class ColorIndexHandler : Jpeg2000TileDecoder2
                     return false;
                 }
 
-                if ((ushort)entries[index].GetThirdValue() != 0 && (ushort)entries[index].GetThirdValue() != 65535 && (uint)((ushort)entries[index].GetThirdValue() - 1) >= tile.GetComponentCount())
+                ushort association = (ushort)entries[index].GetThirdValue();
+                if (association != 0 && association != 65535 && (uint)(association - 1) >= tile.GetComponentCount())
                 {
                     return false;
                 }
