@@ -64,8 +64,8 @@ internal sealed class RangeGlyphMap : NameRecord2
             ranges[index].idRangeOffset = bfr.ReadBigUInt16();
             // idRangeOffset counts from the start of its own word, two bytes back.
             ranges[index].glyphOffset = bfr.GetBaseStream().Position - 2;
-            long num3 = bfr.GetBaseStream().Position - 2 + ranges[index].idRangeOffset;
-            long num4 = bfr.GetBaseStream().Position - 2 + ranges[index].idRangeOffset + ranges[index].rangeLength * 2;
+            long num3 = ranges[index].glyphOffset + ranges[index].idRangeOffset;
+            long num4 = num3 + ranges[index].rangeLength * 2;
             if (num3 < _startGlyphIndices)
                 _startGlyphIndices = num3;
             if (num4 > num2)
