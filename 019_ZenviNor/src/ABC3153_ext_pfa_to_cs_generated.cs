@@ -196,19 +196,8 @@ internal sealed class ObjectRecord6 : ObjectBase2
         int hash = id * 397;
         int withFormat = (hash ^ (int)format) * 397;
         int withLength = (withFormat ^ length) * 397;
-        int pointsHash = points != null ? ArrayHashCode(points) : 0;
-        return ((((withLength ^ pointsHash) * 397 ^ (indices != null ? ArrayHashCode(indices) : 0)) * 397 ^ (int)checksum) * 397 ^ (transform != null ? transform.GetHashCode() : 0)) * 397 ^ (GetLabel() != null ? GetLabel().GetHashCode() : 0);
-    }
-
-    // Hashes an array element by element, as Equals compares the points and indices.
-    private static int ArrayHashCode<T>(T[] values)
-    {
-        int hash = 0;
-        foreach (T value in values)
-        {
-            hash = hash * 397 ^ (value != null ? value.GetHashCode() : 0);
-        }
-        return hash;
+        int pointsHash = ArrayHelper.GetArrayHashCode(points);
+        return ((((withLength ^ pointsHash) * 397 ^ ArrayHelper.GetArrayHashCode(indices)) * 397 ^ (int)checksum) * 397 ^ (transform != null ? transform.GetHashCode() : 0)) * 397 ^ (GetLabel() != null ? GetLabel().GetHashCode() : 0);
     }
 }
 

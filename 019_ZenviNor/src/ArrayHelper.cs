@@ -105,6 +105,27 @@ internal static class ArrayHelper
         return true;
     }
 
+    /// <summary>
+    /// Hash built from each item, so arrays that ArrayEquals finds equal hash alike.
+    /// </summary>
+    public static int GetArrayHashCode<T>(System.Collections.Generic.IList<T> list)
+    {
+        if (list == null)
+        {
+            return 0;
+        }
+
+        int hash = 0;
+        unchecked
+        {
+            foreach (T item in list)
+            {
+                hash = hash * 397 ^ (item != null ? item.GetHashCode() : 0);
+            }
+        }
+        return hash;
+    }
+
     public static void CheckRange(System.Array array, int offset, int count)
     {
         CheckRange(array, offset, count, "offset", "count", "array");

@@ -132,7 +132,7 @@ internal sealed class FillClosedCurveRecord : KeyedEntity2
 		int num5;
 		if (this._points != null)
 		{
-			num5 = PointsHashCode(this._points);
+			num5 = ArrayHelper.GetArrayHashCode(this._points);
 		}
 		else
 		{
@@ -140,17 +140,6 @@ internal sealed class FillClosedCurveRecord : KeyedEntity2
 		}
 
 		return num4 ^ num5;
-	}
-
-	// Hashes the points element by element, as Equals compares them.
-	private static int PointsHashCode(RecordBase2[] values)
-	{
-		int hash = 0;
-		foreach (RecordBase2 value in values)
-		{
-			hash = hash * 397 ^ (value != null ? value.GetHashCode() : 0);
-		}
-		return hash;
 	}
 
 	internal override int ComputeHashCode()

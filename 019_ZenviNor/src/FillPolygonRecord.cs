@@ -123,20 +123,9 @@ internal sealed class FillPolygonRecord : KeyedEntity2
 
         // ReSharper disable NonReadonlyMemberInGetHashCode
         hash = (hash ^ (int)vertexCount) * 397;
-        int pointsHash = points != null ? PointsHashCode(points) : 0;
+        int pointsHash = ArrayHelper.GetArrayHashCode(points);
         return hash ^ pointsHash;
         // ReSharper restore NonReadonlyMemberInGetHashCode
-    }
-
-    // Hashes the points element by element, as Equals compares them.
-    private static int PointsHashCode(RecordBase2[] values)
-    {
-        int hash = 0;
-        foreach (RecordBase2 value in values)
-        {
-            hash = hash * 397 ^ (value != null ? value.GetHashCode() : 0);
-        }
-        return hash;
     }
 
     /// <summary>
