@@ -125,6 +125,26 @@ internal static class ArrayHelper
         return true;
     }
 
+    /// <summary>
+    /// Hash built from each item, so lists that ListsEqual finds equal hash alike.
+    /// </summary>
+    public static int GetArrayHashCode<T>(IList<T> list)
+    {
+        if (list == null)
+        {
+            return 0;
+        }
+        int hash = 0;
+        unchecked
+        {
+            foreach (T item in list)
+            {
+                hash = hash * 397 ^ (item != null ? item.GetHashCode() : 0);
+            }
+        }
+        return hash;
+    }
+
     public static void ValidateRange(Array array, int offset, int count)
     {
         ValidateRangeNamed(array, offset, count, StringTable.DecodeString(2109581607), StringTable.DecodeString(2109574645), StringTable.DecodeString(2109587014));

@@ -155,17 +155,8 @@ internal sealed class PolygonFill : BrushItem {
 
     public override int GetHashCode() {
         int hash = base.GetHashCode();
-        hash = hash * 397 ^ (points != null ? PointsHashCode(points) : 0);
+        hash = hash * 397 ^ ArrayHelper.GetArrayHashCode(points);
         hash = hash * 397 ^ (int)fillMode;
-        return hash;
-    }
-
-    // Hashes the points element by element, as Equals compares them.
-    private static int PointsHashCode(Aspose.PSD.PointF[] values) {
-        int hash = 0;
-        foreach (Aspose.PSD.PointF value in values) {
-            hash = hash * 397 ^ value.GetHashCode();
-        }
         return hash;
     }
 }

@@ -28,17 +28,6 @@ internal sealed partial class PathFillSettings: BoundsFilterBase
     }
     public override int GetHashCode()
     {
-        return (((base.GetHashCode() * 397 ^ (int)this.fillMode) * 397 ^ (this.points != null? PointsHashCode(this.points): 0)) * 397 ^ this.tension.GetHashCode());
-    }
-
-    // Hashes the points element by element, as Equals compares them.
-    private static int PointsHashCode(PointF[] values)
-    {
-        int hash = 0;
-        foreach (PointF value in values)
-        {
-            hash = hash * 397 ^ value.GetHashCode();
-        }
-        return hash;
+        return (((base.GetHashCode() * 397 ^ (int)this.fillMode) * 397 ^ ArrayHelper.GetArrayHashCode(this.points)) * 397 ^ this.tension.GetHashCode());
     }
 }
