@@ -38,10 +38,10 @@ internal static class EmfBounds
 
 	public static SelneNo.Rectangle ScaleRectangle(SelneNo.Rectangle rect, SelneNo.Size from, SelneNo.Size to)
 	{
-		// The ratios use integer division, so the fractional part is lost; for example 1000/300
-		// gives 3. A zero target size throws.
-		int scaleX = from.Width / to.Width;
-		int scaleY = from.Height / to.Height;
+		// The ratios keep their fractional part; for example 1000/300 gives about 3.33. A zero
+		// target size gives an infinite or undefined ratio.
+		double scaleX = (double)from.Width / to.Width;
+		double scaleY = (double)from.Height / to.Height;
 		return new SelneNo.Rectangle((int)((double)rect.X / 100.0 * (double)scaleX), (int)((double)rect.Y / 100.0 * (double)scaleY), (int)Math.Round((double)(rect.Width - 1) / 100.0 * (double)scaleX), (int)Math.Round((double)(rect.Height - 1) / 100.0 * (double)scaleY));
 	}
 
