@@ -65,9 +65,9 @@ internal static class EmfBoundsConverter
 
     public static Rectangle ScaleRectangle(Rectangle rectangle, Size device, Size millimeters)
     {
-        // Integer division truncates the pixels-per-millimeter ratio, so 1366/361 becomes 3.
-        int scaleX = device.Width / millimeters.Width;
-        int scaleY = device.Height / millimeters.Height;
+        // The pixels-per-millimeter ratio keeps its fraction, so 1366/361 stays about 3.78.
+        double scaleX = (double)device.Width / millimeters.Width;
+        double scaleY = (double)device.Height / millimeters.Height;
         return new Rectangle((int)((double)rectangle.X / 100.0 * (double)scaleX), (int)((double)rectangle.Y / 100.0 * (double)scaleY), (int)System.Math.Round((double)(rectangle.Width - 1) / 100.0 * (double)scaleX), (int)System.Math.Round((double)(rectangle.Height - 1) / 100.0 * (double)scaleY));
     }
 
