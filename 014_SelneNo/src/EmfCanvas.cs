@@ -113,6 +113,7 @@ internal sealed class EmfCanvas : VectorCanvasBase
 						if (temp != null)
 						{
 							this.DrawImage((RectangleF)rectSrc, temp, RasterOperation.SrcInvert);
+							temp.Dispose();
 						}
 
 						break;
@@ -124,6 +125,7 @@ internal sealed class EmfCanvas : VectorCanvasBase
 						if (temp != null)
 						{
 							this.DrawImage((RectangleF)rectSrc, temp, RasterOperation.SrcAnd);
+							temp.Dispose();
 						}
 
 						break;
@@ -280,6 +282,8 @@ internal sealed class EmfCanvas : VectorCanvasBase
 					newBitmap?.Dispose();
 				}
 			}
+
+			asImage.Dispose();
 		}
 		else
 		{
@@ -322,7 +326,7 @@ internal sealed class EmfCanvas : VectorCanvasBase
 		System.Drawing.RotateFlipType rotateFlipType;
 		if (width < 0 && height < 0)
 		{
-			rotateFlipType = System.Drawing.RotateFlipType.RotateNoneFlipNone;
+			rotateFlipType = System.Drawing.RotateFlipType.RotateNoneFlipXY;
 			size.Width = Math.Abs(width);
 			size.Height = Math.Abs(height);
 			location.Y += height;
@@ -1055,7 +1059,14 @@ internal sealed class EmfCanvas : VectorCanvasBase
 
 	protected BrushBase GetFillStyle(int brushIndex)
 	{
-		return BrushConverter4.CreateBrush((EmfLogBrushEx)this.objectTable.GetObject(brushIndex), this.GetState().GetBackgroundColor(), this.GetState().GetExtraSpaceY());
+		object brush = this.objectTable.GetObject(brushIndex);
+		var bitmapRecord = brush as DeviceIndependentBitmapRecord;
+		if (bitmapRecord != null)
+		{
+			return BrushConverter4.CreateBrush(bitmapRecord, ScaleMatrixFactory.CreateScaleMatrix(this.GetState().GetCombinedTransform()));
+		}
+
+		return BrushConverter4.CreateBrush((EmfLogBrushEx)brush, this.GetState().GetBackgroundColor(), this.GetState().GetExtraSpaceY());
 	}
 
 	public override TextFont GetFont()
