@@ -31,7 +31,7 @@ internal sealed class EmfColorCorrectPaletteHandler : EmfRecordHandler2
     /// <param name="context">The context<see cref="RecordWriteContext"/></param>
     public override void WriteRecord(EmfRecord record, BinaryWriter writer, RecordWriteContext context)
     {
-        EmfColorCorrectPalette emfColorCorrectPaletteRecord = new EmfColorCorrectPalette(record);
+        EmfColorCorrectPalette emfColorCorrectPaletteRecord = record as EmfColorCorrectPalette;
         writer.Write(emfColorCorrectPaletteRecord.IhPalette);
         writer.Write(emfColorCorrectPaletteRecord.NFirstEntry);
         writer.Write(emfColorCorrectPaletteRecord.NPalEntries);
