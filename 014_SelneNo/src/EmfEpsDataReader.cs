@@ -14,15 +14,16 @@ internal sealed class EmfEpsDataReader
     /// </summary>
     public static EmfEpsData ReadEpsData(BinaryReader reader)
     {
+        long start = reader.BaseStream.Position;
         EmfEpsData epsData = new EmfEpsData() { SizeData = reader.ReadInt32(), Version = reader.ReadInt32() };
         EmfPoint28To4[] points = new EmfPoint28To4[3];
         points[0] = EmfPointReader.ReadPoint28To4(reader);
         points[1] = EmfPointReader.ReadPoint28To4(reader);
         points[2] = EmfPointReader.ReadPoint28To4(reader);
         epsData.Points = points;
-        // SizeData is measured against the absolute stream position, not from the start of this
-        // record. For example, SizeData 100 at position 40 leaves 60 bytes to read.
-        long length = epsData.SizeData - reader.BaseStream.Position;
+        // SizeData counts this whole object from its size field on. For example, SizeData 100
+        // leaves 68 bytes after the 32 already read.
+        long length = epsData.SizeData - (reader.BaseStream.Position - start);
         // On a seekable stream the count is cut to what the stream still holds. A non-seekable
         // stream keeps the computed count, and ReadBytes may then return fewer bytes.
         if (reader.BaseStream.CanSeek)
