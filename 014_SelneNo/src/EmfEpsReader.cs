@@ -7,6 +7,7 @@ internal sealed class EmfEpsReader
     {
         SelneNo.FileFormats.Emf.Emf.Objects.EmfEpsData emfEpsData = new SelneNo.FileFormats.Emf.Emf.Objects.EmfEpsData();
 
+        long start = reader.BaseStream.Position;
         emfEpsData.SizeData = reader.ReadInt32();
         emfEpsData.Version = reader.ReadInt32();
 
@@ -18,9 +19,8 @@ internal sealed class EmfEpsReader
 
         emfEpsData.Points = array;
 
-        // SizeData minus the absolute stream position gives the right byte count only if the
-        // stream starts at the record's start.
-        long cb = emfEpsData.SizeData - reader.BaseStream.Position;
+        // SizeData minus the bytes read since the start of this data gives the byte count.
+        long cb = emfEpsData.SizeData - (reader.BaseStream.Position - start);
 
         // Seekable streams clamp the count to the bytes left. A negative count makes ReadBytes
         // throw.
