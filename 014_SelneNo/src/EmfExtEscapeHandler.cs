@@ -32,8 +32,8 @@ internal sealed class EmfExtEscapeHandler : EmfRecordHandler2 {
 	public override void WriteRecord(EmfRecord record, BinaryWriter writer, RecordWriteContext context) {
 		EmfExtEscape escape = (record as EmfExtEscape);
 		writer.Write(((int)(escape.IEscape)));
-		// The declared count is written as it was read, even when the payload was cut short.
-		writer.Write(escape.CjIn);
+		// The declared count is written as the length of the payload that follows.
+		writer.Write(escape.Data.Length);
 		writer.Write(escape.Data);
 	}
 }
