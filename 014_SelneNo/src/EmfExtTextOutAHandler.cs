@@ -14,8 +14,8 @@ internal sealed class EmfExtTextOutAHandler : EmfRecordHandlerBase
         emfExtTextOutA.Bounds = RectangleIO.ReadRectangle(reader);
         // These fields must be read in the same order WriteRecord writes them.
         emfExtTextOutA.IGraphicsMode = (EmfGraphicsMode)reader.ReadInt32();
-        emfExtTextOutA.ExScale = reader.ReadInt32();
-        emfExtTextOutA.EyScale = reader.ReadInt32();
+        emfExtTextOutA.ExScale = reader.ReadSingle();
+        emfExtTextOutA.EyScale = reader.ReadSingle();
         EmfTextPayload aEmrTextParser = new EmfTextPayload(origoPosition, 1);
         emfExtTextOutA.AEmrText = aEmrTextParser.ParseEmrText(reader);
 
