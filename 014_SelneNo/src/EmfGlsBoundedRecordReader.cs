@@ -1,4 +1,5 @@
 using SelneNo.FileFormats.Emf.Emf.Records;
+using System;
 using System.IO;
 
 /// <summary>
@@ -21,6 +22,12 @@ internal sealed class EmfGlsBoundedRecordReader : EmfRecordHandlerBase
         glsBoundRecord.CbData = numBytes;
         if (numBytes > 0)
         {
+            if (reader.BaseStream.CanSeek)
+            {
+                long remaining = reader.BaseStream.Length - reader.BaseStream.Position;
+                numBytes = (int)Math.Max(0, Math.Min(numBytes, remaining));
+            }
+
             glsBoundRecord.Data = reader.ReadBytes(numBytes);
         }
 
