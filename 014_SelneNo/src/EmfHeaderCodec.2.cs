@@ -90,7 +90,7 @@ internal sealed class EmfHeaderCodec : EmfRecordHandler2 {
 						// after the fields read.
 						reader.BaseStream.Seek(start + headerObject.OffDescription, SeekOrigin.Begin);
 						byte[] description = reader.ReadBytes(headerObject.NDesription * 2);
-						header.EmfDescription = Encoding.ASCII.GetString(description);
+						header.EmfDescription = Encoding.Unicode.GetString(description);
 					}
 				}
 				// Leaves the stream at the end of the record; reading past the end is an error,
@@ -222,9 +222,8 @@ internal sealed class EmfHeaderCodec : EmfRecordHandler2 {
 			}
 			if (headerObject.NDesription > 0)
 			{
-				// Writes one byte per character though the reader takes two per character, so the
-				// bytes written may differ from NDesription times two.
-				byte[] bytes = Encoding.ASCII.GetBytes(header.EmfDescription);
+				// Writes two bytes per character, as the reader takes them.
+				byte[] bytes = Encoding.Unicode.GetBytes(header.EmfDescription);
 				writer.Write(bytes);
 			}
 		}
