@@ -110,7 +110,7 @@ internal sealed class EmfHeaderCodec : EmfRecordHandlerBase
                         // extensions and it.
                         binaryReader.BaseStream.Seek(start + header.OffDescription, SeekOrigin.Begin);
                         byte[] descriptionBytes = binaryReader.ReadBytes(header.NDesription * 2);
-                        result.EmfDescription = Encoding.ASCII.GetString(descriptionBytes);
+                        result.EmfDescription = Encoding.Unicode.GetString(descriptionBytes);
                     }
                 }
 
@@ -299,7 +299,7 @@ internal sealed class EmfHeaderCodec : EmfRecordHandlerBase
             // reader to find it.
             if (headerObject.NDesription > 0)
             {
-                byte[] description = Encoding.ASCII.GetBytes(header.EmfDescription);
+                byte[] description = Encoding.Unicode.GetBytes(header.EmfDescription);
                 binaryWriter.Write(description);
             }
         }
