@@ -132,6 +132,7 @@ internal sealed class EmfLoader : MetaImageLoader
 		{
 			streamContainer.Seek(emfRecord.Size, SelneNo.SeekOrigin.Begin);
 			recordsRead++;
+			return;
 		}
 		streamContainer.SeekBegin();
 	}
@@ -186,7 +187,7 @@ internal sealed class EmfLoader : MetaImageLoader
 		while (!flag)
 		{
 			EmfRecord emfRecord = PeekRecord();
-			if (emfRecord == null)
+			if (emfRecord == null || emfRecord.Size <= 0)
 			{
 				break;
 			}
