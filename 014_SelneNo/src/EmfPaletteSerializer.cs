@@ -32,7 +32,8 @@ internal sealed class EmfPaletteSerializer
 	{
 		for (int i = 0; i < entries.Length; i++)
 		{
-			writer.Write(entries[i]);
+			int num = entries[i];
+			writer.Write((num & 255) << 16 | num & 65280 | num >> 16 & 255);
 		}
 	}
 }
