@@ -28,19 +28,21 @@ internal sealed class EmfPlusBitmapConverter : IPixelSource, IDisposable
         int[] pixels = new int[bounds.Width * bounds.Height];
         int tempPixelNumber = 0;
         byte[] pixelData = ((EmfPlusBitmapData)bitmap.BitmapData).PixelData;
-        int k = bounds.Y * (int)textureBounds.Width;
-        int offset = (int)textureBounds.Width - bounds.Width - bounds.X;
+        int bytesPerPixel = bitmap.PixelFormat == EmfPlusPixelFormat.PixelFormat24bppRGB ? 3 : 4;
+        int stride = (int)textureBounds.Width * bytesPerPixel;
+        int k = bounds.Y * stride;
+        int offset = stride - (bounds.Width + bounds.X) * bytesPerPixel;
         switch (bitmap.PixelFormat)
         {
             case EmfPlusPixelFormat.PixelFormat24bppRGB:
-                for (int i = 0; i < textureBounds.Width; i++)
+                for (int i = 0; i < bounds.Height; i++)
                 {
-                    k = k + bounds.X;
-                    for (int j = 0; j < textureBounds.Height; j++)
+                    k = k + bounds.X * bytesPerPixel;
+                    for (int j = 0; j < bounds.Width; j++)
                     {
-                        int r = (int)pixelData[k++];
-                        int g = (int)pixelData[k++];
                         int b = (int)pixelData[k++];
+                        int g = (int)pixelData[k++];
+                        int r = (int)pixelData[k++];
                         int color = (255 << 24) | (r << 16) | (g << 8) | b;
                         pixels[tempPixelNumber++] = color;
                     }
@@ -50,10 +52,10 @@ internal sealed class EmfPlusBitmapConverter : IPixelSource, IDisposable
 
                 break;
             case EmfPlusPixelFormat.PixelFormat32bppRGB:
-                for (int i = 0; i < textureBounds.Width; i++)
+                for (int i = 0; i < bounds.Height; i++)
                 {
-                    k = k + bounds.X;
-                    for (int j = 0; j < textureBounds.Height; j++)
+                    k = k + bounds.X * bytesPerPixel;
+                    for (int j = 0; j < bounds.Width; j++)
                     {
                         int b = (int)pixelData[k++];
                         int g = (int)pixelData[k++];
@@ -69,10 +71,10 @@ internal sealed class EmfPlusBitmapConverter : IPixelSource, IDisposable
                 break;
             case EmfPlusPixelFormat.PixelFormat32bppARGB:
             {
-                for (int i = 0; i < textureBounds.Width; i++)
+                for (int i = 0; i < bounds.Height; i++)
                 {
-                    k = k + bounds.X;
-                    for (int j = 0; j < textureBounds.Height; j++)
+                    k = k + bounds.X * bytesPerPixel;
+                    for (int j = 0; j < bounds.Width; j++)
                     {
                         int b = (int)pixelData[k++];
                         int g = (int)pixelData[k++];
