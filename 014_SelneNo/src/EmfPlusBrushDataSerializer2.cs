@@ -22,12 +22,15 @@ internal static class EmfPlusBrushDataSerializer2
         // below.
         var blends = new EmfPlusBlendBase[2];
         // Without preset colors, H alone fills slot 1, H together with V fills slot 0 then slot 1,
-        // and no H reads nothing.
+        // V alone fills slot 0, and neither reads nothing.
         if ((flags & EmfPlusBrushDataFlags.BrushDataPresetColors) == 0)
         {
             if ((flags & EmfPlusBrushDataFlags.BrushDataBlendFactorsH) == 0)
             {
-                // no data
+                if ((flags & EmfPlusBrushDataFlags.BrushDataBlendFactorsV) > 0)
+                {
+                    blends[0] = EmfPlusBlendFactorsSerializer.ReadBlendFactors(reader);
+                }
             }
             else
             {
@@ -78,7 +81,11 @@ internal static class EmfPlusBrushDataSerializer2
         {
             if ((flags & EmfPlusBrushDataFlags.BrushDataBlendFactorsH) == 0)
             {
-                // Nothing follows the transform in this case.
+                // Only the vertical blend factors can follow the transform in this case.
+                if ((flags & EmfPlusBrushDataFlags.BrushDataBlendFactorsV) > 0)
+                {
+                    EmfPlusBlendFactorsSerializer.WriteBlendFactors((blends[0] as EmfPlusBlendFactors), writer);
+                }
                 return;
             }
             else
