@@ -19,9 +19,18 @@ internal sealed class EmfPlusObjectReader : EmfPlusRecordCodec
         // The GUID is read as Int32, Int16, Int16, Int64, which is 16 bytes in that order.
         result.ObjectGuid = new GuidPacketRepresentation(reader.ReadInt32(), reader.ReadInt16(), reader.ReadInt16(), reader.ReadInt64());
         result.BufferSize = reader.ReadInt32();
+        if (result.BufferSize < 0)
+        {
+            throw new EmfException("Invalid serializable object buffer size: " + result.BufferSize);
+        }
         // BinaryReader.ReadBytes returns fewer bytes than requested if the stream ends first, so
         // Buffer can be shorter than BufferSize.
-        result.Buffer = reader.ReadBytes(result.BufferSize);
+        int readSize = result.BufferSize;
+        if (reader.BaseStream.CanSeek && readSize > reader.BaseStream.Length - reader.BaseStream.Position)
+        {
+            readSize = (int)(reader.BaseStream.Length - reader.BaseStream.Position);
+        }
+        result.Buffer = reader.ReadBytes(readSize);
 
         EmfPlusObject imageEffect = null;
         // Each effect reader sees only this buffer, so it cannot read past the object's own data.
