@@ -13,6 +13,10 @@ internal class EmfPlusRecordPlayer : VectorRenderer3
             jgx recordType = (jgx)reader.ReadUInt16();
             int dataStart = (int)stream.Position;
             dataSize = sizeInWords * 2 - 6;
+            if (sizeInWords < 3)
+            {
+                break;
+            }
             if (!DispatchRecord(recordType, dataSize))
             {
                 break;
