@@ -126,7 +126,8 @@ internal sealed class EmfPlusRecordRenderer
                 case EmfPlusRecordType.EmfPlusOffsetClip:
                     EmfPlusOffsetClip offset = (EmfPlusOffsetClip)record;
                     CompositeShape tempMatrix = this.graphicsManager.GetCurrentGraphics().GetClipPath();
-                    (tempMatrix.RenderTransform ?? new TransformMatrix()).bonq(offset.Dx, offset.Dy);
+                    tempMatrix.SetRenderTransform(tempMatrix.RenderTransform ?? new TransformMatrix());
+                    tempMatrix.RenderTransform.bonq(offset.Dx, offset.Dy);
                     graphicsManager.GetCurrentGraphics().SetClipPath(tempMatrix);
                     break;
                 case EmfPlusRecordType.EmfPlusResetClip:
@@ -214,16 +215,14 @@ internal sealed class EmfPlusRecordRenderer
 
                     int brushId = 0;
                     // With IsColor set, BrushId already holds the color value. Otherwise it names
-                    // a brush slot, which must convert to a SolidFill, and that brush's color is
-                    // passed instead.
+                    // a brush slot, and that brush's color is passed instead.
                     if (driverString.IsColor)
                     {
                         brushId = driverString.BrushId;
                     }
                     else
                     {
-                        SolidFill brush = (SolidFill)EmfPlusBrushConverter.ConvertBrush(this.objectHolder.GetBrush(driverString.BrushId));
-                        brushId = brush.GetColor().bbnb();
+                        brushId = EmfPlusBrushConverter.GetBrushColor(this.objectHolder.GetBrush(driverString.BrushId));
                     }
 
                     short[] glyps = driverString.Glyphs;
@@ -327,9 +326,9 @@ internal sealed class EmfPlusRecordRenderer
                     var matchingPathPointType = gp.PathPointTypes[^1] as EmfPlusPathPointType;
                     if (matchingPathPointType is null || matchingPathPointType.Type == EmfPlusPathPointTypeValues.PathPointTypeStart)
                     {
-                        // This exits Render, not just the switch, so no later records are
-                        // replayed.
-                        return;
+                        // This leaves the switch only, so the caps are skipped and later
+                        // records are still replayed.
+                        break;
                     }
 
                     // The pen comes from PenId here, not ObjectId, because ObjectId names the
@@ -448,7 +447,7 @@ internal sealed class EmfPlusRecordRenderer
                     break;
                 case EmfPlusRecordType.EmfPlusScaleWorldTransform:
                     EmfPlusScaleWorldTransform scale = (EmfPlusScaleWorldTransform)record;
-                    this.graphicsManager.GetCurrentGraphics().TranslateWorldTransform(scale.Sx, scale.Sy, scale.PostMultipliedMatrix);
+                    this.graphicsManager.GetCurrentGraphics().ScaleWorldTransform(scale.Sx, scale.Sy, scale.PostMultipliedMatrix);
                     break;
                 case EmfPlusRecordType.EmfPlusSetPageTransform:
                     EmfPlusSetPageTransform pageTransform = (EmfPlusSetPageTransform)record;
@@ -463,7 +462,7 @@ internal sealed class EmfPlusRecordRenderer
                     break;
                 case EmfPlusRecordType.EmfPlusTranslateWorldTransform:
                     EmfPlusTranslateWorldTransform translateWorldTransform = (EmfPlusTranslateWorldTransform)record;
-                    this.graphicsManager.GetCurrentGraphics().ScaleWorldTransform(translateWorldTransform.Dx, translateWorldTransform.Dy, translateWorldTransform.PostMultipliedMatrix);
+                    this.graphicsManager.GetCurrentGraphics().TranslateWorldTransform(translateWorldTransform.Dx, translateWorldTransform.Dy, translateWorldTransform.PostMultipliedMatrix);
                     break;
             }
         }
@@ -583,7 +582,7 @@ internal sealed class EmfPlusRecordRenderer
         if (pathFill != null && this.RotateAtLineCapVertex(points, pathFill, pen))
         {
             // draw line anchor
-            this.graphicsManager.bhbp(pathFill, penId);
+            this.graphicsManager.bhbr(pathFill, penId);
         }
     }
 
