@@ -20,7 +20,7 @@ internal sealed class EmfPlusSetClipRegionCodec : EmfPlusRecordSerializer
     /// <param name="reader">The stream reader.</param>
     /// <param name="context">Deserialization context</param>
     /// <returns>Returns true if the serialization was success</returns>
-    public override bool ReadPayload(ref EmfPlusRecord record, System.IO.BinaryReader reader, EmfPlusObjectState context)
+    public override bool ReadRecord(ref EmfPlusRecord record, System.IO.BinaryReader reader, EmfPlusObjectState context)
     {
         EmfPlusSetClipRegion recordTyped = new EmfPlusSetClipRegion(record);
         record = recordTyped;
