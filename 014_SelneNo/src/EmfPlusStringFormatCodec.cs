@@ -56,9 +56,6 @@ internal static class EmfPlusStringFormatCodec
     w.Write((int) o.Trimming);
     w.Write(o.TabstopCount);
     w.Write(o.RangeCount);
-    // Writes TrailingMargin a second time after RangeCount, a field ReadStringFormat does not read
-    // at this point.
-    w.Write(o.TrailingMargin);
     FormatStringData.WriteStringFormatData(o.StringFormatData, o, w);
   }
 }
