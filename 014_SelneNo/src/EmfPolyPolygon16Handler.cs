@@ -10,6 +10,11 @@ internal sealed class EmfPolyPolygon16Handler : EmfRecordHandlerBase
 		int polygonCount = binaryReader.ReadInt32();
 		// The total point count is skipped; per-polygon counts alone drive the point read.
 		binaryReader.ReadInt32();
+		Stream stream = binaryReader.BaseStream;
+		if (polygonCount < 0 || (stream.CanSeek && polygonCount > (stream.Length - stream.Position) / sizeof(int)))
+		{
+			throw new InvalidDataException("Invalid polygon count in EMR_POLYPOLYGON16 record.");
+		}
 		int[] pointCounts = AlignmentHelper.CreateArray(polygonCount, binaryReader);
 		emfRecord.APoints = PointIO.ReadPointArrays(pointCounts, binaryReader);
 		record = emfRecord;
