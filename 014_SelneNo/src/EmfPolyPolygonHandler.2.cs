@@ -42,6 +42,25 @@ internal sealed class EmfPolyPolygonHandler : EmfRecordHandler2
 
         // Each polygon's point count comes first, followed by the jagged point data.
         var countPoint = BinaryHelpers.ReadIntArray(numberOfPolygons, reader);
+        // A negative per-polygon count, or more points than the seekable stream has bytes left, is
+        // treated as truncation.
+        long totalPoints = 0;
+        foreach (var count in countPoint)
+        {
+            if (count < 0)
+            {
+                throw new EndOfStreamException();
+            }
+
+            totalPoints += count;
+        }
+
+        if (reader.BaseStream.CanSeek
+            && totalPoints > reader.BaseStream.Length - reader.BaseStream.Position)
+        {
+            throw new EndOfStreamException();
+        }
+
         newState.APoints = PointIO.ReadPointJagged(countPoint, reader);
 
         state = newState;
