@@ -11,6 +11,10 @@ internal sealed class EmfPolyPolyline16Codec : EmfRecordHandlerBase
 		// The second count is skipped. Point lengths come only from the per-polyline list read
 		// next.
 		reader.ReadInt32();
+		if (num < 0 || (reader.BaseStream.CanSeek && num > (reader.BaseStream.Length - reader.BaseStream.Position) / 4))
+		{
+			throw new InvalidDataException();
+		}
 		int[] aNum = AlignmentHelper.anfg(num, reader);
 		emfPolyPolyline.APoints = PointIO.ReadPointArrays(aNum, reader);
 		emfRecord = emfPolyPolyline;
