@@ -16,7 +16,7 @@ internal sealed class EmfPolyTextOutWHandler : EmfRecordHandler2
     }
 
 
-    public override bool TryReadRecord(ref EmfRecord record, BinaryReader reader, EmfPlusObjectState ctx)
+    public override bool ReadRecord(ref EmfRecord record, BinaryReader reader, EmfPlusObjectState ctx)
     {
         // Points back to the start of the record, 8 bytes before the current position. The text
         // codec measures offsets from there.
