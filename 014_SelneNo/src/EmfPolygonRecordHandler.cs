@@ -16,6 +16,10 @@ internal sealed class EmfPolygonRecordHandler : EmfRecordHandler2
         var r = new EmfPolygon(record);
         r.Bounds = RectangleSerializer.ReadRectangle(reader);
         var count = reader.ReadInt32();
+        if (count < 0 || (reader.BaseStream.CanSeek && count > reader.BaseStream.Length - reader.BaseStream.Position))
+        {
+            throw new InvalidDataException("Polygon point count is out of range.");
+        }
         r.APoints = PointIO.ReadPoints(count, reader);
         record = r;
         return true;
