@@ -52,6 +52,7 @@ internal sealed class EmfRecordHandler : EmfRecordHandler2
                     context.ColorMode = BitmapStorageKind.Omitted;
                     break;
                 case SelneNo.FileFormats.Emf.Emf.Records.EmfCommentRecordType.CommentIdentifierEnum.EMR_COMMENT_EMFSPOOL:
+                    context.ColorMode = BitmapStorageKind.Omitted;
                     break;
                 default:
                     context.ColorMode = BitmapStorageKind.Omitted;
