@@ -102,13 +102,14 @@ internal sealed class EmfRecordPlayer
 		// drawn.
 		recordIndex++;
         
-		// For the dual data type, only comment records (which carry the extended payload) go on to
-		// the dispatch below. Every other record returns here, before any drawing or state change.
+		// For the dual data type, only comment records (which carry the extended payload) and the
+		// end record go on to the dispatch below, unless the mode is EmfOnly or Dual. Every other
+		// record returns here, before any drawing or state change.
 		switch (dataType)
         {
 		case SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusMetafileDataType.MetafileDataTypeEmfPlusDual:
             
-			if (record.Type == SelneNo.FileFormats.Emf.Emf.Consts.EmfRecordType.EMR_COMMENT)
+			if (record.Type == SelneNo.FileFormats.Emf.Emf.Consts.EmfRecordType.EMR_COMMENT || record.Type == SelneNo.FileFormats.Emf.Emf.Consts.EmfRecordType.EMR_EOF || renderMode == SelneNo.FileFormats.Emf.EmfRenderMode.EmfOnly || renderMode == SelneNo.FileFormats.Emf.EmfRenderMode.Dual)
             {
                 
 				break;
@@ -337,6 +338,11 @@ internal sealed class EmfRecordPlayer
                 Aspose.Rendering.GarmenixCanvas capturedCanvas = plusRenderer.EndCanvasCapture();
                 if (capturedCanvas != null && capturedCanvas.GetItemCount() > 0)
                 {
+					if (capturedCanvas.GetTransform() == null)
+					{
+						capturedCanvas.SetTransform(new Transform2D());
+					}
+					capturedCanvas.GetTransform().Multiply(emfCanvas.GetState().GetCombinedTransform(), System.Drawing.Drawing2D.MatrixOrder.Append);
 					emfCanvas.AppendCanvas(capturedCanvas);
                 }
                 break;
@@ -348,7 +354,7 @@ internal sealed class EmfRecordPlayer
                 
 				int radius = angleArc.Radius;
                 
-				SelneNo.Rectangle bounds = new SelneNo.Rectangle(angleArc.Center.X - radius, angleArc.Center.Y - radius, angleArc.Center.X + radius, angleArc.Center.Y + radius);
+				SelneNo.Rectangle bounds = new SelneNo.Rectangle(angleArc.Center.X - radius, angleArc.Center.Y - radius, radius * 2, radius * 2);
                 
 				emfCanvas.DrawArc(bounds, angleArc.StartAngle, angleArc.SweepAngle);
                 
