@@ -125,8 +125,10 @@ internal sealed class EmfRecordReader : ImageLoaderBase2
                 container.Seek(first.Size, SelneNo.SeekOrigin.Begin);
                 recordIndex++;
             }
-
-            container.SeekBegin();
+            else
+            {
+                container.SeekBegin();
+            }
         }
     }
 
@@ -168,6 +170,8 @@ internal sealed class EmfRecordReader : ImageLoaderBase2
         recordCount = -1;
         recordIndex = -1;
         context = null;
+        truncated = false;
+        eofFound = null;
     }
 
     /// <summary>
@@ -185,7 +189,7 @@ internal sealed class EmfRecordReader : ImageLoaderBase2
         while (!found)
         {
             EmfRecord record = ReadRecordHeader();
-            if (record == null)
+            if (record == null || record.Size <= 0)
             {
                 break;
             }
