@@ -367,7 +367,7 @@ internal sealed class EmfRecorder : MetaRecorderBase
     {
         AddRecord(new EmfStretchBlt()
         {
-            Bounds = from,
+            Bounds = to,
             SourceBitmap = image,
             SrcRect = from,
             DestRect = to,
