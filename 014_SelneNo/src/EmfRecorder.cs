@@ -106,6 +106,8 @@ internal sealed class EmfRecorder : MetafilePlayer
         base.ResetState();
 
         this.pathWriter.Reset();
+        this.emfPlusStarted = false;
+        this.imageObjectId = 0;
 
         // Each reset starts a new list. The header object created in the constructor is reused by
         // every list.
@@ -660,10 +662,10 @@ internal sealed class EmfRecorder : MetafilePlayer
         Rectangle destinationRectangle
     )
     {
-        // The record bounds are set to the source rectangle, not the destination.
+        // The record bounds are set to the destination rectangle, not the source.
         AddRecord(new EmfStretchBlt
         {
-            Bounds = sourceRectangle,
+            Bounds = destinationRectangle,
             SourceBitmap = image,
             SrcRect = sourceRectangle,
             DestRect = destinationRectangle,
