@@ -47,6 +47,9 @@ internal static class EmfRegionConverter
                 res.Union(partial);
         }
 
+        if (combinePartialResults)
+            partial.Dispose();
+
         // The transform is applied once, after all unions. An identity transform is skipped.
         if (transform != null && !transform.IsIdentity())
         {
