@@ -361,21 +361,20 @@ internal sealed class EmfRenderState : ShapeBase
     }
 
     /// <summary>
-    /// This offsets the viewport origin, not the window origin. OffsetViewportOrigin does the
-    /// reverse, so callers rely on the two being crossed.
+    /// This offsets the window origin. OffsetViewportOrigin offsets the viewport origin.
     /// </summary>
     public void OffsetWindowOrigin(Point value)
-    {
-        Point changesPoint = GetViewportOrigin();
-        changesPoint.Offset(value.X, value.Y);
-        SetViewportOrigin(changesPoint);
-    }
-
-    public void OffsetViewportOrigin(Point value)
     {
         Point changesPoint = GetWindowOrigin();
         changesPoint.Offset(value.X, value.Y);
         SetWindowOrigin(changesPoint);
+    }
+
+    public void OffsetViewportOrigin(Point value)
+    {
+        Point changesPoint = GetViewportOrigin();
+        changesPoint.Offset(value.X, value.Y);
+        SetViewportOrigin(changesPoint);
     }
 
     public void ResetPalette()
@@ -421,10 +420,15 @@ internal sealed class EmfRenderState : ShapeBase
                     break;
                 }
             case EmfMapMode.MM_HIMETRIC:
-                // Here there is no fallback for a zero density, so a WMF header produces a zero
-                // scale.
-                matrix.Scale(GetPixelsPerMmX()*0.01f, -GetPixelsPerMmY()*0.01f, MatrixOrder.Prepend);
-                break;
+                {
+                    // A non-positive density falls back to one tenth of the MM_LOMETRIC fallback.
+                    var scaleX = this.GetPixelsPerMmX();
+                    scaleX = scaleX <= 0 ? 10f / 35.27778f * 0.1f : scaleX*0.01f;
+                    var scaleY = this.GetPixelsPerMmY();
+                    scaleY = scaleY <= 0 ? 10f / 35.27778f * 0.1f : scaleY*0.01f;
+                    matrix.Scale(scaleX, -scaleY, MatrixOrder.Prepend);
+                    break;
+                }
             case EmfMapMode.MM_LOENGLISH:
                 // 72 points per inch divided by 100 gives 0.72 per logical unit.
                 matrix.Scale(72.0f/100f, -72.0f/100f, MatrixOrder.Prepend); // 100 inch scale
