@@ -22,7 +22,7 @@ internal sealed class EmfSetPaletteEntriesHandler : EmfRecordHandler2
     /// <returns>
     /// True if platform specific record data were created or updated, otherwise false.
     /// </returns>
-    public override bool ReadSetPaletteEntries(ref EmfRecord record, BinaryReader recordData, EmfPlusObjectState context)
+    public override bool ReadRecord(ref EmfRecord record, BinaryReader recordData, EmfPlusObjectState context)
     {
         // Field order is fixed: palette handle, start index, entry count, then the entries.
         var setPaletteEntriesRecord = new EmfSetPaletteEntries(record);
@@ -69,7 +69,7 @@ internal sealed class EmfSetPaletteEntriesHandler : EmfRecordHandler2
     /// <param name="record">The record.</param>
     /// <param name="writer">The record data writer.</param>
     /// <param name="context">The handler context.</param>
-    public override void WriteSetPaletteEntries(EmfRecord record, BinaryWriter writer, RecordWriteContext context)
+    public override void WriteRecord(EmfRecord record, BinaryWriter writer, RecordWriteContext context)
     {
         // Writing this record writes no bytes; it only switches the context to indexed colour.
         context.ColorMode = BitmapStorageKind.Indexed;
