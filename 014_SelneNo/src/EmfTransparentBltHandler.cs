@@ -46,7 +46,7 @@ internal sealed class EmfTransparentBltHandler : EmfRecordHandler2
 		writer.Write(transparentBlt.YDest);
 		writer.Write(transparentBlt.CxDest);
 		writer.Write(transparentBlt.CyDest);
-		writer.Write(transparentBlt.TransparentArgb32Color);
+		RgbColorSerializer.WriteRgb(writer, transparentBlt.TransparentArgb32Color);
 		writer.Write(transparentBlt.XSrc);
 		writer.Write(transparentBlt.YSrc);
 		MatrixSerializer.WriteMatrix(writer, transparentBlt.XformSrc);
