@@ -151,7 +151,7 @@ internal class EncodedStreamWriter : ContentNodeBase, IDisposable
 
         // Length before the copy. The difference after the copy is the number of encoded bytes,
         // e.g. 1000 before and 1350 after gives 350.
-        long length = stream.Length;
+        long length = writer.bfeh().Length;
         if (stream is WriteOnlyStream writeOnly)
         {
             // Rewind, because the Write* calls leave the position at the end of the buffer.
@@ -164,17 +164,19 @@ internal class EncodedStreamWriter : ContentNodeBase, IDisposable
             StreamHelpers.CopyStream(content, stream);
         }
 
-        long num = stream.Length - length;
+        // Only the wrappers made here are disposed. The writer's own stream stays open.
+        // Disposing them first writes out any bytes they still hold, so the count is complete.
+        if (stream != writer.bfeh())
+        {
+            stream.Dispose();
+        }
+
+        long num = writer.bfeh().Length - length;
         writer.bfen();
         writer.bfek(StringDecoder.DecodeString(312806678));
         writer.WriteFooter();
         lengthElement.SetCounter((int)num);
         lengthElement.Write(writer);
-        // Only the wrappers made here are disposed. The writer's own stream stays open.
-        if (stream != writer.bfeh())
-        {
-            stream.Dispose();
-        }
     }
 
     /// <summary>
