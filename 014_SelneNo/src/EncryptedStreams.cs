@@ -22,7 +22,15 @@ static class EncryptedStreams
 			// rewound, and the caller owns it.
 			using (DeflateStream deflateStream = new DeflateStream(decrypted, CompressionMode.Decompress))
 			{
-				DataHelper.CopyStream(deflateStream, output);
+				try
+				{
+					DataHelper.CopyStream(deflateStream, output);
+				}
+				catch
+				{
+					output.Dispose();
+					throw;
+				}
 				output.Position = 0L;
 				return output;
 			}
@@ -44,6 +52,7 @@ static class EncryptedStreams
 			rijndaelManaged.Mode = CipherMode.CBC;
 			CryptoStream cryptoStream = new CryptoStream(output, rijndaelManaged.CreateDecryptor(), CryptoStreamMode.Write);
 			DataHelper.CopyStream(input, cryptoStream);
+			cryptoStream.FlushFinalBlock();
 			output.Position = 0L;
 			return output;
 		}
