@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Bit-cost heuristics for symbol histograms. GetCost(n) approximates n·log2(n), from a table below
@@ -282,7 +283,7 @@ internal static class EntropyEstimator
         => EstimateSumCost(a, b, size) + EstimateDeltaModelCost(a, b, size);
 
     public static double EstimateRunModelCost(long[] a, int start, int length)
-        => EstimateModelCost(BuildRunStatistics(a, length));
+        => EstimateModelCost(BuildRunStatistics(a.Skip(start).Take(length).ToArray(), length));
 
     /// <summary>
     /// Returns a heuristic estimate of the entropy, where a and b are the input arrays.
@@ -315,6 +316,14 @@ internal static class EntropyEstimator
                 symbol = 0;
                 initSymbol = currentSymbol;
             }
+        }
+
+        if (symbol > 0)
+        {
+            int isTrailingNonZero = Convert.ToInt32(initSymbol != 0);
+            int isLongTrailingRun = Convert.ToInt32(symbol > 3);
+            statisticsStruct.GetBuffer()[isTrailingNonZero] += isLongTrailingRun;
+            statisticsStruct.GetTable()[isTrailingNonZero][isLongTrailingRun] += symbol;
         }
 
         return statisticsStruct;
