@@ -16,9 +16,15 @@ internal static class EnumDescriptions
     {
         var attributeType = typeof(DescriptionAttribute);
         // Only a single defined member has a matching field. For other values GetMember returns an
-        // empty array and indexing throws. Inherited attributes are ignored, and only the first
+        // empty array and null is returned. Inherited attributes are ignored, and only the first
         // DescriptionAttribute is used.
-        object[] attributesList = enumVal.GetType().GetMember(enumVal.ToString())[0].GetCustomAttributes(attributeType, false);
+        var members = enumVal.GetType().GetMember(enumVal.ToString());
+        if (members.Length == 0)
+        {
+            return null;
+        }
+
+        object[] attributesList = members[0].GetCustomAttributes(attributeType, false);
         if (attributesList == null || attributesList.Length == 0)
         {
             return null;
