@@ -51,7 +51,6 @@ internal static class EnumHelper2
 		{
 			throw new ArgumentException(StringHelper.Format(StringTable.GetString(1523573401), CultureInfo.InvariantCulture, type));
 		}
-		Type underlyingType = Enum.GetUnderlyingType(value.GetType());
 		ulong bits = ToUInt64(value);
 		DataDescriptor descriptor = GetEnumInfo(type);
 		IList<T> list = new List<T>();
@@ -62,7 +61,7 @@ internal static class EnumHelper2
 			// below as the fallback.
 			if ((bits & flag) == flag && flag != 0UL)
 			{
-				list.Add((T)Convert.ChangeType(flag, underlyingType, CultureInfo.CurrentCulture));
+				list.Add((T)Enum.ToObject(type, flag));
 			}
 		}
 		// A value with no matching members yields the zero member if the enum defines one,
