@@ -39,13 +39,13 @@ internal sealed class EnumStringConverter6 : ValueConverter<PenDashStyle>
 
     /// <summary>
     /// The input is lower-cased before matching, so Encode's camelCase output parses back to the
-    /// same value. A null input throws at ToLower before any match is tried.
+    /// same value. A null input throws at ToLowerInvariant before any match is tried.
     /// </summary>
     public override bool TryParse(string value, out PenDashStyle result)
     {
         // Case labels below must stay all lower-case, because they are compared against the
         // lower-cased input.
-        var s = value.ToLower();
+        var s = value.ToLowerInvariant();
         switch (s)
         {
             case "auto":
