@@ -48,7 +48,7 @@ internal sealed class EnumerableExtensions
 	}
 
 	/// <summary>
-	/// Only the first sequence is copied, and the second is never read.
+	/// Items of both sequences are copied in order, each distinct item once.
 	/// </summary>
 	public static IEnumerable<T> Union<T>(IEnumerable<T> first, IEnumerable<T> second)
 	{
@@ -59,6 +59,15 @@ internal sealed class EnumerableExtensions
 			if (list2.IndexOf(item) == -1)
 			{
 				list.Add(item);
+				list2.Add(item);
+			}
+		}
+		foreach (T item in second)
+		{
+			if (list2.IndexOf(item) == -1)
+			{
+				list.Add(item);
+				list2.Add(item);
 			}
 		}
 		return list;
@@ -123,6 +132,7 @@ internal sealed class EnumerableExtensions
 		foreach (System.Threading.ManualResetEvent item in list)
 		{
 			item.WaitOne();
+			item.Close();
 		}
 	}
 
