@@ -107,10 +107,11 @@ internal sealed class EpsImageLoader : EpsFormatHandler
         var whiteArgb = Color.White.ToArgb();
         var bitarray = new System.Collections.BitArray(pxData);
 
-        var singlesBitWidth = bitsPerSample - 1;
-        for (int i = 0; i < (bitarray.Length / bitsPerSample) && i < argb32Pixel.Length; i += bitsPerSample)
+        for (int i = 0; i < (bitarray.Length / bitsPerSample) && i < argb32Pixel.Length; i++)
         {
-            argb32Pixel[i] = bitarray.Get(i + singlesBitWidth) ? blackArgb : whiteArgb;
+            // The first, most significant bit of each sample decides; hex data is MSB first.
+            var bit = i * bitsPerSample;
+            argb32Pixel[i] = bitarray.Get((bit & ~7) | (7 - (bit & 7))) ? blackArgb : whiteArgb;
         }
 
         var image = Image.Create(new TiffOptions(TiffExpectedFormat.Default) { Source = new StreamSource() }, width, height) as RasterImage;
