@@ -77,9 +77,9 @@ internal sealed class EpsImageLoader2 : EpsLoader
         int counter = 0;
 
         int rowCount = 0;
-        // Reads hex lines until the end marker line. A null from end of stream does not stop the
+        // Reads hex lines until the end marker line. A null from end of stream also stops the
         // loop.
-        while ((imageData = stream.ReadLine()) != StringTable.GetString(1522680483))
+        while ((imageData = stream.ReadLine()) != null && imageData != StringTable.GetString(1522680483))
         {
             imageData = imageData.Replace(StringTable.GetString(1522929370), string.Empty).Trim();
             for (int i = 0; i < imageData.Length; i += 2)
@@ -103,13 +103,13 @@ internal sealed class EpsImageLoader2 : EpsLoader
         int blackColor = Color.Black.ToArgb();
         int whiteColor = Color.White.ToArgb();
 
-        int bitOffset = bits - 1;
         System.Collections.BitArray array = new System.Collections.BitArray(rawData);
-        // The index moves by bits and is bounded by length/bits. Each sampled bit maps to black
-        // when set, and pixels not visited stay zero.
-        for (int i = 0; i < array.Length / bits && i < res.Length; i += bits)
+        // The pixel index is bounded by length/bits. Each pixel takes the most significant bit of
+        // its sample, read MSB-first within each byte, and maps to black when set.
+        for (int i = 0; i < array.Length / bits && i < res.Length; i++)
         {
-            res[i] = array[i + bitOffset] ? blackColor : whiteColor;
+            int k = i * bits;
+            res[i] = array[(k & ~7) + 7 - (k & 7)] ? blackColor : whiteColor;
         }
 
         RasterImage image = Image.Create(new TiffOptions(TiffExpectedFormat.Default) { Source = new StreamSource() }, width, height) as RasterImage;
