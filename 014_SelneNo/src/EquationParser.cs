@@ -38,8 +38,8 @@ internal static class EquationParser
         {
             // These are plain substring replacements, applied in this order to the whole formula
             // text.
-            equation.Formula = equation.Formula.Replace("w", objectRange.Left.ToString(FloatParser.InvariantCulture));
-            equation.Formula = equation.Formula.Replace("h", objectRange.Right.ToString(FloatParser.InvariantCulture));
+            equation.Formula = equation.Formula.Replace("w", objectRange.Width.ToString(FloatParser.InvariantCulture));
+            equation.Formula = equation.Formula.Replace("h", objectRange.Height.ToString(FloatParser.InvariantCulture));
             equation.Formula = equation.Formula.Replace("t", objectRange.Top.ToString(FloatParser.InvariantCulture));
             equation.Formula = equation.Formula.Replace("b", objectRange.Bottom.ToString(FloatParser.InvariantCulture));
             for (int i = 0; i < defaults.Length; i++)
@@ -69,7 +69,7 @@ internal static class EquationParser
         {
             // Indices run high to low. Referenced values are rounded to 10 places and formatted
             // with the invariant culture.
-            for (int i = equations.Count; i >= 0; i--)
+            for (int i = equations.Count - 1; i >= 0; i--)
             {
                 if (equation.Formula.IndexOf("$" + i, StringComparison.Ordinal) <= -1) continue;
                 equation.Formula = equation.Formula.Replace("/" + equations[i].Name, Math.Round(equations[i].Value, 10).ToString(StringDecoder.DecodeString(312534402) + new string('#', 20), FloatParser.InvariantCulture));
