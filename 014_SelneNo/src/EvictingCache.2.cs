@@ -70,7 +70,10 @@ internal sealed class EvictingCache<T> : BlockCache2<T>
     {
         while (this.GetCacheSize() > size)
         {
-            this.EvictOldest();
+            if (!this.EvictOldest())
+            {
+                break;
+            }
         }
     }
 
