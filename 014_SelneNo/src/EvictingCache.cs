@@ -50,7 +50,8 @@ internal sealed class EvictingCache<T0> : BlockCache<T0> {
 
     protected override void TrimToSize(long maxSize) {
         while (GetTotalSize() > maxSize) {
-            EvictBlock();
+            if (!EvictBlock()) 
+                break;
         }
     }
 
