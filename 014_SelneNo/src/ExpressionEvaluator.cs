@@ -179,6 +179,10 @@ internal sealed partial class ExpressionEvaluator
                     {
                         state = kz.atSign;
                     }
+                    else
+                    {
+                        throw new SelneNo.Evalute.EvalException(ErrorMissingOperand, scanner.bevk());
+                    }
                 }
                 else if (char.IsDigit(scanner.bevo()) || scanner.bevo() == decimalSeparator)
                 {
