@@ -161,6 +161,7 @@ internal abstract partial class ExpressionNode : Context2
         if (@operator[0] == '\'' || @operator[0] == '"')
         {
             start = 1;
+            end -= start;
             hasSymbo = true;
         }
 
