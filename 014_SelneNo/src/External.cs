@@ -291,16 +291,16 @@ internal sealed class EpsImageLoader3 : EpsLoader
             // Packs the PostScript offset into the high 32 bits and the length into the low 32.
             image.dqus = (long)psOffset << 32 | psLength;
         }
-        if (wmfLength > 0)
+        if (wmfLength > 0 && image != null)
         {
             wmfData = new byte[wmfLength];
             stream.Seek(wmfOffset, System.IO.SeekOrigin.Begin);
             stream.Read(wmfData, 0, wmfLength);
-            // Both previews are passed to image, so image must have been set from a PostScript
-            // section; a file with previews but no PostScript part has nothing to pass them to.
+            // Both previews are passed to image, so they are skipped when no PostScript section
+            // set it.
             image.dmpo(wmfData);
         }
-        if (tiffLength > 0)
+        if (tiffLength > 0 && image != null)
         {
             tiffData = new byte[tiffLength];
             stream.Seek(tiffOffset, System.IO.SeekOrigin.Begin);
@@ -311,14 +311,14 @@ internal sealed class EpsImageLoader3 : EpsLoader
     }
 
     /// <summary>
-    /// XOR of the first seven 16-bit words (bytes 0..13). It leaves the stream at byte 14, so the
-    /// caller seeks back before reading the stored value.
+    /// XOR of the first fourteen 16-bit words (bytes 0..27). It leaves the stream at byte 28, and
+    /// the caller seeks there explicitly before reading the stored value.
     /// </summary>
     private static ushort ComputeChecksum(System.IO.BinaryReader reader)
     {
         reader.BaseStream.Seek(0L, System.IO.SeekOrigin.Begin);
         ushort checksum = 0;
-        for (int i = 0; i < 14; i += 2)
+        for (int i = 0; i < 28; i += 2)
         {
             checksum = (ushort)(checksum ^ reader.ReadUInt16());
         }
