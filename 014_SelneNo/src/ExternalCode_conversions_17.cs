@@ -480,6 +480,8 @@ return result;
 // Parse display resolution box
 private bool ParseDisplayResolutionBox(TiffImageInfo info, byte[] data, uint offset, uint size)
 {
+if (size < 0xA)
+return false;
 var resolution = ReadResolution(data, offset);
 info.SetVerticalResolution(resolution);
 return true;
@@ -487,6 +489,8 @@ return true;
 // Parse capture resolution box
 private bool ParseCaptureResolutionBox(TiffImageInfo info, byte[] data, uint offset, uint size)
 {
+if (size < 0xA)
+return false;
 var resolution = ReadResolution(data, offset);
 info.SetHorizontalResolution(resolution);
 return true;
