@@ -107,7 +107,7 @@ internal sealed class ExtremaFilter
                 int readIndex = row * source.Width;
                 int writeIndex = row * target.Width;
                 int first = ColorPacker.bdnm(ColorPacker.bdnk(source, readIndex++));
-                alpha = (int)Convert.ToUInt32(first) >>> 24;
+                alpha = first >>> 24;
                 // Channels are masked but not shifted, which keeps their order within a channel.
                 // Example: for 0x12345678, red is 0x340000, green 0x5600 and blue 0x78.
                 red = first & 0xFF0000;
@@ -116,7 +116,7 @@ internal sealed class ExtremaFilter
                 for (int column = 1; column < width; column++)
                 {
                     int argb = ColorPacker.bdnm(ColorPacker.bdnk(source, readIndex++));
-                    nextAlpha = (int)Convert.ToUInt32(argb) >>> 24;
+                    nextAlpha = argb >>> 24;
                     nextRed = argb & 0xFF0000;
                     nextGreen = argb & 0xFF00;
                     nextBlue = argb & 0xFF;
@@ -144,7 +144,7 @@ internal sealed class ExtremaFilter
                 // All columns receive the same value, because every window spans the full row.
                 for (int column = 0; column < width; column++)
                 {
-                    ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)(alpha << 24), (byte)red, (byte)green, (byte)blue));
+                    ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
                 }
             }
 
@@ -167,7 +167,7 @@ internal sealed class ExtremaFilter
             int greenIndex = 0;
             int blueIndex = 0;
             int first = ColorPacker.bdnm(ColorPacker.bdnk(source, readIndex++));
-            alpha = (int)Convert.ToUInt32(first) >>> 24;
+            alpha = first >>> 24;
             red = first & 0xFF0000;
             green = first & 0xFF00;
             blue = first & 0xFF;
@@ -180,7 +180,7 @@ internal sealed class ExtremaFilter
             for (int offset = 1; offset <= radiusX; offset++)
             {
                 int argb = ColorPacker.bdnm(ColorPacker.bdnk(source, readIndex++));
-                nextAlpha = (int)Convert.ToUInt32(argb) >>> 24;
+                nextAlpha = argb >>> 24;
                 nextRed = argb & 0xFF0000;
                 nextGreen = argb & 0xFF00;
                 nextBlue = argb & 0xFF;
@@ -214,7 +214,7 @@ internal sealed class ExtremaFilter
             }
 
             // Output for column 0.
-            ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue));
+            ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
             // The right edge advances by one column each step. Because width ≤ 2·radiusX, column −
             // radiusX stays negative here, so nothing leaves on the left and only the incoming
             // value is compared.
@@ -226,7 +226,7 @@ internal sealed class ExtremaFilter
                 // The tracked extreme is read back from the buffer before it is compared with the
                 // incoming value.
                 alpha = alphas[alphaIndex];
-                nextAlpha = (int)Convert.ToUInt32(argb) >>> 24;
+                nextAlpha = argb >>> 24;
                 alphas[slot] = nextAlpha;
                 if (IsBetter(nextAlpha, alpha, useMaximum))
                 {
@@ -261,7 +261,7 @@ internal sealed class ExtremaFilter
                     blueIndex = slot;
                 }
 
-                ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue));
+                ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
             }
 
             // For these columns the window already spans the whole row, so the previous output is
@@ -325,7 +325,7 @@ internal sealed class ExtremaFilter
 
                 // Advances the left edge for the next output column.
                 start++;
-                ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue));
+                ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
             }
         }
     }
@@ -340,7 +340,7 @@ internal sealed class ExtremaFilter
         int width = source.Width;
         int height = source.Height;
         int origin = 0;
-        int step = 0;
+        int step = target.Width;
         int alpha;
         int red;
         int green;
@@ -359,7 +359,7 @@ internal sealed class ExtremaFilter
                 int readIndex = origin + column;
                 int first = ColorPacker.bdnm(ColorPacker.bdnk(target, readIndex));
                 readIndex += step;
-                alpha = (int)Convert.ToUInt32(first) >>> 24;
+                alpha = first >>> 24;
                 red = first & 0xFF0000;
                 green = first & 0xFF00;
                 blue = first & 0xFF;
@@ -367,7 +367,7 @@ internal sealed class ExtremaFilter
                 {
                     int argb = ColorPacker.bdnm(ColorPacker.bdnk(target, readIndex));
                     readIndex += step;
-                    nextAlpha = (int)Convert.ToUInt32(argb) >>> 24;
+                    nextAlpha = argb >>> 24;
                     nextRed = argb & 0xFF0000;
                     nextGreen = argb & 0xFF00;
                     nextBlue = argb & 0xFF;
@@ -395,7 +395,7 @@ internal sealed class ExtremaFilter
                 // Writes down the column, one row stride at a time.
                 for (int row = 0; row < height; row++)
                 {
-                    ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue));
+                    ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
                     writeIndex += target.Width;
                 }
             }
@@ -419,7 +419,7 @@ internal sealed class ExtremaFilter
             int blueIndex = 0;
             int first = ColorPacker.bdnm(ColorPacker.bdnk(target, readIndex));
             readIndex += step;
-            alpha = (int)Convert.ToUInt32(first) >>> 24;
+            alpha = first >>> 24;
             red = first & 0xFF0000;
             green = first & 0xFF00;
             blue = first & 0xFF;
@@ -431,7 +431,7 @@ internal sealed class ExtremaFilter
             {
                 int argb = ColorPacker.bdnm(ColorPacker.bdnk(target, readIndex));
                 readIndex += step;
-                nextAlpha = (int)Convert.ToUInt32(argb) >>> 24;
+                nextAlpha = argb >>> 24;
                 nextRed = argb & 0xFF0000;
                 nextGreen = argb & 0xFF00;
                 nextBlue = argb & 0xFF;
@@ -464,7 +464,7 @@ internal sealed class ExtremaFilter
                 }
             }
 
-            ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue));
+            ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
             writeIndex += step;
             for (int offset = 1; offset <= height - radiusY - 1; offset++)
             {
@@ -472,7 +472,7 @@ internal sealed class ExtremaFilter
                 readIndex += step;
                 int slot = offset + radiusY;
                 alpha = alphas[alphaIndex];
-                nextAlpha = (int)Convert.ToUInt32(argb) >>> 24;
+                nextAlpha = argb >>> 24;
                 alphas[slot] = nextAlpha;
                 if (IsBetter(nextAlpha, alpha, useMaximum))
                 {
@@ -507,7 +507,7 @@ internal sealed class ExtremaFilter
                     blueIndex = slot;
                 }
 
-                ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue));
+                ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
                 writeIndex += step;
             }
 
@@ -566,7 +566,7 @@ internal sealed class ExtremaFilter
                 }
 
                 start++;
-                ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue));
+                ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
                 writeIndex += target.Width;
             }
         }
@@ -616,16 +616,16 @@ internal sealed class ExtremaFilter
         int height = source.Height;
         int sourceStride = source.Width;
         int targetStride = target.Width;
-        // Falls back to the image size when Configure never accepted radii, so the ring buffers
+        // Falls back to a one-pixel window when Configure never accepted radii, so the ring buffers
         // are not zero-length.
         if (windowWidth == 0)
         {
-            windowWidth = source.Width;
+            windowWidth = 2 * radiusX + 1;
         }
 
         if (windowHeight == 0)
         {
-            windowHeight = source.Height;
+            windowHeight = 2 * radiusY + 1;
         }
 
         int alpha;
@@ -661,7 +661,7 @@ internal sealed class ExtremaFilter
                 int greenIndex = 0;
                 int blueIndex = 0;
                 int first = ColorPacker.bdnm(ColorPacker.bdnk(source, readIndex++));
-                alpha = (int)Convert.ToUInt32(first) >>> 24;
+                alpha = first >>> 24;
                 red = first & 0xFF0000;
                 green = first & 0xFF00;
                 blue = first & 0xFF;
@@ -673,7 +673,7 @@ internal sealed class ExtremaFilter
                 for (int offset = 1; offset <= radiusX; offset++)
                 {
                     int argb = ColorPacker.bdnm(ColorPacker.bdnk(source, readIndex++));
-                    nextAlpha = (int)Convert.ToUInt32(argb) >>> 24;
+                    nextAlpha = argb >>> 24;
                     nextRed = argb & 0xFF0000;
                     nextGreen = argb & 0xFF00;
                     nextBlue = argb & 0xFF;
@@ -708,9 +708,9 @@ internal sealed class ExtremaFilter
 
                 // Color.FromArgb(int, int, int, int) throws for any component outside 0–255. This
                 // check keeps the first pixel of the row from raising that exception.
-                if (alpha <= 255 && red <= 255 && green <= 255 && blue <= 255)
+                if (alpha <= 255 && (red >> 16) <= 255 && (green >> 8) <= 255 && blue <= 255)
                 {
-                    ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb(alpha, red, green, blue));
+                    ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb(alpha, red >> 16, green >> 8, blue));
                 }
 
                 // Columns 1..radiusX still have their left edge clamped at 0, so the window only
@@ -720,7 +720,7 @@ internal sealed class ExtremaFilter
                     int argb = ColorPacker.bdnm(ColorPacker.bdnk(source, readIndex++));
                     int slot = offset + radiusX;
                     alpha = alphas[alphaIndex];
-                    nextAlpha = (int)Convert.ToUInt32(argb) >>> 24;
+                    nextAlpha = argb >>> 24;
                     alphas[slot] = nextAlpha;
                     if (IsBetter(nextAlpha, alpha, useMaximum))
                     {
@@ -755,7 +755,7 @@ internal sealed class ExtremaFilter
                         blueIndex = slot;
                     }
 
-                    ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue));
+                    ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
                 }
 
                 // Steady state: each step adds one column on the right and drops one on the left.
@@ -764,7 +764,7 @@ internal sealed class ExtremaFilter
                 for (int column = radiusX + 1; column <= width - 1 - radiusX; column++)
                 {
                     int argb = ColorPacker.bdnm(ColorPacker.bdnk(source, readIndex++));
-                    nextAlpha = (int)Convert.ToUInt32(argb) >>> 24;
+                    nextAlpha = argb >>> 24;
                     nextRed = argb & 0xFF0000;
                     nextGreen = argb & 0xFF00;
                     nextBlue = argb & 0xFF;
@@ -872,7 +872,7 @@ internal sealed class ExtremaFilter
                         }
                     }
 
-                    ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue));
+                    ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
                     // Cursor moves to the next-oldest slot.
                     cursor = (cursor + 1) % windowWidth;
                 }
@@ -919,7 +919,7 @@ internal sealed class ExtremaFilter
                         RescanRing(remaining, ref nextBlue, ref blues, ref scanIndex, ref blue, ref blueIndex, windowWidth);
                     }
 
-                    ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue));
+                    ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
                     cursor = (cursor + 1) % windowWidth;
                     remaining--;
                 }
@@ -952,7 +952,7 @@ internal sealed class ExtremaFilter
                 // Column traversal steps by targetStride, one row at a time.
                 int first = ColorPacker.bdnm(ColorPacker.bdnk(target, readIndex));
                 readIndex += targetStride;
-                alpha = (int)Convert.ToUInt32(first) >>> 24;
+                alpha = first >>> 24;
                 red = first & 0xFF0000;
                 green = first & 0xFF00;
                 blue = first & 0xFF;
@@ -964,7 +964,7 @@ internal sealed class ExtremaFilter
                 {
                     int argb = ColorPacker.bdnm(ColorPacker.bdnk(target, readIndex));
                     readIndex += targetStride;
-                    nextAlpha = (int)Convert.ToUInt32(argb) >>> 24;
+                    nextAlpha = argb >>> 24;
                     nextRed = argb & 0xFF0000;
                     nextGreen = argb & 0xFF00;
                     nextBlue = argb & 0xFF;
@@ -999,9 +999,9 @@ internal sealed class ExtremaFilter
 
                 // Same range check as the row pass. FromArgb with int arguments throws outside
                 // 0–255.
-                if (alpha <= 255 && red <= 255 && green <= 255 && blue <= 255)
+                if (alpha <= 255 && (red >> 16) <= 255 && (green >> 8) <= 255 && blue <= 255)
                 {
-                    ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb(alpha, red, green, blue));
+                    ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb(alpha, red >> 16, green >> 8, blue));
                 }
 
                 writeIndex += target.Width;
@@ -1013,7 +1013,7 @@ internal sealed class ExtremaFilter
                     int argb = ColorPacker.bdnm(ColorPacker.bdnk(target, readIndex));
                     readIndex += targetStride;
                     alpha = alphas[alphaIndex];
-                    nextAlpha = (int)Convert.ToUInt32(argb) >>> 24;
+                    nextAlpha = argb >>> 24;
                     alphas[slot] = nextAlpha;
                     if (IsBetter(nextAlpha, alpha, useMaximum))
                     {
@@ -1048,7 +1048,7 @@ internal sealed class ExtremaFilter
                         blueIndex = slot;
                     }
 
-                    ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue));
+                    ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
                     writeIndex += targetStride;
                 }
 
@@ -1058,7 +1058,7 @@ internal sealed class ExtremaFilter
                 {
                     int argb = ColorPacker.bdnm(ColorPacker.bdnk(target, readIndex));
                     readIndex += targetStride;
-                    nextAlpha = (int)Convert.ToUInt32(argb) >>> 24;
+                    nextAlpha = argb >>> 24;
                     nextRed = argb & 0xFF0000;
                     nextGreen = argb & 0xFF00;
                     nextBlue = argb & 0xFF;
@@ -1164,7 +1164,7 @@ internal sealed class ExtremaFilter
                         }
                     }
 
-                    ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue));
+                    ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
                     writeIndex += targetStride;
                     cursor = (cursor + 1) % windowHeight;
                 }
@@ -1175,7 +1175,7 @@ internal sealed class ExtremaFilter
                 int remaining = windowHeight - 1;
                 // Bottom rows with the lower edge clamped: no reads, and the window shrinks by one
                 // per row.
-                for (int row = height - radiusY; row < height - 1; row++)
+                for (int row = height - radiusY; row < height; row++)
                 {
                     int next = (cursor + 1) % windowHeight;
                     if (alphaIndex == cursor)
@@ -1206,7 +1206,7 @@ internal sealed class ExtremaFilter
                         RescanRing(remaining, ref nextBlue, ref blues, ref scanIndex, ref blue, ref blueIndex, windowHeight);
                     }
 
-                    ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue));
+                    ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb((byte)alpha, (byte)(red >> 16), (byte)(green >> 8), (byte)blue));
                     writeIndex += targetStride;
                     cursor = (cursor + 1) % windowHeight;
                     remaining--;
