@@ -13,7 +13,16 @@ internal sealed class FileDataLoader : DataSourceBase2
         }
 
         var buffer = new byte[sizeInBytes];
-        stream.Read(buffer, 0, buffer.Length);
+        var offset = 0;
+        while (offset < buffer.Length)
+        {
+            var read = stream.Read(buffer, offset, buffer.Length - offset);
+            if (read <= 0)
+            {
+                throw new EndOfStreamException();
+            }
+            offset += read;
+        }
         return new ByteDataRecord(0, buffer);
     }
 }
