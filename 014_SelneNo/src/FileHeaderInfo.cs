@@ -111,7 +111,7 @@ internal class FileHeaderInfo
 
     /// <summary>
     ///     Gets or sets the header.
-    /// Values longer than 10 bytes are cut to their first 9 bytes.
+    /// Values longer than 10 bytes are cut to their first 10 bytes.
     /// </summary>
     /// <value>
     ///     The header.
@@ -128,7 +128,7 @@ internal class FileHeaderInfo
             var ret = new byte[10];
             if (value != null && value.Length > 10)
             {
-                Array.ConstrainedCopy(value, 0, ret, 0, 9);
+                Array.ConstrainedCopy(value, 0, ret, 0, 10);
                 _header10 = ret;
             }
             else
