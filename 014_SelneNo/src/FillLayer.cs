@@ -205,20 +205,26 @@ internal sealed class FillLayer : PsdLayer
     }
 
     /// <summary>
-    /// When the current settings are not a gradient fill, they are replaced by a new pattern fill
-    /// built from the record, not updated in place.
+    /// When the current settings are not a pattern fill, they are replaced by a new pattern fill
+    /// built from the record; existing pattern settings are updated in place.
     /// </summary>
     private void ApplyPatternResource(PatternFillRecord record)
     {
-        if (!(FillSettings is IGradientFill))
+        PatternFill patternFill = FillSettings as PatternFill;
+        bool isNew = patternFill == null;
+        if (isNew)
         {
-            PatternFill patternFill = new PatternFill();
-            patternFill.AlignWithLayer = record.GetAlignWithLayer();
-            patternFill.HorizontalOffset = record.GetOffset().X;
-            patternFill.VerticalOffset = record.GetOffset().Y;
-            patternFill.Scale = record.GetScale();
-            patternFill.PatternName = record.GetPatternName();
-            patternFill.PatternId = record.GetPatternId();
+            patternFill = new PatternFill();
+        }
+
+        patternFill.AlignWithLayer = record.GetAlignWithLayer();
+        patternFill.HorizontalOffset = record.GetOffset().X;
+        patternFill.VerticalOffset = record.GetOffset().Y;
+        patternFill.Scale = record.GetScale();
+        patternFill.PatternName = record.GetPatternName();
+        patternFill.PatternId = record.GetPatternId();
+        if (isNew)
+        {
             PatternFill.ApplyDefaults(patternFill);
             FillSettings = patternFill;
         }
