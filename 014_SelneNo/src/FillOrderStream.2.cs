@@ -21,13 +21,15 @@ internal sealed class FillOrderStream : ClampedStream
     public override int Read(byte[] buffer, int offset, int count)
     {
         var readed = base.Read(buffer, offset, count);
-        TiffFrameCodec.ReverseBitsIfNeeded(this.fillOrder, buffer, offset, count);
+        TiffFrameCodec.ReverseBitsIfNeeded(this.fillOrder, buffer, offset, readed);
         return readed;
     }
 
     public override void Write(byte[] buffer, int offset, int count)
     {
-        TiffFrameCodec.ReverseBitsIfNeeded(this.fillOrder, buffer, offset, count);
-        base.Write(buffer, offset, count);
+        var copy = new byte[count];
+        System.Buffer.BlockCopy(buffer, offset, copy, 0, count);
+        TiffFrameCodec.ReverseBitsIfNeeded(this.fillOrder, copy, 0, count);
+        base.Write(copy, 0, count);
     }
 }
