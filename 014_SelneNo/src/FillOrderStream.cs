@@ -24,13 +24,15 @@ internal sealed class FillOrderStream:SubStream
     {
         int
         bytesRead=base.Read(buffer,offset,count);
-        TiffBaseDecoder.ReverseBitsIfNeeded(fillOrder,buffer,offset,count);
+        TiffBaseDecoder.ReverseBitsIfNeeded(fillOrder,buffer,offset,bytesRead);
         return
         bytesRead;
     }
     public override void Write(byte[] buffer,int offset,int count)
     {
-        TiffBaseDecoder.ReverseBitsIfNeeded(fillOrder,buffer,offset,count);
-        base.Write(buffer,offset,count);
+        byte[] copy=new byte[count];
+        System.Array.Copy(buffer,offset,copy,0,count);
+        TiffBaseDecoder.ReverseBitsIfNeeded(fillOrder,copy,0,count);
+        base.Write(copy,0,count);
     }
 }
