@@ -244,8 +244,9 @@ internal sealed class FilterCanvas : IDisposable
 			bool flag2 = settings != null;
 			if (flag2)
 			{
-				// Bounds are scaled by the same 1.3 factor as the canvas bitmap.
-				renderer.arqz(settings.Bounds.X * 1.3f, settings.Bounds.Y * 1.3f, settings.Bounds.Width * 1.3f, settings.Bounds.Height * 1.3f, settings.GetLevel(), settings.GetWeight());
+				// Bounds are scaled by the same factor as the canvas bitmap.
+				float scale = (this.useVectorAntialiasing ? 1.3f : 1f);
+				renderer.arqz(settings.Bounds.X * scale, settings.Bounds.Y * scale, settings.Bounds.Width * scale, settings.Bounds.Height * scale, settings.GetLevel(), settings.GetWeight());
 			}
 			else
 			{
@@ -366,11 +367,11 @@ internal sealed class FilterCanvas : IDisposable
 	/// </summary>
 	public void DrawInto(Graphics graphics)
 	{
-		Matrix matrix = (Matrix)graphics.Transform.Clone();
-		Region region = (Region)graphics.Clip.Clone();
+		Matrix matrix = graphics.Transform;
+		Region region = graphics.Clip;
 		try
 		{
-			graphics.Transform = new Matrix();
+			graphics.ResetTransform();
 			graphics.ResetClip();
 			graphics.DrawImage(GetBitmap(), -GetBounds().X, -GetBounds().Y);
 		}
@@ -378,6 +379,8 @@ internal sealed class FilterCanvas : IDisposable
 		{
 			graphics.Transform = matrix;
 			graphics.SetClip(region, CombineMode.Replace);
+			matrix.Dispose();
+			region.Dispose();
 		}
 	}
 
