@@ -35,9 +35,10 @@ internal sealed class FloatArrayComparer
         for (int i = 0;
             i < obj.Length;)
         {
-            // Mixes each element's raw bit pattern, starting from 17 and multiplying by 23 per
-            // element.
-            hash = hash * 23 + BitConverter.ToInt32(BitConverter.GetBytes(obj[i]), 0);
+            // Mixes each element's bit pattern (-0.0 taken as 0.0), starting from 17 and
+            // multiplying by 23 per element.
+            hash = hash * 23
+                + BitConverter.ToInt32(BitConverter.GetBytes(obj[i] == 0f ? 0f : obj[i]), 0);
             i++;
         }
 
