@@ -7,7 +7,7 @@ internal sealed class FloatEntityWriter : PropertyEntity
 
     public void SetLeadingValue(float value)
     {
-        SetProperty("Producer", value);
+        SetProperty("LeadingValue", value);
     }
 
     public void SetTrailingValue(float value)
