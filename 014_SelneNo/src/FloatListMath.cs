@@ -15,7 +15,7 @@ internal static class FloatListMath {
         for (index = 0; index < source.Count; index++)
         {
             source[index] = source[index] - min;
-            source[index] = source[index] / range;
+            source[index] = range != 0 ? source[index] / range : source[index];
         }
 
         return source;
