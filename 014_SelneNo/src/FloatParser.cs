@@ -336,7 +336,8 @@ internal sealed class FloatParser
 		hib status = hib.Error;
 		// With no handler registered, the status stays Error. A handler that sets neither amount
 		// nor status leaves NoError and 0, so handlers must set Error for names they do not know.
-		if (functionResolver != null)
+		FunctionResolveHandler resolver = functionResolver;
+		if (resolver != null)
 		{
 			PropertyValueArgs args = new PropertyValueArgs();
 			args.SetLabel(fun_name);
@@ -345,7 +346,7 @@ internal sealed class FloatParser
 			args.SetSource(hib.NoError);
 			// Each handler in the chain runs in order on the same args, and the last write to
 			// amount or status wins.
-			functionResolver(this, args);
+			resolver(this, args);
 			eval_result = args.GetAmount();
 			status = args.GetSource();
 		}
@@ -430,13 +431,14 @@ internal sealed class FloatParser
 		// Same contract as CallFunction, but without the NotSupported status.
 		double eval_result = 0.0;
 		ValueKind4 status = ValueKind4.Error;
-		if (variableResolver != null)
+		VariableResolveHandler resolver = variableResolver;
+		if (resolver != null)
 		{
 			ValueEventArgs2 args = new ValueEventArgs2();
 			args.SetLabel(var_name);
 			args.SetAmount(eval_result);
 			args.SetKind(ValueKind4.NoError);
-			variableResolver(this, args);
+			resolver(this, args);
 			eval_result = args.GetAmount();
 			status = args.GetKind();
 		}
