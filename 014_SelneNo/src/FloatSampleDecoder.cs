@@ -38,8 +38,8 @@ internal sealed class FloatSampleDecoder : PixelFilter
         int[] sizes = this.sizes;
         float[] inputs = new float[sizes[0]];
         float[] outputs;
-        float step = (domain[1] - domain[0]) / sizes[0];
-        inputs[0] = domain[0] + step;
+        float step = (domain[1] - domain[0]) / (sizes[0] - 1);
+        inputs[0] = domain[0];
         for (int i = 1; i < inputs.Length; i++)
             inputs[i] = inputs[i - 1] + step;
 
