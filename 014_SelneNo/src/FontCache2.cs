@@ -270,6 +270,7 @@ internal sealed partial class FontCache2 : SelneNo.DisposableObject
 
     private void InitializeLoader()
     {
+        fontLoader?.ReleaseHandles();
         fontLoader = new PrivateFontLoader();
 
         LoadCachedInfos();
@@ -480,9 +481,12 @@ internal sealed partial class FontCache2 : SelneNo.DisposableObject
 
             if (normalizedWarning != null)
             {
-                // Add throws on a duplicate key; two failed infos sharing a full name would fail
-                // here.
-                fontInfosByName.Add(warning.FullName, normalizedWarning);
+                // The first failed info for a full name is kept; later ones sharing it are
+                // skipped.
+                if (!fontInfosByName.ContainsKey(warning.FullName))
+                {
+                    fontInfosByName.Add(warning.FullName, normalizedWarning);
+                }
             }
         }
     }
@@ -541,8 +545,8 @@ internal sealed partial class FontCache2 : SelneNo.DisposableObject
     /// <summary>
     /// On Windows every file of the family is added with the requested style. On POSIX one file is
     /// added: the first candidate whose style equals the request, else the last candidate seen if
-    /// it exists. Every candidate is stored with the requested style, so the first one always
-    /// matches.
+    /// it exists. Each candidate is stored with the style of its font info, the requested one if
+    /// the file has it.
     /// </summary>
     private void RegisterFamilyFiles(string face, global::SelneNo.FontStyle style)
     {
@@ -563,7 +567,10 @@ internal sealed partial class FontCache2 : SelneNo.DisposableObject
 
                 if (doRegister)
                 {
-                    candidates[fontFile] = style;
+                    if (fontInfo.FamilyStyle == style || !candidates.ContainsKey(fontFile))
+                    {
+                        candidates[fontFile] = fontInfo.FamilyStyle;
+                    }
                 }
                 else
                 {
