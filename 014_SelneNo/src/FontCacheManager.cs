@@ -314,6 +314,7 @@ internal sealed partial class FontCacheManager : SelneNo.DisposableObject
     /// </summary>
     private void InitCaches()
     {
+        manualFonts?.ReleaseFiles();
         manualFonts = new ManualFontRegistry();
         LoadCaches();
     }
@@ -523,7 +524,7 @@ internal sealed partial class FontCacheManager : SelneNo.DisposableObject
             {
                 selected = fontMetrics[0];
             }
-            if (selected != null)
+            if (selected != null && !adobeFontMap.ContainsKey(notFoundMetric.PostScriptName))
             {
                 adobeFontMap.Add(notFoundMetric.PostScriptName, selected);
             }
@@ -630,7 +631,7 @@ internal sealed partial class FontCacheManager : SelneNo.DisposableObject
                 // sorted path order is the one registered below.
                 if (sorted)
                 {
-                    candidateFiles.Add(filePath, style);
+                    candidateFiles[filePath] = style;
                 }
                 else
                 {
