@@ -110,8 +110,10 @@ internal sealed class FontCatalog
     {
         try
         {
-            var family = new System.Drawing.FontFamily(familyName);
-            resolvedName = family.Name;
+            using (var family = new System.Drawing.FontFamily(familyName))
+            {
+                resolvedName = family.Name;
+            }
             return true;
         }
         catch (Exception)
