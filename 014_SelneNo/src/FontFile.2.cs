@@ -358,7 +358,14 @@ internal sealed class FontFile
         copy.mathTable = source.mathTable;
         copy.colrTable = source.colrTable;
         copy.cpalTable = source.cpalTable;
-        copy.tableMap = source.tableMap;
+        copy.horizontalMetrics = source.horizontalMetrics;
+        foreach (System.Collections.Generic.KeyValuePair<string, DataBlock4> entry in source.tableMap)
+        {
+            if (!copy.tableMap.ContainsKey(entry.Key))
+            {
+                copy.tableMap[entry.Key] = entry.Value;
+            }
+        }
         return copy;
     }
 }
