@@ -108,6 +108,7 @@ internal partial class FontFileLoader : FontProgram
         // tableOffset is reset so a value left over from an earlier parse is not reused;
         // ReadTables computes it only while it is still zero.
         this.tableOffset = 0L;
+        this.Tables = FontFile.Create();
         this.Mode = LoadMode.Default;
         if (this.Source is EntryCatalog)
         {
@@ -422,9 +423,9 @@ internal partial class FontFileLoader : FontProgram
         // counts as missing.
         if (table != null && table.GetDataStart() < reader.GetLength())
         {
+            long position = reader.GetPosition();
             try
             {
-                long position = reader.GetPosition();
                 table.ReadFields(reader);
                 // The position is restored so the next table read is not affected by where this
                 // one stopped.
@@ -435,6 +436,7 @@ internal partial class FontFileLoader : FontProgram
                 // As in Parse, a truncated table is ignored only under the lenient locale.
                 if (LocalizationHub.Current().GetLocale() != LocalizationHub.Locale.Lenient)
                     throw new ImageLoadException(StringTable.GetString(1523046877), e);
+                reader.Seek(position);
             }
             catch (Exception e)
             {
