@@ -148,14 +148,17 @@ internal sealed class FontFileProcessor
     /// </summary>
     public void ReadPostTable(FontDescriptor2 info)
     {
-        m_LittleEndianReader = new BigEndianReader4(info.Data.OpenStream());
-        // In a collection this selects the face by looking the given name up in dirLocs.
-        ReadTablesOfFontFullNameAndInfo(info.FamilyName);
-        LoadTable_post();
-        if (m_CfPost != null)
+        using (Stream fontStream = info.Data.OpenStream())
         {
-            info.UnderlinePosition = m_CfPost.flagsLow;
-            info.UnderlineThickness = m_CfPost.flagsHigh;
+            m_LittleEndianReader = new BigEndianReader4(fontStream);
+            // In a collection this selects the face by looking the given name up in dirLocs.
+            ReadTablesOfFontFullNameAndInfo(info.FullFontName);
+            LoadTable_post();
+            if (m_CfPost != null)
+            {
+                info.UnderlinePosition = m_CfPost.flagsLow;
+                info.UnderlineThickness = m_CfPost.flagsHigh;
+            }
         }
     }
 
@@ -742,6 +745,7 @@ internal sealed class FontFileProcessor
                 if (tableEntry.GetSignature() == StringDecoder.DecodeString(312669523))
                 {
                     int offsetToData = tableEntry.GetSize();
+                    long savedDirPosition = m_LittleEndianReader.bsjz().Position;
                     m_LittleEndianReader.bsjz().Position = offsetToData;
                     LoadGlyphNames(offsetToData);
                     foreach (string glyphName in m_NameTable.GetAllValues(NameKey.FullName))
@@ -752,6 +756,7 @@ internal sealed class FontFileProcessor
                     var res = m_NameTable.GetRecords();
                     if (res != null)
                         result.AddRange(res);
+                    m_LittleEndianReader.bsjz().Position = savedDirPosition;
                 }
             }
         }
