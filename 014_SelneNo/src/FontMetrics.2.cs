@@ -40,7 +40,7 @@ internal sealed class FontMetrics : LayoutValueBase
 			int gid = (int)this.encodingRecord.GetIndex(code);
 			// Advance width in font units divided by units per em, so 500 units in a 1000-unit em
 			// gives 0.5.
-			return ((double)this.fontFile.GetCffTable().GetMetrics().GetEntry(gid).GetAdvanceWidth()) / ((double)this.fontFile.GetPostTable().GetUnitsPerEm());
+			return this.GetOffset(new UIntValue((uint)gid)) / (double)this.GetFlags();
 		}
 		return 0d;
 	}
