@@ -24,7 +24,11 @@ internal sealed class FontMetrics
     }
 
     /// <summary>
-    /// Field initializers run first. With the defaults, 1 / (8 / 12) * 12 = 18.
+    /// Field initializers run first. With the defaults and size 12, 1 / (8 / 12) * 12 = 18.
     /// </summary>
-    public FontMetrics(float size) => fontSizeAdjusted = (fontSizeAdjust / (xHeight / fontSize)) * fontSize;
+    public FontMetrics(float size)
+    {
+        fontSize = size;
+        fontSizeAdjusted = (fontSizeAdjust / (xHeight / fontSize)) * fontSize;
+    }
 }
