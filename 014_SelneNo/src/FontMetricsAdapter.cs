@@ -40,7 +40,7 @@ internal sealed class FontMetricsAdapter : ImageProcessingBase
         if (charMap != null && c != 0)
         {
             int index = (int)charMap.ComputeOffset(c);
-            return (double)context.GetHorizontalMetrics().GetMetrics().GetItem(index).GetAdvanceWidth() / (double)context.GetHeader().GetCapacity();
+            return GetRegisteredScale(new PackedColor((uint)index)) / (double)SampleCount();
         }
         return 0d;
     }
@@ -66,7 +66,7 @@ internal sealed class FontMetricsAdapter : ImageProcessingBase
             {
                 width = context.GetHorizontalMetrics().GetMetrics().GetItem((int)packed.GetValue()).GetAdvanceWidth();
             }
-            else if (packed.GetValue() < context.GetMaxProfile().GetGlyphCount())
+            else if (context.GetMaxProfile() != null && packed.GetValue() < context.GetMaxProfile().GetGlyphCount())
             {
                 width = context.GetHorizontalMetrics().GetLastAdvanceWidth();
             }
