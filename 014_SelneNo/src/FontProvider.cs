@@ -83,26 +83,30 @@ internal class FontProvider : FontResolverBase
                 return;
             }
 
-            // Clearing empties the existing cache but keeps the instance, so later lookups still
-            // use it.
+            // Clearing empties the existing cache and drops the instance, so the next lookup
+            // rebuilds it.
             f.Clear();
+            fontSystem = null;
         }
     }
 
     private FontCache GetFontsSystem()
     {
-        // Double-checked lazy loading ensures the cache is built only once under the lock.
-        if (fontSystem == null)
+        // Double-checked lazy loading builds the cache under the lock. The field is read once
+        // into a local, as ClearCache may drop it meanwhile.
+        FontCache f = fontSystem;
+        if (f == null)
         {
             lock (_fontSystemSynch)
             {
-                if (fontSystem == null)
+                f = fontSystem;
+                if (f == null)
                 {
-                    fontSystem = LoadFontsSystem();
+                    fontSystem = f = LoadFontsSystem();
                 }
             }
         }
 
-        return fontSystem;
+        return f;
     }
 }
