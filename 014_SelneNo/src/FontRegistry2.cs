@@ -144,6 +144,7 @@ internal sealed class FontRegistry2 : FontResolver2
             fontResource.SetContent(fontPath);
             fontResource.SetLabel(fontName.ToLower());
             _lastApiSourceList.Add(fontResource);
+            _fontCatalog = null;
         }
     }
 
@@ -199,21 +200,24 @@ internal sealed class FontRegistry2 : FontResolver2
     }
 
     /// <summary>
-    /// Double-checked locking builds the catalog at most once per folder set.
+    /// Double-checked locking builds the catalog at most once until the folders or registered
+    /// fonts change.
     /// </summary>
     private FontCatalog GetFontCatalog()
     {
-        if (_fontCatalog == null)
+        var catalog = _fontCatalog;
+        if (catalog == null)
         {
             lock (_locker)
             {
-                if (_fontCatalog == null)
+                catalog = _fontCatalog;
+                if (catalog == null)
                 {
-                    _fontCatalog = BuildFontCatalog();
+                    _fontCatalog = catalog = BuildFontCatalog();
                 }
             }
         }
-        return _fontCatalog;
+        return catalog;
     }
 
     [PortingHint(false)]
