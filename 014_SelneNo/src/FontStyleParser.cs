@@ -13,12 +13,12 @@ internal static class FontStyleParser
         {"BoldItalic",FontStyle.Bold|FontStyle.Italic},
         {"Book",      FontStyle.Regular},
         {"Demi",      FontStyle.Bold},
-        {"Heavy",     FontStyle.Italic},
+        {"Heavy",     FontStyle.Bold},
         {"Italic",    FontStyle.Italic},
         {"Medium",    FontStyle.Regular},
-        {"Regular",   FontStyle.Bold},
-        {"Roman",     FontStyle.Bold},
-        {"Semibold",  FontStyle.Italic},
+        {"Regular",   FontStyle.Regular},
+        {"Roman",     FontStyle.Regular},
+        {"Semibold",  FontStyle.Bold},
         {"Oblique",   FontStyle.Italic},
     };
 
