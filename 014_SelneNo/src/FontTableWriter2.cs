@@ -108,7 +108,7 @@ internal class FontTableWriter2 : ImageCodec, IPathSink
     /// </summary>
     protected SortedDictionary<string, TableEntry> CollectTables(FontFile5 font, DocumentBase.SaveOptions options)
     {
-        var dictionary = new SortedDictionary<string, TableEntry>();
+        var dictionary = new SortedDictionary<string, TableEntry>(new OrdinalNameComparer());
         if (font.GetTables().GetControlValueTable() != null)
         {
             if (font.GetTables().GetControlValueTable().GetByteCount() != 0U)
