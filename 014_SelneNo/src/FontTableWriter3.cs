@@ -14,14 +14,14 @@ internal sealed class FontTableWriter3
     }
 
     /// <summary>
-    /// Returns one less than the smallest n with 2^n &gt;= value; for 10 it returns 3.
+    /// Returns the largest n with 2^n &lt;= value; for 10 it returns 3.
     /// </summary>
     private static int GetEntrySelector(int value)
     {
         int num = 0;
-        while (Math.Pow(2.0, (double) num) < value)
+        while (Math.Pow(2.0, (double) (num + 1)) <= value)
             num++;
-        return num - 1;
+        return num;
     }
 
     /// <summary>
@@ -72,7 +72,7 @@ internal sealed class FontTableWriter3
         ushort tableCount = cabHeader.numTables;
         binaryWriter.Write(EndianConverter.apyj(tableCount));
         ushort num3 = (ushort) GetEntrySelector(tableCount);
-        ushort num4 = (ushort) ((int) num3 * 16);
+        ushort num4 = (ushort) (16 << (int) num3);
         binaryWriter.Write(EndianConverter.apyj(num4));
         binaryWriter.Write(EndianConverter.apyj(num3));
         binaryWriter.Write(EndianConverter.apyj((ushort) ((int) tableCount * 16 - (int) num4)));
