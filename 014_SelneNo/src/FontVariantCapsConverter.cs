@@ -14,15 +14,15 @@ internal sealed class FontVariantCapsConverter : EnumConverterBase<Aspose.Css.Mo
 			case Aspose.Css.Model.Type.FontVariantCaps.Normal:
 				return "normal";
 			case Aspose.Css.Model.Type.FontVariantCaps.SmallCaps:
-				return "small_caps";
+				return "small-caps";
 			case Aspose.Css.Model.Type.FontVariantCaps.AllSmallCaps:
-				return "all_small_caps";
+				return "all-small-caps";
 			case Aspose.Css.Model.Type.FontVariantCaps.PetiteCaps:
-				return "petite_caps";
+				return "petite-caps";
 			case Aspose.Css.Model.Type.FontVariantCaps.AllPetiteCaps:
-				return "all_petite_caps";
+				return "all-petite-caps";
 			case Aspose.Css.Model.Type.FontVariantCaps.TitlingCaps:
-				return "titling_caps";
+				return "titling-caps";
 			case Aspose.Css.Model.Type.FontVariantCaps.Unicase:
 				return "unicase";
 		}
@@ -44,18 +44,23 @@ internal sealed class FontVariantCapsConverter : EnumConverterBase<Aspose.Css.Mo
 			case "normal":
 				output = Aspose.Css.Model.Type.FontVariantCaps.Normal;
 				return true;
+			case "small-caps":
 			case "small_caps":
 				output = Aspose.Css.Model.Type.FontVariantCaps.SmallCaps;
 				return true;
+			case "all-small-caps":
 			case "all_small_caps":
 				output = Aspose.Css.Model.Type.FontVariantCaps.AllSmallCaps;
 				return true;
+			case "petite-caps":
 			case "petite_caps":
 				output = Aspose.Css.Model.Type.FontVariantCaps.PetiteCaps;
 				return true;
+			case "all-petite-caps":
 			case "all_petite_caps":
 				output = Aspose.Css.Model.Type.FontVariantCaps.AllPetiteCaps;
 				return true;
+			case "titling-caps":
 			case "titling_caps":
 				output = Aspose.Css.Model.Type.FontVariantCaps.TitlingCaps;
 				return true;
