@@ -36,7 +36,7 @@ internal sealed class FontWeightConverter : EnumConverterBase<FontWeight>
     /// </summary>
     public override bool TryParse(string text, out FontWeight weight)
     {
-        string value = text.ToLower();
+        string value = text.ToLowerInvariant();
         if (value == StringTable.GetString(1522941617))
         {
             weight = FontWeight.Bold;
