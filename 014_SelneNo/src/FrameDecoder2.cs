@@ -182,7 +182,7 @@ internal sealed partial class FrameDecoder2 : IDisposable
         {
             MathUtils.FillArray<byte>(aboveSubModes, 2);
         }
-        if (!multiPartition && previousFrame != null && segmentation.GetHasHeader() && !segmentation.GetIsInterlaced())
+        if (multiPartition)
         {
             DecodeMacroblockHeaders(frame, previousFrame);
         }
@@ -694,7 +694,7 @@ internal sealed partial class FrameDecoder2 : IDisposable
             }
             if (headerDecoder.TryDecodeBit(ArithmeticTables.ModeContexts[(int)counts[1]][1]) != 0)
             {
-                if (headerDecoder.TryDecodeBit(ArithmeticTables.ModeContexts[(int)counts[1]][2]) != 0)
+                if (headerDecoder.TryDecodeBit(ArithmeticTables.ModeContexts[(int)counts[2]][2]) != 0)
                 {
                     ClampVector(blocks[index].GetClipPath(), vectors[Convert.ToInt32(counts[1] >= counts[0])]);
                     counts[3] = (byte)((Convert.ToInt32(neighbors[1].GetColorValue() == PredictionMode.SplitMv) + Convert.ToInt32(neighbors[0].GetColorValue() == PredictionMode.SplitMv)) * 2 + Convert.ToInt32(neighbors[2].GetColorValue() == PredictionMode.SplitMv));
@@ -1040,6 +1040,10 @@ internal sealed partial class FrameDecoder2 : IDisposable
         {
             counts[0] += (byte)(1 + Convert.ToByte(position != 2));
             return;
+        }
+        if (biases[reference] != bias)
+        {
+            vector = new MotionVector(-vector.GetX(), -vector.GetY());
         }
         if (position == 0 || vector != vectors[vectorIndex])
         {
