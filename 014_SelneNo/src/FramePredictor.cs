@@ -203,7 +203,7 @@ internal sealed class FramePredictor
             BuildInterIntraMask(width, height, context);
         } else if (context.colorSpace.bnzq.csge == InterpFilter.Difference && plane == 0) {
             BuildDifferenceMask(preds, width, height, block, context);
-        } else {
+        } else if (context.colorSpace.bnzq.csge != InterpFilter.Wedge && context.colorSpace.bnzq.csge != InterpFilter.Difference) {
             _blendMask = null;
         }
         if (context.colorSpace.bnzq.csge == InterpFilter.Distance) {
@@ -883,7 +883,7 @@ internal sealed class FramePredictor
         bool globalValid = false;
         if (context.colorSpace.boac == BlockSizeKind.GlobalMotion || context.colorSpace.boac == BlockSizeKind.GlobalGlobalMotion) {
             if (header.aklo.bpeb[refFrame] > 1) {
-                SetupShear(_localWarpParams, out warpValid, out alpha, out beta, out gamma, out delta);
+                SetupShear(header.aklo.bped[refFrame], out warpValid, out alpha, out beta, out gamma, out delta);
                 globalValid = warpValid;
             }
         }
