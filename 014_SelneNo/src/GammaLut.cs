@@ -233,18 +233,22 @@ internal static partial class GammaLut
             int uOffset = row * this.state.GetOffsets()[1];
             int vOffset = row * this.state.GetOffsets()[2];
             int alphaOffset = row * 2 * this.state.GetOffsets()[3];
-            GammaLut.ConvertLumaRow(this.samples, top, lumaOffset, this.dither, this.state);
-            GammaLut.ConvertLumaRow(this.samples, (2 * row + 1) * this.stride, lumaOffset + this.state.GetOffsets()[0], this.dither, this.state);
-            if (this.hasAlpha)
+            // The dither generator is shared by all row pairs, so draws from it are serialised.
+            lock ((object)this.dither ?? new object())
             {
-                rowHasAlpha &= GammaLut.ExtractAlpha(this.samples, top, this.stride, this.stride, 2, alphaOffset, this.state);
+                GammaLut.ConvertLumaRow(this.samples, top, lumaOffset, this.dither, this.state);
+                GammaLut.ConvertLumaRow(this.samples, (2 * row + 1) * this.stride, lumaOffset + this.state.GetOffsets()[0], this.dither, this.state);
+                if (this.hasAlpha)
+                {
+                    rowHasAlpha &= GammaLut.ExtractAlpha(this.samples, top, this.stride, this.stride, 2, alphaOffset, this.state);
+                }
+                if (rowHasAlpha)
+                {
+                    GammaLut.ConvertChromaWithAlpha(this.samples, top, uOffset, vOffset, this.dither, this.state);
+                    return;
+                }
+                GammaLut.ConvertChroma(this.samples, top, uOffset, vOffset, this.dither, this.state);
             }
-            if (rowHasAlpha)
-            {
-                GammaLut.ConvertChromaWithAlpha(this.samples, top, uOffset, vOffset, this.dither, this.state);
-                return;
-            }
-            GammaLut.ConvertChroma(this.samples, top, uOffset, vOffset, this.dither, this.state);
         }
     }
 }
