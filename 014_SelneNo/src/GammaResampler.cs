@@ -150,8 +150,6 @@ internal sealed class GammaResampler : PixelBufferBase
     /// <returns>this instance</returns>
     public GammaResampler ResizeWithFill(int maskHeight, int maskWidth, int? color)
     {
-        // Holds the data array from before any resize; the fill loop writes into this array.
-        sbyte[] tmp = this.GetData();
         if (maskHeight != this.GetHeight() || maskWidth != this.GetWidth())
         {
             this.SetData(null);
@@ -165,6 +163,7 @@ internal sealed class GammaResampler : PixelBufferBase
             // Three sbytes per pixel, stored as b, g, r.
             if (this.GetData() == null)
                 this.SetData(new sbyte[boxSize * 3]);
+            sbyte[] tmp = this.GetData();
             if (color != null)
             {
                 sbyte r = (sbyte)(((int)color >> 16) & byte.MaxValue);
