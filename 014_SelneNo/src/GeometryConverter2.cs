@@ -89,12 +89,12 @@ internal static class GeometryConverter2
         }
         else
         {
-            // A zero scale factor becomes 1, so the matrix cannot collapse geometry. An all-zero
-            // matrix becomes the identity.
-            float m11 = matrix.M11 == 0 ? 1 : matrix.M11;
+            // A zero scale factor becomes 1 when its row has no skew either, so the matrix cannot
+            // collapse geometry. An all-zero matrix becomes the identity.
+            float m11 = matrix.M11 == 0 && matrix.M12 == 0 ? 1 : matrix.M11;
             float m12 = matrix.M12;
             float m21 = matrix.M21;
-            float m22 = matrix.M22 == 0 ? 1 : matrix.M22;
+            float m22 = matrix.M22 == 0 && matrix.M21 == 0 ? 1 : matrix.M22;
             float m31 = matrix.M31;
             float m32 = matrix.M32;
             System.Drawing.Drawing2D.Matrix matr = new System.Drawing.Drawing2D.Matrix(m11, m12, m21, m22, m31, m32);
