@@ -1,4 +1,4 @@
-internal static class GeometryHelper3
+internal static partial class GeometryHelper3
 {
     [MethodMarker]
     public static float Distance(System.Drawing.PointF first, System.Drawing.PointF second)
