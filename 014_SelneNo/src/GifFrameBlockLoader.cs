@@ -99,7 +99,7 @@ internal sealed class GifFrameBlockLoader : GifBlockLoaderBase
         GifFrameLoader colorDataStreamSource = new GifFrameLoader(
             stream,
             currentOffset,
-            GifFrameUtilities.HasLocalColorTable(flags),
+            GifFrameUtilities.HasInterlaceFlag(flags),
             new Rectangle(xPosition, yPosition, width, height),
             pixelSize,
             this);
