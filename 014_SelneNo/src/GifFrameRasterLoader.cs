@@ -182,11 +182,10 @@ internal sealed class MonochromeRowDecoder : BmpImageLoaderBase {
             int bitOffset = bounds.X % 8;
             for (x = 0; x < bounds.Width; x++)
             {
-                int rawDataByteOffset = rawDataOffset + (x / 8);
+                int rawDataByteOffset = rawDataOffset + ((x + bitOffset) / 8);
                 // Bits are read most significant first, shifted by the column's position in its
                 // byte: X 3 and x 0 give bit 4.
-                int bitPixelindex = 7 - (x % 8) - bitOffset;
-                if (bitPixelindex < 0) bitPixelindex += 8;
+                int bitPixelindex = 7 - ((x + bitOffset) % 8);
                 int rawDataBitValue = (rawData[rawDataByteOffset] >> bitPixelindex) & 0x01;
                 var color = GetColorPalette().GetArgb32Color(rawDataBitValue);
                 data[dataOffset + x] = (int)color;
@@ -204,8 +203,8 @@ internal static class BitPacking
         // BitArray puts the first bool in the lowest bit; normalizing reverses each group of 8 so
         // the first bool lands in the highest bit.
         var bitArray = new System.Collections.BitArray(normalize ? normalizeAccordingToEndianness(bits) : bits);
-        // Rounded down: 20 bits give 2 bytes.
-        var result1 = new byte[bits.Length / 8];
+        // Rounded up from the packed bit count: 20 unnormalized bits give 3 bytes.
+        var result1 = new byte[(bitArray.Length + 7) / 8];
         bitArray.CopyTo(result1, 0);
         return result1;
     }
