@@ -83,7 +83,10 @@ internal sealed class GifImageExporter : RasterizingExporter
                     // A held graphics control block is written just before the next frame that has
                     // area, so it directly precedes that frame's image descriptor.
                     if (null != graphicsControlExtension)
+                    {
                         graphicsControlExtension.Save(container.Stream);
+                        graphicsControlExtension = null;
+                    }
 
                     frames.BeginPage(frameIndex++, block as Image);
 
@@ -167,7 +170,8 @@ internal sealed class GifImageExporter : RasterizingExporter
             var graphicExtension = new GifGraphicsControlBlock
             {
                 DelayTime = (ushort)(animationFrameInfo.FrameTime / 10),
-                HasTransparentColor = transparencyAllowed
+                HasTransparentColor = transparencyAllowed,
+                DisposalMethod = DisposalMethod.Restore
             };
             switch (animationFrameInfo.DisposalMethod)
             {
@@ -188,7 +192,6 @@ internal sealed class GifImageExporter : RasterizingExporter
                 int color = image.TransparentColor.ToArgb() | unchecked((int)0xff000000);
                 graphicExtension.TransparentColorIndex = (byte)globalPalette.GetNearestColorIndex(color);
             }
-            graphicExtension.DisposalMethod = DisposalMethod.Restore;
             graphicExtension.Save(container.Stream);
         }
         else if (transparencyAllowed)
