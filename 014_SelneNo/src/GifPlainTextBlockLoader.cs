@@ -38,7 +38,7 @@ internal sealed class GifPlainTextBlockLoader : GifBlockLoader {
         byte foregroundColorIndex = header[13];
         byte backgroundColorIndex = header[14];
         // The text follows the fixed header as data sub-blocks.
-        byte[] plainTextData = CodecFactory2.CreateCodec(GifApplicationKind.Gzip).ReadSubBlocks(stream);
+        byte[] plainTextData = GifHelpers.ReadSubBlocks(stream);
         return new SelneNo.FileFormats.Gif.Blocks.GifPlainTextRenderingBlock(textGridLeft, textGridTop, textGridWidth, textGridHeight, cellWidth, cellHeight, foregroundColorIndex, backgroundColorIndex, plainTextData);
     }
 }
