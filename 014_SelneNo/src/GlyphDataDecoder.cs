@@ -36,14 +36,14 @@ internal sealed class GlyphDataDecoder
         bool longOffsets = false;
         for (int i = 0; i < glyphCount; i++)
         {
+            // Each glyph is rounded up to a multiple of 4 bytes. A 13-byte glyph counts as 16.
+            // PackGlyphs and BuildOffsets use the same rounding, so the three stay in step.
+            totalSize += (uint)(glyphs[i].GetSize() + 4 - 1 & -4);
             if (totalSize / 2u > 65535u)
             {
                 longOffsets = true;
                 break;
             }
-            // Each glyph is rounded up to a multiple of 4 bytes. A 13-byte glyph counts as 16.
-            // PackGlyphs and BuildOffsets use the same rounding, so the three stay in step.
-            totalSize += (uint)(glyphs[i].GetSize() + 4 - 1 & -4);
         }
         return this.CreateBundle(glyphs, longOffsets, metrics);
     }
@@ -102,7 +102,7 @@ internal sealed class GlyphDataDecoder
             {
                 bundle.MaxInstructionLength = (ushort)glyph.Instructions.Length;
             }
-            if (glyph is GlyphDataDecoder.SimpleGlyph)
+            if (glyph is GlyphDataDecoder.SimpleGlyph && ((GlyphDataDecoder.SimpleGlyph)glyph).ComponentCount > bundle.ComponentCount)
             {
                 bundle.ComponentCount = ((GlyphDataDecoder.SimpleGlyph)glyph).ComponentCount;
             }
