@@ -139,14 +139,18 @@ internal sealed class GlyphFontData : IFontFace2
                 // cached.
                 if (GlyphOutline.IsDebugMode())
                 {
-                    Matrix matrix = new Matrix();
-                    matrix.Translate(-startPos.X, -startPos.Y);
-                    graphicsPath.Transform(matrix);
+                    using (Matrix matrix = new Matrix())
+                    {
+                        matrix.Translate(-startPos.X, -startPos.Y);
+                        graphicsPath.Transform(matrix);
+                    }
                 }
                 glyphPath = new GlyphTable4.GlyphPath(graphicsPath, bounds);
                 if (table != null)
                     table.Insert(chCode, glyphPath);
             }
+            else
+                graphicsPath?.Dispose();
         }
         return glyphPath;
     }
