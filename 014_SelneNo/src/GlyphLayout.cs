@@ -421,8 +421,11 @@ internal sealed class GlyphLayout : IPathGeometry
 
         for (int i = 0; i < num; i++) {
             num1 = CharacterTable[count];
-            if (num1 >= minCode && num1 <= maxCode && GlyphVector.IsGlyphVisible (i) && GlyphVector.GetGlyphOutline (i) != null && glyph == null) {
-                glyph = new GraphicsPath ();
+            if (num1 >= minCode && num1 <= maxCode && GlyphVector.IsGlyphVisible (i) && GlyphVector.GetGlyphOutline (i) != null) {
+                if (glyph == null) {
+                    glyph = new GraphicsPath ();
+                }
+                glyph.AddPath (GlyphVector.GetGlyphOutline (i), false);
             }
 
             count += ReadBits (i, i);
@@ -689,6 +692,13 @@ internal sealed class GlyphLayout : IPathGeometry
                     else {
                         xChange = (float)(p.X - oldP.X);
                         yChange = (float)(p.Y - oldP.Y);
+
+                        if (Vertical) {
+                            yChange += (float)spaceAfterChar;
+                        }
+                        else {
+                            xChange += (float)spaceAfterChar;
+                        }
 
                         x += xChange;
                         y += yChange;
