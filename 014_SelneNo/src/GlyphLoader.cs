@@ -63,6 +63,10 @@ return;
 }
 try
 {
+if (glyphIndex + 1 < _locations.Length && _locations[glyphIndex + 1] - _locations[glyphIndex] <= 0)
+{
+return;
+}
 _reader.GetBaseStream().Position = glyfHeader.GetSize() + _locations[glyphIndex];
 Int16 contourCount = _reader.ReadInt16();
 _reader.GetBaseStream().Position -= 2;
