@@ -41,10 +41,10 @@ internal sealed class GlyphMapRecord : DataBlock4
 		for (int i = 0; i < (int)num; i++)
 		{
 			reader.ReadUInt16();
-			reader.ReadUInt16();
+			ushort length = reader.ReadUInt16();
 			ushort num2 = reader.ReadUInt16();
 			// The high byte of this field selects the format; only format 0 pairs are stored,
-			// others are skipped without reading their data.
+			// others are skipped by reading past their data.
 			int num3 = (int)((num2 & 65280) >> 8);
 			if (num3 == 0)
 			{
@@ -60,6 +60,13 @@ internal sealed class GlyphMapRecord : DataBlock4
 					// Each pair is two indices and a signed value, 6 bytes, stored as one cell.
 					short value = reader.ReadShortValue();
 					this.metrics.SetCellValue(new UIntValue((uint)bitIndex), new UIntValue((uint)bitIndex2), (int)value);
+				}
+			}
+			else
+			{
+				for (int k = 6; k + 1 < (int)length; k += 2)
+				{
+					reader.ReadUInt16();
 				}
 			}
 		}
