@@ -203,17 +203,18 @@ internal sealed class GlyphMetrics : ResourceSerializer
         {
             if (GetSource().bpbv() != null)
             {
-                // With exactly one record, its index stands for every entry, and only the first
-                // tail value is compared.
+                // With exactly one record, its index stands for every entry, and its bearing and
+                // the first tail value are compared.
                 if (GetSource().bpbv().GetRecords().acuu() == 1)
                 {
                     var record = GetSource().bpbv().GetRecords().acuv(0);
                     m_maxExtent = record.GetIndex();
+                    m_minExtent = record.GetValue();
 
                     if (GetSource().bpbv().GetTail().Length == 0)
                     {
-                        // An empty tail leaves the min extent and spacing at their sentinels, and
-                        // the finally block resets both to 0.
+                        // An empty tail leaves the record's bearing as the min extent.
+                        m_spacing = (short)(m_maxExtent - m_minExtent);
                         return;
                     }
 
