@@ -15,6 +15,7 @@ internal sealed class GlyphMetricsInfo
     [JsonProperty]
     private float verticalLevel;
 
+    [JsonConstructor]
     public GlyphMetricsInfo(GlyphPlacement glyphMetrics, float verticalLevel)
     {
         this.glyphMetrics = glyphMetrics;
