@@ -322,7 +322,7 @@ internal sealed class GlyphOutline : IGlyphRun
         {
             if (geometricBounds.IsEmpty)
             {
-                var path = new GraphicsPath();
+                var path = Outline;
                 geometricBounds = path.GetBounds();
             }
             return geometricBounds;
@@ -405,7 +405,7 @@ internal sealed class GlyphOutline : IGlyphRun
         float LevelUR = 0;
         // The advance is the x distance between this origin and the next one, in font-size units.
         // With origins at 0.0 and 0.6 and fontSize 20, the scaled advance is 12.
-        if (cachedGlyphsMetrics.Length - 1 >= glyphIndex)
+        if (cachedGlyphsMetrics.Length - 1 > glyphIndex)
         {
             LevelUR = (float)(cachedGlyphsMetrics[glyphIndex + 1].X - cachedGlyphsMetrics[glyphIndex].X);
         }
@@ -443,7 +443,7 @@ internal sealed class GlyphOutline : IGlyphRun
             Matrix matrix = GetGlyphTransform(glyphIndex);
             if (matrix != null)
             {
-                specificMatrix = matrix;
+                specificMatrix = matrix.Clone();
             }
             // Paths are kept relative to the font size, so they are scaled up by fontSize here: a
             // 0.5 unit coordinate becomes 6 at size 12.
@@ -532,16 +532,13 @@ internal sealed class GlyphOutline : IGlyphRun
             Matrix matrix = GetGlyphTransform(glyphIndex);
             if (matrix != null)
             {
-                specificMatrix = matrix;
+                specificMatrix = matrix.Clone();
             }
 
             specificMatrix.Scale(fontSize, fontSize);
 
-            if (generatedTransformedPaths[glyphIndex] != null)
-            {
-                generatedTransformedPaths[glyphIndex].Transform(specificMatrix);
-
-            }
+            generatedTransformedPaths[glyphIndex] = new GraphicsPath();
+            generatedTransformedPaths[glyphIndex].Transform(specificMatrix);
         }
         return generatedTransformedPaths[glyphIndex];
     }
@@ -552,7 +549,7 @@ internal sealed class GlyphOutline : IGlyphRun
     /// <param name="offsetY"></param>
     public GraphicsPath GetOutlineOffset(float offsetX, float offsetY)
     {
-        GraphicsPath result = Outline;
+        GraphicsPath result = (GraphicsPath)Outline.Clone();
         Matrix matrix = new Matrix();
         matrix.Translate(offsetX, offsetY);
         result.Transform(matrix);
@@ -570,7 +567,7 @@ internal sealed class GlyphOutline : IGlyphRun
         cachedGlyphPositionsInBounds[glyphIndex].Y = (float)pos.Y;
 
         //when glyph moves, text is deconstructed, and cached paths should be regenerated
-        cachedOutline = new GraphicsPath();
+        cachedOutline = null;
 
         geometricBounds = new RectangleF();
         actualBounds = new RectangleF();
@@ -595,7 +592,7 @@ internal sealed class GlyphOutline : IGlyphRun
         // The matrix is stored as given, not copied.
         glyphSpecificMatrices[glyphIndex] = m;
 
-        cachedOutline = new GraphicsPath();
+        cachedOutline = null;
         geometricBounds = new RectangleF();
 
         //matrix does not affect glyphs fit - text is deconstructed, no need to recalc
@@ -621,7 +618,7 @@ internal sealed class GlyphOutline : IGlyphRun
         }
         this.fitsTextInBox[glyphIndex] = fits;
 
-        cachedOutline = new GraphicsPath();
+        cachedOutline = null;
         geometricBounds = new RectangleF();
 
         generatedTransformedPaths[glyphIndex] = null;
@@ -679,7 +676,7 @@ internal sealed class GlyphOutline : IGlyphRun
         // Only a fill paint makes the cached outline count toward the block bounds.
         if (style.GetFillPaint() != null)
         {
-            gp = cachedOutline;
+            gp = Outline;
             textBlockBounds = gp.GetBounds();
         }
 
@@ -777,18 +774,18 @@ internal sealed class GlyphOutline : IGlyphRun
                 Matrix matrixToScale = new Matrix();
                 if (matrix != null)
                 {
-                    matrixToScale = matrix;
+                    matrixToScale = matrix.Clone();
                 }
                 matrixToScale.Scale(fontSize, fontSize);
+                tmppath[i] = new GraphicsPath();
+                tmppath[i].AddRectangle(bounds);
                 tmppath[i].Transform(matrixToScale);
 
-                PointF transformedTopLeft = default(PointF), transformedBottomRight = default(PointF);
-                PointF transformedTopRight = default(PointF);
-
                 //transform points
-                matrixToScale.TransformPoints(new[] { topLeft, transformedTopLeft });
-                matrixToScale.TransformPoints(new[] { bottomRight, transformedBottomRight });
-                matrixToScale.TransformPoints(new[] { topRight, transformedTopRight });
+                PointF[] corners = { topLeft, bottomRight, topRight };
+                matrixToScale.TransformPoints(corners);
+                PointF transformedTopLeft = corners[0], transformedBottomRight = corners[1];
+                PointF transformedTopRight = corners[2];
 
                 var dWidth = transformedTopLeft.X - transformedBottomRight.X;
                 var x2 = transformedTopLeft.X - transformedTopRight.X;
@@ -839,8 +836,11 @@ internal sealed class GlyphOutline : IGlyphRun
         //bounding box is intersected
         if (actualBounds.Height < maxHeight * 1.5)
         {
+            float shift = 0f;
             for (int i = 0; i < GlyphsLength; i++)
             {
+                float carried = shift;
+                shift = 0f;
                 if (!isOverlapped[i] && tmppath[i] != null)
                 {
                     RectangleF cur = tmppath[i].GetBounds();
@@ -861,21 +861,23 @@ internal sealed class GlyphOutline : IGlyphRun
                             {
                                 var d = (dNextW - w) * 0.5f;
                                 w += d;
-                                next.X = (float)(next.X - d);
-                                next.Width = (float)(next.Width + d);
+                                shift = d;
                             }
                         }
                     }
 
-                    tmppath[i].AddRectangle(new RectangleF((float)x, (float)actualBounds.Y,
-                                        (float)w, (float)actualBounds.Height));
+                    tmppath[i].AddRectangle(new RectangleF((float)(x - carried), (float)actualBounds.Y,
+                                        (float)(w + carried), (float)actualBounds.Height));
                 }
             }
         }
         else if (actualBounds.Width < maxWidth * 1.5)
         {
+            float shift = 0f;
             for (int i = 0; i < GlyphsLength; i++)
             {
+                float carried = shift;
+                shift = 0f;
                 if (!isOverlapped[i] && tmppath[i] != null)
                 {
                     RectangleF cur = tmppath[i].GetBounds();
@@ -892,14 +894,13 @@ internal sealed class GlyphOutline : IGlyphRun
                             {
                                 var d = (dNextH - dHeight) * 0.5f;
                                 dHeight += d;
-                                next.Y = (float)(next.Y - d);
-                                next.Height = (float)(next.Height + d);
+                                shift = d;
                             }
                         }
                     }
 
-                    tmppath[i].AddRectangle(new RectangleF((float)actualBounds.X, (float)levelY,
-                                         (float)actualBounds.Width, (float)dHeight));
+                    tmppath[i].AddRectangle(new RectangleF((float)actualBounds.X, (float)(levelY - carried),
+                                         (float)actualBounds.Width, (float)(dHeight + carried)));
                 }
             }
         }
