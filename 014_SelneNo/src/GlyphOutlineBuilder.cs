@@ -68,7 +68,7 @@ internal sealed class GlyphOutlineBuilder
             }
         }
 
-        if (Array.IndexOf(names, a.FontFamily().ToLower()) >= 0)
+        if (Array.FindIndex(names, n => string.Equals(n, a.FontFamily(), StringComparison.OrdinalIgnoreCase)) >= 0)
         {
             b *= 0.9f;
         }
