@@ -66,8 +66,8 @@ internal sealed class GlyphRenderer2
                 textFragmentText.wlz(p.dpqv().akeh());
                 textFragmentText.aytm(p.dpqv().akei());
 
-                // Only single style values are accepted; a combined value such as Bold | Italic is
-                // not a listed case and throws.
+                // Single style values are handled directly; a combined value such as Bold | Italic
+                // sets each of its flags, and unknown bits throw.
                 switch (p.dpqv().akec())
                 {
                     case FontStyle.Regular:
@@ -85,7 +85,18 @@ internal sealed class GlyphRenderer2
                         textFragmentText.ayul(true);
                         break;
                     default:
-                        throw new ArgumentOutOfRangeException();
+                        FontStyle style = p.dpqv().akec();
+                        if ((style & ~(FontStyle.Bold | FontStyle.Italic | FontStyle.Underline | FontStyle.Strikeout)) != 0)
+                            throw new ArgumentOutOfRangeException();
+                        if ((style & FontStyle.Bold) != 0)
+                            textFragmentText.ayuf(true);
+                        if ((style & FontStyle.Italic) != 0)
+                            textFragmentText.ayuh(true);
+                        if ((style & FontStyle.Underline) != 0)
+                            textFragmentText.ayuj(true);
+                        if ((style & FontStyle.Strikeout) != 0)
+                            textFragmentText.ayul(true);
+                        break;
                 }
 
                 if (p.dpqv().akef() == FontCapitals.SmallCaps)
@@ -214,7 +225,15 @@ internal sealed class GlyphRenderer2
                                     format.Alignment = (StringAlignment) Math.Abs((int)format.Alignment - 2);
                                 }
 
-                                gBitmap.DrawString(p.qni(), font, brush, point, format);
+                                try
+                                {
+                                    gBitmap.DrawString(p.qni(), font, brush, point, format);
+                                }
+                                finally
+                                {
+                                    if (!ReferenceEquals(format, stringFormat))
+                                        format.Dispose();
+                                }
                             }
                         }
                     }
@@ -223,11 +242,13 @@ internal sealed class GlyphRenderer2
                         if (p.dpra().btlr().GetBrushType() != DrBrushType.Solid ||
                             ((SolidBrushHolder)p.dpra().btlr()).GetBrush() != ArgbColor.Color00000000)
                         {
-                            GraphicsPath graphicsPath = new GraphicsPath();
-                            using (Font font = FontFactory.CreateFont(p.dpqv(), fontCleaner))
-                                graphicsPath.AddString(p.qni(), font.FontFamily, (int) font.Style, p.dpqv().akei(), point, stringFormat);
-                            using (Pen pen = PenFactory.CreatePen(p.dpra(), gBitmap.Transform))
-                                gBitmap.DrawPath(pen, graphicsPath);
+                            using (GraphicsPath graphicsPath = new GraphicsPath())
+                            {
+                                using (Font font = FontFactory.CreateFont(p.dpqv(), fontCleaner))
+                                    graphicsPath.AddString(p.qni(), font.FontFamily, (int) font.Style, p.dpqv().akei(), point, stringFormat);
+                                using (Pen pen = PenFactory.CreatePen(p.dpra(), gBitmap.Transform))
+                                    gBitmap.DrawPath(pen, graphicsPath);
+                            }
                         }
                     }
                 }
