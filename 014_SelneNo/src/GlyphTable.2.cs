@@ -34,7 +34,7 @@ internal class GlyphTable : DataBlock4
     }
     public virtual Drawable GetGlyph(uint index)
     {
-        if ((int)GetContainer().GetFlags() == 0 && index > GetSource().GetMaxProfile().GetFlags())
+        if ((int)GetContainer().GetFlags() == 0 && index >= GetSource().GetMaxProfile().GetFlags())
             return null;
         return ReadGlyph((int)index);
     }
@@ -415,8 +415,10 @@ internal class GlyphTable : DataBlock4
                     componentSource = ((EntryTreeAdapter)GetContainer()).GetOutputAt(componentIndex);
                     if (componentSource != null)
                     {
-                        BigEndianReader5 componentReader = new BigEndianReader5(componentSource);
-                        ReadGlyphCore(componentReader, componentIndex, out componentGlyph, ref depth);
+                        using (BigEndianReader5 componentReader = new BigEndianReader5(componentSource))
+                        {
+                            ReadGlyphCore(componentReader, componentIndex, out componentGlyph, ref depth);
+                        }
                     }
                 }
                 else
@@ -792,12 +794,15 @@ internal class GlyphTable : DataBlock4
             {
                 if (firstHasMore)
                     firstKey = firstKeys.Current;
-                while (secondKeys.Current < firstKey)
+                while (secondKeys.Current <= firstKey)
                 {
                     byte[] data;
                     bool added;
-                    SerializeGlyph(second[secondKeys.Current], out data, out added);
-                    RegisterGlyph(second[secondKeys.Current], data);
+                    if (secondKeys.Current < firstKey)
+                    {
+                        SerializeGlyph(second[secondKeys.Current], out data, out added);
+                        RegisterGlyph(second[secondKeys.Current], data);
+                    }
                     if (!secondKeys.MoveNext())
                     {
                         secondHasMore = false;
@@ -922,16 +927,18 @@ internal class GlyphTable : DataBlock4
             return false;
         if (!System.Object.Equals(first.GetSource().aiso(), second.GetSource().aiso()))
             return false;
-        System.IO.Stream firstStream = first.GetSource().aisp().OpenStream();
-        System.IO.Stream secondStream = second.GetSource().aisp().OpenStream();
-        if (!firstStream.CanRead || !secondStream.CanRead || !firstStream.CanSeek || !secondStream.CanSeek)
-            return false;
-        if (firstStream.Length != secondStream.Length)
-            return false;
-        if (!System.Object.Equals(first.GetLayout().GetHeader(), second.GetLayout().GetHeader()))
-            return false;
-        if (first.GetLayout().GetPageCount() != second.GetLayout().GetPageCount())
-            return false;
-        return true;
+        using (System.IO.Stream firstStream = first.GetSource().aisp().OpenStream())
+        using (System.IO.Stream secondStream = second.GetSource().aisp().OpenStream())
+        {
+            if (!firstStream.CanRead || !secondStream.CanRead || !firstStream.CanSeek || !secondStream.CanSeek)
+                return false;
+            if (firstStream.Length != secondStream.Length)
+                return false;
+            if (!System.Object.Equals(first.GetLayout().GetHeader(), second.GetLayout().GetHeader()))
+                return false;
+            if (first.GetLayout().GetPageCount() != second.GetLayout().GetPageCount())
+                return false;
+            return true;
+        }
     }
 }
