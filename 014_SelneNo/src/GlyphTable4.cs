@@ -51,6 +51,10 @@ internal sealed class GlyphTable4
         {
             Glyphs[key] = glyph;
         }
+        else
+        {
+            Glyphs.Add(key, glyph);
+        }
         return null;
     }
 
