@@ -56,8 +56,8 @@ internal sealed class GradientDirectionValue : OwnedElementBase
                             break;
 
                         case CssUnitType.Grad:
-                            // 400 grad make a full turn, so 100 grad / 0.9 gives 111.1 degrees.
-                            degrees = (float) (this.GetAngle().Text().GetValue() / 0.9);
+                            // 400 grad make a full turn, so 100 grad * 0.9 gives 90 degrees.
+                            degrees = (float) (this.GetAngle().Text().GetValue() * 0.9);
                             break;
 
                         case CssUnitType.Rad:
