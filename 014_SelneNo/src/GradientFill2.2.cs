@@ -56,7 +56,7 @@ internal sealed class GradientFill2 : CadValueBase
         endColor = new Vector4(floats[3], floats[4], floats[5], 1f);
         direction = new Vector4(floats[6], floats[7], floats[8], 1f);
         scale = floats[9];
-        if (floats.Count > 10)
+        if (floats.Count > 11)
         {
             startAngle = floats[10];
             endAngle = floats[0xb];
