@@ -184,7 +184,7 @@ internal sealed class GradientFillBuilder : AbstractRecordHandler
     /// <param name="containerStyles">Style container.</param>
     public override void SetParent(PropertyDictionary2 containerStyles)
     {
-        var list = GetParentContext().GetSource().cgkz();
+        var list = GetParentContext().GetSource()?.cgkz();
         // A null, empty or leading-zero dash list counts as no dash pattern. It gets the default
         // name and nothing is registered.
         if (list == null || list.Length == 0 || (list.Length != 0 && list[0] == 0))
