@@ -41,9 +41,9 @@ internal static partial class GradientHelper {
     [Api]
     public static string ToHexColor(ArgbColor color) {
         return new System.Text.StringBuilder(7).Append('#')
-            .Append(ValueConverter2.FormatIntPatternG(color.GetRed()))
-            .Append(ValueConverter2.FormatIntPatternG(color.GetGreen()))
-            .Append(ValueConverter2.FormatIntPatternG(color.GetBlue()))
+            .Append(color.GetRed().ToString("X2"))
+            .Append(color.GetGreen().ToString("X2"))
+            .Append(color.GetBlue().ToString("X2"))
             .ToString();
     }
     /// <summary>
