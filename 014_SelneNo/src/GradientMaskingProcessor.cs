@@ -29,13 +29,12 @@ internal sealed partial class GradientMaskingProcessor : AutoMaskingBase
         state.IncrementProgressMaxValue(2);
         state.IndicateProgress(EventType.RelativeProgress);
         AutoMaskingArgs args = this.GetAutoOptions();
+        IList<TreeNode> nodes = this.FormGraph();
 
         // The threshold sweep takes about 50 steps across the observed edge-strength range, e.g. 0
         // to 100 gives steps of 2.
         double D = (this.maxC - this.minC) / 50d;
         double c;
-
-        IList<TreeNode> nodes = this.FormGraph();
         PixelQueue Q = new PixelQueue();
         List<TreeNode> MarkedNodes = new List<TreeNode>();
         int noMarksN = 0, markId = 0, breakpoint = 0;
@@ -299,8 +298,7 @@ internal sealed partial class GradientMaskingProcessor : AutoMaskingBase
 
     private Dictionary<int, int> ValidateObjects(List<TreeNode> MarkedNodes, int cntOfMarks, Dictionary<int, int> nodeId2MarkId)
     {
-        // With no marks these arrays are empty and an unmatched region would index results[0] and
-        // fail.
+        // With no marks these arrays are empty and an unmatched region is left without an object.
         List<TreeNode>[] labels = new List<TreeNode>[cntOfMarks];
         List<TreeNode>[] results = new List<TreeNode>[cntOfMarks];
 
@@ -338,7 +336,8 @@ internal sealed partial class GradientMaskingProcessor : AutoMaskingBase
                 }
             }
             // On equal distance the lower object index wins.
-            results[indexOfClosest].Add(n);
+            if (results.Length > 0)
+                results[indexOfClosest].Add(n);
         }
 
         Dictionary<int, int> Objects = new Dictionary<int, int>();
