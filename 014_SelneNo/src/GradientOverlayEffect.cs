@@ -123,6 +123,7 @@ internal sealed class GradientOverlayEffect : SerializedEntryBase
     public void SetHorizontalOffset(double value)
     {
         offset.Horizontal = value;
+        isDirty = true;
     }
 
     public double GetVerticalOffset()
@@ -133,6 +134,7 @@ internal sealed class GradientOverlayEffect : SerializedEntryBase
     public void SetVerticalOffset(double value)
     {
         offset.Vertical = value;
+        isDirty = true;
     }
 
     /// <summary>
@@ -207,19 +209,24 @@ internal sealed class GradientOverlayEffect : SerializedEntryBase
         }
 
         scale = value;
+        isDirty = true;
     }
 
     /// <summary>
     /// Gets or sets a value indicating whether the gradient should be reversed.
     /// </summary>
     [JsonProperty]
-    public bool Reverse { get; set; }
+    public bool Reverse { get { return reversed; } set { reversed = value; isDirty = true; } }
+
+    private bool reversed;
 
     /// <summary>
     /// Gets or sets a value indicating whether dithering should be applied.
     /// </summary>
     [JsonProperty]
-    public bool Dither { get; set; }
+    public bool Dither { get { return dithered; } set { dithered = value; isDirty = true; } }
+
+    private bool dithered;
 
     /// <summary>
     /// Gets or sets a value indicating whether to draw aligned with layer.
@@ -269,6 +276,7 @@ internal sealed class GradientOverlayEffect : SerializedEntryBase
     internal void AddUnknownStructure(KeyedStreamBlock item)
     {
         unknownStructures.Add(item);
+        isDirty = true;
     }
 
     /// <summary>
