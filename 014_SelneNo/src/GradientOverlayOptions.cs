@@ -70,7 +70,7 @@ internal sealed class GradientOverlayOptions : AbstractTagBlock
 
 	/// <summary>
 	/// Byte length of the written block: 22 bytes of header plus each item's minimum payload,
-	/// rounded up; cached until stops, label or offsets change.
+	/// rounded up; cached until a written setting or item changes.
 	/// </summary>
 	public override int GetFlags()
 	{
@@ -116,6 +116,7 @@ internal sealed class GradientOverlayOptions : AbstractTagBlock
 	public void SetOffsetX(double value)
 	{
 		offsetSettings.FirstValue = value;
+		lengthChanged = true;
 	}
 
 	public double GetOffsetY()
@@ -126,6 +127,7 @@ internal sealed class GradientOverlayOptions : AbstractTagBlock
 	public void SetOffsetY(double value)
 	{
 		offsetSettings.SecondValue = value;
+		lengthChanged = true;
 	}
 
 	[Serialized]
@@ -202,6 +204,7 @@ internal sealed class GradientOverlayOptions : AbstractTagBlock
 			throw new PsdFormatException2(StringTable.GetString(1522727295));
 		}
 		intensity = value;
+		lengthChanged = true;
 	}
 
 	[Serialized]
@@ -214,6 +217,7 @@ internal sealed class GradientOverlayOptions : AbstractTagBlock
 		set
 		{
 			reversed = value;
+			lengthChanged = true;
 		}
 	}
 
@@ -227,6 +231,7 @@ internal sealed class GradientOverlayOptions : AbstractTagBlock
 		set
 		{
 			dithered = value;
+			lengthChanged = true;
 		}
 	}
 
@@ -290,6 +295,7 @@ internal sealed class GradientOverlayOptions : AbstractTagBlock
 	internal void AddItem(WmfObjectBase box)
 	{
 		items.Add(box);
+		lengthChanged = true;
 	}
 
 	private List<WmfObjectBase> BuildItems()
@@ -336,9 +342,9 @@ internal sealed class GradientOverlayOptions : AbstractTagBlock
 			intensityProperty.aykb(intensity);
 			list.Add(intensityProperty);
 		}
-		// Offset is written only when both coordinates are nonzero beyond 0.0001; an offset on one
-		// axis alone is dropped.
-		if (GetOffsetSettings() != null && Math.Abs(GetOffsetSettings().FirstValue) > 0.0001 && Math.Abs(GetOffsetSettings().SecondValue) > 0.0001)
+		// Offset is written when either coordinate is nonzero beyond 0.0001; an offset on one
+		// axis alone is kept.
+		if (GetOffsetSettings() != null && (Math.Abs(GetOffsetSettings().FirstValue) > 0.0001 || Math.Abs(GetOffsetSettings().SecondValue) > 0.0001))
 		{
 			list.Add(GetOffsetSettings().CreateItem());
 		}
