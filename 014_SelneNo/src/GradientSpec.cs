@@ -49,7 +49,7 @@ internal sealed class GradientSpec : GradientBase
                     switch (GetAngle().GetWrappedValue().GetStyle())
                     {
                         case CssUnit.Grad:
-                            angleInDegree = (float)(GetAngle().GetWrappedValue().GetSize() / 0.9);
+                            angleInDegree = (float)(GetAngle().GetWrappedValue().GetSize() * 0.9);
                             break;
                         case CssUnit.Rad:
                             // For example, 3.14159 rad becomes 180 degrees.
