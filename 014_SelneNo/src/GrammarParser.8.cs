@@ -285,18 +285,24 @@ internal sealed partial class GrammarParser : SourceStateAdapter
                 }
                 case 122:
                 {
-                    // This keyword kind is matched and stored in its slot, but no rewrite step
-                    // follows, so the tree variable keeps its prior value.
                     IRegion matched = (IRegion)ParseRule(Target, 122, TokenRed);
                     stream122.Add(matched);
+                    result.SetValue(tree);
+                    new ConvertingValueProvider(Builder, StringTable.GetString(1522988189), result.GetValue());
+                    tree = Builder.GetNew();
+                    Builder.Set(tree, stream122.NextNode());
+                    result.SetValue(tree);
                     break;
                 }
                 case 123:
                 {
-                    // Same as the case above: the token is consumed and recorded, with no rewrite
-                    // into a new root.
                     IRegion matched = (IRegion)ParseRule(Target, 123, alni);
                     stream123.Add(matched);
+                    result.SetValue(tree);
+                    new ConvertingValueProvider(Builder, StringTable.GetString(1522988189), result.GetValue());
+                    tree = Builder.GetNew();
+                    Builder.Set(tree, stream123.NextNode());
+                    result.SetValue(tree);
                     break;
                 }
                 default:
