@@ -28,11 +28,12 @@ internal sealed class GraphicsContext : IDisposable
     {
         for (int i = firstAttempt; i < 2; ++i)
         {
+            Bitmap bitmap = null;
             try
             {
                 // A bitmap is made on every attempt, so the context owns one even when it draws to
                 // the screen.
-                Bitmap bitmap = new Bitmap(1, 1);
+                bitmap = new Bitmap(1, 1);
                 Graphics graphics;
                 if (i == 0)
                 {
@@ -49,6 +50,11 @@ internal sealed class GraphicsContext : IDisposable
             }
             catch (Exception)
             {
+                if (bitmap != null)
+                {
+                    bitmap.Dispose();
+                }
+
                 firstAttempt++;
             }
         }
