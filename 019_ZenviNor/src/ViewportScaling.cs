@@ -66,10 +66,9 @@ internal static class ViewportScaling
     }
     public static Rectangle ScaleRectangle(Rectangle rect, Size container, Size source)
     {
-        // Integer division: a container smaller than the source gives a scale of 0, and a source
-        // width of 0 throws.
-        int scaleX = container.Width / source.Width;
-        int scaleY = container.Height / source.Height;
+        // The ratios keep their fractional part; for example 1000/300 gives about 3.33.
+        double scaleX = (double)container.Width / source.Width;
+        double scaleY = (double)container.Height / source.Height;
         return new Rectangle(
         (int)(rect.X / 100d * scaleX),
         (int)(rect.Y / 100d * scaleY),
