@@ -308,7 +308,7 @@ internal sealed class ColorCorrectPaletteRecordHandler : EmfRecordHandlerBase {
         return true;
     }
     public override void WriteRecord(SelneNo.FileFormats.Emf.Emf.Records.EmfRecord record, System.IO.BinaryWriter writer, ConfigHolder context) {
-        SelneNo.FileFormats.Emf.Emf.Records.EmfColorCorrectPalette colorCorrectPalette = new SelneNo.FileFormats.Emf.Emf.Records.EmfColorCorrectPalette(record);
+        SelneNo.FileFormats.Emf.Emf.Records.EmfColorCorrectPalette colorCorrectPalette = record as SelneNo.FileFormats.Emf.Emf.Records.EmfColorCorrectPalette;
         writer.Write(colorCorrectPalette.IhPalette);
         writer.Write(colorCorrectPalette.NFirstEntry);
         writer.Write(colorCorrectPalette.NPalEntries);
