@@ -6,6 +6,7 @@ internal sealed class RecordReader13
 	public static RasterOptions2 ReadRecord(BinaryReader reader)
 	{
 		RasterOptions2 options = new RasterOptions2();
+		long start = reader.BaseStream.Position;
 		options.set_Width(reader.ReadInt32());
 		options.set_Version(reader.ReadInt32());
 		DualBuffer[] array = new DualBuffer[3];
@@ -13,9 +14,9 @@ internal sealed class RecordReader13
 		array[1] = ChunkReader4.cbxs(reader);
 		array[2] = ChunkReader4.cbxs(reader);
 		options.set_Layers(array);
-		// Width is an absolute end offset for the record, not a byte count; a stream already past
-		// it is rejected as malformed.
-		long length = options.get_Width() - reader.BaseStream.Position;
+		// Width is the size of the whole record from its start; a record shorter than what was
+		// read is rejected as malformed.
+		long length = options.get_Width() - (reader.BaseStream.Position - start);
 		if (length < 0L)
 		{
 			throw new InvalidDataException();
