@@ -13,7 +13,7 @@ internal sealed class EmfExtEscapeHandler : EmfRecordHandlerBase
 	{
 		SelneNo.FileFormats.Emf.Emf.Records.EmfExtEscape escape = record as SelneNo.FileFormats.Emf.Emf.Records.EmfExtEscape;
 		writer.Write((int)escape.IEscape);
-		writer.Write(escape.CjIn);
+		writer.Write(escape.Data.Length);
 		writer.Write(escape.Data);
 	}
 }
