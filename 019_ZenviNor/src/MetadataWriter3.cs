@@ -13,8 +13,8 @@ internal sealed class MetadataWriter3 : BinaryPayloadWriter
 		// item.
 		new BrushWriter2().WriteTo(writer, state.GetOwner());
 		writer.Write((uint)state.GetLayout());
-		writer.Write((uint)state.GetScale());
-		writer.Write((uint)state.GetRotation());
+		writer.Write(state.GetScale());
+		writer.Write(state.GetRotation());
 		new PackedDataWriter(position, false).WriteBinary(writer, state.GetItem());
 		return true;
 	}

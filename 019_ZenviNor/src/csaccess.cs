@@ -281,10 +281,8 @@ internal sealed class HeaderRecordReader : FrameReader
 		LayoutStateWithItem layoutState = new LayoutStateWithItem(key);
 		layoutState.SetOwner((GridBox)new QuadIntReader().ReadEntity(binaryReader));
 		layoutState.SetLayout((GraphicsMode)binaryReader.ReadUInt32());
-		// Scale and rotation are stored as unsigned integers and only converted to float here, so
-		// fractional parts are not present in the stream.
-		layoutState.SetScale((float)binaryReader.ReadUInt32());
-		layoutState.SetRotation((float)binaryReader.ReadUInt32());
+		layoutState.SetScale(binaryReader.ReadSingle());
+		layoutState.SetRotation(binaryReader.ReadSingle());
 		layoutState.SetItem((TextRecord2)new ChildRecordReader(position, false).ReadEntity(binaryReader));
 		key = layoutState;
 		return true;
