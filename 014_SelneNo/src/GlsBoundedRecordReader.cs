@@ -11,6 +11,11 @@ internal sealed class GlsBoundedRecordReader : EmfRecordHandler2 {
     int dataSize = reader.ReadInt32();
     boundedRecord.CbData = dataSize;
     if (dataSize > 0) {
+      if (reader.BaseStream.CanSeek) {
+        long remaining = reader.BaseStream.Length - reader.BaseStream.Position;
+        dataSize = (int)System.Math.Max(0L, System.Math.Min(dataSize, remaining));
+      }
+
       boundedRecord.Data = reader.ReadBytes(dataSize);
     }
 
