@@ -453,11 +453,11 @@ internal sealed class ImageRecordSerializer : RecordSerializer4 {
                         block = holder;
                     }
                     // The text length is a count of 2-byte units, so count * 2 bytes are read from
-                    // the text offset. These bytes are decoded as ASCII.
+                    // the text offset and decoded as UTF-16.
                     if (state.Left() > 0) {
                         reader.BaseStream.Seek(recordStart + state.Top2(), System.IO.SeekOrigin.Begin);
                         byte[] bytes = reader.ReadBytes(state.Left() * 2);
-                        block.SetLabel(System.Text.Encoding.ASCII.GetString(bytes));
+                        block.SetLabel(System.Text.Encoding.Unicode.GetString(bytes));
                     }
                 }
                 // Any bytes left in the record are skipped so that the next record starts aligned.
@@ -578,7 +578,7 @@ internal sealed class ImageRecordSerializer : RecordSerializer4 {
         // The label bytes are written straight after the header, with no padding to the stored
         // offset. Read finds them by seeking to that offset.
         if (state.Left() > 0) {
-            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(block.GetLabel());
+            byte[] bytes = System.Text.Encoding.Unicode.GetBytes(block.GetLabel());
             writer.Write(bytes);
         }
     }
