@@ -265,10 +265,9 @@ internal sealed class HeaderReader : azz
 				if (header.mou().ncc() > 0)
 				{
 					stream.Seek(position + header.mou().ncc(), SeekOrigin.Begin);
-					// The count is doubled, so ncb counts two-byte units. Decoding them as ASCII
-					// turns each byte into its own character.
+					// The count is doubled, so ncb counts two-byte units, decoded as UTF-16.
 					byte[] bytes = binaryReader.ReadBytes((int)header.mou().ncb() * 2);
-					header.mou(Encoding.ASCII.GetString(bytes));
+					header.mou(Encoding.Unicode.GetString(bytes));
 				}
 				else
 				{
