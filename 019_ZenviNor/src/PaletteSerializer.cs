@@ -38,14 +38,14 @@ internal sealed class PaletteSerializer
 	}
 
 	/// <summary>
-	/// Writes colours unchanged, so values from ReadColors are not swapped back or stripped of
-	/// alpha here.
+	/// Swaps the low and high bytes back, undoing ReadColors, and writes the top byte as zero.
 	/// </summary>
 	public static void WriteColors(BinaryWriter writer, int[] colors)
 	{
 		for (int i = 0; i < colors.Length; i++)
 		{
-			writer.Write(colors[i]);
+			int num = colors[i];
+			writer.Write(((num & 0xFF) << 16) | (num & 0xFF00) | ((num >> 16) & 0xFF));
 		}
 	}
 }
