@@ -145,6 +145,7 @@ internal sealed class BitmapRenderer : VectorCanvasBase
         finally
         {
             bitmap?.Dispose();
+            patBitmap?.Dispose();
         }
     }
 
@@ -273,6 +274,8 @@ internal sealed class BitmapRenderer : VectorCanvasBase
                     bitmap.Stream.Position = 0;
                 }
             }
+
+            result.Dispose();
         }
         else
         {
