@@ -1156,8 +1156,13 @@ internal sealed class BitmapRenderer : VectorCanvasBase
 
     protected BrushDescriptor GetBrush(int brushIndex)
     {
+        var record = objectTable.GetObject(brushIndex);
+        var dibRecord = record as EmfDibObject;
+        if (dibRecord != null)
+            return BrushConverter2.CreateTextureBrush(dibRecord, MatrixHelpers.ComputeInverseScale(CurrentState().GetWorldTransform()));
+
         // Any other object type at this index makes the cast throw.
-        return BrushConverter2.CreateBrush((EmfLogBrushEx)objectTable.GetObject(brushIndex), CurrentState().RatedBackgroundArgb32Color, CurrentState().TextArgb32Color);
+        return BrushConverter2.CreateBrush((EmfLogBrushEx)record, CurrentState().RatedBackgroundArgb32Color, CurrentState().TextArgb32Color);
     }
 
     public override FontSpec GetFont()
