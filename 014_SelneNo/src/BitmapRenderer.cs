@@ -328,13 +328,12 @@ internal sealed class BitmapRenderer : VectorCanvasBase
         if (w >= 0 && h >= 0)
             return imageStream;
 
-        // rotate only if only one of numbers is negative
-        // if both numbers are negative, rotation is not required
+        // flip on each axis whose number is negative
 
         System.Drawing.RotateFlipType rotateFlipType;
         if (w < 0 && h < 0)
         {
-            rotateFlipType = System.Drawing.RotateFlipType.RotateNoneFlipNone;
+            rotateFlipType = System.Drawing.RotateFlipType.RotateNoneFlipXY;
 
             // required destination point to save right result image
             srcBounds.Width = System.Math.Abs(w);
