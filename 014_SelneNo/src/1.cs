@@ -657,11 +657,11 @@ internal sealed class EmfPlusBitmapSource : IRegionInvalidator, IDisposable
                 offset += leftSkip;
                 for (int j = 0; j < rectangle.Width; j++)
                 {
-                    // In this format the bytes are taken in red, green, blue order, and alpha is
+                    // In this format the bytes are taken in blue, green, red order, and alpha is
                     // forced opaque.
-                    int red = data[offset++];
-                    int green = data[offset++];
                     int blue = data[offset++];
+                    int green = data[offset++];
+                    int red = data[offset++];
                     int pixel = -16777216 | red << 16 | green << 8 | blue;
                     pixels[index++] = pixel;
                 }
