@@ -96,7 +96,8 @@ internal sealed class EmfPlusPlayer
 
                     EmfPlusOffsetClip offsetClip = (EmfPlusOffsetClip)rec;
                     GarmenixPath offsetClipPath = _renderer.GetCurrentState().GetClipPath();
-                    (offsetClipPath.GetTransform() ?? new Transform2D()).Translate(offsetClip.Dx, offsetClip.Dy);
+                    offsetClipPath.SetTransform(offsetClipPath.GetTransform() ?? new Transform2D());
+                    offsetClipPath.GetTransform().Translate(offsetClip.Dx, offsetClip.Dy);
                     _renderer.GetCurrentState().SetClipPath(offsetClipPath);
                     break;
                 case EmfPlusRecordType.EmfPlusResetClip:
@@ -173,17 +174,14 @@ internal sealed class EmfPlusPlayer
                     int brushObjectId;
 
                     // When IsColor is set, BrushId is passed through as is. Otherwise the brush
-                    // object is resolved to a solid brush and its ARGB value is passed in the same
-                    // int.
+                    // object's ARGB value is passed in the same int.
                     if (drawDriverString.IsColor)
                     {
                         brushObjectId = drawDriverString.BrushId;
                     }
                     else
                     {
-                        // The cast assumes the brush object is a solid brush. Any other brush kind
-                        // would throw here.
-                        brushObjectId = ((SolidBrushHolder)EmfPlusBrushFactory.CreateBrush(_objectTable.GetBrush(drawDriverString.BrushId))).GetBrush().GetColorArgb();
+                        brushObjectId = EmfPlusBrushFactory.GetBrushColor(_objectTable.GetBrush(drawDriverString.BrushId));
                     }
 
                     // With the cmap-lookup flag set, the glyph values are taken as UTF-16 code
@@ -487,7 +485,7 @@ internal sealed class EmfPlusPlayer
 
         if (filePath != null && TransformLineCustomCapStart(points, filePath, pen))
         {
-            _renderer.AddPathObject(filePath, penObjId);
+            _renderer.DrawPathWithPen(filePath, penObjId);
         }
     }
 
