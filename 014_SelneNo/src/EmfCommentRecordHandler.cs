@@ -48,14 +48,15 @@ internal sealed class EmfCommentRecordHandler : EmfRecordHandlerBase
           config.Value = ContextState.NotSupported;
           break;
         case EmfCommentRecordType.CommentIdentifierEnum.EMR_COMMENT_EMFSPOOL:
+          config.Value = ContextState.NotSupported;
           break;
         default:
           config.Value = ContextState.NotSupported;
           break;
       }
     }
-    // Only the EMF+ branch sets Success here. Public and unknown comments set NotSupported, and
-    // the spool branch leaves the state as it was. Nothing is written unless the state is Success.
+    // Only the EMF+ branch sets Success here. Public, spool and unknown comments set NotSupported.
+    // Nothing is written unless the state is Success.
     if (config.Value != ContextState.Success)
       return;
     // ToArray still works after disposing the BinaryWriter has closed the MemoryStream.
