@@ -91,10 +91,10 @@ internal sealed class EmfRecordPlayer
         // the position of the comment in the stream.
         _recordsCounter++;
         EmfRecordType recordType = record.Type;
-        // In the dual data type every plain record except EMR_COMMENT is skipped, so only the
-        // embedded EMF+ stream is drawn. The counter above has already been advanced, so skipped
-        // records still take an index.
-        if (emfPlusDataType == EmfPlusMetafileDataType.MetafileDataTypeEmfPlusDual && recordType != EmfRecordType.EMR_COMMENT)
+        // In the dual data type every plain record except EMR_COMMENT and EMR_EOF is skipped, so
+        // only the embedded EMF+ stream is drawn; the EmfOnly and Dual modes skip none. The
+        // counter above has already been advanced, so skipped records still take an index.
+        if (emfPlusDataType == EmfPlusMetafileDataType.MetafileDataTypeEmfPlusDual && recordType != EmfRecordType.EMR_COMMENT && recordType != EmfRecordType.EMR_EOF && this.emfRenderMode != EmfRenderMode.EmfOnly && this.emfRenderMode != EmfRenderMode.Dual)
             return;
         // While an EMF+ block is open, plain records are skipped unless the mode is EmfOnly or
         // Dual. EMF+ comments always pass, so the block can continue or close.
@@ -243,6 +243,10 @@ internal sealed class EmfRecordPlayer
                 var lastState = emfPlusRenderer.TakeRootContainer();
                 if (lastState == null || lastState.ChildCount() <= 0)
                     break;
+                if (lastState.RenderTransform == null)
+                    lastState.SetRenderTransform(new TransformMatrix());
+                lastState.RenderTransform.Multiply(renderer.CurrentState().GetWorldTransform(),
+                    MatrixOrder.Append);
                 renderer.AppendCanvas(lastState);
                 break;
             case EmfRecordType.EMR_ANGLEARC:
