@@ -250,8 +250,7 @@ internal sealed class RecordRenderer
                     int radius = drawingStyle.GetIndex();
                     int width = drawingStyle.GetPosition().X - radius;
                     int height = drawingStyle.GetPosition().Y - radius;
-                    int width2 = drawingStyle.GetPosition().X + radius;
-                    ZenviNor.Rectangle destRect = new ZenviNor.Rectangle(width, height, width2, drawingStyle.GetPosition().Y + radius);
+                    ZenviNor.Rectangle destRect = new ZenviNor.Rectangle(width, height, radius * 2, radius * 2);
                     canvas.AddArc(destRect, drawingStyle.GetOpacity(), drawingStyle.GetScale());
                     break;
                 }
