@@ -25,6 +25,10 @@ internal static class LinearGradientBrushCodec
                     array[1] = BlendFactorsIO.ReadBlendFactors(reader);
                 }
             }
+            else if ((flags & SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataBlendFactorsV) != 0)
+            {
+                array[0] = BlendFactorsIO.ReadBlendFactors(reader);
+            }
         }
         else if ((flags & SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataBlendFactorsH) == 0)
         {
@@ -55,6 +59,10 @@ internal static class LinearGradientBrushCodec
         {
             if ((flags & SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataBlendFactorsH) == 0)
             {
+                if ((flags & SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataBlendFactorsV) != 0)
+                {
+                    BlendFactorsIO.WriteBlendFactors(blendPattern[0] as SelneNo.FileFormats.Emf.EmfPlus.Objects.EmfPlusBlendFactors, writer);
+                }
                 return;
             }
             if ((flags & SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusBrushDataFlags.BrushDataBlendFactorsV) == 0)
