@@ -22,8 +22,8 @@ internal sealed class BrushDataReader : RecordParserBase
         }
 
         FloatArrayKey[] factors = new FloatArrayKey[2];
-        // Without preset colours, horizontal factors alone go to slot 1; with vertical factors as
-        // well, two blocks are read into slots 0 and 1.
+        // Without preset colours, horizontal factors alone go to slot 1, vertical factors alone go
+        // to slot 0, and with both, two blocks are read into slots 0 and 1.
         if ((flags & BrushDataFlags.BrushDataPresetColors) == 0)
         {
             if ((flags & BrushDataFlags.BrushDataBlendFactorsH) != 0)
@@ -37,6 +37,10 @@ internal sealed class BrushDataReader : RecordParserBase
                     factors[0] = (SingleArrayHolder)new DataBlockReader().ReadPayload(reader);
                     factors[1] = (SingleArrayHolder)new DataBlockReader().ReadPayload(reader);
                 }
+            }
+            else if ((flags & BrushDataFlags.BrushDataBlendFactorsV) != 0)
+            {
+                factors[0] = (SingleArrayHolder)new DataBlockReader().ReadPayload(reader);
             }
         }
         else if ((flags & BrushDataFlags.BrushDataBlendFactorsH) == 0)

@@ -12,10 +12,10 @@ internal sealed class FlagsRecordWriter : BinaryWritableBase
     /// <summary>
     /// Flag checks pick which items are written, by index into the composite. The transform always
     /// goes first when its flag is set. Without preset colors, only horizontal blend factors write
-    /// item 1, and horizontal plus vertical write items 0 then 1. With preset colors, neither blend
-    /// flag writes item 0 through ShapeWriter2, and vertical only writes item 0 as blend factors.
-    /// When preset colors and horizontal blend factors are both set, only the transform may be
-    /// written.
+    /// item 1, only vertical write item 0, and both write items 0 then 1. With preset colors,
+    /// neither blend flag writes item 0 through ShapeWriter2, and vertical only writes item 0 as
+    /// blend factors. When preset colors and horizontal blend factors are both set, only the
+    /// transform may be written.
     /// </summary>
     internal override void WriteTo(KindedBase item, BinaryWriter writer)
     {
@@ -29,6 +29,10 @@ internal sealed class FlagsRecordWriter : BinaryWritableBase
         {
             if ((flags & BrushDataFlags.BrushDataBlendFactorsH) == 0)
             {
+                if ((flags & BrushDataFlags.BrushDataBlendFactorsV) != 0)
+                {
+                    new RecordSerializer19().WriteTo(composite.GetItems()[0], writer);
+                }
                 return;
             }
 
