@@ -51,6 +51,8 @@ internal sealed class MetafileRecorder : CanvasRendererBase
     public override void Reset()
     {
       base.Reset();
+      this.hasImageHeader = false;
+      this.imageCount = 0;
       this.records = new ItemCollection7();
       TaggedBlock header = new TaggedBlock();
       header.SetSettings(this.headerState);
