@@ -1071,6 +1071,10 @@ internal static class EmfRegionConverter
 				region.Union(region2);
 			}
 		}
+		if (flag)
+		{
+			region2.Dispose();
+		}
 		if (state != null && !state.IsIdentity())
 		{
 			region.Transform(GraphicsConversions.ToDrawing(state));
