@@ -376,24 +376,18 @@ internal sealed class DeviceContext4 : Appearance
         return false;
     }
 
-    /// <summary>
-    /// This shifts the viewport origin, not the window origin, despite the method's name.
-    /// </summary>
     public void OffsetWindowOrigin(IntPoint offset)
-    {
-        IntPoint tmpView = this.GetViewportOrigin();
-        tmpView.Offset(offset.GetX(), offset.GetY());
-        this.SetViewportOrigin(tmpView);
-    }
-
-    /// <summary>
-    /// This shifts the window origin, not the viewport origin.
-    /// </summary>
-    public void OffsetViewportOrigin(IntPoint offset)
     {
         IntPoint tmpWndo = this.GetWindowOrigin();
         tmpWndo.Offset(offset.GetX(), offset.GetY());
         this.SetWindowOrigin(tmpWndo);
+    }
+
+    public void OffsetViewportOrigin(IntPoint offset)
+    {
+        IntPoint tmpView = this.GetViewportOrigin();
+        tmpView.Offset(offset.GetX(), offset.GetY());
+        this.SetViewportOrigin(tmpView);
     }
 
     public void ClearPen()
