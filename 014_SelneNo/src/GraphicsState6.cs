@@ -518,8 +518,15 @@ internal sealed class GraphicsState6 : GraphicsState
 
                 break;
             case EmfMapMode.MM_HIMETRIC:
-                matrix.Scale(DevicePixelsInMillimetresX * 0.01f, -DevicePixelsInMillimetresY * 0.01f,
-                    MatrixOrder.Prepend);
+                {
+                    // Falls back to a tenth of the MM_LOMETRIC constant when not positive.
+                    var xScale = DevicePixelsInMillimetresX;
+                    xScale = xScale <= 0 ? 0.028346458f : xScale * 0.01f;
+                    var yScale = DevicePixelsInMillimetresY;
+                    yScale = yScale <= 0 ? 0.028346458f : yScale * 0.01f;
+                    matrix.Scale(xScale, -yScale, MatrixOrder.Prepend);
+                }
+
                 break;
             case EmfMapMode.MM_LOENGLISH:
                 matrix.Scale(0.71999997f, -0.71999997f, MatrixOrder.Prepend);
