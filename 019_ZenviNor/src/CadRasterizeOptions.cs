@@ -70,8 +70,8 @@ internal sealed class CadRasterizeOptions : Appearance
             boundsScaleX = 1f / pixelsPerMillimeter;
             boundsScaleY = 1f / pixelsPerMillimeter;
             metricScaleX = header.GetViewport().GetDpi();
-            // The unit scales are left at zero on this path, which makes the high-metric mapping
-            // collapse to a zero scale.
+            // The unit scales are left at zero on this path, so the high-metric mapping uses its
+            // fallback scale.
             metricScaleY = header.GetViewport().GetDpi();
         }
         // Runs after the readonly scales are set so the defaults never depend on a later
@@ -482,8 +482,10 @@ internal sealed class CadRasterizeOptions : Appearance
                 break;
             case MapMode2.MM_HIMETRIC:
                 // High-metric uses the layer-derived unit scale times 0.01, e.g. a unit scale of 3
-                // gives 0.03 for X and -0.03 for Y.
-                result.Scale((double)(GetUnitScaleX() * 0.01f), (double)(-unitScaleY * 0.01f), MatrixOrder.Prepend);
+                // gives 0.03 for X and -0.03 for Y. A unit scale of zero or less falls back to a
+                // tenth of the MM_LOMETRIC scale.
+                result.Scale(GetUnitScaleX() <= 0 ? 0.028346458077430725 : (double)(GetUnitScaleX() * 0.01f),
+                    unitScaleY <= 0 ? -0.028346458077430725 : (double)(-unitScaleY * 0.01f), MatrixOrder.Prepend);
                 break;
             case MapMode2.MM_LOENGLISH:
                 result.Scale(0.7199999690055847, -0.7199999690055847, MatrixOrder.Prepend);
