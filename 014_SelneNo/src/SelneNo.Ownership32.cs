@@ -349,7 +349,7 @@ internal sealed class TransparentBltHandler : EmfRecordHandlerBase
     writer.Write(metafileRecord.YDest);
     writer.Write(metafileRecord.CxDest);
     writer.Write(metafileRecord.CyDest);
-    writer.Write(metafileRecord.TransparentArgb32Color);
+    ColorIO.WriteColor(writer, metafileRecord.TransparentArgb32Color);
     writer.Write(metafileRecord.XSrc);
     writer.Write(metafileRecord.YSrc);
     MatrixIO.WriteMatrix(writer, metafileRecord.XformSrc);
