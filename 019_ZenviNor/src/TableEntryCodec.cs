@@ -50,9 +50,7 @@ internal sealed class TableEntryCodec : RecordSerializer4
         writer.Write(blit.GetYDest());
         writer.Write(blit.GetCxDest());
         writer.Write(blit.GetCyDest());
-        // Read uses ReadArgbColor but write uses WriteRgbColor for the background; the transparent
-        // colour goes through writer.Write.
-        writer.Write(blit.GetTransparentColor());
+        ColorIo.WriteRgbColor(writer, blit.GetTransparentColor());
         writer.Write(blit.GetXSrc());
         writer.Write(blit.GetYSrc());
         ZgeIO.WriteZge(writer, blit.GetXformSrc());
