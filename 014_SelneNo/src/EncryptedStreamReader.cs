@@ -13,7 +13,15 @@ static class EncryptedStreamReader
             var result = new TempFileBackedStream(0x4000000, null);
             using (var deflate = new System.IO.Compression.DeflateStream(decrypted, System.IO.Compression.CompressionMode.Decompress))
             {
-                GeneralUtils.CopyStream(deflate, result);
+                try
+                {
+                    GeneralUtils.CopyStream(deflate, result);
+                }
+                catch
+                {
+                    result.Dispose();
+                    throw;
+                }
                 result.Position = 0L;
                 return result;
             }
@@ -34,6 +42,7 @@ static class EncryptedStreamReader
             managed.Mode = System.Security.Cryptography.CipherMode.CBC;
             var cryptoStream = new System.Security.Cryptography.CryptoStream(output, managed.CreateDecryptor(), System.Security.Cryptography.CryptoStreamMode.Write);
             GeneralUtils.CopyStream(stream, cryptoStream);
+            cryptoStream.FlushFinalBlock();
             output.Position = 0L;
             return output;
         }
