@@ -245,6 +245,14 @@ internal static class EntropyEstimator
             }
         }
 
+        if (len > 0)
+        {
+            int q = Convert.ToInt32(last != 0);
+            int z = Convert.ToInt32(len > 3);
+            rat.GetFlatValues()[q] = rat.GetFlatValues()[q] + z;
+            rat.GetJaggedValues()[q][z] = rat.GetJaggedValues()[q][z] + len;
+        }
+
         return rat;
     }
 
