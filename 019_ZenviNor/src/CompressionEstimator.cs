@@ -231,6 +231,13 @@ internal static class CompressionEstimator
         previous = value;
       }
     }
+    if (num1 > 0)
+    {
+      int index1 = Convert.ToInt32(previous != 0L);
+      int index2 = Convert.ToInt32(num1 > 3);
+      stats.GetIntBuffer()[index1] += index2;
+      stats.GetIntMatrix()[index1][index2] += num1;
+    }
     return stats;
   }
 
