@@ -829,8 +829,7 @@ internal sealed class EntropyTerm
         {
             numerator = count;
             denominator = total;
-            // The hash packs the total above bit 12 and the count below it. Equality compares only
-            // this hash, so distinct pairs whose packed sums collide are treated as equal.
+            // The hash packs the total above bit 12 and the count below it.
             hashCode = (denominator << 12) + numerator;
         }
         public override System.ValueType GetValueType()
@@ -867,7 +866,7 @@ internal sealed class EntropyTerm
             {
                 return false;
             }
-            return GetHashCode() == other.GetHashCode();
+            return numerator == other.numerator && denominator == other.denominator;
         }
     } // class EntropyTerm
 internal static class RegionNodePathSerializer
