@@ -59,8 +59,6 @@ internal sealed class ScaledRatio : ValueHolder12, IEquatable<ScaledRatio>
 		{
 			return false;
 		}
-		// Equality compares only the packed value, so it follows the same 12-bit limit as the
-		// hash.
-		return GetHashCode() == other.GetHashCode();
+		return b == other.b && c == other.c;
 	}
 }
