@@ -12,8 +12,6 @@ internal sealed class ScaleRatio : ValueTypeProvider, IEquatable<ScaleRatio>
     {
         this.numerator = a;
         this.denominator = b;
-        // Equality relies on this hash alone, so ratios whose shifted denominator plus numerator
-        // collide compare equal.
         this.hashCode = (this.denominator << 12) + this.numerator;
     }
 
@@ -55,6 +53,6 @@ internal sealed class ScaleRatio : ValueTypeProvider, IEquatable<ScaleRatio>
         {
             return false;
         }
-        return this.GetHashCode() == a.GetHashCode();
+        return this.numerator == a.numerator && this.denominator == a.denominator;
     }
 }
