@@ -152,9 +152,14 @@ internal sealed class ToleranceComparer {
 internal static class EnumDescriptionHelper {
 	public static string GetDescription(Enum value)
 	{
-		// The first member with the value's name is used, so a value that is not a declared enum
-		// name throws here.
-		object[] customAttributes = value.GetType().GetMember(value.ToString())[0].GetCustomAttributes(typeof(DescriptionAttribute), inherit: false);
+		// The first member with the value's name is used; a value that is not a declared enum
+		// name has none and gives null.
+		System.Reflection.MemberInfo[] members = value.GetType().GetMember(value.ToString());
+		if (members.Length == 0)
+		{
+			return null;
+		}
+		object[] customAttributes = members[0].GetCustomAttributes(typeof(DescriptionAttribute), inherit: false);
 		if (customAttributes == null || customAttributes.Length == 0)
 		{
 			return null;
