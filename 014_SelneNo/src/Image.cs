@@ -117,6 +117,16 @@ internal sealed class CollectionUtils
             if (flag)
             {
                 list.Add(current);
+                list2.Add(current);
+            }
+        }
+        foreach (T current in mergeSource)
+        {
+            bool flag = list2.IndexOf(current) == -1;
+            if (flag)
+            {
+                list.Add(current);
+                list2.Add(current);
             }
         }
         return list;
@@ -186,6 +196,7 @@ internal sealed class CollectionUtils
         foreach (ManualResetEvent current in list)
         {
             current.WaitOne();
+            current.Close();
         }
     }
 
