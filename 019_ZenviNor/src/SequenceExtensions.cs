@@ -52,7 +52,7 @@ internal static class SequenceExtensions
   }
 
   /// <summary>
-  /// The second sequence is never read, so every item of first is kept, duplicates included.
+  /// Items of both sequences are copied in order, each distinct item once.
   /// </summary>
   public static IEnumerable<T> Distinct<T>(IEnumerable<T> first, IEnumerable<T> second)
   {
@@ -61,7 +61,18 @@ internal static class SequenceExtensions
     foreach (T obj in first)
     {
       if (objList2.IndexOf(obj) == -1)
+      {
         objList1.Add(obj);
+        objList2.Add(obj);
+      }
+    }
+    foreach (T obj in second)
+    {
+      if (objList2.IndexOf(obj) == -1)
+      {
+        objList1.Add(obj);
+        objList2.Add(obj);
+      }
     }
     return (IEnumerable<T>) objList1;
   }
@@ -121,7 +132,10 @@ internal static class SequenceExtensions
     // Waits on the events in queue order. Each handle blocks until its own item finishes, so the
     // loop ends only after every index has run.
     foreach (WaitHandle waitHandle in manualResetEventList)
+    {
       waitHandle.WaitOne();
+      waitHandle.Close();
+    }
   }
 
   public static void ForEachInvoke<T>(IEnumerable<T> source, ValueHandler<T> action)
