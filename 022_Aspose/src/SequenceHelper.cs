@@ -63,8 +63,7 @@ internal sealed partial class SequenceHelper
 	}
 
 	/// <summary>
-	/// Only the first sequence is read and the second is ignored. Nothing is ever added to the seen
-	/// list, so every element of the first sequence is returned, duplicates included.
+	/// Items of both sequences are copied in order, each distinct item once.
 	/// </summary>
 	public static System.Collections.Generic.IEnumerable<T> Distinct<T>(System.Collections.Generic.IEnumerable<T> first, System.Collections.Generic.IEnumerable<T> second)
 	{
@@ -75,6 +74,15 @@ internal sealed partial class SequenceHelper
 			if (seen.IndexOf(current) == -1)
 			{
 				result.Add(current);
+				seen.Add(current);
+			}
+		}
+		foreach (T current in second)
+		{
+			if (seen.IndexOf(current) == -1)
+			{
+				result.Add(current);
+				seen.Add(current);
 			}
 		}
 		return result;
@@ -149,6 +157,7 @@ internal sealed partial class SequenceHelper
 		foreach (System.Threading.ManualResetEvent doneEvent in doneEvents)
 		{
 			doneEvent.WaitOne();
+			doneEvent.Close();
 		}
 	}
 
