@@ -64,6 +64,14 @@ internal sealed class SequenceExtensions {
 		foreach (T item in first) {
 			if (seen.IndexOf(item) == -1) {
 				list.Add(item);
+				seen.Add(item);
+			}
+		}
+
+		foreach (T item in second) {
+			if (seen.IndexOf(item) == -1) {
+				list.Add(item);
+				seen.Add(item);
 			}
 		}
 
@@ -123,6 +131,7 @@ internal sealed class SequenceExtensions {
 
 		foreach (System.Threading.ManualResetEvent item in list) {
 			item.WaitOne();
+			item.Close();
 		}
 	}
 
