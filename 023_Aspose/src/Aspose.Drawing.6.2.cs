@@ -142,6 +142,13 @@ internal sealed class Enumerables {
         foreach (T item in first) {
             if (seen.IndexOf(item) == -1) {
                 result.Add(item);
+                seen.Add(item);
+            }
+        }
+        foreach (T item in second) {
+            if (seen.IndexOf(item) == -1) {
+                result.Add(item);
+                seen.Add(item);
             }
         }
         return result;
@@ -191,6 +198,7 @@ internal sealed class Enumerables {
         }
         foreach (System.Threading.ManualResetEvent completed in events) {
             completed.WaitOne();
+            completed.Close();
         }
     }
     public static void ForEachItem<T>(System.Collections.Generic.IEnumerable<T> source, Callback2<T> action) {
