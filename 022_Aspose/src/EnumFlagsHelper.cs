@@ -47,7 +47,6 @@ internal static class EnumFlagsHelper
 		{
 			throw new ArgumentException(KeyComparisons.FormatWith(StringTable.DecodeString(2109270647), CultureInfo.InvariantCulture, enumType));
 		}
-		Type underlyingType = Enum.GetUnderlyingType(value.GetType());
 		ulong items = ToUInt64(value);
 		ParameterSet enumInfo = GetEnumInfo(enumType);
 		IList<T> list = new List<T>();
@@ -56,7 +55,7 @@ internal static class EnumFlagsHelper
 			ulong flag = enumInfo.values[i];
 			if ((items & flag) == flag && flag != 0UL)
 			{
-				list.Add((T)Convert.ChangeType(flag, underlyingType, CultureInfo.CurrentCulture));
+				list.Add((T)Enum.ToObject(enumType, flag));
 			}
 		}
 		if (list.Count == 0 && ArrayHelper4.Any<ulong>(enumInfo.values, v => v == 0UL))
