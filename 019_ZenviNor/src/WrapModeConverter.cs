@@ -46,8 +46,8 @@ internal sealed class WrapModeConverter : EnumConverterBase<WrapMode3>
     public override bool TryParse(string strValue, out WrapMode3 outputValue)
     {
         // Unknown text throws ArgumentException instead of returning false, and a null string
-        // throws on ToLower.
-        switch (strValue.ToLower())
+        // throws on ToLowerInvariant.
+        switch (strValue.ToLowerInvariant())
         {
             case "off":
                 outputValue = WrapMode3.Off;
