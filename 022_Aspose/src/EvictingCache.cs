@@ -68,14 +68,16 @@ internal sealed class EvictingCache<T0> : ItemBuffer<T0>
     }
 
     /// <summary>
-    /// Stops once the total is at or below the value. If the queue empties first, this loop never
-    /// ends.
+    /// Stops once the total is at or below the value, or when the queue is empty.
     /// </summary>
     protected override void Trim(Int64 value)
     {
         while (this.GetTotalSize() > value)
         {
-            this.TryDropFirst();
+            if (!this.TryDropFirst())
+            {
+                break;
+            }
         }
     }
 
