@@ -735,14 +735,16 @@ internal sealed class BoundedCache<T0> : ItemBuffer<T0>
 	}
 
 	/// <summary>
-	/// Evicts until the total fits. If the queue is empty while the total is still over the limit,
-	/// Evict keeps returning false and this loop does not end.
+	/// Evicts until the total fits, or until the queue is empty.
 	/// </summary>
 	protected override void EnsureCapacity(long a)
 	{
 		while (this.GetTotalSize() > a)
 		{
-			bool flag = this.Evict();
+			if (!this.Evict())
+			{
+				break;
+			}
 		}
 	}
 
