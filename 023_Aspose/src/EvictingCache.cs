@@ -54,7 +54,7 @@ internal sealed class EvictingCache<T> : CacheBase<T>
 
 	protected override void TrimTo(long limit)
 	{
-		while (t() > limit)
+		while (t() > limit && evictionQueue.Count > 0)
 		{
 			EvictOne();
 		}
