@@ -190,6 +190,7 @@ internal abstract partial class ChildCollector : IValueAccessor
         if (value[0] == '\'' || value[0] == '"')
         {
             start = 1;
+            length -= start;
             quoted = true;
         }
         if (value[lastIndex] == '\'' || value[lastIndex] == '"')
