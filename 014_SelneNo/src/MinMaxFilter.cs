@@ -109,7 +109,7 @@ internal sealed class MinMaxFilter
                 }
                 for (int column = 0; column < width; column++)
                 {
-                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
                 }
             }
             return;
@@ -169,7 +169,7 @@ internal sealed class MinMaxFilter
                     blueIndex = column;
                 }
             }
-            BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+            BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
 
             for (int column = 1; column <= width - this.radiusX - 1; column++)
             {
@@ -206,7 +206,7 @@ internal sealed class MinMaxFilter
                     blue = sampleBlue;
                     blueIndex = column + this.radiusX;
                 }
-                BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+                BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
             }
 
             for (int column = width - this.radiusX; column <= this.radiusX; column++)
@@ -258,7 +258,7 @@ internal sealed class MinMaxFilter
                     blue = blueWindow[blueIndex];
                 }
                 oldest = oldest + 1;
-                BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+                BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
             }
         }
     }
@@ -313,7 +313,7 @@ internal sealed class MinMaxFilter
                 }
                 for (int row = 0; row < height; row++)
                 {
-                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
                     targetIndex += target.Width;
                 }
             }
@@ -376,7 +376,7 @@ internal sealed class MinMaxFilter
                     blueIndex = row;
                 }
             }
-            BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+            BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
             targetIndex += stride;
 
             for (int row = 1; row <= height - this.radiusY - 1; row++)
@@ -415,7 +415,7 @@ internal sealed class MinMaxFilter
                     blue = sampleBlue;
                     blueIndex = row + this.radiusY;
                 }
-                BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+                BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
                 targetIndex += stride;
             }
 
@@ -468,7 +468,7 @@ internal sealed class MinMaxFilter
                     blue = blueWindow[blueIndex];
                 }
                 oldest = oldest + 1;
-                BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+                BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
                 targetIndex += target.Width;
             }
         }
@@ -504,11 +504,11 @@ internal sealed class MinMaxFilter
         int targetStride = target.Width;
         if (this.windowWidth == 0)
         {
-            this.windowWidth = source.Width;
+            this.windowWidth = (2 * this.radiusX) + 1;
         }
         if (this.windowHeight == 0)
         {
-            this.windowHeight = source.Height;
+            this.windowHeight = (2 * this.radiusY) + 1;
         }
         int sampleAlpha = 0;
         int sampleRed = 0;
@@ -578,9 +578,9 @@ internal sealed class MinMaxFilter
                         blueIndex = column;
                     }
                 }
-                if (alpha <= 255 && red <= 255 && green <= 255 && blue <= 255)
+                if (alpha <= 255 && (red >> 16) <= 255 && (green >> 8) <= 255 && blue <= 255)
                 {
-                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb(alpha, red, green, blue));
+                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb(alpha, red >> 16, green >> 8, blue));
                 }
 
                 for (int column = 1; column <= this.radiusX; column++)
@@ -618,7 +618,7 @@ internal sealed class MinMaxFilter
                         blue = sampleBlue;
                         blueIndex = column + this.radiusX;
                     }
-                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
                 }
 
                 for (int column = this.radiusX + 1; column <= width - 1 - this.radiusX; column++)
@@ -724,7 +724,7 @@ internal sealed class MinMaxFilter
                             blueIndex = oldest;
                         }
                     }
-                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
                     oldest = (oldest + 1) % this.windowWidth;
                 }
 
@@ -757,7 +757,7 @@ internal sealed class MinMaxFilter
                         int position = next;
                         RescanRing(remaining, ref sampleBlue, ref blueWindow, ref position, ref blue, ref blueIndex, this.windowWidth);
                     }
-                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
                     oldest = (oldest + 1) % this.windowWidth;
                     remaining--;
                 }
@@ -826,9 +826,9 @@ internal sealed class MinMaxFilter
                         blueIndex = row;
                     }
                 }
-                if (alpha <= 255 && red <= 255 && green <= 255 && blue <= 255)
+                if (alpha <= 255 && (red >> 16) <= 255 && (green >> 8) <= 255 && blue <= 255)
                 {
-                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb(alpha, red, green, blue));
+                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb(alpha, red >> 16, green >> 8, blue));
                 }
                 targetIndex += target.Width;
 
@@ -869,7 +869,7 @@ internal sealed class MinMaxFilter
                         blue = sampleBlue;
                         blueIndex = slot;
                     }
-                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
                     targetIndex += targetStride;
                 }
 
@@ -977,7 +977,7 @@ internal sealed class MinMaxFilter
                             blueIndex = oldest;
                         }
                     }
-                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
                     targetIndex += targetStride;
                     oldest = (oldest + 1) % this.windowHeight;
                 }
@@ -1011,7 +1011,7 @@ internal sealed class MinMaxFilter
                         int position = next;
                         RescanRing(remaining, ref sampleBlue, ref blueWindow, ref position, ref blue, ref blueIndex, this.windowHeight);
                     }
-                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)red, (int)(byte)green, (int)(byte)blue));
+                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb((int)(byte)alpha, (int)(byte)(red >> 16), (int)(byte)(green >> 8), (int)(byte)blue));
                     targetIndex += targetStride;
                     oldest = (oldest + 1) % this.windowHeight;
                     remaining--;
