@@ -116,9 +116,7 @@ internal sealed class ColorDitherer
 				}
 				for (int x = 0; x < width; x++)
 				{
-					// The byte casts keep only the low eight bits. Red and green stored in place
-					// therefore cast to zero, and the alpha argument is shifted by 24 first.
-					PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)(maxA << 24), (byte)maxR, (byte)maxG, (byte)maxB));
+					PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)maxA, (byte)(maxR >> 16), (byte)(maxG >> 8), (byte)maxB));
 				}
 				y++;
 			}
@@ -180,7 +178,7 @@ internal sealed class ColorDitherer
 					blueIndex = x;
 				}
 			}
-			PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)maxA2, (byte)maxR2, (byte)maxG2, (byte)maxB2));
+			PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)maxA2, (byte)(maxR2 >> 16), (byte)(maxG2 >> 8), (byte)maxB2));
 			// Each step adds pixel x+radiusX to the buffer and compares it against the current
 			// extreme. No value leaves the window while its left edge is still 0.
 			for (int x = 1; x <= width - radiusX - 1; x++)
@@ -218,7 +216,7 @@ internal sealed class ColorDitherer
 					maxB2 = blue;
 					blueIndex = x + radiusX;
 				}
-				PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)maxA2, (byte)maxR2, (byte)maxG2, (byte)maxB2));
+				PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)maxA2, (byte)(maxR2 >> 16), (byte)(maxG2 >> 8), (byte)maxB2));
 			}
 			// Runs only when width-radiusX <= radiusX. It repeats the previous output for the
 			// middle pixels, whose window spans the whole row.
@@ -272,7 +270,7 @@ internal sealed class ColorDitherer
 					maxB2 = blues[blueIndex];
 				}
 				start++;
-				PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)maxA2, (byte)maxR2, (byte)maxG2, (byte)maxB2));
+				PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)maxA2, (byte)(maxR2 >> 16), (byte)(maxG2 >> 8), (byte)maxB2));
 			}
 		}
 	}
@@ -333,7 +331,7 @@ internal sealed class ColorDitherer
 				}
 				for (int y = 0; y < height; y++)
 				{
-					PixelGridHelper.SetPixel(ref dst, dstIndex, Color2.FromArgb((byte)maxA, (byte)maxR, (byte)maxG, (byte)maxB));
+					PixelGridHelper.SetPixel(ref dst, dstIndex, Color2.FromArgb((byte)maxA, (byte)(maxR >> 16), (byte)(maxG >> 8), (byte)maxB));
 					dstIndex += dst.GetWidth();
 				}
 			}
@@ -395,7 +393,7 @@ internal sealed class ColorDitherer
 					blueIndex = y;
 				}
 			}
-			PixelGridHelper.SetPixel(ref dst, dstIndex, Color2.FromArgb((byte)maxA2, (byte)maxR2, (byte)maxG2, (byte)maxB2));
+			PixelGridHelper.SetPixel(ref dst, dstIndex, Color2.FromArgb((byte)maxA2, (byte)(maxR2 >> 16), (byte)(maxG2 >> 8), (byte)maxB2));
 			dstIndex += stride;
 			for (int y = 1; y <= height - radiusY - 1; y++)
 			{
@@ -433,7 +431,7 @@ internal sealed class ColorDitherer
 					maxB2 = blue;
 					blueIndex = y + radiusY;
 				}
-				PixelGridHelper.SetPixel(ref dst, dstIndex, Color2.FromArgb((byte)maxA2, (byte)maxR2, (byte)maxG2, (byte)maxB2));
+				PixelGridHelper.SetPixel(ref dst, dstIndex, Color2.FromArgb((byte)maxA2, (byte)(maxR2 >> 16), (byte)(maxG2 >> 8), (byte)maxB2));
 				dstIndex += stride;
 			}
 			for (int y = height - radiusY; y <= radiusY; y++)
@@ -486,7 +484,7 @@ internal sealed class ColorDitherer
 					maxB2 = blues[blueIndex];
 				}
 				start++;
-				PixelGridHelper.SetPixel(ref dst, dstIndex, Color2.FromArgb((byte)maxA2, (byte)maxR2, (byte)maxG2, (byte)maxB2));
+				PixelGridHelper.SetPixel(ref dst, dstIndex, Color2.FromArgb((byte)maxA2, (byte)(maxR2 >> 16), (byte)(maxG2 >> 8), (byte)maxB2));
 				dstIndex += dst.GetWidth();
 			}
 		}
@@ -546,15 +544,15 @@ internal sealed class ColorDitherer
 		height = src.GetHeight();
 		int srcStride = src.GetWidth();
 		dstStride = dst.GetWidth();
-		// A zero window means Configure never took effect. The window then becomes the full image
-		// size, while the radii stay at 0.
+		// A zero window means Configure never took effect. The window then becomes one pixel,
+		// as the radii stay at 0.
 		if (windowWidth == 0)
 		{
-			windowWidth = src.GetWidth();
+			windowWidth = 2 * radiusX + 1;
 		}
 		if (windowHeight == 0)
 		{
-			windowHeight = src.GetHeight();
+			windowHeight = 2 * radiusY + 1;
 		}
 		alpha = 0;
 		red = 0;
@@ -624,11 +622,11 @@ internal sealed class ColorDitherer
 						blueIndex = j;
 					}
 				}
-				// Writes the first pixel only if every channel value is at most 255. Red and green
-				// stored in place usually exceed that, so the pixel is skipped.
-				if (maxA <= 255 && maxR <= 255 && maxG <= 255 && maxB <= 255)
+				// Writes the first pixel only if every channel value, red and green shifted down,
+				// is at most 255.
+				if (maxA <= 255 && (maxR >> 16) <= 255 && (maxG >> 8) <= 255 && maxB <= 255)
 				{
-					PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb(maxA, maxR, maxG, maxB));
+					PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb(maxA, maxR >> 16, maxG >> 8, maxB));
 				}
 				// Outputs 1..radiusX see a window still growing on the left, so values are only
 				// added and never removed.
@@ -667,7 +665,7 @@ internal sealed class ColorDitherer
 						maxB = blue;
 						blueIndex = k + radiusX;
 					}
-					PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)maxA, (byte)maxR, (byte)maxG, (byte)maxB));
+					PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)maxA, (byte)(maxR >> 16), (byte)(maxG >> 8), (byte)maxB));
 				}
 				for (int l = radiusX + 1; l <= width - 1 - radiusX; l++)
 				{
@@ -774,7 +772,7 @@ internal sealed class ColorDitherer
 							blueIndex = slot;
 						}
 					}
-					PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)maxA, (byte)maxR, (byte)maxG, (byte)maxB));
+					PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)maxA, (byte)(maxR >> 16), (byte)(maxG >> 8), (byte)maxB));
 					// The slot advances after the output, so it again names the oldest entry.
 					slot = (slot + 1) % windowWidth;
 				}
@@ -813,7 +811,7 @@ internal sealed class ColorDitherer
 						int idx4 = nextSlot;
 						ScanWrapped(remaining, ref blue, ref rowBlues, ref idx4, ref maxB, ref blueIndex, windowWidth);
 					}
-					PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)maxA, (byte)maxR, (byte)maxG, (byte)maxB));
+					PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb((byte)maxA, (byte)(maxR >> 16), (byte)(maxG >> 8), (byte)maxB));
 					slot = (slot + 1) % windowWidth;
 					remaining--;
 				}
@@ -882,9 +880,9 @@ internal sealed class ColorDitherer
 						blueIndex = y;
 					}
 				}
-				if (maxA <= 255 && maxR <= 255 && maxG <= 255 && maxB <= 255)
+				if (maxA <= 255 && (maxR >> 16) <= 255 && (maxG >> 8) <= 255 && maxB <= 255)
 				{
-					PixelGridHelper.SetPixel(ref dst, writeIndex, Color2.FromArgb(maxA, maxR, maxG, maxB));
+					PixelGridHelper.SetPixel(ref dst, writeIndex, Color2.FromArgb(maxA, maxR >> 16, maxG >> 8, maxB));
 				}
 				writeIndex += dstStride;
 				for (int y = 1; y <= radiusY; y++)
@@ -924,7 +922,7 @@ internal sealed class ColorDitherer
 						maxB = blue;
 						blueIndex = slotIndex;
 					}
-					PixelGridHelper.SetPixel(ref dst, writeIndex, Color2.FromArgb((byte)maxA, (byte)maxR, (byte)maxG, (byte)maxB));
+					PixelGridHelper.SetPixel(ref dst, writeIndex, Color2.FromArgb((byte)maxA, (byte)(maxR >> 16), (byte)(maxG >> 8), (byte)maxB));
 					writeIndex += dstStride;
 				}
 				for (int y = radiusY + 1; y <= height - 1 - radiusY; y++)
@@ -1033,15 +1031,13 @@ internal sealed class ColorDitherer
 							blueIndex = slot;
 						}
 					}
-					PixelGridHelper.SetPixel(ref dst, writeIndex, Color2.FromArgb((byte)maxA, (byte)maxR, (byte)maxG, (byte)maxB));
+					PixelGridHelper.SetPixel(ref dst, writeIndex, Color2.FromArgb((byte)maxA, (byte)(maxR >> 16), (byte)(maxG >> 8), (byte)maxB));
 					writeIndex += dstStride;
 					slot = (slot + 1) % windowHeight;
 				}
 				int lastSlot = ((slot != 0) ? (slot - 1) : (2 * radiusY));
 				int remaining = windowHeight - 1;
-				// This ends at height-1, while the row tail ends at width. Because of this bound,
-				// the last row of each column is not written here.
-				for (int y = height - radiusY; y < height - 1; y++)
+				for (int y = height - radiusY; y < height; y++)
 				{
 					int nextSlot = (slot + 1) % windowHeight;
 					if (alphaIndex == slot)
@@ -1068,7 +1064,7 @@ internal sealed class ColorDitherer
 						int idx8 = nextSlot;
 						ScanWrapped(remaining, ref blue, ref columnBlues, ref idx8, ref maxB, ref blueIndex, windowHeight);
 					}
-					PixelGridHelper.SetPixel(ref dst, writeIndex, Color2.FromArgb((byte)maxA, (byte)maxR, (byte)maxG, (byte)maxB));
+					PixelGridHelper.SetPixel(ref dst, writeIndex, Color2.FromArgb((byte)maxA, (byte)(maxR >> 16), (byte)(maxG >> 8), (byte)maxB));
 					writeIndex += dstStride;
 					slot = (slot + 1) % windowHeight;
 					remaining--;
