@@ -32,7 +32,16 @@ internal sealed class ContainerPayloadReader : DataSourceBase2
         s.Position = _currentPosition;
 
         var retVal = new byte[_end];
-        s.Read(retVal, 0, retVal.Length);
+        var _offset = 0;
+        while (_offset < retVal.Length)
+        {
+            var _read = s.Read(retVal, _offset, retVal.Length - _offset);
+            if (_read <= 0)
+            {
+                throw new EndOfStreamException();
+            }
+            _offset += _read;
+        }
         // Both block kinds get the same tag; only the signature match decides which one is built.
         return _isCompressed
             ? new XmpMetadataBlock(1970628964, retVal)
