@@ -50,12 +50,12 @@ internal class FileHeaderInfo
         get { return header; }
         set
         {
-            // Maximum USE HEADER LENGTH is 9 chars
+            // Longer values are cut to the 10-byte header length
             byte[] temp_Data = new byte[10];
 
             if (value != null && value.Length > 10)
             {
-                System.Array.ConstrainedCopy(value, 0, temp_Data, 0, 9);
+                System.Array.ConstrainedCopy(value, 0, temp_Data, 0, 10);
                 header = temp_Data;
             }
             else header = value;
