@@ -233,20 +233,25 @@ internal sealed class FillBrush : PsdLayer
     }
 
     /// <summary>
-    /// Builds a new pattern fill only when the current fill is not an IStyledObject, otherwise the
-    /// existing fill is kept unchanged.
+    /// Builds a new pattern fill when the current fill is not a pattern fill, otherwise the
+    /// existing one is updated in place.
     /// </summary>
     private void UpdateColor(LabelRecord pen)
     {
-        if (!(this.Fill is IStyledObject))
+        PatternFill patternFillStyle = this.Fill as PatternFill;
+        bool isNew = patternFillStyle == null;
+        if (isNew)
         {
-            PatternFill patternFillStyle = new PatternFill();
-            patternFillStyle.SetVisible(pen.GetFlagB());
-            patternFillStyle.SetMinWidth(pen.GetOffsetPoint().X);
-            patternFillStyle.SetMaxWidth(pen.GetOffsetPoint().Y);
-            patternFillStyle.SetScale(pen.GetScalePercent());
-            patternFillStyle.SetLabel(pen.GetFirstText());
-            patternFillStyle.SetCaption(pen.GetSecondText());
+            patternFillStyle = new PatternFill();
+        }
+        patternFillStyle.SetVisible(pen.GetFlagB());
+        patternFillStyle.SetMinWidth(pen.GetOffsetPoint().X);
+        patternFillStyle.SetMaxWidth(pen.GetOffsetPoint().Y);
+        patternFillStyle.SetScale(pen.GetScalePercent());
+        patternFillStyle.SetLabel(pen.GetFirstText());
+        patternFillStyle.SetCaption(pen.GetSecondText());
+        if (isNew)
+        {
             PatternFill.ApplyDefaults(patternFillStyle);
             this.Fill = patternFillStyle;
         }
