@@ -241,30 +241,27 @@ internal sealed partial class FillStyle3 : ImageSource
     }
 
     /// <summary>
-    /// Replaces the current fill with a new pattern built from the descriptor, unless the current
-    /// fill is an IGraphicStyle, in which case nothing changes.
+    /// Updates the current pattern fill from the descriptor, or replaces any other fill with a new
+    /// pattern built from it.
     /// </summary>
     private void ApplyPattern(TextLabel3 patternDescriptor)
     {
-        if (!(CurrentFill() is IGraphicStyle))
+        var pattern = CurrentFill() as PatternFill ?? new PatternFill();
+        pattern.SetShowOutline(patternDescriptor.GetShowFrame());
+        pattern.SetWidth(patternDescriptor.GetLocation().X);
+        pattern.__n04f536c9fc30ffda99f6a9df(patternDescriptor.GetLocation().Y);
+        pattern.SetOpacity(patternDescriptor.GetScale());
+        pattern.SetAuthor(patternDescriptor.GetText());
+        pattern.SetDescription(patternDescriptor.GetLabel());
+        // A pattern with no description gets defaults, and the descriptor's label is replaced
+        // as well so both stay in step.
+        if (string.IsNullOrEmpty(pattern.GetDescription()))
         {
-            var pattern = new PatternFill();
-            pattern.SetShowOutline(patternDescriptor.GetShowFrame());
-            pattern.SetWidth(patternDescriptor.GetLocation().X);
-            pattern.__n04f536c9fc30ffda99f6a9df(patternDescriptor.GetLocation().Y);
-            pattern.SetOpacity(patternDescriptor.GetScale());
-            pattern.SetAuthor(patternDescriptor.GetText());
-            pattern.SetDescription(patternDescriptor.GetLabel());
-            // A pattern with no description gets defaults, and the descriptor's label is replaced
-            // as well so both stay in step.
-            if (string.IsNullOrEmpty(pattern.GetDescription()))
-            {
-                PatternFill.ApplyDefaults(pattern);
-                patternDescriptor.SetLabel(ResourceStrings2.GetString(-923671083));
-            }
-
-            SetCurrentFill(pattern);
+            PatternFill.ApplyDefaults(pattern);
+            patternDescriptor.SetLabel(ResourceStrings2.GetString(-923671083));
         }
+
+        SetCurrentFill(pattern);
     }
 
     /// <summary>
