@@ -66,7 +66,7 @@ internal sealed class EpsLoader : EpsFormatHandler
             eps.PsStreamKey = ((long) pPSTSOffset << 32) | pPSTSSize;
         }
 
-        if (tiffSize > 0)
+        if (tiffSize > 0 && eps != null)
         {
             var tiffFileData = new byte[tiffSize];
             stream.Seek(tiffOffset, SeekOrigin.Begin);
@@ -74,7 +74,7 @@ internal sealed class EpsLoader : EpsFormatHandler
             eps.SetTiffPreview(tiffFileData);
         }
 
-        if (wmfSize > 0)
+        if (wmfSize > 0 && eps != null)
         {
             var wmfFileData = new byte[wmfSize];
             stream.Seek(wmfOffset, SeekOrigin.Begin);
@@ -89,7 +89,7 @@ internal sealed class EpsLoader : EpsFormatHandler
     {
         b.BaseStream.Seek(0, SeekOrigin.Begin);
         ushort CSum = 0;
-        for (int i = 0; i < 14; i += 2)
+        for (int i = 0; i < 28; i += 2)
         {
             CSum ^= b.ReadUInt16();
         }
