@@ -765,12 +765,13 @@ internal sealed class ShapeRenderer3 : IDisposable
         else if (item is LayerOptions)
         {
             var layer = (LayerOptions)item;
-            // Layer coordinates are scaled by 1.3 whether or not useScaling is set.
+            // Layer coordinates are scaled by the same factor as the bitmap.
+            float scale = this.useScaling ? 1.3f : 1.0f;
             target.DrawLayer(
-                layer.Area.X * 1.3f,
-                layer.Area.Y * 1.3f,
-                layer.Area.Width * 1.3f,
-                layer.Area.Height * 1.3f,
+                layer.Area.X * scale,
+                layer.Area.Y * scale,
+                layer.Area.Width * scale,
+                layer.Area.Height * scale,
                 layer.GetLevel(),
                 layer.GetRatio());
             return;
@@ -877,13 +878,13 @@ internal sealed class ShapeRenderer3 : IDisposable
 
     public void DrawTo(Graphics target)
     {
-        var transform = target.Transform.Clone();
-        var clip = target.Clip.Clone();
+        var transform = target.Transform;
+        var clip = target.Clip;
         try
         {
             // The transform and clip are cleared so the bitmap is placed in device space, shifted
             // by the negated bounds origin. Both are restored afterwards, even on failure.
-            target.Transform = new Matrix();
+            target.ResetTransform();
             target.ResetClip();
             target.DrawImage(this.GetBitmap(), -this.GetBounds().X, -this.GetBounds().Y);
         }
@@ -891,6 +892,8 @@ internal sealed class ShapeRenderer3 : IDisposable
         {
             target.Transform = transform;
             target.SetClip(clip, CombineMode.Replace);
+            transform.Dispose();
+            clip.Dispose();
         }
     }
 
