@@ -15,7 +15,16 @@ internal sealed class RawStreamReader : Jpeg2000BoxReader
         }
 
         var data = new byte[dataLength];
-        stream.Read(data, 0, data.Length);
+        var offset = 0;
+        while (offset < data.Length)
+        {
+            var read = stream.Read(data, offset, data.Length - offset);
+            if (read <= 0)
+            {
+                throw new EndOfStreamException();
+            }
+            offset += read;
+        }
         return new Jpeg2000ColorSpec(0x636F6C72, data);
     }
 }
