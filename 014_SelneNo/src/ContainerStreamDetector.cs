@@ -27,7 +27,16 @@ internal sealed class ContainerStreamDetector : Jpeg2000BoxReader
         }
         a.Position = position;
         byte[] array2 = new byte[num];
-        a.Read(array2, 0, array2.Length);
+        int num2 = 0;
+        while (num2 < array2.Length)
+        {
+            int num3 = a.Read(array2, num2, array2.Length - num2);
+            if (num3 <= 0)
+            {
+                throw new EndOfStreamException();
+            }
+            num2 += num3;
+        }
         if (!flag)
         {
             return new UuidBox(1970628964, array2);
