@@ -11,7 +11,16 @@ internal sealed class StreamDataReader : Jpeg2000BoxReader
         }
 
         byte[] data = new byte[length];
-        stream.Read(data, 0, data.Length);
+        int offset = 0;
+        while (offset < data.Length)
+        {
+            int read = stream.Read(data, offset, data.Length - offset);
+            if (read <= 0)
+            {
+                throw new EndOfStreamException();
+            }
+            offset += read;
+        }
         return new CadBinaryData(0, data);
     }
 }
