@@ -40,7 +40,16 @@ internal sealed class FormatDetector2 : Jpeg2000BoxReader
         stream.Position = startPosition;
 
         byte[] data = new byte[boxSize];
-        stream.Read(data, 0, data.Length);
+        int offset = 0;
+        while (offset < data.Length)
+        {
+            int read = stream.Read(data, offset, data.Length - offset);
+            if (read <= 0)
+            {
+                throw new System.IO.EndOfStreamException();
+            }
+            offset += read;
+        }
 
         // Both record types get the same type code; only the signature chooses between them.
         return hasSignature ? (LengthPrefixedBlock)new DocumentRecord(1970628964, data) : new UuidBox(1970628964, data);
