@@ -15,8 +15,16 @@ internal sealed class JpegLoader2 : Jpeg2000BoxReader
 			throw new InvalidDataException("Box length exceeds the available data.");
 		}
 		byte[] buffer = new byte[length];
-		// A single Read may return fewer bytes than asked; the remainder stays zero.
-		a.Read(buffer, 0, buffer.Length);
+		int offset = 0;
+		while (offset < buffer.Length)
+		{
+			int read = a.Read(buffer, offset, buffer.Length - offset);
+			if (read <= 0)
+			{
+				throw new EndOfStreamException();
+			}
+			offset += read;
+		}
 		return new Jpeg2000Image(1668246642, buffer);
 	}
 }
