@@ -10,7 +10,16 @@ internal sealed class RawDataLoader : Jpeg2000BoxReader
             return null;
         }
         byte[] buffer = new byte[length];
-        stream.Read(buffer, 0, buffer.Length);
+        int offset = 0;
+        while (offset < buffer.Length)
+        {
+            int read = stream.Read(buffer, offset, buffer.Length - offset);
+            if (read <= 0)
+            {
+                throw new EndOfStreamException();
+            }
+            offset += read;
+        }
         return new ByteBuffer6(0, buffer);
     }
 }
