@@ -43,7 +43,16 @@ internal sealed class SignatureAwareReader : RawLoaderBase
 		}
 
 		payload = new byte[length];
-		stream.Read(payload, 0, payload.Length);
+		System.Int32 offset = 0;
+		while (offset < payload.Length)
+		{
+			System.Int32 read = stream.Read(payload, offset, payload.Length - offset);
+			if (read <= 0)
+			{
+				throw new System.IO.EndOfStreamException();
+			}
+			offset += read;
+		}
 		BlockWriter block = isXmp ? new XmpMetadataBlock(1970628964, payload) : (BlockWriter)new Jpeg2000UuidBox(1970628964, payload);
 		return block;
 	}
