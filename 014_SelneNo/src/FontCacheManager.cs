@@ -627,11 +627,14 @@ internal sealed partial class FontCacheManager : SelneNo.DisposableObject
                     continue;
                 }
 
-                // Every candidate is recorded with the requested style, so the first match in
-                // sorted path order is the one registered below.
+                // Each candidate is recorded with the face's own style, the requested one if the
+                // file has it, so the first match in sorted path order is registered below.
                 if (sorted)
                 {
-                    candidateFiles[filePath] = style;
+                    if (face.Style == style || !candidateFiles.ContainsKey(filePath))
+                    {
+                        candidateFiles[filePath] = face.Style;
+                    }
                 }
                 else
                 {
