@@ -209,8 +209,10 @@ internal sealed class FontCache
 		{
 			// Constructing a system family throws for unknown names; that is turned into a false
 			// result.
-			System.Drawing.FontFamily fontFamily = new System.Drawing.FontFamily(familyName);
-			systemName = fontFamily.Name;
+			using (System.Drawing.FontFamily fontFamily = new System.Drawing.FontFamily(familyName))
+			{
+				systemName = fontFamily.Name;
+			}
 			return true;
 		}
 		catch (Exception)
