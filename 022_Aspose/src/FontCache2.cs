@@ -77,8 +77,10 @@ internal sealed class FontCache2
     {
         try
         {
-            FontFamily family = new FontFamily(name);
-            systemName = family.Name;
+            using (FontFamily family = new FontFamily(name))
+            {
+                systemName = family.Name;
+            }
             return true;
         }
         catch (Exception)
