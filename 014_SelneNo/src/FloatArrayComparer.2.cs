@@ -33,9 +33,8 @@ internal class FloatArrayComparer : IEqualityComparer<float[]>
         int hash = 17;
         for (int i = 0; i < obj.Length; i++)
         {
-            // Hashes the raw float bits, so 0.0 and -0.0 hash differently even though Equals
-            // treats them as equal.
-            hash = hash * 23 + BitConverter.ToInt32(BitConverter.GetBytes(obj[i]), 0);
+            // Hashes the float bits, with -0.0 taken as 0.0 since Equals treats them as equal.
+            hash = hash * 23 + BitConverter.ToInt32(BitConverter.GetBytes(obj[i] == 0f ? 0f : obj[i]), 0);
         }
 
         return hash;
