@@ -24,9 +24,8 @@ internal sealed class FloatArrayComparer : System.Collections.Generic.IEqualityC
         int num = 17;
         for (int i = 0; i < obj.Length; i++)
         {
-            // Hashes the raw bit pattern of each float, so 0.0 and -0.0 hash apart even though
-            // Equals treats them as equal.
-            num = num * 23 + System.BitConverter.ToInt32(System.BitConverter.GetBytes(obj[i]), 0);
+            // Hashes the bit pattern of each float, with -0.0 taken as 0.0 as Equals does.
+            num = num * 23 + System.BitConverter.ToInt32(System.BitConverter.GetBytes(obj[i] == 0f ? 0f : obj[i]), 0);
         }
         return num;
     }
