@@ -416,7 +416,8 @@ internal sealed partial class ExpressionEvaluator
         // All arguments are evaluated before any handler is called.
         var list = ReadArguments(scanner);
         FunctionResultState mn = FunctionResultState.UnknownFunction;
-        if (functionResolvers != null)
+        var resolvers = functionResolvers;
+        if (resolvers != null)
         {
             FunctionEventArgs eventArgument = new FunctionEventArgs();
             eventArgument.SetName(name);
@@ -426,7 +427,7 @@ internal sealed partial class ExpressionEvaluator
             // UnknownFunction or InvalidArgumentCount to reject the call. Every handler shares one
             // argument object, so the last one to write wins.
             eventArgument.SetState(FunctionResultState.Success);
-            functionResolvers(this, eventArgument);
+            resolvers(this, eventArgument);
             result = eventArgument.GetResult();
             mn = eventArgument.GetState();
         }
@@ -531,7 +532,8 @@ internal sealed partial class ExpressionEvaluator
         var result = 0.0;
         ValueTarget mn = ValueTarget.Unresolved;
         // With no handler registered, every variable is reported as unknown.
-        if (variableResolvers != null)
+        var resolvers = variableResolvers;
+        if (resolvers != null)
         {
             ValueChangedEventArgs eventArgument = new ValueChangedEventArgs();
             eventArgument.SetName(name);
@@ -539,7 +541,7 @@ internal sealed partial class ExpressionEvaluator
             // The target is preset to Resolved with an amount of 0. A handler that ignores the
             // name therefore yields 0, and a handler must set Unresolved to reject the name.
             eventArgument.SetTarget(ValueTarget.Resolved);
-            variableResolvers(this, eventArgument);
+            resolvers(this, eventArgument);
             result = eventArgument.GetAmount();
             mn = eventArgument.GetTarget();
         }
