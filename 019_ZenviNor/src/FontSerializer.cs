@@ -94,13 +94,16 @@ internal sealed class FontSerializer
 
     public void ReloadFrom(GlyphFont cadDwgImage)
     {
-        this.reader = new EndianBinaryReader(cadDwgImage.GetSource().OpenStream());
-        this.SelectFont(cadDwgImage.GetFamilyName());
-        this.LoadStringTable();
-        if (this.stringTable != null)
+        using (Stream stream = cadDwgImage.GetSource().OpenStream())
         {
-            cadDwgImage.SetStyleFlags(this.stringTable.Flags);
-            cadDwgImage.SetVersionMinor(this.stringTable.Mode);
+            this.reader = new EndianBinaryReader(stream);
+            this.SelectFont(cadDwgImage.GetPostScriptName());
+            this.LoadStringTable();
+            if (this.stringTable != null)
+            {
+                cadDwgImage.SetStyleFlags(this.stringTable.Flags);
+                cadDwgImage.SetVersionMinor(this.stringTable.Mode);
+            }
         }
     }
 
@@ -769,6 +772,7 @@ internal sealed class FontSerializer
                 if (item.Tag == ResourceStrings2.GetString(-923301175))
                 {
                     int offset = item.Offset;
+                    long position = this.reader.GetBaseStream().Position;
                     this.reader.GetBaseStream().Position = offset;
                     this.ReadNameTable(offset);
 
@@ -782,6 +786,8 @@ internal sealed class FontSerializer
                     {
                         source.AddRange(tots);
                     }
+
+                    this.reader.GetBaseStream().Position = position;
                 }
             }
         }
