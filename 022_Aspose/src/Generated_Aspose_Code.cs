@@ -98,8 +98,9 @@ internal sealed class TrueTypeFontProcessor
 
 	public void RebuildFont(FontInfo font)
 	{
-		reader = new FontReader(font.GetSource().ixl());
-		LocateFont(font.GetName());
+		using Stream fontStream = font.GetSource().ixl();
+		reader = new FontReader(fontStream);
+		LocateFont(font.GetLabel());
 		LoadPostTable();
 		if (postTable != null)
 		{
@@ -569,6 +570,7 @@ internal sealed class TrueTypeFontProcessor
 					continue;
 				}
 				int tableOffset = table.Checksum();
+				long position = reader.hth().Position;
 				reader.hth().Position = tableOffset;
 				ParseNameTable(tableOffset);
 				string[] names = nameTable.GetAllValues(NameKind.FullName);
@@ -581,6 +583,7 @@ internal sealed class TrueTypeFontProcessor
 				{
 					entries.AddRange(records);
 				}
+				reader.hth().Position = position;
 			}
 		}
 		return entries.ToArray();
