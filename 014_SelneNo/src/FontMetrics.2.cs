@@ -65,7 +65,7 @@ internal sealed class FontMetrics : LayoutValueBase
 				{
 					// Glyphs past the metrics entries but still below the glyph count use the
 					// default advance; larger ids give 0.
-					if (glyphId.GetValue() < this.fontFile.GetMaxProfile().GetGlyphCount())
+					if (this.fontFile.GetMaxProfile() != null && glyphId.GetValue() < this.fontFile.GetMaxProfile().GetGlyphCount())
 					{
 						advance = this.fontFile.GetCffTable().GetDefaultAdvance();
 					}
