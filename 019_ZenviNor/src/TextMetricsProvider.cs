@@ -43,7 +43,7 @@ internal sealed class TextMetricsProvider : ScaledPageLayout
         if (this.nameRecord != null && character != char.MinValue)
         {
             int glyphIndex = this.nameRecord.GetGlyphIndex(character);
-            return (double)this.context.GetTextFrame().GetGlyphTable().GetGlyph(glyphIndex).Advance / (double)this.context.GetImageSource().GetMaxRecordSize();
+            return this.Project(new IntegerKey(glyphIndex), null) / (double)this.GetFlags();
         }
         return 0D;
     }
