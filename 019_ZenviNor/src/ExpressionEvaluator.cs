@@ -343,14 +343,15 @@ internal sealed class ExpressionEvaluator
         double value = 0.0;
         List<double> argsValues = ReadArguments(scanner);
         CallStatus status = CallStatus.NotFound;
-        if (functionResolvers != null)
+        FunctionHandler resolvers = functionResolvers;
+        if (resolvers != null)
         {
             PropertyChangeArgs args = new PropertyChangeArgs();
             args.SetName(name);
             args.SetValues(argsValues);
             args.SetThreshold(value);
             args.SetTarget(CallStatus.Resolved);
-            functionResolvers(this, args);
+            resolvers(this, args);
             value = args.GetThreshold();
             status = args.GetTarget();
         }
@@ -434,13 +435,14 @@ internal sealed class ExpressionEvaluator
     {
         double value = 0.0;
         ValueKind10 status = ValueKind10.NotFound;
-        if (variableResolvers != null)
+        VariableHandler resolvers = variableResolvers;
+        if (resolvers != null)
         {
             StatusEventArgs args = new StatusEventArgs();
             args.SetLabel(name);
             args.SetAmount(value);
             args.SetSource(ValueKind10.Resolved);
-            variableResolvers(this, args);
+            resolvers(this, args);
             value = args.GetAmount();
             status = args.GetSource();
         }
