@@ -45,24 +45,30 @@ internal sealed class ThreadSafeFontCache : FontResolver
 
     public void Reset()
     {
-      // Clears the fonts inside the existing cache instead of dropping it, so the cache is not
-      // rebuilt from loadedFonts.
+      // Clears the fonts inside the existing cache and drops it, so the next lookup rebuilds it
+      // from loadedFonts.
       lock (this.syncRoot)
+      {
         this.GetCache().ClearFonts();
+        this.cache = null;
+      }
     }
 
     private FontCache2 GetCache()
     {
       // Double-checked creation ensures that CreateCache runs at most once, even when several
-      // threads ask at the same time.
-      if (this.cache == null)
+      // threads ask at the same time. The field is read once into a local, as Reset may drop it
+      // meanwhile.
+      FontCache2 cache = this.cache;
+      if (cache == null)
       {
         lock (this.syncRoot)
         {
-          if (this.cache == null)
-            this.cache = this.CreateCache();
+          cache = this.cache;
+          if (cache == null)
+            this.cache = cache = this.CreateCache();
         }
       }
-      return this.cache;
+      return cache;
     }
 }
