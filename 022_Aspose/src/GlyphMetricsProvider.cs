@@ -36,7 +36,7 @@ internal sealed class GlyphMetricsProvider : RenderSettingsBase2
         {
             int glyphIndex = (int)characterMap.GetGlyphIndex(ch);
             // Advance width in em units; for example, 500 / 1000 = 0.5.
-            return (double)context.GetQuantData().GetMetrics().GetItem(glyphIndex).GetAdvanceWidth() / (double)context.GetMarkerData().GetUnitsPerEm();
+            return GetItemColor(new OffsetValue((uint)glyphIndex)) / (double)GetUnitsPerEm();
         }
         return 0d;
     }
@@ -60,7 +60,7 @@ internal sealed class GlyphMetricsProvider : RenderSettingsBase2
                 {
                     width = context.GetQuantData().GetMetrics().GetItem((int)offsetKey.GetRawValue()).GetAdvanceWidth();
                 }
-                else if (offsetKey.GetRawValue() < context.GetCodingSetup().GetGlyphCount())
+                else if (context.GetCodingSetup() != null && offsetKey.GetRawValue() < context.GetCodingSetup().GetGlyphCount())
                 {
                     width = context.GetQuantData().GetDefaultAdvance();
                 }
