@@ -83,6 +83,7 @@ internal partial class FontImageLoader : FontFile3
         }
 
         this.Offset = 0L;
+        this.TableRegistry = ElementContext.Create();
         this.Mode = LoadMode.Standard;
         if (this.SourceFile is TrueTypeFontTable)
         {
@@ -407,10 +408,11 @@ internal partial class FontImageLoader : FontFile3
             }
             catch (System.IO.EndOfStreamException ex)
             {
-                // In lenient mode a truncated table is skipped, leaving the reader wherever the
-                // failed read stopped.
+                // In lenient mode a truncated table is skipped and the reader is moved back to
+                // where it started.
                 if (global::TableRegistry.GetInstance().GetState() == global::TableRegistry.TableMode.Lenient)
                 {
+                    reader.Seek(position);
                     return;
                 }
 
