@@ -128,7 +128,7 @@ internal class TrueTypeFontWriter : ReaderFactory2, ISegmentSink
     /// <returns>Returns the tables by tag.</returns>
     protected SortedDictionary<string, TableEntry> CollectTables(TrueTypeFont font, DocumentBase.EncodingOptions options)
     {
-        var tables = new SortedDictionary<string, TableEntry>();
+        var tables = new SortedDictionary<string, TableEntry>(new OrdinalTagComparer());
         var directory = font.GetTableDirectory();
 
         var wordBlock = directory.GetWordBlock();
