@@ -346,7 +346,7 @@ internal partial class ResourceTableWriter : ContentHandlerFactory, IPhaseHandle
 
     protected System.Collections.Generic.SortedDictionary<string, ResourceTableWriter.TableEntry> BuildEntries(FontFile font, LayerBase.ColorModeKind options)
     {
-        System.Collections.Generic.SortedDictionary<string, ResourceTableWriter.TableEntry> entries = new System.Collections.Generic.SortedDictionary<string, ResourceTableWriter.TableEntry>();
+        System.Collections.Generic.SortedDictionary<string, ResourceTableWriter.TableEntry> entries = new System.Collections.Generic.SortedDictionary<string, ResourceTableWriter.TableEntry>(new OrdinalKeyComparer());
 
         if (font.mhh().arqr() != null)
         {
