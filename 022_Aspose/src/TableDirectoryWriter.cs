@@ -73,11 +73,11 @@ internal sealed partial class TableDirectoryWriter
     private static int GetEntrySelector(int count)
     {
         int i;
-        for (i = 0; System.Math.Pow(2.0, i) < count; i++)
+        for (i = 0; System.Math.Pow(2.0, i + 1) <= count; i++)
         {
         }
 
-        return i - 1;
+        return i;
     }
 
     public void WriteTable(System.IO.Stream input, System.IO.Stream output)
@@ -117,7 +117,7 @@ internal sealed partial class TableDirectoryWriter
         ushort num = header.TableCount;
         writer.Write(BitOperations.SwapUShort(num));
         ushort num2 = (ushort)GetEntrySelector((int)num);
-        ushort num3 = (ushort)((int)num2 * 16);
+        ushort num3 = (ushort)(16 << (int)num2);
         writer.Write(BitOperations.SwapUShort(num3));
         writer.Write(BitOperations.SwapUShort(num2));
         writer.Write(BitOperations.SwapUShort((ushort)((int)num * 16 - (int)num3)));
