@@ -44,7 +44,7 @@ internal sealed class ArchiveWriter
         var numTables = header.FileCount;
         binaryOutput.Write(BitHelpers.SwapUInt16Bytes(numTables));
         var entrySelector = (ushort)Log2(numTables);
-        var searchRange = (ushort)(entrySelector * 16);
+        var searchRange = (ushort)(16 << entrySelector);
         binaryOutput.Write(BitHelpers.SwapUInt16Bytes(searchRange));
         binaryOutput.Write(BitHelpers.SwapUInt16Bytes(entrySelector));
         binaryOutput.Write(BitHelpers.SwapUInt16Bytes((ushort)(numTables * 16 - searchRange)));
@@ -112,12 +112,12 @@ internal sealed class ArchiveWriter
     private static int Log2(int value)
     {
         var power = 0;
-        while (Math.Pow(2, power) < value)
+        while (Math.Pow(2, power + 1) <= value)
         {
             power++;
         }
 
-        return power - 1;
+        return power;
     }
 
     /// <summary>
