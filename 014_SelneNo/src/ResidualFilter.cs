@@ -281,7 +281,7 @@ internal sealed class ResidualFilter
 		int mask = 0;
 		mask |= ((Math.Abs(p1 - p0) > limitScaled) ? 1 : 0);
 		mask |= ((Math.Abs(q1 - q0) > limitScaled) ? 1 : 0);
-		mask |= ((Math.Abs(p0 - q0) * Math.Abs(p0 - q0) + Math.Abs(p1 - q1) * Math.Abs(p1 - q1) > blimitScaled) ? 1 : 0);
+		mask |= ((Math.Abs(p0 - q0) * 2 + Math.Abs(p1 - q1) / 2 > blimitScaled) ? 1 : 0);
 		if (filterLength >= 6)
 		{
 			mask |= ((Math.Abs(p2 - p1) > limitScaled) ? 1 : 0);
