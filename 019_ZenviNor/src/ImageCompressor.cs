@@ -194,7 +194,7 @@ sealed partial class ImageCompressor : IDisposable
 		{
 			MathUtil3.FillArray<byte>(this.intraModeTop, (byte)2);
 		}
-		if (!this.useFullGrid && this.previousFrame != null && this.segmentState.GetFirstFlag() && !this.segmentState.GetThirdFlag())
+		if (this.useFullGrid)
 		{
 			this.PreloadMacroblockHeaders(target, this.previousFrame);
 		}
@@ -842,7 +842,7 @@ sealed partial class ImageCompressor : IDisposable
 				this.ClampVector(blocks_info[seg].GetCurrent(), array6[1]);
 				blocks_info[seg].SetEntry(0, blocks_info[seg].GetCurrent());
 			}
-			else if (this.headerDecoder.DecodeBinaryFlag(CodecTables.Table23[(int)array5[1]][2]) == 0)
+			else if (this.headerDecoder.DecodeBinaryFlag(CodecTables.Table23[(int)array5[2]][2]) == 0)
 			{
 				this.ClampVector(blocks_info[seg].GetCurrent(), array6[2]);
 				blocks_info[seg].SetEntry(0, blocks_info[seg].GetCurrent());
@@ -1247,6 +1247,10 @@ sealed partial class ImageCompressor : IDisposable
 			Dimensions7 vector = state.GetCurrent();
 			if (!(vector == Dimensions7.Empty()))
 			{
+				if (o[num] != o1)
+				{
+					vector = new Dimensions7(-vector.GetWidth(), -vector.GetHeight());
+				}
 				if (i == 0 || !(vector == vectors[j]))
 				{
 					vectors[++j] = vector;
