@@ -18,7 +18,7 @@ internal sealed class SectionReader : TableReader, ISymbolTable
     /// </summary>
     public System.Collections.Generic.SortedDictionary<string, FontTableWriter2.TableEntry> GetEntries()
     {
-        System.Collections.Generic.SortedDictionary<string, FontTableWriter2.TableEntry> result = new System.Collections.Generic.SortedDictionary<string, FontTableWriter2.TableEntry>();
+        System.Collections.Generic.SortedDictionary<string, FontTableWriter2.TableEntry> result = new System.Collections.Generic.SortedDictionary<string, FontTableWriter2.TableEntry>(System.StringComparer.Ordinal);
         slots = new SlotStore();
         slots.SetSlot1(offset);
         ReadHeader(reader, slots);

@@ -165,7 +165,7 @@ internal sealed class ModernContainerReader : ContainerHelper, ISymbolTable
     /// </summary>
     public System.Collections.Generic.SortedDictionary<string, FontTableWriter2.TableEntry> GetEntries()
     {
-        System.Collections.Generic.SortedDictionary<string, FontTableWriter2.TableEntry> local = new System.Collections.Generic.SortedDictionary<string, FontTableWriter2.TableEntry>();
+        System.Collections.Generic.SortedDictionary<string, FontTableWriter2.TableEntry> local = new System.Collections.Generic.SortedDictionary<string, FontTableWriter2.TableEntry>(StringComparer.Ordinal);
         // The table count is checked against ajdi(reader) before the directory array is allocated,
         // so a corrupt count throws instead of allocating.
         if ((long)(ulong)header.GetSlot4() > ajdi(reader))
