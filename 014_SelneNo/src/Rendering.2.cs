@@ -584,7 +584,7 @@ internal sealed class ResourceIndexReader : BinaryDecoder, IResourceMap
 
 	public SortedDictionary<string, TrueTypeFontWriter.TableEntry> GetEntries()
 	{
-		var entries = new SortedDictionary<string, TrueTypeFontWriter.TableEntry>();
+		var entries = new SortedDictionary<string, TrueTypeFontWriter.TableEntry>(StringComparer.Ordinal);
 
 		// All tags are read first, because CheckTotalSize needs every field.
 		var fields = new BinaryDecoder.FieldInfo2[(int)this.header.GetCount()];

@@ -13,7 +13,7 @@ internal sealed class ResourceTableReader : OffsetTableReader, IResourceMap
 
     public SortedDictionary<string, TrueTypeFontWriter.TableEntry> GetEntries()
     {
-        var headers = new SortedDictionary<string, TrueTypeFontWriter.TableEntry>();
+        var headers = new SortedDictionary<string, TrueTypeFontWriter.TableEntry>(System.StringComparer.Ordinal);
         chunk = new ResourceHeader();
         chunk.acul(collectionOffset);
         ReadHeader(collection, chunk);
