@@ -47,7 +47,7 @@ internal sealed class SortedTableReader : TableReaderBase, ITableReader
 
     public SortedDictionary<string, ResourceTableWriter.TableEntry> ReadEntries()
     {
-        SortedDictionary<string, ResourceTableWriter.TableEntry> entries = new SortedDictionary<string, ResourceTableWriter.TableEntry>();
+        SortedDictionary<string, ResourceTableWriter.TableEntry> entries = new SortedDictionary<string, ResourceTableWriter.TableEntry>(StringComparer.Ordinal);
         // One header is read per entry before the compressed block. The entry count comes from the
         // block info, not from the data.
         TableReaderBase.EntryHeader[] headers = new TableReaderBase.EntryHeader[(int)blockInfo.GetLength()];

@@ -14,7 +14,7 @@ internal sealed class DictionaryReader : TableReaderBase, ITableReader
 
   public SortedDictionary<string, ResourceTableWriter.TableEntry> ReadTable()
   {
-    SortedDictionary<string, ResourceTableWriter.TableEntry> sortedDictionary = new SortedDictionary<string, ResourceTableWriter.TableEntry>();
+    SortedDictionary<string, ResourceTableWriter.TableEntry> sortedDictionary = new SortedDictionary<string, ResourceTableWriter.TableEntry>(System.StringComparer.Ordinal);
     this.header = new RecordHeader3();
     this.header.SetSequence(this.sequence);
     this.ReadHeader(this.reader, this.header);
