@@ -148,10 +148,10 @@ internal static class GeometryHelper
     {
         switch (characterSet)
         {
-            // Ansi and Default both map to code page 1250, the same one Easteurope uses.
+            // Ansi and Default both map to code page 1252, Western Latin 1.
             case WmfCharacterSet.Ansi: //Windows 3.1 Latin 1 (US, Western Europe)
             case WmfCharacterSet.Default:
-                return EncodingHelper.GetEncodingByCodePage(1250);
+                return EncodingHelper.GetEncodingByCodePage(1252);
             case WmfCharacterSet.Symbol:
                 return EncodingHelper.GetEncodingByName(StringTable.GetString(1522677852));
             case WmfCharacterSet.Mac:
