@@ -138,9 +138,9 @@ internal static class GeometryHelper2
             case WmfCharacterSet.Symbol:
                 return EncodingHelper.GetEncodingByName(StringDecoder.DecodeString(312959998));
             case WmfCharacterSet.Default:
-            // Default and Ansi share code page 1250 with Easteurope.
+            // Default and Ansi map to code page 1252, Western Latin 1.
             case WmfCharacterSet.Ansi:
-                return EncodingHelper.GetEncodingByCodePage(1250);
+                return EncodingHelper.GetEncodingByCodePage(1252);
             case WmfCharacterSet.Mac:
                 return EncodingHelper.GetEncodingByName(StringDecoder.DecodeString(312958988));
             case WmfCharacterSet.Shiftjis:
