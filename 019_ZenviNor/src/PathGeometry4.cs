@@ -87,9 +87,9 @@ internal static class PathGeometry4
       switch (a)
       {
         case FontCharset2.Ansi:
-          return EncodingHelper2.GetEncoding(1250);
+          return EncodingHelper2.GetEncoding(1252);
         case FontCharset2.Default:
-          return EncodingHelper2.GetEncoding(1250);
+          return EncodingHelper2.GetEncoding(1252);
         case FontCharset2.Symbol:
           return EncodingHelper2.GetEncoding(ResourceStrings2.GetString(-923320664));
         case FontCharset2.Mac:
