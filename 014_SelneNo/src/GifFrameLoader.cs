@@ -83,7 +83,7 @@ internal sealed class GifFrameLoader : GifBlockLoader
         }
 
         IColorPalette palette = localPalette ?? activeTableColors;
-        var rasterLoader = new GifFrameRasterLoader(streamContainer, dataStart, palette, GifFrameHelper.HasLocalColorTable(flags),
+        var rasterLoader = new GifFrameRasterLoader(streamContainer, dataStart, palette, GifFrameHelper.HasInterlace(flags),
             new Rectangle(left, top, width, height), codeSize, this);
         byte bitDepth = (byte)(flags & 7);
         if (!hasLocalPalette)
