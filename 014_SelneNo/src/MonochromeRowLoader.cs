@@ -25,7 +25,7 @@ internal sealed class MonochromeRowLoader : BmpRasterImage
             int bitOffset = rectangle.X % 8;
             for (int column = 0; column < rectangle.Width; column++)
             {
-                int byteIndex = dataRowStart + column / 8;
+                int byteIndex = dataRowStart + (column + bitOffset) / 8;
                 int shift = 7 - column % 8 - bitOffset;
                 if (shift < 0)
                 {
