@@ -21,7 +21,7 @@ internal sealed class OneBitPixelDecoder : BitmapRenderer
             int num7 = r.X % 8;
             while (num6 < r.Width)
             {
-                num5 = num3 + num6 / 8;
+                num5 = num3 + (num6 + num7) / 8;
                 num4 = 7 - num6 % 8 - num7;
                 if (num4 < 0)
                 {
