@@ -22,7 +22,7 @@ internal sealed class IndexedPixelReader : BitmapCodecBase
             int bitOffset = region.GetLeft() % 8;
             for (; x < region.GetWidth(); x++)
             {
-                int byteIndex = dataRowStart + x / 8;
+                int byteIndex = dataRowStart + (x + bitOffset) / 8;
                 shift = 7 - x % 8 - bitOffset;
                 if (shift < 0)
                 {
