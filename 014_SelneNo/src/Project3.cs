@@ -289,7 +289,7 @@ internal static class BitPacking {
     [MethodOnly]
     public static byte[] PackBits(bool[] bits, bool reverse) {
         System.Collections.BitArray bitArray = new System.Collections.BitArray(reverse ? ReverseBitsInBytes(bits) : bits);
-        byte[] result = new byte[bits.Length / 8];
+        byte[] result = new byte[(bitArray.Length + 7) / 8];
         bitArray.CopyTo(result, 0);
         return result;
     }
