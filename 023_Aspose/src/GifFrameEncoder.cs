@@ -69,8 +69,8 @@ internal sealed class GifFrameEncoder : FrameEncoderBase
     }
 
     /// <summary>
-    /// Writes the sequence items in order. The latest graphic control block is written before each
-    /// later frame with non-degenerate bounds, until another block replaces it.
+    /// Writes the sequence items in order. A graphic control block is held and written once, just
+    /// before the next frame with non-degenerate bounds.
     /// </summary>
     protected override void EncodeFrame(ImageBase image, Stream stream, IImageData data, IntRect rect)
     {
@@ -92,6 +92,7 @@ internal sealed class GifFrameEncoder : FrameEncoderBase
                     if (pendingControl != null)
                     {
                         pendingControl.Write(output.GetWriter());
+                        pendingControl = null;
                     }
                     tracker.Begin(frameNumber++, item as ImageBase);
                     frame = ((IImageData)this.GetFrame()).Clone() as FrameInfo;
@@ -178,6 +179,7 @@ internal sealed class GifFrameEncoder : FrameEncoderBase
             // GIF delays count hundredths of a second, so dividing by 10 turns 250 into 25.
             block.SetDelay((ushort)(element.GetDelay() / 10));
             block.SetTransparent(transparent);
+            block.SetDisposal(DisposalMethod.RestoreToBackground);
             control = block;
             switch (element.GetRestoreMode())
             {
@@ -197,8 +199,6 @@ internal sealed class GifFrameEncoder : FrameEncoderBase
                 int transparentArgb = source.GetTransparentColor().ToArgb() | -16777216;
                 control.SetTransparentIndex((byte)this.colorTable.GetIndex(transparentArgb));
             }
-            // Whatever the switch chose, the block written always carries RestoreToBackground.
-            control.SetDisposal(DisposalMethod.RestoreToBackground);
             control.Write(output.GetWriter());
         }
         else if (transparent)
