@@ -192,6 +192,10 @@ internal sealed class TableRebuilder
         var flag = false;
         for (var i = 0; i < glyphCount; i++)
         {
+            // Adding 3 and masking with -4 rounds up to a multiple of 4. For example, 13 becomes
+            // 16.
+            num += (uint)(array[i].ComputeSize() + 4 - 1 & -4);
+
             // Short loca entries store offset/2 in 16 bits, so once the running padded offset over
             // 2 passes 65535, long offsets are used.
             if (num / 2u > 65535u)
@@ -199,10 +203,6 @@ internal sealed class TableRebuilder
                 flag = true;
                 break;
             }
-
-            // Adding 3 and masking with -4 rounds up to a multiple of 4. For example, 13 becomes
-            // 16.
-            num += (uint)(array[i].ComputeSize() + 4 - 1 & -4);
         }
 
         return BuildHeader(array, flag, metrics);
@@ -264,7 +264,7 @@ internal sealed class TableRebuilder
                 header.maxInstructionLength = (ushort)glyph.instructions.Length;
             }
 
-            if (glyph is CompositeGlyph)
+            if (glyph is CompositeGlyph && ((CompositeGlyph)glyph).componentCount > header.maxComponents)
             {
                 header.maxComponents = ((CompositeGlyph)glyph).componentCount;
             }
