@@ -74,7 +74,7 @@ internal sealed partial class ChannelDecoder {
             if (result.MaxTrailerLength < block.trailer.Length) {
                 result.MaxTrailerLength = (ushort)block.trailer.Length;
             }
-            if (block is ChannelDecoder.RasterBlock) {
+            if (block is ChannelDecoder.RasterBlock && ((ChannelDecoder.RasterBlock)block).CommandCount > result.RasterCount) {
                 result.RasterCount = ((ChannelDecoder.RasterBlock)block).CommandCount;
             }
             leftBearing = metrics.ReadSignedAt(index);
