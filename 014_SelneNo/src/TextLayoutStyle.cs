@@ -132,9 +132,11 @@ internal sealed class TextLayoutStyle : ITypeface
                 // the path owned by the layout in place.
                 if (GlyphPathCache.GetLegacyMode())
                 {
-                    global::System.Drawing.Drawing2D.Matrix matrix = new global::System.Drawing.Drawing2D.Matrix();
-                    matrix.Translate(-origin.X, -origin.Y);
-                    fill.Transform(matrix);
+                    using (global::System.Drawing.Drawing2D.Matrix matrix = new global::System.Drawing.Drawing2D.Matrix())
+                    {
+                        matrix.Translate(-origin.X, -origin.Y);
+                        fill.Transform(matrix);
+                    }
                 }
 
                 glyph = new jbj.jbk(fill, bounds);
