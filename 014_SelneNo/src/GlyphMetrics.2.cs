@@ -201,18 +201,20 @@ internal sealed class GlyphMetrics : DataBlock4 {
         this.minRightBearing = 32767;
         try {
             if (this.GetSource().GetCffTable() != null) {
-                // With exactly one metric entry, its advance is the maximum. The right bearing is
-                // derived as advance minus left bearing, for example 1000 - 50 = 950.
+                // With exactly one metric entry, its advance is the maximum, and its bearing and
+                // the first tail bearing give the minimum. The right bearing is derived as advance
+                // minus left bearing, for example 1000 - 50 = 950.
                 if (this.GetSource().GetCffTable().agqo().agrc() == 1) {
                     this.advanceWidthMax = this.GetSource().GetCffTable().agqo().agrd(0).agqx();
+                    this.minLeftBearing = this.GetSource().GetCffTable().agqo().agrd(0).agqz();
                     if (this.GetSource().GetCffTable().agqp().Length != 0) {
                         if (this.GetSource().GetCffTable().agqp()[0] < this.minLeftBearing) {
                             this.minLeftBearing = this.GetSource().GetCffTable().agqp()[0];
                         }
-
-                        this.minRightBearing = ((short)(this.advanceWidthMax - this.minLeftBearing));
-                        return;
                     }
+
+                    this.minRightBearing = ((short)(this.advanceWidthMax - this.minLeftBearing));
+                    return;
                 }
                 else {
                     int index;
