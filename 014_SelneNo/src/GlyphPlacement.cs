@@ -31,6 +31,7 @@ internal sealed class GlyphPlacement {
         this.glyphType = glyphType;
     }
 
+    [JsonConstructor]
     public GlyphPlacement(bool horizontal, float levelX, float levelY, System.Drawing.RectangleF bounds, byte glyphType)
     {
         this.bounds = bounds;
