@@ -47,12 +47,13 @@ internal static class GraphicsConversions
     public static Matrix ToDrawing( Transform2D a )
     {
         if ( a == null ) return new Matrix();
-        // A zero scale is replaced by 1, so a degenerate axis is never collapsed. For example,
-        // ScaleX 0 and ScaleY 2 give a matrix that scales X by 1 and Y by 2.
-        var scaleX = a.ScaleX == 0 ? 1 : a.ScaleX;
+        // A zero scale whose row has no shear either is replaced by 1, so a degenerate axis is
+        // never collapsed. For example, ScaleX 0 and ScaleY 2 give a matrix that scales X by 1
+        // and Y by 2.
+        var scaleX = a.ScaleX == 0 && a.ShearY == 0 ? 1 : a.ScaleX;
         var shearY = a.ShearY;
         var shearX = a.ShearX;
-        var scaleY = a.ScaleY == 0 ? 1 : a.ScaleY;
+        var scaleY = a.ScaleY == 0 && a.ShearX == 0 ? 1 : a.ScaleY;
         var offsetX = a.OffsetX;
         var offsetY = a.OffsetY;
         return new Matrix( scaleX, shearY, shearX, scaleY, offsetX, offsetY );
