@@ -198,9 +198,10 @@ internal static class CdrPathBuilder
         // Translation is converted to pixels, and the Y translation is negated.
         var x = CdrConversion.ToPixels(matrix.M31);
         var y = -CdrConversion.ToPixels(matrix.M32);
-        // A zero scale is replaced by 1, so a missing scale does not collapse the shape to a line.
-        var scaleX = matrix.M11 == 0f ? 1f : matrix.M11;
-        var scaleY = matrix.M22 == 0f ? 1f : matrix.M22;
+        // A zero scale whose row has no skew either is replaced by 1, so a missing scale does not
+        // collapse the shape to a line.
+        var scaleX = matrix.M11 == 0f && matrix.M12 == 0f ? 1f : matrix.M11;
+        var scaleY = matrix.M22 == 0f && matrix.M21 == 0f ? 1f : matrix.M22;
         // The shear terms are swapped (M21 feeds shearX, M12 feeds shearY) and negated.
         var shearX = -matrix.M21;
         var shearY = -matrix.M12;

@@ -662,12 +662,12 @@ internal static class CdrPathHelpers
             && 0 < cdrTransforms.Transforms.Count)
         {
             var matrix = cdrTransforms.Transforms[0];
-            // Offsets go to pixel units and Y is negated. A zero M11 or M22 becomes 1 so a missing
-            // scale does not collapse the shape.
+            // Offsets go to pixel units and Y is negated. A zero M11 or M22 whose row has no skew
+            // either becomes 1 so a missing scale does not collapse the shape.
             var offsetX = CdrConversion.ToPixelUnits(matrix.M31);
             var offsetY = -CdrConversion.ToPixelUnits(matrix.M32);
-            var m11 = matrix.M11 == 0 ? 1.0f : matrix.M11;
-            var m22 = matrix.M22 == 0 ? 1.0f : matrix.M22;
+            var m11 = matrix.M11 == 0 && matrix.M12 == 0 ? 1.0f : matrix.M11;
+            var m22 = matrix.M22 == 0 && matrix.M21 == 0 ? 1.0f : matrix.M22;
             // Both off-diagonal terms are negated, and M21 is passed second and M12 third.
             var m21 = -matrix.M21;
             var m12 = -matrix.M12;
