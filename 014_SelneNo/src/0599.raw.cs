@@ -211,7 +211,7 @@ internal sealed class CmxRecordReader3 : PositionedRecord
 		float m12 = (float)context.GetActiveWriter().ReadDouble();
 		float m22 = (float)context.GetActiveWriter().ReadDouble();
 		float dy = context.GetActiveWriter().ScaleCoordinate((float)context.GetActiveWriter().ReadDouble());
-		return new Matrix((m11 == 0f) ? 1f : m11, m12, m21, (m22 == 0f) ? 1f : m22, dx, dy);
+		return new Matrix((m11 == 0f && m12 == 0f) ? 1f : m11, m12, m21, (m22 == 0f && m21 == 0f) ? 1f : m22, dx, dy);
 	}
 
 	private bool SeekToByte(NestedStreamContext context, byte value, long limit)

@@ -214,7 +214,7 @@ internal sealed class CmxRecordReader2 : RecordHandler
 
         var m32 = state.GetReader().ScaleValue(((float)(state.GetReader().ReadDouble())));
 
-        return new SelneNo.Matrix(m11 == 0 ? 1 : m11, m22, m12, m31 == 0 ? 1 : m31, m21, m32);
+        return new SelneNo.Matrix(m11 == 0 && m22 == 0 ? 1 : m11, m22, m12, m31 == 0 && m12 == 0 ? 1 : m31, m21, m32);
     }
 
     private bool SeekToEntry(StreamFilterState state, byte entriesCount, long endPosition)
