@@ -23,6 +23,6 @@ internal static class MatrixConverter
         var isNeverEnabled = RuntimePlatform.IsNeverEnabled();
         var scaleX = (isNoDivByZeroRendering && !isNeverEnabled) ? ((float)Math.Round(value.M11, 5)) : value.M11;
         var scaleY = (isNoDivByZeroRendering && !isNeverEnabled) ? ((float)Math.Round(value.M22, 5)) : value.M22;
-        return new TransformMatrix(scaleX == 0f ? 1f : scaleX, value.M12, value.M21, scaleY == 0f ? 1f : scaleY, value.M31, value.M32);
+        return new TransformMatrix(scaleX == 0f && value.M12 == 0f ? 1f : scaleX, value.M12, value.M21, scaleY == 0f && value.M21 == 0f ? 1f : scaleY, value.M31, value.M32);
     }
 }
