@@ -120,6 +120,11 @@ internal sealed class GlyphSubsetter
 
         try
         {
+            if (glyphIndex + 1 < glyphOffsets.Length && glyphOffsets[glyphIndex + 1] - glyphOffsets[glyphIndex] <= 0)
+            {
+                return;
+            }
+
             reader.d().Position = glyphTable.c + glyphOffsets[glyphIndex];
             short contourCount = reader.ife();
             // Step back over the contour count so the chosen reader sees the whole glyph header. A
