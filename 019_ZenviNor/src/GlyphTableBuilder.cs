@@ -71,6 +71,10 @@ internal sealed partial class GlyphTableBuilder
         }
         try
         {
+            if (glyphIndex + 1 < offsets.Length && offsets[glyphIndex + 1] - offsets[glyphIndex] <= 0)
+            {
+                return;
+            }
             reader.GetBaseStream().Position = dataHeader.Offset + offsets[glyphIndex];
             short contourCount = reader.ReadInt16();
             reader.GetBaseStream().Position -= 2L;
