@@ -27,7 +27,7 @@ internal sealed class MaterialLoader : StreamSegment
         for (int table = 0; table < tableCount; table++)
         {
             reader.ReadUInt16();
-            reader.ReadUInt16();
+            ushort length = reader.ReadUInt16();
             // The format sits in the high byte, so a coverage value of 0x0001 gives format 0.
             int format = (reader.ReadUInt16() & 0xFF00) >> 8;
             if (format == 0)
@@ -43,6 +43,13 @@ internal sealed class MaterialLoader : StreamSegment
                     ushort right = reader.ReadUInt16();
                     short value = reader.ReadShort();
                     _metrics.__na2e4cdaf52e2572a8bc973e6(new IntegerKey(left), new IntegerKey(right), value);
+                }
+            }
+            else
+            {
+                for (int k = 6; k + 1 < length; k += 2)
+                {
+                    reader.ReadUInt16();
                 }
             }
         }
