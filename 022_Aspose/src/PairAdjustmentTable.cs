@@ -61,11 +61,11 @@ internal sealed class PairAdjustmentTable : LazyBlock
         for (int i = 0; i < noOfPaths; i++)
         {
             reader.ReadUInt16Raw();
-            reader.ReadUInt16Raw();
+            ushort length = reader.ReadUInt16Raw();
             ushort operations = reader.ReadUInt16Raw();
 
             // The high byte of the operations word picks the kind; only kind 0 carries pair
-            // records, and other kinds read no further data.
+            // records, and other kinds are skipped by reading past their data.
             int operation = (operations & 0xff00) >> 8;
 
             if (operation == 0)
@@ -83,6 +83,13 @@ internal sealed class PairAdjustmentTable : LazyBlock
                     short opThree = reader.ReadShort();
 
                     adjustments.SetPairValue(new OffsetValue(opOne), new OffsetValue(opTwo), opThree);
+                }
+            }
+            else
+            {
+                for (int k = 6; k + 1 < length; k += 2)
+                {
+                    reader.ReadUInt16Raw();
                 }
             }
         }
