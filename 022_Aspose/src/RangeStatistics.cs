@@ -326,22 +326,23 @@ internal sealed class RangeStatistics : LazyBlock
                 return;
             }
 
-            // With exactly one record only its value and the first offset are used; canvas bounds
-            // play no part.
+            // With exactly one record only its value, its start and the first offset are used;
+            // canvas bounds play no part.
             if (GetHeader().GetQuantData().GetRecords().GetCount() == 1)
             {
                 _maxValue = GetHeader().GetQuantData().GetRecords().GetItem(0).GetValue();
+                _minValue = GetHeader().GetQuantData().GetRecords().GetItem(0).GetStart();
                 if (GetHeader().GetQuantData().GetOffsets().Length != 0)
                 {
                     if (GetHeader().GetQuantData().GetOffsets()[0] < _minValue)
                     {
                         _minValue = GetHeader().GetQuantData().GetOffsets()[0];
                     }
-
-                    // Example: a value of 500 and offset -20 give a low range of 520.
-                    _lowRange = (short)(_maxValue - _minValue);
-                    return;
                 }
+
+                // Example: a value of 500 and offset -20 give a low range of 520.
+                _lowRange = (short)(_maxValue - _minValue);
+                return;
             }
             else
             {
