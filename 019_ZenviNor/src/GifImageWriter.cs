@@ -181,6 +181,7 @@ internal sealed class GifImageWriter : ImageExporter2
             controlExtension.SetDelay((ushort)delay);
 
             controlExtension.SetTransparencyFlag(canvas.HasBackgroundColor());
+            controlExtension.SetDisposalMethod(ColorDepth.Background);
 
             switch (frameStyle.GetStyle())
             {
@@ -212,9 +213,6 @@ internal sealed class GifImageWriter : ImageExporter2
                 controlExtension.SetTransparentIndex((byte)palette.GetNearestColorIndex(canvas.GetBackgroundColor2()));
             }
 
-            // This runs after the switch, so the written extension always carries Background
-            // disposal whatever the frame style asked for.
-            controlExtension.SetDisposalMethod(ColorDepth.Background);
             controlExtension.WriteTo(output.Stream);
         }
 
