@@ -180,6 +180,7 @@ internal sealed class GifExporter : ImageSaverBase2
     int resImageFrameDelay = resImage.GetFrameDelay() / 10;
     frame.SetDelayTime((ushort)resImageFrameDelay);
     frame.SetHasTransparentColor(image.HasTransparentColor);
+    frame.SetDisposalMethod(GifDisposalMethod.Background);
     switch (resImage.GetDisposalMode())
     {
     case GifDisposalMode.Previous:
@@ -198,9 +199,6 @@ internal sealed class GifExporter : ImageSaverBase2
      frame.SetTransparentColorIndex((byte)globalColorTable.GetNearestColorIndex(image.TransparentColor));
     }
 
-    // This overrides any disposal method chosen by the switch above, so Background is always the
-    // one written.
-    frame.SetDisposalMethod(GifDisposalMethod.Background);
     frame.Save(stream.Stream);
    }
 
