@@ -6,14 +6,14 @@ using System.Collections.Generic;
 internal static class BoolBitCodec
 {
     /// <summary>
-    /// bits.Length must be a multiple of 8, so BitArray.CopyTo fits the byte array exactly.
+    /// The byte count is rounded up from the packed bit count: 20 unreversed bits give 3 bytes.
     /// BitArray puts the first bool in the lowest bit. With reverse on a little-endian host, it
     /// goes in the highest bit instead.
     /// </summary>
     [MarkerAttribute2]public static byte[] PackBits(bool[] bits, bool reverse)
     {
         BitArray bitArray = new BitArray(reverse ? BoolBitCodec.ReverseWithinBytes(bits) : bits);
-        byte[] array = new byte[bits.Length / 8];
+        byte[] array = new byte[(bitArray.Length + 7) / 8];
         bitArray.CopyTo((Array) array, 0);
         return array;
     }
