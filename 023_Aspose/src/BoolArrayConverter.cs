@@ -5,13 +5,13 @@ using System.Collections.Generic;
 internal static class BoolArrayConverter
 {
     /// <summary>
-    /// bits.Length must be a multiple of 8, since the output holds only bits.Length / 8 bytes.
+    /// The byte count is rounded up from the packed bit count: 20 unreversed bits give 3 bytes.
     /// BitArray puts bits[0] in the low bit of byte 0 unless the bits are reversed first.
     /// </summary>
     public static byte[] PackBits(bool[] bits, bool reverseWithinBytes)
     {
         BitArray bitArray = new BitArray(reverseWithinBytes ? ReverseWithinBytes(bits) : bits);
-        byte[] array = new byte[bits.Length / 8];
+        byte[] array = new byte[(bitArray.Length + 7) / 8];
         bitArray.CopyTo(array, 0);
         return array;
     }
