@@ -241,7 +241,7 @@ internal sealed class GlyphPathCache : IPathSource
     {
         if (this.clipBounds.IsEmpty)
         {
-            var path = new GraphicsPath();
+            var path = this.GetOutlineAll();
             this.clipBounds = path.GetBounds();
         }
 
@@ -292,7 +292,7 @@ internal sealed class GlyphPathCache : IPathSource
         scaled = new RectangleF(bounds.X * this.scale, bounds.Y * this.scale, bounds.Width * this.scale, bounds.Height * this.scale);
 
         advance = 0f;
-        if (this.offsets.Length - 1 >= index)
+        if (this.offsets.Length - 1 > index)
         {
             advance = (float)(this.offsets[index + 1].X - this.offsets[index].X);
         }
@@ -323,7 +323,7 @@ internal sealed class GlyphPathCache : IPathSource
             var transform = this.GetTransform(index);
             if (transform != null)
             {
-                matrix = transform;
+                matrix = transform.Clone();
             }
 
             matrix.Scale(this.scale, this.scale);
@@ -386,15 +386,13 @@ internal sealed class GlyphPathCache : IPathSource
             var transform = this.GetTransform(index);
             if (transform != null)
             {
-                matrix = transform;
+                matrix = transform.Clone();
             }
 
             matrix.Scale(this.scale, this.scale);
 
-            if (this.clipPaths[index] != null)
-            {
-                this.clipPaths[index].Transform(matrix);
-            }
+            this.clipPaths[index] = new GraphicsPath();
+            this.clipPaths[index].Transform(matrix);
         }
 
         return this.clipPaths[index];
@@ -402,7 +400,7 @@ internal sealed class GlyphPathCache : IPathSource
 
     public GraphicsPath GetOutlineAt(Single x, Single y)
     {
-        var path = this.GetOutlineAll();
+        var path = (GraphicsPath)this.GetOutlineAll().Clone();
         var matrix = new Matrix();
         matrix.Translate(x, y);
         path.Transform(matrix);
@@ -413,7 +411,7 @@ internal sealed class GlyphPathCache : IPathSource
     {
         this.positions[index].X = (Single)point.X;
         this.positions[index].Y = (Single)point.Y;
-        this.combinedPath = new GraphicsPath();
+        this.combinedPath = null;
         this.clipBounds = new RectangleF();
         this.totalBounds = new RectangleF();
         this.transformedBounds = new RectangleF();
@@ -431,7 +429,7 @@ internal sealed class GlyphPathCache : IPathSource
     {
         this.transforms[index] = matrix;
 
-        this.combinedPath = new GraphicsPath();
+        this.combinedPath = null;
         this.clipBounds = new RectangleF();
 
         this.clipPaths[index] = null;
@@ -450,7 +448,7 @@ internal sealed class GlyphPathCache : IPathSource
         }
 
         this.visible[index] = isVisible;
-        this.combinedPath = new GraphicsPath();
+        this.combinedPath = null;
         this.clipBounds = new RectangleF();
         this.clipPaths[index] = null;
         this.outlinePaths[index] = null;
@@ -492,7 +490,7 @@ internal sealed class GlyphPathCache : IPathSource
 
         if (options.GetPath() != null)
         {
-            path = this.combinedPath;
+            path = this.GetOutlineAll();
             this.transformedBounds = path.GetBounds();
         }
 
@@ -613,20 +611,20 @@ internal sealed class GlyphPathCache : IPathSource
             matrix = new Matrix();
             if (transform != null)
             {
-                matrix = transform;
+                matrix = transform.Clone();
             }
 
             matrix.Scale(this.scale, this.scale);
 
+            paths[i] = new GraphicsPath();
+            paths[i].AddRectangle(box);
             paths[i].Transform(matrix);
 
-            originOut = new PointF();
-            widthOut = new PointF();
-            heightOut = new PointF();
-
-            matrix.TransformPoints(new[] { origin, originOut });
-            matrix.TransformPoints(new[] { widthCorner, widthOut });
-            matrix.TransformPoints(new[] { heightCorner, heightOut });
+            var corners = new[] { origin, widthCorner, heightCorner };
+            matrix.TransformPoints(corners);
+            originOut = corners[0];
+            widthOut = corners[1];
+            heightOut = corners[2];
 
             var dxWidth = originOut.X - widthOut.X;
             dxHeight = originOut.X - heightOut.X;
@@ -666,10 +664,13 @@ internal sealed class GlyphPathCache : IPathSource
 
         this.totalBounds = combined.GetBounds();
 
+        var shift = 0f;
         if (this.totalBounds.Height < maxHeight * 1.5)
         {
             for (j = 0; j < this.GetCount(); j++)
             {
+                var carried = shift;
+                shift = 0f;
                 if (!isRotated[j] && paths[j] != null)
                 {
                     bounds = paths[j].GetBounds();
@@ -688,14 +689,12 @@ internal sealed class GlyphPathCache : IPathSource
                             {
                                 adjustment = (gap - width) * 0.5f;
                                 width += adjustment;
-
-                                nextBounds.X = (Single)(nextBounds.X - adjustment);
-                                nextBounds.Width = (Single)(nextBounds.Width + adjustment);
+                                shift = adjustment;
                             }
                         }
                     }
 
-                    paths[j].AddRectangle(new RectangleF((Single)left, this.totalBounds.Y, (Single)width, this.totalBounds.Height));
+                    paths[j].AddRectangle(new RectangleF((Single)(left - carried), this.totalBounds.Y, (Single)(width + carried), this.totalBounds.Height));
                 }
             }
         }
@@ -703,6 +702,8 @@ internal sealed class GlyphPathCache : IPathSource
         {
             for (k = 0; k < this.GetCount(); k++)
             {
+                var carried = shift;
+                shift = 0f;
                 if (!isRotated[k] && paths[k] != null)
                 {
                     boundsY = paths[k].GetBounds();
@@ -721,14 +722,12 @@ internal sealed class GlyphPathCache : IPathSource
                             {
                                 adjustmentY = (gapY - height) * 0.5f;
                                 height += adjustmentY;
-
-                                nextBoundsY.Y = (Single)(nextBoundsY.Y - adjustmentY);
-                                nextBoundsY.Height = (Single)(nextBoundsY.Height + adjustmentY);
+                                shift = adjustmentY;
                             }
                         }
                     }
 
-                    paths[k].AddRectangle(new RectangleF(this.totalBounds.X, (Single)top, this.totalBounds.Width, (Single)height));
+                    paths[k].AddRectangle(new RectangleF(this.totalBounds.X, (Single)(top - carried), this.totalBounds.Width, (Single)(height + carried)));
                 }
             }
         }
