@@ -65,7 +65,7 @@ internal sealed class TextRenderer
         {
             style.FontName = shape.Font.FamilyName;
             style.FontSize = shape.Font.SizePoints;
-            // A combined style such as bold and italic matches no case and throws.
+            // A combined style such as bold and italic sets each of its flags; unknown bits throw.
             switch (shape.Font.Style)
             {
                 case FontStyle.Bold:
@@ -83,7 +83,33 @@ internal sealed class TextRenderer
                 case FontStyle.Regular:
                     break;
                 default:
-                    throw new ArgumentOutOfRangeException();
+                    FontStyle fontStyle = shape.Font.Style;
+                    if ((fontStyle & ~(FontStyle.Bold | FontStyle.Italic | FontStyle.Underline | FontStyle.Strikeout)) != 0)
+                    {
+                        throw new ArgumentOutOfRangeException();
+                    }
+
+                    if ((fontStyle & FontStyle.Bold) != 0)
+                    {
+                        style.FauxBold = true;
+                    }
+
+                    if ((fontStyle & FontStyle.Italic) != 0)
+                    {
+                        style.FauxItalic = true;
+                    }
+
+                    if ((fontStyle & FontStyle.Underline) != 0)
+                    {
+                        style.Underline = true;
+                    }
+
+                    if ((fontStyle & FontStyle.Strikeout) != 0)
+                    {
+                        style.Strikethrough = true;
+                    }
+
+                    break;
             }
 
             if (shape.Font.Capitals == CapitalsMode.SmallCaps)
@@ -208,7 +234,17 @@ internal sealed class TextRenderer
                             stringFormat.Alignment = (StringAlignment)Math.Abs((int)stringFormat.Alignment - 2);
                         }
 
-                        graphics.DrawString(shape.Text, font, brush, origin, stringFormat);
+                        try
+                        {
+                            graphics.DrawString(shape.Text, font, brush, origin, stringFormat);
+                        }
+                        finally
+                        {
+                            if (!ReferenceEquals(stringFormat, format))
+                            {
+                                stringFormat.Dispose();
+                            }
+                        }
                     }
                 }
 
@@ -217,17 +253,19 @@ internal sealed class TextRenderer
                     if (shape.Outline.GetBrush().GetBrushType() != FillType.Solid
                         || ((SolidFill)shape.Outline.GetBrush()).GetColor() != ArgbColor.Transparent)
                     {
-                        GraphicsPath path = new GraphicsPath();
-                        using (Font font = FontResolver.GetFont(shape.Font, fontLoader))
+                        using (GraphicsPath path = new GraphicsPath())
                         {
-                            // The outline path uses the shared left-to-right format, not the
-                            // right-to-left clone used for the fill.
-                            path.AddString(shape.Text, font.FontFamily, (int)font.Style, shape.Font.SizePoints, origin, format);
-                        }
+                            using (Font font = FontResolver.GetFont(shape.Font, fontLoader))
+                            {
+                                // The outline path uses the shared left-to-right format, not the
+                                // right-to-left clone used for the fill.
+                                path.AddString(shape.Text, font.FontFamily, (int)font.Style, shape.Font.SizePoints, origin, format);
+                            }
 
-                        using (Pen pen = PenFactory.CreatePen(shape.Outline, graphics.Transform))
-                        {
-                            graphics.DrawPath(pen, path);
+                            using (Pen pen = PenFactory.CreatePen(shape.Outline, graphics.Transform))
+                            {
+                                graphics.DrawPath(pen, path);
+                            }
                         }
                     }
                 }
