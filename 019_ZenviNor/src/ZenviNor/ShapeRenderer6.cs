@@ -74,7 +74,33 @@ namespace ZenviNor
                     case FontStyle3.Regular:
                         break;
                     default:
-                        throw new ArgumentOutOfRangeException();
+                        FontStyle3 fontStyle = shape.GetFont().GetStyle();
+                        if ((fontStyle & ~(FontStyle3.Bold | FontStyle3.Italic | FontStyle3.Underline | FontStyle3.Strikeout)) != 0)
+                        {
+                            throw new ArgumentOutOfRangeException();
+                        }
+
+                        if ((fontStyle & FontStyle3.Bold) != 0)
+                        {
+                            style.SetIsDashed(true);
+                        }
+
+                        if ((fontStyle & FontStyle3.Italic) != 0)
+                        {
+                            style.SetIsHidden(true);
+                        }
+
+                        if ((fontStyle & FontStyle3.Underline) != 0)
+                        {
+                            style.SetIsLocked(true);
+                        }
+
+                        if ((fontStyle & FontStyle3.Strikeout) != 0)
+                        {
+                            style.SetIsSelectable(true);
+                        }
+
+                        break;
                 }
 
                 if (shape.GetFont().GetVariant() == FontVariant.SmallCaps)
@@ -167,14 +193,24 @@ namespace ZenviNor
                                 state.SetFrontMode((BrushStyle2)Math.Abs((int)state.GetFrontMode() - 2));
                             }
 
-                            bridge.Export(shape.GetText(), font, brush, rotationPoint, state);
+                            try
+                            {
+                                bridge.Export(shape.GetText(), font, brush, rotationPoint, state);
+                            }
+                            finally
+                            {
+                                if (!ReferenceEquals(state, textFormat))
+                                {
+                                    state.Dispose();
+                                }
+                            }
                         }
                     }
 
                     if (shape.GetBounds() != null && shape.GetBounds().GetBrush() != null && (shape.GetBounds().GetBrush().GetKind() != 0 ||
                         ((SolidFill)shape.GetBounds().GetBrush()).GetShape() != ArgbColor3.Transparent))
                     {
-                        PathBuilder5 path = new PathBuilder5();
+                        using PathBuilder5 path = new PathBuilder5();
                         TextFont font = FontCache2.LoadFont(shape.GetFont(), tempFiles, UnitKind.Point);
                         try
                         {
