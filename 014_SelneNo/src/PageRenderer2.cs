@@ -311,7 +311,17 @@ internal class PageRenderer2 : ElementVisitor
                 format.Alignment = (StringAlignment) Math.Abs(((int) format.Alignment) - 2);
             }
             
-            DrawStringInternal(text, theFont, format);
+            try
+            {
+                DrawStringInternal(text, theFont, format);
+            }
+            finally
+            {
+                if (!ReferenceEquals(format, Format))
+                {
+                    format.Dispose();
+                }
+            }
         }
         // This pops the transform and clip pushed by RenderTransform inside DrawStringInternal. It
         // must run exactly once per drawn text.
