@@ -229,7 +229,17 @@ internal class BitmapRenderVisitor : VisualNode, IDisposable
 							// right-to-left text. Values 1 and 3 stay fixed.
 							state.SetFrontMode((BrushStyle2)Math.Abs((int)state.GetFrontMode() - 2));
 						}
-						GetCanvas().Export(text.GetText(), font, brush, origin, state);
+						try
+						{
+							GetCanvas().Export(text.GetText(), font, brush, origin, state);
+						}
+						finally
+						{
+							if (state != textState)
+							{
+								state.Dispose();
+							}
+						}
 					}
 					finally
 					{
@@ -249,7 +259,7 @@ internal class BitmapRenderVisitor : VisualNode, IDisposable
 			}
 			if (text.GetBounds() != null && text.GetBounds().GetPath() != null && (text.GetBounds().GetPath().GetKind() != 0 || ((SolidFill)text.GetBounds().GetPath()).GetShape() != ArgbColor3.Transparent))
 			{
-				PathBuilder5 path = new PathBuilder5();
+				using PathBuilder5 path = new PathBuilder5();
 				TextFont outlineFont = FontCache2.LoadFont(text.GetFont(), tempFiles, UnitKind.Pixel);
 				try
 				{
