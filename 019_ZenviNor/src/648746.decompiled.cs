@@ -670,8 +670,10 @@ internal class GlyphRasterizer : StreamSegment
 					StreamSourceBase source = ((FontFile)GetReader()).CreateSourceAt(componentIndex);
 					if (source != null)
 					{
-						BinaryStreamReader3 componentReader = new BinaryStreamReader3(source);
-						ReadGlyphOutline(componentReader, componentIndex, settings, out component, ref depth);
+						using (BinaryStreamReader3 componentReader = new BinaryStreamReader3(source))
+						{
+							ReadGlyphOutline(componentReader, componentIndex, settings, out component, ref depth);
+						}
 					}
 				}
 				else
