@@ -34,7 +34,7 @@ internal sealed class AnnotationLabel : OwnedElementBase {
                 default:
                     break;
                 case CssUnit.Grad:
-                    degrees = (float)(GetMeasure().GetHandle().Weight() / 0.9);
+                    degrees = (float)(GetMeasure().GetHandle().Weight() * 0.9);
                     break;
                 case CssUnit.Rad:
                     degrees = (float)(GetMeasure().GetHandle().Weight() * 180d / 3.141592653589793);
