@@ -89,9 +89,9 @@ internal sealed class VectorShape : ColorEntry
     this.start = new Vector4D((double) coords[3], (double) coords[4], (double) coords[5], 1.0);
     this.end = new Vector4D((double) coords[6], (double) coords[7], (double) coords[8], 1.0);
     this.width = coords[9];
-    // With more than 10 coords, index 11 must exist as well. Otherwise the arc starts at 0 and
-    // sweeps a full turn of 2π.
-    if (coords.Count > 10)
+    // With at least 12 coords, indices 10 and 11 give the angles. Otherwise the arc starts at 0
+    // and sweeps a full turn of 2π.
+    if (coords.Count > 11)
     {
       this.startAngle = coords[10];
       this.sweepAngle = coords[11];
