@@ -543,7 +543,7 @@ internal sealed class EllipseEntity2 : CadRecordBase, IPlacement, ICadDocument
 
     public override void SetLineTypes(CadLineTypesDictionary lineTypes)
     {
-        var dashPattern = GetLayerStyle().cqhj().cyiu();
+        var dashPattern = GetLayerStyle().cqhj()?.cyiu();
         // A missing or empty pattern, or one whose first element is zero, takes the fixed label
         // and never adds a line type.
         if (dashPattern == null || dashPattern.Length == 0 || dashPattern.Length != 0 && dashPattern[0] == 0)
