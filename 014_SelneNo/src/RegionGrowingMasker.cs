@@ -56,6 +56,9 @@ internal sealed partial class RegionGrowingMasker : MaskingAlgorithmBase
         taskState.IncrementProgressMaxValue(2);
         taskState.IndicateProgress(EventType.RelativeProgress);
         AutoMaskingArgs args = this.GetAutoMaskingArgs();
+        // Points are visited in ascending gradient order, so each level only needs to move forward
+        // from the last index.
+        IList<IntervalNode> points = this.CreateSortedPoints();
         // The gradient range is walked in 50 equal levels; a flat image would give a step of zero
         // and never end the loop, so it is replaced by 1.
         double step = (this.maxCost - this.minCost) / 50d;
@@ -64,9 +67,6 @@ internal sealed partial class RegionGrowingMasker : MaskingAlgorithmBase
             step = 1d;
         }
 
-        // Points are visited in ascending gradient order, so each level only needs to move forward
-        // from the last index.
-        IList<IntervalNode> points = this.CreateSortedPoints();
         var queue = new PixelQueue();
         var components = new List<IntervalNode>();
         int objectCount;
@@ -397,8 +397,8 @@ internal sealed partial class RegionGrowingMasker : MaskingAlgorithmBase
     /// <returns>The object index by component.</returns>
     private Dictionary<int, int> AssignComponents(List<IntervalNode> components, int objectCount, Dictionary<int, int> componentLabels)
     {
-        // With zero objects the arrays are empty and every unseeded component keeps nearest index
-        // 0, which then indexes past the end.
+        // With zero objects the arrays are empty and an unseeded component is left without an
+        // object.
         var seeded = new List<IntervalNode>[objectCount];
         var assigned = new List<IntervalNode>[objectCount];
         for (int i = 0; i < assigned.Length; i++)
@@ -436,7 +436,10 @@ internal sealed partial class RegionGrowingMasker : MaskingAlgorithmBase
                 }
             }
 
-            assigned[nearest].Add(component);
+            if (assigned.Length > 0)
+            {
+                assigned[nearest].Add(component);
+            }
         }
 
         var result = new Dictionary<int, int>();
