@@ -40,11 +40,11 @@ internal sealed partial class WatershedMasker : AutoMaskingFilter
         state.IncrementProgressMaxValue(2);
         state.IndicateProgress(EventType.RelativeProgress);
         AutoMaskingArgs args = GetAutoMaskingArgs();
+        IList<PixelNode> nodes = arvm();
         // Fifty equal steps across the range. Example: weights 0 to 100 give a step of 2 and
         // levels 0, 2, ..., 100. If no weight was computed, minWeight stays above maxWeight and no
         // level runs.
         double step = (maxWeight - minWeight) / 50d;
-        IList<PixelNode> nodes = arvm();
         double level;
         PixelQueue queue = new PixelQueue();
         List<PixelNode> regionSeeds = new List<PixelNode>();
@@ -414,7 +414,10 @@ internal sealed partial class WatershedMasker : AutoMaskingFilter
                 }
             }
 
-            assignedRegions[bestObject].Add(seed);
+            if (assignedRegions.Length > 0)
+            {
+                assignedRegions[bestObject].Add(seed);
+            }
         }
 
         {
