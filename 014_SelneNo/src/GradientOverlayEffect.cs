@@ -357,9 +357,8 @@ internal sealed class GradientOverlayEffect : SerializedEntryBase
             structures.Add(scaleRecord);
         }
 
-        // The offset is written only when both components differ from zero by more than 0.0001. If
-        // either one is near zero, neither is written.
-        if (GetOffset() != null && Math.Abs(GetOffset().Horizontal) > 0.0001 && Math.Abs(GetOffset().Vertical) > 0.0001)
+        // The offset is written when either component differs from zero by more than 0.0001.
+        if (GetOffset() != null && (Math.Abs(GetOffset().Horizontal) > 0.0001 || Math.Abs(GetOffset().Vertical) > 0.0001))
         {
             structures.Add(GetOffset().ToShape());
         }
