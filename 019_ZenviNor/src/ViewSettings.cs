@@ -57,8 +57,8 @@ internal sealed class ViewSettings : ElementBase5
 
 	/// <summary>
 	/// Starts from 22 and adds each built entity's record count, then aligns the sum. The cache is
-	/// cleared only by SetLineStyles, SetTextStyles, SetTitle and SetOrigin. Changes to colour,
-	/// scale, rotation, copies, layer or the visibility flags keep the old count.
+	/// cleared by the setters of the styles, title, origin, copies and the visible and frozen
+	/// flags, and by AddEntity.
 	/// </summary>
 	public override int GetTotalEntityCount()
 	{
@@ -116,6 +116,7 @@ internal sealed class ViewSettings : ElementBase5
 	public void SetOriginX(double x)
 	{
 		this.origin.SetFirst(x);
+		this.isDirty = true;
 	}
 
 	public double GetOriginY()
@@ -126,6 +127,7 @@ internal sealed class ViewSettings : ElementBase5
 	public void SetOriginY(double y)
 	{
 		this.origin.SetSecond(y);
+		this.isDirty = true;
 	}
 
 	public GradientKind GetLayer()
@@ -199,6 +201,7 @@ internal sealed class ViewSettings : ElementBase5
 			throw new FormatException(ResourceStrings2.GetString(-923671551));
 		}
 		this.copies = value;
+		this.isDirty = true;
 	}
 
 	public bool IsVisible()
@@ -209,6 +212,7 @@ internal sealed class ViewSettings : ElementBase5
 	public void SetVisible(bool value)
 	{
 		this.visible = value;
+		this.isDirty = true;
 	}
 
 	public bool IsFrozen()
@@ -219,6 +223,7 @@ internal sealed class ViewSettings : ElementBase5
 	public void SetFrozen(bool value)
 	{
 		this.frozen = value;
+		this.isDirty = true;
 	}
 
 	public bool IsPlotted()
@@ -237,8 +242,7 @@ internal sealed class ViewSettings : ElementBase5
 	}
 
 	/// <summary>
-	/// Replacing the whole origin marks the count dirty. Changing X or Y through SetOriginX or
-	/// SetOriginY does not.
+	/// Replacing the whole origin marks the count dirty, as do SetOriginX and SetOriginY.
 	/// </summary>
 	internal void SetOrigin(ValuePair5 x)
 	{
@@ -278,6 +282,7 @@ internal sealed class ViewSettings : ElementBase5
 	internal void AddEntity(ContainerSegment entity)
 	{
 		this.entities.Add(entity);
+		this.isDirty = true;
 	}
 
 	/// <summary>
@@ -373,9 +378,9 @@ internal sealed class ViewSettings : ElementBase5
 			copiesRecord.SetWidth(this.copies);
 			list.Add(copiesRecord);
 		}
-		// The origin is written only when both coordinates exceed 0.0001 in magnitude. An origin
-		// with either coordinate near zero, such as (5, 0), is skipped.
-		if (this.GetOrigin() != null && Math.Abs(this.GetOrigin().First()) > 0.0001 && Math.Abs(this.GetOrigin().Second()) > 0.0001)
+		// The origin is written when either coordinate exceeds 0.0001 in magnitude, so (5, 0) is
+		// kept.
+		if (this.GetOrigin() != null && (Math.Abs(this.GetOrigin().First()) > 0.0001 || Math.Abs(this.GetOrigin().Second()) > 0.0001))
 		{
 			list.Add(this.GetOrigin().ToNode());
 		}
