@@ -71,14 +71,20 @@ internal sealed class ScratchGraphics : IDisposable
         // failures every call throws without trying anything.
         for (int i = failedIntializationsCount; i < 2; i++)
         {
+            Bitmap bitmap = null;
             try
             {
-                Bitmap bitmap = new Bitmap(1, 1);
+                bitmap = new Bitmap(1, 1);
                 return new ScratchGraphics(
                     i == 0 ? Graphics.FromHwnd(IntPtr.Zero) : Graphics.FromImage(bitmap), bitmap);
             }
             catch (Exception)
             {
+                if (bitmap != null)
+                {
+                    bitmap.Dispose();
+                }
+
                 // This is an unsynchronised increment of a static field, so calls from several
                 // threads can miscount.
                 failedIntializationsCount++;
