@@ -30,9 +30,10 @@ internal sealed class GraphicsContext : IDisposable
         // cases so disposal is uniform.
         for (kIndex = uka; kIndex < 2; kIndex++)
         {
+            System.Drawing.Bitmap ret = null;
             try
             {
-                var ret = new System.Drawing.Bitmap(1, 1);
+                ret = new System.Drawing.Bitmap(1, 1);
                 System.Drawing.Graphics g = kIndex == 0
                     ? System.Drawing.Graphics.FromHwnd(IntPtr.Zero)
                     : System.Drawing.Graphics.FromImage(ret);
@@ -40,6 +41,10 @@ internal sealed class GraphicsContext : IDisposable
             }
             catch (Exception)
             {
+                if (ret != null)
+                {
+                    ret.Dispose();
+                }
             }
 
             uka++;
