@@ -29,7 +29,7 @@ internal sealed class ChartLayout : IBlockReader
         transformNode = node;
         runs = textRuns;
         localeCache = cache;
-        path = new PathBuilder5();
+        path = null;
         layerBounds = default(FloatRect);
         activeBounds = default(FloatRect);
         // One cached path and one visibility flag per run; every run starts visible.
@@ -253,9 +253,8 @@ internal sealed class ChartLayout : IBlockReader
     {
         AffineMatrix8 matrix = new AffineMatrix8();
         matrix.Translate(x, y);
-        // The shared path is moved in place, not copied, so the translation also applies to what
-        // GetOrigin returns later.
-        PathBuilder5 result = path;
+        // A copy of the combined outline is moved, so GetOrigin keeps returning it unmoved.
+        PathBuilder5 result = (PathBuilder5)GetOrigin().Clone();
         result.ApplyTransform(matrix);
         return result;
     }
@@ -269,7 +268,7 @@ internal sealed class ChartLayout : IBlockReader
         {
             return;
         }
-        path = new PathBuilder5();
+        path = null;
         layerBounds = default(FloatRect);
         activeBounds = default(FloatRect);
         visible[index] = value;
@@ -331,7 +330,7 @@ internal sealed class ChartLayout : IBlockReader
         {
             return;
         }
-        path = new PathBuilder5();
+        path = null;
         layerBounds = default(FloatRect);
         runs[index].SetOffset(offset);
         segmentPaths[index] = null;
@@ -344,7 +343,7 @@ internal sealed class ChartLayout : IBlockReader
         {
             return;
         }
-        path = new PathBuilder5();
+        path = null;
         layerBounds = default(FloatRect);
         activeBounds = default(FloatRect);
         runs[index].Definition = matrix;
