@@ -120,7 +120,7 @@ internal sealed class PageLayoutBuilder : IBlockReader
     {
         if (this.boundRect.HasPositiveArea())
         {
-            var path = new PathBuilder5();
+            var path = this.GetOrigin();
             this.boundRect = path.GetBounds();
         }
 
@@ -215,12 +215,11 @@ internal sealed class PageLayoutBuilder : IBlockReader
 
             var path = new PathBuilder5();
             var matrix = new AffineMatrix8();
-            // Uses identity when no segment is set; a stored segment is scaled in place, changing
-            // the stored matrix itself.
+            // Uses identity when no segment is set; a stored segment is copied before scaling.
             var segment = this.GetSegment(index);
             if (segment != null)
             {
-                matrix = segment;
+                matrix = segment.Clone();
             }
 
             matrix.Scale(this.scale, this.scale);
@@ -279,8 +278,6 @@ internal sealed class PageLayoutBuilder : IBlockReader
 
     public PathBuilder5 GetVertexAt(int index)
     {
-        // Unlike the other caches, nothing ever assigns this slot, so the transform is skipped and
-        // null is returned.
         if (this.brushes[index] == null)
         {
             Offset2D point;
@@ -299,14 +296,12 @@ internal sealed class PageLayoutBuilder : IBlockReader
             var segment = this.GetSegment(index);
             if (segment != null)
             {
-                matrix = segment;
+                matrix = segment.Clone();
             }
 
             matrix.Scale(this.scale, this.scale);
-            if (this.brushes[index] != null)
-            {
-                this.brushes[index].ApplyTransform(matrix);
-            }
+            this.brushes[index] = new PathBuilder5();
+            this.brushes[index].ApplyTransform(matrix);
         }
 
         return this.brushes[index];
@@ -314,8 +309,8 @@ internal sealed class PageLayoutBuilder : IBlockReader
 
     public PathBuilder5 CreatePoint(float x, float y)
     {
-        // The translation is applied to the shared cached path, so each call moves it again.
-        var path = this.GetOrigin();
+        // A copy of the cached path is moved, so the cached path stays in place.
+        var path = (PathBuilder5)this.GetOrigin().Clone();
         var matrix = new AffineMatrix8();
         matrix.Translate(x, y);
         path.ApplyTransform(matrix);
@@ -333,7 +328,7 @@ internal sealed class PageLayoutBuilder : IBlockReader
         this._normalizedArr[index].SetY(value.GetY());
 
         // Any vertex change invalidates all combined paths and bounds.
-        this.pathWithAllShapes = new PathBuilder5();
+        this.pathWithAllShapes = null;
         this.boundRect = default(FloatRect);
         this.allShapesBound = default(FloatRect);
         this.boundFillLinetype = default(FloatRect);
@@ -351,7 +346,7 @@ internal sealed class PageLayoutBuilder : IBlockReader
     public void SetSegment(int index, AffineMatrix8 segment)
     {
         this._segments[index] = segment;
-        this.pathWithAllShapes = new PathBuilder5();
+        this.pathWithAllShapes = null;
         this.boundRect = default(FloatRect);
 
         this.brushes[index] = null;
@@ -375,7 +370,7 @@ internal sealed class PageLayoutBuilder : IBlockReader
         }
 
         this.isInverted[index] = flag;
-        this.pathWithAllShapes = new PathBuilder5();
+        this.pathWithAllShapes = null;
         this.boundRect = default(FloatRect);
 
         this.brushes[index] = null;
@@ -419,7 +414,7 @@ internal sealed class PageLayoutBuilder : IBlockReader
         PathBuilder5 path = null;
         if (info.GetTitle() != null)
         {
-            path = this.pathWithAllShapes;
+            path = this.GetOrigin();
             this.boundFillLinetype = path.GetBounds();
         }
 
@@ -508,18 +503,19 @@ internal sealed class PageLayoutBuilder : IBlockReader
                     var matrix = new AffineMatrix8();
                     if (segment != null)
                     {
-                        matrix = segment;
+                        matrix = segment.Clone();
                     }
 
                     matrix.Scale(this.scale, this.scale);
+                    paths[i] = new PathBuilder5();
+                    paths[i].AddEllipse(rect);
                     paths[i].ApplyTransform(matrix);
 
-                    var origin = default(Offset2D);
-                    var right = default(Offset2D);
-                    var down = default(Offset2D);
-                    matrix.TransformPoints(new Offset2D[] { topLeft, origin });
-                    matrix.TransformPoints(new Offset2D[] { topRight, right });
-                    matrix.TransformPoints(new Offset2D[] { bottomLeft, down });
+                    var corners = new Offset2D[] { topLeft, topRight, bottomLeft };
+                    matrix.TransformPoints(corners);
+                    var origin = corners[0];
+                    var right = corners[1];
+                    var down = corners[2];
 
                     float dxRight = origin.GetX() - right.GetX();
                     float dxDown = origin.GetX() - down.GetX();
@@ -562,12 +558,15 @@ internal sealed class PageLayoutBuilder : IBlockReader
 
         this.allShapesBound = allPaths.GetBounds();
 
+        float shift = 0f;
         // A run under 1.5 times the tallest glyph height is treated as horizontal; for example
         // height 12 with a tallest glyph of 10 qualifies.
         if (this.allShapesBound.GetHeight() < maxHeight * 1.5)
         {
             for (int i = 0; i < this.GetTotal(); i++)
             {
+                float carried = shift;
+                shift = 0f;
                 if (!isRotated[i] && paths[i] != null)
                 {
                     var current = paths[i].GetBounds();
@@ -588,11 +587,13 @@ internal sealed class PageLayoutBuilder : IBlockReader
                                 width += half;
                                 next.SetX(next.GetX() - half);
                                 next.SetWidth(next.GetWidth() + half);
+                                shift = half;
                             }
                         }
                     }
 
-                    paths[i].AddEllipse(new FloatRect(left, this.allShapesBound.GetY(), width, this.allShapesBound.GetHeight()));
+                    paths[i].AddEllipse(new FloatRect(left - carried, this.allShapesBound.GetY(),
+                        width + carried, this.allShapesBound.GetHeight()));
                 }
             }
         }
@@ -600,6 +601,8 @@ internal sealed class PageLayoutBuilder : IBlockReader
         {
             for (int i = 0; i < this.GetTotal(); i++)
             {
+                float carried = shift;
+                shift = 0f;
                 if (!isRotated[i] && paths[i] != null)
                 {
                     var current = paths[i].GetBounds();
@@ -617,11 +620,13 @@ internal sealed class PageLayoutBuilder : IBlockReader
                                 height += half;
                                 next.SetY(next.GetY() - half);
                                 next.SetHeight(next.GetHeight() + half);
+                                shift = half;
                             }
                         }
                     }
 
-                    paths[i].AddEllipse(new FloatRect(this.allShapesBound.GetX(), top, this.allShapesBound.GetWidth(), height));
+                    paths[i].AddEllipse(new FloatRect(this.allShapesBound.GetX(), top - carried,
+                        this.allShapesBound.GetWidth(), height + carried));
                 }
             }
         }
