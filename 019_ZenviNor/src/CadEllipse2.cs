@@ -76,8 +76,8 @@ center = new Point3D(floatValues[0], floatValues[1], floatValues[2], 1d);
 normal = new Point3D(floatValues[3], floatValues[4], floatValues[5], 1d);
 majorAxis = new Point3D(floatValues[6], floatValues[7], floatValues[8], 1d);
 axisRatio = floatValues[9];
-// When more than ten floats are given, indices 10 and 11 must both exist.
-if (floatValues.Count > 10)
+// With at least twelve floats, indices 10 and 11 give the start and end parameters.
+if (floatValues.Count > 11)
 {
 startParameter = floatValues[10];
 endParameter = floatValues[11];
