@@ -43,13 +43,17 @@ internal sealed class GlyphCache
 	}
 
 	/// <summary>
-	/// Only replaces an existing entry; an unknown character is not added. Always returns null.
+	/// Replaces an existing entry or adds a new one. Always returns null.
 	/// </summary>
 	public GlyphInfo SetGlyph(char character, GlyphInfo info)
 	{
 		if (this.glyphs.ContainsKey(character))
 		{
 			this.glyphs[character] = info;
+		}
+		else
+		{
+			this.glyphs.Add(character, info);
 		}
 		return null;
 	}
