@@ -485,13 +485,17 @@ internal sealed class CharacterMap3
     }
 
     /// <summary>
-    /// Only replaces an existing key; an absent key is not inserted. The result is always null.
+    /// Replaces an existing key or inserts an absent one. The result is always null.
     /// </summary>
     public MappingEntry Add(char key, MappingEntry entry)
     {
         if (entries.ContainsKey(key))
         {
             entries[key] = entry;
+        }
+        else
+        {
+            entries.Add(key, entry);
         }
         return null;
     }
