@@ -74,7 +74,7 @@ internal sealed class Face3DBuilder : CadRecordBase, IMarkupSet, ICadDocument
 
     public override void SetLineTypes(ZenviNor.FileFormats.Cad.CadLineTypesDictionary lineTypes)
     {
-        float[] pattern = GetLayerStyle().cqhj().cyiu();
+        float[] pattern = GetLayerStyle().cqhj()?.cyiu();
         // An absent, empty or zero-first-length pattern means a solid line, so the fixed resource
         // name is used and no table entry is added.
         if (pattern == null || pattern.Length == 0 || (pattern.Length != 0 && pattern[0] == 0f))
