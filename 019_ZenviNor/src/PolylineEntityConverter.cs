@@ -188,7 +188,7 @@ internal sealed class PolylineEntityConverter : CadRecordBase, IMarkupSet, ICadD
 	/// </summary>
 	public override void SetLineTypes(CadLineTypesDictionary lineTypes)
 	{
-		float[] dashes = GetLayerStyle().GetLeft().cyiu();
+		float[] dashes = GetLayerStyle().GetLeft()?.cyiu();
 		// An empty dash array, or one that starts with a zero dash, falls back to a fixed resource
 		// name instead of a registered pattern.
 		if (dashes == null || dashes.Length == 0 || (dashes.Length != 0 && dashes[0] == 0f))
