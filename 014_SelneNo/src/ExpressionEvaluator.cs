@@ -318,14 +318,15 @@ internal sealed partial class ExpressionEvaluator
         double result = 0;
         var arguments = ReadArguments(scanner);
         CallStatus status = CallStatus.failed;
-        if (functionResolver != null)
+        FunctionResolver resolver = functionResolver;
+        if (resolver != null)
         {
             var args = new DataEventArgs();
             args.SetLabel(name);
             args.SetValues(arguments);
             args.SetScale(result);
             args.SetSourceItem(CallStatus.early);
-            functionResolver(this, args);
+            resolver(this, args);
             result = args.GetScale();
             status = args.GetSourceItem();
         }
@@ -469,13 +470,14 @@ internal sealed partial class ExpressionEvaluator
     {
         double result = 0;
         RenderState3 state = RenderState3.failed;
-        if (variableResolver != null)
+        VariableResolver resolver = variableResolver;
+        if (resolver != null)
         {
             var args = new ProgressEventArgs();
             args.SetMessage(name);
             args.SetPercent(result);
             args.SetState(RenderState3.early);
-            variableResolver(this, args);
+            resolver(this, args);
             result = args.GetPercent();
             state = args.GetState();
         }
