@@ -220,6 +220,10 @@ internal sealed class FloatParser
 							{
 								state = ParseState.UnaryOperator;
 							}
+							else
+							{
+								throw new EvalException(operandExpectedMessage, scanner.GetPosition());
+							}
 						}
 					}
 					else if (char.IsDigit(scanner.Peek()) || scanner.Peek() == decimalSeparator)
