@@ -228,6 +228,10 @@ internal sealed class ExpressionEvaluator
                             {
                                 last = TokenKind.UnarySign;
                             }
+                            else
+                            {
+                                throw new DecodeException2(operatorMisplacedMessage, scanner.GetPosition());
+                            }
                         }
                     }
                     else
