@@ -271,6 +271,10 @@ internal sealed partial class ExpressionEvaluator
                     {
                         psc = TokenState.sign;
                     }
+                    else
+                    {
+                        throw new ParseException5(UnexpectedOperatorMessage, rdr.GetPosition());
+                    }
                 }
             }
             else if (char.IsDigit(rdr.Peek()) || rdr.Peek() == decimalSeparator)
