@@ -53,21 +53,18 @@ internal sealed class EnumerableExtensions
 	public static IEnumerable<T> Union<T>(IEnumerable<T> first, IEnumerable<T> second)
 	{
 		List<T> list = new List<T>();
-		List<T> list2 = new List<T>();
 		foreach (T item in first)
 		{
-			if (list2.IndexOf(item) == -1)
+			if (list.IndexOf(item) == -1)
 			{
 				list.Add(item);
-				list2.Add(item);
 			}
 		}
 		foreach (T item in second)
 		{
-			if (list2.IndexOf(item) == -1)
+			if (list.IndexOf(item) == -1)
 			{
 				list.Add(item);
-				list2.Add(item);
 			}
 		}
 		return list;
