@@ -706,12 +706,7 @@ internal sealed class ExtremaFilter
                     }
                 }
 
-                // Color.FromArgb(int, int, int, int) throws for any component outside 0–255. This
-                // check keeps the first pixel of the row from raising that exception.
-                if (alpha <= 255 && (red >> 16) <= 255 && (green >> 8) <= 255 && blue <= 255)
-                {
-                    ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb(alpha, red >> 16, green >> 8, blue));
-                }
+                ColorPacker.bdnl(ref target, writeIndex++, Color.FromArgb(alpha, red >> 16, green >> 8, blue));
 
                 // Columns 1..radiusX still have their left edge clamped at 0, so the window only
                 // grows. Slots radiusX+1..2·radiusX are filled, and after this the buffer is full.
@@ -997,12 +992,7 @@ internal sealed class ExtremaFilter
                     }
                 }
 
-                // Same range check as the row pass. FromArgb with int arguments throws outside
-                // 0–255.
-                if (alpha <= 255 && (red >> 16) <= 255 && (green >> 8) <= 255 && blue <= 255)
-                {
-                    ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb(alpha, red >> 16, green >> 8, blue));
-                }
+                ColorPacker.bdnl(ref target, writeIndex, Color.FromArgb(alpha, red >> 16, green >> 8, blue));
 
                 writeIndex += target.Width;
                 // Top rows: the upper edge is clamped at row 0, so the window only grows and fills
