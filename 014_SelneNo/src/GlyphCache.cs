@@ -47,14 +47,7 @@ internal sealed class GlyphCache
 	/// </summary>
 	public GlyphInfo SetGlyph(char character, GlyphInfo info)
 	{
-		if (this.glyphs.ContainsKey(character))
-		{
-			this.glyphs[character] = info;
-		}
-		else
-		{
-			this.glyphs.Add(character, info);
-		}
+		this.glyphs[character] = info;
 		return null;
 	}
 
