@@ -211,14 +211,8 @@ internal sealed class GlyphMetrics : ResourceSerializer
                     m_maxExtent = record.GetIndex();
                     m_minExtent = record.GetValue();
 
-                    if (GetSource().bpbv().GetTail().Length == 0)
-                    {
-                        // An empty tail leaves the record's bearing as the min extent.
-                        m_spacing = (short)(m_maxExtent - m_minExtent);
-                        return;
-                    }
-
-                    if (GetSource().bpbv().GetTail()[0] < m_minExtent)
+                    // An empty tail leaves the record's bearing as the min extent.
+                    if (GetSource().bpbv().GetTail().Length != 0 && GetSource().bpbv().GetTail()[0] < m_minExtent)
                     {
                         m_minExtent = GetSource().bpbv().GetTail()[0];
                     }
