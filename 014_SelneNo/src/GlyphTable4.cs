@@ -47,14 +47,7 @@ internal sealed class GlyphTable4
 
     public GlyphPath Insert(char key, GlyphPath glyph)
     {
-        if (Glyphs.ContainsKey(key))
-        {
-            Glyphs[key] = glyph;
-        }
-        else
-        {
-            Glyphs.Add(key, glyph);
-        }
+        Glyphs[key] = glyph;
         return null;
     }
 
