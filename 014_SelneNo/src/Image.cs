@@ -110,23 +110,20 @@ internal sealed class CollectionUtils
     public static IEnumerable<T> Union<T>(IEnumerable<T> source, IEnumerable<T> mergeSource)
     {
         List<T> list = new List<T>();
-        List<T> list2 = new List<T>();
         foreach (T current in source)
         {
-            bool flag = list2.IndexOf(current) == -1;
+            bool flag = list.IndexOf(current) == -1;
             if (flag)
             {
                 list.Add(current);
-                list2.Add(current);
             }
         }
         foreach (T current in mergeSource)
         {
-            bool flag = list2.IndexOf(current) == -1;
+            bool flag = list.IndexOf(current) == -1;
             if (flag)
             {
                 list.Add(current);
-                list2.Add(current);
             }
         }
         return list;
