@@ -578,10 +578,7 @@ internal sealed class MinMaxFilter
                         blueIndex = column;
                     }
                 }
-                if (alpha <= 255 && (red >> 16) <= 255 && (green >> 8) <= 255 && blue <= 255)
-                {
-                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb(alpha, red >> 16, green >> 8, blue));
-                }
+                BitmapPixelHelper.SetPixelAt(ref target, targetIndex++, Color.FromArgb(alpha, red >> 16, green >> 8, blue));
 
                 for (int column = 1; column <= this.radiusX; column++)
                 {
@@ -826,10 +823,7 @@ internal sealed class MinMaxFilter
                         blueIndex = row;
                     }
                 }
-                if (alpha <= 255 && (red >> 16) <= 255 && (green >> 8) <= 255 && blue <= 255)
-                {
-                    BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb(alpha, red >> 16, green >> 8, blue));
-                }
+                BitmapPixelHelper.SetPixelAt(ref target, targetIndex, Color.FromArgb(alpha, red >> 16, green >> 8, blue));
                 targetIndex += target.Width;
 
                 for (int row = 1; row <= this.radiusY; row++)
