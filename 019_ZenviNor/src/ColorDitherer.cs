@@ -622,12 +622,7 @@ internal sealed class ColorDitherer
 						blueIndex = j;
 					}
 				}
-				// Writes the first pixel only if every channel value, red and green shifted down,
-				// is at most 255.
-				if (maxA <= 255 && (maxR >> 16) <= 255 && (maxG >> 8) <= 255 && maxB <= 255)
-				{
-					PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb(maxA, maxR >> 16, maxG >> 8, maxB));
-				}
+				PixelGridHelper.SetPixel(ref dst, dstIndex++, Color2.FromArgb(maxA, maxR >> 16, maxG >> 8, maxB));
 				// Outputs 1..radiusX see a window still growing on the left, so values are only
 				// added and never removed.
 				for (int k = 1; k <= radiusX; k++)
@@ -880,10 +875,7 @@ internal sealed class ColorDitherer
 						blueIndex = y;
 					}
 				}
-				if (maxA <= 255 && (maxR >> 16) <= 255 && (maxG >> 8) <= 255 && maxB <= 255)
-				{
-					PixelGridHelper.SetPixel(ref dst, writeIndex, Color2.FromArgb(maxA, maxR >> 16, maxG >> 8, maxB));
-				}
+				PixelGridHelper.SetPixel(ref dst, writeIndex, Color2.FromArgb(maxA, maxR >> 16, maxG >> 8, maxB));
 				writeIndex += dstStride;
 				for (int y = 1; y <= radiusY; y++)
 				{
