@@ -57,21 +57,18 @@ internal static class SequenceExtensions
   public static IEnumerable<T> Distinct<T>(IEnumerable<T> first, IEnumerable<T> second)
   {
     List<T> objList1 = new List<T>();
-    List<T> objList2 = new List<T>();
     foreach (T obj in first)
     {
-      if (objList2.IndexOf(obj) == -1)
+      if (objList1.IndexOf(obj) == -1)
       {
         objList1.Add(obj);
-        objList2.Add(obj);
       }
     }
     foreach (T obj in second)
     {
-      if (objList2.IndexOf(obj) == -1)
+      if (objList1.IndexOf(obj) == -1)
       {
         objList1.Add(obj);
-        objList2.Add(obj);
       }
     }
     return (IEnumerable<T>) objList1;
