@@ -489,14 +489,7 @@ internal sealed class CharacterMap3
     /// </summary>
     public MappingEntry Add(char key, MappingEntry entry)
     {
-        if (entries.ContainsKey(key))
-        {
-            entries[key] = entry;
-        }
-        else
-        {
-            entries.Add(key, entry);
-        }
+        entries[key] = entry;
         return null;
     }
 
