@@ -49,7 +49,7 @@ internal sealed class ThreadSafeFontCache : FontResolver
       // from loadedFonts.
       lock (this.syncRoot)
       {
-        this.GetCache().ClearFonts();
+        this.cache?.ClearFonts();
         this.cache = null;
       }
     }
