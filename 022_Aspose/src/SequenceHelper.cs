@@ -68,21 +68,18 @@ internal sealed partial class SequenceHelper
 	public static System.Collections.Generic.IEnumerable<T> Distinct<T>(System.Collections.Generic.IEnumerable<T> first, System.Collections.Generic.IEnumerable<T> second)
 	{
 		System.Collections.Generic.List<T> result = new System.Collections.Generic.List<T>();
-		System.Collections.Generic.List<T> seen = new System.Collections.Generic.List<T>();
 		foreach (T current in first)
 		{
-			if (seen.IndexOf(current) == -1)
+			if (result.IndexOf(current) == -1)
 			{
 				result.Add(current);
-				seen.Add(current);
 			}
 		}
 		foreach (T current in second)
 		{
-			if (seen.IndexOf(current) == -1)
+			if (result.IndexOf(current) == -1)
 			{
 				result.Add(current);
-				seen.Add(current);
 			}
 		}
 		return result;

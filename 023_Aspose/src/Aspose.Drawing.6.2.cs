@@ -138,17 +138,14 @@ internal sealed class Enumerables {
     }
     public static System.Collections.Generic.IEnumerable<T> UniqueItems<T>(System.Collections.Generic.IEnumerable<T> first, System.Collections.Generic.IEnumerable<T> second) {
         System.Collections.Generic.List<T> result = new System.Collections.Generic.List<T>();
-        System.Collections.Generic.List<T> seen = new System.Collections.Generic.List<T>();
         foreach (T item in first) {
-            if (seen.IndexOf(item) == -1) {
+            if (result.IndexOf(item) == -1) {
                 result.Add(item);
-                seen.Add(item);
             }
         }
         foreach (T item in second) {
-            if (seen.IndexOf(item) == -1) {
+            if (result.IndexOf(item) == -1) {
                 result.Add(item);
-                seen.Add(item);
             }
         }
         return result;

@@ -60,18 +60,15 @@ internal sealed class SequenceExtensions {
 
 	public static System.Collections.Generic.IEnumerable<T> Union<T>(System.Collections.Generic.IEnumerable<T> first, System.Collections.Generic.IEnumerable<T> second) {
 		System.Collections.Generic.List<T> list = new System.Collections.Generic.List<T>();
-		System.Collections.Generic.List<T> seen = new System.Collections.Generic.List<T>();
 		foreach (T item in first) {
-			if (seen.IndexOf(item) == -1) {
+			if (list.IndexOf(item) == -1) {
 				list.Add(item);
-				seen.Add(item);
 			}
 		}
 
 		foreach (T item in second) {
-			if (seen.IndexOf(item) == -1) {
+			if (list.IndexOf(item) == -1) {
 				list.Add(item);
-				seen.Add(item);
 			}
 		}
 
