@@ -178,7 +178,7 @@ internal sealed class GraphicsOperationWriter : NamedElement
 
         callback();
 
-        if (matrix != null)
+        if (matrix != null && htmlStyle != null)
         {
             this.ApplyTransform(htmlStyle);
         }
