@@ -241,14 +241,14 @@ internal sealed class GraphicsOperatorSet : OperationBase
         try
         {
             ObjectStack operands = GetOperands();
-            // Reads at most three operands, stopping at the first that is not a double or float.
-            // Each is clamped to [0, 1], e.g. 1.4 becomes 1.
+            // Reads at most three operands, stopping at the first that is not an int, double or
+            // float. Each is clamped to [0, 1], e.g. 1.4 becomes 1.
             int count = Math.Min(operands.Count, 3);
             List<double> components = new List<double>(count);
             for (int i = 0; i < count; i++)
             {
                 object top = operands.Peek();
-                if (!(top is double) && !(top is float))
+                if (!(top is double) && !(top is float) && !(top is int))
                 {
                     break;
                 }
