@@ -70,6 +70,11 @@ internal sealed class GraphicsPathShape : PenRendererBase, IGraphicsRenderer
     /// </summary>
     public override imgc.Rectangle GetClipBounds(pd.Graphics g)
     {
+        if (this.gdiPath != null)
+        {
+            this.gdiPath.Dispose();
+        }
+
         this.gdiPath = this.GetPath().ToGdiGraphicsPath();
         var bound = this.gdiPath.GetBounds(new pdd2.Matrix());
         bound.Inflate(bound.Width / 20, bound.Height / 20);
