@@ -52,6 +52,10 @@ internal sealed class GraphicsPathShape : BrushPainter, IGraphicsPainter
     public override SelneNo.Rectangle MeasureBounds(System.Drawing.Graphics graphics)
     {
         // The converted path is kept in a field and replaced on every call.
+        if (gdiPath != null)
+        {
+            gdiPath.Dispose();
+        }
         gdiPath = SelneNo.Extensions.GraphicsPathExtensions.ToGdiGraphicsPath(outline);
         System.Drawing.RectangleF rectangleF = gdiPath.GetBounds(new System.Drawing.Drawing2D.Matrix());
         // Widens each side by a thirty-third of the size. For example, a 330-unit-wide path gains
