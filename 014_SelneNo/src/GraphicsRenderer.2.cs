@@ -108,6 +108,7 @@ internal sealed class GraphicsRenderer : ElementVisitor
                 {
                     item.Dispose();
                 }
+                disposeQueue.Clear();
 
                 FontCacheManager.ResetInstance();
             }
@@ -164,8 +165,10 @@ internal sealed class GraphicsRenderer : ElementVisitor
         var tmp = graphics.Transform;
         graphics.Transform = matrix;
         
+        var origPageScale = graphics.PageScale;
         this.RenderContent(elements, graphics);
         graphics.Transform = tmp;
+        graphics.PageScale = origPageScale;
 
         // Converts back from page units and applies scale. With PageUnit Point, PageScale 1 and
         // scale 2, a 100x50 size returns 200x100.
@@ -312,6 +315,9 @@ internal sealed class GraphicsRenderer : ElementVisitor
                             element.Text, element.Font.FamilyName, textFont.Name,
                             element.Font.Style, textFont.Style,
                             element.Font.IsItalic, textFont.Italic), LogLevel.Debug);
+
+                        if (!_graphics.IsInBeginUpdateCall)
+                            textFont.Dispose();
                     }
                     finally
                     {
@@ -357,6 +363,12 @@ internal sealed class GraphicsRenderer : ElementVisitor
 
                         var pen = ImagingConverter.ToImagingPen(element.Outline);
                         _graphics.DrawPath(pen, path);
+                        if (!_graphics.IsInBeginUpdateCall)
+                        {
+                            pen.Dispose();
+                            font.Dispose();
+                            path.Dispose();
+                        }
                     }
                 }
 
@@ -431,6 +443,8 @@ internal sealed class GraphicsRenderer : ElementVisitor
         {
             var pen = ImagingConverter.ToImagingPen(element.GetPen());
             _graphics.DrawPath(pen, _pathBuilder.GetGraphicsPath());
+            if (!_graphics.IsInBeginUpdateCall)
+                pen.Dispose();
         }
 
         // Popped last, so the fill and stroke above still use the element's transform and clip.
