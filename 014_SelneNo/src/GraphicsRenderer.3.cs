@@ -55,6 +55,7 @@ internal sealed class GraphicsRenderer : RenderVisitor {
                 for (int index = 0; index < pendingImages.Count; index++) {
                     pendingImages[index].Dispose();
                 }
+                pendingImages.Clear();
                 FontCache2.ReleaseInstance();
             }
         }
@@ -111,7 +112,6 @@ internal sealed class GraphicsRenderer : RenderVisitor {
         SelneNo.GraphicsUnit savedUnit = target.PageUnit;
         // The tree's coordinates are in points, so the page unit is switched to Point while
         // drawing. The target size is converted before the switch takes effect in ToPoints.
-        target.PageUnit = SelneNo.GraphicsUnit.Point;
         if (target.Transform == null) {
             target.Transform = new SelneNo.Matrix();
         }
@@ -119,6 +119,7 @@ internal sealed class GraphicsRenderer : RenderVisitor {
         float savedScale = target.PageScale;
         SelneNo.Matrix savedTransform;
         SelneNo.PointF targetSize = ToPoints(new SelneNo.PointF(width, height), target);
+        target.PageUnit = SelneNo.GraphicsUnit.Point;
         // A zero size.Width or size.Height gives an infinite factor; no check guards against it.
         scaleX = targetSize.X / size.Width;
         scaleY = targetSize.Y / size.Height;
