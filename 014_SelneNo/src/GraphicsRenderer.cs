@@ -198,9 +198,9 @@ internal sealed class GraphicsRenderer : ElementVisitor
 
         var targetRow = area.Y;
 
-        for (var sourceRow = 0; targetRow < bottom; ++sourceRow, ++targetRow)
+        for (var sourceRow = area.Y - destination.Y; targetRow < bottom; ++sourceRow, ++targetRow)
         {
-            var sourceLine = new Rectangle(0, sourceRow, width, 1);
+            var sourceLine = new Rectangle(area.X - destination.X, sourceRow, width, 1);
 
             var targetLine = new Rectangle(area.X, targetRow, width, 1);
             var sourcePixels = source.LoadArgb32Pixels(sourceLine);
@@ -248,6 +248,9 @@ internal sealed class GraphicsRenderer : ElementVisitor
             return;
 
         var location = new PointF(text.Left, text.Top);
+        // Shifts the text left by 0.168 of the font size. A 20-point font moves 3.36
+        // units.
+        location.X -= text.Font.SizePoints * 0.168f;
         PushState(text);
 
         if ((text.TextRenderingMode & ShapeKind3.Fill) == ShapeKind3.Fill)
@@ -260,9 +263,6 @@ internal sealed class GraphicsRenderer : ElementVisitor
                 {
                     var brush = CreateBrush(text.Brush);
                     var drawingFont = new Font(text.Font.FamilyName, text.Font.SizePoints, GeometryConverter2.FromDrawing(text.Font.Style), GraphicsUnit.Pixel);
-                    // Shifts the text left by 0.168 of the font size. A 20-point font moves 3.36
-                    // units.
-                    location.X -= text.Font.SizePoints * 0.168f;
                     graphics.DrawString(text.Text, drawingFont, brush, location, DefaultStringFormat);
                     pendingDisposables.Add(brush);
                 }
@@ -585,6 +585,7 @@ internal sealed class GraphicsRenderer : ElementVisitor
                 },
                 DisposeStream = true
             });
+        pendingDisposables.Add(image);
         image.SelectActiveFrame(graphics.Image.SelectedFrame[0]);
 
         RectangleF sourceRectangle;
@@ -624,6 +625,7 @@ internal sealed class GraphicsRenderer : ElementVisitor
                 || picture.TernaryRasterOperation == RasterOperation.SRCINVERT)
             {
                 BlendImage(image, Rectangle.Round((RectangleF)TransformToDeviceRectangle(destinationCoordinates)), picture.TernaryRasterOperation);
+                pendingDisposables.Remove(image);
                 image.Dispose();
                 return;
             }
@@ -632,8 +634,6 @@ internal sealed class GraphicsRenderer : ElementVisitor
                 graphics.DrawImage(image, destinationPoints, sourceRectangle, unit, attributes);
             }
         }
-
-        pendingDisposables.Add(image);
     }
 
     Brush CreateBrush(BrushDescriptor descriptor)
