@@ -25,6 +25,7 @@ internal sealed class GraphicsState2 : IGdiPageSettings, IPageSettings, IGraphic
     {
         Action = source.Action;
         Clip = source.Clip?.DeepClone();
+        PageUnit = source.PageUnit;
     }
 
     public PdfAction Action
@@ -55,6 +56,7 @@ internal sealed class GraphicsState2 : IGdiPageSettings, IPageSettings, IGraphic
             var region = graphics.Clip;
             Action.ApplyToRegion(region);
             graphics.Clip = region;
+            region.Dispose();
         }
         else
         {
@@ -88,7 +90,7 @@ internal sealed class GraphicsState2 : IGdiPageSettings, IPageSettings, IGraphic
     }
 
     public override int GetHashCode()
-        => (base.GetHashCode() * 397 ^ (Action != null ? Action.GetHashCode() : 0)) * 397 ^
+        => (Action != null ? Action.GetHashCode() : 0) * 397 ^
            (Clip != null ? Clip.GetHashCode() : 0);
 
     /// <summary>
