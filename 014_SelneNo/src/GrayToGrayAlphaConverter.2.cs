@@ -10,17 +10,21 @@ internal sealed class GrayToGrayAlphaConverter : PixelConverterBase
         int outputRowIdx,
         int packedValuesPerByte)
     {
-        int outIdx = 0;
-        int dataIdx = 0;
-        // Reads the whole data array from index zero, ignoring rowIdx, width and height; output
-        // must hold twice data.Length bytes.
-        while (dataIdx < data.Length)
+        for (int row = 0; row < imageHeight; row++)
         {
-            output[outIdx] = data[dataIdx];
-            // Every gray byte gets a fully opaque alpha byte.
-            output[outIdx + 1] = 0xFF;
-            outIdx += 2;
-            dataIdx++;
+            int outIdx = outputRowIdx + row * packedValuesPerByte;
+            int dataIdx = rowIdx + row * SourceStride;
+            int dataEnd = dataIdx + imageWidth;
+            // Reads imageWidth gray bytes per row from rowIdx on, one source stride apart; output
+            // rows start at outputRowIdx, one destination stride (the last argument) apart.
+            while (dataIdx < dataEnd)
+            {
+                output[outIdx] = data[dataIdx];
+                // Every gray byte gets a fully opaque alpha byte.
+                output[outIdx + 1] = 0xFF;
+                outIdx += 2;
+                dataIdx++;
+            }
         }
     }
 }
