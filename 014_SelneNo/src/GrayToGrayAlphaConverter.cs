@@ -16,14 +16,18 @@ internal sealed class GrayToGrayAlphaConverter : RowConverterBase
     /// <param name="destStride">Offset to the next horizontal line in destination.</param>
     protected override void ExpandToGrayAlpha(byte[] data, int sourceOffset, int startColumn, int width, int height, byte[] dest, int destOffset, int destStride)
     {
-        int j = 0;
-        for (int i = 0; i < data.Length; i++)
+        for (int y = 0; y < height; y++)
         {
-            // Two bytes are written per source byte, with alpha always 255. The whole data array
-            // is read, and the offsets and stride are not used.
-            dest[j] = data[i];
-            dest[j + 1] = 255;
-            j += 2;
+            int j = destOffset + y * destStride;
+            int i = sourceOffset + ckbn * y;
+            for (int x = 0; x < width; x++, i++)
+            {
+                // Two bytes are written per source byte, with alpha always 255. Each row is read
+                // at the source offset and stride and written at the destination offset and stride.
+                dest[j] = data[i];
+                dest[j + 1] = 255;
+                j += 2;
+            }
         }
     }
 }
