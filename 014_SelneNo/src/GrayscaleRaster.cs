@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 internal sealed class GrayscaleRaster : RasterImageBase
 {
     [JsonProperty]
-    private static object[] rampCache = new object[0x100];
+    private static object[] rampCache = new object[0x101];
 
     [JsonProperty]
     private int maxRowOffset;
@@ -382,7 +382,7 @@ internal sealed class GrayscaleRaster : RasterImageBase
             GrayscaleRaster newImage = new GrayscaleRaster();
 
             newImage.SetGrayLevels(GetGrayLevels());
-            newImage.SetBorder((short)borderSize);
+            newImage.SetBorder(GetBorder());
             newImage.SetBytesPerRow(GetBytesPerRow());
             newImage.SetWidth(GetWidth());
             newImage.SetRows(GetHeight());
@@ -407,8 +407,8 @@ internal sealed class GrayscaleRaster : RasterImageBase
                 for (int y = r.GetBottom(); y < r.GetTop(); y++)
                 {
                     yo = GetByteOffset(y);
-                    yd = source.GetByteOffset(y + bounds.GetBottom());
-                    for (int x = r.GetRight(); x < r.GetTop(); x++)
+                    yd = source.GetByteOffset(y + bounds.GetBottom()) + bounds.GetRight();
+                    for (int x = r.GetRight(); x < r.GetLeft(); x++)
                     {
                         GetRawData()[yo + x] = source.GetRawData()[yd + x];
                     }
