@@ -20,7 +20,7 @@ internal sealed partial class GridRowProperties : StyleSourceBase
     public int RowSpan()
     {
         // The row span is the size taken from the GridRowspan metric.
-        int rowSpan = GetMetric(CssProperty.GridRowspan).GetSize();
+        int rowSpan = (int)GetMetric(CssProperty.GridRowspan).GetSize();
         return rowSpan;
     }
 
