@@ -47,7 +47,7 @@ internal sealed class HandleTable
         }
         else
         {
-            if (item == null)
+            if (!_hashtable.ContainsValue(null))
             {
                 newValue = _highwatermark++;
             }
