@@ -85,7 +85,7 @@ internal sealed class HashComputer
             processed = index2;
             for (; processed + 63 < length; processed += 64)
             {
-                this.Transform(this.state, data, processed);
+                this.Transform(this.state, data, startIndex + processed);
             }
             index = 0;
         }
@@ -118,19 +118,19 @@ internal sealed class HashComputer
         var array = new byte[64];
         if (length >= index2)
         {
-            stream.Read(this.buffer, index, index2);
+            ReadFully(stream, this.buffer, index, index2);
 
             this.Transform(this.state, this.buffer, 0);
             i = index2;
             for (; i + 63 < length; i += 64)
             {
-                stream.Read(array, 0, 64);
+                ReadFully(stream, array, 0, 64);
                 this.Transform(this.state, array, 0);
             }
             index = 0;
         }
         array = new byte[length - i];
-        stream.Read(array, 0, array.Length);
+        ReadFully(stream, array, 0, array.Length);
         Array.Copy(array, 0, this.buffer, index, length - i);
 
         // restore the initial position
@@ -157,6 +157,19 @@ internal sealed class HashComputer
         // Resets state, count and buffers so the instance can hash another input.
         Initialize();
         return this.digest;
+    }
+    private static void ReadFully(System.IO.Stream stream, byte[] target, int offset, int count)
+    {
+        while (count > 0)
+        {
+            int read = stream.Read(target, offset, count);
+            if (read <= 0)
+            {
+                break;
+            }
+            offset += read;
+            count -= read;
+        }
     }
     private static byte[] CreatePadding(int length
 )
