@@ -20,9 +20,11 @@ internal sealed class HashHelper3
         }
         else if (macType == HashAlgorithmKind.HMAC_SHA256)
         {
-            System.Security.Cryptography.SHA256 sha256Managed = System.Security.Cryptography.SHA256.Create();
-            // A null data array throws ArgumentNullException from ComputeHash.
-            return sha256Managed.ComputeHash(data);
+            using (System.Security.Cryptography.SHA256 sha256Managed = System.Security.Cryptography.SHA256.Create())
+            {
+                // A null data array throws ArgumentNullException from ComputeHash.
+                return sha256Managed.ComputeHash(data);
+            }
         }
         else
         {
