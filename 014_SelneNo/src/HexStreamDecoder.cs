@@ -42,6 +42,8 @@ internal sealed class HexStreamDecoder : ChainedRuleBase
         // Advance allocates a new buffer on the next byte after a reset.
         compressor = new PngCompressor(default(PngCompressor.CipherKind));
         remainingCount = 0;
+        nibbleCount = 0;
+        header.Clear();
         buffer = null;
         base.ResetState();
     }
