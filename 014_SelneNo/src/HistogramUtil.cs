@@ -12,7 +12,7 @@ internal static class HistogramUtil
 /// <returns>The found index, or the last index when the threshold is not reached.</returns>
 public static int FindPercentileIndex(int[] hist, int total, int quality)
 {
-int thc = (total * quality) / 100;
+int thc = (int)(((long)total * quality) / 100);
 int tca = 0;
 
 for (int i = 0; i < hist.Length; i++)
