@@ -63,7 +63,7 @@ internal sealed class HorizontalDifferencingPredictor : PackedPixelDecoder
         ushort accum = accumulator;
         for (int i = 0; i < length; i++)
         {
-            accum = (ushort)(accum + (data[offset] | (data[offset + 1] << 8)));
+            accum = (ushort)(accum + (isLittleEndian ? (data[offset] | (data[offset + 1] << 8)) : (data[offset + 1] | (data[offset] << 8))));
             offset += 2;
         }
 
