@@ -35,9 +35,10 @@ internal sealed class HorizontalPredictor : IBufferFilter
 		{
 			int outIndex = 0;
 			int inIndex = 0;
-			// current and next both start from column 0, so the left edge repeats the first
-			// sample.
+			// current starts from column 0 and next from column 1; the left edge uses the first
+			// sample alone.
 			int current = 3 * source[row * width + inIndex] + source[neighborRow * width + inIndex];
+			inIndex++;
 			int next = 3 * source[row * width + inIndex] + source[neighborRow * width + inIndex];
 			inIndex++;
 			// Vertical 3:1 and horizontal 3:1 or 4 weights total 16, so shifting by 4 divides by
