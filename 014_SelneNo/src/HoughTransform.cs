@@ -203,9 +203,9 @@ internal sealed class HoughTransform : ArgbPixelProcessor2
                     sabTSet.SelectRow(chunkLoc.Y - 1);
                     for (x = 0; x < chank_width; x++)
                     {
-                        if (sabTSet.HasColumn(x + chunkLoc.X) && !IsBlack(chunk.GetBuffer()[(y + 1) * chank_width + x]))
+                        if (sabTSet.HasColumn(x + chunkLoc.X) && !IsBlack(chunk.GetBuffer()[y * chank_width + x]))
                         {
-                            CalcHist(x + chunkLoc.X - globalStartX.X, y + chunkLoc.Y - globalStartX.Y, hyst);
+                            CalcHist(x + chunkLoc.X - globalStartX.X, y - 1 + chunkLoc.Y - globalStartX.Y, hyst);
                         }
                     }
                 }
