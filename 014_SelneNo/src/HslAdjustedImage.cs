@@ -97,7 +97,7 @@ internal sealed class HslAdjustedImage : PsdImageBase
 			{
 				// Hue is offset by 360; saturation is remapped so that 50 becomes 0 and 100
 				// becomes 100.
-				argbArray[j] = Colorize(argbArray[j], GetHue() + 360, (GetSaturation() - 50) * 2, GetLightness());
+				argbArray[j] = Colorize(argbArray[j], GetHue() + 360, Math.Max(-100, (GetSaturation() - 50) * 2), GetLightness());
 			}
 		}
 		return new Pair2<int[], Rectangle>(argbArray, rect);
