@@ -274,7 +274,7 @@ internal sealed class HueSaturationPalette : ImageSourceBase
 
 		ColorToHsl(oldColor, out outHue, out outSaturation, out outLightness);
 		ColorConverter.HslToRgb(hueToAdd, outSaturation, outLightness, out outR, out outG, out outB);
-		int newInt = ColorConverter.PackArgb(outR, outG, outB, 255);
+		int newInt = ColorConverter.PackArgb(outR, outG, outB, (byte)(oldColor >> 24));
 
 		return ColorAndSaturation(newInt, 0, saturationToAdd, lightnessToAdd);
 	}
