@@ -217,7 +217,7 @@ internal abstract class HuffmanDecoderBase
 		}
 		// After a marker, zero bits are shifted in up to a count of 25, so pending reads can still
 		// complete.
-		if (foundMarker && nbits > jpgBitStream.BitsLeft)
+		if ((foundMarker || jrds.FoundMarker != 0) && nbits > jpgBitStream.BitsLeft)
 		{
 			jpgBitStream.Data <<= 25 - jpgBitStream.BitsLeft;
 			jpgBitStream.BitsLeft = 25;
