@@ -43,13 +43,13 @@ internal sealed class HuffmanEncoder
         {
             var predictor = scan.GetPredictors()[i];
             var record = this.scanState.GetQuantizationTable().btcp()[predictor];
-            this.CountCoefficient(coefficients[i], frequencies[record.HighNibble()]);
+            CountCoefficient(coefficients[i], frequencies[record.HighNibble()]);
         }
     }
     public void CollectDcFrequency(short coefficient)
     {
         var record = this.scanState.GetQuantizationTable().btcp()[0];
-        this.CountCoefficient(coefficient, frequencies[record.HighNibble()]);
+        CountCoefficient(coefficient, frequencies[record.HighNibble()]);
     }
     public SelneNo.FileFormats.Jpeg.EntropyTable[] BuildEntropyTables()
     {
