@@ -316,7 +316,10 @@ internal sealed class HuffmanTable : ICloneable
             HuffmanTable table = new HuffmanTable();
 
             int ti;
-            streamer.TryReadByte(out ti);
+            if (!streamer.TryReadByte(out ti))
+            {
+                throw new InvalidDataException("Invalid Huffman table.");
+            }
             table.Ti = (byte)ti;
             len++;
 
@@ -325,7 +328,10 @@ internal sealed class HuffmanTable : ICloneable
             for (int i = 1; i <= 16; i++)
             {
                 int b;
-                streamer.TryReadByte(out b);
+                if (!streamer.TryReadByte(out b))
+                {
+                    throw new InvalidDataException("Invalid Huffman table.");
+                }
                 table.Bits[i] = (byte)b;
                 sum += table.Bits[i];
             }
@@ -342,7 +348,10 @@ internal sealed class HuffmanTable : ICloneable
             for (int i = 0; i < sum; i++)
             {
                 int huffVal;
-                streamer.TryReadByte(out huffVal);
+                if (!streamer.TryReadByte(out huffVal))
+                {
+                    throw new InvalidDataException("Invalid Huffman table.");
+                }
                 table.HuffVal[i] = (byte)huffVal;
             }
 
