@@ -537,7 +537,7 @@ internal sealed partial class TileEncoder : DisposableObject
         for (int i = 0; i < count; i++)
         {
             int best = i;
-            int bestCost = -1;
+            int bestCost = int.MaxValue;
             for (int j = i; j < count; j++)
             {
                 int cost = HistogramHelper.ComputeEntropyCost(colors[j], previous);
@@ -931,6 +931,10 @@ internal sealed class CdrRasterizer : DisposableObject
     public CdrRasterizer(ICdrImage cdrImage, VectorRasterizationOptions vectorRasterizationOptions, CdrReader reader) : this(cdrImage, vectorRasterizationOptions)
     {
         SetClipGroup(reader);
+        if (cdrImage is CdrImage)
+        {
+            pageInfo = GetClipGroup()?.GetContext() ?? pageInfo;
+        }
     }
 
     public CdrRasterizer(ICdrImage cdrImage, VectorRasterizationOptions vectorRasterizationOptions)
