@@ -95,9 +95,9 @@ internal sealed class IccCmykTiffRaster : TiffRasterizerBase
     {
         int[] row = new int[length];
         int index = 0;
-        // The loop runs from start up to length, not up to start + length, so a nonzero start
-        // fills fewer entries than the array holds.
-        for (int i = start; i < length; i++)
+        // The loop runs from start up to start + length, so every entry of the array is
+        // filled.
+        for (int i = start; i < start + length; i++)
         {
             row[index++] = pixels[i];
         }
