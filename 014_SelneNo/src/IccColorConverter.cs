@@ -324,6 +324,7 @@ internal sealed class IccColorConverter : IValueArray
                 result[1] = initial[1];
                 result[2] = initial[2];
                 LabPelviliaConverter.LabFFromPelvilia(result, this.stage.GetWhitePoint());
+                return;
             }
 
             float[] lightnessValues = new float[101];
