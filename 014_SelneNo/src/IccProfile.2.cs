@@ -44,6 +44,12 @@ internal sealed class IccProfile
     {
         using (FileStream source = File.OpenRead(sourcePath))
         {
+            if (new IccProfile(source).GetHeader().ProfileVersion < 67108864u)
+            {
+                throw new ArgumentException(StringTable.GetString(1522886615));
+            }
+
+            source.Seek(0, SeekOrigin.Begin);
             string directory = Path.GetDirectoryName(targetPath);
             if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
             {
