@@ -84,7 +84,7 @@ internal static class IcoImageConverter
         {
             stream.Position = 22;
             stream.Write(System.BitConverter.GetBytes(bounds.Height * 2), 0, 4);
-            var mask = BitPacker.PackArgbRows((image as RasterImage).LoadArgb32Pixels(image.Bounds), bounds.Width, bounds.Height);
+            var mask = BitPacker.PackArgbRows((image as RasterImage).LoadArgb32Pixels(bounds), bounds.Width, bounds.Height);
             stream.Position = stream.Length;
             stream.Write(mask, 0, mask.Length);
 
