@@ -132,7 +132,7 @@ internal static partial class IconUtilities
             stream.Position = 22;
             stream.Write(BitConverter.GetBytes(sourceRectangle.Height * 2), 0, 4);
             var bytesOfInversedImage =
-                BitPacker2.PackBitsFromInts((inputImage as RasterImage).LoadArgb32Pixels(inputImage.Bounds), sourceRectangle.Width, sourceRectangle.Height);
+                BitPacker2.PackBitsFromInts((inputImage as RasterImage).LoadArgb32Pixels(sourceRectangle), sourceRectangle.Width, sourceRectangle.Height);
             stream.Position = stream.Length;
             stream.Write(bytesOfInversedImage, 0, bytesOfInversedImage.Length);
             using (stream)
