@@ -131,7 +131,16 @@ internal abstract class ImageBase : DisposableObject, IPixelSource, ICloneable
     protected int ReadInt32(Stream stream)
     {
         var intData = new byte[4];
-        stream.Read(intData, 0, intData.Length);
+        int offset = 0;
+        while (offset < intData.Length)
+        {
+            int read = stream.Read(intData, offset, intData.Length - offset);
+            if (read <= 0)
+            {
+                throw new EndOfStreamException();
+            }
+            offset += read;
+        }
         return BitConverter.ToInt32(intData, 0);
     }
 
@@ -147,7 +156,7 @@ internal abstract class ImageBase : DisposableObject, IPixelSource, ICloneable
 
     protected static int CalculateStripHeight(BufferPool2 memoryMgr, Rectangle sourceRectangle, int bytesPerPixel)
     {
-        var byteCount = sourceRectangle.Width * sourceRectangle.Height * bytesPerPixel;
+        var byteCount = (long)sourceRectangle.Width * sourceRectangle.Height * bytesPerPixel;
 
         int stripHeight = sourceRectangle.Height;
 
