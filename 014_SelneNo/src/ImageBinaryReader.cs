@@ -34,7 +34,7 @@ internal sealed class ImageBinaryReader : BinaryReader
 	{
 		byte[] data = base.ReadBytes(srcCount);
 		int srcCountread;
-		for (srcCountread = 0; srcCountread < srcCount; srcCountread++)
+		for (srcCountread = 0; srcCountread < data.Length; srcCountread++)
 		{
 			// The string stops at the first zero byte; all srcCount bytes are still consumed.
 			if (data[srcCountread] == 0)
