@@ -211,13 +211,17 @@ internal sealed partial class CallExpression
 			// Whitespace inside a quoted span does not end the token and stays part of it.
 			if (char.IsWhiteSpace(text[i]) || i == text.Length - 1)
 			{
+				if (start == -1 && !inQuotes && !char.IsWhiteSpace(text[i]))
+				{
+					start = i;
+				}
 				if (inQuotes && text[i] == '"')
 				{
 					list.Add(text.Substring(start, i - start + 1));
 				}
 				else if (start != -1 && !inQuotes)
 				{
-					list.Add(text.Substring(start, i - start));
+					list.Add(text.Substring(start, (char.IsWhiteSpace(text[i]) ? i : i + 1) - start));
 					start = -1;
 				}
 				continue;
@@ -242,6 +246,10 @@ internal sealed partial class CallExpression
 			if (text[i] == '(')
 			{
 				int end = FindClosingParenthesis(text, i);
+				if (end == -1)
+				{
+					end = text.Length;
+				}
 				list.Add(text.Substring(i, end - i));
 				i = end;
 				continue;
@@ -557,7 +565,7 @@ internal sealed class CodecStateStore
 				for (int column = 0; column < header.blockColumns; column = checked(column + 1))
 				{
 					state.GetVolumeA()[i, row, column] = codecContext.GetQualityMap()[row][column];
-					for (int layer = 0; layer < 1; layer = checked(layer + 1))
+					for (int layer = 0; layer <= 1; layer = checked(layer + 1))
 					{
 						state.GetVolumeB()[i, row, column, layer] = codecContext.GetSegmentMap()[row][column][layer];
 					}
