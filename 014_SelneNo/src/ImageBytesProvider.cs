@@ -34,13 +34,14 @@ internal sealed class ImageBytesProvider : PixelDataSource
     }
 
     /// <summary>
-    /// The stream position is not rewound after writing before FromStream reads it.
+    /// The stream position is rewound after writing before FromStream reads it.
     /// </summary>
     private System.Drawing.Bitmap LoadBitmap()
     {
         ChunkedMemoryStream stream = new ChunkedMemoryStream(32768);
         BinaryWriter writer = new BinaryWriter(stream);
         CopyBytes(GetPalette(), writer);
+        stream.Position = 0;
         return (System.Drawing.Bitmap)System.Drawing.Image.FromStream(stream);
     }
 
