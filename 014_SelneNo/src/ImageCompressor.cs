@@ -115,6 +115,8 @@ internal sealed class ImageCompressor
 				if (value_6 > Info)
 				{
 					options.IsEnabled = false;
+					WriteChannel(data, bpp, alpha, level, encoder);
+					return;
 				}
 				// Header byte: bit 0 is the coding flag, bpp is shifted to bit 2 and up, and 0x10
 				// marks lossy alpha.
