@@ -37,12 +37,12 @@ internal static class ImageConverter
                 for (y = 0; y < rectangle.Height; y++)
                 {
                     var indexY = y * rectangle.Width;
-                    var dstYoffset = y * bitmapdata.Stride;
+                    var dstYoffset = (y + rectangle.Y) * bitmapdata.Stride;
                     var indexX = indexY;
                     for (var x = 0; x < rectangle.Width; x++)
                     {
                         var dataPixel = data[indexX++];
-                        Marshal.WriteInt32(bitmapdata.Scan0, x * 4 + dstYoffset, dataPixel);
+                        Marshal.WriteInt32(bitmapdata.Scan0, (x + rectangle.X) * 4 + dstYoffset, dataPixel);
                     }
                 }
             }
@@ -97,13 +97,15 @@ internal static class ImageConverter
     {
         using (var mem = System.Drawing.Image.FromStream(webpMemStream))
         {
-            var bitmap = new System.Drawing.Bitmap(mem.Width, mem.Height, pixelFormat);
-            using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+            using (var bitmap = new System.Drawing.Bitmap(mem.Width, mem.Height, pixelFormat))
             {
-                graphics.DrawImage(mem, new System.Drawing.Rectangle(0, 0, mem.Width, mem.Height));
-            }
+                using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                {
+                    graphics.DrawImage(mem, new System.Drawing.Rectangle(0, 0, mem.Width, mem.Height));
+                }
 
-            bitmap.Save(destBMPStreem, ImageFormat.Bmp);
+                bitmap.Save(destBMPStreem, ImageFormat.Bmp);
+            }
         }
     }
 
