@@ -73,9 +73,15 @@ internal sealed class ImageDataLoader
     {
         if (this.loadContext.GetPendingState() != null)
             throw new ApplicationException(StringTable.GetString(1522692376));
-        this.AttachStream(stream);
-        this.ProcessTokens(this.loadContext.GetPendingState().GetSource());
-        this.FinishLoad();
+        try
+        {
+            this.AttachStream(stream);
+            this.ProcessTokens(this.loadContext.GetPendingState().GetSource());
+        }
+        finally
+        {
+            this.FinishLoad();
+        }
     }
 
     public void ProcessItems(IEnumerable<object> records, bool recordIter)
