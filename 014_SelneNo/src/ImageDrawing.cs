@@ -89,10 +89,10 @@ internal sealed class ImageDrawing : ImageDrawOperation, IBoundedVisual, IRender
                     // Truncated, not rounded: a 10.7 x 5.2 rectangle gives a 10 x 5 target.
                     targetSize = new Size((int)rectangleF.Width, (int)rectangleF.Height);
                     targetLocation = rectangleF.Location;
-                    partialFiller = new ImageExtensions.mqy(image2.Palette, rectangleF, GetImageAttributes().ToGdiImageAttributes());
-                    partialLoader = new PartialPixelRaster(image2.Width, image2.Height, targetSize.Width, targetSize.Height, partialFiller, image2.cwen());
                 }
 
+                partialFiller = new ImageExtensions.mqy(image2.Palette, rectangleF, GetImageAttributes().ToGdiImageAttributes());
+                partialLoader = new PartialPixelRaster(image2.Width, image2.Height, targetSize.Width, targetSize.Height, partialFiller, image2.cwen());
                 this.SetDestRect(rectangleF);
                 // Only the part overlapping the bounds is filled; no overlap means nothing is
                 // drawn.
