@@ -178,8 +178,8 @@ internal abstract class ImageElement : BoxContainer
 		}
 		// Every child is re-added through AddChild, so each Y is recomputed from the running stack
 		// height.
+		children.Insert(childIndex, childItem);
 		ClearChildren();
-		AddChild(childItem);
 		foreach (PositionedElement item in children)
 		{
 			AddChild(item);
