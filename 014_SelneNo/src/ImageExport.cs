@@ -65,12 +65,14 @@ internal static class ImageExport
         //convertion to bitmap       
         using (System.Drawing.Image image = System.Drawing.Image.FromStream(inStream))
         {
-            System.Drawing.Bitmap dotSource = new System.Drawing.Bitmap(image.Width, image.Height, pixelFormat);
-            using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(dotSource))
+            using (System.Drawing.Bitmap dotSource = new System.Drawing.Bitmap(image.Width, image.Height, pixelFormat))
             {
-                graphics.DrawImage(image, new System.Drawing.Rectangle(0, 0, image.Width, image.Height));
+                using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(dotSource))
+                {
+                    graphics.DrawImage(image, new System.Drawing.Rectangle(0, 0, image.Width, image.Height));
+                }
+                dotSource.Save(outStream, System.Drawing.Imaging.ImageFormat.Bmp);
             }
-            dotSource.Save(outStream, System.Drawing.Imaging.ImageFormat.Bmp);
         }
     }
 
@@ -131,12 +133,12 @@ internal static class ImageExport
                     // Source data is row-major with rectangle.Width ints per row. Destination rows
                     // are Stride bytes apart, so pixel (x, y) sits at byte x*4 + y*Stride.
                     int iTranspose = y * rectangle.Width;
-                    int scaneIndex = y * dstData.Stride;
+                    int scaneIndex = (y + rectangle.Y) * dstData.Stride;
                     int shifty = iTranspose;
                     for (int x = 0; x < rectangle.Width; x++)
                     {
                         int dataDword = data[shifty++];
-                        Marshal.WriteInt32(dstData.Scan0, x * 4 + scaneIndex, dataDword);
+                        Marshal.WriteInt32(dstData.Scan0, (x + rectangle.X) * 4 + scaneIndex, dataDword);
                     }
                 }
             }
