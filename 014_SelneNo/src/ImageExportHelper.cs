@@ -60,10 +60,16 @@ internal static class ImageExportHelper
             multipage.PageExportingAction = null;
         }
 
-        callback.Invoke();
-        if (action != null)
+        try
         {
-            multipage.PageExportingAction = action;
+            callback.Invoke();
+        }
+        finally
+        {
+            if (action != null)
+            {
+                multipage.PageExportingAction = action;
+            }
         }
     }
 
