@@ -23,7 +23,7 @@ internal sealed class ImageFillRenderer : ImageFillTexture
     {
         // Only the first image is locked. The lock is held for the base call and released even if
         // that call throws.
-        if (this.Fill.Images != null)
+        if (this.Fill.Images != null && this.Fill.Images.Length > 0)
         {
             this.Fill.Images[0].EnterBitmapLock();
             try
@@ -50,9 +50,9 @@ internal sealed class ImageFillRenderer : ImageFillTexture
 
     private static System.Drawing.Image ConvertPaperToImage(PaperSettings paper)
     {
-        // Bitmap rejects a non-positive size, so the paper must be at least two pixels in each
+        // Bitmap rejects a non-positive size, so the paper must be at least one pixel in each
         // direction.
-        var image = new System.Drawing.Bitmap(paper.GetPixelWidth() - 1, paper.GetPixelHeight() - 1);
+        var image = new System.Drawing.Bitmap(paper.GetPixelWidth(), paper.GetPixelHeight());
         using (System.Drawing.Graphics gr = System.Drawing.Graphics.FromImage(image))
         {
             gr.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
