@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using SelneNo;
 using SelneNo.ImageFilters.FilterOptions;
 
-internal abstract class ImageFilter : DisposableObject, IDisposableRaster
+internal abstract partial class ImageFilter : DisposableObject, IDisposableRaster
 {
 	private MemoryTracker owner;
 
