@@ -204,11 +204,10 @@ internal sealed class ImageFontBuilder : FontBuilderBase
         Drawable glyph;
         ColorLookupTable2 charset = this.m_source.GetFontData().GetCharset();
         // Inverts the encoding so the key is the glyph index and the value is the code. Zero
-        // entries are skipped. Two codes that point at the same glyph make Add throw
-        // ArgumentException.
+        // entries are skipped. When two codes point at the same glyph, the lowest code is kept.
         for (code = 0u; code < encoding.forwardMap.Length; code++)
         {
-            if (encoding.forwardMap[(int)code] != 0)
+            if (encoding.forwardMap[(int)code] != 0 && !codes.ContainsKey((uint)encoding.forwardMap[(int)code]))
             {
                 codes.Add((uint)encoding.forwardMap[(int)code], code);
             }
