@@ -218,7 +218,9 @@ internal sealed partial class ImageFrame : DisposableObject
 
     private static void AlphaCompBlended(byte[] a, byte[] b, byte[] result)
     {
-        byte alpha = (byte)(a[0] + b[0] * (1 - a[0] / 255));
+        double inv = 1 - a[0] / 255.0;
+        double alphaD = a[0] + b[0] * inv;
+        byte alpha = (byte)Math.Round(alphaD);
         if (alpha == 0) {
             Array.Clear(result, 0, 4);
             return;
@@ -226,9 +228,9 @@ internal sealed partial class ImageFrame : DisposableObject
 
         result[0] = alpha;
 
-        result[1] = (byte)((a[1] * a[0] + b[1] * b[0] * (1 - a[0] / 255)) / alpha);
-        result[2] = (byte)((a[2] * a[0] + b[2] * b[0] * (1 - a[0] / 255)) / alpha);
-        result[3] = (byte)((a[3] * a[0] + b[3] * b[0] * (1 - a[0] / 255)) / alpha);
+        result[1] = (byte)Math.Round((a[1] * a[0] + b[1] * b[0] * inv) / alphaD);
+        result[2] = (byte)Math.Round((a[2] * a[0] + b[2] * b[0] * inv) / alphaD);
+        result[3] = (byte)Math.Round((a[3] * a[0] + b[3] * b[0] * inv) / alphaD);
     }
 
     private void MakeFrameRect(IAnimationFrame frame, Rectangle imgRect, Rectangle fullImageRect, out Rectangle rect)
