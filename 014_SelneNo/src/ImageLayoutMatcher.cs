@@ -5,8 +5,7 @@
 internal sealed class ImageLayoutMatcher
 {
     /// <summary>
-    /// Quality 0 with two entries. Planes[0][0] is compared with both 2 and 1, so this expression
-    /// can never return true.
+    /// Quality 0 with two entries with plane values 2 and 1.
     /// </summary>
     public static bool MatchLayoutA(DecoderState2 state)
     {
@@ -21,12 +20,11 @@ internal sealed class ImageLayoutMatcher
             state.UsedEntries[1] == true &&
             state.ValidRows[1] == false &&
             state.Header[1] == 1 &&
-            state.Planes[0][0] == 1;
+            state.Planes[1][0] == 1;
     }
 
     /// <summary>
-    /// Quality 0 with four entries. UsedEntries[1] is required to be both true and false, so the
-    /// whole expression always returns false.
+    /// Quality 0 with four entries with plane values 4, 1, 2 and 1.
     /// </summary>
     public static bool MatchLayoutB(DecoderState2 state)
     {
@@ -43,12 +41,12 @@ internal sealed class ImageLayoutMatcher
             state.Header[1] == 1 &&
             state.Planes[1][0] == 1 &&
             state.Checksum[2] == 1 &&
-            state.UsedEntries[1] == false &&
+            state.UsedEntries[2] == false &&
             state.Header[2] == 1 &&
             state.Planes[2][0] == 2 &&
             state.Checksum[3] == 2 &&
-            state.UsedEntries[1] == true &&
-            state.ValidRows[1] == false &&
+            state.UsedEntries[3] == true &&
+            state.ValidRows[3] == false &&
             state.Header[3] == 1 &&
             state.Planes[3][0] == 1;
     }
@@ -107,12 +105,12 @@ internal sealed class ImageLayoutMatcher
             state.Header[1] == 1 &&
             state.Planes[1][0] == 1 &&
             state.Checksum[2] == 1 &&
-            state.UsedEntries[1] == false &&
+            state.UsedEntries[2] == false &&
             state.Header[2] == 1 &&
             state.Planes[2][0] == 2 &&
             state.Checksum[3] == 2 &&
-            state.UsedEntries[1] == true &&
-            state.ValidRows[1] == false &&
+            state.UsedEntries[3] == true &&
+            state.ValidRows[3] == false &&
             state.Header[3] == 1 &&
             state.Planes[3][0] == 1;
     }
@@ -168,25 +166,23 @@ internal sealed class ImageLayoutMatcher
             state.Header[1] == 1 &&
             state.Planes[1][0] == 1 &&
             state.Checksum[2] == 1 &&
-            state.UsedEntries[1] == false &&
+            state.UsedEntries[2] == false &&
             state.Header[2] == 1 &&
             state.Planes[2][0] == 2 &&
             state.Checksum[3] == 2 &&
-            state.UsedEntries[1] == true &&
-            state.ValidRows[1] == false &&
+            state.UsedEntries[3] == true &&
+            state.ValidRows[3] == false &&
             state.Header[3] == 1 &&
             state.Planes[3][0] == 1;
     }
 
     /// <summary>
-    /// RawBuffer[1] is required to equal both 0x00 and 0x01, so this expression always returns
-    /// false.
+    /// Quality 1 and raw bytes FF 01.
     /// </summary>
     public static bool MatchLayoutI(DecoderState2 state)
     {
         return state.Quality == 1 &&
             state.RawBuffer[0] == 0xFF &&
-            state.RawBuffer[1] == 0x00 &&
             state.RawBuffer[1] == 0x01 &&
             state.TransparentIndex == 1 &&
             state.Checksum[0] == 0 &&
@@ -200,7 +196,6 @@ internal sealed class ImageLayoutMatcher
     {
         return state.Quality == 1 &&
             state.RawBuffer[0] == 0xFF &&
-            state.RawBuffer[1] == 0x00 &&
             state.RawBuffer[1] == 0x01 &&
             state.TransparentIndex == 2 &&
             state.Checksum[0] == 0 &&
@@ -219,7 +214,6 @@ internal sealed class ImageLayoutMatcher
     {
         return state.Quality == 1 &&
             state.RawBuffer[0] == 0xFF &&
-            state.RawBuffer[1] == 0x00 &&
             state.RawBuffer[1] == 0x01 &&
             state.TransparentIndex == 4 &&
             state.Checksum[0] == 0 &&
@@ -233,12 +227,12 @@ internal sealed class ImageLayoutMatcher
             state.Header[1] == 1 &&
             state.Planes[1][0] == 1 &&
             state.Checksum[2] == 1 &&
-            state.UsedEntries[1] == false &&
+            state.UsedEntries[2] == false &&
             state.Header[2] == 1 &&
             state.Planes[2][0] == 2 &&
             state.Checksum[3] == 2 &&
-            state.UsedEntries[1] == true &&
-            state.ValidRows[1] == false &&
+            state.UsedEntries[3] == true &&
+            state.ValidRows[3] == false &&
             state.Header[3] == 1 &&
             state.Planes[3][0] == 1;
     }
@@ -298,12 +292,12 @@ internal sealed class ImageLayoutMatcher
             state.Header[1] == 1 &&
             state.Planes[1][0] == 1 &&
             state.Checksum[2] == 1 &&
-            state.UsedEntries[1] == false &&
+            state.UsedEntries[2] == false &&
             state.Header[2] == 1 &&
             state.Planes[2][0] == 2 &&
             state.Checksum[3] == 2 &&
-            state.UsedEntries[1] == true &&
-            state.ValidRows[1] == false &&
+            state.UsedEntries[3] == true &&
+            state.ValidRows[3] == false &&
             state.Header[3] == 1 &&
             state.Planes[3][0] == 1;
     }
