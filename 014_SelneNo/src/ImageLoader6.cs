@@ -42,6 +42,7 @@ internal static class ImageLoader6
             {
                 // Fallback when the library's own BMP loader rejects the data: System.Drawing
                 // decodes it and re-encodes it as a BMP the loader accepts.
+                bmpStream.Position = 0;
                 System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(bmpStream);
                 try
                 {
