@@ -518,7 +518,14 @@ internal sealed partial class ImageLoaders
                 // The children are processed recursively with a nested processor over the same
                 // rectangle.
                 var processor = new LayerProcessor(group.GetChildren(), rectangle, group.GetImageSource(), groupWriter, progress);
-                processor.Process(rectangle, pixels, rectangle.Location, new Point(rectangle.Right, rectangle.Bottom));
+                try
+                {
+                    processor.Process(rectangle, pixels, rectangle.Location, new Point(rectangle.Right, rectangle.Bottom));
+                }
+                finally
+                {
+                    processor.Dispose();
+                }
 
                 if (rectangle.dqvu)
                 {
