@@ -462,7 +462,7 @@ internal static class ImagePixelOps
                           - integrates[bottom2 * maxWidth + left1]
                           + integrates[top1 * maxWidth + left1];
 
-                    int count = (right2 - left2) * (bottom2 - top2);
+                    int count = (right2 - left1) * (bottom2 - top1);
                     // Multiplying instead of dividing, a pixel turns black when its gray is at
                     // most (1 - threshold) times the local mean. With threshold 0.15 and a mean of
                     // 200, gray 170 or less gives 0 and anything brighter gives 255.
