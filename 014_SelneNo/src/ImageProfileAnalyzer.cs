@@ -42,7 +42,7 @@ internal sealed class ImageProfileAnalyzer
         // average is 20 and the deviations are 100, 50 and -50.
         double average = (double)total / (double)nonEmpty;
         deviations = new int[columnCount];
-        for (int column = 0; column < columnCount; column++)
+        for (int column = 0; nonEmpty > 0 && column < columnCount; column++)
             deviations[column] = (int)(((double)average - (double)counts[column]) / (double)average * 100d);
     }
 
