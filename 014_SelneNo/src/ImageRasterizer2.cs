@@ -79,7 +79,7 @@ internal sealed partial class ImageRasterizer2 : PixelBlitterBase
     int[] srcBuffer = new int[tileBounds.Width * tileBounds.Height];
     BitmapPixelCopier.ReadArgbPixelsRegion(dest, srcBuffer, tileBounds);
     // The cache receives the pixels as read, before any tile or cross is drawn over them.
-    cache?.WriteIntTile(trgBounds, srcBuffer, trgBounds);
+    cache?.WriteIntTile(trgBounds, srcBuffer, tileBounds);
     if (tile != null)
     {
       if (tile.IsBlended())
@@ -472,8 +472,7 @@ internal sealed partial class ImageRasterizer2 : PixelBlitterBase
         for (int column = 0; column < overlap.Width; column++)
         {
           int pixel = buffer[index];
-          // An arithmetic shift: alpha values of 128 and above come out negative here.
-          int pixelAlpha = pixel >> 24;
+          int pixelAlpha = pixel >> 24 & 255;
           int red = pixel >> 16 & 255;
           int green = pixel >> 8 & 255;
           int blue = pixel & 255;
@@ -481,7 +480,7 @@ internal sealed partial class ImageRasterizer2 : PixelBlitterBase
           double targetAlpha = pixelAlpha / 255d;
           double inverseAlpha = 1d - sourceAlpha;
           double resultAlpha = sourceAlpha + targetAlpha * inverseAlpha;
-          if (alpha == 0 && pixelAlpha == 0)
+          if (alpha != 0 || pixelAlpha != 0)
           {
             byte resultRed = (byte) (((tilePixels[tileIndex] >> 16 & 255) * sourceAlpha + red * targetAlpha * inverseAlpha) / resultAlpha);
             byte resultGreen = (byte) (((tilePixels[tileIndex] >> 8 & 255) * sourceAlpha + green * targetAlpha * inverseAlpha) / resultAlpha);
