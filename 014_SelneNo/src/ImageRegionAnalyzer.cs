@@ -309,9 +309,9 @@ internal sealed class ImageRegionAnalyzer
 
             if (!rightStop)
             {
-                // Unlike the left test, this compares the region's left edge with the other
-                // region's X.
-                if ((left < otherX && rightCenter > otherLeftCorner.Right) || (rightTop > otherLeftCorner.Bottom))
+                // Like the left test, this compares the region's right edge with the other
+                // region's right edge.
+                if ((region.Right < other.Right && rightCenter > otherLeftCorner.Right) || (rightTop > otherLeftCorner.Bottom))
                 {
                     rightStop = true;
                 }
