@@ -25,6 +25,7 @@ internal sealed class ImageResources : ImageHeaderBase
 	[Serialized]
 	private WmfObjectBase[] _originalImageBox;
 
+	[Serialized]
 	private int _leftIndent;
 
 	[Serialized]
@@ -342,10 +343,13 @@ internal sealed class ImageResources : ImageHeaderBase
 		_boundingRectangle.WriteTo(streamContainer);
 		if (GetChildren() != null)
 		{
-			streamContainer.Write(BigEndianConverter.GetBytesBigEndianInt32(GetChildren().Length));
+			streamContainer.Write(BigEndianConverter.GetBytesBigEndianInt32(System.Linq.Enumerable.Count(GetChildren(), item => item != null)));
 			foreach (WmfObjectBase property in GetChildren())
 			{
-				property.WriteRecord(streamContainer);
+				if (property != null)
+				{
+					property.WriteRecord(streamContainer);
+				}
 			}
 		}
 		else
@@ -359,10 +363,13 @@ internal sealed class ImageResources : ImageHeaderBase
 		_boundsOfGivenRectangle.WriteTo(streamContainer);
 		if (GetBlocks() != null)
 		{
-			streamContainer.Write(BigEndianConverter.GetBytesBigEndianInt32(GetBlocks().Length));
+			streamContainer.Write(BigEndianConverter.GetBytesBigEndianInt32(System.Linq.Enumerable.Count(GetBlocks(), item => item != null)));
 			foreach (WmfObjectBase property in GetBlocks())
 			{
-				property.WriteRecord(streamContainer);
+				if (property != null)
+				{
+					property.WriteRecord(streamContainer);
+				}
 			}
 		}
 		else
