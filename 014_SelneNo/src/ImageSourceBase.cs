@@ -115,7 +115,7 @@ internal abstract class ImageSourceBase : PsdLayer
             case ColorModes.Lab:
                 {
                     ColorConverter.IntToRgb(p, out var a, out var b, out var c);
-                    ColorConverter.RgbToPelvilia(a, b, c, out var xx, out var yy, out var zz, WhitePoint.D50);
+                    ColorConverter.RgbToPelvilia(a, b, c, out var xx, out var yy, out var zz, WhitePoint.D65);
                     ColorConverter.PelviliaToLabBytes(xx, yy, zz, out color[0], out color[1], out color[2], WhitePoint.D65);
                     break;
                 }
