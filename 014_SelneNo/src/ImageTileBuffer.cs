@@ -72,7 +72,7 @@ internal sealed class ImageTileBuffer
 	internal IEnumerable<int[,]> EnumerateBlocks()
 	{
 		blockRect = new Rectangle(0, 0, GetWidth(), BlockHeight);
-		for (int y = 0; y < GetHeight(); y += BlockHeight)
+		for (int y = 0; y + BlockHeight <= GetHeight(); y += BlockHeight)
 		{
 			LoadBlock(y);
 			yield return yValues;
