@@ -809,8 +809,8 @@ internal sealed class ImageTransformer : IImageTransform
         TileProcessor.Process(image.Bounds, reader, null);
         int top = reader.CanApply() ? reader.GetCurrentRow() : 0;
         int left = reader.CanApply() ? reader.GetCurrentColumn() : 0;
-        int bottom = reader.CanApply() ? reader.GetRasterRow() : image.Bounds.Bottom;
-        int right = reader.CanApply() ? reader.GetRasterColumn() : image.Bounds.Right;
+        int bottom = reader.CanApply() ? reader.GetRasterRow() : image.Bounds.Bottom - 1;
+        int right = reader.CanApply() ? reader.GetRasterColumn() : image.Bounds.Right - 1;
         return new Rectangle(left, top, right - left + 1, bottom - top + 1);
     }
 
