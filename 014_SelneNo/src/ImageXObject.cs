@@ -280,6 +280,10 @@ internal sealed class ImageXObject : ElementBase
 
 	private void WritePalette(ArgbColor[] palette)
 	{
+		if (this.paletteWriter != null)
+		{
+			this.paletteWriter.Dispose();
+		}
 		this.paletteWriter = new ImageDataWriter2(this.OwnerDocument);
 		this.paletteSize = palette.Length;
 		for (int i = 0; i < this.paletteSize; i++)
