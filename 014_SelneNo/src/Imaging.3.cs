@@ -36,7 +36,7 @@ internal static class ImageFilterApplier
         }
 
         var rasterImage = new TileInfo(image.LoadArgb32Pixels(image.Bounds), image.Bounds);
-        ApplyFiltersToBuffer(rasterImage, masks);
+        rasterImage = ApplyFiltersToBuffer(rasterImage, masks);
         // Pixels are saved to the buffer's bounds rather than to image.Bounds.
         image.SaveArgb32Pixels(rasterImage.GetBounds(), rasterImage.GetData());
     }
@@ -46,10 +46,10 @@ internal static class ImageFilterApplier
     /// </summary>
     /// <param name="image">The raster image.</param>
     /// <param name="masks">The filters.</param>
-    internal static void ApplyFiltersToBuffer(TileInfo image, ImageFilter[] masks)
+    internal static TileInfo ApplyFiltersToBuffer(TileInfo image, ImageFilter[] masks)
     {
         if (masks == null || masks.Length == 0)
-            return;
+            return image;
 
         // Filters run in array order, each on the previous one's output. Disabled filters, and
         // filters for which no transform is created, are skipped without error.
@@ -64,6 +64,8 @@ internal static class ImageFilterApplier
                 image = mutator.Transform(image);
             }
         }
+
+        return image;
     }
 
     internal static void ApplyFiltersToLayers(PsdLayer image, ImageFilter[] masks)
@@ -75,7 +77,7 @@ internal static class ImageFilterApplier
 
         var rasterImage = new TileInfo(GrayToArgb(baseLayer.GetImageData()), baseLayer.GetBounds());
 
-        ApplyFiltersToBuffer(rasterImage, masks);
+        rasterImage = ApplyFiltersToBuffer(rasterImage, masks);
 
         baseLayer.SetImageData(ArgbToGray(rasterImage.GetData()));
         baseLayer.SetBounds(rasterImage.GetBounds());
@@ -89,7 +91,7 @@ internal static class ImageFilterApplier
             {
                 rasterImage = new TileInfo(GrayToArgb(layer.GetInfoData()), baseLayer.GetBounds());
 
-                ApplyFiltersToBuffer(rasterImage, masks);
+                rasterImage = ApplyFiltersToBuffer(rasterImage, masks);
 
                 layer.SetInfoData(ArgbToGray(rasterImage.GetData()));
                 // The filtered bytes are stored uncompressed and the compression method is set to
