@@ -65,6 +65,8 @@ internal sealed class ImagingCanvasRenderer : RenderVisitor
         graphics.PageUnit = GraphicsUnit.Pixel;
         graphics.PageScale = 1f;
         graphics.BeginUpdate();
+        try
+        {
         using (FontFileCleaner fontCleaner = new FontFileCleaner())
         {
             // Releases any cached font instance and refreshes it before drawing, then releases it
@@ -90,15 +92,19 @@ internal sealed class ImagingCanvasRenderer : RenderVisitor
                 FontCache2.ReleaseInstance();
             }
         }
-        graphics.EndUpdate();
-        // Safe to dispose only now, because EndUpdate has consumed the brushes and images.
-        foreach (IDisposable item in disposables)
-        {
-            item.Dispose();
         }
-        disposables.Clear();
-        graphics.PageScale = pageScale;
-        graphics.PageUnit = pageUnit;
+        finally
+        {
+            graphics.EndUpdate();
+            // Safe to dispose only now, because EndUpdate has consumed the brushes and images.
+            foreach (IDisposable item in disposables)
+            {
+                item.Dispose();
+            }
+            disposables.Clear();
+            graphics.PageScale = pageScale;
+            graphics.PageUnit = pageUnit;
+        }
     }
 
     /// <summary>
@@ -162,8 +168,8 @@ internal sealed class ImagingCanvasRenderer : RenderVisitor
 
     /// <summary>
     /// Merges image into the target canvas one row at a time. Fully transparent source pixels
-    /// (value 0) never change the target. Source rows are read from 0, so when the bounds stick out
-    /// above the canvas the top rows of the source line up with the first visible row.
+    /// (value 0) never change the target. Source rows and columns start at the clipped offset, so
+    /// when the bounds stick out above or left of the canvas only the visible part is drawn.
     /// </summary>
     public void BlendImageRegion(Image image, Rectangle bounds, RasterOperation operation)
     {
@@ -202,10 +208,10 @@ internal sealed class ImagingCanvasRenderer : RenderVisitor
         int bottom = region.Bottom;
         int width = region.Width;
         int targetRow = region.Y;
-        int sourceRow = 0;
+        int sourceRow = region.Y - bounds.Y;
         while (targetRow < bottom)
         {
-            Rectangle sourceLine = new Rectangle(0, sourceRow, width, 1);
+            Rectangle sourceLine = new Rectangle(region.X - bounds.X, sourceRow, width, 1);
             Rectangle targetLine = new Rectangle(region.X, targetRow, width, 1);
             int[] sourcePixels = source.LoadArgb32Pixels(sourceLine);
             int[] targetPixels = target.LoadArgb32Pixels(targetLine);
@@ -340,7 +346,8 @@ internal sealed class ImagingCanvasRenderer : RenderVisitor
                 using (Image image = Image.Create(originalOptions, graphics.Image.Width, graphics.Image.Height))
                 {
                     Graphics maskGraphics = new Graphics(image);
-                    maskGraphics.Clear(Color.Transparent);
+                    maskGraphics.Transform = graphics.Transform;
+                    maskGraphics.Clear(Color.FromArgb(0, 0, 0, 0));
                     maskGraphics.FillPath(brush, path);
                     BlendImageRegion(image, new Rectangle(0, 0, image.Width, image.Height), RasterOperation.and);
                 }
@@ -530,6 +537,8 @@ internal sealed class ImagingCanvasRenderer : RenderVisitor
         loadOptions.doso(true);
         loadOptions.DisposeStream = true;
         Image image = Image.Load(node.GetSource(), loadOptions);
+        try
+        {
         image.doci(graphics.Image.dobu().bybt(0));
         CropRegion crop = node.GetOptions();
         ImageAttributes imageAttributes = new ImageAttributes();
@@ -563,6 +572,12 @@ internal sealed class ImagingCanvasRenderer : RenderVisitor
         {
             graphics.DrawImage(image, array, srcRect, srcUnit, imageAttributes);
             disposables.Add(image);
+        }
+        }
+        catch
+        {
+            image.Dispose();
+            throw;
         }
     }
 
