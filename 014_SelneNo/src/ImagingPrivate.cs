@@ -101,7 +101,12 @@ internal sealed class TiffMetadataReader
     {
         ExifData exifData = null;
         byte[] buffer = new byte[length];
-        stream.Read(buffer, 0, length);
+        int total = 0;
+        int read;
+        while (total < length && (read = stream.Read(buffer, total, length - total)) > 0)
+        {
+            total += read;
+        }
         try
         {
             exifData = ParseExifBytes(buffer);
@@ -222,7 +227,7 @@ internal sealed class TiffMetadataReader
             if (tags[index].Id == pointerTagId)
             {
                 TiffDataType pointerTag = tags[index];
-                if (pointerTag.Count != 1 && pointerTag.GetType() != typeof(TiffLongType))
+                if (pointerTag.Count != 1 || pointerTag.GetType() != typeof(TiffLongType))
                 {
                     break;
                 }
