@@ -7,13 +7,19 @@ internal sealed class ImplicitVrDicomSource : BinaryReaderBase {
 
     public override int ReadInt32() {
         byte[] buffer = new byte[2];
-        this.GetInnerStream().Read(buffer, 0, 2);
+        int total = 0, read;
+        while (total < 2 && (read = this.GetInnerStream().Read(buffer, total, 2 - total)) > 0) {
+            total += read;
+        }
         return (int)((buffer[0] << 8) + buffer[1]);
     }
 
     public override int ReadCount() {
         byte[] buffer = new byte[4];
-        this.GetInnerStream().Read(buffer, 0, 4);
+        int total = 0, read;
+        while (total < 4 && (read = this.GetInnerStream().Read(buffer, total, 4 - total)) > 0) {
+            total += read;
+        }
         return (int)((buffer[0] << 24) + (buffer[1] << 16) + (buffer[2] << 8) + buffer[3]);
     }
 
@@ -32,7 +38,10 @@ internal sealed class ImplicitVrDicomSource : BinaryReaderBase {
     public override string ReadString(int n)
     {
         byte[] str = new byte[n];
-        this.GetInnerStream().Read(str, 0, n);
+        int total = 0, read;
+        while (total < n && (read = this.GetInnerStream().Read(str, total, n - total)) > 0) {
+            total += read;
+        }
         return System.Text.Encoding.ASCII.GetString(str, 0, str.Length).Replace(StringDecoder.DecodeString(312671224), string.Empty);
     }
 
