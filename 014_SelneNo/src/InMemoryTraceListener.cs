@@ -58,7 +58,10 @@ internal sealed class InMemoryTraceListener : ILogger2
 
     public IEnumerable<string> GetEntries()
     {
-        return this.entries;
+        lock (this.syncRoot)
+        {
+            return this.entries.ToArray();
+        }
     }
 
     public override string ToString()
