@@ -519,7 +519,7 @@ internal sealed partial class IndexedImageEncoder : SelneNo.DisposableObject
         for (int i = 0; i < count; i++)
         {
             int bestIndex = i;
-            int bestScore = -1;
+            int bestScore = int.MaxValue;
             for (int j = i; j < count; j++)
             {
                 int score = PredictorAnalyzer.ComputeColorScore(colors[j], previous);
