@@ -43,8 +43,8 @@ internal sealed class IndexedPixelFeeder : IRectangleStatistics, IPixelSource, I
             for (int y = area.Top; y < area.Bottom; y++)
             {
                 // The source stride is bounds.Width and the target stride is area.Width. Rows use
-                // area's own x range from 0, so this assumes area.Left equals bounds.Left.
-                int sourceOffset = (y - this.bounds.Top) * this.bounds.Width;
+                // area's own x range from 0, offset by area.Left - bounds.Left in the source row.
+                int sourceOffset = (y - this.bounds.Top) * this.bounds.Width + (area.Left - this.bounds.Left);
                 int targetOffset = (y - area.Top) * area.Width;
                 for (int x = 0; x < area.Width; x++)
                 {
