@@ -433,7 +433,7 @@ internal sealed class IndexedRaster : PixelBufferBase
                 {
                     do
                     {
-                        int tsum = GetData()[dst] + source.GetData()[src++];
+                        int tsum = (GetData()[dst] & 0xff) + (source.GetData()[src++] & 0xff);
                         // This is to make sure it stays within the palette...
                         GetData()[dst++] = tsum < GetPaletteSize() ? (sbyte)tsum : colr;
                     }
@@ -538,7 +538,7 @@ internal sealed class IndexedRaster : PixelBufferBase
             // layout, so the reset by Initialize does not discard the content being copied.
             IndexedRaster copy = new IndexedRaster();
             copy.SetPaletteSize(GetPaletteSize());
-            copy.SetBaseOffset((short)maxBandOffset);
+            copy.SetBaseOffset(GetBaseOffset());
             copy.SetStride(GetStride());
             copy.SetWidth(GetWidth());
             copy.UpdateHeight(GetHeight());
@@ -562,8 +562,8 @@ internal sealed class IndexedRaster : PixelBufferBase
                 for (i = tempRect.GetTop(); i < tempRect.GetBottom(); i++)
                 {
                     tw = ComputeOffset(i);
-                    fw = source.ComputeOffset(i + region.GetTop());
-                    for (j = tempRect.GetLeft(); j < tempRect.GetBottom(); j++)
+                    fw = source.ComputeOffset(i + region.GetTop()) + region.GetLeft();
+                    for (j = tempRect.GetLeft(); j < tempRect.GetRight(); j++)
                     {
                         this.GetData()[tw + j] = source.GetData()[fw + j];
                     }
@@ -661,14 +661,14 @@ internal sealed class IndexedRaster : PixelBufferBase
 
     internal override int ToArgb(int index)
     {
-        // Narrowing to a signed byte makes indexes 128 to 255 negative, so the array lookup needs
-        // an index below 128.
+        // Narrowing to a signed byte makes indexes 128 to 255 negative, so the array lookup masks
+        // it back to 0 to 255.
         sbyte colorIndex = unchecked((sbyte)index);
-        return GetPalette()[colorIndex];
+        return GetPalette()[colorIndex & 0xff];
     }
 
     internal override int ToArgb(sbyte r, sbyte g, sbyte b)
     {
-        return GetPalette()[(int)b];
+        return GetPalette()[b & 0xff];
     }
 }
