@@ -161,7 +161,7 @@ internal sealed class IndexedRaster2 : RasterSource
         }
 
         int[] array2 = new int[num];
-        ArrayHelper2.CopyRegion<int>(array, this.GetBounds(), array2, region);
+        ArrayHelper2.CopyRegion<int>(array, this.GetBounds(), array2, intersect);
         return array2;
     }
 
