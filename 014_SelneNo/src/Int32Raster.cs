@@ -137,9 +137,8 @@ internal sealed class Int32Raster : PixelBuffer3<int>
 		}
 		// Otherwise, when the pixels are on disk, they are loaded back into memory. A failed
 		// allocation leaves them on disk.
-		if (!context.IsIncrease && !ShouldUseDiskCache() && DataStreamContainer != null)
+		if (!context.IsIncrease && !ShouldUseDiskCache() && DataStreamContainer != null && colors == null)
 		{
-			buffer?.Dispose();
 			try
 			{
 				buffer = MemoryMgr.cqlb((long)GetWidth() * (long)GetHeight(), true, 0, BufferStorage.FlatArray);
