@@ -29,8 +29,8 @@ internal struct ItemList3<T0> :
 
     public IEnumerator<T0> GetEnumerator()
     {
-        // A default instance enumerates as Empty instead of throwing on null.
-        return (items ?? (IEnumerable<T0>)Empty).GetEnumerator();
+        // A default instance enumerates as an empty sequence instead of throwing on null.
+        return (items ?? (IEnumerable<T0>)new T0[0]).GetEnumerator();
     }
 
     public bool Equals(ItemList3<T0> other)
