@@ -172,14 +172,14 @@ internal sealed partial class JfifImage
         // at the same offsets FromBytes reads.
         var output = new Byte[28 + JfifData.Length];
 
-        Array.Copy(BitConverter.GetBytes(GetVersion()), 0, output, 0, 4);
-        Array.Copy(BitConverter.GetBytes(Width), 0, output, 4, 4);
-        Array.Copy(BitConverter.GetBytes(Height), 0, output, 8, 4);
-        Array.Copy(BitConverter.GetBytes(GetStride()), 0, output, 12, 4);
-        Array.Copy(BitConverter.GetBytes(GetImageSize()), 0, output, 16, 4);
-        Array.Copy(BitConverter.GetBytes(CompressedSize), 0, output, 20, 4);
-        Array.Copy(BitConverter.GetBytes(GetBitsPerPixel()), 0, output, 24, 2);
-        Array.Copy(BitConverter.GetBytes(GetPlaneCount()), 0, output, 26, 2);
+        Array.Copy(EndianBitConverter.GetBigEndianBytes(GetVersion()), 0, output, 0, 4);
+        Array.Copy(EndianBitConverter.GetBigEndianBytes(Width), 0, output, 4, 4);
+        Array.Copy(EndianBitConverter.GetBigEndianBytes(Height), 0, output, 8, 4);
+        Array.Copy(EndianBitConverter.GetBigEndianBytes(GetStride()), 0, output, 12, 4);
+        Array.Copy(EndianBitConverter.GetBigEndianBytes(GetImageSize()), 0, output, 16, 4);
+        Array.Copy(EndianBitConverter.GetBigEndianBytes(CompressedSize), 0, output, 20, 4);
+        Array.Copy(EndianBitConverter.GetBigEndianBytes(GetBitsPerPixel()), 0, output, 24, 2);
+        Array.Copy(EndianBitConverter.GetBigEndianBytes(GetPlaneCount()), 0, output, 26, 2);
 
         Array.Copy(JfifData, 0, output, 28, JfifData.Length);
 
