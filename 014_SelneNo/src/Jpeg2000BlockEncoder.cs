@@ -242,7 +242,7 @@ internal sealed class Jpeg2000BlockEncoder
 		uint num = 3u;
 		// Raw bypass applies only to significance and refinement passes, more than four planes
 		// below the top, when flag bit 0 is set.
-		byte b = ((bpno < tcp.GetCodeBlock().GetChecksum() - 4 && cleanupPass < 2 && (tcp.GetCodingFlags() & 1u) != 0) ? ((byte)1) : ((byte)0));
+		byte b = ((bpno < (int)(tcp.GetCodeBlock().GetChecksum() - 4) && cleanupPass < 2 && (tcp.GetCodingFlags() & 1u) != 0) ? ((byte)1) : ((byte)0));
 		switch (cleanupPass)
 		{
 		case 0u:
@@ -322,6 +322,7 @@ internal sealed class Jpeg2000BlockEncoder
 			{
 				ArithmeticCoder.FlushEncoder();
 				type = 1u;
+				pass.SetLength(1u);
 				return type;
 			}
 		}
@@ -450,7 +451,7 @@ internal sealed class Jpeg2000BlockEncoder
 		{
 			if ((cblksty & 8u) != 0)
 			{
-				agg = (GetFlag(1 + curpel_off, 1 + j) & 0x50FF) <= 0 && (GetFlag(2 + curpel_off, 1 + j) & 0x50FF) <= 0 && (GetFlag(3 + curpel_off, 1 + j) & 0x50FF) <= 0 && (GetFlag(4 + curpel_off, 1 + j) & -1125) <= 0;
+				agg = (GetFlag(1 + curpel_off, 1 + j) & 0x50FF) <= 0 && (GetFlag(2 + curpel_off, 1 + j) & 0x50FF) <= 0 && (GetFlag(3 + curpel_off, 1 + j) & 0x50FF) <= 0 && (GetFlag(4 + curpel_off, 1 + j) & -1095) <= 0;
 			}
 			else
 			{
