@@ -187,8 +187,19 @@ internal sealed class Jpeg2000ColorSpec : CadBinaryData
         // Layout: method 2, then two zero bytes, then the profile bytes.
         var prefix = new byte[] { 2, 0, 0 };
         var imageComponents = new byte[stream.Length];
-        // A single Read call; the stream is read from its current position.
-        stream.Read(imageComponents, 0, imageComponents.Length);
+        // The stream is read from its start until the buffer is full or the stream ends.
+        stream.Position = 0;
+        int offset = 0;
+        while (offset < imageComponents.Length)
+        {
+            int read = stream.Read(imageComponents, offset, imageComponents.Length - offset);
+            if (read <= 0)
+            {
+                break;
+            }
+
+            offset += read;
+        }
 
         var data = new byte[prefix.Length + stream.Length];
 
