@@ -20,6 +20,7 @@ sealed class Jpeg2000ColorSpec : ByteDataRecord
 		{
 		stream = profile;
 		method = Jpeg2000ColorSpec.ColorSpecMethod.IccProfile;
+		colorSpace = Jpeg2000ColorSpec.ColorSpace.Unknown;
 		}
 
 	public Jpeg2000ColorSpec(Jpeg2000ColorSpec.ColorSpace space) : base(1668246642, EncodeColorSpace(space))
@@ -44,6 +45,7 @@ sealed class Jpeg2000ColorSpec : ByteDataRecord
 		case Jpeg2000ColorSpec.ColorSpecMethod.IccProfile:
 			// The stream shares the payload array instead of copying it.
 			stream = new MemoryStream(payload, 3, payload.Length - 3);
+			colorSpace = Jpeg2000ColorSpec.ColorSpace.Unknown;
 			break;
 		default:
 			throw new Jpeg2000Exception(string.Format(StringDecoder.DecodeString(312994449), method));
@@ -96,7 +98,17 @@ sealed class Jpeg2000ColorSpec : ByteDataRecord
 			}
 		byte[] header = new byte[] { 2, 0, 0 };
 		byte[] data = new byte[profile.Length];
-		profile.Read(data, 0, data.Length);
+		profile.Position = 0L;
+		int offset = 0;
+		while (offset < data.Length)
+			{
+			int read = profile.Read(data, offset, data.Length - offset);
+			if (read <= 0)
+				{
+				break;
+				}
+			offset += read;
+			}
 		byte[] result = new byte[header.Length + profile.Length];
 		Array.Copy(header, 0, result, 0, header.Length);
 		Array.Copy(data, 0, result, header.Length, data.Length);
