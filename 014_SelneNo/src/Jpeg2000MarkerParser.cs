@@ -691,7 +691,7 @@ internal sealed partial class Jpeg2000MarkerParser
         codestream_falls.SetHeight( MathUtils2.DivideCeiling(
             (int)(image_falls.GetTileY1() - codestream_falls.GetOffset()), (int)codestream_falls.GetFlags()));
 
-        if (codestream_falls.GetWidth() == 0 || codestream_falls.GetHeight() == 0)
+        if (codestream_falls.GetWidth() <= 0 || codestream_falls.GetHeight() <= 0)
         {
             return false;
         }
