@@ -424,7 +424,7 @@ internal sealed partial class Jpeg2000MarkerReader
             {
                 if (mctRecords[(int)i].Index == recordId)
                 {
-                    parameters.MccRecords[(int)recordIndex].DecorellationArray = mctRecords;
+                    parameters.MccRecords[(int)recordIndex].DecorellationArray = new ArrayInfo[] { mctRecords[(int)i] };
                     break;
                 }
             }
@@ -442,7 +442,7 @@ internal sealed partial class Jpeg2000MarkerReader
             {
                 if (mctRecords2[(int)i].Index == recordId)
                 {
-                    parameters.MccRecords[(int)recordIndex].OffsetArray = mctRecords2;
+                    parameters.MccRecords[(int)recordIndex].OffsetArray = new ArrayInfo[] { mctRecords2[(int)i] };
                     break;
                 }
             }
