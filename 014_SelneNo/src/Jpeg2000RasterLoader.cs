@@ -289,7 +289,7 @@ internal sealed class Jpeg2000RasterLoader : DisposableObject, IRasterImageArgb3
 
             if (hasAlpha)
             {
-                alphaShift = (int)components[3].GetSeventhValue() - 8;
+                alphaShift = Math.Max(0, (int)components[3].GetSeventhValue() - 8);
             }
 
             var pixelIndex = 0;
@@ -539,7 +539,7 @@ internal sealed class Jpeg2000RasterLoader : DisposableObject, IRasterImageArgb3
 
             if (hasAlpha)
             {
-                alphaShift = (int)components[4].GetSeventhValue() - 8;
+                alphaShift = Math.Max(0, (int)components[4].GetSeventhValue() - 8);
             }
 
             var pixelIndex = 0;
@@ -575,7 +575,7 @@ internal sealed class Jpeg2000RasterLoader : DisposableObject, IRasterImageArgb3
                                 {
                                     argb32 = alphaArray[pos1];
 
-                                    argb32 += components[4].GetNinthValue() > 0 ? (1 << (int)(components[3].GetSeventhValue() - 1)) : 0;
+                                    argb32 += components[4].GetNinthValue() > 0 ? (1 << (int)(components[4].GetSeventhValue() - 1)) : 0;
 
                                     argb32 = (argb32 >> alphaShift) + ((argb32 >> (alphaShift - 1)) % 2);
 
@@ -633,7 +633,7 @@ internal sealed class Jpeg2000RasterLoader : DisposableObject, IRasterImageArgb3
                                     black = 0x00;
                                 }
 
-                                var pixel = cyan | (magenta << 16) | (yellow << 8) | black;
+                                var pixel = (Math.Min(Math.Max(cyan, 0), 0xFF) << 24) | (magenta << 16) | (yellow << 8) | black;
                                 argb[pixelIndex++] = pixel;
                             }
                         }
@@ -654,7 +654,7 @@ internal sealed class Jpeg2000RasterLoader : DisposableObject, IRasterImageArgb3
                             {
                                 argb32 = alphaArray[pos1];
 
-                                argb32 += components[4].GetNinthValue() > 0 ? (1 << (int)(components[3].GetSeventhValue() - 1)) : 0;
+                                argb32 += components[4].GetNinthValue() > 0 ? (1 << (int)(components[4].GetSeventhValue() - 1)) : 0;
 
                                 argb32 = (argb32 >> alphaShift) + ((argb32 >> (alphaShift - 1)) % 2);
 
@@ -745,7 +745,7 @@ internal sealed class Jpeg2000RasterLoader : DisposableObject, IRasterImageArgb3
                         {
                             argb32 = alphas[pos1];
 
-                            argb32 += components[4].GetNinthValue() > 0 ? (1 << (int)(components[3].GetSeventhValue() - 1)) : 0;
+                            argb32 += components[4].GetNinthValue() > 0 ? (1 << (int)(components[4].GetSeventhValue() - 1)) : 0;
 
                             argb32 = (argb32 >> alphaShift) + ((argb32 >> (alphaShift - 1)) % 2);
 
@@ -803,7 +803,7 @@ internal sealed class Jpeg2000RasterLoader : DisposableObject, IRasterImageArgb3
                             black = 0x00;
                         }
 
-                        var pixel = cyan | (magenta << 16) | (yellow << 8) | black;
+                        var pixel = (Math.Min(Math.Max(cyan, 0), 0xFF) << 24) | (magenta << 16) | (yellow << 8) | black;
 
                         imageData[pixelIndex++] = pixel;
                     }
@@ -825,7 +825,7 @@ internal sealed class Jpeg2000RasterLoader : DisposableObject, IRasterImageArgb3
                     {
                         argb32 = alphas[pos1];
 
-                        argb32 += components[4].GetNinthValue() > 0 ? (1 << (int)(components[3].GetSeventhValue() - 1)) : 0;
+                        argb32 += components[4].GetNinthValue() > 0 ? (1 << (int)(components[4].GetSeventhValue() - 1)) : 0;
 
                         argb32 = (argb32 >> alphaShift) + ((argb32 >> (alphaShift - 1)) % 2);
 
