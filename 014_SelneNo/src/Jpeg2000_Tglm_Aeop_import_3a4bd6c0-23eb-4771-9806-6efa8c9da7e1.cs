@@ -222,7 +222,7 @@ internal sealed class CmxPathRecordReader : PositionedRecord
                 return;
             }
 
-            for (ushort i = 0; i < points; i++)
+            for (int i = 0; i < points; i++)
             {
                 // Each point byte is a bit field: 8 marks a closed path, bits 6–7 give the jump
                 // type and bits 4–5 the Bezier order. For example, 200 gives closed, jump type 3,
