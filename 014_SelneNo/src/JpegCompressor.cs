@@ -386,7 +386,7 @@ internal sealed partial class JpegCompressor : DisposableObject
 				{
 					blocks[index++] = planes[component][offset + k];
 				}
-				offset += blockSize;
+				offset += blockSize * componentInfo.HorizontalSamplingFactor / encoderState.GetColorMap().Hmax;
 			}
 		}
 		return blocks;
