@@ -312,10 +312,10 @@ internal sealed partial class JpegDecoder : ImageDataSettingsBase
 		{
 			channel.Code = MathHelper.CeilingDivide(pixelInfo.GetWidth() * channel.NibblesHigh(), pixelInfo.GetOriginX() * 8);
 			channel.SetWidthValue(MathHelper.CeilingDivide(pixelInfo.GetHeight() * channel.NibblesLow(), pixelInfo.GetRowStride() * 8));
-			remainder = channel.Code % channel.NibblesLow();
+			remainder = channel.Code % channel.NibblesHigh();
 			if (remainder == 0)
 			{
-				remainder = channel.NibblesLow();
+				remainder = channel.NibblesHigh();
 			}
 			channel.SetStartOffset(remainder);
 			remainder = channel.WidthValue() % channel.NibblesLow();
@@ -701,7 +701,7 @@ internal sealed partial class JpegDecoder : ImageDataSettingsBase
 								else
 								{
 									int offset = ((blockRow > splitRows[n]) ? outsideOffsets[n] : 0);
-									int outsideRow = ((blockRow <= splitRows[n]) ? (blockRow - offset) : (blockRow - offset + splitRows[n]));
+									int outsideRow = ((blockRow <= splitRows[n]) ? (blockRow - offset) : (blockRow - offset + firstRows[n]));
 									short[] stored = outside[outsideRow][blockColumn];
 									if (stored != null)
 									{
@@ -789,7 +789,7 @@ internal sealed partial class JpegDecoder : ImageDataSettingsBase
 							else
 							{
 								int offset = ((blockRow > splitRows[n]) ? outsideOffsets[n] : 0);
-								int outsideRow = ((blockRow <= splitRows[n]) ? (blockRow - offset) : (blockRow - offset + splitRows[n]));
+								int outsideRow = ((blockRow <= splitRows[n]) ? (blockRow - offset) : (blockRow - offset + firstRows[n]));
 								outside[outsideRow][blockColumn] = cached;
 								outsideFlags[outsideRow][blockColumn] = compressed;
 							}
@@ -914,7 +914,7 @@ internal sealed partial class JpegDecoder : ImageDataSettingsBase
 					else
 					{
 						int offset = ((blockRow <= splitRow) ? 0 : outsideOffset);
-						int outsideRow = ((blockRow <= splitRow) ? (blockRow - offset) : (blockRow - offset + splitRow));
+						int outsideRow = ((blockRow <= splitRow) ? (blockRow - offset) : (blockRow - offset + firstRows[slot]));
 						short[] stored = outside[outsideRow][blockColumn];
 						if (stored != null)
 						{
@@ -972,7 +972,7 @@ internal sealed partial class JpegDecoder : ImageDataSettingsBase
 				else
 				{
 					int offset = ((blockRow <= splitRow) ? 0 : outsideOffset);
-					int outsideRow = ((blockRow <= splitRow) ? (blockRow - offset) : (blockRow - offset + splitRow));
+					int outsideRow = ((blockRow <= splitRow) ? (blockRow - offset) : (blockRow - offset + firstRows[slot]));
 					outside[outsideRow][blockColumn] = cached;
 					outsideFlags[outsideRow][blockColumn] = compressed;
 				}
