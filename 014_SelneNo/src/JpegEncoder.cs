@@ -760,12 +760,13 @@ internal sealed class JpegEncoder : DisposableObject, IPartialLoadState, IRegion
 
     /// <summary>
     /// Mirrors the branching in ConfigureFrame without building anything. It returns true whenever
-    /// Huffman tables cannot be the standard baseline set. Auto falls through to false.
+    /// Huffman tables cannot be the standard baseline set. Auto is treated as YCbCr.
     /// </summary>
     public static bool IsExtendedOrProgressive(JpegOptions imageOptions)
     {
         bool result = false;
         JpegCompressionColorMode colorMode = imageOptions.ColorType == JpegCompressionColorMode.Rgb && imageOptions.Jfif != null ? JpegCompressionColorMode.YCbCr : imageOptions.ColorType;
+        colorMode = colorMode == JpegCompressionColorMode.Auto ? JpegCompressionColorMode.YCbCr : colorMode;
         switch (colorMode)
         {
             case JpegCompressionColorMode.Grayscale:
@@ -1367,7 +1368,7 @@ internal sealed class JpegEncoder : DisposableObject, IPartialLoadState, IRegion
             }
         }
 
-        if (this.GetState() == EncodeState.Encoding)
+        if (this.GetState() == EncodeState.Encoding && !this.scanHeadersWritten)
         {
             // Captured tables are merged by Ti, so a later scan's table replaces an earlier one
             // with the same id before the definitions are written.
