@@ -337,6 +337,7 @@ internal sealed partial class JpegEncoder2 : DisposableObject, IPartialRowLoader
 
     switch (colorType)
     {
+      case JpegCompressionColorMode.Auto:
       case JpegCompressionColorMode.Grayscale:
       case JpegCompressionColorMode.YCbCr:
         {
