@@ -171,7 +171,7 @@ internal abstract partial class JpegEncoderBase
 				BlockChain candidate = secondary;
 				// The primary is copied into the secondary buffer before refinement, so the
 				// refined candidate starts from the primary content.
-				if (!primary.CopyFrom(candidate))
+				if (!candidate.CopyFrom(primary))
 				{
 					return null;
 				}
@@ -235,7 +235,7 @@ internal abstract partial class JpegEncoderBase
 		}
 		// The loop ends once a halving leaves one end unchanged, which happens because the
 		// midpoint converges.
-		while (lowDirty && highDirty)
+		while (lowDirty || highDirty)
 		{
 			if (lowDirty)
 			{
