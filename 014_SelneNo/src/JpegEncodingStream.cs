@@ -38,8 +38,8 @@ internal sealed partial class JpegEncodingStream
 			jpegData.Position = 0;
 		}
 
-		// A zero-length chunk comes only from an exhausted compressed step, and it ends the
-		// stream.
+		// A zero-length chunk comes only from an exhausted compressed step or after the end
+		// marker, and it ends the stream.
 		return count > 0;
 	}
 
@@ -113,7 +113,7 @@ internal sealed partial class JpegEncodingStream
 					WriteEndOfImage(out buffer, out i);
 					break;
 				default:
-					break;
+					return;
 			}
 		} while (i == 0);
 	}
@@ -225,6 +225,7 @@ internal sealed partial class JpegEncodingStream
 		encoder.addg()[1] = 0xd9;
 		i = 2;
 		buffer = encoder.addg();
+		this.state += 1;
 
 		return;
 	}
