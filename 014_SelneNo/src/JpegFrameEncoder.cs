@@ -468,8 +468,8 @@ internal sealed partial class JpegFrameEncoder : DisposableObject
                     block[position++] = componentData[componentId][offset + column];
                 }
 
-                // Moves to the next sample line, which is maxComponents samples wide.
-                offset += maxComponents;
+                // Moves to the next sample line, which is the component's scaled line width.
+                offset += maxComponents * component.NibblesHigh() / encoderState.GetQuantizationTable().GetOriginX();
             }
         }
 
