@@ -160,7 +160,7 @@ internal sealed class JpegFromTiffLoader : IDisposable
 			var j = 0;
 			// Strips beyond the shorter of the two arrays are ignored.
 			var sum = Math.Min(offsets.Length, byteCounts.Length);
-			var loader = streamReader.ToStreamContainer(0);
+			using (var loader = streamReader.ToStreamContainer(0))
 			for (var i = 0; i < sum; i++)
 			{
 				var offset = offsets[i];
