@@ -44,18 +44,12 @@ internal sealed partial class JpegHuffmanEncoder : JpegEncoderBase2
         {
             NibbleRecord selectors = this.GetImageData().GetQuantizationTable().GetComponentSelectors()[scan.componentIds[i]];
             EntropyTable table = null;
-            byte index = selectors.LowNibble();
+            byte index = dcScan ? selectors.HighNibble() : selectors.LowNibble();
             if (!written[index])
             {
                 if (dcScan)
                 {
                     if (scan.GetDcTableIndex() != 0)
-                    {
-                        continue;
-                    }
-
-                    index = selectors.HighNibble();
-                    if (written[index])
                     {
                         continue;
                     }
