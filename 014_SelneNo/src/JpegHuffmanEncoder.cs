@@ -95,11 +95,11 @@ internal sealed class JpegHuffmanEncoder : HuffmanEncoderBase
             // a difference.
             this.lastDcValues[(int)info.Id] = blocks[index][0];
         }
-        if (state.GetChannelCount() == 0 || this.restartsToGo != 0)
+        if (state.GetChannelCount() == 0 || this.restartsToGo-- != 0)
             return;
         // The marker index cycles 0 to 7: after 7, 8 & 7 gives 0, so marker bytes stay within 208
         // to 215.
-        this.restartsToGo = state.GetChannelCount();
+        this.restartsToGo = state.GetChannelCount() - 1;
         ++this.restartIndex;
         this.restartIndex &= 7;
     }
