@@ -111,12 +111,12 @@ internal sealed class JpegHuffmanEncoder2 : JpegEncoderBase2
             lastDcValues[component.ColorIndex()] = blocks[index][0];
         }
 
-        if (state.GetMcuCount() == 0 || restartCounter != 0)
+        if (state.GetMcuCount() == 0 || restartCounter-- != 0)
         {
             return;
         }
 
-        restartCounter = state.GetMcuCount();
+        restartCounter = state.GetMcuCount() - 1;
         restartIndex++;
         // Restart marker numbers cycle 0..7, giving markers 0xD0..0xD7.
         restartIndex = restartIndex & 7;
@@ -141,6 +141,15 @@ internal sealed class JpegHuffmanEncoder2 : JpegEncoderBase2
         int[] scanComponents = state.GetCurrentScan().GetPredictors();
 
         components = state.GetQuantizationTable().GetComponents();
+        if (state.GetMcuCount() != 0)
+        {
+            if (restartCounter == 0)
+            {
+                Array.Clear(lastDcValues, 0, lastDcValues.Length);
+                restartCounter = state.GetMcuCount();
+            }
+            restartCounter--;
+        }
         for (index = 0; index < componentCount; index++)
         {
             componentId = scanComponents[index];
@@ -295,6 +304,7 @@ internal sealed class JpegHuffmanEncoder2 : JpegEncoderBase2
         // Pending bits are flushed so the marker starts on a byte boundary. DC predictors restart
         // from zero after every marker.
         entropyWriter.Flush(); // flush bits
+        entropyWriter.GetOutput().WriteByte(0xff);
         entropyWriter.GetOutput().WriteByte((byte)(0xd0 + markerIndex));
         Array.Clear(lastDcValues, 0, lastDcValues.Length);
     }
