@@ -487,7 +487,7 @@ internal sealed class JpegImageLoader2 : StateHolder2, IImageLoader
         else if (quantizationTable.Length == 1)
         {
             // With a single table, the luminance reference alone is compared.
-            var z1 = quantizationTable[0].values[0] + quantizationTable[0].values[63];
+            var z1 = quantizationTable[0].values[2] + quantizationTable[0].values[53];
             for (var y = 1; y <= 100; y++)
             {
                 var z2 = JpegQuantTables.GetLumaTables()[y].values[2] + JpegQuantTables.GetLumaTables()[y].values[53];
