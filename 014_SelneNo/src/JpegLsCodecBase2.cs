@@ -290,7 +290,7 @@ abstract internal class JpegLsCodecBase2
         int index;
         int savedRunIndex;
 
-        int lineCount = this.FrameInfo.GetWidth();
+        int lineCount = this.FrameInfo.GetHeight();
         stride = width + 2;
 
         lines = new byte[componentCount][];
@@ -401,7 +401,7 @@ abstract internal class JpegLsCodecBase2
                 // Each pass codes as many rows of a component as its vertical factor. With factors
                 // 2, 1, 1 a pass codes two rows of component 0, then one row of each other
                 // component.
-                for (int repeat = 0; repeat < this.FrameInfo.GetVerticalFactors()[component]; ++repeat)
+                for (int repeat = 0; repeat < this.FrameInfo.GetVerticalFactors()[component] && y < this.FrameInfo.GetComponentHeights()[component]; ++repeat)
                 {
                     stride = width + 2;
 
