@@ -59,10 +59,8 @@ internal sealed partial class JpegScanDecoder2 : ImageDataSettingsBase, IDisposa
             {
                 case JpegMarkers.Eoi:
                     flag = true;
-                    // The order matters here: blocks are written, then components, then the
-                    // buffers are released; WriteBlocks and WriteComponents both read the
-                    // component buffers.
-                    this.WriteBlocks(new ComponentWriterFactory( dataContainer));
+                    // The order matters here: components are written, then the buffers are
+                    // released; WriteComponents reads the component buffers.
                     this.WriteComponents(area);
                     this.ReleaseComponentBuffers();
                     break;
@@ -83,6 +81,7 @@ internal sealed partial class JpegScanDecoder2 : ImageDataSettingsBase, IDisposa
                     // Prediction must follow decoding, because the scan leaves only differences in
                     // the buffers.
                     this.ApplyPrediction();
+                    this.WriteBlocks(new ComponentWriterFactory( dataContainer));
                     break;
                 case JpegMarkers.DNL:
                     // DNL would change the image height after the buffers are sized, which this
@@ -222,11 +221,11 @@ internal sealed partial class JpegScanDecoder2 : ImageDataSettingsBase, IDisposa
                             prediction = (short)(samples[rowStart + (x - stepX)] + samples[previousRowStart + x] - samples[previousRowStart + (x - stepX)]);
                             break;
                         case PredictorKind.LeftPlusHalfDelta:
-                            // Integer division rounds toward zero.
-                            prediction = (short)(samples[rowStart + (x - stepX)] + (samples[previousRowStart + x] - samples[previousRowStart + (x - stepX)]) / 2);
+                            // Halving uses an arithmetic right shift.
+                            prediction = (short)(samples[rowStart + (x - stepX)] + ((samples[previousRowStart + x] - samples[previousRowStart + (x - stepX)]) >> 1));
                             break;
                         case PredictorKind.AbovePlusHalfDelta:
-                            prediction = (short)(samples[previousRowStart + x] + (samples[rowStart + (x - stepX)] - samples[previousRowStart + (x - stepX)]) / 2);
+                            prediction = (short)(samples[previousRowStart + x] + ((samples[rowStart + (x - stepX)] - samples[previousRowStart + (x - stepX)]) >> 1));
                             break;
                         case PredictorKind.Average:
                             prediction = (short)((samples[rowStart + (x - stepX)] + samples[previousRowStart + x]) / 2);
@@ -248,12 +247,13 @@ internal sealed partial class JpegScanDecoder2 : ImageDataSettingsBase, IDisposa
     {
         if (this.dataContainer.GetScanHeader().componentIds.Length == 1)
         {
-            NibbleRecord component = this.dataContainer.GetFrameInfo().GetChannels()[0];
+            int componentIndex = this.FindComponentIndex(this.dataContainer.GetScanHeader().componentIds[0]);
+            NibbleRecord component = this.dataContainer.GetFrameInfo().GetChannels()[componentIndex];
             component.SetDepth( 1);
             component.SetSpacing( 1);
             component.SetLengthValue( 1);
             this.dataContainer.SetMcuCount(component.Code);
-            this.dataContainer.GetScanHeader().SetPredictors(new int[1]);
+            this.dataContainer.GetScanHeader().SetPredictors(new int[] { componentIndex });
             this.dataContainer.GetScanHeader().SetSpectralEnd( 1);
         }
         else
