@@ -251,9 +251,9 @@ internal sealed partial class JpegTileDecoder : RasterDataBase {
         foreach (ComponentInfo component in this.CurrentFrame.JpegFrame.ComponentInfos) {
             component.WidthInBlocks = IntMath.CeilDivide(frame.X * component.HorizontalSamplingFactor, frame.Hmax * 8);
             component.HeightInBlocks = IntMath.CeilDivide(frame.Y * component.VerticalSamplingFactor, frame.Vmax * 8);
-            int remainder = component.WidthInBlocks % component.VerticalSamplingFactor;
+            int remainder = component.WidthInBlocks % component.HorizontalSamplingFactor;
             if (remainder == 0) {
-                remainder = component.VerticalSamplingFactor;
+                remainder = component.HorizontalSamplingFactor;
             }
             component.LastColWidth = remainder;
             remainder = component.HeightInBlocks % component.VerticalSamplingFactor;
