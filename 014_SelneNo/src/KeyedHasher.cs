@@ -7,7 +7,10 @@ internal sealed class KeyedHasher : HmacAlgorithm
             // A null key is replaced with 64 random bytes, so each such instance produces
             // different hashes.
             param = new byte[64];
-            System.Security.Cryptography.RandomNumberGenerator.Create().GetBytes(param);
+            using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+            {
+                rng.GetBytes(param);
+            }
         }
         innerHash = new HashState();
         outerHash = new HashState();
