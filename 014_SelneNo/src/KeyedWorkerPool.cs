@@ -109,7 +109,13 @@ internal sealed partial class KeyedWorkerPool : IPositionSource
 				{
 					// Refresh runs outside all locks. Releasing the key afterwards and signalling
 					// workAvailable lets the next item for that key be picked up.
-					item.Refresh();
+					try
+					{
+						item.Refresh();
+					}
+					catch (Exception)
+					{
+					}
 					lock (this.activeKeys)
 					{
 						this.activeKeys.Remove(item.GetPriority());
