@@ -50,8 +50,8 @@ internal sealed class KeywordFilter : NamespacedNameBase
                 }
             }
 
-            // Resumes after the whole hit, so overlapping occurrences are not tried.
-            position = name.IndexOf(category, position + categoryLength, comparison);
+            // Resumes one character after the hit, so overlapping occurrences are also tried.
+            position = name.IndexOf(category, position + 1, comparison);
         }
 
         return false;
