@@ -341,9 +341,10 @@ internal sealed class LabPelviliaConverter
 
 	private static float LabInverseCompand(float value)
 	{
-		if (value > 0.008856452f)
+		float cube = value * value * value;
+		if (cube > 0.008856452f)
 		{
-			return value * value * value;
+			return cube;
 		}
 
 		return (value - 0.137931034f) * 0.128418461f;
