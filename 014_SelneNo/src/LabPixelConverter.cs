@@ -32,7 +32,7 @@ internal sealed class LabPixelConverter : IPixelTransform, PixelConverter
 
     public byte[] LabToRgbBytes(int[] rgbpixels, int offset, int pixelCount)
     {
-        var bytes = new byte[pixelCount * ChannelShifts.Length];
+        var bytes = new byte[pixelCount * 3];
         var index = 0;
         for (var pixel = 0; pixel < pixelCount; pixel++)
         {
