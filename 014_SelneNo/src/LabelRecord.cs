@@ -205,6 +205,7 @@ internal sealed class LabelRecord : AbstractTagBlock {
     internal void SetStyle(string name, PrefixedValue key) {
         styleName = name;
         styleKey = key;
+        Recalculate();
     }
 
     private int CountItems() {
