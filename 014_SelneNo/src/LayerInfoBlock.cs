@@ -84,6 +84,7 @@ internal sealed class LayerInfoBlock : ImageHeaderBase
     /// </summary>
     public override int GetFlags()
     {
+        this.UpdateContainer();
         // Worked example: a 5-character name adds 4 + 10 = 14 bytes, giving 22 before the class
         // id, the count and the children. The total is then rounded up by Alignment.AlignUp.
         int len = 8; // two 4-byte integers
@@ -611,12 +612,14 @@ internal sealed class LayerInfoBlock : ImageHeaderBase
 
     private void CreateContainer()
     {
-        this.m_Children = new WmfObjectBase[] { this.m_Container = this.BuildContainer() };
+        List<WmfObjectBase> children = new List<WmfObjectBase>(this.m_Children ?? new WmfObjectBase[0]);
+        children.Add(this.m_Container = this.BuildContainer());
+        this.m_Children = children.ToArray();
     }
 
     /// <summary>
-    /// Does nothing until layer records exist. The first call builds a container and makes it the
-    /// only child; later calls only replace the container's records.
+    /// Does nothing until layer records exist. The first call builds a container and adds it to the
+    /// children; later calls only replace the container's records.
     /// </summary>
     private void UpdateContainer()
     {
