@@ -190,7 +190,7 @@ internal sealed class LayerInfoWriter
         }
 
         this.resourceBlocks.Add(resource);
-        // The added block becomes the cached answer for its exact runtime type.
-        this.typedBlocks[resource.GetType()] = resource;
+        // The cache is dropped so later lookups see the added block in file order.
+        this.typedBlocks.Clear();
     }
 }
