@@ -14,11 +14,11 @@ internal sealed class LayerKindMapper : NamedValueReader
         lookup.ceqf("BODY", ValueCatalog.StandardProperties.bvuw);
         lookup.ceqf("BR", ValueCatalog.StandardProperties.bvjl);
         lookup.ceqf("BUTTON", ValueCatalog.StandardProperties.bvjp);
-        // Keys are registered exactly as written, and two of them are in lower case.
-        lookup.ceqf("dir", ValueCatalog.StandardProperties.bvux);
+        // Keys are registered exactly as written, all in upper case.
+        lookup.ceqf("DIR", ValueCatalog.StandardProperties.bvux);
         lookup.ceqf("DIV", ValueCatalog.StandardProperties.bvuy);
         lookup.ceqf("DL", ValueCatalog.StandardProperties.bvuz);
-        lookup.ceqf("dd", ValueCatalog.StandardProperties.bvva);
+        lookup.ceqf("DD", ValueCatalog.StandardProperties.bvva);
         lookup.ceqf("DT", ValueCatalog.StandardProperties.bvvb);
         lookup.ceqf("EMBED", ValueCatalog.StandardProperties.bvvc);
         lookup.ceqf("FIELDSET", ValueCatalog.StandardProperties.bvvd);
