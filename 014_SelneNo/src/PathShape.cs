@@ -54,6 +54,10 @@ internal sealed class PathShape : PenRenderer, IGraphicsPainter
     public override Rectangle MeasureBounds(System.Drawing.Graphics graphics)
     {
         // path must be non-null; gdiPath is overwritten on every call.
+        if (gdiPath != null)
+        {
+            gdiPath.Dispose();
+        }
         gdiPath = path.ToGdiGraphicsPath();
 
         System.Drawing.RectangleF bounds = gdiPath.GetBounds();
