@@ -56,6 +56,8 @@ internal sealed class PathShape2 : BrushedDrawOperation, IGraphicsRenderer
 
   public override Rectangle GetClipBounds(System.Drawing.Graphics graphics)
   {
+    if (this.gdiPath != null)
+      this.gdiPath.Dispose();
     this.gdiPath = this.path.ToGdiGraphicsPath();
     System.Drawing.RectangleF bounds = this.gdiPath.GetBounds(new System.Drawing.Drawing2D.Matrix());
     bounds.Inflate(bounds.Width / 33f, bounds.Height / 33f);
