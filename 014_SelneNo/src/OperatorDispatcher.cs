@@ -289,7 +289,7 @@ internal sealed class OperatorDispatcher : ElementBase2
             for (int i = 0; i < count; i++)
             {
                 object top = stack.Peek();
-                if (!(top is double) && !(top is float))
+                if (!(top is double) && !(top is float) && !(top is int))
                 {
                     break;
                 }
