@@ -24,6 +24,7 @@ namespace Aspose.PSD.Effects
                 var gdi = g.Clip;
                 Action.ApplyToGdiRegion(gdi);
                 g.Clip = gdi;
+                gdi.Dispose();
             }
             else if (Clip != null)
             {
