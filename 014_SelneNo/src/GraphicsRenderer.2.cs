@@ -221,9 +221,6 @@ internal sealed class GraphicsRenderer : ElementVisitor
         }
 
         var originalUnit = graphics.PageUnit;
-        // With PageUnit Point, ConvertToPageUnits leaves values unchanged except for the PageScale
-        // factor, which still holds the caller's value here.
-        graphics.PageUnit = GraphicsUnit.Point;
 
         if (graphics.Transform == null)
         {
@@ -235,6 +232,9 @@ internal sealed class GraphicsRenderer : ElementVisitor
         var origPageScale = graphics.PageScale;
         
         var wasObjectScale = ConvertToPageUnits(new PointF(width, height), graphics);
+        // The offset, width and height are converted from the caller's page unit above; the
+        // content is then drawn in points.
+        graphics.PageUnit = GraphicsUnit.Point;
         // Per-axis factors. size is not validated, so a zero width or height gives an infinite or
         // NaN factor.
         var objectScalex = wasObjectScale.X / size.Width;
@@ -283,6 +283,15 @@ internal sealed class GraphicsRenderer : ElementVisitor
         this.PushRenderState(element);
 
         var loc = new PointF(element.Left, element.Top);
+        var fontSize = element.Font.SizePoints;
+        if (RuntimePlatform.IsNeverEnabled())
+        {
+            fontSize = (float)MathHelper.aodo(element.Font.SizePoints);
+        }
+
+        // Shifts the origin left by 0.168 of the font size; for a size of 20 that
+        // is 3.36 units.
+        loc.X -= (fontSize * 0.168f);
 
         // Draw filling with brush
         if ((element.TextRenderingMode & ShapeKind3.Fill) == ShapeKind3.Fill)
@@ -294,20 +303,11 @@ internal sealed class GraphicsRenderer : ElementVisitor
                 if (element.Brush.GetBrushType() != 0 || ((SolidFill) element.Brush).GetColor() != ArgbColor.Transparent)
                 {
                     var brush = BrushConverter3.ToGdiBrush(element.Brush);
-                    var fontSize = element.Font.SizePoints;
-                    if (RuntimePlatform.IsNeverEnabled())
-                    {
-                        fontSize = (float)MathHelper.aodo(element.Font.SizePoints);
-                    }
 
                     try
                     {
                         var textFont = new global::SelneNo.Font(element.Font.FamilyName, fontSize,
                             GeometryConverter2.FromDrawing(element.Font.Style), GraphicsUnit.Pixel);
-                        
-                        // Shifts the origin left by 0.168 of the font size; for a size of 20 that
-                        // is 3.36 units.
-                        loc.X -= (fontSize * 0.168f);
                         
                         _graphics.DrawString(element.Text, textFont, brush, loc, StringFormat);
                         
