@@ -83,8 +83,10 @@ internal sealed class GraphicsRenderer : RenderVisitor {
         transform.Scale(scale, scale, SelneNo.MatrixOrder.Prepend);
         SelneNo.Matrix savedTransform = target.Transform;
         target.Transform = transform;
+        float savedScale = target.PageScale;
         RenderNode(node, target);
         target.Transform = savedTransform;
+        target.PageScale = savedScale;
         SelneNo.PointF converted = FromPoints(size.ToPointF(), target);
         return new SelneNo.SizeF(converted.X * scale, converted.Y * scale);
     }
@@ -149,24 +151,27 @@ internal sealed class GraphicsRenderer : RenderVisitor {
         SelneNo.GraphicsPath path;
         SelneNo.Figure figure;
         SelneNo.PointF origin = new SelneNo.PointF(glyphs.GetOriginX(), glyphs.GetOriginY());
+        fontSize = glyphs.GetFont().GetSize();
+        // On POSIX platforms the point size is converted to pixels, because the font below
+        // is built with the Pixel unit.
+        if (PlatformFlags2.IsPosixPlatform()) {
+            fontSize = (float)UnitConverter2.PointsToPixels(glyphs.GetFont().GetSize());
+        }
+        // Moves the text left by 0.168 of the font size. For a 20-pixel font that is a
+        // shift of 3.36.
+        origin.X -= fontSize * 0.168f;
         if ((glyphs.GetRenderingMode() & Aspose.Rendering.Garmenix.TextRenderingMode.FillText) == Aspose.Rendering.Garmenix.TextRenderingMode.FillText && glyphs.GetFill() != null) {
             // A solid fill whose colour is fully transparent zero is treated as no fill, so no
             // brush is created.
             if (glyphs.GetFill().GetBrushType() != BrushType.Solid || ((SolidBrushHolder)glyphs.GetFill()).GetBrush() != ArgbColor.Color00000000) {
                 brush = BrushConverter2.ToImagingBrush(glyphs.GetFill());
-                fontSize = glyphs.GetFont().GetSize();
-                // On POSIX platforms the point size is converted to pixels, because the font below
-                // is built with the Pixel unit.
-                if (PlatformFlags2.IsPosixPlatform()) {
-                    fontSize = (float)UnitConverter2.PointsToPixels(glyphs.GetFont().GetSize());
-                }
                 try {
                     font = new SelneNo.Font(glyphs.GetFont().GetFamilyName(), fontSize, GraphicsConversions.ToAspose(glyphs.GetFont().GetStyle()), SelneNo.GraphicsUnit.Pixel);
-                    // Moves the text left by 0.168 of the font size. For a 20-pixel font that is a
-                    // shift of 3.36.
-                    origin.X -= fontSize * 0.168f;
                     graphics.DrawString(glyphs.GetText(), font, brush, origin, stringFormat);
                     Log2.LogMessage(string.Format(StringTable.GetString(1522539057), new object[]{glyphs.GetText(), glyphs.GetFont().GetFamilyName(), font.Name, glyphs.GetFont().GetStyle(), font.Style, glyphs.GetFont().IsItalic(), font.Italic}), LogLevel.Debug);
+                    if (!graphics.IsInBeginUpdateCall) {
+                        font.Dispose();
+                    }
                 } finally {
                     // While an update batch is open, the brush is left undisposed because the
                     // queued draw still refers to it.
@@ -195,6 +200,11 @@ internal sealed class GraphicsRenderer : RenderVisitor {
                     path.AddFigure(figure);
                     pen = DrawingTypeConverter.ToImagingPen(glyphs.GetStroke());
                     graphics.DrawPath(pen, path);
+                    if (!graphics.IsInBeginUpdateCall) {
+                        pen.Dispose();
+                        strokeFont.Dispose();
+                        path.Dispose();
+                    }
                 }
             }
         }
@@ -229,6 +239,9 @@ internal sealed class GraphicsRenderer : RenderVisitor {
         if (path.GetStroke() != null) {
             SelneNo.Pen pen = DrawingTypeConverter.ToImagingPen(path.GetStroke());
             graphics.DrawPath(pen, pathBuilder.GetPath());
+            if (!graphics.IsInBeginUpdateCall) {
+                pen.Dispose();
+            }
         }
         PopState(path);
     }
