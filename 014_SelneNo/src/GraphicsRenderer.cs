@@ -265,6 +265,7 @@ internal sealed class GraphicsRenderer : ElementVisitor
                     var drawingFont = new Font(text.Font.FamilyName, text.Font.SizePoints, GeometryConverter2.FromDrawing(text.Font.Style), GraphicsUnit.Pixel);
                     graphics.DrawString(text.Text, drawingFont, brush, location, DefaultStringFormat);
                     pendingDisposables.Add(brush);
+                    pendingDisposables.Add(drawingFont);
                 }
             }
         }
@@ -296,6 +297,9 @@ internal sealed class GraphicsRenderer : ElementVisitor
                         path.AddFigure(figure);
                         var pen = ImagingConverter.ToImagingPen(text.Outline);
                         graphics.DrawPath(pen, path);
+                        pendingDisposables.Add(pen);
+                        pendingDisposables.Add(font);
+                        pendingDisposables.Add(path);
                     }
                 }
             }
@@ -347,6 +351,7 @@ internal sealed class GraphicsRenderer : ElementVisitor
         {
             var pen = ImagingConverter.ToImagingPen(shape.GetPen());
             graphics.DrawPath(pen, pathBuilder.GetGraphicsPath());
+            pendingDisposables.Add(pen);
         }
 
         PopState(shape);
