@@ -4,19 +4,22 @@
 internal sealed class GrayToGrayAlphaExpander : PixelRowConverter3
 {
   /// <summary>
-  /// Ignores offsets, stride, width and height and walks the whole source array, so destination
-  /// must hold twice source.Length bytes.
+  /// Source rows start TargetStride bytes apart from the source offset, destination rows
+  /// destinationStride bytes apart from the destination offset; each row has width pixels.
   /// </summary>
   protected override void ProcessRows(byte[] source, int sourceOffset, int sourceStride, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
   {
-    int destinationIndex = 0;
-
-    for (int sourceIndex = 0; sourceIndex < source.Length; sourceIndex++)
+    for (int y = 0; y < height; y++)
     {
-      destination[destinationIndex] = source[sourceIndex];
-      destination[destinationIndex + 1] = 255;
-      // Example: source {10, 20} becomes {10, 255, 20, 255}.
-      destinationIndex += 2;
+      int sourceIndex = sourceOffset + TargetStride * y;
+      int destinationIndex = y * destinationStride + destinationOffset;
+      for (int x = 0; x < width; x++, sourceIndex++)
+      {
+        destination[destinationIndex] = source[sourceIndex];
+        destination[destinationIndex + 1] = 255;
+        // Example: source {10, 20} becomes {10, 255, 20, 255}.
+        destinationIndex += 2;
+      }
     }
   }
 }
