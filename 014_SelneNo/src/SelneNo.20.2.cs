@@ -33,13 +33,16 @@ internal sealed class GrayAlphaConverter : PixelConverter2 {
 	}
 
 	protected override void ConvertPixels(byte[] source, int sourceOffset, int position, int width, int height, byte[] destination, int destinationOffset, int destinationStride) {
-		int target = 0;
-		// The source is read in 3-byte steps from its start, taking only the first byte as gray.
-		// Offsets, width and height are ignored.
-		for (int index = 0; index < source.Length; index += 3) {
-			destination[target] = source[index];
-			destination[target + 1] = 255;
-			target += 2;
+		// Each row is read in 3-byte steps from the source offset and stride, taking only the first
+		// byte as gray, and written at the destination offset and stride.
+		for (int row = 0; row < height; row++) {
+			int index = sourceOffset + sourceStride * row;
+			int target = row * destinationStride + destinationOffset;
+			for (int column = 0; column < width; column++, index += 3) {
+				destination[target] = source[index];
+				destination[target + 1] = 255;
+				target += 2;
+			}
 		}
 	}
 }
