@@ -4,22 +4,25 @@
 internal sealed class GrayToGrayAlphaConverter : PixelFormatConverter
 {
     /// <summary>
-    /// This ignores the row, width and offset arguments and walks every byte of src. dst must hold
-    /// at least twice src.Length bytes.
+    /// Source rows start DestStride bytes apart from offset (the source row length, as the base
+    /// uses it), dst rows dstW bytes apart from dstX; each row has width pixels.
     /// </summary>
     protected override void ConvertRows(byte[] src, int offset, int srcX, int width, int height, byte[] dst, int dstX, int dstW)
     {
-
-        int dstPtr = 0;
-
-        for (int i = 0; i < src.Length;)
+        for (int y = 0; y < height; y++)
         {
-            dst[dstPtr] = src[i];
-            dst[dstPtr + 1] = 0xFF;
+            int dstPtr = dstX + y * dstW;
+            int i = offset + DestStride * y;
 
-            dstPtr += 2;
+            for (int x = 0; x < width; x++)
+            {
+                dst[dstPtr] = src[i];
+                dst[dstPtr + 1] = 0xFF;
 
-            i += 1;
+                dstPtr += 2;
+
+                i += 1;
+            }
         }
     }
 }
