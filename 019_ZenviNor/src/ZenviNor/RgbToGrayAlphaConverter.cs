@@ -7,18 +7,23 @@ namespace ZenviNor
     internal sealed class RgbToGrayAlphaConverter : PixelFormatConverter
     {
         /// <summary>
-        /// Ignores width, height, strides and offsets and walks the whole input three bytes at a
-        /// time, so outData needs 2 bytes for every 3 input bytes, rounded up.
+        /// Reads each row three bytes per pixel from inOffset, rows DestStride bytes apart (the
+        /// source row length, as the base uses it), and writes two bytes per pixel from outOffset,
+        /// rows outStride bytes apart.
         /// </summary>
         protected override void UnpackRows(byte[] inData, int inOffset, int inSize, int width, int height, byte[] outData, int outOffset, int outStride)
         {
-            var outPos = 0;
-            for (var inPos = 0; inPos < inData.Length; inPos += 3)
+            for (var row = 0; row < height; row++)
             {
-                // Keeps only the first byte of each triple as gray; alpha is always 255.
-                outData[outPos] = inData[inPos]; // Blue
-                outData[outPos + 1] = 255; // Alpha
-                outPos += 2;
+                var outPos = outOffset + row * outStride;
+                var inPos = inOffset + DestStride * row;
+                for (var x = 0; x < width; x++, inPos += 3)
+                {
+                    // Keeps only the first byte of each triple as gray; alpha is always 255.
+                    outData[outPos] = inData[inPos]; // Blue
+                    outData[outPos + 1] = 255; // Alpha
+                    outPos += 2;
+                }
             }
         }
     }
