@@ -530,15 +530,18 @@ internal sealed class Gray8ToGrayAlphaConverter : GrayscaleConverterBase {
     public Gray8ToGrayAlphaConverter() {
     }
     /// <summary>
-    /// Uses the whole source array and writes from index 0, ignoring the offsets and stride. The
-    /// destination must be twice the source length.
+    /// Reads each row at the source offset and stride and writes it at the destination offset and
+    /// stride, two bytes per pixel.
     /// </summary>
     protected override void ExpandGrayToGrayAlpha(byte[] source, int sourceOffset, int sourceBitOffset, int width, int height, byte[] destination, int destinationOffset, int destinationStride) {
-        int target = 0;
-        for (int index = 0; index < source.Length; index++) {
-            destination[target] = source[index];
-            destination[target + 1] = 255;
-            target += 2;
+        for (int row = 0; row < height; row++) {
+            int index = sourceOffset + abov * row;
+            int target = row * destinationStride + destinationOffset;
+            for (int x = 0; x < width; x++, index++) {
+                destination[target] = source[index];
+                destination[target + 1] = 255;
+                target += 2;
+            }
         }
     }
 }
