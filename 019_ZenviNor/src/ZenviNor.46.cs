@@ -794,12 +794,13 @@ internal sealed class GrayAlphaExpander : PixelRowWriter
 {
     protected override void ExpandGrayWithAlpha(byte[] source, int sourceOffset, int reserved, int width, int rowCount, byte[] target, int targetOffset, int targetStride)
     {
-        int targetIndex = 0;
+        for (int row = 0; row < rowCount; row++)
         {
-            int sourceIndex = 0;
-            // Every source byte becomes a gray byte followed by an opaque alpha byte, so target
-            // must be twice the source length; the row arguments are ignored.
-            while (sourceIndex < source.Length)
+            int targetIndex = row * targetStride + targetOffset;
+            int sourceIndex = sourceOffset + TargetStride * row;
+            // Every source byte becomes a gray byte followed by an opaque alpha byte; each row is
+            // read at the source offset and stride and written at the target offset and stride.
+            for (int x = 0; x < width; x++)
             {
                 target[targetIndex] = source[sourceIndex];
                 target[targetIndex + 1] = 255;
