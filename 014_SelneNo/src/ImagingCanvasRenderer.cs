@@ -260,16 +260,17 @@ internal sealed class ImagingCanvasRenderer : RenderVisitor
         }
         PushState(glyphs);
         PointF location = new PointF(glyphs.dpro(), glyphs.dprm());
+        // Moves the text left by 0.168 of the font size before drawing it.
+        location.X -= glyphs.dpqv().akei() * 0.168f;
         // Fills only when the fill flag is set and the brush is not a fully transparent solid
         // colour; brush type 0 is the one cast to SolidBrushHolder.
         if ((glyphs.dpqt() & TextRenderingMode.FillText) == TextRenderingMode.FillText && glyphs.dpqx() != null && (glyphs.dpqx().GetBrushType() != 0 || ((SolidBrushHolder)glyphs.dpqx()).GetBrush() != ArgbColor.Color00000000))
         {
             Brush brush = CreateBrush(glyphs.dpqx());
             Font font = new Font(glyphs.dpqv().akeh(), glyphs.dpqv().akei(), GraphicsConversions.ToAspose(glyphs.dpqv().akec()), GraphicsUnit.Pixel);
-            // Moves the text left by 0.168 of the font size before drawing it.
-            location.X -= glyphs.dpqv().akei() * 0.168f;
             graphics.DrawString(glyphs.qni(), font, brush, location, stringFormat);
             disposables.Add(brush);
+            disposables.Add(font);
         }
         // Outlines only when the stroke flag is set, a visible stroke brush exists and the width
         // is above 0.0001.
@@ -285,6 +286,9 @@ internal sealed class ImagingCanvasRenderer : RenderVisitor
             graphicsPath.AddFigure(figure);
             Pen pen = DrawingTypeConverter.ToImagingPen(glyphs.dpra());
             graphics.DrawPath(pen, graphicsPath);
+            disposables.Add(pen);
+            disposables.Add(font2);
+            disposables.Add(graphicsPath);
         }
         PopState(glyphs);
     }
@@ -327,6 +331,7 @@ internal sealed class ImagingCanvasRenderer : RenderVisitor
         {
             Pen pen = DrawingTypeConverter.ToImagingPen(path.ayje());
             graphics.DrawPath(pen, pathBuilder.GetPath());
+            disposables.Add(pen);
         }
         PopState(path);
     }
