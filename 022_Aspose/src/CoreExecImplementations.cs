@@ -588,6 +588,9 @@ internal sealed class GraphicsRenderer2 : GarmenixRenderVisitor
 
         PushState(glyphs);
         PointF origin = new PointF(glyphs.GetOriginX(), glyphs.GetOriginY());
+        // The text origin is shifted left by 0.168 times the font size. Example: a 10-unit
+        // font moves 1.68 units left.
+        origin.X -= glyphs.GetFont().GetSize() * 0.168f;
         if ((glyphs.GetRenderMode() & GlyphRenderMode.Fill) == GlyphRenderMode.Fill && glyphs.GetFill() != null)
         {
             // A fully transparent solid brush would draw nothing, so it is skipped.
@@ -595,11 +598,9 @@ internal sealed class GraphicsRenderer2 : GarmenixRenderVisitor
             {
                 Brush brush = CreateBrush(glyphs.GetFill());
                 Font font = new Font(glyphs.GetFont().GetFamilyName(), glyphs.GetFont().GetSize(), GdiConversions.FromDrawingFontStyle(glyphs.GetFont().GetStyle()), GraphicsUnit.Pixel);
-                // The text origin is shifted left by 0.168 times the font size. Example: a 10-unit
-                // font moves 1.68 units left.
-                origin.X -= glyphs.GetFont().GetSize() * 0.168f;
                 graphics.DrawString(glyphs.GetText(), font, brush, origin, stringFormat);
                 disposables.Add(brush);
+                disposables.Add(font);
             }
         }
 
@@ -621,6 +622,9 @@ internal sealed class GraphicsRenderer2 : GarmenixRenderVisitor
                     path.AddFigure(figure);
                     Pen pen = DrawingConverter.ToAsposePen(glyphs.GetStroke());
                     graphics.DrawPath(pen, path);
+                    disposables.Add(pen);
+                    disposables.Add(font);
+                    disposables.Add(path);
                 }
             }
         }
@@ -658,6 +662,7 @@ internal sealed class GraphicsRenderer2 : GarmenixRenderVisitor
         {
             Pen pen = DrawingConverter.ToAsposePen(path.GetStroke());
             graphics.DrawPath(pen, pathConverter.GetCurrentPath());
+            disposables.Add(pen);
         }
 
         PopState(path);
