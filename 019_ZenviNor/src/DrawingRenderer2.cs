@@ -159,6 +159,8 @@ internal sealed class DrawingRenderer2 : VisualNode
       return;
     this.BeginNode(text);
     ZenviNor.PointF location = new ZenviNor.PointF(text.GetPositionX(), text.GetLeftOffset());
+    // Moves the text left by 0.168 of the font size; a 10-pixel font shifts 1.68 pixels.
+    location.X -= text.GetFont().GetSize() * 0.168f;
     if ((text.GetMode() & Brush4.Fill) == Brush4.Fill)
     {
       if (text.GetLocation() != null)
@@ -169,8 +171,6 @@ internal sealed class DrawingRenderer2 : VisualNode
         {
           ScalarBase drawHandler = this.CreateBrush(text.GetLocation());
           FontSpec font = new FontSpec(text.GetFont().GetFamilyName(), text.GetFont().GetSize(), GeometryConverter3.ToFontStyle(text.GetFont().GetStyle()), GraphicsUnit.Pixel);
-          // Moves the text left by 0.168 of the font size; a 10-pixel font shifts 1.68 pixels.
-          location.X -= text.GetFont().GetSize() * 0.168f;
           this.recorder.DrawString(text.GetText(), font, drawHandler, location, DrawingRenderer2.defaultFormat);
           this.disposables.Add((IDisposable) drawHandler);
         }
