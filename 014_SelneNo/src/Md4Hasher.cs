@@ -75,7 +75,7 @@ internal sealed class Md4Hasher
             // Full blocks are hashed straight from the input. Only the leftover tail is copied
             // into the buffer.
             for (; i + 63 < length; i += 64)
-                Transform(state, data, i);
+                Transform(state, data, offset + i);
 
             bufferIndex = 0;
         }
@@ -109,12 +109,12 @@ internal sealed class Md4Hasher
         chunk = new byte[64];
         if (length >= partLength)
         {
-            stream.Read(buffer, bufferIndex, partLength);
+            ReadFully(stream, buffer, bufferIndex, partLength);
             Transform(state, buffer, 0);
             i = partLength;
             for (; i + 63 < length; i += 64)
             {
-                stream.Read(chunk, 0, 64);
+                ReadFully(stream, chunk, 0, 64);
                 Transform(state, chunk, 0);
             }
 
@@ -122,9 +122,21 @@ internal sealed class Md4Hasher
         }
 
         chunk = new byte[length - i];
-        stream.Read(chunk, 0, chunk.Length);
+        ReadFully(stream, chunk, 0, chunk.Length);
         System.Array.Copy((System.Array)chunk, 0, (System.Array)buffer, bufferIndex, length - i);
         stream.Position = startPosition;
+    }
+
+    private static void ReadFully(System.IO.Stream stream, byte[] target, int offset, int count)
+    {
+        while (count > 0)
+        {
+            int read = stream.Read(target, offset, count);
+            if (read <= 0)
+                break;
+            offset += read;
+            count -= read;
+        }
     }
 
     /// <summary>
