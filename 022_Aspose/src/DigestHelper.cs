@@ -23,9 +23,10 @@ internal sealed class DigestHelper
             }
             case DigestKind.SHA256:
             {
-                System.Security.Cryptography.SHA256 sHA = System.Security.Cryptography.SHA256.Create();
-
-                return sHA.ComputeHash(sourceBuffer);
+                using (System.Security.Cryptography.SHA256 sHA = System.Security.Cryptography.SHA256.Create())
+                {
+                    return sHA.ComputeHash(sourceBuffer);
+                }
             }
             default:
             {
