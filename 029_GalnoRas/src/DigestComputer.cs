@@ -17,7 +17,10 @@ internal sealed class DigestComputer
             case HashAlgorithmKind.Sha1:
                 return new Sha1Hasher().ComputeHash(data);
             case HashAlgorithmKind.Sha256:
-                return SHA256.Create().ComputeHash(data);
+                using (SHA256 sha256 = SHA256.Create())
+                {
+                    return sha256.ComputeHash(data);
+                }
             default:
                 throw new ArgumentException(StringTable.Get(678449259));
         }
