@@ -108,7 +108,10 @@ internal sealed class DigestComputer
         }
         if (algorithm == uy.Sha256)
         {
-            return System.Security.Cryptography.SHA256.Create().ComputeHash(data);
+            using (System.Security.Cryptography.SHA256 sha256 = System.Security.Cryptography.SHA256.Create())
+            {
+                return sha256.ComputeHash(data);
+            }
         }
         throw new ArgumentException(ResourceStrings.azv(844091374));
     }
