@@ -47,6 +47,8 @@ internal sealed class HexDecodeFilter : ExceptionWrappingBase
         // from the start of the block.
         cipher = new StreamCipher2(StreamCipher2.CipherVariant.Default);
         remainingLength = 0;
+        digitIndex = 0;
+        lengthBytes.Clear();
         buffer = null;
         base.ResetState();
     }
