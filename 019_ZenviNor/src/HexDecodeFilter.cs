@@ -41,6 +41,8 @@ internal sealed class HexDecodeFilter : SafeInvoker
 	{
 		this.cipher = new StreamCipher(StreamCipher.CipherMode.Eexec);
 		this.remainingBytes = 0;
+		this.hexDigitCount = 0;
+		this.segmentHeader.Clear();
 		this.output = null;
 		base.ResetState();
 	}
