@@ -32,6 +32,8 @@ internal sealed class HexDecodeStream : BaseNode
     {
         config = new PortConfig(PortConfig.ConfigMode.Compression);
         remainingBytes = 0;
+        nibbleCount = 0;
+        header.Clear();
         output = null;
 
         base.Reset();
