@@ -6,7 +6,7 @@ internal static class HistogramThreshold
 	/// </summary>
 	public static int FindPercentileIndex(int[] histogram, int total, int percent)
 	{
-		int threshold = total * percent / 100;
+		int threshold = (int)((long)total * percent / 100);
 		int sum = 0;
 		for (int i = 0; i < histogram.Length; i++)
 		{
