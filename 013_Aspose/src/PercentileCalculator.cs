@@ -5,7 +5,7 @@ internal static class PercentileCalculator
   {
     // The threshold truncates. For example, total 10 at 25 percent gives 2. A threshold of 0
     // returns index 0.
-    int num1 = total * percent / 100;
+    int num1 = (int)((long)total * percent / 100);
     int num2 = 0;
     for (int index = 0; index < histogram.Length; ++index)
     {
