@@ -12,9 +12,8 @@ internal static class PercentileCalculator
     /// <returns>Returns found percentile.</returns>
     public static int FindPercentileIndex(int[] histogram, int pixelsCount, int percentile)
     {
-        // This uses int arithmetic with truncation, so the product must stay below int.MaxValue.
-        // For 1000 pixels at 25, limit is 250.
-        int limit = (pixelsCount * percentile) / 100;
+        // This uses integer arithmetic with truncation. For 1000 pixels at 25, limit is 250.
+        int limit = (int)(((long)pixelsCount * percentile) / 100);
         int sum = 0;
         for (int index = 0; index < histogram.Length; index++)
         {
