@@ -2,7 +2,7 @@ internal static class PercentileCalculator
 {
 	public static int FromHistogram(int[] histogram, int total, int percent)
 	{
-		int threshold = total * percent / 100;
+		int threshold = (int)((long)total * percent / 100);
 		int sum = 0;
 		for (int i = 0; i < histogram.Length; i++)
 		{
