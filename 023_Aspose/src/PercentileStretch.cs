@@ -147,8 +147,8 @@ internal sealed class PercentileStretch : TileSource
         }
 
         // 找到阈值位置
-        int lowThreshold = count * this.lowPercent / 100;
-        int highThreshold = count * this.highPercent / 100;
+        int lowThreshold = (int)((long)count * this.lowPercent / 100);
+        int highThreshold = (int)((long)count * this.highPercent / 100);
 
         // 找到黑点和白点（从低端开始）
         int blackPoint = 0;
