@@ -62,8 +62,7 @@ internal sealed class HorizontalPredictor16 : RasterRowWriter
 		ushort num = previousValue;
 		for (int i = 0; i < count; i++)
 		{
-			// The bytes are always read little-endian here, whatever the byte order.
-			num = (ushort)(num + (data[offset] | (data[offset + 1] << 8)));
+			num = (ushort)(num + (isLittleEndian ? (data[offset] | (data[offset + 1] << 8)) : (data[offset + 1] | (data[offset] << 8))));
 			offset += 2;
 		}
 		previousValue = num;
