@@ -636,6 +636,7 @@ internal sealed class ChromaUpsampler : IBufferTransform
             // Worked example: with a current-row sample of 100 and a neighbour-row sample of 60,
             // the weighted value is 3*100+60 = 360. The first output is (360*4+8)>>4 = 90.
             var num3 = 3 * X[i * rowlen + num2] + X[i2 * rowlen + num2];
+            num2++;
             var num4 = 3 * X[i * rowlen + num2] + X[i2 * rowlen + num2];
             num2++;
             // The left edge has no left neighbour, so the sample takes the full weight of 4.
