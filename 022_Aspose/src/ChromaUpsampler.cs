@@ -46,8 +46,8 @@ internal sealed class ChromaUpsampler : IByteTransformer
         {
             var p = 0;
             var v = 0;
-            // a0 and t read the same sample, so the first two outputs both come from it.
             var a0 = 3 * vals[j * rowLen + v] + vals[prior * rowLen + v];
+            v += 1;
             var t = 3 * vals[j * rowLen + v] + vals[prior * rowLen + v];
             v += 1;
             // The +8 and +7 rounding biases alternate between paired outputs.
