@@ -228,8 +228,6 @@ internal sealed class HoughLineDetector : RasterChangeTracker
             int y;
             for (y = 0; y < maxX; y++)
             {
-                // Row 0 here reads index (y + 1) * deltaX + i, which is row 1 of the strip, not
-                // row 0 as the comment says.
                 if (y == 0 && !isFirstSegment)
                 {
                     // the line '-1' of this segment
@@ -239,9 +237,9 @@ internal sealed class HoughLineDetector : RasterChangeTracker
                     {
                         if (xRangeCounter.ContainsColumn(i + segmentLocation.X))
                         {
-                            if (!EvalPixel(aSegment.Points()[(y + 1) * deltaX + i]))
+                            if (!EvalPixel(aSegment.Points()[y * deltaX + i]))
                             {
-                                DetectionComparison(i + segmentLocation.X - codedRectangle.X, y + segmentLocation.Y - codedRectangle.Y, accum);
+                                DetectionComparison(i + segmentLocation.X - codedRectangle.X, y - 1 + segmentLocation.Y - codedRectangle.Y, accum);
                             }
                         }
                     }
