@@ -195,8 +195,8 @@ internal sealed class SkewAngleDetector : PartialRasterProcessor {
                 if (!flag && i == 0) {
                     marks.SelectRow(location2.Y - 1);
                     for (int j = 0; j < num; j++) {
-                        if (marks.IsMarked(j + location2.X) && !IsDark(tile.GetIndices()[(i + 1) * num + j])) {
-                            Accumulate(j + location2.X - location.X, i + location2.Y - location.Y, accumulator);
+                        if (marks.IsMarked(j + location2.X) && !IsDark(tile.GetIndices()[i * num + j])) {
+                            Accumulate(j + location2.X - location.X, i - 1 + location2.Y - location.Y, accumulator);
                         }
                     }
                 }
