@@ -192,7 +192,7 @@ internal sealed class HslAdjustedImage : PsdImageBase
 		byte result3;
 		ToHsl(argb, out var hue, out var saturation, out var brightness);
 		ColorConverter.HslToRgb(deltaHue, saturation, brightness, out result, out result2, out result3);
-		int val = ColorConverter.PackArgb(result, result2, result3, 255);
+		int val = ColorConverter.PackArgb(result, result2, result3, (byte)(argb >> 24));
 		return AdjustHsl(val, 0.0, deltaSat, deltaBr);
 	}
 
