@@ -152,7 +152,7 @@ internal sealed class HueSaturationPalette : ImageSourceBase
 				// Colorize uses the hue as an absolute hue, shifted by 360 so that -180..180
 				// becomes 180..540. Saturation is remapped by (s - 50) * 2, so 50 gives 0, 100
 				// gives 100 and 0 gives -100.
-				bgraSource[i] = ColorAndSaturationUsingRgb(bgraSource[i], GetHue() + 360, (GetSaturation() - 50) * 2, GetLightness());
+				bgraSource[i] = ColorAndSaturationUsingRgb(bgraSource[i], GetHue() + 360, Math.Max(-100, (GetSaturation() - 50) * 2), GetLightness());
 			}
 		}
 		return new Pair<int[], Rectangle>(bgraSource, bounds);
