@@ -80,7 +80,7 @@ internal sealed class HueSaturationFilter : PaletteImage {
      for (int pixelIndex = 0; pixelIndex < pixels.Length; pixelIndex++) {
       // Adding 360 keeps the hue non-negative for inputs down to -180. The saturation argument
       // maps 0..100 to -100..100.
-      pixels[pixelIndex] = this.Colorize(pixels[pixelIndex], this.GetHue() + 360, (this.GetSaturation() - 50) * 2, this.GetLightness());
+      pixels[pixelIndex] = this.Colorize(pixels[pixelIndex], this.GetHue() + 360, Math.Max(-100, (this.GetSaturation() - 50) * 2), this.GetLightness());
      }
     }
     return new Pair5<int[], Rectangle>(pixels, bounds);
@@ -171,15 +171,14 @@ internal sealed class HueSaturationFilter : PaletteImage {
    }
 
    /// <summary>
-   /// Replaces the hue outright and keeps the saturation and lightness. The output alpha is forced
-   /// to 255.
+   /// Replaces the hue outright and keeps the saturation and lightness.
    /// </summary>
    private int Colorize(int pixel, double hueDiff, double correctedContrast, double correctedIntensity) {
     double hue, saturation, lightness;
     GetHsl(pixel, out hue, out saturation, out lightness);
     byte r, g, b;
     ColorConverter2.HslToRgb(hueDiff, saturation, lightness, out r, out g, out b);
-    int unblendedColor = ColorConverter2.PackArgb(r, g, b, 255);
+    int unblendedColor = ColorConverter2.PackArgb(r, g, b, (byte)((uint) pixel >> 24));
     return AdjustHsl(unblendedColor, 0, correctedContrast, correctedIntensity);
    }
 
