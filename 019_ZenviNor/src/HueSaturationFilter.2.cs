@@ -77,7 +77,7 @@ internal sealed class HueSaturationFilter : ColorBalanceBase
             {
                 // Hue gets +360 so a negative setting still lands in range after the modulo in
                 // AdjustHsl; saturation is remapped, e.g. 100 becomes 100 and 0 becomes -100.
-                pixels[j] = Colorize(pixels[j], GetHue() + 360, (GetSaturation() - 50) * 2, GetLightness());
+                pixels[j] = Colorize(pixels[j], GetHue() + 360, Math.Max(-100, (GetSaturation() - 50) * 2), GetLightness());
             }
         }
         var result = new ProcessResult<int[], Rectangle>(pixels, area);
@@ -150,7 +150,7 @@ internal sealed class HueSaturationFilter : ColorBalanceBase
     {
         ToHsv(a, out double hue, out double saturation, out double value);
         CmykConverter.HsvToRgb(b, saturation, value, out byte r2, out byte g2, out byte b4);
-        int d5 = CmykConverter.ToArgb(r2, g2, b4, 255);
+        int d5 = CmykConverter.ToArgb(r2, g2, b4, (byte)(a >> 24));
         int c6 = AdjustHsl(d5, 0, c, d);
         return c6;
     }
