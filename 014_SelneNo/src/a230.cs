@@ -739,7 +739,7 @@ internal abstract class HuffmanDecoderBase
 
         // At a marker, missing bits are padded with zeros up to 25, so the decode can finish the
         // current symbol instead of stalling.
-        if (hitMarker && required > state.Count)
+        if ((hitMarker || stream.GetPendingMarker() != 0) && required > state.Count)
         {
             state.Buffer <<= 25 - state.Count;
             state.Count = 25;
