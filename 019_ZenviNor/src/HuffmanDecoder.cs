@@ -208,7 +208,7 @@ internal abstract class HuffmanDecoder
 
         // After a marker, missing bits are padded with zeros up to 25 so the caller can still
         // read; Refill therefore always reports success.
-        if (markerFound && required > buffer.Count)
+        if ((markerFound || SegmentReader.GetPendingMarker() != 0) && required > buffer.Count)
         {
             buffer.Value <<= 25 - buffer.Count;
             buffer.Count = 25;
