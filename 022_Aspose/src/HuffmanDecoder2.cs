@@ -217,7 +217,7 @@ internal abstract class HuffmanDecoder2
 
         // After a marker, zero bits pad the buffer so a request can still complete from the
         // remaining bits.
-        if (remained && size > valueBitInfo.Count)
+        if ((remained || _input.PendingMarker() != 0) && size > valueBitInfo.Count)
         {
             valueBitInfo.Value <<= 25 - valueBitInfo.Count; // add fill zero bits
             valueBitInfo.Count = 25; // mark extend valueBitInfo.Count to big enough value
