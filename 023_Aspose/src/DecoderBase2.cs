@@ -165,7 +165,7 @@ internal abstract class DecoderBase2
         }
         // After a marker, if the caller needs more bits than are held, the code is padded with
         // zero bits up to 25.
-        if (ok && size > buffer.bits)
+        if ((ok || stream.v() != 0) && size > buffer.bits)
         {
             buffer.code <<= (25 - buffer.bits);
             buffer.bits = 25;
