@@ -441,14 +441,20 @@ internal sealed class HuffmanTable2
         {
             table = new HuffmanTable2();
             int value;
-            reader.ReadByte(out value);
+            if (!reader.ReadByte(out value))
+            {
+                throw new InvalidDataException("Invalid Huffman table.");
+            }
             table.ClassAndId = (byte)value;
             position++;
             int total = 0;
             int available = 1;
             for (int index = 1; index <= 16; index++)
             {
-                reader.ReadByte(out value);
+                if (!reader.ReadByte(out value))
+                {
+                    throw new InvalidDataException("Invalid Huffman table.");
+                }
                 table.codeLengths[index] = (byte)value;
                 total += table.codeLengths[index];
                 available = (available << 1) - table.codeLengths[index];
@@ -463,7 +469,10 @@ internal sealed class HuffmanTable2
 
             for (int index = 0; index < total; index++)
             {
-                reader.ReadByte(out value);
+                if (!reader.ReadByte(out value))
+                {
+                    throw new InvalidDataException("Invalid Huffman table.");
+                }
                 table.symbols[index] = (byte)value;
             }
 
