@@ -298,7 +298,10 @@ namespace Aspose.PSD.FileFormats.Jpeg
             {
                 EntropyTable table = new EntropyTable();
                 int tableInfo;
-                segments.ReadByte(out tableInfo);
+                if (!segments.ReadByte(out tableInfo))
+                {
+                    throw new InvalidDataException("Bad Huffman table.");
+                }
                 table.TableInfo = (byte)tableInfo;
                 skip++;
 
@@ -306,7 +309,10 @@ namespace Aspose.PSD.FileFormats.Jpeg
                 for (int k = 1; k <= 16; k++)
                 {
                     int count;
-                    segments.ReadByte(out count);
+                    if (!segments.ReadByte(out count))
+                    {
+                        throw new InvalidDataException("Bad Huffman table.");
+                    }
                     table.bits[k] = (byte)count;
                     size += table.bits[k];
                 }
@@ -322,7 +328,10 @@ namespace Aspose.PSD.FileFormats.Jpeg
                 for (int k = 0; k < size; k++)
                 {
                     int value;
-                    segments.ReadByte(out value);
+                    if (!segments.ReadByte(out value))
+                    {
+                        throw new InvalidDataException("Bad Huffman table.");
+                    }
                     table.huffVal[k] = (byte)value;
                 }
 
