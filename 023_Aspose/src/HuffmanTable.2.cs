@@ -316,14 +316,21 @@ internal sealed class HuffmanTable : ICloneable
         {
             ht = new HuffmanTable();
             int il;
-            reader.ReadMarkerByte(out il);
+            if (!reader.ReadMarkerByte(out il))
+            {
+                throw new ProcessingException("Invalid Huffman table");
+            }
             ht.Header = (byte)il;
 
             left++;
             count = 0;
             for (i = 1; i <= 16; i++)
             {
-                int ix; reader.ReadMarkerByte(out ix);
+                int ix;
+                if (!reader.ReadMarkerByte(out ix))
+                {
+                    throw new ProcessingException("Invalid Huffman table");
+                }
                 ht.GetCodeLengths()[i] = (byte)ix;
                 count = count + ht.GetCodeLengths()[i];
             }
@@ -335,7 +342,10 @@ internal sealed class HuffmanTable : ICloneable
             for (j = 0; j < count; j++)
             {
                 int ij;
-                reader.ReadMarkerByte(out ij);
+                if (!reader.ReadMarkerByte(out ij))
+                {
+                    throw new ProcessingException("Invalid Huffman table");
+                }
                 ht.symbolValues[j] = (byte)ij;
             }
             left = left + count;
