@@ -11,7 +11,9 @@ internal sealed class HashComputer {
         }
 
         if (algorithm == HashAlgorithmKind2.Sha256) {
-            return global::System.Security.Cryptography.SHA256.Create().ComputeHash(data);
+            using (global::System.Security.Cryptography.SHA256 sha256 = global::System.Security.Cryptography.SHA256.Create()) {
+                return sha256.ComputeHash(data);
+            }
         }
 
         throw new global::System.ArgumentException("Unsupported algorithm");
