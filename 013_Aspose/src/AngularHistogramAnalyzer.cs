@@ -277,7 +277,7 @@ internal sealed class AngularHistogramAnalyzer : RegionProcessor
                         // and the current pixel below is not black.
                         if (orderedMapBounds.ContainsColumn(i + (int)hub.irq()) && !IsBlack(m.d()[j * anglesCount + i]))
                         {
-                            AddVotes(i + (int)hub.irq() - tb.irq(), j + (int)hub.v() - tb.v(), histogram);
+                            AddVotes(i + (int)hub.irq() - tb.irq(), j - 1 + (int)hub.v() - tb.v(), histogram);
                         }
                     }
                 }
