@@ -115,12 +115,19 @@ internal abstract class DicomImageBase : SelneNo.DisposableObject, IDisposableRa
     }
 
     /// <summary>
-    /// Reads 4 bytes in the machine's byte order. A short read leaves the rest of the buffer zero.
+    /// Reads 4 bytes in the machine's byte order.
     /// </summary>
     protected int ReadInt32(Stream stream)
     {
         byte[] buffer = new byte[4];
-        stream.Read(buffer, 0, buffer.Length);
+        int offset = 0;
+        while (offset < buffer.Length)
+        {
+            int read = stream.Read(buffer, offset, buffer.Length - offset);
+            if (read <= 0)
+                throw new EndOfStreamException();
+            offset += read;
+        }
         return BitConverter.ToInt32(buffer, 0);
     }
 
@@ -138,8 +145,7 @@ internal abstract class DicomImageBase : SelneNo.DisposableObject, IDisposableRa
     /// </summary>
     protected static int ComputeChunkHeight(MemoryTracker tracker, SelneNo.Rectangle rectangle, int bytesPerPixel)
     {
-        // Computed in int, so very large rectangles overflow before the comparison.
-        int totalSize = rectangle.Width * rectangle.Height * bytesPerPixel;
+        long totalSize = (long)rectangle.Width * rectangle.Height * bytesPerPixel;
         int chunkHeight = rectangle.Height;
         if (tracker.IsLimited() || totalSize > 1610612735.25)
         {
@@ -147,7 +153,7 @@ internal abstract class DicomImageBase : SelneNo.DisposableObject, IDisposableRa
             int chunkSize = 16777216;
             if (!tracker.IsLimited())
                 chunkSize *= 3;
-            chunkSize = Math.Min(chunkSize, totalSize);
+            chunkSize = (int)Math.Min(chunkSize, totalSize);
             if (totalSize > chunkSize)
             {
                 // Rounded up to a multiple of 16 rows. For width 1000 and 4 bytes per pixel,
