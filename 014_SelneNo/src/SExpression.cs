@@ -116,13 +116,17 @@ internal sealed partial class SExpression
         {
             if (char.IsWhiteSpace(value[i]) || i == value.Length - 1)
             {
+                if (num == -1 && !flag && !char.IsWhiteSpace(value[i]))
+                {
+                    num = i;
+                }
                 if (flag && value[i] == '"')
                 {
                     list.Add(value.Substring(num, i - num + 1));
                 }
                 else if (num != -1 && !flag)
                 {
-                    list.Add(value.Substring(num, i - num));
+                    list.Add(value.Substring(num, (char.IsWhiteSpace(value[i]) ? i : i + 1) - num));
                     num = -1;
                 }
             }
@@ -143,6 +147,10 @@ internal sealed partial class SExpression
             else if (value[i] == '(')
             {
                 int num2 = SExpression.FindGroupEnd(value, i);
+                if (num2 == -1)
+                {
+                    num2 = value.Length;
+                }
                 // Jumping to the group end and then letting the loop add one more skips the
                 // character that follows the group.
                 list.Add(value.Substring(i, num2 - i));
