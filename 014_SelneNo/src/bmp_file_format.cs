@@ -46,6 +46,7 @@ internal sealed class BitmapPngExporter : ByteReaderBase
         BinaryWriter writer = new BinaryWriter(stream);
         TokenReader source = bmfs();
         CopyStream(source, writer);
+        stream.Position = 0;
         return (System.Drawing.Bitmap)System.Drawing.Image.FromStream(stream);
     }
 
