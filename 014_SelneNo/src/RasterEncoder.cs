@@ -111,6 +111,8 @@ internal sealed class RasterEncoder
                 if (byteCount > capacity)
                 {
                     options.Enabled = false;
+                    WriteBlock(samples, flags, lossy, predictor, output);
+                    return;
                 }
 
                 // Header layout: bit 0 holds the Enabled flag, flags start at bit 2, and 0x10 is
