@@ -101,12 +101,14 @@ internal sealed class ImageEncoder2
                 CompressAlpha(array, mode, writer);
                 writer.febx();
                 int num2 = writer.GetLength();
-                // If the compressed size exceeds the raw pixel count, the enabled flag is cleared.
-                // Note that the compressed bytes are still written below, and the cleared flag
-                // also affects later calls that use the same options.
+                // If the compressed size exceeds the raw pixel count, the enabled flag is cleared
+                // and the raw bytes are written; the cleared flag also affects later calls that use
+                // the same options.
                 if (num2 > num)
                 {
                     options.IsEnabled = false;
+                    WriteAlphaBlock(array, shift, lossy, mode, encoder);
+                    return;
                 }
                 // Header byte layout: bit 0 is the enabled flag, bits 2 and up hold the shift, and
                 // bit 4 (0x10) marks lossy.
