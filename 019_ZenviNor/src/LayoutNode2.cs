@@ -145,8 +145,8 @@ internal abstract class LayoutNode2 : TreeNodeList
     }
 
     /// <summary>
-    /// The given index is ignored: the element always goes first, and all children are re-added so
-    /// positions are recomputed.
+    /// The element goes in at the given index, and all children are re-added so positions are
+    /// recomputed.
     /// </summary>
     public override PlacedElement InsertChild(int index, PlacedElement element)
     {
@@ -156,8 +156,8 @@ internal abstract class LayoutNode2 : TreeNodeList
             children.Add(child);
         }
 
+        children.Insert(index, element);
         this.ClearChildren();
-        this.AddChild(element);
         foreach (PlacedElement child in children)
         {
             this.AddChild(child);
