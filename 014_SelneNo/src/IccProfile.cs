@@ -86,6 +86,12 @@ sealed class IccProfile
     {
         using (var input = File.OpenRead(sourcePath))
         {
+            if (new IccProfile(input).GetHeader().Checksum < 67108864u)
+            {
+                throw new ArgumentException(StringDecoder.DecodeString(312490904));
+            }
+
+            input.Seek(0, SeekOrigin.Begin);
             string outputDirectory = System.IO.Path.GetDirectoryName(targetPath);
             // GetDirectoryName gives null or empty for a bare file name, and directory creation is
             // then skipped.
