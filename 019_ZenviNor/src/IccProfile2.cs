@@ -27,6 +27,14 @@ internal sealed class IccProfile2
     {
         using (var fileStream = File.OpenRead(inputFile))
         {
+            var profile = new IccProfile2();
+            profile.Load(fileStream);
+            if (profile.header.Version < 67108864u)
+            {
+                throw new ArgumentException(ResourceStrings2.GetString(-923704832));
+            }
+
+            fileStream.Seek(0, SeekOrigin.Begin);
             var directoryName = Path.GetDirectoryName(outputFile);
             if (!string.IsNullOrEmpty(directoryName) && !Directory.Exists(directoryName))
             {
