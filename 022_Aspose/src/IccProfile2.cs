@@ -23,6 +23,14 @@ internal sealed class IccProfile2
         // Creates the target folder when missing; an existing target file is overwritten.
         using (FileStream source = File.OpenRead(sourcePath))
         {
+            IccProfile2 profile = new IccProfile2();
+            profile.LoadHeader(source);
+            if (profile.header.Version < 67108864u)
+            {
+                throw new ArgumentException(StringTable.DecodeString(2109573713));
+            }
+
+            source.Seek(0, SeekOrigin.Begin);
             string directory = Path.GetDirectoryName(targetPath);
             if (!Directory.Exists(directory))
             {
