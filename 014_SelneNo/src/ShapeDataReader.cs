@@ -58,9 +58,9 @@ internal sealed class ShapeDataReader : BinaryReader
         byte[] bytes = base.ReadBytes(length);
 
         int zeroIndex = 0;
-        // With no zero byte, all length bytes are decoded. For example, a reservation of 8 holding
+        // With no zero byte, all bytes read are decoded. For example, a reservation of 8 holding
         // 'A', 'B', 0 decodes 2 bytes.
-        for (; zeroIndex < length; zeroIndex++)
+        for (; zeroIndex < bytes.Length; zeroIndex++)
         {
             if (bytes[zeroIndex] == 0)
             {
