@@ -55,7 +55,7 @@ internal sealed class BigEndianReader : System.IO.BinaryReader
         int length;
         // Stops at the first zero byte; the whole count is still consumed from the stream. If no
         // zero is found, all bytes are decoded.
-        for (length = 0; length < count; length++)
+        for (length = 0; length < c.Length; length++)
         {
             if (c[length] == 0)
             {
