@@ -49,6 +49,11 @@ internal sealed class IccProfile
 	public static void CopyProfileFile(string inputPath, string outputPath)
 	{
 		using FileStream input = File.OpenRead(inputPath);
+		if (new IccProfile(input).GetHeader().Offset < 67108864)
+		{
+			throw new ArgumentException(ResourceStrings.GetString(-1405618385));
+		}
+		input.Seek(0, SeekOrigin.Begin);
 		string? directoryName = Path.GetDirectoryName(outputPath);
 		if (!string.IsNullOrEmpty(directoryName) && !Directory.Exists(directoryName))
 		{
