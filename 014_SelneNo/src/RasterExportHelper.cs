@@ -36,8 +36,8 @@ internal static class RasterExportHelper
 	}
 
 	/// <summary>
-	/// The page-exporting callback is cleared during the export and put back afterwards. If the
-	/// export throws, it is not restored.
+	/// The page-exporting callback is cleared during the export and put back afterwards, also when
+	/// the export throws.
 	/// </summary>
 	private static void RunWithoutPageExporting(IMultipageImage image, IStartHandler action)
 	{
@@ -46,10 +46,16 @@ internal static class RasterExportHelper
 		{
 			image.PageExportingAction = null;
 		}
-		action.Invoke();
-		if (pageExportingAction != null)
+		try
 		{
-			image.PageExportingAction = pageExportingAction;
+			action.Invoke();
+		}
+		finally
+		{
+			if (pageExportingAction != null)
+			{
+				image.PageExportingAction = pageExportingAction;
+			}
 		}
 	}
 
