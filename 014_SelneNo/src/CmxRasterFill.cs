@@ -20,7 +20,7 @@ internal sealed class CmxRasterFill : ImageFillBrush
     public override BrushBase Crop(SelneNo.RectangleF boundBox)
     {
         // dksf and dksg are paired around the base crop, so dksg still runs if the crop throws.
-        if (this.imageFill.Images != null)
+        if (this.imageFill.Images != null && this.imageFill.Images.Length > 0)
         {
             this.imageFill.Images[0].dksf();
             try
@@ -46,8 +46,7 @@ internal sealed class CmxRasterFill : ImageFillBrush
 
     private static Image RenderPage(Aspose.Rendering.GarmenixPage page)
     {
-        // The bitmap is one pixel smaller than the page in each direction.
-        var bitmap = new Bitmap(page.dptj() - 1, page.dptk() - 1);
+        var bitmap = new Bitmap(page.dptj(), page.dptk());
         using (var graphics = Graphics.FromImage(bitmap))
         {
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
