@@ -166,13 +166,13 @@ internal sealed class MetadataBuilder : ImageConverterBase
 
 	private void BuildGlyphsFromCharset(FontFile font)
 	{
-		// Maps stored code to glyph id; a repeated nonzero code throws from SortedDictionary.Add.
+		// Maps stored code to glyph id; when two codes share a stored code, the lowest code is kept.
 		SortedDictionary<uint, uint> codeToGlyph = new SortedDictionary<uint, uint>();
 		ColorCurveTables encoding = cffFont.GetGlyphSet().GetEncoding();
 		Canvas glyph;
 		for (uint code = 0u; code < encoding.InputCurve.Length; code++)
 		{
-			if (encoding.InputCurve[code] != 0)
+			if (encoding.InputCurve[code] != 0 && !codeToGlyph.ContainsKey((uint)encoding.InputCurve[code]))
 			{
 				codeToGlyph.Add((uint)encoding.InputCurve[code], code);
 			}
