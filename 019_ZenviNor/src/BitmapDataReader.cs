@@ -104,10 +104,9 @@ internal sealed class BitmapDataReader : ZenviNor.DisposableObject
     private /// <internal/>
     void BlendPixel(byte[] overlayColor, byte[] backColor, byte[] decodeArray)
     {
-        // Integer division makes overlayColor[0] / 255 equal 1 only at full opacity, and 0
-        // otherwise. So a partly transparent overlay adds the full back alpha, and the byte casts
-        // wrap around on overflow.
-        byte alpha = (byte)(overlayColor[0] + backColor[0] * (1 - overlayColor[0] / 255));
+        double inv = 1 - overlayColor[0] / 255.0;
+        double alphaD = overlayColor[0] + backColor[0] * inv;
+        byte alpha = (byte)Math.Round(alphaD);
         if (alpha == 0)
         {
             for (int i = 0; i < 4; i++)
@@ -117,8 +116,8 @@ internal sealed class BitmapDataReader : ZenviNor.DisposableObject
             return;
         }
         decodeArray[0] = alpha;
-        decodeArray[1] = (byte)((overlayColor[1] * overlayColor[0] + backColor[1] * backColor[0] * (1 - overlayColor[0] / 255)) / alpha);
-        decodeArray[2] = (byte)((overlayColor[2] * overlayColor[0] + backColor[2] * backColor[0] * (1 - overlayColor[0] / 255)) / alpha);
-        decodeArray[3] = (byte)((overlayColor[3] * overlayColor[0] + backColor[3] * backColor[0] * (1 - overlayColor[0] / 255)) / alpha);
+        decodeArray[1] = (byte)Math.Round((overlayColor[1] * overlayColor[0] + backColor[1] * backColor[0] * inv) / alphaD);
+        decodeArray[2] = (byte)Math.Round((overlayColor[2] * overlayColor[0] + backColor[2] * backColor[0] * inv) / alphaD);
+        decodeArray[3] = (byte)Math.Round((overlayColor[3] * overlayColor[0] + backColor[3] * backColor[0] * inv) / alphaD);
     }
 }
