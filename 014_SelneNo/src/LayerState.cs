@@ -277,7 +277,9 @@ internal sealed partial class LayerState : DisposableObject
 
     private static void BlendPixel(byte[] backdrop, byte[] source, byte[] finalColor)
     {
-        var alpha = (byte)(backdrop[0] + source[0] * (1 - backdrop[0] / 255));
+        double inv = 1 - backdrop[0] / 255.0;
+        double alphaD = backdrop[0] + source[0] * inv;
+        var alpha = (byte)Math.Round(alphaD);
 
         if (alpha == 0)
         {
@@ -286,12 +288,12 @@ internal sealed partial class LayerState : DisposableObject
         }
 
         finalColor[0] = alpha;
-        finalColor[1] = (byte)(((backdrop[1] * backdrop[0]) + (source[1] * source[0] * (1 - (backdrop[0] / 255))))
-                                  / alpha);
-        finalColor[2] = (byte)(((backdrop[2] * backdrop[0]) + (source[2] * source[0] * (1 - (backdrop[0] / 255))))
-                                  / alpha);
-        finalColor[3] = (byte)(((backdrop[3] * backdrop[0]) + (source[3] * source[0] * (1 - (backdrop[0] / 255))))
-                                  / alpha);
+        finalColor[1] = (byte)Math.Round(((backdrop[1] * backdrop[0]) + (source[1] * source[0] * inv))
+                                  / alphaD);
+        finalColor[2] = (byte)Math.Round(((backdrop[2] * backdrop[0]) + (source[2] * source[0] * inv))
+                                  / alphaD);
+        finalColor[3] = (byte)Math.Round(((backdrop[3] * backdrop[0]) + (source[3] * source[0] * inv))
+                                  / alphaD);
 
     }
 
