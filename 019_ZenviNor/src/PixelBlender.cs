@@ -519,7 +519,14 @@ internal sealed partial class PixelBlender
                 OffsetRenderer offsetRenderer = new OffsetRenderer((ILayoutWriter)groupImage);
                 int[] pixels = new int[area.Width * area.Height];
                 RenderPipeline pipeline = new RenderPipeline(group.GetChildren(), area, group.GetHeader(), offsetRenderer, this.progress);
-                pipeline.FillRegion(area, pixels, area.Location, new Point(area.Right, area.Bottom));
+                try
+                {
+                    pipeline.FillRegion(area, pixels, area.Location, new Point(area.Right, area.Bottom));
+                }
+                finally
+                {
+                    pipeline.Dispose();
+                }
                 // The group's mask and blend are applied only when the area is visible. The
                 // children have been rendered in either case.
                 if (area.IsVisible)
