@@ -455,9 +455,9 @@ internal static class PixelOperations
                 int beforeTop = (top - 1 < 0) ? 0 : top - 1;
                 sum = integral[(bottom * width) + right] - integral[(beforeTop * width) + right] - integral[(bottom * width) + beforeLeft] + integral[(beforeTop * width) + beforeLeft];
                 // Comparing gray*count with sum*(1-threshold) tests against the window mean
-                // without dividing; a one-row or one-column window gives count 0, so such pixels
-                // become black.
-                int count = (right - left) * (bottom - top);
+                // without dividing; a window that covers only the first row or column gives count
+                // 0, so such pixels become black.
+                int count = (right - beforeLeft) * (bottom - beforeTop);
                 value = gray[index] * count <= (long)(sum * (1 - threshold)) ? 0 : 255;
 
                 // Alpha is preserved and the pixel is set to pure black or white.
