@@ -299,7 +299,7 @@ var sum = integralImage[y1 * w + x1]
 - integralImage[y2 * w + x1]
 - integralImage[y1 * w + x2]
 + integralImage[y2 * w + x2];
-var area = (x1 - x0) * (y1 - y0);
+var area = (x1 - x2) * (y1 - y2);
 // A pixel goes black when its value times the area is at most the box sum reduced by the threshold
 // fraction.
 var thr = plainImage[y] * area <= (long)(sum * (1.0 - threshold))
