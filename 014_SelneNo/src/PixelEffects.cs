@@ -379,7 +379,7 @@ internal static class PixelEffects
                     // clamped to the block.
                     int sum = n[ymax * w + xmax] - n[yminMinus * w + xmax] - n[ymax * w + xminMinus] +
                               n[yminMinus * w + xminMinus];
-                    int count = ((xmax - xmin)) * ((ymax - ymin));
+                    int count = ((xmax - xminMinus)) * ((ymax - yminMinus));
 
                     // The pixel turns black when it is at most (1 - threshold) times the window
                     // mean, and white otherwise. Alpha is kept.
