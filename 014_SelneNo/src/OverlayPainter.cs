@@ -67,7 +67,7 @@ internal sealed partial class OverlayPainter : hgj
         int[] array = new int[rectangle.Width * rectangle.Height];
         BitmapHelper.ReadPixels(bitmap, array, rectangle);
         // The cache receives the pixels before any overlay or cross is drawn on them.
-        cache?.WriteRegion(imageBounds, array, imageBounds);
+        cache?.WriteRegion(imageBounds, array, rectangle);
         if (source != null)
         {
             if (source.HasAlpha())
@@ -462,7 +462,7 @@ internal sealed partial class OverlayPainter : hgj
             for (int j = 0; j < intersection.Width; j++)
             {
                 int pixel = pixels[targetIndex];
-                int pixelAlpha = pixel >> 24;
+                int pixelAlpha = (pixel >> 24) & 0xFF;
                 int red = (pixel >> 16) & 0xFF;
                 int green = (pixel >> 8) & 0xFF;
                 int blue = pixel & 0xFF;
@@ -470,7 +470,7 @@ internal sealed partial class OverlayPainter : hgj
                 double targetAlpha = pixelAlpha / 255.0;
                 double inverseAlpha = 1.0 - sourceAlpha;
                 double resultAlpha = sourceAlpha + targetAlpha * inverseAlpha;
-                if (alpha == 0 && pixelAlpha == 0)
+                if (alpha != 0 || pixelAlpha != 0)
                 {
                     byte newRed = (byte)((((sourcePixels[sourceIndex] >> 16) & 0xFF) * sourceAlpha + red * targetAlpha * inverseAlpha) / resultAlpha);
                     byte newGreen = (byte)((((sourcePixels[sourceIndex] >> 8) & 0xFF) * sourceAlpha + green * targetAlpha * inverseAlpha) / resultAlpha);
