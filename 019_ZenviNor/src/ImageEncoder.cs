@@ -500,9 +500,7 @@ internal sealed partial class ImageEncoder
 			for (int col = 0; col < intersectedRect.Width; col++)
 			{
 				int pixel = pixels[destIndex];
-				// The arithmetic shift keeps the sign, so alphas of 128 and above come out
-				// negative here.
-				int pixelAlpha = pixel >> 24;
+				int pixelAlpha = pixel >> 24 & 255;
 				int red = pixel >> 16 & 255;
 				int green = pixel >> 8 & 255;
 				int blue = pixel & 255;
@@ -512,7 +510,7 @@ internal sealed partial class ImageEncoder
 				double inverseAlpha = 1d - sourceAlpha;
 				double resultAlpha = sourceAlpha + targetAlpha * inverseAlpha;
 
-				if (alpha == 0 && pixelAlpha == 0)
+				if (alpha != 0 || pixelAlpha != 0)
 				{
 					int source = colors[sourceIndex];
 					byte resultRed = (byte)(((source >> 16 & 255) * sourceAlpha + red * targetAlpha * inverseAlpha) / resultAlpha);
