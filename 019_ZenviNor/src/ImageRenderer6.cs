@@ -357,9 +357,7 @@ internal sealed class ImageRenderer6
                     int regionX = x - regionBounds.Left;
                     int regionY = y - regionBounds.Top;
                     int pixel = buffer[index];
-                    // The arithmetic shift keeps the sign, so a pixel with alpha of 128 or more
-                    // yields a negative alpha here.
-                    int pixelAlpha = pixel >> 24;
+                    int pixelAlpha = (pixel >> 24) & 255;
                     int pixelRed = (pixel >> 16) & 255;
                     int pixelGreen = (pixel >> 8) & 255;
                     int pixelBlue = pixel & 255;
