@@ -262,7 +262,7 @@ internal sealed class RegionScanner
                 }
                 if (!rightBlocked)
                 {
-                    if ((regionX < otherX && rightCenterX > otherLeftArea.Right) || rightTop > otherLeftArea.Bottom) rightBlocked = true;
+                    if ((region.Right < other.Right && rightCenterX > otherLeftArea.Right) || rightTop > otherLeftArea.Bottom) rightBlocked = true;
                     else
                     {
                         if (rightCornerArea.IntersectsWith(otherRightArea))
