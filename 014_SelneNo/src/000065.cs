@@ -442,10 +442,13 @@ internal sealed class WarpedTextDescriptor : ResourceBase
         // count is part of the fixed 86 bytes counted in GetThirdCode.
         if (GetItems() != null)
         {
-            stream.Write(ByteOrderConverter.Int32ToBigEndianBytes(GetItems().Length));//arrayLength
+            stream.Write(ByteOrderConverter.Int32ToBigEndianBytes(GetItems().Count(block => block != null)));//arrayLength
             foreach (var item in GetItems())
             {
-                item.Load(stream);
+                if (item != null)
+                {
+                    item.Load(stream);
+                }
             }
         }
         else
@@ -461,10 +464,13 @@ internal sealed class WarpedTextDescriptor : ResourceBase
         // Same count-then-entries layout as the main items above.
         if (GetWarpItems() != null)
         {
-            stream.Write(ByteOrderConverter.Int32ToBigEndianBytes(GetWarpItems().Length));//warpArrayLength
+            stream.Write(ByteOrderConverter.Int32ToBigEndianBytes(GetWarpItems().Count(block => block != null)));//warpArrayLength
             foreach (var item in GetWarpItems())
             {
-                item.Load(stream);
+                if (item != null)
+                {
+                    item.Load(stream);
+                }
             }
         }
         else
