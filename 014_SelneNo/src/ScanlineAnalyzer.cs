@@ -35,11 +35,9 @@ internal sealed class ScanlineAnalyzer
                 valueSum += counts[i];
             }
         }
-        // When no column has pixels, s is 0 and the average becomes NaN. The deviation values cast
-        // from it are then undefined.
         double average = (double)valueSum / s;
         deviations = new int[counts.Length];
-        for (int i = 0; i < counts.Length; i++)
+        for (int i = 0; s > 0 && i < counts.Length; i++)
         {
             // Percentage below the average. For an average of 50 and a count of 40 the result is
             // 20; counts above the average give negative values.
