@@ -926,8 +926,10 @@ internal sealed class LayerRenderer
                 // The nested compositor renders the children into the cache, starting from an
                 // all-zero pixel array. It shares this progress source, so child layers report
                 // progress too.
-                var fakeProcessor = new LayerCompositor(solidLayer.GetChildLayers2(), bounds, solidLayer.GetHeader(), cachedLoader, this.progressInformer);
-                fakeProcessor.Process(bounds, solidLayerPixels, bounds.Location, new Point(bounds.Right, bounds.Bottom));
+                using (var fakeProcessor = new LayerCompositor(solidLayer.GetChildLayers2(), bounds, solidLayer.GetHeader(), cachedLoader, this.progressInformer))
+                {
+                    fakeProcessor.Process(bounds, solidLayerPixels, bounds.Location, new Point(bounds.Right, bounds.Bottom));
+                }
 
                 if (bounds.HasValue)
                 {
