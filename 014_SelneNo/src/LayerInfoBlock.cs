@@ -115,10 +115,13 @@ internal sealed class LayerInfoBlock : ImageHeaderBase
         stream.Write(BigEndianConverter.GetBytesBigEndianInt32(16));
         PsdStrings.WriteUnicodeString(stream, this.m_BlockName);
         this.m_ClassId.WriteTo(stream);
-        stream.Write(BigEndianConverter.GetBytesBigEndianInt32(this.GetChildren().Length));
+        stream.Write(BigEndianConverter.GetBytesBigEndianInt32(System.Linq.Enumerable.Count(this.GetChildren(), item => item != null)));
         foreach (WmfObjectBase item in this.GetChildren())
         {
-            item.WriteRecord(stream);
+            if (item != null)
+            {
+                item.WriteRecord(stream);
+            }
         }
 
         // Pads the written data so that its length matches the aligned length that GetFlags
