@@ -97,10 +97,14 @@ internal sealed class ModelSnapshot : WarpDescriptorBase
 
         if (GetBlocks() != null)
         {
-            stream.Write(ByteOrderConverter.Int32ToBigEndianBytes(GetBlocks().Length));
+            stream.Write(ByteOrderConverter.Int32ToBigEndianBytes(
+                System.Linq.Enumerable.Count(GetBlocks(), block => block != null)));
             foreach (KeyedStreamBlock block in GetBlocks())
             {
-                block.Load(stream);
+                if (block != null)
+                {
+                    block.Load(stream);
+                }
             }
         }
         else
