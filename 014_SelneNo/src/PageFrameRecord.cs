@@ -373,9 +373,10 @@ internal abstract class PageFrameRecord : WarpDescriptorBase,
         // as a count of zero.
         if (this.GetChannels() != null)
         {
-            stream.Write(ByteOrderConverter.Int32ToBigEndianBytes(this.GetChannels().Length));
+            stream.Write(ByteOrderConverter.Int32ToBigEndianBytes(System.Linq.Enumerable.Count(this.GetChannels(), item => item != null)));
             foreach (KeyedStreamBlock item in this.GetChannels())
-                item.Load(stream);
+                if (item != null)
+                    item.Load(stream);
         }
         else
         {
