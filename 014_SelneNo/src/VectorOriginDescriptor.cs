@@ -134,10 +134,13 @@ internal sealed class VectorOriginDescriptor : ResourceBase
         classId.WriteTo(stream);
 
         // The count and the records that follow come from the same array, so they always agree.
-        stream.Write(ByteOrderConverter.Int32ToBigEndianBytes(GetItems().Length));
+        stream.Write(ByteOrderConverter.Int32ToBigEndianBytes(System.Linq.Enumerable.Count(GetItems(), key => key != null)));
         foreach (KeyedStreamBlock key in GetItems())
         {
-            key.Load(stream);
+            if (key != null)
+            {
+                key.Load(stream);
+            }
         }
 
         PaddingHelper.PadStream(stream, lengthPosition);
