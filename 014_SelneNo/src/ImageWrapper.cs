@@ -36,12 +36,7 @@ internal sealed class ImageWrapper : System.IDisposable {
     }
 
     public ImageWrapper(byte[] data) {
-        MemoryStream stream = new MemoryStream(data);
-        try {
-            LoadFromStream(stream);
-        } finally {
-            stream.Dispose();
-        }
+        LoadFromStream(new MemoryStream(data));
     }
 
     public ImageWrapper(Stream stream) {
@@ -676,15 +671,21 @@ internal sealed class ImageWrapper : System.IDisposable {
             // resolution chunk has been seen yet. It is therefore written at most once.
             if (chunkType == StringTable.GetString(1522542622) && resolutionWritten == false) {
                 // The inserted chunk has a data length of 9: two 4-byte resolution values and a
-                // 1-byte unit. A zero is written where the checksum goes.
+                // 1-byte unit. The checksum covers the type and data bytes.
                 writer.WriteUInt32(9);
                 writer.WriteBytes(new byte[] { 0x70, 0x48, 0x59, 0x73 }, 0, 4);
                 // Resolution is converted from dots per inch to dots per metre. For example, 96 /
                 // 0.0254 = 3779.53, which rounds to 3780.
-                writer.WriteUInt32(Convert.ToUInt32(Math.Round(horizontalResolution / 0.0254)));
-                writer.WriteUInt32(Convert.ToUInt32(Math.Round(verticalResolution / 0.0254)));
+                uint horizontal = Convert.ToUInt32(Math.Round(horizontalResolution / 0.0254));
+                uint vertical = Convert.ToUInt32(Math.Round(verticalResolution / 0.0254));
+                writer.WriteUInt32(horizontal);
+                writer.WriteUInt32(vertical);
                 writer.WriteByte(1);
-                writer.WriteUInt32(0);
+                writer.WriteUInt32((uint)Crc32.Compute(new byte[] {
+                    0x70, 0x48, 0x59, 0x73,
+                    (byte)(horizontal >> 24), (byte)(horizontal >> 16), (byte)(horizontal >> 8), (byte)horizontal,
+                    (byte)(vertical >> 24), (byte)(vertical >> 16), (byte)(vertical >> 8), (byte)vertical,
+                    1 }, 13));
 
                 resolutionWritten = true;
             }
