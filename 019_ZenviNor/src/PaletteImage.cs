@@ -107,8 +107,7 @@ internal abstract class PaletteImage : ImageSource
             case ColorModes.Lab:
                 {
                     ColorConverter2.UnpackRgb(color, out red, out green, out blue);
-                    // The RGB to PELVILIA step uses D50, but the PELVILIA to Lab step uses D65.
-                    ColorConverter2.RgbToPelvilia(red, green, blue, out double x, out double y, out double z, WhitePointIlluminant.D50);
+                    ColorConverter2.RgbToPelvilia(red, green, blue, out double x, out double y, out double z, WhitePointIlluminant.D65);
                     ColorConverter2.PelviliaToLabBytes(x, y, z, out components[0], out components[1], out components[2], WhitePointIlluminant.D65);
                     return;
                 }
