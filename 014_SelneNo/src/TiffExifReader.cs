@@ -168,9 +168,13 @@ internal sealed class TiffExifReader
     public static ExifData ReadExifFromStream(Stream streamData, int count)
     {
         byte[] exifBuffer = new byte[count];
-        // The result of Read is not checked, so a short stream leaves trailing zeros in the
-        // buffer. Any parse failure is logged and gives null.
-        streamData.Read(exifBuffer, 0, count);
+        int total = 0;
+        int read;
+        while (total < count && (read = streamData.Read(exifBuffer, total, count - total)) > 0)
+        {
+            total += read;
+        }
+        // Any parse failure is logged and gives null.
         try
         {
             return ParseExifData(exifBuffer);
@@ -305,7 +309,7 @@ internal sealed class TiffExifReader
             if (commonTags[i].Id == gidBygID)
             {
                 TiffDataType dataType = commonTags[i];
-                if (dataType.Count != 1 && dataType.GetType() != typeof(TiffLongType))
+                if (dataType.Count != 1 || dataType.GetType() != typeof(TiffLongType))
                 {
                     break;
                 }
