@@ -292,7 +292,7 @@ internal sealed class TiffDataReader
             if (value[i].Id == offset)
             {
                 TiffDataType tiffType = value[i];
-                if (tiffType.Count != 1 && tiffType.GetType() != typeof(TiffLongType))
+                if (tiffType.Count != 1 || tiffType.GetType() != typeof(TiffLongType))
                 {
                     break;
                 }
