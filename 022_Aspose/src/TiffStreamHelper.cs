@@ -240,7 +240,7 @@ internal sealed partial class TiffStreamHelper
             if (tags[i].Id == tagId)
             {
                 TiffDataType tag = tags[i];
-                if (tag.Count != 1 && tag.GetType() != typeof(LongArrayTiffTag))
+                if (tag.Count != 1 || tag.GetType() != typeof(LongArrayTiffTag))
                 {
                     break;
                 }
