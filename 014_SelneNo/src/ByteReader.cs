@@ -13,7 +13,11 @@ internal sealed class ByteReader : BinaryReaderBase
     {
         var buffer = new byte[2];
         byte[] _buffer = buffer;
-        bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(_buffer, 0, 2);
+        int total = 0, read;
+        while (total < 2 && (read = bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(_buffer, total, 2 - total)) > 0)
+        {
+            total += read;
+        }
         // Bytes 0x34, 0x12 give 0x1234 (4660), so the result is always in 0..65535.
         int num = (_buffer[1] << 8) + _buffer[0];
         return num;
@@ -23,7 +27,11 @@ internal sealed class ByteReader : BinaryReaderBase
     {
         var buffer = new byte[4];
         byte[] _buffer = buffer;
-        bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(_buffer, 0, 4);
+        int total = 0, read;
+        while (total < 4 && (read = bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(_buffer, total, 4 - total)) > 0)
+        {
+            total += read;
+        }
         // Shifting byte 3 left by 24 can set the sign bit, so stored values above 0x7FFFFFFF come
         // back negative.
         int num = (_buffer[3] << 24) + (_buffer[2] << 16) + (_buffer[1] << 8) + _buffer[0];
@@ -47,7 +55,11 @@ internal sealed class ByteReader : BinaryReaderBase
     public override string ReadString(int length)
     {
         byte[] buffer = new byte[length];
-        bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(buffer, 0, length);
+        int total = 0, read;
+        while (total < length && (read = bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(buffer, total, length - total)) > 0)
+        {
+            total += read;
+        }
         // NUL characters are removed everywhere in the string, not only as trailing padding.
         return Encoding.ASCII.GetString(buffer, 0, buffer.Length).Replace("\0", string.Empty);
     }
