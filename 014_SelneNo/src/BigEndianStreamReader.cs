@@ -31,8 +31,12 @@ internal sealed class BigEndianStreamReader : BinaryReaderBase
     public override int ReadInt16BigEndian()
     {
         byte[] bytes = new byte[2];
-        // The count returned by Read is ignored, so at end of stream the missing bytes stay zero.
-        this.GetBaseStream().Read(bytes, 0, 2);
+        // At end of stream the missing bytes stay zero.
+        int total = 0, read;
+        while (total < 2 && (read = this.GetBaseStream().Read(bytes, total, 2 - total)) > 0)
+        {
+            total += read;
+        }
         // The result lies in 0..65535 and is never sign-extended. For example, bytes FF FE give
         // 65534.
         int result = (bytes[0] << 8) + bytes[1];
@@ -46,7 +50,11 @@ internal sealed class BigEndianStreamReader : BinaryReaderBase
     public override int ReadInt32BigEndian()
     {
         byte[] bytes = new byte[4];
-        this.GetBaseStream().Read(bytes, 0, 4);
+        int total = 0, read;
+        while (total < 4 && (read = this.GetBaseStream().Read(bytes, total, 4 - total)) > 0)
+        {
+            total += read;
+        }
         // A top byte of 0x80 or above makes the result negative, because the shift overflows into
         // the sign bit.
         int result = (bytes[0] << 24) + (bytes[1] << 16) + (bytes[2] << 8) + bytes[3];
@@ -78,7 +86,11 @@ internal sealed class BigEndianStreamReader : BinaryReaderBase
     public override string ReadAsciiString(int length)
     {
         var bytes = new byte[length];
-        this.GetBaseStream().Read(bytes, 0, length);
+        int total = 0, read;
+        while (total < length && (read = this.GetBaseStream().Read(bytes, total, length - total)) > 0)
+        {
+            total += read;
+        }
 
         string s = System.Text.Encoding.ASCII.GetString(bytes, 0, bytes.Length);
         // Embedded NUL bytes are removed everywhere, not just at the end of the string.
