@@ -14,10 +14,13 @@ internal sealed class LittleEndianReader : BinaryReaderBase
     {
         byte[] bytes = new byte[2];
 
-        this.bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(bytes, 0, 2);
+        int total = 0, read;
+        while (total < 2 && (read = this.bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(bytes, total, 2 - total)) > 0)
+        {
+            total += read;
+        }
 
-        // Little-endian: bytes 0x34 0x12 give 0x1234. The return value from Read is not checked,
-        // so a short read leaves zero bytes in the array.
+        // Little-endian: bytes 0x34 0x12 give 0x1234.
         return (bytes[1] << 8) + bytes[0];
     }
 
@@ -25,7 +28,11 @@ internal sealed class LittleEndianReader : BinaryReaderBase
     {
         byte[] bytes = new byte[4];
 
-        this.bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(bytes, 0, 4);
+        int total = 0, read;
+        while (total < 4 && (read = this.bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(bytes, total, 4 - total)) > 0)
+        {
+            total += read;
+        }
 
         return (bytes[3] << 24) + (bytes[2] << 16) + (bytes[1] << 8) + bytes[0];
     }
@@ -51,7 +58,11 @@ internal sealed class LittleEndianReader : BinaryReaderBase
     {
         byte[] bytes = new byte[count];
 
-        this.bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(bytes, 0, count);
+        int total = 0, read;
+        while (total < count && (read = this.bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(bytes, total, count - total)) > 0)
+        {
+            total += read;
+        }
 
         return System.Text.Encoding.ASCII.GetString(bytes, 0, bytes.Length).Replace(StringTable.GetString(1523033245), string.Empty);
     }
