@@ -334,9 +334,8 @@ internal sealed partial class PaletteRasterReader : IBoundsHandler, IRegionRende
                 for (int y = intersection.Top; y < intersection.Bottom; y++)
                 {
                     // Rows are addressed relative to the stored bounds with their full width as
-                    // stride; columns start at 0, so the intersection is assumed to share the left
-                    // edge of the bounds.
-                    int sourceOffset = (y - this.bounds.Top) * this.bounds.Width;
+                    // stride; columns start at the intersection's left edge within the bounds.
+                    int sourceOffset = (y - this.bounds.Top) * this.bounds.Width + (intersection.Left - this.bounds.Left);
                     int targetOffset = (y - intersection.Top) * intersection.Width;
                     for (int x = 0; x < intersection.Width; x++)
                     {
