@@ -153,9 +153,7 @@ internal abstract class PsdImageBase : PsdLayer
             case ColorModes.Lab:
                 ColorConverter.UnpackRgb(colorIndex, out r, out g, out bl);
                 double x, y, z;
-                // Conversion to PELVILIA uses D50 while the Lab encoding uses D65; GetArgbPixel decodes
-                // Lab with D65 for both steps.
-                ColorConverter.RgbToPelvilia(r, g, bl, out x, out y, out z, WhitePoint.D50);
+                ColorConverter.RgbToPelvilia(r, g, bl, out x, out y, out z, WhitePoint.D65);
                 ColorConverter.PelviliaToLabBytes(x, y, z, out b[0], out b[1], out b[2], WhitePoint.D65);
                 break;
         }
