@@ -64,6 +64,8 @@ internal sealed class GraphicsRenderer : ElementVisitor
         graphics.PageScale = 1;
 
         graphics.BeginUpdate();
+        try
+        {
         using (new PrivateFontLoader())
         {
             FontCacheManager.ResetInstance();
@@ -85,17 +87,20 @@ internal sealed class GraphicsRenderer : ElementVisitor
                 FontCacheManager.ResetInstance();
             }
         }
+        }
+        finally
+        {
+            graphics.EndUpdate();
 
-        graphics.EndUpdate();
+            // Brushes and images are released only after EndUpdate, so nothing is disposed while the
+            // batch is still pending.
+            foreach (var disposable in pendingDisposables)
+                disposable.Dispose();
+            pendingDisposables.Clear();
 
-        // Brushes and images are released only after EndUpdate, so nothing is disposed while the
-        // batch is still pending.
-        foreach (var disposable in pendingDisposables)
-            disposable.Dispose();
-        pendingDisposables.Clear();
-
-        graphics.PageScale = pageScale;
-        graphics.PageUnit = pageUnit;
+            graphics.PageScale = pageScale;
+            graphics.PageUnit = pageUnit;
+        }
     }
 
     /// <summary>
@@ -375,7 +380,8 @@ internal sealed class GraphicsRenderer : ElementVisitor
                 using (var mask = created)
                 {
                     var maskGraphics = new Graphics(mask);
-                    maskGraphics.Clear(Color.Transparent);
+                    maskGraphics.Transform = graphics.Transform;
+                    maskGraphics.Clear(Color.FromArgb(0, 0, 0, 0));
                     maskGraphics.FillPath(brush, path);
                     BlendImage(mask, new Rectangle(0, 0, mask.Width, mask.Height), RasterOperation.SRCAND);
                 }
