@@ -482,6 +482,8 @@ internal sealed class GraphicsRenderer2 : GarmenixRenderVisitor
         graphics.PageUnit = GraphicsUnit.Point;
         graphics.PageScale = 1f;
         graphics.BeginUpdate();
+        try
+        {
         using (TempFontLoader fontLoader = new TempFontLoader())
         {
             FontCache.ResetInstance();
@@ -506,18 +508,21 @@ internal sealed class GraphicsRenderer2 : GarmenixRenderVisitor
                 FontCache.ResetInstance();
             }
         }
-
-        graphics.EndUpdate();
-        // Brushes and images stay alive until the batched update has ended, because drawing may
-        // still use them.
-        foreach (IDisposable disposable in disposables)
-        {
-            disposable.Dispose();
         }
+        finally
+        {
+            graphics.EndUpdate();
+            // Brushes and images stay alive until the batched update has ended, because drawing may
+            // still use them.
+            foreach (IDisposable disposable in disposables)
+            {
+                disposable.Dispose();
+            }
 
-        disposables.Clear();
-        graphics.PageScale = pageScale;
-        graphics.PageUnit = pageUnit;
+            disposables.Clear();
+            graphics.PageScale = pageScale;
+            graphics.PageUnit = pageUnit;
+        }
     }
 
     public SizeF MeasureNode(GarmenixNode node, SizeF size, float x, float y, float scale)
@@ -820,6 +825,8 @@ internal sealed class GraphicsRenderer2 : GarmenixRenderVisitor
         options.SetSkipValidation(true);
         options.BufferSizeHint = graphics.Image.BufferSizeHint;
         Image image = Image.Load(stream, options);
+        try
+        {
         RelativeBounds crop = node.ColorProfile();
         ImageAttributes attributes = null;
         if (node.Effects() != null)
@@ -844,6 +851,12 @@ internal sealed class GraphicsRenderer2 : GarmenixRenderVisitor
         }
 
         graphics.DrawImage(image, points, sourceRect, unit, attributes);
+        }
+        catch
+        {
+            image.Dispose();
+            throw;
+        }
         disposables.Add(image);
     }
 
