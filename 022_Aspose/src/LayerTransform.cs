@@ -780,8 +780,8 @@ internal class LayerTransform : IImageTransformer
 
         int top = processor.Advance() ? processor.GetPrimaryX() : 0;
         int left = processor.Advance() ? processor.GetPrimaryY() : 0;
-        int bottom = processor.Advance() ? processor.GetSecondaryX() : rasterImage.Bounds.Bottom;
-        int right = processor.Advance() ? processor.GetSecondaryY() : rasterImage.Bounds.Right;
+        int bottom = processor.Advance() ? processor.GetSecondaryX() : rasterImage.Bounds.Bottom - 1;
+        int right = processor.Advance() ? processor.GetSecondaryY() : rasterImage.Bounds.Right - 1;
 
         // The bottom and right values are inclusive, hence the + 1. For example, left 2 and right
         // 5 give a width of 4.
