@@ -504,7 +504,7 @@ internal sealed partial class ImageStreamEncoder : ZenviNor.DisposableObject
         for (int i = 0; i < count; i++)
         {
             int bestIndex = i;
-            int bestScore = -1;
+            int bestScore = int.MaxValue;
             for (int k = i; k < count; k++)
             {
                 int score = HistogramHelpers.ComputeWeightedScore(colors[k], previous);
