@@ -91,7 +91,10 @@ internal sealed class MemoryTraceListener : ILogger
     /// <returns>Output strings.</returns>
     public IEnumerable<string> GetEntries()
     {
-        return this.traceOutput;
+        lock (this.syncHandle)
+        {
+            return this.traceOutput.ToArray();
+        }
     }
 
     /// <summary>
