@@ -16,8 +16,8 @@ internal readonly struct NullSafeSequence<T> : IGroupedSequence<T>, IEnumerable<
 	public IEnumerator<T> GetEnumerator()
 	{
 		// When constructed with a non-null source that source is enumerated; the default struct
-		// has a null source and falls back to Empty.
-		return (source ?? (IEnumerable<T>)Empty).GetEnumerator();
+		// has a null source and enumerates as an empty sequence.
+		return (source ?? (IEnumerable<T>)new T[0]).GetEnumerator();
 	}
 
 	IEnumerator IEnumerable.GetEnumerator()
