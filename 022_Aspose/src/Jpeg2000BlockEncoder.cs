@@ -274,7 +274,7 @@ internal sealed partial class Jpeg2000BlockEncoder
 		uint terminated = 3u;
 		// Raw bypass applies only to significance and refinement passes below the four most
 		// significant planes, and only when style bit 1 is set.
-		byte bypass = (bitPlane < state.ofd().asux() - 4u && passType < 2u && (state.off() & 1u) > 0u) ? (byte)1 : (byte)0;
+		byte bypass = (bitPlane < (int)(state.ofd().asux() - 4u) && passType < 2u && (state.off() & 1u) > 0u) ? (byte)1 : (byte)0;
 		switch (passType)
 		{
 		case 0u:
@@ -346,6 +346,7 @@ internal sealed partial class Jpeg2000BlockEncoder
 		{
 			this.Encoder.agrv();
 			terminated = 1u;
+			pass.lze(1u);
 		}
 		else
 		{
@@ -460,7 +461,7 @@ internal sealed partial class Jpeg2000BlockEncoder
 		{
 			if ((style & 8u) > 0u)
 			{
-				candidate = ((this.GetFlag(1 + row, 1 + column) & 20735) <= 0 && (this.GetFlag(2 + row, 1 + column) & 20735) <= 0 && (this.GetFlag(3 + row, 1 + column) & 20735) <= 0 && ((this.GetFlag(4 + row, 1 + column) & -1125) <= 0));
+				candidate = ((this.GetFlag(1 + row, 1 + column) & 20735) <= 0 && (this.GetFlag(2 + row, 1 + column) & 20735) <= 0 && (this.GetFlag(3 + row, 1 + column) & 20735) <= 0 && ((this.GetFlag(4 + row, 1 + column) & -1095) <= 0));
 			}
 			else
 			{
