@@ -273,7 +273,7 @@ internal sealed class Tier1Encoder
 		// Raw coding applies only to significance and refinement passes (pass 0 or 1) with option
 		// 1 set, and only while bitPlane < range − 4. With range 10, planes 5 and below are
 		// bypassed.
-		byte bypass = bitPlane < (long)(state.GetCodeBlock().GetRange() - 4u) && pass < 2u && (state.GetCodingOptions() & 1u) > 0u ? (byte)1 : (byte)0;
+		byte bypass = bitPlane < (int)(state.GetCodeBlock().GetRange() - 4u) && pass < 2u && (state.GetCodingOptions() & 1u) > 0u ? (byte)1 : (byte)0;
 
 		// Pass codes: 0 is significance, 1 is refinement, 2 is cleanup.
 		switch (pass)
@@ -371,6 +371,7 @@ internal sealed class Tier1Encoder
 			if ((options & 1u) > 0u)
 			{
 				this.Coder.FinishDecoding();
+				passInfo.SetBrushStyle(1u);
 				return 1u;
 			}
 		}
@@ -534,7 +535,7 @@ internal sealed class Tier1Encoder
 				runMode = (GetStateFlag(1 + stripe, 1 + column) & 20735) <= 0 &&
 					(GetStateFlag(2 + stripe, 1 + column) & 20735) <= 0 &&
 					(GetStateFlag(3 + stripe, 1 + column) & 20735) <= 0 &&
-					!((GetStateFlag(4 + stripe, 1 + column) & -1125) > 0);
+					!((GetStateFlag(4 + stripe, 1 + column) & -1095) > 0);
 			}
 			else
 			{
