@@ -44,6 +44,7 @@ internal sealed class Jpeg2000ColorSpec : CadBinaryData
         // MakeData.
         this.stream = icc;
         this.dataMethod = Jpeg2000ColorSpec.ColorSpecMethod.Icp;
+        this.colourSpaceMethod = ColorSpace.Unknown;
     }
 
     /// <summary>
@@ -89,6 +90,7 @@ internal sealed class Jpeg2000ColorSpec : CadBinaryData
             case Jpeg2000ColorSpec.ColorSpecMethod.Icp:
                 // The profile stream wraps the box data from byte 3 without copying it.
                 this.stream = new MemoryStream(this.data, 3, this.data.Length - 3);
+                this.colourSpaceMethod = ColorSpace.Unknown;
                 break;
             default:
                 throw new Jpeg2000Exception(string.Format(StringTable.GetString(1522708260), this.dataMethod));
