@@ -66,6 +66,7 @@ internal sealed class Jpeg2000Image : ByteBuffer6
     {
         iccProfile = profile;
         method = ColorSpecMethod.IccProfile;
+        colorSpace = EnumeratedColorSpace.Unknown;
     }
 
     /// <summary>
@@ -106,6 +107,7 @@ internal sealed class Jpeg2000Image : ByteBuffer6
                 // The stream wraps the box bytes without copying, so changes to bimu show through
                 // it.
                 iccProfile = new MemoryStream(bimu, 3, bimu.Length - 3);
+                colorSpace = EnumeratedColorSpace.Unknown;
                 return;
             default:
                 throw new Jpeg2000Exception(string.Format(ResourceStrings2.GetString(-923674073), method));
@@ -194,9 +196,19 @@ internal sealed class Jpeg2000Image : ByteBuffer6
         };
         byte[] data;
         data = new byte[profile.Length];
-        // A single Read call is trusted to fill the array, and the stream is read from its current
-        // position.
-        profile.Read(data, 0, data.Length);
+        // The stream is read from its start until the array is full or the stream ends.
+        profile.Position = 0;
+        int offset = 0;
+        while(offset < data.Length)
+        {
+            int read = profile.Read(data, offset, data.Length - offset);
+            if(read <= 0)
+            {
+                break;
+            }
+
+            offset += read;
+        }
         byte[] result;
         result = new byte[header.Length + profile.Length];
         Array.Copy(header, 0, result, 0, header.Length);
