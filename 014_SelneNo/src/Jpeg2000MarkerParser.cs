@@ -350,7 +350,7 @@ internal sealed partial class Jpeg2000MarkerParser
             {
                 if (pStepList[tileIndex].GetFlags() == nQuantizationStyle)
                 {
-                    layout.SetPrimary(pStepList);
+                    layout.SetPrimary(new CodecState3[] { pStepList[tileIndex] });
                     break;
                 }
             }
@@ -369,7 +369,7 @@ internal sealed partial class Jpeg2000MarkerParser
             {
                 if (pStepList[tileIndex].GetFlags() == nQuantizationStyle)
                 {
-                    layout.SetSecondary(pStepList);
+                    layout.SetSecondary(new CodecState3[] { pStepList[tileIndex] });
                     break;
                 }
             }
