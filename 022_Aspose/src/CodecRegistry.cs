@@ -385,7 +385,7 @@ internal sealed partial class CodecRegistry
             {
                 if (colorSpaces[i].Offset() == opcode)
                 {
-                    parameters.GetMarkers()[index].DecorrelationComponents(colorSpaces);
+                    parameters.GetMarkers()[index].DecorrelationComponents(new[] { colorSpaces[i] });
                     break;
                 }
             }
@@ -407,7 +407,7 @@ internal sealed partial class CodecRegistry
             {
                 if (colorSpaces[i].Offset() == opcode)
                 {
-                    parameters.GetMarkers()[index].OffsetComponents(colorSpaces);
+                    parameters.GetMarkers()[index].OffsetComponents(new[] { colorSpaces[i] });
                     break;
                 }
             }
