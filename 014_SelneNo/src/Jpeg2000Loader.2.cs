@@ -197,7 +197,7 @@ internal sealed partial class Jpeg2000Loader : DisposableObject, IRasterImageArg
             }
             if (hasAlpha)
             {
-                alphaShift = (int)(components[3].GetCell7() - 8u);
+                alphaShift = Math.Max(0, (int)(components[3].GetCell7() - 8u));
             }
             int outIndex = 0;
             IList<int> redData = components[0].GetTable().bxln();
@@ -365,7 +365,7 @@ internal sealed partial class Jpeg2000Loader : DisposableObject, IRasterImageArg
             }
             if (hasAlpha)
             {
-                alphaShift = (int)(components[4].GetCell7() - 8u);
+                alphaShift = Math.Max(0, (int)(components[4].GetCell7() - 8u));
             }
             int outIndex = 0;
             int bottom = area.Bottom;
@@ -387,7 +387,7 @@ internal sealed partial class Jpeg2000Loader : DisposableObject, IRasterImageArg
                                 if (hasAlpha)
                                 {
                                     alpha = alphaArray[index];
-                                    alpha += (components[4].GetCell9() > 0u) ? (1 << (int)components[3].GetCell7() - 1) : 0;
+                                    alpha += (components[4].GetCell9() > 0u) ? (1 << (int)components[4].GetCell7() - 1) : 0;
                                     alpha = (alpha >> alphaShift) + ((alpha >> alphaShift - 1) % 2);
                                     alpha <<= 24;
                                 }
@@ -427,7 +427,7 @@ internal sealed partial class Jpeg2000Loader : DisposableObject, IRasterImageArg
                                 {
                                     black = 0;
                                 }
-                                outputArray[outIndex++] = cyan | (magenta << 16) | (yellow << 8) | black;
+                                outputArray[outIndex++] = (Math.Min(Math.Max(cyan, 0), 255) << 24) | (magenta << 16) | (yellow << 8) | black;
                             }
                         }
                         return;
@@ -442,7 +442,7 @@ internal sealed partial class Jpeg2000Loader : DisposableObject, IRasterImageArg
                             if (hasAlpha)
                             {
                                 alpha = alphaArray[index];
-                                alpha += (components[4].GetCell9() > 0u) ? (1 << (int)components[3].GetCell7() - 1) : 0;
+                                alpha += (components[4].GetCell9() > 0u) ? (1 << (int)components[4].GetCell7() - 1) : 0;
                                 alpha = (alpha >> alphaShift) + ((alpha >> alphaShift - 1) % 2);
                                 alpha <<= 24;
                             }
@@ -503,7 +503,7 @@ internal sealed partial class Jpeg2000Loader : DisposableObject, IRasterImageArg
                         if (hasAlpha)
                         {
                             alpha = alphaData[index];
-                            alpha += (components[4].GetCell9() > 0u) ? (1 << (int)components[3].GetCell7() - 1) : 0;
+                            alpha += (components[4].GetCell9() > 0u) ? (1 << (int)components[4].GetCell7() - 1) : 0;
                             alpha = (alpha >> alphaShift) + ((alpha >> alphaShift - 1) % 2);
                             alpha <<= 24;
                         }
@@ -543,7 +543,7 @@ internal sealed partial class Jpeg2000Loader : DisposableObject, IRasterImageArg
                         {
                             black = 0;
                         }
-                        output[outIndex++] = cyan | (magenta << 16) | (yellow << 8) | black;
+                        output[outIndex++] = (Math.Min(Math.Max(cyan, 0), 255) << 24) | (magenta << 16) | (yellow << 8) | black;
                     }
                 }
                 return;
@@ -558,7 +558,7 @@ internal sealed partial class Jpeg2000Loader : DisposableObject, IRasterImageArg
                     if (hasAlpha)
                     {
                         alpha = alphaData[index];
-                        alpha += (components[4].GetCell9() > 0u) ? (1 << (int)components[3].GetCell7() - 1) : 0;
+                        alpha += (components[4].GetCell9() > 0u) ? (1 << (int)components[4].GetCell7() - 1) : 0;
                         alpha = (alpha >> alphaShift) + ((alpha >> alphaShift - 1) % 2);
                         alpha <<= 24;
                     }
