@@ -199,18 +199,17 @@ internal sealed class RawBitmapHeader
     {
         byte[] binary = new byte[28 + PixelData.Length];
 
-        // Fields are written at the same offsets that Parse reads, using BitConverter's machine
-        // byte order.
-        Array.Copy(BitConverter.GetBytes(GetFormatId()), 0, binary, 0, 4);
+        // Fields are written big-endian at the same offsets that Parse reads.
+        Array.Copy(BigEndianConverter2.GetBigEndianBytes(GetFormatId()), 0, binary, 0, 4);
 
-        Array.Copy(BitConverter.GetBytes(Width), 0, binary, 4, 4);
-        Array.Copy(BitConverter.GetBytes(Height), 0, binary, 8, 4);
-        Array.Copy(BitConverter.GetBytes(GetRowStride()), 0, binary, 12, 4);
-        Array.Copy(BitConverter.GetBytes(GetImageSize()), 0, binary, 16, 4);
+        Array.Copy(BigEndianConverter2.GetBigEndianBytes(Width), 0, binary, 4, 4);
+        Array.Copy(BigEndianConverter2.GetBigEndianBytes(Height), 0, binary, 8, 4);
+        Array.Copy(BigEndianConverter2.GetBigEndianBytes(GetRowStride()), 0, binary, 12, 4);
+        Array.Copy(BigEndianConverter2.GetBigEndianBytes(GetImageSize()), 0, binary, 16, 4);
 
-        Array.Copy(BitConverter.GetBytes(DataLength), 0, binary, 20, 4);
-        Array.Copy(BitConverter.GetBytes(GetBitsPerPixel()), 0, binary, 24, 2);
-        Array.Copy(BitConverter.GetBytes(GetPlaneCount()), 0, binary, 26, 2);
+        Array.Copy(BigEndianConverter2.GetBigEndianBytes(DataLength), 0, binary, 20, 4);
+        Array.Copy(BigEndianConverter2.GetBigEndianBytes(GetBitsPerPixel()), 0, binary, 24, 2);
+        Array.Copy(BigEndianConverter2.GetBigEndianBytes(GetPlaneCount()), 0, binary, 26, 2);
         Array.Copy(PixelData, 0, binary, 28, PixelData.Length);
         return binary;
     }
