@@ -561,7 +561,7 @@ internal sealed partial class JpegTileDecoder : RasterDataBase {
                             fixed (short* target = blocks[blockIndex++]) {
                                 if (blockRow < firstRow || blockRow > lastRowInRange) {
                                     int baseRow = blockRow <= lastRowsBefore[i] ? outsideBaseRows[i] : firstRowsAfter[i];
-                                    int outsideRow = blockRow <= lastRowsBefore[i] ? blockRow - baseRow : blockRow - baseRow + lastRowsBefore[i];
+                                    int outsideRow = blockRow <= lastRowsBefore[i] ? blockRow - baseRow : blockRow - baseRow + firstBlockRows[i];
                                     short[] stored = outsideTable[outsideRow][blockCol];
                                     if (stored != null) {
                                         if (outsideFlags[outsideRow][blockCol]) {
@@ -615,7 +615,7 @@ internal sealed partial class JpegTileDecoder : RasterDataBase {
                             short[] stored = this.DeduplicateBlock(block, out sparse);
                             if (blockRow < firstRow || blockRow > lastRowInRange) {
                                 int baseRow = blockRow <= lastRowsBefore[i] ? outsideBaseRows[i] : firstRowsAfter[i];
-                                int outsideRow = blockRow <= lastRowsBefore[i] ? blockRow - baseRow : blockRow - baseRow + lastRowsBefore[i];
+                                int outsideRow = blockRow <= lastRowsBefore[i] ? blockRow - baseRow : blockRow - baseRow + firstBlockRows[i];
                                 outsideTable[outsideRow][blockCol] = stored;
                                 outsideFlags[outsideRow][blockCol] = sparse;
                             }
@@ -742,7 +742,7 @@ internal sealed partial class JpegTileDecoder : RasterDataBase {
                 fixed (short* target = block) {
                     if (blockRow < regionFirstRow || blockRow > lastRowInRange) {
                         int baseRow = blockRow <= lastRowBefore ? 0 : firstRowAfter;
-                        int outsideRow = blockRow <= lastRowBefore ? blockRow - baseRow : blockRow - baseRow + lastRowBefore;
+                        int outsideRow = blockRow <= lastRowBefore ? blockRow - baseRow : blockRow - baseRow + firstBlockRows[position];
                         short[] stored = outsideTable[outsideRow][blockCol];
                         if (stored != null) {
                             if (outsideFlags[outsideRow][blockCol]) {
@@ -771,7 +771,7 @@ internal sealed partial class JpegTileDecoder : RasterDataBase {
                 short[] result = this.DeduplicateBlock(decoded, out sparse);
                 if (blockRow < firstBlockRows[position] || blockRow > lastRowInRange) {
                     int baseRow = blockRow <= lastRowBefore ? 0 : firstRowAfter;
-                    int outsideRow = blockRow <= lastRowBefore ? blockRow - baseRow : blockRow - baseRow + lastRowBefore;
+                    int outsideRow = blockRow <= lastRowBefore ? blockRow - baseRow : blockRow - baseRow + firstBlockRows[position];
                     outsideTable[outsideRow][blockCol] = result;
                     outsideFlags[outsideRow][blockCol] = sparse;
                 }
