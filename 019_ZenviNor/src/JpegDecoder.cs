@@ -330,10 +330,10 @@ internal sealed partial class JpegDecoder : CadTableBase
         {
             c.Revision = IntMath2.CeilDivide(header.GetWidth() * c.GetPairHigh(), header.GetAlignment() * 8);
             c.SetWidth(IntMath2.CeilDivide(header.GetHeight() * c.GetPairLow(), header.GetHeaderSize() * 8));
-            functionalSize = c.Revision % c.GetPairLow();
+            functionalSize = c.Revision % c.GetPairHigh();
             if (functionalSize == 0)
             {
-                functionalSize = c.GetPairLow();
+                functionalSize = c.GetPairHigh();
             }
             c.SetHeight(functionalSize);
             functionalSize = c.GetWidth() % c.GetPairLow();
@@ -740,7 +740,7 @@ internal sealed partial class JpegDecoder : CadTableBase
                                 if (row < localX || row > localW)
                                 {
                                     int rowGroup = row <= beforeRow[l] ? 0 : afterRow[l];
-                                    int targetRow = row <= beforeRow[l] ? row - rowGroup : row - rowGroup + beforeRow[l];
+                                    int targetRow = row <= beforeRow[l] ? row - rowGroup : row - rowGroup + fromRow[l];
                                     short[] securedFlags = outerFields[targetRow][column];
                                     if (securedFlags != null)
                                     {
@@ -810,7 +810,7 @@ internal sealed partial class JpegDecoder : CadTableBase
                             if (row < localX || row > localW)
                             {
                                 int readGroup = row <= beforeRow[l] ? 0 : afterRow[l];
-                                int targetRow = row <= beforeRow[l] ? row - readGroup : row - readGroup + beforeRow[l];
+                                int targetRow = row <= beforeRow[l] ? row - readGroup : row - readGroup + fromRow[l];
                                 outerFields[targetRow][column] = extendedRow;
                                 outerFlags[targetRow][column] = stable;
                             }
@@ -970,7 +970,7 @@ internal sealed partial class JpegDecoder : CadTableBase
                     if (j < fromRow || j > toRow)
                     {
                         int group = j <= beforeRow ? 0 : afterRow;
-                        int targetRow = j <= beforeRow ? j - group : j - group + beforeRow;
+                        int targetRow = j <= beforeRow ? j - group : j - group + fromRows[position];
                         short[] securedFlags = outerFields[targetRow][q];
                         if (securedFlags != null)
                         {
@@ -1008,7 +1008,7 @@ internal sealed partial class JpegDecoder : CadTableBase
                 if (j < fromRows[position] || j > toRow)
                 {
                     int group = j <= beforeRow ? 0 : afterRow;
-                    int targetRow = j <= beforeRow ? j - group : j - group + beforeRow;
+                    int targetRow = j <= beforeRow ? j - group : j - group + fromRows[position];
                     outerFields[targetRow][q] = extendedRow;
                     outerFlags[targetRow][q] = stable;
                 }
