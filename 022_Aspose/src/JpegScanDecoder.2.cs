@@ -331,10 +331,10 @@ internal sealed partial class JpegScanDecoder : ImageDescriptorBase
             {
                 component.Mode = BitMath2.CeilDivide(this.GetDescriptor().aswd().GetXOffset() * component.GetPackedHigh(), this.GetDescriptor().aswd().GetWidth() * 8);
                 component.SetPosition(BitMath2.CeilDivide(this.GetDescriptor().aswd().GetYOffset() * component.GetPackedLow(), this.GetDescriptor().aswd().GetDepth() * 8));
-                int remainder = component.Mode % component.GetPackedLow();
+                int remainder = component.Mode % component.GetPackedHigh();
                 if (remainder == 0)
                 {
-                    remainder = component.GetPackedLow();
+                    remainder = component.GetPackedHigh();
                 }
                 component.SetOffset(remainder);
                 remainder = component.GetPosition() % component.GetPackedLow();
@@ -742,7 +742,7 @@ internal sealed partial class JpegScanDecoder : ImageDescriptorBase
                                 if ((blockRow < firstRow) || (blockRow > lastRow))
                                 {
                                     int offset = (blockRow <= lowerBounds[k]) ? outsideOffsets[k] : upperBounds[k];
-                                    int outsideRow = (blockRow <= lowerBounds[k]) ? (blockRow - offset) : ((blockRow - offset) + lowerBounds[k]);
+                                    int outsideRow = (blockRow <= lowerBounds[k]) ? (blockRow - offset) : ((blockRow - offset) + firstRows[k]);
                                     short[] stored = outsideRows[outsideRow][blockColumn];
                                     if (stored != null)
                                     {
@@ -809,7 +809,7 @@ internal sealed partial class JpegScanDecoder : ImageDescriptorBase
                             if ((blockRow < firstRow) || (blockRow > lastRow))
                             {
                                 int offset = (blockRow <= lowerBounds[k]) ? outsideOffsets[k] : upperBounds[k];
-                                int outsideRow = (blockRow <= lowerBounds[k]) ? (blockRow - offset) : ((blockRow - offset) + lowerBounds[k]);
+                                int outsideRow = (blockRow <= lowerBounds[k]) ? (blockRow - offset) : ((blockRow - offset) + firstRows[k]);
                                 outsideRows[outsideRow][blockColumn] = cached;
                                 outsideFlags[outsideRow][blockColumn] = quantized;
                             }
@@ -956,7 +956,7 @@ internal sealed partial class JpegScanDecoder : ImageDescriptorBase
                     if ((blockRow < firstRow) || (blockRow > lastRow))
                     {
                         int offset = (blockRow <= lowerBound) ? 0 : upperBound;
-                        int outsideRow = (blockRow <= lowerBound) ? (blockRow - offset) : ((blockRow - offset) + lowerBound);
+                        int outsideRow = (blockRow <= lowerBound) ? (blockRow - offset) : ((blockRow - offset) + firstRows[slot]);
                         short[] stored = outsideRows[outsideRow][blockColumn];
                         if (stored != null)
                         {
@@ -993,7 +993,7 @@ internal sealed partial class JpegScanDecoder : ImageDescriptorBase
                 if ((blockRow < firstRows[slot]) || (blockRow > lastRow))
                 {
                     int offset = (blockRow <= lowerBound) ? 0 : upperBound;
-                    int outsideRow = (blockRow <= lowerBound) ? (blockRow - offset) : ((blockRow - offset) + lowerBound);
+                    int outsideRow = (blockRow <= lowerBound) ? (blockRow - offset) : ((blockRow - offset) + firstRows[slot]);
                     outsideRows[outsideRow][blockColumn] = cached;
                     outsideFlags[outsideRow][blockColumn] = quantized;
                 }
