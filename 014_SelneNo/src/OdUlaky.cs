@@ -299,7 +299,7 @@ internal abstract partial class ScaleEncoderBase {
             best = primary;
             // Below quality 25, a cheaper primary is kept without trying to refine secondary.
             if (context.Quality >= 25) {
-                if (!primary.CopyFrom(secondary)) {
+                if (!secondary.CopyFrom(primary)) {
                     return null;
                 }
 
