@@ -179,7 +179,7 @@ internal abstract partial class EncoderBase
 			if (context.Level >= 25)
 			{
 				NodeList3 replacement = second;
-				if (!first.CopyFrom(replacement))
+				if (!replacement.CopyFrom(first))
 				{
 					return null;
 				}
