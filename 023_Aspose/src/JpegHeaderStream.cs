@@ -135,7 +135,7 @@ internal sealed class JpegHeaderStream : JpegMarkerReader
                     WriteEndOfImage(out data, out length);
                     break;
                 default:
-                    break;
+                    return;
             }
 
         } while (length == 0);
@@ -240,7 +240,7 @@ internal sealed class JpegHeaderStream : JpegMarkerReader
     }
 
     /// <summary>
-    /// The state is left unchanged, so later calls return the end marker again.
+    /// The state moves past the last step, so the next call ends the stream.
     /// </summary>
     private void WriteEndOfImage(out byte[] data, out long length)
     {
@@ -248,6 +248,7 @@ internal sealed class JpegHeaderStream : JpegMarkerReader
         tables.b()[1] = 0xd9;
         length = 2;
         data = tables.b();
+        state = (WritingState)((int)state + 1);
     }
 
     private void WriteAppSegment(byte index, out byte[] data, out long length)
