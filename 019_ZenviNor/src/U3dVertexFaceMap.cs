@@ -473,7 +473,8 @@ internal sealed partial class JpegSegmentStream : JpegSegmentReader {
     /// <summary>
     /// Produces the next non-empty JPEG segment by advancing the state machine; states that have
     /// nothing to emit set length to 0 and the loop moves on. It returns with length 0 only when
-    /// the scan-data state reports no more data, which FillBuffer treats as end of stream.
+    /// the scan-data state reports no more data or the end marker has gone out, which FillBuffer
+    /// treats as end of stream.
     /// </summary>
     private void NextSegment(out byte[] data, out long length) {
       data = (byte[])null;
@@ -543,6 +544,8 @@ internal sealed partial class JpegSegmentStream : JpegSegmentReader {
           case (JpegSegmentState)18:
             this.WriteEndOfImage(out data, out length);
             break;
+          default:
+            return;
         }
       }
       while (length == 0L);
@@ -632,12 +635,12 @@ internal sealed partial class JpegSegmentStream : JpegSegmentReader {
     }
 
     private void WriteEndOfImage(out byte[] data, out long length) {
-      // EOI marker FF D9. The state is not advanced, so calling again would emit it again;
-      // FillBuffer's caller is expected to stop after it.
+      // EOI marker FF D9. The state moves past the last step, so the next call ends the stream.
       this.encoder.bjat()[0] = byte.MaxValue;
       this.encoder.bjat()[1] = (byte)217;
       length = 2L;
       data = this.encoder.bjat();
+      ++this.state;
     }
 
     private void WriteQuantizationTable(byte tableIndex, out byte[] data, out long length) {
