@@ -162,7 +162,7 @@ internal sealed partial class TiffImageStreams : IDisposable
 			uint[] stripByteCounts = tags.GetStripByteCounts();
 			int markerIndex = 0;
 			int stripCount = stripOffsets.Length;
-			StreamContainer input = streamReader.ToStreamContainer(0L);
+			using (StreamContainer input = streamReader.ToStreamContainer(0L))
 			for (int i = 0; i < stripCount; i++)
 			{
 				long available = input.Length;
