@@ -61,7 +61,7 @@ internal sealed partial class ProgressiveScanEncoder : HuffmanEncoderBase
 		{
 			ComponentInfo componentInfo = GetImageSource().GetColorMap().ComponentInfos[jpegScan.Components[i]];
 			huffmanTable = null;
-			b = componentInfo.ACSelector;
+			b = (isDcScan ? componentInfo.DCSelector : componentInfo.ACSelector);
 			if (array[b])
 			{
 				continue;
@@ -70,11 +70,6 @@ internal sealed partial class ProgressiveScanEncoder : HuffmanEncoderBase
 			{
 				// DC refinement scans write raw bits only, so they need no table.
 				if (jpegScan.ApproxBitPosHigh != 0)
-				{
-					continue;
-				}
-				b = componentInfo.DCSelector;
-				if (array[b])
 				{
 					continue;
 				}
