@@ -44,7 +44,7 @@ internal sealed partial class EntropyEncoder : HuffmanCodeBase
         {
             PngHeader3 component = GetOwner().GetHeader().GetComponents()[scan.ComponentIndexes[i]];
             HuffmanTable2 table;
-            byte tableIndex = component.GetPackedLow();
+            byte tableIndex = isDcScan ? component.GetPackedHigh() : component.GetPackedLow();
             if (done[tableIndex])
             {
                 continue;
@@ -54,12 +54,6 @@ internal sealed partial class EntropyEncoder : HuffmanCodeBase
             {
                 // DC refinement scans write raw bits only and need no code table.
                 if (scan.GetApproximationHigh() != 0)
-                {
-                    continue;
-                }
-
-                tableIndex = component.GetPackedHigh();
-                if (done[tableIndex])
                 {
                     continue;
                 }
