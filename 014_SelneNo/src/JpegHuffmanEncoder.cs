@@ -111,6 +111,15 @@ internal sealed class JpegHuffmanEncoder : HuffmanEncoderBase
         int blockCount = this.GetImageSource().GetQuality();
         int[] mcuMembership = this.GetImageSource().GetCurrentItem().MCUMembership;
         ComponentInfo[] componentInfos = this.GetImageSource().GetColorMap().ComponentInfos;
+        if (this.GetImageSource().GetChannelCount() != 0)
+        {
+            if (this.restartsToGo == 0)
+            {
+                Array.Clear(this.lastDcValues, 0, this.lastDcValues.Length);
+                this.restartsToGo = this.GetImageSource().GetChannelCount();
+            }
+            --this.restartsToGo;
+        }
         for (int index = 0; index < blockCount; ++index)
         {
             int componentIndex = mcuMembership[index];
@@ -220,6 +229,7 @@ internal sealed class JpegHuffmanEncoder : HuffmanEncoderBase
         // Pending bits are terminated before the marker byte, and DC predictions restart from zero
         // after each marker.
         this.Settings.WriteTerminator();
+        this.Settings.GetStream().WriteByte(255);
         this.Settings.GetStream().WriteByte((byte)(208 + index));
         Array.Clear(this.lastDcValues, 0, this.lastDcValues.Length);
     }
