@@ -95,9 +95,9 @@ internal sealed class JpegHuffmanEncoder : HuffmanCodeBase
                 this.acTables[(int) component.GetPackedLow()]);
             this.lastDcValues[(int) component.GetBitDepth()] = blocks[index][0];
         }
-        if (owner.GetChannels() == 0 || this.restartsLeft != 0)
+        if (owner.GetChannels() == 0 || this.restartsLeft-- != 0)
             return;
-        this.restartsLeft = owner.GetChannels();
+        this.restartsLeft = owner.GetChannels() - 1;
         // Restart marker indices wrap from 0 to 7, so the ninth marker reuses index 0.
         ++this.restartIndex;
         this.restartIndex &= 7;
@@ -114,6 +114,15 @@ internal sealed class JpegHuffmanEncoder : HuffmanCodeBase
         int count = owner.GetPhase();
         int[] componentIndices = owner.GetCurrentItem().bukp();
         PngHeader3[] components = owner.GetHeader().biiq();
+        if (owner.GetChannels() != 0)
+        {
+            if (this.restartsLeft == 0)
+            {
+                Array.Clear(this.lastDcValues, 0, this.lastDcValues.Length);
+                this.restartsLeft = owner.GetChannels();
+            }
+            --this.restartsLeft;
+        }
         for (int index = 0; index < count; ++index)
         {
             int componentIndex = componentIndices[index];
@@ -220,6 +229,7 @@ internal sealed class JpegHuffmanEncoder : HuffmanCodeBase
     {
         this.dataSource.Flush();
         // Restart markers run from 208 to 215; their DC predictions start again at zero.
+        this.dataSource.WriteRawByte(byte.MaxValue);
         this.dataSource.WriteRawByte((byte) (208 + index));
         Array.Clear(this.lastDcValues, 0, this.lastDcValues.Length);
     }
