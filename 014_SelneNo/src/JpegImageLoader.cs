@@ -457,7 +457,7 @@ internal sealed class JpegImageLoader : MemoryManagedItem, SelneNo.IImageLoader
         }
         else if (tables.Length == 1)
         {
-            hash = tables[0].Table[0] + tables[0].Table[63];
+            hash = tables[0].Table[2] + tables[0].Table[53];
             for (int level = 1; level <= 100; level++)
             {
                 int referenceHash = JpegQuantTables.GetSecondaryTables()[level].Table[2] + JpegQuantTables.GetSecondaryTables()[level].Table[53];
