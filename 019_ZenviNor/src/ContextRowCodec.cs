@@ -203,7 +203,7 @@ internal abstract class ContextRowCodec
 	{
 		int planes = encoderOptions.GetComponentCount();
 		int width = encoderOptions.GetHorizontalSampling();
-		int height = encoderOptions.GetHorizontalSampling();
+		int height = encoderOptions.GetVerticalSampling();
 		int stride = width + 2;
 		byte[][] lines = new byte[planes][];
 		for (int i = 0; i < planes; i++)
@@ -286,7 +286,7 @@ internal abstract class ContextRowCodec
 					continue;
 				}
 				Rectangle rectangle = planeRects[plane];
-				for (int k = 0; k < encoderOptions.GetVerticalFactors()[plane]; k++)
+				for (int k = 0; k < encoderOptions.GetVerticalFactors()[plane] && row < encoderOptions.GetVerticalScales()[plane]; k++)
 				{
 					stride = width + 2;
 					if ((row & 1) == 1)
