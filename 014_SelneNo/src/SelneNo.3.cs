@@ -271,11 +271,10 @@ internal sealed partial class JpegDecoder : RasterDataBase, IPixelSource {
             while (!finished) {
                 marker = CurrentFrame.RawDataReader.ReadMarker(true);
                 switch (marker) {
-                // Order matters: components are upsampled, then written out, and only then are
-                // their buffers freed.
+                // Order matters: components are written out, and only then are their buffers
+                // freed.
                 case JpegMarker.Eoi:
                     finished = true;
-                    UpsampleComponents(new JpegComponentUpsamplers(CurrentFrame));
                     WriteOutput(bounds);
                     ReleaseComponentBuffers();
                     break;
@@ -293,12 +292,13 @@ internal sealed partial class JpegDecoder : RasterDataBase, IPixelSource {
                     AllocateComponentBuffers(bounds);
                     break;
                 // Each scan is fully handled before the next marker is read: MCU layout, entropy
-                // decoding, then prediction undo.
+                // decoding, prediction undo, then upsampling.
                 case JpegMarker.SOS:
                     CurrentFrame.JpegScan = JpegScan.ReadScanHeader(CurrentFrame.RawDataReader, CurrentFrame.JpegFrame);
                     SetupMcu();
                     DecodeScan();
                     UndoPrediction();
+                    UpsampleComponents(new JpegComponentUpsamplers(CurrentFrame));
                     break;
                 case JpegMarker.DNL:
                     throw new System.NotSupportedException(StringDecoder.DecodeString(312991429));
@@ -432,15 +432,14 @@ internal sealed partial class JpegDecoder : RasterDataBase, IPixelSource {
                         left = samples[rowStart + (x - stepX)];
                         above = samples[previousRowStart + x];
                         upperLeft = samples[previousRowStart + (x - stepX)];
-                        // C# integer division truncates toward zero, so a difference of -3 adds -1
-                        // here, not -2.
-                        prediction = (short)(left + (above - upperLeft) / 2);
+                        // The halving is an arithmetic shift, so a difference of -3 adds -2 here.
+                        prediction = (short)(left + ((above - upperLeft) >> 1));
                         break;
                     case LosslessPredictor.AbovePlusHalfDifference:
                         left = samples[rowStart + (x - stepX)];
                         above = samples[previousRowStart + x];
                         upperLeft = samples[previousRowStart + (x - stepX)];
-                        prediction = (short)(above + (left - upperLeft) / 2);
+                        prediction = (short)(above + ((left - upperLeft) >> 1));
                         break;
                     case LosslessPredictor.Average:
                         left = samples[rowStart + (x - stepX)];
@@ -459,12 +458,13 @@ internal sealed partial class JpegDecoder : RasterDataBase, IPixelSource {
     }
     private void SetupMcu() {
         if (CurrentFrame.JpegScan.Components.Length == 1) {
-            ComponentInfo info = CurrentFrame.JpegFrame.ComponentInfos[0];
+            int componentIndex = GetComponentIndex(CurrentFrame.JpegScan.Components[0]);
+            ComponentInfo info = CurrentFrame.JpegFrame.ComponentInfos[componentIndex];
             info.MCUWidth = 1;
             info.MCUHeight = 1;
             info.MCUBlocks = 1;
             CurrentFrame.McusPerRow = info.WidthInBlocks;
-            CurrentFrame.JpegScan.MCUMembership = new int[1];
+            CurrentFrame.JpegScan.MCUMembership = new int[] { componentIndex };
             CurrentFrame.JpegScan.BlocksInMcu = 1;
         } else {
             // With interleaving, one MCU spans Hmax columns. For example, X = 101 with Hmax = 2
