@@ -73,11 +73,10 @@ internal sealed partial class JpegFrameDecoder : CadTableBase, IDataHolder
         {
             switch (this.DecoderContext.GetReader().ReadMarker())
             {
-                // At EOI the filters run and the output is copied; only then are the component
-                // planes released, since CopyToOutput reads them.
+                // At EOI the output is copied; only then are the component planes released, since
+                // CopyToOutput reads them.
                 case JpegMarker.Eoi:
                     done = true;
-                    this.ApplyFilters(new PixelFilterMap(this.DecoderContext));
                     this.CopyToOutput(bounds);
                     this.DisposeComponentBuffers();
                     break;
@@ -97,6 +96,7 @@ internal sealed partial class JpegFrameDecoder : CadTableBase, IDataHolder
                     // Prediction is undone per scan, right after that scan is decoded, because the
                     // residuals must become samples before any later use.
                     this.UndoPrediction();
+                    this.ApplyFilters(new PixelFilterMap(this.DecoderContext));
                     break;
                 case JpegMarker.DNL:
                     throw new NotSupportedException(ResourceStrings2.GetString(-923677098));
@@ -302,8 +302,8 @@ internal sealed partial class JpegFrameDecoder : CadTableBase, IDataHolder
                                 short left = samples[rowStart + x - stepX];
                                 short above = samples[previousRowStart + x];
                                 short aboveLeft = samples[previousRowStart + x - stepX];
-                                // Integer division truncates toward zero, so -3/2 gives -1.
-                                prediction = (short)(left + (above - aboveLeft) / 2);
+                                // The halving is an arithmetic shift, so -3 halves to -2.
+                                prediction = (short)(left + ((above - aboveLeft) >> 1));
                                 break;
                             }
                         case LosslessPredictor.AboveGradient:
@@ -311,7 +311,7 @@ internal sealed partial class JpegFrameDecoder : CadTableBase, IDataHolder
                                 short left = samples[rowStart + x - stepX];
                                 short above = samples[previousRowStart + x];
                                 short aboveLeft = samples[previousRowStart + x - stepX];
-                                prediction = (short)(above + (left - aboveLeft) / 2);
+                                prediction = (short)(above + ((left - aboveLeft) >> 1));
                                 break;
                             }
                         case LosslessPredictor.Average:
@@ -341,12 +341,13 @@ internal sealed partial class JpegFrameDecoder : CadTableBase, IDataHolder
     {
         if (this.DecoderContext.GetScan().ComponentIds.Length == 1)
         {
-            PngHeader3 component = this.DecoderContext.GetFrame().GetEntries()[0];
+            int componentIndex = this.FindComponentIndex(this.DecoderContext.GetScan().ComponentIds[0]);
+            PngHeader3 component = this.DecoderContext.GetFrame().GetEntries()[componentIndex];
             component.SetLength(1);
             component.SetBottom(1);
             component.SetTop(1);
             this.DecoderContext.SetMcusPerLine(component.Revision);
-            this.DecoderContext.GetScan().SetMcuComponents(new int[1]);
+            this.DecoderContext.GetScan().SetMcuComponents(new int[] { componentIndex });
             this.DecoderContext.GetScan().SetMcuComponentCount(1);
         }
         else
