@@ -53,7 +53,6 @@ internal sealed partial class JpegScanDecoder3 : ImageDescriptorBase, IInfoHolde
                     finished = true;
                     // Output is produced only on EOI, after all scans are decoded; the planes are
                     // freed afterwards, so a second EOI would find no planes.
-                    this.WriteComponents(new JpegComponentMap(Descriptor));
                     this.CopyToOutput(trIn);
                     this.ReleasePlanes();
                     continue;
@@ -71,6 +70,7 @@ internal sealed partial class JpegScanDecoder3 : ImageDescriptorBase, IInfoHolde
                     this.SetupScan();
                     this.DecodeScan();
                     this.UndoPrediction();
+                    this.WriteComponents(new JpegComponentMap(Descriptor));
                     continue;
                 case JpegMarkers.DNL:
                     throw new NotSupportedException(StringTable.DecodeString(2109625552));
@@ -323,15 +323,15 @@ internal sealed partial class JpegScanDecoder3 : ImageDescriptorBase, IInfoHolde
                                 left = compptr[width + (imageIndex - hStep)];
                                 above = compptr[rowcount + imageIndex];
                                 upperLeft = compptr[rowcount + (imageIndex - hStep)];
-                                // Integer division truncates toward zero, so negative
-                                // half-gradients round up.
-                                k1 = (short)(left + ((above - upperLeft) / 2));
+                                // The halving is an arithmetic shift, so negative half-gradients
+                                // round down.
+                                k1 = (short)(left + ((above - upperLeft) >> 1));
                                 break;
                             case PredictorKind.AbovePlusHalfGradient:
                                 left = compptr[width + (imageIndex - hStep)];
                                 above = compptr[rowcount + imageIndex];
                                 upperLeft = compptr[rowcount + (imageIndex - hStep)];
-                                k1 = (short)(above + ((left - upperLeft) / 2));
+                                k1 = (short)(above + ((left - upperLeft) >> 1));
                                 break;
                             case PredictorKind.Average:
                                 left = compptr[width + (imageIndex - hStep)];
@@ -359,14 +359,15 @@ internal sealed partial class JpegScanDecoder3 : ImageDescriptorBase, IInfoHolde
         // A single-component scan uses one block per MCU whatever the sampling factors are.
         if (Descriptor.GetScan().componentIds.Length == 1)
         {
-            s = Descriptor.GetFrame().GetEntries()[0];
+            int index = this.FindComponentIndex(Descriptor.GetScan().componentIds[0]);
+            s = Descriptor.GetFrame().GetEntries()[index];
 
             s.SetExtent(1);
             s.SetEnd(1);
             s.SetStart(1);
 
             Descriptor.SetMcusPerLine(s.Mode);
-            Descriptor.GetScan().SetDcPredictors(new int[1]);
+            Descriptor.GetScan().SetDcPredictors(new int[] { index });
             Descriptor.GetScan().EobRun(1);
         }
         else
