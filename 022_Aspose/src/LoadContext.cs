@@ -631,7 +631,7 @@ internal sealed partial class LoadContext : DisposableObject
                 }
 
                 // Moves to the next image row of the same unit.
-                startIntegerScanLine += totalWidth;
+                startIntegerScanLine += totalWidth * frameHeaderComponent.GetPackedHigh() / this._parameters.GetQuantization().GetWidth();
             }
         }
 
