@@ -327,7 +327,7 @@ internal sealed partial class JpegEncodingPipeline : DisposableObject
         {
           for (int index5 = 0; index5 < (int) component.GetLength(); ++index5)
             shortArray[index1++] = channels[index3][num2 + index5];
-          num2 += stride;
+          num2 += stride * (int) component.GetPairHigh() / (int) this.state.GetHeader().GetAlignment();
         }
       }
       return shortArray;
