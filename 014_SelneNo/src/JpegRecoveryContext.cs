@@ -158,7 +158,7 @@ internal sealed class JpegRecoveryContext : IDisposable
                 ulong[] tileOffsets = tiff.TileOffsets;
                 ulong[] tileByteCounts = tiff.TileByteCounts;
                 int tileCount = tileOffsets.Length;
-                var streamContainer = reader.ToStreamContainer(0L);
+                using (var streamContainer = reader.ToStreamContainer(0L))
                 for (int i = 0; i < tileCount; i++)
                 {
                     ulong readed;
