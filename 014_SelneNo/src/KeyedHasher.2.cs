@@ -6,7 +6,10 @@ internal sealed class KeyedHasher : KeyedHashBase
 		if (keyValue == null)
 		{
 			keyValue = new byte[64];
-			System.Security.Cryptography.RandomNumberGenerator.Create().GetBytes(keyValue);
+			using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+			{
+				rng.GetBytes(keyValue);
+			}
 		}
 		innerDigest = new BufferedDigest();
 		outerDigest = new BufferedDigest();
