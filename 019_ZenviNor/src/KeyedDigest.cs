@@ -7,7 +7,10 @@ internal sealed class KeyedDigest : KeyedHashBase
         if (key == null)
         {
             key = new byte[64];
-            System.Security.Cryptography.RandomNumberGenerator.Create().GetBytes(key);
+            using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+            {
+                rng.GetBytes(key);
+            }
         }
 
         this.innerHash = new HashTransform();
