@@ -8,7 +8,10 @@ internal sealed class HmacSha1Engine : KeyedHashBase
 		if (key == null)
 		{
 			key = new byte[64];
-			RandomNumberGenerator.Create().GetBytes(key);
+			using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
+			{
+				rng.GetBytes(key);
+			}
 		}
 		this.innerContext = new CustomNodeBase();
 		this.outerContext = new CustomNodeBase();
