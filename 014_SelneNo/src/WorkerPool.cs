@@ -30,7 +30,10 @@ internal sealed partial class WorkerPool : IWorkerPool
                             continue;
                         }
 
-                        node.Detach();
+                        try {
+                            node.Detach();
+                        } catch (System.Exception) {
+                        }
 
                         // The key is released only after Detach returns, so no other node with
                         // that key can be picked while this one runs.
