@@ -103,7 +103,13 @@ internal sealed class KeyedThreadPool : IStreamSource
                 IJobHandle j = this.TakeNext();
                 if (j != null)
                 {
-                    j.Run();
+                    try
+                    {
+                        j.Run();
+                    }
+                    catch (Exception)
+                    {
+                    }
                     lock (running)
                     {
                         running.Remove(j.GetKey());
