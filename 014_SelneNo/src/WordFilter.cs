@@ -24,8 +24,6 @@ internal sealed class WordFilter : XmlNamedValue
 		System.StringComparison comparisonType = this.Owner().Document().Options().Search().Settings().IsCaseSensitive() ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
 		int length = text.Length;
 		int length2 = text2.Length;
-		// Search advances past each hit by the word's length, so a hit overlapping the previous
-		// one is never tested; with "aa" in "aaa" only index 0 is checked.
 		int num = text.IndexOf(text2, comparisonType);
 		while (num != -1)
 		{
@@ -38,7 +36,7 @@ internal sealed class WordFilter : XmlNamedValue
 					return true;
 				}
 			}
-			num = text.IndexOf(text2, num + length2, comparisonType);
+			num = text.IndexOf(text2, num + 1, comparisonType);
 		}
 		return false;
 	}
