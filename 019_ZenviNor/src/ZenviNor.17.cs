@@ -388,9 +388,9 @@ internal sealed class WholeWordFilter : QualifiedTypeReference {
                 return true;
             }
 
-            // The search resumes after the whole hit, so overlapping occurrences are skipped. For
-            // example, with text "aaa" and word "aa", only index 0 is tried.
-            index = text.IndexOf(word, index + wordLength, comparison);
+            // The search resumes one character after the hit, so overlapping occurrences are also
+            // tried.
+            index = text.IndexOf(word, index + 1, comparison);
         }
 
         return false;
