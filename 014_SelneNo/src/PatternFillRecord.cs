@@ -217,13 +217,11 @@ internal sealed class PatternFillRecord : SerializedEntryBase
         PaddingHelper.PadStream(container, position);
     }
 
-    /// <summary>
-    /// Does not call Init, so length keeps the previous class id size until the next setter runs.
-    /// </summary>
     internal void SetClassInfo(string value, ClassIdentifier classId)
     {
         this.className = value;
         this.classId = classId;
+        this.Init();
     }
 
     private int GetSectionsCount()
