@@ -231,6 +231,7 @@ internal sealed class TextLabel3 : ElementBase5
     {
         key = name;
         className = sourceClassName;
+        Refresh();
     }
 
     /// <summary>
