@@ -613,9 +613,10 @@ internal sealed class LabPelviliaConverter
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private static float ComputeLabInverseF(float value)
     {
-        if (value > 0.008856452f)
+        float cube = value * value * value;
+        if (cube > 0.008856452f)
         {
-            return value * value * value;
+            return cube;
         }
 
         // 0.12841846 is 108/841, the reciprocal of the forward slope.
