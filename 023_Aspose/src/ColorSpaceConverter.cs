@@ -436,8 +436,9 @@ internal sealed class ColorSpaceConverter {
     /// <returns></returns>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private static float InverseLabFunction(float f) {
-        if (f > 0.00885645167903936f) {
-            return f * f * f;
+        float cube = f * f * f;
+        if (cube > 0.00885645167903936f) {
+            return cube;
         }
 
         // 0.1284 is 3*(6/29)^2, inverting the linear segment of LabFunction.
