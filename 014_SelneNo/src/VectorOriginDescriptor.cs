@@ -59,6 +59,7 @@ internal sealed class VectorOriginDescriptor : ResourceBase
 
     public override int GetThirdCode()
     {
+        UpdateFields();
         // The leading 8 covers the two 4-byte integers WriteBody emits first: Version and the
         // constant 16.
         int length = 8;
@@ -648,11 +649,11 @@ internal sealed class VectorOriginDescriptor : ResourceBase
 
     private void CreateItems()
     {
-        KeyedStreamBlock[] list = new KeyedStreamBlock[1];
+        List<KeyedStreamBlock> list = new List<KeyedStreamBlock>(this.items ?? new KeyedStreamBlock[0]);
         // items and topListStructure share one list record, so UpdateFields can later replace its
         // Types in place.
-        list[0] = topListStructure = CreateTopListStructure();
-        this.items = list;
+        list.Add(topListStructure = CreateTopListStructure());
+        this.items = list.ToArray();
     }
 
     private void UpdateFields()
@@ -746,7 +747,7 @@ internal sealed class VectorOriginDescriptor : ResourceBase
             }
         }
         // Without a "null" list this is an empty array, not null. topListStructure also stays
-        // null, so the next UpdateFields replaces items with a single newly built list.
+        // null, so the next UpdateFields adds a newly built list to items.
         shapeOriginSettings = result.ToArray();
     }
 
