@@ -65,6 +65,7 @@ internal sealed class ResourceBlock3 : ChunkDescriptor
     /// </summary>
     public override int GetCrc()
     {
+        SyncDescriptors();
         int length = 8
             + 4 + className.Length * 2
             + classId.GetSize()
@@ -664,19 +665,20 @@ internal sealed class ResourceBlock3 : ChunkDescriptor
     }
 
     /// <summary>
-    /// The group becomes the only child, and it is also kept as the group that later syncs update.
+    /// The group is added to the children, and it is also kept as the group that later syncs update.
     /// </summary>
     private void CreateComponentGroup()
     {
         EntityGroup3 group = BuildComponentGroup();
         componentGroup = group;
-        children = new ContainerSegment[1] { group };
+        List<ContainerSegment> list = new List<ContainerSegment>(children ?? new ContainerSegment[0]);
+        list.Add(group);
+        children = list.ToArray();
     }
 
     /// <summary>
-    /// Does nothing until paths have been loaded or set. With no group yet, the children array is
-    /// replaced by a single new pathComponents group, and any other children are discarded. With a
-    /// group, only that group's children are replaced.
+    /// Does nothing until paths have been loaded or set. With no group yet, a new pathComponents
+    /// group is added to the children. With a group, only that group's children are replaced.
     /// </summary>
     private void SyncDescriptors()
     {
