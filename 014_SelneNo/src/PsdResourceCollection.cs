@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using SelneNo.CoreExceptions.ImageFormats;
 
 /// <summary>
-/// List order is the write order; the type cache fills only from lookups and adds.
+/// List order is the write order; the type cache fills only from lookups.
 /// </summary>
 [JsonObject(MemberSerialization.OptIn)]
 [Tag]
@@ -181,13 +181,12 @@ internal sealed class PsdResourceCollection
     }
 
     /// <summary>
-    /// Appends and caches under the exact runtime type, so a later lookup of that type returns this
-    /// resource.
+    /// Appends and drops the cache, so later lookups see the added resource in list order.
     /// </summary>
     internal void AddResource(PsdResource resource)
     {
         if (resource == null) throw new ArgumentNullException(StringDecoder.DecodeString(312873906));
         resources.Add(resource);
-        resourcesByType[resource.GetType()] = resource;
+        resourcesByType.Clear();
     }
 }
