@@ -10,8 +10,8 @@ using ZenviNor.CadExceptions.ImageFormats;
 internal sealed class ImageResourceSet
 {
     /// <summary>
-    /// Lookup cache filled lazily by TryGetResource and eagerly by Add; ReplaceAll clears it so
-    /// stale entries cannot outlive the list.
+    /// Lookup cache filled lazily by TryGetResource; ReplaceAll and Add clear it so stale entries
+    /// cannot outlive the list.
     /// </summary>
     private readonly Dictionary<Type, BinaryRecord> resourcesByType;
     private readonly List<BinaryRecord> resources;
@@ -159,7 +159,7 @@ internal sealed class ImageResourceSet
 
     /// <summary>
     /// Finds the first record of exact or derived type T. The result, even null, is cached, so a
-    /// miss is remembered until ReplaceAll.
+    /// miss is remembered until ReplaceAll or Add.
     /// </summary>
     internal bool TryGetResource<T>(out T resource) where T : BinaryRecord
     {
@@ -167,8 +167,7 @@ internal sealed class ImageResourceSet
         BinaryRecord cached;
         if (resourcesByType.TryGetValue(type, out cached))
         {
-            // The cache may hold a record keyed by T from Add; the cast guards against a null
-            // cached miss.
+            // The cast guards against a null cached miss.
             resource = cached as T;
             return resource != null;
         }
@@ -195,8 +194,7 @@ internal sealed class ImageResourceSet
         }
 
         resources.Add(resource);
-        // Caches under the record's exact runtime type; a later Add of the same type replaces the
-        // cached entry, not the list entry.
-        resourcesByType[resource.GetType()] = resource;
+        // The cache is dropped so later lookups see the added record in list order.
+        resourcesByType.Clear();
     }
 }
