@@ -10,7 +10,7 @@ internal sealed class ResourceBlockCollection
 {
     /// <summary>
     /// Keyed by the requested type. Misses are cached as null until the blocks are replaced or a
-    /// block of that exact type is added.
+    /// block is added.
     /// </summary>
     private readonly Dictionary<Type, ResourceBlock> blockCache;
     private readonly List<ResourceBlock> blocks;
@@ -201,7 +201,7 @@ internal sealed class ResourceBlockCollection
         }
 
         this.blocks.Add(item);
-        // Cached under the block's exact type only, replacing any earlier entry for that type.
-        this.blockCache[item.GetType()] = item;
+        // The cache is dropped so later lookups see the added block in list order.
+        this.blockCache.Clear();
     }
 }
