@@ -698,7 +698,6 @@ internal abstract class HuffmanDecoderBase
 
     private bool FillBits(int required)
     {
-        var hitMarker = false;
         var stream = reader;
         var state = bitState;
         // Once a marker is pending, nothing is read from the stream until it is handled.
@@ -727,7 +726,6 @@ internal abstract class HuffmanDecoderBase
                     else
                     {
                         stream.SetPendingMarker(value);
-                        hitMarker = true;
                         break;
                     }
                 }
@@ -739,7 +737,7 @@ internal abstract class HuffmanDecoderBase
 
         // At a marker, missing bits are padded with zeros up to 25, so the decode can finish the
         // current symbol instead of stalling.
-        if ((hitMarker || stream.GetPendingMarker() != 0) && required > state.Count)
+        if (stream.GetPendingMarker() != 0 && required > state.Count)
         {
             state.Buffer <<= 25 - state.Count;
             state.Count = 25;
