@@ -30,13 +30,7 @@ internal sealed class BigEndianStreamReader : BinaryReaderBase
     /// <returns>System.Int32.</returns>
     public override int ReadInt16BigEndian()
     {
-        byte[] bytes = new byte[2];
-        // At end of stream the missing bytes stay zero.
-        int total = 0, read;
-        while (total < 2 && (read = this.GetBaseStream().Read(bytes, total, 2 - total)) > 0)
-        {
-            total += read;
-        }
+        byte[] bytes = ReadFully(2);
         // The result lies in 0..65535 and is never sign-extended. For example, bytes FF FE give
         // 65534.
         int result = (bytes[0] << 8) + bytes[1];
@@ -49,12 +43,7 @@ internal sealed class BigEndianStreamReader : BinaryReaderBase
     /// <returns>System.Int32.</returns>
     public override int ReadInt32BigEndian()
     {
-        byte[] bytes = new byte[4];
-        int total = 0, read;
-        while (total < 4 && (read = this.GetBaseStream().Read(bytes, total, 4 - total)) > 0)
-        {
-            total += read;
-        }
+        byte[] bytes = ReadFully(4);
         // A top byte of 0x80 or above makes the result negative, because the shift overflows into
         // the sign bit.
         int result = (bytes[0] << 24) + (bytes[1] << 16) + (bytes[2] << 8) + bytes[3];
@@ -85,12 +74,7 @@ internal sealed class BigEndianStreamReader : BinaryReaderBase
     /// <returns>System.String.</returns>
     public override string ReadAsciiString(int length)
     {
-        var bytes = new byte[length];
-        int total = 0, read;
-        while (total < length && (read = this.GetBaseStream().Read(bytes, total, length - total)) > 0)
-        {
-            total += read;
-        }
+        var bytes = ReadFully(length);
 
         string s = System.Text.Encoding.ASCII.GetString(bytes, 0, bytes.Length);
         // Embedded NUL bytes are removed everywhere, not just at the end of the string.
@@ -120,5 +104,17 @@ internal sealed class BigEndianStreamReader : BinaryReaderBase
         }
 
         return result;
+    }
+
+    private byte[] ReadFully(int length)
+    {
+        var bytes = new byte[length];
+        // At end of stream the missing bytes stay zero.
+        int total = 0, read;
+        while (total < length && (read = this.GetBaseStream().Read(bytes, total, length - total)) > 0)
+        {
+            total += read;
+        }
+        return bytes;
     }
 }

@@ -11,13 +11,8 @@ internal sealed class ByteReader : BinaryReaderBase
 
     public override int ReadUInt16()
     {
-        var buffer = new byte[2];
+        var buffer = ReadFully(2);
         byte[] _buffer = buffer;
-        int total = 0, read;
-        while (total < 2 && (read = bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(_buffer, total, 2 - total)) > 0)
-        {
-            total += read;
-        }
         // Bytes 0x34, 0x12 give 0x1234 (4660), so the result is always in 0..65535.
         int num = (_buffer[1] << 8) + _buffer[0];
         return num;
@@ -25,13 +20,8 @@ internal sealed class ByteReader : BinaryReaderBase
 
     public override int ReadInt32()
     {
-        var buffer = new byte[4];
+        var buffer = ReadFully(4);
         byte[] _buffer = buffer;
-        int total = 0, read;
-        while (total < 4 && (read = bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(_buffer, total, 4 - total)) > 0)
-        {
-            total += read;
-        }
         // Shifting byte 3 left by 24 can set the sign bit, so stored values above 0x7FFFFFFF come
         // back negative.
         int num = (_buffer[3] << 24) + (_buffer[2] << 16) + (_buffer[1] << 8) + _buffer[0];
@@ -54,12 +44,7 @@ internal sealed class ByteReader : BinaryReaderBase
 
     public override string ReadString(int length)
     {
-        byte[] buffer = new byte[length];
-        int total = 0, read;
-        while (total < length && (read = bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(buffer, total, length - total)) > 0)
-        {
-            total += read;
-        }
+        byte[] buffer = ReadFully(length);
         // NUL characters are removed everywhere in the string, not only as trailing padding.
         return Encoding.ASCII.GetString(buffer, 0, buffer.Length).Replace("\0", string.Empty);
     }
@@ -84,5 +69,17 @@ internal sealed class ByteReader : BinaryReaderBase
         }
 
         return data;
+    }
+
+    private byte[] ReadFully(int length)
+    {
+        byte[] buffer = new byte[length];
+        // At end of stream the missing bytes stay zero.
+        int total = 0, read;
+        while (total < length && (read = bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(buffer, total, length - total)) > 0)
+        {
+            total += read;
+        }
+        return buffer;
     }
 }
