@@ -182,7 +182,6 @@ internal abstract class HuffmanDecoderBase
 
 	private bool FillBitBuffer(int nbits)
 	{
-		bool foundMarker = false;
 		JpegStreamReader jrds = dataReader;
 		BitBuffer jpgBitStream = bitState;
 		if (jrds.FoundMarker == 0)
@@ -207,7 +206,6 @@ internal abstract class HuffmanDecoderBase
 					else
 					{
 						jrds.FoundMarker = value;
-						foundMarker = true;
 						break;
 					}
 				}
@@ -217,7 +215,7 @@ internal abstract class HuffmanDecoderBase
 		}
 		// After a marker, zero bits are shifted in up to a count of 25, so pending reads can still
 		// complete.
-		if ((foundMarker || jrds.FoundMarker != 0) && nbits > jpgBitStream.BitsLeft)
+		if (jrds.FoundMarker != 0 && nbits > jpgBitStream.BitsLeft)
 		{
 			jpgBitStream.Data <<= 25 - jpgBitStream.BitsLeft;
 			jpgBitStream.BitsLeft = 25;
