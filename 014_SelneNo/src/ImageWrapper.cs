@@ -673,19 +673,17 @@ internal sealed class ImageWrapper : System.IDisposable {
                 // The inserted chunk has a data length of 9: two 4-byte resolution values and a
                 // 1-byte unit. The checksum covers the type and data bytes.
                 writer.WriteUInt32(9);
-                writer.WriteBytes(new byte[] { 0x70, 0x48, 0x59, 0x73 }, 0, 4);
                 // Resolution is converted from dots per inch to dots per metre. For example, 96 /
                 // 0.0254 = 3779.53, which rounds to 3780.
                 uint horizontal = Convert.ToUInt32(Math.Round(horizontalResolution / 0.0254));
                 uint vertical = Convert.ToUInt32(Math.Round(verticalResolution / 0.0254));
-                writer.WriteUInt32(horizontal);
-                writer.WriteUInt32(vertical);
-                writer.WriteByte(1);
-                writer.WriteUInt32((uint)Crc32.Compute(new byte[] {
+                byte[] chunk = new byte[] {
                     0x70, 0x48, 0x59, 0x73,
                     (byte)(horizontal >> 24), (byte)(horizontal >> 16), (byte)(horizontal >> 8), (byte)horizontal,
                     (byte)(vertical >> 24), (byte)(vertical >> 16), (byte)(vertical >> 8), (byte)vertical,
-                    1 }, 13));
+                    1 };
+                writer.WriteBytes(chunk, 0, 13);
+                writer.WriteUInt32((uint)Crc32.Compute(chunk, 13));
 
                 resolutionWritten = true;
             }
