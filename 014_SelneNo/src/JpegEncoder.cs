@@ -766,9 +766,9 @@ internal sealed class JpegEncoder : DisposableObject, IPartialLoadState, IRegion
     {
         bool result = false;
         JpegCompressionColorMode colorMode = imageOptions.ColorType == JpegCompressionColorMode.Rgb && imageOptions.Jfif != null ? JpegCompressionColorMode.YCbCr : imageOptions.ColorType;
-        colorMode = colorMode == JpegCompressionColorMode.Auto ? JpegCompressionColorMode.YCbCr : colorMode;
         switch (colorMode)
         {
+            case JpegCompressionColorMode.Auto:
             case JpegCompressionColorMode.Grayscale:
             case JpegCompressionColorMode.YCbCr:
                 switch (imageOptions.CompressionType)
