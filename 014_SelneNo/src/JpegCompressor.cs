@@ -378,15 +378,16 @@ internal sealed partial class JpegCompressor : DisposableObject
 			int component = scan.Components[i];
 			ComponentInfo componentInfo = encoderState.GetColorMap().ComponentInfos[component];
 			int columnOffset = column * componentInfo.MCUWidth;
+			int lineWidth = blockSize * componentInfo.HorizontalSamplingFactor / encoderState.GetColorMap().Hmax;
 			// Example: blockSize 100, H = Hmax = 1, MCUHeight 1, row 3, column 5 gives offset 305.
-			int offset = row * componentInfo.MCUHeight * (blockSize * componentInfo.HorizontalSamplingFactor / encoderState.GetColorMap().Hmax) + columnOffset;
+			int offset = row * componentInfo.MCUHeight * lineWidth + columnOffset;
 			for (int j = 0; j < componentInfo.MCUHeight; j++)
 			{
 				for (int k = 0; k < componentInfo.MCUWidth; k++)
 				{
 					blocks[index++] = planes[component][offset + k];
 				}
-				offset += blockSize * componentInfo.HorizontalSamplingFactor / encoderState.GetColorMap().Hmax;
+				offset += lineWidth;
 			}
 		}
 		return blocks;

@@ -457,10 +457,10 @@ internal sealed partial class JpegFrameEncoder : DisposableObject
             component = encoderState.GetQuantizationTable().GetChannels()[componentId];
 
             int columnOffset = mcuCol * component.Depth();
+            int lineWidth = maxComponents * component.NibblesHigh() / encoderState.GetQuantizationTable().GetOriginX();
             // The row offset steps by the component's block height times its scaled line width;
             // the column offset steps by its block width.
-            offset = mcuRow * component.Spacing() *
-                    (maxComponents * component.NibblesHigh() / encoderState.GetQuantizationTable().GetOriginX()) + columnOffset;
+            offset = mcuRow * component.Spacing() * lineWidth + columnOffset;
             for (row = 0; row < component.Spacing(); row++)
             {
                 for (column = 0; column < component.Depth(); column++)
@@ -469,7 +469,7 @@ internal sealed partial class JpegFrameEncoder : DisposableObject
                 }
 
                 // Moves to the next sample line, which is the component's scaled line width.
-                offset += maxComponents * component.NibblesHigh() / encoderState.GetQuantizationTable().GetOriginX();
+                offset += lineWidth;
             }
         }
 
