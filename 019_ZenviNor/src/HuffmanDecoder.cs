@@ -168,7 +168,6 @@ internal abstract class HuffmanDecoder
 
     protected bool Refill(ref BitBuffer buffer, int required)
     {
-        bool markerFound = false;
         // Once a marker is pending no more bytes are read, so the buffer can only run down.
         if (SegmentReader.GetPendingMarker() == 0)
         {
@@ -196,7 +195,6 @@ internal abstract class HuffmanDecoder
                     else
                     {
                         SegmentReader.SetPendingMarker(value);
-                        markerFound = true;
                         break;
                     }
                 }
@@ -208,7 +206,7 @@ internal abstract class HuffmanDecoder
 
         // After a marker, missing bits are padded with zeros up to 25 so the caller can still
         // read; Refill therefore always reports success.
-        if ((markerFound || SegmentReader.GetPendingMarker() != 0) && required > buffer.Count)
+        if (SegmentReader.GetPendingMarker() != 0 && required > buffer.Count)
         {
             buffer.Value <<= 25 - buffer.Count;
             buffer.Count = 25;
