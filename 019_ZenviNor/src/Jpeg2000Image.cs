@@ -195,20 +195,8 @@ internal sealed class Jpeg2000Image : ByteBuffer6
             0
         };
         byte[] data;
-        data = new byte[profile.Length];
         // The stream is read from its start until the array is full or the stream ends.
-        profile.Position = 0;
-        int offset = 0;
-        while(offset < data.Length)
-        {
-            int read = profile.Read(data, offset, data.Length - offset);
-            if(read <= 0)
-            {
-                break;
-            }
-
-            offset += read;
-        }
+        data = BinaryUtil.ReadStreamBytes(profile);
         byte[] result;
         result = new byte[header.Length + profile.Length];
         Array.Copy(header, 0, result, 0, header.Length);
