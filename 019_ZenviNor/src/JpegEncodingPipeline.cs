@@ -322,12 +322,13 @@ internal sealed partial class JpegEncodingPipeline : DisposableObject
         int num1 = column * (int) component.GetLength();
         // The row offset scales the stride by this component's horizontal factor relative to the
         // alignment; with equal factors it is row times bottom times stride.
-        int num2 = row * (int) component.GetBottom() * (stride * (int) component.GetPairHigh() / (int) this.state.GetHeader().GetAlignment()) + num1;
+        int rowStride = stride * (int) component.GetPairHigh() / (int) this.state.GetHeader().GetAlignment();
+        int num2 = row * (int) component.GetBottom() * rowStride + num1;
         for (int index4 = 0; index4 < (int) component.GetBottom(); ++index4)
         {
           for (int index5 = 0; index5 < (int) component.GetLength(); ++index5)
             shortArray[index1++] = channels[index3][num2 + index5];
-          num2 += stride * (int) component.GetPairHigh() / (int) this.state.GetHeader().GetAlignment();
+          num2 += rowStride;
         }
       }
       return shortArray;
