@@ -179,7 +179,6 @@ internal abstract class HuffmanDecoder2
     protected bool FillBitBuffer(ref BitBuffer valueBitInfo, int size)
     {
         int marker;
-        bool remained = false;
         // Nothing more is read while a marker is pending, so decoding never runs past it.
         if (_input.PendingMarker == 0)
         {
@@ -205,7 +204,6 @@ internal abstract class HuffmanDecoder2
                     else
                     {
                         _input.SetPendingMarker(marker);
-                        remained = true;
                         break;
                     }
                 }
@@ -217,7 +215,7 @@ internal abstract class HuffmanDecoder2
 
         // After a marker, zero bits pad the buffer so a request can still complete from the
         // remaining bits.
-        if ((remained || _input.PendingMarker() != 0) && size > valueBitInfo.Count)
+        if (_input.PendingMarker() != 0 && size > valueBitInfo.Count)
         {
             valueBitInfo.Value <<= 25 - valueBitInfo.Count; // add fill zero bits
             valueBitInfo.Count = 25; // mark extend valueBitInfo.Count to big enough value
