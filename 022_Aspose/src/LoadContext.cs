@@ -619,7 +619,8 @@ internal sealed partial class LoadContext : DisposableObject
             int blockY = secondIndex * frameHeaderComponent.GetEnd();
             // Offset of the unit's first sample in the component channel. With all factors at 1
             // and a totalWidth of 12, the unit at (2, 1) starts at 1 * 12 + 2 = 14.
-            int startIntegerScanLine = blockY * (totalWidth * frameHeaderComponent.GetPackedHigh() / this._parameters.GetQuantization().GetWidth()) + blockX;
+            int lineWidth = totalWidth * frameHeaderComponent.GetPackedHigh() / this._parameters.GetQuantization().GetWidth();
+            int startIntegerScanLine = blockY * lineWidth + blockX;
 
             for (int n = 0; n < frameHeaderComponent.GetEnd(); n++)
             {
@@ -631,7 +632,7 @@ internal sealed partial class LoadContext : DisposableObject
                 }
 
                 // Moves to the next image row of the same unit.
-                startIntegerScanLine += totalWidth * frameHeaderComponent.GetPackedHigh() / this._parameters.GetQuantization().GetWidth();
+                startIntegerScanLine += lineWidth;
             }
         }
 
