@@ -6,20 +6,12 @@ internal sealed class ImplicitVrDicomSource : BinaryReaderBase {
     }
 
     public override int ReadInt32() {
-        byte[] buffer = new byte[2];
-        int total = 0, read;
-        while (total < 2 && (read = this.GetInnerStream().Read(buffer, total, 2 - total)) > 0) {
-            total += read;
-        }
+        byte[] buffer = ReadFully(2);
         return (int)((buffer[0] << 8) + buffer[1]);
     }
 
     public override int ReadCount() {
-        byte[] buffer = new byte[4];
-        int total = 0, read;
-        while (total < 4 && (read = this.GetInnerStream().Read(buffer, total, 4 - total)) > 0) {
-            total += read;
-        }
+        byte[] buffer = ReadFully(4);
         return (int)((buffer[0] << 24) + (buffer[1] << 16) + (buffer[2] << 8) + buffer[3]);
     }
 
@@ -37,11 +29,7 @@ internal sealed class ImplicitVrDicomSource : BinaryReaderBase {
 
     public override string ReadString(int n)
     {
-        byte[] str = new byte[n];
-        int total = 0, read;
-        while (total < n && (read = this.GetInnerStream().Read(str, total, n - total)) > 0) {
-            total += read;
-        }
+        byte[] str = ReadFully(n);
         return System.Text.Encoding.ASCII.GetString(str, 0, str.Length).Replace(StringDecoder.DecodeString(312671224), string.Empty);
     }
 
@@ -58,5 +46,15 @@ internal sealed class ImplicitVrDicomSource : BinaryReaderBase {
         }
 
         return lan8fTvbRg;
+    }
+
+    private byte[] ReadFully(int n) {
+        byte[] buffer = new byte[n];
+        // At end of stream the missing bytes stay zero.
+        int total = 0, read;
+        while (total < n && (read = this.GetInnerStream().Read(buffer, total, n - total)) > 0) {
+            total += read;
+        }
+        return buffer;
     }
 }

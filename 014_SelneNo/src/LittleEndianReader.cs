@@ -12,13 +12,7 @@ internal sealed class LittleEndianReader : BinaryReaderBase
 
     public override int ReadUInt16()
     {
-        byte[] bytes = new byte[2];
-
-        int total = 0, read;
-        while (total < 2 && (read = this.bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(bytes, total, 2 - total)) > 0)
-        {
-            total += read;
-        }
+        byte[] bytes = ReadFully(2);
 
         // Little-endian: bytes 0x34 0x12 give 0x1234.
         return (bytes[1] << 8) + bytes[0];
@@ -26,13 +20,7 @@ internal sealed class LittleEndianReader : BinaryReaderBase
 
     public override int ReadInt32()
     {
-        byte[] bytes = new byte[4];
-
-        int total = 0, read;
-        while (total < 4 && (read = this.bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(bytes, total, 4 - total)) > 0)
-        {
-            total += read;
-        }
+        byte[] bytes = ReadFully(4);
 
         return (bytes[3] << 24) + (bytes[2] << 16) + (bytes[1] << 8) + bytes[0];
     }
@@ -56,13 +44,7 @@ internal sealed class LittleEndianReader : BinaryReaderBase
 
     public override string ReadAsciiString(int count)
     {
-        byte[] bytes = new byte[count];
-
-        int total = 0, read;
-        while (total < count && (read = this.bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(bytes, total, count - total)) > 0)
-        {
-            total += read;
-        }
+        byte[] bytes = ReadFully(count);
 
         return System.Text.Encoding.ASCII.GetString(bytes, 0, bytes.Length).Replace(StringTable.GetString(1523033245), string.Empty);
     }
@@ -89,6 +71,18 @@ internal sealed class LittleEndianReader : BinaryReaderBase
             bytes[i] = System.Convert.ToByte(this.ReadUInt16() >> 8);
         }
 
+        return bytes;
+    }
+
+    private byte[] ReadFully(int count)
+    {
+        byte[] bytes = new byte[count];
+        // At end of stream the missing bytes stay zero.
+        int total = 0, read;
+        while (total < count && (read = this.bsAAM4kQS8mYxQXhjOWe2hEkJ1I0BE().Read(bytes, total, count - total)) > 0)
+        {
+            total += read;
+        }
         return bytes;
     }
 }
