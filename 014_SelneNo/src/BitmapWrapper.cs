@@ -664,17 +664,15 @@ internal sealed partial class BitmapWrapper : IDisposable
 			if (chunkType == StringDecoder.DecodeString(312831918) && !resolutionWritten)
 			{
 				writer.WriteUInt32(9u);
-				writer.WriteBytes(new Byte[4] { 112, 72, 89, 115 }, 0, 4);
 				// Dots per inch are converted to per metre by dividing by 0.0254. For example, 96
 				// gives 3779.5, which rounds to 3780.
 				UInt32 horizontal = Convert.ToUInt32(Math.Round(width / 0.0254));
 				UInt32 vertical = Convert.ToUInt32(Math.Round(height / 0.0254));
-				writer.WriteUInt32(horizontal);
-				writer.WriteUInt32(vertical);
-				writer.WriteByte(1);
-				writer.WriteUInt32((UInt32)Crc32.Compute(new Byte[13] { 112, 72, 89, 115,
+				Byte[] chunk = new Byte[13] { 112, 72, 89, 115,
 					(Byte)(horizontal >> 24), (Byte)(horizontal >> 16), (Byte)(horizontal >> 8), (Byte)horizontal,
-					(Byte)(vertical >> 24), (Byte)(vertical >> 16), (Byte)(vertical >> 8), (Byte)vertical, 1 }, 13));
+					(Byte)(vertical >> 24), (Byte)(vertical >> 16), (Byte)(vertical >> 8), (Byte)vertical, 1 };
+				writer.WriteBytes(chunk, 0, 13);
+				writer.WriteUInt32((UInt32)Crc32.Compute(chunk, 13));
 				resolutionWritten = true;
 			}
 			// Every original chunk is copied unchanged, including its CRC. Only the inserted chunk
