@@ -151,7 +151,7 @@ internal abstract class LayerResourceReader : ImageLoaderBase
 
 			if (year != 0)
 			{
-				DateTime time = new DateTime(year, month, day, hour, minute, (int)seconds, milliseconds);
+				DateTime time = new DateTime(year, month, day, hour, minute, (int)seconds).AddMilliseconds(milliseconds);
 				layer.SetFileModified(time);
 			}
 		}
