@@ -35,7 +35,7 @@ internal sealed class LayerSet : ResourceBase, IBlockData
 	[System.Runtime.CompilerServices.SpecialName]
 	public override int GetThirdCode()
 	{
-		return MeasureLength(1);
+		return MeasureLength(layers.Length > 0 ? layers[0].GetHeader().Version : 1);
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
@@ -72,7 +72,7 @@ internal sealed class LayerSet : ResourceBase, IBlockData
 
 	/// <summary>
 	/// Returns the byte count of the layer block alone by writing it to a throwaway memory stream.
-	/// GetThirdCode always measures with format 1.
+	/// GetThirdCode measures with the version of the layers' header, as their record lengths do.
 	/// </summary>
 	internal int MeasureLength(int multiByteFormat)
 	{
