@@ -29,7 +29,9 @@ internal sealed class LayerSynchronizer : RasterImageProcessor {
     if (item == null || !(item is GradientBrush3)) {
       throw new PsdFormatException2(StringTable.GetString(1522736213));
     }
+    descriptor.RemoveChangedHandler(OnDescriptorChanged);
     descriptor = (GradientBrush3) item;
+    descriptor.AddChangedHandler(OnDescriptorChanged);
   }
 
   public override void ApplyState(WmfObjectBase state) {
