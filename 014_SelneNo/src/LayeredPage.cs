@@ -57,7 +57,7 @@ internal sealed class LayeredPage : CmxPage, IElementContainer
         {
             // Null layers contribute 0. unchecked lets the multiply by 397 wrap instead of
             // throwing in a checked build.
-            return (base.GetHashCode() * 397) ^ (this.layers != null ? this.layers.GetHashCode() : 0);
+            return (base.GetHashCode() * 397) ^ (this.layers != null ? ArrayHelper.GetArrayHashCode(this.layers) : 0);
         }
     }
 }
