@@ -300,7 +300,7 @@ internal class LegacyStreamReader
         if ( ( CurrentValue & 0xff ) == 0xff )
         {
             int highByte = ReadByte();
-            CurrentValue >>= 8;
+            CurrentValue = ( CurrentValue >> 8 ) & 0xff;
             CurrentValue |= ( highByte << 8 );
         }
     }
@@ -342,7 +342,7 @@ internal class LegacyStreamReader
             }
 
             int highByte = buffer[0];
-            CurrentValue >>= 8;
+            CurrentValue = ( CurrentValue >> 8 ) & 0xff;
             CurrentValue |= ( highByte << 8 );
         }
 
