@@ -123,7 +123,7 @@ internal sealed class Levels
             }
 
             CheckValue(value);
-            if (value > this.InputHighlightLevel - 2)
+            if (value > this.OutputHighlightLevel - 2)
             {
                 throw new ArgumentOutOfRangeException("OutputShadowLevel=" + (this.OutputHighlightLevel - 2).ToString());
             }
@@ -153,9 +153,9 @@ internal sealed class Levels
             }
 
             CheckValue(value);
-            if (value < this.InputShadowLevel + 2)
+            if (value < this.OutputShadowLevel + 2)
             {
-                throw new ArgumentOutOfRangeException("OutputHighlightLevel=" + (this.OutputShadowLevel + 2).ToString() + " must be greater than InputShadowLevel + 1");
+                throw new ArgumentOutOfRangeException("OutputHighlightLevel=" + (this.OutputShadowLevel + 2).ToString() + " must be greater than OutputShadowLevel + 1");
             }
 
             System.Array.Copy(ByteOrderConverter.Int16ToBigEndianBytes(value), 0, _levelData, 6, 2);
