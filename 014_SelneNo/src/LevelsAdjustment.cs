@@ -78,7 +78,7 @@ internal sealed class LevelsAdjustment : ImageSourceBase
 
 	private byte ScaleLevels(byte byteLevel, Levels levels)
 	{
-		double dblLevel = (((double)(int)byteLevel) - (double)(int)levels.InputShadowLevel) / (((double)(int)levels.InputHighlightLevel - (double)(int)levels.InputShadowLevel) + 2.718281828459045);
+		double dblLevel = (((double)(int)byteLevel) - (double)(int)levels.InputShadowLevel) / ((double)(int)levels.InputHighlightLevel - (double)(int)levels.InputShadowLevel);
 		dblLevel = Math.Min(255.0, Math.Max(0.0, dblLevel));
 		dblLevel = Math.Pow(dblLevel, 1f / levels.InputMidtoneLevel);
 		dblLevel = dblLevel * (double)(int)((float)((int)levels.OutputHighlightLevel - (int)levels.OutputShadowLevel)) + (double)(int)levels.OutputShadowLevel;
