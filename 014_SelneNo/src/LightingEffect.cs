@@ -79,11 +79,12 @@ internal sealed class LightingEffect : ColorSetBase
         Matrix matrix = new Matrix();
         Matrix matrix2;
         RectangleF rectangleF2 = rectangleF;
-        // The out value is assigned before any checks, so every path returns the lit region as
-        // stored.
+        // The out value is assigned before any checks, so an empty or unscaled region returns
+        // the lit region as stored.
         invalidatedRegion = litRegion;
         if ((double)rectangleF2.Width == 0.0 || (double)rectangleF2.Height == 0.0)
         {
+            matrix.Dispose();
             return;
         }
         double m11 = 1.0;
@@ -92,6 +93,7 @@ internal sealed class LightingEffect : ColorSetBase
         double m12 = 1.0;
         _ = matrix.OffsetX;
         _ = matrix.OffsetY;
+        matrix.Dispose();
         // Each axis scale is the length of one matrix column. With every entry 1 this gives √2.
         double val = Math.Sqrt(m11 * m11 + m12 * m12);
         double val2 = Math.Sqrt(m21 * m21 + m22 * m22);
@@ -119,6 +121,7 @@ internal sealed class LightingEffect : ColorSetBase
             new PointF(rectangleF2.X + rectangleF2.Width, rectangleF2.Y + rectangleF2.Height)
             };
             matrix2.TransformPoints(array);
+            matrix2.Dispose();
             rectangleF2.X = array[0].X;
             rectangleF2.Y = array[0].Y;
             rectangleF2.Width = rectangleF2.X + array[1].X;
@@ -129,6 +132,8 @@ internal sealed class LightingEffect : ColorSetBase
             rectangleF.Y = (float)((double)rectangleF.Y - 2.0 / val2);
             rectangleF.Width = (float)((double)rectangleF.Width + 4.0 / val);
             rectangleF.Height = (float)((double)rectangleF.Height + 4.0 / val2);
+            invalidatedRegion = Rectangle.FromLTRB((int)Math.Floor(rectangleF.Left), (int)Math.Floor(rectangleF.Top),
+                (int)Math.Ceiling(rectangleF.Right), (int)Math.Ceiling(rectangleF.Bottom));
         }
     }
 
