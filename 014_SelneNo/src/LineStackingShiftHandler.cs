@@ -10,8 +10,8 @@ internal sealed class LineStackingShiftHandler : PropertyBase
     static LineStackingShiftHandler()
     {
         styleMap = new NamedDictionary<ValueCodeBase>();
-        styleMap.czgu("use-script", CssValues.CssValueSet.aumo);
-        styleMap.czgu("disregard-shift", CssValues.CssValueSet.aump);
+        styleMap.czgu("consider-shifts", CssValues.CssValueSet.aumo);
+        styleMap.czgu("disregard-shifts", CssValues.CssValueSet.aump);
     }
 
     public LineStackingShiftHandler()
@@ -37,7 +37,7 @@ internal sealed class LineStackingShiftHandler : PropertyBase
     }
 
     /// <summary>
-    /// The default is the same value that "use-script" maps to.
+    /// The default is the same value that "consider-shifts" maps to.
     /// </summary>
     public override ValueCodeBase GetDefaultValue()
     {
