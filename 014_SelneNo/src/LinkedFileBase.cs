@@ -407,7 +407,8 @@ internal abstract class LinkedFileBase
         {
             if (LibraryLinkKeys.Contains(key))
             {
-                SetLibraryLinkProperties();
+                if (!isLibraryLink)
+                    SetLibraryLinkProperties();
             }
             else
             {
@@ -427,11 +428,10 @@ internal abstract class LinkedFileBase
 
     internal long GetDataSize()
     {
-        // GetExtraSize is part of the fixed base. An empty or null file name adds nothing beyond
-        // it.
+        // GetExtraSize is part of the fixed base. The file name is always counted with its
+        // terminator, as WriteTo always writes it.
         long length = 61 + GetExtraSize();
-        if (!string.IsNullOrEmpty(originalFileName))
-            length += PsdIoHelpers.GetUnicodeStringSize(originalFileName + '\0');
+        length += PsdIoHelpers.GetUnicodeStringSize(originalFileName + '\0');
         length += 1;
         if (hasFileOpenDescriptor)
         {
