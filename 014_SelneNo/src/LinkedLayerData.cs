@@ -455,8 +455,8 @@ internal abstract class LinkedLayerData
             }
             else
             {
-                // Add throws if the key is already present with a different type.
-                properties.Add(key, property);
+                // Stores the new key, or replaces a stored value of a different type.
+                properties[key] = property;
                 return;
             }
         }
@@ -476,10 +476,7 @@ internal abstract class LinkedLayerData
     internal long ComputeDataLength()
     {
         long length = 61 + GetExtraLength();
-        if (!string.IsNullOrEmpty(name))
-        {
-            length += PsdStrings.GetUnicodeStringSize(name + StringTable.GetString(1523033245));
-        }
+        length += PsdStrings.GetUnicodeStringSize(name + StringTable.GetString(1523033245));
         length++;
         int currentVersion;
         WmfObjectBase sizeRecord;
