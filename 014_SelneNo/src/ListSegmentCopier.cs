@@ -20,7 +20,7 @@ internal sealed class ListSegmentCopier : IBlockWriter
 
     public void WriteBlock(byte[] data, int index, int count, int reserved)
     {
-        ArrayUtils.CopyElements<byte>(this.buffer, this.position, data, index, count * this.elementSize);
+        ArrayUtils.CopyElements<byte>(this.buffer, this.position, data, index * this.elementSize, count * this.elementSize);
         // Position advances by step on every call, whatever count is, so successive blocks start
         // step bytes apart.
         this.position += this.step;
