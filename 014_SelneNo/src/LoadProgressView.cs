@@ -14,7 +14,7 @@ internal sealed class LoadProgressView : ParameterBag
     /// </summary>
     public LoadProgressView()
     {
-        SetLoadedCount(1);
+        SetLoadedCount(0);
         SetFailedCount(0);
         SetProgressModel(new CounterState());
         // The model must be set before this line, because its values are read here and published
