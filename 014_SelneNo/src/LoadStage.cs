@@ -50,7 +50,7 @@ internal sealed class LoadStage
 					}
 					bitCount += chunkBits;
 				}
-				int value = (int)bitBuffer << (int)((long)(ulong)(64u - context.GetBlock().bneh()) - bitCount) >> 64 - (int)context.GetBlock().bneh();
+				int value = (int)((ulong)bitBuffer << (int)((long)(ulong)(64u - context.GetBlock().bneh()) - bitCount) >> 64 - (int)context.GetBlock().bneh());
 				rawData.dlhk().cmsm()[destRow * rawData.dlhw().arfi() + (col ^ (long)(ulong)(context.GetBlock().bner() >> 6 & 1u))] = (ushort)value;
 				if ((context.GetBlock().bner() & 1u) > 0u && col % 10 == 9 && context.GetSection().bnan().pwi() > 0 && destRow < rawData.dlhw().arfk() + rawData.dlhw().arfo() && col < rawData.dlhw().arfm() + rawData.dlhw().arfq())
 				{
@@ -322,7 +322,7 @@ internal sealed class LoadStage
 				table[rowOffset + i] = rowValues[i];
 			}
 		}
-		colOffset = rowOffset + rawData.dlhw().arfg();
+		colOffset = rowOffset + rawData.dlhw().arfg() * 2;
 		if (rawData.dlhu().aadd().zci() > 0)
 		{
 			colValues = new ushort[rawData.dlhw().arfi() * 2];
