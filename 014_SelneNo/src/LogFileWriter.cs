@@ -63,18 +63,25 @@ internal sealed class LogFileWriter
             return null;
         }
 
-        logDirectory = UriPathUtil.JoinSegments(new string[] { search.FullName, StringTable.GetString(1522928093), StringTable.GetString(1522928077) });
-        if (!Directory.Exists(logDirectory))
+        var path = UriPathUtil.JoinSegments(new string[] { search.FullName, StringTable.GetString(1522928093), StringTable.GetString(1522928077) });
+        if (!Directory.Exists(path))
         {
-            Directory.CreateDirectory(logDirectory);
+            Directory.CreateDirectory(path);
         }
 
-        return logDirectory;
+        logDirectory = path;
+        return path;
     }
 
     public static void AppendLine(string msg)
     {
-        string fpath = UriPathUtil.JoinSegments(new string[] { GetLogDirectory(), StringTable.GetString(1522928054) });
+        string dir = GetLogDirectory();
+        if (dir == null)
+        {
+            return;
+        }
+
+        string fpath = UriPathUtil.JoinSegments(new string[] { dir, StringTable.GetString(1522928054) });
         // The lock serializes appends within this process only. Each write opens and closes the
         // file so that lines are flushed immediately.
         lock (syncRoot)
