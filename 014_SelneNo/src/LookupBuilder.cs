@@ -218,7 +218,7 @@ internal sealed partial class LookupBuilder
         key = source.noo;
         lookup.Add(key.nia(), new mqn(source.noo, new mpp(cwgt)));
         key = source.nsv;
-        lookup.Add(key.nia(), new mqn(source.nof, new mpp(cwmx)));
+        lookup.Add(key.nia(), new mqn(source.nsv, new mpp(cwmx)));
         key = source.nrx;
         lookup.Add(key.nia(), new mqn(source.nrx, new mpp(cwqf)));
         key = source.nso;
