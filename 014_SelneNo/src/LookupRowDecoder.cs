@@ -53,12 +53,12 @@ internal sealed class LookupRowDecoder : BitPackedPixelWriter
 
                 int entry = GetMapEntry(map, v);
 
-                // Map entries are read here as RGBA with red in the top byte, unlike the ARGB
-                // reading in the 32-bit branch below.
-                int r8 = (entry >> 24) & 0xFF;
-                int g8 = (entry >> 16) & 0xFF;
-                int b8 = (entry >> 8) & 0xFF;
-                int a8 = (entry) & 0xFF;
+                // Map entries are ARGB with alpha in the top byte, as the 32-bit branch below
+                // reads them.
+                int a8 = (entry >> 24) & 0xFF;
+                int r8 = (entry >> 16) & 0xFF;
+                int g8 = (entry >> 8) & 0xFF;
+                int b8 = (entry) & 0xFF;
 
                 // Copying the byte into both halves scales 0..255 to 0..65535 exactly, e.g. 0xAB
                 // becomes 0xABAB.
