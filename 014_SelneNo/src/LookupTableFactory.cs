@@ -386,7 +386,7 @@ internal sealed partial class LookupTableFactory
 		key = source.nea;
 		dictionary.Add(key.mjx(), new maq(source.nea, cmyd));
 		key = source.naz;
-		dictionary.Add(key.mjx(), new maq(source.nht, cmsb));
+		dictionary.Add(key.mjx(), new maq(source.naz, cmsb));
 		key = source.nat;
 		dictionary.Add(key.mjx(), new maq(source.nat, cmye));
 		key = source.ndz;
