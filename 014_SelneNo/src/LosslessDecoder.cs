@@ -63,11 +63,11 @@ internal sealed class LosslessDecoder : RawDataLoaderBase<JpegDecoder>
     private PixelRowExtractor SliceBltSourceData(Rectangle rowRect, Rectangle rectangle)
     {
         PixelDataFormat pixelDataFormat = this.image.GetRawDataSettings().PixelDataFormat;
-        var parentFactoryData = this.rawDataSettings.PixelDataFormat;
+        var parentFactoryData = this.rawDataSettings?.PixelDataFormat ?? pixelDataFormat;
         int[] channelBits = (int[])pixelDataFormat.ChannelBits.Clone();
 
         int mOffset;
-        if (this.image.GetIsTransparent())
+        if (this.image.GetIsTransparent() || (!PixelFormatComparer.ArePixelFormatsEqual(pixelDataFormat, parentFactoryData) && (pixelDataFormat.ChannelsCount > 3) && (channelBits[0] > 8)))
         {
             mOffset = 8;
         }
