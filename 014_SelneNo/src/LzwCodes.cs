@@ -318,6 +318,7 @@ internal sealed class GifFrameEncoder : DisposableObject, IAdvancedBufferProcess
         if (frame != null)
         {
             gifOptions.ApplyFramePalette(frame);
+            palette = gifOptions.Palette;
         }
         else
         {
