@@ -82,10 +82,10 @@ internal sealed class LzwEncoder2
         {
             for (uint componentIndex = 0u; componentIndex < componentCount; componentIndex++)
             {
-                PacketIterator current = iterators[0];
                 for (int progression = 0; progression < progressionCount; progression++)
                 {
-                    PacketIterator.Configure(iterators, parameters, (int)tileNumber, componentIndex, progression, tilePartPosition, mode);
+                    PacketIterator current = iterators[progression];
+                    PacketIterator.Configure(iterators, parameters, (int)tileNumber, (uint)progression, (int)componentIndex, tilePartPosition, mode);
                     while (PacketIterator.MoveNext(current))
                     {
                         if (current.GetLayer() < maxLayers)
