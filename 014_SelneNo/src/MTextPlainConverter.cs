@@ -124,8 +124,8 @@ internal static partial class MTextPlainConverter
                         '{',
                         '}'
                     });
-                    // A non-positive end abandons the rest of the text.
-                    if (codeEnd > 0)
+                    // A negative end abandons the rest of the text.
+                    if (codeEnd >= 0)
                     {
                         // The code spans from the escape through codeEnd inclusive. For "\C1;abc",
                         // codeEnd is 3 and the code is "\C1;". A true result means the code is
