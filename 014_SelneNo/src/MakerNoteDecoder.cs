@@ -303,7 +303,7 @@ internal sealed class MakerNoteDecoder
                     break;
 
                 case 528:
-                    identify.GetFrameInfo().GetRenderOptions().SetScale((float)value);
+                    identify.GetFrameInfo().GetRenderOptions().SetScale(System.BitConverter.ToSingle(System.BitConverter.GetBytes(value), 0));
                     break;
                 case 538:
                     identify.GetFrameInfo().GetRenderOptions().SetLeft((int)value);
@@ -349,6 +349,7 @@ internal sealed class MakerNoteDecoder
             while (entries-- > 0)
             {
                 tagCode = (uint)ReaderHelper.ReadLong(ref str);
+                count = (uint)ReaderHelper.ReadLong(ref str);
                 value = (uint)ReaderHelper.ReadLong(ref str);
                 temp = (uint)str.GetSection().GetStreamReader().GetPosition();
                 file.Reposition(str.GetBlock().GetRowsPerStrip() + value, 1L);
