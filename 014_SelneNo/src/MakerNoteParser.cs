@@ -300,7 +300,7 @@ internal sealed class MakerNoteParser
                     {
                         byte[] model = new byte[63];
                         state.GetInternalData().bahz().ReadBuffer(ref model, 1, 63);
-                        rawData.ImageDataParameters.ctuq(Encoding.ASCII.GetString(model, 0, model.Length));
+                        rawData.ImageDataParameters.ctuq(Encoding.ASCII.GetString(model, 0, model.Length).Split('\0')[0]);
                         if (rawData.ImageDataParameters.Model.IndexOf(StringDecoder.DecodeString(312518389)) > -1)
                         {
                             rawData.ImageDataParameters.ctuq(rawData.ImageDataParameters.Model.Substring(0, rawData.ImageDataParameters.Model.IndexOf(StringDecoder.DecodeString(312518389))));
@@ -311,7 +311,7 @@ internal sealed class MakerNoteParser
                 case 0x401:
                     if (type == 4)
                     {
-                        rawData.ctvv().blot().aeua(DngDecodeHelpers.ComputeScaled(2f, (float)value / 2f));
+                        rawData.ctvv().blot().aeua(DngDecodeHelpers.ComputeScaled(2f, BitConverter.ToSingle(BitConverter.GetBytes(value), 0) / 2f));
                     }
                     else
                     {
@@ -321,7 +321,7 @@ internal sealed class MakerNoteParser
                 case 0x403:
                     if (type == 4)
                     {
-                        rawData.ctvv().blot().aety((float)value);
+                        rawData.ctvv().blot().aety(BitConverter.ToSingle(BitConverter.GetBytes(value), 0));
                     }
                     else
                     {
@@ -345,7 +345,7 @@ internal sealed class MakerNoteParser
                 case 0x414:
                     if (type == 4)
                     {
-                        rawData.ctvv().blot().aeuc(DngDecodeHelpers.ComputeScaled(2f, (float)value / 2f));
+                        rawData.ctvv().blot().aeuc(DngDecodeHelpers.ComputeScaled(2f, BitConverter.ToSingle(BitConverter.GetBytes(value), 0) / 2f));
                     }
                     else
                     {
@@ -355,7 +355,7 @@ internal sealed class MakerNoteParser
                 case 0x415:
                     if (type == 4)
                     {
-                        rawData.ctvv().blot().aeue(DngDecodeHelpers.ComputeScaled(2f, (float)value / 2f));
+                        rawData.ctvv().blot().aeue(DngDecodeHelpers.ComputeScaled(2f, BitConverter.ToSingle(BitConverter.GetBytes(value), 0) / 2f));
                     }
                     else
                     {
@@ -365,7 +365,7 @@ internal sealed class MakerNoteParser
                 case 0x416:
                     if (type == 4)
                     {
-                        rawData.ctvv().blot().aeti((float)value);
+                        rawData.ctvv().blot().aeti(BitConverter.ToSingle(BitConverter.GetBytes(value), 0));
                     }
                     else
                     {
@@ -379,7 +379,7 @@ internal sealed class MakerNoteParser
                 case 0x417:
                     if (type == 4)
                     {
-                        rawData.ctvv().blot().aetk((float)value);
+                        rawData.ctvv().blot().aetk(BitConverter.ToSingle(BitConverter.GetBytes(value), 0));
                     }
                     else
                     {
@@ -406,6 +406,7 @@ internal sealed class MakerNoteParser
             while (count-- > 0)
             {
                 tag = (uint)DngDecodeHelpers.ReadUInt32Value(ref state);
+                length = (uint)DngDecodeHelpers.ReadUInt32Value(ref state);
                 value = (uint)DngDecodeHelpers.ReadUInt32Value(ref state);
                 nextEntry = (uint)(state.GetInternalData().bahz().GetSize());
                 state.GetInternalData().bahz().CopyRange(state.GetUnpackerData().acir() + value, 1); //go to exif entry
