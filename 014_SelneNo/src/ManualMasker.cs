@@ -69,6 +69,7 @@ internal sealed class ManualMasker : MaskingTask
         for (int i = 0; i < graphicsPathArray.Length; i++)
         {
           maskingResult.AddLayer(GraphicsPathConverter.ConvertPath(graphicsPathArray[i]), false);
+          graphicsPathArray[i].Dispose();
         }
       }
       else
@@ -77,6 +78,8 @@ internal sealed class ManualMasker : MaskingTask
         maskingResult.AddLayer(manualMaskingArgs.Mask, false);
       }
     }
+
+    matrixGraphicsPath.Dispose();
 
     return maskingResult;
   }
@@ -109,6 +112,7 @@ internal sealed class ManualMasker : MaskingTask
         // are dropped, so a mask made only of open figures adds no further layers.
         if (!(subpathConnected > 0 & connected))
         {
+          path.Dispose();
           continue;
         }
 
