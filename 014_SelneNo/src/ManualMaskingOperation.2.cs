@@ -47,6 +47,7 @@ internal sealed class ManualMaskingOperation : MaskingOperationBase
             for (int i = 0; i < subpaths.Length; i++)
             {
                 builder.bdej(GdiPathConverter.bfvy(subpaths[i]), false);
+                subpaths[i].Dispose();
             }
         }
         else
@@ -55,6 +56,7 @@ internal sealed class ManualMaskingOperation : MaskingOperationBase
             builder.bdej(args.Mask, false);
         }
 
+        gdiPath.Dispose();
         return builder;
     }
 
@@ -76,6 +78,10 @@ internal sealed class ManualMaskingOperation : MaskingOperationBase
                 if (pointCount > 0 && isClosed)
                 {
                     subpaths.Add(subpath);
+                }
+                else
+                {
+                    subpath.Dispose();
                 }
             }
             while (pointCount > 0);
