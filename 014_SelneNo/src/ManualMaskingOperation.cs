@@ -33,7 +33,7 @@ internal sealed class ManualMaskingOperation : MaskingOperationBase
 	{
 		ManualMaskingArgs manualMaskingArgs = (ManualMaskingArgs)Options.Args;
 		MaskingResultBuilder builder = MaskingResultBuilder.Create(Options, Image, Bounds);
-		System.Drawing.Drawing2D.GraphicsPath graphicsPath = manualMaskingArgs.Mask.ToGdiGraphicsPath();
+		using System.Drawing.Drawing2D.GraphicsPath graphicsPath = manualMaskingArgs.Mask.ToGdiGraphicsPath();
 		// An empty path has no subpaths to split, so only the whole mask is added.
 		if (graphicsPath.PointCount == 0)
 		{
@@ -46,6 +46,7 @@ internal sealed class ManualMaskingOperation : MaskingOperationBase
 			for (int i = 0; i < array.Length; i++)
 			{
 				builder.AddSegment(GraphicsPathHelper.FromGdiPath(array[i]), false);
+				array[i].Dispose();
 			}
 		}
 		else
@@ -71,6 +72,10 @@ internal sealed class ManualMaskingOperation : MaskingOperationBase
 			if (count > 0 && isClosed)
 			{
 				list.Add(subpath);
+			}
+			else
+			{
+				subpath.Dispose();
 			}
 		}
 		while (count > 0);
