@@ -50,6 +50,7 @@ internal sealed class ManualMaskingProcessor : ManualMaskingBase
 				for (int i = 0; i < paths.Length; i++)
 				{
 					result.AddArea(PathConverter.ToGraphicsPath(paths[i]), false);
+					paths[i].Dispose();
 				}
 			}
 			else
@@ -60,6 +61,7 @@ internal sealed class ManualMaskingProcessor : ManualMaskingBase
 			}
 		}
 
+		gdiPath.Dispose();
 		return result;
 	}
 
@@ -85,6 +87,8 @@ internal sealed class ManualMaskingProcessor : ManualMaskingBase
                 // kept.
                 if (startIndex > 0 & flag)
                     list.Add(child);
+                else
+                    child.Dispose();
             }
             while (startIndex > 0);
         }
