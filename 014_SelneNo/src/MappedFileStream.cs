@@ -178,7 +178,7 @@ internal sealed class MappedFileStream : TempFileStorage
 		case 112:
 		{
 			string pathRoot = Path.GetPathRoot(base.TempFilePath);
-			string text = string.Format("Cannot create file with size {0}Gb because the volume \"{1}\" has only {2}Gb available. Please, try to change folder or use the other one file system.", pathRoot, FileSizeUtil.FormatSize(this.GetSize()), FileSizeUtil.FormatSize(FileSizeUtil.GetFreeSpace(pathRoot)));
+			string text = string.Format("Cannot create file with size {0}Gb because the volume \"{1}\" has only {2}Gb available. Please, try to change folder or use the other one file system.", FileSizeUtil.FormatSize(this.GetSize()), pathRoot, FileSizeUtil.FormatSize(FileSizeUtil.GetFreeSpace(pathRoot)));
 			throw new FlatArrayException(FlatArrayError.DiskFull, text, innerException);
 		}
 		default:
