@@ -119,6 +119,7 @@ internal sealed partial class MarkupWriter : IDisposable
 	public MarkupWriter Write(float value)
 	{
 		writer.Write(value.ToString((IFormatProvider) culture));
+		SetLastWasWhiteSpace(false);
 		return this;
 	}
 
