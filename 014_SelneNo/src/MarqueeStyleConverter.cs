@@ -27,8 +27,8 @@ internal sealed class MarqueeStyleConverter : EnumConverterBase<MarqueeStyle>
 
     public override bool TryParse(string text, out MarqueeStyle value)
     {
-        // Matching ignores case. Null text throws from ToLower.
-        string lowered = text.ToLower();
+        // Matching ignores case. Null text throws from ToLowerInvariant.
+        string lowered = text.ToLowerInvariant();
         if (lowered == StringTable.GetString(1522926635))
         {
             value = MarqueeStyle.Scroll;
