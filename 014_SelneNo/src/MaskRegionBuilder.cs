@@ -650,7 +650,7 @@ internal static class MaskRegionBuilder
                 }
             }
         }
-        return (leftCount >= limit || x - leftCount <= 0) && (rightCount >= limit || x + rightCount >= width);
+        return (leftCount >= limit || x - leftCount <= 0) && (rightCount >= limit || x + rightCount >= width - 1);
     }
 
     /// <summary>
@@ -695,6 +695,6 @@ internal static class MaskRegionBuilder
                 }
             }
         }
-        return (upCount >= limit || y - upCount <= 0) && (downCount >= limit || y + downCount >= height);
+        return (upCount >= limit || y - upCount <= 0) && (downCount >= limit || y + downCount >= height - 1);
     }
 }
