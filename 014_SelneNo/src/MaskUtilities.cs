@@ -133,7 +133,7 @@ internal static class MaskUtilities
                     {
                         pointsNear.Add(new SelneNo.Point(x, y));
                     }
-                    else if (x - iStep > 0 && labels[y][x - iStep] == 0)
+                    else if (x - iStep >= 0 && labels[y][x - iStep] == 0)
                     {
                         pointsNear.Add(new SelneNo.Point(x, y));
                     }
@@ -141,7 +141,7 @@ internal static class MaskUtilities
                     {
                         pointsNear.Add(new SelneNo.Point(x, y));
                     }
-                    else if (y - iStep > 0 && labels[y - iStep][x] == 0)
+                    else if (y - iStep >= 0 && labels[y - iStep][x] == 0)
                     {
                         pointsNear.Add(new SelneNo.Point(x, y));
                     }
