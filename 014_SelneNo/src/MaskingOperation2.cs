@@ -47,6 +47,7 @@ internal sealed class MaskingOperation2 : OperationBase
             for (int i = 0; i < subpaths.Length; i++)
             {
                 result.AddLayer(GraphicsPathConverter.FromGdiGraphicsPath(subpaths[i]), false);
+                subpaths[i].Dispose();
             }
         }
         else
@@ -55,6 +56,7 @@ internal sealed class MaskingOperation2 : OperationBase
             result.AddLayer(args.Mask, false);
         }
 
+        gdiPath.Dispose();
         return result;
     }
 
@@ -76,6 +78,10 @@ internal sealed class MaskingOperation2 : OperationBase
                 if (pointCount > 0 && isClosed)
                 {
                     subpaths.Add(subpath);
+                }
+                else
+                {
+                    subpath.Dispose();
                 }
             }
             while (pointCount > 0);
