@@ -80,6 +80,8 @@ internal sealed class MaskingSession : DisposableObject, IMaskingSession
 
     public void Save(Stream stream)
     {
+        this.VerifyNotDisposed();
+        this.EnsureMaskingTask();
         // The writer is not disposed, so the caller's stream stays open.
         var binaryWriter = new BinaryWriter(stream);
         ObjectSerializer.WriteObject(this.maskingOptions, typeof(MaskingOptions), binaryWriter);
