@@ -452,7 +452,7 @@ internal sealed class FrameReconstructor
                 for (int x = 0; x < chromaWidth; x++)
                 {
                     cbPlane[y, x] = frameTemplate.GetIntSequence()[state.ModeFlag, 1, y, x];
-                    crPlane[y, x] = frameTemplate.GetIntSequence()[state.ModeFlag, 2, x, y];
+                    crPlane[y, x] = frameTemplate.GetIntSequence()[state.ModeFlag, 2, y, x];
                 }
             }
             frameInfo.ColorConfig.SetChecksum((int)frameTemplate.GetChecksums()[state.ModeFlag]);
@@ -515,7 +515,6 @@ internal sealed class FrameReconstructor
     void GenerateGrain(BlockFrame frameInfo, EncoderState state)
     {
         var grain = state.Dithering;
-        if (frameInfo.ColorConfig.IsMonochrome)
         {
             SetLumaGrain(new int[73, 82]);
             int shift = 12 - frameInfo.ColorConfig.GetBitDepth() + grain.GrainScaleShift;
@@ -552,7 +551,7 @@ internal sealed class FrameReconstructor
                 }
             }
         }
-        else
+        if (!frameInfo.ColorConfig.IsMonochrome)
         {
             int chromaWidth = frameInfo.ColorConfig.SubsamplingX > 0 ? 44 : 82;
             int chromaHeight = frameInfo.ColorConfig.SubsamplingY > 0 ? 38 : 73;
@@ -764,8 +763,8 @@ internal sealed class FrameReconstructor
                         }
                     }
                 }
-                stripeNumber++;
             }
+            stripeNumber++;
         }
 
         int[][][] noiseImage = new int[frameInfo.ColorConfig.NumPlanes][][];
