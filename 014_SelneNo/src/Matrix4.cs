@@ -454,10 +454,30 @@ internal sealed class Matrix4 : ICloneable
             for (int index2 = 0; index2 < 4; ++index2)
                 matrix.elements[index1, index2] = this.elements[index1, index2];
         }
-        // Eliminates below the diagonal without row swaps. The determinant is the product of the
-        // resulting diagonal; for example, diag(2, 3, 4, 1) gives 24.
+        // Eliminates below the diagonal, swapping up the largest pivot in each column; each swap
+        // flips the sign. The determinant is the signed product of the resulting diagonal; for
+        // example, diag(2, 3, 4, 1) gives 24.
+        double sign = 1.0;
         for (int index3 = 0; index3 < 3; ++index3)
         {
+            int pivot = index3;
+            for (int row = index3 + 1; row < 4; ++row)
+            {
+                if (Math.Abs(matrix.elements[row, index3]) > Math.Abs(matrix.elements[pivot, index3]))
+                    pivot = row;
+            }
+            if (pivot != index3)
+            {
+                for (int col = 0; col < 4; ++col)
+                {
+                    double tmp = matrix.elements[index3, col];
+                    matrix.elements[index3, col] = matrix.elements[pivot, col];
+                    matrix.elements[pivot, col] = tmp;
+                }
+                sign = -sign;
+            }
+            if (matrix.elements[index3, index3] == 0.0)
+                continue;
             for (int index4 = index3 + 1; index4 < 4; ++index4)
             {
                 num1 = matrix.elements[index4, index3] / matrix.elements[index3, index3];
@@ -465,7 +485,7 @@ internal sealed class Matrix4 : ICloneable
                     matrix.elements[index4, index5] -= num1 * matrix.elements[index3, index5];
             }
         }
-        double num2 = 1.0;
+        double num2 = sign;
         for (int index = 0; index < 4; ++index)
             num2 *= matrix.elements[index, index];
         return num2;
