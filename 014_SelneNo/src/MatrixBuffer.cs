@@ -77,7 +77,8 @@ internal sealed class MatrixBuffer
         {
             // The stored value is the magnitude; the sign only marks the end of a row. For
             // example, -4 stores 4 and closes the row.
-            primaryRows[primaryRows.Length - primaryRemaining][columnIndex] = System.Math.Abs(value);
+            System.Array.Resize(ref primaryRows[primaryRows.Length - primaryRemaining], columnIndex + 1);
+            primaryRows[primaryRows.Length - primaryRemaining][columnIndex++] = System.Math.Abs(value);
             if (value < 0)
             {
                 primaryRemaining--;
@@ -99,7 +100,8 @@ internal sealed class MatrixBuffer
             // After both row sets are complete, further values are ignored.
             if (secondaryRemaining > 0)
             {
-                secondaryRows[secondaryRows.Length - secondaryRemaining][columnIndex] = System.Math.Abs(value);
+                System.Array.Resize(ref secondaryRows[secondaryRows.Length - secondaryRemaining], columnIndex + 1);
+                secondaryRows[secondaryRows.Length - secondaryRemaining][columnIndex++] = System.Math.Abs(value);
                 if (value < 0)
                 {
                     secondaryRemaining--;
