@@ -128,6 +128,7 @@ internal sealed class MatrixTransform : IGdiPageSettings, IPageSettings, IGraphi
             // transform is replaced.
             graphics.Transform.Dispose();
             graphics.Transform = gdiMatrix;
+            gdiMatrix?.Dispose();
             return;
         }
 
@@ -142,6 +143,10 @@ internal sealed class MatrixTransform : IGdiPageSettings, IPageSettings, IGraphi
         catch (Exception)
         {
             throw;
+        }
+        finally
+        {
+            gdiMatrix?.Dispose();
         }
     }
 
