@@ -67,7 +67,7 @@ internal sealed class MeasureValue : ColorData
             return true;
         }
 
-        // Equality compares the code and the amount but not the unit.
-        return GetCode().Equals(measure.GetCode()) && amount.Equals(measure.amount);
+        // Equality compares the code, the amount and the unit.
+        return GetCode().Equals(measure.GetCode()) && amount.Equals(measure.amount) && unit == measure.unit;
     }
 }
