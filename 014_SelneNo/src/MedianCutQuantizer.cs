@@ -164,10 +164,10 @@ internal sealed class MedianCutQuantizer : IPartialArgb32PixelLoader, PixelLoade
             return argb & 16777215;
         }
 
-        // A fully transparent pixel maps to 0 here as well, not to the background color.
+        // A fully transparent pixel maps to the background color.
         if (alpha == 0)
         {
-            return 0;
+            return background & 16777215;
         }
 
         int red = PremultipliedArgbLoader.ScaleChannel(argb >> 16 & 255, alpha);
