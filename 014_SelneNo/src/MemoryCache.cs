@@ -225,10 +225,10 @@ internal sealed partial class MemoryCache : DisposableObject, IMemoryCache
 			return rect;
 		}
 
-		// Shortens the rectangle to whole rows that hold the requested count. The divisor is only
-		// rect.Width, and the result is then multiplied by pixelsCount, so with pixels 1000, width
-		// 100 and 4 values per pixel the height is ceil(10 * 4) = 40.
-		int height = (int)Math.Ceiling((double)pixels / rect.Width * pixelsCount);
+		// Shortens the rectangle to whole rows that hold the requested count. The divisor is
+		// rect.Width times pixelsCount, so with pixels 1000, width 100 and 4 values per pixel the
+		// height is ceil(10 / 4) = 3.
+		int height = (int)Math.Ceiling((double)pixels / rect.Width / pixelsCount);
 
 		return new Rectangle(rect.Left, rect.Top, rect.Width, height);
 	}
