@@ -47,14 +47,14 @@ internal sealed class MemoryCollector
     }
 
     /// <summary>
-    /// Returns the "Stopwatch" timestamp divided by 10000.
+    /// Returns the "Stopwatch" timestamp in milliseconds.
     /// </summary>
     /// <returns>
     /// The <see cref="long" />.
     /// </returns>
     private static long GetTimestamp()
     {
-        // Dividing by 10000 turns raw ticks into milliseconds only when the frequency is 10 MHz.
-        return System.Diagnostics.Stopwatch.GetTimestamp()/10000;
+        // Dividing by the ticks per millisecond turns raw ticks into milliseconds at any frequency.
+        return System.Diagnostics.Stopwatch.GetTimestamp()/(System.Diagnostics.Stopwatch.Frequency/1000);
     }
 }
