@@ -2,7 +2,7 @@ using System;
 [ApiAttribute]
 internal static class MemoryHelper
 {
-	private static readonly double reserve = BytesToMegabytes(4);
+	private static readonly double reserve = 4d;
 	[ApiAttribute]
 	public static bool ExceedsMemoryLimit(BufferPool2 pool, SelneNo.Rectangle rectangle, int bytesPerPixel)
 	{
@@ -11,7 +11,7 @@ internal static class MemoryHelper
 			throw new ArgumentOutOfRangeException(StringDecoder.DecodeString(312913476));
 		}
 		long required = SelneNo.Extensions.RectangleExtensions.GetArea(rectangle) * bytesPerPixel;
-		double missing = Math.Max(0d, required - Math.Min(reserve, pool.GetBufferSizeHint() * 0.8));
+		double missing = Math.Max(0d, BytesToMegabytes(required) - Math.Min(reserve, pool.GetBufferSizeHint() * 0.8));
 		return required > 1717986917.6 || pool.HasBufferLimit() && pool.GetBufferSizeHint() < missing;
 	}
 	[ApiAttribute]
