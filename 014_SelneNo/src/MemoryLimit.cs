@@ -34,14 +34,14 @@ internal static class MemoryLimit
         {
             try
             {
-                int newPixelsAreaSize = newBoundsWidth * newBoundsHeight;
+                long newPixelsAreaSize = (long)newBoundsWidth * newBoundsHeight;
 
-                if (GetAllocationLimit() > 0 && newPixelsAreaSize > GetAllocationLimit())
+                if (newPixelsAreaSize > int.MaxValue || (GetAllocationLimit() > 0 && newPixelsAreaSize > GetAllocationLimit()))
                 {
                     throw new System.OutOfMemoryException();
                 }
 
-                pixels = new int[newPixelsAreaSize];
+                pixels = new int[(int)newPixelsAreaSize];
             }
             catch (System.OutOfMemoryException)
             {
