@@ -268,8 +268,8 @@ internal sealed partial class MemoryTracker : DisposableObject, dkq
     /// </returns>
     public Rectangle FitRectangle(int typeSize, Rectangle rectangle, int requiredSize)
     {
-        // The product is computed in int, so large rectangles can overflow.
-        int totalSize = rectangle.Width * rectangle.Height * typeSize;
+        // The product is computed in long.
+        long totalSize = (long)rectangle.Width * rectangle.Height * typeSize;
         // If the sizes differ by less than 10%, the rectangle is kept unchanged. For example, a
         // total of 1000 against a requirement of 950 keeps it.
         double difference = Math.Abs(totalSize - requiredSize) / (double)totalSize;
@@ -281,9 +281,8 @@ internal sealed partial class MemoryTracker : DisposableObject, dkq
             return rectangle;
         }
 
-        // The division binds before the multiplication, so this is (requiredSize / Width) *
-        // typeSize.
-        int rows = (int)Math.Ceiling((double)requiredSize / rectangle.Width * typeSize);
+        // The rows are the required size divided by the byte size of one row.
+        int rows = (int)Math.Ceiling((double)requiredSize / ((double)rectangle.Width * typeSize));
         return new Rectangle(rectangle.Left, rectangle.Top, rectangle.Width, rows);
     }
 
@@ -328,9 +327,25 @@ internal sealed partial class MemoryTracker : DisposableObject, dkq
 
                 foreach (MemoryTracker child in root.children.Values)
                 {
-                    total += child?.GetUsedBytes() ?? 0;
+                    total += child?.GetOwnUsedBytes() ?? 0;
                 }
             }
+        }
+
+        return total;
+    }
+
+    private long GetOwnUsedBytes()
+    {
+        long total = 0;
+        foreach (RawDataBuffer buffer in registeredBuffers.Values)
+        {
+            total += buffer != null ? buffer.GetBufferCapacity() : 0;
+        }
+
+        foreach (MemoryTracker child in children.Values)
+        {
+            total += child?.GetOwnUsedBytes() ?? 0;
         }
 
         return total;
@@ -1030,7 +1045,7 @@ internal sealed partial class MemoryTracker : DisposableObject, dkq
 
             // The limit is divided evenly among the items and rounded. For example, 10 MB over 4
             // items gives 2621440 bytes each. The ratio is the limit divided by the bytes in use.
-            double limitBytes = MegabytesToBytes(MinPositive(GetMemoryLimit(), limit));
+            double limitBytes = MegabytesToBytes(MinPositive(GetEffectiveLimit(), limit));
             long perItem = (long)(limitBytes / count + 0.5);
             double ratio = limitBytes / stats.Bytes;
             bycg(ratio, perItem);
