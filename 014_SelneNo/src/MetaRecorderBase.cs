@@ -302,11 +302,11 @@ internal abstract class MetaRecorderBase
 		}
 
 		// Once every release is handled, the remaining objects are placed. This loop searches from
-		// slot 0, unlike the first loop.
+		// slot 1, like the first loop.
 		for (; next < slots.Count; next++)
 		{
 			MetaObjectSlot slot = GetSlot(next);
-			for (int i = 0; i < table.Length; i++)
+			for (int i = 1; i < table.Length; i++)
 			{
 				if (table[i] == null)
 				{
