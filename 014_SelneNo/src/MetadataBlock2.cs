@@ -68,6 +68,9 @@ internal sealed class MetadataBlock2 : ResourceBase
 	}
 	public override int GetThirdCode()
 	{
+		if (data != null) {
+			return data.Length;
+		}
 		KeyValuePair<string, KeyedStreamBlock> val;
 		// Body size is the fixed fields plus the class identifier, plus each non-null property's
 		// size and 2 more bytes, then aligned to 4.
@@ -140,7 +143,7 @@ internal sealed class MetadataBlock2 : ResourceBase
 		className = StringDecoder.DecodeString(312671224);
 		classId = new ClassIdentifier(StringDecoder.DecodeString(312507926));
 		initProps();
-		SetTimestamp( DateTime.Now);
+		SetTimestamp( DateTime.UtcNow);
 	}
 	private void initProps()
 	{
