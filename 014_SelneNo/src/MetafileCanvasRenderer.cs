@@ -229,9 +229,9 @@ internal sealed class MetafileCanvasRenderer
                 float widthMultiplier = 1;
                 if (transform != null)
                 {
-                    // Only ScaleX adjusts the stroke width, so a transform with uneven scaling or
-                    // rotation does not scale the stroke uniformly.
-                    widthMultiplier = transform.ScaleX;
+                    // Only the length of the first matrix row adjusts the stroke width, so a transform
+                    // with uneven scaling does not scale the stroke uniformly.
+                    widthMultiplier = (float)System.Math.Sqrt(transform.ScaleX * transform.ScaleX + transform.ShearY * transform.ShearY);
                 }
 
                 privatePen = DrawingTypeConverter.ToImagingPen(garmenixPath.ayje());
