@@ -304,7 +304,7 @@ internal abstract class MetafilePlayer
 		while (created < slots.Count)
 		{
 			ObjectSlot next = GetSlot(created);
-			for (int handle = 0; handle < handleTable.Length; handle++)
+			for (int handle = 1; handle < handleTable.Length; handle++)
 			{
 				if (handleTable[handle] == null)
 				{
