@@ -221,16 +221,17 @@ internal class MetafileRenderer : RenderVisitor, IRenderer
 	}
 
 	/// <summary>
-	/// Transforms three corners of the bounds and returns their integer bounding box. The fourth
-	/// corner is implied by the parallelogram. Coordinates are truncated toward zero.
+	/// Transforms the four corners of the bounds and returns their integer bounding box.
+	/// Coordinates are truncated toward zero.
 	/// </summary>
 	private Rectangle GetTransformedBounds(RasterImageNode shape, Transform2D transform)
 	{
-		System.Drawing.PointF[] corners = new System.Drawing.PointF[3]
+		System.Drawing.PointF[] corners = new System.Drawing.PointF[4]
 		{
 			shape.GetBounds().Location,
 			new System.Drawing.PointF(shape.GetBounds().X + shape.GetBounds().Width, shape.GetBounds().Y),
-			new System.Drawing.PointF(shape.GetBounds().X, shape.GetBounds().Y + shape.GetBounds().Height)
+			new System.Drawing.PointF(shape.GetBounds().X, shape.GetBounds().Y + shape.GetBounds().Height),
+			new System.Drawing.PointF(shape.GetBounds().X + shape.GetBounds().Width, shape.GetBounds().Y + shape.GetBounds().Height)
 		};
 		transform.TransformPoints(corners);
 		int left = int.MaxValue;
