@@ -47,12 +47,12 @@ internal sealed class PatternMatcher2
                 && request.Palette[1] == 1
                 && request.Rows[1][0] == 1
                 && request.Data[2] == 1
-                && !request.Mask[1]
+                && !request.Mask[2]
                 && request.Palette[2] == 1
                 && request.Rows[2][0] == 2
                 && request.Data[3] == 2
-                && request.Mask[1]
-                && !request.Flags[1]
+                && request.Mask[3]
+                && !request.Flags[3]
                 && request.Palette[3] == 1
                 && request.Rows[3][0] == 1
             );
@@ -119,12 +119,12 @@ internal sealed class PatternMatcher2
                 && request.Palette[1] == 1
                 && request.Rows[1][0] == 1
                 && request.Data[2] == 1
-                && !request.Mask[1]
+                && !request.Mask[2]
                 && request.Palette[2] == 1
                 && request.Rows[2][0] == 2
                 && request.Data[3] == 2
-                && request.Mask[1]
-                && !request.Flags[1]
+                && request.Mask[3]
+                && !request.Flags[3]
                 && request.Palette[3] == 1
                 && request.Rows[3][0] == 1
             );
@@ -187,12 +187,12 @@ internal sealed class PatternMatcher2
                 && request.Palette[1] == 1
                 && request.Rows[1][0] == 1
                 && request.Data[2] == 1
-                && !request.Mask[1]
+                && !request.Mask[2]
                 && request.Palette[2] == 1
                 && request.Rows[2][0] == 2
                 && request.Data[3] == 2
-                && request.Mask[1]
-                && !request.Flags[1]
+                && request.Mask[3]
+                && !request.Flags[3]
                 && request.Palette[3] == 1
                 && request.Rows[3][0] == 1
             );
@@ -203,7 +203,6 @@ internal sealed class PatternMatcher2
         return (
                 request.BitDepth == 1
                 && request.Symbols[0] == 255
-                && request.Symbols[1] == 0
                 && request.Symbols[1] == 1
                 && request.Quality == 1
                 && request.Data[0] == 0
@@ -219,7 +218,6 @@ internal sealed class PatternMatcher2
         return (
                 request.BitDepth == 1
                 && request.Symbols[0] == 255
-                && request.Symbols[1] == 0
                 && request.Symbols[1] == 1
                 && request.Quality == 2
                 && request.Data[0] == 0
@@ -240,7 +238,6 @@ internal sealed class PatternMatcher2
         return (
                 request.BitDepth == 1
                 && request.Symbols[0] == 255
-                && request.Symbols[1] == 0
                 && request.Symbols[1] == 1
                 && request.Quality == 4
                 && request.Data[0] == 0
@@ -254,12 +251,12 @@ internal sealed class PatternMatcher2
                 && request.Palette[1] == 1
                 && request.Rows[1][0] == 1
                 && request.Data[2] == 1
-                && !request.Mask[1]
+                && !request.Mask[2]
                 && request.Palette[2] == 1
                 && request.Rows[2][0] == 2
                 && request.Data[3] == 2
-                && request.Mask[1]
-                && !request.Flags[1]
+                && request.Mask[3]
+                && !request.Flags[3]
                 && request.Palette[3] == 1
                 && request.Rows[3][0] == 1
             );
@@ -321,12 +318,12 @@ internal sealed class PatternMatcher2
                 && request.Palette[1] == 1
                 && request.Rows[1][0] == 1
                 && request.Data[2] == 1
-                && !request.Mask[1]
+                && !request.Mask[2]
                 && request.Palette[2] == 1
                 && request.Rows[2][0] == 2
                 && request.Data[3] == 2
-                && request.Mask[1]
-                && !request.Flags[1]
+                && request.Mask[3]
+                && !request.Flags[3]
                 && request.Palette[3] == 1
                 && request.Rows[3][0] == 1
             );
