@@ -42,7 +42,7 @@ internal sealed class ModeDescriptor
     {
         switch(typeArc)
         {
-            case PixelLayout.Wb_AFaxPhotos_Green: return GetModeZero();
+            case PixelLayout.Wb_AFaxPhotos_Green: return GetExtended();
             case PixelLayout.Exposure1_7_WC: return GetModeOne();
             case PixelLayout.Exposure1_7: return GetModeTwo();
             default: throw new InvalidOperationException(
