@@ -278,8 +278,8 @@ internal sealed class MultipageImage : Image, IMultipageImage, IImageCache
     {
         var pages = new TaggedNode();
 
-        // Reads m_pages as it stands, without materializing through Pages.
-        foreach (var page in this.m_pages)
+        // Reads the pages through Pages, materializing them when they are not yet held.
+        foreach (var page in this.Pages)
         {
             PaperSettings img = page.SerializeForExport(newOptions, RasterMode.Serialization, roi);
             pages.AddChild(img);
