@@ -77,10 +77,10 @@ internal class NameRecord2
         if ( this.platformId == 3 &&
             this.encodingId == 4)
         {
-            // The code page provider must be registered before Windows-1251 can be fetched on
+            // The code page provider must be registered before Big5 can be fetched on
             // .NET. Registration repeats on every call for this pair.
             Encoding.RegisterProvider( System.Text.CodePagesEncodingProvider.Instance);
-            var encoding = Encoding.GetEncoding( "Windows-1251");
+            var encoding = Encoding.GetEncoding( "big5");
             var unicodeBytes = Encoding.Unicode.GetBytes( new[] { char16Value});
             return Encoding.Convert( Encoding.Unicode, encoding, unicodeBytes);
         }
