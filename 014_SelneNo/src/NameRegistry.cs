@@ -26,7 +26,7 @@ internal sealed class NameRegistry
     public static bool IsRegisteredName(string facename)
     {
         // A null facename throws here instead of returning false.
-        return WmfTrueTypeFonts.Contains(facename.ToUpper());
+        return WmfTrueTypeFonts.Contains(facename.ToUpperInvariant());
     }
 
     /// <summary>
