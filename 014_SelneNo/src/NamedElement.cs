@@ -97,7 +97,7 @@ internal abstract class NamedElement
         // it is stored.
         if (this.propertiesValue.TryGetValue(name, out oldValue))
         {
-            if (oldValue.Equals(value))
+            if (object.Equals(oldValue, value))
             {
                 return;
             }
