@@ -18,5 +18,5 @@ internal sealed class NamedItem : ValueNodeBase
 
 	public string GetName() { return name; }
 
-	public bool HasName() { return string.IsNullOrEmpty(name); }
+	public bool HasName() { return !string.IsNullOrEmpty(name); }
 }
