@@ -153,8 +153,8 @@ internal sealed class NamedItemCollection : ICollection, IEnumerable
 		/// Returns True if the given key matches the name, ignoring case
 		public bool MatchesName(string key)
 		{
-			// Names match when their upper-cased forms have equal hash codes; a null key throws.
-			return GetHashCode() == key.ToUpper().GetHashCode();
+			// Names match when their upper-cased forms are equal; a null key throws.
+			return string.Equals(GetName().ToUpper(), key.ToUpper(), StringComparison.Ordinal);
 		}
 
 		public override bool Equals(object obj)
@@ -167,8 +167,7 @@ internal sealed class NamedItemCollection : ICollection, IEnumerable
 				item = other;
 			if (this == item)
 				return true;
-			// Compares by the same cached hash as MatchesName.
-			return GetHashCode() == item.GetHashCode();
+			return MatchesName(item.GetName());
 		}
 
 		public override int GetHashCode()
