@@ -54,7 +54,7 @@ internal sealed class NamedItemDictionary : NonGenericDictionary, ICloneable {
 	public object Clone() {
 		NamedItemDictionary copy = new NamedItemDictionary();
 		foreach (string key in this.items.Keys) {
-			copy.AddItem(key, this.items[key]);
+			copy[key] = this.items[key];
 		}
 		return copy;
 	}
