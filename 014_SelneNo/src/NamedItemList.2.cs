@@ -54,10 +54,11 @@ internal class NamedItemList : SelneNo.NonGenericList, ICloneable
     {
         if (name == null)
             return null;
-        lock (itemsByName)
+        Dictionary<string, List<CadEntityRecord4>> cache = itemsByName;
+        lock (cache)
         {
             // A name with no matches is cached as an empty list, so it is not scanned again.
-            if (!itemsByName.ContainsKey(name))
+            if (!cache.ContainsKey(name))
             {
                 List<CadEntityRecord4> matches = new List<CadEntityRecord4>();
                 foreach (CadEntityRecord4 item in items)
@@ -65,12 +66,12 @@ internal class NamedItemList : SelneNo.NonGenericList, ICloneable
                     if (item.GetName() == name)
                         matches.Add(item);
                 }
-                itemsByName.Add(name, matches);
+                cache.Add(name, matches);
             }
+            // The cache is read inside the lock, and the entry for this name was added just above.
+            if (cache[name].Count > 0)
+                return cache[name][0];
         }
-        // The cache is read outside the lock, and the entry for this name was added just above.
-        if (itemsByName[name].Count > 0)
-            return itemsByName[name][0];
         // Null is returned for a null name and for a name with no matching item.
         return null;
     }
