@@ -70,11 +70,12 @@ internal class NamedItemList : NonGenericList, ICloneable
             return null;
         }
 
-        lock (cache)
+        Dictionary<string, List<LayerEntity>> current = cache;
+        lock (current)
         {
             // The first lookup of a name scans all items once. An empty result is cached too, so
             // repeated misses don't rescan.
-            if (!cache.ContainsKey(name))
+            if (!current.ContainsKey(name))
             {
                 List<LayerEntity> keyCache = new List<LayerEntity>();
                 foreach (LayerEntity resultDxfEntityDefinition in items)
@@ -85,15 +86,15 @@ internal class NamedItemList : NonGenericList, ICloneable
                     }
                 }
 
-                cache.Add(name, keyCache);
+                current.Add(name, keyCache);
             }
         }
 
         // Returns the first match in list order, and later items with the same name are not
         // returned here.
-        if (cache[name].Count > 0)
+        if (current[name].Count > 0)
         {
-            return cache[name][0];
+            return current[name][0];
         }
 
         return null;
