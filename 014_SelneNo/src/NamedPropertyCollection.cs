@@ -70,10 +70,14 @@ internal abstract class NamedPropertyCollection : IStringList2, IEnumerable<stri
 			return null;
 		}
 		string removed = entries[position].Value().Serialize();
-		// Removing shifts every later entry down by one, but indexMap keeps the old positions for
-		// them. Positions held in indexMap for those entries no longer line up with the list.
+		// Removing shifts every later entry down by one, so indexMap is updated with their new
+		// positions to keep it in line with the list.
 		entries.RemoveAt(position);
 		indexMap.Remove(index);
+		for (int i = position; i < entries.Count; i += 1)
+		{
+			indexMap.Set(entries[i].Index(), i);
+		}
 		return removed;
 	}
 
