@@ -185,9 +185,8 @@ internal sealed class NativeHelpers
 
         byte[] bytes = new byte[8];
         generator.GetBytes(bytes);
-        // Dividing by 2^64 maps the 64-bit value into [0, 1), though double rounding can land
-        // exactly on 1 for values near the top.
-        double fraction = System.BitConverter.ToUInt64(bytes, 0) / 1.8446744073709552e+19;
+        // Keeping the top 53 bits and dividing by 2^53 maps the value exactly into [0, 1).
+        double fraction = (System.BitConverter.ToUInt64(bytes, 0) >> 11) / 9007199254740992.0;
         int range = maxValue - minValue;
         return (int)(fraction * range) + minValue;
     }
