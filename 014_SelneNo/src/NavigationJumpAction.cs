@@ -18,13 +18,13 @@ internal sealed class NavigationJumpAction : JumpAction
 
         generator.WriteEntry("xmlns", "http://schemas.openxmlformats.org/spreadsheetml/2006/main");
         generator.WriteEntry("xmlns:r", "http://schemas.openxmlformats.org/officeDocument/2006/relationships");
-        generator.WriteEntry("xr:uid", "{" + this.fileType);
+        generator.WriteEntry("xr:uid", "{" + this.fileType + "}");
 
         generator.WriteEndBlock();
     }
 
     /// <summary>
-    /// Each factory fixes one identifier string; Apply writes it after an opening brace.
+    /// Each factory fixes one identifier string; Apply writes it between braces.
     /// </summary>
     public static NavigationJumpAction ForCoreProperties()
     {
