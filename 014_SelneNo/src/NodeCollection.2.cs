@@ -11,9 +11,9 @@ internal sealed class NodeCollection : NodeBase, IEnumerable<NodeBase>
         node.SetParent(this);
     }
 
-    public override BsonType Evaluate
+    public override BsonType Evaluate()
     {
-        get { return BsonType.Array; }
+        return BsonType.Array;
     }
 
     public IEnumerator<NodeBase> GetEnumerator()
