@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 
-internal sealed class NodeFilter : CompositeNode2
+internal sealed partial class NodeFilter : CompositeNode2
 {
     [SpecialName]
     public override int GetKindId()
