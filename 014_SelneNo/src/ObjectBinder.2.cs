@@ -33,7 +33,7 @@ internal sealed class ObjectBinder
                 // The bytes are decoded again for every property, so the cost grows with property
                 // count times text length.
                 text = System.Text.Encoding.UTF8.GetString(data);
-                match = System.Text.RegularExpressions.Regex.Match(text, pattern);
+                match = MatchTopLevel(text, pattern, key);
                 bool boolValue;
                 object child, item;
                 if (match.Success)
@@ -171,7 +171,8 @@ internal sealed class ObjectBinder
         System.Text.StringBuilder builder = new System.Text.StringBuilder();
         try
         {
-            int start = text.IndexOf(StringTable.GetString(1522944746) + name + StringTable.GetString(1523553704), System.StringComparison.Ordinal);
+            System.Text.RegularExpressions.Match found = MatchTopLevel(text, System.Text.RegularExpressions.Regex.Escape(StringTable.GetString(1522944746) + name + StringTable.GetString(1523553704)), name);
+            int start = found.Success ? found.Index : -1;
             if (start >= 0)
             {
                 // The offset 3 skips the key's closing delimiter and the two separator characters
@@ -218,7 +219,8 @@ internal sealed class ObjectBinder
         System.Collections.Generic.List<string> items = new System.Collections.Generic.List<string>();
         try
         {
-            int start = text.IndexOf(StringTable.GetString(1522944746) + name + StringTable.GetString(1523553682), System.StringComparison.Ordinal);
+            System.Text.RegularExpressions.Match found = MatchTopLevel(text, System.Text.RegularExpressions.Regex.Escape(StringTable.GetString(1522944746) + name + StringTable.GetString(1523553682)), name);
+            int start = found.Success ? found.Index : -1;
             if (start >= 0)
             {
                 index = start + name.Length + 3;
@@ -274,6 +276,53 @@ internal sealed class ObjectBinder
         }
 
         return items;
+    }
+
+    private static System.Text.RegularExpressions.Match MatchTopLevel(string text, string pattern, string key)
+    {
+        System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(text, pattern);
+        while (match.Success)
+        {
+            int position = match.Index + System.Math.Max(0, match.Value.IndexOf(key, System.StringComparison.Ordinal));
+            int depth = 0;
+            bool quoted = false;
+            for (int i = 0; i < position; i++)
+            {
+                char c = text[i];
+                if (quoted)
+                {
+                    if (c == '\\')
+                    {
+                        i++;
+                    }
+                    else if (c == '"')
+                    {
+                        quoted = false;
+                    }
+                }
+                else if (c == '"')
+                {
+                    quoted = true;
+                }
+                else if (c == '{' || c == '[')
+                {
+                    depth++;
+                }
+                else if (c == '}' || c == ']')
+                {
+                    depth--;
+                }
+            }
+
+            if (depth <= 1)
+            {
+                return match;
+            }
+
+            match = match.NextMatch();
+        }
+
+        return match;
     }
 
     private static string ToKeyName(string name)
