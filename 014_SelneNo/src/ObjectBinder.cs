@@ -4,6 +4,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Class for the Deserializing
@@ -65,7 +66,7 @@ internal sealed class ObjectBinder
                     {
                         value = longTest.ToString();
                     }
-                    else if (decimal.TryParse(value, out decimalTest))
+                    else if (decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimalTest))
                     {
                         value = decimalTest.ToString();
                     }
