@@ -65,6 +65,11 @@ internal sealed class ObjectDeserializer
                 if (currentToken == 1)
                 {
                     object child = ReadList();
+                    if (child == null)
+                    {
+                        return null;
+                    }
+
                     objectFactory.__n3e99edcfecacac324f18fcaf(obj, child);
                     continue;
                 }
