@@ -129,6 +129,7 @@ internal class ObjectIndexMapper
         }
 
         objectMap[0] = font.GetGlyphByIndex(0u);
+        offsets[0] = 0;
         i = 1;
         foreach (var key in rootChunks.Keys)
         {
