@@ -65,6 +65,7 @@ internal sealed class ObjectRecord4
         {
             case "ACDBDICTIONARYWDFLT": return DwgObjectKind.ACDBDICTIONARYWDFLT;
             case "ACDBPLACEHOLDER": return DwgObjectKind.ACDBPLACEHOLDER;
+            case "ARCALIGNEDTEXT":
             case "ARC_ALIGNEDTEXT": return DwgObjectKind.ARCALIGNEDTEXT;
             case "DICTIONARYVAR": return DwgObjectKind.DICTIONARYVAR;
             case "HATCH": return DwgObjectKind.HATCH;
