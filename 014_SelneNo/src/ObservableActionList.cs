@@ -47,7 +47,13 @@ internal sealed class ObservableActionList : List<PdfAction>
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        int hash = 17;
+        foreach (PdfAction action in this)
+        {
+            hash = unchecked(hash * 31 + (action == null ? 0 : action.GetHashCode()));
+        }
+
+        return hash;
     }
 
     protected bool ContentEquals(ObservableActionList other)
