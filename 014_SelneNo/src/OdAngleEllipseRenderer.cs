@@ -40,7 +40,10 @@ internal sealed class OdAngleEllipseRenderer : OdStyledObjectRenderer
                 context.GetRasterizer().AddPieSector(adjust, 360 - odAngleEllipse.StartAngle, odAngleEllipse.EndAngle - (360 - odAngleEllipse.StartAngle));
                 break;
             case OdObjectKind.Cut:
-                DrawChord(context, adjust, odAngleEllipse.StartAngle, -odAngleEllipse.EndAngle - odAngleEllipse.StartAngle);
+                // The stored start is already 360 - start, so the chord turns by -(end - start),
+                // kept within one full turn.
+                DrawChord(context, adjust, odAngleEllipse.StartAngle, -odAngleEllipse.EndAngle - odAngleEllipse.StartAngle
+                    + (odAngleEllipse.EndAngle + odAngleEllipse.StartAngle > 360 ? 360 : 0));
                 break;
             case OdObjectKind.Arc:
                 context.GetRasterizer().AddArc(adjust, odAngleEllipse.StartAngle, -odAngleEllipse.EndAngle);
