@@ -81,6 +81,10 @@ internal sealed class OdCurveToHandler2 : OdObjectVisitor
 	{
 		PointF[] result = new PointF[points.Length * 3 / 2 + 1];
 		result[0] = origin;
+		if (points.Length == 0)
+		{
+			return result;
+		}
 		if (controls != null && controls.Length > 1)
 		{
 			result[1] = GetStartControlPoint(controls, controls.Length);
