@@ -149,7 +149,14 @@ internal sealed class OdDocumentLoader : IDisposable
         {
             XmlResolver = null
         };
-        xmlDocument.Load(stream);
+        try
+        {
+            xmlDocument.Load(stream);
+        }
+        finally
+        {
+            stream.Dispose();
+        }
         List<DocumentInfo> list;
         XmlNode keywordsNode;
         layoutNodeList = GetXmlNodeList(xmlDocument, StringTable.GetString(1522719730), StringTable.GetString(1522719715), StringTable.GetString(1522719674));
@@ -359,9 +366,8 @@ internal sealed class OdDocumentLoader : IDisposable
             XmlDocument xmlDocument = new XmlDocument();
             xmlDocument.XmlResolver = null;
             xmlDocument.Load(stream);
-            // The second top-level child is taken as the root, which assumes a single node, such
-            // as an XML declaration, precedes it.
-            XmlNode xmlNode = xmlDocument.ChildNodes[1];
+            // The document element is taken as the root.
+            XmlNode xmlNode = xmlDocument.DocumentElement;
             if (xmlNode == null)
             {
                 return false;
@@ -422,9 +428,13 @@ internal sealed class OdDocumentLoader : IDisposable
     /// <returns></returns>
     internal bool Load(Stream imageStream, FileFormat reqestedType)
     {
-        // The result of TryLoad is ignored; success is judged only by whether any page nodes were
-        // found.
+        // The result of TryLoad is ignored; once a document is set up, success is judged only by
+        // whether any page nodes were found.
         TryLoad(imageStream, reqestedType, this, m_pages);
+        if (m_odZip == null && m_flatXmlDoc == null)
+        {
+            return false;
+        }
         return InitNodeList();
     }
 
@@ -572,6 +582,10 @@ internal sealed class OdDocumentLoader : IDisposable
     private bool InitNodeList()
     {
         XmlDocument xmlDocument = GetXmlDocument(StringTable.GetString(1522719389));
+        if (xmlDocument == null)
+        {
+            return false;
+        }
         m_dataList = GetXmlNodeList(xmlDocument, StringTable.GetString(1522717699), StringTable.GetString(1522717940), StringTable.GetString(1522717900));
         LoadStyles();
         // Styles are loaded even when no pages are found; the return value reports only the page
