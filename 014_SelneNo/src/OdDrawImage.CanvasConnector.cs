@@ -27,6 +27,7 @@ internal sealed class ConnectorRenderer : OdStyledObjectPainter
 
         int index = 0;
         OdGraphicObject lastSegment = null;
+        PointF lastSegmentStart = default(PointF), lastSegmentEnd = default(PointF);
 
         bool startMarkerDrawn;
         for (startMarkerDrawn = false, lastSegment = null; index < connector.PathCommands.Length; index++)
@@ -44,7 +45,11 @@ internal sealed class ConnectorRenderer : OdStyledObjectPainter
             // Only lines and curves count as segments, so a trailing non-drawing command does not
             // replace the last segment.
             if (command is OdLineTo || command is OdCurveTo)
+            {
                 lastSegment = command;
+                lastSegmentStart = startPoint;
+                lastSegmentEnd = endPoint;
+            }
 
             if (!startMarkerDrawn && command is OdLineTo && connector.Style.StartMarker != null)
             {
@@ -79,10 +84,10 @@ internal sealed class ConnectorRenderer : OdStyledObjectPainter
             {
                 if (lastSegment is OdLineTo)
                 {
-                    var endLineAngle = OdShapeHelper.ComputeAngle(startPoint, endPoint);
+                    var endLineAngle = OdShapeHelper.ComputeAngle(lastSegmentStart, lastSegmentEnd);
 
                     OdShapeHelper.DrawMarker(context,
-                        180 - endLineAngle, endPoint, connector.Style.EndMarker,
+                        180 - endLineAngle, lastSegmentEnd, connector.Style.EndMarker,
                         connector.Style.EndMarkerWidth);
                 }
 
