@@ -44,6 +44,7 @@ static class OdPathConverter {
     } 
     
     while(index < tokens.Length) {
+      int start = index;
       string token = tokens[index].Trim();
       if (token.Length == 1 && StringTable.GetString(1522704624).Contains(token))  {
         index++;
@@ -168,6 +169,10 @@ static class OdPathConverter {
         result.Add(item);
       } else {
         throw new Exception(string.Format(StringTable.GetString(1522704603), command));
+      } 
+
+      if (index == start)  {
+        index++;
       } 
 
     } 
@@ -360,6 +365,7 @@ static class OdPathConverter {
         PointF point = new PointF(x * scaleX, y * scaleY);
         point = new PointF(point.X + offset.X, point.Y + offset.Y);
         points.Add(point);
+        next = i + 2;
       } 
 
     } 
