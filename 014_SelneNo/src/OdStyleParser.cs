@@ -159,7 +159,9 @@ internal static class OdStyleParser
         odGraphicStyle.Opacity = 255;
         if (opacity.Length > 1) {
             opacity = opacity.Replace(StringTable.GetString(1522929370), string.Empty);
-            if (int.TryParse(opacity, out opacityValue)) {
+            int parsedOpacity;
+            if (int.TryParse(opacity, out parsedOpacity)) {
+                opacityValue = parsedOpacity;
                 odGraphicStyle.Opacity = opacityValue;
             }
         }
