@@ -228,7 +228,7 @@ internal static class OdXmlParser
 		})).ToArray<float>();
 		PointF[] points = new PointF[values.Length / 2];
 		int index = 0;
-		for (int i = 0; i < values.Length; i += 2)
+		for (int i = 0; i + 1 < values.Length; i += 2)
 		{
 			x = values[i];
 			y = values[i + 1];
