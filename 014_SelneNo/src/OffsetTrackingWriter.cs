@@ -37,6 +37,10 @@ internal sealed class OffsetTrackingWriter
         // Closing first means any later Append throws; ToArray still returns the bytes.
         stream.Close();
         result.SetData(stream.ToArray());
+        if (offsets.Count == 0)
+        {
+            offsets.Add(0);
+        }
         result.SetCount(offsets.Count - 1);
         result.SetOffsets(offsets.ToArray());
         result.SetKind(kind);
