@@ -93,6 +93,10 @@ sealed class OperandStack
         // Grows before the pointers move. Example: 100 doubles fit, and pushing the 101st doubles
         // the array to 200.
         this.EnsureDoubleCapacity();
+        if (this.dualTop + 1 >= this.dualStack.Length)
+        {
+            this.EnsureDualCapacity(2 * this.dualStack.Length);
+        }
         this.dualTop++;
         this.doubleTop++;
         this.doubleStack[this.doubleTop] = x;
@@ -108,6 +112,10 @@ sealed class OperandStack
     public void PushInt(int x)
     {
         this.EnsureIntCapacity();
+        if (this.dualTop + 1 >= this.dualStack.Length)
+        {
+            this.EnsureDualCapacity(2 * this.dualStack.Length);
+        }
         this.dualTop++;
         this.intTop++;
         this.intStack[this.intTop] = x;
