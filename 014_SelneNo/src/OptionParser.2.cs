@@ -8,7 +8,7 @@ internal sealed class OptionParser
 	/// <summary>
 	/// Built once on first use and shared by all callers.
 	/// </summary>
-	private static IList<OptionEntry> options;
+	private static volatile IList<OptionEntry> options;
 
 	/// <summary>
 	/// Initializes a new instance of the <see cref="OptionParser"/> class.
@@ -31,23 +31,24 @@ internal sealed class OptionParser
 			{
 				if (options == null)
 				{
-		options = new List<OptionEntry>();
+		var table = new List<OptionEntry>();
 
 		// Entries are tried in this order and the first prefix match wins, so a prefix that begins
 		// another entry's prefix must come after it.
-		options.Add(new OptionEntry(OptionKind.Option1, StringTable.GetString(1522999624), StringTable.GetString(1522999613)));
-		options.Add(new OptionEntry(OptionKind.Option2, StringTable.GetString(1522999590)));
-		options.Add(new OptionEntry(OptionKind.Option3, StringTable.GetString(1522999594), StringTable.GetString(1522999580)));
-		options.Add(new OptionEntry(OptionKind.Option4, StringTable.GetString(1522999553)));
-		options.Add(new OptionEntry(OptionKind.Option5, StringTable.GetString(1522999796)));
-		options.Add(new OptionEntry(OptionKind.Option6, StringTable.GetString(1522999800)));
-		options.Add(new OptionEntry(OptionKind.Option7, StringTable.GetString(1522999790)));
-		options.Add(new OptionEntry(OptionKind.Option8, StringTable.GetString(1522999775)));
-		options.Add(new OptionEntry(OptionKind.Option9, StringTable.GetString(1522999757)));
-		options.Add(new OptionEntry(OptionKind.Option10, StringTable.GetString(1522999734)));
-		options.Add(new OptionEntry(OptionKind.Option11, StringTable.GetString(1522999739)));
-		options.Add(new OptionEntry(OptionKind.Option12, StringTable.GetString(1522999724)));
-		options.Add(new OptionEntry(OptionKind.Option13, StringTable.GetString(1522999696)));
+		table.Add(new OptionEntry(OptionKind.Option1, StringTable.GetString(1522999624), StringTable.GetString(1522999613)));
+		table.Add(new OptionEntry(OptionKind.Option2, StringTable.GetString(1522999590)));
+		table.Add(new OptionEntry(OptionKind.Option3, StringTable.GetString(1522999594), StringTable.GetString(1522999580)));
+		table.Add(new OptionEntry(OptionKind.Option4, StringTable.GetString(1522999553)));
+		table.Add(new OptionEntry(OptionKind.Option5, StringTable.GetString(1522999796)));
+		table.Add(new OptionEntry(OptionKind.Option6, StringTable.GetString(1522999800)));
+		table.Add(new OptionEntry(OptionKind.Option7, StringTable.GetString(1522999790)));
+		table.Add(new OptionEntry(OptionKind.Option8, StringTable.GetString(1522999775)));
+		table.Add(new OptionEntry(OptionKind.Option9, StringTable.GetString(1522999757)));
+		table.Add(new OptionEntry(OptionKind.Option10, StringTable.GetString(1522999734)));
+		table.Add(new OptionEntry(OptionKind.Option11, StringTable.GetString(1522999739)));
+		table.Add(new OptionEntry(OptionKind.Option12, StringTable.GetString(1522999724)));
+		table.Add(new OptionEntry(OptionKind.Option13, StringTable.GetString(1522999696)));
+		options = table;
 				}
 			}
 		}
