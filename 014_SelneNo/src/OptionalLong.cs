@@ -47,11 +47,16 @@ internal struct OptionalLong
     }
 
     /// <summary>
-    /// An empty instance equals only null. Otherwise only a boxed long of the same value matches,
-    /// so an int 5 does not.
+    /// An empty instance equals null or another empty instance. Otherwise only a boxed long or
+    /// OptionalLong of the same value matches, so an int 5 does not.
     /// </summary>
     public override bool Equals(object obj)
     {
+        if (obj is OptionalLong)
+        {
+            OptionalLong other = (OptionalLong)obj;
+            return this.hasValue == other.hasValue && (!this.hasValue || this.value == other.value);
+        }
         if (!HasValue())
         {
             return obj == null;
