@@ -83,7 +83,14 @@ internal sealed class OrderedDictionary : IDictionary
 
         public override int GetHashCode()
         {
-            return container.ordering.GetHashCode();
+            int hash = 0;
+
+            for (int i = 0; i < container.ordering.Count; i++)
+            {
+                hash = unchecked((hash * 31) + container.ordering[i].GetHashCode());
+            }
+
+            return hash;
         }
 
         public bool IsSynchronized
