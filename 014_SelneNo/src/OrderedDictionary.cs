@@ -222,11 +222,17 @@ internal sealed class OrderedDictionary : System.Collections.IDictionary, System
         }
 
         /// <summary>
-        /// Hashes by the identity of the owner's key list, not by its contents.
+        /// Hashes by the contents of the owner's key list, in order, to agree with Equals.
         /// </summary>
         public override int GetHashCode()
         {
-            return this._owner._keys.GetHashCode();
+            System.Collections.ArrayList keys = this._owner._keys;
+            int hash = 17;
+            for (int i = 0; i < keys.Count; i++)
+            {
+                hash = unchecked(hash * 31 + keys[i].GetHashCode());
+            }
+            return hash;
         }
 
         public bool IsSynchronized
