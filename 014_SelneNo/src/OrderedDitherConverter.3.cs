@@ -94,6 +94,7 @@ internal sealed partial class OrderedDitherConverter : DitherConverter
         for (int row = 0; row < rectangle.Height; row++)
         {
             int shift = firstShift;
+            targetIndex = destinationOffset + row * destinationStride;
             for (int x = rectangle.Left; x < rectangle.Right; x++)
             {
                 byte luma = lumaPlane[sourceIndex];
