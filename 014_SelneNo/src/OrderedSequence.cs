@@ -27,10 +27,9 @@ internal sealed partial class OrderedSequence<T0, T1> : OrderedEnumerable<T0>, I
         this.source = source;
         // A null comparer falls back to the default comparer for the key type.
         comparer = comparer ?? Comparer<T1>.Default;
-        if (comparisons == null)
-        {
-            comparisons = new List<Comparison<T0>>(4);
-        }
+        comparisons = comparisons == null
+            ? new List<Comparison<T0>>(4)
+            : new List<Comparison<T0>>(comparisons);
 
         // Descending order is done by negating the comparer's result.
         comparisons.Add(
@@ -40,8 +39,8 @@ internal sealed partial class OrderedSequence<T0, T1> : OrderedEnumerable<T0>, I
 
     public OrderedEnumerable<T0> ThenBy<KK>(EntryConverterFunc<T0, KK> keySelector, IComparer<KK> comparer, bool descending)
     {
-        // ThenBy passes this instance's comparison list, so the new key is appended to that same
-        // list object after the existing keys.
+        // ThenBy passes this instance's comparison list, so the new key is appended to a copy of
+        // that list after the existing keys.
         return new OrderedSequence<T0, KK>(source, comparisons, keySelector, comparer, descending);
     }
 
