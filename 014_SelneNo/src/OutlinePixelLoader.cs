@@ -113,8 +113,13 @@ internal sealed class OutlinePixelLoader : IPartialArgb32PixelLoader
                 maxY = row > maxY ? row : maxY;
             }
         }
-        // If no pixel qualifies, the min and max values stay at their extremes and the bounds
-        // overflow.
+        // If no pixel qualifies, the min and max values stay at their extremes and the full
+        // bounds are empty.
+        if (maxX < minX || maxY < minY)
+        {
+            SetFullBounds(new Rectangle(0, 0, 0, 0));
+            return;
+        }
         var bounds = new Rectangle(minX, minY, maxX - minX + 1, maxY - minY + 1);
         // The +0.01 pushes halves upward, since Math.Round rounds them to even. For example,
         // radius 2.5 gives margin 3.
