@@ -48,7 +48,7 @@ internal sealed class OutlineRenderer : ParameterWriterBase
                         specialNodes.Add(node);
                     }
                     // These checks are not exclusive. A label that is a key in both the style and
-                    // width entries is added to outlineNodes twice.
+                    // width entries is added to both outlineNodes and fillNodes.
                     if (colorEntries.Get(label) != null)
                     {
                         specialNodes.Add(node);
@@ -59,7 +59,7 @@ internal sealed class OutlineRenderer : ParameterWriterBase
                     }
                     if (widthEntries.Get(label) != null)
                     {
-                        outlineNodes.Add(node);
+                        fillNodes.Add(node);
                     }
                     break;
                 case 27:
