@@ -18,12 +18,12 @@ internal sealed class OverlayBlender2 : PixelBlender3
     {
         int tmp;
         byte result;
-        // Burn half. With fore 0 this divides by zero, and for back below 255 the infinity clamps
-        // the result to 0.
+        // Burn half. Fore 0 gives 0 without dividing, just as fore 255 gives 255 in the dodge
+        // half.
         if (fore < 128)
         {
             tmp = fore * 2;
-            result = (byte) (Math.Max(1d - (255d - back) / tmp, 0) * 255);
+            result = (byte) (tmp == 0 ? 0 : Math.Max(1d - (255d - back) / tmp, 0) * 255);
         }
         else
         {
