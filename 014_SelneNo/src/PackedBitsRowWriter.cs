@@ -38,9 +38,9 @@ internal sealed partial class PackedBitsRowWriter : PaletteDitherConverter
 				}
 			}
 
-			// A partial trailing byte is written only when the span reaches the right edge of the
-			// source bounds. Otherwise it stays pending for the next call.
-			if (reachesEnd && slot > 0)
+			// A partial trailing byte is written when the span reaches the right edge of the
+			// source bounds or another row follows. Otherwise it stays pending for the next call.
+			if ((reachesEnd || row < rows - 1) && slot > 0)
 			{
 				destination[destIndex] = this.pendingByte;
 				this.pendingByte = 0;
