@@ -112,6 +112,7 @@ internal abstract class PackedPixelReader : IGraphicsState
     public void SetFlags(int y)
     {
         this.bitPosition = y * this.strideBits;
+        this.nextBitPosition = this.bitPosition;
         // Starts at row y and skips whole bytes up to outputBounds.Top. When y is at or past Top
         // the result is zero or negative, so nothing is skipped.
         this.bytesToSkip = (int)(((long)this.outputBounds.Top - y) * this.strideBits / 8);
