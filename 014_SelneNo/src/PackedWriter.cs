@@ -164,6 +164,7 @@ internal abstract class PackedWriter
             buffer = zero;
             buffer[0] = 30;
             buffer[1] = 15;
+            length = 2;
             return buffer;
         }
 
