@@ -37,9 +37,9 @@ internal sealed class PageCanvasRenderer : GraphicsRendererBase
         canvas = garmenixCanvas;
         RectangleF r = reader.GetBounds();
         // Scales record bounds to the output size, for example bounds 200 wide drawn at 100 gives
-        // scaleX 0.5; a zero-width bound divides by zero into infinity.
-        float scaleX = imageSize.Width / r.Width;
-        float scaleY = imageSize.Height / r.Height;
+        // scaleX 0.5; a zero-width bound keeps a scale of 1 on that axis.
+        float scaleX = r.Width != 0 ? imageSize.Width / r.Width : 1f;
+        float scaleY = r.Height != 0 ? imageSize.Height / r.Height : 1f;
         canvas.Transform = new Transform2D(scaleX, 0, 0, scaleY, 0, 0);
         // Prepending the translation moves the bounds origin to zero before scaling.
         canvas.Transform.Translate(-r.X, -r.Y, MatrixOrder.Prepend);
@@ -97,12 +97,13 @@ internal sealed class PageCanvasRenderer : GraphicsRendererBase
         // text position, the renderer's current point is used instead, so successive runs continue
         // one after another.
         bool updateCp = (editorContext.GetState().GetFlipFlags() & PolyFillMode.UpdateCurrentPosition) != 0;
+        PointF refPos = location;
         if (updateCp && location == charPos)
         {
             location = editorContext.GetPoint();
         }
 
-        charPos = location;
+        charPos = refPos;
         RenderState2 font = editorContext.GetState();
 
         SizeF size = font.MeasureString(str);
