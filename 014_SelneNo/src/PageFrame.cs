@@ -284,11 +284,11 @@ internal sealed class PageFrame : IDisposable
 	{
 		for (int i = 0; i < this.xObjects.Count; i++)
 		{
-			object value = this.xObjects[i];
+			object value = this.xObjects.GetByIndex(i);
 			if (value is ImageDataWriter2)
 			{
 				((ImageDataWriter2)value).Dispose();
-				this.xObjects[i] = null;
+				this.xObjects.SetByIndex(i, null);
 			}
 		}
 		this.xObjects.Clear();
