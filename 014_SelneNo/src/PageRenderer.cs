@@ -344,8 +344,10 @@ internal sealed class PageRenderer : ElementVisitor, IDisposable
         try
         {
             picture.Stream.Position = 0L;
-            Bitmap bitmap = new Bitmap(picture.Stream);
-            return bitmap.Width > 0 && bitmap.Height > 0;
+            using (Bitmap bitmap = new Bitmap(picture.Stream))
+            {
+                return bitmap.Width > 0 && bitmap.Height > 0;
+            }
         }
         catch
         {
