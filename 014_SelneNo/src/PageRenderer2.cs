@@ -428,14 +428,16 @@ internal class PageRenderer2 : ElementVisitor
         if (text.Outline != null && CompareBrush(text.Outline.GetBrush()))
         {
             // To outline a string, we convert it to a Path
-            GraphicsPath path = new GraphicsPath();
-            path.AddString(text.Text, font.FontFamily, (int)font.Style, text.Font.SizePoints, point, format);
-
-            // First, convert the Pen to the graphics page coordinates
-            using (var p = PenFactory.PenConvert(text.Outline, this.Context.GetCurrent().gdiGraphics().Transform))
+            using (GraphicsPath path = new GraphicsPath())
             {
-                // Draw the path
-                this.Context.GetCurrent().gdiGraphics().DrawPath(p, path);
+                path.AddString(text.Text, font.FontFamily, (int)font.Style, text.Font.SizePoints, point, format);
+
+                // First, convert the Pen to the graphics page coordinates
+                using (var p = PenFactory.PenConvert(text.Outline, this.Context.GetCurrent().gdiGraphics().Transform))
+                {
+                    // Draw the path
+                    this.Context.GetCurrent().gdiGraphics().DrawPath(p, path);
+                }
             }
         }
     }
@@ -629,9 +631,17 @@ internal class PageRenderer2 : ElementVisitor
         {
             using (Bitmap semitrans = new Bitmap(pageBitmap.Width, pageBitmap.Height))
             {
+                semitrans.SetResolution(pageBitmap.HorizontalResolution, pageBitmap.VerticalResolution);
                 using (Graphics g = Graphics.FromImage(semitrans))
                 {
                     g.Clear(Color.White);
+                    Graphics current = this.Context.GetCurrent().gdiGraphics();
+                    g.PageUnit = current.PageUnit;
+                    g.PageScale = current.PageScale;
+                    using (Matrix transform = current.Transform)
+                    {
+                        g.Transform = transform;
+                    }
                     g.FillPath(b, path);
                 }
                 BlendImage(semitrans, new RectangleF(0, 0, semitrans.Width, semitrans.Height), RasterOperation.SrcAnd);
@@ -794,7 +804,9 @@ internal class PageRenderer2 : ElementVisitor
             }
             else
             {
-                this.BlendImage(img, scaleRectangle(destRect), imageRequest.TernaryRasterOperation);
+                RectangleF scaledRect = scaleRectangle(destRect);
+                if ((int)scaledRect.Width == 0 || (int)scaledRect.Height == 0) return;
+                this.BlendImage(img, scaledRect, imageRequest.TernaryRasterOperation);
             }
         }
         finally
@@ -938,9 +950,10 @@ internal class PageRenderer2 : ElementVisitor
                 
         // The source is resampled to the destination size, so source and page pixels match one to
         // one.
+        Bitmap resized = null;
         if ((image.Width != (int)destRect.Width) || (image.Height != (int)destRect.Height) || !(image is Bitmap))
         {
-            image = CreateBitmap(image, (int)destRect.Width, (int)destRect.Height);
+            image = resized = CreateBitmap(image, (int)destRect.Width, (int)destRect.Height);
         }
 
         unsafe
@@ -1033,6 +1046,8 @@ internal class PageRenderer2 : ElementVisitor
             {
                 source.UnlockBits(srcData);
                 pageBitmap.UnlockBits(dstData);
+                if (resized != null)
+                    resized.Dispose();
             }
 
         }
@@ -1129,8 +1144,8 @@ internal class PageRenderer2 : ElementVisitor
                 {
                     // A zero scale element is replaced with 1 so the clip bounds are never divided
                     // by zero.
-                    mX = this.Context.GetRoot().gdiGraphics().Transform.Elements[0] == 0 ? 1 : this.Context.GetCurrent().gdiGraphics().Transform.Elements[0];
-                    mY = this.Context.GetRoot().gdiGraphics().Transform.Elements[3] == 0 ? 1 : this.Context.GetCurrent().gdiGraphics().Transform.Elements[3];
+                    mX = this.Context.GetCurrent().gdiGraphics().Transform.Elements[0] == 0 ? 1 : this.Context.GetCurrent().gdiGraphics().Transform.Elements[0];
+                    mY = this.Context.GetCurrent().gdiGraphics().Transform.Elements[3] == 0 ? 1 : this.Context.GetCurrent().gdiGraphics().Transform.Elements[3];
                 }
 
                 try
