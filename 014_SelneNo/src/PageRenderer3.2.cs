@@ -185,7 +185,7 @@ internal sealed class PageRenderer3 : IRenderer2, IDisposable
 			{
 				if (current.Key.ToString() == StringTable.GetString(1522717788))
 				{
-					string[] array3 = string.Empty.Split(new string[] { StringTable.GetString(1522883709) }, StringSplitOptions.RemoveEmptyEntries);
+					string[] array3 = text5.Split(new string[] { StringTable.GetString(1522883709) }, StringSplitOptions.RemoveEmptyEntries);
 					for (int j = 0; j < array3.Length; j++)
 					{
 						string[] array4 = array3[j].Split(new string[] { StringTable.GetString(1522931419) }, StringSplitOptions.RemoveEmptyEntries);
@@ -522,7 +522,7 @@ internal sealed class PageRenderer3 : IRenderer2, IDisposable
 					{
 						string text3 = array[i];
 						string[] array2 = text3.Split(new char[] { ':' });
-						if (!_objRootNode.Metadata.ContainsKey(array2[0].Trim()))
+						if (array2.Length >= 2 && !_objRootNode.Metadata.ContainsKey(array2[0].Trim()))
 						{
 							_objRootNode.Metadata.Add(array2[0].Trim(), array2[1].Trim());
 						}
@@ -978,7 +978,7 @@ internal sealed class PageRenderer3 : IRenderer2, IDisposable
 						StringTable.GetString(1522935915)
 					});
 				}
-				this.nodesById.Add(item.Properties[StringTable.GetString(1522559217)], item);
+				this.nodesById[item.Properties[StringTable.GetString(1522559217)]] = item;
 			}
 		}
 		for (int j = 0; j < _objTList.GetChildren().Count; j++)
@@ -1002,7 +1002,7 @@ internal sealed class PageRenderer3 : IRenderer2, IDisposable
 				ConfigNode first = this.nodesById[_objRootNode.Properties[StringTable.GetString(1522925894)].ToString()];
 				if (_objRootNode.Properties.ContainsKey(StringTable.GetString(1522711737)))
 				{
-					first.Properties.Add(StringTable.GetString(1522711737), _objRootNode.Properties[StringTable.GetString(1522711737)].ToString());
+					first.Properties[StringTable.GetString(1522711737)] = _objRootNode.Properties[StringTable.GetString(1522711737)].ToString();
 				}
 				this.imageCounter++;
 				this.RenderImage(first, _objParentGraphics, _szPageSize);
@@ -1015,7 +1015,7 @@ internal sealed class PageRenderer3 : IRenderer2, IDisposable
 				ConfigNode second = this.nodesById[_objRootNode.Properties[StringTable.GetString(1522560708)].ToString()];
 				if (_objRootNode.Properties.ContainsKey(StringTable.GetString(1522711737)))
 				{
-					second.Properties.Add(StringTable.GetString(1522711737), _objRootNode.Properties[StringTable.GetString(1522711737)].ToString());
+					second.Properties[StringTable.GetString(1522711737)] = _objRootNode.Properties[StringTable.GetString(1522711737)].ToString();
 				}
 				second.SetLevel(this.imageCounter);
 				this.imageCounter++;
