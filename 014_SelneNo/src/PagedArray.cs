@@ -194,7 +194,7 @@ internal sealed class PagedArray<T> : IDisposable
             return;
         }
 
-        throw new ArgumentOutOfRangeException("Specified index is too big.", "index");
+        throw new ArgumentOutOfRangeException("index", "Specified index is too big.");
     }
     
     private sealed class SegmentEnumerator : IEnumerable<ArraySlice<T>>, IEnumerator<ArraySlice<T>>
