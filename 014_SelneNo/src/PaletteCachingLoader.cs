@@ -46,9 +46,7 @@ internal sealed class PaletteCachingLoader : PartialArgb32Loader
                     pixels[index] = colorCache[color];
                 else
                 {
-                    // The cached branch searches with ColorPaletteLookup, while the uncached
-                    // branch uses Argb32PaletteTable.
-                    var nearestIndexedColor = paletteEntries[ColorPaletteLookup.GetNearestColorIndex(color)];
+                    var nearestIndexedColor = paletteEntries[Argb32PaletteTable.GetNearestColorIndex(color)];
                     int gotColorIndex = MapIndex(nearestIndexedColor);
                     pixels[index] = gotColorIndex;
                     colorCache[color] = gotColorIndex;
