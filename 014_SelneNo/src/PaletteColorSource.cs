@@ -41,6 +41,7 @@ internal sealed class PaletteColorSource : RasterImageProcessor
         {
             throw new PsdFormatException2(StringTable.GetString(1522721439));
         }
+        this.fill = (ColorFillNode)layer;
     }
 
     public override void ApplyState(WmfObjectBase state)
