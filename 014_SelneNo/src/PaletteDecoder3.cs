@@ -52,8 +52,11 @@ internal sealed class PaletteDecoder3
                         byte rangeLength = reader.ReadByteOrThrow();
                         for (offset = 0; offset < rangeLength + 1; offset++)
                         {
-                            table.forwardMap[firstCode + offset] = glyphIndex;
-                            table.reverseMap[firstCode + offset] = source.axdi().askg().cvci()[(int)glyphIndex];
+                            if (glyphIndex < glyphCount)
+                            {
+                                table.forwardMap[firstCode + offset] = glyphIndex;
+                                table.reverseMap[firstCode + offset] = source.axdi().askg().cvci()[(int)glyphIndex];
+                            }
                             glyphIndex++;
                         }
                     }
