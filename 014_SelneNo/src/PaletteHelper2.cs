@@ -157,7 +157,7 @@ internal static class PaletteHelper2
         // Array.Resize allocates a new array, so the caller's array is not changed when padding
         // happens.
         Array.Resize(ref sourceEntries, expectedSize);
-        for (var i = retEntries; i < expectedCount; ++i)
+        for (var i = retEntries; i < expectedSize; ++i)
         {
             // Each copy repeats the last source entry. With an empty source array this index is -1
             // and throws once the loop runs.
