@@ -456,9 +456,10 @@ internal sealed class PaletteIndex
         // only a strictly smaller distance replaces it.
         int mindist = int.MaxValue;
         byte index = 0;
-        foreach (byte key in Colors.Keys)
+        Dictionary<byte, byte[]> colors = Colors;
+        foreach (byte key in colors.Keys)
         {
-            byte[] color = Colors[key];
+            byte[] color = colors[key];
             // Squared RGB distance. The maximum is 3 * 255^2 = 195075, which fits an int. For
             // example, (250,10,10) against slot 1 (255,0,0) gives 25 + 100 + 100 = 225.
             int dist = Math.Abs((r - color[0]) * (r - color[0]) + (g - color[1]) * (g - color[1]) + (b - color[2]) * (b - color[2]));
