@@ -16,7 +16,7 @@ internal sealed class ParagraphLayoutHandler : StyledObjectHandler
       return;
     renderer.GetRasterizer().LayoutParagraph(renderer.GetRasterizer().GetTextCursor().GetPosition(), odTextParagraph.Style.StylePosition, odTextParagraph.Style.TextAlign);
     PointF pointF = renderer.GetRasterizer().GetTextCursor().GetPosition();
-    renderer.GetRasterizer().GetTextCursor().SetPosition(new PointF(pointF.X, pointF.Y + odTextParagraph.Style.MarginBottom));
+    renderer.GetRasterizer().GetTextCursor().SetPosition(new PointF(pointF.X, pointF.Y + odTextParagraph.Style.MarginTop));
   }
 
   protected override void OnLeaveObjectCore(OdRasterizationContext renderer, OdObject obj)
