@@ -13,7 +13,7 @@ internal sealed class ParagraphRenderer : StyledObjectRenderer
         context.GetRasterizer().ApplyParagraphLayout(context.GetRasterizer().GetGraphicsState().GetOrigin(), p.Style.StylePosition, p.Style.TextAlign);
 
         var pt = context.GetRasterizer().GetGraphicsState().GetOrigin();
-        context.GetRasterizer().GetGraphicsState().SetOrigin(new PointF(pt.X, pt.Y + p.Style.MarginBottom));
+        context.GetRasterizer().GetGraphicsState().SetOrigin(new PointF(pt.X, pt.Y + p.Style.MarginTop));
     }
 
     protected override void RenderObjectBody(VectorRasterizationContext context, OdObject o)
