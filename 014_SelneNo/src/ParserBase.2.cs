@@ -383,7 +383,7 @@ internal abstract class ParserBase
     public static IList GetCallStackNames(Exception e, string className)
     {
         IList stack = new ArrayList();
-        StackTrace frames = new StackTrace(e);
+        StackTrace frames = e.StackTrace == null ? new StackTrace() : new StackTrace(e);
         for (int i = frames.FrameCount - 1; i >= 0; i--)
         {
             StackFrame frame = frames.GetFrame(i);
