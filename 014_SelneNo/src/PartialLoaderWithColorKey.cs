@@ -24,11 +24,13 @@ internal sealed class PartialLoaderWithColorKey : SelneNo.IPartialArgb64PixelLoa
         // When both key and replacement are zero, the substitution would be a no-op, so the scan
         // is skipped.
         if (colorKey != 0 || replacementColor != 0) {
+            long colorKey64 = ColorConversion4.ToArgb64(colorKey);
+            long replacementColor64 = ColorConversion4.ToArgb64(replacementColor);
             for (int i = 0; i < pixels.Length; i++) {
                 // Zero pixels are replaced as well as the key, and the whole array is scanned, not
                 // just the start-to-end span.
-                if (pixels[i] == colorKey || pixels[i] == 0L) {
-                    pixels[i] = replacementColor;
+                if (pixels[i] == colorKey64 || pixels[i] == 0L) {
+                    pixels[i] = replacementColor64;
                 }
             }
         }
