@@ -10,7 +10,7 @@ internal sealed class PartialPixelLoader : Argb32ColorKeyLoader, IPartialArgb64P
 	{
 	    for (var i = 0; i < pixels.Length; i++)
 	    {
-	        if (pixels[i] == keyColor || pixels[i] == 0)
+	        if (pixels[i] == ColorConversion4.ToArgb64(keyColor) || pixels[i] == 0)
 	        {
 	            pixels[i] = ColorUtils.ArgbToWide(replacementColor);
 	        }
