@@ -164,7 +164,7 @@ internal sealed class MultipageImage : Image, IMultipageImage, IImageSlots
 	public override Stream GetSerializedStream(ImageOptionsBase options, Rectangle rect, out int streamContainerWidth)
 	{
 		GarmenixGroup garmenixGroup = new GarmenixGroup();
-		foreach (Image image in this.pages)
+		foreach (Image image in this.Pages)
 		{
 			GarmenixPage node = image.docd(options, ExportMode.Page, rect);
 			garmenixGroup.AddChild(node);
