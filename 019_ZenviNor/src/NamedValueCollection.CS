@@ -136,7 +136,7 @@ internal sealed class NamedValueCollection : ICollection
 
         public bool MatchesKey(string a)
         {
-            return this.GetHashCode() == a.ToUpper().GetHashCode();
+            return string.Equals(this.GetKey().ToUpper(), a.ToUpper(), StringComparison.Ordinal);
         }
 
         public override bool Equals(object obj)
@@ -149,7 +149,7 @@ internal sealed class NamedValueCollection : ICollection
             {
                 return true;
             }
-            return this.GetHashCode() == other.GetHashCode();
+            return this.MatchesKey(other.GetKey());
         }
 
         public override int GetHashCode()
