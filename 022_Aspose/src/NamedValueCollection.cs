@@ -143,9 +143,9 @@ internal sealed partial class NamedValueCollection : System.Collections.ICollect
                 return true;
             }
 
-            // Two entries are equal when their upper-cased names hash the same, so names differing
+            // Two entries are equal when their upper-cased names are equal, so names differing
             // only in case compare equal. List.Remove in the outer class relies on this Equals.
-            return GetHashCode() == other.GetHashCode();
+            return entryName.ToUpper() == other.entryName.ToUpper();
         }
 
         public override int GetHashCode()
