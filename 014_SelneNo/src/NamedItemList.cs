@@ -88,13 +88,13 @@ internal class NamedItemList : NonGenericList, ICloneable
 
                 current.Add(name, keyCache);
             }
-        }
 
-        // Returns the first match in list order, and later items with the same name are not
-        // returned here.
-        if (current[name].Count > 0)
-        {
-            return current[name][0];
+            // Returns the first match in list order, and later items with the same name are not
+            // returned here.
+            if (current[name].Count > 0)
+            {
+                return current[name][0];
+            }
         }
 
         return null;
