@@ -159,9 +159,9 @@ internal sealed class ByteUtilities
 		}
 		byte[] array = new byte[8];
 		generator.GetBytes(array);
-		// Eight random bytes form a ulong, scaled as a fraction of 2^64 into max - min and
-		// truncated. For example, 2^63 with min 10 and max 20 gives 15.
-		return (int)((double)System.BitConverter.ToUInt64(array, 0) / 1.8446744073709552E+19 * (double)(max - min)) + min;
+		// Eight random bytes form a ulong; its top 53 bits, as a fraction of 2^53, are scaled into
+		// max - min and truncated. For example, 2^63 with min 10 and max 20 gives 15.
+		return (int)((double)(System.BitConverter.ToUInt64(array, 0) >> 11) / 9007199254740992.0 * (double)(max - min)) + min;
 	}
 
 	public static string CreateTempFile()
