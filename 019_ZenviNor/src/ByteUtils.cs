@@ -120,8 +120,8 @@ return result;
 }
 
 /// <summary>
-/// Result is in [min, max) and min is never negative. The fraction comes from 64 random bits scaled
-/// by 2^64.
+/// Result is in [min, max) and min is never negative. The fraction comes from the top 53 of 64
+/// random bits scaled by 2^53.
 /// </summary>
 public static int NextRandomInt(int min, int max, System.Security.Cryptography.RandomNumberGenerator rng) {
 if (max < min) {
@@ -135,7 +135,7 @@ return min;
 }
 byte[] bytes = new byte[8];
 rng.GetBytes(bytes);
-double fraction = System.BitConverter.ToUInt64(bytes, 0) / 1.8446744073709552E+19;
+double fraction = (System.BitConverter.ToUInt64(bytes, 0) >> 11) / 9007199254740992.0;
 int range = max - min;
 return (int)(fraction * range) + min;
 }
