@@ -232,12 +232,10 @@ internal sealed class BinaryHelpers
 
         var bRnd = new byte[8];
         rnd.GetBytes(bRnd);
-        // Scales a random 64-bit value into the range 0..1. It can equal 1 only when all 64 bits
-        // are set.
-        double dRnd = BitConverter.ToUInt64(bRnd, 0) / (double)ulong.MaxValue;
+        // Scales the top 53 of 64 random bits into the range [0, 1).
+        double dRnd = (BitConverter.ToUInt64(bRnd, 0) >> 11) / 9007199254740992.0;
 
         var range = maxValue - minValue;
-        // The cast truncates, so maxValue is reached only when dRnd is exactly 1.
         var result = (int)(dRnd * range) + minValue;
         return result;
     }
