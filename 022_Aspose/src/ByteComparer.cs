@@ -214,13 +214,13 @@ internal sealed class ByteComparer
 			return a;
 		}
 
-		// Eight random bytes scaled to [0, 1], then spread over b - a; only a UInt64.MaxValue draw
-		// maps to b, so b is returned almost never.
+		// The top 53 bits of eight random bytes are scaled to [0, 1), then spread over b - a, so b is
+		// never returned.
 		byte[] randomNum = new byte[8];
 		c.GetBytes(randomNum);
 
-		double asciiValueOfRandomCharacter = BitConverter
-			.ToUInt64(randomNum, 0) / (double)UInt64.MaxValue;
+		double asciiValueOfRandomCharacter = (BitConverter
+			.ToUInt64(randomNum, 0) >> 11) / 9007199254740992.0;
 		// With a 0 and b 10 a fraction of 0.37 gives 3.
 		int range = b - a;
 		return (int)(asciiValueOfRandomCharacter * range) + a;
