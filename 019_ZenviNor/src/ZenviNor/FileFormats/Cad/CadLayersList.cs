@@ -105,11 +105,12 @@ namespace ZenviNor.FileFormats.Cad
             if (name == null)
                 return null;
 
-            lock (this.layersByName)
+            var byName = this.layersByName;
+            lock (byName)
             {
                 // The result of every lookup is cached, even an empty one. A later miss therefore
                 // finds an empty list and the default layer is added to it.
-                if (!this.layersByName.ContainsKey(name))
+                if (!byName.ContainsKey(name))
                 {
                     var inLayers = new List<CadLayerTable>();
                     foreach (var item in this.layers)
@@ -118,14 +119,14 @@ namespace ZenviNor.FileFormats.Cad
                         if (item.Name == name)
                             inLayers.Add(item);
                     }
-                    this.layersByName.Add(name, inLayers);
+                    byName.Add(name, inLayers);
                 }
-            }
 
-            // With duplicate names, the first matching layer in list order wins.
-            if (this.layersByName[name].Count > 0)
-            {
-                return this.layersByName[name][0];
+                // With duplicate names, the first matching layer in list order wins.
+                if (byName[name].Count > 0)
+                {
+                    return byName[name][0];
+                }
             }
             //if layer with the name doesn't exist, create new layer table (like AutoCAD's ObjectGALROZA)
             var outLa = new CadLayerTable()
@@ -139,16 +140,19 @@ namespace ZenviNor.FileFormats.Cad
             // count counts as 0.
             CadSymbolTableGroupCodes.MaxTableEntriesCount = (short)(CadSymbolTableGroupCodes.MaxTableEntriesCount.GetValueOrDefault() + 1);
             //cache layer
-            if (this.layersByName.ContainsKey(name))
+            lock (byName)
             {
-                // The created layer is cached only by name and is never added to the layers list.
-                // Repeated calls return the same object, but GetLayersNames and Clone do not
-                // include it.
-                this.layersByName[name].Add(outLa);
-            }
-            else
-            {
-                this.layersByName[name] = new List<CadLayerTable>() { outLa };
+                if (byName.ContainsKey(name))
+                {
+                    // The created layer is cached only by name and is never added to the layers
+                    // list. Repeated calls return the same object, but GetLayersNames and Clone do
+                    // not include it.
+                    byName[name].Add(outLa);
+                }
+                else
+                {
+                    byName[name] = new List<CadLayerTable>() { outLa };
+                }
             }
             return outLa;
         }
