@@ -42,7 +42,7 @@ internal sealed class ObjectBinder
 
                 var regex = StringDecoder.DecodeString(313146699) + name + StringDecoder.DecodeString(313146688);
                 var stringObj = System.Text.Encoding.UTF8.GetString(obj);
-                var match = Regex.Match(stringObj, regex);
+                var match = MatchTopLevel(stringObj, regex, name);
                 if (match.Success)
                 {
                     // Group 1 of the pattern holds the raw value text.
@@ -204,8 +204,9 @@ internal sealed class ObjectBinder
 
         try
         {
-            // Only the first ordinal match of the key is used, wherever it sits in the text.
-            var start = input.IndexOf(StringDecoder.DecodeString(312678077) + name + StringDecoder.DecodeString(313146738), StringComparison.Ordinal);
+            // Only a key of the top-level object is used, not one inside a nested object or list.
+            var found = MatchTopLevel(input, Regex.Escape(StringDecoder.DecodeString(312678077) + name + StringDecoder.DecodeString(313146738)), name);
+            var start = found.Success ? found.Index : -1;
             if (start >= 0)
             {
                 // Pass the name tag
@@ -260,8 +261,9 @@ internal sealed class ObjectBinder
 
         try
         {
-            // Same first-match rule, with a different decoded suffix after the name.
-            var start = input.IndexOf(StringDecoder.DecodeString(312678077) + name + StringDecoder.DecodeString(313146632), StringComparison.Ordinal);
+            // Same top-level rule, with a different decoded suffix after the name.
+            var found = MatchTopLevel(input, Regex.Escape(StringDecoder.DecodeString(312678077) + name + StringDecoder.DecodeString(313146632)), name);
+            var start = found.Success ? found.Index : -1;
 
             if (start >= 0)
             {
@@ -330,6 +332,52 @@ internal sealed class ObjectBinder
 
         // Empty when the key is absent or no object was found.
         return objects;
+    }
+
+    private static Match MatchTopLevel(string input, string regex, string name)
+    {
+        var match = Regex.Match(input, regex);
+        while (match.Success)
+        {
+            var position = match.Index + Math.Max(0, match.Value.IndexOf(name, StringComparison.Ordinal));
+            var nest = 0;
+            var quoted = false;
+            for (var i = 0; i < position; i++)
+            {
+                if (quoted)
+                {
+                    if (input[i] == '\\')
+                    {
+                        i++;
+                    }
+                    else if (input[i] == '"')
+                    {
+                        quoted = false;
+                    }
+                }
+                else if (input[i] == '"')
+                {
+                    quoted = true;
+                }
+                else if (input[i] == '{' || input[i] == '[')
+                {
+                    nest++;
+                }
+                else if (input[i] == '}' || input[i] == ']')
+                {
+                    nest--;
+                }
+            }
+
+            if (nest <= 1)
+            {
+                return match;
+            }
+
+            match = match.NextMatch();
+        }
+
+        return match;
     }
 
     /// <summary>
