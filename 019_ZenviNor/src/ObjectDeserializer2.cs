@@ -33,7 +33,7 @@ internal sealed class ObjectDeserializer2{
                 // The whole text is decoded again for every property, so the cost grows with
                 // property count times input size.
                 string text=Encoding.UTF8.GetString(data);
-                Match match=Regex.Match(text,pattern);
+                Match match=MatchTopLevel(text,pattern,key);
                 if(match.Success){
                     string value=match.Groups[1].Value;
                     int intValue;
@@ -123,7 +123,8 @@ internal sealed class ObjectDeserializer2{
     internal static string ExtractTemplateBlock(string text,string key){
         StringBuilder builder=new StringBuilder();
         try{
-            int keyIndex=text.IndexOf(ResourceStrings2.GetString(-923309250)+key+ResourceStrings2.GetString(-922964465),StringComparison.Ordinal);
+            Match found=MatchTopLevel(text,Regex.Escape(ResourceStrings2.GetString(-923309250)+key+ResourceStrings2.GetString(-922964465)),key);
+            int keyIndex=found.Success?found.Index:-1;
             int start;
             int depth;
             if(keyIndex>=0){
@@ -155,7 +156,8 @@ internal sealed class ObjectDeserializer2{
     internal static List<string> ExtractTemplateList(string text,string key){
         var items=new List<string>();
         try{
-            int keyIndex=text.IndexOf(ResourceStrings2.GetString(-923309250)+key+ResourceStrings2.GetString(-922964459),StringComparison.Ordinal);
+            Match found=MatchTopLevel(text,Regex.Escape(ResourceStrings2.GetString(-923309250)+key+ResourceStrings2.GetString(-922964459)),key);
+            int keyIndex=found.Success?found.Index:-1;
             int start;
             int bracketDepth;
             int braceDepth;
@@ -201,6 +203,35 @@ internal sealed class ObjectDeserializer2{
         }catch{
         }
         return items;
+    }
+
+    private static Match MatchTopLevel(string text,string pattern,string key){
+        Match match=Regex.Match(text,pattern);
+        while(match.Success){
+            int position=match.Index+Math.Max(0,match.Value.IndexOf(key,StringComparison.Ordinal));
+            int depth=0;
+            bool quoted=false;
+            for(var index=0;index<position;index++){
+                if(quoted){
+                    if(text[index]=='\\'){
+                        index++;
+                    }else if(text[index]=='"'){
+                        quoted=false;
+                    }
+                }else if(text[index]=='"'){
+                    quoted=true;
+                }else if(text[index]=='{'||text[index]=='['){
+                    depth++;
+                }else if(text[index]=='}'||text[index]==']'){
+                    depth--;
+                }
+            }
+            if(depth<=1){
+                return match;
+            }
+            match=match.NextMatch();
+        }
+        return match;
     }
 
     private static string ToJsonName(string name){
