@@ -15,7 +15,8 @@ internal sealed class StringBinder
 		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 		try
 		{
-			int start = text.IndexOf(StringPool.Lookup(-187751795) + name + StringPool.Lookup(-188227412), System.StringComparison.Ordinal);
+			System.Text.RegularExpressions.Match found = MatchTopLevel(text, System.Text.RegularExpressions.Regex.Escape(StringPool.Lookup(-187751795) + name + StringPool.Lookup(-188227412)), name);
+			int start = found.Success ? found.Index : -1;
 			if (start >= 0)
 			{
 				int depth = 0;
@@ -59,7 +60,8 @@ internal sealed class StringBinder
 		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
 		try
 		{
-			int start = text.IndexOf(StringPool.Lookup(-187751795) + name + StringPool.Lookup(-188227402), System.StringComparison.Ordinal);
+			System.Text.RegularExpressions.Match found = MatchTopLevel(text, System.Text.RegularExpressions.Regex.Escape(StringPool.Lookup(-187751795) + name + StringPool.Lookup(-188227402)), name);
+			int start = found.Success ? found.Index : -1;
 			if (start >= 0)
 			{
 				int bracketDepth = 0;
@@ -132,6 +134,36 @@ internal sealed class StringBinder
 		}
 	}
 
+	private static System.Text.RegularExpressions.Match MatchTopLevel(string text, string pattern, string name)
+	{
+		System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(text, pattern);
+		while (match.Success)
+		{
+			int position = match.Index + System.Math.Max(0, match.Value.IndexOf(name, System.StringComparison.Ordinal));
+			int depth = 0;
+			bool inString = false;
+			bool escaped = false;
+			for (int i = 0; i < position; i++)
+			{
+				TrackQuote(text[i], ref inString, ref escaped);
+				if (!inString && (text[i] == '{' || text[i] == '['))
+				{
+					depth++;
+				}
+				if (!inString && (text[i] == '}' || text[i] == ']'))
+				{
+					depth--;
+				}
+			}
+			if (depth <= 1)
+			{
+				return match;
+			}
+			match = match.NextMatch();
+		}
+		return match;
+	}
+
 	private static string ToCamelCase(string name)
 	{
 		if (name == StringPool.Lookup(-188227400))
@@ -167,7 +199,7 @@ internal sealed class StringBinder
 				// The whole buffer is decoded again for each property, so cost grows with property
 				// count times text length.
 				string text = System.Text.Encoding.UTF8.GetString(data);
-				System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(text, pattern);
+				System.Text.RegularExpressions.Match match = MatchTopLevel(text, pattern, name);
 				if (match.Success)
 				{
 					string value = match.Groups[1].Value;
