@@ -35,7 +35,7 @@ internal sealed class TemplateObjectBinder
 				string key = ToCamelCase(property.Name);
 				var pattern = StringTable.DecodeString(2109236077) + key + StringTable.DecodeString(2109235866);
 				string text = System.Text.Encoding.UTF8.GetString(data);
-				var match = Regex.Match(text, pattern);
+				var match = MatchTopLevel(text, pattern, key);
 				if (match.Success)
 				{
 					value = match.Groups[1].Value;
@@ -126,7 +126,8 @@ internal sealed class TemplateObjectBinder
 		var builder = new System.Text.StringBuilder();
 		try
 		{
-			int index = text.IndexOf(StringTable.DecodeString(2109685297) + key + StringTable.DecodeString(2109235876), StringComparison.Ordinal);
+			var found = MatchTopLevel(text, Regex.Escape(StringTable.DecodeString(2109685297) + key + StringTable.DecodeString(2109235876)), key);
+			int index = found.Success ? found.Index : -1;
 			if (index >= 0)
 			{
 				int position = index + key.Length + 3;
@@ -158,7 +159,8 @@ internal sealed class TemplateObjectBinder
 		var result = new List<string>();
 		try
 		{
-			int index = text.IndexOf(StringTable.DecodeString(2109685297) + key + StringTable.DecodeString(2109235922), StringComparison.Ordinal);
+			var found = MatchTopLevel(text, Regex.Escape(StringTable.DecodeString(2109685297) + key + StringTable.DecodeString(2109235922)), key);
+			int index = found.Success ? found.Index : -1;
 			if (index >= 0)
 			{
 				int position = index + key.Length + 3;
@@ -193,6 +195,38 @@ internal sealed class TemplateObjectBinder
 		}
 
 		return result;
+	}
+
+	private static Match MatchTopLevel(string text, string pattern, string key)
+	{
+		var match = Regex.Match(text, pattern);
+		while (match.Success)
+		{
+			int position = match.Index + Math.Max(0, match.Value.IndexOf(key, StringComparison.Ordinal));
+			int depth = 0;
+			bool quoted = false;
+			for (int i = 0; i < position; i++)
+			{
+				if (quoted)
+				{
+					if (text[i] == '\\')
+						i++;
+					else if (text[i] == '"')
+						quoted = false;
+				}
+				else if (text[i] == '"')
+					quoted = true;
+				else if (text[i] == '{' || text[i] == '[')
+					depth++;
+				else if (text[i] == '}' || text[i] == ']')
+					depth--;
+			}
+			if (depth <= 1)
+				return match;
+			match = match.NextMatch();
+		}
+
+		return match;
 	}
 
 	/// <summary>
