@@ -57,7 +57,7 @@ internal sealed class ObjectBinder
                     {
                         value = longValue.ToString();
                     }
-                    else if (decimal.TryParse(value, out decimalValue))
+                    else if (decimal.TryParse(value, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out decimalValue))
                     {
                         value = decimalValue.ToString();
                     }
