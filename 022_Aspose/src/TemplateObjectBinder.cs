@@ -45,7 +45,7 @@ internal sealed class TemplateObjectBinder
 						value = intValue.ToString();
 					else if (long.TryParse(value, out long longValue))
 						value = longValue.ToString();
-					else if (decimal.TryParse(value, out decimal decimalValue))
+					else if (decimal.TryParse(value, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out decimal decimalValue))
 						value = decimalValue.ToString();
 					else if (bool.TryParse(value, out bool boolValue))
 						value = boolValue.ToString();
