@@ -46,14 +46,13 @@ internal sealed class ObjectDeserializer2{
                     if(value.StartsWith(ResourceStrings2.GetString(-923309250),StringComparison.Ordinal)&&value.EndsWith(ResourceStrings2.GetString(-923309250),StringComparison.Ordinal)){
                         value=value.Substring(1,value.Length-2);
                     }else if(int.TryParse(value,out intValue)){
-                        // These earlier parses only normalise the text using the current culture.
-                        // The typed parses further down use the invariant culture, so a decimal
-                        // rewritten here can fail to parse there.
+                        // These earlier parses only normalise the text. A decimal is read and
+                        // written in the invariant culture, which the typed parses further down use.
                         value=intValue.ToString();
                     }else if(long.TryParse(value,out longValue)){
                         value=longValue.ToString();
-                    }else if(decimal.TryParse(value,out decimalValue)){
-                        value=decimalValue.ToString();
+                    }else if(decimal.TryParse(value,NumberStyles.Number,CultureInfo.InvariantCulture,out decimalValue)){
+                        value=decimalValue.ToString(CultureInfo.InvariantCulture);
                     }else if(bool.TryParse(value,out boolValue)){
                         value=boolValue.ToString();
                     }else if(DateTime.TryParse(value,out dateValue)){
