@@ -193,6 +193,7 @@ internal sealed class FontSubset
 
 		//add stub
 		this.objectList[0u] = this.font.GetEntryStream(0u);
+		idToIndexListTemp[0u] = 0;
 		uint objectIndex = 1;
 		//do mapping for 'referenced' and 'native'
 		foreach (uint objectReferencedKey in objectListTemp.Keys)
