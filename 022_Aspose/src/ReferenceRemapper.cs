@@ -116,6 +116,7 @@ internal sealed class ReferenceRemapper
         // Slot 0 is always the font's glyph 0, so codes missing from the subset map to a real
         // glyph.
         items[0u] = fontFile.GetGlyph(0u);
+        newIndices[0u] = 0u;
         uint nextIndex = 1u;
         foreach (uint oldIndex in collected.Keys)
         {
@@ -147,8 +148,7 @@ internal sealed class ReferenceRemapper
         foreach (uint code in codes)
         {
             uint index = characterMap.GetGlyphIndex(code);
-            // Every collected index has an entry except 0, so a code mapped to glyph 0 would have
-            // no key here.
+            // Every collected index has an entry; a code mapped to glyph 0 gets slot 0.
             indexMap[code] = newIndices[index];
         }
     }
