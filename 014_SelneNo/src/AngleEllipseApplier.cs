@@ -43,7 +43,10 @@ internal sealed class AngleEllipseApplier : OdStyledObjectPainter
                 return;
 
             case OdObjectKind.Cut:
-                DrawCut(context, rect, ellipse.StartAngle, -ellipse.EndAngle - ellipse.StartAngle);
+                // The stored start is already 360 - start, so the chord turns by -(end - start),
+                // kept within one full turn.
+                DrawCut(context, rect, ellipse.StartAngle,
+                    -ellipse.EndAngle - ellipse.StartAngle + (ellipse.EndAngle + ellipse.StartAngle > 360f ? 360f : 0f));
                 return;
 
             case OdObjectKind.Arc:
