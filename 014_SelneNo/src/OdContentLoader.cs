@@ -48,10 +48,12 @@ internal sealed class OdContentLoader : IDisposable
         {
             return new List<TextRecordInfo>();
         }
-        Stream stream = dataReader.OpenEntry(StringDecoder.DecodeString(312999608));
-        stream.Position = 0;
         XmlDocument xmlDocument = new XmlDocument { XmlResolver = null };
-        xmlDocument.Load(stream);
+        using (Stream stream = dataReader.OpenEntry(StringDecoder.DecodeString(312999608)))
+        {
+            stream.Position = 0;
+            xmlDocument.Load(stream);
+        }
         XmlNodeList xmlNodeList = SelectXmlNodes(xmlDocument, StringDecoder.DecodeString(312999516), StringDecoder.DecodeString(312999535), StringDecoder.DecodeString(312999444));
         List<TextRecordInfo> entries = new List<TextRecordInfo>();
         XmlNamespaceManager xmlNamespaceManager = new XmlNamespaceManager(xmlDocument.NameTable);
