@@ -228,8 +228,8 @@ internal sealed class OdContentLoader : IDisposable
             XmlDocument xmlDocument = new XmlDocument();
             xmlDocument.XmlResolver = null;
             xmlDocument.Load(stream);
-            // The root is expected to be the document's second child node, after the declaration.
-            XmlNode xmlNode = xmlDocument.ChildNodes[1];
+            // The document element is taken as the root.
+            XmlNode xmlNode = xmlDocument.DocumentElement;
             if (xmlNode == null)
             {
                 return false;
