@@ -281,12 +281,16 @@ internal sealed class OdContentLoader : IDisposable
         }
     }
     /// <summary>
-    /// Success depends only on LoadPages finding at least one page. TryLoad is run for the state it
-    /// sets.
+    /// TryLoad is run for the state it sets. Once a document is set up, success depends only on
+    /// LoadPages finding at least one page.
     /// </summary>
     internal bool CanLoad(Stream stream, FileFormat formatFormatDocument)
     {
         TryLoad(stream, formatFormatDocument, this, this.loadOptions);
+        if (fileReader == null && XmlDoc == null)
+        {
+            return false;
+        }
         return LoadPages();
     }
     internal void CollectStyleAttributes(string name, List<XmlAttribute> resList, StyleFamily family)
