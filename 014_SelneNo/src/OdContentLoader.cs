@@ -402,6 +402,10 @@ internal sealed class OdContentLoader : IDisposable
     bool LoadPages()
     {
         XmlDocument xmlDocument = LoadXmlDocument(StringDecoder.DecodeString(312967485));
+        if (xmlDocument == null)
+        {
+            return false;
+        }
         pages = SelectXmlNodes(xmlDocument, StringDecoder.DecodeString(312968015), StringDecoder.DecodeString(312968002), StringDecoder.DecodeString(312967946));
         // Must run after the pages are selected and before any style lookup, because it fills
         // styles and DefaultStyle.
