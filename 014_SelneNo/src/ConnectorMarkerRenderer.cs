@@ -19,6 +19,7 @@ internal sealed class ConnectorMarkerRenderer : OdStyledObjectRenderer
     a.SetClosed(false);
     bool startMarkerDrawn = false;
     OdGraphicObject odGraphicObject = null;
+    PointF segmentStart = default(PointF), segmentEnd = default(PointF);
     OdGraphicObject[] pathCommands = odConnector.PathCommands;
     int length = pathCommands.Length;
     int index1 = 0;
@@ -35,7 +36,11 @@ internal sealed class ConnectorMarkerRenderer : OdStyledObjectRenderer
       OdObjectFactory.CreateHandler(graphicElement).Process(a, graphicElement);
       point2 = a.GetRasterizer().GetPath().GetLastPoint();
       if (graphicElement is OdLineTo || graphicElement is OdCurveTo)
+      {
         odGraphicObject = graphicElement;
+        segmentStart = point1;
+        segmentEnd = point2;
+      }
       if (!startMarkerDrawn && graphicElement is OdLineTo && odConnector.Style.StartMarker != null)
       {
         float theta = OpenDocumentRenderHelper.GetAngle(point2, point1);
@@ -63,8 +68,8 @@ internal sealed class ConnectorMarkerRenderer : OdStyledObjectRenderer
       {
         if (odGraphicObject is OdLineTo)
         {
-          float theta = OpenDocumentRenderHelper.GetAngle(point1, point2);
-          OpenDocumentRenderHelper.DrawMarker(a, 180f - theta, point2, odConnector.Style.EndMarker, odConnector.Style.EndMarkerWidth);
+          float theta = OpenDocumentRenderHelper.GetAngle(segmentStart, segmentEnd);
+          OpenDocumentRenderHelper.DrawMarker(a, 180f - theta, segmentEnd, odConnector.Style.EndMarker, odConnector.Style.EndMarkerWidth);
         }
         if (odGraphicObject is OdCurveTo)
         {
