@@ -58,6 +58,7 @@ internal static class PathDataParser
         command = string.Empty;
         while (index < tokens.Length)
         {
+            int start = index;
             string token = tokens[index].Trim();
             // A one-character token in the command set switches the command and is consumed. Any
             // other token is left as an operand, so the previous command repeats: "L 1 2 3 4"
@@ -162,8 +163,7 @@ internal static class PathDataParser
                                 break;
                             case 'Z':
                             case 'z':
-                                // Close, end, no-fill and no-stroke steps take no operands and do
-                                // not move the index.
+                                // Close, end, no-fill and no-stroke steps take no operands.
                                 item = new OdClosePath(owner);
                                 break;
                             case 'N':
@@ -219,6 +219,11 @@ internal static class PathDataParser
                 // The message carries the offending command, which may be empty if the path did
                 // not start with a command letter.
                 throw new Exception(string.Format(StringDecoder.DecodeString(312997751), command));
+            }
+            // A pass that consumed no token, such as a stray operand after a close step, skips it.
+            if (index == start)
+            {
+                index += 1;
             }
         }
         return result.ToArray();
@@ -348,6 +353,7 @@ internal static class PathDataParser
                 PointF point = new PointF(x * scaleX, y * scaleY);
                 point = new PointF(point.X + offset.X, point.Y + offset.Y);
                 points.Add(point);
+                next = i + 2;
             }
         }
         target.Points = points.ToArray();
