@@ -223,8 +223,10 @@ style.Opacity = 255;
 if (opacityText.Length > 1)
 {
 opacityText = opacityText.Replace("%", string.Empty);
-if (int.TryParse(opacityText, out opacity))
+int parsedOpacity;
+if (int.TryParse(opacityText, out parsedOpacity))
 {
+opacity = parsedOpacity;
 style.Opacity = opacity;
 }
 }
