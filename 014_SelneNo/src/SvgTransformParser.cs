@@ -227,7 +227,7 @@ static class SvgTransformParser
         int counter = 0;
         x = 0;
         y = 0;
-        for(int i = 0; i < parsedD.Length; i+=2)
+        for(int i = 0; i + 1 < parsedD.Length; i+=2)
         {
             x = parsedD[i];
             y = parsedD[i+1];
