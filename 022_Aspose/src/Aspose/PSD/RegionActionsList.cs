@@ -89,7 +89,11 @@ namespace Aspose.PSD
 		/// <returns>Hashcode</returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			int hash = 17;
+			foreach (RegionAction action in this)
+				hash = unchecked(hash * 31 + (action == null ? 0 : action.GetHashCode()));
+
+			return hash;
 		}
 
 		#endregion
