@@ -38,6 +38,10 @@ internal sealed class ChunkedStreamWriter
         RunLengthTable2 table = new RunLengthTable2();
         stream.Close();
         table.SetData(stream.ToArray());
+        if (offsets.Count == 0)
+        {
+            offsets.Add(0);
+        }
         // The count is one less than the number of offsets because the leading 0 is only a start
         // marker.
         table.SetCount(offsets.Count - 1);
