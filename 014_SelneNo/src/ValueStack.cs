@@ -54,6 +54,10 @@ internal sealed class ValueStack
     public void Push(double value)
     {
         this.EnsureDoubleCapacity();
+        if (this.top + 1 >= this.kinds.Length)
+        {
+            this.EnsureKindCapacity(2 * this.kinds.Length);
+        }
         this.top = this.top + 1;
         this.doubleTop = this.doubleTop + 1;
         this.doubles[this.doubleTop] = value;
@@ -66,6 +70,10 @@ internal sealed class ValueStack
     public void Push(int value)
     {
         this.EnsureIntCapacity();
+        if (this.top + 1 >= this.kinds.Length)
+        {
+            this.EnsureKindCapacity(2 * this.kinds.Length);
+        }
         this.top = this.top + 1;
         this.intTop = this.intTop + 1;
         this.ints[this.intTop] = value;
