@@ -43,6 +43,10 @@ namespace Aspose.PSD
             // Capacity is checked before the tops advance, so the new slot always exists when it
             // is written.
             this.EnsureDoubleCapacity();
+            if (this.top + 1 >= this.types.Length)
+            {
+                this.EnsureTypeCapacity(2 * this.types.Length);
+            }
             this.top++;
             this.doubleTop++;
             this.doubles[this.doubleTop] = a;
@@ -52,6 +56,10 @@ namespace Aspose.PSD
         public void PushInt(int a)
         {
             this.EnsureIntCapacity();
+            if (this.top + 1 >= this.types.Length)
+            {
+                this.EnsureTypeCapacity(2 * this.types.Length);
+            }
             this.top++;
             this.intTop++;
             this.ints[this.intTop] = a;
