@@ -82,7 +82,7 @@ internal sealed class OperatorDispatcher : ElementBase2
     {
         Stack<GraphicsState> stack = GetSavedStates();
         GraphicsState state;
-        while ((state = stack.Pop()) != null)
+        while ((state = stack.Count > 0 ? stack.Pop() : null) != null)
         {
             GetCurrentBlock().EndPath();
             SetCurrentBlock(state);
