@@ -64,7 +64,7 @@ internal sealed class GraphicsOperatorSet : OperationBase
         Stack<GraphicsState5> states = GraphicsStatesReference;
         do
         {
-            state = states.Pop();
+            state = states.Count > 0 ? states.Pop() : null;
             if (state == null)
             {
                 break;
