@@ -235,9 +235,12 @@ internal sealed class OrderedHashtable : IDictionary, ICollection, IEnumerable
 		}
 		public override int GetHashCode()
 		{
-			// Hashes the key list by reference, so equal views from different tables may hash
-			// differently.
-			return owner.orderedKeys.GetHashCode();
+			int hash = 0;
+			for (int i = 0; i < owner.orderedKeys.Count; i++)
+			{
+				hash = unchecked((hash * 31) + owner.orderedKeys[i].GetHashCode());
+			}
+			return hash;
 		}
 		public bool IsSynchronized
 		{
