@@ -100,7 +100,12 @@ internal sealed class GlowEffect : IRegionFiller
             }
         }
 
-        // If no pixel matches, min/max stay at their sentinels and these bounds are meaningless.
+        // If no pixel matches, min/max stay at their sentinels and the expanded bounds are empty.
+        if (maxX < minX || maxY < minY)
+        {
+            this.SetExpandedBounds(new Rectangle(0, 0, 0, 0));
+            return;
+        }
         Rectangle correspondingBounds = new Rectangle(minX, minY, maxX - minX + 1, maxY - minY + 1);
 
         // Adding 0.01 makes a radius of exactly 0.5 round up to 1 instead of banker-rounding down
