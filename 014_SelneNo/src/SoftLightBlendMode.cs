@@ -13,7 +13,7 @@ internal sealed class SoftLightBlendMode : AlphaBlender
         if (source < 128)
         {
             doubled = source * 2;
-            source = (byte)(Math.Max(1d - (255d - backdrop) / doubled, 0d) * 255d);
+            source = (byte)(doubled == 0 ? 0 : Math.Max(1d - (255d - backdrop) / doubled, 0d) * 255d);
         }
         else
         {
