@@ -1016,7 +1016,7 @@ internal sealed class VividLightBlend : ColorBlenderBase2
         if (source < 128)
         {
             int doubled = source * 2;
-            source = (byte)(Math.Max(1.0 - (double)(255 - backdrop) / (double)doubled, 0.0) * 255.0);
+            source = (byte)(doubled == 0 ? 0 : Math.Max(1.0 - (double)(255 - backdrop) / (double)doubled, 0.0) * 255.0);
         }
         else
         {
