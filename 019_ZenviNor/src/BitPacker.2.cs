@@ -48,9 +48,9 @@ internal sealed class BitPacker : PackedIndexedConverter
                 }
             }
 
-            // A trailing partial byte is written only when the row reaches the right edge of the
-            // bounds. Otherwise it stays pending and is combined with the next row's bytes.
-            if (reachesRightEdge && slot > 0)
+            // A trailing partial byte is written when the row reaches the right edge of the bounds
+            // or another row follows. Otherwise it stays pending for the next call.
+            if ((reachesRightEdge || row < height - 1) && slot > 0)
             {
                 destination[destinationIndex] = pendingByte;
                 pendingByte = 0;
