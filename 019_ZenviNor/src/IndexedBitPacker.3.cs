@@ -49,9 +49,9 @@ internal sealed partial class IndexedBitPacker : BitPackedPaletteConverter
                     this.ayeq = (byte) 0;
                 }
             }
-            // A partial byte is written only when the span reaches the image's right edge.
-            // Otherwise its bits stay in ayeq.
-            if (reachesRightEdge && slot > 0)
+            // A partial byte is written when the span reaches the image's right edge or another
+            // row follows. Otherwise its bits stay in ayeq.
+            if ((reachesRightEdge || row < height - 1) && slot > 0)
             {
                 destination[destinationIndex] = this.ayeq;
                 this.ayeq = (byte) 0;
