@@ -61,9 +61,9 @@ internal sealed partial class PackedBitConverter : IndexedPackingConverter
                 index++;
             }
             
-            // A partial trailing byte is written only when the run reaches the right edge of
-            // bounds. Otherwise packedByte carries over into the next row.
-            if (endsAtBoundsEdge && slot > 0)
+            // A partial trailing byte is written when the run reaches the right edge of bounds or
+            // another row follows. Otherwise packedByte carries over into the next call.
+            if ((endsAtBoundsEdge || row < height - 1) && slot > 0)
             {
                 destination[destinationIndex] = this.packedByte;
                 this.packedByte = 0;
