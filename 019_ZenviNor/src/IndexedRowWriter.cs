@@ -17,8 +17,8 @@ internal sealed class IndexedRowWriter : IndexedPaletteCodec
         int shiftStep = 8 / pixelsPerByte;
         int startSlot = startBit % bitsPerGroup / 8;
         int clipLastByte = (ClipRectangle.Right * pixelBits - 1) / 8;
-        // Only when this block ends at the clip rectangle's last byte is a partly filled byte
-        // written at row end.
+        // A partly filled byte is written at row end when this block ends at the clip rectangle's
+        // last byte or another row follows.
         bool isLastSegment = lastByte == clipLastByte;
 
         for (int row = 0; row < rows; row++)
@@ -42,7 +42,7 @@ internal sealed class IndexedRowWriter : IndexedPaletteCodec
                     accumulatedByte = 0;
                 }
             }
-            if (isLastSegment && slot > 0)
+            if ((isLastSegment || row < rows - 1) && slot > 0)
             {
                 destination[destPosition] = accumulatedByte;
                 accumulatedByte = 0;
