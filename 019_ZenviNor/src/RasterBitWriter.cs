@@ -97,6 +97,7 @@ internal abstract class RasterBitWriter : IBinaryEntry {
 
 	public void SetDepth(int row) {
 		position = (long)row * rowStrideBits;
+		nextVisiblePosition = position;
 		bytesToSkip = (int)(((int)bounds.Top - row) * rowStrideBits / 8);
 	}
 
