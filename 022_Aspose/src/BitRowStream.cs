@@ -131,6 +131,7 @@ internal abstract class BitRowStream : IStateMachine2
     public void SetLevel(int invertibleValue)
     {
         this.bitPosition = invertibleValue * rowBits;
+        this.targetPosition = this.bitPosition;
         this.bytesToSkip = (int)(((long)this.bounds.Top - invertibleValue) * rowBits / 8);
         if (this.nextStage != null)
         {
