@@ -30,7 +30,7 @@ internal sealed class PdfPageRecorder : MetafileRendererBase
     /// <summary>
     /// The root holds one child group that carries the page scale, and drawing goes into that
     /// child. Example: bounds 200×100 drawn to 400×300 give scaleX 2 and scaleY 3. Zero-width or
-    /// zero-height bounds give an infinite scale.
+    /// zero-height bounds keep a scale of 1 on that axis.
     /// </summary>
     private PdfPageRecorder(ImageInfoReader reader, VectorRenderer renderer, SizeF destSize)
     {
@@ -42,8 +42,8 @@ internal sealed class PdfPageRecorder : MetafileRendererBase
         this.currentGroup = group;
 
         RectangleF bounds = reader.GetBounds();
-        float scaleX = destSize.Width / bounds.Width;
-        float scaleY = destSize.Height / bounds.Height;
+        float scaleX = bounds.Width != 0 ? destSize.Width / bounds.Width : 1f;
+        float scaleY = bounds.Height != 0 ? destSize.Height / bounds.Height : 1f;
 
         this.currentGroup.SetRenderTransform(new TransformMatrix(scaleX, 0f, 0f, scaleY, 0f, 0f));
         // Prepended, so the bounds origin is moved to zero before scaling. With bounds at (50,20)
@@ -122,12 +122,13 @@ internal sealed class PdfPageRecorder : MetafileRendererBase
     private void DrawText(PointF point, string text)
     {
         bool updatePosition = (this.renderer.GetGraphicsState().GetTextAlign() & TextAlignFlags.UpdateCurrentPosition) != 0;
+        PointF givenPoint = point;
         if (updatePosition && point == this.lastTextPosition)
         {
             point = this.renderer.GetOrigin();
         }
 
-        this.lastTextPosition = point;
+        this.lastTextPosition = givenPoint;
 
         GraphicsState3 state = this.renderer.GetGraphicsState();
         SizeF extents = state.MeasureText(text);
