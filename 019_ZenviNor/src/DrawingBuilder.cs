@@ -31,11 +31,11 @@ internal sealed class DrawingBuilder : RenderingVisitor
         rootNode.AddChild(layer);
         currentNode = layer;
         FloatRect bounds = reader.GetBounds();
-        // Scales the drawing bounds onto the requested size, so a zero width or height in the
-        // bounds gives an infinite scale. For example, a 200×100 area on a 400×400 target gives
+        // Scales the drawing bounds onto the requested size; a zero width or height in the bounds
+        // keeps a scale of 1 on that axis. For example, a 200×100 area on a 400×400 target gives
         // scales of 2 and 4.
-        float scaleX = size.GetX() / bounds.GetWidth();
-        float scaleY = size.GetY() / bounds.GetHeight();
+        float scaleX = bounds.GetWidth() != 0 ? size.GetX() / bounds.GetWidth() : 1f;
+        float scaleY = bounds.GetHeight() != 0 ? size.GetY() / bounds.GetHeight() : 1f;
         currentNode.SetCurrent(new Transform2((double)scaleX, 0d, 0d, (double)scaleY, 0d, 0d));
         // The translation is prepended, so the bounds origin is moved to zero before scaling. A
         // point at bounds.X maps to output x = 0.
@@ -82,12 +82,13 @@ internal sealed class DrawingBuilder : RenderingVisitor
         // current point, and the point then moves past the text. Consecutive runs therefore follow
         // each other on the line.
         bool continuesText = (renderer.GetState().GetSnapFlags() & SnapFlags.CastTextFrameDiscard) != 0;
+        Offset2D givenPosition = position;
 
         if (continuesText && position == lastTextPosition)
         {
             position = renderer.GetPaint();
         }
-        lastTextPosition = position;
+        lastTextPosition = givenPosition;
         CanvasState state = renderer.GetState();
         FloatPoint textSize = state.MeasureText(text);
         TextShape shape = new TextShape(state.GetFontMetrics(), state.GetSecondaryColor(), ArgbColor3.Transparent, (Vector3D2)position, text, textSize, (float)state.GetOffsetX());
