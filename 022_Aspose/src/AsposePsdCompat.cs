@@ -524,8 +524,8 @@ internal sealed class CanvcyreTra : RenderSink
         this.currentCanvas = child;
 
         RectangleF rectangle = document.GetBounds();
-        float scaleX = size.Width / rectangle.Width;
-        float scaleY = size.Height / rectangle.Height;
+        float scaleX = rectangle.Width != 0 ? size.Width / rectangle.Width : 1f;
+        float scaleY = rectangle.Height != 0 ? size.Height / rectangle.Height : 1f;
         // Maps document bounds onto the output size; the translation is prepended so the bounds
         // origin is moved to zero before scaling.
         this.currentCanvas.SetTransform(new AffineMatrix2(scaleX, 0, 0, scaleY, 0, 0));
@@ -568,13 +568,14 @@ internal sealed class CanvcyreTra : RenderSink
         // With the update-position flag on, a repeated point means "continue from the current
         // point", and the current point is moved along after each string.
         bool updatePosition = !((this.context.GetState().GetAlignFlags() & TextAlignFlags.UpdateCurrentPosition) == 0);
+        PointF givenPoint = point;
 
         if (updatePosition && point == this.lastTextPoint)
         {
             point = this.context.GetCurrentPoint();
         }
 
-        this.lastTextPoint = point;
+        this.lastTextPoint = givenPoint;
         ShapeRenderState graphicsState = this.context.GetState();
         SizeF size = graphicsState.MeasureText(text);
         Aspose.Rendering.GarmenixGlyphs node = new Aspose.Rendering.GarmenixGlyphs(graphicsState.GetFontSpec(), graphicsState.GetStrokeStyle(), RgbColor.Black, point, text, size, (float)graphicsState.GetSpacing());
