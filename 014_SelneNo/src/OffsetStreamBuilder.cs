@@ -33,7 +33,8 @@ internal sealed class OffsetStreamBuilder
     SegmentInfo info = new SegmentInfo();
     this.stream.Close();
     info.SetBuffer(this.stream.ToArray());
-    // If nothing was appended the offsets list is empty and the count is -1.
+    if (this.offsets.Count == 0)
+      this.offsets.Add(0);
     info.SetSegmentCount(this.offsets.Count - 1);
     info.SetBreaks(this.offsets.ToArray());
     info.SetFlags(this.flags);
