@@ -113,6 +113,12 @@ internal sealed class GlowPixelLoader : IPartialArgb32PixelLoader
             }
         }
 
+        if (maxX < minX || maxY < minY)
+        {
+            this.SetResultBounds(new Rectangle(0, 0, 0, 0));
+            return;
+        }
+
         Rectangle bounds = new Rectangle(minX, minY, maxX - minX + 1, maxY - minY + 1);
         // The 0.01 makes halves round up despite banker's rounding: radius 2.5 gives 3, not 2.
         int extent = (int)Math.Round(this.radius + 0.01);
