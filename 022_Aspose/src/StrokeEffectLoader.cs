@@ -77,8 +77,13 @@ internal sealed class StrokeEffectLoader : IPartialArgb32PixelLoader
         y2 = num3 > y2 ? num3 : y2;
       }
     }
-    // If no pixel qualifies, the min and max stay at their extremes and this rectangle is
-    // meaningless.
+    // If no pixel qualifies, the min and max stay at their extremes and the output bounds are
+    // empty.
+    if (x2 < x1 || y2 < y1)
+    {
+      this.SetOutputBounds(new Rectangle(0, 0, 0, 0));
+      return;
+    }
     Rectangle rectangle = new Rectangle(x1, y1, x2 - x1 + 1, y2 - y1 + 1);
     // The 0.01 nudge makes sizes like 2.5 round up to 3 instead of banker's rounding down to 2.
     int num5 = (int) Math.Round(this.size + 0.01);
