@@ -20,7 +20,7 @@ internal sealed class MonochromeBitPacker : BitPackerBase
         // Slot within the output byte where packing starts, taken from the bit offset.
         int startPosition = bitOffset % bitsPerGroup / 8;
         int boundsLastByte = (bounds.Right * sourceBitsPerPixel - 1) / 8;
-        // Only a row ending at the bounds' right edge flushes a partial byte.
+        // A row ending at the bounds' right edge, or not the last row, flushes a partial byte.
         bool isLastColumn = lastByte == boundsLastByte;
 
         for (int y = 0; y < scanLinesCount; ++y)
@@ -43,9 +43,9 @@ internal sealed class MonochromeBitPacker : BitPackerBase
                 }
             }
 
-            // A pending partial byte at the image's right edge is written without advancing; in
-            // other cases it carries into the next row.
-            if (isLastColumn && t > 0)
+            // A pending partial byte at the image's right edge or before another row is written
+            // without advancing; otherwise it carries into the next call.
+            if ((isLastColumn || y < scanLinesCount - 1) && t > 0)
             {
                 unpackedData[destinationPosition] = currentByte;
                 currentByte = 0;
