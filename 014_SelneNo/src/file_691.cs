@@ -178,9 +178,9 @@ internal sealed partial class IndexedBitPacker : IndexedDitherProcessor
                 }
             }
 
-            // A partial byte is flushed only when this slice ends the image row. Otherwise it
-            // stays in pendingByte for the next call.
-            if (endsRow && part > 0)
+            // A partial byte is flushed when this slice ends the image row or another row follows.
+            // Otherwise it stays in pendingByte for the next call.
+            if ((endsRow || row < height - 1) && part > 0)
             {
                 destination[destinationIndex] = this.pendingByte;
                 this.pendingByte = 0;
