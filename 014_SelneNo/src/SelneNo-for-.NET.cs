@@ -804,8 +804,9 @@ internal sealed partial class PalettePackConverter : ConverterBase2
         int dx = 8 / s;
         int dy = (c % dw) / 8;
         int dz = ((base.SourceRect.Right * base.TargetBitsPerPixel) - 1) / 8;
-        // ea is true when the span reaches the source rectangle's right edge. Only then is a
-        // partly filled output byte flushed; otherwise it stays in the accumulator.
+        // ea is true when the span reaches the source rectangle's right edge. Only then, or when
+        // another row follows, is a partly filled output byte flushed; otherwise it stays in the
+        // accumulator.
         var ea = @is == dz;
         for (r = 0; r < l; r++)
         {
@@ -826,7 +827,7 @@ internal sealed partial class PalettePackConverter : ConverterBase2
                 }
             }
 
-            if (ea && (p > 0))
+            if ((ea || r < l - 1) && (p > 0))
             {
                 m[x] = this.bujq;
                 this.bujq = 0;
