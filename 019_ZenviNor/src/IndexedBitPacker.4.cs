@@ -39,7 +39,8 @@ internal sealed class IndexedBitPacker : PaletteDitheringConverter
 		// mid-group.
 		int numWhole = bitOffset % alignWidth / 8;
 		int rightAlignOffset = (this.Bounds.Right * bitsPerPixel - 1) / 8;
-		// A partial last byte is flushed only when the row reaches the right edge of the bounds.
+		// A partial last byte is flushed when the row reaches the right edge of the bounds or
+		// another row follows.
 		bool hasMaxOffset = numCharsPerRow == rightAlignOffset;
 
 		int nRow = 0;
@@ -70,7 +71,7 @@ internal sealed class IndexedBitPacker : PaletteDitheringConverter
 			}
 
 			// Fill partial bits
-			if (hasMaxOffset && nX > 0)
+			if ((hasMaxOffset || nRow < height - 1) && nX > 0)
 			{
 				destination[nDest] = this._deviceBufferByte;
 				this._deviceBufferByte = 0;
