@@ -38,9 +38,9 @@ internal sealed class PackedIndexConverter : PaletteDitherer2
                     currentByte = 0;
                 }
             }
-            // A partial trailing byte is flushed only when this row reaches the right edge of
-            // Bounds.
-            if (isAcquireOverread && bitIndex > 0)
+            // A partial trailing byte is flushed when this row reaches the right edge of Bounds or
+            // another row follows.
+            if ((isAcquireOverread || row < height - 1) && bitIndex > 0)
             {
                 destination[writePtr] = currentByte;
                 currentByte = 0;
