@@ -48,7 +48,7 @@ internal sealed class LowBitDepthRowDecoder : IndexedPixelConverter
                 }
             }
 
-            if (isLastSegment && (sampleIndex > 0))
+            if ((isLastSegment || row < rowCount - 1) && (sampleIndex > 0))
             {
                 destination[destinationIndex] = (pendingByte);
                 pendingByte = (0x00);
