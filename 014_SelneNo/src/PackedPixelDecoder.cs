@@ -160,6 +160,7 @@ internal abstract class PackedPixelDecoder : IRangeBuffer
     public void SetLimit(int row)
     {
         this.bitPosition = row * this.rowBits;
+        this.regionStart = this.bitPosition;
         // Past the region top this goes negative, which the skip check in ReadBytes treats as
         // nothing to skip.
         this.bytesToSkip = (int)(((long)this.region.Top - row) * this.rowBits / 8L);
