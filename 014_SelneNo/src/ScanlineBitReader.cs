@@ -137,6 +137,7 @@ internal abstract class ScanlineBitReader : IGlyphRun
 	public void SetStart(int row)
 	{
 		m_bitPosition = row * m_rowBitLength;
+		m_visibleBitPosition = m_bitPosition;
 		m_bytesToSkip = (int)(((long)m_bounds.Top - (long)row) * m_rowBitLength / 8L);
 		if (m_next != null)
 		{
