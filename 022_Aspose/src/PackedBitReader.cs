@@ -103,6 +103,7 @@ internal abstract class PackedBitReader : IPositionCounter
     public void WritePosition(int y)
     {
         bitPosition = y * this.lineBits;
+        this.targetPosition = bitPosition;
         // Rows between y and the top of the region still have to be skipped; this is negative or
         // zero once y reaches the top.
         bytesToSkip = (int)(((this.region.Top - (long)y) * this.lineBits) / 8);
