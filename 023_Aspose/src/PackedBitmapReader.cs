@@ -94,6 +94,7 @@ internal abstract class PackedBitmapReader : BitmapReaderBase {
 
     public void SeekRow(int row) {
         this.bitPosition = row * this.rowStrideBits;
+        this.nextStop = this.bitPosition;
         this.bytesToSkip = (int)(((long)this.region.B() - row) * this.rowStrideBits / 8);
     }
 
