@@ -128,8 +128,6 @@ internal sealed class PaletteDitherConverter : LookupConverterBase
 		byte[] primary_bytes = buffer[0];
 		byte[] secondary_bytes = buffer[1];
 		byte[] tertiary_bytes = buffer[2];
-		// Destination offset, start offset and stride are ignored here, and output is written from
-		// index 0.
 		int nDest = 0;
 		int maxIndex = this._maxIndex;
 		int fallbackIndex = this.FallbackIndex;
@@ -143,6 +141,7 @@ internal sealed class PaletteDitherConverter : LookupConverterBase
 		while (row < boundingRectangle.Height)
 		{
 			int currShift = rowOffset;
+			nDest = destinationStartOffset + row * destinationStride;
 			int x = boundingRectangle.Left;
 			while (x < boundingRectangle.Right)
 			{
