@@ -173,6 +173,7 @@ internal sealed class IndexedPixelPacker : YCbCrToRgbBase
         for (int pixelInd = 0; pixelInd < r.Height; pixelInd++)
         {
             int orgbBitsRemainCount = firstPixelShift;
+            num = destOffset + pixelInd * destScanLine;
             for (int pixelOffsetByX = r.Left; pixelOffsetByX < r.Right; pixelOffsetByX++)
             {
                 byte luma = firstChannelBytes[offset];
