@@ -28,7 +28,7 @@ internal sealed partial class LayerBlock2 : ChunkDescriptor, IBinaryPayload
 	[SpecialName]
 	public override int GetCrc()
 	{
-		return MeasureSize(1);
+		return MeasureSize(Children().Length > 0 ? Children()[0].GetHeader().GetVersion() : 1);
 	}
 
 	[SpecialName]
