@@ -378,7 +378,7 @@ internal sealed partial class LayerState : DisposableObject
 
         private void CheckTransparency(int[] argb)
         {
-            if (!image.HasAlpha && !HasNonOpaque())
+            if (!HasNonOpaque())
             {
                 foreach (var value in argb)
                 {
