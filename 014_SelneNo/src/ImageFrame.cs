@@ -315,9 +315,8 @@ internal sealed partial class ImageFrame : DisposableObject
         private void ScanForTransparentPixels(int[] argb32Pixels)
         {
 
-            // Scanning runs only while the image declares no alpha and no transparent pixel has
-            // been found yet.
-            if (!_extender.HasAlpha && !GetHasAlpha())
+            // Scanning runs only while no transparent pixel has been found yet.
+            if (!GetHasAlpha())
             {
                 foreach (int item in argb32Pixels)
                 {
