@@ -43,7 +43,9 @@ internal sealed class GradientOverlayEffect : IBitmapRenderer
 
 	public void SetLayers(GradientBrush3 value)
 	{
+		gradient.RemoveChangedHandler(new EventHandler(this.gradient_paramsChanged));
 		gradient = value;
+		gradient.AddChangedHandler(new EventHandler(this.gradient_paramsChanged));
 	}
 
 	public bool GetUseAntialias()
