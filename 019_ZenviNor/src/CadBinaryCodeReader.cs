@@ -244,7 +244,7 @@ internal class CadBinaryCodeReader : ICadFileFormatInfo
         if ((CurrentGroupCode & 0xFF) == 0xFF)
         {
             int byte2 = ReadByteOrThrow();
-            CurrentGroupCode >>= 8;
+            CurrentGroupCode = (CurrentGroupCode >> 8) & 0xFF;
             CurrentGroupCode |= byte2 << 8;
         }
     }
@@ -275,7 +275,7 @@ internal class CadBinaryCodeReader : ICadFileFormatInfo
             // end at different stream positions.
             if (!TryReadRecord(2)) return false;
             int byte2 = buffer[0];
-            CurrentGroupCode >>= 8;
+            CurrentGroupCode = (CurrentGroupCode >> 8) & 0xFF;
             CurrentGroupCode |= byte2 << 8;
         }
         return true;
