@@ -451,7 +451,10 @@ internal abstract class LinkedLayerData
         {
             if (embeddedKeys.Contains(key))
             {
-                SetEmbeddedProperties();
+                if (!embedded)
+                {
+                    SetEmbeddedProperties();
+                }
             }
             else
             {
