@@ -412,7 +412,7 @@ internal abstract class LinkedFileBase
             }
             else
             {
-                Properties.Add(key, ose);
+                Properties[key] = ose;
                 return;
             }
         }
