@@ -425,7 +425,9 @@ internal abstract class ResourceBlock2 {
 		// path.
 		if (this.items.ContainsKey(_txtTypeKey) == false || this.items[_txtTypeKey].GetType() != txtType.GetType()) {
 			if (ReservedKeys.Contains(_txtTypeKey)) {
-				this.ApplyLockedKeys();
+				if (!this.locked) {
+					this.ApplyLockedKeys();
+				}
 			}
 			else {
 				this.items.Add(_txtTypeKey, txtType);
