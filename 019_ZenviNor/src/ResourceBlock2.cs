@@ -421,8 +421,6 @@ internal abstract class ResourceBlock2 {
 	/// </summary>
 	internal void RegisterItem(ContainerSegment txtType) {
 		string _txtTypeKey = txtType.GetHeader().GetString2();
-		// Adding an existing key with a new type would throw, so only unseen keys reach the Add
-		// path.
 		if (this.items.ContainsKey(_txtTypeKey) == false || this.items[_txtTypeKey].GetType() != txtType.GetType()) {
 			if (ReservedKeys.Contains(_txtTypeKey)) {
 				if (!this.locked) {
@@ -430,7 +428,7 @@ internal abstract class ResourceBlock2 {
 				}
 			}
 			else {
-				this.items.Add(_txtTypeKey, txtType);
+				this.items[_txtTypeKey] = txtType;
 				return;
 			}
 		}
