@@ -446,11 +446,7 @@ internal abstract class ResourceBlock2 {
 	/// </summary>
 	internal long CalculateSize() {
 		long length = 61 + this.GetHeaderSize();
-		if (!string.IsNullOrEmpty(this.name)) {
-			// An empty name adds nothing here, although WriteRecord still writes the null
-			// terminator.
-			length += PsdStreamHelper.MeasureUnicodeString(this.name + "\0");
-		}
+		length += PsdStreamHelper.MeasureUnicodeString(this.name + "\0");
 		length += 1;
 		int i;
 		if (this.hasDetails && this.items.TryGetValue("lyid", out ContainerSegment gpuLayerId)) {
