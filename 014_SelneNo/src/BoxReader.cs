@@ -104,7 +104,7 @@ internal abstract class BoxReader : IStreamProbe {
 			double sec = ByteOrderConverter.ReadDoubleBigEndian(buf, 8);
 			int milliseconds = (int)System.Math.Round((sec - (int)sec) * 1000);
 			if (year != 0) {
-				System.DateTime dt = new System.DateTime(year, month, day, hours, mins, (int)sec, milliseconds);
+				System.DateTime dt = new System.DateTime(year, month, day, hours, mins, (int)sec).AddMilliseconds(milliseconds);
 				keyContainer.SetTimestamp(dt);
 			}
 		}
