@@ -141,7 +141,7 @@ internal abstract class LayerLinkReaderBase : ILayerResourceLoader
       // Year 0 means no date is stored, so Date is left unset.
       if (year != 0)
       {
-        DateTime time = new DateTime(year, month, day, hour, minute, (int) second, num1);
+        DateTime time = new DateTime(year, month, day, hour, minute, (int) second).AddMilliseconds(num1);
         dataSource.Date = time;
       }
     }
