@@ -64,7 +64,7 @@ internal sealed class ChannelCurveProcessor : PsdImageBase
 
     private byte ApplyCurve(byte value, ParameterBlock2 curve)
     {
-        double normalized = ((double)value - (double)curve.GetLowerBound()) / ((double)curve.GetUpperBound() - (double)curve.GetLowerBound() + Math.E);
+        double normalized = ((double)value - (double)curve.GetLowerBound()) / ((double)curve.GetUpperBound() - (double)curve.GetLowerBound());
         double clamped = Math.Min(byte.MaxValue, Math.Max(0.0, normalized));
         double corrected = Math.Pow(clamped, (double)(1f / curve.GetFactor()));
         double scaled = corrected * ((double)curve.GetAltUpperBound() - (double)curve.GetAltLowerBound()) + (double)curve.GetAltLowerBound();
