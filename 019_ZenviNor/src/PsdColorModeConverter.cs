@@ -95,7 +95,7 @@ internal sealed partial class PsdColorModeConverter : ColorBalanceBase
 	{
 		// This normalises the value against the input shadow and highlight range before gamma is
 		// applied.
-		double result = ((double)value - (double)levels.GetInputShadow()) / (levels.GetInputHighlight() - levels.GetInputShadow() + 2.718281828459045);
+		double result = ((double)value - (double)levels.GetInputShadow()) / (levels.GetInputHighlight() - levels.GetInputShadow());
 		result = Math.Min(255d, Math.Max(0d, result));
 		// Gamma is applied as the power 1/gamma, so a gamma above 1 brightens the midtones.
 		result = Math.Pow(result, (double)(1f / levels.GetGamma()));
