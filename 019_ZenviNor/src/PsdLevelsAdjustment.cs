@@ -84,7 +84,7 @@ internal sealed partial class PsdLevelsAdjustment : PaletteImage
     /// </summary>
     private byte ApplyLevel(byte value, ViewportBlock fx)
     {
-        double num = ((double)value - (double)fx.GetStart()) / ((double)fx.GetEnd() - (double)fx.GetStart() + 2.718281828459045);
+        double num = ((double)value - (double)fx.GetStart()) / ((double)fx.GetEnd() - (double)fx.GetStart());
         num = Math.Min(255.0, Math.Max(0.0, num));
         num = Math.Pow(num, 1.0f / fx.GetZoom());
         num = num * ((double)fx.GetExtent() - (double)fx.GetAnchor()) + (double)fx.GetAnchor();
