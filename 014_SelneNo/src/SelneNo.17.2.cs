@@ -39,13 +39,12 @@ internal sealed class ScanlineCopier : IBlockCoder
     }
 
     /// <summary>
-    /// Copies count units from the shared list into the buffer at index. The index is used as a
-    /// byte offset here, while DecodeBlock scales it by unitSize. The source offset then advances
-    /// by one stride per row.
+    /// Copies count units from the shared list into the buffer, starting at unit index as in
+    /// DecodeBlock. The source offset then advances by one stride per row.
     /// </summary>
     public void EncodeBlock(byte[] buffer, int index, int count, int row)
     {
-        ArrayCopier.CopyList(this.data, (long)this.offset, (IList<byte>)buffer, (long)index, (long)(count * this.unitSize));
+        ArrayCopier.CopyList(this.data, (long)this.offset, (IList<byte>)buffer, (long)(index * this.unitSize), (long)(count * this.unitSize));
         this.offset += this.stride;
     }
 
