@@ -115,7 +115,7 @@ internal sealed class JpegRawDataLoader:ImageLoaderBase3<JpegScanDecoder2>
         for (var i = 0; i < channelBits.Length; i++)
             channelBits[i] = bits;
         sourceFormat = new SelneNo.PixelDataFormat(channelBits, sourceFormat.PixelFormat, sourceFormat.Caption, false);
-        var targetFormat = this.RawSettings.PixelDataFormat;
+        var targetFormat = this.RawSettings != null ? this.RawSettings.PixelDataFormat : this.Source.GetRawDataSettings().PixelDataFormat;
         return this.CreateScanlineReader(sourceFormat, targetFormat, destination, source, source.Width);
     }
 }
