@@ -92,13 +92,14 @@ internal sealed class JpegRawDataLoader:ImageLoaderBase3<JpegScanDecoder2>
     private TileBuffer CreateReader(SelneNo.Rectangle destination, SelneNo.Rectangle source)
     {
         var sourceFormat = this.Source.GetRawDataSettings().PixelDataFormat;
+        var targetFormat = this.RawSettings != null ? this.RawSettings.PixelDataFormat : sourceFormat;
         // Cloned so that overwriting the widths below does not change the decoder's own format
         // description.
         var channelBits = (int[]) sourceFormat.ChannelBits.Clone();
         int bits;
         // Premultiplied decoding always yields 8-bit channels, so the reader must describe the
         // data that way.
-        if (this.Source.IsPremultiplied())
+        if (this.Source.IsPremultiplied() || (!PixelFormatComparer.ArePixelFormatsEqual(sourceFormat, targetFormat) && sourceFormat.ChannelsCount > 3 && channelBits[0] > 8))
         {
             bits = 8;
         }
@@ -115,7 +116,6 @@ internal sealed class JpegRawDataLoader:ImageLoaderBase3<JpegScanDecoder2>
         for (var i = 0; i < channelBits.Length; i++)
             channelBits[i] = bits;
         sourceFormat = new SelneNo.PixelDataFormat(channelBits, sourceFormat.PixelFormat, sourceFormat.Caption, false);
-        var targetFormat = this.RawSettings != null ? this.RawSettings.PixelDataFormat : this.Source.GetRawDataSettings().PixelDataFormat;
         return this.CreateScanlineReader(sourceFormat, targetFormat, destination, source, source.Width);
     }
 }
