@@ -56,9 +56,9 @@ internal sealed class TileEncoder
         {
             for (uint component = 0u; component < componentCount; component++)
             {
-                PacketIterator iterator = iterators[0];
                 for (int sub = 0; sub < subCount; sub++)
                 {
+                    PacketIterator iterator = iterators[sub];
                     PacketIterator.Configure(iterators, header, (int)tileIndex, component, sub, level, mode);
                     while (PacketIterator.MoveNext(iterator))
                     {
