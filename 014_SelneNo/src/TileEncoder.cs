@@ -59,7 +59,7 @@ internal sealed class TileEncoder
                 for (int sub = 0; sub < subCount; sub++)
                 {
                     PacketIterator iterator = iterators[sub];
-                    PacketIterator.Configure(iterators, header, (int)tileIndex, component, sub, level, mode);
+                    PacketIterator.Configure(iterators, header, (int)tileIndex, (uint)sub, (int)component, level, mode);
                     while (PacketIterator.MoveNext(iterator))
                     {
                         if (iterator.GetLayer() < layerCount)
