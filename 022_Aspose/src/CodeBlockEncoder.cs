@@ -59,9 +59,9 @@ internal sealed class CodeBlockEncoder
 		{
 			for (uint layer = 0u; layer < layerCount; layer++)
 			{
-				PacketIterator iterator = iterators[0];
 				for (int pass = 0; pass < passCount; pass++)
 				{
+					PacketIterator iterator = iterators[pass];
 					PacketIterator.Initialize(iterators, info, (int)componentIndex, layer, pass, rangeEnd, mode);
 					while (PacketIterator.MoveNext(iterator))
 					{
