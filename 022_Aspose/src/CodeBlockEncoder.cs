@@ -62,7 +62,7 @@ internal sealed class CodeBlockEncoder
 				for (int pass = 0; pass < passCount; pass++)
 				{
 					PacketIterator iterator = iterators[pass];
-					PacketIterator.Initialize(iterators, info, (int)componentIndex, layer, pass, rangeEnd, mode);
+					PacketIterator.Initialize(iterators, info, (int)componentIndex, (uint)pass, (int)layer, rangeEnd, mode);
 					while (PacketIterator.MoveNext(iterator))
 					{
 						if (iterator.GetLayerIndex() < layerLimit)
