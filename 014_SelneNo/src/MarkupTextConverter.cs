@@ -76,7 +76,7 @@ internal static class MarkupTextConverter
                     }
 
                     int end = FindCodeEnd(text, i + 1, new[] { ';', '\\', '{', '}' });
-                    if (end > 0)
+                    if (end >= 0)
                     {
                         if (ApplyFormatCode(style, text.Substring(i, end - i + 1)))
                         {
