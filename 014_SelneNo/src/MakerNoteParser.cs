@@ -273,7 +273,7 @@ internal sealed class MakerNoteParser
                     rawData.ctvr().qgo().SetKeyOffset((int)nextEntry -4);
                     break;
                 case 0x210:
-                    rawData.ctvr().qgo().SetScale(value);
+                    rawData.ctvr().qgo().SetScale(BitConverter.ToSingle(BitConverter.GetBytes(value), 0));
                     break;
                 case 0x21A:
                     rawData.ctvr().qgo().SetStride((int)(value));
