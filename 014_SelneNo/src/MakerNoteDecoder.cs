@@ -204,12 +204,12 @@ internal sealed class MakerNoteDecoder
                     break;
                 case 1025:
                     if (type == 4)
-                        identify.GetDecodingParams().GetCameraName().SetUniqueCameraModel(ReaderHelper.Power(2f, (float)value / 2f));
+                        identify.GetDecodingParams().GetCameraName().SetUniqueCameraModel(ReaderHelper.Power(2f, System.BitConverter.ToSingle(System.BitConverter.GetBytes(value), 0) / 2f));
                     else identify.GetDecodingParams().GetCameraName().SetUniqueCameraModel(ReaderHelper.Power(2f, ReaderHelper.ReadReal((int)type, ref str) / 2f));
                     break;
                 case 1027:
                     if (type == 4)
-                        identify.GetDecodingParams().GetCameraName().SetApertureMax((float)value);
+                        identify.GetDecodingParams().GetCameraName().SetApertureMax(System.BitConverter.ToSingle(System.BitConverter.GetBytes(value), 0));
                     else identify.GetDecodingParams().GetCameraName().SetApertureMax(ReaderHelper.ReadReal((int)type, ref str));
                     break;
                 case 1040:
@@ -224,17 +224,17 @@ internal sealed class MakerNoteDecoder
                     break;
                 case 1044:
                     if (type == 4)
-                        identify.GetDecodingParams().GetCameraName().SetDNGBackwardVersion(ReaderHelper.Power(2f, (float)value / 2f));
+                        identify.GetDecodingParams().GetCameraName().SetDNGBackwardVersion(ReaderHelper.Power(2f, System.BitConverter.ToSingle(System.BitConverter.GetBytes(value), 0) / 2f));
                     else identify.GetDecodingParams().GetCameraName().SetDNGBackwardVersion(ReaderHelper.Power(2f, ReaderHelper.ReadReal((int)type, ref str) / 2f));
                     break;
                 case 1045:
                     if (type == 4)
-                        identify.GetDecodingParams().GetCameraName().SetApertureMin(ReaderHelper.Power(2f, (float)value / 2f));
+                        identify.GetDecodingParams().GetCameraName().SetApertureMin(ReaderHelper.Power(2f, System.BitConverter.ToSingle(System.BitConverter.GetBytes(value), 0) / 2f));
                     else identify.GetDecodingParams().GetCameraName().SetApertureMin(ReaderHelper.Power(2f, ReaderHelper.ReadReal((int)type, ref str) / 2f));
                     break;
                 case 1046:
                     if (type == 4)
-                        identify.GetDecodingParams().GetCameraName().SetDNGVersion((float)value);
+                        identify.GetDecodingParams().GetCameraName().SetDNGVersion(System.BitConverter.ToSingle(System.BitConverter.GetBytes(value), 0));
                     else identify.GetDecodingParams().GetCameraName().SetDNGVersion(ReaderHelper.ReadReal((int)type, ref str));
                     if (identify.GetDecodingParams().GetCameraName().GetDNGVersion() > 1000)
                         identify.GetDecodingParams().GetCameraName().SetDNGVersion(0);
@@ -242,7 +242,7 @@ internal sealed class MakerNoteDecoder
                     break;
                 case 1047:
                     if (type == 4)
-                        identify.GetDecodingParams().GetCameraName().SetUnnrecordedMax((float)value);
+                        identify.GetDecodingParams().GetCameraName().SetUnnrecordedMax(System.BitConverter.ToSingle(System.BitConverter.GetBytes(value), 0));
                     else identify.GetDecodingParams().GetCameraName().SetUnnrecordedMax(ReaderHelper.ReadReal((int)type, ref str));
                     break;
                 case 256:
