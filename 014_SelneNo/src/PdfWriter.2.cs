@@ -312,8 +312,10 @@ internal sealed class PdfWriter : RenderVisitor, IDisposable
 		{
 			// Any decode failure counts as an invalid image.
 			element.GetSource().Position = 0L;
-			System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(element.GetSource());
-			return bitmap.Width > 0 && bitmap.Height > 0;
+			using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(element.GetSource()))
+			{
+				return bitmap.Width > 0 && bitmap.Height > 0;
+			}
 		}
 		catch
 		{
