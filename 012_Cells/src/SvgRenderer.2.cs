@@ -214,9 +214,7 @@ internal sealed class SvgRenderer : RenderOptions4, IDisposable
             value = (string)attrs[key];
             if (name == StringPool.Lookup(-187747897))
             {
-                // The split input here is an empty string, so this inner loop never finds a
-                // declaration to propagate.
-                foreach (string declaration in GeometryUtil.SplitByAny(string.Empty, new string[] { StringPool.Lookup(-187745842) }))
+                foreach (string declaration in GeometryUtil.SplitByAny(value, new string[] { StringPool.Lookup(-187745842) }))
                 {
                     string[] parts = GeometryUtil.SplitByAny(declaration, new string[] { StringPool.Lookup(-187745934) });
                     if (parts.Length >= 2)
