@@ -521,7 +521,7 @@ internal sealed class SvgDocumentRenderer : ITextMeasurer, IDisposable
 					for (int index = 0; index < styleNodes.Length; index++)
 					{
 						string[] nameValue = styleNodes[index].Split(':', StringSplitOptions.None);
-						if (!element.StyleProperties.ContainsKey(nameValue[0].Trim()))
+						if (nameValue.Length >= 2 && !element.StyleProperties.ContainsKey(nameValue[0].Trim()))
 						{
 							element.StyleProperties.Add(nameValue[0].Trim(), nameValue[1].Trim());
 						}
