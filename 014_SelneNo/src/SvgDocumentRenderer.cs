@@ -860,7 +860,7 @@ internal sealed class SvgDocumentRenderer : ITextMeasurer, IDisposable
 				{
 					CopyProperties(element, child, new string[] { StringDecoder.DecodeString(312641105), StringDecoder.DecodeString(312641129), StringDecoder.DecodeString(312703186), StringDecoder.DecodeString(312702268) });
 				}
-				referencedElements.Add(child.Properties[StringDecoder.DecodeString(312815562)], child);
+				referencedElements[child.Properties[StringDecoder.DecodeString(312815562)]] = child;
 			}
 		}
 		for (int index = 0; index < element.GetChildren().Count; index++)
