@@ -881,7 +881,7 @@ internal sealed class SvgDocumentRenderer : ITextMeasurer, IDisposable
 			SvgElement2 first = referencedElements[element.Properties[StringDecoder.DecodeString(312696265)].ToString()];
 			if (element.Properties.ContainsKey(StringDecoder.DecodeString(312990438)))
 			{
-				first.Properties.Add(StringDecoder.DecodeString(312990438), element.Properties[StringDecoder.DecodeString(312990438)].ToString());
+				first.Properties[StringDecoder.DecodeString(312990438)] = element.Properties[StringDecoder.DecodeString(312990438)].ToString();
 			}
 			maskCounter++;
 			RenderImage(first, renderer, parentSize);
@@ -891,7 +891,7 @@ internal sealed class SvgDocumentRenderer : ITextMeasurer, IDisposable
 			SvgElement2 second = referencedElements[element.Properties[StringDecoder.DecodeString(312815103)].ToString()];
 			if (element.Properties.ContainsKey(StringDecoder.DecodeString(312990438)))
 			{
-				second.Properties.Add(StringDecoder.DecodeString(312990438), element.Properties[StringDecoder.DecodeString(312990438)].ToString());
+				second.Properties[StringDecoder.DecodeString(312990438)] = element.Properties[StringDecoder.DecodeString(312990438)].ToString();
 			}
 			second.SetMaskNumber(maskCounter);
 			maskCounter++;
