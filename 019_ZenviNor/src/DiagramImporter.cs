@@ -1149,7 +1149,7 @@ internal sealed class DiagramImporter : IRenderer, IDisposable
                         ResourceStrings2.GetString(-923301044)
                     });
                 }
-                m_dicSymbolNodes.Add((string)child.GetAttributes()[ResourceStrings2.GetString(-923340160)], child);
+                m_dicSymbolNodes[(string)child.GetAttributes()[ResourceStrings2.GetString(-923340160)]] = child;
             }
         }
 
