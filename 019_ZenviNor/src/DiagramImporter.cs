@@ -1175,7 +1175,7 @@ internal sealed class DiagramImporter : IRenderer, IDisposable
             ConfigNode2 symbol = m_dicSymbolNodes[attributes[ResourceStrings2.GetString(-923276934)].ToString()];
             if (attributes.ContainsKey(ResourceStrings2.GetString(-923393802)))
             {
-                symbol.GetAttributes().Add(ResourceStrings2.GetString(-923393802), attributes[ResourceStrings2.GetString(-923393802)].ToString());
+                symbol.GetAttributes()[ResourceStrings2.GetString(-923393802)] = attributes[ResourceStrings2.GetString(-923393802)].ToString();
             }
             m_imageIndex++;
             RenderImage(symbol, target, size);
@@ -1186,7 +1186,7 @@ internal sealed class DiagramImporter : IRenderer, IDisposable
             ConfigNode2 symbol = m_dicSymbolNodes[attributes[ResourceStrings2.GetString(-922769792)].ToString()];
             if (attributes.ContainsKey(ResourceStrings2.GetString(-923393802)))
             {
-                symbol.GetAttributes().Add(ResourceStrings2.GetString(-923393802), attributes[ResourceStrings2.GetString(-923393802)].ToString());
+                symbol.GetAttributes()[ResourceStrings2.GetString(-923393802)] = attributes[ResourceStrings2.GetString(-923393802)].ToString();
             }
             symbol.SetIndex(m_imageIndex);
             m_imageIndex++;
