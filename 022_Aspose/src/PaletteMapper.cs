@@ -46,8 +46,11 @@ internal sealed class PaletteMapper
                             byte left = reader.ReadUInt8();
                             for (int i = 0; i < left + 1; i++)
                             {
-                                tables.InputCurve[first + i] = glyph;
-                                tables.OutputCurve[first + i] = font.GetGlyphSet().GetCharset().GetCodes()[(int)glyph];
+                                if (glyph < glyphCount)
+                                {
+                                    tables.InputCurve[first + i] = glyph;
+                                    tables.OutputCurve[first + i] = font.GetGlyphSet().GetCharset().GetCodes()[(int)glyph];
+                                }
                                 glyph++;
                             }
                         }
