@@ -147,9 +147,10 @@ internal sealed partial class PaletteColor
     {
         int bestDistance = int.MaxValue;
         byte bestKey = 0;
-        foreach (byte key in PaletteColor.Palette.Keys)
+        Dictionary<byte, byte[]> palette = PaletteColor.Palette;
+        foreach (byte key in palette.Keys)
         {
-            byte[] numArray = PaletteColor.Palette[key];
+            byte[] numArray = palette[key];
             int distance = Math.Abs((((int)red - (int)numArray[0]) * ((int)red - (int)numArray[0])) + (((int)green - (int)numArray[1]) * ((int)green - (int)numArray[1])) + (((int)blue - (int)numArray[2]) * ((int)blue - (int)numArray[2])));
             if (distance < bestDistance)
             {
