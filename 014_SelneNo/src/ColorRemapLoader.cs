@@ -34,9 +34,9 @@ internal sealed class ColorRemapLoader : IPartialArgb64PixelLoader, IPartialArgb
         {
             for (int i = 0; i < values.Length; i++)
             {
-                if (values[i] == sourceColor || values[i] == 0L)
+                if (values[i] == ColorConversion4.ToArgb64(sourceColor) || values[i] == 0L)
                 {
-                    values[i] = replacementColor;
+                    values[i] = ColorConversion4.ToArgb64(replacementColor);
                 }
             }
         }
