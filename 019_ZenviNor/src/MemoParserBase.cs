@@ -328,7 +328,7 @@ internal abstract class MemoParserBase
     public static IList GetCallerMethods(Exception exception, string typeName)
     {
         IList list = new ArrayList();
-        StackTrace stackTrace = new StackTrace(exception);
+        StackTrace stackTrace = exception.StackTrace == null ? new StackTrace() : new StackTrace(exception);
         for (int num = stackTrace.FrameCount - 1; num >= 0; num--)
         {
             StackFrame frame = stackTrace.GetFrame(num);
