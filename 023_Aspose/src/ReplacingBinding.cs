@@ -11,7 +11,7 @@ internal sealed class ReplacingBinding : RangeBase, IArrayFilter, CopyStepBase
         {
             // Entries equal to base.c or zero get Defaults3.d(base.d). Then a chained IArrayFilter
             // in base.v handles the array, otherwise Dispatcher.d does.
-            if (array[i] == base.c || array[i] == 0L)
+            if (array[i] == ColorPacking.ExpandTo16(base.c) || array[i] == 0L)
             {
                 array[i] = Defaults3.d(base.d);
             }
