@@ -101,11 +101,9 @@ internal sealed class ValueReplacer : BitCursor, IRegionMapper, ISumSource
         int i;
         for (i = 0; i < sourceColors.Length; i++)
         {
-            // In this wide path, searchColor is compared as a 32-bit value widened to long, and
-            // newColor is stored without being widened to 16 bits per channel.
-            if (sourceColors[i] == searchColor || sourceColors[i] == ColorPacking.ExpandTo16(0))
+            if (sourceColors[i] == ColorPacking.ExpandTo16(searchColor) || sourceColors[i] == ColorPacking.ExpandTo16(0))
             {
-                sourceColors[i] = newColor;
+                sourceColors[i] = ColorPacking.ExpandTo16(newColor);
             }
         }
 
