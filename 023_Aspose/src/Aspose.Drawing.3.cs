@@ -507,9 +507,9 @@ internal sealed class ValueReplacer : IArrayFilter, CopyStepBase, ISummable
 			for (int i = 0; i < values.Length; i++)
 			{
 				// Zero is always replaced along with the target.
-				if (values[i] == this.target || values[i] == 0)
+				if (values[i] == ColorPacking.ExpandTo16(this.target) || values[i] == 0)
 				{
-					values[i] = this.replacement;
+					values[i] = ColorPacking.ExpandTo16(this.replacement);
 				}
 			}
 		}
