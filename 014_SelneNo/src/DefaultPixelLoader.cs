@@ -12,7 +12,7 @@ internal sealed class DefaultPixelLoader : PartialArgbLoaderWrapper, SelneNo.IPa
         // Rewrites the caller's array in place; zero is treated like noValue.
         for (int i = 0; i < argb64Values.Length; i++)
         {
-            if (argb64Values[i] == noValue || argb64Values[i] == 0)
+            if (argb64Values[i] == ColorConversion4.ToArgb64(noValue) || argb64Values[i] == 0)
             {
                 argb64Values[i] = ColorConversion4.ToArgb64(noValue64);
             }
