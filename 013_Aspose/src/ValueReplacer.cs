@@ -37,12 +37,14 @@ internal sealed class ValueReplacer : IRowWriter, IIndexWriter, ISummable
     // When both values are zero the row passes through unchanged.
     if (this.sourceValue != 0 || this.replacementValue != 0)
     {
+      long source64 = ToArgb64(this.sourceValue);
+      long replacement64 = ToArgb64(this.replacementValue);
       for (int i = 0; i < palette.Length; i++)
       {
         // Zero entries are replaced as well as entries equal to the source value.
-        if (palette[i] == this.sourceValue || palette[i] == 0)
+        if (palette[i] == source64 || palette[i] == 0)
         {
-          palette[i] = this.replacementValue;
+          palette[i] = replacement64;
         }
       }
     }
@@ -60,5 +62,16 @@ internal sealed class ValueReplacer : IRowWriter, IIndexWriter, ISummable
     }
 
     return num;
+  }
+
+  private static long ToArgb64(int argb)
+  {
+    long result = 0;
+    for (int shift = 0; shift < 32; shift += 8)
+    {
+      result |= (((argb >> shift) & 0xFF) * 0x101L) << (shift * 2);
+    }
+
+    return result;
   }
 }
