@@ -25,8 +25,8 @@ internal sealed partial class SvgWriter : IDisposable
 	private readonly CultureInfo culture;
 
 	/// <summary>
-	/// Lets WriteSeparator(true) avoid a doubled space. Only WriteChar, WriteText, WriteFormat and
-	/// WriteLine update it, and an empty string leaves it as it was.
+	/// Lets WriteSeparator(true) avoid a doubled space. Only WriteChar, WriteText, WriteFormat,
+	/// WriteNumber and WriteLine update it, and an empty string leaves it as it was.
 	/// </summary>
 	private bool lastWasWhitespace;
 
@@ -195,9 +195,8 @@ internal sealed partial class SvgWriter : IDisposable
 	///</param>
 	public SvgWriter WriteNumber(float value)
 	{
-		// This does not touch the whitespace flag. A following WriteSeparator(true) sees whatever
-		// was written before the number.
 		writer.Write(value.ToString(culture));
+		SetLastWasWhitespace(false);
 		return this;
 	}
 
