@@ -101,7 +101,7 @@ var height = pixels.Length;
                     {
                         maskedPoints.Add(new Point(x, y));
                     }
-                    else if (x - step > 0 && pixels[y][x - step] == 0)
+                    else if (x - step >= 0 && pixels[y][x - step] == 0)
                     {
                         maskedPoints.Add(new Point(x, y));
                     }
@@ -109,7 +109,7 @@ var height = pixels.Length;
                     {
                         maskedPoints.Add(new Point(x, y));
                     }
-                    else if (y - step > 0 && pixels[y - step][x] == 0)
+                    else if (y - step >= 0 && pixels[y - step][x] == 0)
                     {
                         maskedPoints.Add(new Point(x, y));
                     }
