@@ -92,11 +92,12 @@ internal sealed class MaskingSession : DisposableObject, IMaskingSession, System
 
 	/// <summary>
 	/// Writes options, operation type name and state in the order the stream constructor reads
-	/// them. The operation must already exist, so a session never decomposed has nothing to write
-	/// here.
+	/// them.
 	/// </summary>
 	public void Save(Stream stream)
 	{
+		VerifyNotDisposed();
+		EnsureOperation();
 		BinaryWriter binaryWriter = new BinaryWriter(stream);
 		TypedObjectSerializer.Serialize(options, typeof(MaskingOptions), binaryWriter);
 		operation.WriteTypeName(binaryWriter);
