@@ -157,7 +157,7 @@ internal sealed class FrameDecoder
                 for (int col = 0; col < chromaWidth; col = checked(col + 1))
                 {
                     this.cbPlane[k, col] = state.GetTree()[(int)header.akmu, 1, k, col];
-                    this.crPlane[k, col] = state.GetTree()[(int)header.akmu, 2, col, k];
+                    this.crPlane[k, col] = state.GetTree()[(int)header.akmu, 2, k, col];
                 }
                 k = checked(k + 1);
             }
