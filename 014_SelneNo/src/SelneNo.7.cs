@@ -220,7 +220,6 @@ internal sealed class FrameDecoder
 
     private void GenerateGrainTemplates(EncodedBlock block, FrameHeader header)
     {
-        if (block.buea.aebd)
         {
             this.SetLumaGrain(new int[73, 82]);
             int shift = checked(checked(12 - block.buea.aebl()) + header.akll.bpvt);
@@ -259,7 +258,6 @@ internal sealed class FrameDecoder
                     this.GetLumaGrain()[y, x] = BitMath.Clamp(this.GetMinValue(), this.GetMaxValue(), checked(this.GetLumaGrain()[y, x] + BitMath.RoundedShiftRight(sum, shift)));
                 }
             }
-            return;
         }
         if (!block.buea.aebd)
         {
