@@ -559,12 +559,37 @@ internal sealed class TransformMatrix : ICloneable
             }                    
         }
 
+        var sign = 1.0;
         for (i = 0; i < 3; i++)
         {
+            var pivot = i;
             for (var j = i + 1; j < 4; j++)
             {
-                // No pivoting here: a zero on the diagonal gives infinity or NaN instead of an
-                // exception.
+                if (Math.Abs(clone.GetElements()[j, i]) > Math.Abs(clone.GetElements()[pivot, i]))
+                {
+                    pivot = j;
+                }
+            }
+
+            if (pivot != i)
+            {
+                for (var k = 0; k < 4; k++)
+                {
+                    var swap = clone.GetElements()[i, k];
+                    clone.GetElements()[i, k] = clone.GetElements()[pivot, k];
+                    clone.GetElements()[pivot, k] = swap;
+                }
+
+                sign = -sign;
+            }
+
+            if (clone.GetElements()[i, i] == 0)
+            {
+                continue;
+            }
+
+            for (var j = i + 1; j < 4; j++)
+            {
                 det = clone.GetElements()[j, i] / clone.GetElements()[i, i];
                 for (var k = i; k < 4; k++)
                 {
@@ -573,9 +598,9 @@ internal sealed class TransformMatrix : ICloneable
             }                
         }
 
-        // Row operations leave the determinant unchanged, so it equals the product of the
-        // diagonal.
-        det = 1;
+        // Each row swap flips the sign and the other row operations leave the determinant
+        // unchanged, so it equals the signed product of the diagonal.
+        det = sign;
         for (i = 0; i < 4; i++)
         {
             det *= clone.GetElements()[i, i];
