@@ -509,8 +509,8 @@ internal class Matrix4 : ICloneable
 	}
 
 	/// <summary>
-	/// Determinant uses plain elimination with no row swaps. If a diagonal entry becomes zero, the
-	/// division yields infinity or NaN even when the matrix is not singular.
+	/// Determinant uses elimination, swapping up the largest entry of each column; each swap flips
+	/// the sign.
 	/// </summary>
 	public double Determinant()
 	{
@@ -523,8 +523,31 @@ internal class Matrix4 : ICloneable
 				copy.GetElements()[i, j] = GetElements()[i, j];
 			}
 		}
+		double sign = 1.0;
 		for (int k = 0; k < 3; k++)
 		{
+			int pivot = k;
+			for (int l = k + 1; l < 4; l++)
+			{
+				if (Math.Abs(copy.GetElements()[l, k]) > Math.Abs(copy.GetElements()[pivot, k]))
+				{
+					pivot = l;
+				}
+			}
+			if (pivot != k)
+			{
+				for (int m = 0; m < 4; m++)
+				{
+					double swap = copy.GetElements()[k, m];
+					copy.GetElements()[k, m] = copy.GetElements()[pivot, m];
+					copy.GetElements()[pivot, m] = swap;
+				}
+				sign = -sign;
+			}
+			if (copy.GetElements()[k, k] == 0.0)
+			{
+				continue;
+			}
 			for (int l = k + 1; l < 4; l++)
 			{
 				// This works on a copy because elimination overwrites the entries below and to the
@@ -536,7 +559,7 @@ internal class Matrix4 : ICloneable
 				}
 			}
 		}
-		factor = 1.0;
+		factor = sign;
 		for (int n = 0; n < 4; n++)
 		{
 			factor *= copy.GetElements()[n, n];
