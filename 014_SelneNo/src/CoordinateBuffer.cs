@@ -50,7 +50,8 @@ internal sealed class CoordinateBuffer
         }
         if (primaryRemaining > 0)
         {
-            primaryRows[primaryRows.Length - primaryRemaining][column] = System.Math.Abs(num);
+            System.Array.Resize(ref primaryRows[primaryRows.Length - primaryRemaining], column + 1);
+            primaryRows[primaryRows.Length - primaryRemaining][column++] = System.Math.Abs(num);
             if (num < 0d)
             {
                 primaryRemaining--;
@@ -68,7 +69,8 @@ internal sealed class CoordinateBuffer
             }
             if (secondaryRemaining > 0)
             {
-                secondaryRows[secondaryRows.Length - secondaryRemaining][column] = System.Math.Abs(num);
+                System.Array.Resize(ref secondaryRows[secondaryRows.Length - secondaryRemaining], column + 1);
+                secondaryRows[secondaryRows.Length - secondaryRemaining][column++] = System.Math.Abs(num);
                 if (num < 0d)
                 {
                     secondaryRemaining--;
