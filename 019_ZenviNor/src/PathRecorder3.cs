@@ -57,7 +57,8 @@ internal sealed class PathRecorder3
 
         if (primaryRemaining > 0)
         {
-            primaryRows[primaryRows.Length - primaryRemaining][columnIndex] = Math.Abs(value);
+            Array.Resize(ref primaryRows[primaryRows.Length - primaryRemaining], columnIndex + 1);
+            primaryRows[primaryRows.Length - primaryRemaining][columnIndex++] = Math.Abs(value);
             if (value < 0.0)
             {
                 primaryRemaining--;
@@ -74,7 +75,8 @@ internal sealed class PathRecorder3
         }
         else if (secondaryRemaining > 0)
         {
-            secondaryRows[secondaryRows.Length - secondaryRemaining][columnIndex] = Math.Abs(value);
+            Array.Resize(ref secondaryRows[secondaryRows.Length - secondaryRemaining], columnIndex + 1);
+            secondaryRows[secondaryRows.Length - secondaryRemaining][columnIndex++] = Math.Abs(value);
             if (value < 0.0)
             {
                 secondaryRemaining--;
