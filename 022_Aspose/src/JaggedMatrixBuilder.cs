@@ -64,7 +64,8 @@ internal sealed class JaggedMatrixBuilder
         }
         else if (primaryRowsLeft > 0)
         {
-            primaryRows[primaryRows.Length - primaryRowsLeft][columnIndex] = Math.Abs(current);
+            Array.Resize(ref primaryRows[primaryRows.Length - primaryRowsLeft], columnIndex + 1);
+            primaryRows[primaryRows.Length - primaryRowsLeft][columnIndex++] = Math.Abs(current);
             if (current < 0.0)
             {
                 primaryRowsLeft--;
@@ -78,7 +79,8 @@ internal sealed class JaggedMatrixBuilder
         }
         else if (secondaryRowsLeft > 0)
         {
-            secondaryRows[secondaryRows.Length - secondaryRowsLeft][columnIndex] = Math.Abs(current);
+            Array.Resize(ref secondaryRows[secondaryRows.Length - secondaryRowsLeft], columnIndex + 1);
+            secondaryRows[secondaryRows.Length - secondaryRowsLeft][columnIndex++] = Math.Abs(current);
             if (current < 0.0)
             {
                 secondaryRowsLeft--;
