@@ -150,6 +150,7 @@ internal sealed class TransformShape : TransformBase, IUnitProvider, IGraphicsRe
                 throw;
             }
         }
+        gmatrix?.Dispose();
     }
 
     public IUnitProvider Clone()
