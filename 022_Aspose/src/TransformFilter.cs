@@ -115,7 +115,7 @@ internal sealed class TransformFilter : LayerHandlerBase
         System.Drawing.Bitmap bmp,
         System.Drawing.Graphics gr)
     {
-        // The converted matrix is handed to the graphics object, which holds it afterwards.
+        // The graphics object keeps a copy of the converted matrix, so it is disposed here.
         var gdiMatrix = this.GetTransform().ToGdiMatrix();
 
         switch (this.GetEffectType())
@@ -132,6 +132,7 @@ internal sealed class TransformFilter : LayerHandlerBase
                 gr.MultiplyTransform(gdiMatrix, (System.Drawing.Drawing2D.MatrixOrder)this.GetMatrixOrder());
                 break;
         }
+        gdiMatrix?.Dispose();
     }
 
     /// <summary>
