@@ -210,9 +210,8 @@ internal sealed partial class MemoryCache : DisposableObject, IMemoryCache
 	/// </returns>
 	public Rectangle FitRectangleToLimit(int pixelsCount, Rectangle rect, int pixels)
 	{
-		// Product is int, so a large rectangle times values per pixel can overflow before the
-		// division below.
-		int pixelsInRect = rect.Width * rect.Height * pixelsCount;
+		// The product is computed in long.
+		long pixelsInRect = (long)rect.Width * rect.Height * pixelsCount;
 
 		// Relative gap between what the rectangle holds and what was asked for. Under ten percent
 		// the rectangle is returned as is, so a value of 0.05 keeps the full size.
