@@ -1035,9 +1035,9 @@ internal sealed partial class MemoryCache : DisposableObject, IMemoryCache
 				return;
 			}
 
-			// The pool's own hint is combined with the notified one, and a non-positive value on
-			// either side means no limit from that side.
-			double limitBytes = MegabytesToBytes(CombineLimits(GetBufferSizeHint(), hint));
+			// The pool's effective limit is combined with the notified one, and a non-positive value
+			// on either side means no limit from that side.
+			double limitBytes = MegabytesToBytes(CombineLimits(GetEffectiveBufferSize(), hint));
 
 			// Number of whole blocks that fit in the limit, rounded to nearest; 10 MB over 4 MB
 			// blocks gives 10485760 / 4194304 + 0.5 = 3.
