@@ -707,7 +707,7 @@ internal sealed partial class BufferPool2 : DisposableObject, ILongValue
                 return;
             }
 
-            double bytesTotalCount = MegabytesToBytes(CombineLimits(this.GetBufferSizeHint(), memoryLimit));
+            double bytesTotalCount = MegabytesToBytes(CombineLimits(this.GetEffectiveLimitMb(), memoryLimit));
             // A 100 MB hint with memoryLimit 0 gives 104857600 bytes. With UnitSize 4 that is
             // 26214400 units, and the +0.5 rounds half up.
             long removedLimit = (long)(bytesTotalCount / metrics.UnitSize + 0.5);
