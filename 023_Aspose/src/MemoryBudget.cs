@@ -752,7 +752,7 @@ internal sealed class MemoryBudget : StreamBase, IMemoryBudget
   /// </summary>
   public ImageRegion FitRegion(int bytesPerPixel, ImageRegion region, int availableBytes)
   {
-    int required = region.GetWidth() * region.GetHeight() * bytesPerPixel;
+    long required = (long)region.GetWidth() * region.GetHeight() * bytesPerPixel;
     // Example: 1000 required and 950 available gives 0.05, so the region is returned unchanged.
     double difference = (double)Math.Abs(required - availableBytes) / (double)required;
     if (GetLimitBytes() == 0L || required <= availableBytes || difference < 0.1)
