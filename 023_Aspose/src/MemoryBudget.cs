@@ -494,7 +494,7 @@ internal sealed class MemoryBudget : StreamBase, IMemoryBudget
 
       // Example: a 100 MB limit over 4 entries gives 104857600 bytes, a per-object share of
       // 26214400, and a ratio of limit to total requested size.
-      double limitBytes = ToBytes(MinPositive(GetMemoryLimit(), limit));
+      double limitBytes = ToBytes(MinPositive(GetEffectiveLimit(), limit));
       // Adding 0.5 before the cast rounds the share to the nearest byte.
       long perObject = (long)(limitBytes / usage.Count + 0.5);
       double ratio = limitBytes / usage.Size;
