@@ -63,12 +63,13 @@ internal sealed class PointEnumerator : IPointCursor, System.Collections.Generic
     /// </summary>
     public bool MoveNext() {
         if (currentRectangle == null || !currentRectangle.MoveNext()) {
-            if (rectangles.MoveNext()) {
+            while (rectangles.MoveNext()) {
                 currentRectangle = new RectanglePointEnumerator(rectangles.Current);
-                return currentRectangle.MoveNext();
-            } else {
-                return false;
+                if (currentRectangle.MoveNext()) {
+                    return true;
+                }
             }
+            return false;
         } else {
             return true;
         }
