@@ -61,10 +61,13 @@ internal sealed class PointEnumerator : IPointEnumerator, System.Collections.Gen
     {
         if (this.current == null || !this.current.MoveNext())
         {
-            if (this.rectangles.MoveNext())
+            while (this.rectangles.MoveNext())
             {
                 this.current = new kum(this.rectangles.Current);
-                return this.current.MoveNext();
+                if (this.current.MoveNext())
+                {
+                    return true;
+                }
             }
 
             return false;
