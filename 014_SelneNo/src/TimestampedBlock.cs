@@ -53,6 +53,9 @@ internal sealed class TimestampedBlock : ImageHeaderBase
 
 	public override int GetFlags()
 	{
+		if (rawData != null)
+			return rawData.Length;
+
 		// The length counts 8 bytes, the header size and a 4-byte count, plus each non-null
 		// entry's minimum payload and 2 more bytes, then rounds up with Alignment.AlignUp.
 		var dateModifiedLength = 8 + chunkHeader.GetSize() + 4;
