@@ -142,7 +142,7 @@ internal sealed class TimestampedBlock : ImageHeaderBase
 		CreateEntries();
 		// Entries must exist before SetTimestamp, which casts the named entry and throws if it is
 		// missing.
-		SetTimestamp(DateTime.Now);
+		SetTimestamp(DateTime.UtcNow);
 	}
 
 	private void CreateEntries()
