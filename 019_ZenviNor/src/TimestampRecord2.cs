@@ -48,6 +48,9 @@ internal sealed class TimestampRecord2 : ChunkDescriptor {
 	}
 
 	public override int GetCrc() {
+		if (rawData != null) {
+			return rawData.Length;
+		}
 		int num = 8 + pageSize.GetSize() + 4;
 		if (entries != null) {
 			foreach (KeyValuePair<string, ContainerSegment> item in entries) {
