@@ -112,7 +112,7 @@ internal sealed class TimestampRecord2 : ChunkDescriptor {
 		pageName = ResourceStrings2.GetString(-923292694);
 		pageSize = new CadName(ResourceStrings2.GetString(-923666857));
 		CreateEntries();
-		SetTimestamp(DateTime.Now);
+		SetTimestamp(DateTime.UtcNow);
 	}
 
 	private void CreateEntries() {
