@@ -202,16 +202,16 @@ internal class ImageRecordHandler : ElementVisitor, IDrawingCommands
     }
 
     /// <summary>
-    /// Only three corners are transformed (top-left, top-right, bottom-left). The rectangle spans
-    /// their truncated minimum and maximum.
+    /// All four corners are transformed. The rectangle spans their truncated minimum and maximum.
     /// </summary>
     private SelneNo.Rectangle GetTransformedBounds(PictureShape picture, TransformMatrix transform)
     {
         System.Drawing.RectangleF bounds = picture.Bounds;
-        System.Drawing.PointF[] corners = new System.Drawing.PointF[3];
+        System.Drawing.PointF[] corners = new System.Drawing.PointF[4];
         corners[0] = bounds.Location;
         corners[1] = new System.Drawing.PointF(bounds.X + bounds.Width, bounds.Y);
         corners[2] = new System.Drawing.PointF(bounds.X, bounds.Y + bounds.Height);
+        corners[3] = new System.Drawing.PointF(bounds.X + bounds.Width, bounds.Y + bounds.Height);
         transform.TransformPoints(corners);
 
         int minX = int.MaxValue;
