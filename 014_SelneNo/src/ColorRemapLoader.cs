@@ -32,11 +32,13 @@ internal sealed class ColorRemapLoader : IPartialArgb64PixelLoader, IPartialArgb
     {
         if (sourceColor != 0 || replacementColor != 0)
         {
+            long sourceColor64 = ColorConversion4.ToArgb64(sourceColor);
+            long replacementColor64 = ColorConversion4.ToArgb64(replacementColor);
             for (int i = 0; i < values.Length; i++)
             {
-                if (values[i] == ColorConversion4.ToArgb64(sourceColor) || values[i] == 0L)
+                if (values[i] == sourceColor64 || values[i] == 0L)
                 {
-                    values[i] = ColorConversion4.ToArgb64(replacementColor);
+                    values[i] = replacementColor64;
                 }
             }
         }
