@@ -120,14 +120,8 @@ internal abstract class DicomImageBase : SelneNo.DisposableObject, IDisposableRa
     protected int ReadInt32(Stream stream)
     {
         byte[] buffer = new byte[4];
-        int offset = 0;
-        while (offset < buffer.Length)
-        {
-            int read = stream.Read(buffer, offset, buffer.Length - offset);
-            if (read <= 0)
-                throw new EndOfStreamException();
-            offset += read;
-        }
+        if (StreamHelpers2.ReadFully(stream, buffer, 0, buffer.Length) < buffer.Length)
+            throw new EndOfStreamException();
         return BitConverter.ToInt32(buffer, 0);
     }
 

@@ -131,15 +131,9 @@ internal abstract class ImageBase : DisposableObject, IPixelSource, ICloneable
     protected int ReadInt32(Stream stream)
     {
         var intData = new byte[4];
-        int offset = 0;
-        while (offset < intData.Length)
+        if (StreamHelpers2.ReadFully(stream, intData, 0, intData.Length) < intData.Length)
         {
-            int read = stream.Read(intData, offset, intData.Length - offset);
-            if (read <= 0)
-            {
-                throw new EndOfStreamException();
-            }
-            offset += read;
+            throw new EndOfStreamException();
         }
         return BitConverter.ToInt32(intData, 0);
     }
