@@ -1144,8 +1144,9 @@ internal class PageRenderer2 : ElementVisitor
                 {
                     // A zero scale element is replaced with 1 so the clip bounds are never divided
                     // by zero.
-                    mX = this.Context.GetCurrent().gdiGraphics().Transform.Elements[0] == 0 ? 1 : this.Context.GetCurrent().gdiGraphics().Transform.Elements[0];
-                    mY = this.Context.GetCurrent().gdiGraphics().Transform.Elements[3] == 0 ? 1 : this.Context.GetCurrent().gdiGraphics().Transform.Elements[3];
+                    float[] elements = this.Context.GetCurrent().gdiGraphics().Transform.Elements;
+                    mX = elements[0] == 0 ? 1 : elements[0];
+                    mY = elements[3] == 0 ? 1 : elements[3];
                 }
 
                 try
