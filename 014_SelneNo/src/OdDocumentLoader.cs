@@ -149,13 +149,9 @@ internal sealed class OdDocumentLoader : IDisposable
         {
             XmlResolver = null
         };
-        try
+        using (stream)
         {
             xmlDocument.Load(stream);
-        }
-        finally
-        {
-            stream.Dispose();
         }
         List<DocumentInfo> list;
         XmlNode keywordsNode;
