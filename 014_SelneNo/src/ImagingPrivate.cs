@@ -100,13 +100,7 @@ internal sealed class TiffMetadataReader
     public static ExifData ReadExifFromStream(Stream stream, int length)
     {
         ExifData exifData = null;
-        byte[] buffer = new byte[length];
-        int total = 0;
-        int read;
-        while (total < length && (read = stream.Read(buffer, total, length - total)) > 0)
-        {
-            total += read;
-        }
+        byte[] buffer = StreamHelpers2.ReadBytes(stream, length);
         try
         {
             exifData = ParseExifBytes(buffer);

@@ -167,13 +167,7 @@ internal sealed class TiffExifReader
 
     public static ExifData ReadExifFromStream(Stream streamData, int count)
     {
-        byte[] exifBuffer = new byte[count];
-        int total = 0;
-        int read;
-        while (total < count && (read = streamData.Read(exifBuffer, total, count - total)) > 0)
-        {
-            total += read;
-        }
+        byte[] exifBuffer = StreamHelpers2.ReadBytes(streamData, count);
         // Any parse failure is logged and gives null.
         try
         {
