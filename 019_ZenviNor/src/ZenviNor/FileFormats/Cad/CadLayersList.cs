@@ -142,17 +142,10 @@ namespace ZenviNor.FileFormats.Cad
             //cache layer
             lock (byName)
             {
-                if (byName.ContainsKey(name))
-                {
-                    // The created layer is cached only by name and is never added to the layers
-                    // list. Repeated calls return the same object, but GetLayersNames and Clone do
-                    // not include it.
-                    byName[name].Add(outLa);
-                }
-                else
-                {
-                    byName[name] = new List<CadLayerTable>() { outLa };
-                }
+                // The created layer is cached only by name and is never added to the layers list.
+                // Repeated calls return the same object, but GetLayersNames and Clone do not
+                // include it.
+                byName[name].Add(outLa);
             }
             return outLa;
         }
