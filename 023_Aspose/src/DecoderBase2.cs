@@ -131,7 +131,6 @@ internal abstract class DecoderBase2
     }
     private bool FillBuffer(int size)
     {
-        bool ok = false;
         InputReader stream = rangeDecoder;
         RangeState buffer = _buffer;
         if (stream.v() == 0)
@@ -155,7 +154,6 @@ internal abstract class DecoderBase2
                     else
                     {
                         stream.v(b);
-                        ok = true;
                         break;
                     }
                 }
@@ -165,7 +163,7 @@ internal abstract class DecoderBase2
         }
         // After a marker, if the caller needs more bits than are held, the code is padded with
         // zero bits up to 25.
-        if ((ok || stream.v() != 0) && size > buffer.bits)
+        if (stream.v() != 0 && size > buffer.bits)
         {
             buffer.code <<= (25 - buffer.bits);
             buffer.bits = 25;
