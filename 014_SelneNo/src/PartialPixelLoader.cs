@@ -103,8 +103,9 @@ internal sealed class PartialPixelLoader : IPartialArgb32PixelLoader {
       byte opacity,
       PartialPixelLoader.BlendFunc blend) {
         PixelBlender3 blendingFunction = HandlerRegistry.GetHandler(mode);
-        for (int left = sourceRect.Left; left < sourceRect.Right; ++left) {
-            for (int top = sourceRect.Top; top < sourceRect.Bottom; ++top) {
+        Rectangle area = Rectangle.Intersect(sourceRect, this.processRect);
+        for (int left = area.Left; left < area.Right; ++left) {
+            for (int top = area.Top; top < area.Bottom; ++top) {
                 // Both buffers are row-major: index = dx + dy * width of their own rectangle. The
                 // loops go column-outer, row-inner.
                 int index1 = left - destRect.Left + (top - destRect.Top) * destRect.Width;
