@@ -90,8 +90,8 @@ internal sealed class PartialPixelLoader3 : IRegionLoader, IPartialRawDataLoader
         // rounded-up row count.
         if (rectangle.Bottom == encoder.GetBounds().Bottom)
         {
-            var sourceIndex = (rectangle.Bottom - 1) * stride;
-            var destinationIndex = rectangle.Bottom * stride;
+            var sourceIndex = (rectangle.Bottom - 1 - encoder.GetBounds().Top) * stride;
+            var destinationIndex = (rectangle.Bottom - encoder.GetBounds().Top) * stride;
             for (var index1 = height + rectangle.Top - encoder.GetBounds().Top; index1 < rowCount; index1++)
             {
                 for (var index2 = 0; index2 < pixelFormat.ChannelsCount; index2++)
