@@ -20,10 +20,11 @@ internal abstract class PartialPixelLoader4 : PngRowLoader, IPartialArgb32PixelL
 		// Held for the whole image area so rows from concurrent calls do not interleave on the
 		// shared loader.
 		Monitor.Enter(extendedLoader);
+		byte[] buffer = null;
 		try
 		{
 			int width = GetRowByteCount(area.Width);
-			byte[] buffer = bufferPool.aego(width);
+			buffer = bufferPool.aego(width);
 			Rectangle row = area;
 			row.Height = 1;
 			int y = 0;
@@ -34,11 +35,12 @@ internal abstract class PartialPixelLoader4 : PngRowLoader, IPartialArgb32PixelL
 				row.Y++;
 				y++;
 			}
-			// The pooled buffer is returned only on success; an exception leaves it unreturned.
-			bufferPool.aegr(buffer);
 		}
 		finally
 		{
+			// The pooled buffer is returned here, also when a row throws.
+			if (buffer != null)
+				bufferPool.aegr(buffer);
 			Monitor.Exit(extendedLoader);
 		}
 	}
