@@ -29,17 +29,24 @@ internal sealed class PartialRasterLoader : ImageLoaderBase3<PaletteImageLoader>
     {
         // The check allows 4 bytes per pixel and applies only when the limit is positive. For
         // example, a 1000 by 1000 region needs 4,000,000 bytes.
-        if (ArrayCopier.GetMaxAllocationSize() > 0 && dataRectangle.Width * dataRectangle.Height * 4 > ArrayCopier.GetMaxAllocationSize())
+        if (ArrayCopier.GetMaxAllocationSize() > 0 && (long)dataRectangle.Width * dataRectangle.Height * 4 > ArrayCopier.GetMaxAllocationSize())
         {
             throw new OutOfMemoryException();
         }
 
         Source.GetDataContainer().asoe().cqhb();
 
-        Source.Load(Source.GetDataContainer().asoe(), dataRectangle);
-        DecodeRegion(Source.GetPixelData(), Source.GetHeight(), dataRectangle, dataRectangle);
-        // The decoded buffer is released as soon as its regions have been passed on.
-        Source.GetPixelData().Dispose();
+        try
+        {
+            Source.Load(Source.GetDataContainer().asoe(), dataRectangle);
+            DecodeRegion(Source.GetPixelData(), Source.GetHeight(), dataRectangle, dataRectangle);
+        }
+        finally
+        {
+            // The decoded buffer is released as soon as its regions have been passed on, or if
+            // loading fails.
+            Source.GetPixelData()?.Dispose();
+        }
     }
 
     /// <summary>
