@@ -51,9 +51,10 @@ internal sealed partial class PartialRasterLoader : IBoundedRawDataLoader, Selne
                 }
             }
             int lastIndex = rowStart + (width - 1);
-            // Fills the columns from the tile width up to the stride with the last sample written
-            // in this row.
-            for (int col = width; col < stride; col++) {
+            // For a tile at the right edge, fills the columns after the tile up to the stride with
+            // the last sample written in this row.
+            int padEnd = rect.Right == compressor.GetBounds().Right ? stride - (rect.Left - compressor.GetBounds().Left) : width;
+            for (int col = width; col < padEnd; col++) {
                 for (int channel = 0; channel < pixelFormat.ChannelsCount; channel++) {
                     plane = compressor.GetComponentPlanes()[channel];
                     plane[rowStart + col] = plane[lastIndex];
@@ -63,8 +64,8 @@ internal sealed partial class PartialRasterLoader : IBoundedRawDataLoader, Selne
         }
         // Only a tile that reaches the bottom edge repeats the last row down to the padded height.
         if (rect.Bottom == compressor.GetBounds().Bottom) {
-            int lastRowStart = (rect.Bottom - 1) * stride;
-            int target = rect.Bottom * stride;
+            int lastRowStart = (rect.Bottom - 1 - compressor.GetBounds().Top) * stride;
+            int target = (rect.Bottom - compressor.GetBounds().Top) * stride;
             // Starts at the row just below the tile, measured from the top of the bounds.
             for (int row = height + rect.Top - compressor.GetBounds().Top; row < paddedHeight; row++) {
                 for (int channel = 0; channel < pixelFormat.ChannelsCount; channel++) {
