@@ -100,13 +100,18 @@ internal sealed partial class PartialRawDataLoader2 : DisposableObject, IRegionL
 
         // Every entry stays 0; the array is sized by ddxd(), not by the number of decoded rows.
         var rowsBitsPerSample = new int[context.ddxd()];
-        DecodeTiles(rows, rowsBitsPerSample, writer, context);
-
-        // Decoded buffers are freed only after DecodeTiles has written them, and an exception
-        // there skips this cleanup.
-        foreach (var generatedSrcI in generatedSrc)
+        try
         {
-            ((IDisposable)generatedSrcI).Dispose();
+            DecodeTiles(rows, rowsBitsPerSample, writer, context);
+        }
+        finally
+        {
+            // Decoded buffers are freed only after DecodeTiles has written them, and also
+            // when it throws.
+            foreach (var generatedSrcI in generatedSrc)
+            {
+                ((IDisposable)generatedSrcI).Dispose();
+            }
         }
     }
 }
