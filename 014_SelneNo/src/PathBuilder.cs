@@ -215,7 +215,9 @@ internal sealed class PathBuilder
         {
             if (types[i] == PointKind.Start)
             {
+                AddSegment(figure, list, previousKind);
                 list = new List<PointF>();
+                previousKind = PointKind.Start;
             }
 
             if (previousKind != PointKind.Start && previousKind != types[i])
