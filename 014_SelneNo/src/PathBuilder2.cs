@@ -272,12 +272,13 @@ internal sealed class PathBuilder2
         SegmentKind2 prevType = SegmentKind2.Start;
         for (int i = 0; i < points.Length; i++) {
             if (types[i] == SegmentKind2.Start) {
+                AddSegment(figure, list, prevType);
                 list = new List<PointF>();
             }
 
             // On a change of kind, the previous run is flushed and the new run begins with the
             // run's last point, so consecutive segments share an endpoint.
-            if (prevType != SegmentKind2.Start && prevType != types[i]) {
+            if (types[i] != SegmentKind2.Start && prevType != SegmentKind2.Start && prevType != types[i]) {
                 AddSegment(figure, list, prevType);
                 list = new List<PointF>();
                 if (i > 0) {
