@@ -192,11 +192,6 @@ internal sealed class PathBuilder3
 			case PathCommand.QuadraticCurveToRelative:
 			{
 				array = BuildQuadraticSegments(current, startX, startY);
-				float[] array2 = array;
-				foreach (float value4 in array2)
-				{
-					points.Add(points.Count, value4);
-				}
 				break;
 			}
 			case PathCommand.SmoothQuadraticCurveTo:
@@ -292,6 +287,11 @@ internal sealed class PathBuilder3
 				array[5] = values[index++];
 			}
 			list.AddRange(CurveMath.aams(array));
+			// Each quadratic is stored as start, control and end, like the smooth quadratic.
+			foreach (float value in array)
+			{
+				command.SecondaryValues.Add(command.SecondaryValues.Count, value);
+			}
 			currentX = array[4];
 			currentY = array[5];
 		}
