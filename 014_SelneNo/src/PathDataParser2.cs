@@ -70,6 +70,8 @@ internal sealed class PathDataParser2
 						string[] array = this.SplitPairs(value);
 						this.currentX = this.ParseDouble(array[0]);
 						this.currentY = this.ParseDouble(array[1]);
+						this.subpathStartX = this.currentX;
+						this.subpathStartY = this.currentY;
 						this.page.GetPath().GetElements().Add(new PointD2(this.currentX, this.currentY));
 						if (array.Length > 2)
 						{
@@ -195,17 +197,17 @@ internal sealed class PathDataParser2
 						this.SelectControlPoint(this.currentX, this.currentY, state, this.currentX, this.currentY, new PathDataParser2.CommandPredicate(this.IsCubicCommand), out firstControlPointX, out firstControlPointY);
 						for (int i = 0; i < array.Length; i += 4)
 						{
+							// From the second group on, the first control point reflects the
+							// previous group's second control point about the current point.
+							if (i > 3)
+							{
+								firstControlPointX = 2.0 * this.currentX - endX;
+								firstControlPointY = 2.0 * this.currentY - endY;
+							}
 							endX = this.ParseDouble(array[i]);
 							endY = this.ParseDouble(array[i + 1]);
 							secondControlPointX = this.ParseDouble(array[i + 2]);
 							secondControlPointY = this.ParseDouble(array[i + 3]);
-							// From the second group on, the first control point is the current
-							// point, not a reflection.
-							if (i > 3)
-							{
-								firstControlPointX = this.currentX;
-								firstControlPointY = this.currentY;
-							}
 							this.page.GetPath().GetElements().Add(new CoordinatePair(firstControlPointX, firstControlPointY, endX, endY, secondControlPointX, secondControlPointY));
 							this.currentX = secondControlPointX;
 							this.currentY = secondControlPointY;
@@ -295,6 +297,8 @@ internal sealed class PathDataParser2
 		double dy = this.ParseDouble(array[1]);
 		this.currentX += dx;
 		this.currentY += dy;
+		this.subpathStartX = this.currentX;
+		this.subpathStartY = this.currentY;
 		this.page.GetPath().GetElements().Add(new PointD2(this.currentX, this.currentY));
 		if (array.Length > 2)
 		{
@@ -307,8 +311,10 @@ internal sealed class PathDataParser2
 	/// </summary>
 	private void ClosePath(string value, PathDataParser2.PathSegment state)
 	{
-		// Adds the current point and leaves the current point unchanged.
+		// Adds the current point and then moves the current point back to the start of the subpath.
 		this.page.GetPath().GetElements().Add(new Point2D2(this.currentX, this.currentY));
+		this.currentX = this.subpathStartX;
+		this.currentY = this.subpathStartY;
 	}
 
 	/// <summary>
@@ -596,17 +602,17 @@ internal sealed class PathDataParser2
 		this.SelectControlPoint(this.currentX, this.currentY, state, this.currentX, this.currentY, new PathDataParser2.CommandPredicate(this.IsCubicCommand), out num5, out num6);
 		for (int i = 0; i < array.Length; i += 4)
 		{
+			if (i > 3)
+			{
+				num5 = 2.0 * this.currentX - num;
+				num6 = 2.0 * this.currentY - num2;
+			}
 			num3 = this.currentX;
 			num4 = this.currentY;
 			num = num3 + this.ParseDouble(array[i]);
 			num2 = num4 + this.ParseDouble(array[i + 1]);
 			double num7 = num3 + this.ParseDouble(array[i + 2]);
 			double num8 = num4 + this.ParseDouble(array[i + 3]);
-			if (i > 3)
-			{
-				num5 = this.currentX;
-				num6 = this.currentY;
-			}
 			this.page.GetPath().GetElements().Add(new CoordinatePair(num5, num6, num, num2, num7, num8));
 			this.currentX = num7;
 			this.currentY = num8;
@@ -789,6 +795,10 @@ internal sealed class PathDataParser2
 	private double currentX;
 
 	private double currentY;
+
+	private double subpathStartX;
+
+	private double subpathStartY;
 
 	/// <summary>
 	/// Regular expression of parameter string.
