@@ -19,10 +19,12 @@ internal static class PathImageRenderer
             PenStyle2 stroke;
             BrushBase fill;
             System.IO.MemoryStream imageStream;
-            System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix(transform.ScaleX, transform.ShearY, transform.ShearX, transform.ScaleY, transform.OffsetX, transform.OffsetY);
-            // The transform is applied before the bounds are taken, so the canvas size is in
-            // device space.
-            graphicsPath.Transform(matrix);
+            using (System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix(transform.ScaleX, transform.ShearY, transform.ShearX, transform.ScaleY, transform.OffsetX, transform.OffsetY))
+            {
+                // The transform is applied before the bounds are taken, so the canvas size is in
+                // device space.
+                graphicsPath.Transform(matrix);
+            }
             pathBounds = graphicsPath.GetBounds();
             canvas = new FilterCanvas(rasterizer, (GraphicsStateStack)null);
             try
@@ -85,6 +87,7 @@ internal static class PathImageRenderer
             }
             finally
             {
+                graphicsPath.Dispose();
                 ((System.IDisposable)canvas).Dispose();
             }
         }
