@@ -18,7 +18,7 @@ internal sealed class PathObjectReader : RecordProcessorBase
         reader.GetStream().Seek(4, System.IO.SeekOrigin.Current);
         // The two 16-bit counts are summed, and the sum is used as the number of points, which is
         // also the number of type bytes.
-        var recPointsCount = (short)(reader.ReadInt16() + reader.ReadInt16()); // Points Count + Types Count
+        var recPointsCount = reader.ReadInt16() + reader.ReadInt16(); // Points Count + Types Count
 
         // Each point costs two coordinates plus one type byte. Coordinates take 2 bytes at bit
         // depth 16 and 4 bytes otherwise, so one point needs 5 or 9 bytes.
@@ -33,7 +33,7 @@ internal sealed class PathObjectReader : RecordProcessorBase
         }
         else if (recPointsCount > (left - 16) / min)
         {
-            recPointsCount = (short)((left - 16) / min);
+            recPointsCount = (int)((left - 16) / min);
         }
 
         reader.GetStream().Seek(16, System.IO.SeekOrigin.Current); // Skip bounds
