@@ -48,9 +48,10 @@ internal sealed class PathRasterizer
         outlinePoints = new SortedList<double, PointF>();
         path = value;
         // Outline coordinates map to pixels by dividing by this scale, so pixel w-1 lands on
-        // 16776960; for w = 256 the scale is 16776960 / 255 = 65792 units per pixel.
-        scaleX = 16776960.0 / (w - 1);
-        scaleY = 16776960.0 / (h - 1);
+        // 16776960 when w is above 1; for w = 256 the scale is 16776960 / 255 = 65792 units
+        // per pixel.
+        scaleX = 16776960.0 / Math.Max(w - 1, 1);
+        scaleY = 16776960.0 / Math.Max(h - 1, 1);
         Initialize();
     }
 
@@ -447,6 +448,12 @@ internal sealed class PathRasterizer
                     }
                 }
             }
+        }
+
+        if (rows.Count == 0)
+        {
+            SetBounds(new Rectangle(0, 0, 0, 0));
+            return;
         }
 
         SetBounds(new Rectangle(lastX, lastY, num - lastX + 1, num2 - lastY + 1));
