@@ -9,8 +9,8 @@ internal static class PathRasterizer
     {
         GraphicsPathBuilder primitiveConverter = new GraphicsPathBuilder();
         path.__nd0648ff5de115ffec6462e08(primitiveConverter);
-        GraphicsPath gsPh = primitiveConverter.GetPath();
-        Matrix mrx = new Matrix(matrix.M11, matrix.M12, matrix.M21, matrix.M22, matrix.M31, matrix.M32);
+        using GraphicsPath gsPh = primitiveConverter.GetPath();
+        using Matrix mrx = new Matrix(matrix.M11, matrix.M12, matrix.M21, matrix.M22, matrix.M31, matrix.M32);
         gsPh.Transform(mrx);
         RectangleF boundsRct = gsPh.GetBounds();
 
