@@ -59,8 +59,8 @@ internal sealed class PathRecordHandler : RecordHandler
         }
 
         // Rejects a point count that cannot fit, with 8 bytes per point (two floats). A negative
-        // count passes this check and then throws when the array is allocated.
-        if (pointCount * 8 > recordLength)
+        // count is rejected as well.
+        if (pointCount < 0 || (long)pointCount * 8 > recordLength)
         {
             return;
         }
