@@ -55,10 +55,15 @@ internal static class PathResourceCodec
 
     private static ResourceBlock WriteNameBlock(PathResource pnr)
     {
-        byte strLen = (byte)System.Text.Encoding.UTF8.GetByteCount(pnr.Name);
+        string name = pnr.Name;
+        while (System.Text.Encoding.UTF8.GetByteCount(name) > 255)
+        {
+            name = name.Substring(0, name.Length - 1);
+        }
+        byte strLen = (byte)System.Text.Encoding.UTF8.GetByteCount(name);
         byte[] rawName = new byte[1 + strLen + 6];
         rawName[0] = strLen;
-        System.Text.Encoding.UTF8.GetBytes(pnr.Name, 0, strLen, rawName, 1);
+        System.Text.Encoding.UTF8.GetBytes(name, 0, name.Length, rawName, 1);
         return new ResourceBlock(pnr.BlockId, string.Empty, rawName);
     }
 
