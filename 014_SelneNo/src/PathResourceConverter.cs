@@ -68,10 +68,15 @@ internal static class PathResourceConverter
 	/// <returns>Created path resource data block.</returns>
 	private static NamedResource BuildNameBlock(PathResource resource)
 	{
-		var nameLength = (byte)System.Text.Encoding.UTF8.GetByteCount(resource.Name);
+		var nameBytes = System.Text.Encoding.UTF8.GetBytes(resource.Name);
+		var nameLength = (byte)Math.Min(nameBytes.Length, byte.MaxValue);
+		while (nameLength < nameBytes.Length && (nameBytes[nameLength] & 0xC0) == 0x80)
+		{
+			nameLength--;
+		}
 		var data = new byte[nameLength + 1 + 6];
 		data[0] = nameLength;
-		System.Text.Encoding.UTF8.GetBytes(resource.Name, 0, nameLength, data, 1);
+		Array.Copy(nameBytes, 0, data, 1, nameLength);
 		return new NamedResource(resource.BlockId, string.Empty, data);
 	}
 
