@@ -99,17 +99,17 @@ internal sealed class PathSegment
 
     /// <summary>
     /// Knot records hold the vertical coordinate first. The scale factor uses integer division, and
-    /// so does the division of the int coordinate. Example: width 100 gives a factor of 167769, and
-    /// Y 8388480 becomes 50. A zero width or height throws DivideByZeroException.
+    /// the int coordinate is divided by it as a float. Example: width 100 gives a factor of 167769,
+    /// and Y 8388480 becomes about 50.0002. A zero width or height throws DivideByZeroException.
     /// </summary>
     private static PointF ToPointF(Point point, Size size)
     {
-        return new PointF(point.Y / (16776960 / size.Width), point.X / (16776960 / size.Height));
+        return new PointF(point.Y / (float)(16776960 / size.Width), point.X / (float)(16776960 / size.Height));
     }
 
     /// <summary>
-    /// The inverse swap. 50 times 167769 gives 8388450, so a round trip need not restore the stored
-    /// value.
+    /// The inverse swap, using the same integer factor. Float precision means a round trip need not
+    /// restore the stored value exactly.
     /// </summary>
     private static Point ToKnotPoint(PointF point, Size size)
     {
