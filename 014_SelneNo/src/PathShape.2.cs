@@ -118,7 +118,7 @@ internal sealed class PathShape : eed
         {
             // Points are shifted only once they have been laid out; before that, only the origin
             // is stored.
-            if (hasPendingOffset || isPrepared)
+            if ((hasPendingOffset || isPrepared) && curve != null)
             {
                 int i, count;
                 float[] x;
@@ -310,7 +310,11 @@ internal sealed class PathShape : eed
         if (curve != null)
         {
             var tmp = curve.GetClipBounds();
-            var lW = CreatePath(1).GetBounds();
+            RectangleF lW;
+            using (var lwPath = CreatePath(1))
+            {
+                lW = lwPath.GetBounds();
+            }
             tmp.Inflate(lW.Width, lW.Height);
 
             return tmp;
@@ -402,9 +406,14 @@ internal sealed class PathShape : eed
             idx = segmentIndices[vA];
 
             // skip paths, which are not in specified range
-            if (idx >= first && idx <= last && curve.IsVisible(j) && curve.GetOutline(j) != null && gp == null)
+            if (idx >= first && idx <= last && curve.IsVisible(j) && curve.GetOutline(j) != null)
             {
-                gp = new GraphicsPath();
+                if (gp == null)
+                {
+                    gp = new GraphicsPath();
+                }
+
+                gp.AddPath(curve.GetOutline(j), false);
             }
 
             // vA steps by each segment's point count and is held at the last index so it does not
