@@ -67,7 +67,7 @@ internal sealed class PatternApplier : Binding
         {
             int position = index + rule.GetEntry(n).GetOffset();
             // An offset that leads past the end of the run throws instead of being skipped.
-            if (position > run.GetCount())
+            if (position >= run.GetCount())
             {
                 throw new ArgumentError(string.Format(StringDecoder.DecodeString(312505036), n, this.records.GetName()));
             }
