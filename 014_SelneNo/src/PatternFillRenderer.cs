@@ -37,7 +37,7 @@ internal sealed class PatternFillRenderer : ImageFillBrush
                 Size size;
                 if (imageFill.IsRelative)
                 {
-                    size = new Size((int)((float)image.Width * imageFill.PatternWidth), (int)((float)image.Width * imageFill.PatternHeight));
+                    size = new Size((int)((float)image.Width * imageFill.PatternWidth), (int)((float)image.Height * imageFill.PatternHeight));
                 }
                 else
                 {
