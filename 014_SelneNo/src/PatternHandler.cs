@@ -29,7 +29,7 @@ internal sealed class PatternHandler : CdrObjectReader
     int size = dataSize + 23;
     if (size == 0)
       return;
-    reader.GetStream().Seek((long) frameEndPosition - (long) size, SeekOrigin.Current);
+    reader.GetStream().Seek(reader.GetRemainingBytes() - (long) size, SeekOrigin.Current);
     // Stops if fewer than size bytes remain after the seek.
     if ((long) size > reader.GetStream().Length - reader.GetStream().Position)
       return;
