@@ -176,6 +176,10 @@ internal sealed class PdfLexer : BaseTokenReader
             default:
                 {
                     // hex string
+                    if (c == '>')
+                    {
+                        return tokenBuffer.ToString();
+                    }
                     return ReadDelimited();
                 }
         }
@@ -466,6 +470,11 @@ internal sealed class PdfLexer : BaseTokenReader
                 ReadAscii85Content();
                 return;
             }
+            else if (b == c)
+            {
+                // empty hex string, we're done
+                return;
+            }
         }
         else
         {
@@ -547,7 +556,12 @@ internal sealed class PdfLexer : BaseTokenReader
             byte[] b2 = new byte[4];
             for (int i = 0; (i) < (4); i++)
             {
-                b2[(i)] = (byte)(ReadByte());
+                int r = ReadByte();
+                if (r == -1)
+                {
+                    throw CreateUnexpectedEndException();
+                }
+                b2[(i)] = (byte)(r);
             }
             if (v == 0x8a) // reverse big-endian read
             {
