@@ -163,7 +163,7 @@ internal sealed class PdfPageRecorder : MetafileRendererBase
     {
         CompositeShape shape = CompositeShape.FromLine(point, point);
         shape.SetPen(new StrokeStyle(color));
-        this.AddShape(shape, false, false);
+        this.AddShape(shape, shape.GetPen(), (BrushDescriptor)null);
     }
 
     internal override void DrawPoint(PointF point)
