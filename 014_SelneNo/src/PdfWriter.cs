@@ -293,5 +293,10 @@ internal sealed class PdfWriter: IDisposable
 		{
 			context.Dispose();
 		}
+
+		if (ownsStream && !finished && writer != null)
+		{
+			writer.bfei();
+		}
 	}
 }
