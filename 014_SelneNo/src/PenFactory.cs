@@ -73,7 +73,12 @@ internal static class PenFactory
                     for (int index = 0; index < style.GetDashPattern().Length; index++)
                     {
                         if (index % 2 > 0)
+                        {
                             pattern[index] = (float)Math.Round((double)(style.GetDashPattern()[index] * gapFactor));
+                            // A gap that rounds to zero keeps its unrounded converted value.
+                            if (pattern[index] == 0f)
+                                pattern[index] = style.GetDashPattern()[index] * gapFactor;
+                        }
                         else
                             pattern[index] = style.GetDashPattern()[index];
                     }
