@@ -35,9 +35,9 @@ internal static class PenSerializer2
 
         if ((flags & EmfPlusPenDataFlags.PenDataMiterLimit) > 0)
         {
-            // The miter limit is read as a 32-bit integer and capped at 1000, so a stored 5000
+            // The miter limit is read as a 32-bit float and capped at 1000, so a stored 5000
             // reads back as 1000.
-            data.MiterLimit = reader.ReadInt32();
+            data.MiterLimit = reader.ReadSingle();
             data.MiterLimit = Math.Min(data.MiterLimit, 1000f);
         }
 
@@ -115,9 +115,8 @@ internal static class PenSerializer2
 
         if ((flags & EmfPlusPenDataFlags.PenDataMiterLimit) > 0)
         {
-            // The miter limit is truncated to an integer on write, so 2.7 is written as 2. The
-            // 1000 cap applies only on read.
-            writer.Write((int)data.MiterLimit);
+            // The miter limit is written as a 32-bit float. The 1000 cap applies only on read.
+            writer.Write((float)data.MiterLimit);
         }
 
         if ((flags & EmfPlusPenDataFlags.PenDataLineStyle) > 0)
