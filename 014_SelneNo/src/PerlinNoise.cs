@@ -79,7 +79,7 @@ internal sealed class PerlinNoise
     /// <returns>Random value.</returns>
     public static int NextSeed(int seed)
     {
-        int result = RandomMultiplier * seed % RandomQuotient - RandomRemainder * seed / RandomQuotient;
+        int result = RandomMultiplier * (seed % RandomQuotient) - RandomRemainder * (seed / RandomQuotient);
         // The difference can be negative; adding RandomMax keeps the next seed positive.
         if (result <= 0)
         {
@@ -125,8 +125,8 @@ internal sealed class PerlinNoise
             }
         }
 
-        // The loop above leaves i at TableSize, so entries TableSize down to 0 are shuffled.
-        for (; i >= 0; i--)
+        // Entries TableSize - 1 down to 0 are shuffled.
+        for (i = TableSize - 1; i >= 0; i--)
         {
             k = Permutation[i];
             seed = NextSeed(seed);
