@@ -10,8 +10,8 @@ internal sealed class PhongShader
 		float[] lightColor = this.light.GetPoints(this.pointsMode);
 		int width = target.Width;
 		int height = target.Height;
-		// Pixels are read out first, then overwritten in place by the shading loops, which go in
-		// row-major order.
+		// Pixels are read out first; the shading loops then write each shaded pixel to the bitmap
+		// in row-major order.
 		int[] pixels = new int[height * width];
 		for (int row = 0; row < height; ++row)
 		{
@@ -76,7 +76,7 @@ internal sealed class PhongShader
 					{
 						shade = (shade & 0x80000000L) != 0L ? 0 : 255;
 					}
-					pixels[offset++] = shade << 24 | color;
+					BitmapPixelHelper.SetPixelAt(ref target, offset++, Color.FromArgb(shade << 24 | color));
 				}
 				offset += padding;
 			}
@@ -86,6 +86,10 @@ internal sealed class PhongShader
 		{
 			SpotLight spotLight = (SpotLight)this.light;
 			float[][] lightVectors = new float[width][];
+			for (int column = 0; column < width; ++column)
+			{
+				lightVectors[column] = new float[4];
+			}
 			for (int row = 0; row < height; ++row)
 			{
 				float[][] rowNormals = normals[row];
@@ -115,7 +119,7 @@ internal sealed class PhongShader
 							shade = (shade & 0x80000000L) != 0L ? 0 : 255;
 						}
 					}
-					pixels[offset++] = shade << 24 | color;
+					BitmapPixelHelper.SetPixelAt(ref target, offset++, Color.FromArgb(shade << 24 | color));
 				}
 				offset += padding;
 			}
@@ -145,7 +149,7 @@ internal sealed class PhongShader
 				{
 					shade = (shade & 0x80000000L) != 0L ? 0 : 255;
 				}
-				pixels[offset++] = shade << 24 | color;
+				BitmapPixelHelper.SetPixelAt(ref target, offset++, Color.FromArgb(shade << 24 | color));
 			}
 			offset += padding;
 		}
