@@ -70,7 +70,7 @@ internal sealed class PictureShape : SceneNode
     public static PictureShape CloneBlank(PictureShape source)
     {
         PictureShape clone = source.ShallowClone();
-        clone.Stream = DataHelper.buwn();
+        clone._stream = DataHelper.buwn();
         clone.Crop = null;
         return clone;
     }
@@ -134,7 +134,7 @@ internal sealed class PictureShape : SceneNode
                 System.Runtime.InteropServices.Marshal.Copy(rgb, 0, bitmapData.Scan0, size);
                 bitmap.UnlockBits(bitmapData);
 
-                using (var ms = new TempFileStream())
+                var ms = new TempFileStream();
                 {
                     bitmap.Save(ms, ImageFormat.Png);
                     // The new shape's constructor rewinds the stream to 0 before it is read.
@@ -173,10 +173,10 @@ internal sealed class PictureShape : SceneNode
         using (Bitmap bitmap = new Bitmap(width, height))
         {
             CopyPixels(bitmap, imageData, new Rectangle(0, 0, width, height));
-            using (var ms = new TempFileStream())
+            var ms = new TempFileStream();
             {
                 bitmap.Save(ms, imageFormat);
-                this._stream = ms;
+                Stream = ms;
                 if (imageFormat.Equals(ImageFormat.Bmp))
                 {
                     Stream = BitmapWrapper.RepairBitmapStream(this._stream);
@@ -204,7 +204,7 @@ internal sealed class PictureShape : SceneNode
     {
         base.__ne456776b0aceee722e944f52(ref startPoint, ref endPoint, transformationMatrix);
         var transformStartPoint = transformationMatrix.bonn(_origin);
-        var transformEndPoint = transformationMatrix.bonn(new PointF(Size.Width - _origin.X, _size.Height - _origin.Y));
+        var transformEndPoint = transformationMatrix.bonn(new PointF(_origin.X + _size.Width, _origin.Y + _size.Height));
         var maxX = Math.Max(transformStartPoint.X, transformEndPoint.X);
         var maxY = Math.Max(transformStartPoint.Y, transformEndPoint.Y);
         var minX = Math.Min(transformStartPoint.X, transformEndPoint.X);
@@ -265,7 +265,7 @@ internal sealed class PictureShape : SceneNode
     }
 
     /// <summary>
-    /// memoryStream is always closed on return, including when the constructor throws.
+    /// memoryStream is closed when the constructor throws; otherwise it belongs to the shape.
     /// </summary>
     public static PictureShape FromMemory(PointF origin, SizeF size, MemoryStream memoryStream)
     {
@@ -273,9 +273,10 @@ internal sealed class PictureShape : SceneNode
         {
             return new PictureShape(origin, size, memoryStream);
         }
-        finally
+        catch
         {
             memoryStream.Close();
+            throw;
         }
     }
 
@@ -386,7 +387,7 @@ internal sealed class PictureShape : SceneNode
         try
         {
             var imageData = ShallowClone();
-            imageData.Stream = ImageDataReader.tuv(Stream);
+            imageData._stream = ImageDataReader.tuv(Stream);
             return imageData;
         }
         catch
