@@ -21,7 +21,7 @@ internal abstract class PipelineProcessorBase : IDocumentParts
     protected ItemBag _items;
     protected ILogger _logger;
     private DescriptorWrapperBase _pendingTask;
-    private object _syncRoot = new object();
+    private static readonly object _syncRoot = new object();
 
     #region Accessors
     public ProcessingOptions GetHeader() { return _options; }
@@ -77,9 +77,9 @@ internal abstract class PipelineProcessorBase : IDocumentParts
     {
         string completeToken = this.GetType().FullName + token;
 
-        if (!_reportedTokens.ContainsKey(completeToken))
+        lock (_syncRoot)
         {
-            lock (_syncRoot)
+            if (!_reportedTokens.ContainsKey(completeToken))
             {
                 if (!_reportedTokens.ContainsKey(completeToken))
                 {
