@@ -71,7 +71,8 @@ internal sealed class PixelBlendLoader : SelneNo.IPartialRawDataLoader
 		{
 			pixels = new byte[stride * bounds.Height];
 			channels = layer.GetChannelCount();
-			targetIndex = (start.Y * rectangle.Width + start.X) * 5;
+			targetIndex = start.Y * stride + start.X * 5;
+			column = start.X;
 			readIndex = 0;
 			while (targetIndex < pixels.Length && readIndex < data.Length)
 			{
@@ -83,6 +84,11 @@ internal sealed class PixelBlendLoader : SelneNo.IPartialRawDataLoader
 				targetIndex += 5;
 				// The source advances by the layer's channel count and the target by five.
 				readIndex += channels;
+				if (++column == rectangle.Right)
+				{
+					column = rectangle.Left;
+					targetIndex += stride - rectangle.Width * 5;
+				}
 			}
 			return;
 		}
