@@ -41,9 +41,9 @@ internal sealed class PixelBlender
 			// destination gives about 0.502, and the cast truncates that to 128.
 			float num18 = num14 + num10 - num14 * num10;
 			byte b2 = (byte)(num18 * 255f);
-			byte b3 = (byte)(BlendChannel(num10, num6, num18, num11, num7, num15) * 255f);
-			byte b4 = (byte)(BlendChannel(num10, num6, num18, num12, num8, num16) * 255f);
-			byte b5 = (byte)(BlendChannel(num10, num6, num18, num13, num9, num17) * 255f);
+			byte b3 = (byte)(BlendChannel(num10, num14, num18, num11, num7, num15) * 255f);
+			byte b4 = (byte)(BlendChannel(num10, num14, num18, num12, num8, num16) * 255f);
+			byte b5 = (byte)(BlendChannel(num10, num14, num18, num13, num9, num17) * 255f);
 			a[num4] = (b2 << 24) | (b3 << 16) | (b4 << 8) | b5;
 		}
 		return l;
