@@ -218,15 +218,15 @@ internal sealed partial class PixelBlender2 {
                     for (row = area.Top; row < area.Bottom; row++) {
                         pixelIndex = column - bounds.Left + (row - bounds.Top) * bounds.Width;
                         maskIndex = column - maskBounds.Left + (row - maskBounds.Top) * maskBounds.Width;
-                        // The range check is on the flat index only, which keeps the array access
-                        // in bounds.
-                        if (maskIndex < 0 || maskIndex >= maskData.Length) {
+                        // The column checks keep an index from wrapping into a neighbouring row.
+                        // The flat index checks cover rows above or below.
+                        if (column < maskBounds.Left || column >= maskBounds.Right || maskIndex < 0 || maskIndex >= maskData.Length) {
                             maskValue = defaultValue;
                         }
                         else {
                             maskValue = maskData[maskIndex];
                         }
-                        if (pixelIndex >= 0 && pixelIndex < pixels.Length) {
+                        if (column >= bounds.Left && column < bounds.Right && pixelIndex >= 0 && pixelIndex < pixels.Length) {
                             pixels[pixelIndex] = function.Invoke(pixels[pixelIndex], maskValue);
                         }
                     }
