@@ -210,10 +210,10 @@ internal abstract class PixelBuffer3<TFillColor>
             return true;
         }
 
-        // The product is int, so large images wrap. For example, 30000 × 30000 × 4 = 3,600,000,000
-        // becomes -694,967,296, which sends the buffer to disk.
-        var size = this.GetWidth() * this.GetHeight() * this.PixelSize;
-        return size < 0;
+        // The product is long, so large images do not wrap. For example, 30000 × 30000 × 4 =
+        // 3,600,000,000 exceeds int.MaxValue, which sends the buffer to disk.
+        var size = this.GetItemCount() * this.PixelSize;
+        return size > int.MaxValue;
     }
 
     private void FillWithColor()
