@@ -105,11 +105,11 @@ internal sealed class PixelBuffer5
 
 	internal PixelBuffer5 Clone()
 	{
-		// The constructor check means this only succeeds when the length equals width * height *
-		// 4.
+		// The constructor check passes because the length equals width * height *
+		// channels.
 		double[] points = new double[this.GetPixels().Length];
 		this.GetPixels().CopyTo(points, 0);
-		return new PixelBuffer5(points, this.GetWidth(), this.GetHeight(), (byte)4);
+		return new PixelBuffer5(points, this.GetWidth(), this.GetHeight(), this.GetChannels());
 	}
 
 	/// <summary>
@@ -249,10 +249,10 @@ internal sealed class PixelBuffer5
 		int width = this.GetWidth();
 		int height = this.GetHeight();
 
-		double[] resultDataBlock = new double[normalData.Length / 4];
-		for (int blockRow = 0, newIndex = 0; blockRow < height; blockRow += 2)
+		double[] resultDataBlock = new double[(width / 2) * (height / 2) * colorNumber];
+		for (int blockRow = 0, newIndex = 0; blockRow < height - 1; blockRow += 2)
 		{
-			for (int blockColumn = 0; blockColumn < width; blockColumn += 2)
+			for (int blockColumn = 0; blockColumn < width - 1; blockColumn += 2)
 			{
 				int indexRecalc = (blockRow * width + blockColumn) * colorNumber;
 				for (int colorNumberId = 0; colorNumberId < colorNumber; colorNumberId++)
@@ -267,6 +267,7 @@ internal sealed class PixelBuffer5
 		this.SetPixels(resultDataBlock);
 		this.SetWidth(this.GetWidth() / 2);
 		this.SetHeight(this.GetHeight() / 2);
+		this.SetStride(this.GetWidth() * colorNumber);
 
 		return this;
 	}
