@@ -172,7 +172,7 @@ internal sealed class PixelBufferOps
                 int rowStart = i * buffer.GetWidth();
                 if (dx > 0)
                 {
-                    for (int j = 0; j < keptWidth; j++)
+                    for (int j = keptWidth - 1; j >= 0; j--)
                     {
                         array[rowStart + j + dx] = array[rowStart + j];
                     }
@@ -185,12 +185,12 @@ internal sealed class PixelBufferOps
                 {
                     for (int l = 0; l < keptWidth; l++)
                     {
-                        array[rowStart + l - dx] = array[rowStart + l];
+                        array[rowStart + l] = array[rowStart + l - dx];
                     }
                     int m = 0;
                     while (m < -dx)
                     {
-                        array[m + rowStart] = fillColor;
+                        array[m + rowStart + keptWidth] = fillColor;
                         m++;
                     }
                 }
@@ -208,7 +208,7 @@ internal sealed class PixelBufferOps
             int start = 0;
             if (dy > 0)
             {
-                for (int m = 0; m < keptHeight * buffer.GetWidth(); m++)
+                for (int m = keptHeight * buffer.GetWidth() - 1; m >= 0; m--)
                 {
                     array[start + m + dy * buffer.GetWidth()] = array[start + m];
                 }
@@ -220,11 +220,11 @@ internal sealed class PixelBufferOps
             }
             for (int p = 0; p < keptHeight * buffer.GetWidth(); p++)
             {
-                array[start + p - dy * buffer.GetWidth()] = array[start + p];
+                array[start + p] = array[start + p - dy * buffer.GetWidth()];
             }
             for (int q = 0; q < -dy * buffer.GetWidth(); q++)
             {
-                array[q + start] = fillColor;
+                array[q + start + keptHeight * buffer.GetWidth()] = fillColor;
             }
         }
     }
@@ -353,7 +353,7 @@ internal sealed class PixelBufferOps
                 break;
             }
             int sourceIndex = row * target.GetWidth() + Math.Max(-offsetX, 0);
-            int randIndex = (row + offsetY) * image.Width + offsetX;
+            int randIndex = (row + offsetY) * image.Width + offsetX + Math.Max(-offsetX, 0);
             for (int col = Math.Max(-offsetX, 0); col < width; col++)
             {
                 if (col + offsetX >= image.Width)
@@ -371,6 +371,7 @@ internal sealed class PixelBufferOps
                 if (x < 0 || x >= width || y < 0 || y >= height)
                 {
                     sourceIndex++;
+                    randIndex++;
                 }
                 else
                 {
@@ -404,6 +405,7 @@ internal sealed class PixelBufferOps
         strength /= 100;
         if (strength == 256)
         {
+            target = displaced;
             return;
         }
         int displacedIndex = 0;
