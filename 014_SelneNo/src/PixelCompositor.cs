@@ -266,7 +266,7 @@ internal sealed partial class PixelCompositor
         Rectangle intersection = Rectangle.Intersect(region, pixelsBounds);
         if (!intersection.IsEmpty)
         {
-            CopyIntersectingRows(result, region, pixels, intersection);
+            CopyIntersectingRows(result, region, pixels, pixelsBounds);
             ApplyMaskLayer(region, mask, result);
         }
 
