@@ -57,16 +57,16 @@ internal sealed class PixelDeltaCodec : PixelBuffer2
 			int width = this.GetSize().Width;
 			int secondPlane = 2 * width;
 			int thirdPlane = 3 * width;
-			int limit = this.GetSize().Width;
+			int limit = (row + 1) * 4 * width;
 			int rowBytes = this.GetRowBytes();
-			int k = 0;
+			int k = row * 4 * width;
 			int column = 0;
 			while (k < limit)
 			{
-				destination[column + rowStart] = source[k];
-				destination[column + width + rowStart] = source[k + 1];
-				destination[column + secondPlane + rowStart] = source[k + 2];
-				destination[column + thirdPlane + rowStart] = source[k + 3];
+				destination[column + rowStart] = source[k + 3];
+				destination[column + width + rowStart] = source[k + 2];
+				destination[column + secondPlane + rowStart] = source[k + 1];
+				destination[column + thirdPlane + rowStart] = source[k];
 				k += 4;
 				column++;
 			}
@@ -78,7 +78,7 @@ internal sealed class PixelDeltaCodec : PixelBuffer2
 				destination[index + rowStart] -= destination[index + rowStart - 1];
 				index--;
 			}
-			rowStart = rowBytes;
+			rowStart += rowBytes;
 		}
 	}
 
