@@ -115,7 +115,7 @@ internal sealed class PixelInpainter : ByteMatrixBase
                             if (distance <= radius)
                             {
                                 double deltaY = GetVerticalGradient(nx, ny) - gradientY;
-                                double deltaX = GetVerticalGradient(nx, ny) - gradientX;
+                                double deltaX = GetHorizontalGradient(nx, ny) - gradientX;
                                 // The direction factor never drops below 0.1, so no neighbour
                                 // within range is excluded entirely.
                                 double directionFactor = Math.Max(0.1, 5d - Math.Abs(deltaY + deltaX));
