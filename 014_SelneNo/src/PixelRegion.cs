@@ -217,7 +217,7 @@ internal sealed partial class PixelRegion
 
 			// For example, a rectangle at (10,5) of size 4x2 with index 6 lands in border 1
 			// (borderLast {3,7}), absX 2, x 12, y 6. With stride 100 the result is 612.
-			buffer[index] = move * stride + norm;
+			buffer[i] = move * stride + norm;
 		}
 	}
 
