@@ -33,6 +33,12 @@ internal sealed class PixelResampler<TPixel>
     private double verticalRatio;
     
     private PixelResampler<TPixel>.ResampleState state;
+    
+    private int resumeRow;
+    
+    private int resumeCount;
+    
+    private PixelResampler<TPixel>.Accumulator[] resumeRows;
 
     public PixelResampler(int sourceWidth, int sourceHeight, int targetWidth, int targetHeight, double horizontalRatio, double verticalRatio, IPartialArgb32PixelLoader loader) {
         this.sourceWidth = sourceWidth;
@@ -143,15 +149,14 @@ internal sealed class PixelResampler<TPixel>
             // becomes the saved remainder and the loop starts at 0, so it runs remainder+1 times.
             // A length of 3 stopped at index 2 saves 1, and the resume covers the last two source
             // rows.
-            if (((row != 0) 
-                        && ((row == firstRow) 
-                        && ((this.state.GetStartRow() == row) 
-                        && (this.state.GetRowCount() > 0))))) {
+            if (((row == firstRow) 
+                        && ((this.resumeRow == row) 
+                        && (this.resumeRows != null)))) {
                 lock (this.state) {
-                    if ((this.state.GetRows() != null)) {
-                        sums = this.state.GetRows();
+                    if ((this.resumeRows != null)) {
+                        sums = this.resumeRows;
                     }
-                    int key = this.state.GetRowCount();
+                    int key = this.resumeCount;
                     rowCount = key;
                     firstIndex = 0;
                 }
@@ -272,6 +277,11 @@ internal sealed class PixelResampler<TPixel>
     /// </summary>
     public void Resample(Rectangle rect, TPixel[] pixels) {
         this.accumulator = (!(this.useArgb64) ? ((PixelResampler<TPixel>.IPixelAccumulator)(new PixelResampler<TPixel>.Argb32Accumulator(((int[])((object)(pixels)))))) : ((PixelResampler<TPixel>.IPixelAccumulator)(new PixelResampler<TPixel>.Argb64Accumulator(((long[])((object)(pixels)))))));
+        // Taken before the rows run, so a row cut off in this call cannot change what the first
+        // row resumes from.
+        this.resumeRow = this.state.GetStartRow();
+        this.resumeCount = this.state.GetRowCount();
+        this.resumeRows = this.state.GetRows();
         if ((rect.Height < this.sourceHeight)) {
             unchecked {
                 int height = rect.Height;
