@@ -420,7 +420,7 @@ internal sealed class PixelResampler2 : ResizeLoaderBase, IPartialArgb64PixelLoa
                 ushort blue = (ushort)Math.Min(Math.Max(channels[0][sourceX, sourceY], 0), 65535);
                 if (invert)
                 {
-                    alpha = (byte)~alpha;
+                    alpha = (ushort)~alpha;
                 }
 
                 // Layout: alpha in bits 48–63, red in 32–47, green in 16–31, blue in 0–15.
@@ -606,7 +606,7 @@ internal sealed class PixelResampler2 : ResizeLoaderBase, IPartialArgb64PixelLoa
                 ushort alpha = (ushort)(value >> 48);
                 if (invert)
                 {
-                    alpha = (byte)~alpha;
+                    alpha = (ushort)~alpha;
                 }
 
                 channels[3][x, row] = alpha;
