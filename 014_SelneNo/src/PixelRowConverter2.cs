@@ -55,8 +55,8 @@ internal sealed class PixelRowConverter2
             // 13 gives offsetX = 5 and Left = 8 when region.Left <= 8.
             int offsetX = (rowRect.X % 8);
             rowRect.Left = Math.Max(region.Left, rowRect.Left - offsetX);
-            int extraWidth = (rowRect.Width % 8);
-            rowRect.Width = Math.Min(rowRect.Width, rowRect.Width + extraWidth);
+            int extraWidth = (area.Right - rowRect.Right);
+            rowRect.Width = Math.Max(rowRect.Width, rowRect.Width + extraWidth);
 
             // Eight pixels below 8 bits each fill whole bytes. The bit reader is needed only when
             // the start or the width is still not a multiple of 8.
@@ -129,9 +129,9 @@ internal sealed class PixelRowConverter2
             for (int index = 0, position = 0; index < pixels.Length; index++)
             {
                 int pixel = pixels[index];
-                rgba[position++] = (byte)(pixel >> 16);
-                rgba[position++] = (byte)(pixel >> 8);
                 rgba[position++] = (byte)(pixel);
+                rgba[position++] = (byte)(pixel >> 8);
+                rgba[position++] = (byte)(pixel >> 16);
                 rgba[position++] = (byte)(pixel >> 24);
             }
 
@@ -183,7 +183,7 @@ internal sealed class PixelRowConverter2
         for (int row = 0; row < overlap.Height; row++)
         {
             int sourceIndex = (sourceY++ * sourceWidth) + sourceX;
-            int targetIndex = (targetY++ * width) + targetX;
+            int targetIndex = (targetY++ * targetRect.Width) + targetX;
             PaletteBlockCopier.CopyPixels(pixels, sourceIndex, target, targetIndex, width, colorPalette);
         }
     }
