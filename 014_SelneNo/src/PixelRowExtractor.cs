@@ -33,7 +33,7 @@ internal sealed class PixelRowExtractor
             // The buffer is sized for the whole source rectangle, not for area: height × width ×
             // bytesPerPixel, e.g. 100 × 50 × 3 = 15000 bytes. An OverflowException from sizing or
             // allocating surfaces as OutOfMemoryException.
-            data = this.byteArrayAllocator.__n67a282a3816d61093ec64940(this.GetFrame().SourceRect.Height * this.GetFrame().SourceRect.Width * this.bytesPerPixel);
+            data = this.byteArrayAllocator.__n67a282a3816d61093ec64940(checked(this.GetFrame().SourceRect.Height * this.GetFrame().SourceRect.Width * this.bytesPerPixel));
         }
         catch (OverflowException)
         {
@@ -51,7 +51,7 @@ internal sealed class PixelRowExtractor
         try
         {
             // Sized the same way as in ExtractChannels, with overflow reported the same way.
-            buffer = this.byteArrayAllocator.__n67a282a3816d61093ec64940(this.GetFrame().SourceRect.Height * this.GetFrame().SourceRect.Width * this.bytesPerPixel);
+            buffer = this.byteArrayAllocator.__n67a282a3816d61093ec64940(checked(this.GetFrame().SourceRect.Height * this.GetFrame().SourceRect.Width * this.bytesPerPixel));
         }
         catch (OverflowException)
         {
