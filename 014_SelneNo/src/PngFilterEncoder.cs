@@ -53,10 +53,11 @@ internal sealed class PngFilterEncoder
         imageData.Position = 0;
         outData.Position = 0;
 
-        filterOffset = (int)(imageWidth * Math.Round(bitsPerPixel / 8d));
-        // One block holds offset × height bytes, so each pass reads up to the whole image and gets
-        // one filter byte; e.g. width 4, bpp 8, height 3 gives offset 4 and block 12.
-        bufferLength = (int)filterOffset * imageHeight;
+        filterOffset = (int)Math.Ceiling(imageWidth * bitsPerPixel / 8d);
+        // One block holds the packed bits of width × height samples, so each pass reads up to the
+        // whole image and gets one filter byte; e.g. width 4, bpp 8, height 3 gives offset 4 and
+        // block 12.
+        bufferLength = (int)Math.Ceiling(imageWidth * bitsPerPixel * imageHeight / 8d);
 
         current = new byte[bufferLength];
         previous = new byte[bufferLength];
@@ -192,7 +193,7 @@ internal sealed class PngFilterEncoder
         var up = x - filterOffset < 0 ? 0 : current[x - filterOffset];
         // Integer division rounds down: 5 and 8 average to 6.
         up = (up + previous[x]) / 2;
-        return (byte)(Math.Floor((double)(cur - up)) % 256);
+        return (byte)((cur - up) % 256);
     }
 
     private byte FilterPaeth(int cur, int x)
