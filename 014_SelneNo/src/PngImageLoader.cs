@@ -121,7 +121,7 @@ internal sealed class PngImageLoader : SelneNo.IImageLoader {
                     throw new SelneNo.CoreExceptions.FrameworkException(string.Empty, new SelneNo.CoreExceptions.ImageFormats.PngImageException(StringTable.GetString(1522794488)));
                 }
                 // Two bytes make one big-endian 16-bit sample; for example 0x00,0x80 gives 128.
-                short gray = (short)(payload[0] << 8 | payload[1]);
+                short gray = (short)((payload[0] << 8 | payload[1]) >> (payload[0] != 0 ? 8 : 0));
                 imageData.SetTransparentColor(SelneNo.Color.FromArgb(gray, gray, gray));
                 return true;
             case SelneNo.FileFormats.Png.PngColorType.Truecolor:
@@ -130,9 +130,10 @@ internal sealed class PngImageLoader : SelneNo.IImageLoader {
                     throw new SelneNo.CoreExceptions.FrameworkException(string.Empty, new SelneNo.CoreExceptions.ImageFormats.PngImageException(StringTable.GetString(1522794488)));
                 }
                 // Each channel is a big-endian 16-bit value built from a byte pair.
-                int red = payload[0] << 8 | payload[1];
-                int green = payload[2] << 8 | payload[3];
-                int blue = payload[4] << 8 | payload[5];
+                int shift = (payload[0] | payload[2] | payload[4]) != 0 ? 8 : 0;
+                int red = (payload[0] << 8 | payload[1]) >> shift;
+                int green = (payload[2] << 8 | payload[3]) >> shift;
+                int blue = (payload[4] << 8 | payload[5]) >> shift;
                 imageData.SetTransparentColor(SelneNo.Color.FromArgb(red, green, blue));
                 return true;
             default:
