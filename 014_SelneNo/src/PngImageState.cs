@@ -27,7 +27,7 @@ internal sealed class PngImageState : IMetadataContainer, IHasExifData, IHasMeta
 
     /// <summary>
     /// Cache for the padded palette built by GetPaletteForBitDepth. It is reused while its entry
-    /// count equals 2^BitDepth.
+    /// count equals 2^BitDepth and its leading entries match the palette.
     /// </summary>
     private IColorPalette alteredPalette;
 
@@ -269,11 +269,11 @@ internal sealed class PngImageState : IMetadataContainer, IHasExifData, IHasMeta
         // The index range the bit depth can address. Bit depth 4 gives 16 entries, and bit depth 8
         // gives 256.
         int entriesCount = (int)Math.Pow(2, this.BitDepth);
-        if (this.Palette.EntriesCount < entriesCount)
+        if (this.Palette != null && this.Palette.EntriesCount < entriesCount)
         {
-            // The padded copy is rebuilt only when no cache exists or the cached size no longer
-            // matches the bit depth.
-            if ((this.alteredPalette == null) || (this.alteredPalette.EntriesCount != entriesCount))
+            // The padded copy is rebuilt when no cache exists, the cached size no longer
+            // matches the bit depth, or the cached entries no longer match the palette.
+            if (!this.AlteredPaletteMatches(entriesCount))
             {
                 int[] entries = this.Palette.Argb32Entries;
                 int[] entries32Bit = new int[entriesCount];
@@ -294,6 +294,26 @@ internal sealed class PngImageState : IMetadataContainer, IHasExifData, IHasMeta
         // A palette that already fills the range is returned as is, even when it has more entries
         // than the bit depth can address.
         return this.Palette;
+    }
+
+    private bool AlteredPaletteMatches(int entriesCount)
+    {
+        if ((this.alteredPalette == null) || (this.alteredPalette.EntriesCount != entriesCount))
+        {
+            return false;
+        }
+
+        int[] source = this.Palette.Argb32Entries;
+        int[] cached = this.alteredPalette.Argb32Entries;
+        for (int index = 0; index < source.Length; index++)
+        {
+            if (source[index] != cached[index])
+            {
+                return false;
+            }
+        }
+
+        return true;
     }
     
     /// <summary>
@@ -395,9 +415,9 @@ internal sealed class PngImageState : IMetadataContainer, IHasExifData, IHasMeta
         hc = (hc + BitDepth.GetHashCode()) * 7;
         hc = (hc + ChannelsCount.GetHashCode()) * 7;
         hc = (hc + ColorType.GetHashCode()) * 7;
-        hc = (((((((hc + PngCompressionLevel.GetHashCode()) * 7 + FilterType.GetHashCode()) * 7 + HasBackgroundColor.GetHashCode()) * 7 + Height.GetHashCode()) * 7 + HorizontalResolution.GetHashCode()) * 7 + Interlace.GetHashCode()) * 7 + Palette.GetHashCode()) * 7;
+        hc = (((((((hc + PngCompressionLevel.GetHashCode()) * 7 + FilterType.GetHashCode()) * 7 + HasBackgroundColor.GetHashCode()) * 7 + Height.GetHashCode()) * 7 + HorizontalResolution.GetHashCode()) * 7 + Interlace.GetHashCode()) * 7 + (Palette == null ? 0 : Palette.GetHashCode())) * 7;
         hc = (((((hc + SampleLen.GetHashCode()) * 7 + GetLabel().GetHashCode()) * 7 + TransparentColor.GetHashCode()) * 7 + VerticalResolution.GetHashCode()) * 7 + Width.GetHashCode()) * 7;
-        hc = ((hc + WriteResolution.GetHashCode()) * 7 + WriteTransparentColor.GetHashCode()) * 7 + XmpData.GetHashCode();
+        hc = ((hc + WriteResolution.GetHashCode()) * 7 + WriteTransparentColor.GetHashCode()) * 7 + (XmpData == null ? 0 : XmpData.GetHashCode());
         return hc;
     }
 
