@@ -32,7 +32,7 @@ internal sealed class PngSampleUnpacker
 
 	/// <summary>
 	/// Below 8 bits per pixel the bit total is converted to bytes. Otherwise the result is width
-	/// itself.
+	/// times the whole bytes per pixel.
 	/// </summary>
 	public static int GetRowByteCountForDepth(int bitsPerPixel, int width)
 	{
@@ -40,7 +40,7 @@ internal sealed class PngSampleUnpacker
 		{
 			return BitUtils.GetByteCount(width * bitsPerPixel);
 		}
-		return width;
+		return width * (bitsPerPixel / 8);
 	}
 
 	public static void UnpackSamples(PngImageState ihdrChunk, BitUtils stream, byte[] scanline)
