@@ -43,7 +43,7 @@ internal sealed class Point3D
     }
     public bool IsZero()
     {
-        return x == 0 && y == 0;
+        return x == 0 && y == 0 && z == 0;
     }
     public static global::System.Drawing.PointF[] ToPointFArray(Point3D[] points)
     {
