@@ -32,12 +32,12 @@ internal static class PointArraySerializer
 
 	public static PointF[] ReadPoints(int start, int end, BinaryReader reader)
 	{
-		// Skipped points are counted at 2 bytes each in the bounds check, matching the seek below.
-		CheckPointCount((long)end - start, start > 0 ? (long)start << 1 : 0L, reader);
+		// Skipped points are counted at 4 bytes each in the bounds check, matching the seek below.
+		CheckPointCount((long)end - start, start > 0 ? (long)start << 2 : 0L, reader);
 		PointF[] points = new PointF[end - start];
 		if (start > 0)
 		{
-			reader.BaseStream.Seek(start << 1, SeekOrigin.Current);
+			reader.BaseStream.Seek((long)start << 2, SeekOrigin.Current);
 		}
 		for (int index = 0; index < points.Length; index++)
 		{
