@@ -59,13 +59,13 @@ internal sealed class PointFSerializer
 
     public static PointF[] ReadPointFRange(int startIndex, int lastIndex, BinaryReader reader)
     {
-        // Reads lastIndex - startIndex points. The skip moves the stream startIndex << 1 bytes
-        // forward from the current position, e.g. 6 bytes for startIndex 3. A start index of zero
+        // Reads lastIndex - startIndex points. The skip moves the stream startIndex * 8 bytes
+        // forward from the current position, e.g. 24 bytes for startIndex 3. A start index of zero
         // or less skips nothing.
         PointF[] points = new PointF[lastIndex - startIndex];
         if (startIndex > 0)
         {
-            reader.BaseStream.Seek(startIndex << 1, SeekOrigin.Current);
+            reader.BaseStream.Seek((long)startIndex * (2 * sizeof(float)), SeekOrigin.Current);
         }
 
         for (int i = 0; i < points.Length; i++)
