@@ -21,18 +21,17 @@ internal static class PointFixedPointConverter
     internal static int ToFixed(float value)
     {
         int integerPart = (int)Math.Floor(value);
-        // The fraction is kept only for values below 1; for 2.5 the integer part 2 gives 2 << 24
-        // with no fraction.
-        int fraction = value < 1f ? (int)(16777215f * value) : 0;
+        // The integer part is the floor; the non-negative remainder is scaled by 16777215 into the
+        // low 24 bits.
+        int fraction = (int)(16777215f * (value - integerPart));
         return integerPart << 24 ^ fraction;
     }
 
     internal static float FromFixed(int value)
     {
         int integerPart = value >> 24;
-        // An integer part of exactly 1 drops the fraction; otherwise the low 24 bits are scaled by
-        // 16777215.
-        float fraction = value >> 24 == 1 ? 0f : (value & 16777215) / 16777215f;
+        // The low 24 bits are scaled by 16777215.
+        float fraction = (value & 16777215) / 16777215f;
         return integerPart + fraction;
     }
 
