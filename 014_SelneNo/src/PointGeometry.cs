@@ -306,12 +306,12 @@ internal sealed class PointGeometry
                 if (extra > maxExtra)
                     extra = maxExtra;
             }
-            // Each side gets thickness/2 + extra - 1 pixels, offset only along x even for steep
-            // lines; duplicates are not filtered.
+            // Each side gets thickness/2 + extra - 1 pixels, offset across the major axis;
+            // duplicates are not filtered.
             for (int i = 1; i < thickness / 2 + extra; i++)
             {
-                yield return new Point(px + i, py);
-                yield return new Point(px - i, py);
+                yield return steep ? new Point(px + i, py) : new Point(px, py + i);
+                yield return steep ? new Point(px - i, py) : new Point(px, py - i);
             }
 
             //*** oblicz blędy ***
