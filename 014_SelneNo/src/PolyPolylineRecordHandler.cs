@@ -17,6 +17,15 @@ internal sealed class PolyPolylineRecordHandler : EmfRecordHandler2
         }
 
         int[] pointCounts = BinaryHelpers.ReadIntArray(polylineCount, reader);
+        long pointTotal = 0;
+        foreach (int count in pointCounts)
+        {
+            pointTotal += count;
+            if (count < 0 || (input.CanSeek && pointTotal > (input.Length - input.Position) / 4))
+            {
+                throw new System.IO.EndOfStreamException();
+            }
+        }
         polyline.APoints = PointIO.ReadPointJagged(pointCounts, reader);
         record = polyline;
         return true;
