@@ -59,14 +59,14 @@ internal sealed class PolygonShape2 : BrushedDrawOperation, IGraphicsRenderer
     }
 
     /// <summary>
-    /// Takes points three at a time as cubic segments, so the point count must be a multiple of 3
-    /// or the indexing runs past the end.
+    /// Takes points three at a time as cubic segments; trailing points that do not complete a
+    /// segment are skipped.
     /// </summary>
     public void Render(SelneNo.Graphics graphics)
     {
         System.Drawing.PointF[] gdiPoints = GraphicsConversions.ToDrawing(GetPoints());
         Aspose.Rendering.GarmenixPathFigure figure = new Aspose.Rendering.GarmenixPathFigure();
-        for (int count = points.Length, index = 0; index < count; index += 3)
+        for (int count = points.Length, index = 0; index + 2 < count; index += 3)
         {
             BezierNode node = new BezierNode(new BezierSegment3(gdiPoints[index], gdiPoints[index + 1], gdiPoints[index + 2]));
             figure.AddChild(node);
