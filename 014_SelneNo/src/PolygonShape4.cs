@@ -71,7 +71,7 @@ internal sealed class PolygonShape4 : BrushPainter, IGraphicsPainter
     protected override void DrawTo(SelneNo.RasterImage rasterImage, System.Drawing.Bitmap temporaryBitmap, System.Drawing.Graphics temporaryGraphics, System.Drawing.Brush brush)
     {
         // The fill mode decides which parts of a self-intersecting outline are filled.
-        temporaryGraphics.FillPolygon(brush, GetPoints().ToGdiPoints(), GetFillMode());
+        temporaryGraphics.FillPolygon(brush, GetPoints().ToGdiPoints(), (System.Drawing.Drawing2D.FillMode) GetFillMode());
     }
 
     private bool PositionEquals(PolygonShape4 obj)
