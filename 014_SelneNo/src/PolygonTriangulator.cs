@@ -150,9 +150,9 @@ internal sealed class PolygonTriangulator
 
   private bool BoundsOverlap(ContourNode first, ContourNode second)
   {
-    if (second.GetMinPoint().GetX() <= first.GetMaxPoint().GetX() && second.GetMinPoint().GetY() <= first.GetMaxPoint().GetY())
+    if (!(second.GetMinPoint().GetX() <= first.GetMaxPoint().GetX() && second.GetMinPoint().GetY() <= first.GetMaxPoint().GetY()))
     {
-      return true;
+      return false;
     }
     if (second.GetMaxPoint().GetX() >= first.GetMinPoint().GetX() && second.GetMaxPoint().GetY() >= first.GetMinPoint().GetY())
     {
@@ -192,7 +192,7 @@ internal sealed class PolygonTriangulator
                   other.SetGroupIndex(groupIndex);
                   current.SetGroupIndex(groupIndex);
                 }
-                else if (current.GetGroupIndex() != -1 && other.GetGroupIndex() != -1)
+                else if (current.GetGroupIndex() != -1 && other.GetGroupIndex() != -1 && current.GetGroupIndex() != other.GetGroupIndex())
                 {
                   List<ContourNode> target = groups[current.GetGroupIndex()];
                   List<ContourNode> merged = groups[other.GetGroupIndex()];
@@ -203,7 +203,7 @@ internal sealed class PolygonTriangulator
                   }
                   merged.Clear();
                 }
-                else
+                else if (current.GetGroupIndex() == -1 || other.GetGroupIndex() == -1)
                 {
                   ContourNode grouped = current.GetGroupIndex() != -1 ? current : other;
                   ContourNode ungrouped = current.GetGroupIndex() == -1 ? current : other;
@@ -297,7 +297,7 @@ internal sealed class PolygonTriangulator
     {
       return pointIndex - sourceStart + insertIndex + 1;
     }
-    return insertIndex + 1 + sourceStart + pointIndex;
+    return insertIndex + 1 + (sourceCount - sourceStart) + pointIndex;
   }
 
   /// <summary>
@@ -380,7 +380,7 @@ internal sealed class PolygonTriangulator
 
   /// <summary>
   /// Splices the second contour into the first at the bridge. Target [A,B,C], insertIndex 1, merged
-  /// [P,Q,R], sourceStart 2 gives inserted [R,P,Q,R] and target [A,R,P,Q,R,B,B,C]. The out values
+  /// [P,Q,R], sourceStart 2 gives inserted [R,P,Q,R] and target [A,B,R,P,Q,R,B,C]. The out values
   /// describe the splice so bridges can be remapped on the next pass.
   /// </summary>
   private void MergeContours(List<ContourNode> contours, Bridge bridge, out int targetContour, out int insertIndex, out int mergedContour, out int sourceStart, out int sourceCount)
@@ -396,10 +396,10 @@ internal sealed class PolygonTriangulator
     inserted.AddRange(merged.GetPoints().GetRange(sourceStart, sourceCount - sourceStart));
     inserted.AddRange(merged.GetPoints().GetRange(0, sourceStart));
     inserted.Add(inserted[0]);
-    // Must come before InsertRange, which then pushes both copies of the bridge point behind the
-    // spliced block.
-    target.GetPoints().Insert(insertIndex, target.GetPoints()[insertIndex]);
-    target.GetPoints().InsertRange(insertIndex, inserted);
+    // Must come before InsertRange, which then pushes the second copy of the bridge point behind
+    // the spliced block.
+    target.GetPoints().Insert(insertIndex + 1, target.GetPoints()[insertIndex]);
+    target.GetPoints().InsertRange(insertIndex + 1, inserted);
   }
 
   /// <summary>
