@@ -159,7 +159,7 @@ internal sealed class PolylineExporter : RecordHandlerBase2
 	/// </summary>
 	public override void SetOrigin(NamedValueDictionary dictionary)
 	{
-		float[] array = GetOwner().cqzi().xmf();
+		float[] array = (GetOwner().cqzi() != null) ? GetOwner().cqzi().xmf() : null;
 		if (array == null || array.Length == 0 || (array.Length != 0 && array[0] == 0f))
 		{
 			SetLayerName(StringDefaults.bvqa());
