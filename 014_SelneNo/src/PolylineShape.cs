@@ -235,13 +235,13 @@ internal sealed class PolylineShape : SceneNode, IRenderSink, IFactory
         string points = string.Empty;
         foreach (PointF element in pointarray)
         {
-            // Each point is followed by ", ", and the check below removes one final character.
+            // Each point is followed by ", ", and the check below removes the final separator.
             points += element.ToString() + ", ";
         }
 
         if (points.Length > 1)
         {
-            points = points.Remove(points.Length - 1);
+            points = points.Remove(points.Length - 2);
         }
 
         return points;
