@@ -42,11 +42,11 @@ internal sealed class PositionTrackingStream : Stream
     {
         // The counter is checked before the inner stream is rewound, so a rejected rewind leaves
         // any wrapped counting stream unchanged.
-        this.cmea -= bytes;
-        if (this.cmea < 0)
+        if (this.cmea - bytes < 0)
         {
             throw new InvalidOperationException();
         }
+        this.cmea -= bytes;
         // Passes the same amount down so every nested counting layer keeps an equal written count.
         if (this.cmdz is PositionTrackingStream)
         {
