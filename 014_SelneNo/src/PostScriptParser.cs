@@ -100,10 +100,16 @@ internal sealed class PostScriptParser
             throw new ApplicationException(StringDecoder.DecodeString(312944804));
         }
 
-        LoadFile(stream);
-        // The whole token stream is executed before the state is reset.
-        ProcessReader(context.PostScriptFile.TokenReader);
-        ResetState();
+        try
+        {
+            LoadFile(stream);
+            // The whole token stream is executed before the state is reset.
+            ProcessReader(context.PostScriptFile.TokenReader);
+        }
+        finally
+        {
+            ResetState();
+        }
     }
 
     /// <summary>
@@ -134,11 +140,18 @@ internal sealed class PostScriptParser
         {
             throw new ArgumentNullException(StringDecoder.DecodeString(312944654));
         }
-        // CurrentFile points at the nested file only while it runs. It is set back to null
-        // afterwards, so the fallback to the top-level file resumes.
+        // CurrentFile points at the nested file only while it runs. It is set back to its previous
+        // value afterwards, so the outer file or the fallback to the top-level file resumes.
+        ColorProfileEntry previousFile = currentFile;
         CurrentFile = file;
-        ProcessReader(file.TokenReader);
-        CurrentFile = null;
+        try
+        {
+            ProcessReader(file.TokenReader);
+        }
+        finally
+        {
+            CurrentFile = previousFile;
+        }
     }
 
     public void ProcessSource(ByteSegment2 program)
