@@ -100,6 +100,8 @@ internal sealed class PostTable : DataBlock4
 		// A new table starts at format 3.0, which carries no glyph names; HasNoGlyphNames is true
 		// until a name map is set.
 		this.isFixedPitch = 0;
+		glyphIndexByName = new Dictionary<string, uint>();
+		glyphNameByIndex = new SortedDictionary<uint, string>();
 	}
 
 	/// <summary>
@@ -112,8 +114,8 @@ internal sealed class PostTable : DataBlock4
 	internal PostTable(LayoutContext cH, uint index, uint size, uint type)
 		: base(cH, index, size, type)
 	{
-		// Only this constructor creates the maps; the others rely on SetGlyphNameMap or
-		// AssignFrom, and a lookup before that would fail on null maps.
+		// This constructor and the font-file constructor create empty maps; the one taking
+		// glyph names relies on SetGlyphNameMap.
 		glyphIndexByName = new Dictionary<string, uint>();
 		glyphNameByIndex = new SortedDictionary<uint, string>();
 	}
@@ -532,9 +534,9 @@ internal sealed class PostTable : DataBlock4
 
 	private void WriteGlyphNames(ByteSink wH)
     {
-        // The count is the number of entries in the map, and slots 0 to count-1 are written; an
+        // The count is the glyph count of the font, and slots 0 to count-1 are written; an
         // index missing from the map is written as 0.
-        int count = glyphNameByIndex.Count;
+        int count = (int)GetSource().GetMaxProfile().cmlv();
         wH.WriteUInt16((UInt16)count);
         List<byte> names = new List<byte>();
         // Custom names are numbered from 258, right after the predefined range, in the order they
@@ -635,6 +637,7 @@ internal sealed class PostTable : DataBlock4
         {
             glyphNameByIndex.Clear();
         }
+        glyphIndicesByName = null;
         // Names are copied only for formats that store them; for 1.0 and 3.0 the maps are left
         // empty and lookups use the predefined list.
         if (formatVersion.GetNumerator() == 2 && formatVersion.GetDenominator() == 0 ||
