@@ -90,13 +90,13 @@ internal sealed class PredictedImageData : RasterBuffer2
             j = inputPosition;
             num2 = 0;
             // Splits each row of interleaved pixels into four planes of Width bytes each: the
-            // first byte of every pixel, then the second, and so on.
+            // fourth byte of every pixel, then the third, and so on.
             while (j < widthB)
             {
-                output[num2 + rowStartPosition] = input[j];
-                output[num2 + lineLength + rowStartPosition] = input[j + 1];
-                output[num2 + num4 + rowStartPosition] = input[j + 2];
-                output[num2 + num5 + rowStartPosition] = input[j + 3];
+                output[num2 + rowStartPosition] = input[j + 3];
+                output[num2 + lineLength + rowStartPosition] = input[j + 2];
+                output[num2 + num4 + rowStartPosition] = input[j + 1];
+                output[num2 + num5 + rowStartPosition] = input[j];
                 j += 4;
                 num2++;
             }
