@@ -1,4 +1,4 @@
-internal sealed class PredictionTables
+internal sealed partial class PredictionTables
 {
     private readonly CodecContext codecContext;
     private readonly int[,] primaryTable;
