@@ -40,6 +40,10 @@ internal sealed class PredictorAdapter : PixelBuffer2
         // Bytes per sample: 8 bits gives 1 and 16 gives 2. Depths below 8 give 0, so the loop
         // never runs and the data stays as read.
         g = m_GraphicsFactory.GetBitDepth() >> 3;
+        if (g == 0)
+        {
+            return;
+        }
 
         using (MemoryStream stream = new MemoryStream(a))
         {
