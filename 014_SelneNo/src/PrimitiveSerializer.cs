@@ -194,13 +194,12 @@ internal sealed class PrimitiveSerializer
   public static byte[] SerializeByteString(object value, int level)
   {
     List<byte> list = new List<byte>((byte[]) value);
-    for (int index = list.ToArray().Length - 1; index > 0; --index)
+    for (int index = list.ToArray().Length - 1; index >= 0; --index)
     {
       if ((int) list[index] == 40 || (int) list[index] == 41)
       {
-        // Index 0 is never escaped, and a bracket at index 1 is also left alone because the check
-        // requires index - 1 above zero.
-        if (index - 1 > 0 && (int) list[index - 1] != 92)
+        // A bracket already preceded by a backslash is left alone.
+        if (index == 0 || (int) list[index - 1] != 92)
           list.Insert(index, (byte) 92);
       }
     }
