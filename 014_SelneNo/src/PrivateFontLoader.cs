@@ -115,8 +115,9 @@ internal sealed class PrivateFontLoader : IDisposable
         }
         catch
         {
-            // If registration fails, the pin is released and the exception is not rethrown.
+            // If registration fails, the pin is released and the exception is rethrown.
             handle.Free();
+            throw;
         }
     }
 
