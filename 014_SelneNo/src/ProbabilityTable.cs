@@ -20,6 +20,10 @@ internal sealed class ProbabilityTable : DisposableObject
 		public void WriteTo(System.IO.Stream stream)
 		{
 			ArrayCopier.yne(stream, this.buffer, 0, this.position);
+			for (int i = 0; i < (this.pendingBits + 7 >> 3); i++)
+			{
+				stream.WriteByte((byte)(this.bitBuffer >> (i << 3)));
+			}
 		}
 
 		/// <summary>
