@@ -58,7 +58,7 @@ internal sealed class PropertyBag3
             string match = kvp.Key.ToString();
             if (regex.IsMatch(match))
             {
-                yield return new global::System.Collections.Generic.KeyValuePair<string, object>(match, kvp);
+                yield return new global::System.Collections.Generic.KeyValuePair<string, object>(match, kvp.Value);
             }
         }
     }
