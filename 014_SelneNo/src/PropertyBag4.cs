@@ -1307,8 +1307,8 @@ internal sealed class PropertyBag4 : ICloneable
     /// </summary>
     public PropertyBag4 CreateCopy()
     {
-        // Null fields in the source leave the new instance's constructor defaults in place, so a
-        // cleared author or title comes back as an empty value, not null.
+        // Fields that can be cleared are set to null in the new instance when they are null in
+        // the source, so a cleared author comes back as null.
         PropertyBag4 result = new PropertyBag4();
         result.order = order;
         object obj = authorLock;
@@ -1316,6 +1316,7 @@ internal sealed class PropertyBag4 : ICloneable
         try
         {
             Monitor.Enter(obj, ref lockTaken);
+            result.author = null;
             if (author != null)
             {
                 result.author = author.Duplicate();
@@ -1350,6 +1351,7 @@ internal sealed class PropertyBag4 : ICloneable
         try
         {
             Monitor.Enter(obj, ref lockTaken);
+            result.modified = null;
             if (modified != null)
             {
                 result.modified = modified.CloneRecord();
@@ -1367,6 +1369,7 @@ internal sealed class PropertyBag4 : ICloneable
         try
         {
             Monitor.Enter(obj, ref lockTaken);
+            result.comment = null;
             if (comment != null)
             {
                 result.comment = comment.Duplicate();
@@ -1384,6 +1387,7 @@ internal sealed class PropertyBag4 : ICloneable
         try
         {
             Monitor.Enter(obj, ref lockTaken);
+            result.duration = null;
             if (duration != null)
             {
                 result.duration = duration.Copy();
@@ -1401,10 +1405,12 @@ internal sealed class PropertyBag4 : ICloneable
         try
         {
             Monitor.Enter(obj, ref lockTaken);
+            result.keywords = null;
             if (keywords != null)
             {
                 result.keywords = keywords.Duplicate();
             }
+            result.glyph = null;
             if (glyph != null)
             {
                 result.glyph = glyph.CloneCode();
@@ -1422,6 +1428,7 @@ internal sealed class PropertyBag4 : ICloneable
         try
         {
             Monitor.Enter(obj, ref lockTaken);
+            result.fillColor = null;
             if (fillColor != null)
             {
                 result.fillColor = fillColor.Clone();
