@@ -253,7 +253,12 @@ internal sealed class PropertyCollection : Collection<Node>
                 var otherProperty = (IChildNode)value;
                 if (ownProperty.Value() == null)
                 {
-                    return otherProperty.Value() == null;
+                    if (otherProperty.Value() != null)
+                    {
+                        return false;
+                    }
+
+                    continue;
                 }
 
                 if (!ownProperty.Value().ainq(otherProperty.Value()))
