@@ -188,7 +188,7 @@ internal partial class PropertyDictionary : ExecutableResource, IDictionary<obje
             return false;
         }
 
-        return value == item.Value;
+        return object.Equals(value, item.Value);
     }
 
     public void CopyTo(KeyValuePair<object, object>[] array, int arrayIndex)
