@@ -283,7 +283,7 @@ internal abstract class ColorSetBase : ColorSource
     /// </summary>
     public static float ToLinear(float component)
     {
-        if (component <= 0.003928)
+        if (component <= 0.03928)
             return (float)(component / (float)12.92f);
         return (float)Math.Pow((double)((component + 0.055f) / 1.055f), (double)2.4f);
     }
