@@ -107,6 +107,11 @@ internal sealed class PsdChannelData
 
         while (length < compressedDataLength)
         {
+            if (destinationOffset + length >= destination.Length)
+            {
+                break;
+            }
+
             var header = (byte)stream.ReadByte();
             int headerByteValue = header;
 
