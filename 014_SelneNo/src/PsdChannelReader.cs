@@ -36,6 +36,7 @@ internal sealed class PsdChannelReader : PsdRasterLoader
         // This is the size of the whole count table. For example, 100 rows, 3 channels and version
         // 1 give 100 * 3 * 2 = 600 bytes.
         this.bytesPerPixelRow = GetFormat().GetHeight() * GetFormat().GetChannels() * this.bytesPerPixel;
+        this.dataStreamStartPosition = dataStreamStartPosition;
     }
 
     public override long GetOffset()
@@ -64,7 +65,7 @@ internal sealed class PsdChannelReader : PsdRasterLoader
         public RowDecoder(PsdChannelReader stream, int channelsToSkip, int channelsCount, int paddingSize, int usedPsbVariant)
         {
             this.paddingSize = paddingSize;
-            this.channelsToSkip = channelsCount;
+            this.channelsToSkip = channelsToSkip;
             this.stream = stream;
             // Compressed rows begin right after the count table, shifted by the channelsToSkip
             // argument.
@@ -110,7 +111,7 @@ internal sealed class PsdChannelReader : PsdRasterLoader
                 int bufferOffset = currentOffset - bufferPosition;
                 // Refills the cache when the wanted entry lies before the cached part or runs past
                 // its end.
-                if (bufferOffset < 0 || bufferOffset + 1 >= bufferedRows)
+                if (bufferOffset < 0 || bufferOffset + 3 >= bufferedRows)
                 {
                     container.Seek(dataContainerStart + currentOffset, SeekOrigin.Begin);
                     // A refill never reads past the end of the current line. For example, with
@@ -193,9 +194,10 @@ internal sealed class PsdChannelReader : PsdRasterLoader
             }
             if (this.bitStream == null)
             {
-                // Each count entry is 2 bytes, so row 10 with no skip starts at table offset 20.
+                // Each count entry is usedPsbVariant bytes, so row 10 with 2-byte entries and no
+                // skip starts at table offset 20.
                 // The counts of all remaining rows limit how far the decompressor may read.
-                int tmpStart = (this.currentDecompressedRow << 1) + this.channelsToSkip;
+                int tmpStart = (this.currentDecompressedRow * this.usedPsbVariant) + this.channelsToSkip;
                 int fullStartLinePosition = stream.GetFormat().GetHeight() - this.currentDecompressedRow;
                 int bytesCount = ReadRowBytes(fullStartLinePosition, ref tmpStart, this.paddingSize, ref stream.bufferPosition, stream.decompressedDataBuffer, stream.GetStreamContainer(), stream.GetDataOffset(), this.usedPsbVariant, ref stream.bufferDataOffset);
                 // The container has to be at the row's compressed data before the decompressor
