@@ -266,8 +266,8 @@ internal static class PsdDescriptorWriter
     }
 
     /// <summary>
-    /// Updates matching children in place. The visible flag is not written back, although
-    /// ReadShapeRecord reads it.
+    /// Updates matching children in place, including the visible flag that ReadShapeRecord
+    /// reads.
     /// </summary>
     public static void WriteShapeRecords(PatternFill fill, NamedGroupRecord group)
     {
@@ -296,6 +296,10 @@ internal static class PsdDescriptorWriter
             else if (key == StringTable.GetString(1522727030))
             {
                 ((FillStyleRecord)child).SetFlag(fill.GetEnabled());
+            }
+            else if (key == StringTable.GetString(1522727348))
+            {
+                ((FillStyleRecord)child).SetFlag(fill.GetVisible());
             }
             else if (key == StringTable.GetString(1522727330) || key == StringTable.GetString(1522727035))
             {
@@ -457,10 +461,11 @@ internal static class PsdDescriptorWriter
         string name = record.GetRightChild().GetText();
         BlendMode mode = BlendMode.Normal;
 
-        // Has no branch for PassThrough, so a name written by GetBlendModeName for PassThrough
-        // reads back as Normal.
+        // Covers every name written by GetBlendModeName, including PassThrough.
         if (name.Equals(StringTable.GetString(1522727791)))
             mode = BlendMode.Normal;
+        else if (name.Equals(StringTable.GetString(1522727438)))
+            mode = BlendMode.PassThrough;
         else if (name.Equals(StringTable.GetString(1522727760)))
             mode = BlendMode.Dissolve;
         else if (name.Equals(StringTable.GetString(1522727749)))
