@@ -160,7 +160,7 @@ internal sealed class PsdEntryFactory
 
     /// <summary>
     /// Shifts pixel contents by offsetWidth columns, then by offsetHeight rows, writing palette
-    /// into the positions left at the start. An offset as large as its dimension fills the whole
+    /// into the positions left empty. An offset as large as its dimension fills the whole
     /// buffer with palette and returns, skipping the other axis since nothing remains to move.
     /// </summary>
     public static void ShiftPixels(ref BitmapBuffer data, int offsetWidth, int offsetHeight, uint palette)
@@ -185,7 +185,7 @@ internal sealed class PsdEntryFactory
                 var index = h * data.GetWidth();
                 if (offsetWidth > 0)
                 {
-                    for (var i = 0; i < toMove; i++)
+                    for (var i = toMove - 1; i >= 0; i--)
                     {
                         buffer[index + i + offsetWidth] = buffer[index + i];
                     }
@@ -200,11 +200,11 @@ internal sealed class PsdEntryFactory
                 else
                 {
                     for (var i = 0; i < toMove; i++)
-                        buffer[index + i - offsetWidth] = buffer[index + i];
+                        buffer[index + i] = buffer[index + i - offsetWidth];
                     for (var i = 0;
                             i < -offsetWidth;
                             i++)
-                        buffer[i + index] = palette;
+                        buffer[i + index + toMove] = palette;
                 }
             }
         }
@@ -222,7 +222,7 @@ internal sealed class PsdEntryFactory
             var offset = 0;
             if (offsetHeight > 0)
             {
-                for (var i = 0; i < toMove * data.GetWidth(); i++)
+                for (var i = toMove * data.GetWidth() - 1; i >= 0; i--)
                 {
                     buffer[offset + i + offsetHeight * data.GetWidth()] = buffer[offset + i];
                 }
@@ -239,14 +239,14 @@ internal sealed class PsdEntryFactory
 
             for (var i = 0; i < toMove * data.GetWidth(); i++)
             {
-                buffer[offset + i - offsetHeight * data.GetWidth()] = buffer[offset + i];
+                buffer[offset + i] = buffer[offset + i - offsetHeight * data.GetWidth()];
             }
 
             for (var i = 0;
                     i < -offsetHeight * data.GetWidth();
                     i++)
             {
-                buffer[i + offset] = palette;
+                buffer[i + offset + toMove * data.GetWidth()] = palette;
             }
         }
     }
@@ -477,7 +477,7 @@ internal sealed class PsdEntryFactory
                           Math.Max((-selectionWidth), 0);
 
             x = (startRow + selectionHeight) * image.Width +
-                selectionWidth;
+                selectionWidth + Math.Max((-selectionWidth), 0);
 
             for (var column = Math.Max((-selectionWidth), 0);
                     column < dummyColumns;
@@ -503,6 +503,7 @@ internal sealed class PsdEntryFactory
                     || n >= dummyRows)
                 {
                     sourceIndex++;
+                    x++;
                     continue;
                 }
 
