@@ -84,6 +84,7 @@ internal sealed class PsdExporter : ImageExporterBase
                     {
                         image.DataStreamContainer.Position = 0;
                         StreamTextReader.CopyStream(image.DataStreamContainer, dataStreamContainer);
+                        _serializingCompleted = true;
                         return;
                     }
                     else
