@@ -55,7 +55,7 @@ internal abstract class PsdFormatHandler3 : IFormatDetector
             }
             else
             {
-                if (stream.Position + length > stream.Length)
+                if (length < 0 || stream.Position + length > stream.Length)
                     return false;
                 buffer = new byte[length];
                 if (stream.Read(buffer) == buffer.Length)
