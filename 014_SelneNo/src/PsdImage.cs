@@ -1041,6 +1041,7 @@ internal sealed class PsdImage : RasterCachedImage
     {
         this.VerifyNotDisposed();
 
+        lock (this.SyncRoot)
         lock (this.LayersLock)
         {
             if (this.GetLayerItems() != null && this.GetLayerItems().Length != 0)
