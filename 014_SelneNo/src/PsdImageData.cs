@@ -207,7 +207,7 @@ internal sealed class PsdImageData
             for (var i = 0; i < 2; i++)
                 memoryStream.Write(someBlock);
 
-            someBlock = new byte[GetLayerAlphaInfo(colorMode) - 4];
+            someBlock = new byte[Math.Max(GetLayerAlphaInfo(colorMode) - 4, 0)];
             memoryStream.Write(someBlock);
 
             var count = (int)memoryStream.Position - startPosition;
