@@ -137,7 +137,10 @@ internal sealed class PsdImageLoader4 : IStreamProbe
         {
             // Items the registry cannot read come back null and are handled manually below.
             var descriptor = FormatHandlerRegistry2.LoadImage(container.Stream);
-            additionalInfo.AddStructure(descriptor);
+            if (descriptor != null)
+            {
+                additionalInfo.AddStructure(descriptor);
+            }
             PsdBlockFactory.CreateBlock(descriptor, additionalInfo);
             if (descriptor is ClassDefinition)
             {
@@ -259,6 +262,11 @@ internal sealed class PsdImageLoader4 : IStreamProbe
                 {
                     // Other types consume only the key and the type tag.
                     descriptor = new KeyedDataBlock(nameDef, next_type);
+                }
+
+                if (descriptor != null)
+                {
+                    additionalInfo.AddStructure(descriptor);
                 }
             }
         }
