@@ -317,7 +317,7 @@ internal sealed class PsdImageResource
 
             // The trailer is written as its length minus 4, because 4 more bytes follow after the
             // length is taken.
-            stream.Write(new byte[GetTrailerLength(colorMode) - 4]);
+            stream.Write(new byte[System.Math.Max(0, GetTrailerLength(colorMode) - 4)]);
             // The length is measured before the last 4 bytes and then patched into the slot at
             // start + 4, which was written as 0 above.
             int length = (int)(stream.Position) - start;
