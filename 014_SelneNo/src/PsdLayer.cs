@@ -911,7 +911,7 @@ internal partial class PsdLayer : RasterCachedImage
         return psdLayer.Bounds.Equals(Bounds) && psdLayer.GetLayerName().Equals(GetLayerName());
     }
     /// <summary>
-    /// The hash combines bounds, name, and the identity of the channel and resource arrays.
+    /// The hash combines bounds, name, and the lengths of the channel and resource arrays.
     /// </summary>
     public override int GetHashCode()
     {
@@ -919,11 +919,11 @@ internal partial class PsdLayer : RasterCachedImage
         int hash = bounds.GetHashCode() ^ GetLayerName().GetHashCode();
         if (channelInformation != null)
         {
-            hash ^= channelInformation.GetHashCode();
+            hash ^= channelInformation.Length;
         }
         if (resources != null)
         {
-            hash ^= resources.GetHashCode();
+            hash ^= resources.Length;
         }
         return hash;
     }
@@ -1232,7 +1232,7 @@ internal partial class PsdLayer : RasterCachedImage
         SelneNo.Rectangle bounds = Bounds;
         // A layer whose right or bottom edge is at 0 cannot be saved, and neither can a layer
         // whose name marks a group-end divider.
-        if (bounds.Bottom == 0 || bounds.Right == 0 || name.Contains("</Layer group"))
+        if (bounds.Bottom == 0 || bounds.Right == 0 || (name != null && name.Contains("</Layer group")))
         {
             throw new PsdImageException("Cannot save Layer with zero Width or Height.");
         }
@@ -1549,7 +1549,9 @@ internal partial class PsdLayer : RasterCachedImage
         {
             if (r is PatternSet)
             {
-                RemoveResource(r);
+                var rest = new List<ResourceBase>(obj.GetAdditionalInfo());
+                rest.Remove(r);
+                obj.SetAdditionalInfo(rest.ToArray());
                 break;
             }
         }
