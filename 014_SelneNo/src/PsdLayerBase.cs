@@ -759,6 +759,7 @@ internal abstract class PsdLayerBase : ImageHeaderBase, IAnimationSettings
         // The flag is re-derived from the vector mask record's text and not taken from the stored
         // value. This relies on vectorMaskField already being bound, which requires the key order
         // of the read items.
+        vectorMaskNewField = vsobjLD;
         hasVectorMaskField = vectorMaskField.GetRightChild().GetText() == StringTable.GetString(1522732313);
         if (hasVectorMaskField)
         {
