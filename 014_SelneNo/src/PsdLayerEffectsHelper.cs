@@ -31,15 +31,15 @@ internal static class PsdLayerEffectsHelper
         // Other images are filtered through their full ARGB pixels and written back using the
         // bounds the filters return.
         var data = new ClipRegionData(image.LoadArgb32Pixels(image.Bounds), image.Bounds);
-        ApplyEffects(data, effects);
+        data = ApplyEffects(data, effects);
         image.SaveArgb32Pixels(data.GetBounds(), data.GetPoints());
     }
 
-    internal static void ApplyEffects(ClipRegionData data, RasterExportOptions[] effects)
+    internal static ClipRegionData ApplyEffects(ClipRegionData data, RasterExportOptions[] effects)
     {
         if (effects == null || effects.Length == 0)
         {
-            return;
+            return data;
         }
 
         foreach (RasterExportOptions effect in effects)
@@ -57,6 +57,8 @@ internal static class PsdLayerEffectsHelper
                 }
             }
         }
+
+        return data;
     }
 
     internal static void ApplyEffectsToPsd(PsdLayer layer, RasterExportOptions[] effects)
@@ -70,7 +72,7 @@ internal static class PsdLayerEffectsHelper
         // The mask is filtered as gray widened to opaque ARGB, then narrowed back to one byte per
         // pixel.
         var maskData = new ClipRegionData(ExpandGrayToArgb(mask.GetData()), mask.GetBounds());
-        ApplyEffects(maskData, effects);
+        maskData = ApplyEffects(maskData, effects);
         mask.SetData(ReduceArgbToGray(maskData.GetPoints()));
         mask.SetBounds(maskData.GetBounds());
 
@@ -81,7 +83,7 @@ internal static class PsdLayerEffectsHelper
             if (channel.GetChannelId() == -2 || channel.GetChannelId() == -3)
             {
                 channelData = new ClipRegionData(ExpandGrayToArgb(channel.GetSecondaryData()), mask.GetBounds());
-                ApplyEffects(channelData, effects);
+                channelData = ApplyEffects(channelData, effects);
                 channel.SetSecondaryData(ReduceArgbToGray(channelData.GetPoints()));
                 channel.SetCompressedData(channel.GetSecondaryData());
                 // The filtered bytes are stored uncompressed as both the secondary and the
