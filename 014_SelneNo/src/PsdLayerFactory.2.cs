@@ -1,5 +1,5 @@
 [Label]
-internal sealed class PsdLayerFactory
+internal sealed partial class PsdLayerFactory
 {
     public PsdLayerFactory()
     {}
