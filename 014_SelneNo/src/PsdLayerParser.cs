@@ -233,6 +233,7 @@ internal sealed class PsdLayerParser
                     DisposeNestedLayers(resource);
                 }
 
+                DisposeLayers(layers.ToArray());
                 throw;
             }
         }
@@ -549,6 +550,7 @@ internal sealed class PsdLayerParser
                         ByteBlockRecordBase vectorData = (ByteBlockRecordBase)layer.GetResource(typeof(ByteBlockRecordBase));
                         if (vectorData == null)
                         {
+                            stream.Seek(channelLengths[layerIndex][channelIndex], SeekOrigin.Current);
                             continue;
                         }
 
@@ -616,7 +618,7 @@ internal sealed class PsdLayerParser
                         {
                             for (int row = 0; row < height; row++)
                             {
-                                int offset = row * width;
+                                int offset = row * rowStride;
                                 PsdChannelData.ReadRle(rleStream, channel.GetSecondaryData(), offset, rowStride);
                             }
                         }
