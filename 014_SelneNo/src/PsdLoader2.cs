@@ -726,7 +726,7 @@ internal sealed class PsdLoader2
 								{
 									for (int row = 0; row < height; row++)
 									{
-										int rowOffset = row * width;
+										int rowOffset = row * rowBytes;
 										PsdChannelInfo.DecodeRunLength(rleStream, channel.GetInfoData(), rowOffset, rowBytes);
 									}
 								}
