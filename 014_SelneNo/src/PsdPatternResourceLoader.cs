@@ -91,8 +91,9 @@ internal sealed class PsdPatternResourceLoader : IStreamProbe
         short width = ByteOrderConverter.ReadInt16BigEndian(data, 10);
 
         int offset = 12;
-        string name = PsdIoHelpers.ReadSwappedUnicodeAt(data, offset).Trim('\0');
-        offset += PsdIoHelpers.GetUnicodeStringSize(name) + 1;
+        string rawName = PsdIoHelpers.ReadSwappedUnicodeAt(data, offset);
+        string name = rawName.Trim('\0');
+        offset += PsdIoHelpers.GetUnicodeStringSize(rawName);
         if (offset < 0 || offset > data.Length)
         {
             throw new InvalidDataException();
