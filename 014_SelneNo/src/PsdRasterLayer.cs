@@ -129,7 +129,7 @@ internal sealed class PsdRasterLayer : PsdRasterLoader
             {
                 startPoint = currentRowStartOffset;
                 localRleOffset = startPoint - bufOffset;
-                if (localRleOffset < 0 || localRleOffset + 1 >= bufferSize)
+                if (localRleOffset < 0 || localRleOffset + 3 >= bufferSize)
                 {
                     deviceStream.Seek(rleDataOffset + startPoint, SeekOrigin.Begin);
                     int bufLength = bytesPerRow - currentRowStartOffset % bytesPerRow;
@@ -169,7 +169,7 @@ internal sealed class PsdRasterLayer : PsdRasterLoader
 
             if (decompressor == null)
             {
-                int offsetLength = (currentY << 1) + lengthOffset;
+                int offsetLength = currentY * bytesPerLength + lengthOffset;
                 int rowSize = SumRowLengths(parent.GetHeader().GetHeight() - currentY, ref offsetLength, bytesPerRow,
                     ref parent.bufferOffset, parent.buffer, parent.GetStream(), parent.GetDataOffset(), bytesPerLength, ref parent.bufferLength);
                 parent.GetStream().Seek(currentRowPosition, SeekOrigin.Begin);
