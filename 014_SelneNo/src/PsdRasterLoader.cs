@@ -166,7 +166,8 @@ internal abstract class PsdRasterLoader : StreamPixelReader, Image2, IStreamPosi
                 // 20 bytes.
                 channels[channel] = new byte[rectangle.Width * rectangle.Height * GetFormat().GetBitDepth() / 8];
                 int decodedEnd;
-                DecodeRows(start, end, channel, channels[channel], bufferSize, out bufferPosition, out decodedEnd);
+                int decodedPosition;
+                DecodeRows(start, end, channel, channels[channel], channels[channel].Length, out decodedPosition, out decodedEnd);
             }
 
             byte[] data = new byte[channelCount * channels[0].Length];
@@ -284,7 +285,7 @@ internal abstract class PsdRasterLoader : StreamPixelReader, Image2, IStreamPosi
                 // A previous single-channel call may have left decoded bytes starting at this
                 // region's origin; reuse them. Otherwise, setting position to the buffer end
                 // forces a fresh decode.
-                if (!cachedRegion.IsEmpty && cachedRegion.Contains(x, y))
+                if (!cachedRegion.IsEmpty && cachedRegion.X == x && cachedRegion.Y == y)
                 {
                     bufferEnd = cachedBufferEnd;
                 }
