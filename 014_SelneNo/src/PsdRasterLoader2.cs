@@ -277,7 +277,7 @@ internal sealed class PsdRasterLoader2 : IRasterImageArgb32PixelLoader, IRasterI
         /// <exception cref="PsdImageException">Unsupported Color Mode.Only Cmyk format is supported</exception>
         public void Invoke(Rectangle area)
         {
-            Rectangle rect = Rectangle.Intersect(this.rectangle, rectangle);
+            Rectangle rect = Rectangle.Intersect(this.rectangle, area);
             if (rect.IsEmpty)
             {
                 return;
@@ -366,18 +366,19 @@ internal sealed class PsdRasterLoader2 : IRasterImageArgb32PixelLoader, IRasterI
 
             // Despite its name this is a row count: rows stop at the layer height and columns at
             // the layer width, and the remaining area stays zero.
-            int width = Math.Min(rect.Height, layer.Height);
-            int p = Math.Min(rect.Width, layer.Width);
+            int width = Math.Min(rect.Height, layer.Height - rect.Top);
+            int p = Math.Min(rect.Width, layer.Width - rect.Left);
 
-            // Bytes left untouched at the end of each output row for columns beyond the layer.
-            // E.g. rect width 100, layer width 80 and 5 channels skip 100 bytes, which stay zero.
-            int pp = (rect.Width - p) * channels.Length;
+            // Bytes left zero at the end of each output row, past the 4 or 5 written per pixel.
+            // E.g. rect width 100, layer width 80 and 5 channels with alpha skip 100 bytes.
+            int pp = (rect.Width * channels.Length) - (p * (isTransparent ? 5 : 4));
 
-            // i is the output index and j the source index. j starts at 0 and advances only over
-            // copied pixels, so the source is read as consecutive rows of p values each.
+            // i is the output index and j the source index. j is set at each row start from the
+            // rect offset and the layer width.
             var (i, j) = (0, 0);
             for (int y = 0; y < width; y++)
             {
+                j = ((rect.Top + y) * layer.Width) + rect.Left;
                 for (int x = 0; x < p; x++)
                 {
                     pixels[i++] = cyan[j];
@@ -735,7 +736,7 @@ internal sealed class PsdRasterLoader2 : IRasterImageArgb32PixelLoader, IRasterI
                 0);
             for (var i = 0; i < rectangle.Height; i++)
             {
-                int n = i * rectangle.Width;
+                int n = ((rectangle.Top - rect.Top + i) * rect.Width) + (rectangle.Left - rect.Left);
                 var rowPos = i * rectangle.Width;
                 for (var j1 = 0; j1 < rectangle.Width; j1++)
                 {
