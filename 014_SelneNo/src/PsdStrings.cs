@@ -90,7 +90,7 @@ internal sealed class PsdStrings
     /// <param name="len">The length of string.</param>
     public static void WritePaddedAscii(StreamContainer stream, string str, int len)
     {
-        int count = Math.Min(str.Length, len);
+        int count = str == null ? 0 : Math.Min(str.Length, len);
         byte[] data = new byte[len];
 
         if (!string.IsNullOrEmpty(str))
