@@ -293,7 +293,7 @@ internal sealed class QmArithmeticCoder
 		this.outputBuffer = data;
 		this.outputPosition = 0;
 		this.bitCounter = 12;
-		if (this.outputBuffer == null)
+		if (this.outputBuffer[this.outputPosition] == 255)
 		{
 			this.bitCounter = 13;
 		}
