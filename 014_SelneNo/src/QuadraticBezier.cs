@@ -225,13 +225,14 @@ internal sealed partial class QuadraticBezier : CurveMath
         b.PointMid.Y = num2 - L4;
         b.PointEnd.X = num1;
         b.PointEnd.Y = num2;
+        float len = b.ArcLengthRecursive(GeometryHelper.Distance(b.PointFirst, b.PointMid), GeometryHelper.Distance(b.PointMid, b.PointEnd), minLength);
         b.PointFirst.X = num1;
         b.PointFirst.Y = num2;
         b.PointMid.X = num1 + L3;
         b.PointMid.Y = num2 + L4;
         b.PointEnd.X = this.PointEnd.X;
         b.PointEnd.Y = this.PointEnd.Y;
-        return 0.0f;
+        return len + b.ArcLengthRecursive(GeometryHelper.Distance(b.PointFirst, b.PointMid), GeometryHelper.Distance(b.PointMid, b.PointEnd), minLength);
     }
 
     public RectangleF BoundsArea
