@@ -100,7 +100,7 @@ internal struct Quadrilateral : IEnumerable
 
     /// <summary>
     /// Finds where the lines top-left to bottom-right and top-right to bottom-left meet. For the
-    /// square (0,0),(2,0),(2,2),(0,2): c1 = 0, c2 = -4, y = 8/8 = 1, x = (2*1 - 0)/2 = 1, so the
+    /// square (0,0),(2,0),(2,2),(0,2): c1 = 0, c2 = -4, y = 8/8 = 1, x = (0 - 2*(-4))/8 = 1, so the
     /// result is (1,1).
     /// </summary>
     public DoublePoint3 IntersectDiagonals()
@@ -111,11 +111,10 @@ internal struct Quadrilateral : IEnumerable
         double dx2 = GetBottomLeft().GetX() - GetTopRight().GetX();
         double dy2 = GetBottomLeft().GetY() - GetTopRight().GetY();
         double c2 = dx2 * GetTopRight().GetY() - dy2 * GetTopRight().GetX();
-        // Parallel diagonals make this denominator zero, and a horizontal first diagonal (dy1 = 0)
-        // makes the next line divide by zero. Either way the result is infinite or NaN, not an
+        // Parallel diagonals make this denominator zero. The result is then infinite or NaN, not an
         // exception.
         double y = (dy2 * c1 - dy1 * c2) / (dy2 * dx1 - dy1 * dx2);
-        double x = (dx1 * y - c1) / dy1;
+        double x = (dx2 * c1 - dx1 * c2) / (dy2 * dx1 - dy1 * dx2);
         return new DoublePoint3(x, y);
     }
 
