@@ -767,7 +767,7 @@ internal sealed partial class MTextEntity : CadEntity7
         writer.WriteAttribute(EntityTable, streamContainer, CadEntityAttribute.Cad045, this.HorizontalWidth(), StringTable.GetString(1522673907));
         writer.WriteAttribute(EntityTable, streamContainer, CadEntityAttribute.Cad441, this.ExtraFlags441(), StringTable.GetString(1522673907));
         writer.WriteAttribute(EntityTable, streamContainer, CadEntityAttribute.Cad075, this.Flags077(), StringTable.GetString(1522673907));
-
+        writer.WriteAttribute(EntityTable, streamContainer, CadEntityAttribute.Cad076, this.Flags076(), StringTable.GetString(1522673907));
         writer.WriteAttribute(EntityTable, streamContainer, CadEntityAttribute.Cad078, this.Flags078(), StringTable.GetString(1522673907));
         writer.WriteAttribute(EntityTable, streamContainer, CadEntityAttribute.Cad079, this.Flags075(), StringTable.GetString(1522673907));
         writer.WriteAttribute(EntityTable, streamContainer, CadEntityAttribute.Cad048, this.TextScale(), StringTable.GetString(1522673907));
