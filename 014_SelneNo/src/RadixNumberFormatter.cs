@@ -29,9 +29,12 @@ internal sealed class RadixNumberFormatter : CounterFormatter
 
         StringBuilder newNumeral = new StringBuilder();
 
-        // A single symbol gives a divisor of 1, but the loop still ends.
+        // A single symbol gives a divisor of 1 and no base to write in, so the fallback style
+        // formats the number, as the other counter formatters do with numbers they cannot write.
         int countOfItems =
             this.GetStyle().GetSymbols().Count;
+        if (countOfItems == 1)
+            return GetStyle().ResolveStyle().Format(number);
         while (longNumber != 0)
         {
             int remainder = (int) (longNumber % countOfItems);
