@@ -66,8 +66,9 @@ internal sealed class RangeCodeMap : NameRecord2
         char code;
         CharacterMap2 glyphSet = new CharacterMap2(((CharacterMapTable)this.GetParent()).HasSymbolSubtable());
 
-        for (code = (char)this.firstCode; code <= this.firstCode + this.count; code++)
+        for (uint c = this.firstCode; c < this.firstCode + this.count && c <= char.MaxValue; c++)
         {
+            code = (char)c;
             int g = this.GetGlyphIndex(code);
             if (g != 0)
             {
