@@ -42,13 +42,13 @@ internal sealed partial class RangeValue : ValueNodeBase
 
     internal BoundValue ToBound(LineStyleBase value)
     {
-        if (IsNamedValue())
+        if (value.GetCode2() == 21)
         {
-            return BoundValue.FromText(GetStringValue());
+            return BoundValue.FromText(value.GetStringValue());
         }
 
         // The int cast drops the fraction, so 2.9 becomes 2 and -2.9 becomes -2.
-        return BoundValue.FromNumber((int)AsValueNode().GetFloatValue(1));
+        return BoundValue.FromNumber((int)value.GetFloatValue(1));
     }
 
     public bool IsWildcard()
