@@ -91,7 +91,7 @@ internal sealed class RasterBoundsTracker : ImageOperation
         // Update max position
         if (v != -1 && u > 0)
         {
-            if (!CanApply() || this._minMargin > srcRect.Right)
+            if (!CanApply() || srcRect.Right > this._minMargin)
             {
                 int newMax = v + srcRect.X;
                 // The column scan starts at the known right bound. With X 100, v 5 and bound 120,
