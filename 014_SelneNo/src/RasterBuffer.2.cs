@@ -1,7 +1,7 @@
 using System;
 using SelneNo;
 
-internal sealed class RasterBuffer
+internal sealed partial class RasterBuffer
 {
     private readonly RasterImage sourceImage;
     private int[] gradientDataColors;
