@@ -162,8 +162,8 @@ internal sealed class RasterDrawOperation : IPixelSource
                     Region region = owner.GetState().GetClipRegion().Clone();
                     Matrix matrix = owner.GetState().GetTransform().Clone();
                     graphics.PageUnit = owner.GetState().GetPageUnit();
-                    graphics.Transform = matrix.Clone();
-                    graphics.Clip = region.Clone();
+                    graphics.Transform = matrix;
+                    graphics.Clip = region;
                     foreach (IUnitProvider item in cdrObjectsList)
                     {
                         TransformBase transform = item as TransformBase;
@@ -173,14 +173,16 @@ internal sealed class RasterDrawOperation : IPixelSource
                             // from the saved matrix and clip before it applies.
                             if (transformApplied && isShifted)
                             {
-                                graphics.Transform = matrix.Clone();
-                                graphics.Clip = region.Clone();
+                                graphics.Transform = matrix;
+                                graphics.Clip = region;
                             }
                             transform.Apply(graphics);
+                            matrix.Dispose();
                             matrix = graphics.Transform;
                             // Applying a transform on a shifted tile leaves the shift still to be
                             // applied; the next drawable adds it.
                             transformApplied = !isShifted;
+                            region.Dispose();
                             region = graphics.Clip;
                         }
                         else
@@ -212,9 +214,11 @@ internal sealed class RasterDrawOperation : IPixelSource
                                 // content left by 256 pixels.
                                 shiftMatrix.Multiply(matrix);
                                 graphics.Transform = shiftMatrix;
+                                shiftMatrix.Dispose();
                                 if (clip != null)
                                 {
                                     graphics.Clip = clip;
+                                    clip.Dispose();
                                 }
                                 transformApplied = true;
                             }
