@@ -95,9 +95,9 @@ internal static class RasterImageConverter
 		int Value4 = Image.GetPixelFormatSize(Value2.PixelFormat) / 8;
 		int Info_3 = Value3.Height;
 		int Info_4 = Value3.Width * Value4;
-		Value.BitsPerPixel = (uint)Image.GetPixelFormatSize(Value2.PixelFormat);
-		Value.BytesPerLine = (uint)Info_4;
-		Value.RawData = new byte[Info_3 * Info_4];
+		Value.BitsPerPixel = 24u;
+		Value.BytesPerLine = (uint)((Value3.Width * 3 + 3) / 4 * 4);
+		Value.RawData = new byte[Info_3 * (int)Value.BytesPerLine];
 		byte* Value5 = (byte*)Value3.Scan0.ToPointer();
 		int Value6 = 0;
 		for (int Value7 = 0; Value7 < Info_3; Value7++)
@@ -118,6 +118,10 @@ internal static class RasterImageConverter
 			}
 		}
 		Value2.UnlockBits(Value3);
+		if (Value2 != image)
+		{
+			Value2.Dispose();
+		}
 		return Value;
 	}
 
