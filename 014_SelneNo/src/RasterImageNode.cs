@@ -165,6 +165,7 @@ internal sealed class RasterImageNode : Aspose.Rendering.GarmenixNode
     public static RasterImageNode CloneWithEmptySource(RasterImageNode node)
     {
         RasterImageNode copy = node.ShallowCopy();
+        copy.source = null;
         copy.SetSource(GeneralUtils.OpenResourceStream());
         copy.SetOptions(null);
         return copy;
@@ -191,7 +192,7 @@ internal sealed class RasterImageNode : Aspose.Rendering.GarmenixNode
                 // Fills the whole bitmap with the brush before any alpha is cleared.
                 new GdiRenderer().RenderNode(garmenixPath, graphics);
 
-                System.Drawing.Imaging.BitmapData bitmapData = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                System.Drawing.Imaging.BitmapData bitmapData = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                 int byteCount = bitmapData.Stride * bitmapData.Height;
                 byte[] pixels = new byte[byteCount];
                 System.Runtime.InteropServices.Marshal.Copy(bitmapData.Scan0, pixels, 0, byteCount);
@@ -234,11 +235,16 @@ internal sealed class RasterImageNode : Aspose.Rendering.GarmenixNode
                 try
                 {
                     bitmap.Save(output, System.Drawing.Imaging.ImageFormat.Png);
-                    return new RasterImageNode(node.GetOrigin(), node.GetExtent(), output, node.GetOptions(), node.GetFilter());
+                    RasterImageNode result = new RasterImageNode(node.GetOrigin(), node.GetExtent(), output, node.GetOptions(), node.GetFilter());
+                    output = null;
+                    return result;
                 }
                 finally
                 {
-                    ((System.IDisposable)output).Dispose();
+                    if (output != null)
+                    {
+                        ((System.IDisposable)output).Dispose();
+                    }
                 }
             }
             finally
@@ -286,7 +292,8 @@ internal sealed class RasterImageNode : Aspose.Rendering.GarmenixNode
             try
             {
                 bitmap.Save(output, format);
-                source = output;
+                SetSource(output);
+                output = null;
                 // BMP output goes through an extra repair pass before it becomes the source.
                 if (format.Equals(System.Drawing.Imaging.ImageFormat.Bmp))
                 {
@@ -295,7 +302,10 @@ internal sealed class RasterImageNode : Aspose.Rendering.GarmenixNode
             }
             finally
             {
-                ((System.IDisposable)output).Dispose();
+                if (output != null)
+                {
+                    ((System.IDisposable)output).Dispose();
+                }
             }
         }
         finally
@@ -320,7 +330,7 @@ internal sealed class RasterImageNode : Aspose.Rendering.GarmenixNode
         System.Drawing.PointF start = transform.TransformPoint(origin);
         Transform2D pointTransform = transform;
         System.Drawing.SizeF size = GetExtent();
-        System.Drawing.PointF end = pointTransform.TransformPoint(new System.Drawing.PointF(size.Width - origin.X, extent.Height - origin.Y));
+        System.Drawing.PointF end = pointTransform.TransformPoint(new System.Drawing.PointF(origin.X + size.Width, origin.Y + extent.Height));
         float maxX = System.Math.Max(start.X, end.X);
         float maxY = System.Math.Max(start.Y, end.Y);
         float minX = System.Math.Min(start.X, end.X);
@@ -367,13 +377,18 @@ internal sealed class RasterImageNode : Aspose.Rendering.GarmenixNode
 
     public static RasterImageNode FromMemoryStream(System.Drawing.PointF origin, System.Drawing.SizeF extent, System.IO.MemoryStream stream)
     {
+        RasterImageNode node = null;
         try
         {
-            return new RasterImageNode(origin, extent, stream);
+            node = new RasterImageNode(origin, extent, stream);
+            return node;
         }
         finally
         {
-            stream.Close();
+            if (node == null)
+            {
+                stream.Close();
+            }
         }
     }
 
@@ -485,6 +500,7 @@ internal sealed class RasterImageNode : Aspose.Rendering.GarmenixNode
         try
         {
             RasterImageNode copy = ShallowCopy();
+            copy.source = null;
             copy.SetSource(ImageFormatDetector.ResizeToPreferredSize(GetSource()));
             return copy;
         }
