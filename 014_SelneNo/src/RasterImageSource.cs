@@ -74,7 +74,7 @@ internal sealed class RasterImageSource : ImageSource, IDisposable
             case FileFormat.Gif:
                 break;
             case FileFormat.Png:
-                _isGrayscale = raster.BitsPerPixel != 8 && (raster.RawDataFormat.IsIndexed);
+                _isGrayscale = raster.BitsPerPixel == 8 && !(raster.RawDataFormat.IsIndexed);
                 break;
             default:
                 _isGrayscale = ImageIsGrayscale();
