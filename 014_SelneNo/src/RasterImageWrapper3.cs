@@ -205,8 +205,7 @@ internal sealed class RasterImageWrapper3 : IImageData, IDisposable
 	}
 
 	/// <summary>
-	/// GIF leaves the flag at its current value; other formats not listed fall back to a full pixel
-	/// scan.
+	/// GIF is never flagged; other formats not listed fall back to a full pixel scan.
 	/// </summary>
 	private void DetectGrayscale()
 	{
@@ -219,13 +218,14 @@ internal sealed class RasterImageWrapper3 : IImageData, IDisposable
 			grayscaleLol = rasterImage.BitsPerPixel == 8;
 			break;
 		case FileFormat.Png:
-			// Eight-bit PNGs are never flagged, even when their raw format is grayscale.
-			grayscaleLol = rasterImage.BitsPerPixel != 8 && rasterImage.RawDataFormat.IsGrayscale;
+			// PNGs of any bit depth are flagged when their raw format is grayscale.
+			grayscaleLol = rasterImage.RawDataFormat.IsGrayscale;
 			break;
 		default:
 			grayscaleLol = DetectGrayscaleManual();
 			break;
 		case FileFormat.Gif:
+			grayscaleLol = false;
 			break;
 		}
 	}
