@@ -175,15 +175,20 @@ internal abstract class RasterRenderer : IRenderSettings3, IUnitProvider
     public virtual SelneNo.Rectangle GetClipBounds(Graphics graphics)
     {
         RectangleF clipBounds;
-        if (graphics.Clip != null)
+        using (Region clip = graphics.Clip)
         {
-            clipBounds = graphics.Clip.GetBounds(graphics);
-        }
-        else
-        {
-            Region region = new Region();
-            region.MakeInfinite();
-            clipBounds = region.GetBounds(graphics);
+            if (clip != null)
+            {
+                clipBounds = clip.GetBounds(graphics);
+            }
+            else
+            {
+                using (Region region = new Region())
+                {
+                    region.MakeInfinite();
+                    clipBounds = region.GetBounds(graphics);
+                }
+            }
         }
 
         // Flooring the origin and ceiling the size makes the integer rectangle cover at least the
@@ -298,6 +303,11 @@ internal abstract class RasterRenderer : IRenderSettings3, IUnitProvider
             result = new SelneNo.Rectangle((int)Math.Floor(transformed.X), (int)Math.Floor(transformed.Y), (int)Math.Ceiling(transformed.Width), (int)Math.Ceiling(transformed.Height));
         }
 
+        if (matrix != null)
+        {
+            matrix.Dispose();
+        }
+
         // Non-empty bounds grow by 20 on every side as a margin. An empty result stays empty.
         if (!result.IsEmpty)
         {
@@ -309,7 +319,12 @@ internal abstract class RasterRenderer : IRenderSettings3, IUnitProvider
 
     protected static SelneNo.Rectangle GetPathBoundsInflated(Graphics graphics, GraphicsUnit pageUnit, SelneNo.PointF[] points)
     {
-        SelneNo.RectangleF transformed = TransformPointsBounds(GetUnitTransform(graphics, pageUnit), points);
+        SelneNo.RectangleF transformed;
+        using (Matrix matrix = GetUnitTransform(graphics, pageUnit))
+        {
+            transformed = TransformPointsBounds(matrix, points);
+        }
+
         SelneNo.Rectangle result = new SelneNo.Rectangle((int)Math.Floor(transformed.X), (int)Math.Floor(transformed.Y), (int)Math.Ceiling(transformed.Width), (int)Math.Ceiling(transformed.Height));
         if (!result.IsEmpty)
         {
@@ -354,6 +369,11 @@ internal abstract class RasterRenderer : IRenderSettings3, IUnitProvider
             {
                 if (matrix == null || matrix.IsIdentity)
                 {
+                    if (matrix != null)
+                    {
+                        matrix.Dispose();
+                    }
+
                     matrix = new Matrix();
                     matrix.Scale((float)scale, (float)scale);
                 }
@@ -362,6 +382,7 @@ internal abstract class RasterRenderer : IRenderSettings3, IUnitProvider
                     Matrix scaled = new Matrix();
                     scaled.Scale((float)scale, (float)scale);
                     scaled.Multiply(matrix);
+                    matrix.Dispose();
                     matrix = scaled;
                 }
             }
