@@ -20,11 +20,17 @@ internal sealed class RawDataLoader2 : RawDataLoaderBase<RasterImage3>
 			throw new OutOfMemoryException();
 		}
 		image.GetPalette().RawDataReader.chzj();
-		image.Load(image.GetPalette().RawDataReader, rectangle);
-		LoadTiles(image.GetPixelData(), image.GetHeight(), rectangle, rectangle);
-		// Pixel data is disposed once all tiles are delivered, so it is valid only inside this
-		// call.
-		image.GetPixelData().Dispose();
+		try
+		{
+			image.Load(image.GetPalette().RawDataReader, rectangle);
+			LoadTiles(image.GetPixelData(), image.GetHeight(), rectangle, rectangle);
+		}
+		finally
+		{
+			// Pixel data is disposed once all tiles are delivered, so it is valid only inside this
+			// call.
+			image.GetPixelData()?.Dispose();
+		}
 	}
 
 	private void LoadTiles(BufferedList<byte> tiles, int unitSize, Rectangle sourceRect, Rectangle destRect)
