@@ -646,6 +646,7 @@ internal sealed class PsdLoader2
 
 								if (pathData == null)
 								{
+									stream.Seek(channelLengths[layerIndex][channelIndex], SelneNo.SeekOrigin.Current);
 									continue;
 								}
 
