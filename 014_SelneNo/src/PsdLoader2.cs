@@ -279,6 +279,11 @@ internal sealed class PsdLoader2
 					}
 				}
 
+				foreach (PsdLayer loadedLayer in layers)
+				{
+					loadedLayer.Dispose();
+				}
+
 				throw;
 			}
 		}
