@@ -680,6 +680,7 @@ internal sealed class PsdLayerLoader
                         PathSource path = (PathSource)layer.FindRecord(typeof(PathSource));
                         if (path == null)
                         {
+                            streamContainer.Seek(channelLengths[layerIndex][channelIndex], SeekOrigin.Current);
                             continue;
                         }
 
