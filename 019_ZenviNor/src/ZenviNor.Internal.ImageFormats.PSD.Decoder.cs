@@ -756,7 +756,7 @@ internal sealed class PsdLayerLoader
                             {
                                 for (int row = 0; row < rows; row++)
                                 {
-                                    int rowOffset = row * columns;
+                                    int rowOffset = row * bytesPerRow;
                                     PsdChannelInfo.DecodePackBits(rowStream, channel.GetExtraData(), rowOffset, bytesPerRow);
                                 }
                             }
