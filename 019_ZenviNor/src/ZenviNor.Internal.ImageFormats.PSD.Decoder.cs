@@ -331,6 +331,11 @@ internal sealed class PsdLayerLoader
                     }
                 }
 
+                foreach (ImageSource loadedLayer in layers)
+                {
+                    loadedLayer.Dispose();
+                }
+
                 throw;
             }
         }
