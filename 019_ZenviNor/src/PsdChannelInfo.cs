@@ -85,6 +85,11 @@ internal sealed class PsdChannelInfo
         int written = 0;
         while (written < length)
         {
+            if (offset + written >= buffer.Length)
+            {
+                break;
+            }
+
             byte value = (byte)stream.ReadByte();
             var count = (int)value;
             if (count < 128)
@@ -92,8 +97,7 @@ internal sealed class PsdChannelInfo
                 count++;
                 while (count != 0)
                 {
-                    // Stops writing at the buffer end, but the outer loop keeps reading until
-                    // length bytes are counted.
+                    // Stops writing at the buffer end, and so does the outer loop.
                     if (offset + written >= buffer.Length)
                     {
                         break;
