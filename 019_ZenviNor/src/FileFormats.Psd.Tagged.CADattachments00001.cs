@@ -339,7 +339,7 @@ internal sealed class PsdRasterData
                 bufferStream.Write(padding);
 
             // the rest of the buffer should be padded with zeroes
-            padding = new byte[GetDataPaddingLength(this.m_colorMode) - 4];
+            padding = new byte[Math.Max(GetDataPaddingLength(this.m_colorMode) - 4, 0)];
 
 
             // write the padding to buffer 
