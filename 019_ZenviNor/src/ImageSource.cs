@@ -845,12 +845,12 @@ internal partial class ImageSource : CachedImage3
         int hash = bounds.GetHashCode() ^ GetDisplayName().GetHashCode();
         if (channels != null)
         {
-            hash ^= channels.GetHashCode();
+            hash ^= channels.Length;
         }
 
         if (children != null)
         {
-            hash ^= children.GetHashCode();
+            hash ^= children.Length;
         }
 
         return hash;
