@@ -1144,7 +1144,7 @@ internal partial class ImageSource : CachedImage3
         Rectangle bounds = GetBounds();
         // Saving is refused for layers with a zero bottom or right bound, or whose name contains
         // the rejected substring.
-        if (bounds.Bottom == 0 || bounds.Right == 0 || name.Contains(ResourceStrings2.GetString(-923664895)))
+        if (bounds.Bottom == 0 || bounds.Right == 0 || (name != null && name.Contains(ResourceStrings2.GetString(-923664895))))
         {
             throw new PsdImageException(ResourceStrings2.GetString(-923664867));
         }
