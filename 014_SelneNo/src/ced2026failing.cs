@@ -835,10 +835,6 @@ internal sealed class PathGeometryBuilder
         else if (current.mode == FilterMode.QuadraticCurveTo || current.mode == FilterMode.QuadraticCurveToRelative)
         {
             points = BuildQuadraticCurves(current, startX, startY);
-            foreach (float value in points)
-            {
-                offsets.Add(offsets.Count, value);
-            }
         }
         else if (current.mode == FilterMode.SmoothQuadraticCurveTo || current.mode == FilterMode.SmoothQuadraticCurveToRelative)
         {
@@ -938,6 +934,11 @@ internal sealed class PathGeometryBuilder
             }
 
             result.AddRange(BezierGeometry.ToCubicControlPoints(quadratic));
+            // Each quadratic is stored as start, control and end, like the smooth quadratic.
+            foreach (float value in quadratic)
+            {
+                table.Offsets.Add(table.Offsets.Count, value);
+            }
             x = quadratic[4];
             y = quadratic[5];
         }
