@@ -212,7 +212,7 @@ internal sealed class CdrPathObjectReader : CdrObjectReader
 
         // Skip the 4 bytes ahead of the two 16-bit counts; their sum is the number of points.
         reader.GetStream().Seek(4L, SeekOrigin.Current);
-        short pointCount = (short)(reader.ReadInt16() + reader.ReadInt16());
+        int pointCount = reader.ReadInt16() + reader.ReadInt16();
         // Each point is two coordinates of 2 bytes (precision 16) or 4 bytes otherwise, plus one
         // type byte. This gives 5 or 9 bytes.
         short pointSize = (short)(2 * (loader.Precision == 16 ? 2 : 4) + 1);
@@ -226,7 +226,7 @@ internal sealed class CdrPathObjectReader : CdrObjectReader
         }
         else if (pointCount > (remaining - 16L) / pointSize)
         {
-            pointCount = (short)((remaining - 16L) / pointSize);
+            pointCount = (int)((remaining - 16L) / pointSize);
         }
 
         // The 16 bytes skipped here are the gap that the clamp above already allowed for.
