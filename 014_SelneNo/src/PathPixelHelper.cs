@@ -13,7 +13,7 @@ internal static class PathPixelHelper
         var bounds = path.Bounds;
         using (var ms = new MemoryStream())
         {
-            var im = (RasterImage) Image.Create(new PngOptions() { Source = new SelneNo.Sources.StreamSource(ms) }, (int)bounds.Right, (int)bounds.Bottom);
+            using var im = (RasterImage) Image.Create(new PngOptions() { Source = new SelneNo.Sources.StreamSource(ms) }, (int)bounds.Right, (int)bounds.Bottom);
             Graphics gr = new Graphics(im) { InterpolationMode = InterpolationMode.NearestNeighbor, SmoothingMode = SmoothingMode.None, Clip = new Region(path) };
             gr.Clear(Color.Red);
             var array1 = im.LoadPixels(im.Bounds);
