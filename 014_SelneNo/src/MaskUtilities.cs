@@ -18,7 +18,7 @@ internal static class MaskUtilities
 
         using (var stream = new MemoryStream())
         {
-            var outerContour = (RasterImage)SelneNo.Image.Create(new SelneNo.ImageOptions.PngOptions() { Source = new SelneNo.Sources.StreamSource(stream) }, (int)bounds.Right, (int)bounds.Bottom);
+            using var outerContour = (RasterImage)SelneNo.Image.Create(new SelneNo.ImageOptions.PngOptions() { Source = new SelneNo.Sources.StreamSource(stream) }, (int)bounds.Right, (int)bounds.Bottom);
 
             var g = new SelneNo.Graphics(outerContour)
             {
