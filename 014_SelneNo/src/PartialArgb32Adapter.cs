@@ -96,9 +96,10 @@ internal sealed class PartialArgb32Adapter : IPartialArgb32PixelLoader
     private void BlendRegion(int[] target, Rectangle targetRect, int[] source, Rectangle sourceRect, BlendMode mode, byte alpha, PartialArgb32Adapter.BlendFunction operation)
     {
         AlphaBlender blender = HandlerRegistry.FindHandler(mode);
-        for (int x = sourceRect.Left; x < sourceRect.Right; x++)
+        Rectangle area = Rectangle.Intersect(sourceRect, this.bounds);
+        for (int x = area.Left; x < area.Right; x++)
         {
-            for (int y = sourceRect.Top; y < sourceRect.Bottom; y++)
+            for (int y = area.Top; y < area.Bottom; y++)
             {
                 // Both indices are row-major, with each rectangle's own left and top as origin.
                 int targetIndex = x - targetRect.Left + (y - targetRect.Top) * targetRect.Width;
