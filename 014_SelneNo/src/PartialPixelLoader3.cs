@@ -71,10 +71,11 @@ internal sealed class PartialPixelLoader3 : IRegionLoader, IPartialRawDataLoader
                 }
             }
 
-            // The row's padding, out to the stride, is filled by repeating the last real sample of
-            // each channel.
+            // For a region at the right edge, the row's padding, out to the stride, is filled by
+            // repeating the last real sample of each channel.
             var num3 = y + (width - 1);
-            for (var index2 = width; index2 < stride; index2++)
+            var padEnd = rectangle.Right == encoder.GetBounds().Right ? stride - (rectangle.Left - encoder.GetBounds().Left) : width;
+            for (var index2 = width; index2 < padEnd; index2++)
             {
                 for (var index3 = 0; index3 < pixelFormat.ChannelsCount; index3++)
                 {
