@@ -73,10 +73,11 @@ internal sealed class RasterTileCopier : IRenderOptions2
                 }
             }
 
-            // Positions width to rowStride-1, counted from this tile's start, repeat the row's
-            // last sample in every component.
+            // For a tile at the right edge, the positions after the tile up to the row's stride
+            // repeat the row's last sample in every component.
             int lastIndex = index + (width - 1);
-            for (int x = width; x < rowStride; x++)
+            int padEnd = area.Right == pipeline.GetBounds().Right ? rowStride - (area.Left - pipeline.GetBounds().Left) : width;
+            for (int x = width; x < padEnd; x++)
             {
                 for (int c = 0; c < colorValue.GetComponentCount(); c++)
                 {
@@ -90,8 +91,8 @@ internal sealed class RasterTileCopier : IRenderOptions2
         // the tile already reaches rowTotal, nothing is copied.
         if (area.Bottom == pipeline.GetBounds().Bottom)
         {
-            int sourceOffset = (area.Bottom - 1) * rowStride;
-            int targetOffset = area.Bottom * rowStride;
+            int sourceOffset = (area.Bottom - 1 - pipeline.GetBounds().Top) * rowStride;
+            int targetOffset = (area.Bottom - pipeline.GetBounds().Top) * rowStride;
             int end = height + area.Top;
             int firstRow = end - pipeline.GetBounds().Top;
             for (int y = firstRow; y < rowTotal; y++)
