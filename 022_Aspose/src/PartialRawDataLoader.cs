@@ -97,10 +97,11 @@ internal sealed class PartialRawDataLoader : IPartialRawDataLoader
                 }
             }
 
-            // Row padding repeats the last real sample so that edge blocks are filled with border
-            // values rather than zeros.
+            // For a window at the right edge, row padding repeats the last real sample so that
+            // edge blocks are filled with border values rather than zeros.
             var latestSampleIndex = offset + (w - 1);
-            for (var i = w; i < multiple; i++)
+            var padEnd = window.Right == this.context.asow().Right ? multiple - (window.Left - this.context.asow().Left) : w;
+            for (var i = w; i < padEnd; i++)
             {
                 for (var j = 0; j < this.pixelDataFormat.ChannelsCount; j++)
                 {
@@ -116,8 +117,8 @@ internal sealed class PartialRawDataLoader : IPartialRawDataLoader
         // reached.
         if (window.Bottom == this.context.asow().Bottom)
         {
-            var from = (window.Bottom - 1) * multiple;
-            var to = (window.Bottom) * multiple;
+            var from = (window.Bottom - 1 - this.context.asow().Top) * multiple;
+            var to = (window.Bottom - this.context.asow().Top) * multiple;
             for (var h = window.Height + window.Top - this.context.asow().Top; h < thresholdHeight; h++)
             {
                 for (var j = 0; j < this.pixelDataFormat.ChannelsCount; j++)
