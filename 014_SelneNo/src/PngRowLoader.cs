@@ -111,11 +111,12 @@ internal abstract class PngRowLoader : IPartialArgb32PixelLoader
         // State is captured before any row is written so a failure partway can roll the loader
         // back.
         object state = this.extendedLoader != null ? this.extendedLoader.eF2S0xZXFKgpu() : null;
+        byte[] buffer = null;
         try
         {
             // One buffer sized for a single row is reused for every row; each row overwrites the
             // previous one.
-            byte[] buffer = this.bufferPool.Rent(GetRowByteCount(rectangle.Width));
+            buffer = this.bufferPool.Rent(GetRowByteCount(rectangle.Width));
             Rectangle row = rectangle;
             row.Height = 1;
             for (int i = 0; i < rectangle.Height; i++)
@@ -125,9 +126,6 @@ internal abstract class PngRowLoader : IPartialArgb32PixelLoader
                 this.rawLoader.Process(row, buffer, row.Location, row.GetEndPoint());
                 row.Y++;
             }
-            // The buffer is returned only on success; if an exception is thrown it is not handed
-            // back to the pool.
-            this.bufferPool.Return(buffer);
         }
         catch
         {
@@ -136,6 +134,14 @@ internal abstract class PngRowLoader : IPartialArgb32PixelLoader
                 this.extendedLoader.sWngON8WqoD5jYJ2Ka3jSRn(state);
             }
             throw;
+        }
+        finally
+        {
+            // The buffer goes back to the pool also when a row throws.
+            if (buffer != null)
+            {
+                this.bufferPool.Return(buffer);
+            }
         }
     }
 
