@@ -179,7 +179,7 @@ abstract class PixelLoaderBase2 : SelneNo.IPartialArgb32PixelLoader
             }
         }
 
-        byte[] buffer;
+        byte[] buffer = null;
         // State is captured before the first row is passed, so a failure on any later row restores
         // the raw loader to where it was before this call.
         object savedState = RowSynchronizer?.CreateState();
@@ -200,13 +200,19 @@ abstract class PixelLoaderBase2 : SelneNo.IPartialArgb32PixelLoader
                 RawDataLoader.Process(row, buffer, row.Location, row.GetEndPoint());
                 row.Y++;
             }
-
-            BufferPool.Return(buffer);
         }
         catch
         {
             RowSynchronizer?.RestoreState(savedState);
             throw;
+        }
+        finally
+        {
+            // The buffer goes back to the pool also when a row throws.
+            if (buffer != null)
+            {
+                BufferPool.Return(buffer);
+            }
         }
     }
 
