@@ -5,7 +5,7 @@ internal sealed class LosslessDecoder : RawDataLoaderBase<JpegDecoder>
 {
     public override void LoadRawData(Rectangle rectangle)
     {
-        if ((ArrayUtils.GetAllocationLimit() > 0) && (rectangle.Width * rectangle.Height * 4 > ArrayUtils.GetAllocationLimit()))
+        if ((ArrayUtils.GetAllocationLimit() > 0) && ((long)rectangle.Width * rectangle.Height * 4 > ArrayUtils.GetAllocationLimit()))
         {
             throw new System.OutOfMemoryException();
         }
