@@ -33,7 +33,7 @@ internal sealed class JpegRawDataLoader:ImageLoaderBase3<JpegScanDecoder2>
     {
         // Rejects the region before decoding when its 4-bytes-per-pixel size exceeds the
         // configured allocation limit. A limit of zero or less disables the check.
-        if (ArrayCopier.GetMaxAllocationSize() > 0 && rectangle.Width * rectangle.Height * 4 > ArrayCopier.GetMaxAllocationSize())
+        if (ArrayCopier.GetMaxAllocationSize() > 0 && (long)rectangle.Width * rectangle.Height * 4 > ArrayCopier.GetMaxAllocationSize())
             throw new System.OutOfMemoryException();
 
         var decoder = this.Source;
