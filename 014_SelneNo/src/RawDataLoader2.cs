@@ -15,7 +15,7 @@ internal sealed class RawDataLoader2 : RawDataLoaderBase<RasterImage3>
 	{
 		// Checked before loading: width*height*4 bytes must not exceed the limit, and a limit of 0
 		// or less skips the check. For example, 1000x1000 needs 4,000,000.
-		if (ArrayUtils.GetAllocationLimit() > 0 && rectangle.Width * rectangle.Height * 4 > ArrayUtils.GetAllocationLimit())
+		if (ArrayUtils.GetAllocationLimit() > 0 && (long)rectangle.Width * rectangle.Height * 4 > ArrayUtils.GetAllocationLimit())
 		{
 			throw new OutOfMemoryException();
 		}
