@@ -39,16 +39,22 @@ internal sealed class RegionRenderer : IBoundsAware
     public void SetBounds(Rectangle bounds)
     {
         // A region is estimated at 4 bytes per pixel; a nonzero limit is enforced before any
-        // decoding. A limit of 0 or less disables the check. The product can overflow int for very
-        // large bounds.
-        if (MemoryUtility.GetMemoryLimit() > 0 && bounds.Width * bounds.Height * 4 > MemoryUtility.GetMemoryLimit())
+        // decoding. A limit of 0 or less disables the check.
+        if (MemoryUtility.GetMemoryLimit() > 0 && (long)bounds.Width * bounds.Height * 4 > MemoryUtility.GetMemoryLimit())
             throw new OutOfMemoryException();
         // The input is rewound so every call decodes from the beginning of the stream.
         decoder.GetPalette().GetInput().Rewind();
-        decoder.DecodeFrame(decoder.GetPalette().GetInput(), bounds);
-        RenderRegion(decoder.GetPredictorBuffer(), decoder.GetBufferSize(), bounds, bounds);
-        // The predictor buffer is released after each region, so it is never reused between calls.
-        decoder.DisposeBuffer();
+        try
+        {
+            decoder.DecodeFrame(decoder.GetPalette().GetInput(), bounds);
+            RenderRegion(decoder.GetPredictorBuffer(), decoder.GetBufferSize(), bounds, bounds);
+        }
+        finally
+        {
+            // The predictor buffer is released after each region, also when decoding fails, so it
+            // is never reused between calls.
+            decoder.DisposeBuffer();
+        }
     }
 
     void ApplyAppearance(EntityAppearance textureFormatPacking) => appearanceTag = textureFormatPacking.GetTag();
