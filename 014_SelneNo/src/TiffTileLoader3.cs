@@ -104,11 +104,17 @@ internal sealed partial class TiffTileLoader3 : SelneNo.DisposableObject, IBound
 
         // allocated size on each channel
         var arrayAllocatedSizes = new int[info.GetComponentCount()];
-        DecodeTiles(bufferList, arrayAllocatedSizes, options, info);
-        // The per-channel buffers are released only after DecodeTiles returns.
-        foreach (var buffer in decBuffers)
+        try
         {
-            buffer.Dispose();
+            DecodeTiles(bufferList, arrayAllocatedSizes, options, info);
+        }
+        finally
+        {
+            // The per-channel buffers are released after DecodeTiles, also when it throws.
+            foreach (var buffer in decBuffers)
+            {
+                buffer.Dispose();
+            }
         }
     }
 }
