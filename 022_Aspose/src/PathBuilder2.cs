@@ -398,7 +398,9 @@ sealed class PathBuilder2
 		{
 			if (types[i] == PathPointKind.Start)
 			{
+				AddSegment(fig, _currentfigure, curType);
 				_currentfigure = new List<PointF>();
+				curType = PathPointKind.Start;
 			}
 
 			// When the kind changes, the finished group is flushed. The new group starts again at
