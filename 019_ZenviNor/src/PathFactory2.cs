@@ -269,10 +269,12 @@ internal sealed class PathFactory2
         SegmentKind2 previousKind = SegmentKind2.Start;
         for (int i = 0; i < points.Length; i++)
         {
-            // A Start kind discards the current run and begins a new one without flushing it.
+            // A Start kind flushes the current run and begins a new one.
             if (kinds[i] == SegmentKind2.Start)
             {
+                PathFactory2.AddSegment(path, list, previousKind);
                 list = new List<Offset2D>();
+                previousKind = SegmentKind2.Start;
             }
             if (previousKind != SegmentKind2.Start && previousKind != kinds[i])
             {
