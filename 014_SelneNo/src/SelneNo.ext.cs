@@ -392,14 +392,19 @@ internal abstract class PartialPixelLoader7 : PixelLoaderBase2, SelneNo.IPartial
         var buffer = BufferPool.Rent(codecBufferStride);
         var codecRectangle = new SelneNo.Rectangle(pixelsRectangle.Location, new SelneNo.Size(pixelsRectangle.Width, 1));
 
-        for (int i = 0; i < pixelsRectangle.Height; i++)
+        try
         {
-            CopyRow(argb64Pixels, i * pixelsRectangle.Width, buffer, 0, pixelsRectangle.Width);
-            RawDataLoader.Process(codecRectangle, buffer, codecRectangle.Location, codecRectangle.GetEndPoint());
-            codecRectangle.Y = codecRectangle.Y + 1;
+            for (int i = 0; i < pixelsRectangle.Height; i++)
+            {
+                CopyRow(argb64Pixels, i * pixelsRectangle.Width, buffer, 0, pixelsRectangle.Width);
+                RawDataLoader.Process(codecRectangle, buffer, codecRectangle.Location, codecRectangle.GetEndPoint());
+                codecRectangle.Y = codecRectangle.Y + 1;
+            }
         }
-
-        BufferPool.Return(buffer);
+        finally
+        {
+            BufferPool.Return(buffer);
+        }
     }
 
     protected override byte[] ConvertRow(int[] pixels)
