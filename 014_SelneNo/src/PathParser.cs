@@ -72,6 +72,8 @@ internal sealed partial class PathParser
     private PathParser.ParseState state;
     private double currentX;
     private double currentY;
+    private double subpathStartX;
+    private double subpathStartY;
     private Regex separatorRegex = new Regex(StringTable.GetString(1522868721));
     /// <summary>
     /// Uses a dedicated NumberFormatInfo with a fixed decimal separator, so parsing does not depend
@@ -195,16 +197,19 @@ internal sealed partial class PathParser
                                     int i;
                                     for (i = 0; i < array.Length; i += 4)
                                     {
+                                        // From the second group on, the first control point reflects
+                                        // the previous group's second control point about the current
+                                        // point.
+                                        bool flag2 = i > 3;
+                                        if (flag2)
+                                        {
+                                            x1 = 2.0 * this.currentX - x2;
+                                            y1 = 2.0 * this.currentY - y2;
+                                        }
                                         x2 = this.ParseDouble(array[i]);
                                         y2 = this.ParseDouble(array[i + 1]);
                                         double endX = this.ParseDouble(array[i + 2]);
                                         double endY = this.ParseDouble(array[i + 3]);
-                                        bool flag2 = i > 3;
-                                        if (flag2)
-                                        {
-                                            x1 = this.currentX;
-                                            y1 = this.currentY;
-                                        }
                                         // Stored as a cubic with first control point, second
                                         // control point and end point. The start is the current
                                         // point.
@@ -327,6 +332,8 @@ internal sealed partial class PathParser
         string[] array = this.SplitCoordinatePairs(parameters);
         this.currentX = this.ParseDouble(array[0]);
         this.currentY = this.ParseDouble(array[1]);
+        this.subpathStartX = this.currentX;
+        this.subpathStartY = this.currentY;
         this.path.GetNodes().cfbw().Add(new Point2D(this.currentX, this.currentY));
         bool flag = array.Length > 2;
         if (flag)
@@ -345,6 +352,8 @@ internal sealed partial class PathParser
         double y = this.ParseDouble(array[1]);
         this.currentX += x;
         this.currentY += y;
+        this.subpathStartX = this.currentX;
+        this.subpathStartY = this.currentY;
         this.path.GetNodes().cfbw().Add(new Point2D(this.currentX, this.currentY));
         bool flag = array.Length > 2;
         if (flag)
@@ -353,11 +362,14 @@ internal sealed partial class PathParser
         }
     }
     /// <summary>
-    /// Takes no parameters. The close node records the current point and does not move the pen.
+    /// Takes no parameters. The close node records the current point, and the pen then goes back
+    /// to the start of the subpath.
     /// </summary>
     private void ClosePath(string parameters, PathParser.PathCommand currentPathSegment)
     {
         this.path.GetNodes().cfbw().Add(new ClosePathSegment(this.currentX, this.currentY));
+        this.currentX = this.subpathStartX;
+        this.currentY = this.subpathStartY;
     }
     private void LineTo(string parameters, PathParser.PathCommand currentPathSegment)
     {
@@ -627,18 +639,18 @@ internal sealed partial class PathParser
         int i;
         for (i = 0; i < array.Length; i += 4)
         {
+            bool flag2 = i > 3;
+            if (flag2)
+            {
+                x1 = 2.0 * this.currentX - x;
+                y1 = 2.0 * this.currentY - y;
+            }
             double startX = this.currentX;
             double startY = this.currentY;
             x = startX + this.ParseDouble(array[i]);
             y = startY + this.ParseDouble(array[i + 1]);
             double endX = startX + this.ParseDouble(array[i + 2]);
             double endY = startY + this.ParseDouble(array[i + 3]);
-            bool flag2 = i > 3;
-            if (flag2)
-            {
-                x1 = this.currentX;
-                y1 = this.currentY;
-            }
             this.path.GetNodes().cfbw().Add(new TriangleBounds(x1, y1, x, y, endX, endY));
             this.currentX = endX;
             this.currentY = endY;
