@@ -63,9 +63,9 @@ internal sealed class PngFilterEncoder
         imageData.Position = 0;
         unfilteredMs.Position = 0;
         //number of bytes per pixel, for calculating filter stride
-        this.stride = (int)(channelCount * Math.Round(bits / 8.0));
+        this.stride = (int)Math.Ceiling(channelCount * bits / 8.0);
         //number of bytes per row
-        bytesPerRow = stride * imageWidth;
+        bytesPerRow = (int)Math.Ceiling(channelCount * bits * imageWidth / 8.0);
         // current and previous rows
         curr = new byte[bytesPerRow];
         //set the initial row for the filter to zeros
@@ -246,7 +246,7 @@ internal sealed class PngFilterEncoder
         int aver = (xPriorValue + yPriorValue) / 2;
         int fixedValue = value - aver;
 
-        return (byte)(Math.Floor((double)fixedValue) % 256);
+        return (byte)(fixedValue % 256);
     }
 
     private byte FilterPaeth(int value, int byteNum)
