@@ -34,10 +34,10 @@ internal sealed class PngPredictorEncoder
         var ms = new MemoryStream((int)(stream.Length + Math.Round((double)stream.Length / (_colors * _columns))));
         stream.Position = 0L;
         ms.Position = 0L;
-        // Rounds the bytes per component, so 8 bits gives 1 byte, and 1, 2 or 4 bits give 0 or 1
-        // byte.
-        _bytesPerRow = (int)(_colors * Math.Round(_bitsPerComponent / 8d));
-        _totalBytes = _bytesPerRow * _columns;
+        // Rounds the bytes per pixel up, so 8 bits gives 1 byte per color and 1, 2 or 4 bits give
+        // at least 1 byte; a row holds the packed bits of all columns.
+        _bytesPerRow = (int)Math.Ceiling(_colors * _bitsPerComponent / 8d);
+        _totalBytes = (int)Math.Ceiling(_colors * _bitsPerComponent * _columns / 8d);
         _currentRow = new byte[_totalBytes];
         _priorRow = new byte[_totalBytes];
         for (index = 0; index < _bytesPerRow; index++)
@@ -150,7 +150,7 @@ internal sealed class PngPredictorEncoder
     {
         var priorByte = index - _bytesPerRow < 0 ? 0 : _currentRow[index - _bytesPerRow];
         priorByte = (priorByte + _priorRow[index]) / 2;
-        return (byte)(Math.Floor((double)(tmpByte - priorByte)) % 256d);
+        return (byte)((tmpByte - priorByte) % 256);
     }
 
     private byte Paeth(int tmpByte, int index)
