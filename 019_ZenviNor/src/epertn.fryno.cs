@@ -617,11 +617,10 @@ internal sealed class PredictiveImageEncoder
 		MemoryStream memoryStream = new MemoryStream((int)(source.Length + Math.Round((double)source.Length / (double)(channels * width))));
 		source.Position = 0L;
 		memoryStream.Position = 0L;
-		// Rounds bitDepth/8 to a whole byte count, so depth 8 gives 1 byte per channel and depths
-		// 1, 2 and 4 give 0; in that case rowLength is 0 and each pass of the row loop reads
-		// nothing.
-		bytesPerPixel = (int)((double)channels * Math.Round((double)bitDepth / 8.0));
-		rowLength = bytesPerPixel * width;
+		// Rounds the bytes per pixel up, so depth 8 gives 1 byte per channel and depths 1, 2 and 4
+		// give at least 1 byte; a row holds the packed bits of all pixels.
+		bytesPerPixel = (int)Math.Ceiling((double)(channels * bitDepth) / 8.0);
+		rowLength = (int)Math.Ceiling((double)(channels * bitDepth * width) / 8.0);
 		currentRow = new byte[rowLength];
 		previousRow = new byte[rowLength];
 		for (int i = 0; i < bytesPerPixel; i++)
@@ -764,7 +763,7 @@ internal sealed class PredictiveImageEncoder
 		// Uses integer halving of left + above; with no left neighbour only above is halved, e.g.
 		// above 7 gives 3.
 		num = ((index - bytesPerPixel >= 0) ? (currentRow[index - bytesPerPixel] + previousRow[index]) / 2 : previousRow[index] / 2);
-		return (byte)(Math.Floor((double)(value - num)) % 256.0);
+		return (byte)((value - num) % 256);
 	}
 
 	private byte FilterPaeth(int value, int index)
