@@ -177,9 +177,9 @@ internal sealed class PngImageLoader : ColorSpaceHolder, IImageLoader
                             throw new FrameworkException(string.Empty, new PngImageException(StringTable.DecodeString(2109672675)));
                         }
 
-                        // The 16-bit sample is cast to short, so values above 32767 turn negative
-                        // before reaching Color.FromArgb.
-                        short gray = (short)(data[0] << 8 | data[1]);
+                        // A sample with a nonzero high byte is taken by its high byte, so it fits
+                        // Color.FromArgb; one with a high byte of 0 keeps its low byte.
+                        short gray = (short)((data[0] << 8 | data[1]) >> (data[0] != 0 ? 8 : 0));
                         rawDataSettings.TransparentColor(Color.FromArgb(gray, gray, gray));
                         break;
                     case PngColorType.Truecolor:
@@ -189,9 +189,10 @@ internal sealed class PngImageLoader : ColorSpaceHolder, IImageLoader
                             throw new FrameworkException(string.Empty, new PngImageException(StringTable.DecodeString(2109672675)));
                         }
 
-                        int red = data[0] << 8 | data[1];
-                        int green = data[2] << 8 | data[3];
-                        int blue = data[4] << 8 | data[5];
+                        int shift = (data[0] | data[2] | data[4]) != 0 ? 8 : 0;
+                        int red = (data[0] << 8 | data[1]) >> shift;
+                        int green = (data[2] << 8 | data[3]) >> shift;
+                        int blue = (data[4] << 8 | data[5]) >> shift;
                         rawDataSettings.TransparentColor(Color.FromArgb(red, green, blue));
                         break;
                     default:
