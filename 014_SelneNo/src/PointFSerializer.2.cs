@@ -39,7 +39,7 @@ internal sealed class PointFSerializer
 
         if (arrayOffset > 0)
         {
-            reader.BaseStream.Seek(arrayOffset << 1, SeekOrigin.Current);
+            reader.BaseStream.Seek((long)arrayOffset << 3, SeekOrigin.Current);
         }
 
         for (int i = 0; i < apointf.Length; i++)
