@@ -398,9 +398,9 @@ internal static class CompressedPointCodec
 
         if (start > 0)
         {
-            // The seek is relative to the current position and skips start * 2 bytes, so start 3
-            // skips 6 bytes.
-            reader.BaseStream.Seek(start << 1, System.IO.SeekOrigin.Current);
+            // The seek is relative to the current position and skips start * 4 bytes, so start 3
+            // skips 12 bytes.
+            reader.BaseStream.Seek((long)start << 2, System.IO.SeekOrigin.Current);
         }
 
         for (int i = 0; i < points.Length; i++)
