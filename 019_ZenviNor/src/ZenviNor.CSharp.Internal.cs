@@ -847,7 +847,7 @@ internal static class PointFStreams
         ZenviNor.PointF[] array = new ZenviNor.PointF[end - start];
         if (start > 0)
         {
-            reader.BaseStream.Seek(start << 1, System.IO.SeekOrigin.Current);
+            reader.BaseStream.Seek((long)start << 2, System.IO.SeekOrigin.Current);
         }
         for (int i = 0; i < array.Length; i++)
         {
