@@ -99,7 +99,7 @@ internal sealed class PointFIO {
     {
         if (start > 0)
         {
-            reader.BaseStream.Seek((long) (start << 1), System.IO.SeekOrigin.Current);
+            reader.BaseStream.Seek((long) start << 3, System.IO.SeekOrigin.Current);
         }
 
         PointFIO.EnsureAvailable((long) (end - start) * 8L, reader);
