@@ -24,28 +24,27 @@ internal static class PointConverter2
 
     /// <summary>
     /// Stores the floor of the value in the top 8 bits and a 24-bit fraction below it. For example,
-    /// 0.5 gives 0 &lt;&lt; 24 ^ (int)(16777215 * 0.5) = 0x007FFFFF. The fraction is stored only
-    /// when the value is below 1.
+    /// 0.5 gives 0 &lt;&lt; 24 ^ (int)(16777215 * 0.5) = 0x007FFFFF. The fraction is the
+    /// non-negative remainder above the floor.
     /// </summary>
     internal static int PackFloatToInt(float value)
     {
         int colorPoint = 0;
         var integerPart = (int)Math.Floor(value);
-        var floatPart = value < 1 ? (int)(16777215f * value) : 0;
+        var floatPart = (int)(16777215f * (value - integerPart));
         colorPoint = (integerPart << 24) ^ floatPart;
         return colorPoint;
     }
 
     /// <summary>
     /// Reverses PackFloatToInt. The arithmetic shift recovers a signed integer part, and the low 24
-    /// bits divided by 16777215 give the fraction. For example, 0x007FFFFF becomes about 0.5. When
-    /// the top byte is 1, the fraction is dropped.
+    /// bits divided by 16777215 give the fraction. For example, 0x007FFFFF becomes about 0.5.
     /// </summary>
     internal static float UnpackIntToFloat(int value)
     {
         var result = 0f;
         var integerValue = value >> 24;
-        var floatValue = ((value >> 24) == 1) ? 0 : (value & 0xFFFFFF) / 16777215f;
+        var floatValue = (value & 0xFFFFFF) / 16777215f;
         result = integerValue + floatValue;
         return result;
     }
