@@ -19,21 +19,20 @@ internal static class FixedPointCodec
     }
 
     /// <summary>
-    /// Stores the integer part in the top 8 bits and 24 fraction bits only for values below 1. For
-    /// example, 0.5 gives 0x00800000, while 1.5 gives 0x01000000 and drops the fraction.
+    /// Stores the floor in the top 8 bits and the non-negative remainder in 24 fraction bits. For
+    /// example, 0.5 gives 0x007FFFFF and 1.5 gives 0x017FFFFF.
     /// </summary>
     internal static int ToFixed(float value)
     {
         int integerPart = (int)Math.Floor(value);
-        int fraction = value < 1f ? ((int)(1.6777215E+07f * value)) : 0;
+        int fraction = (int)(1.6777215E+07f * (value - integerPart));
         return (integerPart << 24) ^ fraction;
     }
 
     internal static float FromFixed(int value)
     {
         int integerPart = value >> 24;
-        // An integer part of exactly 1 yields no fraction.
-        float fraction = ((value >> 24 == 1) ? 0f : ((float)(value & 0x00FFFFFF) / 1.6777215E+07f));
+        float fraction = (float)(value & 0x00FFFFFF) / 1.6777215E+07f;
         return (float)integerPart + fraction;
     }
 
