@@ -35,24 +35,24 @@ internal static class ArrayConverters
     }
 
     /// <summary>
-    /// The floored whole part goes in the top 8 bits. Only values below 1 keep a fraction, scaled
-    /// to 24 bits. Example: 0.5 packs to 8388607, and 2.5 packs to 33554432 with no fraction.
+    /// The floored whole part goes in the top 8 bits and the non-negative remainder, scaled to 24
+    /// bits, below it. Example: 0.5 packs to 8388607, and 2.5 packs to 41943039.
     /// </summary>
     internal static int PackFloat(float value)
     {
         int whole = (int)Math.Floor(value);
-        int fraction = value < 1f ? (int)(16777215f * value) : 0;
+        int fraction = (int)(16777215f * (value - whole));
         return whole << 24 ^ fraction;
     }
 
     /// <summary>
-    /// The arithmetic shift keeps the sign of the whole part, and a whole part of exactly 1 gives
-    /// no fraction. Example: 8388607 unpacks to about 0.5.
+    /// The arithmetic shift keeps the sign of the whole part. Example: 8388607 unpacks to about
+    /// 0.5.
     /// </summary>
     internal static float UnpackFloat(int value)
     {
         int whole = value >> 24;
-        float fraction = value >> 24 == 1 ? 0f : (value & 0xFFFFFF) / 16777215f;
+        float fraction = (value & 0xFFFFFF) / 16777215f;
         return whole + fraction;
     }
 
