@@ -53,18 +53,17 @@ internal static class ConversionHelper
         // their sign and size.
         int whole = (int)System.Math.Floor((double)value);
 
-        // The fraction is kept only when the value is below 1, so 0.5 packs to 0x7FFFFF while 1.5
-        // packs to 0x01000000 and loses its half.
-        int fraction = value < 1f ? (int)(16777215f * value) : 0;
+        // The fraction is the non-negative remainder above the floor, so 0.5 packs to 0x7FFFFF and
+        // 1.5 to 0x017FFFFF.
+        int fraction = (int)(16777215f * (value - whole));
         return (whole << 24) ^ fraction;
     }
 
     internal static float UnpackFloat(int value)
     {
         int whole = value >> 24;
-        // The low 24 bits are dropped when the whole part is exactly 1; otherwise they are scaled
-        // back by 16777215, so 0x7FFFFF reads as about 0.5.
-        float fraction = (value >> 24) == 1 ? 0f : (value & 0xFFFFFF) / 16777215f;
+        // The low 24 bits are scaled back by 16777215, so 0x7FFFFF reads as about 0.5.
+        float fraction = (value & 0xFFFFFF) / 16777215f;
         return whole + fraction;
     }
 
