@@ -44,8 +44,8 @@ internal sealed class PointPolygon : PenRendererBase, IGraphicsRenderer
 
     public void Render(SelneNo.Graphics graphics)
     {
-        // The figure is stroked as an open path, while the GDI+ path below draws a closed polygon.
-        PathFigureRenderer.StrokeFigure(GarmenixPathFigure.CreateFromPoints(GraphicsConversions.ToDrawing(points), false), GetPen(), graphics.GetCanvas());
+        // The figure is stroked as a closed path, as the GDI+ path below draws a closed polygon.
+        PathFigureRenderer.StrokeFigure(GarmenixPathFigure.CreateFromPoints(GraphicsConversions.ToDrawing(points), true), GetPen(), graphics.GetCanvas());
     }
 
     public override SelneNo.Rectangle GetClipBounds(System.Drawing.Graphics graphics)
