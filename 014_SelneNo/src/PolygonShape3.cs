@@ -77,7 +77,7 @@ internal sealed class PolygonShape3 : PenRenderer, IGraphicsPainter
 	/// </summary>
 	public void Draw(SelneNo.Graphics graphics)
 	{
-		PathRenderer.DrawPath(ClosedShape.FromPoints(GeometryConverter2.ToDrawing(points), false), GetPen(), graphics.GetRenderer());
+		PathRenderer.DrawPath(ClosedShape.FromPoints(GeometryConverter2.ToDrawing(points), true), GetPen(), graphics.GetRenderer());
 	}
 
 	/// <summary>
