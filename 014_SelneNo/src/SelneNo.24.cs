@@ -241,7 +241,7 @@ internal sealed class PngPredictorEncoder {
     private byte FilterAverage(int value, int index) {
         int average = index - bytesPerPixel < 0 ? 0 : currentRow[index - bytesPerPixel];
         average = (average + previousRow[index]) / 2;
-        return (byte) (System.Math.Floor((double) (value - average)) % 256d);
+        return (byte) ((value - average) % 256);
     }
     private byte FilterPaeth(int value, int index) {
         int left = index - bytesPerPixel < 0 ? 0 : currentRow[index - bytesPerPixel];
