@@ -41,13 +41,16 @@ internal static class DataBlockConverter
 
     private static PsdResource ToLabelBlock(NamedRecord4 data)
     {
-        // Byte counts above 255 wrap in the cast, and copying that many characters assumes one
-        // byte each.
-        byte byteCount = (byte)Encoding.UTF8.GetByteCount(data.GetLabel());
+        byte[] labelBytes = Encoding.UTF8.GetBytes(data.GetLabel());
+        byte byteCount = (byte)Math.Min(labelBytes.Length, byte.MaxValue);
+        while (byteCount < labelBytes.Length && (labelBytes[byteCount] & 0xC0) == 0x80)
+        {
+            byteCount--;
+        }
         // Length byte, label bytes, then six trailing zero bytes.
         byte[] numArray = new byte[(int)byteCount + 1 + 6];
         numArray[0] = byteCount;
-        Encoding.UTF8.GetBytes(data.GetLabel(), 0, (int)byteCount, numArray, 1);
+        Array.Copy(labelBytes, 0, numArray, 1, byteCount);
         return new PsdResource(data.GetCode(), string.Empty, numArray);
     }
 
