@@ -51,11 +51,16 @@ internal static class PacketConverter
     private static RawPacket TextToRawPacket(Packet packet)
     {
         // The length must fit the one-byte prefix, for example "abc" gives 3.
-        byte length = (byte)System.Text.Encoding.UTF8.GetByteCount(packet.GetText());
+        byte[] text = System.Text.Encoding.UTF8.GetBytes(packet.GetText());
+        byte length = (byte)System.Math.Min(text.Length, byte.MaxValue);
+        while (length < text.Length && (text[length] & 0xC0) == 0x80)
+        {
+            length--;
+        }
         // The buffer holds one length byte, the text and six trailing zero bytes.
         byte[] data = new byte[length + 1 + 6];
         data[0] = length;
-        System.Text.Encoding.UTF8.GetBytes(packet.GetText(), 0, (int)length, data, 1);
+        System.Array.Copy(text, 0, data, 1, length);
         // Text packets keep their content in the data, so the text field is left empty.
         return new RawPacket(packet.GetTag(), string.Empty, data);
     }
