@@ -98,10 +98,10 @@ internal sealed class BezierSegment2
 
     private static PointF FromKnotPoint(Point point, Size imageSize)
     {
-        // Knot coordinates store Y before X, scaled so the image spans 16776960 units. The
-        // division is integer: with width 1000 the step is 16776, and a knot value of 8388000
-        // gives 500. A zero image dimension throws DivideByZeroException.
-        return new PointF(point.Y / (16776960 / imageSize.Width), point.X / (16776960 / imageSize.Height));
+        // Knot coordinates store Y before X, scaled so the image spans 16776960 units. The step
+        // is an integer: with width 1000 it is 16776, and a knot value of 8388000 gives 500.0. A
+        // zero image dimension throws DivideByZeroException.
+        return new PointF(point.Y / (float)(16776960 / imageSize.Width), point.X / (float)(16776960 / imageSize.Height));
     }
 
     private static Point ToKnotPoint(PointF point, Size imageSize)
