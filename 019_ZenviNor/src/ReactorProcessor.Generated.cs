@@ -357,12 +357,12 @@ internal sealed class PointTriple
 
     /// <summary>
     /// X and Y are swapped. The scale is an integer quotient: width 256 gives 16776960 / 256 =
-    /// 65535, so a source Y of 131070 becomes X = 2. The division is integer, so results are whole
-    /// units. A zero dimension throws DivideByZeroException.
+    /// 65535, so a source Y of 131070 becomes X = 2 and 98302 becomes about 1.5. A zero dimension
+    /// throws DivideByZeroException.
     /// </summary>
     private static ZenviNor.PointF Convert(ZenviNor.Point sourcePoint, ZenviNor.Size size)
     {
-        return new ZenviNor.PointF(sourcePoint.Y / (PointScale / size.Width), sourcePoint.X / (PointScale / size.Height));
+        return new ZenviNor.PointF(sourcePoint.Y / (float)(PointScale / size.Width), sourcePoint.X / (float)(PointScale / size.Height));
     }
 
     /// <summary>
