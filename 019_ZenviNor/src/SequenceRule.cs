@@ -52,8 +52,7 @@ internal sealed class SequenceRule : IMatcher
             else
             {
                 subPosition = position + shape.GetSubShape(i).bmyy();
-                // A sub position equal to the run count is still allowed.
-                if (subPosition > run.GetRunCount())
+                if (subPosition >= run.GetRunCount())
                 {
                     throw new DwfFormatException(string.Format(ResourceStrings2.GetString(-923715841), i, section.GetTypeName()));
                 }
