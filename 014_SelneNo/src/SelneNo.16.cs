@@ -871,7 +871,7 @@ internal sealed class PatternFillBrushFactory : ImageFillTexture
                 // the pattern size times the resolution gives pixels, e.g. 0.5 × 300 = 150,
                 // truncated by the cast.
                 Size size = this.bdge.IsRelative
-                    ? new Size((int)(image.Width * this.bdge.PatternWidth), (int)(image.Width * this.bdge.PatternHeight))
+                    ? new Size((int)(image.Width * this.bdge.PatternWidth), (int)(image.Height * this.bdge.PatternHeight))
                     : new Size((int)(this.bdge.PatternWidth * this.resolution.HorizontalResolution), (int)(this.bdge.PatternHeight * this.resolution.VerticalResolution));
                 // Nearest neighbour keeps the two-colour pattern as hard pixels rather than
                 // blending foreground and background into intermediate shades.
