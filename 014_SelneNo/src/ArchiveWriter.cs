@@ -325,14 +325,19 @@ internal sealed class ArchiveWriter : IDisposable
     }
 
     /// <summary>
-    /// Only the render context is released here. The stream is closed by Finish, and only when it
-    /// is owned.
+    /// The render context is released here. An owned stream is closed by Finish, or here when the
+    /// document was not finished.
     /// </summary>
     public void Dispose()
     {
         if (context != null)
         {
             context.Dispose();
+        }
+
+        if (ownsStream && !finished && writer != null)
+        {
+            writer.Close();
         }
     }
 }
