@@ -79,6 +79,11 @@ internal static class PenFactory
                         if (i % 2 > 0)
                         {
                             newDash[i] = (float)System.Math.Round(data.DashPattern()[i] * dpiX);
+                            // A gap that rounds to zero keeps its unrounded scaled value.
+                            if (newDash[i] == 0f)
+                            {
+                                newDash[i] = data.DashPattern()[i] * dpiX;
+                            }
                         }
                         else
                         {
@@ -86,8 +91,8 @@ internal static class PenFactory
                         }
                     }
 
-                    // GDI+ rejects zero or negative dash entries, and rounding can produce 0. The
-                    // exception is swallowed and the scaled pattern is not applied.
+                    // GDI+ rejects zero or negative dash entries. The exception is swallowed and
+                    // the scaled pattern is not applied.
                     try
                     {
                         pen.DashPattern = newDash;
