@@ -76,6 +76,11 @@ internal static class RenderSettingsFactory
 						// Odd indexes are gaps, which are scaled and rounded to whole units; even
 						// indexes are dashes, which are kept as given.
 						array[i] = ((i % 2 > 0) ? ((float)Math.Round(settings.GetDashPattern()[i] * gapScale)) : settings.GetDashPattern()[i]);
+						// A gap that rounds to zero keeps its unrounded scaled value.
+						if (array[i] == 0f && i % 2 > 0)
+						{
+							array[i] = settings.GetDashPattern()[i] * gapScale;
+						}
 					}
 					try
 					{
