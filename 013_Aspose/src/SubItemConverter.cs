@@ -53,12 +53,16 @@ static class SubItemConverter
 
 	private static DataRecord EncodeInline(DocumentNode p)
 	{
-		// Text must encode to at most 255 UTF-8 bytes to fit the one-byte length prefix.
-		byte b = (byte) Encoding.UTF8.GetByteCount(p.niy());
+		// Text over 255 UTF-8 bytes is cut at a whole character to fit the one-byte length prefix.
+		byte[] bytes = Encoding.UTF8.GetBytes(p.niy());
+		byte b = (byte) Math.Min(bytes.Length, 255);
+		while (b < bytes.Length && (bytes[b] & 0xC0) == 0x80)
+		{
+			b--;
+		}
 		// Holds the length byte, the text, then six zero bytes.
 		byte[] array = new byte[b + 1 + 6];
 		array[0] = b;
-		byte[] bytes = Encoding.UTF8.GetBytes(p.niy());
 		Array.Copy(bytes, 0, array, 1, b);
 		return new DataRecord(p.d(), string.Empty, array);
 	}
