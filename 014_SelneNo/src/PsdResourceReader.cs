@@ -54,8 +54,9 @@ internal sealed class PsdResourceReader : ImageLoaderBase
         var height = BigEndianConverter.ReadBigEndianInt16(data, 8);
         var width = BigEndianConverter.ReadBigEndianInt16(data, 10);
         int offset = 12;
-        var name = PsdStrings.ReadUtf16String(data, offset).Trim(new char[] { '\x0' });
-        offset += PsdStrings.GetUnicodeStringSize(name) + 1;
+        var rawName = PsdStrings.ReadUtf16String(data, offset);
+        var name = rawName.Trim(new char[] { '\x0' });
+        offset += PsdStrings.GetUnicodeStringSize(rawName);
         var id = PsdStrings.ReadPascalStringAt(data, offset).Trim(new char[] { '\x0' });
         int idSize = PsdStrings.GetPascalStringSize(id);
         idSize += idSize % 2;
