@@ -68,9 +68,7 @@ internal sealed class PatternResourceLoader : ILayerResourceLoader {
         long position = 12;
         string rawName = data.ReadUnicodeString(position);
         string name = rawName.Trim(new char[] { '\0' });
-        // The size comes from the trimmed name, so trailing nulls stripped here are not counted in
-        // the advance.
-        position += PsdStringIO.GetUnicodeStringSize(name) + 1;
+        position += PsdStringIO.GetUnicodeStringSize(rawName);
         string rawId = data.ReadPrefixedStringValue(position);
         string patternId = rawId.Trim(new char[] { '\0' });
         int idLength = PsdStringIO.GetPascalStringLength(patternId);
