@@ -140,9 +140,7 @@ internal sealed class PsdRasterImage2 :
 
 		public void Process(Rectangle rectangle)
 		{
-			// Intersecting partialRect with itself makes the whole partialRect be processed,
-			// whatever tile is passed in.
-			Rectangle unionRectangle = Rectangle.Intersect(this.partialRect, this.partialRect);
+			Rectangle unionRectangle = Rectangle.Intersect(this.partialRect, rectangle);
 			if (unionRectangle.IsEmpty)
 			{
 				return;
@@ -217,22 +215,23 @@ internal sealed class PsdRasterImage2 :
 			// The rectangle is clipped to the layer. For example, a 120-pixel-wide rectangle over
 			// a 100-pixel layer copies 100 pixels per row and skips 20 × 5 = 100 bytes, which stay
 			// zero.
-			int sourceRectHeight = Math.Min(rectangle.Height, this.container.Height);
-			int sourceRectWidth = Math.Min(rectangle.Width, this.container.Width);
+			int sourceRectHeight = Math.Min(rectangle.Height, this.container.Height - rectangle.Top);
+			int sourceRectWidth = Math.Min(rectangle.Width, this.container.Width - rectangle.Left);
 
 			// The product is computed in long so that large layers cannot overflow the length
 			// check.
-			long requiredPlaneLength = (long)Math.Max(0, sourceRectHeight) * Math.Max(0, sourceRectWidth);
+			long requiredPlaneLength = (long)Math.Max(0, rectangle.Top + sourceRectHeight) * this.container.Width;
 			if (cData.Length < requiredPlaneLength || mData.Length < requiredPlaneLength || yData.Length < requiredPlaneLength || kData.Length < requiredPlaneLength
 				|| useAlpha && alphaRawData.Length < requiredPlaneLength)
 			{
 				throw new PsdImageException("Channel data is shorter than the layer size");
 			}
 
-			int lineEndPaddingCount = (rectangle.Width - sourceRectWidth) * additionalInfoBlocks.Length;
+			int lineEndPaddingCount = (rectangle.Width * additionalInfoBlocks.Length) - (sourceRectWidth * (useAlpha ? 5 : 4));
 
 			for (int y = 0; y < sourceRectHeight; y++)
 			{
+				sourceFilledBytesCount = ((rectangle.Top + y) * this.container.Width) + rectangle.Left;
 				for (int x = 0; x < sourceRectWidth; x++)
 				{
 					cmykaRawData[filledBytesCount++] = cData[sourceFilledBytesCount];
