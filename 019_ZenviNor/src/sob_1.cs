@@ -144,9 +144,7 @@ internal sealed partial class PsdRasterizer : IBoundsHandler, IRegionRenderer
 
         public void SetBounds(ZenviNor.Rectangle a)
         {
-            // The rectangle is intersected with itself, so the requested tile is not used here and
-            // the whole stored bounds are always rendered.
-            ZenviNor.Rectangle _rect = ZenviNor.Rectangle.Intersect(this.bounds, this.bounds);
+            ZenviNor.Rectangle _rect = ZenviNor.Rectangle.Intersect(this.bounds, a);
             if (_rect.IsEmpty)
                 return;
 
@@ -223,20 +221,20 @@ internal sealed partial class PsdRasterizer : IBoundsHandler, IRegionRenderer
             // that is 5 × 10 × 2 = 100 bytes.
             var buffer = new byte[subImages.Length * a.Width * a.Height];
 
-            int displayHeight = System.Math.Min(a.Height, this.dqls.GetDpiY());
-            int displayWidth = System.Math.Min(a.Width, this.dqls.GetDpiX());
+            int displayHeight = System.Math.Min(a.Height, this.dqls.GetDpiY() - a.Top);
+            int displayWidth = System.Math.Min(a.Width, this.dqls.GetDpiX() - a.Left);
 
-            // Only the displayed part of each row is filled, so the write index skips the
-            // remaining (width − displayWidth) pixels' worth of interleaved bytes. With width 10,
-            // displayWidth 8 and 4 channels, that is 8 bytes per row.
-            var psdWidthToRenderingWidthDiff = (a.Width - displayWidth) * subImages.Length;
+            // Only the displayed part of each row is filled, so the write index skips to the end
+            // of the row of channel-count bytes per pixel. With width 10, displayWidth 8 and 4
+            // channels, that is 8 bytes per row.
+            var psdWidthToRenderingWidthDiff = (a.Width * subImages.Length) - (displayWidth * (hasMask ? 5 : 4));
             int getBufferIndex = 0;
             int extractBufferIndex = 0;
 
-            // The source index is never stepped for the skipped columns, so the channel arrays are
-            // read as packed rows that are displayWidth wide.
+            // The source index starts each row at the region's offset in the layer-wide channels.
             for (int i = 0; i < displayHeight; i++)
             {
+                extractBufferIndex = ((a.Top + i) * this.dqls.GetDpiX()) + a.Left;
                 for (int j = 0; j < displayWidth; j++)
                 {
                     // Bytes are interleaved in C, M, Y, K order, then the mask byte. This order
