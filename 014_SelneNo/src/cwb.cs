@@ -120,7 +120,7 @@ internal sealed class PsdIoHelpers
 	{
 		// The output is exactly length bytes, cut off or padded with spaces. Example: "AB" with
 		// length 4 writes A, B, space, space. An empty value writes length zero bytes.
-		var valueLength = Math.Min(value.Length, length);
+		var valueLength = value == null ? 0 : Math.Min(value.Length, length);
 		var block = new byte[length];
 		if (!string.IsNullOrEmpty(value))
 		{
