@@ -75,7 +75,7 @@ internal sealed class PsdStringIO {
     /// <param name="value">string to write</param>
     /// <param name="length">fixed string length</param>
     public static void WriteFixedString(StreamContainer stream, string value, int length) {
-        int byteCount = Math.Min(value.Length, length);
+        int byteCount = value == null ? 0 : Math.Min(value.Length, length);
         byte[] str = new byte[length];
         if (!string.IsNullOrEmpty(value)) {
             byte[] data = textEncoding.GetBytes(value);
