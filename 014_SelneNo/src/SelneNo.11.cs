@@ -392,7 +392,7 @@ internal sealed class ArithmeticDecoder2
         position = 0;
         // Twelve bits must be gathered before the first byte is emitted.
         bitCounter = 12;
-        if (buffer == null)
+        if (buffer[position] == 255)
         {
             bitCounter = 13;
         }
