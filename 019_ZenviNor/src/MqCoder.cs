@@ -286,9 +286,9 @@ internal sealed class MqCoder
         output = data;
         position = 0;
         // The first output byte is held back: 12 shifts must pass before it is emitted, or 13 when
-        // no list is given.
+        // the byte before it is 255.
         bitCounter = 12u;
-        if (output == null)
+        if (output[position] == byte.MaxValue)
         {
             bitCounter = 13u;
         }
