@@ -457,6 +457,8 @@ internal sealed class QuadraticBezier : BezierGeometry
         subCurve.Control.Y = tAy - vY;
         subCurve.End.X = tAx;
         subCurve.End.Y = tAy;
+        float length = subCurve.Refine(GeometryHelper.Distance(subCurve.Start, subCurve.Control),
+            GeometryHelper.Distance(subCurve.Control, subCurve.End), vlen);
 
         subCurve.Start.X = tAx;
         subCurve.Start.Y = tAy;
@@ -464,7 +466,8 @@ internal sealed class QuadraticBezier : BezierGeometry
         subCurve.Control.Y = tAy + vY;
         subCurve.End.X = End.X;
         subCurve.End.Y = End.Y;
-        return 0;
+        return length + subCurve.Refine(GeometryHelper.Distance(subCurve.Start, subCurve.Control),
+            GeometryHelper.Distance(subCurve.Control, subCurve.End), vlen);
     }
     /// <summary>
     /// Returns the extent rectangle for the bezier cureve segment.
