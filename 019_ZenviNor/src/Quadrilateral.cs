@@ -110,8 +110,8 @@ internal struct Quadrilateral : IEnumerable
 
 	/// <summary>
 	/// Intersects the diagonals TL-BR and TR-BL, each written as dx*y - dy*x = c. For the square
-	/// (0,0),(10,0),(10,10),(0,10): c1=0, c2=-100, y=1000/200=5, x=(10*5-0)/10=5. Doubles do not
-	/// throw, so parallel diagonals or dy1 of 0 give infinity or NaN.
+	/// (0,0),(10,0),(10,10),(0,10): c1=0, c2=-100, y=1000/200=5, x=(0+1000)/200=5. Doubles do not
+	/// throw, so parallel diagonals give infinity or NaN.
 	/// </summary>
 	public PointD ComputeIntersection()
 	{
@@ -122,7 +122,7 @@ internal struct Quadrilateral : IEnumerable
 		double dy2 = BottomLeft().GetY() - TopRight().GetY();
 		double c2 = dx2 * TopRight().GetY() - dy2 * TopRight().GetX();
 		double y = (dy2 * c1 - dy1 * c2) / (dy2 * dx1 - dy1 * dx2);
-		double x = (dx1 * y - c1) / dy1;
+		double x = (dx2 * c1 - dx1 * c2) / (dy2 * dx1 - dy1 * dx2);
 		return new PointD(x, y);
 	}
 
