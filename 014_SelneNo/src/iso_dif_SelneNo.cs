@@ -526,8 +526,9 @@ internal sealed class CmapSubtableFormat4 : NameRecord2
     {
         char code;
         CharacterMap2 map = new CharacterMap2(((CharacterMapTable)GetParent()).HasSymbolSubtable());
-        for (code = (char)firstCode; code <= firstCode + entryCount; code++)
+        for (uint c = firstCode; c <= firstCode + entryCount && c <= char.MaxValue; c++)
         {
+            code = (char)c;
             int glyphIndex = GetGlyphIndex(code);
             if (glyphIndex != 0)
             {
