@@ -39,8 +39,9 @@ internal sealed class CharacterMap : GlyphCodeEntry
         char code;
         // The upper bound is inclusive, so the last pass looks one past the range and gets glyph
         // 0, which is then skipped.
-        for (code = (char)firstCode; code <= firstCode + codeCount; ++code)
+        for (uint c = firstCode; c <= firstCode + codeCount && c <= char.MaxValue; ++c)
         {
+            code = (char)c;
             int glyph = __n9239fa412b6fa6567ddce7e7(code);
             if (glyph != 0)
             {
