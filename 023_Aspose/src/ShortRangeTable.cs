@@ -63,7 +63,8 @@ internal sealed class ShortRangeTable : CellValue {
         FormulaResult result = new FormulaResult(((CmapTable2)(object)this.GetContext()).HasSubtables());
         // The loop bound uses <=, so it tests one code past the range, and GetOffset returns 0 for
         // that code.
-        for (code = (char)this.firstCode; code <= this.firstCode + this.count; code++) {
+        for (uint c = this.firstCode; c <= this.firstCode + this.count && c <= char.MaxValue; c++) {
+            code = (char)c;
             int value = GetOffset((int)code);
             if (value != 0) {
                 Bounds bounds;
