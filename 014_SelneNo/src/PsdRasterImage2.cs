@@ -460,6 +460,7 @@ internal sealed class PsdRasterImage2 :
 			Rectangle rectangle = this.container.Bounds;
 			var rowLength = 4;
 
+			Rectangle area = intersection;
 			// Clipping to the layer bounds keeps the sub-region copy inside the full-layer caches.
 			intersection = Rectangle.Intersect(intersection, rectangle);
 
@@ -505,7 +506,7 @@ internal sealed class PsdRasterImage2 :
 
 			for (int row = 0; row < intersection.Height; row++)
 			{
-				int temp = row * intersection.Width;
+				int temp = ((intersection.Top - area.Top + row) * area.Width) + (intersection.Left - area.Left);
 				int temp0 = row * intersection.Width;
 				for (int column = 0; column < intersection.Width; column++)
 				{
