@@ -447,6 +447,7 @@ internal sealed partial class PsdRasterizer : IBoundsHandler, IRegionRenderer
         {
             var imageRect = this.dqlz.__n18bb25ccec122b23cebc0db1();
 
+            var tile = a;
             // The tile is clipped to the image rectangle before cropping, so the cropped channels
             // and the destination buffer agree in size.
             a = ZenviNor.Rectangle.Intersect(a, imageRect);
@@ -484,7 +485,7 @@ internal sealed partial class PsdRasterizer : IBoundsHandler, IRegionRenderer
 
             for (var j = 0; j < a.Height; j++)
             {
-                int dIdx = j * a.Width;
+                int dIdx = ((a.Top - tile.Top + j) * tile.Width) + (a.Left - tile.Left);
                 var idx = j * a.Width;
 
                 for (int k = 0; k < a.Width; k++)
