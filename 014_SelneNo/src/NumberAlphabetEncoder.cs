@@ -24,6 +24,8 @@ internal sealed class NumberAlphabetEncoder : FontSourceReader
         var expected = new StringBuilder();
 
         var count = GetSource().cdmk().Count;
+        if (count == 1)
+            return GetSource().GetFallback().GetNameForCode(value);
 
         while (num != 0L)
         {
