@@ -142,8 +142,8 @@ internal sealed class RecordRenderer : IRegionInvalidator
                     region = this.owner.GetState().GetClipRegion().Clone();
                     matrix = this.owner.GetState().GetTransform().Clone();
                     graphics.PageUnit = this.owner.GetState().GetPageUnit();
-                    graphics.Transform = matrix.Clone();
-                    graphics.Clip = region.Clone();
+                    graphics.Transform = matrix;
+                    graphics.Clip = region;
                     foreach (IPageSettings record in this.records)
                     {
                         IRenderSettings settings;
@@ -155,15 +155,17 @@ internal sealed class RecordRenderer : IRegionInvalidator
                             // include the tile offset.
                             if (transformApplied && shifted)
                             {
-                                graphics.Transform = matrix.Clone();
-                                graphics.Clip = region.Clone();
+                                graphics.Transform = matrix;
+                                graphics.Clip = region;
                             }
                             pageSettings.ApplyTo(graphics);
+                            matrix.Dispose();
                             matrix = graphics.Transform;
                             // On a shifted tile this forces the next render record to add the
                             // offset again on top of the matrix the record just set. On an
                             // unshifted tile no offset is ever needed.
                             transformApplied = !shifted;
+                            region.Dispose();
                             region = graphics.Clip;
                             continue;
                         }
@@ -195,9 +197,11 @@ internal sealed class RecordRenderer : IRegionInvalidator
                             // the tile shift applies after it.
                             matrix2.Multiply(matrix);
                             graphics.Transform = matrix2;
+                            matrix2.Dispose();
                             if (region2 != null)
                             {
                                 graphics.Clip = region2;
+                                region2.Dispose();
                             }
                             transformApplied = true;
                         }
