@@ -61,8 +61,8 @@ internal sealed class RasterImageSource : ImageSource, IDisposable
     /// </summary>
     private void SetFormat()
     {
-        // Sets the grayscale flag from header data where the format allows it. GIF leaves the flag
-        // unchanged. Unlisted formats decode and scan every pixel.
+        // Sets the grayscale flag from header data where the format allows it. GIF is never
+        // flagged. Unlisted formats decode and scan every pixel.
         switch (raster.FileFormat)
         {
             case FileFormat.Bmp:
@@ -72,6 +72,7 @@ internal sealed class RasterImageSource : ImageSource, IDisposable
                 _isGrayscale = raster.BitsPerPixel == 8;
                 break;
             case FileFormat.Gif:
+                _isGrayscale = false;
                 break;
             case FileFormat.Png:
                 _isGrayscale = raster.BitsPerPixel == 8 && !(raster.RawDataFormat.IsIndexed);
