@@ -256,15 +256,20 @@ internal abstract class RenderSurfaceBase : IRenderSettings, IPageSettings
         System.Drawing.RectangleF bounds;
         // The clip bounds are in page units. When there is no clip, the bounds of an infinite
         // region are used instead.
-        if (g.Clip != null)
+        using (var current = g.Clip)
         {
-            bounds = g.Clip.GetBounds(g);
-        }
-        else
-        {
-            var clip = new System.Drawing.Region();
-            clip.MakeInfinite();
-            bounds = clip.GetBounds(g);
+            if (current != null)
+            {
+                bounds = current.GetBounds(g);
+            }
+            else
+            {
+                using (var clip = new System.Drawing.Region())
+                {
+                    clip.MakeInfinite();
+                    bounds = clip.GetBounds(g);
+                }
+            }
         }
 
         // The origin is floored and the size ceiled. For example, (0.5, 1.2, 10.1, 4.0) becomes
@@ -413,6 +418,11 @@ internal abstract class RenderSurfaceBase : IRenderSettings, IPageSettings
                 (Int32)Math.Ceiling(transformedBounds.Height));
         }
 
+        if (m != null)
+        {
+            m.Dispose();
+        }
+
         // A non-empty result is inflated by 20 in each direction. An empty rectangle stays empty,
         // so callers can still detect that nothing is to be drawn.
         if (!rasterBounds.IsEmpty)
@@ -425,9 +435,13 @@ internal abstract class RenderSurfaceBase : IRenderSettings, IPageSettings
 
     protected static Rectangle ToDevicePointsBounds(Graphics g, System.Drawing.GraphicsUnit graphicsUnit, SelneNo.PointF[] path)
     {
-        Matrix m = CalculateMatrix(g, graphicsUnit);
-        // A null or empty path yields an empty rectangle, which skips the inflation below.
-        var transformedBounds = TransformPointsBounds(m, path);
+        RectangleF transformedBounds;
+        using (Matrix m = CalculateMatrix(g, graphicsUnit))
+        {
+            // A null or empty path yields an empty rectangle, which skips the inflation below.
+            transformedBounds = TransformPointsBounds(m, path);
+        }
+
         var rasterBounds = new Rectangle(
             (Int32)Math.Floor(transformedBounds.X),
             (Int32)Math.Floor(transformedBounds.Y),
@@ -481,6 +495,11 @@ internal abstract class RenderSurfaceBase : IRenderSettings, IPageSettings
             {
                 if (m == null || m.IsIdentity)
                 {
+                    if (m != null)
+                    {
+                        m.Dispose();
+                    }
+
                     m = new Matrix();
                     m.Scale((float)scale, (float)scale);
                 }
@@ -491,6 +510,7 @@ internal abstract class RenderSurfaceBase : IRenderSettings, IPageSettings
                     // Multiply prepends by default, so points go through the Graphics transform
                     // first and are then scaled by the unit factor.
                     s.Multiply(m);
+                    m.Dispose();
                     m = s;
                 }
             }
