@@ -55,10 +55,16 @@ internal sealed class RasterTileDecoder : IBoundsAware
 		}
 		// The pixel source is reset before encoding so each call reads from its start.
 		encoder.GetPalette().GetPixelSource().Reset();
-		encoder.Encode(encoder.GetPalette().GetPixelSource(), bounds);
-		DecodeTiles(encoder.PixelData(), encoder.BitDepth(), bounds, bounds);
-		// The pixel buffer is disposed after every call, so it cannot be reused across calls.
-		encoder.PixelData().Dispose();
+		try
+		{
+			encoder.Encode(encoder.GetPalette().GetPixelSource(), bounds);
+			DecodeTiles(encoder.PixelData(), encoder.BitDepth(), bounds, bounds);
+		}
+		finally
+		{
+			// The pixel buffer is disposed after every call, so it cannot be reused across calls.
+			encoder.PixelData()?.Dispose();
+		}
 	}
 
 	private void DecodeTiles(PixelBuffer8<byte> buffer, int bytesPerPixel, Rectangle area, Rectangle origin)
