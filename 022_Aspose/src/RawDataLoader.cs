@@ -60,11 +60,17 @@ internal sealed class RawDataLoader : IRegionSetter
 			}
 		}
 		this.bitmapLoader.avbz().aswl().asky();
-		this.bitmapLoader.Decode(this.bitmapLoader.avbz().aswl(), rectangle);
-		// The same rectangle serves as area and buffer bounds, so the region offset inside the
-		// buffer is zero.
-		this.ProcessBlocks(this.bitmapLoader.GetPixelData(), this.bitmapLoader.GetBitDepth(), rectangle, rectangle);
-		this.bitmapLoader.GetPixelData().Dispose();
+		try
+		{
+			this.bitmapLoader.Decode(this.bitmapLoader.avbz().aswl(), rectangle);
+			// The same rectangle serves as area and buffer bounds, so the region offset inside the
+			// buffer is zero.
+			this.ProcessBlocks(this.bitmapLoader.GetPixelData(), this.bitmapLoader.GetBitDepth(), rectangle, rectangle);
+		}
+		finally
+		{
+			this.bitmapLoader.GetPixelData()?.Dispose();
+		}
 	}
 
 	private void ProcessBlocks(TiledBuffer<byte> buffer, int bytesPerPixel, Rectangle area, Rectangle bufferBounds)
