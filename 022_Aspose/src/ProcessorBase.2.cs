@@ -27,7 +27,7 @@ internal abstract class ProcessorBase : IVisitorTarget
     {
     }
 
-    private object syncRoot = new object();
+    private static readonly object syncRoot = new object();
 
     public ProcessorBase(ItemArrayHolder settings)
     {
@@ -91,8 +91,8 @@ internal abstract class ProcessorBase : IVisitorTarget
 
     protected void ReportOnce(string a) {
         string key = GetType().FullName + a;
-        if (reportedMessages.ContainsKey(key) == false) {
-            lock (syncRoot) {
+        lock (syncRoot) {
+            if (reportedMessages.ContainsKey(key) == false) {
                 if (reportedMessages.ContainsKey(key) == false) {
                     reportedMessages.Add(key, a);
                     logger.Log(string.Format("[{0}] chunk decoding is not yet implemented.", a));
