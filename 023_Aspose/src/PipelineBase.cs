@@ -22,7 +22,7 @@ internal abstract class PipelineBase : IPipeline {
     public PipelineBase() : this(new PipelineSettings()) {
     }
 
-    System.Object lockObject = new System.Object();
+    static System.Object lockObject = new System.Object();
 
     public PipelineBase(PipelineSettings settings) {
         this.timer = new Context();
