@@ -130,9 +130,9 @@ internal abstract class ExportPipelineBase : IDocumentComponents
     protected void LogOnce(string setting)
     {
         string key = GetType().FullName + setting;
-        if (!_reportedOptionsMessages.ContainsKey(key))
+        lock (_padlock)
         {
-            lock (_padlock)
+            if (!_reportedOptionsMessages.ContainsKey(key))
             {
                 if (!_reportedOptionsMessages.ContainsKey(key))
                 {
