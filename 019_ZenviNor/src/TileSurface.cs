@@ -51,9 +51,9 @@ internal sealed partial class TileSurface : IRenderOptions2
         {
             pixels = new byte[this.rowStride * area.Height];
             int channelCount = opacity.GetChannelCount();
-            // This offset uses rect.Width rather than the stride, so the two agree only when rect
-            // is as wide as the area.
-            int target = (sourceOffset.Y * rect.Width + sourceOffset.X) * 5;
+            // The offset and the row wrap use the stride, so rect may be narrower than the area.
+            int target = sourceOffset.Y * this.rowStride + sourceOffset.X * 5;
+            int column = sourceOffset.X;
             int source = 0;
             while (target < pixels.Length && source < colorBuffer.Length)
             {
@@ -66,6 +66,11 @@ internal sealed partial class TileSurface : IRenderOptions2
                 target += 5;
                 // The source moves by the channel count while the target always moves by 5.
                 source += channelCount;
+                if (++column == rect.Right)
+                {
+                    column = rect.Left;
+                    target += this.rowStride - rect.Width * 5;
+                }
             }
             return;
         }
