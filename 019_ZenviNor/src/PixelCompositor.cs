@@ -298,9 +298,9 @@ internal sealed partial class PixelCompositor
                         byte alpha;
                         pixelIndex = x - bounds.Left + (y - bounds.Top) * bounds.Width;
                         maskIndex = x - maskBounds.Left + (y - maskBounds.Top) * maskBounds.Width;
-                        // This guards only the flat index, so positions beside the mask can still
-                        // wrap onto another mask row.
-                        if (maskIndex < 0 || maskIndex >= mask.Length)
+                        // The x checks keep an index from wrapping onto another row. The flat
+                        // index checks cover rows above or below.
+                        if (x < maskBounds.Left || x >= maskBounds.Right || maskIndex < 0 || maskIndex >= mask.Length)
                         {
                             alpha = defaultAlpha;
                         }
@@ -308,7 +308,7 @@ internal sealed partial class PixelCompositor
                         {
                             alpha = mask[maskIndex];
                         }
-                        if (pixelIndex >= 0 && pixelIndex < pixels.Length)
+                        if (x >= bounds.Left && x < bounds.Right && pixelIndex >= 0 && pixelIndex < pixels.Length)
                         {
                             pixels[pixelIndex] = blend(pixels[pixelIndex], alpha);
                         }
