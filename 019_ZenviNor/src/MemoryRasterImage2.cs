@@ -191,11 +191,11 @@ internal sealed class MemoryRasterImage2 : RasterImage
 
     private void AllocateStorage()
     {
-        // The int product goes negative on overflow; that is the signal to go straight to disk
-        // storage, using the long product for the size.
+        // A long product past the int range is the signal to go straight to disk storage, using
+        // the long product for the size.
         int pixelCount = m_width * m_height;
         long longPixelCount = (long)m_width * m_height;
-        if (ZenviNor.Cache.CacheType == CacheType.CacheOnDiskOnly || pixelCount < 0)
+        if (ZenviNor.Cache.CacheType == CacheType.CacheOnDiskOnly || longPixelCount > int.MaxValue)
         {
             long byteSize = longPixelCount * 4L;
             DataStreamContainer = ZenviNor.Cache.fndy(byteSize);
@@ -217,12 +217,11 @@ internal sealed class MemoryRasterImage2 : RasterImage
 
         if (m_intBuffer == null)
         {
-            // This product is not checked; if it overflows, the allocation fails and the disk
-            // stream is used.
-            int byteCount = pixelCount * 4;
+            // This product is checked; if it overflows, the allocation fails and the disk stream
+            // is used.
             try
             {
-                m_byteBuffer = ArrayAllocator.amub(byteCount, false);
+                m_byteBuffer = ArrayAllocator.amub(checked(pixelCount * 4), false);
             }
             catch (OutOfMemoryException)
             {
