@@ -133,7 +133,7 @@ internal sealed class PixelOps
                 int offset = height * image.GetWidth();
                 if (offsetHorizontal > 0)
                 {
-                    for (width = 0; width < remainWidth; width++)
+                    for (width = remainWidth - 1; width >= 0; width--)
                     {
                         pixels[offset + width + offsetHorizontal] = pixels[offset + width];
                     }
@@ -148,12 +148,12 @@ internal sealed class PixelOps
 
                 for (width = 0; width < remainWidth; width++)
                 {
-                    pixels[offset + width - offsetHorizontal] = pixels[offset + width];
+                    pixels[offset + width] = pixels[offset + width - offsetHorizontal];
                 }
 
                 for (int index = 0; index < -offsetHorizontal; index++)
                 {
-                    pixels[index + offset] = border;
+                    pixels[index + offset + remainWidth] = border;
                 }
             }
         }
@@ -171,7 +171,7 @@ internal sealed class PixelOps
             int offset = 0;
             if (offsetVertical > 0)
             {
-                for (int index = 0; index < (remainHeight * image.GetWidth()); index++)
+                for (int index = (remainHeight * image.GetWidth()) - 1; index >= 0; index--)
                 {
                     pixels[offset + index + (offsetVertical * image.GetWidth())] = pixels[offset + index];
                 }
@@ -186,12 +186,12 @@ internal sealed class PixelOps
 
             for (width = 0; width < (remainHeight * image.GetWidth()); width++)
             {
-                pixels[offset + width - (offsetVertical * image.GetWidth())] = pixels[offset + width];
+                pixels[offset + width] = pixels[offset + width - (offsetVertical * image.GetWidth())];
             }
 
             for (int index = 0; index < (-offsetVertical * image.GetWidth()); index++)
             {
-                pixels[index + offset] = border;
+                pixels[index + offset + (remainHeight * image.GetWidth())] = border;
             }
         }
     }
@@ -298,7 +298,7 @@ internal sealed class PixelOps
             }
 
             g = y * image.GetWidth() + Math.Max(-distance, 0);
-            int offset2 = (y + size) * effect.GetDpiX() + distance;
+            int offset2 = (y + size) * effect.GetDpiX() + distance + Math.Max(-distance, 0);
             for (x = Math.Max(-distance, 0); x < width; x++)
             {
                 if (x + distance >= effect.GetDpiX())
@@ -338,6 +338,7 @@ internal sealed class PixelOps
                 else
                 {
                     g++;
+                    offset2++;
                 }
             }
         }
