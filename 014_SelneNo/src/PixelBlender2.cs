@@ -186,7 +186,7 @@ internal sealed partial class PixelBlender2 {
         // If the area and source do not overlap, the method returns a zeroed array and skips the
         // mask.
         if (!overlap.IsEmpty) {
-            CopyRectangle(result, area, source, overlap);
+            CopyRectangle(result, area, source, sourceBounds);
             ApplyLayer(area, mask, result);
         }
         return result;
