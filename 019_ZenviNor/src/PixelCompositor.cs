@@ -251,7 +251,7 @@ internal sealed partial class PixelCompositor
         Rectangle overlap = Rectangle.Intersect(area, pixelBounds);
         if (!overlap.IsEmpty)
         {
-            CopyOverlap(result, area, pixels, overlap);
+            CopyOverlap(result, area, pixels, pixelBounds);
             ApplyLayerMask(area, layer, result);
         }
         return result;
