@@ -82,16 +82,16 @@ internal sealed class PredictiveBitmapStream : ScanlineBuffer
 			int width = Size().Width;
 			int second = 2 * width;
 			int third = 3 * width;
-			int limit = Size().Width;
+			int limit = (row + 1) * 4 * width;
 			int stride = Stride();
-			int sourceIndex = 0;
+			int sourceIndex = row * 4 * width;
 			int column = 0;
 			for (; sourceIndex < limit; sourceIndex += 4)
 			{
-				target[column + rowOffset] = source[sourceIndex];
-				target[column + width + rowOffset] = source[sourceIndex + 1];
-				target[column + second + rowOffset] = source[sourceIndex + 2];
-				target[column + third + rowOffset] = source[sourceIndex + 3];
+				target[column + rowOffset] = source[sourceIndex + 3];
+				target[column + width + rowOffset] = source[sourceIndex + 2];
+				target[column + second + rowOffset] = source[sourceIndex + 1];
+				target[column + third + rowOffset] = source[sourceIndex];
 				column++;
 			}
 			// Walks backwards so each byte subtracts the original left neighbour, not an
@@ -100,7 +100,7 @@ internal sealed class PredictiveBitmapStream : ScanlineBuffer
 			{
 				target[column + rowOffset] -= target[column - 1 + rowOffset];
 			}
-			rowOffset = stride;
+			rowOffset += stride;
 		}
 	}
 
