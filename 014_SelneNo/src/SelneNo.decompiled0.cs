@@ -547,7 +547,7 @@ internal sealed class PartialResizer : ResampleFilter, SelneNo.IPartialArgb64Pix
 				ushort blue = (ushort)System.Math.Min(System.Math.Max(channels[0][x, y], 0), 65535);
 				if (inverted)
 				{
-					alpha = (byte)~alpha;
+					alpha = (ushort)~alpha;
 				}
 				// The layout is alpha in bits 48 to 63, then red, green and blue in 16-bit fields
 				// below it.
@@ -646,7 +646,7 @@ internal sealed class PartialResizer : ResampleFilter, SelneNo.IPartialArgb64Pix
 				ushort alpha = (ushort)(pixel >> 48);
 				if (inverted)
 				{
-					alpha = (byte)~alpha;
+					alpha = (ushort)~alpha;
 				}
 				channels[3][column, row] = alpha;
 				channels[2][column, row] = red;
