@@ -433,7 +433,7 @@ internal sealed class ResamplingFilter : ResamplerBase, BitCursor, IRegionMapper
                 ushort alpha = (ushort)(pixel >> 48);
                 if (invertAlpha)
                 {
-                    alpha = (byte)~alpha;
+                    alpha = (ushort)~alpha;
                 }
 
                 array[3][x, y] = alpha;
@@ -471,7 +471,7 @@ internal sealed class ResamplingFilter : ResamplerBase, BitCursor, IRegionMapper
 
                 if (invertAlpha)
                 {
-                    alpha = (byte)~alpha;
+                    alpha = (ushort)~alpha;
                 }
 
                 array[position++] = ((long)alpha << 48) | ((long)red << 32) | ((long)green << 16) | blue;
