@@ -871,8 +871,8 @@ internal sealed class RawPixelWriter
 			// bit stream instead of byte copies.
 			int leftRemainder = rowRect.X % 8;
 			rowRect.Left = Math.Max(dataRect.Left, rowRect.Left - leftRemainder);
-			int widthRemainder = rowRect.Width % 8;
-			rowRect.Width = Math.Min(rowRect.Width, rowRect.Width + widthRemainder);
+			int widthRemainder = area.Right - rowRect.Right;
+			rowRect.Width = Math.Max(rowRect.Width, rowRect.Width + widthRemainder);
 			if (rowRect.Left % 8 > 0 || rowRect.Width % 8 > 0)
 			{
 				sourceStream = new LineSizeCalculator(data);
@@ -928,7 +928,7 @@ internal sealed class RawPixelWriter
 				byte b2 = argbBytes[byteIndex++];
 				byte b3 = argbBytes[byteIndex++];
 				// The converter output is read as four bytes per pixel with the first byte as the
-				// lowest; the reverse packing below writes them in a different byte order before
+				// lowest; the reverse packing below writes them back in the same byte order before
 				// converting back.
 				argbPixels[pixelIndex] = b3 << 24 | b2 << 16 | b1 << 8 | b0;
 				pixelIndex++;
@@ -941,9 +941,9 @@ internal sealed class RawPixelWriter
 			while (pixelIndex < argbPixels.Length)
 			{
 				int pixel = argbPixels[pixelIndex];
-				argbBytes[byteIndex++] = (byte)(pixel >> 16);
-				argbBytes[byteIndex++] = (byte)(pixel >> 8);
 				argbBytes[byteIndex++] = (byte)pixel;
+				argbBytes[byteIndex++] = (byte)(pixel >> 8);
+				argbBytes[byteIndex++] = (byte)(pixel >> 16);
 				argbBytes[byteIndex++] = (byte)(pixel >> 24);
 				pixelIndex++;
 			}
@@ -985,9 +985,9 @@ internal sealed class RawPixelWriter
 		for (int i = 0; i < rectangle.Height; i++)
 		{
 			// Offsets into the row buffer use the row width, and offsets into the pixel array use
-			// the overlap width.
+			// the width of the rectangle it covers.
 			int srcOffset = outY++ * outWidth + outX;
-			int dstOffset = sourceY++ * width + sourceX;
+			int dstOffset = sourceY++ * bufferRectangle.Width + sourceX;
 			PixelArrayCopier.CopyPixels(buffer, srcOffset, channels, dstOffset, width, palette);
 		}
 	}
