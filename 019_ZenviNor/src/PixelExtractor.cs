@@ -25,10 +25,9 @@ internal sealed class PixelExtractor
         byte[] result;
         try
         {
-            // The multiplication is done in checked context only if the caller's build uses one.
-            // An overflow is reported as OutOfMemoryException so callers see a single
-            // allocation-failure type.
-            result = bufferProvider.ReadArray(area.Height * area.Width * bytesPerPixel);
+            // The multiplication is checked. An overflow is reported as OutOfMemoryException so
+            // callers see a single allocation-failure type.
+            result = bufferProvider.ReadArray(checked(area.Height * area.Width * bytesPerPixel));
         }
         catch (OverflowException)
         {
@@ -46,7 +45,7 @@ internal sealed class PixelExtractor
         byte[] result;
         try
         {
-            result = bufferProvider.ReadArray(area.Height * area.Width * bytesPerPixel);
+            result = bufferProvider.ReadArray(checked(area.Height * area.Width * bytesPerPixel));
         }
         catch (OverflowException)
         {
