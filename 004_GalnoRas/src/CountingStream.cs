@@ -20,9 +20,9 @@ internal sealed class CountingStream : System.IO.Stream
     /// </summary>
     public void Rewind(long n)
     {
-        this.bytesWritten -= n;
-        if (this.bytesWritten < 0L)
+        if (this.bytesWritten - n < 0L)
             throw new System.InvalidOperationException();
+        this.bytesWritten -= n;
 
         // and trickle it down the wrapped stream
         if (this.baseStream is CountingStream)
