@@ -56,13 +56,12 @@ internal sealed class CountingStream2 : Stream
 	/// <param name="bytes">Then number of bytes removed from the stream.</param>
 	public void Rewind(long bytes)
 	{
-		// The counter is lowered before the check, so rewinding past zero throws and leaves the
-		// counter negative.
-		_bytesWritten -= bytes;
-		if (_bytesWritten < 0)
+		// The counter is checked before it is lowered, so a rejected rewind leaves it unchanged.
+		if (_bytesWritten - bytes < 0)
 		{
 			throw new InvalidOperationException();
 		}
+		_bytesWritten -= bytes;
 
 		// Nested counting streams are rewound by the same amount so every layer keeps the same
 		// written total.
