@@ -651,6 +651,10 @@ internal sealed class BitWriter2 : DisposableObject
     public void WriteTo(Stream stream)
     {
         MemoryUtility.WriteToStream(stream, this.buffer, 0, this.position);
+        for (int i = 0; i < (this.bitCount + 7 >> 3); i++)
+        {
+            stream.WriteByte((byte)(this.bitBuffer >> (i << 3)));
+        }
     }
 
     public int GetLength()
