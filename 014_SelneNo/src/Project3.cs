@@ -198,6 +198,14 @@ internal sealed class HeaderRecordFactory : IChunkReader2 {
 internal sealed class RepeatedBlockReader {
     public RepeatedBlockReader() {
     }
+    private static void ReadFully(System.IO.Stream stream, byte[] buffer) {
+        int total = 0;
+        while (total < buffer.Length) {
+            int read = stream.Read(buffer, total, buffer.Length - total);
+            if (read <= 0) break;
+            total += read;
+        }
+    }
     public static byte[] ReadRepeatedBlocks(System.IO.Stream stream, int length, int blockSize) {
         byte[] run;
         int index;
@@ -209,12 +217,12 @@ internal sealed class RepeatedBlockReader {
             if (stream.Read(header, 0, 1) < 1) break;
             run = new byte[((header[0] & 127) + 1) * blockSize];
             if (header[0] >= 128) {
-                stream.Read(pattern, 0, blockSize);
+                ReadFully(stream, pattern);
                 for (index = 0; index < run.Length; index++) {
                     run[index] = pattern[index % blockSize];
                 }
             } else {
-                stream.Read(run, 0, run.Length);
+                ReadFully(stream, run);
             }
             int copyLength = System.Math.Min(run.Length, length - offset);
             System.Buffer.BlockCopy(run, 0, result, offset, copyLength);
