@@ -39,7 +39,7 @@ internal abstract class RgbColorSource : IGeometryHelper
     {
         // This is the sRGB transfer inverse: small values are linear and the rest follow a 2.4
         // power curve. For example, 0.5 gives about 0.214.
-        if (value <= 0.003928)
+        if (value <= 0.03928)
         {
             return value / 12.92f;
         }
