@@ -188,14 +188,14 @@ internal sealed class PdfValueEncoder
 	{
 		List<byte> list = new List<byte>((byte[])value);
 		// Walks backwards so that inserted escape bytes do not shift indices that are still to be
-		// visited. Index 0 is never checked.
-		for (int num = list.ToArray().Length - 1; num > 0; num--)
+		// visited.
+		for (int num = list.ToArray().Length - 1; num >= 0; num--)
 		{
 			if (list[num] == 40 || list[num] == 41)
 			{
 				// A parenthesis is escaped only when the byte before it is not a backslash, byte
 				// 92.
-				if (num - 1 > 0 && list[num - 1] != 92)
+				if (num == 0 || list[num - 1] != 92)
 				{
 					list.Insert(num, 92);
 				}
