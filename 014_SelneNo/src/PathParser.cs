@@ -179,8 +179,8 @@ internal sealed partial class PathParser
                                 // Smooth cubic: each segment takes four numbers (second control
                                 // point and end point). The first control point of the first
                                 // segment mirrors the previous cubic's last control point through
-                                // the current point. Later segments in the same run use the
-                                // current point as their first control point.
+                                // the current point. Later segments mirror the previous segment's
+                                // second control point through the current point.
                                 command = new PathParser.PathCommand(PathParser.CommandKind.SmoothCurveTo, new PathParser.CommandHandler(delegate(string parameters, PathParser.PathCommand currentPathSegment)
                                 {
                                     string[] array = this.SplitParameters(parameters);
@@ -197,9 +197,6 @@ internal sealed partial class PathParser
                                     int i;
                                     for (i = 0; i < array.Length; i += 4)
                                     {
-                                        // From the second group on, the first control point reflects
-                                        // the previous group's second control point about the current
-                                        // point.
                                         bool flag2 = i > 3;
                                         if (flag2)
                                         {
