@@ -55,15 +55,15 @@ internal static class PathResourceCodec
 
     private static ResourceBlock WriteNameBlock(PathResource pnr)
     {
-        string name = pnr.Name;
-        while (System.Text.Encoding.UTF8.GetByteCount(name) > 255)
+        byte[] nameBytes = System.Text.Encoding.UTF8.GetBytes(pnr.Name);
+        byte strLen = (byte)Math.Min(nameBytes.Length, byte.MaxValue);
+        while (strLen < nameBytes.Length && (nameBytes[strLen] & 0xC0) == 0x80)
         {
-            name = name.Substring(0, name.Length - 1);
+            strLen--;
         }
-        byte strLen = (byte)System.Text.Encoding.UTF8.GetByteCount(name);
         byte[] rawName = new byte[1 + strLen + 6];
         rawName[0] = strLen;
-        System.Text.Encoding.UTF8.GetBytes(name, 0, name.Length, rawName, 1);
+        Array.Copy(nameBytes, 0, rawName, 1, strLen);
         return new ResourceBlock(pnr.BlockId, string.Empty, rawName);
     }
 
