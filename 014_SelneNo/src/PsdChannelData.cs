@@ -105,13 +105,8 @@ internal sealed class PsdChannelData
     {
         var length = 0;
 
-        while (length < compressedDataLength)
+        while (length < compressedDataLength && destinationOffset + length < destination.Length)
         {
-            if (destinationOffset + length >= destination.Length)
-            {
-                break;
-            }
-
             var header = (byte)stream.ReadByte();
             int headerByteValue = header;
 
