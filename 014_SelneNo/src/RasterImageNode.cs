@@ -235,16 +235,12 @@ internal sealed class RasterImageNode : Aspose.Rendering.GarmenixNode
                 try
                 {
                     bitmap.Save(output, System.Drawing.Imaging.ImageFormat.Png);
-                    RasterImageNode result = new RasterImageNode(node.GetOrigin(), node.GetExtent(), output, node.GetOptions(), node.GetFilter());
-                    output = null;
-                    return result;
+                    return new RasterImageNode(node.GetOrigin(), node.GetExtent(), output, node.GetOptions(), node.GetFilter());
                 }
-                finally
+                catch
                 {
-                    if (output != null)
-                    {
-                        ((System.IDisposable)output).Dispose();
-                    }
+                    ((System.IDisposable)output).Dispose();
+                    throw;
                 }
             }
             finally
@@ -377,18 +373,14 @@ internal sealed class RasterImageNode : Aspose.Rendering.GarmenixNode
 
     public static RasterImageNode FromMemoryStream(System.Drawing.PointF origin, System.Drawing.SizeF extent, System.IO.MemoryStream stream)
     {
-        RasterImageNode node = null;
         try
         {
-            node = new RasterImageNode(origin, extent, stream);
-            return node;
+            return new RasterImageNode(origin, extent, stream);
         }
-        finally
+        catch
         {
-            if (node == null)
-            {
-                stream.Close();
-            }
+            stream.Close();
+            throw;
         }
     }
 
