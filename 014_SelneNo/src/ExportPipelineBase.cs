@@ -134,11 +134,8 @@ internal abstract class ExportPipelineBase : IDocumentComponents
         {
             if (!_reportedOptionsMessages.ContainsKey(key))
             {
-                if (!_reportedOptionsMessages.ContainsKey(key))
-                {
-                    _reportedOptionsMessages.Add(key, setting);
-                    this.logger.Log(string.Format(StringTable.GetString(1522869939), setting));
-                }
+                _reportedOptionsMessages.Add(key, setting);
+                this.logger.Log(string.Format(StringTable.GetString(1522869939), setting));
             }
         }
     }

@@ -81,11 +81,8 @@ internal abstract class PipelineProcessorBase : IDocumentParts
         {
             if (!_reportedTokens.ContainsKey(completeToken))
             {
-                if (!_reportedTokens.ContainsKey(completeToken))
-                {
-                    _reportedTokens.Add(completeToken, token);
-                    _logger.LogMessage(string.Format(StringDecoder.DecodeString(312507060), token));
-                }
+                _reportedTokens.Add(completeToken, token);
+                _logger.LogMessage(string.Format(StringDecoder.DecodeString(312507060), token));
             }
         }
     }

@@ -93,10 +93,8 @@ internal abstract class ProcessorBase : IVisitorTarget
         string key = GetType().FullName + a;
         lock (syncRoot) {
             if (reportedMessages.ContainsKey(key) == false) {
-                if (reportedMessages.ContainsKey(key) == false) {
-                    reportedMessages.Add(key, a);
-                    logger.Log(string.Format("[{0}] chunk decoding is not yet implemented.", a));
-                }
+                reportedMessages.Add(key, a);
+                logger.Log(string.Format("[{0}] chunk decoding is not yet implemented.", a));
             }
         }
     }
