@@ -542,7 +542,6 @@ internal sealed class PsdLayerParser
                 int rowStride = layer.GetRowStride(bitsPerChannel);
                 PsdChannelData channel = layer.GetChannels()[channelIndex];
                 int height = layer.Height;
-                int width = layer.Width;
                 if (channel.GetChannelId() == -3 || channel.GetChannelId() == -2)
                 {
                     if (layer.GetLayerMask() == null)
@@ -566,7 +565,6 @@ internal sealed class PsdLayerParser
                     }
 
                     height = maskBounds.Height;
-                    width = maskBounds.Width;
                 }
 
                 byte[] compressionData = PsdStrings.ReadBytes(stream, 2L);

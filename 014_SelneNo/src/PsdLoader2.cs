@@ -641,7 +641,6 @@ internal sealed class PsdLoader2
 						int rowBytes = layer.GetChannelRowBytes(bitDepth);
 						channel = layer.GetChannels()[channelIndex];
 						int height = layer.Height;
-						int width = layer.Width;
 
 						if (channel.GetChannelId() == -3 || channel.GetChannelId() == -2)
 						{
@@ -668,7 +667,6 @@ internal sealed class PsdLoader2
 							}
 
 							height = maskBounds.Height;
-							width = maskBounds.Width;
 						}
 
 						byte[] buffer = PsdIoHelpers.ReadBytes(stream, 2);

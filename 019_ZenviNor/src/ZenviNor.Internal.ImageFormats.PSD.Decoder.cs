@@ -677,7 +677,6 @@ internal sealed class PsdLayerLoader
                 int bytesPerRow = layer.GetBytesPerRow((int)bitsPerChannel);
                 PsdChannelInfo channel = layer.GetChannels()[channelIndex];
                 int rows = layer.GetDpiY();
-                int columns = layer.GetDpiX();
                 if (channel.GetChannelId() == -3 || channel.GetChannelId() == -2)
                 {
                     if (layer.GetLayerMask() == null)
@@ -701,7 +700,6 @@ internal sealed class PsdLayerLoader
                     }
 
                     rows = maskBounds.Height;
-                    columns = maskBounds.Width;
                 }
 
                 byte[] bytes = PsdStreamHelper.ReadExactBytes(streamContainer, 2L);
