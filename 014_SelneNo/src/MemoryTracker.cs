@@ -318,18 +318,7 @@ internal sealed partial class MemoryTracker : DisposableObject, dkq
         long total = 0;
         foreach (MemoryTracker root in rootTrackers.Values)
         {
-            if (root != null)
-            {
-                foreach (RawDataBuffer buffer in root.registeredBuffers.Values)
-                {
-                    total += buffer != null ? buffer.GetBufferCapacity() : 0;
-                }
-
-                foreach (MemoryTracker child in root.children.Values)
-                {
-                    total += child?.GetOwnUsedBytes() ?? 0;
-                }
-            }
+            total += root?.GetOwnUsedBytes() ?? 0;
         }
 
         return total;
