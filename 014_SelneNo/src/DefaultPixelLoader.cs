@@ -10,9 +10,10 @@ internal sealed class DefaultPixelLoader : PartialArgbLoaderWrapper, SelneNo.IPa
     public void Process64(SelneNo.Rectangle areaRectangle, long[] argb64Values, SelneNo.Point sourcePosition, SelneNo.Point destPosition)
     {
         // Rewrites the caller's array in place; zero is treated like noValue.
+        long noValueArgb64 = ColorConversion4.ToArgb64(noValue);
         for (int i = 0; i < argb64Values.Length; i++)
         {
-            if (argb64Values[i] == ColorConversion4.ToArgb64(noValue) || argb64Values[i] == 0)
+            if (argb64Values[i] == noValueArgb64 || argb64Values[i] == 0)
             {
                 argb64Values[i] = ColorConversion4.ToArgb64(noValue64);
             }

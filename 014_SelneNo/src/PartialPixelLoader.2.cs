@@ -8,9 +8,10 @@ internal sealed class PartialPixelLoader : Argb32ColorKeyLoader, IPartialArgb64P
 
 	public void Process64(Rectangle rectangle, long[] pixels, Point point, Point point2)
 	{
+	    var keyColor64 = ColorConversion4.ToArgb64(keyColor);
 	    for (var i = 0; i < pixels.Length; i++)
 	    {
-	        if (pixels[i] == ColorConversion4.ToArgb64(keyColor) || pixels[i] == 0)
+	        if (pixels[i] == keyColor64 || pixels[i] == 0)
 	        {
 	            pixels[i] = ColorUtils.ArgbToWide(replacementColor);
 	        }
