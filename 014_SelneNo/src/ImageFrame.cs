@@ -160,7 +160,7 @@ internal sealed partial class ImageFrame : DisposableObject
         Width = frameOnCanvasRect.Width;
         Height = frameOnCanvasRect.Height;
 
-        FrameLoader loader = new FrameLoader(img, frameOnCanvasRect, MemoryMgr);
+        FrameLoader loader = new FrameLoader(frameOnCanvasRect, MemoryMgr);
 
         // When chunked stream caching is enabled, the frame loads in pieces of at most 4 * 1024 *
         // 1024 = 4,194,304 pixels. Otherwise it loads as one piece.
@@ -252,16 +252,14 @@ internal sealed partial class ImageFrame : DisposableObject
 
     private sealed class FrameLoader : IPartialArgb32PixelLoader
     {
-        private readonly RasterImage _extender;
         private readonly Rectangle _rect;
         private readonly BufferPool2 _memoryMgr;
 
         private bool _donttouch;
         private BufferedList<int> _image;
 
-        public FrameLoader(RasterImage extender, Rectangle rect, BufferPool2 memoryMgr)
+        public FrameLoader(Rectangle rect, BufferPool2 memoryMgr)
         {
-            _extender = extender;
             _rect = rect;
             _memoryMgr = memoryMgr;
         }

@@ -217,7 +217,7 @@ internal sealed partial class LayerState : DisposableObject
         Width = intersectRect.Width;
         Height = intersectRect.Height;
 
-        processor = new PixelLoader(image, intersectRect, Codec);
+        processor = new PixelLoader(intersectRect, Codec);
         int maximumPartialSize = image.RequiresPartialLoading() ? 1 << 22 : int.MaxValue;
 
         foreach (var rect in RectangleExtensions.SplitByMaxArea(intersectRect, maximumPartialSize))
@@ -312,15 +312,13 @@ internal sealed partial class LayerState : DisposableObject
 
     private sealed class PixelLoader : IPartialArgb32PixelLoader
     {
-        private readonly RasterImage image;
         private readonly Rectangle rect;
         private readonly MemoryTracker memoryTracker;
         private bool hasNonOpaque;
         private RasterBuffer2<int> pixels;
 
-        public PixelLoader(RasterImage image, Rectangle rect, MemoryTracker memoryTracker)
+        public PixelLoader(Rectangle rect, MemoryTracker memoryTracker)
         {
-            this.image = image;
             this.rect = rect;
             this.memoryTracker = memoryTracker;
         }
