@@ -10,16 +10,7 @@ internal sealed class PhongShader
 		float[] lightColor = this.light.GetPoints(this.pointsMode);
 		int width = target.Width;
 		int height = target.Height;
-		// Pixels are read out first; the shading loops then write each shaded pixel to the bitmap
-		// in row-major order.
-		int[] pixels = new int[height * width];
-		for (int row = 0; row < height; ++row)
-		{
-			for (int column = 0; column < width; ++column)
-			{
-				pixels[row * width + column] = BitmapPixelHelper.ToHexValue(target.GetPixel(column, row));
-			}
-		}
+		// The shading loops write each shaded pixel to the bitmap in row-major order.
 		int originX = 0;
 		int originY = 0;
 		int offset = 0;
