@@ -33,10 +33,6 @@ internal sealed class PredictorAdapter : PixelBuffer2
         {
             return;
         }
-        // Sized to all of a, so bytes past width * height samples are zeroed when c is copied
-        // back.
-        c = new byte[a.Length];
-        b = 0;
         // Bytes per sample: 8 bits gives 1 and 16 gives 2. Depths below 8 give 0, so the loop
         // never runs and the data stays as read.
         g = m_GraphicsFactory.GetBitDepth() >> 3;
@@ -44,6 +40,10 @@ internal sealed class PredictorAdapter : PixelBuffer2
         {
             return;
         }
+        // Sized to all of a, so bytes past width * height samples are zeroed when c is copied
+        // back.
+        c = new byte[a.Length];
+        b = 0;
 
         using (MemoryStream stream = new MemoryStream(a))
         {
