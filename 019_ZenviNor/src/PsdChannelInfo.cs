@@ -83,13 +83,8 @@ internal sealed class PsdChannelInfo
     internal static void DecodePackBits(Stream stream, byte[] buffer, int offset, int length)
     {
         int written = 0;
-        while (written < length)
+        while (written < length && offset + written < buffer.Length)
         {
-            if (offset + written >= buffer.Length)
-            {
-                break;
-            }
-
             byte value = (byte)stream.ReadByte();
             var count = (int)value;
             if (count < 128)
