@@ -504,12 +504,14 @@ internal sealed class ValueReplacer : IArrayFilter, CopyStepBase, ISummable
 		// loop is skipped.
 		if (this.target != 0 || this.replacement != 0)
 		{
+			long target64 = ColorPacking.ExpandTo16(this.target);
+			long replacement64 = ColorPacking.ExpandTo16(this.replacement);
 			for (int i = 0; i < values.Length; i++)
 			{
 				// Zero is always replaced along with the target.
-				if (values[i] == ColorPacking.ExpandTo16(this.target) || values[i] == 0)
+				if (values[i] == target64 || values[i] == 0)
 				{
-					values[i] = ColorPacking.ExpandTo16(this.replacement);
+					values[i] = replacement64;
 				}
 			}
 		}

@@ -7,11 +7,12 @@ internal sealed class ReplacingBinding : RangeBase, IArrayFilter, CopyStepBase
 
     public void ReplaceDefaults(IntRect rect, long[] array, PackedPoint location, PackedPoint inv)
     {
+        long c64 = ColorPacking.ExpandTo16(base.c);
         for (int i = 0; i < array.Length; i++)
         {
             // Entries equal to base.c or zero get Defaults3.d(base.d). Then a chained IArrayFilter
             // in base.v handles the array, otherwise Dispatcher.d does.
-            if (array[i] == ColorPacking.ExpandTo16(base.c) || array[i] == 0L)
+            if (array[i] == c64 || array[i] == 0L)
             {
                 array[i] = Defaults3.d(base.d);
             }

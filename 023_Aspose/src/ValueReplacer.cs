@@ -99,11 +99,13 @@ internal sealed class ValueReplacer : BitCursor, IRegionMapper, ISumSource
     {
         // Replace matching colors.
         int i;
+        long searchColor64 = ColorPacking.ExpandTo16(searchColor);
+        long newColor64 = ColorPacking.ExpandTo16(newColor);
         for (i = 0; i < sourceColors.Length; i++)
         {
-            if (sourceColors[i] == ColorPacking.ExpandTo16(searchColor) || sourceColors[i] == ColorPacking.ExpandTo16(0))
+            if (sourceColors[i] == searchColor64 || sourceColors[i] == ColorPacking.ExpandTo16(0))
             {
-                sourceColors[i] = ColorPacking.ExpandTo16(newColor);
+                sourceColors[i] = newColor64;
             }
         }
 
