@@ -76,9 +76,9 @@ internal sealed partial class ReadOnlyEntryList : DisposableObject, IList<Operan
 
     public static void CopyRange(ReadOnlyEntryList src, Int32 srcPos, ReadOnlyEntryList dst, int dstPos, int length)
     {
-        // Indices and lengths are doubled because each entry takes two Int32 slots; the products
-        // are computed in Int32 before widening to Int64.
-        ArrayCopier.CopyList<Int32>(src._array, (Int64)(srcPos * 2), dst._array, (Int64)(dstPos * 2), (Int64)(length * 2));
+        // Indices and lengths are doubled because each entry takes two Int32 slots; the operands
+        // are widened to Int64 before doubling.
+        ArrayCopier.CopyList<Int32>(src._array, (Int64)srcPos * 2, dst._array, (Int64)dstPos * 2, (Int64)length * 2);
     }
 
     protected override void ReleaseManagedResources()
