@@ -266,19 +266,16 @@ internal sealed class RecordTable : ResourceSerializer
                     try {
                         while (keyEnumerator.MoveNext()) {
                             string key = keyEnumerator.Current;
-                            foreach (RecordTable.RecordEntry entry in entries[key]) {
-                                // SortedList.Add throws on a duplicate key, so each key may hold
-                                // only one entry when writing. Records come out ordered by key
-                                // string.
-                                sorted.Add(key, entry);
-                            }
+                            // Only the keys are sorted here; every entry of a key is written, in
+                            // insertion order. Records come out ordered by key string.
+                            sorted.Add(key, null);
                         }
                     } finally {
                         keyEnumerator.Dispose();
                     }
 
                     foreach (string sortedKey in sorted.Keys) {
-                        ordered.Add(sorted[sortedKey]);
+                        ordered.AddRange(entries[sortedKey]);
                     }
 
                     items = ordered.ToArray();
@@ -334,6 +331,7 @@ internal sealed class RecordTable : ResourceSerializer
     /// </summary>
     internal bool RemoveEntry(ushort platformId, ushort encodingId)
     {
+        Load();
         string key = FormatKey(platformId, encodingId);
         if (!entries.ContainsKey(key)) {
             return false;
