@@ -138,7 +138,7 @@ internal sealed class RecordTable2 : ContentWriter
 	internal void AddFillRecord(FontOptions options)
 	{
 		CodecSettings record = FindPreferredRecord();
-		if (record != null)
+		if (record is CoverageRangeTable)
 		{
 			((CoverageRangeTable)record).bxev(options);
 			return;
