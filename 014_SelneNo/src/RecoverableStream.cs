@@ -20,6 +20,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
     /// disposal only takes effect once it is zero or below.
     /// </summary>
     private int referencesCount = 1;
+    private long m_lastPosition;
 
     #endregion
 
@@ -37,6 +38,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
             throw new ArgumentNullException(nameof(source));
         }
         m_sourceStream = source;
+        RememberPosition();
         // A source that is itself an ISyncObject lends its lock, so nested wrappers over one
         // stream serialize on the same object; otherwise a private object is used.
         m_syncRoot = GetSyncRoot(source);
@@ -109,6 +111,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
             try
             {
                 m_sourceStream.Position = value;
+                RememberPosition();
             }
             catch (ObjectDisposedException)
             {
@@ -334,6 +337,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
             }
 
             m_sourceStream.Write(buffer, 0, buffer.Length);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -351,6 +355,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
         try
         {
             m_sourceStream.WriteByte(value);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -374,6 +379,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
             }
 
             readedBytesCount = m_sourceStream.Read(buffer, 0, buffer.Length);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -395,6 +401,10 @@ internal sealed class RecoverableStream : Stream, ISyncObject
     public byte[] ReadAll()
     {
         ThrowIfDisposed();
+        if (Length == 0)
+        {
+            return new byte[0];
+        }
         return ReadRange(0, Length);
     }
 
@@ -413,6 +423,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
     {
         ThrowIfDisposed();
         byte[] buffer = null;
+        long requestedCount = count;
         try
         {
             // Rejects offsets outside [0, Length). An empty stream therefore always fails here,
@@ -446,21 +457,23 @@ internal sealed class RecoverableStream : Stream, ISyncObject
 
             buffer = new byte[count];
             long currentOffset = 0;
-            // Reads in 4096-byte chunks; a stream that returns fewer bytes than asked for any
-            // chunk fails the whole call rather than yielding a partial array.
+            // Reads in chunks of up to 4096 bytes, asking again when fewer bytes arrive; a read
+            // that returns no data fails the whole call rather than yielding a partial array.
             int chunkSize = 4096;
             var chunkBuffer = new byte[chunkSize];
 
             while (count > 0)
             {
                 int portion = (int)Math.Min(chunkBuffer.Length, count);
-                if (m_sourceStream.Read(chunkBuffer, 0, portion) != portion)
+                int read = m_sourceStream.Read(chunkBuffer, 0, portion);
+                if (read <= 0)
                 {
                     throw new FrameworkException("The data couldn`t be read completelly: " + portion + " bytes were to be read.");
                 }
-                Array.Copy(chunkBuffer, 0L, buffer, currentOffset, portion);
-                currentOffset += portion;
-                count -= portion;
+                Array.Copy(chunkBuffer, 0L, buffer, currentOffset, read);
+                currentOffset += read;
+                count -= read;
+                RememberPosition();
             }
         }
         catch (ObjectDisposedException)
@@ -469,9 +482,8 @@ internal sealed class RecoverableStream : Stream, ISyncObject
             {
                 throw;
             }
-            // The retry starts from offset again, but count may already be smaller from chunks
-            // read before the failure.
-            return ReadRange(offset, count);
+            // The retry starts from offset again with the count originally requested.
+            return ReadRange(offset, requestedCount);
         }
 
         return buffer;
@@ -484,6 +496,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
         try
         {
             readedBytesCount = m_sourceStream.Read(buffer, offset, count);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -505,6 +518,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
         try
         {
             readedBytesCount = m_sourceStream.ReadByte();
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -526,6 +540,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
         try
         {
             result = m_sourceStream.Seek(offset, origin);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -546,6 +561,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
         try
         {
             m_sourceStream.SetLength(value);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -564,6 +580,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
         try
         {
             m_sourceStream.Write(buffer, offset, count);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -713,6 +730,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
                 if (containedStreamProxy.GetInnerStream() is FileStream fileStream)
                 {
                     m_sourceStream = File.Open(fileStream.Name, FileMode.Open, FileAccess.Read, FileShare.Read);
+                    m_sourceStream.Position = m_lastPosition;
                     result = true;
                 }
             }
@@ -748,6 +766,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
             int read;
             while ((length > 0) && ((read = m_sourceStream.Read(buffer, 0, (int)Math.Min(buffer.Length, length))) > 0))
             {
+                RememberPosition();
                 destination.Write(buffer, 0, read);
                 length -= read;
             }
@@ -762,6 +781,14 @@ internal sealed class RecoverableStream : Stream, ISyncObject
             // The retry goes on with the length still left, so bytes already written to
             // destination are not counted again.
             CopyTo(destination, bufferSize, length);
+        }
+    }
+
+    private void RememberPosition()
+    {
+        if (m_sourceStream.CanSeek)
+        {
+            m_lastPosition = m_sourceStream.Position;
         }
     }
 
