@@ -18,7 +18,7 @@ internal sealed class ReferenceSetHandler : FontSubsetter
         {
             // A font with no usable CFF data cannot fall back to an empty glyph when it carries
             // the reference set; it throws instead.
-            if (HasReferenceSet(sourceFont))
+            if (sourceFont.GetTables() != null && HasReferenceSet(sourceFont))
             {
                 throw new FontFormatException(string.Format(
                     StringDecoder.DecodeString(312507005),
