@@ -73,8 +73,8 @@ internal sealed partial class RegexConverter : JsonConverterBase
     {
         MemberSerializerBase g = c.GetContractResolver() as MemberSerializerBase;
 
-        // Opened with an array token but closed with an object token.
-        a.WriteStartArray();
+        // Opened and closed with object tokens.
+        a.WriteStartObject();
         a.WritePropertyName(g != null ? g.ResolvePropertyName(StringTable.GetString(1522688155)) : StringTable.GetString(1522688155));
         a.WriteValue(b.ToString());
 
