@@ -4,11 +4,9 @@
 internal static class RegionConverter2
 {
     /// <summary>
-    /// Serves as the bounds whenever a region yields no scans.
+    /// Serves as the bounds GetBounds returns when a region yields no scans.
     /// </summary>
     private static SelneNo.RectangleF unboundedRect = new SelneNo.RectangleF(-3.4028235E+38f, -3.4028235E+38f, 3.4028235E+38f, 3.4028235E+38f);
-
-    private static System.Drawing.RectangleF unboundedGdiRect = new System.Drawing.RectangleF(-3.4028235E+38f, -3.4028235E+38f, 3.4028235E+38f, 3.4028235E+38f);
 
     public static SelneNo.RectangleF GetUnbounded()
     {
@@ -18,17 +16,20 @@ internal static class RegionConverter2
     public static SelneNo.FileFormats.Emf.Emf.Objects.EmfRegionData ToEmfRegionData(SelneNo.Region region)
     {
         // Scans are taken with an identity matrix, so the coordinates are not transformed.
-        System.Drawing.RectangleF[] scans = SelneNo.Extensions.RegionExtensions.ToGdiRegion(region).GetRegionScans(MatrixHelper3.GetIdentityMatrix());
+        System.Drawing.RectangleF[] scans;
+        using (var gdiRegion = SelneNo.Extensions.RegionExtensions.ToGdiRegion(region))
+        {
+            scans = gdiRegion.GetRegionScans(MatrixHelper3.GetIdentityMatrix());
+        }
         int index;
         SelneNo.Rectangle[] rects;
         System.Drawing.RectangleF bounds;
         int count;
-        // An empty region produces zero rectangles, and its bounds come from the unbounded
-        // sentinel.
+        // An empty region produces zero rectangles and empty bounds.
         if (scans == null || scans.Length == 0)
         {
             count = 0;
-            bounds = unboundedGdiRect;
+            bounds = System.Drawing.RectangleF.Empty;
             rects = new SelneNo.Rectangle[0];
         }
         else
@@ -69,7 +70,12 @@ internal static class RegionConverter2
 
     public static SelneNo.FileFormats.Wmf.Objects.WmfRegion ToWmfRegion(SelneNo.Region region)
     {
-        System.Drawing.RectangleF[] scans = SelneNo.Extensions.RegionExtensions.ToGdiRegion(region).GetRegionScans(new System.Drawing.Drawing2D.Matrix());
+        System.Drawing.RectangleF[] scans;
+        using (var gdiRegion = SelneNo.Extensions.RegionExtensions.ToGdiRegion(region))
+        using (var matrix = new System.Drawing.Drawing2D.Matrix())
+        {
+            scans = gdiRegion.GetRegionScans(matrix);
+        }
         // Bounds are computed from a second scan of the same region and then rounded to integers.
         SelneNo.RectangleF bounds = GetBounds(region);
         SelneNo.FileFormats.Wmf.Objects.WmfRegion result = new SelneNo.FileFormats.Wmf.Objects.WmfRegion();
@@ -85,11 +91,11 @@ internal static class RegionConverter2
         for (int index = 0; index < scans.Length; index++)
         {
             result.AScans[index] = new SelneNo.FileFormats.Wmf.Objects.WmfScanObject();
-            // Each WMF scan stores a single point, the scan's top-left corner, together with its
-            // top and bottom.
+            // Each WMF scan stores a single scan line, the scan's left and right edges, together
+            // with its top and bottom.
             result.AScans[index].ScanLines = new SelneNo.Point[1];
             // Math.Round rounds halves to even, so 2.5 becomes 2 and 3.5 becomes 4.
-            SelneNo.Point location = new SelneNo.Point((int)System.Math.Round((double)scans[index].Location.X), (int)System.Math.Round((double)scans[index].Location.Y));
+            SelneNo.Point location = new SelneNo.Point((int)System.Math.Round((double)scans[index].Left), (int)System.Math.Round((double)scans[index].Right));
             result.AScans[index].ScanLines[0] = location;
             result.AScans[index].Top = (int)System.Math.Round((double)scans[index].Top);
             result.AScans[index].Bottom = (int)System.Math.Round((double)scans[index].Bottom);
@@ -104,7 +110,12 @@ internal static class RegionConverter2
     /// </summary>
     public static SelneNo.RectangleF GetBounds(SelneNo.Region region)
     {
-        System.Drawing.RectangleF[] scans = SelneNo.Extensions.RegionExtensions.ToGdiRegion(region).GetRegionScans(new System.Drawing.Drawing2D.Matrix());
+        System.Drawing.RectangleF[] scans;
+        using (var gdiRegion = SelneNo.Extensions.RegionExtensions.ToGdiRegion(region))
+        using (var matrix = new System.Drawing.Drawing2D.Matrix())
+        {
+            scans = gdiRegion.GetRegionScans(matrix);
+        }
         if (scans == null || scans.Length == 0)
         {
             return unboundedRect;
