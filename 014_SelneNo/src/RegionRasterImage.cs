@@ -135,7 +135,7 @@ internal sealed class RegionRasterImage : MemoryManagedBase
     /// <param name="pixelLoader">The pixel loader.</param>
     private void LoadInvertedPixels(Rectangle loadingRectangle, IPartialArgb32PixelLoader pixelLoader)
     {
-        if (this.sectionBounds.Contains(loadingRectangle))
+        if (this.excludedBounds.IsEmpty && this.sectionBounds.Contains(loadingRectangle))
         {
             this.LoadInvertedSectionPixels(loadingRectangle, pixelLoader);
             return;
