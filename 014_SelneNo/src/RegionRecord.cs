@@ -49,7 +49,7 @@ internal sealed class RegionRecord : IVersionedItem
             int nItems = reader.ReadUInt16();
             y1 = reader.ReadUInt16();
             y2 = reader.ReadUInt16();
-            for (ct = 0; ct < nItems; ct++)
+            for (ct = 0; ct < nItems / 2; ct++)
             {
                 j = reader.ReadUInt16();
                 int x2 = reader.ReadUInt16();
