@@ -18,13 +18,15 @@ internal static class RegionSerializer
         uint count = reader.ReadUInt32();
         reader.ReadUInt32();
         ReadRectangle(reader); 
-        GraphicsPath path = new GraphicsPath();
-        for (int i = 0; i < count; i++)
+        using (GraphicsPath path = new GraphicsPath())
         {
-            path.AddRectangle(ReadRectangle(reader));
-        }
+            for (int i = 0; i < count; i++)
+            {
+                path.AddRectangle(ReadRectangle(reader));
+            }
 
-        return new Region(path);
+            return new Region(path);
+        }
     }
 
     private static RectangleF ReadRectangle(BinaryReader reader)
