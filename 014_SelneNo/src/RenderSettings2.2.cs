@@ -224,8 +224,8 @@ internal sealed class RenderSettings2 : BinaryRecordBase
 
 	internal void SetRedChannel(double value)
 	{
-		// The range is 0 to 256 inclusive, so 256 passes here even though GetPackedColorValue
-		// casts the rounded weight to a byte.
+		// The range is 0 to 256 inclusive; GetPackedColorValue holds a weight that rounds to 256
+		// at 255.
 		if (value < 0.0 || value > 256.0)
 		{
 			throw new System.ArgumentOutOfRangeException(StringTable.GetString(1522724781), StringTable.GetString(1522724758));
@@ -290,13 +290,13 @@ internal sealed class RenderSettings2 : BinaryRecordBase
 		{
 			throw new PsdFormatException2(StringTable.GetString(1522724575) + key);
 		}
-		entries[key] = entry;
 		// Replacing the colour group also rebinds the three channel fields, so the getters and
 		// setters keep pointing at the records inside the stored group.
 		if (entry is NamedGroupRecord && key == StringTable.GetString(1522724281))
 		{
 			ApplyColorGroup((NamedGroupRecord)entry);
 		}
+		entries[key] = entry;
 	}
 
 	/// <summary>
@@ -358,10 +358,10 @@ internal sealed class RenderSettings2 : BinaryRecordBase
 	private int GetPackedColorValue()
 	{
 		// Each weight is rounded and then cast to a byte. For example, 225.4 gives 225, and a
-		// weight that rounds to 256 wraps to 0 in the unchecked cast.
-		byte red = (byte)System.Math.Round(redChannel.GetWeight());
-		byte green = (byte)System.Math.Round(greenChannel.GetWeight());
-		byte blue = (byte)System.Math.Round(blueChannel.GetWeight());
+		// weight that rounds to 256 is held at 255 before the cast.
+		byte red = (byte)System.Math.Min(255.0, System.Math.Round(redChannel.GetWeight()));
+		byte green = (byte)System.Math.Min(255.0, System.Math.Round(greenChannel.GetWeight()));
+		byte blue = (byte)System.Math.Min(255.0, System.Math.Round(blueChannel.GetWeight()));
 		return ColorConverter.PackArgb(red, green, blue, 255);
 	}
 
