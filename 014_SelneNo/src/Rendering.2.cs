@@ -162,6 +162,7 @@ internal sealed partial class RenderState6 : ICloneable
 		// Stack.Pop throws InvalidOperationException on an empty stack. Use TryRestoreState when a
 		// push is not certain.
 		this.currentCanvas = this.canvasStack.Pop();
+		this.hasPushedCanvas = false;
 	}
 
 	public void TryRestoreState()
@@ -635,9 +636,9 @@ internal sealed class OverlayBlendMode2 : AlphaBlender
 	public override byte BlendChannel(byte backdrop, byte source, byte sourceAlpha, byte backdropAlpha, byte resultAlpha)
 	{
 		byte b2 = source;
-		// Overlay in 0..255 with >>7 standing for *2/255. Below 128 it is a doubled multiply:
-		// backdrop 200 and source 100 give 20000>>7=156. From 128 up it is a doubled screen.
-		if (b2 < 128) {
+		// Overlay in 0..255 with >>7 standing for *2/255. While backdrop is below 128 it is a doubled
+		// multiply: backdrop 100 and source 200 give 20000>>7=156. From 128 up it is a doubled screen.
+		if (backdrop < 128) {
 			b2 = (byte)((int)backdrop * (int)b2 >> 7);
 		} else {
 			b2 = (byte)(255 - ((255 - (int)b2) * (255 - (int)backdrop) >> 7));
