@@ -636,11 +636,12 @@ internal sealed class RectangleTileEnumerator : System.Collections.Generic.IEnum
         // Rounds up to the next multiple of the width, adding a full row when the size is already
         // a multiple. With width 100, both 250 and 200 become 300.
         size += (long)(area.Width - (int)(size % (long)area.Width));
-        // When the area would need one full tile plus part of a second, the size is halved so the
-        // area splits into two similar tiles. With total 1000 and size 600, the size becomes 500.
+        // When the area would need one full tile plus part of a second, the size is cut to half
+        // the rows, rounded up, so the area splits into two similar tiles. With total 1000 and size
+        // 600, the size becomes 500.
         if (size < total && total / size == 1L)
         {
-            size = total / 2L;
+            size = ((long)area.Height + 1L) / 2L * (long)area.Width;
         }
         // A tile is at least one row. A size that is not a whole number of rows raises
         // InvalidOperationException.
