@@ -35,9 +35,22 @@ internal sealed class ReportBuilder
 
     public string ReadBase64(Stream stream)
     {
-        byte[] bytes = new byte[stream.Length];
-        // The buffer is sized to the full stream length.
-        stream.Read(bytes, 0, (int)stream.Length);
+        byte[] bytes = new byte[stream.Length - stream.Position];
+        // The buffer is sized to the bytes remaining from the current position.
+        int total = 0;
+        while (total < bytes.Length)
+        {
+            int read = stream.Read(bytes, total, bytes.Length - total);
+            if (read <= 0)
+            {
+                break;
+            }
+            total += read;
+        }
+        if (total < bytes.Length)
+        {
+            Array.Resize(ref bytes, total);
+        }
         return Convert.ToBase64String(bytes);
     }
 
