@@ -381,7 +381,7 @@ internal sealed partial class ResampleFilter : ResizeLoaderBase, ICacheHolder
 
 		public override void AddLineData(int[] argb32Pixels, int first, int count, int position)
 		{
-			if (_index == _values.Length)
+			if (_index == _values.Length / 4)
 				_index = 0;
 
 			_values.Seek(_index*4, SeekOrigin.Begin);
@@ -430,7 +430,7 @@ internal sealed partial class ResampleFilter : ResizeLoaderBase, ICacheHolder
 			{
 				pos -= width;
 				if (pos < 0)
-					pos = _values.Length - width;
+					pos = _values.Length / 4 - width;
 
 				// One seek per row; the pixels startX..endX are then read in order.
 				_values.Seek((pos + startX) * 4, SeekOrigin.Begin);
