@@ -109,9 +109,12 @@ internal sealed partial class ResamplingLoader : ResampleFilter, IStateful, IPar
                 }
             }
 
-            // Each row is written into the shared window and may trigger output, so the window
-            // sees rows from a parallel loop.
-            ParallelRunner.ParallelForRange(0, work.bounds.Height, new Action1<int>(work.ProcessRow));
+            // Each row is written into the shared window and may trigger output, so rows are
+            // handled one after another, in order.
+            for (int y = 0; y < work.bounds.Height; y++)
+            {
+                work.ProcessRow(y);
+            }
         }
 
         // Collect runs on both paths, after all rows of this region have been handled.
@@ -416,9 +419,9 @@ internal sealed partial class ResamplingLoader : ResampleFilter, IStateful, IPar
 
         public override void WriteRow(long[] source, int sourceIndex, int count, int row)
         {
-            // stream.Length is in bytes while writePosition counts pixels, so this comparison does
-            // not use the same units as the seeks.
-            if (this.writePosition == this.stream.Length)
+            // stream.Length is in bytes while writePosition counts pixels, so the position is
+            // scaled by 8 to compare in bytes, as the seeks do.
+            if (this.writePosition * 8L == this.stream.Length)
             {
                 this.writePosition = 0;
             }
@@ -466,7 +469,7 @@ internal sealed partial class ResamplingLoader : ResampleFilter, IStateful, IPar
                 offset -= this.imageWidth;
                 if (offset < 0L)
                 {
-                    offset = this.stream.Length - this.imageWidth;
+                    offset = this.stream.Length / 8L - this.imageWidth;
                 }
 
                 // A row's taps are contiguous, so a single seek is followed by sequential 8-byte
