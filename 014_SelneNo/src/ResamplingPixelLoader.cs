@@ -188,7 +188,7 @@ internal sealed partial class ResamplingPixelLoader : ResizeLoaderBase, ICacheHo
             this.stream = SelneNo.Cache.CreateStream((long)(size * 8));
         }
         public override void AppendRows(long[] source, int offset, int count, int row) {
-            if (this.position == this.stream.Length) {
+            if (this.position * 8L == this.stream.Length) {
                 this.position = 0;
             }
             // Position counts pixels, so the byte offset is position times 8.
@@ -225,7 +225,7 @@ internal sealed partial class ResamplingPixelLoader : ResizeLoaderBase, ICacheHo
             for (int i = bottom; i >= top; i--) {
                 rowStart -= this.bufferWidth;
                 if (rowStart < 0L) {
-                    rowStart = this.stream.Length - this.bufferWidth;
+                    rowStart = this.stream.Length / 8L - this.bufferWidth;
                 }
                 this.stream.Seek((rowStart + left) * 8L, SelneNo.SeekOrigin.Begin);
                 byte[] bytes = new byte[8];
@@ -386,8 +386,10 @@ internal sealed partial class ResamplingPixelLoader : ResizeLoaderBase, ICacheHo
                     this.rowBuffer.Allocate(size);
                 }
             }
-            // Rows of the region are appended and resampled through Parallel.For.
-            System.Threading.Tasks.Parallel.For(0, processor.region.Height, new System.Action<int>(processor.ProcessRow));
+            // Rows of the region are appended and resampled in order.
+            for (int i = 0; i < processor.region.Height; i++) {
+                processor.ProcessRow(i);
+            }
         }
         this.GetContext().TriggerCollection();
     }
