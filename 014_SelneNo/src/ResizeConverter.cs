@@ -29,8 +29,8 @@ internal sealed class ResizeConverter : EnumConverterBase<Aspose.Css.Model.Type.
     }
 
     /// <summary>
-    /// Matching ignores case because the input is lowered first. Text that matches nothing throws
-    /// instead of returning false, so false is never returned, and null text throws on ToLower.
+    /// Matching ignores case because the input is lowered first. Text that matches nothing
+    /// returns false, and null text throws on ToLower.
     /// </summary>
     public override bool TryParse(string text, out Aspose.Css.Model.Type.Resize result)
     {
@@ -59,6 +59,7 @@ internal sealed class ResizeConverter : EnumConverterBase<Aspose.Css.Model.Type.
             return true;
         }
 
-        throw new System.ArgumentException(StringTable.GetString(1522930929));
+        result = default(Aspose.Css.Model.Type.Resize);
+        return false;
     }
 }
