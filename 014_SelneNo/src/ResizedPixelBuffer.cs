@@ -67,7 +67,7 @@ internal sealed class ResizedPixelBuffer : IPixelSource
         if (width > 0 && height > 0)
         {
             int offsetX = width - settings.GetMinWidth();
-            int offsetY = width - settings.GetMaxWidth();
+            int offsetY = height - settings.GetMaxWidth();
             int[] source = pixels;
             for (int i = 0; i < tile.Height; i++)
             {
