@@ -21,8 +21,6 @@ internal sealed class ResourceTable : IResourceMap
 
     public ResourceHeader GetRoot()
     {
-        // This calls itself with no exit condition, so every call recurses until the stack
-        // overflows.
-        return this.GetRoot();
+        return this.holder;
     }
 }
