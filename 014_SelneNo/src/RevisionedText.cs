@@ -592,12 +592,12 @@ internal sealed class RevisionedText : LinkedNodeCursor
 		// to process insertions at the last of string
 		if (endPosition == nodes.Count - 1)
 		{
-			foreach (RevisionedText.InsertionSpan span in instrumentationBoard.Values)
+			foreach (RevisionedText.Span span in instrumentationBoard.Values)
 			{
 				// Insertions at the last index or beyond were never visited, and they are appended
 				// only when the render reaches the last node. For example, with 5 nodes,
 				// InsertAfter(4, v) adds v after all the text.
-				if (span.Start >= nodes.Count - 1)
+				if (span is RevisionedText.InsertionSpan && span.Start >= nodes.Count - 1)
 				{
 					result.Append(span.Value);
 				}
