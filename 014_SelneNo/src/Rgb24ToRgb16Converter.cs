@@ -11,7 +11,7 @@ internal sealed class Rgb24ToRgb16Converter : RowConverterBase
 
             for (colIndex = 0; colIndex < srcWidth; colIndex++)
             {
-                int srcPos = colIndex * 4 + srcRow;
+                int srcPos = colIndex * 3 + srcRow;
                 byte first = srcBytes[srcPos];
                 byte second = srcBytes[srcPos + 1];
                 byte third = srcBytes[srcPos + 2];
