@@ -7,12 +7,11 @@ internal sealed class RgbToYccPrecomputedConverter : RgbConverterBase
     protected override void ConvertPixels(byte[] source, int sourceOffset, int sourceX, int width, int height,
         byte[] destination, int destinationOffset, int destinationStride)
     {
-        int destinationIndex = 0;
         for (int row = 0; row < height; row++)
         {
-            // The source offset is not added here, and output is written contiguously, ignoring
-            // destinationOffset and destinationStride.
-            int sourceIndex = amwt * row;
+            // Each row starts at its offset plus the row stride, in both source and destination.
+            int destinationIndex = destinationOffset + destinationStride * row;
+            int sourceIndex = sourceOffset + amwt * row;
             for (int column = 0; column < width; column++)
             {
                 byte first = source[sourceIndex++];
