@@ -27,7 +27,8 @@ internal sealed class RichnessHandler : CssProperty
     public override ValueCodeBase Resolve(INodeTree node, StyleResolver resolver)
     {
         // Results that are not ColorData, null included, pass through unchecked.
-        var colorData = base.Resolve(node, resolver) as ColorData;
+        var value = base.Resolve(node, resolver);
+        var colorData = value as ColorData;
         if (colorData != null)
         {
             if (colorData.GetCode2() != 1)
@@ -43,6 +44,6 @@ internal sealed class RichnessHandler : CssProperty
             }
         }
 
-        return colorData;
+        return value;
     }
 }
