@@ -114,11 +114,11 @@ internal sealed class Rle4PixelEncoder : PackedPaletteCodec
 
                 numOfPix -= pixelsInThisByte;
 
-                // Counts are in pixels, two per byte, so a run grows by 2 and stops at 128 pixels
-                // (126 is the last count below 127).
+                // Counts are in pixels, up to two per byte, so a run grows by the byte's pixel
+                // count and stops at 128 pixels (126 is the last count below 127).
                 if (valueInByte == prevPixel && countOfRepeatitions < 127)
                 {
-                    countOfRepeatitions += 2;
+                    countOfRepeatitions += pixelsInThisByte;
                 }
                 else
                 {
@@ -126,7 +126,7 @@ internal sealed class Rle4PixelEncoder : PackedPaletteCodec
                     currentRowLength += countOfRepeatitions;
                     byteCount += 2; // bytes were written
 
-                    countOfRepeatitions = 2;
+                    countOfRepeatitions = pixelsInThisByte;
 
                     prevPixel = valueInByte;
                 }
