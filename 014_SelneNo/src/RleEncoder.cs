@@ -9,7 +9,7 @@ internal sealed class RleEncoder : StreamEncoder
     /// <summary>
     /// Run-length encoding in the PackBits style. A literal run is written as a count-1 byte
     /// (0..127) followed by the bytes. A repeat run is written as 257-n and then the byte, for
-    /// example 5 repeats give 252. 129 marks the end.
+    /// example 5 repeats give 252. 128 marks the end.
     /// </summary>
     public override void Encode(System.IO.Stream data)
     {
@@ -123,7 +123,7 @@ internal sealed class RleEncoder : StreamEncoder
                 throw new System.InvalidOperationException(StringTable.GetString(1522555071));
         }
         // EOD
-        cfrs.WriteByte(129);
+        cfrs.WriteByte(128);
     }
     private void saveData(byte[] target, int bufferCount)
     {
