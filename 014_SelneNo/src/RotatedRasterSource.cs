@@ -48,7 +48,7 @@ internal sealed partial class RotatedRasterSource : SolidFillRasterImage
         if (shouldResize)
         {
             // calculate the new size of the rotate image
-            var destSize = CalculateRotatedSize(width, height, angle);
+            var destSize = CalculateRotatedSize(width, height, NormalizeAngle(angle % 360));
             return new RotatedRasterSource(srcSize, destSize, angle, layerDataLength);
         }
         return new RotatedRasterSource(srcSize, srcSize, angle, layerDataLength);
