@@ -47,7 +47,7 @@ internal sealed partial class RotationProcessor : PixelProcessorBase
         // cut off.
         if (autocrop)
         {
-            newSize = GetAdjustedSize(width, height, angle);
+            newSize = GetAdjustedSize(width, height, NormalizeAngle(angle));
         }
         else
         {
