@@ -107,7 +107,7 @@ internal sealed class RunLengthEncoder : WriteOnlyStream
             }
         }
         // Flushes the still-pending byte. Input A A A B ends here in Single and the output is 254
-        // 'A' 0 'B' 129.
+        // 'A' 0 'B' 128.
         switch (state)
         {
             case RunState.Single:
@@ -125,7 +125,7 @@ internal sealed class RunLengthEncoder : WriteOnlyStream
                 throw new System.InvalidOperationException(StringDecoder.DecodeString(312836021));
         }
         // This trailing byte is written on every call, including when the source is empty.
-        innerStream.WriteByte((byte)129);
+        innerStream.WriteByte((byte)128);
     }
     private void WriteLiteral(byte[] bytes, int count)
     {
