@@ -73,7 +73,7 @@ using System;
                     while (bitCount < width)
                     {
                         int bits = Math.Min(width - bitCount, 8 - bitPosition);
-                        mask = 1;
+                        mask = 0;
                         for (i = 0; i < bits; i++)
                         {
                             mask = (mask << 1) | 1;
@@ -82,8 +82,8 @@ using System;
                         mask <<= bitPosition;
                         accumulator <<= bits;
                         accumulator |= ((buffer[offset] & mask) >> bitPosition);
-                        // Consumes whole rest-of-byte chunks, not just the bits needed.
-                        taken = Math.Min(8 - bitPosition, remaining);
+                        // Consumes only the bits needed for this channel.
+                        taken = Math.Min(bits, remaining);
                         bitCount += (taken);
                         remaining -= (taken);
                         bitPosition += taken;
