@@ -434,6 +434,10 @@ internal sealed partial class RunLengthRegion
 	/// </summary>
 	internal RunLengthRegion Translate(int dx, int dy)
 	{
+		if (GetRows().Length == 0)
+		{
+			return Create(GetBounds().X + dx, GetBounds().Y + dy, GetBounds().Width, GetBounds().Height);
+		}
 		int minStart = int.MaxValue;
 		for (int i = 0; i < GetRows().Length; ++i)
 		{
