@@ -24,8 +24,7 @@ internal sealed class RunLengthTextFormatter : CounterFormatter
             return GetStyle().ResolveStyle().Format(number); // Native formatting
         }
 
-        // The list is sorted in place in the shared style, so a zero-weight symbol ends up last. A
-        // zero weight reached in the loop would divide by zero.
+        // The list is sorted in place in the shared style, so a zero-weight symbol ends up last.
         GetStyle().GetAdditiveSymbols().Sort(CompareByWeightDescending);
 
         if (number == 0)
@@ -44,10 +43,10 @@ internal sealed class RunLengthTextFormatter : CounterFormatter
         int tmp = number;
         while (tmp > 0)
         {
-            // Symbols may run out with a remainder left over; the digits built so far are returned
-            // without it.
-            if (!en.MoveNext())
-                break;
+            // When the symbols with a nonzero weight run out with a remainder left over, native
+            // formatting is used instead.
+            if (!en.MoveNext() || en.Current.GetWeight() == 0)
+                return GetStyle().ResolveStyle().Format(number);
 
             // With weights 10, 5 and 1, the number 17 gives one of 10, one of 5 and two of 1,
             // written as the symbols for 10, 5, 1 and 1.
