@@ -44,12 +44,12 @@ internal sealed class CropSettings
 
     public RectangleF UncropRectangleF(RectangleF rect)
     {
-        // Only negative fractions take part here; positive crop is ignored. The scale turns the
-        // extended rect back into the original area. Example: left and right both -0.1 give scale
-        // 1/1.2. On a width of 120, left is 120*0.1/1.2 = 10 and right is 120*(1-0.1/1.2) = 110,
-        // which is the original 100-wide area.
-        var scale = 1.0 / (1.0 - Math.Min(0.0, leftFraction + rightFraction));
-        var vScale = 1.0 / (1.0 - Math.Min(0.0, topFraction + bottomFraction));
+        // The rect spans the whole crop window, so the scale takes both fractions, while only
+        // negative fractions move an edge; positive crop is cut from the image itself. Example:
+        // left and right both -0.1 give scale 1/1.2. On a width of 120, left is 120*0.1/1.2 = 10
+        // and right is 120*(1-0.1/1.2) = 110, which is the original 100-wide area.
+        var scale = 1.0 / (1.0 - leftFraction - rightFraction);
+        var vScale = 1.0 / (1.0 - topFraction - bottomFraction);
         var leftOffset = -Math.Min(0.0, leftFraction);
         var rightOffset = -Math.Min(0.0, rightFraction);
         var topOffset = -Math.Min(0.0, topFraction);
