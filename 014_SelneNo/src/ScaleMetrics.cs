@@ -20,7 +20,9 @@ internal sealed class ScaleMetrics
 
     public ScaleMetrics(float lineHeight)
     {
-        // With the defaults this gives 1 / (8 / 12) * 12 = 18.
+        // The value passed is the font size, as in FontMetrics; the line height follows from it.
+        // With a size of 12 this gives 1 / (8 / 12) * 12 = 18.
+        this.fontSize = lineHeight;
         this.lineHeight = scale / (unitSize / fontSize) * fontSize;
     }
 }
