@@ -60,14 +60,15 @@ internal sealed class SectionTimer
 	/// </summary>
 	public void StopSection()
 	{
-		// The name is not cleared after recording, so calling this twice records the same section
-		// again with the elapsed time since the reset.
+		// The name is cleared after recording, so calling this twice records the section only
+		// once.
 		if (!string.IsNullOrEmpty(currentSection))
 		{
 			Section2 section = new Section2();
 			section.SetName(currentSection);
 			section.SetElapsed(stopwatch.Elapsed);
 			sections.Add(section);
+			currentSection = null;
 		}
 		stopwatch.Reset();
 	}
