@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
 #pragma warning disable
@@ -25,6 +26,12 @@ internal sealed class SeededRandomCalculator : OperationBase
     {
         // Millisecond is 0 to 999, so a fresh instance starts from one of only 1000 seeds.
         randomSeed = CreateSeed();
+        random = CreateRandom(randomSeed);
+    }
+
+    [OnDeserialized]
+    private void OnDeserialized(StreamingContext context)
+    {
         random = CreateRandom(randomSeed);
     }
 
