@@ -68,8 +68,8 @@ internal sealed class SegmentMatcher : GlyphStep
         }
         if (this.table.GetSecondValueFormat() != 0)
         {
-            // The second value is applied at the first glyph's position.
-            RuleEvaluator.ApplyValue(pair.GetSecond(), source.GetItem(index).GetPosition(), source);
+            // The second value is applied at the second glyph's position.
+            RuleEvaluator.ApplyValue(pair.GetSecond(), source.GetItem(next).GetPosition(), source);
             if (!flag)
             {
                 flag = true;
@@ -77,7 +77,10 @@ internal sealed class SegmentMatcher : GlyphStep
             // When the second glyph takes a value it is consumed, so scanning resumes after it.
             next++;
         }
-        index = next;
+        if (flag)
+        {
+            index = next;
+        }
         return flag;
     }
 }
