@@ -33,13 +33,13 @@ internal class SegmentNode
             return RectangleF.Empty;
 
         RectangleF bounds = RectangleF.Empty;
-        while (segments.MoveNext())
+        do
         {
-            CurveMath segment = (CurveMath)segments.Current;
+            CurveMath segment = (CurveMath)((KeyValuePair<int, object>)segments.Current).Value;
 
             RectangleF segBounds = new RectangleF();
             segBounds.Inflate(bounds.Width, bounds.Height);
-        }
+        } while (segments.MoveNext());
         return bounds;
     }
 
