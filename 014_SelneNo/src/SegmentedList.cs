@@ -298,7 +298,7 @@ internal sealed partial class SegmentedList<T> : ListBase<T>, ISegmentOwner, ICl
     {
         // FirstIndexOf returns a long. The cast keeps -1 as -1 and leaves found indexes unchanged
         // while they fit in an int.
-        return (int)FirstIndexOf(item, 0, Length());
+        return Length() == 0 ? -1 : (int)FirstIndexOf(item, 0, Length());
     }
 
     /// <summary>
@@ -610,6 +610,7 @@ internal sealed partial class SegmentedList<T> : ListBase<T>, ISegmentOwner, ICl
         // sourceIndex, sourceIndex + 1 and sourceIndex + 2.
         foreach (T item in array)
         {
+            if (length <= 0) break;
             if (destinationIndex > 0)
             {
                 destinationIndex--;
