@@ -37,24 +37,26 @@ internal sealed class SelectManyEnumerator<T0, T1> : IEnumerable<T1>, IEnumerabl
 
 	public bool MoveNext()
 	{
-		if (inner == null)
+		while (true)
 		{
-			if (!source.MoveNext())
+			if (inner == null)
 			{
-				return false;
+				if (!source.MoveNext())
+				{
+					return false;
+				}
+				// The selector is run lazily, once per source item, only when that item is reached.
+				inner = selector.Invoke(source.Current).GetEnumerator();
 			}
-			// The selector is run lazily, once per source item, only when that item is reached.
-			inner = selector.Invoke(source.Current).GetEnumerator();
+			if (inner.MoveNext())
+			{
+				return true;
+			}
+			// An exhausted inner sequence is disposed and the next item is tried; a long run of empty
+			// sequences is skipped in a loop.
+			inner.Dispose();
+			inner = null;
 		}
-		if (inner.MoveNext())
-		{
-			return true;
-		}
-		// An exhausted inner sequence is disposed and the next item is tried; a long run of empty
-		// sequences deepens the recursion.
-		inner.Dispose();
-		inner = null;
-		return MoveNext();
 	}
 
 	public void Reset()
