@@ -658,6 +658,8 @@ public	int GetTotalSize ()
 		if (this.name != null)
 		{
 			int byteCount = EncodingHelper.GetEncodingByName("Windows-1251").GetByteCount (this.name);
+			if (byteCount > (int) byte.MaxValue)
+				byteCount = (int) byte.MaxValue;
 			// This is a Pascal string: one length byte plus the bytes, padded so the total is
 			// even. For example, 2 bytes gives 2+1+1 = 4, and 3 bytes gives 3+0+1 = 4.
 			nameSize = byteCount + (byteCount + 1) % 2 + 1;
