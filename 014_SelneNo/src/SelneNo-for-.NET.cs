@@ -733,16 +733,18 @@ internal sealed class GrayscaleToYCbCrConverter : PixelRowConverter3
 {
     protected override void ConvertScanline(byte[] a, int b, int c, int g, int l, byte[] m, int n, int o)
     {
-        int p = 0;
-        for (int r = 0; r < a.Length;)
+        int p;
+        for (int r = 0; r < l; r++)
         {
-            // Grey becomes luma with both chroma samples at the neutral 128. The whole of a is
-            // read and m is written from index 0, so m must hold 3 * a.Length bytes; the offsets
-            // and counts go unused.
-            m[p++] = a[r];
-            m[p++] = 128;
-            m[p++] = 128;
-            r++;
+            int s = b + (base.TargetStride * r);
+            p = (r * o) + n;
+            for (int x = 0; x < g; x++)
+            {
+                // Grey becomes luma with both chroma samples at the neutral 128.
+                m[p++] = a[s + x];
+                m[p++] = 128;
+                m[p++] = 128;
+            }
         }
     }
 }
