@@ -822,7 +822,7 @@ internal sealed partial class PackBitsCodec : TiffRasterLoader2
                     }
                     else
                     {
-                        sourceIndex++;
+                        state = PackBitsCodec.PackBitsDecoder.PackBitsState.Header;
                     }
                 }
                 else if (state == PackBitsCodec.PackBitsDecoder.PackBitsState.Literal)
