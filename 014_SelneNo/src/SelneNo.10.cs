@@ -402,9 +402,8 @@ internal sealed class TiffTileLoader2 : IRegionInvalidator, ITileSink, IPixelSou
 
         public void Process(SelneNo.Rectangle rectangle, byte[] data, SelneNo.Point start, SelneNo.Point end, SelneNo.LoadOptions loadOptions)
         {
-            region.X = region.X + offset.X;
-            region.Y = region.Y + offset.Y;
-            innerLoader.Process(region, data, offset, new SelneNo.Point(offset.X + region.Width, offset.Y + region.Height), loadOptions);
+            SelneNo.Rectangle target = new SelneNo.Rectangle(rectangle.X + offset.X, rectangle.Y + offset.Y, rectangle.Width, rectangle.Height);
+            innerLoader.Process(target, data, new SelneNo.Point(start.X + offset.X, start.Y + offset.Y), new SelneNo.Point(end.X + offset.X, end.Y + offset.Y), loadOptions);
         }
     }
 }
