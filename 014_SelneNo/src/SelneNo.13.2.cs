@@ -407,19 +407,28 @@ internal static class GdiConversions
             case RegionActionType.TransformRegion:
                 {
                     Matrix matrix = (Matrix)action.GetShape();
-                    path.Transform(DrawingTypeConverter.FromImagingMatrix(matrix));
+                    if (path != null)
+                    {
+                        path.Transform(DrawingTypeConverter.FromImagingMatrix(matrix));
+                    }
                     break;
                 }
             case RegionActionType.UnionPath:
                 {
                     GraphicsPath graphicsPath = (GraphicsPath)action.GetShape();
-                    AppendFigures(path, ToGarmenixPath(graphicsPath));
+                    if (path != null)
+                    {
+                        AppendFigures(path, ToGarmenixPath(graphicsPath));
+                    }
                     break;
                 }
             case RegionActionType.UnionRegion:
                 {
                     RectangleF rectangle = (RectangleF)action.GetShape();
-                    path.AddChild(GarmenixPathFigure.CreateFromRectangle(RectangleExtensions.ToGdiRectangle(rectangle)));
+                    if (path != null)
+                    {
+                        path.AddChild(GarmenixPathFigure.CreateFromRectangle(RectangleExtensions.ToGdiRectangle(rectangle)));
+                    }
                     break;
                 }
             case RegionActionType.UnionVsOtherRegion:
@@ -428,7 +437,10 @@ internal static class GdiConversions
                     // are silently skipped. Its figures are appended, so the union is only
                     // approximated.
                     GarmenixPath otherPath = RegionToPath((Region)action.GetShape(), false);
-                    AppendFigures(path, otherPath);
+                    if (path != null)
+                    {
+                        AppendFigures(path, otherPath);
+                    }
                     break;
                 }
             case RegionActionType.CreateFromPath:
