@@ -344,7 +344,7 @@ internal sealed class CdrTextBlock2 : System.Collections.Generic.List<RowLayout>
                 TransformMatrix transform = context.GetRasterization().GetTransform() == null ? null : context.GetRasterization().GetTransform().Clone();
                 // For documents of version 1700, rows with value 0 have their horizontal offset
                 // clamped so it is at most the context left.
-                if (context.GetDocument().Version == 1700 && row.GetIndex() == 0) {
+                if (context.GetDocument().Version == 1700 && row.GetIndex() == 0 && transform != null) {
                     float offsetX = transform.M31;
                     float offsetY = transform.M32;
                     if (offsetX > context.GetLeft()) {
