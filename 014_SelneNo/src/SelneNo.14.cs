@@ -852,7 +852,7 @@ internal sealed class ChannelConfig {
                 // A shorter array is copied to the front and the rest stays zero: [5, 7] becomes
                 // 5, 7 followed by ten zeros.
                 this.values = new int[12];
-                for (int i = 0; i < value.Length; i++) {
+                for (int i = 0; i < value.Length && i < this.values.Length; i++) {
                     this.values[i] = value[i];
                 }
             }
