@@ -601,7 +601,7 @@ internal sealed class GraphicsStateBuilder : PropertyEntity
 			ApplyMatrix(graphicsState);
 		}
 		action();
-		if (graphicsState != null)
+		if (graphicsState != null && matrix != null)
 		{
 			ApplyMatrix(matrix);
 		}
