@@ -311,9 +311,9 @@ internal sealed class RectangleSplitter
                     // GetCorners order is top-left, top-right, bottom-right, bottom-left, so the
                     // covered pair decides which strip remains.
                     case 2:
-                        if (cut.Contains(sourceCorners[0]))
+                        if (inclusiveCut.Contains(sourceCorners[0]))
                         {
-                            if (cut.Contains(sourceCorners[1]))
+                            if (inclusiveCut.Contains(sourceCorners[1]))
                             {
                                 collector.AddRectangle(new global::SelneNo.Rectangle(source.Left, cut.Bottom, source.Width, (source.Bottom - cut.Bottom)));
                             }
@@ -324,7 +324,7 @@ internal sealed class RectangleSplitter
                         }
                         else
                         {
-                            if (cut.Contains(sourceCorners[1]))
+                            if (inclusiveCut.Contains(sourceCorners[1]))
                             {
                                 collector.AddRectangle(new global::SelneNo.Rectangle(source.Left, source.Top, (cut.Left - source.Left), source.Height));
                             }
