@@ -366,9 +366,8 @@ internal sealed partial class ColorModelConverter
     }
 
     /// <summary>
-    /// Each byte is first scaled by 0.392 (about 100/255), so a full-range byte maps to an L of
-    /// about 0 to 100. Because a and b are scaled before the sbyte cast, they come out from 0 to 99
-    /// only.
+    /// The lightness byte is scaled by 0.392 (about 100/255), so a full-range byte maps to an L of
+    /// about 0 to 100. a and b are read as signed bytes from -128 to 127, as in ConvertLab.
     /// </summary>
     private static void ConvertLab255(byte[] data, int index, out int red, out int green, out int blue)
     {
@@ -377,8 +376,8 @@ internal sealed partial class ColorModelConverter
         byte lightness;
         sbyte aComponent, bComponent;
         lightness = (byte)(data[index++] * 0.392);
-        aComponent = (sbyte)(data[index++] * 0.392);
-        bComponent = (sbyte)(data[index] * 0.392);
+        aComponent = (sbyte)data[index++];
+        bComponent = (sbyte)data[index];
         yValue = (lightness + 16.0) / 116.0;
         double fx = aComponent / 500.0 + yValue;
         zValue = yValue - bComponent / 200.0;
@@ -620,10 +619,22 @@ internal sealed class ExtendedRecord3 : PsdLayerBase
         // A null frame list writes a zero count as 4 zero bytes.
         if (GetFrames() != null)
         {
-            stream.Write(BigEndianConverter.GetBytesBigEndianInt32(GetFrames().Length));
+            int frameCount = 0;
             foreach (WmfObjectBase frame in GetFrames())
             {
-                frame.WriteRecord(stream);
+                if (frame != null)
+                {
+                    frameCount++;
+                }
+            }
+
+            stream.Write(BigEndianConverter.GetBytesBigEndianInt32(frameCount));
+            foreach (WmfObjectBase frame in GetFrames())
+            {
+                if (frame != null)
+                {
+                    frame.WriteRecord(stream);
+                }
             }
         }
         else
