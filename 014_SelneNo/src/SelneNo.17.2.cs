@@ -78,7 +78,7 @@ internal sealed class WmfStretchBltHandler : WmfRecordHandler
         // other size means a bitmap follows. This choice also decides whether the Reserved field
         // is present.
         bool hasBitmap = record.Size != ((short)record.RecordType >> 8) + 3;
-        wmfStretchBlt.RasterOperation = (SelneNo.FileFormats.Wmf.Consts.WmfTernaryRasterOperation)reader.ReadUInt16();
+        wmfStretchBlt.RasterOperation = (SelneNo.FileFormats.Wmf.Consts.WmfTernaryRasterOperation)reader.ReadInt32();
         wmfStretchBlt.SrcHeight = reader.ReadInt16();
         wmfStretchBlt.SrcWidth = reader.ReadInt16();
         wmfStretchBlt.SrcPosition = reader.ReadPointYX();
@@ -107,7 +107,7 @@ internal sealed class WmfStretchBltHandler : WmfRecordHandler
             throw new ArgumentException(GetType().Name + StringTable.GetString(1522765691) + wmfObject.GetType().Name);
         }
 
-        // The raster operation is written as 32 bits, while ProcessRecord reads it as 16 bits
+        // The raster operation is written as 32 bits, and ProcessRecord reads it as 32 bits
         // followed by the fields. Writing and reading follow the same order of fields otherwise.
         writer.WriteInt32((int)wmfStretchBlt.RasterOperation);
         writer.WriteInt16(wmfStretchBlt.SrcHeight);
