@@ -533,6 +533,7 @@ internal sealed class GaspTable : ResourceSerializer
         }
         this.version = other.GetVersion();
         this.rangeCount = other.GetRangeCount();
+        this.ranges = new System.Collections.Generic.List<GaspTable.GaspRange>();
         for (int i = 0; i < (int)this.rangeCount; i++)
         {
             GaspTable.GaspRange item = default(GaspTable.GaspRange);
