@@ -122,6 +122,7 @@ internal sealed class ChecksumStream : System.IO.Stream
             {
                 iinnerStream = new TempFileStream();
                 iinnerStream.Write(value, 0, value.Length);
+                iinnerStream.Position = 0;
             }
         }
     }
