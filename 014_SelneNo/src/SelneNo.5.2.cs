@@ -113,6 +113,7 @@ internal sealed class CompositeGlyph : Drawable
     internal override void SetGeometry(ObjectFactory9 geometry)
     {
         Geometry = geometry;
+        geometryBuilt = true;
     }
 
     internal override Drawable CreateEmpty()
