@@ -73,7 +73,7 @@ internal sealed class YCbCrConverter {
 				}
 				double blue, green, red;
 				if ( monochrome ) {
-					blue = red = green = luma;
+					blue = red = green = luma * lumaNormalization;
 				}
 				else {
 					// Each chroma sample covers a block of subsampling-factor pixels. With factors
@@ -121,7 +121,7 @@ internal sealed class YCbCrConverter {
 				}
 				double red, green, blue;
 				if ( monochrome ) {
-					red = green = blue = luma;
+					red = green = blue = luma * lumaNormalization;
 				}
 				else {
 					double cb = checked ( cbPlane[y / ( verticalSubsampling & 255 ), x / ( horizontalSubsampling & 255 )] - chromaOffset );
