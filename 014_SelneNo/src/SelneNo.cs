@@ -397,6 +397,10 @@ internal sealed class OdTextRenderer : VectorCanvasBase
 			ArcGeometry3.ComputeArcAngles(rect, start, end, GetState().GetLayer(), out startAngle, out sweepAngle);
 			arc = new ArcGeometry((System.Drawing.RectangleF)GeometryConverter2.ToDrawing(rect), (double)startAngle, (double)sweepAngle);
 			figure.AddSegments(arc);
+			if (!isTempPath)
+			{
+				AddFigure(figure);
+			}
 			return;
 		}
 		ellipse = new ArcGeometry((System.Drawing.RectangleF)GeometryConverter2.ToDrawing(rect));
@@ -872,9 +876,9 @@ internal sealed class OdTextRenderer : VectorCanvasBase
 		private void AlignBottom()
 		{
 			float height = clipRect.Height;
-			// Here the cursor's absolute Y is taken as the used height, e.g. height 100 and cursor
-			// 70 give an offset of 30.
-			float usedHeight = cursor.Y;
+			// Used height is measured from the clip top, e.g. top 10, height 100 and cursor
+			// 70 give an offset of 40.
+			float usedHeight = cursor.Y - clipRect.Top;
 			float offset = height - usedHeight;
 			foreach (OdTextRenderer.TextLine line in lines)
 			{
