@@ -226,7 +226,7 @@ internal sealed class RowDecoder2 : IByteFilter
 
     private void Decompress(byte[] data, int src1, int src2, int stride, ref byte[] result, int resultIndex)
     {
-        for (int i = 0; i < sizeof(short); i++)
+        for (int i = 0; i < sizeof(short) && stride * resultIndex < result.Length; i++)
         {
             int source;
             int dest;
@@ -235,6 +235,7 @@ internal sealed class RowDecoder2 : IByteFilter
             int value1;
             int value3;
             value1 = data[src1 * stride + source] * 3 + data[src2 * stride + source];
+            source++;
             value3 = data[src1 * stride + source] * 3 + data[src2 * stride + source];
 
             source++;
@@ -563,7 +564,7 @@ internal static class ColorConversion4
         g = (byte)System.Math.Floor(((unpackedBytes[4] << 8) + unpackedBytes[5]) * 0.003891 + 0.5);
         b = (byte)System.Math.Floor(((unpackedBytes[6] << 8) + unpackedBytes[7]) * 0.003891 + 0.5);
 
-        return (a << 24) | (b << 16) | (g << 8) | r;
+        return (a << 24) | (r << 16) | (g << 8) | b;
     }
 
     public static long[] ToArgb64Array(int[] argb)
