@@ -99,6 +99,10 @@ namespace SelneNo
 		protected override void ResetCodeTable()
 		{
 			base.ResetCodeTable();
+			if (this.bufferPosition != this.blockHeaderSize)
+			{
+				this.WriteBlockHeader(this.bufferPosition - this.blockHeaderSize);
+			}
 			this.bufferPosition = this.blockHeaderSize;
 		}
 		/// <summary>
