@@ -49,18 +49,21 @@ internal sealed class CmxColorTable : ResourceSerializer
 		colorTable = new FontMetricsAdapter(GetContext().GetUnitsPerEm());
 		// Starts at the resource's byte count, then skips one UInt16 before the subtable count.
 		reader.Seek(GetByteCount());
+		var subtableEnd = GetByteCount() + 4;
 		reader.ReadUInt16();
 		ushort num = reader.ReadUInt16();
 		for (int i = 0; i < num; i = checked(i + 1))
 		{
 			reader.ReadUInt16();
-			reader.ReadUInt16();
+			ushort subtableLength = reader.ReadUInt16();
+			subtableEnd += subtableLength;
 			ushort num2 = reader.ReadUInt16();
 			// High byte of the third field; for example, 0x0001 gives 0 and 0x0100 gives 1. Only
 			// subtables where it is 0 are read.
 			int num3 = (int)(num2 & 0xFF00) >> 8;
 			if (num3 != 0)
 			{
+				reader.Seek(subtableEnd);
 				continue;
 			}
 			ushort num4 = reader.ReadUInt16();
