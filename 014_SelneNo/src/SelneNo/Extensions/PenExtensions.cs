@@ -27,7 +27,10 @@ namespace SelneNo.Extensions
 			// With no transform, the pen keeps its default identity transform.
 			if (pen.Transform != null)
 			{
-				gdiPen.Transform = pen.Transform.ToGdiMatrix();
+				using (var gdiMatrix = pen.Transform.ToGdiMatrix())
+				{
+					gdiPen.Transform = gdiMatrix;
+				}
 			}
 
 			// Dash entries must be positive for GDI+, so zero or negative entries become 0.00001.
@@ -56,14 +59,22 @@ namespace SelneNo.Extensions
 			{
 				// Fill and stroke paths go through ToGdiGraphicsPath, so a null path is passed on
 				// as null.
-				System.Drawing.Drawing2D.CustomLineCap gdiCustomLineCap = new System.Drawing.Drawing2D.CustomLineCap(pen.CustomStartCap.FillPath.ToGdiGraphicsPath(), pen.CustomStartCap.StrokePath.ToGdiGraphicsPath(), (System.Drawing.Drawing2D.LineCap)pen.CustomStartCap.BaseCap, pen.CustomStartCap.BaseInset);
-				gdiPen.CustomStartCap = gdiCustomLineCap;
+				using (var fillPath = pen.CustomStartCap.FillPath.ToGdiGraphicsPath())
+				using (var strokePath = pen.CustomStartCap.StrokePath.ToGdiGraphicsPath())
+				using (System.Drawing.Drawing2D.CustomLineCap gdiCustomLineCap = new System.Drawing.Drawing2D.CustomLineCap(fillPath, strokePath, (System.Drawing.Drawing2D.LineCap)pen.CustomStartCap.BaseCap, pen.CustomStartCap.BaseInset))
+				{
+					gdiPen.CustomStartCap = gdiCustomLineCap;
+				}
 			}
 
 			if (pen.CustomEndCap != null)
 			{
-				System.Drawing.Drawing2D.CustomLineCap gdiCustomLineCap2 = new System.Drawing.Drawing2D.CustomLineCap(pen.CustomEndCap.FillPath.ToGdiGraphicsPath(), pen.CustomEndCap.StrokePath.ToGdiGraphicsPath(), (System.Drawing.Drawing2D.LineCap)pen.CustomEndCap.BaseCap, pen.CustomEndCap.BaseInset);
-				gdiPen.CustomEndCap = gdiCustomLineCap2;
+				using (var fillPath2 = pen.CustomEndCap.FillPath.ToGdiGraphicsPath())
+				using (var strokePath2 = pen.CustomEndCap.StrokePath.ToGdiGraphicsPath())
+				using (System.Drawing.Drawing2D.CustomLineCap gdiCustomLineCap2 = new System.Drawing.Drawing2D.CustomLineCap(fillPath2, strokePath2, (System.Drawing.Drawing2D.LineCap)pen.CustomEndCap.BaseCap, pen.CustomEndCap.BaseInset))
+				{
+					gdiPen.CustomEndCap = gdiCustomLineCap2;
+				}
 			}
 
 			return gdiPen;
