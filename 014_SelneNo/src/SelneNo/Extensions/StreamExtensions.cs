@@ -102,7 +102,7 @@ public static class StreamExtensions
             // offset 2 and count 10, bytes 8 through 47 are filled.
             offset *= elementSize;
             var max = offset + length;
-            if (max > stream.Length)
+            if (max > array.Length * elementSize)
             {
                 throw new ArgumentOutOfRangeException("Count must be less than the length of array");
             }
