@@ -57,11 +57,12 @@ namespace SelneNo.FileFormats.Bmp
         internal BitmapV4Header(int bitsPerPixel)
         {
             this.CSType = 1466527264;
-            // Only HeaderSize is set here. BitsPerPixel and BitmapPlanes come from the base
-            // constructor as 32 and 1, not from the bitsPerPixel argument.
+            // HeaderSize is set here, and BitsPerPixel only for 16 bits per pixel. Otherwise
+            // BitsPerPixel comes from the base constructor as 32; BitmapPlanes is always 1.
             this.HeaderSize = BitmapInfoHeaderSizeV4;
             if (bitsPerPixel == 16)
             {
+                this.BitsPerPixel = 16;
                 this.RedMask = 0x7C00;
                 this.GreenMask = 0x3E0;
                 this.BlueMask = 0x1F;
