@@ -75,10 +75,10 @@ namespace SelneNo.FileFormats.Bmp.Structures
         {
             // The writer is never disposed, which leaves the container's stream open.
             BinaryWriter writer = new BinaryWriter(streamContainer.Stream);
-            // Each value goes out as an 8-byte long, 24 bytes in all.
-            writer.Write(x);
-            writer.Write(y);
-            writer.Write(z);
+            // Each value goes out as a 4-byte unsigned int, 12 bytes in all.
+            writer.Write((uint)x);
+            writer.Write((uint)y);
+            writer.Write((uint)z);
         }
     }
 }
