@@ -26,14 +26,18 @@ namespace SelneNo.FileFormats.Core.Photo
             int maxOffset = options?.MaxOffset ?? 20;
             bool modify = options?.ModifyImages ?? true;
             var offsets = new List<Point?>();
-            // The standard frame always gets offset (0,0), so the list is indexed like the images
-            // only when the standard is image 0; the loop still starts at 1 whatever the standard
-            // index is.
-            offsets.Add(new Point(0, 0));
+            // The standard frame always gets offset (0,0) at its own index, so the list is indexed
+            // like the images whatever the standard index is.
             // Feature points of the standard are found once and reused for every other frame.
             List<Point> standardPoints = GetFeaturePoints(standardImage, threshold, 0.02f, 3);
-            for (int i = 1; i < images.Length; i++)
+            for (int i = 0; i < images.Length; i++)
             {
+                if (i == standard)
+                {
+                    offsets.Add(new Point(0, 0));
+                    continue;
+                }
+
                 Point? offset;
                 RasterImage img = GetAlignedImage(standardPoints, maxOffset, modify, images[i], standardImage, out offset);
                 offsets.Add(offset);
@@ -64,12 +68,12 @@ namespace SelneNo.FileFormats.Core.Photo
             // uncovered keep the standard's pixels.
             RasterImage aligned = CreateCustomImage(standardImage);
             aligned.ExifData = image.ExifData;
-            // The source rectangle starts at (-X,-Y) and is shrunk by a negative offset; for
-            // offset (5,-3) on 100x80 it is (-5,3,100,77).
+            // The source rectangle covers only pixels that stay inside the image after the shift;
+            // for offset (5,-3) on 100x80 it is (0,3,95,77).
             Rectangle rect = new Rectangle(
-                -off.X, -off.Y,
-                Math.Min(image.Width, image.Width + off.X),
-                Math.Min(image.Height, image.Height + off.Y));
+                Math.Max(0, -off.X), Math.Max(0, -off.Y),
+                image.Width - Math.Abs(off.X),
+                image.Height - Math.Abs(off.Y));
             IPartialArgb32PixelLoader loader = new OffsetPixelLoader(aligned, off);
 
             image.LoadPartialArgb32Pixels(rect, loader);
