@@ -9,9 +9,9 @@ namespace SelneNo.FileFormats.Core.Photo
     public static unsafe partial class FrameAligner
     {
         /// <summary>
-        /// Returns one entry per image. The first entry is always (0,0), and each later entry is
-        /// that image's found offset, or null when none was found. Shifted images replace their
-        /// originals in the array.
+        /// Returns one entry per image. The reference image's entry is always (0,0), and each other
+        /// entry is that image's found offset, or null when none was found. Shifted images replace
+        /// their originals in the array.
         /// </summary>
         public static List<Point?> Process(RasterImage[] images, FrameAlignerOptions options)
         {
@@ -24,12 +24,12 @@ namespace SelneNo.FileFormats.Core.Photo
             var modifyImages = options?.ModifyImages ?? true;
 
             var offsets = new List<Point?>();
-            offsets.Add(new Point(0, 0));
             // Feature points are taken once from the reference frame and reused for every other
             // image.
             var featurePoints = FindFeaturePoints(standard, threshold, 0.02f, 3);
-            for (int i = 1; i < images.Length; i++)
+            for (int i = 0; i < images.Length; i++)
             {
+                if (i == standardIndex) { offsets.Add(new Point(0, 0)); continue; }
                 Point? offset;
                 var aligned = AlignImage(featurePoints, maxOffset, modifyImages, images[i], standard, out offset);
                 offsets.Add(offset);
@@ -60,7 +60,7 @@ namespace SelneNo.FileFormats.Core.Photo
             result.ExifData = image.ExifData;
             // For a shift of (-4,-2) on a 100x80 image, the source is (4,2,96,78), which the
             // loader writes back at (0,0).
-            var bounds = new Rectangle(-shift.X, -shift.Y, Math.Min(image.Width, image.Width + shift.X), Math.Min(image.Height, image.Height + shift.Y));
+            var bounds = new Rectangle(Math.Max(0, -shift.X), Math.Max(0, -shift.Y), image.Width - Math.Abs(shift.X), image.Height - Math.Abs(shift.Y));
             IPartialArgb32PixelLoader loader = new OffsetPixelLoader(result, shift);
             image.LoadPartialArgb32Pixels(bounds, loader);
             return result;
