@@ -95,13 +95,13 @@ namespace SelneNo.FileFormats.Emf.EmfPlus.Objects
         {
             get
             {
-                // For 0x2105 this gives byte 0x21, so Type 2 and Flags 1; the same value has
+                // For 0x2105 this gives byte 0x21, so Type 1 and Flags 2; the same value has
                 // Bezier set and run count 1.
                 var val = (this.m_data >> 8) & (0xFF);
                 return new EmfPlusPathPointType
                 {
-                    Type = (EmfPlusPathPointTypeEnum)((val >> 4) & 0xF),
-                    Flags = (EmfPlusPathPointTypeFlags)(val & 0xF)
+                    Type = (EmfPlusPathPointTypeEnum)(val & 0xF),
+                    Flags = (EmfPlusPathPointTypeFlags)((val >> 4) & 0xF)
                 };
             }
             set
