@@ -15,7 +15,7 @@ namespace SelneNo.FileFormats.Emf.EmfPlus.Records
         /// <summary>
         /// Gets or sets the object id.
         /// </summary>
-        public byte ObjectId { get => GetHigherWord(); set => SetLowerWord(value); }
+        public byte ObjectId { get => GetLowerWord(); set => SetLowerWord(value); }
 
         /// <summary>
         /// Holds a packed color when IsColor (flag bit 15) is set, otherwise the index of a brush
