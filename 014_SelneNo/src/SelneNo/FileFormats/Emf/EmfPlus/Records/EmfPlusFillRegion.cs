@@ -11,7 +11,7 @@ namespace SelneNo.FileFormats.Emf.EmfPlus.Records
         /// <summary>
         /// Gets or sets the object id.
         /// </summary>
-        public byte ObjectId { get => GetHigherWord(); set => SetLowerWord(value); }
+        public byte ObjectId { get => GetLowerWord(); set => SetLowerWord(value); }
         /// <summary>
         /// Gets or sets a value indicating whether this instance is color.
         /// </summary>
