@@ -46,7 +46,7 @@ namespace SelneNo.FileFormats.Emf.EmfPlus.Records
         /// <summary>
         /// Gets or sets the object id.
         /// </summary>
-        public byte ObjectId { get => GetHigherWord(); set => SetLowerWord(value); }
+        public byte ObjectId { get => (byte)(this.Flags & 0x00FF); set => SetLowerWord(value); }
 
         /// <summary>
         /// Gets or sets the size of the total object.
