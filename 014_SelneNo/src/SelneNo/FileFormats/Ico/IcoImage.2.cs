@@ -58,6 +58,7 @@ namespace SelneNo.FileFormats.Ico
                 image = new SelneNo.FileFormats.Png.PngImage(width, height, options.GetPngColorType());
             }
 
+            image.docf(this);
             this.pages.Add(image);
         }
 
