@@ -71,6 +71,7 @@ namespace SelneNo.FileFormats.OpenDocument
       this.SetBrightness(other.GetBrightness());
       this.SetContrast(other.GetContrast());
       this.SetFade(other.GetFade());
+      this.SetClipMode(other.GetClipMode());
       this.SetImageDefReactorReference(other.GetImageDefReactorReference());
       this.SetClipBoundaryType(other.GetClipBoundaryType());
       this.SetClipBoundaryVertexCount(other.GetClipBoundaryVertexCount());
