@@ -114,7 +114,7 @@ namespace SelneNo.FileFormats.Tiff.TiffTagTypes
             {
                 // When the data does not fit, the value field holds the file offset of the array
                 // rather than the values.
-                long offset = dataStream.ReadInt64(position);
+                long offset = dataStream.ReadOffset(position);
                 // An array reaching past the end of the stream is not read, so Values keeps its
                 // previous contents.
                 if (offset + dataSize <= dataStream.Length)
