@@ -6,15 +6,20 @@ internal sealed class GrayToYCbCrConverter : PixelRowConverter3
 {
 	protected override void ConvertRow(byte[] source, int sourceOffset, int position, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
 	{
-		int destinationIndex = 0;
-		// Takes every second byte of the whole array as Y and ignores offsets. Cb and Cr get the
-		// neutral value 128.
-		for (int i = 0; i < source.Length; i += 2)
+		// Source rows start TargetStride bytes apart from sourceOffset and destination rows
+		// destinationStride bytes apart from destinationOffset. Every second source byte is taken
+		// as Y; Cb and Cr get the neutral value 128.
+		for (int row = 0; row < height; row++)
 		{
-			destination[destinationIndex] = source[i];
-			destination[destinationIndex + 1] = 128;
-			destination[destinationIndex + 2] = 128;
-			destinationIndex += 3;
+			int sourceIndex = sourceOffset + TargetStride * row;
+			int destinationIndex = row * destinationStride + destinationOffset;
+			for (int column = 0; column < width; column++, sourceIndex += 2)
+			{
+				destination[destinationIndex] = source[sourceIndex];
+				destination[destinationIndex + 1] = 128;
+				destination[destinationIndex + 2] = 128;
+				destinationIndex += 3;
+			}
 		}
 	}
 }
