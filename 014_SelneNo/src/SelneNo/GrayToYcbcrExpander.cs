@@ -1,7 +1,7 @@
 namespace SelneNo
 {
     /// <summary>
-    /// Walks the whole source array in 2-byte steps and writes 3 bytes per step.
+    /// Walks the requested source rows in 2-byte steps and writes 3 bytes per step.
     /// </summary>
     internal sealed class GrayToYcbcrExpander : PixelRowConverterBase
     {
@@ -15,17 +15,21 @@ namespace SelneNo
           int destinationOffset,
           int destinationStride)
         {
-            int destinationIndex = 0;
-            int sourceIndex = 0;
-            // The loop runs to the end of source; width, rowCount and the offsets are not read.
-            while (sourceIndex < source.Length)
+            // Each source row starts this.ackr bytes after the previous one; each destination row
+            // starts at its stride.
+            for (int row = 0; row < rowCount; row++)
             {
-                destination[destinationIndex] = source[sourceIndex];
-                // 128 is neutral chroma, so the YCbCr output stays gray.
-                destination[destinationIndex + 1] = (byte) 128;
-                destination[destinationIndex + 2] = (byte) 128;
-                destinationIndex += 3;
-                sourceIndex += 2;
+                int destinationIndex = destinationOffset + row * destinationStride;
+                int sourceIndex = sourceOffset + this.ackr * row;
+                for (int x = 0; x < width; x++)
+                {
+                    destination[destinationIndex] = source[sourceIndex];
+                    // 128 is neutral chroma, so the YCbCr output stays gray.
+                    destination[destinationIndex + 1] = (byte) 128;
+                    destination[destinationIndex + 2] = (byte) 128;
+                    destinationIndex += 3;
+                    sourceIndex += 2;
+                }
             }
         }
     }
