@@ -15,16 +15,21 @@ namespace SelneNo
           int destinationOffset,
           int destinationStride)
         {
-            int destinationIndex = 0;
-            int sourceIndex = 0;
-            // The whole source array is walked. Width, rowCount and the offsets are not read.
-            while (sourceIndex < source.Length)
+            // Source rows are this.ackr bytes apart and destination rows destinationStride apart;
+            // width bytes of each row are read.
+            for (int row = 0; row < rowCount; ++row)
             {
-                destination[destinationIndex++] = source[sourceIndex];
-                // 128 marks zero chroma, so the result stays gray.
-                destination[destinationIndex++] = (byte) 128;
-                destination[destinationIndex++] = (byte) 128;
-                ++sourceIndex;
+                int destinationIndex = destinationOffset + row * destinationStride;
+                int sourceIndex = sourceOffset + this.ackr * row;
+                int sourceEnd = sourceIndex + width;
+                while (sourceIndex < sourceEnd)
+                {
+                    destination[destinationIndex++] = source[sourceIndex];
+                    // 128 marks zero chroma, so the result stays gray.
+                    destination[destinationIndex++] = (byte) 128;
+                    destination[destinationIndex++] = (byte) 128;
+                    ++sourceIndex;
+                }
             }
         }
     }
