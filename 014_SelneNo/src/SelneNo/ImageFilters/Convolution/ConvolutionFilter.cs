@@ -184,6 +184,7 @@ namespace SelneNo.ImageFilters.Convolution
             }
             else
             {
+                size = NormalizeSize(size);
                 kernel = GetGaussian(size, sigma);
             }
 
@@ -222,7 +223,7 @@ namespace SelneNo.ImageFilters.Convolution
                 y = center - i;
                 int xi = (int)Math.Round(cosAngle * i + xStart);
                 int yi = (int)Math.Round(sinAngle * i + yStart);
-                val = Math.Exp(c * (y * y));
+                val = Math.Exp(-c * (y * y));
                 kernel[xi, yi] = new Complex(val, 0);
                 normCoeff += kernel[xi, yi].Re;
             }
