@@ -39,9 +39,10 @@ namespace SelneNo.ImageOptions
                 }
                 Comments = comments;
             }
-            // Only the comments, codec and XmpData are copied here. Irreversible and
-            // CompressionRatios are not, so a copy starts with their defaults.
+            // The comments, codec, XmpData, Irreversible and CompressionRatios are copied here.
             _codec = jpeg2000Options._codec;
+            _irreversible = jpeg2000Options._irreversible;
+            _ratios = jpeg2000Options._ratios == null ? null : (int[])jpeg2000Options._ratios.Clone();
             // XmpData is assigned by reference, so the copy and the source share the same object.
             XmpData = jpeg2000Options.XmpData;
         }
