@@ -40,6 +40,8 @@ namespace SelneNo.ImageOptions
             // Codec and XmpData are assigned directly from the source.
             this.codec = jpeg2000Options.codec;
             this.XmpData = jpeg2000Options.XmpData;
+            this.irreversible = jpeg2000Options.irreversible;
+            this.compressionRatios = jpeg2000Options.compressionRatios;
         }
 
         /// <summary>
