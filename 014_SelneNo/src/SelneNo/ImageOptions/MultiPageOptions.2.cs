@@ -133,9 +133,9 @@ namespace SelneNo.ImageOptions
         /// <param name="page">Exporting page.</param>
         public MultiPageOptions(int page)
         {
-            // Mode is not set here and keeps the field default AllPages, even though one page is
-            // stored.
+            // Pages is assigned before Mode, because the Mode setter validates the stored pages.
             this.Pages = new int[] { page };
+            this.Mode = MultiPageMode.Pages;
         }
 
         /// <summary>
@@ -147,9 +147,10 @@ namespace SelneNo.ImageOptions
         /// If rect equals Rectangle.Empty, the whole source image is exporting, then the source image will be divided into the parts.</param>
         public MultiPageOptions(int page, Rectangle exportArea)
         {
-            // As with the single-page constructor, Mode stays AllPages.
+            // As with the single-page constructor, Pages is assigned before Mode.
             this.Pages = new int[] { page };
             this.ExportArea = exportArea;
+            this.Mode = MultiPageMode.Pages;
         }
 
         #endregion // Constructors
