@@ -41,13 +41,7 @@ namespace SelneNo.Internal
             AddCommand(map, commands.Command017, ExecuteCommand017);
             AddCommand(map, commands.Command018, ExecuteCommand018);
             AddCommand(map, commands.Command019, ExecuteCommand019);
-            // The key here is Command020's identifier, but the descriptor stored with it is
-            // Command126, not Command020. A lookup by Command020's id therefore returns
-            // Command126's descriptor, paired with ExecuteCommand020 as the handler. This line
-            // calls map.Add directly instead of AddCommand, because AddCommand always pairs a key
-            // with its own descriptor. Command126 is registered again under its own id further
-            // down. If the two ids were ever equal, that later Add would throw.
-            map.Add(commands.Command020.GetId(), new CommandEntry(commands.Command126, new CommandHandler(ExecuteCommand020)));
+            AddCommand(map, commands.Command020, ExecuteCommand020);
             AddCommand(map, commands.Command021, ExecuteCommand021);
             AddCommand(map, commands.Command022, ExecuteCommand022);
             AddCommand(map, commands.Command023, ExecuteCommand023);
