@@ -55,11 +55,11 @@ namespace SelneNo.MagicWand.ImageMasks
             {
                 int i;
                 int j;
-                // The minimum trackers start at the far edge and the maximums at zero, so the
-                // first selected pixel moves all four.
+                // The minimum trackers start at the far edge, the column maximum at -1 and the row
+                // maximum at zero, so the first selected pixel moves all four.
                 int num = Width - 1;
                 int num2 = Height - 1;
-                int num3 = 0;
+                int num3 = -1;
                 int num4 = 0;
                 for (i = 0; i < Height; i++)
                 {
@@ -86,9 +86,9 @@ namespace SelneNo.MagicWand.ImageMasks
                         }
                     }
                 }
-                // If both column trackers still hold their start values, the selection is treated
+                // If the column maximum still holds its start value, the selection is treated
                 // as empty and the result is a zero rectangle.
-                if (num3 == 0 && num == Width - 1)
+                if (num3 < 0)
                 {
                     return new Rectangle(0, 0, 0, 0);
                 }
