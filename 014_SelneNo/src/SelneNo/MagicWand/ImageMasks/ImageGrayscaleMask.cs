@@ -82,7 +82,7 @@ namespace SelneNo.MagicWand.ImageMasks
             {
                 int x, y;
                 int minX = this.Width - 1, minY = this.Height - 1;
-                int maxX = 0, maxY = 0;
+                int maxX = -1, maxY = -1;
                 for (y = 0; y < this.Height; y++)
                 {
                     for (x = 0; x < this.Width; x++)
@@ -110,6 +110,11 @@ namespace SelneNo.MagicWand.ImageMasks
                             }
                         }
                     }
+                }
+
+                if (maxX < 0)
+                {
+                    return new Rectangle(0, 0, 0, 0);
                 }
 
                 return new Rectangle(minX, minY, maxX - minX + 1, maxY - minY + 1);
