@@ -105,9 +105,8 @@ namespace SelneNo.MagicWand.ImageMasks
 
         public override object Clone()
         {
-            // The new mask's size is recomputed from the center and radius, so any size set by
-            // Crop is not carried over.
-            return new CircleMask(center, radius);
+            // A field-by-field copy keeps the size set by Crop and the source image.
+            return MemberwiseClone();
         }
     }
     
