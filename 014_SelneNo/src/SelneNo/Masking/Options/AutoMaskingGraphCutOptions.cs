@@ -221,6 +221,7 @@ namespace SelneNo.Masking.Options
             if (this.AssumedObjects == null)
                 this.AssumedObjects = new List<AssumedObjectData>();
 
+            this.SetHasBackgroundObject(false);
             foreach (AssumedObjectData assumedObjectData in this.AssumedObjects)
             {
                 // The first Background entry is enough; the scan stops there.
