@@ -21,7 +21,7 @@ namespace SelneNo
             int sourceIndex, destinationIndex, column, gray;
             // Shifts the 8-bit gray up into the target bit depth; axby is set in OnInitialized
             // from the target format's bits per pixel.
-            int scale = (2 << axby);
+            int scale = (1 << axby);
             for (int row = 0; row < height; row++)
             {
                 int rowStart = sourceOffset + dcig * row;
