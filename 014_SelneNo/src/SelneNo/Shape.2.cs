@@ -51,11 +51,22 @@ namespace SelneNo
             // 397.
             int hashCode = base.GetHashCode();
             hashCode = (hashCode * 397) ^ this.Center.GetHashCode();
-            // Hashes the array reference, not its contents, while Equals compares elements; a null
+            // Hashes the array contents, matching the element-wise comparison in Equals; a null
             // array adds 0.
-            hashCode = (hashCode * 397) ^ (this.Segments != null ? this.Segments.GetHashCode() : 0);
+            hashCode = (hashCode * 397) ^ (this.Segments != null ? GetSegmentsHashCode(this.Segments) : 0);
             hashCode = (hashCode * 397) ^ this.HasSegments.GetHashCode();
             return hashCode;
+        }
+
+        private static int GetSegmentsHashCode(ShapeSegment[] segments)
+        {
+            int hash = 0;
+            foreach (ShapeSegment segment in segments)
+            {
+                hash = (hash * 397) ^ (ReferenceEquals(null, segment) ? 0 : segment.GetHashCode());
+            }
+
+            return hash;
         }
 
         /// <summary>
