@@ -136,7 +136,17 @@ namespace SelneNo
                 result = (result * 397) ^ Center.GetHashCode();
 
                 // A null segment array contributes 0 instead of throwing.
-                result = (result * 397) ^ (Segments != null ? Segments.GetHashCode() : 0);
+                ShapeSegment[] segments = Segments;
+
+                int segmentsHash = 0;
+
+                if (segments != null)
+
+                    foreach (ShapeSegment segment in segments)
+
+                        segmentsHash = (segmentsHash * 397) ^ (segment != null ? segment.GetHashCode() : 0);
+
+                result = (result * 397) ^ segmentsHash;
 
                 result = (result * 397) ^ HasSegments.GetHashCode();
 
