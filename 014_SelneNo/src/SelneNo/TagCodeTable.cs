@@ -173,7 +173,16 @@ namespace SelneNo
 
         public static int GetCodeForName(string name)
         {
-            name = name.ToLower().Trim(trimChars);
+            name = name.Trim(trimChars);
+            for (int i = 0; i < GetTagNames().Length; i++)
+            {
+                if (GetTagNames()[i] == name)
+                {
+                    return GetTagCodes()[i];
+                }
+            }
+
+            name = name.ToLower();
             for (int i = 0; i < GetTagNames().Length; i++)
             {
                 if (GetTagNames()[i].ToLower() == name)
