@@ -422,6 +422,7 @@ internal sealed class TextStyleSettings
 		SetVisible(other.IsVisible());
 		SetStrikeout(other.IsStrikeout());
 		SetWordWrap(other.IsWordWrap());
+		SetHinting(other.IsHinting());
 		SetUnderline(other.IsUnderline());
 		SetScale(other.GetScale());
 		SetTextColor(other.GetTextColor());
