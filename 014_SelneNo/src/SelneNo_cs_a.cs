@@ -19,9 +19,9 @@ internal sealed class PitchConverter : EnumConverterBase<Aspose.Css.Model.Type.P
 
     public override bool TryParse(string value, out Aspose.Css.Model.Type.Pitch result)
     {
-        // ToLower uses the current culture, and a null value throws here. An unknown keyword
-        // throws instead of returning false, so a successful call always returns true.
-        string lowered = value.ToLower();
+        // ToLowerInvariant ignores the current culture, and a null value throws here. An unknown
+        // keyword throws instead of returning false, so a successful call always returns true.
+        string lowered = value.ToLowerInvariant();
         if (lowered == StringTable.GetString(1522938883))
         {
             result = Aspose.Css.Model.Type.Pitch.XLow;
