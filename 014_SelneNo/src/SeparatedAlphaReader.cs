@@ -82,14 +82,18 @@ internal sealed partial class SeparatedAlphaReader : TiffPixelDecoder.TiffScanli
         {
             if (hasAlpha())
             {
-                var outputStream = EmbeddedResources.CreateSecondaryResourceSource().Stream;
-                CmykColorHelper.GetCmykBA(colors, offset, count, buffer, bufferIndex, outputStream, iccProfile);
+                using (var outputStream = EmbeddedResources.CreateSecondaryResourceSource().Stream)
+                {
+                    CmykColorHelper.GetCmykBA(colors, offset, count, buffer, bufferIndex, outputStream, iccProfile);
+                }
                 buffIndex = count * 5;
             }
             else
             {
-                var outputStream = EmbeddedResources.CreateSecondaryResourceSource().Stream;
-                CmykColorHelper.GetCmykB(colors, offset, count, buffer, bufferIndex, outputStream, iccProfile);
+                using (var outputStream = EmbeddedResources.CreateSecondaryResourceSource().Stream)
+                {
+                    CmykColorHelper.GetCmykB(colors, offset, count, buffer, bufferIndex, outputStream, iccProfile);
+                }
                 buffIndex = count * 4;
             }
             bufferIndex += buffIndex;
