@@ -109,7 +109,7 @@ internal abstract class SequenceReader<T>
 
     /// <summary>
     /// An empty sequence throws EmptySequenceException. Past the end, a count of one returns
-    /// Convert(single) again, while longer sequences throw ResourceException.
+    /// the converted sole item again, while longer sequences throw ResourceException.
     /// </summary>
     protected object NextItem()
     {
@@ -123,7 +123,7 @@ internal abstract class SequenceReader<T>
         {
             if (count == 1)
             {
-                return Convert(single);
+                return Convert(single != null ? single : items[0]);
             }
 
             throw new ResourceException(name);
