@@ -69,7 +69,7 @@ internal sealed partial class SerializableBinaryReader : BinaryReader, IDisposab
         {
             // Stops at the first zero byte, which is consumed. Each byte becomes one char, with no
             // decoding. Reaching the end of the stream without a zero throws EndOfStreamException.
-            sbyte value = ReadSByte();
+            byte value = ReadByte();
             if (value == 0) break;
             builder.Append((char)(value));
         }
