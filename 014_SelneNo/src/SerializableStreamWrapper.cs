@@ -116,7 +116,7 @@ internal sealed class SerializableStreamWrapper : StreamReaderBase
     }
 
     /// <summary>
-    /// ASCII GetMaxByteCount returns count+1, so this consumes one byte more than it decodes.
+    /// ASCII GetMaxByteCount returns count+1, but only count bytes are consumed and decoded.
     /// </summary>
     public override string ReadText(ref string text, int count, Stream source)
     {
@@ -127,7 +127,7 @@ internal sealed class SerializableStreamWrapper : StreamReaderBase
 
         var aSCII = Encoding.ASCII;
         var array = new byte[aSCII.GetMaxByteCount(count)];
-        InnerStream.Read(array, 0, array.Length);
+        InnerStream.Read(array, 0, count);
         text = aSCII.GetString(array, 0, count);
         return text;
     }
