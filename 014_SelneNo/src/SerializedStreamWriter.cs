@@ -93,10 +93,16 @@ internal sealed partial class SerializedStreamWriter<T> : MappedViewBase<T>
 		// In this call the start offset is passed as the region length; the view stays mapped
 		// until the wrapping stream is disposed.
 		nint view = MapRegion(stream, segment.GetEndOffset(), segment.GetStartOffset(), MapProtection.Write, out var address);
-		using (Stream mapped = new csd(address, segment.GetStartOffset()))
+		try
 		{
-			agsw(mapped, segment, index);
+			using (Stream mapped = new csd(address, segment.GetStartOffset()))
+			{
+				agsw(mapped, segment, index);
+			}
 		}
-		NativeMethods.UnmapViewOfFile(view);
+		finally
+		{
+			NativeMethods.UnmapViewOfFile(view);
+		}
 	}
 }
