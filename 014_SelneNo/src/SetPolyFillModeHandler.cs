@@ -30,7 +30,8 @@ internal sealed class SetPolyFillModeHandler : WmfRecordHandler
 		{
 			throw new ArgumentException(GetType().Name + StringTable.GetString(1522765691) + @object.GetType().Name);
 		}
-		// Only one byte of the mode is written, and the reserved word is not written.
+		// The mode is written as a little-endian 16-bit word, and the reserved word is not written.
 		writer.WriteByte((byte)(short)wmfSetPolyFillMode.PolyFillMode);
+		writer.WriteByte((byte)((short)wmfSetPolyFillMode.PolyFillMode >> 8));
 	}
 }
