@@ -197,7 +197,7 @@ internal partial class ShapeContainer : StyledElement
         writer.WriteOptional(container, GetBrightness());
         writer.WriteOptional(container, GetContrast());
         writer.WriteOptional(container, GetFade());
-        writer.WriteOptional(container, GetFade());
+        writer.WriteOptional(container, GetClipMode());
         writer.WriteOptional(container, GetReactorHandle());
         writer.WriteOptional(container, GetClipBoundaryType());
         writer.WriteOptional(container, GetClipVertexCount());
