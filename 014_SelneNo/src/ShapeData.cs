@@ -48,6 +48,7 @@ internal sealed class ShapeData
     public void SetPoints(List<PointD3> _)
     {
         points = _;
+        boundsComputed = false;
     }
 
     public bool GetIsHidden()
@@ -143,7 +144,7 @@ internal sealed class ShapeData
     /// </summary>
     public bool IsClosedLoop()
     {
-        if (GetPoints().Count < 2)
+        if (GetPoints() == null || GetPoints().Count < 2)
         {
             return true;
         }
@@ -157,7 +158,7 @@ internal sealed class ShapeData
     /// </summary>
     private void ComputeBounds()
     {
-        if (GetPoints().Count > 0)
+        if (GetPoints() != null && GetPoints().Count > 0)
         {
             double left = GetPoints()[0].ayxc();
             double top = GetPoints()[0].ayxe();
