@@ -263,8 +263,8 @@ internal sealed class ShapeFillConverter : ElementVisitor
 
             patternOverlay.GetSettings().AlignWithLayer = true;
             patternOverlay.GetSettings().PatternData = pixels;
-            patternOverlay.GetSettings().PatternWidth = raster.Bounds.Width;
-            patternOverlay.GetSettings().PatternHeight = raster.Bounds.Height;
+            patternOverlay.GetSettings().PatternWidth = bounds.Width;
+            patternOverlay.GetSettings().PatternHeight = bounds.Height;
             patternOverlay.GetSettings().HorizontalOffset = raster.Bounds.X;
             patternOverlay.GetSettings().VerticalOffset = raster.Bounds.Y;
         }
