@@ -171,8 +171,8 @@ internal sealed class ShapePathCollector : ElementVisitor
 
     /// <summary>
     /// Starts from the pen on top of the stack. A solid fill sets both the fill color and the
-    /// stroke color. A pen with a brush then replaces the stroke width, color and dash, so the pen
-    /// wins for the stroke while the fill still decides the fill color.
+    /// stroke color. A pen with a solid brush then replaces the stroke width, color and dash, so the
+    /// pen wins for the stroke while the fill still decides the fill color.
     /// </summary>
     private void PushPen(CompositeShape shape)
     {
@@ -188,7 +188,7 @@ internal sealed class ShapePathCollector : ElementVisitor
                 stroke = new StrokeDescriptor(stroke.GetStrokeWidth(), fillColor, stroke.GetDashPattern());
             }
         }
-        if (shape != null && shape.GetPen() != null && shape.GetPen().GetBrush() != null)
+        if (shape != null && shape.GetPen() != null && shape.GetPen().GetBrush() is SolidFill)
         {
             ArgbColor penColor = ((SolidFill) shape.GetPen().GetBrush()).GetColor();
             if (penColor != null)
