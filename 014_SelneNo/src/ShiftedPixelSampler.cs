@@ -27,11 +27,11 @@ internal sealed class ShiftedPixelSampler : ByteDataSource
     {
         int column = x - left;
         int row = y - top;
-        if (column < 0 || row < 0 || column > width || row > height)
+        if (column < 0 || row < 0 || column >= width || row >= height)
         {
             return defaultColor;
         }
 
-        return data[row * height + column] << 24;
+        return data[row * width + column] << 24;
     }
 }
