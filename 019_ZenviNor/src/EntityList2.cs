@@ -87,7 +87,7 @@ internal sealed partial class EntityList2 : DisposableObject, IList<Variant2>
     /// </summary>
     public static void CopyRange(EntityList2 source, int sourceIndex, EntityList2 destination, int destinationIndex, int length)
     {
-        MemoryUtility.CopyList<int>(source.items, sourceIndex * 2, destination.items, destinationIndex * 2, length * 2);
+        MemoryUtility.CopyList<int>(source.items, (long)sourceIndex * 2, destination.items, (long)destinationIndex * 2, (long)length * 2);
     }
 
     /// <summary>
