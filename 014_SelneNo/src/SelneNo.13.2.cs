@@ -847,21 +847,17 @@ internal sealed class BlockDirectory : DataBlock4
             using (ByteSink sink = new ByteSink(stream, true))
             {
                 List<EntryRecord> ordered = new List<EntryRecord>();
-                // Sorting by key gives a stable record order. SortedList.Add throws
-                // ArgumentException on a repeated key, so this path holds only one entry per
-                // platform/encoding key.
+                // Sorting by key gives a stable record order. Only the keys are sorted; every
+                // entry of a key is written, in insertion order.
                 SortedList<string, EntryRecord> sorted = new SortedList<string, EntryRecord>();
                 foreach (string key in entries.Keys)
                 {
-                    foreach (EntryRecord entry in entries[key])
-                    {
-                        sorted.Add(key, entry);
-                    }
+                    sorted.Add(key, null);
                 }
 
                 foreach (string key in sorted.Keys)
                 {
-                    ordered.Add(sorted[key]);
+                    ordered.AddRange(entries[key]);
                 }
 
                 EntryRecord[] records = ordered.ToArray();
@@ -909,6 +905,7 @@ internal sealed class BlockDirectory : DataBlock4
     /// </summary>
     internal bool RemoveEntry(ushort platformId, ushort encodingId)
     {
+        Load();
         string key = GetKey(platformId, encodingId);
         if (!entries.ContainsKey(key))
         {
