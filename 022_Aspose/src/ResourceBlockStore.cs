@@ -284,19 +284,15 @@ internal sealed partial class ResourceBlockStore : LazyBlock
                     int i1;
                     int i;
                     System.Collections.Generic.List<ResourceBlockStore.ResourceEntry> tagsList = new System.Collections.Generic.List<ResourceBlockStore.ResourceEntry>();
-                    // SortedList throws on a duplicate key, so two entries with the same group and
-                    // type make this throw.
+                    // Only the keys are sorted; every entry of a key is written, in insertion order.
                     dict = new System.Collections.Generic.SortedList<string, ResourceBlockStore.ResourceEntry>();
                     foreach (string k in entries_map.Keys)
                     {
-                        foreach (ResourceBlockStore.ResourceEntry e in entries_map[k])
-                        {
-                            dict.Add(k, e);
-                        }
+                        dict.Add(k, null);
                     }
                     foreach (string k in dict.Keys)
                     {
-                        tagsList.Add(dict[k]);
+                        tagsList.AddRange(entries_map[k]);
                     }
                     tags = tagsList.ToArray();
                     // Header is a zero 16-bit value then the entry count, 4 bytes in all.
@@ -348,6 +344,7 @@ internal sealed partial class ResourceBlockStore : LazyBlock
     /// </summary>
     internal bool RemoveEntry(ushort group, ushort type)
     {
+        EnsureLoaded();
         string tagKey = this.GetKey(group, type);
         if (!entries_map.ContainsKey(tagKey))
         {
