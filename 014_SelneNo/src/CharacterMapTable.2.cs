@@ -131,7 +131,7 @@ internal sealed class CharacterMapTable : BinarySerializable
     {
         var map = this.GetPreferredSubtable();
         
-        if (map != null)
+        if (map is CmapFormat4Subtable)
         {
             ((CmapFormat4Subtable)map).InitializeFromCodes(codes);
         }
