@@ -164,10 +164,10 @@ internal sealed class ResourceIndex2 : StreamWritable
 
 	internal void AddOrUpdate(SortedKeyValueList _component)
 	{
-		// The primary subtable is cast to the format-4 type, so it must be one when present;
-		// otherwise a new type 3, level 1 subtable is added.
+		// A format-4 primary subtable takes the ranges; otherwise a new type 3, level 1 subtable is
+		// added.
 		CharMapFontBase subtable = FindPrimary();
-		if (subtable != null)
+		if (subtable is Format4CmapSubtable)
 		{
 			((Format4CmapSubtable)subtable).LoadRanges(_component);
 			return;
