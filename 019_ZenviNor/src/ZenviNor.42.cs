@@ -622,13 +622,13 @@ internal sealed class ObjectRecordCollection : DataBlockWriter
     }
 
     /// <summary>
-    /// Segments go into the existing primary record, which is cast to the segment-map type;
-    /// otherwise a new 3,1 format-4 record is created and stored under its key.
+    /// Segments go into the existing primary record when it is a segment map; otherwise a new
+    /// 3,1 format-4 record is created and stored under its key.
     /// </summary>
     internal void AddAuxiliaryRecord(SortedKeyList a)
     {
         GlyphCodeEntry unicodeCmap = FindPrimaryRecord();
-        if (unicodeCmap != null)
+        if (unicodeCmap is SegmentMapTable)
         {
             ((SegmentMapTable)unicodeCmap).InitializeFromSegments(a);
             return;
