@@ -24,6 +24,8 @@ internal sealed class StreamWrapper : Stream, ISynchronized
     /// </summary>
     private int referenceCount = 1;
 
+    private long lastPosition;
+
     public int GetReferenceCount()
     {
         return referenceCount;
@@ -37,6 +39,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
         }
 
         innerStream = stream;
+        RememberPosition();
         this.ownsStream = ownsStream;
         // Shares the lock of an inner stream that exposes one, so stacked wrappers over the same
         // stream serialise on a single object. A plain stream gets a fresh lock.
@@ -83,6 +86,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
             try
             {
                 innerStream.Position = value;
+                RememberPosition();
             }
             catch (ObjectDisposedException)
             {
@@ -295,6 +299,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
             }
 
             innerStream.Write(buffer, 0, buffer.Length);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -313,6 +318,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
         try
         {
             innerStream.WriteByte(value);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -337,6 +343,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
             }
 
             int num = innerStream.Read(buffer, 0, buffer.Length);
+            RememberPosition();
             result = num;
         }
         catch (ObjectDisposedException)
@@ -355,6 +362,11 @@ internal sealed class StreamWrapper : Stream, ISynchronized
     public byte[] ToArray()
     {
         ThrowIfDisposed();
+        if (Length == 0)
+        {
+            return new byte[0];
+        }
+
         return ReadRange(0L, Length);
     }
 
@@ -363,9 +375,10 @@ internal sealed class StreamWrapper : Stream, ISynchronized
         long num2 = 0L;
         ThrowIfDisposed();
         byte[] array = null;
+        long requestedCount = count;
         try
         {
-            // Offset must lie in [0, Length), so an empty stream makes ToArray throw. With Length
+            // Offset must lie in [0, Length), so an empty stream always fails here. With Length
             // 10, offset 8 and count 2 are accepted, while offset 8 and count 3 fail.
             if (offset >= Length || offset < 0)
             {
@@ -396,18 +409,21 @@ internal sealed class StreamWrapper : Stream, ISynchronized
             array = new byte[count];
             byte[] array3 = new byte[4096];
             // Copies in chunks of at most 4096 bytes; a count of 10000 reads 4096, 4096 and 1808.
-            // A read returning fewer bytes than asked throws rather than being repeated.
+            // A read returning fewer bytes than asked is repeated for the rest; one returning no
+            // data throws.
             while (count > 0)
             {
                 int num3 = (int)Math.Min(array3.Length, count);
-                if (innerStream.Read(array3, 0, num3) != num3)
+                int read = innerStream.Read(array3, 0, num3);
+                if (read <= 0)
                 {
                     throw new FrameworkException(StringDecoder.DecodeString(312821301) + num3 + StringDecoder.DecodeString(312822240));
                 }
 
-                Array.Copy(array3, 0L, array, num2, num3);
-                num2 += num3;
-                count -= num3;
+                Array.Copy(array3, 0L, array, num2, read);
+                num2 += read;
+                count -= read;
+                RememberPosition();
             }
         }
         catch (ObjectDisposedException)
@@ -417,7 +433,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
                 throw;
             }
 
-            return ReadRange(offset, count);
+            return ReadRange(offset, requestedCount);
         }
 
         return array;
@@ -430,6 +446,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
         try
         {
             int num = innerStream.Read(buffer, offset, count);
+            RememberPosition();
             result = num;
         }
         catch (ObjectDisposedException)
@@ -452,6 +469,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
         try
         {
             int num = innerStream.ReadByte();
+            RememberPosition();
             result = num;
         }
         catch (ObjectDisposedException)
@@ -474,6 +492,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
         try
         {
             long num = innerStream.Seek(offset, origin);
+            RememberPosition();
             result = num;
         }
         catch (ObjectDisposedException)
@@ -495,6 +514,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
         try
         {
             innerStream.SetLength(value);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -513,6 +533,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
         try
         {
             innerStream.Write(buffer, offset, count);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -673,6 +694,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
             if (fileStream != null)
             {
                 innerStream = File.Open(fileStream.Name, FileMode.Open, FileAccess.Read, FileShare.Read);
+                innerStream.Position = lastPosition;
                 flag = true;
             }
 
@@ -709,6 +731,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
             int num;
             while (count > 0 && (num = innerStream.Read(buffer, 0, (int)Math.Min(buffer.Length, count))) > 0)
             {
+                RememberPosition();
                 destination.Write(buffer, 0, num);
                 count -= num;
             }
@@ -721,6 +744,14 @@ internal sealed class StreamWrapper : Stream, ISynchronized
             }
 
             CopyToCore(destination, bufferSize, count);
+        }
+    }
+
+    private void RememberPosition()
+    {
+        if (innerStream.CanSeek)
+        {
+            lastPosition = innerStream.Position;
         }
     }
 
