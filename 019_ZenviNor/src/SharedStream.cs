@@ -15,12 +15,14 @@ internal sealed class SharedStream : Stream, ISyncLocked
     /// decide whether to really close.
     /// </summary>
     private int refCount = 1;
+    private long lastPosition;
 
     public SharedStream(Stream stream)
     {
         if (stream == null)
             throw new ArgumentNullException(ResourceStrings2.GetString(-923410591));
         this.innerStream = stream;
+        this.RememberPosition();
     }
 
     public int GetRefCount() => this.refCount;
@@ -59,6 +61,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
             try
             {
                 this.innerStream.Position = value;
+                this.RememberPosition();
             }
             catch (ObjectDisposedException)
             {
@@ -196,6 +199,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
             if (buffer == null)
                 throw new ArgumentNullException(ResourceStrings2.GetString(-923410570));
             this.innerStream.Write(buffer, 0, buffer.Length);
+            this.RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -212,6 +216,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
         try
         {
             this.innerStream.WriteByte(value);
+            this.RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -231,6 +236,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
             if (buffer == null)
                 throw new ArgumentNullException(ResourceStrings2.GetString(-923410565));
             result = this.innerStream.Read(buffer, 0, buffer.Length);
+            this.RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -245,18 +251,22 @@ internal sealed class SharedStream : Stream, ISyncLocked
     public byte[] ToByteArray()
     {
         this.EnsureNotDisposed();
+        if (this.Length == 0L)
+            return new byte[0];
         return this.ReadRange(0L, this.Length);
     }
 
     /// <summary>
     /// Reads exactly count bytes starting at index. index must lie in [0, Length), so an empty
-    /// stream always throws, including from ToByteArray. A short read throws rather than returning
-    /// a partial array.
+    /// stream always throws here; ToByteArray returns an empty array for it. A short read is
+    /// repeated for the rest; a read that returns no data throws rather than returning a partial
+    /// array.
     /// </summary>
     public byte[] ReadRange(long index, long count)
     {
         this.EnsureNotDisposed();
         byte[] result = null;
+        long requestedCount = count;
         try
         {
             if (index >= this.Length || index < 0L)
@@ -274,16 +284,18 @@ internal sealed class SharedStream : Stream, ISyncLocked
             result = new byte[count];
             long offset = 0;
             byte[] buffer = new byte[4096];
-            // Copies in chunks of 4096 bytes. For example, count 10000 gives reads of 4096, 4096
-            // and 1808.
+            // Copies in chunks of up to 4096 bytes. For example, count 10000 gives reads of 4096,
+            // 4096 and 1808.
             while (count > 0L)
             {
                 int length = (int) Math.Min((long) buffer.Length, count);
-                if (this.innerStream.Read(buffer, 0, length) != length)
+                int read = this.innerStream.Read(buffer, 0, length);
+                if (read <= 0)
                     throw new FrameworkException(ResourceStrings2.GetString(-923410927) + length.ToString() + ResourceStrings2.GetString(-923410482));
-                Array.Copy((Array) buffer, 0L, (Array) result, offset, (long) length);
-                offset += (long) length;
-                count -= (long) length;
+                Array.Copy((Array) buffer, 0L, (Array) result, offset, (long) read);
+                offset += (long) read;
+                count -= (long) read;
+                this.RememberPosition();
             }
         }
         catch (ObjectDisposedException)
@@ -291,7 +303,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
             if (!this.TryReopen())
                 throw;
             else
-                return this.ReadRange(index, count);
+                return this.ReadRange(index, requestedCount);
         }
         return result;
     }
@@ -303,6 +315,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
         try
         {
             result = this.innerStream.Read(buffer, offset, count);
+            this.RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -321,6 +334,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
         try
         {
             result = this.innerStream.ReadByte();
+            this.RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -339,6 +353,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
         try
         {
             result = this.innerStream.Seek(offset, origin);
+            this.RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -356,6 +371,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
         try
         {
             this.innerStream.SetLength(value);
+            this.RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -372,6 +388,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
         try
         {
             this.innerStream.Write(buffer, offset, count);
+            this.RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -471,6 +488,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
             if ((fileStream = sharedStream.GetInnerStream() as FileStream) != null)
             {
                 this.innerStream = (Stream) File.Open(fileStream.Name, FileMode.Open, FileAccess.Read, FileShare.Read);
+                this.innerStream.Position = this.lastPosition;
                 return true;
             }
             return false;
@@ -498,6 +516,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
             int read;
             while (count > 0L && (read = this.innerStream.Read(buffer, 0, (int) Math.Min((long) buffer.Length, count))) > 0)
             {
+                this.RememberPosition();
                 destination.Write(buffer, 0, read);
                 count -= (long) read;
             }
@@ -509,6 +528,12 @@ internal sealed class SharedStream : Stream, ISyncLocked
             else
                 this.CopyContent(destination, bufferSize, count);
         }
+    }
+
+    private void RememberPosition()
+    {
+        if (this.innerStream.CanSeek)
+            this.lastPosition = this.innerStream.Position;
     }
 
     /// <summary>
