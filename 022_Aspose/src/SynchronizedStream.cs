@@ -13,6 +13,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
     private bool isDisposed;
     private readonly object syncRoot = new object();
     private int refCount = 1;
+    private long lastPosition;
 
     public SynchronizedStream(Stream stream)
     {
@@ -22,6 +23,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
         }
 
         baseStream = stream;
+        RememberPosition();
     }
 
     public int GetRefCount()
@@ -66,6 +68,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
             try
             {
                 baseStream.Position = value;
+                RememberPosition();
             }
             catch (ObjectDisposedException)
             {
@@ -245,6 +248,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
             }
 
             baseStream.Write(buffer, 0, buffer.Length);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -263,6 +267,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
         try
         {
             baseStream.WriteByte(value);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -287,6 +292,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
             }
 
             read = baseStream.Read(buffer, 0, buffer.Length);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -304,6 +310,11 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
     public byte[] ReadAll()
     {
         ThrowIfDisposed();
+        if (Length == 0L)
+        {
+            return new byte[0];
+        }
+
         return ReadRange(0L, Length);
     }
 
@@ -311,6 +322,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
     {
         ThrowIfDisposed();
         byte[] result = null;
+        long requestedCount = count;
         try
         {
             if (offset >= Length || offset < 0L)
@@ -343,14 +355,16 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
             while (count > 0L)
             {
                 int chunk = (int)Math.Min((long)buffer.Length, count);
-                if (baseStream.Read(buffer, 0, chunk) != chunk)
+                int read = baseStream.Read(buffer, 0, chunk);
+                if (read <= 0)
                 {
                     throw new FrameworkException(string.Concat(StringTable.DecodeString(2109730584), chunk, StringTable.DecodeString(2109730607)));
                 }
 
-                Array.Copy(buffer, 0L, result, written, (long)chunk);
-                written += chunk;
-                count -= chunk;
+                Array.Copy(buffer, 0L, result, written, (long)read);
+                written += read;
+                count -= read;
+                RememberPosition();
             }
         }
         catch (ObjectDisposedException)
@@ -360,7 +374,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
                 throw;
             }
 
-            return ReadRange(offset, count);
+            return ReadRange(offset, requestedCount);
         }
 
         return result;
@@ -373,6 +387,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
         try
         {
             read = baseStream.Read(buffer, offset, count);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -394,6 +409,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
         try
         {
             value = baseStream.ReadByte();
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -415,6 +431,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
         try
         {
             position = baseStream.Seek(offset, origin);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -435,6 +452,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
         try
         {
             baseStream.SetLength(value);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -453,6 +471,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
         try
         {
             baseStream.Write(buffer, offset, count);
+            RememberPosition();
         }
         catch (ObjectDisposedException)
         {
@@ -537,6 +556,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
                 if (fileStream != null)
                 {
                     baseStream = File.Open(fileStream.Name, FileMode.Open, FileAccess.Read, FileShare.Read);
+                    baseStream.Position = lastPosition;
                     reopened = true;
                 }
             }
@@ -569,6 +589,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
             int read;
             while (count > 0L && (read = baseStream.Read(buffer, 0, (int)Math.Min((long)buffer.Length, count))) > 0)
             {
+                RememberPosition();
                 destination.Write(buffer, 0, read);
                 count -= read;
             }
@@ -581,6 +602,14 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
             }
 
             CopyBytesTo(destination, bufferSize, count);
+        }
+    }
+
+    private void RememberPosition()
+    {
+        if (baseStream.CanSeek)
+        {
+            lastPosition = baseStream.Position;
         }
     }
 
