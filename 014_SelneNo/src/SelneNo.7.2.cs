@@ -408,11 +408,10 @@ internal sealed class TextBoxRectangleResolver
 internal static class RegionConverter
     {
         /// <summary>
-        /// These are used as the bounds of an empty region, spanning from -float.MaxValue with a
-        /// width and height of float.MaxValue.
+        /// GetBounds returns this for an empty region, spanning from -float.MaxValue with a width
+        /// and height of float.MaxValue.
         /// </summary>
         static RectangleF unboundedRect = new RectangleF(-3.4028235E+38f, -3.4028235E+38f, 3.4028235E+38f, 3.4028235E+38f);
-        static System.Drawing.RectangleF unboundedGdiRect = new System.Drawing.RectangleF(-3.4028235E+38f, -3.4028235E+38f, 3.4028235E+38f, 3.4028235E+38f);
         public static RectangleF GetUnboundedRect()
         { return unboundedRect; }
         public static SelneNo.FileFormats.Emf.Emf.Objects.EmfRegionData ToEmfRegionData(SelneNo.Region region)
@@ -424,12 +423,15 @@ internal static class RegionConverter
             int count;
             // Scans are taken in the region's own coordinates through the identity matrix. Each
             // scan rectangle is truncated toward zero when it becomes an integer rectangle.
-            scans = region.ToGdiRegion().GetRegionScans(MatrixHelper.GetIdentity());
-            // An empty region produces zero rectangles and the unbounded rectangle as its bounds.
+            using (System.Drawing.Region gdiRegion = region.ToGdiRegion())
+            {
+                scans = gdiRegion.GetRegionScans(MatrixHelper.GetIdentity());
+            }
+            // An empty region produces zero rectangles and empty bounds.
             if (scans == null || scans.Length == 0)
             {
                 count = 0;
-                bounds = unboundedGdiRect;
+                bounds = System.Drawing.RectangleF.Empty;
                 rectangles = new SelneNo.Rectangle[0];
             }
             else
@@ -483,10 +485,10 @@ internal static class RegionConverter
             for (int index =0;index < scans.Length;index++)
             {
                 wmfRegion.AScans[index] = new SelneNo.FileFormats.Wmf.Objects.WmfScanObject();
-                // Each scan holds a single point, its location rounded to the nearest integer,
-                // plus the rounded top and bottom edges.
+                // Each scan holds a single scan line, its left and right edges rounded to the
+                // nearest integer, plus the rounded top and bottom edges.
                 wmfRegion.AScans[index].ScanLines = new SelneNo.Point[1];
-                Point point = new Point((int) Math.Round(scans[index].Location.X),(int) Math.Round(scans[index].Location.Y));
+                Point point = new Point((int) Math.Round(scans[index].Left),(int) Math.Round(scans[index].Right));
                 wmfRegion.AScans[index].ScanLines[0] = point;
                 wmfRegion.AScans[index].Top = (int) Math.Round(scans[index].Top);
                 wmfRegion.AScans[index].Bottom = (int) Math.Round(scans[index].Bottom);
