@@ -29,7 +29,7 @@ internal sealed class RectangleRegionReader : IPositionSetter
             int count = reader.ReadUInt16();
             int top = reader.ReadUInt16();
             int bottom = reader.ReadUInt16();
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < count / 2; i++)
             {
                 int left = reader.ReadUInt16();
                 int right = reader.ReadUInt16();
