@@ -24,14 +24,16 @@ internal static class RegionReader2
         // rectangles that follow.
         ReadRectangle(reader);
 
-        GraphicsPath path = new GraphicsPath();
-        // A count of zero gives an empty path and so an empty region.
-        for (int i = 0; i < count; i++)
+        using (GraphicsPath path = new GraphicsPath())
         {
-            path.AddRectangle(ReadRectangle(reader));
-        }
+            // A count of zero gives an empty path and so an empty region.
+            for (int i = 0; i < count; i++)
+            {
+                path.AddRectangle(ReadRectangle(reader));
+            }
 
-        return new Region(path);
+            return new Region(path);
+        }
     }
 
     private static RectangleF ReadRectangle(BinaryReader reader)
