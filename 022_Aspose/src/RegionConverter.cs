@@ -18,13 +18,15 @@ internal static class RegionConverter
 		uint count = reader.ReadUInt32();
 		reader.ReadUInt32();
 		ReadRectangle(reader);
-		GraphicsPath graphicsPath = new GraphicsPath();
-		// Each rectangle is stored as four Int32 values: left, top, right, bottom.
-		for (int i = 0; i < count; i++)
+		using (GraphicsPath graphicsPath = new GraphicsPath())
 		{
-			graphicsPath.AddRectangle(ReadRectangle(reader));
+			// Each rectangle is stored as four Int32 values: left, top, right, bottom.
+			for (int i = 0; i < count; i++)
+			{
+				graphicsPath.AddRectangle(ReadRectangle(reader));
+			}
+			return new Region(graphicsPath);
 		}
-		return new Region(graphicsPath);
 	}
 
 	private static RectangleF ReadRectangle(BinaryReader reader)
