@@ -492,11 +492,11 @@ internal sealed class ColorTintStyle : BinaryPayload
 		{
 			throw new ResourceException2(StringDecoder.DecodeString(312978522) + key);
 		}
-		properties[key] = property;
 		if (property is ClassDefinition && key == StringDecoder.DecodeString(312978296))
 		{
 			ApplyTintColor((ClassDefinition)property);
 		}
+		properties[key] = property;
 	}
 
 	private void CreateTintColor(double red, double green, double blue)
@@ -548,9 +548,9 @@ internal sealed class ColorTintStyle : BinaryPayload
 
 	private int GetTintArgb()
 	{
-		byte red = (byte)Math.Round(tintColorRed.GetValue());
-		byte green = (byte)Math.Round(tintColorGreen.GetValue());
-		byte blue = (byte)Math.Round(tintColorBlue.GetValue());
+		byte red = (byte)Math.Min(255.0, Math.Round(tintColorRed.GetValue()));
+		byte green = (byte)Math.Min(255.0, Math.Round(tintColorGreen.GetValue()));
+		byte blue = (byte)Math.Min(255.0, Math.Round(tintColorBlue.GetValue()));
 		return ColorConverter.PackArgb(red, green, blue, 255);
 	}
 
