@@ -257,7 +257,6 @@ internal sealed class ColorSettings : BinaryBlockRecord
         {
             throw new FormatException(ResourceStrings2.GetString(-923667388) + key);
         }
-        this.entries[key] = segment;
         PsdResourceBlock block = segment as PsdResourceBlock;
         if (block != null && key == ResourceStrings2.GetString(-923668190))
         {
@@ -265,6 +264,7 @@ internal sealed class ColorSettings : BinaryBlockRecord
             // would use the old ones.
             this.ApplyTintDescriptor(block);
         }
+        this.entries[key] = segment;
     }
 
     private void CreateTintColor(double red, double green, double blue)
@@ -324,10 +324,11 @@ internal sealed class ColorSettings : BinaryBlockRecord
 
     private int GetPackedColor()
     {
-        // Each channel is rounded to a byte, e.g. 211.4 becomes 211; alpha is always 255.
-        byte red = (byte)Math.Round(this.redScale.GetScale());
-        byte green = (byte)Math.Round(this.greenScale.GetScale());
-        byte blue = (byte)Math.Round(this.blueScale.GetScale());
+        // Each channel is rounded to a byte, e.g. 211.4 becomes 211, and 256 is held at 255; alpha
+        // is always 255.
+        byte red = (byte)Math.Min(255.0, Math.Round(this.redScale.GetScale()));
+        byte green = (byte)Math.Min(255.0, Math.Round(this.greenScale.GetScale()));
+        byte blue = (byte)Math.Min(255.0, Math.Round(this.blueScale.GetScale()));
         return ColorConverter2.PackArgb(red, green, blue, byte.MaxValue);
     }
 
