@@ -217,12 +217,18 @@ internal abstract class RenderSurfaceBase : IRenderSettings, IPageSettings
             {
                 using (Graphics graphics = Graphics.FromImage(bitmap))
                 {
+                    graphics.SmoothingMode = (SmoothingMode)this.smoothingMode;
+                    graphics.TextRenderingHint = (System.Drawing.Text.TextRenderingHint)this.textRenderingHint;
+                    graphics.CompositingQuality = (CompositingQuality)this.compositingQuality;
+                    graphics.InterpolationMode = (InterpolationMode)this.interpolationMode;
+                    graphics.PageUnit = (System.Drawing.GraphicsUnit)this.PageUnit;
                     this.RenderImage(image, bitmap, graphics);
                 }
             }
         };
         // The requested area is the whole image, starting at the origin. The callback draws into
-        // the loaded bitmap, and its Graphics is disposed when drawing ends.
+        // the loaded bitmap with the stored settings, as RenderToBitmap does, and its Graphics is
+        // disposed when drawing ends.
         image.LoadPartialBitmap(Rectangle.Trim(new Rectangle(Point.Empty, image.Size)), options);
     }
 
