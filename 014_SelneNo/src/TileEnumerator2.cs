@@ -138,11 +138,11 @@ internal sealed class TileEnumerator2 : IEnumerator<KeyValuePair<Rectangle, Arra
         // Rounds up to the next whole row and adds a full row even when the size is already
         // aligned: width 100 turns 250 into 300 and 300 into 400.
         size += area.Width - ( size % area.Width );
-        // When one strip would cover more than half but not all of the region, it is halved so the
-        // region splits into two.
+        // When one strip would cover more than half but not all of the region, it is cut to half
+        // the rows, rounded up, so the region splits into two.
         if ( size < total && ( total / size ) == 1 )
         {
-            size = total / 2;
+            size = ( ( long )area.Height + 1 ) / 2 * area.Width;
         }
 
         // A strip is never smaller than one row.
