@@ -183,11 +183,11 @@ internal sealed class BlockEnumerator2 : System.Collections.Generic.IEnumerator<
         // Rounds up to the next whole row: width 100 turns 250 into 300, and an exact 300 into
         // 400.
         length += area.GetWidth() - length % area.GetWidth();
-        // A length that covers more than half of the area, but not all of it, is cut to half,
-        // giving two blocks. The check below rejects a half that is not whole rows.
+        // A length that covers more than half of the area, but not all of it, is cut to half the
+        // rows, rounded up, giving two blocks.
         if (length < total && total / length == 1L)
         {
-            length = total / 2L;
+            length = ((long)area.GetHeight() + 1L) / 2L * (long)area.GetWidth();
         }
 
         // A block is never less than one row.
