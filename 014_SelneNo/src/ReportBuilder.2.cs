@@ -31,13 +31,26 @@ internal sealed class ReportBuilder
 	}
 
 	/// <summary>
-	/// Reads the stream once from its current position. A single Read may return fewer bytes than
-	/// Length, and streams over 2 GB overflow the int cast.
+	/// Reads the stream from its current position to the end, asking again while a Read returns
+	/// fewer bytes than are left. Streams over 2 GB overflow the int cast.
 	/// </summary>
 	public string ReadBase64(Stream dataStream)
 	{
-		byte[] arrData = new byte[(int)dataStream.Length];
-		dataStream.Read(arrData, 0, (int)dataStream.Length);
+		byte[] arrData = new byte[(int)(dataStream.Length - dataStream.Position)];
+		int total = 0;
+		while (total < arrData.Length)
+		{
+			int read = dataStream.Read(arrData, total, arrData.Length - total);
+			if (read <= 0)
+			{
+				break;
+			}
+			total += read;
+		}
+		if (total < arrData.Length)
+		{
+			Array.Resize(ref arrData, total);
+		}
 		return Convert.ToBase64String(arrData);
 	}
 
