@@ -21,8 +21,21 @@ internal sealed class ReportBuilder
 
     public string EncodeBase64(System.IO.Stream stream)
     {
-        byte[] array = new byte[stream.Length];
-        stream.Read(array, 0, (int)stream.Length);
+        byte[] array = new byte[stream.Length - stream.Position];
+        int total = 0;
+        while (total < array.Length)
+        {
+            int read = stream.Read(array, total, array.Length - total);
+            if (read <= 0)
+            {
+                break;
+            }
+            total += read;
+        }
+        if (total < array.Length)
+        {
+            System.Array.Resize(ref array, total);
+        }
         return System.Convert.ToBase64String(array);
     }
 
