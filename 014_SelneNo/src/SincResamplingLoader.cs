@@ -200,8 +200,8 @@ internal sealed partial class SincResamplingLoader : ResampleFilter, IStateful
 
 		public override void AddRow(int[] pixels, int offset, int count, int row)
 		{
-			// position counts pixels, but it is compared here against the stream length in bytes.
-			if (position == stream.Length)
+			// position counts pixels, so the stream length in bytes is divided by 4.
+			if (position == stream.Length / 4)
 			{
 				position = 0;
 			}
@@ -238,7 +238,7 @@ internal sealed partial class SincResamplingLoader : ResampleFilter, IStateful
 				rowOffset -= width;
 				if (rowOffset < 0)
 				{
-					rowOffset = stream.Length - width;
+					rowOffset = stream.Length / 4 - width;
 				}
 				stream.Seek((rowOffset + left) * 4, SeekOrigin.Begin);
 				byte[] bytes = new byte[4];
