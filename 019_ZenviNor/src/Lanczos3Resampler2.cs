@@ -358,8 +358,8 @@ internal sealed partial class Lanczos3Resampler2 : ResamplerBase, IValueHolder {
         }
 
         public override void WriteRow(int[] pixels, int offset, int count, int row) {
-            // Compares a position counted in pixels with a length counted in bytes.
-            if (position == stream.Length) {
+            // The position counts pixels and the length bytes, so the length is divided by 4.
+            if (position == stream.Length / 4) {
                 position = 0;
             }
 
@@ -403,7 +403,7 @@ internal sealed partial class Lanczos3Resampler2 : ResamplerBase, IValueHolder {
                 offset -= sourceWidth;
 
                 if (offset < 0L) {
-                    offset = stream.Length - sourceWidth;
+                    offset = stream.Length / 4 - sourceWidth;
                 }
 
                 // Offsets are in pixels, so they are multiplied by 4 to seek to the first byte of
