@@ -768,8 +768,8 @@ internal sealed class Lanczos3Resampler : ResizeLoader
 
         public override void FillRow(int[] data, int pos, int width, int y)
         {
-            // Compares a pixel count with a byte length; the same unit mix appears in SampleAt.
-            if (this.dataPosition == this.my_file.Length)
+            // dataPosition counts pixels, so the byte length is divided by 4.
+            if (this.dataPosition == this.my_file.Length / 4)
             {
                 this.dataPosition = 0;
             }
@@ -808,9 +808,8 @@ internal sealed class Lanczos3Resampler : ResizeLoader
             num5 -= this.Width;
             if (num5 < 0L)
             {
-              // Length is in bytes while num5 counts pixels, so this wrap point differs from the
-              // one in the memory buffer.
-              num5 = this.my_file.Length - this.Width;
+              // Length is in bytes while num5 counts pixels, so it is divided by 4.
+              num5 = this.my_file.Length / 4 - this.Width;
             }
             // A single seek per row; the inner loop then reads the taps num..num2 in sequence.
             this.my_file.Seek((num5 + num) * 4L, SeekOrigin.Begin);
