@@ -196,7 +196,7 @@ internal sealed class SincResampler : ImageProcessorBase, IResampler {
             this.buffer = ByteBufferFactory.d((long)(size * 4));
         }
         public override void PushRows(int[] pixels, int offset, int count, int row) {
-            if (this.writePosition == this.buffer.sziFv()) {
+            if (this.writePosition == this.buffer.sziFv() / 4) {
                 this.writePosition = 0;
             }
             // Each pixel is stored as four bytes, alpha first, so pixel positions are multiplied
@@ -235,7 +235,7 @@ internal sealed class SincResampler : ImageProcessorBase, IResampler {
             for (sampleY = maxY; sampleY >= minY; sampleY--) {
                 rowStart -= kernelWidth;
                 if (rowStart < 0L) {
-                    rowStart = this.buffer.sziFv() - kernelWidth;
+                    rowStart = this.buffer.sziFv() / 4 - kernelWidth;
                 }
                 this.buffer.sziFd((rowStart + minX) * 4L, SeekMode.Begin);
                 bytes = new byte[4];
