@@ -239,7 +239,7 @@ internal sealed class ImageResampler : ScaledResampler, IValueContainer, IRowWri
 
         public override void FillBuffer(long[] data, int offset, int count, int row)
         {
-            if (position == stream.GetLength())
+            if (position == stream.GetLength() / 8)
             {
                 position = 0;
             }
@@ -285,7 +285,7 @@ internal sealed class ImageResampler : ScaledResampler, IValueContainer, IRowWri
                 if (rowStart < 0L)
                 {
                     // A negative offset wraps to the last row slot of the ring.
-                    rowStart = stream.GetLength() - tileWidth;
+                    rowStart = stream.GetLength() / 8 - tileWidth;
                 }
                 stream.Seek((rowStart + left) * 8L, SeekMode.Begin);
                 byte[] bytes = new byte[8];
