@@ -88,21 +88,17 @@ internal sealed class CmykAlphaConverter : RowConverterBase
     }
 }
 
-/// <summary>
-/// Output is packed contiguously from index 0 and input rows start at SourceStride*j; bufferOffset
-/// and position are not applied.
-/// </summary>
 internal sealed class YccToRgbConverter : LookupConverterBase
 {
     protected override void ConvertRows(byte[] buffer, int bufferOffset, int bufferRowSize, int width, int height, byte[] image, int position, int imageRowSize)
     {
-        int bufferIndex;
-        int ipos = 0;
+        int bufferIndex, ipos;
 
         for (int j = 0; j < height; j++)
         {
             // offsets
-            bufferIndex = SourceStride * j;
+            bufferIndex = bufferOffset + SourceStride * j;
+            ipos = j * imageRowSize + position;
 
             // writing
             for (int i = 0; i < width; i++)
