@@ -6,16 +6,12 @@ internal sealed class RgbLookupConverter : YCbCrTableBase
     {
     }
 
-    /// <summary>
-    /// The destination offset and stride are ignored here, so output is written from index 0 with
-    /// no row padding. Source rows also start at 0, not at sourceOffset.
-    /// </summary>
     protected override void ConvertRows(byte[] source, int sourceOffset, int sourceBitOffset, int width, int rows, byte[] destination, int destinationOffset, int destinationStride)
     {
-        int destinationIndex = 0;
         for (int row = 0; row < rows; row++)
         {
-            int sourceIndex = sourceStride * row;
+            int sourceIndex = sourceOffset + sourceStride * row;
+            int destinationIndex = row * destinationStride + destinationOffset;
             for (int column = 0; column < width; column++)
             {
                 byte blue = source[sourceIndex++];
