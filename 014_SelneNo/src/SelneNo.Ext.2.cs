@@ -501,19 +501,19 @@ internal sealed class Rle4ImageSaver : PackedPixelLoader
 				}
 				remaining = remaining - count;
 				// A run is flushed when the byte changes or the count reaches 127. Counts grow by
-				// 2 because each packed byte holds two pixels, so a count byte stays at or below
-				// 129.
+				// the pixels in the byte, two for a full packed byte, so a count byte stays at or
+				// below 129.
 				if (value != runValue || runLength >= 127)
 				{
 					rowBytes.AddRange(new byte[] { (byte)runLength, runValue });
 					written = written + runLength;
 					totalSize = totalSize + 2;
-					runLength = 2;
+					runLength = count;
 					runValue = value;
 				}
 				else
 				{
-					runLength = runLength + 2;
+					runLength = runLength + count;
 				}
 				bitShift = 0;
 			}
