@@ -91,7 +91,7 @@ internal sealed class Bmp4BitPixelPacker : ColorPaletteImage
 				remaining = remaining - count;
 				if (packed == runValue && runLength < 127)
 				{
-					runLength = runLength + 2;
+					runLength = runLength + count;
 				}
 				else
 				{
@@ -103,7 +103,7 @@ internal sealed class Bmp4BitPixelPacker : ColorPaletteImage
 					rowBytes.AddRange(runBytes);
 					encodedPixels = encodedPixels + runLength;
 					totalLength = totalLength + 2;
-					runLength = 2;
+					runLength = count;
 					runValue = packed;
 				}
 				bitOffset = 0;
