@@ -80,11 +80,11 @@ internal sealed class Rle4Encoder : ImageEncoderBase
 
                 remaining -= count;
 
-                // Each byte covers two pixels, so a run counts in steps of two up to the 127
-                // limit.
+                // A byte covers two pixels, or one at the end of an odd row, so a run grows by
+                // count up to the 127 limit.
                 if (b == runValue && runLength < 127)
                 {
-                    runLength += 2;
+                    runLength += count;
                 }
                 else
                 {
@@ -92,7 +92,7 @@ internal sealed class Rle4Encoder : ImageEncoderBase
                     encoded += runLength;
                     size += 2;
 
-                    runLength = 2;
+                    runLength = count;
                     runValue = b;
                 }
                 bitOffset = 0;
