@@ -93,7 +93,7 @@ internal sealed class Rle4PixelEncoder : SurfaceBase
 				gr -= @and;
 				if (jr == ir && h < 127)
 				{
-					h += 2;
+					h += @and;
 				}
 				else
 				{
@@ -104,7 +104,7 @@ internal sealed class Rle4PixelEncoder : SurfaceBase
 					});
 					sr += h;
 					br += 2;
-					h = 2;
+					h = @and;
 					ir = jr;
 				}
 				er = 0;
