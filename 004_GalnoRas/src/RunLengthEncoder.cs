@@ -99,8 +99,8 @@ internal sealed partial class RunLengthEncoder : NonDisposingStream
     {
       throw new InvalidOperationException("Unknown RLE state.");
     }
-    // Every call ends with a 129 byte after its packets, so data split across Write calls gives
+    // Every call ends with a 128 byte after its packets, so data split across Write calls gives
     // several terminated sequences.
-    this.GetInnerStream().WriteByte((byte) 129);
+    this.GetInnerStream().WriteByte((byte) 128);
   }
 }
