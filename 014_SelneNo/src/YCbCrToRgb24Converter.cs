@@ -2,10 +2,10 @@ internal sealed class YCbCrToRgb24Converter : YCbCrTableBase
 {
 	protected override void ConvertPixels(byte[] src, int startIndex, int srcStride, int width, int height, byte[] dst, int dstStartIndex, int dstStride)
 	{
-		int num = 0;
 		for (int i = 0; i < height; i++)
 		{
-			int num2 = TargetStride * i;
+			int num2 = startIndex + TargetStride * i;
+			int num = i * dstStride + dstStartIndex;
 			for (int j = 0; j < width; j++)
 			{
 				byte b = src[num2++];
