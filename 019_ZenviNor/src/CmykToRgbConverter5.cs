@@ -7,9 +7,9 @@ using System;
 internal sealed class CmykToRgbConverter5 : YuvTableBase {
     // Convert YUV to RGB using lookup tables
     protected override void ConvertPixels(byte[] source, int sourceOffset, int bitOffset, int width, int height, byte[] destination, int destOffset, int destStride) {
-        int writePtr = 0;
         for (int row = 0; row < height; row++) {
-            int readPtr = TargetStride * row;
+            int readPtr = sourceOffset + TargetStride * row;
+            int writePtr = row * destStride + destOffset;
             for (int index = 0; index < width; index++) {
                 byte y = source[readPtr++];
                 byte u = source[readPtr++];
