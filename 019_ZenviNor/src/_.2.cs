@@ -760,12 +760,11 @@ internal sealed class SepiaConverter : BitmapConverterBase
     protected override void ConvertPixels(byte[] source, int sourceOffset, int bitOffset,
         int width, int height, byte[] destination, int destinationOffset, int destinationStride)
     {
-        int outputOffset = 0;
+        int outputOffset;
         for (int lineIndex = 0; lineIndex < height; lineIndex++)
         {
-            // Source rows start at rowStride * lineIndex with no sourceOffset, and output is
-            // written back to back from index 0 with no destination offset or stride.
-            int rowStart = rowStride * lineIndex;
+            int rowStart = sourceOffset + rowStride * lineIndex;
+            outputOffset = lineIndex * destinationStride + destinationOffset;
             for (int columnIndex = 0; columnIndex < width; columnIndex++)
             {
                 byte cyan = source[rowStart++];
