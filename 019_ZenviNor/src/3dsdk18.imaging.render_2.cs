@@ -396,12 +396,10 @@ internal sealed class LookupTableColorConverter : LookupConverterBase
 {
 	protected override void ConvertWithLookupTable(byte[] input, int inputOffset, int inputLength, int width, int height, byte[] output, int outputOffset, int outputStride)
 	{
-		// The output index is not reset per row, and outputOffset and outputStride are not used,
-		// so output is packed tightly from index 0.
-		int outputIndex = 0;
 		for (int row = 0; row < height; row++)
 		{
-			int inputIndex = ctpw * row;
+			int inputIndex = inputOffset + ctpw * row;
+			int outputIndex = row * outputStride + outputOffset;
 			for (int column = 0; column < width; column++)
 			{
 				byte first = input[inputIndex++];
