@@ -814,12 +814,10 @@ internal sealed class LookupRgbConverter : ColorTableBuilder
 {
     protected override void ConvertLookupRgbToBgr(byte[] source, int sourceOffset, int reserved, int width, int rowCount, byte[] target, int targetOffset, int targetStride)
     {
-        int targetIndex = 0;
         for (int row = 0; row < rowCount; row++)
         {
-            // sourceOffset and targetOffset are ignored here; rows start at DestStride * row and
-            // output is written as one packed run with no row stride.
-            int sourceIndex = this.DestStride * row;
+            int sourceIndex = sourceOffset + this.DestStride * row;
+            int targetIndex = row * targetStride + targetOffset;
             for (int x = 0; x < width; x++)
             {
                 byte first = source[sourceIndex++];
