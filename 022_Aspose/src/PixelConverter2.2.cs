@@ -10,12 +10,10 @@ internal sealed class PixelConverter2 : YCbCrLookupBase
 
     protected override void ConvertRow(byte[] source, int sourceIndex, int startX, int width, int height, byte[] destination, int destinationIndex, int destinationStride)
     {
-        int target = 0;
         for (int row = 0; row < height; row++)
         {
-            // Source rows advance by rowStride while the destination is written densely, with no
-            // destination stride.
-            int offset = rowStride * row;
+            int offset = sourceIndex + rowStride * row;
+            int target = row * destinationStride + destinationIndex;
             for (int column = 0; column < width; column++)
             {
                 byte first = source[offset++];
