@@ -113,18 +113,18 @@ internal sealed class Bmp4BitPixelEncoder : PackedBitmapBase
                 }
                 pixelsRemaining -= numPixels;
 
-                // Runs count pixels two per byte. When the byte changes or the count passes 0x7f,
-                // a (count, colour) pair is emitted.
+                // Runs count the pixels in each byte, two for a full byte. When the byte changes
+                // or the count passes 0x7f, a (count, colour) pair is emitted.
                 if (currentByte == currentColor && count < 0x7f)
                 {
-                    count += 2;
+                    count += numPixels;
                 }
                 else
                 {
                     buffer.AddRange(new[] { (byte)count, currentColor });
                     total += count;
                     bytesCount += 2;
-                    count = 2;
+                    count = numPixels;
                     currentColor = currentByte;
                 }
                 currentBit = 0;
