@@ -195,13 +195,13 @@ internal sealed class RunLengthEncoder {
 		int written;
 		int i;
 		int merged;
-		// A run right after a run of the same byte has its header extended, up to 127 extra
-		// repeats, instead of writing a new pair.
+		// A run right after a run of the same byte has its header extended, up to 128 repeats
+		// in all, instead of writing a new pair.
 		if (((this.lastHeaderIndex >= 0) 
 					&& (this.outputBuffer[(this.lastHeaderIndex + 1)] == value))) {
 			previousCount = ((byte)(~this.outputBuffer[this.lastHeaderIndex]));
-			if ((previousCount < 127)) {
-				merged = System.Math.Min((previousCount + count), 127);
+			if ((previousCount < 126)) {
+				merged = System.Math.Min((previousCount + count), 126);
 				count = (count - (merged - previousCount));
 				this.outputBuffer[this.lastHeaderIndex] = ((byte)(~merged));
 			}
