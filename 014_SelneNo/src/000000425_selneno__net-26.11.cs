@@ -739,13 +739,13 @@ sealed class RleEncoder
     private int WriteRun(byte value, int count)
     {
         // The run is folded into this row's last header when the byte after that header equals the
-        // value, capped at 127. Only the leftover count gets new pairs.
+        // value, up to 128 repeats in all. Only the leftover count gets new pairs.
         if (lastHeaderIndex >= 0 && output[lastHeaderIndex + 1] == value)
         {
             byte previousCount = (byte)~output[lastHeaderIndex];
-            if (previousCount < 127)
+            if (previousCount < 126)
             {
-                int merged = Math.Min(previousCount + count, 127);
+                int merged = Math.Min(previousCount + count, 126);
                 count -= merged - previousCount;
                 output[lastHeaderIndex] = (byte)~merged;
             }
