@@ -283,14 +283,14 @@ internal sealed class RleEncoder
     private int EncodeRepeat(byte value, int length)
     {
         // A repeat header is stored as the complement of the count, so ~header gives the count
-        // back; extending stops at 127.
+        // back; extending stops at 126, a run of 128.
         if (runHeaderIndex >= 0 && outputBuffer[runHeaderIndex + 1] == value)
         {
             // extending the last run of the same byte
             var existing = (byte)~outputBuffer[runHeaderIndex];
-            if (existing < 127)
+            if (existing < 126)
             {
-                var extended = System.Math.Min(existing + length, 127);
+                var extended = System.Math.Min(existing + length, 126);
                 length -= extended - existing;
                 outputBuffer[runHeaderIndex] = (byte)~extended;
             }
