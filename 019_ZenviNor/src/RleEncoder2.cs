@@ -212,16 +212,16 @@ internal sealed class RleEncoder2
 
     /// <summary>
     /// Returns the number of header and value bytes added. If the previous packet is a run of the
-    /// same value, it is extended first, up to 127.
+    /// same value, it is extended first, up to 128 repeats in all.
     /// </summary>
     private int WriteRun(byte value, int count)
     {
         if (this.lastHeaderIndex >= 0 && this.packetBuffer[this.lastHeaderIndex + 1] == value)
         {
             byte previousCount = (byte)~this.packetBuffer[this.lastHeaderIndex];
-            if (previousCount < 0x7F)
+            if (previousCount < 0x7E)
             {
-                byte newCount = (byte)Math.Min(previousCount + count, 0x7F);
+                byte newCount = (byte)Math.Min(previousCount + count, 0x7E);
                 count -= newCount - previousCount;
                 this.packetBuffer[this.lastHeaderIndex] = (byte)~newCount;
             }
