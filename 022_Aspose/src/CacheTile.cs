@@ -281,9 +281,9 @@ internal sealed class CacheTile
             if (this.dataBuffer[this.lastHeaderPosition + 1] == value)
             {
                 var count2 = unchecked((byte)~this.dataBuffer[this.lastHeaderPosition]);
-                if (count2 < 127)
+                if (count2 < 126)
                 {
-                    var temp = Math.Min(count2 + i, 127);
+                    var temp = Math.Min(count2 + i, 126);
                     i -= temp - count2;
                     this.dataBuffer[this.lastHeaderPosition] = unchecked((byte)~temp);
                 }
