@@ -294,14 +294,14 @@ internal sealed class LzssEncoder
                           int count)
     {
         // When the byte after the last header equals value, that header is rewritten to absorb
-        // part of count, capped at 127, before any new pairs are written.
+        // part of count, up to 128 repeats in all, before any new pairs are written.
         if (this.lastHeaderIndex >= 0 && dataBuffer[this.lastHeaderIndex + 1] == value)
         {
             byte stored = (byte)~dataBuffer[this.lastHeaderIndex];
-            if (stored < 127)
+            if (stored < 126)
             {
                 int extended = System.Math.Min(stored + count,
-                                               127);
+                                               126);
                 count -= extended - stored;
                 dataBuffer[this.lastHeaderIndex] = (byte)~extended;
             }
