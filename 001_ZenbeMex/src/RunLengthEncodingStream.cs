@@ -8,7 +8,7 @@ internal sealed partial class RunLengthEncodingStream : WriteOnlyStream
 
     /// <summary>
     /// Every call encodes its own bytes from a fresh state, so a run never spans two calls. The
-    /// byte 129 is appended after every call, even when count is 0.
+    /// byte 128 is appended after every call, even when count is 0.
     /// </summary>
     public override void Write(byte[] buffer, int offset, int count)
     {
@@ -118,6 +118,6 @@ internal sealed partial class RunLengthEncodingStream : WriteOnlyStream
                 throw new InvalidOperationException(StringTable2.Lookup(-2076958343));
         }
 
-        InnerStream().WriteByte(129);
+        InnerStream().WriteByte(128);
     }
 }
