@@ -9,7 +9,7 @@ internal sealed class RunLengthEncodingStream : CancellableStream
     private const int MaxPacketLength = 128;
 
     /// <summary>
-    /// Each call is a self-contained packet stream ending with the 129 marker. With count 0 the
+    /// Each call is a self-contained packet stream ending with the 128 marker. With count 0 the
     /// loop never runs and the final switch throws, because the state is still Start.
     /// </summary>
     public override void Write(byte[] buffer, int offset, int count)
@@ -110,8 +110,8 @@ internal sealed class RunLengthEncodingStream : CancellableStream
             default:
                 throw new InvalidOperationException(ResourceStrings2.GetString(-922786769));
         }
-        // Closes the packet stream with the byte 129.
-        this.InnerStream.WriteByte(129);
+        // Closes the packet stream with the byte 128.
+        this.InnerStream.WriteByte(128);
     }
 
     private void WriteLiteral(byte[] data, int length)
