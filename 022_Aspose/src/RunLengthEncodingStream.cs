@@ -119,6 +119,6 @@ internal sealed partial class RunLengthEncodingStream : aek
                 throw new System.InvalidOperationException(StringTable.szd(1625689788));
         }
         // Written after every call, even when count is zero.
-        iqd.WriteByte(129);
+        iqd.WriteByte(128);
     }
 }
