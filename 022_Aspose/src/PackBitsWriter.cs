@@ -113,7 +113,7 @@ internal sealed partial class PackBitsWriter : StreamWriterBase
 		default:
 			throw new InvalidOperationException(StringTable.DecodeString(2109723802));
 		}
-		// A final marker byte of 129 is written after every call, including one with zero count.
-		InnerStream.WriteByte(129);
+		// A final marker byte of 128 is written after every call, including one with zero count.
+		InnerStream.WriteByte(128);
 	}
 }
