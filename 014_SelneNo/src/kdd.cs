@@ -535,7 +535,7 @@ internal sealed class BitStreamPacker : PackedPixelDecoder
                 while (bitsBuffered < num0)
                 {
                     int num1 = Math.Min(num0 - bitsBuffered, 8 - d);
-                    num2 = 1;
+                    num2 = 0;
                     for (num6 = 0; num6 < num1; num6++)
                     {
                         num2 = (num2 << 1) | 1;
@@ -544,7 +544,7 @@ internal sealed class BitStreamPacker : PackedPixelDecoder
                     num2 <<= d;
                     accumulator <<= num1;
                     accumulator |= (int16Array[c] & num2) >> d;
-                    num7 = Math.Min(8 - d, number);
+                    num7 = Math.Min(num1, number);
                     bitsBuffered += num7;
                     number -= num7;
                     d += num7;
