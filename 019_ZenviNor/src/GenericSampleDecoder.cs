@@ -60,14 +60,14 @@ internal sealed class GenericSampleDecoder : RasterRowWriter {
                 int shift, taken, value;
                 while (pendingBits < bits) {
                     int available = Math.Min(bits - pendingBits, 8 - offset);
-                    mask = 1;
+                    mask = 0;
                     for (shift = 0; shift < available; shift++) {
                         mask = mask << 1 | 1;
                     }
                     mask <<= offset;
                     accumulator <<= available;
                     accumulator |= (data[position] & mask) >> offset;
-                    taken = Math.Min(8 - offset, remaining);
+                    taken = Math.Min(available, remaining);
                     pendingBits += taken;
                     remaining -= taken;
                     offset += taken;
