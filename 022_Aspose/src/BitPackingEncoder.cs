@@ -70,7 +70,7 @@ internal sealed class BitPackingEncoder : BitRowStream
 				while (bufferedBits < channelBits)
 				{
 					var take = Math.Min(channelBits - bufferedBits, 8 - bit);
-					var mask = 1;
+					var mask = 0;
 					for (var j = 0; j < take; j++)
 					{
 						mask = (mask << 1) | 1;
@@ -79,7 +79,7 @@ internal sealed class BitPackingEncoder : BitRowStream
 					buffer <<= take;
 					buffer |= (data[index] & mask) >> bit;
 
-					var step = Math.Min(8 - bit, remaining);
+					var step = Math.Min(take, remaining);
 					bufferedBits += step;
 					remaining -= step;
 					bit += step;
