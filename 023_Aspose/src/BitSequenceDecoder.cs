@@ -51,13 +51,13 @@ using System;
             while (this.bitCount < sampleWidth)
             {
               int take = Math.Min(sampleWidth - this.bitCount, 8 - bitIndex);
-              int mask = 1;
+              int mask = 0;
               for (int bit = 0; bit < take; ++bit)
                 mask = mask << 1 | 1;
               int shiftedMask = mask << bitIndex;
               this.accumulator <<= take;
               this.accumulator |= (((int) buffer[byteIndex] & shiftedMask) >> bitIndex);
-              int consumed = Math.Min(8 - bitIndex, remaining);
+              int consumed = Math.Min(take, remaining);
               this.bitCount += consumed;
               remaining -= consumed;
               bitIndex += consumed;
