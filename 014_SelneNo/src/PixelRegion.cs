@@ -441,6 +441,10 @@ internal sealed partial class PixelRegion
 	// returns a copy of the shape moved by the specified distances
 	internal PixelRegion Translate(int dx, int dy)
 	{
+		if (this.GetBorders().Length == 0)
+		{
+			return PixelRegion.Create(this.Bounds().X + dx, this.Bounds().Y + dy, this.Bounds().Width, this.Bounds().Height);
+		}
 		// find out leftmost offset from borders
 		int ofs = int.MaxValue;
 		for (int i = 0; i < this.GetBorders().Length; i++)
