@@ -43,10 +43,11 @@ internal sealed class CropRectangle
 
     public RectangleF Expand(RectangleF rect)
     {
-        // Uses only the negative offsets. For example, left -0.25 and right -0.25 give a scale of
-        // 1/1.5, so each side takes 1/6 of the width and the middle keeps 2/3 of it.
-        double scaleX = 1d / (1d - Math.Min(0d, cropLeft + cropRight));
-        double scaleY = 1d / (1d - Math.Min(0d, cropTop + cropBottom));
+        // Only the negative offsets move an edge, but the scale takes both, as the rect spans the
+        // whole crop window. For example, left -0.25 and right -0.25 give a scale of 1/1.5, so
+        // each side takes 1/6 of the width and the middle keeps 2/3 of it.
+        double scaleX = 1d / (1d - cropLeft - cropRight);
+        double scaleY = 1d / (1d - cropTop - cropBottom);
         double expandLeft = -Math.Min(0d, cropLeft);
         double expandRight = -Math.Min(0d, cropRight);
         double expandTop = -Math.Min(0d, cropTop);
