@@ -275,14 +275,14 @@ internal sealed class CropMargins
     }
 
     /// <summary>
-    /// Only negative margins count here. Each becomes a positive inset, scaled by 1 / (1 - sum of
-    /// the pair) when that sum is negative. Example: left -0.25 and right 0 on a rect 100 wide give
-    /// scale 0.8, x1 = Left + 20 and x2 = Right.
+    /// Only negative margins move an edge. Each becomes a positive inset, scaled by 1 / (1 - sum of
+    /// the pair), as the rect spans the whole crop window. Example: left -0.25 and right 0 on a
+    /// rect 100 wide give scale 0.8, x1 = Left + 20 and x2 = Right.
     /// </summary>
     public System.Drawing.RectangleF ExpandRectF(System.Drawing.RectangleF rect)
     {
-        double scaleX = 1d / (1d - System.Math.Min(0d, this.left + this.right));
-        double scaleY = 1d / (1d - System.Math.Min(0d, this.top + this.bottom));
+        double scaleX = 1d / (1d - this.left - this.right);
+        double scaleY = 1d / (1d - this.top - this.bottom);
         double expandLeft = -System.Math.Min(0d, this.left);
         double expandRight = -System.Math.Min(0d, this.right);
         double expandTop = -System.Math.Min(0d, this.top);
