@@ -41,8 +41,8 @@ internal sealed class CropRegion
 
     public RectangleF ExpandRectangleF(RectangleF r)
     {
-        var xScale = 1.0 / (1.0 - Math.Min(0d, this.leftRatio + this.rightRatio));
-        var yScale = 1.0 / (1.0 - Math.Min(0d, this.topRatio + this.bottomRatio));
+        var xScale = 1.0 / (1.0 - this.leftRatio - this.rightRatio);
+        var yScale = 1.0 / (1.0 - this.topRatio - this.bottomRatio);
 
         var newLeft = -Math.Min(0d, this.leftRatio);
         var newRight = -Math.Min(0d, this.rightRatio);
