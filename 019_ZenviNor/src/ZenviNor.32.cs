@@ -60,17 +60,18 @@ internal sealed class Margins4
     }
 
     /// <summary>
-    /// Only negative margins count here, and their sum sets the scale. For example, left = right =
-    /// -0.25 gives scaleX = 1 / 1.5. On a width of 300 that makes the edges 50 and 250. With no
-    /// negative margins the rectangle comes back unchanged.
+    /// Only negative margins move an edge, and the sum of both margins of a pair sets the scale, as
+    /// the rect spans the whole crop window. For example, left = right = -0.25 gives scaleX = 1 /
+    /// 1.5. On a width of 300 that makes the edges 50 and 250. With no negative margins the
+    /// rectangle comes back unchanged.
     /// </summary>
     public FloatRect ScaleRectangle(FloatRect rect)
     {
         double scaleX =
-            1.0 / (1.0 - Math.Min(0.0, left + right));
+            1.0 / (1.0 - left - right);
 
         double scaleY =
-            1.0 / (1.0 - Math.Min(0.0, top + bottom));
+            1.0 / (1.0 - top - bottom);
 
         double leftExcess =
             -Math.Min(0.0, left);
