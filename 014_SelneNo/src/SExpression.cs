@@ -151,10 +151,10 @@ internal sealed partial class SExpression
                 {
                     num2 = value.Length;
                 }
-                // Jumping to the group end and then letting the loop add one more skips the
+                // Jumping to just before the group end lets the loop's increment land on the
                 // character that follows the group.
                 list.Add(value.Substring(i, num2 - i));
-                i = num2;
+                i = num2 - 1;
             }
             else if (num == -1)
             {
