@@ -251,7 +251,7 @@ internal sealed partial class CallExpression
 					end = text.Length;
 				}
 				list.Add(text.Substring(i, end - i));
-				i = end;
+				i = end - 1;
 				continue;
 			}
 			if (start == -1)
