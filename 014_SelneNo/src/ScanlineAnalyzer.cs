@@ -146,14 +146,14 @@ internal sealed class ScanlineAnalyzer
     public static void CollectBoundaryPoints(RasterImage image,
         List<Rectangle> regions, int percent, List<Point> points)
     {
-        // A percent below 1 would give a threshold of 0 and select every pixel.
         if (percent < 1) percent = 1;
         foreach (var region in regions)
         {
             int[] rgb = image.LoadArgb32Pixels(region);
-            // The threshold is relative to the brightest low byte in each region. With a maximum
-            // of 200 and a percent of 50 it is 100.
-            int threshold = (int)((MaxLowByte(rgb) * percent) / 100.0);
+            // The threshold is relative to the brightest low byte in each region, and at least 1
+            // so that black pixels are never taken. With a maximum of 200 and a percent of 50 it
+            // is 100.
+            int threshold = Math.Max(1, (int)((MaxLowByte(rgb) * percent) / 100.0));
             Point[] point = FindBrightPoints(rgb, threshold, region);
             points.AddRange(point);
         }
