@@ -150,15 +150,15 @@ internal sealed class ImageProfileAnalyzer
 
     public static void CollectThresholdPoints(RasterImage image, List<Rectangle> regions, int percent, List<Point> result)
     {
-        // The threshold is set per region from that region's brightest pixel. With a maximum of
-        // 200 and a percent of 50, it is 100.
+        // The threshold is set per region from that region's brightest pixel, and is at least 1 so
+        // that black pixels are never taken. With a maximum of 200 and a percent of 50, it is 100.
         if (percent < 1)
             percent = 1;
 
         foreach (Rectangle region in (regions))
         {
             int[] pixels = image.LoadArgb32Pixels(region);
-            int threshold = (int)(MaxByteValue(pixels) * percent / 100d);
+            int threshold = Math.Max(1, (int)(MaxByteValue(pixels) * percent / 100d));
 
             Point[] found = FindPointsAboveThreshold(pixels, threshold, region);
             result.AddRange(found);
