@@ -37,6 +37,7 @@ internal sealed class ScanlineReader : IEnumerable<ImageFragment>, IDisposable
         : this(header)
     {
         this.sources = sources;
+        this.closeStream = true;
         Reset();
     }
 
