@@ -33,6 +33,7 @@ internal sealed class ScanlineReader : IEnumerable<PixelBlock>, IDisposable
     public ScanlineReader(PngImageState state, List<ChunkedStream> chunks) : this(state)
     {
         _chunks = chunks;
+        _ownsStream = true;
         Restart();
     }
 
