@@ -85,9 +85,9 @@ internal sealed class ScratchGraphics : IDisposable
                     bitmap.Dispose();
                 }
 
-                // This is an unsynchronised increment of a static field, so calls from several
-                // threads can miscount.
-                failedIntializationsCount++;
+                // The count only moves past the step that just failed, so failures on several
+                // threads advance it by one step at a time.
+                System.Threading.Interlocked.CompareExchange(ref failedIntializationsCount, i + 1, i);
             }
         }
         throw new InvalidOperationException(StringTable.GetString(1523014806));
@@ -260,11 +260,13 @@ internal sealed class ScratchGraphics : IDisposable
             {
 
                 const int mono_unit = 1000;
-                Font fontMono = new System.Drawing.Font(fontToMeasureWith.FontFamily, fontToMeasureWith.Size * mono_unit);
-                SizeF oldOutput = this.currentGraphics.MeasureString(valueToMeasure, fontMono, constrainToSize, measuringBehavior);
-                // The size constraint is passed through unscaled while the font is enlarged, so a
-                // finite constraint clips relative to the larger text.
-                return new SizeF(oldOutput.Width / mono_unit, oldOutput.Height / mono_unit);
+                using (Font fontMono = new System.Drawing.Font(fontToMeasureWith.FontFamily, fontToMeasureWith.Size * mono_unit, fontToMeasureWith.Style, fontToMeasureWith.Unit))
+                {
+                    SizeF scaledConstraint = new SizeF(constrainToSize.Width * mono_unit, constrainToSize.Height * mono_unit);
+                    SizeF oldOutput = this.currentGraphics.MeasureString(valueToMeasure, fontMono, scaledConstraint, measuringBehavior);
+                    // The size constraint is enlarged by the same factor as the font.
+                    return new SizeF(oldOutput.Width / mono_unit, oldOutput.Height / mono_unit);
+                }
             }
         }
         return this.currentGraphics.MeasureString(
