@@ -55,7 +55,7 @@ internal sealed class GraphicsContext : IDisposable
                     bitmap.Dispose();
                 }
 
-                firstAttempt++;
+                System.Threading.Interlocked.CompareExchange(ref firstAttempt, i + 1, i);
             }
         }
 
