@@ -47,7 +47,7 @@ internal sealed class GraphicsContext : IDisposable
                 }
             }
 
-            uka++;
+            System.Threading.Interlocked.CompareExchange(ref uka, kIndex + 1, kIndex);
         }
 
         // Reached only when both modes have failed.
@@ -177,14 +177,17 @@ internal sealed class GraphicsContext : IDisposable
             throw new InvalidOperationException(StringTable.DecodeString(2109498910));
         }
 
-        // On Mono the text is measured at 1000 times the font size and scaled back, for example a
-        // width of 5000 becomes 5. The temporary font is not disposed.
+        // On Mono the text is measured at 1000 times the font size, with the constraint enlarged
+        // by the same factor, and scaled back, for example a width of 5000 becomes 5.
         if (RuntimeInfo.IsMono())
         {
             int emLimit = 1000;
-            var newFont = new System.Drawing.Font(b.FontFamily, b.Size * emLimit);
-            var result = this.ukb.MeasureString(a, newFont, c, g);
-            return new System.Drawing.SizeF(result.Width / emLimit, result.Height / emLimit);
+            using (var newFont = new System.Drawing.Font(b.FontFamily, b.Size * emLimit, b.Style, b.Unit))
+            {
+                var scaled = new System.Drawing.SizeF(c.Width * emLimit, c.Height * emLimit);
+                var result = this.ukb.MeasureString(a, newFont, scaled, g);
+                return new System.Drawing.SizeF(result.Width / emLimit, result.Height / emLimit);
+            }
         }
         else
         {
