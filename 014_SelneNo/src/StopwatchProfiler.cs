@@ -31,13 +31,14 @@ internal sealed class StopwatchProfiler
     public void RecordSegment()
     {
         // Before the first StartSegment the scope is null and nothing is recorded. The scope is
-        // not cleared, so a second call records the same name again with zero time.
+        // cleared after recording, so a second call records nothing.
         if (!string.IsNullOrEmpty(scope))
         {
             var entry = new ProfileEntry();
             entry.SetName(scope);
             entry.SetElapsed(stopwatch.Elapsed);
             entries.Add(entry);
+            scope = null;
         }
 
         // Reset both stops the stopwatch and zeroes it. Time only counts again after the next
