@@ -581,10 +581,11 @@ internal class GraphicsItemCollection
 			return default(System.Drawing.RectangleF);
 		}
 		System.Drawing.RectangleF result = default(System.Drawing.RectangleF);
-		while (enumerator.MoveNext())
+		do
 		{
-			_ = (BezierGeometry)enumerator.Current;
+			_ = (BezierGeometry)((KeyValuePair<int, object>)enumerator.Current).Value;
 		}
+		while (enumerator.MoveNext());
 		return result;
 	}
 
