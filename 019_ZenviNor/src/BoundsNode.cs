@@ -28,12 +28,12 @@ internal class BoundsNode
         if (!objects.MoveNext())
             return default(FloatRect);
         var res = default(FloatRect);
-        while (objects.MoveNext())
+        do
         {
-            var o = (GeometryMath2) objects.Current;
+            var o = (GeometryMath2) ((KeyValuePair<int, object>) objects.Current).Value;
             var bounds = default(FloatRect);
             bounds.Inflate(res.GetWidth(), res.GetHeight());
-        }
+        } while (objects.MoveNext());
 
         return res;
     }
