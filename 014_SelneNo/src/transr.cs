@@ -200,9 +200,9 @@ internal sealed partial class BlockSource<T> : IChunkWriter<T>, tz, ICloneable, 
     /// <param name="item">The value to search for in array.</param>
     /// <returns>The 0-based index of the first instance of value in array or -1 if value is not found in array.</returns>
     public int IndexOf(T item) {
-            // The long result is narrowed to int; -1 stays -1. On an empty array the start check
-            // throws.
-            return (int)this.SearchForward(item, 0, this.GetCount());
+            // The long result is narrowed to int; -1 stays -1. An empty array gives -1 without a
+            // search, whose start check would throw.
+            return this.GetCount() == 0 ? -1 : (int)this.SearchForward(item, 0, this.GetCount());
         }
     /// <summary>
     /// Searches array for instance of specified value.
@@ -407,6 +407,9 @@ internal sealed partial class BlockSource<T> : IChunkWriter<T>, tz, ICloneable, 
                 // A plain IList is walked through its enumerator, so the first indexInSourceArray
                 // items are skipped by counting that value down before anything is written.
                 foreach (var item in array) {
+                    if (length <= 0) {
+                        break;
+                    }
                     if (indexInSourceArray > 0) {
                         indexInSourceArray--;
                     }
