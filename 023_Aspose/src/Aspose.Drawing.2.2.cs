@@ -252,7 +252,7 @@ internal sealed partial class ArraySource<T0> : IArrayView<T0>, IArrayWriter, Sy
     {
         // The long result is narrowed to int, matching the int index the non-generic IList
         // contract requires.
-        return (int)this.IndexOfInRange(d, 0, CountInt());
+        return CountInt() == 0 ? -1 : (int)this.IndexOfInRange(d, 0, CountInt());
     }
 
     /// <summary>
@@ -458,6 +458,8 @@ internal sealed partial class ArraySource<T0> : IArrayView<T0>, IArrayWriter, Sy
             // by counting down c, then items are written from d onward.
             foreach (T0 item in v)
             {
+                if (t <= 0)
+                    break;
                 if (c > 0L)
                     c--;
                 else
