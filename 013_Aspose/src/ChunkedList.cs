@@ -371,7 +371,7 @@ sealed partial class ChunkedList<T> : SequenceBase<T>, IArrayCopier, ICloneable,
 	/// </returns>
 	public int IndexOf(T item) {
 		// The long result is narrowed to int for IList<T>.IndexOf, and -1 stays -1.
-		return (int) IndexOfInRange(item, 0L, GetLength());
+		return GetLength() == 0 ? -1 : (int) IndexOfInRange(item, 0L, GetLength());
 	}
 
 	/// <summary>
