@@ -335,6 +335,9 @@ internal sealed partial class SegmentedList<T0> : ICloneable, IList<T0>, ICollec
             // 2, 3 and 4.
             foreach (T0 item in source)
             {
+                if (count <= 0L) {
+                    break;
+                }
                 if (sourceIndex <= 0L) {
                     SetAt(targetIndex++, item);
                     if ((count = count - 1L) <= 0L) {
