@@ -2,8 +2,9 @@ internal sealed class SpacingCalculator2
 {
 	public SpacingCalculator2(float size)
 	{
-		// The size argument is not used. With the field defaults, height becomes 1 / (8/12) · 12 =
+		// The height follows from the size passed. With a size of 12, it becomes 1 / (8/12) · 12 =
 		// 18.
+		this.baseSize = size;
 		this.height = this.factor / (this.width / this.baseSize) * this.baseSize;
 	}
 
