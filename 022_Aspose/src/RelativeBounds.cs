@@ -47,14 +47,14 @@ internal sealed class RelativeBounds
     }
 
     /// <summary>
-    /// Only the negative fractions count here; they become padding inside the source, scaled so the
-    /// padded area maps back onto it.
+    /// Only the negative fractions move an edge; they become padding inside the source, scaled by
+    /// both fractions of the pair, as the source spans the whole cropped area.
     /// </summary>
     public RectangleF ApplyWithOverflow(RectangleF source)
     {
         // Example: left -0.25, right -0.25 gives kMaxX 1/1.5, so each side pads width/6.
-        double kMaxX = 1.0 / (1.0 - Math.Min(0, this.left + this.right));
-        double kMaxY = 1.0 / (1.0 - Math.Min(0, this.top + this.bottom));
+        double kMaxX = 1.0 / (1.0 - this.left - this.right);
+        double kMaxY = 1.0 / (1.0 - this.top - this.bottom);
         double leftPad = -Math.Min(0, this.left);
         double rightPad = -Math.Min(0, this.right);
         double topPad = -Math.Min(0, this.top);
