@@ -135,14 +135,15 @@ internal sealed class RelativeBounds
 		return Rectangle.FromLTRB(FloatComparer.RoundToInt(left), FloatComparer.RoundToInt(top), FloatComparer.RoundToInt(right), FloatComparer.RoundToInt(bottom));
 	}
 	/// <summary>
-	/// Only negative offsets count here. This maps an expanded box back to its inner text area. For
+	/// Only negative offsets move an edge, but the scale takes both offsets of a pair, as the box
+	/// spans the whole cropped area. This maps an expanded box back to its inner text area. For
 	/// example, left and right of -0.1 give scaleX 1/1.2, so a width of 120 yields left 10 and
 	/// right 110.
 	/// </summary>
 	public RectangleF GetExpandedBounds(RectangleF textBox)
 	{
-		var scaleX = 1.0 / (1.0 - System.Math.Min(0, _left + _right));
-		var scaleY = 1.0 / (1.0 - System.Math.Min(0, _top + _bottom));
+		var scaleX = 1.0 / (1.0 - _left - _right);
+		var scaleY = 1.0 / (1.0 - _top - _bottom);
 
 		var dl = -System.Math.Min(0, _left);
 		var dr = -System.Math.Min(0, _right);
