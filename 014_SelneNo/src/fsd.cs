@@ -965,7 +965,7 @@ internal sealed partial class RotationProcessor2 : PixelLoaderBase
 		Size originalSize = new Size(width, height);
 		if (needPaintExpandedSpace)
 		{
-			Size rotatedSize = GetRotatedSize(width, height, angle);
+			Size rotatedSize = GetRotatedSize(width, height, NormalizeAngle(angle));
 			return new RotationProcessor2(originalSize, rotatedSize, angle, backgroundColor);
 		}
 		return new RotationProcessor2(originalSize, originalSize, angle, backgroundColor);
