@@ -29,7 +29,7 @@ internal sealed partial class RotatedImageProcessor2 : Argb32PixelBuffer
 
         if (shouldResize)
         {
-            var newSize = GetRotatedSize(width, height, angle);
+            var newSize = GetRotatedSize(width, height, NormalizeAngle(angle));
             return new RotatedImageProcessor2(source, newSize, angle, background);
         }
 
