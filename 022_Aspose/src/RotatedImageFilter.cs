@@ -52,7 +52,7 @@ internal sealed partial class RotatedImageFilter : Argb32PixelLoader
 		Size sourceSize = new Size(width, height);
 		if (resizeProportionally)
 		{
-			Size rotatedSize = RotatedImageFilter.GetSizeOfRotatedImage(width, height, angle);
+			Size rotatedSize = RotatedImageFilter.GetSizeOfRotatedImage(width, height, RotatedImageFilter.NormalizeAngle(angle));
 			return new RotatedImageFilter(sourceSize, rotatedSize, angle, backgroundColor);
 		}
 		return new RotatedImageFilter(sourceSize, sourceSize, angle, backgroundColor);
