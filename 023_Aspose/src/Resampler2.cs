@@ -27,7 +27,7 @@ internal sealed partial class Resampler2 : LazyDataSource
       DataSource2 sourceSize = new DataSource2(width, height);
       if (expand)
       {
-        DataSource2 targetSize = Resampler2.ComputeRotatedSize(width, height, angle);
+        DataSource2 targetSize = Resampler2.ComputeRotatedSize(width, height, Resampler2.NormalizeAngle(angle));
         return new Resampler2(sourceSize, targetSize, angle, offset);
       }
       else
