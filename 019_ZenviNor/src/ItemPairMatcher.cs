@@ -66,7 +66,7 @@ internal sealed class ItemPairMatcher : IMatcher
         }
         if (chunk.Height() != 0)
         {
-            MathHelpers.ApplyAdjustments(pair.GetSecond(), run.GetRun(index).GetAttributes(), run);
+            MathHelpers.ApplyAdjustments(pair.GetSecond(), run.GetRun(next).GetAttributes(), run);
             if (!applied)
             {
                 applied = true;
@@ -75,7 +75,10 @@ internal sealed class ItemPairMatcher : IMatcher
             // moves one past it.
             next++;
         }
-        index = next;
+        if (applied)
+        {
+            index = next;
+        }
         return applied;
     }
 }
