@@ -37,6 +37,7 @@ internal sealed class RowStreamReader : IEnumerable<BoundedBuffer>, IEnumerable,
         : this(imageData)
     {
         this.segments = segments;
+        this.ownsStream = true;
         this.ResetStream();
     }
 
