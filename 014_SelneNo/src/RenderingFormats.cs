@@ -96,20 +96,21 @@ internal sealed class SelectManyEnumerator<TSource, TResult> : IEnumerable<TResu
         }
     }
     public bool MoveNext() {
-        if (inner == null) {
-            if (!source.MoveNext()) {
-                return false;
+        while (true) {
+            if (inner == null) {
+                if (!source.MoveNext()) {
+                    return false;
+                }
+                inner = selector.Invoke(source.Current).GetEnumerator();
             }
-            inner = selector.Invoke(source.Current).GetEnumerator();
+            if (inner.MoveNext()) {
+                return true;
+            }
+            // An exhausted inner sequence is disposed and dropped, and the loop goes on to the
+            // next source item, so a long run of empty inner sequences is skipped in a loop.
+            inner.Dispose();
+            inner = null;
         }
-        if (inner.MoveNext()) {
-            return true;
-        }
-        // An exhausted inner sequence is disposed and dropped, and the method recurses to the next
-        // source item. Empty inner sequences are skipped this way, adding one stack frame each.
-        inner.Dispose();
-        inner = null;
-        return MoveNext();
     }
     public void Reset() {
         source.Reset();
