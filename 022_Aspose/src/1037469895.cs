@@ -565,25 +565,27 @@ internal sealed class FlatMapEnumerator<T0, T1> : IEnumerable<T1>, System.Collec
     }
 
     /// <summary>
-    /// When an inner sequence runs out, it is disposed and the next outer element is tried
-    /// recursively, so a run of empty inner sequences deepens the stack by one call for each.
+    /// When an inner sequence runs out, it is disposed and the next outer element is tried in a
+    /// loop, so a run of empty inner sequences does not deepen the stack.
     /// </summary>
     public bool MoveNext()
     {
-        if (inner == null)
+        while (true)
         {
-            if (!outer.MoveNext())
-                return false;
+            if (inner == null)
+            {
+                if (!outer.MoveNext())
+                    return false;
 
-            inner = selector.Invoke(outer.Current).GetEnumerator();
+                inner = selector.Invoke(outer.Current).GetEnumerator();
+            }
+
+            if (inner.MoveNext())
+                return true;
+
+            inner.Dispose();
+            inner = null;
         }
-
-        if (inner.MoveNext())
-            return true;
-
-        inner.Dispose();
-        inner = null;
-        return MoveNext();
     }
 
     public void Reset()
