@@ -69,6 +69,10 @@ internal abstract partial class BinaryRecord
 		if (name != null)
 		{
 			int byteCount = EncodingHelper2.GetEncoding(ResourceStrings2.GetString(-923320697)).GetByteCount(name);
+			if (byteCount > 255)
+			{
+				byteCount = 255;
+			}
 			// Length byte plus text, padded to an even total: a 3-byte name takes 4 bytes, a
 			// 4-byte name takes 6.
 			num = byteCount + (byteCount + 1) % 2 + 1;
@@ -128,8 +132,8 @@ internal abstract partial class BinaryRecord
 		{
 			byte[] bytes = EncodingHelper2.GetEncoding(ResourceStrings2.GetString(-923320697)).GetBytes(name);
 			int num = bytes.Length;
-			// The length must fit in one byte, so longer names are cut at 255 bytes, a limit
-			// GetSize does not apply.
+			// The length must fit in one byte, so longer names are cut at 255 bytes, as GetSize
+			// counts them.
 			if (num > 255)
 			{
 				num = 255;
