@@ -363,14 +363,16 @@ internal sealed class CmykToRgbConverter8 : PixelRowWriter {
 }
 internal sealed class GrayscaleToYCbCrConverter : PixelRowWriter {
 	protected override void ConvertGrayRow(Byte[] source, Int32 sourceOffset, Int32 sourceLength, Int32 width, Int32 height, Byte[] target, Int32 targetOffset, Int32 destinationStride) {
-		Int32 targetIndex = 0;
-		// Each gray byte becomes a Y value with neutral chroma, where 128 means no colour. The
-		// target must therefore hold three times source.Length bytes.
-		for (Int32 sourceIndex = 0; sourceIndex < source.Length; ) {
-			target[targetIndex++] = source[sourceIndex];
-			target[targetIndex++] = 128;
-			target[targetIndex++] = 128;
-			sourceIndex++;
+		Int32 targetIndex, row, column;
+		for (row = 0; row < height; row++) {
+			Int32 rowStart = sourceOffset + this.TargetStride * row;
+			targetIndex = row * destinationStride + targetOffset;
+			for (column = 0; column < width; column++) {
+				// Each gray byte becomes a Y value with neutral chroma, where 128 means no colour.
+				target[targetIndex++] = source[rowStart + column];
+				target[targetIndex++] = 128;
+				target[targetIndex++] = 128;
+			}
 		}
 	}
 }
