@@ -4,14 +4,16 @@ internal sealed class GrayscaleToYCbCrConverter : FloatConverterBase
 
     protected override void ConvertRows(byte[] source, int sourceOffset, int sourceLength, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
     {
-        // Offsets, strides and sizes are ignored: the whole source is read from 0 and the
-        // destination written from 0.
-        int target = 0;
-        for (int index = 0; index < source.Length; index++)
+        for (int row = 0; row < height; row++)
         {
-            destination[target++] = source[index];
-            destination[target++] = 128;
-            destination[target++] = 128;
+            int rowStart = sourceOffset + SourceStride * row;
+            int target = row * destinationStride + destinationOffset;
+            for (int x = 0; x < width; x++)
+            {
+                destination[target++] = source[rowStart + x];
+                destination[target++] = 128;
+                destination[target++] = 128;
+            }
         }
     }
 }
