@@ -124,12 +124,7 @@ internal sealed partial class PackBitsTiffImage : TiffLoaderBase
                         runLength = -b + 1;
                         count = 0;
                     }
-                    else
-                    {
-                        // For -128 the position is moved forward a second time, so the byte after
-                        // this header is skipped as well.
-                        position++;
-                    }
+                    // A header byte of -128 is a no-op; the next byte is read as a header.
                 }
                 else if (state == PackBitsState.Literal)
                 {
