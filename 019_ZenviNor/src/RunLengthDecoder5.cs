@@ -96,8 +96,7 @@ internal sealed partial class RunLengthDecoder5 : TiffDecoderBase
                     }
                     else
                     {
-                        // Header -128 is skipped together with the byte after it.
-                        position++;
+                        // Header -128 is a no-op and only the header itself is skipped.
                         continue;
                     }
                 }
