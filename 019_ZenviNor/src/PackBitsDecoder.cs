@@ -113,8 +113,7 @@ internal sealed class PackBitsDecoder : DefaultIndexSettings
             }
             else
             {
-                // A header of -128 is a no-op, and one further byte is skipped.
-                tempBufferOffset++;
+                // A header of -128 is a no-op; only the header itself is skipped.
             } /* nops */
 
             if (offset == layoutHolder.GetFlags()) /* if we've already read a full line */
