@@ -176,17 +176,13 @@ internal sealed class TiffFrameReader : IBoundsAware, IImageReader, IDataHolder
         }
 
         /// <summary>
-        /// The offset is added to the stored region on every call and is never reset, so a second
-        /// call on the same instance shifts the region again; for example offset (512, 0) moves X
-        /// to 512 after one call and 1024 after two.
+        /// The rectangle and points of each call are moved by the offset, from the tile's
+        /// coordinates into the whole image's.
         /// </summary>
         public void Render(Rectangle rectangle, byte[] data, Point start, Point end, EntityAppearance? appearance)
         {
-            Point point = offset;
-            region.X += point.X;
-            point = offset;
-            region.Y += point.Y;
-            target?.Render(region, data, offset, new Point(offset.X + region.Width, offset.Y + region.Height), appearance);
+            Rectangle moved = new Rectangle(rectangle.X + offset.X, rectangle.Y + offset.Y, rectangle.Width, rectangle.Height);
+            target?.Render(moved, data, new Point(start.X + offset.X, start.Y + offset.Y), new Point(end.X + offset.X, end.Y + offset.Y), appearance);
         }
     }
 }
