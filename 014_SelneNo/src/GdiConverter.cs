@@ -315,21 +315,33 @@ internal static class GdiConverter
                 break;
             case RegionOperation.TransformRegion:
                 Matrix matrix = (Matrix)action.ActionData;
-                path.SetRenderTransform(ImagingConverter.ToSystemMatrix(matrix));
+                if (path != null)
+                {
+                    path.SetRenderTransform(ImagingConverter.ToSystemMatrix(matrix));
+                }
                 break;
             case RegionOperation.UnionPath:
                 GraphicsPath graphicsPath = (GraphicsPath)action.ActionData;
-                AppendChildren(path, ToGdiPath(graphicsPath));
+                if (path != null)
+                {
+                    AppendChildren(path, ToGdiPath(graphicsPath));
+                }
                 break;
             case RegionOperation.UnionRegion:
                 RectangleF rectangle = (RectangleF)action.ActionData;
-                path.AddChild(ClosedShape.FromRectangle(rectangle.ToGdiRectangle()));
+                if (path != null)
+                {
+                    path.AddChild(ClosedShape.FromRectangle(rectangle.ToGdiRectangle()));
+                }
                 break;
             case RegionOperation.UnionVsOtherRegion:
                 // The nested region is converted with throwOnUnsupported false, so its unconverted
                 // operations are ignored rather than thrown.
                 CompositeShape other = ToGdiRegion((Region)action.ActionData, false);
-                AppendChildren(path, other);
+                if (path != null)
+                {
+                    AppendChildren(path, other);
+                }
                 break;
             case RegionOperation.CreateFromPath:
                 path = ToGdiPath((GraphicsPath)action.ActionData);
