@@ -72,7 +72,7 @@ internal sealed class TextLineList : List<RowLayout>
                 transform = rasterizer.GetOptions().dgdq() == (Transform2D) null ? (Transform2D) null : rasterizer.GetOptions().dgdq().Clone();
                 // For document version 1700 and level-0 rows, the X offset is clamped to no more
                 // than the rasterizer's X translation.
-                if (rasterizer.GetDocument().Version == 1700 && row.GetLevel() == 0)
+                if (rasterizer.GetDocument().Version == 1700 && row.GetLevel() == 0 && transform != (Transform2D) null)
                 {
                     double offsetX = (double) transform.OffsetX;
                     double offsetY = (double) transform.OffsetY;
