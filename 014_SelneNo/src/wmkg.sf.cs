@@ -121,9 +121,9 @@ internal sealed class RectangleMath
 			// Two covered corners mean one side is covered, so one strip remains on the opposite
 			// side.
 			case 2:
-				if (destination.Contains(sourceCorners[0]))
+				if (expanded.Contains(sourceCorners[0]))
 				{
-					if (destination.Contains(sourceCorners[1]))
+					if (expanded.Contains(sourceCorners[1]))
 					{
 						result.AddIfValid(new Rectangle(source.Left, destination.Bottom, source.Width, source.Bottom - destination.Bottom));
 					}
@@ -132,7 +132,7 @@ internal sealed class RectangleMath
 						result.AddIfValid(new Rectangle(destination.Right, source.Top, source.Right - destination.Right, source.Height));
 					}
 				}
-				else if (destination.Contains(sourceCorners[1]))
+				else if (expanded.Contains(sourceCorners[1]))
 				{
 					result.AddIfValid(new Rectangle(source.Left, source.Top, destination.Left - source.Left, source.Height));
 				}
