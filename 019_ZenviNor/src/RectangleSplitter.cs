@@ -122,9 +122,9 @@ internal sealed class RectangleSplitter
                         break;
                     // cut covers one whole side of source, leaving one strip on the opposite side.
                     case 2:
-                        if (cut.Contains(sourceCorners[0]))
+                        if (expandedCut.Contains(sourceCorners[0]))
                         {
-                            if (cut.Contains(sourceCorners[1]))
+                            if (expandedCut.Contains(sourceCorners[1]))
                             {
                                 collector.AddRectangle(new ZenviNor.Rectangle(source.Left, cut.Bottom, source.Width, source.Bottom - cut.Bottom));
                             }
@@ -133,7 +133,7 @@ internal sealed class RectangleSplitter
                                 collector.AddRectangle(new ZenviNor.Rectangle(cut.Right, source.Top, source.Right - cut.Right, source.Height));
                             }
                         }
-                        else if (cut.Contains(sourceCorners[1]))
+                        else if (expandedCut.Contains(sourceCorners[1]))
                         {
                             collector.AddRectangle(new ZenviNor.Rectangle(source.Left, source.Top, cut.Left - source.Left, source.Height));
                         }
