@@ -125,9 +125,9 @@ internal sealed partial class RectangleSplitter
                     // corners show which side, and the opposite strip remains.
                     case 2:
                         {
-                            if (!target.Contains(corners[0]))
+                            if (!rectangle.Contains(corners[0]))
                             {
-                                if (!target.Contains(corners[1]))
+                                if (!rectangle.Contains(corners[1]))
                                 {
                                     collection.Add(new Rectangle(bounds.Left, bounds.Top, bounds.Width, target.Top - bounds.Top));
                                     break;
@@ -135,7 +135,7 @@ internal sealed partial class RectangleSplitter
                                 collection.Add(new Rectangle(bounds.Left, bounds.Top, target.Left - bounds.Left, bounds.Height));
                                 break;
                             }
-                            if (!target.Contains(corners[1]))
+                            if (!rectangle.Contains(corners[1]))
                             {
                                 collection.Add(new Rectangle(target.Right, bounds.Top, bounds.Right - target.Right, bounds.Height));
                                 break;
