@@ -301,10 +301,11 @@ internal sealed partial class ColorConversion3
 
     private static void LAB2255Rgb(byte[] pcSrc, int offsetSrc, out int R32, out int G32, out int B32)
     {
-        // Each byte is scaled by 0.392 and truncated, so 255 becomes 99.
+        // L is scaled by 0.392 and truncated, so 255 becomes 99. a and b are read as signed
+        // -128..127, as in LAB2Rgb.
         var l = (byte)(pcSrc[offsetSrc] * 0.392);
-        sbyte a = (sbyte)(pcSrc[offsetSrc + 1] * 0.392);
-        sbyte b = (sbyte)(pcSrc[offsetSrc + 2] * 0.392);
+        sbyte a = (sbyte)pcSrc[offsetSrc + 1];
+        sbyte b = (sbyte)pcSrc[offsetSrc + 2];
         double FY = ((l + 16.0) / 116.0);
         double FX = a / 500.0 + FY;
         double FZ = FY - b / 200.0;
