@@ -110,14 +110,17 @@ internal sealed class CadBlockNode : ImageOptionsBase3
         // count field.
         if (GetItems() != null)
         {
-            streamContainer.Write(BigEndianConverter.Int32ToBigEndianBytes(GetItems().Length));
+            streamContainer.Write(BigEndianConverter.Int32ToBigEndianBytes(
+                System.Linq.Enumerable.Count(GetItems(), segment => segment != null)));
             array2 = GetItems();
             num = 0;
             while (num < array2.Length)
             {
-                // Unlike GetCrc, this loop does not skip null entries, so a null segment throws
-                // here.
-                array2[num].Load(streamContainer);
+                // As in GetCrc, null entries are skipped and left out of the count.
+                if (array2[num] != null)
+                {
+                    array2[num].Load(streamContainer);
+                }
                 num++;
             }
         }
