@@ -13,7 +13,7 @@ internal sealed class WmfStretchBltHandler : WmfRecordHandler2
         // A record whose size equals the high byte of its type plus 3 has no bitmap. In that case
         // a reserved word takes the bitmap's place before the destination fields.
         bool hasBitmap = record.Size != ((short)record.RecordType >> 8) + 3;
-        stretchBlt.RasterOperation = (WmfTernaryRasterOperation)reader.ReadUInt16();
+        stretchBlt.RasterOperation = (WmfTernaryRasterOperation)reader.ReadInt32();
         stretchBlt.SrcHeight = reader.ReadInt16();
         stretchBlt.SrcWidth = reader.ReadInt16();
         // Points are stored with Y first. The writer keeps the same order.
@@ -36,7 +36,7 @@ internal sealed class WmfStretchBltHandler : WmfRecordHandler2
         if (stretchBlt == null)
             throw new ArgumentException(GetType().Name + StringDecoder.DecodeString(312920581) + obj.GetType().Name);
 
-        writer.WriteWord((int)stretchBlt.RasterOperation);
+        writer.WriteDword((int)stretchBlt.RasterOperation);
         writer.WriteShort(stretchBlt.SrcHeight);
         writer.WriteShort(stretchBlt.SrcWidth);
         writer.WritePointYFirst(stretchBlt.SrcPosition);
