@@ -248,7 +248,7 @@ internal sealed class DjvuDirectory : DjvuChunk {
 
 	protected override void ParseContent(ChunkReader reader) {
 		sbyte flags = reader.ReadSByte();
-		this.SetHidden(flags >> 7 == 1);
+		this.SetHidden(((flags >> 7) & 1) == 1);
 		this.SetRevision(flags & 127);
 		int count = reader.bqnp();
 		this.ReadComponentOffsets(reader, count);
