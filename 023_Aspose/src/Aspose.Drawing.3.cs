@@ -280,22 +280,24 @@ internal sealed class FlattenEnumerator<TSource, TResult> : IEnumerable<TResult>
 
 	public bool MoveNext()
 	{
-		if (inner == null)
+		while (true)
 		{
-			if (!outer.MoveNext())
+			if (inner == null)
 			{
-				return false;
+				if (!outer.MoveNext())
+				{
+					return false;
+				}
+				inner = selector(outer.Current).GetEnumerator();
 			}
-			inner = selector(outer.Current).GetEnumerator();
+			if (inner.MoveNext())
+			{
+				return true;
+			}
+			inner.Dispose();
+			inner = null;
+			// Each empty inner sequence is skipped in a loop before the next element is found.
 		}
-		if (inner.MoveNext())
-		{
-			return true;
-		}
-		inner.Dispose();
-		inner = null;
-		// Each empty inner sequence adds one recursive call before the next element is found.
-		return MoveNext();
 	}
 
 	public void Reset()
