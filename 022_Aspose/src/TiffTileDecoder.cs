@@ -128,14 +128,13 @@ internal sealed class TiffTileDecoder : ColorSpaceHolder, IRegionSetter, IRegion
         }
 
         /// <summary>
-        /// The stored region is shifted by the tile offset each time this runs, so repeated calls
-        /// keep moving it further.
+        /// The rectangle and points of each call are moved by the tile offset, from the tile's
+        /// coordinates into the whole image's.
         /// </summary>
         public void Process(Rectangle pixelsRectangle, int[] pixels, Point start, Point end)
         {
-            this.region.X += this.offset.X;
-            this.region.Y += this.offset.Y;
-            this.target.Process(this.region, pixels, this.offset, new Point(this.offset.X + this.region.Width, this.offset.Y + this.region.Height));
+            Rectangle moved = new Rectangle(pixelsRectangle.X + this.offset.X, pixelsRectangle.Y + this.offset.Y, pixelsRectangle.Width, pixelsRectangle.Height);
+            this.target.Process(moved, pixels, new Point(start.X + this.offset.X, start.Y + this.offset.Y), new Point(end.X + this.offset.X, end.Y + this.offset.Y));
         }
     }
 }
