@@ -113,9 +113,9 @@ internal sealed class MergedLayerSet : Canvas
         }
         set
         {
-            // Setting the value does not reset the merged flag, so before the first merge it is
-            // overwritten on the next read.
+            // A value set here counts as merged, so the next read keeps it.
             aeyf = value;
+            merged = true;
         }
     }
 
