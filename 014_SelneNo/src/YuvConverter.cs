@@ -98,10 +98,9 @@ internal sealed class YuvConverter
 
                 if (monochrome)
                 {
-                    // In the monochrome path luma is never multiplied by cu, so luma deeper than 8
-                    // bits is not scaled down to 0..255 here.
+                    // As in the colour path, cu scales luma deeper than 8 bits down to 0..255.
                     double data = red;
-                    red = green = blue = data;
+                    red = green = blue = data * cu;
                 }
                 else
                 {
@@ -178,7 +177,7 @@ internal sealed class YuvConverter
                 if (monochrome)
                 {
                     double data = red;
-                    red = green = blue = data;
+                    red = green = blue = data * cu;
                 }
                 else
                 {
