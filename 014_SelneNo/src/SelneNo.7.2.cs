@@ -469,7 +469,11 @@ internal static class RegionConverter
         public static SelneNo.FileFormats.Wmf.Objects.WmfRegion ToWmfRegion(SelneNo.Region region)
         {
             System.Drawing.RectangleF[] scans;
-            scans = region.ToGdiRegion().GetRegionScans(new Matrix());
+            using (System.Drawing.Region gdiRegion = region.ToGdiRegion())
+            using (var matrix = new Matrix())
+            {
+                scans = gdiRegion.GetRegionScans(matrix);
+            }
             // Bounds come from a second scan pass in GetBounds, and are rounded here rather than
             // truncated as in the EMF form.
             RectangleF bounds = GetBounds(region);
@@ -498,7 +502,11 @@ internal static class RegionConverter
         public static RectangleF GetBounds(SelneNo.Region region)
         {
             System.Drawing.RectangleF[] scans;
-            scans = region.ToGdiRegion().GetRegionScans(new Matrix());
+            using (System.Drawing.Region gdiRegion = region.ToGdiRegion())
+            using (var matrix = new Matrix())
+            {
+                scans = gdiRegion.GetRegionScans(matrix);
+            }
             if (scans == null || scans.Length == 0)
             {
                 return unboundedRect;
