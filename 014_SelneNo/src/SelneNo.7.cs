@@ -424,22 +424,26 @@ internal sealed class FrameDecoder
 
     private void AddGrain(int width, int height, int shiftX, int shiftY, EncodedBlock block, FrameHeader header)
     {
-        int[][][][] blocks = new int[32][][][];
-        for (int i = 0; i < 32; i = checked(i + 1))
+        // One stripe per 32 luma rows, so 1080 rows take 34 stripes.
+        int stripeCount = checked(checked(height + 1) / 2 + 15) / 16;
+        int[][][][] blocks = new int[stripeCount][][][];
+        for (int i = 0; i < stripeCount; i = checked(i + 1))
         {
             blocks[i] = new int[3][][];
             blocks[i][0] = new int[34][];
+            // A block writes 34 samples from its start, which can reach past the width; those
+            // extra samples are never read.
             for (int row = 0; row < 34; row = checked(row + 1))
             {
-                blocks[i][0][row] = new int[width];
+                blocks[i][0][row] = new int[checked(width + 34)];
             }
             int chromaRows = 34 >> shiftY;
             blocks[i][1] = new int[chromaRows][];
             blocks[i][2] = new int[chromaRows][];
             for (int row = 0; row < chromaRows; row = checked(row + 1))
             {
-                blocks[i][1][row] = new int[BitMath.RoundedShiftRight(width, shiftX)];
-                blocks[i][2][row] = new int[BitMath.RoundedShiftRight(width, shiftX)];
+                blocks[i][1][row] = new int[checked(BitMath.RoundedShiftRight(width, shiftX) + 34)];
+                blocks[i][2][row] = new int[checked(BitMath.RoundedShiftRight(width, shiftX) + 34)];
             }
         }
         int stripe = 0;
@@ -805,7 +809,11 @@ internal sealed class RegionShape : BrushPainter
 
     public override SelneNo.Rectangle MeasureBounds(Graphics graphics)
     {
-        RectangleF bounds = SelneNo.Extensions.RegionExtensions.ToGdiRegion(this.region).GetBounds(graphics);
+        RectangleF bounds;
+        using (Region gdiRegion = SelneNo.Extensions.RegionExtensions.ToGdiRegion(this.region))
+        {
+            bounds = gdiRegion.GetBounds(graphics);
+        }
         return RenderSurfaceBase.ToDeviceRectangle(graphics, base.PageUnit, new SelneNo.RectangleF(bounds.X, bounds.Y, bounds.Width, bounds.Height));
     }
 
