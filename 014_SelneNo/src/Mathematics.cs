@@ -691,20 +691,24 @@ internal sealed class FrameReconstructor
     void AddNoise(int width, int height, int subsamplingX, int subsamplingY, BlockFrame frameInfo, EncoderState state)
     {
         var grain = state.Dithering;
-        int[][][][] noiseStripes = new int[32][][][];
-        for (int stripe = 0; stripe < 32; stripe++)
+        // One stripe per 32 luma rows, so 1080 rows take 34 stripes.
+        int stripeCount = ((height + 1) / 2 + 15) / 16;
+        int[][][][] noiseStripes = new int[stripeCount][][][];
+        for (int stripe = 0; stripe < stripeCount; stripe++)
         {
             noiseStripes[stripe] = new int[3][][];
             noiseStripes[stripe][0] = new int[34][];
+            // A block writes 34 samples from its start, which can reach past the width; those
+            // extra samples are never read.
             for (int row = 0; row < 34; row++)
-                noiseStripes[stripe][0][row] = new int[width];
+                noiseStripes[stripe][0][row] = new int[width + 34];
             int chromaRows = 34 >> subsamplingY;
             noiseStripes[stripe][1] = new int[chromaRows][];
             noiseStripes[stripe][2] = new int[chromaRows][];
             for (int row = 0; row < chromaRows; row++)
             {
-                noiseStripes[stripe][1][row] = new int[IntMath2.RoundShift(width, subsamplingX)];
-                noiseStripes[stripe][2][row] = new int[IntMath2.RoundShift(width, subsamplingX)];
+                noiseStripes[stripe][1][row] = new int[IntMath2.RoundShift(width, subsamplingX) + 34];
+                noiseStripes[stripe][2][row] = new int[IntMath2.RoundShift(width, subsamplingX) + 34];
             }
         }
 
