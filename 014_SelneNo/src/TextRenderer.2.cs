@@ -109,8 +109,10 @@ internal sealed class TextRenderer : VectorCanvasBase
 			ArcGeometry2.ComputeArcAngles((SelneNo.RectangleF)bounds, start, end, this.GetTransform().GetBrush(), out startAngle, out sweepAngle);
 			EllipticalArc arc = new EllipticalArc(GraphicsConversions.ToDrawing(bounds), (double)startAngle, (double)sweepAngle);
 			garmenixPathFigure.AddGeometry(arc);
-			// On the arc path the figure is never passed to AddFigure, so a fresh figure built
-			// outside path recording is not added.
+			if (!this.isRecordingPath)
+			{
+				this.AddFigure(garmenixPathFigure);
+			}
 			return;
 		}
 		EllipticalArc ellipse = new EllipticalArc(GraphicsConversions.ToDrawing(bounds));
@@ -551,9 +553,8 @@ internal sealed class TextRenderer : VectorCanvasBase
 		private void AlignBottom()
 		{
 			float height = this.bounds.Height;
-			// Unlike CenterVertically, the used height here is the absolute Y and is not taken
-			// relative to the top.
-			float used = this.position.Y;
+			// As in CenterVertically, the used height is measured from the top of the bounds.
+			float used = this.position.Y - this.bounds.Top;
 			float offset = height - used;
 			foreach (TextRenderer.TextLine line in this.lines)
 			{
