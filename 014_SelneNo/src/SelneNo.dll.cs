@@ -870,11 +870,17 @@ internal class TiffLoader : IImageLoader
 		try
 		{
 			// Each IFD yields the offset of the next one. The loop stops when ReadFrame returns
-			// zero or less, which happens on an out-of-range offset or an empty tag block.
+			// zero or less, which happens on an out-of-range offset or an empty tag block, or when
+			// the next offset names an IFD already read.
 			long offset = tiffStreamReader.InitialOffset;
+			HashSet<long> visited = new HashSet<long>();
 			do
 			{
 				offset = tiffStreamReader.dnkf(offset);
+				if (!visited.Add(offset))
+				{
+					break;
+				}
 				offset = this.ReadFrame(streamContainer, tiffStreamReader, loadOptions, offset, true, frames, frames.Count);
 			}
 			while (offset > 0L);
