@@ -311,9 +311,16 @@ internal partial class TiffLoader :
             // The initial offset is the position that holds the first directory offset, not the
             // directory itself.
             offset = (long)reader.InitialOffset;
+            var visited = new HashSet<long>();
             do
             {
                 offset = reader.ReadOffsetAt(offset);
+                // A directory already read ends the chain, so an offset pointing back does not
+                // loop.
+                if (!visited.Add(offset))
+                {
+                    break;
+                }
                 // LoadFrame returns the position of the next-offset field, or -1 to end the chain.
                 offset = LoadFrame(streamContainer, reader, loadOptions, offset, true, list, list.Count);
             }
