@@ -237,6 +237,7 @@ internal sealed class TiffImageLoader2 : IShapeReader
         {
             var initialOffset = reader.InitialOffset;
             ifdOffset = (long)initialOffset;
+            var visited = new HashSet<long>();
             //Parse IFDs and fill frames collection
             TiffDataType[] tiffFrameTags;
             do
@@ -244,8 +245,9 @@ internal sealed class TiffImageLoader2 : IShapeReader
                 // Each pass reads the offset stored at the current position; the first read uses
                 // the header's initial offset.
                 ifdOffset = reader.ReadOffset(ifdOffset);
-                // An offset at or past the end of the stream ends the frame list.
-                if (ifdOffset >= reader.Length)
+                // An offset at or past the end of the stream, or of an IFD already read, ends the
+                // frame list.
+                if (ifdOffset >= reader.Length || !visited.Add(ifdOffset))
                 {
                     break;
                 }
