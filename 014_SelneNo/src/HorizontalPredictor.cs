@@ -31,7 +31,7 @@ internal sealed class HorizontalPredictor : IBufferFilter
 
 	private void UpsampleRow(byte[] source, int row, int neighborRow, int width, ref byte[] target, int targetRow)
 	{
-		for (int pass = 0; pass < 2; pass++)
+		for (int pass = 0; pass < 2 && width * targetRow < target.Length; pass++)
 		{
 			int outIndex = 0;
 			int inIndex = 0;
