@@ -629,7 +629,7 @@ internal sealed class ChromaUpsampler : IBufferTransform
     /// </summary>
     private void UpsampleRows(byte[] X, int i, int i2, int rowlen, ref byte[] p, int poff)
     {
-        for (var poutOffset = 0; poutOffset < 2; poutOffset++)
+        for (var poutOffset = 0; poutOffset < 2 && rowlen * poff < p.Length; poutOffset++)
         {
             var num = 0;
             var num2 = 0;
