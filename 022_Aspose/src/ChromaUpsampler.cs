@@ -42,7 +42,7 @@ internal sealed class ChromaUpsampler : IByteTransformer
 
     private void UpsampleRows(Byte[] vals, Int32 j, Int32 prior, Int32 rowLen, ref Byte[] newArray, Int32 n)
     {
-        for (var w2St = 0; w2St < 2; w2St++)
+        for (var w2St = 0; w2St < 2 && rowLen * n < newArray.Length; w2St++)
         {
             var p = 0;
             var v = 0;
