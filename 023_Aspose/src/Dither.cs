@@ -34,7 +34,7 @@ internal sealed class Dither : ITransform
 	{
 		int outCol, inCol, current, next;
 		int pass = 0;
-		for (; pass < 2; pass++)
+		for (; pass < 2 && stride * outRow < output.Length; pass++)
 		{
 			outCol = 0;
 			inCol = 0;
