@@ -51,25 +51,31 @@ namespace Aspose.PSD.Extensions
             // end.
             if(pen.CustomStartCap != null)
             {
-                System.Drawing.Drawing2D.CustomLineCap customLineCap = new System.Drawing.Drawing2D.CustomLineCap(
-                    pen.CustomStartCap.FillPath.ToGdiGraphicsPath(),
-                    pen.CustomStartCap.StrokePath.ToGdiGraphicsPath(),
+                using (var fillPath = pen.CustomStartCap.FillPath.ToGdiGraphicsPath())
+                using (var strokePath = pen.CustomStartCap.StrokePath.ToGdiGraphicsPath())
+                using (System.Drawing.Drawing2D.CustomLineCap customLineCap = new System.Drawing.Drawing2D.CustomLineCap(
+                    fillPath,
+                    strokePath,
                     (System.Drawing.Drawing2D.LineCap)pen.CustomStartCap.BaseCap,
-                    pen.CustomStartCap.BaseInset);
-
-                result.CustomStartCap = customLineCap;
+                    pen.CustomStartCap.BaseInset))
+                {
+                    result.CustomStartCap = customLineCap;
+                }
             }
 
             // Same as the start cap, applied to the end of the line.
             if(pen.CustomEndCap != null)
             {
-                System.Drawing.Drawing2D.CustomLineCap customLineCap = new System.Drawing.Drawing2D.CustomLineCap(
-                    pen.CustomEndCap.FillPath.ToGdiGraphicsPath(),
-                    pen.CustomEndCap.StrokePath.ToGdiGraphicsPath(),
+                using (var fillPath = pen.CustomEndCap.FillPath.ToGdiGraphicsPath())
+                using (var strokePath = pen.CustomEndCap.StrokePath.ToGdiGraphicsPath())
+                using (System.Drawing.Drawing2D.CustomLineCap customLineCap = new System.Drawing.Drawing2D.CustomLineCap(
+                    fillPath,
+                    strokePath,
                     (System.Drawing.Drawing2D.LineCap)pen.CustomEndCap.BaseCap,
-                    pen.CustomEndCap.BaseInset);
-
-                result.CustomEndCap = customLineCap;
+                    pen.CustomEndCap.BaseInset))
+                {
+                    result.CustomEndCap = customLineCap;
+                }
             }
 
             return result;
