@@ -30,6 +30,7 @@ namespace SelneNo.FileFormats.Bmp
             this.HeaderSize = BitmapInfoHeaderSizeV4;
             if (bitsPerPixel == 16)
             {
+                BitsPerPixel = 16;
                 // 5-5-5 layout: red in bits 10 to 14, green in 5 to 9, blue in 0 to 4, and bit 15
                 // as alpha.
                 RedMask = 0x7C00;
