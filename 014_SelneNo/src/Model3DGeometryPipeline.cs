@@ -124,9 +124,9 @@ internal sealed class MeshAggregate : CachedPage
 
     internal override void SetAggregate(RecordFactory2 value)
     {
-        // This does not touch isProcessed. If it is called before the first Aggregate, that call
-        // overwrites the value with a fresh merge.
+        // A value set here counts as merged, so the next Aggregate keeps it.
         cachedData = value;
+        isProcessed = true;
     }
 
     internal override CachedPage CreateEmpty()
