@@ -1224,6 +1224,7 @@ internal sealed class ByteStreamReader
 		{
 			array[i] = System.Convert.ToChar(buffer[position + i]);
 		}
+		position += count;
 		return array;
 	}
 
