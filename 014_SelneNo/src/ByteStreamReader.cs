@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// Reads forward through a byte array. Only ReadByte and ReadChar move the offset.
+/// Reads forward through a byte array. Only ReadByte, ReadChar and ReadChars move the offset.
 /// </summary>
 [TagAttribute]
 internal sealed class ByteStreamReader
@@ -112,6 +112,7 @@ internal sealed class ByteStreamReader
         {
             list[i] = Convert.ToChar(this.dataBuf[this.offset + i]);
         }
+        this.offset += count;
         return list;
     }
 
