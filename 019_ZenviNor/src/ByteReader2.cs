@@ -56,6 +56,7 @@ internal sealed class ByteReader2 {
         for (int index = 0; index < count; index++) {
             chars[index] = System.Convert.ToChar(data[position + index]);
         }
+        position += count;
         return chars;
     }
 
