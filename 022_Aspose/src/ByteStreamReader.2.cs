@@ -48,8 +48,7 @@ internal sealed class ByteStreamReader
   }
 
   /// <summary>
-  /// Unlike the single reads, this does not advance the position, so repeated calls return the same
-  /// characters.
+  /// Like the single reads, this advances the position past the characters read.
   /// </summary>
   public char[] ReadChars(int count)
   {
@@ -59,6 +58,7 @@ internal sealed class ByteStreamReader
     char[] dataDest = new char[count];
     for (int i = 0; i < count; i++)
       dataDest[i] = Convert.ToChar(this.data[this.position + i]);
+    this.position += (long) count;
     return dataDest;
   }
 
