@@ -185,10 +185,11 @@ internal sealed class TiffImageLoader : IImageLoader
             long offset = 4L;
 
             var list = new List<TiffImage>();
+            var visited = new HashSet<long>();
             do
             {
                 offset = reader.ReadULong(offset);
-                if (offset >= reader.Length)
+                if (offset >= reader.Length || !visited.Add(offset))
                 {
                     break;
                 }
