@@ -56,6 +56,7 @@ namespace SelneNo.FileFormats.Ico
                 page = new Png.PngImage(width, height, options.GetPngColorType());
             }
 
+            page.SetContainer(this);
             pages.Add(page);
         }
 
