@@ -114,7 +114,7 @@ namespace SelneNo.FileFormats.Tiff.TiffTagTypes
             {
                 // For data larger than the field, the field holds the file offset of the array
                 // instead.
-                long offset = dataStream.ReadInt64(position);
+                long offset = dataStream.ReadOffset(position);
                 // If the array would end beyond the stream length it is skipped, and Values keeps
                 // what it held before.
                 if (offset + dataSize <= dataStream.Length)
