@@ -220,6 +220,12 @@ internal sealed partial class GraphCutMasker : AutoMaskingFilter
 				count++;
 			}
 		}
+		if (count == 0)
+		{
+			// The rectangles cover the whole image, so the image border supplies meanCost.
+			AddBoundaryTerminals(seeds, null);
+			return;
+		}
 		meanCost /= count;
 		AddRegionTerminals(seeds, insideRegion);
 	}
