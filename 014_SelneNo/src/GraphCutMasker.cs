@@ -309,7 +309,14 @@ internal sealed class GraphCutMasker : MaskingAlgorithmBase
             }
         }
 
-        // If the rectangles cover the whole image, count stays zero and the average becomes NaN.
+        // If the rectangles cover the whole image, count stays zero, so the image border supplies
+        // the average instead.
+        if (count == 0)
+        {
+            this.InitializeTerminalWeights(seeds, null);
+            return;
+        }
+
         this.averageDifference /= count;
         this.ApplyRegionWeights(seeds, inside);
     }
