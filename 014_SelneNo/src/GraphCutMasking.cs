@@ -231,6 +231,12 @@ internal sealed partial class GraphCutMasking : MaskingAlgorithmBase
                     count++;
                 }
             }
+            if (count == 0)
+            {
+                // The rectangles cover the whole image, so the image border supplies the average.
+                this.InitializeTerminals(seeds, null);
+                return;
+            }
             this.averageCost /= (double)count;
             this.AssignTerminalWeights(seeds, objectRegion);
         }
