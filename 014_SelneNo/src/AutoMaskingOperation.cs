@@ -303,6 +303,13 @@ internal sealed partial class AutoMaskingOperation : MaskingOperation
             }
         }
 
+        if (numElements == 0)
+        {
+            // The regions cover the whole image, so the image borders supply the average.
+            DefineBorderCost(knownObjBkg, null);
+            return;
+        }
+
         // average greyscales in borders (identified as the initial bkg color that will be our cost function's center)
         AverageCost /= numElements;
 
