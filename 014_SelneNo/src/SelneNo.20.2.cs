@@ -53,13 +53,16 @@ internal sealed class GrayToYCbCrConverter : PixelConverter2 {
 	}
 
 	protected override void ConvertPixels(byte[] source, int sourceOffset, int position, int width, int height, byte[] destination, int destinationOffset, int destinationStride) {
-		int target = 0;
-		// Each gray byte becomes Y with neutral chroma 128, so the destination must be 3 times the
-		// source length.
-		for (int index = 0; index < source.Length; index++) {
-			destination[target++] = source[index];
-			destination[target++] = 128;
-			destination[target++] = 128;
+		// Each row is read from the source offset and stride and written at the destination offset
+		// and stride; each gray byte becomes Y with neutral chroma 128.
+		for (int row = 0; row < height; row++) {
+			int index = sourceOffset + sourceStride * row;
+			int target = row * destinationStride + destinationOffset;
+			for (int column = 0; column < width; column++, index++) {
+				destination[target++] = source[index];
+				destination[target++] = 128;
+				destination[target++] = 128;
+			}
 		}
 	}
 }
