@@ -6,14 +6,18 @@ internal sealed class GrayToYccConverter : PixelConverterBase
     protected override void ConvertPixels(byte[] source, int sourceOffset, int sourceX, int width, int height,
         byte[] destination, int destinationOffset, int destinationStride)
     {
-        int destinationIndex = 0;
-        // Walks the whole source array regardless of width and height, so the destination needs 3
-        // * source.Length bytes.
-        for (int sourceIndex = 0; sourceIndex < source.Length; sourceIndex++)
+        // Each row is read from the source offset and stride and written at the destination offset
+        // and stride, 3 bytes per pixel.
+        for (int row = 0; row < height; row++)
         {
-            destination[destinationIndex++] = source[sourceIndex];
-            destination[destinationIndex++] = 128;
-            destination[destinationIndex++] = 128;
+            int sourceIndex = sourceOffset + amwt * row;
+            int destinationIndex = row * destinationStride + destinationOffset;
+            for (int column = 0; column < width; column++, sourceIndex++)
+            {
+                destination[destinationIndex++] = source[sourceIndex];
+                destination[destinationIndex++] = 128;
+                destination[destinationIndex++] = 128;
+            }
         }
     }
 }
