@@ -2,12 +2,16 @@ internal sealed class GrayToYuvConverter : PixelConverterBase
 {
 	protected override void ConvertRow(byte[] rowBytes, int bufferLength, int rowWidth, int count, int v10, byte[] properData, int posAfterRowUpdate, int idx)
 	{
-		int outIndex = 0;
-		for (int i = 0; i < rowBytes.Length; i++)
+		for (int row = 0; row < v10; row++)
 		{
-			properData[outIndex++] = rowBytes[i];
-			properData[outIndex++] = 128;
-			properData[outIndex++] = 128;
+			int i = bufferLength + rowStride * row;
+			int outIndex = row * idx + posAfterRowUpdate;
+			for (int column = 0; column < count; column++, i++)
+			{
+				properData[outIndex++] = rowBytes[i];
+				properData[outIndex++] = 128;
+				properData[outIndex++] = 128;
+			}
 		}
 	}
 }
