@@ -262,16 +262,22 @@ internal sealed class AutoMaskingProcessor : AutoMaskingBase
 					var i = enumerator.X;
 					int j = enumerator.Y;
 
-					// Every pixel inside a seed rectangle is first tied strongly to the background
-					// terminal; SetTerminalWeights may then overwrite it.
+					// Every pixel outside the seed rectangles is tied strongly to the background
+					// terminal.
 					graph.SetWeights(GetVertexIndex(i, j), 0.5f, 100000f, false);
 					meanCost += GetDiffC(i, j);
 					weightsCounter++;
 				}
 			}
 
-			// If no rectangle overlaps the image, the counter stays zero and the mean is not a
-			// finite number.
+			// If the rectangles cover the whole image, the counter stays zero, so the image frame
+			// supplies the mean instead.
+			if (weightsCounter == 0)
+			{
+				FillGraphCutMask(graphCutObjejctsArray, null);
+				return;
+			}
+
 			meanCost /= weightsCounter;
 			SetTerminalWeights(graphCutObjejctsArray, iterator);
 		}
