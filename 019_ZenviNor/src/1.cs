@@ -742,9 +742,9 @@ internal sealed class Header2
     internal void Save(StreamContainer stream)
     {
         var writer = new BinaryWriter(stream.Stream);
-        writer.Write(stamp);
-        writer.Write(length);
-        writer.Write(checksum);
+        writer.Write((uint)stamp);
+        writer.Write((uint)length);
+        writer.Write((uint)checksum);
     }
 }
 
