@@ -47,13 +47,14 @@ internal sealed class UInt32Triple
         third = value;
     }
     /// <summary>
-    /// Each value is written as an 8-byte long, so 24 bytes are written for the 12 that were read.
+    /// Each value is written as a 4-byte unsigned int, so 12 bytes are written, as many as were
+    /// read.
     /// </summary>
     internal void WriteTo(ByteBuffer buffer)
     {
         BinaryWriter writer = new BinaryWriter(buffer.sziFd());
-        writer.Write(first);
-        writer.Write(second);
-        writer.Write(third);
+        writer.Write((uint)first);
+        writer.Write((uint)second);
+        writer.Write((uint)third);
     }
 }
