@@ -56,8 +56,8 @@ internal sealed class PackedFlags12 : RecordBase2
 		NibblePair2 result = new NibblePair2();
 		int num2 = num & 15;
 		int num3 = num >> 4 & 15;
-		result.SetHighNibble((PathPointType)num3);
-		result.SetLowNibble((PathPointFlags)num2);
+		result.SetHighNibble((PathPointType)num2);
+		result.SetLowNibble((PathPointFlags)num3);
 		return result;
 	}
 
