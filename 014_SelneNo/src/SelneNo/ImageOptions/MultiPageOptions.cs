@@ -113,17 +113,19 @@ namespace SelneNo.ImageOptions
         }
 
         /// <summary>
-        /// Mode is not assigned here, so it keeps the field default AllPages.
+        /// Pages must be assigned before Mode, as in the constructors above.
         /// </summary>
         public MultiPageOptions(int page)
         {
             this.Pages = new[] { page };
+            this.Mode = MultiPageMode.Pages;
         }
 
         public MultiPageOptions(int page, Rectangle exportArea)
         {
             this.Pages = new[] { page };
             this.ExportArea = exportArea;
+            this.Mode = MultiPageMode.Pages;
         }
 
         /// <summary>
