@@ -42,7 +42,7 @@ namespace SelneNo.MagicWand.ImageMasks
 				int x, y;
 				int left = Width - 1;
 				int top = Height - 1;
-				int right = 0;
+				int right = -1;
 				int bottom = 0;
 				for (y = 0; y < Height; y++)
 				{
@@ -62,7 +62,7 @@ namespace SelneNo.MagicWand.ImageMasks
 						}
 					}
 				}
-				if (right == 0 && left == (Width - 1)) return Rectangle.Empty;
+				if (right < 0) return Rectangle.Empty;
 				return new  Rectangle(left, top, (right - left) + 1, (bottom - top) + 1);
 			}
 		}
