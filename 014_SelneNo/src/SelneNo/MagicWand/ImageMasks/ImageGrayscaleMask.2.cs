@@ -66,7 +66,7 @@ namespace SelneNo.MagicWand.ImageMasks
 				int x, y;
 				int left = Width - 1;
 				int top = Height - 1;
-				int right = 0;
+				int right = -1;
 				int bottom = 0;
 				for (y = 0; y < Height; y++)
 				{
@@ -86,6 +86,7 @@ namespace SelneNo.MagicWand.ImageMasks
 						}
 					}
 				}
+				if (right < 0) return new RL(0, 0, 0, 0);
 				return new RL(left, top, (right - left) + 1, (bottom - top) + 1);
 			}
 		}
