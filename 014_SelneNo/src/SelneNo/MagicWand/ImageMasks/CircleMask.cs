@@ -88,6 +88,6 @@ public partial class CircleMask : ImageMask
 
     public override object Clone()
     {
-        return new CircleMask(center, radius);
+        return MemberwiseClone();
     }
 }
