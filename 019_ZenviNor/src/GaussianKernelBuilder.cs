@@ -29,7 +29,7 @@ internal sealed class GaussianKernelBuilder : ImageCanvasFilter
 			int distance = size - i;
 			int x = (int)Math.Round(cos * (double)i + offsetX);
 			int y = (int)Math.Round(sin * (double)i + offsetY);
-			kernel[x, y] = new Complex(Math.Exp(factor * (double)(distance * distance)), 0.0);
+			kernel[x, y] = new Complex(Math.Exp(-factor * (double)(distance * distance)), 0.0);
 			sum += kernel[x, y].Real;
 		}
 		// Guards against dividing by zero when every weight is zero.
