@@ -34,7 +34,7 @@ internal sealed class MotionWienerFilter : DeconvolutionFilterBase
             var pixel = length - i;
             var x = (int)Math.Round(ag_cos * i + center_y);
             var y = (int)Math.Round(ag_sin * i + center_x);
-            filter[x, y] = new Complex2(Math.Exp(smSq * pixel * pixel), 0);
+            filter[x, y] = new Complex2(Math.Exp(-smSq * pixel * pixel), 0);
             sum += filter[x, y].Re;
         }
 
