@@ -111,6 +111,8 @@ internal sealed class Jpeg2000Options : ImageBase
         // The codec and XMP packet are shared by reference with the source, not duplicated.
         codec = other.codec;
         auis = other.auis;
+        enabled = other.enabled;
+        sizes = other.sizes;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
