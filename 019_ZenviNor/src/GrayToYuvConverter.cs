@@ -1,21 +1,24 @@
 /// <summary>
-/// Ignores the rectangle and strides: every source byte becomes one 3-byte pixel, so the
-/// destination needs three times source.Length bytes.
+/// Every source byte of the rectangle becomes one 3-byte pixel; rows follow the source and
+/// destination strides.
 /// </summary>
 internal sealed class GrayToYuvConverter : PixelFormatConverter
 {
     protected override void ConvertPixels(byte[] source, int sourceIdx, int left, int rectWidth, int rectHeight, byte[] destination, int destinationRow, int fullStride)
     {
-        int destinationIndex = 0;
-        int index = 0;
-        while (index < source.Length)
+        for (int row = 0; row < rectHeight; row++)
         {
-            destination[destinationIndex++] = source[index];
+            int destinationIndex = row * fullStride + destinationRow;
+            int index = sourceIdx + DestStride * row;
+            for (int x = 0; x < rectWidth; x++)
+            {
+                destination[destinationIndex++] = source[index];
 
-            // Cb and Cr values should be set to 128
-            destination[destinationIndex++] = 128;
-            destination[destinationIndex++] = 128;
-            index++;
+                // Cb and Cr values should be set to 128
+                destination[destinationIndex++] = 128;
+                destination[destinationIndex++] = 128;
+                index++;
+            }
         }
     }
 }
