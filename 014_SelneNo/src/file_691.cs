@@ -66,19 +66,21 @@ internal sealed class GrayToYuvConverter : PixelConverter2
 
     protected override void ConvertRows(byte[] source, int sourceOffset, int sourceBitOffset, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
     {
-        // Ignores the offsets, the strides and the size. It converts the whole source from index
-        // 0, one pixel per two source bytes, and the destination must hold 1.5 times the source
-        // length.
-        var dstIndex = 0;
-        for (var i = 0; i < source.Length; i += 2)
+        // Converts width pixels of each of the height rows, one pixel per two source bytes.
+        for (int row = 0; row < height; row++)
         {
-            destination[dstIndex] = source[i];
+            var dstIndex = row * destinationStride + destinationOffset;
+            var i = sourceOffset + this.sourceStride * row;
+            for (int column = 0; column < width; column++, i += 2)
+            {
+                destination[dstIndex] = source[i];
 
-            // 128 is the neutral chroma value, so the output has no colour.
-            destination[dstIndex + 1] = 128;
-            destination[dstIndex + 2] = 128;
+                // 128 is the neutral chroma value, so the output has no colour.
+                destination[dstIndex + 1] = 128;
+                destination[dstIndex + 2] = 128;
 
-            dstIndex += 3;
+                dstIndex += 3;
+            }
         }
     }
 }
