@@ -14,15 +14,19 @@ internal sealed class Gray16ToYuvConverter : FloatConverterBase
       int destinationOffset,
       int destinationStride)
     {
-        // Walks the whole source array and ignores offsets, width and height. The first byte of
-        // each 2-byte sample becomes luma, and both chroma bytes are set to neutral 128.
-        int destinationIndex = 0;
-        for (int sourceIndex = 0; sourceIndex < source.Length; sourceIndex += 2)
+        // Walks width samples of each of the height rows. The first byte of each 2-byte sample
+        // becomes luma, and both chroma bytes are set to neutral 128.
+        for (int row = 0; row < height; row++)
         {
-            destination[destinationIndex] = source[sourceIndex];
-            destination[destinationIndex + 1] = (byte) 128;
-            destination[destinationIndex + 2] = (byte) 128;
-            destinationIndex += 3;
+            int destinationIndex = row * destinationStride + destinationOffset;
+            int sourceIndex = sourceOffset + this.bdda * row;
+            for (int x = 0; x < width; x++, sourceIndex += 2)
+            {
+                destination[destinationIndex] = source[sourceIndex];
+                destination[destinationIndex + 1] = (byte) 128;
+                destination[destinationIndex + 2] = (byte) 128;
+                destinationIndex += 3;
+            }
         }
     }
 }
