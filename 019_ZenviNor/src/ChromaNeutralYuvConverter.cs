@@ -1,5 +1,5 @@
 /// <summary>
-/// Ignores geometry and converts the whole source buffer, taking every other byte as luma and
+/// Converts width pixels of each of the height source rows, taking every other byte as luma and
 /// adding neutral chroma of 128.
 /// </summary>
 internal sealed class ChromaNeutralYuvConverter : ChannelConverterBase
@@ -10,20 +10,22 @@ internal sealed class ChromaNeutralYuvConverter : ChannelConverterBase
 
     protected override void Convert(byte[] source, int sourceOffset, int sourceBitOffset, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
     {
-        int destinationIndex = 0;
-        
-        int sourceIndex = 0;
-        
-        // The destination must be at least 1.5 times the source length.
-        while (sourceIndex < source.Length)
+        for (int row = 0; row < height; row++)
         {
-            byte luma = source[sourceIndex];
+            int destinationIndex = row * destinationStride + destinationOffset;
             
-            destination[destinationIndex] = luma;
-            destination[destinationIndex + 1] = 128;
-            destination[destinationIndex + 2] = 128;
-            destinationIndex += 3;
-            sourceIndex += 2;
+            int sourceIndex = sourceOffset + this.SourceRowStride * row;
+            
+            for (int x = 0; x < width; x++)
+            {
+                byte luma = source[sourceIndex];
+                
+                destination[destinationIndex] = luma;
+                destination[destinationIndex + 1] = 128;
+                destination[destinationIndex + 2] = 128;
+                destinationIndex += 3;
+                sourceIndex += 2;
+            }
         }
     }
 }
