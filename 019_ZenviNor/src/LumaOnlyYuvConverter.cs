@@ -1,5 +1,5 @@
 /// <summary>
-/// Ignores offsets, width, height and stride, and walks the whole source buffer as 2-byte pixels.
+/// Walks width 2-byte pixels of each of the height source rows.
 /// </summary>
 internal sealed class LumaOnlyYuvConverter : ConverterBase
 {
@@ -9,21 +9,23 @@ internal sealed class LumaOnlyYuvConverter : ConverterBase
 
     protected override void Convert(byte[] source, int sourceOffset, int sourceBitOffset, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
     {
-        int destinationIndex = 0;
-        
-        int sourceIndex = 0;
-        
-        // The destination must hold 3 bytes for every 2 source bytes, or indexing throws.
-        while (sourceIndex < source.Length)
+        for (int row = 0; row < height; row++)
         {
-            byte luma = source[sourceIndex];
+            int destinationIndex = row * destinationStride + destinationOffset;
             
-            destination[destinationIndex] = luma;
-            // The value 128 is neutral chroma for 8-bit Cb and Cr, which gives a gray result.
-            destination[destinationIndex + 1] = 128;
-            destination[destinationIndex + 2] = 128;
-            destinationIndex += 3;
-            sourceIndex += 2;
+            int sourceIndex = sourceOffset + this.SourceStride * row;
+            
+            for (int x = 0; x < width; x++)
+            {
+                byte luma = source[sourceIndex];
+                
+                destination[destinationIndex] = luma;
+                // The value 128 is neutral chroma for 8-bit Cb and Cr, which gives a gray result.
+                destination[destinationIndex + 1] = 128;
+                destination[destinationIndex + 2] = 128;
+                destinationIndex += 3;
+                sourceIndex += 2;
+            }
         }
     }
 }
