@@ -11,16 +11,19 @@ internal sealed class NeutralChromaFiller : PixelRowWriter
     int destinationOffset,
     int destinationStride)
   {
-    int index1 = 0;
     // Takes every second source byte as luma and writes 128 in both chroma channels, the neutral
-    // midpoint, so the colour stays gray; the whole source array is used, not the offset or size
-    // arguments.
-    for (int index2 = 0; index2 < source.Length; index2 += 2)
+    // midpoint, so the colour stays gray; width samples of each of the rows are used.
+    for (int row = 0; row < rows; row++)
     {
-      destination[index1] = source[index2];
-      destination[index1 + 1] = (byte) 128;
-      destination[index1 + 2] = (byte) 128;
-      index1 += 3;
+      int index1 = row * destinationStride + destinationOffset;
+      int index2 = sourceOffset + TargetStride * row;
+      for (int x = 0; x < width; x++, index2 += 2)
+      {
+        destination[index1] = source[index2];
+        destination[index1 + 1] = (byte) 128;
+        destination[index1 + 2] = (byte) 128;
+        index1 += 3;
+      }
     }
   }
 }
