@@ -770,7 +770,10 @@ internal abstract partial class TiffWriterFactory : TiffRasterBase
                 {
                     // With an ICC profile, conversion uses an embedded source profile stream
                     // together with the supplied one.
-                    cmykRaw = CmykColorHelper.ToCmykBytes(buffer, offset, pixelLength, EmbeddedResourceSources.CreateAltStreamSource().Stream, this.iccProfileStream);
+                    using (var sourceProfile = EmbeddedResourceSources.CreateAltStreamSource().Stream)
+                    {
+                        cmykRaw = CmykColorHelper.ToCmykBytes(buffer, offset, pixelLength, sourceProfile, this.iccProfileStream);
+                    }
                 }
 
                 ChunkedByteArray.Copy(cmykRaw, 0, OutputBuffer, OutputOffset, cmykRaw.GetLength());
