@@ -108,7 +108,7 @@ internal abstract class ValueSequence<T>
         {
             if (count == 1)
             {
-                return Convert(singleItem);
+                return Convert(singleItem != null ? singleItem : items[0]);
             }
 
             throw new CodecException5(name);
