@@ -159,7 +159,7 @@ internal abstract class ValueSequence<T0>
 		{
 			if (cloneCount == 1)
 			{
-				return ConvertItem(Single);
+				return ConvertItem(Single != null ? Single : cloneList[0]);
 			}
 			throw new CustomMessageException(collectionName);
 		}
