@@ -97,9 +97,9 @@ internal sealed class ChunkReader : BinaryReader, IDisposable
         StringBuilder builder = new StringBuilder();
         while (true)
         {
-            // Each byte becomes one char, and a negative sbyte yields a char from U+FF80 up. A
-            // missing terminator reads to end of stream and throws.
-            sbyte value = ReadSByte();
+            // Each byte becomes the char with the same value, so 0xE9 gives U+00E9. A missing
+            // terminator reads to end of stream and throws.
+            byte value = ReadByte();
             if (value == 0)
             {
                 break;
