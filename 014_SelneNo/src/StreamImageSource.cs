@@ -107,10 +107,10 @@ internal sealed class StreamImageSource : DecoderStateBase
         if (this.nextState != null)
             return this.nextState.ReadName(ref resultValue, count, stream);
         var encoding = Encoding.ASCII;
-        // Reads the maximum byte count for the encoding but decodes only the first count bytes.
-        // For ASCII that is count + 1 bytes, so one extra byte is consumed.
+        // The buffer is sized by the encoding's maximum byte count (count + 1 for ASCII), but
+        // only count bytes are consumed and decoded.
         byte[] buffer = new byte[encoding.GetMaxByteCount(count)];
-        BaseStream.Read(buffer, 0, buffer.Length);
+        BaseStream.Read(buffer, 0, count);
         resultValue = encoding.GetString(buffer, 0, count);
         return resultValue;
     }
