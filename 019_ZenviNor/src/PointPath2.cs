@@ -32,7 +32,7 @@ internal sealed class PointPath2
 	public PointPath2(ItemGroup container)
 	{
 		// The container's enabled flag becomes the closed flag; when the container has no items,
-		// points stays null and later point access fails.
+		// points stays null.
 		closed = container.GetEnabled();
 		if (container.GetItems() != null)
 		{
@@ -50,6 +50,7 @@ internal sealed class PointPath2
 	public void SetPoints(List<Vector3D2> list)
 	{
 		points = list;
+		boundsComputed = false;
 	}
 
 	public bool GetFilled()
@@ -88,7 +89,7 @@ internal sealed class PointPath2
 	}
 
 	/// <summary>
-	/// Bounds are cached after the first call, so changing points later does not update them.
+	/// Bounds are cached after the first call until the points are replaced.
 	/// </summary>
 	public Vector3D2 GetMinPoint()
 	{
@@ -141,7 +142,7 @@ internal sealed class PointPath2
 	public bool IsClosedLoop()
 	{
 		// Paths with fewer than two points count as closed loops, including an empty path.
-		if (GetPoints().Count < 2)
+		if (GetPoints() == null || GetPoints().Count < 2)
 		{
 			return true;
 		}
@@ -150,7 +151,7 @@ internal sealed class PointPath2
 
 	private void ComputeBounds()
 	{
-		if (GetPoints().Count > 0)
+		if (GetPoints() != null && GetPoints().Count > 0)
 		{
 			double minX = GetPoints()[0].GetX();
 			double minY = GetPoints()[0].GetY();
