@@ -26,14 +26,12 @@ internal sealed class SampleSource : ByteBufferReader3
 
 	public override int GetAlpha(int x, int y, int z)
 	{
-		// The bounds check allows column == width and row == height, so it includes one column and
-		// one row past the rectangle.
 		int column = x - left;
 		int row = y - top;
-		if (column < 0 || row < 0 || column > width || row > height)
+		if (column < 0 || row < 0 || column >= width || row >= height)
 		{
 			return defaultAlpha;
 		}
-		return (data[row * height + column] << 24) & -16777216;
+		return (data[row * width + column] << 24) & -16777216;
 	}
 }
