@@ -717,7 +717,10 @@ internal abstract partial class PaletteRowEncoder : PixelWriter3
             }
             else
             {
-                bytes = ColorConverter4.GetCmykBytesIcc(data, index, count, EmbeddedSourceFactory.CreateSecondEmbeddedSource().Stream, this.ctsg);
+                using (var sourceProfile = EmbeddedSourceFactory.CreateSecondEmbeddedSource().Stream)
+                {
+                    bytes = ColorConverter4.GetCmykBytesIcc(data, index, count, sourceProfile, this.ctsg);
+                }
             }
             // The converter returns a fresh array, so its whole length is copied and the offset is
             // advanced by the same amount. A null profile selects plain CMYK conversion instead of
