@@ -1,7 +1,7 @@
 namespace SelneNo
 {
     /// <summary>
-    /// Turns every source byte into a 3-byte YCbCr sample with neutral chroma.
+    /// Turns each byte of the requested source rows into a 3-byte YCbCr sample, chroma neutral.
     /// </summary>
     internal sealed class GrayToYcbcrRowExpander : PixelRowConverterBase
     {
