@@ -107,8 +107,8 @@ internal sealed class WmfStretchBltHandler : WmfRecordHandler
             throw new ArgumentException(GetType().Name + StringTable.GetString(1522765691) + wmfObject.GetType().Name);
         }
 
-        // The raster operation is written as 32 bits, and ProcessRecord reads it as 32 bits
-        // followed by the fields. Writing and reading follow the same order of fields otherwise.
+        // The raster operation is written as 32 bits, as ProcessRecord reads it, followed by the
+        // other fields in the same order as ProcessRecord reads them.
         writer.WriteInt32((int)wmfStretchBlt.RasterOperation);
         writer.WriteInt16(wmfStretchBlt.SrcHeight);
         writer.WriteInt16(wmfStretchBlt.SrcWidth);
