@@ -260,7 +260,8 @@ internal sealed class ScratchGraphics : IDisposable
             {
 
                 const int mono_unit = 1000;
-                using (Font fontMono = new System.Drawing.Font(fontToMeasureWith.FontFamily, fontToMeasureWith.Size * mono_unit, fontToMeasureWith.Style, fontToMeasureWith.Unit))
+                using (Font fontMono = new System.Drawing.Font(fontToMeasureWith.FontFamily,
+                    fontToMeasureWith.Size * mono_unit, fontToMeasureWith.Style, fontToMeasureWith.Unit))
                 {
                     SizeF scaledConstraint = new SizeF(constrainToSize.Width * mono_unit, constrainToSize.Height * mono_unit);
                     SizeF oldOutput = this.currentGraphics.MeasureString(valueToMeasure, fontMono, scaledConstraint, measuringBehavior);
