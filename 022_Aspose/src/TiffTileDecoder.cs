@@ -133,8 +133,10 @@ internal sealed class TiffTileDecoder : ColorSpaceHolder, IRegionSetter, IRegion
         /// </summary>
         public void Process(Rectangle pixelsRectangle, int[] pixels, Point start, Point end)
         {
-            Rectangle moved = new Rectangle(pixelsRectangle.X + this.offset.X, pixelsRectangle.Y + this.offset.Y, pixelsRectangle.Width, pixelsRectangle.Height);
-            this.target.Process(moved, pixels, new Point(start.X + this.offset.X, start.Y + this.offset.Y), new Point(end.X + this.offset.X, end.Y + this.offset.Y));
+            Rectangle moved = new Rectangle(pixelsRectangle.X + this.offset.X, pixelsRectangle.Y + this.offset.Y,
+                pixelsRectangle.Width, pixelsRectangle.Height);
+            this.target.Process(moved, pixels, new Point(start.X + this.offset.X, start.Y + this.offset.Y),
+                new Point(end.X + this.offset.X, end.Y + this.offset.Y));
         }
     }
 }
