@@ -396,6 +396,7 @@ internal sealed class PathShape : eed
         int j, vA;
         GraphicsPath gp = null;
         int idx;
+        GraphicsPath outline;
 
         var pType = GetPointCount();
         vA = 0;
@@ -406,14 +407,14 @@ internal sealed class PathShape : eed
             idx = segmentIndices[vA];
 
             // skip paths, which are not in specified range
-            if (idx >= first && idx <= last && curve.IsVisible(j) && curve.GetOutline(j) != null)
+            if (idx >= first && idx <= last && curve.IsVisible(j) && (outline = curve.GetOutline(j)) != null)
             {
                 if (gp == null)
                 {
                     gp = new GraphicsPath();
                 }
 
-                gp.AddPath(curve.GetOutline(j), false);
+                gp.AddPath(outline, false);
             }
 
             // vA steps by each segment's point count and is held at the last index so it does not
