@@ -173,13 +173,15 @@ internal sealed class PdfLexer : BaseTokenReader
                     throw CreateUnexpectedEndException();
                 }
 
+            case '>':
+                {
+                    // empty hex string
+                    return tokenBuffer.ToString();
+                }
+
             default:
                 {
                     // hex string
-                    if (c == '>')
-                    {
-                        return tokenBuffer.ToString();
-                    }
                     return ReadDelimited();
                 }
         }
