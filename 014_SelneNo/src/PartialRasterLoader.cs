@@ -23,6 +23,7 @@ internal sealed partial class PartialRasterLoader : IBoundedRawDataLoader, Selne
         SelneNo.FileFormats.Jpeg.SampleRoundingMode rounding = compressor.GetEncoderState().autp().SampleRoundingMode;
         int width = rect.Width;
         int height = rect.Height;
+        int padEnd = rect.Right == compressor.GetBounds().Right ? stride - (rect.Left - compressor.GetBounds().Left) : width;
         System.Collections.Generic.IList<short> plane;
         for (int row = 0; row < height; row++) {
             for (int col = 0; col < width; col++) {
@@ -53,7 +54,6 @@ internal sealed partial class PartialRasterLoader : IBoundedRawDataLoader, Selne
             int lastIndex = rowStart + (width - 1);
             // For a tile at the right edge, fills the columns after the tile up to the stride with
             // the last sample written in this row.
-            int padEnd = rect.Right == compressor.GetBounds().Right ? stride - (rect.Left - compressor.GetBounds().Left) : width;
             for (int col = width; col < padEnd; col++) {
                 for (int channel = 0; channel < pixelFormat.ChannelsCount; channel++) {
                     plane = compressor.GetComponentPlanes()[channel];
