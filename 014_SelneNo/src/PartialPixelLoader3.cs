@@ -40,6 +40,7 @@ internal sealed class PartialPixelLoader3 : IRegionLoader, IPartialRawDataLoader
         var sampleRoundingMode = encoder.GetEncoderState().GetTableOptions().SampleRoundingMode;
         var width = rectangle.Width;
         var height = rectangle.Height;
+        var padEnd = rectangle.Right == encoder.GetBounds().Right ? stride - (rectangle.Left - encoder.GetBounds().Left) : width;
         for (var index1 = 0; index1 < height; index1++)
         {
             for (var index2 = 0; index2 < width; index2++)
@@ -74,7 +75,6 @@ internal sealed class PartialPixelLoader3 : IRegionLoader, IPartialRawDataLoader
             // For a region at the right edge, the row's padding, out to the stride, is filled by
             // repeating the last real sample of each channel.
             var num3 = y + (width - 1);
-            var padEnd = rectangle.Right == encoder.GetBounds().Right ? stride - (rectangle.Left - encoder.GetBounds().Left) : width;
             for (var index2 = width; index2 < padEnd; index2++)
             {
                 for (var index3 = 0; index3 < pixelFormat.ChannelsCount; index3++)
