@@ -229,12 +229,11 @@ internal sealed partial class PsdRasterizer : IBoundsHandler, IRegionRenderer
             // channels, that is 8 bytes per row.
             var psdWidthToRenderingWidthDiff = (a.Width * subImages.Length) - (displayWidth * (hasMask ? 5 : 4));
             int getBufferIndex = 0;
-            int extractBufferIndex = 0;
 
             // The source index starts each row at the region's offset in the layer-wide channels.
             for (int i = 0; i < displayHeight; i++)
             {
-                extractBufferIndex = ((a.Top + i) * this.dqls.GetDpiX()) + a.Left;
+                int extractBufferIndex = ((a.Top + i) * this.dqls.GetDpiX()) + a.Left;
                 for (int j = 0; j < displayWidth; j++)
                 {
                     // Bytes are interleaved in C, M, Y, K order, then the mask byte. This order
