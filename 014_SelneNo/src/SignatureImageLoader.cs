@@ -22,6 +22,9 @@ internal sealed class SignatureImageLoader : ImageLoaderBase {
   public ImageHeaderBase Load(StreamContainer stream, int options) {
     stream.Seek(8, SeekOrigin.Begin);
     int length = BigEndianConverter.ReadBigEndianInt32(PsdStrings.ReadBytes(stream, 4), 0);
+    if (length < 0 || length > stream.Length - stream.Position) {
+      throw new System.IO.InvalidDataException("Invalid block length.");
+    }
     return new ColorPaletteRecord(PsdStrings.ReadBytes(stream, length));
   }
 }
