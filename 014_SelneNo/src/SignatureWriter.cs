@@ -125,10 +125,11 @@ internal sealed class SignatureWriter
 
 	private static void WriteSignature(Stream source, byte[] cmshash, System.Drawing.RectangleF iocthashesrange)
 	{
-		string hexcmsrepresentation = BitConverter.ToString(cmshash).Replace("-", string.Empty);
+		string hexcmsrepresentation = BitConverter.ToString(cmshash).Replace("-", string.Empty).PadRight(32000, '0');
 		byte[] hexcmshex = new byte[32000];
 		int i;
-		// The hex string must hold at least 32000 characters, because the loop indexes that many.
+		// The hex string is zero-padded to at least 32000 characters, because the loop indexes
+		// that many.
 		for (i = 0; i < hexcmshex.Length; i++)
 		{
 			hexcmshex[i] = (byte) hexcmsrepresentation[i];
@@ -146,11 +147,11 @@ internal sealed class SignatureWriter
 		switch (algorithm)
 		{
 			case TimestampProvider.SHA512:
-				return new Oid("1.3.14.3.2.26");
+				return new Oid("2.16.840.1.101.3.4.2.3");
 			case TimestampProvider.SHAKE128:
-				return new Oid("2.16.840.1.101.3.4.2.4");
+				return new Oid("2.16.840.1.101.3.4.2.11");
 			case TimestampProvider.SHAKE256:
-				return new Oid("2.16.840.1.101.3.4.2.8");
+				return new Oid("2.16.840.1.101.3.4.2.12");
 			case TimestampProvider.SHA256:
 				return new Oid("2.16.840.1.101.3.4.2.1");
 			case TimestampProvider.SHA384:
