@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 
@@ -27,7 +28,7 @@ internal sealed class SimpleJsonSerializer
 				StringBuilder stringBuilder = new StringBuilder(StringDecoder.DecodeString(312676437));
 				foreach (object item in ((IEnumerable)value))
 				{
-					stringBuilder.Append(SerializeObject(item));
+					stringBuilder.Append(SerializeValue(item));
 					stringBuilder.Append(Separator.ToString());
 				}
 				// Drops the separator left after the last item.
@@ -96,7 +97,7 @@ internal sealed class SimpleJsonSerializer
 					bool isNumber = value is int || value is long || value is float || value is double;
 					if (isNumber)
 					{
-						result = value.ToString();
+						result = Convert.ToString(value, CultureInfo.InvariantCulture);
 					}
 					else
 					{
@@ -117,8 +118,8 @@ internal sealed class SimpleJsonSerializer
 	}
 
 	/// <summary>
-	/// Only backslash and double quote are escaped, so a"b becomes a\"b. Other characters are
-	/// copied unchanged.
+	/// Backslash, double quote and control characters are escaped, so a"b becomes a\"b and a tab
+	/// becomes \u0009. Other characters are copied unchanged.
 	/// </summary>
 	private static string EscapeString(string value)
 	{
@@ -127,6 +128,11 @@ internal sealed class SimpleJsonSerializer
 		for (int i = 0; i < text.Length; i++)
 		{
 			char c = text[i];
+			if (c < ' ')
+			{
+				stringBuilder.Append("\\u").Append(((int)c).ToString("x4"));
+				continue;
+			}
 			bool needsEscape = c == '\\' || c == '"';
 			if (needsEscape)
 			{
