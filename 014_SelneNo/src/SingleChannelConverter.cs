@@ -8,16 +8,19 @@ internal sealed class SingleChannelConverter : RowConverterBase
     ///<inheritdoc/>
     protected override void ConvertPixels(byte[] inData, int inOffset, int inSize, int outWidth, int outHeight, byte[] outData, int outPosition, int outCount)
     {
-        int dataIndex = 0;
-        int inputIndex = 0;
-
-        while (inputIndex <= inData.Length - 4 && dataIndex < outData.Length)
+        // Rows are read at inOffset and the input row stride and written at outPosition and
+        // outCount, one byte for each 4-byte float.
+        for (int y = 0; y < outHeight; y++)
         {
-            // The cast truncates each float and keeps the low 8 bits of the integer part; trailing
-            // bytes short of 4 are dropped.
-            outData[dataIndex++] = (byte)BitConverter.ToSingle(inData, inputIndex);
+            int inputIndex = inOffset + this.inputStride * y;
+            int dataIndex = y * outCount + outPosition;
+            for (int x = 0; x < outWidth; x++)
+            {
+                // The cast truncates each float and keeps the low 8 bits of the integer part.
+                outData[dataIndex++] = (byte)BitConverter.ToSingle(inData, inputIndex);
 
-            inputIndex += 4;
+                inputIndex += 4;
+            }
         }
     }
 }
