@@ -16,7 +16,7 @@ internal sealed class SliceStream : Stream {
 	public SliceStream(Stream stream, long offset, long count) {
 		// The length is taken as the smaller of the base length and the current base position plus
 		// count, so it can never pass the end of the base stream.
-		int end = ((int)(System.Math.Min(stream.Length, (count + stream.Position))));
+		long end = System.Math.Min(stream.Length, (count + stream.Position));
 		this.length = end;
 		// The offset given here becomes the starting position inside this window.
 		this.Position = offset;
@@ -86,7 +86,9 @@ internal sealed class SliceStream : Stream {
 		if ((this.baseStream.Position != this.Position)) {
 			this.baseStream.Position = this.Position;
 		}
-		int read = this.baseStream.Read(buffer, offset, count);
+		int available = ((int)(System.Math.Max(0L,
+			System.Math.Min((long)count, (this.Length - this.Position)))));
+		int read = this.baseStream.Read(buffer, offset, available);
 		// Only the bytes actually read move the position, so a short read near the end stays
 		// consistent.
 		this.Position = (this.Position + read);
