@@ -5,9 +5,9 @@ using System;
 /// </summary>
 internal sealed class SlideShowActionMapper : EnumValueMapper {
     protected override Enum ParseValue(string value) {
-        // Input is upper-cased with the current culture before comparing, so letter case in the
+        // Input is upper-cased with the invariant culture before comparing, so letter case in the
         // input does not matter.
-        string upper = value.ToUpper();
+        string upper = value.ToUpperInvariant();
         if (upper == StringDecoder.DecodeString(312809849))
             return ObjectValue.NoJump;
         if (upper == StringDecoder.DecodeString(312809738))
