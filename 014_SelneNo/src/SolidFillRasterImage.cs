@@ -68,7 +68,7 @@ internal abstract partial class SolidFillRasterImage : Argb32PixelBuffer, IParti
 	/// </summary>
 	private static StreamContainer CreateStream(int pixelCount, long color)
 	{
-		StreamContainer streamContainer = SelneNo.Cache.AllocateStream((long)(pixelCount * 8));
+		StreamContainer streamContainer = SelneNo.Cache.AllocateStream((long)pixelCount * 8);
 		streamContainer.SeekBegin();
 		if (color != 0L)
 		{
