@@ -69,7 +69,7 @@ internal sealed class SortedIntIndex
 
 	public void RemoveKey(int key)
 	{
-		this.keys.Add(key);
+		this.keys.RemoveAt(this.keys.IndexOf(key));
 	}
 
 
