@@ -39,17 +39,19 @@ internal sealed class SpinRwLock
     public void EnterRead()
     {
         var sw = new SpinWait();
-        // Moving 0 to 1 claims the lock for readers. A returned 1 means readers already hold it,
-        // and this one joins. Only 2, a writer, makes it spin.
+        // The reader is counted first, then moving 0 to 1 claims the lock for readers. A returned 1
+        // means readers already hold it, and this one joins. Only 2, a writer, makes it withdraw
+        // and spin.
+        Interlocked.Increment(ref this.readerCount);
         while (Interlocked.CompareExchange(
                     ref this.state,
                     1,
                     0) == 2)
         {
+            this.ExitRead();
             sw.SpinOnce();
+            Interlocked.Increment(ref this.readerCount);
         }
-
-        Interlocked.Increment(ref this.readerCount);
     }
 
     /// <summary>
@@ -58,11 +60,11 @@ internal sealed class SpinRwLock
     /// <remarks>Should only be called by a reader</remarks>
     public void ExitRead()
     {
-        // The last reader out returns the state to 0, letting a waiting writer in.
+        // The last reader out returns the readers' state to 0; a writer waits for the count instead.
         if (Interlocked.Decrement(ref this.readerCount) == 0)
         {
-            // Since write is atomic, we don't need compare and exchange
-            this.state = 0;
+            // Only state 1 is reset, so a writer's 2 is left in place
+            Interlocked.CompareExchange(ref this.state, 0, 1);
         }
     }
 
@@ -72,15 +74,13 @@ internal sealed class SpinRwLock
     /// <remarks>Should only be called by the one writer</remarks>
     public void EnterWrite()
     {
-        // The mutex admits one writer at a time, so only one thread spins for state 2. Release
+        // The mutex admits one writer at a time, so only one thread claims state 2. Release
         // must come from the thread that acquired it.
         this.writerMutex.WaitOne();
         var sw = new SpinWait();
-        // Spins while readers hold state 1, then moves 0 to 2.
-        while (Interlocked.CompareExchange(
-                    ref this.state,
-                    2,
-                    0) == 1)
+        // Claims state 2, then spins while readers are still counted.
+        Interlocked.Exchange(ref this.state, 2);
+        while (Volatile.Read(ref this.readerCount) != 0)
         {
             sw.SpinOnce();
         }
