@@ -151,15 +151,15 @@ internal abstract class StackLayout : LayoutBase
 
     public override LayoutBox Insert(int index, LayoutBox newRow)
     {
-        // Insert always puts the new row first whatever the index is, because the rows are
-        // re-added with AddChild and AddChild re-stacks each row from the top.
+        // Insert puts the new row at the given index; the rows are re-added with AddChild and
+        // AddChild re-stacks each row from the top.
         List<LayoutBox> oldRows = new List<LayoutBox>();
         foreach (LayoutBox row in this)
         {
             oldRows.Add(row);
         }
+        oldRows.Insert(index, newRow);
         RemoveRows();
-        AddChild(newRow);
         foreach (LayoutBox row in oldRows)
         {
             AddChild(row);
