@@ -69,7 +69,7 @@ internal sealed class StreamBuffer : DisposableObject
             // becomes 4 and the loop needs 6 more.
             int offset = this.chunkLength - (this.readPosition - this.chunkReader.uzd());
             Array.Copy(this.chunkReader.uyz(), this.readPosition, bytes, pos, offset);
-            this.readPosition = this.chunkLength;
+            this.readPosition += offset;
 
             while (offset < amount)
             {
