@@ -49,9 +49,11 @@ internal static class StreamHelpers2
         var index = offset * elementSize;
         var endPosition = index + totalBytesToRead;
 
-        if (endPosition > stream.Length)
+        // The end is checked against the byte length of the array; a stream that ends early is
+        // handled by the loop below.
+        if (endPosition > Buffer.ByteLength(array))
         {
-            throw new ArgumentOutOfRangeException($"A stream with the length [{stream.Length}] is too short to contain [{count}] values of type [{array.GetType().GetElementType()?.Name}]");
+            throw new ArgumentOutOfRangeException($"An array with the length [{array.Length}] is too short to take [{count}] values of type [{array.GetType().GetElementType()?.Name}] at offset [{offset}]");
         }
 
         totalBytesRead = 0;
