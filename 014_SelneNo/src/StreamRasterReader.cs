@@ -37,7 +37,7 @@ internal abstract class StreamRasterReader : ITimedSource2, ISyncObject {
     public virtual long GetElapsed() {
         // The end of the raster data is the offset plus every row of every channel; for example,
         // 100 + 4 bytes × (3 rows × 2 channels) = 124.
-        return dataOffset + bytesPerRow * (header.GetHeight() * header.GetChannelCount());
+        return dataOffset + (long)bytesPerRow * (header.GetHeight() * header.GetChannelCount());
     }
     protected StreamContainer GetStream() {
         return stream;
