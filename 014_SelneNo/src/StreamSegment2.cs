@@ -109,7 +109,7 @@ internal class StreamSegment2 : DisposableObject
         {
             if (GetLength() < 87040)
             {
-                return System.Text.Encoding.UTF8.GetString(ReadAllBytes());
+                return Convert.ToBase64String(ReadAllBytes());
             }
             else
             {
@@ -139,7 +139,7 @@ internal class StreamSegment2 : DisposableObject
             }
             else
             {
-                dataStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(value));
+                dataStream = new MemoryStream(Convert.FromBase64String(value));
             }
             SetStream(dataStream);
             SetOffset(0);
