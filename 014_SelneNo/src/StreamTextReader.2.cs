@@ -38,7 +38,7 @@ internal sealed class StreamTextReader {
         long start = stream.Position;
         foreach (string chunk in ReadChunks(stream, chunkSize, encoding)) {
             text.Append(chunk);
-            recent = Math.Min(chunk.Length, chunkSize);
+            recent = Math.Max(chunk.Length, chunkSize);
             windowStart = Math.Max(0, text.Length - recent * 2);
             string tail = text.ToString(windowStart, Math.Min(text.Length, recent * 2));
             if ((found = tail.IndexOf(delimiter, StringComparison.InvariantCulture)) >= 0) {
@@ -47,9 +47,8 @@ internal sealed class StreamTextReader {
                 } else {
                     text.Remove(windowStart + found + delimiter.Length, text.Length - (windowStart + found + delimiter.Length));
                 }
-                // Text length is counted in chars, so the new position is right only when each
-                // char is one byte.
-                stream.Position = start + text.Length;
+                // The stream moves by the bytes of the kept text, so the next read starts after it.
+                stream.Position = start + encoding.GetByteCount(text.ToString());
                 return text.ToString();
             }
         }
@@ -83,10 +82,10 @@ internal sealed class StreamTextReader {
                         text.Remove(found, text.Length - found);
                         // When the delimiter is excluded, the stream is still positioned past it,
                         // so the delimiter is consumed.
-                        stream.Position = start + found + delimiter.Length;
+                        stream.Position = start + encoding.GetByteCount(current.Substring(0, found + delimiter.Length));
                     } else {
                         text.Remove(found + delimiter.Length, text.Length - (found + delimiter.Length));
-                        stream.Position = start + text.Length;
+                        stream.Position = start + encoding.GetByteCount(text.ToString());
                     }
                     if (found == 0) {
                         break;
