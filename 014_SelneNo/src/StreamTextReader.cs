@@ -13,8 +13,9 @@ internal sealed class StreamTextReader
     }
 
     /// <summary>
-    /// Reads lazily, so the stream advances only as the sequence is enumerated. Each chunk is
-    /// decoded on its own.
+    /// Reads lazily, so the stream advances only as the sequence is enumerated. One decoder
+    /// serves all chunks, so a multi-byte character split across chunks is completed by the next
+    /// chunk.
     /// </summary>
     public static IEnumerable<string> ReadChunks(StreamContainer stream, int chunkSize, Encoding encoding)
     {
@@ -25,9 +26,16 @@ internal sealed class StreamTextReader
         int length = size;
         byte[] bytes;
         bytes = new byte[length];
+        Decoder decoder = textEncoding.GetDecoder();
+        char[] chars = new char[textEncoding.GetMaxCharCount(length)];
         while ((read = source.Read(bytes, 0, length)) > 0)
         {
-            yield return textEncoding.GetString(bytes, 0, (int)read);
+            yield return new string(chars, 0, decoder.GetChars(bytes, 0, (int)read, chars, 0));
+        }
+        int charsLeft = decoder.GetChars(bytes, 0, 0, chars, 0, true);
+        if (charsLeft > 0)
+        {
+            yield return new string(chars, 0, charsLeft);
         }
     }
 
@@ -47,7 +55,7 @@ internal sealed class StreamTextReader
             buffer.Append(chunk);
 
             // Check whether footer is already exist
-            var windowSize = Math.Min(chunk.Length, chunkSize);
+            var windowSize = chunkSize;
             // Searching the last two windows finds a footer that spans the boundary between two
             // chunks.
             var searchStart = Math.Max(0, buffer.Length - windowSize * 2);
@@ -67,9 +75,9 @@ internal sealed class StreamTextReader
                     buffer.Remove(searchStart + index + footer.Length, buffer.Length - (searchStart + index + footer.Length));
                 }
 
-                // Moves the stream to startPosition plus the number of characters kept, so the
+                // Moves the stream to startPosition plus the number of bytes kept, so the
                 // next read starts after the returned text.
-                stream.Position = startPosition + buffer.Length;
+                stream.Position = startPosition + encoding.GetByteCount(buffer.ToString());
                 return buffer.ToString();
             }
         }
@@ -115,13 +123,13 @@ internal sealed class StreamTextReader
                         buffer.Remove(index, buffer.Length - index);
                         // When the footer is excluded from the result, the stream is still moved
                         // past it.
-                        stream.Position = startPosition + index + footer.Length;
+                        stream.Position = startPosition + encoding.GetByteCount(text.Substring(0, index + footer.Length));
                     }
                     else
                     {
                         // Remove unnessesary part from buffer.
                         buffer.Remove(index + footer.Length, buffer.Length - (index + footer.Length));
-                        stream.Position = startPosition + buffer.Length;
+                        stream.Position = startPosition + encoding.GetByteCount(buffer.ToString());
                     }
 
                     // A match at index 0 leaves an empty buffer, so no other footer can match.
