@@ -21,7 +21,7 @@ internal sealed class StretchDibHandler2 : WmfRecordHandler2
 		dib.DestWidth = reader.ReadInt16();
 		dib.YDest = reader.ReadInt16();
 		dib.XDest = reader.ReadInt16();
-		WmfDibSerializer.ReadDeviceIndependentBitmap(dib.SourceBitmap, reader, WmfColorUsageEnum.DIB_RGB_COLORS, parent.Size);
+		WmfDibSerializer.ReadDeviceIndependentBitmap(dib.SourceBitmap, reader, dib.ColorUsage, parent.Size);
 	}
 
 	public override void WriteTo(WmfObject obj, BinaryStreamWriter writer)
