@@ -64,7 +64,7 @@ internal sealed class StringKeyedDictionary : NonGenericDictionary, ICloneable
         var dictionaryCopy = new StringKeyedDictionary();
         foreach (string key in entries.Keys)
         {
-            dictionaryCopy.AddEntry(key, entries[key]);
+            dictionaryCopy[key] = entries[key];
         }
 
         return dictionaryCopy;
