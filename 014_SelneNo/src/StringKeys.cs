@@ -165,7 +165,7 @@ internal sealed class ProgressTracker
         if (source == null || source.ProgressEventHandlerInfo == null || source.ProgressEventHandlerInfo.Value + value > source.ProgressEventHandlerInfo.MaxValue)
             return false;
 
-        source.ProgressEventHandlerInfo.Value = value;
+        source.ProgressEventHandlerInfo.Value += value;
         bool raised = source.ProgressEventHandlerInfo.RaiseProgressChanged(type, value);
         return raised;
     }
