@@ -41,8 +41,9 @@ internal abstract class StringScanner : IDisposable
 
   public int Scan()
   {
-    // Starts at the last buffered character, which is the current lookahead.
-    this.tokenStart = this.length - 1;
+    // Starts at the last buffered character, which is the current lookahead, or at the end once
+    // input is exhausted.
+    this.tokenStart = this.CurrentChar == -1 ? this.length : this.length - 1;
     this.__nded4472f73a09cf96bd37555();
     // Subclasses can drop trailing characters, such as lookahead read past the token, from the
     // token text.
