@@ -108,7 +108,7 @@ internal sealed class StringUtils
             }
 
             char c = value[rindex];
-            if (char.IsHighSurrogate(c) || char.IsLowSurrogate(c))
+            if ((char.IsHighSurrogate(c) || char.IsLowSurrogate(c)) && rindex + 1 < value.Length)
             {
                 // The pair is consumed together: rindex moves two units in total.
                 this.current = value.Substring(this.rindex, 2);
