@@ -245,7 +245,7 @@ internal sealed class StrokeRenderer
                 float dash = pattern[i];
                 if (extend)
                 {
-                    dash += 1f;
+                    dash -= 1f;
                 }
                 pattern[i] = dash * width;
             }
@@ -254,7 +254,7 @@ internal sealed class StrokeRenderer
                 float gap = pattern[i];
                 if (extend)
                 {
-                    gap -= 1f;
+                    gap += 1f;
                 }
                 pattern[i] = gap * width;
             }
