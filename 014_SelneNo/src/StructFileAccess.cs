@@ -41,16 +41,21 @@ internal sealed class StructFileAccess<T> : ProviderBase<T>
         int size = TypeSizeCache<T>.Size;
         byte [] buf = new byte[size];
         IntPtr ptr = Marshal.AllocHGlobal(size);
-        for(int  i = 0; i < values.Length; i++)
+        try
         {
-            if( stream.Read(buf, 0, size) < size)
-                break;
-            Marshal.Copy(buf, 0, ptr, size);
-            values[i] = (T)Marshal.PtrToStructure(ptr, typeof(T));
+            for(int  i = 0; i < values.Length; i++)
+            {
+                if( stream.Read(buf, 0, size) < size)
+                    break;
+                Marshal.Copy(buf, 0, ptr, size);
+                values[i] = (T)Marshal.PtrToStructure(ptr, typeof(T));
+            }
         }
-        // The unmanaged buffer is freed only on normal exit; an exception in PtrToStructure skips
-        // this line.
-        Marshal.FreeHGlobal(ptr);
+        finally
+        {
+            // The unmanaged buffer is freed on every exit path.
+            Marshal.FreeHGlobal(ptr);
+        }
     }
 
     /// <summary>
@@ -63,14 +68,20 @@ internal sealed class StructFileAccess<T> : ProviderBase<T>
         byte[] buf = new byte[size];
 
         IntPtr ptr = Marshal.AllocHGlobal(size);
-        foreach (T t in values)
+        try
         {
-            Marshal.StructureToPtr(t, ptr, false);
-            Marshal.Copy(ptr, buf, 0, size);
-            Marshal.DestroyStructure(ptr, typeof(T));
-            stream.Write(buf, 0, size);
+            foreach (T t in values)
+            {
+                Marshal.StructureToPtr(t, ptr, false);
+                Marshal.Copy(ptr, buf, 0, size);
+                Marshal.DestroyStructure(ptr, typeof(T));
+                stream.Write(buf, 0, size);
+            }
         }
-        Marshal.FreeHGlobal(ptr);
+        finally
+        {
+            Marshal.FreeHGlobal(ptr);
+        }
     }
 
     private void Transfer(ImageSource4 source, int offset, T[] values,  System.IO.FileAccess access,  TransferDelegate callback)
