@@ -110,7 +110,7 @@ internal sealed class SubStream2 : System.IO.Stream
         // count 32, only 10 bytes are read.
         if (this.Position + count > this.Length)
         {
-            count = (int)(this.Length - this.Position);
+            count = (int)System.Math.Max(0L, this.Length - this.Position);
         }
 
         return this.innerStream.Read(buffer, offset, count);
