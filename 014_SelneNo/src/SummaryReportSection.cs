@@ -42,7 +42,7 @@ internal sealed class SummaryReportSection : ContentBlock
             case CompressionKind.Grayscale:
                 return "DCTDecode";
             case CompressionKind.Cmyk:
-                return "DCTDecode /Decode [1 0 1 0 1 0 0 1]";
+                return "DCTDecode /Decode [1 0 1 0 1 0 1 0]";
             default:
                 throw new InvalidOperationException("Invalid color model.");
         }
