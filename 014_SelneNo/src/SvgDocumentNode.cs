@@ -77,7 +77,9 @@ internal sealed class SvgDocumentNode : ConfigNode
         }
         set
         {
+            global::System.Drawing.Drawing2D.GraphicsPath oldPath = path;
             path = value.ToGraphicsPath();
+            oldPath?.Dispose();
             return ;
         }
     }
