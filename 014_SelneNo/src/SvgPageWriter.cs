@@ -274,7 +274,10 @@ internal sealed class SvgPageWriter
         // Width and height are rounded to whole pixels; drawing at the negative offset moves the
         // region's corner to (0,0).
         Bitmap result = new Bitmap(Convert.ToInt32(region.Width), Convert.ToInt32(region.Height));
-        Graphics.FromImage(result).DrawImage(source, -region.X, -region.Y);
+        using (Graphics graphics = Graphics.FromImage(result))
+        {
+            graphics.DrawImage(source, -region.X, -region.Y);
+        }
         Log2.Trace(StringTable.GetString(1522572841), LogLevel.Debug);
         return result;
     }
@@ -381,6 +384,10 @@ internal sealed class SvgPageWriter
             // When the image is not a metafile, bitmap is the decoded image itself, so this also
             // disposes it.
             bitmap?.Dispose();
+            if (image is Metafile)
+            {
+                image.Dispose();
+            }
             Log2.Trace(StringTable.GetString(1522571597), LogLevel.Debug);
         }
     }
@@ -845,7 +852,7 @@ internal sealed class SvgPageWriter
             ArgbColor[] surroundColors = brush.SurroundColors;
             // With no colour stops only one or two surround colours can be mapped to a two-stop
             // gradient; otherwise an empty fill is returned.
-            if (surroundColors == null || surroundColors.Length > 2)
+            if (surroundColors == null || surroundColors.Length == 0 || surroundColors.Length > 2)
             {
                 return string.Empty;
             }
