@@ -219,7 +219,7 @@ internal sealed class SvgRasterLoader : IRasterImageArgb32PixelLoader, IRasterIm
         {
             GarmenixPage renderedPage = this.GetOrRenderPage();
             size = new Size(renderedPage.dptj(), renderedPage.dptk());
-            this.SetPage(renderedPage);
+            renderedPage.Dispose();
         }
         this.Width = size.Width;
         this.Height = size.Height;
