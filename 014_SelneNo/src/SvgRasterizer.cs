@@ -81,9 +81,11 @@ internal sealed class SvgRasterizer : VectorRasterizerBase2<SvgImage, SvgRasteri
         // Only the first node of the render tree is drawn.
         ShapeGroup2 content = renderTree[0] as ShapeGroup2;
         group.AddChild(content);
-        // This applies only when the content already has a transform, and it is appended after
-        // that transform. For example, a point at x 300 ends at x 400.
-        content.RenderTransform?.Scale(1.3333334f, 1.3333334f, System.Drawing.Drawing2D.MatrixOrder.Append);
+        // This is appended after the content's transform, or to a fresh one when it has none.
+        // For example, a point at x 300 ends at x 400.
+        TransformMatrix contentTransform = content.RenderTransform ?? new TransformMatrix();
+        contentTransform.Scale(1.3333334f, 1.3333334f, System.Drawing.Drawing2D.MatrixOrder.Append);
+        content.SetRenderTransform(contentTransform);
 
         VectorRasterizer.DrawVectorElement(
             group,
