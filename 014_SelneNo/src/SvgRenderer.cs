@@ -83,15 +83,13 @@ internal sealed class SvgRenderer
             float left = sourceRect.X / imageSize.Width;
             if (left < 0)
                 left = 0;
-            // Uses the fractional left inside a pixel-sized sum, so right is exact only when X is
-            // 0.
-            float right = (imageSize.Width - (left + sourceRect.Width)) / imageSize.Width;
+            float right = (imageSize.Width - (sourceRect.X + sourceRect.Width)) / imageSize.Width;
             if (right < 0)
                 right = 0;
             float top = sourceRect.Y / imageSize.Height;
             if (top < 0)
                 top = 0;
-            float bottom = (imageSize.Height - (top + sourceRect.Height)) / imageSize.Height;
+            float bottom = (imageSize.Height - (sourceRect.Y + sourceRect.Height)) / imageSize.Height;
             if (bottom < 0)
                 bottom = 0;
             node.SetOptions(new CropRegion(left, right, top, bottom));
