@@ -148,7 +148,7 @@ internal sealed class SvgTreeDumper
                 sb.AppendLine(baseIndent + FormatMaskedPath(sElement));
                 return;
             default:
-                sb.AppendLine(baseIndent + "<!-- Not implemented:" + node.GetType().Name);
+                sb.AppendLine(baseIndent + "<!-- Not implemented:" + node.GetType().Name + " -->");
                 return;
         }
     }
@@ -240,7 +240,7 @@ internal sealed class SvgTreeDumper
     {
         var properties = FormatFilterableAttributes(group);
         var blendMode = GetBlendModeName(group.GetContext());
-        return "<g" + properties + ">" + blendMode + "\"/>";
+        return "<g" + properties + " mode=\"" + blendMode + "\"/>";
     }
 
     /// <summary>
@@ -340,7 +340,7 @@ internal sealed class SvgTreeDumper
         WriteTransferFunction(sb, "fill", pathOnly.GetRight(), indent2);
         WriteTransferFunction(sb, "stroke", pathOnly.GetBottom(), indent2);
         WriteTransferFunction(sb, "clip", pathOnly.GetLeft(), indent2);
-        sb.AppendLine($"{indentation}</path>");
+        sb.AppendLine($"{indentation}</pathOnly>");
         return sb.ToString();
     }
 
@@ -783,7 +783,7 @@ internal sealed class SvgTreeDumper
                 return string.Empty;
         }
 
-        var sb = new StringBuilder("<feMerge>");
+        var sb = new StringBuilder("<feMerge");
         sb.Append(FormatPrimitiveAttributes(image, false));
         sb.Append("/>");
 
@@ -901,7 +901,7 @@ internal sealed class SvgTreeDumper
             return;
         }
         var baseIndent = new string('\t', indent);
-        svg.Append(baseIndent + " " + aspect);
+        svg.Append(baseIndent + "<" + aspect);
         svg.Append(" fillRule=\"" + GetFunctionTypeName(paint.GetFunctionType()) + "\"");
         if (paint.GetFunctionType() == ToneCurveType.Linear)
         {
