@@ -57,7 +57,10 @@ internal sealed partial class TableState : DwgObjectBase, System.ICloneable
         TableState dupl = new TableState();
         dupl.ObjectHandle = ObjectHandle;
         dupl.HardOwner = HardOwner;
-        dupl.MaxTableEntriesCount = MaxTableEntriesCount;
+        if (MaxTableEntriesCount.IsSet)
+        {
+            dupl.MaxTableEntriesCount.cdsf(MaxTableEntriesCount.Value);
+        }
         if (IsInit)
         {
             dupl.MarkInitialized();
