@@ -44,6 +44,6 @@ internal sealed class TableWriter2 : IFlushable
 
     private ushort GetMaxKey(SortedDictionary<ushort, ushort> codes)
     {
-        return codes.Keys.Max();
+        return codes.Keys.DefaultIfEmpty().Max();
     }
 }
