@@ -48,17 +48,7 @@ internal struct TagKey : IComparable<TagKey>, IEquatable<TagKey>
 
     public bool Equals(TagKey other)
     {
-        if (this.GetPrefix() == other.GetPrefix())
-        {
-            return true;
-        }
-
-        if (this.GetText() != null && this.GetText() == other.GetText())
-        {
-            return true;
-        }
-
-        return this.GetSuffix() == other.GetSuffix();
+        return this.GetText() == other.GetText();
     }
 
     public int HashOf(TagKey key)
