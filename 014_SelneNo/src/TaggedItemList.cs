@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
-/// Keeps names and nodes in two lists. Add and RemoveName change both at the same index.
+/// Keeps names and nodes in two lists. Add and RemoveName change both lists.
 /// </summary>
 internal sealed class TaggedItemList : IStringList2, IEnumerable<string>, IEnumerable<ExpressionNode2>
 {
@@ -17,7 +17,7 @@ internal sealed class TaggedItemList : IStringList2, IEnumerable<string>, IEnume
 
     public ExpressionNode2 this[int index]
     {
-        get { return index < 0 || index > _cartItems.Count - 1 ? null : _cookies[index]; }
+        get { return index < 0 || index > _cookies.Count - 1 ? null : _cookies[index]; }
     }
 
     public void RemoveName(string key)
@@ -27,7 +27,11 @@ internal sealed class TaggedItemList : IStringList2, IEnumerable<string>, IEnume
         if (index != -1)
         {
             _cartItems.RemoveAt(index);
-            _cookies.RemoveAt(index);
+            int nodeIndex = _cookies.FindIndex(c => c.GetName() == key);
+            if (nodeIndex != -1)
+            {
+                _cookies.RemoveAt(nodeIndex);
+            }
         }
     }
 
@@ -59,7 +63,7 @@ internal sealed class TaggedItemList : IStringList2, IEnumerable<string>, IEnume
     }
 
     /// <summary>
-    /// Joins node names with single spaces. Example: nodes a, b and c give "a b c".
+    /// Joins the names with single spaces. Example: names a, b and c give "a b c".
     /// </summary>
     public string JoinedValues()
     {
@@ -69,11 +73,11 @@ internal sealed class TaggedItemList : IStringList2, IEnumerable<string>, IEnume
         }
 
         var sb = new StringBuilder();
-        sb.Append(_cookies[0].GetName());
+        sb.Append(_cartItems[0]);
         for (int i = 1; i < ItemCount(); i++)
         {
             sb.Append(" ");
-            sb.Append(_cookies[i].GetName());
+            sb.Append(_cartItems[i]);
         }
 
         return sb.ToString();
