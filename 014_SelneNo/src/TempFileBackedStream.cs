@@ -101,12 +101,16 @@ internal sealed class TempFileBackedStream : Stream
 		if (val != null)
 		{
 			// In memory mode the whole buffer is written regardless of Position; in file mode
-			// copying starts from the current position.
+			// copying starts from the beginning and Position is restored afterwards.
 			val.WriteTo(output);
 		}
 		else
 		{
-			GeneralUtils.CopyStream(GetCurrentStream(), output);
+			Stream current = GetCurrentStream();
+			long position = current.Position;
+			current.Position = 0L;
+			GeneralUtils.CopyStream(current, output);
+			current.Position = position;
 		}
 	}
 
