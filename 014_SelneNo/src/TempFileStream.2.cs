@@ -23,7 +23,7 @@ internal sealed class TempFileStream : FileStream
     }
 
     public TempFileStream(fuf mode, bool fileDeleteOnDispose)
-      : base(TempFileStream.CreateTempFilePath(), mode == fuf.Write ? FileMode.Create : FileMode.Open, mode == fuf.Write ? FileAccess.Write : FileAccess.Read)
+      : base(TempFileStream.CreateTempFilePath(), mode == fuf.Write ? FileMode.Create : FileMode.OpenOrCreate, mode == fuf.Write ? FileAccess.Write : FileAccess.Read)
     {
       this.deleteOnDispose = fileDeleteOnDispose;
     }
