@@ -161,8 +161,9 @@ internal sealed class TempFileStream2 : Stream
         }
         else
         {
-            result = this[(int)this.Position];
-            this.Position = this.Position + 1L;
+            long pos = this.Position;
+            result = this[(int)pos];
+            this.Position = pos + 1L;
         }
 
         return result;
@@ -199,7 +200,7 @@ internal sealed class TempFileStream2 : Stream
     private byte[] GetCurrentChunk()
     {
         int index = (int)(this.Position / this.chunkSize);
-        if (this.chunks.Count <= index)
+        while (this.chunks.Count <= index)
         {
             this.chunks.Add(null);
         }
