@@ -277,16 +277,21 @@ internal sealed class TemplateCompiler : BaseProcessor
             // The pushed group must be closed by ExitNode after its rules, keeping builder nesting
             // balanced.
             builder.PushList(conditions);
-            for (; index < node.GetLength(); index++)
+            try
             {
-                IVariantArray rule = node.Slice(index);
-                if (rule.GetRank() == 97)
+                for (; index < node.GetLength(); index++)
                 {
-                    DispatchNode(rule);
+                    IVariantArray rule = node.Slice(index);
+                    if (rule.GetRank() == 97)
+                    {
+                        DispatchNode(rule);
+                    }
                 }
             }
-
-            builder.ExitNode();
+            finally
+            {
+                builder.ExitNode();
+            }
         }
         catch (CodecException2 ex)
         {
@@ -470,7 +475,7 @@ internal sealed class TemplateCompiler : BaseProcessor
             {
                 // A new compiler is used so the included text gets its own builder and does not
                 // write into this one.
-                TemplateCompiler included = new TemplateCompiler(resolver);
+                TemplateCompiler included = new TemplateCompiler(resolver, config);
                 scope = (ExecutionScope2)included.ParseStream(stream);
                 scope.SetLocation(path);
                 builder.AttachNode(scope);
