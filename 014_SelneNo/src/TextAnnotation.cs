@@ -16,6 +16,7 @@ internal sealed class TextAnnotation : Annotation
     public TextAnnotation(PointF origin, string caption, SizeF size)
         : base(origin, caption)
     {
+        this.caption = caption;
         this.size = size;
     }
 
