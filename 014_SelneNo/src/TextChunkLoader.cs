@@ -26,7 +26,9 @@ internal sealed class TextChunkLoader : PngChunkReader
             return res;
         }
         res.SetText(Encoding.UTF8.GetString(data, 0, i));
-        res.SetLabel(Encoding.UTF8.GetString(data, i + 1, data.Length - i - 1));
+        res.SetLabel(i < data.Length
+            ? Encoding.UTF8.GetString(data, i + 1, data.Length - i - 1)
+            : "");
         return res;
     }
 }
