@@ -46,7 +46,9 @@ internal sealed class TextChunkReader : PngChunk
         else
         {
             result.SetKeyName(Encoding.UTF8.GetString(buffer, 0, separator));
-            result.SetValueText(Encoding.UTF8.GetString(buffer, separator + 1, buffer.Length - separator - 1));
+            result.SetValueText(separator < buffer.Length
+                ? Encoding.UTF8.GetString(buffer, separator + 1, buffer.Length - separator - 1)
+                : string.Empty);
         }
 
         return result;
