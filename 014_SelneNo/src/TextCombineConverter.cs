@@ -46,9 +46,9 @@ internal sealed class TextCombineConverter : EnumConverterBase<Aspose.Css.Model.
 	/// <returns>Indicator of success</returns>
 	public override bool TryParse(string value, out Aspose.Css.Model.Type.TextCombineHorizontalType to)
 	{
-	    // The input is lowered with the current culture before being compared with the keyword
+	    // The input is lowered with the invariant culture before being compared with the keyword
 	    // strings, so the keywords must be lower case to match.
-	    string name = value.ToLower();
+	    string name = value.ToLowerInvariant();
 	    if (name == StringTable.GetString(1522938243))
 	    {
 	        to = Aspose.Css.Model.Type.TextCombineHorizontalType.Alpha;
