@@ -28,17 +28,17 @@ internal sealed class TextCombineModeConverter : EnumConverterBase<TextCombineMo
 
     public override bool TryParse(string str, out TextCombineMode res)
     {
-        // The input is lowercased before matching, so the mixed-case labels "useGlyphs" and
-        // "noCompress" never match; only "auto" and "compress" parse.
+        // The input is lowercased before matching, so the labels "useGlyphs" and
+        // "noCompress" are matched in their lowercase form.
         switch (str.ToLower())
         {
             case "auto":
                 res = TextCombineMode.Auto; return true;
             case "compress":
                 res = TextCombineMode.Compress; return true;
-            case "useGlyphs":
+            case "useglyphs":
                 res = TextCombineMode.UseGlyphs; return true;
-            case "noCompress":
+            case "nocompress":
                 res = TextCombineMode.NoCompress; return true;
         }
 
