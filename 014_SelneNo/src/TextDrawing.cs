@@ -105,10 +105,9 @@ internal class TextDrawing : BrushPainter, IGraphicsPainter
   {
     FontSpec fontSpec = GdiConverter.ToGdiFont(this.font);
     BrushDescriptor brushDescriptor = BrushConverter3.ToBrushDefinition(this.GetBrush());
-    // This shifts the stored layout rectangle itself down by the font ascent. Each call adds the
-    // ascent again.
-    this.layoutRect.Y += fontSpec.AscentPoints;
+    // This shifts a copy of the stored layout rectangle down by the font ascent.
     SelneNo.RectangleF layout = this.GetLayoutRect();
+    layout.Y += fontSpec.AscentPoints;
     TextShape2 shape = new TextShape2(fontSpec, brushDescriptor, (StrokeStyle) null, GeometryConverter2.ToDrawing(layout.Location), this.GetText(), GeometryConverter2.ToDrawing(this.layoutRect.Size), 0f);
     a.cwdd().AddChild(shape);
   }
@@ -160,7 +159,7 @@ internal class TextDrawing : BrushPainter, IGraphicsPainter
   {
     if (string.IsNullOrEmpty(text))
       return SelneNo.RectangleF.Empty;
-    System.Drawing.StringFormat format = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoClip);
+    using System.Drawing.StringFormat format = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoClip);
     // Only the first and last characters are measured. Their union spans the drawn extent of the
     // whole string.
     format.SetMeasurableCharacterRanges(new System.Drawing.CharacterRange[2]
@@ -171,7 +170,10 @@ internal class TextDrawing : BrushPainter, IGraphicsPainter
     System.Drawing.RectangleF layoutRect = new System.Drawing.RectangleF(0.0f, 0.0f, width, height);
     System.Drawing.Region[] regions = gfx.MeasureCharacterRanges(text, gdiFont, layoutRect, format);
     regions[0].Union(regions[1]);
-    return GeometryConverter2.FromDrawing(regions[0].GetBounds(gfx));
+    System.Drawing.RectangleF unionBounds = regions[0].GetBounds(gfx);
+    foreach (System.Drawing.Region region in regions)
+      region.Dispose();
+    return GeometryConverter2.FromDrawing(unionBounds);
   }
 
   private static SelneNo.RectangleF AlignBounds(
@@ -199,9 +201,9 @@ internal class TextDrawing : BrushPainter, IGraphicsPainter
       default:
         throw new System.ArgumentOutOfRangeException(StringDecoder.DecodeString(312533996), StringDecoder.DecodeString(312533987));
     }
-    // Vertical alignment starts from a fresh copy of the box. The result is the union of both
-    // shifted copies.
-    System.Drawing.RectangleF b = boundingBox;
+    // Vertical alignment starts from the horizontally aligned box. The result is that one box
+    // shifted on both axes.
+    System.Drawing.RectangleF b = rectangleF;
     switch (globalFormatting.LineAlignment)
     {
       case SelneNo.StringAlignment.Near:
@@ -215,7 +217,7 @@ internal class TextDrawing : BrushPainter, IGraphicsPainter
       default:
         throw new System.ArgumentOutOfRangeException(StringDecoder.DecodeString(312534003), StringDecoder.DecodeString(312533894));
     }
-    return GeometryConverter2.FromDrawing(System.Drawing.RectangleF.Union(rectangleF, b));
+    return GeometryConverter2.FromDrawing(b);
   }
 
   private static System.Drawing.RectangleF AdjustForExactAlignment(
@@ -244,8 +246,9 @@ internal class TextDrawing : BrushPainter, IGraphicsPainter
           // The offset now lives in the box X, so the passed GDI format is switched to Near. This
           // changes the caller's format object.
           globalFormatting.Alignment = System.Drawing.StringAlignment.Near;
-          // For example, box width 100, measured width 60 and measured X 4 give 20 - 2 = 18.
-          boundingBox.X = (boundingBox.Width - measured.Width) / 2f;
+          // For example, box width 100, measured width 60 and measured X 4 move the box X by
+          // 20 - 2 = 18.
+          boundingBox.X += (boundingBox.Width - measured.Width) / 2f;
           boundingBox.X -= measured.X / 2f;
           break;
         case SelneNo.StringAlignment.Far:
