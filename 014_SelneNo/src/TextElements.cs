@@ -87,7 +87,7 @@ internal sealed class TextElements
             }
 
             char c = text[position];
-            if (char.IsHighSurrogate(c) || char.IsLowSurrogate(c))
+            if ((char.IsHighSurrogate(c) || char.IsLowSurrogate(c)) && position + 1 < text.Length)
             {
                 current = text.Substring(position, 2);
                 position++;
