@@ -324,7 +324,13 @@ internal sealed class TextEncoder {
                 flag = true;
             } catch (System.IO.IOException ex) {
                 var securityPermission = new System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityPermissionFlag.UnmanagedCode);
-                if (!securityPermission.IsUnrestricted()) {
+                var permitted = true;
+                try {
+                    securityPermission.Demand();
+                } catch (System.Security.SecurityException) {
+                    permitted = false;
+                }
+                if (!permitted) {
                     throw;
                 }
                 if (GetHResult(ex) != 2147942433u) {
