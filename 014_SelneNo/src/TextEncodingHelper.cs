@@ -91,19 +91,19 @@ internal static class TextEncodingHelper
             }
 
             // Too few characters remain for a whole escape, so the rest is copied as is.
-            if (text.Length < num + 6 + num4)
+            if (text.Length < num + 7 + num4)
             {
                 TextBuilderHelper.AppendSubstring(stringBuilder, text, num2);
                 break;
             }
 
             stringBuilder.Append(text, num2, num - num2);
-            if (ushort.TryParse(text.Substring(num + 2 + num4, 4), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out var result2))
+            if (ushort.TryParse(text.Substring(num + 3 + num4, 4), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out var result2))
             {
                 char1 = (char)result2;
                 stringBuilder.Append(char1.ToString());
                 replaced = true;
-                num2 = num + 6 + num4;
+                num2 = num + 7 + num4;
             }
             else
             {
@@ -135,14 +135,14 @@ internal static class TextEncodingHelper
                 num--;
             }
 
-            if (text.Length < num + 7 + num5)
+            if (text.Length < num + 8 + num5)
             {
                 TextBuilderHelper.AppendSubstring(stringBuilder2, text, num2);
                 break;
             }
 
             stringBuilder2.Append(text, num2, num - num2);
-            var text2 = text.Substring(num + 2 + num5, 1);
+            var text2 = text.Substring(num + 3 + num5, 1);
             var flag = false;
             // Only a single digit from 1 to 5 is accepted. A nonzero encodingType overrides the
             // charset that the digit would select.
@@ -158,7 +158,7 @@ internal static class TextEncodingHelper
                     encoding = CharsetResolver2.ParseCharsetCode(encodingType);
                 }
 
-                if (ushort.TryParse(text.Substring(num + 3 + num5, 4), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out var result3))
+                if (ushort.TryParse(text.Substring(num + 4 + num5, 4), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out var result3))
                 {
                     // BitConverter byte order follows the machine. Reversing gives high byte first
                     // on little-endian hosts, e.g. 0xA1B2 becomes bytes A1, B2.
@@ -181,7 +181,7 @@ internal static class TextEncodingHelper
             }
             else
             {
-                num2 = num + 7 + num5;
+                num2 = num + 8 + num5;
             }
 
             num += 2 + num5;
