@@ -60,10 +60,9 @@ internal static class TextEscapeHelper
 		{
 			return string.Empty;
 		}
-		text = text.Replace("&amp;", "&").Replace("&AMP;", "&");
 		text = text.Replace("&lt;", "<").Replace("&LT;", "<");
 		text = text.Replace("&gt;", ">").Replace("&GT;", ">");
-		text = text.Replace("&quot;", "&#");
+		text = text.Replace("&quot;", "\"");
 		// Each "&#" entity is 7 chars: "&#", one skipped char, then four hex digits, so "&#x0041"
 		// becomes "A".
 		while (text.Contains("&#"))
@@ -73,6 +72,7 @@ internal static class TextEscapeHelper
 			text = text.Insert(text.IndexOf("&#", StringComparison.Ordinal), decoded);
 			text = text.Remove(text.IndexOf("&#", StringComparison.Ordinal), 7);
 		}
+		text = text.Replace("&amp;", "&").Replace("&AMP;", "&");
 		return text;
 	}
 
