@@ -51,6 +51,7 @@ internal sealed class TextFormat
         SetHasShadow(other.GetHasShadow());
         SetStrikeout(other.GetStrikeout());
         SetOutlined(other.GetOutlined());
+        SetHighlighted(other.GetHighlighted());
         SetUnderline(other.GetUnderline());
         SetRightMargin(other.GetRightMargin());
         SetFillColor(other.GetFillColor());
