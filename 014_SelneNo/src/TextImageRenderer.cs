@@ -324,7 +324,7 @@ internal sealed class TextImageRenderer
 			double italic = Math.Round((double)part.GetFirst().Size * ((double)paragraph.GetPageSettings().ayts() / 1000.0));
 			StringAlignment alignment = TextLayoutHelper.ToStringAlignment(paragraph.GetLayout().bpdo());
 			text = part.GetSecond();
-			TextRenderParams run = new TextRenderParams(text, lineIndex, part.GetFirst(), paragraph.GetPageSettings().ayty(), tracking, italic, paragraph.GetPageSettings().ayto() ? ClipState.Clipped : ClipState.Unclipped, leading, indent, baselineShift, alignment);
+			TextRenderParams run = new TextRenderParams(text, lineIndex + count - 1, part.GetFirst(), paragraph.GetPageSettings().ayty(), tracking, italic, paragraph.GetPageSettings().ayto() ? ClipState.Clipped : ClipState.Unclipped, leading, indent, baselineShift, alignment);
 			count += AddRuns(run, frameMap) - 1;
 		}
 		return count;
@@ -502,8 +502,8 @@ internal sealed class TextImageRenderer
 			// source text.
 			if (i > 0 && text.TrimStart(new char[0]) != text && area.Left == 0 && text.TrimStart(new char[0]).Length > 0)
 			{
-				offset += text.Length - text.TrimStart(new char[0]).Length;
-				text = run.GetText().Substring(offset, lines[i].Count - (text.Length - text.TrimStart(new char[0]).Length));
+				int skipped = text.Length - text.TrimStart(new char[0]).Length;
+				text = run.GetText().Substring(offset + skipped, lines[i].Count - skipped);
 			}
 			TextRenderParams item = new TextRenderParams(run, run.GetMaxLength() + i, text);
 			offset += lines[i].Count;
@@ -808,7 +808,7 @@ internal sealed class TextImageRenderer
 					{
 						removed -= run.GetLeftMargin();
 					}
-					if ((double)used - removed >= (double)boxWidth)
+					if ((double)used - removed > (double)boxWidth)
 					{
 						continue;
 					}
@@ -909,6 +909,7 @@ internal sealed class TextImageRenderer
 			{
 				if (!layerSizeEmpty)
 				{
+					y += (double)state.GetHangingIndent();
 					continue;
 				}
 				widestLine = i;
@@ -1081,8 +1082,8 @@ internal sealed class TextImageRenderer
 
 	/// <summary>
 	/// Blends source pixels into dest over infoRectangle, which must already be clipped to
-	/// destRectangle. The source index is taken relative to infoRectangle's origin, so the source
-	/// is read from its top-left corner even when the clip trimmed its left or top edge.
+	/// destRectangle. The source index is taken relative to srcBounds' origin, so the matching
+	/// source pixels are read even when the clip trimmed its left or top edge.
 	/// </summary>
 	private static void BlendInto(ref int[] dest, Rectangle destRectangle, int[] srcPix, Rectangle srcBounds, Rectangle infoRectangle)
 	{
@@ -1091,7 +1092,7 @@ internal sealed class TextImageRenderer
 			for (int j = infoRectangle.Top; j < infoRectangle.Bottom; j++)
 			{
 				int index = i + j * destRectangle.Width;
-				int index2 = i - infoRectangle.X + (j - infoRectangle.Y) * srcBounds.Width;
+				int index2 = i - srcBounds.X + (j - srcBounds.Y) * srcBounds.Width;
 				dest[index] = ImageLoaders.BlendArgb32(dest[index], srcPix[index2], 1f);
 			}
 		}
