@@ -120,7 +120,7 @@ sealed class TextItem : ElementBase2
 		string[] lines = plainText.Split(LineSeparators);
 		for (int line = 0; line < lines.Length; line++)
 		{
-			if (itHeight > GetBoundingBox().Height)
+			if (-itHeight > GetBoundingBox().Height)
 				break;
 
 			if (DataHelper.buvm(lines[line]))
