@@ -104,9 +104,9 @@ internal sealed partial class TextLayer : PsdLayer, ITextElement
         }
         else
         {
-            // Other processors get a box at (0, 0) with the layer size. For example, size 200 x 50
-            // gives (0, 0, 200, 50).
-            return new RectangleF(PointF.Empty, (SizeF)this.Size);
+            // Other processors get a box at the layer offset with the layer size. For example,
+            // left 30, top 40 and size 200 x 50 give (30, 40, 200, 50).
+            return new RectangleF(new PointF(this.GetLeft(), this.GetTop()), (SizeF)this.Size);
         }
 
     }
