@@ -161,7 +161,7 @@ internal sealed class TextLayout
 		double maxHeight = GetMaxTotalHeight(trimmed);
 		int minTop = GetMinTop(trimmed);
 		x = 0.0;
-		foreach (LineLayout item in line)
+		foreach (LineLayout item in trimmed)
 		{
 			if (x > 0.0)
 			{
