@@ -156,11 +156,11 @@ internal sealed class TextLayoutHelper
         }
         else
         {
-            num3 = image.Bounds.Width;
-            num4 = image.Bounds.Height;
+            num3 = image.Bounds.Width - 1;
+            num4 = image.Bounds.Height - 1;
         }
-        // The +1 makes the width and height inclusive of the end pixel. In the fallback case this
-        // makes the rectangle one pixel larger than the image.
+        // The +1 makes the width and height inclusive of the end pixel. In the fallback case the
+        // rectangle matches the size of the image.
         return new Rectangle(num, num2, num3 + 1, num4 + 1);
     }
     public static float GetItalicScale(TextRenderParams renderParams)
