@@ -143,8 +143,8 @@ internal sealed class TextLayoutHelper2
         }
         else
         {
-            width = image.Bounds.Width;
-            height = image.Bounds.Height;
+            width = image.Bounds.Width - 1;
+            height = image.Bounds.Height - 1;
         }
         // The found end column and row count as inclusive, so one is added to each extent.
         return new Rectangle(minX, minY, width + 1, height + 1);
