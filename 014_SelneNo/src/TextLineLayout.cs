@@ -195,7 +195,7 @@ internal sealed class TextLineLayout
         double maxHeight = GetMaxRunHeight(trimmed);
         int minTop = GetMinTop(trimmed);
         offset = 0;
-        foreach (TextRunMetrics run in line)
+        foreach (TextRunMetrics run in trimmed)
         {
             if (offset > 0)
             {
@@ -242,7 +242,7 @@ internal sealed class TextLineLayout
         }
 
         Rectangle bounds = line[0].GetBounds();
-        int minTop = bounds.Height;
+        int minTop = bounds.Top;
         foreach (TextRunMetrics run in line)
         {
             int current = minTop;
