@@ -258,10 +258,10 @@ internal sealed class TextLineList : List<RowLayout>
         StyleState2 state = new StyleState2();
         int styleIndex = textCommandEmbedded.GetIndex();
         CdrStyle cdrStyle = (CdrStyle) null;
-        if (stylesCdr != null)
+        if (stylesCdr != null && stylesCdr.Length > 0)
         {
             // A style index outside the range is clamped to the first or last style. An empty
-            // style array would throw here.
+            // style array uses the default style.
             int clamped = Math.Max(0, styleIndex);
             styleIndex = Math.Min(stylesCdr.Length - 1, clamped);
             cdrStyle = stylesCdr[styleIndex];
