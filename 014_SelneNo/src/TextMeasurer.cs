@@ -51,7 +51,7 @@ internal abstract class TextMeasurer
             int consumed = 0;
             // Even when maxWidth is 0 or below, at least one character is consumed each pass, so
             // the loop ends.
-            while (MeasureText(line, font).Width < maxWidth)
+            while (consumed == 0 || MeasureText(line, font).Width < maxWidth)
             {
                 if (consumed == text.Length)
                     break;
