@@ -362,7 +362,7 @@ internal sealed class TextRasterizer
             double tracking = Math.Round((double)part.First().Size * run.Style.Tracking / 1000.0);
             StringAlignment textAlign = TextLayoutHelper2.ToAlignment(run.Paragraph.Justification);
             text = part.Second();
-            TextLabel label = new TextLabel(text, lineIndex, part.First(), run.Style.FillColor, kerning, tracking,
+            TextLabel label = new TextLabel(text, lineIndex + lineCount - 1, part.First(), run.Style.FillColor, kerning, tracking,
                 run.Style.AutoLeading ? LeadingMode.Auto : LeadingMode.Manual, lineSpacing, paragraphLeading, autoLeading, textAlign);
             // AddLabel returns how many lines the part took; only the extra lines are added to the
             // count.
@@ -583,8 +583,7 @@ internal sealed class TextRasterizer
             string partText = text;
             // Wrapped pieces get consecutive line indexes, starting at the label's index.
             TextLabel part = new TextLabel(label, label.GetIndex() + j, partText);
-            offset += list[j].Count + skipped;
-            skipped = 0;
+            offset += list[j].Count;
             result.Add(part);
             if (string.IsNullOrEmpty(partText))
             {
@@ -948,7 +947,7 @@ internal sealed class TextRasterizer
                     removedWidth -= token.GetOffsetX();
                 }
 
-                if ((double)lineWidth - removedWidth >= (double)width)
+                if ((double)lineWidth - removedWidth > (double)width)
                 {
                     index--;
                     continue;
@@ -1071,6 +1070,7 @@ internal sealed class TextRasterizer
             {
                 if (!boundsIsEmpty)
                 {
+                    position += line.GetMarker();
                     continue;
                 }
 
@@ -1241,9 +1241,9 @@ internal sealed class TextRasterizer
             for (int j = region.Top; j < region.Bottom; j++)
             {
                 int targetIndex = i + j * targetArea.Width;
-                // Source pixels are read relative to the region's top-left corner, so the region
-                // must begin where the source area begins.
-                int sourceIndex = i - region.X + (j - region.Y) * sourceArea.Width;
+                // Source pixels are read relative to the source area's top-left corner, so a region
+                // clipped at the left or top still reads the matching pixels.
+                int sourceIndex = i - sourceArea.X + (j - sourceArea.Y) * sourceArea.Width;
                 target[targetIndex] = LayerRenderer.BlendArgbPixels(target[targetIndex], source[sourceIndex], 1f);
             }
         }
