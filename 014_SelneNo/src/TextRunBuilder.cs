@@ -141,19 +141,17 @@ internal sealed class TextRunBuilder
             {
                 segment = new PlainTextSegment();
                 segmentText = text.Substring(segmentStart, position - segmentStart);
-                if (string.IsNullOrEmpty(segmentText))
+                if (!string.IsNullOrEmpty(segmentText))
                 {
-                    continue;
+                    segment.Text = segmentText;
+                    style = styleSheets.broo(styleIndex).GetSettings().bmud();
+                    style.FontName = fonts[style.FontIndex].GetText().Trim(ByteOrderMarkHelper.belg.ToCharArray());
+                    segment.Style.CopyFrom(style);
+                    ParagraphPropertiesBuilder paragraph = paragraphSheets.broo(paragraphIndex).GetStateSettings().achx();
+                    segment.Paragraph.CopyFrom(paragraph);
+                    runs.Add(segment);
+                    segmentStart = position;
                 }
-
-                segment.Text = segmentText;
-                style = styleSheets.broo(styleIndex).GetSettings().bmud();
-                style.FontName = fonts[style.FontIndex].GetText().Trim(ByteOrderMarkHelper.belg.ToCharArray());
-                segment.Style.CopyFrom(style);
-                ParagraphPropertiesBuilder paragraph = paragraphSheets.broo(paragraphIndex).GetStateSettings().achx();
-                segment.Paragraph.CopyFrom(paragraph);
-                runs.Add(segment);
-                segmentStart = position;
             }
 
             if (paragraphEnded)
