@@ -45,11 +45,10 @@ using System.Collections.Generic;
 
         public TextRunMap(string input)
         {
-            if (!GetAttributes().ContainsKey(input)) 
-                GetAttributes().Add(input, "");
-            
             Text = "";
             Initialize();
+            if (!attributes.ContainsKey(input)) 
+                attributes.Add(input, "");
         }
 
         public TextRunMap(TextRunMap input)
@@ -131,7 +130,7 @@ using System.Collections.Generic;
         public virtual void ApplySegment(TextRunMap x, object[] arguments, int start, int end)
         {
             start = Math.Max(start, 0);
-            end = Math.Min(end, Text.Length);
+            end = Math.Min(end, Text.Length - 1);
 
             if (Flags[start] == FlagPending)
             {
@@ -145,11 +144,11 @@ using System.Collections.Generic;
                 }
             }
 
-            if (Flags[end + 1] == FlagPending)
+            if (end + 1 < Flags.Length && Flags[end + 1] == FlagPending)
             {
                 Flags[end + 1] = FlagNone;
             }
-            else if (Flags[end + 1] == FlagSet)
+            else if (end + 1 < Flags.Length && Flags[end + 1] == FlagSet)
             {
                 Flags[end + 1] = FlagTrailingBreak;
             }
@@ -207,7 +206,7 @@ using System.Collections.Generic;
 
         public virtual int PreviousDifferentIndex(TextRunMap arg)
         {
-            int occurance = Position - 1;
+            int occurance = Position;
             Object value = GetSegment()[arg];
 
             try
@@ -313,13 +312,15 @@ using System.Collections.Generic;
             Flags = new int[length];
             char temp = arg.GetLabelChar();
             char[] chars = new char[length];
+            int origin = arg.GetPosition();
             for (int p = 0; p < length; p++)
             {
                 chars[p] = temp;
                 Flags[p] = FlagNone;
                 Segments.Add(new Dictionary<TextRunMap, object>((IDictionary<TextRunMap, object>) arg.GetSegment()));
-                temp = arg.PeekNextChar();
+                temp = arg.SetPositionChar(arg.GetPosition() + 1);
             }
+            arg.SetPosition(origin);
 
             Text = new String(chars);
         }
