@@ -104,7 +104,7 @@ internal sealed class TextRunRenderer
 			options = this.ParseTextStyle(node, options, viewport);
 			this.ApplyTextAnchor(node, options);
 			string fontKey;
-			float x, y, targetLength, textWidth, extraSpace;
+			float x, y, targetLength, textWidth;
 			// Built-in glyph fonts are built once per name and cached in glyphFonts. Later runs
 			// naming the same font reuse the cache.
 			if (node.Properties.ContainsKey(StringTable.GetString(1522678891)) && NameFilter2.GetDefaultNames().Contains(options.Caption))
@@ -184,11 +184,9 @@ internal sealed class TextRunRenderer
 				textWidth = MeasureTextWidth(text, options, this.fontFactory);
 				if (targetLength > textWidth)
 				{
-					extraSpace = targetLength - textWidth;
-					// In this path Opacity holds the extra space per gap between characters, not a
-					// total length. For example, a target of 120 and a measured width of 100 over
-					// 5 characters gives 20 / 4 = 5 per gap.
-					options.Opacity = extraSpace / (text.Length - 1);
+					// Opacity holds the wanted total length. CreateGlyphs spreads the extra space
+					// over the gaps between characters.
+					options.Opacity = targetLength;
 				}
 			}
 			// Fonts listed in characterFonts are drawn glyph by glyph from the built-in name
@@ -347,7 +345,7 @@ internal sealed class TextRunRenderer
 		}
 		if (options.ShowLabels)
 		{
-			style |= FontStyle.Strikeout;
+			style |= FontStyle.Underline;
 		}
 		int index;
 		TextFont font;
@@ -488,9 +486,13 @@ internal sealed class TextRunRenderer
 		if (node.GetParentNode().Properties.ContainsKey(StringTable.GetString(1522561586)))
 		{
 			string anchor = node.GetParentNode().Properties[StringTable.GetString(1522561586)].ToString();
+			bool wasFirstChunk = this.isFirstChunk;
+			bool hadLineBreak = this.endsWithLineBreak;
 			if (anchor == StringTable.GetString(1522926903))
 			{
 				float width = MeasureTextWidth(this.GetText(node), options, this.fontFactory);
+				this.isFirstChunk = wasFirstChunk;
+				this.endsWithLineBreak = hadLineBreak;
 				// Middle anchoring moves the start left by half the width and end anchoring by the
 				// full width. For example, a run 40 wide moves 20 or 40.
 				this.currentX -= width / 2f;
@@ -499,6 +501,8 @@ internal sealed class TextRunRenderer
 			if (anchor == StringTable.GetString(1522940271))
 			{
 				float width = MeasureTextWidth(this.GetText(node), options, this.fontFactory);
+				this.isFirstChunk = wasFirstChunk;
+				this.endsWithLineBreak = hadLineBreak;
 				this.currentX -= width;
 			}
 		}
@@ -644,26 +648,29 @@ internal sealed class TextRunRenderer
 			RectangleF bounds = new RectangleF(0f, 0f, width, height);
 			// The character is drawn at glyphScale (0.8) of the size onto a white square twice the
 			// font size on each side. For example, size 10 gives a 20x20 bitmap drawn at 8.
-			Bitmap bitmap = new Bitmap((int)System.Math.Truncate(width), (int)System.Math.Truncate(height), PixelFormat.Format24bppRgb);
-			Graphics graphics = Graphics.FromImage(bitmap);
-			graphics.FillRectangle(Brushes.White, bounds);
-			graphics.DrawString(ch.ToString(), new Font(options.Caption, options.FontSize * glyphScale), Brushes.Black, new PointF(0f, 0f));
-			graphics.DrawImageUnscaled(bitmap, 0, 0);
-			// Columns are scanned from the right. The first column holding any non-white pixel is
-			// returned, so the width is the index of the rightmost inked column. A glyph that
-			// leaves no ink returns the full square width.
-			for (int column = (int)System.Math.Truncate(width - 1f); column >= 0; column--)
+			using (Bitmap bitmap = new Bitmap((int)System.Math.Truncate(width), (int)System.Math.Truncate(height), PixelFormat.Format24bppRgb))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			using (Font font = new Font(options.Caption, options.FontSize * glyphScale))
 			{
-				for (int row = (int)System.Math.Truncate(height - 1f); row >= 0; row--)
+				graphics.FillRectangle(Brushes.White, bounds);
+				graphics.DrawString(ch.ToString(), font, Brushes.Black, new PointF(0f, 0f));
+				graphics.DrawImageUnscaled(bitmap, 0, 0);
+				// Columns are scanned from the right. The first column holding any non-white pixel is
+				// returned, so the width is the index of the rightmost inked column. A glyph that
+				// leaves no ink returns the full square width.
+				for (int column = (int)System.Math.Truncate(width - 1f); column >= 0; column--)
 				{
-					Color pixel = bitmap.GetPixel(column, row);
-					if (pixel.R < 255 || pixel.G < 255 || pixel.B < 255)
+					for (int row = (int)System.Math.Truncate(height - 1f); row >= 0; row--)
 					{
-						return column;
+						Color pixel = bitmap.GetPixel(column, row);
+						if (pixel.R < 255 || pixel.G < 255 || pixel.B < 255)
+						{
+							return column;
+						}
 					}
 				}
+				return width;
 			}
-			return width;
 		}
 		catch (System.Exception)
 		{
@@ -1042,7 +1049,7 @@ internal sealed class TextRunRenderer
 									FontSubsetter subsetter = new FontSubsetter();
 									MemoryStream output = new System.IO.MemoryStream();
 									subsetter.ConvertFont(new System.IO.MemoryStream(fontData.GetData()), output);
-									bytes = output.GetBuffer();
+									bytes = output.ToArray();
 								}
 								else
 								{
