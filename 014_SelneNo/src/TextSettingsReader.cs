@@ -179,13 +179,17 @@ internal sealed class TextSettingsReader
                         // When the first two bytes match either pair, they are dropped before
                         // decoding. An array shorter than two bytes throws here, and the exception
                         // is reported as a ParseException for this key.
+                        bool bigEndian = false;
                         if ((array[0] == 254 && array[1] == 255) || (array[0] == 63 && array[1] == 63))
                         {
+                            bigEndian = array[0] == 254;
                             byte[] array2 = new byte[array.Length - 2];
                             Array.Copy(array, 2, array2, 0, array2.Length);
                             array = array2;
                         }
-                        headerInfo.SetLabel(EncodingHelper.GetEncodingByName("unicode").GetString(array, 0, array.Length));
+                        headerInfo.SetLabel(bigEndian
+                            ? System.Text.Encoding.BigEndianUnicode.GetString(array, 0, array.Length)
+                            : EncodingHelper.GetEncodingByName("unicode").GetString(array, 0, array.Length));
                     }
                     if (keyValuePair.Key.Equals("m_nMessageOriginX"))
                     {
