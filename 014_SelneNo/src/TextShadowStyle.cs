@@ -100,7 +100,7 @@ internal sealed partial class TextShadowStyle : IListItemBase2
 
                 default:
                     // A fifth sibling is rejected.
-                    throw ErrorFactory.CreateShortError(node.__n80708e398471d57e748d29e4());
+                    throw ErrorFactory.CreateShortError(subNode.__n80708e398471d57e748d29e4());
             }
 
             subNode = subNode.__n3e50055970a61cd72dff2346();
