@@ -78,7 +78,37 @@ internal sealed class TextureCache
             if (b == null)
                 return false;
 
-            return this.hash.Equals(b.hash);
+            if (!this.hash.Equals(b.hash))
+                return false;
+
+            TextureBrushModel x = this.textureBrush;
+            TextureBrushModel y = b.textureBrush;
+            return object.Equals(x.GetImageAreaOffsets(), y.GetImageAreaOffsets())
+                && SequenceEquals(x.GetImageBytes(), y.GetImageBytes())
+                && object.Equals(x.GetOpacity(), y.GetOpacity())
+                && object.Equals(x.GetTransform(), y.GetTransform())
+                && object.Equals(x.GetWrapMode(), y.GetWrapMode())
+                && SequenceEquals(x.GetColorMap(), y.GetColorMap());
+        }
+
+        private static bool SequenceEquals(IEnumerable a, IEnumerable b)
+        {
+            if (a == null || b == null)
+                return a == null && b == null;
+
+            IEnumerator ea = a.GetEnumerator();
+            IEnumerator eb = b.GetEnumerator();
+            while (true)
+            {
+                bool hasA = ea.MoveNext();
+                bool hasB = eb.MoveNext();
+                if (hasA != hasB)
+                    return false;
+                if (!hasA)
+                    return true;
+                if (!object.Equals(ea.Current, eb.Current))
+                    return false;
+            }
         }
     }
 
