@@ -379,8 +379,10 @@ internal sealed class TexturePathFlattener : GdiRenderer
             using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(imageFromDocument))
             {
                 // stopPath is set above, so this renders the page only up to the path, giving the
-                // background to composite the texture over. suspended is left true afterwards.
+                // background to composite the texture over. The stop state is cleared afterwards.
                 RenderNode(page, graphics);
+                suspended = false;
+                stopPath = null;
                 graphics.ResetTransform();
                 // The next steps work in points: 1 pt = 96/72 px, so 72 pt maps to 96 px at 96
                 // DPI.
@@ -613,7 +615,7 @@ internal sealed class TexturePathFlattener : GdiRenderer
     /// <returns>A new <see cref="RasterImageNode"/> holding the rendered area.</returns>
     public RasterImageNode RenderElement(RasterImageNode image)
     {
-        // Rendering stops right after this image node is drawn. The flag is not reset here.
+        // Rendering stops right after this image node is drawn, until the page render ends.
         stopImage = image;
         System.Drawing.Graphics graphicsFromDocument;
         System.Drawing.Graphics graphicsFromImage;
@@ -641,6 +643,8 @@ internal sealed class TexturePathFlattener : GdiRenderer
         using (graphicsFromDocument = System.Drawing.Graphics.FromImage(imageFromDocument))
         {
             RenderNode(page, graphicsFromDocument);
+            suspended = false;
+            stopImage = null;
 
             // Calculate the dimensions of the box
             // that we will use for cropping.
