@@ -399,8 +399,8 @@ internal sealed class ZlibInflater
         {
             throw new CodecException2(StringDecoder.DecodeString(313137265));
         }
-        if (Adler32.UpdateChecksum(1L, dictionary, 0, dictionary.Length)
-            != this.stream.Checksum)
+        if ((int)(Adler32.UpdateChecksum(1L, dictionary, 0, dictionary.Length))
+            != (int)(this.stream.Checksum))
         {
             return -3;   //Z_DATA_ERROR;
         }
