@@ -852,16 +852,15 @@ internal abstract class TiffBaseDecoder : IColorProfileSource
         int shiftBase = 8;
         int startValue = 255;
         // In 16-bit mode the ramp runs in 0..65535 units and is divided by 257 back to a byte.
-        // MinIsWhite starts at 65536 and steps by -1, so entry 0 maps to 65536 / 257 + 0.5, which
-        // truncates to 255, and entry 65535 maps to 0. MinIsBlack gives i / 257 rounded, ending at
-        // 65535 / 257 = 255.
+        // MinIsWhite starts at 65535 and steps by -1, so entry i maps to (65535 - i) / 257 rounded,
+        // from 255 down to 0. MinIsBlack gives i / 257 rounded, ending at 65535 / 257 = 255.
         if (bitsPerIndex == 16)
         {
             divider = 257d;
             pixelsPerByte = 1;
             mapSize = 65536;
             shiftBase = 16;
-            startValue = 65536;
+            startValue = 65535;
         }
 
         int[] grays = new int[entriesCount];
@@ -1170,7 +1169,7 @@ internal abstract class TiffBaseDecoder : IColorProfileSource
             }
             else
             {
-                decoder = new RasterDataDecoder(options.IccProfile, options.BitsPerPixel, this.Width, this.Height, rectangle, this.CreateColorTransform(options, bitsPerSample, this.GetSampleScales(bitsPerSample)));
+                decoder = new RasterDataDecoder(options.IccProfile, options.BitsPerPixel, decodeWidth, decodeHeight, rectangle, this.CreateColorTransform(options, bitsPerSample, this.GetSampleScales(bitsPerSample)));
             }
         }
         else if (options.AlphaStorage == TiffAlphaStorage.Unassociated && bitsPerSample.Length > 4 && bitsPerSample[0] == 8 && bitsPerSample[1] == 8 && bitsPerSample[2] == 8 && bitsPerSample[3] == 8 && bitsPerSample[4] == 8)
@@ -1212,7 +1211,7 @@ internal abstract class TiffBaseDecoder : IColorProfileSource
             }
             else
             {
-                decoder = new LabColorConverter(options.BitsPerPixel, this.Width, this.Height, rectangle, this.CreateColorTransform(options, bitsPerSample, this.GetSampleScales(bitsPerSample)));
+                decoder = new LabColorConverter(options.BitsPerPixel, decodeWidth, decodeHeight, rectangle, this.CreateColorTransform(options, bitsPerSample, this.GetSampleScales(bitsPerSample)));
             }
         }
 
@@ -1243,7 +1242,7 @@ internal abstract class TiffBaseDecoder : IColorProfileSource
             }
             else
             {
-                decoder = new YuvDecoder(options.BitsPerPixel, this.Width, this.Height, rectangle, options, this.CreateColorTransform(options, bitsPerSample, this.GetSampleScales(bitsPerSample)));
+                decoder = new YuvDecoder(options.BitsPerPixel, decodeWidth, decodeHeight, rectangle, options, this.CreateColorTransform(options, bitsPerSample, this.GetSampleScales(bitsPerSample)));
             }
         }
 
