@@ -58,6 +58,10 @@ internal sealed partial class TiffBlockDecoder
 	private void ReadEntry(int index, mga dataTable, PathBuilder4 builder)
 	{
 		RuntimeHelpers.EnsureSufficientExecutionStack();
+		if (offsets[index + 1] == offsets[index])
+		{
+			return;
+		}
 		reader.GetBaseStream().Position = dataTable.deah() + offsets[index];
 		short contourCount = reader.ReadBigInt16();
 		reader.GetBaseStream().Position -= 2L;
