@@ -402,9 +402,6 @@ internal abstract partial class TiffDecoderBase : TiffBufferedRaster
                 exp++;
             }
 
-            if (temp != x)
-                return exp + 1;
-
             return exp;
         }
 
