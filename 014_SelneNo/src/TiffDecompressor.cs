@@ -242,8 +242,8 @@ internal sealed class BezierShape2 : PenRendererBase, IGraphicsRenderer
 
 	public override Rectangle GetClipBounds(System.Drawing.Graphics graphics)
 	{
-		// The clip bounds are taken from the end points A and B only.
-		return RasterRenderer.GetPathBoundsInflated(graphics, (System.Drawing.GraphicsUnit)GetUnit(), new PointF[] { pointA, pointB });
+		// The clip bounds are taken from the end points A and B and the control points C and D.
+		return RasterRenderer.GetPathBoundsInflated(graphics, (System.Drawing.GraphicsUnit)GetUnit(), new PointF[] { pointA, pointB, pointC, pointD });
 	}
 
 	public override bool Equals(object obj)
