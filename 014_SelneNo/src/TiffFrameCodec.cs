@@ -190,7 +190,7 @@ internal abstract class TiffFrameCodec : IImageSource
                 byte[] array = new byte[this.GetStreamSource().Stream.Length];
                 long position = this.GetStreamSource().Stream.Position;
                 this.GetStreamSource().Stream.Position = 0L;
-                this.GetStreamSource().Stream.Read(array, 0, (int)this.GetStreamSource().Stream.Length);
+                StreamHelpers2.ReadFully(this.GetStreamSource().Stream, array, 0, array.Length);
                 this.GetStreamSource().Stream.Position = position;
                 result = array;
             }
@@ -236,7 +236,7 @@ internal abstract class TiffFrameCodec : IImageSource
                 byte[] array = new byte[this.GetFallbackSource().Stream.Length];
                 long position = this.GetFallbackSource().Stream.Position;
                 this.GetFallbackSource().Stream.Position = 0L;
-                this.GetFallbackSource().Stream.Read(array, 0, (int)this.GetFallbackSource().Stream.Length);
+                StreamHelpers2.ReadFully(this.GetFallbackSource().Stream, array, 0, array.Length);
                 this.GetFallbackSource().Stream.Position = position;
                 result = array;
             }
@@ -759,7 +759,7 @@ internal abstract class TiffFrameCodec : IImageSource
             num3 = 1;
             num5 = 65536;
             num7 = 16;
-            num6 = 65536;
+            num6 = 65535;
         }
         int[] array = new int[num2];
         double num8 = -(255.0 * num4) / (num2 - 1);
@@ -1073,9 +1073,7 @@ internal abstract class TiffFrameCodec : IImageSource
             }
             else
             {
-                // This fallback, and the generic Lab and YCbCr fallbacks, are sized to the full
-                // frame even when the frame is tiled.
-                result = new Argb32RowDecoder2(snapshot.iccProfile, snapshot.bitsPerPixel, this.Width, this.Height, rectangle, this.CreatePaletteSource(snapshot, bitsPerSample, this.ComputeScaleFactors(bitsPerSample)));
+                result = new Argb32RowDecoder2(snapshot.iccProfile, snapshot.bitsPerPixel, width, num, rectangle, this.CreatePaletteSource(snapshot, bitsPerSample, this.ComputeScaleFactors(bitsPerSample)));
             }
         }
         else if (snapshot.alphaStorage == TiffAlphaStorage.Unassociated && bitsPerSample.Length > 4 && bitsPerSample[0] == 8 && bitsPerSample[1] == 8 && bitsPerSample[2] == 8 && bitsPerSample[3] == 8 && bitsPerSample[4] == 8)
@@ -1114,7 +1112,7 @@ internal abstract class TiffFrameCodec : IImageSource
             }
             else
             {
-                result = new LabPixelReader(snapshot.bitsPerPixel, this.Width, this.Height, rectangle, this.CreatePaletteSource(snapshot, bitsPerSample, this.ComputeScaleFactors(bitsPerSample)));
+                result = new LabPixelReader(snapshot.bitsPerPixel, width, num, rectangle, this.CreatePaletteSource(snapshot, bitsPerSample, this.ComputeScaleFactors(bitsPerSample)));
             }
         }
         return result;
@@ -1142,7 +1140,7 @@ internal abstract class TiffFrameCodec : IImageSource
             }
             else
             {
-                result = new YcbcrScanlineDecoder(snapshot.bitsPerPixel, this.Width, this.Height, rectangle, snapshot, this.CreatePaletteSource(snapshot, bitsPerSample, this.ComputeScaleFactors(bitsPerSample)));
+                result = new YcbcrScanlineDecoder(snapshot.bitsPerPixel, width, num, rectangle, snapshot, this.CreatePaletteSource(snapshot, bitsPerSample, this.ComputeScaleFactors(bitsPerSample)));
             }
         }
         return result;
