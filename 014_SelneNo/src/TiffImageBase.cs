@@ -76,7 +76,7 @@ internal abstract class TiffImageBase : TiffBaseDecoder
                     loader = this.CreateIndexedColorPartialPixelLoader(frame, sourceRectangle);
                     // MinIsWhite also copies from the palette loader, whose factory throws when
                     // the samples are not all of equal depth.
-                    if (frame.Photometric == TiffPhotometrics.MinIsWhite)
+                    if (frame.Photometric == TiffPhotometrics.MinIsWhite && loader != null)
                     {
                         loader.CopyFrom(this.CreatePalettePartialPixelLoader(frame, sourceRectangle));
                     }
@@ -91,7 +91,7 @@ internal abstract class TiffImageBase : TiffBaseDecoder
                     if (frame.InkNames == null)
                     {
                         loader = this.CreateCmyk32PartialPixelLoader(frame, sourceRectangle);
-                        loader.CopyFrom(this.CreatePalettePartialPixelLoader(frame, sourceRectangle));
+                        loader?.CopyFrom(this.CreatePalettePartialPixelLoader(frame, sourceRectangle));
                     }
 
                     break;
@@ -232,7 +232,7 @@ internal abstract class TiffImageBase : TiffBaseDecoder
                 result = new HorizontalDifferencePredictor(bitsPerPixel, width, height, sourceRectangle);
             }
             else if (bitsPerPixel == 64 &&
-                     bitsPerSample[0] == 16 && bitsPerSample[1] == 16 && bitsPerSample[2] == 16 && bitsPerSample[2] == 16)
+                     bitsPerSample[0] == 16 && bitsPerSample[1] == 16 && bitsPerSample[2] == 16 && bitsPerSample[3] == 16)
             {
                 result = new HorizontalPredictor(bitsPerPixel, width, height, sourceRectangle, frame.ByteOrder);
             }
