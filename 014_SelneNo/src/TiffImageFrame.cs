@@ -104,17 +104,27 @@ sealed class TiffImageFrame : TiffImageBase
             switch (item.Id)
             {
                 case 256:
-                    // Width, height and rows per strip are read only from ushort arrays. Only the
-                    // first element is used, and an empty array throws.
+                    // Width and height come from ushort or uint arrays, rows per strip only from
+                    // ushort arrays. Only the first element is used, and an empty array throws.
                     var w = item.Value as ushort[];
                     if (w == null)
+                    {
+                        var w32 = item.Value as System.UInt32[];
+                        if (w32 != null)
+                            SetImageWidth((int)w32[0]);
                         break;
+                    }
                     SetImageWidth(w[0]);
                     break;
                 case 257:
                     var h = item.Value as ushort[];
                     if (h == null)
+                    {
+                        var h32 = item.Value as System.UInt32[];
+                        if (h32 != null)
+                            SetImageHeight((int)h32[0]);
                         break;
+                    }
                     SetImageHeight(h[0]);
                     break;
                 case 278:
