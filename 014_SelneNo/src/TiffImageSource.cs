@@ -86,7 +86,7 @@ internal sealed partial class TiffImageSource : TiffRawTileReader<TiffLoaderBase
             this.glyphRun.ReadGlyphs(rawData, rawData.Length, pixelNumber, ref decompressedIndex);
         }
 
-        var result = RawDataCompactor.Compact(rawData, desiredArea, this.colorMap, this.directory);
+        var result = RawDataCompactor.Compact(rawData, desiredArea, this.customColorMap ?? this.colorMap, this.directory);
         return result;
     }
 }
