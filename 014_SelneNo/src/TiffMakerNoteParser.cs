@@ -137,23 +137,23 @@ internal sealed class TiffMakerNoteParser : MakerNoteParserBase
         TiffShortType sht;
         if (aycm<TiffShortType>(1, out sht))
         {
-            notes.Add(new MakerNote("Shutter speed", FormatValueAt16(sht)));
-            notes.Add(new MakerNote("Aperture", FormatValueAt17(sht)));
-            notes.Add(new MakerNote("Sensitivity", (fValue = ComputeApertureValue(sht)).ToString()));
-            notes.Add(new MakerNote("F number", (fValue = ComputeFocalLength(sht)).ToString()));
+            notes.Add(new MakerNote("Orientation", FormatValueAt16(sht)));
+            notes.Add(new MakerNote("Rotation", FormatValueAt17(sht)));
+            notes.Add(new MakerNote("Aperture", (fValue = ComputeApertureValue(sht)).ToString()));
+            notes.Add(new MakerNote("Focal length", (fValue = ComputeFocalLength(sht)).ToString()));
             notes.Add(new MakerNote("File Format", FormatValueAt4(sht)));
         }
 
         if (aycm<TiffShortType>(4, out sht))
         {
-            notes.Add(new MakerNote("Flash", (fValue = ComputeBrightness(sht)).ToString()));
-            notes.Add(new MakerNote("Focal length", (fValue = ComputeMaxAperture(sht)).ToString()));
-            notes.Add(new MakerNote("Exposure value", FormatShutterSpeed(sht)));
+            notes.Add(new MakerNote("Brightness", (fValue = ComputeBrightness(sht)).ToString()));
+            notes.Add(new MakerNote("Max aperture", (fValue = ComputeMaxAperture(sht)).ToString()));
+            notes.Add(new MakerNote("Shutter speed", FormatShutterSpeed(sht)));
         }
 
         if (aycm<TiffShortType>(2, out sht))
         {
-            notes.Add(new MakerNote("Exposure time", (fValue = ComputeExposureCompensation(sht)).ToString()));
+            notes.Add(new MakerNote("Exposure compensation", (fValue = ComputeExposureCompensation(sht)).ToString()));
         }
 
         return notes.ToArray();
