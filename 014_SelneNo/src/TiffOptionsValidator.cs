@@ -169,7 +169,7 @@ internal class TiffOptionsValidator : IFlagQuery
                         else
                         {
                             throw new TiffImageException(
-                                $"Subsampling ({samples[0]}, {samples[1]}) is not (1,1), (2,2), (4,1) or (2,1)");
+                                $"Subsampling ({string.Join(", ", samples)}) is not (1,1), (2,2), (4,1) or (2,1)");
                         }
                     }
                     else
@@ -443,8 +443,12 @@ internal class TiffOptionsValidator : IFlagQuery
             result.Append(num.ToString("x"));
             result.Append(',');
         }
-        // Replaces the trailing comma with the closing bracket.
-        result[result.Length - 1] = ']';
+        // Removes the trailing comma, if any, then adds the closing bracket.
+        if (arr.Length > 0)
+        {
+            result.Length--;
+        }
+        result.Append(']');
         return result.ToString();
     }
 
