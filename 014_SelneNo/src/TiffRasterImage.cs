@@ -67,7 +67,7 @@ internal sealed class TiffRasterImage : DisposableObject, IRasterImageArgb32Pixe
             // The position is saved and restored, so serializing leaves other readers' position
             // unchanged.
             sourceStream.Position = 0;
-            sourceStream.Read(data, 0, (int)sourceStream.Length);
+            StreamHelpers2.ReadFully(sourceStream, data, 0, data.Length);
             sourceStream.Position = currentPosition;
             return data;
         }
