@@ -170,9 +170,9 @@ internal class TiffSaveValidator : IFlagSetter
                             }
                             else
                             {
-                                // With the wrong array length this message indexes [0] and [1],
-                                // which can itself throw for arrays shorter than two.
-                                throw new TiffImageException($"Invalid YCbCrSubsampling: ({yCbCrSubsamping[0]},{yCbCrSubsamping[1]})");
+                                // The message lists every entry, so arrays of any length are
+                                // reported.
+                                throw new TiffImageException($"Invalid YCbCrSubsampling: ({string.Join(",", yCbCrSubsamping)})");
                             }
                         }
                         else
@@ -419,8 +419,7 @@ internal class TiffSaveValidator : IFlagSetter
         return isValid;
     }
     /// <summary>
-    /// Produces text such as "[8,8,8]". An empty array gives "]", because the last character is
-    /// overwritten.
+    /// Produces text such as "[8,8,8]". An empty array gives "[]".
     /// </summary>
     public static string FormatValues(ushort[] bitsPerSample)
     {
@@ -431,7 +430,13 @@ internal class TiffSaveValidator : IFlagSetter
             sb.Append(',');
         }
 
-        sb[sb.Length - 1] = ']';
+        // Drops the trailing comma, if any, before the closing bracket.
+        if (bitsPerSample.Length > 0)
+        {
+            sb.Length--;
+        }
+
+        sb.Append(']');
         return sb.ToString();
     }
     /// <summary>
