@@ -205,7 +205,7 @@ internal sealed class TiffTagTable
 	/// <summary>
 	/// A tag passes only if its id is a defined ExifProperties value, its value is not null, the
 	/// table has a definition for it and its type matches. The count must then equal the defined
-	/// count, unless the defined count is 0.
+	/// count, unless the defined count is 0 or int.MaxValue.
 	/// </summary>
 	public static bool IsValidTag(TiffDataType tag)
 	{
@@ -218,9 +218,10 @@ internal sealed class TiffTagTable
 		{
 			if (tagDefinitions.TryGetValue(tag.Id, out info) && info.Type == (ushort)tag.TagType)
 			{
-				// No definition in the table has count 0, so in practice the count must match
-				// exactly; for example, tag 258 needs three values.
-				return tag.Count == (uint)info.Count || info.Count == 0;
+				// Definitions with the variable count (int.MaxValue) accept any count; others must
+				// match exactly; for example, tag 258 needs three values.
+				return tag.Count == (uint)info.Count || info.Count == 0
+					|| info.Count == int.MaxValue;
 			}
 		}
 		return false;
