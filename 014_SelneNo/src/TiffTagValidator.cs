@@ -70,10 +70,10 @@ internal sealed class TiffTagValidator
             return false;
         }
 
-        // A null value always fails. The count must match exactly unless the spec count is 0; an
-        // int.MaxValue count only matches an entry whose count is also int.MaxValue, so
-        // variable-length tags such as 270 fail unless that exact count is stored.
-        return entry.Value != null && spec.DataType == (ushort)entry.TagType && (entry.Count == (uint)spec.Count || spec.Count == 0);
+        // A null value always fails. The count must match exactly unless the spec count is 0 or
+        // int.MaxValue; the latter marks variable-length tags such as 270, which accept any
+        // count.
+        return entry.Value != null && spec.DataType == (ushort)entry.TagType && (entry.Count == (uint)spec.Count || spec.Count == 0 || spec.Count == int.MaxValue);
     }
 
     // This structure stores the type of the value and the number of components in a tag.
