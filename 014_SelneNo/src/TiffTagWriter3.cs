@@ -5,7 +5,7 @@ using SelneNo.ImageOptions;
 
 internal sealed class TiffTagWriter3 : TiffBitsPerSampleHandler
 {
-    private static readonly ushort[] DefaultBitsPerSample;
+    private static readonly ushort[] DefaultBitsPerSample = new ushort[] { 8, 8, 8 };
 
     /// <summary>
     /// cpos gets a new uncompressed-RGB TiffOptions, separate from the options given to the base.
