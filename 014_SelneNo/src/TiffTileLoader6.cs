@@ -58,7 +58,7 @@ internal sealed class TiffTileLoader6 : MemoryManagedItem, IRegionInvalidator
             using var container = this.streamReader.ToStreamContainer(offset);
             // Reading happens under the container's sync root so that readers sharing the stream
             // do not move its position during a read.
-            lock (container.SyncRoot())
+            lock (container.SyncRoot)
             {
                 jpegLoadOptions.VentureLicense = this.rasterLoader.GetLoadOptions()?.VentureLicense;
                 if (progressSource != null)
