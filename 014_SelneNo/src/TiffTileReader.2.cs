@@ -130,7 +130,7 @@ internal sealed class TiffTileReader : IPixelSource, IPixelSource3, IDisposableR
 
                 OffsetRawDataLoader loader = new OffsetRawDataLoader(new SelneNo.Point(x, y), bounds, rawDataLoader);
 
-                state.GetColorModel().LoadRawData(bounds, rawDataSettings, loader);
+                state.GetColorModel().LoadRawData(bounds, rawDataSettings ?? defaultSettings, loader);
             }
             finally
             {
@@ -173,12 +173,11 @@ internal sealed class TiffTileReader : IPixelSource, IPixelSource3, IDisposableR
 
         public void Process(SelneNo.Rectangle rectangle, byte[] data, SelneNo.Point start, SelneNo.Point end, LoadOptions loadOptions)
         {
-            // Bounds are mutated cumulatively, so each call shifts them by the offset again.
-            bounds.X += offset.X;
-            bounds.Y += offset.Y;
-
-            // The given rectangle and points are ignored; the offset and bounds size replace them.
-            innerLoader.Process(bounds, data, offset, new SelneNo.Point(offset.X + bounds.Width, offset.Y + bounds.Height), loadOptions);
+            // The given rectangle and points are moved by the tile offset into image coordinates.
+            SelneNo.Rectangle shifted = rectangle;
+            shifted.X += offset.X;
+            shifted.Y += offset.Y;
+            innerLoader.Process(shifted, data, new SelneNo.Point(start.X + offset.X, start.Y + offset.Y), new SelneNo.Point(end.X + offset.X, end.Y + offset.Y), loadOptions);
         }
     }
 }
