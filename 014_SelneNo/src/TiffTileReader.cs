@@ -25,6 +25,7 @@ internal sealed partial class TiffTileReader : IDisposable
     /// </summary>
     private Rectangle imageArea;
     private CachedRegionProcessor precictor;
+    private byte planesCount;
     private Type arraysType;
     private System.Array type;
     private BufferPool2 managerMem;
@@ -207,10 +208,13 @@ internal sealed partial class TiffTileReader : IDisposable
 
         if(this.GetByteData() != null)
         {
-            int totalbytes = this.GetByteData().Length;
-            Rectangle size = this.GetDecodedBounds();
-            var result = (byte)(totalbytes / size.Height / this.GetImageWidth()); 
-            return result;
+            if (this.planesCount == 0)
+            {
+                int totalbytes = this.GetByteData().Length;
+                int rows = Math.Min(this.GetTileHeight(), this.GetImageLength());
+                this.planesCount = (byte)(totalbytes / rows / this.GetImageWidth());
+            }
+            return this.planesCount;
         }
         return 1;
     }
