@@ -16,6 +16,8 @@ internal sealed partial class TiffTileReader2 : IDisposable {
 
 	private Type pixelType;
 
+	private Byte samplesPerPixel;
+
 	private Array buffer;
 
 	private MemoryTracker memoryTracker;
@@ -179,14 +181,19 @@ internal sealed partial class TiffTileReader2 : IDisposable {
 	}
 
 	/// <summary>
-	/// Derived from the byte array: length / decoded rows / width, e.g. 3000 bytes over 10 rows of
-	/// 100 pixels gives 3. Int32 and Int64 buffers always count as 1.
+	/// Derived from the first byte array, whose rows are the strip or tile length (at most the
+	/// image length): length / rows / width, e.g. 3000 bytes over 10 rows of 100 pixels gives 3.
+	/// Int32 and Int64 buffers always count as 1.
 	/// </summary>
 	private Byte GetSamplesPerPixel() {
 		if (GetPixelType() == null)
 			throw new InvalidOperationException();
-		if (GetByteArray() != null)
-			return (Byte)((GetByteArray().Length / GetDecodedRegion().Height) / GetImageWidth());
+		if (GetByteArray() != null) {
+			if (samplesPerPixel == 0)
+				samplesPerPixel = (Byte)((GetByteArray().Length
+					/ Math.Min(GetStripOrTileLength(), GetImageLength())) / GetImageWidth());
+			return samplesPerPixel;
+		}
 		return 1;
 	}
 
