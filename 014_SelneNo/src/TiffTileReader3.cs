@@ -120,9 +120,8 @@ internal sealed class TiffTileReader3 : MemoryManagedItem, IRegionInvalidator, I
 
 
     /// <summary>
-    /// Moves the tile-relative area by the tile origin before passing pixels on. The start and end
-    /// passed on are the origin and the origin plus the area size, and the incoming rectangle and
-    /// points are ignored.
+    /// Moves the tile-relative rectangle and points of each call by the tile origin before passing
+    /// pixels on.
     /// </summary>
     private sealed class OffsetPixelLoader : IPartialArgb32PixelLoader
     {
@@ -139,15 +138,10 @@ internal sealed class TiffTileReader3 : MemoryManagedItem, IRegionInvalidator, I
 
         public void Process(Rectangle pixelsRectangle, int[] pixels, Point start, Point end)
         {
-            area.X = area.X + offset.X;
-            area.Y = area.Y + offset.Y;
-            innerLoader.Process(
-                area,
-                pixels,
-                offset,
-                new Point(
-                    offset.X + area.Width,
-                    offset.Y + area.Height));
+            pixelsRectangle.Offset(offset);
+            start.Offset(offset);
+            end.Offset(offset);
+            innerLoader.Process(pixelsRectangle, pixels, start, end);
         }
     }
 }
