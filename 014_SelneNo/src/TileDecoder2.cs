@@ -768,7 +768,7 @@ internal sealed class TileDecoder2 : TileDecodingContext
         {
             // Each delta is a presence bit followed by a 7-bit signed value. If the bit is absent
             // the delta is 0.
-            deltaQ.DeltaValue = checked((byte)BitReader.ReadSigned(7));
+            deltaQ.DeltaValue = unchecked((byte)BitReader.ReadSigned(7));
         }
         else
         {
@@ -821,8 +821,9 @@ internal sealed class TileDecoder2 : TileDecodingContext
                                     // Signed features are read with one extra sign bit and clamped
                                     // to [-limit, limit]. Unsigned features are clamped to [0,
                                     // limit].
-                                    segmentation.mode = (byte)BitReader.ReadSigned(1 + bitsToRead);
-                                    clippedValue = BitMath.Clamp(0 - limit, limit, segmentation.mode);
+                                    int featureValue = (int)BitReader.ReadSigned(1 + bitsToRead);
+                                    segmentation.mode = unchecked((byte)featureValue);
+                                    clippedValue = BitMath.Clamp(0 - limit, limit, featureValue);
                                 }
                                 else
                                 {
@@ -830,7 +831,7 @@ internal sealed class TileDecoder2 : TileDecodingContext
                                     clippedValue = BitMath.Clamp(0, limit, segmentation.mode);
                                 }
                             }
-                            segmentation.featureData[i, j] = (byte)clippedValue;
+                            segmentation.featureData[i, j] = unchecked((byte)clippedValue);
                         }
                     }
                 }
@@ -1324,6 +1325,9 @@ internal sealed class TileDecoder2 : TileDecodingContext
             {
                 return globalMotion;
             }
+            // ReadGlobalParam writes through node.Owner.GlobalMotionParams, so it shares this
+            // parameter array.
+            node.Owner.GlobalMotionParams.Params = globalMotion.Params;
             for (int refFrame = 1; refFrame <= 7; refFrame++)
             {
                 globalMotion.IsGlobal = BitReader.ReadBits(1) != 0;
@@ -1429,7 +1433,7 @@ internal sealed class TileDecoder2 : TileDecodingContext
                 grain.Reset();
                 return grain;
             }
-            grain.Width = (short)BitReader.ReadBits(16);
+            grain.Width = unchecked((short)BitReader.ReadBits(16));
             // Only inter frames signal whether to update. Every other frame type always carries
             // fresh parameters.
             grain.IsDirty = ((node.Owner.FrameType == FrameDataBlock.InterFrame) ? (BitReader.ReadBits(1) != 0) : true);
