@@ -80,7 +80,7 @@ internal sealed class TileImageCodec
         tileRect = new Rectangle(0, 0, GetWidth(), TileRows);
         // Every step yields the current yPlane array, and the next LoadTile overwrites it in
         // place. Finish with a band, and write it back, before advancing.
-        for (int i = 0; i < GetHeight(); i += TileRows)
+        for (int i = 0; i + TileRows <= GetHeight(); i += TileRows)
         {
             LoadTile(i);
             yield return yPlane;
