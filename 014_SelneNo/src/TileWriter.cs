@@ -77,11 +77,13 @@ internal sealed class TileWriter
     /// </summary>
     private void DrawPreview(RawPixelSource image)
     {
-        Bitmap bitmap = CreateBitmap(image);
-        var jpegBytes = ImageConversions.ToJpegBytes(bitmap);
-        renderer.DrawImage(new PointF(0, 0),
-                           bitmap.Size,
-                           jpegBytes);
+        using (Bitmap bitmap = CreateBitmap(image))
+        {
+            var jpegBytes = ImageConversions.ToJpegBytes(bitmap);
+            renderer.DrawImage(new PointF(0, 0),
+                               bitmap.Size,
+                               jpegBytes);
+        }
     }
 
     /// <summary>
@@ -103,15 +105,15 @@ internal sealed class TileWriter
     private void DrawPlaceholder()
     {
         operationWriter.BeginPath();
-        operationWriter.LineTo(0,
+        operationWriter.MoveTo(0,
                                0);
-        operationWriter.MoveTo(
+        operationWriter.LineTo(
                                propertyWriter.GetWidth(),
                                propertyWriter.GetHeight());
-        operationWriter.LineTo(0,
+        operationWriter.MoveTo(0,
                                propertyWriter.
                                GetHeight());
-        operationWriter.MoveTo(
+        operationWriter.LineTo(
                                propertyWriter.
                                GetWidth(),
                                0);
