@@ -83,7 +83,7 @@ internal abstract class TiledRasterBase : DisposableObject
                 rectangle.Y - this.bounds.Y,
                 rectangle.Width,
                 rectangle.Height),
-            this.bounds);
+            new Rectangle(0, 0, this.bounds.Width, this.bounds.Height));
     }
 
     private QueueOptions CreateQueueOptions<T>()
