@@ -106,7 +106,7 @@ internal abstract class TiledRasterImage : DisposableObject
     {
         return Rectangle.Intersect(
             new Rectangle(rectangle.X - bounds.X, rectangle.Y - bounds.Y, rectangle.Width, rectangle.Height),
-            bounds);
+            new Rectangle(0, 0, bounds.Width, bounds.Height));
     }
 
     private QueueSettings CreateQueueSettings<T>()
