@@ -32,9 +32,9 @@ internal sealed class TimestampedBlock : ImageHeaderBase
 	public void SetTimestamp(DateTime result)
 	{
 		var o = new DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-		// Subtracting the UTC epoch from a local DateTime ignores the kind, so local time is
-		// stored as if it were UTC.
-		var ts = result - o;
+		// Subtracting the UTC epoch ignores the kind, so a local DateTime is converted to UTC
+		// first.
+		var ts = (result.Kind == DateTimeKind.Local ? result.ToUniversalTime() : result) - o;
 		double seconds = ts.TotalSeconds;
 		((EmfPlusDoubleRecord) entries[StringTable.GetString(1522723049)]).SetWeight(seconds);
 		if (rawData != null)
