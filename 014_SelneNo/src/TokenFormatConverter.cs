@@ -25,11 +25,11 @@ internal sealed class TokenFormatConverter : ValueConverter<ResourcePayload>
     /// </summary>
     public override bool TryParse(string key, out ResourcePayload pixelOrder)
     {
-        const string top = "Top";
-        const string left = "Left";
-        const string right = "Right";
-        const string bottom = "Bottom";
-        const string startRow = "StartRow";
+        const string top = "top";
+        const string left = "left";
+        const string right = "right";
+        const string bottom = "bottom";
+        const string startRow = "startrow";
 
         switch (key.ToLower())
         {
