@@ -171,8 +171,8 @@ internal sealed class TokenReader : SeekableStreamWrapper
     }
 
     /// <summary>
-    /// "&lt;&lt;" is returned as is, "&lt;~" reads up to "~&gt;", and anything else reads as a
-    /// balanced '&lt;' ... '&gt;' run.
+    /// "&lt;&lt;" and the empty "&lt;&gt;" are returned as is, "&lt;~" reads up to "~&gt;", and
+    /// anything else reads as a balanced '&lt;' ... '&gt;' run.
     /// </summary>
     private string ReadAfterLessThan()
     {
@@ -183,7 +183,7 @@ internal sealed class TokenReader : SeekableStreamWrapper
             throw CreateInvalidDataException();
         }
 
-        if (value == '<')
+        if (value == '<' || value == '>')
         {
             return buffer.ToString();
         }
@@ -244,7 +244,7 @@ internal sealed class TokenReader : SeekableStreamWrapper
             int value = ReadByte();
             if (value == -1)
             {
-                return null;
+                throw CreateInvalidDataException();
             }
 
             buffer.Append(value);
@@ -455,7 +455,7 @@ internal sealed class TokenReader : SeekableStreamWrapper
         bool isString = open == '(';
         int depth = 1;
 
-        // "<<" inside a procedure needs no matching close, and "<~" ends at "~>".
+        // "<<" inside a procedure needs no matching close, "<~" ends at "~>", and "<>" is complete.
         if (open == '<')
         {
             if (value == '<')
@@ -466,6 +466,11 @@ internal sealed class TokenReader : SeekableStreamWrapper
             if (value == '~')
             {
                 ReadAscii85Tail();
+                return;
+            }
+
+            if (value == close)
+            {
                 return;
             }
         }
