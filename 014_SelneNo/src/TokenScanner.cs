@@ -13,6 +13,7 @@ internal sealed class TokenScanner : StringScanner
                 this.TokenKind = -1;
                 return;
             case 32:
+                this.ReadChar();
                 this.__nded4472f73a09cf96bd37555();
                 return;
             case 43:
