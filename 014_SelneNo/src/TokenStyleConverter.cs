@@ -26,11 +26,11 @@ internal sealed class TokenStyleConverter : ValueConverter<aqm>
     public override bool TryParse(string key, out aqm
         compressionMethod)
     {
-        const string auto = "Auto";
-        const string none = "None";
-        const string flat = "Flat";
-        const string mixedRaster = "MixedRaster";
-        const string jBIG2 = "JBIG2";
+        const string auto = "auto";
+        const string none = "none";
+        const string flat = "flat";
+        const string mixedRaster = "mixedraster";
+        const string jBIG2 = "jbig2";
 
         switch (key.ToLower())
         {
