@@ -59,8 +59,14 @@ internal sealed class ToneCurve : PixelPacker
         }
         if(list.Count == 0)
         {
-            list.Add(new Point(0, 0));
-            list.Add(new Point(255, 255));
+            if(j != 0)
+            {
+                list.Add(new Point(0, 0));
+            }
+            if(j != 255)
+            {
+                list.Add(new Point(255, 255));
+            }
         }
         list.Add(new Point(j, i));
         SortList(index);
@@ -198,7 +204,8 @@ internal sealed class ToneCurve : PixelPacker
 
     private byte GetGamma(Point a, Point b, int k)
     {
-        return (byte)Math.Max(0, Math.Min(b.Y, a.Y + (((b.Y - a.Y) * (k - a.X)) / (b.X - a.X))));
+        return (byte)Math.Max(0, Math.Min(Math.Max(a.Y, b.Y),
+            a.Y + (((b.Y - a.Y) * (k - a.X)) / (b.X - a.X))));
     }
 
     internal override void SetRowBytes(byte[] rawData)
