@@ -94,8 +94,15 @@ internal sealed class ToneCurveSet : ChannelCodec
 		// Supports default values
 		if (list.Count == 0)
 		{
-			list.Add(new Point(0, 0));
-			list.Add(new Point(255, 255));
+			if (value != 0)
+			{
+				list.Add(new Point(0, 0));
+			}
+
+			if (value != 255)
+			{
+				list.Add(new Point(255, 255));
+			}
 		}
 
 		list.Add(new Point(value, point));
@@ -256,14 +263,14 @@ internal sealed class ToneCurveSet : ChannelCodec
 	/// <summary>
 	/// Calculates byte contour value on a straight line between two points.
 	/// </summary>
-	/// <param name="a">The low left point of contour.</param>
-	/// <param name="b">The top right point of contour.</param>
+	/// <param name="a">The left point of contour.</param>
+	/// <param name="b">The right point of contour.</param>
 	/// <param name="i">The point [0..255].</param>
 	/// <returns></returns>
 	private byte CalcCurve(Point a, Point b, int i)
 	{
 		const int min = 0x00;
-		int ypos = b.Y;
+		int ypos = Math.Max(a.Y, b.Y);
 		int yneg = a.Y;
 		double m = (double)(b.Y - a.Y) / (b.X - a.X);
 		return (byte)Math.Max(min, Math.Min(ypos, yneg + m * (i - a.X)));
