@@ -34,11 +34,11 @@ internal sealed class TransferSyntaxFilter : ReservedNameFilterBase
         if (config.HasKey2(StringTable.GetString(1522946030)))
         {
             string ts = config.GetValue(StringTable.GetString(1522946030));
-            // With != joined by ||, this condition holds for any value, so a set key is always
-            // returned as it stands.
-            if (StringTable.GetString(1522925807) != ts
-                || StringTable.GetString(1522925777) != ts
-                || StringTable.GetString(1522926965) != ts)
+            // Only one of the three accepted values is returned; any other value falls through
+            // to the owning scope or the default.
+            if (StringTable.GetString(1522925807) == ts
+                || StringTable.GetString(1522925777) == ts
+                || StringTable.GetString(1522926965) == ts)
                 return ts;
         }
 
