@@ -72,13 +72,12 @@ internal sealed class TransformParser : UnitConverter
                         matrix.Scale(values[0], values[1]);
                         break;
                     case "skewx":
-                        // skewx passes its two values straight to Shear, while skewy converts
-                        // degrees to tangents first.
-                        matrix.Shear(values[0], values[1]);
+                        // skewx and skewy both convert degrees to tangents and shear one axis only.
+                        matrix.Shear((float) Math.Tan(values[0] / 180f * Math.PI), 0.0f);
                         break;
                     case "skewy":
                         // Degrees to radians: 45 becomes pi/4, whose tangent is 1.
-                        matrix.Shear((float) Math.Tan(values[0] / 180f * Math.PI), (float) Math.Tan(values[1] / 180f * Math.PI));
+                        matrix.Shear(0.0f, (float) Math.Tan(values[0] / 180f * Math.PI));
                         break;
                     case "matrix":
                         matrix.Multiply(new Matrix(values[0], values[1], values[2], values[3], values[4], values[5]));
@@ -104,15 +103,16 @@ internal sealed class TransformParser : UnitConverter
         Dictionary<int, LabeledVector> operations = new Dictionary<int, LabeledVector>((int) ((parts.Length * 1.5)));
         int key = 0;
         int nameStart = 0;
+        int searchFrom = 0;
         for (int index = 0; index < parts.Length; ++index)
         {
             string part = parts[index].Trim();
             if (part.Length != 0)
             {
-                // The first occurrence of the trimmed arguments in the full text is used, so two
-                // operations with identical argument text both resolve to the first one's position
-                // and name.
-                int partStart = text.IndexOf(part);
+                // The trimmed arguments are searched for after the previous part, so operations
+                // with identical argument text each resolve to their own position and name.
+                int partStart = text.IndexOf(part, searchFrom);
+                searchFrom = partStart + part.Length;
                 // Walks back from the arguments to the nearest space, comma or closing
                 // parenthesis; the name is what lies between that stop and the arguments.
                 for (int position = partStart; position >= 0; --position)
