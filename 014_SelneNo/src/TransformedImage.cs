@@ -80,22 +80,24 @@ internal sealed class TransformedImage : DrawableBase, IUnitProvider, IBoundedOb
 				graphics.ResetTransform();
 				SelneNo.RectangleF destRect = GetDestinationRectangle();
 				// The destination is computed only on the first call; later calls reuse the stored
-				// rectangle, size, tile buffer and filter.
+				// rectangle and size. The tile buffer and filter are built on every call.
 				if (destRect.IsEmpty)
 				{
 					System.Drawing.PointF[] gdiPoints = SelneNo.Extensions.PointExtensions.ToGdiPoints(Points());
 					// The bounds' Y offset is appended after the existing transform so the points
 					// land in the same space as GetBounds.
-					matrix.Translate(0f, (float)GetBounds().Y, System.Drawing.Drawing2D.MatrixOrder.Append);
-					matrix.TransformPoints(gdiPoints);
+					System.Drawing.Drawing2D.Matrix pointMatrix = matrix.Clone();
+					pointMatrix.Translate(0f, (float)GetBounds().Y, System.Drawing.Drawing2D.MatrixOrder.Append);
+					pointMatrix.TransformPoints(gdiPoints);
+					pointMatrix.Dispose();
 					destRect = (SelneNo.RectangleF)GraphicsConversions.ToAspose(GetBoundingRectangle(gdiPoints));
 					// Casting truncates, so a destination 10.7 by 5.9 gives a target size of 10 by
 					// 5.
 					targetSize = new SelneNo.Size((int)destRect.Width, (int)destRect.Height);
 					targetLocation = destRect.Location;
-					tileBuffer = new SelneNo.Extensions.ImageExtensions.GdiTileBuffer(image.Palette, destRect, SelneNo.Extensions.ImageAttributesExtensions.ToGdiImageAttributes(GetImageAttributes()));
-					resampleFilter = new ScanlineDecoder(image.Width, image.Height, targetSize.Width, targetSize.Height, tileBuffer, image.GetInterpolation());
 				}
+				tileBuffer = new SelneNo.Extensions.ImageExtensions.GdiTileBuffer(image.Palette, destRect, SelneNo.Extensions.ImageAttributesExtensions.ToGdiImageAttributes(GetImageAttributes()));
+				resampleFilter = new ScanlineDecoder(image.Width, image.Height, targetSize.Width, targetSize.Height, tileBuffer, image.GetInterpolation());
 				SetDestinationRectangle(destRect);
 				// Only the part of the destination inside the bounds is rendered; an empty
 				// intersection skips drawing.
@@ -109,8 +111,7 @@ internal sealed class TransformedImage : DrawableBase, IUnitProvider, IBoundedOb
 			finally
 			{
 				graphics.Transform = matrix;
-				// The tile buffer is disposed after every draw, including when it was built on an
-				// earlier call.
+				// The tile buffer is disposed after every draw; the next draw builds a new one.
 				tileBuffer?.Dispose();
 			}
 		}
