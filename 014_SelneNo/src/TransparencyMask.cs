@@ -53,7 +53,7 @@ internal sealed class TransparencyMask
         int index = 0;
         for (int y = area.Top; y < area.Bottom; y++)
         {
-            int rowOffset = y * area.Right;
+            int rowOffset = y * GetImageSize().Width;
             for (int x = area.Left; x < area.Right; x++)
             {
                 if (GetTransparencyMask()[rowOffset + x])
@@ -79,7 +79,7 @@ internal sealed class TransparencyMask
         int index = 3;
         for (int y = area.Top; y < area.Bottom; y++)
         {
-            int rowOffset = y * area.Right;
+            int rowOffset = y * GetImageSize().Width;
             for (int x = area.Left; x < area.Right; x++)
             {
                 pixels[index] = (byte)(GetTransparencyMask()[rowOffset + x] ? 0 : 255);
