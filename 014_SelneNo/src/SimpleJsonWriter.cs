@@ -17,7 +17,7 @@ internal sealed class SimpleJsonWriter
             System.Text.StringBuilder resultTemp = new System.Text.StringBuilder(StringTable.GetString(1522945202));
             foreach (var subItem in (System.Collections.IEnumerable)item)
             {
-                resultTemp.Append(ToJsonString(subItem));
+                resultTemp.Append(FormatValue(subItem));
                 resultTemp.Append(ValueSeparator);
             }
 
@@ -70,7 +70,7 @@ internal sealed class SimpleJsonWriter
 
         if (item is int || item is long || item is float || item is double)
         {
-            return item.ToString();
+            return Convert.ToString(item, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         if (item is DateTime)
@@ -86,6 +86,12 @@ internal sealed class SimpleJsonWriter
         var result = new System.Text.StringBuilder();
         foreach (var ch in str)
         {
+            if (ch < ' ')
+            {
+                result.Append("\\u").Append(((int)ch).ToString("x4"));
+                continue;
+            }
+
             if (ch == '\\' || ch == '\"')
             {
                 result.Append('\\');
