@@ -34,7 +34,7 @@ internal sealed class ObjectJsonWriter
 
             foreach (object item in (System.Collections.IEnumerable)obj)
             {
-                collStrBuilder.Append(Serialize(item));
+                collStrBuilder.Append(ProcessValue(item));
                 collStrBuilder.Append(Separator);
             }
 
@@ -88,7 +88,7 @@ internal sealed class ObjectJsonWriter
             return item.ToString().ToLower();
 
         if (item is int || item is long || item is float || item is double)
-            return item.ToString();
+            return Convert.ToString(item, System.Globalization.CultureInfo.InvariantCulture);
 
         // Written with six fractional second digits.
         if (item is DateTime)
@@ -109,8 +109,14 @@ internal sealed class ObjectJsonWriter
 
         foreach (char c in item)
         {
-            // Only the backslash and the double quote are escaped; for example a"b becomes a\"b.
-            // Other characters are copied as they are.
+            // Control characters become \u escapes; the backslash and the double quote are
+            // escaped, for example a"b becomes a\"b. Other characters are copied as they are.
+            if (c < ' ')
+            {
+                escaped.Append("\\u").Append(((int)c).ToString("x4"));
+                continue;
+            }
+
             if (c == '\\' || c == '"')
                 escaped.Append('\\');
 
