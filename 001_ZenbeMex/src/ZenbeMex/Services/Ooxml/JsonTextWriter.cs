@@ -26,7 +26,7 @@ internal sealed class JsonTextWriter
             StringBuilder listBuilder = new StringBuilder(YFP.O(-745958281));
             foreach (object item in (IEnumerable)value)
             {
-                listBuilder.Append(JsonTextWriter.ToJson(item));
+                listBuilder.Append(JsonTextWriter.FormatValue(item));
                 listBuilder.Append(JsonTextWriter.ItemSeparator);
             }
 
@@ -80,8 +80,8 @@ internal sealed class JsonTextWriter
 
         if (value is int or long or float or double)
         {
-            // Numbers use plain ToString, so their format follows the current culture.
-            return value.ToString();
+            // Numbers use the invariant culture, so the decimal separator is always a point.
+            return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         if (value is DateTime)
@@ -100,8 +100,14 @@ internal sealed class JsonTextWriter
         for (int index = 0; index < source.Length; index++)
         {
             char ch = source[index];
-            // Only backslash and double quote are escaped, so a"b becomes a\"b. Other characters
-            // pass through unchanged.
+            // Control characters become \u escapes, and backslash and double quote are escaped, so
+            // a"b becomes a\"b. Other characters pass through unchanged.
+            if (ch < ' ')
+            {
+                builder.Append("\\u").Append(((int)ch).ToString("x4"));
+                continue;
+            }
+
             if (ch == '\\' || ch == '"')
             {
                 builder.Append('\\');
