@@ -343,7 +343,7 @@ internal sealed class JsonFormatter
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder(ResourceStrings2.GetString(-923276259));
 			foreach (object item in (System.Collections.IEnumerable)value)
 			{
-				stringBuilder.Append(ToJson(item));
+				stringBuilder.Append(FormatValue(item));
 				stringBuilder.Append(Separator.ToString());
 			}
 
@@ -397,9 +397,8 @@ internal sealed class JsonFormatter
 
 		if (value is int || value is long || value is float || value is double)
 		{
-			// Numbers use the current culture's ToString, so a culture with a comma decimal mark
-			// changes the output.
-			return value.ToString();
+			// Numbers use the invariant culture, so the decimal mark is always a point.
+			return System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		if (value is System.DateTime)
@@ -418,8 +417,13 @@ internal sealed class JsonFormatter
 		for (int i = 0; i < text.Length; i++)
 		{
 			char c = text[i];
-			// Only backslash and double quote are escaped; control characters are copied as they
-			// are.
+			// Control characters become \u escapes, and backslash and double quote are escaped.
+			if (c < ' ')
+			{
+				stringBuilder.Append("\\u").Append(((int)c).ToString("x4"));
+				continue;
+			}
+
 			if (c == '\\' || c == '"')
 			{
 				stringBuilder.Append('\\');
