@@ -3,16 +3,21 @@ using System;
 internal sealed class FloatToByteConverter : RowConverterBase
 {
 	/// <summary>
-	/// Converts every 4-byte float in src to a byte by truncation, ignoring stride and size
-	/// arguments; intData needs src.Length / 4 bytes.
+	/// Converts each 4-byte float of width pixels in height rows to a byte by truncation. Rows are
+	/// read from index and the source row stride and written at destStride and
+	/// normalScanlineStride, which hold the destination offset and stride.
 	/// </summary>
 	protected override void ConvertFloatRows(byte[] src, int index, int scanlineStride, int width, int height, byte[] intData, int destStride, int normalScanlineStride)
 	{
-		int i = 0;
-		for (int j = 0; j < src.Length;)
+		for (int row = 0; row < height; row++)
 		{
-			intData[i++] = (byte)BitConverter.ToSingle(src, j);
-			j += 4;
+			int i = row * normalScanlineStride + destStride;
+			int j = index + SourceStride * row;
+			for (int x = 0; x < width; x++)
+			{
+				intData[i++] = (byte)BitConverter.ToSingle(src, j);
+				j += 4;
+			}
 		}
 	}
 }
