@@ -7,16 +7,21 @@ internal sealed class FloatToByteConverter : PixelRowConverter3
 {
 	protected override void ConvertRow(byte[] source, int sourceOffset, int position, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
 	{
-		int destinationIndex = 0;
-		// Walks the whole source array four bytes at a time and ignores offsets and strides. The
-		// cast drops each float's fraction.
-		for (int i = 0; i < source.Length; i += 4)
+		// Source rows start TargetStride bytes apart from sourceOffset and destination rows
+		// destinationStride bytes apart from destinationOffset; each row is read four bytes at a
+		// time. The cast drops each float's fraction.
+		for (int row = 0; row < height; row++)
 		{
-			byte[] target = destination;
-			int current = destinationIndex;
-			int next = destinationIndex + 1;
-			target[current] = (byte)BitConverter.ToSingle(source, i);
-			destinationIndex = next;
+			int i = sourceOffset + TargetStride * row;
+			int destinationIndex = row * destinationStride + destinationOffset;
+			for (int column = 0; column < width; column++, i += 4)
+			{
+				byte[] target = destination;
+				int current = destinationIndex;
+				int next = destinationIndex + 1;
+				target[current] = (byte)BitConverter.ToSingle(source, i);
+				destinationIndex = next;
+			}
 		}
 	}
 }
