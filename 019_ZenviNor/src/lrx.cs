@@ -7,16 +7,19 @@ internal sealed class lrx : ColorConverterBase
 		}
 
 	/// <summary>
-	/// Truncates each 4-byte float in the whole source array to a byte; values outside 0–255 are
-	/// not clamped.
+	/// Truncates each 4-byte float of the rows, read from sourceOffset and the source row stride,
+	/// to a byte written at targetOffset and targetStride; values outside 0–255 are not clamped.
 	/// </summary>
 	protected override void __ncf787464dc9735b8d28e5265(byte[] source, int sourceOffset, int sourceLength, int width, int height, byte[] target, int targetOffset, int targetStride)
 		{
-		int targetIndex = 0, sourceIndex = 0;
-		while (sourceIndex < source.Length)
+		for (int row = 0; row < height; row++)
 			{
-			target[targetIndex++] = (byte)BitConverter.ToSingle(source, sourceIndex);
-			sourceIndex += 4;
+			int targetIndex = row * targetStride + targetOffset, sourceIndex = sourceOffset + bqpo * row;
+			for (int x = 0; x < width; x++)
+				{
+				target[targetIndex++] = (byte)BitConverter.ToSingle(source, sourceIndex);
+				sourceIndex += 4;
+				}
 			}
 		}
 	}
