@@ -4,13 +4,17 @@ internal sealed class FloatToByteConverter : PixelConverterBase {
     public FloatToByteConverter() {
     }
     /// <summary>
-    /// Each 4-byte float is cast straight to a byte; the parameters are not used and the whole
-    /// source array is converted.
+    /// Each 4-byte float is cast straight to a byte. By position, width, height and stride hold the
+    /// start bit, the row width and the row count; rows are read from sourceStart and rowStride and
+    /// written at destinationStart and destinationStride.
     /// </summary>
     protected override void ConvertRow(byte[] source, int sourceStart, int width, int height, int stride, byte[] destination, int destinationStart, int destinationStride) {
-        int target = 0;
-        for (int position = 0; position < source.Length; position += 4) {
-            destination[target++] = (byte)BitConverter.ToSingle(source, position);
+        for (int row = 0; row < stride; row++) {
+            int position = sourceStart + rowStride * row;
+            int target = row * destinationStride + destinationStart;
+            for (int column = 0; column < height; column++, position += 4) {
+                destination[target++] = (byte)BitConverter.ToSingle(source, position);
+            }
         }
     }
 }
