@@ -20,7 +20,7 @@ internal sealed class WindowedStream : Stream
     {
         // Length is the end offset: the lesser of the underlying length and the current underlying
         // position plus limit. Example: position 100, limit 50 and length 1000 give 150.
-        int num = (int)Math.Min(stream.Length, limit + stream.Position);
+        long num = Math.Min(stream.Length, limit + stream.Position);
         this.length = num;
         // Position only stores a field, so it can be set before stream is assigned.
         this.Position = streamPos;
@@ -102,7 +102,8 @@ internal sealed class WindowedStream : Stream
             this.stream.Position = this.Position;
         }
 
-        int read = this.stream.Read(buffer, offset, count);
+        int available = (int)Math.Max(0L, Math.Min(count, this.Length - this.Position));
+        int read = this.stream.Read(buffer, offset, available);
         // Advances by the bytes actually read, which can be fewer than count, or 0 at the end.
         this.Position += read;
         return read;
