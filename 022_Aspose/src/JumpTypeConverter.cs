@@ -13,8 +13,7 @@ internal sealed class JumpTypeConverter : EnumConverterRegistry
 
     protected override Enum ParseEnum(string value)
     {
-        // ToUpper uses the current culture, so parsing can vary by locale.
-        switch (value.ToUpper())
+        switch (value.ToUpperInvariant())
         {
             case "NOJUMP":
                 return GarmenixJumpType.NoJump;
