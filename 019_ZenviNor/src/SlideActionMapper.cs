@@ -13,7 +13,7 @@ internal sealed class SlideActionMapper : EnumRegistry
         // Matching is case-insensitive: the name is upper-cased once, and only this form is hashed
         // and compared.
         string upperName;
-        upperName = name.ToUpper();
+        upperName = name.ToUpperInvariant();
         // The hash only narrows the choice to one case; the string comparison inside each case
         // decides the match, so a hash collision with an unknown name still falls through to the
         // exception.
