@@ -115,9 +115,8 @@ internal abstract partial class CachedRasterBuffer : DisposableObject, IRegionFi
 
     private static StreamContainer CreateFilledStream(int count, int fillValue)
     {
-        // Allocates 4 bytes per pixel. The product is computed in int, so very large counts
-        // overflow before the widening to long.
-        StreamContainer result2 = StreamCache.CreateStream((long)(count * 4));
+        // Allocates 4 bytes per pixel, counted in long.
+        StreamContainer result2 = StreamCache.CreateStream((long)count * 4);
         result2.SeekBegin();
         // A zero fill needs no writes, which relies on the new stream starting zeroed. For other
         // values, each 4-byte word is written in machine byte order.
