@@ -66,7 +66,7 @@ internal abstract partial class Argb32PixelLoader : Aspose.PSD.DisposableObject,
 
 	private static Aspose.PSD.StreamContainer CreateFilledStream(int pixelCount, int color)
 	{
-		int byteCount = pixelCount * 4;
+		long byteCount = (long)pixelCount * 4;
 		Aspose.PSD.StreamContainer container = Aspose.PSD.Cache.alug((long)byteCount);
 		container.SeekBegin();
 		if (color != 0)
