@@ -525,19 +525,20 @@ internal sealed class SpinReaderWriterLock
     public void EnterRead()
     {
         var spinner = new System.Threading.SpinWait();
+        System.Threading.Interlocked.Increment(ref readerCount);
         while (System.Threading.Interlocked.CompareExchange(ref state, 1, 0) == 2)
         {
+            ExitRead();
             spinner.SpinOnce();
+            System.Threading.Interlocked.Increment(ref readerCount);
         }
-
-        System.Threading.Interlocked.Increment(ref readerCount);
     }
 
     public void ExitRead()
     {
         if (System.Threading.Interlocked.Decrement(ref readerCount) == 0)
         {
-            state = 0;
+            System.Threading.Interlocked.CompareExchange(ref state, 0, 1);
         }
     }
 
@@ -546,7 +547,8 @@ internal sealed class SpinReaderWriterLock
         writerMutex.WaitOne();
 
         var spinner = new System.Threading.SpinWait();
-        while (System.Threading.Interlocked.CompareExchange(ref state, 2, 0) == 1)
+        System.Threading.Interlocked.Exchange(ref state, 2);
+        while (System.Threading.Volatile.Read(ref readerCount) != 0)
         {
             spinner.SpinOnce();
         }
