@@ -407,32 +407,35 @@ internal sealed class HybridLock
     {
         System.Threading.SpinWait spinner;
         spinner = default(System.Threading.SpinWait);
-        // Readers wait only while a writer holds state 2. When the state is already 1 the CAS
-        // fails but readers still enter, so many readers share state 1.
+        // A reader is counted first and withdraws only while a writer holds state 2. When the
+        // state is already 1 the CAS fails but readers still enter, so many readers share state 1.
+        System.Threading.Interlocked.Increment(ref readerCount);
         while (System.Threading.Interlocked.CompareExchange(ref state, 1, 0) == 2) 
         {
+            ExitRead();
             spinner.SpinOnce();
+            System.Threading.Interlocked.Increment(ref readerCount);
         }
-        System.Threading.Interlocked.Increment(ref readerCount);
     }
 
     public void ExitRead()
     {
-        // The last reader out returns the state to 0, which lets a waiting writer take it.
+        // The last reader out returns the readers' state 1 to 0 and leaves a writer's 2 alone.
         if (System.Threading.Interlocked.Decrement(ref readerCount) == 0)
         {
-            state = 0;
+            System.Threading.Interlocked.CompareExchange(ref state, 0, 1);
         }
     }
 
     public void EnterWrite()
     {
-        // The mutex lets only one writer at a time reach the spin. The spin then waits until every
+        // The mutex lets only one writer at a time claim state 2. The spin then waits until every
         // reader is gone.
         writerMutex.WaitOne();
         System.Threading.SpinWait spinner;
         spinner = default(System.Threading.SpinWait);
-        while (System.Threading.Interlocked.CompareExchange(ref state, 2, 0) == 1) 
+        System.Threading.Interlocked.Exchange(ref state, 2);
+        while (System.Threading.Volatile.Read(ref readerCount) != 0) 
         {
             spinner.SpinOnce();
         }
