@@ -445,31 +445,35 @@ internal sealed class SpinReadWriteLock
     {
         var sw = new System.Threading.SpinWait();
 
-        // The exchange succeeds only when state is 0, and a return of 1 means readers already hold
-        // the lock. So a reader spins only while a writer has set state to 2.
-        while (System.Threading.Interlocked.CompareExchange(ref state, 1, 0) == 2)
-            sw.SpinOnce();
-
+        // The reader is counted first. The exchange succeeds only when state is 0, and a return
+        // of 1 means readers already hold the lock. So a reader withdraws and spins only while a
+        // writer has set state to 2.
         System.Threading.Interlocked.Increment(ref readerCount);
+        while (System.Threading.Interlocked.CompareExchange(ref state, 1, 0) == 2)
+        {
+            ExitRead();
+            sw.SpinOnce();
+            System.Threading.Interlocked.Increment(ref readerCount);
+        }
     }
 
     public void ExitRead()
     {
-        // Only the last reader to leave clears state, which lets a spinning writer move from 0 to
-        // 2.
+        // Only the last reader to leave clears the readers' state 1; a writer's 2 is left alone.
         if (System.Threading.Interlocked.Decrement(ref readerCount) == 0)
-            state = 0;
+            System.Threading.Interlocked.CompareExchange(ref state, 0, 1);
     }
 
     public void EnterWrite()
     {
-        // The mutex keeps writers to one at a time, so only one writer ever spins on state.
+        // The mutex keeps writers to one at a time, so only one writer ever claims state 2.
         writerMutex.WaitOne();
 
         var sw = new System.Threading.SpinWait();
 
-        // The writer waits while readers hold state at 1 and claims it with 2 once it drops to 0.
-        while (System.Threading.Interlocked.CompareExchange(ref state, 2, 0) == 1)
+        // The writer claims state 2, then waits until no reader is counted.
+        System.Threading.Interlocked.Exchange(ref state, 2);
+        while (System.Threading.Volatile.Read(ref readerCount) != 0)
             sw.SpinOnce();
     }
 
