@@ -64,7 +64,7 @@ internal sealed class BufferedStreamReader : DisposableObject
         int num = this.available - (this.position - this.buffer.GetOffset());
         Array.Copy(this.buffer.GetBuffer(), this.position, destination, offset, num);
         // From here the request is served across refills of the buffer.
-        this.position = this.available;
+        this.position += num;
         while (num < count)
         {
             int filled = this.buffer.Fill();
