@@ -383,7 +383,7 @@ internal sealed class BufferedStreamReader : StreamBase
 
              System.Array.Copy(window.d(), position, buffer, offset, read);
 
-            position = blockSize;
+            position += read;
 
             while (read < count)
             {
