@@ -1,9 +1,9 @@
 /*
- * Coordinates threads through a shared state word and a reader count. Readers claim the state as 1
- * and count themselves, and the last reader to leave resets it to 0. Writers first take a mutex,
- * so at most one writer spins at a time, then claim the state as 2. Each enter must be paired with
- * its exit, and ExitWrite must run on the thread that called EnterWrite, because the mutex is
- * released by its owning thread.
+ * Coordinates threads through a shared state word and a reader count. Readers count themselves
+ * and claim the state as 1, and the last reader to leave resets a 1 to 0. Writers first take a
+ * mutex, so at most one writer waits at a time, then claim the state as 2 and wait until no reader
+ * is counted. Each enter must be paired with its exit, and ExitWrite must run on the thread that
+ * called EnterWrite, because the mutex is released by its owning thread.
  */
 using System.Threading;
 
@@ -32,15 +32,16 @@ internal sealed class SpinReadWriteLock
     public void EnterRead()
     {
         var s = default(SpinWait);
-        // The loop ends when the exchange returns 0, which claims the lock, or 1, which means
-        // readers already hold it and this reader joins them, so it spins only while a writer
-        // holds the state.
+        // The reader is counted first. The loop ends when the exchange returns 0, which claims the
+        // lock, or 1, which means readers already hold it and this reader joins them, so it
+        // withdraws and spins only while a writer holds the state.
+        Interlocked.Increment(ref this.readerCount);
         while (Interlocked.CompareExchange(ref this.state, 1, 0) == 2)
         {
+            this.ExitRead();
             s.SpinOnce();
+            Interlocked.Increment(ref this.readerCount);
         }
-
-        Interlocked.Increment(ref this.readerCount);
     }
 
     /// <summary>
@@ -48,11 +49,11 @@ internal sealed class SpinReadWriteLock
     /// </summary>
     public void ExitRead()
     {
-        // Only the reader whose decrement brings the count to 0 frees the state for a waiting
-        // writer.
+        // Only the reader whose decrement brings the count to 0 resets the readers' state 1; a
+        // writer's 2 is left in place.
         if (Interlocked.Decrement(ref this.readerCount) == 0)
         {
-            this.state = 0;
+            Interlocked.CompareExchange(ref this.state, 0, 1);
         }
     }
 
@@ -63,8 +64,9 @@ internal sealed class SpinReadWriteLock
     {
         this.writeMutex.WaitOne();
         var s = default(SpinWait);
-        // Spins only while readers hold the state as 1, and ends once the free state becomes 2.
-        while (Interlocked.CompareExchange(ref this.state, 2, 0) == 1)
+        // Claims the state as 2, then spins while readers are still counted.
+        Interlocked.Exchange(ref this.state, 2);
+        while (Volatile.Read(ref this.readerCount) != 0)
         {
             s.SpinOnce();
         }
