@@ -16,10 +16,13 @@ internal sealed class SpinReaderWriterLock
     public void EnterReadLock()
     {
         SpinWait iterator = new SpinWait();
-        while (Interlocked.CompareExchange(ref m_mutex, 1, 0) == 2)
-            iterator.SpinOnce();
-
         Interlocked.Increment(ref m_count);
+        while (Interlocked.CompareExchange(ref m_mutex, 1, 0) == 2)
+        {
+            ExitReadLock();
+            iterator.SpinOnce();
+            Interlocked.Increment(ref m_count);
+        }
     }
 
     /// <summary>
@@ -28,7 +31,7 @@ internal sealed class SpinReaderWriterLock
     public void ExitReadLock()
     {
         if (Interlocked.Decrement(ref m_count) == 0)
-            m_mutex = 0;
+            Interlocked.CompareExchange(ref m_mutex, 0, 1);
     }
 
     /// <summary>
@@ -38,7 +41,8 @@ internal sealed class SpinReaderWriterLock
     {
         m_write_mutex.WaitOne();
         SpinWait iterator = new SpinWait();
-        while (Interlocked.CompareExchange(ref m_mutex, 2, 0) == 1)
+        Interlocked.Exchange(ref m_mutex, 2);
+        while (Volatile.Read(ref m_count) != 0)
             iterator.SpinOnce();
     }
 
