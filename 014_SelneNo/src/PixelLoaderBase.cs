@@ -71,7 +71,7 @@ abstract internal partial class PixelLoaderBase : PixelProcessorBase, SelneNo.IP
     /// </summary>
     private static StreamContainer CreateFilledStream(int pixelCount, long fillValue)
     {
-        StreamContainer stream = Cache.AllocateStream(pixelCount * 8);
+        StreamContainer stream = Cache.AllocateStream((long)pixelCount * 8);
         stream.SeekBegin();
         if (fillValue != 0)
         {
