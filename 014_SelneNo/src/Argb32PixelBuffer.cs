@@ -54,7 +54,7 @@ internal abstract partial class Argb32PixelBuffer : DisposableObject, IPartialAr
 
   private static StreamContainer CreateStreamBuffer(int a, int b)
   {
-    StreamContainer streamContainer = Cache.djss((long) (a * 4));
+    StreamContainer streamContainer = Cache.djss((long) a * 4);
     streamContainer.SeekBegin();
     if (b != 0)
     {
