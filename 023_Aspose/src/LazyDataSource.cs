@@ -87,7 +87,7 @@ internal abstract class LazyDataSource : TileSourceBase, IArrayFilter, CopyStepB
     private static ByteBuffer CreateFallbackBuffer(int count, long value)
     {
         // Eight bytes per pixel, so a 10x10 area takes 800 bytes.
-        ByteBuffer result = ByteBufferFactory.Create((long)(count * 8));
+        ByteBuffer result = ByteBufferFactory.Create((long)count * 8);
         result.Rewind();
         if (value != 0)
         {
