@@ -97,7 +97,7 @@ internal abstract class TileSourceBase : DisposableBase, CopyStepBase, BufferPro
     private static ByteBuffer CreateFilledBuffer(int capacity, int fill)
     {
         // Four bytes per int pixel; for example, a capacity of 100 gives 400 bytes.
-        ByteBuffer buffer = ByteBufferFactory.d(capacity * 4);
+        ByteBuffer buffer = ByteBufferFactory.d((long)capacity * 4);
         buffer.sziFv();
         // A zero fill skips the write loop.
         if (fill != 0)
