@@ -91,11 +91,11 @@ internal class EmbeddedTextStore : global::SelneNo.DisposableObject
         {
             string text;
             
-            // Up to 87040 bytes the text is decoded directly; larger content is copied to a
+            // Up to 87040 bytes the data is written as Base64; larger content is copied to a
             // temporary file and the text becomes a prefixed file name instead of the content.
             if (GetLength() < 87040)
             {
-                text = global::System.Text.Encoding.UTF8.GetString(ReadBytes());
+                text = global::System.Convert.ToBase64String(ReadBytes());
             }
             else
             {
@@ -125,15 +125,15 @@ internal class EmbeddedTextStore : global::SelneNo.DisposableObject
 
             global::System.IO.Stream source;
             
-            // A prefixed value reopens the named temporary file; any other value is the text
-            // itself, stored as UTF-8 bytes.
+            // A prefixed value reopens the named temporary file; any other value is the data
+            // itself, as Base64.
             if (value.StartsWith(StringTable.GetString(1522909570)))
             {
                 source = new TempFileStream(value.Replace(StringTable.GetString(1522909570), string.Empty), true, global::System.IO.FileMode.OpenOrCreate, global::System.IO.FileAccess.ReadWrite, global::System.IO.FileShare.None);
             }
             else
             {
-                source = new global::System.IO.MemoryStream(global::System.Text.Encoding.UTF8.GetBytes(value));
+                source = new global::System.IO.MemoryStream(global::System.Convert.FromBase64String(value));
             }
 
             SetStream(source);
