@@ -42,7 +42,7 @@ internal sealed class TextStreamUtils
         foreach (var text in ReadLines(source, searchLength, encoding))
         {
             stringBuilder.Append(text);
-            var val = Math.Min(text.Length, searchLength);
+            var val = Math.Max(text.Length, searchLength);
             // Only the last two chunks' worth of text is searched, which still finds a marker that
             // straddles a chunk boundary without searching the whole text again.
             var startIndex = Math.Max(0, stringBuilder.Length - (val * 2));
@@ -55,9 +55,8 @@ internal sealed class TextStreamUtils
                 else
                     stringBuilder.Remove(startIndex + index + marker.Length, stringBuilder.Length - (startIndex + index + marker.Length));
 
-                // The stream is moved back to just after the returned text; this is exact only
-                // when every character takes one byte in the encoding.
-                source.Position = position + stringBuilder.Length;
+                // The stream is moved back to just after the returned text, by its byte count.
+                source.Position = position + encoding.GetByteCount(stringBuilder.ToString());
                 return stringBuilder.ToString();
             }
         }
@@ -93,12 +92,12 @@ internal sealed class TextStreamUtils
                     if (!includeMarker)
                     {
                         stringBuilder.Remove(index, stringBuilder.Length - index);
-                        source.Position = position + index + val2.Length;
+                        source.Position = position + encoding.GetByteCount(tagValue.Substring(0, index + val2.Length));
                     }
                     else
                     {
                         stringBuilder.Remove(index + val2.Length, stringBuilder.Length - (index + val2.Length));
-                        source.Position = position + stringBuilder.Length;
+                        source.Position = position + encoding.GetByteCount(stringBuilder.ToString());
                     }
 
                     // A match at index 0 empties the text, so no other marker needs checking.
