@@ -91,7 +91,7 @@ internal sealed class StreamHelper
         foreach (string chunk in ReadTextChunks(container, chunkSize, encoding))
         {
             builder.Append(chunk);
-            int length = Math.Min(chunk.Length, chunkSize);
+            int length = Math.Max(chunk.Length, chunkSize);
             // Only the last two chunks' worth of text is searched, which catches a marker that
             // straddles a chunk boundary without rescanning the whole builder.
             int start = Math.Max(0, builder.Length - (length * 2));
@@ -108,9 +108,8 @@ internal sealed class StreamHelper
                     builder.Remove(start + index + marker.Length, builder.Length - (start + index + marker.Length));
                 }
 
-                // The position is rewound from the characters kept, which matches the byte count
-                // only when each character is one byte.
-                container.Position = startPosition + builder.Length;
+                // The position is rewound by the byte count of the characters kept.
+                container.Position = startPosition + encoding.GetByteCount(builder.ToString());
                 return builder.ToString();
             }
         }
@@ -157,12 +156,12 @@ internal sealed class StreamHelper
                         builder.Remove(index, builder.Length - index);
                         // When the marker is excluded, the position is still moved past it, so the
                         // next read starts after the marker.
-                        container.Position = startPosition + index + marker.Length;
+                        container.Position = startPosition + encoding.GetByteCount(text.Substring(0, index + marker.Length));
                     }
                     else
                     {
                         builder.Remove(index + marker.Length, builder.Length - (index + marker.Length));
-                        container.Position = startPosition + builder.Length;
+                        container.Position = startPosition + encoding.GetByteCount(builder.ToString());
                     }
 
                     // A match at offset 0 cannot be shortened any further, so the remaining
