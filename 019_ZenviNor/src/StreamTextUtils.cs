@@ -65,7 +65,7 @@ internal sealed class StreamTextUtils
     foreach (string chunk in StreamTextUtils.ReadChunks(stream, chunkSize, encoding))
     {
       builder.Append(chunk);
-      int windowSize = Math.Min(chunk.Length, chunkSize);
+      int windowSize = Math.Max(chunk.Length, chunkSize);
       // Only the last two chunks are searched, e.g. with 64-char chunks and 200 chars buffered the
       // window is chars 72 to 199.
       int startIndex = Math.Max(0, builder.Length - windowSize * 2);
@@ -77,9 +77,8 @@ internal sealed class StreamTextUtils
           builder.Remove(startIndex + matchIndex, builder.Length - (startIndex + matchIndex));
         else
           builder.Remove(startIndex + matchIndex + marker.Length, builder.Length - (startIndex + matchIndex + marker.Length));
-        // The stream is rewound to just past the kept text; this assumes one byte per character in
-        // the chosen encoding.
-        stream.Position = position + (long) builder.Length;
+        // The stream is rewound to just past the kept text, by its byte count in the encoding.
+        stream.Position = position + (long) encoding.GetByteCount(builder.ToString());
         return builder.ToString();
       }
     }
@@ -114,12 +113,12 @@ internal sealed class StreamTextUtils
             stringBuilder.Remove(startIndex, stringBuilder.Length - startIndex);
             // Without includeMarker the stream still moves past the marker, though the marker is
             // cut from the result.
-            stream.Position = position + (long) (startIndex + marker.Length);
+            stream.Position = position + (long) encoding.GetByteCount(text.Substring(0, startIndex + marker.Length));
           }
           else
           {
             stringBuilder.Remove(startIndex + marker.Length, stringBuilder.Length - (startIndex + marker.Length));
-            stream.Position = position + (long) stringBuilder.Length;
+            stream.Position = position + (long) encoding.GetByteCount(stringBuilder.ToString());
           }
           // A match at index 0 leaves nothing to trim, so the remaining markers are skipped.
           if (startIndex != 0)
