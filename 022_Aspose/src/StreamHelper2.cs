@@ -38,9 +38,17 @@ internal sealed class StreamHelper2
     public static IEnumerable<string> ReadChunks(StreamContainer param_0, int param_1, Encoding param_2)
     {
         int max = Math.Max(1, param_1);
+        Decoder decoder = param_2.GetDecoder();
+        char[] chars = new char[param_2.GetMaxCharCount(max)];
         while (param_0.Position < param_0.Length)
         {
-            yield return param_2.GetString(PsdStringIO.ReadBytes(param_0, max));
+            byte[] bytes = PsdStringIO.ReadBytes(param_0, max);
+            yield return new string(chars, 0, decoder.GetChars(bytes, 0, bytes.Length, chars, 0));
+        }
+        int charsLeft = decoder.GetChars(new byte[0], 0, 0, chars, 0, true);
+        if (charsLeft > 0)
+        {
+            yield return new string(chars, 0, charsLeft);
         }
     }
 
@@ -55,7 +63,7 @@ internal sealed class StreamHelper2
         {
             sb.Append(str);
 
-            int num = Math.Min(str.Length, max);
+            int num = Math.Max(str.Length, max);
             num2 = Math.Max(0, sb.Length - (num * 2));
             string text = sb.ToString(num2, Math.Min(sb.Length, num * 2));
             if ((index = text.IndexOf(param_1, StringComparison.InvariantCulture)) < 0)
@@ -70,7 +78,7 @@ internal sealed class StreamHelper2
                     sb.Remove((num2 + index) + param_1.Length, sb.Length - ((num2 + index) + param_1.Length));
                 }
 
-                param_0.Position = position + sb.Length;
+                param_0.Position = position + param_3.GetByteCount(sb.ToString());
                 return sb.ToString();
             
         }
@@ -161,12 +169,12 @@ internal sealed class StreamHelper2
                     if (!param_2)
                     {
                         builder.Remove(num2, builder.Length - num2);
-                        param_0.Position = (position + num2) + resultVariable.Length;
+                        param_0.Position = position + param_3.GetByteCount(str2.Substring(0, num2 + resultVariable.Length));
                     }
                     else
                     {
                         builder.Remove(num2 + resultVariable.Length, builder.Length - (num2 + resultVariable.Length));
-                        param_0.Position = position + builder.Length;
+                        param_0.Position = position + param_3.GetByteCount(builder.ToString());
                     }
 
                     if (num2 == 0)
