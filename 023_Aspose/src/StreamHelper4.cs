@@ -28,7 +28,7 @@ internal sealed partial class StreamHelper4
         foreach (string chunk in ReadChunks(s, chunkSize, encoding))
         {
             text.Append(chunk);
-            window = Math.Min(chunk.Length, chunkSize);
+            window = Math.Max(chunk.Length, chunkSize);
             // Only the last two windows are searched, so a match split across a chunk boundary is
             // still found without rescanning all text.
             start = Math.Max(0, text.Length - window * 2);
@@ -45,9 +45,8 @@ internal sealed partial class StreamHelper4
                 {
                     text.Remove(start + index + pattern.Length, text.Length - (start + index + pattern.Length));
                 }
-                // Repositions by character count, which equals bytes only for single-byte
-                // encodings; origin anchors it.
-                s.Position = origin + text.Length;
+                // Repositions by the byte count of the kept text; origin anchors it.
+                s.Position = origin + encoding.GetByteCount(text.ToString());
                 return text.ToString();
             }
         }
@@ -91,12 +90,12 @@ internal sealed partial class StreamHelper4
                 {
                     text.Remove(index, text.Length - index);
                     // Without include the position still skips past the pattern, consuming it.
-                    s.Position = origin + index + pattern.Length;
+                    s.Position = origin + encoding.GetByteCount(current.Substring(0, index + pattern.Length));
                 }
                 else
                 {
                     text.Remove(index + pattern.Length, text.Length - (index + pattern.Length));
-                    s.Position = origin + text.Length;
+                    s.Position = origin + encoding.GetByteCount(text.ToString());
                 }
 
                 // Later patterns are still tried against the trimmed text, so an earlier match can
