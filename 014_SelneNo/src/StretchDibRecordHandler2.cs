@@ -33,9 +33,9 @@ internal sealed class StretchDibRecordHandler2 : WmfRecordHandler
 		wmfStretchDib.DestWidth = reader.ReadInt16();
 		wmfStretchDib.YDest = reader.ReadInt16();
 		wmfStretchDib.XDest = reader.ReadInt16();
-		// The bitmap is read with the RGB colour usage regardless of the ColorUsage value just
-		// read, and the record size bounds how much is consumed.
-		WmfDibSerializer.ReadDibBitmap(wmfStretchDib.SourceBitmap, reader, WmfColorUsageEnum.DIB_RGB_COLORS, record.Size);
+		// The bitmap is read with the ColorUsage value just read, and the record size bounds how
+		// much is consumed.
+		WmfDibSerializer.ReadDibBitmap(wmfStretchDib.SourceBitmap, reader, wmfStretchDib.ColorUsage, record.Size);
 	}
 
 	public override void SelectObjectHandle(WmfObject wmfObject, WmfWriter writer)
