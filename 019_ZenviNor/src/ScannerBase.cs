@@ -37,11 +37,12 @@ internal abstract class ScannerBase : IDisposable
 
     /// <summary>
     /// The current character has already been read and buffered, so the token starts one before
-    /// length. Subclasses can trim trailing characters through GetTrailingLength.
+    /// length, or at length once input is exhausted. Subclasses can trim trailing characters
+    /// through GetTrailingLength.
     /// </summary>
     public int ReadToken()
     {
-        tokenStart = length - 1;
+        tokenStart = current == -1 ? length : length - 1;
         this.ScanBody();
         tokenEnd = length - GetTrailingLength();
         return token;
