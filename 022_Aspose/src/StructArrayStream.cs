@@ -29,19 +29,24 @@ internal sealed class StructArrayStream<T> : StructArrayStreamBase<T> where T : 
         int size = ElementSize<T>.ElementSize2;
         byte[] buffer = new byte[size];
         IntPtr pointer = Marshal.AllocHGlobal(size);
-        for (int i = 0; i < items.Length; i++)
+        try
         {
-            int read = stream.Read(buffer, 0, size);
-            if (read < size)
+            for (int i = 0; i < items.Length; i++)
             {
-                break;
+                int read = stream.Read(buffer, 0, size);
+                if (read < size)
+                {
+                    break;
+                }
+
+                Marshal.Copy(buffer, 0, pointer, size);
+                items[i] = (T)Marshal.PtrToStructure(pointer, IValueAccessor<T>.StructType);
             }
-
-            Marshal.Copy(buffer, 0, pointer, size);
-            items[i] = (T)Marshal.PtrToStructure(pointer, IValueAccessor<T>.StructType);
         }
-
-        Marshal.FreeHGlobal(pointer);
+        finally
+        {
+            Marshal.FreeHGlobal(pointer);
+        }
     }
 
     private static void WriteElements(T[] items, Stream stream)
@@ -50,16 +55,21 @@ internal sealed class StructArrayStream<T> : StructArrayStreamBase<T> where T : 
         IntPtr pointer;
         byte[] buffer = new byte[size];
         pointer = Marshal.AllocHGlobal(size);
-        for (int i = 0; i < items.Length; i++)
+        try
         {
-            T item = items[i];
-            Marshal.StructureToPtr(item, pointer, false);
-            Marshal.Copy(pointer, buffer, 0, size);
-            Marshal.DestroyStructure(pointer, IValueAccessor<T>.StructType);
-            stream.Write(buffer, 0, size);
+            for (int i = 0; i < items.Length; i++)
+            {
+                T item = items[i];
+                Marshal.StructureToPtr(item, pointer, false);
+                Marshal.Copy(pointer, buffer, 0, size);
+                Marshal.DestroyStructure(pointer, IValueAccessor<T>.StructType);
+                stream.Write(buffer, 0, size);
+            }
         }
-
-        Marshal.FreeHGlobal(pointer);
+        finally
+        {
+            Marshal.FreeHGlobal(pointer);
+        }
     }
 
     private void AccessStore(FileBackedStore store, int offset, T[] items, FileAccess access, StructArrayStream<T>.StructTransferDelegate transfer)
