@@ -130,7 +130,7 @@ return style;
 
 var fillColor = SvgTransformParser.ReadAttributeText(attributes, "fo:background-color");
 var fillStyle = SvgTransformParser.ReadAttributeText(attributes, "draw:fill");
-var strokeStyle = SvgTransformParser.ReadAttributeText(attributes, "stroke");
+var strokeStyle = SvgTransformParser.ReadAttributeText(attributes, "draw:stroke");
 var strokeColor = SvgTransformParser.ReadAttributeText(attributes, "svg:stroke-color");
 var fontSize = SvgTransformParser.ReadAttributeText(attributes, "fo:font-size");
 var fontWeight = SvgTransformParser.ReadAttributeText(attributes, "fo:font-weight");
