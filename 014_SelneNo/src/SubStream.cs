@@ -109,11 +109,11 @@ internal class SubStream : Stream
 	{
 		StreamHelpers2.EnsureSeekable(this);
 		StreamHelpers2.EnsureWritable(this);
-		// Allowed only for unbounded windows. The value is passed as is, so it sets the base
-		// stream's length.
+		// Allowed only for unbounded windows. The offset is added, so the window's length becomes
+		// value.
 		if (length == -1L)
 		{
-			baseStream.SetLength(value);
+			baseStream.SetLength(value + offset);
 			return;
 		}
 		throw new InvalidOperationException();
