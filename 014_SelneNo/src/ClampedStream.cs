@@ -167,7 +167,7 @@ internal class ClampedStream : Stream
         {
             throw new InvalidOperationException();
         }
-        this.baseStream.SetLength(value);
+        this.baseStream.SetLength(value + this.offset);
     }
 
     public override int ReadByte()
