@@ -126,7 +126,7 @@ internal sealed class RangeStream : Stream, ISyncObject
     {
         lock (this.SyncRoot)
         {
-            this.stream.SetLength(value);
+            this.stream.SetLength(value + this.offset);
         }
     }
 
