@@ -150,7 +150,7 @@ internal sealed class SynchronizedStreamWrapper : Stream, ISyncLocked, IDisposab
 	{
 		lock (syncRoot)
 		{
-			baseStream.SetLength(value);
+			baseStream.SetLength(value + startOffset);
 		}
 	}
 
