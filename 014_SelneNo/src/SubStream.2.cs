@@ -106,7 +106,7 @@ internal sealed class SubStream : Stream
       {
             if (this.Position + (long)count > this.Length)
             {
-                  count = (int)(this.Length - this.Position);
+                  count = (int)Math.Max(0L, this.Length - this.Position);
             }
             return this.innerStream.Read(buffer, offset, count);
       }
