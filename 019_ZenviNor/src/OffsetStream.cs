@@ -73,7 +73,7 @@ internal sealed class OffsetStream : System.IO.Stream {
         // Reads are clipped at the window end; with length 10, position 8 and count 5, only 2
         // bytes are requested.
         if (Position + count > Length) {
-            count = (int)(Length - Position);
+            count = (int)System.Math.Max(0L, Length - Position);
         }
         return inner.Read(buffer, offset, count);
     }
