@@ -59,7 +59,7 @@ internal sealed class BoundedStream : Stream
   public override int Read(byte[] buffer, int offset, int count)
   {
     if (this.Position + count > this.Length)
-      count = (int) (this.Length - this.Position);
+      count = (int) Math.Max(0L, this.Length - this.Position);
     return this.inner.Read(buffer, offset, count);
   }
 
