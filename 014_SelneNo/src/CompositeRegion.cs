@@ -100,7 +100,9 @@ internal sealed class CompositeRegion : ConfigNode
         }
         set
         {
+            ony.GraphicsPath oldOutline = outline;
             outline = value.ToGraphicsPath();
+            oldOutline?.Dispose();
         }
     }
 
