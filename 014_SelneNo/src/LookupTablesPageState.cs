@@ -57,9 +57,10 @@ internal sealed class LookupTablesPageState : ConfigNode
 		}
 		set
 		{
-			// Deserializing replaces the whole outline object, so any reference taken earlier from
-			// GetOutline stops tracking it.
+			// Deserializing replaces the whole outline object and disposes the one it replaces.
+			GraphicsPath oldOutline = outline;
 			outline = value.ToGraphicsPath();
+			oldOutline?.Dispose();
 		}
 	}
 }
