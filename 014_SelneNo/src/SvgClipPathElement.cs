@@ -172,7 +172,9 @@ internal sealed class SvgClipPathElement : SvgElement2
 		}
 		set
 		{
+			GraphicsPath oldPath = geometryPath;
 			geometryPath = value.ToGraphicsPath();
+			oldPath?.Dispose();
 		}
 	}
 }
