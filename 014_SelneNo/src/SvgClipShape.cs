@@ -115,6 +115,11 @@ internal sealed class SvgClipShape : SvgElement2
     private SerializablePathData SerializablePath
     {
         get => new SerializablePathData(_graphicsPath);
-        set => _graphicsPath = value.ToGraphicsPath();
+        set
+        {
+            GraphicsPath oldPath = _graphicsPath;
+            _graphicsPath = value.ToGraphicsPath();
+            oldPath?.Dispose();
+        }
     }
 }
