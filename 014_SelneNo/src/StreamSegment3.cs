@@ -250,7 +250,7 @@ internal sealed class StreamSegment3 : System.IO.Stream, ISynchronized, System.I
             case System.IO
             .SeekOrigin
             .End:
-                Position = Length -
+                Position = Length +
                     offset;
                 break;
             default:
@@ -268,8 +268,9 @@ internal sealed class StreamSegment3 : System.IO.Stream, ISynchronized, System.I
     {
         lock (SyncRoot)
         {
-            // Resizes the main stream itself. The segment's fixed length, if any, is unchanged.
-            mainStream.SetLength(value);
+            // Resizes the main stream to offset plus value, so an unbounded segment's length
+            // becomes value. The segment's fixed length, if any, is unchanged.
+            mainStream.SetLength(value + offset);
         }
     }
 
