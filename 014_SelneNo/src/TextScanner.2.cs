@@ -49,8 +49,8 @@ internal abstract class TextScanner : System.IDisposable
     public int Scan()
     {
         // The token starts at the character already in the buffer, which is Current, one position
-        // before bufferLength.
-        this.tokenStart = this.bufferLength - 1;
+        // before bufferLength, or at bufferLength once input is exhausted.
+        this.tokenStart = this.Current == -1 ? this.bufferLength : this.bufferLength - 1;
         this.ScanToken();
         // Subclasses that read past the end of a token return how many characters to leave out of
         // it through GetLookahead.
