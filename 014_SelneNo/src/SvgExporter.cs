@@ -307,7 +307,10 @@ internal sealed class SvgExporter
         // A size that rounds to 0 makes the Bitmap constructor throw.
         var result = new Bitmap(Convert.ToInt32(bounds.Width), Convert.ToInt32(bounds.Height));
         // Drawing at the negated offset moves the crop area's corner to (0,0).
-        Graphics.FromImage(result).DrawImage(source, -bounds.X, -bounds.Y);
+        using (Graphics graphics = Graphics.FromImage(result))
+        {
+            graphics.DrawImage(source, -bounds.X, -bounds.Y);
+        }
         TraceHub.TraceInfo(StringDecoder.DecodeString(312818271), LogLevel.Debug);
         return result;
     }
@@ -418,6 +421,10 @@ internal sealed class SvgExporter
         {
             // When the cast above was used, this also disposes the loaded image.
             bitmap?.Dispose();
+            if (image is Metafile)
+            {
+                image.Dispose();
+            }
             TraceHub.TraceInfo(StringDecoder.DecodeString(312819107), LogLevel.Debug);
         }
     }
