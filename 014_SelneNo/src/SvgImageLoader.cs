@@ -321,7 +321,7 @@ internal sealed class SvgImageLoader : IRasterImageArgb32PixelLoader, IRasterIma
         {
             PaperSettings images = this.GetOrLoadPage();
             intPageSize = new Size(images.GetPixelWidth(), images.GetPixelHeight());
-            SetPage(images);
+            images.Dispose();
         }
 
         this.Width = intPageSize.Width;
