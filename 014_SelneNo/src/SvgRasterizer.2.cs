@@ -69,7 +69,9 @@ internal sealed class SvgRasterizer : VectorPageRenderer<SvgImage, SvgRasterizat
         SelneNo.RectangleF svgDocumentBounds = new SelneNo.RectangleF(0, 0, svgImage.Width, svgImage.Height);
         pageCanvas = svgPages[0] as GarmenixCanvas;
         svgCanvas.qoz(pageCanvas);
-        pageCanvas.akwu()?.Scale(1.33333337f, 1.33333337f, System.Drawing.Drawing2D.MatrixOrder.Append);
+        Transform2D pageTransform = pageCanvas.akwu() ?? new Transform2D();
+        pageTransform.Scale(1.33333337f, 1.33333337f, System.Drawing.Drawing2D.MatrixOrder.Append);
+        pageCanvas.akwv(pageTransform);
         VectorRasterizationHelper.ApplyPageTransform(svgCanvas, a.PageWidth, a.PageHeight, a.BorderX, a.BorderY, 96, svgDocumentBounds, b, svgImage);
     }
 
