@@ -15,8 +15,8 @@ static class SvgTransformParser
 {
     public static void ApplyTransform(string str, OdTransformInfo transformInfo)
     {
-        // Only digits and dots are matched, so a leading sign is never part of a captured number.
-        string number = @"[\d\.]+";
+        // An optional leading sign followed by digits and dots is matched as one number.
+        string number = @"[-+]?[\d\.]+";
         string translate = @"translate\(\s*" + number + @"\s*,\s*" + number + @"\s*\)";
 
         string rotate = @"rotate\(\s*" + number + @"\s*\)";
