@@ -26,7 +26,8 @@ internal sealed partial class SvgWriter : IDisposable
 
 	/// <summary>
 	/// Lets WriteSeparator(true) avoid a doubled space. Only WriteChar, WriteText, WriteFormat,
-	/// WriteNumber and WriteLine update it, and an empty string leaves it as it was.
+	/// WriteNumber and WriteLine update it. An empty string leaves it as it was, except in
+	/// WriteLine, which always ends with a line terminator.
 	/// </summary>
 	private bool lastWasWhitespace;
 
@@ -210,10 +211,8 @@ internal sealed partial class SvgWriter : IDisposable
 	public SvgWriter WriteLine(string value)
 	{
 		writer.WriteLine(value);
-		if (value.Length > 0)
-		{
-			SetLastWasWhitespace(char.IsWhiteSpace(value[value.Length - 1]));
-		}
+		// The line terminator is written last, so the output always ends in whitespace here.
+		SetLastWasWhitespace(true);
 		return this;
 	}
 
