@@ -127,8 +127,7 @@ internal sealed partial class MarkupWriter : IDisposable
 	public MarkupWriter WriteLine(string value)
 	{
 		writer.WriteLine(value);
-		if (value.Length > 0)
-			SetLastWasWhiteSpace(char.IsWhiteSpace(value[value.Length - 1]));
+		SetLastWasWhiteSpace(true);
 		return this;
 	}
 
