@@ -268,8 +268,6 @@ internal sealed class FontCharacterMap : IHandleTable, IGlyphLookup
             {
                 if (glyphNames == null)
                 {
-                    // Sized for the 391 predefined names, codes 0 through 390.
-                    glyphNames = new string[391];
                     InitGlyphNames();
                 }
             }
@@ -279,8 +277,11 @@ internal sealed class FontCharacterMap : IHandleTable, IGlyphLookup
 
     private void InitGlyphNames()
     {
+        // Sized for the 391 predefined names, codes 0 through 390.
+        string[] names = new string[391];
         for (int i = 0; i < GlyphNameIds.Length; i++)
-            glyphNames[i] = StringTable.GetString(GlyphNameIds[i]);
+            names[i] = StringTable.GetString(GlyphNameIds[i]);
+        glyphNames = names;
     }
 }
 
