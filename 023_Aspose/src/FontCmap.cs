@@ -212,16 +212,17 @@ internal sealed class FontCmap : CharMapBase, ICharMap
             {
                 if (this.codeByName == null)
                 {
-                    this.codeByName = new NameLookupTable();
+                    NameLookupTable map = new NameLookupTable();
                     for (int code = 0; code < 256; ++code)
                     {
                         int glyph = this.face.GetStore().iak().v[code];
                         string name = this.GetGlyphName(glyph);
-                        if (!this.codeByName.jpf(name))
+                        if (!map.jpf(name))
                         {
-                            this.codeByName.v(name, code);
+                            map.v(name, code);
                         }
                     }
+                    this.codeByName = map;
                 }
             }
         }
@@ -243,7 +244,7 @@ internal sealed class FontCmap : CharMapBase, ICharMap
             {
                 if (this.glyphIndexMap == null)
                 {
-                    this.glyphIndexMap = new NameLookupTable();
+                    NameLookupTable map = new NameLookupTable();
                     for (int glyph = 0; glyph <= 390 + this.face.GetStore().c().ogm(); ++glyph)
                     {
                         string name = this.GetGlyphName(glyph);
@@ -251,11 +252,12 @@ internal sealed class FontCmap : CharMapBase, ICharMap
                         {
                             if (this.face.GetStore().iaj().d()[position] == glyph)
                             {
-                                this.glyphIndexMap.v(name, position);
+                                map.v(name, position);
                                 break;
                             }
                         }
                     }
+                    this.glyphIndexMap = map;
                 }
             }
         }
@@ -278,12 +280,13 @@ internal sealed class FontCmap : CharMapBase, ICharMap
             {
                 if (this.nameIndexMap == null)
                 {
-                    this.nameIndexMap = new NameLookupTable();
+                    NameLookupTable map = new NameLookupTable();
                     for (int glyph = 0; glyph <= 390 + this.face.GetStore().c().ogm(); ++glyph)
                     {
                         string name = this.GetGlyphName(glyph);
-                        this.nameIndexMap[name] = glyph;
+                        map[name] = glyph;
                     }
+                    this.nameIndexMap = map;
                 }
             }
         }
@@ -329,7 +332,6 @@ internal sealed class FontCmap : CharMapBase, ICharMap
             {
                 if (this.standardNames == null)
                 {
-                    this.standardNames = new string[391];
                     this.FillStandardNames();
                 }
             }
@@ -345,9 +347,12 @@ internal sealed class FontCmap : CharMapBase, ICharMap
     /// </summary>
     private void FillStandardNames()
     {
+        string[] names = new string[391];
         for (int i = 0; i < StandardNameKeys.Length; i++)
         {
-            this.standardNames[i] = ResourceCache.Lookup(StandardNameKeys[i]);
+            names[i] = ResourceCache.Lookup(StandardNameKeys[i]);
         }
+
+        this.standardNames = names;
     }
 }
