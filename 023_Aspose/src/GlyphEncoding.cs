@@ -106,8 +106,7 @@ internal sealed class GlyphEncoding : EncodingBase, IGlyphEncoding
 	/// <summary>
 	/// Builds the name-to-code table from the 256-entry code array. Entry i holds a string id, and
 	/// that id's name is mapped to code i. The table is built lazily under double-checked locking,
-	/// and the public field is assigned before the table is filled. Because of that, a second
-	/// thread that sees the non-null field can read a table that is still being filled.
+	/// and the field is assigned only after the table is filled.
 	/// </summary>
 	public NamedIntTable BuildGlyphToCode()
 	{
@@ -117,7 +116,7 @@ internal sealed class GlyphEncoding : EncodingBase, IGlyphEncoding
 			{
 				if (this.glyphToCode == null)
 				{
-					this.glyphToCode = new NamedIntTable();
+					NamedIntTable table = new NamedIntTable();
 					for (int i = 0; i < 256; i++)
 					{
 						string text;
@@ -126,11 +125,12 @@ internal sealed class GlyphEncoding : EncodingBase, IGlyphEncoding
 						// Several codes can share one glyph name. Only the first, lowest code is
 						// kept, because Add would throw on a duplicate key. For example, if codes
 						// 0 and 32 both name id 0, the name maps to 0.
-						if (!this.glyphToCode.ContainsKey(text))
+						if (!table.ContainsKey(text))
 						{
-							this.glyphToCode.Add(text, i);
+							table.Add(text, i);
 						}
 					}
+					this.glyphToCode = table;
 				}
 			}
 		}
@@ -141,7 +141,7 @@ internal sealed class GlyphEncoding : EncodingBase, IGlyphEncoding
 	/// Maps each glyph name to the position of its string id in the font's id array. The loop runs
 	/// over every id from 0 to 390 plus the font's custom string count, so the upper bound is
 	/// inclusive. For example, a count of 5 gives ids 0 to 395, that is 396 names. This table
-	/// shares its lock with BuildNameToCode. As in BuildGlyphToCode, the field is published before
+	/// shares its lock with BuildNameToCode. As in BuildGlyphToCode, the field is published after
 	/// it is filled.
 	/// </summary>
 	public NamedIntTable BuildCodeToGlyph()
@@ -152,7 +152,7 @@ internal sealed class GlyphEncoding : EncodingBase, IGlyphEncoding
 			{
 				if (this.codeToGlyph == null)
 				{
-					this.codeToGlyph = new NamedIntTable();
+					NamedIntTable table = new NamedIntTable();
 					for (int i = 0; i <= 390 + this.index.d().c().mtq(); i++)
 					{
 						string text = this.GetGlyphName(i);
@@ -167,11 +167,12 @@ internal sealed class GlyphEncoding : EncodingBase, IGlyphEncoding
 								// Only the first position holding the id is recorded, because of
 								// the break that follows. Add throws if two different ids resolve
 								// to the same name.
-								this.codeToGlyph.Add(text, num);
+								table.Add(text, num);
 								break;
 							}
 						}
 					}
+					this.codeToGlyph = table;
 				}
 			}
 		}
@@ -190,12 +191,13 @@ internal sealed class GlyphEncoding : EncodingBase, IGlyphEncoding
 			{
 				if (this.nameToCode == null)
 				{
-					this.nameToCode = new NamedIntTable();
+					NamedIntTable table = new NamedIntTable();
 					for (int i = 0; i <= 390 + this.index.d().c().mtq(); i++)
 					{
 						string text = this.GetGlyphName(i);
-						this.nameToCode[text] = i;
+						table[text] = i;
 					}
+					this.nameToCode = table;
 				}
 			}
 		}
@@ -228,13 +230,12 @@ internal sealed class GlyphEncoding : EncodingBase, IGlyphEncoding
 	}
 
 	/// <summary>
-	/// The standard name table is filled lazily under double-checked locking. The field is assigned
-	/// before InitializeStandardNames runs, so another thread can see the array while some entries
-	/// are still null.
+	/// The standard name table is filled lazily under double-checked locking. The check outside the
+	/// lock reads a flag that is set only after InitializeStandardNames has filled the array.
 	/// </summary>
 	protected string[] GlyphNames()
 	{
-		if (this.glyphNames == null)
+		if (!this.glyphNamesReady)
 		{
 			lock (this.glyphNamesLock)
 			{
@@ -244,6 +245,7 @@ internal sealed class GlyphEncoding : EncodingBase, IGlyphEncoding
 					// loop bounds in the table builders.
 					this.glyphNames = new string[391];
 					this.InitializeStandardNames();
+					this.glyphNamesReady = true;
 				}
 			}
 		}
@@ -662,6 +664,8 @@ internal sealed class GlyphEncoding : EncodingBase, IGlyphEncoding
 	private NamedIntTable nameToCode;
 
 	private string[] glyphNames;
+
+	private volatile bool glyphNamesReady;
 
 	private object glyphNamesLock = new object();
 
