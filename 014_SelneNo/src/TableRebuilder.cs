@@ -595,14 +595,14 @@ internal sealed class TableRebuilder
 
     /// <summary>
     /// Encodes one run. Values in 0..255 become bytes and others become 16-bit words; the run ends
-    /// when the kind changes.
+    /// when the kind changes or after 255 values, the most its count byte can hold.
     /// </summary>
     private byte[] EncodePushRun(ref int index, short[] array)
     {
         var flag = false;
         var num = index;
         var list = new List<byte>(array.Length * 2);
-        while (index < array.Length)
+        while (index < array.Length && index - num < 255)
         {
             if (!flag)
             {
