@@ -401,7 +401,7 @@ internal sealed class GlyphDataDecoder
     /// <summary>
     /// Takes the longest run of values that are all bytes (0..255) or all words, starting at index.
     /// A run of byte values stops at the first word value, and a run of word values stops at the
-    /// first byte-range value.
+    /// first byte-range value. A run also stops after 255 values, the most its count byte holds.
     /// </summary>
     byte[] EncodePushRun(
     ref int index,
@@ -410,7 +410,7 @@ internal sealed class GlyphDataDecoder
         bool isWords = false;
         int start = index;
         System.Collections.Generic.List<byte> bytes = new System.Collections.Generic.List<byte>(values.Length * 2);
-        while (index < values.Length)
+        while (index < values.Length && index - start < 255)
         {
             if (!isWords)
             {
@@ -443,7 +443,7 @@ internal sealed class GlyphDataDecoder
         if (isWords)
         {
             // Runs of 1 to 8 use the short opcode forms 176+n-1 or 184+n-1. Longer runs use 64 or
-            // 65 followed by a count byte, so a run longer than 255 would truncate the count.
+            // 65 followed by a count byte.
             opcode = ((runLength <= 8) ? (byte)(184 + runLength - 1) : (byte)65);
         }
         else
