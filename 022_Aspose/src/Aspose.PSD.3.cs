@@ -297,7 +297,7 @@ internal sealed partial class ChannelDecoder {
         bool isWord = false;
         int start = position;
         System.Collections.Generic.List<byte> output = new System.Collections.Generic.List<byte>(values.Length * 2);
-        while (position < values.Length) {
+        while (position < values.Length && position - start < 255) {
             if (!isWord) {
                 if (values[position] < 0 || values[position] > 255) {
                     if (start != position) {
