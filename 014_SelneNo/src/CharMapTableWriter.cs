@@ -28,7 +28,7 @@ internal sealed class CharMapTableWriter : ChildSerializerBase
             }
         }
 
-        // Max throws on an empty map, so at least one nonzero entry is required.
+        // An empty map gives 0, so only the zero count is written.
         ushort selectedColor = GetMaximumChannel(colorChannelMaps);
         // Codes and values above 255 are truncated by the byte cast.
         _writer.WriteUInt8((byte)selectedColor);
@@ -53,6 +53,6 @@ internal sealed class CharMapTableWriter : ChildSerializerBase
     /// <returns>The largest key.</returns>
     private ushort GetMaximumChannel(SortedDictionary<ushort, ushort> sortedDictionary)
     {
-        return sortedDictionary.Keys.Max();
+        return sortedDictionary.Keys.DefaultIfEmpty().Max();
     }
 }
