@@ -16,11 +16,11 @@ internal sealed class NameEntryCollection : IStringList2, System.Collections.Gen
 			return string.Empty;
 		}
 		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-		stringBuilder.Append(locators[0].GetName());
+		stringBuilder.Append(names[0]);
 		for (int i = 1; i < GetLength(); i++)
 		{
 			stringBuilder.Append(ResourceStrings2.GetString(-923333588));
-			stringBuilder.Append(locators[i].GetName());
+			stringBuilder.Append(names[i]);
 		}
 		return stringBuilder.ToString();
 	}
@@ -48,7 +48,7 @@ internal sealed class NameEntryCollection : IStringList2, System.Collections.Gen
 	{
 		get
 		{
-			if (index < 0 || index > names.Count - 1)
+			if (index < 0 || index > locators.Count - 1)
 			{
 				return null;
 			}
@@ -62,7 +62,11 @@ internal sealed class NameEntryCollection : IStringList2, System.Collections.Gen
 		if (position != -1)
 		{
 			names.RemoveAt(position);
-			locators.RemoveAt(position);
+			int locatorPosition = locators.FindIndex(l => l.GetName() == name);
+			if (locatorPosition != -1)
+			{
+				locators.RemoveAt(locatorPosition);
+			}
 		}
 	}
 
