@@ -476,8 +476,8 @@ internal sealed class PagedMemoryStream : System.IO.Stream
     private byte[] GetCurrentPage()
     {
         int index = (int)(this.Position / this.pageSize);
-        // Pages are appended one at a time as sequential reads and writes reach them.
-        if (this.pages.Count <= index)
+        // Pages are appended until the page at the position exists.
+        while (this.pages.Count <= index)
             this.pages.Add((byte[])null);
         // Changing pages stores the current page back, encoded when compressing, then loads the
         // target, decoding it or allocating a zero-filled page if it was never written.
@@ -572,7 +572,6 @@ internal sealed class PagedMemoryStream : System.IO.Stream
         else
         {
             num = (int)this[(int)this.Position];
-            ++this.Position;
         }
         return num;
     }
