@@ -214,14 +214,13 @@ internal class TextBoxElement : BrushedDrawOperation, IGraphicsRenderer
     {
         TextFont drawingFont = GdiConversions.ToGdiFont(this.font);
         BrushBase layouter = BrushConverter2.FromImagingBrush(this.GetBrush());
-        // The rectangle's Y is shifted by a value taken from the converted font before the glyphs
-        // are built. Each call changes the stored rectangle again, so repeated renders keep moving
-        // it.
-        this.rectangle.Y += drawingFont.akek();
+        // The Y of a copy of the rectangle is shifted by a value taken from the converted font
+        // before the glyphs are built.
+        RectangleF bounds = this.GetBounds2();
+        bounds.Y += drawingFont.akek();
 
         TextFont gp = drawingFont;
         BrushBase gl = layouter;
-        RectangleF bounds = this.GetBounds2();
 
         Aspose.Rendering.GarmenixGlyphs garmenixGlyphs = new Aspose.Rendering.GarmenixGlyphs(
             gp,
@@ -307,7 +306,7 @@ internal class TextBoxElement : BrushedDrawOperation, IGraphicsRenderer
 
         // NoClip keeps glyphs that extend past the layout box measurable. The first and last
         // character ranges are unioned, which gives the horizontal extent of the ink.
-        var stringFmt = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoClip);
+        using var stringFmt = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoClip);
         stringFmt.SetMeasurableCharacterRanges(new[]
         {
             new System.Drawing.CharacterRange(0, 1),
@@ -316,7 +315,13 @@ internal class TextBoxElement : BrushedDrawOperation, IGraphicsRenderer
         var regions = graphics.MeasureCharacterRanges(text, font, new System.Drawing.RectangleF(0, 0, width, height), stringFmt);
         // Union changes regions[0] in place, so regions[0] holds the combined bounds afterward.
         regions[0].Union(regions[1]);
-        return GraphicsConversions.ToAspose(regions[0].GetBounds(graphics));
+        var bounds = regions[0].GetBounds(graphics);
+        foreach (var region in regions)
+        {
+            region.Dispose();
+        }
+
+        return GraphicsConversions.ToAspose(bounds);
     }
 
     /// <summary>
@@ -365,16 +370,16 @@ internal class TextBoxElement : BrushedDrawOperation, IGraphicsRenderer
 
             case StringAlignment.Center:
                 {
-                    var vertRectangle = layoutRectangle;
+                    var vertRectangle = stringRectangle;
                     vertRectangle.Y -= vertRectangle.Height / 2;
-                    return GraphicsConversions.ToAspose(System.Drawing.RectangleF.Union(stringRectangle, vertRectangle));
+                    return GraphicsConversions.ToAspose(vertRectangle);
                 }
 
             case StringAlignment.Far:
                 {
-                    var vertRectangle = layoutRectangle;
+                    var vertRectangle = stringRectangle;
                     vertRectangle.Y = textLayout.Y - vertRectangle.Height;
-                    return GraphicsConversions.ToAspose(System.Drawing.RectangleF.Union(stringRectangle, vertRectangle));
+                    return GraphicsConversions.ToAspose(vertRectangle);
                 }
 
             default:
@@ -383,7 +388,7 @@ internal class TextBoxElement : BrushedDrawOperation, IGraphicsRenderer
 
         // This is reached only for LineAlignment.Near; the other vertical cases return early
         // above.
-        return GraphicsConversions.ToAspose(System.Drawing.RectangleF.Union(stringRectangle, layoutRectangle));
+        return GraphicsConversions.ToAspose(stringRectangle);
     }
 
     private static System.Drawing.RectangleF CalculateStringPosition(string text, System.Drawing.Font font, System.Drawing.RectangleF rectangle, System.Drawing.StringFormat gdiStyle, System.Drawing.Graphics graphics)
@@ -413,8 +418,7 @@ internal class TextBoxElement : BrushedDrawOperation, IGraphicsRenderer
                     // rectangle's X. This modifies the shared gdiStyle, which is cached in
                     // gdiFormat.
                     gdiStyle.Alignment = System.Drawing.StringAlignment.Near;
-                    // The X computed here does not include the rectangle's original X.
-                    rectangle.X = (rectangle.Width - textDimension.Width) / 2;
+                    rectangle.X += (rectangle.Width - textDimension.Width) / 2;
                     rectangle.X -= textDimension.X / 2;
                     break;
 
