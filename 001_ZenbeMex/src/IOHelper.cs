@@ -422,10 +422,18 @@ internal sealed class IOHelper
             catch (IOException ex)
             {
                 // Only the lock-violation HRESULT is retried, and only when unmanaged-code
-                // permission is unrestricted. Any other IOException is wrapped or rethrown at
-                // once.
+                // permission is granted. Any other IOException is wrapped or rethrown at once.
                 permission = new SecurityPermission(SecurityPermissionFlag.UnmanagedCode);
-                if (permission.IsUnrestricted())
+                bool permitted = true;
+                try
+                {
+                    permission.Demand();
+                }
+                catch (System.Security.SecurityException)
+                {
+                    permitted = false;
+                }
+                if (permitted)
                 {
                     if (IOHelper.GetHResult(ex) != 0x80070021u)
                     {
