@@ -370,7 +370,16 @@ internal sealed class ArchiveHelper
 			catch (IOException ex)
 			{
 				SecurityPermission securityPermission = new SecurityPermission(SecurityPermissionFlag.UnmanagedCode);
-				if (securityPermission.IsUnrestricted())
+				bool permitted = true;
+				try
+				{
+					securityPermission.Demand();
+				}
+				catch (System.Security.SecurityException)
+				{
+					permitted = false;
+				}
+				if (permitted)
 				{
 					uint hresult = GetHResult(ex);
 					// Only HRESULT 0x80070021 is retried; any other I/O error is wrapped and
