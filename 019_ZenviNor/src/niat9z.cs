@@ -697,7 +697,7 @@ internal static class TextDecoder
 
                 // A match too short to carry four hex digits ends the scan, and the remaining text
                 // is copied as it is.
-                if (current.Length < index + 6 + shift)
+                if (current.Length < index + 8 + shift)
                 {
                     TextHelpers.AppendSuffix(unicodeResult, current, start);
                     break;
@@ -705,11 +705,11 @@ internal static class TextDecoder
 
                 unicodeResult.Append(current, start, index - start);
                 ushort code;
-                if (ushort.TryParse(current.Substring(index + 2 + shift, 4), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out code))
+                if (ushort.TryParse(current.Substring(index + 4 + shift, 4), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out code))
                 {
                     unicodeResult.Append(((char)code).ToString());
                     changed = true;
-                    start = index + 6 + shift;
+                    start = index + 8 + shift;
                 }
                 else
                 {
@@ -741,14 +741,14 @@ internal static class TextDecoder
                     index--;
                 }
 
-                if (current.Length < index + 7 + shift)
+                if (current.Length < index + 8 + shift)
                 {
                     TextHelpers.AppendSuffix(codePageResult, current, start);
                     break;
                 }
 
                 codePageResult.Append(current, start, index - start);
-                var symbol = current.Substring(index + 2 + shift, 1);
+                var symbol = current.Substring(index + 3 + shift, 1);
                 bool decoded = false;
                 ushort pageNumber;
                 // Only page digits 1 through 5 are decoded; an explicit MIF code page overrides
@@ -766,7 +766,7 @@ internal static class TextDecoder
                     }
 
                     ushort code;
-                    if (ushort.TryParse(current.Substring(index + 3 + shift, 4), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out code))
+                    if (ushort.TryParse(current.Substring(index + 4 + shift, 4), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out code))
                     {
                         // The code is turned into bytes in big-endian order before it is decoded
                         // in the chosen code page.
@@ -789,7 +789,7 @@ internal static class TextDecoder
                 }
                 else
                 {
-                    start = index + 7 + shift;
+                    start = index + 8 + shift;
                 }
 
                 index += 2 + shift;
