@@ -1112,7 +1112,7 @@ internal sealed partial class TextBlockRenderer
             for (int y = visible.Top; y < visible.Bottom; y++)
             {
                 int targetIndex = x + y * bounds.Width;
-                int sourceIndex = x - visible.X + (y - visible.Y) * source.Width;
+                int sourceIndex = x - source.X + (y - source.Y) * source.Width;
                 target[targetIndex] = PixelBlender.BlendArgb(target[targetIndex], pixels[sourceIndex], 1f);
             }
         }
