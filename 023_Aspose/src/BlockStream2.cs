@@ -15,9 +15,8 @@ internal sealed class BlockStream2 : Stream
 	{
 		int blockIndex = (int)(Position / blockSize);
 
-		// Adds at most one empty slot per call, so blocks grow only by sequential access; jumping
-		// past the next block fails on the index.
-		if (blocks.Count <= blockIndex)
+		// Adds empty slots until the block at Position exists.
+		while (blocks.Count <= blockIndex)
 			blocks.Add(null);
 
 		if (currentBlockIndex != blockIndex)
