@@ -328,8 +328,7 @@ internal sealed class TextRenderer : VectorCanvasBase
 			float totalWidth = this.GetTotalWidth();
 			float gap = (width - totalWidth) / (float)(wordCount - 1);
 			int index = garmenixGlyphss.FindIndex(glyph => !string.IsNullOrEmpty(glyph.qni())) + 1;
-			// The step rises for empty runs too, so an empty run between words adds an extra gap
-			// to the words after it.
+			// The step rises only for non-empty runs, so empty runs add no extra gap.
 			int step = 1;
 			while (index < garmenixGlyphss.Count)
 			{
@@ -338,9 +337,9 @@ internal sealed class TextRenderer : VectorCanvasBase
 				{
 					System.Drawing.PointF location = item.dprf();
 					item.dprg(new System.Drawing.PointF(location.X + gap * (float)step, location.Y));
+					step++;
 				}
 				index++;
-				step++;
 			}
 		}
 
