@@ -191,21 +191,19 @@ internal sealed class TextRenderer
 
     private void AddRasterizedText(PsdImage image, TextShape2 shape)
     {
-        // Below 0.1 points nothing is drawn and no layer is added. The return comes before the
-        // push, so the stack is untouched.
+        // Below 0.1 points nothing is drawn and no layer is added.
         if (shape.Font.SizePoints < 0.1f)
         {
             return;
         }
 
-        clipBuilder.PushState(shape);
         PrivateFontLoader fontLoader = new PrivateFontLoader();
         try
         {
             SizeF size = shape.Size;
             // The size is truncated to whole pixels. A zero or negative side makes Bitmap throw
             // ArgumentException, which is rewrapped below with the size.
-            Bitmap bitmap = new Bitmap((int)size.Width, (int)size.Height);
+            using Bitmap bitmap = new Bitmap((int)size.Width, (int)size.Height);
             bitmap.SetResolution(96f, 96f);
             bitmap.MakeTransparent();
             using (Graphics graphics = Graphics.FromImage(bitmap))
@@ -256,10 +254,17 @@ internal sealed class TextRenderer
                         using (GraphicsPath path = new GraphicsPath())
                         {
                             using (Font font = FontResolver.GetFont(shape.Font, fontLoader))
+                            using (StringFormat outlineFormat = (StringFormat)format.Clone())
                             {
-                                // The outline path uses the shared left-to-right format, not the
-                                // right-to-left clone used for the fill.
-                                path.AddString(shape.Text, font.FontFamily, (int)font.Style, shape.Font.SizePoints, origin, format);
+                                // The outline path uses the same direction and alignment as the fill.
+                                if (shape.IsRightToLeftText)
+                                {
+                                    outlineFormat.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
+                                    outlineFormat.Alignment = (StringAlignment)Math.Abs((int)outlineFormat.Alignment - 2);
+                                }
+
+                                path.AddString(shape.Text, font.FontFamily, (int)font.Style,
+                                    shape.Font.SizePoints, origin, outlineFormat);
                             }
 
                             using (Pen pen = PenFactory.CreatePen(shape.Outline, graphics.Transform))
@@ -275,6 +280,7 @@ internal sealed class TextRenderer
             {
                 // PNG keeps the transparent background of the bitmap.
                 bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                stream.Position = 0;
                 PsdLayer layer = null;
                 try
                 {
@@ -306,8 +312,6 @@ internal sealed class TextRenderer
         {
             fontLoader.Dispose();
         }
-
-        clipBuilder.PopState(shape);
     }
 
     private void ApplyTransforms(Graphics graphics)
