@@ -67,7 +67,7 @@ internal sealed class TextLayer : PsdLayer, ITextRenderer
       float scale = TextLayoutHelper.ComputeScale(this.GetTransformMatrix());
       return editor.GetWarpSettings().ccji(scale);
     }
-    return new RectangleF(PointF.Empty, (SizeF) this.Size);
+    return new RectangleF(new PointF(this.GetLeft(), this.GetTop()), (SizeF) this.Size);
   }
 
   public void SetBounds(RectangleF a)
