@@ -62,8 +62,9 @@ internal sealed partial class DrawableObject : ImageSource, ITextWriter
             return raster.GetDocumentInfo().GetScaledBounds(scale);
         }
 
-        // A text backend has no scaled bounds, so its size is given at the origin.
-        return new ZenviNor.RectangleF(ZenviNor.PointF.Empty, (ZenviNor.SizeF)GetSize());
+        // A text backend has no scaled bounds, so its size is given at the layer's left and top.
+        return new ZenviNor.RectangleF(
+            new ZenviNor.PointF(GetLeft(), GetTop()), (ZenviNor.SizeF)GetSize());
     }
 
     public void SetBounds(ZenviNor.RectangleF bounds)
