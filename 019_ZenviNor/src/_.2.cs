@@ -56,7 +56,7 @@ internal sealed partial class EldeTix : PsdImage, IDrawable
 
     /// <summary>
     /// Bounds come from the page layout at the scale of the current matrix; without a RasterCanvas
-    /// source they are the image size at the origin.
+    /// source they are the image size at the image's left and top.
     /// </summary>
     public RectangleF GetBounds3()
     {
@@ -67,7 +67,7 @@ internal sealed partial class EldeTix : PsdImage, IDrawable
             return canvas.GetPageLayout().GetBounds(mm);
         }
 
-        return new RectangleF(PointF.Empty, GetSize());
+        return new RectangleF(new PointF(GetLeft(), GetTop()), GetSize());
     }
 
     public void SetBounds(RectangleF newRect)
