@@ -169,8 +169,7 @@ internal sealed class TextLineWrapper {
         double maxHeight = this.GetMaxTotalHeight(ordered);
         int minTop = this.GetMinTop(ordered);
         x = 0.0;
-        // Iterates the line as given, while minTop and maxHeight come from the ordered copy.
-        foreach (TextLayoutInfo item in line)
+        foreach (TextLayoutInfo item in ordered)
         {
             if (x > 0.0)
             {
