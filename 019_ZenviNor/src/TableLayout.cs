@@ -177,9 +177,7 @@ internal sealed class TableLayout
 		double num = GetLineBase(obj);
 		int num2 = GetTopOffset(obj);
 		dx = 0.0;
-		// Iterates the untrimmed line, so trailing elements are placed too, unlike in Far and
-		// Center.
-		foreach (TextLayout6 item in lineBuffer)
+		foreach (TextLayout6 item in obj)
 		{
 			if (dx > 0.0)
 			{
