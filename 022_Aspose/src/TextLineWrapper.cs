@@ -207,8 +207,7 @@ internal sealed class TextLineWrapper {
             return 0;
         }
         Rectangle rectangle = line[0].GetBounds();
-        // Starts from the first item's height, not its top, so the result is at most that height.
-        int minTop = rectangle.Height;
+        int minTop = rectangle.Top;
         foreach (TextLayoutInfo item in line)
         {
             minTop = Math.Min(minTop, item.GetBounds().Top);
