@@ -214,9 +214,8 @@ internal sealed class TableLayout
 		{
 			return 0;
 		}
-		// Starts from the first element's height and then takes the minimum Top across all
-		// elements.
-		int num = lineBuffer[0].GetBounds().Height;
+		// Starts from the first element's Top and then takes the minimum Top across all elements.
+		int num = lineBuffer[0].GetBounds().Top;
 		foreach (TextLayout6 item in lineBuffer)
 		{
 			int num2 = num;
