@@ -81,8 +81,8 @@ internal sealed class TextLayoutMetrics
       }
       else
       {
-        width = a.__n18bb25ccec122b23cebc0db1().Width;
-        height = a.__n18bb25ccec122b23cebc0db1().Height;
+        width = a.__n18bb25ccec122b23cebc0db1().Width - 1;
+        height = a.__n18bb25ccec122b23cebc0db1().Height - 1;
       }
       return new ZenviNor.Rectangle(num1, num2, width + 1, height + 1);
     }
