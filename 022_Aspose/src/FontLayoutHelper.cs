@@ -71,8 +71,8 @@ internal sealed class FontLayoutHelper
 		else
 		{
 			Rectangle bounds = image.Bounds;
-			width = bounds.Width;
-			height = image.Bounds.Height;
+			width = bounds.Width - 1;
+			height = image.Bounds.Height - 1;
 		}
 		return new Rectangle(x, y, width + 1, height + 1);
 	}
