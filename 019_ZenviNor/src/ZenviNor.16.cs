@@ -396,7 +396,7 @@ internal abstract class TextWrapper
             var line = string.Empty;
             var index = 0;
 
-            while (MeasureText(line, font).GetX() < width)
+            while (index == 0 || MeasureText(line, font).GetX() < width)
             {
                 if (index == text.Length)
                     break;
