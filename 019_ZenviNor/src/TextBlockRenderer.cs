@@ -346,7 +346,7 @@ internal sealed partial class TextBlockRenderer
             text = word.GetSecond();
             TextLabel label = new TextLabel(
                 text,
-                lineIndex,
+                lineIndex + added - 1,
                 word.GetFirst(),
                 portion.GetValue().GetFillColor(),
                 tracking,
@@ -542,8 +542,7 @@ internal sealed partial class TextBlockRenderer
             }
 
             TextLabel part = new TextLabel(label, label.GetLayerIndex() + k, text);
-            offset += rows[k].Count + trimmed;
-            trimmed = 0;
+            offset += rows[k].Count;
             result.Add(part);
             if (string.IsNullOrEmpty(text))
                 continue;
@@ -855,7 +854,7 @@ internal sealed partial class TextBlockRenderer
                 if (item.GetBaseline() < 0d)
                     removed -= item.GetBaseline();
 
-                if (lineWidth - removed < maxWidth)
+                if (lineWidth - removed <= maxWidth)
                 {
                     // A single item that is too wide is never moved, otherwise the line would
                     // become empty.
@@ -949,7 +948,10 @@ internal sealed partial class TextBlockRenderer
             if (lineWidth > maxWidth)
             {
                 if (!noBounds)
+                {
+                    y += line.GetRightMargin();
                     continue;
+                }
 
                 widestLine = j;
                 maxWidth = lineWidth;
