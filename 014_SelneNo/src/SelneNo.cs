@@ -623,8 +623,8 @@ internal sealed class OdTextRenderer : VectorCanvasBase
 
 			float totalWidth = GetTotalWidth();
 			// The spare width is split evenly between the text runs, e.g. width 100 with three
-			// runs totalling 70 gives a gap of 15. step counts every run after the first text run,
-			// including empty ones.
+			// runs totalling 70 gives a gap of 15. step counts the text runs after the first one,
+			// so empty runs add no gap.
 			float gap = (width - totalWidth) / (textRunCount - 1);
 			index = lineRuns.FindIndex(item => !string.IsNullOrEmpty(item.Text)) + 1;
 			step = 1;
@@ -635,10 +635,10 @@ internal sealed class OdTextRenderer : VectorCanvasBase
 				{
 					System.Drawing.PointF origin = run.Origin;
 					run.Origin = new System.Drawing.PointF(origin.X + gap * step, origin.Y);
+					step++;
 				}
 
 				index++;
-				step++;
 			}
 		}
 		/// <summary>
