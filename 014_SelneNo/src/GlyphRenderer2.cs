@@ -182,10 +182,6 @@ internal sealed class GlyphRenderer2
         if (p.dpqv().akei() < 0.1f)
             return;
 
-        // This buim call is on top of the one in Render, so each bitmap run calls it twice and
-        // reaches buin twice only on success.
-        layers.buim((IPathProvider)p);
-
         FontFileCleaner fontCleaner = new FontFileCleaner();
         try
         {
@@ -245,7 +241,17 @@ internal sealed class GlyphRenderer2
                             using (GraphicsPath graphicsPath = new GraphicsPath())
                             {
                                 using (Font font = FontFactory.CreateFont(p.dpqv(), fontCleaner))
-                                    graphicsPath.AddString(p.qni(), font.FontFamily, (int) font.Style, p.dpqv().akei(), point, stringFormat);
+                                using (StringFormat format = (StringFormat) stringFormat.Clone())
+                                {
+                                    // The outline uses the same direction and alignment as the fill.
+                                    if (p.dpsb())
+                                    {
+                                        format.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
+                                        format.Alignment = (StringAlignment) Math.Abs((int)format.Alignment - 2);
+                                    }
+
+                                    graphicsPath.AddString(p.qni(), font.FontFamily, (int) font.Style, p.dpqv().akei(), point, format);
+                                }
                                 using (Pen pen = PenFactory.CreatePen(p.dpra(), gBitmap.Transform))
                                     gBitmap.DrawPath(pen, graphicsPath);
                             }
@@ -257,6 +263,7 @@ internal sealed class GlyphRenderer2
                 using (MemoryStream memoryStream = new MemoryStream())
                 {
                     bitmap.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Png);
+                    memoryStream.Position = 0;
                     PsdLayer pngImage = null;
 
                     try
@@ -287,8 +294,6 @@ internal sealed class GlyphRenderer2
             // Runs on both paths so font files created for this run are always released.
             fontCleaner.Dispose();
         }
-
-        layers.buin(p);
     }
 
     void ApplyTransforms(Graphics graphics)
