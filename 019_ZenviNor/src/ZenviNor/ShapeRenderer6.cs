@@ -162,14 +162,13 @@ namespace ZenviNor
                 return;
             }
 
-            stateStack.PushState(shape);
             TempFileManager tempFiles = new TempFileManager();
             try
             {
                 FloatPoint size = shape.GetSize();
                 int width = (int)size.GetX();
                 size = shape.GetSize();
-                RasterImage3 raster = new RasterImage3(width, (int)size.GetY());
+                using RasterImage3 raster = new RasterImage3(width, (int)size.GetY());
                 raster.SetResolution(96f, 96f);
                 raster.MakeTransparent();
                 RenderBridge bridge = RenderBridge.FromHandle(raster);
@@ -211,11 +210,19 @@ namespace ZenviNor
                         ((SolidFill)shape.GetBounds().GetBrush()).GetShape() != ArgbColor3.Transparent))
                     {
                         using PathBuilder5 path = new PathBuilder5();
+                        // The outline uses the same direction and alignment as the fill.
+                        using RenderState3 outlineState = textFormat.Clone();
+                        if (shape.IsVisible())
+                        {
+                            outlineState.SetHandle(outlineState.GetHandle() | TextFlags.DirectionRightToLeft);
+                            outlineState.SetFrontMode((BrushStyle2)Math.Abs((int)outlineState.GetFrontMode() - 2));
+                        }
+
                         TextFont font = FontCache2.LoadFont(shape.GetFont(), tempFiles, UnitKind.Point);
                         try
                         {
                             path.AddString(shape.GetText(), font.GetFamily(), (int)font.GetStyle(),
-                                shape.GetFont().GetSize(), rotationPoint, textFormat);
+                                shape.GetFont().GetSize(), rotationPoint, outlineState);
                         }
                         finally
                         {
@@ -236,6 +243,7 @@ namespace ZenviNor
                 using (MemoryStream memoryStream = new MemoryStream())
                 {
                     raster.Write6(memoryStream, ImageFormatId.GetPng());
+                    memoryStream.Position = 0;
                     ImageSource source = null;
                     try
                     {
@@ -260,8 +268,6 @@ namespace ZenviNor
             {
                 ((IDisposable)tempFiles).Dispose();
             }
-
-            stateStack.RestoreState(shape);
         }
 
         private void ApplyTransforms(RenderBridge bridge)
