@@ -124,18 +124,17 @@ internal sealed class TextRunFactory
             {
                 DocumentTextBlock textBlock = new DocumentTextBlock();
                 string text3 = text2.Substring(num5, i - num5);
-                if (string.IsNullOrEmpty(text3))
+                if (!string.IsNullOrEmpty(text3))
                 {
-                    continue;
+                    textBlock.SetTitle(text3);
+                    GraphicsOptions graphicsOptions = glyphs.GetItem(num).GetSettings().clnx();
+                    graphicsOptions.SetLabel(uniqueGlyphIDs[graphicsOptions.aytn()].GetLabel().Trim(ZeroWidthText.ByteOrderMark.ToCharArray()));
+                    textBlock.GetPageSettings().Attach(graphicsOptions);
+                    SerializerSettings serializerSettings = run.GetItem(num2).akhx().boxe();
+                    textBlock.GetLayout().CopyFrom(serializerSettings);
+                    list.Add(textBlock);
+                    num5 = i;
                 }
-                textBlock.SetTitle(text3);
-                GraphicsOptions graphicsOptions = glyphs.GetItem(num).GetSettings().clnx();
-                graphicsOptions.SetLabel(uniqueGlyphIDs[graphicsOptions.aytn()].GetLabel().Trim(ZeroWidthText.ByteOrderMark.ToCharArray()));
-                textBlock.GetPageSettings().Attach(graphicsOptions);
-                SerializerSettings serializerSettings = run.GetItem(num2).akhx().boxe();
-                textBlock.GetLayout().CopyFrom(serializerSettings);
-                list.Add(textBlock);
-                num5 = i;
             }
             if (flag)
             {
