@@ -315,15 +315,11 @@ internal sealed class SvgTextRenderer
 			{
 				var textSize = this.sizeCalculator.ParseLength(value.ToString(), StringDecoder.DecodeString(312813271), element);
 				var sizeTxt = GetStringDrawLength(text, style, this.fontCache);
-				// The surplus is spread over the gaps between characters. A target of 100 with a
-				// measured width of 80 over 5 characters gives 20 / 4 = 5. With one character the
-				// divisor is zero and Spacing becomes infinity in float arithmetic; with empty
-				// text it becomes negative. CreateTextShape ignores Spacing for texts shorter than
-				// two characters.
+				// Spacing holds the wanted total width. CreateTextShape spreads the surplus over the
+				// gaps between characters and ignores Spacing for texts shorter than two characters.
 				if (textSize > sizeTxt)
 				{
-					var w = textSize - sizeTxt;
-					style.Spacing = w / (text.Length - 1);
+					style.Spacing = textSize;
 				}
 			}
 
@@ -672,11 +668,15 @@ internal sealed class SvgTextRenderer
 	    if (element.GetParentNode().Properties.ContainsKey(StringDecoder.DecodeString(312813065)))
 	    {
 		    string anchor = element.GetParentNode().Properties[StringDecoder.DecodeString(312813065)].ToString();
+		    bool wasFirst = this.firstElemnt;
+		    bool hadSpace = this.lastSpace;
 		    if (anchor == StringDecoder.DecodeString(312695256))
 		    {
 			    // The width is measured with the regular face whatever the style's weight. It is 0
 			    // when measuring fails, which leaves the position unchanged.
 			    float width = GetStringDrawLength(this.GetContent(element), style, this.fontCache);
+			    this.firstElemnt = wasFirst;
+			    this.lastSpace = hadSpace;
 			    this.textXpos -= width / 2f;
 			    return;
 		    }
@@ -684,6 +684,8 @@ internal sealed class SvgTextRenderer
 		    if (anchor == StringDecoder.DecodeString(312697376))
 		    {
 			    float width = GetStringDrawLength(this.GetContent(element), style, this.fontCache);
+			    this.firstElemnt = wasFirst;
+			    this.lastSpace = hadSpace;
 			    this.textXpos -= width;
 		    }
 	    }
@@ -724,7 +726,7 @@ internal sealed class SvgTextRenderer
     {
         // GetContent is not a pure read. It clears firstElemnt and sets lastSpace, and the next
         // call uses both to decide whether to add a leading break. Each call on any element moves
-        // that state on, including the calls made from ApplyTextAnchor.
+        // that state on; ApplyTextAnchor puts it back after measuring.
         string text = node.GetElementBody().Trim();
         var isParentDoNotHaveInNlineProperty = this.IsParentDoNotHaveInLineProperty(node);
 
@@ -910,18 +912,19 @@ internal sealed class SvgTextRenderer
 		    var surfaceY = surfaceX;
 
 		    var rect = new RectangleF(0f, 0f, surfaceX, surfaceY);
-		    var image = new Bitmap(
+		    using var image = new Bitmap(
 			    (int)Math.Truncate(surfaceX),
 			    (int)Math.Truncate(surfaceY),
 			    PixelFormat.Format24bppRgb);
 
-		    var g = Graphics.FromImage(image);
+		    using var g = Graphics.FromImage(image);
+		    using var glyphFont = new Font(
+			    font.FontName,
+			    font.FontSize * Coef);
 		    g.FillRectangle(Brushes.White, rect);
 		    g.DrawString(
 			    glyph.ToString(),
-			    new Font(
-				    font.FontName,
-				    font.FontSize * Coef),
+			    glyphFont,
 			    Brushes.Black,
 			    new PointF(0f, 0f));
 		    g.DrawImageUnscaled(image, 0, 0);
@@ -1479,7 +1482,7 @@ internal sealed class SvgTextRenderer
 					        var writer = new FontTableWriter3();
 					        var outStream = new MemoryStream();
 					        writer.WriteFont(new MemoryStream(resStream.GetBytes()), outStream);
-					        data = outStream.GetBuffer();
+					        data = outStream.ToArray();
 				        }
 				        else
 				        {
