@@ -156,11 +156,10 @@ internal sealed class CaptionRenderer
                 float measuredLength = MeasureTextWidth(text, settings, fontRegistry);
                 if (targetLength > measuredLength)
                 {
-                    float extra = targetLength - measuredLength;
-                    // settings.scale receives extra space per gap between characters, and it is
-                    // only set when the target is longer than the measured text. Shorter targets
-                    // leave the text unchanged.
-                    settings.scale = extra / (text.Length - 1);
+                    // settings.scale receives the target length, which CreateTextShape compares
+                    // against the measured width, and it is only set when the target is longer
+                    // than the measured text. Shorter targets leave the text unchanged.
+                    settings.scale = targetLength;
                 }
             }
 
@@ -571,10 +570,11 @@ internal sealed class CaptionRenderer
             float width = settings.tolerance * 2f;
             float height = width;
             FloatRect bounds = new FloatRect(0f, 0f, width, height);
-            RasterImage3 image = new RasterImage3((int)Math.Truncate((double)width), (int)Math.Truncate((double)height), PixelFormat3.Format24bppRgb);
-            RenderBridge bridge = RenderBridge.FromHandle(image);
+            using RasterImage3 image = new RasterImage3((int)Math.Truncate((double)width), (int)Math.Truncate((double)height), PixelFormat3.Format24bppRgb);
+            using RenderBridge bridge = RenderBridge.FromHandle(image);
+            using TextFont glyphFont = new TextFont(settings.fontFamily, settings.tolerance * glyphScale);
             bridge.Resize(PrimitiveFactory.CreateWrapper138(), bounds);
-            bridge.Export(character.ToString(), new TextFont(settings.fontFamily, settings.tolerance * glyphScale), PrimitiveFactory.CreateWrapper009(), new Offset2D(0f, 0f));
+            bridge.Export(character.ToString(), glyphFont, PrimitiveFactory.CreateWrapper009(), new Offset2D(0f, 0f));
             bridge.Copy(image, 0, 0);
 
             // Columns are scanned from the right edge leftwards, and each column from bottom to
@@ -989,7 +989,7 @@ internal sealed class CaptionRenderer
                             ArchiveWriter writer = new ArchiveWriter();
                             MemoryStream output = new MemoryStream();
                             writer.WriteArchive(new MemoryStream(payload.GetBytes()), output);
-                            data = output.GetBuffer();
+                            data = output.ToArray();
                         }
                         else
                         {
