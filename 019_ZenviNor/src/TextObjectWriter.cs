@@ -103,9 +103,7 @@ internal sealed class TextObjectWriter : RecordBase
         string[] lines = displayText.Split(LineSeparators);
         for (int i = 0; i < lines.Length; i++)
         {
-            // offset only goes down from 0, so this check never triggers unless the height is
-            // negative.
-            if (offset > GetFrameStyle().GetHeight())
+            if (-offset > GetFrameStyle().GetHeight())
             {
                 break;
             }
