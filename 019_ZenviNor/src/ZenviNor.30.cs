@@ -260,12 +260,18 @@ internal class BitmapRenderVisitor : VisualNode, IDisposable
 			if (text.GetBounds() != null && text.GetBounds().GetPath() != null && (text.GetBounds().GetPath().GetKind() != 0 || ((SolidFill)text.GetBounds().GetPath()).GetShape() != ArgbColor3.Transparent))
 			{
 				using PathBuilder5 path = new PathBuilder5();
+				using RenderState3 outlineState = textState.Clone();
+				if (text.IsVisible())
+				{
+					outlineState.SetHandle(outlineState.GetHandle() | TextFlags.DirectionRightToLeft);
+					outlineState.SetFrontMode((BrushStyle2)Math.Abs((int)outlineState.GetFrontMode() - 2));
+				}
 				TextFont outlineFont = FontCache2.LoadFont(text.GetFont(), tempFiles, UnitKind.Pixel);
 				try
 				{
-					// The outline path is built from the same font, origin and shared state as the
-					// fill, so the stroke lines up with the filled text.
-					path.AddString(text.GetText(), outlineFont.GetFamily(), (int)outlineFont.GetStyle(), text.GetFont().GetSize(), origin, textState);
+					// The outline path is built from the same font, origin, direction and alignment as
+					// the fill, so the stroke lines up with the filled text.
+					path.AddString(text.GetText(), outlineFont.GetFamily(), (int)outlineFont.GetStyle(), text.GetFont().GetSize(), origin, outlineState);
 				}
 				finally
 				{
