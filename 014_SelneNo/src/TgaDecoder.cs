@@ -113,7 +113,9 @@ internal sealed class TgaDecoder : SelneNo.IImageLoader
 					case 10:
 					case 11:
 					{
-						long rleLength = GetRleDataLength(stream, bytesPerPixel, pixelDataLength);
+						long rleDataOffset = 18L + idLength + (long)colorMapLength * ((colorMapEntrySize + 7) / 8);
+						stream.Seek(rleDataOffset, SelneNo.SeekOrigin.Begin);
+						long rleLength = rleDataOffset + GetRleDataLength(stream, bytesPerPixel, pixelDataLength);
 						return (loadOptions != null && loadOptions.DataRecoveryMode == SelneNo.DataRecoveryMode.Disabled) ? (stream.Length == rleLength) : (stream.Length >= rleLength);
 					}
 					}
