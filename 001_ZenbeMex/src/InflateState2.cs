@@ -332,7 +332,7 @@ internal sealed class InflateState2
             return -2;
         }
         // On mismatch returns -3 and stays in mode 6.
-        if (stream.Checksum.Update(1L, dictionary, 0, dictionaryLength) != stream.Adler)
+        if ((int)stream.Checksum.Update(1L, dictionary, 0, dictionaryLength) != (int)stream.Adler)
         {
             return -3;
         }
