@@ -271,7 +271,7 @@ internal sealed class ZlibInflater
         if (state != Dict0)
             throw new DataFormatException(StringTable.cgza(1247472222));
 
-        if (Adler32.bxeu(1L, dictionary, 0, dictionary.Length) != input.fcha)
+        if ((int)Adler32.bxeu(1L, dictionary, 0, dictionary.Length) != (int)input.fcha)
             return DataError;
 
         input.fcha = Adler32.bxeu(0L, null, 0, 0);
