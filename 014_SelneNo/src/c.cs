@@ -257,7 +257,7 @@ internal sealed class Inflater
         {
             throw new CodecException4(StringTable.GetString(1523547367));
         }
-        if (Adler322.Compute(1L, dictionary, 0, dictionary.Length) != stream.checksum)
+        if ((int)Adler322.Compute(1L, dictionary, 0, dictionary.Length) != (int)stream.checksum)
         {
             return -3;
         }
