@@ -351,7 +351,7 @@ internal sealed class ZlibInflater
         if (State != Dict0)
             throw new InflateException(ResourceStrings2.GetString(-922975707));
 
-        if (Adler322.Update(1L, dictionary, 0, dictionary.Length) != Buffer.Adler)
+        if ((int)Adler322.Update(1L, dictionary, 0, dictionary.Length) != (int)Buffer.Adler)
             return DataError;
 
         Buffer.Adler = Adler322.UpdateFromReader(0L, null, 0, 0);
