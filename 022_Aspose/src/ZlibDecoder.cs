@@ -308,7 +308,7 @@ internal sealed class ZlibDecoder
             throw new CodecException(StringTable.DecodeString(2109704813));
         }
 
-        if (Adler322.Compute(1L, dictionary, 0, dictionary.Length) != Stream.Checksum)
+        if ((int)Adler322.Compute(1L, dictionary, 0, dictionary.Length) != (int)Stream.Checksum)
         {
             return -3;
         }
