@@ -1130,12 +1130,11 @@ internal abstract partial class TiffRasterBase : IImageSourceHolder
             }
             else
             {
-                // This path is sized by the full image even when the image is tiled.
                 visitor = new RowPixelDecoder(
                     tiffImageFileDirectory.InkSet,
                     tiffImageFileDirectory.BitsPerPixel,
-                    _prevWidth,
-                    _prevHeight,
+                    nbands,
+                    nrows,
                     rect,
                     GetBitDepthScaling(tiffImageFileDirectory, bitsPerSample, GetSampleScales(bitsPerSample)));
             }
@@ -1181,7 +1180,7 @@ internal abstract partial class TiffRasterBase : IImageSourceHolder
             }
             else
             {
-                visitor = new LabImageDecoder(tiffImageFileDirectory.BitsPerPixel, _prevWidth, _prevHeight, rect, GetBitDepthScaling(tiffImageFileDirectory, bitsPerSample, GetSampleScales(bitsPerSample)));
+                visitor = new LabImageDecoder(tiffImageFileDirectory.BitsPerPixel, nbands, nrows, rect, GetBitDepthScaling(tiffImageFileDirectory, bitsPerSample, GetSampleScales(bitsPerSample)));
             }
         }
 
@@ -1217,7 +1216,7 @@ internal abstract partial class TiffRasterBase : IImageSourceHolder
             }
             else
             {
-                visitor = new IndexedRowConverter(tiffImageFileDirectory.BitsPerPixel, _prevWidth, _prevHeight, rect, tiffImageFileDirectory, GetBitDepthScaling(tiffImageFileDirectory, bitsPerSample, GetSampleScales(bitsPerSample)));
+                visitor = new IndexedRowConverter(tiffImageFileDirectory.BitsPerPixel, nbands, nrows, rect, tiffImageFileDirectory, GetBitDepthScaling(tiffImageFileDirectory, bitsPerSample, GetSampleScales(bitsPerSample)));
             }
         }
 
