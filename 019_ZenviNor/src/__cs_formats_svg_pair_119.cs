@@ -354,7 +354,8 @@ internal sealed class GlyphLoader
 			glyphIndex = 0;
 		}
 		reader.GetBaseStream().Position = glyphTable.GetCount() + glyphOffsets[glyphIndex];
-		if (reader.GetBaseStream().Position == glyphTable.GetCount() + glyphTable.flags)
+		if (reader.GetBaseStream().Position == glyphTable.GetCount() + glyphTable.flags ||
+			(glyphIndex + 1 < glyphOffsets.Length && glyphOffsets[glyphIndex + 1] == glyphOffsets[glyphIndex]))
 		{
 			return;
 		}
