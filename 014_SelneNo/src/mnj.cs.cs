@@ -159,7 +159,7 @@ internal abstract partial class TiffPixelDecoder
                 k++;
             }
 
-            return order == val ? k : k + 1;
+            return k;
         }
 
         /// <summary>
