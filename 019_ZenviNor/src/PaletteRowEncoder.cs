@@ -69,8 +69,8 @@ internal abstract partial class PaletteRowEncoder : PixelWriter3
         }
         #region static methods
         /// <summary>
-        /// Returns the smallest power-of-two exponent not below num, plus one more when num is not
-        /// itself a power of two. For example, 8 gives 3 and 5 gives 4. num of 1 or less gives 0.
+        /// Returns the smallest power-of-two exponent not below num. For example, 8 gives 3 and 5
+        /// gives 3. num of 1 or less gives 0.
         /// </summary>
         protected static int CeilLog2(int num)
         {
@@ -82,14 +82,7 @@ internal abstract partial class PaletteRowEncoder : PixelWriter3
                 bits++;
             }
 
-            if (ceilNum != num)
-            {
-                return bits + 1;
-            }
-            else
-            {
-                return bits;
-            }
+            return bits;
         }
         /// <summary>
         /// Only byte-oriented decoders override this. Calling it on an int-only decoder throws.
