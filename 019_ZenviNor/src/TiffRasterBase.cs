@@ -767,7 +767,7 @@ internal abstract partial class TiffRasterBase : IImageSourceHolder
                 numberOfEntries = 65536;
 
                 charBits = 16;
-                maxval = 65536;
+                maxval = 65535;
                 break;
             }
             default:
