@@ -68,7 +68,7 @@ internal abstract class TiffTileDecoderBase : TiffRasterBase
                         decoder = CreateGrayscaleDecoder(info, bounds);
                         // MinIsWhite and Palette still use the grayscale decoder, then get an
                         // inverter copied in or a sample count set.
-                        if (info.begi == TiffPhotometrics.MinIsWhite)
+                        if (info.begi == TiffPhotometrics.MinIsWhite && decoder != null)
                         {
                             decoder.CopyFrom(CreateInvertingDecoder(info, bounds));
                         }
@@ -87,7 +87,7 @@ internal abstract class TiffTileDecoderBase : TiffRasterBase
                     if (info.begl == null)
                     {
                         decoder = CreateSeparatedDecoder(info, bounds);
-                        decoder.CopyFrom(CreateInvertingDecoder(info, bounds));
+                        decoder?.CopyFrom(CreateInvertingDecoder(info, bounds));
                     }
                     break;
                 case TiffPhotometrics.Cielab:
@@ -200,7 +200,7 @@ internal abstract class TiffTileDecoderBase : TiffRasterBase
             {
                 return new DeltaPredictor(begm, width, height, bounds);
             }
-            if (begm == 64 && begs[0] == 16 && begs[1] == 16 && begs[2] == 16 && begs[2] == 16)
+            if (begm == 64 && begs[0] == 16 && begs[1] == 16 && begs[2] == 16 && begs[3] == 16)
             {
                 return new HorizontalPredictor(begm, width, height, bounds, info.begh);
             }
