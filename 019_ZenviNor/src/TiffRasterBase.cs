@@ -930,7 +930,7 @@ internal abstract partial class TiffRasterBase : IImageSourceHolder
                         visitor = new ArgbDecoder(bitsPerPixel, nbands, nrows, rect);
                     }
                 }
-                else if (bitsPerPixel == 64 && bitsPerSample[0] == 16 && bitsPerSample[1] == 16 && bitsPerSample[2] == 16 && bitsPerSample[2] == 16)
+                else if (bitsPerPixel == 64 && bitsPerSample[0] == 16 && bitsPerSample[1] == 16 && bitsPerSample[2] == 16 && bitsPerSample[3] == 16)
                 {
                     if (tiffImageFileDirectory.Predictor == TiffPredictor.Horizontal)
                     {
