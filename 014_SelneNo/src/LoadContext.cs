@@ -104,13 +104,23 @@ internal sealed class LoadContext : FrameLoader
                 case 256:
                     ushort[] numArray1 = tiffDataType.Value as ushort[];
                     if (numArray1 == null)
+                    {
+                        uint[] uIntWidth = tiffDataType.Value as uint[];
+                        if (uIntWidth != null)
+                            SetImageWidth((int) uIntWidth[0]);
                         continue;
+                    }
                     SetImageWidth((int) numArray1[0]);
                     continue;
                 case 257:
                     ushort[] numArray2 = tiffDataType.Value as ushort[];
                     if (numArray2 == null)
+                    {
+                        uint[] uIntHeight = tiffDataType.Value as uint[];
+                        if (uIntHeight != null)
+                            SetImageHeight((int) uIntHeight[0]);
                         continue;
+                    }
                     SetImageHeight((int) numArray2[0]);
                     continue;
                 case 278:
