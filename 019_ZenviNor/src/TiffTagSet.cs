@@ -26,6 +26,11 @@ internal sealed class TiffTagSet : TiffTileDecoderBase
 				ushort[] values = this.entries[i].Value as ushort[];
 				if (values == null)
 				{
+					uint[] longValues = this.entries[i].Value as uint[];
+					if (longValues != null)
+					{
+						this.width = (int)longValues[0];
+					}
 					continue;
 				}
 				this.width = (int)values[0];
@@ -36,6 +41,11 @@ internal sealed class TiffTagSet : TiffTileDecoderBase
 				ushort[] values = this.entries[i].Value as ushort[];
 				if (values == null)
 				{
+					uint[] longValues = this.entries[i].Value as uint[];
+					if (longValues != null)
+					{
+						this.height = (int)longValues[0];
+					}
 					continue;
 				}
 				this.height = (int)values[0];
