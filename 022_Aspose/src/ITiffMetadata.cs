@@ -144,9 +144,13 @@ internal sealed class ITiffMetadata : TiffLoaderBase
                     ushort[] temp256 = this.dataTypes[i].Value as ushort[];
                     if (temp256 != null)
                     {
-                        // Width, height and rows per strip are read only from ushort values; a
-                        // uint value leaves the field at its previous value.
+                        // Width and height are read from ushort or uint values, rows per strip
+                        // only from ushort values; other types leave the previous value.
                         this.imageWidth = temp256[0];
+                    }
+                    else if (this.dataTypes[i].Value is uint[] width32)
+                    {
+                        this.imageWidth = (int)width32[0];
                     }
 
                     break;
@@ -155,6 +159,10 @@ internal sealed class ITiffMetadata : TiffLoaderBase
                     if (temp257 != null)
                     {
                         this.imageHeight = temp257[0];
+                    }
+                    else if (this.dataTypes[i].Value is uint[] height32)
+                    {
+                        this.imageHeight = (int)height32[0];
                     }
 
                     break;
