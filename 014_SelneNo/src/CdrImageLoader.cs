@@ -166,7 +166,7 @@ internal sealed class CdrImageLoader : DisposableObject
             long tempPosition = WorkStream.Position;
 
             WorkStream.Position = 0;
-            WorkStream.Read(tempResult, 0, (int)WorkStream.Length);
+            StreamHelpers2.ReadFully(WorkStream, tempResult, 0, (int)WorkStream.Length);
             WorkStream.Position = tempPosition;
 
             return tempResult;
@@ -193,7 +193,7 @@ internal sealed class CdrImageLoader : DisposableObject
             long tempPosition = this.BaseStream.Position;
 
             this.BaseStream.Position = 0;
-            this.BaseStream.Read(tempResult, 0, (int)this.BaseStream.Length);
+            StreamHelpers2.ReadFully(this.BaseStream, tempResult, 0, (int)this.BaseStream.Length);
             this.BaseStream.Position = tempPosition;
 
             return tempResult;
