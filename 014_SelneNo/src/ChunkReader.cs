@@ -30,7 +30,7 @@ internal sealed class ChunkReader : BinaryReader, IDisposable
             byte[] bytes = new byte[BaseStream.Length];
             long position = BaseStream.Position;
             BaseStream.Position = 0L;
-            BaseStream.Read(bytes, 0, (int)BaseStream.Length);
+            StreamHelpers2.ReadFully(BaseStream, bytes, 0, (int)BaseStream.Length);
             BaseStream.Position = position;
             return bytes;
         }
