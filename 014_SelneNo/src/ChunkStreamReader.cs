@@ -66,7 +66,7 @@ internal sealed class ChunkStreamReader : DisposableObject
             byte[] array = new byte[baseStream.Length];
             long position = baseStream.Position;
             baseStream.Position = 0L;
-            baseStream.Read(array, 0, (int)baseStream.Length);
+            StreamHelpers2.ReadFully(baseStream, array, 0, (int)baseStream.Length);
             baseStream.Position = position;
             return array;
         }
