@@ -34,7 +34,7 @@ internal sealed partial class CmykTiffRowProcessor : TiffScanlineEncoder.Palette
             var cmykPosition = iccStream.Position;
             iccStream.Position = 0;
             // A stream longer than int.MaxValue would overflow this cast.
-            iccStream.Read(inputCmyk, 0, (int)iccStream.Length);
+            StreamHelpers2.ReadFully(iccStream, inputCmyk, 0, (int)iccStream.Length);
             iccStream.Position = cmykPosition;
             return inputCmyk;
         }
