@@ -34,14 +34,14 @@ internal sealed class IccCmykTiffRaster : TiffRasterizerBase
             }
             else
             {
-                // The whole profile is read in a single Read call, and its length must fit in an
+                // The whole profile is read until the stream ends, and its length must fit in an
                 // int.
                 byte[] data = new byte[iccProfileStream.Length];
                 long position = iccProfileStream.Position;
                 // Reads from the start, then restores the previous position so other readers of
                 // the stream are not disturbed.
                 iccProfileStream.Position = 0L;
-                iccProfileStream.Read(data, 0, (int)iccProfileStream.Length);
+                StreamHelpers2.ReadFully(iccProfileStream, data, 0, (int)iccProfileStream.Length);
                 iccProfileStream.Position = position;
                 result = data;
             }
