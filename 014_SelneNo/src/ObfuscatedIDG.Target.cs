@@ -176,7 +176,7 @@ return null;
 var data = new Byte[stream.Length];
 long position = stream.Position;
 stream.Position = 0;
-stream.Read(data, 0, (Int32)stream.Length);
+StreamHelpers2.ReadFully(stream, data, 0, (Int32)stream.Length);
 stream.Position = position;
 return data;
 }
