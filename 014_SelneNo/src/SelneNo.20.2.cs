@@ -1055,7 +1055,7 @@ internal sealed partial class IccProfiledTiffWriter : TiffDecoderBase.TiffStripR
 			byte[] data = new byte[this.iccProfileStream.Length];
 			long position = this.iccProfileStream.Position;
 			this.iccProfileStream.Position = 0;
-			this.iccProfileStream.Read(data, 0, (int)this.iccProfileStream.Length);
+			StreamHelpers2.ReadFully(this.iccProfileStream, data, 0, (int)this.iccProfileStream.Length);
 			this.iccProfileStream.Position = position;
 			return data;
 		}
