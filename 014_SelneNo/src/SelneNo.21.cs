@@ -110,7 +110,7 @@ internal sealed class ChecksumStream : System.IO.Stream
             byte[] mem = new byte[iinnerStream.Length];
             long streamPosition = iinnerStream.Position;
             iinnerStream.Position = 0;
-            iinnerStream.Read(mem, 0, (int)iinnerStream.Length);
+            StreamHelpers2.ReadFully(iinnerStream, mem, 0, (int)iinnerStream.Length);
             iinnerStream.Position = streamPosition;
             return mem;
         }
