@@ -45,7 +45,7 @@ internal sealed partial class SeparatedAlphaReader : TiffPixelDecoder.TiffScanli
             // other readers of the stream are not disturbed.
             var position = iccProfile.Position;
             iccProfile.Position = 0;
-            iccProfile.Read(bytes, 0, (int)iccProfile.Length);
+            StreamHelpers2.ReadFully(iccProfile, bytes, 0, (int)iccProfile.Length);
             iccProfile.Position = position;
             return bytes;
         }
