@@ -22,7 +22,7 @@ internal sealed partial class SerializableBinaryReader : BinaryReader, IDisposab
             byte[] buffer = new byte[BaseStream.Length];
             long position = BaseStream.Position;
             BaseStream.Position = 0;
-            BaseStream.Read(buffer, 0, (int)BaseStream.Length);
+            StreamHelpers2.ReadFully(BaseStream, buffer, 0, (int)BaseStream.Length);
             BaseStream.Position = position;
             return buffer;
         }
