@@ -26,7 +26,7 @@ internal sealed class SerializableStreamWrapper : StreamReaderBase
             var array = new byte[InnerStream.Length];
             var position = InnerStream.Position;
             InnerStream.Position = 0L;
-            InnerStream.Read(array, 0, (int)InnerStream.Length);
+            StreamHelpers2.ReadFully(InnerStream, array, 0, (int)InnerStream.Length);
             InnerStream.Position = position;
             return array;
         }
