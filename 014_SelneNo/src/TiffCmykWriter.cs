@@ -19,8 +19,8 @@ internal sealed partial class TiffCmykWriter : TiffPixelEncoders.IndexedRowEncod
             byte[] data = new byte[iccProfile.Length];
             long position = iccProfile.Position;
             iccProfile.Position = 0L;
-            // Reads the whole stream in a single Read call, cast to int.
-            iccProfile.Read(data, 0, (int)iccProfile.Length);
+            // Reads the whole stream until it ends, its length cast to int.
+            StreamHelpers2.ReadFully(iccProfile, data, 0, (int)iccProfile.Length);
             iccProfile.Position = position;
             return data;
         }
