@@ -76,7 +76,7 @@ internal sealed class TiffRasterImageLoader : DisposableObject, IRasterImageArgb
             var rawData = new byte[stream.Length];
             long pos = stream.Position;
             stream.Position = 0;
-            stream.Read(rawData, 0, (int)stream.Length);
+            StreamHelpers2.ReadFully(stream, rawData, 0, (int)stream.Length);
             stream.Position = pos;
 
             return rawData;
