@@ -106,7 +106,7 @@ internal sealed class ZlibCompressionStream2 : System.IO.Stream {
             byte[] data = new byte[BaseStream.Length];
             long position = BaseStream.Position;
             BaseStream.Position = 0L;
-            BaseStream.Read(data, 0, (int)BaseStream.Length);
+            StreamHelpers2.ReadFully(BaseStream, data, 0, (int)BaseStream.Length);
             BaseStream.Position = position;
             return data;
         }
