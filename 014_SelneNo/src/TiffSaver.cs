@@ -42,6 +42,11 @@ internal sealed class TiffSaver : IDisposable
 			this.image.Dispose();
 			this.image = null;
 		}
+		if (this.encoderParameters != null)
+		{
+			this.encoderParameters.Dispose();
+			this.encoderParameters = null;
+		}
 		this.disposed = true;
 	}
 
@@ -54,10 +59,10 @@ internal sealed class TiffSaver : IDisposable
 	{
 		this.compression = c;
 		this.image = TiffSaver.PrepareBitmap(a, c);
+		this.ownsImage = !object.ReferenceEquals(this.image, a);
 		ImageCodecInfo l = CodecLocator.apcw(System.Drawing.Imaging.ImageFormat.Tiff);
 		this.encoderParameters = TiffSaver.CreateEncoderParameters(c, g);
 		this.image.Save(b, l, this.encoderParameters);
-		this.ownsImage = !object.ReferenceEquals(this.image, a);
 	}
 
 	public void AppendFrame(ImageWrapper a)
@@ -66,7 +71,9 @@ internal sealed class TiffSaver : IDisposable
 		Bitmap bitmap = TiffSaver.PrepareBitmap(source, this.compression);
 		// Param[0] is the SaveFlag parameter only when multi-frame was requested; otherwise it
 		// holds the compression parameter.
-		this.encoderParameters.Param[0] = new EncoderParameter(this.encoderParameters.Param[0].Encoder, (long)EncoderValue.FrameDimensionPage);
+		EncoderParameter previous = this.encoderParameters.Param[0];
+		this.encoderParameters.Param[0] = new EncoderParameter(previous.Encoder, (long)EncoderValue.FrameDimensionPage);
+		previous.Dispose();
 		this.image.SaveAdd(bitmap, this.encoderParameters);
 		if (!object.ReferenceEquals(bitmap, source))
 		{
@@ -80,8 +87,10 @@ internal sealed class TiffSaver : IDisposable
 	/// </summary>
 	public void CommitFrames()
 	{
+		EncoderParameter previous = this.encoderParameters.Param[0];
 		this.encoderParameters.Param[0] = new 
-			EncoderParameter(this.encoderParameters.Param[0].Encoder, (long)EncoderValue.Flush);
+			EncoderParameter(previous.Encoder, (long)EncoderValue.Flush);
+		previous.Dispose();
 		this.image.SaveAdd(this.encoderParameters);
 	}
 
