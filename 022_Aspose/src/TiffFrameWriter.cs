@@ -49,6 +49,11 @@ internal sealed class TiffFrameWriter : IDisposable
 			image.Dispose();
 			image = null;
 		}
+		if (encoderParameters != null)
+		{
+			encoderParameters.Dispose();
+			encoderParameters = null;
+		}
 		disposed = true;
 	}
 
@@ -58,12 +63,12 @@ internal sealed class TiffFrameWriter : IDisposable
 	{
 		this.compression = compression;
 		image = PrepareBitmap(bitmap, compression);
-		ImageCodecInfo encoderInfo = EncoderLookup.GetEncoderInfo(ImageFormat.Tiff);
-		encoderParameters = CreateEncoderParameters(compression, multiPageMode);
-		image.Save(stream, encoderInfo, encoderParameters);
 		// The image is disposed later only if PrepareBitmap made a new one; the caller's bitmap
 		// stays its own.
 		ownsImage = (object)image != bitmap;
+		ImageCodecInfo encoderInfo = EncoderLookup.GetEncoderInfo(ImageFormat.Tiff);
+		encoderParameters = CreateEncoderParameters(compression, multiPageMode);
+		image.Save(stream, encoderInfo, encoderParameters);
 	}
 
 	/// <summary>
@@ -72,15 +77,24 @@ internal sealed class TiffFrameWriter : IDisposable
 	/// <param name="frame">The frame.</param>
 	public void AddFrame(BitMatrix frame)
 	{
-		Bitmap bitmap = PrepareBitmap(frame.GetBitmap(), compression);
+		Bitmap source = frame.GetBitmap();
+		Bitmap bitmap = PrepareBitmap(source, compression);
 		// Param[0] is the SaveFlag only in multi-page mode, where it is switched to page-add.
-		encoderParameters.Param[0] = new EncoderParameter(encoderParameters.Param[0].Encoder, (long)EncoderValue.FrameDimensionPage);
+		EncoderParameter previous = encoderParameters.Param[0];
+		encoderParameters.Param[0] = new EncoderParameter(previous.Encoder, (long)EncoderValue.FrameDimensionPage);
+		previous.Dispose();
 		image.SaveAdd(bitmap, encoderParameters);
+		if ((object)bitmap != source)
+		{
+			bitmap.Dispose();
+		}
 	}
 
 	public void FlushFrame()
 	{
-		encoderParameters.Param[0] = new EncoderParameter(encoderParameters.Param[0].Encoder, (long)EncoderValue.Flush);
+		EncoderParameter previous = encoderParameters.Param[0];
+		encoderParameters.Param[0] = new EncoderParameter(previous.Encoder, (long)EncoderValue.Flush);
+		previous.Dispose();
 		image.SaveAdd(encoderParameters);
 	}
 
