@@ -17,6 +17,11 @@ internal sealed class TiffSaver : IDisposable
 			this.image.Dispose();
 			this.image = null;
 		}
+		if (this.encoderParameters != null)
+		{
+			this.encoderParameters.Dispose();
+			this.encoderParameters = null;
+		}
 	}
 
 	public void SaveTiff(BitmapCanvas bitmap, Stream stream, CompressionType2 compression, BinarizationMethod binarizationMethod, byte threshold, bool storeInSingleFile)
@@ -26,12 +31,12 @@ internal sealed class TiffSaver : IDisposable
 		this.binarizationMethod = binarizationMethod;
 		this.threshold = threshold;
 		this.image = TiffSaver.PrepareBitmap(bitmap2, compression, binarizationMethod, threshold);
-		ImageCodecInfo encoder = ImageCodecLookup.FindEncoder(ImageFormat.Tiff);
-		this.encoderParameters = TiffSaver.CreateEncoderParameters(compression, storeInSingleFile);
-		this.image.Save(stream, encoder, this.encoderParameters);
 		// The image is disposed only when preparation created a new bitmap; the caller's bitmap is
 		// never disposed here.
 		this.ownsImage = !object.ReferenceEquals(this.image, bitmap2);
+		ImageCodecInfo encoder = ImageCodecLookup.FindEncoder(ImageFormat.Tiff);
+		this.encoderParameters = TiffSaver.CreateEncoderParameters(compression, storeInSingleFile);
+		this.image.Save(stream, encoder, this.encoderParameters);
 	}
 
 	public void AddPage(BitmapCanvas bitmap)
@@ -40,7 +45,9 @@ internal sealed class TiffSaver : IDisposable
 		Bitmap value = TiffSaver.PrepareBitmap(source, this.compression, this.binarizationMethod, this.threshold);
 		// Assumes Param[0] is the save flag, which holds only when storeInSingleFile was true. 23
 		// is EncoderValue.FrameDimensionPage, which appends a page.
-		this.encoderParameters.Param[0] = new EncoderParameter(this.encoderParameters.Param[0].Encoder, 23L);
+		EncoderParameter previous = this.encoderParameters.Param[0];
+		this.encoderParameters.Param[0] = new EncoderParameter(previous.Encoder, 23L);
+		previous.Dispose();
 		this.image.SaveAdd(value, this.encoderParameters);
 		if (!object.ReferenceEquals(value, source))
 		{
@@ -51,7 +58,9 @@ internal sealed class TiffSaver : IDisposable
 	public void CompleteSave()
 	{
 		// 20 is EncoderValue.Flush, which closes the multi-page file.
-		this.encoderParameters.Param[0] = new EncoderParameter(this.encoderParameters.Param[0].Encoder, 20L);
+		EncoderParameter previous = this.encoderParameters.Param[0];
+		this.encoderParameters.Param[0] = new EncoderParameter(previous.Encoder, 20L);
+		previous.Dispose();
 		this.image.SaveAdd(this.encoderParameters);
 	}
 
