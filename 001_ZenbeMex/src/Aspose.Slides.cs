@@ -510,6 +510,11 @@ internal sealed class TiffSaver : IDisposable
             image.Dispose();
             image = null;
         }
+        if (encoderParameters != null)
+        {
+            encoderParameters.Dispose();
+            encoderParameters = null;
+        }
     }
     public void Save(Stream stream, lq compressionKind, ggr binarization, byte threshold, PixelFormat format, Bitmap2 page, bool multiFrame)
     {
@@ -521,12 +526,13 @@ internal sealed class TiffSaver : IDisposable
         thresholdValue = threshold;
         pixelFormat = format;
         image = PrepareBitmap(source);
+        // Set before saving, so Dispose releases a bitmap that PrepareBitmap created even when the
+        // save throws. When PrepareBitmap returned the page's own bitmap, that one is left to the
+        // page.
+        ownsImage = !ReferenceEquals(image, source);
         ImageCodecInfo codec = lww.crup(ImageFormat.Tiff);
         encoderParameters = CreateEncoderParameters(compressionKind, multiFrame);
         image.Save(stream, codec, encoderParameters);
-        // Set after saving, so Dispose releases only a bitmap that PrepareBitmap created. When
-        // PrepareBitmap returned the page's own bitmap, that one is left to the page.
-        ownsImage = !ReferenceEquals(image, source);
     }
 
     public void AppendFrame(Bitmap2 page)
@@ -536,7 +542,9 @@ internal sealed class TiffSaver : IDisposable
         // Valid only after Save was called with multiFrame true. Param[0] is then the SaveFlag
         // parameter, and switching its value to FrameDimensionPage makes GDI+ append this bitmap
         // as a new page of the same file.
-        encoderParameters.Param[0] = new EncoderParameter(encoderParameters.Param[0].Encoder, (long) EncoderValue.FrameDimensionPage);
+        EncoderParameter previous = encoderParameters.Param[0];
+        encoderParameters.Param[0] = new EncoderParameter(previous.Encoder, (long) EncoderValue.FrameDimensionPage);
+        previous.Dispose();
         image.SaveAdd(frame, encoderParameters);
         if (!ReferenceEquals(frame, source))
         {
@@ -548,7 +556,9 @@ internal sealed class TiffSaver : IDisposable
     {
         // Flush as the SaveFlag value ends the multi-frame sequence begun by Save; call it once,
         // after the last AppendFrame.
-        encoderParameters.Param[0] = new EncoderParameter(encoderParameters.Param[0].Encoder, (long) EncoderValue.Flush);
+        EncoderParameter previous = encoderParameters.Param[0];
+        encoderParameters.Param[0] = new EncoderParameter(previous.Encoder, (long) EncoderValue.Flush);
+        previous.Dispose();
         image.SaveAdd(encoderParameters);
     }
     private Bitmap PrepareBitmap(Bitmap bitmap)
