@@ -67,6 +67,7 @@ internal static class CompressionMap
 
     public static void AddTiffFrame(System.Drawing.Image imageToAdd, ImageEncodingState model)
     {
+        System.Drawing.Image source = imageToAdd;
         // Added frames follow the same binarization rule as the first page.
         if (IsCcittCompression(model.GetEncoder()) && imageToAdd.PixelFormat != System.Drawing.Imaging.PixelFormat.Format1bppIndexed)
         {
@@ -78,6 +79,10 @@ internal static class CompressionMap
         // AddTiffFrame calls, then CloseTiffFrames.
         model.GetEncoderParameters().Param[0] = new System.Drawing.Imaging.EncoderParameter(model.GetEncoderParameters().Param[0].Encoder, (long)System.Drawing.Imaging.EncoderValue.FrameDimensionPage);
         model.GetImage().SaveAdd(imageToAdd, model.GetEncoderParameters());
+        if (!object.ReferenceEquals(imageToAdd, source))
+        {
+            imageToAdd.Dispose();
+        }
     }
 
     public static void CloseTiffFrames(ImageEncodingState model)
