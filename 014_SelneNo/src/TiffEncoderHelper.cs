@@ -57,6 +57,7 @@ internal static class TiffEncoderHelper
 
     public static void AppendTiffFrame(Image image, ExportState state)
     {
+        Image source = image;
         if (RequiresBilevel(state.GetSaveOptions()) && image.PixelFormat != PixelFormat.Format1bppIndexed)
         {
             image = new BitmapThresholder().Threshold((Bitmap)image);
@@ -64,6 +65,10 @@ internal static class TiffEncoderHelper
 
         state.GetEncoderParameters().Param[0] = new EncoderParameter(state.GetEncoderParameters().Param[0].Encoder, (long)EncoderValue.FrameDimensionPage);
         state.GetImage().SaveAdd(image, state.GetEncoderParameters());
+        if (!object.ReferenceEquals(image, source))
+        {
+            image.Dispose();
+        }
     }
 
     public static void FlushTiffFrames(ExportState state)
