@@ -67,6 +67,7 @@ internal static class ImageSaver
 	}
 	public static void AppendFrame(Image image, MultiFrameState state)
 	{
+		Image source = image;
 		if (RequiresBilevel(state.ivy()) && image.PixelFormat != PixelFormat.Format1bppIndexed)
 		{
 			image = new ImageConverter().lfj((Bitmap)image);
@@ -75,6 +76,10 @@ internal static class ImageSaver
 		// becomes FrameDimensionPage so that SaveAdd adds a page.
 		state.ivz().Param[0] = new EncoderParameter(state.ivz().Param[0].Encoder, (long)EncoderValue.FrameDimensionPage);
 		state.d().SaveAdd(image, state.ivz());
+		if (!object.ReferenceEquals(image, source))
+		{
+			image.Dispose();
+		}
 	}
 	public static void FinishAppend(MultiFrameState state)
 	{
