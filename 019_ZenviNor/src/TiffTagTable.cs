@@ -14,8 +14,8 @@ internal sealed class TiffTagTable
     internal struct TagInfo
     {
         /// <summary>
-        /// An exact count the value must match, or zero for any count; int.MaxValue entries can
-        /// never match a real count, so those tags always fail validation.
+        /// An exact count the value must match, or zero or int.MaxValue (variable-length tags) for
+        /// any count.
         /// </summary>
         public int ExpectedCount;
         /// <summary>
@@ -364,9 +364,10 @@ internal sealed class TiffTagTable
             if (typeId == (ushort)tiffValue.TagType)
             {
                 // The count comparison is done in long so a large unsigned count cannot wrap
-                // around; an ExpectedCount of zero accepts any count.
+                // around; an ExpectedCount of zero or int.MaxValue accepts any count.
                 return (long)tiffValue.Count == tagInfos[tiffValue.Id].ExpectedCount ||
-                tagInfos[tiffValue.Id].ExpectedCount == 0;
+                tagInfos[tiffValue.Id].ExpectedCount == 0 ||
+                tagInfos[tiffValue.Id].ExpectedCount == int.MaxValue;
             }
         }
         return false;
