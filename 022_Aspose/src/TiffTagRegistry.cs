@@ -47,8 +47,7 @@ internal sealed class TiffTagRegistry
         a.Add(532, new TagRule(5, 3 * 2));
         // Date strings use 20 characters, including the trailing null.
         a.Add(306, new TagRule(2, 20)); // DateTime
-        // int.MaxValue is used for variable-length values, and IsValidTag only passes these if the
-        // count is exactly that.
+        // int.MaxValue is used for variable-length values, which IsValidTag passes with any count.
         a.Add(270, new TagRule(2, int.MaxValue)); // ImageDescription - ASCIISTRING
         a.Add(271, new TagRule(2, int.MaxValue)); // Make - ASCIISTRING
         a.Add(272, new TagRule(2, int.MaxValue)); // Model - ASCIISTRING
@@ -322,11 +321,12 @@ internal sealed class TiffTagRegistry
             return false;
 
         // A tag is valid only if it has a value, has a rule and matches the rule's type, and its
-        // count matches or the rule count is zero.
+        // count matches or the rule count is zero or int.MaxValue.
         return a.Value != null
             && tagRules.ContainsKey(a.Id)
             && tagRules[a.Id].DataType == (ushort)a.TagType
-            && (a.Count == tagRules[a.Id].Count || (ulong)tagRules[a.Id].Count == 0L);
+            && (a.Count == tagRules[a.Id].Count || (ulong)tagRules[a.Id].Count == 0L
+                || tagRules[a.Id].Count == int.MaxValue);
     }
 
     /// <summary>
