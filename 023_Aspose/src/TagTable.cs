@@ -19,7 +19,7 @@ internal sealed class TagTable
         public int Type;
         /// <summary>
         /// Count is the number of values. int.MaxValue is used for variable-length entries, and
-        /// IsValidTag treats 0 as "any count".
+        /// IsValidTag treats it and 0 as "any count".
         /// </summary>
         public int Count;
         public TagFormat(int v, int expectedCount)
@@ -356,9 +356,9 @@ internal sealed class TagTable
         // The dictionary indexer throws KeyNotFoundException for a key it does not hold.
         TagFormat entry = defaultValues[pi.Tag];
 
-        // The count must equal Count exactly, after casting Count to uint, unless Count is 0. The
-        // field type is cast to ushort before it is compared with Type.
+        // The count must equal Count exactly, after casting Count to uint, unless Count is 0 or
+        // int.MaxValue. The field type is cast to ushort before it is compared with Type.
         return ((pi.GetFieldType() != null) && defaultValues.ContainsKey(pi.Tag) && (entry.Type == (ushort)pi.GetFieldType()) && ((pi.GetCount() == (uint)entry.Count) ||
-    (entry.Count == 0)));
+    (entry.Count == 0) || (entry.Count == int.MaxValue)));
     }
 }
