@@ -171,7 +171,7 @@ internal sealed class JpegRecoveryContext : IDisposable
                     }
                     byte[] buffer = new byte[dataLen];
 
-                    lock (streamContainer.SyncRoot())
+                    lock (streamContainer.SyncRoot)
                     {
                         streamContainer.Position = (long)dataOffset;
                         readed = (ulong)streamContainer.Read(buffer, 0, (int)dataLen);
