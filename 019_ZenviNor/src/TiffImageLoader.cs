@@ -64,7 +64,7 @@ internal sealed class TiffImageLoader : StyleHolder2, IBoundsAware
             {
                 // The lock stops other readers of the same container from changing its position
                 // while a strip is decoded.
-                lock (container.SyncRoot())
+                lock (container.SyncRoot)
                 {
                     object codecParams = null;
                     if (this.decoder.GetDecoderInfo() != null)
