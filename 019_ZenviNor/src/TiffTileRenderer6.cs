@@ -126,10 +126,11 @@ internal sealed class TiffTileRenderer6 : StyleHolder2, IBoundsAware, IRectangle
 
 		public void FillRegion(Rectangle area, int[] pixels, Point start, Point end)
 		{
-			// Changes the stored bounds, so each call moves them again by the offset.
-			bounds.X = bounds.X + offset.X;
-			bounds.Y = bounds.Y + offset.Y;
-			target.FillRegion(bounds, pixels, offset, new Point(offset.X + bounds.Width, offset.Y + bounds.Height));
+			// The rectangle and points of each call are moved by the offset into image coordinates.
+			area.Offset(offset.X, offset.Y);
+			start.Offset(offset.X, offset.Y);
+			end.Offset(offset.X, offset.Y);
+			target.FillRegion(area, pixels, start, end);
 		}
 	}
 }
