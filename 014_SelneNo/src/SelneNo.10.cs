@@ -361,7 +361,7 @@ internal sealed class TiffTileLoader2 : IRegionInvalidator, ITileSink, IPixelSou
             {
                 decodeContext.GetLoader().Container = rasterLoader;
                 OffsetPartialLoader tileLoader = new OffsetPartialLoader(new SelneNo.Point(left, top), region, partialLoader);
-                decodeContext.GetLoader().LoadRawData(region, overrideSettings, tileLoader);
+                decodeContext.GetLoader().LoadRawData(region, overrideSettings != null ? overrideSettings : rawDataSettings, tileLoader);
             }
             finally
             {
