@@ -131,7 +131,7 @@ internal sealed class TiffFrameReader : IBoundsAware, IImageReader, IDataHolder
         {
             loadState.GetBlockTable().btph(decoder);
             TileOffsetRenderer regionDataDestination = new TileOffsetRenderer(new Point(offsetX, offsetY), bounds, destination);
-            loadState.GetBlockTable().__n65e748f6ab4c4ca69ea6f46b(bounds, renderOptionsOverride, regionDataDestination);
+            loadState.GetBlockTable().__n65e748f6ab4c4ca69ea6f46b(bounds, renderOptionsOverride ?? baseRenderOptions, regionDataDestination);
         }
         finally
         {
