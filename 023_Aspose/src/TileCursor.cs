@@ -17,6 +17,8 @@ internal sealed partial class TileCursor : IDisposable
 
     private Type _elementsType;
 
+    private byte _bitDepth;
+
     private Array _sourceElements;
 
     private BufferFactory3 _provider;
@@ -166,8 +168,9 @@ internal sealed partial class TileCursor : IDisposable
     }
 
     /// <summary>
-    /// Elements per pixel: 1 for int or long data; for byte data it is length / first region height
-    /// / width, e.g. 30720 bytes over 16 rows of 640 pixels gives 3.
+    /// Elements per pixel: 1 for int or long data; for byte data it is taken once from the first
+    /// array, whose rows are the tile height (at most the image height): length / rows / width,
+    /// e.g. 30720 bytes over 16 rows of 640 pixels gives 3.
     /// </summary>
     private byte ComputeBitDepth()
     {
@@ -181,7 +184,12 @@ internal sealed partial class TileCursor : IDisposable
             return 1;
         }
 
-        return (byte)(GetByteArray().Length / GetFirstRegion().GetHeight() / GetSourceWidth());
+        if (_bitDepth == 0)
+        {
+            _bitDepth = (byte)(GetByteArray().Length / Math.Min(GetTileHeight(), GetSourceHeight()) / GetSourceWidth());
+        }
+
+        return _bitDepth;
     }
 
     private Array SourceElements => _sourceElements;
