@@ -1203,6 +1203,9 @@ internal sealed class AvifFrameDecoder : AvifBlockReader
             return motion;
         }
 
+        // ReadGlobalParam writes through frameNode.FrameState.ErrorTable, so it shares this
+        // parameter array.
+        this.frameNode.FrameState.ErrorTable.Parameters = motion.Parameters;
         for (int reference = 1; reference <= 7; reference++)
         {
             motion.IsCompressed = this.Reader.ReadBits(1) != 0;
