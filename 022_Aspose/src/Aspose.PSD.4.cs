@@ -776,7 +776,7 @@ internal sealed class TiffTileLoader3 : IRegionSetter, IRegionDataProvider, IInf
             {
                 imageInfo.ColorModel().AttachSourceHolder((IImageSourceHolder)this.serverSideInterface);
                 OffsetRawDataLoader partialRawDataLoader = new OffsetRawDataLoader(new Point(x, y), bounds, this.loader);
-                imageInfo.ColorModel().LoadRawData(bounds, this.actualSettings, (IPartialRawDataLoader)partialRawDataLoader);
+                imageInfo.ColorModel().LoadRawData(bounds, this.actualSettings != null ? this.actualSettings : this.settings, (IPartialRawDataLoader)partialRawDataLoader);
             }
             finally
             {
@@ -811,11 +811,12 @@ internal sealed class TiffTileLoader3 : IRegionSetter, IRegionDataProvider, IInf
 
         public void Process(Rectangle rect, byte[] data, Point position, Point size, LoadOptions loadOptions)
         {
-            this.bounds.X += this.offset.X;
-            this.bounds.Y += this.offset.Y;
-            // The position is the tile origin and the size point is origin plus bounds size:
-            // offset (256, 0) with 100 by 50 bounds gives (356, 50).
-            this.dataLoader.Process(this.bounds, data, this.offset, new Point(this.offset.X + this.bounds.Width, this.offset.Y + this.bounds.Height), loadOptions);
+            // The rectangle and points of each call are moved by the tile offset into image
+            // coordinates.
+            rect.Offset(this.offset);
+            position.Offset(this.offset);
+            size.Offset(this.offset);
+            this.dataLoader.Process(rect, data, position, size, loadOptions);
         }
     }
 }
