@@ -29,9 +29,10 @@ internal sealed class TiffStripDecoder2 : CodecBase, IPixelRegion, IPartialPixel
             this.area = area;
         }
         public void Process(Aspose.PSD.Rectangle pixelsRectangle, int[] pixels, Aspose.PSD.Point start, Aspose.PSD.Point end) {
-            area.X += offset.X;
-            area.Y += offset.Y;
-            inner.Process(area, pixels, offset, new Aspose.PSD.Point(offset.X + area.Width, offset.Y + area.Height));
+            pixelsRectangle.Offset(offset);
+            start.Offset(offset);
+            end.Offset(offset);
+            inner.Process(pixelsRectangle, pixels, start, end);
         }
     }
 }
