@@ -351,7 +351,7 @@ internal sealed class PixelCacheStream : PsdChannelReader2
     protected override void FlushBlock(int channel, long position, byte[] buffer, int count)
     {
         // Encoding and the shared remaining count change only under the container's lock.
-        lock (GetStreamContainer().SyncRoot())
+        lock (GetStreamContainer().SyncRoot)
         {
             encoders[channel].Encode(buffer, 0, count);
             remaining -= count;
