@@ -596,6 +596,11 @@ internal sealed class TiffMultiFrameWriter : IDisposable
       this.image.Dispose();
       this.image = (System.Drawing.Image) null;
     }
+    if (this.encoderParameters != null)
+    {
+      this.encoderParameters.Dispose();
+      this.encoderParameters = (System.Drawing.Imaging.EncoderParameters) null;
+    }
     this.disposed = true;
   }
 
@@ -603,28 +608,35 @@ internal sealed class TiffMultiFrameWriter : IDisposable
   {
     this.compression = compression;
     this.image = (System.Drawing.Image) TiffMultiFrameWriter.PrepareBitmap(bitmap, compression);
-    System.Drawing.Imaging.ImageCodecInfo imageCodecInfo = (System.Drawing.Imaging.ImageCodecInfo) ImageCodecRegistry.FindCodec(System.Drawing.Imaging.ImageFormat.Tiff);
-    this.encoderParameters = TiffMultiFrameWriter.CreateEncoderParameters(compression, multiFrame);
-    this.image.Save(stream, imageCodecInfo, this.encoderParameters);
     // The image is owned only when PrepareBitmap made a new bitmap, so the caller's bitmap is
     // never disposed here.
     this.ownsImage = this.image != bitmap;
+    System.Drawing.Imaging.ImageCodecInfo imageCodecInfo = (System.Drawing.Imaging.ImageCodecInfo) ImageCodecRegistry.FindCodec(System.Drawing.Imaging.ImageFormat.Tiff);
+    this.encoderParameters = TiffMultiFrameWriter.CreateEncoderParameters(compression, multiFrame);
+    this.image.Save(stream, imageCodecInfo, this.encoderParameters);
   }
 
   public void AppendFrame(BitmapWrapper frame)
   {
-    System.Drawing.Bitmap bitmap = TiffMultiFrameWriter.PrepareBitmap(frame.GetBitmap(), this.compression);
+    System.Drawing.Bitmap source = frame.GetBitmap();
+    System.Drawing.Bitmap bitmap = TiffMultiFrameWriter.PrepareBitmap(source, this.compression);
     // Param[0] is the save flag only when SaveTiff ran with multiFrame set; its value is
     // overwritten here before each SaveAdd of a page.
-    this.encoderParameters.Param[0] = new System.Drawing.Imaging.EncoderParameter(this.encoderParameters.Param[0].Encoder, 23L);
+    System.Drawing.Imaging.EncoderParameter previous = this.encoderParameters.Param[0];
+    this.encoderParameters.Param[0] = new System.Drawing.Imaging.EncoderParameter(previous.Encoder, 23L);
+    previous.Dispose();
     this.image.SaveAdd((System.Drawing.Image) bitmap, this.encoderParameters);
+    if (bitmap != source)
+      bitmap.Dispose();
   }
 
   public void CommitFrames()
   {
     // SaveAdd with parameters only and no image is the GDI+ call that closes a multi-frame file,
     // so this runs once after the last AppendFrame.
-    this.encoderParameters.Param[0] = new System.Drawing.Imaging.EncoderParameter(this.encoderParameters.Param[0].Encoder, 20L);
+    System.Drawing.Imaging.EncoderParameter previous = this.encoderParameters.Param[0];
+    this.encoderParameters.Param[0] = new System.Drawing.Imaging.EncoderParameter(previous.Encoder, 20L);
+    previous.Dispose();
     this.image.SaveAdd(this.encoderParameters);
   }
 
