@@ -64,6 +64,7 @@ internal static class TiffJpegWriter
 
     public static void AppendJpegFrame(Image image, EncodedImage encoded)
     {
+        Image source = image;
         if (RequiresBilevel(encoded.jyz()) && image.PixelFormat != PixelFormat.Format1bppIndexed)
         {
             image = new BitmapConverter().mzq((Bitmap)image);
@@ -73,6 +74,10 @@ internal static class TiffJpegWriter
         // sets it to 23.
         encoded.jza().Param[0] = new EncoderParameter(encoded.jza().Param[0].Encoder, 23L);
         encoded.d().SaveAdd(image, encoded.jza());
+        if (!object.ReferenceEquals(image, source))
+        {
+            image.Dispose();
+        }
     }
 
     public static void FinishMultiFrame(EncodedImage encoded)
