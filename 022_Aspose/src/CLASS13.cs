@@ -503,6 +503,7 @@ internal static class ImageEncoderHelper
 
     public static void AppendFrame(System.Drawing.Image img, ExportSettings2 saveData)
     {
+        var source = img;
         if (IsOneBitCompress(saveData.Encoder()) &&
             img.PixelFormat != System.Drawing.Imaging.PixelFormat.Format1bppIndexed)
         {
@@ -512,6 +513,10 @@ internal static class ImageEncoderHelper
         saveData.EncoderParameters().Param[0] =
             new System.Drawing.Imaging.EncoderParameter(saveData.EncoderParameters().Param[0].Encoder, 23L);
         saveData.Image().SaveAdd(img, saveData.EncoderParameters());
+        if (!object.ReferenceEquals(img, source))
+        {
+            img.Dispose();
+        }
     }
 
     public static void FinishMultiFrame(ExportSettings2 saveData)
