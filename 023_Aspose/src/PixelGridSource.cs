@@ -42,14 +42,14 @@ internal sealed partial class PixelGridSource
                 case 1:
                     state = -1;
                     // Steps by the band height, so a total height of 10 with bands of 4 yields
-                    // bands starting at rows 0, 4 and 8.
+                    // bands starting at rows 0 and 4; rows below the last whole band are left out.
                     row += source.fwz;
                     break;
                 default:
                     return false;
             }
 
-            if (row >= source.c())
+            if (row + source.fwz > source.c())
             {
                 return false;
             }
