@@ -69,9 +69,11 @@ internal sealed class PageTiler
 
     private void DrawTile(RenderTile tile)
     {
-        Bitmap bitmap = CreateTileBitmap(tile);
-        byte[] imageBytes = ImageConverter.ToJpegBytes(bitmap);
-        pipeline.DrawImage(new PointF(0f, 0f), bitmap.Size, imageBytes);
+        using (Bitmap bitmap = CreateTileBitmap(tile))
+        {
+            byte[] imageBytes = ImageConverter.ToJpegBytes(bitmap);
+            pipeline.DrawImage(new PointF(0f, 0f), bitmap.Size, imageBytes);
+        }
     }
 
     private Bitmap CreateTileBitmap(RenderTile tile)
