@@ -47,9 +47,9 @@ internal sealed class MetadataBlock2 : ResourceBase
 		}
 		public void SetTimestamp( DateTime value){
 			DateTime pgpTime = new DateTime(1970, 1, 01, 0, 0, 0, DateTimeKind.Utc);
-			// DateTime subtraction ignores Kind, so a local time such as DateTime.Now is stored by
-			// its wall-clock value without a UTC offset.
-			TimeSpan diff = value - pgpTime;
+			// DateTime subtraction ignores Kind, so a local time such as DateTime.Now is converted
+			// to UTC first.
+			TimeSpan diff = (value.Kind == DateTimeKind.Local ? value.ToUniversalTime() : value) - pgpTime;
 			double spiralTime = diff.TotalSeconds;
 			((NumericAttribute)properties[StringDecoder.DecodeString(312979016)]).SetValue(spiralTime);
 			// Dropping the raw bytes makes WriteBody serialize from properties, so the new
