@@ -31,7 +31,7 @@ internal sealed class TimestampRecord2 : ChunkDescriptor {
 
 	public void SetTimestamp(DateTime value) {
 		DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-		TimeSpan timeSpan = value - dateTime;
+		TimeSpan timeSpan = (value.Kind == DateTimeKind.Local ? value.ToUniversalTime() : value) - dateTime;
 		double totalSeconds = timeSpan.TotalSeconds;
 		((ScaleRecord)entries[keys[0]]).SetScale(totalSeconds);
 		if (rawData != null) {
