@@ -59,7 +59,7 @@ internal sealed class GlyphContours : BitFieldCodec
 
 	/// <summary>
 	/// X values must be unique within a channel. An empty channel first gets the (0,0) and
-	/// (255,255) endpoints, and points stay sorted by X.
+	/// (255,255) endpoints, except one at the new point's X, and points stay sorted by X.
 	/// </summary>
 	public void AddPoint(int channel, byte x, byte y)
 	{
@@ -73,8 +73,14 @@ internal sealed class GlyphContours : BitFieldCodec
 		}
 		if (list.Count == 0)
 		{
-			list.Add(new Point(0, 0));
-			list.Add(new Point(255, 255));
+			if (x != 0)
+			{
+				list.Add(new Point(0, 0));
+			}
+			if (x != 255)
+			{
+				list.Add(new Point(255, 255));
+			}
 		}
 		list.Add(new Point(x, y));
 		SortPoints(channel);
@@ -206,10 +212,10 @@ internal sealed class GlyphContours : BitFieldCodec
 	private byte InterpolateLinear(Point start, Point end, int x)
 	{
 		int num = 0;
-		int y = end.Y;
+		int y = Math.Max(start.Y, end.Y);
 		int num2 = start.Y;
 		int num4 = x;
-		// The result is clamped to [0, end.Y]. Two points with the same X divide by zero.
+		// The result is clamped to [0, the higher Y]. Two points with the same X divide by zero.
 		return (byte)Math.Max(num, Math.Min(y, num2 + (end.Y - start.Y) * (num4 - start.X) / (end.X - start.X)));
 	}
 
