@@ -88,10 +88,10 @@ internal sealed class TransformParser : LengthConverter
                         result.Scale(v[0], v[1]);
                         break;
                     case "skewY":
-                        result.Shear(v[0], v[1]);
+                        result.Shear(0.0f, (float)Math.Tan((v[0]) / 180 * Math.PI));
                         break;
                     case "skewX":
-                        result.Shear((float)Math.Tan((v[0]) / 180 * Math.PI), (float)Math.Tan((v[1]) / 180 * Math.PI));
+                        result.Shear((float)Math.Tan((v[0]) / 180 * Math.PI), 0.0f);
                         break;
                     case "matrix":
                         result.Multiply(new Matrix(v[0], v[1], v[2], v[3], v[4], v[5]));
@@ -125,6 +125,7 @@ internal sealed class TransformParser : LengthConverter
         int count = 0;
         int i = 0;
         int start = 0;
+        int searchFrom = 0;
 
         foreach (string s in split)
         {
@@ -136,7 +137,8 @@ internal sealed class TransformParser : LengthConverter
             // Walks back to the nearest space, comma or ')' (or to index 0). For
             // "translate(10,20)scale(2)" this stops at ')', giving ")scale", and the ')' is then
             // stripped.
-            int posParam = value.IndexOf(tmp);
+            int posParam = value.IndexOf(tmp, searchFrom);
+            searchFrom = posParam + tmp.Length;
             for (i = posParam; i >= 0; i--)
             {
                 start = i;
