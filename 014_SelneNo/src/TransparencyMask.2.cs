@@ -39,9 +39,9 @@ internal sealed class TransparencyMask
         int index = 0;
         for (int y = rectangle.Top; y < rectangle.Bottom; y++)
         {
-            // The mask is indexed as y * rectangle.Right + x, with the rectangle's right edge used
-            // as the row width. For example, Right 10 and y 2 give row offset 20.
-            int rowOffset = y * rectangle.Right;
+            // The mask is indexed as y * width + x, with the image width as the row width. For
+            // example, width 10 and y 2 give row offset 20.
+            int rowOffset = y * GetImageSize().Width;
             for (int x = rectangle.Left; x < rectangle.Right; x++)
             {
                 if (GetMask()[rowOffset + x])
@@ -58,7 +58,7 @@ internal sealed class TransparencyMask
         int index = 3;
         for (int y = rectangle.Top; y < rectangle.Bottom; y++)
         {
-            int rowOffset = y * rectangle.Right;
+            int rowOffset = y * GetImageSize().Width;
             for (int x = rectangle.Left; x < rectangle.Right; x++)
             {
                 // A masked pixel gets alpha 0 and every other pixel gets 0xFF.
