@@ -83,8 +83,10 @@ internal sealed class ImageDrawing : ImageDrawOperation, IBoundedVisual, IRender
                     Rectangle roundedBounds = GetBounds();
                     // Corners are mapped through the saved transform plus a vertical shift by the
                     // bounds' Y, because the graphics itself now has an identity transform.
-                    transform.Translate(0f, (float)roundedBounds.Y, System.Drawing.Drawing2D.MatrixOrder.Append);
-                    transform.TransformPoints(array);
+                    System.Drawing.Drawing2D.Matrix pointTransform = transform.Clone();
+                    pointTransform.Translate(0f, (float)roundedBounds.Y, System.Drawing.Drawing2D.MatrixOrder.Append);
+                    pointTransform.TransformPoints(array);
+                    pointTransform.Dispose();
                     rectangleF = (RectangleF)GeometryConverter2.FromDrawing(GetPointsBounds(array));
                     // Truncated, not rounded: a 10.7 x 5.2 rectangle gives a 10 x 5 target.
                     targetSize = new Size((int)rectangleF.Width, (int)rectangleF.Height);
