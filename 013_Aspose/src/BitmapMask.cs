@@ -30,7 +30,7 @@ return;
 // by the full row width.
 int index=0;
 for(int row=region.B();row<region.m();row++){
-int rowStart=row*region.b();
+int rowStart=row*this.Source().GetWidth();
 for(int column=region.n();column<region.b();column++){
 if(this.Mask()[rowStart+column]){
 // XOR with 0xFF000000 flips the top byte of each masked pixel and leaves the other three bytes
@@ -49,7 +49,7 @@ return;
 // where the mask is set, 255 otherwise.
 int index=3;
 for(int row=region.B();row<region.m();row++){
-int rowStart=row*region.b();
+int rowStart=row*this.Source().GetWidth();
 for(int column=region.n();column<region.b();column++){
 pixels[index]=(byte)(this.Mask()[rowStart+column]?0:255);
 index+=4;
