@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 
@@ -31,7 +32,7 @@ internal sealed class ObjectSerializer
 
             foreach (var item in target as IEnumerable)
             {
-                enumerableNodeBuilder.Append(Serialize(item));
+                enumerableNodeBuilder.Append(SerializeField(item));
                 enumerableNodeBuilder.Append(Separator);
             }
 
@@ -91,8 +92,8 @@ internal sealed class ObjectSerializer
 
         if (o is int || o is long || o is float || o is double)
         {
-            // ToString follows the current culture, so a float can come out with a decimal comma.
-            return o.ToString();
+            // The invariant culture keeps a decimal point under any current culture.
+            return Convert.ToString(o, CultureInfo.InvariantCulture);
         }
 
         if (o is DateTime)
@@ -110,10 +111,15 @@ internal sealed class ObjectSerializer
     {
         var escaped = new StringBuilder();
 
-        // Only backslash and quote are escaped; control characters such as newlines pass through
-        // unchanged.
+        // Backslash and quote are escaped, and control characters such as newlines become \u00XX.
         foreach (var c in s)
         {
+            if (c < ' ')
+            {
+                escaped.Append("\\u").Append(((int)c).ToString("x4"));
+                continue;
+            }
+
             if (c == '\\' || c == '"')
             {
                 escaped.Append('\\');
