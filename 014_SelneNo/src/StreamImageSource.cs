@@ -33,11 +33,11 @@ internal sealed class StreamImageSource : DecoderStateBase
             else
             {
                 // The whole stream is copied out for serialization, and the caller's position is
-                // put back afterwards. Streams over int.MaxValue bytes do not fit the cast below.
+                // put back afterwards. Streams over int.MaxValue bytes do not fit the array.
                 byte[] buffer = new byte[this.BaseStream.Length];
                 long originalPosition = this.BaseStream.Position;
                 this.BaseStream.Position = 0;
-                this.BaseStream.Read(buffer, 0, (int)this.BaseStream.Length);
+                StreamHelpers2.ReadFully(this.BaseStream, buffer, 0, buffer.Length);
                 this.BaseStream.Position = originalPosition;
                 return buffer;
             }
