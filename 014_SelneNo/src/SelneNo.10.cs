@@ -360,7 +360,7 @@ internal sealed class TiffTileLoader2 : IRegionInvalidator, ITileSink, IPixelSou
             try
             {
                 decodeContext.GetLoader().Container = rasterLoader;
-                OffsetPartialLoader tileLoader = new OffsetPartialLoader(new SelneNo.Point(left, top), region, partialLoader);
+                OffsetPartialLoader tileLoader = new OffsetPartialLoader(new SelneNo.Point(left, top), partialLoader);
                 decodeContext.GetLoader().LoadRawData(region, overrideSettings != null ? overrideSettings : rawDataSettings, tileLoader);
             }
             finally
@@ -386,13 +386,10 @@ internal sealed class TiffTileLoader2 : IRegionInvalidator, ITileSink, IPixelSou
 
         private readonly SelneNo.IPartialRawDataLoader innerLoader;
 
-        private SelneNo.Rectangle region;
-
-        public OffsetPartialLoader(SelneNo.Point tileOffset, SelneNo.Rectangle tileRegion, SelneNo.IPartialRawDataLoader loader)
+        public OffsetPartialLoader(SelneNo.Point tileOffset, SelneNo.IPartialRawDataLoader loader)
         {
             offset = tileOffset;
             innerLoader = loader;
-            region = tileRegion;
         }
 
         public void Process(SelneNo.Rectangle rectangle, byte[] data, SelneNo.Point start, SelneNo.Point end)
