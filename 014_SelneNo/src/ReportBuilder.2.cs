@@ -37,16 +37,7 @@ internal sealed class ReportBuilder
 	public string ReadBase64(Stream dataStream)
 	{
 		byte[] arrData = new byte[(int)(dataStream.Length - dataStream.Position)];
-		int total = 0;
-		while (total < arrData.Length)
-		{
-			int read = dataStream.Read(arrData, total, arrData.Length - total);
-			if (read <= 0)
-			{
-				break;
-			}
-			total += read;
-		}
+		int total = StreamHelpers2.ReadFully(dataStream, arrData, 0, arrData.Length);
 		if (total < arrData.Length)
 		{
 			Array.Resize(ref arrData, total);
