@@ -217,11 +217,7 @@ internal abstract class RenderSurfaceBase : IRenderSettings, IPageSettings
             {
                 using (Graphics graphics = Graphics.FromImage(bitmap))
                 {
-                    graphics.SmoothingMode = (SmoothingMode)this.smoothingMode;
-                    graphics.TextRenderingHint = (System.Drawing.Text.TextRenderingHint)this.textRenderingHint;
-                    graphics.CompositingQuality = (CompositingQuality)this.compositingQuality;
-                    graphics.InterpolationMode = (InterpolationMode)this.interpolationMode;
-                    graphics.PageUnit = (System.Drawing.GraphicsUnit)this.PageUnit;
+                    this.ApplySettings(graphics);
                     this.RenderImage(image, bitmap, graphics);
                 }
             }
@@ -469,13 +465,22 @@ internal abstract class RenderSurfaceBase : IRenderSettings, IPageSettings
     {
         using (Graphics g = Graphics.FromImage(bitmap))
         {
-            g.SmoothingMode = (SmoothingMode)this.smoothingMode;
-            g.TextRenderingHint = (System.Drawing.Text.TextRenderingHint)this.textRenderingHint;
-            g.CompositingQuality = (CompositingQuality)this.compositingQuality;
-            g.InterpolationMode = (InterpolationMode)this.interpolationMode;
-            g.PageUnit = (System.Drawing.GraphicsUnit)this.PageUnit;
+            this.ApplySettings(g);
             this.RenderCore(rasterImage, bitmap, g);
         }
+    }
+
+    /// <summary>
+    /// Copies the stored settings onto the Graphics, cast by numeric value to the System.Drawing
+    /// enums.
+    /// </summary>
+    private void ApplySettings(Graphics g)
+    {
+        g.SmoothingMode = (SmoothingMode)this.smoothingMode;
+        g.TextRenderingHint = (System.Drawing.Text.TextRenderingHint)this.textRenderingHint;
+        g.CompositingQuality = (CompositingQuality)this.compositingQuality;
+        g.InterpolationMode = (InterpolationMode)this.interpolationMode;
+        g.PageUnit = (System.Drawing.GraphicsUnit)this.PageUnit;
     }
 
     /// <summary>
