@@ -668,27 +668,35 @@ internal sealed class SvgTextRenderer
 	    if (element.GetParentNode().Properties.ContainsKey(StringDecoder.DecodeString(312813065)))
 	    {
 		    string anchor = element.GetParentNode().Properties[StringDecoder.DecodeString(312813065)].ToString();
-		    bool wasFirst = this.firstElemnt;
-		    bool hadSpace = this.lastSpace;
 		    if (anchor == StringDecoder.DecodeString(312695256))
 		    {
 			    // The width is measured with the regular face whatever the style's weight. It is 0
 			    // when measuring fails, which leaves the position unchanged.
-			    float width = GetStringDrawLength(this.GetContent(element), style, this.fontCache);
-			    this.firstElemnt = wasFirst;
-			    this.lastSpace = hadSpace;
+			    float width = this.MeasureContent(element, style);
 			    this.textXpos -= width / 2f;
 			    return;
 		    }
 
 		    if (anchor == StringDecoder.DecodeString(312697376))
 		    {
-			    float width = GetStringDrawLength(this.GetContent(element), style, this.fontCache);
-			    this.firstElemnt = wasFirst;
-			    this.lastSpace = hadSpace;
+			    float width = this.MeasureContent(element, style);
 			    this.textXpos -= width;
 		    }
 	    }
+    }
+
+    /// <summary>
+    /// Measures the element's content, then puts back the firstElemnt and lastSpace state that
+    /// GetContent moves on.
+    /// </summary>
+    private float MeasureContent(SvgElement2 element, TextStyle style)
+    {
+	    bool wasFirst = this.firstElemnt;
+	    bool hadSpace = this.lastSpace;
+	    float width = GetStringDrawLength(this.GetContent(element), style, this.fontCache);
+	    this.firstElemnt = wasFirst;
+	    this.lastSpace = hadSpace;
+	    return width;
     }
 
     private bool IsParentDoNotHaveInLineProperty(SvgElement2 node)
@@ -726,7 +734,7 @@ internal sealed class SvgTextRenderer
     {
         // GetContent is not a pure read. It clears firstElemnt and sets lastSpace, and the next
         // call uses both to decide whether to add a leading break. Each call on any element moves
-        // that state on; ApplyTextAnchor puts it back after measuring.
+        // that state on; MeasureContent, used by ApplyTextAnchor, puts it back.
         string text = node.GetElementBody().Trim();
         var isParentDoNotHaveInNlineProperty = this.IsParentDoNotHaveInLineProperty(node);
 
