@@ -16,11 +16,7 @@ internal sealed class FloatToByteConverter : PixelRowConverter3
 			int destinationIndex = row * destinationStride + destinationOffset;
 			for (int column = 0; column < width; column++, i += 4)
 			{
-				byte[] target = destination;
-				int current = destinationIndex;
-				int next = destinationIndex + 1;
-				target[current] = (byte)BitConverter.ToSingle(source, i);
-				destinationIndex = next;
+				destination[destinationIndex++] = (byte)BitConverter.ToSingle(source, i);
 			}
 		}
 	}
