@@ -565,7 +565,6 @@ internal sealed class TextRasterizer
             list.Add(measured.First());
         }
 
-        int skipped = 0;
         int offset = 0;
         int ascent = Convert.ToInt32(FontExtensions.GetAscentHeight(label.GetFont()));
         List<TextLabel> result = new List<TextLabel>();
@@ -576,7 +575,7 @@ internal sealed class TextRasterizer
             // whitespace.
             if (j > 0 && text != text.TrimStart() && area.Left == 0 && text.TrimStart().Length > 0)
             {
-                skipped = text.Length - text.TrimStart().Length;
+                int skipped = text.Length - text.TrimStart().Length;
                 text = label.GetText().Substring(offset + skipped, list[j].Count - skipped);
             }
 
