@@ -201,23 +201,22 @@ internal class TextDrawing : BrushPainter, IGraphicsPainter
       default:
         throw new System.ArgumentOutOfRangeException(StringDecoder.DecodeString(312533996), StringDecoder.DecodeString(312533987));
     }
-    // Vertical alignment starts from the horizontally aligned box. The result is that one box
-    // shifted on both axes.
-    System.Drawing.RectangleF b = rectangleF;
+    // Vertical alignment shifts the same, horizontally aligned box, so the result is that one
+    // box shifted on both axes.
     switch (globalFormatting.LineAlignment)
     {
       case SelneNo.StringAlignment.Near:
         break;
       case SelneNo.StringAlignment.Center:
-        b.Y -= b.Height / 2f;
+        rectangleF.Y -= rectangleF.Height / 2f;
         break;
       case SelneNo.StringAlignment.Far:
-        b.Y = knowAsLayoutRectangle.Y - b.Height;
+        rectangleF.Y = knowAsLayoutRectangle.Y - rectangleF.Height;
         break;
       default:
         throw new System.ArgumentOutOfRangeException(StringDecoder.DecodeString(312534003), StringDecoder.DecodeString(312533894));
     }
-    return GeometryConverter2.FromDrawing(b);
+    return GeometryConverter2.FromDrawing(rectangleF);
   }
 
   private static System.Drawing.RectangleF AdjustForExactAlignment(
