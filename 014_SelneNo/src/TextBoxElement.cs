@@ -369,25 +369,17 @@ internal class TextBoxElement : BrushedDrawOperation, IGraphicsRenderer
                 break;
 
             case StringAlignment.Center:
-                {
-                    var vertRectangle = stringRectangle;
-                    vertRectangle.Y -= vertRectangle.Height / 2;
-                    return GraphicsConversions.ToAspose(vertRectangle);
-                }
+                stringRectangle.Y -= stringRectangle.Height / 2;
+                break;
 
             case StringAlignment.Far:
-                {
-                    var vertRectangle = stringRectangle;
-                    vertRectangle.Y = textLayout.Y - vertRectangle.Height;
-                    return GraphicsConversions.ToAspose(vertRectangle);
-                }
+                stringRectangle.Y = textLayout.Y - stringRectangle.Height;
+                break;
 
             default:
                 throw new ArgumentOutOfRangeException("LineAlignment", "LineAlignment is not correct.");
         }
 
-        // This is reached only for LineAlignment.Near; the other vertical cases return early
-        // above.
         return GraphicsConversions.ToAspose(stringRectangle);
     }
 
