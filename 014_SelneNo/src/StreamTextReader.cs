@@ -77,8 +77,9 @@ internal sealed class StreamTextReader
 
                 // Moves the stream to startPosition plus the number of bytes kept, so the
                 // next read starts after the returned text.
-                stream.Position = startPosition + encoding.GetByteCount(buffer.ToString());
-                return buffer.ToString();
+                string result = buffer.ToString();
+                stream.Position = startPosition + encoding.GetByteCount(result);
+                return result;
             }
         }
 
@@ -121,16 +122,16 @@ internal sealed class StreamTextReader
                     {
                         // Remove unnessesary part from buffer.
                         buffer.Remove(index, buffer.Length - index);
-                        // When the footer is excluded from the result, the stream is still moved
-                        // past it.
-                        stream.Position = startPosition + encoding.GetByteCount(text.Substring(0, index + footer.Length));
                     }
                     else
                     {
                         // Remove unnessesary part from buffer.
                         buffer.Remove(index + footer.Length, buffer.Length - (index + footer.Length));
-                        stream.Position = startPosition + encoding.GetByteCount(buffer.ToString());
                     }
+
+                    // Either way the stream is moved past the footer, even when the footer is
+                    // excluded from the result.
+                    stream.Position = startPosition + encoding.GetByteCount(text.Substring(0, index + footer.Length));
 
                     // A match at index 0 leaves an empty buffer, so no other footer can match.
                     if (index == 0)
