@@ -48,8 +48,9 @@ internal sealed class StreamTextReader {
                     text.Remove(windowStart + found + delimiter.Length, text.Length - (windowStart + found + delimiter.Length));
                 }
                 // The stream moves by the bytes of the kept text, so the next read starts after it.
-                stream.Position = start + encoding.GetByteCount(text.ToString());
-                return text.ToString();
+                string result = text.ToString();
+                stream.Position = start + encoding.GetByteCount(result);
+                return result;
             }
         }
         return text.ToString();
@@ -80,13 +81,12 @@ internal sealed class StreamTextReader {
                     matched = true;
                     if (!includeDelimiter) {
                         text.Remove(found, text.Length - found);
-                        // When the delimiter is excluded, the stream is still positioned past it,
-                        // so the delimiter is consumed.
-                        stream.Position = start + encoding.GetByteCount(current.Substring(0, found + delimiter.Length));
                     } else {
                         text.Remove(found + delimiter.Length, text.Length - (found + delimiter.Length));
-                        stream.Position = start + encoding.GetByteCount(text.ToString());
                     }
+                    // Either way the stream is positioned past the delimiter, so the delimiter is
+                    // consumed even when it is excluded.
+                    stream.Position = start + encoding.GetByteCount(current.Substring(0, found + delimiter.Length));
                     if (found == 0) {
                         break;
                     }
