@@ -130,7 +130,7 @@ internal sealed class TiffFrameReader : IBoundsAware, IImageReader, IDataHolder
         try
         {
             loadState.GetBlockTable().btph(decoder);
-            TileOffsetRenderer regionDataDestination = new TileOffsetRenderer(new Point(offsetX, offsetY), bounds, destination);
+            TileOffsetRenderer regionDataDestination = new TileOffsetRenderer(new Point(offsetX, offsetY), destination);
             loadState.GetBlockTable().__n65e748f6ab4c4ca69ea6f46b(bounds, renderOptionsOverride ?? baseRenderOptions, regionDataDestination);
         }
         finally
@@ -161,13 +161,10 @@ internal sealed class TiffFrameReader : IBoundsAware, IImageReader, IDataHolder
 
         private readonly IRenderOptions2? target;
 
-        private Rectangle region;
-
-        public TileOffsetRenderer(Point offset, Rectangle region, IRenderOptions2? target)
+        public TileOffsetRenderer(Point offset, IRenderOptions2? target)
         {
             this.offset = offset;
             this.target = target;
-            this.region = region;
         }
 
         public void Render(Rectangle rectangle, byte[] data, Point start, Point end)
