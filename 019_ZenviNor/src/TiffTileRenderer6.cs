@@ -87,7 +87,7 @@ internal sealed class TiffTileRenderer6 : StyleHolder2, IBoundsAware, IRectangle
 			try
 			{
 				state.GetBlockTable().btph(decoder);
-				OffsetSink sink = new OffsetSink(new Point(offsetX, offsetY), bounds, filler);
+				OffsetSink sink = new OffsetSink(new Point(offsetX, offsetY), filler);
 				state.GetBlockTable().__n54f0a0f9cf463860f2206ded(bounds, sink);
 			}
 			finally
@@ -115,13 +115,10 @@ internal sealed class TiffTileRenderer6 : StyleHolder2, IBoundsAware, IRectangle
 
 		private readonly IRegionFiller target;
 
-		private Rectangle bounds;
-
-		public OffsetSink(Point origin, Rectangle area, IRegionFiller inner)
+		public OffsetSink(Point origin, IRegionFiller inner)
 		{
 			offset = origin;
 			target = inner;
-			bounds = area;
 		}
 
 		public void FillRegion(Rectangle area, int[] pixels, Point start, Point end)
