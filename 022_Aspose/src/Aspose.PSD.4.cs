@@ -775,7 +775,7 @@ internal sealed class TiffTileLoader3 : IRegionSetter, IRegionDataProvider, IInf
             try
             {
                 imageInfo.ColorModel().AttachSourceHolder((IImageSourceHolder)this.serverSideInterface);
-                OffsetRawDataLoader partialRawDataLoader = new OffsetRawDataLoader(new Point(x, y), bounds, this.loader);
+                OffsetRawDataLoader partialRawDataLoader = new OffsetRawDataLoader(new Point(x, y), this.loader);
                 imageInfo.ColorModel().LoadRawData(bounds, this.actualSettings != null ? this.actualSettings : this.settings, (IPartialRawDataLoader)partialRawDataLoader);
             }
             finally
@@ -795,13 +795,11 @@ internal sealed class TiffTileLoader3 : IRegionSetter, IRegionDataProvider, IInf
     {
         private readonly Point offset;
         private readonly IPartialRawDataLoader dataLoader;
-        private Rectangle bounds;
 
-        public OffsetRawDataLoader(Point offset, Rectangle bounds, IPartialRawDataLoader dataLoader)
+        public OffsetRawDataLoader(Point offset, IPartialRawDataLoader dataLoader)
         {
             this.offset = offset;
             this.dataLoader = dataLoader;
-            this.bounds = bounds;
         }
 
         public void Process(Rectangle rect, byte[] data, Point position, Point size)
