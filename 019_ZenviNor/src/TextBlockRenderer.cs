@@ -528,7 +528,6 @@ internal sealed partial class TextBlockRenderer
 
         int offset = 0;
         int tabStop = Convert.ToInt32(ImageHelpers.GetPhysicalScale(label.GetStyle()));
-        int trimmed = 0;
         List<TextLabel> result = new List<TextLabel>();
         for (int k = 0; k < rows.Count; k++)
         {
@@ -537,7 +536,7 @@ internal sealed partial class TextBlockRenderer
             // line's left edge. The offset still moves past the dropped characters.
             if (k > 0 && text != text.TrimStart() && area.Left == 0 && text.TrimStart().Length > 0)
             {
-                trimmed = text.Length - text.TrimStart().Length;
+                int trimmed = text.Length - text.TrimStart().Length;
                 text = label.GetText().Substring(offset + trimmed, rows[k].Count - trimmed);
             }
 
