@@ -760,11 +760,10 @@ internal sealed class SepiaConverter : BitmapConverterBase
     protected override void ConvertPixels(byte[] source, int sourceOffset, int bitOffset,
         int width, int height, byte[] destination, int destinationOffset, int destinationStride)
     {
-        int outputOffset;
         for (int lineIndex = 0; lineIndex < height; lineIndex++)
         {
             int rowStart = sourceOffset + rowStride * lineIndex;
-            outputOffset = lineIndex * destinationStride + destinationOffset;
+            int outputOffset = lineIndex * destinationStride + destinationOffset;
             for (int columnIndex = 0; columnIndex < width; columnIndex++)
             {
                 byte cyan = source[rowStart++];
