@@ -109,8 +109,9 @@ internal sealed class StreamHelper
                 }
 
                 // The position is rewound by the byte count of the characters kept.
-                container.Position = startPosition + encoding.GetByteCount(builder.ToString());
-                return builder.ToString();
+                string result = builder.ToString();
+                container.Position = startPosition + encoding.GetByteCount(result);
+                return result;
             }
         }
 
