@@ -78,8 +78,9 @@ internal sealed class StreamTextUtils
         else
           builder.Remove(startIndex + matchIndex + marker.Length, builder.Length - (startIndex + matchIndex + marker.Length));
         // The stream is rewound to just past the kept text, by its byte count in the encoding.
-        stream.Position = position + (long) encoding.GetByteCount(builder.ToString());
-        return builder.ToString();
+        string result = builder.ToString();
+        stream.Position = position + (long) encoding.GetByteCount(result);
+        return result;
       }
     }
     return builder.ToString();
