@@ -22,11 +22,9 @@ internal sealed class TiffStripDecoder2 : CodecBase, IPixelRegion, IPartialPixel
     private sealed class RectangleOffsetLoader : Aspose.PSD.IPartialArgb32PixelLoader {
         private readonly Aspose.PSD.Point offset;
         private readonly Aspose.PSD.IPartialArgb32PixelLoader inner;
-        private Aspose.PSD.Rectangle area;
-        public RectangleOffsetLoader(Aspose.PSD.Point offset, Aspose.PSD.Rectangle area, Aspose.PSD.IPartialArgb32PixelLoader inner) {
+        public RectangleOffsetLoader(Aspose.PSD.Point offset, Aspose.PSD.IPartialArgb32PixelLoader inner) {
             this.offset = offset;
             this.inner = inner;
-            this.area = area;
         }
         public void Process(Aspose.PSD.Rectangle pixelsRectangle, int[] pixels, Aspose.PSD.Point start, Aspose.PSD.Point end) {
             pixelsRectangle.Offset(offset);
