@@ -90,7 +90,7 @@ internal sealed class TiffTileDecoder : ColorSpaceHolder, IRegionSetter, IRegion
             try
             {
                 imageInfo.ColorModel().SetSourceHolder((IImageSourceHolder)this.metadata);
-                OffsetRegionLoader offsetLoader = new OffsetRegionLoader(new Point(left, top), region, this.pixelLoader);
+                OffsetRegionLoader offsetLoader = new OffsetRegionLoader(new Point(left, top), this.pixelLoader);
                 imageInfo.ColorModel().LoadPartialArgb32Pixels(region, offsetLoader);
             }
             finally
@@ -118,13 +118,11 @@ internal sealed class TiffTileDecoder : ColorSpaceHolder, IRegionSetter, IRegion
     {
         private readonly Point offset;
         private readonly IPartialArgb32PixelLoader target;
-        private Rectangle region;
 
-        public OffsetRegionLoader(Point offset, Rectangle region, IPartialArgb32PixelLoader target)
+        public OffsetRegionLoader(Point offset, IPartialArgb32PixelLoader target)
         {
             this.offset = offset;
             this.target = target;
-            this.region = region;
         }
 
         /// <summary>
