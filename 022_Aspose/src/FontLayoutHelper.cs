@@ -72,7 +72,7 @@ internal sealed class FontLayoutHelper
 		{
 			Rectangle bounds = image.Bounds;
 			width = bounds.Width - 1;
-			height = image.Bounds.Height - 1;
+			height = bounds.Height - 1;
 		}
 		return new Rectangle(x, y, width + 1, height + 1);
 	}
