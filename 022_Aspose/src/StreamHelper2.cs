@@ -78,8 +78,9 @@ internal sealed class StreamHelper2
                     sb.Remove((num2 + index) + param_1.Length, sb.Length - ((num2 + index) + param_1.Length));
                 }
 
-                param_0.Position = position + param_3.GetByteCount(sb.ToString());
-                return sb.ToString();
+                string result = sb.ToString();
+                param_0.Position = position + param_3.GetByteCount(result);
+                return result;
             
         }
         return sb.ToString();
