@@ -46,8 +46,9 @@ internal sealed partial class StreamHelper4
                     text.Remove(start + index + pattern.Length, text.Length - (start + index + pattern.Length));
                 }
                 // Repositions by the byte count of the kept text; origin anchors it.
-                s.Position = origin + encoding.GetByteCount(text.ToString());
-                return text.ToString();
+                string result = text.ToString();
+                s.Position = origin + encoding.GetByteCount(result);
+                return result;
             }
         }
         // No match leaves the whole remaining text read and the position at the end.
