@@ -220,29 +220,9 @@ internal sealed class TextRenderer
                 {
                     using (Brush brush = BrushConverter.ToGdiBrush(shape.Brush))
                     using (Font font = FontResolver.GetFont(shape.Font, fontLoader))
+                    using (StringFormat stringFormat = CreateTextFormat(shape))
                     {
-                        StringFormat stringFormat = format;
-                        if (shape.IsRightToLeftText)
-                        {
-                            // The shared format is cloned so the right-to-left settings never leak
-                            // into later calls.
-                            stringFormat = (StringFormat)stringFormat.Clone();
-                            stringFormat.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
-                            // |a - 2| swaps Near (0) and Far (2) and keeps Center (1).
-                            stringFormat.Alignment = (StringAlignment)Math.Abs((int)stringFormat.Alignment - 2);
-                        }
-
-                        try
-                        {
-                            graphics.DrawString(shape.Text, font, brush, origin, stringFormat);
-                        }
-                        finally
-                        {
-                            if (!ReferenceEquals(stringFormat, format))
-                            {
-                                stringFormat.Dispose();
-                            }
-                        }
+                        graphics.DrawString(shape.Text, font, brush, origin, stringFormat);
                     }
                 }
 
@@ -254,15 +234,9 @@ internal sealed class TextRenderer
                         using (GraphicsPath path = new GraphicsPath())
                         {
                             using (Font font = FontResolver.GetFont(shape.Font, fontLoader))
-                            using (StringFormat outlineFormat = (StringFormat)format.Clone())
+                            // The outline path uses the same direction and alignment as the fill.
+                            using (StringFormat outlineFormat = CreateTextFormat(shape))
                             {
-                                // The outline path uses the same direction and alignment as the fill.
-                                if (shape.IsRightToLeftText)
-                                {
-                                    outlineFormat.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
-                                    outlineFormat.Alignment = (StringAlignment)Math.Abs((int)outlineFormat.Alignment - 2);
-                                }
-
                                 path.AddString(shape.Text, font.FontFamily, (int)font.Style,
                                     shape.Font.SizePoints, origin, outlineFormat);
                             }
@@ -312,6 +286,24 @@ internal sealed class TextRenderer
         {
             fontLoader.Dispose();
         }
+    }
+
+    /// <summary>
+    /// Returns a clone of the shared format, with the right-to-left flag and the swapped alignment
+    /// for right-to-left text. The caller disposes it.
+    /// </summary>
+    private StringFormat CreateTextFormat(TextShape2 shape)
+    {
+        // The shared format is cloned so the right-to-left settings never leak into later calls.
+        StringFormat stringFormat = (StringFormat)format.Clone();
+        if (shape.IsRightToLeftText)
+        {
+            stringFormat.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
+            // |a - 2| swaps Near (0) and Far (2) and keeps Center (1).
+            stringFormat.Alignment = (StringAlignment)Math.Abs((int)stringFormat.Alignment - 2);
+        }
+
+        return stringFormat;
     }
 
     private void ApplyTransforms(Graphics graphics)
