@@ -98,24 +98,23 @@ internal sealed class TgaDecoder : SelneNo.IImageLoader
 					}
 					int bytesPerPixel = ((header[16] & 0xFF) + 7) / 8;
 					int pixelDataLength = width * height * bytesPerPixel;
+					// The pixel data follows the 18-byte header, the image ID and the colour map.
+					long pixelDataOffset = 18L + idLength + (long)colorMapLength * ((colorMapEntrySize + 7) / 8);
 					switch ((byte)imageType)
 					{
 					case 1:
 					case 2:
 					case 3:
 					{
-						int headerSize = 18;
-						int colorMapSize = colorMapLength * ((colorMapEntrySize + 7) / 8);
-						long expectedLength = (long)(headerSize + idLength) + (long)colorMapSize + (long)pixelDataLength;
+						long expectedLength = pixelDataOffset + (long)pixelDataLength;
 						return (loadOptions != null && loadOptions.DataRecoveryMode == SelneNo.DataRecoveryMode.Disabled) ? (stream.Length == expectedLength) : (stream.Length >= expectedLength);
 					}
 					case 9:
 					case 10:
 					case 11:
 					{
-						long rleDataOffset = 18L + idLength + (long)colorMapLength * ((colorMapEntrySize + 7) / 8);
-						stream.Seek(rleDataOffset, SelneNo.SeekOrigin.Begin);
-						long rleLength = rleDataOffset + GetRleDataLength(stream, bytesPerPixel, pixelDataLength);
+						stream.Seek(pixelDataOffset, SelneNo.SeekOrigin.Begin);
+						long rleLength = pixelDataOffset + GetRleDataLength(stream, bytesPerPixel, pixelDataLength);
 						return (loadOptions != null && loadOptions.DataRecoveryMode == SelneNo.DataRecoveryMode.Disabled) ? (stream.Length == rleLength) : (stream.Length >= rleLength);
 					}
 					}
