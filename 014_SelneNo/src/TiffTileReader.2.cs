@@ -128,7 +128,7 @@ internal sealed class TiffTileReader : IPixelSource, IPixelSource3, IDisposableR
             {
                 state.GetColorModel().axsk(tileInfo);
 
-                OffsetRawDataLoader loader = new OffsetRawDataLoader(new SelneNo.Point(x, y), bounds, rawDataLoader);
+                OffsetRawDataLoader loader = new OffsetRawDataLoader(new SelneNo.Point(x, y), rawDataLoader);
 
                 state.GetColorModel().LoadRawData(bounds, rawDataSettings ?? defaultSettings, loader);
             }
@@ -158,12 +158,10 @@ internal sealed class TiffTileReader : IPixelSource, IPixelSource3, IDisposableR
     {
         private readonly SelneNo.Point offset;
         private readonly IPartialRawDataLoader innerLoader;
-        private SelneNo.Rectangle bounds;
-        public OffsetRawDataLoader(SelneNo.Point offset, SelneNo.Rectangle bounds, IPartialRawDataLoader innerLoader)
+        public OffsetRawDataLoader(SelneNo.Point offset, IPartialRawDataLoader innerLoader)
         {
             this.offset = offset;
             this.innerLoader = innerLoader;
-            this.bounds = bounds;
         }
 
         public void Process(SelneNo.Rectangle rectangle, byte[] data, SelneNo.Point start, SelneNo.Point end)
@@ -174,10 +172,10 @@ internal sealed class TiffTileReader : IPixelSource, IPixelSource3, IDisposableR
         public void Process(SelneNo.Rectangle rectangle, byte[] data, SelneNo.Point start, SelneNo.Point end, LoadOptions loadOptions)
         {
             // The given rectangle and points are moved by the tile offset into image coordinates.
-            SelneNo.Rectangle shifted = rectangle;
-            shifted.X += offset.X;
-            shifted.Y += offset.Y;
-            innerLoader.Process(shifted, data, new SelneNo.Point(start.X + offset.X, start.Y + offset.Y), new SelneNo.Point(end.X + offset.X, end.Y + offset.Y), loadOptions);
+            rectangle.Offset(offset);
+            start.Offset(offset);
+            end.Offset(offset);
+            innerLoader.Process(rectangle, data, start, end, loadOptions);
         }
     }
 }
