@@ -97,7 +97,7 @@ internal sealed class TiffTileReader3 : MemoryManagedItem, IRegionInvalidator, I
             {
                 decodeContext.GetLoader().Container = rasterLoader;
 
-                OffsetPixelLoader offsetLoader = new OffsetPixelLoader(new Point(x, y), area, pixelLoader);
+                OffsetPixelLoader offsetLoader = new OffsetPixelLoader(new Point(x, y), pixelLoader);
                 decodeContext.GetLoader().LoadPartialArgb32Pixels(area, offsetLoader);
             }
             finally
@@ -127,13 +127,11 @@ internal sealed class TiffTileReader3 : MemoryManagedItem, IRegionInvalidator, I
     {
         private readonly Point offset;
         private readonly IPartialArgb32PixelLoader innerLoader;
-        private Rectangle area;
 
-        public OffsetPixelLoader(Point offset, Rectangle area, IPartialArgb32PixelLoader innerLoader)
+        public OffsetPixelLoader(Point offset, IPartialArgb32PixelLoader innerLoader)
         {
             this.offset = offset;
             this.innerLoader = innerLoader;
-            this.area = area;
         }
 
         public void Process(Rectangle pixelsRectangle, int[] pixels, Point start, Point end)
