@@ -56,8 +56,9 @@ internal sealed class TextStreamUtils
                     stringBuilder.Remove(startIndex + index + marker.Length, stringBuilder.Length - (startIndex + index + marker.Length));
 
                 // The stream is moved back to just after the returned text, by its byte count.
-                source.Position = position + encoding.GetByteCount(stringBuilder.ToString());
-                return stringBuilder.ToString();
+                string result = stringBuilder.ToString();
+                source.Position = position + encoding.GetByteCount(result);
+                return result;
             }
         }
 
