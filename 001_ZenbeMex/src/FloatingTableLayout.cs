@@ -110,7 +110,7 @@ internal sealed class FloatingTableLayout : FloatingLayoutBase
 				break;
 			case ZenbeMex.TextOrientation.Downward:
 			case ZenbeMex.TextOrientation.VerticalFarEast:
-				num = cell.GetExtent() - num2 - OriginalBounds().Right();
+				num = cell.GetExtent() - num2 - OriginalBounds().Width();
 				break;
 			default:
 				num = 0;
@@ -572,7 +572,7 @@ internal sealed class FloatingTableLayout : FloatingLayoutBase
 				{
 					CellNode cell = (CellNode)container;
 					num = FloatingLayoutBase.GetAbsolutePosition(cell).X + cell.GetTableCell().GetCellFormat().GetLeftPadding();
-					num2 = num + cell.Width() - cell.GetTableCell().GetCellFormat().GetRightPadding();
+					num2 = num + cell.Width() - cell.GetTableCell().GetCellFormat().GetLeftPadding() - cell.GetTableCell().GetCellFormat().GetRightPadding();
 				}
 			}
 			else
