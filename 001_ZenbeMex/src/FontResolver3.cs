@@ -64,14 +64,14 @@ partial class FontResolver3
 	internal PathData GetFallbackTypeface(string reference) {
 		reference = NormalizeReference(reference);
 		PathData path;
-		if (pathCache.TryGetValue(reference, out path)) {
+		if (fallbackPathCache.TryGetValue(reference, out path)) {
 			return path;
 		}
 		ElementNode5 element = ekba(reference);
 		if (element != null) {
 			path = SectionLayoutFactory.ExtractGroupedShape(this, element);
 			if (path != null) {
-				pathCache.Add(reference, path);
+				fallbackPathCache.Add(reference, path);
 			}
 		}
 		return path;
@@ -157,7 +157,7 @@ partial class FontResolver3
                 return 0d;
             }
 
-            double width = block.HasFormat() && block.GetFormat() != null ? block.GetFormat().dzxg() : block.GetLineSpacing();
+            double width = block.HasFormat() && block.GetFormat() != null ? block.GetFormat().dzxg() : block.GetSpaceAfter();
 		if (!MathUtil.efpt(width)) {
 			return width / 100d * percent;
 		}
@@ -173,8 +173,8 @@ partial class FontResolver3
                 return 0d;
             }
 
-            // Height mirrors width, but falls back to GetSpaceAfter.
-            double height = block.HasFormat() && block.GetFormat() != null ? block.GetFormat().dzxf() : block.GetSpaceAfter();
+            // Height mirrors width, but falls back to GetLineSpacing.
+            double height = block.HasFormat() && block.GetFormat() != null ? block.GetFormat().dzxf() : block.GetLineSpacing();
 		if (!MathUtil.efpt(height)) {
 			return height / 100d * percent;
 		}
@@ -321,6 +321,7 @@ partial class FontResolver3
 		return reference;
 	}
 	private readonly Dictionary<string, PathData> pathCache = new Dictionary<string, PathData>();
+	private readonly Dictionary<string, PathData> fallbackPathCache = new Dictionary<string, PathData>();
 	private readonly Dictionary<string, ShapeTransform> transformCache = new Dictionary<string, ShapeTransform>();
 	private readonly Dictionary<string, FillSource2> fillCache = new Dictionary<string, FillSource2
 	>();
