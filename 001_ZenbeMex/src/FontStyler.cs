@@ -23,11 +23,11 @@ internal sealed class FontStyler : gvu
 	}
 
 	/// <summary>
-	/// Line breaks are sent as the same '\r' character as carriage returns.
+	/// Line breaks are sent as the '\v' character, distinct from carriage returns.
 	/// </summary>
 	public void ApplyLineBreak(Font font)
 	{
-		this.ApplyChar(font, '\r');
+		this.ApplyChar(font, '\v');
 	}
 
 	public void ApplyPageBreak(Font font)
