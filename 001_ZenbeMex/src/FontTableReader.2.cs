@@ -136,13 +136,17 @@ fontInfo.Charset = 2;
 }
 if (StringHelper.IsValid(panose))
 {
-// The panose value is space separated with at most ten parts; an eleventh part overflows the array
-// and a part that is not a byte makes byte.Parse throw.
+// The panose value is space separated with at most ten parts; parts past the tenth, and parts
+// that are not a byte, are ignored.
 int index = 0;
 byte[] panoseBytes = new byte[10];
-foreach (string part in panose.Split(new char[] {' '}))
+foreach (string part in panose.Split(new char[] {' '}, StringSplitOptions.RemoveEmptyEntries))
 {
-panoseBytes[index++] = byte.Parse(part);
+byte parsed;
+if (index < panoseBytes.Length && byte.TryParse(part, out parsed))
+{
+panoseBytes[index++] = parsed;
+}
 }
 fontInfo.Panose = panoseBytes;
 }
