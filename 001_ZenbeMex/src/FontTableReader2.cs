@@ -158,15 +158,19 @@ internal static class FontTableReader2
         }
 
         // Panose is a list of space-separated decimal bytes, for example "2 11 6 4 2 2 2 2 2 4"
-        // gives ten bytes. Fewer than ten parts leave trailing zeros. More than ten parts throw
-        // IndexOutOfRangeException. Empty, non-numeric or over-255 parts make byte.Parse throw.
+        // gives ten bytes. Fewer than ten parts leave trailing zeros. Parts beyond the tenth, and
+        // empty, non-numeric or over-255 parts, are ignored.
         if (StringHelper.dwlf(panose))
         {
             int index = 0;
             byte[] panoseBytes = new byte[10];
-            foreach (string part in panose.Split(new char[] {' '}))
+            foreach (string part in panose.Split(new char[] {' '}, System.StringSplitOptions.RemoveEmptyEntries))
             {
-                panoseBytes[index++] = byte.Parse(part);
+                byte parsed;
+                if (index < panoseBytes.Length && byte.TryParse(part, out parsed))
+                {
+                    panoseBytes[index++] = parsed;
+                }
             }
 
             fontInfo.Panose = panoseBytes;
