@@ -245,6 +245,10 @@ internal static class FontTableSerializer
             int codePage = CharsetMapper.cknj(fontInfo.Charset, 1252);
             text = context.emwx() ? FontNameReader.cqfl(reader, count, codePage) : FontNameReader.cqfm(reader, count);
         }
+        else
+        {
+            reader.BaseStream.Position = totalCount + num + 1;
+        }
 
         // Text after the first NUL becomes AltName.
         int num4 = text.IndexOf(char.MinValue);
