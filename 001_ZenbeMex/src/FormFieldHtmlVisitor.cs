@@ -60,7 +60,7 @@ internal sealed class FormFieldHtmlVisitor : FieldUpdaterBase
                 else
                 {
                     fieldScope.CloseOpenBookmark();
-                    GetBuilder().PushElement("td");
+                    GetBuilder().PushElement("select");
                     GetBuilder().AddAttribute("id", formField.Name);
                     for (int i = 0; i < formField.DropDownItems.Count; i++)
                     {
@@ -76,7 +76,7 @@ internal sealed class FormFieldHtmlVisitor : FieldUpdaterBase
                         GetBuilder().PopNamedElement("option");
                     }
 
-                    GetBuilder().PopNamedElement("td");
+                    GetBuilder().PopNamedElement("select");
                 }
 
                 break;
