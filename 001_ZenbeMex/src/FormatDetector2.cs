@@ -41,14 +41,23 @@ internal sealed class FormatDetector2 : ImageRecompressor {
 		try {
 			EndianBinaryReader reader = new EndianBinaryReader(memoryStream);
 			reader.ReadUInt16();
+			if (memoryStream.Length - memoryStream.Position < 2)
+				return false;
+
 			var marker = reader.ReadUInt16();
 			while ((marker & 0xFFF0) != 0xFFC0 || marker == 0xFFC4 || marker == 0xFFCC) {
 				if (marker >= 0xFFE0 && marker <= 0xFFE2 || marker == 0xFFED || marker == 0xFFEE)
 					return true;
 
+				if (memoryStream.Length - memoryStream.Position < 2)
+					return false;
+
 				var length = reader.ReadUInt16();
 				// The segment length counts its own two bytes, hence length - 2.
 				memoryStream.Seek(length - 2, SeekOrigin.Current);
+				if (memoryStream.Length - memoryStream.Position < 2)
+					return false;
+
 				marker = reader.ReadUInt16();
 			}
 		}
