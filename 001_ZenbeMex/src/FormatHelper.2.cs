@@ -71,7 +71,7 @@ sealed class FormatHelper
 			{
 				break;
 			}
-			flag = true;
+			row = row.NextLink();
 		}
 		while (!flag);
 		return flag;
