@@ -145,8 +145,8 @@ internal sealed class FormatSettings4
     }
 
     /// <summary>
-    /// Overrides the context state for the call, then puts back the previous values. There is no
-    /// finally block, so an exception from the serializer leaves the overrides in place.
+    /// Overrides the context state for the call, then puts back the previous values, also when the
+    /// serializer throws.
     /// </summary>
     internal object SerializeInternal(ConversionContext context, Type type)
     {
@@ -157,10 +157,15 @@ internal sealed class FormatSettings4
         int startIndex;
         string rootName;
         SaveContextState(context, out culture, out numberFormat, out wrapMode, out startIndex, out rootName);
-        eis serializer = new eis(this);
-        object result = serializer.batk(context, type, GetEmitDeclaration());
-        RestoreContextState(context, culture, numberFormat, wrapMode, startIndex, rootName);
-        return result;
+        try
+        {
+            eis serializer = new eis(this);
+            return serializer.batk(context, type, GetEmitDeclaration());
+        }
+        finally
+        {
+            RestoreContextState(context, culture, numberFormat, wrapMode, startIndex, rootName);
+        }
     }
 
     /// <summary>
