@@ -733,7 +733,7 @@ internal static partial class FormattingDescriber
             case MeasurementUnits.Millimeters:
                 return UnitConverter4.TwipsToMillimeters(value);
             case MeasurementUnits.Picas:
-                return UnitConverter4.TwipsToPoints((double)value);
+                return UnitConverter4.TwipsToPoints((double)value) / 12d;
             case MeasurementUnits.Points:
                 return UnitConverter4.TwipsToPoints(value);
             default:
