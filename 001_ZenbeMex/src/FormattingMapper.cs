@@ -368,12 +368,12 @@ internal sealed class FormattingMapper
         {
             case 190:
             case 350:
-                // The integer from the bag is halved with integer division and scaled by 100 for
-                // vfr: 24 becomes 12, then 1200.
-                formatting.ebat(new vfr((int) value / 2 * 100));
+                // The integer from the bag is scaled by 100 and then halved for vfr: 24 becomes
+                // 1200, and 21 becomes 1050.
+                formatting.ebat(new vfr((int) value * 100 / 2));
                 break;
             case 220:
-                formatting.ebas(new vfr((int) value / 2 * 100));
+                formatting.ebas(new vfr((int) value * 100 / 2));
                 break;
             case 150:
                 // Spacing is converted through UnitConverter4.dosq, multiplied by 100 and
