@@ -126,11 +126,6 @@ internal struct GamepadButtons : IEquatable<GamepadButtons>
             sb.Append("RH");
         }
 
-        if (IsBack() == CompareResult.True)
-        {
-            sb.Append("RH");
-        }
-
         if (IsLeftTrigger() == CompareResult.True)
         {
             sb.Append('L');
