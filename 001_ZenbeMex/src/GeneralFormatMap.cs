@@ -238,7 +238,7 @@ internal static class GeneralFormatMap
             // DBChar also maps to ArabicFullWidth in GetNumberStyle, so it sets both a number
             // style and a case mode.
             case GeneralFormat.DBChar:
-                return ArgumentList.HalfWidth;
+                return ArgumentList.FullWidth;
             default:
                 return ArgumentList.Original;
         }
