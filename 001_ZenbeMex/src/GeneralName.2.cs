@@ -308,8 +308,9 @@ internal sealed class GeneralName : NodeBase2, Asn1Tagged
         }
         if (i > 0)
         {
-            // For example, a prefix of 20 gives one 0xFFFF group, then 0xFFFF >> 12, which is 0xF.
-            n[k] = 0xFFFF >> (16 - i);
+            // For example, a prefix of 20 gives one 0xFFFF group, then (0xFFFF << 12) & 0xFFFF,
+            // which is 0xF000.
+            n[k] = (0xFFFF << (16 - i)) & 0xFFFF;
         }
         return n;
     }
