@@ -73,8 +73,8 @@ internal sealed class GeneralName : DocumentHandleBase, IEncodableValue
 
 
     /// <summary>
-    /// An existing GeneralName is returned as is. A tagged value is decoded. An implicit tag or an
-    /// unknown tag number gives null.
+    /// An existing GeneralName is returned as is. A tagged value is decoded. A tag that is not
+    /// context-specific or an unknown tag number gives null.
     /// </summary>
     public static GeneralName GetInstance(DocumentHandleBase job)
     {
@@ -99,7 +99,7 @@ internal sealed class GeneralName : DocumentHandleBase, IEncodableValue
 
     private static DocumentHandleBase ReadValue(ValueSource2 tag)
     {
-        if (tag.IsExplicit())
+        if (tag.IsTagged())
         {
             switch (tag.GetTagNo())
             {
@@ -326,7 +326,7 @@ internal sealed class GeneralName : DocumentHandleBase, IEncodableValue
             tags[i++] = 0xffff;
 
         if (rundown > 0)
-            tags[i] = 0xffff >> (16 - rundown);
+            tags[i] = (0xffff << (16 - rundown)) & 0xffff;
         return tags;
     }
 }
