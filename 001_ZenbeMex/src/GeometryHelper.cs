@@ -9,12 +9,10 @@ internal static class GeometryHelper
 	internal static bool IsAngleSignificant(in TransformMatrix transform)
 	{
 		// Sine of the angle from the normalized (cdpj, cdpl) pair. For example, cdpj = -1 and cdpl
-		// = 0 give a sine of 1, which is 90 degrees. A sine below 0.03 returns false at once. A
-		// negative cdpl maps the angle to 180 minus it.
+		// = 0 give a sine of 1, which is 90 degrees. A negative cdpl maps the angle to 180 minus
+		// it. An undefined sine gives a NaN angle, which fails the final test.
 		var sinAlpha = -transform.cdpj() / Math.Sqrt(Math.Pow(transform.cdpj(), 2)
 			+ Math.Pow(transform.cdpl(), 2));
-		if (sinAlpha < 0.03f)
-			return false;
 		var angle = Math.Asin(sinAlpha) * 180 / Math.PI;
 		if (transform.cdpl() < 0)
 			angle = 180 - angle;
