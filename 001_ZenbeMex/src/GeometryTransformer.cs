@@ -163,9 +163,10 @@ internal sealed partial class GeometryTransformer : NodeVisitorBase {
         TransformMatrix combined = matrix.cdpc();
         if (brush.ecdp() != (TransformMatrix)null)
             combined.cdov(brush.ecdp(), MatrixOrder.Prepend);
-        // The brush's own transform is folded into bkex, so the copy's transform is reset to
-        // identity to avoid applying it twice.
+        // The brush's own transform is folded into the path and its centre, so the copy's
+        // transform is reset to identity to avoid applying it twice.
         copy.ecdp(new TransformMatrix());
+        copy.bkew().cmcr(combined);
         copy.bkew(combined.cdov(brush.bkex()));
         return copy;
     }
