@@ -198,7 +198,7 @@ internal sealed partial class GlossaryFieldDocumentInserter
         {
             // dump node as text
             builder.CurrentParagraph.ParagraphFormat.LeftIndent = level * 18;
-            builder.Writeln(node.Value.Trim());
+            builder.Writeln((node.Value ?? string.Empty).Trim());
         }
         else if (node.ChildNodes.Count == 1 &&
                  NodeCopier2.IsNodeOfType(node.FirstChild, XmlNodeType.Text))
@@ -305,9 +305,12 @@ internal sealed partial class GlossaryFieldDocumentInserter
         XslTransformer transform = new XslTransformer();
         // GetXslStream returns null on failure. Any exception raised here or in the transform is
         // caught by Insert() and gives the placeholder.
-        transform.LoadStylesheet(GetXslStream());
-        using (Stream resultStream = transform.TransformToStream(stream))
-            return InsertTransformed(resultStream, uri);
+        using (Stream xslStream = GetXslStream())
+        {
+            transform.LoadStylesheet(xslStream);
+            using (Stream resultStream = transform.TransformToStream(stream))
+                return InsertTransformed(resultStream, uri);
+        }
     }
 
     private FieldResult2 InsertTransformed(Stream stream, string uri)
