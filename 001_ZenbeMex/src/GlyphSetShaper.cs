@@ -134,7 +134,7 @@ internal sealed class GlyphSetShaper
         IndexedList<PathData> list = null;
         // For any font other than the excluded name, outlines are first requested through mwf by
         // text; a null result falls back to reading the font file.
-        if (!GlyphSetShaper.IsNotExcludedFont(this.font.cfvr()))
+        if (GlyphSetShaper.IsNotExcludedFont(this.font.cfvr()))
         {
             IndexedList<PathData> outlines = mwf.czjp(this.font, this.BuildGlyphText());
             list = this.Remap(outlines);
