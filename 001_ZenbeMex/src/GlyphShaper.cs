@@ -9,6 +9,7 @@ internal abstract partial class GlyphShaper
     /// </summary>
     private readonly HashKeyedCache<ShapeResult> shapeResults = new HashKeyedCache<ShapeResult>();
     private readonly IndexedList<byte[]> hashKeys = new IndexedList<byte[]>();
+    private readonly IndexedList<byte[]> hashSources = new IndexedList<byte[]>();
     private readonly ItemMap<GlyphMapperBase> glyphMappers = new ItemMap<GlyphMapperBase>();
     private readonly string basePath;
     private GlyphCache extraData;
@@ -146,13 +147,15 @@ internal abstract partial class GlyphShaper
     private byte[] GetHashKey(byte[] data)
     {
         // The key is the array's reference hash and not a hash of its contents, so identical bytes
-        // in a different array are processed again. Two arrays with the same hash share one entry.
+        // in a different array are processed again. Two arrays with the same hash replace each
+        // other's entry.
         int hashCode = data.GetHashCode();
         byte[] array = this.hashKeys[hashCode];
-        if (array == null)
+        if (array == null || !object.ReferenceEquals(this.hashSources[hashCode], data))
         {
             array = this.engine.Process(data);
             this.hashKeys[hashCode] = array;
+            this.hashSources[hashCode] = data;
         }
 
         return array;
