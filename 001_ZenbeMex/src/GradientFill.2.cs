@@ -408,6 +408,7 @@ internal sealed class GradientFill : FillStyle3 {
     internal void SetStopList(System.Collections.Generic.IList<GradientStop> value)
     {
         this.stops = value;
+        this.sortedStops = null;
     }
 
     [ZenbeMex.XAttr.DisplayName]
