@@ -25,7 +25,7 @@ internal sealed class GradientReader : RecordParser4
 			int num4 = GetParameters().ReadUInt16();
 			int num5 = GetParameters().ReadUInt16();
 			GetParameters().ReadUInt16();
-			colors[i] = new ColorValue2(num3 / 255, num4 / 255, num5 / 255);
+			colors[i] = new ColorValue2(num3 / 256, num4 / 256, num5 / 256);
 		}
 		connector = ConnectorBase.cnby(kind);
 		connector.anyc(GetParameters(), num2);
