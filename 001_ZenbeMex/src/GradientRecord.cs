@@ -36,7 +36,7 @@ internal sealed class GradientRecord : Control
             // The fourth 16-bit channel is read and discarded so the next vertex starts at the
             // right offset.
             GetReader().ReadUInt16();
-            colorList.Add(new ColorValue(red / 255, green / 255, blue / 255));
+            colorList.Add(new ColorValue(red / 256, green / 256, blue / 256));
         }
 
         points = pointList.ToArray();
