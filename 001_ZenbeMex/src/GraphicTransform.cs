@@ -37,7 +37,11 @@ internal sealed class GraphicTransform
     public override int GetHashCode()
     {
         int num = GetMatrix().GetHashCode();
-        num ^= GetBrush().GetHashCode();
+        if (GetBrush() != null)
+        {
+            num ^= GetBrush().GetHashCode();
+        }
+
         num ^= GetScale().GetHashCode();
         if (GetEffect() != null)
         {
