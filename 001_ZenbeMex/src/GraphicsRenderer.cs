@@ -572,7 +572,8 @@ internal sealed class GraphicsRenderer : ChainedVisitor {
 
 	private bool IsOutOfRange(RectangleF bounds) {
 		// Bounds are tested in device space; anything outside about ±1.07e9 is skipped.
-		bounds = BinaryValueEncoder.FromSystemMatrix(graphics.Transform).TransformBounds(bounds);
+		using (Matrix transform = graphics.Transform)
+			bounds = BinaryValueEncoder.FromSystemMatrix(transform).TransformBounds(bounds);
 		return maxBounds.Contains(bounds) == false;
 	}
 
