@@ -165,8 +165,8 @@ internal sealed class GraphicsScope : IDisposable
         FontRegistry2 registry = new FontRegistry2();
         try
         {
-            Font font = CreateFont(run, registry);
-            graphics.DrawString(text, font, BrushFactory.aeoa(fill, RectangleF.Empty), x, y);
+            using (Font font = CreateFont(run, registry))
+                graphics.DrawString(text, font, BrushFactory.aeoa(fill, RectangleF.Empty), x, y);
         }
         finally
         {
@@ -179,13 +179,15 @@ internal sealed class GraphicsScope : IDisposable
         try
         {
             System.Drawing.RectangleF layout = new System.Drawing.RectangleF(left, top, right - left, bottom - top);
-            StringFormat format = new StringFormat();
-            if (trimWithEllipsis)
+            using (StringFormat format = new StringFormat())
             {
-                format.Trimming = StringTrimming.EllipsisCharacter;
+                if (trimWithEllipsis)
+                {
+                    format.Trimming = StringTrimming.EllipsisCharacter;
+                }
+                using (Font font = CreateFont(run, registry))
+                    graphics.DrawString(text, font, BrushFactory.aeoa(fill, RectangleF.Empty), layout, format);
             }
-            Font font = CreateFont(run, registry);
-            graphics.DrawString(text, font, BrushFactory.aeoa(fill, RectangleF.Empty), layout, format);
         }
         finally
         {
@@ -197,9 +199,9 @@ internal sealed class GraphicsScope : IDisposable
         FontRegistry2 registry = new FontRegistry2();
         try
         {
-            Font font = CreateFont(run, registry);
             // The width argument is the maximum layout width, so measured text wraps within it.
-            return GetGraphics().MeasureString(text, font, width);
+            using (Font font = CreateFont(run, registry))
+                return GetGraphics().MeasureString(text, font, width);
         }
         finally
         {
@@ -213,7 +215,9 @@ internal sealed class GraphicsScope : IDisposable
         // reports.
         if (run.GetStyle() != run.GetFont().claw())
         {
-            font = new Font(font, run.GetStyle());
+            Font derived = new Font(font, run.GetStyle());
+            font.Dispose();
+            font = derived;
         }
         return font;
     }
