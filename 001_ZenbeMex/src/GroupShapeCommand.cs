@@ -22,7 +22,7 @@ internal sealed class GroupShapeCommand : ShapeCommand
         x.SetValue(StringTable2.Lookup(-2076936613), StringTable2.Lookup(-2076434265));
         x.SetNumber(StringTable2.Lookup(-2076904322), 100d);
         x.SetNumber(StringTable2.Lookup(-2076904362), 100d);
-        PropertyItem2 y = d.Data().GetSource()[StringTable2.Lookup(-2076904322)];
+        PropertyItem2 y = d.GetSource()[StringTable2.Lookup(-2076904322)];
         if (y != null)
         {
             CssNumber @as = (CssNumber)y.GetValue().Unwrap();
