@@ -28,7 +28,7 @@ internal sealed class GrowableByteBuffer
         {
             // With no array, the current buffer is reused: a negative index appends count bytes
             // after end, otherwise the window becomes index..index+count.
-            if (count < 0 || end + count > buffer.Length)
+            if (count < 0 || (index < 0 ? end : index) + count > buffer.Length)
                 throw new ArgumentException();
 
             if (index < 0)
