@@ -56,7 +56,7 @@ internal sealed partial class HeaderFooterBounds
     /// <internal/>
     public bool HasFooters()
     {
-        return this.GetHeaderBounds().IsEmpty == false;
+        return this.GetFooterBounds().IsEmpty == false;
     }
 
     /// <internal/>
