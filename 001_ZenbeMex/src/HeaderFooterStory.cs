@@ -80,7 +80,7 @@ internal sealed class HeaderFooterStory : DocumentContext2
         box.ResetBlocks();
         box.GetPrimaryBlocks().AddHeaderFootersFor(primaryBlocks, primary);
         box.GetSecondaryBlocks().AddHeaderFootersFor(secondaryBlocks, primary);
-        ReleaseRow(primary);
+        primary?.TryRelayout(start);
         if (secondary != null)
         {
             box.GetPrimaryBlocks().AddHeaderFootersFor(primaryBlocks, secondary);
