@@ -95,10 +95,10 @@ internal sealed class HeaderRewriter : IEnabled, System.IDisposable
 
 	private void PatchSize()
 	{
-		uint size = (uint)output.Position;
-		// Offset 34 is 22 header bytes plus 12 into the 18-byte standard header, where the size
-		// field is written.
-		output.Position = 34;
+		uint size = (uint)(output.Position - 22) / 2;
+		// Offset 28 is 22 header bytes plus 6 into the 18-byte standard header, where the size
+		// field (in 16-bit words) is written.
+		output.Position = 28;
 		writer.Write(size);
 	}
 
