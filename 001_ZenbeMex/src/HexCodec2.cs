@@ -95,6 +95,11 @@ internal sealed class HexCodec2 : IStreamEncoder
         return c == '\n' || c == '\r' || c == '\t' || c == ' ';
     }
 
+    private byte DecodeDigit(int c)
+    {
+        return c < decodeTable.Length ? decodeTable[c] : (byte)255;
+    }
+
     /// <summary>
     /// Reads pairs of hex digits from buf and writes one byte per pair to the stream. Whitespace
     /// between digits is skipped, and trailing whitespace is trimmed first.
@@ -124,12 +129,15 @@ internal sealed class HexCodec2 : IStreamEncoder
             // Skip whitespace before character.
             while (i < iEnd && IsWhitespace((char)buf[i])) i++;
 
-            byte sixBit1 = decodeTable[buf[i++]];
+            byte sixBit1 = DecodeDigit(buf[i++]);
 
             // Skip whitespace after character.
             while (i < iEnd && IsWhitespace((char)buf[i])) i++;
 
-            byte sixBit2 = decodeTable[buf[i++]];
+            if (i >= iEnd)
+                throw new IOException("Odd number of hex digits in the input string");
+
+            byte sixBit2 = DecodeDigit(buf[i++]);
 
             // A 255 marker in either digit sets bit 7 of the OR.
             if ((sixBit1 | sixBit2) >= 128)
@@ -183,12 +191,15 @@ internal sealed class HexCodec2 : IStreamEncoder
             // Skip whitespace before character.
             while (off < iEnd && IsWhitespace(buf[off])) off++;
 
-            byte sixBit1 = decodeTable[buf[off++]];
+            byte sixBit1 = DecodeDigit(buf[off++]);
 
             // Skip whitespace after character.
             while (off < iEnd && IsWhitespace(buf[off])) off++;
 
-            byte sixBit2 = decodeTable[buf[off++]];
+            if (off >= iEnd)
+                throw new IOException("Odd number of hex digits in the input string");
+
+            byte sixBit2 = DecodeDigit(buf[off++]);
 
             if ((sixBit1 | sixBit2) >= 128)
                 throw new IOException("Invalid characters in the input string");
@@ -222,7 +233,7 @@ internal sealed class HexCodec2 : IStreamEncoder
         if (off < 0 || len < 0 || off > data.Length - len)
             throw new IndexOutOfRangeException(StringTable2.Lookup(-2077837188));
         if ((len & 1) != 0)
-            throw new ArgumentException("str.Length", StringTable2.Lookup(-2077837117));
+            throw new ArgumentException(StringTable2.Lookup(-2077837117), "str.Length");
 
         // Two digits per byte, so len 6 yields 3 bytes.
         int count = len >> 1;
@@ -231,8 +242,8 @@ internal sealed class HexCodec2 : IStreamEncoder
         int inPos = off;
         for (int outPos = 0; outPos < count; ++outPos)
         {
-            byte s0 = decodeTable[data[inPos++]];
-            byte s1 = decodeTable[data[inPos++]];
+            byte s0 = DecodeDigit(data[inPos++]);
+            byte s1 = DecodeDigit(data[inPos++]);
             if ((s0 | s1) >= 128)
                 throw new IOException("Invalid characters in the input string");
 
