@@ -210,6 +210,9 @@ internal sealed class HistogramSeriesBuilder : ChartSeriesRenderer
             extraBins++;
         }
 
+        if (width <= 0)
+            return 1 + extraBins;
+
         // For example, min 0, max 23 and width 5 give ceil(4.6) = 5. With an overflow limit of 20
         // this becomes ceil(4) + 1 = 5.
         return (int) Math.Ceiling((upper - lower) / width) + extraBins;
@@ -247,7 +250,8 @@ internal sealed class HistogramSeriesBuilder : ChartSeriesRenderer
         else
             digits = 0;
 
-        return Math.Round(width, digits);
+        double rounded = Math.Round(width, digits);
+        return rounded > 0 ? rounded : width;
     }
 
     private double CalculateBinWidth()
