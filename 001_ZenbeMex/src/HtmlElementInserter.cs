@@ -40,10 +40,10 @@ internal sealed class HtmlElementInserter
                     var value = name.GetFirst().Substring(6);
                     if (StringHelper.IsNumber(value) && value.IndexOf(':') < 0)
                     {
-                        // Dictionary.Add throws on a duplicate key, so a repeated number or a
-                        // repeated type in either map stops registration.
+                        // Dictionary.Add throws on a duplicate key, so a repeated number stops
+                        // registration; a repeated type maps to the last number seen.
                         fTypesByName.Add(value, name.GetSecond());
-                        fNamesByType.Add(name.GetSecond(), value);
+                        fNamesByType[name.GetSecond()] = value;
                     }
                 }
         }
