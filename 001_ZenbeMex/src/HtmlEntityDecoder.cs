@@ -60,16 +60,19 @@ internal static class HtmlEntityDecoder
                             {
                                 // Hex form: "&#x41;" parses "41" as 65. Decimal form: "&#65;"
                                 // parses "65". Both append 'A'.
+                                int c;
                                 if (entityIgoned[1] == 'x' || entityIgoned[1] == 'X')
                                 {
-                                    var c = FormatHelper.ParseHexInt(entityIgoned.ToString(2, entityIgoned.Length - 2));
-                                    output.Append((char) c);
+                                    c = FormatHelper.ParseHexInt(entityIgoned.ToString(2, entityIgoned.Length - 2));
                                 }
                                 else
                                 {
-                                    var c = FormatHelper.ParseIntInvariant(entityIgoned.ToString(1, entityIgoned.Length - 1));
-                                    output.Append((char) c);
+                                    c = FormatHelper.ParseIntInvariant(entityIgoned.ToString(1, entityIgoned.Length - 1));
                                 }
+                                if (c > 0xFFFF)
+                                    output.Append(char.ConvertFromUtf32(c));
+                                else
+                                    output.Append((char) c);
                             }
                             catch
                             {
