@@ -10,7 +10,7 @@ internal sealed class HtmlExporter : BinaryBlockWriter {
 
     /// <summary>
     /// Returns an empty string when the value is not valid, so empty elements are left out of the
-    /// report. The format text is inserted unescaped, and its closing quote is not added here.
+    /// report. The format text is inserted unescaped, and its closing quote is added here.
     /// </summary>
     internal static string FormatField(string name, string format, string value) {
         if (!StringHelper.IsValid(value))
@@ -18,7 +18,7 @@ internal sealed class HtmlExporter : BinaryBlockWriter {
 
         // Adds a newline after the opening tag when the value starts with "<", and before the
         // closing tag when it ends with ">", so nested elements begin on their own lines.
-        return "<" + name + (format == String.Empty ? String.Empty : " format=\"" + format) + ">" + (value.StartsWith("<", StringComparison.Ordinal) ? "\n" : String.Empty) + value + (value.EndsWith(">", StringComparison.Ordinal) ? "\n" : String.Empty) + "</" + name + ">";
+        return "<" + name + (format == String.Empty ? String.Empty : " format=\"" + format + "\"") + ">" + (value.StartsWith("<", StringComparison.Ordinal) ? "\n" : String.Empty) + value + (value.EndsWith(">", StringComparison.Ordinal) ? "\n" : String.Empty) + "</" + name + ">";
     }
 
     internal static string FormatValue(string name, string value) {
@@ -56,8 +56,8 @@ internal sealed class HtmlExporter : BinaryBlockWriter {
 
         SaveArgs version = GetSource().GetThemeSet();
         string infoTag = FormatField("Info", "Aspose",
-             FormatValue("FileName", version.cofi()) +
-             FormatValue("Version", version.cofj()) +
+             FormatValue("FileName", Escape(version.cofi())) +
+             FormatValue("Version", Escape(version.cofj())) +
              FormatValue("Feature", Escape(version.cofb())));
 
         string infoSystem = FormatField("Info", "System",
@@ -84,7 +84,7 @@ internal sealed class HtmlExporter : BinaryBlockWriter {
             infoTag + infoSystem + infoDate + infoEnv + infoAppEnv + infoHealth);
 
         string xmlBody = xmlHeader +
-                   FormatField("JsReport", "version=\"1.0\"", info) +
+                   "<JsReport version=\"1.0\">\n" + info + "\n</JsReport>" +
             "<!--FORMAT=[]-->";
 
         var bytes = Encoding.UTF8.GetBytes(xmlBody);
