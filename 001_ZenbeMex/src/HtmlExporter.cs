@@ -665,6 +665,10 @@ internal sealed class HtmlExporter : IExportSink, INodeVisitor3
 	public ShapeLayout AddShape(ShapeBase shape)
 	{
 		ShapeLayout[] array = shapeLayouts;
+		if (array == null)
+		{
+			return null;
+		}
 		foreach (ShapeLayout layout in array)
 		{
 			if (layout.GetShape() == shape)
