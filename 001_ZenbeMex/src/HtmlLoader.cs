@@ -203,30 +203,28 @@ internal sealed partial class HtmlLoader : IDocumentVisitor
         IBookmarkTarget head = document.GetRoot().FindDescendant(StringTable2.Lookup(-2076875024));
         string title = head != null ? head.GetAttributes().GetString(StringTable2.Lookup(-2076937115), string.Empty) : string.Empty;
 
-        if (head != null)
-        {
-            IBookmarkTarget keywords = head.FindDescendant(StringTable2.Lookup(-2076873809));
-            string keywordMetaVal = keywords != null ? keywords.GetAttributes().GetString(StringTable2.Lookup(-2076937115), string.Empty) : string.Empty;
+        IBookmarkTarget keywords = head != null ? head.FindDescendant(StringTable2.Lookup(-2076873809)) : null;
+        string keywordMetaVal = keywords != null ? keywords.GetAttributes().GetString(StringTable2.Lookup(-2076937115), string.Empty) : string.Empty;
 
-            mBorderFactory = new BorderFactory(false);
-            mConversionOptions = factory.CreateConversionOptions(stylesheet.GetRules(),
-                stylesheet.GetFontFaces(),
-                title,
-                keywordMetaVal,
-                mFrameWriter,
-                mOptions.exportFrames,
-                mOptions.useBookmarkLinks,
-                mOptions.exportFrames,
-                mBorderFactory);
+        mBorderFactory = new BorderFactory(false);
+        mConversionOptions = factory.CreateConversionOptions(stylesheet.GetRules(),
+            stylesheet.GetFontFaces(),
+            title,
+            keywordMetaVal,
+            mFrameWriter,
+            mOptions.exportFrames,
+            mOptions.useBookmarkLinks,
+            mOptions.exportFrames,
+            mBorderFactory);
 
-            EmbeddedFontLoader cssPageSetup = mIsWholeDocument && mOptions.loadPageSetup
-                ? new EmbeddedFontLoader(stylesheet.GetPageRules(), mBaseUri, mResourceLoader, mBuilder.Document)
-                : null;
+        EmbeddedFontLoader cssPageSetup = mIsWholeDocument && mOptions.loadPageSetup
+            ? new EmbeddedFontLoader(stylesheet.GetPageRules(), mBaseUri, mResourceLoader, mBuilder.Document)
+            : null;
 
-            mStyleState = mOptions.exportFrames
-                ? new BitStream(mBuilder.Document, mConversionOptions, true, mBorderFactory)
-                : new BitStream(mBuilder.Document, paragraphStyleIndex, fontStyleIndex, elementOptions, mConversionOptions, mOptions.useBookmarkLinks, cssPageSetup, mBorderFactory);
-        }
+        mStyleState = mOptions.exportFrames
+            ? new BitStream(mBuilder.Document, mConversionOptions, true, mBorderFactory)
+            : new BitStream(mBuilder.Document, paragraphStyleIndex, fontStyleIndex, elementOptions, mConversionOptions, mOptions.useBookmarkLinks, cssPageSetup, mBorderFactory);
+
         // The control type option chooses between content controls and form fields for inputs and
         // selects.
         mFieldWriter = mOptions.controlType != ZenbeMex.Loading.HtmlControlType.StructuredDocumentTag
@@ -2481,7 +2479,7 @@ internal sealed partial class HtmlLoader : IDocumentVisitor
         if (idAttr == string.Empty)
             return false;
 
-        int commentId = NumberFormatter3.ParseInt(idAttr.Substring(8));
+        int commentId = idAttr.Length >= 8 ? NumberFormatter3.ParseInt(idAttr.Substring(8)) : int.MinValue;
 
         if (commentId == int.MinValue)
         {
@@ -2502,7 +2500,7 @@ internal sealed partial class HtmlLoader : IDocumentVisitor
         if (idAttr == string.Empty)
             return false;
 
-        int commentId = NumberFormatter3.ParseInt(idAttr.Substring(8));
+        int commentId = idAttr.Length >= 8 ? NumberFormatter3.ParseInt(idAttr.Substring(8)) : int.MinValue;
 
         if (commentId == int.MinValue)
         {
