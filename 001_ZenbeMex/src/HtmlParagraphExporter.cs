@@ -343,15 +343,15 @@ internal sealed partial class HtmlParagraphExporter : ParagraphExporterBase
     }
 
     /// <summary>
-    /// Builds the counter reset from the level key and, if the start is above 1, one less than the
-    /// start. For example, 5 gives 4. A start of 1 or less writes only the name, which leaves the
-    /// CSS counter at its default of zero.
+    /// Builds the counter reset from the level key and, if the start is not 1, one less than the
+    /// start. For example, 5 gives 4 and 0 gives -1. A start of 1 writes only the name, which
+    /// leaves the CSS counter at its default of zero.
     /// </summary>
     private static DecorationSet CreateCounterReset(string levelKey, int number)
     {
         DecorationSet result = new DecorationSet();
         result.Add(new EncodableObject(levelKey));
-        if (number > 1)
+        if (number != 1)
             result.Add(new RealNumberToken(number - 1));
 
         return result;
