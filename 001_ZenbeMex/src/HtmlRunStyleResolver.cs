@@ -240,7 +240,8 @@ internal sealed class HtmlRunStyleResolver
 
         // When border-left satisfies TextSymbol123, white-space and word-wrap are forced in,
         // taking PresetColorTwo when computed has none.
-        if (computed["border-left"].bmlt().cssb(Value2.TextSymbol123))
+        PropertyValue borderLeft = computed["border-left"];
+        if (borderLeft != null && borderLeft.bmlt().cssb(Value2.TextSymbol123))
         {
             if (result["white-space"] == null)
             {
@@ -278,7 +279,7 @@ internal sealed class HtmlRunStyleResolver
             return;
         }
 
-        double ratio = this.GetFontSizeRatio(computed["__fontSize"], inherited["__fontSize"]);
+        double ratio = GetFontSizeRatio(computed["__fontSize"], inherited["__fontSize"]);
         // GetFontSizeRatio returns double.MinValue when no ratio can be formed; the emitted size
         // is then left as is.
         if (MathUtil.adyr(ratio))
