@@ -279,7 +279,7 @@ internal sealed class HtmlSaveProcessor2 : ImageExporter2, ISaveOptionsResolver
 
 	/// <summary>
 	/// Numbering starts from the list's start attribute, or 1. An item with its own value sets the
-	/// counter, and only items given a generated value advance it.
+	/// counter, and every item advances it.
 	/// </summary>
 	private static void NumberListItems(ElementNode4 cursegment)
 	{
@@ -299,7 +299,7 @@ internal sealed class HtmlSaveProcessor2 : ImageExporter2, ISaveOptionsResolver
 					Attribute3 attribute = child.GetAttributes()[StringTable2.Lookup(-2076847359)];
 					if (attribute != null)
 					{
-						num = NumberFormatter3.ParseInt(attribute.AlternateName());
+						num = NumberFormatter3.ParseInt(attribute.AlternateName()) + 1;
 						continue;
 					}
 					attribute = new NamedReference(StringTable2.Lookup(-2076847359), NumberFormatter3.FormatInt(num));
