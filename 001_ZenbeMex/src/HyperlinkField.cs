@@ -34,7 +34,11 @@ internal sealed class HyperlinkField
             hi.SetTarget(StringTable.cgza(1247209062));
         }
         hi.SetScreenTip(tp.bmax(StringTable.cgza(1247237035), true));
-        hi.SetTarget(tp.bmax(StringTable.cgza(1247189139), true));
+        string targetSwitch = tp.bmax(StringTable.cgza(1247189139), true);
+        if (!string.IsNullOrEmpty(targetSwitch))
+        {
+            hi.SetTarget(targetSwitch);
+        }
         hi.SetArguments(tp.bmax(StringTable.cgza(1247105432), true));
         hi.SetOpenInNewWindow(tp.bmbb(StringTable.cgza(1247239786)));
         return hi;
@@ -50,7 +54,10 @@ internal sealed class HyperlinkField
             hi.SetTarget(StringTable.cgza(1247209062));
         }
         hi.SetScreenTip(hyperlink.ScreenTip);
-        hi.SetTarget(hyperlink.Target);
+        if (!string.IsNullOrEmpty(hyperlink.Target))
+        {
+            hi.SetTarget(hyperlink.Target);
+        }
         hi.SetArguments(hyperlink.ffkb());
         hi.SetOpenInNewWindow(hyperlink.ffka());
         return hi;
