@@ -341,8 +341,8 @@ namespace ICSharpCode.SharpZipLib.Zip
 			text += prefix;
 			// Emits one placeholder character per displayed level, ending at this level:
 			// levelIndex 3 with displayedLevels 2 gives chars 2 and 3 joined by the separator. If
-			// displayedLevels exceeds levelIndex + 1, the loop starts below zero.
-			for (int i = levelIndex + 1 - displayedLevels; i <= levelIndex; i++)
+			// displayedLevels exceeds levelIndex + 1, the loop starts at zero.
+			for (int i = Math.Max(0, levelIndex + 1 - displayedLevels); i <= levelIndex; i++)
 			{
 				text += ((char)i).ToString();
 				if (i != levelIndex)
