@@ -60,7 +60,7 @@ internal sealed partial class ILWriter
 
     /// <summary>
     /// Picks the shortest encoding: indexes 0 to 3 have dedicated opcodes, up to 255 fit the
-    /// one-byte short form, and anything larger needs the four-byte Ldarg form.
+    /// one-byte short form, and anything larger needs the two-byte Ldarg form.
     /// </summary>
     internal void EmitLoadArg(int index)
     {
@@ -84,7 +84,7 @@ internal sealed partial class ILWriter
                 if (index <= 0xFF)
                     this.Emit(System.Reflection.Emit.OpCodes.Ldarg_S, unchecked((byte)index));
                 else
-                    this.Emit(System.Reflection.Emit.OpCodes.Ldarg, index);
+                    this.Emit(System.Reflection.Emit.OpCodes.Ldarg, unchecked((short)index));
                 break;
         }
     }
