@@ -174,7 +174,7 @@ internal sealed class ILayoutOptions : IDisposable
     {
         dataStream = imageStreamSource.GetStream();
         // Rewinds so the next component row starts at the stream's beginning as row 0. The mask
-        // row counter is not reset here or in InitializeMask.
+        // row counter is not reset here but in InitializeMask.
         dataStream.Position = 0;
         componentRow = 0;
     }
@@ -183,6 +183,7 @@ internal sealed class ILayoutOptions : IDisposable
     {
         maskStream = imageStreamSource.GetStream();
         maskStream.Position = 0;
+        indexRow = 0;
         this.SetHasMask(true);
         maskBits = bitsPerPixel;
         // Maps the largest mask sample to 255. 1 bit gives a scale of 255, 4 bits give 17 and 8
@@ -236,7 +237,8 @@ internal sealed class ILayoutOptions : IDisposable
 
         using (var buffer = PooledArray<byte>.Rent(expectedBytes))
         {
-            srcStream.Read(buffer.GetBuffer(), 0, expectedBytes);
+            int read = StreamHelper2.ReadBlock(srcStream, buffer.GetBuffer(), 0, expectedBytes);
+            Array.Clear(buffer.GetBuffer(), read, expectedBytes - read);
             // Room for every sample the bytes read could hold, which is at least expectedCount. 2
             // bytes at 1 bit give 16 slots. The caller owns and disposes this array.
             var transformed = PooledArray<float>.Rent((int)Math.Ceiling((decimal)expectedBytes * 8 / bits));
