@@ -29,7 +29,7 @@ internal sealed class IOHelper
     internal static string NormalizeEntryName(string filename)
     {
         // Eliminate leading double slashes
-        string result = filename.StartsWith("/", StringComparison.Ordinal) ? filename.Substring(2) : filename;
+        string result = filename.StartsWith("//", StringComparison.Ordinal) ? filename.Substring(2) : filename;
 
         // handle double-slashes in the filename.
         result = result.Replace("//", "/");
@@ -44,7 +44,7 @@ internal sealed class IOHelper
     internal static string NormalizeLocalName(string filename)
     {
         // Eliminate leading double slashes
-        string result = filename.StartsWith("/", StringComparison.Ordinal) ? filename.Substring(2) : filename;
+        string result = filename.StartsWith("//", StringComparison.Ordinal) ? filename.Substring(2) : filename;
 
         // handle double-slashes in the filename.
         result = result.Replace("//", "/");
