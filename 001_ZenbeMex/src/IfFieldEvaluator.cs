@@ -270,7 +270,7 @@ internal sealed partial class IfFieldEvaluator
             }
             else
             {
-                int tail = text.Length - starIndex - 1;
+                int tail = Math.Max(0, text.Length - starIndex - 1);
                 int count = adjusted.Length - starIndex - 1 - tail;
                 if (count <= 0)
                 {
