@@ -137,7 +137,7 @@ internal static class ImageCodecHelper
 
     public static ImageInfo2 LoadFile(string fileName)
     {
-        FileStream stream = new FileStream(fileName, FileMode.Open);
+        FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
         try
         {
             return LoadFromStream((Stream)stream);
@@ -1206,10 +1206,10 @@ internal static class ImageCodecHelper
                 {
                     int num3 = (int)reader.ReadUInt16();
                     string str = Encoding.UTF8.GetString(reader.ReadBytes(5));
-                    reader.ReadBytes(5);
+                    reader.ReadBytes(6);
                     tembPrecision = reader.ReadUInt8();
                     temflag = str == StringTable2.Lookup(-2076917270);
-                    stream.Seek((long)(num3 - 13), SeekOrigin.Current);
+                    stream.Seek((long)(num3 - 14), SeekOrigin.Current);
                     markers.MoveNext();
                 }
                 else
@@ -1482,6 +1482,10 @@ internal static class ImageCodecHelper
 
     public static ImageInfo2 LoadDibInfo(Stream stream)
     {
+        long start = stream.Position;
+        if (!IsTiffLike(stream) && HasSignatureAtOffset512(stream))
+            start = 512L;
+        stream.Position = start;
         BinaryReader binaryReader = new BinaryReader(stream);
         binaryReader.ReadUInt16();
         int coordinate1 = (int)BitOperations2.ReverseBytes(binaryReader.ReadInt16());
@@ -1635,8 +1639,8 @@ internal static class ImageCodecHelper
         temibw.Write((ushort)0);
         temibw.Write(5u);
         temibw.Write((ushort)524);
-        temibw.Write((ushort)(width + 1));
         temibw.Write((ushort)(height + 1));
+        temibw.Write((ushort)(width + 1));
         temibw.Write(3u);
         temibw.Write((ushort)0);
         temibw.Close();
@@ -1724,9 +1728,8 @@ internal static class ImageCodecHelper
             byte[] numArray = reader.ReadBytes((int)num1);
             uint num2 = reader.ReadUInt32();
             string str = Encoding.ASCII.GetString(bytes2);
-            if (str == StringTable2.Lookup(-2076917312))
-                flag = true;
-            if (str == StringTable2.Lookup(-2076917552) && !flag)
+            bool isPhys = str == StringTable2.Lookup(-2076917312);
+            if ((isPhys || str == StringTable2.Lookup(-2076917552)) && !flag)
             {
                 writer.Write(9U);
                 MemoryStream memoryStream = new MemoryStream();
@@ -1754,6 +1757,8 @@ internal static class ImageCodecHelper
                 }
                 flag = true;
             }
+            if (isPhys)
+                continue;
             writer.Write(num1);
             writer.Write(bytes2, 0, 4);
             writer.Write(numArray, 0, (int)num1);
@@ -1810,6 +1815,7 @@ internal static class ImageCodecHelper
                 stream.Position = 0L;
                 return new Bitmap((Stream)new MemoryStream(ReadBlockBytes(new BinaryReader(stream), (int)stream.Length)));
             }
+            stream.Position = 0L;
             if (HasFourCcAtStart(stream))
             {
                 stream.Position = 0L;
