@@ -50,7 +50,7 @@ internal static partial class ImageComposer
         float realHeight = e.cstt().Height / e.csto().Height;
         DocumentSerializer.emom(d, e.csts());
         // Sizes are rounded up so a fractional pixel at the edge is not cut off.
-        Bitmap bitmap = new Bitmap((int)Math.Ceiling(e.cstv().Width * realWidth), (int)Math.Ceiling(e.cstv().Height * realHeight));
+        using (Bitmap bitmap = new Bitmap((int)Math.Ceiling(e.cstv().Width * realWidth), (int)Math.Ceiling(e.cstv().Height * realHeight)))
         using (Graphics2 graphics = new Graphics2(bitmap))
         {
             graphics.btwy();
