@@ -116,11 +116,13 @@ internal static class ImageEffects
                 }
 
                 Dilate(final, size / 2);
-                BlockNode node = new BlockNode(final);
-                node.GetKernel().SetFilter(ImageFilters.CreateDefault());
-                node.Apply();
-                node.Apply(size, true, true);
-                return node.ToBytes();
+                using (BlockNode node = new BlockNode(final))
+                {
+                    node.GetKernel().SetFilter(ImageFilters.CreateDefault());
+                    node.Apply();
+                    node.Apply(size, true, true);
+                    return node.ToBytes();
+                }
             }
         }
     }
@@ -170,7 +172,7 @@ internal static class ImageEffects
                     int count = palette.GetEntryCount();
                     for (int i = 0; i < count; i++)
                     {
-                        palette.SetEntry(i, 255, palette.GetAlpha(i), 0, 0);
+                        palette.SetEntry(i, palette.GetAlpha(i), 255, 0, 0);
                     }
                     palette.Commit();
 
@@ -183,9 +185,9 @@ internal static class ImageEffects
                     byte first = palette.GetAlpha(length);
                     for (int n = length; n > 0; n--)
                     {
-                        palette.SetEntry(n, palette.GetRed(n), palette.GetGreen(n), palette.GetBlue(n), palette.GetAlpha(n - 1));
+                        palette.SetEntry(n, palette.GetAlpha(n - 1), palette.GetRed(n), palette.GetGreen(n), palette.GetBlue(n));
                     }
-                    palette.SetEntry(0, palette.GetRed(0), palette.GetGreen(0), palette.GetBlue(0), first);
+                    palette.SetEntry(0, first, palette.GetRed(0), palette.GetGreen(0), palette.GetBlue(0));
                     palette.Commit();
 
                     using (MemoryStream memStream = new MemoryStream())
@@ -195,9 +197,11 @@ internal static class ImageEffects
                     }
                 }
 
-                BlockNode node = new BlockNode(final);
-                node.Apply(size, true, true);
-                return node.ToBytes();
+                using (BlockNode node = new BlockNode(final))
+                {
+                    node.Apply(size, true, true);
+                    return node.ToBytes();
+                }
             }
         }
     }
