@@ -5,9 +5,8 @@ internal static class ImageElementReader
 {
     internal static void Read(S6a reader, E6a element)
     {
-        // The horizontal offset is taken from the "bookmarkName" attribute, not from a "left"
-        // attribute; both offsets default to zero.
-        float left = Y6a.g(reader, element, "bookmarkName", 0.0f);
+        // The horizontal offset is taken from the "left" attribute; both offsets default to zero.
+        float left = Y6a.g(reader, element, "left", 0.0f);
         float top = Y6a.g(reader, element, "top", 0.0f);
         byte[] imageData = null;
         string fileName = element.xOa1RIf(".fileName");
