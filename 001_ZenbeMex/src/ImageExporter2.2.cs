@@ -52,7 +52,9 @@ internal class ImageExporter2
 			// bytes and 2 carry over.
 			if (num < chars.Length && index < maxPathLength)
 			{
-				encoder.Convert(chars, num, 1, array, index, 4, flush: true, out var charsUsed2, out var bytesUsed2, out var _);
+				// A high surrogate is encoded together with its low half.
+				int count2 = (char.IsHighSurrogate(chars[num]) && num + 1 < chars.Length) ? 2 : 1;
+				encoder.Convert(chars, num, count2, array, index, 4, flush: true, out var charsUsed2, out var bytesUsed2, out var _);
 				num += charsUsed2;
 				index += bytesUsed2;
 			}
