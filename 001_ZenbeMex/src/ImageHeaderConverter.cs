@@ -78,10 +78,10 @@ internal sealed class ImageHeaderConverter : IRecordHandler, IDisposable
 
 	private void PatchSize()
 	{
-		var size = (uint) output.Position;
-		// This is a fixed offset, 22 bytes of prefix plus 12 into the copied 18-byte header. It
+		var size = (uint) (output.Position - 22) / 2;
+		// This is a fixed offset, 22 bytes of prefix plus 6 into the copied 18-byte header. It
 		// holds only if both branches above write 22 bytes.
-		output.Position = 34L;
+		output.Position = 28L;
 		writer.Write(size);
 	}
 
