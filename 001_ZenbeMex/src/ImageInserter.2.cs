@@ -51,25 +51,31 @@ internal sealed class ImageInserter
             }
             if (stream != null)
             {
-                ReaderBase2 reader = new ReaderBase2(stream);
-                while (reader.ReadChildElement(StringTable2.Lookup(-2076451545)))
+                try
                 {
-                    string name = reader.GetLocalName();
-                    if (name == StringTable2.Lookup(-2076875024))
+                    ReaderBase2 reader = new ReaderBase2(stream);
+                    while (reader.ReadChildElement(StringTable2.Lookup(-2076451545)))
                     {
-                        html = reader.ReadText();
-                    }
-                    else if (name == StringTable2.Lookup(-2076451533))
-                    {
-                        thumbnailUrl = reader.ReadText();
-                    }
-                    else
-                    {
-                        reader.SkipToEnd();
+                        string name = reader.GetLocalName();
+                        if (name == StringTable2.Lookup(-2076875024))
+                        {
+                            html = reader.ReadText();
+                        }
+                        else if (name == StringTable2.Lookup(-2076451533))
+                        {
+                            thumbnailUrl = reader.ReadText();
+                        }
+                        else
+                        {
+                            reader.SkipToEnd();
+                        }
                     }
                 }
-                // The stream is not closed if reading throws.
-                stream.Close();
+                finally
+                {
+                    // The stream is closed even if reading throws.
+                    stream.Close();
+                }
             }
         }
         else
