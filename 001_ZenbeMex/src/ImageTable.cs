@@ -72,15 +72,11 @@ internal static class ImageTable
             tableEntry.X(newImage);
 
             // When forced and the key already has an index, the new entry is appended but the
-            // lookup keeps pointing at the earlier one, and the returned index is that earlier
-            // one.
-            if (!Fg.i(index))
+            // lookup keeps pointing at the earlier one, and the returned index is the new entry's.
+            bool isNewKey = Fg.i(index);
+            index = context.v.fUdiFv(tableEntry);
+            if (isNewKey)
             {
-                context.v.fUdiFv(tableEntry);
-            }
-            else
-            {
-                index = context.v.fUdiFv(tableEntry);
                 context.t.T(key, index);
             }
         }
