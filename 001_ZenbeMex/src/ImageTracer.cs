@@ -37,14 +37,14 @@ internal sealed class ImageTracer
             return paths;
         }
 
-        // The translation is appended before the scale, so the offset is scaled too. For example,
+        // The scale is appended before the translation, so the offset is not scaled. For example,
         // bounds at (10, 20) sized 200 by 100 on a 100 by 50 image scale by 2 and move (0, 0) to
-        // (20, 40).
+        // (10, 20).
         if (bounds != System.Drawing.RectangleF.Empty)
         {
             TransformMatrix matrix = new TransformMatrix();
-            matrix.Translate(bounds.X, bounds.Y, System.Drawing.Drawing2D.MatrixOrder.Append);
             matrix.Scale(bounds.Width / width, bounds.Height / height, System.Drawing.Drawing2D.MatrixOrder.Append);
+            matrix.Translate(bounds.X, bounds.Y, System.Drawing.Drawing2D.MatrixOrder.Append);
             for (int i = 0; i < paths.GetCount(); i++)
             {
                 paths[i].Transform(matrix);
@@ -94,7 +94,7 @@ internal sealed class ImageTracer
         PolygonPath path = new PolygonPath();
         // One past the lowest row of the current run; it starts at the image bottom.
         int end = height;
-        bool isInside = true;
+        bool isInside = false;
         for (int y = height - 1; y >= 0; y--)
         {
             if (rightEdges[y] != -1)
