@@ -34,12 +34,11 @@ internal struct IndexPair : IEquatable<IndexPair>
     }
 
     /// <summary>
-    /// The setters check the current stored value, not the incoming one, so a negative argument is
-    /// still stored.
+    /// The setters check the incoming value, so a negative argument is rejected.
     /// </summary>
     public void SetFirst(int value)
     {
-        if (first < 0)
+        if (value < 0)
         {
             throw new ArgumentOutOfRangeException();
         }
@@ -54,7 +53,7 @@ internal struct IndexPair : IEquatable<IndexPair>
 
     public void SetSecond(int value)
     {
-        if (second < 0)
+        if (value < 0)
         {
             throw new ArgumentOutOfRangeException();
         }
