@@ -10,7 +10,6 @@ abstract partial class IndexedBitmapConverter : IStyleApplier {
         d.awio(new Size(e.etwy().bcix(StringTable2.Lookup(-2076915841), d.awip().Width), e.etwy().bcix(StringTable2.Lookup(-2076915861), d.awip().Height)));
         // Grows the size so that each dimension is at least the matching dimension of awiq.
         d.awip(new Size(Math.Max(d.awip().Width, d.awiq().Width), Math.Max(d.awip().Height, d.awiq().Height)));
-        LoadSource((ByteReader3) e, x);
         LoadSource(e, x);
     }
     bool isReady;
