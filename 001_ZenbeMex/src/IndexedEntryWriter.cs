@@ -52,6 +52,7 @@ internal sealed class IndexedEntryWriter : StreamBlockWriter, RenderContext3
         stream.NewLine();
         // Records the current position of the offsets buffer, which is where this entry's data
         // written through Context() starts.
+        offsets.Flush();
         stream.WriteValue((int)offsetsStream.Position);
         stream.NewLine();
         mSize++;
