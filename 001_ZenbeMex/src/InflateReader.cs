@@ -114,7 +114,7 @@ internal sealed class InflateReader : BinaryReader
 			{
 				throw new InflateException((isZlibMode ? StringTable.cgza(1247037584) : StringTable.cgza(1247139157)) + StringTable.cgza(1247466837) + inflater.Message);
 			}
-			if (reachedEnd && inflater.OutputAvailable == len)
+			if ((reachedEnd || num == 1) && inflater.OutputAvailable == len)
 			{
 				return -1;
 			}
@@ -135,7 +135,7 @@ internal sealed class InflateReader : BinaryReader
 			num = (int)n;
 		}
 		byte[] array = new byte[num];
-		return ConversionHelper.ReadBlock(BaseStream, array, 0, array.Length);
+		return ReadBlock(array, 0, array.Length);
 	}
 
 	public override void Close()
