@@ -659,7 +659,7 @@ internal sealed class Inflater3
 
 	/// <summary>
 	/// Moves window bytes to the output, at most availOut, in up to two runs when the data wraps.
-	/// The checksum covers exactly the bytes handed out. A -5 result is turned into 0.
+	/// The checksum covers exactly the bytes handed out. A -5 result becomes 0 when bytes move.
 	/// </summary>
 	internal int InflateFlush(int r)
 	{
@@ -672,7 +672,7 @@ internal sealed class Inflater3
 		{
 			count = stream.GetAvailOut();
 		}
-		if (r == -5)
+		if (count != 0 && r == -5)
 		{
 			r = 0;
 		}
