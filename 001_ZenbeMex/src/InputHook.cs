@@ -145,6 +145,7 @@ internal sealed partial class InputHook : IFieldCatalog, IGeometryProvider, IDis
             // means native setup failed.
             if (stopRequested != 0L)
             {
+                Dispose();
                 throw new NotSupportedException();
             }
         }
@@ -662,9 +663,12 @@ internal sealed partial class InputHook : IFieldCatalog, IGeometryProvider, IDis
     /// </summary>
     void IGeometryProvider.Translate(double x, double y)
     {
-        cursorOffset = new Point2D2((float)x - cursor.ektd, (float)y - cursor.ekte);
+        lock (syncRoot)
+        {
+            cursorOffset = new Point2D2((float)x - cursor.ektd, (float)y - cursor.ekte);
 
-        this.UpdateCursor();
+            this.UpdateCursor();
+        }
     }
 
     /// <summary>
