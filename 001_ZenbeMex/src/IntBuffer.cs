@@ -11,7 +11,7 @@ internal sealed class IntBuffer {
 		}
 	}
 	public void SetShiftedValue(int index, int shift, int value) {
-		values[index] = (shift << shift) + value;
+		values[index] = (shift << 1) + value;
 	}
 	public int GetValue(int index) {
 		return values[index];
