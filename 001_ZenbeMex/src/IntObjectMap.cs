@@ -66,9 +66,9 @@ internal class IntObjectMap
             PutIntKey(key, value);
             return;
         }
-        // Only keys above 32767 trigger promotion, and once promoted the map never goes back to
-        // short keys.
-        if (key > 32767) {
+        // Only keys outside the short range trigger promotion, and once promoted the map never goes
+        // back to short keys.
+        if (key > 32767 || key < -32768) {
             PromoteToIntKeys();
             PutIntKey(key, value);
             return;
@@ -299,7 +299,7 @@ internal class IntObjectMap
             }
             // Same promotion rule as Put, but an existing key has its value replaced instead of
             // causing an exception.
-            if (key > 32767) {
+            if (key > 32767 || key < -32768) {
                 PromoteToIntKeys();
                 SetIntKey(key, value);
                 return;
@@ -339,9 +339,10 @@ internal class IntObjectMap
         if (intKeys != null) {
             index = ArrayUtil2.ctkr(intKeys, 0, count, key);
         } else {
-            // A short-keyed map cannot hold a key above 32767, so the search is skipped for such
-            // keys.
-            index = key > 32767 ? -1 : ArrayUtil2.ctkr(shortKeys, 0, count, (short)key);
+            // A short-keyed map cannot hold a key outside the short range, so the search is skipped
+            // for such keys.
+            index = key > 32767 || key < -32768
+                ? -1 : ArrayUtil2.ctkr(shortKeys, 0, count, (short)key);
         }
         if (index < 0) {
             return -1;
