@@ -35,7 +35,7 @@ internal sealed class IntPoint : IFlagged, IMatchable
     {
         if (other == null || this.GetType() != other.GetType())
             return false;
-        return this.GetX() == ((IntPoint) other).GetX();
+        return this.MatchesPair((IntPoint) other);
     }
 
     /// <summary>
