@@ -228,7 +228,7 @@ internal sealed class IntersectionList
 
 	public int LastIndexOf(float value)
 	{
-		return this.LastIndexOfFrom(value, this.count - 1);
+		return this.count == 0 ? -1 : this.LastIndexOfFrom(value, this.count - 1);
 	}
 
 	public int LastIndexOfFrom(float value, int index)
