@@ -71,7 +71,7 @@ internal sealed class InvocationHelper
         // With 3 parameters, an optional call site and 5 arguments, indexes 0 and 1 use
         // parameters[0] and [1], and indexes 2 to 4 use paramsSpec. Without paramsSpec, every
         // index must be below parameters.Length.
-        ArgumentSpec spec = paramsSpec == null || index < parameters.Length - 1 ? parameters[index] : paramsSpec;
+        ArgumentSpec spec = paramsSpec == null || index < parameters.Length - 1 ? parameters[index].GetSpec() : paramsSpec;
         return arguments[index].Evaluate(spec);
     }
     internal static object ConvertValue(object value, ArgumentSpec from, ArgumentSpec to)
