@@ -71,7 +71,7 @@ internal sealed class IpAddressValidator
 		{
 			return false;
 		}
-		if (address[0] != ':' && GetDecimalDigit(address, 0) < 0)
+		if (address[0] != ':' && GetHexDigit(address, 0) < 0)
 		{
 			return false;
 		}
