@@ -99,7 +99,7 @@ internal static class ItemComparer2
 
 	public static bool CompareContainers(GradientBrush first, GradientBrush second, bool compareTransform)
 	{
-		if (!CompareBase(first, second, true))
+		if (!CompareBase(first, second, compareTransform))
 		{
 			bool result = false;
 			return result;
