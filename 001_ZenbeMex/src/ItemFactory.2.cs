@@ -1,4 +1,4 @@
-internal sealed class ItemFactory : CryptoFormatter
+internal sealed partial class ItemFactory : CryptoFormatter
 {
     public ItemFactory(ByteSource3 source, ValueKey key) : base(source, key)
     {
