@@ -1,7 +1,6 @@
 /*
- * Orders FormatEntry objects by owner ascending. When the owners are equal and the first entry's
- * layout is nonzero, it orders them by layout descending. For example, layouts 2 and 5 give 5 - 2
- * = 3, which puts the entry with layout 5 first.
+ * Orders FormatEntry objects by owner ascending, then by layout descending. For example, layouts
+ * 2 and 5 give 5 - 2 = 3, which puts the entry with layout 5 first.
  */
 using System.Collections;
 
@@ -24,10 +23,6 @@ internal sealed class ItemOrderComparer : IComparer
             // give -3.
             return (int)elem1.GetOwner() - (int)elem2.GetOwner();
         }
-        if ((short)elem1.GetLayout() != 0)
-        {
-            return (short)elem2.GetLayout() - (short)elem1.GetLayout();
-        }
-        return 0;
+        return (short)elem2.GetLayout() - (short)elem1.GetLayout();
     }
 }
