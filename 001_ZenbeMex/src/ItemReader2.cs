@@ -56,41 +56,45 @@ internal sealed class ItemReader2 : IContentSource
 			session.SetPageRange(begin, count);
 
 			// The markup model is loaded before any pages are built and is unloaded after all of
-			// them. An exception skips the unload.
+			// them. The unload also runs when an exception is thrown.
 			LoadSaxMarkupModel();
-
-			IEnumerable<int> localrIds = session.GetPageNumbers();
-			List<PageLayout2> output;
-			int num = Enumerable.Count(localrIds);
-			output = new List<PageLayout2>(num);
-
-			progress.SetTotal(num);
-
-			int index = 0;
-
-			foreach (int rid in localrIds)
+			try
 			{
-				if (session.GetPageMap().ContainsKey(rid))
+				IEnumerable<int> localrIds = session.GetPageNumbers();
+				List<PageLayout2> output;
+				int num = Enumerable.Count(localrIds);
+				output = new List<PageLayout2>(num);
+
+				progress.SetTotal(num);
+
+				int index = 0;
+
+				foreach (int rid in localrIds)
 				{
-					output.Add(session.GetPageMap()[rid]);
-				}
-				else
-				{
-					PageLayout2 markupInlineElement = LoadMarkupInlineElement(rid);
-					session.GetPageMap()[rid] = markupInlineElement;
-					output.Add(markupInlineElement);
+					if (session.GetPageMap().ContainsKey(rid))
+					{
+						output.Add(session.GetPageMap()[rid]);
+					}
+					else
+					{
+						PageLayout2 markupInlineElement = LoadMarkupInlineElement(rid);
+						session.GetPageMap()[rid] = markupInlineElement;
+						output.Add(markupInlineElement);
+					}
+
+					// Progress is reported once per page, whether the page came from the cache or
+					// was just built.
+					progress.Report(index, ProgressState.Done);
+
+					index++;
 				}
 
-				// Progress is reported once per page, whether the page came from the cache or was
-				// just built.
-				progress.Report(index, ProgressState.Done);
-
-				index++;
+				return output;
 			}
-
-			UnloadMarkupModel();
-
-			return output;
+			finally
+			{
+				UnloadMarkupModel();
+			}
 		}
 		catch (Exception ex) when (ex.GetType() != typeof(FileLoadException) &&
 								   ex.GetType() != typeof(DocumentLoadException) &&
