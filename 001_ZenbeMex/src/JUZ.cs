@@ -258,8 +258,8 @@ internal static class JUZ
             if (((GUZ)current).i() || current.Q())
                 break;
         }
-        // If no line stops the walk, current ends up null here.
-        return ((GUZ)current).R();
+        // If no line stops the walk, the height is zero.
+        return current == null ? 0 : ((GUZ)current).R();
     }
 
     /// <summary>
@@ -433,7 +433,7 @@ internal static class JUZ
             SUq tableBorders = cell.SUZiFI().i().n3();
             RectangleF inner = GetInnerBounds(cell, false);
             ZenbeMex.Border topBorder = JU0.Y(cell, ZenbeMex.BorderType.Top);
-            float top = -topBorder.L();
+            float top = -topBorder.L() / 2f;
             ZenbeMex.Border leftBorder = JU0.Y(cell, ZenbeMex.BorderType.Left);
             float left = -leftBorder.L() / 2f;
             ZenbeMex.Border rightBorder = JU0.Y(cell, ZenbeMex.BorderType.Right);
@@ -575,7 +575,7 @@ internal static class JUZ
         int left = cell.d;
         int right = ((ZUZ)cell).c;
         int width = Math.Max(0, cell.GUZiFz() - left - right);
-        int height = Math.Max(0, e(cell) - cell.GUZiFB3().r()) - top;
+        int height = Math.Max(0, e(cell) - cell.GUZiFB3().r() - top);
         return Ru.G3(new Rectangle(left, top, width, height));
     }
 }
