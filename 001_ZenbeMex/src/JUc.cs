@@ -37,12 +37,14 @@ internal static class JUc
         }
         if (!c7.N3(c7.t(image)))
         {
+            image.Dispose();
             return new Run(document, YFP.O(-746049933), runFormat);
         }
         Shape shape = new Shape(document, ShapeType.Image);
         // The stream is checked with c7 first, so only image data that passes the check is set on
         // the shape.
         shape.ImageData.SetImage(image);
+        image.Dispose();
         shape.z3();
         shape.WrapType = WrapType.Inline;
         return shape;
