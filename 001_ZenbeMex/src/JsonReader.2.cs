@@ -302,7 +302,6 @@ internal sealed class JsonReader
     /// </summary>
     internal List<string> ReadStringArray()
     {
-        int start = mEnd;
         int sep = FindNextUnescaped(':');
         if (sep == -1) return null;
         if (FindNextUnescaped('[') == -1) return null;
@@ -311,6 +310,7 @@ internal sealed class JsonReader
         // the contents.
         int arrayEnd = FindMatching('[', ']');
         if (arrayEnd == -1) return null;
+        int start = mEnd;
 
         List<string> results = new List<string>();
         string value;
@@ -404,7 +404,8 @@ internal sealed class JsonReader
     /// </summary>
     internal int ReadIntField()
     {
-        return (int) ReadLongField();
+        long value = ReadLongField();
+        return value == long.MinValue ? int.MinValue : (int) value;
     }
 
     /// <summary>
@@ -486,7 +487,7 @@ internal sealed class JsonReader
     }
 
     /// <summary>
-    /// Finds the closer matching the next opener by counting nested openers backwards; for
+    /// Finds the closer matching the next opener by counting the nesting depth; for
     /// "[a,[b],c]" the first ']' has an inner '[' before it, so the search moves on to the second
     /// ']'.
     /// </summary>
@@ -504,18 +505,27 @@ internal sealed class JsonReader
         if (endPos == -1)
             return -1;
 
-        // Each inner opener between the outer opener and the current closer uses up one closer, so
-        // the scan steps to the next closer once per inner opener.
-        for (int newStart = FindPrevUnescaped(start, endPos - 1); newStart != startNext; newStart = FindPrevUnescaped(start, newStart - 1))
+        // Each inner opener before the current closer uses up one closer, so the scan steps to the
+        // next closer once per inner opener, counting every opener met along the way.
+        int depth = 1;
+        int openPos = FindNextUnescaped(start, startNext + 1);
+        while (true)
         {
+            while (openPos != -1 && openPos < endPos)
+            {
+                depth++;
+                openPos = FindNextUnescaped(start, openPos + 1);
+            }
+
+            depth--;
+            if (depth == 0) return endPos;
+
             // Go to the end position and keep trying.
             endPos = FindNextUnescaped(end, endPos + 1);
 
             // No matching delimiter found, the data is malformed.
             if (endPos == -1) return -1;
         }
-
-        return endPos;
     }
 
     private int FindNextUnescaped(char c, int start)
@@ -526,7 +536,7 @@ internal sealed class JsonReader
         // And keep trying until we find one that's not escaped.
         while (found > 0)
         {
-            if (mData[found - 1] != '\\')
+            if (!IsEscaped(found))
             {
                 // This is not escaped, we have a find!
                 return found;
@@ -540,19 +550,13 @@ internal sealed class JsonReader
         return found;
     }
 
-    private int FindPrevUnescaped(char c, int start)
+    private bool IsEscaped(int pos)
     {
-        int found = mData.LastIndexOf(c, start);
-        while (found > 0)
+        int count = 0;
+        for (int i = pos - 1; i >= 0 && mData[i] == '\\'; i--)
         {
-            if (mData[found - 1] != '\\')
-            {
-                return found;
-            }
-
-            found = mData.LastIndexOf(c, found - 1);
+            count++;
         }
-
-        return found;
+        return count % 2 == 1;
     }
 }
