@@ -248,11 +248,11 @@ internal sealed class JsonReader
 
 	/// <summary>
 	/// Finds the array's closing bracket first, then reads strings until one lies past it. Position
-	/// is then rewound to just after the last string inside, so an empty array gives an empty list.
+	/// is then rewound to just after the last string inside, or to the '[' when there is none, so an
+	/// empty array gives an empty list.
 	/// </summary>
 	internal List<string> ReadStringArray()
 	{
-		int previous = position;
 		if (FindNext(':') == -1)
 		{
 			return null;
@@ -269,6 +269,7 @@ internal sealed class JsonReader
 			return null;
 		}
 
+		int previous = position;
 		List<string> values = new List<string>();
 		for (string value = ReadString(); value != null; value = ReadString())
 		{
@@ -357,8 +358,9 @@ internal sealed class JsonReader
 
 	internal int ReadInt()
 	{
-		// Int32.MinValue from ReadLong's failure paths survives this cast unchanged.
-		return (int)ReadLong();
+		// ReadLong's failure values, Int32.MinValue and Int64.MinValue, both give Int32.MinValue.
+		long value = ReadLong();
+		return value == Int64.MinValue ? Int32.MinValue : (int)value;
 	}
 
 	internal double ReadDouble()
@@ -484,9 +486,22 @@ internal sealed class JsonReader
 			return -1;
 		}
 
-		// Ensure we are closest possible to first opening character.
-		for (int prev = LastIndexOfUnescaped(open, end - 1); prev != start; prev = LastIndexOfUnescaped(open, prev - 1))
+		// Each opening character met before the current closing one adds a level to close.
+		int depth = 1;
+		int next = IndexOfUnescaped(open, start + 1);
+		while (true)
 		{
+			for (; next != -1 && next < end; next = IndexOfUnescaped(open, next + 1))
+			{
+				depth++;
+			}
+
+			depth--;
+			if (depth == 0)
+			{
+				return end;
+			}
+
 			end = IndexOfUnescaped(close, end + 1);
 			// Closing character was not found.
 			if (end == -1)
@@ -494,16 +509,14 @@ internal sealed class JsonReader
 				return -1;
 			}
 		}
-
-		return end;
 	}
 
 	private int IndexOfUnescaped(char ch, int startIndex)
 	{
-		// A character counts as escaped when the character before it is a backslash. Index 0 is
-		// never treated as escaped.
+		// A character counts as escaped when an odd number of backslashes directly precede it.
+		// Index 0 is never treated as escaped.
 		int index = json.IndexOf(ch, startIndex);
-		for (; index > 0 && json[index - 1] == '\\'; index = json.IndexOf(ch, index + 1))
+		for (; index > 0 && IsEscaped(index); index = json.IndexOf(ch, index + 1))
 		{
 			;
 		}
@@ -511,17 +524,14 @@ internal sealed class JsonReader
 		return index;
 	}
 
-	/// <summary>
-	/// Searches for a non backslashed character. Starts from end.
-	/// </summary>
-	private int LastIndexOfUnescaped(char ch, int startIndex)
+	private bool IsEscaped(int index)
 	{
-		int index = json.LastIndexOf(ch, startIndex);
-		for (; index > 0 && json[index - 1] == '\\'; index = json.LastIndexOf(ch, index - 1))
+		int count = 0;
+		for (int i = index - 1; i >= 0 && json[i] == '\\'; i--)
 		{
-			;
+			count++;
 		}
 
-		return index;
+		return count % 2 == 1;
 	}
 }
