@@ -134,7 +134,7 @@ internal sealed class KemEngine {
         this.ConvertToCompact(h0Compact, h0);
         this.ConvertToCompact(h1Compact, h1);
         byte[] syndrome = this.ComputeSyndrome(c0, h0);
-        byte[] decoded = this.Decode(syndrome, h0Compact, h1Compact);
+        byte[] decoded = this.Decode(syndrome, h0Compact, h1Compact) ?? new byte[2 * this.r];
         errorVector = new ulong[2 * this.rWords];
         // Rebuilds the decoded 2r-bit vector, then gives it the same layout Encapsulate hashed, so
         // that both sides derive the same mask.
