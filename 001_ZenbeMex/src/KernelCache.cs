@@ -103,6 +103,10 @@ internal sealed class KernelCache<T0> : FilterBase3<T0> where T0 : struct
         {
             return kernels.Select(obj => obj[arrIndex1, arrIndex2]).ToArray();
         }
+        catch (ArgumentNullException)
+        {
+            throw new MemberAccessException(StringTable2.Lookup(-2076918452));
+        }
         catch (NullReferenceException)
         {
             throw new MemberAccessException(StringTable2.Lookup(-2076918452));
