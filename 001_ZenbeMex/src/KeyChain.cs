@@ -369,8 +369,8 @@ internal sealed partial class KeyChain : BinaryPayloadBase, IHandleStore
     {
         int hash = depth;
         hash = 31 * hash + isSplit.GetHashCode();
-        hash = 31 * hash + links.GetHashCode();
-        hash = 31 * hash + markers.GetHashCode();
+        hash = 31 * hash + ListHash(links);
+        hash = 31 * hash + ListHash(markers);
         hash = 31 * hash + limit.GetHashCode();
         hash = 31 * hash + position.GetHashCode();
         return hash;
@@ -379,6 +379,16 @@ internal sealed partial class KeyChain : BinaryPayloadBase, IHandleStore
     protected object CloneCore()
     {
         return Copy(this);
+    }
+
+    private static int ListHash<T>(IList<T> list)
+    {
+        int hash = 1;
+        foreach (T item in list)
+        {
+            hash = 31 * hash + (item == null ? 0 : item.GetHashCode());
+        }
+        return hash;
     }
 
     /// <summary>
