@@ -485,7 +485,7 @@ internal sealed partial class KeyCodeMap
 
 	internal bool TryGetCodeFromEvent(ref ShapeStyleRecord d, out CharCode e)
 	{
-		return TryGetCachedCode(d.Opacity, out e);
+		return TryGetCachedCode(d.Opacity, out e) || TryGetCode(ref d, out e);
 	}
 
 	/// <summary>
