@@ -191,8 +191,8 @@ internal sealed class KeyDerivationCipher : ContentFactory
 
         // K starts as a SHA-256 of password, salt and, for the owner, the user value.
         HashInitial(rev.HashA, userKeyData, salt, uTo, mk);
-        // Runs at least 64 rounds and at most 288. From round 63 on, it stops once the last byte
-        // of E is at most i - 32; at round 63 that means 31 or less.
+        // Runs at least 64 rounds and at most 287. From round 63 on, it stops once the last byte
+        // of E is at most i - 31; at round 63 that means 32 or less.
         for (int i = 0; i <= 287; ++i)
         {
             BuildRepeatedInput(userKeyData, mk, uTo, bba);
@@ -200,7 +200,7 @@ internal sealed class KeyDerivationCipher : ContentFactory
             // The digest is chosen from E, so K is 32, 48 or 64 bytes in the next round.
             HashStream(SelectDigest(bbb, rev), bbb, mk);
 
-            if (i >= 63 && ReadLastByte(bbb) <= i - 32)
+            if (i >= 63 && ReadLastByte(bbb) <= i - 31)
             {
                 break;
             }
