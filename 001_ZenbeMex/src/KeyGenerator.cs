@@ -376,6 +376,14 @@ internal sealed class KeyGenerator
 		{
 			int seed = this.random.cemg();
 			int step = this.random.cemg();
+			while (seed < 0 || seed > 65536)
+			{
+				seed = this.random.cemg() / 32768;
+			}
+			while (step < 0 || (step > 65536 || step % 2 == 0))
+			{
+				step = this.random.cemg() / 32768 + 1;
+			}
 			switch (this.keySize)
 			{
 			case 512:
@@ -397,6 +405,14 @@ internal sealed class KeyGenerator
 		}
 		long longSeed = this.random.cemh();
 		long longStep = this.random.cemh();
+		while (longSeed < 0L || longSeed > 4294967296L)
+		{
+			longSeed = this.random.cemg() * 2;
+		}
+		while (longStep < 0L || (longStep > 4294967296L || longStep % 2L == 0L))
+		{
+			longStep = this.random.cemg() * 2 + 1;
+		}
 		switch (this.keySize)
 		{
 		case 512:
