@@ -196,6 +196,10 @@ internal static class KeyReader
 					if (count2 == 2 || count2 == 3)
 					{
 						ICurve curve2 = CurveRegistry.GetByOid(gostParameters.GetPublicKeyParamSet());
+						if (curve2 == null)
+						{
+							throw new ArgumentException(StringTable.Get(1246229072));
+						}
 						value2 = new GostDomainParameters(new NamedDomainParameters(gostParameters.GetPublicKeyParamSet(), curve2), gostParameters.GetPublicKeyParamSet(), gostParameters.GetDigestParamSet(), gostParameters.GetEncryptionParamSet());
 						int keyLength = d.GetKeyLength();
 						if (keyLength == 32 || keyLength == 64)
