@@ -446,7 +446,7 @@ internal sealed class TableDividerCell : BlockContainer
         {
             return alignment;
         }
-        return ((TableDividerCell)(object)cells.GetCells()[GetColumnIndex()]).GetAlignment();
+        return ((TableDividerCell)(object)cells.GetCells()[GetColumnIndex()]).alignment;
     }
 }
 
