@@ -106,9 +106,9 @@ internal sealed class KeyedHashStream : ITextStream
 
 	private byte[] PadKey(byte[] d)
 	{
-		// Rounds the key up to whole blocks, adding one more block if fewer than 13 bytes would be
-		// left. For example, a 60-byte key in 64-byte blocks becomes 128 bytes.
-		int num = (d.Length + this.digest.yrc() - 1) / this.digest.yrc() * this.digest.yrc();
+		// Rounds the key and its 0x80 byte up to whole blocks, adding one more block if fewer than
+		// 13 bytes would be left. For example, a 60-byte key in 64-byte blocks becomes 128 bytes.
+		int num = (d.Length / this.digest.yrc() + 1) * this.digest.yrc();
 		if (this.digest.yrc() - d.Length % this.digest.yrc() < 13)
 		{
 			num += this.digest.yrc();
