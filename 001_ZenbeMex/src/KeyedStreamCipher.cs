@@ -27,7 +27,7 @@ internal sealed class KeyedStreamCipher : KeyScheduleBase
         // key.
         ByteConverter.LittleEndianToUInt32(iv, 8, engineState, 8, 2);
         uint[] mixed = new uint[engineState.Length];
-        ChaChaCore(20, engineState, mixed);
+        SalsaCore.Transform(20, engineState, mixed);
         // Each derived word is core output minus the matching input word, placed in key words 1-4
         // and 11-14.
         engineState[1] = mixed[0] - engineState[0];
