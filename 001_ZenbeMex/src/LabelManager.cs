@@ -29,6 +29,7 @@ internal sealed class LabelManager : NodeVisitor, IItemCollection3
         m_regionSpecialItems.Clear();
         m_specialItemsToHide.Clear();
         m_layoutCell = null;
+        m_paragraphLayouts = null;
         m_specialRemovedItems.Clear();
         m_notLineHeights.Clear();
     }
@@ -278,7 +279,7 @@ internal sealed class LabelManager : NodeVisitor, IItemCollection3
             }
 
             if (item.Baseline() != affectedLayout.LayoutsSpecial().Baseline())
-                return;
+                continue;
 
             if (GeometryHelpers.Overlaps(affectedLayout.LayoutsSpecial().SpecialDetails(), item.SpecialDetails(), false))
             {
