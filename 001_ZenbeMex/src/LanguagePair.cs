@@ -38,7 +38,7 @@ internal sealed class LanguagePair
             }
 
             int kind = ReadInt16(data, offset);
-            int length = ReadInt16(data, offset + 2);
+            int length = ReadInt16(data, offset + 2) & 0xFFFF;
             offset += 4;
             if (kind != 0 && kind != 2)
             {
