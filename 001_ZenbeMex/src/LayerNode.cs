@@ -76,7 +76,7 @@ internal sealed class LayerNode : LayoutNode
         {
             return int.MinValue;
         }
-        base.SetDepth(LastChild().Bottom());
+        base.SetDepth(IsEmpty() ? 0 : LastChild().Bottom());
         return base.GetDepth();
     }
 
