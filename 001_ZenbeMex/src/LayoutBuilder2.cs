@@ -236,16 +236,8 @@ internal sealed partial class LayoutBuilder2
                 startAngle = arc.GetEndAngle();
                 endAngle = arc.GetStartAngle();
             }
-            if (reverse)
-            {
-                startAngle -= spread;
-                endAngle += spread;
-            }
-            else
-            {
-                startAngle += spread;
-                endAngle -= spread;
-            }
+            startAngle += spread;
+            endAngle -= spread;
         }
         else if (flags.HasStartArrow())
         {
