@@ -47,6 +47,7 @@ internal abstract class LayoutBuilderBase2
     {
         if (this.context.GetRenderContext().ejuq())
         {
+            this.EndShape();
             aqh shape = (aqh)this.context.GetSectionFormat().cdye();
             shape.aetm(
                 new alc(this.idGenerator.ejfk((DrawingElement)shape), this.context.GetPageSize()));
