@@ -167,8 +167,9 @@ internal sealed class LayoutCursor
 		if (table.dejv().eeee() && table.GetStyleData() == null)
 		{
 			// Skips following siblings whose top lies past the end index, stopping at the first
-			// one where doci() holds.
-			while (GetCurrent().Top() > endIndex && !((ParagraphNode3)(object)GetCurrent()).doci())
+			// one where doci() holds or at the last sibling.
+			while (GetCurrent().Top() > endIndex && !((ParagraphNode3)(object)GetCurrent()).doci() &&
+				GetCurrent().GetNextSibling() != null)
 			{
 				SetCurrent((StyledNode)GetCurrent().GetNextSibling());
 			}
