@@ -109,8 +109,9 @@ internal sealed class LayoutCursor2
 		position = offset;
 		isContinuation = continuation;
 		followSiblings = siblings;
-		// The grid builder is only assigned when the aqxa().alxj() test passes. Otherwise it keeps
-		// whatever the previous pass left in it, so every use checks it for null first.
+		// The grid builder is only assigned when the aqxa().alxj() test passes. Otherwise it is
+		// null, so every use checks it for null first.
+		gridBuilder = null;
 		if (container.aqxa().alxj())
 		{
 			gridBuilder = ((container.Kind() == LayoutElementKinds.Cell) ? ((CellNode)(object)container).ditl() : container.AsPage().cpmr());
