@@ -147,9 +147,9 @@ internal abstract partial class LayoutEntity : LayoutEntity2, IVersionable
 
     internal void SetFlagged(bool value)
     {
-        // This compares against IsCollapsed rather than IsFlagged. The layout flags are written
-        // only when the value differs from the collapsed state.
-        if (value != IsCollapsed())
+        // The layout flags are written only when the value differs from the current flagged
+        // state.
+        if (value != IsFlagged())
             SetLayoutFlags(value ? GetLayoutFlags() | LayoutFlags.Flagged : GetLayoutFlags() & ~LayoutFlags.Flagged);
     }
 
@@ -389,6 +389,8 @@ internal abstract partial class LayoutEntity : LayoutEntity2, IVersionable
 
     internal int GetLeftMargin()
     {
+        if (IsCollapsed())
+            return 0;
         if (IsFloating)
             return GetLeftEdge();
         if (ShouldSkipMargins())
