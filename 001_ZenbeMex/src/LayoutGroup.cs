@@ -18,7 +18,7 @@ internal sealed class LayoutGroup
         LayoutItem item = CreateItem(key);
         items.Add(item);
         // Bounds grow by union, so they cover every item added so far.
-        bounds = RectangleF.Union(this.bounds, item.dgms());
+        bounds = items.Count == 1 ? item.dgms() : RectangleF.Union(this.bounds, item.dgms());
     }
 
     private LayoutItem CreateItem(ItemKey key)
