@@ -112,7 +112,7 @@ internal static class LayoutMeasure
 	internal static float MeasureWrappedHeight(string text, ShapeTextContent content, ChartContext context, float maxWidth)
 	{
 		maxWidth -= UnitConverter4.dose(4);
-		Regex separator = new Regex("\\p{IsCJKUnifiedIdeographics}");
+		Regex separator = new Regex("\\p{IsCJKUnifiedIdeographs}");
 		string[] parts = separator.Split(text);
 		float[] widths = new float[parts.Length];
 		for (int i = 0; i < parts.Length; i++)
