@@ -225,14 +225,11 @@ internal abstract class LayoutNode : CellItem
             {
                 for (CellNode cell = bForward ? paragraph.GetFirstCell() : paragraph.GetLastCell(); cell != null; cell = (CellNode)(bForward ? cell.NextSibling() : cell.PreviousSibling()))
                 {
-                    // When bGoInsideTable is set, a forward walk stops at the first nested-table
-                    // cell, while a backward walk skips past it.
+                    // When bGoInsideTable is set, both a forward and a backward walk skip past
+                    // nested-table cells.
                     if ((cell.IsNestedTable() & bGoInsideTable))
                     {
-                        if (!bForward)
-                            continue;
-                        else
-                            break;
+                        continue;
                     }
 
                     LayoutEntity2 found = cell.FindLine(bForward, bGoInsideTable);
