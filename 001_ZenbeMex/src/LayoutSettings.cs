@@ -615,6 +615,7 @@ internal sealed class LayoutSettings : StructuralHashBase
 
     internal void UsesFontMetrics(bool value)
     {
+        ThrowIfHashed();
         usesFontMetrics = value;
     }
 
