@@ -148,6 +148,7 @@ internal sealed partial class LayoutTableMeasurer
                     row.avha(0.0);
 
                     beginning.avhb(row.avhb());
+                    beginnings.Remove(row.avhd());
                 }
             }
         }
