@@ -108,7 +108,7 @@ internal sealed partial class LineLayout
                             }
                             else
                             {
-                                measured = canvas.afct(text, font, int.MaxValue).Width - dotsSize.Width;
+                                measured = canvas.afct(text + "...", font, int.MaxValue).Width - dotsSize.Width;
                                 if (!exact)
                                 {
                                     // Estimate mode shrinks measured text in fonts of 10.9 points
@@ -256,7 +256,7 @@ internal sealed partial class LineLayout
         {
             // Vertical tabs and line feeds are turned into carriage returns, so every line break
             // becomes a single '\r' token.
-            string text = run.aews().Replace("\v", "\r").Replace('\n', '\r');
+            string text = run.aews().Replace("\r\n", "\r").Replace("\v", "\r").Replace('\n', '\r');
             int start = 0;
             char previous = '\0';
             for (int index = 0; index < text.Length; ++index)
