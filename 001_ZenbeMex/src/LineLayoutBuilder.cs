@@ -70,11 +70,11 @@ internal sealed class LineLayoutBuilder
         foreach (ElementNode5 child in skyDrawObject.GetChildren3())
         {
             string name = child.GetName();
-            // An empty name marks a text node; it goes through the per character path when the
-            // parent holds position lists.
+            // An empty name marks a text node; the first child goes through the per character path
+            // when the parent holds position lists.
             if (name == "")
             {
-                if (CheckOptimizedMakeOption(skyDrawObject))
+                if (CheckOptimizedMakeOption(skyDrawObject) && ReferenceEquals(child, skyDrawObject.GetChildren3()[0]))
                     MakeChildrenWithSuperSubLanguages(skyDrawObject);
                 else
                     MakeSdoWords(child);
