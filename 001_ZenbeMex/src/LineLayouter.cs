@@ -551,8 +551,8 @@ internal sealed partial class LineLayouter : IStyleResolver
                 }
             }
             // Runs after the Square check, so a shape just switched to InFront can still drop to
-            // Behind when an item with a lower adxt() overlaps it.
-            if (shape.GetWrapType() == WrapKind2.InFront && context.bjke().Any((LayoutItem item) => item.adxt() < shape.adxt() && OverlapsShape(item, shape)))
+            // Behind when an item with a greater adxt() overlaps it.
+            if (shape.GetWrapType() == WrapKind2.InFront && context.bjke().Any((LayoutItem item) => IsAboveShape(item, shape)))
             {
                 shape.SetWrapType(WrapKind2.Behind);
             }
