@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ZenbeMex;
 
-internal sealed class LineSource
+internal sealed partial class LineSource
 {
 	internal LineSource(string[] lines)
 	{
