@@ -29,7 +29,7 @@ internal sealed class LineSpacingLayout
             if (line.IsRightToLeft())
             {
                 line.SetLeft(GetStartLeft(line));
-                int width = previous.GetLastItem().Left() - line.Left();
+                int width = previous.Left() + previous.GetLastItem().Left() - line.Left();
                 SetClampedWidth(line, width);
             }
             else
