@@ -47,6 +47,10 @@ internal sealed class LinkDefinitionParser : Inline3
 			// Skips the closing bracket and the one character after it, so "/url" starts at index
 			// 6.
 			int argumentStart = closeIndex + 2;
+			if (argumentStart > line.Length)
+			{
+				return false;
+			}
 			SetArgument(line.Substring(argumentStart, line.Length - argumentStart).TrimStart());
 			if (ItemList6.IsValidDestination(GetArgument().TrimStart(), 0, GetArgument().Length - 1) || ItemList6.IsValidDestination(GetArgument().TrimStart() + "\0ファイル　絵ヵ開", 0, GetArgument().Length))
 			{
