@@ -35,13 +35,13 @@ internal sealed class ListDeserializer<T> : GenericBase<List<T>>
             if (state.Current.ObjectState < StackFrameState.ReadingElements)
             {
                 bool isEnd;
-                // When the array ends, the list held in ReturnValue is returned; it stays null if
-                // no element was read and none was set earlier.
+                // When the array ends, the list held in ReturnValue is returned; an empty list is
+                // returned if no element was read and none was set earlier.
                 if (!DictionaryHelper.TryReadArrayStart(ref reader, elementConverter.IsSealedMode(), out isEnd))
                 {
                     if (isEnd)
                     {
-                        value = list;
+                        value = list ?? new List<T>();
                         return true;
                     }
 
