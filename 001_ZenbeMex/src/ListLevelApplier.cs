@@ -160,9 +160,12 @@ internal sealed class ListLevelApplier
 
 	private void ApplyLevelOverride(ListLevelOverride levelOverride, ParagraphListOverride listOverride, gfs kind)
 	{
-		// Every call resets the style to Arabic, so a later override without an explicit style
-		// undoes an earlier one.
-		levelOverride.citq().NumberStyle = NumberStyle.Arabic;
+		// A level with no style yet defaults to Arabic, so a later override without an explicit
+		// style keeps an earlier one.
+		if (levelOverride.citq().NumberStyle == NumberStyle.None)
+		{
+			levelOverride.citq().NumberStyle = NumberStyle.Arabic;
+		}
 		if (listOverride.aras())
 		{
 			levelOverride.citk = true;
