@@ -608,7 +608,8 @@ internal sealed class ListLevelTextHandler : TableCommandBase
 
         // Every list-level keyword other than the blob and byte keywords goes through
         // EnsureListFormat first, so it re-enables the format and attaches it to the current
-        // paragraph format.
+        // paragraph format; the byte keywords and the end of a level-text blob call it only when
+        // no format exists yet.
         if (Is(keyword, 1247291569))
         {
             EnsureListFormat();
@@ -651,6 +652,8 @@ internal sealed class ListLevelTextHandler : TableCommandBase
             // Ten or more level-number bytes are swallowed once nine slots are full.
             if (mLevelNumberIndex >= 9)
                 return true;
+            if (mListFormat == null)
+                EnsureListFormat();
             byte[] levelNumbers = mListFormat.GetLevelNumbers();
             levelNumbers[mLevelNumberIndex++] = (byte)d.ParseInt();
             return true;
@@ -665,6 +668,8 @@ internal sealed class ListLevelTextHandler : TableCommandBase
             mPendingNumberStyle |= (byte)d.ParseInt() << shift * 8;
             if (MathUtil.IsOdd(mNumberStyleByteIndex))
             {
+                if (mListFormat == null)
+                    EnsureListFormat();
                 mListFormat.GetNumberStyles()[mNumberStyleByteIndex / 2] = (NumberStyle)mPendingNumberStyle;
                 mPendingNumberStyle = 0;
             }
@@ -679,6 +684,8 @@ internal sealed class ListLevelTextHandler : TableCommandBase
             int shift = mIndentByteIndex & 3;
             // ORs the byte into its position; byte index 5 lands in slot 1, bits 8 to 15, so the
             // slot gets the right value only if it held zero before.
+            if (mListFormat == null)
+                EnsureListFormat();
             mListFormat.GetIndents()[index] |= (byte)d.ParseInt() << shift * 8;
             mIndentByteIndex++;
             return true;
@@ -730,6 +737,8 @@ internal sealed class ListLevelTextHandler : TableCommandBase
             return;
         byte[] bytes = new byte[length];
         mTextBytes.CopyTo(2, bytes, 0, length);
+        if (mListFormat == null)
+            EnsureListFormat();
         mListFormat.SetLevelText(Encoding.Unicode.GetString(bytes));
     }
 
