@@ -259,10 +259,10 @@ internal sealed class ListNestingTracker
 		}
 		if (isHybrid)
 		{
-			format.SetLeftIndent(format.GetSpaceBefore() + levelFormat.GetSpaceBefore());
+			format.SetLeftIndent(format.GetLeftIndent() + levelFormat.GetLeftIndent());
 			if (format.GetDirectAttribute(1170) == null)
 			{
-				format.SetFirstLineIndent(levelFormat.GetSpaceAfter());
+				format.SetFirstLineIndent(levelFormat.GetFirstLineIndent());
 			}
 		}
 	}
