@@ -13,8 +13,8 @@ internal sealed class ListNumberTracker
     /// </summary>
     internal ListNumberTracker(ZenbeMex.Lists.List list)
     {
-        // Only this constructor sets the list style and the started-list set; the other
-        // constructors leave both null.
+        // This constructor and the copy constructor set the list style and the started-list set;
+        // the nested-list constructor leaves both null.
         mListStyle = list.fgcx();
         mList = list;
 
@@ -42,6 +42,9 @@ internal sealed class ListNumberTracker
     private ListNumberTracker(ListNumberTracker rhs)
     {
         mList = rhs.mList;
+        mListStyle = rhs.mListStyle;
+        if (rhs.mStartedListIds != null)
+            mStartedListIds = new UniqueSet<int>(rhs.mStartedListIds);
         SetCurrentLevel(rhs.GetCurrentLevel());
         SetStyleFlags(rhs.GetStyleFlags());
         // Copies the counter arrays so the clone and the original can advance independently.
@@ -71,7 +74,7 @@ internal sealed class ListNumberTracker
         // down.
         var newIndex = lvlNumber - 1;
         SetCurrentLevel(newIndex);
-        SetLevelFlags(newIndex);
+        SetLevelFlags(BitOperations2.GetLowBits(GetLevelFlags(), lvlNumber));
         mUsedCounts = new int[mList.ListLevels.Count];
 
         if (mCounts == null)
