@@ -335,7 +335,7 @@ internal sealed partial class ListNumberTracker2
         // A loop to go up to previous siblings until:
         // * a nonempty text node or another content node is found
         // * or a previous field end mark is found
-        for (Node node = fieldStart.PreviousSibling; node != mFieldEndMark; node = node.PreviousSibling)
+        for (Node node = fieldStart.PreviousSibling; node != null && node != mFieldEndMark; node = node.PreviousSibling)
         {
             if (IsContentNode(node))
             {
