@@ -452,8 +452,8 @@ internal sealed class ListTableReader
 
 		// Formatting data follows only when the 0x20 flag is set and shares the level layout of
 		// definitions.
-		if (listLevelOverride.HasFormatting)
-			ReadListLevelData(listLevelOverride.GetLevel());
+		if (listLevelOverride.HasFormatting && !ReadListLevelData(listLevelOverride.GetLevel()))
+			ListLevelConfigurator.ResetLevel(listLevelOverride.GetLevel(), listLevelOverride.GetLevel().GetLevelIndex());
 
 		return true;
 	}
