@@ -97,7 +97,7 @@ internal sealed partial class ListWriter3
         this.listIndent = null;
         this.quoteLevel--;
 
-        if (this.quoteLevel == 0 && djxw().IsBulleted())
+        if (this.quoteLevel == 0 && djxw() != null && djxw().IsBulleted())
             EndLevel();
     }
 
