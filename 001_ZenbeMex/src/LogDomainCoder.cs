@@ -96,7 +96,7 @@ internal sealed class LogDomainCoder : DefaultOptions6
             source = (FloatArrayValue2)Source.InsertCell(component, source);
             if (source == null)
             {
-                floatBlock.SetValue(null);
+                floatBlock?.SetValue(null);
                 return null;
             }
 
