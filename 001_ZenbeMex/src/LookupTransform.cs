@@ -39,10 +39,20 @@ internal sealed class LookupTransform : ICipher
 			// are filled in order. Entry 0 stays the default zero.
 			for (int j = 1; j < 128; j++)
 			{
-				FieldArithmetic.Square(ref table[j], out table[j << 1]);
+				DivideX(ref table[j], out table[j << 1]);
 				FieldArithmetic.Add(ref table[j << 1], ref table[1], out table[(j << 1) + 1]);
 			}
 		}
+	}
+
+	private static void DivideX(ref FieldArithmetic.FieldElement x, out FieldArithmetic.FieldElement z)
+	{
+		ulong x0 = x.N0, x1 = x.N1;
+		ulong m = (ulong)((long)x0 >> 63);
+		x0 ^= m & 0xE100000000000000UL;
+		byte[] buffer = new byte[16];
+		FieldArithmetic.AsBytes((x0 << 1) | (x1 >> 63), (x1 << 1) | (ulong)(-(long)m), buffer);
+		FieldArithmetic.AsFieldElement(buffer, out z);
 	}
 
 	/// <summary>
