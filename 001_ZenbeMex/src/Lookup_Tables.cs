@@ -313,10 +313,10 @@ internal sealed class ListStyleHandler : ControlWordHandler
 		while (enumerator.MoveNext())
 		{
 			int listId = enumerator.CurrentKey();
-			// If an id stored in styleLinks has no matching list, FindById may return null before
-			// GetListStyleIndex is called.
+			// An id stored in styleLinks with no matching list is skipped.
 			ListDefinition3 list = GetDocument().Lists.FindById(listId);
-			enumerator.CurrentValue().SetListStyleIndex(list.GetListStyleIndex());
+			if (list != null)
+				enumerator.CurrentValue().SetListStyleIndex(list.GetListStyleIndex());
 		}
 	}
 
