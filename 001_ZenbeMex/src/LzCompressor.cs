@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Collections.Generic;
 
@@ -72,7 +71,7 @@ internal sealed class LzCompressor
             }
             else
             {
-                throw new InvalidOperationException();
+                outWriter.Write(reader.ReadBytes(chunkSize - 2));
             }
         }
     }
