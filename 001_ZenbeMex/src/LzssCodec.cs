@@ -36,7 +36,7 @@ internal sealed class LzssCodec
 			ushort header = binaryReader.ReadUInt16();
 			// Size counts the 2-byte header: header length bits 0x0FF give 258 bytes.
 			int chunkSize = (header & 0xFFF) + 3;
-			// Only chunks with bit 15 set are read; any other header throws.
+			// Chunks with bit 15 set are compressed; any other chunk is stored raw.
 			if ((header >> 15) != 0)
 			{
 				while (binaryReader.BaseStream.Position < chunkStart + chunkSize)
@@ -66,7 +66,7 @@ internal sealed class LzssCodec
 				}
 				continue;
 			}
-			throw new InvalidOperationException();
+			binaryWriter.Write(binaryReader.ReadBytes(chunkSize - 2));
 		}
 	}
 
