@@ -39,6 +39,10 @@ internal sealed class ImageFormatDetector : ImageDetectorBase
                 // The first two bytes are skipped without a check, so the scan starts at the
                 // second marker.
                 reader.ReadUInt16Reversed();
+                if (stream.Length - stream.Position < 2)
+                {
+                    return false;
+                }
                 ushort marker = reader.ReadUInt16Reversed();
                 while ((marker & 65520) != 65472 || marker == 65476 || marker == 65484)
                 {
@@ -46,10 +50,18 @@ internal sealed class ImageFormatDetector : ImageDetectorBase
                     {
                         return true;
                     }
+                    if (stream.Length - stream.Position < 2)
+                    {
+                        return false;
+                    }
                     // The segment length counts its own two bytes, so seeking length - 2 lands on
                     // the next marker.
                     ushort length = reader.ReadUInt16Reversed();
                     stream.Seek(length - 2, System.IO.SeekOrigin.Current);
+                    if (stream.Length - stream.Position < 2)
+                    {
+                        return false;
+                    }
                     marker = reader.ReadUInt16Reversed();
                 }
             }
