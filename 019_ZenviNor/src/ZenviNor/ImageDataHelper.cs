@@ -71,6 +71,8 @@ internal static class ImageDataHelper
       BinaryStreamReader reader = new BinaryStreamReader((Stream) memoryStream);
       // Skips the 2-byte start marker and walks the marker segments that follow.
       reader.ReadBigEndianUInt16();
+      if (memoryStream.Length - memoryStream.Position < 2L)
+        return false;
       ushort num = reader.ReadBigEndianUInt16();
       // The loop stops at a start-of-frame marker, 0xFFC0 to 0xFFCF, excluding 0xFFC4 and 0xFFCC.
       // It returns true if it meets marker 0xFFE0–0xFFE2 or 0xFFED–0xFFEE first.
@@ -78,10 +80,14 @@ internal static class ImageDataHelper
       {
         if ((uint) (num - 65504) <= 2U || (uint) (num - 65517) <= 1U)
           return true;
+        if (memoryStream.Length - memoryStream.Position < 2L)
+          return false;
         ushort length = reader.ReadBigEndianUInt16();
         // A segment length includes its own two length bytes, so only length - 2 bytes are
         // skipped.
         memoryStream.Seek((long) (length - 2), SeekOrigin.Current);
+        if (memoryStream.Length - memoryStream.Position < 2L)
+          return false;
         num = reader.ReadBigEndianUInt16();
       }
       return false;
