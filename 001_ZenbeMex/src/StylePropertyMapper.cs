@@ -435,9 +435,8 @@ internal sealed class StylePropertyMapper
                 break;
             case 190:
             case 350:
-                // Integer division drops odd half-points before scaling; e.g. 23 becomes 11 and is
-                // stored as 1100, not 1150.
-                format.Shadow(new BorderFormat((int)value / 2 * 100));
+                // Half-points are scaled by 100 and then halved; e.g. 23 is stored as 1150.
+                format.Shadow(new BorderFormat((int)value * 100 / 2));
                 break;
             case 210:
                 switch ((FontEmphasis)value)
@@ -456,7 +455,7 @@ internal sealed class StylePropertyMapper
                 }
                 break;
             case 220:
-                format.Border(new BorderFormat((int)value / 2 * 100));
+                format.Border(new BorderFormat((int)value * 100 / 2));
                 break;
             case 230:
                 // A fresh state object replaces the font slot before its name is set.
