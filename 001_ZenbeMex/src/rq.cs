@@ -842,6 +842,10 @@ internal static class FontTableSerializer
             int codePage = CharsetHelper.cnec(fontInfo.Charset, 1252);
             text = compat.ctce() ? BinaryStringReader.ReadStringWithCodePage(reader, count, codePage) : BinaryStringReader.ReadUnicodeString(reader, count);
         }
+        else
+        {
+            reader.BaseStream.Position = num + num2 + 1;
+        }
 
         // The name and alternate name are separated by a null character. An invalid primary name
         // falls back to a valid alternate name, or else to the default name, with a warning.
