@@ -281,7 +281,8 @@ internal sealed partial class IncludeTextLoader
     private FieldCommandBase TransformAndInsert(Stream stream, String path)
     {
         XslTransformer transformer = new XslTransformer();
-        transformer.LoadStylesheet(OpenXslStream());
+        using (Stream xslStream = OpenXslStream())
+            transformer.LoadStylesheet(xslStream);
         using (Stream output = transformer.TransformToStream(stream))
             return InsertTransformed(output, path);
     }
