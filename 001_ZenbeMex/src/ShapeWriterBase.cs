@@ -13,6 +13,7 @@ internal abstract partial class ShapeWriterBase
 	internal abstract bool IsComplex();
 	private readonly ijp<StreamPart> resultCache = new ijp<StreamPart>();
 	private readonly IndexedList<byte[]> byteCache = new IndexedList<byte[]>();
+	private readonly IndexedList<byte[]> byteSources = new IndexedList<byte[]>();
 	private readonly AttributeList<CharacterMapper> runCache = new AttributeList<CharacterMapper>();
 	private readonly Dictionary<string, string> primaryMap = new Dictionary<string, string>();
 	private readonly Dictionary<string, string> secondaryMap = new Dictionary<string, string>();
@@ -133,10 +134,11 @@ internal abstract partial class ShapeWriterBase
 		// Arrays use reference-based hash codes, so only the same array instance hits this cache.
 		int hashCode = data.GetHashCode();
 		byte[] array = byteCache[hashCode];
-		if (array == null)
+		if (array == null || !object.ReferenceEquals(byteSources[hashCode], data))
 		{
 			array = glyphShaper.edlj(data);
 			byteCache[hashCode] = array;
+			byteSources[hashCode] = data;
 		}
 		return array;
 	}
