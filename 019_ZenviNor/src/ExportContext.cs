@@ -126,17 +126,16 @@ internal abstract class ExportContext
     }
 
     /// <summary>
-    /// Keyed by the array's hash code, so a reused instance hits the cache. Equal bytes in a new
+    /// Keyed by the array instance, so a reused instance hits the cache. Equal bytes in a new
     /// array are converted again.
     /// </summary>
     private byte[] NormalizeImage(byte[] data)
     {
-        int hashCode = data.GetHashCode();
-        byte[] array = (byte[])normalizedImages[hashCode];
+        byte[] array = (byte[])normalizedImages[data];
         if (array == null)
         {
             array = ImageDataHelper.ToSupportedFormat(data);
-            normalizedImages[hashCode] = array;
+            normalizedImages[data] = array;
         }
         return array;
     }
