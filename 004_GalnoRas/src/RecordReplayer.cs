@@ -1122,7 +1122,7 @@ internal sealed class RecordReplayer : IDisposable
 			int green = reader.ReadUInt16();
 			int blue = reader.ReadUInt16();
 			reader.ReadUInt16();
-			array2[i] = new ArgbColor3(red / 255, green / 255, blue / 255);
+			array2[i] = new ArgbColor3(red / 256, green / 256, blue / 256);
 		}
 		GradientFillFactory fill = GradientFillFactory.Create(mode);
 		fill.Draw(reader, meshCount);
