@@ -112,10 +112,10 @@ internal sealed class HandleFactory
             attributes.Add(1);
         }
 
-        if (mode.IsStereo())
+        if (mode.GetStencil() > 0)
         {
             attributes.Add((int)PropertyId.StencilSize);
-            attributes.Add(mode.IsStereo() ? 1 : 0);
+            attributes.Add(mode.GetStencil());
         }
 
         CodeRequest accum = mode.GetAccumulatorFormat();
