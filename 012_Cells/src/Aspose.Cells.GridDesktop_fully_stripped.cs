@@ -328,13 +328,12 @@ internal abstract class ResourceKeyProvider {
         return name;
     }
     private byte[] ConvertImage(byte[] data) {
-        // For a byte[], GetHashCode is reference identity. So one array instance is converted only
-        // once, while an equal array from elsewhere is converted again.
-        int hash = data.GetHashCode();
-        byte[] converted = (byte[])convertedImages[hash];
+        // Keyed by the array instance, so one array instance is converted only once, while an
+        // equal array from elsewhere is converted again.
+        byte[] converted = (byte[])convertedImages[data];
         if (converted == null) {
             converted = StreamUtil2.buzh(data);
-            convertedImages[hash] = converted;
+            convertedImages[data] = converted;
         }
         return converted;
     }
