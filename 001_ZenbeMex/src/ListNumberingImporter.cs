@@ -290,7 +290,7 @@ internal static class ListNumberingImporter
 		stringBuilder.Append(prefix);
 		// Adds one placeholder character per shown level, the character code being the level
 		// index; e.g. level 2 with levelCount 3 gives codes 0, 1 and 2.
-		for (int i = levelIndex + 1 - levelCount; i <= levelIndex; i++)
+		for (int i = Math.Max(0, levelIndex + 1 - levelCount); i <= levelIndex; i++)
 		{
 			stringBuilder.Append(((char)i).ToString());
 			if (i != levelIndex)
