@@ -288,7 +288,7 @@ internal static class D0a
     {
         string format = string.Empty;
         format += prefix;
-        for (int placeholder = levelIndex + 1 - placeholderCount; placeholder <= levelIndex; placeholder++)
+        for (int placeholder = Math.Max(0, levelIndex + 1 - placeholderCount); placeholder <= levelIndex; placeholder++)
         {
             format += ((char)placeholder).ToString();
             if (placeholder != levelIndex)
