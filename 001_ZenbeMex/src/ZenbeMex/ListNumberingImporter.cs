@@ -331,15 +331,15 @@ namespace ZenbeMex
         }
 
         /// <summary>
-        /// Writes the prefix, then the characters with codes level+1-count to level with a
-        /// separator between them, then the suffix. Level 2 with count 2 gives the prefix, U+0001,
-        /// the separator, U+0002 and the suffix.
+        /// Writes the prefix, then the characters with codes level+1-count (at least 0) to level
+        /// with a separator between them, then the suffix. Level 2 with count 2 gives the prefix,
+        /// U+0001, the separator, U+0002 and the suffix.
         /// </summary>
         private static string BuildNumberFormat(string prefix, string suffix, int level, int count, ImportContext context)
         {
             string result = string.Empty;
             result += prefix;
-            for (int code = level + 1 - count; code <= level; code++)
+            for (int code = System.Math.Max(0, level + 1 - count); code <= level; code++)
             {
                 result += ((char)code).ToString();
                 if (code != level)
