@@ -169,6 +169,7 @@ internal sealed class ComponentReader : System.IDisposable
 	{
 		intStream = source.GetStream();
 		intStream.Position = 0L;
+		intIndex = 0;
 		SetIntEnabled(true);
 		intBitDepth = depth;
 		// Maps the largest code of the given depth to 255. Depth 8 gives 1, depth 4 gives 17 and
@@ -221,7 +222,8 @@ internal sealed class ComponentReader : System.IDisposable
 		int byteCount = (int)System.Math.Ceiling((decimal)count * (decimal)depth / new decimal(8));
 		using (PooledArray<byte> buffer = PooledArray<byte>.Rent(byteCount))
 		{
-			stream.Read(buffer.GetItems(), 0, byteCount);
+			int read = StreamHelper2.ReadBlock(stream, buffer.GetItems(), 0, byteCount);
+			System.Array.Clear(buffer.GetItems(), read, byteCount - read);
 			PooledArray<float> result = PooledArray<float>.Rent((int)System.Math.Ceiling((decimal)byteCount * new decimal(8) / (decimal)depth));
 			BitUnpacker.GetUnpacker(depth).Invoke(buffer.GetItems(), result.GetItems(), count);
 			return result;
