@@ -184,7 +184,7 @@ internal sealed partial class ComparisonFieldEvaluator
           // Star at index 1. Drops the surplus of pattern characters after the star over text
           // characters after that index, at least one. Example: "a*bcd" against "axyzd" becomes
           // "a*cd".
-          int count = text.Length - starIndex - 1;
+          int count = Math.Max(0, text.Length - starIndex - 1);
           int num = input.Length - starIndex - 1 - count;
           if (num <= 0)
             num = 1;
