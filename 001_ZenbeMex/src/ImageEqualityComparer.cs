@@ -41,9 +41,9 @@ internal sealed class ImageEqualityComparer : System.Collections.Generic.IEquali
 				scaledFirst.efjc(scaledFirst.efji(), firstCopy, firstCopy.efji());
 				using Bitmap2 secondCopy = new Bitmap2(width, height);
 				scaledSecond.efjc(scaledSecond.efji(), secondCopy, secondCopy.efji());
-				// The allowance comes from the first image's original size; 100×80 allows 1600
+				// The allowance comes from the compared size; 100×80 allows 1600
 				// differing pixels.
-				int allowedDifferences = first.bhul() * first.bhum() / 5;
+				int allowedDifferences = width * height / 5;
 				int tolerance = 12;
 				int differences = 0;
 				BitmapPixelBuffer firstPixels = null;
