@@ -45,9 +45,9 @@ internal sealed class ContextStore : IEqualityComparer<ImageFrame> {
 
                         try {
                            secondScaled.cvfz(secondScaled.cvgf(), secondCopy, secondCopy.cvgf());
-                           // The budget is a fifth of the first image's original pixel count, not
-                           // the scaled one: 200×100 allows 4000 differing pixels.
-                           int allowedDifferences = firstBitmap.cbow() * firstBitmap.cbox() / 5;
+                           // The budget is a fifth of the compared pixel count: 200×100 allows
+                           // 4000 differing pixels.
+                           int allowedDifferences = width * height / 5;
                            int tolerance = 12;
                            int differences = 0;
                            PixelBuffer firstPixels = null;
