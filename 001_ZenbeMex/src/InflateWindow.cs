@@ -101,9 +101,7 @@ internal sealed class InflateWindow
         int count = (readPos <= WindowReadPos ? WindowReadPos : WindowSize) - readPos;
         if (count > Source.AvailableOut())
             count = Source.AvailableOut();
-        // Result -5 becomes 0 here even when count is zero; after the wrap it becomes 0 only when
-        // bytes were copied.
-        if (result == -5)
+        if (count != 0 && result == -5)
             result = 0;
         var availableTarget = Source;
         availableTarget.SetAvailableOut(availableTarget.AvailableOut() - count);
