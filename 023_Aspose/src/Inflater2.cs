@@ -532,7 +532,7 @@ internal sealed class Inflater2
 		{
 			count = InputStream.t();
 		}
-		if (status == -5)
+		if (count != 0 && status == -5)
 		{
 			status = 0;
 		}
