@@ -486,11 +486,6 @@ internal sealed class InflateDecoder
 
             if (count == 0)
             {
-                if (r == -5)
-                {
-                    r = 0;
-                }
-
                 return r;
             }
 
