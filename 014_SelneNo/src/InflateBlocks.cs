@@ -857,8 +857,7 @@ internal sealed class InflateBlocks
         if (length > this.zStream.GetAvailableOut())
             length = this.zStream.GetAvailableOut();
 
-        // A Z_BUF_ERROR passed in is always returned as Z_OK.
-        if (result == Z_BUF_ERROR)
+        if (length != 0 && result == Z_BUF_ERROR)
         {
             result = Z_OK;
         }
