@@ -70,8 +70,8 @@ internal sealed class CompactSortedList
             AddIntKey(key, value);
             return;
         }
-        // Only keys above the short maximum trigger widening.
-        if (key > 32767)
+        // Only keys outside the short range trigger widening.
+        if (key > 32767 || key < -32768)
         {
             WidenKeys();
             AddIntKey(key, value);
@@ -298,7 +298,7 @@ internal sealed class CompactSortedList
                 SetIntKeyValue(key, value);
                 return;
             }
-            if (key > 32767)
+            if (key > 32767 || key < -32768)
             {
                 WidenKeys();
                 SetIntKeyValue(key, value);
@@ -340,7 +340,8 @@ internal sealed class CompactSortedList
         if (intKeys != null)
             index = ArrayComparer.BinarySearch(intKeys, 0, count, key);
         else
-            index = key > 32767 ? -1 : ArrayComparer.BinarySearch(shortKeys, 0, count, (short)key);
+            index = key > 32767 || key < -32768
+                ? -1 : ArrayComparer.BinarySearch(shortKeys, 0, count, (short)key);
         // Every miss becomes -1, and the insertion point from the search is not returned.
         if (index < 0)
             return -1;
