@@ -39,10 +39,12 @@ internal static class BarcodeFieldHelper
         }
         if (!ImageCodecHelper.IsSupportedFormat(ImageCodecHelper.DetectFormat(image)))
         {
+            image.Dispose();
             return new Run(document, StringTable2.Lookup(-2076804906), font);
         }
         Shape shape = new Shape(document, ShapeType.Image);
         shape.ImageData.SetImage(image);
+        image.Dispose();
         shape.ApplyImageSize();
         shape.WrapType = WrapType.Inline;
         return shape;
