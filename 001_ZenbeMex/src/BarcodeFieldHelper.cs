@@ -38,11 +38,13 @@ internal static class BarcodeFieldHelper
 
         if (!BytesHelper.IsImageData(BytesHelper.ReadBytes(imageStream)))
         {
+            imageStream.Dispose();
             return new Run(document, StringTable.GetString(1247239926), format);
         }
 
         var image = new Shape(document, ShapeType.Image);
         image.ImageData.SetImage(imageStream);
+        imageStream.Dispose();
         image.ApplyImageSize();
         image.WrapType = WrapType.Inline;
         return image;
