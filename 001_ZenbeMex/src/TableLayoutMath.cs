@@ -261,12 +261,12 @@ internal static class TableLayoutMath
 		}
 		LayoutNode2 current = line;
 		// This walks forward to a start marker or the end of the story. If the walk runs off the
-		// list, current becomes null and the next line throws.
+		// list, the height is zero.
 		while (current != null && !current.IsStartMarker() && !current.EndsStory())
 		{
 			current = current.dhfb();
 		}
-		return current.Bottom();
+		return current == null ? 0 : current.Bottom();
 	}
 
 	private static int GetFloatingExtent(CellNode cell)
@@ -442,7 +442,7 @@ internal static class TableLayoutMath
 			ZenbeMex.Border rightBorder = BorderLayoutItem.GetBorder(cell, ZenbeMex.BorderType.Right);
 			float rightOffset = rightBorder.fcjj() / 2f;
 			float spacing = UnitConverter.dpqx(cell.dejy().Table().GetLeadingIndent());
-			float topOffset = -topBorder.fcjj();
+			float topOffset = -topBorder.fcjj() / 2f;
 			if (!leftBorder.IsVisible)
 			{
 				leftOffset -= spacing;
@@ -575,9 +575,7 @@ internal static class TableLayoutMath
 		int left = cell.fkoi;
 		int right = cell.fkok;
 		int width = System.Math.Max(0, cell.Width() - left - right);
-		// Only the height is clamped before the top is subtracted, so the final height can still
-		// come out negative.
-		int height = System.Math.Max(0, GetCellContentHeight(cell) - cell.GetRow().doch()) - top;
+		int height = System.Math.Max(0, GetCellContentHeight(cell) - cell.GetRow().doch() - top);
 		return UnitConverter.dpqs(new Rectangle(left, top, width, height));
 	}
 }
