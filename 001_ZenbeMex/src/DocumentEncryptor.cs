@@ -148,8 +148,8 @@ internal sealed class DocumentEncryptor : lsg {
     }
 
     /// <summary>
-    /// Runs at least 64 rounds and at most 288. After round 63 it stops once the last encrypted
-    /// byte is no greater than round minus 32. Only the first 32 bytes of the final digest are
+    /// Runs at least 64 rounds and at most 287. After round 63 it stops once the last encrypted
+    /// byte is no greater than round minus 31. Only the first 32 bytes of the final digest are
     /// returned.
     /// </summary>
     private static byte[] ComputeHash(
@@ -172,7 +172,7 @@ internal sealed class DocumentEncryptor : lsg {
             DocumentEncryptor.Digest(DocumentEncryptor.SelectAlgorithm(encrypted, algorithms), encrypted, key);
             if (round >= 63) {
                 int lastByte = DocumentEncryptor.LastByte(encrypted);
-                if (lastByte <= round - 32)
+                if (lastByte <= round - 31)
                     break;
             }
         }
