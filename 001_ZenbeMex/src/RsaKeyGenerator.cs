@@ -382,6 +382,14 @@ internal sealed class RsaKeyGenerator
 		{
 			int seed = random.bcoz();
 			int increment = random.bcoz();
+			while (seed < 0 || seed > 65536)
+			{
+				seed = random.bcoz() / 32768;
+			}
+			while (increment < 0 || increment > 65536 || increment % 2 == 0)
+			{
+				increment = random.bcoz() / 32768 + 1;
+			}
 			switch (primeLength)
 			{
 			case 512:
@@ -403,6 +411,14 @@ internal sealed class RsaKeyGenerator
 		}
 		long longSeed = random.bcpa();
 		long longIncrement = random.bcpa();
+		while (longSeed < 0 || longSeed > 4294967296L)
+		{
+			longSeed = random.bcoz() * 2;
+		}
+		while (longIncrement < 0 || longIncrement > 4294967296L || longIncrement % 2L == 0L)
+		{
+			longIncrement = random.bcoz() * 2 + 1;
+		}
 		switch (primeLength)
 		{
 		case 512:
