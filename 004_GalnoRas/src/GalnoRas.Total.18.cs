@@ -430,6 +430,16 @@ internal sealed class RsaKeyGenerator
         if (this.mode == 1)
         {
             int nw = this.random.NextInt(), na = this.random.NextInt(), ns = this.keySize;
+            while (nw < 0 || nw > 65536)
+            {
+                nw = this.random.NextInt() / 32768;
+            }
+
+            while (na < 0 || (na > 65536 || na % 2 == 0))
+            {
+                na = this.random.NextInt() / 32768 + 1;
+            }
+
             switch (ns)
             {
                 case 512:
@@ -445,12 +455,20 @@ internal sealed class RsaKeyGenerator
             sj = tm[0];
             simp = tm[1];
             n = this.FindGenerator(sj, simp);
-            // The seeds stored here are nw and na as drawn above, not any replacements the
-            // generators made for out-of-range values.
             return new ThreeValueKey(sj, simp, n, new RangeBounds(nw, na));
         }
 
         long nh = this.random.NextLong(), nf = this.random.NextLong();
+        while (nh < 0L || nh > 4294967296L)
+        {
+            nh = this.random.NextInt() * 2;
+        }
+
+        while (nf < 0L || (nf > 4294967296L || nf % 2L == 0L))
+        {
+            nf = this.random.NextInt() * 2 + 1;
+        }
+
         switch (this.keySize)
         {
             case 512:
