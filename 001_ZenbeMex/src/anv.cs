@@ -588,7 +588,7 @@ internal override void Process(ParseContext context){
         if (table==null|| GetColumnIndex()>=table.GetColumnCount()){
             return alignment;
         }
-        return ((SeparatorRowParser)table.GetCells()[GetColumnIndex()]).GetCellAlignment();
+        return ((SeparatorRowParser)table.GetCells()[GetColumnIndex()]).alignment;
     }
 }
 internal sealed class FormatSetFactory:ColorSpaceBase {
