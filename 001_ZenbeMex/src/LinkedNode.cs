@@ -74,8 +74,7 @@ internal sealed class LinkedNode : LayoutItem4
         if (!GetVisible())
             return int.MinValue;
 
-        // A visible node must have at least one child here.
-        base.SetHeight(LastChild().Bottom());
+        base.SetHeight(HasNoChildren() ? 0 : LastChild().Bottom());
         return base.Height();
     }
 
