@@ -38,7 +38,7 @@ internal sealed class FontNames
 				break;
 			}
 			int kind = ReadInt16(data, i);
-			int length = ReadInt16(data, i + 2);
+			int length = ReadInt16(data, i + 2) & 0xFFFF;
 			i += 4;
 			if (kind != 0 && kind != 2)
 			{
