@@ -161,7 +161,7 @@ internal sealed class ProfileGenerator
 		ConvertToCompact(firstCompact, first);
 		ConvertToCompact(secondCompact, second);
 		byte[] syndrome = ComputeSyndrome(firstCipher, first);
-		byte[] decoded = Decode(syndrome, firstCompact, secondCompact);
+		byte[] decoded = Decode(syndrome, firstCompact, secondCompact) ?? new byte[2 * bitLength];
 		ulong[] errors = new ulong[2 * wordCount];
 		BitSetHelpers.SetBitsFromBytes(errors, decoded, 0, 2 * bitLength);
 		SplitHalves(errors);
