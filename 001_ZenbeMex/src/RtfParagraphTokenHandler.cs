@@ -919,6 +919,10 @@ internal sealed class RtfParagraphTokenHandler : ElementReaderBase
 					{
 						int index = flagsByteIndex / 4;
 						int shift = flagsByteIndex & 3;
+						if (listTemplate == null)
+						{
+							EnsureListTemplate();
+						}
 						// The value is cast to a byte first, so only its low 8 bits are OR-ed in.
 						listTemplate.GetFlags()[index] |= (byte)token.GetIntValue() << shift * 8;
 						flagsByteIndex++;
@@ -944,6 +948,10 @@ internal sealed class RtfParagraphTokenHandler : ElementReaderBase
 						numberStyleValue |= (byte)token.GetIntValue() << shift * 8;
 						if (MathUtil.IsOdd(numberStyleByteIndex))
 						{
+							if (listTemplate == null)
+							{
+								EnsureListTemplate();
+							}
 							listTemplate.GetNumberStyles()[numberStyleByteIndex / 2] = (ZenbeMex.NumberStyle)numberStyleValue;
 							numberStyleValue = 0;
 						}
@@ -958,6 +966,10 @@ internal sealed class RtfParagraphTokenHandler : ElementReaderBase
 					// At most 9 level numbers are kept. Extra bytes are consumed without effect.
 					if (levelNumberIndex < 9)
 					{
+						if (listTemplate == null)
+						{
+							EnsureListTemplate();
+						}
 						listTemplate.GetLevelNumbers()[levelNumberIndex++] = (byte)token.GetIntValue();
 					}
 					return true;
@@ -1040,6 +1052,10 @@ internal sealed class RtfParagraphTokenHandler : ElementReaderBase
 		}
 		byte[] array = new byte[num];
 		levelTextBuffer.Transfer(2, array, 0, num);
+		if (listTemplate == null)
+		{
+			EnsureListTemplate();
+		}
 		listTemplate.Assign(Encoding.Unicode.GetString(array));
 	}
 
