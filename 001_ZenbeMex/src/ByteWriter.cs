@@ -16,7 +16,7 @@ internal sealed class ByteWriter
     }
     public void WriteShort(short value)
     {
-        writer.Write16(value);
+        writer.Write((byte)value);
     }
     public void WriteUShort(ushort value)
     {
