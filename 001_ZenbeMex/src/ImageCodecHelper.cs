@@ -1818,7 +1818,6 @@ internal static class ImageCodecHelper
             stream.Position = 0L;
             if (HasFourCcAtStart(stream))
             {
-                stream.Position = 0L;
                 return HeifBitmapLoader.Load(stream);
             }
             throw;
