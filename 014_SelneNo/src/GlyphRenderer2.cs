@@ -209,17 +209,9 @@ internal sealed class GlyphRenderer2
                             using (Brush brush = BrushConverter3.CreateBrush(p.dpqx()))
                             using (Font font = FontFactory.CreateFont(p.dpqv(), fontCleaner))
                             {
-                                StringFormat format = stringFormat;
-                                if (p.dpsb())
-                                {
-                                    // The shared format is cloned, so the right-to-left flag never
-                                    // leaks into later runs.
-                                    format = (StringFormat) format.Clone();
-                                    format.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
-                                    // Mirrors alignment: Near (0) becomes Far (2), Far becomes
-                                    // Near, and Center (1) stays.
-                                    format.Alignment = (StringAlignment) Math.Abs((int)format.Alignment - 2);
-                                }
+                                // A right-to-left run draws with a clone, so its flag never leaks
+                                // into later runs.
+                                StringFormat format = p.dpsb() ? CreateRunFormat(true) : stringFormat;
 
                                 try
                                 {
@@ -240,18 +232,10 @@ internal sealed class GlyphRenderer2
                         {
                             using (GraphicsPath graphicsPath = new GraphicsPath())
                             {
+                                // The outline uses the same direction and alignment as the fill.
                                 using (Font font = FontFactory.CreateFont(p.dpqv(), fontCleaner))
-                                using (StringFormat format = (StringFormat) stringFormat.Clone())
-                                {
-                                    // The outline uses the same direction and alignment as the fill.
-                                    if (p.dpsb())
-                                    {
-                                        format.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
-                                        format.Alignment = (StringAlignment) Math.Abs((int)format.Alignment - 2);
-                                    }
-
+                                using (StringFormat format = CreateRunFormat(p.dpsb()))
                                     graphicsPath.AddString(p.qni(), font.FontFamily, (int) font.Style, p.dpqv().akei(), point, format);
-                                }
                                 using (Pen pen = PenFactory.CreatePen(p.dpra(), gBitmap.Transform))
                                     gBitmap.DrawPath(pen, graphicsPath);
                             }
@@ -294,6 +278,23 @@ internal sealed class GlyphRenderer2
             // Runs on both paths so font files created for this run are always released.
             fontCleaner.Dispose();
         }
+    }
+
+    /// <summary>
+    /// Clones the shared format; for a right-to-left run the clone gets the right-to-left flag and
+    /// mirrored alignment. The caller disposes the clone.
+    /// </summary>
+    StringFormat CreateRunFormat(bool rightToLeft)
+    {
+        StringFormat format = (StringFormat) stringFormat.Clone();
+        if (rightToLeft)
+        {
+            format.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
+            // Mirrors alignment: Near (0) becomes Far (2), Far becomes Near, and Center (1) stays.
+            format.Alignment = (StringAlignment) Math.Abs((int)format.Alignment - 2);
+        }
+
+        return format;
     }
 
     void ApplyTransforms(Graphics graphics)
