@@ -486,13 +486,9 @@ internal sealed class TextRunRenderer
 		if (node.GetParentNode().Properties.ContainsKey(StringTable.GetString(1522561586)))
 		{
 			string anchor = node.GetParentNode().Properties[StringTable.GetString(1522561586)].ToString();
-			bool wasFirstChunk = this.isFirstChunk;
-			bool hadLineBreak = this.endsWithLineBreak;
 			if (anchor == StringTable.GetString(1522926903))
 			{
-				float width = MeasureTextWidth(this.GetText(node), options, this.fontFactory);
-				this.isFirstChunk = wasFirstChunk;
-				this.endsWithLineBreak = hadLineBreak;
+				float width = this.MeasureAnchoredWidth(node, options);
 				// Middle anchoring moves the start left by half the width and end anchoring by the
 				// full width. For example, a run 40 wide moves 20 or 40.
 				this.currentX -= width / 2f;
@@ -500,12 +496,23 @@ internal sealed class TextRunRenderer
 			}
 			if (anchor == StringTable.GetString(1522940271))
 			{
-				float width = MeasureTextWidth(this.GetText(node), options, this.fontFactory);
-				this.isFirstChunk = wasFirstChunk;
-				this.endsWithLineBreak = hadLineBreak;
+				float width = this.MeasureAnchoredWidth(node, options);
 				this.currentX -= width;
 			}
 		}
+	}
+	/// <summary>
+	/// Measures the node's text for anchoring. GetText moves the first-chunk and line-break state,
+	/// so that state is put back afterwards and the drawn text gets the same breaks.
+	/// </summary>
+	private float MeasureAnchoredWidth(ConfigNode node, RenderOptions2 options)
+	{
+		bool wasFirstChunk = this.isFirstChunk;
+		bool hadLineBreak = this.endsWithLineBreak;
+		float width = MeasureTextWidth(this.GetText(node), options, this.fontFactory);
+		this.isFirstChunk = wasFirstChunk;
+		this.endsWithLineBreak = hadLineBreak;
+		return width;
 	}
 	private bool IsLastInBlock(ConfigNode node)
 	{
