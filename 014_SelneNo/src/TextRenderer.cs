@@ -214,15 +214,17 @@ internal sealed class TextRenderer
                 graphics.PageScale = 1f;
                 PointF origin = new PointF(shape.Left, shape.Top);
                 ApplyTransforms(graphics);
+                // The fill and the outline path share one format, so both use the same direction
+                // and alignment.
+                using StringFormat textFormat = CreateTextFormat(shape);
 
                 if (shape.Brush != null
                     && (shape.Brush.GetBrushType() != FillType.Solid || ((SolidFill)shape.Brush).GetColor() != ArgbColor.Transparent))
                 {
                     using (Brush brush = BrushConverter.ToGdiBrush(shape.Brush))
                     using (Font font = FontResolver.GetFont(shape.Font, fontLoader))
-                    using (StringFormat stringFormat = CreateTextFormat(shape))
                     {
-                        graphics.DrawString(shape.Text, font, brush, origin, stringFormat);
+                        graphics.DrawString(shape.Text, font, brush, origin, textFormat);
                     }
                 }
 
@@ -234,11 +236,9 @@ internal sealed class TextRenderer
                         using (GraphicsPath path = new GraphicsPath())
                         {
                             using (Font font = FontResolver.GetFont(shape.Font, fontLoader))
-                            // The outline path uses the same direction and alignment as the fill.
-                            using (StringFormat outlineFormat = CreateTextFormat(shape))
                             {
                                 path.AddString(shape.Text, font.FontFamily, (int)font.Style,
-                                    shape.Font.SizePoints, origin, outlineFormat);
+                                    shape.Font.SizePoints, origin, textFormat);
                             }
 
                             using (Pen pen = PenFactory.CreatePen(shape.Outline, graphics.Transform))
