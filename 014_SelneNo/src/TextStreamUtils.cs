@@ -88,18 +88,18 @@ internal sealed class TextStreamUtils
                 if ((index = tagValue.IndexOf(val2, StringComparison.OrdinalIgnoreCase)) >= 0)
                 {
                     found = true;
-                    // With includeMarker false, the marker is cut from the text but the stream
-                    // still moves past it.
                     if (!includeMarker)
                     {
                         stringBuilder.Remove(index, stringBuilder.Length - index);
-                        source.Position = position + encoding.GetByteCount(tagValue.Substring(0, index + val2.Length));
                     }
                     else
                     {
                         stringBuilder.Remove(index + val2.Length, stringBuilder.Length - (index + val2.Length));
-                        source.Position = position + encoding.GetByteCount(stringBuilder.ToString());
                     }
+
+                    // With includeMarker false, the marker is cut from the text but the stream
+                    // still moves past it.
+                    source.Position = position + encoding.GetByteCount(tagValue.Substring(0, index + val2.Length));
 
                     // A match at index 0 empties the text, so no other marker needs checking.
                     if (index == 0)
