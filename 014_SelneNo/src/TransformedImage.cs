@@ -6,10 +6,6 @@ internal sealed class TransformedImage : DrawableBase, IUnitProvider, IBoundedOb
 
 	private SelneNo.PointF targetLocation;
 
-	private SelneNo.Extensions.ImageExtensions.GdiTileBuffer tileBuffer;
-
-	private ResampleFilter resampleFilter;
-
 	private SelneNo.PointF[] points;
 
 	private SelneNo.Rectangle bounds;
@@ -75,6 +71,7 @@ internal sealed class TransformedImage : DrawableBase, IUnitProvider, IBoundedOb
 			// The current transform is cloned and reset so the tile buffer draws in device space;
 			// the finally block restores it.
 			System.Drawing.Drawing2D.Matrix matrix = graphics.Transform.Clone();
+			SelneNo.Extensions.ImageExtensions.GdiTileBuffer tileBuffer = null;
 			try
 			{
 				graphics.ResetTransform();
@@ -97,7 +94,7 @@ internal sealed class TransformedImage : DrawableBase, IUnitProvider, IBoundedOb
 					targetLocation = destRect.Location;
 				}
 				tileBuffer = new SelneNo.Extensions.ImageExtensions.GdiTileBuffer(image.Palette, destRect, SelneNo.Extensions.ImageAttributesExtensions.ToGdiImageAttributes(GetImageAttributes()));
-				resampleFilter = new ScanlineDecoder(image.Width, image.Height, targetSize.Width, targetSize.Height, tileBuffer, image.GetInterpolation());
+				ResampleFilter resampleFilter = new ScanlineDecoder(image.Width, image.Height, targetSize.Width, targetSize.Height, tileBuffer, image.GetInterpolation());
 				SetDestinationRectangle(destRect);
 				// Only the part of the destination inside the bounds is rendered; an empty
 				// intersection skips drawing.
