@@ -365,9 +365,10 @@ internal sealed class TiffTagTable
             {
                 // The count comparison is done in long so a large unsigned count cannot wrap
                 // around; an ExpectedCount of zero or int.MaxValue accepts any count.
-                return (long)tiffValue.Count == tagInfos[tiffValue.Id].ExpectedCount ||
-                tagInfos[tiffValue.Id].ExpectedCount == 0 ||
-                tagInfos[tiffValue.Id].ExpectedCount == int.MaxValue;
+                int expectedCount = tagInfos[tiffValue.Id].ExpectedCount;
+                return (long)tiffValue.Count == expectedCount ||
+                expectedCount == 0 ||
+                expectedCount == int.MaxValue;
             }
         }
         return false;
