@@ -112,15 +112,14 @@ internal sealed class StreamTextUtils
           if (!includeMarker)
           {
             stringBuilder.Remove(startIndex, stringBuilder.Length - startIndex);
-            // Without includeMarker the stream still moves past the marker, though the marker is
-            // cut from the result.
-            stream.Position = position + (long) encoding.GetByteCount(text.Substring(0, startIndex + marker.Length));
           }
           else
           {
             stringBuilder.Remove(startIndex + marker.Length, stringBuilder.Length - (startIndex + marker.Length));
-            stream.Position = position + (long) encoding.GetByteCount(stringBuilder.ToString());
           }
+          // The stream moves past the marker either way, though without includeMarker the marker
+          // is cut from the result.
+          stream.Position = position + (long) encoding.GetByteCount(text.Substring(0, startIndex + marker.Length));
           // A match at index 0 leaves nothing to trim, so the remaining markers are skipped.
           if (startIndex != 0)
             text = stringBuilder.ToString();
