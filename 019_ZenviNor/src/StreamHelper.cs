@@ -155,15 +155,15 @@ internal sealed class StreamHelper
                     if (!includeMarker)
                     {
                         builder.Remove(index, builder.Length - index);
-                        // When the marker is excluded, the position is still moved past it, so the
-                        // next read starts after the marker.
-                        container.Position = startPosition + encoding.GetByteCount(text.Substring(0, index + marker.Length));
                     }
                     else
                     {
                         builder.Remove(index + marker.Length, builder.Length - (index + marker.Length));
-                        container.Position = startPosition + encoding.GetByteCount(builder.ToString());
                     }
+
+                    // The position moves past the marker either way, so even when the marker is
+                    // excluded the next read starts after it.
+                    container.Position = startPosition + encoding.GetByteCount(text.Substring(0, index + marker.Length));
 
                     // A match at offset 0 cannot be shortened any further, so the remaining
                     // markers are skipped.
