@@ -188,8 +188,7 @@ namespace ZenviNor
                             if (shape.IsVisible())
                             {
                                 state = state.Clone();
-                                state.SetHandle(state.GetHandle() | TextFlags.DirectionRightToLeft);
-                                state.SetFrontMode((BrushStyle2)Math.Abs((int)state.GetFrontMode() - 2));
+                                SetRightToLeft(state);
                             }
 
                             try
@@ -214,8 +213,7 @@ namespace ZenviNor
                         using RenderState3 outlineState = textFormat.Clone();
                         if (shape.IsVisible())
                         {
-                            outlineState.SetHandle(outlineState.GetHandle() | TextFlags.DirectionRightToLeft);
-                            outlineState.SetFrontMode((BrushStyle2)Math.Abs((int)outlineState.GetFrontMode() - 2));
+                            SetRightToLeft(outlineState);
                         }
 
                         TextFont font = FontCache2.LoadFont(shape.GetFont(), tempFiles, UnitKind.Point);
@@ -268,6 +266,13 @@ namespace ZenviNor
             {
                 ((IDisposable)tempFiles).Dispose();
             }
+        }
+
+        // Sets the right-to-left flag and swaps the mode, for both the fill and the outline.
+        private static void SetRightToLeft(RenderState3 state)
+        {
+            state.SetHandle(state.GetHandle() | TextFlags.DirectionRightToLeft);
+            state.SetFrontMode((BrushStyle2)Math.Abs((int)state.GetFrontMode() - 2));
         }
 
         private void ApplyTransforms(RenderBridge bridge)
