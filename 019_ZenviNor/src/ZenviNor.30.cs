@@ -224,10 +224,7 @@ internal class BitmapRenderVisitor : VisualNode, IDisposable
 							// The shared static state is cloned before it is changed, so the
 							// right-to-left flag does not carry over to later text.
 							state = state.Clone();
-							state.SetHandle(state.GetHandle() | TextFlags.DirectionRightToLeft);
-							// The value 2 moves to 0 and 0 moves to 2, swapping the mode for
-							// right-to-left text. Values 1 and 3 stay fixed.
-							state.SetFrontMode((BrushStyle2)Math.Abs((int)state.GetFrontMode() - 2));
+							SetRightToLeft(state);
 						}
 						try
 						{
@@ -263,8 +260,7 @@ internal class BitmapRenderVisitor : VisualNode, IDisposable
 				using RenderState3 outlineState = textState.Clone();
 				if (text.IsVisible())
 				{
-					outlineState.SetHandle(outlineState.GetHandle() | TextFlags.DirectionRightToLeft);
-					outlineState.SetFrontMode((BrushStyle2)Math.Abs((int)outlineState.GetFrontMode() - 2));
+					SetRightToLeft(outlineState);
 				}
 				TextFont outlineFont = FontCache2.LoadFont(text.GetFont(), tempFiles, UnitKind.Pixel);
 				try
@@ -295,6 +291,18 @@ internal class BitmapRenderVisitor : VisualNode, IDisposable
 			}
 			RestoreState(text);
 		}
+	}
+
+	/// <summary>
+	/// Sets the right-to-left flag on a text state and swaps its mode, as both the fill and the
+	/// outline of right-to-left text need.
+	/// </summary>
+	private static void SetRightToLeft(RenderState3 state)
+	{
+		state.SetHandle(state.GetHandle() | TextFlags.DirectionRightToLeft);
+		// The value 2 moves to 0 and 0 moves to 2, swapping the mode for right-to-left text.
+		// Values 1 and 3 stay fixed.
+		state.SetFrontMode((BrushStyle2)Math.Abs((int)state.GetFrontMode() - 2));
 	}
 
 	public override void Add4(VisitableNode2 node)
