@@ -67,7 +67,7 @@ internal abstract partial class Argb32PixelLoader : Aspose.PSD.DisposableObject,
 	private static Aspose.PSD.StreamContainer CreateFilledStream(int pixelCount, int color)
 	{
 		long byteCount = (long)pixelCount * 4;
-		Aspose.PSD.StreamContainer container = Aspose.PSD.Cache.alug((long)byteCount);
+		Aspose.PSD.StreamContainer container = Aspose.PSD.Cache.alug(byteCount);
 		container.SeekBegin();
 		if (color != 0)
 		{
