@@ -87,16 +87,15 @@ internal sealed partial class StreamHelper4
                     continue;
 
                 found = true;
+                // With or without include the position skips past the pattern, consuming it.
+                s.Position = origin + encoding.GetByteCount(current.Substring(0, index + pattern.Length));
                 if (!include)
                 {
                     text.Remove(index, text.Length - index);
-                    // Without include the position still skips past the pattern, consuming it.
-                    s.Position = origin + encoding.GetByteCount(current.Substring(0, index + pattern.Length));
                 }
                 else
                 {
                     text.Remove(index + pattern.Length, text.Length - (index + pattern.Length));
-                    s.Position = origin + encoding.GetByteCount(text.ToString());
                 }
 
                 // Later patterns are still tried against the trimmed text, so an earlier match can
