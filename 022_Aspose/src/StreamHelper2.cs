@@ -167,15 +167,14 @@ internal sealed class StreamHelper2
                 if ((num2 = str2.IndexOf(resultVariable, StringComparison.InvariantCulture)) >= 0)
                 {
                     flag = true;
+                    param_0.Position = position + param_3.GetByteCount(str2.Substring(0, num2 + resultVariable.Length));
                     if (!param_2)
                     {
                         builder.Remove(num2, builder.Length - num2);
-                        param_0.Position = position + param_3.GetByteCount(str2.Substring(0, num2 + resultVariable.Length));
                     }
                     else
                     {
                         builder.Remove(num2 + resultVariable.Length, builder.Length - (num2 + resultVariable.Length));
-                        param_0.Position = position + param_3.GetByteCount(builder.ToString());
                     }
 
                     if (num2 == 0)
