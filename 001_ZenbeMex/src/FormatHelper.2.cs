@@ -59,22 +59,15 @@ sealed class FormatHelper
 
 	internal static bool IsSpanComplete(ParagraphNode3 row)
 	{
-		bool flag = false;
-		do
+		while (!row.Table().IsVisible())
 		{
-			if (row.Table().IsVisible())
-			{
-				flag = true;
-				break;
-			}
 			if (row.NextLink() == null || !FormatHelper.HasOnlyEmptyCells(row))
 			{
-				break;
+				return false;
 			}
 			row = row.NextLink();
 		}
-		while (!flag);
-		return flag;
+		return true;
 	}
 
 	static bool IsLineCollapsed(LayoutNode2 line)
