@@ -571,8 +571,9 @@ internal sealed class FloatingTableLayout : FloatingLayoutBase
 				if (OwnerTable().FollowsCellPadding())
 				{
 					CellNode cell = (CellNode)container;
-					num = FloatingLayoutBase.GetAbsolutePosition(cell).X + cell.GetTableCell().GetCellFormat().GetLeftPadding();
-					num2 = num + cell.Width() - cell.GetTableCell().GetCellFormat().GetLeftPadding() - cell.GetTableCell().GetCellFormat().GetRightPadding();
+					int cellLeft = FloatingLayoutBase.GetAbsolutePosition(cell).X;
+					num = cellLeft + cell.GetTableCell().GetCellFormat().GetLeftPadding();
+					num2 = cellLeft + cell.Width() - cell.GetTableCell().GetCellFormat().GetRightPadding();
 				}
 			}
 			else
