@@ -247,8 +247,8 @@ internal sealed class TreeCursor : IAttributeStore, ICounterState
 		childIndex = state.savedChildIndex;
 		current = state.savedCurrent;
 		lastValue = state.savedLastValue;
-		nodeStack.Capacity = state.savedPathCount;
-		pathIndices.Capacity = state.savedPathIndexCount;
+		while (nodeStack.Count > state.savedPathCount) nodeStack.Pop();
+		while (pathIndices.Count > state.savedPathIndexCount) pathIndices.Pop();
 		// Refills from slot 0. The buffer only ever grows, so the saved tokens always fit.
 		ringStart = ringEnd = 0;
 		while (ringEnd < state.savedBuffer.Length)
