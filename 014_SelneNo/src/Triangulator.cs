@@ -188,12 +188,12 @@ internal sealed class Triangulator
     }
 
     /// <summary>
-    /// The test holds when either corner comparison passes on its own, so it is true for many boxes
-    /// that do not overlap; callers treat true only as "belongs to the same group".
+    /// The test holds only when both corner comparisons pass, that is when the two bounding boxes
+    /// overlap.
     /// </summary>
     private bool IsContained(Contour lContext, Contour rContext)
     {
-        if ((rContext.GetMinPoint().GetX() <= lContext.GetMaxPoint().GetX() && rContext.GetMinPoint().GetY() <= lContext.GetMaxPoint().GetY()) ||
+        if ((rContext.GetMinPoint().GetX() <= lContext.GetMaxPoint().GetX() && rContext.GetMinPoint().GetY() <= lContext.GetMaxPoint().GetY()) &&
             (rContext.GetMaxPoint().GetX() >= lContext.GetMinPoint().GetX() && rContext.GetMaxPoint().GetY() >= lContext.GetMinPoint().GetY()))
             return true;
         else
@@ -234,6 +234,7 @@ internal sealed class Triangulator
                             {
                                 List<Contour> subDst = subLists[lContext.GetGroupIndex()];
                                 List<Contour> subSrc = subLists[rContext.GetGroupIndex()];
+                                if (subDst == subSrc) continue;
 
                                 // Members of the source group are renumbered before the source
                                 // list is cleared, so no contour is left pointing at an empty
@@ -334,7 +335,7 @@ internal sealed class Triangulator
 
         if (index >= sourceVertex)
             return index - sourceVertex + targetVertex + 1;
-        return targetVertex + 1 + sourceVertex + index;
+        return targetVertex + 1 + sourceCount - sourceVertex + index;
     }
 
     /// <summary>
@@ -438,8 +439,8 @@ internal sealed class Triangulator
 
         // The target vertex is duplicated so that the walk returns to it after going round the
         // inserted ring.
-        target.GetPoints().Insert(targetVertex, target.GetPoints()[targetVertex]);
-        target.GetPoints().InsertRange(targetVertex, bridge);
+        target.GetPoints().Insert(targetVertex + 1, target.GetPoints()[targetVertex]);
+        target.GetPoints().InsertRange(targetVertex + 1, bridge);
     }
 
     /// <summary>
