@@ -6,7 +6,7 @@ internal sealed class Type1FontLoader : IConverter2
 {
     private StreamSource3 source;
     private FontFile font;
-    private static readonly Regex SUchPatternRex = new Regex(@"\/Height 128 \/Width 128 [^\r\n]+", RegexOptions.Compiled);
+    private static readonly Regex SUchPatternRex = new Regex(@"(?<CatiaHeader>\/Height 128 \/Width 128 [^\r\n]+)", RegexOptions.Compiled);
     
     /// <summary>
     /// FontFormatException passes through unchanged; any other failure is wrapped.
