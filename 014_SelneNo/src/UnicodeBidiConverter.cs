@@ -49,8 +49,9 @@ internal sealed class UnicodeBidiConverter : EnumConverterBase<UnicodeBidi>
                 attr = UnicodeBidi.BidiOverride;
                 return true;
             default:
-                // Text it does not recognise throws instead of returning false.
-                throw new ArgumentException(StringTable.GetString(1522928160));
+                // Text it does not recognise returns false.
+                attr = default(UnicodeBidi);
+                return false;
         }
     }
 }
