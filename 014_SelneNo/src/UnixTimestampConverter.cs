@@ -11,8 +11,8 @@ internal sealed class UnixTimestampConverter : DateTimeTypeFilter
 	}
 
 	/// <summary>
-	/// Writes a DateTime as whole seconds since the Unix epoch, after converting it to UTC; any
-	/// other value type throws.
+	/// Writes a DateTime or DateTimeOffset as whole seconds since the Unix epoch, after converting it
+	/// to UTC; any other value type throws.
 	/// </summary>
 	public override void WriteJson(JsonWriter writer, [DataTag(2)] object value, FormatterSettingsBase serializer)
 	{
@@ -22,6 +22,12 @@ internal sealed class UnixTimestampConverter : DateTimeTypeFilter
 			DateTime dateTime = (DateTime)value;
 			TimeSpan timeSpan = dateTime.ToUniversalTime() - UnixTimestampConverter.UnixEpoch;
 			// The cast truncates fractional seconds, so 1.9 seconds is written as 1.
+			seconds = (long)timeSpan.TotalSeconds;
+		}
+		else if (value is DateTimeOffset)
+		{
+			DateTimeOffset dateTimeOffset = (DateTimeOffset)value;
+			TimeSpan timeSpan = dateTimeOffset.ToUniversalTime() - UnixTimestampConverter.UnixEpoch;
 			seconds = (long)timeSpan.TotalSeconds;
 		}
 		else
