@@ -715,8 +715,7 @@ internal sealed class AlignItemsConverter : EnumConverterBase<Aspose.Css.Model.T
         }
     }
     /// <summary>
-    /// Matching is case-insensitive through ToLower. Unknown text throws rather than returning
-    /// false.
+    /// Matching is case-insensitive through ToLower. Unknown text returns false.
     /// </summary>
     public override bool TryParse(string text, out Aspose.Css.Model.Type.AlignItems value) {
         string lowered = text.ToLower();
@@ -740,7 +739,8 @@ internal sealed class AlignItemsConverter : EnumConverterBase<Aspose.Css.Model.T
             value = Aspose.Css.Model.Type.AlignItems.Stretch;
             return true;
         }
-        throw new System.ArgumentException(StringTable.GetString(1522930929));
+        value = default(Aspose.Css.Model.Type.AlignItems);
+        return false;
     }
 }
 /// <summary>
@@ -801,10 +801,10 @@ internal sealed partial class TokenStreamParser : TextRunLayout {
         }
     }
     /// <summary>
-    /// Fonts and text are reset on each call, but glyphs is never cleared, so a second call returns
-    /// the earlier glyphs as well.
+    /// Fonts, text and glyphs are reset on each call.
     /// </summary>
     public override System.Collections.Generic.IEnumerable<GlyphRunBounds> CreateAll(ShapeLayoutBase shape) {
+        glyphs.Clear();
         rootFont = new CompositeFontContext(shape.GetContextServices(), null);
         context = shape.GetContext();
         SetText(shape.GetFormattedText());
