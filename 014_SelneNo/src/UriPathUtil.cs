@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
@@ -213,10 +214,16 @@ internal static class UriPathUtil
                 string escape = path.Substring(index, 3);
                 if (IsEscapeSequence(escape))
                 {
-                    builder.Append(DecodeEscape(escape));
-                    // Skips the '%' and both hex digits, e.g. "%20" consumes 3 characters and
-                    // emits one space.
-                    index += 0x03;
+                    // Each escape skips the '%' and both hex digits, e.g. "%20" consumes 3
+                    // characters and emits one space; consecutive escaped bytes are decoded
+                    // together as UTF-8.
+                    List<byte> bytes = new List<byte>();
+                    while ((index + 2) < path.Length && IsEscapeSequence(path.Substring(index, 3)))
+                    {
+                        bytes.Add((byte)DecodeEscape(path.Substring(index, 3)));
+                        index += 0x03;
+                    }
+                    builder.Append(Encoding.UTF8.GetString(bytes.ToArray()));
                     continue;
                 }
             }
