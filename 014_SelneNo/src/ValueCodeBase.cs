@@ -74,9 +74,8 @@ internal abstract class ValueCodeBase
     /// <filterpriority>2</filterpriority>
     public override int GetHashCode()
     {
-        // This hash is identity-based, while Equals compares codes, so two equal instances can
-        // hash differently; keep this in mind before using these values as dictionary keys.
-        return base.GetHashCode();
+        // This hash rests on the code, as Equals does, so two equal instances hash alike.
+        return code.GetHashCode();
     }
 
     #endregion
