@@ -59,6 +59,7 @@ internal sealed class ValueScope : ddc, eif
 
     public bool TryGetEntryValue(string a, out int b)
     {
+        a = a.ToLowerInvariant();
         if (entries.ContainsKey(a))
         {
             b = entries[a].GetValue();
@@ -143,6 +144,7 @@ internal sealed class ValueScope : ddc, eif
 
     public ValueScope GetScope(string a)
     {
+        a = a.ToLowerInvariant();
         if (entries.ContainsKey(a))
         {
             return entries[a].GetScope();
