@@ -52,7 +52,7 @@ internal sealed class Vector2
             float.IsInfinity(cosTheta))
             return float.NaN;
 
-        return (float)Math.Acos(cosTheta);
+        return (float)Math.Acos(Math.Max(-1f, Math.Min(1f, cosTheta)));
     }
 
     public Vector2 Negate()
