@@ -33,13 +33,13 @@ internal sealed class VectorCache
 
     /// <summary>
     /// The buffer is allocated by the first store and reused by later ones, so later vectors are
-    /// copied into that same buffer.
+    /// copied into that same buffer unless they are longer than it, which replaces the buffer.
     /// </summary>
     internal void Store(ulong key, float[] values)
     {
-        if (cachedValues == null)
+        if (cachedValues == null || cachedValues.Length < values.Length)
         {
-            cachedValues = new float[values.Length];
+            cachedValues = new float[System.Math.Max(capacity, values.Length)];
         }
 
         cachedKey = key;
