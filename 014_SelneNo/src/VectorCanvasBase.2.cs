@@ -235,12 +235,12 @@ internal abstract class VectorCanvasBase : DisposableObject
 
 	public void MoveTo(PointF point)
 	{
-		// This branch does not return, so in recording mode the point is added to the figure and a
-		// degenerate line is also emitted.
+		// In recording mode the point is added to the figure and nothing is emitted.
 		if (this.isRecordingPath)
 		{
 			EnsureFigure();
 			this.currentFigure.AddPolyLine(new[] { GraphicsConversions.ToDrawing(point) });
+			return;
 		}
 
 		var figure = GarmenixPathFigure.CreateLine(GraphicsConversions.ToDrawing(point), GraphicsConversions.ToDrawing(point));
@@ -271,10 +271,11 @@ internal abstract class VectorCanvasBase : DisposableObject
 	/// <param name="rect">The rect.</param>
 	public void DrawRectangle(RectangleF rect)
 	{
-		// In recording mode this replaces any figure in progress rather than appending to it, and
-		// nothing is emitted until the path is committed.
+		// In recording mode any figure in progress is committed first and the rectangle starts a
+		// new figure; nothing is emitted until the path is committed.
 		if (this.isRecordingPath)
 		{
+			CloseCurrentFigure(false);
 			this.currentFigure = GarmenixPathFigure.CreateFromRectangle(GraphicsConversions.ToDrawing(rect));
 			return;
 		}
@@ -291,6 +292,7 @@ internal abstract class VectorCanvasBase : DisposableObject
 	{
 		if (this.isRecordingPath)
 		{
+			CloseCurrentFigure(false);
 			this.currentFigure = GarmenixPathFigure.CreateFromRectangle(GraphicsConversions.ToDrawing(rect));
 			return;
 		}
@@ -605,7 +607,7 @@ internal abstract class VectorCanvasBase : DisposableObject
 		glyphs.dprh(format);
 		// A fully transparent or null outline color skips the extra outline path; the glyphs
 		// themselves are always added.
-		if (outlineColor != null && outlineColor != ArgbColor.Color00000000)
+		if (outlineColor != null && outlineColor != ArgbColor.Color00000000 && outlineColor != ArgbColor.Color00FFFFFF)
 		{
 			var path = ConvertGlyphsToPath(glyphs, outlineColor);
 			this.currentCanvas.AddChild(path);
