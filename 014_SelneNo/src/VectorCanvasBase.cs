@@ -139,6 +139,7 @@ internal abstract class VectorCanvasBase : DisposableObject
         {
             EnsureTempFigure();
             tempFigure.AddPolyline(new[] { GeometryConverter2.ToDrawing(point) });
+            return;
         }
 
         // A point is drawn as a zero-length line from the point to itself.
