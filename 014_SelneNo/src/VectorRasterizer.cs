@@ -55,7 +55,7 @@ static class VectorRasterizer
     public static void SaveAsBmp(AI.VectorImage vectorImage, AI.ImageOptions.VectorRasterizationOptions options, Stream stream)
     {
         // Bounds cover the full pixel size, so this renders one bitmap with no tiling.
-        var imageData = vectorImage.ApplyRasterizationOptions(options, RasterMode.PreferOutputSize, AI.Rectangle.Empty);
+        using (var imageData = vectorImage.ApplyRasterizationOptions(options, RasterMode.PreferOutputSize, AI.Rectangle.Empty))
         using (var bitmap = RenderBitmap(imageData, options, vectorImage.GetSource(), new AI.Rectangle(0, 0, imageData.GetPixelWidth(), imageData.GetPixelHeight()), vectorImage.GetBufferPool()))
         {
             bitmap.Save(stream, SD.Imaging.ImageFormat.Bmp);
@@ -182,11 +182,13 @@ static class VectorRasterizer
                 {
                     if (rasterBounds.Height < 2)
                     {
+                        image.Dispose();
                         throw;
                     }
                     rasterBounds.Height = rasterBounds.Height / 2;
                     continue;
                 }
+                image.Dispose();
                 throw;
             }
         }
@@ -244,9 +246,10 @@ static class VectorRasterizer
     private static SD.Bitmap RenderBitmap(PaperSettings imageData, AI.ImageOptions.VectorRasterizationOptions options, object source, AI.Rectangle bounds, BufferPool2 bufferPool)
     {
         var renderer = new PageRenderer2();
+        SD.Bitmap bitmap = null;
         try
         {
-            var bitmap = new SD.Bitmap(bounds.Width, bounds.Height, SD.Imaging.PixelFormat.Format32bppArgb);
+            bitmap = new SD.Bitmap(bounds.Width, bounds.Height, SD.Imaging.PixelFormat.Format32bppArgb);
             bitmap.SetResolution(96, 96);
             using (var graphics = SD.Graphics.FromImage(bitmap))
             {
@@ -278,6 +281,7 @@ static class VectorRasterizer
         {
             // Keeps the ArgumentException type, so the band-halving retry in RasterizeTiles still
             // applies, and adds the pixel size to the message.
+            bitmap?.Dispose();
             throw new ArgumentException(
                 string.Format("svgSettings = '{0}x{1}'\r\n{2}", imageData.GetPixelWidth(), imageData.GetPixelHeight(), e.Message), e);
         }
