@@ -181,6 +181,7 @@ internal sealed class VectorRenderer : VectorCanvasBase
         else
         {
             currentFill = null;
+            opacity = 1;
         }
     }
 
