@@ -184,7 +184,7 @@ internal abstract class VectorRenderer
     private void AddStockObjects()
     {
         AddStockBrush(ArgbColor.White);
-        AddStockBrush(ArgbColor.Black);
+        AddStockBrush(new ArgbColor(192, 192, 192));
         AddStockBrush(ArgbColor.Gray);
         AddStockBrush(new ArgbColor(64, 64, 64));
         AddStockBrush(ArgbColor.Black);
