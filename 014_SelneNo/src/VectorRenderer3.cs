@@ -155,7 +155,7 @@ internal abstract class VectorRenderer3
     private void AddStockObjects()
     {
         this.AddBrush(ArgbColor.ColorFFFFFFFF);
-        this.AddBrush(ArgbColor.ColorFF000000);
+        this.AddBrush(new ArgbColor(192, 192, 192));
         this.AddBrush(ArgbColor.ColorFF808080);
         this.AddBrush(new ArgbColor(64, 64, 64));
         this.AddBrush(ArgbColor.ColorFF000000);
