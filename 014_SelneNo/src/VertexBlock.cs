@@ -25,7 +25,7 @@ internal sealed class VertexBlock : CmxObject2
     internal override void CopyFrom(DxfObject source)
     {
         base.CopyFrom(source);
-        VertexShapeDescriptor descriptor = source as VertexShapeDescriptor;
+        VertexBlock descriptor = source as VertexBlock;
         if (descriptor == null)
         {
             return;
