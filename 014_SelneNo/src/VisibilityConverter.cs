@@ -43,6 +43,7 @@ internal sealed class VisibilityConverter : EnumConverterBase<Visibility>
             return true;
         }
 
-        throw new ArgumentException("Visibility = " + text);
+        value = default(Visibility);
+        return false;
     }
 }
