@@ -147,9 +147,9 @@ internal sealed class Vp8Predictor
     private static byte FilterFourTap(IList<byte> src, int srcPtr, byte[] clampTable, int clampOffset, byte[] filter,
         int step, int x)
     {
-        return clampTable[clampOffset + (filter[2] * src[srcPtr + x] - filter[1] * src[srcPtr + x - step] +
+        return clampTable[clampOffset + ((filter[2] * src[srcPtr + x] - filter[1] * src[srcPtr + x - step] +
                                          filter[3] * src[srcPtr + x + step] -
-                                         filter[4] * src[srcPtr + x + 2 * step]) + 64 >> 7];
+                                         filter[4] * src[srcPtr + x + 2 * step]) + 64 >> 7)];
     }
 
     /// <summary>
@@ -158,11 +158,11 @@ internal sealed class Vp8Predictor
     private static byte FilterSixTap(IList<byte> src, int srcPtr, byte[] clampTable, int clampOffset, byte[] filter,
         int step, int x)
     {
-        return clampTable[clampOffset + (filter[2] * src[srcPtr + x] - filter[1] * src[srcPtr + x - step] +
+        return clampTable[clampOffset + ((filter[2] * src[srcPtr + x] - filter[1] * src[srcPtr + x - step] +
                                          filter[0] * src[srcPtr + x - 2 * step] +
                                          filter[3] * src[srcPtr + x + step] -
                                          filter[4] * src[srcPtr + x + 2 * step]) +
-                          filter[5] * src[srcPtr + x + 3 * step] + 64 >> 7];
+                          filter[5] * src[srcPtr + x + 3 * step] + 64 >> 7)];
     }
 
     /// <summary>
@@ -340,6 +340,7 @@ internal sealed class Vp8Predictor
         byte[] buffData, data;
         int di, bufDataPtr;
         var weights = CodecTables.RowTable[mx - 1];
+        var verticalWeights = CodecTables.RowTable[my - 1];
         var clampTable = CodecTables.ClampTable;
         // Room for 2 * width + verticalTaps - 1 rows, so height must not exceed 2 * width.
         var lenData = (2 * width + verticalTaps - 1) * width;
@@ -364,16 +365,16 @@ internal sealed class Vp8Predictor
         }
 
         buffData = _bytePool.Rent(lenData);
-        bufDataPtr = 0;
+        bufDataPtr = (2 - Convert.ToInt32(verticalTaps == 4)) * width;
 
-        Array.Copy(data, (2 - Convert.ToInt32(verticalTaps == 4)) * width, buffData, 0, buffData.Length);
+        Array.Copy(data, 0, buffData, 0, lenData);
 
         var bufferList = AsList(buffData);
         for (y = 0; y < height; y++)
         {
             for (x = 0; x < width; x++)
             {
-                dst[dstPtr + x] = ApplyFilter(verticalTaps, bufferList, bufDataPtr, clampTable, 1024, weights, 1, x);
+                dst[dstPtr + x] = ApplyFilter(verticalTaps, bufferList, bufDataPtr, clampTable, 1024, verticalWeights, width, x);
             }
 
             dstPtr += dstStride;
