@@ -131,6 +131,8 @@ internal sealed class Vp8Reconstructor
 
             predStart += stride;
         }
+
+        this.iCache.Return(imageDifference);
     }
 
     /// <summary>
@@ -209,7 +211,7 @@ internal sealed class Vp8Reconstructor
     /// </summary>
     private static byte FilterFourTap(IList<byte> src, int srcOffset, byte[] clampTable, int clampOffset, byte[] filter, int step, int index)
     {
-        return clampTable[clampOffset + (filter[2] * src[srcOffset + index] - filter[1] * src[srcOffset + index - step] + filter[3] * src[srcOffset + index + step] - filter[4] * src[srcOffset + index + 2 * step]) + 64 >> 7];
+        return clampTable[clampOffset + ((filter[2] * src[srcOffset + index] - filter[1] * src[srcOffset + index - step] + filter[3] * src[srcOffset + index + step] - filter[4] * src[srcOffset + index + 2 * step]) + 64 >> 7)];
     }
 
     /// <summary>
@@ -218,7 +220,7 @@ internal sealed class Vp8Reconstructor
     /// </summary>
     private static byte FilterSixTap(IList<byte> src, int srcOffset, byte[] clampTable, int clampOffset, byte[] filter, int step, int index)
     {
-        return clampTable[clampOffset + (filter[2] * src[srcOffset + index] - filter[1] * src[srcOffset + index - step] + filter[0] * src[srcOffset + index - 2 * step] + filter[3] * src[srcOffset + index + step] - filter[4] * src[srcOffset + index + 2 * step]) + filter[5] * src[srcOffset + index + 3 * step] + 64 >> 7];
+        return clampTable[clampOffset + ((filter[2] * src[srcOffset + index] - filter[1] * src[srcOffset + index - step] + filter[0] * src[srcOffset + index - 2 * step] + filter[3] * src[srcOffset + index + step] - filter[4] * src[srcOffset + index + 2 * step]) + filter[5] * src[srcOffset + index + 3 * step] + 64 >> 7)];
     }
 
     /// <summary>
@@ -374,15 +376,15 @@ internal sealed class Vp8Reconstructor
         }
 
         byte[] secondPass = this.cache.Rent(size);
-        int readOffset = 0;
-        // Skipping the first lead rows makes read offset 0 line up with the block's first row.
-        Array.Copy(firstPass, lead * width, secondPass, 0, secondPass.Length);
+        int readOffset = lead * width;
+        // Starting the read offset lead rows in lines it up with the block's first row.
+        Array.Copy(firstPass, 0, secondPass, 0, size);
         IList<byte> intermediate = AsList(secondPass);
         for (int row = 0; row < rows; row++)
         {
             for (int col = 0; col < width; col++)
             {
-                dst[dstOffset + col] = FilterTaps(secondTaps, intermediate, readOffset, clampTable, 1024, filter, 1, col);
+                dst[dstOffset + col] = FilterTaps(secondTaps, intermediate, readOffset, clampTable, 1024, ArithmeticTables.SixTapFilters[my - 1], width, col);
             }
 
             dstOffset += dstStride;
@@ -414,7 +416,7 @@ internal sealed class Vp8Reconstructor
                 new BlockPredictor[] { this.PredictBilinearVertical8, this.PredictBilinear8, this.PredictBilinear8 },
             },
             new BlockPredictor[][] {
-                new BlockPredictor[] { this.CopyBlock4, this.PredictBilinearHorizontal4, this.PredictBilinearVertical4 },
+                new BlockPredictor[] { this.CopyBlock4, this.PredictBilinearHorizontal4, this.PredictBilinearHorizontal4 },
                 new BlockPredictor[] { this.PredictBilinearVertical4, this.PredictBilinear4, this.PredictBilinear4 },
                 new BlockPredictor[] { this.PredictBilinearVertical4, this.PredictBilinear4, this.PredictBilinear4 },
             }
