@@ -75,6 +75,10 @@ internal sealed partial class WatershedMasker : AutoMaskingFilter
             }
 
             level += step;
+            if (step == 0d)
+            {
+                break;
+            }
         }
 
         Dictionary<int, int> regionMap = AssignRegionsToObjects(regionSeeds, objectCount, regionToObject);
