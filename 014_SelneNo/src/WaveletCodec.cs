@@ -328,10 +328,10 @@ internal static class WaveletCodec
                 int cpc_win_h_p1 = resSbs[_discard_level + 1].GetFourthValue() - resSbs[_discard_level + 1].GetSecondValue();
                 int cpc_win_w_p0 = resSbsPrev[_discard_level].GetThirdValue() - resSbsPrev[_discard_level].GetFirstValue();
                 int cpc_win_h_p0 = resSbsPrev[_discard_level].GetFourthValue() - resSbsPrev[_discard_level].GetSecondValue();
-                // The parity of the coarser window's origin picks which buffer positions count as
+                // The parity of the finer window's origin picks which buffer positions count as
                 // even.
-                int resWinX0 = resSbs[_discard_level].GetFirstValue() & 1;
-                int resWinY0 = resSbs[_discard_level].GetSecondValue() & 1;
+                int resWinX0 = resSbs[_discard_level + 1].GetFirstValue() & 1;
+                int resWinY0 = resSbs[_discard_level + 1].GetSecondValue() & 1;
                 int cpc_win_h = cpc_win_h_p0;
                 // The finer size minus the coarser one. E.g. fine height 9 and coarse 5 give
                 // counts 4 and 5 to LiftReversible.
@@ -385,8 +385,8 @@ internal static class WaveletCodec
                 int cpc_win_h_p1 = resSbs[_discard_level + 1].GetFourthValue() - resSbs[_discard_level + 1].GetSecondValue();
                 int cpc_win_w_p0 = resSbsPrev[_discard_level].GetThirdValue() - resSbsPrev[_discard_level].GetFirstValue();
                 int cpc_win_h_p0 = resSbsPrev[_discard_level].GetFourthValue() - resSbsPrev[_discard_level].GetSecondValue();
-                int resWinX0 = resSbs[_discard_level].GetFirstValue() & 1;
-                int resWinY0 = resSbs[_discard_level].GetSecondValue() & 1;
+                int resWinX0 = resSbs[_discard_level + 1].GetFirstValue() & 1;
+                int resWinY0 = resSbs[_discard_level + 1].GetSecondValue() & 1;
                 int cpc_win_h = cpc_win_h_p0;
                 int lenDelta = cpc_win_h_p1 - cpc_win_h_p0;
                 for (int i = 0; i < cpc_win_w_p1; i++)
@@ -542,7 +542,7 @@ internal static class WaveletCodec
     private static void StoreFloatColumn(float[] @d_array, int w_start, int w_end, IList<float> o_array,
                                         int cpStrideWord, int cpcCPStrideOffset)
     {
-        int i = w_start;
+        int i = w_start + (w_start & 1);
         int m = cpcCPStrideOffset;
         while (i < w_end)
         {
@@ -550,7 +550,7 @@ internal static class WaveletCodec
             i = i + 2;
             m = m + cpStrideWord;
         }
-        i = w_start + 1;
+        i = w_start + 1 - (w_start & 1);
         while (i < w_end)
         {
             o_array[m] = @d_array[i];
@@ -565,14 +565,14 @@ internal static class WaveletCodec
     private static void StoreFloatRow(float[] @d_array, int w_start, int w_end, IList<float> o_array,
                                         int cpStrideWord, int rIndex)
     {
-        int i = w_start, m = rIndex * cpStrideWord;
+        int i = w_start + (w_start & 1), m = rIndex * cpStrideWord;
         while (i < w_end)
         {
             o_array[m] = @d_array[i];
             i = i + 2;
             m++;
         }
-        i = w_start + 1;
+        i = w_start + 1 - (w_start & 1);
         while (i < w_end)
         {
             o_array[m] = @d_array[i];
