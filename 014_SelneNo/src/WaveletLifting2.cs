@@ -118,7 +118,6 @@ internal static class WaveletLifting2
         // A bit is decoded only when the threshold lies inside the interval. Otherwise the result
         // follows from the bounds or the value.
         bool straddles = low < threshold && high >= threshold;
-        bool decoded = low >= threshold || (high >= threshold && codec.DecodeSymbol(false, codec.GetSbyteContextStack()[level]));
         bool significant;
         if (codec.IsFirstPass())
         {
@@ -128,7 +127,7 @@ internal static class WaveletLifting2
         }
         else
         {
-            significant = decoded;
+            significant = low >= threshold || (high >= threshold && codec.DecodeSymbol(false, codec.GetSbyteContextStack()[level]));
         }
 
         // Level indexes contexts previously added by CreateSignificanceContext, so that level must
@@ -152,7 +151,6 @@ internal static class WaveletLifting2
         codec.GetIntContextStack().Add(stackContext);
 
         bool straddles = low < threshold && high >= threshold;
-        bool decoded = low >= threshold || (high >= threshold && codec.DecodeSymbol(false, signContext));
         bool significant;
         if (codec.IsFirstPass())
         {
@@ -160,7 +158,7 @@ internal static class WaveletLifting2
         }
         else
         {
-            significant = decoded;
+            significant = low >= threshold || (high >= threshold && codec.DecodeSymbol(false, signContext));
         }
 
         context = significant ? stackContext : setContext;
