@@ -311,7 +311,7 @@ internal static class WaveletTransform
                         buffer[column] = array[row * stride + column];
                     }
 
-                    ApplyLifting53(buffer, width - lowWidth, lowWidth, rowParity);
+                    ApplyLifting53(buffer, width - lowWidth, lowWidth, columnParity);
                     FilterByOneRowSet(buffer, array, width - lowWidth, lowWidth, columnParity, row * stride);
                 }
 
@@ -357,7 +357,7 @@ internal static class WaveletTransform
                         buffer[column] = coefficients[row * stride + column];
                     }
 
-                    ApplyLifting53(buffer, width - lowWidth, lowWidth, rowParity);
+                    ApplyLifting53(buffer, width - lowWidth, lowWidth, columnParity);
                     FilterByOneRowSet(buffer, coefficients, width - lowWidth, lowWidth, columnParity, row * stride);
                 }
 
