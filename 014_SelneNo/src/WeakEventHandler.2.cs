@@ -36,7 +36,7 @@ sealed class WeakEventHandler<T0> where T0 : EventArgs
     public void HandleEvent(object sender, T0 e)
     {
         var target = reference.Target;
-        if (target != null)
+        if (target != null || this.method.IsStatic)
         {
             // The delegate is rebuilt on every event from the saved method and the current target.
             var callback = (PairAction<object, T0>)Delegate.CreateDelegate(typeof(PairAction<object, T0>), target, this.method, true);
