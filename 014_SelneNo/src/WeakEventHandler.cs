@@ -42,7 +42,7 @@ internal sealed class WeakEventHandler<T0> where T0 : EventArgs
     public void Invoke(object sender, T0 args)
     {
         object target = this.targetReference.Target;
-        if (target != null)
+        if (target != null || this.method.IsStatic)
         {
             // The delegate is rebuilt on every call. With throwOnBindFailure set, a signature
             // mismatch throws instead of returning null.
