@@ -36,14 +36,13 @@ internal sealed partial class WeakValueDictionary<TKey, TValue> : IDictionary<TK
     {
         get
         {
-            KeyValuePair<TKey, object>[] entries = new KeyValuePair<TKey, object>[inner.Count];
-            int index = 0;
+            List<KeyValuePair<TKey, object>> entries = new List<KeyValuePair<TKey, object>>(inner.Count);
             foreach (KeyValuePair<TKey, WeakReference> pair in inner)
             {
-                entries[index++] = new KeyValuePair<TKey, object>(pair.Key, pair.Value.Target);
+                entries.Add(new KeyValuePair<TKey, object>(pair.Key, pair.Value.Target));
             }
 
-            return entries;
+            return entries.ToArray();
         }
         set
         {
@@ -140,7 +139,7 @@ internal sealed partial class WeakValueDictionary<TKey, TValue> : IDictionary<TK
             value = reference.Target as TValue;
             if (value == null)
             {
-                inner.Remove(key);
+                inner.Remove(new KeyValuePair<TKey, WeakReference>(key, reference));
             }
 
             return value != null;
@@ -252,7 +251,15 @@ internal sealed partial class WeakValueDictionary<TKey, TValue> : IDictionary<TK
 
         public bool Contains(TValue item)
         {
-            return items.Contains(new WeakReference(item));
+            foreach (WeakReference reference in items)
+            {
+                if (reference != null && reference.Target == (object)item)
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         public void CopyTo(TValue[] array, int arrayIndex)
