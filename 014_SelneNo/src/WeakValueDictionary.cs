@@ -255,7 +255,7 @@ internal sealed class WeakValueDictionary<TKey, TValue> : IDictionary<TKey, TVal
             value = weakRef.Target as TValue;
             // Dead entries are pruned lazily here, so a lookup can shrink Count.
             if (value == null)
-                this._storage.Remove(key);
+                this._storage.Remove(new KeyValuePair<TKey, WeakReference>(key, weakRef));
             return value != null;
         }
 
@@ -419,7 +419,15 @@ internal sealed class WeakValueDictionary<TKey, TValue> : IDictionary<TKey, TVal
         /// <returns>Value existance</returns>
         public bool Contains(TValue item)
         {
-            return this.m_collection.Contains(new WeakReference(item));
+            foreach (WeakReference reference in this.m_collection)
+            {
+                if (reference != null && EqualityComparer<TValue>.Default.Equals(reference.Target as TValue, item))
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         /// <summary>
