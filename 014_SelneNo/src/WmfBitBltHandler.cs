@@ -19,7 +19,7 @@ internal sealed class WmfBitBltHandler : WmfRecordHandler
         // The bitmap form is detected from the record size. A record without an embedded bitmap
         // carries a reserved word instead, so the field layout differs.
         bool hasBitmap = record.Size != ((short)record.RecordType >> 8) + 3;
-        wmfBitBlt.RasterOperation = (WmfTernaryRasterOperation)source.ReadUInt16();
+        wmfBitBlt.RasterOperation = (WmfTernaryRasterOperation)source.ReadUInt32();
         wmfBitBlt.SrcHeight = source.ReadInt16();
         wmfBitBlt.SrcWidth = source.ReadInt16();
         // Points are stored Y first, then X.
@@ -47,7 +47,7 @@ internal sealed class WmfBitBltHandler : WmfRecordHandler
             throw new ArgumentException(GetType().Name + StringTable.GetString(1522765691) + source.GetType().Name);
         }
 
-        // The raster operation is read as 16 bits but written as 32; a round trip changes the
+        // The raster operation is read and written as 32 bits, so a round trip keeps the
         // record layout.
         destination.WriteUInt32((int)wmfBitBlt.RasterOperation);
         destination.WriteInt16(wmfBitBlt.SrcHeight);

@@ -16,7 +16,7 @@ internal sealed class WmfDibStretchBltHandler : WmfRecordHandler
             throw new ArgumentException(GetType().Name + StringTable.GetString(1522765660) + destination.GetType().Name);
         }
 
-        // Unlike BitBlt, this record always carries a DIB and a 32-bit raster operation.
+        // Unlike BitBlt, this record always carries a DIB.
         wmfDibStrechBlt.RasterOperation = (WmfTernaryRasterOperation)source.ReadInt32();
         wmfDibStrechBlt.SrcHeight = source.ReadInt16();
         wmfDibStrechBlt.SrcWidth = source.ReadInt16();
