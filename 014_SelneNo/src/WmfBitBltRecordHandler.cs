@@ -30,7 +30,10 @@ internal sealed class WmfBitBltRecordHandler : WmfObjectHandler
 			var bitmap = new WmfDeviceIndependentBitmap();
 			// The bitmap shares the record's bit array rather than a copy, and it is drawn with
 			// palette-index colours.
-			bitmap.AData = wmfBitBlt.Bitmap.Bits;
+			if (wmfBitBlt.Bitmap != null)
+			{
+				bitmap.AData = wmfBitBlt.Bitmap.Bits;
+			}
 			handler.GetStyle().bpbh(
 				bitmap,
 				wmfBitBlt.DstPosition.X,
