@@ -69,6 +69,7 @@ internal static class WmfBitmapConverter
             return formattedStream;
         }
 
+        wmfStream.Position = 0;
         return wmfStream;
     }
 
@@ -83,7 +84,7 @@ internal static class WmfBitmapConverter
             int[] pixels = tmpImg.LoadArgb32Pixels(tmpImg.Bounds);
             foreach (int pixel in pixels)
             {
-                if (pixel >> 24 > 0)
+                if (((pixel >> 24) & 0xFF) > 0)
                     return source;
             }
 
