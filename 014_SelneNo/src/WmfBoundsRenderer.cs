@@ -85,7 +85,7 @@ internal sealed class WmfBoundsRenderer : IBorderSettings
         resetBounds = true;
         foreach (SelneNo.FileFormats.Wmf.Objects.WmfObject item in a)
         {
-            if ((b && GetTop() && GetRight() && !(item is SelneNo.FileFormats.Wmf.Objects.WmfSetWindowOrg) && !(item is SelneNo.FileFormats.Wmf.Objects.WmfSetWindowExt)) || ProcessEmbeddedEmf(item, b))
+            if ((b && GetTop() && GetRight() && !(item is SelneNo.FileFormats.Wmf.Objects.WmfSetWindowOrg) && !(item is SelneNo.FileFormats.Wmf.Objects.WmfSetWindowExt)) || ProcessEmbeddedEmf(item, b) || GetRenderMode() == SelneNo.FileFormats.Wmf.WmfRenderMode.EmbeddedEmfOnly)
             {
                 continue;
             }
