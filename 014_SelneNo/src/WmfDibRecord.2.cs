@@ -130,8 +130,8 @@ internal sealed class WmfDibRecord
             writer.Write(bmc.Width);
             writer.Write(bmc.Height);
             writer.Write(bmc.Planes);
-            // Writes the core bit count as an int, four bytes, after the short fields.
-            writer.Write((int)(short)bmc.BitCount);
+            // Writes the core bit count as a short, two bytes, after the short fields.
+            writer.Write((short)bmc.BitCount);
         }
         else
         {
