@@ -22,7 +22,7 @@ internal sealed class WmfEnhancedMetafileEscapeHandler : WmfEscapeRecordSerializ
             EnhancedMetafileDataSize = reader.ReadInt32()
         };
         
-        escape.Checked = this.CheckValidity(escape) && (escape.CurrentRecordSize <= 0x2000);
+        escape.Checked = this.CheckValidity(escape) && (escape.CurrentRecordSize >= 0) && (escape.CurrentRecordSize <= 0x2000);
 
         if (escape.Checked) 
         {
