@@ -90,6 +90,11 @@ internal sealed class WmfImageLoader2 : ImageLoaderBase2
         while (!(record is WmfEof))
         {
             record = this.ReadRecord();
+            if (record == null)
+            {
+                break;
+            }
+
             image.Records.Add(record);
         }
 
