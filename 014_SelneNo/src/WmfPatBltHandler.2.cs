@@ -18,7 +18,7 @@ internal sealed class WmfPatBltHandler : WmfRecordHandler
         }
 
         // The fields are read in file order, and the save path writes them back in the same order.
-        instance.RasterOperation = (WmfTernaryRasterOperation)reader.ReadUInt16();
+        instance.RasterOperation = (WmfTernaryRasterOperation)reader.ReadUInt32();
         instance.Height = reader.ReadInt16();
         instance.Width = reader.ReadInt16();
         instance.Point = reader.ReadPointYX();
