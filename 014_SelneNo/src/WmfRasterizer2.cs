@@ -208,6 +208,7 @@ internal sealed class WmfRasterizer2 : IPositionable
     /// <returns>returns bounds</returns>
     public Rectangle RenderBounds()
     {
+        this.stopRendering = false;
         // Same source choice as Prepare; ProcessRecords rebuilds the bounds from empty.
         if (this.image.IsCached || this.image.DataStreamContainer == null)
         {
@@ -422,7 +423,7 @@ internal sealed class WmfRasterizer2 : IPositionable
                 }
             }
 
-            if (!this.ProcessEmbeddedEmf(record, isBound))
+            if (!this.ProcessEmbeddedEmf(record, isBound) && this.GetRenderMode() != WmfRenderMode.EmbeddedEmfOnly)
             {
                 WmfRecordFactory2.CreateRecord(record).__n50a9e8da05598094b863c3ea(record, isBound, this);
                 if (this.stopRendering)
