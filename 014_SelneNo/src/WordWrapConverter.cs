@@ -19,8 +19,8 @@ internal sealed class WordWrapConverter : EnumConverterBase<Aspose.Css.Model.Typ
     // <inheritdoc/><br />
     public override bool TryParse(string a, out Aspose.Css.Model.Type.WordWrap b)
     {
-        // Input is compared lower-cased. A null input throws, and an unmatched keyword throws
-        // instead of returning false.
+        // Input is compared lower-cased. A null input throws, and an unmatched keyword
+        // returns false.
         string text = a.ToLower();
         if (text == StringTable.GetString(1522927038))
         {
@@ -32,6 +32,7 @@ internal sealed class WordWrapConverter : EnumConverterBase<Aspose.Css.Model.Typ
             b = Aspose.Css.Model.Type.WordWrap.BreakWord;
             return true;
         }
-        throw new System.ArgumentException(StringTable.GetString(1522930929));
+        b = default(Aspose.Css.Model.Type.WordWrap);
+        return false;
     }
 }
