@@ -38,7 +38,6 @@ internal sealed class WritingModeConverter : EnumConverterBase<WritingMode>
 	/// <param name="writingMode">The writing mode.</param>
 	/// <param name="typedWritingMode">The typed writing mode.</param>
 	/// <returns></returns>
-	/// <exception cref="ArgumentException">writingMode</exception>
 	public override bool TryParse(string writingMode, out WritingMode typedWritingMode)
 	{
 		string lowered = writingMode.ToLower();
@@ -57,7 +56,8 @@ internal sealed class WritingModeConverter : EnumConverterBase<WritingMode>
 			typedWritingMode = WritingMode.VerticalLr;
 			return true;
 		}
-		throw new ArgumentException(StringTable.GetString(1522930929));
+		typedWritingMode = default(WritingMode);
+		return false;
 	}
 
 	#endregion
