@@ -457,12 +457,12 @@ internal static class XmlHelper
         var result = !trimmed.StartsWith("<") && !trimmed.EndsWith(">") ? value : new StringBuilder()
             .AppendLine()
             .AppendLine()
-            .AppendLine($"<{GetPrefix(rootName)}=\"{namespaceUri}\"")
+            .AppendLine($"<wrapper xmlns:{GetPrefix(rootName)}=\"{namespaceUri}\"")
             .AppendLine(">")
             .AppendLine($"<{rootName}>")
             .AppendLine(value)
             .AppendLine($"</{rootName}>")
-            .AppendLine($"</{GetPrefix(rootName)}:{namespaceUri}>")
+            .AppendLine("</wrapper>")
             .ToString();
         return result;
     }
