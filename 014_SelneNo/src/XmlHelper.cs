@@ -185,7 +185,7 @@ internal static class XmlHelper
             // quotes and angle brackets in the value from ending the pair.
             if ( XmlHelper.TryGetPseudoAttribute( processingInstruction, name, out var _, out var valueBegin, out var valueLength))
             {
-                processingInstruction.Data = processingInstruction.Data.Replace( processingInstruction.Data.Substring( valueBegin, valueLength), string.Empty);
+                processingInstruction.Data = processingInstruction.Data.Remove( valueBegin, valueLength);
             }
 
             if ( value != null)
@@ -267,6 +267,7 @@ internal static class XmlHelper
 
         return new System.Text.StringBuilder("<?xml version='1.0'?>").AppendLine()
            .AppendLine( "<!DOCTYPE some_name [<!ENTITY WhatEverYouUse 'copyright'>]>")
+           .AppendLine( "<some_name")
            .AppendLine( $" xmlns:{XmlHelper.GetPrefix( root)}=\"{rootNs}\"")
            .AppendLine( ">")
            .AppendLine( $"<{root}>")
@@ -333,7 +334,7 @@ internal static class XmlHelper
         // it out of Data.
         valueBegin = indexOfAttributeName;
 
-        indexOfAttributeName = indexOfAttributeName + searchString.Length + 1;
+        indexOfAttributeName = indexOfAttributeName + searchString.Length;
 
         var endIndex = dataStr.IndexOf( '"', indexOfAttributeName);
         if ( endIndex < 0)
