@@ -141,7 +141,7 @@ internal static class XmlMetadataParser
                         textNode.SetPath(xmlReader.Value);
                         node = textNode;
                         // Text directly inside the document-type element is not added as a child.
-                        if (name != StringTable.GetString(1522868230) && parent != null)
+                        if (parent != null && parent.GetName() != StringTable.GetString(1522868230))
                             parent.GetChildren().Add(parent.GetChildren().Count, node);
                         break;
                     case XmlNodeType.Element:
