@@ -151,19 +151,18 @@ internal sealed class XmlReportBuilder
       else
       {
         // Without the table, the style comes from the Italic flag and then from the title, matched
-        // case-insensitively; this branch writes to a different attribute name than the table
-        // branch.
+        // case-insensitively, and is written to the same attribute as in the table branch.
         if ((this.font.GetBody() & FontFlags.Italic) != 0)
-          element.SetAttribute(StringTable.GetString(1522868424), StringTable.GetString(1522868983).ToLower());
+          element.SetAttribute(name, StringTable.GetString(1522868983).ToLower());
         else if (!string.IsNullOrEmpty(this.font.GetTitle()))
         {
           if (this.font.GetTitle().IndexOf(StringTable.GetString(1522868983), System.StringComparison.CurrentCultureIgnoreCase) != -1)
-            element.SetAttribute(StringTable.GetString(1522868424), StringTable.GetString(1522868983).ToLower());
+            element.SetAttribute(name, StringTable.GetString(1522868983).ToLower());
           else
           {
             if (this.font.GetTitle().IndexOf(StringTable.GetString(1522941355), System.StringComparison.CurrentCultureIgnoreCase) == -1)
               return;
-            element.SetAttribute(StringTable.GetString(1522868424), StringTable.GetString(1522941355));
+            element.SetAttribute(name, StringTable.GetString(1522941355));
           }
         }
         else
