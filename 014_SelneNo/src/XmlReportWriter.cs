@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Security;
 using System.Text;
 using System.Xml;
 
@@ -24,8 +25,8 @@ internal sealed class XmlReportWriter
     private GlyphMapRecord glyphMapRecord;
     private bool useGlyphNames;
     /// <summary>
-    /// Filled by _CollectKerningPairs. Each call appends again, so one writer can collect the same
-    /// pair more than once.
+    /// Filled by _CollectKerningPairs. Each call appends again, so WritePairs clears it before
+    /// collecting.
     /// </summary>
     private List<NamePair> kerningPairs = new List<NamePair>();
     /// <summary>
@@ -100,6 +101,8 @@ internal sealed class XmlReportWriter
                 xmlWriter.Close();
                 memoryStream.Close();
                 xmlString = xmlEncoding.GetString(memoryStream.ToArray());
+                if (xmlString.Length > 0 && xmlString[0] == '\uFEFF')
+                    xmlString = xmlString.Substring(1);
             }
         }
         return xmlString;
@@ -267,13 +270,16 @@ internal sealed class XmlReportWriter
     }
 
     /// <summary>
-    /// Collects pairs again here. If a glyph writer already collected them, every pair is listed
-    /// twice.
+    /// Collects pairs again here, replacing any a glyph writer already collected, so each pair is
+    /// listed once.
     /// </summary>
     public void WritePairs()
     {
         if (glyphMapRecord != null)
+        {
+            kerningPairs.Clear();
             _CollectKerningPairs();
+        }
 
         foreach (NamePair pair in kerningPairs)
         {
@@ -329,6 +335,7 @@ internal sealed class XmlReportWriter
                 Drawable glyph = font.Find(new UIntValue(glyphIndex));
                 if (glyph != null)
                 {
+                    glyphName = SecurityElement.Escape(glyphName);
                     _StartGlyph(false);
                     _WriteGlyphAttributes(glyph, glyphName, false);
                     _EndGlyph();
@@ -425,11 +432,10 @@ internal sealed class XmlReportWriter
             return;
         }
 
-        // These fallbacks write under the attribute name also used for ascent in
-        // WriteRecordElement.
+        // These fallbacks write under the same style attribute as the fsSelection bits above.
         if ((font.GetBody() & FontFlags.Italic) != 0)
         {
-            xmlWriter.WriteAttributeString(StringTable.GetString(1522868424), StringTable.GetString(1522868983).ToLower());
+            xmlWriter.WriteAttributeString(styleAttribute, StringTable.GetString(1522868983).ToLower());
             return;
         }
 
@@ -437,12 +443,12 @@ internal sealed class XmlReportWriter
         {
             if (font.GetTitle().IndexOf(StringTable.GetString(1522868983), StringComparison.CurrentCultureIgnoreCase) != -1)
             {
-                xmlWriter.WriteAttributeString(StringTable.GetString(1522868424), StringTable.GetString(1522868983).ToLower());
+                xmlWriter.WriteAttributeString(styleAttribute, StringTable.GetString(1522868983).ToLower());
                 return;
             }
             if (font.GetTitle().IndexOf(StringTable.GetString(1522941355), StringComparison.CurrentCultureIgnoreCase) != -1)
             {
-                xmlWriter.WriteAttributeString(StringTable.GetString(1522868424), StringTable.GetString(1522941355));
+                xmlWriter.WriteAttributeString(styleAttribute, StringTable.GetString(1522941355));
             }
         }
     }
