@@ -125,7 +125,8 @@ internal sealed class XmlSettingsLoader
                         {
                             if (reader.Read())
                             {
-                                if (!reader.ReadToNextSibling("rdf:Description"))
+                                if (!(reader.NodeType == XmlNodeType.Element && reader.Name == "rdf:Description")
+                                    && !reader.ReadToNextSibling("rdf:Description"))
                                 {
                                     return;
                                 }
@@ -209,9 +210,12 @@ internal sealed class XmlSettingsLoader
         }
         if (name == "rdf:Description")
         {
-            // Skip moves past the whole element, including its end tag, so no end callback is
-            // raised for rdf:Description.
-            reader.Skip();
+            // Reading stops on the element's own end tag, which the loop then passes, so no end
+            // callback is raised for rdf:Description.
+            int depth = reader.Depth;
+            while (reader.Read() && !(reader.NodeType == XmlNodeType.EndElement && reader.Depth == depth))
+            {
+            }
         }
     }
 }
