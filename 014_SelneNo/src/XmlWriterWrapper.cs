@@ -144,10 +144,19 @@ internal sealed class XmlWriterWrapper
 	[PortingFlag(true)]
 	public void WriteBinary(System.IO.Stream stream)
 	{
-		// A memory stream's internal buffer is used without copying, limited to the stream length.
+		// A memory stream's internal buffer is used without copying when it is exposable, limited to
+		// the stream length; otherwise its contents are copied.
 		if (stream is System.IO.MemoryStream memoryStream)
 		{
-			WriteBinary(memoryStream.GetBuffer(), 0, (int)stream.Length);
+			ArraySegment<byte> segment;
+			if (memoryStream.TryGetBuffer(out segment))
+			{
+				WriteBinary(segment.Array, segment.Offset, segment.Count);
+			}
+			else
+			{
+				WriteBinary(memoryStream.ToArray(), 0, (int)stream.Length);
+			}
 		}
 		else
 		{
@@ -183,7 +192,11 @@ internal sealed class XmlWriterWrapper
 		for (int i = 0; i < text.Length; i++)
 		{
 			char c = text[i];
-			if (IsValidXmlChar(c))
+			if (char.IsSurrogatePair(text, i))
+			{
+				buffer.Append(c).Append(text[++i]);
+			}
+			else if (IsValidXmlChar(c))
 			{
 				buffer.Append(c);
 			}
@@ -208,7 +221,11 @@ internal sealed class XmlWriterWrapper
 		}
 		for (int i = 0; i < text.Length; i++)
 		{
-			if (!IsValidXmlChar(text[i]))
+			if (char.IsSurrogatePair(text, i))
+			{
+				i++;
+			}
+			else if (!IsValidXmlChar(text[i]))
 			{
 				return true;
 			}
@@ -252,7 +269,7 @@ internal sealed class XmlWriterWrapper
 				// nor an earlier replacement; after 999 tries the key is left unmapped.
 				for (int i = 1; i < 1000; i++)
 				{
-					if (!dictionary.Contains(text2) && !dictionary2.Contains(text2))
+					if (!dictionary.Contains(text2) && !new System.Collections.ArrayList(dictionary2.Values).Contains(text2))
 					{
 						dictionary2.Add(key, text2);
 						break;
