@@ -104,9 +104,9 @@ else
     {
         System.Xml.XmlElement importedElement;
         XmlHelper.TryImportElement(value, name, namespaceUri, this.GetDocument(), out importedElement);
-        // When the value imports as an element, its first child becomes the new content. Otherwise
-        // ReplaceValue falls back to the value's text.
-        ReplaceValue(existing, value, importedElement != null ? ((System.Xml.XmlNode) importedElement).FirstChild : null);
+        // When the value imports as an element, the first child of the imported property becomes
+        // the new content. Otherwise ReplaceValue falls back to the value's text.
+        ReplaceValue(existing, value, importedElement != null ? ((System.Xml.XmlNode) importedElement).FirstChild.FirstChild : null);
     }
 }
 }
@@ -122,7 +122,7 @@ if (appendToExisting)
 {
     // The children are copied into a list because AppendChild moves each item out of the imported
     // tree, which would shift the live ChildNodes list during the loop.
-    foreach (System.Xml.XmlElement item in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<System.Xml.XmlElement>(((System.Xml.XmlNode) importedElement).ChildNodes[0].ChildNodes)))
+    foreach (System.Xml.XmlNode item in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<System.Xml.XmlNode>(((System.Xml.XmlNode) importedElement).ChildNodes[0].ChildNodes)))
     {
         existing.AppendChild((System.Xml.XmlNode) item);
     }
