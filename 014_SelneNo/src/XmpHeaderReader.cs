@@ -82,12 +82,12 @@ internal sealed class XmpHeaderReader : PacketBase, IXmpHeaderFactory
         string bytes = XmlHelper.GetPseudoAttributeValue(xpacket, "bytes");
 
         // bytes is required only when an id is present and differs from the fixed id value. With
-        // no id nothing is checked, and the header may get a null bytes value.
+        // no id nothing is checked.
         if (!string.IsNullOrEmpty(id) && (id != "W5M0MpCehiHzreSzNTczkc9d" && string.IsNullOrEmpty(bytes)))
         {
             throw new XmpException(string.Format("No bytes PI: {0}", source.InnerXml));
         }
 
-        return new XmpHeaderPi(bytes);
+        return new XmpHeaderPi(id);
     }
 }
