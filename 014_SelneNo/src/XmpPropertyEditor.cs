@@ -154,8 +154,8 @@ internal sealed class XmpPropertyEditor
 		XmlElement valueElement;
 		XmlHelper.TryImportElement(value, propertyName, schemaUri, this.GetDocument(), out valueElement);
 
-		// The imported element's first child replaces the old content; without one the value is
-		// written as text.
+		// The content of the imported element's first child replaces the old content; without one
+		// the value is written as text.
 		AssignNodeValue(propertyNode, value, valueElement != null ? valueElement.FirstChild : null);
 	}
 
@@ -178,7 +178,7 @@ internal sealed class XmpPropertyEditor
 				children.Add(child);
 			}
 
-			foreach (XmlElement child in children)
+			foreach (XmlNode child in children)
 			{
 				propertyNode.AppendChild(child);
 			}
@@ -299,7 +299,10 @@ internal sealed class XmpPropertyEditor
 
 				if (convertedNode != null)
 				{
-					existingNode.AppendChild(convertedNode);
+					while (convertedNode.HasChildNodes)
+					{
+						existingNode.AppendChild(convertedNode.FirstChild);
+					}
 				}
 				else
 				{
