@@ -4,14 +4,20 @@ using SelneNo;
 internal sealed class YcbcrToCmykConverter : CmykConverterBase
 {
     /// <summary>
-    /// Walks the whole source array in 3-byte YCbCr triplets regardless of width and height, always
-    /// writing from destination index 0.
+    /// Walks width by height 3-byte YCbCr triplets, reading each row at the source offset plus the
+    /// row times the source stride and writing it at the destination offset plus the row times the
+    /// destination stride.
     /// </summary>
     protected override void ConvertRowsYcbcrToCmyk(byte[] source, int sourceOffset, int sourceLength, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
     {
         int destinationIndex = 0;
-        for (int sourceIndex = 0; sourceIndex < source.Length; sourceIndex += 3)
+        for (int sourceIndex = sourceOffset, pixel = 0; pixel < width * height; sourceIndex += 3, pixel++)
         {
+            if (pixel % width == 0)
+            {
+                sourceIndex = sourceOffset + amwt * (pixel / width);
+                destinationIndex = destinationOffset + (pixel / width) * destinationStride;
+            }
             short luma = source[sourceIndex];
             short cb = source[sourceIndex + 1];
             short cr = source[sourceIndex + 2];
@@ -55,7 +61,6 @@ internal sealed class YcbcrToCmykConverter : CmykConverterBase
     /// </summary>
     protected override void ConvertRegionYcbcrToCmyk(Rectangle region, byte[][] planes, int planeOffset, int sampleWidth, int sampleHeight, int componentCount, byte[] destination, int destinationOffset, int destinationStride, int planeStride)
     {
-        int destinationIndex = 0;
         // Skips the plane columns outside the region at the end of each row.
         int rowGap = planeStride - region.Width;
         int index = planeOffset + region.Left + region.Top * planeStride;
@@ -66,6 +71,7 @@ internal sealed class YcbcrToCmykConverter : CmykConverterBase
         byte[] crPlane = planes[2];
         for (int row = 0; row < region.Height; row++)
         {
+            int destinationIndex = destinationOffset + row * destinationStride;
             for (int x = region.Left; x < region.Right; x++)
             {
                 byte luma = lumaPlane[index];
