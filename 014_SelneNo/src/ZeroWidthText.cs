@@ -34,7 +34,7 @@ internal static class ZeroWidthText
 		{
 			text = text.Trim(TrimCharacter.ToCharArray());
 		}
-		if (text[0].ToString() != ByteOrderMark)
+		if (text.Length == 0 || text[0].ToString() != ByteOrderMark)
 		{
 			text = ByteOrderMark + text;
 		}
