@@ -98,11 +98,15 @@ internal sealed class ZlibCompressionStream : DisposableObject, IPartialRawDataL
 			ZlibState compressionState = new ZlibState();
 			compressionState.SetState(outputState);
 			compressionState.SetCheckpoint(TypeAttachment.Resolve(compressionStream));
+			compressionState.AdlerHigh = adlerHigh;
+			compressionState.AdlerLow = adlerLow;
 			return compressionState;
 		}
 		ZlibState deflateState = new ZlibState();
 		deflateState.SetState(outputState);
 		deflateState.SetCheckpoint(TypeAttachment.Resolve(deflateStream));
+		deflateState.AdlerHigh = adlerHigh;
+		deflateState.AdlerLow = adlerLow;
 		return deflateState;
 	}
 
@@ -116,6 +120,8 @@ internal sealed class ZlibCompressionStream : DisposableObject, IPartialRawDataL
 		}
 		IStateful statefulOutput = output as IStateful;
 		statefulOutput?.RestoreState(state.GetState());
+		adlerHigh = state.AdlerHigh;
+		adlerLow = state.AdlerLow;
 		if (useCompressionStream)
 		{
 			state.GetCheckpoint().Attach(compressionStream);
@@ -145,6 +151,10 @@ internal sealed class ZlibCompressionStream : DisposableObject, IPartialRawDataL
 		private object state;
 
 		private TypeAttachment checkpoint;
+
+		public ushort AdlerHigh;
+
+		public ushort AdlerLow;
 
 		public object GetState()
 		{
