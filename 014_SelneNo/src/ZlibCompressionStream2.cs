@@ -52,13 +52,13 @@ internal sealed class ZlibCompressionStream2 : System.IO.Stream {
 
     public override bool CanRead {
         get {
-            return BaseStream.CanRead;
+            return false;
         }
     }
 
     public override bool CanSeek {
         get {
-            return BaseStream.CanSeek;
+            return false;
         }
     }
 
