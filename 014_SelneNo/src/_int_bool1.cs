@@ -235,7 +235,7 @@ internal sealed class DizNameConverter : ValueConverter<LayerPlacement> {
     }
 
     public override bool TryParse(string stringValue, out LayerPlacement result) {
-        switch (stringValue.ToLower()) {
+        switch (stringValue?.ToLower()) {
             case "ontop":
                 result = LayerPlacement.Topmost;
                 return true;
@@ -243,9 +243,9 @@ internal sealed class DizNameConverter : ValueConverter<LayerPlacement> {
                 result = LayerPlacement.Bottomost;
                 return true;
             default:
-                // Unknown text throws ArgumentException rather than returning false. A null string
-                // throws before the switch is reached.
-                throw new System.ArgumentException("stringValue");
+                // Unknown text or a null string returns false with the default value.
+                result = default(LayerPlacement);
+                return false;
         }
     }
 }
