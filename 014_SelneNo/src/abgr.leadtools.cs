@@ -443,7 +443,7 @@ internal abstract class ContextCodecBase : ContextModelBase
         IndexedRaster reference = node.GetChild(record.GetLevel()).GetPayload();
         Bounds2 bounds = symbolBounds[index];
         CopyRow(raster, (1 + bounds.GetRight()) - bounds.GetLeft(), (1 + bounds.GetBottom()) - bounds.GetTop(), 4);
-        EncodeLine(raster, reference, record.GetLevel());
+        EncodeLine(raster, reference, index);
     }
 
     private void PrepareRecord(ref CloneableRecord record, out IndexedRaster raster, int level)
@@ -680,8 +680,9 @@ internal abstract class ContextCodecBase : ContextModelBase
             record.SetLevel(Convert.ToInt32(GetScanOrder()[index]));
         }
 
-        layout.GetChild(record.GetLevel()).GetPayload();
+        IndexedRaster reference = layout.GetChild(record.GetLevel()).GetPayload();
         Bounds2 bounds = symbolBounds[index];
         CopyRow(raster, (1 + bounds.GetRight()) - bounds.GetLeft(), (1 + bounds.GetBottom()) - bounds.GetTop(), 4);
+        EncodeLine(raster, reference, index);
     }
 }
