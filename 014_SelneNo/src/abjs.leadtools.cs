@@ -233,7 +233,7 @@ internal class BinaryPropertyReader : IPageContainer
         if ((segmentLength & 255) == 255)
         {
             int high = ReadByteChecked();
-            segmentLength >>= 8;
+            segmentLength = segmentLength >> 8 & 255;
             segmentLength |= high << 8;
         }
     }
@@ -265,13 +265,13 @@ internal class BinaryPropertyReader : IPageContainer
         segmentLength = System.BitConverter.ToInt16(buffer, 0);
         if ((segmentLength & 255) == 255)
         {
-            if (!(TryReadExact(2)))
+            if (!(TryReadExact(1)))
             {
                 return false;
             }
 
             int high = buffer[0];
-            segmentLength >>= 8;
+            segmentLength = segmentLength >> 8 & 255;
             segmentLength |= high << 8;
         }
 
