@@ -91,6 +91,7 @@ internal sealed class PsdExporter : RasterizingExporter
                         //Just copy original file into mew destination
                         image.DataStreamContainer.Position = 0;
                         StreamTextReader.CopyStream(image.DataStreamContainer, streamContainer);
+                        isSaved = true;
                         return;
                     }
                     // Six steps are reported: header, color mode data, resources, layers, channel
