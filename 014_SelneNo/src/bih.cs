@@ -450,7 +450,7 @@ internal abstract class ValueBase
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return _code.GetHashCode();
     }
 
     protected virtual bool IsEquivalentTo(ValueBase other)
