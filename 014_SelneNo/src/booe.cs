@@ -137,7 +137,7 @@ internal sealed class TextShapeConverter
     {
         ArgbColor brushStyle = ArgbColor.WhiteNoAlpha;
 
-        if (metafilePoints.GetIsClosed() || (item.GetPalette().GetContext() != null && item.GetPalette().GetContext().GetColor() != brushStyle))
+        if (metafilePoints.GetIsClosed() || (item.GetPalette() != null && item.GetPalette().GetContext() != null && item.GetPalette().GetContext().GetColor() != brushStyle))
         {
             if (!metafilePoints.IsClosedLoop())
             {
@@ -304,7 +304,7 @@ internal sealed class TextShapeConverter
 
     private bool BoundsIntersect(ShapeData polygon1, ShapeData polygon2)
     {
-        if ((polygon2.GetMinPoint().GetX() <= polygon1.GetMaxPoint().GetX() && polygon2.GetMinPoint().GetY() <= polygon1.GetMaxPoint().GetY()) || (polygon2.GetMaxPoint().GetX() >= polygon1.GetMinPoint().GetX() && polygon2.GetMaxPoint().GetY() >= polygon1.GetMinPoint().GetY()))
+        if ((polygon2.GetMinPoint().GetX() <= polygon1.GetMaxPoint().GetX() && polygon2.GetMinPoint().GetY() <= polygon1.GetMaxPoint().GetY()) && (polygon2.GetMaxPoint().GetX() >= polygon1.GetMinPoint().GetX() && polygon2.GetMaxPoint().GetY() >= polygon1.GetMinPoint().GetY()))
         {
             return true;
         }
@@ -481,7 +481,7 @@ internal sealed class TextShapeConverter
             }
             else
             {
-                return intersectedPolygonNextIndex + 1 + intersectedPolygonIndex + index;
+                return intersectedPolygonNextIndex + 1 + intersectedPolygonpointCount - intersectedPolygonIndex + index;
             }
         }
 
@@ -590,8 +590,8 @@ internal sealed class TextShapeConverter
     /// Splices the intersected polygon into the root at rootPointIndex. Its points are rotated to
     /// start at oldPointIndex and closed by repeating that start, and the root point is duplicated,
     /// so the root grows by count + 2. E.g. intersected [a,b,c,d] with oldPointIndex 2 inserts
-    /// c,d,a,b,c before the root point and its copy. The intersected polygon's own list is left as
-    /// it was.
+    /// c,d,a,b,c after the root point, followed by its copy. The intersected polygon's own list is
+    /// left as it was.
     /// </summary>
     private void MergePolygons(List<ShapeData> intersectPolygons, BlurParameters tmp, out int rootPolygonIndex, out int rootPointIndex, out int intersectedPolygonIndex, out int oldPointIndex, out int intersectedPolygonpointCount)
     {
@@ -611,10 +611,9 @@ internal sealed class TextShapeConverter
         Segment1.AddRange(intersectedPolygon.GetPoints().GetRange(0, oldPointIndex));
         Segment1.Add(Segment1[0]);
 
-        // The duplicate is taken before the segment is inserted. In the other order,
-        // points[rootPointIndex] would already be the segment's first point, not the root point.
-        rootPolygon.GetPoints().Insert(rootPointIndex, rootPolygon.GetPoints()[rootPointIndex]);
-        rootPolygon.GetPoints().InsertRange(rootPointIndex, Segment1);
+        // The root point stays at rootPointIndex; the segment and the root point's copy follow it.
+        rootPolygon.GetPoints().Insert(rootPointIndex + 1, rootPolygon.GetPoints()[rootPointIndex]);
+        rootPolygon.GetPoints().InsertRange(rootPointIndex + 1, Segment1);
     }
 
     /// <summary>
