@@ -1139,12 +1139,12 @@ internal sealed class PathGeometryBuilder
             // yields circular corners. If both are zero or less, both end up 0.
             if (radiusX <= 0.0f)
             {
-                radiusX = global::System.Math.Max(radiusY, 0.0f);
+                radiusX = global::System.Math.Min(global::System.Math.Max(radiusY, 0.0f), width / 2.0f);
             }
 
             if (radiusY <= 0.0f)
             {
-                radiusY = radiusX;
+                radiusY = global::System.Math.Min(radiusX, height / 2.0f);
             }
 
             // The corners are added clockwise, starting at top right, so their segments join into
