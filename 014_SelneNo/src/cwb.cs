@@ -794,7 +794,7 @@ internal static class WmfDibSerializer
 			ms.WriteDword((int)value.Compression);
 			// The size field is taken from the actual pixel bytes, not the stored header value, so
 			// it matches what is written below.
-			ms.WriteDword(dibObj.AData.Length);
+			ms.WriteDword(dibObj.AData?.Length ?? 0);
 			ms.WriteDword(value.XPelsPerMeter);
 			ms.WriteDword(value.YPelsPerMeter);
 			ms.WriteDword(value.ColorUsed);
