@@ -170,7 +170,7 @@ internal sealed class PatternScanline : PhaseCycler, IBitState
 			this.column = this.pixelIndex % (this.right - this.left) + this.area.Left;
 			// When padding lands exactly at a row start, the state moves back to the end of the
 			// previous row so that Start moves forward correctly.
-			if (this.column == 0 && this.targetRow == this.row)
+			if (this.column == this.area.Left && this.targetRow == this.row)
 			{
 				this.row--;
 				this.column = this.width;
