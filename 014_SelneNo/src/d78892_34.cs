@@ -416,7 +416,7 @@ internal sealed partial class TiffIfdWriter {
         if (commonTags == null) {
             return;
         }
-        SelneNo.FileFormats.Tiff.Enums.TiffTags[] excluded = new SelneNo.FileFormats.Tiff.Enums.TiffTags[]{SelneNo.FileFormats.Tiff.Enums.TiffTags.TileLength, SelneNo.FileFormats.Tiff.Enums.TiffTags.TileByteCounts, SelneNo.FileFormats.Tiff.Enums.TiffTags.StripByteCounts, SelneNo.FileFormats.Tiff.Enums.TiffTags.StripOffsets};
+        SelneNo.FileFormats.Tiff.Enums.TiffTags[] excluded = new SelneNo.FileFormats.Tiff.Enums.TiffTags[]{SelneNo.FileFormats.Tiff.Enums.TiffTags.TileWidth, SelneNo.FileFormats.Tiff.Enums.TiffTags.TileLength, SelneNo.FileFormats.Tiff.Enums.TiffTags.TileOffsets, SelneNo.FileFormats.Tiff.Enums.TiffTags.TileByteCounts, SelneNo.FileFormats.Tiff.Enums.TiffTags.StripByteCounts, SelneNo.FileFormats.Tiff.Enums.TiffTags.StripOffsets};
         foreach (SelneNo.FileFormats.Tiff.TiffDataType tag in commonTags) {
             ushort id = tag.Id;
             // A common tag is added only when no tag with the same id is already present, it is
