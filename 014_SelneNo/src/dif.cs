@@ -484,7 +484,7 @@ internal sealed class CodeTable3 : FlaggedBlock
             {
                 text = text + entry.GetDescription() + StringTable.GetString(1522931808);
             }
-            return string.Format(StringTable.GetString(1523032890), length, entryCount, text.Remove(text.Length - 2));
+            return string.Format(StringTable.GetString(1523032890), length, entryCount, text.Length == 0 ? text : text.Remove(text.Length - 2));
         }
     }
 
