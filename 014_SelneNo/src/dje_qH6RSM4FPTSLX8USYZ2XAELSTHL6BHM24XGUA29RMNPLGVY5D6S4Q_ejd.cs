@@ -116,9 +116,12 @@ internal sealed partial class dje_qH6RSM4FPTSLX8USYZ2XAELSTHL6BHM24XGUA29RMNPLGV
     {
         int typeToken = ((bm)operand).muw();
         System.Type type = interpreter.clrv(typeToken, true);
-        // Marshal.SizeOf reports the unmanaged size, which can differ from the managed size of the
-        // same type.
-        interpreter.cloa(new bm(System.Runtime.InteropServices.Marshal.SizeOf(type)));
+        // The size pushed is the managed size of the type, as the sizeof instruction reports it.
+        var method = new System.Reflection.Emit.DynamicMethod("sizeOf", typeof(int), System.Type.EmptyTypes, type.Module, true);
+        var il = method.GetILGenerator();
+        il.Emit(System.Reflection.Emit.OpCodes.Sizeof, type);
+        il.Emit(System.Reflection.Emit.OpCodes.Ret);
+        interpreter.cloa(new bm((int)method.Invoke(null, null)));
     }
 
     private static void clrz(dje_qH6RSM4FPTSLX8USYZ2XAELSTHL6BHM24XGUA29RMNPLGVY5D6S4Q_ejd interpreter, dn operand)
@@ -135,9 +138,9 @@ internal sealed partial class dje_qH6RSM4FPTSLX8USYZ2XAELSTHL6BHM24XGUA29RMNPLGV
                 {
                     if (right.nfs() == 9)
                     {
-                        // The right operand is narrowed to Int32 here, so a value outside the int
-                        // range throws OverflowException.
-                        return clsa(left, new bm(System.Convert.ToInt32(((ck)right).mzq())));
+                        // The left operand is widened to Int64 here, so the comparison is made in
+                        // 64 bits.
+                        return clsa(new bt((long)((bm)left).muw()), right);
                     }
 
                     greater = ((bm)left).muw() > ((bm)right).muw();
