@@ -233,7 +233,7 @@ internal sealed partial class dje_qH6RSM4FPTSLX8USYZ2XAELSTHV7B5MUPE6HM97RHFN8F5
         opCode = opCodes.nbu;
         handlers.Add(opCode.nrh(), new mtd(opCodes.nbu, new mtz(cwoe)));
         opCode = opCodes.nes;
-        handlers.Add(opCode.nrh(), new mtd(opCodes.ngh, new mtz(cwdu)));
+        handlers.Add(opCode.nrh(), new mtd(opCodes.nes, new mtz(cwdu)));
         opCode = opCodes.nda;
         handlers.Add(opCode.nrh(), new mtd(opCodes.nda, new mtz(cwfj)));
         opCode = opCodes.ndq;
