@@ -308,7 +308,7 @@ internal sealed partial class dje_qK8DWPLUMD9NDKF95FTVGV3W3G65GSQLS3ALU2JX8DWKML
         // entry separately. The code used for lookup comes only from the key local, and it is
         // never taken from the descriptor stored in the entry.
         key = source.mwf;
-        handlers.Add(key.nfz(), new mau(source.muo, new lzq(cmxc)));
+        handlers.Add(key.nfz(), new mau(source.mwf, new lzq(cmxc)));
         key = source.mxk;
         handlers.Add(key.nfz(), new mau(source.mxk, new lzq(cmyr)));
         key = source.mst;
