@@ -175,7 +175,7 @@ internal sealed partial class dje_qYB2EZV8MD9MJMN38ZB6JYLFLHQ7LNZG9JPEDS9F2Y4E3R
         current = source.mqr;
         map.Add(current.mnn(), new lvb(source.mqr, new lve(clbn)));
         current = source.mra;
-        map.Add(current.mnn(), new lvb(source.mte, new lve(clkp)));
+        map.Add(current.mnn(), new lvb(source.mra, new lve(clkp)));
         current = source.mos;
         map.Add(current.mnn(), new lvb(source.mos, new lve(clos)));
         current = source.muh;
