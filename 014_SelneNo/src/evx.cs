@@ -95,7 +95,7 @@ internal sealed partial class GlyphRecordBuilder : FieldFactory
             case 2:
                 {
                     int next = ReadNextChar();
-                    ChildFont descendant = GetDescendantFont(font, next);
+                    ChildFont descendant = GetDescendantFont(font, code);
                     ProcessGlyph(next, descendant);
                     break;
                 }
