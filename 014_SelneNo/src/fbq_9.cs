@@ -137,8 +137,8 @@ internal sealed class ClippedRasterImage : ReadOnlyOwnedBase
     /// </summary>
     private void LoadBlendedArea(Rectangle rectangle, IPartialArgb32PixelLoader loader)
     {
-        // Inside bounds the whole request is blended, whatever maskArea says.
-        if (this.bounds.Contains(rectangle))
+        // Inside bounds with no mask the whole request is blended.
+        if (this.maskArea.IsEmpty && this.bounds.Contains(rectangle))
         {
             this.LoadBlended(rectangle, loader);
             return;
@@ -197,13 +197,12 @@ internal sealed class ClippedRasterImage : ReadOnlyOwnedBase
         {
             foreach (Rectangle part in outside)
             {
-                // Any part overlapping the mask is sent whole through an Argb32Buffer first, then
-                // the parts outside the mask are loaded from image, writing over those pixels
-                // again.
+                // Any part overlapping the mask has its masked piece sent through an Argb32Buffer,
+                // then the parts outside the mask are loaded from image.
                 Rectangle masked = Rectangle.Intersect(part, this.maskArea);
                 if (masked.Width > 0 && masked.Height > 0)
                 {
-                    RectangleTiler.ProcessRegion(part, new Argb32Buffer(loader, this.GetOwner()), null);
+                    RectangleTiler.ProcessRegion(masked, new Argb32Buffer(loader, this.GetOwner()), null);
                     foreach (Rectangle rest in RectangleMath.SubtractRectangle(part, this.maskArea))
                     {
                         this.image.LoadPartialArgb32Pixels(rest, loader);
