@@ -288,6 +288,8 @@ internal static class NameResolver
 				return UnicodeRange2.LatinExtendedB;
 			case RangeKind.Devanagari:
 				return UnicodeRange2.Devanagari;
+			case RangeKind.Telugu:
+				return UnicodeRange2.Telugu;
 			case RangeKind.Thai:
 				return UnicodeRange2.Thai;
 			default:
