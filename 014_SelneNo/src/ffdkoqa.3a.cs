@@ -38,9 +38,9 @@ internal sealed class LineStackingStrategyConverter : EnumConverterBase<LineStac
 				{
 					if (!(text == StringTable.GetString(1522939951)))
 					{
-						// Unknown text throws instead of returning false, so this method never
-						// returns false.
-						throw new ArgumentException(StringTable.GetString(1522928160));
+						// Unknown text returns false and leaves the default value.
+						parsed = default(LineStackingStrategy);
+						return false;
 					}
 					parsed = LineStackingStrategy.GridHeight;
 					return true;
