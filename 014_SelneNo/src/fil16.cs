@@ -153,22 +153,28 @@ internal abstract class RowEncoderBase : DicomImageHandler
 		}
 		else
 		{
-			//some of the pixels in this image aren't saveable. we'll output the data one whole row at a time.
+			//some of the pixels in this image aren't saveable. we'll fill one buffer one whole row at a time.
 			var innerDataOffset = 0;
+			byte[] rowsBuffer = CreateBuffer(bounds.Width * innerBounds.Height);
+			int rowsOffset = 0;
 			// Example: bounds 10 wide starting 2 left of an image 6 wide give each row 2 filler, 6
 			// pixels, 2 filler.
 			for (int i = 0; i < innerBounds.Height; i++)
 			{
 				//before the saveable area
-				WriteFiller(innerBounds.Left - bounds.Left);
+				FillBackground(rowsBuffer, rowsOffset, innerBounds.Left - bounds.Left);
+				rowsOffset += innerBounds.Left - bounds.Left;
 
 				//the saveable area
-				WritePixels(innerPixelData, innerDataOffset, innerBounds.Width);
+				FillPixels(rowsBuffer, rowsOffset, innerPixelData, innerDataOffset, innerBounds.Width);
+				rowsOffset += innerBounds.Width;
 				innerDataOffset += innerBounds.Width;
 
 				//after the saveable area
-				WriteFiller(bounds.Right - innerBounds.Right);
+				FillBackground(rowsBuffer, rowsOffset, bounds.Right - innerBounds.Right);
+				rowsOffset += bounds.Right - innerBounds.Right;
 			}
+			GetOutputStream().Write(rowsBuffer, 0, rowsBuffer.Length);
 		}
 
 		//outwith the area not containing any saveable pixels at all
@@ -179,6 +185,13 @@ internal abstract class RowEncoderBase : DicomImageHandler
 	{
 		var buffer = CreateBuffer(length);
 
+		FillPixels(buffer, 0, pixels, start, length);
+
+		GetOutputStream().Write(buffer, 0, buffer.Length);
+	}
+
+	private void FillPixels(byte[] buffer, int bufferOffset, int[] pixels, int start, int length)
+	{
 		for (int offset = 0; offset < length; offset++)
 		{
 			int val = pixels[start + offset];
@@ -186,10 +199,8 @@ internal abstract class RowEncoderBase : DicomImageHandler
 			byte r = (byte)(val >> 16);
 			byte g = (byte)(val >> 8);
 			byte b = (byte)val;
-			WriteRgbPixel(offset, r, g, b, buffer);
+			WriteRgbPixel(bufferOffset + offset, r, g, b, buffer);
 		}
-
-		GetOutputStream().Write(buffer, 0, buffer.Length);
 	}
 
 	private byte[] CreateBuffer(int length)
@@ -205,6 +216,14 @@ internal abstract class RowEncoderBase : DicomImageHandler
 		if (length == 0)
 			return;
 		byte[] buffer = CreateBuffer(length);
+		FillBackground(buffer, 0, length);
+
+		//write out the filler pixels
+		GetOutputStream().Write(buffer, 0, buffer.Length);
+	}
+
+	private void FillBackground(byte[] buffer, int start, int length)
+	{
 		if (GetSourceImage().HasBackgroundColor)
 		{
 			var color = GetSourceImage().BackgroundColor;
@@ -213,11 +232,8 @@ internal abstract class RowEncoderBase : DicomImageHandler
 			{
 				//only if the background isn't neutral do we have to transform all the pixels.
 				for (int i = 0; i < length; i++)
-					WriteRgbPixel(i, color.R, color.G, color.B, buffer);
+					WriteRgbPixel(start + i, color.R, color.G, color.B, buffer);
 			}
 		}
-
-		//write out the filler pixels
-		GetOutputStream().Write(buffer, 0, buffer.Length);
 	}
 }
