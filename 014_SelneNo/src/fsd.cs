@@ -408,7 +408,7 @@ internal static class EmbeddedAssemblyLoader
 			try
 			{
 				Directory.Delete(directoryName);
-				flag = true;
+				flag3 = true;
 			}
 			catch
 			{
