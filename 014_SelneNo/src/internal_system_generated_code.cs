@@ -33,7 +33,7 @@ internal static class PenOptionalDataCodec
         if ((((int)(dataFlags)) & 16) > 0)
         {
             // miter-join limit
-            data.MiterLimit = reader.ReadInt32();
+            data.MiterLimit = reader.ReadSingle();
             data.MiterLimit = Math.Min(data.MiterLimit, 1000.0f);
         }
 
@@ -108,7 +108,7 @@ internal static class PenOptionalDataCodec
         if ((((int)(dataFlags)) & 16) > 0)
         {
             // miter-join limit
-            writer.Write((int)(data.MiterLimit));
+            writer.Write((float)(data.MiterLimit));
         }
 
         if ((((int)(dataFlags)) & 32) > 0)
