@@ -532,10 +532,10 @@ internal sealed class ArrayAllocator : ArrayAllocatorBase
         {
             try
             {
-                // The product is computed in int and can overflow for large dimensions before the
+                // The product is computed in long so large dimensions cannot wrap before the
                 // limit check runs.
-                int total = columns * rows;
-                if (MemoryLimit.GetMaxElementCount() > 0 && total > MemoryLimit.GetMaxElementCount())
+                long total = (long)columns * rows;
+                if (total > int.MaxValue || (MemoryLimit.GetMaxElementCount() > 0 && total > MemoryLimit.GetMaxElementCount()))
                 {
                     throw new OutOfMemoryException();
                 }
@@ -864,6 +864,11 @@ internal abstract class LockingSequenceEnumerator<T0> : TypedRenderBase<T0>
 
     public override void Process()
     {
+        if (hasCurrent)
+        {
+            DisposeCurrent(enumerator.Current);
+        }
+
         ReleaseLock();
         hasCurrent = false;
         Sink.SetCurrentRegion(null);
