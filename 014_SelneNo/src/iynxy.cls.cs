@@ -63,8 +63,8 @@ internal sealed class TextTransformConverter : EnumConverterBase<TextTransform>
 			enumValue = TextTransform.FullWidth;
 			return true;
 		}
-		// An unknown value throws instead of returning false, so callers of TryParse must handle
-		// the exception.
-		throw new System.ArgumentException(StringTable.GetString(1522930929));
+		// An unknown value returns false with the default enum value.
+		enumValue = default(TextTransform);
+		return false;
 	}
 }
