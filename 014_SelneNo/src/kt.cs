@@ -91,7 +91,7 @@ internal sealed partial class ObjectSerializer : ISerializer, IDisposableRaster
         if (type == typeof(ClipRegion)) { var obj = new ClipRegion(); Read(obj, reader); return obj; }
 
         throw new NotSupportedException(string.Format(StringTable.GetString(1522913207),
-            this.GetType().FullName, type.FullName));
+            this.GetType().FullName, type?.FullName));
     }
     /// <summary>
     /// The field order is bounds, start angle, sweep angle, then the pen. Read(ArcShape2) mirrors
