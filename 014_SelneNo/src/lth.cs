@@ -185,7 +185,9 @@ internal sealed class PathConverter4
         var result = new GarmenixPath();
         result.SetFillMode(FillMode.Winding);
         var prevType = FilterMode.Unknown;
-        var path = styleData.Properties[StringTable.GetString(1523046958)]?.ToString();
+        var path = styleData.Properties.ContainsKey(StringTable.GetString(1523046958))
+            ? styleData.Properties[StringTable.GetString(1523046958)]?.ToString()
+            : null;
         if (string.IsNullOrEmpty(path))
         {
             return result;
@@ -347,8 +349,8 @@ internal sealed class PathConverter4
                         endY = pointArr[i + 1];
                         if (buffer.AddPoint(endX, endY))
                         {
-                            data.Add(data.Count, currX);
-                            data.Add(data.Count, currY);
+                            data.Add(data.Count, endX);
+                            data.Add(data.Count, endY);
                         }
                     }
 
