@@ -32,9 +32,10 @@ internal static class ColorQuantizer2
 		GetExtremes(colors, out var first, out var last);
 		// With a transparent pixel, the smaller endpoint goes first, which switches the blend to
 		// three colours plus transparent; otherwise the larger goes first for four-colour mode.
-		first = ((!hasTransparent) ? Math.Max(first, last) : Math.Min(first, last));
-		// Uses the already reassigned first; with equal endpoints both end up the same.
-		last = (hasTransparent ? Math.Max(first, last) : Math.Min(first, last));
+		ushort original = first;
+		first = ((!hasTransparent) ? Math.Max(original, last) : Math.Min(original, last));
+		// Uses the original first; with equal endpoints both end up the same.
+		last = (hasTransparent ? Math.Max(original, last) : Math.Min(original, last));
 		Color color0 = ColorConverter3.FromRgb565(first);
 		Color color1 = ColorConverter3.FromRgb565(last);
 		ColorBlender.BlendColors(hasTransparent, color0, color1, out var color2, out var color3);
