@@ -48,9 +48,8 @@ internal sealed class JsonSchemaNode2
 		result.SetMinimumLength(HexDigits.Max(result.GetMinimumLength(), source.GetMinimumLength()));
 		result.SetMaximumLength(HexDigits.Min(result.GetMaximumLength(), source.GetMaximumLength()));
 		result.SetMinimum(HexDigits.Max(result.GetMinimum(), source.GetMinimum()));
-		// The maximum takes the larger value, unlike the other upper bounds, which take the
-		// smaller one.
-		result.SetMaximum(HexDigits.Max(result.GetMaximum(), source.GetMaximum()));
+		// The maximum takes the smaller value, like the other upper bounds.
+		result.SetMaximum(HexDigits.Min(result.GetMaximum(), source.GetMaximum()));
 		result.SetDivisibleBy(HexDigits.Max(result.GetDivisibleBy(), source.GetDivisibleBy()));
 		// Exclusivity and uniqueness flags are ORed, so one schema setting them is enough.
 		result.SetExclusiveMinimum(result.GetExclusiveMinimum() || source.GetExclusiveMinimum().GetValueOrDefault());
