@@ -328,9 +328,8 @@ internal sealed class ImageResampler2
         int targetHeight = destinationRegion.Height();
         int channels = source.GetBitDepth();
         int sourceStride = sourceWidth * channels;
-        // The row buffer spans the full destination width and is copied whole for every target
-        // row.
-        int rowSize = destWidth * channels;
+        // The row buffer spans the target region width and is copied whole for every target row.
+        int rowSize = targetWidth * channels;
         int[] xSteps;
         int[] ySteps;
         ComputeSteps(targetWidth, targetHeight, sourceWidth, sourceRegion.Height(), out xSteps, out ySteps);
@@ -372,7 +371,7 @@ internal sealed class ImageResampler2
                             row[outIndex++] = (sbyte)(sums[channel] / count);
                         }
                     }
-                    else if (stepX <= 0 && outIndex > 2)
+                    else if (stepX <= 0 && outIndex >= channels)
                     {
                         // A zero-width step repeats the previous pixel. With 3 channels and
                         // pixelEnd 6, indices 3, 4 and 5 are copied.
