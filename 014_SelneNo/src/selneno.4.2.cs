@@ -472,9 +472,8 @@ internal sealed class PropertyListReader
         // component always becomes the first argument of FromArgb, which is the alpha.
         if (colorSpace == 0)
         {
-            // Only this first component is truncated rather than rounded. The second is used for
-            // all three color channels, giving a gray.
-            int R = (int)((double)components[0] * (double)byte.MaxValue);
+            // The second component is used for all three color channels, giving a gray.
+            int R = (int)Math.Round((double)components[0] * (double)byte.MaxValue);
             int num = (int)Math.Round((double)components[1] * (double)byte.MaxValue);
             return SelneNo.Color.FromArgb(R, num, num, num);
         }
