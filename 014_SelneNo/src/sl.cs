@@ -108,17 +108,17 @@ internal static class BmpCodec
         {
             return null;
         }
-        offset += 2;
+        offset = BitConverter.ToInt32(data, 10);
         var pixels = new int[columns * rows];
         int alpha = unchecked((int)0xFF000000);
-        int padding = (columns % 4 + 3) / 4;
+        int padding = (4 - columns * 3 % 4) % 4;
         for (int row = 0; row < rows && offset < data.Length; row++)
         {
             int index = (rows - row - 1) * columns;
             for (int column = 0; column < columns && offset + 2 < data.Length; column++)
             {
                 byte first = data[offset], second = data[offset + 1], third = data[offset + 2];
-                int argb = ((first & 0xFF) << 16) | ((second & 0xFF) << 8) | (third & 0xFF) | alpha;
+                int argb = ((third & 0xFF) << 16) | ((second & 0xFF) << 8) | (first & 0xFF) | alpha;
                 pixels[index] = argb;
                 offset += 3;
                 index++;
@@ -138,10 +138,10 @@ internal static class BmpCodec
         position += 2;
         short bitCount = ReadShort(data, ref position);
         pixels = new int[columns * rows];
-        offset = position;
+        offset = BitConverter.ToInt32(data, 10);
         if (bitCount == 1)
         {
-            int padding = (columns / 8 % 4 + 3) / 4;
+            int padding = (4 - (columns + 7) / 8 % 4) % 4;
             for (int row = 0; row < rows && offset < data.Length; row++)
             {
                 int index = (rows - row - 1) * columns;
@@ -160,15 +160,15 @@ internal static class BmpCodec
         }
         else if (bitCount == 4)
         {
-            int padding = (columns / 2 % 4 + 3) / 4;
+            int padding = (4 - (columns + 1) / 2 % 4) % 4;
             for (int row = 0; row < rows && offset < data.Length; row++)
             {
                 int index = (rows - row - 1) * columns;
                 for (int column = 0; column < columns && offset < data.Length; column += 2)
                 {
                     byte value = data[offset];
-                    int bit0 = value & 1;
-                    int bit1 = (value >> 1) & 1;
+                    int bit0 = value & 0x0F;
+                    int bit1 = (value >> 4) & 0x0F;
                     pixels[index] = palette.GetArgb32Color(bit1);
                     if (column + 1 < columns)
                     {
@@ -182,7 +182,7 @@ internal static class BmpCodec
         }
         else if (bitCount == 8)
         {
-            int padding = (columns % 4 + 3) / 4;
+            int padding = (4 - columns % 4) % 4;
             for (int row = 0; row < rows && offset < data.Length; row++)
             {
                 int index = (rows - row - 1) * columns;
@@ -873,7 +873,8 @@ internal sealed class TextHeightConverter : EnumConverterBase<Aspose.Css.Model.T
         if (lower == StringTable.GetString(1522938718)) { value = Aspose.Css.Model.Type.TextHeight.FontSize; return true; }
         if (lower == StringTable.GetString(1522938702)) { value = Aspose.Css.Model.Type.TextHeight.TextSize; return true; }
         if (lower == StringTable.GetString(1522938686)) { value = Aspose.Css.Model.Type.TextHeight.MaxSize; return true; }
-        throw new ArgumentException(StringTable.GetString(1522930929));
+        value = default(Aspose.Css.Model.Type.TextHeight);
+        return false;
     }
 }
 
