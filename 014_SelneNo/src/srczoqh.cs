@@ -96,6 +96,7 @@ internal sealed class FontNameTable : DataBlock4
 		if (records.Count != 0)
 		{
 			records.Clear();
+			recordsByNameId.Clear();
 		}
 
 		var stringOffset = reader.ReadUInt16();
@@ -381,9 +382,11 @@ internal sealed class FontNameTable : DataBlock4
 
 	private void OnNameChanged(NameId nameId)
 	{
-		if (nameChanged != null)
+		var handler = nameChanged;
+
+		if (handler != null)
 		{
-			nameChanged(this, new NameChangedEventArgs(nameId));
+			handler(this, new NameChangedEventArgs(nameId));
 		}
 	}
 
@@ -477,6 +480,8 @@ internal sealed class FontNameTable : DataBlock4
 	{
 		AddMicrosoftName((ushort)nameId, value, true);
 		AddMacintoshName((ushort)nameId, value, true);
+
+		SetModified(true);
 
 		OnNameChanged(nameId);
 	}
