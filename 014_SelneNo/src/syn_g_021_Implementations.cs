@@ -147,8 +147,8 @@ class QuantizerTuner
         Array.Copy(this.decoder.GetCtxC(), this.decoder.GetMidOffset(), this.decoder.GetCtxC(), num3, 512);
         if (this.decoder.GetSource().cpfv().axbz())
         {
-            PredictionKernels.axcn(this.decoder.GetCtxC(), num3, this.decoder.GetWidth(), num);
-            PredictionKernels.axcu(this.decoder.GetCtxC(), num3, this.decoder.GetWidth(), num);
+            PredictionKernels.axcn(this.decoder.GetCtxC(), num3, 32, num);
+            PredictionKernels.axcu(this.decoder.GetCtxC(), num3, 32, num);
         }
         else
         {
