@@ -430,9 +430,9 @@ internal sealed class PdfToken
 			{
 				StringBuilder number = new StringBuilder(40);
 				number.Append(first);
-				while (reader.HasRemaining())
+				while (true)
 				{
-					char next = (char)reader.PeekByte();
+					char next = reader.HasRemaining() ? (char)reader.PeekByte() : ' ';
 					if (char.IsWhiteSpace(next) || next == '\n' || next == ']' || next == '>')
 					{
 						string text = number.ToString();
