@@ -104,11 +104,12 @@ internal sealed class ContentBoundsTracker : RasterVisitorBase {
         bool found;
         int absoluteBottom, absoluteRight;
         // The bottom row is searched only if no bounds exist yet or the region reaches below the
-        // current bottom.
-        if(!HasBounds() || region.Bottom > bottom) {
-            // Rows above the known bottom are already covered. For example, bottom = 50 and
-            // region.Top = 40 give firstRow = 10, so local rows 0 to 9 are not scanned.
-            if(HasBounds() && region.Top < bottom) {
+        // current bottom or right of the current right edge.
+        if(!HasBounds() || region.Bottom > bottom || region.Right > right) {
+            // Rows above the known bottom are already covered when the region stays within the
+            // right edge. For example, bottom = 50 and region.Top = 40 give firstRow = 10, so
+            // local rows 0 to 9 are not scanned.
+            if(HasBounds() && region.Right <= right && region.Top < bottom) {
                 int skippedRows = (bottom - region.Top);
                 firstRow = firstRow + skippedRows;
             }
@@ -139,7 +140,7 @@ internal sealed class ContentBoundsTracker : RasterVisitorBase {
             // After the bottom row is found, columns to the right of the hit column are searched
             // in all rows up to that row. This finds content that lies further right but higher
             // up.
-            if(!HasBounds() || right > region.Right) {
+            if(!HasBounds() || region.Right > right) {
                 absoluteColumn = lastColumn + region.X;
                 // Columns left of the known right edge cannot extend it, so the scan starts there.
                 // For example, right = 80 and an absolute hit at 70 move lastColumn 10 columns to
