@@ -178,6 +178,11 @@ internal sealed class XmlFontLoader : TreeNode4
         {
             ErrorHelper.ThrowWithInner(NamedCodeTable.ThirdCode, ex);
         }
+        finally
+        {
+            if (stream != null)
+                stream.Dispose();
+        }
     }
 
     /// <summary>
@@ -256,7 +261,7 @@ internal sealed class XmlFontLoader : TreeNode4
         // The attribute is required, but a value that does not parse leaves the metric unset. The
         // cast truncates toward zero, so 512.7 becomes 512.
         string advance = GetRequiredAttribute(node, StringDecoder.DecodeString(312507634));
-        if (double.TryParse(advance, out double value))
+        if (double.TryParse(advance, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double value))
         {
             font.__nbbeb583b77494f4af8a3e378().bpcj().cgqv((short)value);
         }
@@ -627,7 +632,7 @@ internal sealed class XmlFontLoader : TreeNode4
         // An explicit advance wins. Otherwise a glyph with outline data takes the magnitude of the
         // third bound value minus the first: 10 and 610 give 600. A glyph with neither gets no
         // call to cokw.
-        if (double.TryParse(advance, out double width))
+        if (double.TryParse(advance, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double width))
         {
             glyph.cokw(width);
             return;
@@ -714,8 +719,8 @@ internal sealed class XmlFontLoader : TreeNode4
         string text = GetAttribute(node, name);
         if (!string.IsNullOrEmpty(text))
         {
-            // double.TryParse without a format provider follows the current culture.
-            if (double.TryParse(text, out double value))
+            // The value is parsed with the invariant culture, so a dot is the decimal separator.
+            if (double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double value))
             {
                 result = value;
                 return true;
