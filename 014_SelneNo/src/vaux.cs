@@ -885,6 +885,15 @@ internal sealed partial class TreeWalker
 
     internal class NamedNodeQuery : ErrorResult
     {
+        public NamedNodeQuery()
+        {
+        }
+
+        public NamedNodeQuery(IGlyphEntry entry)
+            : base(entry)
+        {
+        }
+
         public string name;
 
         public bool checkValue;
