@@ -484,7 +484,15 @@ BEGIN
          @IsCurrent      AS [IsCurrent],
          @Type           AS [Type]
 END";
-                    data.ExecuteStatement(sqlStatement, false);
+                    try
+                    {
+                        data.ExecuteStatement(sqlStatement, false);
+                    }
+                    catch (Exception exception7)
+                    {
+                        ProjectData.SetProjectError(exception7);
+                        ProjectData.ClearProjectError();
+                    }
                     try
                     {
                         data.Dispose();
@@ -612,7 +620,7 @@ END";
             for (int i = 0; i < drives.Length; i++)
             {
                 DriveInfo info = drives[i];
-                if (info.Name == driveRoot)
+                if (string.Equals(info.Name, driveRoot, StringComparison.OrdinalIgnoreCase))
                 {
                     driveType = info.DriveType;
                     break;
