@@ -358,6 +358,8 @@ namespace GarlaZo
             // The storage path has no extension yet. The original file's extension, with its dot
             // and in its original case, is added on the next lines.
             string storageCaseMatterCode = GetKeyhouseLocation(sMatter, this.DocumentName, this.TrackReference);
+            if (string.IsNullOrEmpty(storageCaseMatterCode))
+                return 0;
             if (!string.IsNullOrEmpty(str))
             {
                 int num2 = FileName.LastIndexOf(".");
@@ -892,9 +894,8 @@ namespace GarlaZo
                             else
                             {
                                 // When the procedure reports no rows, any file at the new path is
-                                // removed and the loop retries. If that delete throws, the loop
-                                // does not retry. It goes on to the iManage step and breaks with
-                                // the current num2.
+                                // removed and the loop retries, whether or not that delete
+                                // succeeds.
                                 try
                                 {
                                     GarlaZo.NetworkSecurity.DeleteFileHard(sNewPath);
@@ -909,7 +910,14 @@ namespace GarlaZo
                                 catch (Exception ex3)
                                 {
                                     ProjectData.SetProjectError(ex3);
+                                    System.Threading.Thread.Sleep(250);
+                                    checked
+                                    {
+                                        --num3;
+                                    }
+                                    num2 = 0;
                                     ProjectData.ClearProjectError();
+                                    continue;
                                 }
                             }
                             try
@@ -1641,7 +1649,7 @@ namespace GarlaZo
                         oPowerPointApp1 = oPowerPointApp.Presentations;
                         // The presentation is opened read-write, with no title flag, and with its
                         // window suppressed, so nothing is shown to the user.
-                        presentation1 = oPowerPointApp1.Open(sOldPath, MsoTriState.msoFalse, MsoTriState.msoFalse, MsoTriState.msoTrue);
+                        presentation1 = oPowerPointApp1.Open(sOldPath, MsoTriState.msoFalse, MsoTriState.msoFalse, MsoTriState.msoFalse);
                         GarlaZo.NSDocItem.SaveKeyhouseProperties(presentation1, GarlaZo.Globals.SiteGuid, nTrackRef, sMatter, 1);
                         // The presentation is saved in its default format to a temp name that
                         // keeps the original extension.
