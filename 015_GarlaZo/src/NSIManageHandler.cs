@@ -321,6 +321,7 @@ namespace GarlaZo
 				}
 				else
 				{
+					sIManageMatter = sIManageMatterName;
 					result = true;
 				}
 			}
@@ -577,7 +578,7 @@ namespace GarlaZo
 		/// <summary>
 		/// Files the tracked document whose reference is sTrackReference and returns its document
 		/// id. If the record already holds an IMDocID, that id is returned and nothing is imported.
-		/// Any failure returns "".
+		/// Any failure returns "", except that a failure to write the new id back still returns it.
 		/// </summary>
 		public static string StoreFile(string sTrackReference)
 		{
@@ -1143,9 +1144,17 @@ namespace GarlaZo
 									  new OleDbParameter("IMDocID", OleDbType.VarChar, 500) {
 										Value = sNewDocID }
 									};
-									if (khdata != null)
+									try
 									{
-										khdata.ExecuteNonQuery("[dbo].[ky_NETSPStoreIMTrackRef]", parameters, false);
+										if (khdata != null)
+										{
+											khdata.ExecuteNonQuery("[dbo].[ky_NETSPStoreIMTrackRef]", parameters, false);
+										}
+									}
+									catch (Exception projectError31)
+									{
+										ProjectData.SetProjectError(projectError31);
+										ProjectData.ClearProjectError();
 									}
 									if (khdata != null)
 									{
