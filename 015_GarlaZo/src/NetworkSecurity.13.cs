@@ -244,10 +244,11 @@ namespace GarlaZo
                 return local;
             };
             DataSet oDSOut = default;
+            var checkoutCallFailed = true;
             try
             {
                 if (oKHD == null)  {try { oKHD = GetKHD(); } catch (Exception ex) { ProjectData.SetProjectError(ex); ProjectData.ClearProjectError(); }};
-                if (oKHD != null) oDSOut = oKHD.FillDataSet("[dbo].[ky_NETSPCheckoutDocument]", oParam, true);
+                if (oKHD != null) { oDSOut = oKHD.FillDataSet("[dbo].[ky_NETSPCheckoutDocument]", oParam, true); checkoutCallFailed = oDSOut == null; }
             }
             catch (Exception ex)
             {
@@ -315,7 +316,7 @@ namespace GarlaZo
                   }
 
               // No tracked row means there is nothing to copy, so the shared file itself is
-              // returned.
+              // returned. A check-out call that failed or gave no data set returns "".
               if (!hadCheckout)
               {
                   if (oKHD != null)
@@ -324,7 +325,7 @@ namespace GarlaZo
                       try { oKHD.Dispose(); } catch (Exception ex) { ProjectData.SetProjectError(ex); ProjectData.ClearProjectError(); }
                       oKHD = null;
                   }
-                  local = sFile;
+                  local = checkoutCallFailed ? "" : sFile;
               }
               else
               {
@@ -592,6 +593,7 @@ namespace GarlaZo
                                   // only when the database confirmed it.
                                   if (oOut) { local = sTempDir; } else
                                   {
+                                              try { UndoCheckoutByTrackReference(nRet, sCurrentHandler); } catch (Exception ex) { ProjectData.SetProjectError(ex); ProjectData.ClearProjectError(); }
                                               local = "";
                                           }
                                       }
