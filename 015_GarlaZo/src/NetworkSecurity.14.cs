@@ -229,8 +229,8 @@ namespace GarlaZo
 
                 try
                 {
-                    // Disposing ends the impersonation. It runs only when the access list was set
-                    // without an exception; on the failure path the object is not disposed here.
+                    // Disposing ends the impersonation. It runs here when the access list was set
+                    // without an exception; on the failure path it is disposed in the catch below.
                     oImpersonate.Dispose();
                 }
                 catch (Exception exc)
@@ -242,6 +242,14 @@ namespace GarlaZo
             {
                 // Any failure from the copy onward is reported as a failed local copy, and the
                 // partly built subfolder is left on disk.
+                try
+                {
+                    oImpersonate?.Dispose();
+                }
+                catch (Exception)
+                {
+                }
+
                 LogDebugErrorEvent?.Invoke(exc, "Globals.CheckoutDocument", "Copy Local");
                 CannotCheckoutDocumentLocalCopyFailEvent?.Invoke(oOwnerWindow, sLocalPath, exc.Message, ref nDoNotWarnInSession);
 
@@ -778,6 +786,14 @@ namespace GarlaZo
 			}
 			catch (Exception exc)
 			{
+				try
+				{
+					oImpersonate?.Dispose();
+				}
+				catch (Exception)
+				{
+				}
+
 				return string.Empty;
 			}
 
@@ -810,10 +826,19 @@ namespace GarlaZo
             }
 
             // If no connection could be made the stored procedure is skipped silently; an error
-            // from the procedure itself is not caught and leaves the connection open.
+            // from the procedure itself closes the connection and is passed on.
             if (oKHD != null)
             {
-                oKHD.ExecuteNonQuery("[dbo].[ky_NETSPUndoCheckout]", oParam);
+                try
+                {
+                    oKHD.ExecuteNonQuery("[dbo].[ky_NETSPUndoCheckout]", oParam);
+                }
+                catch
+                {
+                    try { oKHD.CloseConnection(); } catch (Exception) { }
+                    try { oKHD.Dispose(); } catch (Exception) { }
+                    throw;
+                }
             }
 
             try
