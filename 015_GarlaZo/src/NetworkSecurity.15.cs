@@ -95,6 +95,7 @@ namespace GarlaZo
 															}
 															catch (Exception ex)
 															{
+																continue;
 															}
 														}
 														try
@@ -217,11 +218,17 @@ namespace GarlaZo
 				}
 				if (boolLocalDirectoryInUse)
 				{
-					foreach (string File in FilesArray)
-						DeleteFileHard(File);
-					// Unlike the steps above, these deletes are not wrapped in try, so a failure
-					// here ends the method before impersonation is disposed.
-					DirectoryDelete(Directory, true);
+					try
+					{
+						foreach (string File in FilesArray)
+							DeleteFileHard(File);
+						// As with the steps above, a failure here is swallowed so that
+						// impersonation is still disposed.
+						DirectoryDelete(Directory, true);
+					}
+					catch (Exception ex)
+					{
+					}
 				}
 			}
 			// Disposing the impersonation reverts the thread to the original identity, so it must
@@ -376,6 +383,7 @@ namespace GarlaZo
 				if (tokenHandle != IntPtr.Zero)
 				{
 					ImpersonatedIdentity = new System.Security.Principal.WindowsIdentity(tokenHandle);
+					CloseHandle(tokenHandle);
 					MyImpersonation = ImpersonatedIdentity.Impersonate();
 					if (returnValue)
 						boolSuccess = true;
@@ -389,6 +397,8 @@ namespace GarlaZo
 		}
 		[System.Runtime.InteropServices.DllImport("advapi32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = true)]
 		private static extern bool LogonUser([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.VBByRefStr)] ref string lpszUsername, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.VBByRefStr)] ref string lpszDomain, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.VBByRefStr)] ref string lpszPassword, int dwLogonType, int dwLogonProvider, ref IntPtr phToken);
+		[System.Runtime.InteropServices.DllImport("kernel32.dll", SetLastError = true)]
+		private static extern bool CloseHandle(IntPtr hObject);
 		/// <summary>
 		/// Takes explicit credentials and ignores MustImpersonate, so it always tries to log on.
 		/// </summary>
@@ -413,6 +423,7 @@ namespace GarlaZo
 				if (tokenHandle != IntPtr.Zero)
 				{
 					ImpersonatedIdentity = new System.Security.Principal.WindowsIdentity(tokenHandle);
+					CloseHandle(tokenHandle);
 					MyImpersonation = ImpersonatedIdentity.Impersonate();
 					if (returnValue)
 						boolSuccess = true;
