@@ -250,6 +250,8 @@ namespace GarlaZo
 				{
 					SharedProc.SetConfigurationSetting("PrecedentsSecurityUserName", string.Empty);
 					msPrecedentsSecurityUserName = string.Empty;
+					msPrecedentsSecurityDomain = string.Empty;
+					msPrecedentsSecurityUser = string.Empty;
 				}
 				else
 				{
@@ -257,6 +259,9 @@ namespace GarlaZo
 					// memory.
 					SharedProc.SetConfigurationSetting("PrecedentsSecurityUserName", Encryption.Encrypt(value));
 					msPrecedentsSecurityUserName = value;
+					int nSlash = value.IndexOf("\\");
+					msPrecedentsSecurityDomain = ((nSlash < 0) ? string.Empty : value.Substring(0, nSlash));
+					msPrecedentsSecurityUser = ((nSlash < 0) ? value : value.Substring(nSlash + 1));
 				}
 			}
 		}
@@ -1077,7 +1082,7 @@ namespace GarlaZo
 
 		/// <summary>
 		/// This follows the same empty-path and error rules as DirectoryGetFiles, but returns the
-		/// sequence from Directory.EnumerateFiles.
+		/// files from Directory.EnumerateFiles, read in full while impersonating.
 		/// </summary>
 		public static IEnumerable<string> DirectoryEnumerateFiles(string sPath)
 		{
@@ -1129,7 +1134,7 @@ namespace GarlaZo
 			IEnumerable<string> result = null;
 			try
 			{
-				result = Directory.EnumerateFiles(sPath);
+				result = new List<string>(Directory.EnumerateFiles(sPath));
 			}
 			catch (Exception ex7)
 			{
@@ -1209,7 +1214,7 @@ namespace GarlaZo
 			IEnumerable<string> result = null;
 			try
 			{
-				result = Directory.EnumerateFiles(sPath, searchPattern);
+				result = new List<string>(Directory.EnumerateFiles(sPath, searchPattern));
 			}
 			catch (Exception ex7)
 			{
@@ -1289,7 +1294,7 @@ namespace GarlaZo
 			IEnumerable<string> result = null;
 			try
 			{
-				result = Directory.EnumerateFiles(sPath, searchPattern, searchOption);
+				result = new List<string>(Directory.EnumerateFiles(sPath, searchPattern, searchOption));
 			}
 			catch (Exception ex7)
 			{

@@ -38,6 +38,20 @@ namespace EnterpriseApplications.Tests.GarlaZo
         }
 
         [Fact]
+        public void EnumeratedFilesAreReadBeforeTheCallReturns()
+        {
+            string sFile = Path.Combine(msFolder, "memo.txt");
+            File.WriteAllText(sFile, "x");
+            var oAll = NetworkSecurity.DirectoryEnumerateFiles(msFolder);
+            var oText = NetworkSecurity.DirectoryEnumerateFiles(msFolder, "*.txt");
+            var oTree = NetworkSecurity.DirectoryEnumerateFiles(msFolder, "*.txt", SearchOption.AllDirectories);
+            File.Delete(sFile);
+            Assert.Equal(new[] { sFile }, oAll);
+            Assert.Equal(new[] { sFile }, oText);
+            Assert.Equal(new[] { sFile }, oTree);
+        }
+
+        [Fact]
         public void CopyRefusesAnExistingTargetUnlessToldToOverwrite()
         {
             string sSource = Path.Combine(msFolder, "new.txt");
