@@ -249,8 +249,9 @@ namespace GarlaZo
 
 
 		/// <summary>
-		/// Returns the sequence from Directory.EnumerateDirectories. A null or empty path is logged
-		/// and thrown. Other errors raised by the call are rethrown after objIC is disposed.
+		/// Returns the folders from Directory.EnumerateDirectories, read in full while impersonating.
+		/// A null or empty path is logged and thrown. Other errors raised by the call are rethrown
+		/// after objIC is disposed.
 		/// </summary>
 		public static IEnumerable<string> DirectoryEnumerateDirectories(string sPath)
 		{
@@ -299,7 +300,7 @@ namespace GarlaZo
 			{
 				try
 				{
-					sRet = Directory.EnumerateDirectories(sPath);
+					sRet = new List<string>(Directory.EnumerateDirectories(sPath));
 				}
 				catch (Exception ex)
 				{
@@ -377,7 +378,7 @@ namespace GarlaZo
 			{
 				try
 				{
-					sRet = Directory.EnumerateDirectories(sPath, searchPattern);
+					sRet = new List<string>(Directory.EnumerateDirectories(sPath, searchPattern));
 				}
 				catch (Exception ex)
 				{
@@ -452,7 +453,7 @@ namespace GarlaZo
 			{
 				try
 				{
-					sRet = Directory.EnumerateDirectories(sPath, searchPattern, searchOption);
+					sRet = new List<string>(Directory.EnumerateDirectories(sPath, searchPattern, searchOption));
 				}
 				catch (Exception ex)
 				{
