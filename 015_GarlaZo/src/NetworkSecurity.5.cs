@@ -345,7 +345,15 @@ namespace GarlaZo
                     parametersArray3[1] = op2_EQ2;
                     parametersArray3[2] = op3_EQ;
 
-                    cConnection.ExecuteNonQuery("[dbo].[ky_NETSPSetDocVersioningDate]", parametersArray3, true);
+                    try
+                    {
+                        cConnection.ExecuteNonQuery("[dbo].[ky_NETSPSetDocVersioningDate]", parametersArray3, true);
+                    }
+                    catch (Exception ex)
+                    {
+                        ProjectData.SetProjectError(ex);
+                        ProjectData.ClearProjectError();
+                    }
                 }
                 else
                 {
@@ -522,6 +530,7 @@ namespace GarlaZo
                         catch (Exception ex)
                         {
                             ProjectData.SetProjectError(ex);
+                            cException = ex;
                             ProjectData.ClearProjectError();
                         }
                         if (cFileStreamReader is object)
@@ -597,6 +606,7 @@ namespace GarlaZo
                                 {
                                     ProjectData.SetProjectError(ex);
                                     netWrkBytes = new byte[0];
+                                    cException = ex;
                                     ProjectData.ClearProjectError();
                                 }
                             }
@@ -648,6 +658,8 @@ namespace GarlaZo
                         cFileStreamReader = null;
                     }
                     cFileInfo = null;
+                    if (cException is object)
+                        throw cException;
                 }
                 catch (Exception ex)
                 {
@@ -900,6 +912,8 @@ namespace GarlaZo
                         {
                             ProjectData.SetProjectError(ex);
                             ProjectData.ClearProjectError();
+                            if (retryCount <= 1)
+                                throw;
                         }
 
                         if (cFileStream is object)

@@ -159,5 +159,13 @@ namespace EnterpriseApplications.Tests.GarlaZo
                 NetworkSecurity.SetClientDocumentsSecurityUserName(Encryption.Encrypt("KHFramework42SetClientDocumentSecurityUserName" + sDay), "");
             }
         }
+
+        [Fact]
+        public void TimedCopyReportsATargetThatCannotBeOpened()
+        {
+            string sSource = Path.Combine(msFolder, "memo.txt");
+            File.WriteAllText(sSource, "memo");
+            Assert.ThrowsAny<IOException>(() => NetworkSecurity.FileCopy(sSource, Path.Combine(msFolder, "missing", "memo.txt"), true, TimeSpan.FromMinutes(1), false));
+        }
     }
 }
