@@ -142,6 +142,20 @@ namespace GarlaZo
                         }
                     }
 
+                    if (bFileExists && !bOverwrite)
+                    {
+                        oEx = new Exception("Target File Already Exists");
+                        try
+                        {
+                            if (bLogError)
+                                LogError(oEx, string.Empty);
+                        }
+                        catch (Exception ex2) { }
+                        if (impSource != null) { try { impSource.Dispose(); } catch (Exception exi) { } impSource = null; }
+                        if (impTarget != null) { try { impTarget.Dispose(); } catch (Exception exi) { } impTarget = null; }
+                        throw oEx;
+                    }
+
                     if (bFileExists)
                         if (bOverwrite)
                         {
@@ -174,7 +188,7 @@ namespace GarlaZo
                         FileStream objSourceStream = null;
                         BinaryReader objBinSource = null;
                         FileInfo fiSource = null;
-                        int nBytesToRead = 0;
+                        long nBytesToRead = 0;
 
                         //get source
                         try
@@ -185,7 +199,7 @@ namespace GarlaZo
                         }
                         catch (Exception ex) { }
                         if (fiSource != null)
-                            nBytesToRead = checked((int)fiSource.Length);
+                            nBytesToRead = fiSource.Length;
 
                         // An empty source writes nothing: no target file is created or touched.
                         if (nBytesToRead == 0)
@@ -198,29 +212,30 @@ namespace GarlaZo
                                 // process still has it open for writing.
                                 objSourceStream = new FileStream(sSource, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                             }
-                            catch (Exception ex) { }
+                            catch (Exception ex) { oEx = ex; }
 
                             //get the target
                             bool bOKToWrite = false;
                             FileStream objTargetStream = null;
                             try
                             {
-                                // OpenOrCreate creates the target when it is absent. bOKToWrite
-                                // becomes true only once a writable handle exists.
-                                objTargetStream = File.Open(sTarget, FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite);
+                                // Create creates the target when it is absent and truncates it
+                                // otherwise. bOKToWrite becomes true only once a writable handle
+                                // exists.
+                                objTargetStream = File.Open(sTarget, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
                                 bOKToWrite = true;
                             }
-                            catch (Exception ex) { }
+                            catch (Exception ex) { if (oEx == null) oEx = ex; }
 
                             //get the reader for the source
                             try
                             {
                                 objBinSource = new BinaryReader(objSourceStream);
                             }
-                            catch (Exception ex) { }
+                            catch (Exception ex) { bOKToWrite = false; }
 
                             if (bOKToWrite)
-                                while (nBytesToRead > 0)
+                                while (nBytesToRead > 0 && bOKToWrite)
                                     if (objSourceStream != null)
                                         if (objBinSource != null)
                                         {
@@ -240,11 +255,11 @@ namespace GarlaZo
                                                 {
                                                     // The last read takes exactly the remainder and sets
                                                     // the counter to 0, which ends the loop.
-                                                    tmpBuffer = objBinSource.ReadBytes(nBytesToRead);
+                                                    tmpBuffer = objBinSource.ReadBytes((int)nBytesToRead);
                                                     nBytesToRead = 0;
                                                 }
                                             }
-                                            catch (Exception ex) { tmpBuffer = new byte[0]; }
+                                            catch (Exception ex) { tmpBuffer = new byte[0]; bOKToWrite = false; if (oEx == null) oEx = ex; }
 
                                             if (objTargetStream != null)
                                             {
@@ -252,7 +267,7 @@ namespace GarlaZo
                                                 {
                                                     objTargetStream.Write(tmpBuffer, 0, tmpBuffer.Length);
                                                 }
-                                                catch (Exception ex) { bOKToWrite = false; }
+                                                catch (Exception ex) { bOKToWrite = false; if (oEx == null) oEx = ex; }
                                             }
                                         }
 
@@ -271,10 +286,9 @@ namespace GarlaZo
                                     objTargetStream.Dispose();
                             }
                             catch (Exception ex) { }
-                            objTargetStream = null;
                             // The delete happens only after the handle is released, and a failure
-                            // to delete is ignored.
-                            if (!bOKToWrite)
+                            // to delete is ignored. A target that never opened is left in place.
+                            if (!bOKToWrite && objTargetStream != null)
                             {
                                 // delete if call to Write failed
                                 try
@@ -284,6 +298,7 @@ namespace GarlaZo
                                 }
                                 catch (Exception ex) { }
                             }
+                            objTargetStream = null;
                         }
 
                         //dispose reader
@@ -379,7 +394,7 @@ namespace GarlaZo
             if (oKhd == null)  return ;
             DataSet dsFileName = null;
             try { dsFileName = oKhd.FillDataSetWithoutTransaction("[dbo].[ky_NETSPGetAzureDATInfo]", arrParams, false); }
-            catch (Exception ex) { }
+            catch (Exception ex) { bSuccess = false; oEx = ex; }
             if (dsFileName != null)
             {
                 if (dsFileName.Tables != null)
@@ -567,6 +582,8 @@ namespace GarlaZo
             }
             try { oKhd.Dispose(); } catch (Exception ex) { }
             oKhd = null;
+            if (string.IsNullOrEmpty(sCurrentType))
+                return;
             // The download replaces the target only when the blob is newer. Any other result falls
             // through to the file-server path.
             if (!string.IsNullOrEmpty(sCurrentType))

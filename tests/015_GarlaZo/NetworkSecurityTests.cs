@@ -167,5 +167,30 @@ namespace EnterpriseApplications.Tests.GarlaZo
             File.WriteAllText(sSource, "memo");
             Assert.ThrowsAny<IOException>(() => NetworkSecurity.FileCopy(sSource, Path.Combine(msFolder, "missing", "memo.txt"), true, TimeSpan.FromMinutes(1), false));
         }
+
+        [Fact]
+        public void LargeCopyRefusesAnExistingTargetWithoutOverwrite()
+        {
+            string sSource = Path.Combine(msFolder, "new.txt");
+            string sTarget = Path.Combine(msFolder, "old.txt");
+            File.WriteAllText(sSource, "new");
+            File.WriteAllText(sTarget, "old text");
+
+            Exception oError = Assert.ThrowsAny<Exception>(() => NetworkSecurity.LargeFileCopy(sSource, sTarget));
+            Assert.Equal("Target File Already Exists", oError.Message);
+            Assert.Equal("old text", File.ReadAllText(sTarget));
+        }
+
+        [Fact]
+        public void LargeCopyOverALongerTargetLeavesOnlyTheSource()
+        {
+            string sSource = Path.Combine(msFolder, "new.txt");
+            string sTarget = Path.Combine(msFolder, "old.txt");
+            File.WriteAllText(sSource, "new");
+            File.WriteAllText(sTarget, "old text");
+
+            NetworkSecurity.LargeFileCopy(sSource, sTarget, true);
+            Assert.Equal("new", File.ReadAllText(sTarget));
+        }
     }
 }
