@@ -650,7 +650,7 @@ namespace GarlaZo
                 // An empty buffer means the source was zero length or the stream read failed, so
                 // the file is read once more in a single call. Source impersonation was already
                 // disposed above, so this read runs under the target identity. If it throws, the
-                // exception is rethrown without disposing the target impersonation.
+                // target impersonation is released before the exception is rethrown.
                 if (bDat.Length == 0)
                 {
                     try
@@ -662,6 +662,20 @@ namespace GarlaZo
                         fcEx = e;
 
                         bDat = new byte[0];
+
+                        if (targetImpersonationClass != null)
+                        {
+                            try
+                            {
+                                targetImpersonationClass.Dispose();
+                            }
+                            catch (Exception e1)
+                            {
+                                //do nothing
+                            }
+
+                            targetImpersonationClass = null;
+                        }
 
                         throw fcEx;
                     }
@@ -1004,12 +1018,12 @@ namespace GarlaZo
                 }
 
                 // Write failures inside the retry loop are swallowed, so success is judged here. A
-                // missing or zero-length target counts as failure, and an empty partial file is
-                // removed.
+                // missing target, or one whose length differs from the bytes read, counts as
+                // failure, and such a partial file is removed.
                 try
                 {
                     if (!File.Exists(sTarget)) throw new Exception("File was not copied successfully");
-                    if (FileLength(sTarget) == 0)
+                    if (FileLength(sTarget) != bDat.Length)
                     {
                         try
                         {
