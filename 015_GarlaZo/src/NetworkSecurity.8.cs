@@ -267,6 +267,16 @@ namespace GarlaZo {
               ProjectData.SetProjectError(ex);
               Exception err = ex;
               aSourceBytes = new byte[0];
+              if (oTargetCredential != null) {
+                try {
+                  oTargetCredential.Dispose();
+                }
+                catch (Exception exInner) {
+                  ProjectData.SetProjectError(exInner);
+                  ProjectData.ClearProjectError();
+                }
+                oTargetCredential = null;
+              }
               throw err;
             }
           }
@@ -427,7 +437,7 @@ namespace GarlaZo {
                 Exception err = ex;
                 // When bMustThrowError is false, open and write errors are dropped. After three
                 // failures the method falls through to the verification step, which reports a
-                // missing or empty target as "File was not copied successfully".
+                // missing or incomplete target as "File was not copied successfully".
                 if (bMustThrowError)
                   oTempErr = err;
                 ProjectData.ClearProjectError();
@@ -514,12 +524,13 @@ namespace GarlaZo {
             ProjectData.ClearProjectError(); return;
           }
 
-          // This verifies the result. A missing target or a zero-length target counts as a failed
-          // copy, and a zero-length target is deleted first so that no empty file is left behind.
+          // This verifies the result. A missing target or a target whose length differs from the
+          // source counts as a failed copy, and such a target is deleted first so that no empty or
+          // incomplete file is left behind.
           try {
             if (!File.Exists(sTarget))
               throw new Exception("File was not copied successfully");
-            if (FileLength(sTarget) == 0L) {
+            if (FileLength(sTarget) != aSourceBytes.Length) {
               try {
                 DeleteFileHard(sTarget);
               }
@@ -535,7 +546,8 @@ namespace GarlaZo {
             Exception err = ex;
             // The verification error is held rather than thrown, so both credentials are still
             // disposed before it surfaces.
-            oTempErr = err;
+            if (oTempErr == null)
+              oTempErr = err;
             ProjectData.ClearProjectError();
           }
 
