@@ -628,9 +628,9 @@ namespace GarlaZo
                 if (msClientDocumentsSecurityUserName == null)
                 {
                     var sTemp = SharedProc.GetConfigurationSetting("ClientDocumentsSecurityUserName");
-                    // The user and domain caches are filled only here, on the first load. They are
-                    // reset to empty first, so a name without a domain leaves the domain as empty
-                    // rather than null.
+                    // The user and domain caches are filled here on the first load, and by the
+                    // setter. They are reset to empty first, so a name without a domain leaves the
+                    // domain as empty rather than null.
                     msClientDocumentsSecurityDomain = string.Empty;
                     msClientDocumentsSecurityUser = string.Empty;
                     if (string.IsNullOrEmpty(sTemp)) msClientDocumentsSecurityUserName = string.Empty;
@@ -664,11 +664,16 @@ namespace GarlaZo
                 {
                     SharedProc.SetConfigurationSetting("ClientDocumentsSecurityUserName", string.Empty);
                     msClientDocumentsSecurityUserName = string.Empty;
+                    msClientDocumentsSecurityDomain = string.Empty;
+                    msClientDocumentsSecurityUser = string.Empty;
                 }
                 else
                 {
                     SharedProc.SetConfigurationSetting("ClientDocumentsSecurityUserName", Encryption.Encrypt(value));
                     msClientDocumentsSecurityUserName = value;
+                    int nSlash = value.IndexOf(@"\");
+                    msClientDocumentsSecurityDomain = nSlash < 0 ? string.Empty : value.Substring(0, nSlash);
+                    msClientDocumentsSecurityUser = nSlash < 0 ? value : value.Substring(nSlash + 1);
                 }
             }
         } //ClientDocumentsSecurityUserName
