@@ -468,8 +468,8 @@ namespace DaldaNo
 			{
 				return true;
 			}
-			// For REST the out value is cleared and never filled here; the result only reports
-			// whether an IManageMatter value exists.
+			// For REST the out value is cleared and then given the IManageMatter value found; the
+			// result reports whether one exists.
 			sIManageMatter = string.Empty;
 			string sClient = string.Empty;
 			string sMatterNumber = string.Empty;
@@ -497,6 +497,7 @@ namespace DaldaNo
 				dataSet.Dispose();
 				dataSet = null;
 			}
+			sIManageMatter = sMatterValue;
 			return !string.IsNullOrEmpty(sMatterValue);
 		}
 
