@@ -784,9 +784,8 @@ namespace GarlaZo
                     return;
                 }
 
-                // When bOverwrite is false, bTargetExist stays false and nothing is deleted. The
-                // target is then opened with OpenOrCreate, so existing bytes past the new length
-                // are kept.
+                // When bOverwrite is false, bTargetExist stays false and nothing is deleted. An
+                // existing target is then refused before anything is written.
                 bool bTargetExist = false;
                 if (bOverwrite)
                 {
@@ -898,6 +897,8 @@ namespace GarlaZo
 
                 try
                 {
+                    if (!bOverwrite && File.Exists(sTarget))
+                        throw new Exception("Target File Already Exists");
                     int retryCount = 3;
                     while (retryCount > 0)
                     {
@@ -989,6 +990,7 @@ namespace GarlaZo
                             {
                                 ProjectData.SetProjectError(ex);
                                 bWriteOK = false;
+                                cException = ex;
                                 ProjectData.ClearProjectError();
                             }
                             try
@@ -1030,6 +1032,8 @@ namespace GarlaZo
                         retryCount = checked(retryCount - 1);
                         Thread.Sleep(50);
                     }
+                    if (cException is object)
+                        throw cException;
                 }
                 catch (Exception ex)
                 {

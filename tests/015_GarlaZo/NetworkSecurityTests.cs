@@ -192,5 +192,25 @@ namespace EnterpriseApplications.Tests.GarlaZo
             NetworkSecurity.LargeFileCopy(sSource, sTarget, true);
             Assert.Equal("new", File.ReadAllText(sTarget));
         }
+
+        [Fact]
+        public void TimedCopyRefusesAnExistingTargetWithoutOverwrite()
+        {
+            string sSource = Path.Combine(msFolder, "new.txt");
+            string sTarget = Path.Combine(msFolder, "old.txt");
+            File.WriteAllText(sSource, "new");
+            File.WriteAllText(sTarget, "old text");
+            NetworkSecurity.FastCopyThread = System.Threading.Thread.CurrentThread;
+            try
+            {
+                Exception oError = Assert.ThrowsAny<Exception>(() => NetworkSecurity.FileCopy(sSource, sTarget, false, TimeSpan.FromMinutes(1), false));
+                Assert.Equal("Target File Already Exists", oError.Message);
+                Assert.Equal("old text", File.ReadAllText(sTarget));
+            }
+            finally
+            {
+                NetworkSecurity.FastCopyThread = null;
+            }
+        }
     }
 }
