@@ -190,7 +190,7 @@ internal abstract class ShapeRendererBase
     private void AddStockObjects()
     {
         this.AddBrush(ArgbColor3.White);
-        this.AddBrush(ArgbColor3.Black);
+        this.AddBrush(ArgbColor3.Silver);
         this.AddBrush(ArgbColor3.Gray);
         this.AddBrush(new ArgbColor3(64, 64, 64));
         this.AddBrush(ArgbColor3.Black);
