@@ -143,7 +143,7 @@ internal sealed partial class FilterBank
     /// </summary>
     private byte ApplyFourTap(IList<byte> source, int offset, byte[] clampTable, int clampBase, byte[] filter, int step, int index)
     {
-        byte result = clampTable[clampBase + (filter[2] * source[offset + index] - filter[1] * source[offset + index - step] + filter[3] * source[offset + index + step] - filter[4] * source[offset + index + 2 * step]) + 64 >> 7];
+        byte result = clampTable[clampBase + ((filter[2] * source[offset + index] - filter[1] * source[offset + index - step] + filter[3] * source[offset + index + step] - filter[4] * source[offset + index + 2 * step]) + 64 >> 7)];
         return result;
     }
 
@@ -153,8 +153,8 @@ internal sealed partial class FilterBank
     /// </summary>
     private byte ApplySixTap(IList<byte> source, int offset, byte[] clampTable, int clampBase, byte[] filter, int step, int index)
     {
-        byte result = clampTable[clampBase + (filter[2] * source[offset + index] - filter[1] * source[offset + index - step] + filter[0] * source[offset + index - 2 * step] + filter[3] * source[offset + index + step] - filter[4] 
-            * source[offset + index + 2 * step]) + filter[5] * source[offset + index + 3 * step] + 64 >> 7];
+        byte result = clampTable[clampBase + ((filter[2] * source[offset + index] - filter[1] * source[offset + index - step] + filter[0] * source[offset + index - 2 * step] + filter[3] * source[offset + index + step] - filter[4] 
+            * source[offset + index + 2 * step]) + filter[5] * source[offset + index + 3 * step] + 64 >> 7)];
         return result;
     }
 
@@ -347,7 +347,11 @@ internal sealed partial class FilterBank
                     {
                         BilinearHorizontal(4, destination, destinationOffset, destinationStride, source, sourceOffset, sourceStride, height, fractionX, fractionY);
                     }),
-                    new FilterBank.BlockPredictor(this.BilinearVertical4)
+                    new FilterBank.BlockPredictor((IList<byte> destination, int destinationOffset, int destinationStride, IList<byte> source, int sourceOffset, int sourceStride, 
+                    int height, int fractionX, int fractionY) =>
+                    {
+                        BilinearHorizontal(4, destination, destinationOffset, destinationStride, source, sourceOffset, sourceStride, height, fractionX, fractionY);
+                    })
                 },
                 new FilterBank.BlockPredictor[]
                 {
