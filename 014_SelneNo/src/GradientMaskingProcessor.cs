@@ -56,6 +56,9 @@ internal sealed partial class GradientMaskingProcessor : AutoMaskingBase
 
             foreach (TreeNode node in this.ProcessMPQ(c, nodes, MarkedNodes, Q, ref noMarksN, ref markId))
                 Process(node, point2MarkId, nodeId2MarkId);
+
+            if (D == 0d)
+                break;
         }
 
         // Regions grown from a marked point keep that mark; every other region is merged into the
