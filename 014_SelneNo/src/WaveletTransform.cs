@@ -278,8 +278,8 @@ internal static class WaveletTransform
                 int height = current[level + 1].GetQuaternaryCount() - current[level + 1].GetSecondaryCount();
                 int lowWidth = previous[level].GetTertiaryCount() - previous[level].GetPrimaryCount();
                 int lowHeight = previous[level].GetQuaternaryCount() - previous[level].GetSecondaryCount();
-                int columnParity = current[level].GetPrimaryCount() & 1;
-                int rowParity = current[level].GetSecondaryCount() & 1;
+                int columnParity = current[level + 1].GetPrimaryCount() & 1;
+                int rowParity = current[level + 1].GetSecondaryCount() & 1;
 
                 for (int column = 0; column < width; column++)
                 {
@@ -326,8 +326,8 @@ internal static class WaveletTransform
                 int height = current[level + 1].GetQuaternaryCount() - current[level + 1].GetSecondaryCount();
                 int lowWidth = previous[level].GetTertiaryCount() - previous[level].GetPrimaryCount();
                 int lowHeight = previous[level].GetQuaternaryCount() - previous[level].GetSecondaryCount();
-                int columnParity = current[level].GetPrimaryCount() & 1;
-                int rowParity = current[level].GetSecondaryCount() & 1;
+                int columnParity = current[level + 1].GetPrimaryCount() & 1;
+                int rowParity = current[level + 1].GetSecondaryCount() & 1;
 
                 for (int column = 0; column < width; column++)
                 {
@@ -470,7 +470,7 @@ internal static class WaveletTransform
     {
         // Writes every second input sample down the column: even positions first, then odd ones
         // below them.
-        int index1 = left;
+        int index1 = left + (left & 1);
         int index2 = column;
         while (index1 < right)
         {
@@ -479,7 +479,7 @@ internal static class WaveletTransform
             index2 += interval;
         }
 
-        index1 = left + 1;
+        index1 = left + 1 - (left & 1);
         while (index1 < right)
         {
             output[index2] = previous[index1];
@@ -500,7 +500,7 @@ internal static class WaveletTransform
     private static void FilterByOneRowSet(float[] previous, int left, int right, IList<float> output, int interval, int row)
     {
         // Same split as the column version, with consecutive output cells along one row.
-        int inputIndex = left;
+        int inputIndex = left + (left & 1);
         int outputIndex = row * interval;
         while (inputIndex < right)
         {
@@ -509,7 +509,7 @@ internal static class WaveletTransform
             outputIndex++;
         }
 
-        inputIndex = left + 1;
+        inputIndex = left + 1 - (left & 1);
         while (inputIndex < right)
         {
             output[outputIndex] = previous[inputIndex];
