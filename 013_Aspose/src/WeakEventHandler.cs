@@ -34,7 +34,7 @@ internal sealed class WeakEventHandler<T0> where T0: EventArgs
         // get a weak reference to the target object
         this.m_objMethodInfo = eventHandler.Method;
         // The weak reference lets the subscriber be collected while still subscribed. A static
-        // handler has a null Target, so it reads as already collected.
+        // handler has a null Target, so Invoke tells it from a collected one by the method.
         this.m_objTarget = new WeakReference(eventHandler.Target, true);
     }
 
@@ -64,7 +64,7 @@ internal sealed class WeakEventHandler<T0> where T0: EventArgs
     public void Invoke(object sender, T0 e)
     {
         var objTarget = m_objTarget.Target;
-        if (objTarget != null)
+        if (objTarget != null || m_objMethodInfo.IsStatic)
         {
             // A new delegate is bound for each call to the current target. The final true makes
             // binding failures throw.
