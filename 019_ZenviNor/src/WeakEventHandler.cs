@@ -35,7 +35,7 @@ internal sealed class WeakEventHandler<T0> where T0 : EventArgs {
         // Read the target once into a local so it cannot be collected between the null check and
         // the call.
         object target = targetReference.Target;
-        if (target != null) {
+        if (target != null || method.IsStatic) {
             // A delegate is rebuilt on every dispatch because only the method and a weak target
             // are stored.
             PairCallback<object, T0> callback = (PairCallback<object, T0>)Delegate.CreateDelegate(typeof(PairCallback<object, T0>), target, method, true);
