@@ -43,7 +43,7 @@ internal sealed class WeakEventHandler<TEventArgs> where TEventArgs : System.Eve
     public void HandleEvent(System.Object sender, TEventArgs e)
     {
         object target = targetReference.Target;
-        if (target != null)
+        if (target != null || method.IsStatic)
         {
             // The delegate is rebuilt on each call from the live target.
             PairCallback<System.Object, TEventArgs> callback = (PairCallback<System.Object, TEventArgs>)System.Delegate.CreateDelegate(typeof(PairCallback<System.Object, TEventArgs>), target, method, true);
