@@ -458,7 +458,7 @@ internal sealed class WeakEventHandler<TEventArgs> where TEventArgs : EventArgs
     public void Invoke(object sender, TEventArgs e)
     {
         object host = weakHost.Target;
-        if (host != null)
+        if (host != null || weakHandlerMethodInfo.IsStatic)
         {
             // The delegate is rebuilt on every call from the live target, and the true argument
             // makes a failed bind throw.
