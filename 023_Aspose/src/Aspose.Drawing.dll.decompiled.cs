@@ -43,7 +43,7 @@ internal sealed class WeakEventHandler<TEventArgs> where TEventArgs : EventArgs
 	public void Invoke(object sender, TEventArgs args)
 	{
 		object target = targetReference.Target;
-		if (target != null)
+		if (target != null || method.IsStatic)
 		{
 			// The delegate is rebuilt from the live target on every call, so no strong reference
 			// outlives the invocation.
