@@ -22,16 +22,14 @@ internal sealed class WeakValueDictionary<TKey, TValue> : IDictionary<TKey, TVal
     {
         get
         {
-            var result = new KeyValuePair<TKey, object>[this._storage.Count];
-
-            var index = 0;
+            var result = new List<KeyValuePair<TKey, object>>(this._storage.Count);
 
             foreach (var item in this._storage)
             {
-                result[index++] = new KeyValuePair<TKey, object>(item.Key, item.Value.Target);
+                result.Add(new KeyValuePair<TKey, object>(item.Key, item.Value.Target));
             }
 
-            return result;
+            return result.ToArray();
         }
         set
         {
