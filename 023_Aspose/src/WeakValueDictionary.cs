@@ -48,15 +48,14 @@ internal sealed class WeakValueDictionary<TKey, TValue> : IDictionary<TKey, TVal
     {
         get
         {
-            KeyValuePair<TKey, object>[] array = new KeyValuePair<TKey, object>[entries.Count];
-            int index = 0;
+            List<KeyValuePair<TKey, object>> array = new List<KeyValuePair<TKey, object>>(entries.Count);
             foreach (KeyValuePair<TKey, WeakReference> item in entries)
             {
                 // Reading each Target here makes the snapshot hold strong references, which keep
                 // those values alive while it exists.
-                array[index++] = new KeyValuePair<TKey, object>(item.Key, item.Value.Target);
+                array.Add(new KeyValuePair<TKey, object>(item.Key, item.Value.Target));
             }
-            return array;
+            return array.ToArray();
         }
         set
         {
@@ -152,7 +151,7 @@ internal sealed class WeakValueDictionary<TKey, TValue> : IDictionary<TKey, TVal
             value = reference.Target as TValue;
             if (value == null)
             {
-                entries.Remove(key);
+                entries.Remove(new KeyValuePair<TKey, WeakReference>(key, reference));
             }
             return value != null;
         }
