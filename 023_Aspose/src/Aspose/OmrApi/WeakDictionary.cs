@@ -37,15 +37,14 @@ internal sealed class WeakDictionary<TKey, TValue> : IDictionary<TKey, TValue> w
     {
         get
         {
-            var source = new KeyValuePair<TKey, object>[entries.Count];
-            var num = 0;
+            var source = new List<KeyValuePair<TKey, object>>(entries.Count);
             foreach (var target in entries)
             {
                 // Target may be null for collected values, so the array can hold null values.
-                source[num++] = new KeyValuePair<TKey, object>(target.Key, target.Value.Target);
+                source.Add(new KeyValuePair<TKey, object>(target.Key, target.Value.Target));
             }
 
-            return source;
+            return source.ToArray();
         }
         set => SetEntries(value);
     }
@@ -135,7 +134,7 @@ internal sealed class WeakDictionary<TKey, TValue> : IDictionary<TKey, TValue> w
             value = target.Target as TValue;
             if (value == null)
             {
-                entries.Remove(key);
+                entries.Remove(new KeyValuePair<TKey, WeakReference>(key, target));
             }
 
             return value != null;
