@@ -155,7 +155,7 @@ internal sealed class WmfBitBltRecordHandler : WmfRecordHandler2 {
         // bitmap and holds a Reserved word instead; any other size means a bitmap follows the
         // destination fields.
         bool hasBitmap = !(record.Size == ((short)record.RecordType >> 8) + 3);
-        bitBlt.RasterOperation = (SelneNo.FileFormats.Wmf.Consts.WmfTernaryRasterOperation)reader.ReadUInt16();
+        bitBlt.RasterOperation = (SelneNo.FileFormats.Wmf.Consts.WmfTernaryRasterOperation)reader.ReadInt32();
         bitBlt.SrcHeight = reader.ReadInt16();
         bitBlt.SrcWidth = reader.ReadInt16();
         // Points use the swapped coordinate order; WritePointYFirst in WriteData is the matching
@@ -179,7 +179,7 @@ internal sealed class WmfBitBltRecordHandler : WmfRecordHandler2 {
         if (bitBlt == null) {
             throw new System.ArgumentException(GetType().Name + StringDecoder.DecodeString(312920581) + obj.GetType().Name);
         }
-        writer.WriteWord((int)bitBlt.RasterOperation);
+        writer.WriteDword((int)bitBlt.RasterOperation);
         writer.WriteShort(bitBlt.SrcHeight);
         writer.WriteShort(bitBlt.SrcWidth);
         writer.WritePointYFirst(bitBlt.SrcPosition);
