@@ -16,7 +16,10 @@ internal sealed class BitBltHandler : WmfRecordHandler
         }
         // A new bitmap object is created, and only the record's bitmap bits are copied into it.
         SelneNo.FileFormats.Wmf.Objects.WmfDeviceIndependentBitmap bitmap = new SelneNo.FileFormats.Wmf.Objects.WmfDeviceIndependentBitmap();
-        bitmap.AData = bitBlt.Bitmap.Bits;
+        if (bitBlt.Bitmap != null)
+        {
+            bitmap.AData = bitBlt.Bitmap.Bits;
+        }
         BitmapRenderer renderer = context.GetRenderer();
         // The source offset comes from SrcPosition. DIB_PAL_INDICES makes the bits play as palette
         // indices.
