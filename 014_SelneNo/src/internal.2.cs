@@ -591,7 +591,7 @@ internal sealed class GradientNoise {
         return seed;
     }
     public static int NextRandom(int seed) {
-        int next = RandomMultiplier * seed % RandomQuotient - RandomRemainder * seed / RandomQuotient;
+        int next = RandomMultiplier * (seed % RandomQuotient) - RandomRemainder * (seed / RandomQuotient);
         // Non-positive results are raised by the modulus so the sequence stays positive.
         if (next <= 0) {
             next += RandomModulus;
@@ -619,8 +619,8 @@ internal sealed class GradientNoise {
             }
         }
         // The loop counter still holds its end value from the loop above, so the shuffle runs
-        // downward from there.
-        for (; i >= 0; i--) {
+        // downward from the last entry below it.
+        for (i--; i >= 0; i--) {
             k = lattice[i];
             seed = NextRandom(seed);
             j = seed % TableSize;
