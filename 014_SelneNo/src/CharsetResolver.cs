@@ -238,6 +238,8 @@ internal static class CharsetResolver
                 return UnicodeBlockRange.LatinExtendedB;
             case CharCode.Devanagari:
                 return UnicodeBlockRange.Devanagari;
+            case CharCode.Telugu:
+                return UnicodeBlockRange.Telugu;
             case CharCode.Thai:
                 return UnicodeBlockRange.Thai;
             default:
