@@ -562,10 +562,6 @@ internal static partial class FormatDetector6
 		return IsAscii(c);
 	}
 
-	/// <summary>
-	/// Telugu has no case here and maps to the Unknown range (-1..-1). That range contains no char,
-	/// so only all-ASCII text can match it.
-	/// </summary>
 	private static CharRange RangeForClass(CharClass charClass)
 	{
 		switch (charClass)
@@ -580,6 +576,8 @@ internal static partial class FormatDetector6
 			return CharRange.LatinExtendedB;
 		case CharClass.Devanagari:
 			return CharRange.Devanagari;
+		case CharClass.Telugu:
+			return CharRange.Telugu;
 		default:
 			return CharRange.Unknown;
 		}
