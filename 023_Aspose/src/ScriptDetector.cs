@@ -157,6 +157,8 @@ internal static partial class ScriptDetector
         return UnicodeRange.LatinExtendedB;
       case ScriptCode.Devanagari:
         return UnicodeRange.Devanagari;
+      case ScriptCode.Telugu:
+        return UnicodeRange.Telugu;
       default:
         return UnicodeRange.Unknown;
     }
