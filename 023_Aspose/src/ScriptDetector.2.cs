@@ -164,6 +164,9 @@ internal static partial class ScriptDetector
             case ScriptKind.Devanagari: {
                 return UnicodeRange.Devanagari;
             }
+            case ScriptKind.Telugu: {
+                return UnicodeRange.Telugu;
+            }
             default: {
                 return UnicodeRange.Unknown;
             }
