@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.IO;
 using System.IO.Compression;
-using System.Runtime.InteropServices;
 
 internal sealed partial class MethodInterpreter
 {
@@ -633,9 +632,17 @@ internal sealed partial class MethodInterpreter
 	{
 		int num = (operand as Int32Value).d();
 		Type type = interpreter.ResolveTypeById(num, true);
-		// Marshal.SizeOf gives the unmanaged size, which can differ from the managed size for some
-		// types.
-		interpreter.c(new Int32Value(Marshal.SizeOf(type)));
+		// The size pushed is the managed size of the type, as the sizeof instruction reports it.
+		interpreter.c(new Int32Value(GetManagedSize(type)));
+	}
+
+	private static int GetManagedSize(Type type)
+	{
+		DynamicMethod method = new DynamicMethod("sizeOf", typeof(int), Type.EmptyTypes, type.Module, true);
+		ILGenerator il = method.GetILGenerator();
+		il.Emit(OpCodes.Sizeof, type);
+		il.Emit(OpCodes.Ret);
+		return (int)method.Invoke(null, null);
 	}
 
 	private static void OpPushIntegerToken(MethodInterpreter interpreter, ValueAdapter operand)
