@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
-using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using System.Threading;
 
@@ -1197,10 +1196,18 @@ internal sealed partial class ILInterpreter
         int token = ((IntegerVariant)operand).Value();
         Type type = ResolveType(token, true);
         IntegerVariant size = new IntegerVariant();
-        // Marshal.SizeOf gives the unmanaged size, which can differ from the managed size: bool
-        // reports 4. Generic types make it throw ArgumentException.
-        size.Value(Marshal.SizeOf(type));
+        // The size pushed is the managed size of the type, as the sizeof instruction reports it.
+        size.Value(GetManagedSize(type));
         PushStackValue(size);
+    }
+
+    private static int GetManagedSize(Type type)
+    {
+        DynamicMethod method = new DynamicMethod("sizeOf", typeof(int), Type.EmptyTypes, type.Module, true);
+        ILGenerator il = method.GetILGenerator();
+        il.Emit(OpCodes.Sizeof, type);
+        il.Emit(OpCodes.Ret);
+        return (int)method.Invoke(null, null);
     }
 
     private object RunStream(Stream stream, int offset, object[] arguments, Type[] typeArguments, Type[] methodArguments, object[] extra)
