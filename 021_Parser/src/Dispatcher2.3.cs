@@ -581,7 +581,7 @@ internal sealed partial class Dispatcher2
 
 	/// <summary>
 	/// Kinds not listed return false. An enum on the left is widened to Int64Value. An enum on the
-	/// right is converted to the left side's kind.
+	/// right is converted to Int64Value, and an int on the left is widened to match.
 	/// </summary>
 	private static bool IsGreaterThan2(OperandBase left, OperandBase right)
 	{
@@ -592,8 +592,7 @@ internal sealed partial class Dispatcher2
 		case 1:
 			if (right.azl() == 19)
 			{
-				// Convert.ToInt32 throws OverflowException for enum values outside the int range.
-				return IsGreaterThan2(left, new CountedItem(Convert.ToInt32(((EnumHolder)right).yr())));
+				return IsGreaterThan2(new Int64Value((long)((CountedItem)left).cex()), right);
 			}
 			result = ((CountedItem)left).cex() > ((CountedItem)right).cex();
 			break;
