@@ -1185,8 +1185,8 @@ internal sealed partial class ILInterpreter
     }
 
     /// <summary>
-    /// The type ids match ShiftRight. Enum operands are compared as long or int, and unrecognised
-    /// left types return false.
+    /// The type ids match ShiftRight. Enum operands are compared as long, and unrecognised left
+    /// types return false.
     /// </summary>
     private static bool IsGreaterThan(Variant left, Variant right)
     {
@@ -1196,10 +1196,9 @@ internal sealed partial class ILInterpreter
             case 8:
                 if (right.TypeId() == 22)
                 {
-                    Variant first = left;
-                    IntegerVariant enumValue = new IntegerVariant();
-                    enumValue.Value(Convert.ToInt32(((EnumValueHolder)right).Value3()));
-                    return IsGreaterThan(first, enumValue);
+                    LongValue widened = new LongValue();
+                    widened.Value((long)((IntegerVariant)left).Value());
+                    return IsGreaterThan(widened, right);
                 }
                 result = ((IntegerVariant)left).Value() > ((IntegerVariant)right).Value();
                 break;
