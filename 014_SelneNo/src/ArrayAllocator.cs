@@ -80,8 +80,9 @@ internal sealed class ArrayAllocator : ArrayFactoryBase
         {
             try
             {
-                var length = widthStep * heighStep;
-                if (BitmapAllocator.GetMaxPixelCount() > 0 && length > BitmapAllocator.GetMaxPixelCount())
+                var length = (long)widthStep * heighStep;
+                if (length > int.MaxValue
+                    || (BitmapAllocator.GetMaxPixelCount() > 0 && length > BitmapAllocator.GetMaxPixelCount()))
                 {
                     throw new OutOfMemoryException();
                 }
