@@ -27,8 +27,9 @@ internal static class MemoryLimits
     {
       try
       {
-        int length = width * height;
-        if (MemoryLimits.GetMaxBufferSize() > 0 && length > MemoryLimits.GetMaxBufferSize())
+        long length = (long)width * height;
+        if (length > int.MaxValue
+            || (MemoryLimits.GetMaxBufferSize() > 0 && length > MemoryLimits.GetMaxBufferSize()))
           throw new OutOfMemoryException();
         data = new int[length];
       }
