@@ -69,8 +69,9 @@ internal sealed class MemoryAllocator : IGenericFactory
 		{
 			try
 			{
-				int num4 = num2 * num3;
-				if (PixelBufferAllocator.get_MaxPixelCount() > 0 && num4 > PixelBufferAllocator.get_MaxPixelCount())
+				long num4 = (long)num2 * num3;
+				if (num4 > int.MaxValue
+					|| (PixelBufferAllocator.get_MaxPixelCount() > 0 && num4 > PixelBufferAllocator.get_MaxPixelCount()))
 				{
 					throw new OutOfMemoryException();
 				}
