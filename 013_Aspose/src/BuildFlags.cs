@@ -32,8 +32,9 @@ internal static class BuildFlags
 		{
 			try
 			{
-				int size = height * width;
-				if (BuildFlags.GetMaxAllocation() > 0 && size > BuildFlags.GetMaxAllocation())
+				long size = (long)height * width;
+				if (size > int.MaxValue
+					|| (BuildFlags.GetMaxAllocation() > 0 && size > BuildFlags.GetMaxAllocation()))
 				{
 					throw new System.OutOfMemoryException();
 				}
