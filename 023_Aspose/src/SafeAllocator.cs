@@ -67,10 +67,9 @@ internal sealed class SafeAllocator : IDataSource
         {
             try
             {
-                // The product of columns and rows is computed in int and is not checked for
-                // overflow.
-                int total = columns * rows;
-                if (MemoryLimits.GetMaxElements() > 0 && total > MemoryLimits.GetMaxElements())
+                long total = (long)columns * rows;
+                if (total > int.MaxValue
+                    || (MemoryLimits.GetMaxElements() > 0 && total > MemoryLimits.GetMaxElements()))
                 {
                     throw new OutOfMemoryException();
                 }
