@@ -82,8 +82,8 @@ internal sealed class ArrayAllocator3 : AllocatorBase
         {
             try
             {
-                int i = s * a;
-                if (GridLimits.MaxCells() > 0 && i > GridLimits.MaxCells())
+                long i = (long)s * a;
+                if (i > int.MaxValue || (GridLimits.MaxCells() > 0 && i > GridLimits.MaxCells()))
                 {
                     throw new System.OutOfMemoryException();
                 }
