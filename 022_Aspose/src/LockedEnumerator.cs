@@ -50,6 +50,10 @@ internal abstract class LockedEnumerator<T> : ddh<T>
 
 	public override void Restart()
 	{
+		if (hasCurrent)
+		{
+			ReleaseItem(sliceEnumerator.Current);
+		}
 		// Unlocks before Reset, so a restarted enumeration never leaves the old slice locked.
 		ReleaseLock();
 		hasCurrent = false;
