@@ -60,6 +60,10 @@ internal abstract class LockingCursor<T> : BV<T>
 
     public override void Reset()
     {
+        if (hasCurrent)
+        {
+            ReleaseItem(views.Current);
+        }
         ReleaseLock();
         hasCurrent = false;
         // Clears the current result so nothing stale stays visible after a reset.
