@@ -66,7 +66,7 @@ internal sealed class ShapeSerializer6 : IBinarySerializer
             return null;
 
         // Type.GetType returns null for a name it cannot resolve. No listed type matches null, so
-        // the final throw is reached and formats type.FullName on a null reference.
+        // the final throw is reached.
         Type type = System.Type.GetType(reader.ReadString());
 
         if (type == typeof(StyleApplier3))
@@ -226,7 +226,7 @@ internal sealed class ShapeSerializer6 : IBinarySerializer
 
         // Reached for any name that resolves to a type outside the list. By this point the flag
         // and the type name have already been consumed from the stream.
-        throw new NotSupportedException(string.Format(ResourceStrings2.GetString(-923692891), GetType().FullName, type.FullName));
+        throw new NotSupportedException(string.Format(ResourceStrings2.GetString(-923692891), GetType().FullName, type?.FullName));
     }
 
     /// <summary>
