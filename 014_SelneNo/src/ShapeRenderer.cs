@@ -131,7 +131,7 @@ internal sealed partial class ShapeRenderer
         // Winding matches the SVG default nonzero fill rule.
         bitPath.SetFillMode(FillMode.Winding);
 
-        var d = element.Properties[PresentationAttribute.D]?.ToString();
+        var d = element.Properties.ContainsKey(PresentationAttribute.D) ? element.Properties[PresentationAttribute.D]?.ToString() : null;
 
         // An empty or missing d gives an empty shape with no transform applied.
         if (string.IsNullOrEmpty(d))
@@ -305,8 +305,8 @@ internal sealed partial class ShapeRenderer
                         newAbsolutY = points[j + 1];
                         if (tempCollector.AddPoint(newAbsolutX, newAbsolutY))
                         {
-                            bezierPoints.Add(bezierPoints.Count, prevAbsolutX);
-                            bezierPoints.Add(bezierPoints.Count, prevAbsolutY);
+                            bezierPoints.Add(bezierPoints.Count, newAbsolutX);
+                            bezierPoints.Add(bezierPoints.Count, newAbsolutY);
                         }
                     }
 
