@@ -43,13 +43,19 @@ internal abstract class DicomImageWriterBase : DicomWriterBase
     else
     {
       int offset = 0;
+      byte[] rows = this.AllocateBuffer(area.Width * visible.Height);
+      int rowsIndex = 0;
       for (int row = 0; row < visible.Height; ++row)
       {
-        this.WriteBackground(visible.Left - area.Left);
-        this.WritePixelRun(pixels, offset, visible.Width);
+        this.FillBackground(rows, rowsIndex, visible.Left - area.Left);
+        rowsIndex += visible.Left - area.Left;
+        this.FillPixelRun(rows, rowsIndex, pixels, offset, visible.Width);
+        rowsIndex += visible.Width;
         offset += visible.Width;
-        this.WriteBackground(area.Right - visible.Right);
+        this.FillBackground(rows, rowsIndex, area.Right - visible.Right);
+        rowsIndex += area.Right - visible.Right;
       }
+      this.GetStream().Write(rows, 0, rows.Length);
     }
     this.WriteBackground(area.Width * (area.Bottom - visible.Bottom));
   }
@@ -57,15 +63,32 @@ internal abstract class DicomImageWriterBase : DicomWriterBase
   private void WritePixelRun(int[] pixels, int offset, int count)
   {
     byte[] buffer = this.AllocateBuffer(count);
+    this.FillPixelRun(buffer, 0, pixels, offset, count);
+    this.GetStream().Write(buffer, 0, buffer.Length);
+  }
+
+  private void FillPixelRun(byte[] buffer, int start, int[] pixels, int offset, int count)
+  {
     for (int index = 0; index < count; ++index)
     {
       int argb = pixels[offset + index];
       byte red = (byte) (argb >> 16);
       byte green = (byte) (argb >> 8);
       byte blue = (byte) argb;
-      this.WritePixel(index, red, green, blue, buffer);
+      this.WritePixel(start + index, red, green, blue, buffer);
     }
-    this.GetStream().Write(buffer, 0, buffer.Length);
+  }
+
+  private void FillBackground(byte[] buffer, int start, int a)
+  {
+    if (!this.GetRasterImage().HasBackgroundColor)
+      return;
+    Color backgroundColor = this.GetRasterImage().BackgroundColor;
+    if (backgroundColor.R > 0 || backgroundColor.G > 0 || backgroundColor.B > 0)
+    {
+      for (int index = 0; index < a; ++index)
+        this.WritePixel(start + index, backgroundColor.R, backgroundColor.G, backgroundColor.B, buffer);
+    }
   }
 
   private byte[] AllocateBuffer(int a) => new byte[EvenRounder.RoundUpToEven(a * this.GetBytesPerPixel())];
@@ -75,15 +98,7 @@ internal abstract class DicomImageWriterBase : DicomWriterBase
     if (a == 0)
       return;
     byte[] buffer = this.AllocateBuffer(a);
-    if (this.GetRasterImage().HasBackgroundColor)
-    {
-      Color backgroundColor = this.GetRasterImage().BackgroundColor;
-      if (backgroundColor.R > 0 || backgroundColor.G > 0 || backgroundColor.B > 0)
-      {
-        for (int index = 0; index < a; ++index)
-          this.WritePixel(index, backgroundColor.R, backgroundColor.G, backgroundColor.B, buffer);
-      }
-    }
+    this.FillBackground(buffer, 0, a);
     this.GetStream().Write(buffer, 0, buffer.Length);
   }
 }
