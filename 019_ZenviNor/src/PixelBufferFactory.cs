@@ -28,10 +28,11 @@ internal sealed class PixelBufferFactory
         {
             try
             {
-                int pixelCount = width * height;
+                long pixelCount = (long)width * height;
                 // A positive cap is treated like a real allocation failure, so it goes down the
                 // same shrink path.
-                if (GetMaxPixelCount() > 0 && pixelCount > GetMaxPixelCount())
+                if (pixelCount > int.MaxValue
+                    || (GetMaxPixelCount() > 0 && pixelCount > GetMaxPixelCount()))
                 {
                     throw new OutOfMemoryException();
                 }
