@@ -55,10 +55,11 @@ internal static class PixelBufferAllocator
         {
             try
             {
-                int numberOfPixels = width * height;
+                long numberOfPixels = (long)width * height;
                 // A positive maximum pixel count is treated like running out of memory, so the
                 // same shrinking applies.
-                if (get_MaxPixelCount() > 0 && numberOfPixels > get_MaxPixelCount())
+                if (numberOfPixels > int.MaxValue
+                    || (get_MaxPixelCount() > 0 && numberOfPixels > get_MaxPixelCount()))
                     throw new OutOfMemoryException();
                 pixels = new int[numberOfPixels];
             }
