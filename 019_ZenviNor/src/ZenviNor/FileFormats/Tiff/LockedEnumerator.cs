@@ -52,6 +52,10 @@ namespace ZenviNor.FileFormats.Tiff
         
         public override void ReleaseHandle()
         {
+            if (hasCurrent)
+            {
+                ReleaseItem(chunks.Current);
+            }
             Unlock();
             hasCurrent = false;
             Source.SetCurrent(null);
