@@ -379,7 +379,7 @@ internal sealed partial class GraphicsSerializer : IBinarySerializer, IPixelSour
 
         }
 
-        throw new global::System.NotSupportedException(global::System.String.Format(StringDecoder.DecodeString(312512029), GetType().FullName, type.FullName));
+        throw new global::System.NotSupportedException(global::System.String.Format(StringDecoder.DecodeString(312512029), GetType().FullName, type?.FullName));
     }
 
     private void WriteArc(ArcGraphic arc, BinaryWriter bw)
