@@ -104,7 +104,7 @@ internal sealed partial class PsdObjectSerializer : IBinarySerializer
 
         string typeName = br.ReadString();
         // An unknown or unresolvable name yields null here. It matches no branch and reaches the
-        // final throw, where type.FullName is read from that null.
+        // final throw.
         Type type = Type.GetType(typeName);
         if (type == typeof(BackgroundFiller)) {
             BackgroundFiller result = new BackgroundFiller();
@@ -264,7 +264,7 @@ internal sealed partial class PsdObjectSerializer : IBinarySerializer
             return result;
         }
 
-        throw new NotSupportedException(string.Format(StringTable.DecodeString(2109623821), this.GetType().FullName, type.FullName));
+        throw new NotSupportedException(string.Format(StringTable.DecodeString(2109623821), this.GetType().FullName, type?.FullName));
     }
 
     /// <summary>
