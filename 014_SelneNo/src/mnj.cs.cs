@@ -350,7 +350,7 @@ internal abstract partial class TiffPixelDecoder
             for (int sample = 0; sample < samplesPerPixel; sample++)
             {
                 int sampleBits = this.options.BitsPerSample[sample];
-                Intitialize(savedWidth, savedHeight, savedRowsPerStrip, savedBitsPerPixel);
+                Intitialize(savedWidth, savedHeight, savedBitsPerPixel, savedRowsPerStrip);
                 resettable.Reset();
 
                 long done = 0;
