@@ -80,7 +80,7 @@ internal sealed class RawDataConverter2
 		{
 			Rectangle rectangle = Rectangle.Intersect(destinationRect, bufferRect);
 			int leadingBits = (rectangle.Left - bufferRect.Left) * bitsPerPixel;
-			int bitOffset = rectangle.Left * bitsPerPixel % 8;
+			int bitOffset = leadingBits % 8;
 			// Skip the rows above the intersection, then round the skipped bits down to the byte
 			// holding the first partial pixel. Example: 5 pixels at 2 bpp is 10 bits, in byte 1.
 			int rowStart = (rectangle.Top - bufferRect.Top) * lineSize;
