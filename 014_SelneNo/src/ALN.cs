@@ -970,10 +970,7 @@ internal sealed class PixelDataConverter
         }
         Rectangle area = Rectangle.Intersect(destination, bufferBounds);
         int leftBits = (area.Left - bufferBounds.Left) * bitsPerPixel;
-        // This uses the absolute area.Left, not the offset from bufferBounds, so the sub-byte
-        // phase matches the destination only when bufferBounds.Left times bitsPerPixel is a
-        // multiple of 8.
-        int leadingBits = area.Left * bitsPerPixel % 8;
+        int leadingBits = leftBits % 8;
         int rowOffset = (area.Top - bufferBounds.Top) * lineSize;
         // Rounding down moves to the byte holding the first partial pixel; leadingBits then keeps
         // the bits in front of it.
