@@ -160,7 +160,7 @@ internal sealed class IndexedBitmapPainter
         // Converts the horizontal offset into bits so the first target byte and the bit within it
         // can be found.
         int leadingBits = (region.Left - bounds.Left) * this.bitsPerPixel;
-        int startBit = region.Left * this.bitsPerPixel % 8;
+        int startBit = leadingBits % 8;
         int rowOffset = (region.Top - bounds.Top) * this.stride;
         rowOffset += leadingBits / 8;
         int pixelIndex = region.Top * this.width + region.Left;
