@@ -134,7 +134,7 @@ internal sealed class PixelRowConverter
 
       int bitOffset = bitPos % 8;
 
-      int resid = (bounds.Left * bitsPerPixel) % 8;
+      int resid = ((bounds.Left - destBounds.Left) * bitsPerPixel) % 8;
 
       if (resid != 0)
       {
