@@ -86,9 +86,9 @@ internal sealed class PaletteRowExpander
         }
         Rectangle region = Rectangle.Intersect(area, bounds);
         int bitOffset = (region.Left - bounds.Left) * this.bitsPerPixel;
-        int startBit = (region.Left * this.bitsPerPixel) % 8;
+        int startBit = bitOffset % 8;
         int rowOffset = (region.Top - bounds.Top) * this.lineSize;
-        rowOffset += (bitOffset + 7) / 8;
+        rowOffset += bitOffset / 8;
         int pixelIndex = (region.Top * this.width) + region.Left;
         for (int i = 0; i < region.Height; i++)
         {
@@ -106,7 +106,7 @@ internal sealed class PaletteRowExpander
             {
                 byte firstByte = destination[outIndex];
                 firstByte = (byte)(firstByte & ~((1 << (8 - startBit)) - 1));
-                accumulator = firstByte;
+                accumulator = firstByte << 24;
                 pendingBits = startBit;
             }
             while (count > 0)
