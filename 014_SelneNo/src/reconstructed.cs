@@ -760,7 +760,7 @@ internal static class FormatRegistry
                 }
                 // The first format for an extension gets its own list, which later formats may add
                 // to.
-                formatsByExtension[extension] = formats;
+                formatsByExtension[extension] = new System.Collections.Generic.List<SelneNo.FileFormat>(formats);
             }
             formats.Sort((System.Collections.Generic.IComparer<SelneNo.FileFormat>)comparer);
         }
