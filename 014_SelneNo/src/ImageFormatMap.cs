@@ -6,7 +6,7 @@ using SelneNo;
 internal static class ImageFormatMap
 {
     /// <summary>
-    /// Table order matters: the first format listing an extension owns the shared list for it.
+    /// Table order matters: the first format listing an extension comes first in the list for it.
     /// Custom and Unknown map to an empty extension, so they count as known but lookup by extension
     /// never returns them.
     /// </summary>
@@ -59,9 +59,9 @@ internal static class ImageFormatMap
         foreach (var kvp in FormatExtensions)
         {
             var format = kvp.Key;
-            // This list becomes the stored value of every extension this format is first to claim.
-            // A later format with the same extension is appended to it; for example, Png joins the
-            // list Apng created for ".png".
+            // Every extension this format is first to claim stores its own copy of this list.
+            // A later format with the same extension is appended to that copy; for example, Png
+            // joins the list Apng created for ".png".
             var fileFormats = new List<FileFormat>(1) { format };
             var extensions = kvp.Value;
 
@@ -82,7 +82,7 @@ internal static class ImageFormatMap
                 }
                 else
                 {
-                    ExtensionFormats[extension] = fileFormats;
+                    ExtensionFormats[extension] = new List<FileFormat>(fileFormats);
                 }
             }
 
