@@ -172,7 +172,7 @@ internal sealed class HorizontalDifferencingBitReader:ScanlineBitReader
                 // The sum wraps within the sample width. With 4 bits, 15 + 3 = 18 is masked to 2,
                 // which matches the modulo arithmetic used when the differences were made.
                 value &= this.mask;
-                if (write) this.SetBits(ref current, value, bitOffset + (index - 1) * bitsPerPixel);
+                if (write) this.SetBits(ref current, value, 8 - bitOffset - index * bitsPerPixel);
                 pixelIndex++;
             }
 
