@@ -396,7 +396,7 @@ internal sealed class BitPacker : ArrayTransformBase
                 b = (byte)(b & mask);
                 if (writeBack)
                 {
-                    SetBits(ref num3, b, reqBitOffset + (i - 1) * num);
+                    SetBits(ref num3, b, 8 - reqBitOffset - i * num);
                 }
 
                 decodedLength++;
