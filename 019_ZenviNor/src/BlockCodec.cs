@@ -56,7 +56,7 @@ internal sealed class BlockCodec : RasterRowWriter
 				b &= this.valueMask;
 				if (write)
 				{
-					this.StoreValue(ref b2, b, bitOffset + (i - 1) * this.GetBitsPerPixel());
+					this.StoreValue(ref b2, b, 8 - bitOffset - i * this.GetBitsPerPixel());
 				}
 				count++;
 			}
