@@ -81,9 +81,7 @@ internal sealed class ValueTreeAccessor
 		}
 		if (model == 0)
 		{
-			// Alpha is truncated here, not rounded: 0.5 gives 127, while the other models give
-			// round(127.5) = 128.
-			int alpha = (int)((double)components[0] * 255.0);
+			int alpha = (int)System.Math.Round((double)components[0] * 255.0);
 			int gray = (int)System.Math.Round((double)components[1] * 255.0);
 
 			SelneNo.Color color = SelneNo.Color.FromArgb(alpha, gray, gray, gray);
