@@ -387,9 +387,7 @@ internal sealed class DictionaryPathAccessor
 
 		if (colorSpace == 0)
 		{
-			// This alpha is truncated, while every other component here is rounded, e.g. 0.999
-			// gives 254 here but 255 elsewhere.
-			int alpha = (int) ((double) values[0] * 255);
+			int alpha = (int) Math.Round((double) values[0] * 255);
 			int gray = (int) Math.Round((double) values[1] * 255);
 			var color = Color.FromArgb(alpha, gray, gray, gray);
 			return color;
