@@ -125,11 +125,11 @@ internal sealed class PathAccessor
             list[i] = PostScriptSerializer.ToDouble(list[i]);
         }
 
-        // Space 0 reads two components: the first, truncated, is alpha; the second is used for
-        // red, green and blue.
+        // Space 0 reads two components: the first is alpha; the second is used for red, green
+        // and blue.
         if (space == 0)
         {
-            int b = (int) ((double) list[0] * 255d);
+            int b = (int) Math.Round((double) list[0] * 255d);
             int h = (int) Math.Round((double) list[1] * 255d);
             return Color.FromArgb(b, h, h, h);
         }
