@@ -141,7 +141,6 @@ internal sealed class RectangleTiler
 					if (available < required)
 					{
 						canProcess = false;
-						cursor.ClearFailure();
 					}
 					else
 					{
@@ -156,6 +155,7 @@ internal sealed class RectangleTiler
 				{
 					source.ProcessTile(tile);
 					cursor.Advance();
+					cursor.ClearFailure();
 				}
 				else
 				{
@@ -523,7 +523,7 @@ internal sealed class EnhancedMetafileEscapeSerializer : WmfEscapeHandler2
 		result.RemainingBytes = reader.ReadInt32();
 		result.EnhancedMetafileDataSize = reader.ReadInt32();
 		result.Checked = IsValidHeader(result);
-		result.Checked = result.Checked && !(result.CurrentRecordSize > 8192);
+		result.Checked = result.Checked && !(result.CurrentRecordSize < 0 || result.CurrentRecordSize > 8192);
 		if (result.Checked)
 			result.EnhancedMetafileData = reader.ReadBytes(result.CurrentRecordSize);
 		return result;
