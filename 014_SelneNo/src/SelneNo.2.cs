@@ -146,14 +146,12 @@ internal sealed class TileProcessor
 			tile = cursor.GetCurrentTile();
 			try {
 				// The memory check runs before each tile. A positive limit from the manager is a
-				// hard cap. Exceeding it marks the cursor retryable so the next FindTileSize
-				// probes again from the current tile.
+				// hard cap. Exceeding it fails the tile like a refused allocation.
 				requiredMemory = sink.__n9bc21795b6882e408dd8c66e(tile);
 				memoryLimit = (ulong)sink.MemoryMgr.cqli(sink);
 				if (memoryLimit > 0) {
 					if (memoryLimit < requiredMemory) {
 						canAllocate = false;
-						cursor.MarkRetryable();
 					}
 					else {
 						canAllocate = PolicyFactory.GetSharedPolicy(MemoryContext).__ncf7116501311d386777af11e(requiredMemory);
@@ -166,6 +164,7 @@ internal sealed class TileProcessor
 				if (canAllocate) {
 					sink.__ncde202f9ef21f9d6f31775b1(tile);
 					cursor.Advance();
+					cursor.MarkRetryable();
 				}
 				else {
 					cursor.FindTileSize(sink);
