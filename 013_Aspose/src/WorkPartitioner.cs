@@ -159,9 +159,6 @@ internal sealed class WorkPartitioner
 					if (limit < required)
 					{
 						fits = false;
-						// Going over the source limit clears done, so ShrinkToFit measures again
-						// instead of just halving.
-						cursor.ClearDone();
 					}
 					else
 					{
@@ -176,6 +173,7 @@ internal sealed class WorkPartitioner
 				{
 					processor.Process(chunk);
 					cursor.Advance();
+					cursor.ClearDone();
 				}
 				else
 				{
