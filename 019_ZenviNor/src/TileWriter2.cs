@@ -195,9 +195,8 @@ internal sealed partial class TileWriter2
 
                     ulong ulimit = (ulong)a.GetData().cxcn(a);
                     // A positive limit takes precedence. The candidate must fit under the limit,
-                    // and the probe is then asked about the whole limit rather than about the
-                    // candidate.
-                    bool ismem = ulimit > 0 ? ulimit >= e && AllocatorFactory.Get(MemoryProbe).__n0c276a5ae7d587b1c7588757(ulimit) : AllocatorFactory.Get(MemoryProbe).__n0c276a5ae7d587b1c7588757(e);
+                    // and the probe is then asked about the candidate.
+                    bool ismem = ulimit > 0 ? ulimit >= e && AllocatorFactory.Get(MemoryProbe).__n0c276a5ae7d587b1c7588757(e) : AllocatorFactory.Get(MemoryProbe).__n0c276a5ae7d587b1c7588757(e);
                     if (!ismem) continue;
 
                     tileHeight = c;
@@ -244,8 +243,7 @@ internal sealed partial class TileWriter2
         }
 
         /// <summary>
-        /// Called when the measured need exceeds the limit, so the next FindTileSize starts a fresh
-        /// search.
+        /// Called after each written tile, so the next FindTileSize starts a fresh search.
         /// </summary>
         public void ClearSizeSearch()
         {
@@ -508,16 +506,13 @@ internal sealed partial class TileWriter2
                 bool k;
                 if (j > 0)
                 {
-                    // A need above a positive limit forces a fresh size search rather than another
-                    // one-step shrink.
                     if (j < i)
                     {
                         k = false;
-                        e.ClearSizeSearch();
                     }
                     else
                     {
-                        k = AllocatorFactory.Get(MemoryProbe).__n0c276a5ae7d587b1c7588757(j);
+                        k = AllocatorFactory.Get(MemoryProbe).__n0c276a5ae7d587b1c7588757(i);
                     }
                 }
                 else
@@ -530,6 +525,7 @@ internal sealed partial class TileWriter2
                     a.SetBounds(h);
 
                     e.Advance();
+                    e.ClearSizeSearch();
                 }
                 else
                 {
