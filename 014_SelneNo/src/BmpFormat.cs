@@ -141,7 +141,7 @@ internal static class BmpFormat
 		int[] array=new int[num2 * num3];
 		int num5=num;
 		int num6=-16777216;
-		int num7=(num2 % 4 + 3) / 4;
+		int num7=(4 - num2 * 3 % 4) % 4;
 		int i;
 		int num8;
 		for (i=0; i < num3 && num5 < data.Length; i++)
@@ -177,8 +177,8 @@ internal static class BmpFormat
 			return null;
 		}
 		int[] array=new int[num2 * num3];
-		int i=num;
-		int num5=(num2 / 8 % 4 + 3) / 4;
+		int i=BitConverter.ToInt32(data, 10);
+		int num5=(4 - (num2 + 7) / 8 % 4) % 4;
 		int j;
 		int num6;
 		int num7;
@@ -214,7 +214,7 @@ internal static class BmpFormat
 		}
 		else if (num4 == 4)
 		{
-			int num8=(num2 / 2 % 4 + 3) / 4;
+			int num8=(4 - (num2 + 1) / 2 % 4) % 4;
 			for (j=0; j < num3 && i < data.Length; j++)
 			{
 				num6 = (num3 - j - 1)*num2;
@@ -233,7 +233,7 @@ internal static class BmpFormat
 		}
 		else if (num4 == 8)
 		{
-			int num11=(num2 % 4 + 3) / 4;
+			int num11=(4 - num2 % 4) % 4;
 			for (j=0; j < num3 && i < data.Length; j++)
 			{
 				num6 = (num3 - j - 1)*num2;
