@@ -127,8 +127,8 @@ internal sealed class ModeSelector
 		System.Array.Copy(coder.GetWorkBuffer(), coder.GetWorkOffsetU(), coder.GetWorkBuffer(), yOffset, 512);
 		if (coder.GetImage().axgs().caaw())
 		{
-			QuantizerParams.cabk(coder.GetWorkBuffer(), yOffset, coder.GetQIndex(), limit);
-			QuantizerParams.cabr(coder.GetWorkBuffer(), yOffset, coder.GetQIndex(), limit);
+			QuantizerParams.cabk(coder.GetWorkBuffer(), yOffset, 32, limit);
+			QuantizerParams.cabr(coder.GetWorkBuffer(), yOffset, 32, limit);
 			return;
 		}
 		thresholdMode = ((level >= 40) ? 2 : ((level >= 15) ? 1 : 0));
