@@ -134,8 +134,8 @@ internal sealed class ModeSsimEstimator
     Array.Copy((Array) this.encoder.blkq(), this.encoder.blku(), (Array) this.encoder.blkq(), yOffset, 512);
     if (this.encoder.blje().faab().cqew())
     {
-      BlockTransforms.cqfk(this.encoder.blkq(), yOffset, this.encoder.blkg(), limit);
-      BlockTransforms.cqfr(this.encoder.blkq(), yOffset, this.encoder.blkg(), limit);
+      BlockTransforms.cqfk(this.encoder.blkq(), yOffset, 32, limit);
+      BlockTransforms.cqfr(this.encoder.blkq(), yOffset, 32, limit);
     }
     else
     {
