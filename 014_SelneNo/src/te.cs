@@ -263,7 +263,8 @@ internal static class ValueConverter2
     public static string FormatTimeTrimmed(System.DateTime value)
     {
         var text = value.ToString("yyyyMMdd'T'HHmmss'Z'", System.Globalization.DateTimeFormatInfo.InvariantInfo);
-        return text.Remove(text.LastIndexOf(':'), 1);
+        var index = text.LastIndexOf(':');
+        return index >= 0 ? text.Remove(index, 1) : text;
     }
 
     public static System.DateTime ParseDateTimeExact(string text)
@@ -823,10 +824,10 @@ internal static class BitmapAllocator
         {
             try
             {
-                var result = width * height;
+                var result = (long)width * height;
                 // A positive limit raises the same OutOfMemoryException, so an over-limit request
                 // shrinks exactly like a failed allocation. Zero or negative means no limit.
-                if (GetMaxPixelCount() > 0 && result > GetMaxPixelCount())
+                if (result > int.MaxValue || (GetMaxPixelCount() > 0 && result > GetMaxPixelCount()))
                 {
                     throw new System.OutOfMemoryException();
                 }
