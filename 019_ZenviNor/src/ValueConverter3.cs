@@ -24,8 +24,8 @@ internal static class ValueConverter3 {
 
     public static string FormatTimeZoneOffset(DateTime value) {
         string time = value.ToString("HHmmss", (IFormatProvider)DateTimeFormatInfo.InvariantInfo);
-        // Throws when the text has no colon.
-        return time.Remove(time.LastIndexOf(':'), 1);
+        int index = time.LastIndexOf(':');
+        return index >= 0 ? time.Remove(index, 1) : time;
     }
 
     public static DateTime ParseExactDateTime(string value) {
