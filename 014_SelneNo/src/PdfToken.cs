@@ -159,15 +159,14 @@ internal sealed class PdfToken
 					keyBuilder.Append(reader.ReadChar());
 				}
 			}
-			// A number ends at whitespace, ']' or '>'. If input ends first, no token is returned
-			// and the final ParseException is raised.
+			// A number ends at whitespace, ']', '>' or the end of the input.
 			if (char.IsDigit(first) || first == '-' || first == '.')
 			{
 				StringBuilder numberBuilder = new StringBuilder(40);
 				numberBuilder.Append(first);
-				while (reader.HasMore())
+				while (true)
 				{
-					char next = (char)reader.PeekByte();
+					char next = reader.HasMore() ? (char)reader.PeekByte() : ' ';
 					if (char.IsWhiteSpace(next) || next == '\n' || next == ']' || next == '>')
 					{
 						string text = numberBuilder.ToString();
