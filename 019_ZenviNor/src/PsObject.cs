@@ -143,14 +143,13 @@ internal sealed class PsObject {
                     }
                 }
 
-                // The loop stops only at whitespace or ']' or '>'. A number at the very end of the
-                // input therefore has no terminator and falls through to the later checks.
+                // The loop stops only at whitespace, ']', '>' or the end of the input.
                 if (char.IsDigit(first) || first == '-' || first == '.') {
                     System.Text.StringBuilder number = new System.Text.StringBuilder(40);
                     number.Append(first);
 
-                    while (reader.HasRemaining()) {
-                        char next = (char)reader.PeekByte();
+                    while (true) {
+                        char next = reader.HasRemaining() ? (char)reader.PeekByte() : ' ';
 
                         if (char.IsWhiteSpace(next) || next == '\n' || next == ']' || next == '>') {
                             string text = number.ToString();
