@@ -158,9 +158,9 @@ internal sealed class PostScriptToken
             {
                 StringBuilder number = new StringBuilder(40);
                 number.Append(first);
-                while (reader.HasMore())
+                while (true)
                 {
-                    char next = (char)reader.PeekByte();
+                    char next = reader.HasMore() ? (char)reader.PeekByte() : ' ';
                     if (char.IsWhiteSpace(next) || next == '\n' || next == ']' || next == '>')
                     {
                         string text = number.ToString();
