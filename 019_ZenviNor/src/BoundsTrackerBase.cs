@@ -53,10 +53,11 @@ internal sealed class BoundsTrackerBase : TileWriterBase
 		int foundColumn = -1;
 		int row = bounds.Height - 1;
 		int width = bounds.Width;
-		if (!CanFinish() || bounds.Bottom > maxY)
+		if (!CanFinish() || bounds.Bottom > maxY || bounds.Right > maxX)
 		{
-			// Rows above the known bottom cannot raise it, so the scan starts from that row.
-			if (CanFinish() && bounds.Top < maxY)
+			// Rows above the known bottom cannot raise it, so the scan starts from that row
+			// unless the area reaches right of the known right edge.
+			if (CanFinish() && bounds.Right <= maxX && bounds.Top < maxY)
 			{
 				firstRow += maxY - bounds.Top;
 			}
