@@ -46,10 +46,11 @@ internal sealed class RasterBoundsTracker : ImageOperation
         int xOffset = srcRect.Width;
 
         // Handle existing top margin
-        if (!CanApply() || srcRect.Bottom > this._maxMargin)
+        if (!CanApply() || srcRect.Bottom > this._maxMargin || srcRect.Right > this._minMargin)
         {
-            // Rows above the known bottom bound cannot raise it and are not scanned.
-            if (CanApply() && srcRect.Top < this._maxMargin)
+            // Rows above the known bottom bound cannot raise it and are not scanned, unless the
+            // rectangle reaches past the known right bound.
+            if (CanApply() && srcRect.Right <= this._minMargin && srcRect.Top < this._maxMargin)
             {
                 int area = this._maxMargin - srcRect.Top;
                 upLeftWasFound += area;
