@@ -47,10 +47,11 @@ internal sealed class BoundsTracker : d2
         int pixelIndexHelper2 = area.GetHeight() - 1;
         int areaCachedWidth = area.GetWidth();
         if (!this.HasBounds()
-            || area.Bottom() > this.maxBottom)
+            || area.Bottom() > this.maxBottom || area.Right() > this.maxRight)
         {
-            // Rows above the current bottom cannot raise it, so the scan stops at that row.
-            if (this.HasBounds() && area.Top() < this.maxBottom)
+            // Rows above the current bottom cannot raise it, so the scan stops at that row unless
+            // the area reaches right of the current right edge.
+            if (this.HasBounds() && area.Right() <= this.maxRight && area.Top() < this.maxBottom)
             {
                 int topAdd = this.maxBottom - area.Top();
                 extraTop += topAdd;
@@ -88,7 +89,7 @@ internal sealed class BoundsTracker : d2
         if (topLeft != -1 && bottomLeft > 0)
         {
             if (!this.HasBounds()
-                || this.maxRight > area.Right())
+                || area.Right() > this.maxRight)
             {
                 // The second pass looks for a hit further right in the rows at or above the lowest
                 // row, skipping columns left of the current right edge.
