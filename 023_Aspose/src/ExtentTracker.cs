@@ -34,11 +34,11 @@ internal sealed class ExtentTracker : qx
         int foundCol = -1;
         int row = source.t() - 1;
         int width = source.c();
-        if (!HasExtent || source.m() > maxRow)
+        if (!HasExtent || source.m() > maxRow || source.b() > maxCol)
         {
             // Rows at or below the recorded maximum cannot raise it, so the bottom-up scan stops
-            // early.
-            if (HasExtent && source.B() < maxRow)
+            // early unless the region reaches right of the recorded maximum column.
+            if (HasExtent && source.b() <= maxCol && source.B() < maxRow)
                 minRow += maxRow - source.B();
 
             for (; row >= minRow; row--)
@@ -69,7 +69,7 @@ internal sealed class ExtentTracker : qx
         {
             // Second pass looks right of the found column in the rows above it, since the last
             // non-empty row need not hold the rightmost pixel.
-            if (!HasExtent || maxCol > source.b())
+            if (!HasExtent || source.b() > maxCol)
             {
                 int rightEdge = foundCol + source.iwb();
                 if (HasExtent && rightEdge < maxCol)
