@@ -300,11 +300,11 @@ internal sealed class CurveBuilder3
 			// between them remain.
 			if (radiusX <= 0.0)
 			{
-				radiusX = Math.Max(radiusY, 0.0);
+				radiusX = Math.Min(Math.Max(radiusY, 0.0), width / 2.0);
 			}
 			if (radiusY <= 0.0)
 			{
-				radiusY = radiusX;
+				radiusY = Math.Min(radiusX, height / 2.0);
 			}
 			// The four corner tables are appended in a fixed order so their segments join into one
 			// outline. Changing the order breaks the path.
