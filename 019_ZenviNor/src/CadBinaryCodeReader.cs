@@ -271,9 +271,7 @@ internal class CadBinaryCodeReader : ICadFileFormatInfo
         CurrentGroupCode = BitConverter.ToInt16(buffer, 0);
         if ((CurrentGroupCode & 0xFF) == 0xFF)
         {
-            // This reads two bytes where the throwing version reads one, so the two readers can
-            // end at different stream positions.
-            if (!TryReadRecord(2)) return false;
+            if (!TryReadRecord(1)) return false;
             int byte2 = buffer[0];
             CurrentGroupCode = (CurrentGroupCode >> 8) & 0xFF;
             CurrentGroupCode |= byte2 << 8;
