@@ -120,6 +120,8 @@ internal sealed class ZlibStreamWriter :
             var exportState = new SavedStateHolder();
             exportState.SetState(state);
             exportState.SetWrapper(TypeMemberPair.FromObject(codecStream));
+            exportState.ChecksumHigh = checksumHigh;
+            exportState.ChecksumLow = checksumLow;
             return exportState;
         }
         else
@@ -127,6 +129,8 @@ internal sealed class ZlibStreamWriter :
             var exportState = new SavedStateHolder();
             exportState.SetState(state);
             exportState.SetWrapper(TypeMemberPair.FromObject(deflateStream));
+            exportState.ChecksumHigh = checksumHigh;
+            exportState.ChecksumLow = checksumLow;
             return exportState;
         }
     }
@@ -146,6 +150,9 @@ internal sealed class ZlibStreamWriter :
         {
             saver.RestoreState(exportState.GetState());
         }
+
+        checksumHigh = exportState.ChecksumHigh;
+        checksumLow = exportState.ChecksumLow;
 
         if (useCodecStream)
         {
@@ -179,6 +186,8 @@ internal sealed class ZlibStreamWriter :
     {
         private object state;
         private TypeMemberPair wrapper;
+        public ushort ChecksumHigh;
+        public ushort ChecksumLow;
         public object GetState() { return this.state; }
         public void SetState(object value) { state = value; }
         public TypeMemberPair GetWrapper() { return this.wrapper; }
