@@ -90,11 +90,15 @@ internal sealed class ZlibWriter : StreamBase, IProcessor, IValueBox
       SavedState transformState = new SavedState();
       transformState.SetState(innerState);
       transformState.SetHandle(ObjectSnapshot.Capture((object) this.transformStream));
+      transformState.AdlerHigh = this.adlerHigh;
+      transformState.AdlerLow = this.adlerLow;
       return (object) transformState;
     }
     SavedState deflateState = new SavedState();
     deflateState.SetState(innerState);
     deflateState.SetHandle(ObjectSnapshot.Capture((object) this.deflateStream));
+    deflateState.AdlerHigh = this.adlerHigh;
+    deflateState.AdlerLow = this.adlerLow;
     return (object) deflateState;
   }
 
@@ -105,6 +109,8 @@ internal sealed class ZlibWriter : StreamBase, IProcessor, IValueBox
       return;
     IValueBox innerBox = this.output as IValueBox;
     innerBox?.SetValue(state.GetState());
+    this.adlerHigh = state.AdlerHigh;
+    this.adlerLow = state.AdlerLow;
     if (this.useTransform)
       state.GetHandle().Restore((object) this.transformStream);
     else
@@ -130,6 +136,8 @@ internal sealed class ZlibWriter : StreamBase, IProcessor, IValueBox
   {
     private object state;
     private ObjectSnapshot handle;
+    public ushort AdlerHigh;
+    public ushort AdlerLow;
 
     public SavedState()
     {
