@@ -71,12 +71,12 @@ internal sealed class DeflateStreamWrapper : Stream
 
     public override bool CanRead
     {
-        get { return BaseStream.CanRead; }
+        get { return false; }
     }
 
     public override bool CanSeek
     {
-        get { return BaseStream.CanSeek; }
+        get { return false; }
     }
 
     public override bool CanWrite
