@@ -31,12 +31,12 @@ internal sealed class CompressionStream2 : Stream
 
     public override bool CanRead
     {
-        get { return InnerStream.CanRead; }
+        get { return false; }
     }
 
     public override bool CanSeek
     {
-        get { return InnerStream.CanSeek; }
+        get { return false; }
     }
 
     public override bool CanWrite
