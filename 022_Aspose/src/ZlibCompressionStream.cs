@@ -61,12 +61,12 @@ internal sealed class ZlibCompressionStream : System.IO.Stream
 
 	public override bool CanRead
 	{
-		get { return innerStream.CanRead; }
+		get { return false; }
 	}
 
 	public override bool CanSeek
 	{
-		get { return innerStream.CanSeek; }
+		get { return false; }
 	}
 
 	public override bool CanWrite
