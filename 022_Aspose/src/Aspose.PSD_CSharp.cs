@@ -300,7 +300,7 @@ internal sealed partial class CompressingStreamWrapper : System.IO.Stream
         {
             get
             {
-                return BaseStream.CanRead;
+                return false;
             }
         }
 
@@ -308,7 +308,7 @@ internal sealed partial class CompressingStreamWrapper : System.IO.Stream
         {
             get
             {
-                return BaseStream.CanSeek;
+                return false;
             }
         }
 
