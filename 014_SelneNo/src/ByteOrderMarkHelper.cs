@@ -39,7 +39,7 @@ internal static class ByteOrderMarkHelper
         if (path[0].ToString() == FILLER)
             path = path.Trim(FILLER.ToCharArray());
 
-        if (path[0].ToString() != BOM)
+        if (path.Length == 0 || path[0].ToString() != BOM)
             path = BOM + path;
 
         return path;
