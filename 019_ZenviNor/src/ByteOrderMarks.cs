@@ -38,7 +38,7 @@ static class ByteOrderMarks
             unicodeEncodedString = unicodeEncodedString.Trim(ByteOrderMarks.CorruptedBom.ToCharArray());
         }
 
-        if (unicodeEncodedString[0].ToString() != ByteOrderMarks.Bom)
+        if (unicodeEncodedString.Length == 0 || unicodeEncodedString[0].ToString() != ByteOrderMarks.Bom)
         {
             unicodeEncodedString = ByteOrderMarks.Bom + unicodeEncodedString;
         }
