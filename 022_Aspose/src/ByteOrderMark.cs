@@ -28,7 +28,7 @@ internal static class ByteOrderMark {
             // Trim strips that character from both ends, not only the front.
             text = text.Trim(bomTrimChars.ToCharArray());
         }
-        if (text[0].ToString() != bomString) {
+        if (text.Length == 0 || text[0].ToString() != bomString) {
             text = bomString + text;
         }
         return text;
