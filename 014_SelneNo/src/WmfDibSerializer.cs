@@ -132,7 +132,7 @@ internal static class WmfDibSerializer
             writer.cjgq((int)hdr.Compression);
             // The image size is written from the actual data length, not from the stored header
             // value.
-            writer.cjgq(dip.AData.Length);
+            writer.cjgq(dip.AData?.Length ?? 0);
             writer.cjgq(hdr.XPelsPerMeter);
             writer.cjgq(hdr.YPelsPerMeter);
             writer.cjgq(hdr.ColorUsed);
