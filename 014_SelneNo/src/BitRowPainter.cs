@@ -129,7 +129,7 @@ internal sealed class BitRowPainter : PhaseCycler, IBitState
         this.row = (this.bitIndex / (this.right - this.left)) + boundsTop;
         this.column = (this.bitIndex % (this.right - this.left)) + this.bounds.Left;
 
-        if (this.column == 0 && this.targetRow == this.row)
+        if (this.column == this.bounds.Left && this.targetRow == this.row)
         {
             this.row--;
             this.column = this.rowLength;
