@@ -222,7 +222,7 @@ internal sealed class BitPackedRowWriter : ColorIndexSequence, ChangeCursor {
             // If the fill ended exactly at the start of the target row, this is reported as the
             // end of the previous row, so the next NextRow lands on targetRow. The fill value is
             // reset as well.
-            if (column == 0 && targetRow == row) {
+            if (column == bounds.Left && targetRow == row) {
                 row--;
                 column = width;
                 fillValue = 0;
