@@ -757,7 +757,7 @@ internal sealed class RunLengthBitWriter : ScanlineBase, IBitState
             this.column = this.bitIndex % (this.right - this.left) + this.bounds.Left;
             // Landing exactly at the start of the target row means the previous line is finished,
             // so the position goes back to the end of that line and the colour resets.
-            if (this.column == 0 && this.targetRow == this.row)
+            if (this.column == this.bounds.Left && this.targetRow == this.row)
             {
                 this.row--;
                 this.column = this.lineLength;
