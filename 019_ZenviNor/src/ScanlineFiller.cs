@@ -174,7 +174,7 @@ internal sealed class ScanlineFiller : ScanlineBase, IBitState
         column = bufferIndex % (right - left) + bounds.Left;
         // Landing exactly on a row start steps back to the end of the previous row so the next row
         // starts fresh.
-        if (column == 0 && targetRow == row)
+        if (column == bounds.Left && targetRow == row)
         {
             --row;
             column = rowWidth;
