@@ -917,7 +917,7 @@ internal sealed class BitmapScanner : AlternatingCounter, IRangeSetter
 
             this.row = this.processed / (this.right - this.left) + areaTop;
             this.column = this.processed % (this.right - this.left) + this.area.Left;
-            if (this.column == 0 && this.targetRow == this.row)
+            if (this.column == this.area.Left && this.targetRow == this.row)
             {
                 this.row--;
                 this.column = this.width;
