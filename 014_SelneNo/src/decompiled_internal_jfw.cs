@@ -336,7 +336,7 @@ internal sealed class ValueParser : NamedValueReader
 							throw CreateFontFromKey(token.__n0e93095aeb7b2b555cb1dc01());
 						}
 						argument = argument.__n3e50055970a61cd72dff2346();
-						if (argument.__n80708e398471d57e748d29e4() != 35)
+						if (argument == null || argument.__n80708e398471d57e748d29e4() != 35)
 						{
 							throw CreateFontFromKey(token.__n0e93095aeb7b2b555cb1dc01());
 						}
@@ -370,12 +370,12 @@ internal sealed class ValueParser : NamedValueReader
 					argument = argument.__n3e50055970a61cd72dff2346();
 					// Here the separator is required and must be a string token; only the style
 					// that follows it is optional.
-					if (argument.__n80708e398471d57e748d29e4() != 0)
+					if (argument == null || argument.__n80708e398471d57e748d29e4() != 0)
 					{
 						throw CreateFontFromKey(token.__n0e93095aeb7b2b555cb1dc01());
 					}
 					argument = argument.__n3e50055970a61cd72dff2346();
-					if (argument.__n80708e398471d57e748d29e4() != 36)
+					if (argument == null || argument.__n80708e398471d57e748d29e4() != 36)
 					{
 						throw CreateFontFromKey(token.__n0e93095aeb7b2b555cb1dc01());
 					}
@@ -389,7 +389,7 @@ internal sealed class ValueParser : NamedValueReader
 							throw CreateFontFromKey(token.__n0e93095aeb7b2b555cb1dc01());
 						}
 						argument = argument.__n3e50055970a61cd72dff2346();
-						if (argument.__n80708e398471d57e748d29e4() != 35)
+						if (argument == null || argument.__n80708e398471d57e748d29e4() != 35)
 						{
 							throw CreateFontFromKey(token.__n0e93095aeb7b2b555cb1dc01());
 						}
