@@ -106,9 +106,7 @@ internal sealed class ContentValueParser : PropertyBase
                                 throw CreateString(node.GetPath());
                             }
                             arg = arg.GetFirstChild();
-                            // Assumes a node follows the separator. A trailing separator would
-                            // dereference null here.
-                            if (arg.GetDepth() != 35)
+                            if (arg == null || arg.GetDepth() != 35)
                             {
                                 throw CreateString(node.GetPath());
                             }
@@ -140,15 +138,14 @@ internal sealed class ContentValueParser : PropertyBase
                             throw CreateString(node.GetPath());
                         }
                         var name = TextValue.CreateWithCode(arg.GetLabel());
-                        // The separator is required, so a missing second argument would
-                        // dereference null here.
+                        // The separator is required.
                         arg = arg.GetFirstChild();
-                        if (arg.GetDepth() != 0)
+                        if (arg == null || arg.GetDepth() != 0)
                         {
                             throw CreateString(node.GetPath());
                         }
                         arg = arg.GetFirstChild();
-                        if (arg.GetDepth() != 36)
+                        if (arg == null || arg.GetDepth() != 36)
                         {
                             throw CreateString(node.GetPath());
                         }
@@ -162,7 +159,7 @@ internal sealed class ContentValueParser : PropertyBase
                                 throw CreateString(node.GetPath());
                             }
                             arg = arg.GetFirstChild();
-                            if (arg.GetDepth() != 35)
+                            if (arg == null || arg.GetDepth() != 35)
                             {
                                 throw CreateString(node.GetPath());
                             }
