@@ -127,7 +127,7 @@ internal sealed class ContentValueParser : NamedValueReader2
                             }
 
                             basicNode = basicNode.GetNext();
-                            if (basicNode.GetShortValue() != 35)
+                            if (basicNode == null || basicNode.GetShortValue() != 35)
                             {
                                 throw FromTypeName(token.GetTitle());
                             }
@@ -164,13 +164,13 @@ internal sealed class ContentValueParser : NamedValueReader2
 
                         TextIdentifier head = TextIdentifier.FromTextWithCode(extNode.GetDescription());
                         extNode = extNode.GetNext();
-                        if (extNode.GetShortValue() != 0)
+                        if (extNode == null || extNode.GetShortValue() != 0)
                         {
                             throw FromTypeName(token.GetTitle());
                         }
 
                         extNode = extNode.GetNext();
-                        if (extNode.GetShortValue() != 36)
+                        if (extNode == null || extNode.GetShortValue() != 36)
                         {
                             throw FromTypeName(token.GetTitle());
                         }
@@ -186,7 +186,7 @@ internal sealed class ContentValueParser : NamedValueReader2
                             }
 
                             extNode = extNode.GetNext();
-                            if (extNode.GetShortValue() != 35)
+                            if (extNode == null || extNode.GetShortValue() != 35)
                             {
                                 throw FromTypeName(token.GetTitle());
                             }
