@@ -105,7 +105,7 @@ internal sealed class ZlibDecoder
                 var compressed = engine.bafr(buffer, offset, end - offset);
                 if (engine.bafp())
                 {
-                    checksum = Adler32.Update(checksum, buffer, offset, compressed);
+                    checksum = Adler32.Update(checksum, buffer, offset, compressed - offset);
 
                     // Level is the value the engine returned minus offset.
                     var result = new Flags3 { Level = compressed - offset };
