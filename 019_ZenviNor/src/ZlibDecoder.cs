@@ -88,7 +88,7 @@ internal sealed class ZlibDecoder
                 {
                     // The checksum is computed only when more blocks are reported, so otherwise
                     // the result is marked disabled.
-                    _checksum = Adler32.UpdateFromList(_checksum, output, offset, count);
+                    _checksum = Adler32.UpdateFromList(_checksum, output, offset, count - offset);
                     // This is count minus offset, not count itself, so the two are equal only when
                     // offset is 0.
                     result.Index = count - offset;
