@@ -115,7 +115,7 @@ internal sealed class ZlibReader
 
                 if (_decompressor.d())
                 {
-                    _lastAdler32Checksum = Adler32.Update(_lastAdler32Checksum, buffer, offset, decompressedBytesCount);
+                    _lastAdler32Checksum = Adler32.Update(_lastAdler32Checksum, buffer, offset, decompressedBytesCount - offset);
                     // The decoder returns the end position in buffer, so v is the number of bytes
                     // written from offset on.
                     result.v = decompressedBytesCount - offset;
