@@ -82,7 +82,7 @@ internal sealed class ZlibReader
         if (this.inflater.d())
         {
           // The checksum covers only the bytes written in this call, starting at offset.
-          this.checksum = Adler32.Update(this.checksum, output, offset, position);
+          this.checksum = Adler32.Update(this.checksum, output, offset, position - offset);
           result.v = position - offset;
           // Without verification the four trailer bytes are left unread.
           if (!verifyChecksum)
