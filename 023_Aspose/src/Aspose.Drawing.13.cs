@@ -241,7 +241,7 @@ internal sealed class Inflater {
             decoded = this.decoder.d(output, offset, end - offset);
             // When the decoder reports false, the token is invalid and the trailer is not read.
             if (this.decoder.d()) {
-                this.checksum = Adler32.Update(this.checksum, output, offset, decoded);
+                this.checksum = Adler32.Update(this.checksum, output, offset, decoded - offset);
                 result.Index = decoded - offset;
                 if (!verifyChecksum) {
                     result.IsValid = true;
