@@ -630,7 +630,7 @@ internal sealed class ZlibDecoder {
             }
             decodedEnd = decoder.DecodeAll(output, start, end - start);
             if (decoder.HasMoreBlocks()) {
-                checksum = Adler32Checksum.ComputeAdler32(checksum, output, start, decodedEnd);
+                checksum = Adler32Checksum.ComputeAdler32(checksum, output, start, decodedEnd - start);
                 result = new ResultInfo();
                 // Code is the number of bytes written into output, counted from start.
                 result.Code = decodedEnd - start;
