@@ -480,11 +480,11 @@ internal sealed class PathBuilder3
 			// are non-positive both end up 0.
 			if ((double)radius <= 0.0)
 			{
-				radius = Math.Max(radius2, 0f);
+				radius = Math.Min(Math.Max(radius2, 0f), width / 2f);
 			}
 			if ((double)radius2 <= 0.0)
 			{
-				radius2 = radius;
+				radius2 = Math.Min(radius, height / 2f);
 			}
 			// Corners go clockwise from top left so their children form one continuous outline.
 			ClosedShape corner = radiusBuilder.BuildTopLeftCorner(rectangleF, radius, radius2);
