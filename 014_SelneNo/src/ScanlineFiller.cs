@@ -206,7 +206,7 @@ internal sealed class ScanlineFiller : ColorIndexSequence, ChangeCursor
 
             // A fill ending exactly at fillToRow's start steps back to the end of the previous
             // row, so the next NextRow lands on fillToRow.
-            if (currentColumn == 0 && fillToRow == currentRow)
+            if (currentColumn == targetArea.Left && fillToRow == currentRow)
             {
                 currentRow--;
                 currentColumn = lineWidth;
