@@ -10,6 +10,7 @@ internal sealed partial class PsdImageExporter : ImageExporter2 {
     private bool isFirstLayer;
     private bool hasExtraChannels;
     private Stream outputStream;
+    private bool isSaved;
 
     public void Write(CadRasterImage2 image, Stream stream, ImageBase options) => Export(image, stream, options, Rectangle.Empty);
 
@@ -67,6 +68,7 @@ internal sealed partial class PsdImageExporter : ImageExporter2 {
                     if (psdSource != null && psdSource.GetHeader().GetIsValidated() && image.DataStreamContainer != null) {
                         image.DataStreamContainer.Position = 0L;
                         StreamHelper.CopyStream(image.DataStreamContainer, output);
+                        isSaved = true;
                         return;
                     }
                     // The six Advance steps below match the count of 6 given here. Adding or
@@ -282,7 +284,9 @@ internal sealed partial class PsdImageExporter : ImageExporter2 {
     protected override void EndExport(bool cancelled, ImageExporter4.PageInfo page) {
         if (!cancelled) {
             // A cancelled export neither saves nor disposes the document.
-            psdImage.Save(outputStream);
+            if (!isSaved) {
+                psdImage.Save(outputStream);
+            }
             psdImage.Dispose();
         }
     }
