@@ -10,7 +10,7 @@ internal sealed class WmfPatBltHandler : WmfRecordHandler2
             throw new ArgumentException(this.GetType().Name + "can't be used with record: " + obj.GetType().Name);
         // Read order is raster operation, height, width, then a swapped point. WriteRecord must
         // emit the same order.
-        patBlt.RasterOperation = (WmfTernaryRasterOperation)reader.ReadUInt16();
+        patBlt.RasterOperation = (WmfTernaryRasterOperation)reader.ReadInt32();
         patBlt.Height = reader.ReadInt16();
         patBlt.Width = reader.ReadInt16();
         patBlt.Point = reader.ReadSwappedPoint();
@@ -20,7 +20,7 @@ internal sealed class WmfPatBltHandler : WmfRecordHandler2
     {
         if (value is not WmfPatBlt r)
             throw new ArgumentException(this.GetType().Name + "can't be used with record: " + value.GetType().Name);
-        writer.WriteWord((int)r.RasterOperation);
+        writer.WriteDword((int)r.RasterOperation);
         writer.WriteShort(r.Height);
         writer.WriteShort(r.Width);
         // Y is written first to match ReadSwappedPoint.
