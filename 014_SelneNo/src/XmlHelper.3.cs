@@ -331,9 +331,8 @@ internal static class XmlHelper
             bool found = TryGetPseudoAttribute(instruction, key, out _, out int index, out int length);
             if (found)
             {
-                // Every occurrence of the found text is removed, not only the one at index. If two
-                // pseudo-attributes share the same text, both are removed.
-                instruction.Data = instruction.Data.Replace(instruction.Data.Substring(index, length), string.Empty);
+                // Only the pair found at index is removed, even if the same text occurs elsewhere.
+                instruction.Data = instruction.Data.Remove(index, length);
             }
 
             // With a null value, any existing entry is only removed, which gives a way to clear a
