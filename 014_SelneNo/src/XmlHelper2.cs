@@ -165,9 +165,8 @@ internal static class XmlHelper2
             // and removed textually before being appended again.
             if (TryGetPseudoAttribute(processingInstruction, attributeName, out ignore, out startIndex, out length))
             {
-                // Replace removes every occurrence of the matched text in the data, not only the
-                // one at startIndex.
-                processingInstruction.Data = processingInstruction.Data.Replace(processingInstruction.Data.Substring(startIndex, length), string.Empty);
+                // Only the pair at startIndex is removed, even if the same text occurs elsewhere.
+                processingInstruction.Data = processingInstruction.Data.Remove(startIndex, length);
             }
 
             // A null value only removes the pair, which makes null the way to delete a
