@@ -154,9 +154,9 @@ internal static class XmlHelper
 		{
 			if (TryFindPseudoAttribute(instruction, name, out _, out var start, out var length))
 			{
-				// Every occurrence of the matched text is removed, not only the one at the found
-				// position.
-				instruction.Data = instruction.Data.Replace(instruction.Data.Substring(start, length), string.Empty);
+				// Only the pair at the found position is removed, even if the same text occurs
+				// elsewhere.
+				instruction.Data = instruction.Data.Remove(start, length);
 			}
 
 			if (value != null)
