@@ -256,9 +256,8 @@ internal static class XmlAttributeHelper
             if (XmlAttributeHelper.TryFindPseudoAttribute(instruction, name, out oldValue, out start, out length))
             {
                 // The old pair, up to its closing quote character, is removed first so the name
-                // never appears twice. String.Replace removes every occurrence of that exact text
-                // in Data.
-                instruction.Data = instruction.Data.Replace(instruction.Data.Substring(start, length), String.Empty);
+                // never appears twice. Only the pair at start is removed.
+                instruction.Data = instruction.Data.Remove(start, length);
             }
             if (value != null)
             {
