@@ -194,7 +194,7 @@ internal static class CanvasInfo
 						{
 							content = new SvgElement2(StringDecoder.DecodeString(312817122), attribs, parent);
 							content.SetElementBody(reader.Value);
-							if (name != StringDecoder.DecodeString(312507625) && parent != null)
+							if (parent != null && parent.GetSvgName() != StringDecoder.DecodeString(312507625))
 							{
 								parent.GetChildren().Add(parent.GetChildren().Count, content);
 							}
