@@ -307,18 +307,18 @@ internal sealed class XmlReportWriter {
             return;
         }
         if ((((LayerBase)this.font).GetStyleFlags() & CellFlags.Italic) != 0) {
-            a.SetAttribute(StringTable.DecodeString(2109594141), StringTable.DecodeString(2109593906).ToLower());
+            a.SetAttribute(b, StringTable.DecodeString(2109593906).ToLower());
             return;
         }
         // Without writer bits, the italic flag is checked first. After that, the style name is
         // searched case-insensitively with the current culture.
         if (!string.IsNullOrEmpty(((LayerBase)this.font).GetStyleName())) {
             if (((LayerBase)this.font).GetStyleName().IndexOf(StringTable.DecodeString(2109593906), System.StringComparison.CurrentCultureIgnoreCase) != -1) {
-                a.SetAttribute(StringTable.DecodeString(2109594141), StringTable.DecodeString(2109593906).ToLower());
+                a.SetAttribute(b, StringTable.DecodeString(2109593906).ToLower());
                 return;
             }
             if (((LayerBase)this.font).GetStyleName().IndexOf(StringTable.DecodeString(2109593896), System.StringComparison.CurrentCultureIgnoreCase) != -1) {
-                a.SetAttribute(StringTable.DecodeString(2109594141), StringTable.DecodeString(2109593896));
+                a.SetAttribute(b, StringTable.DecodeString(2109593896));
                 return;
             }
         }
