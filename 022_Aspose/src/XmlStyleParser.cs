@@ -142,7 +142,8 @@ internal sealed class XmlStyleParser
                         {
                             if (xmlReader.Read())
                             {
-                                if (!xmlReader.ReadToNextSibling(StringTable.DecodeString(2109503910)))
+                                if (!(xmlReader.NodeType == XmlNodeType.Element && xmlReader.Name == StringTable.DecodeString(2109503910))
+                                    && !xmlReader.ReadToNextSibling(StringTable.DecodeString(2109503910)))
                                 {
                                     return;
                                 }
@@ -234,9 +235,12 @@ internal sealed class XmlStyleParser
         {
             if (sname == StringTable.DecodeString(2109503910))
             {
-                // Content of this element is skipped in the node walk; it is handled by
-                // ParseEmbeddedData instead.
-                xmlReader.Skip();
+                // Content of this element is skipped in the node walk up to its own end tag, which
+                // the loop then passes; it is handled by ParseEmbeddedData instead.
+                int depth = xmlReader.Depth;
+                while (xmlReader.Read() && !(xmlReader.NodeType == XmlNodeType.EndElement && xmlReader.Depth == depth))
+                {
+                }
             }
         }
     }
