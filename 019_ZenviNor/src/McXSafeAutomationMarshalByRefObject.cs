@@ -132,7 +132,9 @@ internal sealed class McXSafeAutomationMarshalByRefObject
                         {
                             if (xmlReader.Read())
                             {
-                                if (!xmlReader.ReadToNextSibling(ResourceStrings2.GetString(-923386301)))
+                                if (!(xmlReader.NodeType == System.Xml.XmlNodeType.Element
+                                        && xmlReader.Name == ResourceStrings2.GetString(-923386301))
+                                    && !xmlReader.ReadToNextSibling(ResourceStrings2.GetString(-923386301)))
                                 {
                                     return;
                                 }
@@ -207,14 +209,18 @@ internal sealed class McXSafeAutomationMarshalByRefObject
         }
 
         // Empty elements produce no EndElement node, so the end is raised here; a matching section
-        // is skipped whole, as ReadSettings has already consumed it.
+        // is read up to its own end tag, which the loop then passes, as ReadSettings has already
+        // consumed it.
         if (reader.IsEmptyElement)
         {
             EndElement(reader);
         }
         else if (name == ResourceStrings2.GetString(-923386301))
         {
-            reader.Skip();
+            int depth = reader.Depth;
+            while (reader.Read() && !(reader.NodeType == System.Xml.XmlNodeType.EndElement && reader.Depth == depth))
+            {
+            }
         }
     }
 }
