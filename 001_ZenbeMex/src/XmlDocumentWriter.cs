@@ -253,11 +253,19 @@ internal class XmlDocumentWriter : IFileWriter
 
     public void WriteBinary(Stream stream)
     {
-        // GetBuffer avoids a copy. Only the first Length bytes are encoded, because the underlying
-        // buffer can be larger.
+        // An exposable buffer avoids a copy; a stream built over a given array is copied. Only the
+        // stream's own bytes are encoded, because the underlying buffer can be larger.
         if (stream is MemoryStream memoryStream)
         {
-            WriteBase64(memoryStream.GetBuffer(), 0, (int)stream.Length);
+            ArraySegment<byte> segment;
+            if (memoryStream.TryGetBuffer(out segment))
+            {
+                WriteBase64(segment.Array, segment.Offset, segment.Count);
+            }
+            else
+            {
+                WriteBase64(memoryStream.ToArray(), 0, (int)stream.Length);
+            }
         }
         else
         {
@@ -390,7 +398,7 @@ internal class XmlDocumentWriter : IFileWriter
             {
                 // A candidate must clash neither with an existing name nor with a replacement
                 // already chosen.
-                if (!uniqueNames.eiea(candidate) && !renamed.ContainsKey(candidate))
+                if (!uniqueNames.eiea(candidate) && !renamed.ContainsValue(candidate))
                 {
                     renamed.Add(uniqueName, candidate);
                     break;
