@@ -247,7 +247,15 @@ internal class IndentedXmlWriter : ITextWriter2
 	{
 		if (stream is MemoryStream memoryStream)
 		{
-			WriteBase64(memoryStream.GetBuffer(), 0, (int)stream.Length);
+			ArraySegment<byte> segment;
+			if (memoryStream.TryGetBuffer(out segment))
+			{
+				WriteBase64(segment.Array, segment.Offset, segment.Count);
+			}
+			else
+			{
+				WriteBase64(memoryStream.ToArray(), 0, (int)stream.Length);
+			}
 		}
 		else
 		{
