@@ -147,11 +147,17 @@ internal sealed class XmlWriterHelper
 
     [AutoporterFlag(true)]
     public void WriteStream(Stream stream) {
-        // A MemoryStream's buffer is used directly instead of being copied; only the first Length
-        // bytes are encoded, and Position is ignored.
+        // A MemoryStream's buffer is used directly instead of being copied when it is exposable,
+        // otherwise its bytes are copied; only the first Length bytes are encoded, and Position is
+        // ignored.
         MemoryStream msi = stream as MemoryStream;
         if ( msi != null ) {
-            WriteBase64( msi.GetBuffer(), 0, (int)stream.Length );
+            ArraySegment<byte> segment;
+            if ( msi.TryGetBuffer( out segment ) ) {
+                WriteBase64( segment.Array, segment.Offset, segment.Count );
+            } else {
+                WriteBase64( msi.ToArray(), 0, (int)stream.Length );
+            }
             return;
         }
         // Length is read after ReadAllBytes, so the stream must report its full length and not
@@ -173,8 +179,8 @@ internal sealed class XmlWriterHelper
 
     /// <summary>
     /// Text with no bad characters is returned as it is, without a copy. Otherwise bad characters
-    /// are dropped, or replaced by a space when replaceBadXmlChars is true. Surrogate halves count
-    /// as bad, so characters above U+FFFF are lost.
+    /// are dropped, or replaced by a space when replaceBadXmlChars is true. Lone surrogate halves
+    /// count as bad; surrogate pairs, for characters above U+FFFF, are kept.
     /// </summary>
     internal string SanitizeXmlText(string text, bool replaceBadXmlChars)
     {
@@ -187,7 +193,11 @@ internal sealed class XmlWriterHelper
         for (int i = 0; i < text.Length; i++)
         {
             char ch = text[i];
-            if (IsXmlChar(ch))
+            if (char.IsSurrogatePair(text, i))
+            {
+                builder.Append(ch).Append(text[++i]);
+            }
+            else if (IsXmlChar(ch))
             {
                 builder.Append(ch);
             }
@@ -217,7 +227,11 @@ internal sealed class XmlWriterHelper
 
         for (int i = 0; i < text.Length; i++)
         {
-            if (!IsXmlChar(text[i]))
+            if (char.IsSurrogatePair(text, i))
+            {
+                i++;
+            }
+            else if (!IsXmlChar(text[i]))
             {
                 return true;
             }
@@ -238,8 +252,8 @@ internal sealed class XmlWriterHelper
 
     /// <summary>
     /// Returns null when every key is already a valid name. Otherwise the table maps each invalid
-    /// key to a new name that matches no original key and no name already given, compared without
-    /// case. For example, "1a" becomes "_a".
+    /// key to a new name that matches no original key and no name already given. For example, "1a"
+    /// becomes "_a".
     /// </summary>
     public static IDictionary MakeValidKeys(IDictionary keys)
     {
@@ -261,7 +275,7 @@ internal sealed class XmlWriterHelper
                 // Up to 999 tries; if every candidate is taken, the key is left out of the map.
                 for (suffix = 1; suffix < 1000; suffix++)
                 {
-                    if (!keys.Contains(candidate) && !renamed.Contains(candidate))
+                    if (!keys.Contains(candidate) && !new ArrayList(renamed.Values).Contains(candidate))
                     {
                         renamed.Add(key, candidate);
                         break;
