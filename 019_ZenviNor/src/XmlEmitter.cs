@@ -146,11 +146,14 @@ internal class XmlEmitter
     [Portable(true)]
     public void WriteStream(Stream stream)
     {
-        // GetBuffer avoids a copy, but only the first Length bytes are valid, so Length bounds the
-        // read. The stream position is ignored.
+        // An exposable buffer avoids a copy, otherwise the bytes are copied; only the first Length
+        // bytes are valid, so Length bounds the read. The stream position is ignored.
         MemoryStream memoryStream = stream as MemoryStream;
-        if (memoryStream != null)
-            this.WriteBase64(memoryStream.GetBuffer(), 0, (int) stream.Length);
+        ArraySegment<byte> segment;
+        if (memoryStream != null && memoryStream.TryGetBuffer(out segment))
+            this.WriteBase64(segment.Array, segment.Offset, segment.Count);
+        else if (memoryStream != null)
+            this.WriteBase64(memoryStream.ToArray(), 0, (int) stream.Length);
         else
             this.WriteBase64(BinaryUtil.ReadStreamBytes(stream), 0, (int) stream.Length);
     }
@@ -181,7 +184,9 @@ internal class XmlEmitter
         for (int index = 0; index < text.Length; ++index)
         {
             char ch = text[index];
-            if (XmlEmitter.IsValidXmlChar(ch))
+            if (char.IsSurrogatePair(text, index))
+                this._sb.Append(ch).Append(text[++index]);
+            else if (XmlEmitter.IsValidXmlChar(ch))
                 this._sb.Append(ch);
             else if (replaceInvalid)
                 this._sb.Append(' ');
@@ -200,14 +205,16 @@ internal class XmlEmitter
             return false;
         for (int index = 0; index < text.Length; ++index)
         {
-            if (!XmlEmitter.IsValidXmlChar(text[index]))
+            if (char.IsSurrogatePair(text, index))
+                ++index;
+            else if (!XmlEmitter.IsValidXmlChar(text[index]))
                 return true;
         }
         return false;
     }
 
     /// <summary>
-    /// Lone surrogates (55296 to 57343) fail this test, so both halves of a pair are dropped too.
+    /// Surrogates (55296 to 57343) fail this test, so callers pass valid pairs before calling it.
     /// 65534 and 65535 are also rejected.
     /// </summary>
     private static bool IsValidXmlChar(char ch)
@@ -242,7 +249,7 @@ internal class XmlEmitter
                 // the key is left out of the map.
                 for (int index = 1; index < 1000; ++index)
                 {
-                    if (!table.Contains((object) candidate) && !renamed.Contains((object) candidate))
+                    if (!table.Contains((object) candidate) && !new ArrayList(renamed.Values).Contains((object) candidate))
                     {
                         renamed.Add((object) key, (object) candidate);
                         break;
