@@ -610,9 +610,9 @@ internal sealed class XmpDocumentEditor
 		else
 		{
 			XmlHelper2.TryImportElement(value, name, namespaceUri, GetDocument(), out XmlElement importedElement);
-			// When value imports as an element, its first child replaces the node's content;
-			// otherwise the value's text is used.
-			ReplaceValue(node, value, (importedElement != null) ? importedElement.FirstChild : null);
+			// When value imports as an element, the first child of the imported property replaces
+			// the node's content; otherwise the value's text is used.
+			ReplaceValue(node, value, (importedElement != null) ? importedElement.FirstChild.FirstChild : null);
 		}
 	}
 
@@ -628,7 +628,7 @@ internal sealed class XmpDocumentEditor
 			XmlNode sourceNode = importedElement.ChildNodes[0];
 			while (sourceNode.HasChildNodes)
 			{
-				existingNode.AppendChild((XmlElement)sourceNode.FirstChild);
+				existingNode.AppendChild(sourceNode.FirstChild);
 			}
 			return;
 		}
