@@ -8,14 +8,21 @@ internal sealed class YCbCrToCmykConverter : ColorLookupBase
 	}
 
 	/// <summary>
-	/// Converts three-byte YCbCr to four-byte output over the whole source, ignoring offsets.
+	/// Converts width by height three-byte YCbCr pixels to four-byte output, each row read at the
+	/// source offset plus the row times the source stride and written at the destination offset
+	/// plus the row times the destination stride.
 	/// </summary>
 	protected override void ConvertYCbCrToCmyk(byte[] source, int sourceOffset, int bitOffset, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
 	{
 		float black = 0f;
 		int dst = 0;
-		for (int i = 0; i < source.Length; i += 3)
+		for (int i = sourceOffset, pixel = 0; pixel < width * height; i += 3, pixel++)
 		{
+			if (pixel % width == 0)
+			{
+				i = sourceOffset + bdda * (pixel / width);
+				dst = destinationOffset + (pixel / width) * destinationStride;
+			}
 			short y = (short)source[i];
 			short cb = (short)source[i + 1];
 			short cr = (short)source[i + 2];
@@ -66,6 +73,7 @@ internal sealed class YCbCrToCmykConverter : ColorLookupBase
 		byte[] crPlane = planes[2];
 		for (int row = 0; row < area.Height; row++)
 		{
+			dst = destinationOffset + row * destinationStride;
 			int x = area.Left;
 			while (x < area.Right)
 			{
