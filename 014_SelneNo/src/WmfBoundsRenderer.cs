@@ -154,6 +154,7 @@ internal sealed class WmfBoundsRenderer : IBorderSettings
 
     public SelneNo.Rectangle MeasureBounds()
     {
+        stopRendering = false;
         if (image.IsCached || image.DataStreamContainer == null)
         {
             RenderRecords(image.Records, b: true);
