@@ -241,8 +241,8 @@ internal sealed class TreeCursor : IStatsCollector, IIndexProvider
 		this.currentNode = b.savedNode;
 		this.lastConsumed = b.savedValue;
 		// Trims the path stacks back to the depths saved in the mark.
-		this.nodeStack.Capacity = b.savedPathCount;
-		this.indexStack.Capacity = b.savedIndexCount;
+		while (this.nodeStack.Count > b.savedPathCount) this.nodeStack.Pop();
+		while (this.indexStack.Count > b.savedIndexCount) this.indexStack.Pop();
 		// The saved lookahead is put back from index 0, which assumes the current buffer is at
 		// least as long as the saved copy.
 		this.bufferStart = this.bufferEnd = 0;
