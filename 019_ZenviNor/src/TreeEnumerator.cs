@@ -240,8 +240,8 @@ internal sealed class TreeEnumerator : IObjectTable, ICounterState
 		ChildIndex = state.SavedChildIndex;
 		currentNode = state.SavedNode;
 		LastItem = state.SavedLastItem;
-		nodeStack.Capacity = state.SavedVisitedCount;
-		indexStack.Capacity = state.SavedVisitedIndexCount;
+		while (nodeStack.Count > state.SavedVisitedCount) nodeStack.Pop();
+		while (indexStack.Count > state.SavedVisitedIndexCount) indexStack.Pop();
 		// The buffer never shrinks and a saved count is below its length at saving time, so every
 		// saved entry fits from slot 0.
 		bufferStart = (bufferEnd = 0);
