@@ -10,8 +10,8 @@ internal sealed class BackgroundBlender : BlendBase, IArrayFilter, CopyStepBase
 
     public void Blend(IntRect region, long[] pixels, PackedPoint start, PackedPoint end)
     {
-        // When bay * v is zero, blending is skipped and the pixels are forwarded unchanged.
-        if (bay * v != 0)
+        // When bay or v is zero, blending is skipped and the pixels are forwarded unchanged.
+        if (bay != 0 && v != 0)
         {
             for (var i = 0; i < pixels.Length; i++)
             {
