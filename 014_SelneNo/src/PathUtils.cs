@@ -241,8 +241,14 @@ internal static class PathUtils
                 string sequence = text.Substring(i, 3);
                 if (IsEscapeSequence(sequence))
                 {
-                    builder.Append(DecodeEscape(sequence));
-                    i += 3;
+                    // Consecutive escaped bytes are decoded together as UTF-8.
+                    System.Collections.Generic.List<byte> bytes = new System.Collections.Generic.List<byte>();
+                    while (i + 2 < text.Length && IsEscapeSequence(text.Substring(i, 3)))
+                    {
+                        bytes.Add((byte)DecodeEscape(text.Substring(i, 3)));
+                        i += 3;
+                    }
+                    builder.Append(Encoding.UTF8.GetString(bytes.ToArray()));
                     continue;
                 }
             }
