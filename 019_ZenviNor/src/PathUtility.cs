@@ -213,8 +213,14 @@ internal static class PathUtility
                 string text = a.Substring(i, 3);
                 if (PathUtility.IsEscapeSequence(text))
                 {
-                    stringBuilder.Append(PathUtility.DecodeEscape(text));
-                    i += 3;
+                    // Consecutive escaped bytes are decoded together as UTF-8.
+                    System.Collections.Generic.List<byte> bytes = new System.Collections.Generic.List<byte>();
+                    while (i + 2 < a.Length && PathUtility.IsEscapeSequence(a.Substring(i, 3)))
+                    {
+                        bytes.Add((byte)PathUtility.DecodeEscape(a.Substring(i, 3)));
+                        i += 3;
+                    }
+                    stringBuilder.Append(Encoding.UTF8.GetString(bytes.ToArray()));
                     continue;
                 }
             }
