@@ -346,8 +346,14 @@ internal static class UriPathHelper
 				string escape = uri.Substring(i, 3);
 				if (IsHexEscape(escape))
 				{
-					builder.Append(DecodeHexEscape(escape));
-					i += 3;
+					// Consecutive escaped bytes are decoded together as UTF-8.
+					System.Collections.Generic.List<byte> bytes = new System.Collections.Generic.List<byte>();
+					while (i + 2 < uri.Length && IsHexEscape(uri.Substring(i, 3)))
+					{
+						bytes.Add((byte)DecodeHexEscape(uri.Substring(i, 3)));
+						i += 3;
+					}
+					builder.Append(Encoding.UTF8.GetString(bytes.ToArray()));
 					continue;
 				}
 			}
