@@ -347,7 +347,6 @@ using System.IO;
             while (i < uri.Length)
             {
                 char ch = uri[i];
-                // %xx are all ascii code, so there will be no differences between unicode or not.
                 if (ch == '%')
                     if (i + 2 < uri.Length)
                     {
@@ -356,9 +355,15 @@ using System.IO;
                         string escape = uri.Substring(i, 3);
                         if (IsPercentEscape(escape))
                         {
-                            // Each escape yields one char of its byte value, so "%41" gives "A".
-                            result.Append(DecodePercentEscape(escape));
-                            i += 3;
+                            // Consecutive escapes are decoded together as UTF-8 bytes, so "%41"
+                            // gives "A" and "%C3%A9" gives one char.
+                            System.Collections.Generic.List<byte> bytes = new System.Collections.Generic.List<byte>();
+                            while (i + 2 < uri.Length && IsPercentEscape(uri.Substring(i, 3)))
+                            {
+                                bytes.Add((byte)DecodePercentEscape(uri.Substring(i, 3)));
+                                i += 3;
+                            }
+                            result.Append(Encoding.UTF8.GetString(bytes.ToArray()));
                             continue;
                         }
                     }
