@@ -261,10 +261,15 @@ internal static class UriPathHelper
                 string escape = path.Substring(index, 3);
                 if (IsHexEscape(escape))
                 {
-                    // Each escape decodes to one char, not a UTF-8 byte sequence, so "%C3%A9"
-                    // yields two chars.
-                    stringBuilder.Append(DecodeHexEscape(escape));
-                    index += 3;
+                    // Consecutive escapes are decoded together as UTF-8 bytes, so "%C3%A9"
+                    // yields one char.
+                    System.Collections.Generic.List<byte> bytes = new System.Collections.Generic.List<byte>();
+                    while (index + 2 < path.Length && IsHexEscape(path.Substring(index, 3)))
+                    {
+                        bytes.Add((byte)DecodeHexEscape(path.Substring(index, 3)));
+                        index += 3;
+                    }
+                    stringBuilder.Append(Encoding.UTF8.GetString(bytes.ToArray()));
                     continue;
                 }
             }
