@@ -66,6 +66,7 @@ internal sealed class ScopeNameTable : IValueSink, IScope
 
 	public bool TryGetCount(string name, out int count)
 	{
+		name = name.ToLowerInvariant();
 		if (entries.ContainsKey(name))
 		{
 			count = entries[name].GetTotal();
@@ -150,6 +151,7 @@ internal sealed class ScopeNameTable : IValueSink, IScope
 
 	public ScopeNameTable GetChildScope(string name)
 	{
+		name = name.ToLowerInvariant();
 		if (entries.ContainsKey(name))
 		{
 			return entries[name].GetScope();
