@@ -577,8 +577,8 @@ internal sealed class Vector23
         {
             return float.NaN;
         }
-        // Rounding can push the cosine slightly past 1 or -1; Acos then returns NaN.
-        return (float)Math.Acos(cosine);
+        // Rounding can push the cosine slightly past 1 or -1, so it is clamped before Acos.
+        return (float)Math.Acos(Math.Max(-1f, Math.Min(1f, cosine)));
     }
 
     public Vector23 Negate()
