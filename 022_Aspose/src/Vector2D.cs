@@ -53,7 +53,7 @@ internal sealed class Vector2D
         }
 
         // Result is in radians, between 0 and pi, without sign.
-        return (float)System.Math.Acos(cosv);
+        return (float)System.Math.Acos(System.Math.Max(-1f, System.Math.Min(1f, cosv)));
     }
 
     /// <summary>
