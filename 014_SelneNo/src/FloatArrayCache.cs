@@ -34,11 +34,11 @@ internal sealed class FloatArrayCache
 
     internal void StoreCache(ulong key, float[] values)
     {
-        // The buffer is sized on the first store only. Later stores reuse it, so they must not
-        // pass more values than that first call did.
-        if (_values == null)
+        // The buffer is sized on the first store and reused by later ones, unless they pass more
+        // values than it holds, which replaces it.
+        if (_values == null || _values.Length < values.Length)
         {
-            _values = new float[values.Length];
+            _values = new float[System.Math.Max(_size, values.Length)];
         }
 
         _key = key;
