@@ -161,13 +161,14 @@ internal abstract class VectorCanvasBase : DisposableObject
     }
 
     /// <summary>
-    /// In temp mode the rectangle replaces the current figure instead of extending it. Outside temp
-    /// mode it gets both pen and brush.
+    /// In temp mode any figure in progress is committed first and the rectangle starts a new figure.
+    /// Outside temp mode it gets both pen and brush.
     /// </summary>
     public void AddRectangle(RectangleF rect)
     {
         if (isTempPath)
         {
+            CloseTempFigure(false);
             tempFigure = ClosedShape.FromRectangle(GeometryConverter2.ToDrawing(rect));
             return;
         }
@@ -180,6 +181,7 @@ internal abstract class VectorCanvasBase : DisposableObject
     {
         if (isTempPath)
         {
+            CloseTempFigure(false);
             tempFigure = ClosedShape.FromRectangle(GeometryConverter2.ToDrawing(rect));
             return;
         }
@@ -435,7 +437,7 @@ internal abstract class VectorCanvasBase : DisposableObject
         textDrawingItem.RenderTransform = renderTransform;
         // The background rectangle is added before the text, so it lies beneath it. A null or
         // transparent background adds nothing.
-        if (backgroundColor != null && backgroundColor != ArgbColor.Transparent)
+        if (backgroundColor != null && backgroundColor != ArgbColor.Transparent && backgroundColor != ArgbColor.WhiteNoAlpha)
         {
             var boundedPath = CreateBoundedPath(textDrawingItem, backgroundColor);
             canvas.AddChild(boundedPath);
