@@ -49,10 +49,10 @@ internal sealed class BoundsTracker2 : TileWriterBase
         int num4 = -1;
         int num5 = -1;
         int num6 = 0;
-        if (!CanFinish() || originalBoundaries.Y < top)
+        if (!CanFinish() || originalBoundaries.Y < top || originalBoundaries.X < left)
         {
             // Rows at or below the known top cannot lower it, so the scan height is cut short.
-            if (CanFinish() && originalBoundaries.Bottom > top)
+            if (CanFinish() && originalBoundaries.X >= left && originalBoundaries.Bottom > top)
             {
                 num3 -= originalBoundaries.Bottom - top;
             }
