@@ -6,8 +6,8 @@ internal sealed class TintEffect : EffectBase, BitCursor, IRegionMapper
 
 	public void ApplyTint(ImageRegion region, long[] pixels, Extent sourceExtent, Extent targetExtent)
 	{
-		// When this product is zero, the pixels are passed on unchanged.
-		if (hcw * this.v != 0)
+		// When hcw or v is zero, the pixels are passed on unchanged.
+		if (hcw != 0 && this.v != 0)
 		{
 			for (int i = 0; i < pixels.Length; i++)
 			{
