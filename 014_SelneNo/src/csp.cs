@@ -684,6 +684,10 @@ internal abstract class LockingEnumerator<T> : ResourceHolder2<T>
 
 	public override void ReleaseResources()
 	{
+		if (hasCurrent)
+		{
+			ReleaseItem(segments.Current);
+		}
 		// Unlocks before the enumerator is reset, so a held monitor is not left behind.
 		Unlock();
 		hasCurrent = false;
