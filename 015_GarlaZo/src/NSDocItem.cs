@@ -899,26 +899,19 @@ namespace GarlaZo
                                 try
                                 {
                                     GarlaZo.NetworkSecurity.DeleteFileHard(sNewPath);
-                                    System.Threading.Thread.Sleep(250);
-                                    checked
-                                    {
-                                        --num3;
-                                    }
-                                    num2 = 0;
-                                    continue;
                                 }
                                 catch (Exception ex3)
                                 {
                                     ProjectData.SetProjectError(ex3);
-                                    System.Threading.Thread.Sleep(250);
-                                    checked
-                                    {
-                                        --num3;
-                                    }
-                                    num2 = 0;
                                     ProjectData.ClearProjectError();
-                                    continue;
                                 }
+                                System.Threading.Thread.Sleep(250);
+                                checked
+                                {
+                                    --num3;
+                                }
+                                num2 = 0;
+                                continue;
                             }
                             try
                             {
