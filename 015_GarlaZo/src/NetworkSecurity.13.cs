@@ -244,17 +244,17 @@ namespace GarlaZo
                 return local;
             };
             DataSet oDSOut = default;
-            var checkoutCallFailed = true;
             try
             {
                 if (oKHD == null)  {try { oKHD = GetKHD(); } catch (Exception ex) { ProjectData.SetProjectError(ex); ProjectData.ClearProjectError(); }};
-                if (oKHD != null) { oDSOut = oKHD.FillDataSet("[dbo].[ky_NETSPCheckoutDocument]", oParam, true); checkoutCallFailed = oDSOut == null; }
+                if (oKHD != null) oDSOut = oKHD.FillDataSet("[dbo].[ky_NETSPCheckoutDocument]", oParam, true);
             }
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
                 ProjectData.ClearProjectError();
             }
+            var checkoutCallFailed = oDSOut == null;
             // oOut stays true unless an existing check-out blocks this one. hadCheckout records
             // whether the procedure returned a tracked row at all.
             var oOut = true;
