@@ -586,47 +586,45 @@ namespace GarlaZo
                 return;
             // The download replaces the target only when the blob is newer. Any other result falls
             // through to the file-server path.
-            if (!string.IsNullOrEmpty(sCurrentType))
-                if (string.Compare(sCurrentType, "fol") != 0)
-                    if (Globals.UseAzureBlobStorage)
+            if (string.Compare(sCurrentType, "fol") != 0)
+                if (Globals.UseAzureBlobStorage)
+                {
+                    if (string.IsNullOrEmpty(strSourceFolderName))
+                        return;
+
+                    KHAzureFunctions.AzureResult arTmp;
+                    if (bCurrent)
+                        arTmp = KHAzureFunctions.AzureFunctions.DownloadDocumentFromAzureIfNewer(strSourceFolderName, Globals.AzureBlobStorageClientVersionsFolder, Path.GetDirectoryName(sTarget), Path.GetFileName(sTarget));
+                    else
                     {
-                        if (string.IsNullOrEmpty(strSourceFolderName))
-                            return;
-
-                        KHAzureFunctions.AzureResult arTmp;
-                        if (bCurrent)
-                            arTmp = KHAzureFunctions.AzureFunctions.DownloadDocumentFromAzureIfNewer(strSourceFolderName, Globals.AzureBlobStorageClientVersionsFolder, Path.GetDirectoryName(sTarget), Path.GetFileName(sTarget));
-                        else
-                        {
-                            arTmp = KHAzureFunctions.AzureFunctions.DownloadDocumentFromAzureIfNewer(strSourceFolderName, Globals.AzureBlobStorageClientFolder, Path.GetDirectoryName(sTarget), Path.GetFileName(sTarget));
-                        }
-                        if (arTmp.ErrorCode == KHAzureFunctions.AzureResult.AzureResultCode.Success)
-                            return;
-                        // error -- if it's newer in blob storage, we replace it -- otherwise; it's the same or the file in blob storage does not exist
+                        arTmp = KHAzureFunctions.AzureFunctions.DownloadDocumentFromAzureIfNewer(strSourceFolderName, Globals.AzureBlobStorageClientFolder, Path.GetDirectoryName(sTarget), Path.GetFileName(sTarget));
                     }
-
-            if (!string.IsNullOrEmpty(sCurrentType))
-                if (string.Compare(sCurrentType, "fol") != 0)
-                {
-                    //regular file...
-                    if (!FileExists(sFilePath))
-                        // file does not exist local and does not exist in Azure; jump out
+                    if (arTmp.ErrorCode == KHAzureFunctions.AzureResult.AzureResultCode.Success)
                         return;
+                    // error -- if it's newer in blob storage, we replace it -- otherwise; it's the same or the file in blob storage does not exist
                 }
-                else
-                {
-                    //folder
-                    if (File.Exists(sTarget))
-                        // nothing needed; we already created this
-                        return;
 
-                    // create empty fake folder to download files into
-                    string html = "<html><body>(folder)</body></html>";
-                    // A folder entry gets a small HTML page as its placeholder. It is written only
-                    // once, because an existing target returns early.
-                    File.WriteAllText(sTarget, html);
+            if (string.Compare(sCurrentType, "fol") != 0)
+            {
+                //regular file...
+                if (!FileExists(sFilePath))
+                    // file does not exist local and does not exist in Azure; jump out
                     return;
-                }
+            }
+            else
+            {
+                //folder
+                if (File.Exists(sTarget))
+                    // nothing needed; we already created this
+                    return;
+
+                // create empty fake folder to download files into
+                string html = "<html><body>(folder)</body></html>";
+                // A folder entry gets a small HTML page as its placeholder. It is written only
+                // once, because an existing target returns early.
+                File.WriteAllText(sTarget, html);
+                return;
+            }
 
             // update Azure Blob Storage first
             if (Globals.UseAzureBlobStorage)
