@@ -154,16 +154,9 @@ internal sealed class WorkPartitioner
 				ulong limit = (ulong)((IHasSource)processor).GetSource().GetMemoryLimit(processor);
 				// A limit of zero or less means the source sets no cap, so only the allocator
 				// decides.
-				if (limit > 0L)
+				if (limit > 0L && limit < required)
 				{
-					if (limit < required)
-					{
-						fits = false;
-					}
-					else
-					{
-						fits = ComputeEngine.GetAllocator(WorkPartitioner.timeBudget).CanAllocate(required);
-					}
+					fits = false;
 				}
 				else
 				{
