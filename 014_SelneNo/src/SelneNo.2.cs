@@ -149,13 +149,8 @@ internal sealed class TileProcessor
 				// hard cap. Exceeding it fails the tile like a refused allocation.
 				requiredMemory = sink.__n9bc21795b6882e408dd8c66e(tile);
 				memoryLimit = (ulong)sink.MemoryMgr.cqli(sink);
-				if (memoryLimit > 0) {
-					if (memoryLimit < requiredMemory) {
-						canAllocate = false;
-					}
-					else {
-						canAllocate = PolicyFactory.GetSharedPolicy(MemoryContext).__ncf7116501311d386777af11e(requiredMemory);
-					}
+				if (memoryLimit > 0 && memoryLimit < requiredMemory) {
+					canAllocate = false;
 				}
 				else {
 					canAllocate = PolicyFactory.GetSharedPolicy(MemoryContext).__ncf7116501311d386777af11e(requiredMemory);
