@@ -337,7 +337,7 @@ internal sealed class Vp8Predictor
         IList<byte> src, int srcPtr, int srcStride, int height, int mx, int my)
     {
         int x, y;
-        byte[] buffData, data;
+        byte[] data;
         int di, bufDataPtr;
         var weights = CodecTables.RowTable[mx - 1];
         var verticalWeights = CodecTables.RowTable[my - 1];
@@ -364,12 +364,9 @@ internal sealed class Vp8Predictor
             srcPtr += srcStride;
         }
 
-        buffData = _bytePool.Rent(lenData);
         bufDataPtr = (2 - Convert.ToInt32(verticalTaps == 4)) * width;
 
-        Array.Copy(data, 0, buffData, 0, lenData);
-
-        var bufferList = AsList(buffData);
+        var bufferList = AsList(data);
         for (y = 0; y < height; y++)
         {
             for (x = 0; x < width; x++)
@@ -382,7 +379,6 @@ internal sealed class Vp8Predictor
         }
 
         _bytePool.Return(data);
-        _bytePool.Return(buffData);
     }
 
     /// <summary>
