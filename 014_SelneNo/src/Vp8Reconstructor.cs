@@ -375,26 +375,24 @@ internal sealed class Vp8Reconstructor
             srcOffset += srcStride;
         }
 
-        byte[] secondPass = this.cache.Rent(size);
+        byte[] verticalFilter = ArithmeticTables.SixTapFilters[my - 1];
         int readOffset = lead * width;
         // Starting the read offset lead rows in lines it up with the block's first row.
-        Array.Copy(firstPass, 0, secondPass, 0, size);
-        IList<byte> intermediate = AsList(secondPass);
+        IList<byte> intermediate = AsList(firstPass);
         for (int row = 0; row < rows; row++)
         {
             for (int col = 0; col < width; col++)
             {
-                dst[dstOffset + col] = FilterTaps(secondTaps, intermediate, readOffset, clampTable, 1024, ArithmeticTables.SixTapFilters[my - 1], width, col);
+                dst[dstOffset + col] = FilterTaps(secondTaps, intermediate, readOffset, clampTable, 1024, verticalFilter, width, col);
             }
 
             dstOffset += dstStride;
             readOffset += width;
         }
 
-        // Both buffers are returned after the last read. Returning one earlier would let the pool
+        // The buffer is returned after the last read. Returning it earlier would let the pool
         // lend it out while it is still in use.
         this.cache.Return(firstPass);
-        this.cache.Return(secondPass);
     }
 
     /// <summary>
