@@ -178,13 +178,8 @@ static class VectorRasterizer
                 // The band restarts from x = 0 at half height, so tiles already saved in it are
                 // rendered again. The smaller height is kept for later bands. Below 2 rows the
                 // error is rethrown.
-                if (e is OutOfMemoryException or ArgumentException)
+                if ((e is OutOfMemoryException or ArgumentException) && rasterBounds.Height >= 2)
                 {
-                    if (rasterBounds.Height < 2)
-                    {
-                        image.Dispose();
-                        throw;
-                    }
                     rasterBounds.Height = rasterBounds.Height / 2;
                     continue;
                 }
