@@ -267,9 +267,10 @@ internal sealed class XmlWriterWrapper
 				string text2 = text;
 				// A numbered suffix is tried until the name clashes with neither an original key
 				// nor an earlier replacement; after 999 tries the key is left unmapped.
+				System.Collections.ArrayList replacements = new System.Collections.ArrayList(dictionary2.Values);
 				for (int i = 1; i < 1000; i++)
 				{
-					if (!dictionary.Contains(text2) && !new System.Collections.ArrayList(dictionary2.Values).Contains(text2))
+					if (!dictionary.Contains(text2) && !replacements.Contains(text2))
 					{
 						dictionary2.Add(key, text2);
 						break;
