@@ -10,48 +10,47 @@ internal sealed class YcbcrToCmykConverter : CmykConverterBase
     /// </summary>
     protected override void ConvertRowsYcbcrToCmyk(byte[] source, int sourceOffset, int sourceLength, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
     {
-        int destinationIndex = 0;
-        for (int sourceIndex = sourceOffset, pixel = 0; pixel < width * height; sourceIndex += 3, pixel++)
+        for (int row = 0; row < height; row++)
         {
-            if (pixel % width == 0)
+            int sourceIndex = sourceOffset + amwt * row;
+            int destinationIndex = destinationOffset + row * destinationStride;
+            for (int column = 0; column < width; column++, sourceIndex += 3)
             {
-                sourceIndex = sourceOffset + amwt * (pixel / width);
-                destinationIndex = destinationOffset + (pixel / width) * destinationStride;
-            }
-            short luma = source[sourceIndex];
-            short cb = source[sourceIndex + 1];
-            short cr = source[sourceIndex + 2];
-            // JFIF YCbCr to RGB. The results are not clamped, so they can fall outside 0..255 and
-            // the CMY values outside 0..1.
-            float red = (float)(luma + 1.402 * (cr - 128));
-            float green = (float)(luma - 0.34414 * (cb - 128) - 0.71414 * (cr - 128));
-            float blue = (float)(luma + 1.772 * (cb - 128));
-            float cyan = 1f - red / 255f;
-            float magenta = 1f - green / 255f;
-            float yellow = 1f - blue / 255f;
-            // K is the smallest of C, M and Y, capped at 1.
-            float black = Math.Min(Math.Min(Math.Min(1f, cyan), magenta), yellow);
-            // Near-black pixels would divide by almost zero, so their CMY is zeroed and only K
-            // carries the tone.
-            if (Math.Abs(black - 1f) < 0.001)
-            {
-                cyan = 0f;
-                magenta = 0f;
-                yellow = 0f;
-            }
-            else
-            {
-                cyan = (cyan - black) / (1f - black);
-                magenta = (magenta - black) / (1f - black);
-                yellow = (yellow - black) / (1f - black);
-            }
+                short luma = source[sourceIndex];
+                short cb = source[sourceIndex + 1];
+                short cr = source[sourceIndex + 2];
+                // JFIF YCbCr to RGB. The results are not clamped, so they can fall outside 0..255 and
+                // the CMY values outside 0..1.
+                float red = (float)(luma + 1.402 * (cr - 128));
+                float green = (float)(luma - 0.34414 * (cb - 128) - 0.71414 * (cr - 128));
+                float blue = (float)(luma + 1.772 * (cb - 128));
+                float cyan = 1f - red / 255f;
+                float magenta = 1f - green / 255f;
+                float yellow = 1f - blue / 255f;
+                // K is the smallest of C, M and Y, capped at 1.
+                float black = Math.Min(Math.Min(Math.Min(1f, cyan), magenta), yellow);
+                // Near-black pixels would divide by almost zero, so their CMY is zeroed and only K
+                // carries the tone.
+                if (Math.Abs(black - 1f) < 0.001)
+                {
+                    cyan = 0f;
+                    magenta = 0f;
+                    yellow = 0f;
+                }
+                else
+                {
+                    cyan = (cyan - black) / (1f - black);
+                    magenta = (magenta - black) / (1f - black);
+                    yellow = (yellow - black) / (1f - black);
+                }
 
-            // Stores inverted CMYK with each channel clamped to 0..255, e.g. white gives
-            // 255,255,255,255 and black gives 255,255,255,0.
-            destination[destinationIndex++] = (byte)Math.Max(0f, Math.Min(255f, 255f * (1f - cyan) * (1f - black)));
-            destination[destinationIndex++] = (byte)Math.Max(0f, Math.Min(255f, 255f * (1f - magenta) * (1f - black)));
-            destination[destinationIndex++] = (byte)Math.Max(0f, Math.Min(255f, 255f * (1f - yellow) * (1f - black)));
-            destination[destinationIndex++] = (byte)Math.Max(0f, Math.Min(255f, 255f * (1f - black)));
+                // Stores inverted CMYK with each channel clamped to 0..255, e.g. white gives
+                // 255,255,255,255 and black gives 255,255,255,0.
+                destination[destinationIndex++] = (byte)Math.Max(0f, Math.Min(255f, 255f * (1f - cyan) * (1f - black)));
+                destination[destinationIndex++] = (byte)Math.Max(0f, Math.Min(255f, 255f * (1f - magenta) * (1f - black)));
+                destination[destinationIndex++] = (byte)Math.Max(0f, Math.Min(255f, 255f * (1f - yellow) * (1f - black)));
+                destination[destinationIndex++] = (byte)Math.Max(0f, Math.Min(255f, 255f * (1f - black)));
+            }
         }
     }
 
