@@ -196,7 +196,7 @@ internal sealed partial class TileWriter2
                     ulong ulimit = (ulong)a.GetData().cxcn(a);
                     // A positive limit takes precedence. The candidate must fit under the limit,
                     // and the probe is then asked about the candidate.
-                    bool ismem = ulimit > 0 ? ulimit >= e && AllocatorFactory.Get(MemoryProbe).__n0c276a5ae7d587b1c7588757(e) : AllocatorFactory.Get(MemoryProbe).__n0c276a5ae7d587b1c7588757(e);
+                    bool ismem = (ulimit == 0 || ulimit >= e) && AllocatorFactory.Get(MemoryProbe).__n0c276a5ae7d587b1c7588757(e);
                     if (!ismem) continue;
 
                     tileHeight = c;
@@ -503,22 +503,8 @@ internal sealed partial class TileWriter2
 
                 ulong j = (ulong)a.GetData().cxcn(a);
 
-                bool k;
-                if (j > 0)
-                {
-                    if (j < i)
-                    {
-                        k = false;
-                    }
-                    else
-                    {
-                        k = AllocatorFactory.Get(MemoryProbe).__n0c276a5ae7d587b1c7588757(i);
-                    }
-                }
-                else
-                {
-                    k = AllocatorFactory.Get(MemoryProbe).__n0c276a5ae7d587b1c7588757(i);
-                }
+                // A positive limit below the need rejects the tile without asking the probe.
+                bool k = (j == 0 || j >= i) && AllocatorFactory.Get(MemoryProbe).__n0c276a5ae7d587b1c7588757(i);
 
                 if (k)
                 {
