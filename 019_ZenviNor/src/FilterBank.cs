@@ -181,6 +181,11 @@ internal sealed partial class FilterBank
         BilinearHorizontal(8, destination, destinationOffset, destinationStride, source, sourceOffset, sourceStride, height, fractionX, fractionY);
     }
 
+    private void BilinearHorizontal4(IList<byte> destination, int destinationOffset, int destinationStride, IList<byte> source, int sourceOffset, int sourceStride, int height, int fractionX, int fractionY)
+    {
+        BilinearHorizontal(4, destination, destinationOffset, destinationStride, source, sourceOffset, sourceStride, height, fractionX, fractionY);
+    }
+
     /// <summary>
     /// Horizontal bilinear weights sum to 8. Example: with fractionX 3, pixels 100 and 180 give
     /// (5*100 + 3*180 + 4) &gt;&gt; 3 = 130. Each row reads column + 1, so the source needs width +
@@ -342,16 +347,8 @@ internal sealed partial class FilterBank
                 new FilterBank.BlockPredictor[]
                 {
                     new FilterBank.BlockPredictor(this.CopyBlock4),
-                    new FilterBank.BlockPredictor((IList<byte> destination, int destinationOffset, int destinationStride, IList<byte> source, int sourceOffset, int sourceStride, 
-                    int height, int fractionX, int fractionY) =>
-                    {
-                        BilinearHorizontal(4, destination, destinationOffset, destinationStride, source, sourceOffset, sourceStride, height, fractionX, fractionY);
-                    }),
-                    new FilterBank.BlockPredictor((IList<byte> destination, int destinationOffset, int destinationStride, IList<byte> source, int sourceOffset, int sourceStride, 
-                    int height, int fractionX, int fractionY) =>
-                    {
-                        BilinearHorizontal(4, destination, destinationOffset, destinationStride, source, sourceOffset, sourceStride, height, fractionX, fractionY);
-                    })
+                    new FilterBank.BlockPredictor(this.BilinearHorizontal4),
+                    new FilterBank.BlockPredictor(this.BilinearHorizontal4)
                 },
                 new FilterBank.BlockPredictor[]
                 {
