@@ -628,11 +628,11 @@ internal sealed class XmlFontLoader : TreeNode4
 
     private void SetAdvance(System.Xml.XmlNode node, CachedPage glyph)
     {
-        string advance = GetAttribute(node, StringDecoder.DecodeString(312507634));
+        double width = 0;
         // An explicit advance wins. Otherwise a glyph with outline data takes the magnitude of the
         // third bound value minus the first: 10 and 610 give 600. A glyph with neither gets no
         // call to cokw.
-        if (double.TryParse(advance, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double width))
+        if (TryGetDouble(node, StringDecoder.DecodeString(312507634), ref width))
         {
             glyph.cokw(width);
             return;
