@@ -85,21 +85,12 @@ internal sealed class ZlibWriter : StreamBase, IProcessor, IValueBox
   {
     IValueBox innerBox = this.output as IValueBox;
     object innerState = innerBox != null ? innerBox.GetValue() : (object) null;
-    if (this.useTransform)
-    {
-      SavedState transformState = new SavedState();
-      transformState.SetState(innerState);
-      transformState.SetHandle(ObjectSnapshot.Capture((object) this.transformStream));
-      transformState.AdlerHigh = this.adlerHigh;
-      transformState.AdlerLow = this.adlerLow;
-      return (object) transformState;
-    }
-    SavedState deflateState = new SavedState();
-    deflateState.SetState(innerState);
-    deflateState.SetHandle(ObjectSnapshot.Capture((object) this.deflateStream));
-    deflateState.AdlerHigh = this.adlerHigh;
-    deflateState.AdlerLow = this.adlerLow;
-    return (object) deflateState;
+    SavedState savedState = new SavedState();
+    savedState.SetState(innerState);
+    savedState.SetHandle(ObjectSnapshot.Capture(this.useTransform ? (object) this.transformStream : (object) this.deflateStream));
+    savedState.AdlerHigh = this.adlerHigh;
+    savedState.AdlerLow = this.adlerLow;
+    return (object) savedState;
   }
 
   public void SetValue(object d)
