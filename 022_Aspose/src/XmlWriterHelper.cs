@@ -272,10 +272,11 @@ internal sealed class XmlWriterHelper
                 BuildValidName(key, sb);
                 string baseName = sb.ToString();
                 candidate = baseName;
+                ArrayList given = new ArrayList(renamed.Values);
                 // Up to 999 tries; if every candidate is taken, the key is left out of the map.
                 for (suffix = 1; suffix < 1000; suffix++)
                 {
-                    if (!keys.Contains(candidate) && !new ArrayList(renamed.Values).Contains(candidate))
+                    if (!keys.Contains(candidate) && !given.Contains(candidate))
                     {
                         renamed.Add(key, candidate);
                         break;
