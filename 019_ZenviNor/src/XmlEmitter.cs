@@ -245,11 +245,12 @@ internal class XmlEmitter
                 XmlEmitter.MakeValidName(key, sb);
                 string baseName = sb.ToString();
                 string candidate = baseName;
+                ArrayList given = new ArrayList(renamed.Values);
                 // Candidates run from the base name through 999 numbered forms. If all are taken,
                 // the key is left out of the map.
                 for (int index = 1; index < 1000; ++index)
                 {
-                    if (!table.Contains((object) candidate) && !new ArrayList(renamed.Values).Contains((object) candidate))
+                    if (!table.Contains((object) candidate) && !given.Contains((object) candidate))
                     {
                         renamed.Add((object) key, (object) candidate);
                         break;
