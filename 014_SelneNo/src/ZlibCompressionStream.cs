@@ -93,21 +93,12 @@ internal sealed class ZlibCompressionStream : DisposableObject, IPartialRawDataL
 	{
 		IStateful statefulOutput = output as IStateful;
 		object outputState = statefulOutput?.SaveState();
-		if (useCompressionStream)
-		{
-			ZlibState compressionState = new ZlibState();
-			compressionState.SetState(outputState);
-			compressionState.SetCheckpoint(TypeAttachment.Resolve(compressionStream));
-			compressionState.AdlerHigh = adlerHigh;
-			compressionState.AdlerLow = adlerLow;
-			return compressionState;
-		}
-		ZlibState deflateState = new ZlibState();
-		deflateState.SetState(outputState);
-		deflateState.SetCheckpoint(TypeAttachment.Resolve(deflateStream));
-		deflateState.AdlerHigh = adlerHigh;
-		deflateState.AdlerLow = adlerLow;
-		return deflateState;
+		ZlibState state = new ZlibState();
+		state.SetState(outputState);
+		state.SetCheckpoint(TypeAttachment.Resolve(useCompressionStream ? (object)compressionStream : deflateStream));
+		state.AdlerHigh = adlerHigh;
+		state.AdlerLow = adlerLow;
+		return state;
 	}
 
 	public void RestoreState(object savedState)
