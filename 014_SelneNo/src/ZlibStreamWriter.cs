@@ -115,24 +115,12 @@ internal sealed class ZlibStreamWriter :
     {
         var streamState = (output as ICacheHolder)?.CreateState();
         object state = streamState;
-        if (useCodecStream)
-        {
-            var exportState = new SavedStateHolder();
-            exportState.SetState(state);
-            exportState.SetWrapper(TypeMemberPair.FromObject(codecStream));
-            exportState.ChecksumHigh = checksumHigh;
-            exportState.ChecksumLow = checksumLow;
-            return exportState;
-        }
-        else
-        {
-            var exportState = new SavedStateHolder();
-            exportState.SetState(state);
-            exportState.SetWrapper(TypeMemberPair.FromObject(deflateStream));
-            exportState.ChecksumHigh = checksumHigh;
-            exportState.ChecksumLow = checksumLow;
-            return exportState;
-        }
+        var exportState = new SavedStateHolder();
+        exportState.SetState(state);
+        exportState.SetWrapper(TypeMemberPair.FromObject(useCodecStream ? (object)codecStream : deflateStream));
+        exportState.ChecksumHigh = checksumHigh;
+        exportState.ChecksumLow = checksumLow;
+        return exportState;
     }
 
     /// <summary>
