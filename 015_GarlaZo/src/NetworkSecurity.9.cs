@@ -181,6 +181,8 @@ namespace GarlaZo
                         // upload step when the cloud download failed and the file exists on disk.
                         if (!FileExists(sSourcePath))
                             return string.Empty;
+                        if (!Globals.UseAzureBlobStorage)
+                            return FileText(sSourcePath);
                     }
                     else
                     {
