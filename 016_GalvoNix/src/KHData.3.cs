@@ -181,6 +181,7 @@ namespace GalvoNix
                                 ProjectData.ClearProjectError();
                             }
 
+                            oDataTable.Clear();
                             oDataAdapter.Fill(oDataTable);
                             ProjectData.ClearProjectError();
                         }
