@@ -153,6 +153,8 @@ namespace GalvoNix
                 {
                     // Only one retry is made. A second failure rethrows the current exception with
                     // its stack intact.
+                    try { oCmd.Dispose(); } catch { }
+                    try { oDataAdpt.Dispose(); } catch { }
                     if (bRetried) throw;
                     bRetried = true;
 
