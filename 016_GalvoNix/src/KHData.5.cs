@@ -35,21 +35,22 @@ namespace GalvoNix
                 }
                 catch (Exception exp)
                 {
-                    try
-                    {
-                        // The log context is the procedure name followed by the parameter list in
-                        // brackets. For a procedure named GetItems, the context is "GetItems("
-                        // plus the ListParameters text plus ")".
-                        LogError(exp, Conversions.ToString(((procedureName + "(")
-                                        + ListParameters(parameters)) + ")"));
-                    }
-                    catch (Exception exp2)
-                    {
-                    }
-                    // The stored error text is the full exception dump, a CR LF pair, and then the
-                    // message alone.
-                    SetKHError(KHErrorCodes.CommandFailure, exp.ToString() + "\r\n" + exp.Message);
                 }
+
+                try
+                {
+                    // The log context is the procedure name followed by the parameter list in
+                    // brackets. For a procedure named GetItems, the context is "GetItems("
+                    // plus the ListParameters text plus ")".
+                    LogError(ex, Conversions.ToString(((procedureName + "(")
+                                    + ListParameters(parameters)) + ")"));
+                }
+                catch (Exception exp2)
+                {
+                }
+                // The stored error text is the full exception dump, a CR LF pair, and then the
+                // message alone.
+                SetKHError(KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
 
                 // The exception that broke command construction is always the one rethrown,
                 // whether or not the cleanup above succeeded.
@@ -337,18 +338,19 @@ namespace GalvoNix
                     }
                     catch (Exception exp1)
                     {
-                        try
-                        {
-                            LogError(exp1,
-                                Conversions.ToString(((procedureName + "(")
-                                                      + ListParameters(parameters)) + ")"));
-                        }
-                        catch (Exception exp2)
-                        {
-                        }
-
-                        SetKHError(KHErrorCodes.CommandFailure, exp1.ToString() + "\r\n" + exp1.Message);
                     }
+
+                    try
+                    {
+                        LogError(exp,
+                            Conversions.ToString(((procedureName + "(")
+                                                  + ListParameters(parameters)) + ")"));
+                    }
+                    catch (Exception exp2)
+                    {
+                    }
+
+                    SetKHError(KHErrorCodes.CommandFailure, exp.ToString() + "\r\n" + exp.Message);
 
                     throw exp;
                 }
@@ -591,17 +593,18 @@ namespace GalvoNix
                 }
                 catch (Exception exp)
                 {
-                    try
-                    {
-                        // For plain statements the log context is the SQL text itself.
-                        LogError(exp, Conversions.ToString(sSQL));
-                    }
-                    catch (Exception exp2)
-                    {
-                    }
-
-                    SetKHError(KHErrorCodes.CommandFailure, exp.ToString() + "\r\n" + exp.Message);
                 }
+
+                try
+                {
+                    // For plain statements the log context is the SQL text itself.
+                    LogError(ex, Conversions.ToString(sSQL));
+                }
+                catch (Exception exp2)
+                {
+                }
+
+                SetKHError(KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
 
                 throw ex;
             }
@@ -678,8 +681,9 @@ namespace GalvoNix
                     }
 
                     // This second fill is the only retry. Its exception goes to the outer catch
-                    // and then to the caller. It fills the same DataSet instance the first attempt
-                    // used.
+                    // and then to the caller. It fills a fresh DataSet, not the one the first
+                    // attempt used.
+                    moData = new DataSet();
                     adapter.Fill(moData);
                 }
             }
@@ -807,16 +811,17 @@ namespace GalvoNix
                 }
                 catch (Exception exp)
                 {
-                    try
-                    {
-                        LogError(exp, Conversions.ToString(procedureName));
-                    }
-                    catch (Exception exp2)
-                    {
-                    }
-
-                    SetKHError(KHErrorCodes.CommandFailure, exp.ToString() + "\r\n" + exp.Message);
                 }
+
+                try
+                {
+                    LogError(ex, Conversions.ToString(procedureName));
+                }
+                catch (Exception exp2)
+                {
+                }
+
+                SetKHError(KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
 
                 throw ex;
             }
@@ -873,7 +878,7 @@ namespace GalvoNix
                 try
                 {
                     // As in the statement variant, a failed fill triggers one reopen-and-refill on
-                    // the same connection and DataSet.
+                    // the same connection, into a fresh DataSet.
                     adapter.Fill(moData);
                 }
                 catch (Exception ex)
@@ -891,6 +896,7 @@ namespace GalvoNix
                     {
                     }
 
+                    moData = new DataSet();
                     adapter.Fill(moData);
                 }
             }
