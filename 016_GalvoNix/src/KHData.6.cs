@@ -32,22 +32,20 @@ namespace GalvoNix
             {
                 try
                 {
-                    // If the constructor itself threw, cmd is still null and Dispose throws a
-                    // NullReferenceException, which is what routes into the logging below; when
-                    // the dispose succeeds nothing is logged or recorded before the rethrow.
+                    LogError(ex, procedureName + "(" + ListParameters(parameters) + ")");
+                }
+                catch (Exception eee)
+                {
+                    //Ignore error
+                }
+                SetKHError(KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
+                try
+                {
                     cmd.Dispose();
                 }
                 catch (Exception exx)
                 {
-                    try
-                    {
-                        LogError(exx, procedureName + "(" + ListParameters(parameters) + ")");
-                    }
-                    catch (Exception eee)
-                    {
-                        //Ignore error
-                    }
-                    SetKHError(KHErrorCodes.CommandFailure, exx.ToString() + "\r\n" + exx.Message);
+                    //Ignore error
                 }
 
                 // throw ex restarts the stack trace at this line; a bare throw would keep the
@@ -109,9 +107,9 @@ namespace GalvoNix
             }
             // Open the connection and fill the DataSet
 
-            if (oConnection.State != ConnectionState.Open) oConnection.Open();
             try
             {
+                if (oConnection.State != ConnectionState.Open) oConnection.Open();
                 try
                 {
                     // This overrides the CommandTimeout of mnCommandTimeout set when the command
@@ -210,10 +208,10 @@ namespace GalvoNix
 
                     try
                     {
-                        // The connection belongs to the caller, yet on a fill failure it is
-                        // disposed here before the exception is rethrown, so the caller's
-                        // connection is no longer usable afterwards.
-                        oConnection.Dispose();
+                        // The connection belongs to the caller, so on a fill failure it is only
+                        // closed here before the exception is rethrown, and the caller can still
+                        // use it afterwards.
+                        oConnection.Close();
                     }
                     catch (Exception exx)
                     {
@@ -293,19 +291,20 @@ namespace GalvoNix
             {
                 try
                 {
+                    LogError(ex, procedureName + "(" + ListParameters(parameters) + ")");
+                }
+                catch (Exception eee)
+                {
+                    //Ignore error
+                }
+                SetKHError(KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
+                try
+                {
                     cmd.Dispose();
                 }
                 catch (Exception exx)
                 {
-                    try
-                    {
-                        LogError(exx, procedureName + "(" + ListParameters(parameters) + ")");
-                    }
-                    catch (Exception eee)
-                    {
-                        //Ignore error
-                    }
-                    SetKHError(KHErrorCodes.CommandFailure, exx.ToString() + "\r\n" + exx.Message);
+                    //Ignore error
                 }
 
                 throw ex;
@@ -550,19 +549,20 @@ namespace GalvoNix
             {
                 try
                 {
+                    LogError(ex, procedureName + "(" + ListParameters(parameters) + ")");
+                }
+                catch (Exception eee)
+                {
+                    //Ignore error
+                }
+                SetKHError(KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
+                try
+                {
                     cmd.Dispose();
                 }
                 catch (Exception exx)
                 {
-                    try
-                    {
-                        LogError(exx, procedureName + "(" + ListParameters(parameters) + ")");
-                    }
-                    catch (Exception eee)
-                    {
-                        //Ignore error
-                    }
-                    SetKHError(KHErrorCodes.CommandFailure, exx.ToString() + "\r\n" + exx.Message);
+                    //Ignore error
                 }
 
                 throw ex;
