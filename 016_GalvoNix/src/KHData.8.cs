@@ -653,8 +653,11 @@ namespace GalvoNix
                 {
                     try
                     {
-                        objConn.Open();
-                        objComm.ExecuteReader();
+                        if (parameters != null)
+                            objComm.Parameters.AddRange(parameters);
+
+                        objComm.Transaction = objTran;
+                        objComm.ExecuteReader().Close();
 
                         // The value is read by name from the command's parameter collection, so
                         // the procedure must expose a parameter called "@IsLogoChanged" on the
@@ -678,6 +681,14 @@ namespace GalvoNix
                             catch (Exception ex2)
                             {
                             }
+                        }
+                        try
+                        {
+                            while (objComm.Parameters.Count > 0)
+                                objComm.Parameters.RemoveAt(0);
+                        }
+                        catch (Exception ex2)
+                        {
                         }
                         try
                         {
@@ -752,8 +763,11 @@ namespace GalvoNix
                 {
                     try
                     {
-                        objConn.Open();
-                        objComm.ExecuteReader();
+                        if (parameters != null)
+                            objComm.Parameters.AddRange(parameters);
+
+                        objComm.Transaction = objTran;
+                        objComm.ExecuteReader().Close();
 
                         nReturn = objComm.Parameters["@IsLogoChanged"].Value.ToString();
 
@@ -771,6 +785,14 @@ namespace GalvoNix
                             catch (Exception ex2)
                             {
                             }
+                        }
+                        try
+                        {
+                            while (objComm.Parameters.Count > 0)
+                                objComm.Parameters.RemoveAt(0);
+                        }
+                        catch (Exception ex2)
+                        {
                         }
                         try
                         {
