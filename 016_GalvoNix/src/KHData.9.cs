@@ -157,17 +157,17 @@ namespace GalvoNix
                         writer.WriteLine();
                         writer.WriteLine("This is the current Source Error Log : ");
                         writer.WriteLine("-------------------------------------------");
-                        writer.WriteLine(objEx.Source.ToString());
+                        writer.WriteLine(objEx.Source?.ToString());
                         writer.WriteLine();
                         writer.WriteLine();
                         writer.WriteLine("This is the current TargetSite Error Log : ");
                         writer.WriteLine("-----------------------------------------------");
-                        writer.WriteLine(objEx.TargetSite.ToString());
+                        writer.WriteLine(objEx.TargetSite?.ToString());
                         writer.WriteLine();
                         writer.WriteLine();
                         writer.WriteLine("This is the current StackTrace Error Log : ");
                         writer.WriteLine("-----------------------------------------------");
-                        writer.Write(objEx.StackTrace.ToString());
+                        writer.Write(objEx.StackTrace?.ToString());
                     }
                 }
                 catch (Exception exc)

@@ -117,6 +117,26 @@ namespace EnterpriseApplications.Tests.GalvoNix
         }
 
         [Fact]
+        public void ErrorThatWasNeverThrownIsLoggedToTheFile()
+        {
+            string sOld = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", msFolder);
+            try
+            {
+                string sLog;
+                using (KHData oData = new KHData())
+                    sLog = oData.LogError(new InvalidOperationException("disk full"), "SaveLetter", "Tests", "1.0");
+
+                Assert.NotEqual("FAIL", sLog);
+                Assert.Contains("disk full", File.ReadAllText(sLog));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", sOld);
+            }
+        }
+
+        [Fact]
         public void DatabaseCallsWithoutADatabaseStopAtTheConnection()
         {
             using (KHData oData = new KHData())
