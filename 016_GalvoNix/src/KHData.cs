@@ -513,6 +513,7 @@ namespace GalvoNix
                         msEvlavelConsole = EvlavelConsole();
                     if (!string.IsNullOrEmpty(msEvlavelConsole))
                     {
+                        SetKHError(KHErrorCodes.NoSamOnConsoleExePath, "Failed to retrieve sam.ini from Console Exe Path");
                         Data = Strings.Space(256);
                         FieldLength = 256;
 
