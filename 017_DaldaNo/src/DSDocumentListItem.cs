@@ -932,7 +932,7 @@ namespace DaldaNo
                             oMatter.Code.Replace("'", "''"), 
                             nSelectedActionId.ToString(), 
                             nDocFolderID.ToString(),
-                            oIMDocs.InnerXml.Replace("'", "''"));
+                            (oIMDocs == null ? string.Empty : oIMDocs.InnerXml).Replace("'", "''"));
                         oDataSet = SharedGlobals.GetDataSet(sProtocol);
                     }
                     catch (Exception ex)
@@ -952,7 +952,7 @@ namespace DaldaNo
                         oMatter.Code.Replace("'", "''"),
                         nSelectedActionId.ToString(),
                         nDocFolderID.ToString(),
-                        oIMDocs.InnerXml.Replace("'", "''"));
+                        (oIMDocs == null ? string.Empty : oIMDocs.InnerXml).Replace("'", "''"));
                     oDataSet = SharedGlobals.GetDataSet(sProtocol);
 
 	            }
