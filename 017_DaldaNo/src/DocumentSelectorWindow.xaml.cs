@@ -289,6 +289,7 @@ namespace DaldaNo
                 }
             }
 
+            oRK?.Close();
             return oSK;
         }
 
@@ -297,6 +298,7 @@ namespace DaldaNo
         /// </summary>
         private void DocumentSelectorWindow_Activated(object sender, EventArgs e)
         {
+            this.Activated -= DocumentSelectorWindow_Activated;
             this.DisableMinimizeButton(this);
             var oSK = this.GetDSW();
             string sDocFolders = Conversions.ToString(oSK.GetValue("DocFoldersPinned", "False"));
@@ -417,6 +419,7 @@ namespace DaldaNo
                 }
             }
 
+            oSK.Close();
             // SizeChanged is hooked only after the restore, so applying the saved size does not
             // write it straight back.
             SizeChanged += DocumentSelectorWindow_SizeChanged;
@@ -497,6 +500,8 @@ namespace DaldaNo
                         oDSWin.SetValue("Maximized", "False");
                 }
             }
+
+            oDSWin.Close();
         }
 
         /// <summary>
@@ -825,6 +830,7 @@ namespace DaldaNo
                 }
 
                 this.gcMainList.Width = new GridLength(nPrevCol, GridUnitType.Star);
+                oSK.Close();
             }
         }
 
@@ -899,7 +905,14 @@ namespace DaldaNo
             var oPMatter = new OleDbParameter("@matter", OleDbType.VarChar, 20);
             oPMatter.Value = this.msSelectedMatter;
             var oParams = new[] { oPMatter };
-            oDS = oKH.FillDataSetWithoutTransaction("[dbo].[ky_NETSPGetMatterDocFolderTree]", oParams, true);
+            try
+            {
+                oDS = oKH.FillDataSetWithoutTransaction("[dbo].[ky_NETSPGetMatterDocFolderTree]", oParams, true);
+            }
+            finally
+            {
+                oKH.Dispose();
+            }
         }
 
         /// <summary>
@@ -1018,6 +1031,7 @@ namespace DaldaNo
             // the window is resized.
             oSK.SetValue("MainListWidth", nNewListPercent.ToString());
             oSK.SetValue("MainPreviewWidth", (this.gDocInfoData.ActualWidth - nPosInt + 1d).ToString());
+            oSK.Close();
         }
 
         private void lvDocuments_MouseDoubleClick(object sender, MouseButtonEventArgs e)
@@ -1125,6 +1139,7 @@ namespace DaldaNo
 
             Microsoft.Win32.RegistryKey oSK = this.GetDSW();
             oSK.SetValue("DocFoldersPinned", this.mbDocFoldersPinned.ToString(), Microsoft.Win32.RegistryValueKind.String);
+            oSK.Close();
         }
 
         /// <summary>
@@ -1163,6 +1178,7 @@ namespace DaldaNo
             }
 
             this.gcMainList.Width = new GridLength(nPrevCol, GridUnitType.Star);
+            oSK.Close();
             if (this.lvDocuments is null)
                 this.pvPreview.Clear();
             else
@@ -1202,6 +1218,7 @@ namespace DaldaNo
             this.pvPreview.Pinned = true;
             Microsoft.Win32.RegistryKey oSK = this.GetDSW();
             oSK.SetValue("PreviewPinned", this.pvPreview.Pinned.ToString(), Microsoft.Win32.RegistryValueKind.String);
+            oSK.Close();
         }
 
         private void pvPreview_UnpinThis()
@@ -1209,6 +1226,7 @@ namespace DaldaNo
             this.pvPreview.Pinned = false;
             Microsoft.Win32.RegistryKey oSK = this.GetDSW();
             oSK.SetValue("PreviewPinned", this.pvPreview.Pinned.ToString(), Microsoft.Win32.RegistryValueKind.String);
+            oSK.Close();
         }
 
         /// <summary>
