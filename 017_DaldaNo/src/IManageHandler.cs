@@ -82,6 +82,7 @@ namespace DaldaNo
 			// The user is cleared before the lookup, so any failure below leaves an empty user and
 			// Connect falls back to the server-only overload.
 			IManageHandler.IManageUser = string.Empty;
+			IManageHandler.IManagePassword = string.Empty;
 			string sSQL = "[dbo].[Ky_NETGetUserSettings] '%01', '%02'";
 			// Single quotes are doubled because the value is spliced into the SQL text as a quoted
 			// literal.
@@ -97,8 +98,8 @@ namespace DaldaNo
 				ProjectData.SetProjectError(ex);
 				IManageHandler.IManageUser = string.Empty;
 				ProjectData.ClearProjectError();
-				// Returning here also skips the password lookup, so the password keeps whatever
-				// value it held for the previous handler.
+				// Returning here also skips the password lookup, so the password stays empty from
+				// the reset above.
 				return;
 			}
 			if (dataSet == null)
@@ -148,8 +149,8 @@ namespace DaldaNo
 				IManageHandler.IManagePassword = string.Empty;
 				return;
 			}
-			// The password is never reset before this lookup, so if no row comes back it keeps the
-			// previous handler's password.
+			// The password was reset before these lookups, so if no row comes back it stays
+			// empty.
 			if (dataSet.Tables[0].Rows.Count > 0)
 			{
 				IManageHandler.IManagePassword = Encryption.Decrypt(dataSet.Tables[0].Rows[0]["Value"].ToString());
@@ -915,10 +916,9 @@ namespace DaldaNo
 								ProjectData.ClearProjectError();
 							}
 						}
-						// Returns "" when the source file is missing or unreachable, even if an
-						// IMDocID was already recorded, because this check runs before the id
-						// check.
-						if (!bFileExists)
+						// Returns "" when the source file is missing or unreachable and no
+						// IMDocID was already recorded.
+						if (!bFileExists && string.IsNullOrEmpty(sIMDocId))
 						{
 							result = "";
 							return result;
@@ -989,9 +989,9 @@ namespace DaldaNo
 									if (sFilePath.LastIndexOf("\\") >= 0)
 									{
 										int nAttempt = 0;
-										// Up to 10 attempts, 500 ms apart. nAttempt only
-										// increments on an exception, so the loop exits either on
-										// success or after 10 failures.
+										// Up to 10 attempts, 500 ms apart. nAttempt increments on
+										// an exception or a missing copy, so the loop exits either
+										// on success or after 10 failures.
 										while (nAttempt < 10)
 										{
 											try
@@ -1006,6 +1006,8 @@ namespace DaldaNo
 												{
 													break;
 												}
+												nAttempt++;
+												Thread.Sleep(500);
 											}
 											catch (Exception ex14)
 											{

@@ -43,5 +43,15 @@ namespace EnterpriseApplications.Tests.DaldaNo
 
             Assert.Equal(string.Empty, IManageHandler.IManageUser);
         }
+
+        [Fact]
+        public void AHandlerWithoutStoredCredentialsDoesNotKeepThePreviousPassword()
+        {
+            IManageHandler.IManagePassword = "PREVIOUS";
+
+            IManageHandler.SetHandlerCode("JB" + System.Guid.NewGuid().ToString("N").Substring(0, 6));
+
+            Assert.Equal(string.Empty, IManageHandler.IManagePassword);
+        }
     }
 }
