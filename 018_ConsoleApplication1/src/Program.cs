@@ -49,12 +49,17 @@ namespace ConsoleApplication1
 
             // Folder name is the file name after the last backslash plus "image", e.g.
             // C:\in\a.docx gives "a.docximage". Paths using only forward slashes keep their full
-            // text.
+            // text, less a root that holds a drive colon.
             string parse = string.Format("{0}image", path.Substring(path.LastIndexOf('\\') + 1));
+            string root = Path.GetPathRoot(parse);
+            if (root.IndexOf(':') >= 0)
+            {
+                parse = parse.Substring(root.Length);
+            }
 
             // Cuts at the first dot of the whole path, not the last, so a dotted folder name makes
             // this more than the extension.
-            string image_Format = string.Format("{0}", path.Substring(path.IndexOf('.')));
+            string image_Format = string.Format("{0}", path.IndexOf('.') >= 0 ? path.Substring(path.IndexOf('.')) : "");
             Console.WriteLine(image_Format);
 
             imagePath += "/" + parse;

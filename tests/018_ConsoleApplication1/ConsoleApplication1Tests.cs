@@ -141,5 +141,26 @@ namespace EnterpriseApplications.Tests.ConsoleApplication1
             Assert.Empty(Directory.GetFiles(OutputFolder(source)));
             Assert.False(File.Exists(source));
         }
+
+        [Fact]
+        public void SourceWithoutAnyDot_IsTreatedAsAnotherExtension()
+        {
+            // Given by a relative path, so no dot in the temp path can hide the fault.
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = dir;
+            try
+            {
+                File.WriteAllText("notes", "text");
+
+                Tools.Main("ConsoleApplication1", "notes", outRoot);
+
+                Assert.Empty(Directory.GetFiles(OutputFolder("notes")));
+                Assert.False(File.Exists("notes"));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+            }
+        }
     }
 }
