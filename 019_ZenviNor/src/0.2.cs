@@ -471,6 +471,7 @@ internal sealed class StepLexer {
                 SkipChar();
             } else if(singleSlash) {
                 retrn.Append(currentCharacter);
+                singleSlash = false;
                 SkipChar();
             } else {
                 retrn.Append(currentCharacter);
@@ -517,10 +518,10 @@ internal sealed class StepLexer {
         }
 
         if (IsUnsignedNumberChar(next.GetValueOrDefault())) {
-            return new AtIdentifierToken(ReadWhile(IsUnsignedNumberChar), line, column);
+            return new AtIntegerToken(Int32.Parse(ReadWhile(IsUnsignedNumberChar), CultureInfo.InvariantCulture), line, column);
         }
         else if (IsWordStartChar(next.GetValueOrDefault())) {
-            return new AtIntegerToken(Int32.Parse(ReadWhile(IsWordChar), CultureInfo.InvariantCulture), line, column);
+            return new AtIdentifierToken(ReadWhile(IsWordChar), line, column);
         } else {
             throw new StepReadException(StringTable.vpv(1544512468), line, column);
         }
