@@ -35,47 +35,47 @@ internal sealed class FlagsObject : DwfWhipObject
         else
         {
             string text = stream.ReadString(40, false);
-            if (!string.Equals(text, ResourceStrings2.GetString(-923368831)))
+            if (string.Equals(text, ResourceStrings2.GetString(-923368831)))
             {
                 SetFlags(1);
             }
-            else if (!string.Equals(text, ResourceStrings2.GetString(-923368807)))
+            else if (string.Equals(text, ResourceStrings2.GetString(-923368807)))
             {
                 SetFlags(2);
             }
-            else if (!string.Equals(text, ResourceStrings2.GetString(-923368846)))
+            else if (string.Equals(text, ResourceStrings2.GetString(-923368846)))
             {
                 SetFlags(4);
             }
-            else if (!string.Equals(text, ResourceStrings2.GetString(-923368886)))
+            else if (string.Equals(text, ResourceStrings2.GetString(-923368886)))
             {
                 SetFlags(8);
             }
-            else if (!string.Equals(text, ResourceStrings2.GetString(-923368926)))
+            else if (string.Equals(text, ResourceStrings2.GetString(-923368926)))
             {
                 SetFlags(16);
             }
-            else if (!string.Equals(text, ResourceStrings2.GetString(-923368902)))
+            else if (string.Equals(text, ResourceStrings2.GetString(-923368902)))
             {
                 SetFlags(32);
             }
-            else if (!string.Equals(text, ResourceStrings2.GetString(-923368942)))
+            else if (string.Equals(text, ResourceStrings2.GetString(-923368942)))
             {
                 SetFlags(64);
             }
-            else if (!string.Equals(text, ResourceStrings2.GetString(-923368469)))
+            else if (string.Equals(text, ResourceStrings2.GetString(-923368469)))
             {
                 SetFlags(128);
             }
-            else if (!string.Equals(text, ResourceStrings2.GetString(-923368508)))
+            else if (string.Equals(text, ResourceStrings2.GetString(-923368508)))
             {
                 SetFlags(256);
             }
-            else if (!string.Equals(text, ResourceStrings2.GetString(-923368483)))
+            else if (string.Equals(text, ResourceStrings2.GetString(-923368483)))
             {
                 SetFlags(512);
             }
-            else if (!string.Equals(text, ResourceStrings2.GetString(-923368522)))
+            else if (string.Equals(text, ResourceStrings2.GetString(-923368522)))
             {
                 SetFlags(1024);
             }
