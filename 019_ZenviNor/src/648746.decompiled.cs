@@ -195,14 +195,18 @@ internal class GlyphRasterizer : StreamSegment
 		}
 		if (GetSource().GetTextFrame() != null)
 		{
-			// With a single horizontal metric entry, every glyph shares that advance width, and
-			// the side bearings come from the extra bearing array.
+			// With a single horizontal metric entry, every glyph shares that advance width; glyph 0
+			// takes its side bearing from that entry and later glyphs from the extra bearing array.
 			if (GetSource().GetTextFrame().fmkx().fmla() == 1)
 			{
 				metrics.advanceWidth = GetSource().GetTextFrame().fmkx().fmlb(0).fmle;
-				if (GetSource().GetTextFrame().fmky().Length != 0)
+				if (glyphIndex == 0)
 				{
-					metrics.leftSideBearing = GetSource().GetTextFrame().fmky()[0];
+					metrics.leftSideBearing = GetSource().GetTextFrame().fmkx().fmlb(0).fmlf;
+				}
+				else if (glyphIndex - 1 < GetSource().GetTextFrame().fmky().Length)
+				{
+					metrics.leftSideBearing = GetSource().GetTextFrame().fmky()[glyphIndex - 1];
 				}
 			}
 			else if (glyphIndex <= GetSource().GetTextFrame().fmkx().fmla() - 1)
