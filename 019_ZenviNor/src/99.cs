@@ -77,7 +77,7 @@ internal partial class SplineHelper
 		}
 
 		// The knot goes in only after the points, so the loop reads t without the new entry.
-		t.Insert(index, x);
+		t.Insert(index + 1, x);
 	}
 
 	protected sealed class SplineInterpolator
@@ -465,9 +465,9 @@ internal partial class SplineHelper
 			int count = points.Length;
 			double length = 0.0;
 			firstLength = 0.0;
-			// The loop stops before the last point, so the final chord is left out of the total.
+			// The loop runs through the last point, so every chord is included in the total.
 			// firstLength is the first chord alone.
-			for (int i = 1; i < count - 1; i++)
+			for (int i = 1; i < count; i++)
 			{
 				length += System.Math.Sqrt(System.Math.Pow(points[i][0] - points[i - 1][0], 2.0) + System.Math.Pow(points[i][1] - points[i - 1][1], 2.0) + System.Math.Pow(points[i][2] - points[i - 1][2], 2.0));
 				if (i == 1)
