@@ -119,9 +119,9 @@ internal class AcshHistoryObject : DwgObjectReader
     {
         reader.WriteXData(historyClass.XdataContainer);
         PrepareParameters();
-        // Zero is written where the reactor count was read, so the Numreactors value read in is
-        // not written back.
-        reader.WriteInteger(0);
+        // The reactor count is written where it was read, so the Numreactors value read in is
+        // written back.
+        reader.WriteInteger(historyClass.Numreactors);
         ApplyParameters();
         GetHelpWriter().__ne7c4a80647f50e22ac669485(false);
         // The 90–92, 280 and 281 parameters must already exist, as ReadBody creates them. If one
