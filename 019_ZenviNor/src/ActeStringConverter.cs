@@ -27,7 +27,7 @@ internal sealed class ActeStringConverter : EnumConverterBase<ConversionMode2>
 	public override bool TryParse(string a, out ConversionMode2 b)
 	{
 		// Input is lowercased before matching, so only lowercase resource names can match; unknown
-		// text throws rather than returning false.
+		// text returns false.
 		switch (a.ToLower())
 		{
 		case var text when text == ResourceStrings2.GetString(-923517125):
@@ -40,7 +40,8 @@ internal sealed class ActeStringConverter : EnumConverterBase<ConversionMode2>
 			b = ConversionMode2.fpoj;
 			return true;
 		default:
-			throw new ArgumentException(ResourceStrings2.GetString(-923431729));
+			b = default(ConversionMode2);
+			return false;
 		}
 	}
 }
