@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 
     /// <summary>
@@ -200,37 +201,37 @@ using System.Text;
             // written without a leading comma, so when A is unset the output starts with a comma.
             if (CoefficientA >= -32768f)
             {
-                result.Append(CoefficientA);
+                result.Append(CoefficientA.ToString(CultureInfo.InvariantCulture));
             }
 
             if (CoefficientB >= -32768f)
             {
                 result.Append(',');
-                result.Append(CoefficientB);
+                result.Append(CoefficientB.ToString(CultureInfo.InvariantCulture));
             }
             
             if (CoefficientC >= -32768f)
             {
                 result.Append(',');
-                result.Append(CoefficientC);
+                result.Append(CoefficientC.ToString(CultureInfo.InvariantCulture));
             }
             
             if (CoefficientD >= -32768f)
             {
                 result.Append(',');
-                result.Append(CoefficientD);
+                result.Append(CoefficientD.ToString(CultureInfo.InvariantCulture));
             }
             
             if (CoefficientE >= -32768f)
             {
                 result.Append(',');
-                result.Append(CoefficientE);
+                result.Append(CoefficientE.ToString(CultureInfo.InvariantCulture));
             }
             
             if (CoefficientF >= -32768f)
             {
                 result.Append(',');
-                result.Append(CoefficientF);
+                result.Append(CoefficientF.ToString(CultureInfo.InvariantCulture));
             }
 
             result.Append(';');
