@@ -128,9 +128,9 @@ internal class AlignedText : DrawingOperation
                         break;
                     case AlignmentKind4.Center:
                         fontSTyle.SetFrontMode(default(BrushStyle2));
-                        // Centres from 0, not from the bounds X. With width 100 and text width 40,
+                        // Centres within the bounds. With X 0, width 100 and text width 40,
                         // X becomes 30 before the offset is subtracted.
-                        textBounds.SetX((textBounds.GetWidth() / 2) - (textSize.GetWidth() / 2));
+                        textBounds.SetX(textBounds.GetX() + (textBounds.GetWidth() / 2) - (textSize.GetWidth() / 2));
                         // Only half the measured offset is taken off; with a measured X of 4, X
                         // moves from 30 to 28.
                         textBounds.SetX(textBounds.GetX() - (textSize.GetX() / 2));
@@ -175,9 +175,9 @@ internal class AlignedText : DrawingOperation
         });
         // Returns one region per range, in the order the ranges were given.
         var measureArea = bridge.Find(txt, fonts, new FloatRect(0, 0, boundX, boundY), format);
-        // Removes the last-character region from the first-character region before the bounds are
+        // Joins the last-character region to the first-character region before the bounds are
         // taken.
-        measureArea[0].Remove(measureArea[1]);
+        measureArea[0].Add(measureArea[1]);
         return measureArea[0].Find(bridge);
     }
 }
