@@ -6,19 +6,19 @@ internal sealed class AlignmentDescriptor : NamedValueReader2
     {
         // Built once per type in the static constructor and shared by every instance.
         lookupTable = new Registry2<CodedValue>();
-        // Keys use Pascal-cased names, not the hyphenated lowercase keywords of the style syntax.
-        lookupTable.Add("Baseline", StyleCatalog.Primitives2.Baseline);
-        lookupTable.Add("Bottom", StyleCatalog.Primitives2.Bottom);
-        lookupTable.Add("Center", StyleCatalog.Primitives2.Center);
-        lookupTable.Add("Hanging", StyleCatalog.Primitives2.Hanging);
-        lookupTable.Add("Ideographic", StyleCatalog.Primitives2.Ideographic);
-        lookupTable.Add("IdeographicAfter", StyleCatalog.Primitives2.IdeographicAfter);
-        lookupTable.Add("IdeographicBefore", StyleCatalog.Primitives2.IdeographicBefore);
-        lookupTable.Add("IdeographicCentral", StyleCatalog.Primitives2.IdeographicCentral);
-        lookupTable.Add("Mathematical", StyleCatalog.Primitives2.Mathematical);
-        lookupTable.Add("Middle", StyleCatalog.Primitives2.Middle);
-        lookupTable.Add("Reset", StyleCatalog.Primitives2.Reset);
-        lookupTable.Add("Top", StyleCatalog.Primitives2.Top);
+        // Keys use the hyphenated lowercase keywords of the style syntax.
+        lookupTable.Add("baseline", StyleCatalog.Primitives2.Baseline);
+        lookupTable.Add("bottom", StyleCatalog.Primitives2.Bottom);
+        lookupTable.Add("center", StyleCatalog.Primitives2.Center);
+        lookupTable.Add("hanging", StyleCatalog.Primitives2.Hanging);
+        lookupTable.Add("ideographic", StyleCatalog.Primitives2.Ideographic);
+        lookupTable.Add("ideographic-after", StyleCatalog.Primitives2.IdeographicAfter);
+        lookupTable.Add("ideographic-before", StyleCatalog.Primitives2.IdeographicBefore);
+        lookupTable.Add("ideographic-central", StyleCatalog.Primitives2.IdeographicCentral);
+        lookupTable.Add("mathematical", StyleCatalog.Primitives2.Mathematical);
+        lookupTable.Add("middle", StyleCatalog.Primitives2.Middle);
+        lookupTable.Add("reset", StyleCatalog.Primitives2.Reset);
+        lookupTable.Add("top", StyleCatalog.Primitives2.Top);
     }
 
     [global::System.Runtime.CompilerServices.SpecialName]
