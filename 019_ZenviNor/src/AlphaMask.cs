@@ -29,7 +29,7 @@ internal sealed class AlphaMask : IRegionFiller
 		bounds = new Rectangle(itemBounds.Left - area.Left, itemBounds.Top - area.Top, itemBounds.Width, itemBounds.Height);
 		if (alignToArea)
 		{
-			bounds.Location = new Point(area.Left, area.Top);
+			bounds.Location = new Point(0, 0);
 		}
 		defaultAlpha = item.GetFlag();
 		blend = SelectBlend(item.GetFormat());
