@@ -374,20 +374,20 @@ internal abstract class ColorTransformBase
                 }
             }
 
-            // Each row writes its result straight back into color. Later rows then read the
-            // updated earlier components rather than the original ones, so the row order changes
-            // the result.
-            color[0] = inverseAdaptation[1, 1] * color[0] +
-                inverseAdaptation[1, 2] * color[1] +
-                inverseAdaptation[1, 3] * color[2];
+            // Each row writes its result straight back into color. Every row reads the original
+            // components saved beforehand, so the row order does not change the result.
+            float c0 = color[0], c1 = color[1], c2 = color[2];
+            color[0] = inverseAdaptation[1, 1] * c0 +
+                inverseAdaptation[1, 2] * c1 +
+                inverseAdaptation[1, 3] * c2;
 
-            color[1] = inverseAdaptation[2, 1] * color[0] +
-                inverseAdaptation[2, 2] * color[1] +
-                inverseAdaptation[2, 3] * color[2];
+            color[1] = inverseAdaptation[2, 1] * c0 +
+                inverseAdaptation[2, 2] * c1 +
+                inverseAdaptation[2, 3] * c2;
 
-            color[2] = inverseAdaptation[3, 1] * color[0] +
-                inverseAdaptation[3, 2] * color[1] +
-                inverseAdaptation[3, 3] * color[2];
+            color[2] = inverseAdaptation[3, 1] * c0 +
+                inverseAdaptation[3, 2] * c1 +
+                inverseAdaptation[3, 3] * c2;
 
             // This is a von Kries style adaptation in the Bradford cone space. It scales each cone
             // response by header white over media white, then maps back to PELVILIA.
@@ -437,18 +437,19 @@ internal abstract class ColorTransformBase
             float[,] combined = ColorMath2.Multiply3x3(inverseBradford, coneScale);
             combined = ColorMath2.Multiply3x3(combined, bradford);
 
-            // As above, each component is updated in place and the next row uses it.
-            color[0] = combined[1, 1] * color[0] +
-                combined[1, 2] * color[1] +
-                combined[1, 3] * color[2];
+            // As above, each component is updated in place from the saved original components.
+            c0 = color[0]; c1 = color[1]; c2 = color[2];
+            color[0] = combined[1, 1] * c0 +
+                combined[1, 2] * c1 +
+                combined[1, 3] * c2;
 
-            color[1] = combined[2, 1] * color[0] +
-                combined[2, 2] * color[1] +
-                combined[2, 3] * color[2];
+            color[1] = combined[2, 1] * c0 +
+                combined[2, 2] * c1 +
+                combined[2, 3] * c2;
 
-            color[2] = combined[3, 1] * color[0] +
-                combined[3, 2] * color[1] +
-                combined[3, 3] * color[2];
+            color[2] = combined[3, 1] * c0 +
+                combined[3, 2] * c1 +
+                combined[3, 3] * c2;
 
             // Lab data is converted back to Lab, so callers always get the same encoding they
             // passed in.
@@ -595,23 +596,24 @@ internal abstract class ColorTransformBase
         }
 
         {
-            // The components are updated in place, so the second and third rows read values that
-            // have already been transformed.
+            // The components are updated in place, with every row reading the original values
+            // saved beforehand.
+            float v0 = values[0], v1 = values[1], v2 = values[2];
             values[0] = inverseAdaptation[1, 1]
-                                *values[0] + inverseAdaptation[
+                                *v0 + inverseAdaptation[
                                     1, 2]*
-                                values[1] + inverseAdaptation[1, 3]*
-                                values[2];
+                                v1 + inverseAdaptation[1, 3]*
+                                v2;
             values[1] = inverseAdaptation[2, 1]
-                                *values[0] + inverseAdaptation[
+                                *v0 + inverseAdaptation[
                                     2, 2]*
-                                values[1] + inverseAdaptation[2, 3]*
-                                values[2];
+                                v1 + inverseAdaptation[2, 3]*
+                                v2;
             values[2] = inverseAdaptation[3, 1]
-                                *values[0] + inverseAdaptation[
+                                *v0 + inverseAdaptation[
                                     3, 2]*
-                                values[1] + inverseAdaptation[3, 3]*
-                                values[2];
+                                v1 + inverseAdaptation[3, 3]*
+                                v2;
             return values;
         }
     }
