@@ -55,7 +55,15 @@ internal sealed class AppInfoReader : BitStreamReader
         }
         else
         {
-            ReadAppInfo21();
+            try
+            {
+                ReadAppInfo21();
+            }
+            catch
+            {
+                // A damaged app info section is left out; the drawing still loads.
+                return;
+            }
         }
 
         document.SetAppInfo(AppInfo());
@@ -117,20 +125,13 @@ internal sealed class AppInfoReader : BitStreamReader
     {
         int num;
         byte[] array;
-        try
-        {
-            num = ByteConverter.ReadInt16At(data, (int) position);
-            position += 2L;
-            array = new byte[num * 2];
-            Array.Copy(data, position, array, 0L, num * 2);
-            var result = Encoding.Unicode.GetString(array);
-            position += num * 2;
-            return result;
-        }
-        catch
-        {
-            return string.Empty;
-        }
+        num = ByteConverter.ReadInt16At(data, (int) position);
+        position += 2L;
+        array = new byte[num * 2];
+        Array.Copy(data, position, array, 0L, num * 2);
+        var result = Encoding.Unicode.GetString(array);
+        position += num * 2;
+        return result;
     }
 
     protected string ReadUnicodeString()
@@ -192,10 +193,17 @@ internal sealed class AppInfoReader : BitStreamReader
         reader.WriteInt32((int) appInfoData.Unknown1);
         reader.WriteStringFlag(appInfoData.AppInfoName.TrimEnd(new char[1]), false);
         reader.WriteInt32((int) appInfoData.Unknown2);
-        reader.WriteBytes(appInfoData.VersionData);
-        reader.WriteStringFlag(appInfoData.Version.TrimEnd(new char[1]), false);
-        reader.WriteBytes(appInfoData.CommentData);
-        reader.WriteStringFlag(appInfoData.Comment.TrimEnd(new char[1]), false);
+        if (appInfoData.Unknown2 >= 3U)
+        {
+            reader.WriteBytes(appInfoData.VersionData);
+            reader.WriteStringFlag(appInfoData.Version.TrimEnd(new char[1]), false);
+        }
+
+        if (appInfoData.Unknown2 >= 2U)
+        {
+            reader.WriteBytes(appInfoData.CommentData);
+            reader.WriteStringFlag(appInfoData.Comment.TrimEnd(new char[1]), false);
+        }
         reader.WriteBytes(appInfoData.ProductData);
         reader.WriteStringFlag(appInfoData.Product.TrimEnd(new char[1]), false);
         reader.WriteStringFlag(appInfoData.AppInfoVersion.TrimEnd(new char[1]), false);
