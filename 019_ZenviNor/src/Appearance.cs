@@ -210,14 +210,16 @@ internal abstract class Appearance
     }
 
     /// <summary>
-    /// Copies only the fields that are set; null fields leave the target's values as they are.
-    /// Transform, offset and filter are not copied.
+    /// Copies only the fields that are set; null fields leave the target's values as they are,
+    /// except that copied overrides drop the target's resolved transform and a copied pen drops
+    /// its brush. Transform, offset and filter are not copied.
     /// </summary>
     public void CopyTo(Appearance target)
     {
         if (overrides != null)
         {
             target.overrides = overrides.ayos();
+            target.resolved = null;
         }
 
         if (defaultTransform != null)
@@ -233,6 +235,7 @@ internal abstract class Appearance
         if (pen != null)
         {
             target.pen = pen.Clone();
+            target.brush = null;
         }
 
         if (brush != null)
