@@ -29,7 +29,7 @@ internal sealed class ArcEntityConverter : ArcEntityHandler2
 
     protected override bool WriteHeader(BitWriter5 writer, byte kind, short flags, double elevation, double thickness)
     {
-        // Writes the same fields as the read, in the same order, but not the stored Z.
+        // Writes the same fields as the read, in the same order.
         reader.WritePoint2DCoords(GetArc().CenterPoint);
         reader.WriteReal(GetArc().Radius);
         reader.WriteReal(AngleConverter.DegreesToRadians(GetArc().StartAngle));
@@ -37,6 +37,10 @@ internal sealed class ArcEntityConverter : ArcEntityHandler2
         if ((flags & 1) > 0)
         {
             reader.WritePoint3DCoords(GetArc().ExtrusionDirection);
+        }
+        if ((flags & 2) > 0)
+        {
+            reader.WriteReal(GetArc().CenterPoint.Z);
         }
         return true;
     }
