@@ -53,6 +53,7 @@ internal sealed class ArcParser : KindBase
                 NumericValue value = (object)item as NumericValue;
                 if (value == null)
                 {
+                    count--;
                     break;
                 }
                 angle = value.GetValue();
@@ -62,6 +63,7 @@ internal sealed class ArcParser : KindBase
                 NumericValue value = (object)item as NumericValue;
                 if (value == null)
                 {
+                    count--;
                     break;
                 }
                 chordTolerance = value.GetValue();
