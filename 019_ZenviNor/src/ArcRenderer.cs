@@ -9,14 +9,14 @@ internal sealed class ArcRenderer : RasterOperationRenderer {
         Offset2D end = new Offset2D(block.GetSlot2(), block.GetSlot1());
         FloatRect bounds = FloatRect.FromLTRB(block.GetSlot8(), block.GetSlot7(), block.GetSlot6(), block.GetSlot5());
         Offset2D center = new Offset2D(bounds.GetX() + bounds.GetWidth() / 2f, bounds.GetY() + bounds.GetHeight() / 2f);
-        float startAngle = (float)(Math.Atan2(start.GetX() - center.GetX(), start.GetY() - center.GetY()) * RadiansToDegrees);
-        float endAngle = (float)(Math.Atan2(end.GetX() - center.GetX(), end.GetY() - center.GetY()) * RadiansToDegrees);
+        float startAngle = (float)(Math.Atan2(start.GetY() - center.GetY(), start.GetX() - center.GetX()) * RadiansToDegrees);
+        float endAngle = (float)(Math.Atan2(end.GetY() - center.GetY(), end.GetX() - center.GetX()) * RadiansToDegrees);
         startAngle = startAngle < 0f ? 360f + startAngle : startAngle;
         endAngle = endAngle < 0f ? 360f + endAngle : endAngle;
-        float sweepAngle = endAngle - startAngle;
+        float sweepAngle = startAngle - endAngle;
         sweepAngle = sweepAngle < 0f ? 360f + sweepAngle : sweepAngle;
         PathBuilder5 path = new PathBuilder5();
-        path.AddArc(bounds, startAngle, sweepAngle);
+        path.AddArc(bounds, endAngle, sweepAngle);
         path.CloseFigure();
         if (context.GetSelectedBrush() != null) {
             bridge.Embed(context.GetSelectedBrush(), path);
