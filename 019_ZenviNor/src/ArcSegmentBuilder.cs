@@ -69,11 +69,12 @@ internal sealed class ArcSegmentBuilder : IPathResolver {
         if (model.ChildCount() <= 0)
             model.AddChild(new PathGeometry3());
 
-        // If the last child is not a path, a new path is created but never attached to the model,
-        // so the points added to it are not kept there.
+        // If the last child is not a path, a new path is created and attached to the model,
+        // so the points added to it are kept there.
         PathGeometry3 layer = model[model.ChildCount() - 1] as PathGeometry3;
         if (layer == null) {
             layer = new PathGeometry3();
+            model.AddChild(layer);
         }
 
         PointSequence3 vector = null;
