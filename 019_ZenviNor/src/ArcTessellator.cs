@@ -361,9 +361,8 @@ internal sealed class ArcTessellator
         }
         else
         {
-            // isOnArc reflects the last interior hit tested, so the second root overwrites the
-            // first.
-            isOnArc = IsAngleInRange(center, second, startAngle, sweepAngle);
+            // isOnArc is true when any interior hit tested lies on the arc.
+            isOnArc = isOnArc || IsAngleInRange(center, second, startAngle, sweepAngle);
             intersections[1] = second;
         }
 
@@ -372,9 +371,8 @@ internal sealed class ArcTessellator
 
     private static bool IsAngleInRange(Cad2DPoint center, Cad2DPoint point, double startAngle, double sweepAngle)
     {
-        // Reference is only used as a direction; with center offset it is the vector (center.X +
-        // 1, center.Y), not the unit X axis.
-        Cad2DPoint reference = new Cad2DPoint(center.X + 1, center.Y);
+        // Reference is only used as a direction: the unit X axis.
+        Cad2DPoint reference = new Cad2DPoint(1, 0);
         Cad2DPoint direction = new Cad2DPoint(point.X - center.X, point.Y - center.Y);
         double dot = reference.X * direction.X + reference.Y * direction.Y;
         double angle = Math.Atan2(reference.X * direction.Y - reference.Y * direction.X, dot);
