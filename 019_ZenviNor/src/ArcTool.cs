@@ -18,18 +18,19 @@ internal abstract class ArcTool : ForwardingVisitorBase
         float startAngle, endAngle, sweep;
         PathBuilder5 path;
         Offset2D center = new Offset2D(bounds.GetX() + bounds.GetWidth() / 2f, bounds.GetY() + bounds.GetHeight() / 2f);
-        // Atan2 takes the x difference first, so the angle is measured from the vertical axis;
+        // Atan2 takes the y difference first, so the angle is measured from the horizontal axis;
         // 57.29577951308232 converts radians to degrees.
-        startAngle = (float)(System.Math.Atan2((double)(start.GetX() - center.GetX()), (double)(start.GetY() - center.GetY())) * 57.29577951308232);
-        endAngle = (float)(System.Math.Atan2((double)(end.GetX() - center.GetX()), (double)(end.GetY() - center.GetY())) * 57.29577951308232);
+        startAngle = (float)(System.Math.Atan2((double)(start.GetY() - center.GetY()), (double)(start.GetX() - center.GetX())) * 57.29577951308232);
+        endAngle = (float)(System.Math.Atan2((double)(end.GetY() - center.GetY()), (double)(end.GetX() - center.GetX())) * 57.29577951308232);
         // Folds the range (-180, 180] into [0, 360), so -90 becomes 270.
         startAngle = startAngle < 0f ? 360f + startAngle : startAngle;
         endAngle = endAngle < 0f ? 360f + endAngle : endAngle;
-        sweep = endAngle - startAngle;
-        // The sweep always runs forward; start 300 and end 30 give -270, folded to 90.
+        // The arc runs counterclockwise from start to end, so it is added clockwise from end back
+        // to start; start 30 and end 300 give -270, folded to 90.
+        sweep = startAngle - endAngle;
         sweep = sweep < 0f ? 360f + sweep : sweep;
         path = new PathBuilder5();
-        path.AddArc(bounds, startAngle, sweep);
+        path.AddArc(bounds, endAngle, sweep);
         path.CloseFigure();
         // With a clip region the path only extends the clip and nothing is drawn.
         if (context.HasClipRegion())
