@@ -36,7 +36,7 @@ internal sealed class ArchiveItemLoader : IChildProvider2
             {
                 // The first four characters must match the expected signature, compared ignoring
                 // case. Otherwise loading stops with a LoadException before any offsets are read.
-                if (string.Compare(reader.ReadString(4, "utf-16le"), "ASEE", ignoreCase: true) != 0)
+                if (string.Compare(reader.ReadString(8, "utf-16le"), "ASEE", ignoreCase: true) != 0)
                 {
                     throw new LoadException(ResourceStrings2.GetString(-923710608));
                 }
@@ -76,13 +76,13 @@ internal sealed class ArchiveItemLoader : IChildProvider2
     }
 
     /// <summary>
-    /// Returns false for null data or for four bytes or fewer.
+    /// Returns false for null data or for fewer than eight bytes.
     /// </summary>
     public static bool IsValidSignature(byte[] data)
     {
-        if (data != null && data.Length > 4)
+        if (data != null && data.Length >= 8)
         {
-            return Encoding.GetEncoding("utf-16le").GetString(data, 0, 4) == "ASEE";
+            return Encoding.GetEncoding("utf-16le").GetString(data, 0, 8) == "ASEE";
         }
         return false;
     }
