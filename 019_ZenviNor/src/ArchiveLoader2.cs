@@ -48,16 +48,16 @@ internal sealed class ArchiveLoader2
 
                             // These checks only break into an attached debugger; parsing goes on
                             // with whatever values were read.
-                            if (0x0000a11b != signature) { System.Diagnostics.Debugger.Break(); }
-                            if (0x000000aa != marker) { System.Diagnostics.Debugger.Break(); }
-                            if (0x00000000 != reserved) { System.Diagnostics.Debugger.Break(); }
+                            if (System.Diagnostics.Debugger.IsAttached && 0x0000a11b != signature) { System.Diagnostics.Debugger.Break(); }
+                            if (System.Diagnostics.Debugger.IsAttached && 0x000000aa != marker) { System.Diagnostics.Debugger.Break(); }
+                            if (System.Diagnostics.Debugger.IsAttached && 0x00000000 != reserved) { System.Diagnostics.Debugger.Break(); }
 
                             if (!GetEntries().ContainsKey(objectId))
                             {
                                 GetEntries().Add(objectId, new List<EntryRecord>());
                             }
 
-                            writer.Write(string.Format("\t<ObjectID:{0:d} AnsiName:{1:s} >\n", objectId, objectId));
+                            writer.Write(string.Format("\t<ObjectID:{0:d} AnsiName:{1:d} >\n", objectId, objectId));
 
                             int itemCount = reader.ReadInt32(); // : EED items count
                             {
@@ -399,8 +399,8 @@ internal sealed class ArchiveLoader2
 
         foreach (string name in names)
         {
-            // The offset 22 skips "dwg_bfr_sizes_N_" only when N is one digit.
-            string numberText = name.Substring(22);
+            // The offset 21 skips "dwg_bfr_sizes_N_" only when N is one digit.
+            string numberText = name.Substring(21);
             int number = Convert.ToInt32(numberText);
             LoadLeaf(ref layout, name, number, store);
         }
@@ -496,7 +496,7 @@ internal sealed class ArchiveLoader2
 
         foreach (string name in names)
         {
-            string numberText = name.Substring(9);
+            string numberText = name.Substring(19);
 
             int number = Convert.ToInt32(numberText);
 
@@ -521,13 +521,15 @@ internal sealed class ArchiveLoader2
         // Files are counted, so the numbering must run from 1 to the count with no gaps.
         foreach (string name in names)
         {
-            state.Count++;
+            if (!name.StartsWith("dwg_out_pptlst_idx_", StringComparison.Ordinal)) { state.Count++; }
         }
 
         System.Array.Resize(ref state.Entries, state.Count);
 
         foreach (string name in names)
         {
+            if (name.StartsWith("dwg_out_pptlst_idx_", StringComparison.Ordinal)) { continue; }
+
             string numberText = name.Substring(8);
 
             int number = Convert.ToInt32(numberText);
