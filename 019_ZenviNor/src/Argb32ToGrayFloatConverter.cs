@@ -27,9 +27,9 @@ internal sealed class Argb32ToGrayFloatConverter : FloatConverterBase
                 byte second = source[sourceIndex++];
                 byte third = source[sourceIndex++];
                 ++sourceIndex;
-                // Rec. 709 weights, with the first byte weighted as red. The fourth byte is
-                // skipped.
-                float luminance = 0.2126f * first + 0.7152f * second + 0.0722f * third;
+                // Rec. 709 weights, with the first byte weighted as blue and the third as red.
+                // The fourth byte is skipped.
+                float luminance = 0.0722f * first + 0.7152f * second + 0.2126f * third;
                 // BitConverter uses machine byte order, which gives 4 bytes per pixel.
                 byte[] bytes = BitConverter.GetBytes(luminance);
                 Buffer.BlockCopy((Array) bytes, 0, (Array) destination, destinationIndex, bytes.Length);
