@@ -58,11 +58,11 @@ internal struct ArgbColor2
 
     public static ArgbColor2 ConvertToCmyk(int argb)
     {
-        // The packed value is unpacked from the low byte upward into a, r, g, b in that order.
-        int a = (argb) & 255;
-        int r = ((argb >> 8) & 255);
-        int g = ((argb >> 16) & 255);
-        int b = ((argb >> 24) & 255);
+        // The packed value is unpacked from the top byte downward into a, r, g, b in that order.
+        int a = ((argb >> 24) & 255);
+        int r = ((argb >> 16) & 255);
+        int g = ((argb >> 8) & 255);
+        int b = (argb) & 255;
         return ConvertToCmyk(a, r, g, b);
     }
 
