@@ -833,7 +833,9 @@ public sealed partial class ArgbColor3
     /// <returns>string</returns>
     public override string ToString()
     {
-        return string.Format("ZenviNor.Color [A={0}, R={1}, G={2}, B={3}]", TextConversion.FormatIntUndenary(_value));
+        return string.Format("ZenviNor.Color [A={0}, R={1}, G={2}, B={3}]", TextConversion.FormatIntUndenary(Alpha()),
+            TextConversion.FormatIntUndenary(Red2()), TextConversion.FormatIntUndenary(Green2()),
+            TextConversion.FormatIntUndenary(Blue2()));
     }
 
     /// <summary>
