@@ -213,6 +213,9 @@ internal sealed class ArithmeticBitReader : fad
         System.Array.Copy(values, words, values.Length);
         wordIndex = 0u;
         bitOffset = 0;
+        low = 0u;
+        high = 65535u;
+        pendingBits = 0u;
         LoadWords();
     }
 
