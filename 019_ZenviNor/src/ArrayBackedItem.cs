@@ -55,9 +55,8 @@ internal sealed class ArrayBackedItem : ArrayBase
 
 	public override int GetHashCode()
 	{
-		// Hashes the array reference, not its contents, so two arrays equal by content can give
-		// different hashes.
-		return (GetCount() * 397) ^ ((GetItems() != null) ? GetItems().GetHashCode() : 0);
+		// Hashes the array contents, so two arrays equal by content give the same hash.
+		return (GetCount() * 397) ^ ArrayHelper.GetArrayHashCode(GetItems());
 	}
 
 	internal override int GetSize()
