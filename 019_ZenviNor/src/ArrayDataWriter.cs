@@ -11,7 +11,7 @@ internal sealed class ArrayDataWriter : ArrayWriterBase
       // from the offset given by the version.
       for (int i = 0; i < state.GetStride(); i++)
       {
-        if (i >= palette.GetColors().Length)
+        if ((long)state.GetVersion() + i >= palette.GetColors().Length)
         {
           break;
         }
