@@ -128,7 +128,7 @@ internal static class ArrayHelper
 
     public static void CheckRange(System.Array array, int offset, int count)
     {
-        CheckRange(array, offset, count, "offset", "count", "array");
+        CheckRange(array, offset, count, "array", "offset", "count");
     }
 
     /// <summary>
