@@ -58,7 +58,10 @@ class AsciiStreamReader : IBinaryBlock {
             }
             finally
             {
-                this.position = this.stream.Position;
+                if (this.stream != null)
+                {
+                    this.position = this.stream.Position;
+                }
             }
         }
         long start = this.position;
@@ -85,7 +88,10 @@ class AsciiStreamReader : IBinaryBlock {
             {
                 // Runs after every read attempt so the logical position always follows the bytes
                 // consumed.
-                this.position = this.stream.Position;
+                if (this.stream != null)
+                {
+                    this.position = this.stream.Position;
+                }
             }
         }
         return array;
