@@ -24,6 +24,7 @@ internal sealed class AsciiStreamWriter : ContentSourceBase
         }
         catch (System.Threading.ThreadInterruptedException)
         {
+            throw;
         }
         catch (System.IO.IOException g)
         {
