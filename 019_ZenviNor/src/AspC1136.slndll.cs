@@ -30,7 +30,7 @@ internal sealed class ImageReader2 : HandlerBase
 		options.SetPrimaryTable(new IntegerPair(firstOffset, secondOffset));
 		int thirdOffset = ReadOffset(stream, secondOffset, 142);
 		ByteConverter.ReadBytes(stream, 4);
-		int fourthOffset = ReadOffset(stream, secondOffset, 138);
+		int fourthOffset = ReadOffset(stream, thirdOffset, 138);
 		ByteConverter.ReadBytes(stream, 4);
 		options.SetSecondaryTable(new IntegerPair(thirdOffset, fourthOffset));
 		options.GetHandlers()[0] = ReadHeader(stream);
