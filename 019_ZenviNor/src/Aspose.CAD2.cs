@@ -156,9 +156,9 @@ internal sealed class SplineConverter2 : EntityRendererBase, IEntityCollector, I
     }
     // Knots are rescaled to 0..1 by the last knot so sample times 0..1 cover the curve. Example:
     // knots 0,0,0,2,4,4,4 become 0,0,0,0.5,1,1,1. A last knot of zero would divide by zero.
-    double lastKnot = cadSpline.KnotValues[cadSpline.KnotsNumber - 1];
-    for (int index = 0; index < cadSpline.KnotsNumber; ++index)
-      knots[index] = cadSpline.KnotValues[index] / lastKnot;
+    double lastKnot = knots.Count > 0 ? knots[knots.Count - 1] : 1.0;
+    for (int index = 0; index < knots.Count; ++index)
+      knots[index] = knots[index] / lastKnot;
     // With fewer than six knots, or the first three not clamped at zero, evaluation is skipped and
     // the control points are returned.
     if (knots.Count < 6 || Math.Abs(knots[0]) > 9.9999997473787516E-05 || Math.Abs(knots[1]) > 9.9999997473787516E-05 || Math.Abs(knots[2]) > 9.9999997473787516E-05)
