@@ -44,13 +44,14 @@ internal sealed class PathLineBuilder : IPathResolver
             group.AddChild(new PathGeometry3());
         }
 
-        // If the last child is not path geometry, a fresh geometry is used, but it is never added
-        // to the group, so its points are dropped.
+        // If the last child is not path geometry, a fresh geometry is used and added to the
+        // group.
         PathGeometry3 geometry = group[group.ChildCount() - 1] as PathGeometry3;
 
         if (geometry == null)
         {
             geometry = new PathGeometry3();
+            group.AddChild(geometry);
         }
 
         lastSequence = null;
