@@ -274,7 +274,7 @@ return (relationship.ClassifiedMaterial != null && relationship.ClassifiedMateri
 								}
 							}
 							private bool IsLayerOf(IfcMaterialLayerSet layerSet) {
-return layerSet.MaterialLayers.Equals(this);
+return layerSet.MaterialLayers.Contains(this);
 							}
 						}
 						// IfcMaterialLayer
