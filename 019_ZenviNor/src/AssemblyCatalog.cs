@@ -56,11 +56,11 @@ internal sealed class AssemblyCatalog
             {
                 if (file.Name == primaryAssemblyName + ResourceStrings2.GetString(-923738459))
                 {
-                    assemblies.Add(Assembly.Load(primaryAssemblyName));
+                    assemblies.Add(Assembly.LoadFrom(file.FullName));
                 }
                 else if (file.Name == secondaryAssemblyName + ResourceStrings2.GetString(-923738459))
                 {
-                    assemblies.Add(Assembly.Load(secondaryAssemblyName));
+                    assemblies.Add(Assembly.LoadFrom(file.FullName));
                 }
             }
         }
