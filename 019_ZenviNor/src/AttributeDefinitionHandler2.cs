@@ -59,46 +59,45 @@ internal class AttributeDefinitionHandler2 : CadTextStyler
 	protected override void OnEntryEnd()
 	{
 		byte b = 0;
-		// This condition is never true, so bit 0 stays clear and an elevation of 0.0 is always
+		// This condition is never true, so bit 0 stays clear and the elevation is always
 		// written.
 		if (0.0 != 0.0)
 		{
 			b |= 1;
 		}
-		// A set bit here skips the field on read, so fields with non-zero values are the ones
-		// omitted.
-		if (this.GetText().SecondAlignmentPoint.X != 0.0 || this.GetText().SecondAlignmentPoint.Y != 0.0)
+		// A set bit here skips the field on read, so such a field must hold its default.
+		if (this.GetText().SecondAlignmentPoint.X == 0.0 && this.GetText().SecondAlignmentPoint.Y == 0.0)
 		{
 			b |= 2;
 		}
-		if (this.GetText().ObliqueAngle != 0.0)
+		if (this.GetText().ObliqueAngle == 0.0)
 		{
 			b |= 4;
 		}
-		if (this.GetText().TextRotation != 0.0)
+		if (this.GetText().TextRotation == 0.0)
 		{
 			b |= 8;
 		}
-		if (this.GetText().ScaleX != 0.0)
+		if (this.GetText().ScaleX == 0.0 || this.GetText().ScaleX == 1.0)
 		{
 			b |= 16;
 		}
-		if (this.GetText().GenerationFlag != 0)
+		if (this.GetText().GenerationFlag == 0)
 		{
 			b |= 32;
 		}
-		if (this.GetText().HorizontalJustification != 0)
+		if (this.GetText().HorizontalJustification == 0)
 		{
 			b |= 64;
 		}
-		if (this.GetText().VerticalJustification != 0)
+		if (this.GetText().VerticalJustification == 0)
 		{
 			b |= 128;
 		}
 		this.reader.WriteByte(b);
 		if ((b & 1) == 0)
 		{
-			this.reader.WriteReal(0.0);
+			this.reader.WriteReal(this.GetText().Elevation);
 		}
 		this.reader.WriteReal(this.GetText().FirstAlignment.X);
 		this.reader.WriteReal(this.GetText().FirstAlignment.Y);
