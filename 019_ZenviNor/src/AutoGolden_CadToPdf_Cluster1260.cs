@@ -174,13 +174,15 @@ internal static class ByteHelpers {
             }
             sum += System.BitConverter.ToUInt32(buffer, 0);
         }
-        // Trailing bytes are shifted by the count still left, so the first of three leftover bytes
-        // goes up 24 bits, then 16, then 8. A single leftover byte is shifted by 8, not 24.
+        // Trailing bytes are zero-padded from the top, so the first leftover byte goes up 24 bits,
+        // the next 16, then 8. A single leftover byte is shifted by 24.
         int remaining = (int)(length - wordCount * 4u);
         if (remaining != 0) {
             offset += wordCount * 4u;
+            int shift = 24;
             for (; remaining > 0; remaining--) {
-                sum += (uint)(data[offset] << remaining * 8);
+                sum += (uint)(data[offset] << shift);
+                shift -= 8;
                 offset++;
             }
         }
@@ -450,9 +452,8 @@ internal sealed class SectionRecord2 : StyleBase2 {
         int hash = base.GetHashCode() * 397;
         hash = (hash ^ (header != null ? header.GetHashCode() : 0)) * 397;
         hash = (hash ^ (int)checksum) * 397;
-        // entries.GetHashCode is the array's reference hash. Two records that are equal with
-        // separate but equal arrays can therefore hash differently.
-        return hash ^ (entries != null ? entries.GetHashCode() : 0);
+        // Entries are hashed element by element, matching the comparison in ArraysEqual.
+        return hash ^ ArrayHelper.GetArrayHashCode(entries);
     }
 }
 
