@@ -194,7 +194,7 @@ internal sealed class BSplineCurveConverter : SplineHelper {
     }
 
     /// <summary>
-    /// If every step is parallel to the first within 0.0001 on |dx·dy0| versus |dy·dx0|, the list
+    /// If every step is parallel to the first within 0.0001 on dx·dy0 versus dy·dx0, the list
     /// is replaced by its first and last points, as 2D pairs. With fewer than three points, it is
     /// left unchanged.
     /// </summary>
@@ -211,9 +211,9 @@ internal sealed class BSplineCurveConverter : SplineHelper {
             double dy = points[i][1] - points[i + 1][1];
             double cross1 = dx * firstDy;
             double cross2 = dy * firstDx;
-            // Absolute values are compared, so steps mirrored about an axis also count as
+            // Signed products are compared, so steps mirrored about an axis do not count as
             // parallel.
-            if (System.Math.Abs(System.Math.Abs(cross1) - System.Math.Abs(cross2)) > 0.0001) {
+            if (System.Math.Abs(cross1 - cross2) > 0.0001) {
                 collinear = false;
                 break;
             }
