@@ -118,10 +118,10 @@ internal sealed partial class BSplineSampler {
 		System.Collections.Generic.List<Vector3D2> result = new System.Collections.Generic.List<Vector3D2>();
 		int m = 0;
 		while (m <= segments) {
-			// t runs from 0 to 1 in steps of 1/segments. Each step adds the curve point and then
-			// that point moved by direction*distance, so the list alternates and holds
-			// 2*(segments+1) entries.
-			double t = (double) m / (double) segments;
+			// t runs over the valid knot range in segments equal steps. Each step adds the curve
+			// point and then that point moved by direction*distance, so the list alternates and
+			// holds 2*(segments+1) entries.
+			double t = knots[degree] + (knots[knots.Length - degree - 1] - knots[degree]) * m / segments;
 			Vector3D2 point = EvaluatePoint(points, degree, knots, t);
 			result.Add(point);
 			Vector3D2 offsetPoint = point + direction * distance;
@@ -135,9 +135,9 @@ internal sealed partial class BSplineSampler {
 		for (int n = 0; n <= segmentsU; n++) {
 			// u is the outer loop and v the inner one. The result holds
 			// (segmentsU+1)*(segmentsV+1) points, one row per u.
-			double u = (double) n / (double) segmentsU;
+			double u = knotsU[degreeU] + (knotsU[knotsU.Length - degreeU - 1] - knotsU[degreeU]) * n / segmentsU;
 			for (int q = 0; q <= segmentsV; q++) {
-				double v = (double) q / (double) segmentsV;
+				double v = knotsV[degreeV] + (knotsV[knotsV.Length - degreeV - 1] - knotsV[degreeV]) * q / segmentsV;
 				Vector3D2 point = EvaluateSurfacePoint(grid, degreeU, degreeV, knotsU, knotsV, u, v);
 				result.Add(point);
 			}
