@@ -5,7 +5,7 @@
 /// </summary>
 internal abstract class BackgroundOperation : ZenviNor.DisposableObject, IAsyncOperation, System.IAsyncResult, System.IDisposable, IRootProvider, IContentSource
 {
-    private readonly System.Threading.ManualResetEvent completedEvent = new System.Threading.ManualResetEvent(initialState: false);
+    private readonly System.Threading.ManualResetEvent completedEvent = new System.Threading.ManualResetEvent(initialState: true);
 
     private readonly System.Threading.SendOrPostCallback completionInvoker;
 
@@ -61,13 +61,8 @@ internal abstract class BackgroundOperation : ZenviNor.DisposableObject, IAsyncO
     {
         get
         {
-            if (!IsAborted())
-            {
-                // While IsAborted is false, a new handle that is already signalled is returned, so
-                // waiting on it never blocks. The shared event is returned only while the worker
-                // runs.
-                return new System.Threading.ManualResetEvent(initialState: true);
-            }
+            // While the worker is not running the owned event is already signalled, so waiting
+            // on it never blocks.
             return completedEvent;
         }
     }
@@ -233,6 +228,7 @@ internal abstract class BackgroundOperation : ZenviNor.DisposableObject, IAsyncO
         {
             workerThread.Abort();
         }
+        completedEvent.Close();
         base.ReleaseManagedResources();
     }
 
