@@ -146,11 +146,12 @@ internal abstract class BackgroundTask : IDocumentNode
 
     protected void RaiseCompleted()
     {
-        // The field is read twice, so a handler removed between the check and the call can still
-        // leave a null delegate here.
-        if (completed != null)
+        // The field is read once into a local, so a handler removed after the check cannot leave
+        // a null delegate here.
+        Action<IDocumentNode> handler = completed;
+        if (handler != null)
         {
-            completed(this);
+            handler(this);
         }
     }
 }
