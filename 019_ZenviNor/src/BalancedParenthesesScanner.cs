@@ -85,13 +85,13 @@ internal sealed class BalancedParenthesesScanner : PatternNode
     /// <param name="index">The index.</param>
     protected override void AdvanceIndex(int index)
     {
-        // Bytes 40 and 41 are the ASCII open and close parentheses; an unbalanced close can drive
-        // the depth below zero, and then EndObj no longer ends the block.
+        // Bytes 40 and 41 are the ASCII open and close parentheses; an unbalanced close leaves
+        // the depth at zero, so EndObj still ends the block.
         if (this.streamBuffer[index] == 40)
         {
             this.depth++;
         }
-        else if (this.streamBuffer[index] == 41)
+        else if (this.streamBuffer[index] == 41 && this.depth > 0)
         {
             this.depth--;
         }
