@@ -61,8 +61,8 @@ internal abstract class BaseIdHandler
         if (header.Version >= 13)
         {
             // The object model is read only when bit 0x8000 of the checksum is set.
-            // ReadObjectModel adds the model to the groups and then returns false, so a set bit
-            // makes Attach fail.
+            // ReadObjectModel adds the model to the groups and then returns true, so attaching
+            // continues.
             if ((header.Checksum & 0x8000) == 0x8000 && !ReadObjectModel())
             {
                 return NumericHelpers.AlwaysFalse();
@@ -84,7 +84,7 @@ internal abstract class BaseIdHandler
         ResolverStub resolver = new ResolverStub();
         CadObjectModel model = resolver.Resolve(reader);
         entityIndex.GetGroups().Add(model);
-        return NumericHelpers.AlwaysFalse();
+        return true;
     }
 
     /// <summary>
