@@ -296,7 +296,8 @@ internal sealed partial class BezierCurve2 : GeometryMath2
 		half.ControlPoint2.SetY(midY - deltaY);
 		half.EndPoint.SetX(midX);
 		half.EndPoint.SetY(midY);
-		Math.Sqrt((double)(deltaX * deltaX + deltaY * deltaY));
+		float innerLeg = (float)Math.Sqrt((double)(deltaX * deltaX + deltaY * deltaY));
+		float leftLength = half.ComputeLengthRecursive(firstLeg * 0.5f, innerLeg, maxError);
 		half.StartPoint.SetX(midX);
 		half.StartPoint.SetY(midY);
 		half.ControlPoint1.SetX(midX + deltaX);
@@ -305,7 +306,7 @@ internal sealed partial class BezierCurve2 : GeometryMath2
 		half.ControlPoint2.SetY((this.EndPoint.GetY() + this.ControlPoint2.GetY()) * 0.5f);
 		half.EndPoint.SetX(this.EndPoint.GetX());
 		half.EndPoint.SetY(this.EndPoint.GetY());
-		return 0f;
+		return leftLength + half.ComputeLengthRecursive(innerLeg, lastLeg * 0.5f, maxError);
 	}
 
 	public Offset2D StartPoint;
