@@ -113,9 +113,9 @@ internal sealed class BezierPathShape : PolylineShape
 
     internal static PointF[] FlattenBezier(PointF[] points)
     {
-        // Reading the message alone would suggest the wrong rule. The length must be 3n + 2; a
-        // full 3n + 1 path is rejected and its last anchor is never read.
-        if ((points.Length - 2) % 3 != 0)
+        // Reading the message alone would suggest the wrong rule. The length must be 3n + 1: one
+        // start anchor plus three points per segment.
+        if ((points.Length - 1) % 3 != 0)
             throw new ArgumentException($"the points array length {points.Length} must be a multiple of three");
 
         int count;
@@ -143,9 +143,9 @@ internal sealed class BezierPathShape : PolylineShape
             // sampled more coarsely.
             lenthToEnd = (Dist(startPoint, middle) + Dist(middle, end) + Dist(end, endPair));
             roughness = lenthToEnd < 100d ? 0.1d : 0.01d;
-            // The loop goes one step past 1 so the end is reached despite float drift. t can
-            // slightly exceed 1, and each segment repeats the previous segment's last anchor.
-            while (step < 1d + roughness)
+            // The loop goes half a step past 1 so the end is reached despite float drift, and
+            // each segment repeats the previous segment's last anchor.
+            while (step < 1d + roughness / 2)
             {
                 result.Add(EvaluateBezier(step, startPoint, middle, end, endPair));
                 step += roughness;
