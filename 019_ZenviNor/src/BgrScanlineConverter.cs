@@ -14,25 +14,30 @@ internal sealed class BgrScanlineConverter : YCbCrConverterBase
         int[] crToGreenTable = YCbCrConverterBase.crToGreen;
         int[] cbToBlueTable = YCbCrConverterBase.cbToBlue;
 
-        // Walks the whole source array in steps of three. It does not use width, height or the
-        // offsets, and writes from index 0 of the destination.
-        for (temp = 0; temp < source.Length; temp += 3)
+        // Walks width by height pixels of three bytes each; source rows step by TargetStride from
+        // the source offset, destination rows by the destination stride from its offset.
+        for (int y = 0; y < height; y++)
         {
-            byte luma = source[temp];
-            cb = source[temp + 1];
-            cr = source[temp + 2];
+            index = destinationOffset + y * destinationStride;
+            for (int x = 0; x < width; x++)
+            {
+                temp = sourceOffset + TargetStride * y + x * 3;
+                byte luma = source[temp];
+                cb = source[temp + 1];
+                cr = source[temp + 2];
 
-            // The range offset shifts the index so that negative chroma contributions stay inside
-            // the clamping table.
-            colorIndex = rangeOffset + luma;
-            byte redByte = colorTable[colorIndex + crToRedTable[cr]];
-            // The green terms appear to be fixed-point values; their sum is shifted right by 16
-            // before indexing.
-            byte greenByte = colorTable[colorIndex + ((cbToGreenTable[cb] + crToGreenTable[cr]) >> 16)];
-            byte blueByte = colorTable[colorIndex + cbToBlueTable[cb]];
-            destination[index++] = blueByte;
-            destination[index++] = greenByte;
-            destination[index++] = redByte;
+                // The range offset shifts the index so that negative chroma contributions stay
+                // inside the clamping table.
+                colorIndex = rangeOffset + luma;
+                byte redByte = colorTable[colorIndex + crToRedTable[cr]];
+                // The green terms appear to be fixed-point values; their sum is shifted right by 16
+                // before indexing.
+                byte greenByte = colorTable[colorIndex + ((cbToGreenTable[cb] + crToGreenTable[cr]) >> 16)];
+                byte blueByte = colorTable[colorIndex + cbToBlueTable[cb]];
+                destination[index++] = blueByte;
+                destination[index++] = greenByte;
+                destination[index++] = redByte;
+            }
         }
     }
 }
