@@ -37,8 +37,8 @@ internal sealed class BibNameConverter : EnumConverterBase<bib> {
             b = bib.asxr;
             return true;
         }
-        // Despite the Try name, an unknown keyword throws instead of returning false; a null input
-        // throws earlier at ToLower.
-        throw new ArgumentException(ResourceStrings2.GetString(-923431729));
+        // An unknown keyword returns false; a null input throws earlier at ToLower.
+        b = default(bib);
+        return false;
     }
 }
