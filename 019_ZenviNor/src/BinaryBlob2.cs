@@ -30,13 +30,11 @@ internal sealed class BinaryBlob2 : FileCacheKey {
     }
 
     /// <summary>
-    /// The hash uses the array reference, so equal contents in different arrays can give different
-    /// hashes while still comparing equal.
+    /// The hash uses the byte content, so equal contents in different arrays give equal
+    /// hashes.
     /// </summary>
     public override int GetHashCode() {
         return (base.GetHashCode() * 397)
-            ^ ((data != null)
-                ? data.GetHashCode()
-                : 0);
+            ^ ArrayHelper.GetArrayHashCode(data);
     }
 }
