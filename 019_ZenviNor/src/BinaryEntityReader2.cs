@@ -90,7 +90,7 @@ internal sealed class BinaryEntityReader2 : TextStyleParser
 			}
 			// When record zero is a text buffer, its lines are rebuilt from the header values read
 			// above.
-			if (dictionary.Count != 0 && dictionary[0] is TextBuffer)
+			if (dictionary.ContainsKey(0) && dictionary[0] is TextBuffer)
 			{
 				CultureInfo cultureInfo = new CultureInfo(ResourceStrings2.GetString(-923326589));
 				StringBuilder productId = new StringBuilder();
