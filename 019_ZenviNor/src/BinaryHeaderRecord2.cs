@@ -30,7 +30,7 @@ internal sealed class BinaryHeaderRecord2 : SerializableBlock
 		}
 
 		// Size, kind and checksum are always read big-endian, whatever the byte-order marker says.
-		SetSize(BigEndianConverter.ReadInt16BigEndian(data, 2));
+		SetSize(ReadSizeField(data));
 		SetKind((GroupKind)BigEndianConverter.ReadInt16BigEndian(data, 4));
 		SetChecksum((ushort)BigEndianConverter.ReadInt16BigEndian(data, 14));
 	}
