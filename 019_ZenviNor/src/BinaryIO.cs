@@ -63,8 +63,9 @@ internal static class BinaryIO
 		if (value == null)
 			throw new ArgumentNullException(ResourceStrings2.GetString(-923762776));
 		byte[] bytes = Encoding.UTF8.GetBytes(value);
-		writer.Write((byte)bytes.Length);
-		writer.Write(bytes);
+		int length = Math.Min(bytes.Length, 255);
+		writer.Write((byte)length);
+		writer.Write(bytes, 0, length);
 		WritePadding(writer);
 	}
 
