@@ -53,8 +53,7 @@ internal sealed class BinaryPayload6 : EmfCommentRecord
 
     public override int GetHashCode()
     {
-        // Hashes the array reference, so two equal-content arrays usually hash differently even
-        // though Equals reports them equal.
-        return (base.GetHashCode() * 397) ^ ((this.data != null) ? this.data.GetHashCode() : 0);
+        // Hashes the array content, so equal-content arrays hash the same, matching Equals.
+        return (base.GetHashCode() * 397) ^ ArrayHelper.GetArrayHashCode(this.data);
     }
 }
