@@ -200,7 +200,10 @@ internal sealed class BinaryRecordCodec : OperandWriter
         {
             num = (8 * (num / 8)) + 8;
         }
-        dwgObject.SetPayload(new byte[(num / 8) * dwgObject.GetOffsetFactor()]);
+        if (dwgObject.GetLength() == 0)
+        {
+            dwgObject.SetPayload(new byte[(num / 8) * dwgObject.GetOffsetFactor()]);
+        }
         // Reading resumes at the current length, so repeated calls append to the same payload; the
         // length grows by the bytes actually read.
         var garbage = reader.ReadInto(dwgObject.GetPayload(), dwgObject.GetLength(), (int)(reader.GetBaseStream().Length - reader.GetBaseStream().Position));
@@ -231,7 +234,7 @@ internal sealed class BinaryRecordCodec : OperandWriter
             num = (8 * (num / 8)) + 8;
         }
         int num4;
-        var buffer = new byte[(num / 8) * dwgObject.GetOffsetFactor()];
+        var buffer = dwgObject.GetLength() == 0 ? new byte[(num / 8) * dwgObject.GetOffsetFactor()] : dwgObject.GetPayload();
         // Rows are decoded until the buffer is full or at most one byte is left in the stream.
         while (((dwgObject.GetLength() + num2) < buffer.Length) && ((reader.GetBaseStream().Position + 1L) < reader.GetBaseStream().Length))
         {
