@@ -80,10 +80,6 @@ internal static class BinaryRecordSerializer2
 
         writer.Write(value.GetLayerIndex());
 
-        // A second copy of ScaleY is written here, but ReadHeader reads nothing between layer
-        // index and the clip block.
-        writer.Write((float)value.GetScaleY());
-
         BlockSerializer7.WriteBlock(value.GetClipRegion(), value, writer);
     }
 }
