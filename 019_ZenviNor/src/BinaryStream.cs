@@ -31,13 +31,13 @@ internal sealed class BinaryStream
 
     public ushort ReadUInt16()
     {
-        _stream.Read(_tmp, 0, 2);
+        FillTmp(2);
         return (ushort)(_tmp[0] | _tmp[1] << 8);
     }
 
     public int ReadInt32()
     {
-        _stream.Read(_tmp, 0, 4);
+        FillTmp(4);
         // Byte 0 is least significant, e.g. 01 02 00 00 reads as 0x0201 = 513. The shift into bit
         // 31 gives a negative value for top bytes of 0x80 and above.
         return (int)(_tmp[0] | _tmp[1] << 8 | _tmp[2] << 16 | _tmp[3] << 24);
@@ -45,13 +45,13 @@ internal sealed class BinaryStream
 
     public uint ReadUInt32()
     {
-        _stream.Read(_tmp, 0, 4);
+        FillTmp(4);
         return (uint)(_tmp[0] | _tmp[1] << 8 | _tmp[2] << 16 | _tmp[3] << 24);
     }
 
     public long ReadInt64()
     {
-        _stream.Read(_tmp, 0, 8);
+        FillTmp(8);
 
         uint low = (uint)(_tmp[0] | _tmp[1] << 8 | _tmp[2] << 16 | _tmp[3] << 24);
         uint high = (uint)(_tmp[4] | _tmp[5] << 8 | _tmp[6] << 16 | _tmp[7] << 24);
@@ -62,7 +62,7 @@ internal sealed class BinaryStream
 
     public ulong ReadUInt64()
     {
-        _stream.Read(_tmp, 0, 8);
+        FillTmp(8);
 
         uint low = (uint)(_tmp[0] | _tmp[1] << 8 | _tmp[2] << 16 | _tmp[3] << 24);
         uint high = (uint)(_tmp[4] | _tmp[5] << 8 | _tmp[6] << 16 | _tmp[7] << 24);
@@ -73,7 +73,7 @@ internal sealed class BinaryStream
     public byte[] ReadBytes(int count)
     {
         byte[] result = new byte[count];
-        _stream.Read(result, 0, count);
+        ReadFull(result, count);
         return result;
     }
 
@@ -84,6 +84,20 @@ internal sealed class BinaryStream
         // readLength in result stays zero.
         readLength = _stream.Read(result, 0, count);
         return result;
+    }
+
+    private int ReadFull(byte[] buffer, int count)
+    {
+        int total = 0, n;
+        while (total < count && (n = _stream.Read(buffer, total, count - total)) > 0)
+            total += n;
+        return total;
+    }
+
+    private void FillTmp(int count)
+    {
+        if (ReadFull(_tmp, count) < count)
+            throw new EndOfStreamException();
     }
     
     public void Write(byte x)
