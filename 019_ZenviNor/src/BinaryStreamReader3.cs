@@ -89,9 +89,8 @@ internal sealed class BinaryStreamReader3 : IDisposable
 
     {
 
-        // Stream.Read returns 0 at end, never -1, so this check never throws and a short read
-        // leaves the rest of the target unchanged.
-        if (stream.Read(target, offset, count) == -1)
+        // Any read shorter than the requested count throws.
+        if (stream.Read(target, offset, count) < count)
         {
             throw new EndOfStreamException();
         }
