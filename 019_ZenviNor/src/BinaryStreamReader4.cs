@@ -68,9 +68,8 @@ internal sealed class BinaryStreamReader4
         {
             return ByteConverter.ReadDoubleAt(ByteConverter.ReadBytes(container.Stream, 8), 0);
         }
-        // The multiplication is done in int before the conversion to double, so large values
-        // overflow.
-        return ReadInt() * 65536;
+        // The integer form is 16.16 fixed point; 32768 gives 0.5.
+        return (double)ReadInt() / 65536.0;
     }
 
     internal double ReadMicroScaled()
