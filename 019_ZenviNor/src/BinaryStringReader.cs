@@ -14,7 +14,7 @@ internal sealed class BinaryStringReader : CadBinaryReader
             return null;
         }
 
-        int length = ByteConverter.ReadInt16At(buffer, position);
+        int length = ByteConverter.ReadUInt16At(buffer, position);
         // The count is in characters, so a count of 5 needs 10 bytes.
         int byteCount = length * 2;
 
