@@ -325,7 +325,7 @@ internal sealed class BinaryUtil
         for (int i = 0; i < fields.Length; i++)
         {
             System.Reflection.FieldInfo fieldInfo = fields[i];
-            stringBuilder.AppendFormat("\r\n  {0,32}{1,-16}{2}", fieldInfo.Name, fieldInfo.GetValue(target), fieldInfo.GetValue(target));
+            stringBuilder.AppendFormat("\r\n  {0,32}{1,-16}{2}", fieldInfo.Name, fieldInfo.FieldType, fieldInfo.GetValue(target));
         }
         stringBuilder.AppendFormat("\r\n{0} end", title);
         return stringBuilder.ToString();
