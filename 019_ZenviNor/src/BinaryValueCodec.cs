@@ -204,9 +204,9 @@ internal static class BinaryValueCodec {
     }
 
     private static void WriteArray(System.IO.BinaryWriter writer, System.Type declaredType, System.Type actualType, object value, TypeHandlerResolver typeMap) {
-        // byte[] is written as a raw block under the same tag as other one-dimensional arrays, so
-        // reading it back raw depends on the declared type being byte[].
-        if (actualType == typeof(byte[])) {
+        // byte[] is written as a raw block under the same tag as other one-dimensional arrays only
+        // when the declared type is byte[], since reading it back raw depends on that.
+        if (actualType == typeof(byte[]) && declaredType == typeof(byte[])) {
             var bytes = (byte[])value;
             writer.Write((byte)30);
             writer.Write(bytes.Length);
