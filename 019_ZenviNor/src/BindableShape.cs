@@ -67,9 +67,10 @@ internal abstract class BindableShape : IGraphicStyle, IDataProvider2
     {
         var obj = changed;
         EventHandler value;
+        EventHandler eh;
         do
         {
-            var eh = obj;
+            eh = obj;
             value = (EventHandler)Delegate.Combine(eh, handler);
             obj = System.Threading.Interlocked.CompareExchange(ref changed, value, eh);
         }
@@ -84,9 +85,10 @@ internal abstract class BindableShape : IGraphicStyle, IDataProvider2
     {
         var obj = changed;
         EventHandler value;
+        EventHandler eh;
         do
         {
-            var eh = obj;
+            eh = obj;
             value = (EventHandler)Delegate.Remove(eh, handler);
             obj = System.Threading.Interlocked.CompareExchange(ref changed, value, eh);
         }
