@@ -131,7 +131,7 @@ internal sealed class BitConverterUtil
 		{
 			for (int row = 0; row < data.Length; row += width * depth)
 			{
-				for (int column = 0; column < width; column += 8)
+				for (int column = 0; column < width * depth; column += 8)
 				{
 					StringBuilder bits = new StringBuilder();
 					for (int bit = 0; bit < 8; bit++)
@@ -146,18 +146,18 @@ internal sealed class BitConverterUtil
 		{
 			for (int row = 0; row < data.Length; row += width * depth)
 			{
-				for (int column = 0; column < width; column += 8)
+				for (int column = 0; column < width * depth; column += 8)
 				{
 					StringBuilder bits = new StringBuilder();
-					for (int bit = column; bit < width; bit++)
+					for (int bit = column; bit < width * depth && bit < column + 8; bit++)
 					{
-						bits.Append(data[row + column + bit]);
+						bits.Append(data[row + bit]);
 					}
-					for (int pad = width % 8; pad < bytesPerRow * 8; pad++)
+					while (bits.Length < 8)
 					{
 						bits.Append((byte)0);
 					}
-					result[row / width * depth * bytesPerRow + column] = (byte)Convert.ToInt32(bits.ToString(), 2);
+					result[row / (width * depth) * bytesPerRow + column / 8] = (byte)Convert.ToInt32(bits.ToString(), 2);
 				}
 			}
 		}
