@@ -109,8 +109,13 @@ internal sealed class ChildElementReader3 : XmlElementHandler2
 	internal override IEnumerable<ChildElementNode> ReadChildElements(XmlElement element)
 	{
 		List<ChildElementNode> list = new List<ChildElementNode>();
-		foreach (XmlElement childNode in element.ChildNodes)
+		foreach (XmlNode node in element.ChildNodes)
 		{
+			XmlElement childNode = node as XmlElement;
+			if (childNode == null)
+			{
+				continue;
+			}
 			XmlElementHandler2 handler;
 			if (!XmlElementHandler2.TryGetHandler(childNode.LocalName, out handler))
 			{
@@ -300,11 +305,13 @@ internal class RetryingSaver : IResettable
 		{
 			throw new SystemException(ResourceStrings2.GetString(-922806781), value3);
 		}
-		catch (InvalidOperationException)
+		catch (InvalidOperationException value4)
 		{
+			throw new SystemException(ResourceStrings2.GetString(-922806781), value4);
 		}
-		catch (SEHException)
+		catch (SEHException value5)
 		{
+			throw new SystemException(ResourceStrings2.GetString(-922806781), value5);
 		}
 	}
 
