@@ -178,7 +178,7 @@ internal sealed class BitWriter9
 	{
 		int position = buffer.Length();
 		buffer.SetLength(buffer.Length() + count);
-		Buffer.BlockCopy(values.data, values.GetByteLength() * 4, buffer.GetBuffer(), position, count);
+		Buffer.BlockCopy(values.data, start, buffer.GetBuffer(), position, count);
 	}
 
 	internal void Write(IntView values, int count)
