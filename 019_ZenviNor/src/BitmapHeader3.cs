@@ -12,6 +12,7 @@ internal sealed class BitmapHeader3
     private int colorsUsed=2;
     private int colorsImportant;
     private int dataOffset;
+    private int headerSize=40;
     private ColorTableBase palette;
     public BitmapHeader3()
     {
@@ -189,7 +190,7 @@ internal sealed class BitmapHeader3
         reader.ReadInt16();
         reader.ReadInt16();
         dataOffset=reader.ReadInt32();
-        reader.ReadInt32();
+        headerSize=reader.ReadInt32();
         width=reader.ReadInt32();
         height=reader.ReadInt32();
         planes=reader.ReadInt16();
@@ -200,16 +201,16 @@ internal sealed class BitmapHeader3
         yPelsPerMeter=reader.ReadInt32();
         colorsUsed=reader.ReadInt32();
         colorsImportant=reader.ReadInt32();
-        if(dataOffset>54)
+        if(dataOffset>14+headerSize)
         {
-            palette=ReadPalette(reader,(dataOffset-14-40)/4);
+            palette=ReadPalette(reader,(dataOffset-14-headerSize)/4);
         }
     }
 
     internal ColorTableBase ReadPalette(PlainBinaryReader reader,int count)
     {
         global::System.Collections.Generic.List<Color5> colors=new global::System.Collections.Generic.List<Color5>();
-        reader.BaseStream.Position=54;
+        reader.BaseStream.Position=14+headerSize;
         for (int index = 0; index < count; index++)
         {
             int blue=reader.ReadByte();
