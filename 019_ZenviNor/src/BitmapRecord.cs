@@ -77,7 +77,14 @@ internal sealed class BitmapRecord : BitmapRenderer2 {
                 .GetThirdCode2(),
             (int)header
                 .GetSecondCode2());
-        DrawRaster(operation, image, sourceRect, destRect, header
-            .IsValid(), bridge, context);
+        try {
+            DrawRaster(operation, image, sourceRect, destRect, header
+                .IsValid(), bridge, context);
+        } finally {
+            // Only the temporary copy of the surface is owned here.
+            if (!header.IsValid()) {
+                image?.Dispose();
+            }
+        }
     }
 }
