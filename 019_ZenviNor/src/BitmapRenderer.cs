@@ -178,8 +178,8 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
                     throw new NotSupportedException(string.Format(ResourceStrings2.GetString(-923695840), header.GetBitsPerPixel()));
                 }
 
-                // Two pixels per byte. An odd width times height drops the last half byte.
-                byte[] pixels = new byte[area.Width * area.Height / 2];
+                // Two pixels per byte, with each row rounded up to a whole byte.
+                byte[] pixels = new byte[(area.Width + 1) / 2 * area.Height];
                 using (var stream = new stv(Owner.GetStream().Stream))
                 {
                     stream.Position = stream.PIA7qIvbGH2L9pnyHMzg0kDKM().Position;
@@ -214,8 +214,8 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
         }
 
         /// <summary>
-        /// Decodes RLE8 codes until the rows leave the area or an end-of-bitmap code appears. Only
-        /// pixels inside the area are written.
+        /// Decodes RLE8 codes until the rows leave the area, an end-of-bitmap code appears or the
+        /// stream ends. Only pixels inside the area are written.
         /// </summary>
         private static void DecodeRle8(Stream stream, byte[] pixels, Rectangle area, int imageWidth, int startRow, int rowStep)
         {
@@ -232,6 +232,11 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
 
                 int first = stream.ReadByte();
                 int second = stream.ReadByte();
+                if (first < 0 || second < 0)
+                {
+                    break;
+                }
+
                 if (first == 0)
                 {
                     // A zero count followed by 0 means end of line: go back to column 0 and move
@@ -326,6 +331,11 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
 
                 int first = stream.ReadByte();
                 int second = stream.ReadByte();
+                if (first < 0 || second < 0)
+                {
+                    break;
+                }
+
                 if (first == 0)
                 {
                     if (second == 0)
@@ -391,7 +401,7 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
                 if (area.Contains(x, y))
                 {
                     // The index halves the width, so two adjacent pixels share one output byte.
-                    int index = (y - area.Top) * (area.Width / 2) + (x - area.Left) / 2;
+                    int index = (y - area.Top) * ((area.Width + 1) / 2) + (x - area.Left) / 2;
                     // An even nibble position goes into the high half. Bits are ORed in, so the
                     // buffer must start at zero.
                     if ((bitOffset & 7) == 0)
@@ -417,7 +427,7 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
                 byte low = (byte)(data[i] & 15);
                 if (area.Contains(x, y))
                 {
-                    int index = (y - area.Top) * (area.Width / 2) + (x - area.Left) / 2;
+                    int index = (y - area.Top) * ((area.Width + 1) / 2) + (x - area.Left) / 2;
                     if ((bitOffset & 7) == 0)
                     {
                         pixels[index] = (byte)(low << 4 | pixels[index]);
@@ -456,7 +466,7 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
 
                 if (area.Contains(x, y))
                 {
-                    int index = (y - area.Top) * (area.Width / 2) + (x - area.Left) / 2;
+                    int index = (y - area.Top) * ((area.Width + 1) / 2) + (x - area.Left) / 2;
                     bool isHighNibble = (bitOffset & 7) == 0;
                     byte nibble = i % 2 == 0 ? high : low;
                     if (isHighNibble)
