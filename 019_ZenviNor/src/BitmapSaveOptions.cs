@@ -13,10 +13,11 @@ internal sealed class BitmapSaveOptions : ImageBase {
         SetResolutionSetting(new ResolutionSettingClass(96d, 96d));
     }
     /// <summary>
-    /// Copies the base settings and the compression.
+    /// Copies the base settings, the compression and the bits per pixel.
     /// </summary>
     public BitmapSaveOptions(BitmapSaveOptions other) : base((ImageBase)other) {
         compression = other.compression;
+        bitsPerPixel = other.bitsPerPixel;
     }
     public int GetBitsPerPixel() {
         return bitsPerPixel;
