@@ -11,8 +11,7 @@ internal sealed class BitmapTracer
 		{
 			throw new ArgumentNullException(ResourceStrings2.GetString(-923777255), ResourceStrings2.GetString(-923772690));
 		}
-		// Each side must be 1 to 65535 pixels; a width or height of 1 would make the scale below
-		// divide by zero.
+		// Each side must be 1 to 65535 pixels.
 		if (width <= 0 || height <= 0 || width > 65535 || height > 65535)
 		{
 			throw new ArgumentOutOfRangeException(string.Format(ResourceStrings2.GetString(-923772712), 65535));
@@ -21,9 +20,9 @@ internal sealed class BitmapTracer
 		this.nodes = new SortedList<double, PointF>();
 		this.font = font;
 		// Maps pixel units to outline units so the last pixel lands on 16776960. For width 256 the
-		// scale is 16776960 / 255 = 65792.
-		this.scaleX = 16776960.0 / (double)(width - 1);
-		this.scaleY = 16776960.0 / (double)(height - 1);
+		// scale is 16776960 / 255 = 65792. A side of 1 pixel takes the scale of 2 pixels.
+		this.scaleX = 16776960.0 / (double)Math.Max(width - 1, 1);
+		this.scaleY = 16776960.0 / (double)Math.Max(height - 1, 1);
 		// Must run after the scales are set, because edge and node building divide by them.
 		this.Initialize();
 	}
