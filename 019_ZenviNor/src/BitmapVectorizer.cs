@@ -37,9 +37,9 @@ internal sealed class BitmapVectorizer : PaletteImageBase
         var res = new ExportSettings();
         var mode = new ColorClassifier();
 
-        // The null check also passes when opts itself is null, so the assignment then dereferences
-        // null.
-        if (opts?.PaperToCadOptions == null)
+        // A missing options object falls back to default vectorization options.
+        opts = opts ?? new VectorizationOptions();
+        if (opts.PaperToCadOptions == null)
         {
             opts.PaperToCadOptions = new ZenviNor.PaperToCadOptions();
         }
