@@ -11,7 +11,7 @@ static class BitmapWriter
  {
   if (bundle.GetMemory() != null)
   {
-   return bundle.GetMemory().GetBuffer();
+   return bundle.GetMemory().ToArray();
   }
 
   int payloadLength = (bundle.GetPayloadBytes() != null ? bundle.GetPayloadBytes().Length : 0);
