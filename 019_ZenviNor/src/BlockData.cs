@@ -70,11 +70,11 @@ internal sealed class BlockData
 
 	public override int GetHashCode()
 	{
-		// The hash uses array references, not contents, so equal arrays can hash differently.
-		int hash = vertices != null ? vertices.GetHashCode() : 0;
-		hash = hash * 397 ^ (edges != null ? edges.GetHashCode() : 0);
-		hash = hash * 397 ^ (faces != null ? faces.GetHashCode() : 0);
-		hash = hash * 397 ^ (payload != null ? payload.GetHashCode() : 0);
+		// The hash uses array contents, matching the equality comparison.
+		int hash = ArrayHelper.GetArrayHashCode(vertices);
+		hash = hash * 397 ^ ArrayHelper.GetArrayHashCode(edges);
+		hash = hash * 397 ^ ArrayHelper.GetArrayHashCode(faces);
+		hash = hash * 397 ^ ArrayHelper.GetArrayHashCode(payload);
 		return hash;
 	}
 }
