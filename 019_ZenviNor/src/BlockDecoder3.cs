@@ -596,7 +596,7 @@ internal sealed class BlockDecoder3 : CodecBase4
 			{
 				return false;
 			}
-			Array.Copy(record.GetCoordinates(), num, array, 0, this.GetPartCount());
+			Array.Copy(array, 0, record.GetCoordinates(), num, this.GetPartCount());
 		}
 		catch (Exception)
 		{
