@@ -147,7 +147,7 @@ internal sealed class BlockInsertEntity : CadBlockInsertHandler
     {
         // Throws if no code 5 block reference exists.
         HandleEntry blockEntry = GetReferences().FindAll(item => item.GetCode() == 5)[0];
-        reader2.FromHandle(blockEntry.GetHandle(), SymbolTableKind.BLOCK_TABLE);
+        reader.WriteShortFlagged((short)reader2.FromHandle(blockEntry.GetHandle(), SymbolTableKind.BLOCK_TABLE));
         reader.WritePoint2DCoords(GetInsertObject().InsertionPoint);
         if (((int)nExtParamsType & 1) > 0)
             reader.WriteReal(GetInsertObject().ScaleX);
