@@ -21,6 +21,7 @@ internal sealed partial class BlockLzwEncoder : LzwEncoderBase
         if (blockLength > 0)
         {
             FlushBlock(blockLength);
+            block = new byte[255];
         }
         blockLength = 0;
         if (bitCount > 0)
