@@ -28,7 +28,16 @@ internal sealed class BlockReader2
 		data[1] = (byte)(header >> 8);
 		data[2] = (byte)(header >> 16);
 		data[3] = (byte)(header >> 24);
-		reader.BaseStream.Read(data, 4, data.Length - 4);
+		int offset = 4;
+		while (offset < data.Length)
+		{
+			int read = reader.BaseStream.Read(data, offset, data.Length - offset);
+			if (read <= 0)
+			{
+				throw new EndOfStreamException();
+			}
+			offset += read;
+		}
 		item.SetData(data);
 		image = item;
 		return true;
