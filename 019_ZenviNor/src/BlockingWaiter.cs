@@ -59,7 +59,7 @@ internal sealed class BlockingWaiter<T0> : BoundedPool<T0> where T0 : class
 			// The gate is already released here, so the releaser is read again outside the lock.
 			if (GetReleaser() == null)
 			{
-				break;
+				continue;
 			}
 			ReleaseSecondary();
 			try
