@@ -208,7 +208,7 @@ internal sealed class BmpImage : CachedImage3
 	{
 		// The palette size feeds both the colour count and the pixel data offset. A compact
 		// palette stores only its real entries. Otherwise the full 2^depth table is counted, so 8
-		// bpp gives 256 entries and moves the offset by 256 * 4 = 1024 bytes.
+		// bpp gives 256 entries and puts the pixel data 256 * 4 = 1024 bytes after the header.
 		if (GetPalette() != null)
 		{
 			if (GetPalette().IsCompactPalette)
@@ -219,7 +219,7 @@ internal sealed class BmpImage : CachedImage3
 			{
 				header.SetColorsUsed(1u << Depth());
 			}
-			header.SetPixelDataOffset(header.GetPixelDataOffset() + header.GetColorsUsed() * 4);
+			header.SetPixelDataOffset(14U + header.GetInfoHeader().GetChecksum() + header.GetColorsUsed() * 4);
 		}
 		// The container is disposed even when writing throws.
 		StreamContainer streamContainer = new StreamContainer(stream);
