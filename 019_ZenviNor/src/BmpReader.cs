@@ -11,7 +11,8 @@ internal static class BmpReader
         int group = context.GetGroup();
         int code = context.GetCode();
         bool grayscale = true;
-        using (BinaryReader reader = new BinaryReader(File.Open(path, FileMode.Open), Encoding.GetEncoding(28591)))
+        using (BinaryReader reader = new BinaryReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite),
+            Encoding.GetEncoding(28591)))
         {
             fileHeader.SetVersion((ushort)reader.Read());
             fileHeader.SetVersion((ushort)((reader.Read() << 8) + fileHeader.GetVersion()));
@@ -39,8 +40,8 @@ internal static class BmpReader
             {
                 return null;
             }
-            infoHeader.SetVersion((uint)reader.ReadInt16());
-            infoHeader.SetVersion((uint)reader.ReadInt16() + infoHeader.GetVersion());
+            infoHeader.SetVersion((uint)reader.ReadUInt16());
+            infoHeader.SetVersion(((uint)reader.ReadUInt16() << 16) + infoHeader.GetVersion());
             uint width = infoHeader.GetVersion();
             infoHeader.SetSize((uint)reader.ReadInt16());
             infoHeader.SetSize((uint)reader.ReadInt16() + infoHeader.GetSize());
@@ -98,7 +99,7 @@ internal static class BmpReader
                 image.SetAlpha((uint)context.GetOrigin());
                 image.SetBeta((uint)context.GetExtent());
                 image.SetGamma(image.GetAlpha() + (width - 1) * (uint)group + 1);
-                image.SetDelta(image.GetBeta() + (height - 1) * (uint)group + 1);
+                image.SetDelta(image.GetBeta() + (height - 1) * (uint)code + 1);
                 reader.BaseStream.Seek(fileHeader.GetCrc(), SeekOrigin.Begin);
                 uint padding = (((3 * width & 3) > 0) ? ((uint)(4 - ((3 * width) & 3))) : 0u);
                 byte[] data = new byte[((3 * width) + padding) * height];
@@ -132,28 +133,28 @@ internal static class BmpReader
                 byte[] redPalette = new byte[256];
                 byte[] greenPalette = new byte[256];
                 byte[] bluePalette = new byte[256];
-                bool hasGrayEntry = false;
+                bool hasColorEntry = false;
                 for (int entry = 0; entry < infoHeader.GetFlags(); entry++)
                 {
                     bluePalette[entry] = (byte)reader.Read();
                     greenPalette[entry] = (byte)reader.Read();
                     redPalette[entry] = (byte)reader.Read();
                     reader.Read();
-                    if (redPalette[entry] == greenPalette[entry] && redPalette[entry] == bluePalette[entry])
+                    if (redPalette[entry] != greenPalette[entry] || redPalette[entry] != bluePalette[entry])
                     {
-                        hasGrayEntry = true;
+                        hasColorEntry = true;
                     }
                 }
-                if (hasGrayEntry)
+                if (hasColorEntry)
                 {
                     grayscale = false;
                 }
                 reader.BaseStream.Seek(fileHeader.GetCrc(), SeekOrigin.Begin);
                 width = infoHeader.GetVersion();
                 height = infoHeader.GetSize();
-                if ((infoHeader.GetVersion() & 1) > 0)
+                if ((infoHeader.GetVersion() & 3) > 0)
                 {
-                    width++;
+                    width = (width + 3) & ~3u;
                 }
                 if ((long)width * height > int.MaxValue)
                 {
@@ -169,14 +170,14 @@ internal static class BmpReader
                     channelSlots[channel].SetSlot8(0u);
                     channelSlots[channel].SetSlot0((uint)group);
                     channelSlots[channel].SetSlot1((uint)code);
-                    channelSlots[channel].SetSlot2(width);
+                    channelSlots[channel].SetSlot2(infoHeader.GetVersion());
                     channelSlots[channel].SetSlot3(height);
                 }
                 StateBlock2 image = StateBlock2.avvy((uint)channelCount, channelSlots, colorSpace, cacheNode);
                 image.SetAlpha((uint)context.GetOrigin());
                 image.SetBeta((uint)context.GetExtent());
-                image.SetGamma(image.GetAlpha() + (width - 1) * (uint)group + 1);
-                image.SetDelta(image.GetBeta() + (height - 1) * (uint)group + 1);
+                image.SetGamma(image.GetAlpha() + (infoHeader.GetVersion() - 1) * (uint)group + 1);
+                image.SetDelta(image.GetBeta() + (height - 1) * (uint)code + 1);
                 byte[] data = new byte[width * height];
                 if (reader.Read(data, 0, (int)(width * height)) != width * height)
                 {
@@ -188,7 +189,7 @@ internal static class BmpReader
                     var gray = image.GetSegments()[0].dplg().dsqb();
                     for (int pixel = 0; pixel < width * height; pixel++)
                     {
-                        if ((pixel % width < width - 1 && (infoHeader.GetVersion() & 1) > 0) || (infoHeader.GetVersion() & 1) == 0)
+                        if (pixel % width < infoHeader.GetVersion())
                         {
                             byte paletteIndex = data[width * height - (long)(pixel / width + 1) * (long)width + pixel % width];
                             gray[grayIndex] = redPalette[paletteIndex];
@@ -203,7 +204,7 @@ internal static class BmpReader
                 var blue = image.GetSegments()[2].dplg().dsqb();
                 for (int pixel = 0; pixel < width * height; pixel++)
                 {
-                    if ((pixel % width < width - 1 && (infoHeader.GetVersion() & 1) > 0) || (infoHeader.GetVersion() & 1) == 0)
+                    if (pixel % width < infoHeader.GetVersion())
                     {
                         byte paletteIndex = data[width * height - (pixel / width + 1) * width + pixel % width];
                         red[colorIndex] = redPalette[paletteIndex];
@@ -227,19 +228,19 @@ internal static class BmpReader
                 byte[] redPalette = new byte[256];
                 byte[] greenPalette = new byte[256];
                 byte[] bluePalette = new byte[256];
-                bool hasGrayEntry = false;
+                bool hasColorEntry = false;
                 for (int entry = 0; entry < infoHeader.GetFlags(); entry++)
                 {
                     bluePalette[entry] = (byte)reader.Read();
                     greenPalette[entry] = (byte)reader.Read();
                     redPalette[entry] = (byte)reader.Read();
                     reader.Read();
-                    if (redPalette[entry] == greenPalette[entry] && redPalette[entry] == bluePalette[entry])
+                    if (redPalette[entry] != greenPalette[entry] || redPalette[entry] != bluePalette[entry])
                     {
-                        hasGrayEntry = true;
+                        hasColorEntry = true;
                     }
                 }
-                if (hasGrayEntry)
+                if (hasColorEntry)
                 {
                     grayscale = false;
                 }
@@ -260,7 +261,7 @@ internal static class BmpReader
                 image.SetAlpha((uint)context.GetOrigin());
                 image.SetBeta((uint)context.GetExtent());
                 image.SetGamma(image.GetAlpha() + (width - 1) * (uint)group + 1);
-                image.SetDelta(image.GetBeta() + (height - 1) * (uint)group + 1);
+                image.SetDelta(image.GetBeta() + (height - 1) * (uint)code + 1);
                 return image;
             }
             return null;
