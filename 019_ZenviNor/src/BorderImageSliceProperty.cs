@@ -13,11 +13,11 @@ internal sealed class BorderImageSliceProperty : SymbolReferenceReader
         defaultCssKeywords.Register(ResourceStrings2.GetString(-923435927), StyleCatalog.Primitives2.Fill);
     }
 
-    public override string Keyword => ResourceStrings2.GetString(-923512620);
+    public override string Keyword() => ResourceStrings2.GetString(-923512620);
 
-    public override CssProperty GetValueType => CssProperty.BorderImageSlice;
+    public override CssProperty GetValueType() => CssProperty.BorderImageSlice;
 
-    public override bool IsConstant => true;
+    public override bool IsConstant() => true;
 
     public override CodedValue CreateDefault()
     {
