@@ -36,7 +36,7 @@ internal sealed class BorderImageStyleHandler : PropertyWriterBase
 		List<IValueAccessor> outsetValues = new List<IValueAccessor>();
 		List<IValueAccessor> repeatValues = new List<IValueAccessor>();
 		IEnumerator<IValueAccessor> enumerator = ChildCollector.bwvk(value).GetEnumerator();
-		int position = 1;
+		int slashCount = 0;
 		while (enumerator.MoveNext())
 		{
 			IValueAccessor item = enumerator.Current;
@@ -94,25 +94,26 @@ internal sealed class BorderImageStyleHandler : PropertyWriterBase
 			case 21:
 			case 22:
 			case 23:
-				// Measure-like values are placed by their place in the shorthand: second is slice,
-				// third width, fourth outset; other places are dropped.
-				if (position == 2)
+				// Measure-like values are placed by the slashes before them: none is slice,
+				// one is width, two or more is outset.
+				if (slashCount == 0)
 				{
 					sliceValues.Add(item);
 				}
-				else if (position == 3)
+				else if (slashCount == 1)
 				{
 					widthValues.Add(item);
 				}
-				else if (position == 4)
+				else
 				{
 					outsetValues.Add(item);
 				}
 				break;
-			// Kind 4 must be followed by a measure, which goes to width; a missing or other
-			// following token throws.
+			// Kind 4 must be followed by a measure, which goes to width after the first and to
+			// outset after the second; a missing or other following token throws.
 			case 4:
 			{
+				slashCount++;
 				if (!enumerator.MoveNext())
 				{
 					throw FromShort(item.GetShortValue());
@@ -121,7 +122,14 @@ internal sealed class BorderImageStyleHandler : PropertyWriterBase
 				short kind = item.GetShortValue();
 				if (kind >= 13 && kind <= 23)
 				{
-					widthValues.Add(item);
+					if (slashCount == 1)
+					{
+						widthValues.Add(item);
+					}
+					else
+					{
+						outsetValues.Add(item);
+					}
 					break;
 				}
 				throw FromShort(item.GetShortValue());
@@ -130,8 +138,6 @@ internal sealed class BorderImageStyleHandler : PropertyWriterBase
 			default:
 				throw FromShort(item.GetShortValue());
 			}
-			// Position counts every token, including ones that went to several parts.
-			position++;
 		}
 		__n7832ec627d04607d59145da5(sink, ResourceStrings2.GetString(-923512578), sourceValues, important);
 		__n7832ec627d04607d59145da5(sink, ResourceStrings2.GetString(-923512620), sliceValues, important);
