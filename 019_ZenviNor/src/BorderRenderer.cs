@@ -25,9 +25,9 @@ internal sealed class BorderRenderer : IBoundsAware
   {
     if (this.offsetY == 0 && this.offsetX == 0)
       return;
-    // Rectangle is built here with top first and left second, matching the order this constructor
+    // Rectangle is built here with left first and top second, matching the order this constructor
     // takes.
-    Rectangle destRect = new Rectangle(normalizedArea.Top - this.offsetY, normalizedArea.Left - this.offsetX, normalizedArea.Width, normalizedArea.Height);
+    Rectangle destRect = new Rectangle(normalizedArea.Left - this.offsetX, normalizedArea.Top - this.offsetY, normalizedArea.Width, normalizedArea.Height);
     int[] numArray = this.image.ReadPixels(normalizedArea);
     this.image.Layout(destRect, numArray);
     this.FillBorders(normalizedArea);
