@@ -82,7 +82,7 @@ internal abstract class BoundedPool<T0> where T0 : class {
    /// The limit grows with each generation: capacity 100 in generation 3 allows values up to 300.
    /// </summary>
    protected bool IsWithinCapacity(int value) {
-      return value <= this.capacity * this.generation;
+      return value <= (long)this.capacity * this.generation;
    }
 
    protected void IncrementGeneration() {
