@@ -166,7 +166,7 @@ internal static class BrushConverter3
         }
         else
         {
-            Color[] colors = new Color[poFilled.GetSurroundColors().Length];
+            Color[] colors = new Color[poFilled.GetSurroundColors() == null ? 0 : poFilled.GetSurroundColors().Length];
             for (int i = 0; i < colors.Length; i++)
             {
                 colors[i] = GeometryConverters.ToColor(poFilled.GetSurroundColors()[i]);
@@ -195,8 +195,8 @@ internal static class BrushConverter3
         gradientStops.SetX((float)Math.Round(gradientStops.GetX(), 5));
         gradientStops.SetY((float)Math.Round(gradientStops.GetY(), 5));
         gradientStops.SetWidth((float)Math.Round(gradientStops.GetWidth(), 5));
-        // Height is set from the rounded width, not from the stored height.
-        gradientStops.SetHeight((float)Math.Round(gradientStops.GetWidth(), 5));
+        // Height is set from the rounded stored height.
+        gradientStops.SetHeight((float)Math.Round(gradientStops.GetHeight(), 5));
         return gradientStops;
     }
 
