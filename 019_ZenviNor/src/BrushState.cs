@@ -93,15 +93,15 @@ internal sealed class BrushState : KeyBase2
     }
 
     /// <summary>
-    /// Each field is mixed in with multiplier 397. The entries use the array's reference hash, so
-    /// equal states with different but equal arrays may hash differently.
+    /// Each field is mixed in with multiplier 397. The entries are hashed element by element, so
+    /// equal states with different but equal arrays hash the same.
     /// </summary>
     public override int GetHashCode()
     {
         int hash = base.GetHashCode() * 397;
         hash = (hash ^ (int)id) * 397;
         hash = ((hash ^ (int)version) * 397 ^ (int)stride) * 397;
-        int entriesHash = entries != null ? entries.GetHashCode() : 0;
+        int entriesHash = ArrayHelper.GetArrayHashCode(entries);
         return hash ^ entriesHash;
     }
 }
