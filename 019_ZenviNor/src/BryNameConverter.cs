@@ -36,8 +36,8 @@ internal sealed class BryNameConverter : EnumConverterBase<bry> {
             b = bry.auny;
             return true;
         }
-        // An unknown keyword throws rather than returning false, and a null input throws at
-        // ToLower.
-        throw new ArgumentException(ResourceStrings2.GetString(-923334613));
+        // An unknown keyword returns false, and a null input throws at ToLower.
+        b = default(bry);
+        return false;
     }
 }
