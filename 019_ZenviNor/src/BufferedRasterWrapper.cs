@@ -13,12 +13,13 @@ internal sealed class BufferedRasterWrapper : IRenderOptions2
     }
 
     /// <summary>
-    /// Converts the region into the target pixel format before forwarding; the buffer holds bytes
-    /// per pixel times width times height, so formats under 8 bits per pixel give an empty buffer.
+    /// Converts the region into the target pixel format before forwarding; the buffer holds each
+    /// row rounded up to whole bytes, times height.
     /// </summary>
     public void Transform(Rectangle bounds, byte[] data, Point start, Point end)
     {
-        byte[] array = new byte[rowWriter.TargetFormat.GetBitsPerPixel() / 8 * bounds.Width * bounds.Height];
+        int rowBytes = (rowWriter.TargetFormat.GetBitsPerPixel() * bounds.Width + 7) / 8;
+        byte[] array = new byte[rowBytes * bounds.Height];
         rowWriter.WriteRegion(bounds, data, 0, array, 0);
         target.Transform(bounds, array, start, end);
     }
