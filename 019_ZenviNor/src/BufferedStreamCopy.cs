@@ -11,9 +11,12 @@ internal sealed class BufferedStreamCopy : IEntityProvider
     {
         long position = stream.Position;
         data = new byte[stream.Length - position];
-        // A single Read may return fewer bytes than requested, so the tail of the buffer can stay
-        // zero.
-        stream.Read(data, 0, data.Length);
+        // A single Read may return fewer bytes than requested, so reading continues until the
+        // buffer is full or the stream ends.
+        int offset = 0;
+        int read;
+        while (offset < data.Length && (read = stream.Read(data, offset, data.Length - offset)) > 0)
+            offset += read;
         stream.Seek(position, System.IO.SeekOrigin.Begin);
     }
 
