@@ -299,13 +299,14 @@ internal sealed class BufferedStreamReader : DecompressionOwner, IStreamReader2
         if (bytesRead != length)
         {
             this.SetCount(0);
+            System.Array.Resize(ref data, Math.Max(bytesRead, skip));
         }
 
         // The skipped leading bytes were read only to advance the stream. They are cut off before
         // returning.
         if (skip != 0)
         {
-            var trimmed = new byte[length - skip];
+            var trimmed = new byte[data.Length - skip];
             System.Array.Copy(data, skip, trimmed, 0, trimmed.Length);
             data = trimmed;
         }
