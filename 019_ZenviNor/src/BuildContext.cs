@@ -189,18 +189,24 @@ internal sealed class BuildContext : RasterizationContextBase
 						{
 							PointSequence3 nextSequence = (PointSequence3)nextPath[nextPath.ChildCount() - 1];
 							Vector3D2 firstPoint = nextSequence.GetPoints()[0];
-							// When the last point of the previous path equals the first point of
-							// the next one, only the next path's second point is appended; any
-							// later points of that sequence are not added.
-							if (lastPoint.Equals(firstPoint))
+							// When the next path is a single sequence whose first point equals the
+							// last point of the previous path, its remaining points are appended.
+							if (nextPath.ChildCount() == 1 && lastPoint.Equals(firstPoint))
 							{
-								lastSequence.GetPoints().Add(nextSequence.GetPoints()[1]);
+								for (int j = 1; j < nextSequence.GetPoints().Count; j++)
+								{
+									lastSequence.GetPoints().Add(nextSequence.GetPoints()[j]);
+								}
 							}
 							else
 							{
 								merged.AddChild(nextPath);
 							}
 						}
+					}
+					else
+					{
+						merged.AddChild(source[i]);
 					}
 					// Paths after the first in a run never reset the flag, so the whole run merges
 					// into the first path.
