@@ -19,9 +19,9 @@ internal static class ByteArrayReader2
         // one, so bytes 00 01 02 03 give 0x01000302 on a little-endian host.
         var lo = BitConverter.ToUInt16(buffer, start + 2);
         var hi = BitConverter.ToUInt16(buffer, start + 0);
-        // hi is widened to int before the shift, so a high half of 0x8000 or more makes a negative
-        // int that is then sign-extended into the long.
-        return lo + (hi << 16);
+        // hi is widened to long before the shift, so a high half of 0x8000 or more stays a positive
+        // value in the long.
+        return lo + ((long)hi << 16);
     }
 
     /// <summary>
