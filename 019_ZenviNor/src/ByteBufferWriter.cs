@@ -165,17 +165,17 @@ internal sealed class ByteBufferWriter
     public void WriteUInt24(uint value, uint? pos)
     {
         position = CheckRange(pos, 3u);
-        // After reversal the 32-bit value's top byte is in bytes[0] and only the first three bytes
-        // are stored, so the low byte is dropped: 0x00AABBCC writes 00 AA BB, not AA BB CC.
+        // After reversal the 32-bit value's top byte is in bytes[0] and only the last three bytes
+        // are stored, so the top byte is dropped: 0x00AABBCC writes AA BB CC.
         byte[] bytes = BitConverter.GetBytes(value);
         if (BitConverter.IsLittleEndian)
         {
             Array.Reverse((Array)bytes);
         }
 
-        buffer[position] = bytes[0];
-        buffer[position + 1] = bytes[1];
-        buffer[position + 2] = bytes[2];
+        buffer[position] = bytes[1];
+        buffer[position + 1] = bytes[2];
+        buffer[position + 2] = bytes[3];
         position += 3u;
     }
 
@@ -263,9 +263,6 @@ internal sealed class ByteBufferWriter
         {
             WriteByte((byte)value, null);
         }
-        // This extra increment follows a write that has already advanced the position, so one
-        // further byte is skipped.
-        position++;
     }
 
     public void WriteDateTime(DateTime value, uint? pos)
