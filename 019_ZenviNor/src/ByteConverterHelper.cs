@@ -198,7 +198,6 @@ internal sealed class ByteConverterHelper
                 return true;
             }
             Array.Copy(segment, 0, buffer, (int)offset, (int)reader.GetBufferRemaining());
-            offset = 0u;
             if (reader.GetBufferRemaining() < count)
             {
                 total = total + reader.GetBufferRemaining();
