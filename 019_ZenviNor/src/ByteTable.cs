@@ -1,17 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Stores byte arrays under integer indexes, reusing the index of an already stored array with the
-/// same hash.
+/// same contents.
 /// </summary>
 internal sealed class ByteTable
 {
     private EntityRegistryBase registry;
     private List<ByteTable.IndexedEntry> entries = new List<ByteTable.IndexedEntry>();
     /// <summary>
-    /// Fresh indexes start at 1 and are not adjusted by AddEntry, so explicit indexes there can
-    /// coincide with later ones.
+    /// Fresh indexes start at 1 and are moved past any explicit index given to AddEntry, so
+    /// later ones do not coincide with it.
     /// </summary>
     private int nextIndex = 1;
 
@@ -23,10 +24,12 @@ internal sealed class ByteTable
     public void AddEntry(int index, byte[] data)
     {
         this.entries.Add(new ByteTable.IndexedEntry(index, data));
+        if (index >= this.nextIndex)
+            this.nextIndex = index + 1;
     }
 
     /// <summary>
-    /// Returns the existing index when an entry's hash matches, otherwise appends under the next
+    /// Returns the existing index when an entry's bytes match, otherwise appends under the next
     /// free index.
     /// </summary>
     public int Intern(byte[] data)
@@ -50,14 +53,14 @@ internal sealed class ByteTable
     }
 
     /// <summary>
-    /// Matches on hash only; the bytes themselves are not compared.
+    /// Matches on hash first, then compares the bytes themselves.
     /// </summary>
     private bool TryFind(byte[] data, out ByteTable.IndexedEntry result)
     {
         int hash = ByteTable.ComputeHash(data);
         foreach (ByteTable.IndexedEntry entry in this.entries)
         {
-            if (entry.GetHash() != hash)
+            if (entry.GetHash() != hash || entry.GetData() == null || !entry.GetData().SequenceEqual(data))
                 continue;
             result = entry;
             return true;
