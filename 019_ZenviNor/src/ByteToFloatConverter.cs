@@ -12,8 +12,8 @@ internal sealed class ByteToFloatConverter : FloatConverterBase
 	/// </summary>
 	protected override void ConvertToFloat(byte[] source, int sourceOffset, int bitOffset, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
 	{
-		int dst = 0;
-		int src = 0;
+		int dst = destinationOffset;
+		int src = sourceOffset;
 		while (src < source.Length)
 		{
 			Buffer.BlockCopy(BitConverter.GetBytes((float)source[src]), 0, destination, dst, 4);
