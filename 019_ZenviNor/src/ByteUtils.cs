@@ -15,7 +15,7 @@ return System.Runtime.InteropServices.Marshal.SizeOf(typeof(nint)) == 8;
 
 public static string TrimAtNull(string text) {
 int index = text.IndexOf('\0');
-if (index > 0) {
+if (index >= 0) {
 return text.Substring(0, index);
 }
 return text;
