@@ -158,8 +158,8 @@ internal sealed partial class GraphicBlock : EmfCommentRecord
 
     protected bool ContentEquals(GraphicBlock other)
     {
-        // Stops are compared by element, but GetHashCode uses the array reference, so equal blocks
-        // holding different stop arrays can hash differently.
+        // Stops are compared by element, and GetHashCode also hashes them by element, so equal
+        // blocks holding different stop arrays hash alike.
         return IsEqualTo(other)
             && handle == other.handle
             && style == other.style
@@ -190,7 +190,7 @@ internal sealed partial class GraphicBlock : EmfCommentRecord
         int hash = base.GetHashCode() * 397;
         hash = (hash ^ (int)handle) * 397;
         hash = (hash ^ (int)style) * 397;
-        return hash ^ (stops != null ? stops.GetHashCode() : 0);
+        return hash ^ ArrayHelper.GetArrayHashCode(stops);
     }
 }
 
