@@ -39,6 +39,7 @@ namespace DaldaNo
             if (objRegKey == null)
                 return 0;
 
+            RegistryKey objParentKey = objRegKey;
             try
             {
                 // CurVer's default value names the versioned ProgID, such as
@@ -49,12 +50,17 @@ namespace DaldaNo
             {
                 return 0;
             }
+            finally
+            {
+                objParentKey.Dispose();
+            }
             if (objRegKey == null)
                 return 0;
 
             // An empty name reads the key's default value. A missing default yields "0", so the
             // method returns 0.
             string sVersion = objRegKey.GetValue("", "0").ToString();
+            objRegKey.Dispose();
             try
             {
                 // Keeps the text after the last dot, so "Outlook.Application.16" becomes "16".
@@ -221,9 +227,11 @@ namespace DaldaNo
                 }
                 catch (Exception ex1)
                 {
+                    objRegKey.Dispose();
                     return null;
                 }
             }
+            objRegKey.Dispose();
             if (objSubKey == null)
                 return null;
 
@@ -243,9 +251,11 @@ namespace DaldaNo
                 }
                 catch (Exception ex1)
                 {
+                    objSubKey.Dispose();
                     return null;
                 }
             }
+            objSubKey.Dispose();
 
             if (objSubKey2 == null)
                 return null;
@@ -299,9 +309,11 @@ namespace DaldaNo
                 }
                 catch (Exception ex1)
                 {
+                    objRegKey.Dispose();
                     return null;
                 }
             }
+            objRegKey.Dispose();
             if (objSubKey == null)
                 return null;
 
@@ -321,9 +333,11 @@ namespace DaldaNo
                 }
                 catch (Exception ex1)
                 {
+                    objSubKey.Dispose();
                     return null;
                 }
             }
+            objSubKey.Dispose();
 
             if (objSubKey2 == null)
                 return null;
@@ -378,9 +392,11 @@ namespace DaldaNo
                 }
                 catch (Exception ex1)
                 {
+                    objRegKey.Dispose();
                     return null;
                 }
             }
+            objRegKey.Dispose();
             if (objSubKey == null)
                 return null;
 
@@ -400,9 +416,11 @@ namespace DaldaNo
                 }
                 catch (Exception ex1)
                 {
+                    objSubKey.Dispose();
                     return null;
                 }
             }
+            objSubKey.Dispose();
 
             if (objSubKey2 == null)
                 return null;
@@ -423,9 +441,11 @@ namespace DaldaNo
                 }
                 catch (Exception ex1)
                 {
+                    objSubKey2.Dispose();
                     return null;
                 }
             }
+            objSubKey2.Dispose();
 
             if (objSubKey3 == null)
                 return null;
@@ -564,9 +584,11 @@ namespace DaldaNo
                 }
                 catch (Exception ex1)
                 {
+                    objRegKey.Dispose();
                     return null;
                 }
             }
+            objRegKey.Dispose();
             if (objSubKey == null)
                 return null;
 
@@ -586,9 +608,11 @@ namespace DaldaNo
                 }
                 catch (Exception ex1)
                 {
+                    objSubKey.Dispose();
                     return null;
                 }
             }
+            objSubKey.Dispose();
 
             if (objSubKey2 == null)
                 return null;
