@@ -725,8 +725,8 @@ namespace GarlaZo
 						}
 					}
 					// Stops with "" when the tracked file path is empty or the file is not on
-					// disk, before anything is sent to the server.
-					if (!bFileExists)
+					// disk and no IMDocID is recorded, before anything is sent to the server.
+					if (!bFileExists && string.IsNullOrEmpty(sIMDocID))
 					{
 						result = "";
 						return result;
@@ -810,9 +810,10 @@ namespace GarlaZo
 				if (sFilePath.LastIndexOf("\\") >= 0)
 				{
 					int nAttempt = 0;
-					// Retries the copy up to ten times, pausing 500 ms after each exception, so a
-					// source file still held open elsewhere has time to be released; a copy that
-					// completes and is confirmed present leaves the loop at once.
+					// Retries the copy up to ten times, pausing 500 ms after each exception or
+					// missing copy, so a source file still held open elsewhere has time to be
+					// released; a copy that completes and is confirmed present leaves the loop at
+					// once.
 					while (nAttempt < 10)
 					{
 						try
@@ -822,6 +823,8 @@ namespace GarlaZo
 							{
 								break;
 							}
+							nAttempt = checked(nAttempt + 1);
+							Thread.Sleep(500);
 						}
 						catch (Exception projectError13)
 						{
