@@ -36,15 +36,13 @@ namespace GalvoNix
                     {
                         oCmd.Dispose();
                     }
-                    catch (Exception f)
+                    catch { }
+                    try
                     {
-                        try
-                        {
-                            LogError(f, procedureName);
-                        }
-                        catch { }
-                        SetKHError(KHErrorCodes.CommandFailure, f.ToString() + "\r\n" + f.Message);
+                        LogError(e, procedureName);
                     }
+                    catch { }
+                    SetKHError(KHErrorCodes.CommandFailure, e.ToString() + "\r\n" + e.Message);
                     throw e;
                 }
 
