@@ -142,9 +142,10 @@ namespace GalvoNix
                         {
                             //Ignore error
                         }
-                        // The retry reuses the same DataSet, so any tables or rows the first Fill
-                        // added before it failed stay in ds and the second Fill merges into them.
-                        // A second failure goes to the outer catch and is rethrown from there.
+                        // The retry fills a fresh DataSet, so nothing the first Fill added before
+                        // it failed is kept. A second failure goes to the outer catch and is
+                        // rethrown from there.
+                        ds = new System.Data.DataSet();
                         da.Fill(ds);
                     }
 
@@ -393,6 +394,7 @@ namespace GalvoNix
                         {
                             //Ignore error
                         }
+                        ds = new System.Data.DataSet();
                         da.Fill(ds);
                     }
                     
@@ -652,6 +654,7 @@ namespace GalvoNix
                         }
                         // As in the other overloads, a second failure goes to the outer catch, the
                         // connection is disposed and the error is rethrown.
+                        ds = new System.Data.DataSet();
                         da.Fill(ds);
                     }
 
