@@ -35,8 +35,9 @@ namespace GalvoNix
             }
             catch (Exception e)
             {
-                try { cmd.Dispose(); }
-                catch (Exception cdExc) { try { LogError(cdExc, procedureName); } catch { } SetKHError(KHErrorCodes.CommandFailure, cdExc.ToString() + "\r\n" + cdExc.Message); }
+                try { cmd.Dispose(); } catch { }
+                try { LogError(e, procedureName); } catch { }
+                SetKHError(KHErrorCodes.CommandFailure, e.ToString() + "\r\n" + e.Message);
                 throw e;
             }
 
@@ -114,8 +115,9 @@ namespace GalvoNix
                 }
                 catch (Exception e)
                 {
-                    try { cmd.Dispose(); }
-                    catch (Exception cdExc) { try { LogError(cdExc, procedureName); } catch { } SetKHError(KHErrorCodes.CommandFailure, cdExc.ToString() + "\r\n" + cdExc.Message); }
+                    try { cmd.Dispose(); } catch { }
+                    try { LogError(e, procedureName); } catch { }
+                    SetKHError(KHErrorCodes.CommandFailure, e.ToString() + "\r\n" + e.Message);
                     throw e;
                 }
 
@@ -187,8 +189,9 @@ namespace GalvoNix
             }
             catch (Exception e)
             {
-                try { cmd.Dispose(); }
-                catch (Exception cdExc) { try { LogError(cdExc, procedureName + '(' + ListParameters(parameters) + ')'); } catch { } SetKHError(KHErrorCodes.CommandFailure, cdExc.ToString() + "\r\n" + cdExc.Message); }
+                try { cmd.Dispose(); } catch { }
+                try { LogError(e, procedureName + '(' + ListParameters(parameters) + ')'); } catch { }
+                SetKHError(KHErrorCodes.CommandFailure, e.ToString() + "\r\n" + e.Message);
                 throw e;
             }
 
@@ -273,8 +276,9 @@ namespace GalvoNix
                 }
                 catch (Exception e)
                 {
-                    try { cmd.Dispose(); }
-                    catch (Exception cdExc) { try { LogError(cdExc, procedureName + '(' + ListParameters(parameters) + ')'); } catch { } SetKHError(KHErrorCodes.CommandFailure, cdExc.ToString() + "\r\n" + cdExc.Message); }
+                    try { cmd.Dispose(); } catch { }
+                    try { LogError(e, procedureName + '(' + ListParameters(parameters) + ')'); } catch { }
+                    SetKHError(KHErrorCodes.CommandFailure, e.ToString() + "\r\n" + e.Message);
                     throw e;
                 }
 
@@ -356,8 +360,9 @@ namespace GalvoNix
             }
             catch (Exception e)
             {
-                try { cmd.Dispose(); }
-                catch (Exception cdExc) { try { LogError(cdExc, sStatement); } catch { } SetKHError(KHErrorCodes.CommandFailure, cdExc.ToString() + "\r\n" + cdExc.Message); }
+                try { cmd.Dispose(); } catch { }
+                try { LogError(e, sStatement); } catch { }
+                SetKHError(KHErrorCodes.CommandFailure, e.ToString() + "\r\n" + e.Message);
                 throw e;
             }
 
@@ -427,8 +432,9 @@ namespace GalvoNix
                 }
                 catch (Exception e)
                 {
-                    try { cmd.Dispose(); }
-                    catch (Exception cdExc) { try { LogError(cdExc, sStatement); } catch { } SetKHError(KHErrorCodes.CommandFailure, cdExc.ToString() + "\r\n" + cdExc.Message); }
+                    try { cmd.Dispose(); } catch { }
+                    try { LogError(e, sStatement); } catch { }
+                    SetKHError(KHErrorCodes.CommandFailure, e.ToString() + "\r\n" + e.Message);
                     throw e;
                 }
 
