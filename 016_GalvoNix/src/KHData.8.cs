@@ -32,22 +32,19 @@ namespace GalvoNix
             {
                 try
                 {
-                    // objComm can only be null here if the constructor threw, so Dispose throws
-                    // and that secondary exception is what gets logged. The original exception is
-                    // then rethrown.
                     objComm.Dispose();
                 }
                 catch (Exception ex2)
                 {
-                    try
-                    {
-                        LogError (ex2, procedureName);
-                    }
-                    catch (Exception ex3)
-                    {
-                    }
-                    SetKHError (KHErrorCodes.CommandFailure, ex2.ToString() + "\r\n" + ex2.Message);
                 }
+                try
+                {
+                    LogError (ex, procedureName);
+                }
+                catch (Exception ex3)
+                {
+                }
+                SetKHError (KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
                 // "throw ex" resets the stack trace to this line. The original trace survives only
                 // in the text passed to SetKHError and LogError.
                 throw ex;
@@ -182,15 +179,15 @@ namespace GalvoNix
                     }
                     catch (Exception ex3)
                     {
-                        try
-                        {
-                            LogError(ex3, procedureName);
-                        }
-                        catch (Exception ex4)
-                        {
-                        }
-                        SetKHError (KHErrorCodes.CommandFailure, ex3.ToString() + "\r\n" + ex3.Message);
                     }
+                    try
+                    {
+                        LogError(ex2, procedureName);
+                    }
+                    catch (Exception ex4)
+                    {
+                    }
+                    SetKHError (KHErrorCodes.CommandFailure, ex2.ToString() + "\r\n" + ex2.Message);
                     throw ex2;
                 }
                 
@@ -305,19 +302,19 @@ namespace GalvoNix
                 }
                 catch (Exception ex2)
                 {
-                    try
-                    {
-                        // The error-log procedure is excluded so that a failure while writing a
-                        // log entry does not call LogError again and recurse through this same
-                        // method.
-                        if (Operators.CompareString(procedureName, "spInsertErrorLog", false) != 0)
-                            LogError (ex2, procedureName + "(" + ListParameters(parameters) + ")");
-                    }
-                    catch (Exception ex3)
-                    {
-                    }
-                    SetKHError (KHErrorCodes.CommandFailure, ex2.ToString() + "\r\n" + ex2.Message);
                 }
+                try
+                {
+                    // The error-log procedure is excluded so that a failure while writing a
+                    // log entry does not call LogError again and recurse through this same
+                    // method.
+                    if (Operators.CompareString(procedureName, "spInsertErrorLog", false) != 0)
+                        LogError (ex, procedureName + "(" + ListParameters(parameters) + ")");
+                }
+                catch (Exception ex3)
+                {
+                }
+                SetKHError (KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
                 throw ex;
             }
             
@@ -475,16 +472,16 @@ namespace GalvoNix
                     }
                     catch (Exception ex3)
                     {
-                        try
-                        {
-                            if (Operators.CompareString(procedureName, "spInsertErrorLog", false) != 0)
-                                LogError (ex3, procedureName + "(" + ListParameters(parameters) + ")");
-                        }
-                        catch (Exception ex4)
-                        {
-                        }
-                        SetKHError (KHErrorCodes.CommandFailure, ex3.ToString() + "\r\n" + ex3.Message);
                     }
+                    try
+                    {
+                        if (Operators.CompareString(procedureName, "spInsertErrorLog", false) != 0)
+                            LogError (ex2, procedureName + "(" + ListParameters(parameters) + ")");
+                    }
+                    catch (Exception ex4)
+                    {
+                    }
+                    SetKHError (KHErrorCodes.CommandFailure, ex2.ToString() + "\r\n" + ex2.Message);
                     throw ex2;
                 }
                 
@@ -629,17 +626,17 @@ namespace GalvoNix
                 }
                 catch (Exception ex2)
                 {
-                    try
-                    {
-                        // Unlike ExecuteNonQuery, this logging is not guarded against
-                        // spInsertErrorLog.
-                        LogError (ex2, procedureName + "(" + ListParameters(parameters) + ")");
-                    }
-                    catch (Exception ex3)
-                    {
-                    }
-                    SetKHError (KHErrorCodes.CommandFailure, ex2.ToString() + "\r\n" + ex2.Message);
                 }
+                try
+                {
+                    // Unlike ExecuteNonQuery, this logging is not guarded against
+                    // spInsertErrorLog.
+                    LogError (ex, procedureName + "(" + ListParameters(parameters) + ")");
+                }
+                catch (Exception ex3)
+                {
+                }
+                SetKHError (KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
                 throw ex;
             }
             
@@ -742,17 +739,17 @@ namespace GalvoNix
                     }
                     catch (Exception ex3)
                     {
-                        try
-                        {
-                            // On retry the log entry omits the parameter list that the first
-                            // attempt includes.
-                            LogError (ex3, procedureName);
-                        }
-                        catch (Exception ex4)
-                        {
-                        }
-                        SetKHError (KHErrorCodes.CommandFailure, ex3.ToString() + "\r\n" + ex3.Message);
                     }
+                    try
+                    {
+                        // On retry the log entry omits the parameter list that the first
+                        // attempt includes.
+                        LogError (ex2, procedureName);
+                    }
+                    catch (Exception ex4)
+                    {
+                    }
+                    SetKHError (KHErrorCodes.CommandFailure, ex2.ToString() + "\r\n" + ex2.Message);
                     throw ex2;
                 }
 
