@@ -41,9 +41,8 @@ namespace GalvoNix
                 {
                     oCommand.Dispose();
                 }
-                catch (Exception disposeEx)
+                catch (Exception)
                 {
-                    this.SetKHError(KHErrorCodes.CommandFailure, disposeEx.ToString() + "\r\n" + disposeEx.Message);
                 }
                 try
                 {
@@ -52,6 +51,7 @@ namespace GalvoNix
                 catch (Exception)
                 {
                 }
+                this.SetKHError(KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
                 throw ex;
             }
             // The adapter reuses the command as its SelectCommand. Disposing the adapter later
@@ -258,9 +258,8 @@ namespace GalvoNix
                     {
                         oCommand.Dispose();
                     }
-                    catch (Exception disposeEx)
+                    catch (Exception)
                     {
-                        this.SetKHError(KHErrorCodes.CommandFailure, disposeEx.ToString() + "\r\n" + disposeEx.Message);
                     }
                     try
                     {
@@ -269,6 +268,7 @@ namespace GalvoNix
                     catch (Exception)
                     {
                     }
+                    this.SetKHError(KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
                     throw ex;
                 }
                 oDataAdapter = null;
@@ -444,9 +444,8 @@ namespace GalvoNix
                 {
                     oCommand.Dispose();
                 }
-                catch (Exception disposeEx)
+                catch (Exception)
                 {
-                    this.SetKHError(KHErrorCodes.CommandFailure, disposeEx.ToString() + "\r\n" + disposeEx.Message);
                 }
                 try
                 {
@@ -457,6 +456,7 @@ namespace GalvoNix
                 catch (Exception)
                 {
                 }
+                this.SetKHError(KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
                 throw ex;
             }
             // A null array adds nothing. An empty array adds nothing either.
@@ -719,9 +719,8 @@ namespace GalvoNix
                     {
                         oCommand.Dispose();
                     }
-                    catch (Exception disposeEx)
+                    catch (Exception)
                     {
-                        this.SetKHError(KHErrorCodes.CommandFailure, disposeEx.ToString() + "\r\n" + disposeEx.Message);
                     }
                     try
                     {
@@ -730,6 +729,7 @@ namespace GalvoNix
                     catch (Exception)
                     {
                     }
+                    this.SetKHError(KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
                     throw ex;
                 }
                 // These are the same parameter objects as in the first attempt, so the values the
