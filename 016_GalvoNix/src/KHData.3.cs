@@ -52,8 +52,6 @@ namespace GalvoNix
                     catch (Exception ex3)
                     {
                         ProjectData.SetProjectError(ex3);
-                        Exception ex4 = ex3;
-                        SetKHError(KHErrorCodes.CommandFailure, ex4.ToString() + "\r\n" + ex4.Message);
                         ProjectData.ClearProjectError();
                     }
 
@@ -69,6 +67,7 @@ namespace GalvoNix
                         ProjectData.ClearProjectError();
                     }
 
+                    SetKHError(KHErrorCodes.CommandFailure, ex.ToString() + "\r\n" + ex.Message);
                     throw ex;
                 }
 
