@@ -66,12 +66,13 @@ internal sealed class HorizontalLineCommand : IPathResolver
         {
             group.AddChild(new PathGeometry3());
         }
-        // If the last child is not a PathGeometry3, a detached geometry is used; points added to
-        // it never reach the group.
+        // If the last child is not a PathGeometry3, a fresh geometry is used and added to the
+        // group.
         PathGeometry3 item = group[group.ChildCount() - 1] as PathGeometry3;
         if (item == null)
         {
             item = new PathGeometry3();
+            group.AddChild(item);
         }
         // The last point sequence is removed and rebuilt with the new point appended, because the
         // sequence is created from a fixed array.
