@@ -54,12 +54,12 @@ internal sealed class PolylineBuilder : IPathResolver
             c.AddChild(new PathGeometry3());
         }
 
-        // If the last child is not a PathGeometry3, a new one is created, but it is not added to
-        // the group here.
+        // If the last child is not a PathGeometry3, a new one is created and added to the group.
         PathGeometry3 h = c[c.ChildCount() - 1] as PathGeometry3;
         if (h == null)
         {
             h = new PathGeometry3();
+            c.AddChild(h);
         }
 
         PointSequence3 i = null;
