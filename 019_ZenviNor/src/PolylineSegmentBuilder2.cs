@@ -47,8 +47,8 @@ internal sealed class PolylineSegmentBuilder2 : IPathResolver
         {
             group.AddChild(new PathGeometry3());
         }
-        // A last child that is not a PathGeometry3 yields a detached path, so the point is not
-        // added to the group.
+        // A last child that is not a PathGeometry3 yields a fresh path, which is added to the
+        // group.
         PathGeometry3 osnap = group[group.ChildCount() - 1] as PathGeometry3;
         if (osnap != null)
         {
@@ -57,6 +57,7 @@ internal sealed class PolylineSegmentBuilder2 : IPathResolver
         if (path == null)
         {
             path = new PathGeometry3();
+            group.AddChild(path);
         }
         PointSequence3 snap=null;
         if(path.ChildCount()>0)
