@@ -69,11 +69,12 @@ internal sealed class SplineBuilder : IPathResolver
 			edges.AddChild(new PathGeometry3());
 		}
 		var polylinePathData = edges[edges.ChildCount() - 1] as PathGeometry3;
-		// A trailing edge that is not a polyline path gets a fresh path, which is not added to the
+		// A trailing edge that is not a polyline path gets a fresh path, which is added to the
 		// edges.
 		if (polylinePathData == null)
 		{
 			polylinePathData = new PathGeometry3();
+			edges.AddChild(polylinePathData);
 		}
 		PointSequence3 polylineSegmentData = null;
 		// The last segment is removed and rebuilt with the new points appended, so consecutive
