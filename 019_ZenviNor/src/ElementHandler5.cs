@@ -31,7 +31,12 @@ internal sealed class ElementHandler5 : IPathResolver
       cursor.SetPosition(new ZenviNor.FileFormats.Cad.CadObjects.Cad2DPoint(0.0, 0.0));
     if (group.GetCount() <= 0)
       group.Add(new PathGeometry3());
-    PathGeometry3 path = group[group.GetCount() - 1] as PathGeometry3 ?? new PathGeometry3();
+    PathGeometry3 path = group[group.GetCount() - 1] as PathGeometry3;
+    if (path == null)
+    {
+      path = new PathGeometry3();
+      group.Add(path);
+    }
     PointSequence3 last = (PointSequence3) null;
     // The last point sequence is removed and re-added extended with the new points.
     if (path.GetCount() > 0)
