@@ -41,6 +41,6 @@ namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
             set { this.isVentilated = value; }
         }
 
-        private bool IsMaterialLayerOf(IfcMaterialLayerSet2X3 layerSet) { return layerSet.MaterialLayers.Equals(this); }
+        private bool IsMaterialLayerOf(IfcMaterialLayerSet2X3 layerSet) { return layerSet.MaterialLayers.Contains(this); }
     }
 }
