@@ -51,6 +51,6 @@ public IfcInteger4X3 Priority
 /// Inverse Attribute: ToMaterialLayerSet of type IfcMaterialLayerSet
 /// </summary>
 private bool IsInMaterialLayerSet(IfcMaterialLayerSet4X3 v)
-{ return v.MaterialLayers.Equals(this); }
+{ return v.MaterialLayers.Contains(this); }
 }
 }
