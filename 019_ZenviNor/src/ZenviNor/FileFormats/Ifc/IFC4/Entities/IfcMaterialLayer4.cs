@@ -90,7 +90,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
 
 		/* INV */
 		private bool valLayerWithoutNegativeThickness(IfcMaterialLayerSet4 o) {
-			return o.MaterialLayers.Equals(this);
+			return o.MaterialLayers.Contains(this);
 		}
 	}
 	
