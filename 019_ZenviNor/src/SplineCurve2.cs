@@ -185,7 +185,8 @@ internal sealed class SplineCurve2 : SplineHelper
         double num3 = points[0][2] - points[1][2];
         bool flag = true;
         // Compares each segment's per-axis differences against the first segment's,
-        // cross-multiplied, using absolute values only.
+        // cross-multiplied; X against Y keeps the signs, so a step mirrored about an axis does not
+        // match.
         for (int i = 1; i < points.Length - 1; i++)
         {
             double num4 = points[i][0] - points[i + 1][0];
@@ -194,7 +195,7 @@ internal sealed class SplineCurve2 : SplineHelper
             double num7 = num4 * num2;
             double num8 = num5 * num;
             double num9 = num6 * num3;
-            if (Math.Abs(Math.Abs(num7) - Math.Abs(num8)) > 0.0001 || Math.Abs(Math.Abs(num9) - Math.Abs(num8)) > 0.0001)
+            if (Math.Abs(num7 - num8) > 0.0001 || Math.Abs(Math.Abs(num9) - Math.Abs(num8)) > 0.0001)
             {
                 flag = false;
                 break;
