@@ -124,9 +124,10 @@ internal abstract class BackgroundOperation : IVisitable
     protected void RaiseCompleted()
     {
         // Handlers run synchronously on the thread that called Run.
-        if (completed != null)
+        Action<IVisitable> handler = completed;
+        if (handler != null)
         {
-            completed(this);
+            handler(this);
         }
     }
 }
