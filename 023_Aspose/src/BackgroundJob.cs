@@ -138,9 +138,10 @@ internal abstract class BackgroundJob : IJobHandle
 
     protected void RaiseCompleted()
     {
-        if (completed != null)
+        Action<IJobHandle> handler = completed;
+        if (handler != null)
         {
-            completed(this);
+            handler(this);
         }
     }
 }
