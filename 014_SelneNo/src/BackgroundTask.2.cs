@@ -116,9 +116,10 @@ internal abstract class BackgroundTask : IEventSource
 
     protected void RaiseCompleted()
     {
-        if (stateChanged != null)
+        Action<IEventSource> handler = stateChanged;
+        if (handler != null)
         {
-            stateChanged(this);
+            handler(this);
         }
     }
 }
