@@ -615,13 +615,13 @@ internal sealed class BalancedTextScanner : PatternNode
 
     protected override void Advance(int position)
     {
-        // Bytes 40 and 41 are the ASCII parentheses. A stray closing one drops depth to -1, and no
-        // match is accepted until depth returns to zero.
+        // Bytes 40 and 41 are the ASCII parentheses. A stray closing one leaves depth at zero, so
+        // a match is still accepted.
         if (booy[position] == 40)
         {
             depth++;
         }
-        else if (booy[position] == 41)
+        else if (booy[position] == 41 && depth > 0)
         {
             depth--;
         }
