@@ -51,7 +51,7 @@ internal sealed class BracketedTextReader : ByteScanner
         {
             this.depth++;
         }
-        else if (this.has[position] == 41)
+        else if (this.has[position] == 41 && this.depth > 0)
         {
             this.depth--;
         }
