@@ -118,9 +118,11 @@ internal static class BinaryHelpers
         if (remaining != 0)
         {
             offset += (uint)wordCount * 4;
+            int shift = 24;
             for (; remaining > 0; remaining--)
             {
-                sum += (uint)(data[offset] << (remaining * 8));
+                sum += (uint)(data[offset] << shift);
+                shift -= 8;
                 ++offset;
             }
         }
