@@ -610,9 +610,9 @@ internal sealed class RecordRenderer
                     int start = numericRecord.GetSecondCount();
                     int count = numericRecord.GetThirdCount();
                     // Rejects a start or count below zero, a start past the palette, counts that
-                    // do not fit in the palette or the entries, and missing entries; count must be
-                    // strictly less than the space left after start.
-                    if (start < 0 || count < 0 || start >= palette.Length || count >= palette.Length - start || entries == null || count > entries.Length)
+                    // do not fit in the palette or the entries, and missing entries; count may
+                    // fill the space left after start.
+                    if (start < 0 || count < 0 || start >= palette.Length || count > palette.Length - start || entries == null || count > entries.Length)
                     {
                         throw new BlockFormatException(ResourceStrings2.GetString(-923684967));
                     }
