@@ -302,7 +302,7 @@ internal sealed class ConversionUtilities
         FieldInfo[] fields = target.GetType().GetFields();
         foreach (FieldInfo fieldInfo in fields)
         {
-            stringBuilder.AppendFormat(ResourceStrings2.GetString(-923527664), fieldInfo.Name, fieldInfo.GetValue(target), fieldInfo.GetValue(target));
+            stringBuilder.AppendFormat(ResourceStrings2.GetString(-923527664), fieldInfo.Name, fieldInfo.FieldType, fieldInfo.GetValue(target));
         }
         stringBuilder.AppendFormat(ResourceStrings2.GetString(-923527192), title);
         return stringBuilder.ToString();
