@@ -275,14 +275,14 @@ internal sealed class BitBuffer : IEnumerable<bool>
 			throw new CadException("Stream doesn't support this operation");
 		}
 
-		// Offset is measured from this view's start, not its own offset, so a slice of a slice
-		// starts at block-relative bits only.
-		int startByte = (int)(bitOffset / 8);
-		int startBit = (int)(bitOffset % 8);
+		// Offset is measured from the start of the shared blocks, so this view's own offset is
+		// added first.
+		int startByte = (int)((this.offset + bitOffset) / 8);
+		int startBit = (int)((this.offset + bitOffset) % 8);
 
 		int part1Ind = startByte / 128;
-		// Bit offset inside the first shared block. For example, bitOffset 1030 gives byte 128,
-		// block 1, and part2Of 6.
+		// Bit offset inside the first shared block. For example, offset plus bitOffset 1030 gives
+		// byte 128, block 1, and part2Of 6.
 		int part2Of = (startByte % 128) * 8 + startBit;
 
 		long bitsCount = (part2Of + bitLength);
@@ -443,8 +443,8 @@ internal sealed class BitBuffer : IEnumerable<bool>
 		// fresh aligned buffer, which then takes the fast block-copy path.
 		if (((this.offset + start) % 8) > 0)
 		{
-			// The new buffer defaults to low-bit-first order, whatever the order of this buffer.
-			var shifted = new BitBuffer(this.length - start);
+			// The new buffer takes the bit order of this buffer.
+			var shifted = new BitBuffer(this.length - start, this.isFirstActiveFirst);
 			for (long i = 0; i < shifted.GetBitLength(); i++)
 			{
 				shifted[i] = this[start + i];
@@ -488,7 +488,7 @@ internal sealed class BitBuffer : IEnumerable<bool>
 
 			// The first block is read from startByte and later blocks from 0. The last block is
 			// capped by the bytes still remaining.
-			int bytesToAdd = (int)Math.Min(bytesCount - startByte, 128 - startByte);
+			int bytesToAdd = (int)Math.Min(bytesCount, 128 - startByte);
 
 			Array.Copy(bytes, startByte, resBytes, offset, bytesToAdd);
 			offset += bytesToAdd;
