@@ -10,11 +10,15 @@ internal sealed class ChildElementParser : ElementParser
 	internal override IEnumerable<XmlElementNode> ParseElements(XmlElement metafile)
 	{
 		List<XmlElementNode> list = new List<XmlElementNode>();
-		// The foreach casts every child to XmlElement, so text or comment children would throw
-		// InvalidCastException. Elements without a registered parser are skipped, and results keep
-		// document order.
-		foreach (XmlElement xmlElement in metafile.ChildNodes)
+		// Children that are not elements, such as text or comments, are skipped. Elements without
+		// a registered parser are skipped, and results keep document order.
+		foreach (XmlNode node in metafile.ChildNodes)
 		{
+			XmlElement xmlElement = node as XmlElement;
+			if (xmlElement == null)
+			{
+				continue;
+			}
 			if (!ElementParser.TryGetParser(xmlElement.LocalName, out var parser))
 			{
 				continue;
