@@ -22,10 +22,15 @@ internal sealed class ChildElementReader2 : XmlElementHandler2
     internal override IEnumerable<ChildElementNode> GetSubObjects(XmlElement objectNode)
     {
         List<ChildElementNode> subTags = new List<ChildElementNode>();
-        // Every child is cast to XmlElement, so a text or comment child node would throw an
-        // InvalidCastException in this loop.
-        foreach (XmlElement nextNode in objectNode.ChildNodes)
+        // Children that are not elements, such as text or comments, are skipped.
+        foreach (XmlNode node in objectNode.ChildNodes)
         {
+            XmlElement nextNode = node as XmlElement;
+            if (nextNode == null)
+            {
+                continue;
+            }
+
             // Children with no registered handler are skipped, and handlers bring their own nested
             // sub objects, so the list is flat in document order.
             if (!XmlElementHandler2.TryGetHandler(nextNode.LocalName, out var obj))
