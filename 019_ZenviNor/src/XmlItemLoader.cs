@@ -19,9 +19,14 @@ internal static class XmlItemLoader
 		{
 			return list.ToArray();
 		}
-		// The cast assumes every child is an element; a text or comment child here would throw.
-		foreach (XmlElement childNode in firstChild.ChildNodes)
+		// Children that are not elements, such as text or comments, are skipped.
+		foreach (XmlNode node in firstChild.ChildNodes)
 		{
+			XmlElement childNode = node as XmlElement;
+			if (childNode == null)
+			{
+				continue;
+			}
 			ElementParser parser;
 			// Elements with no registered parser are skipped silently.
 			if (!ElementParser.TryGetParser(childNode.LocalName, out parser))
