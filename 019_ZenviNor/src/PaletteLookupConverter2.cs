@@ -18,20 +18,25 @@ internal sealed class PaletteLookupConverter2 : YuvToRgbConverter
     {
         int offset = pixelSource.cajx();
         byte[] lookupData = pixelSource.cajz();
-        int j = 0;
-        // The loop covers the whole data array from index 0, three bytes per pixel; off, count,
-        // rows and outOff are not used.
-        for (int i = 0; i < data.Length; i += 3)
+        // Walks pixElemInRow by rows pixels, three bytes each; source rows step by DestStride from
+        // off, destination rows by rstride from outOff.
+        for (int row = 0; row < rows; row++)
         {
-            int fst = data[i];
-            int snd = data[i + 1];
-            int trd = data[i + 2];
-            // Each lookup adds a per-channel chroma offset to the luma byte, so the lookup table
-            // must cover offset plus the largest sum.
-            outData[j++] = lookupData[offset + fst + crToRed[trd]];
-            // The green term adds two fixed-point contributions and shifts out 16 fraction bits.
-            outData[j++] = lookupData[offset + fst + IntMath2.ShiftRight(cbToGreen[snd] + crToGreen[trd], 16)];
-            outData[j++] = lookupData[offset + fst + cbToBlue[snd]];
+            int j = outOff + row * rstride;
+            for (int x = 0; x < pixElemInRow; x++)
+            {
+                int i = off + DestStride * row + x * 3;
+                int fst = data[i];
+                int snd = data[i + 1];
+                int trd = data[i + 2];
+                // Each lookup adds a per-channel chroma offset to the luma byte, so the lookup
+                // table must cover offset plus the largest sum.
+                outData[j++] = lookupData[offset + fst + crToRed[trd]];
+                // The green term adds two fixed-point contributions and shifts out 16 fraction
+                // bits.
+                outData[j++] = lookupData[offset + fst + IntMath2.ShiftRight(cbToGreen[snd] + crToGreen[trd], 16)];
+                outData[j++] = lookupData[offset + fst + cbToBlue[snd]];
+            }
         }
     }
 }
