@@ -72,9 +72,9 @@ internal sealed class BitmapPacker
 
             if (cpp == 4)
             {
-                // Skips byte 0 of each four-byte pixel and sums the other three channels, which
-                // gives a range of 0 to 765.
-                ave = img.GetRowBytes()[o + 1] + img.GetRowBytes()[o + 2] + img.GetRowBytes()[o + 3];
+                // Skips byte 3 (alpha) of each four-byte pixel and sums the three colour channels,
+                // which gives a range of 0 to 765.
+                ave = img.GetRowBytes()[o + 0] + img.GetRowBytes()[o + 1] + img.GetRowBytes()[o + 2];
                 o += 4;
             }
             else if (cpp == 3)
