@@ -11,7 +11,18 @@ internal sealed class BitmapDrawCommand : BitmapRenderer2
         IntRectangle destinationRect = new IntRectangle((int)record.GetFourthCode(), (int)record.GetThirdCode(), (int)record.GetThirdShort(), (int)record.GetThirdShort());
         RasterOperation operation = record.GetHandleData();
         RasterImage3 image = CreateSourceImage(record.IsSignatureValid(), record.GetNestedRecord(), context);
-        DrawRaster(operation, image, sourceRect, destinationRect, record.IsSignatureValid(), bridge, context);
+        try
+        {
+            DrawRaster(operation, image, sourceRect, destinationRect, record.IsSignatureValid(), bridge, context);
+        }
+        finally
+        {
+            // Only the captured copy of the screen is owned here.
+            if (!record.IsSignatureValid())
+            {
+                image.Dispose();
+            }
+        }
     }
 
     /// <summary>
