@@ -26,6 +26,7 @@ internal sealed partial class BlockBitWriter : LzwColorEncoder
         if (blockLength > 0)
         {
             WriteBlock(blockLength);
+            block = new byte[255];
         }
 
         blockLength = 0;
