@@ -1,10 +1,10 @@
 internal sealed class BorderTopRightRadiusProperty : PropertyRecordFactory
 {
-    public override string Keyword => ResourceStrings2.GetString(-923512745);
+    public override string Keyword() => ResourceStrings2.GetString(-923512745);
 
-    public override CssProperty GetValueType => CssProperty.BorderTopRightRadius;
+    public override CssProperty GetValueType() => CssProperty.BorderTopRightRadius;
 
-    public override bool IsConstant => false;
+    public override bool IsConstant() => false;
 
     public override CodedValue CreateDefault()
     {
