@@ -20,11 +20,11 @@ internal sealed class KeywordMap : NamedValueReader2
         _values.Add(ResourceStrings2.GetString(-923516485), StyleCatalog.Primitives2.Value13);
     }
 
-    public override string Keyword => ResourceStrings2.GetString(-923512809);
+    public override string Keyword() => ResourceStrings2.GetString(-923512809);
 
-    public override CssProperty GetValueType => CssProperty.BreakAfter;
+    public override CssProperty GetValueType() => CssProperty.BreakAfter;
 
-    public override bool IsConstant => false;
+    public override bool IsConstant() => false;
 
     public override CodedValue CreateDefault()
     {
