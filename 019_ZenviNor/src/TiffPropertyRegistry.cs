@@ -10,11 +10,11 @@ internal sealed class TiffPropertyRegistry : NamedValueReader2
 	/// </summary>
 	private static Registry2<CodedValue> borderBottomStyle;
 
-	public override string Keyword => ResourceStrings2.GetString(-923514266);
+	public override string Keyword() => ResourceStrings2.GetString(-923514266);
 
-	public override CssProperty GetValueType => CssProperty.BorderBottomStyle;
+	public override CssProperty GetValueType() => CssProperty.BorderBottomStyle;
 
-	public override bool IsConstant => false;
+	public override bool IsConstant() => false;
 
 	/// <summary>
 	/// None is both the default and the value an initial keyword resolves to.
