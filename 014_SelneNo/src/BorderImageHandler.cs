@@ -48,9 +48,9 @@ internal sealed class BorderImageHandler : ParameterWriterBase
         // original tree.
         System.Collections.Generic.IEnumerator<INodeTree> terms = OperandBase.DetachChain(termValues).GetEnumerator();
 
-        // Counts terms from 1. A numeric term goes to slice, width or outset only at positions 2,
-        // 3 or 4; at any other position it is dropped.
-        int position = 1;
+        // Counts the slashes seen so far. A numeric term goes to slice before any slash, to width
+        // after one and to outset after two or more.
+        int slashCount = 0;
 
         System.Collections.Generic.List<INodeTree> sources = new System.Collections.Generic.List<INodeTree>();
         System.Collections.Generic.List<INodeTree> slices = new System.Collections.Generic.List<INodeTree>();
@@ -126,31 +126,40 @@ internal sealed class BorderImageHandler : ParameterWriterBase
                 case 21:
                 case 22:
                 case 23:
-                    // For example, in "src 30 10 2" the 30 lands in slices, the 10 in widths and
-                    // the 2 in outsets.
-                    if (position == 2)
+                    // For example, in "src 30 / 10 / 2" the 30 lands in slices, the 10 in widths
+                    // and the 2 in outsets.
+                    if (slashCount == 0)
                     {
                         slices.Add(term);
                     }
-                    else if (position == 3)
+                    else if (slashCount == 1)
                     {
                         widths.Add(term);
                     }
-                    else if (position == 4)
+                    else
                     {
                         outsets.Add(term);
                     }
 
                     break;
-                // This depth needs a following numeric term, which is added to widths. If the
-                // chain ends here or the next term is not numeric, the call throws.
+                // This depth needs a following numeric term, which is added to widths after the
+                // first slash and to outsets after the second. If the chain ends here or the next
+                // term is not numeric, the call throws.
                 case 4:
+                    slashCount++;
                     if (!terms.MoveNext()) throw CreateShort(term.GetDepth());
                     term = terms.Current;
                     short depth = term.GetDepth();
                     if (depth >= 13 && depth <= 23)
                     {
-                        widths.Add(term);
+                        if (slashCount == 1)
+                        {
+                            widths.Add(term);
+                        }
+                        else
+                        {
+                            outsets.Add(term);
+                        }
                     }
                     else
                     {
@@ -162,10 +171,6 @@ internal sealed class BorderImageHandler : ParameterWriterBase
 
                     throw CreateShort(term.GetDepth());
             }
-
-            // Incremented once per loop pass, so a depth-4 term and the term it consumes count as
-            // a single position.
-            position++;
         }
 
         // Every longhand is written even when its list is empty, so tib decides what an empty list
