@@ -18,7 +18,7 @@ internal static class BmpImageLoader2
         int regionX = options.RegionX();
         int regionY = options.RegionY();
         HeaderFields2 infoHeader = new HeaderFields2();
-        FileStream str2 = File.Open(path, FileMode.Open, FileAccess.Read);
+        FileStream str2 = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         HeaderFields fileHeader = new HeaderFields();
         OffsetTable[] planes = new OffsetTable[3];
         bool isUsed = true;
@@ -57,8 +57,8 @@ internal static class BmpImageLoader2
                 {
                     return null;
                 }
-                infoHeader.SecondWord((uint)binReader.ReadInt16());
-                infoHeader.SecondWord((uint)binReader.ReadInt16() + infoHeader.SecondWord());
+                infoHeader.SecondWord((uint)binReader.ReadUInt16());
+                infoHeader.SecondWord(((uint)binReader.ReadUInt16() << 16) + infoHeader.SecondWord());
                 uint width = infoHeader.SecondWord();
                 infoHeader.ThirdWord((uint)binReader.ReadInt16());
                 infoHeader.ThirdWord((uint)binReader.ReadInt16() + infoHeader.ThirdWord());
@@ -117,7 +117,7 @@ internal static class BmpImageLoader2
                     image.SetWidth((uint)options.Rows());
                     image.SetHeight((uint)options.Columns());
                     image.SetTileWidth(image.GetWidth() + (width - 1) * (uint)regionX + 1);
-                    image.SetTileHeight(image.GetHeight() + (height - 1) * (uint)regionX + 1);
+                    image.SetTileHeight(image.GetHeight() + (height - 1) * (uint)regionY + 1);
                     str2.Seek((long)fileHeader.Length(), SeekOrigin.Begin);
                     byte[] buferArray = new byte[(3 * width + border) * height];
                     int count = binReader.Read(buferArray, 0, (int)(3 * width + border) * (int)(height));
@@ -149,31 +149,30 @@ internal static class BmpImageLoader2
                     byte[] red = new byte[256];
                     byte[] green = new byte[256];
                     byte[] blue = new byte[256];
-                    bool isGreyscale = false;
+                    bool hasColorEntry = false;
                     for (long i = 0; i < infoHeader.EighthWord(); i++)
                     {
                         blue[i] = (byte)binReader.Read();
                         green[i] = (byte)binReader.Read();
                         red[i] = (byte)binReader.Read();
                         binReader.Read();
-                        if (((red[i] == green[i]) && (red[i] == blue[i])))
+                        if (red[i] != green[i] || red[i] != blue[i])
                         {
-                            isGreyscale = true;
+                            hasColorEntry = true;
                         }
                     }
-                    if (isGreyscale)
+                    if (hasColorEntry)
                     {
                         isUsed = false;
                     }
                     str2.Seek((long)fileHeader.Length(), SeekOrigin.Begin);
                     width = infoHeader.SecondWord();
                     height = infoHeader.ThirdWord();
-                    if ((infoHeader.SecondWord() & 1) > 0)
+                    if ((infoHeader.SecondWord() & 3) > 0)
                     {
-                        width += 1;
+                        width = (width + 3) & ~3u;
                     }
-                    ulong rowLength = (ulong)infoHeader.SecondWord() + ((infoHeader.SecondWord() & 1) > 0 ? 1UL : 0UL);
-                    if (!FitsInStream(str2, (long)fileHeader.Length(), rowLength, height))
+                    if (!FitsInStream(str2, (long)fileHeader.Length(), width, height))
                     {
                         return null;
                     }
@@ -187,15 +186,15 @@ internal static class BmpImageLoader2
                         pl.SetNinthOffset(0);
                         pl.SetFirstOffset((uint)regionX);
                         pl.SetSecondOffset((uint)regionY);
-                        pl.SetThirdOffset(width);
+                        pl.SetThirdOffset(infoHeader.SecondWord());
                         pl.SetFourthOffset(height);
                         planes[i] = pl;
                     }
                     image = TiffImageState.Create((uint)numPlaines, planes, colorType, kind);
                     image.SetWidth((uint)options.Rows());
                     image.SetHeight((uint)options.Columns());
-                    image.SetTileWidth(image.GetWidth() + (width - 1) * (uint)regionX + 1);
-                    image.SetTileHeight(image.GetHeight() + (height - 1) * (uint)regionX + 1);
+                    image.SetTileWidth(image.GetWidth() + (infoHeader.SecondWord() - 1) * (uint)regionX + 1);
+                    image.SetTileHeight(image.GetHeight() + (height - 1) * (uint)regionY + 1);
                     byte[] buferArray = new byte[width * height];
                     var readed = binReader.Read(buferArray, 0, (int)(width * height));
                     if (readed != width * height)
@@ -208,8 +207,7 @@ internal static class BmpImageLoader2
                         var pixelPlane = image.GetStrips()[0].GetData().GetValues();
                         for (int i = 0; i < width * height; i++)
                         {
-                            if (((i % width) < (width - 1) && (infoHeader.SecondWord() & 1) > 0) ||
-                                (infoHeader.SecondWord() & 1) == 0)
+                            if ((i % width) < infoHeader.SecondWord())
                             {
                                 byte ch = buferArray[width * height - (i / width + 1) * width + (i % width)];
                                 pixelPlane[indx] = red[ch];
@@ -225,8 +223,7 @@ internal static class BmpImageLoader2
                         var bluePlane = image.GetStrips()[2].GetData().GetValues();
                         for (int i = 0; i < width * height; i++)
                         {
-                            if (((i % width) < (width - 1) && (infoHeader.SecondWord() & 1) > 0) ||
-                                (infoHeader.SecondWord() & 1) == 0)
+                            if ((i % width) < infoHeader.SecondWord())
                             {
                                 byte ch = buferArray[width * height - (i / width + 1) * width + (i % width)];
                                 redPlane[index] = red[ch];
@@ -244,19 +241,19 @@ internal static class BmpImageLoader2
                     byte[] red = new byte[256];
                     byte[] green = new byte[256];
                     byte[] blue = new byte[256];
-                    bool isGreyscale = false;
+                    bool hasColorEntry = false;
                     for (int i = 0; i < infoHeader.EighthWord(); i++)
                     {
                         blue[i] = (byte)binReader.Read();
                         green[i] = (byte)binReader.Read();
                         red[i] = (byte)binReader.Read();
                         binReader.Read();
-                        if (((red[i] == green[i]) && (red[i] == blue[i])))
+                        if (red[i] != green[i] || red[i] != blue[i])
                         {
-                            isGreyscale = true;
+                            hasColorEntry = true;
                         }
                     }
-                    if (isGreyscale)
+                    if (hasColorEntry)
                     {
                         isUsed = false;
                     }
@@ -282,7 +279,7 @@ internal static class BmpImageLoader2
                     image.SetWidth((uint)options.Rows());
                     image.SetHeight((uint)options.Columns());
                     image.SetTileWidth(image.GetWidth() + (width - 1) * (uint)regionX + 1);
-                    image.SetTileHeight(image.GetHeight() + (height - 1) * (uint)regionX + 1);
+                    image.SetTileHeight(image.GetHeight() + (height - 1) * (uint)regionY + 1);
                     str2.Seek((long)fileHeader.Length(), SeekOrigin.Begin);
                     width = infoHeader.SecondWord();
                     height = infoHeader.ThirdWord();
