@@ -388,7 +388,8 @@ internal static class ByteConverter
     public static uint ReadUInt32BigEndian(byte[] a, int offset)
     {
         var reversed = new byte[4];
-        Array.Copy(a, offset, reversed, 4 - a.Length, a.Length);
+        int count = Math.Min(4, a.Length - offset);
+        Array.Copy(a, offset, reversed, 4 - count, count);
         Array.Reverse(reversed);
         return ReadUInt32At(reversed, 0);
     }
@@ -697,7 +698,7 @@ internal static class ByteConverter
         int availableTermCount = termCount;
         for (int i = 0; i < count; i++)
         {
-            if (i + offset <= data.Length)
+            if (i + offset < data.Length)
             {
                 if (data[i + offset] == 0x0)
                 {
