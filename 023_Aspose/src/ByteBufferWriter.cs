@@ -122,9 +122,9 @@ internal sealed class ByteBufferWriter
       Array.Reverse(bytes);
     }
 
-    buffer[position] = bytes[0];
-    buffer[position + 1] = bytes[1];
-    buffer[position + 2] = bytes[2];
+    buffer[position] = bytes[1];
+    buffer[position + 1] = bytes[2];
+    buffer[position + 2] = bytes[3];
     position += 3u;
   }
 
@@ -205,10 +205,6 @@ internal sealed class ByteBufferWriter
     {
       WriteByte((byte)value, null);
     }
-
-    // The write above has already moved the position, so this extra step leaves one more byte
-    // skipped.
-    position++;
   }
 
   public void WriteDateTime(DateTime value, uint? offset)
