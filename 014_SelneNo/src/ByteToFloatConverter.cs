@@ -18,11 +18,11 @@ internal sealed class ByteToFloatConverter : RowConverterBase
     /// <param name="destStride">Offset to the next horizontal line in destination.</param>
     protected override void ConvertPixels(byte[] data, int sourceOffset, int startColumn, int width, int height, byte[] dest, int destOffset, int destStride)
     {
-        int j = 0;
-        for (int i = 0; i < data.Length; i++)
+        int j = destOffset;
+        for (int i = sourceOffset; i < data.Length; i++)
         {
-            // One float of 4 bytes is written for each source byte, so dest must hold 4 *
-            // data.Length bytes. The offsets and stride are not used.
+            // One float of 4 bytes is written for each source byte from sourceOffset on, so dest
+            // must hold 4 bytes for each after destOffset. The stride is not used.
             Buffer.BlockCopy(BitConverter.GetBytes((float)data[i]), 0, dest, j, 4);
             j += 4;
         }
