@@ -35,9 +35,7 @@ internal sealed class ByteComparer
     public static string TrimAtNull(string source)
     {
         int nullTermPos = source.IndexOf((char)0);
-        // A null at index 0 is not trimmed, so a string that starts with a null comes back
-        // unchanged rather than empty.
-        if (nullTermPos > 0)
+        if (nullTermPos >= 0)
         {
             return source.Substring(0, nullTermPos);
         }
