@@ -41,9 +41,7 @@ internal sealed class BinaryHelpers
     public static string TrimAtNull(string value)
     {
         var nullCharPos = value.IndexOf('\0');
-        // A null at position 0 leaves the string unchanged rather than returning an empty string,
-        // because the test is "> 0".
-        if (nullCharPos > 0)
+        if (nullCharPos >= 0)
         {
             return value.Substring(0, nullCharPos);
         }
