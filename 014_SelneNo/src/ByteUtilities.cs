@@ -26,9 +26,8 @@ internal sealed class ByteUtilities
 	public static string TrimAtNull(string text)
 	{
 		int num = text.IndexOf('\0');
-		// Cuts only at a NUL after position 0. For example, "ab\0c" gives "ab", but a string
-		// starting with NUL is returned whole.
-		if (num > 0)
+		// Cuts at the first NUL. For example, "ab\0c" gives "ab" and "\0c" gives "".
+		if (num >= 0)
 		{
 			return text.Substring(0, num);
 		}
