@@ -12,10 +12,10 @@ internal sealed class ByteToFloatConverter : PixelConverter4
 	/// </summary>
 	protected override void ConvertBytesToFloat(byte[] source, int sourceOffset, int sourceStride, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
 	{
-		int num = 0;
+		int num = destinationOffset;
 		checked
 		{
-			for (int i = 0; i < source.Length; i++)
+			for (int i = sourceOffset; i < source.Length; i++)
 			{
 				byte[] bytes = BitConverter.GetBytes(Convert.ToSingle(source[i]));
 				Buffer.BlockCopy(bytes, 0, destination, num, 4);
