@@ -137,7 +137,7 @@ internal sealed partial class PngRasterLoader : DisposableObject, IBoundsHandler
 			{
 				tag = this.appearance.GetTag();
 			}
-			target = new BufferedRasterWrapper(ConverterRegistry.CreateConverter((int)this.GetPngInfo().GetGamma(), region.Height, this.pngInfo.GetRowByteCount((int)this.pngInfo.GetGamma()), this.GetPngInfo().GetPalette(), source.GetExportSettings(), region, options.GetColorPalette(), options.GetExportSettings(), region.Width * options.GetExportSettings().GetComponentSum() / 8, options.GetQuantizer(), options.GetEncoder(), options.GetFilter(), options.GetPixelDepth(), tag), target);
+			target = new BufferedRasterWrapper(ConverterRegistry.CreateConverter((int)this.GetPngInfo().GetGamma(), region.Height, this.pngInfo.GetRowByteCount((int)this.pngInfo.GetGamma()), this.GetPngInfo().GetPalette(), source.GetExportSettings(), region, options.GetColorPalette(), options.GetExportSettings(), (region.Width * options.GetExportSettings().GetComponentSum() + 7) / 8, options.GetQuantizer(), options.GetEncoder(), options.GetFilter(), options.GetPixelDepth(), tag), target);
 		}
 		byte flag = this.GetPngInfo().GetSRgbFlag();
 		if (flag != 0)
