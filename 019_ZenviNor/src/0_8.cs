@@ -596,9 +596,9 @@ internal sealed class EllipseEntity2 : CadRecordBase, IPlacement, ICadDocument
             for (elementIndex = 0; elementIndex < dashPattern.Length; elementIndex++)
             {
                 // Even positions keep their sign and odd positions are negated, e.g. pattern {0.5,
-                // 0.25} is stored as {0.5, -0.25} with a pattern length of 0.25.
+                // 0.25} is stored as {0.5, -0.25} with a pattern length of 0.75.
                 var length = dashPattern[elementIndex] * (elementIndex % 2 == 0 ? 1 : -1);
-                patternLength += length;
+                patternLength += Math.Abs(length);
                 newLineType.DashDotLength.Add(length);
             }
 
