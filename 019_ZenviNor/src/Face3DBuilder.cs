@@ -125,10 +125,10 @@ internal sealed class Face3DBuilder : CadRecordBase, IMarkupSet, ICadDocument
             for (i = 0; i < pattern.Length; i++)
             {
                 double length = pattern[i] * (double)((i % 2 == 0) ? 1 : (-1));
-                total += length;
+                total += System.Math.Abs(length);
                 cadLineTypeTableObject.DashDotLength.Add(length);
             }
-            // This is the signed sum, so {5, 2} gives 5 + (-2) = 3 rather than the full length 7.
+            // This is the sum of absolute lengths, so {5, 2} gives the full length 7.
             cadLineTypeTableObject.PatternLength = total;
             lineTypes.Add(text, cadLineTypeTableObject);
             SetCaption(text);
