@@ -238,8 +238,8 @@ internal sealed class PolylineEntityConverter : CadRecordBase, IMarkupSet, ICadD
 		{
 			double length;
 			// Odd positions become negative, so dashes {5, 2, 1, 2} are stored as 5, -2, 1, -2 and
-			// give a pattern length of 2.
-			patternLength += (length = (double)dashes[i] * (double)((i % 2 != 0) ? (-1) : 1));
+			// give a pattern length of 10.
+			patternLength += System.Math.Abs(length = (double)dashes[i] * (double)((i % 2 != 0) ? (-1) : 1));
 			cadLineTypeTableObject.DashDotLength.Add(length);
 		}
 		cadLineTypeTableObject.PatternLength = patternLength;
