@@ -80,9 +80,9 @@ internal struct PackedColor
 	/// <param name="argb">The packed value</param>
 	public static PackedColor FromArgbToCmyk(int argb)
 	{
-		// Each byte goes in by position, lowest first, and is handed to ConvertToCmyk as c, m, y
+		// Each byte goes in by position, highest first, and is handed to ConvertToCmyk as c, m, y
 		// and k.
-		return PackedColor.ConvertToCmyk(argb & 0xff, (argb >> 8) & 0xff, (argb >> 16) & 0xff, (argb >> 24) & 0xff);
+		return PackedColor.ConvertToCmyk((argb >> 24) & 0xff, (argb >> 16) & 0xff, (argb >> 8) & 0xff, argb & 0xff);
 	}
 	/// <summary>
 	///     Create a color from component c, m, y, k values
