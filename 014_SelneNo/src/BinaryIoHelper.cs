@@ -96,10 +96,10 @@ internal static class BinaryIoHelper
         }
 
         byte[] bytes = Encoding.UTF8.GetBytes(value);
-        // UTF-8 byte counts above 255 wrap when cast to a byte, so the prefix no longer matches
-        // the bytes that follow.
-        stream.Write((byte)bytes.Length);
-        stream.Write(bytes);
+        // UTF-8 byte counts above 255 are cut to 255, the most the one-byte prefix holds.
+        int length = Math.Min(bytes.Length, 255);
+        stream.Write((byte)length);
+        stream.Write(bytes, 0, length);
         WritePadding(stream);
     }
 
