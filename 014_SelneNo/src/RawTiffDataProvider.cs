@@ -395,9 +395,10 @@ internal static class BinaryStreamHelpers
 
         // The prefix counts UTF-8 bytes, not characters.
         byte[] bytes = Encoding.UTF8.GetBytes(value);
-        // Only the low eight bits of the byte count are stored, so the prefix holds 0 to 255.
-        binaryWriter.Write((byte)bytes.Length);
-        binaryWriter.Write(bytes);
+        // The prefix holds 0 to 255, so longer text is cut at 255 bytes.
+        int length = Math.Min(bytes.Length, 255);
+        binaryWriter.Write((byte)length);
+        binaryWriter.Write(bytes, 0, length);
 
         // Must mirror SkipPadding so the reader and writer agree on where the next field starts.
         WritePadding(binaryWriter);
