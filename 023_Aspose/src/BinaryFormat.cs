@@ -91,10 +91,10 @@ static class BinaryFormat
         }
 
         byte[] bytes = Encoding.UTF8.GetBytes(value);
-        // The one-byte prefix means encoded strings must stay within 255 UTF-8 bytes to read back
-        // correctly.
-        writer.Write((byte)bytes.Length);
-        writer.Write(bytes);
+        // The one-byte prefix holds at most 255, so longer encoded strings are cut there.
+        int length = Math.Min(bytes.Length, 255);
+        writer.Write((byte)length);
+        writer.Write(bytes, 0, length);
         WritePadding(writer);
     }
 
