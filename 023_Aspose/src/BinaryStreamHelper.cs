@@ -91,8 +91,9 @@ internal static class BinaryStreamHelper
             throw new ArgumentNullException(ResourceStrings.GetString(-1405852069));
         }
         byte[] bytes = Encoding.UTF8.GetBytes(value);
-        writer.Write((byte)bytes.Length);
-        writer.Write(bytes);
+        int length = Math.Min(bytes.Length, 255);
+        writer.Write((byte)length);
+        writer.Write(bytes, 0, length);
         BinaryStreamHelper.WritePadding(writer);
     }
 
