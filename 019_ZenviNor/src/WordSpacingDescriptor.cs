@@ -7,7 +7,7 @@ internal sealed class WordSpacingDescriptor : SymbolReferenceReader
         lookup = new Registry2<CodedValue>();
         // Normal is the only named keyword; other values arrive through the base expression
         // parser.
-        lookup.Add("Normal", StyleCatalog.Primitives2.Normal);
+        lookup.Add("normal", StyleCatalog.Primitives2.Normal);
     }
 
     [global::System.Runtime.CompilerServices.SpecialName]
