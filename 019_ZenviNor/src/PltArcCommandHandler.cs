@@ -52,6 +52,7 @@ internal sealed class PltArcCommandHandler : KindBase
                 NumericValue value = item as NumericValue;
                 if (value == null)
                 {
+                    argumentCount--;
                     break;
                 }
 
@@ -63,6 +64,7 @@ internal sealed class PltArcCommandHandler : KindBase
                 NumericValue value = item as NumericValue;
                 if (value == null)
                 {
+                    argumentCount--;
                     break;
                 }
 
