@@ -42,11 +42,12 @@ internal sealed class PltPlotCommand5 : KindBase
                 continue;
             }
 
-            // The first non-numeric parameter stops reading, and count already includes it, so "1
-            // 2 X" gives count 3.
+            // The first non-numeric parameter stops reading and is taken off the count, so "1 2 3
+            // X" gives count 3.
             NumericValue value = item as NumericValue;
             if (value == null)
             {
+                count--;
                 break;
             }
 
@@ -124,7 +125,6 @@ internal sealed class PltPlotCommand5 : KindBase
         }
 
         PltPlotArc arc;
-        // With count 5, sweep may still be 0 if a later value was not numeric.
         if (count == 4)
         {
             arc = new PltPlotArc(properties, new Offset2D(x1, y1), end);
