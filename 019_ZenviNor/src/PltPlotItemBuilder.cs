@@ -11,7 +11,8 @@ internal sealed class PltPlotItemBuilder : KindBase
 
     /// <summary>
     /// Reads up to five numbers: two points given relative to the current pen position, then an
-    /// optional angle. The first non-number stops reading, and that item still counts.
+    /// optional angle. The first non-number stops reading; as the fourth or fifth item it is not
+    /// counted.
     /// </summary>
     internal override void ParseObject(ref PltPlotProperties properties, out PltPlotObject plotObject)
     {
@@ -70,6 +71,7 @@ internal sealed class PltPlotItemBuilder : KindBase
             {
                 if (number == null)
                 {
+                    count--;
                     break;
                 }
 
@@ -80,6 +82,7 @@ internal sealed class PltPlotItemBuilder : KindBase
             {
                 if (number == null)
                 {
+                    count--;
                     break;
                 }
 
