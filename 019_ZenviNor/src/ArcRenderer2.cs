@@ -25,8 +25,9 @@ internal sealed class ArcRenderer2 : RasterOperationRenderer
         sweep = endAngle - startAngle;
         // Sweep is always nonnegative: start 350, end 10 gives 20.
         sweep = sweep < 0 ? 360 + sweep : sweep;
-        // Shifts the Y-axis-based angle back by 90 degrees for the renderer.
-        startAngle = startAngle - 90;
+        // The arc runs counterclockwise from start to end, so it is drawn clockwise from the end,
+        // whose Y-axis-based angle is turned into an X-axis-based one.
+        startAngle = 90 - endAngle;
         // Nothing is drawn without a selected region.
         if (context.GetSelectedRegion() != null)
         {
