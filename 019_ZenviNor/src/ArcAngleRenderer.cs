@@ -23,9 +23,9 @@ internal sealed class ArcAngleRenderer : RasterOperationRenderer
         float sweepAngle = endAngle - startAngle;
         // Sweep is always positive; e.g. start 300, end 30 gives 90.
         sweepAngle = sweepAngle < 0f ? 360f + sweepAngle : sweepAngle;
-        // The 90-degree shift turns the y-axis angle into the x-axis-based start angle passed to
-        // the bridge.
-        startAngle -= 90f;
+        // The pie runs counterclockwise from start to end, so it is drawn clockwise from the end,
+        // whose y-axis angle is turned into the x-axis-based start angle passed to the bridge.
+        startAngle = 90f - endAngle;
 
         // Each of brush and region is used only when one is selected.
         if (context.GetSelectedBrush() != null)
