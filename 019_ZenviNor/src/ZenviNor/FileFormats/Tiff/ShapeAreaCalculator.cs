@@ -109,7 +109,7 @@ namespace ZenviNor.FileFormats.Tiff
                         pointCenter.Y = (pointStart.Y + pointEnd.Y) / 2 - orientation * dist * cosinus;
                     }
                     // fit arc start and and angles in a 360 system
-                    ZenviNor.FileFormats.Cad.CadObjects.Cad2DPoint endDir = new ZenviNor.FileFormats.Cad.CadObjects.Cad2DPoint(pointCenter.X + 1, pointCenter.Y);
+                    ZenviNor.FileFormats.Cad.CadObjects.Cad2DPoint endDir = new ZenviNor.FileFormats.Cad.CadObjects.Cad2DPoint(1, 0);
                     ZenviNor.FileFormats.Cad.CadObjects.Cad2DPoint beginDir = new ZenviNor.FileFormats.Cad.CadObjects.Cad2DPoint(pointStart.X - pointCenter.X, pointStart.Y - pointCenter.Y);
                     // Dot and cross products with the unit X axis give the cosine and sine of the
                     // start direction for Atan2.
