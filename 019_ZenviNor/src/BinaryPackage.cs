@@ -16,7 +16,7 @@ internal sealed class BinaryPackage
                 Signature = reader.ReadUInt32();
                 // A signature mismatch only breaks into an attached debugger; the load then goes
                 // on.
-                if (Signature != 2852174353U)
+                if (System.Diagnostics.Debugger.IsAttached && Signature != 2852174353U)
                     System.Diagnostics.Debugger.Break();
                 TableOffset = reader.ReadUInt32();
                 EntryCount = reader.ReadUInt32();
