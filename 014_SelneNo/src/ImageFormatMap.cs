@@ -55,14 +55,9 @@ internal static class ImageFormatMap
 
     static ImageFormatMap()
     {
-        var comparer = new FileFormatComparer();
         foreach (var kvp in FormatExtensions)
         {
             var format = kvp.Key;
-            // Every extension this format is first to claim stores its own copy of this list.
-            // A later format with the same extension is appended to that copy; for example, Png
-            // joins the list Apng created for ".png".
-            var fileFormats = new List<FileFormat>(1) { format };
             var extensions = kvp.Value;
 
             for (var i = 0; i < extensions.Length; i++)
@@ -70,23 +65,21 @@ internal static class ImageFormatMap
                 var extension = extensions[i];
                 if (ExtensionFormats.TryGetValue(extension, out var matchedFormats))
                 {
-                    foreach (var fileFormat in fileFormats)
+                    // Skips formats already present, so repeated extensions never add
+                    // duplicates.
+                    if (!matchedFormats.Contains(format))
                     {
-                        // Skips formats already present, so repeated extensions never add
-                        // duplicates.
-                        if (!matchedFormats.Contains(fileFormat))
-                        {
-                            matchedFormats.Add(fileFormat);
-                        }
+                        matchedFormats.Add(format);
                     }
                 }
                 else
                 {
-                    ExtensionFormats[extension] = new List<FileFormat>(fileFormats);
+                    // Every extension this format is first to claim gets its own new list. A
+                    // later format with the same extension is appended to it; for example, Png
+                    // joins the list Apng created for ".png".
+                    ExtensionFormats[extension] = new List<FileFormat>(1) { format };
                 }
             }
-
-            fileFormats.Sort(comparer);
         }
     }
 
