@@ -350,7 +350,8 @@ internal sealed class Vp8Predictor
         di = 0;
         // Starts two rows above the block for a six-tap vertical filter, or one row for four taps.
         // This lets the intermediate rows cover the taps above the first output row.
-        srcPtr -= (2 - Convert.ToInt32(verticalTaps == 4)) * srcStride;
+        int leadRows = 2 - Convert.ToInt32(verticalTaps == 4);
+        srcPtr -= leadRows * srcStride;
 
         // height + taps - 1 rows are needed. For example, six taps and height 16 give 21 rows.
         for (y = 0; y < height + verticalTaps - 1; y++)
@@ -364,7 +365,8 @@ internal sealed class Vp8Predictor
             srcPtr += srcStride;
         }
 
-        bufDataPtr = (2 - Convert.ToInt32(verticalTaps == 4)) * width;
+        // Skipping the lead rows lines the read position up with the block's first row.
+        bufDataPtr = leadRows * width;
 
         var bufferList = AsList(data);
         for (y = 0; y < height; y++)
