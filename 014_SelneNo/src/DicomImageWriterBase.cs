@@ -43,17 +43,19 @@ internal abstract class DicomImageWriterBase : DicomWriterBase
     else
     {
       int offset = 0;
+      int leftCount = visible.Left - area.Left;
+      int rightCount = area.Right - visible.Right;
       byte[] rows = this.AllocateBuffer(area.Width * visible.Height);
       int rowsIndex = 0;
       for (int row = 0; row < visible.Height; ++row)
       {
-        this.FillBackground(rows, rowsIndex, visible.Left - area.Left);
-        rowsIndex += visible.Left - area.Left;
+        this.FillBackground(rows, rowsIndex, leftCount);
+        rowsIndex += leftCount;
         this.FillPixelRun(rows, rowsIndex, pixels, offset, visible.Width);
         rowsIndex += visible.Width;
         offset += visible.Width;
-        this.FillBackground(rows, rowsIndex, area.Right - visible.Right);
-        rowsIndex += area.Right - visible.Right;
+        this.FillBackground(rows, rowsIndex, rightCount);
+        rowsIndex += rightCount;
       }
       this.GetStream().Write(rows, 0, rows.Length);
     }
