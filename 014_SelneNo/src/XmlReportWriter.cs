@@ -25,8 +25,8 @@ internal sealed class XmlReportWriter
     private GlyphMapRecord glyphMapRecord;
     private bool useGlyphNames;
     /// <summary>
-    /// Filled by _CollectKerningPairs. Each call appends again, so WritePairs clears it before
-    /// collecting.
+    /// Filled by _CollectKerningPairs, which only WritePairs calls. Each call appends again, so
+    /// WritePairs clears it before collecting.
     /// </summary>
     private List<NamePair> kerningPairs = new List<NamePair>();
     /// <summary>
@@ -270,8 +270,8 @@ internal sealed class XmlReportWriter
     }
 
     /// <summary>
-    /// Collects pairs again here, replacing any a glyph writer already collected, so each pair is
-    /// listed once.
+    /// Collects the pairs between the glyphs the glyph writers recorded, replacing any collected by
+    /// an earlier call, so each pair is listed once.
     /// </summary>
     public void WritePairs()
     {
@@ -317,9 +317,6 @@ internal sealed class XmlReportWriter
             }
         }
 
-        if (glyphMapRecord != null)
-            _CollectKerningPairs();
-
         return written;
     }
 
@@ -347,7 +344,6 @@ internal sealed class XmlReportWriter
 
         if (glyphMapRecord != null)
         {
-            _CollectKerningPairs();
             // Switches the kerning attributes to their name variants for all later pairs.
             useGlyphNames = true;
         }
