@@ -165,14 +165,15 @@ internal sealed class HorizontalDifferencingBitReader:ScanlineBitReader
             {
                 // Samples are read most significant bit first. With 2 bits per pixel, bitOffset 0
                 // and index 1, the shift is 8 - 0 - 2 = 6, which takes the top two bits.
-                var difference = (byte) (current >> 8 - bitOffset - index * bitsPerPixel & this.mask);
+                var shift = 8 - bitOffset - index * bitsPerPixel;
+                var difference = (byte) (current >> shift & this.mask);
                 // Undoes horizontal prediction. Each stored value is a difference that is added to
                 // the previous decoded value.
                 value += difference;
                 // The sum wraps within the sample width. With 4 bits, 15 + 3 = 18 is masked to 2,
                 // which matches the modulo arithmetic used when the differences were made.
                 value &= this.mask;
-                if (write) this.SetBits(ref current, value, 8 - bitOffset - index * bitsPerPixel);
+                if (write) this.SetBits(ref current, value, shift);
                 pixelIndex++;
             }
 
