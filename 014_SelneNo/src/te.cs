@@ -262,9 +262,8 @@ internal static class ValueConverter2
 
     public static string FormatTimeTrimmed(System.DateTime value)
     {
-        var text = value.ToString("yyyyMMdd'T'HHmmss'Z'", System.Globalization.DateTimeFormatInfo.InvariantInfo);
-        var index = text.LastIndexOf(':');
-        return index >= 0 ? text.Remove(index, 1) : text;
+        // The format has no time separator or offset, so the text never contains a colon to trim.
+        return value.ToString("yyyyMMdd'T'HHmmss'Z'", System.Globalization.DateTimeFormatInfo.InvariantInfo);
     }
 
     public static System.DateTime ParseDateTimeExact(string text)
