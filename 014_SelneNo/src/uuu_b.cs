@@ -103,31 +103,29 @@ internal sealed class ContentBoundsTracker : RasterVisitorBase {
         int absoluteColumn;
         bool found;
         int absoluteBottom, absoluteRight;
-        // The bottom row is searched only if no bounds exist yet or the region reaches below the
-        // current bottom or right of the current right edge.
-        if(!HasBounds() || region.Bottom > bottom || region.Right > right) {
-            // Rows above the known bottom are already covered when the region stays within the
-            // right edge. For example, bottom = 50 and region.Top = 40 give firstRow = 10, so
-            // local rows 0 to 9 are not scanned.
-            if(HasBounds() && region.Right <= right && region.Top < bottom) {
-                int skippedRows = (bottom - region.Top);
-                firstRow = firstRow + skippedRows;
-            }
-            while(row >= firstRow) {
-                for(column = maxColumn; column >= 0; column--) {
-                    // Stops at the first non-background pixel, scanning from the right. That
-                    // pixel's row is the lowest content row in the scanned range.
-                    if(pixels[column + row * stride] != offset) {
-                        lastRow = row;
-                        lastColumn = column;
-                        break;
-                    }
-                }
-                if(lastRow != -1 || lastColumn != -1) {
+        // The early return above leaves only regions with no bounds yet or reaching below the
+        // current bottom or right of the current right edge, so the bottom row is always searched.
+        // Rows above the known bottom are already covered when the region stays within the
+        // right edge. For example, bottom = 50 and region.Top = 40 give firstRow = 10, so
+        // local rows 0 to 9 are not scanned.
+        if(HasBounds() && region.Right <= right && region.Top < bottom) {
+            int skippedRows = (bottom - region.Top);
+            firstRow = firstRow + skippedRows;
+        }
+        while(row >= firstRow) {
+            for(column = maxColumn; column >= 0; column--) {
+                // Stops at the first non-background pixel, scanning from the right. That
+                // pixel's row is the lowest content row in the scanned range.
+                if(pixels[column + row * stride] != offset) {
+                    lastRow = row;
+                    lastColumn = column;
                     break;
                 }
-                row--;
             }
+            if(lastRow != -1 || lastColumn != -1) {
+                break;
+            }
+            row--;
         }
         // lastRow and lastColumn are always assigned together. If exactly one of them is still -1,
         // the state is inconsistent and an exception is thrown.
