@@ -637,19 +637,7 @@ namespace GarlaZo
                     else
                     {
                         msClientDocumentsSecurityUserName = Encryption.Decrypt(sTemp);
-
-                        // Splits at the first backslash. For example, "CORP\svc" gives domain
-                        // "CORP" and user "svc". A plain "svc" gives user "svc" and an empty
-                        // domain.
-                        if (msClientDocumentsSecurityUserName.IndexOf(@"\") < 0)
-                            msClientDocumentsSecurityUser = msClientDocumentsSecurityUserName;
-                        else
-                        {
-                            msClientDocumentsSecurityDomain = msClientDocumentsSecurityUserName.Substring(0,
-                                msClientDocumentsSecurityUserName.IndexOf(@"\"));
-                            msClientDocumentsSecurityUser = msClientDocumentsSecurityUserName.Substring(
-                                msClientDocumentsSecurityUserName.IndexOf(@"\") + 1);
-                        }
+                        SplitSecurityUserName(msClientDocumentsSecurityUserName, out msClientDocumentsSecurityDomain, out msClientDocumentsSecurityUser);
                     }
                 }
 
@@ -671,12 +659,22 @@ namespace GarlaZo
                 {
                     SharedProc.SetConfigurationSetting("ClientDocumentsSecurityUserName", Encryption.Encrypt(value));
                     msClientDocumentsSecurityUserName = value;
-                    int nSlash = value.IndexOf(@"\");
-                    msClientDocumentsSecurityDomain = nSlash < 0 ? string.Empty : value.Substring(0, nSlash);
-                    msClientDocumentsSecurityUser = nSlash < 0 ? value : value.Substring(nSlash + 1);
+                    SplitSecurityUserName(value, out msClientDocumentsSecurityDomain, out msClientDocumentsSecurityUser);
                 }
             }
         } //ClientDocumentsSecurityUserName
+
+        /// <summary>
+        /// Splits a security account name at the first backslash. For example, "CORP\svc" gives
+        /// domain "CORP" and user "svc", and "A\B\C" gives domain "A" and user "B\C". A plain "svc"
+        /// gives user "svc" and an empty domain.
+        /// </summary>
+        private static void SplitSecurityUserName(string sUserName, out string sDomain, out string sUser)
+        {
+            int nSlash = sUserName.IndexOf(@"\");
+            sDomain = nSlash < 0 ? string.Empty : sUserName.Substring(0, nSlash);
+            sUser = nSlash < 0 ? sUserName : sUserName.Substring(nSlash + 1);
+        }
 
         /// <summary>
         /// This uses the same daily-token rule as the user name getter, but with its own fixed
