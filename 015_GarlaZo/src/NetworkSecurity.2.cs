@@ -227,17 +227,7 @@ namespace GarlaZo
 					else
 					{
 						msPrecedentsSecurityUserName = Encryption.Decrypt(configurationSetting);
-						if (msPrecedentsSecurityUserName.IndexOf("\\") < 0)
-						{
-							msPrecedentsSecurityUser = msPrecedentsSecurityUserName;
-						}
-						else
-						{
-							// The split is at the first backslash. "CORP\svc" gives domain "CORP"
-							// and user "svc", and "A\B\C" gives domain "A" and user "B\C".
-							msPrecedentsSecurityDomain = msPrecedentsSecurityUserName.Substring(0, msPrecedentsSecurityUserName.IndexOf("\\"));
-							msPrecedentsSecurityUser = msPrecedentsSecurityUserName.Substring(msPrecedentsSecurityUserName.IndexOf("\\") + 1);
-						}
+						SplitSecurityUserName(msPrecedentsSecurityUserName, out msPrecedentsSecurityDomain, out msPrecedentsSecurityUser);
 					}
 				}
 				return msPrecedentsSecurityUserName;
@@ -259,9 +249,7 @@ namespace GarlaZo
 					// memory.
 					SharedProc.SetConfigurationSetting("PrecedentsSecurityUserName", Encryption.Encrypt(value));
 					msPrecedentsSecurityUserName = value;
-					int nSlash = value.IndexOf("\\");
-					msPrecedentsSecurityDomain = ((nSlash < 0) ? string.Empty : value.Substring(0, nSlash));
-					msPrecedentsSecurityUser = ((nSlash < 0) ? value : value.Substring(nSlash + 1));
+					SplitSecurityUserName(value, out msPrecedentsSecurityDomain, out msPrecedentsSecurityUser);
 				}
 			}
 		}
