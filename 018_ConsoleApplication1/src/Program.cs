@@ -59,7 +59,8 @@ namespace ConsoleApplication1
 
             // Cuts at the first dot of the whole path, not the last, so a dotted folder name makes
             // this more than the extension.
-            string image_Format = string.Format("{0}", path.IndexOf('.') >= 0 ? path.Substring(path.IndexOf('.')) : "");
+            int firstDot = path.IndexOf('.');
+            string image_Format = string.Format("{0}", firstDot >= 0 ? path.Substring(firstDot) : "");
             Console.WriteLine(image_Format);
 
             imagePath += "/" + parse;
