@@ -127,38 +127,22 @@ internal sealed class BitConverterUtil
 			bytesPerRow++;
 		}
 		byte[] result = new byte[bytesPerRow * height];
-		if (bytesPerRow == depth * width / 8)
+		// Each byte takes the next eight values of the row; the last byte of a row whose bit count
+		// is not a multiple of eight is padded with zero bits.
+		for (int row = 0; row < data.Length; row += width * depth)
 		{
-			for (int row = 0; row < data.Length; row += width * depth)
+			for (int column = 0; column < width * depth; column += 8)
 			{
-				for (int column = 0; column < width * depth; column += 8)
+				StringBuilder bits = new StringBuilder();
+				for (int bit = column; bit < width * depth && bit < column + 8; bit++)
 				{
-					StringBuilder bits = new StringBuilder();
-					for (int bit = 0; bit < 8; bit++)
-					{
-						bits.Append(data[row + column + bit]);
-					}
-					result[row / (width * depth) * bytesPerRow + column / 8] = (byte)Convert.ToInt32(bits.ToString(), 2);
+					bits.Append(data[row + bit]);
 				}
-			}
-		}
-		else
-		{
-			for (int row = 0; row < data.Length; row += width * depth)
-			{
-				for (int column = 0; column < width * depth; column += 8)
+				while (bits.Length < 8)
 				{
-					StringBuilder bits = new StringBuilder();
-					for (int bit = column; bit < width * depth && bit < column + 8; bit++)
-					{
-						bits.Append(data[row + bit]);
-					}
-					while (bits.Length < 8)
-					{
-						bits.Append((byte)0);
-					}
-					result[row / (width * depth) * bytesPerRow + column / 8] = (byte)Convert.ToInt32(bits.ToString(), 2);
+					bits.Append((byte)0);
 				}
+				result[row / (width * depth) * bytesPerRow + column / 8] = (byte)Convert.ToInt32(bits.ToString(), 2);
 			}
 		}
 		return result;
