@@ -116,12 +116,14 @@ internal sealed partial class BSplineSampler {
 	}
 	private static System.Collections.Generic.List<Vector3D2> SampleOffsetCurve(System.Collections.Generic.List<Vector3D2> points, int degree, double[] knots, int segments, Vector3D2 direction, double distance) {
 		System.Collections.Generic.List<Vector3D2> result = new System.Collections.Generic.List<Vector3D2>();
+		double start = knots[degree];
+		double end = knots[knots.Length - degree - 1];
 		int m = 0;
 		while (m <= segments) {
 			// t runs over the valid knot range in segments equal steps. Each step adds the curve
 			// point and then that point moved by direction*distance, so the list alternates and
 			// holds 2*(segments+1) entries.
-			double t = knots[degree] + (knots[knots.Length - degree - 1] - knots[degree]) * m / segments;
+			double t = start + (end - start) * m / segments;
 			Vector3D2 point = EvaluatePoint(points, degree, knots, t);
 			result.Add(point);
 			Vector3D2 offsetPoint = point + direction * distance;
@@ -132,12 +134,16 @@ internal sealed partial class BSplineSampler {
 	}
 	private static System.Collections.Generic.List<Vector3D2> SampleSurface(System.Collections.Generic.List<Vector3D2[]> grid, int degreeU, int degreeV, double[] knotsU, double[] knotsV, int segmentsU, int segmentsV) {
 		System.Collections.Generic.List<Vector3D2> result = new System.Collections.Generic.List<Vector3D2>();
+		double startU = knotsU[degreeU];
+		double endU = knotsU[knotsU.Length - degreeU - 1];
+		double startV = knotsV[degreeV];
+		double endV = knotsV[knotsV.Length - degreeV - 1];
 		for (int n = 0; n <= segmentsU; n++) {
 			// u is the outer loop and v the inner one. The result holds
 			// (segmentsU+1)*(segmentsV+1) points, one row per u.
-			double u = knotsU[degreeU] + (knotsU[knotsU.Length - degreeU - 1] - knotsU[degreeU]) * n / segmentsU;
+			double u = startU + (endU - startU) * n / segmentsU;
 			for (int q = 0; q <= segmentsV; q++) {
-				double v = knotsV[degreeV] + (knotsV[knotsV.Length - degreeV - 1] - knotsV[degreeV]) * q / segmentsV;
+				double v = startV + (endV - startV) * q / segmentsV;
 				Vector3D2 point = EvaluateSurfacePoint(grid, degreeU, degreeV, knotsU, knotsV, u, v);
 				result.Add(point);
 			}
