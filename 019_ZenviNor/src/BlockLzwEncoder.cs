@@ -21,7 +21,6 @@ internal sealed partial class BlockLzwEncoder : LzwEncoderBase
         if (blockLength > 0)
         {
             FlushBlock(blockLength);
-            block = new byte[255];
         }
         blockLength = 0;
         if (bitCount > 0)
@@ -55,10 +54,7 @@ internal sealed partial class BlockLzwEncoder : LzwEncoderBase
             block[blockLength++] = (byte)(bitBuffer >> (bitCount - 8));
             if (blockLength == block.Length)
             {
-                // Each full block is flushed and a fresh array taken, so the writer may hold on to
-                // the old one.
                 FlushBlock(blockLength);
-                block = new byte[255];
                 blockLength = 0;
             }
         }
@@ -67,5 +63,8 @@ internal sealed partial class BlockLzwEncoder : LzwEncoderBase
     private void FlushBlock(byte length)
     {
         writer.WriteBlock(block, length);
+        // Each flushed block is replaced by a fresh array, so the writer may hold on to the old
+        // one.
+        block = new byte[255];
     }
 }
