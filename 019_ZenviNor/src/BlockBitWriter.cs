@@ -26,7 +26,6 @@ internal sealed partial class BlockBitWriter : LzwColorEncoder
         if (blockLength > 0)
         {
             WriteBlock(blockLength);
-            block = new byte[255];
         }
 
         blockLength = 0;
@@ -59,7 +58,6 @@ internal sealed partial class BlockBitWriter : LzwColorEncoder
             if (blockLength == block.Length)
             {
                 WriteBlock(blockLength);
-                block = new byte[255];
                 blockLength = 0;
             }
 
@@ -70,5 +68,8 @@ internal sealed partial class BlockBitWriter : LzwColorEncoder
     private void WriteBlock(byte length)
     {
         output.__nc5aafe32e78245ac1f569a17(block, length);
+        // Each written block is replaced by a fresh array, so the output may hold on to the old
+        // one.
+        block = new byte[255];
     }
 }
