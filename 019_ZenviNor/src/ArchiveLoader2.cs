@@ -516,20 +516,19 @@ internal sealed class ArchiveLoader2
         string pattern = "dwg_out_*.bmp";
         // The result of this call is thrown away; only the store lookup below feeds the loop.
         System.IO.Directory.GetFiles(@"C:\", pattern);
-        string[] names = store.FindMatching(pattern);
+        // The preview-list index files match the pattern too, but are not numbered images.
+        string[] names = System.Array.FindAll(store.FindMatching(pattern), file => !file.StartsWith("dwg_out_pptlst_idx_", StringComparison.Ordinal));
 
         // Files are counted, so the numbering must run from 1 to the count with no gaps.
         foreach (string name in names)
         {
-            if (!name.StartsWith("dwg_out_pptlst_idx_", StringComparison.Ordinal)) { state.Count++; }
+            state.Count++;
         }
 
         System.Array.Resize(ref state.Entries, state.Count);
 
         foreach (string name in names)
         {
-            if (name.StartsWith("dwg_out_pptlst_idx_", StringComparison.Ordinal)) { continue; }
-
             string numberText = name.Substring(8);
 
             int number = Convert.ToInt32(numberText);
