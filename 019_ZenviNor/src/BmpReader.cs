@@ -150,12 +150,9 @@ internal static class BmpReader
                     grayscale = false;
                 }
                 reader.BaseStream.Seek(fileHeader.GetCrc(), SeekOrigin.Begin);
-                width = infoHeader.GetVersion();
+                // Rows are padded to a whole multiple of four bytes.
+                width = (infoHeader.GetVersion() + 3) & ~3u;
                 height = infoHeader.GetSize();
-                if ((infoHeader.GetVersion() & 3) > 0)
-                {
-                    width = (width + 3) & ~3u;
-                }
                 if ((long)width * height > int.MaxValue)
                 {
                     return null;
