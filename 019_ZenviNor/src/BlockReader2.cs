@@ -31,7 +31,7 @@ internal sealed class BlockReader2
 		int offset = 4;
 		while (offset < data.Length)
 		{
-			int read = reader.BaseStream.Read(data, offset, data.Length - offset);
+			int read = stream.Read(data, offset, data.Length - offset);
 			if (read <= 0)
 			{
 				throw new EndOfStreamException();
