@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>
 /// Stores byte arrays under integer indexes, reusing the index of an already stored array with the
@@ -60,7 +59,7 @@ internal sealed class ByteTable
         int hash = ByteTable.ComputeHash(data);
         foreach (ByteTable.IndexedEntry entry in this.entries)
         {
-            if (entry.GetHash() != hash || entry.GetData() == null || !entry.GetData().SequenceEqual(data))
+            if (entry.GetHash() != hash || entry.GetData() == null || !ArrayHelper.ArrayEquals(entry.GetData(), data))
                 continue;
             result = entry;
             return true;
