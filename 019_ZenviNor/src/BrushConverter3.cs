@@ -166,10 +166,11 @@ internal static class BrushConverter3
         }
         else
         {
-            Color[] colors = new Color[poFilled.GetSurroundColors() == null ? 0 : poFilled.GetSurroundColors().Length];
+            ArgbColor3[] surroundColors = poFilled.GetSurroundColors();
+            Color[] colors = new Color[surroundColors == null ? 0 : surroundColors.Length];
             for (int i = 0; i < colors.Length; i++)
             {
-                colors[i] = GeometryConverters.ToColor(poFilled.GetSurroundColors()[i]);
+                colors[i] = GeometryConverters.ToColor(surroundColors[i]);
             }
 
             PolygonShape brushToApply = new PolygonShape(boundary.GetTarget());
