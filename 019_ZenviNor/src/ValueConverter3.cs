@@ -23,9 +23,7 @@ internal static class ValueConverter3 {
     }
 
     public static string FormatTimeZoneOffset(DateTime value) {
-        string time = value.ToString("HHmmss", (IFormatProvider)DateTimeFormatInfo.InvariantInfo);
-        int index = time.LastIndexOf(':');
-        return index >= 0 ? time.Remove(index, 1) : time;
+        return value.ToString("HHmmss", (IFormatProvider)DateTimeFormatInfo.InvariantInfo);
     }
 
     public static DateTime ParseExactDateTime(string value) {
