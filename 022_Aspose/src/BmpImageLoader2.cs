@@ -57,8 +57,7 @@ internal static class BmpImageLoader2
                 {
                     return null;
                 }
-                infoHeader.SecondWord((uint)binReader.ReadUInt16());
-                infoHeader.SecondWord(((uint)binReader.ReadUInt16() << 16) + infoHeader.SecondWord());
+                infoHeader.SecondWord(binReader.ReadUInt32());
                 uint width = infoHeader.SecondWord();
                 infoHeader.ThirdWord((uint)binReader.ReadInt16());
                 infoHeader.ThirdWord((uint)binReader.ReadInt16() + infoHeader.ThirdWord());
@@ -149,29 +148,14 @@ internal static class BmpImageLoader2
                     byte[] red = new byte[256];
                     byte[] green = new byte[256];
                     byte[] blue = new byte[256];
-                    bool hasColorEntry = false;
-                    for (long i = 0; i < infoHeader.EighthWord(); i++)
-                    {
-                        blue[i] = (byte)binReader.Read();
-                        green[i] = (byte)binReader.Read();
-                        red[i] = (byte)binReader.Read();
-                        binReader.Read();
-                        if (red[i] != green[i] || red[i] != blue[i])
-                        {
-                            hasColorEntry = true;
-                        }
-                    }
-                    if (hasColorEntry)
+                    if (ReadPalette(binReader, infoHeader.EighthWord(), red, green, blue))
                     {
                         isUsed = false;
                     }
                     str2.Seek((long)fileHeader.Length(), SeekOrigin.Begin);
                     width = infoHeader.SecondWord();
                     height = infoHeader.ThirdWord();
-                    if ((infoHeader.SecondWord() & 3) > 0)
-                    {
-                        width = (width + 3) & ~3u;
-                    }
+                    width = (width + 3) & ~3u;
                     if (!FitsInStream(str2, (long)fileHeader.Length(), width, height))
                     {
                         return null;
@@ -241,19 +225,7 @@ internal static class BmpImageLoader2
                     byte[] red = new byte[256];
                     byte[] green = new byte[256];
                     byte[] blue = new byte[256];
-                    bool hasColorEntry = false;
-                    for (int i = 0; i < infoHeader.EighthWord(); i++)
-                    {
-                        blue[i] = (byte)binReader.Read();
-                        green[i] = (byte)binReader.Read();
-                        red[i] = (byte)binReader.Read();
-                        binReader.Read();
-                        if (red[i] != green[i] || red[i] != blue[i])
-                        {
-                            hasColorEntry = true;
-                        }
-                    }
-                    if (hasColorEntry)
+                    if (ReadPalette(binReader, infoHeader.EighthWord(), red, green, blue))
                     {
                         isUsed = false;
                     }
@@ -326,6 +298,27 @@ internal static class BmpImageLoader2
             str2.Dispose();
         }
         return image;
+    }
+
+    /// <summary>
+    /// Читает count элементов палитры (синий, зелёный, красный и резервный байт) и сообщает,
+    /// есть ли среди них не серый цвет.
+    /// </summary>
+    private static bool ReadPalette(BinaryReader binReader, uint count, byte[] red, byte[] green, byte[] blue)
+    {
+        bool hasColorEntry = false;
+        for (int i = 0; i < count; i++)
+        {
+            blue[i] = (byte)binReader.Read();
+            green[i] = (byte)binReader.Read();
+            red[i] = (byte)binReader.Read();
+            binReader.Read();
+            if (red[i] != green[i] || red[i] != blue[i])
+            {
+                hasColorEntry = true;
+            }
+        }
+        return hasColorEntry;
     }
 
     private static bool FitsInStream(Stream stream, long offset, ulong rowSize, ulong rows)
