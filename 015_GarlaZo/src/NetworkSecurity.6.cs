@@ -234,42 +234,39 @@ namespace GarlaZo
                             }
                             catch (Exception ex) { bOKToWrite = false; }
 
-                            if (bOKToWrite)
-                                while (nBytesToRead > 0 && bOKToWrite)
-                                    if (objSourceStream != null)
-                                        if (objBinSource != null)
-                                        {
-                                            try
-                                            {
-                                                // Reads are capped at 20,000,000 bytes, so a large
-                                                // file never needs one buffer of its full size. For
-                                                // example, 45,000,000 bytes are read as 20,000,000,
-                                                // then 20,000,000, then 5,000,000.
-                                                if (nBytesToRead > 20000000)
-                                                {
-                                                    // read 20 MB at a  time
-                                                    tmpBuffer = objBinSource.ReadBytes(20000000);
-                                                    nBytesToRead = nBytesToRead - 20000000;
-                                                }
-                                                else
-                                                {
-                                                    // The last read takes exactly the remainder and sets
-                                                    // the counter to 0, which ends the loop.
-                                                    tmpBuffer = objBinSource.ReadBytes((int)nBytesToRead);
-                                                    nBytesToRead = 0;
-                                                }
-                                            }
-                                            catch (Exception ex) { tmpBuffer = new byte[0]; bOKToWrite = false; if (oEx == null) oEx = ex; }
+                            // bOKToWrite is true only once the target is open and the source
+                            // reader exists, so the loop condition alone guards the streams used
+                            // inside it.
+                            while (nBytesToRead > 0 && bOKToWrite)
+                            {
+                                try
+                                {
+                                    // Reads are capped at 20,000,000 bytes, so a large
+                                    // file never needs one buffer of its full size. For
+                                    // example, 45,000,000 bytes are read as 20,000,000,
+                                    // then 20,000,000, then 5,000,000.
+                                    if (nBytesToRead > 20000000)
+                                    {
+                                        // read 20 MB at a  time
+                                        tmpBuffer = objBinSource.ReadBytes(20000000);
+                                        nBytesToRead = nBytesToRead - 20000000;
+                                    }
+                                    else
+                                    {
+                                        // The last read takes exactly the remainder and sets
+                                        // the counter to 0, which ends the loop.
+                                        tmpBuffer = objBinSource.ReadBytes((int)nBytesToRead);
+                                        nBytesToRead = 0;
+                                    }
+                                }
+                                catch (Exception ex) { tmpBuffer = new byte[0]; bOKToWrite = false; if (oEx == null) oEx = ex; }
 
-                                            if (objTargetStream != null)
-                                            {
-                                                try
-                                                {
-                                                    objTargetStream.Write(tmpBuffer, 0, tmpBuffer.Length);
-                                                }
-                                                catch (Exception ex) { bOKToWrite = false; if (oEx == null) oEx = ex; }
-                                            }
-                                        }
+                                try
+                                {
+                                    objTargetStream.Write(tmpBuffer, 0, tmpBuffer.Length);
+                                }
+                                catch (Exception ex) { bOKToWrite = false; if (oEx == null) oEx = ex; }
+                            }
 
                             //close/dispose source/target
                             try
