@@ -79,8 +79,8 @@ internal sealed class CacheKey5 : LinkedKeyBase
 
 	public override int GetHashCode()
 	{
-		// The byte array's hash is by reference, so two equal keys with different array instances
-		// can hash differently.
-		return (((((((base.GetHashCode() * 397) ^ (int)this.hashHigh) * 397) ^ (int)this.hashLow) * 397) ^ ((this.keyName != null) ? this.keyName.GetHashCode() : 0)) * 397) ^ ((this.keyData != null) ? this.keyData.GetHashCode() : 0);
+		// The byte array's hash is taken from its contents, so two equal keys with different array
+		// instances hash the same.
+		return (((((((base.GetHashCode() * 397) ^ (int)this.hashHigh) * 397) ^ (int)this.hashLow) * 397) ^ ((this.keyName != null) ? this.keyName.GetHashCode() : 0)) * 397) ^ ArrayHelper.GetArrayHashCode(this.keyData);
 	}
 }
