@@ -702,9 +702,9 @@ internal sealed class CacheNode : DisposableObject
     {
         var budget = MinPositive(GetLimit(), parentLimit);
 
-        // With no budget or no items, every entry's position is reset to 0. Children are still
+        // With no budget, every entry's position is reset to 0. Children are still
         // balanced, because they may have their own limits.
-        if (budget <= 0 || GetItemCount() == 0)
+        if (budget <= 0)
         {
             SetPositions(0L);
 
