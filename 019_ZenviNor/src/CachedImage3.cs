@@ -402,6 +402,7 @@ internal abstract class CachedImage3 : RasterCanvas
         try {
             lock (SyncExclusiveOperation) {
                 try {
+                    WaitSyncOperation(true);
                     if (propagate && GetInnerImage() != null) {
                         GetInnerImage().Resize(width, height, transform);
                     }
@@ -635,6 +636,7 @@ internal abstract class CachedImage3 : RasterCanvas
         try {
             lock (SyncExclusiveOperation) {
                 try {
+                    WaitSyncOperation(true);
                     // With an inner image, scaling is handed over entirely and this image is not
                     // resized here.
                     if (GetInnerImage() != null) {
