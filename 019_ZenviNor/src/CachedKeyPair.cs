@@ -39,5 +39,5 @@ internal sealed class CachedKeyPair : FileCacheKey
     /// Multiplying by 397 before each XOR mixes the fields; a null owner or array contributes zero.
     /// </summary>
     public override int GetHashCode()
-        => ((base.GetHashCode() * 397 ^ (owner != null ? owner.GetHashCode() : 0)) * 397 ^ (int)flags) * 397 ^ (items != null ? items.GetHashCode() : 0);
+        => ((base.GetHashCode() * 397 ^ (owner != null ? owner.GetHashCode() : 0)) * 397 ^ (int)flags) * 397 ^ ArrayHelper.GetArrayHashCode(items);
 }
