@@ -231,9 +231,8 @@ internal partial class CachedTransformConverter : FloatConverterBase
 			{
 				for (int i = 0; i < first.Length; i++)
 				{
-					// Values are compared through their hash codes, so values that hash alike are
-					// treated as equal keys.
-					if (first[i].GetHashCode() != second[i].GetHashCode())
+					// Values are compared directly, so only equal values are treated as equal keys.
+					if (!first[i].Equals(second[i]))
 					{
 						return false;
 					}
