@@ -277,9 +277,8 @@ internal class CachingColorConverter : ChannelConverterBase
 
 			for (int i = 0; i < x.Length; i++)
 			{
-				// Elements are compared by their hash codes, so two distinct doubles with the same
-				// hash count as equal.
-				if (x[i].GetHashCode() != y[i].GetHashCode())
+				// Elements are compared by their values.
+				if (!x[i].Equals(y[i]))
 				{
 					return false;
 				}
