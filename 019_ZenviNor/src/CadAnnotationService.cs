@@ -83,19 +83,20 @@ internal sealed class CadAnnotationService :
       if (dataList.Peek().Code == 1005)
       {
         IAnnotateable iannotateable = this.FindAnnotateable(entities, dataList.Dequeue().Value);
+        if (iannotateable == null)
+          continue;
         Point3D point3D1 = CadAnnotationService.ReadPoint(dataList);
         // A target that has not moved gives a zero offset and nothing is changed.
         Point3D point3D2 = iannotateable.DefaultPoint - point3D1;
         if (!(point3D2 == Point3D.Zero))
         {
-          // Skips the text size and color to reach the insertion point.
-          dataList.Dequeue();
-          dataList.Dequeue();
-          Point3D point3D3 = CadAnnotationService.ReadPoint(dataList);
-          // Lines and texts are shifted in place by (offset - insertion point); for offset (5,0,0)
-          // and insertion point (1,0,0) each coordinate moves by (4,0,0).
-          if (!CadAnnotationService.TryMoveLine(entity, point3D2, point3D3))
-            CadAnnotationService.MoveText(entity, point3D2, point3D3);
+          // Lines and texts are shifted in place by the target's offset; for offset (5,0,0)
+          // each coordinate moves by (5,0,0).
+          if (!CadAnnotationService.TryMoveLine(entity, point3D2, Point3D.Zero))
+            CadAnnotationService.MoveText(entity, point3D2, Point3D.Zero);
+          data.DataList[2] = new CadCodeValue(1010, iannotateable.DefaultPoint.X.ToString());
+          data.DataList[3] = new CadCodeValue(1020, iannotateable.DefaultPoint.Y.ToString());
+          data.DataList[4] = new CadCodeValue(1030, iannotateable.DefaultPoint.Z.ToString());
         }
       }
     }
