@@ -96,7 +96,7 @@ internal sealed class CadBlockEntityReader2 : CadBlockNameHandler
 				{
 					// Attributes, sequence ends and vertices belong to their parent entity and are
 					// not added to the block directly.
-					if (IsSkippedEntity(entity))
+					if (IsSkippedEntity(entity) || nestingCount > 0)
 					{
 						continue;
 					}
