@@ -75,6 +75,7 @@ internal sealed class CadBlockStreamReader : StreamHandlerBase
         this.savedPosition = this.reader.GetContainer().Position;
         Element5 element = null;
         this.reader.Reset();
+        this.lastRecord = null;
         while (!(element is EndMarker))
         {
             element = this.ReadNextObject();
