@@ -14,7 +14,7 @@ internal sealed class CadBlockStretchActionSerializer : BlockActionWriter
 		CadBlockStretchAction cadBlockStretchAction = (CadBlockStretchAction)cadObject;
 		// Group codes are written in a fixed order that readers expect; keep the sequence
 		// unchanged when adding fields.
-		writer.WriteAttribute(CadEntityAttribute.Cad100, "AcDbBlockGripExpr");
+		writer.WriteAttribute(CadEntityAttribute.Cad100, "AcDbBlockStretchAction");
 		writer.WriteOptionalAttribute(CadEntityAttribute.Cad092, cadBlockStretchAction.Attribute92);
 		writer.WriteOptionalAttribute(CadEntityAttribute.Cad301, cadBlockStretchAction.Attribute301);
 		writer.WriteOptionalAttribute(CadEntityAttribute.Cad093, cadBlockStretchAction.Attribute93);
