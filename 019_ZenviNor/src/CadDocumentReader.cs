@@ -112,9 +112,16 @@ internal sealed class CadDocumentReader : HandlerBase
 
         var buffer = new byte[length];
         stream.Position = offset;
-        // A single Read call is assumed to fill the buffer; lengths above int.MaxValue would be
+        // Read is repeated until the buffer is filled; lengths above int.MaxValue would be
         // cut by the cast.
-        stream.Read(buffer, 0, (int) length);
+        var total = 0;
+        while (total < (int) length) {
+            var read = stream.Read(buffer, total, (int) length - total);
+            if (read <= 0) {
+                throw new InvalidDataException("Unexpected end of stream while reading section.");
+            }
+            total += read;
+        }
         return buffer;
     }
 }
