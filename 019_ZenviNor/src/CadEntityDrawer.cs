@@ -146,6 +146,7 @@ internal sealed class CadEntityDrawer : DocumentTableBase
 		new BinaryWriter(new MemoryStream(buffer)).Write((short)image.GetWidth());
 		data[6] = buffer[1];
 		data[7] = buffer[0];
+		image.Dispose();
 		Array.Copy(imageData, headerSize, data, 8, pixelLength);
 		dataTag.SetData(data);
 		dataTag.IsEnabled = true;
@@ -345,13 +346,15 @@ internal sealed class CadEntityDrawer : DocumentTableBase
 			needsQuantize = true;
 		}
 		int[] crop = GetCropRect(texture, source.GetWidth(), source.GetHeight());
+		RasterImage3 target = null;
 		try
 		{
 			// Abs keeps the size positive even when the crop corners are reversed.
-			RasterImage3 target = new RasterImage3(Math.Abs(crop[2] - crop[0]), Math.Abs(crop[3] - crop[1]), PixelFormat3.Format32bppRgb);
-			RenderBridge bridge = RenderBridge.FromHandle(target);
-			bridge.Blit(source, new FloatRect(new Offset2D(crop[0], crop[1]), new FloatPoint((float)(crop[2] - crop[0]), (float)(crop[3] - crop[1]))));
-			bridge.Dispose();
+			target = new RasterImage3(Math.Abs(crop[2] - crop[0]), Math.Abs(crop[3] - crop[1]), PixelFormat3.Format32bppRgb);
+			using (RenderBridge bridge = RenderBridge.FromHandle(target))
+			{
+				bridge.Blit(source, new FloatRect(new Offset2D(crop[0], crop[1]), new FloatPoint((float)(crop[2] - crop[0]), (float)(crop[3] - crop[1]))));
+			}
 			if (needsQuantize)
 			{
 				target.AddObserver(CompressionKind3.Quantize);
@@ -363,6 +366,14 @@ internal sealed class CadEntityDrawer : DocumentTableBase
 		catch (Exception ex)
 		{
 			throw new Exception(ResourceStrings2.GetString(-922806910) + source.GetUnit().ToString() + ResourceStrings2.GetString(-922806943), ex);
+		}
+		finally
+		{
+			if (target != null)
+			{
+				target.Dispose();
+			}
+			source.Dispose();
 		}
 	}
 
@@ -385,8 +396,8 @@ internal sealed class CadEntityDrawer : DocumentTableBase
 	{
 		int[] rect = new int[4] { 0, 0, width, height };
 		FloatRect bounds = texture.GetSampleFormat();
-		// The texture's own rectangle is used only when it has no positive area; otherwise the
-		// whole image is used.
+		// The texture's own rectangle is used when it has positive area (HasPositiveArea is false
+		// then); otherwise the whole image is used.
 		if (!bounds.HasPositiveArea())
 		{
 			rect[0] = (int)texture.GetSampleFormat().GetX();
