@@ -246,6 +246,7 @@ internal class CadEntityHandler2 : DwgObjectReader
             reader.WriteFlag(true);
             proxyData = GetEntity().ProxyData;
             GetHelpWriter().WriteProxyGraphicsSize(proxyData.Length);
+            reader.WriteBytes(proxyData);
         }
         else
         {
@@ -731,6 +732,7 @@ internal class CadEntityHandler2 : DwgObjectReader
 
         if (_lineTypeIndex == 1)
         {
+            flags |= 2;
             lineTypeIndex = 32766;
         }
         else if (_lineTypeIndex == 3)
@@ -738,6 +740,7 @@ internal class CadEntityHandler2 : DwgObjectReader
             HandleEntry lineTypeEntry = References.Find(entry => entry.GetIndex() == 0 && entry.GetCode() == 5);
             // Line type flag 3 requires a code 5 entry with index 0 in References; without one,
             // lineTypeEntry is null.
+            flags |= 2;
             lineTypeIndex = (short)reader2.Resolve(lineTypeEntry.GetHandle(), SymbolTableKind.LINETYPE_TABLE);
         }
 
@@ -763,11 +766,12 @@ internal class CadEntityHandler2 : DwgObjectReader
             flags |= 32;
         }
 
-        // Non-model-space entities set flag bit 4, the same bit that marks the first double;
+        // Non-model-space entities set flag bit 64 and extFlags bit 4;
         // spaceFlag is written only when extFlags bit 4 is set.
         if (GetEntity().SpaceMode != CadEntitySpaceMode.ModelSpace)
         {
-            flags |= 4;
+            flags |= 64;
+            extFlags |= 4;
             spaceFlag = 1;
         }
 
