@@ -144,10 +144,14 @@ internal abstract class CadEntityHandler3 : EntityRendererBase {
                 matrix = matrices.Peek();
                 break;
             case RecordKind2.Polyline:
+            case RecordKind2.PolylineSegment:
                 points.AddRange(GetPolylinePoints(renderer, record, matrix));
                 break;
             case RecordKind2.Polygon:
                 points.AddRange(GetPolygonPoints(renderer, record));
+                break;
+            case RecordKind2.FilledPolygon:
+                points.AddRange(GetFilledPoints(renderer, record));
                 break;
             case RecordKind2.Circle:
                 points.AddRange(GetCirclePoints(renderer, record));
@@ -198,6 +202,9 @@ internal abstract class CadEntityHandler3 : EntityRendererBase {
         // defaults, so a state change lasts for one shape only.
         if (group.ChildCount() > 0) {
             RestoreEntityDefaults(entity, transform, state, out lineTypeName, out layerName);
+            if (entity.ColorId != 256) {
+                state.SetOwner(ResolveEntityColor(renderer, transform));
+            }
             return group;
         }
         return null;
