@@ -348,6 +348,7 @@ internal sealed partial class CadEntityReader3 : CadObjectVisitor
                 }
 
                 this.pendingCodeValue = this.EntityCodeValue;
+                return;
             }
             else
             {
@@ -524,7 +525,8 @@ internal sealed partial class CadEntityReader3 : CadObjectVisitor
 
             // The pattern length tag is not moved past here, because the element loop reads the
             // next tag itself before using it.
-            if (this.EntityCodeValue.Attribute == CadEntityAttribute.Cad040)
+            bool patternLengthRead = this.EntityCodeValue.Attribute == CadEntityAttribute.Cad040;
+            if (patternLengthRead)
             {
                 obj.PatternLength = this.EntityCodeValue.GetDoubleValue();
             }
@@ -533,7 +535,7 @@ internal sealed partial class CadEntityReader3 : CadObjectVisitor
             // or shape elements the shape number, style handle, scale, rotation, offset X, offset
             // Y and, for text only, the string. Each value is read by position, so its group code
             // is never checked.
-            for (int i = 0; i < obj.NumberOfLinetypeElements; i++)
+            for (int i = 0; patternLengthRead && i < obj.NumberOfLinetypeElements; i++)
             {
                 CadLineTypeTableElement element = new CadLineTypeTableElement();
                 this.EntityCodeValue = this.OwnerLink.ReadTag();
@@ -646,6 +648,7 @@ internal sealed partial class CadEntityReader3 : CadObjectVisitor
 
                     if (this.EntityCodeValue.Code == 66 && this.EntityCodeValue.GetShortValue() != 1)
                     {
+                        this.EntityCodeValue = this.OwnerLink.ReadTag();
                         break;
                     }
 
