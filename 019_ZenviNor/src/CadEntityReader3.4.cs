@@ -493,8 +493,8 @@ internal sealed partial class CadEntityReader3 : CadObjectVisitor
                     break;
             }
         }
-        // Group 1 is read here only while the current record name is SWEPTSURFACE.
-        if (CurrentEntityName == "SWEPTSURFACE" && EntityCodeValue.Attribute == CadEntityAttribute.Cad001)
+        // Group 1 is read here only while the current record name is REVOLVEDSURFACE.
+        if (CurrentEntityName == "REVOLVEDSURFACE" && EntityCodeValue.Attribute == CadEntityAttribute.Cad001)
         {
             pendingCodeValue = ReadProprietaryData(revolvedSurface, EntityCodeValue);
         }
