@@ -808,6 +808,7 @@ internal sealed partial class CadEntityReader3 : CadObjectVisitor
             EntityCodeValue.GetStringValue();
             // Advances past the third value so that the caller resumes at the next field.
             EntityCodeValue = OwnerLink.NextCodeValue();
+            pendingCodeValue = EntityCodeValue;
         }
     }
 
