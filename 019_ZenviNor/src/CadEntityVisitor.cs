@@ -131,8 +131,8 @@ internal sealed class CadEntityVisitor : VisualNode, IResettable, IRenderContext
 	}
 
 	/// <summary>
-	/// Only nodes with a transform push onto the stack, but Remove4 always pops, so enters and
-	/// exits must stay paired.
+	/// Only nodes with a transform push onto the stack, and Remove4 pops only for those nodes, so
+	/// enters and exits must stay paired.
 	/// </summary>
 	public override void Add4(VisitableNode2 node)
 	{
@@ -144,8 +144,8 @@ internal sealed class CadEntityVisitor : VisualNode, IResettable, IRenderContext
 			this.currentTransform.GetMatrix().Multiply(matrix, MatrixOrder.Prepend);
 			if (node.GetClipGroup() != null)
 			{
-				// When the current box has positive area, it is replaced by the group bounds;
-				// otherwise the two are intersected.
+				// When the current box is empty (HasPositiveArea is true then), it is replaced by
+				// the group bounds; otherwise the two are intersected.
 				if (this.currentTransform.GetBoundingBox().HasPositiveArea())
 				{
 					this.currentTransform.SetBoundingBox(GetGroupBounds(node.GetClipGroup()));
@@ -174,7 +174,10 @@ internal sealed class CadEntityVisitor : VisualNode, IResettable, IRenderContext
 		{
 			// Pops the transform that was saved on entering the node. If the stack is empty, the
 			// error goes through HandleError.
-			this.currentTransform = this.transformStack.Pop();
+			if (node.GetCurrent() != null)
+			{
+				this.currentTransform = this.transformStack.Pop();
+			}
 			this.shapeEditor.ApplyTransformChange(node, this.currentTransform);
 		}
 		catch (Exception ex)
