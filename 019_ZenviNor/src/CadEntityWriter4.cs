@@ -68,8 +68,8 @@ internal sealed class CadEntityWriter4 : PolylineWriter
     private int GetTypeFieldBits(int type)
     {
         // Types up to 255, or within 255 of 496, use the short 10-bit field; all others use 18
-        // bits. Note that any type below 496 also passes the second test.
-        if (type <= 255 || type - 496 <= 255)
+        // bits. Types from 256 to 495 fail both tests.
+        if (type <= 255 || (type >= 496 && type - 496 <= 255))
         {
             return 10;
         }
