@@ -203,7 +203,7 @@ internal sealed class CadHeaderReader2
         this.ReadDouble(CadHeaderAttribute.ELEVATION, CadEntityAttribute.Cad040);
         this.ReadDouble(CadHeaderAttribute.THICKNESS, CadEntityAttribute.Cad040);
         this.StartOffset = 647;
-        this.ReadBoolean(CadHeaderAttribute.DIMZIN, CadEntityAttribute.Cad070);
+        this.ReadInt16(CadHeaderAttribute.DIMZIN, CadEntityAttribute.Cad070);
         this.ReadDouble(CadHeaderAttribute.DIMRND, CadEntityAttribute.Cad040);
         this.ReadDouble(CadHeaderAttribute.DIMDLE, CadEntityAttribute.Cad040);
         this.StartOffset = 701;
