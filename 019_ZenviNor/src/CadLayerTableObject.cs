@@ -29,7 +29,7 @@ internal class CadLayerTableObject : DwgObjectReader
                 DwgObjectReader tmpEntityObject = entities.FindByHandle(entry.GetHandle());
                 if (tmpEntityObject != null)
                 {
-                    _layerTable.SoftOwner = tmpEntityObject.GetHandle2().ToString();
+                    _layerTable.SoftOwner = tmpEntityObject.GetHandle2().ToString(ResourceStrings2.GetString(-923316904));
                 }
                 else
                 {
