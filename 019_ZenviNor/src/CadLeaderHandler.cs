@@ -68,15 +68,12 @@ internal class CadLeaderHandler : CadEntityHandler2
 		{
 			reader.WritePoint3D(coordinate);
 		}
-		// End point projection, extrusion and block offset are written as fresh points rather than
-		// from the leader, so their read values are not round-tripped.
-		Cad3DPoint cad3DPoint = new Cad3DPoint();
-		reader.WritePoint3D(cad3DPoint);
-		Cad3DPoint cad3DPoint2 = new Cad3DPoint();
-		reader.WritePoint3D(cad3DPoint2);
+		// End point projection, extrusion and block offset are written from the leader, so their
+		// read values are round-tripped.
+		reader.WritePoint3D(leader.EndPointPrj);
+		reader.WritePoint3D(leader.Extrusion);
 		reader.WritePoint3D(leader.HorizontalDirection);
-		Cad3DPoint cad3DPoint3 = new Cad3DPoint();
-		reader.WritePoint3D(cad3DPoint3);
+		reader.WritePoint3D(leader.OffsetBlock);
 		WriteOptionalPoint();
 		WriteExtensionData();
 		WriteTextWidth();
