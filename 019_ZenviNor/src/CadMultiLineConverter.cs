@@ -54,8 +54,8 @@ internal sealed class CadMultiLineConverter : EntityRendererBase
                 // Every element is offset relative to element 0's offset, so the justification
                 // shift below is measured from the first element.
                 List<Vector3D2> points = GetElementPoints(mLine, renderer, linestlye.MLineStyleElements[i], linestlye.MLineStyleElements[0].ElementOffset);
-                // start and end grow by one point per element, so a cap added on iteration i only
-                // spans elements 0..i and is added again on later iterations.
+                // start and end grow by one point per element, so caps are added only on the last
+                // iteration, when they span every element.
                 start.Add(points[0]);
                 end.Add(points[points.Count - 1]);
                 if ((mLine.Flags & ClosedFlag) == ClosedFlag)
@@ -64,7 +64,7 @@ internal sealed class CadMultiLineConverter : EntityRendererBase
                     // are skipped for closed lines.
                     points.Add(points[0]);
                 }
-                else
+                else if (i == linestlye.ElementsNumber - 1)
                 {
                     if ((linestlye.Flags & StartCapsFlag) == StartCapsFlag)
                     {
