@@ -113,9 +113,8 @@ internal sealed class CadObjectRecord : CacheKeyBase
             int hash = base.GetHashCode() * 397;
             hash = (hash ^ (int)handle) * 397;
             int ownerHash = owner != null ? owner.GetHashCode() : 0;
-            // Hashes the array reference, not its contents, so records equal by content may still
-            // hash differently.
-            return (((hash ^ ownerHash) * 397 ^ (int)reactorHandle) * 397 ^ (int)xDictionaryHandle) * 397 ^ (extendedData != null ? extendedData.GetHashCode() : 0);
+            // Hashes the array contents, so records equal by content hash the same.
+            return (((hash ^ ownerHash) * 397 ^ (int)reactorHandle) * 397 ^ (int)xDictionaryHandle) * 397 ^ ArrayHelper.GetArrayHashCode(extendedData);
         }
     }
 }
