@@ -90,7 +90,7 @@ internal sealed class CadObjectSectionWriter : HandlerBase
                 versionEntry.SetMinor(ByteConverter.ReadInt32At(data, offset + 4));
                 versionEntry.SetPatch(ByteConverter.ReadInt32At(data, offset + 8));
                 objectTable.GetItems().Add(versionEntry);
-                offset += 16;
+                offset += 12;
             }
         }
         SortEntries();
