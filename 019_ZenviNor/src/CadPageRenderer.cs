@@ -132,7 +132,7 @@ internal abstract partial class CadPageRenderer : IRasterizer {
                     foreach (string name in layoutNames) {
                         availableLayouts.AppendLine(name);
                     }
-                    throw new System.InvalidOperationException(string.Format(ResourceStrings2.GetString(-923306759) + rasterizationOptions.Layouts[layoutPosition] + ResourceStrings2.GetString(-923306800) + System.Environment.NewLine + ResourceStrings2.GetString(-923306875), availableLayouts.ToString()));
+                    throw new System.InvalidOperationException(string.Format(ResourceStrings2.GetString(-923306759) + (rasterizationOptions.Layouts[layoutPosition] ?? string.Empty).Replace("{", "{{").Replace("}", "}}") + ResourceStrings2.GetString(-923306800) + System.Environment.NewLine + ResourceStrings2.GetString(-923306875), availableLayouts.ToString()));
                 }
                 result.Add(new RenderSettings5(layoutIndex, CalculatePageSize(GetSourceImage(), options, exporter, layoutIndex), layoutNames[layoutIndex]));
             }
@@ -211,8 +211,8 @@ internal abstract partial class CadPageRenderer : IRasterizer {
             if (hasWidth || hasHeight) {
                 // An explicit size is taken in the exporter's units. A size from the drawing
                 // bounds uses the source image's units.
-                extent = new Vector3D2(sizing.Width.Value, sizing.Height.Value, sizing.Depth.GetValueOrDefault());
-                sourceUnit = exporter.GetUnitType(options);
+                extent = new Vector3D2(sizing.Width.GetValueOrDefault(), sizing.Height.GetValueOrDefault(), sizing.Depth.GetValueOrDefault());
+                sourceUnit = exporter != null ? exporter.GetUnitType(options) : ZenviNor.ImageOptions.UnitType.Unitless;
             } else {
                 extent = GetDrawingSize(pageIndex, options);
                 sourceUnit = GetSourceImage().GetUnitType(pageIndex);
@@ -272,7 +272,7 @@ internal abstract partial class CadPageRenderer : IRasterizer {
         }
         // Applies only when a pixel limit is set: the size is divided by the square root of the
         // area over that limit, scaling all three axes equally.
-        if (GetMaxPixels() > 0 && width * height < GetMaxPixels()) {
+        if (GetMaxPixels() > 0 && width * height > GetMaxPixels()) {
             float factor = (float)System.Math.Sqrt(width * height / GetMaxPixels());
             width /= factor;
             height /= factor;
@@ -327,9 +327,10 @@ internal abstract partial class CadPageRenderer : IRasterizer {
             widthRatio = horizontalMargins / pageWidth;
             heightRatio = scaledVerticalMargins / pageHeight;
             // If the margins would take the whole page on either axis, no margin transform is
-            // built. The border transform is discarded as well, because result is only replaced
-            // inside this branch.
+            // built and only the border shift applies. Otherwise the border shift is appended to
+            // the margin transform.
             if (widthRatio < 1d && heightRatio < 1d) {
+                Transform2 border = result;
                 result = new Transform2();
                 double scaledWidth = scaleX * (1d - widthRatio);
                 double scaledHeight = scaleY * (1d - heightRatio);
@@ -340,6 +341,9 @@ internal abstract partial class CadPageRenderer : IRasterizer {
                 result.Scale(1d - widthRatio, 1d - heightRatio);
                 result.Translate(-offsetX, offsetY);
                 result.Translate(marginsScale * GetRasterizationOptions().Margins.Left / scaledWidth, -marginsScale * GetRasterizationOptions().Margins.Top / scaledHeight);
+                if (border != null) {
+                    result.Multiply(border, MatrixOrder.Append);
+                }
             }
         }
         return result;
