@@ -273,13 +273,13 @@ internal abstract partial class CadRasterImage2 : DataStreamSupporter, IViewport
     }
 
     /// <summary>
-    /// The file is opened for read and write with sharing, under the global operation lock.
+    /// The file is opened for reading with sharing, under the global operation lock.
     /// </summary>
     public static bool CanLoad(string fileName, EntityAppearance loadOptions)
     {
         lock (SyncOperation)
         {
-            using (var fs = File.Open(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+            using (var fs = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 return CanLoad(fs, loadOptions);
             }
@@ -1084,17 +1084,19 @@ internal abstract partial class CadRasterImage2 : DataStreamSupporter, IViewport
 
     protected static void RaiseStreamLoaded(ref long counter, Stream stream)
     {
-        if (streamLoaded != null)
+        StreamLoadHandler handler = streamLoaded;
+        if (handler != null)
         {
-            streamLoaded(ref counter, stream);
+            handler(ref counter, stream);
         }
     }
 
     protected static void RaiseLengthChanged(ref long counter, long value)
     {
-        if (lengthChanged != null)
+        LengthChangeHandler handler = lengthChanged;
+        if (handler != null)
         {
-            lengthChanged(ref counter, value);
+            handler(ref counter, value);
         }
     }
     #endregion
