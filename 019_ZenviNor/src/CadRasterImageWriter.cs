@@ -55,8 +55,7 @@ internal class CadRasterImageWriter : EntityHandlerBase {
         {
             ZenviNor.FileFormats.Cad.CadObjects.Cad2DPoint firstCorner = this.rasterImage.ClipBoundaryVertexList[0];
             this.WritePoint2DCoords(firstCorner);
-            this.rasterImage.ClipBoundaryVertexList.Add(firstCorner);
-            ZenviNor.FileFormats.Cad.CadObjects.Cad2DPoint secondCorner = this.rasterImage.ClipBoundaryVertexList[1];
+            ZenviNor.FileFormats.Cad.CadObjects.Cad2DPoint secondCorner = this.rasterImage.ClipBoundaryVertexList.Count > 1 ? this.rasterImage.ClipBoundaryVertexList[1] : firstCorner;
             this.WritePoint2DCoords(secondCorner);
             return true;
         }
