@@ -234,9 +234,9 @@ internal sealed class PathOutlineBuilder : PathOrderOptimizer
 
                 PathGeometry3 finalPoints = CreatePolyline(a.ToArray());
                 complexEntity.AddChild(finalPoints);
-                // Step equals twice the first block's layer count; with 3 layers lines are taken
-                // every 6 samples.
-                startIndex += blocks[0].Layers().Count * 2;
+                // Step equals twice the layer count of the first block that gave a line; with 3
+                // layers lines are taken every 6 samples.
+                startIndex += blocks.Find(b => b.Layers() != null && b.Layers().Count > 1).Layers().Count * 2;
             }
         }
 
