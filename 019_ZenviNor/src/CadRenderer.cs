@@ -1191,11 +1191,11 @@ internal sealed partial class CadRenderer : CadPageRenderer
                 }
             }
 
-            // The last element of the array is the entity being checked itself, so the loop stops
-            // one short; a viewport already further up the stack is not rendered again inside
+            // The first element of the array is the entity being checked itself, so the loop starts
+            // at index 1; a viewport already further up the stack is not rendered again inside
             // itself, which prevents endless nesting.
             CadEntityBase[] stackArray = this.stack.ToArray();
-            for (int i = 0; i < stackArray.Length - 1; i++)
+            for (int i = 1; i < stackArray.Length; i++)
             {
                 var stackEntity = stackArray[i] as CadViewport;
                 if (stackEntity != null && ReferenceEquals(stackEntity, localViewport))
