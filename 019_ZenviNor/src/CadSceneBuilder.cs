@@ -81,9 +81,9 @@ internal sealed class CadSceneBuilder
 						// DGN drawings link materials by label text; other formats use the
 						// entity's material handle.
 						var handle = this._renderer.GetEldeTix().fnlq() == HeaderFlag.Dgn ? entity.GetLabelText() : entity.Material;
-						if (obj.ObjectHandle == handle)
+						if (obj.ObjectHandle == handle && obj is CadMaterial material)
 						{
-							color = new ArgbColor3((obj as CadMaterial).AmbientColor.Value);
+							color = new ArgbColor3(material.AmbientColor.Value);
 						}
 					}
 
@@ -117,8 +117,9 @@ internal sealed class CadSceneBuilder
 					outSet.AddChild(mesh);
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
+				System.Diagnostics.Trace.TraceWarning("Entity {0} was skipped while building meshes: {1}", entity.TypeName, ex);
 			}
 		}
 		return outSet;
