@@ -123,9 +123,9 @@ internal sealed class CadSectionCodec : BinaryRecord8
             var sixthValue = new BitStreamCodec(writer);
             sixthValue.WriteVarInt(item.GetSixthValue());
 
-            var tailCodes = new CompactShortCodec(writer);
-            tailCodes.WriteCompactShort(item.GetFourthCode());
-            tailCodes.WriteCompactShort(item.GetSeventhCode());
+            var tailCodes = new BitStreamCodec(writer);
+            tailCodes.WriteVarInt(item.GetFourthCode());
+            tailCodes.WriteVarInt(item.GetSeventhCode());
 
             var reserved = new BitStreamCodec(writer);
             reserved.WriteVarInt(0);
