@@ -114,8 +114,8 @@ internal sealed class CadTextConverter3
 	{
 		TextStyle4 textStyle = new TextStyle4(fragments);
 		float angleDeg = GetDirectionAngle(leader.ContextData.TextDirectionPoint);
-		// GetDirectionAngle already returns degrees, and this converts that result once more.
-		textStyle.SetAngle(GeometryMath.RadiansToDegrees(angleDeg));
+		// GetDirectionAngle already returns degrees.
+		textStyle.SetAngle(angleDeg);
 		textStyle.SetPosition(new ZenviNor.Primitives.Point3D(position.X, position.Y, position.Z));
 		textStyle.SetWidth((float)leader.ContextData.TextHeight);
 		textStyle.SetSpacing(double.PositiveInfinity);
@@ -162,15 +162,15 @@ internal sealed class CadTextConverter3
 	}
 
 	/// <summary>
-	/// With a zero direction vector, the rotation in radians is used as is. The &gt;180 fold
-	/// compares that radian value with degree limits.
+	/// With a zero direction vector, the rotation in radians is converted to degrees before the
+	/// &gt;180 fold.
 	/// </summary>
 	private static float GetMTextAngle(CadMText mText)
 	{
 		Cad3DPoint directionVector = mText.DirectionVector;
 		if (Math.Abs(directionVector.X) < 9.999999747378752E-05 && Math.Abs(directionVector.Y) < 9.999999747378752E-05 && Math.Abs(directionVector.Z) < 9.999999747378752E-05)
 		{
-			float angle = (float)mText.RotationAngleRad;
+			float angle = (float)GeometryMath.RadiansToDegrees(mText.RotationAngleRad);
 			if (angle > 180f)
 			{
 				angle = 360f - angle;
