@@ -38,7 +38,7 @@ internal class CadUnderlayObject : CadEntityHandler2
 
     protected override bool HasExtraData(BitWriter5 writer)
     {
-        reader.WritePoint3D(new Cad3DPoint());
+        reader.WritePoint3D(underlay.ExtrusionDirection);
         reader.WritePoint3D(underlay.InsertionPoint);
         reader.WriteDouble(AngleConverter.DegreesToRadians(underlay.RotationAngle));
         reader.WriteDouble(underlay.ScaleX);
