@@ -107,9 +107,9 @@ internal class CadViewRecord2 : CadOwnedObjectEntry
         short viewMode = this.view.ViewMode;
         this.reader.ccui((viewMode & (1 << 0)) != 0);
         this.reader.ccui((viewMode & (1 << 1)) != 0);
-        // Writing tests bit 8, while reading sets bit 16 for the same position, so a read then
-        // written value does not round-trip this flag.
-        this.reader.ccui((viewMode & (1 << 3)) == 0);
+        this.reader.ccui((viewMode & (1 << 2)) != 0);
+        // Writing tests bit 16, matching the bit that reading sets for the same position.
+        this.reader.ccui((viewMode & (1 << 4)) == 0);
 
         this.OnWriteStart();
 
