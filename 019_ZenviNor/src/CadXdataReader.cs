@@ -85,10 +85,10 @@ internal class CadXdataReader : CadObjectBase2
                             // A point is stored as three doubles. The Y and Z items take codes 10
                             // and 20 above the X code, so code 10 gives the codes 10, 20 and 30.
                             AddOffsetDataItem(code, ReadDouble().ToString(ResourceStrings2.GetString(-923316585), CultureInfo.InvariantCulture), 0);
-                            AddOffsetDataItem((CadCodeType) ((int) code + 10), ReadDouble().ToString(ResourceStrings2.GetString(-923316585), CultureInfo.InvariantCulture),
-                                0);
-                            AddOffsetDataItem((CadCodeType) ((int) code + 20), ReadDouble().ToString(ResourceStrings2.GetString(-923316585), CultureInfo.InvariantCulture),
-                                0);
+                            AddOffsetDataItem(code, ReadDouble().ToString(ResourceStrings2.GetString(-923316585), CultureInfo.InvariantCulture),
+                                10);
+                            AddOffsetDataItem(code, ReadDouble().ToString(ResourceStrings2.GetString(-923316585), CultureInfo.InvariantCulture),
+                                20);
                         }
                         else if ((int) code >= 40 && (int) code <= 42) // 40 - 42 Real value
                         {
@@ -323,8 +323,8 @@ internal class CadXdataReader : CadObjectBase2
 
     protected void AddOffsetDataItem(CadCodeType code, string value, int offset)
     {
-        // The offset is added to the mapped group code. Points pass 0 because their Y and Z codes
-        // are mapped directly.
+        // The offset is added to the mapped group code. Points pass 0 for X, and 10 and 20 for
+        // their Y and Z items.
         CadCodeValue subEntity = new CadCodeValue(GetCodeBase(code) + offset, value);
         xdata.DataList.Add(subEntity);
     }
