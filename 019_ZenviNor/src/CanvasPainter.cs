@@ -150,8 +150,8 @@ internal sealed class CanvasPainter
     public void DrawEllipse(StrokeStyle3 pen, int x, int y, int width, int height)
     {
         renderer.SetPen(pen);
-        // The bounds go to the renderer's rectangle call unfilled.
-        renderer.DrawRectangle(new RectangleF(x, y, width, height), false);
+        // The bounds go to the renderer's ellipse call as a full sweep, unfilled.
+        renderer.DrawEllipse(new Rectangle(x, y, width, height), 0f, 360f, false);
     }
 
     /// <summary>
@@ -161,7 +161,7 @@ internal sealed class CanvasPainter
     {
         renderer.SetPen(pen);
         renderer.SetBrush(brush);
-        renderer.DrawRectangle(new RectangleF(x, y, width, height), true);
+        renderer.DrawEllipse(new Rectangle(x, y, width, height), 0f, 360f, true);
     }
 
     /// <summary>
