@@ -370,6 +370,7 @@ internal sealed class CanvasState
     internal void SetPrimaryColor(ArgbColor3 color)
     {
         this.primaryColor = color;
+        this.penSettings = null;
 
         UpdateFillBrush();
     }
@@ -382,6 +383,7 @@ internal sealed class CanvasState
     internal void SetMode(BackgroundMode mode)
     {
         this.backgroundMode = mode;
+        this.penSettings = null;
 
         UpdateFillBrush();
     }
