@@ -64,9 +64,9 @@ internal sealed class CcittEncoder : PixelWriter3
 			{
 				throw new NotSupportedException(ResourceStrings2.GetString(-923764090));
 			}
-			for (int start = 0; start < pixels.Length; start += GetImageWidth())
+			for (int start = 0, end = 0; start < pixels.Length; start = end)
 			{
-				int end = Math.Min(pixels.Length, start + GetImageWidth());
+				end = Math.Min(pixels.Length, start + GetImageWidth() - pixelsWritten % GetImageWidth());
 				// At each row start Group 3 emits an EOL and restarts reference scanning from the
 				// first run.
 				if (pixelsWritten % GetImageWidth() == 0)
@@ -74,7 +74,7 @@ internal sealed class CcittEncoder : PixelWriter3
 					if (fillBits)
 					{
 						// Pads so the 12-bit EOL ends on a byte boundary: for example with 3 bits
-						// already used, 3 - 4 + 8 = 7 zero bits.
+						// still free, 3 - 4 + 8 = 7 zero bits.
 						int padding = bitWriter.GetBitCount() % 8 - 4;
 						if (padding < 0)
 						{
@@ -107,7 +107,10 @@ internal sealed class CcittEncoder : PixelWriter3
 					}
 					pixelsWritten += EncodeRows2D(pixels, start, end, GetImageWidth(), bitWriter, referenceRuns, ref referenceRunIndex, currentRuns, ref currentRunCount, true);
 					// The row just coded becomes the reference for the next row.
-					referenceRuns = currentRuns;
+					if (pixelsWritten % GetImageWidth() == 0)
+					{
+						referenceRuns = currentRuns;
+					}
 				}
 				else
 				{
@@ -128,7 +131,7 @@ internal sealed class CcittEncoder : PixelWriter3
 				{
 					referenceRunIndex = 0;
 				}
-				int end = Math.Min(pixels.Length, start + GetImageWidth());
+				int end = Math.Min(pixels.Length, start + GetImageWidth() - pixelsWritten % GetImageWidth());
 				if (pixelsWritten % (GetImageWidth() * rowsPerStrip) == 0)
 				{
 					// Each strip starts against an imaginary all-white reference line: one run
@@ -146,13 +149,16 @@ internal sealed class CcittEncoder : PixelWriter3
 						currentRunCount = 0;
 					}
 					pixelsWritten += EncodeRows2D(pixels, start, end, GetImageWidth(), bitWriter, referenceRuns, ref referenceRunIndex, currentRuns, ref currentRunCount, false);
-					referenceRuns = currentRuns;
+					if (pixelsWritten % GetImageWidth() == 0)
+					{
+						referenceRuns = currentRuns;
+					}
 				}
 				else
 				{
 					pixelsWritten += EncodeRows2D(pixels, start, end, GetImageWidth(), bitWriter, referenceRuns, ref referenceRunIndex, null, ref currentRunCount, true);
 				}
-				start += GetImageWidth();
+				start = end;
 			}
 			break;
 		}
@@ -365,6 +371,10 @@ internal sealed class CcittEncoder : PixelWriter3
 				runLength = 0;
 				columnPosition = 0;
 			}
+		}
+		if (runs != null)
+		{
+			referenceRunIndex = runIndex;
 		}
 		pendingRunLength = runLength;
 		return end - start;
