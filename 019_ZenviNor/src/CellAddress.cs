@@ -60,8 +60,8 @@ internal struct CellAddress
     public override string ToString()
     {
         // The top 16 bits of the offset are formatted separately from its low 48 bits; the cast to
-        // short keeps only the bits from 12 to 27 of the shifted value.
-        short num = (short)(GetOffset() >> 12);
+        // short keeps the low 16 bits of the shifted value, which are the offset's top 16 bits.
+        short num = (short)(GetOffset() >> 48);
         // Masks the offset to its low 48 bits, so 0x0001_0000_0000_0005 prints as 5.
         long num2 = GetOffset() & 0xFFFFFFFFFFFFL;
         string format = ResourceStrings2.GetString(-923691302);
