@@ -58,8 +58,7 @@ internal sealed class Cf2ImageReader
         this.image = image;
         ParseState2 currentState = ParseState2.Start;
         string line;
-        // Only lines that match the header pattern reach the state machine. Every other non-empty
-        // line is skipped silently.
+        // Every non-empty line reaches the state machine.
         while ((line = reader.ReadLine()) != null)
         {
             if (line.Length == 0)
@@ -74,7 +73,7 @@ internal sealed class Cf2ImageReader
                 break;
             }
 
-            if (__regexHeader.Match(line).Success)
+            if (line.Length != 0)
             {
                 switch (currentState)
                 {
@@ -95,10 +94,8 @@ internal sealed class Cf2ImageReader
                             throw new ExceptionFactory2().CreateInvalidFormat(CadFileFormat2.Cf2);
                         }
 
-                        // Convert.ToInt32 cannot parse a value such as "2.0" and throws
-                        // FormatException rather than returning a number. The reject-above-2 test
-                        // therefore only applies once that parse succeeds.
-                        if (Convert.ToInt32(match.Groups[2].Value) > 2)
+                        // The version is a decimal such as "2.0"; anything above 2 is rejected.
+                        if (Convert.ToDouble(match.Groups[2].Value, CultureInfo.InvariantCulture) > 2)
                         {
                             throw new ExceptionFactory2().CreateInvalidFormat(CadFileFormat2.Cf2);
                         }
@@ -191,9 +188,8 @@ internal sealed class Cf2ImageReader
             return false;
         }
 
-        // This has the same integer conversion as the version check in ReadImage, so a decimal
-        // version string throws here instead of returning false.
-        if (Convert.ToInt32(match.Groups[2].Value) > 2)
+        // This has the same decimal conversion as the version check in ReadImage.
+        if (Convert.ToDouble(match.Groups[2].Value, CultureInfo.InvariantCulture) > 2)
         {
             return false;
         }
@@ -313,7 +309,7 @@ internal sealed class Cf2ImageReader
         }
 
         var lineTypeDef = new CF2LineTypeDefinition();
-        lineTypeDef.LineTypeIndex = Convert.ToInt32(match.Groups[1].Value);
+        lineTypeDef.LineTypeIndex = Convert.ToInt32(match.Groups[2].Value);
         if (image.Aux.LineTypeDefinitions.ContainsKey(lineTypeDef.LineTypeIndex))
         {
             throw new ExceptionFactory2().CreateInvalidFormat(CadFileFormat2.Cf2);
@@ -418,7 +414,7 @@ internal sealed class Cf2ImageReader
         }
         else if (entityType == ResourceStrings2.GetString(-923301292))
         {
-            // Both origin entries use the origin pattern. Groups 2 and 4 are taken as X and Y.
+            // Both origin entries use the origin pattern. Groups 2 and 3 are taken as X and Y.
             Match regexMatchIcad = __regexIcadOrigin.Match(entitDef);
             if (!regexMatchIcad.Success)
             {
@@ -427,7 +423,7 @@ internal sealed class Cf2ImageReader
 
             image.Main.IcadOrigin = new PointF(
                 Convert.ToSingle(regexMatchIcad.Groups[2].Value, CultureInfo.InvariantCulture),
-                Convert.ToSingle(regexMatchIcad.Groups[4].Value, CultureInfo.InvariantCulture));
+                Convert.ToSingle(regexMatchIcad.Groups[3].Value, CultureInfo.InvariantCulture));
         }
         else if (entityType == ResourceStrings2.GetString(-923301285))
         {
@@ -439,7 +435,7 @@ internal sealed class Cf2ImageReader
 
             image.Main.UserOrigin = new PointF(
                 Convert.ToSingle(matchUserXYOrigin.Groups[2].Value, CultureInfo.InvariantCulture),
-                Convert.ToSingle(matchUserXYOrigin.Groups[4].Value, CultureInfo.InvariantCulture));
+                Convert.ToSingle(matchUserXYOrigin.Groups[3].Value, CultureInfo.InvariantCulture));
         }
         else if (entityType == ResourceStrings2.GetString(-923301342))
         {
@@ -450,8 +446,8 @@ internal sealed class Cf2ImageReader
             }
 
             image.Main.UserScale = new PointF(
-                Convert.ToSingle(matchLineTypeScaling.Groups[2].Value, CultureInfo.InvariantCulture),
-                Convert.ToSingle(matchLineTypeScaling.Groups[4].Value, CultureInfo.InvariantCulture));
+                Convert.ToSingle(matchLineTypeScaling.Groups[2].Captures[0].Value, CultureInfo.InvariantCulture),
+                Convert.ToSingle(matchLineTypeScaling.Groups[2].Value, CultureInfo.InvariantCulture));
         }
         else if (entityType == ResourceStrings2.GetString(-923301322))
         {
@@ -513,7 +509,7 @@ internal sealed class Cf2ImageReader
             }
 
             var line = new CF2Line();
-            line.LayerIndex = Convert.ToInt32(lineMatch.Groups[1].Value);
+            line.LayerIndex = Convert.ToInt32(lineMatch.Groups[2].Value);
             // An unknown or missing line type keeps the element's default rather than rejecting
             // it.
             try
@@ -535,8 +531,8 @@ internal sealed class Cf2ImageReader
             // These group indexes read optional bridge groups. If the optional part is absent, the
             // empty values fail to convert and the file is reported as invalid through the thrown
             // exception.
-            line.BridgeCount = Convert.ToInt32(lineMatch.Groups[9].Value);
-            line.BridgeWidth = Convert.ToSingle(lineMatch.Groups[10].Value, CultureInfo.InvariantCulture);
+            line.BridgeCount = Convert.ToInt32(lineMatch.Groups[7].Value);
+            line.BridgeWidth = Convert.ToSingle(lineMatch.Groups[8].Value, CultureInfo.InvariantCulture);
             return line;
         }
 
@@ -549,7 +545,7 @@ internal sealed class Cf2ImageReader
             }
 
             var arc = new CF2ArcElement();
-            arc.LayerIndex = Convert.ToInt32(arcMatch.Groups[1].Value);
+            arc.LayerIndex = Convert.ToInt32(arcMatch.Groups[2].Value);
             try
             {
                 arc.LineType = (CF2LineTypes)Convert.ToInt32(arcMatch.Groups[7].Value);
@@ -569,9 +565,9 @@ internal sealed class Cf2ImageReader
             arc.MidPoint = new PointF(
                 Convert.ToSingle(arcMatch.Groups[8].Value, CultureInfo.InvariantCulture),
                 Convert.ToSingle(arcMatch.Groups[9].Value, CultureInfo.InvariantCulture));
-            arc.IsFill = Convert.ToInt32(arcMatch.Groups[10].Value) == 1;
-            arc.BridgeCount = Convert.ToInt32(arcMatch.Groups[11].Value);
-            arc.BridgeWidth = Convert.ToSingle(arcMatch.Groups[12].Value, CultureInfo.InvariantCulture);
+            arc.IsFill = Convert.ToInt32(arcMatch.Groups[9].Value) == 1;
+            arc.BridgeCount = Convert.ToInt32(arcMatch.Groups[10].Value);
+            arc.BridgeWidth = Convert.ToSingle(arcMatch.Groups[11].Value, CultureInfo.InvariantCulture);
             return arc;
         }
 
@@ -586,7 +582,7 @@ internal sealed class Cf2ImageReader
             // The text is stored in pendingText before it is returned, so the next line of the
             // section becomes its content.
             pendingText = new CF2Text();
-            pendingText.LayerIndex = Convert.ToInt32(textMatcher.Groups[1].Value);
+            pendingText.LayerIndex = Convert.ToInt32(textMatcher.Groups[2].Value);
             try
             {
                 pendingText.LineType = (CF2LineTypes)Convert.ToInt32(textMatcher.Groups[7].Value);
