@@ -108,7 +108,7 @@ internal sealed class CffParser
                 var code = bytesReader.ReadByte(null);
                 if (code < ret.Length)
                 {
-                    ret[code] = index.ToString();
+                    ret[code] = (index + 1).ToString();
                 }
             }
         }
@@ -216,9 +216,9 @@ internal sealed class CffParser
             byte b1 = bytesReader.ReadByte(null);
             uint b2 = bytesReader.ReadByte(null);
 
-            // Reads a big-endian signed 16-bit number. (int) of a ushort pattern does not
-            // sign-extend, so 0xFFFF gives 65535.
-            return (int)((b1 << 8) | b2);
+            // Reads a big-endian signed 16-bit number. Casting through short sign-extends, so
+            // 0xFFFF gives -1.
+            return (int)(short)((b1 << 8) | b2);
         }
 
         if (b0 == 29)
