@@ -13,9 +13,9 @@ internal sealed class ChainLoader : IImageLoaderFactory
 
         // Each loader tries in turn, with Clone giving the next, until null; a later loader can
         // overwrite an earlier result.
-        for (; this.current != null; this.current = this.current.Clone())
+        for (IStreamSerializable next = this.current; next != null; next = next.Clone())
         {
-            this.current.Save(container, out loader);
+            next.Save(container, out loader);
         }
 
         // Success depends only on the last loader's output.
