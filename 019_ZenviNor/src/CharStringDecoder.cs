@@ -241,8 +241,8 @@ internal sealed class CharStringDecoder {
                     baseGlyph.GetHandler().SetM22(1);
                     baseGlyph.GetHandler().SetOffsetX(0);
                     baseGlyph.GetHandler().SetOffsetY(0);
-                    accent.GetHandler().SetOffsetY((byte)stack.PopBack());
-                    accent.GetHandler().SetOffsetX((byte)stack.PopBack());
+                    accent.GetHandler().SetOffsetY((short)stack.PopBack());
+                    accent.GetHandler().SetOffsetX((short)stack.PopBack());
                     components.Add(baseGlyph);
                     components.Add(accent);
                 }
