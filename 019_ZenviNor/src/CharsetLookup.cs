@@ -22,6 +22,7 @@ internal sealed class CharsetLookup
 		float largeScale = 2.75f;
 		scaleFactors.Add(-7, smallScale);
 		scaleFactors.Add(-6, smallScale);
+		scaleFactors.Add(-5, smallScale);
 		scaleFactors.Add(-4, smallScale);
 		scaleFactors.Add(-3, smallScale);
 		scaleFactors.Add(-2, 0.75f);
