@@ -42,7 +42,7 @@ internal sealed class ChildWrapper : IMatcher
             int current = position + 1;
             // Entries that the condition accepts are stepped over and kept in place, and the next
             // entry after them is removed.
-            for (int i = 1; i < match.GetIndexCount() - 1; i++)
+            for (int i = 1; i < match.GetIndexCount(); i++)
             {
                 while (MathHelpers.EvaluateCondition(run.GetRun(current).GetKey(), run.GetGlyphMap().__n3e79e7657885e6381704fb7c().anhd(), element, element.GetHeader()))
                 {
