@@ -21,8 +21,8 @@ internal sealed class ChunkDecoder
 
         BinaryStreamReader r = new BinaryStreamReader(new MemoryStream(data));
         // Each record is a one-byte type and a big-endian 16-bit size, so a record needs at least
-        // two bytes left.
-        for (int i = 0; i < length && i + 1 < length;)
+        // three bytes left.
+        for (int i = 0; i < length && i + 2 < length;)
         {
             int type = r.ReadByte();
             // Types above 5 stop parsing, and so do types 4 or 5 when fewer than 3 bytes remain.
