@@ -77,16 +77,16 @@ internal sealed class CircleArcBuilder : ColladaReaderBase
             }
             // This gives about one segment per degree, plus one so that a zero sweep still yields
             // a single point. For example, a sweep of pi/2 gives 90 + 1 = 91 points spaced by
-            // pi/182, so the last point falls one step short of the range end.
+            // pi/180, so the last point lands on the range end.
             int segmentCount = (int)(sweep * 180 / System.Math.PI) + 1;
-            double step = (sweep / segmentCount);
+            double step = segmentCount > 1 ? (sweep / (segmentCount - 1)) : 0;
             if (orientation == OrientationTypes.FORWARD)
             {
-                angle = range[0];
+                angle = System.Math.Min(range[0], range[1]);
             }
             else
             {
-                angle = range[1];
+                angle = System.Math.Max(range[0], range[1]);
                 // Reversed orientation walks backwards from the range end, giving the same arc
                 // with its points in the opposite order.
                 step *= -1;
@@ -179,14 +179,14 @@ internal sealed class CircleArcBuilder : ColladaReaderBase
                 orientation = orientationSource.GetOrientation();
             }
             int segmentCount = (int)(sweep * 180 / System.Math.PI) + 1;
-            double step = (sweep / segmentCount);
+            double step = segmentCount > 1 ? (sweep / (segmentCount - 1)) : 0;
             if (orientation == OrientationTypes.FORWARD)
             {
-                angle = range[0];
+                angle = System.Math.Min(range[0], range[1]);
             }
             else
             {
-                angle = range[1];
+                angle = System.Math.Max(range[0], range[1]);
                 step *= -1;
             }
             Point3D[] points = new Point3D[segmentCount];
