@@ -72,8 +72,8 @@ internal abstract class CircleEntityExporter : EntityRendererBase, IEntityCollec
             markerPoints = new System.Collections.Generic.List<Vector3D2>();
             // The step is Count / 6, so up to about six evenly spaced markers are taken. With 60
             // points the indices are 0, 10, 20 and so on up to 50. With fewer than 6 points the
-            // step is 0 and the loop never ends.
-            for (index = 0; index < points.Count; index += points.Count / 6) {
+            // step is 1 and every point is taken.
+            for (index = 0; index < points.Count; index += System.Math.Max(1, points.Count / 6)) {
                 markerPoints.Add(points[index]);
             }
             markers = new ColoredItemList(markerPoints);
