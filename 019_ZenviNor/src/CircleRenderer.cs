@@ -18,11 +18,12 @@ internal sealed class CircleRenderer : PathOrderOptimizer
 
         Point3D[] points = ArcTessellator.SampleArcRange(ellipse.GetMajorAxisLength(), ellipse.GetAxisRatio(), ellipse.GetCenter(), ellipse.GetNormalizedMajorAxis(), ellipse.GetNormal(), ellipse.GetStartParameter(), ellipse.GetEndParameter(), 360);
         var arcPoints = new Vector3D2[points.Length];
+        ellipse.GetAttributes().Clear();
         for (int i = 0; i < points.Length; i++)
         {
             arcPoints[i] = PointQuantizer2.Quantize(points[i], viewMatrix, worldMatrix, quality);
-            // Each quantized point is also stored on the entity's attributes, so every call adds
-            // another 360 points.
+            // Each quantized point is also stored on the entity's attributes, which hold only the
+            // points of the latest call.
             ellipse.GetAttributes().Add(arcPoints[i]);
         }
         PathGeometry3 path = CreatePolyline(arcPoints);
