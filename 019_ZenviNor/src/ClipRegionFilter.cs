@@ -44,6 +44,9 @@ internal sealed class ClipRegionFilter : FrameRenderer
     if (x < 0)
     {
       int skipped = counts[0];
+      int remaining = previousEnd - x - skipped;
+      System.Array.Copy(values, skipped, values, 0, remaining);
+      System.Array.Copy(counts, skipped, counts, 0, remaining + 1);
       x += skipped;
     }
     this.target.WriteIndexedRow(x, y, values, counts);
