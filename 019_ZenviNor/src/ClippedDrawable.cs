@@ -117,7 +117,7 @@ internal abstract class ClippedDrawable : ContainerElement, IHistoryEntry
     protected override Transform2 EnsureTransform(Transform2 transform, RenderMode5 mode, double tolerance, out bool changed)
     {
         Transform2 result = base.EnsureTransform(transform, mode, tolerance, out changed);
-        if (clipTransform != null)
+        if (GetCurrent() != null)
         {
             // A clip offset larger than the tolerance counts as a change. In Direct mode a change
             // returns only a copy of the clip transform, without the base transform.
