@@ -103,7 +103,7 @@ internal sealed class ClippedImageLayer : DisposableObject, IRegionFiller, ILong
         if (rowsWritten < region.Y)
         {
             int x = 0;
-            int y = 0;
+            int y = rowsWritten;
             Rectangle rectangle = bounds;
             Rectangle gap = new Rectangle(x, y, rectangle.Width, region.Y - rowsWritten);
             FillBlank(gap);
