@@ -285,6 +285,7 @@ internal sealed class CmapTable : TiffTagEntry
                     var varSelector = reader.ReadUInt24(null);
                     var defaultUVSOffset = reader.ReadUInt32(null);
                     var nonDefaultUVSOffset = reader.ReadUInt32(null);
+                    var recordEnd = reader.GetPosition();
 
                     if (defaultUVSOffset != 0)
                     {
@@ -311,6 +312,8 @@ internal sealed class CmapTable : TiffTagEntry
                             builder.Add(seg);
                         }
                     }
+
+                    reader.SetPosition(recordEnd);
                 }
 
                 table.SetEntries(builder.ToArray());
@@ -453,7 +456,7 @@ internal sealed class CmapTable : TiffTagEntry
                         gname = gval;
                         if (gname != 0)
                         {
-                            gname = gname + vals2[0].GetThirdField();
+                            gname = (int)((gname + vals2[0].GetThirdField()) % 65536);
                         }
                     }
 
@@ -478,7 +481,7 @@ internal sealed class CmapTable : TiffTagEntry
                             if (gname != 0)
                             {
                                 var locGname = vals2[index].GetThirdField();
-                                gname = gname + locGname;
+                                gname = (int)((gname + locGname) % 65536);
                             }
                         }
 
