@@ -20,7 +20,7 @@ internal sealed partial class CmykAlphaConverter : PaletteRowEncoder.TiffDecoder
     /// </summary>
     protected override void ConvertData(byte[] uncompressedData, int sourceIndex, int size)
     {
-        if (renderOptions.GetExportSettings() == ColorValue.GetCmykDefault())
+        if (renderOptions == null || renderOptions.GetExportSettings() == ColorValue.GetCmykDefault())
         {
             Buffer = uncompressedData;
         }
