@@ -15,7 +15,7 @@ internal sealed partial class CmykRasterDecoder : ScanlineConverters.PackedRowEn
 
 	protected override void PrepareBuffer(byte[] data, int offset, int length)
 	{
-		if (this.blxi.btfi() == ColorFormatKind.dewg())
+		if (this.blxi == null || this.blxi.btfi() == ColorFormatKind.dewg())
 		{
 			this.bxps = data;
 		}
