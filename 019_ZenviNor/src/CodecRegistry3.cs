@@ -38,7 +38,10 @@ internal static class CodecRegistry3
 
     public static IStreamLoader2[] GetLoaders()
     {
-        return loaders.ToArray();
+        lock (syncRoot)
+        {
+            return loaders.ToArray();
+        }
     }
 
     public static void Register(IStreamLoader2 loader)
