@@ -80,6 +80,10 @@ internal static class ColladaHelper
                                 {
                                     fov =  aspectRatio * fovy;
                                 }
+                                if (double.IsNaN(aspectRatio) && !double.IsNaN(fov) && !double.IsNaN(fovy))
+                                {
+                                    aspectRatio = fov / fovy;
+                                }
                                 if (!double.IsNaN(farClippingPlane) && !double.IsNaN(nearClippingPlane) && !double.IsNaN(aspectRatio) && !double.IsNaN(fov))
                                 {                                    
                                     // The field of view is given in degrees and converted to
@@ -452,6 +456,10 @@ internal static class ColladaHelper
                     {
                         if (GetLinePlanePoint(triangle.GetItems()[i], triangleSide, out Point3D intersectionPoint))
                         {
+                            if (positions.ContainsKey(intersectionPoint))
+                            {
+                                continue;
+                            }
                             bool added = false;
                             // The list stays ordered by X, then Y, then Z. A point equal to one
                             // already present goes after it.
@@ -495,8 +503,8 @@ internal static class ColladaHelper
                             {
                                 sorted.Add(intersectionPoint);
                             }
-                            // Points are keyed by value, so the same intersection point found
-                            // twice makes Dictionary.Add throw.
+                            // Points are keyed by value, so an intersection point already found
+                            // is skipped above.
                             positions.Add(intersectionPoint, i);
                         }
                     }
@@ -644,10 +652,11 @@ internal static class ColladaHelper
 
         foreach (var pts in plottings)
         {
-            // Each spline piece is sampled in float steps of 0.1. Rounding decides whether u = 1.0
-            // itself is reached.
-            for (float u = 0.0f; u <= 1.0f; u += 0.1f)
+            // Each spline piece is sampled in float steps of 0.1, from u = 0.0 up to and
+            // including u = 1.0.
+            for (int step = 0; step <= 10; step++)
             {
+                float u = step * 0.1f;
                 uint bidx = 0;
                 // The Bernstein degree comes from the piece's point count, not from the degree
                 // argument.
