@@ -37,11 +37,10 @@ internal sealed class ColladaLoader3
             }
             result = false;
         }
-        catch (System.Exception ex)
+        catch (System.Exception)
         {
-            // Parse errors are not rethrown; false is returned unless the exception has no
-            // message.
-            return string.IsNullOrEmpty(ex.Message);
+            // Parse errors are not rethrown; false is returned.
+            return false;
         }
         return result;
     }
