@@ -28,7 +28,7 @@ internal sealed class ColladaParabolaSampler : ColladaReaderBase {
 
       double[] first = ColladaSourceReader.cstu(string.Format(ResourceStrings2.GetString(-923304730), properties.GetFamilyNames()[0], properties.GetFamilyNames()[1], properties.GetFamilyNames()[2]));
       double[] second = ColladaSourceReader.cstu(string.Format(ResourceStrings2.GetString(-923304730), properties.GetAliases()[0], properties.GetAliases()[1], properties.GetAliases()[2]));
-      double[] range = ColladaSourceReader.cstu(string.Format(ResourceStrings2.GetString(-923333542), properties.GetAliases()[0], properties.GetAliases()[1]));
+      double[] range = ColladaSourceReader.cstu(string.Format(ResourceStrings2.GetString(-923333542), properties.GetFallbackNames()[0], properties.GetFallbackNames()[1]));
       // Two triples and a two-value range are needed; shorter parses add nothing.
       if (first.Length < 3 || second.Length < 3 || range.Length < 2) {
          return;
@@ -113,7 +113,7 @@ internal sealed class ColladaParabolaSampler : ColladaReaderBase {
 
       double[] first = ColladaSourceReader.cstu(string.Format(ResourceStrings2.GetString(-923304730), properties.GetFamilyNames()[0], properties.GetFamilyNames()[1], properties.GetFamilyNames()[2]));
       double[] second = ColladaSourceReader.cstu(string.Format(ResourceStrings2.GetString(-923304730), properties.GetAliases()[0], properties.GetAliases()[1], properties.GetAliases()[2]));
-      double[] range = ColladaSourceReader.cstu(string.Format(ResourceStrings2.GetString(-923333542), properties.GetAliases()[0], properties.GetAliases()[1]));
+      double[] range = ColladaSourceReader.cstu(string.Format(ResourceStrings2.GetString(-923333542), properties.GetFallbackNames()[0], properties.GetFallbackNames()[1]));
       if (first.Length < 3 || second.Length < 3 || range.Length < 2) {
          return false;
       }
