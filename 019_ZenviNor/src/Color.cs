@@ -246,7 +246,7 @@ internal struct ContextModel2
             RecordBit(true, stats, 1L);
             // Records the "greater than 1" decision. A value of 1 moves to the context-1 band
             // counters, and anything larger moves to context 2.
-            if (!RecordBit(2 < value + 1, stats, 2L))
+            if (!RecordBit(Math.Abs(value) > 1, stats, 2L))
             {
                 stats = counters[CodecTables.Table47[n]][1];
             }
