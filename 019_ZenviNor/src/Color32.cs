@@ -60,7 +60,7 @@ internal class Color32
     }
 
     /// <summary>
-    /// Equals is overridden without GetHashCode, so hashed collections may not group equal colors
+    /// Equals and GetHashCode both use the channel values, so hashed collections group equal colors
     /// together.
     /// </summary>
     protected bool EqualsCore(Color32 other)
@@ -83,5 +83,10 @@ internal class Color32
             return false;
         }
         return this.EqualsCore((Color32)obj);
+    }
+
+    public override int GetHashCode()
+    {
+        return (this.red << 16) | (this.green << 8) | this.blue;
     }
 }
