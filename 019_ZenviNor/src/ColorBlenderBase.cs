@@ -41,10 +41,10 @@ internal abstract class ColorBlenderBase : ForwardingRenderer
 		float srcGreen = (float)fgGreen * alpha;
 		float srcBlue = (float)fgBlue * alpha;
 		// Premultiplied path: the source is scaled by the constant alpha, and the background is
-		// weighted by 1 − fgAlpha/255.
-		int blendedRed = (int)(srcRed + (1f - (float)fgAlpha / 255f) * (float)bgRed);
-		int blendedGreen = (int)(srcGreen + (1f - (float)fgAlpha / 255f) * (float)bgGreen);
-		int blendedBlue = (int)(srcBlue + (1f - (float)fgAlpha / 255f) * (float)bgBlue);
+		// weighted by 1 − fgAlpha·alpha/255.
+		int blendedRed = (int)(srcRed + (1f - (float)fgAlpha * alpha / 255f) * (float)bgRed);
+		int blendedGreen = (int)(srcGreen + (1f - (float)fgAlpha * alpha / 255f) * (float)bgGreen);
+		int blendedBlue = (int)(srcBlue + (1f - (float)fgAlpha * alpha / 255f) * (float)bgBlue);
 		if (isARGB)
 		{
 			float srcAlpha = (int)((float)fgAlpha * alpha);
