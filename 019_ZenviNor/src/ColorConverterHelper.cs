@@ -123,7 +123,8 @@ internal sealed class ColorConverterHelper
                         bool isHex = trimmed.Length == 7 && trimmed[0] == '#' || (trimmed.Length == 8 && (trimmed.StartsWith("0x") || trimmed.StartsWith("0X"))) || (trimmed.Length == 8 && (trimmed.StartsWith("#") || trimmed.StartsWith("0X")));
                         if (isHex)
                         {
-                            color = Color2.fgne(-16777216);
+                            string hexDigits = trimmed[0] == '#' ? trimmed.Substring(1) : trimmed.Substring(2);
+                            color = Color2.fgne(-16777216 | int.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber, culture));
                         }
                     }
                     bool parseComponents = color == null;
