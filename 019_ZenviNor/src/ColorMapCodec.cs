@@ -129,8 +129,9 @@ internal sealed class ColorMapCodec
             {
                 int width = reader.ReadBigEndianUInt16();
                 int height = reader.ReadBigEndianUInt16();
-                // Each layer is width times height bytes; both are 16-bit, so one layer can reach
-                // about 4 GB of allocation.
+                // Each layer is width times height bytes; a layer larger than the whole table
+                // cannot be read from it.
+                if ((long)width * height > data.Length) throw new System.IO.EndOfStreamException();
                 layerData = new byte[width * height];
                 reader.ReadInto(layerData, 0, layerData.Length);
                 layers[index] = new RawRecord(width, height, layerData);
@@ -402,10 +403,9 @@ internal sealed class ColorMapCodec
         Color5[] colors = null;
         if ((int)model == 0)
         {
-            // Model 0 reads packed RGB triples, so a length that is not a multiple of three
-            // overruns the loop.
+            // Model 0 reads packed RGB triples; a trailing partial triple is ignored.
             colors = new Color5[data.Length / OpcodeLookup.LookupFirst((ColorModel3)0)];
-            for (int i = 0; i < data.Length; i += 3)
+            for (int i = 0; i + 2 < data.Length; i += 3)
             {
                 Color5 color = new Color5(data[i] & 255, data[i + 1] & 255, data[i + 2] & 255);
                 colors[i / 3] = color;
@@ -466,11 +466,11 @@ internal sealed class ColorMapCodec
         int greenStride = count / steps;
         int blueStride = count / steps;
         index = 0;
-        for (red = minRed; red <= (count - 1) * redStep && index < count; red += redStride * redStep)
+        for (red = minRed; red <= maxRed && index < count; red += redStride * redStep)
         {
-            for (green = minGreen; green <= (count - 1) * greenStep && index < count; green += greenStride * greenStep)
+            for (green = minGreen; green <= maxGreen && index < count; green += greenStride * greenStep)
             {
-                for (blue = minBlue; blue <= (count - 1) * blueStep && index < count; blue += blueStride * blueStep)
+                for (blue = minBlue; blue <= maxBlue && index < count; blue += blueStride * blueStep)
                 {
                     colors[index++] = new Color5(red, green, blue);
                 }
