@@ -89,7 +89,7 @@ internal sealed class ColorMatrix
         // At angle 0 (cos 1, sin 0) the diagonal terms become 1 and the off-diagonal colour terms
         // 0.
         float m00 = 0.213f + cos * 0.787f - sin * 0.213f;
-        float m10 = 0.213f - cos * 0.212f + sin * 0.143f;
+        float m10 = 0.213f - cos * 0.213f + sin * 0.143f;
         float m20 = 0.213f - cos * 0.213f - sin * 0.787f;
         float m01 = 0.715f - cos * 0.715f - sin * 0.715f;
         float m11 = 0.715f + cos * 0.285f + sin * 0.14f;
