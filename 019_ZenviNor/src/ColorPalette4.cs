@@ -119,12 +119,12 @@ internal sealed class ColorPalette4
 		}
 
 		/// <summary>
-		/// Tree that branches on one bit of each channel per level, lowest bit first, eight levels
+		/// Tree that branches on one bit of each channel per level, highest bit first, eight levels
 		/// deep.
 		/// </summary>
 		internal sealed class AlphaTreeNode
 		{
-			private static readonly byte[] bitMasks = new byte[8] { 1, 2, 4, 8, 16, 32, 64, 128 };
+			private static readonly byte[] bitMasks = new byte[8] { 128, 64, 32, 16, 8, 4, 2, 1 };
 
 			private readonly Dictionary<int, int> entries = new Dictionary<int, int>();
 
@@ -230,7 +230,7 @@ internal sealed class ColorPalette4
 
 		internal sealed class OpaqueTreeNode
 		{
-			private static readonly byte[] bitMasks = new byte[8] { 1, 2, 4, 8, 16, 32, 64, 128 };
+			private static readonly byte[] bitMasks = new byte[8] { 128, 64, 32, 16, 8, 4, 2, 1 };
 
 			private readonly Dictionary<int, int> entries = new Dictionary<int, int>();
 
