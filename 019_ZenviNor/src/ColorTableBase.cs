@@ -112,11 +112,11 @@ internal abstract class ColorTableBase
     bool isSpecial = versioned != null || this.GetType().FullName.IndexOf(ResourceStrings2.GetString(-923455978)) != -1;
     if (this.GetType().FullName.Equals(obj.GetType().FullName) && !isSpecial)
       return true;
-    return isSpecial && this.Equals(obj);
+    return isSpecial && base.Equals(obj);
   }
 
   public override int GetHashCode()
   {
-    return base.GetHashCode();
+    return this.GetType().FullName.GetHashCode();
   }
 }
