@@ -95,11 +95,11 @@ internal sealed class ColorTableRecord2 : RecordWithTarget
     }
 
     /// <summary>
-    /// Arrays enter the hash by reference, so records that compare equal can still hash differently
+    /// Arrays enter the hash by their elements, so records that compare equal hash the same even
     /// when their arrays are separate instances.
     /// </summary>
     public override int GetHashCode()
     {
-        return (((base.GetHashCode() * 397 ^ (this.colorTable != null ? this.colorTable.GetHashCode() : 0)) * 397 ^ (int)count) * 397 ^ (entries != null ? entries.GetHashCode() : 0)) * 397 ^ (data != null ? data.GetHashCode() : 0);
+        return (((base.GetHashCode() * 397 ^ (this.colorTable != null ? this.colorTable.GetHashCode() : 0)) * 397 ^ (int)count) * 397 ^ ArrayHelper.GetArrayHashCode(entries)) * 397 ^ ArrayHelper.GetArrayHashCode(data);
     }
 }
