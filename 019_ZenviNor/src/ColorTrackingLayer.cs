@@ -40,6 +40,7 @@ internal sealed class ColorTrackingLayer : Processor
     {
         if (a == null || !(a is TintedStyle))
             throw new FormatException(ResourceStrings2.GetString(-923795430));
+        this.style = (TintedStyle)a;
     }
 
     public override void Attach(ContainerSegment a)
