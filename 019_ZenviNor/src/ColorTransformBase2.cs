@@ -192,9 +192,8 @@ internal class ColorTransformBase2 : PixelRowWriter {
 			}
 
 			for (int i = 0; i < x.Length; i++) {
-				// Elements are compared by hash, so two values with the same double hash count as
-				// equal.
-				if (x[i].GetHashCode() != y[i].GetHashCode()) {
+				// Elements are compared by value, so only equal doubles count as equal.
+				if (!x[i].Equals(y[i])) {
 					return false;
 				}
 			}
