@@ -80,11 +80,11 @@ internal sealed class ColorUtils
 		// must cover the backdrop bounds or the offset goes negative.
 		int layerStart = ((top - layer.OffsetY) * layer.Width + (left - layer.OffsetX)) * channels;
 		layerPixels = new byte[layer.Pixels.Length - layerStart];
-		Buffer.BlockCopy(layer.Pixels, layerStart, layerPixels, 0, layerPixels.Length - layerStart);
+		Buffer.BlockCopy(layer.Pixels, layerStart, layerPixels, 0, layerPixels.Length);
 
 		int backdropStart = ((top - backdrop.OffsetY) * backdrop.Width + (left - backdrop.OffsetX)) * channels;
-		byte[] backdropPixels = new byte[backdrop.Pixels.Length - layerStart];
-		Buffer.BlockCopy(backdrop.Pixels, backdropStart, backdropPixels, 0, backdropPixels.Length - backdropStart);
+		byte[] backdropPixels = new byte[backdrop.Pixels.Length - backdropStart];
+		Buffer.BlockCopy(backdrop.Pixels, backdropStart, backdropPixels, 0, backdropPixels.Length);
 
 		if (maskMode == 0)
 		{
@@ -92,22 +92,32 @@ internal sealed class ColorUtils
 			byte[] maskPixels = new byte[mask.Pixels.Length - maskStart];
 			Buffer.BlockCopy(mask.Pixels, maskStart, maskPixels, 0, mask.Pixels.Length - maskStart);
 
-			// The masked loop passes no row offsets, so each call starts from the beginning of the
-			// copied buffers.
+			// The masked blends take no row offsets, so each row is copied into row buffers that
+			// start at index 0, and the blended backdrop row is copied back.
+			byte[] backdropRow = new byte[width * channels];
+			byte[] layerRow = new byte[width * channels];
+			byte[] maskRow = new byte[width];
+			int rowIndex = 0;
 			while (height-- > 0)
 			{
+				Buffer.BlockCopy(backdropPixels, rowIndex * backdrop.Width * channels, backdropRow, 0, backdropRow.Length);
+				Buffer.BlockCopy(layerPixels, rowIndex * layer.Width * channels, layerRow, 0, layerRow.Length);
+				Buffer.BlockCopy(maskPixels, rowIndex * mask.Width, maskRow, 0, maskRow.Length);
 				// Modes 14 and above are non-separable and need RGBA, so they only run when there
 				// are four channels. Otherwise they go through the per-channel switch, which has
 				// no case for them.
 				if (channels == 4 && blendMode >= 14)
 				{
-					BlendMaskedPixels(ref backdropPixels, ref layerPixels, width, blendMode, ref maskPixels, opacity);
+					BlendMaskedPixels(ref backdropRow, ref layerRow, width, blendMode, ref maskRow, opacity);
 				}
 				else
 				{
-					BlendMaskedRows(ref backdropPixels, ref layerPixels, channels, width, blendMode, ref maskPixels, opacity);
+					BlendMaskedRows(ref backdropRow, ref layerRow, channels, width, blendMode, ref maskRow, opacity);
 				}
+				Buffer.BlockCopy(backdropRow, 0, backdropPixels, rowIndex * backdrop.Width * channels, backdropRow.Length);
+				rowIndex++;
 			}
+			Buffer.BlockCopy(backdropPixels, 0, backdrop.Pixels, backdropStart, backdropPixels.Length);
 			return;
 		}
 
@@ -127,6 +137,7 @@ internal sealed class ColorUtils
 			layerOffset += layer.Width * channels;
 			backdropOffset += backdrop.Width * channels;
 		}
+		Buffer.BlockCopy(backdropPixels, 0, backdrop.Pixels, backdropStart, backdropPixels.Length);
 	}
 
 	internal static int BlendColorDodge(int backdrop, int source)
@@ -160,7 +171,7 @@ internal sealed class ColorUtils
 		int lifted;
 		if (backdrop < 64)
 		{
-			lifted = Multiply(Multiply((backdrop << 4) - 12, backdrop) + 4, backdrop);
+			lifted = Multiply(Multiply((backdrop << 4) - 3060, backdrop) + 1020, backdrop);
 		}
 		else
 		{
@@ -207,12 +218,12 @@ internal sealed class ColorUtils
 		if (d > 0)
 		{
 			int maxC = Math.Max(dR, Math.Max(dG, dB));
-			s = ((0x000000FF - l0) << 16) / (maxC - l0); // scaling factor
+			s = maxC > 0xFF ? ((0x000000FF - l0) << 16) / (maxC - l0) : 0x10000; // scaling factor
 		}
 		else
 		{
 			int minC = Math.Min(dR, Math.Min(dG, dB));
-			s = (l0 << 16) / (l0 - minC); // scaling factor
+			s = minC < 0 ? (l0 << 16) / (l0 - minC) : 0x10000; // scaling factor
 		}
 
 		dR = l0 + ((((dR - l0) * s) + 0x8000) >> 16);
@@ -496,6 +507,7 @@ internal sealed class ColorUtils
 		int sourceValue, blended, backdropValue, channel, coverage, backdropAlpha;
 		int alphaIndex = channels - 1;
 		int position = 0;
+		int maskIndex = 0;
 
 		// At full opacity in Normal mode, any nonzero mask byte copies the layer pixel straight
 		// through without blending.
@@ -503,10 +515,10 @@ internal sealed class ColorUtils
 		{
 			while (width-- > 0)
 			{
-				// Each pixel reads one mask byte, then skips its channel bytes, so the mask and
-				// pixel data share a single position counter.
-				int maskValue = Multiply(mask[position], opacity);
-				position++;
+				// Each pixel reads one mask byte and then its channel bytes; the mask and the
+				// pixel data keep separate counters.
+				int maskValue = Multiply(mask[maskIndex], opacity);
+				maskIndex++;
 				if (maskValue != 0)
 				{
 					for (channel = 0; channel < channels; channel++)
@@ -521,8 +533,8 @@ internal sealed class ColorUtils
 
 		while (width-- > 0)
 		{
-			int maskByte = mask[position];
-			position++;
+			int maskByte = mask[maskIndex];
+			maskIndex++;
 			coverage = Multiply(maskByte, opacity);
 			if (coverage != 0)
 			{
@@ -611,10 +623,11 @@ internal sealed class ColorUtils
 	internal static void BlendMaskedPixels(ref byte[] backdrop, ref byte[] layer, int count, int blendMode, ref byte[] mask, int opacity)
 	{
 		int position = 0;
+		int maskIndex = 0;
 		while (count-- > 0)
 		{
-			int maskByte = Convert.ToInt32(mask[position]);
-			position++;
+			int maskByte = Convert.ToInt32(mask[maskIndex]);
+			maskIndex++;
 			int coverage = Multiply(maskByte, opacity);
 			if (coverage != 0)
 			{
