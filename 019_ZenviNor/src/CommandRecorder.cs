@@ -358,17 +358,23 @@ internal sealed class CommandRecorder
     public void BeginRecording()
     {
         syncLock.EnterWriteLock();
-        if (IsRecording())
+        try
         {
-            // EndRecording also enters the write lock while it is already held here, so this
-            // nested call relies on SpinReaderWriterLock allowing recursive entry.
-            EndRecording();
+            if (IsRecording())
+            {
+                // EndRecording also enters the write lock while it is already held here, so this
+                // nested call relies on SpinReaderWriterLock allowing recursive entry.
+                EndRecording();
+            }
+            // If constructing the sink throws, for example when the file cannot be created, the
+            // lock is still released by the finally block and recording stays off.
+            commandSink = ((GetTarget().GetMemoryStrategy().IsFileBased() ? ((CommandRecorder.ICommandSink)new CommandRecorder.FileCommandSink(this)) : ((CommandRecorder.ICommandSink)new CommandRecorder.MemoryCommandSink(this))));
+            recording = true;
         }
-        recording = true;
-        // If constructing the sink throws, for example when the file cannot be created, the lock
-        // is not released: this method has no try/finally, unlike EndRecording.
-        commandSink = ((GetTarget().GetMemoryStrategy().IsFileBased() ? ((CommandRecorder.ICommandSink)new CommandRecorder.FileCommandSink(this)) : ((CommandRecorder.ICommandSink)new CommandRecorder.MemoryCommandSink(this))));
-        syncLock.ExitWriteLock();
+        finally
+        {
+            syncLock.ExitWriteLock();
+        }
     }
 
     /// <summary>
@@ -387,12 +393,18 @@ internal sealed class CommandRecorder
             }
             recording = false;
             // An empty queue skips the render pass and the memory-strategy release.
-            if (commandSink.GetCommands().Count > 0)
+            try
             {
-                Flush();
+                if (commandSink.GetCommands().Count > 0)
+                {
+                    Flush();
+                }
             }
-            commandSink.Dispose();
-            commandSink = null;
+            finally
+            {
+                commandSink.Dispose();
+                commandSink = null;
+            }
         }
         finally
         {
@@ -1533,20 +1545,26 @@ internal sealed class CommandRecorder
         if (recording)
         {
             syncLock.EnterWriteLock();
-            if (recording)
+            try
             {
-                command.SetCompositing(brush);
-                command.SetInterpolationMode(interpolationMode);
-                command.SetTextRenderingHint(textRenderingHint);
-                command.SetSmoothingMode(smoothingMode);
-                command.SetPixelOffset(units);
-                commandSink.Append(command);
-                // Queuing or drawing a command always sets the target's cache flag, so the target
-                // is treated as changed even before a flush has rendered anything.
-                target.SetCacheEnabled(true);
-                queued = true;
+                if (recording)
+                {
+                    command.SetCompositing(brush);
+                    command.SetInterpolationMode(interpolationMode);
+                    command.SetTextRenderingHint(textRenderingHint);
+                    command.SetSmoothingMode(smoothingMode);
+                    command.SetPixelOffset(units);
+                    commandSink.Append(command);
+                    // Queuing or drawing a command always sets the target's cache flag, so the
+                    // target is treated as changed even before a flush has rendered anything.
+                    target.SetCacheEnabled(true);
+                    queued = true;
+                }
             }
-            syncLock.ExitWriteLock();
+            finally
+            {
+                syncLock.ExitWriteLock();
+            }
         }
         // If recording stopped between the two checks, the command falls through to immediate
         // rendering, so it is drawn once rather than lost.
