@@ -106,7 +106,7 @@ internal sealed partial class CommandRegistry
 		dictionary.Add(opcodes.aawn.zvm(), new zsk(opcodes.aawn, new zsj(fdxo)));
 		dictionary.Add(opcodes.aayc.zvm(), new zsk(opcodes.aayc, new zsj(fdlf)));
 		dictionary.Add(opcodes.aaxt.zvm(), new zsk(opcodes.aaxt, new zsj(fdwj)));
-		dictionary.Add(opcodes.aayu.zvm(), new zsk(opcodes.aate, new zsj(fdrr)));
+		dictionary.Add(opcodes.aayu.zvm(), new zsk(opcodes.aayu, new zsj(fdrr)));
 		dictionary.Add(opcodes.aazc.zvm(), new zsk(opcodes.aazc, new zsj(fdxq)));
 		dictionary.Add(opcodes.aayi.zvm(), new zsk(opcodes.aayi, new zsj(fdwg)));
 		dictionary.Add(opcodes.aayq.zvm(), new zsk(opcodes.aayq, new zsj(fdou)));
