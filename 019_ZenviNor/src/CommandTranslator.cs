@@ -36,8 +36,8 @@ internal sealed class CommandTranslator : CgmCommandBase
 		// Changes the shared renderer text state, so it affects every later text command; no
 		// shapes are produced.
 		TextAttributes textAttributes = renderer.GetState();
-		// The height value is passed to Width.
-		textAttributes.Width(characterHeight.Height);
+		// The height value is passed to Height.
+		textAttributes.Height(characterHeight.Height);
 		return null;
 	}
 }
