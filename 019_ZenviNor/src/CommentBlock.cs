@@ -42,7 +42,7 @@ internal sealed class CommentBlock : ReadableLoaderBase
     {
         // Reads bytes 2 and 3 of the payload in machine byte order, so the payload needs at least
         // four bytes. Otherwise DefaultIndex is returned.
-        if (IsExtended(this) && this.buffer != null)
+        if (IsExtended(this) && this.buffer != null && this.buffer.Length >= 4)
         {
             ushort code = AdjustIndex(
                 BitConverter.ToUInt16(this.buffer, 2), false);
