@@ -125,6 +125,8 @@ internal sealed class CompactMeshData
 		ReadArray(out coords, reader);
 		ReadArray(out offsets, reader);
 		ReadArray(out scales, reader);
+		blocks = null;
+		flags = null;
 		// Each block takes 12 bytes: three 4-byte ints.
 		int count = ReadCount(reader, 12);
 		if (count != 0)
