@@ -67,13 +67,12 @@ internal sealed class ComparableSegmentSet : StyleBase2
     public override int GetHashCode()
     {
         unchecked {
-            // The hash uses the array's identity, not its elements. Two instances that are equal
-            // but hold separate arrays can hash differently, so they should not be mixed in hashed
-            // collections.
+            // The hash uses the array's elements, so instances that are equal hash alike even
+            // when they hold separate arrays.
             return ((((((base.GetHashCode() * 397) 
                         ^ ((this.owner != null) ? this.owner.GetHashCode() : 0)) * 397) 
                         ^ ((int)(this.flags))) * 397) 
-                        ^ ((segments != null) ? segments.GetHashCode() : 0));
+                        ^ ArrayHelper.GetArrayHashCode(segments));
         }
     }
 }
