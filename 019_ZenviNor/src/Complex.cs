@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 /// <summary>
@@ -369,24 +370,25 @@ internal struct Complex {
    /// <exception cref="System.FormatException">Thrown when can not parse string</exception>
    internal static Complex Parse(string s) {
          // Accepts only the form "a+bi" or "a-bi" with digits before any decimal point. The sign
-         // group is kept apart from the named groups, so "3-4i" parses as r = 3 and i = 4, and the
-         // imaginary part is always positive unless written as "3+-4i".
+         // group is kept apart from the named groups and is applied to the imaginary part, so
+         // "3-4i" parses as r = 3 and i = -4.
          const string st =
          @"^\s*(?<r>\-?\d+\x2E?\d*)([\+\-]{1})(?<i>\-?\d+\x2E?\d*)(i\s*$)";
 
          const RegexOptions opts = RegexOptions.None;
 
-         // A null string makes Match throw ArgumentNullException, which is not a FormatException
-         // and so is not caught by TryParse.
+         // A null string makes Match throw ArgumentNullException, which is not a FormatException,
+         // so TryParse tests for null before calling Parse.
          var m = new Regex(st, opts).Match(s);
 
       if (!m.Success) throw new FormatException("Can not parse");
 
-             // double.Parse uses the current culture, so under a culture whose decimal separator
-             // is a comma, "1.5+2i" either throws or reads the point as a group separator.
-             var r = double.Parse(m.Result("${r}"));
+             // double.Parse uses the invariant culture, matching the point that the pattern
+             // requires as the decimal separator.
+             var r = double.Parse(m.Result("${r}"), CultureInfo.InvariantCulture);
 
-             var i = double.Parse(m.Result("${i}"));
+             var i = double.Parse(m.Result("${i}"), CultureInfo.InvariantCulture);
+             if (m.Groups[1].Value == "-") i = -i;
 
              return new Complex(r, i);
      }
@@ -400,8 +402,12 @@ internal struct Complex {
 	internal static bool TryParse(string s, out Complex o) {
          var r = new Complex();
 
-         // Only FormatException is caught. Null input or a value too large for a double raises a
-         // different exception, which passes straight out of TryParse.
+         // Null input returns false. Otherwise only FormatException is caught, so a value too large
+         // for a double raises a different exception, which passes straight out of TryParse.
+         if (s == null) {
+             o = new Complex();
+             return false;
+         }
          try {
              r = Parse(s);
              o = r;
@@ -426,11 +432,11 @@ internal struct Complex {
          // Zero input returns Zero directly, so the general branch never runs with a zero modulus.
          if (a.Real != 0.0 || a.Imaginary != 0.0) {
              if (a.Imaginary == 0.0) {
-                 // A real input takes the root of its absolute value and keeps the imaginary part
-                 // at zero, so Sqrt(-4) gives 2 rather than 2i.
+                 // A real input takes the root of its absolute value; a negative input puts it in
+                 // the imaginary part, so Sqrt(-4) gives 2i.
                  var r = (a.Real > 0.0) ? Math.Sqrt(a.Real) : Math.Sqrt(-(a.Real));
-                 n.Real = r;
-                 n.Imaginary = 0.0;
+                 n.Real = (a.Real > 0.0) ? r : 0.0;
+                 n.Imaginary = (a.Real > 0.0) ? 0.0 : r;
              }
              else {
                  var j = a.Modulus();
