@@ -93,7 +93,7 @@ internal struct Complex3
 
     public static Complex3 Subtract(double left, Complex3 right)
     {
-        return new Complex3(left - right.Real, right.Imaginary);
+        return new Complex3(left - right.Real, -right.Imaginary);
     }
 
     public static void Subtract(Complex3 left, Complex3 right, ref Complex3 result)
@@ -111,7 +111,7 @@ internal struct Complex3
     public static void Subtract(double left, Complex3 right, ref Complex3 result)
     {
         result.Real = left - right.Real;
-        result.Imaginary = right.Imaginary;
+        result.Imaginary = -right.Imaginary;
     }
 
     public static Complex3 Multiply(Complex3 left, Complex3 right)
