@@ -28,12 +28,12 @@ internal sealed class ComplexPixelStream : IPixelBuffer, IDisposable
         SetHeight(rows);
         rowSize = columns * ComplexSize;
         buffer = new byte[rowSize];
-        // A zero real part skips the fill loop and leaves the fresh container as it comes.
-        if (fillValue.Real != 0d) {
+        // A zero fill value skips the fill loop and leaves the fresh container as it comes.
+        if (fillValue.Real != 0d || fillValue.Imaginary != 0d) {
             for (int i = 0; i < GetCapacity(); i ++) {
                 // Fill appends at the current stream position, ignoring its coordinates; the
                 // staging buffer flushes once a full row is gathered.
-                Fill(0, 0, fillValue.Real, 0d);
+                Fill(0, 0, fillValue.Real, fillValue.Imaginary);
             }
         }
     }
