@@ -74,9 +74,10 @@ internal sealed class ComponentKindConverter : EnumConverterBase<ComponentKind3>
             case "sqround":
                 result = ComponentKind3.SqrRound;
                 return true;
-            // An unknown name throws instead of returning false, so this never returns false.
+            // An unknown name returns false.
             default:
-                throw (new ArgumentException("value"));
+                result = default(ComponentKind3);
+                return false;
         }
     }
 }
