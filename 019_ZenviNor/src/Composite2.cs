@@ -84,9 +84,8 @@ internal sealed class Composite2 : ChangeNotifier3
 	public override int GetHashCode()
 	{
 		int ownerHash = owner != null ? owner.GetHashCode() : 0;
-		// This hashes the array reference, not its contents, unlike the element-wise comparison in
-		// EqualsCore.
-		int itemsHash = items != null ? items.GetHashCode() : 0;
+		// This hashes the array contents, matching the element-wise comparison in EqualsCore.
+		int itemsHash = ArrayHelper.GetArrayHashCode(items);
 		return (ownerHash * 397) ^ itemsHash;
 	}
 
@@ -120,8 +119,8 @@ internal sealed class Composite2 : ChangeNotifier3
 		{
 			foreach (FloatArrayKey item in GetItems())
 			{
-				// Throws NullReferenceException on a null item, unlike GetKind.
-				builder.Append(item.ToString() + ResourceStrings2.GetString(-923333588));
+				// A null item contributes an empty string, tolerating nulls like GetKind.
+				builder.Append(item + ResourceStrings2.GetString(-923333588));
 			}
 		}
 		return string.Format(ResourceStrings2.GetString(-923730350), owner, builder);
