@@ -91,9 +91,10 @@ internal sealed partial class CompositeGlyphLoader : Jpeg2000TileDecoder
             idx = (ushort)idxsBfStruct[i].GetThirdValue();
             if (idx == 0 || idx == ushort.MaxValue)
             {
-                if (i < idxProp.GetComponentCount())
+                next = (ushort)idxsBfStruct[i].GetFirstValue();
+                if (next < idxProp.GetComponentCount())
                 {
-                    vbsStructs[i].SetCode((ushort)idxsBfStruct[i].GetSecondValue());
+                    vbsStructs[next].SetCode((ushort)idxsBfStruct[i].GetSecondValue());
                 }
                 continue;
             }
