@@ -68,6 +68,6 @@ internal class CompositeKey4 : LabeledDataEntry
 
 	public override int GetHashCode()
 	{
-		return (base.GetHashCode() * 397 ^ ((options != null) ? options.GetHashCode() : 0)) * 397 ^ ((data != null) ? data.GetHashCode() : 0);
+		return (base.GetHashCode() * 397 ^ ((options != null) ? options.GetHashCode() : 0)) * 397 ^ ArrayHelper.GetArrayHashCode(data);
 	}
 }
