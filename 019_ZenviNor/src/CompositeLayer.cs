@@ -650,9 +650,9 @@ abstract class CompositeLayer : CachedImage3, ISceneNode
             }
             finally
             {
-                // Release is always passed true here, while the wait used the computed flag. Both
+                // Release is passed the same computed flag as the wait, so they stay paired. Both
                 // sides must change together if this is altered.
-                ReleaseSyncOperation(true);
+                ReleaseSyncOperation(release);
             }
         }
     }
