@@ -30,8 +30,10 @@ internal sealed class CompositeNode : global::CloneableBase
     {
         // Replaces the contents but keeps the same list instance, so references from Children stay
         // valid; the items are stored, not cloned.
+        global::System.Collections.Generic.List<global::CloneableBase> snapshot =
+            new global::System.Collections.Generic.List<global::CloneableBase>(items);
         this.children.Clear();
-        foreach (global::CloneableBase item in items)
+        foreach (global::CloneableBase item in snapshot)
         {
             this.children.Add(item);
         }
