@@ -41,7 +41,8 @@ internal abstract class CompositeNode2 : CommandNodeBase
 
     public override bool IsReadOnly()
     {
-        // The non-short-circuit OR always queries both operands.
-        return ((CommandNodeBase)GetFirstOperand()).IsReadOnly() | ((CommandNodeBase)GetSecondOperand()).IsReadOnly();
+        // The non-short-circuit OR always queries both operands when the second is present.
+        return ((CommandNodeBase)GetFirstOperand()).IsReadOnly()
+            | (GetSecondOperand() != null && ((CommandNodeBase)GetSecondOperand()).IsReadOnly());
     }
 }
