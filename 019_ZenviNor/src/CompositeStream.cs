@@ -266,6 +266,11 @@ internal sealed partial class CompositeStream : ZenviNor.StreamContainer
             shifted.SetEnd(shifted.GetEnd() + insertedLength);
         }
 
+        if (GetPieceCount() == 1)
+        {
+            position = (int)base.Position;
+        }
+
         // Head stays at index, inserted and tail follow it; with offset at the piece's start or
         // end the head or tail is empty.
         pieces.InsertRange(index + 1, (System.Collections.Generic.IEnumerable<CompositeStream.StreamPiece>)newPieces);
@@ -416,7 +421,7 @@ internal sealed partial class CompositeStream : ZenviNor.StreamContainer
         CompositeStream.StreamPiece piece = null;
         int current = (int)Position;
         int first = -1;
-        int stop = current + count;
+        int stop = System.Math.Min(current + count, (int)Length);
         first = FindPiece(current, out piece);
         int sourcePosition;
         int remaining;
@@ -459,7 +464,11 @@ internal sealed partial class CompositeStream : ZenviNor.StreamContainer
 
         VerifyNotDisposed();
         byte[] buffer = new byte[1];
-        Read(buffer);
+        if (Read(buffer) == 0)
+        {
+            return -1;
+        }
+
         byte value = buffer[0];
         return value;
     }
@@ -522,6 +531,11 @@ internal sealed partial class CompositeStream : ZenviNor.StreamContainer
         int current = (int)Position;
         int first = -1;
         int stop = current + count;
+        if (stop > Length)
+        {
+            Length = stop;
+        }
+
         first = FindPiece(current, out piece);
         int chunk;
         int last = FindPiece(stop, out piece);
@@ -539,7 +553,7 @@ internal sealed partial class CompositeStream : ZenviNor.StreamContainer
             sourcePosition = i == first ? sourcePosition : piece.GetRange().GetSourceStart();
             current = i == first ? current : piece.GetStart();
             source.Position = sourcePosition;
-            // Writes stay inside existing pieces; a write never grows a piece.
+            // Writes stay inside the pieces, which were grown above to cover the whole range.
             chunk = System.Math.Min(piece.GetEnd() - current, remaining);
             source.Write(buffer, offset + total, chunk);
             total += chunk;
