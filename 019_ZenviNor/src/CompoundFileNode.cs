@@ -46,7 +46,7 @@ internal sealed class CompoundFileNode : DirectoryEntryBase
         RedBlackTree tree = this.GetOwner().LoadTree(id);
         // The entry's index is kept equal to the tree root's id, or NoIndex when the tree is
         // empty.
-        this.GetEntry().SetIndex((tree.GetRoot() as IRecordEntry)?.GetCount() ?? DirectoryRecord.NoIndex);
+        this.GetEntry().SetIndex((tree?.GetRoot() as IRecordEntry)?.GetCount() ?? DirectoryRecord.NoIndex);
         return tree;
     }
 
@@ -221,8 +221,8 @@ internal sealed class CompoundFileNode : DirectoryEntryBase
                 }
             }
 
-            this.GetEntry().SetIndex((this.GetStorage().GetRoot() as IRecordEntry)?.GetCount() ?? DirectoryRecord.NoIndex);
             this.GetStorage().Remove(found, out removed);
+            this.GetEntry().SetIndex((this.GetStorage().GetRoot() as IRecordEntry)?.GetCount() ?? DirectoryRecord.NoIndex);
             if (removed != null)
             {
                 // If the tree reports a different removed node, that node's record is the one
