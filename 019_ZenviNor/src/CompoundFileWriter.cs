@@ -454,9 +454,9 @@ internal sealed partial class CompoundFileWriter
                 uint child = 4294967295u;
                 if (entry.GetKind() == CompoundFileWriter.EntryKind.RootStorage)
                 {
-                    // The root's child is the first stream in list order; the streams are then
+                    // The root's child is the first stream in name order; the streams are then
                     // chained through right siblings below.
-                    int childIndex = allEntries.FindIndex(CompoundFileWriter.PredicateCache.StreamKindPredicate ?? (CompoundFileWriter.PredicateCache.StreamKindPredicate = new System.Predicate<CompoundFileWriter.DirectoryEntry>(CompoundFileWriter.PredicateCache.Instance.IsStreamKind)));
+                    int childIndex = CompoundFileWriter.FindNextStream(allEntries, -1);
                     if (childIndex >= 0)
                     {
                         child = (uint)childIndex;
@@ -465,12 +465,12 @@ internal sealed partial class CompoundFileWriter
                 else if (entry.GetKind() == CompoundFileWriter.EntryKind.Stream)
                 {
                     int index = allEntries.IndexOf(entry);
-                    // Each stream points right to the next list index and the last keeps
-                    // 4294967295 as no sibling. This assumes the streams follow one another in
-                    // allEntries.
-                    if (index < allEntries.Count - 1)
+                    // Each stream points right to the next stream in name order and the last keeps
+                    // 4294967295 as no sibling.
+                    int nextIndex = CompoundFileWriter.FindNextStream(allEntries, index);
+                    if (nextIndex >= 0)
                     {
-                        rightSibling = (uint)(index + 1);
+                        rightSibling = (uint)nextIndex;
                     }
                 }
                 binaryWriter.Write(bytes);
@@ -512,6 +512,43 @@ internal sealed partial class CompoundFileWriter
             }
         }
         return result;
+    }
+
+    private static int CompareEntryNames(System.Collections.Generic.List<CompoundFileWriter.DirectoryEntry> allEntries, int a, int b)
+    {
+        string x = allEntries[a].GetName();
+        string y = allEntries[b].GetName();
+        if (x.Length > 31)
+        {
+            x = x.Substring(0, 31);
+        }
+        if (y.Length > 31)
+        {
+            y = y.Substring(0, 31);
+        }
+        int c = (x.Length != y.Length) ? x.Length.CompareTo(y.Length) : string.CompareOrdinal(x.ToUpperInvariant(), y.ToUpperInvariant());
+        return (c != 0) ? c : a.CompareTo(b);
+    }
+
+    private static int FindNextStream(System.Collections.Generic.List<CompoundFileWriter.DirectoryEntry> allEntries, int afterIndex)
+    {
+        int best = -1;
+        for (int i = 0; i < allEntries.Count; i++)
+        {
+            if (allEntries[i].GetKind() != CompoundFileWriter.EntryKind.Stream || i == afterIndex)
+            {
+                continue;
+            }
+            if (afterIndex >= 0 && CompoundFileWriter.CompareEntryNames(allEntries, i, afterIndex) <= 0)
+            {
+                continue;
+            }
+            if (best < 0 || CompoundFileWriter.CompareEntryNames(allEntries, i, best) < 0)
+            {
+                best = i;
+            }
+        }
+        return best;
     }
 
     private void FillChain(uint[] table, int start, int count, uint fillValue)
