@@ -134,9 +134,8 @@ internal sealed class CompressedBlockDecoder : Metrics
             }
             length = (long)compressedLength;
         }
-        // The length must not run past the buffer; a negative length from the plain read is not
-        // rejected here.
-        if (length > reader.Remaining())
+        // The length must not be negative or run past the buffer.
+        if (length < 0 || length > reader.Remaining())
         {
             return NumericHelpers.AlwaysFalse();
         }
