@@ -59,18 +59,18 @@ internal sealed class ConfigValueBinder : IMessageSink
         if (string.IsNullOrEmpty(text))
             return double.NaN;
 
-        // The pattern is anchored at the end with $, so it matches the trailing numeric part, and
-        // it may also match an empty string at the end.
-        var match = Regex.Match(text, @"[-+]?\d*\.?\d*([eE][-+]?\d+)?%*$");
+        // The pattern is anchored at the start with ^, so it matches the leading numeric part, and
+        // it may also match an empty string at the start.
+        var match = Regex.Match(text, @"^\s*[-+]?\d*\.?\d*([eE][-+]?\d+)?");
 
         if (!match.Success)
             return double.NaN;
         string value = match.Value;
         // NumberStyles.Any with the invariant culture accepts signs, exponents and '.' as the
-        // decimal point; trailing '%' signs can make the parse fail and return NaN.
+        // decimal point; any unit or '%' after the number is left in the text.
         if (!double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out double result))
             return double.NaN;
-        // Trims off the matched length from the front, assuming the match began at index 0.
+        // Trims off the matched length from the front, since the match begins at index 0.
         text = text.Substring(value.Length, text.Length - value.Length);
         return result;
     }
