@@ -400,7 +400,7 @@ internal sealed class ConstraintNode : SurfaceNode
         }
         while (current != this);
 
-        return false;
+        return current.Face == segment;
     }
 
     /// <summary>
