@@ -115,8 +115,8 @@ internal sealed class ContentPageWriter : ContextualItem
         if (shape.GetStroke() != null)
         {
             PathParseException error;
-            // A stroke that fails to resolve is thrown unless an error handler exists and accepts
-            // the error.
+            // A stroke that fails to resolve is thrown only when an error handler exists and
+            // declines the error; with no handler, drawing goes on.
             if (!this.GetContext().GetCatalog().TryResolve(shape.GetStroke(), out error) &&
                 this.GetContext().GetOptions().GetErrorHandler() != null &&
                 !this.GetContext().GetOptions().GetErrorHandler().Handle(error))
