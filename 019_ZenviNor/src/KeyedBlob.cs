@@ -70,8 +70,8 @@ internal sealed class KeyedBlob : LinkedKeyBase
         {
             // Multiplying by 397 mixes the base hash and the key id before the XOR.
             int hash = (base.GetHashCode() * 397 ^ (int)keyId) * 397;
-            // This hashes the array reference, not its bytes.
-            int dataHash = keyData != null ? keyData.GetHashCode() : 0;
+            // This hashes the array's bytes, as IsEqualTo compares them.
+            int dataHash = ArrayHelper.GetArrayHashCode(keyData);
             return hash ^ dataHash;
         }
     }
