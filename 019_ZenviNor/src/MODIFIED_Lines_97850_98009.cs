@@ -113,7 +113,7 @@ internal sealed class CacheKey6 : KeyBase
     public override int GetHashCode()
     {
         int hash = ((base.GetHashCode() * 397) ^ (int)keyId) * 397;
-        return hash ^ (keyData != null ? keyData.GetHashCode() : 0);
+        return hash ^ ArrayHelper.GetArrayHashCode(keyData);
     }
 }
 
