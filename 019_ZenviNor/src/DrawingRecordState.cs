@@ -99,7 +99,7 @@ internal sealed class DrawingRecordState : ObjectBase2
         {
             return false;
         }
-        // Items are compared element by element, while the hash below uses the array reference.
+        // Items are compared element by element, as the hash below hashes them.
         return TextLayout2.ArraysEqual<RecordBase2>(items, other.items);
     }
 
@@ -125,7 +125,7 @@ internal sealed class DrawingRecordState : ObjectBase2
         // Multiplying by 397 wraps silently in unchecked arithmetic; the cast to int keeps the
         // bits.
         uint hash = flags * 397u;
-        int itemsHash = items != null ? items.GetHashCode() : 0;
+        int itemsHash = ArrayHelper.GetArrayHashCode(items);
         return (int)hash ^ itemsHash;
     }
 
