@@ -63,9 +63,9 @@ internal sealed class ImageNode : KeyedEntity2
 
     public override int GetHashCode()
     {
-        // Mixes the key, the flag word and the item array with the factor 397; the array adds its
-        // reference hash, not its contents, and a null array adds 0.
-        return (GetKey() * 397 ^ (int)flags) * 397 ^ (items != null ? items.GetHashCode() : 0);
+        // Mixes the key, the flag word and the item array with the factor 397; the array adds the
+        // hash of its contents, and a null array adds 0.
+        return (GetKey() * 397 ^ (int)flags) * 397 ^ ArrayHelper.GetArrayHashCode(items);
     }
 
     public override string ToString()
