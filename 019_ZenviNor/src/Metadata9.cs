@@ -155,10 +155,10 @@ internal sealed class ComponentRecord : StyleBase2
         return MatchesRecord((ComponentRecord)a);
     }
     /// <summary>
-    /// The items array adds its own reference hash, not a hash of its elements, while Equals
-    /// compares the arrays element by element.
+    /// The items array adds a hash of its elements, as Equals compares the arrays element by
+    /// element.
     /// </summary>
-    public override int GetHashCode() => ((base.GetHashCode() * 397 ^ (key != null ? key.GetHashCode() : 0)) * 397 ^ (int)version) * 397 ^ (items != null ? items.GetHashCode() : 0);
+    public override int GetHashCode() => ((base.GetHashCode() * 397 ^ (key != null ? key.GetHashCode() : 0)) * 397 ^ (int)version) * 397 ^ ArrayHelper.GetArrayHashCode(items);
 }
 
 internal sealed class ContentSerializer2 : ForwardingHandler
