@@ -77,7 +77,7 @@ internal sealed class StyleKey : StyleBase2
             hashCode = (hashCode * 397) ^ (brush != null ? brush.GetHashCode() : 0);
             // The flags are cast unchecked, so values above int.MaxValue wrap without throwing.
             hashCode = (hashCode * 397) ^ (int)flags;
-            hashCode = (hashCode * 397) ^ (items != null ? items.GetHashCode() : 0);
+            hashCode = (hashCode * 397) ^ ArrayHelper.GetArrayHashCode(items);
             return hashCode;
         }
     }
