@@ -26,7 +26,7 @@ namespace Aspose.PSD
             }
 
             /// <summary>
-            /// Lengths must match, and elements are then compared through their hash codes.
+            /// Lengths must match, and elements are then compared by value.
             /// </summary>
             public bool Equals(double[] point1, double[] point2)
             {
@@ -36,7 +36,7 @@ namespace Aspose.PSD
                 }
                 for (int i = 0; i < point1.Length; i++)
                 {
-                    if (point1[i].GetHashCode() != point2[i].GetHashCode())
+                    if (!point1[i].Equals(point2[i]))
                     {
                         return false;
                     }
