@@ -17,7 +17,7 @@ internal class CachedColorTransform : PixelConverterBase
             }
             for (int i = 0; i < x.Length; i++)
             {
-                if (x[i].GetHashCode() != y[i].GetHashCode())
+                if (!x[i].Equals(y[i]))
                 {
                     return false;
                 }
