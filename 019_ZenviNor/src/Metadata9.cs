@@ -213,9 +213,9 @@ internal sealed class DataBlock6 : FileCacheKey
     }
     /// <summary>
     /// Offset, size and checksum are cast from uint to int, so a value above int.MaxValue enters
-    /// the mix as a negative number; the payload adds only its reference hash.
+    /// the mix as a negative number; the payload adds a hash of its bytes.
     /// </summary>
-    public override int GetHashCode() => (((base.GetHashCode() * 397 ^ (int)offset) * 397 ^ (int)size) * 397 ^ (payload != null ? payload.GetHashCode() : 0)) * 397 ^ (int)checksum;
+    public override int GetHashCode() => (((base.GetHashCode() * 397 ^ (int)offset) * 397 ^ (int)size) * 397 ^ ArrayHelper.GetArrayHashCode(payload)) * 397 ^ (int)checksum;
 }
 
 internal sealed class PackageWriter : EntityWriter4
