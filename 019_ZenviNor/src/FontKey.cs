@@ -38,8 +38,8 @@ internal sealed class FontKey : StyleBase2
         return obj.GetType() == this.GetType() && IsEqualTo((FontKey)obj);
     }
     public override int GetHashCode() {
-        // Uses the array reference hash while equality compares elements, so equal keys with
-        // separate arrays may hash differently.
-        return ((base.GetHashCode() * 397 ^ ((owner != null) ? owner.GetHashCode() : (0))) * 397 ^ (((int)flags))) * 397 ^ ((items != null) ? items.GetHashCode() : (0));
+        // Hashes the array's elements, as equality compares them, so equal keys with separate
+        // arrays hash alike.
+        return ((base.GetHashCode() * 397 ^ ((owner != null) ? owner.GetHashCode() : (0))) * 397 ^ (((int)flags))) * 397 ^ ArrayHelper.GetArrayHashCode(items);
     }
 }
