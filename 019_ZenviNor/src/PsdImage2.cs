@@ -994,6 +994,7 @@ internal sealed class PsdImage2 : CachedImage3
             {
                 try
                 {
+                    WaitSyncOperation(true);
                     if (GetInnerImage() != null)
                     {
                         GetInnerImage().Resize(newWidth, newHeight, transform);
