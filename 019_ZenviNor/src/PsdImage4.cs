@@ -1025,6 +1025,7 @@ internal sealed class PsdImage4 : ImageBase3
             {
                 try
                 {
+                    this.WaitSyncOperation(true);
                     if (this.GetTransformHandler() != null)
                     {
                         this.GetTransformHandler().ResizeCanvas(width, height, mode);
