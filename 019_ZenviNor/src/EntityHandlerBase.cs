@@ -331,6 +331,7 @@ internal abstract class EntityHandlerBase : CadObjectRecord3, IFlushable2
 
         if (entity.LType == 1)
         {
+            flags |= 2;
             lineTypeIndex = 32766;
         }
         else if (entity.LType == 3)
@@ -338,6 +339,7 @@ internal abstract class EntityHandlerBase : CadObjectRecord3, IFlushable2
             // Throws if no line type entry with index 0 and code 5 exists when line type mode is
             // 3.
             var lineTypeEntry = handleEntries.Find(entry => entry.GetIndex() == 0 && entry.GetCode() == 5);
+            flags |= 2;
             lineTypeIndex = (short)segmentOffsets.GetRemainingLength(lineTypeEntry.GetHandle(), SymbolTableKind.LINETYPE_TABLE);
         }
 
@@ -362,10 +364,11 @@ internal abstract class EntityHandlerBase : CadObjectRecord3, IFlushable2
             flags |= 32;
         }
 
-        // Space mode reuses flag bit 4, the same bit as the first style value.
+        // Space mode sets flag bit 64 and extended flag bit 4, which carries the space flag.
         if (entity.SpaceMode != 0)
         {
-            flags |= 4;
+            flags |= 64;
+            extendedFlags |= 4;
             spaceFlag = 1;
         }
 
