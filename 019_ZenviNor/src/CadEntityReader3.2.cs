@@ -275,10 +275,8 @@ internal sealed partial class CadEntityReader3 : CadObjectVisitor
                     {
                         target.VersionNumber = EntityCodeValue.GetIntValue();
                         EntityCodeValue = OwnerLink.ReadNextCodeValue();
-                        if (EntityCodeValue.Attribute == CadEntityAttribute.Cad090) { target.LightsNumber = EntityCodeValue.GetIntValue(); }
-                        // Whatever code followed the version, matched or not, is stored so the
-                        // caller handles it; a 90 light count is therefore also seen again by the
-                        // caller.
+                        if (EntityCodeValue.Attribute == CadEntityAttribute.Cad090) { target.LightsNumber = EntityCodeValue.GetIntValue(); EntityCodeValue = OwnerLink.ReadNextCodeValue(); }
+                        // The first code not used here is stored so the caller handles it.
                         pendingCodeValue = EntityCodeValue;
                     }
                     break;
