@@ -1030,6 +1030,7 @@ internal sealed class DxfEntityReader : NullVisitor
                 }
 
                 nextEntity = context;
+                return;
             }
             else
             {
@@ -1238,6 +1239,7 @@ internal sealed class DxfEntityReader : NullVisitor
 
                     if (context.Code == 66 && context.GetShortValue() != 1)
                     {
+                        context = source.GetFirstColor();
                         break;
                     }
 
