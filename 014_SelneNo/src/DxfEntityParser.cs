@@ -1577,6 +1577,7 @@ internal sealed class DxfEntityParser : DxfEntityVisitorBase
                 }
 
                 m_nextDataLine = bmig;
+                return;
             }
             else
                 mesh.GetLineTypeName2().twa(bmig);
@@ -1810,7 +1811,10 @@ internal sealed class DxfEntityParser : DxfEntityVisitorBase
 
                     // A 66 other than 1 means no vertices follow, so reading stops there.
                     if (bmig.GetCode() == 66 && bmig.AsShort() != 1)
+                    {
+                        bmig = currentContext.GetHeader();
                         break;
+                    }
 
                     if (bmig.GetRawValue() == CadConsts.CadEntityTypeName.VERTEX.ToString())
                         inside = true;
