@@ -703,6 +703,7 @@ internal sealed class DxfEntityReader : NullVisitor
                 if (context.Attribute == CadGroupCode.Cad090)
                 {
                     a.GetSecondaryPalette().SetValue(context);
+                    context = source.GetFirstColor();
                 }
                 nextEntity = context;
                 break;
