@@ -1206,13 +1206,16 @@ internal sealed class DxfEntityParser : DxfEntityVisitorBase
                     lights.GetSecondaryItems().Add(CreateStringEntry(CadEntityAttribute.Cad340, bmig.GetRawValue()));
                     break;
                 // The first 90 fills the primary attribute. Only an immediately following second
-                // 90 fills the secondary one, and the line after is handed on either way.
+                // 90 fills the secondary one, and the first line not used here is handed on.
                 case CadEntityAttribute.Cad090:
                     lights.GetPrimaryAttribute().twa(bmig);
                     bmig = currentContext.GetHeader();
 
                     if (bmig.GetEntityAttribute() == CadEntityAttribute.Cad090)
+                    {
                         lights.GetSecondaryAttribute().twa(bmig);
+                        bmig = currentContext.GetHeader();
+                    }
                     m_nextDataLine = bmig;
                     break;
             }
