@@ -101,7 +101,7 @@ internal sealed class CffDictParser
                 // A byte can be 255, which has no slot in a 255-slot array, so it is dropped.
                 if (sid < encodings.Length)
                 {
-                    encodings[sid] = code.ToString();
+                    encodings[sid] = (code + 1).ToString();
                 }
             }
         }
@@ -214,9 +214,8 @@ internal sealed class CffDictParser
         {
             uint num = reader.ReadByte(null);
             uint num2 = reader.ReadByte(null);
-            // Byte 28 is followed by a 16-bit big-endian value; it is not sign-extended, so 0xFF
-            // 0xFF gives 65535, not -1.
-            return (int)num << 8 | (int)num2;
+            // Byte 28 is followed by a signed 16-bit big-endian value, so 0xFF 0xFF gives -1.
+            return (int)(short)((int)num << 8 | (int)num2);
         }
         else if (v == 29U)
         {
