@@ -104,8 +104,8 @@ internal sealed class CffDictReader
             for (index = 0; index < codeCount; index++)
             {
                 value = reader.ReadByte(null);
-                // In format 0 the stored number is the code's position in the list, starting at 0.
-                names[(int)value] = index.ToString();
+                // In format 0 the stored number is the code's position in the list, starting at 1.
+                names[(int)value] = (index + 1).ToString();
             }
         }
         else
@@ -223,7 +223,7 @@ internal sealed class CffDictReader
         {
             b1 = reader.ReadByte(null);
             b2 = reader.ReadByte(null);
-            return (int)b1 << 8 | (int)b2;
+            return (int)(short)((int)b1 << 8 | (int)b2);
         }
         if (b0 == 29u)
         {
