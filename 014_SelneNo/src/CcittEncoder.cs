@@ -254,14 +254,14 @@ internal sealed class CcittEncoder : PixelDataBase, IResettable
             rowsPerStrip = this.GetRowsPerStrip();
             groupSize = GetLineWidth();
 
-            for (startIndex = 0; startIndex < colors.Length; startIndex += groupSize)
+            for (startIndex = 0; startIndex < colors.Length; startIndex = endIndex)
             {
                 if (pixelsEncoded % groupSize == 0)
                 {
                     currentChangeIndex = 0;
                 }
 
-                endIndex = Math.Min(colors.Length, startIndex + groupSize);
+                endIndex = Math.Min(colors.Length, startIndex + groupSize - pixelsEncoded % groupSize);
                 if (pixelsEncoded % (groupSize * rowsPerStrip) == 0)
                 {
                     currentChanges = new int[1];
@@ -389,9 +389,9 @@ internal sealed class CcittEncoder : PixelDataBase, IResettable
         }
         else
         {
-            for (startIndex = 0; startIndex < colors.Length; startIndex += groupSize)
+            for (startIndex = 0; startIndex < colors.Length; startIndex = endIndex)
             {
-                endIndex = Math.Min(colors.Length, startIndex + groupSize);
+                endIndex = Math.Min(colors.Length, startIndex + groupSize - pixelsEncoded % groupSize);
                 if (pixelsEncoded % groupSize == 0)
                 {
                     if (useFillBits)
