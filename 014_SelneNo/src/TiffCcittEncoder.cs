@@ -227,14 +227,14 @@ internal sealed class TiffCcittEncoder : TiffBufferedRaster, IFlushable
         }
         else
         {
-            for (int y = 0, rowsInStrip = this.GetBlockHeight(); y < samples.Length; y += GetColumnCount())
+            for (int y = 0, ye = 0, rowsInStrip = this.GetBlockHeight(); y < samples.Length; y = ye)
             {
                 if (processedSamples % GetColumnCount() == 0)
                 {
                     referenceChangeIndex = 0;
                 }
 
-                var ye = Math.Min(samples.Length, y + GetColumnCount());
+                ye = Math.Min(samples.Length, y + GetColumnCount() - processedSamples % GetColumnCount());
                 if (processedSamples % (GetColumnCount() * rowsInStrip) == 0)
                 {
                     referenceChanges = new int[1] { GetColumnCount() };
@@ -359,9 +359,9 @@ internal sealed class TiffCcittEncoder : TiffBufferedRaster, IFlushable
         }
         else
         {
-            for (var y = 0; y < samples.Length; y += columnCount)
+            for (int y = 0, ye = 0; y < samples.Length; y = ye)
             {
-                int ye = Math.Min(samples.Length, y + columnCount);
+                ye = Math.Min(samples.Length, y + columnCount - processedSamples % columnCount);
                 if (processedSamples % columnCount == 0)
                 {
                     if (fillOrder)
