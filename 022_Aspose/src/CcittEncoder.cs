@@ -79,9 +79,9 @@ internal sealed class CcittEncoder : TiffRasterBase
                         throw new System.NotSupportedException("Uncompressed fax3 is not supported.");
                     }
 
-                    for (int x = 0; x < raw.Length; x += GetWidth())
+                    for (int x = 0, pixelsOffset = 0; x < raw.Length; x = pixelsOffset)
                     {
-                        var pixelsOffset = Math.Min(raw.Length, x + GetWidth());
+                        pixelsOffset = Math.Min(raw.Length, x + GetWidth() - _decodedRowCount % GetWidth());
 
                         // _decodedRowCount counts pixels, not rows, so a remainder of zero modulo
                         // the width means a row boundary.
@@ -140,7 +140,10 @@ internal sealed class CcittEncoder : TiffRasterBase
 
                             _decodedRowCount += Decode2DUntilMaxPixel(raw, x, pixelsOffset, GetWidth(), _bitWriter, _changesCurrent, ref _currentOffset, _changesReference, ref _referenceChangesCount, true);
                             // The row just coded becomes the reference for the next row.
-                            _changesCurrent = _changesReference;
+                            if (_decodedRowCount % GetWidth() == 0)
+                            {
+                                _changesCurrent = _changesReference;
+                            }
                         }
                         else
                         {
@@ -159,14 +162,14 @@ internal sealed class CcittEncoder : TiffRasterBase
                 // Group 4 uses the same grouping to decide where the reference line is reset.
                 var vspValue = CalculateVsp();
 
-                for (; i < raw.Length; i += GetWidth())
+                for (int mpWidth = 0; i < raw.Length; i = mpWidth)
                 {
                     if (_decodedRowCount % GetWidth() == 0)
                     {
                         _currentOffset = 0;
                     }
 
-                    int mpWidth = Math.Min(raw.Length, i + GetWidth());
+                    mpWidth = Math.Min(raw.Length, i + GetWidth() - _decodedRowCount % GetWidth());
 
                     if (_decodedRowCount % (GetWidth() * vspValue) == 0)
                     {
@@ -192,7 +195,10 @@ internal sealed class CcittEncoder : TiffRasterBase
                         // Passing false for alignRows leaves Group 4 rows unpadded, so they are
                         // packed back to back in the bit stream.
                         _decodedRowCount += Decode2DUntilMaxPixel(raw, i, mpWidth, GetWidth(), _bitWriter, _changesCurrent, ref _currentOffset, _changesReference, ref _referenceChangesCount, false);
-                        _changesCurrent = _changesReference;
+                        if (_decodedRowCount % GetWidth() == 0)
+                        {
+                            _changesCurrent = _changesReference;
+                        }
                     }
                     else
                     {
@@ -430,6 +436,11 @@ internal sealed class CcittEncoder : TiffRasterBase
                 run = 0;
                 _columnPosition = 0;
             }
+        }
+
+        if (changes != null)
+        {
+            _currentOffset = offset;
         }
 
         _runLength = run;
