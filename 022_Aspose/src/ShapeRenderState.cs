@@ -382,6 +382,7 @@ internal sealed class ShapeRenderState
 	internal void SetBackgroundColor(RgbColor color)
 	{
 	    this.backgroundColor = color;
+	    this.strokeStyle = null;
 	    this.InvalidateTextBrush();
 	}
 
@@ -393,6 +394,7 @@ internal sealed class ShapeRenderState
 	internal void SetBackgroundMode(BackgroundMode mode)
 	{
 	    this.backgroundMode = mode;
+	    this.strokeStyle = null;
 	    this.InvalidateTextBrush();
 	}
 
