@@ -897,6 +897,7 @@ internal sealed class RenderState2 {
 
     internal void SetPrimaryColor(ArgbColor color) {
         primaryColor = color;
+        pen = null;
         InvalidateBrush();
     }
 
@@ -906,6 +907,7 @@ internal sealed class RenderState2 {
 
     internal void SetAnchorMode(MapMode mode) {
         anchorMode = mode;
+        pen = null;
         InvalidateBrush();
     }
 
