@@ -385,8 +385,8 @@ internal sealed class DrawingContext2
     }
 
     /// <summary>
-    /// The pen takes the active brush at creation time. Later fill changes reach it only after a
-    /// pen selection clears the cache.
+    /// The pen takes the active brush at creation time. Changing the fill or the background mode
+    /// clears the cache.
     /// </summary>
     internal Pen2 GetOrCreatePen()
     {
@@ -434,6 +434,7 @@ internal sealed class DrawingContext2
     internal void SetFillBrush(ArgbColor3 brush)
     {
         this.fillBrush = brush;
+        this.pen = null;
     }
 
     internal SamplingMode GetScaleMode()
@@ -444,6 +445,7 @@ internal sealed class DrawingContext2
     internal void SetScaleMode(SamplingMode mode)
     {
         this.scaleMode = mode;
+        this.pen = null;
     }
 
     internal ArgbColor3 GetStrokeBrush()
