@@ -208,12 +208,12 @@ internal sealed class CcittFaxEncoder : TransformBase, ICcittEncoder {
 			}
 		} else {
 			var rowsPerGroup = RowsPerGroup();
-			for (i = 0; i < data.Length; i += Width()) {
+			for (i = 0; i < data.Length; i = end) {
 				if (columnsPerRow % Width() == 0) {
 					referenceIndex = 0;
 				}
 
-				end = Math.Min(data.Length, i + Width());
+				end = Math.Min(data.Length, i + Width() - columnsPerRow % Width());
 
 				if (columnsPerRow % (Width() * rowsPerGroup) == 0) {
 					ablack = new int[1];
@@ -227,7 +227,9 @@ internal sealed class CcittFaxEncoder : TransformBase, ICcittEncoder {
 					}
 
 					columnsPerRow += EncodeTwoDimensional(data, i, end, Width(), lineEncode, ablack, ref referenceIndex, bblack, ref blackIndex, false);
-					ablack = bblack;
+					if (columnsPerRow % Width() == 0) {
+						ablack = bblack;
+					}
 				} else
 					columnsPerRow += EncodeTwoDimensional(data, i, end, Width(), lineEncode, ablack, ref referenceIndex, null, ref blackIndex, true);
 			}
@@ -307,7 +309,7 @@ internal sealed class CcittFaxEncoder : TransformBase, ICcittEncoder {
 		} else {
 			var i = 0;
 			while (i < data.Length) {
-				var end = Math.Min(data.Length, i + columns);
+				var end = Math.Min(data.Length, i + columns - columnsPerRow % columns);
 				if (columnsPerRow % columns == 0) {
 					if (fillBits) {
 						var linePad = writer.BitCount() % 8 - 4;
@@ -336,10 +338,12 @@ internal sealed class CcittFaxEncoder : TransformBase, ICcittEncoder {
 					}
 
 					columnsPerRow += EncodeTwoDimensional(data, i, end, columns, writer, ablack, ref referenceIndex, bblack, ref blackIndex, true);
-					ablack = bblack;
+					if (columnsPerRow % columns == 0) {
+						ablack = bblack;
+					}
 				} else
 					columnsPerRow += EncodeTwoDimensional(data, i, end, columns, writer, ablack, ref referenceIndex, null, ref blackIndex, true);
-				i += columns;
+				i = end;
 			}
 		}
 	}
@@ -504,6 +508,9 @@ internal sealed class CcittFaxEncoder : TransformBase, ICcittEncoder {
 				run = 0; // on to next run
 				rowLength = 0;
 			}
+		}
+		if (runs != null) {
+			referenceIndex = runIndex;
 		}
 		fillsThisRow = run; // save for next time
 		return count - offset;
