@@ -37,7 +37,10 @@ internal static class ProviderRegistry2
     /// <returns></returns>
     public static IResourceProvider[] GetProviders()
     {
-        return providers.ToArray();
+        lock (syncRoot)
+        {
+            return providers.ToArray();
+        }
     }
     /// <summary>
     /// Add a provider.
