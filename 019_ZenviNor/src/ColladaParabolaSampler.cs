@@ -52,14 +52,14 @@ internal sealed class ColladaParabolaSampler : ColladaReaderBase {
          count = 10;
       }
 
-      // The step is span over count, so the last sample stays one step short of the far end.
-      double step = Math.Abs(range[0] - range[1]) / count;
+      // The step is span over count - 1, so the last sample lands on the far end.
+      double step = Math.Abs(range[0] - range[1]) / (count - 1);
       // Reverse orientation starts at the upper bound and walks down with a negative step.
       if (orientation == OrientationTypes.FORWARD) {
-         parameter = range[0];
+         parameter = Math.Min(range[0], range[1]);
       }
       else {
-         parameter = range[1];
+         parameter = Math.Max(range[0], range[1]);
          step = -1 * step;
       }
 
@@ -133,12 +133,12 @@ internal sealed class ColladaParabolaSampler : ColladaReaderBase {
          count = 10;
       }
 
-      double step = Math.Abs(range[0] - range[1]) / count;
+      double step = Math.Abs(range[0] - range[1]) / (count - 1);
       if (orientation == OrientationTypes.FORWARD) {
-         parameter = range[0];
+         parameter = Math.Min(range[0], range[1]);
       }
       else {
-         parameter = range[1];
+         parameter = Math.Max(range[0], range[1]);
          step = -1 * step;
       }
 
