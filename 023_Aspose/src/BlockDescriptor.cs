@@ -97,6 +97,20 @@ internal sealed class BlockDescriptor : BlockBase3
     public override int GetHashCode()
     {
         // Folds each field in with multiply-by-397 and XOR; a null token or array contributes 0.
-        return (((base.GetHashCode() * 397 ^ (token != null ? token.GetHashCode() : 0)) * 397 ^ (int)this.size) * 397 ^ (entries != null ? entries.GetHashCode() : 0)) * 397 ^ (payload != null ? payload.GetHashCode() : 0);
+        // Arrays enter by their elements, as IsEqualTo compares them.
+        return (((base.GetHashCode() * 397 ^ (token != null ? token.GetHashCode() : 0)) * 397 ^ (int)this.size) * 397 ^ ContentHash(entries)) * 397 ^ ContentHash(payload);
+    }
+
+    private static int ContentHash<T>(T[] array)
+    {
+        int hash = 0;
+        if (array != null)
+        {
+            foreach (T item in array)
+            {
+                hash = unchecked(hash * 397 ^ (item != null ? item.GetHashCode() : 0));
+            }
+        }
+        return hash;
     }
 }
