@@ -40,7 +40,7 @@ internal sealed class ArchiveHeader : ResourceRecord
         var length = 1;
 
         if ((IsAlternateCode(this)) &&
-            (auchCompression != null))
+            (auchCompression != null) && (auchCompression.Length >= 4))
             length = AdjustLevel(BitConverter.ToUInt16(auchCompression, 2), false);
 
         return length;
