@@ -39,8 +39,9 @@ namespace Aspose.Drawing
         internal int GetEnabled()
         {
             // Reads the 16-bit value at offsets 2-3 in the machine byte order, so the block needs
-            // at least four bytes. Returns 1 when the signature differs or there is no block.
-            if (IsSecondaryExtension(this) && this.dataBlock != null)
+            // at least four bytes. Returns 1 when the signature differs or the block is missing or
+            // shorter.
+            if (IsSecondaryExtension(this) && this.dataBlock != null && this.dataBlock.Length >= 4)
             {
                 return EncodeLoopCount(System.BitConverter.ToUInt16(this.dataBlock, 2), false);
             }
