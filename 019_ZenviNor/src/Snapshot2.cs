@@ -79,7 +79,7 @@ internal sealed class Snapshot2 : ThrowingCounter
     /// The GetHashCode.
     /// </summary>
     /// <returns>The <see cref="int"/>.</returns>
-    public override int GetHashCode() => this.depth * 397 ^ (this.segments != null ? this.segments.GetHashCode() : 0);
+    public override int GetHashCode() => this.depth * 397 ^ ArrayHelper.GetArrayHashCode(this.segments);
 
     #endregion
 
