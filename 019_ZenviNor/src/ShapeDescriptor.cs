@@ -98,13 +98,13 @@ internal sealed class ShapeDescriptor : StyleBase2
     }
 
     /// <summary>
-    /// Arrays are hashed by reference while Equals compares their contents, so equal descriptors
-    /// with distinct arrays may hash differently.
+    /// Arrays are hashed by their elements, as Equals compares them, so equal descriptors with
+    /// distinct arrays hash alike.
     /// </summary>
     public override int GetHashCode()
     {
         int num = base.GetHashCode() * 397;
         int num2 = ((brush != null) ? brush.GetHashCode() : 0);
-        return ((((num ^ num2) * 397 ^ (int)width) * 397 ^ (int)height) * 397 ^ ((coordinates != null) ? coordinates.GetHashCode() : 0)) * 397 ^ ((segments != null) ? segments.GetHashCode() : 0);
+        return ((((num ^ num2) * 397 ^ (int)width) * 397 ^ (int)height) * 397 ^ ArrayHelper.GetArrayHashCode(coordinates)) * 397 ^ ArrayHelper.GetArrayHashCode(segments);
     }
 }
