@@ -103,10 +103,9 @@ internal sealed class ReferenceTable2 : StyleBase2
             hashCode = hashCode ^ (reference != null ? reference.GetHashCode() : 0);
             hashCode = (hashCode * 397) ^ (int)primaryCount;
             hashCode = (hashCode * 397) ^ (int)secondaryCount;
-            // Array hashes are reference-based, so tables that compare equal can hash differently
-            // unless they share the same arrays.
-            hashCode = (hashCode * 397) ^ (indices != null ? indices.GetHashCode() : 0);
-            hashCode = (hashCode * 397) ^ (entries != null ? entries.GetHashCode() : 0);
+            // Arrays are hashed by their elements, so tables that compare equal hash alike.
+            hashCode = (hashCode * 397) ^ ArrayHelper.GetArrayHashCode(indices);
+            hashCode = (hashCode * 397) ^ ArrayHelper.GetArrayHashCode(entries);
             return hashCode;
         }
     }
