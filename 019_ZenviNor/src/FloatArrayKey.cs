@@ -46,11 +46,11 @@ internal class FloatArrayKey : ChangeNotifier3
     }
 
     /// <summary>
-    /// Hashes the array by reference, so equal content in different arrays can hash differently.
+    /// Hashes the array by its elements, so equal content in different arrays hashes alike.
     /// </summary>
     public override int GetHashCode()
     {
-        return ((this.Unknown_values_0 != null ? this.Unknown_values_0.GetHashCode() : 0) * 397) ^ (int)this.Unknown_values_1;
+        return (ArrayHelper.GetArrayHashCode(this.Unknown_values_0) * 397) ^ (int)this.Unknown_values_1;
     }
 
     internal override int GetKind()
