@@ -299,8 +299,8 @@ namespace Aspose.Drawing.Internal.immutability
 		public static Complex Parse(string text)
 		{
 			// double.Parse uses the current culture. Text that does not match throws
-			// FormatException. Null text makes Regex.Match throw ArgumentNullException, which
-			// TryParse does not catch.
+			// FormatException. Null text makes Regex.Match throw ArgumentNullException, so
+			// TryParse tests for null first.
 			System.Text.RegularExpressions.Match match = new System.Text.RegularExpressions.Regex(ResourceCache.Lookup(596813262), System.Text.RegularExpressions.RegexOptions.None).Match(text);
 			if (!match.Success)
 			{
@@ -310,6 +310,11 @@ namespace Aspose.Drawing.Internal.immutability
 		}
 		public static bool TryParse(string text, out Complex result)
 		{
+			if (text == null)
+			{
+				result = default(Complex);
+				return false;
+			}
 			try
 			{
 				Complex parsed = Complex.Parse(text);
