@@ -112,8 +112,8 @@ internal sealed partial class ColorIndexHandler : Jpeg2000TileDecoder2
     }
 
     /// <summary>
-    /// Association 0 or 65535 only tags the component at the entry's own index, and only if that
-    /// index is within the component count. Any other association moves the component to slot
+    /// Association 0 or 65535 only tags the component the entry's channel names, and only if that
+    /// channel is within the component count. Any other association moves the component to slot
     /// association-1 by swapping, then rewrites both entries to record the new positions. For
     /// example, channel 0 with association 3 swaps components 0 and 2.
     /// </summary>
@@ -130,9 +130,10 @@ internal sealed partial class ColorIndexHandler : Jpeg2000TileDecoder2
             association = (ushort)entries[index].GetThirdValue();
             if (association == 0 || association == 65535)
             {
-                if (index < tile.GetComponentCount())
+                channel = (ushort)entries[index].GetFirstValue();
+                if (channel < tile.GetComponentCount())
                 {
-                    components[index].SetTag((ushort)entries[index].GetSecondValue());
+                    components[channel].SetTag((ushort)entries[index].GetSecondValue());
                 }
             }
             else
