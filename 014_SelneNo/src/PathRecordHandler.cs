@@ -59,7 +59,8 @@ internal sealed partial class PathRecordHandler : TileDecoderBase {
         for (index = 0; index < count; index++) {
             paletteColumn = ((ushort)(mappings[(int)(index)].GetThirdValue()));
             if (paletteColumn == 0 || paletteColumn == 65535) {
-                if (index < tile.GetComponentCount()) components[(int)(index)].SetCode(((ushort)(mappings[(int)(index)].GetSecondValue())));
+                source = ((ushort)(mappings[(int)(index)].GetFirstValue()));
+                if (source < tile.GetComponentCount()) components[(int)(source)].SetCode(((ushort)(mappings[(int)(index)].GetSecondValue())));
             } else {
                 source = ((ushort)(mappings[(int)(index)].GetFirstValue()));
                 target = ((ushort)(paletteColumn - 1));
