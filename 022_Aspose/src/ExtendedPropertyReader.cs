@@ -96,8 +96,9 @@ internal sealed partial class ExtendedPropertyReader : Jpeg2000DecoderBase
         ushort num4 = (ushort) array1[num1].GetThirdValue();
         if (num4 == 0 || num4 == ushort.MaxValue)
         {
-          if (num1 < success.lpo())
-            layersComp[num1].twb((ushort) array1[num1].GetSecondValue());
+          ushort num5 = (ushort) array1[num1].GetFirstValue();
+          if (num5 < success.lpo())
+            layersComp[num5].twb((ushort) array1[num1].GetSecondValue());
         }
         else
         {
