@@ -182,8 +182,8 @@ internal class LabeledDataEntry : FileCacheKey
         
         int pageHash = pageSetup != null ? pageSetup.GetHashCode() : 0;
         
-        // Arrays contribute their reference hash, not a hash of their contents.
-        return (((hash ^ pageHash) * 397 ^ (primaryData != null ? primaryData.GetHashCode() : 0)) * 397 ^ (secondaryData != null ? secondaryData.GetHashCode() : 0)) * 397 ^ (label != null ? label.GetHashCode() : 0);
+        // Arrays contribute a hash of their contents, as IsEqualTo compares them by content.
+        return (((hash ^ pageHash) * 397 ^ ArrayHelper.GetArrayHashCode(primaryData)) * 397 ^ ArrayHelper.GetArrayHashCode(secondaryData)) * 397 ^ (label != null ? label.GetHashCode() : 0);
         
     }
     
