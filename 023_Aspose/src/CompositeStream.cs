@@ -343,6 +343,10 @@ internal sealed class CompositeStream : ByteSource
 			Segment val4 = buffers[i];
 			val4.SetEnd(val4.End() + length);
 		}
+		if (buffers.Count == 1)
+		{
+			virtualPosition = (int)base.GetPosition();
+		}
 		// Inserting moves the stream to the multi-segment path for good; nothing merges segments
 		// back.
 		buffers.InsertRange(num2 + 1, list);
@@ -444,7 +448,7 @@ internal sealed class CompositeStream : ByteSource
 		// Finds the segments that hold the first and the end position and reads each one in turn;
 		// only the first starts partway into its slice.
 		int num = (int)GetPosition();
-		int end = num + length;
+		int end = Math.Min(num + length, (int)GetLength());
 		int num2 = FindBufferAt(num, out var ret);
 		int num3 = FindBufferAt(end, out ret);
 		int num4 = num - buffers[num2].Start();
@@ -477,8 +481,10 @@ internal sealed class CompositeStream : ByteSource
 		}
 		EnsureOpen();
 		byte[] array = new byte[1];
-		Read(array);
-		// At end of data this returns 0 rather than -1.
+		if (Read(array) == 0)
+		{
+			return -1;
+		}
 		return array[0];
 	}
 
@@ -525,6 +531,10 @@ internal sealed class CompositeStream : ByteSource
 		}
 		int num = (int)GetPosition();
 		int end = num + length;
+		if (end > GetLength())
+		{
+			SetLength(end);
+		}
 		int num2 = FindBufferAt(num, out var ret);
 		int num3 = FindBufferAt(end, out ret);
 		int num4 = num - buffers[num2].Start();
