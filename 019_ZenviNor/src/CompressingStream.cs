@@ -204,15 +204,19 @@ internal sealed partial class CompressingStream : Stream
                 if (Codec.GetTotalOut() != 0)
                 {
                     byte[] trailer = new byte[8];
-                    // The raw inflater must leave exactly the 8-byte gzip trailer in its input.
-                    // Any other count throws before the checksum and length are compared.
-                    if (Codec.GetAvailableBytes() != 8)
+                    // The raw inflater leaves the 8-byte gzip trailer in its input, or only its
+                    // start when the trailer spans two input chunks; the rest is then read from the
+                    // base stream. A short or longer trailer throws before the checksum and length
+                    // are compared.
+                    int buffered = Codec.GetAvailableBytes();
+                    int available = buffered < 8 ? buffered + BaseStream.Read(trailer, buffered, 8 - buffered) : buffered;
+                    if (available != 8)
                     {
-                        throw new InflateException(string.Format(ResourceStrings2.GetString(-923383366), Codec.GetAvailableBytes()));
+                        throw new InflateException(string.Format(ResourceStrings2.GetString(-923383366), available));
                     }
-                    // The trailer is read from the codec's own input buffer at its current offset,
-                    // because those bytes were already taken from the base stream.
-                    Codec.GetStream().Read(trailer, Codec.GetStreamOffset(), trailer.Length);
+                    // The buffered part is read from the codec's own input buffer at its current
+                    // offset, because those bytes were already taken from the base stream.
+                    Codec.GetStream().Read(trailer, Codec.GetStreamOffset(), buffered);
                     int expectedChecksum = BitConverter.ToInt32(trailer, 0);
                     int actualChecksum = crc.GetValue();
                     int expectedLength = BitConverter.ToInt32(trailer, 4);
