@@ -214,15 +214,14 @@ internal static class CompressionEstimator
     int num1 = 0;
     IntBuffers stats = new IntBuffers();
     // The start value cannot equal any sum a real histogram reaches, so the first element always
-    // closes a run.
+    // closes an empty run, which adds nothing.
     long previous = 4294967295L;
     for (int index = 0; index < len; ++index)
     {
       long value = distribution1[index] + distribution2[index];
-      ++num1;
       if (value != previous)
       {
-        int index1 = Convert.ToInt32(value != 0L);
+        int index1 = Convert.ToInt32(previous != 0L);
         // The buckets are zero versus non-zero, and run length up to 3 versus above 3.
         int index2 = Convert.ToInt32(num1 > 3);
         stats.GetIntBuffer()[index1] += index2;
@@ -230,6 +229,7 @@ internal static class CompressionEstimator
         num1 = 0;
         previous = value;
       }
+      ++num1;
     }
     if (num1 > 0)
     {
