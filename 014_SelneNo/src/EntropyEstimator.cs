@@ -304,18 +304,18 @@ internal static class EntropyEstimator
         for (int i = 0; i < size; ++i)
         {
             long currentSymbol = a[i] + b[i];
-            ++symbol;
-            // A run is recorded at each change of value. It is classified by whether the incoming
+            // A run is recorded at each change of value. It is classified by whether its own
             // value is zero and uses the count since the previous change.
             if (currentSymbol != initSymbol)
             {
-                int isSymbolNonZero = Convert.ToInt32(currentSymbol != 0);
+                int isSymbolNonZero = Convert.ToInt32(initSymbol != 0);
                 int isLongZeroRun = Convert.ToInt32(symbol > 3);
                 statisticsStruct.GetBuffer()[isSymbolNonZero] += isLongZeroRun;
                 statisticsStruct.GetTable()[isSymbolNonZero][isLongZeroRun] += symbol;
                 symbol = 0;
                 initSymbol = currentSymbol;
             }
+            ++symbol;
         }
 
         if (symbol > 0)
