@@ -233,16 +233,16 @@ internal static class EntropyEstimator
         for (i = 0; i < count; i++)
         {
             bit = counts0[i] + counts1[i];
-            len++;
             if (bit != last)
             {
-                int q = Convert.ToInt32(bit != 0);
+                int q = Convert.ToInt32(last != 0);
                 int z = Convert.ToInt32(len > 3);
                 rat.GetFlatValues()[q] = rat.GetFlatValues()[q] + z;
                 rat.GetJaggedValues()[q][z] = rat.GetJaggedValues()[q][z] + len;
                 len = 0;
                 last = bit;
             }
+            len++;
         }
 
         if (len > 0)
