@@ -147,8 +147,8 @@ internal sealed class CompressionStream2 : Stream
     }
 
     /// <summary>
-    /// Disposing closes the stream once and sets the disposed flag so a second Dispose does
-    /// nothing.
+    /// Disposing finishes the compressed data and, unless leaveOpen is set, closes the inner
+    /// stream, once; the disposed flag makes a second Dispose do nothing.
     /// </summary>
     protected override void Dispose(bool disposing)
     {
@@ -156,7 +156,11 @@ internal sealed class CompressionStream2 : Stream
         {
             if (disposing && InnerStream != null)
             {
-                this.Close();
+                Finish();
+                if (!leaveOpen)
+                {
+                    InnerStream.Close();
+                }
             }
             disposed = true;
         }
