@@ -147,7 +147,7 @@ internal sealed class DeflateStreamWrapper : Stream
     }
 
     /// <summary>
-    /// The flag is set before Close runs, so a second Dispose call does nothing.
+    /// The flag is set before the codec is finished, so a second Dispose call does nothing.
     /// </summary>
     protected override void Dispose(bool disposing)
     {
@@ -157,7 +157,7 @@ internal sealed class DeflateStreamWrapper : Stream
 
             if (disposing && BaseStream != null)
             {
-                this.Close();
+                PostFlush();
             }
         }
     }
