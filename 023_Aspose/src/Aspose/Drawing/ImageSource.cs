@@ -706,7 +706,7 @@ namespace Aspose.Drawing
 				}
 				finally
 				{
-					((DocumentBase)this).ExitLock(true);
+					((DocumentBase)this).ExitLock(exclusive);
 				}
 			}
 		}
@@ -738,7 +738,7 @@ namespace Aspose.Drawing
 				}
 				finally
 				{
-					((DocumentBase)this).ExitLock(true);
+					((DocumentBase)this).ExitLock(exclusive);
 				}
 			}
 		}
