@@ -543,7 +543,7 @@ internal sealed class SearchNode : GraphNodeBase
             current = next;
         } while (next != this);
 
-        return false;
+        return current.component == graph;
     }
 
     public bool IsInRingOf(SearchNode other)
