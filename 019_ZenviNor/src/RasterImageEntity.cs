@@ -62,8 +62,8 @@ internal class RasterImageEntity : CadEntityHandler2
 	}
 
 	/// <summary>
-	/// Writing the rectangle form reads vertices 0 and 1, so the list must hold at least two points
-	/// when the type is 1.
+	/// Writing the rectangle form writes vertices 0 and 1, or vertex 0 twice when the list holds
+	/// one point; the list is not changed.
 	/// </summary>
 	protected override bool HasExtraData(BitWriter5 writer)
 	{
@@ -95,8 +95,8 @@ internal class RasterImageEntity : CadEntityHandler2
 		{
 			Cad2DPoint firstCorner = rasterImage.ClipBoundaryVertexList[0];
 			reader.WritePoint2DCoords(firstCorner);
-			rasterImage.ClipBoundaryVertexList.Add(firstCorner);
-			Cad2DPoint secondCorner = rasterImage.ClipBoundaryVertexList[1];
+			Cad2DPoint secondCorner = rasterImage.ClipBoundaryVertexList.Count > 1
+				? rasterImage.ClipBoundaryVertexList[1] : firstCorner;
 			reader.WritePoint2DCoords(secondCorner);
 		}
 		else
