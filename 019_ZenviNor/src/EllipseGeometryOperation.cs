@@ -65,18 +65,18 @@ internal sealed class EllipseGeometryOperation : ColladaReaderBase
         // This gives one point per whole degree plus one. For example, a sweep of pi/2 gives 90 +
         // 1 = 91 points, and a zero sweep gives a single point.
         int pointsCount = (int)(sweep * 180 / Math.PI) + 1;
-        // The step divides by the point count rather than by count - 1. With 91 points the last
-        // one sits at 90/91 of the sweep from the start.
-        double angleStep = sweep / pointsCount;
+        // The step divides by count - 1, so with 91 points the last one sits on the end of the
+        // sweep.
+        double angleStep = pointsCount > 1 ? sweep / (pointsCount - 1) : 0;
         double startingAngle;
-        // A reversed orientation starts from the second angle and walks with a negative step.
+        // A reversed orientation starts from the larger angle and walks with a negative step.
         if (orient == OrientationTypes.FORWARD)
         {
-            startingAngle = angles[0];
+            startingAngle = Math.Min(angles[0], angles[1]);
         }
         else
         {
-            startingAngle = angles[1];
+            startingAngle = Math.Max(angles[0], angles[1]);
             angleStep *= -1;
         }
         Vector3D2[] coordinates = new Vector3D2[pointsCount];
@@ -148,15 +148,15 @@ internal sealed class EllipseGeometryOperation : ColladaReaderBase
             orient = tctOrientation.GetOrientation();
         }
         int pointsCount = (int)(sweep * 180 / Math.PI) + 1;
-        double angleStep = sweep / pointsCount;
+        double angleStep = pointsCount > 1 ? sweep / (pointsCount - 1) : 0;
         double startingAngle;
         if (orient == OrientationTypes.FORWARD)
         {
-            startingAngle = angles[0];
+            startingAngle = Math.Min(angles[0], angles[1]);
         }
         else
         {
-            startingAngle = angles[1];
+            startingAngle = Math.Max(angles[0], angles[1]);
             angleStep *= -1;
         }
         ZenviNor.Primitives.Point3D[] points = new ZenviNor.Primitives.Point3D[pointsCount];
