@@ -450,7 +450,8 @@ internal sealed class MarkerConverter : PathOrderOptimizer
 		section.AddLine(pointFromCentre, pointFromOuter);
 		output.__n9eb54ca4a111363b43bf8d40(section);
 
-		// Each call appends two more points to the entity's list.
+		// The entity's list holds only the two points of the latest call.
+		entity.GetPoints().Clear();
 		entity.GetPoints().Add(pointFromCentre);
 		entity.GetPoints().Add(pointFromOuter);
 
