@@ -260,6 +260,7 @@ internal sealed class CmapSubtable : Field2
                     uint varSelector = reader.ReadUInt24(null);
                     uint defaultOffset = reader.ReadUInt32(null);
                     uint nonDefaultOffset = reader.ReadUInt32(null);
+                    uint recordEnd = reader.Position;
                     if (defaultOffset != 0u)
                     {
                         uint rangeCount = reader.ReadUInt32(globalOffset + defaultOffset);
@@ -284,6 +285,7 @@ internal sealed class CmapSubtable : Field2
                             mappings.Add(mapping);
                         }
                     }
+                    reader.Position = recordEnd;
                 }
                 record.SetGroups(mappings.ToArray());
                 break;
@@ -412,7 +414,7 @@ internal sealed class CmapSubtable : Field2
                         glyphId = rawGlyphId;
                         if (rawGlyphId != 0)
                         {
-                            glyphId += subHeaders[0].GetIdDelta();
+                            glyphId = (int)((glyphId + subHeaders[0].GetIdDelta()) % 65536);
                         }
                     }
                     if (glyphId != 0 && glyphId < glyphLimit)
@@ -435,7 +437,7 @@ internal sealed class CmapSubtable : Field2
                             glyphId = rawGlyphId;
                             if (rawGlyphId != 0)
                             {
-                                glyphId += subHeaders[key].GetIdDelta();
+                                glyphId = (int)((glyphId + subHeaders[key].GetIdDelta()) % 65536);
                             }
                         }
                         if (glyphId != 0 && glyphId < glyphLimit)
