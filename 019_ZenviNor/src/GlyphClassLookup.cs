@@ -66,14 +66,14 @@ internal sealed class GlyphClassLookup : NameRecordBase
             this.segments[i].GlyphCount = reader.ReadUInt16();
             this.segments[i].DeltaValue = reader.ReadInt16();
             this.segments[i].ValueOffset = reader.ReadUInt16();
-            this.segments[i].CoverageOffset = reader.GetPosition();
+            this.segments[i].CoverageOffset = reader.GetPosition() - 2;
 
-            // ValueOffset counts from the position just after the four fields, which is the
+            // ValueOffset counts from the start of its own word, two bytes back, which is the
             // position stored as CoverageOffset.
-            long rangeStart = reader.GetPosition() + this.segments[i].ValueOffset;
-            // Each glyph entry is two bytes; for example offset 10, count 3 and position 100 give
-            // a range from 110 to 116.
-            long rangeEnd = reader.GetPosition() + this.segments[i].ValueOffset + (this.segments[i].GlyphCount * 2);
+            long rangeStart = this.segments[i].CoverageOffset + this.segments[i].ValueOffset;
+            // Each glyph entry is two bytes; for example offset 10, count 3 and word position 100
+            // give a range from 110 to 116.
+            long rangeEnd = rangeStart + (this.segments[i].GlyphCount * 2);
             if (rangeStart < this.glyphArrayStart)
             {
                 this.glyphArrayStart = rangeStart;
@@ -162,9 +162,6 @@ internal sealed class GlyphClassLookup : NameRecordBase
             }
 
             res = this.glyphIndices[(int)glyphIndex];
-
-            // The stored value is lowered by one before the zero test and the delta.
-            res--;
 
             // If it’s ‘0’ just return it. Otherwise, add the delta value to it.
             if (res != 0)
