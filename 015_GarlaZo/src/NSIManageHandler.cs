@@ -823,16 +823,14 @@ namespace GarlaZo
 							{
 								break;
 							}
-							nAttempt = checked(nAttempt + 1);
-							Thread.Sleep(500);
 						}
 						catch (Exception projectError13)
 						{
 							ProjectData.SetProjectError(projectError13);
-							nAttempt = checked(nAttempt + 1);
-							Thread.Sleep(500);
 							ProjectData.ClearProjectError();
 						}
+						nAttempt = checked(nAttempt + 1);
+						Thread.Sleep(500);
 					}
 					if (!NetworkSecurity.FileExists(sToPath + "\\" + sFilePath.Substring(sFilePath.LastIndexOf("\\") + 1)))
 					{
