@@ -504,7 +504,6 @@ namespace GalvoNix
                 int ReturnedLength;
                 string Data;
                 int FieldLength;
-                SetKHError(KHErrorCodes.NoSamOnConsoleExePath, "Failed to retrieve sam.ini from Console Exe Path");
                 try
                 {
                     // Finding the console file here also fills the static cache, so later calls
