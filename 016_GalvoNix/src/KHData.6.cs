@@ -652,7 +652,7 @@ namespace GalvoNix
                         {
                             //Ignore error
                         }
-                        // As in the other overloads, a second failure goes to the outer catch, the
+                        // As in the overload above, a second failure goes to the outer catch, the
                         // connection is disposed and the error is rethrown.
                         ds = new System.Data.DataSet();
                         da.Fill(ds);
