@@ -234,8 +234,7 @@ internal abstract class Appearance
 
         if (pen != null)
         {
-            target.pen = pen.Clone();
-            target.brush = null;
+            target.SetPen(pen.Clone());
         }
 
         if (brush != null)
