@@ -54,11 +54,8 @@ internal sealed class AssemblyCatalog
             var files = directory.GetFiles(ResourceStrings2.GetString(-923738415));
             foreach (var file in files)
             {
-                if (file.Name == primaryAssemblyName + ResourceStrings2.GetString(-923738459))
-                {
-                    assemblies.Add(Assembly.LoadFrom(file.FullName));
-                }
-                else if (file.Name == secondaryAssemblyName + ResourceStrings2.GetString(-923738459))
+                if (file.Name == primaryAssemblyName + ResourceStrings2.GetString(-923738459)
+                    || file.Name == secondaryAssemblyName + ResourceStrings2.GetString(-923738459))
                 {
                     assemblies.Add(Assembly.LoadFrom(file.FullName));
                 }
