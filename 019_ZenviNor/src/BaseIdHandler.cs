@@ -61,11 +61,10 @@ internal abstract class BaseIdHandler
         if (header.Version >= 13)
         {
             // The object model is read only when bit 0x8000 of the checksum is set.
-            // ReadObjectModel adds the model to the groups and then returns true, so attaching
-            // continues.
-            if ((header.Checksum & 0x8000) == 0x8000 && !ReadObjectModel())
+            // ReadObjectModel adds the model to the groups, and attaching continues.
+            if ((header.Checksum & 0x8000) == 0x8000)
             {
-                return NumericHelpers.AlwaysFalse();
+                ReadObjectModel();
             }
         }
         if (!Initialize())
@@ -79,12 +78,11 @@ internal abstract class BaseIdHandler
         return ReadBlocks(readData) || NumericHelpers.AlwaysFalse();
     }
 
-    private bool ReadObjectModel()
+    private void ReadObjectModel()
     {
         ResolverStub resolver = new ResolverStub();
         CadObjectModel model = resolver.Resolve(reader);
         entityIndex.GetGroups().Add(model);
-        return true;
     }
 
     /// <summary>
