@@ -22,10 +22,6 @@ internal sealed class AsciiStreamWriter : ContentSourceBase
             // The BufferedStream is only flushed, not disposed, so contentStream stays open.
             output.Flush();
         }
-        catch (System.Threading.ThreadInterruptedException)
-        {
-            throw;
-        }
         catch (System.IO.IOException g)
         {
             // The IOException is rewrapped as a general Exception that keeps the message and the
