@@ -92,8 +92,8 @@ internal sealed class CadAnnotationService :
         {
           // Lines and texts are shifted in place by the target's offset; for offset (5,0,0)
           // each coordinate moves by (5,0,0).
-          if (!CadAnnotationService.TryMoveLine(entity, point3D2, Point3D.Zero))
-            CadAnnotationService.MoveText(entity, point3D2, Point3D.Zero);
+          if (!CadAnnotationService.TryMoveLine(entity, point3D2))
+            CadAnnotationService.MoveText(entity, point3D2);
           data.DataList[2] = new CadCodeValue(1010, iannotateable.DefaultPoint.X.ToString());
           data.DataList[3] = new CadCodeValue(1020, iannotateable.DefaultPoint.Y.ToString());
           data.DataList[4] = new CadCodeValue(1030, iannotateable.DefaultPoint.Z.ToString());
@@ -231,28 +231,28 @@ internal sealed class CadAnnotationService :
     return new Point3D(x, y, values.Dequeue().GetDoubleValue());
   }
 
-  private static void MoveText(CadEntity entity, Point3D offset, Point3D origin)
+  private static void MoveText(CadEntity entity, Point3D offset)
   {
     CadMText cadMtext = entity as CadMText;
     if (cadMtext != null)
     {
-      cadMtext.InsertionPoint.X += offset.X - origin.X;
-      cadMtext.InsertionPoint.Y += offset.Y - origin.Y;
-      cadMtext.InsertionPoint.Z += offset.Z - origin.Z;
+      cadMtext.InsertionPoint.X += offset.X;
+      cadMtext.InsertionPoint.Y += offset.Y;
+      cadMtext.InsertionPoint.Z += offset.Z;
     }
   }
 
-  private static bool TryMoveLine(CadEntity entity, Point3D offset, Point3D origin)
+  private static bool TryMoveLine(CadEntity entity, Point3D offset)
   {
     CadLine cadLine = entity as CadLine;
     if (cadLine != null)
     {
-      cadLine.FirstPoint.X += offset.X - origin.X;
-      cadLine.FirstPoint.Y += offset.Y - origin.Y;
-      cadLine.FirstPoint.Z += offset.Z - origin.Z;
-      cadLine.SecondPoint.X += offset.X - origin.X;
-      cadLine.SecondPoint.Y += offset.Y - origin.Y;
-      cadLine.SecondPoint.Z += offset.Z - origin.Z;
+      cadLine.FirstPoint.X += offset.X;
+      cadLine.FirstPoint.Y += offset.Y;
+      cadLine.FirstPoint.Z += offset.Z;
+      cadLine.SecondPoint.X += offset.X;
+      cadLine.SecondPoint.Y += offset.Y;
+      cadLine.SecondPoint.Z += offset.Z;
       return true;
     }
     return false;
