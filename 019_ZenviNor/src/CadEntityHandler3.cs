@@ -201,16 +201,14 @@ internal abstract class CadEntityHandler3 : EntityRendererBase {
         // After any shape is emitted, colour, line type and layer are reset to the entity
         // defaults, so a state change lasts for one shape only.
         if (group.ChildCount() > 0) {
-            RestoreEntityDefaults(entity, transform, state, out lineTypeName, out layerName);
-            if (entity.ColorId != 256) {
-                state.SetOwner(ResolveEntityColor(renderer, transform));
-            }
+            RestoreEntityDefaults(renderer, entity, transform, state, out lineTypeName, out layerName);
             return group;
         }
         return null;
     }
-    private static void RestoreEntityDefaults(ZenviNor.FileFormats.Cad.CadObjects.CadEntityBase entity, TransformEntry transform, TransformEntry state, out string lineTypeName, out string layerName) {
-        state.SetOwner(transform.GetOwner());
+    private void RestoreEntityDefaults(CadRenderer renderer, ZenviNor.FileFormats.Cad.CadObjects.CadEntityBase entity, TransformEntry transform, TransformEntry state, out string lineTypeName, out string layerName) {
+        // The colour goes back to the one Convert starts the entity with.
+        state.SetOwner(entity.ColorId == 256 ? transform.GetOwner() : ResolveEntityColor(renderer, transform));
         lineTypeName = entity.LineTypeName;
         layerName = entity.LayerName;
     }
