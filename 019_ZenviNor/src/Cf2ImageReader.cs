@@ -22,7 +22,6 @@ internal sealed class Cf2ImageReader
     /// </summary>
     internal CF2Text pendingText;
 
-    private readonly Regex __regexHeader = new Regex(";#(CF2 (\\d+[.]\\d+))");
     private readonly Regex __regexVersion = new Regex("([Vv]ersion|VERS)[=](\\d+[.]\\d+)");
     private readonly Regex __regexHeaderSection = new Regex(ResourceStrings2.GetString(-923306504));
     private readonly Regex __regexSubmessage = new Regex("(\\S+)[=]\"([^\"]*)\"");
@@ -73,56 +72,52 @@ internal sealed class Cf2ImageReader
                 break;
             }
 
-            if (line.Length != 0)
+            switch (currentState)
             {
-                switch (currentState)
-                {
-                    case ParseState2.Start:
-                        // The header pattern would accept any version number, but the first line
-                        // must be exactly this literal.
-                        if (line != ";#CF2 2.0")
-                        {
-                            throw new ExceptionFactory2().CreateInvalidFormat(CadFileFormat2.Cf2);
-                        }
+                case ParseState2.Start:
+                    // The first line must be exactly this literal.
+                    if (line != ";#CF2 2.0")
+                    {
+                        throw new ExceptionFactory2().CreateInvalidFormat(CadFileFormat2.Cf2);
+                    }
 
-                        currentState = ParseState2.Header;
-                        break;
-                    case ParseState2.Header:
-                        Match match = __regexVersion.Match(line);
-                        if (!match.Success)
-                        {
-                            throw new ExceptionFactory2().CreateInvalidFormat(CadFileFormat2.Cf2);
-                        }
+                    currentState = ParseState2.Header;
+                    break;
+                case ParseState2.Header:
+                    Match match = __regexVersion.Match(line);
+                    if (!match.Success)
+                    {
+                        throw new ExceptionFactory2().CreateInvalidFormat(CadFileFormat2.Cf2);
+                    }
 
-                        // The version is a decimal such as "2.0"; anything above 2 is rejected.
-                        if (Convert.ToDouble(match.Groups[2].Value, CultureInfo.InvariantCulture) > 2)
-                        {
-                            throw new ExceptionFactory2().CreateInvalidFormat(CadFileFormat2.Cf2);
-                        }
+                    // The version is a decimal such as "2.0"; anything above 2 is rejected.
+                    if (Convert.ToDouble(match.Groups[2].Value, CultureInfo.InvariantCulture) > 2)
+                    {
+                        throw new ExceptionFactory2().CreateInvalidFormat(CadFileFormat2.Cf2);
+                    }
 
-                        currentState = ParseState2.Structure;
-                        break;
+                    currentState = ParseState2.Structure;
+                    break;
 
-                    case ParseState2.Structure:
-                        currentState = ParseStructure(line);
-                        break;
+                case ParseState2.Structure:
+                    currentState = ParseStructure(line);
+                    break;
 
-                    case ParseState2.Order:
-                        currentState = ParseOrderProperty(line);
-                        break;
+                case ParseState2.Order:
+                    currentState = ParseOrderProperty(line);
+                    break;
 
-                    case ParseState2.Aux:
-                        currentState = ParseLineTypeDefinition(line);
-                        break;
+                case ParseState2.Aux:
+                    currentState = ParseLineTypeDefinition(line);
+                    break;
 
-                    case ParseState2.Main:
-                        currentState = ParseMainElement(line);
-                        break;
+                case ParseState2.Main:
+                    currentState = ParseMainElement(line);
+                    break;
 
-                    case ParseState2.Sub:
-                        currentState = ParseSubElement(line);
-                        break;
-                }
+                case ParseState2.Sub:
+                    currentState = ParseSubElement(line);
+                    break;
             }
         }
 
