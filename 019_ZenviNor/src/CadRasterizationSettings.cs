@@ -222,6 +222,9 @@ internal sealed class PathOutlineBuilder : PathOrderOptimizer
         {
             int count = allLine[0].Count;
             int startIndex = 0;
+            // Step equals twice the layer count of the first block that gave a line; with 3
+            // layers lines are taken every 6 samples.
+            int step = blocks.Find(b => b.Layers() != null && b.Layers().Count > 1).Layers().Count * 2;
             // Runs while startIndex is at most count, so the last pass may clamp to count - 1 and
             // repeat the final point.
             while (startIndex <= count)
@@ -234,9 +237,7 @@ internal sealed class PathOutlineBuilder : PathOrderOptimizer
 
                 PathGeometry3 finalPoints = CreatePolyline(a.ToArray());
                 complexEntity.AddChild(finalPoints);
-                // Step equals twice the layer count of the first block that gave a line; with 3
-                // layers lines are taken every 6 samples.
-                startIndex += blocks.Find(b => b.Layers() != null && b.Layers().Count > 1).Layers().Count * 2;
+                startIndex += step;
             }
         }
 
