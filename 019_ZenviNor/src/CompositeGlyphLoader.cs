@@ -89,16 +89,15 @@ internal sealed partial class CompositeGlyphLoader : Jpeg2000TileDecoder
         for (i = 0; i < bufferStructLen; i++)
         {
             idx = (ushort)idxsBfStruct[i].GetThirdValue();
+            next = (ushort)idxsBfStruct[i].GetFirstValue();
             if (idx == 0 || idx == ushort.MaxValue)
             {
-                next = (ushort)idxsBfStruct[i].GetFirstValue();
                 if (next < idxProp.GetComponentCount())
                 {
                     vbsStructs[next].SetCode((ushort)idxsBfStruct[i].GetSecondValue());
                 }
                 continue;
             }
-            next = (ushort)idxsBfStruct[i].GetFirstValue();
             curr = (ushort)(idx - 1);
 
             if (next != curr)
