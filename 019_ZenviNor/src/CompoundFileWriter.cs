@@ -130,8 +130,6 @@ internal sealed partial class CompoundFileWriter
 
         public static Converter2<CompoundFileWriter.DirectoryEntry, CompoundFileWriter.DirectoryEntry> IdentitySelectorAlt;
 
-        public static System.Predicate<CompoundFileWriter.DirectoryEntry> StreamKindPredicate;
-
         internal bool IsRootStorage(CompoundFileWriter.DirectoryEntry entry)
         {
             return entry.GetKind() == CompoundFileWriter.EntryKind.RootStorage;
@@ -183,11 +181,6 @@ internal sealed partial class CompoundFileWriter
         internal CompoundFileWriter.DirectoryEntry PassThroughAlt(CompoundFileWriter.DirectoryEntry entry)
         {
             return entry;
-        }
-
-        internal bool IsStreamKind(CompoundFileWriter.DirectoryEntry entry)
-        {
-            return entry.GetKind() == CompoundFileWriter.EntryKind.Stream;
         }
     }
 
