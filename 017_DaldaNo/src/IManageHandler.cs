@@ -1006,17 +1006,15 @@ namespace DaldaNo
 												{
 													break;
 												}
-												nAttempt++;
-												Thread.Sleep(500);
 											}
 											catch (Exception ex14)
 											{
 												ProjectData.SetProjectError(ex14);
 												Exception ex15 = ex14;
-												nAttempt++;
-												Thread.Sleep(500);
 												ProjectData.ClearProjectError();
 											}
+											nAttempt++;
+											Thread.Sleep(500);
 										}
 										if (!NetworkSecurity.FileExists(sTempFolder + "\\" + sFilePath.Substring(sFilePath.LastIndexOf("\\") + 1)))
 										{
