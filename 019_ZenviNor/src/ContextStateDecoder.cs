@@ -101,11 +101,17 @@ internal sealed class ContextStateDecoder : SectionReaderBase
 		for (int j = 0; j < contextSymbols.Length; j++)
 		{
 			uint size;
-			U3dIntegerDecoder.ReadCompressedUInt(out size, reader);
+			if (!U3dIntegerDecoder.ReadCompressedUInt(out size, reader))
+			{
+				return NumericHelpers.AlwaysFalse();
+			}
 			if (size > 0)
 			{
 				contextSymbols[j] = IntView.Allocate((int)size);
-				U3dIntegerDecoder.ReadIntArray((int)size, 1, reader, contextSymbols[j]);
+				if (!U3dIntegerDecoder.ReadIntArray((int)size, 1, reader, contextSymbols[j]))
+				{
+					return NumericHelpers.AlwaysFalse();
+				}
 				contextCounters[j] = (int)size;
 			}
 		}
