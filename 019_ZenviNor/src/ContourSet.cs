@@ -38,7 +38,7 @@ internal sealed class ContourSet : RangeBase, CollectionItem
             _textBoundaries[k] = new ItemCollection6();
             for (int l = 0; l < holes[k].Length; l++)
             {
-                _textBoundaries[k].Add(new ValueRange(holes[k][l], holes[k][l += 1]));
+                _textBoundaries[k].Add(new ValueRange2(holes[k][l], holes[k][l += 1]));
             }
         }
     }
