@@ -39,8 +39,7 @@ using System;
             }
 
             /// <summary>
-            /// Despite the Try prefix, unknown text throws instead of returning false, so callers
-            /// cannot rely on a false result for bad input.
+            /// Unknown text returns false and sets the result to the default mode.
             /// </summary>
             public override bool TryParse(
               string text,
@@ -96,6 +95,7 @@ using System;
                     result = ConversionMode4.Hdr360Ambient;
                     return true;
                 }
-                throw new ArgumentException(ResourceStrings2.GetString(-923334613));
+                result = default(ConversionMode4);
+                return false;
             }
         }
