@@ -71,7 +71,7 @@ internal abstract class Converter4 : IDynamicAccessor
         for (int count = GetDepth(source), i = 0; i < count; i++)
         {
             object child = GetSlot(source, i);
-            object childCopy = CloneTree(child, source);
+            object childCopy = CloneTree(child, copy);
             SetField(copy, childCopy);
         }
 
