@@ -56,7 +56,10 @@ internal static class ConverterRegistry2
 
     public static ICadMatchable[] GetRegistered()
     {
-        return ConverterRegistry2.converters.ToArray();
+        lock (ConverterRegistry2.syncRoot)
+        {
+            return ConverterRegistry2.converters.ToArray();
+        }
     }
 
     /// <summary>
