@@ -20,7 +20,7 @@ internal sealed class ConverterWrapper : ConverterBase
         bool registered = TypeRegistry.GetInstance().IsRegistered(this.ConverterKey);
         if (registered)
         {
-            throw new ArgumentNullException(ResourceStrings.GetString(1778731229), ResourceStrings.GetString(1778732729));
+            throw new ArgumentException(ResourceStrings.GetString(1778732729), ResourceStrings.GetString(1778731229));
         }
     }
 
