@@ -87,7 +87,7 @@ internal sealed class CoordinateValue : NamedRecordBase2
             state.SetScaleY(LayoutMath.SpreadAcrossCount((float)yCoordinate, (int)state.GetContext().GetWidth()), yRelative);
         }
 
-        if (xCoordinate >= -32767)
+        if (xCoordinate >= -32767 && xCoordinate <= 32767)
         {
             if (xCoordinate != 0 || xRelative)
             {
