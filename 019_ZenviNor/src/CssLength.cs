@@ -99,47 +99,47 @@ internal sealed partial class CssLength : WeightedOwner
                 {
                     return new CssLength(value.GetFloatValue(10), CssUnit.Pc);
                 }
-            // From code 11 onward every case reads the float stored under code 10, not the float
-            // of its own code.
+            // From code 11 onward every case reads the float stored under its own code, as the
+            // cases above do.
             case 11:
                 {
-                    return new CssLength(value.GetFloatValue(10), CssUnit.Deg);
+                    return new CssLength(value.GetFloatValue(11), CssUnit.Deg);
                 }
             case 12:
                 {
-                    return new CssLength(value.GetFloatValue(10), CssUnit.Rad);
+                    return new CssLength(value.GetFloatValue(12), CssUnit.Rad);
                 }
             case 13:
                 {
-                    return new CssLength(value.GetFloatValue(10), CssUnit.Grad);
+                    return new CssLength(value.GetFloatValue(13), CssUnit.Grad);
                 }
             case 14:
                 {
-                    return new CssLength(value.GetFloatValue(10), CssUnit.Ms);
+                    return new CssLength(value.GetFloatValue(14), CssUnit.Ms);
                 }
             case 15:
                 {
-                    return new CssLength(value.GetFloatValue(10), CssUnit.Seconds);
+                    return new CssLength(value.GetFloatValue(15), CssUnit.Seconds);
                 }
             case 16:
                 {
-                    return new CssLength(value.GetFloatValue(10), CssUnit.Hertz);
+                    return new CssLength(value.GetFloatValue(16), CssUnit.Hertz);
                 }
             case 17:
                 {
-                    return new CssLength(value.GetFloatValue(10), CssUnit.Kilohertz);
+                    return new CssLength(value.GetFloatValue(17), CssUnit.Kilohertz);
                 }
             case 28:
                 {
-                    return new CssLength(value.GetFloatValue(10), CssUnit.Dpi);
+                    return new CssLength(value.GetFloatValue(28), CssUnit.Dpi);
                 }
             case 29:
                 {
-                    return new CssLength(value.GetFloatValue(10), CssUnit.Dpcm);
+                    return new CssLength(value.GetFloatValue(29), CssUnit.Dpcm);
                 }
             case 30:
                 {
-                    return new CssLength(value.GetFloatValue(10), CssUnit.Dppx);
+                    return new CssLength(value.GetFloatValue(30), CssUnit.Dppx);
                 }
             default:
                 {
