@@ -21,7 +21,6 @@ internal sealed class CurveAdapter : NodeBase2
 		Curve = curve;
 	}
 
-	[System.Runtime.CompilerServices.IndexerName("gjuz")]
 	public override DoublePoint2 this[int index]
 	{
 		get
