@@ -270,8 +270,8 @@ internal static class CurveGeometry
             }
             else
             {
-               float firstWeight = weights[count - 1] / ((knots[segmentCount + 3] - knots[segmentCount + 2]) * weights[count - 1] / span + (knots[segmentCount + 2] - knots[segmentCount + 1]) * weights[count - 2] / span);
-               float secondWeight = weights[count - 2] / ((knots[segmentCount + 3] - knots[segmentCount + 2]) * weights[count - 1] / span + (knots[segmentCount + 2] - knots[segmentCount + 1]) * weights[count - 2] / span);
+               float firstWeight = weights[count - 2] / ((knots[segmentCount + 3] - knots[segmentCount + 2]) * weights[count - 2] / span + (knots[segmentCount + 2] - knots[segmentCount + 1]) * weights[count - 1] / span);
+               float secondWeight = weights[count - 1] / ((knots[segmentCount + 3] - knots[segmentCount + 2]) * weights[count - 2] / span + (knots[segmentCount + 2] - knots[segmentCount + 1]) * weights[count - 1] / span);
                bezier[innerCount] = (controlPoints[count - 1] * secondWeight - controlPoints[count - 2] * firstWeight) * ratio + controlPoints[count - 2] * firstWeight;
             }
          }
