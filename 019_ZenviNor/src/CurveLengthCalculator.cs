@@ -22,7 +22,7 @@ internal sealed class CurveLengthCalculator
             return 0;
         }
 
-        if (System.Math.Abs(arc.ailq() - 2 * System.Math.PI) > 0.001)
+        if (System.Math.Abs(arc.ailq()) < 0.001)
         {
             return 0;
         }
