@@ -17,7 +17,7 @@ internal sealed class CurveRecord2 : RecordBase4
         {
             int num = RecordBase4.GetInt(pointCount);
             int type = RecordBase4.GetInt(pointType);
-            if (GetData().Length / num == 2 || GetData().Length / num == 4)
+            if (num != 0 && (GetData().Length / num == 2 || GetData().Length / num == 4))
             {
                 points = ElementReader.ReadFloats(GetData(), num * 2, (ComponentType)type);
             }
