@@ -797,7 +797,7 @@ internal sealed class CurveSegment
 				if (inside)
 				{
 					count++;
-					if (selected != null || (selectedMarked && (count & 1) != 0))
+					if (selected == null || (selectedMarked && (count & 1) != 0))
 					{
 						selected = current;
 						selectedMarked = segment.IsMarkedSpan(current);
@@ -874,7 +874,7 @@ internal sealed class CurveSegment
 
 				CurveSegment segment = current.eamk();
 				count++;
-				if (selected != null || (selectedMarked && (count & 1) != 0))
+				if (selected == null || (selectedMarked && (count & 1) != 0))
 				{
 					selected = current;
 					if (!(selectedMarked = segment.IsMarkedSpan(current)))
