@@ -209,7 +209,13 @@ internal sealed class CurveSettings
     /// </summary>
     public object Clone()
     {
-        return new CurveSettings(Order, Smoothness, Closed) { Samples = this.Samples };
+        return new CurveSettings
+        {
+            Order = this.Order,
+            Smoothness = this.Smoothness,
+            Closed = this.Closed,
+            Samples = this.Samples
+        };
     }
 
     #endregion
