@@ -593,7 +593,7 @@ internal sealed class DashPatternHelper
 						}
 						if (System.IO.File.Exists(currentStyleSheet))
 						{
-							using (System.IO.Stream stream2 = new System.IO.FileStream(currentStyleSheet, System.IO.FileMode.Open))
+							using (System.IO.Stream stream2 = new System.IO.FileStream(currentStyleSheet, System.IO.FileMode.Open, System.IO.FileAccess.Read))
 							{
 								return new ObjectTable(argb, stream2);
 							}
