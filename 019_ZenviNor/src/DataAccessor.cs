@@ -227,9 +227,10 @@ internal sealed class DataAccessor : ShapeStyleState
 		int position = Order() + Depth() * index;
 		if (Owner() == ArrayElementType.Int32 || Owner() == ArrayElementType.UInt32)
 		{
-			long first = buffer.ReadInt32(position);
-			long second = buffer.ReadInt32(position + 4);
-			long third = buffer.ReadInt32(position + 8);
+			bool unsigned = Owner() == ArrayElementType.UINT32;
+			long first = unsigned ? (long)(uint)buffer.ReadInt32(position) : buffer.ReadInt32(position);
+			long second = unsigned ? (long)(uint)buffer.ReadInt32(position + 4) : buffer.ReadInt32(position + 4);
+			long third = unsigned ? (long)(uint)buffer.ReadInt32(position + 8) : buffer.ReadInt32(position + 8);
 			return new Range2(first, second, third);
 		}
 		throw new NotImplementedException("Return values other then int32 and uint32 are not supported yet!");
