@@ -56,8 +56,8 @@ internal sealed class DeferredElementFilter : GeometryLoader2
 
     public override void Add5(ToleranceValue value)
     {
-        // Starting a new tolerance scope discards deferred ends without emitting them.
-        pendingEnds = new Queue<NodeBase5>();
+        // Starting a new tolerance scope emits deferred ends first so the nesting stays correct.
+        FlushPendingEnds();
         base.Add5(value);
     }
 
@@ -228,6 +228,11 @@ internal sealed class DeferredElementFilter : GeometryLoader2
         }
 
         // Here pendingEnds is non-empty, so the caller flushes them before adding this node.
+        if (openStarts == null)
+        {
+            openStarts = new Stack<NodeBase5>();
+        }
+
         openStarts.Push(node);
         return false;
     }
