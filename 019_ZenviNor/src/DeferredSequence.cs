@@ -554,7 +554,10 @@ internal sealed partial class DeferredSequence<T0> : IEnumerable<T0>, IEnumerabl
             return array.Length != 0;
         }
 
-        return sequence.GetEnumerator().MoveNext();
+        using (IEnumerator<T0> enumerator = sequence.GetEnumerator())
+        {
+            return enumerator.MoveNext();
+        }
     }
 
     public bool Any(ValueConverter5<T0, bool> predicate)
@@ -592,10 +595,12 @@ internal sealed partial class DeferredSequence<T0> : IEnumerable<T0>, IEnumerabl
         }
 
         int num = 0;
-        IEnumerator enumerator = sequence.GetEnumerator();
-        while (enumerator.MoveNext())
+        using (IEnumerator<T0> enumerator = sequence.GetEnumerator())
         {
-            num++;
+            while (enumerator.MoveNext())
+            {
+                num++;
+            }
         }
 
         return num;
