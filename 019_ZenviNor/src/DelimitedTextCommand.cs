@@ -20,7 +20,7 @@ internal sealed class DelimitedTextCommand : CodecBase3
 
 	public override void Serialize(BufferedStream stream)
 	{
-		StringBuilder text = new StringBuilder(titleOption.GetName());
+		StringBuilder text = new StringBuilder(titleOption?.GetName());
 		int value = stream.ReadByte();
 		bool terminated = false;
 		while (value != -1)
