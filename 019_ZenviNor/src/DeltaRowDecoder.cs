@@ -53,6 +53,11 @@ internal sealed class DeltaRowDecoder : DefaultIndexSettings
             }
             else
             {
+                if (rowLength < 0)
+                {
+                    break; //// invalid data
+                }
+
                 // A row that runs past the limit is cut to the bytes that remain. For example, at
                 // position 10 with a limit of 14, a stored length of 8 becomes 4.
                 if (position + rowLength > length)
