@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 
 /// <summary>
 /// Wraps a render bridge with its backing image so that resolution can be read and text measured.
@@ -17,16 +18,17 @@ internal sealed class DeviceContext3 : IDisposable
     }
 
     /// <summary>
-    /// The static firstAttempt is raised on every failure, so later calls skip a strategy that
-    /// already failed. Once it reaches 2, every call throws at once.
+    /// The static firstAttempt moves past each strategy once it fails, so later calls skip it.
+    /// Once it reaches 2, every call throws at once.
     /// </summary>
     public static DeviceContext3 Create()
     {
         for (int attempt = firstAttempt; attempt < 2; attempt++)
         {
+            RasterImage3 image = null;
             try
             {
-                RasterImage3 image = new RasterImage3(1, 1);
+                image = new RasterImage3(1, 1);
                 // Attempt 0 creates the bridge without a handle. Attempt 1 binds it to a 1x1
                 // image.
                 RenderBridge bridge = attempt == 0
@@ -36,7 +38,12 @@ internal sealed class DeviceContext3 : IDisposable
             }
             catch (Exception)
             {
-                firstAttempt++;
+                if (image != null)
+                {
+                    image.Dispose();
+                }
+
+                Interlocked.CompareExchange(ref firstAttempt, attempt + 1, attempt);
             }
         }
 
@@ -139,7 +146,8 @@ internal sealed class DeviceContext3 : IDisposable
         {
             int scale = 1000;
             TextFont scaledFont = new TextFont(font.GetFamily(), font.GetSize() * scale);
-            FloatPoint size = bridge.Query(text, scaledFont, layoutArea, state);
+            FloatPoint scaledArea = new FloatPoint(layoutArea.GetX() * scale, layoutArea.GetY() * scale);
+            FloatPoint size = bridge.Query(text, scaledFont, scaledArea, state);
             return new FloatPoint(size.GetX() / scale, size.GetY() / scale);
         }
 
