@@ -93,9 +93,8 @@ internal sealed class DgnCurveConverter : DgnElementConverter {
 		float n;
 		float p = m * j;
 		n = k * t;
-		// Only X and Y of the start term are set here; Z then starts from the constructor's
-		// default before the other terms are added.
-		Vector3D2 q = new Vector3D2(start.GetX() * p, start.GetY() * p);
+		// The start term sets X, Y and Z here before the other terms are added.
+		Vector3D2 q = new Vector3D2(start.GetX() * p, start.GetY() * p, start.GetZ() * p);
 		q.SetX(q.GetX() + (control1.GetX() * (3 * m * t) + control2.GetX() * (3 * j * k) + end.GetX() * n));
 		q.SetY(q.GetY() + (control1.GetY() * (3 * m * t) + control2.GetY() * (3 * j * k) + end.GetY() * n));
 		q.SetZ(q.GetZ() + (control1.GetZ() * (3 * m * t) + control2.GetZ() * (3 * j * k) + end.GetZ() * n));
