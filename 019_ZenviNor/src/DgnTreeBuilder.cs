@@ -50,6 +50,9 @@ internal static class DgnTreeBuilder
                 // The tree is created only after the check passes, so a rejected file leaves any
                 // previous tree in place.
                 tree = new ZenviNor.FileFormats.Dgn.V8.Model.Tree.Tree { PathSeparator = "/" };
+                propertyNodes.Clear();
+                summary = null;
+                documentSummary = null;
 
                 // Second pass walks every root entry, storing streams and building nodes.
                 visitor.Root.ForEachChild(visitor.OnEntry, false);
@@ -362,9 +365,9 @@ internal static class DgnTreeBuilder
                     return "None";
                 }
 
-                // Divides the tick count by 1000 and splits the result into hours, minutes and
-                // seconds, e.g. 7384 gives 02:03:04.
-                var total = fileTime / 1000;
+                // Divides the tick count by 10000000 into seconds and splits them into hours,
+                // minutes and seconds, e.g. 73840000000 ticks give 02:03:04.
+                var total = fileTime / 10000000L;
                 var hours = total / 3600;
                 var minutes = (total - 3600 * hours) / 60;
                 var seconds = total - hours * 3600 - minutes * 60;
