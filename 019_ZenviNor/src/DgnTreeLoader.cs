@@ -101,16 +101,17 @@ internal sealed partial class DgnTreeLoader
             NumericSlots slots = new NumericSlots();
             reader.BaseStream.Seek(288, SeekOrigin.Begin);
             Document.Entries[0].Length = reader.ReadInt32();
-            slots.SetFirstInt(reader.ReadInt32());
+            slots.SetFirstInt(Document.Entries[0].Length);
             reader.BaseStream.Seek(292, SeekOrigin.Begin);
             Document.Entries[0].Version = reader.ReadInt32();
-            slots.SetSecondInt(reader.ReadInt32());
+            slots.SetSecondInt(Document.Entries[0].Version);
             reader.BaseStream.Seek(296, SeekOrigin.Begin);
-            Document.Entries[0].Handle = reader.ReadUInt64();
-            slots.SetBigValue(reader.ReadUInt64());
+            ulong bigValue = reader.ReadUInt64();
+            Document.Entries[0].Handle = bigValue;
+            slots.SetBigValue(bigValue);
             reader.BaseStream.Seek(304, SeekOrigin.Begin);
             Document.Entries[0].Scale = reader.ReadDouble();
-            slots.SetRatio(reader.ReadDouble());
+            slots.SetRatio(Document.Entries[0].Scale);
             return slots;
         }
     }
@@ -713,7 +714,7 @@ internal sealed partial class DgnTreeLoader
             FlaggedRecord element = new FlaggedRecord().ReadFrom(reader);
             if (2 * element.Size < 32)
             {
-                element.Size = 36;
+                element.Size = 16;
             }
             SectionHeader section = default(SectionHeader);
             if (element.GetDeleted() != 0)
