@@ -61,9 +61,9 @@ internal class DictionaryVarObject : DwgObjectReader
 	{
 		reader.WriteXData(GetDictionaryVar().XdataContainer);
 		WriteDataHeader();
-		// The writer always puts a reactor count of 0, whatever Numreactors holds, yet WriteFields
-		// still writes every collected reactor.
-		reader.WriteInteger(0);
+		// The writer puts the reactor count held in Numreactors, and WriteFields
+		// writes every collected reactor.
+		reader.WriteInteger(GetDictionaryVar().Numreactors);
 		WriteFooter();
 		GetHelpWriter().__ne7c4a80647f50e22ac669485(false);
 		// The schema number is cast to a byte, so values above 255 keep only their low 8 bits.
