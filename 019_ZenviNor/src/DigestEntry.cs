@@ -63,7 +63,6 @@ internal sealed class DigestEntry : LinkedKeyBase
 	{
 		int hashCode = base.GetHashCode() * 397;
 		int num = (hashCode ^ (int)version) * 397;
-		int digestHash = digest != null ? digest.GetHashCode() : 0;
-		return num ^ digestHash;
+		return num ^ ArrayHelper.GetArrayHashCode(digest);
 	}
 }
