@@ -151,7 +151,7 @@ internal class DimensionObject : CadEntityHandler2
 		dimension.MiddleTextLocation.Z = GetTextElevation();
 		byte b = ReadByteValue();
 		// The byte stores the inverse of flag 128: a clear bit 0 sets 128, and the writer sets bit
-		// 0 when 128 is set.
+		// 0 when 128 is clear.
 		if ((b & 1) == 0)
 		{
 			textFlags |= 128;
@@ -189,7 +189,7 @@ internal class DimensionObject : CadEntityHandler2
 		reader.WriteReal(dimension.MiddleTextLocation.Y);
 		reader.WriteDouble(textElevation);
 		byte b = 0;
-		if ((textFlags & 0x80) > 0)
+		if ((textFlags & 0x80) == 0)
 		{
 			b |= 1;
 		}
