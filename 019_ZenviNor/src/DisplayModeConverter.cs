@@ -27,7 +27,7 @@ internal sealed class DisplayModeConverter : EnumConverterBase<ChannelMode3>
     public override bool TryParse(string text, out ChannelMode3 value)
     {
         // Matching is case-insensitive only if the stored strings are lower case. An unknown text
-        // throws instead of returning false.
+        // returns false.
         string lowered = text.ToLower();
         if (lowered == ResourceStrings2.GetString(-923525110))
         {
@@ -59,6 +59,7 @@ internal sealed class DisplayModeConverter : EnumConverterBase<ChannelMode3>
             return true;
         }
 
-        throw new ArgumentException(ResourceStrings2.GetString(-923334613));
+        value = default(ChannelMode3);
+        return false;
     }
 }
