@@ -498,7 +498,7 @@ internal sealed class DocumentEditor : IDocumentState
 			position = renderOptions.GetPosition();
 			float end = position.GetX();
 			renderOptions.Rollback();
-			FillGap(start, end, fromEdge);
+			FillGap(start, fromEdge ? end : end - start, fromEdge);
 		}
 		else if (fromEdge)
 		{
@@ -543,7 +543,7 @@ internal sealed class DocumentEditor : IDocumentState
 	/// </summary>
 	public void End2()
 	{
-		if (currentRun == null)
+		if (currentRun == null || currentElement == null)
 		{
 			LayoutMath.AdvanceByCount(renderOptions, 1);
 			return;
@@ -556,7 +556,7 @@ internal sealed class DocumentEditor : IDocumentState
 		}
 		float advance = LayoutMath.ScaleByPointSix(renderOptions.GetScaleX());
 		currentRun.SetLabel(currentRun.GetLabel() + ResourceStrings2.GetString(-923334665));
-		currentElement.SetRight(currentElement.GetRight() + advance);
+		currentElement.SetRight(currentElement.GetRight() + advance * UnitScale);
 		LayoutMath.ShiftPosition(renderOptions, advance);
 	}
 
@@ -1026,6 +1026,10 @@ internal sealed class DocumentEditor : IDocumentState
 				if (last is ItemCollectionHolder2 && last.IsFlagged() && ((ItemCollectionHolder2)last).GetItems()[0].GetLabel() == null)
 				{
 					block.GetItems().Remove(last);
+					if (block.GetItems().Count == 0)
+					{
+						emptyBlocks.Add(block);
+					}
 				}
 			}
 		}
