@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Security.Cryptography;
 
 internal sealed class DocumentEncryptionHandler : ContextualItem
 {
@@ -25,7 +26,7 @@ internal sealed class DocumentEncryptionHandler : ContextualItem
         permissions = permissions | reservedBits;
         permissions &= -4;
         byte[] userPassword = BinaryUtil.IsNonEmpty(settings.GetLabel()) ? Encoding.UTF8.GetBytes(settings.GetLabel()) : new byte[0];
-        byte[] ownerPassword = BinaryUtil.IsNonEmpty(settings.GetDescription()) ? Encoding.UTF8.GetBytes(settings.GetDescription()) : documentId;
+        byte[] ownerPassword = BinaryUtil.IsNonEmpty(settings.GetDescription()) ? Encoding.UTF8.GetBytes(settings.GetDescription()) : CreateRandomPassword();
         ComputeOwnerKey(userPassword, ownerPassword);
         ComputeEncryptionKey(documentId, userPassword);
         ComputeUserKey(documentId);
@@ -191,6 +192,16 @@ internal sealed class DocumentEncryptionHandler : ContextualItem
         }
         rc4.KeySetup(encryptionKey);
         rc4.Transform(PasswordPadding, userKey);
+    }
+
+    private static byte[] CreateRandomPassword()
+    {
+        byte[] result = new byte[32];
+        using (RandomNumberGenerator generator = RandomNumberGenerator.Create())
+        {
+            generator.GetBytes(result);
+        }
+        return result;
     }
 
     private static byte[] PadPassword(byte[] password)
