@@ -18,10 +18,10 @@ internal sealed class DocumentInfoIO
 	public static void WriteDocumentInfo(BinaryWriter writer, DocumentProperties properties)
 	{
 		RecordSerializer10.WriteRecord(writer, properties);
-		// The strings are written at their natural length with no padding, so only values of
-		// exactly 64, 32 and 32 characters fill the block that the reader expects.
-		writer.Write(Encoding.Unicode.GetBytes(properties.GetTitle()));
-		writer.Write(Encoding.Unicode.GetBytes(properties.GetAuthor()));
-		writer.Write(Encoding.Unicode.GetBytes(properties.GetSubject()));
+		// The strings are padded with null characters to 64, 32 and 32 characters so that
+		// they fill the block that the reader expects.
+		writer.Write(Encoding.Unicode.GetBytes(properties.GetTitle().PadRight(64, '\0')));
+		writer.Write(Encoding.Unicode.GetBytes(properties.GetAuthor().PadRight(32, '\0')));
+		writer.Write(Encoding.Unicode.GetBytes(properties.GetSubject().PadRight(32, '\0')));
 	}
 }
