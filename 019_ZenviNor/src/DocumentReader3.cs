@@ -535,7 +535,7 @@ internal sealed class DocumentReader3
 		// When the named entry holds an array whose first two items are numbers, they replace the
 		// measured width and height. A shorter array or items that are not numbers keep the
 		// measured size.
-		if (rootNode != null && currentContext.GetNamedBrushes() != null && currentContext.GetNamedBrushes().TryGetValue(ResourceStrings2.GetString(-923431587), out TypedValue value) && value != null && TypedValue.TryGetArray(value, out TypedValue[] values) && values.Length > 1 && TypedValue.TryGetDouble(values[0], out double num3) && TypedValue.TryGetDouble(values[1], out double num4))
+		if (rootNode != null && currentContext != null && currentContext.GetNamedBrushes() != null && currentContext.GetNamedBrushes().TryGetValue(ResourceStrings2.GetString(-923431587), out TypedValue value) && value != null && TypedValue.TryGetArray(value, out TypedValue[] values) && values.Length > 1 && TypedValue.TryGetDouble(values[0], out double num3) && TypedValue.TryGetDouble(values[1], out double num4))
 		{
 			num = num3;
 			num2 = num4;
