@@ -397,10 +397,9 @@ internal class DocumentSession : CadDocument
 				this.AddShape(pair.GetPrimary());
 			}
 		}
-		// GetAudioClip() is dereferenced here before the null check below, so that check cannot
-		// stop a null rasterizer from throwing at this line. A glyph already cached returns its
-		// existing index and adds nothing to the tables.
-		if (this.Core().GetAudioClip().IsGlyphCached(model))
+		// A null rasterizer skips the cache lookup and falls through to return 0. A glyph already
+		// cached returns its existing index and adds nothing to the tables.
+		if (this.Core().GetAudioClip() != null && this.Core().GetAudioClip().IsGlyphCached(model))
 			return this.Core().GetAudioClip().GetCachedGlyphIndex(model);
 		if (this.Core().GetAudioClip() != null)
 		{
@@ -742,7 +741,7 @@ internal class DocumentSession : CadDocument
 
 	/// <summary>
 	/// Every tag is recorded in the order seen, duplicates included. Matching uses the lowercased,
-	/// trimmed tag, so the "php " case, with its trailing space, is never reached. A repeated tag
+	/// trimmed tag, so a tag with a trailing space matches its trimmed case. A repeated tag
 	/// replaces the earlier table.
 	/// </summary>
 	internal void RegisterHandler(string tag, SceneNode2 node, uint checksum, uint offset, uint length)
@@ -804,7 +803,7 @@ internal class DocumentSession : CadDocument
 					this.context.SetTimelineEvent(new MaterialLoader(node, checksum, offset, length));
 					break;
 				}
-			case "php ":
+			case "php":
 				{
 					this.context.SetPageMargins(new BindingElement(node, checksum, offset, length));
 					break;
