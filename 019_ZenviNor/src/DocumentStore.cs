@@ -251,6 +251,7 @@ internal sealed partial class DocumentStore
         if (isNew)
         {
             bool isLinked = resource is PsdDocumentInfo;
+            this.EnsureStores();
             bool inLinked = this.linkedResources[id] != null;
             bool inEmbedded = this.embeddedResources[id] != null;
             if (isLinked)
@@ -399,6 +400,8 @@ internal sealed partial class DocumentStore
         {
             newId = Guid.NewGuid();
             chunk = (RawDataChunk)resource;
+            chunk.SetUniqueId(newId);
+            chunk.SetData(data);
         }
 
         this.items.Add(newId, chunk);
@@ -631,7 +634,7 @@ internal sealed partial class DocumentStore
         PsdDocumentInfo linked = new PsdDocumentInfo(7, Guid.NewGuid(), fileName, extension, string.Empty);
         linked.SetTitle5(fileName);
         linked.SetAuthor(new Uri(filePath).AbsoluteUri);
-        linked.SetCopyright(Path.Combine(GetRelativePath(filePath, this.GetSourceDirectory()), fileName));
+        linked.SetCopyright(Path.Combine(GetRelativePath(this.GetSourceDirectory(), Path.GetDirectoryName(filePath)), fileName));
         linked.SetOffset(new FileInfo(filePath).Length);
         linked.SetTimestamp(File.GetLastWriteTimeUtc(filePath));
         return linked;
