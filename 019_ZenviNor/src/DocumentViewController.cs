@@ -236,9 +236,9 @@ internal sealed class DocumentViewController : IDocumentState, IInteractive
 		}
 
 		// A final character above '\r' means the line did not end in a control character, so the
-		// pen moves along the line; otherwise it drops by one line height. An empty line would
-		// throw here, but TrimEnd can produce one.
-		if (text[text.Length - 1] > '\r')
+		// pen moves along the line; otherwise it drops by one line height. An empty line, which
+		// TrimEnd can produce, moves the pen by its measured width.
+		if (text.Length == 0 || text[text.Length - 1] > '\r')
 		{
 			LayoutMath.ShiftPosition(renderOptions, textSize.GetX());
 		}
@@ -321,7 +321,7 @@ internal sealed class DocumentViewController : IDocumentState, IInteractive
 
 			point = renderOptions.GetPosition();
 			float curr = point.GetX();
-			AddConnectionLine(last, curr, after);
+			AddConnectionLine(last, curr, true);
 		}
 		else
 		{
@@ -515,22 +515,22 @@ internal sealed class DocumentViewController : IDocumentState, IInteractive
 	public void SetAutoFlush(bool repaint)
 	{
 		FontGlyph style = GetStream();
-		// GetBuffer can return null before GetFont or GetActiveFont has been called, and
-		// DrawAdvance would then throw.
+		// GetFont creates the secondary font when it is still missing, so DrawAdvance always has
+		// a font.
 		if (!repaint)
-			style = GetBuffer();
+			style = GetFont(false);
 
 		float charSpacing = style.DrawAdvance();
 
-		// A zero advance sends the text through measurement; the result is not used, and the zero
-		// spacing passes on unchanged.
+		// A zero advance sends the text through measurement, and the measured width becomes the
+		// spacing.
 		if (charSpacing.Equals(0.0f))
 		{
 			if (textMeasurer == null)
 				textMeasurer = new TextMeasurer2();
 
 			TextFont2 tStyle = elementCache.Resolve(style);
-			textMeasurer.MeasureTextLine(ResourceStrings2.GetString(-923334665), tStyle);
+			charSpacing = textMeasurer.MeasureTextLine(ResourceStrings2.GetString(-923334665), tStyle).GetX();
 		}
 
 		float spacing =
