@@ -13,7 +13,17 @@ internal sealed class DocumentWriter3
 	public DocumentWriter3(string path, RenderOptions options)
 	{
 		BinaryUtil.RequireNonEmpty(path, ResourceStrings2.GetString(-922787731));
-		this.Initialize(File.Create(path), options, true);
+		Stream stream = File.Create(path);
+		try
+		{
+			this.Initialize(stream, options, true);
+		}
+		catch
+		{
+			stream.Dispose();
+			File.Delete(path);
+			throw;
+		}
 	}
 
 	public DocumentWriter3(Stream stream, RenderOptions options)
@@ -51,21 +61,27 @@ internal sealed class DocumentWriter3
 		{
 			return;
 		}
-		this.registry.ApplyAll(this.output);
-		this.elementWriter.WriteTo(this.output);
-		this.markupWriter.WriteTo(this.output);
-		int offset = this.output.WriteOffsetTable();
-		this.WriteTrailer(offset);
-		this.output.WriteOperator(ResourceStrings2.GetString(-922787714));
-		// Signing runs after the whole document is written, because it works on the finished
-		// output stream and the reserved contents field.
-		if (this.signatureSection != null)
+		try
 		{
-			SignatureEmbedder.SignAndEmbed(this.GetOutputStream(), this.signatureSection.GetCache().GetTypeIndex(), this.context.GetOptions().GetSource().GetCertificate(), this.context.GetOptions().GetSource().GetTimestampPolicy());
+			this.registry.ApplyAll(this.output);
+			this.elementWriter.WriteTo(this.output);
+			this.markupWriter.WriteTo(this.output);
+			int offset = this.output.WriteOffsetTable();
+			this.WriteTrailer(offset);
+			this.output.WriteOperator(ResourceStrings2.GetString(-922787714));
+			// Signing runs after the whole document is written, because it works on the finished
+			// output stream and the reserved contents field.
+			if (this.signatureSection != null)
+			{
+				SignatureEmbedder.SignAndEmbed(this.GetOutputStream(), this.signatureSection.GetCache().GetTypeIndex(), this.context.GetOptions().GetSource().GetCertificate(), this.context.GetOptions().GetSource().GetTimestampPolicy());
+			}
 		}
-		if (this.ownsStream)
+		finally
 		{
-			this.output.Close();
+			if (this.ownsStream)
+			{
+				this.output.Close();
+			}
 		}
 		this.finished = true;
 	}
