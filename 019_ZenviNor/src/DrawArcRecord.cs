@@ -48,13 +48,13 @@ internal sealed class DrawArcRecord : ObjectBase2
     {
         if (!IsCompact() && size == 24)
         {
-            base.SetDataSize(size);
+            base.SetRecordSize(size);
             return;
         }
 
         if (IsCompact() && size == 16)
         {
-            base.SetDataSize(size);
+            base.SetRecordSize(size);
             return;
         }
 
