@@ -136,7 +136,7 @@ internal sealed class DrawClosedCurveRecord : ObjectBase2
 
 	public override int GetHashCode()
 	{
-		return (scale.GetHashCode() * 397 ^ level) * 397 ^ ((items != null) ? items.GetHashCode() : 0);
+		return (scale.GetHashCode() * 397 ^ level) * 397 ^ ArrayHelper.GetArrayHashCode(items);
 	}
 
 	/// <summary>
