@@ -100,7 +100,7 @@ internal sealed class DrawRectsRecord : ObjectBase2
 
 	public override int GetHashCode()
 	{
-		return (int)(flags * 397) ^ ((children != null) ? children.GetHashCode() : 0);
+		return (int)(flags * 397) ^ ArrayHelper.GetArrayHashCode(children);
 	}
 
 	/// <summary>
