@@ -120,8 +120,7 @@ internal sealed class DrawStringRecord : ObjectBase2
 		}
 		if (brushId == other.brushId && object.Equals(font, other.font) && string.Equals(text, other.text))
 		{
-			// Payloads compare element by element, but the hash below uses the array's reference
-			// hash, so equal records with separate payload arrays can hash differently.
+			// Payloads compare element by element, as the hash below hashes them.
 			return TextLayout2.ArraysEqual<byte>(payload, other.payload);
 		}
 		return false;
@@ -149,7 +148,7 @@ internal sealed class DrawStringRecord : ObjectBase2
 		int result = (this.positionX * 397 ^ this.positionY) * 397;
 		result = (result ^ this.brushId) * 397;
 		int fontHash = this.font != null ? this.font.GetHashCode() : 0;
-		return ((result ^ fontHash) * 397 ^ (this.text != null ? this.text.GetHashCode() : 0)) * 397 ^ (this.payload != null ? this.payload.GetHashCode() : 0);
+		return ((result ^ fontHash) * 397 ^ (this.text != null ? this.text.GetHashCode() : 0)) * 397 ^ ArrayHelper.GetArrayHashCode(this.payload);
 	}
 
 	public override string ToString()
