@@ -88,6 +88,7 @@ internal sealed class DrawingCanvas : CanvasBase
                     if (invertPattern != null)
                     {
                         DrawImage((FloatRect)bounds, invertPattern, ImageFormat2.SrcInvert);
+                        invertPattern.Dispose();
                     }
                     break;
                 case ColorIndex.DestAndPattern:
@@ -95,6 +96,7 @@ internal sealed class DrawingCanvas : CanvasBase
                     if (andPattern != null)
                     {
                         DrawImage((FloatRect)bounds, andPattern, ImageFormat2.SrcAnd);
+                        andPattern.Dispose();
                     }
                     break;
                 case ColorIndex.SrcInvert:
@@ -219,6 +221,7 @@ internal sealed class DrawingCanvas : CanvasBase
                     texture.SetPixelData(stream.ToArray());
                 }
             }
+            raster.Dispose();
         }
         else
         {
@@ -543,15 +546,15 @@ internal sealed class DrawingCanvas : CanvasBase
             }
             else if ((type & OleValue.BezierTo) == OleValue.BezierTo)
             {
-                // A Bézier segment needs this entry plus the next two exact BezierTo entries as
-                // its control and end points. An incomplete run is skipped, or throws when strict
-                // is set.
-                if (k + 2 < types.Length && types[k + 1] == OleValue.BezierTo && types[k + 2] == OleValue.BezierTo)
+                // A Bézier segment needs this entry plus the next two BezierTo entries as its
+                // control and end points; the last may carry the close flag. An incomplete run is
+                // skipped, or throws when strict is set.
+                if (k + 2 < types.Length && types[k + 1] == OleValue.BezierTo && (types[k + 2] & ~OleValue.CloseFigure) == OleValue.BezierTo)
                 {
                     path.AddBezierSegments(new Vector3D2[] { current, (Vector3D2)points[k], (Vector3D2)points[k + 1], (Vector3D2)points[k + 2] });
                     current = (Vector3D2)points[k + 2];
                     k += 2;
-                    if ((type & OleValue.CloseFigure) == OleValue.CloseFigure)
+                    if ((types[k] & OleValue.CloseFigure) == OleValue.CloseFigure)
                     {
                         break;
                     }
@@ -899,7 +902,7 @@ internal sealed class DrawingCanvas : CanvasBase
                 BmpImage bitmap = new BmpImage(destRect.Width, destRect.Height);
                 ClippedRegion region = new ClippedRegion(pattern, pattern.GetBounds());
                 CommandRecorder recorder = new CommandRecorder(bitmap);
-                recorder.DrawRectangle((ScalarBase)region, destRect);
+                recorder.DrawRectangle((ScalarBase)region, new Rectangle(0, 0, destRect.Width, destRect.Height));
                 return bitmap;
             }
         }
