@@ -268,17 +268,10 @@ internal sealed class DrawingCommandHandler : SlotForwarder
 			DrawingModel converted = document.Render(data, null);
 			EquatableKey data2 = new StringToken(table[(ushort)num2]);
 			DrawingModel converted2 = document.Render(data2, null);
-			double xOffset = 0.0;
-			double yOffset = 0.0;
-			if (converted2 != null)
-			{
-				// The offset is computed only when the second shape renders; otherwise the first
-				// is placed at the origin.
-				xOffset = GetHost().GetMinX() + num4 - num5;
-				yOffset = GetHost().GetMaxY() + num3;
-			}
 			if (converted != null)
 			{
+				double xOffset = GetHost().GetMinX() + num4 - num5;
+				double yOffset = GetHost().GetMaxY() + num3;
 				recorder.AddTransformedPaths(converted.GetShapes(), xOffset, yOffset);
 			}
 			if (converted2 != null)
@@ -470,8 +463,15 @@ internal sealed class DrawingCommandHandler : SlotForwarder
 		if (countGate.HasPendingItems())
 		{
 			double offset = GetTextures().Pop();
-			DoublePair line = CanvasPathHelper.AddPointRelative(this, 0.0, offset);
-			recorder.AddPoint(line);
+			if (!curveBuilder.IsBuilding())
+			{
+				DoublePair line = CanvasPathHelper.AddPointRelative(this, 0.0, offset);
+				recorder.AddPoint(line);
+			}
+			else
+			{
+				curveBuilder.AddPoint(0.0, offset);
+			}
 		}
 		else
 		{
