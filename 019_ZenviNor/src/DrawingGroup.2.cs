@@ -93,6 +93,8 @@ internal sealed partial class DrawingGroup : ContentBase, IContentGroup
         }
         group.contentId = this.contentId;
         group.contentLayer = this.contentLayer;
+        group.SetOffsetX(this.GetOffsetX());
+        group.SetOffsetY(this.GetOffsetY());
         if (this.style != null)
         {
             group.style = (Style)((ItemMap<PathItem, LabelItem>)this.style).Clone();
