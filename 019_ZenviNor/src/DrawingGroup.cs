@@ -263,7 +263,7 @@ public class DrawingGroup : NodeBase5
         float halfHeight = imageHeight * 0.5f;
         // Maps normalized coordinates onto pixels using half the image size as both scale and
         // offset, so -1..1 spans 0..width.
-        Matrix42 screenMatrix = new Matrix42(halfWidth, 0f, 0f, halfWidth, 1f, halfHeight, 0f, halfHeight, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 1f);
+        Matrix42 screenMatrix = new Matrix42(halfWidth, 0f, 0f, halfWidth, 0f, halfHeight, 0f, halfHeight, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 1f);
         using (RasterImage3 raster = new RasterImage3((int)imageWidth, (int)imageHeight))
         {
             RasterCanvas2 canvas = new RasterCanvas2(screenMatrix, new PixelGridAdapter(raster));
@@ -294,7 +294,7 @@ public class DrawingGroup : NodeBase5
                 }
                 // The texture's origin is set to minus half the size, so the texture is centered
                 // on zero.
-                BitmapTexture texture = new BitmapTexture(new Vector3D2((double)(-height / 2f), (double)(-width / 2f)), new FloatPoint(width, height), stream.ToArray());
+                BitmapTexture texture = new BitmapTexture(new Vector3D2((double)(-width / 2f), (double)(-height / 2f)), new FloatPoint(width, height), stream.ToArray());
                 texture.SetParent(GetParent());
                 return texture;
             }
