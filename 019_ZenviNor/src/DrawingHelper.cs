@@ -80,7 +80,7 @@ internal static class DrawingHelper {
         float height = 0;
         // The file's decimal mark is swapped for the current culture's separator so that parsing
         // with CurrentCulture accepts it.
-        string separator = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator;
+        string separator = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
         technique = FindNode(state.Geometry, ResourceStrings2.GetString(-923696785));
         if (technique != null)
         {
