@@ -218,8 +218,9 @@ internal class DrawingModel
 				Monitor.Enter(syncRoot, ref lockTaken);
 				if (bounds == null)
 				{
-					bounds = new Vector42();
-					ComputeBounds(bounds);
+					Vector42 computed = new Vector42();
+					ComputeBounds(computed);
+					Volatile.Write(ref bounds, computed);
 				}
 			}
 			finally
