@@ -66,17 +66,17 @@ internal sealed class DrawingRenderer2 : VisualNode
     finally
     {
       ((IDisposable) tempFiles).Dispose();
+      this.recorder.EndRecording();
+      // Brushes and images must stay alive until recording ends, because the recorded commands may
+      // still reference them. They are disposed only here.
+      foreach (IDisposable disposable in this.disposables)
+        disposable.Dispose();
+      this.disposables.Clear();
+      // Scale and units are put back in reverse order of how they were set, also when an
+      // exception escapes.
+      this.recorder.SetScale(unitScale);
+      this.recorder.SetUnits(unitType);
     }
-    this.recorder.EndRecording();
-    // Brushes and images must stay alive until recording ends, because the recorded commands may
-    // still reference them. They are disposed only here.
-    foreach (IDisposable disposable in this.disposables)
-      disposable.Dispose();
-    this.disposables.Clear();
-    // Scale and units are put back in reverse order of how they were set. This is skipped if an
-    // exception escapes, since these lines sit outside the finally.
-    this.recorder.SetScale(unitScale);
-    this.recorder.SetUnits(unitType);
   }
 
     /// <summary>
@@ -98,12 +98,17 @@ internal sealed class DrawingRenderer2 : VisualNode
             }
             AffineMatrix7 matrix = DrawingRenderer2.CreateOffsetMatrix(this.recorder, x, y);
             matrix.Scale(scale, scale, InsertMode.Prepend);
-            // The world transform is restored only on a normal return. An exception from Draw
-            // leaves the measuring matrix set on the surface.
+            // The world transform is restored on return, also when Draw throws.
             AffineMatrix7 saved = this.recorder.GetWorldTransform();
             this.recorder.SetWorldTransform(matrix);
-            this.Draw(obj);
-            this.recorder.SetWorldTransform(saved);
+            try
+            {
+                this.Draw(obj);
+            }
+            finally
+            {
+                this.recorder.SetWorldTransform(saved);
+            }
             ZenviNor.PointF pointF = DrawingRenderer2.FromPoints(size.ToPointF(), this.recorder);
             return new ZenviNor.SizeF(pointF.X * scale, pointF.Y * scale);
         }
