@@ -219,8 +219,8 @@ internal sealed class DrawingState2
         copy.depth = depth;
         copy.scaleX = scaleX;
         copy.scaleY = scaleY;
-        // Throws if text is null, since ToCharArray is called without a check.
-        copy.text = new System.String(text.ToCharArray());
+        // Text stays null if the source text is null.
+        copy.text = text == null ? null : new System.String(text.ToCharArray());
         return copy;
     }
 
@@ -254,9 +254,9 @@ internal sealed class DrawingState2
             return false;
         }
 
-        // Arrays compare by reference here, so two states with equal but separate sample arrays
-        // are unequal.
-        if (!Equals(samples, other.samples))
+        // Arrays compare element by element, so two states with equal but separate sample arrays
+        // are equal.
+        if (!ArrayHelper.ArrayEquals<float>(samples, other.samples))
         {
             return false;
         }
@@ -345,11 +345,18 @@ internal sealed class DrawingState2
     }
 
     /// <summary>
-    /// Hash comes from the base object, so equal states usually hash differently; keep that in mind
-    /// before using instances as dictionary keys.
+    /// Hash comes from a subset of the fields compared in Equals, so equal states hash alike.
     /// </summary>
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        unchecked
+        {
+            int hash = 17;
+            hash = hash * 31 + precision;
+            hash = hash * 31 + (visible ? 1 : 0);
+            hash = hash * 31 + (enabled ? 1 : 0);
+            hash = hash * 31 + (text == null ? 0 : text.GetHashCode());
+            return hash;
+        }
     }
 }
