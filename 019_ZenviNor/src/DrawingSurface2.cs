@@ -640,7 +640,7 @@ internal sealed class DrawingSurface2 : IGraphicsContext2, IDisposable
 	public void DrawImage(Canvas2 image, float x, float y, FloatRect srcRect, UnitKind srcUnit)
 	{
 		FloatRect destination = new FloatRect(x, y, srcRect.GetWidth(), srcRect.GetHeight());
-		this.DrawImage(image, destination, srcRect, UnitKind.Pixel);
+		this.DrawImage(image, destination, srcRect, srcUnit);
 	}
 
 	public void DrawImage(Canvas2 image, Offset2D[] destPoints, FloatRect srcRect, UnitKind srcUnit)
