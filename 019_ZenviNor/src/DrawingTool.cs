@@ -278,9 +278,7 @@ internal class DrawingTool : ImageEditorBase<ShapeStyle, PayloadHolderBase>
             SetScaleX(
                 GetState().GetContext().GetPageSize().GetHeight()
                 - OriginPt.GetY()
-                - (GetState().GetContext().GetPageSize().GetHeight()
                 - GetState().GetContext().GetBottomMargin()
-                )
                 );
         }
 
@@ -543,8 +541,8 @@ internal class DrawingTool : ImageEditorBase<ShapeStyle, PayloadHolderBase>
         {
             x1 = AnchorPt.GetX() + x1;
             y1 = AnchorPt.GetY() + y1;
-            x2 = x1 + x2;
-            y2 = y1 + y2;
+            x2 = AnchorPt.GetX() + x2;
+            y2 = AnchorPt.GetY() + y2;
         }
 
         // The centre comes from the slopes of the two chords. Vertical or collinear chords divide
