@@ -298,11 +298,11 @@ internal sealed class DropShadowEffect : IDrawingState
             tempAngle = effect.GetAngle();
         }
 
-        // Each offset is rounded by adding 0.5 and truncating. For example, distance 3 at 90
-        // degrees gives X = -(int)(0 + 0.5) = 0 and Y = (int)(3 + 0.5) = 3. X is negated so that
+        // Each offset is rounded by adding 0.5 and flooring. For example, distance 3 at 90
+        // degrees gives X = -floor(0 + 0.5) = 0 and Y = floor(3 + 0.5) = 3. X is negated so that
         // the shadow falls opposite the light.
-        int tempOffsetX = -(int)(effect.GetDistance() * Math.Cos(Math.PI * (tempAngle / 180.0)) + 0.5);
-        int tempOffsetY = (int)(effect.GetDistance() * Math.Sin(Math.PI * (tempAngle / 180.0)) + 0.5);
+        int tempOffsetX = -(int)Math.Floor(effect.GetDistance() * Math.Cos(Math.PI * (tempAngle / 180.0)) + 0.5);
+        int tempOffsetY = (int)Math.Floor(effect.GetDistance() * Math.Sin(Math.PI * (tempAngle / 180.0)) + 0.5);
 
         int width, height;
         // The buffer grows by size on each side. For example, a width of 100 with size 7 gives
