@@ -436,8 +436,8 @@ internal sealed class DwfExporter3 : IRenderOptions3, IDisposable
     /// </summary>
     public void Dispose()
     {
-        // Throws if Prepare was never called, because the output is still null.
-        if (GetColor().OpenStream() != null)
+        // Nothing is released if Prepare was never called, because the output is still null.
+        if (GetColor() != null && GetColor().OpenStream() != null)
             GetColor().OpenStream().Dispose();
     }
 
