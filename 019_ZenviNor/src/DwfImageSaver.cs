@@ -160,8 +160,8 @@ internal sealed class DwfImageSaver : IImageExporter
                 var points = new IntPoint[]
                 {
                         new IntPoint(0,0),
-                        new IntPoint((int)w,0),
-                        new IntPoint(0,(int)h)
+                        new IntPoint(sourceImg.GetWidth(),0),
+                        new IntPoint(0,sourceImg.GetHeight())
                 };
                 var srcRect = new IntRectangle(
                     0,
@@ -170,7 +170,7 @@ internal sealed class DwfImageSaver : IImageExporter
                     sourceImg.GetHeight()
                 );
 
-                // The canvas size is truncated to whole pixels here and in the points above.
+                // The canvas size is truncated to whole pixels here.
                 using (var bmp = new RasterImage3((int)w, (int)h))
                 {
                     using (var g = RenderBridge.FromHandle(bmp))
@@ -244,12 +244,20 @@ internal sealed class DwfImageSaver : IImageExporter
 
         // The load result is a shared Image; anything other than a DwfImage of the same package
         // format is rejected.
-        var sourceImage = ZenviNor.Image.Load(fileInfo.FullName) as DwfImage;
+        var loadedImage = ZenviNor.Image.Load(fileInfo.FullName);
+        var sourceImage = loadedImage as DwfImage;
         if (sourceImage == null)
+        {
+            if (loadedImage != null)
+                loadedImage.Dispose();
             return false;
+        }
 
         if (!sourceImage.GetPackage().IsFormat(ResourceStrings2.GetString(-923304740)))
+        {
+            sourceImage.Dispose();
             return false;
+        }
 
         foreach (IDrawingSurface2 layout in sourceImage.GetPackage().GetPages())
         {
@@ -288,12 +296,20 @@ internal sealed class DwfImageSaver : IImageExporter
         if (!fileInfo.Exists)
             return false;
 
-        var sourceImage = ZenviNor.Image.Load(fileInfo.FullName) as DwfImage;
+        var loadedImage = ZenviNor.Image.Load(fileInfo.FullName);
+        var sourceImage = loadedImage as DwfImage;
         if (sourceImage == null)
+        {
+            if (loadedImage != null)
+                loadedImage.Dispose();
             return false;
+        }
 
         if (!sourceImage.GetPackage().IsFormat(ResourceStrings2.GetString(-923304425)))
+        {
+            sourceImage.Dispose();
             return false;
+        }
 
         foreach (IDrawingSurface2 layout in sourceImage.GetPackage().GetPages())
         {
@@ -343,7 +359,7 @@ internal sealed class DwfImageSaver : IImageExporter
             return false;
 
         DwfImage loadedDwf;
-        using (var fileStream = new global::System.IO.FileStream(fileInfo.FullName, FileMode.Open))
+        using (var fileStream = new global::System.IO.FileStream(fileInfo.FullName, FileMode.Open, FileAccess.Read, FileShare.Read))
         using (var img = ZenviNor.Image.Load(fileStream))
         {
             using (var memStream = new global::System.IO.MemoryStream())
