@@ -209,10 +209,11 @@ internal sealed class DwfPageRenderer : CadPageRenderer
 		}
 		// Coordinates beyond 10000 in X or Y move the page to the origin. Example: min (25000,
 		// 300), max (26000, 900) gives offset (25000, 300), max (1000, 600), min (0, 0).
+		offset = new Vector3D2();
 		if (minPoint.GetX() > 10000.0 || minPoint.GetY() > 10000.0)
 		{
-			// The offset keeps a reference to this min point object and is not reset when the
-			// condition fails, so a previous page's offset stays in effect.
+			// The offset keeps a reference to this min point object; pages that are not moved
+			// keep the zero offset set above.
 			offset = minPoint;
 			// maxPoint is changed in place; obj and obj2 are the same object as maxPoint.
 			Vector3D2 obj = maxPoint;
