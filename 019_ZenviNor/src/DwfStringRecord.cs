@@ -128,8 +128,8 @@ internal sealed class DwfStringRecord : DwfWhipObject
 
         string[] ownerRest = info.Split('/');
         SetOwner(ownerRest[0], reader);
-        // Input without a '/' has no second part, so indexing ownerRest[1] throws for such text.
-        string[] typeRest = ownerRest[1].Split(';');
+        // Input without a '/' has no second part, so type and locale are empty for such text.
+        string[] typeRest = (ownerRest.Length > 1 ? ownerRest[1] : string.Empty).Split(';');
         SetType(typeRest[0], reader);
         // With no ';' the locale is empty; for "a/b;c" owner is "a", type "b", locale "c".
         if (typeRest.Length == 1)
