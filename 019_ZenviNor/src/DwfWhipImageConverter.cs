@@ -55,20 +55,21 @@ internal sealed class DwfWhipImageConverter : IDwfDrawableVisitor, IDrawableConv
 					// bytes per row. For example, 5 columns of RGB is 15 bytes, and with a stride
 					// of 16 the padding is 1.
 					padding = data.ThirdIndex() - cols * 3;
-					// Swaps the first and third byte of each pixel in place, which turns RGB order
-					// into the BGR order of the bitmap. This changes imageBase.BinaryData itself,
-					// so a second conversion of the same image swaps the bytes back.
-					for (i = 0; i + 2 < imageBase.BinaryData.Length; i += 3)
+					// Swaps the first and third byte of each pixel in a copy of the data, which
+					// turns RGB order into the BGR order of the bitmap. imageBase.BinaryData is left
+					// as it is, so a second conversion of the same image gives the same result.
+					byte[] rgbData = (byte[])imageBase.BinaryData.Clone();
+					for (i = 0; i + 2 < rgbData.Length; i += 3)
 					{
-						byte a = imageBase.BinaryData[i];
-						imageBase.BinaryData[i] = imageBase.BinaryData[i + 2];
-						imageBase.BinaryData[i + 2] = a;
+						byte a = rgbData[i];
+						rgbData[i] = rgbData[i + 2];
+						rgbData[i + 2] = a;
 					}
 
 					imageData = new byte[imageBase.BinaryData.Length + padding * rows];
 					for (j = 0; j < rows; j++)
 					{
-						Buffer.BlockCopy(imageBase.BinaryData, j * cols * 3, imageData, j * (cols * 3 + padding), cols * 3);
+						Buffer.BlockCopy(rgbData, j * cols * 3, imageData, j * (cols * 3 + padding), cols * 3);
 					}
 
 					System.Runtime.InteropServices.Marshal.Copy(imageData, 0, ptr, imageData.Length);
