@@ -572,6 +572,9 @@ internal sealed class DwfWhipParser : IWhipDataReader
         if (ch == '.' || ch == ',')
         {
             this.WriteBytes(temp);
+
+            // No integer digits: read the integer part as a zero.
+            temp = new byte[] { (byte)'0' };
         }
 
         if (!CharClassifier.IsDigitChar(temp[0]))
