@@ -263,6 +263,8 @@ internal sealed class DwfWhipWriter : DwfOutput
         }
         if (group.GetPaint() != null && group.IsVisibleFromAncestors())
         {
+            isFilling = false;
+            fillPaths = null;
             OpenStream().WriteByte(102);
         }
         if (group.GetCurrent() != default(Transform2))
@@ -423,7 +425,7 @@ internal sealed class DwfWhipWriter : DwfOutput
     {
         // Undoes the writer's scale before appending the current transform, so the rendered image
         // is sized in source units.
-        Transform2 transform = new Transform2(1.0 / scale, 0.0, 1.0 / scale, 0.0, 0.0, 0.0);
+        Transform2 transform = new Transform2(1.0 / scale, 0.0, 0.0, 1.0 / scale, 0.0, 0.0);
         transform.Multiply(currentTransform, MatrixOrder.Append);
         Visit(group.RenderToImage(transform, ImageFormatId.GetPng()));
     }
