@@ -69,7 +69,7 @@ internal sealed class DwfxExporter3 : RenderVisitor
         // largest coordinate of 2.5, power stops at 10, since 2.5e10 > 2147483647. Z is not
         // checked.
         for (power = 0;
-             !(System.Math.Abs(maximumPoint.GetX() * System.Math.Pow(10, power)) > int.MaxValue) && !(System.Math.Abs(maximumPoint.GetY() * System.Math.Pow(10, power)) > int.MaxValue) && !(System.Math.Abs(minimumPoint.GetX() * System.Math.Pow(10, power)) > int.MaxValue) && !(System.Math.Abs(minimumPoint.GetY() * System.Math.Pow(10, power)) > int.MaxValue);
+             !double.IsInfinity(System.Math.Pow(10, power)) && !(System.Math.Abs(maximumPoint.GetX() * System.Math.Pow(10, power)) > int.MaxValue) && !(System.Math.Abs(maximumPoint.GetY() * System.Math.Pow(10, power)) > int.MaxValue) && !(System.Math.Abs(minimumPoint.GetX() * System.Math.Pow(10, power)) > int.MaxValue) && !(System.Math.Abs(minimumPoint.GetY() * System.Math.Pow(10, power)) > int.MaxValue);
              power++)
         {
         }
