@@ -160,8 +160,8 @@ internal sealed partial class DwgCopier : IRefreshable2
         target.Dimtm = source.Dimtm;
         // NaN is treated as unset for these double values, and each gets its own fallback.
         target.DimtolScale = double.IsNaN(source.DimtolScale) ? 1.0 : source.DimtolScale;
-        // For example, a NaN Dimtfac becomes PI / 4, about 0.785.
-        target.Dimtfac = double.IsNaN(source.Dimtfac) ? Math.PI / 4 : source.Dimtfac;
+        // For example, a NaN Dimtfac becomes 1.0.
+        target.Dimtfac = double.IsNaN(source.Dimtfac) ? 1.0 : source.Dimtfac;
         target.Dimtfill = source.Dimtfill;
         target.Dimtol = source.Dimtol;
         target.Dimlim = source.Dimlim;
@@ -443,8 +443,8 @@ internal sealed partial class DwgCopier : IRefreshable2
         target.TextDirectionNegative = source.TextDirectionNegative;
         target.BlockAttributeIndex = source.BlockAttributeIndex;
         target.ContentScale = source.ContentScale;
-        target.EnableOverallScale = source.EnableUseDefaultContent;
-        target.EnableUseDefaultContent = source.EnableOverallScale;
+        target.EnableOverallScale = source.EnableOverallScale;
+        target.EnableUseDefaultContent = source.EnableUseDefaultContent;
         target.OverallScale = source.OverallScale;
         target.TextAttachmentDirection = source.TextAttachmentDirection;
         target.TopTextAttachmentDirection = source.TopTextAttachmentDirection;
