@@ -29,9 +29,9 @@ internal class DwgObjectReaderFactory
 		// The table is static and shared by every factory instance and subclass, so it is filled
 		// only by the first construction in the process. The check outside the lock skips locking
 		// on every later construction. The second check inside the lock stops two threads that
-		// both saw Count == 0 from adding duplicate keys, which would make Hashtable.Add throw
-		// ArgumentException.
-		if (readerCreators.Count == 0)
+		// both saw the table unfilled from adding duplicate keys, which would make Hashtable.Add
+		// throw ArgumentException.
+		if (!readerCreatorsFilled)
 		{
 			lock (readerCreators)
 			{
@@ -202,6 +202,7 @@ internal class DwgObjectReaderFactory
 					readerCreators.Add(AcDbObjectType.ACDB_DMDIMOBJECTCONTEXTDATA_CLASS, new ObjectFactory7(CreateDmDimObjectContextDataReader));
 					readerCreators.Add(AcDbObjectType.ACDB_ORDDIMOBJECTCONTEXTDATA_CLASS, new ObjectFactory7(CreateOrdDimObjectContextDataReader));
 					readerCreators.Add(AcDbObjectType.ACDB_FCFOBJECTCONTEXTDATA_CLASS, new ObjectFactory7(CreateFcfObjectContextDataReader));
+					readerCreatorsFilled = true;
 				}
 			}
 		}
@@ -213,6 +214,8 @@ internal class DwgObjectReaderFactory
 	/// constructor.
 	/// </summary>
 	private static readonly Hashtable readerCreators = new Hashtable();
+
+	private static volatile bool readerCreatorsFilled;
 
 	/// <summary>
 	/// Picks the factory class for the file from the reader's label. Several labels map to the same
