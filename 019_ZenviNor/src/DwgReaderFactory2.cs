@@ -65,7 +65,7 @@ internal sealed class DwgReaderFactory2 : DwgObjectReaderFactory
         {
             // The original message is appended directly after the fixed text with no separator
             // between them.
-            throw new System.Exception("Cannot read AcDbObjects. DWG file error" + ex.Message);
+            throw new System.Exception("Cannot read AcDbObjects. DWG file error" + ex.Message, ex);
         }
     }
 
