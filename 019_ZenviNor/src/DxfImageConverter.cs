@@ -100,7 +100,7 @@ internal sealed class DxfImageConverter
 			// handle ranges do not overlap.
 			document.SetVersion(EldeTixHelpers.GetHandleSeed(image));
 			document.SetLineTypes(image.LineTypes);
-			document.ProcessStyles(image.Styles);
+			image.Styles = document.ProcessStyles(image.Styles);
 			EldeTixHelpers.SetHandleSeed(image, document.GetVersion() + document.GetEntityCount());
 		}
 		image.fnla = documents;
