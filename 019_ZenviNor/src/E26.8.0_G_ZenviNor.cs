@@ -70,10 +70,10 @@ internal sealed class RegionClipLoader : ZenviNor.IPartialArgb32PixelLoader {
             int[] padded = new int[target.Width * target.Height];
             int left = pixelsRectangle.X;
             int width = pixelsRectangle.Width;
-            // Right margin = target right minus the block's right edge in source coordinates. For
+            // Right margin = target width minus the block's right edge in target coordinates. For
             // example, with bounds 0..100 and a block covering 10..60 after an offset of 0, the
             // margin is 40.
-            int rightPadding = bounds.Right - (pixelsRectangle.Right - offset.X);
+            int rightPadding = bounds.Width - (left + width);
             int destinationIndex = 0;
             int sourceIndex = 0;
             for (int row = 0; row < pixelsRectangle.Height; row++) {
@@ -131,7 +131,7 @@ internal sealed class PlotObjectKindConverter : FilterKind2 {
         if (code != GetCode()) {
             return false;
         }
-        result = new DashPatternPen();
+        result = new PlotObjectKindConverter();
         return true;
     }
 }
