@@ -38,6 +38,7 @@ internal sealed class EdgeListBuilder2 : IEntityConverter2
                 edges.Add(new LineSegment4(leftPoint.GetStart(), rightPoint.GetStart()));
                 edges.Add(new LineSegment4(leftPoint.GetEnd(), rightPoint.GetEnd()));
             }
+            lineAlignment = alignment;
         }
 
         return new ItemCollections(edges);
