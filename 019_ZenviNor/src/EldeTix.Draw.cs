@@ -487,8 +487,7 @@ internal sealed class ConfigEntry : ConfigBase
     /// </summary>
     protected bool EqualsCore(ConfigEntry other)
     {
-        // Payload arrays are compared by content here, while GetHashCode uses the array reference,
-        // so equal entries with distinct payload arrays can hash differently.
+        // Payload arrays are compared by content here, and GetHashCode hashes them by content too.
         return EqualsBase(other)
             && this.identifier.Matches(other.identifier)
             && this.GetRevision() == other.GetRevision()
@@ -517,7 +516,7 @@ internal sealed class ConfigEntry : ConfigBase
             var hash = base.GetHashCode ();
             hash = (hash * 397) ^ this.identifier.GetHashCode();
             hash = (hash * 397) ^ (int)this.GetRevision ();
-            hash = (hash * 397) ^ (this.GetPayload () != null ? this.GetPayload ().GetHashCode () : 0);
+            hash = (hash * 397) ^ ArrayHelper.GetArrayHashCode (this.GetPayload ());
             hash = (hash * 397) ^ (this.GetTag () != null ? this.GetTag ().GetHashCode () : 0);
             return hash;
         }
