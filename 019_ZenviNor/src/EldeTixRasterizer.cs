@@ -782,7 +782,7 @@ internal sealed class EldeTixRasterizer : CadRasterizerBase
             // The loop stops at a viewport with the reserved name (case-insensitive) or at the
             // only unnamed one. If neither is found, the last viewport in the list is used.
             if ((viewport.Name == null && Drawing().ViewPorts.Count == 1)
-                || string.Equals(viewport.Name.ToLowerInvariant(), StringTable.Get(1544451724)))
+                || (viewport.Name != null && string.Equals(viewport.Name.ToLowerInvariant(), StringTable.Get(1544451724))))
             {
                 break;
             }
@@ -1105,7 +1105,7 @@ internal sealed class EldeTixRasterizer : CadRasterizerBase
 
             //Check for viewport recursion
             CadBaseEntity[] parents = entityStack.ToArray();
-            for (int i = 0; i < parents.Length - 1; i++)
+            for (int i = 1; i < parents.Length; i++)
             {
                 CadViewport parent = parents[i] as CadViewport;
                 if (parent != null && parent == viewport)
@@ -1172,8 +1172,6 @@ internal sealed class EldeTixRasterizer : CadRasterizerBase
     /// <returns>The page content, or null if nothing was drawn</returns>
     public PageContent RenderEntities(CadBaseEntity[] entities, string layoutHandle, CadBaseEntity single)
     {
-        // The array is pushed so CheckViewport can search the siblings of the current entity.
-        EntityArrayStack.Push(entities);
         ExportResult result;
         PageContent content = new PageContent();
         int viewportCount = 0;
@@ -1183,6 +1181,9 @@ internal sealed class EldeTixRasterizer : CadRasterizerBase
         {
             return content;
         }
+
+        // The array is pushed so CheckViewport can search the siblings of the current entity.
+        EntityArrayStack.Push(entities);
 
         CadBaseEntity[] toRender = single == null ? entities : new CadBaseEntity[] { single };
 
@@ -1271,8 +1272,16 @@ internal sealed class EldeTixRasterizer : CadRasterizerBase
             }
 
             // Cancellation is checked after each entity, once it has been popped.
-            GetCancellationToken();
-            GetCancellationToken().ThrowIfCancellationRequested();
+            try
+            {
+                GetCancellationToken();
+                GetCancellationToken().ThrowIfCancellationRequested();
+            }
+            catch (OperationCanceledException)
+            {
+                EntityArrayStack.Pop();
+                throw;
+            }
         }
 
         EntityArrayStack.Pop();
@@ -1306,7 +1315,6 @@ internal sealed class EldeTixRasterizer : CadRasterizerBase
             DrawingContext = new DrawingContextHandle(ExportContext.Current.CreateHandle());
         }
 
-        EntityArrayStack.Push(entities);
         List<PagePoint> bounds = new List<PagePoint>();
         int viewportCount = 0;
 
@@ -1314,6 +1322,8 @@ internal sealed class EldeTixRasterizer : CadRasterizerBase
         {
             return bounds;
         }
+
+        EntityArrayStack.Push(entities);
 
         // The first pass measures every entity except rays. Rays are measured only if that pass
         // gives fewer than two points. Viewports take part in both passes.
@@ -1323,8 +1333,16 @@ internal sealed class EldeTixRasterizer : CadRasterizerBase
         {
             foreach (CadBaseEntity entity in entities)
             {
-                GetCancellationToken();
-                GetCancellationToken().ThrowIfCancellationRequested();
+                try
+                {
+                    GetCancellationToken();
+                    GetCancellationToken().ThrowIfCancellationRequested();
+                }
+                catch (OperationCanceledException)
+                {
+                    EntityArrayStack.Pop();
+                    throw;
+                }
                 try
                 {
                     entityStack.Push(entity);
