@@ -171,9 +171,8 @@ internal sealed class Element4
     {
         AffineMatrix3 scaleMatrix = new AffineMatrix3();
 
-        // The first scale factor is the product of X and Y, the second is X alone; for example X 2
-        // and Y 3 give 6 and 2.
-        scaleMatrix.SetScale(scaleX * scaleY, scaleX);
+        // The first scale factor is X, the second is Y; for example X 2 and Y 3 give 2 and 3.
+        scaleMatrix.SetScale(scaleX, scaleY);
         // A zero Z leaves the depth scale at the new matrix's default.
         if (scaleZ != 0)
         {
