@@ -127,8 +127,7 @@ internal sealed class ElementHandle : ICloneable, IDisposable
     /// </summary>
     public object Clone()
     {
-        ElementHandle clone = new ElementHandle();
-        clone._state = (GraphicsState2)_state.Clone();
+        ElementHandle clone = new ElementHandle((GraphicsState2)_state.Clone());
         return clone;
     }
 
