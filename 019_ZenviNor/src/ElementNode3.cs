@@ -640,13 +640,13 @@ internal sealed class ElementNode3 : IComparable
         } while (segment != null);
     }
 
-    /// <summary> Emits the segments from the last one, head to tail. </summary>
+    /// <summary> Emits the segments from the first one, head to tail. </summary>
     /// <param name="builder"> The mesh builder. </param>
     public void TraverseBackward(MeshBuilder4 builder)
     {
-        // Starts at the last segment but follows left links, so only the last segment is emitted,
-        // head to tail.
-        CurveSegment segment = this.lastSegment;
+        // Starts at the first segment and follows left links, so every segment is emitted in
+        // insertion order, head to tail.
+        CurveSegment segment = this.firstSegment;
         do
         {
             segment.EmitSegment(segment.GetHeadNode(), segment.GetTailNode(), builder);
