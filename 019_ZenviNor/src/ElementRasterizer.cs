@@ -284,6 +284,8 @@ internal sealed class ElementRasterizer : BitmapRenderVisitor
                 {
                     RenderContext2 context = new RenderContext2(image, bridge);
                     RenderWith(root, context);
+                    stopped = false;
+                    targetGroup = null;
                     bridge.Commit();
                     bridge.SetColor(UnitKind.Point);
                     bridge.SetWidth(1f);
