@@ -151,12 +151,12 @@ internal abstract class ElementRenderer
         }
 
         // The three points give the target's top left, top right and bottom left corners, built
-        // from the target's width and height rather than its right and bottom edges.
+        // from the target's origin plus its width and height.
         var points = new[]
         {
             new Offset2D(target.GetX(), target.GetY()),
-            new Offset2D(target.GetWidth(), target.GetY()),
-            new Offset2D(target.GetX(), target.GetHeight())
+            new Offset2D(target.GetX() + target.GetWidth(), target.GetY()),
+            new Offset2D(target.GetX(), target.GetY() + target.GetHeight())
         };
         return new AffineMatrix8(source, points);
     }
