@@ -48,9 +48,12 @@ internal sealed class EmbeddedTextTrimmer : NamedReference
                     if (!innerReader.HasFailed() && innerReader.GetItemCount() > 0)
                     {
                         TypedValue token = innerReader.PopItem();
-                        // Replace removes every occurrence of the token text, not just the leading
-                        // one.
-                        string value = text.Replace(token.ToString(), string.Empty);
+                        // Only the first occurrence of the token text, the leading one, is
+                        // removed.
+                        string tokenText = token.ToString();
+                        int tokenIndex = text.IndexOf(tokenText, StringComparison.Ordinal);
+                        string value = tokenIndex < 0 ? text
+                            : text.Remove(tokenIndex, tokenText.Length);
                         value = value.TrimStart(' ', '\r', '\n');
                         // Push order is rest, token, flag, so the caller pops the flag first.
                         reader.PushItem(new StringValue2(value));
