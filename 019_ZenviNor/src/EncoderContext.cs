@@ -780,7 +780,7 @@ internal sealed class EncoderContext
             MemoryUtility.CopyList<byte>(plane, planeOffset, target, targetOffset, width);
             if (width < size)
             {
-                MemoryUtility.CopyList<byte>(plane, planeOffset, target, targetOffset + width - 1, size - width);
+                MathUtil3.FillArray<byte>(target, target[targetOffset + width - 1], false, targetOffset + width, size - width);
             }
             targetOffset += 32;
             planeOffset += stride;
