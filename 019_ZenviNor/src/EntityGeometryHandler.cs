@@ -45,23 +45,23 @@ internal sealed class EntityGeometryHandler : LineEntityConverter
 
     protected override void ComputeHeaderFlags(ref byte flags, ref short options, ref double? elevation, ref double? thickness)
     {
-        // Bit 4 is set only when both points have a nonzero Z.
+        // Bit 4 is set only when both points have a zero Z.
         thickness = new double?(this.GetLine().Thickness);
-        if (this.GetLine().FirstPoint.Z != 0.0)
+        if (this.GetLine().FirstPoint.Z == 0.0)
         {
-            if (this.GetLine().SecondPoint.Z != 0.0)
+            if (this.GetLine().SecondPoint.Z == 0.0)
             {
                 flags = (byte)(flags | 4);
             }
         }
-        // Bit 1 is set only when all three extrusion components are nonzero.
-        if (this.GetLine().ExtrusionDirection.X != 0.0 && this.GetLine().ExtrusionDirection.Y != 0.0 && this.GetLine().ExtrusionDirection.Z != 0.0)
+        // Option bit 1 is set when any extrusion component is nonzero.
+        if (this.GetLine().ExtrusionDirection.X != 0.0 || this.GetLine().ExtrusionDirection.Y != 0.0 || this.GetLine().ExtrusionDirection.Z != 0.0)
         {
-            flags = (byte)(flags | 1);
+            options = (short)(options | 1);
         }
-        if (this.GetLine().FirstPoint.Z != 0.0 && this.GetLine().FirstPoint.Z == 0.0 && this.GetLine().SecondPoint.Z == 0.0)
+        if (this.GetLine().FirstPoint.Z != 0.0 && this.GetLine().FirstPoint.Z == this.GetLine().SecondPoint.Z)
         {
-            flags = (byte)(flags | 2);
+            options = (short)(options | 2);
         }
     }
 }
