@@ -13,6 +13,7 @@ internal abstract class EntityHandlerBase : CadObjectRecord3, IFlushable2
     private readonly CadEntityBase entity;
     protected List<HandleEntry> handleEntries;
     protected SegmentOffsets segmentOffsets;
+    private HandleEntry lineTypeReference;
 
     protected EntityHandlerBase(BitWriter5 writer, CadEntityBase entityBase, AcDbObjectType objectType, DimensionData documentData) : base(objectType, documentData)
     {
@@ -274,6 +275,7 @@ internal abstract class EntityHandlerBase : CadObjectRecord3, IFlushable2
             lineTypeEntry.SetIndex(CountSignificantBytes(lineTypeHandle));
             lineTypeEntry.SetHandle(lineTypeHandle);
             handleEntries.Add(lineTypeEntry);
+            lineTypeReference = lineTypeEntry;
         }
     }
 
@@ -336,9 +338,8 @@ internal abstract class EntityHandlerBase : CadObjectRecord3, IFlushable2
         }
         else if (entity.LType == 3)
         {
-            // Throws if no line type entry with index 0 and code 5 exists when line type mode is
-            // 3.
-            var lineTypeEntry = handleEntries.Find(entry => entry.GetIndex() == 0 && entry.GetCode() == 5);
+            // Throws if no line type entry was collected when line type mode is 3.
+            var lineTypeEntry = lineTypeReference;
             flags |= 2;
             lineTypeIndex = (short)segmentOffsets.GetRemainingLength(lineTypeEntry.GetHandle(), SymbolTableKind.LINETYPE_TABLE);
         }
@@ -424,8 +425,8 @@ internal abstract class EntityHandlerBase : CadObjectRecord3, IFlushable2
             WriteShortFlagged(spaceFlag);
         }
 
-        // Throws when either style value is null, because Value is read unconditionally.
-        WriteEntityHeader(GetBuffer(), flags, styleValue, firstValue.Value, secondValue.Value);
+        // An unset style value is passed as its default value.
+        WriteEntityHeader(GetBuffer(), flags, styleValue, firstValue.GetValueOrDefault(), secondValue.GetValueOrDefault());
     }
 
     protected virtual void GetStyleFlags(ref byte flags, ref short value, ref double? first, ref double? second)
