@@ -42,9 +42,11 @@ internal static class EntityHandlerRegistry {
     /// </summary>
     /// <returns></returns>
     public static ICadEntityHandler GetHandler(CadEntityTypeName entityName) {
-        // Reads without taking the lock that Register uses.
-        bool found = caadEntityTypesMap.TryGetValue(entityName, out ICadEntityHandler handler);
-        return found ? handler : null;
+        // Reads under the same lock that Register uses.
+        lock(caadEntityTypesMap){
+            bool found = caadEntityTypesMap.TryGetValue(entityName, out ICadEntityHandler handler);
+            return found ? handler : null;
+        }
     }
 
     /// <summary>
