@@ -107,7 +107,7 @@ internal sealed class EntityListRecord : EmfCommentRecord
         {
             var hashCode = base.GetHashCode() * 397;
             hashCode = (hashCode ^ (int)this.kind) * 397;
-            hashCode = (hashCode ^ (this.items != null ? this.items.GetHashCode() : 0));
+            hashCode = (hashCode ^ ArrayHelper.GetArrayHashCode(this.items));
             return hashCode;
         }
     }
