@@ -221,9 +221,9 @@ internal sealed class EntityModel : IIfcEntityCollection, IEnumerable<IIfcEntity
                 }
 
 
-                // Removes the label even if another entity owns it in the name map, so removing an
-                // entity can clear a mapping it never created.
-                if (GetNameMap().ContainsKey(linkedItems.EntityLabel))
+                // Removes the label only when the name map entry holds this entity's global id.
+                if (GetNameMap().TryGetValue(linkedItems.EntityLabel, out var owner)
+                    && owner == namedEntity.GetGlobalId())
                 {
 
                     GetNameMap().Remove(linkedItems.EntityLabel);
