@@ -189,7 +189,7 @@ internal abstract class EntityRasterizer : UnderlayConverter
 							// after the finish crossing.
 							for (int column = (int)(start.GetX() + 0.5); column < (int)(finish.GetX() + 0.5); column++)
 							{
-								if (IsInsideMask(column, (int)(start.GetY() + 0.5), source.GetWidth(), source.GetHeight(), null))
+								if (IsInsideMask(column, row, source.GetWidth(), source.GetHeight(), null))
 								{
 									SetBit(cutMask, column, row, source.GetWidth(), val: true);
 								}
@@ -555,7 +555,7 @@ internal abstract class EntityRasterizer : UnderlayConverter
 		Point3D point3D2 = TransformCorner(w, 0.0, rect, matrix);
 		Point3D point3D3 = TransformCorner(0.0, h, rect, matrix);
 		Point3D point3D4 = TransformCorner(w, h, rect, matrix);
-		if (Math.Abs(point3D.X - point3D2.X) < 9.999999747378752E-05 || Math.Abs(point3D.Y - point3D2.Y) < 9.999999747378752E-05 || Math.Abs(point3D.Y - point3D2.X) < 9.999999747378752E-05)
+		if (Math.Abs(point3D.X - point3D2.X) < 9.999999747378752E-05 || Math.Abs(point3D.Y - point3D2.Y) < 9.999999747378752E-05 || Math.Abs(point3D.X - point3D3.X) < 9.999999747378752E-05)
 		{
 			return FindTopLeft(new List<Point3D> { point3D, point3D2, point3D3, point3D4 });
 		}
