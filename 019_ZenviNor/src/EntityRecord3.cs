@@ -77,8 +77,7 @@ internal sealed class EntityRecord3 : HandleHolder3 {
     }
 
     private bool IsSameAs(EntityRecord3 other) {
-        // Arrays are compared element by element, while GetHashCode hashes the array references.
-        // Equal records with different array instances can therefore have different hashes.
+        // Arrays are compared element by element, and GetHashCode hashes them element by element.
         if (HandleEquals(other) && (this.objectFlags == other.objectFlags && (this.parentHandle == other.parentHandle && TextLayout2.ArraysEqual<RecordBase2>(this.primaryEntries, other.primaryEntries)
                                                                                     && TextLayout2.ArraysEqual<RecordBase2>(this.secondaryEntries, other.secondaryEntries)
                                                                                     && TextLayout2.ArraysEqual<byte>(this.paddingBytes, other.paddingBytes) && this.reservedValue == other.reservedValue)))
@@ -105,9 +104,9 @@ internal sealed class EntityRecord3 : HandleHolder3 {
             // of throwing.
             result = (result * 397) ^ (int)this.objectFlags;
             result = (result * 397) ^ (int)(short)this.parentHandle;
-            result = (result * 397) ^ (this.primaryEntries != null ? this.primaryEntries.GetHashCode() : 0);
-            result = (result * 397) ^ (this.secondaryEntries != null ? this.secondaryEntries.GetHashCode() : 0);
-            result = (result * 397) ^ (this.paddingBytes != null ? this.paddingBytes.GetHashCode() : 0);
+            result = (result * 397) ^ ArrayHelper.GetArrayHashCode(this.primaryEntries);
+            result = (result * 397) ^ ArrayHelper.GetArrayHashCode(this.secondaryEntries);
+            result = (result * 397) ^ ArrayHelper.GetArrayHashCode(this.paddingBytes);
             result = (result * 397) ^ (this.reservedValue).GetHashCode();
             return result;
         }
