@@ -13,6 +13,9 @@ internal sealed class EntryCollection : CollectionBase
 
     public void RemoveEntry(IStateApplier entry)
     {
-        List.Remove(entry);
+        if (List.Contains(entry))
+        {
+            List.Remove(entry);
+        }
     }
 }
