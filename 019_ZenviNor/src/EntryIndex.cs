@@ -21,8 +21,8 @@ internal sealed class EntryIndex<TMesh, TTriangleMeshIndex, TItemIndex, TTriangl
 	{
 		_mapOfTriangleMeshesToItems = mapOfTriangleMeshesToItems;
 		_meshId = meshId;
-		// A key appears once in the position list for each triangle that uses it, so a key shared
-		// by three triangles is visited three times by DispatchAt.
+		// A key appears once in the position list however many triangles use it, so a key shared
+		// by three triangles is visited once by DispatchAt.
 		foreach (ConnectionNodeBase<TMesh, TTriangleMeshIndex, TTriangleVertexIndex, TItemIndex> item in _mapOfTriangleMeshesToItems.GetNodes())
 		{
 			for (int j = 0; j < item.GetTriangles().Count; j++)
@@ -38,7 +38,10 @@ internal sealed class EntryIndex<TMesh, TTriangleMeshIndex, TItemIndex, TTriangl
 				{
 					_positionToTrIndices[meshIndex.GetPosition()] = value2 = new List<TTriangleMeshIndex>();
 				}
-				value2.Add(meshIndex);
+				if (!value2.Contains(meshIndex))
+				{
+					value2.Add(meshIndex);
+				}
 			}
 		}
 	}
