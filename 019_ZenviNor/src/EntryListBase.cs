@@ -251,9 +251,9 @@ internal abstract class EntryListBase
                         {
                             var id = entries[i].FindIndex(entity, l);
                             var owner = entryByEntity[id];
-                            // A dependency counts as met when the referenced id equals this
-                            // entry's own position.
-                            if (id != i && !placed[owner])
+                            // A dependency counts as met when the referenced entity belongs to
+                            // this entry itself.
+                            if (owner != i && !placed[owner])
                             {
                                 ready = false;
                                 break;
@@ -294,15 +294,14 @@ internal abstract class EntryListBase
                     for (var j = 0; j < count; j++)
                     {
                         var entity = entries[entryIndex].GetIndex(j);
-                        // done is indexed here by position within the entry, but at the dependency
-                        // check below by entity id.
-                        if (!done[j])
+                        // done is indexed by entity id, here and at the dependency check below.
+                        if (!done[entity])
                         {
                             var ready = true;
                             for (var m = 0; m < entries[entryIndex].GetOffset(entity); m++)
                             {
                                 var id = entries[entryIndex].FindIndex(entity, m);
-                                if (!done[id])
+                                if (entryByEntity[id] == entryIndex && !done[id])
                                 {
                                     ready = false;
                                     break;
@@ -312,7 +311,7 @@ internal abstract class EntryListBase
                             if (ready)
                             {
                                 indices[filled++] = j;
-                                done[j] = true;
+                                done[entity] = true;
                                 progress = true;
                             }
                         }
