@@ -42,8 +42,7 @@ internal sealed class EntryRecord5 : StyleBase2
   {
     int hashCode = base.GetHashCode();
     int contextHash = this.context != null ? this.context.GetHashCode() : 0;
-    // Arrays are hashed by reference while Equals compares contents, so equal records may hash
-    // differently.
-    return ((((hashCode * 397 ^ contextHash) * 397 ^ (int) this.width) * 397 ^ (int) this.height) * 397 ^ (this.indices != null ? this.indices.GetHashCode() : 0)) * 397 ^ (this.entries != null ? this.entries.GetHashCode() : 0);
+    // Arrays are hashed by contents, matching the comparison done by Equals.
+    return ((((hashCode * 397 ^ contextHash) * 397 ^ (int) this.width) * 397 ^ (int) this.height) * 397 ^ ArrayHelper.GetArrayHashCode(this.indices)) * 397 ^ ArrayHelper.GetArrayHashCode(this.entries);
   }
 }
