@@ -13,8 +13,7 @@ internal static class EntryTable5
     /// <summary>
     /// Arguments are, in order: group, element, value kind from TagTable, and display name from
     /// ResourceStrings2. The fields need not be sorted, because lookup goes through the dictionary
-    /// rather than by position. For example, Entry8To22 is registered before Entry8To5, and
-    /// Entry24To5672 sits among the 24/246xx entries.
+    /// rather than by position. For example, Entry8To22 is registered before Entry8To5.
     /// </summary>
     public static readonly HandleKey Entry2To0 = Register(2, 0, TagTable.TagInt4, ResourceStrings2.GetString(-923557492));
     public static readonly HandleKey Entry2To1 = Register(2, 1, TagTable.TagBytes1, ResourceStrings2.GetString(-923557517));
@@ -344,10 +343,9 @@ internal static class EntryTable5
     public static readonly HandleKey Entry24To24612 = Register(24, 24612, TagTable.TagInt5, ResourceStrings2.GetString(-923548834));
     public static readonly HandleKey Entry24To24614 = Register(24, 24614, TagTable.TagInt5, ResourceStrings2.GetString(-923548867));
     /// <summary>
-    /// This entry is out of numeric order among the 24/246xx entries. It is still found by its own
-    /// key, since nothing here depends on ordering.
+    /// The field name does not match the element number (24616) this entry registers under.
     /// </summary>
-    public static readonly HandleKey Entry24To5672 = Register(24, 5672, TagTable.TagDouble1, ResourceStrings2.GetString(-923548900));
+    public static readonly HandleKey Entry24To5672 = Register(24, 24616, TagTable.TagDouble1, ResourceStrings2.GetString(-923548900));
     public static readonly HandleKey Entry24To24618 = Register(24, 24618, TagTable.TagDouble1, ResourceStrings2.GetString(-923548475));
     public static readonly HandleKey Entry24To24620 = Register(24, 24620, TagTable.TagDouble1, ResourceStrings2.GetString(-923548498));
     public static readonly HandleKey Entry24To24622 = Register(24, 24622, TagTable.TagDouble1, ResourceStrings2.GetString(-923548537));
