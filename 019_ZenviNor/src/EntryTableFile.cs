@@ -45,7 +45,14 @@ internal sealed class EntryTableFile
         byte[] numArray1 = new byte[len];
 
         this.stream.Position = value;
-        this.stream.Read(numArray1, 0, len);
+        int totalRead = 0;
+        while (totalRead < len)
+        {
+            int bytesRead = this.stream.Read(numArray1, totalRead, len - totalRead);
+            if (bytesRead <= 0)
+                throw new InvalidDataException();
+            totalRead += bytesRead;
+        }
 
         DataCodec codec = new DataCodec();
         byte[] data = codec.Decode(numArray1, pageCount);
@@ -59,7 +66,8 @@ internal sealed class EntryTableFile
             numArray3 = new byte[position];
             System.Array.Copy(data, numArray3, position);
             LzDecompressor2 decompressor = new LzDecompressor2(numArray3, numArray2);
-            decompressor.TryDecompress();
+            if (!decompressor.TryDecompress())
+                throw new InvalidDataException();
         }
         else
             System.Array.Copy(data, numArray2, length);
