@@ -30,19 +30,20 @@ abstract class EnumRegistry
     {
         if (registry == null)
         {
-            registry = new Hashtable();
-            registry.Add(typeof(FontStyle3), new EnumParser<FontStyle3>());
-            registry.Add(typeof(PolygonFillMode), new EnumParser<PolygonFillMode>());
-            registry.Add(typeof(WrapMode2), new EnumParser<WrapMode2>());
-            registry.Add(typeof(ArcStyle), new EnumParser<ArcStyle>());
-            registry.Add(typeof(LineDashStyle), new EnumParser<LineDashStyle>());
-            registry.Add(typeof(LineCap3), new EnumParser<LineCap3>());
-            registry.Add(typeof(LineJoinStyle), new EnumParser<LineJoinStyle>());
-            registry.Add(typeof(HatchStyle2), new EnumParser<HatchStyle2>());
+            Hashtable table = new Hashtable();
+            table.Add(typeof(FontStyle3), new EnumParser<FontStyle3>());
+            table.Add(typeof(PolygonFillMode), new EnumParser<PolygonFillMode>());
+            table.Add(typeof(WrapMode2), new EnumParser<WrapMode2>());
+            table.Add(typeof(ArcStyle), new EnumParser<ArcStyle>());
+            table.Add(typeof(LineDashStyle), new EnumParser<LineDashStyle>());
+            table.Add(typeof(LineCap3), new EnumParser<LineCap3>());
+            table.Add(typeof(LineJoinStyle), new EnumParser<LineJoinStyle>());
+            table.Add(typeof(HatchStyle2), new EnumParser<HatchStyle2>());
             // These three types use their own converters instead of the generic parser.
-            registry.Add(typeof(CursorMode), new SlideActionMapper());
-            registry.Add(typeof(AnchorPosition), new AlignmentConverter());
-            registry.Add(typeof(FontVariant), new FontVariantConverter());
+            table.Add(typeof(CursorMode), new SlideActionMapper());
+            table.Add(typeof(AnchorPosition), new AlignmentConverter());
+            table.Add(typeof(FontVariant), new FontVariantConverter());
+            registry = table;
         }
         
         // The lookup uses the exact runtime type, so only the listed enum types are supported.
