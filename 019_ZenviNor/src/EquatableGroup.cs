@@ -52,8 +52,7 @@ internal sealed class EquatableGroup : StyleBase2
 
     protected bool MembersEqual(EquatableGroup other)
     {
-        // Arrays compare by content here, while GetHashCode hashes them by reference, so equal
-        // groups with distinct arrays may hash differently.
+        // Arrays compare by content here, and GetHashCode hashes them by content as well.
         if (IsSameAs(other) && object.Equals(template, other.template) && flags == other.flags && TextLayout2.ArraysEqual(items, other.items))
         {
             return TextLayout2.ArraysEqual(values, other.values);
@@ -84,6 +83,6 @@ internal sealed class EquatableGroup : StyleBase2
         // Each field is folded in by multiplying by 397 and xoring, so field order changes the
         // hash.
         int num = base.GetHashCode() * 397;
-        return (((num ^ ((template != null) ? template.GetHashCode() : 0)) * 397 ^ (int)flags) * 397 ^ ((items != null) ? items.GetHashCode() : 0)) * 397 ^ ((values != null) ? values.GetHashCode() : 0);
+        return (((num ^ ((template != null) ? template.GetHashCode() : 0)) * 397 ^ (int)flags) * 397 ^ ArrayHelper.GetArrayHashCode(items)) * 397 ^ ArrayHelper.GetArrayHashCode(values);
     }
 }
