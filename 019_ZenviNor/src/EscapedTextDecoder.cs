@@ -183,8 +183,7 @@ internal sealed partial class EscapedTextDecoder
 		{
 			// Each code must be a boxed int and each text a string, or the casts throw.
 			int code = (int)enumerator.Current;
-			enumerator.MoveNext();
-			string text = DecodeEscapes((string)enumerator.Current);
+			string text = enumerator.MoveNext() ? DecodeEscapes((string)enumerator.Current) : null;
 			this.pairs.Add(new CodePair(code, text));
 		}
 	}
