@@ -503,7 +503,8 @@ static class ExifEntryBuilder
         AddTag(tags, ExifProperties.FocalPlaneXResolution, exifData.FocalPlaneXResolution);
         AddTag(tags, ExifProperties.FocalPlaneYResolution, exifData.FocalPlaneYResolution);
         AddTag(tags, ExifProperties.GPSAltitude, exifData.GPSAltitude);
-        AddTag(tags, ExifProperties.GPSAltitudeRef, (ushort)exifData.GPSAltitudeRef);
+        if (exifData.GPSAltitudeRef != 0)
+            AddTag(tags, ExifProperties.GPSAltitudeRef, new[] { (byte)exifData.GPSAltitudeRef });
         AddUndefinedTag(tags, ExifProperties.GPSAreaInformation, exifData.GPSAreaInformation);
         AddTag(tags, ExifProperties.GPSDOP, exifData.GPSDOP);
         AddTag(tags, ExifProperties.GPSDestBearing, exifData.GPSDestBearing);
