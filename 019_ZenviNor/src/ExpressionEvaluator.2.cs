@@ -263,7 +263,7 @@ internal sealed partial class ExpressionEvaluator {
 		token = input.abrm;
 		dictionary.Add(token.abdr(), new ExpressionEvaluator.LookupEntry(input.abrm, new ExpressionEvaluator.EntryHandler(fhxz)));
 		token = input.abrx;
-		dictionary.Add(token.abdr(), new ExpressionEvaluator.LookupEntry(input.abvq, new ExpressionEvaluator.EntryHandler(fhwv)));
+		dictionary.Add(token.abdr(), new ExpressionEvaluator.LookupEntry(input.abrx, new ExpressionEvaluator.EntryHandler(fhwv)));
 		token = input.abqn;
 		dictionary.Add(token.abdr(), new ExpressionEvaluator.LookupEntry(input.abqn, new ExpressionEvaluator.EntryHandler(fibn)));
 		token = input.absa;
