@@ -387,8 +387,9 @@ internal sealed partial class ExpressionParser : NodeAdapter
 					// A field is written for the optional section only when at least one of its
 					// queues holds an entry; with neither 21 nor 103 present nothing is added
 					// after the operand.
-					if (dashValue_code.HasNext() || optional_codes.HasNext() || dashValue_code.HasNext())
+					if (prefix_codes.HasNext() || optional_codes.HasNext() || dashValue_code.HasNext())
 					{
+						this.Builder.SetField(remainderTree,prefix_codes.Serialize());
 						this.Builder.SetField(remainderTree,dashValue_code.GetNext());
 						if (optional_codes.HasNext() || dashValue_code.HasNext())
 						{
@@ -398,7 +399,7 @@ internal sealed partial class ExpressionParser : NodeAdapter
 						optional_codes.Reset();
 						dashValue_code.Reset();
 					}
-					dashValue_code.Reset();
+					prefix_codes.Reset();
 					optional_codes.Reset();
 					dashValue_code.Reset();
 					this.Builder.SetField(ddescriptor,remainderTree);
@@ -666,9 +667,7 @@ internal sealed partial class ExpressionParser : NodeAdapter
 								emptyBlock = true;
 								break;
 							}
-							// Resets the lookahead mark before the rows are read, so the copy does
-							// not disturb the token stream.
-							eswi.Reset();
+							// The rows are copied without touching the token stream.
 							_t.GetValue(_t.GetCount() - 1);
 							for (_cnt284 = 0;_cnt284 < _t.GetCount();_cnt284++)
 							{
