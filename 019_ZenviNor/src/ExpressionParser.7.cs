@@ -31,8 +31,8 @@ internal sealed partial class ExpressionParser : NodeAdapter
       ItemProvider3 barStream = new ItemProvider3(this.Builder, ResourceStrings2.GetString(-923468210));
       ItemProvider3 closeStream = new ItemProvider3(this.Builder, ResourceStrings2.GetString(-923471592));
       alternation = new FilterPipeline(this.Builder, ResourceStrings2.GetString(-923470866));
-      // Nesting depth is raised before any token is consumed. The matching decrement sits only at
-      // the end of the success path.
+      // Nesting depth is raised before any token is consumed. The matching decrement sits at the
+      // end of the success path and in the error handler.
       ++this.depth;
       try
       {
@@ -141,6 +141,7 @@ internal sealed partial class ExpressionParser : NodeAdapter
       }
       catch (ReferenceResolutionException ex)
       {
+        --this.depth;
         // Recovery resynchronises on the tokens in this follow set. The node built from the error
         // replaces the result context, so the caller still receives a group result.
         BitSet2 followSet = BitSet2.Of(96, 95);
