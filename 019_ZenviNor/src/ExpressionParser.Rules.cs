@@ -171,13 +171,14 @@ internal sealed partial class ExpressionParser : NodeAdapter
             }
             else if (token == 122)
             {
-                // For tokens 122 and 123 the context stays null, so Evaluate receives null for
-                // this node.
+                // Tokens 122 and 123 store their parsed item like the table alternatives.
                 optionItems.Add((IIdentityProperties)ParseWithRecovery(Input, 122, ReadRule38));
+                context = StoreAlternative(node, context, () => optionItems.Serialize());
             }
             else if (token == 123)
             {
                 suffixItems.Add((IIdentityProperties)ParseWithRecovery(Input, 123, ReadRule39));
+                context = StoreAlternative(node, context, () => suffixItems.Serialize());
             }
             else
             {
