@@ -103,9 +103,9 @@ internal sealed class ExtendedRecord6 : ValueBase3
             hash = (hash * 397) ^ (int)tag;
             hash = (hash * 397) ^ (int)stringLength;
             hash = (hash * 397) ^ (int)dataLength;
-            hash = (hash * 397) ^ (rawBytes != null ? rawBytes.GetHashCode() : 0);
+            hash = (hash * 397) ^ ArrayHelper.GetArrayHashCode(rawBytes);
             hash = (hash * 397) ^ (text != null ? text.GetHashCode() : 0);
-            hash = (hash * 397) ^ (payload != null ? payload.GetHashCode() : 0);
+            hash = (hash * 397) ^ ArrayHelper.GetArrayHashCode(payload);
             return hash;
         }
     }
