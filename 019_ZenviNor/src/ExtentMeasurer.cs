@@ -13,7 +13,10 @@ internal sealed class ExtentMeasurer
             var c = new CharacterMap4(a, false);
             var d = c.GetCharIndex(88);
             ViewState2 e;
-            c.BuildGlyphTable().TryGetValue(d, out e);
+            if (!c.BuildGlyphTable().TryGetValue(d, out e))
+            {
+                return 0;
+            }
             int f;
             int g;
             f = g = 0;
@@ -57,7 +60,10 @@ internal sealed class ExtentMeasurer
             var c = new CharacterMap4(a, false);
             var d = c.GetCharIndex(120);
             ViewState2 e;
-            c.BuildGlyphTable().TryGetValue(d, out e);
+            if (!c.BuildGlyphTable().TryGetValue(d, out e))
+            {
+                return 0;
+            }
             int f;
             int g;
             f = g = 0;
