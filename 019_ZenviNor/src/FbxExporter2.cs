@@ -316,7 +316,7 @@ internal sealed class FbxExporter2 : VisualNode
         {
             modelNode = new TreeNode7("ObjectType", new ElementCollection2(new QuotedTokenWriter("Model")));
             modelNode.children.Add(new TreeNode7("Count", new ElementCollection2(new IntStringWriter(numModels))));
-            var propertyTemplateModel = new TreeNode7("PropertyTemplate", new ElementCollection2(new QuotedTokenWriter("FbxMesh")));
+            var propertyTemplateModel = new TreeNode7("PropertyTemplate", new ElementCollection2(new QuotedTokenWriter("FbxNode")));
             var props70Model = new TreeNode7("Properties70", new ElementCollection2(0));
             this.AddEnumProperty(props70Model, ResourceStrings2.GetString(-923361173), 0);
             this.AddVectorProperty(props70Model, ResourceStrings2.GetString(-923361413), 0.0, 0.0, 0.0);
@@ -635,7 +635,7 @@ internal sealed class FbxExporter2 : VisualNode
 
             if (!identity)
             {
-                this.mocksizeforlines = this.mocksizeforlines * Math.Max(Math.Abs((float)this.currentTransform.GetPrimaryModel().GetElements()[0, 0]), Math.Abs((float)this.currentTransform.GetPrimaryModel().GetElements()[0, 0]));
+                this.mocksizeforlines = this.mocksizeforlines * Math.Max(Math.Abs((float)this.currentTransform.GetPrimaryModel().GetElements()[0, 0]), Math.Abs((float)this.currentTransform.GetPrimaryModel().GetElements()[1, 1]));
             }
 
             // An index of -1 means no fill applies, so no triangles are produced for it.
