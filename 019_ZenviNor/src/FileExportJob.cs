@@ -222,9 +222,8 @@ internal sealed class FileExportJob : ItemsSource
                 {
                     // Проверка существования файла
                     FileInfo fileInfo = new FileInfo(result.GetFileName());
-                    // This passes when the path exists as either a file or a directory. Opening a
-                    // directory path then fails in the FileStream constructor.
-                    if (!File.Exists(fileInfo.FullName) && !Directory.Exists(fileInfo.FullName))
+                    // This passes only when the path exists as a file.
+                    if (!File.Exists(fileInfo.FullName))
                     {
                         throw new ArgumentException(ResourceStrings2.GetString(-922789272) + result.GetFileName() + ResourceStrings2.GetString(-922789252));
                     }
