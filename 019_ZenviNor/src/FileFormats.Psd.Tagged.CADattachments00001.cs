@@ -193,6 +193,10 @@ internal sealed class PsdRasterData
                     bits[j * 4 + (2 - currentPlane)] = planeBuffer[j];
                 }
             }
+            else
+            {
+                offset += 8 + payloadSize;
+            }
         }
 
         // skip Padding within descriptor
@@ -250,9 +254,9 @@ internal sealed class PsdRasterData
 
         if (compressed)
         {
-            // Compressed data is preceded by one 2-byte count per unit of width, so the payload
+            // Compressed data is preceded by one 2-byte count per row, so the payload
             // must at least hold the header plus those counts.
-            if ((long)payloadSize - headerSize - (long)bounds.Width * 2 < 0)
+            if ((long)payloadSize - headerSize - (long)bounds.Height * 2 < 0)
             {
                 throw new FormatException();
             }
@@ -267,9 +271,9 @@ internal sealed class PsdRasterData
         if (compressed)
         {
             // the compressed data follows the row byte counts
-            int compressedSize = payloadSize - headerSize - bounds.Width * 2;
+            int compressedSize = payloadSize - headerSize - bounds.Height * 2;
             byte[] compressedData = new byte[compressedSize];
-            System.Buffer.BlockCopy(data, offset + 8 + headerSize + bounds.Width * 2, compressedData, 0, compressedSize);
+            System.Buffer.BlockCopy(data, offset + 8 + headerSize + bounds.Height * 2, compressedData, 0, compressedSize);
 
             RleDecompressStream decompressor = new RleDecompressStream(new StreamContainer(new MemoryStream(compressedData)) { Position = 0 }, compressedSize);
             decompressor.Read(planeBuffer, 0, planeSize);
@@ -414,13 +418,13 @@ internal sealed class PsdRasterData
     /// <returns>Read <see cref="Rectangle"/> structure</returns> 
     private Rectangle ReadRectangle(byte[] data, int offsetWithin)
     {
-        int left = BigEndianConverter.ReadInt32BigEndian(data, offsetWithin);
-        int top = BigEndianConverter.ReadInt32BigEndian(data, offsetWithin + 4);
-        int right = BigEndianConverter.ReadInt32BigEndian(data, offsetWithin + 8);
-        int bottom = BigEndianConverter.ReadInt32BigEndian(data, offsetWithin + 12);
+        int top = BigEndianConverter.ReadInt32BigEndian(data, offsetWithin);
+        int left = BigEndianConverter.ReadInt32BigEndian(data, offsetWithin + 4);
+        int bottom = BigEndianConverter.ReadInt32BigEndian(data, offsetWithin + 8);
+        int right = BigEndianConverter.ReadInt32BigEndian(data, offsetWithin + 12);
 
         // The stored values are edges, which are turned into width and height. For example, edges
-        // 0, 0, 160, 120 give a 160 by 120 rectangle.
+        // 0, 0, 120, 160 give a 160 by 120 rectangle.
         return new Rectangle(left, top, right - left, bottom - top);
     }
 
