@@ -97,11 +97,10 @@ internal sealed class FilterSettings
     {
         int prime = 31;
         int result = 1;
-        // The float scales are truncated to long and the bits reinterpreted as a double, so the
-        // hash is consistent with Equals below.
-        result = prime * result + (int)BitConverter.Int64BitsToDouble((long)scaleY);
+        // The float scales are hashed by their values, so the hash is consistent with Equals below.
+        result = prime * result + scaleY.GetHashCode();
         result = prime * result + values.GetHashCode();
-        result = prime * result + (int)BitConverter.Int64BitsToDouble((long)scaleX);
+        result = prime * result + scaleX.GetHashCode();
         result = prime * result + kind.GetHashCode();
         return result;
     }
@@ -114,7 +113,7 @@ internal sealed class FilterSettings
         }
 
         FilterSettings other = (FilterSettings)obj;
-        if ((int)BitConverter.Int64BitsToDouble((long)scaleY) != (int)BitConverter.Int64BitsToDouble((long)other.scaleY))
+        if (!scaleY.Equals(other.scaleY))
         {
             return false;
         }
@@ -125,7 +124,7 @@ internal sealed class FilterSettings
             return false;
         }
 
-        if ((int)BitConverter.Int64BitsToDouble((long)scaleX) != (int)BitConverter.Int64BitsToDouble((long)other.scaleX))
+        if (!scaleX.Equals(other.scaleX))
         {
             return false;
         }
