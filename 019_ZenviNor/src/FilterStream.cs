@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 
 internal sealed class FilterStream : CancellableStream
@@ -10,16 +11,22 @@ internal sealed class FilterStream : CancellableStream
 	}
 
 	/// <summary>
-	/// Each call encodes the whole buffer as a separate image, without header or trailer, and
-	/// ignores the offset and count arguments.
+	/// Each call encodes the bytes given by offset and count as a separate image, without header
+	/// or trailer.
 	/// </summary>
 	public override void Write(byte[] buffer, int offset, int count)
 	{
+		byte[] data = buffer;
+		if (offset != 0 || count != buffer.Length)
+		{
+			data = new byte[count];
+			Array.Copy(buffer, offset, data, 0, count);
+		}
 		RunLengthBitEncoder encoder = new RunLengthBitEncoder();
 		encoder.SetFormat(OutputFormat.Binary);
 		encoder.SetTrailerWritten(false);
 		encoder.SetHeaderWritten(false);
-		encoder.EncodeImage(buffer, this.compression, this.quality, this.level, this.InnerStream);
+		encoder.EncodeImage(data, this.compression, this.quality, this.level, this.InnerStream);
 	}
 
 	private readonly CompressionType5 compression;
