@@ -3,7 +3,7 @@
 /// </summary>
 internal sealed class FirstByteReader2 : StyleNodeBase
 {
-	internal override BlendMode GetPropertyValue => BlendMode.HardLight;
+	internal override BlendMode GetPropertyValue() => BlendMode.HardLight;
 
 	/// <summary>
 	/// Gets the first byte of the data
