@@ -30,6 +30,7 @@ internal sealed class ConvolutionKernelBuilder : ImageFilterBase2
 			int y = (int)Math.Round(sin * i + shiftY);
 			// A weight is only written where the rounded line passes; every other cell keeps its
 			// default value.
+			sum -= kernel[x, y].eswl;
 			kernel[x, y] = new Complex3(Math.Exp(-factor * (distance * distance)), 0d);
 			sum += kernel[x, y].eswl;
 		}
