@@ -224,6 +224,7 @@ namespace SelneNo.ImageFilters.Convolution
                 int xi = (int)Math.Round(cosAngle * i + xStart);
                 int yi = (int)Math.Round(sinAngle * i + yStart);
                 val = Math.Exp(-c * (y * y));
+                normCoeff -= kernel[xi, yi].Re;
                 kernel[xi, yi] = new Complex(val, 0);
                 normCoeff += kernel[xi, yi].Re;
             }
