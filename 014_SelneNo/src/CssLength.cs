@@ -78,25 +78,25 @@ internal sealed partial class CssLength : SizedStyleKey
         case 10:
             return new CssLength(value.GetFloatValue(10), CssUnit.Pc);
         case 11:
-            return new CssLength(value.GetFloatValue(10), CssUnit.Deg);
+            return new CssLength(value.GetFloatValue(11), CssUnit.Deg);
         case 12:
-            return new CssLength(value.GetFloatValue(10), CssUnit.Rad);
+            return new CssLength(value.GetFloatValue(12), CssUnit.Rad);
         case 13:
-            return new CssLength(value.GetFloatValue(10), CssUnit.Grad);
+            return new CssLength(value.GetFloatValue(13), CssUnit.Grad);
         case 14:
-            return new CssLength(value.GetFloatValue(10), CssUnit.Ms);
+            return new CssLength(value.GetFloatValue(14), CssUnit.Ms);
         case 15:
-            return new CssLength(value.GetFloatValue(10), CssUnit.S);
+            return new CssLength(value.GetFloatValue(15), CssUnit.S);
         case 16:
-            return new CssLength(value.GetFloatValue(10), CssUnit.Hz);
+            return new CssLength(value.GetFloatValue(16), CssUnit.Hz);
         case 17:
-            return new CssLength(value.GetFloatValue(10), CssUnit.Khz);
+            return new CssLength(value.GetFloatValue(17), CssUnit.Khz);
         case 28:
-            return new CssLength(value.GetFloatValue(10), CssUnit.Dpi);
+            return new CssLength(value.GetFloatValue(28), CssUnit.Dpi);
         case 29:
-            return new CssLength(value.GetFloatValue(10), CssUnit.Dpcm);
+            return new CssLength(value.GetFloatValue(29), CssUnit.Dpcm);
         case 30:
-            return new CssLength(value.GetFloatValue(10), CssUnit.Dppx);
+            return new CssLength(value.GetFloatValue(30), CssUnit.Dppx);
         default:
             return new CssLength(value.GetFloatValue(1), CssUnit.Number);
         }
