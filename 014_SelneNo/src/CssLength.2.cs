@@ -54,8 +54,8 @@ internal sealed class CssLength : CssMeasure
 	}
 
 	/// <summary>
-	/// Maps the value's type code to a unit. Codes 2 to 10 read the float slot of the same number;
-	/// every later unit reads slot 10. An unknown code falls back to a plain number from slot 1.
+	/// Maps the value's type code to a unit and reads the float slot of the same number. An unknown
+	/// code falls back to a plain number from slot 1.
 	/// </summary>
 	internal static CssLength Create(ColorData value)
 	{
@@ -80,25 +80,25 @@ internal sealed class CssLength : CssMeasure
 			case 10:
 				return new CssLength(value.GetFloat(10), CssUnitType.Pc);
 			case 11:
-				return new CssLength(value.GetFloat(10), CssUnitType.Deg);
+				return new CssLength(value.GetFloat(11), CssUnitType.Deg);
 			case 12:
-				return new CssLength(value.GetFloat(10), CssUnitType.Rad);
+				return new CssLength(value.GetFloat(12), CssUnitType.Rad);
 			case 13:
-				return new CssLength(value.GetFloat(10), CssUnitType.Grad);
+				return new CssLength(value.GetFloat(13), CssUnitType.Grad);
 			case 14:
-				return new CssLength(value.GetFloat(10), CssUnitType.Ms);
+				return new CssLength(value.GetFloat(14), CssUnitType.Ms);
 			case 15:
-				return new CssLength(value.GetFloat(10), CssUnitType.S);
+				return new CssLength(value.GetFloat(15), CssUnitType.S);
 			case 16:
-				return new CssLength(value.GetFloat(10), CssUnitType.Hz);
+				return new CssLength(value.GetFloat(16), CssUnitType.Hz);
 			case 17:
-				return new CssLength(value.GetFloat(10), CssUnitType.Khz);
+				return new CssLength(value.GetFloat(17), CssUnitType.Khz);
 			case 28:
-				return new CssLength(value.GetFloat(10), CssUnitType.Dpi);
+				return new CssLength(value.GetFloat(28), CssUnitType.Dpi);
 			case 29:
-				return new CssLength(value.GetFloat(10), CssUnitType.Dpcm);
+				return new CssLength(value.GetFloat(29), CssUnitType.Dpcm);
 			case 30:
-				return new CssLength(value.GetFloat(10), CssUnitType.Dppx);
+				return new CssLength(value.GetFloat(30), CssUnitType.Dppx);
 			default:
 				return new CssLength(value.GetFloat(1), CssUnitType.Number);
 		}
