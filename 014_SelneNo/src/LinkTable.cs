@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Security.Cryptography;
 
 /// <summary>
 /// Builds the standard password security entries and the per-object RC4 keys.
@@ -41,7 +42,7 @@ internal sealed class LinkTable : ContentBlock
         this.permissions |= this.revision == 3 || this.revision == 4 ? -3904 : -64;
         this.permissions &= -4;
         byte[] userPassword = GeneralUtils.HasText(descriptor.GetKeyName()) ? Encoding.UTF8.GetBytes(descriptor.GetKeyName()) : new byte[0];
-        byte[] ownerPassword = GeneralUtils.HasText(descriptor.GetDisplayName()) ? Encoding.UTF8.GetBytes(descriptor.GetDisplayName()) : documentId;
+        byte[] ownerPassword = GeneralUtils.HasText(descriptor.GetDisplayName()) ? Encoding.UTF8.GetBytes(descriptor.GetDisplayName()) : CreateRandomPassword();
         this.ComputeOwnerKey(userPassword, ownerPassword);
         this.ComputeEncryptionKey(documentId, userPassword);
         this.ComputeUserKey(documentId);
@@ -231,6 +232,17 @@ internal sealed class LinkTable : ContentBlock
 
         this.cipher.SetKey(this.encryptionKey);
         this.cipher.Process(Padding, this.userKey);
+    }
+
+    private static byte[] CreateRandomPassword()
+    {
+        byte[] result = new byte[32];
+        using (RandomNumberGenerator generator = RandomNumberGenerator.Create())
+        {
+            generator.GetBytes(result);
+        }
+
+        return result;
     }
 
     private static byte[] PadPassword(byte[] password)
