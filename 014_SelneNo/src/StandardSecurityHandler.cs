@@ -40,7 +40,7 @@ internal sealed class StandardSecurityHandler : ContentNodeBase
 
         byte[] userPassword = DataHelper.buvm(entry.GetName()) ? System.Text.Encoding.UTF8.GetBytes(entry.GetName()) : new byte[0];
 
-        byte[] ownerPassword = DataHelper.buvm(entry.GetDescription()) ? System.Text.Encoding.UTF8.GetBytes(entry.GetDescription()) : documentId;
+        byte[] ownerPassword = DataHelper.buvm(entry.GetDescription()) ? System.Text.Encoding.UTF8.GetBytes(entry.GetDescription()) : CreateRandomPassword();
 
         ComputeOwnerKey(userPassword, ownerPassword);
 
@@ -318,6 +318,18 @@ internal sealed class StandardSecurityHandler : ContentNodeBase
         mCipher.brok(mEncryptionKey);
 
         mCipher.broj(sPadding, mUserKey);
+    }
+
+    private static byte[] CreateRandomPassword()
+    {
+        byte[] password = new byte[32];
+
+        using (System.Security.Cryptography.RandomNumberGenerator generator = System.Security.Cryptography.RandomNumberGenerator.Create())
+        {
+            generator.GetBytes(password);
+        }
+
+        return password;
     }
 
     private static byte[] PadPassword(byte[] password)
