@@ -17,10 +17,10 @@ internal sealed class EmfLogFontExSerializer {
 
     public static void WriteLogFontEx(BinaryWriter writer, EmfLogFontEx logFont) {
         EmfLogFontSerializer.WriteLogFont(writer, logFont);
-        // Each string is written at its own encoded length, without padding to the fixed field
-        // sizes.
-        writer.Write(System.Text.Encoding.Unicode.GetBytes(logFont.FullName));
-        writer.Write(System.Text.Encoding.Unicode.GetBytes(logFont.Style));
-        writer.Write(System.Text.Encoding.Unicode.GetBytes(logFont.Script));
+        // The strings are padded with null characters to 64, 32 and 32 characters so that they
+        // fill the block that the reader expects.
+        writer.Write(System.Text.Encoding.Unicode.GetBytes(logFont.FullName.PadRight(64, '\0')));
+        writer.Write(System.Text.Encoding.Unicode.GetBytes(logFont.Style.PadRight(32, '\0')));
+        writer.Write(System.Text.Encoding.Unicode.GetBytes(logFont.Script.PadRight(32, '\0')));
     }
 }
