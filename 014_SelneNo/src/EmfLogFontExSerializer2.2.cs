@@ -30,14 +30,14 @@ internal sealed class EmfLogFontExSerializer2
     }
 
     /// <summary>
-    /// Strings are written at their own UTF-16 length with no padding, so the output matches the
-    /// 128/64/64 layout read above only when the lengths fit it.
+    /// Strings are padded with null characters to 64, 32 and 32 UTF-16 characters, so the output
+    /// fills the 128/64/64 layout read above.
     /// </summary>
     public static void WriteLogFontEx(BinaryWriter writer, EmfLogFontEx toSave)
     {
         EmfLogFontIO.WriteLogFont(writer, toSave);
-        writer.Write(Encoding.Unicode.GetBytes(toSave.FullName));
-        writer.Write(Encoding.Unicode.GetBytes(toSave.Style));
-        writer.Write(Encoding.Unicode.GetBytes(toSave.Script));
+        writer.Write(Encoding.Unicode.GetBytes(toSave.FullName.PadRight(64, '\0')));
+        writer.Write(Encoding.Unicode.GetBytes(toSave.Style.PadRight(32, '\0')));
+        writer.Write(Encoding.Unicode.GetBytes(toSave.Script.PadRight(32, '\0')));
     }
 }
