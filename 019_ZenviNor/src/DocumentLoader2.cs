@@ -522,7 +522,7 @@ internal sealed class DocumentLoader2 : ConverterFactory, IEventSink2
                 if (name == ResourceStrings2.GetString(-923721700)) LoadPayloads(document, ToContextHolder(property));
                 break;
             case 1935390258u:
-                if (name == ResourceStrings2.GetString(-923706212)) target.GetDocument().cyfc().egxr(property.GetValue().ToString());
+                if (name == ResourceStrings2.GetString(-923706212)) target.GetDocument().cyfc().egxt(property.GetValue().ToString());
                 break;
             case 73654547u:
                 if (name == ResourceStrings2.GetString(-923721601)) target.GetDocument().cyfc().egxv(ToDoubleArray(property));
