@@ -243,6 +243,7 @@ internal sealed class SmartObjectManager
         if (isNew)
         {
             bool isLinkedFile = resource is PsdLinkedFileResource;
+            this.EnsureStores();
             bool inLinkedFiles = this._linkedFiles[id] != null;
             bool inEmbeddedFiles = this._embeddedFiles[id] != null;
 
@@ -404,6 +405,8 @@ internal sealed class SmartObjectManager
         {
             updatedId = Guid.NewGuid();
             embeddedResource = (PsdLinkDataResource)resource;
+            embeddedResource.SetUniqueId(updatedId);
+            embeddedResource.SetData(data);
         }
 
         this._resources.Add(updatedId, embeddedResource);
@@ -606,7 +609,7 @@ internal sealed class SmartObjectManager
 
         result.SetFileName(fileName);
         result.SetOriginalName(new Uri(path).AbsoluteUri);
-        result.SetDescription(Path.Combine(GetRelativePath(path, this.GetBaseDirectory()), fileName));
+        result.SetDescription(Path.Combine(GetRelativePath(this.GetBaseDirectory(), Path.GetDirectoryName(path)), fileName));
         result.SetFileSize(new FileInfo(path).Length);
         result.SetFileModified(File.GetLastWriteTimeUtc(path));
 
