@@ -5,7 +5,17 @@ internal sealed class PdfWriter: IDisposable
 	public PdfWriter(string path, PdfDocumentOptions options)
 	{
 		DataHelper.buvq(path, StringDecoder.DecodeString(312835061));
-		Initialize(System.IO.File.Create(path), options, true);
+		System.IO.Stream stream = System.IO.File.Create(path);
+		try
+		{
+			Initialize(stream, options, true);
+		}
+		catch
+		{
+			stream.Dispose();
+			System.IO.File.Delete(path);
+			throw;
+		}
 	}
 
 	public PdfWriter(System.IO.Stream stream, PdfDocumentOptions options)
