@@ -25,7 +25,17 @@ internal sealed class ArchiveWriter : IDisposable
     public ArchiveWriter(string path, ImageExportSettings settings)
     {
         GeneralUtils.RequireNonEmpty(path, StringTable.GetString(1522556159));
-        Initialize(File.Create(path), settings, true);
+        Stream stream = File.Create(path);
+        try
+        {
+            Initialize(stream, settings, true);
+        }
+        catch
+        {
+            stream.Dispose();
+            File.Delete(path);
+            throw;
+        }
     }
 
     public ArchiveWriter(Stream stream, ImageExportSettings settings)
