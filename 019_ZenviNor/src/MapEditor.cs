@@ -167,7 +167,7 @@ internal sealed class MapEditor : IRecordBuffer, IDocumentState
 
 	public void End2()
 	{
-		if (pendingTile == null)
+		if (pendingTile == null || activeObject == null)
 		{
 			LayoutMath.AdvanceByCount(canvas, 1);
 			return;
@@ -182,7 +182,7 @@ internal sealed class MapEditor : IRecordBuffer, IDocumentState
 		}
 		float value = LayoutMath.ScaleByPointSix(canvas.GetScaleX());
 		pendingTile.SetLabel(pendingTile.GetLabel() + ResourceStrings2.GetString(-923334665));
-		activeObject.SetRight(activeObject.GetRight() + value);
+		activeObject.SetRight(activeObject.GetRight() + value * PointScale);
 		LayoutMath.ShiftPosition(canvas, value);
 	}
 
@@ -619,6 +619,10 @@ internal sealed class MapEditor : IRecordBuffer, IDocumentState
 			if (last is ItemCollectionHolder2 && last.IsFlagged() && ((ItemCollectionHolder2)last).GetItems()[0].GetLabel() == null)
 			{
 				layer.GetItems().Remove(last);
+				if (layer.GetItems().Count == 0)
+				{
+					list.Add(layer);
+				}
 			}
 		}
 		foreach (DrawingContext item2 in list)
