@@ -111,11 +111,11 @@ internal sealed class DrawingBuilder : RenderingVisitor
 
     internal override void VisitPointAnnotation(Offset2D point, ArgbColor3 color)
     {
-        // A point annotation is a shape built from two equal points and has only a pen. Its fill
-        // flag is false, so no brush is used.
+        // A point annotation is a shape built from two equal points and has only a pen, so its
+        // own pen is passed on with no brush.
         ShapeGroup group = ShapeGroup.FromShapeUnion((Vector3D2)point, (Vector3D2)point);
         group.SetPen(new PenSettings(color));
-        AddShape(group, false, false);
+        AddShape(group, group.GetPen(), (Brush3)null);
     }
 
     internal override void VisitPoint(Offset2D point)
