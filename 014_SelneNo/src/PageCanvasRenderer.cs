@@ -133,7 +133,7 @@ internal sealed class PageCanvasRenderer : GraphicsRendererBase
     {
         GarmenixPath path = GarmenixPath.CreateLine(point, point);
         path.Stroke = new PenStyle2(color);
-        DrawPathInternal(path, false, false);
+        DrawPathInternal(path, path.Stroke, (BrushBase)null);
     }
 
     internal override void DrawPoint(PointF point)
