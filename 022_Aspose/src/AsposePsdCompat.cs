@@ -595,7 +595,7 @@ internal sealed class CanvcyreTra : RenderSink
     {
         Aspose.Rendering.GarmenixPath path = Aspose.Rendering.GarmenixPath.CreateLine(point, point);
         path.SetStroke(new StrokeStyle(color));
-        this.AddPath(path, false, false);
+        this.AddPath(path, path.GetStroke(), (BrushBase)null);
     }
 
     internal override void DrawLine(PointF point)
