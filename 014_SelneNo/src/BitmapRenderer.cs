@@ -1210,7 +1210,7 @@ internal sealed class BitmapRenderer : VectorCanvasBase
                 var result = new SelneNo.FileFormats.Bmp.BmpImage(source.Width, source.Height);
                 var fillBrush = new SelneNo.Brushes.TextureBrush(patternImage, patternImage.Bounds);
                 var graphics = new Graphics(result);
-                graphics.FillRectangle(fillBrush, source);
+                graphics.FillRectangle(fillBrush, new Rectangle(0, 0, source.Width, source.Height));
                 return result;
             }
         }
