@@ -243,7 +243,7 @@ internal sealed class OpcodeInterpreter : SlotForwarder
             baseGlyph = font.Render(baseKey, null);
             x = 0d;
             y = 0d;
-            if (baseGlyph != null)
+            if (accentGlyph != null)
             {
                 x = GetPage().GetMinX() + offsetX;
                 y = GetPage().GetMaxY() + offsetY;
