@@ -410,7 +410,7 @@ internal class OpcodeInterpreter : InterpreterBase
 				PageCanvas baseGlyph = font.ResolveEntry(baseEntry, null);
 				double offsetX = 0.0;
 				double offsetY = 0.0;
-				if (baseGlyph != null)
+				if (accentGlyph != null)
 				{
 					offsetX = this.GetOwner().mwo() + dy;
 					offsetY = this.GetOwner().v() + dx;
