@@ -293,11 +293,11 @@ internal sealed class ShapingObserver : ForwardingBase
 			baseGlyph = this.typeface.Find(baseLabel);
 			offsetX = 0;
 			offsetY = 0;
-			if (baseGlyph != null)
+			if (accentGlyph != null)
 			{
-				// The accent offset is only applied when the base glyph exists. Example: with min
-				// X 10, accentX 200 and sideBearing 30 the accent moves by 180 in X; if the base
-				// is missing, the offset stays 0.
+				// The accent offset is applied whenever the accent glyph exists. Example: with min
+				// X 10, accentX 200 and sideBearing 30 the accent moves by 180 in X, also if the
+				// base is missing.
 				offsetX = GetGraphicsContext().GetMinX() + accentX - sideBearing;
 				offsetY = GetGraphicsContext().GetMinY() + accentY;
 			}
@@ -502,8 +502,15 @@ internal sealed class ShapingObserver : ForwardingBase
 		if (operandCheck.HasAnyBytes())
 		{
 			double dy = GetResources().PopNumber();
-			DoublePoint point = CurveFitter.FitPoint(this, 0, dy);
-			shapeBuilder.AddEllipseShape(point);
+			if (!curveBuilder.IsBuilding())
+			{
+				DoublePoint point = CurveFitter.FitPoint(this, 0, dy);
+				shapeBuilder.AddEllipseShape(point);
+			}
+			else
+			{
+				curveBuilder.AddPoint(0, dy);
+			}
 		}
 		else
 		{
