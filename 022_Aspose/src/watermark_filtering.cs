@@ -942,7 +942,7 @@ internal sealed class ShapeCommandHandler : WrappingStreamReader
 			secondCanvas = this.report.FindEntry(secondKey);
 			offsetX = 0d;
 			offsetY = 0d;
-			if (secondCanvas != null)
+			if (firstCanvas != null)
 			{
 				offsetX = this.GetViewport().GetOriginX() + shiftX - bearing;
 				offsetY = this.GetViewport().GetOriginY() + shiftY;
@@ -1126,8 +1126,14 @@ internal sealed class ShapeCommandHandler : WrappingStreamReader
 		if (this.countChecker.HasAny())
 		{
 			double dy = this.GetPrimaryReader().ReadNumber();
-			ScalePair pair = PathOperations.AddLine(this, 0d, dy);
-			this.pathBuilder.AddRegion(pair);
+			if (!this.curveBuilder.IsBuilding())
+			{
+				ScalePair pair = PathOperations.AddLine(this, 0d, dy);
+				this.pathBuilder.AddRegion(pair);
+				return;
+			}
+
+			this.curveBuilder.AddPoint(0d, dy);
 			return;
 		}
 
