@@ -123,9 +123,14 @@ internal sealed class GraphicsRenderer : ElementVisitor
         var previousTransform = graphics.Transform;
         graphics.Transform = transform;
 
-        RenderVisual(visual);
-
-        graphics.Transform = previousTransform;
+        try
+        {
+            RenderVisual(visual);
+        }
+        finally
+        {
+            graphics.Transform = previousTransform;
+        }
         var pageSize = ConvertFromDevicePoint(size.ToPointF(), graphics);
         return new SizeF(pageSize.X * scale, pageSize.Y * scale);
     }
