@@ -127,10 +127,16 @@ internal sealed class ImagingCanvasRenderer : RenderVisitor
         matrix.Scale(scale, scale, MatrixOrder.Prepend);
         Matrix transform = graphics.Transform;
         graphics.Transform = matrix;
-        RenderNode(node);
-        // Restored only on success; if RenderNode throws, the scaled transform stays on the
+        // Restored also when RenderNode throws, so the scaled transform never stays on the
         // Graphics.
-        graphics.Transform = transform;
+        try
+        {
+            RenderNode(node);
+        }
+        finally
+        {
+            graphics.Transform = transform;
+        }
         PointF pageSize = ConvertFromPixels(size.ToPointF(), graphics);
         return new SizeF(pageSize.X * scale, pageSize.Y * scale);
     }
