@@ -166,9 +166,15 @@ internal sealed class GraphicsRenderer : ElementVisitor
         graphics.Transform = matrix;
         
         var origPageScale = graphics.PageScale;
-        this.RenderContent(elements, graphics);
-        graphics.Transform = tmp;
-        graphics.PageScale = origPageScale;
+        try
+        {
+            this.RenderContent(elements, graphics);
+        }
+        finally
+        {
+            graphics.Transform = tmp;
+            graphics.PageScale = origPageScale;
+        }
 
         // Converts back from page units and applies scale. With PageUnit Point, PageScale 1 and
         // scale 2, a 100x50 size returns 200x100.
