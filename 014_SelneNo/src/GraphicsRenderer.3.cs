@@ -84,9 +84,12 @@ internal sealed class GraphicsRenderer : RenderVisitor {
         SelneNo.Matrix savedTransform = target.Transform;
         target.Transform = transform;
         float savedScale = target.PageScale;
-        RenderNode(node, target);
-        target.Transform = savedTransform;
-        target.PageScale = savedScale;
+        try {
+            RenderNode(node, target);
+        } finally {
+            target.Transform = savedTransform;
+            target.PageScale = savedScale;
+        }
         SelneNo.PointF converted = FromPoints(size.ToPointF(), target);
         return new SelneNo.SizeF(converted.X * scale, converted.Y * scale);
     }
