@@ -542,8 +542,14 @@ internal sealed class GraphicsRenderer2 : GarmenixRenderVisitor
         transform.Scale(scale, scale, MatrixOrder.Prepend);
         Matrix previous = graphics.Transform;
         graphics.Transform = transform;
-        RenderNode(node);
-        graphics.Transform = previous;
+        try
+        {
+            RenderNode(node);
+        }
+        finally
+        {
+            graphics.Transform = previous;
+        }
         // The size is converted from points back into the caller's page units and then scaled.
         PointF result = FromPoints(size.ToPointF(), graphics);
         return new SizeF(result.X * scale, result.Y * scale);
