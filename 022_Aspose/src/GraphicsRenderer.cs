@@ -45,13 +45,19 @@ internal partial class GraphicsRenderer : GarmenixRenderVisitor
 		graphics = target;
 		// The font loader lives only for this traversal. Glyph rendering reads it through the
 		// field, so nodes must not be visited outside this call.
-		using (TempFontLoader loader = new TempFontLoader())
+		try
 		{
-			fontLoader = loader;
-			node.Accept(this);
+			using (TempFontLoader loader = new TempFontLoader())
+			{
+				fontLoader = loader;
+				node.Accept(this);
+			}
 		}
-		target.PageScale = pageScale;
-		target.PageUnit = pageUnit;
+		finally
+		{
+			target.PageScale = pageScale;
+			target.PageUnit = pageUnit;
+		}
 	}
 
 	/// <summary>
@@ -78,8 +84,14 @@ internal partial class GraphicsRenderer : GarmenixRenderVisitor
 		matrix.Scale(scale, scale, System.Drawing.Drawing2D.MatrixOrder.Prepend);
 		System.Drawing.Drawing2D.Matrix transform = target.Transform;
 		target.Transform = matrix;
-		RenderNode(node, target);
-		target.Transform = transform;
+		try
+		{
+			RenderNode(node, target);
+		}
+		finally
+		{
+			target.Transform = transform;
+		}
 		System.Drawing.PointF pointF = ConvertFromPoints(size.ToPointF(), target);
 		return new System.Drawing.SizeF(pointF.X * scale, pointF.Y * scale);
 	}
