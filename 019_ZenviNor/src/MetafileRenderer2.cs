@@ -57,8 +57,11 @@ internal sealed class MetafileRenderer2 : VisualNode {
         transform.Scale(scale, scale, (MatrixOrder)0);
         AffineMatrix8 previousTransform = target.GetTarget();
         target.SetTarget(transform);
-        PlayMetafile(root, target);
-        target.SetTarget(previousTransform);
+        try {
+            PlayMetafile(root, target);
+        } finally {
+            target.SetTarget(previousTransform);
+        }
         Offset2D measured = ConvertFromPoints(size.ToPointF(), target);
         // Converts the point size back into target units, then scales it. For example, 72x36
         // points on an inch target at scale 2 gives 2x1.
