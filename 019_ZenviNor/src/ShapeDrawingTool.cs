@@ -551,8 +551,8 @@ internal class ShapeDrawingTool : ImageEditorBase<VisitableNode2, NodeBase5> {
 		if (relative) {
 			x1 = AnchorPt.GetX() + x1;
 			y1 = AnchorPt.GetY() + y1;
-			x2 = x1 + x2;
-			y2 = y1 + y2;
+			x2 = AnchorPt.GetX() + x2;
+			y2 = AnchorPt.GetY() + y2;
 		}
 		float centerX, slope2, centerY;
 		// The centre is found from the two chord slopes. Vertical chords (equal x) or parallel
