@@ -259,7 +259,7 @@ internal class ShapeDrawer : ShapeSource<DrawingGroup, Shape>
 		}
 		if (this.fitHeight == -1f)
 		{
-			this.ssj(this.ScaleProvider().acdi().ahwb().rzo() - this.originPoint.Y - (this.ScaleProvider().acdi().ahwb().rzo() - this.ScaleProvider().acdi().ahwg()));
+			this.ssj(this.ScaleProvider().acdi().ahwb().rzo() - this.originPoint.Y - this.ScaleProvider().acdi().ahwg());
 		}
 		this.stq();
 		// Earlier layers are thrown away, and the figure starts with one fresh layer.
@@ -496,9 +496,9 @@ internal class ShapeDrawer : ShapeSource<DrawingGroup, Shape>
 		{
 			x1 = this.penPosition.X + x1;
 			y1 = this.penPosition.Y + y1;
-			// In relative mode, the second point is offset from the first point, not from the pen.
-			x2 = x1 + x2;
-			y2 = y1 + y2;
+			// In relative mode, both points are offsets from the pen.
+			x2 = this.penPosition.X + x2;
+			y2 = this.penPosition.Y + y2;
 		}
 		// The centre is found where the perpendicular bisectors of the two chords meet. Vertical
 		// chords (equal x) or collinear points (equal slopes) divide by zero and give infinite or
