@@ -668,7 +668,7 @@ internal sealed class DwfWriter : IRenderOptions3, System.IDisposable
 
     public void Dispose()
     {
-        if (GetColor().OpenStream() != null)
+        if (GetColor() != null && GetColor().OpenStream() != null)
         {
             GetColor().OpenStream().Dispose();
         }
