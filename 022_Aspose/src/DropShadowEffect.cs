@@ -164,8 +164,8 @@ internal sealed class DropShadowEffect : LayerEffect
             localAngle = this.Angle;
         }
 
-        var shiftX = -(int)((this.Distance * System.Math.Cos(System.Math.PI * (localAngle / 180.0))) + 0.5);
-        var shiftY = (int)((this.Distance * System.Math.Sin(System.Math.PI * (localAngle / 180.0))) + 0.5);
+        var shiftX = -(int)System.Math.Floor((this.Distance * System.Math.Cos(System.Math.PI * (localAngle / 180.0))) + 0.5);
+        var shiftY = (int)System.Math.Floor((this.Distance * System.Math.Sin(System.Math.PI * (localAngle / 180.0))) + 0.5);
 
         var w = layerBounds.Width + (this.Size * 2);
         var h = layerBounds.Height + (this.Size * 2);
