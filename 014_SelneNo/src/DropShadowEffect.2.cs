@@ -254,9 +254,9 @@ internal sealed class DropShadowEffect : IBitmapRenderer
             lightAngle = effect.GetAngle();
         }
 
-        int offsetX = -(int)(effect.GetDistance() * System.Math.Cos(Math.PI * (lightAngle / 180.0)) + 0.5);
+        int offsetX = -(int)System.Math.Floor(effect.GetDistance() * System.Math.Cos(Math.PI * (lightAngle / 180.0)) + 0.5);
 
-        int offsetY = (int)(effect.GetDistance() * System.Math.Sin(Math.PI * (lightAngle / 180.0)) + 0.5);
+        int offsetY = (int)System.Math.Floor(effect.GetDistance() * System.Math.Sin(Math.PI * (lightAngle / 180.0)) + 0.5);
 
         width = layer.Width + effect.GetSize() * 2;
 
