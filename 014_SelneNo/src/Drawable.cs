@@ -208,8 +208,9 @@ internal class Drawable : System.ICloneable
             {
                 if (this.bounds == null)
                 {
-                    this.bounds = new BoundsBox();
-                    this.UpdateBounds(this.bounds);
+                    BoundsBox computed = new BoundsBox();
+                    this.UpdateBounds(computed);
+                    System.Threading.Volatile.Write(ref this.bounds, computed);
                 }
             }
         }
