@@ -287,7 +287,7 @@ internal sealed class MetafileWriter : DwfOutput
     {
         // The group is rasterized to PNG with the current transform appended, then written as a
         // bitmap record.
-        Transform2 transform = new Transform2(1.0, 0.0, 1.0, 0.0, 0.0, 0.0);
+        Transform2 transform = new Transform2(1.0, 0.0, 0.0, 1.0, 0.0, 0.0);
         transform.Multiply(this.currentTransform, MatrixOrder.Append);
         this.Visit(a.RenderToImage(transform, ImageFormatId.GetPng()));
     }
