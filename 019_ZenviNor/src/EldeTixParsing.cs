@@ -279,7 +279,8 @@ internal sealed class FormatNameConverter : EnumConverterBase<EntityTypeCode2>
                 }
         }
 
-        throw new System.ArgumentException(ResourceStrings2.GetString(-923431729));
+        result = default(EntityTypeCode2);
+        return false;
     }
 }
 
@@ -546,7 +547,11 @@ internal static class PaletteFactory3
 
         if (useCurrentPalette)
         {
-            return CopyCurrentPalette(canvas, colorCount);
+            ZenviNor.IColorPalette current = CopyCurrentPalette(canvas, colorCount);
+            if (current != null)
+            {
+                return current;
+            }
         }
 
         PaletteFactory3.MedianCutQuantizer quantizer = new PaletteFactory3.MedianCutQuantizer();
@@ -898,7 +903,7 @@ internal static class PaletteFactory3
                     continue;
                 }
 
-                colors[key] = (-16777216 | (red << 16) | (green << 8) | blue);
+                colors[key] = (-16777216 | (pixel & 0xFFFFFF));
             }
         }
 
