@@ -1109,7 +1109,7 @@ namespace ZenviNor.Rasterizer
                 }
 
                 CadEntityBase[] parents = entityStack.ToArray();
-                for (int i = 0; i < parents.Length - 1; i++)
+                for (int i = 1; i < parents.Length; i++)
                 {
                     CadViewport parentViewport = parents[i] as CadViewport;
                     if (parentViewport != null && ReferenceEquals(parentViewport, viewport))
@@ -1286,7 +1286,15 @@ namespace ZenviNor.Rasterizer
 
                 // Cancellation is checked after every entity, after the stack has been popped, so
                 // state stays balanced.
-                cpwu().ThrowIfCancellationRequested();
+                try
+                {
+                    cpwu().ThrowIfCancellationRequested();
+                }
+                catch (OperationCanceledException)
+                {
+                    fpzw.Pop();
+                    throw;
+                }
             }
 
             fpzw.Pop();
@@ -1423,7 +1431,16 @@ namespace ZenviNor.Rasterizer
             {
                 foreach (CadEntityBase entity in entities)
                 {
-                    cpwu().ThrowIfCancellationRequested();
+                    try
+                    {
+                        cpwu().ThrowIfCancellationRequested();
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        fpzw.Pop();
+                        throw;
+                    }
+
                     try
                     {
                         entityStack.Push(entity);
