@@ -674,10 +674,9 @@ internal static class Registry2
 	public static readonly IndexedEntry Entry24x24614 = Register(24, 24614, CategoryCode.cemp, StringTable.GetString(1523016479));
 
 	/// <summary>
-	/// This group 24 entry sits among much higher element numbers. It still registers under its own
-	/// key, and its place in the file only affects the order in which initializers run.
+	/// The field name does not match the element number (24616) this entry registers under.
 	/// </summary>
-	public static readonly IndexedEntry Entry24x5672 = Register(24, 5672, CategoryCode.cema, StringTable.GetString(1523016702));
+	public static readonly IndexedEntry Entry24x5672 = Register(24, 24616, CategoryCode.cema, StringTable.GetString(1523016702));
 
 	public static readonly IndexedEntry Entry24x24618 = Register(24, 24618, CategoryCode.cema, StringTable.GetString(1523016647));
 
