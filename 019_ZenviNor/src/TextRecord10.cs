@@ -144,7 +144,7 @@ internal sealed class TextRecord10 : ValueBase3
 		hashCode = (hashCode ^ (int)trailer) * 397;
 		hashCode = (hashCode ^ (int)textLength) * 397;
 		hashCode = (hashCode ^ (int)dataLength) * 397;
-		hashCode = ((hashCode ^ (rawBuffer == null ? 0 : rawBuffer.GetHashCode())) * 397 ^ (text != null ? text.GetHashCode() : 0)) * 397 ^ (payload != null ? payload.GetHashCode() : 0);
+		hashCode = ((hashCode ^ ArrayHelper.GetArrayHashCode(rawBuffer)) * 397 ^ (text != null ? text.GetHashCode() : 0)) * 397 ^ ArrayHelper.GetArrayHashCode(payload);
 
 		return hashCode;
 	}
