@@ -21,7 +21,10 @@ internal sealed class SpacingCalculator
         // 88 is the character code of 'X'.
         var glyphs = hmtx.GetGlyphIndex(88);
         Glyph2 metric;
-        hmtx.GetGlyphs().TryGetValue(glyphs, out metric);
+        if (!hmtx.GetGlyphs().TryGetValue(glyphs, out metric))
+        {
+            return 0;
+        }
         int maxWidth = 0;
         int minWidth = 0;
 
@@ -72,7 +75,10 @@ internal sealed class SpacingCalculator
         // 120 is the character code of 'x'.
         var glyphs = hmtx.GetGlyphIndex(120);
         Glyph2 metric;
-        hmtx.GetGlyphs().TryGetValue(glyphs, out metric);
+        if (!hmtx.GetGlyphs().TryGetValue(glyphs, out metric))
+        {
+            return 0;
+        }
         int maxWidth = 0;
         int minWidth = 0;
 
