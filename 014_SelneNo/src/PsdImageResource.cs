@@ -47,8 +47,7 @@ internal sealed class PsdImageResource
         byte[] bgra = new byte[pixelCount * 4];
         SetPixels(new int[pixelCount]);
         // A channel length of zero stands for a fixed 32-byte empty block. Only the first
-        // channelCount - 2 channels are decoded; the rest are skipped by their length field, or
-        // left unread if not empty.
+        // channelCount - 2 channels are decoded; the rest are skipped by their length field.
         for (int channel = 0; channel <= channelCount - 1; channel++)
         {
             EnsureRange(data, offset, 8L);
@@ -76,6 +75,10 @@ internal sealed class PsdImageResource
                     // reads as 0xAARRGGBB.
                     bgra[(i * 4) + (2 - channel)] = samples[i];
                 }
+            }
+            else
+            {
+                offset += 8 + length;
             }
         }
 
@@ -190,9 +193,9 @@ internal sealed class PsdImageResource
         byte[] samples = new byte[sampleCount];
         if (compressed)
         {
-            // Compressed data begins after the header and a table of 2 bytes per row-width unit.
-            // For example, length 100 and width 10 give 100 - 23 - 20 = 57 packed bytes.
-            long packedSize = (long)length - headerLength - ((long)rectangle.Width * 2);
+            // Compressed data begins after the header and a table of 2 bytes per row.
+            // For example, length 100 and height 10 give 100 - 23 - 20 = 57 packed bytes.
+            long packedSize = (long)length - headerLength - ((long)rectangle.Height * 2);
             if (packedSize < 0)
             {
                 throw new PsdFormatException2("Channel image resource data is corrupted.");
@@ -200,7 +203,7 @@ internal sealed class PsdImageResource
 
             int packedLength = (int)packedSize;
             byte[] packed = new byte[packedLength];
-            System.Buffer.BlockCopy(data, offset + 8 + headerLength + (rectangle.Width * 2), packed, 0, packedLength);
+            System.Buffer.BlockCopy(data, offset + 8 + headerLength + (rectangle.Height * 2), packed, 0, packedLength);
             RleDecompressor decompressor = new RleDecompressor(new SelneNo.StreamContainer(new System.IO.MemoryStream(packed))
             {
                 Position = 0L,
@@ -334,9 +337,8 @@ internal sealed class PsdImageResource
         int second = BigEndianConverter.ReadBigEndianInt32(data, offset + 4);
         int third = BigEndianConverter.ReadBigEndianInt32(data, offset + 8);
         int fourth = BigEndianConverter.ReadBigEndianInt32(data, offset + 12);
-        // The fields are read as first, second, third and fourth, and the width and height come
-        // from third - first and fourth - second.
-        return new SelneNo.Rectangle(first, second, third - first, fourth - second);
+        // The fields are top, left, bottom and right, the order WriteRectangle writes.
+        return new SelneNo.Rectangle(second, first, fourth - second, third - first);
     }
 
     private void WriteRectangle(SelneNo.StreamContainer stream)
