@@ -279,7 +279,10 @@ internal sealed partial class DeferredSequence<T0> : IEnumerable<T0>
         {
             return ((T0[])this.source).Length != 0;
         }
-        return this.source.GetEnumerator().MoveNext();
+        using (var enumerator = this.source.GetEnumerator())
+        {
+            return enumerator.MoveNext();
+        }
     }
 
     /// <summary>
@@ -320,8 +323,10 @@ internal sealed partial class DeferredSequence<T0> : IEnumerable<T0>
         }
 
         var count = 0;
-        var enumerator = this.source.GetEnumerator();
-        while (enumerator.MoveNext()) count++;
+        using (var enumerator = this.source.GetEnumerator())
+        {
+            while (enumerator.MoveNext()) count++;
+        }
         return count;
     }
 
