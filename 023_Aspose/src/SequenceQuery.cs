@@ -294,7 +294,10 @@ internal sealed class SequenceQuery<T0> : IEnumerable<T0>, IEnumerable
         {
             return ((T0[]) source).Length != 0;
         }
-        return source.GetEnumerator().MoveNext();
+        using (IEnumerator<T0> enumerator = source.GetEnumerator())
+        {
+            return enumerator.MoveNext();
+        }
     }
 
     /// <summary>
@@ -331,10 +334,12 @@ internal sealed class SequenceQuery<T0> : IEnumerable<T0>, IEnumerable
             return ((IList<T0>)source).Count;
         }
         int num = 0;
-        IEnumerator enumerator = source.GetEnumerator();
-        while (enumerator.MoveNext())
+        using (IEnumerator<T0> enumerator = source.GetEnumerator())
         {
-            num++;
+            while (enumerator.MoveNext())
+            {
+                num++;
+            }
         }
         return num;
     }
