@@ -438,10 +438,11 @@ internal sealed partial class DeferredSequence<T> : IEnumerable<T>
         {
             return ((T[])_source).Length > 0;
         }
-        // The enumerator is neither disposed nor routed through GetEnumerator, so attached
-        // resources are not released and stay attached.
-        IEnumerator enumerator = _source.GetEnumerator();
-        return enumerator.MoveNext();
+        // Walks _source directly, so resources attached to this sequence stay attached.
+        using (IEnumerator<T> enumerator = _source.GetEnumerator())
+        {
+            return enumerator.MoveNext();
+        }
     }
 
     /// <summary>
@@ -484,12 +485,13 @@ internal sealed partial class DeferredSequence<T> : IEnumerable<T>
             return ((IList<T>)_source).Count;
         }
         int count = 0;
-        // Enumerates _source directly, bypassing the disposing enumerator, so attached resources
-        // are kept.
-        IEnumerator e = _source.GetEnumerator();
-        while (e.MoveNext())
+        // Walks _source directly, so resources attached to this sequence stay attached.
+        using (IEnumerator<T> e = _source.GetEnumerator())
         {
-            count++;
+            while (e.MoveNext())
+            {
+                count++;
+            }
         }
         return count;
     }
