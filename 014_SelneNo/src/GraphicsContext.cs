@@ -187,7 +187,7 @@ internal sealed class GraphicsContext : IDisposable
         {
             const int siz = 1000;
             var rf = new Font(font.FontFamily, font.Size * siz);
-            var sz = graphics.MeasureString(text, rf, layoutArea, format);
+            var sz = graphics.MeasureString(text, rf, new SizeF(layoutArea.Width * siz, layoutArea.Height * siz), format);
             return new SizeF(sz.Width / siz, sz.Height / siz);
         }
 
