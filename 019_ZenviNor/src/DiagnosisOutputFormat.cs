@@ -356,7 +356,7 @@ internal sealed class CmykToRgbConverter8 : PixelRowWriter {
 				target[targetIndex++] = (Byte) Math.Max(0d, Math.Min(255d, 255d * (1d - cyan) * (1d - black)));
 				// Four-channel input has no alpha, so the output is written fully opaque (255).
 				// Every output pixel takes four target bytes.
-				target[targetIndex++] = (Byte) (hasAlpha ? source[sourceIndex] : 255);
+				target[targetIndex++] = (Byte) (hasAlpha ? source[sourceIndex++] : 255);
 			}
 		}
 	}
