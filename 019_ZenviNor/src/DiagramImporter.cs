@@ -114,7 +114,7 @@ internal sealed class DiagramImporter : IRenderer, IDisposable
                 && attributes.ContainsKey(ResourceStrings2.GetString(-923391816)))
             {
                 TextPayload payload = m_contentLoader.CreateContext(this, new TextEventArgs((string)attributes[ResourceStrings2.GetString(-923391816)]));
-                string css = Encoding.ASCII.GetString(payload.GetBytes());
+                string css = Encoding.UTF8.GetString(payload.GetBytes());
                 BoundaryPathFactory factory = new BoundaryPathFactory();
                 IDrawingSession session = factory.CreateBoundary(null, new TextValueProperty2((IFactory2)m_contentLoader));
                 m_contextHolder.SetContext(session.LoadFromFile(css));
@@ -510,7 +510,7 @@ internal sealed class DiagramImporter : IRenderer, IDisposable
                     sized = true;
                     isRoot = true;
                     m_unitConverter.SetPageWidth(m_scale.GetX().Equals(0f) ? viewport.GetX() : m_scale.GetX());
-                    m_unitConverter.SetPageHeight(m_scale.GetX().Equals(0f) ? viewport.GetY() : m_scale.GetY());
+                    m_unitConverter.SetPageHeight(m_scale.GetY().Equals(0f) ? viewport.GetY() : m_scale.GetY());
 
                     if (attributes.ContainsKey(ResourceStrings2.GetString(-923301025))
                         && m_unitConverter.ToPoints(attributes[ResourceStrings2.GetString(-923301025)].ToString(), ResourceStrings2.GetString(-923301025), node) > size.GetX())
@@ -755,7 +755,7 @@ internal sealed class DiagramImporter : IRenderer, IDisposable
                     && child.GetAttributes().ContainsKey(ResourceStrings2.GetString(-922769265))
                     && m_elementRenderer.GetStyler().GetSymbolTable().Contains(child.GetAttributes()[ResourceStrings2.GetString(-922769265)].ToString().Replace(ResourceStrings2.GetString(-923331296), string.Empty)))
                 {
-                    return;
+                    continue;
                 }
 
                 if (child.GetName() == ResourceStrings2.GetString(-922771444) || child.GetName() == ResourceStrings2.GetString(-922771444).ToLower())
@@ -921,7 +921,7 @@ internal sealed class DiagramImporter : IRenderer, IDisposable
         if (widthValue != null)
         {
             string unit = widthValue.ToString();
-            if (!unit.EndsWith(ResourceStrings2.GetString(-923332447)))
+            if (!unit.EndsWith(ResourceStrings2.GetString(-923332447)) && unit.Length >= 2 && char.IsLetter(unit[unit.Length - 1]) && char.IsLetter(unit[unit.Length - 2]))
             {
                 unit = unit.Substring(unit.Length - 2);
                 scaleX = (float)m_unitConverter.ToPoints(ResourceStrings2.GetString(-923326934) + unit, string.Empty, null);
@@ -931,7 +931,7 @@ internal sealed class DiagramImporter : IRenderer, IDisposable
         if (heightValue != null)
         {
             string unit = heightValue.ToString();
-            if (!unit.EndsWith(ResourceStrings2.GetString(-923332447)))
+            if (!unit.EndsWith(ResourceStrings2.GetString(-923332447)) && unit.Length >= 2 && char.IsLetter(unit[unit.Length - 1]) && char.IsLetter(unit[unit.Length - 2]))
             {
                 unit = unit.Substring(unit.Length - 2);
                 scaleY = (float)m_unitConverter.ToPoints(ResourceStrings2.GetString(-923326934) + unit, string.Empty, null);
