@@ -103,7 +103,7 @@ internal sealed class PageRenderer3 : IRenderer2, IDisposable
 			if (_objRootNode.Properties.ContainsKey(StringTable.GetString(1522945549)) && _objRootNode.Properties[StringTable.GetString(1522945549)] == StringTable.GetString(1522948339) && _objRootNode.Properties.ContainsKey(StringTable.GetString(1522559685)) && _objRootNode.Properties[StringTable.GetString(1522559685)] == StringTable.GetString(1522559695) && _objRootNode.Properties.ContainsKey(StringTable.GetString(1522944343)))
 			{
 				EncodedBytes encodedBytes = this.resourceLoader.CreateElement(this, new StringEventArgs(_objRootNode.Properties[StringTable.GetString(1522944343)]));
-				string text = Encoding.ASCII.GetString(encodedBytes.GetData());
+				string text = Encoding.UTF8.GetString(encodedBytes.GetData());
 				IContainer2 container2 = new TextFormatter().CreateContainer(null, new ResourceAdapter((IElementFactory)this.resourceLoader));
 
 				this.valueHolder.SetValue(container2.Open(text));
@@ -598,7 +598,7 @@ internal sealed class PageRenderer3 : IRenderer2, IDisposable
 					}
 					if (childNode.GetName() == StringTable.GetString(1522558937) && this.pathConverter.GetPainter().GetElements().ContainsKey(childNode.Layout.Reference))
 					{
-						return;
+						continue;
 					}
 					if (childNode.GetName() == StringTable.GetString(1522558067) || childNode.GetName() == StringTable.GetString(1522558067).ToLower())
 					{
