@@ -291,8 +291,6 @@ internal sealed class ShapingObserver : ForwardingBase
 			ValueObjectBase baseLabel;
 			baseLabel = new Label(codeTable[(ushort)baseCode]);
 			baseGlyph = this.typeface.Find(baseLabel);
-			offsetX = 0;
-			offsetY = 0;
 			if (accentGlyph != null)
 			{
 				// The accent offset is applied whenever the accent glyph exists. Example: with min
@@ -300,9 +298,6 @@ internal sealed class ShapingObserver : ForwardingBase
 				// base is missing.
 				offsetX = GetGraphicsContext().GetMinX() + accentX - sideBearing;
 				offsetY = GetGraphicsContext().GetMinY() + accentY;
-			}
-			if (accentGlyph != null)
-			{
 				shapeBuilder.AddItems(accentGlyph.GetNodes(), offsetX, offsetY);
 			}
 			if (baseGlyph != null)
