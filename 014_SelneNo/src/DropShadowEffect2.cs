@@ -368,8 +368,8 @@ internal sealed class DropShadowEffect2 : EffectDescriptor
 		{
 			lightAngle = shadow.Angle;
 		}
-		// Distance 3 at angle 90 gives cos 0, so offsetX = 0 and offsetY = (int)(3 + 0.5) = 3.
-		// Angle 0 gives offsetX = -(int)3.5 = -3.
+		// Distance 3 at angle 90 gives cos 0, so offsetX = 0 and offsetY = floor(3 + 0.5) = 3.
+		// Angle 0 gives offsetX = -floor(3.5) = -3.
 		int offsetX = -(int)System.Math.Floor(shadow.Distance * System.Math.Cos(3.141592653589793 * (lightAngle / 180d)) + 0.5);
 		int offsetY = (int)System.Math.Floor(shadow.Distance * System.Math.Sin(3.141592653589793 * (lightAngle / 180d)) + 0.5);
 		// The canvas grows by Size on every side, so a 100x50 layer with Size 7 gives 114x64. A
