@@ -99,8 +99,6 @@ internal sealed partial class CssLength : WeightedOwner
                 {
                     return new CssLength(value.GetFloatValue(10), CssUnit.Pc);
                 }
-            // From code 11 onward every case reads the float stored under its own code, as the
-            // cases above do.
             case 11:
                 {
                     return new CssLength(value.GetFloatValue(11), CssUnit.Deg);
