@@ -397,12 +397,12 @@ internal class DocumentSession : CadDocument
 				this.AddShape(pair.GetPrimary());
 			}
 		}
-		// A null rasterizer skips the cache lookup and falls through to return 0. A glyph already
-		// cached returns its existing index and adds nothing to the tables.
-		if (this.Core().GetAudioClip() != null && this.Core().GetAudioClip().IsGlyphCached(model))
-			return this.Core().GetAudioClip().GetCachedGlyphIndex(model);
+		// A null rasterizer skips the cache lookup and falls through to return 0.
 		if (this.Core().GetAudioClip() != null)
 		{
+			// A glyph already cached returns its existing index and adds nothing to the tables.
+			if (this.Core().GetAudioClip().IsGlyphCached(model))
+				return this.Core().GetAudioClip().GetCachedGlyphIndex(model);
 			// The new glyph's index is the glyph count before it is added. With 3 glyphs, the new
 			// one gets index 3 and the count becomes 4.
 			ushort index = this.Core().GetFontFace().GetPrimaryWidth();
