@@ -339,9 +339,8 @@ internal abstract class EntityHandlerBase : CadObjectRecord3, IFlushable2
         else if (entity.LType == 3)
         {
             // Throws if no line type entry was collected when line type mode is 3.
-            var lineTypeEntry = lineTypeReference;
             flags |= 2;
-            lineTypeIndex = (short)segmentOffsets.GetRemainingLength(lineTypeEntry.GetHandle(), SymbolTableKind.LINETYPE_TABLE);
+            lineTypeIndex = (short)segmentOffsets.GetRemainingLength(lineTypeReference.GetHandle(), SymbolTableKind.LINETYPE_TABLE);
         }
 
         byte styleFlags = 0;
