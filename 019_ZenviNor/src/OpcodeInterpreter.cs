@@ -241,15 +241,10 @@ internal sealed class OpcodeInterpreter : SlotForwarder
             accentGlyph = font.Render(accentKey, null);
             EquatableKey baseKey = new StringToken(standardEncoding[(ushort)baseCode]);
             baseGlyph = font.Render(baseKey, null);
-            x = 0d;
-            y = 0d;
             if (accentGlyph != null)
             {
                 x = GetPage().GetMinX() + offsetX;
                 y = GetPage().GetMaxY() + offsetY;
-            }
-            if (accentGlyph != null)
-            {
                 builder.AddEntities(accentGlyph.GetShapes(), x, y);
             }
             if (baseGlyph != null)
