@@ -408,15 +408,10 @@ internal class OpcodeInterpreter : InterpreterBase
 				PageCanvas accentGlyph = font.ResolveEntry(accentEntry, null);
 				CharCode baseEntry = new CharEntry(standardNames[(ushort)baseCode]);
 				PageCanvas baseGlyph = font.ResolveEntry(baseEntry, null);
-				double offsetX = 0.0;
-				double offsetY = 0.0;
 				if (accentGlyph != null)
 				{
-					offsetX = this.GetOwner().mwo() + dy;
-					offsetY = this.GetOwner().v() + dx;
-				}
-				if (accentGlyph != null)
-				{
+					double offsetX = this.GetOwner().mwo() + dy;
+					double offsetY = this.GetOwner().v() + dx;
 					canvas.d(accentGlyph.pfiFd(), offsetX, offsetY);
 				}
 				if (baseGlyph != null)
