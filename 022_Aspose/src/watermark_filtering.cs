@@ -940,16 +940,10 @@ internal sealed class ShapeCommandHandler : WrappingStreamReader
 			firstCanvas = this.report.FindEntry(firstKey);
 			EquatableKey secondKey = new NamedToken(codeMap[(ushort)secondCode]);
 			secondCanvas = this.report.FindEntry(secondKey);
-			offsetX = 0d;
-			offsetY = 0d;
 			if (firstCanvas != null)
 			{
 				offsetX = this.GetViewport().GetOriginX() + shiftX - bearing;
 				offsetY = this.GetViewport().GetOriginY() + shiftY;
-			}
-
-			if (firstCanvas != null)
-			{
 				this.pathBuilder.AppendPathOffset(firstCanvas.GetPath(), offsetX, offsetY);
 			}
 
