@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// Filter values with their kind and scales.
 /// </summary>
