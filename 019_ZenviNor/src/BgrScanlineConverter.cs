@@ -2,7 +2,7 @@ internal sealed class BgrScanlineConverter : YCbCrConverterBase
 {
     protected override void ConvertScanlines(byte[] source, int sourceOffset, int startBit, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
     {
-        int index = 0;
+        int index;
         int temp;
         byte[] colorTable;
         int colorIndex;
@@ -18,13 +18,13 @@ internal sealed class BgrScanlineConverter : YCbCrConverterBase
         // the source offset, destination rows by the destination stride from its offset.
         for (int y = 0; y < height; y++)
         {
+            temp = sourceOffset + TargetStride * y;
             index = destinationOffset + y * destinationStride;
             for (int x = 0; x < width; x++)
             {
-                temp = sourceOffset + TargetStride * y + x * 3;
-                byte luma = source[temp];
-                cb = source[temp + 1];
-                cr = source[temp + 2];
+                byte luma = source[temp++];
+                cb = source[temp++];
+                cr = source[temp++];
 
                 // The range offset shifts the index so that negative chroma contributions stay
                 // inside the clamping table.
