@@ -921,7 +921,7 @@ internal sealed class DiagramImporter : IRenderer, IDisposable
         if (widthValue != null)
         {
             string unit = widthValue.ToString();
-            if (!unit.EndsWith(ResourceStrings2.GetString(-923332447)) && unit.Length >= 2 && char.IsLetter(unit[unit.Length - 1]) && char.IsLetter(unit[unit.Length - 2]))
+            if (!unit.EndsWith(ResourceStrings2.GetString(-923332447)) && EndsWithTwoLetters(unit))
             {
                 unit = unit.Substring(unit.Length - 2);
                 scaleX = (float)m_unitConverter.ToPoints(ResourceStrings2.GetString(-923326934) + unit, string.Empty, null);
@@ -931,7 +931,7 @@ internal sealed class DiagramImporter : IRenderer, IDisposable
         if (heightValue != null)
         {
             string unit = heightValue.ToString();
-            if (!unit.EndsWith(ResourceStrings2.GetString(-923332447)) && unit.Length >= 2 && char.IsLetter(unit[unit.Length - 1]) && char.IsLetter(unit[unit.Length - 2]))
+            if (!unit.EndsWith(ResourceStrings2.GetString(-923332447)) && EndsWithTwoLetters(unit))
             {
                 unit = unit.Substring(unit.Length - 2);
                 scaleY = (float)m_unitConverter.ToPoints(ResourceStrings2.GetString(-923326934) + unit, string.Empty, null);
@@ -947,6 +947,14 @@ internal sealed class DiagramImporter : IRenderer, IDisposable
             scaleX = scaleY;
         }
         return scaleX;
+    }
+
+    /// <summary>
+    /// Checks whether the value ends in a two-letter unit suffix, such as "mm"
+    /// </summary>
+    private static bool EndsWithTwoLetters(string unit)
+    {
+        return unit.Length >= 2 && char.IsLetter(unit[unit.Length - 1]) && char.IsLetter(unit[unit.Length - 2]);
     }
 
     /// <summary>
