@@ -11,10 +11,11 @@ internal sealed class PaletteLookupConverter : YuvToRgbConverter
         // destination rows by the destination stride from its offset.
         for (int y = 0; y < height; y++)
         {
+            int sourceRow = sourceOffset + DestStride * y;
             int targetIndex = destinationOffset + y * destinationStride;
             for (int x = 0; x < width; x++)
             {
-                int sourceIndex = sourceOffset + DestStride * y + x * 3;
+                int sourceIndex = sourceRow + x * 3;
                 short luma = source[sourceIndex];
                 short cb = source[sourceIndex + 1];
                 short cr = source[sourceIndex + 2];
