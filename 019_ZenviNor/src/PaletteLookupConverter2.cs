@@ -22,10 +22,11 @@ internal sealed class PaletteLookupConverter2 : YuvToRgbConverter
         // off, destination rows by rstride from outOff.
         for (int row = 0; row < rows; row++)
         {
+            int sourceRow = off + DestStride * row;
             int j = outOff + row * rstride;
             for (int x = 0; x < pixElemInRow; x++)
             {
-                int i = off + DestStride * row + x * 3;
+                int i = sourceRow + x * 3;
                 int fst = data[i];
                 int snd = data[i + 1];
                 int trd = data[i + 2];
