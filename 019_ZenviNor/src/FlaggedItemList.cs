@@ -48,7 +48,7 @@ internal sealed class FlaggedItemList : AttributeBase2
 
     public override int GetHashCode()
     {
-        // Hashes the array reference, not its contents, even though equality compares elements.
-        return base.GetHashCode() * 397 ^ ((!(this.GetItems() != null)) ? 0 : this.GetItems().GetHashCode());
+        // Hashes the array contents, matching the element-wise equality comparison.
+        return base.GetHashCode() * 397 ^ ((!(this.GetItems() != null)) ? 0 : ArrayHelper.GetArrayHashCode(this.GetItems()));
     }
 }
