@@ -49,14 +49,14 @@ internal sealed class FloatArrayElement : NumericFormatBase
     {
         System.Text.StringBuilder s = new System.Text.StringBuilder("Vector");
 
-        if (values != null)
+        if (values != null && values.Length > 0)
         {
             foreach (float f in GetValues())
             {
                 s.Append(FormatSingle(f, null) + ',');
             }
 
-            // Removes the trailing comma; with an empty array this removes the "r" of "Vector".
+            // Removes the trailing comma.
             s.Remove(s.Length - 1, 1);
         }
 
