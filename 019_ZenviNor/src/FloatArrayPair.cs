@@ -65,8 +65,7 @@ internal sealed class FloatArrayPair
 	}
 
 	/// <summary>
-	/// Compares contents of both arrays, while GetHashCode uses array identity, so equal pairs can
-	/// hash differently.
+	/// Compares contents of both arrays; GetHashCode is also based on contents.
 	/// </summary>
 	public override bool Equals(object obj)
 	{
@@ -76,6 +75,6 @@ internal sealed class FloatArrayPair
 
 	public override int GetHashCode()
 	{
-		return primaryValues.GetHashCode() ^ secondaryValues.GetHashCode();
+		return ArrayHelper.GetArrayHashCode(primaryValues) ^ (ArrayHelper.GetArrayHashCode(secondaryValues) * 397);
 	}
 }
