@@ -60,9 +60,12 @@ using System.Text;
                     result.Append(',');
                 }
 
-                // Removes the trailing comma. An empty array has no trailing comma, so this would
-                // then remove the last character of the name.
-                result.Remove(result.Length - 1, 1);
+                // Removes the trailing comma. An empty array has no trailing comma, so nothing is
+                // removed then.
+                if (Values.Length > 0)
+                {
+                    result.Remove(result.Length - 1, 1);
+                }
             }
 
             result.Append(';');
