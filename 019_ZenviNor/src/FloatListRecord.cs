@@ -27,7 +27,7 @@ internal sealed class FloatListRecord : NumericFormatBase
     {
         if (text.Length > 2)
         {
-            StringTokenizer tokenizer = new StringTokenizer(text.Substring(2), "float");
+            StringTokenizer tokenizer = new StringTokenizer(text.Substring(2), ",");
             values = new float[tokenizer.CountRemainingTokens()];
             int index = 0;
             while (tokenizer.HasMoreTokens())
