@@ -30,5 +30,5 @@ internal sealed class FloatValue8 : NumericFormatBase
       a.GetCurrentFrame().__nf3a13f5c674ed15a6da47e0d(this.value);
   }
 
-  public override string ToString() => NumericFormatBase.TextSeparator + ResourceStrings2.GetString(-922802816).Replace(ResourceStrings2.GetString(-923331296), this.value.ToString());
+  public override string ToString() => NumericFormatBase.TextSeparator + ResourceStrings2.GetString(-922802816).Replace(ResourceStrings2.GetString(-923331296), this.value.ToString((IFormatProvider) NumericFormatBase.DefaultFormat));
 }
