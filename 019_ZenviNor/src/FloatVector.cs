@@ -24,8 +24,7 @@ internal sealed class FloatVector : ChangeNotifier3
 
     protected bool MatchesValues(FloatVector other)
     {
-        // Arrays are compared by content here, while GetHashCode below uses the array reference.
-        // Equal vectors with distinct arrays can therefore hash differently.
+        // Arrays are compared by content here, and GetHashCode below hashes their contents too.
         return TextLayout2.ArraysEqual<float>(values, other.values) && count == other.count;
     }
 
@@ -48,7 +47,7 @@ internal sealed class FloatVector : ChangeNotifier3
     {
 	    unchecked
 	    {
-		    return ((values != null ? values.GetHashCode() : 0) * 397) ^ count;
+		    return (ArrayHelper.GetArrayHashCode(values) * 397) ^ count;
 	    }
     }
 
