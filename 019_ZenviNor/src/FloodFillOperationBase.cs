@@ -31,6 +31,10 @@ internal abstract class FloodFillOperationBase : ForwardingVisitorBase {
 			System.Int32 seedX = (System.Int32)(System.Math.Round((System.Double)seeds[0].GetX()));
 			System.Int32 seedY = (System.Int32)(System.Math.Round((System.Double)seeds[0].GetY()));
 			IntRectangle bounds = new IntRectangle(0, 0, context.GetDocument().__nd7d7b441c1b55aa9e7f594a2(), context.GetDocument().__n46b22498e83d9ac041588ade());
+			// A seed that rounds to a point outside the bitmap leaves it untouched.
+			if( !bounds.Contains(new IntPoint(seedX, seedY))) {
+				return;
+			}
 			bitmap = context.GetDocument().dyti(bounds, LockMode.ReadWrite, PixelFormat3.Format32bppArgb);
 			// Stride is in bytes and each ARGB pixel is 4 bytes, so stride / 4 is pixels per row;
 			// e.g. stride 400 and 10 rows give 1000 ints.
