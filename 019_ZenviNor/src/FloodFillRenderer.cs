@@ -31,6 +31,11 @@ internal sealed class FloodFillRenderer : RasterOperationRenderer
         int startY = (int)Math.Round((double)points[0].GetY());
 
         IntRectangle bounds = new IntRectangle(0, 0, c.GetPrimaryFont().GetWidth(), c.GetPrimaryFont().GetHeight());
+        // A seed that rounds to a point outside the bitmap leaves it untouched.
+        if (!bounds.Contains(new IntPoint(startX, startY)))
+        {
+            return;
+        }
         IndexRecord2 data = c.GetPrimaryFont().LockBits(bounds, LockMode.ReadWrite, PixelFormat3.Format32bppArgb);
         // The stride is divided by 4 to get pixels per row, matching the 32-bit ARGB lock format.
         int[] pixels = new int[data.ThirdIndex() / 4 * data.SecondIndex()];
