@@ -145,9 +145,10 @@ internal sealed partial class FontCache3 : DisposableObject
                 }
                 ScanFolders(existingFolders.ToArray());
             }
-            else if (Directory.Exists(systemFontFolder))
+            else
             {
-                existingFolders.Add(systemFontFolder);
+                if (Directory.Exists(systemFontFolder))
+                    existingFolders.Add(systemFontFolder);
                 for (int i = 0; i < count; i++)
                 {
                     if (!string.IsNullOrEmpty(folders[i]) && Directory.Exists(folders[i]))
