@@ -90,12 +90,12 @@ internal sealed partial class FontFace : IDisposable
 	}
 
 	/// <summary>
-	/// The hash uses the family name, which is case-sensitive, while Equals compares names ignoring
-	/// case, so two faces that are equal can still hash differently.
+	/// The hash uses the family name, ignoring case in the same way as Equals, so two faces that
+	/// are equal hash the same.
 	/// </summary>
 	override public int GetHashCode()
 	{
-		return GetFamilyNameAt(0).GetHashCode();
+		return StringComparer.CurrentCultureIgnoreCase.GetHashCode(GetFamilyNameAt(0));
 	}
 
 	override public bool Equals(Object obj)
