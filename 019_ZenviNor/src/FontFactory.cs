@@ -51,16 +51,21 @@ internal sealed class FontFactory
             ModuleLoader loader;
 
             string key = font.GetPostScriptName().ToLower();
+            FileStreamSource cachedFileSource = font.GetSource() as FileStreamSource;
             if (loaders.ContainsKey(font.GetDisplayName()))
             {
                 loader = loaders[font.GetDisplayName()];
+            }
+            else if (cachedFileSource != null && loaders.ContainsKey(cachedFileSource.GetFilePath()))
+            {
+                loader = loaders[cachedFileSource.GetFilePath()];
             }
             else
             {
                 loader = defaultLoader;
             }
             // Loading runs at most once per lowercased PostScript name. Later calls reuse
-            // whichever loader the name lookup selected.
+            // whichever loader the lookup above selected.
             if (!loadedKeys.Contains(key) && font.GetSource().__nceae01a7a3abcc20c6741e82())
             {
                 StreamSourceBase2 source = font.GetSource();
@@ -137,11 +142,17 @@ internal sealed class FontFactory
                     {
                         byte[] fontData = memorySource.GetData();
                         // The bytes are copied to unmanaged memory for the native loader.
-                        // FreeHGlobal is skipped if LoadFromMemory throws.
+                        // The buffer is released in finally.
                         System.IntPtr intPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(fontData.Length);
-                        System.Runtime.InteropServices.Marshal.Copy(fontData, 0, intPtr, fontData.Length);
-                        loader.LoadFromMemory(intPtr, fontData.Length);
-                        System.Runtime.InteropServices.Marshal.FreeHGlobal(intPtr);
+                        try
+                        {
+                            System.Runtime.InteropServices.Marshal.Copy(fontData, 0, intPtr, fontData.Length);
+                            loader.LoadFromMemory(intPtr, fontData.Length);
+                        }
+                        finally
+                        {
+                            System.Runtime.InteropServices.Marshal.FreeHGlobal(intPtr);
+                        }
                     }
                 }
 
