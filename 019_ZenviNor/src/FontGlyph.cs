@@ -205,7 +205,7 @@ internal sealed class FontGlyph
             // Rebuilding from the source recomputes every metric, so size and baseline are copied
             // back to keep any later scaling.
             tmpfont = new FontGlyph(this.source);
-            tmpfont.size = size;
+            tmpfont.size = Math.Abs(size);
             tmpfont.baseline = baseline;
             // Font-type sources drop the cursor bits the constructor may have set, so the clone's
             // flags are 0.
