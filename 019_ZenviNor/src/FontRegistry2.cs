@@ -124,9 +124,9 @@ internal sealed class FontRegistry2 : FontProviderBase
 
     public override TextLayout5 ResolveFont(string name, FontStyle3 style, bool allowFallback, bool exact)
     {
-        // First pass: the caller's fallback flag or the instance-wide one applies. Then the
-        // external handler is tried. Last, a retry runs with only the instance-wide fallback flag.
-        var font = GetRegistry().FindFont(name, style, allowFallback || GetUseFallback(), exact);
+        // First pass: only the caller's fallback flag applies. Then the external handler is tried.
+        // Last, a retry runs with only the instance-wide fallback flag.
+        var font = GetRegistry().FindFont(name, style, allowFallback, exact);
         if (font != null)
         {
             return font;
@@ -200,10 +200,12 @@ internal sealed class FontRegistry2 : FontProviderBase
             if (defaultFont == null)
             {
                 // The reload replaces the paths with the provider's defaults only to find a
-                // default font. The caller's paths are restored afterwards, and the font found is
-                // kept in defaultFont.
+                // default font. The caller's paths, added entries and active path are restored
+                // afterwards, and the font found is kept in defaultFont.
                 var savedPaths = paths;
                 var savedRecursive = recursive;
+                var savedEntries = new ArrayList(entries);
+                var savedActivePath = activePath;
                 Reload();
                 defaultFont = ResolveDefaultFont(FontStyle3.Regular);
                 if (defaultFont == null)
@@ -212,6 +214,9 @@ internal sealed class FontRegistry2 : FontProviderBase
                 }
                 var font = defaultFont;
                 SetPaths(savedPaths, savedRecursive);
+                entries.Clear();
+                entries.AddRange(savedEntries);
+                activePath = savedActivePath;
                 result = defaultFont = font;
             }
             else
