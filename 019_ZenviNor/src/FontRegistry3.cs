@@ -50,9 +50,8 @@ internal static class FontRegistry3
       FontRegistry3.availableFontList.Clear();
       foreach (string str in fontNames)
       {
-        // Add throws on two names that differ only in case, since both map to the same lower-case
-        // key.
-        FontRegistry3.availableFonts.Add(str.ToLowerInvariant(), true);
+        // Two names that differ only in case share one lower-case key; both stay in the list.
+        FontRegistry3.availableFonts[str.ToLowerInvariant()] = true;
         FontRegistry3.availableFontList.Add(str);
       }
     }
