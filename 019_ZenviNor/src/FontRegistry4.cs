@@ -139,13 +139,18 @@ internal sealed class FontRegistry4
     public TextLayout5 FindFontByChar(char symbol, FontStyle3 style, string originalFontType, bool strong)
     {
         TextLayout5 result = null;
-        if (this.charFonts == null)
+        Dictionary<char, HashSet<string>> map = this.charFonts;
+        if (map == null)
         {
-            this.BuildCharMap();
+            lock (this.syncRoot)
+            {
+                this.BuildCharMap();
+                map = this.charFonts;
+            }
         }
-        if (this.charFonts.ContainsKey(symbol))
+        if (map.ContainsKey(symbol))
         {
-            HashSet<string> hashSet = this.charFonts[symbol];
+            HashSet<string> hashSet = map[symbol];
             string fileName = string.Empty;
             if (originalFontType == ResourceStrings2.GetString(-922976041))
             {
@@ -327,10 +332,13 @@ internal sealed class FontRegistry4
     /// </summary>
     public void Reset()
     {
-        if (this.fontEntries != null)
+        lock (this.syncRoot)
         {
-            this.fontEntries.Clear();
-            this.charFonts = null;
+            if (this.fontEntries != null)
+            {
+                this.fontEntries.Clear();
+                this.charFonts = null;
+            }
         }
     }
 
@@ -443,7 +451,8 @@ internal sealed class FontRegistry4
 
     /// <summary>
     /// Built lazily under the lock; the null check inside guards against a second thread that was
-    /// waiting.
+    /// waiting. The map is stored only when complete, so lock-free readers never see it half
+    /// filled.
     /// </summary>
     private void BuildCharMap()
     {
@@ -453,7 +462,7 @@ internal sealed class FontRegistry4
             LinkedListNode<FontEntry> linkedListNode;
             if (this.charFonts == null)
             {
-                this.charFonts = new Dictionary<char, HashSet<string>>();
+                Dictionary<char, HashSet<string>> map = new Dictionary<char, HashSet<string>>();
                 string fileName = string.Empty;
                 linkedListNode = this.fontEntries.First;
                 while (linkedListNode != null)
@@ -475,7 +484,7 @@ internal sealed class FontRegistry4
                                     for (int i = 0; i < array.Length; i++)
                                     {
                                         char c = array[i];
-                                        this.AddCharFont(c, fileBundli.aikw());
+                                        this.AddCharFont(map, c, fileBundli.aikw());
                                     }
                                 }
                                 // The cache is cleared after each loaded file.
@@ -489,17 +498,18 @@ internal sealed class FontRegistry4
                     }
                     linkedListNode = linkedListNode.Next;
                 }
+                this.charFonts = map;
             }
         }
     }
 
-    private void AddCharFont(char charCode, string fileName)
+    private void AddCharFont(Dictionary<char, HashSet<string>> map, char charCode, string fileName)
     {
         HashSet<string> hashSet = null;
         string item = string.Intern(fileName);
-        if (this.charFonts.ContainsKey(charCode))
+        if (map.ContainsKey(charCode))
         {
-            hashSet = this.charFonts[charCode];
+            hashSet = map[charCode];
             if (!hashSet.Contains(item))
             {
                 hashSet.Add(item);
@@ -510,7 +520,7 @@ internal sealed class FontRegistry4
         {
             hashSet = new HashSet<string>();
             hashSet.Add(item);
-            this.charFonts.Add(charCode, hashSet);
+            map.Add(charCode, hashSet);
         }
     }
 }
