@@ -52,6 +52,7 @@ internal sealed class FormatConverter : EnumConverterBase<FileFormat2>
             return true;
         }
 
-        throw new System.ArgumentException(ResourceStrings2.GetString(-923431729));
+        aFileFormat = default(FileFormat2);
+        return false;
     }
 }
