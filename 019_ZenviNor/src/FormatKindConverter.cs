@@ -52,7 +52,8 @@ internal sealed class FormatKindConverter : EnumConverterBase<FormatKind>
 			parsedValue = FormatKind.DITHER;
 			return true;
 		}
-		// Unknown text throws rather than returning false, so callers never see a false result.
-		throw new ArgumentException(ResourceStrings2.GetString(-923431729));
+		// Unknown text returns false with a default value.
+		parsedValue = default(FormatKind);
+		return false;
 	}
 }
