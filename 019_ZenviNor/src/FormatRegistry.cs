@@ -34,8 +34,8 @@ internal sealed class FormatRegistry : IImageExporter3, ISegmentProvider
 	[System.Runtime.CompilerServices.SpecialName]
 	public FileFormat[] GetSupportedFormats()
 	{
-		// Built only once, on the first call. CanExport2 sees an empty list until
-		// GetSupportedFormats has run.
+		// Built only once, on the first call. CanExport2 also builds the list through
+		// this method before checking it.
 		if (supportedFormats.Count == 0)
 		{
 			foreach (ICadFilterWithCriteria item in CodecRegistry2.GetAll())
@@ -58,6 +58,7 @@ internal sealed class FormatRegistry : IImageExporter3, ISegmentProvider
 
 	public bool CanExport2(Image image, ImageOptionsBase options)
 	{
+		GetSupportedFormats();
 		return supportedFormats.Contains(options.TargetFormat);
 	}
 
