@@ -34,9 +34,9 @@ internal sealed class FourBitPixelDecoder : BitmapRenderer
                 shift = (1 - x % 2 - initialShift) * 4;
                 if (shift < 0)
                     shift += 8;
-                // Indexing inside the row ignores the odd start, so the source row must begin at
-                // the byte that holds rectangle.X.
-                sourceSubIndex = x / 2;
+                // The source row begins at the byte that holds rectangle.X, so the byte index
+                // counts the odd start, as OneBitPixelDecoder counts its bit offset.
+                sourceSubIndex = (x + initialShift) / 2;
 
                 int clutIndex = (sourceData[sourceIndex + sourceSubIndex] >> shift) & 15;
 
