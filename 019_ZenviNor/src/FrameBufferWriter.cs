@@ -61,16 +61,17 @@ internal sealed class FrameBufferWriter
             BufferInfo buffer = _buffers[i];
             DataAccessor accessor = buffer.Accessor;
             byte[] source = data;
-            int offset = buffer.Offset;
+            // Offset counts 4-byte values, not bytes.
+            int offset = buffer.Offset * 4;
 
-            // Non-4-byte components are gathered into scratch first. Rows advance by one byte, so
-            // source slices overlap.
+            // Non-4-byte components are gathered into scratch first. Rows advance by one 4-byte
+            // source value.
             if (buffer.ComponentSize != 4)
             {
                 int target = 0;
                 for (int row = 0; row < buffer.ComponentCount; row++)
                 {
-                    Array.Copy(source, offset + row, _scratch, target, buffer.ComponentSize);
+                    Array.Copy(source, offset + row * 4, _scratch, target, buffer.ComponentSize);
                     target += buffer.ComponentSize;
                 }
                 source = _scratch;
