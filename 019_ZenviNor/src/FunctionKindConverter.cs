@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// Maps section kinds to lowercase names. Parsing is case-insensitive and throws rather than
-/// returning false on unknown text.
+/// Maps section kinds to lowercase names. Parsing is case-insensitive and returns false
+/// on unknown text.
 /// </summary>
 internal sealed class FunctionKindConverter : EnumConverterBase<MetricsData>
 {
@@ -44,7 +44,8 @@ internal sealed class FunctionKindConverter : EnumConverterBase<MetricsData>
                 value = MetricsData.TheEnd;
                 break;
             default:
-                throw new ArgumentException("Not supported value.");
+                value = default;
+                return false;
         }
         return true;
     }
