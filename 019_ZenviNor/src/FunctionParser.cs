@@ -47,7 +47,7 @@ internal sealed class FunctionParser : OperandBuilder
                   text += child.GetDescription();
                   break;
                 default:
-                  throw CharTables.CreateShortError(node.GetShortValue());
+                  throw CharTables.CreateShortError(child.GetShortValue());
               }
             }
             identifier = new TextIdentifier(text);
