@@ -351,6 +351,7 @@ internal sealed class BilinearTransformer
 
     public BilinearTransformer(RasterImage3 srcImg, RasterImage3 dstImg, NamedCode edgeMapX, NamedCode edgeMapY, float limitX, float limitY)
     {
+        sourceImage = srcImg;
         destinationImage = dstImg;
         scaleX = limitX;
         scaleY = limitY;
@@ -371,7 +372,7 @@ internal sealed class BilinearTransformer
             src = new RasterImage3(width, width);
         }
 
-        RasterImage3 region = src.CloneRegion(new IntRectangle(x, x, width - x, width - x), src.GetHandle());
+        RasterImage3 region = src.CloneRegion(new IntRectangle(x, y, width - x, width - y), src.GetHandle());
         RasterImage3 target = destinationImage.CloneRegion(new IntRectangle(0, 0, destinationImage.GetWidth(), destinationImage.GetHeight()), destinationImage.GetHandle());
         WeightTable horizontal = GetHorizontalTable(x);
         WeightTable vertical = GetVerticalTable(y);
@@ -405,8 +406,10 @@ internal sealed class BilinearTransformer
         int startY = marginY;
         int endX = startX + width;
         int endY = startY + height;
-        int destSkip = src.GetWidth() - width;
-        int srcSkip = dest.GetWidth() - width;
+        int destSkip = dest.GetWidth() - width;
+        int srcSkip = src.GetWidth() - width;
+        int xShift = xChannel.GetCode() * 8;
+        int yShift = yChannel.GetCode() * 8;
         int destIndex = 0;
         int srcIndex = 0;
         // Fixed point with 15 fractional bits. factor maps a channel byte of 0..255 onto 0..scale,
@@ -431,8 +434,8 @@ internal sealed class BilinearTransformer
             while (column < endX)
             {
                 int srcContent = PixelGridHelper.ToHexValue(PixelGridHelper.GetPixel(src, srcIndex));
-                int shiftX = factorX * (srcContent & 0xFF) + biasX;
-                int shiftY = factorY * (srcContent & 0xFF) + biasY;
+                int shiftX = factorX * ((srcContent >> xShift) & 0xFF) + biasX;
+                int shiftY = factorY * ((srcContent >> yShift) & 0xFF) + biasY;
                 int sampleX = column + (shiftX >> 15);
                 int sampleY = row + (shiftY >> 15);
                 // A new tile is fetched only when the sample falls in a different tile from the
@@ -562,8 +565,8 @@ internal sealed class BilinearTransformer
         int startY = marginY;
         int endX = startX + width;
         int endY = startY + height;
-        int destSkip = 0 - width;
-        int srcSkip = 0 - width;
+        int destSkip = dest.GetWidth() - width;
+        int srcSkip = src.GetWidth() - width;
         // The channel codes choose which byte of the map pixel drives each axis. Code n reads bits
         // 8n..8n+7.
         int xShift = xChannel.GetCode() * 8;
