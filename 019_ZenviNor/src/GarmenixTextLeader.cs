@@ -644,6 +644,8 @@ internal sealed class ReportContext
         copy.reportSection = source.reportSection;
         copy.tableGrid = source.tableGrid;
         copy.styleBook = source.styleBook;
+        copy.renderState = source.renderState;
+        copy.label = source.label;
         // These fields are set directly, not through their setters, so no names are logged for
         // them. Only the list taken from the source tells which parts were assigned.
         copy.layoutNode = source.layoutNode;
