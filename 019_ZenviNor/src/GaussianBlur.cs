@@ -100,9 +100,9 @@ internal sealed class GaussianBlur
                 resultBytes[offset] = (byte)blue;
                 resultBytes[offset + 1] = (byte)green;
                 resultBytes[offset + 2] = (byte)red;
-                // alphaFactor scales alpha after clamping. A factor above 1 can exceed 255 before
+                // alphaFactor scales alpha after clamping. The scaled value is capped at 255 before
                 // the byte cast.
-                resultBytes[offset + 3] = (byte)(alpha * alphaFactor);
+                resultBytes[offset + 3] = (byte)System.Math.Min(alpha * alphaFactor, 255);
             }
         }
 
