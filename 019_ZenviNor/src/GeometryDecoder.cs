@@ -235,17 +235,16 @@ internal static partial class GeometryDecoder
                 }
                 else
                 {
-                    triangleIndices = new int[header.Width];
+                    triangleIndices = new int[9 * header.Width];
                     if (!TryDecodeIndices(header.Width, indexStream, state, triangleIndices, indices, ref decodedIndexCount))
                     {
                         return false;
                     }
                 }
 
-                // TryRemapIndices receives the full index capacity. It then walks only the
-                // triangles the decoder produced and shrinks the count as it drops triangles with
-                // removed vertices.
-                newIndexCount = indexCount;
+                // TryRemapIndices receives the decoded index count, four ints per triangle. It
+                // shrinks the count as it drops triangles with removed vertices.
+                newIndexCount = header.Width * 4;
                 if (!TryRemapIndices(decodedIndexCount, state, table, ref newIndexCount, indices, triangleIndices, topology))
                 {
                     return false;
@@ -1640,7 +1639,6 @@ internal static partial class GeometryDecoder
 
             while (pending.Length >= 0)
             {
-                current = startSlot;
                 leftVertex = table.GetEntries()[current].GetSecond();
                 rightVertex = table.GetEntries()[next[current]].GetSecond();
                 indices[indexPosition] = 3;
@@ -3264,6 +3262,8 @@ internal static partial class GeometryDecoder
             else
             {
                 int x5;
+                int y5;
+                int z5;
                 int[] eightRep;
                 CodingContext2 b1 = new CodingContext2();
                 eightRep = new int[] { 2, 6, 10, 14, 18, 22, 26, 31 };
@@ -3301,10 +3301,18 @@ internal static partial class GeometryDecoder
                     {
                         return false;
                     }
+                    if (!TryReadValue(ref b1, eightRep, out y5))
+                    {
+                        return false;
+                    }
+                    if (!TryReadValue(ref b1, eightRep, out z5))
+                    {
+                        return false;
+                    }
 
                     tempV[n] = num[0] + x5;
-                    tempV[n + 1] = num[1] + x5;
-                    tempV[n + 2] = num[2] + x5;
+                    tempV[n + 1] = num[1] + y5;
+                    tempV[n + 2] = num[2] + z5;
                     if (tempV[n] > xq)
                     {
                         return false;
