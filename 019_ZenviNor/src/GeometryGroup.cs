@@ -91,8 +91,7 @@ internal sealed class GeometryGroup : StyleBase2
 		{
 			headerHash = 0;
 		}
-		// The items array adds its reference hash, while Equals compares contents, so equal groups
-		// can hash differently.
-		return ((base.GetHashCode() * 397 ^ headerHash) * 397 ^ (int)version) * 397 ^ ((items != null) ? items.GetHashCode() : 0);
+		// The items array adds a hash of its contents, as Equals compares contents.
+		return ((base.GetHashCode() * 397 ^ headerHash) * 397 ^ (int)version) * 397 ^ ArrayHelper.GetArrayHashCode(items);
 	}
 }
