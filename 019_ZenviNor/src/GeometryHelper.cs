@@ -74,14 +74,16 @@ internal static class GeometryHelper
         {
             if (includeCollinear)
             {
-                // When collinear, each segment's start is projected onto the other; they overlap
-                // if either projection falls between 0 and that segment's squared length.
+                // When collinear, each segment's start and B's end are projected onto the other;
+                // they overlap if any projection falls between 0 and that segment's squared length.
                 double projectionA = (bx1 - ax1) * adx + (by1 - ay1) * ady;
+                double projectionAEnd = (bx2 - ax1) * adx + (by2 - ay1) * ady;
                 double lengthA = adx * adx + ady * ady;
                 double projectionB = (ax1 - bx1) * bdx + (ay1 - by1) * bdy;
                 double lengthB = bdx * bdx + bdy * bdy;
 
-                if ((projectionA >= 0d && projectionA <= lengthA) || (projectionB >= 0d && projectionB <= lengthB))
+                if ((projectionA >= 0d && projectionA <= lengthA) || (projectionB >= 0d && projectionB <= lengthB)
+                    || (projectionAEnd >= 0d && projectionAEnd <= lengthA))
                 {
                     return true;
                 }
