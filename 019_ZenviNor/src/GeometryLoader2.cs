@@ -26,6 +26,7 @@ class GeometryLoader2 : VisualNode
 
     private readonly TileRenderer7 tileRenderer = new TileRenderer7();
     private bool isVisible = true;
+    private int hiddenDepth;
 
     /// <summary>
     /// Runs before the field initializers' owner sets a token, so the writer first receives the
@@ -144,6 +145,7 @@ class GeometryLoader2 : VisualNode
             // children of a hidden group never reach the writer.
             if (!isVisible)
             {
+                hiddenDepth++;
                 return;
             }
 
@@ -190,12 +192,19 @@ class GeometryLoader2 : VisualNode
     {
         if (GetParentNode() == 0 || GetParentNode() == ParentNode.PageContent)
         {
+            if (hiddenDepth > 0)
+            {
+                hiddenDepth--;
+                return;
+            }
+
             if (isVisible)
             {
                 writer.GetPage().WriteEndRun(a);
             }
 
-            // Reset after every group end so the next sibling group is evaluated afresh.
+            // Reset after each visible group end or the hidden group's own end so the next
+            // sibling group is evaluated afresh.
             isVisible = true;
         }
     }
