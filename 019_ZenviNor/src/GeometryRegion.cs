@@ -433,14 +433,8 @@ internal class GeometryRegion : IDisposable
 
         AffineMatrix3 m = matrix.GetMatrix();
         MatrixFlags flags = m.GetFlags();
-        // Translation is added before scaling is applied, and scale and shear each rebuild the
-        // result from the translated rectangle.
-        if ((flags & MatrixFlags.Translation) != 0)
-        {
-            rect.SetX(rect.GetX() + m.GetTranslateX());
-            rect.SetY(rect.GetY() + m.GetTranslateY());
-        }
-
+        // Scale and shear each rebuild the result from the untranslated rectangle, and translation
+        // is added last.
         if ((flags & MatrixFlags.Scale) != 0)
         {
             float x = rect.GetX() * m.GetScaleX();
@@ -466,12 +460,25 @@ internal class GeometryRegion : IDisposable
 
         if ((flags & MatrixFlags.Shear) != 0)
         {
-            float left = rect.GetX() * m.GetShearX();
-            float top = rect.GetY() * m.GetShearY();
-            float right = rect.GetRight() * m.GetShearX();
-            float bottom = rect.GetBottom() * m.GetShearY();
-            // Shear results replace the scaled result rather than combining with it.
+            float ax = rect.GetX() * m.GetScaleX();
+            float bx = rect.GetRight() * m.GetScaleX();
+            float ay = rect.GetY() * m.GetShearX();
+            float by = rect.GetBottom() * m.GetShearX();
+            float cx = rect.GetX() * m.GetShearY();
+            float dx = rect.GetRight() * m.GetShearY();
+            float cy = rect.GetY() * m.GetScaleY();
+            float dy = rect.GetBottom() * m.GetScaleY();
+            float left = Math.Min(ax, bx) + Math.Min(ay, by);
+            float top = Math.Min(cx, dx) + Math.Min(cy, dy);
+            float right = Math.Max(ax, bx) + Math.Max(ay, by);
+            float bottom = Math.Max(cx, dx) + Math.Max(cy, dy);
+            // The shear result covers scale and shear together, so it replaces the scaled result.
             result = FloatRect.FromLTRB(left, top, right, bottom);
+        }
+
+        if ((flags & MatrixFlags.Translation) != 0)
+        {
+            result = new FloatRect(result.GetX() + m.GetTranslateX(), result.GetY() + m.GetTranslateY(), result.GetWidth(), result.GetHeight());
         }
 
         return result;
