@@ -512,6 +512,10 @@ internal sealed partial class GifFrame : ImageBase3, GifBlock, IImageContainer3,
 	public RasterImage Clone()
 	{
 		GifFrame frame = Clone(true);
+		if (frame == this)
+		{
+			return frame;
+		}
 		frame.graphicControl = new GifTerminator();
 		frame.graphicControl.SetFlags(GifTerminator.BuildFlags(false, false, DisposalCode.Unspecified));
 		frame.graphicControl.SetHasTransparentColor(false);
@@ -679,7 +683,7 @@ internal sealed partial class GifFrame : ImageBase3, GifBlock, IImageContainer3,
 		if (IsAutoAdjustPalette())
 		{
 			ZenviNor.IColorPalette paletteIfAbsent = newPalette ?? ResolvePalette();
-			SetBitDepth((byte)ColorBitCalculator.GetBitCount(paletteIfAbsent));
+			SetBitDepth((byte)Math.Max(2, ColorBitCalculator.GetBitCount(paletteIfAbsent)));
 		}
 		base.OnPaletteUpdated(oldPalette, newPalette);
 	}
