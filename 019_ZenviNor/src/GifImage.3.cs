@@ -310,9 +310,8 @@ internal sealed class GifImage : ImageBase2, IImageContainer, IImageContainer2, 
     /// </summary>
     public override ExportImage[] Frames
     {
-        // The frame list is cached the first time it is read. AddBlock, InsertBlock, RemoveBlock
-        // and the constructors do not clear framesCache, so the list can be stale after those
-        // calls; only Crop resets it, and only when it removes frames.
+        // The frame list is cached the first time it is read. Adding, inserting or removing
+        // blocks clears framesCache, as does Crop when it removes frames.
         get
         {
             ExportImage[] result;
@@ -1216,6 +1215,7 @@ internal sealed class GifImage : ImageBase2, IImageContainer, IImageContainer2, 
     {
         VerifyNotDisposed();
         blocks.Clear();
+        framesCache = null;
         primaryFrame = null;
     }
 
@@ -1236,6 +1236,7 @@ internal sealed class GifImage : ImageBase2, IImageContainer, IImageContainer2, 
         }
 
         blocks.Insert(index, block);
+        framesCache = null;
         if (image != null)
         {
             image.SetParent(this);
@@ -1257,6 +1258,7 @@ internal sealed class GifImage : ImageBase2, IImageContainer, IImageContainer2, 
         }
 
         blocks.Add(block);
+        framesCache = null;
         if (image != null)
         {
             image.SetParent(this);
@@ -1280,6 +1282,7 @@ internal sealed class GifImage : ImageBase2, IImageContainer, IImageContainer2, 
         }
 
         blocks.Remove(block);
+        framesCache = null;
         if (image != null)
         {
             image.SetParent(null);
