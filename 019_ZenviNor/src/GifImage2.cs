@@ -265,7 +265,8 @@ internal sealed partial class GifImage2 : CompositeLayer, IRenderableEntity, ISc
     /// </summary>
     public override CadRasterImage2[] GetChildren()
     {
-        // Frames are cached after the first call. FillRect resets the cache when it drops frames.
+        // Frames are cached after the first call. Each change to the block list that can add or
+        // remove a frame resets the cache.
         if (frameCache != null)
         {
             return frameCache;
@@ -564,7 +565,6 @@ internal sealed partial class GifImage2 : CompositeLayer, IRenderableEntity, ISc
                 }
 
                 var array = GetChildren();
-                bool removed = false;
                 if (array.Length != 0)
                 {
                     var x = (ushort)rectangle.Left;
@@ -624,8 +624,6 @@ internal sealed partial class GifImage2 : CompositeLayer, IRenderableEntity, ISc
                                     RemoveBlockCore(control);
                                 }
 
-                                removed = true;
-
                                 // The nearest earlier frame gets the dropped frame's delay added,
                                 // so the total play time stays the same. For example, delays of 10
                                 // and 20 become a single delay of 30. The sum is cast to ushort,
@@ -653,13 +651,6 @@ internal sealed partial class GifImage2 : CompositeLayer, IRenderableEntity, ISc
                             // wraps them once more.
                             throw new ImageException(string.Concat(ResourceStrings2.GetString(-923681875), i.ToString()), ex);
                         }
-                    }
-
-                    // The cached frame array no longer matches the block list once a frame has
-                    // been removed.
-                    if (removed)
-                    {
-                        frameCache = null;
                     }
 
                     // The header takes the crop size as the new logical screen size.
@@ -1139,7 +1130,17 @@ internal sealed partial class GifImage2 : CompositeLayer, IRenderableEntity, ISc
     internal void ClearBlockList()
     {
         VerifyNotDisposed();
+        foreach (var block in blocks)
+        {
+            var image = block as CadRasterImage2;
+            if (image != null)
+            {
+                image.SetOwner(null);
+            }
+        }
+
         blocks.Clear();
+        frameCache = null;
         // Clearing the list also clears the active frame, because it is no longer in the list.
         activeFrame = null;
     }
@@ -1166,6 +1167,7 @@ internal sealed partial class GifImage2 : CompositeLayer, IRenderableEntity, ISc
         }
 
         blocks.Insert(index, block);
+        frameCache = null;
         if (image != null)
         {
             image.SetOwner(this);
@@ -1188,6 +1190,7 @@ internal sealed partial class GifImage2 : CompositeLayer, IRenderableEntity, ISc
         }
 
         blocks.Add(block);
+        frameCache = null;
         if (image != null)
         {
             image.SetOwner(this);
@@ -1211,6 +1214,7 @@ internal sealed partial class GifImage2 : CompositeLayer, IRenderableEntity, ISc
         }
 
         blocks.Remove(block);
+        frameCache = null;
         if (image != null)
         {
             image.SetOwner(null);
