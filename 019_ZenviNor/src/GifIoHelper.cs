@@ -111,6 +111,10 @@ internal sealed class GifIoHelper
 	{
 		long position = stream.Position;
 		int value = stream.ReadByte();
+		if (value == -1)
+		{
+			throw new GifImageException("Reading of miscellaneous data is failed");
+		}
 		int totalSize = 0;
 		while (value != 0)
 		{
