@@ -65,12 +65,15 @@ internal sealed class GlbImageLoader : IImageLoader2
                     continue;
                 }
 
-                BufferingStream2 entryStream = entry.fdmg();
-                for (int i = 0; i < headerSize; i++)
+                using (BufferingStream2 entryStream = entry.fdmg())
                 {
-                    // ReadByte returns -1 at end of stream, which the cast turns into 255, so
-                    // entries shorter than 20 bytes are padded with 255 bytes instead of failing.
-                    header[i] = (byte)entryStream.ReadByte();
+                    for (int i = 0; i < headerSize; i++)
+                    {
+                        // ReadByte returns -1 at end of stream, which the cast turns into 255, so
+                        // entries shorter than 20 bytes are padded with 255 bytes instead of
+                        // failing.
+                        header[i] = (byte)entryStream.ReadByte();
+                    }
                 }
 
                 string strippedText = Regex.Replace(Encoding.UTF8.GetString(header), pattern, string.Empty);
