@@ -125,9 +125,8 @@ internal static class AccessorFormatting
 }
 
 /// <summary>
-/// Writes triangles as text with shared vertices. The vertex index map is an instance field kept
-/// across calls, so a second export on the same instance can reuse indices from the first call that
-/// are not written to the new file.
+/// Writes triangles as text with shared vertices. The vertex index map is an instance field that is
+/// cleared at the start of each export, so every file gets its own indices.
 /// </summary>
 internal sealed class MeshExporter
 {
@@ -162,6 +161,7 @@ internal sealed class MeshExporter
 
         var vertexMapping = new List<Vector3D2>();
         var faceIndices = new List<int>();
+        _vertIndices.Clear();
 
         foreach (var t in triangles)
         {
@@ -216,6 +216,7 @@ internal sealed class MeshExporter
 
         var vertexMapping = new List<Vector3D2>();
         var normalMapping = new List<Vector3D2>();
+        _vertIndices.Clear();
 
         var faceIndices = new List<int>();
         var faceNormals = new List<int>();
@@ -246,9 +247,8 @@ internal sealed class MeshExporter
                 {
                     normalMapping.Add(n);
                 }
-                // IndexOf uses default equality, not the tolerance comparer, so a normal matched
-                // by tolerance may not be found and gives base - 1.
-                normalsReference[i] = normalMapping.IndexOf(n) + _baseIndex;
+                // The index is found with the same tolerance comparer used for the match above.
+                normalsReference[i] = normalMapping.FindIndex(x => _verticesComparer.Equals(x, n)) + _baseIndex;
             }
             faceIndices.Add(indicesReference[0]);
             faceIndices.Add(indicesReference[1]);
