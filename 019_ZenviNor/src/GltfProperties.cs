@@ -394,7 +394,7 @@ internal class PointSequence3 : NodeBase5, IBufferWriter, ITransformable
         for (int i = 0; i < points.Count; i++)
         {
             var v = points[i];
-            res.points.Add(new Vector3D2(v.GetX(), v.GetY()));
+            res.points.Add(new Vector3D2(v.GetX(), v.GetY(), v.GetZ()));
         }
 
         return res;
