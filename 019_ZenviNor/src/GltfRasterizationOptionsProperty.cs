@@ -122,9 +122,9 @@ internal sealed partial class GltfRasterizer : RasterizationContextBase
         // Instances without an armature state are placed with the identity, so only the root
         // matrix applies.
         System.Numerics.Matrix4x4 matrix = ((armature != null) ? armature.GetWorldMatrix() : System.Numerics.Matrix4x4.Identity);
-        // Root is the left operand: System.Numerics uses row vectors, so the instance world
+        // Root is the right operand: System.Numerics uses row vectors, so the instance world
         // transform is applied before the view matrix.
-        matrix = root * matrix;
+        matrix = matrix * root;
         foreach (IGenericProvider<ZenviNor.FileFormats.GLB.Material> allPrimitive in mesh.GetChildren())
         {
             PrimitiveBuilderBase builder = _primitiveBuilders.Find(x => x.GetPrimitiveTypes().Contains(allPrimitive.GetPrimitiveType()));
