@@ -85,7 +85,7 @@ internal static class GlyphNameTables
         ResourceStrings2.GetString(-923529532), ResourceStrings2.GetString(-923529520), ResourceStrings2.GetString(-923529546), ResourceStrings2.GetString(-923529599),
         string.Empty, ResourceStrings2.GetString(-923529571), ResourceStrings2.GetString(-923529619), ResourceStrings2.GetString(-923529603),
         ResourceStrings2.GetString(-923529654), ResourceStrings2.GetString(-923529638), string.Empty, string.Empty,
-        ResourceStrings2.GetString(-923529686), string.Empty, string.Empty, ResourceStrings2.GetString(-923529670),
+        string.Empty, ResourceStrings2.GetString(-923529686), string.Empty, string.Empty, ResourceStrings2.GetString(-923529670),
         ResourceStrings2.GetString(-923529718), ResourceStrings2.GetString(-923529702), ResourceStrings2.GetString(-923529238), string.Empty,
         string.Empty, ResourceStrings2.GetString(-923529222), ResourceStrings2.GetString(-923529270), ResourceStrings2.GetString(-923529254),
         string.Empty, ResourceStrings2.GetString(-923529302), ResourceStrings2.GetString(-923457230), ResourceStrings2.GetString(-923448392),
