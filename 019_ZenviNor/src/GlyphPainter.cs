@@ -33,7 +33,7 @@ internal sealed class GlyphPainter : DocumentTableBase
 
     public void DrawScaledStroke(TextFont2 font, float firstSchemeScaleX, float firstSchemeScaleY)
     {
-        var spec = new NullTag();
+        var spec = new TextFormatSpec();
         spec.SetPitch(1);
         spec.SetValue(font.GetSize() * 0.32f);
         float num;
