@@ -44,11 +44,15 @@ internal static class GlyphPathBuilder
                 }
                 else
                 {
-                    // On a mismatch the partly matched marker bytes and the current byte are
-                    // dropped, not copied into the result, and the current byte is not re-tested
-                    // as a new match start.
-                    matching = false;
-                    matched = 0;
+                    // On a mismatch the bytes that cannot start the marker are copied into the
+                    // result, and the longest tail that can is kept as a new partial match.
+                    int kept = LongestMarkerPrefix(marker, matched, value);
+                    for (int i = 0; i < matched + 1 - kept; i++)
+                    {
+                        bytes.Add(i < matched ? marker[i] : value);
+                    }
+                    matched = kept;
+                    matching = kept > 0;
                 }
             }
             else
@@ -57,7 +61,10 @@ internal static class GlyphPathBuilder
                 {
                     matching = true;
                     matched++;
-                    continue;
+                    if (matched < marker.Length)
+                    {
+                        continue;
+                    }
                 }
                 else
                 {
@@ -70,6 +77,28 @@ internal static class GlyphPathBuilder
             }
         }
         return bytes.ToArray();
+    }
+    private static int LongestMarkerPrefix(byte[] marker, int matched, byte value)
+    {
+        for (int length = matched; length > 0; length--)
+        {
+            int offset = matched + 1 - length;
+            bool ok = true;
+            for (int i = 0; i < length; i++)
+            {
+                byte b = offset + i < matched ? marker[offset + i] : value;
+                if (b != marker[i])
+                {
+                    ok = false;
+                    break;
+                }
+            }
+            if (ok)
+            {
+                return length;
+            }
+        }
+        return 0;
     }
     /// <summary>
     /// Returns the glyph code of a character in the font's charset, or 0 when the charset has no
@@ -556,9 +585,9 @@ internal static class GlyphPathBuilder
                             while (true)
                             {
                                 angle += arcAngleStep;
-                                // Uses > 0 rather than >= 0, so an octant byte of exactly 0 yields
-                                // no intermediate points.
-                                if ((octantByte > 0 && angle < endAngle) || (octantByte < 0 && angle > endAngle))
+                                // An octant byte of exactly 0 counts as counterclockwise, as in
+                                // the octant arc.
+                                if ((octantByte >= 0 && angle < endAngle) || (octantByte < 0 && angle > endAngle))
                                 {
                                     fractionalArcPoints.Add(arcCenter + new Vector3D2(arcRadius * Math.Cos(angle), arcRadius * Math.Sin(angle)));
                                 }
