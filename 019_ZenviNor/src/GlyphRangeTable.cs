@@ -27,9 +27,11 @@ internal sealed class GlyphRangeTable
 
     private void Read(BinaryStreamReader reader)
     {
-        // The first 16-bit field is read and thrown away.
+        // The first 16-bit field, the header size, is read and thrown away; the second one is the
+        // table id.
         reader.ReadBigEndianUInt16();
         format = reader.ReadBigEndianUInt16();
+        id = format;
 
         // The mask keeps the byte value between 0 and 255 before the cast.
         platform = (aamf)(reader.ReadByte() & 0xFF);
