@@ -509,7 +509,7 @@ internal sealed class GlyphsElement : ElementBase2, IInstanceFactory
         text.AlignmentPoint = this.GetRenderTransform().TransformPoint(point);
         text.TextHeight = scale;
         // Only a solid fill (kind 0) gives a colour; other fills become transparent.
-        text.TextColor = ZenviNor.Color.FromArgb((this.GetFill().GetKind() == 0 ? ((SolidFill)this.GetFill()).GetShape() : ArgbColor3.Transparent).ToArgb());
+        text.TextColor = ZenviNor.Color.FromArgb((this.GetFill() != null && this.GetFill().GetKind() == 0 ? ((SolidFill)this.GetFill()).GetShape() : ArgbColor3.Transparent).ToArgb());
         text.StyleName = textPath.GetFontName();
         text.FontName = Path.GetFileName(textPath.GetFont().ResolveLabel());
         // Rotation comes from the first transform row, in degrees.
