@@ -101,7 +101,8 @@ internal sealed class GradientBrushFactory : ColorTableFilterBase
                             // ends.
                             if (scaledSegments != null)
                             {
-                                if (FindIntersection(point, scaledSegments).GetDistance() >= 1d)
+                                ShadeSample scaled = FindIntersection(point, scaledSegments);
+                                if (scaled == null || scaled.GetDistance() >= 1d)
                                 {
                                     color = GetOuterColor();
                                 }
