@@ -31,9 +31,8 @@ internal sealed class GradientDirectionConverter : EnumConverterBase<GradientDir
     /// </returns>
     public override bool TryParse(string strValue, out GradientDirection outputValue)
     {
-        // Unmatched input throws instead of returning false, so callers cannot use the result to
-        // test validity.
-        switch (strValue.ToLower())
+        // Unmatched or null input returns false, so callers can use the result to test validity.
+        switch ((strValue ?? string.Empty).ToLower())
         {
             case "quotationmarks": 
                 outputValue = GradientDirection.QuotationMarks;
@@ -43,6 +42,7 @@ internal sealed class GradientDirectionConverter : EnumConverterBase<GradientDir
                 return true;
         }
 
-        throw new ArgumentException("Unknown AsposeImportFileTypes");
+        outputValue = default(GradientDirection);
+        return false;
     }
 }
