@@ -88,7 +88,7 @@ internal sealed class GradientFill : StyleBase2
 	{
 		int hash = base.GetHashCode() * 397;
 		int sourceHash = (source != null) ? source.GetHashCode() : 0;
-		// Arrays are hashed by reference here while Equals compares their contents.
-		return (((hash ^ sourceHash) * 397 ^ (int)flags) * 397 ^ ((stops != null) ? stops.GetHashCode() : 0)) * 397 ^ ((transforms != null) ? transforms.GetHashCode() : 0);
+		// Arrays are hashed by their contents, matching how Equals compares them.
+		return (((hash ^ sourceHash) * 397 ^ (int)flags) * 397 ^ ArrayHelper.GetArrayHashCode(stops)) * 397 ^ ArrayHelper.GetArrayHashCode(transforms);
 	}
 }
