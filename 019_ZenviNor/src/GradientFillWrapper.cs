@@ -213,8 +213,9 @@ internal sealed class GradientFillWrapper : ChangeNotifier4, IGraphicStyle, IDat
         stop.SetColor(Color.Black);
         stop.SetWidth(4096);
         stop.SetDashStyle(50);
-        // Unlike CreateDefaultStroke, this does not raise a change notification.
+        // Like CreateDefaultStroke, this raises a change notification.
         this.inner.SetStops(stops.ToArray());
+        this.NotifyChanged();
 
         return stop;
     }
