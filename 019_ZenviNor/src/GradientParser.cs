@@ -48,7 +48,10 @@ internal abstract class GradientParser : TokenDispatcher
         {
             values.Add(new TextIdentifier(corner.Value.ToString()));
             values.Add(angle);
-            current = current.GetNext();
+            if (current != null)
+            {
+                current = current.GetNext();
+            }
         }
         else
         {
