@@ -14,11 +14,11 @@ internal sealed class GrayToCmykConverter : PixelConverterBase
             {
                 int num2 = n + num;
                 byte d = source[num2];
-                double num3 = d / 255.0;
-                double num4 = d / 255.0;
-                double num5 = d / 255.0;
+                double num3 = 1.0 - d / 255.0;
+                double num4 = 1.0 - d / 255.0;
+                double num5 = 1.0 - d / 255.0;
                 double num6 = Math.Min(Math.Min(Math.Min(1.0, num4), num5), num3);
-                // Only d = 255 reaches this branch (254 gives 0.996, outside 0.001). It keeps the
+                // Only d = 0 reaches this branch (1 gives 0.996, outside 0.001). It keeps the
                 // divisions below from dividing by zero when the minimum is 1.
                 if (Math.Abs(num6 - 1.0) < 0.001)
                 {
@@ -27,7 +27,7 @@ internal sealed class GrayToCmykConverter : PixelConverterBase
                 else
                 {
                     // All three channels equal num6, so cyan, magenta and yellow always come out
-                    // 0. For example, d = 128 gives (0.502 - 0.502) / 0.498 = 0.
+                    // 0. For example, d = 128 gives (0.498 - 0.498) / 0.502 = 0.
                     num4 = (num4 - num6) / (1.0 - num6);
                     num5 = (num5 - num6) / (1.0 - num6);
                     num3 = (num3 - num6) / (1.0 - num6);
