@@ -24,10 +24,10 @@ internal sealed class GrayToCmykConverter : FloatConverterBase
             {
                 int sourceIndex = column + rowStart;
                 int gray = (int) source[sourceIndex];
-                double first = (double) gray / (double) byte.MaxValue;
-                double second = (double) gray / (double) byte.MaxValue;
-                double third = (double) gray / (double) byte.MaxValue;
-                // All three values equal gray/255, so black is the same value.
+                double first = 1.0 - (double) gray / (double) byte.MaxValue;
+                double second = 1.0 - (double) gray / (double) byte.MaxValue;
+                double third = 1.0 - (double) gray / (double) byte.MaxValue;
+                // All three values equal 1 - gray/255, so black is the same value.
                 double black = Math.Min(Math.Min(Math.Min(1.0, second), third), first);
                 // When black is close to 1, the components are set to 0 to avoid dividing by
                 // almost zero.
@@ -44,7 +44,7 @@ internal sealed class GrayToCmykConverter : FloatConverterBase
                     third = (third - black) / (1.0 - black);
                     first = (first - black) / (1.0 - black);
                 }
-                // Components always come out 0, so a grey value of 128 writes 0, 0, 0, 128.
+                // Components always come out 0, so only the black channel carries the grey value.
                 destination[destinationIndex++] = (byte) Math.Max(0.0, Math.Min((double) byte.MaxValue, (double) byte.MaxValue * second));
                 destination[destinationIndex++] = (byte) Math.Max(0.0, Math.Min((double) byte.MaxValue, (double) byte.MaxValue * third));
                 destination[destinationIndex++] = (byte) Math.Max(0.0, Math.Min((double) byte.MaxValue, (double) byte.MaxValue * first));
