@@ -43,11 +43,11 @@ internal sealed class GrayToCmykConverter : ChannelConverterBase
 			{
 				// A single gray byte feeds all three channels, so C, M and Y are always equal.
 				gray = buffer[rowOffset + nPixel];
-				y = gray / 255.0;
-				c = gray / 255.0;
-				m = gray / 255.0;
-				// With equal channels, K equals gray/255. So C, M and Y are always 0 unless gray
-				// is 255, where all four come out as 0.
+				y = 1.0 - gray / 255.0;
+				c = 1.0 - gray / 255.0;
+				m = 1.0 - gray / 255.0;
+				// With equal channels, K equals 1 - gray/255. So C, M and Y are always 0, and
+				// gray 0 comes out as full K.
 				k = Math.Min(Math.Min(Math.Min(1.0, c), m), y);
 
 				if (Math.Abs(k - 1.0) < 0.001)
