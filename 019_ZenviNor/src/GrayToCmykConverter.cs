@@ -32,10 +32,10 @@ internal sealed class GrayToCmykConverter : PixelRowWriter
             {
                 int element = o + o_index;
                 byte bv = data[element];
-                r = bv / 255.0;
-                g = bv / 255.0;
-                b = bv / 255.0;
-                // All three values equal the gray level, so m is simply bv / 255.
+                r = 1.0 - bv / 255.0;
+                g = 1.0 - bv / 255.0;
+                b = 1.0 - bv / 255.0;
+                // All three values equal the inverted gray level, so m is simply 1 - bv / 255.
                 m = Math.Min(Math.Min(Math.Min(1.0, g), b), r);
                 // When m is 1 the divisor below would be zero, so the other channels are set to 0.
                 if (Math.Abs(m - 1.0) < 0.001)
@@ -57,7 +57,7 @@ internal sealed class GrayToCmykConverter : PixelRowWriter
                 outData[index++] = (byte)Math.Max(0, Math.Min(255, 255 * g));
                 outData[index++] = (byte)Math.Max(0, Math.Min(255, 255 * b));
                 outData[index++] = (byte)Math.Max(0, Math.Min(255, 255 * r));
-                // The fourth channel is the gray value itself, not an inverted amount.
+                // The fourth channel is the inverted gray value, the black amount.
                 outData[index++] = (byte)Math.Max(0, Math.Min(255, 255 * m));
             }
         }
