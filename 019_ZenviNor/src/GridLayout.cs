@@ -416,11 +416,12 @@ internal sealed class GridLayout : IRenderOptions
 		if (attributes.GetCap() >= 0)
 		{
 			float num = LayoutMath.FortyEightOver(attributes.GetCap());
-			// Unlike SetCap, this changes LineSpacing without calling Commit and without setting
-			// changed.
+			// Unlike SetCap, this changes LineSpacing without calling Commit; it sets changed
+			// instead.
 			if (num != LineSpacing)
 			{
 				LineSpacing = num;
+				changed = true;
 			}
 		}
 		if (attributes.GetStyle() >= 0f)
