@@ -279,7 +279,7 @@ internal sealed partial class GzipFilterStream : Stream, IDisposable
         // An unset time is replaced by the current time, so the header never records the minimum
         // date.
         if (this.GetModifiedTime() == DateTime.MinValue)
-            this.SetModifiedTime(DateTime.Now);
+            this.SetModifiedTime(DateTime.UtcNow);
         // BitConverter follows machine byte order, which matches gzip's little-endian field on
         // little-endian hosts.
         Array.Copy(BitConverter.GetBytes((int)(this.GetModifiedTime() - UnixEpoch).TotalSeconds), 0, numArray, index, 4);
