@@ -1,11 +1,11 @@
 internal sealed class HandleSet
 {
     #region Fields And Properties
-    private abjq primary;
+    private IndexTriple primary;
 
-    private abjq secondary;
+    private IndexTriple secondary;
 
-    private abjq tertiary;
+    private IndexTriple tertiary;
 
     public IndexTriple GetTertiary() { return tertiary; }
 
