@@ -220,15 +220,12 @@ internal sealed class HandleTable
     }
 
     /// <summary>
-    /// All four slots read the same top entry, the saved bitmap handle, because Peek does not
-    /// advance through the stack.
+    /// Reads the last saved selection into all four slots and leaves it on the stack.
     /// </summary>
     public void PeekState()
     {
-        currentBitmap = stateStack.Peek();
-        currentFont = stateStack.Peek();
-        currentBrush = stateStack.Peek();
-        currentPen = stateStack.Peek();
+        RestoreState();
+        SaveState();
     }
 
     /// <summary>
