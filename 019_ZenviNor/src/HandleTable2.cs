@@ -70,7 +70,7 @@ internal sealed class HandleTable2
 
 	public void Activate(uint handle, DeviceContext context)
 	{
-		if (handle < slots.Length && handle > 0)
+		if (handle < slots.Length && handle > 0 && slots[(int)handle] != null)
 		{
 			slots[(int)handle].SetMarked(true);
 			ShallowCloneable target = slots[(int)handle].GetTarget();
