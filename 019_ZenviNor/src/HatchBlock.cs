@@ -9,8 +9,8 @@ using System.Collections.Generic;
 internal sealed class HatchBlock
 {
   private PsdResourceBlock _styleCadTableEntry;
-  private List<FillStyle> _linetypeStyles;
-  private List<MeasurementModel> _segments;
+  private List<FillStyle> _linetypeStyles = new List<FillStyle>();
+  private List<MeasurementModel> _segments = new List<MeasurementModel>();
   private string _name;
   private double _size;
   private string _fontName;
@@ -71,8 +71,8 @@ internal sealed class HatchBlock
       else if (label == ResourceStrings2.GetString(-923792750))
       {
         EntityGroup3 group1 = (EntityGroup3) child;
-        // The list is only created when the group is present, so after loading a block that lacks
-        // it the getter returns null and BuildBlock throws.
+        // The list is created anew when the group is present, so after loading a block that lacks
+        // it the getter returns an empty list.
         style.SetColorEntries(new List<FillStyle>());
         foreach (ContainerSegment item in group1.GetChildren())
           style.GetColorEntries().Add(FillStyle.FromTree((PsdResourceBlock) item));
@@ -138,8 +138,7 @@ internal sealed class HatchBlock
   }
 
   /// <summary>
-  /// This throws if either entry list is still null, which is the case for a style built by the
-  /// constructor alone.
+  /// This throws if either entry list has been set to null through its setter.
   /// </summary>
   public ContainerSegment BuildBlock() => HatchBlock.CreateDefaultBlock(this.GetName(), this.GetLabel(), this.GetValue(), this.GetColorEntries().ToArray(), this.GetNumericEntries().ToArray());
 
