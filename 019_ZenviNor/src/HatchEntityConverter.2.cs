@@ -618,10 +618,12 @@ internal sealed class HatchEntityConverter : CadEntityConverter
         ExportContext color = rasterizer.cagv();
         if (value != null && rasterizer.cagr() != null && rasterizer.cagr().DrawType == CadDrawTypeMode.UseObjectColor)
         {
-            short colorIndex = (short)value.GetIntValue();
-            // Values from 0 to 256 are treated as an indexed colour, and anything else as a true
-            // colour. Other values are used only in object-colour draw mode.
-            bool isIndexed = colorIndex >= 0 && colorIndex <= 0x100;
+            int rawColor = value.GetIntValue();
+            short colorIndex = (short)rawColor;
+            // Bit 0 of the top byte set marks an indexed colour in the low 16 bits, and clear a
+            // true colour, as CadColorResolver.TryDecodeColorIndex reads it. The value is used only
+            // in object-colour draw mode.
+            bool isIndexed = ((rawColor >> 24) & 0x01) == 0x01;
             if (isIndexed)
             {
                 euw indexedColor = new euw(colorIndex, rasterizer.dzjc());
@@ -629,8 +631,7 @@ internal sealed class HatchEntityConverter : CadEntityConverter
             }
             else
             {
-                int trueColor = value.GetIntValue();
-                color = EntityInfoFactory.cghy(trueColor, 255);
+                color = EntityInfoFactory.cghy(rawColor, 255);
             }
         }
         return color;
