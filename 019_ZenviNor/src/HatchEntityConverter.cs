@@ -121,6 +121,7 @@ internal sealed class HatchEntityConverter : EntityRendererBase
 
 			if (isGradient
 				&& renderer.renderBackend == FillMode.Vector
+				&& renderer.GetRasterizationOptions() != null
 				&& renderer.GetRasterizationOptions().DrawType == ZenviNor.FileFormats.Cad.CadDrawTypeMode.UseObjectColor)
 			{
 				boundaryGroup.SetFill(
@@ -946,7 +947,7 @@ internal sealed class HatchEntityConverter : EntityRendererBase
 		}
 
 		Dictionary<int, List<IntersectionPoint>> dictionary;
-		if (!intersections.TryGetValue(lineIndex, out dictionary))
+		if (!intersections.TryGetValue(point.Value.PatternIndex, out dictionary))
 		{
 			dictionary = new Dictionary<int, List<IntersectionPoint>>();
 			intersections.Add(point.Value.PatternIndex, dictionary);
@@ -1222,7 +1223,7 @@ internal sealed class HatchEntityConverter : EntityRendererBase
 			return false;
 		}
 
-		double position = (edge.StartY - patternLine.DirectionY / patternLine.DirectionX * (edge.StartX - patternLine.BaseX)) / denominator;
+		double position = (edge.StartY - patternLine.BaseY - patternLine.DirectionY / patternLine.DirectionX * (edge.StartX - patternLine.BaseX)) / denominator;
 		if (position >= 0d && position <= length)
 		{
 			return true;
