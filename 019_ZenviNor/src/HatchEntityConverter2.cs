@@ -300,7 +300,7 @@ internal sealed class HatchEntityConverter2 : EntityRendererBase
                 {
                     foreach (ICadBoundaryPath pathEntity in container.BoundaryPath)
                     {
-                        localContainerCollection = CollectBoundarySegments(pathEntity, renderer, ocsMatrix);
+                        localContainerCollection.AddRange(CollectBoundarySegments(pathEntity, renderer, ocsMatrix));
                         renderer.GetCancellationToken().ThrowIfCancellationRequested();
                     }
 
