@@ -254,8 +254,7 @@ internal sealed class HatchEntityExporter : CadEntityConverter
                 int countY = (int)(distanceY / period.Y);
 
                 // When a component of the combined step is almost zero, the offset is taken out
-                // again to avoid dividing by a near-zero value. The Y branch divides distanceX,
-                // not distanceY.
+                // again to avoid dividing by a near-zero value.
                 if (Math.Abs(period.X) < 1e-4f)
                 {
                     period.X = period.X - item.LineOffset.X;
@@ -266,7 +265,7 @@ internal sealed class HatchEntityExporter : CadEntityConverter
                 {
                     period.X = period.X - item.LineOffset.X;
                     period.Y = period.Y - item.LineOffset.Y;
-                    countY = (int)(distanceX / period.Y);
+                    countY = (int)(distanceY / period.Y);
                 }
 
                 // If a component is still near zero, that count is forced to 0, so the divisions
