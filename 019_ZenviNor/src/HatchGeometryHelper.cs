@@ -225,9 +225,9 @@ internal sealed class HatchGeometryHelper : EntityExporterBase
                 {
                     foreach (ICadBoundaryPath bPath in boundaryPath.BoundaryPath)
                     {
-                        // Each assignment overwrites points, so only the lines of the last
-                        // ICadBoundaryPath in a container reach linesPoints.
-                        points = GetBoundaryLines(bPath, options, matrix);
+                        // The lines of every ICadBoundaryPath in a container are collected
+                        // before they reach linesPoints.
+                        points.AddRange(GetBoundaryLines(bPath, options, matrix));
                         options.bcdl().ThrowIfCancellationRequested();
                     }
 
@@ -894,8 +894,7 @@ internal sealed class HatchGeometryHelper : EntityExporterBase
                 {
                     lineOffset.cnzr(lineOffset.cnzq() - patBlock.LineOffset.X);
                     lineOffset.cnzt(lineOffset.cnzs() - patBlock.LineOffset.Y);
-                    // This uses deltaX, not deltaY, for stepY.
-                    stepY = (int) (deltaX / lineOffset.cnzs());
+                    stepY = (int) (deltaY / lineOffset.cnzs());
                 }
 
                 if (Math.Abs(lineOffset.cnzq()) < 0.0001f)
