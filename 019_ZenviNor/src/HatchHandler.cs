@@ -268,7 +268,7 @@ internal sealed class HatchHandler : EntityRendererBase
                     {
                         dirVec.SetX(dirVec.GetX() - patternDefinition.LineOffset.X);
                         dirVec.SetY(dirVec.GetY() - patternDefinition.LineOffset.Y);
-                        N1 = (int)(oX / dirVec.GetY());
+                        N1 = (int)(oY / dirVec.GetY());
                     }
 
                     if (Math.Abs(dirVec.GetX()) < Tolerance) N = 0;
