@@ -331,6 +331,10 @@ internal sealed class HatchPatternBuilder
                 GetStopOnFirst(),
                 GetBasePoints()[GetDashIndex()]));
         }
+        catch (OperationCanceledException)
+        {
+            throw;
+        }
         catch (Exception ex)
         {
             Console.WriteLine(ex.ToString());
