@@ -63,7 +63,7 @@ internal sealed class HatchPatternTile : CachedBufferBase
 			// The vertical distance between slanted lines is the spacing divided by the cosine.
 			// The height is rounded to a whole number of these steps (at least one) so that lines
 			// meet across tile edges. For example, spacing 10 at 45 degrees gives a step of 14.
-			SetStep((int)System.Math.Round(lineSpacing / System.Math.Cos(reducedAngle * 3.141592653589793 / 180.0)));
+			SetStep(System.Math.Max(1, (int)System.Math.Round(lineSpacing / System.Math.Cos(reducedAngle * 3.141592653589793 / 180.0))));
 			height = (int)System.Math.Round(patternLength * System.Math.Sin(reducedAngle * 3.141592653589793 / 180.0));
 			int stepCount = height / GetStep();
 			if (stepCount == 0)
