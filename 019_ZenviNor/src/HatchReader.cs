@@ -47,6 +47,6 @@ internal class HatchReader : HatchEntityHandler
             this.ffkn.WriteByte(0);
         }
 
-        this.WriteText(string.Empty);
+        this.WriteText(this.GetHatch().HatchString);
     }
 }
