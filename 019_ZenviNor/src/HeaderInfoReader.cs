@@ -69,9 +69,17 @@ internal sealed class HeaderInfoReader : IChildProvider2
             stream.Position = 0;
             byte[] nres01 = new byte[stream.Length];
             // The whole stream is loaded at once; a length above the int range fails the cast, and
-            // a single Read call may fill fewer bytes than requested.
-            stream.Read(nres01, 0, (int)stream.Length);
-            string strHatchData = System.Text.Encoding.ASCII.GetString(nres01);
+            // reading repeats until every byte is filled or the stream ends.
+            int total = 0;
+            int count = (int)stream.Length;
+            while (total < count)
+            {
+                int read = stream.Read(nres01, total, count - total);
+                if (read <= 0)
+                    break;
+                total += read;
+            }
+            string strHatchData = System.Text.Encoding.ASCII.GetString(nres01, 0, total);
 
             MatchCollection matches1 = processModeRegex.Matches(strHatchData);
             if (matches1.Count > 0)
