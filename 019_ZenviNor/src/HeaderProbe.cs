@@ -43,6 +43,10 @@ internal sealed class HeaderProbe : CodecBase3
             char t = tmpS[i];
             magicNumberBytes.Add((byte)t);
         }
+        if (currentByte != -1)
+        {
+            magicNumberBytes.Add((byte)currentByte);
+        }
         GetHandle().SetResult(new ControlCodeParser(GetHandle(), magicNumberBytes.ToArray()));
     }
     #endregion
