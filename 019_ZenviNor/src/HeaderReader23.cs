@@ -22,7 +22,7 @@ internal sealed class HeaderReader23 : RecordSerializer4
         result.SetFlags(data.ReadInt32());
         result.SetBlendInfo(ZgeIO.ReadZge(data));
         result.SetClipBase(ColorIo.ReadArgbColor(data));
-        result.SetChannelInfo((Brush2)data.ReadInt32());
+        result.SetClipTop(data.ReadInt32());
         // These four values set up the first block reader. They are not stored on the result.
         var imageWidth = data.ReadInt32();
         var imageHeight = data.ReadInt32();
@@ -31,8 +31,7 @@ internal sealed class HeaderReader23 : RecordSerializer4
 
         result.SetClipBottom(data.ReadInt32());
         result.SetClipRight(data.ReadInt32());
-        // This overwrites the channel info read earlier, and the second block reader uses this
-        // later value.
+        // The second block reader uses this channel info.
         result.SetChannelInfo((Brush2)data.ReadInt32());
         var clippingCount = data.ReadInt32();
         
