@@ -33,8 +33,11 @@ internal static class HeaderSerialization
   {
    for (int index = 0; index < (int)count; index++)
    {
-    // This replaces the existing children with empty entries after the header has been written.
-    shape.GetChildren()[index] = new PointSetBounds();
+    // This fills any missing children with empty entries after the header has been written.
+    if (shape.GetChildren()[index] == null)
+    {
+     shape.GetChildren()[index] = new PointSetBounds();
+    }
    }
   }
  }
