@@ -51,8 +51,6 @@ internal sealed class HelixConverter : EntityRendererBase
         double turns = helix.TurnsNumber;
         double dr = (helix.Radius - rz) / turns;
 
-        double step = 2 * Math.PI * rz / dr;
-
         double radiusAtStart = Math.Sqrt(Math.Pow(rz + start.X - center.X, 2) +
                                          Math.Pow(start.Y - center.Y, 2) +
                                          Math.Pow(start.Z - center.Z, 2));
@@ -76,7 +74,7 @@ internal sealed class HelixConverter : EntityRendererBase
 
         for (double i = 0; i < 2 * Math.PI * turns; i += precision)
         {
-            double radiusScale = dr * (i + step) / (2 * Math.PI);
+            double radiusScale = rz + dr * i / (2 * Math.PI);
             double x = radiusScale * Math.Cos(i * mult + startAngle);
             double y = radiusScale * Math.Sin(i * mult + startAngle);
             double z = i * factor;
