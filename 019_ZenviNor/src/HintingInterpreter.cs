@@ -744,7 +744,7 @@ internal sealed partial class HintingInterpreter
     private void NPushWords()
     {
         byte count = program[position++];
-        for (byte remaining = count; remaining > 0 && position <= program.GetLimit() - 2; remaining--)
+        for (byte remaining = count; remaining > 0 && position < program.GetLimit(); remaining--)
         {
             short high = (short)(program[position++] << 8);
             double value = high + program[position++];
@@ -935,7 +935,7 @@ internal sealed partial class HintingInterpreter
         double value = 0d;
         if (mode == 0)
         {
-            if (point > State.LastNode.GetSecondary().segmentCount)
+            if (point >= State.LastNode.GetSecondary().segmentCount)
             {
                 value = 0d;
             }
@@ -946,7 +946,10 @@ internal sealed partial class HintingInterpreter
         }
         else if (mode == 1)
         {
-            value = State.DualProjector.Interpolate(State.LastNode.GetPrimary().xValues[point], State.LastNode.GetPrimary().yValues[point]);
+            if (point < State.LastNode.GetPrimary().segmentCount)
+            {
+                value = State.DualProjector.Interpolate(State.LastNode.GetPrimary().xValues[point], State.LastNode.GetPrimary().yValues[point]);
+            }
         }
         int result = ToFixed(value);
         State.Stack.PushDouble(result);
@@ -993,6 +996,7 @@ internal sealed partial class HintingInterpreter
     {
         int pixelsPerEm = glyph.GetContext().ToScaledSize(settings.GetSize()).GetPixelsPerEm();
         int count = (int)State.Stack.PopNumber();
+        int cvtCount = glyph.GetSamples() != null ? glyph.GetSamples().Length : 0;
         for (int i = 1; i <= count; i++)
         {
             int index = (int)State.Stack.PopNumber();
@@ -1016,7 +1020,10 @@ internal sealed partial class HintingInterpreter
                     argument++;
                 }
                 argument *= 1 << 6 - State.MinDepth;
-                glyph.GetSamples()[index] += FromFixed(argument);
+                if (index < cvtCount)
+                {
+                    glyph.GetSamples()[index] += FromFixed(argument);
+                }
             }
         }
     }
@@ -1062,7 +1069,7 @@ internal sealed partial class HintingInterpreter
         }
         if ((value & 15L) == 0L)
         {
-            State.Elevation = State.Rotation - 1d;
+            State.Elevation = State.Rotation - 1d / 64d;
             return;
         }
         State.Elevation = ((int)(value & 15L) - 4) * State.Rotation / 8d;
@@ -1372,7 +1379,7 @@ internal sealed partial class HintingInterpreter
     {
         double value = FromFixed((int)State.Stack.PopNumber());
         int point = (int)State.Stack.PopNumber();
-        if (point > State.LastNode.GetSecondary().xValues.Length)
+        if (point >= State.LastNode.GetSecondary().xValues.Length)
         {
             return;
         }
