@@ -80,9 +80,12 @@ internal sealed class HistogramTable
 		Histogram[] array = histograms;
 		foreach (Histogram histogram in array)
 		{
-			foreach (System.Collections.Generic.KeyValuePair<int, int> item in histogram.GetCounts())
+			if (histogram != null)
 			{
-				sum += item.Value;
+				foreach (System.Collections.Generic.KeyValuePair<int, int> item in histogram.GetCounts())
+				{
+					sum += item.Value;
+				}
 			}
 			if (sum != total)
 			{
@@ -100,9 +103,12 @@ internal sealed class HistogramTable
 		foreach (Histogram histogram in array)
 		{
 			int sum = 0;
-			foreach (System.Collections.Generic.KeyValuePair<int, int> item in histogram.GetCounts())
+			if (histogram != null)
 			{
-				sum += item.Value;
+				foreach (System.Collections.Generic.KeyValuePair<int, int> item in histogram.GetCounts())
+				{
+					sum += item.Value;
+				}
 			}
 			// A previous sum of zero is never compared, so zero-sum histograms before the first
 			// non-zero one pass the check.
