@@ -152,6 +152,7 @@ responseStream = state.response.GetResponseStream();
 // The whole response is buffered before transports see it.
 if (responseStream != null) {
 lig.ciod(responseStream, state.buffer, 81920);
+responseStream.Close();
 }
 try {
 transports.ForEach(new System.Action<IHttpTransport>(state.ApplyResponse));
