@@ -60,7 +60,7 @@ internal sealed class HyperbolaGeometryBuilder : ColladaReaderBase {
             number = 10;
         }
 
-        double step = Math.Abs(parameters[0] - parameters[1]) / number;
+        double step = Math.Abs(parameters[0] - parameters[1]) / (number - 1);
 
         double y;
 
@@ -75,7 +75,7 @@ internal sealed class HyperbolaGeometryBuilder : ColladaReaderBase {
         Vector3D2[] points2 = new Vector3D2[number];
 
         for (int l = 0; l < number; l++) {
-            double x = Math.Sqrt((y * y / (radius[1] * radius[1]) - 1.0) * (radius[0] * radius[0]));
+            double x = Math.Sqrt((y * y / (radius[1] * radius[1]) + 1.0) * (radius[0] * radius[0]));
             points1[l] = new Vector3D2(x, y, 0.0);
             points2[l] = new Vector3D2(-x, y, 0.0);
 
@@ -95,13 +95,11 @@ internal sealed class HyperbolaGeometryBuilder : ColladaReaderBase {
         }
 
         if (orient == ZenviNor.FileFormats.Collada.FileParser.OrientationTypes.FORWARD) {
-            if (!((Math.Abs(begin[0] - points1[0].GetX()) < double.Epsilon) && (Math.Abs(begin[1]
-				- points1[0].GetY()) < double.Epsilon) && (Math.Abs(begin[2] - points1[0].GetZ()) < double.Epsilon))) {
+            if (SquaredDistance(begin, points1[0].GetX(), points1[0].GetY(), points1[0].GetZ()) > SquaredDistance(begin, points2[0].GetX(), points2[0].GetY(), points2[0].GetZ())) {
                 points1 = points2;
             }
         } else {
-            if (!((Math.Abs(end[0] - points1[0].GetX()) < double.Epsilon) && (Math.Abs(end[1]
-				- points1[0].GetY()) < double.Epsilon) && (Math.Abs(end[2] - points1[0].GetZ()) < double.Epsilon))) {
+            if (SquaredDistance(end, points1[0].GetX(), points1[0].GetY(), points1[0].GetZ()) > SquaredDistance(end, points2[0].GetX(), points2[0].GetY(), points2[0].GetZ())) {
                 points1 = points2;
             }
         }
@@ -167,7 +165,7 @@ internal sealed class HyperbolaGeometryBuilder : ColladaReaderBase {
             number = 10;
         }
 
-        double step = Math.Abs(parameters[0] - parameters[1]) / number;
+        double step = Math.Abs(parameters[0] - parameters[1]) / (number - 1);
 
         double y;
 
@@ -182,7 +180,7 @@ internal sealed class HyperbolaGeometryBuilder : ColladaReaderBase {
         ZenviNor.Primitives.Point3D[] points2 = new ZenviNor.Primitives.Point3D[number];
 
         for (int l = 0; l < number; l++) {
-            double x = Math.Sqrt((y * y / (radius[1] * radius[1]) - 1.0) * (radius[0] * radius[0]));
+            double x = Math.Sqrt((y * y / (radius[1] * radius[1]) + 1.0) * (radius[0] * radius[0]));
             points1[l] = new ZenviNor.Primitives.Point3D(x, y, 0.0);
             points2[l] = new ZenviNor.Primitives.Point3D(-x, y, 0.0);
 
@@ -199,13 +197,13 @@ internal sealed class HyperbolaGeometryBuilder : ColladaReaderBase {
         ZenviNor.Primitives.Point3D[] pointList;
 
         if (orient == ZenviNor.FileFormats.Collada.FileParser.OrientationTypes.FORWARD) {
-            if ((Math.Abs(begin[0] - points1[0].X) < double.Epsilon) && (Math.Abs(begin[1] - points1[0].Y) < double.Epsilon) && (Math.Abs(begin[2] - points1[0].Z) < double.Epsilon)) {
+            if (SquaredDistance(begin, points1[0].X, points1[0].Y, points1[0].Z) <= SquaredDistance(begin, points2[0].X, points2[0].Y, points2[0].Z)) {
                 pointList = points1;
             } else {
                 pointList = points2;
             }
         } else {
-            if ((Math.Abs(end[0] - points1[0].X) < double.Epsilon) && (Math.Abs(end[1] - points1[0].Y) < double.Epsilon) && (Math.Abs(end[2] - points1[0].Z) < double.Epsilon)) {
+            if (SquaredDistance(end, points1[0].X, points1[0].Y, points1[0].Z) <= SquaredDistance(end, points2[0].X, points2[0].Y, points2[0].Z)) {
                 pointList = points1;
             } else {
                 pointList = points2;
@@ -223,5 +221,9 @@ internal sealed class HyperbolaGeometryBuilder : ColladaReaderBase {
         max = new Vector3D2(maxPoint.X, maxPoint.Y, maxPoint.Z);
 
         return true;
+    }
+
+    private static double SquaredDistance(double[] p, double x, double y, double z) {
+        return (p[0] - x) * (p[0] - x) + (p[1] - y) * (p[1] - y) + (p[2] - z) * (p[2] - z);
     }
 }
