@@ -12,7 +12,7 @@ internal sealed class EncodingKindConverter : EnumConverterBase<EncodingKind2>
         }
     }
     /// <summary>
-    /// The comparison ignores case. An unknown text throws instead of returning false.
+    /// The comparison ignores case. An unknown text returns false.
     /// </summary>
     public override bool TryParse(string text, out EncodingKind2 value)
     {
@@ -37,7 +37,8 @@ internal sealed class EncodingKindConverter : EnumConverterBase<EncodingKind2>
             value = EncodingKind2.Fifth;
             return true;
         }
-        throw new global::System.ArgumentException(ResourceStrings2.GetString(-923334613));
+        value = default(EncodingKind2);
+        return false;
     }
 }
 internal sealed class EllipseProfileDefFactory : IEntityProvider2
