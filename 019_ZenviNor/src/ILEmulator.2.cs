@@ -567,7 +567,7 @@ internal sealed partial class ILEmulator
 			},
 			{
 				records.adnb.aebs(),
-				new LookupEntry(records.adiz, new MethodRef(fvrg))
+				new LookupEntry(records.adnb, new MethodRef(fvrg))
 			},
 			{
 				records.adll.aebs(),
