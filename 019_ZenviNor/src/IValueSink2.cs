@@ -297,6 +297,7 @@ internal sealed class IValueSink2 : ConversionTarget
 
     public override void WriteRawValue(string json)
     {
+        BeginValue(JsonTokenType.Undefined);
         _writer.Write(json);
     }
 
