@@ -11,9 +11,10 @@ using System.Runtime.InteropServices;
 internal interface IViewObjectNative
 {
     /// <summary>
-    /// This method lacks PreserveSig, so a failing HRESULT is raised as an exception rather than
-    /// returned.
+    /// This method uses PreserveSig, so a failing HRESULT is returned rather than raised as an
+    /// exception.
     /// </summary>
+    [PreserveSig]
     int Invoke([MarshalAs(UnmanagedType.U4)] int aspect, int index, nint aspectInfo, nint targetDevice, nint targetDeviceContext, nint drawContext, ref aahw bounds, ref aahw windowBounds, nint continueCallback, int continueValue);
     /// <summary>
     /// The Read and Query methods return their HRESULT directly, so callers must check the code
