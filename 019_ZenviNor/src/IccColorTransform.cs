@@ -343,6 +343,13 @@ internal sealed class IccColorTransform : IFloatBuffer
                     throw new rcp("Creating s3l5 tag failed due error.");
                 }
                 blackPoint[0] = (float)(FitQuadraticRoot(sampleInputs, sampleOutputs, count));
+                // A root that is not finite or lies above L* 50 falls back to the detected black
+                // point.
+                if (float.IsNaN(blackPoint[0]) || float.IsInfinity(blackPoint[0]) || blackPoint[0] > 50f)
+                {
+                    DetectBlackPoint(blackPoint);
+                    return;
+                }
                 // A negative root is clamped to L* 0.
                 if (blackPoint[0] < 0.0)
                 {
