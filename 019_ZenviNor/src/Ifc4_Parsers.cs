@@ -124,9 +124,21 @@ internal sealed class BitmapImageReader
 
     public ZenviNor.FileFormats.Bitmap.BitmapImage ReadImage()
     {
-        // TryRaster runs only when TryReadCanvas fails; the stream is not rewound between them, so
-        // the second attempt starts wherever the first left it.
-        if (this.TryReadCanvas() || this.TryReadRaster())
+        // TryRaster runs only when TryReadCanvas fails; a seekable stream is rewound between them,
+        // so the second attempt starts where the first began.
+        long start = this.stream.CanSeek ? this.stream.Position : 0;
+
+        if (this.TryReadCanvas())
+        {
+            return this.image;
+        }
+
+        if (this.stream.CanSeek)
+        {
+            this.stream.Position = start;
+        }
+
+        if (this.TryReadRaster())
         {
             return this.image;
         }
@@ -157,6 +169,7 @@ internal sealed class BitmapImageReader
         }
         catch
         {
+            this.image = null;
         }
 
         return false;
