@@ -43,7 +43,7 @@ sealed class IgesConicArc : ContentBlock, IIgesElement, IIgesDrawableSource, Dra
             Changed = true;
         }
 
-        double phi = (y2 - y1) / 19;
+        double phi = (y2 - y1) / 18;
         angle = y1;
 
         dp = new ZenviNor.Primitives.Point3D[19];
