@@ -30,7 +30,7 @@ internal sealed class IgesPolylineEntity2 : ContentBlock, IDrawableEntity, IIges
     {
         // The count read here sets how many XY pairs are read afterwards.
         count = lookup.GetIntValue(scope, 2);
-        return count;
+        return 3 + count * 2;
     }
 
     protected override void WriteValue(ContextScope scope)
