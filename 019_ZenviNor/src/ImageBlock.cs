@@ -134,7 +134,7 @@ internal sealed partial class ImageBlock : ShallowCloneable
     {
         for (int n = 0; n < 32; n++)
         {
-            if ((value & (1 << n)) > 0)
+            if ((value & (1 << n)) != 0)
             {
                 return n;
             }
@@ -174,10 +174,10 @@ internal sealed partial class ImageBlock : ShallowCloneable
     {
         unchecked
         {
-            // The arrays contribute their reference hash, not a hash of their content.
+            // The arrays contribute a hash of their content, matching EqualsCore.
             int hashCode = (header != null ? header.GetHashCode() : 0) * 397 ^
-                           (pixels != null ? pixels.GetHashCode() : 0);
-            return hashCode * 397 ^ (mask != null ? mask.GetHashCode() : 0);
+                           ArrayHelper.GetArrayHashCode(pixels);
+            return hashCode * 397 ^ ArrayHelper.GetArrayHashCode(mask);
         }
     }
 
