@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using ZenviNor;
 
 internal sealed class ImageCache : IStreamLoader3
@@ -10,14 +11,15 @@ internal sealed class ImageCache : IStreamLoader3
 	}
 
 	/// <summary>
-	/// Lazy creation has no lock, so two threads racing here can each build an instance.
+	/// Lazy creation publishes a single instance atomically, so racing threads share the same one.
 	/// </summary>
 	public static IStreamLoader3 GetInstance()
 	{
 		IStreamLoader3 result;
 		if ((result = ImageCache.instance) == null)
 		{
-			result = (ImageCache.instance = new ImageCache());
+			Interlocked.CompareExchange<IStreamLoader3>(ref ImageCache.instance, new ImageCache(), null);
+			result = ImageCache.instance;
 		}
 		return result;
 	}
