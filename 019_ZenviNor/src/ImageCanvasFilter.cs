@@ -47,6 +47,7 @@ internal abstract class ImageCanvasFilter : PixelRowBuffer
 		}
 
 		pixels = new int[size.Width * size.Height];
+		pixelOffset = 0;
 
 		pixelBuffer = SolidFactory.Create(paddedWidth, paddedHeight, new Complex(255, 0));
 
@@ -276,11 +277,11 @@ internal abstract class ImageCanvasFilter : PixelRowBuffer
 		var x = (container.Width - sceneWidth) / 2;
 		var y = (container.Height - sceneHeight) / 2;
 
-		for (var v = 0; v < sceneWidth; v++)
+		for (var v = 0; v < sceneHeight; v++)
 		{
 			result.MoveTo(x + 1, v + y + 1);
 
-			for (var u = 0; u < sceneHeight; u++)
+			for (var u = 0; u < sceneWidth; u++)
 			{
 				var value = scene[u, v];
 				result.SetValue(u + x + 1, v + y + 1, value.Real, value.Imaginary);
