@@ -250,8 +250,8 @@ internal sealed class ImageContainerWriter
 			for (int i = 0; i < state.GetEpsilon(); i++)
 			{
 				container.GetChannels()[i] = new ValueTriple2();
-				// The bit-7 flag is always taken from segment 0, not segment i.
-				container.GetChannels()[i].SetThirdValue(state.GetSegments()[i].dpkw() - 1u + (state.GetSegments()[0].dpla() << 7));
+				// The bit-7 flag is taken from segment i, like the bit depth.
+				container.GetChannels()[i].SetThirdValue(state.GetSegments()[i].dpkw() - 1u + (state.GetSegments()[i].dpla() << 7));
 			}
 			if (state.GetPayloadLength() > 0u)
 			{
