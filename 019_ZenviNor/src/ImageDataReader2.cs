@@ -47,7 +47,7 @@ internal sealed class ImageDataReader2 : AppInfoWriterBase
 
         List<ImageLink> links = new List<ImageLink>();
         ImageLink previous = null;
-        VertexTripleRecord.VertexIndexTriple[] indexTriples = triples.GetVertices();
+        VertexTripleRecord.VertexIndexTriple[] indexTriples = triples != null ? triples.GetVertices() : new VertexTripleRecord.VertexIndexTriple[0];
         for (int i = 0; i < indexTriples.Length; i++)
         {
             VertexTripleRecord.VertexIndexTriple triple = indexTriples[i];
