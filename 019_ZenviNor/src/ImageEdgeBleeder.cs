@@ -27,6 +27,10 @@ internal static class ImageEdgeBleeder
         // copied buffer.
         int wt = Math.Abs(bmpData.ThirdIndex());
         int length = wt * h;
+        if (bmpData.ThirdIndex() < 0)
+        {
+            scan0 = IntPtr.Add(scan0, bmpData.ThirdIndex() * (h - 1));
+        }
         rgbValues = new byte[length];
         Marshal.Copy(scan0, rgbValues, 0, length);
 
