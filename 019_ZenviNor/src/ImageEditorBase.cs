@@ -694,7 +694,7 @@ internal abstract class ImageEditorBase<T0, T1>
 		// Modes above 1 invert the y scale to match the flipped axis used in Relayout.
 		if (mode > 1)
 		{
-			pixelScaleY = -1f;
+			pixelScaleY = -Math.Abs(pixelScaleY);
 		}
 		float num = state.GetContext().GetPage().GetWidth();
 		float num2 = state.GetContext().GetPage().GetHeight();
@@ -844,7 +844,7 @@ internal abstract class ImageEditorBase<T0, T1>
 				// value of 25 gives X = 50.
 				FrameStart.SetX(ContentW * values[0] / 100f);
 				FrameStart.SetY(ContentH * values[1] / 100f);
-				if (values.Length > 2)
+				if (values.Length > 3)
 				{
 					FrameEnd.SetX(ContentW * values[2] / 100f);
 					FrameEnd.SetY(ContentH * values[3] / 100f);
@@ -861,7 +861,7 @@ internal abstract class ImageEditorBase<T0, T1>
 			{
 				FrameStart.SetX(LayoutMath.ScaleByPointZeroSeven(values[0]));
 				FrameStart.SetY(LayoutMath.ScaleByPointZeroSeven(values[1]));
-				if (values.Length > 2)
+				if (values.Length > 3)
 				{
 					FrameEnd.SetX(LayoutMath.ScaleByPointZeroSeven(values[2]));
 					FrameEnd.SetY(LayoutMath.ScaleByPointZeroSeven(values[3]));
