@@ -101,7 +101,7 @@ class ImageEncoder3 {
             {
                 BinaryWriterBase writer2 = new BinaryWriterBase(memoryStream2);
                 header2.WriteTo(writer2);
-                byte[] pixels = null;
+                byte[] pixels = array;
                 // Only index 3 gets a pixel conversion here.
                 if (settings.get_Index() == 3)
                 {
