@@ -70,14 +70,19 @@ internal sealed class ImageExporter5
             }
         }
 
-        rasterizer.ApplyChange(metaOption);
-        var metaImg = (RasterCanvas)rasterizer.GetCachedImage();
-        var sceneState = new ObjectSceneState();
-        sceneState.SetLoader(metaOption);
-        CachedImage.WriteRasterizedImage(output, metaImg, sceneState, image.GetBounds());
-
-        // Only a rasterizer created here is disposed. A caller's CachedImage stays open.
-        if (disposeSvg)
-            rasterizer.Dispose();
+        try
+        {
+            rasterizer.ApplyChange(metaOption);
+            var metaImg = (RasterCanvas)rasterizer.GetCachedImage();
+            var sceneState = new ObjectSceneState();
+            sceneState.SetLoader(metaOption);
+            CachedImage.WriteRasterizedImage(output, metaImg, sceneState, image.GetBounds());
+        }
+        finally
+        {
+            // Only a rasterizer created here is disposed. A caller's CachedImage stays open.
+            if (disposeSvg)
+                rasterizer.Dispose();
+        }
     }
 }
