@@ -326,7 +326,7 @@ internal static class ImageFormatDetector
 
             // The word is byte-swapped so the comparison below uses big-endian order.
             int version = BitHelpers.SwapUInt16Bytes(reader.ReadUInt16());
-            if (version == 0x0111)
+            if (version == 0x1101)
             {
                 return true;
             }
@@ -353,10 +353,10 @@ internal static class ImageFormatDetector
         {
             BinaryReader reader = new BinaryReader(stream);
 
-            // The first word must be 0 or 1 and the second must be 9; the word at offset 16 must
+            // The first word must be 1 or 2 and the second must be 9; the word at offset 16 must
             // then be 0.
             int type = reader.ReadInt16();
-            if (type != 0 && type != 1)
+            if (type != 1 && type != 2)
             {
                 return false;
             }
