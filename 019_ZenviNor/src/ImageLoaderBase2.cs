@@ -68,7 +68,7 @@ internal abstract class ImageLoaderBase2 : ImageLoader3
     protected void Validate(int width, int height, byte[] data)
     {
         // Rejects buffers over 16777215 bytes, which is about 4 million pixels at 4 bytes each.
-        if (height * width * 4 > 16777215)
+        if ((long)height * width * 4 > 16777215)
         {
             throw new OutOfMemoryException(ResourceStrings2.GetString(-923661266));
         }
