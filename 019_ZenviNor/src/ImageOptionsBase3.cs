@@ -1113,6 +1113,7 @@ internal abstract class ImageOptionsBase3 : ChunkDescriptor, IDocumentSettings
 		this._visible = this._visibilityLayer.Caption.GetString2() == ResourceStrings2.GetString(-923790977);
 		if (this._visible)
 		{
+			this._extraBlock = block;
 			// The first child of the block is expected to be the group that holds the padding and
 			// angles records; other records in the group are skipped.
 			foreach (ContainerSegment record in ((GroupRecord)block.GetChildren()[0]).GetChildren())
