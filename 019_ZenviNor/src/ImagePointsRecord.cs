@@ -111,9 +111,8 @@ internal sealed class ImagePointsRecord : ObjectBase2
     {
         System.Text.StringBuilder builder = new System.Text.StringBuilder();
         builder.Append('[');
-        // This loop throws if no points have been assigned, because the array is enumerated
-        // without a null check.
-        foreach (RecordBase2 point in GetPoints())
+        // When no points have been assigned, the list is written as empty.
+        foreach (RecordBase2 point in GetPoints() ?? new RecordBase2[0])
         {
             builder.Append(point);
             builder.Append(ResourceStrings2.GetString(-923333588));
@@ -189,8 +188,8 @@ internal sealed class ImagePointsRecord : ObjectBase2
             hashCode = (hashCode * 397) ^ (int)GetSource();
             hashCode = (hashCode * 397) ^ (GetTarget() != null ? GetTarget().GetHashCode() : 0);
             hashCode = (hashCode * 397) ^ (int)GetExtent();
-            // The points array is hashed by reference, while equality compares the elements.
-            hashCode = (hashCode * 397) ^ (GetPoints() != null ? GetPoints().GetHashCode() : 0);
+            // The points array is hashed by its elements, matching how equality compares them.
+            hashCode = (hashCode * 397) ^ ArrayHelper.GetArrayHashCode(GetPoints());
 
             return hashCode;
         }
