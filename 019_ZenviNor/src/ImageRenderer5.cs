@@ -98,7 +98,7 @@ internal sealed class ImageRenderer5 : ShapeCodecBase
 		// non-zero offset.
 		if (!image.GetInnerImage().GetHasMetadata())
 		{
-			if (drawingCanvas.GetRenderContext().GetTransform().GetOffsetX() != 0d || drawingCanvas.GetRenderContext().GetTransform().GetOffsetX() != 0d)
+			if (drawingCanvas.GetRenderContext().GetTransform().GetOffsetX() != 0d || drawingCanvas.GetRenderContext().GetTransform().GetOffsetY() != 0d)
 			{
 				// drop the translation and keep the scale and rotation
 				Transform2 transform = content.GetCurrent();
