@@ -102,7 +102,7 @@ internal sealed class ImageResampler : IArrayRemapper
 
             for (int source = left; source <= half_target_range; source++)
             {
-                factor = this.interpolation_kernel_creator.Scale(center_point - source - 0.5);
+                factor = this.interpolation_kernel_creator.Scale(scale < 1 ? (center_point - source - 0.5) * scale : center_point - source - 0.5);
                 if (factor == 0)
                 {
                     continue;
@@ -180,7 +180,7 @@ internal sealed class ImageResampler : IArrayRemapper
                     }
                     else
                     {
-                        dstBytes[byteArrayIndx][y, x] = (byte)Math.Min(Math.Max(pixelValue, 0), 255);
+                        dstBytes[byteArrayIndx][y, x] = (byte)Math.Min(Math.Max(pixelValue / tempSample.totalWeight, 0), 255);
                     }
                 }
             }
