@@ -33,6 +33,7 @@ internal abstract class ImageResizer : ResizeLoader
 
         int size = img.Width * img.Height;
         int filterOrigWidth = filter.GetBounds().Width, filterOrigHeight = filter.GetBounds().Height;
+        int fullTileWidth = filterOrigWidth;
         // Filtering is skipped only when the region is narrower and shorter than the filter
         // minimums.
         if (filterOrigWidth < filterActivator.MinWidth())
@@ -93,7 +94,7 @@ internal abstract class ImageResizer : ResizeLoader
                 {
                     qx = 0;
                     qy++;
-                    filterOrigWidth = filter.GetBounds().Width;
+                    filterOrigWidth = fullTileWidth;
                 }
             }
         }
