@@ -66,7 +66,7 @@ internal sealed class ShapeRecord2 : NumericFormatBase
     {
         if (text.Length > 2)
         {
-            StringTokenizer tokenizer = new StringTokenizer(text.Substring(2), "int");
+            StringTokenizer tokenizer = new StringTokenizer(text.Substring(2), ",");
             if (tokenizer.HasMoreTokens())
             {
                 kind = int.Parse(tokenizer.NextToken());
