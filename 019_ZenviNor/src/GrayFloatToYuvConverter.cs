@@ -16,15 +16,19 @@ internal sealed class GrayFloatToYuvConverter : FloatConverterBase
       int destinationOffset,
       int destinationStride)
     {
-        // Walks the whole source array of 4-byte floats and ignores offsets and stride. Each float
-        // is converted to a byte for luma, and chroma is set to neutral 128.
-        int destinationIndex = 0;
-        for (int sourceIndex = 0; sourceIndex < source.Length; sourceIndex += 4)
+        // Reads width 4-byte floats of each row. Each float is converted to a byte for luma, and
+        // chroma is set to neutral 128.
+        for (int row = 0; row < height; row++)
         {
-            destination[destinationIndex] = (byte) BitConverter.ToSingle(source, sourceIndex);
-            destination[destinationIndex + 1] = (byte) 128;
-            destination[destinationIndex + 2] = (byte) 128;
-            destinationIndex += 3;
+            int destinationIndex = row * destinationStride + destinationOffset;
+            int sourceIndex = sourceOffset + SourceStride * row;
+            for (int x = 0; x < width; x++, sourceIndex += 4)
+            {
+                destination[destinationIndex] = (byte) BitConverter.ToSingle(source, sourceIndex);
+                destination[destinationIndex + 1] = (byte) 128;
+                destination[destinationIndex + 2] = (byte) 128;
+                destinationIndex += 3;
+            }
         }
     }
 }
