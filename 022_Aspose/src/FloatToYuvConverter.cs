@@ -17,15 +17,21 @@ internal sealed class FloatToYuvConverter : PixelConverterBase
         int rowSize,
         byte[] buffer, int width, int height)
     {
-        int number = 0;
-        for (int i = 0; i < temp.Length; i += 4)
+        // By position column is the source offset, channels the pixels per row, rowSize the row
+        // count, width the destination offset and height the destination row stride, as
+        // PixelConverterBase.ReadPixels passes them; source rows are rowStride apart.
+        for (int line = 0; line < rowSize; line++)
         {
-            // The float is cast to byte directly, so values outside 0..255 are not clamped.
-            buffer[number] = (byte)BitConverter.ToSingle(temp, i);
-            buffer[number + 1] = 128;
-            buffer[number + 2] = 128;
+            int number = line * height + width;
+            for (int i = column + rowStride * line, x = 0; x < channels; x++, i += 4)
+            {
+                // The float is cast to byte directly, so values outside 0..255 are not clamped.
+                buffer[number] = (byte)BitConverter.ToSingle(temp, i);
+                buffer[number + 1] = 128;
+                buffer[number + 2] = 128;
 
-            number += 3;
+                number += 3;
+            }
         }
     }
 }
