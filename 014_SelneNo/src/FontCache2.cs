@@ -149,8 +149,8 @@ internal sealed partial class FontCache2 : SelneNo.DisposableObject
 
     /// <summary>
     /// Rescans font folders and rebuilds indexes unless already refreshed. In bmp mode only
-    /// existing additional folders are scanned and the name index is not rebuilt; otherwise nothing
-    /// is scanned when the system font folder is missing.
+    /// existing additional folders are scanned and the name index is not rebuilt; otherwise the
+    /// system font folder is scanned too when it exists.
     /// </summary>
     internal void Refresh(bool bmpMode)
     {
@@ -200,27 +200,27 @@ internal sealed partial class FontCache2 : SelneNo.DisposableObject
                 if (Directory.Exists(fontFolderParent))
                 {
                     searchFolders.Add(fontFolderParent);
+                }
 
-                    for (int i = 0; i < folderLength; i++)
+                for (int i = 0; i < folderLength; i++)
+                {
+                    if (!String.IsNullOrEmpty(folders[i]))
                     {
-                        if (!String.IsNullOrEmpty(folders[i]))
+                        if (Directory.Exists(folders[i]))
                         {
-                            if (Directory.Exists(folders[i]))
-                            {
-                                searchFolders.Add(folders[i]);
-                            }
+                            searchFolders.Add(folders[i]);
                         }
                     }
-
-                    // Families cached as unusable are forgotten before a full rescan unless OEM
-                    // folders are registered.
-                    if (FontFactory2.GetInstance().GetRegisteredOEMFolders().Count == 0)
-                    {
-                        CachedFonts.Clear();
-                    }
-
-                    UpdateFontFolders(searchFolders);
                 }
+
+                // Families cached as unusable are forgotten before a full rescan unless OEM
+                // folders are registered.
+                if (FontFactory2.GetInstance().GetRegisteredOEMFolders().Count == 0)
+                {
+                    CachedFonts.Clear();
+                }
+
+                UpdateFontFolders(searchFolders);
             }
 
             if (!bmpMode)
