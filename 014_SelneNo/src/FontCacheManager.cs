@@ -191,8 +191,8 @@ internal sealed partial class FontCacheManager : SelneNo.DisposableObject
 
         string parentDirectory = string.Empty;
 
-        // Without a system folder, parentDirectory stays empty. The Directory.Exists check below
-        // then fails, and no folders are loaded at all, custom ones included.
+        // Without a system folder, parentDirectory stays empty, and only the custom folders are
+        // loaded below.
         if (!reloadFonts)
         {
             var fontFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.System);
@@ -236,29 +236,29 @@ internal sealed partial class FontCacheManager : SelneNo.DisposableObject
                 if (Directory.Exists(parentDirectory))
                 {
                     verifiedFontFolders.Add(parentDirectory);
+                }
 
-                    // Add the remaining path
-                    for (int i = 0; i < customFontCount; i++)
+                // Add the remaining path
+                for (int i = 0; i < customFontCount; i++)
+                {
+                    if (!string.IsNullOrEmpty(customFonts[i]))
                     {
-                        if (!string.IsNullOrEmpty(customFonts[i]))
+                        // new path must be confirmed
+                        if (Directory.Exists(customFonts[i]))
                         {
-                            // new path must be confirmed
-                            if (Directory.Exists(customFonts[i]))
-                            {
-                                verifiedFontFolders.Add(customFonts[i]);
-                            }
+                            verifiedFontFolders.Add(customFonts[i]);
                         }
                     }
-
-                    // Removals are forgotten only when no Base64 fonts are registered; otherwise
-                    // they persist across loads.
-                    if (FontRegistry2.GetDefaultInstance().Base64Fonts.Count == 0)
-                    {
-                        RemovedFonts.Clear();
-                    }
-                    // Initialize font files.
-                    LoadFonts(verifiedFontFolders as IEnumerable<string>);
                 }
+
+                // Removals are forgotten only when no Base64 fonts are registered; otherwise
+                // they persist across loads.
+                if (FontRegistry2.GetDefaultInstance().Base64Fonts.Count == 0)
+                {
+                    RemovedFonts.Clear();
+                }
+                // Initialize font files.
+                LoadFonts(verifiedFontFolders as IEnumerable<string>);
             }
             // The GDI and PostScript maps are rebuilt only in the system-folder mode. The
             // custom-folder mode leaves them as they were.
