@@ -159,18 +159,15 @@ internal sealed partial class FontCache : DisposableObject
             }
             else
             {
-                if (Directory.Exists(systemFolder))
-                {
-                    existingFolders.Add(systemFolder);
-                    for (int i = 0; i < count; i++)
-                        if (!string.IsNullOrEmpty(folders[i]) && Directory.Exists(folders[i])) existingFolders.Add(folders[i]);
+                if (Directory.Exists(systemFolder)) existingFolders.Add(systemFolder);
+                for (int i = 0; i < count; i++)
+                    if (!string.IsNullOrEmpty(folders[i]) && Directory.Exists(folders[i])) existingFolders.Add(folders[i]);
 
-                    // With no custom fonts registered the font map is emptied, so FindFamily
-                    // excludes no family from private lookup.
-                    if (FontManager.GetDefault().CustomFonts().Count == 0) GetFontMap().Clear();
+                // With no custom fonts registered the font map is emptied, so FindFamily
+                // excludes no family from private lookup.
+                if (FontManager.GetDefault().CustomFonts().Count == 0) GetFontMap().Clear();
 
-                    AddFolders(existingFolders.ToArray());
-                }
+                AddFolders(existingFolders.ToArray());
             }
 
             // In custom-only mode the lookup tables by name and family are left as they are and
