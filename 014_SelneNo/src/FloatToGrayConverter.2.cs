@@ -1,18 +1,22 @@
 /// <summary>
 /// Reads each 4-byte float as the luma value, truncated to a byte, and adds neutral chroma bytes of
-/// 128. It covers the whole source array, ignoring the offset arguments.
+/// 128. It reads width floats of each of the height rows, from sourceOffset and ckbn bytes apart.
 /// </summary>
 internal sealed class FloatToGrayConverter : RowConverterBase
 {
 	protected override void ConvertScanline(byte[] source, int sourceOffset, int sourceLength, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
 	{
-		int outputIndex = 0;
-		for (int i = 0; i < source.Length; i += 4)
+		for (int row = 0; row < height; row++)
 		{
-			destination[outputIndex] = (byte)System.BitConverter.ToSingle(source, i);
-			destination[outputIndex + 1] = 128;
-			destination[outputIndex + 2] = 128;
-			outputIndex += 3;
+			int i = sourceOffset + ckbn * row;
+			int outputIndex = row * destinationStride + destinationOffset;
+			for (int j = 0; j < width; j++, i += 4)
+			{
+				destination[outputIndex] = (byte)System.BitConverter.ToSingle(source, i);
+				destination[outputIndex + 1] = 128;
+				destination[outputIndex + 2] = 128;
+				outputIndex += 3;
+			}
 		}
 	}
 }
