@@ -7,15 +7,18 @@ internal sealed class FloatToGrayscaleConverter : PixelConverterBase
 {
     protected override void ConvertPixels(byte[] data, int offset, int bitOffset, int width, int scanLinesCount, byte[] unpackedData, int unpackedOffset, int rowStride)
     {
-        int destinationPosition = 0;
-        // Walks the whole data array, ignoring offset, width and row arguments; data length should
-        // be a multiple of 4.
-        for (int position = 0; position < data.Length; position += 4)
+        // Reads width floats of each of the scanLinesCount rows, sourceStride bytes apart.
+        for (int row = 0; row < scanLinesCount; ++row)
         {
-            unpackedData[destinationPosition] = (byte)BitConverter.ToSingle(data, position);
-            unpackedData[destinationPosition + 1] = 128;
-            unpackedData[destinationPosition + 2] = 128;
-            destinationPosition += 3;
+            int position = offset + sourceStride * row;
+            int destinationPosition = row * rowStride + unpackedOffset;
+            for (int x = 0; x < width; x++, position += 4)
+            {
+                unpackedData[destinationPosition] = (byte)BitConverter.ToSingle(data, position);
+                unpackedData[destinationPosition + 1] = 128;
+                unpackedData[destinationPosition + 2] = 128;
+                destinationPosition += 3;
+            }
         }
     }
 }
