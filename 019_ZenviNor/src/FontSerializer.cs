@@ -55,7 +55,11 @@ internal sealed class FontSerializer
             ResourceStrings2.GetString(-923530181), ResourceStrings2.GetString(-923530180)
         };
 
-    private static readonly int[] entrySelectors = { 0, 0, 2, 5, 4, 5, 4, 3, 6 };
+    private static readonly int[] entrySelectors =
+        {
+            0, 0, 1, 1, 2, 2, 2, 2, 3, 3, 3, 3, 3, 3, 3, 3,
+            4, 4, 4, 4, 4, 4, 4, 4, 4, 4, 4, 4, 4, 4, 4
+        };
     private static readonly LabelRecord2[] emptyRecords = { };
 
     public GlyphFont LoadFrom(StreamSourceBase2 dxfPath, string password)
@@ -529,8 +533,6 @@ internal sealed class FontSerializer
                     dxf.SetOutlines(dxf.GetOutlines() | FontStyle3.Italic);
                 }
 
-                dxf.SetVendorCode(this.binaryHeader.Gain);
-                dxf.SetTypeFlags(this.binaryHeader.Bias);
                 dxf.SetCmap(this.records.Render(this.sparseTable));
                 dxf.SetTables(this.records);
                 if ((dxf.GetAscender() + dxf.GetDescender()) > dxf.GetXHeight())
