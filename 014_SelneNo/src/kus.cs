@@ -504,8 +504,8 @@ internal sealed class FormatConverter : ValueConverter<FileFormat2>
     }
 
     /// <summary>
-    /// Unrecognised text throws rather than returning false. The comparison is made against the
-    /// lower-cased input, so matching depends on the encoded strings being lower case.
+    /// Unrecognised text returns false. The comparison is made against the lower-cased input, so
+    /// matching depends on the encoded strings being lower case.
     /// </summary>
     public override bool TryParse(string text, out FileFormat2 value)
     {
@@ -570,7 +570,8 @@ internal sealed class FormatConverter : ValueConverter<FileFormat2>
             return true;
         }
 
-        throw new ArgumentException(StringDecoder.DecodeString(312690325));
+        value = default(FileFormat2);
+        return false;
     }
 }
 
