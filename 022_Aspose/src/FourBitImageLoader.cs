@@ -39,7 +39,7 @@ internal sealed class FourBitImageLoader : IndexedImageLoader
 				{
 					shift += 8;
 				}
-				int byteIndex = x / 2;
+				int byteIndex = (x + startParity) / 2;
 				int colorIndex = rowDateBytes[rowOffset + byteIndex] >> shift & 0xF;
 				imageData[pixelOffset + x] = aptk().GetArgb32Color(colorIndex);
 			}
