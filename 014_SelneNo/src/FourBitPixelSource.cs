@@ -45,13 +45,13 @@ internal sealed class FourBitPixelSource : BmpImageLoaderBase
             for (int x = 0; x < rectangle.Width; x++)
             {
                 // With an even left edge the shifts run 4, 0, 4, 0, so the high nibble comes
-                // first. With an odd edge they run 0, 4, 0, 4. The byte index is j / 2.
+                // first. With an odd edge they run 0, 4, 0, 4. The byte index is (j + x0) / 2.
                 sh = ((1 - ((j % 2) + x0)) * 4);
                 if (sh < 0)
                 {
                     sh += 8;
                 }
-                int i = j / 2;
+                int i = (j + x0) / 2;
                 int i1 = (data[start + i] >> sh) & 0x0f;
                 pixels[pixelOffset + x] = palette.GetArgb32Color(i1);
                 j++;
