@@ -28,7 +28,7 @@ internal sealed class FourBitIndexedImage : BmpRasterImage {
                 if (num4 < 0) {
                     num4 += 8;
                 }
-                var num5 = i / 2;
+                var num5 = (i + num3) / 2;
                 var index = b[num2 + num5] >> num4 & 15;
                 a[rowOffset + i] = this.adai().GetArgb32Color(index);
                 i++;
