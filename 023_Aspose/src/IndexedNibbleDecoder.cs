@@ -30,9 +30,9 @@ internal sealed class IndexedNibbleDecoder : BitmapCodecBase {
                     shift = shift + 8;
                 }
 
-                // i/2 assumes both nibbles of a pair share a byte counted from the row's start in
-                // data.
-                int byteIndex = i / 2;
+                // The row in data begins at the byte holding the region's start, so the byte index
+                // counts an odd start.
+                int byteIndex = (i + (int)(region.iwb() % 2)) / 2;
                 int paletteIndex = (data[sourceOffset + byteIndex] >> shift) & 15;
                 pixels[targetOffset + i] = this.imb().w0iFv(paletteIndex);
             }
