@@ -40,7 +40,7 @@ internal sealed class UnpackNibbles : IndexedDecoder
                 if (shift < 0)
                     shift += 8;
 
-                int byteIndex = column / 2;
+                int byteIndex = (column + parity) / 2;
                 int nibble = (source[sourceOffset + byteIndex] >> shift) & 0xF;
 
                 destination[targetOffset + column] = oer().R0iFv(nibble);
