@@ -177,7 +177,8 @@ internal sealed class FontManager : FontResolver
 
     /// <summary>
     /// When the cache has no font at all, the provider's folders are loaded for a moment to find a
-    /// regular default font. The caller's folders and recursion setting are then put back.
+    /// regular default font. The caller's folders, recursion setting, custom fonts and default
+    /// font name are then put back.
     /// </summary>
     internal override doh FindDefaultFont()
     {
@@ -188,6 +189,8 @@ internal sealed class FontManager : FontResolver
             {
                 var fontFolders = this.fontFolders;
                 var searchRecursively = this.searchRecursively;
+                var customFonts = new ArrayList(this.customFonts);
+                var defaultFontName = this.defaultFontName;
                 this.ReloadFolders();
                 this.defaultFont = this.FindFontByStyle(FontStyle.Regular);
                 if (this.defaultFont == null)
@@ -199,6 +202,9 @@ internal sealed class FontManager : FontResolver
                 // after the folders are restored.
                 var defaultFont = this.defaultFont;
                 this.SetFolders(fontFolders, searchRecursively);
+                this.customFonts.Clear();
+                this.customFonts.AddRange(customFonts);
+                this.defaultFontName = defaultFontName;
                 result = this.defaultFont = defaultFont;
             }
             else
