@@ -55,8 +55,7 @@ internal sealed class ExpressionParser : BaseFontResolver
                             }
                             else
                             {
-                                // The error reports the function's token type, not the child's.
-                                throw ErrorFactory.CreateShortError(context.GetTokenType());
+                                throw ErrorFactory.CreateShortError(childType);
                             }
                         }
 
