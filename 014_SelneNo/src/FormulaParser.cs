@@ -50,7 +50,7 @@ internal sealed class FormulaParser : PropertyRule
                                 default:
                                     // Any argument kind other than 35 or 36 aborts the whole
                                     // resolve.
-                                    throw ErrorFactory.azbe(node.GetDepth());
+                                    throw ErrorFactory.azbe(childKind);
                             }
                         }
                         argument = new TextValue(text);
