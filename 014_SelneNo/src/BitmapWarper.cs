@@ -43,6 +43,7 @@ internal sealed class BitmapWarper
 
     public BitmapWarper(Bitmap source, Bitmap map, StateCode xChannel, StateCode yChannel, float scaleX, float scaleY)
     {
+        tileBitmap = source;
         mapBitmap = map;
         this.scaleX = scaleX;
         this.scaleY = scaleY;
@@ -60,7 +61,7 @@ internal sealed class BitmapWarper
         {
             tileSource = new Bitmap(size, size);
         }
-        Bitmap tile = tileSource.Clone(new Rectangle(tileX, tileX, size - tileX, size - tileX), tileSource.PixelFormat);
+        Bitmap tile = tileSource.Clone(new Rectangle(tileX, tileY, size - tileX, size - tileY), tileSource.PixelFormat);
         Bitmap source = mapBitmap.Clone(new Rectangle(0, 0, mapBitmap.Width, mapBitmap.Height), mapBitmap.PixelFormat);
         BitmapWarper.WarpSpan spanX = GetSpanX(tileX);
         BitmapWarper.WarpSpan spanY = GetSpanY(tileY);
@@ -130,8 +131,10 @@ internal sealed class BitmapWarper
         int endY = startY + height;
         int mapWidth = map.Width;
         int targetWidth = target.Width;
-        int targetSkip = mapWidth - width;
-        int mapSkip = targetWidth - width;
+        int targetSkip = targetWidth - width;
+        int mapSkip = mapWidth - width;
+        int shiftX = xChannel.GetCode()*8;
+        int shiftY = yChannel.GetCode()*8;
         targetIndex = 0;
         mapIndex = 0;
         factorX = (int)(scaleX / 255d * 32768d + 0.5);
@@ -156,8 +159,8 @@ internal sealed class BitmapWarper
             while(column < endX)
             {
                 pixel = BitmapPixelHelper.ToHexValue(BitmapPixelHelper.GetPixelAt(map, mapIndex));
-                dispX = factorX*(pixel & 255) + biasX;
-                dispY = factorY*(pixel & 255) + biasY;
+                dispX = factorX*(pixel >> shiftX & 255) + biasX;
+                dispY = factorY*(pixel >> shiftY & 255) + biasY;
                 x = column + (dispX >> 15);
                 y = row + (dispY >> 15);
                 if(currentTileX != tileX[x] || currentTileY != tileY[y])
@@ -308,8 +311,8 @@ internal sealed class BitmapWarper
         int mapStep;
         int shiftX;
         int shiftY;
-        targetStep = -1*width;
-        mapStep = -1*width;
+        targetStep = target.Width - width;
+        mapStep = map.Width - width;
         shiftX = xChannel.GetCode()*8;
         shiftY = yChannel.GetCode()*8;
         targetIndex = 0;
