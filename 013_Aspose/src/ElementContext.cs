@@ -61,8 +61,7 @@ internal sealed class ElementContext {
         return new ElementContext();
     }
     internal static ElementContext Clone(ElementContext d) {
-        // Most attributes are copied by reference. Format and label are not copied, so the clone
-        // starts with both null.
+        // Most attributes are copied by reference.
         ElementContext copy = new ElementContext { path = d.path, clip = d.clip, region = d.region };
         // Shading and effects get new wrapper instances. These two setters log into the clone's
         // fresh list, which the log assignment below discards. Moving that assignment above them
@@ -82,6 +81,8 @@ internal sealed class ElementContext {
         copy.font = d.font;
         copy.brush = d.brush;
         copy.pen = d.pen;
+        copy.format = d.format;
+        copy.label = d.label;
         copy.log = d.log;
         return copy;
     }
