@@ -359,6 +359,7 @@ internal sealed class FontFile
         copy.colrTable = source.colrTable;
         copy.cpalTable = source.cpalTable;
         copy.horizontalMetrics = source.horizontalMetrics;
+        copy.label = source.label;
         foreach (System.Collections.Generic.KeyValuePair<string, DataBlock4> entry in source.tableMap)
         {
             if (!copy.tableMap.ContainsKey(entry.Key))
