@@ -1250,7 +1250,7 @@ internal sealed class BitmapConvolution
                 resultBuffer[offset + 2] = (byte)red;
                 // The alpha factor is applied after clamping, and the cast truncates. For example,
                 // alpha 200 with factor 0.5 gives 100, and 255 with 0.999 gives 254.
-                resultBuffer[offset + 3] = (byte)(alpha * alphaFactor);
+                resultBuffer[offset + 3] = (byte)Math.Min(alpha * alphaFactor, 255d);
             }
         }
 
