@@ -59,16 +59,19 @@ internal static class GeometryMath2
         bool collinear = Math.Abs(numerator) < double.Epsilon;
 
         // Collinear segments count only when includeCollinear is set, and then only if one
-        // segment's start projects onto the other. No intersection point is set for them.
+        // segment's start, or B's end, projects onto the other. No intersection point is set for
+        // them.
         if (parallel && collinear)
         {
             if (includeCollinear)
             {
                 double projectionOnA = (bx1 - ax1) * adx + (by1 - ay1) * ady;
+                double endProjectionOnA = (bx2 - ax1) * adx + (by2 - ay1) * ady;
                 double lengthA = adx * adx + ady * ady;
                 double projectionOnB = (ax1 - bx1) * bdx + (ay1 - by1) * bdy;
                 double lengthB = bdx * bdx + bdy * bdy;
-                if (projectionOnA >= 0d && projectionOnA <= lengthA || projectionOnB >= 0d && projectionOnB <= lengthB)
+                if (projectionOnA >= 0d && projectionOnA <= lengthA || projectionOnB >= 0d && projectionOnB <= lengthB
+                    || endProjectionOnA >= 0d && endProjectionOnA <= lengthA)
                 {
                     return true;
                 }
