@@ -65,14 +65,16 @@ internal static class GeometryUtils
         {
             if (includeCollinear)
             {
-                // For collinear segments, each start is projected onto the other segment. A result
-                // in [0, length²] means that start lies on it. For example, A (0,0)-(2,0) and B
-                // starting at (1,0) give projection 2 against length 4.
+                // For collinear segments, each start, and B's end, is projected onto the other
+                // segment. A result in [0, length²] means that point lies on it. For example,
+                // A (0,0)-(2,0) and B starting at (1,0) give projection 2 against length 4.
                 double projectionA = (bx1 - ax1) * dxA + (by1 - ay1) * dyA;
+                double endProjectionA = (bx2 - ax1) * dxA + (by2 - ay1) * dyA;
                 double lengthA = dxA * dxA + dyA * dyA;
                 double projectionB = (ax1 - bx1) * dxB + (ay1 - by1) * dyB;
                 double lengthB = dxB * dxB + dyB * dyB;
-                if (projectionA >= 0d && projectionA <= lengthA || projectionB >= 0d && projectionB <= lengthB)
+                if (projectionA >= 0d && projectionA <= lengthA || projectionB >= 0d && projectionB <= lengthB
+                    || endProjectionA >= 0d && endProjectionA <= lengthA)
                 {
                     return true;
                 }
