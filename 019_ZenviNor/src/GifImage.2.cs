@@ -505,6 +505,11 @@ internal sealed partial class GifImage : CachedImage3, IStreamWriter, ITextStyle
         // Disposal is neutralised on the composed copy so that it stands alone as a full picture;
         // the delay carries over in milliseconds.
         GifImage clone = ComposeFrame(true);
+        if (clone == this)
+        {
+            return clone;
+        }
+
         GifImage localBlock = clone;
         GifGraphicControlExtension localExtension = new GifGraphicControlExtension();
         localExtension.SetFlags(GifGraphicControlExtension.BuildPackedFlags(false, false, ColorDepth.None));
@@ -700,7 +705,7 @@ internal sealed partial class GifImage : CachedImage3, IStreamWriter, ITextStyle
                 currentPalette = this.ResolvePalette();
             }
 
-            SetBitDepth((byte)PaletteBitMap.GetPaletteBitDepth(currentPalette));
+            SetBitDepth((byte)System.Math.Max(2, PaletteBitMap.GetPaletteBitDepth(currentPalette)));
         }
 
         base.OnPaletteChanged(newPalette, oldPalette);
