@@ -548,6 +548,11 @@ internal sealed partial class GifImage : RasterCachedImage, IStreamSaver, IRange
     public RasterImage CreateTransparentCopy()
     {
         GifImage result = this.ComposeFrame(true);
+        if (result == this)
+        {
+            return result;
+        }
+
         GifGraphicControlBlock control = new GifGraphicControlBlock();
         // The copy gets a fresh control block with no disposal and transparency off, so it stands
         // alone as a fully composed frame.
@@ -734,7 +739,7 @@ internal sealed partial class GifImage : RasterCachedImage, IStreamSaver, IRange
                 palette = this.GetEffectivePalette();
             }
 
-            this.SetColorDepth((byte)PaletteBitDepthMap.GetPaletteBitDepth(palette));
+            this.SetColorDepth((byte)Math.Max(2, PaletteBitDepthMap.GetPaletteBitDepth(palette)));
         }
 
         base.OnPaletteChanged(oldPalette, newPalette);
