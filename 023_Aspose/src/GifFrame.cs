@@ -596,6 +596,10 @@ internal sealed class GifFrame : ImageDecoder, FrameItem, IImageElement, VE
     public ColorSpace3 CreateStandaloneFrame()
     {
         GifFrame gifFrame = this.ComposeFrame(true);
+        if (gifFrame == this)
+        {
+            return gifFrame;
+        }
         GraphicControlBlock control = new GraphicControlBlock();
         control.d(GraphicControlBlock.d(false, false, DisposalMethod.NoDisposalSpecified));
         control.v(false);
@@ -793,7 +797,7 @@ internal sealed class GifFrame : ImageDecoder, FrameItem, IImageElement, VE
             {
                 palette = this.GetResolvedColorTable();
             }
-            this.SetBitDepth((byte)yd.d(palette));
+            this.SetBitDepth((byte)Math.Max(2, yd.d(palette)));
         }
         base.OnPaletteAssigned(oldPltt, newPltt);
     }
