@@ -1208,12 +1208,21 @@ internal sealed class GifImage : ImageBase2, IImageContainer, IImageContainer2, 
     }
 
     /// <summary>
-    /// Blocks are dropped without clearing their parent link, and the primary frame is cleared.
+    /// Blocks are dropped and frames lose their parent link, and the primary frame is cleared.
     /// Members that use primaryFrame need a new primary frame after this.
     /// </summary>
     internal void ClearAll()
     {
         VerifyNotDisposed();
+        foreach (GifBlock block in blocks)
+        {
+            ExportImage image = block as ExportImage;
+            if (image != null)
+            {
+                image.SetParent(null);
+            }
+        }
+
         blocks.Clear();
         framesCache = null;
         primaryFrame = null;
