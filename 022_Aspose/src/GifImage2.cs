@@ -414,7 +414,17 @@ internal sealed partial class GifImage2 : CachedRasterImage2, IReadinessCheck
     internal void ClearPageBlocks()
     {
         VerifyNotDisposed();
+        foreach (IStreamSaver block in blocks)
+        {
+            Image image = block as Image;
+            if (image != null)
+            {
+                image.SetContainer(null);
+            }
+        }
+
         blocks.Clear();
+        cachedPages = null;
         ownerFrame = null;
     }
 
@@ -436,6 +446,7 @@ internal sealed partial class GifImage2 : CachedRasterImage2, IReadinessCheck
         }
 
         this.blocks.Insert(index, block);
+        cachedPages = null;
         if (imageBlock != null)
         {
             imageBlock.SetContainer(this);
@@ -458,6 +469,7 @@ internal sealed partial class GifImage2 : CachedRasterImage2, IReadinessCheck
         }
 
         this.blocks.Add(block);
+        cachedPages = null;
         if (imageBlock != null)
         {
             imageBlock.SetContainer(this);
@@ -479,6 +491,7 @@ internal sealed partial class GifImage2 : CachedRasterImage2, IReadinessCheck
         }
 
         this.blocks.Remove(block);
+        cachedPages = null;
         if (imageBlock != null)
         {
             imageBlock.SetContainer(null);
