@@ -166,6 +166,10 @@ internal static class GifHelpers
 		// ends at end of stream during the first pass, the data is truncated and this throws.
 		long position = stream.Position;
 		int num = stream.ReadByte();
+		if (num == -1)
+		{
+			throw new GifImageException("Data sub-block is too short");
+		}
 		int num2 = 0;
 		while (num != 0)
 		{
