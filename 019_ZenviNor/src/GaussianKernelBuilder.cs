@@ -29,6 +29,7 @@ internal sealed class GaussianKernelBuilder : ImageCanvasFilter
 			int distance = size - i;
 			int x = (int)Math.Round(cos * (double)i + offsetX);
 			int y = (int)Math.Round(sin * (double)i + offsetY);
+			sum -= kernel[x, y].Real;
 			kernel[x, y] = new Complex(Math.Exp(-factor * (double)(distance * distance)), 0.0);
 			sum += kernel[x, y].Real;
 		}
