@@ -361,15 +361,15 @@ internal sealed partial class GifImage2 : CachedRasterImage2, IReadinessCheck
         List<int> complexBlock;
         int j;
         Image image;
-        // For each graphic control block, any further control blocks that come before the next
-        // image or PackedBlockSettings block are marked as unused; only the last one before the
-        // image is kept.
+        // For each graphic control block, it and any further control blocks that come before the
+        // next image or PackedBlockSettings block are marked as unused, except the last one before
+        // the image, which is kept.
         for (i = 0; i < blocks.Count; i++)
         {
             IStreamSaver block0 = blocks[i];
             if (block0 is GifGraphicControlBlock)
             {
-                complexBlock = new List<int>();
+                complexBlock = new List<int> { i };
                 j = i + 1;
 
                 for (; j < blocks.Count; j++)
@@ -381,6 +381,7 @@ internal sealed partial class GifImage2 : CachedRasterImage2, IReadinessCheck
                     }
                     else if (block is GifImage || block is PackedBlockSettings)
                     {
+                        complexBlock.RemoveAt(complexBlock.Count - 1);
                         unused.AddRange(complexBlock);
 
                         //start from last element of current problem sequence;
