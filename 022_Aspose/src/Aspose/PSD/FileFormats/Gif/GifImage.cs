@@ -1232,20 +1232,21 @@ namespace Aspose.PSD.FileFormats.Gif {
             int i, j, opidx;
             List<int> opBlocks = new List<int>();
             // Removes surplus graphics control blocks. When several of them come before the next
-            // frame or plain-text block, the first is kept and the later ones are marked for
+            // frame or plain-text block, the last is kept and the earlier ones are marked for
             // removal. Other block kinds in between are skipped and kept. Example: [GCB0, GCB1,
-            // App2, GCB3, Frame4] marks 1 and 3, leaving [GCB0, App2, Frame4].
+            // App2, GCB3, Frame4] marks 0 and 1, leaving [App2, GCB3, Frame4].
             for (opidx = 0; opidx < blocks.Count; opidx++) {
                 IGifBlock block = blocks[opidx];
 
                 if (block is GifGraphicsControlBlock) {
-                    List<int> opAssignment = new List<int>();
+                    List<int> opAssignment = new List<int> { opidx };
                     for (i = opidx + 1; i < blocks.Count; i++) {
                         IGifBlock nextBlock = blocks[i];
 
                         if (nextBlock is GifGraphicsControlBlock) {
                             opAssignment.Add(i);
                         } else if (nextBlock is GifFrameBlock || nextBlock is GifPlainTextRenderingBlock) {
+                            opAssignment.RemoveAt(opAssignment.Count - 1);
                             opBlocks.AddRange(opAssignment);
                             // Resume the outer scan after the frame that closed this run, so its
                             // control blocks are not examined a second time.
