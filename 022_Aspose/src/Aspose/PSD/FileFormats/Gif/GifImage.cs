@@ -1282,6 +1282,13 @@ namespace Aspose.PSD.FileFormats.Gif {
         /// </summary>
         internal void ClearBlockList() {
             this.VerifyNotDisposed();
+            foreach (IGifBlock block in this.blocks) {
+                Image blockImage = block as Image;
+                if (blockImage != null) {
+                    ((Asset)blockImage).Container = null;
+                }
+            }
+
             this.blocks.Clear();
             this.activeFrame = null;
         }
