@@ -171,9 +171,9 @@ internal static class GifWriterUtils
         // First pass: the block lengths are summed by seeking past each block until the zero
         // terminator, without copying anything.
         long position = input.Position;
-        int num = input.ReadByte();
+        int num = 0;
         int length = 0;
-        while (num != 0)
+        do
         {
             length += num;
             input.Seek(num, System.IO.SeekOrigin.Current);
@@ -184,6 +184,7 @@ internal static class GifWriterUtils
                 throw new DecodingException(ResourceCache.Lookup(596824012));
             }
         }
+        while (num != 0);
 
         byte[] buffer = new byte[length];
         // Second pass: the stream rewinds to the first length byte and each block's data is copied
