@@ -109,8 +109,9 @@ internal sealed class GlyphClassLookup : NameRecordBase
     public override int __n9239fa412b6fa6567ddce7e7(int charCode)
     {
         var res = 0;
-        // Takes the two low bytes of the code in the platform's byte order.
-        var byteArray = System.BitConverter.GetBytes((short)charCode);
+        // Takes the two low bytes of the code, high byte first; a code below 256 is its single
+        // byte followed by 0.
+        var byteArray = charCode > 0xFF ? new byte[] { (byte)(charCode >> 8), (byte)charCode } : new byte[] { (byte)charCode, 0 };
 
         if (this.IsUnicodeEncoding() == false)
         {
