@@ -75,7 +75,7 @@ internal sealed class CharacterMap2 : CharMapFontBase
         int glyph;
         Segment segment;
         byte lowByte;
-        byte[] bytes = BitConverter.GetBytes((short)character);
+        byte[] bytes = character > 0xFF ? new byte[] { (byte)(character >> 8), (byte)character } : new byte[] { (byte)character, 0 };
         if (!IsUnicode())
         {
             bytes = EncodeCharacter(character);
