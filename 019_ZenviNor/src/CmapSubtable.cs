@@ -74,7 +74,7 @@ internal sealed class CmapSubtable : GlyphCodeEntry
 	public override int __n9239fa412b6fa6567ddce7e7(int charCode)
 	{
 		int glyphIndex;
-		byte[] firstBytes = BitConverter.GetBytes((short)charCode);
+		byte[] firstBytes = charCode > 0xFF ? new byte[] { (byte)(charCode >> 8), (byte)charCode } : new byte[] { (byte)charCode, 0 };
 		if (!NeedsEncoding())
 			firstBytes = EncodeCharacter(charCode);
 		byte firstByte = firstBytes[0];
