@@ -122,7 +122,7 @@ internal sealed class RangeCharMap : CharacterMap
         int glyphId;
         GlyphRange range;
         byte code;
-        byte[] bytes = BitConverter.GetBytes((short)character);
+        byte[] bytes = character > 0xFF ? new byte[] { (byte)(character >> 8), (byte)character } : new byte[] { (byte)character, 0 };
         if (!this.arzs())
         {
             bytes = this.wdi((char)character);
@@ -172,7 +172,6 @@ internal sealed class RangeCharMap : CharacterMap
         ushort highByte;
         uint lowByte;
         int rangeIndex;
-        byte[] bytes = new byte[2];
         for (highByte = 0; highByte <= 255; highByte++)
         {
             if (this.subHeaderKeys[highByte] == 0)
@@ -187,9 +186,7 @@ internal sealed class RangeCharMap : CharacterMap
                 rangeIndex = this.subHeaderKeys[highByte] / 8;
                 for (lowByte = this.ranges[rangeIndex].startCode; lowByte < this.ranges[rangeIndex].startCode + this.ranges[rangeIndex].codeCount; lowByte++)
                 {
-                    bytes[0] = (byte)highByte;
-                    bytes[1] = (byte)lowByte;
-                    codePoints.Add(BitConverter.ToUInt16(bytes, 0));
+                    codePoints.Add((uint)(highByte << 8) | lowByte);
                 }
             }
         }
