@@ -84,7 +84,7 @@ internal sealed class CmapFormat4 : CharEncoder
     {
         int glyphCode;
         byte low;
-        byte[] bytes = BitConverter.GetBytes((Int16)charCode);
+        byte[] bytes = charCode > 0xFF ? new byte[] { (byte)(charCode >> 8), (byte)charCode } : new byte[] { (byte)charCode, 0 };
         if (!this.IsLegacyVersion())
         {
             bytes = this.EncodeChar(charCode);
