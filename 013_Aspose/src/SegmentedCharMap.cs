@@ -77,7 +77,7 @@ internal sealed class SegmentedCharMap : CharacterMapBase
         int glyph;
         SegmentedCharMap.Segment segment;
         byte secondByte;
-        byte[] bytes = BitConverter.GetBytes((short)code);
+        byte[] bytes = code > 0xFF ? new byte[] { (byte)(code >> 8), (byte)code } : new byte[] { (byte)code, 0 };
         if (!base.kot()) {
             bytes = this.d(code);
         }
