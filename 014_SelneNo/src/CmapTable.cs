@@ -69,7 +69,7 @@ internal sealed class CmapTable : NameRecord2
 
     public override uint ComputeOffset(uint charCode)
     {
-        byte[] bytes = BitConverter.GetBytes((short)charCode);
+        byte[] bytes = charCode > 0xFF ? new byte[] { (byte)(charCode >> 8), (byte)charCode } : new byte[] { (byte)charCode, 0 };
         if (!this.RequiresEncodingConversion())
             bytes = this.EncodeCharacter((char)charCode);
         byte first = bytes[0];
@@ -117,7 +117,6 @@ internal sealed class CmapTable : NameRecord2
     public override List<uint> GetCharCodes()
     {
         List<uint> r = new List<uint>();            
-        byte[] bytes = new byte[2];
         for (ushort i = 0; i <= 255; i++)
         {
             if (subHeaderKeys[i] == 0)
@@ -136,9 +135,7 @@ internal sealed class CmapTable : NameRecord2
             }
             for (uint j = ranges[group].startCode; j < ranges[group].startCode + ranges[group].entryCount; j++)
             {
-                bytes[0] = (byte)i;
-                bytes[1] = (byte)j;
-                r.Add(BitConverter.ToUInt16(bytes, 0));
+                r.Add((uint)(i << 8) | j);
             }
         }
 
