@@ -70,7 +70,7 @@ internal sealed class DoubleByteCharMap : PlatformEncodingRecord
         byte[] array;
         if (this.NeedsStandardEncoding())
         {
-            array = BitConverter.GetBytes((short)charCode);
+            array = charCode > 0xFF ? new byte[] { (byte)(charCode >> 8), (byte)charCode } : new byte[] { (byte)charCode, 0 };
         }
         else
         {
@@ -122,7 +122,6 @@ internal sealed class DoubleByteCharMap : PlatformEncodingRecord
     public override List<uint> GetIndices()
     {
         List<uint> list = new List<uint>();
-        byte[] array = new byte[2];
         for (uint num = 0u; num <= 255u; num += 1u)
         {
             if (this.subHeaderKeys[num] == 0)
@@ -141,9 +140,7 @@ internal sealed class DoubleByteCharMap : PlatformEncodingRecord
                 }
                 for (uint num3 = this.segments[num2].firstCode; num3 < this.segments[num2].firstCode + this.segments[num2].codeCount; num3 += 1u)
                 {
-                    array[0] = (byte) num;
-                    array[1] = (byte) num3;
-                    list.Add(BitConverter.ToUInt16(array, 0));
+                    list.Add((num << 8) | num3);
                 }
             }
         }
