@@ -55,7 +55,7 @@ internal sealed class FallbackCharMap : CodecSettings {
     }
 
     public override int GetCharWidth(char code) {
-        byte[] bytes = BitConverter.GetBytes((short) code);
+        byte[] bytes = code > 0xFF ? new byte[] { (byte) (code >> 8), (byte) code } : new byte[] { (byte) code, 0 };
         if (!IsNonStandardVersion()) {
             bytes = EncodeChar(code);
         }
