@@ -86,7 +86,7 @@ internal sealed class RangeGlyphMap : NameRecord2
     public override int GetGlyphIndex(char mls)
     {
         int index;
-        byte[] charBytes = BitConverter.GetBytes((short)mls);
+        byte[] charBytes = mls > 0xFF ? new byte[] { (byte)(mls >> 8), (byte)mls } : new byte[] { (byte)mls, 0 };
         if (!IsNotFullUnicode())
             charBytes = EncodeChar(mls);
         byte highByte = charBytes[0];
