@@ -68,7 +68,7 @@ internal sealed class DoubleByteCmap : NameRecord2
         int glyph;
         Segment segment;
         byte lowByte;
-        byte[] bytes = System.BitConverter.GetBytes((short)charCode);
+        byte[] bytes = charCode > 0xFF ? new byte[] { (byte)(charCode >> 8), (byte)charCode } : new byte[] { (byte)charCode, 0 };
         if (!IsNotUnicode())
         {
             bytes = EncodeChar((char)charCode);
