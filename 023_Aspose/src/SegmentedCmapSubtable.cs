@@ -42,7 +42,7 @@ internal sealed class SegmentedCmapSubtable:CmapSubtable {
     base.ReadTable(reader);
   }
   public override int GetGlyph(int code) {
-    byte[] bytes=BitConverter.GetBytes((short)code);
+    byte[] bytes=code>0xFF ? new byte[] {(byte)(code>>8), (byte)code} : new byte[] {(byte)code, 0};
     if (!kov())
       bytes=d((char)code);
     byte first=bytes[0];
