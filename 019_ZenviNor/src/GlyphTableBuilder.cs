@@ -119,7 +119,8 @@ internal sealed partial class GlyphTableBuilder
             }
             if ((flags & GlyphFlag.Op08) != 0u)
             {
-                ReadScale();
+                scaleX = ReadScale();
+                scaleY = scaleX;
             }
             else if ((flags & GlyphFlag.Op64) != 0u)
             {
@@ -139,6 +140,10 @@ internal sealed partial class GlyphTableBuilder
                 if ((argument2 & 0x8000) != 0)
                 {
                     argument2 = -((argument2 ^ 0xFFFF) + 1) * 10;
+                }
+                else
+                {
+                    argument2 *= 10;
                 }
                 glyph.GetBuffer().AddOffset((short)argument1 * 10, argument2);
             }
@@ -230,7 +235,7 @@ internal sealed partial class GlyphTableBuilder
     {
         short value = reader.ReadInt16();
         int integerPart = (int)(value >> 14);
-        return (float)integerPart + (float)(value & 16383) / 16383f;
+        return (float)integerPart + (float)(value & 16383) / 16384f;
     }
 
     private void ReadOffsets(FileHeader15 indexHeader)
