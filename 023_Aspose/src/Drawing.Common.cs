@@ -180,7 +180,8 @@ internal sealed class GlyphSubsetter
             // GetComponentDataSize.
             if ((flags & CompositeFlags.HasScale) != 0)
             {
-                ReadF2Dot14();
+                scaleX = ReadF2Dot14();
+                scaleY = scaleX;
             }
             else if ((flags & CompositeFlags.HasXYScale) != 0)
             {
@@ -204,6 +205,10 @@ internal sealed class GlyphSubsetter
                 if ((argument2 & 32768) != 0)
                 {
                     argument2 = -((argument2 ^ 65535) + 1) * 10;
+                }
+                else
+                {
+                    argument2 *= 10;
                 }
 
                 glyph.myy().d((short)argument1 * 10, argument2);
@@ -327,7 +332,7 @@ internal sealed class GlyphSubsetter
     {
         short value = reader.ife();
         int integer = value >> 14;
-        float fraction = (value & 16383) / 16383f;
+        float fraction = (value & 16383) / 16384f;
         return integer + fraction;
     }
 
