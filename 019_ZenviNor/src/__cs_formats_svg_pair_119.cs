@@ -539,7 +539,7 @@ internal sealed class GlyphLoader
 	{
 		short num = reader.ReadBigEndianInt16();
 		int num2 = num >> 14;
-		float num3 = (float)(num & 0x3FFF) / 16383f;
+		float num3 = (float)(num & 0x3FFF) / 16384f;
 		return (float)num2 + num3;
 	}
 
