@@ -12,8 +12,8 @@ internal sealed class CmykToRgbaConverter2 : PixelConverterBase
     }
 
     /// <summary>
-    /// Uses one gray byte for C, M and Y, so black equals that byte and the other three are
-    /// normally zero after removal.
+    /// Uses one inverted gray byte for C, M and Y, so black is 255 minus that byte and the other
+    /// three are normally zero after removal.
     /// </summary>
     protected override void ConvertRows(byte[] source, int sourceOffset, int sourceLength, int width, int height, byte[] destination, int destinationOffset, int destinationStride)
     {
@@ -24,9 +24,9 @@ internal sealed class CmykToRgbaConverter2 : PixelConverterBase
             for (int x = 0; x < width; x++)
             {
                 byte value = source[x + rowOffset];
-                double yellow = value / 255d;
-                double cyan = value / 255d;
-                double magenta = value / 255d;
+                double yellow = 1d - value / 255d;
+                double cyan = 1d - value / 255d;
+                double magenta = 1d - value / 255d;
                 double black = Math.Min(Math.Min(Math.Min(1d, cyan), magenta), yellow);
                 // When black is effectively 1, the division by 1 - black is skipped to avoid
                 // dividing by zero.
