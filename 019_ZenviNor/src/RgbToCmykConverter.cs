@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// Reads one byte per pixel and uses it for all three channels, so grey g gives C = M = Y = 0 and K
-/// = g/255. Output order is M, Y, C, K.
+/// = 1 - g/255. Output order is M, Y, C, K.
 /// </summary>
 internal sealed class RgbToCmykConverter : PixelFormatConverter
 {
@@ -21,9 +21,9 @@ internal sealed class RgbToCmykConverter : PixelFormatConverter
                 // get color
                 int colorIndex = sourceX + srcIdx;
                 byte sourceColor = source[colorIndex];
-                c = sourceColor / 255d;
-                m = sourceColor / 255d;
-                y = sourceColor / 255d;
+                c = 1d - sourceColor / 255d;
+                m = 1d - sourceColor / 255d;
+                y = 1d - sourceColor / 255d;
                 k = Math.Min(Math.Min(Math.Min(1, m), y), c);
                 // When K is near 1 the other channels are set to 0, which avoids dividing by 1 - K
                 // close to zero.
@@ -38,8 +38,8 @@ internal sealed class RgbToCmykConverter : PixelFormatConverter
                     c = (c - k) / (1 - k);
                 }
 
-                // For an input byte of 128, K is about 0.502, so output is 0, 0, 0 for M, Y and C
-                // and 128 for K.
+                // For an input byte of 128, K is about 0.498, so output is 0, 0, 0 for M, Y and C
+                // and 127 for K.
                 destination[dest++] = (byte)Math.Max(0, Math.Min(byte.MaxValue, byte.MaxValue * m));
                 destination[dest++] = (byte)Math.Max(0, Math.Min(byte.MaxValue, byte.MaxValue * y));
                 destination[dest++] = (byte)Math.Max(0, Math.Min(byte.MaxValue, byte.MaxValue * c));
