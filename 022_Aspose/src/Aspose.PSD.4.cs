@@ -401,12 +401,12 @@ internal sealed class Cmyk8Converter : PixelConverterBase
             for (int index3 = 0; index3 < w; ++index3)
             {
                 byte gray = src[index3 + index2];
-                // All three channels start equal, so black equals gray/255 and after black removal
-                // cyan, magenta and yellow are always 0: gray 0 gives 0,0,0,0 and gray 255 gives
-                // 0,0,0,255.
-                double yellow = gray / 255d;
-                double cyan = gray / 255d;
-                double magenta = gray / 255d;
+                // All three channels start equal, so black equals 1 - gray/255 and after black
+                // removal cyan, magenta and yellow are always 0: gray 0 gives 0,0,0,255 and gray
+                // 255 gives 0,0,0,0.
+                double yellow = 1d - gray / 255d;
+                double cyan = 1d - gray / 255d;
+                double magenta = 1d - gray / 255d;
                 double black = Math.Min(Math.Min(Math.Min(1d, cyan), magenta), yellow);
                 // When black is 1 the divisions below would divide by zero, so the colour channels
                 // are set to 0 directly.
