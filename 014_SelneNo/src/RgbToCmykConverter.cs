@@ -6,7 +6,7 @@ using System;
 internal sealed class RgbToCmykConverter : PixelRowConverter3
 {
     /// <summary>
-    /// Each source pixel is a single byte, copied to C, M and Y alike.
+    /// Each source pixel is a single byte, inverted into C, M and Y alike.
     /// </summary>
     protected override void ConvertToCmyk(byte[] sourceArgbs, int sourceIndex, int sourceStride, int pixelsPerLine, int linesPerBlock, byte[] destinationArgbs, int destinationIndex, int destinationStride)
     {
@@ -20,12 +20,12 @@ internal sealed class RgbToCmykConverter : PixelRowConverter3
             {
                 int index = x + sourceOffset;
                 var v = sourceArgbs[index];
-                double C = v / (double)255;
-                double M = v / (double)255;
-                double Y = v / (double)255;
+                double C = 1 - v / (double)255;
+                double M = 1 - v / (double)255;
+                double Y = 1 - v / (double)255;
                 // With C, M and Y equal, K takes that same value and all three become 0, so a
-                // source byte v gives 0, 0, 0, about v. A value of 255 takes the near-black branch
-                // with the same result.
+                // source byte v gives 0, 0, 0, about 255 - v. A value of 0 takes the near-black
+                // branch with the same result.
                 K = Math.Min((Math.Min((Math.Min(1, M)), Y)), C);
                 if (Math.Abs(K - 1) < 0.001)
                 {
