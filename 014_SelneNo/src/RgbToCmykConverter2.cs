@@ -14,12 +14,12 @@ internal sealed class RgbToCmykConverter2 : RowConverterBase
                 var pos = length + j;
                 var num = sourceBuffer[pos];
                 // Each gray byte feeds all three channels, so min and the normalised c, m, y come
-                // out as 0, and the gray level ends up in k alone.
-                var num2 = num / 255d;
-                var num3 = num / 255d;
-                var num4 = num / 255d;
+                // out as 0, and the inverted gray level ends up in k alone.
+                var num2 = 1d - num / 255d;
+                var num3 = 1d - num / 255d;
+                var num4 = 1d - num / 255d;
                 var num5 = Math.Min(Math.Min(Math.Min(1.0, num3), num4), num2);
-                // Gray 255 would make the denominator zero, so the channels are forced to 0
+                // Gray 0 would make the denominator zero, so the channels are forced to 0
                 // instead.
                 if (Math.Abs(num5 - 1.0) < 0.001)
                 {
