@@ -305,7 +305,7 @@ internal sealed class GzipCompressionStream : System.IO.Stream
         header[i++] = flag;
 
         // mtime
-        if (!this.LastModified.HasValue) this.LastModified = DateTime.Now;
+        if (!this.LastModified.HasValue) this.LastModified = DateTime.UtcNow;
         System.TimeSpan delta = this.LastModified.Value - UnixEpoch;
         int timet = (int)delta.TotalSeconds;
         Array.Copy(BitConverter.GetBytes(timet), 0, header, i, 4);
