@@ -459,11 +459,11 @@ internal sealed class CompressionStream2 : Stream, IDisposable
             flag ^= 0x8;
         }
         header[i++] = flag;
-        // An unset time becomes the current local time and is stored, so GetModificationTime
+        // An unset time becomes the current UTC time and is stored, so GetModificationTime
         // afterwards returns the value that was written.
         if (GetModificationTime() == DateTime.MinValue)
         {
-            SetModificationTime(DateTime.Now);
+            SetModificationTime(DateTime.UtcNow);
         }
         // Seconds are truncated to int and copied as the four bytes that BitConverter produces.
         int delta = (int)(GetModificationTime() - UnixEpoch).TotalSeconds;
