@@ -349,7 +349,7 @@ internal sealed class GzipCompressionStream : Stream, IDisposable
         // truncated to int.
         if (GetModifiedTime() == DateTime.MinValue)
         {
-            SetModifiedTime(DateTime.Now);
+            SetModifiedTime(DateTime.UtcNow);
         }
 
         Array.Copy(BitConverter.GetBytes((int)(GetModifiedTime() - UnixEpoch).TotalSeconds), 0, header, position, 4);
