@@ -21,7 +21,7 @@ internal sealed partial class GzipFileStream : System.IO.Stream,  System.IDispos
 	internal static readonly System.Text.Encoding iso88591 = EncodingHelper.GetEncodingByName("windows-1252");
 	/// <summary>
 	/// Header times are whole seconds since this instant. DateTime subtraction ignores Kind, so a
-	/// local DateTime.Now is written as the local clock reading.
+	/// local time set by a caller is written as the local clock reading.
 	/// </summary>
 	internal static readonly System.DateTime UnixEpoch = new System.DateTime(1970, 01, 01, 0, 0, 0, CultureInfo.InvariantCulture.Calendar);
 
@@ -380,7 +380,7 @@ internal sealed partial class GzipFileStream : System.IO.Stream,  System.IDispos
 		header[bytesWritten++] = flag;
 
 		// bytes 4-7
-		if (GetModificationTime() == DateTime.MinValue) SetModificationTime(DateTime.Now);
+		if (GetModificationTime() == DateTime.MinValue) SetModificationTime(DateTime.UtcNow);
 
 		// Seconds are truncated to Int32 and copied in the byte order BitConverter uses on this
 		// machine.
