@@ -297,7 +297,7 @@ internal sealed class TextEncodings : Stream
 		header[pos++] = flags;
 		if (!ModifiedTime.HasValue)
 		{
-			ModifiedTime = DateTime.Now;
+			ModifiedTime = DateTime.UtcNow;
 		}
 		// The time is stored as whole seconds since the Unix epoch. An unset ModifiedTime is
 		// filled with the current time and stays set on this instance.
