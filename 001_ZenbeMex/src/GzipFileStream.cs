@@ -321,10 +321,10 @@ internal sealed class GzipFileStream : Stream
 			flags ^= 8;
 		}
 		header[index++] = flags;
-		// If no time was set, the current local time is used and kept, so later calls reuse it.
+		// If no time was set, the current UTC time is used and kept, so later calls reuse it.
 		if (modifiedTime == DateTime.MinValue)
 		{
-			modifiedTime = DateTime.Now;
+			modifiedTime = DateTime.UtcNow;
 		}
 		// The cast truncates to whole seconds, and BitConverter emits them in the machine's byte
 		// order.
