@@ -10,16 +10,15 @@ using SelneNo;
 internal sealed class GradientDocument
 {
     private ClassDefinition document;
-    private List<ShapeStyle> colorStops;
-    private List<SeriesStyle> opacityStops;
+    private List<ShapeStyle> colorStops = new List<ShapeStyle>();
+    private List<SeriesStyle> opacityStops = new List<SeriesStyle>();
     private string name;
     private double width;
     private string title;
 
     /// <summary>
-    /// The stop lists stay null here. The backing document gets empty stop containers, but callers
-    /// must fill the lists through FromDocument, a setter or an Import method before BuildDocument,
-    /// ApplyLayout or ApplyChanges reads them.
+    /// The stop lists start empty, and the backing document gets empty stop containers; callers
+    /// fill the lists through FromDocument, a setter or an Import method.
     /// </summary>
     public GradientDocument()
     {
@@ -81,7 +80,7 @@ internal sealed class GradientDocument
     /// <summary>
     /// Matches each structure by its key class name and ignores unknown keys. A known key carrying
     /// a different record type makes its cast throw. With duplicate keys the last one wins, because
-    /// each stop container replaces the list. A stop list stays null when its container is absent.
+    /// each stop container replaces the list. A stop list stays empty when its container is absent.
     /// </summary>
     public static GradientDocument FromDocument(ClassDefinition source)
     {
