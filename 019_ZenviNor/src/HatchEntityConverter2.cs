@@ -676,9 +676,10 @@ internal sealed class HatchEntityConverter2 : EntityRendererBase
         if (colorValue != null && renderer.GetRasterizationOptions() != null
             && renderer.GetRasterizationOptions().DrawType == CadDrawTypeMode.UseObjectColor)
         {
-            // Indexes 0 to 256 are palette entries. Other values are read as packed RGB.
+            // Bit 0 of the top byte set marks a palette index in the low 16 bits; clear, the value
+            // is read as packed RGB.
             short colorIndex = (short)colorValue.GetIntValue();
-            if (colorIndex >= 0 && colorIndex <= 256)
+            if (((colorValue.GetIntValue() >> 24) & 0x01) == 0x01)
             {
                 PaletteColor2 paletteColor = new PaletteColor2(colorIndex, renderer.GetStyles());
                 color = ArgbColor3.FromNativeColor(paletteColor.ToColor());
