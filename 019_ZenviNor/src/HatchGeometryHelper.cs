@@ -573,14 +573,14 @@ internal sealed class HatchGeometryHelper : EntityExporterBase
     private static ColorValue GetFillColor(CadHatch hatch, dje_zG53WDVUPVU7FWN6NENC8CEHQDQK6DSTG98N6QTTQX3T8JKMKHE4DZLRJY978QMF78A_ejd options)
     {
         // The override colour is read from the first 1071 code in the named xdata, and only under
-        // UseObjectColor. Values 0..256 are treated as an indexed colour; anything else is passed
-        // to ColorFactory with alpha 0xFF.
+        // UseObjectColor. Bit 0 of the top byte set marks an indexed colour in the low 16 bits;
+        // otherwise the value is passed to ColorFactory with alpha 0xFF.
         CadCodeValue hatchColor = CadXdata.GetFirstValue(hatch.XdataContainer.GetData(StringDecoder.diwi(-943671180)), CadEntityAttribute.Cad1071);
         ColorValue c = options.bcdn();
         if (hatchColor != null && options.bcdj() != null && options.bcdj().DrawType == CadDrawTypeMode.UseObjectColor)
         {
             short index = (short)hatchColor.GetIntValue();
-            if (index >= 0 && index <= 256)
+            if (((hatchColor.GetIntValue() >> 24) & 0x01) == 0x01)
             {
                 IndexedColor color = new IndexedColor(index, options.fcbs());
                 c = ColorValue.cher(color.dunj());
