@@ -234,7 +234,7 @@ internal sealed class HatchEntityConverter : CadEntityConverter
                 {
                     foreach (ICadBoundaryPath path in container.BoundaryPath)
                     {
-                        pathSegments = CollectBoundarySegments(path, rasterizer, matrix);
+                        pathSegments.AddRange(CollectBoundarySegments(path, rasterizer, matrix));
 
                         rasterizer.cagt();
                         CancellationToken token = rasterizer.cagt();
