@@ -59,10 +59,19 @@ internal sealed class Type1FontLoader : IModelFactory
             // The whole stream is buffered, so its length must fit in an int.
             bytesFromStream = new byte[(int)fontStream.Length];
 
-            fontStream.Read(bytesFromStream, 0, (int)fontStream.Length);
+            int total = 0;
+            while (total < bytesFromStream.Length)
+            {
+                int read = fontStream.Read(bytesFromStream, total, bytesFromStream.Length - total);
+                if (read <= 0)
+                {
+                    break;
+                }
+                total += read;
+            }
             // ASCII decoding maps every byte above 127 to '?', which the pattern then sees instead
             // of the raw byte.
-            string extractedString = Encoding.ASCII.GetString(bytesFromStream);
+            string extractedString = Encoding.ASCII.GetString(bytesFromStream, 0, total);
 
             var matches = Regex.Matches(extractedString);
             // With no match the font is still created, with an empty name for both names.
