@@ -44,8 +44,8 @@ internal sealed class HeaderProbeLoader : CodecBase3
             return;
         }
 
-        // Each pass reads one byte ahead, so one byte past the collected header is consumed and
-        // not kept.
+        // Each pass reads one byte ahead, so one byte past the collected header is consumed; on a
+        // mismatch it is handed on after the header bytes.
         while (num != -1 && remaining > 0)
         {
             remaining--;
@@ -71,6 +71,11 @@ internal sealed class HeaderProbeLoader : CodecBase3
         {
             char ch = str[i];
             list.Add((byte)ch);
+        }
+
+        if (num != -1)
+        {
+            list.Add((byte)num);
         }
 
         this.GetHandle().Enqueue(new ControlCodeParser(this.GetHandle(), list.ToArray()));
