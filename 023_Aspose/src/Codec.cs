@@ -825,7 +825,7 @@ internal sealed partial class Codec
   private void PushWordsCounted()
   {
     byte count = this.program[this.position++];
-    for (; count > 0 && this.position <= this.program.GetEnd() - 2; count--)
+    for (; count > 0 && this.position < this.program.GetEnd(); count--)
     {
       double value = (short)(this.program[this.position++] << 8) + this.program[this.position++];
       this.state.Context.Push(value);
@@ -1011,7 +1011,7 @@ internal sealed partial class Codec
     double value = 0d;
     if (mode == 0)
     {
-      if (point > this.state.Centre.Current().Count)
+      if (point >= this.state.Centre.Current().Count)
       {
         value = 0d;
       }
@@ -1022,7 +1022,10 @@ internal sealed partial class Codec
     }
     else if (mode == 1)
     {
-      value = this.state.Model.Project(this.state.Centre.Original().X[point], this.state.Centre.Original().Y[point]);
+      if (point < this.state.Centre.Original().Count)
+      {
+        value = this.state.Model.Project(this.state.Centre.Original().X[point], this.state.Centre.Original().Y[point]);
+      }
     }
     int result = ToF26Dot6(value);
     this.state.Context.Push(result);
@@ -1069,6 +1072,7 @@ internal sealed partial class Codec
   {
     int ppem = this.font.GetSizes().GetSize(this.options.GetSizeKey()).GetPixelsPerEm();
     int count = (int)this.state.Context.Pop();
+    int cvtCount = this.font.GetControlValues() != null ? this.font.GetControlValues().Length : 0;
     for (int i = 1; i <= count; i++)
     {
       int index = (int)this.state.Context.Pop();
@@ -1088,7 +1092,10 @@ internal sealed partial class Codec
           argument++;
         }
         argument *= 1 << 6 - this.state.Precision;
-        this.font.GetControlValues()[index] += FromF26Dot6(argument);
+        if (index < cvtCount)
+        {
+          this.font.GetControlValues()[index] += FromF26Dot6(argument);
+        }
       }
     }
   }
@@ -1134,7 +1141,7 @@ internal sealed partial class Codec
     }
     if ((value & 15) == 0)
     {
-      this.state.Level = this.state.Energy - 1d;
+      this.state.Level = this.state.Energy - 1d / 64d;
       return;
     }
     this.state.Level = (((int)(value & 15) - 4) * this.state.Energy) * 0.125;
