@@ -48,8 +48,10 @@ internal sealed class HistogramSet {
     public bool IsTotalEqualTo(int expectedTotal) {
         foreach (Histogram2 histogram in histograms) {
             int total = 0;
-            foreach (System.Collections.Generic.KeyValuePair<int, int> entry in histogram.GetCounts()) {
-                total += entry.Value;
+            if (histogram != null) {
+                foreach (System.Collections.Generic.KeyValuePair<int, int> entry in histogram.GetCounts()) {
+                    total += entry.Value;
+                }
             }
             if (total != expectedTotal) {
                 return false;
@@ -61,8 +63,10 @@ internal sealed class HistogramSet {
         int previousTotal = 0;
         foreach (Histogram2 histogram in histograms) {
             int total = 0;
-            foreach (System.Collections.Generic.KeyValuePair<int, int> entry in histogram.GetCounts()) {
-                total += entry.Value;
+            if (histogram != null) {
+                foreach (System.Collections.Generic.KeyValuePair<int, int> entry in histogram.GetCounts()) {
+                    total += entry.Value;
+                }
             }
             if (previousTotal > 0 && previousTotal != total) {
                 return false;
