@@ -184,6 +184,7 @@ internal sealed class ApiClient2
         if (responseStream != null)
         {
             StreamUtilities.CopyStream(responseStream, responseBody, 81920);
+            responseStream.Close();
         }
 
         try
