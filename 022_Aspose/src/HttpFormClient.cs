@@ -192,7 +192,10 @@ internal sealed class HttpFormClient
         var data = response as HttpWebResponse;
         var stream = data.GetResponseStream();
         if (stream != null)
+        {
             StreamUtility.CopyStream(stream, memory, 81920);
+            stream.Close();
+        }
 
         try
         {
