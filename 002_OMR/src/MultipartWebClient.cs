@@ -182,7 +182,10 @@ class MultipartWebClient
         var output = new MemoryStream();
         var stream = httpResponse.GetResponseStream();
         if (stream != null)
+        {
             StreamCopier.CopyStream(stream, output, 81920);
+            stream.Close();
+        }
 
         try
         {
