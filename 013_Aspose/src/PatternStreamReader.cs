@@ -22,8 +22,15 @@ internal sealed class PatternStreamReader : IFormatResolver {
         try {
             stream.Position = 0L;
             byte[] data = new byte[(int)stream.Length];
-            stream.Read(data, 0, (int)stream.Length);
-            string text = System.Text.Encoding.ASCII.GetString(data);
+            int total = 0;
+            while (total < data.Length) {
+                int read = stream.Read(data, total, data.Length - total);
+                if (read <= 0) {
+                    break;
+                }
+                total += read;
+            }
+            string text = System.Text.Encoding.ASCII.GetString(data, 0, total);
             System.Text.RegularExpressions.MatchCollection matches = fontNamePattern.Matches(text);
             if (matches.Count > 0) {
                 fontName = matches[0].Groups[StringTable.d(2013329274)].Value;
