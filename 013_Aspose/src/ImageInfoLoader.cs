@@ -64,9 +64,18 @@ internal sealed class ImageInfoLoader : IDescriptorProvider
             // The whole file is read into memory, so files over int range cannot be loaded.
             var bytes = new byte[(int)source.Length];
 
-            source.Read(bytes, 0, (int)source.Length);
+            int total = 0;
+            while (total < bytes.Length)
+            {
+                int read = source.Read(bytes, total, bytes.Length - total);
+                if (read <= 0)
+                {
+                    break;
+                }
+                total += read;
+            }
 
-            var text = Encoding.ASCII.GetString(bytes);
+            var text = Encoding.ASCII.GetString(bytes, 0, total);
 
             // When a pattern finds no match the field stays empty; a missing name still produces
             // an entry.
