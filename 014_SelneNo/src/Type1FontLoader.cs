@@ -37,8 +37,17 @@ internal sealed class Type1FontLoader : IConverter2
         {
             stream.Position = 0;
             var imageArray = new byte[(int)stream.Length];
-            stream.Read(imageArray, 0, (int)stream.Length);
-            var strAptrnRs = Encoding.ASCII.GetString(imageArray);
+            int total = 0;
+            while (total < imageArray.Length)
+            {
+                int read = stream.Read(imageArray, total, imageArray.Length - total);
+                if (read <= 0)
+                {
+                    break;
+                }
+                total += read;
+            }
+            var strAptrnRs = Encoding.ASCII.GetString(imageArray, 0, total);
             var lstMatches = Type1FontLoader.SUchPatternRex.Matches(strAptrnRs);
             // With no match, strBuff stays empty and the font is created with empty names.
             if (lstMatches.Count > 0)
