@@ -42,10 +42,19 @@ internal sealed class Type1FontLoader : IConverter
         {
             stream.Position = 0;
             var inputBytes = new byte[(int)stream.Length];
-            stream.Read(inputBytes, 0, (int)stream.Length);
+            int total = 0;
+            while (total < inputBytes.Length)
+            {
+                int read = stream.Read(inputBytes, total, inputBytes.Length - total);
+                if (read <= 0)
+                {
+                    break;
+                }
+                total += read;
+            }
 
             System.Text.RegularExpressions.MatchCollection matches;
-            string input = System.Text.Encoding.ASCII.GetString(inputBytes);
+            string input = System.Text.Encoding.ASCII.GetString(inputBytes, 0, total);
             matches = s_nameRegExp.Matches(input);
             if (matches.Count > 0)
             {
