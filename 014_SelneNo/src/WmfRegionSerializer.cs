@@ -31,7 +31,9 @@ internal static class WmfRegionSerializer {
 		writer.WriteRectangleShorts(region.BoundingRectangle);
 		if (region.AScans != null) {
 			for (var i = 0; i < scanCount; i++) {
-				region.AScans[i] = new SelneNo.FileFormats.Wmf.Objects.WmfScanObject();
+				if (region.AScans[i] == null) {
+					region.AScans[i] = new SelneNo.FileFormats.Wmf.Objects.WmfScanObject();
+				}
 			}
 		}
 	}
