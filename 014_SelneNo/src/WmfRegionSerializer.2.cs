@@ -39,7 +39,10 @@ internal static class WmfRegionSerializer
 		{
 			for (int i = 0; i < scanCount; i++)
 			{
-				region.AScans[i] = new WmfScanObject();
+				if (region.AScans[i] == null)
+				{
+					region.AScans[i] = new WmfScanObject();
+				}
 			}
 		}
 	}
