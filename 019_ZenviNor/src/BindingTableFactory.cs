@@ -149,7 +149,7 @@ internal sealed partial class BindingTableFactory
         Register(source.aeno, fvxt);
         Register(source.aeiz, fvxs);
         Register(source.aehh, fvsy);
-        table.Add(source.aeku.aepf(), new Binding(source.aegs, new CallbackRef(fvrg)));
+        Register(source.aeku, fvrg);
         Register(source.aeje, fvqh);
         Register(source.aejd, fvtc);
         Register(source.aeih, fvua);
