@@ -143,8 +143,7 @@ internal sealed partial class HandlerRegistry
 		AddHandler(map, items.aeab, fscg);
 		AddHandler(map, items.advm, fscf);
 		AddHandler(map, items.adtu, frxl);
-		Descriptor aliasKey = items.adxh;
-		map.Add(aliasKey.adgl(), new HandlerRegistry.actx(items.adtf, new HandlerRegistry.acuz(frvt)));
+		AddHandler(map, items.adxh, frvt);
 		AddHandler(map, items.advr, fruu);
 		AddHandler(map, items.advq, frxp);
 		AddHandler(map, items.aduu, fryn);
