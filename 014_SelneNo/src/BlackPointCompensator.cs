@@ -303,6 +303,12 @@ internal sealed class BlackPointCompensator : IMatrixSource
                 }
 
                 blackPoint[0] = FitQuadraticRoot(lightnessValues, responses, count);
+                if (float.IsNaN(blackPoint[0]) || float.IsInfinity(blackPoint[0]) || blackPoint[0] > 50f)
+                {
+                    ComputeBlackPoint(blackPoint);
+                    return;
+                }
+
                 if (blackPoint[0] < 0d)
                 {
                     blackPoint[0] = 0f;
