@@ -371,6 +371,13 @@ internal sealed class IccColorConverter : IValueArray
             }
 
             result[0] = FitQuadraticRoot(lightnessValues, normalizedValues, count);
+            // A root that is not finite or lies above 50 lightness falls back to the estimated
+            // black point.
+            if (float.IsNaN(result[0]) || float.IsInfinity(result[0]) || result[0] > 50f)
+            {
+                EstimateBlackPoint(result);
+                return;
+            }
             // A negative root is clamped to 0 lightness.
             if (result[0] < 0d)
             {
