@@ -20,8 +20,12 @@ internal sealed class StreamCache : IXmpReaderFactory
 
 	public static IXmpReaderFactory GetInstance()
 	{
-		// Lazy creation is not locked, so two threads racing here can each build a separate cache.
-		return instance ?? (instance = new StreamCache());
+		// Lazy creation publishes a single cache atomically, so racing threads share the same one.
+		if (instance == null)
+		{
+			System.Threading.Interlocked.CompareExchange<IXmpReaderFactory>(ref instance, new StreamCache(), null);
+		}
+		return instance;
 	}
 
 	public SynchronizedStream ReadPacket(Stream stream)
