@@ -813,9 +813,9 @@ sealed partial class ImageCompressor : IDisposable
 		array6[0] = Dimensions7.Empty();
 		array6[1] = Dimensions7.Empty();
 		array6[2] = Dimensions7.Empty();
-		this.AddNeighbourVector(0, array, num2, array2, array6, num, array5);
-		this.AddNeighbourVector(1, array, num2, array2, array6, num, array5);
-		this.AddNeighbourVector(2, array, num2, array2, array6, num, array5);
+		this.AddNeighbourVector(0, array, num2, array2, array6, ref num, array5);
+		this.AddNeighbourVector(1, array, num2, array2, array6, ref num, array5);
+		this.AddNeighbourVector(2, array, num2, array2, array6, ref num, array5);
 		blocks_info[seg].SetParameters(CipherConfig.Whole);
 		if (this.headerDecoder.DecodeBinaryFlag(CodecTables.Table23[(int)array5[0]][0]) == 0)
 		{
@@ -1238,7 +1238,7 @@ sealed partial class ImageCompressor : IDisposable
 	/// <param name="vectors">The collected vectors.</param>
 	/// <param name="j">The index of the last collected vector.</param>
 	/// <param name="array">The counts.</param>
-	private void AddNeighbourVector(int i, DecoderState[] adjs, int o1, sbyte[] o, Dimensions7[] vectors, int j, byte[] array)
+	private void AddNeighbourVector(int i, DecoderState[] adjs, int o1, sbyte[] o, Dimensions7[] vectors, ref int j, byte[] array)
 	{
 		DecoderState state = adjs[i];
 		int num = (int)state.GetMode();
@@ -1383,11 +1383,16 @@ sealed partial class ImageCompressor : IDisposable
 	{
 		// Two bits give 1, 2, 4 or 8 partitions, which always fits the eight decoder slots.
 		this.partitionCount = 1 << this.headerDecoder.DecodeUnsignedValue(2);
+		// Each partition except the last has a 3-byte little-endian size. The last takes
+		// everything up to the frame end. All the sizes come first, and the data follows them.
+		int[] sizes = new int[this.partitionCount - 1];
 		for (int i = 0; i < this.partitionCount - 1; i++)
 		{
-			// Each partition except the last has a 3-byte little-endian size. The last takes
-			// everything up to the frame end.
-			int num = EndianBitConverter.ReadInt24LittleEndian(this.reader.ReadBytes(3));
+			sizes[i] = EndianBitConverter.ReadInt24LittleEndian(this.reader.ReadBytes(3));
+		}
+		for (int i = 0; i < this.partitionCount - 1; i++)
+		{
+			int num = sizes[i];
 			if (num < 0 || num > length - this.reader.GetBaseStream().Position)
 			{
 				throw new CompressorException("Partition size exceeds the frame data.");
