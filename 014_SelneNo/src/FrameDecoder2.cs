@@ -1138,13 +1138,19 @@ internal sealed partial class FrameDecoder2 : IDisposable
     private void ReadPartitions(long end)
     {
         partitionCount = 1 << headerDecoder.DecodeFixedBits(2);
+        // All the sizes come first, and the data of the partitions follows them.
+        int[] sizes = new int[partitionCount - 1];
         for (int i = 0; i < partitionCount - 1; i++)
         {
             if (end - reader.GetStream().Position < 3)
             {
                 throw new CompressorException("Partition size exceeds the frame data.");
             }
-            int size = BinaryHelpers2.ReadLittleEndianInt24(reader.ReadBytes(3));
+            sizes[i] = BinaryHelpers2.ReadLittleEndianInt24(reader.ReadBytes(3));
+        }
+        for (int i = 0; i < partitionCount - 1; i++)
+        {
+            int size = sizes[i];
             if (size < 0 || size > end - reader.GetStream().Position)
             {
                 throw new CompressorException("Partition size exceeds the frame data.");
