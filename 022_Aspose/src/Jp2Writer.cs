@@ -330,8 +330,8 @@ internal sealed class Jp2Writer
         for (int i = 0; i < image.xmw(); i++)
         {
             writer.Components()[i] = new ChannelMasks();
-            // The sign bit is always taken from component 0, not from component i.
-            writer.Components()[i].BlueMask(image.asfb()[i].tpk() - 1 + (image.asfb()[0].tpm() << 7));
+            // The sign bit is taken from component i, like the bit depth.
+            writer.Components()[i].BlueMask(image.asfb()[i].tpk() - 1 + (image.asfb()[i].tpm() << 7));
         }
 
         #endregion
