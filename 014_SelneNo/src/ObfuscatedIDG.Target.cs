@@ -732,7 +732,7 @@ state.SetAuxB(0);
 for (var index = 0; index < header.GetCount(); index++)
 {
 state.GetChannels()[index] = new UIntTriplet();
-state.GetChannels()[index].SetThird(header.GetEntries()[index].aojf() - 1 + (header.GetEntries()[0].aojj() << 7));
+state.GetChannels()[index].SetThird(header.GetEntries()[index].aojf() - 1 + (header.GetEntries()[index].aojj() << 7));
 }
 
 if (header.GetPayloadLength() > 0)
