@@ -738,8 +738,8 @@ internal sealed class ColorFactory
         for (int j = 0; j < (long)(ulong)state.GetCount(); j++)
         {
             factory.GetItems()[j] = new OffsetTriple();
-            // Each item uses its own whq but always the first entry's whu.
-            factory.GetItems()[j].SetThirdOffset(state.GetEntries()[j].whq() - 1u + (state.GetEntries()[0].whu() << 7));
+            // Each item uses its own whq and its own whu.
+            factory.GetItems()[j].SetThirdOffset(state.GetEntries()[j].whq() - 1u + (state.GetEntries()[j].whu() << 7));
         }
         // A non-zero data length selects kind 2 with intent 0. Otherwise kind is 1 and intent
         // comes from the colour mode; other modes leave intent as it was.
