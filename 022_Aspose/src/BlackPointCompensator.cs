@@ -328,6 +328,13 @@ private float SumPowers(float[] x, float[] y, int count, int xPower, int yPower)
 					throw new ml(StringTable.DecodeString(2109573339));
 				}
 				blackPoint[0] = this.EstimateBlackLightness(lightnessValues, responses, count);
+				// A fitted lightness that is not finite or lies above 50 falls back to the input
+				// black point.
+				if (float.IsNaN(blackPoint[0]) || float.IsInfinity(blackPoint[0]) || blackPoint[0] > 50f)
+				{
+					this.ComputeInputBlackPoint(blackPoint);
+					return;
+				}
 				// A negative fitted lightness is clamped to 0.
 				if ((double)blackPoint[0] < 0.0)
 				{
