@@ -490,7 +490,7 @@ internal sealed partial class ImageEncoder
 		Rectangle dashArea = intersectedRect;
 		// Makes the area relative to the buffer's own origin before indexing into it.
 		dashArea.Offset(-maxScreenSize.X, -maxScreenSize.Y);
-		int rowStart = dashArea.X + dashArea.Y * dashArea.Width;
+		int rowStart = dashArea.X + dashArea.Y * maxScreenSize.Width;
 		var colors = decoder.ReadPixels(intersectedRect);
 
 		for (int row = 0; row < intersectedRect.Height; row++)
@@ -568,7 +568,7 @@ internal sealed partial class ImageEncoder
 
 		dashArea = intersectedRect;
 		dashArea.Offset(-maxScreenSize.X, -maxScreenSize.Y);
-		int destIndex = dashArea.X + dashArea.Y * dashArea.Width;
+		int destIndex = dashArea.X + dashArea.Y * maxScreenSize.Width;
 		var colors = decoder.ReadPixels(intersectedRect);
 
 		var counter = 0;
