@@ -337,7 +337,7 @@ internal static class ImageFormatDetector
             backingStore.ReadUInt16();
             // Reads a big-endian word at offset 10.
             int version = BitUtilities.ReverseUInt16Bytes(backingStore.ReadUInt16());
-            if (version == 0x0111)
+            if (version == 0x1101)
             {
                 return true;
             }
@@ -366,10 +366,10 @@ internal static class ImageFormatDetector
         using (var streamIn = new MemoryStream(data))
         { // read header
             var backingStore = new BinaryReader(streamIn);
-            // The first word is the metafile type, which is 0 or 1, and the second is the header
+            // The first word is the metafile type, which is 1 or 2, and the second is the header
             // size in words, which is 9.
             var reservedValue = backingStore.ReadInt16();
-            if (reservedValue != 0 && reservedValue != 1)
+            if (reservedValue != 1 && reservedValue != 2)
             {
                 return false;
             }
@@ -1508,7 +1508,7 @@ internal static class ImageFormatDetector
         backingStore.ReadUInt16();
         backingStore.ReadUInt16();
         int version = BitUtilities.ReverseUInt16Bytes(backingStore.ReadUInt16());
-        if (version == 0x0111)
+        if (version == 0x1101)
         {
             return true;
         }
@@ -1526,7 +1526,7 @@ internal static class ImageFormatDetector
         stream.Position = 0;
         var backingStore = new BinaryReader(stream);
         var reservedValue = backingStore.ReadInt16();
-        if (reservedValue != 0 && reservedValue != 1)
+        if (reservedValue != 1 && reservedValue != 2)
         {
             return false;
         }
