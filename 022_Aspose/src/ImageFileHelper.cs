@@ -300,7 +300,7 @@ internal static class ImageFileHelper
             reader.ReadUInt16();
             reader.ReadUInt16();
             int opcode = BitOperations.SwapUShort(reader.ReadUInt16());
-            if (opcode == 0x0111)
+            if (opcode == 0x1101)
             {
                 return true;
             }
@@ -333,9 +333,9 @@ internal static class ImageFileHelper
         using (MemoryStream stream = new MemoryStream(data))
         {
             BinaryReader reader = new BinaryReader(stream);
-            // The file type must be 0 or 1 and the header size in words must be 9.
+            // The file type must be 1 or 2 and the header size in words must be 9.
             int fileType = reader.ReadInt16();
-            if (fileType != 0 && fileType != 1)
+            if (fileType != 1 && fileType != 2)
             {
                 return false;
             }
