@@ -149,7 +149,7 @@ internal sealed class ImageUtilities
 			binaryReader.ReadUInt16();
 			binaryReader.ReadUInt16();
 			int opcode = IoUtil.ReverseByteOrderUShort(binaryReader.ReadUInt16());
-			if (opcode == 273)
+			if (opcode == 4353)
 			{
 				return true;
 			}
@@ -210,7 +210,7 @@ internal sealed class ImageUtilities
 		{
 			BinaryReader binaryReader = new BinaryReader(memoryStream);
 			short fileType = binaryReader.ReadInt16();
-			if (fileType != 0 && fileType != 1)
+			if (fileType != 1 && fileType != 2)
 			{
 				return false;
 			}
