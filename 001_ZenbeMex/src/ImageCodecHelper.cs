@@ -538,7 +538,7 @@ internal static class ImageCodecHelper
         BinaryReader binaryReader = new BinaryReader(stream);
 
         int num = (int)binaryReader.ReadInt16();
-        if (num != 0 && num != 1)
+        if (num != 1 && num != 2)
             return false;
 
         if ((int)binaryReader.ReadInt16() != 9)
