@@ -533,7 +533,7 @@ internal sealed class ImageResampler : IIndexMapper {
             int first = (int)Math.Floor(center - support);
             int last = (int)Math.Ceiling(center + support);
             for (int j = first; j <= last; j++) {
-                double weight = filter.Scale(center - j - 0.5);
+                double weight = filter.Scale(scale < 1d ? (center - j - 0.5) * scale : center - j - 0.5);
                 if (weight != 0d && j >= 0 && j < sourceSize) {
                     weights[i].Weights[count].Index = j;
                     weights[i].Weights[count].Weight = weight;
@@ -570,7 +570,7 @@ internal sealed class ImageResampler : IIndexMapper {
                     if (horizontal) {
                         horizontalPass[channel][target, line] = (byte)Math.Min(Math.Max(sum / weights[target].WeightSum, 0d), 255d);
                     } else {
-                        verticalPass[channel][line, target] = (byte)Math.Min(Math.Max(sum, 0d), 255d);
+                        verticalPass[channel][line, target] = (byte)Math.Min(Math.Max(sum / weights[target].WeightSum, 0d), 255d);
                     }
                 }
             }
