@@ -572,8 +572,7 @@ internal sealed partial class ShapeRasterizer
             // Shifting the intersection into the dest area's coordinates gives where the rows
             // start inside dest.
             region.Offset(-value.X, -value.Y);
-            // The starting index uses region.Width, while each later row moves by value.Width.
-            rowStart = region.X + (region.Y * region.Width);
+            rowStart = region.X + (region.Y * value.Width);
             sourceArea = sourceReader.Unpack(intersection);
             for (row = 0; row < intersection.Height; row++)
             {
@@ -582,7 +581,7 @@ internal sealed partial class ShapeRasterizer
                 for (column = 0; column < intersection.Width; column++)
                 {
                     int destColor = dest[destIndex];
-                    a = destColor >> 24;
+                    a = (destColor >> 24) & 0xFF;
                     r1 = (destColor >> 16) & 0xFF;
                     g1 = (destColor >> 8) & 0xFF;
                     b1 = destColor & 0xFF;
@@ -592,7 +591,7 @@ internal sealed partial class ShapeRasterizer
                     // This is the standard "over" operation: pattern alpha plus destination alpha
                     // times the part the pattern leaves uncovered.
                     resultAlpha = alpha1 + (alpha2 * inverseAlpha);
-                    if (alpha == 0 && a == 0)
+                    if (alpha != 0 || a != 0)
                     {
                         byte red = (byte)(((((sourceArea[sourceIndex] >> 16) & 0xFF) * alpha1) + (r1 * alpha2 * inverseAlpha)) / resultAlpha);
                         byte green = (byte)(((((sourceArea[sourceIndex] >> 8) & 0xFF) * alpha1) + (g1 * alpha2 * inverseAlpha)) / resultAlpha);
@@ -645,7 +644,7 @@ internal sealed partial class ShapeRasterizer
 
             Rectangle region = intersection;
             region.Offset(-value.X, -value.Y);
-            sourceIndex = region.X + (region.Y * region.Width);
+            sourceIndex = region.X + (region.Y * value.Width);
             var array = reader.Unpack(intersection);
 
             for (startXOffset = 0; startXOffset < intersection.Height; startXOffset++)
@@ -677,7 +676,7 @@ internal sealed partial class ShapeRasterizer
 
             Rectangle region = intersection;
             region.Offset(-value.X, -value.Y);
-            sourceIndex = region.X + (region.Y * region.Width);
+            sourceIndex = region.X + (region.Y * value.Width);
             var array = reader.Unpack(intersection);
             // The pattern is unpacked as 32-bit ARGB and then expanded to 64-bit before the copy.
             var array2 = ColorConversionHelper.ExpandArgbArray(array);
