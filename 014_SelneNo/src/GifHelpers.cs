@@ -166,20 +166,16 @@ internal static class GifHelpers
 		// ends at end of stream during the first pass, the data is truncated and this throws.
 		long position = stream.Position;
 		int num = stream.ReadByte();
-		if (num == -1)
-		{
-			throw new GifImageException("Data sub-block is too short");
-		}
 		int num2 = 0;
 		while (num != 0)
 		{
-			num2 += num;
-			stream.Seek(num, SeekOrigin.Current);
-			num = stream.ReadByte();
 			if (num == -1)
 			{
 				throw new GifImageException("Data sub-block is too short");
 			}
+			num2 += num;
+			stream.Seek(num, SeekOrigin.Current);
+			num = stream.ReadByte();
 		}
 		byte[] array = new byte[num2];
 		stream.Seek(position, SeekOrigin.Begin);
