@@ -310,8 +310,8 @@ internal sealed class GifImage : ImageBase2, IImageContainer, IImageContainer2, 
     /// </summary>
     public override ExportImage[] Frames
     {
-        // The frame list is cached the first time it is read. Adding, inserting or removing
-        // blocks clears framesCache, as does Crop when it removes frames.
+        // The frame list is cached the first time it is read. Each change to the block list that
+        // can add or remove a frame, Crop's frame removals among them, clears framesCache.
         get
         {
             ExportImage[] result;
@@ -654,7 +654,6 @@ internal sealed class GifImage : ImageBase2, IImageContainer, IImageContainer2, 
                     }
 
                     ExportImage[] frames = Frames;
-                    bool framesRemoved = false;
                     if (frames.Length != 0)
                     {
                         ushort left = (ushort)rectangle.Left;
@@ -713,7 +712,6 @@ internal sealed class GifImage : ImageBase2, IImageContainer, IImageContainer2, 
                                         RemoveBlockCore(control);
                                     }
 
-                                    framesRemoved = true;
                                     GifFrame previousFrame = null;
                                     for (int previous = num - 1; previous >= 0; previous--)
                                     {
@@ -735,11 +733,6 @@ internal sealed class GifImage : ImageBase2, IImageContainer, IImageContainer2, 
                             {
                                 throw new ImageException(string.Concat(StringTable.GetString(-933798280), num.ToString()), e);
                             }
-                        }
-
-                        if (framesRemoved)
-                        {
-                            framesCache = null;
                         }
 
                         UpdateDimensions(rectangle.Width, rectangle.Height);
