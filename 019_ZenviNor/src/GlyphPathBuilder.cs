@@ -61,10 +61,6 @@ internal static class GlyphPathBuilder
                 {
                     matching = true;
                     matched++;
-                    if (matched < marker.Length)
-                    {
-                        continue;
-                    }
                 }
                 else
                 {
