@@ -19,20 +19,21 @@ internal sealed class IndexedNibbleDecoder : BitmapCodecBase {
             throw new NotSupportedException(ResourceStrings.GetString(-1405869426));
         }
 
+        int parity = region.iwb() % 2;
         for (int row = 0; row < region.t(); row++) {
             int sourceOffset = stride * row;
             int targetOffset = region.c() * row;
             for (int i = 0; i < region.c(); i++) {
                 // With an even region start, even i reads the high nibble (shift 4), odd i the low
                 // (0); an odd start flips this, and -4 is wrapped to 4.
-                int shift = (1 - (i % 2) - (int)(region.iwb() % 2)) * 4;
+                int shift = (1 - (i % 2) - parity) * 4;
                 if (shift < 0) {
                     shift = shift + 8;
                 }
 
                 // The row in data begins at the byte holding the region's start, so the byte index
                 // counts an odd start.
-                int byteIndex = (i + (int)(region.iwb() % 2)) / 2;
+                int byteIndex = (i + parity) / 2;
                 int paletteIndex = (data[sourceOffset + byteIndex] >> shift) & 15;
                 pixels[targetOffset + i] = this.imb().w0iFv(paletteIndex);
             }
