@@ -128,16 +128,16 @@ internal static class GifStreamHelpers {
 
   public static byte[] ReadSubBlocks(Stream stream) {
     long start = stream.Position;
-    int blockSize = 0;
+    int blockSize = stream.ReadByte();
     int totalSize = 0;
-    do {
-      totalSize += blockSize;
-      stream.Seek(blockSize, System.IO.SeekOrigin.Current);
-      blockSize = stream.ReadByte();
+    while (blockSize != 0) {
       if (blockSize == -1) {
         throw new GifImageException(StringTable.GetString(1522700467));
       }
-    } while (blockSize != 0);
+      totalSize += blockSize;
+      stream.Seek(blockSize, System.IO.SeekOrigin.Current);
+      blockSize = stream.ReadByte();
+    }
 
     byte[] result = new byte[totalSize];
     stream.Seek(start, System.IO.SeekOrigin.Begin);
