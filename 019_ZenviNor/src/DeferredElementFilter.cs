@@ -214,25 +214,20 @@ internal sealed class DeferredElementFilter : GeometryLoader2
             return false;
         }
 
-        // Only the head of the queue is compared; a different label falls through and the node is
-        // treated as a new open start.
-        if (pendingEnds.Peek().GetLabel() == node.GetLabel())
-        {
-            if (openStarts == null)
-            {
-                openStarts = new Stack<NodeBase5>();
-            }
-
-            openStarts.Push(pendingEnds.Dequeue());
-            return true;
-        }
-
-        // Here pendingEnds is non-empty, so the caller flushes them before adding this node.
         if (openStarts == null)
         {
             openStarts = new Stack<NodeBase5>();
         }
 
+        // Only the head of the queue is compared; a different label falls through and the node is
+        // treated as a new open start.
+        if (pendingEnds.Peek().GetLabel() == node.GetLabel())
+        {
+            openStarts.Push(pendingEnds.Dequeue());
+            return true;
+        }
+
+        // Here pendingEnds is non-empty, so the caller flushes them before adding this node.
         openStarts.Push(node);
         return false;
     }
