@@ -49,6 +49,6 @@ internal sealed class FlaggedItemList : AttributeBase2
     public override int GetHashCode()
     {
         // Hashes the array contents, matching the element-wise equality comparison.
-        return base.GetHashCode() * 397 ^ ((!(this.GetItems() != null)) ? 0 : ArrayHelper.GetArrayHashCode(this.GetItems()));
+        return base.GetHashCode() * 397 ^ ArrayHelper.GetArrayHashCode(this.GetItems());
     }
 }
