@@ -678,15 +678,16 @@ internal sealed class HatchEntityConverter2 : EntityRendererBase
         {
             // Bit 0 of the top byte set marks a palette index in the low 16 bits; clear, the value
             // is read as packed RGB.
-            short colorIndex = (short)colorValue.GetIntValue();
-            if (((colorValue.GetIntValue() >> 24) & 0x01) == 0x01)
+            int rawColor = colorValue.GetIntValue();
+            short colorIndex = (short)rawColor;
+            if (((rawColor >> 24) & 0x01) == 0x01)
             {
                 PaletteColor2 paletteColor = new PaletteColor2(colorIndex, renderer.GetStyles());
                 color = ArgbColor3.FromNativeColor(paletteColor.ToColor());
             }
             else
             {
-                color = CadColorResolver.FromRgbValue(colorValue.GetIntValue(), 255);
+                color = CadColorResolver.FromRgbValue(rawColor, 255);
             }
         }
 
