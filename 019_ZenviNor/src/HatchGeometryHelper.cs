@@ -579,15 +579,16 @@ internal sealed class HatchGeometryHelper : EntityExporterBase
         ColorValue c = options.bcdn();
         if (hatchColor != null && options.bcdj() != null && options.bcdj().DrawType == CadDrawTypeMode.UseObjectColor)
         {
-            short index = (short)hatchColor.GetIntValue();
-            if (((hatchColor.GetIntValue() >> 24) & 0x01) == 0x01)
+            int rawColor = hatchColor.GetIntValue();
+            short index = (short)rawColor;
+            if (((rawColor >> 24) & 0x01) == 0x01)
             {
                 IndexedColor color = new IndexedColor(index, options.fcbs());
                 c = ColorValue.cher(color.dunj());
             }
             else
             {
-                c = ColorFactory.bfjj(hatchColor.GetIntValue(), 0xFF);
+                c = ColorFactory.bfjj(rawColor, 0xFF);
             }
         }
         return c;
