@@ -478,7 +478,7 @@ internal class GeometryRegion : IDisposable
 
         if ((flags & MatrixFlags.Translation) != 0)
         {
-            result = new FloatRect(result.GetX() + m.GetTranslateX(), result.GetY() + m.GetTranslateY(), result.GetWidth(), result.GetHeight());
+            result.Offset(m.GetTranslateX(), m.GetTranslateY());
         }
 
         return result;
