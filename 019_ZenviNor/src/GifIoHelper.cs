@@ -111,21 +111,18 @@ internal sealed class GifIoHelper
 	{
 		long position = stream.Position;
 		int value = stream.ReadByte();
-		if (value == -1)
-		{
-			throw new GifImageException("Reading of miscellaneous data is failed");
-		}
 		int totalSize = 0;
 		while (value != 0)
 		{
+			if (value == -1)
+			{
+				// A stream that ends before the terminator, even at the first size byte, is
+				// truncated.
+				throw new GifImageException("Reading of miscellaneous data is failed");
+			}
 			totalSize += value;
 			stream.Seek(value, System.IO.SeekOrigin.Current);
 			value = stream.ReadByte();
-			if (value == -1)
-			{
-				// A stream that ends before the terminator is truncated.
-				throw new GifImageException("Reading of miscellaneous data is failed");
-			}
 		}
 		byte[] bytes = new byte[totalSize];
 		stream.Seek(position, System.IO.SeekOrigin.Begin);
