@@ -1016,8 +1016,6 @@ internal sealed partial class GifImage2 : CachedRasterImage2, IReadinessCheck
 
                     Image[] pages = Pages;
 
-                    bool orphanFound = false;
-
                     if (pages.Length > 0)
                     {
                         UInt16 left = (UInt16) rectangle.Left;
@@ -1077,7 +1075,6 @@ internal sealed partial class GifImage2 : CachedRasterImage2, IReadinessCheck
                                         RemovePageBlock(gifFrameBlock);
                                         RemovePageBlock(prevControlExtension);
 
-                                        orphanFound = true;
                                         GifImage frBlock = null;
                                         for (int j = index - 1; j >= 0; j--)
                                         {
@@ -1099,12 +1096,6 @@ internal sealed partial class GifImage2 : CachedRasterImage2, IReadinessCheck
                                     throw new ImageException("Crop failed for block " + index, exc);
                                 }
                             }
-                        }
-
-                        if (orphanFound)
-                        {
-                            //cachedPages == null after removing an orphan
-                            cachedPages = null;
                         }
 
                         // Dimensions are updated only when there is at least one page; with no
