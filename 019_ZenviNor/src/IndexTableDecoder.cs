@@ -76,7 +76,7 @@ internal sealed class IndexTableDecoder {
         }
         // The reverse table needs room for the largest value, so its size is max + 1; for values
         // {0, 5, 3} that gives 6 slots.
-        ushort max = 0;
+        int max = 0;
         for (int i = 0; i < count; i++) {
             if (buffers.GetPrimaryValues()[i] > max) {
                 max = buffers.GetPrimaryValues()[i];
