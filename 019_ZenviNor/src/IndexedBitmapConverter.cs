@@ -64,6 +64,7 @@ internal abstract class IndexedBitmapConverter
         finally
         {
             referenceImage.UnlockBits(sourceData);
+            ((IDisposable)referenceImage).Dispose();
         }
 
         return indexedImage;
