@@ -72,6 +72,6 @@ internal sealed class IndexedBlock : ValueBase3
 
 	public override int GetHashCode()
 	{
-		return ((base.GetHashCode() * 397 ^ (int)number) * 397 ^ ((items != null) ? items.GetHashCode() : 0)) * 397 ^ ((payload != null) ? payload.GetHashCode() : 0);
+		return ((base.GetHashCode() * 397 ^ (int)number) * 397 ^ ArrayHelper.GetArrayHashCode(items)) * 397 ^ ArrayHelper.GetArrayHashCode(payload);
 	}
 }
