@@ -477,11 +477,9 @@ internal sealed class Inflater : DisposableObject
 					{
 						chunk -= -length;
 					}
-					if (output.Count >= source + chunk && output.Count >= offset + chunk)
-					{
-						MemoryUtility.CopyList(output, source, output, offset, chunk);
-						offset += chunk;
-					}
+					CheckCapacity(output, offset, chunk);
+					MemoryUtility.CopyList(output, source, output, offset, chunk);
+					offset += chunk;
 				}
 				break;
 			}
@@ -585,7 +583,7 @@ internal sealed class Inflater : DisposableObject
 		int count = lengths.Length;
 		int minLength = int.MaxValue;
 		int maxLength = 0;
-		int[] lengthCounts = new int[count];
+		int[] lengthCounts = new int[Math.Max(count, 16)];
 		for (int i = 0; i < count; i++)
 		{
 			int length = lengths[i];
