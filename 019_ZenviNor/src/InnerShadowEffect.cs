@@ -529,20 +529,20 @@ internal sealed class InnerShadowEffect : IDrawingState
                     if (!curveItems[g].GetHeader().GetString2().Equals(ResourceStrings2.GetString(-923666769)))
                         continue;
 
+                    pointCount = 0;
                     EntityGroup3 points = (EntityGroup3)curveItems[g];
                     int count = Math.Min(points.GetChildren().Length, inputs.Length);
                     for (int c = 0; c < count; c++)
                     {
-                        inputs[c] = 0;
-                        outputs[c] = 0;
-                        corners[c] = 0;
+                        inputs[pointCount] = 0;
+                        outputs[pointCount] = 0;
+                        corners[pointCount] = 0;
 
                         object entry = points.GetChildren()[c];
                         PsdResourceBlock point = entry as PsdResourceBlock;
                         if (point == null || !point.GetNestedData().GetString2().Equals(ResourceStrings2.GetString(-923792099)))
                             continue;
 
-                        pointCount++;
                         ContainerSegment[] fields = point.GetChildren();
                         for (int k = 0; k < fields.Length; k++)
                         {
@@ -550,17 +550,18 @@ internal sealed class InnerShadowEffect : IDrawingState
                             string fieldKey = field.GetHeader().GetString2();
                             if (fieldKey.Equals(ResourceStrings2.GetString(-923675002)))
                             {
-                                inputs[c] = (byte)((ScaleRecord)field).GetScale();
+                                inputs[pointCount] = (byte)((ScaleRecord)field).GetScale();
                             }
                             else if (fieldKey.Equals(ResourceStrings2.GetString(-923792783)))
                             {
-                                outputs[c] = (byte)((ScaleRecord)field).GetScale();
+                                outputs[pointCount] = (byte)((ScaleRecord)field).GetScale();
                             }
                             else if (fieldKey.Equals(ResourceStrings2.GetString(-923791646)))
                             {
-                                corners[c] = (byte)(((ExtensionBlock)field).GetEnabled() ? 0 : 1);
+                                corners[pointCount] = (byte)(((ExtensionBlock)field).GetEnabled() ? 0 : 1);
                             }
                         }
+                        pointCount++;
                     }
 
                     byte[] contour = GetContour();
