@@ -144,9 +144,10 @@ internal sealed class InsertAttribStore
 			if (parts.Length > 1)
 			{
 				hasIndex = int.TryParse(parts[parts.Length - 1], out var index);
-				// Replace removes every occurrence of separator-plus-suffix, not just the trailing
-				// one.
-				baseTag = definitionTagString.Replace(ResourceStrings2.GetString(-923315047) + parts[parts.Length - 1], string.Empty);
+				// Only the last occurrence of separator-plus-suffix is removed, leaving the base
+				// intact.
+				string suffix = ResourceStrings2.GetString(-923315047) + parts[parts.Length - 1];
+				baseTag = definitionTagString.Remove(definitionTagString.LastIndexOf(suffix, StringComparison.Ordinal), suffix.Length);
 			}
 			// The base-tag match needs a parsed integer suffix and a non-empty base, so a tag with
 			// a non-numeric suffix only matches exactly.
