@@ -24,7 +24,10 @@ internal sealed class IntHashTable
 
     public void Clear()
     {
-        table = null;
+        if (table != null)
+        {
+            System.Array.Clear(table, 0, table.Length);
+        }
     }
 
     public bool Contains(int value)
