@@ -12,7 +12,7 @@ internal sealed class IntView : System.Collections.Generic.IEnumerable<int>, Sys
     {
         count = length;
         data = array;
-        startOffset = 0;
+        startOffset = offset;
     }
 
     /// <summary>
@@ -51,7 +51,7 @@ internal sealed class IntView : System.Collections.Generic.IEnumerable<int>, Sys
 
     public int GetByteLength()
     {
-        return startOffset * 4;
+        return count * 4;
     }
 
     /// <summary>
@@ -71,7 +71,7 @@ internal sealed class IntView : System.Collections.Generic.IEnumerable<int>, Sys
     public static IntView operator +(IntView view, int i)
     {
         if (i == 0) { return view; }
-        return new IntView(view.data, view.startOffset + i, view.count - i);
+        return new IntView(view.data, view.startOffset + i * 4, view.count - i);
     }
 
     /// <summary>
