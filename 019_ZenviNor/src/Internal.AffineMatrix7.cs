@@ -1293,5 +1293,6 @@ internal sealed class AffineMatrix7
         this.m22 = num5;
         this.offsetX = num3;
         this.offsetY = num6;
+        this.UpdateType();
     }
 }
