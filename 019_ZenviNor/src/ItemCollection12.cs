@@ -59,8 +59,8 @@ internal sealed class ItemCollection12 : System.Collections.Generic.IEnumerable<
         return objList;
     }
     /// <summary>
-    /// Shallow copy: the same object instances are shared, and the position index and named tables
-    /// are not copied, so Find on the clone returns null.
+    /// Shallow copy: the same object instances are shared and the position index is rebuilt, but the
+    /// named tables are not copied.
     /// </summary>
     public ItemCollection12 Clone()
     {
@@ -70,6 +70,7 @@ internal sealed class ItemCollection12 : System.Collections.Generic.IEnumerable<
         {
             cadObject = baseObject;
             collection.items.Add(cadObject);
+            collection.itemsByPosition[cadObject.GetStartPosition()] = cadObject;
         }
         return collection;
     }
