@@ -83,11 +83,8 @@ internal sealed class ItemGroup2 : ChangeNotifier3
         {
             var hash = (int)(uint)this.paletteFlags;
             hash = (hash * 397) ^ (int)this.count;
-            // Hashes the array reference, not its contents, so two groups with equal items can
-            // still hash differently even though Equals returns true.
-            hash = (hash * 397) ^ (this.items != null
-                       ? this.items.GetHashCode()
-                       : 0);
+            // Hashes the array contents, matching Equals.
+            hash = (hash * 397) ^ ArrayHelper.GetArrayHashCode(this.items);
             return hash;
         }
     }
