@@ -48,11 +48,11 @@ internal sealed partial class ItemStateTracker : DocumentTableBase
             parameters.SetValueA(color.Red2());
             parameters.SetValueB(color.Green2());
             parameters.SetValueC(color.Blue2());
+            currentFillIndex = fillColors.Count;
             parameters.SetIndexI(currentFillIndex);
             parameters.SetIndexJ(currentFillIndex);
-            // The new color is not added to fillColors, so the same color seen again is emitted
-            // again as RGB rather than reused.
-            currentFillIndex++;
+            // The new color is added to fillColors, so the same color seen again is reused by index.
+            fillColors.Add(color);
         }
 
         parameters.IsEnabled = true;
