@@ -79,13 +79,8 @@ internal sealed class JfifHeader
     /// <param name="value">The thumbnail.</param>
     public void SetThumbnail(RasterCanvas value)
     {
-        // The previous thumbnail is disposed before validation, so a rejected value still leaves
-        // the old one disposed.
-        if (this.thumbnail != null)
-        {
-            ((IDisposable)this.thumbnail).Dispose();
-        }
-
+        // The previous thumbnail is disposed only after validation succeeds, and only when it is
+        // a different instance from the new value.
         RasterCanvas image = value;
         if (image != null)
         {
@@ -99,6 +94,11 @@ internal sealed class JfifHeader
             {
                 throw new JpegException("The sizes of the thumbnail are too large.");
             }
+        }
+
+        if (this.thumbnail != null && !ReferenceEquals(this.thumbnail, value))
+        {
+            ((IDisposable)this.thumbnail).Dispose();
         }
 
         this.thumbnail = value;
@@ -218,7 +218,7 @@ internal sealed class JfifHeader
         else if (jfif.StartsWith("JFXX"))
         {
             // JFXX extension segments are skipped, and null is returned for them.
-            stream.Skip(pos + 1);
+            stream.Skip(pos - 7);
         }
 
         return segment;
