@@ -194,8 +194,8 @@ items.RemoveRange(startIndex, endIndex - startIndex);
 			return 0;
 		}
 
-		// The hash is the list's reference hash, not built from the items, so two collections that
-		// Equals reports as equal can give different hash codes.
-		return items.GetHashCode();
+		// The hash is built from the items in order, so two collections that Equals reports as
+		// equal give the same hash code.
+		return ArrayHelper.GetArrayHashCode(items);
 	}
 }
