@@ -66,7 +66,7 @@ internal sealed class Jpeg2000Image : ImageBase3
     }
 
     /// <summary>
-    /// Only options are copied here; compression ratios are not read from the options.
+    /// Only options are copied here, including the compression ratios.
     /// </summary>
     public Jpeg2000Image(int width, int height, Jpeg2000ExportOptions options) : this(width, height, 24)
     {
@@ -75,6 +75,7 @@ internal sealed class Jpeg2000Image : ImageBase3
         this.parameters.SetSettings(options.Settings);
         this.parameters.SetXmpPacket(options.XmpPacket);
         this.parameters.SetIrreversible(options.GetIrreversible());
+        this.parameters.SetCompressionRatios(options.GetCompressionRatios());
     }
 
     /// <summary>
@@ -384,55 +385,59 @@ internal sealed class Jpeg2000Image : ImageBase3
 
         ImageComponentParameterWrapper icpp = ComponentParameters(image, bounds);
         GC.Collect();
-
-        // The multiple-component transform is enabled only when there are at least three
-        // components.
-        sizParams.SetMultipleComponentTransform((icpp.GetComponentCount() >= 3) ? (byte)1 : (byte)0); // 1 - for RGB images
-        sizParams.SetComments(parameters.GetComments());
-        sizParams.SetResolutionSpecified(parameters.GetResolutionSpecified());
-        sizParams.SetSettings(parameters.GetSettings());
-        sizParams.SetIrreversible(parameters.GetIrreversible());
-        // Each compression ratio becomes one quality layer, so the layer count equals the number
-        // of ratios.
-        if (parameters.GetCompressionRatios() != null)
+        try
         {
-            sizParams.SetLayerCount(0);
-            for (int k = 0; k < parameters.GetCompressionRatios().Length; k++)
+            // The multiple-component transform is enabled only when there are at least three
+            // components.
+            sizParams.SetMultipleComponentTransform((icpp.GetComponentCount() >= 3) ? (byte)1 : (byte)0); // 1 - for RGB images
+            sizParams.SetComments(parameters.GetComments());
+            sizParams.SetResolutionSpecified(parameters.GetResolutionSpecified());
+            sizParams.SetSettings(parameters.GetSettings());
+            sizParams.SetIrreversible(parameters.GetIrreversible());
+            // Each compression ratio becomes one quality layer, so the layer count equals the number
+            // of ratios.
+            if (parameters.GetCompressionRatios() != null)
             {
-                sizParams.GetLayerRates()[k] = parameters.GetCompressionRatios()[k];
-                sizParams.SetLayerCount(sizParams.GetLayerCount() + 1);
+                sizParams.SetLayerCount(0);
+                for (int k = 0; k < parameters.GetCompressionRatios().Length; k++)
+                {
+                    sizParams.GetLayerRates()[k] = parameters.GetCompressionRatios()[k];
+                    sizParams.SetLayerCount(sizParams.GetLayerCount() + 1);
+                }
+            }
+
+            using (DecoderOptions options = image.ColorContext.CreateDecoderOptions())
+            {
+                Jpeg2000Codec codec = parameters.GetCodec();
+                switch (codec)
+                {
+                    case Jpeg2000Codec.J2K:
+                        CodestreamBox box1 = BoxFactory.CreateBox(CodecType.Image);
+                        CodestreamWriter.Construct(box1.GetCodestream(), sizParams, icpp);
+                        // The color profile is applied after encoding and before the final save, in
+                        // both codec branches.
+                        CodestreamWriter.Encode(box1.GetCodestream(), icpp, stream, options);
+                        CodestreamWriter.ApplyColorProfile(box1.GetCodestream(), stream, image.ColorContext);
+                        CodestreamWriter.Save(box1.GetCodestream(), stream);
+                        break;
+                    case Jpeg2000Codec.Jp2:
+                        CodestreamBox box2 = BoxFactory.CreateBox(CodecType.JP2);
+                        Jp2Writer.Construct(box2.GetJp2File(), sizParams, icpp);
+                        Jp2Writer.Encode(box2.GetJp2File(), icpp, stream, options);
+                        CodestreamWriter.ApplyColorProfile(box2.GetJp2File().GetCodestream(), stream, image.ColorContext);
+                        Jp2Writer.Save(box2.GetJp2File(), stream);
+                        break;
+                }
             }
         }
-
-        using (DecoderOptions options = image.ColorContext.CreateDecoderOptions())
+        finally
         {
-            Jpeg2000Codec codec = parameters.GetCodec();
-            switch (codec)
+            // Component data is disposed only after the codestream is saved, because saving still
+            // reads it.
+            foreach (ImageComponent p in icpp.GetComponents())
             {
-                case Jpeg2000Codec.J2K:
-                    CodestreamBox box1 = BoxFactory.CreateBox(CodecType.Image);
-                    CodestreamWriter.Construct(box1.GetCodestream(), sizParams, icpp);
-                    // The color profile is applied after encoding and before the final save, in
-                    // both codec branches.
-                    CodestreamWriter.Encode(box1.GetCodestream(), icpp, stream, options);
-                    CodestreamWriter.ApplyColorProfile(box1.GetCodestream(), stream, image.ColorContext);
-                    CodestreamWriter.Save(box1.GetCodestream(), stream);
-                    break;
-                case Jpeg2000Codec.Jp2:
-                    CodestreamBox box2 = BoxFactory.CreateBox(CodecType.JP2);
-                    Jp2Writer.Construct(box2.GetJp2File(), sizParams, icpp);
-                    Jp2Writer.Encode(box2.GetJp2File(), icpp, stream, options);
-                    CodestreamWriter.ApplyColorProfile(box2.GetJp2File().GetCodestream(), stream, image.ColorContext);
-                    Jp2Writer.Save(box2.GetJp2File(), stream);
-                    break;
+                p.GetData().Dispose();
             }
-        }
-
-        // Component data is disposed only after the codestream is saved, because saving still
-        // reads it.
-        foreach (ImageComponent p in icpp.GetComponents())
-        {
-            p.GetData().Dispose();
         }
 
         // XMP is appended after the codestream only for bare J2K output.
