@@ -272,35 +272,41 @@ internal sealed class Jpeg2000Image2 : CachedImage3
                 context.SetPhase(phase + 1);
             }
         }
-        // The child cache node is disposed once either encoder branch finishes.
-        using (CacheNode node = canvas.GetMemoryStrategy().CreateChild())
+        try
         {
-            switch (metadata.GetCodec())
+            // The child cache node is disposed once either encoder branch finishes.
+            using (CacheNode node = canvas.GetMemoryStrategy().CreateChild())
             {
-                case Jpeg2000Codec.J2K:
-                    {
-                        ProcessingState processing = ProcessingStateFactory.Create(ProcessingKind.Codestream);
-                        ColorProfile.Initialize(processing.GetContext(), context, image);
-                        ColorProfile.Encode(processing.GetContext(), image, stream, node);
-                        ColorProfile.WriteProfile(processing.GetContext(), stream, canvas.GetMemoryStrategy());
-                        ColorProfile.Finish(processing.GetContext(), stream);
-                        break;
-                    }
-                case Jpeg2000Codec.Jp2:
-                    {
-                        ProcessingState processing = ProcessingStateFactory.Create(ProcessingKind.Container);
-                        ImageContainerWriter.Initialize(processing.GetHandler(), context, image);
-                        ImageContainerWriter.ReadFrom(processing.GetHandler(), image, stream, node);
-                        ColorProfile.WriteProfile(processing.GetHandler().GetProfile(), stream, canvas.GetMemoryStrategy());
-                        ImageContainerWriter.WriteTo(processing.GetHandler(), stream);
-                        break;
-                    }
+                switch (metadata.GetCodec())
+                {
+                    case Jpeg2000Codec.J2K:
+                        {
+                            ProcessingState processing = ProcessingStateFactory.Create(ProcessingKind.Codestream);
+                            ColorProfile.Initialize(processing.GetContext(), context, image);
+                            ColorProfile.Encode(processing.GetContext(), image, stream, node);
+                            ColorProfile.WriteProfile(processing.GetContext(), stream, canvas.GetMemoryStrategy());
+                            ColorProfile.Finish(processing.GetContext(), stream);
+                            break;
+                        }
+                    case Jpeg2000Codec.Jp2:
+                        {
+                            ProcessingState processing = ProcessingStateFactory.Create(ProcessingKind.Container);
+                            ImageContainerWriter.Initialize(processing.GetHandler(), context, image);
+                            ImageContainerWriter.ReadFrom(processing.GetHandler(), image, stream, node);
+                            ColorProfile.WriteProfile(processing.GetHandler().GetProfile(), stream, canvas.GetMemoryStrategy());
+                            ImageContainerWriter.WriteTo(processing.GetHandler(), stream);
+                            break;
+                        }
+                }
             }
         }
-        // Each component table is disposed after encoding, since the state is not used again.
-        foreach (DimensionHeader item in image.GetSegments())
+        finally
         {
-            item.GetTable().Dispose();
+            // Each component table is disposed after encoding, since the state is not used again.
+            foreach (DimensionHeader item in image.GetSegments())
+            {
+                item.GetTable().Dispose();
+            }
         }
         // The color profile record is appended only when a profile is present and the codec value
         // is 0.
