@@ -95,13 +95,22 @@ internal sealed class Jpeg2000ImageLoader : ImageCodecBase
         // Copies everything up to 8 bytes before the end of the stream.
         long length = stream.Length - stream.Position - 8;
         StreamContainer container = StreamCache.CreateStream(length);
-        CopyBytes(stream, container, length);
-        IShapeReader reader = CodecRegistry3.GetCodec(ImageFormat5.Jpeg2000).CreateReader();
-        if (reader is IDataHolder holder)
+        RasterCanvas canvas;
+        try
         {
-            holder.SetData(GetData());
+            CopyBytes(stream, container, length);
+            IShapeReader reader = CodecRegistry3.GetCodec(ImageFormat5.Jpeg2000).CreateReader();
+            if (reader is IDataHolder holder)
+            {
+                holder.SetData(GetData());
+            }
+            canvas = (RasterCanvas)reader.ReadShape(container, new EntityAppearance());
         }
-        RasterCanvas canvas = (RasterCanvas)reader.ReadShape(container, new EntityAppearance());
+        catch
+        {
+            container.Dispose();
+            throw;
+        }
         canvas.DataStreamContainer = container;
         canvas.SetMemoryStrategy(GetData(), false);
         // Disposes any earlier canvas before replacing it, so reading a frame twice does not leak
