@@ -361,7 +361,7 @@ internal sealed partial class JpegEncodingPipeline : DisposableObject
       if (scan.ComponentIndices.Length == 1)
       {
         this.state.GetHeader().SetPadding(this.state.GetHeader().GetWidth());
-        this.state.SetStride(this.state.GetHeader().GetEntries()[scan.ComponentIndices[0]].GetPairLow());
+        this.state.SetStride(this.state.GetHeader().GetHeight());
         this.state.GetHeader().GetEntries()[scan.ComponentIndices[0]].SetLength((byte) 1);
         this.state.GetHeader().GetEntries()[scan.ComponentIndices[0]].SetBottom((byte) 1);
         scan.SetComponentOrder(new int[1]);
