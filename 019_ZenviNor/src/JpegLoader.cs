@@ -53,7 +53,7 @@ internal sealed class JpegLoader : ImageCodecBase
 			{
 				this.SeekTo(this.Items[i - 1].GetOffset() + sizeof(UInt32), streamContainer);
 				offsetFromStart = this.ReadInt32(streamContainer);
-				lastIndex = (int)(streamContainer.Position + offsetFromStart);
+				lastIndex = streamContainer.Position + offsetFromStart;
 				if (offsetFromStart < 0)
 				{
 					throw new ArgumentOutOfRangeException(ResourceStrings2.GetString(-923560700));
@@ -145,6 +145,7 @@ internal sealed class JpegLoader : ImageCodecBase
 		this.SeekForward(this.Items[imageIndex].GetOffset() + sizeof(UInt32), streamContainer);
 		this.ReadInt32(streamContainer);
 
+		long jpegStart = streamContainer.Position;
 		StreamContainer container = new StreamContainer(streamContainer);
 		IShapeReader reader = CodecRegistry3.GetCodec(ImageFormat5.Jpeg).CreateReader();
 		if (reader is IDataHolder dataHolder)
@@ -176,6 +177,8 @@ internal sealed class JpegLoader : ImageCodecBase
 				colorOptions.SetColorMode(JpegCompressionColorMode.YCbCr);
 			}
 
+			streamContainer.Position = jpegStart;
+			container = new StreamContainer(streamContainer);
 			RasterCanvas decodedImage = (RasterCanvas)reader.ReadShape(container, colorOptions);
 			decodedImage.SetMemoryStrategy(cadContext, false);
 			this.Items[imageIndex].SetTag(decodedImage);
