@@ -14,7 +14,7 @@ internal sealed class JpegLoader3 : IShapeReader, IDataHolder
     private CacheNode cacheNode;
     private static readonly object synclock = new object();
 
-    private static Dictionary<JpegMarker, List<int>> offsetsOfCertainSegments = new Dictionary<JpegMarker, List<int>>();
+    private Dictionary<JpegMarker, List<int>> offsetsOfCertainSegments = new Dictionary<JpegMarker, List<int>>();
 
     public System.Collections.Generic.Dictionary<JpegMarker, List<int>> GetMarkerOffsets()
     {
@@ -128,11 +128,10 @@ internal sealed class JpegLoader3 : IShapeReader, IDataHolder
     {
         int firstByte = stream.ReadByte();
         int secondByte = stream.ReadByte();
-        // This accepts the stream when the first byte is 0xFF alone, or when the second byte is
-        // 0xD8 alone; both bytes are never required together.
-        if (firstByte == 255)
+        // This accepts the stream only when the first byte is 0xFF and the second byte is 0xD8.
+        if (firstByte != 255)
         {
-            return true;
+            return false;
         }
         return secondByte == 216;
     }
@@ -178,7 +177,7 @@ internal sealed class JpegLoader3 : IShapeReader, IDataHolder
         return offsetList;
     }
 
-    public static JpegImage CreateImage(ZenviNor.StreamContainer stream, EntityAppearance loadOptions, CacheNode cacheNode)
+    public JpegImage CreateImage(ZenviNor.StreamContainer stream, EntityAppearance loadOptions, CacheNode cacheNode)
     {
         CadLoadState state = LoadFrames(stream, loadOptions, false, cacheNode);
         JpegImage res = JpegImage.Create(state.GetWidth(), state.GetHeight(), state.GetFileHeader(), state.GetBlockTable());
@@ -187,9 +186,8 @@ internal sealed class JpegLoader3 : IShapeReader, IDataHolder
         // image already exists when the map changes.
         lock (synclock)
         {
-            // The offsets map is shared by every instance and is replaced wholesale on each load.
-            // The lock guards only the swap, and GetMarkerOffsets returns whatever the last load
-            // stored.
+            // Each loader keeps the offsets map of the image it loaded, replaced wholesale on each
+            // load; the lock guards the swap.
             offsetsOfCertainSegments = state.GetHandleIndex();
         }
         // The fallback and primary sources are set only when an ICC buffer was collected;
