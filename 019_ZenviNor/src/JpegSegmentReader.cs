@@ -158,11 +158,12 @@ internal class JpegSegmentReader : ISyncLocked
             this.Source.Position = this.streamPosition;
             this.bytesRead = this.Source.Read(this.buffer, 0, 4096);
         }
-        // At end of stream the offset is left where it was, so the reported position stays at the
-        // end.
+        // At end of stream the buffer start already sits at the end, so the offset is cleared and
+        // the reported position stays at the end.
         if (this.bytesRead <= 0)
         {
             this.remaining = 0;
+            this.offset = 0;
             return false;
         }
         this.remaining = this.bytesRead;
