@@ -20,7 +20,7 @@ internal static class JsonReaderExtensions
             case JsonTokenType.Null:
                 return false;
             case JsonTokenType.Integer:
-                return (int)reader.GetValue() != 0;
+                return (long)reader.GetValue() != 0;
             case JsonTokenType.Boolean:
                 return ((bool?)reader.GetValue()).GetValueOrDefault();
             default:
@@ -44,10 +44,10 @@ internal static class JsonReaderExtensions
             case JsonTokenType.Boolean:
                 return reader.GetValue().ToString().ToLowerInvariant();
             case JsonTokenType.Integer:
-                // This cast unboxes straight to int, while ToInt32 unboxes an integer token
-                // through long. Both casts hold only for one boxed type, so a change here must
-                // agree with what the reader stores.
-                return ((int)reader.GetValue()).ToString(CultureInfo.InvariantCulture);
+                // This cast unboxes through long, as ToInt32 does for an integer token. Both
+                // casts hold only for one boxed type, so a change here must agree with what the
+                // reader stores.
+                return ((long)reader.GetValue()).ToString(CultureInfo.InvariantCulture);
             case JsonTokenType.Float:
                 return ((double)reader.GetValue()).ToString(CultureInfo.InvariantCulture);
             default:
@@ -120,7 +120,7 @@ internal static class JsonReaderExtensions
         switch (reader.GetTokenType())
         {
             case JsonTokenType.Integer:
-                return (decimal)reader.GetValue();
+                return (long)reader.GetValue();
             case JsonTokenType.Float:
                 // The double is converted through Convert.ToDecimal, which throws
                 // OverflowException for values beyond the decimal range.
@@ -210,21 +210,20 @@ internal static class JsonReaderExtensions
 
         if (type == typeof(bool))
             return ToBoolean(reader);
-        // Every integral target, including long and the unsigned types, is read through ToInt32.
-        // The result is a boxed int, not the requested type, and a later unbox to that type, as in
-        // ToValue<T>, throws InvalidCastException.
+        // Every integral target, including long and the unsigned types, is read through ToInt32
+        // and then converted to the requested type, so the boxed result matches that type.
         if (type == typeof(short))
-            return ToInt32(reader);
+            return (short)ToInt32(reader);
         if (type == typeof(int))
             return ToInt32(reader);
         if (type == typeof(long))
-            return ToInt32(reader);
+            return (long)ToInt32(reader);
         if (type == typeof(ushort))
-            return ToInt32(reader);
+            return (ushort)ToInt32(reader);
         if (type == typeof(uint))
-            return ToInt32(reader);
+            return (uint)ToInt32(reader);
         if (type == typeof(ulong))
-            return ToInt32(reader);
+            return (ulong)ToInt32(reader);
         if (type == typeof(float))
             return ToSingle(reader);
         if (type == typeof(double))
