@@ -57,7 +57,7 @@ internal abstract class KernelFilter : TileSourceBase
 						int CORE_HEIGHT = j + l;
 						int startIndex = index + l + k * width;
 						double multH = matrix[l + valueXX, valueXXXX];
-						if (startIndex >= 0 && CORE_HEIGHT < width && CORE_WIDTH < height)
+						if (startIndex >= 0 && CORE_HEIGHT >= 0 && CORE_HEIGHT < width && CORE_WIDTH < height)
 						{
 							int srcColor = source[startIndex];
 							numValue = (srcColor >> 16) & 0xff;
