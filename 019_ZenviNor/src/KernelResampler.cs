@@ -145,9 +145,8 @@ internal sealed class KernelResampler : ResamplerBase {
                 }
             }
         }
-        // The vertical sum is scaled by scaleY instead of being divided by totalWeight, a
-        // different normalisation from the horizontal pass.
-        double verticalScale = scaleY < 1 ? scaleY : 1;
+        // The vertical sum is divided by totalWeight, the same normalisation as the horizontal
+        // pass.
         for (int n = 0; n < channelCount; n++) {
             for (int column = 0; column < newWidth; column++) {
                 for (int index = 0; index < newHeight; index++) {
@@ -156,7 +155,7 @@ internal sealed class KernelResampler : ResamplerBase {
                         weight = rows[index].contributions[k].weight;
                         if (!(System.Math.Abs(weight) < 0.00000001)) { sum += horizontal[n][column, rows[index].contributions[k].sourceIndex] * weight; }
                     }
-                    result[n][column, index] = (ushort)System.Math.Min(System.Math.Max(sum * verticalScale, 0), 65535);
+                    result[n][column, index] = (ushort)System.Math.Min(System.Math.Max(sum / rows[index].totalWeight, 0), 65535);
                 }
             }
         }
