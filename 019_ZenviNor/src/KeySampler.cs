@@ -37,13 +37,14 @@ internal sealed class KeySampler
 
 	internal int[] SampleKeys(CadModel model)
 	{
-		List<int> list = new List<int>(this.sampleCount);
-		int num = this.keyCount / this.sampleCount;
-		for (int i = 0; i < this.sampleCount; i++)
+		int samples = Math.Min(this.sampleCount, this.keyCount);
+		List<int> list = new List<int>(samples);
+		int num = samples == 0 ? 0 : this.keyCount / samples;
+		for (int i = 0; i < samples; i++)
 		{
-			// Random.Next excludes its upper bound, so the last index of each slice is never
-			// drawn.
-			int index = KeySampler.random.Next(i * num, (i + 1) * num - 1);
+			// Random.Next excludes its upper bound, so the bound is the first index of the next
+			// slice.
+			int index = KeySampler.random.Next(i * num, (i + 1) * num);
 			if (!model.cyac().ContainsKey(this.keys[index]))
 			{
 				// The key was removed since Prepare ran, so the snapshot is rebuilt and this slice
