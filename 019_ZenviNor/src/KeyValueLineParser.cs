@@ -23,8 +23,10 @@ internal sealed class KeyValueLineParser : IReadinessChecker
         string item = state.GetNames().Pop();
         if (!item.Contains("%%"))
             return false;
-        // A line with no '=' makes strArray[1] throw.
+        // A line with no '=' is rejected.
         string[] strArray = item.TrimEnd('\r', '\n').Split('=');
+        if (strArray.Length < 2)
+            return false;
         // Unicode values go under a key ending in "Hex", with leading quotes removed.
         if (strArray[1].StartsWith("U+"))
         {
