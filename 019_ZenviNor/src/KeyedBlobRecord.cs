@@ -75,8 +75,7 @@ internal sealed class KeyedBlobRecord : ValueBase3
 
     public override int GetHashCode()
     {
-        // The payload hash is the array's reference hash, while Equals compares contents, so two
-        // equal records can have different hashes.
-        return ((base.GetHashCode() * 397 ^ (key != null ? key.GetHashCode() : 0)) * 397 ^ (int)id) * 397 ^ (payload != null ? payload.GetHashCode() : 0);
+        // The payload hash is computed from the array's contents, matching Equals.
+        return ((base.GetHashCode() * 397 ^ (key != null ? key.GetHashCode() : 0)) * 397 ^ (int)id) * 397 ^ ArrayHelper.GetArrayHashCode(payload);
     }
 }
