@@ -99,10 +99,9 @@ internal sealed class KeyedPayload2 : CodecBase2
 
     public override int GetHashCode()
     {
-        // The multiply-xor with 397 combines the fields. The array part uses reference identity,
-        // so equal payloads in different arrays can hash differently even though Equals compares
-        // contents.
-        int result = ((int)this.owner * 397 ^ (int)this.version) * 397 ^ ((this.GetPayload() != null) ? this.GetPayload().GetHashCode() : 0);
+        // The multiply-xor with 397 combines the fields. The array part hashes the contents,
+        // matching Equals, which compares contents.
+        int result = ((int)this.owner * 397 ^ (int)this.version) * 397 ^ ArrayHelper.GetArrayHashCode(this.GetPayload());
         return result;
     }
 
