@@ -31,12 +31,11 @@ internal sealed class LabColorConverter : IPixelWriter, IBlockEncoder
 	}
 
 	/// <summary>
-	/// Output holds three bytes per pixel, but the buffer is sized at four per pixel, so the last
-	/// quarter stays zero.
+	/// Output holds three bytes per pixel, and the buffer is sized to match.
 	/// </summary>
 	public byte[] Encode(int[] pixels, int offset, int count)
 	{
-		int num = count * ChannelShifts.Length;
+		int num = count * 3;
 		byte[] array = new byte[num];
 		int num2 = 0;
 		for (int i = 0; i < count; i++)
