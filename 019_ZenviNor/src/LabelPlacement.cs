@@ -122,8 +122,8 @@ internal sealed class LabelPlacement : RgbColorSource
 		scaling.TransformPoints(corners);
 		fr.SetX(corners[0].GetX());
 		fr.SetY(corners[0].GetY());
-		fr.SetWidth(fr.GetX() + corners[1].GetX());
-		fr.SetHeight(fr.GetY() + corners[1].GetY());
+		fr.SetWidth(corners[1].GetX() - fr.GetX());
+		fr.SetHeight(corners[1].GetY() - fr.GetY());
 		// The padding is two units divided by the scale on each side, so a scale of 0.5 widens the
 		// rectangle by 4 on each side and 8 overall.
 		bounds.SetX((float)(bounds.GetX() - 2.0 / scaleX));
