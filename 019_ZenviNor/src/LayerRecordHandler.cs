@@ -43,19 +43,20 @@ internal sealed class LayerRecordHandler : LayerRecord3
         WriteHandleData();
         // This reverses the read-side encoding before writing. -3 is written as 3 and -1 as 0, so
         // the stored value is always the plain colour.
+        var colorId = GetLayerTable().ColorId;
         if (IsColorNegative() == true)
         {
-            if (GetLayerTable().ColorId < -1)
+            if (colorId < -1)
             {
-                GetLayerTable().ColorId *= -1;
+                colorId *= -1;
             }
-            else if (GetLayerTable().ColorId == -1)
+            else if (colorId == -1)
             {
-                GetLayerTable().ColorId = 0;
+                colorId = 0;
             }
         }
 
-        reader.WriteShort(GetLayerTable().ColorId);
+        reader.WriteShort(colorId);
 
         // LineType handle
         short lineTypeHandle = 0;
