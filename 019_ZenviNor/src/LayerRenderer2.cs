@@ -26,6 +26,8 @@ internal sealed class LayerRenderer2 : GeometryBuilderBase
 
     private IntegerKey _cachedKey;
 
+    private IShapeDocument _cachedDocument;
+
     public LayerRenderer2(HandleReference6 source, PadMap map)
     {
         if (map == null)
@@ -179,11 +181,14 @@ internal sealed class LayerRenderer2 : GeometryBuilderBase
 
     public override PathGeometry2 Resolve(CacheEntry2 entry)
     {
-        // The model is cached per glyph value, so repeated calls for one glyph render it once.
-        if (_cachedKey == null || _cachedKey.GetValue() != entry.GetFlags())
+        // The model is cached per glyph value and document, so repeated calls for one glyph render
+        // it once.
+        IShapeDocument document = entry.GetStyle()?.GetDocument() ?? _document;
+        if (_cachedKey == null || _cachedKey.GetValue() != entry.GetFlags() || !object.ReferenceEquals(_cachedDocument, document))
         {
             _cachedKey = new IntegerKey(entry.GetFlags());
-            _model = (entry.GetStyle()?.GetDocument() ?? _document).Render(_cachedKey, CreateSettings());
+            _cachedDocument = document;
+            _model = document.Render(_cachedKey, CreateSettings());
         }
 
         Vector42 bounds;
@@ -287,9 +292,10 @@ internal sealed class LayerRenderer2 : GeometryBuilderBase
 
     private TileMetrics GetMetrics(int glyphIndex)
     {
-        if (_cachedKey == null || _cachedKey.GetValue() != glyphIndex)
+        if (_cachedKey == null || _cachedKey.GetValue() != glyphIndex || !object.ReferenceEquals(_cachedDocument, _document))
         {
             _cachedKey = new IntegerKey(glyphIndex);
+            _cachedDocument = _document;
             _model = _document.Render(_cachedKey, CreateSettings());
         }
 
