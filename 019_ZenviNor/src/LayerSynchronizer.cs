@@ -47,11 +47,11 @@ internal sealed class LayerSynchronizer
 	private System.Collections.Generic.List<ZenviNor.FileFormats.Cad.CadTables.CadLayerTable> AddLayers(ICadDocument[] documents)
 	{
 		// Collects each distinct non-empty file name once, keeping first-seen order; duplicates
-		// are compared with exact case here.
+		// are compared ignoring case here.
 		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
 		foreach (ICadDocument obj in documents)
 		{
-			if (!string.IsNullOrEmpty(obj.GetFileName()) && !list.Contains(obj.GetFileName()))
+			if (!string.IsNullOrEmpty(obj.GetFileName()) && !list.Exists(n => string.Equals(n, obj.GetFileName(), System.StringComparison.OrdinalIgnoreCase)))
 			{
 				list.Add(obj.GetFileName());
 			}
