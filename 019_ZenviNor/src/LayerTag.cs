@@ -145,6 +145,10 @@ internal sealed class LayerTag : NumericFormatBase
 		{
 			year = int.Parse(number.ToString());
 		}
+		else if (chr == 'V' || chr == 'v')
+		{
+			variant = int.Parse(number.ToString());
+		}
 	}
 
 	public int GetYear()
