@@ -410,7 +410,7 @@ internal sealed class LayoutMath
 		float num2 = context.GetEndPoint().GetX();
 		if (num + context.GetScaleX() > options.GetEffect().GetRed() - options.GetEffect().GetSaturation() || num2 + context.GetRotation() > options.GetEffect().GetAlpha() - options.GetEffect().GetHue())
 		{
-			if (context.GetScaleX() > options.GetEffect().GetRed() || num2 + context.GetRotation() > options.GetEffect().GetAlpha())
+			if (num + context.GetScaleX() > options.GetEffect().GetRed() || num2 + context.GetRotation() > options.GetEffect().GetAlpha())
 			{
 				return true;
 			}
