@@ -35,7 +35,7 @@ internal sealed class LimitedStream : Stream
     {
         get
         {
-            return baseStream.CanSeek;
+            return false;
         }
     }
 
