@@ -317,14 +317,14 @@ internal static class LineBreaker
 		y += glyph.GetAdvanceY();
 		// A tab (code point 9) jumps to the next multiple of tabWidth measured from bounds.Left.
 		// For example, with Left 10, tabWidth 40 and x at 55, stop = floor(45/40)+1 = 2, so x
-		// becomes 90. The glyph's advance is overwritten with the jump size.
+		// becomes 90. The jump size is added to the glyph's bounds.
 		if (entry.GetCodePoint() == 9 && tabWidth > 0f)
 		{
 			float start = x;
 			int stop = (int)System.Math.Floor((double)((x - bounds.Left) / tabWidth)) + 1;
 			x = (float)stop * tabWidth + bounds.Left;
-			glyph.SetAdvanceX(x - start);
-			rect.Right += glyph.GetAdvanceX();
+			float jump = x - start;
+			rect.Right += jump;
 		}
 		return new Item2(rect, entry, glyph);
 	}
