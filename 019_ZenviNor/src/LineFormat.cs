@@ -22,7 +22,7 @@ internal sealed class LineFormat : ShallowCloneable
     /// </summary>
     internal Pen4 CreatePen()
     {
-        if (this.GetStyleFlags() == LineFlags.Null)
+        if ((this.GetStyleFlags() & LineFlags.StyleMask) == LineFlags.Null)
             return null;
         Pen4 instance = new Pen4(this.GetColorRef().ToColor());
         instance.SetStartCap(LineCap3.Round);
