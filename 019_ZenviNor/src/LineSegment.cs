@@ -112,7 +112,7 @@ internal sealed class LineSegment : BoundsNode
 
         // The part lying below y (smaller y) always comes first in the result, whichever way the
         // segment runs.
-        if (EndPoint.GetY() < y)
+        if (StartPoint.GetY() < y)
             return new BoundsNode.SplitResult(first, second);
 
         return new BoundsNode.SplitResult(second, first);
