@@ -37,7 +37,12 @@ internal sealed class ListControlAdapter : Processor
 			throw new FormatException(ResourceStrings2.GetString(-923794732));
 		}
 
-		fill = (GradientFillWrapper)root;
+		if (root != fill)
+		{
+			fill.RemoveChangedHandler2(new System.EventHandler(OnFillChanged));
+			fill = (GradientFillWrapper)root;
+			fill.AddChangedHandler2(new System.EventHandler(OnFillChanged));
+		}
 	}
 
 	/// <summary>
