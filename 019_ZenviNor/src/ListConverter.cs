@@ -85,7 +85,7 @@ internal readonly partial struct ListConverter : System.Collections.Generic.IRea
 		foreach (var obj in _array)
 		{
 			// Multiplying after each XOR makes the hash depend on element order.
-			hash = hash ^ obj.GetHashCode();
+			hash = hash ^ (obj?.GetHashCode() ?? 0);
 			hash = hash * 17;
 		}
 
