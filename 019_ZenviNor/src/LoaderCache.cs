@@ -100,10 +100,10 @@ internal sealed class LoaderCache : RenderingVisitor
     }
     internal override void VisitEmbeddedImage(FloatRect sourceBounds, FloatRect bounds, Transform2 transform, ArgbColor3 color, ImageFormat2 format, byte[] data)
     {
-        // Batching, layering, state and option calls are rejected, so this visitor only handles
-        // leaf geometry and text.
-        ThrowNotSupported();
+        CalculateRectangleBoundary(bounds);
     }
+    // Batching, layering, state and option calls are rejected, so this visitor only handles
+    // leaf geometry and text.
     internal override void BeginBatch()
     {
         ThrowNotSupported();
