@@ -343,9 +343,8 @@ internal sealed class LwPolylineConverter : EntityConverterBase, IEntityCollecto
         foreach (Cad2DPoint point in coordinates)
         {
             Point3D bottom = new Point3D(point.X, point.Y, elevation);
-            // The bottom points are quantized without the block transform and the top points with
-            // it.
-            points.Add(PointQuantizer2.QuantizeRaw(bottom, null, null, renderer.GetRasterizationQuality()));
+            // The bottom and top points are both quantized with the block transform.
+            points.Add(PointQuantizer2.QuantizeRaw(bottom, blockTransform, null, renderer.GetRasterizationQuality()));
             if (thickness > 0.0001f)
             {
                 Point3D top = new Point3D(point.X, point.Y, elevation + thickness);
@@ -803,9 +802,9 @@ internal sealed class LwPolylineConverter : EntityConverterBase, IEntityCollecto
     /// </summary>
     private static void RemoveLeadingOrigin(CadLwPolyline lwPolyline)
     {
-        // Nothing is removed when the declared count already matches the list, so only a surplus
-        // leading origin vertex is dropped.
-        if (lwPolyline.Coordinates.Count <= 0 || lwPolyline.PointCount == lwPolyline.Coordinates.Count)
+        // Nothing is removed unless the list holds more points than the declared count, so only a
+        // surplus leading origin vertex is dropped.
+        if (lwPolyline.Coordinates.Count <= 0 || lwPolyline.Coordinates.Count <= lwPolyline.PointCount)
         {
             return;
         }
