@@ -51,9 +51,9 @@ internal class LwPolylineWriter : EntityHandlerBase
             flag |= LwPolylineDataFlags.Elevation; //Flag - 8
         if(this.GetLwPolyline().Thickness != 0)
             flag |= LwPolylineDataFlags.Thickness; //Flag - 2
-        // Extrusion is flagged only when X, Y and Z are all nonzero. A vector with any zero
-        // component, such as (0, 0, 1), is not written.
-        if (this.GetLwPolyline().ExtrusionDirection.X != 0 && this.GetLwPolyline().ExtrusionDirection.Y != 0 && this.GetLwPolyline().ExtrusionDirection.Z != 0)
+        // Extrusion is flagged only when it differs from the default (0, 0, 1). The default
+        // vector is not written.
+        if (this.GetLwPolyline().ExtrusionDirection.X != 0 || this.GetLwPolyline().ExtrusionDirection.Y != 0 || this.GetLwPolyline().ExtrusionDirection.Z != 1)
             flag |= LwPolylineDataFlags.Extrusion; //Flag - 1
 
         int bugles = this.GetLwPolyline().Bugle.Count;
