@@ -71,8 +71,8 @@ internal sealed class Lz77Encoder
     }
 
     protected void CompressBlocks() {
-        var literalCount = minMatchLength;
-        var i = minMatchLength;
+        var literalCount = System.Math.Min(minMatchLength, GetInput().Length);
+        var i = literalCount;
         // The last 19 bytes are never matched and are sent as trailing literals.
         while (i < GetInput().Length - 19) {
             var match = new ByteBuffer5();
