@@ -31,12 +31,20 @@ internal sealed class LzDecompressor2
     public bool TryDecompress()
     {
         int size = 0;
+        if (this.src.Length == 0)
+        {
+            return false;
+        }
         int headerByte = this.GetByte();
 
         // A first byte with high nibble 2 skips two more bytes and takes a literal length of 1 to
         // 7 from the low three bits of the next byte. A zero there is rejected.
         if ((headerByte >> 4) == 2)
         {
+            if (this.src.Length - this.index < 3)
+            {
+                return false;
+            }
             this.index = this.index + 2;
             size = this.GetByte() & 7;
             if (size == 0)
@@ -75,13 +83,17 @@ internal sealed class LzDecompressor2
             int repeat;
             int format;
 
+            if (this.src.Length - this.index < this.HeaderLength(headerByte))
+            {
+                return false;
+            }
             this.ParseHeader(ref headerByte, out repeat, out format);
 
             while (true)
             {
                 // A distance of zero, or one reaching back past the start of dest, is rejected. So
                 // is a copy length that would run past the end of dest.
-                if (repeat < 0 || repeat > this.outIndex || format < 0 || format > this.dest.Length - this.outIndex)
+                if (repeat <= 0 || repeat > this.outIndex || format < 0 || format > this.dest.Length - this.outIndex)
                 {
                     return false;
                 }
@@ -111,6 +123,10 @@ internal sealed class LzDecompressor2
                     headerByte = headerByte & 15;
                 }
 
+                if (this.src.Length - this.index < this.HeaderLength(headerByte))
+                {
+                    return false;
+                }
                 this.ParseHeader(ref headerByte, out repeat, out format);
             }
         }
@@ -136,6 +152,10 @@ internal sealed class LzDecompressor2
             {
                 do
                 {
+                    if (this.src.Length - this.index < 2)
+                    {
+                        return -1;
+                    }
                     temp = this.GetByte();
                     temp += this.GetByte() << 8;
                     size += temp;
@@ -752,6 +772,23 @@ internal sealed class LzDecompressor2
                     count = ((headerByte & 248) << 1) + count + 1;
                     break;
                 }
+        }
+    }
+
+    /// <summary>
+    /// Number of extra bytes ParseHeader reads for the given header.
+    /// </summary>
+    private int HeaderLength(int headerByte)
+    {
+        switch (headerByte >> 4)
+        {
+            case 0:
+            case 1:
+                return 2;
+            case 2:
+                return (headerByte & 8) == 0 ? 3 : 4;
+            default:
+                return 1;
         }
     }
 
