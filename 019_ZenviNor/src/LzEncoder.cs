@@ -54,6 +54,7 @@ internal sealed class LzEncoder
 
     public byte[] Compress()
     {
+        GetOutput().Clear();
         Encode();
         return GetOutput().ToArray();
     }
