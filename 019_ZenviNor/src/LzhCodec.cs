@@ -280,13 +280,13 @@ internal sealed class LzhCodec : EncoderBase
                     for (; index < length; index++) {
                         cache.Insert(context.Pixels[position + index]);
                     }
-                } else {
-                    int limit = length < context.PixelCount - 1 - position ? length : context.PixelCount - 1 - position;
-
-                    index = 0;
-                    for (; index < limit; index++)
-                        context.HashChain.Add(context.Pixels, position + index);
                 }
+
+                int limit = length < context.PixelCount - 1 - position ? length : context.PixelCount - 1 - position;
+
+                index = 0;
+                for (; index < limit; index++)
+                    context.HashChain.Add(context.Pixels, position + index);
                 position += length;
             } else {
                 if (useCache && cache.Contains(context.Pixels[position])) {
