@@ -50,7 +50,8 @@ internal class MTextEntityCodec : MTextBackgroundFill
 
 	protected override void OnReadReferenceWidth()
 	{
-		// A zero width is written in place of a stored reference width.
-		reader.WriteDouble(0.0);
+		// The stored reference rectangle height is written back into this slot.
+		CadMText cadMText = GetEntity2();
+		reader.WriteDouble(cadMText.ReferenceRectangleHeight);
 	}
 }
