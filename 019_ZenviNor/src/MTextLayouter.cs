@@ -145,7 +145,7 @@ internal sealed class MTextLayouter
 					}
 					foreach (LinetypeFile shxFont in renderer.shxFonts)
 					{
-						if (string.Equals(shxFont.GetName().Replace(fontExtension, string.Empty).ToLower(), segment.GetLabel().ToLower()))
+						if (string.Equals(shxFont.GetName().Replace(fontExtension, string.Empty).ToLower(), labelPart))
 						{
 							mainFont = shxFont;
 							bigFont = null;
@@ -171,6 +171,7 @@ internal sealed class MTextLayouter
 					continue;
 				}
 				string text = segment.GetDescription();
+				RenderSettings12 wrapKey = segment;
 				Vector3D2 origin = new Vector3D2(0.0, lineY);
 				// Stacked text: a '/' stack is a fraction with a bar, and any other stack is drawn
 				// as plain upper and lower parts.
@@ -215,15 +216,16 @@ internal sealed class MTextLayouter
 							{
 								int lastIndex = previousGlyphs.Count - 1;
 								PolylineBounds lastGlyph = previousGlyphs[lastIndex];
-								double lastAdvance = segment.GetHeight() * lastGlyph.bxnu(mainFont.GetKind());
+								double lastAdvance = segment.GetHeight() * lastGlyph.bxnu(activeFont.GetKind());
 								cursorX += lastAdvance;
 							}
 						}
 					}
 					RenderSettings12 lineKey;
-					// When this is the first line, the stack starts its own line entry with no
-					// shift, since there is nothing earlier to align with.
-					if (lines.Count == 0)
+					// When this is the first line, or the current line has no segment yet, the
+					// stack starts its own line entry with no shift, since there is nothing
+					// earlier to align with.
+					if (lines.Count == 0 || currentLine.Count == 0)
 					{
 						lines.Add(segment, new List<PolylineBounds>());
 						lineKey = segment;
@@ -234,6 +236,7 @@ internal sealed class MTextLayouter
 					{
 						lineKey = currentLine[currentLine.Count - 1];
 					}
+					wrapKey = lineKey;
 					lineY -= stackShift;
 					if (!isFraction)
 					{
@@ -290,7 +293,7 @@ internal sealed class MTextLayouter
 							}
 						}
 					}
-					cursorX = ((!(upperEnd < lowerEnd)) ? upperEnd : lowerEnd);
+					cursorX = ((upperEnd == -1.0 || lowerEnd == -1.0) ? -1.0 : ((!(upperEnd < lowerEnd)) ? upperEnd : lowerEnd));
 					lineKey.SetSpacing((float)cursorX);
 				}
 				else
@@ -312,10 +315,11 @@ internal sealed class MTextLayouter
 					{
 						this.breakOffsets.Add(text.Length, cursorX);
 					}
-					Dictionary<RenderSettings12, List<PolylineBounds>> wrappedLines = this.WrapLine(segment, textStyle.GetSpacing(), lines[segment], activeFont, textHeight, lineSpacing * mText.SpacingFactor, ref lineY);
+					Dictionary<RenderSettings12, List<PolylineBounds>> wrappedLines = this.WrapLine(segment, textStyle.GetSpacing(), lines[wrapKey], activeFont, textHeight, lineSpacing * mText.SpacingFactor, ref lineY);
 					if (wrappedLines.Count > 0)
 					{
-						lines.Remove(segment);
+						lines.Remove(wrapKey);
+						currentLine.Remove(wrapKey);
 						double lastGlyphWidth = 0.0;
 						foreach (KeyValuePair<RenderSettings12, List<PolylineBounds>> wrappedLine in wrappedLines)
 						{
@@ -335,12 +339,12 @@ internal sealed class MTextLayouter
 						if (currentLine.Count > 0)
 						{
 							lineY -= GetLineAdvance(activeFont, textHeight, lineSpacing * mText.SpacingFactor);
-							for (int glyphIndex = 0; glyphIndex < lines[segment].Count; glyphIndex++)
+							for (int glyphIndex = 0; glyphIndex < lines[wrapKey].Count; glyphIndex++)
 							{
-								lines[segment][glyphIndex].extraPoint.SetY(lineY);
+								lines[wrapKey][glyphIndex].extraPoint.SetY(lineY);
 								if (currentLine.Count > 0)
 								{
-									Vector3D2 point = lines[segment][glyphIndex].extraPoint;
+									Vector3D2 point = lines[wrapKey][glyphIndex].extraPoint;
 									point.SetX(point.GetX() - currentLine[currentLine.Count - 1].GetSpacing());
 								}
 							}
@@ -355,6 +359,13 @@ internal sealed class MTextLayouter
 					segment.SetSpacing(segment.GetSpacing() * (float)matrix.GetElements()[0, 0]);
 				}
 			}
+		}
+		if (fontOverridden)
+		{
+			activeFont = savedFonts[0];
+			mainFont = savedFonts[1];
+			bigFont = savedFonts[2];
+			fontOverridden = false;
 		}
 		lineY -= GetLineAdvance(activeFont, textHeight, lineSpacing * mText.SpacingFactor);
 		// Block height is the final negative line Y plus one line of spacing. The alignment
