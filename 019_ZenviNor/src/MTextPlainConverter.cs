@@ -63,7 +63,7 @@ internal static partial class MTextPlainConverter
 				char c3 = paragraph[Math.Min(i + 2, paragraph.Length - 1)];
 				// A pending run is flushed before the toggle so that text already gathered keeps
 				// its old hidden state.
-				if (c3 == 'v' && !string.IsNullOrEmpty(text))
+				if ((c3 == 'U' || c3 == 'u') && !string.IsNullOrEmpty(text))
 				{
 					list.AddRange(GetMTextFormattedChunksFromString(mTextFormattingOptions, ref text));
 				}
@@ -495,10 +495,10 @@ internal static partial class MTextPlainConverter
 			NumberDecimalSeparator = ResourceStrings2.GetString(-923333581)
 		};
 		float result;
-		// Without continueDecode the two-character code and the terminator are cut off, or two
-		// more with the suffix; with the suffix the result multiplies the previous value, for
+		// Without continueDecode the two-character code is cut off, and so is a closing ';' or the
+		// two-character suffix; with the suffix the result multiplies the previous value, for
 		// example 2.5 times 2 gives 5.
-		if (float.TryParse(continueDecode ? currentString : currentString.Substring(2, currentString.Length - (flag ? 4 : 3)), NumberStyles.Float, provider, out result))
+		if (float.TryParse(continueDecode ? currentString : (flag ? currentString.Substring(2, currentString.Length - 4) : currentString.Substring(2).TrimEnd(';')), NumberStyles.Float, provider, out result))
 		{
 			if (!flag)
 			{
