@@ -112,10 +112,8 @@ internal sealed class MTextRecord : ViewportLockSettings
         writer.GetHelpWriter().WriteLinetypeFlags(flag, 0);
         writer.GetHelpWriter().WritePlotStyleFlags(0);
         writer.GetHelpWriter().WriteMaterialFlags(0, 0, false, false, false);
-        short visible = text.Visible != (short)0 ? (short)1 : (short)61;
+        short visible = text.Visible != (short)0 ? (short)1 : (short)0;
         writer.reader.WriteSmallInt(visible);
-        if ((int)visible > 60)
-            return;
         byte lineWeight = LengthCodec.FromLength(text.LineWeight);
         writer.GetHelpWriter().WriteLineWeight(lineWeight);
         writer.reader.WritePoint3D(text.InsertionPoint);
