@@ -25,7 +25,7 @@ internal sealed class ManifestWriter
         // Keeps the trailing slash; with no slash, slash is -1 and folder is empty.
         string folder = path.Substring(0, slash + 1);
         var entry = new FileEntry(
-            string.Format("{0}{1}{2}.svg",
+            string.Format("{0}{1}{2}.xml",
                 folder.StartsWith("/xl") ? string.Empty : "/xl",
                 folder,
                 path.Substring(slash + 1)),
