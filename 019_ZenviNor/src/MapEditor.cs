@@ -329,12 +329,12 @@ internal sealed class MapEditor : IRecordBuffer, IDocumentState
 
 	public void Rollback()
 	{
-		// Finishing the raster clears activeObject, so the check below only passes when
-		// activeObject was set to a raster again after the call.
+		// Finishing the raster clears activeObject, so the raster is kept before the call.
+		BoundsState current = activeObject;
 		SetCompressed(a: false);
-		if (activeObject != null && activeObject is StyleSettings3)
+		if (current != null && current is StyleSettings3)
 		{
-			StyleSettings3 settings = (StyleSettings3)activeObject;
+			StyleSettings3 settings = (StyleSettings3)current;
 			if (settings.get_Data() != null)
 			{
 				// Assumes the last brush in the scoped table is the PlotStyleRecord added by
@@ -940,11 +940,14 @@ internal sealed class MapEditor : IRecordBuffer, IDocumentState
 			flag2 = true;
 		}
 		// A custom width and height are used only when no kind was given and no paper matched the
-		// name. Unlike the other branches, this one does not apply the size to the canvas or start
-		// a new layer.
+		// name. Like the other branches, this one applies the size to the canvas and starts a new
+		// layer.
 		if (a.GetPaperKind() < 0 && found == null && a.GetPaperWidth() > 0f && a.GetPaperHeight() > 0f)
 		{
 			paperSize = PaperSizeRegistry.CreatePaperSize(a.GetPaperWidth(), a.GetPaperHeight(), a.GetPaperName(), version);
+			canvas.Apply(paperSize);
+			flag = true;
+			flag2 = true;
 		}
 		if (a.GetMediaIndex() >= 0)
 		{
