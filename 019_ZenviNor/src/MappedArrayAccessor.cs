@@ -89,7 +89,7 @@ internal sealed partial class MappedArrayAccessor<T0> : ValueProviderBase<T0> wh
 
     private void AccessView(MappedFileAccessor a, int b, T0[] c, MemoryMappedFileAccess g, AccessorAction i, StreamAction j)
     {
-        if (b + c.Length * ElementSizeCache<T0>.ElementSize > a.GetLength())
+        if (this.chunkSize * b + (long)c.Length * ElementSizeCache<T0>.ElementSize > a.GetLength())
             throw new ArgumentOutOfRangeException(ResourceStrings2.GetString(-923755897), ResourceStrings2.GetString(-923755892));
         if (this.useStreamFallback)
         {
