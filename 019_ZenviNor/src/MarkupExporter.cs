@@ -39,6 +39,7 @@ internal sealed class MarkupExporter
         MarkupExporter worker = new MarkupExporter();
         ExportOptions opts = new ExportOptions();
         opts.ImageHandler = c;
+        opts.ExpandBlocks = g;
         opts.Quality = i;
         string result = worker.Render(a, b, opts);
         // With a codec, the UTF-8 bytes of the result go through Encode and its return value
@@ -1144,10 +1145,10 @@ internal sealed class MarkupExporter
             var stopBottom = tiledHatch.GetSegments()[tiledHatch.GetSegments().Length - i - 1];
             var stopTop = tiledHatch.GetSegments()[i];
 
-            // Integer division, so alpha 255 gives 1, alpha 128 gives 2 and alpha 0 gives 0.
+            // Alpha 0–255 maps to opacity 0–1.
             var opacity = stopBottom.GetUnits().Alpha() > 0
-                ? 256 / stopBottom.GetUnits().Alpha()
-                : 0;
+                ? stopBottom.GetUnits().Alpha() / 255f
+                : 0f;
 
             var offset = NumberFormatter.FormatNumber(stopTop.GetScale() * 100f, b.Options().Quality);
 
@@ -1158,7 +1159,7 @@ internal sealed class MarkupExporter
                     Indent(2),
                     offset,
                     FormatColor(stopBottom.GetUnits()),
-                    opacity
+                    NumberFormatter.FormatNumber(opacity, b.Options().Quality)
                 }));
             }
         }
@@ -1235,7 +1236,10 @@ internal sealed class MarkupExporter
         RasterImage3 bitmap = new RasterImage3(Convert.ToInt32(b.GetWidth()), Convert.ToInt32(b.GetHeight()));
         // Draws the source shifted by the crop origin onto a canvas of the crop size, so only the
         // cropped area is kept.
-        RenderBridge.FromHandle(bitmap).Blit(a, -b.GetX(), -b.GetY());
+        using (var surface = RenderBridge.FromHandle(bitmap))
+        {
+            surface.Blit(a, -b.GetX(), -b.GetY());
+        }
         MessageBus.Publish(ResourceStrings2.GetString(-922766942), LogLevel.Debug);
         return bitmap;
     }
@@ -1343,6 +1347,10 @@ internal sealed class MarkupExporter
             if (image2 != null)
             {
                 image2.Dispose();
+            }
+            if (canvas != null && !ReferenceEquals(canvas, image2))
+            {
+                canvas.Dispose();
             }
             MessageBus.Publish(ResourceStrings2.GetString(-922766958), LogLevel.Debug);
         }
@@ -1461,7 +1469,7 @@ internal sealed class MarkupExporter
                 {
                     // An embedded font needs a non-empty source path, since only that path is
                     // recorded; a missing path is rejected with an exception.
-                    if (string.IsNullOrEmpty(container.GetSourcePath().Trim()))
+                    if (string.IsNullOrWhiteSpace(container.GetSourcePath()))
                     {
                         throw new ArgumentException(ResourceStrings2.GetString(-922767102));
                     }
