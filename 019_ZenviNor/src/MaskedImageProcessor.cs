@@ -35,40 +35,52 @@ internal abstract class MaskedImageProcessor : ForwardingRenderer
         }
 
         IndexRecord2 imageData = result.LockBits(new IntRectangle(0, 0, result.GetWidth(), result.GetHeight()), LockMode.ReadWrite, result.GetHandle());
-        IndexRecord2 maskData=mask.LockBits(new IntRectangle(0, 0, mask.GetWidth(), mask.GetHeight()), LockMode.ReadWrite, PixelFormat3.Format1bppIndexed);
-
-        System.IntPtr imagePointer=imageData.Handle();
-        System.IntPtr maskPointer = maskData.Handle();
-        // Pixel buffer assumes rows packed with no padding, width times height ints.
-        int[] imagePixels=new int[imageData.FirstIndex() * imageData.SecondIndex()];
-        // Stride is taken as an absolute value so a bottom-up mask still sizes its copy buffer
-        // correctly.
-        byte[] maskBytes=new byte[System.Math.Abs(maskData.ThirdIndex()) * maskData.SecondIndex()];
-        System.Runtime.InteropServices.Marshal.Copy(imagePointer, imagePixels, 0, imagePixels.Length);
-        System.Runtime.InteropServices.Marshal.Copy(maskPointer, maskBytes, 0, maskBytes.Length);
-        for (int i = 0; i < imageData.SecondIndex(); i++)
+        try
         {
-            for (int j = 0; j < imageData.FirstIndex(); j++)
+            IndexRecord2 maskData=mask.LockBits(new IntRectangle(0, 0, mask.GetWidth(), mask.GetHeight()), LockMode.ReadWrite, PixelFormat3.Format1bppIndexed);
+            try
             {
-                int index=(i * imageData.FirstIndex()) + j;
-                // Modulo wraps the offset pixel into the mask, repeating it; a negative offset
-                // gives a negative index here.
-                int maskX=(j + offset.GetX()) % mask.GetWidth();
-                int maskOffset=((i + (offset.GetY())) % mask.GetHeight() * maskData.ThirdIndex()) + (maskX >> 3);
-                // In a one-bit row the leftmost pixel is the most significant bit of its byte.
-                byte bit=(byte)(128 >> (maskX & 7));
-                if ((maskBytes[maskOffset] & (int)bit) != (int)bit)
+                System.IntPtr imagePointer=imageData.Handle();
+                System.IntPtr maskPointer = maskData.Handle();
+                // Pixel buffer assumes rows packed with no padding, width times height ints.
+                int[] imagePixels=new int[imageData.FirstIndex() * imageData.SecondIndex()];
+                // Stride is taken as an absolute value so a bottom-up mask still sizes its copy
+                // buffer correctly.
+                byte[] maskBytes=new byte[System.Math.Abs(maskData.ThirdIndex()) * maskData.SecondIndex()];
+                System.Runtime.InteropServices.Marshal.Copy(imagePointer, imagePixels, 0, imagePixels.Length);
+                System.Runtime.InteropServices.Marshal.Copy(maskPointer, maskBytes, 0, maskBytes.Length);
+                for (int i = 0; i < imageData.SecondIndex(); i++)
                 {
-                    imagePixels[index] = 0;
+                    for (int j = 0; j < imageData.FirstIndex(); j++)
+                    {
+                        int index=(i * imageData.FirstIndex()) + j;
+                        // Modulo wraps the offset pixel into the mask, repeating it; adding the
+                        // size back keeps a negative offset in range.
+                        int maskX=((j + offset.GetX()) % mask.GetWidth() + mask.GetWidth()) % mask.GetWidth();
+                        int maskOffset=((((i + (offset.GetY())) % mask.GetHeight() + mask.GetHeight()) % mask.GetHeight()) * maskData.ThirdIndex()) + (maskX >> 3);
+                        // In a one-bit row the leftmost pixel is the most significant bit of its
+                        // byte.
+                        byte bit=(byte)(128 >> (maskX & 7));
+                        if ((maskBytes[maskOffset] & (int)bit) != (int)bit)
+                        {
+                            imagePixels[index] = 0;
+                        }
+                    }
+
                 }
+
+                // The changes are copied back before unlocking, otherwise they would be lost.
+                System.Runtime.InteropServices.Marshal.Copy(imagePixels, 0, imagePointer, imagePixels.Length);
             }
-
+            finally
+            {
+                mask.UnlockBits(maskData);
+            }
         }
-
-        // The changes are copied back before unlocking, otherwise they would be lost.
-        System.Runtime.InteropServices.Marshal.Copy(imagePixels, 0, imagePointer, imagePixels.Length);
-        result.UnlockBits(imageData);
-        mask.UnlockBits(maskData);
+        finally
+        {
+            result.UnlockBits(imageData);
+        }
         return result;
     }
 }
