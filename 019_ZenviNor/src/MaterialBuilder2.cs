@@ -69,7 +69,7 @@ internal sealed class MaterialBuilder2 : ColladaReaderBase
 			{
 				List<Vector3D2> list = new List<Vector3D2>();
 				list.Add(firstPoint);
-				for (int back = 2; back >= 1; back--)
+				for (int back = 1; back >= 0; back--)
 				{
 					Vector3D2 point = ColladaHelper.ReadInputVector(indices[(ulong)(((long)corner - back) * (long)stride + (long)vertexOffset)], vertexSource, collada);
 					// An unresolved point stops the element and keeps whatever was added before
@@ -99,7 +99,10 @@ internal sealed class MaterialBuilder2 : ColladaReaderBase
 				path.SetClosed(true);
 				shapeGroup.AddChild(path);
 				path.AddChild(item);
-				container.AddChild(shapeGroup);
+				if (corner == 2ul)
+				{
+					container.AddChild(shapeGroup);
+				}
 			}
 		}
 	}
@@ -152,7 +155,7 @@ internal sealed class MaterialBuilder2 : ColladaReaderBase
 			for (ulong corner = 2ul; corner < (ulong)(long)indices.Length / stride; corner++)
 			{
 				list.Add(firstPoint);
-				for (int back = 2; back >= 1; back--)
+				for (int back = 1; back >= 0; back--)
 				{
 					Vector3D2 vector = ColladaHelper.ReadInputVector(indices[(ulong)(((long)corner - back) * (long)stride + (long)vertexOffset)], vertexSource, collada);
 					if (vector == null)
