@@ -40,6 +40,6 @@ internal sealed class MaterializationMarkerAttribute : DwfWhipAttribute
 	{
 		base.Write(stream, transform);
 		stream.GetHeader().WriteOpcode(this);
-		stream.GetHeader().WriteTokenized(new BooleanRecord(false));
+		stream.GetHeader().WriteTokenized(new BooleanRecord(isFlagSet));
 	}
 }
