@@ -61,6 +61,8 @@ internal sealed class McXInternalLine
         // cnt turns from last kept index into kept count; with five points left, i2 = 2 gives
         // halves [0,1] and [2,4].
         cnt++;
+        if (cnt < 2)
+            return 0;
         i2 = cnt >> 1;
 
         // Each half is re-ordered on the alternate axis only when it has at least two points; a
@@ -109,8 +111,8 @@ internal sealed class McXInternalLine
     }
 
     /// <summary>
-    /// Partial quicksort: places the element that belongs at index c and puts smaller keys before
-    /// it and larger after, ordering by axis g and then the other axis.
+    /// Partial quicksort: splits [a,b] at index c so that no key before c is larger than a key from
+    /// c on, ordering by axis g and then the other axis; the sides need not end up sorted.
     /// </summary>
     private void partialsort2(int a, int b, int c, int g)
     {
