@@ -32,7 +32,7 @@ internal sealed class MedianFilter : PixelRowBuffer
         int[] source = pixels;
         int[] result = new int[pixels.Length];
         // For a side of 5, offsets run from -2 up to 2 and the window holds 25 samples.
-        int start = -(size / 2), end = size / 2, windowArea = size * size;
+        int start = -(size / 2), end = start + size, windowArea = size * size;
         byte[] reds = new byte[windowArea], greens = new byte[windowArea], blues = new byte[windowArea];
         int count = 0;
         for (int x = 0; x < bounds.Width; x++)
