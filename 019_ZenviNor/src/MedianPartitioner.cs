@@ -153,7 +153,7 @@ internal sealed class MedianPartitioner
             uint localsum;
 
             int local;
-            uint max = (uint)values.Length;
+            uint max = (uint)(end - start);
             uint costmax;
             // Calculate thresholds
             for (idx = 0; idx < partition; idx++)
@@ -167,8 +167,8 @@ internal sealed class MedianPartitioner
                     // example, with sum 0 and 3 bits remaining, the threshold is 4.
                     int value = (int)(sums[idx] + (1 << (int)remainders[idx] - 1));
                     localsum = 0;
-                    // This counts the whole table rather than only the range from start to end.
-                    for (local = 0; local < max; local++)
+                    // This counts only the rows in the range from start to end.
+                    for (local = start; local < end; local++)
                     {
                         if (values[local][idx] < value)
                             localsum++;
