@@ -50,10 +50,9 @@ internal sealed class MeshBuffers : ChangeNotifier3
 
   public override int GetHashCode()
   {
-    // Hashes the array references rather than their contents, so two instances that are Equals can
-    // still produce different hash codes.
-    int hash = this.vertices == null ? 0 : this.vertices.GetHashCode();
-    return hash * 397 ^ (this.weights == null ? 0 : this.weights.GetHashCode());
+    // Hashes the array contents, so two instances that are Equals produce the same hash code.
+    int hash = ArrayHelper.GetArrayHashCode(this.vertices);
+    return hash * 397 ^ ArrayHelper.GetArrayHashCode(this.weights);
   }
 
   internal override int GetKind()
