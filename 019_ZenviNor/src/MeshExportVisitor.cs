@@ -9,6 +9,8 @@ internal abstract class MeshExportVisitor : VisualNode, IEntityVisitor
 {
     private List<Painter> pendingPainters;
 
+    private readonly Stack<List<Painter>> painterStack = new Stack<List<Painter>>();
+
     protected abstract void AfterAccept();
 
     /// <summary>
@@ -332,7 +334,7 @@ internal abstract class MeshExportVisitor : VisualNode, IEntityVisitor
     /// <summary>
     /// A closed contour, whose last point equals its first, is compared with the closed contour
     /// before it; when one lies inside the other, the inner one is cleaned and stored as a hole of
-    /// the earlier one. An open contour becomes its own key, with itself as its only entry.
+    /// the outer one. An open contour becomes its own key, with itself as its only entry.
     /// </summary>
     private Dictionary<Vector3D2[], List<Vector3D2[]>> GroupContours(List<Vector3D2[]> contours)
     {
@@ -365,8 +367,8 @@ internal abstract class MeshExportVisitor : VisualNode, IEntityVisitor
                 {
                     //Determine if the new closed polygon should subtract the previous closed region.
                     Vector3D2[] inner = null;
-                    // Whichever way the nesting goes, the earlier contour stays the key, so when
-                    // the earlier one is the inner one it ends up as a hole of itself.
+                    // Whichever way the nesting goes, the outer contour becomes the key and the
+                    // inner one its hole.
                     if (PolygonTriangulator.IsContainedIn(contour, previous))
                     {
                         inner = contour;
@@ -374,6 +376,7 @@ internal abstract class MeshExportVisitor : VisualNode, IEntityVisitor
                     else if (PolygonTriangulator.IsContainedIn(previous, contour))
                     {
                         inner = previous;
+                        previous = contour;
                     }
 
                     if (inner != null)
@@ -870,6 +873,8 @@ internal abstract class MeshExportVisitor : VisualNode, IEntityVisitor
 
     public override void Add2(ShapeGroup group)
     {
+        painterStack.Push(pendingPainters);
+        pendingPainters = null;
         if (group.Items.Count > 0)
         {
             // When painters are present, they replace the group's own path output in Remove2.
@@ -882,6 +887,9 @@ internal abstract class MeshExportVisitor : VisualNode, IEntityVisitor
 
                 pendingPainters.Add(painter);
             }
+
+            if (pendingPainters.Count == 0)
+                pendingPainters = null;
         }
 
         // The tag is pushed even when empty, so Remove2 always has one to pop.
@@ -1063,6 +1071,7 @@ internal abstract class MeshExportVisitor : VisualNode, IEntityVisitor
         // later paths and polylines are then ignored.
         paths = pathListStack.Count > 0 ? pathListStack.Pop() : null;
         polylines = polylineListStack.Count > 0 ? polylineListStack.Pop() : null;
+        pendingPainters = painterStack.Count > 0 ? painterStack.Pop() : null;
 
         if (tagStack.Count > 0)
         {
@@ -1281,7 +1290,8 @@ internal abstract class MeshExportVisitor : VisualNode, IEntityVisitor
 
         // Points are already transformed here, and AddOutlines draws them without a matrix; the
         // path is left open and drawn only with a stroke colour.
-        contours.Add(points.ToArray());
+        if (points.Count > 0)
+            contours.Add(points.ToArray());
         foreach (var pair in GroupContours(contours))
         {
             contours = new List<Vector3D2[]> { SimplifyContour(pair.Key) };
