@@ -193,10 +193,10 @@ internal static class MeshValidation
 		ZenviNor.FileFormats.GLB.Transforms.SparseWeight8 right = skinning.GetSparseWeights();
 		ZenviNor.FileFormats.GLB.Transforms.SparseWeight8 sparseWeight = ZenviNor.FileFormats.GLB.Transforms.SparseWeight8.Normalize(in right);
 		float weightSum = sparseWeight.WeightSum;
-		// A zero total weight yields a default-initialised struct rather than null.
+		// A zero total weight cannot be repaired, so null is returned.
 		if (weightSum == 0f)
 		{
-			return default(TvS);
+			return null;
 		}
 		if (weightSum != 1f)
 		{
