@@ -142,7 +142,6 @@ internal static class MetadataParser
 							{
 								throw new InvalidDrawingException(string.Format(ResourceStrings2.GetString(-922973011), key, value));
 							}
-							break;
 						}
 						state.SetLayer(state.GetLayer() + 1);
 					}
