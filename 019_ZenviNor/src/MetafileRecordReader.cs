@@ -73,10 +73,10 @@ internal sealed class MetafileRecordReader : FrameReader
 
                 if (attdef.GetMetadata().axln() > 0)
                 {
-                    // Text is read as axll() two-byte units but decoded as ASCII.
+                    // Text is read as axll() two-byte units and decoded as UTF-16.
                     stream.Seek(filedpos + attdef.GetMetadata().axln(), SeekOrigin.Begin);
                     byte[] bytesTextStr = binaryReader.ReadBytes((int)attdef.GetMetadata().axll() * 2);
-                    attdef.SetLabel(Encoding.ASCII.GetString(bytesTextStr));
+                    attdef.SetLabel(Encoding.Unicode.GetString(bytesTextStr));
                 }
                 else
                 {
