@@ -295,7 +295,7 @@ internal sealed class MetafileRecordWriter2 : AlignedRecordWriter<ImageWrapper2>
 		if (overlay != null)
 		{
 			// New handles start above the highest positive selection index in the source.
-			int maxIndex = -1;
+			int maxIndex = 0;
 			foreach (object item in image.GetSettings())
 			{
 				if (item is IndexHolder)
@@ -355,7 +355,7 @@ internal sealed class MetafileRecordWriter2 : AlignedRecordWriter<ImageWrapper2>
 			ImageWrapper2 record = null;
 			// Starts at 1 because the header record is already written.
 			int written = 1;
-			int maxIndex = -1;
+			int maxIndex = 0;
 			ContainerObject trailing = null;
 			while (!reader.IsAtEnd())
 			{
