@@ -257,7 +257,7 @@ internal sealed class MetafileRecorder2 : CanvasRendererBase
     }
 
     /// <summary>
-    /// After the arc record, a move to the arc's start point is written and the cursor is set
+    /// After the arc record, a move to the arc's end point is written and the cursor is set
     /// there, so the next segment continues from that point.
     /// </summary>
     public override void ArcTo(Rectangle rect, float w, float h)
@@ -270,9 +270,9 @@ internal sealed class MetafileRecorder2 : CanvasRendererBase
         rec.SetStart(p1);
         AddRecord(rec);
         PaintableShape move = new PaintableShape();
-        move.SetLocation(p1);
+        move.SetLocation(p2);
         AddRecord(move);
-        SetCursor(p1);
+        SetCursor(p2);
     }
 
     public override void DrawRectangle(Rectangle rect)
