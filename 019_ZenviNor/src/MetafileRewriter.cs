@@ -403,10 +403,18 @@ internal sealed class MetafileRewriter
             {
                 imagesCache[imagesCache.Count - 1].MakeTransparent();
                 imagesCache[imagesCache.Count - 1].Write6(ms, ImageFormatId.GetPng());
+                foreach (var item in imagesCache)
+                {
+                    item.Dispose();
+                }
                 return ms.ToArray();
             }
         }
 
+        foreach (var item in imagesCache)
+        {
+            item.Dispose();
+        }
         return stream.ToArray();
     }
 
@@ -425,7 +433,8 @@ internal sealed class MetafileRewriter
             return result;
         }
         // A scratch 200 by 200 surface exists only to measure text.
-        RenderBridge g = RenderBridge.FromHandle(new RasterImage3(200, 200));
+        RasterImage3 scratch = new RasterImage3(200, 200);
+        RenderBridge g = RenderBridge.FromHandle(scratch);
         RenderState3 emptyFormat = new RenderState3(RenderState3.GetReadOnlyDefault());
         // Trailing spaces are measured so a space at the break counts toward the width.
         emptyFormat.SetHandle(emptyFormat.GetHandle() | TextFlags.MeasureTrailingSpaces);
@@ -467,7 +476,7 @@ internal sealed class MetafileRewriter
             {
                 // The second line is cut from temp to its overflow point and wrapping stops, so
                 // extra text is dropped.
-                result.Add(temp.Substring(0, i - result[0].Length - 1));
+                result.Add(temp.Substring(0, i - result[0].Length + 1));
                 break;
             }
         }
@@ -481,6 +490,8 @@ internal sealed class MetafileRewriter
         {
             result.Add(temp);
         }
+        g.Dispose();
+        scratch.Dispose();
         return result;
     }
 
