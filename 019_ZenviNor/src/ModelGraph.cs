@@ -72,6 +72,7 @@ internal sealed class ModelGraph : ValueNode
             }
 
             OwnerLink2 owner = (OwnerLink2)instance;
+            AddToResolved(owner, _owners);
             owner.SetDescriptor(this);
             ResolveOwner(instanceById, owner);
         }
@@ -170,9 +171,8 @@ internal sealed class ModelGraph : ValueNode
     /// </summary>
     private void ResolveOwner(Dictionary<int, ValueNode> instanceById, OwnerLink2 owner)
     {
-        while (!_recursionOccured)
+        if (!_recursionOccured)
         {
-            bool found = false;
             foreach (int id in owner.GetIndices())
             {
                 if (!instanceById.ContainsKey(id) || instanceById[id].GetType() != typeof(OwnerLink2))
@@ -180,7 +180,6 @@ internal sealed class ModelGraph : ValueNode
                     continue;
                 }
 
-                found = true;
                 OwnerLink2 child = (OwnerLink2)instanceById[id];
                 if (_owners.Contains(child))
                 {
@@ -191,13 +190,6 @@ internal sealed class ModelGraph : ValueNode
                 _owners.Add(child);
                 child.SetDescriptor(this);
                 ResolveOwner(instanceById, child);
-            }
-
-            // Ends the loop when no child owner was found; otherwise the loop repeats until the
-            // flag is set.
-            if (!found)
-            {
-                return;
             }
         }
     }
