@@ -67,7 +67,7 @@ internal sealed partial class ModelWriter : ExportBase
     /// <param name="stream">The output stream to write to.</param>
     public void WriteToStream(DrawingModel2 doc, Stream stream)
     {
-        using (var writer = new StreamWriter(stream))
+        using (var writer = new StreamWriter(stream, new System.Text.UTF8Encoding(false), 1024, true))
         {
             var serializer = new ModelWriter(doc, stream, ResourceStrings2.GetString(-923325973));
             serializer.WriteModel();
@@ -572,7 +572,7 @@ internal sealed partial class ModelWriter : ExportBase
 
     private ValueReference GetNode(int? reference)
     {
-        return reference.HasValue && reference.Value < m_doc.GetNodes().Count ? m_doc.GetNodes()[reference.Value] : null;
+        return reference.HasValue && reference.Value >= 0 && reference.Value < m_doc.GetNodes().Count ? m_doc.GetNodes()[reference.Value] : null;
     }
 
     private static string GetNodeKey(ValueReference node)
@@ -729,9 +729,17 @@ internal sealed partial class ModelWriter : ExportBase
         int faceId = m_handleToEntityId.ContainsKey(region.GetFaceIndex()) ? m_handleToEntityId[region.GetFaceIndex()] : 0;
         int outerId = m_doubleToId.ContainsKey(region.GetOuterIndex()) ? m_doubleToId[region.GetOuterIndex()] : 0;
         // A region whose face or outer segment has no id writes nothing. The id its caller
-        // allocated still stays in m_stringToId, so the region list still refers to it.
+        // allocated is removed from m_stringToId, so the region list does not refer to it.
         if (faceId <= 0 || outerId <= 0)
         {
+            foreach (KeyValuePair<int, int> pair in m_stringToId)
+            {
+                if (pair.Value == id)
+                {
+                    m_stringToId.Remove(pair.Key);
+                    break;
+                }
+            }
             return;
         }
 
