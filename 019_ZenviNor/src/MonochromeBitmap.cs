@@ -107,7 +107,7 @@ internal sealed class MonochromeBitmap : NumericFormatBase
     public override void Accept(IDocumentState state)
     {
         // Too few pixels falls back to mode 1 with width and height of -1.
-        if (this.pixelCount < this.width * this.height)
+        if (this.width > -1 && this.height > -1 && this.pixelCount < this.width * this.height)
         {
             Console.Out.WriteLine("Not Enough Bits Found");
             state.GetBody().DrawBitmap(1, -1, -1, this.pixels);
