@@ -25,7 +25,7 @@ internal class MultiLineEntity : EntityHandlerBase
 		WriteSmallInt(multiLine.OpenClosed);
 		WriteByte((byte)multiLine.NumberOfStyleElements);
 		WriteSmallInt(multiLine.NumberOfVertices);
-		CadMultiLineVectorBlock[] vectorBlocks = multiLine.VectorBlocks;
+		var vectorBlocks = multiLine.VectorBlocks;
 		foreach (CadMultiLineVectorBlock vectorBlock in vectorBlocks)
 		{
 			WritePoint3D(vectorBlock.Vertex);
