@@ -89,8 +89,8 @@ internal class MultiLineRecord : CadEntityHandler2
         reader.WriteByte((byte)multiLine.Justification);
         reader.WritePoint3D(multiLine.StartPoint);
         reader.WritePoint3D(multiLine.ExtrusionDirection);
-        // The open/closed value read earlier is not written back; zero is written in its place.
-        reader.WriteSmallInt(0);
+        // The open/closed value read earlier is written back.
+        reader.WriteSmallInt(multiLine.OpenClosed);
         reader.WriteByte((byte)multiLine.NumberOfStyleElements);
         reader.WriteSmallInt(multiLine.NumberOfVertices);
         foreach (CadMultiLineVectorBlock cadMultiLineVectorBlock in multiLine.VectorBlocks)
