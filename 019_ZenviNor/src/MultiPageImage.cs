@@ -171,10 +171,12 @@ internal sealed partial class MultiPageImage : ImageBase2, IImageContainer, IIma
         VerifyNotDisposed();
         int pageNumber = 1;
         // Each page is written to its own file, named by prefixing the 1-based page number to
-        // fileName. For example, "scan.dcm" gives "1scan.dcm", "2scan.dcm".
+        // the file name part of fileName. For example, "scan.dcm" gives "1scan.dcm", "2scan.dcm".
+        string directory = global::System.IO.Path.GetDirectoryName(fileName) ?? string.Empty;
+        string name = global::System.IO.Path.GetFileName(fileName);
         foreach (Page page in GetPageArray())
         {
-            page.SaveToFile(string.Concat(pageNumber.ToString(), fileName), options);
+            page.SaveToFile(global::System.IO.Path.Combine(directory, string.Concat(pageNumber.ToString(), name)), options);
             pageNumber++;
         }
         DoAfterSave(DataStreamContainer.Stream);
