@@ -25,6 +25,10 @@ internal static class NCryptNative
     [SecurityCritical]
     public sealed class SafeKeyHandle : SafeHandleZeroOrMinusOneIsInvalid
     {
+        public SafeKeyHandle() : base(true)
+        {
+        }
+
         public override bool IsInvalid
         {
             // Only zero counts as invalid here, replacing the base rule that also rejects minus
@@ -86,6 +90,10 @@ internal static class NCryptNative
     [SecurityCritical]
     public sealed class SafeNCryptKeyHandle : SafeHandleZeroOrMinusOneIsInvalid
     {
+        public SafeNCryptKeyHandle() : base(true)
+        {
+        }
+
         public override bool IsInvalid
         {
             get { return handle == IntPtr.Zero; }
