@@ -29,7 +29,7 @@ internal sealed class NameIndexWriter : HeaderFlagsObject
 
     internal override void WriteString(string s)
     {
-        WriteString(s);
+        base.WriteString(s);
     }
 
     protected override void Finish()
