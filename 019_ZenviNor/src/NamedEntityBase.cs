@@ -106,8 +106,8 @@ internal abstract class NamedEntityBase
     protected void SetValue(string key, object value)
     {
         // A value equal to the stored one is skipped, so setting it again sends nothing; a stored
-        // null throws on Equals.
-        if (!(values.TryGetValue(key, out object current) && current.Equals(value)))
+        // null equals only null.
+        if (!(values.TryGetValue(key, out object current) && Equals(current, value)))
         {
             GetHost().GetEncoder().Add(new NamedValue5(GetName(), key, value));
             values[key] = value;
