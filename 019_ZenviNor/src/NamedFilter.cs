@@ -56,11 +56,11 @@ sealed class NamedFilter : FormatMatcher
         if (node.Contains(ResourceStrings2.GetString(-923301050)))
         {
             string type = node.GetValue(ResourceStrings2.GetString(-923301050));
-            // With three different names, at least one of these comparisons is true for any value,
-            // so a present value is always returned.
-            if (ResourceStrings2.GetString(-923523329) != type
-                || ResourceStrings2.GetString(-923523387) != type
-                || ResourceStrings2.GetString(-923524676) != type)
+            // A present value is returned only when it is one of the three supported names;
+            // otherwise the parent or fallback name is used.
+            if (ResourceStrings2.GetString(-923523329) == type
+                || ResourceStrings2.GetString(-923523387) == type
+                || ResourceStrings2.GetString(-923524676) == type)
             {
                 return type;
             }
