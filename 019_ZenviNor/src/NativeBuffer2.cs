@@ -33,7 +33,9 @@ internal sealed class NativeBuffer2
     [SecuritySafeCritical]
     internal static unsafe void CopyElements<T>(T[] source, int sourceIndex, T[] target, int targetIndex, ulong count) where T : struct
     {
-        int elementSize = Marshal.SizeOf<T>(default(T));
+        int elementSize = typeof(T) == typeof(char) ? sizeof(char)
+            : typeof(T) == typeof(bool) ? sizeof(bool)
+            : Marshal.SizeOf<T>(default(T));
         // Both arrays stay pinned so the collector cannot move them during the native copy.
         // Separate finally blocks release the source even when pinning the target fails.
         GCHandle sourceHandle = GCHandle.Alloc(source, GCHandleType.Pinned);
