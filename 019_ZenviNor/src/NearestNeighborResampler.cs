@@ -32,7 +32,6 @@ internal sealed class NearestNeighborResampler : ResizeLoader
             int xCoordinate = 0;
             int yCoordinate = 0;
             IPartialArgb32PixelLoader nextLoader = GetInnerLoader();
-            int destWidth = GetTargetWidth();
 
             while (state < buffSize)
             {
@@ -61,9 +60,9 @@ internal sealed class NearestNeighborResampler : ResizeLoader
                         int i2 = (int)(yRatio * (xCoordinate + y + dy + 0.5)) - bounds.Top;
                         int srcPos = i1 + i2 * srcWidth;
 
-                        // The buffer is indexed with the target width as its row stride, not with
-                        // the piece width.
-                        int dstPos = yCoordinate + xCoordinate * destWidth;
+                        // The buffer is indexed with the piece width as its row stride, not with
+                        // the target width.
+                        int dstPos = yCoordinate + xCoordinate * dw;
                         buffer.GetIndices()[dstPos] = pixelBuffer[srcPos];
                     }
                 }
