@@ -68,8 +68,9 @@ internal sealed class NodeData : TreeNode9
     public U3dFilterMode GetMode()
     {
         U3dFilterMode mode = 0;
-        // Any nonzero mode bit satisfies this test, so the later branches are never reached.
-        if ((this.flags & 6) != 0)
+        // Only both mode bits together satisfy this test; a single bit falls through to the later
+        // branches.
+        if ((this.flags & 6) == 6)
         {
             mode = U3dFilterMode.OnePointPerspective;
         }
