@@ -113,7 +113,7 @@ internal abstract class NormalGeneratingNode : CodecBase4
         // A near-zero determinant means the points are collinear or repeated and give no unique
         // circle; the midpoint of the first and third points is used and the profile is flagged as
         // extended.
-        if (Math.Abs(determinant) < float.Epsilon)
+        if (Math.Abs(determinant) < float.Epsilon || PointsAreCollinear(first, second, third))
         {
             profile.GetMatrix()[0] = middleFirstThird[0];
             profile.GetMatrix()[1] = middleFirstThird[1];
@@ -127,5 +127,16 @@ internal abstract class NormalGeneratingNode : CodecBase4
         profile.GetMatrix()[0] = CurveGeometry.Determinant(constants, columnY, columnZ) / determinant;
         profile.GetMatrix()[1] = CurveGeometry.Determinant(columnX, constants, columnZ) / determinant;
         profile.GetMatrix()[2] = CurveGeometry.Determinant(columnX, columnY, constants) / determinant;
+    }
+
+    // True when the three points are repeated or lie on one line within float rounding.
+    private static bool PointsAreCollinear(float[] a, float[] b, float[] c)
+    {
+        float ux = b[0] - a[0], uy = b[1] - a[1], uz = b[2] - a[2];
+        float vx = c[0] - a[0], vy = c[1] - a[1], vz = c[2] - a[2];
+        float cx = uy * vz - uz * vy, cy = uz * vx - ux * vz, cz = ux * vy - uy * vx;
+        float crossSquared = cx * cx + cy * cy + cz * cz;
+        float lengthsSquared = (ux * ux + uy * uy + uz * uz) * (vx * vx + vy * vy + vz * vz);
+        return crossSquared <= 1e-12f * lengthsSquared;
     }
 }
