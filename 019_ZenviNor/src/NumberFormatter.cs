@@ -254,8 +254,8 @@ internal sealed class NumberFormatter
     /// <summary>
     /// Cuts to the given number of significant digits by truncation toward zero, not rounding. With
     /// 7 digits, 123.456789 has coefficient 123456789 and scale 6, so length is 8 and magnitude 2.
-    /// One digit is cut, giving 12345678, and the new scale is 7 - 2 = 5, so the result is
-    /// 123.45678.
+    /// Two digits are cut, giving 1234567, and the new scale is 6 - 2 = 4, so the result is
+    /// 123.4567.
     /// </summary>
     private static Decimal RoundToSignificantDigits(double value, int digits)
     {
@@ -282,9 +282,9 @@ internal sealed class NumberFormatter
 
         int magnitude = length - exponent;
         Decimal result;
-        if (length > digits)
+        if (length >= digits)
         {
-            int[] truncatedBits = decimal.GetBits(Math.Truncate(new Decimal(bits[0], bits[1], bits[2], isNegative, (byte)(length - digits))));
+            int[] truncatedBits = decimal.GetBits(Math.Truncate(new Decimal(bits[0], bits[1], bits[2], isNegative, (byte)(length + 1 - digits))));
             Decimal mantissa = new Decimal(truncatedBits[0], truncatedBits[1], truncatedBits[2], false, 0);
             int scale = (Byte)(mantissa.ToString(CultureInfo.InvariantCulture).Length - 1) - magnitude;
             // A negative scale means the kept digits lie left of the point. For 123456789, 1234567
