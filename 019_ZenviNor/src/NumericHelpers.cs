@@ -253,22 +253,22 @@ internal sealed class NumericHelpers
 			ulong difference = (ulong)(*(long*)a - *(long*)b);
 			if (difference != 0UL)
 			{
-				return (int)difference;
+				break;
 			}
 			difference = (ulong)(*(long*)(a + 8) - *(long*)(b + 8));
 			if (difference != 0UL)
 			{
-				return (int)difference;
+				break;
 			}
 			difference = (ulong)(*(long*)(a + 16) - *(long*)(b + 16));
 			if (difference != 0UL)
 			{
-				return (int)difference;
+				break;
 			}
 			difference = (ulong)(*(long*)(a + 24) - *(long*)(b + 24));
 			if (difference != 0UL)
 			{
-				return (int)difference;
+				break;
 			}
 			a += 32;
 			b += 32;
