@@ -67,7 +67,7 @@ internal sealed class NurbsCurve : ShapeFactoryBase
 
 	internal override Span2 CreateBounds()
 	{
-		return new Span2(this.GetKnots()[0], this.GetKnots()[this.GetKnots().Length - 1]);
+		return new Span2(this.GetKnots()[this.GetDegree()], this.GetKnots()[this.GetControlPoints().Length]);
 	}
 
 	/// <summary>
