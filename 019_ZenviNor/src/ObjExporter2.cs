@@ -125,6 +125,10 @@ internal sealed class ObjExporter2 : VisualNode, IEntityVisitor
                 }
                 painters.Add(painter);
             }
+            if (painters.Count == 0)
+            {
+                painters = null;
+            }
         }
         PushState(group);
         if (contours != null)
@@ -194,18 +198,24 @@ internal sealed class ObjExporter2 : VisualNode, IEntityVisitor
                     {
                         PenSettings pen = new PenSettings(fill.GetShape());
                         pen.SetWidth(lineWidth);
+                        int strokeIndex = state.GetSecondIndex();
                         state.SetSecondIndex(GetFillMaterial(group));
                         ExportOutline(pen, outer);
-                        // The stroke material index is reset to -1 afterwards, leaving the outer
+                        // The stroke material index is restored afterwards, leaving the outer
                         // state for later stroke checks.
-                        state.SetSecondIndex(-1);
+                        state.SetSecondIndex(strokeIndex);
                     }
                 }
                 contours.RemoveAt(index);
-                contours.RemoveAt(0);
+                if (contours.Count > 0 && contours[0] == outer)
+                {
+                    contours.RemoveAt(0);
+                    index--;
+                }
+                continue;
             }
-            // The index advances even after two removals. Because index 0 was also removed, the
-            // element that shifted into place is skipped.
+            // The index advances only when nothing was removed, so the element that shifted into
+            // place is still checked.
             index++;
         }
     }
@@ -936,7 +946,6 @@ internal sealed class ObjExporter2 : VisualNode, IEntityVisitor
         Vector3D2[] outer = null;
         Dictionary<Vector3D2[], List<Vector3D2[]>> groups = new Dictionary<Vector3D2[], List<Vector3D2[]>>();
         bool hasOuter = false;
-        int index = 0;
         foreach (Vector3D2[] contour in contours)
         {
             // A lone contour is its own group with no holes, whether closed or not.
@@ -965,6 +974,7 @@ internal sealed class ObjExporter2 : VisualNode, IEntityVisitor
                     else if (PolygonTriangulator.IsContainedIn(outer, contour))
                     {
                         inner = outer;
+                        outer = contour;
                     }
                     if (inner != null)
                     {
@@ -985,12 +995,6 @@ internal sealed class ObjExporter2 : VisualNode, IEntityVisitor
                             groups.Add(outer, new List<Vector3D2[]>());
                         }
                         outer = contour;
-                        // When the last contour starts a new outer, it must be registered here,
-                        // because the loop ends before any later ring would add it.
-                        if (index == contours.Count - 1)
-                        {
-                            groups.Add(outer, new List<Vector3D2[]>());
-                        }
                     }
                 }
             }
@@ -998,7 +1002,10 @@ internal sealed class ObjExporter2 : VisualNode, IEntityVisitor
             {
                 groups.Add(contour, new List<Vector3D2[]> { contour });
             }
-            index++;
+        }
+        if (hasOuter && !groups.ContainsKey(outer))
+        {
+            groups.Add(outer, new List<Vector3D2[]>());
         }
         return groups;
     }
