@@ -88,8 +88,17 @@ internal sealed class ObjImageRenderer : ImageRenderer
                 // indices point into them by position.
                 var t1 = new FaceIndices(face.VertexTextureNormals.Count);
                 var objVertexList = new List<ObjVertex>();
+                var faceNormals = new List<Vector3>();
                 try
                 {
+                    var inRange = true;
+                    foreach (ObjVertexTextureNormalIndex vtn in face.VertexTextureNormals)
+                    {
+                        if (vtn.VertexIndex < 0 || vtn.VertexIndex >= GetObjImage().ObjRoot.Vertices.Count)
+                            inRange = false;
+                    }
+                    if (!inRange)
+                        continue;
                     foreach (ObjVertexTextureNormalIndex textureNormal in face.VertexTextureNormals)
                     {
                         t1.bmwh.Add(shape1.dtbo.Count);
@@ -103,17 +112,13 @@ internal sealed class ObjImageRenderer : ImageRenderer
                             if (textureNormal.NormalIndex >= GetObjImage().ObjRoot.exsu().Count || textureNormal.NormalIndex == -1)
                             {
                                 flag1 = true;
-                                objVertexList.Add(v);
                             }
                             else
                             {
-                                shape1.dtbq.Add(ToVector(GetObjImage().ObjRoot.exsu()[textureNormal.NormalIndex]));
+                                faceNormals.Add(ToVector(GetObjImage().ObjRoot.exsu()[textureNormal.NormalIndex]));
                             }
                         }
-                        else
-                        {
-                            objVertexList.Add(v);
-                        }
+                        objVertexList.Add(v);
                         switch (v)
                         {
                             case ObjVertexColor _:
@@ -124,16 +129,21 @@ internal sealed class ObjImageRenderer : ImageRenderer
                                 break;
                         }
                     }
-                    // Normals already added for the valid corners of this face stay in the list,
-                    // so a face with mixed valid and missing indices adds more normals than
-                    // corners.
+                    // Normals read for the valid corners of this face are kept only when no corner
+                    // lacks one, so each face adds exactly one normal per corner.
                     if (flag1 & flag)
                     {
+                        objVertexList.Reverse();
                         Vector3 normal = ComputeFaceNormal(objVertexList);
                         for (var k = 0; k < t1.bmwh.Count; k++)
                         {
                             shape1.dtbq.Add(normal);
                         }
+                    }
+                    else if (flag)
+                    {
+                        foreach (var n in faceNormals)
+                            shape1.dtbq.Add(n);
                     }
 
                     if (!flag)
