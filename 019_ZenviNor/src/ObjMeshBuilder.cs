@@ -79,6 +79,9 @@ internal sealed class ObjMeshBuilder : RasterizationContextBase
                 System.Collections.Generic.List<ObjVertex> p = new List<ObjVertex>();
                 System.Collections.Generic.List<Vector33> q = new List<Vector33>();
                 System.Collections.Generic.List<int> r = new List<int>();
+                System.Collections.Generic.List<ColorRgba> g = new List<ColorRgba>();
+                System.Collections.Generic.List<Vector33> h = new List<Vector33>();
+                int u = f.Items.Count;
                 try
                 {
                     foreach (ObjVertexTextureNormalIndex ObjVertexTextureNormalIndex in o.VertexTextureNormals)
@@ -86,18 +89,17 @@ internal sealed class ObjMeshBuilder : RasterizationContextBase
                         int i = ObjVertexTextureNormalIndex.VertexIndex;
                         // t and r hold positions in f.Items rather than OBJ vertex indices, so
                         // later lookups address this record's own vertex list.
-                        t.indices.Add(f.Items.Count);
-                        r.Add(f.Items.Count);
+                        t.indices.Add(u + q.Count);
+                        r.Add(u + q.Count);
                         ObjVertex s = GetObjImage().ObjRoot.Vertices[i];
                         Vector33 z = ToVector(s);
-                        f.Items.Add(z);
                         q.Add(z);
                         if (d)
                         {
                             var normalIdx = ObjVertexTextureNormalIndex.NormalIndex;
                             // An index past the normal list or equal to -1 marks the face for a
-                            // computed normal. Any vertices that did resolve keep their file
-                            // normals as well.
+                            // computed normal. The file normals of any vertices that did resolve
+                            // are then not used.
                             if (normalIdx >= GetObjImage().ObjRoot.gfro().Count || normalIdx == -1)
                             {
                                 e = true;
@@ -105,17 +107,24 @@ internal sealed class ObjMeshBuilder : RasterizationContextBase
                             }
                             else
                             {
-                                f.Links.Add(ToVector(GetObjImage().ObjRoot.gfro()[normalIdx]));
+                                h.Add(ToVector(GetObjImage().ObjRoot.gfro()[normalIdx]));
                             }
                         }
                         else p.Add(s);
                         if (s is ObjVertexColor ajv)
                         {
                             ColorRgba an = ToColor(ajv);
-                            f.Notes.Add(an);
+                            g.Add(an);
                         }
-                        else f.Notes.Add(ZenviNor.FileFormats.Obj.ObjImage.gfwb);
+                        else g.Add(ZenviNor.FileFormats.Obj.ObjImage.gfwb);
                     }
+                    foreach (Vector33 qv in q)
+                        f.Items.Add(qv);
+                    foreach (ColorRgba gv in g)
+                        f.Notes.Add(gv);
+                    if (!e)
+                        foreach (Vector33 hv in h)
+                            f.Links.Add(hv);
                     // The computed normal is appended once per face vertex, so Links grows by the
                     // face's vertex count whenever any index fails.
                     if (e && d)
