@@ -104,18 +104,26 @@ internal class ObjectDataReader : ExtendedRecord4
         if (!string.IsNullOrEmpty(GetName()))
         {
             a_byte |= 0x01;
-            WriteString(GetName());
         }
 
         if (!string.IsNullOrEmpty(GetDescription()))
         {
             a_byte |= 0x02;
-            WriteString(GetDescription());
         }
 
         // The flag bits mirror ReadFlags: 0x01 for a name and 0x02 for a description. Empty
         // strings are left out and their bits stay clear.
         dataExtractor.WriteByteBits(a_byte, false);
+
+        if ((a_byte & 0x01) == 0x01)
+        {
+            WriteString(GetName());
+        }
+
+        if ((a_byte & 0x02) == 0x02)
+        {
+            WriteString(GetDescription());
+        }
     }
 
     internal void WriteEntityFlags(int value)
