@@ -43,7 +43,7 @@ internal sealed class ObjectDataReader5 : CodecBase3
             }
         }
 
-        if (isBom)
+        if (isBom && remaining == 0)
         {
             GetHandle().SwitchTo(new EntityTagReader(GetHandle()));
             return;
