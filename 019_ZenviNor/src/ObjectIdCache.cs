@@ -36,6 +36,7 @@ internal sealed class ObjectIdCache
 
     internal byte RegisterId(object value)
     {
+        lock (syncRoot)
         if (!Contains(value))
         {
             // While fewer than 64 entries exist, ids are handed out in order starting at 0.
