@@ -63,7 +63,7 @@ internal sealed class ObjectRecord3 : StyleBase2
 
     public override int GetHashCode()
     {
-        // The items array adds its reference hash, while Equals compares its contents.
-        return ((base.GetHashCode() * 397 ^ ((this.header != null) ? this.header.GetHashCode() : 0)) * 397 ^ (int)this.id) * 397 ^ ((this.items != null) ? this.items.GetHashCode() : 0);
+        // The items array adds a hash of its contents, matching how Equals compares it.
+        return ((base.GetHashCode() * 397 ^ ((this.header != null) ? this.header.GetHashCode() : 0)) * 397 ^ (int)this.id) * 397 ^ ArrayHelper.GetArrayHashCode(this.items);
     }
 }
