@@ -74,9 +74,8 @@ internal sealed class ObjectRecord4 : StyleBase2
             int hashCode = base.GetHashCode();
             hashCode = (hashCode * 397) ^ (pen != null ? pen.GetHashCode() : 0);
             hashCode = (hashCode * 397) ^ (int)flags;
-            // This hashes the array reference, not its contents. Two equal records with different
-            // handle arrays can therefore get different hashes.
-            hashCode = (hashCode * 397) ^ (handles != null ? handles.GetHashCode() : 0);
+            // Handle contents are hashed element by element, matching the comparison in Equals.
+            hashCode = (hashCode * 397) ^ ArrayHelper.GetArrayHashCode(handles);
             return hashCode;
         }
     }
