@@ -62,7 +62,17 @@ internal sealed class ObjectSectionWriter
 
             byte[] compressed = new byte[compressedSize];
             this.stream.Position = pagePosition;
-            this.stream.Read(compressed, 0, (int)compressedSize);
+            int readTotal = 0;
+            while (readTotal < (int)compressedSize)
+            {
+                int count = this.stream.Read(compressed, readTotal, (int)compressedSize - readTotal);
+                if (count <= 0)
+                {
+                    throw new EndOfStreamException("Object section page is truncated.");
+                }
+
+                readTotal += count;
+            }
 
             FlagState3 state = new FlagState3(this.target.GetParentHandle() == 4L, alignedSize);
             byte[] data = state.amhm(compressed, blockCount);
