@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 /// <summary>
 /// Captures every instance field declared on the object's type and all of its base types into a
@@ -70,7 +71,15 @@ internal static class ObjectSnapshotter
                 // keeps its object identity and does not replace the reference.
                 if (i.GetTarget() is TypeEntry)
                 {
-                    Restore(i.GetField().GetValue(obj), (TypeEntry)i.GetTarget());
+                    object current = i.GetField().GetValue(obj);
+                    if (current == null)
+                    {
+                        // The field was cleared after capture, so a fresh object of the captured
+                        // type is restored into.
+                        current = FormatterServices.GetUninitializedObject(((TypeEntry)i.GetTarget()).GetTargetType());
+                        i.GetField().SetValue(obj, current);
+                    }
+                    Restore(current, (TypeEntry)i.GetTarget());
                     continue;
                 }
             }
