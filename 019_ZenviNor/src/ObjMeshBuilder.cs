@@ -103,14 +103,13 @@ internal sealed class ObjMeshBuilder : RasterizationContextBase
                             if (normalIdx >= GetObjImage().ObjRoot.gfro().Count || normalIdx == -1)
                             {
                                 e = true;
-                                p.Add(s);
                             }
                             else
                             {
                                 h.Add(ToVector(GetObjImage().ObjRoot.gfro()[normalIdx]));
                             }
                         }
-                        else p.Add(s);
+                        p.Add(s);
                         if (s is ObjVertexColor ajv)
                         {
                             ColorRgba an = ToColor(ajv);
@@ -129,6 +128,7 @@ internal sealed class ObjMeshBuilder : RasterizationContextBase
                     // face's vertex count whenever any index fails.
                     if (e && d)
                     {
+                        p.Reverse();
                         Vector33 av = ComputeFaceNormal(p);
                         for (int aw = 0; aw < t.indices.Count; aw++)
                             f.Links.Add(av);
