@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 internal static class ObjectGraphSnapshot
 {
@@ -90,7 +91,15 @@ internal static class ObjectGraphSnapshot
             // already references, rather than having that object replaced.
             if (fv.IsReadOnly() && fv.GetInstance() is TypeMemberPair)
             {
-                Restore(fv.GetFieldInfo().GetValue(obj), (TypeMemberPair)fv.GetInstance());
+                object current = fv.GetFieldInfo().GetValue(obj);
+                if (current == null)
+                {
+                    // The field was cleared after capture, so a fresh object of the captured
+                    // type is restored into.
+                    current = FormatterServices.GetUninitializedObject(((TypeMemberPair)fv.GetInstance()).GetTargetType());
+                    fv.GetFieldInfo().SetValue(obj, current);
+                }
+                Restore(current, (TypeMemberPair)fv.GetInstance());
             }
             else
             {
