@@ -97,8 +97,7 @@ internal sealed class ResourceKey3 : KeyBase
 
 	public override int GetHashCode()
 	{
-        // The payload hash uses the array reference, not its contents, so two equal keys with
-        // separate arrays may hash differently.
-        return ((base.GetHashCode() * 397 ^ (owner != null ? owner.GetHashCode() : 0)) * 397 ^ version.GetHashCode()) * 397 ^ (payload != null ? payload.GetHashCode() : 0);
+        // The payload hash is computed from the array's contents, matching SameAs.
+        return ((base.GetHashCode() * 397 ^ (owner != null ? owner.GetHashCode() : 0)) * 397 ^ version.GetHashCode()) * 397 ^ ArrayHelper.GetArrayHashCode(payload);
     }
 }
