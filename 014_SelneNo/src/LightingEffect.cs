@@ -124,8 +124,8 @@ internal sealed class LightingEffect : ColorSetBase
             matrix2.Dispose();
             rectangleF2.X = array[0].X;
             rectangleF2.Y = array[0].Y;
-            rectangleF2.Width = rectangleF2.X + array[1].X;
-            rectangleF2.Height = rectangleF2.Y + array[1].Y;
+            rectangleF2.Width = array[1].X - rectangleF2.X;
+            rectangleF2.Height = array[1].Y - rectangleF2.Y;
             // Pads two kernel units on each side, so the width grows by 4/val. At a scale of 1
             // this is 2 pixels per side.
             rectangleF.X = (float)((double)rectangleF.X - 2.0 / val);
