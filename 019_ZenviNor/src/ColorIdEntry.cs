@@ -10,15 +10,16 @@ internal sealed class ColorIdEntry : LayerObject
 
         // Converts a negative colour id to a positive one when HasNegativeColor is true: -5
         // becomes 5 and -1 becomes 0. Ids of 0 and above pass unchanged.
+        var colorId = GetLayer().ColorId;
         if (HasNegativeColor())
         {
-            if (GetLayer().ColorId < -1)
-                GetLayer().ColorId *= -1;
-            else if (GetLayer().ColorId == -1)
-                GetLayer().ColorId = 0;
+            if (colorId < -1)
+                colorId *= -1;
+            else if (colorId == -1)
+                colorId = 0;
         }
 
-        WriteShortFlagged(GetLayer().ColorId);
+        WriteShortFlagged(colorId);
 
         // The second flagged short is always 0.
         WriteShortFlagged(0);
