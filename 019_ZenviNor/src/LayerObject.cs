@@ -19,20 +19,21 @@ internal class LayerObject : OwnedObjectRecord
     {
         // Hook for subclasses to adjust the layer before its color is written.
         OnBeforeSave();
+        var colorId = GetLayer().ColorId;
         if (HasNegativeColor())
         {
             // Negative color IDs are normalized before writing: below -1 is negated, so -5 becomes
             // 5, and -1 becomes 0.
-            if (GetLayer().ColorId < -1)
+            if (colorId < -1)
             {
-                GetLayer().ColorId *= -1;
+                colorId *= -1;
             }
-            else if (GetLayer().ColorId == -1)
+            else if (colorId == -1)
             {
-                GetLayer().ColorId = 0;
+                colorId = 0;
             }
         }
-        WriteColor(GetLayer().ColorId);
+        WriteColor(colorId);
         return true;
     }
 
