@@ -58,18 +58,19 @@ internal class LayerRecord3 : CadOwnedObjectEntry
     public override bool ShouldWriteChildren()
     {
         this.OnAfterLoad();
+        var colorId = this.GetLayerTable().ColorId;
         if (this.IsColorNegative())
         {
             // Values in [-1, 0) land here; only -1 changes, to 0.
-            if (this.GetLayerTable().ColorId >= -1)
+            if (colorId >= -1)
             {
-                if (this.GetLayerTable().ColorId == -1)
-                    this.GetLayerTable().ColorId = 0;
+                if (colorId == -1)
+                    colorId = 0;
             }
             else
-                this.GetLayerTable().ColorId *= -1;
+                colorId *= -1;
         }
-        reader.ccuy(this.GetLayerTable().ColorId);
+        reader.ccuy(colorId);
         return true;
     }
 
