@@ -36,9 +36,8 @@ internal sealed class CieLabConverter2 : IRasterBlockWriter, IRasterEncoder
 
     public byte[] EncodeRows(int[] pixels, int offset, int count)
     {
-        // Sized for four bytes per pixel, but only three are written, so the last quarter stays
-        // zero.
-        byte[] buff = new byte[count * ChannelShifts.Length];
+        // Sized for the three bytes written per pixel.
+        byte[] buff = new byte[count * 3];
         int cur = 0;
 
         for (int i = 0; i < count; i++)
