@@ -146,8 +146,8 @@ internal sealed class ScaledRegionContext : RgbColorBase
 
         scaled.X = points[0].X;
         scaled.Y = points[0].Y;
-        scaled.Width = scaled.X + points[1].X;
-        scaled.Height = scaled.Y + points[1].Y;
+        scaled.Width = points[1].X - scaled.X;
+        scaled.Height = points[1].Y - scaled.Y;
 
         g.X = (float)(g.X - 2 / actualXResizingMultiplier);
         g.Y = (float)(g.Y - 2 / actualYResizingMultiplier);
