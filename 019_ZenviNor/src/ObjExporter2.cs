@@ -40,6 +40,8 @@ internal sealed class ObjExporter2 : VisualNode, IEntityVisitor
 
     private List<Painter> painters;
 
+    private readonly Stack<List<Painter>> painterStack = new Stack<List<Painter>>();
+
     private readonly FileFormat sourceFormat;
 
     private readonly double precision = 0.01;
@@ -114,6 +116,8 @@ internal sealed class ObjExporter2 : VisualNode, IEntityVisitor
 
     public override void Add2(ShapeGroup group)
     {
+        painterStack.Push(painters);
+        painters = null;
         if (group.Children.Count > 0)
         {
             painters = new List<Painter>();
@@ -174,6 +178,7 @@ internal sealed class ObjExporter2 : VisualNode, IEntityVisitor
         {
             contours = null;
         }
+        painters = painterStack.Count > 0 ? painterStack.Pop() : null;
         PopState(group);
     }
 
@@ -1052,7 +1057,10 @@ internal sealed class ObjExporter2 : VisualNode, IEntityVisitor
             point.SetZ(point.GetZ() * scale);
             points.Add(point);
         }
-        contours.Add(points.ToArray());
+        if (points.Count > 0)
+        {
+            contours.Add(points.ToArray());
+        }
         if (currentRoot != null)
         {
             foreach (KeyValuePair<Vector3D2[], List<Vector3D2[]>> group in GroupContours())
