@@ -1433,11 +1433,10 @@ internal partial class ImageSource : CachedImage3
 
         Size oldSize = channelSize;
         Size newSize = GetSize();
-        int oldArea = oldSize.Width * oldSize.Height;
         int newArea = newSize.Width * newSize.Height;
-        // Only the area is compared, so a 10x20 layer reshaped to 20x10 keeps its bytes as they
-        // are, without being re-laid out row by row.
-        if (oldArea == newArea)
+        // Width and height are compared, so a 10x20 layer reshaped to 20x10 is re-laid out row by
+        // row although its area is the same.
+        if (oldSize.Width == newSize.Width && oldSize.Height == newSize.Height)
         {
             return;
         }
@@ -1499,16 +1498,16 @@ internal partial class ImageSource : CachedImage3
     private void OnEffectsSettingsChanged(object sender, EventArgs e)
     {
         PsdImage2 image = (PsdImage2)GetOwner();
+        List<ChunkDescriptor> infos = new List<ChunkDescriptor>(image.GetAdditionalInfo());
         foreach (ChunkDescriptor info in image.GetAdditionalInfo())
         {
             if (info is PsdImageBlock)
             {
-                RemoveChild(info);
+                infos.Remove(info);
                 break;
             }
         }
 
-        List<ChunkDescriptor> infos = new List<ChunkDescriptor>(image.GetAdditionalInfo());
         infos.Add((PsdImageBlock)sender);
         image.SetAdditionalInfo(infos.ToArray());
     }
