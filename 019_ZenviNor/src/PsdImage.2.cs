@@ -1452,8 +1452,8 @@ internal partial class PsdImage : ImageBase3
 	}
 
 	/// <summary>
-	/// Keeps each channel's pixel buffer in step with the layer size. It runs only when the area
-	/// changes, so a change from 4x2 to 2x4 keeps the old buffers as they are.
+	/// Keeps each channel's pixel buffer in step with the layer size. It runs when the width or
+	/// height changes, so a change from 4x2 to 2x4 re-lays out the buffers too.
 	/// </summary>
 	private void ResizeChannels()
 	{
@@ -1463,12 +1463,11 @@ internal partial class PsdImage : ImageBase3
 		}
 
 		// lastSize starts as an empty Size, so the first call after channels are set always sees
-		// an area change from zero.
+		// a size change from empty.
 		Size previousSize = lastSize;
 		Size currentSize = GetSize();
-		int previousArea = previousSize.Width * previousSize.Height;
 		int currentArea = currentSize.Width * currentSize.Height;
-		if (previousArea == currentArea)
+		if (previousSize.Width == currentSize.Width && previousSize.Height == currentSize.Height)
 		{
 			return;
 		}
@@ -1529,16 +1528,16 @@ internal partial class PsdImage : ImageBase3
 	private void OnHistoryEntryChanged(object sender, EventArgs e)
 	{
 		PsdImage4 container = (PsdImage4)GetContainer();
+		List<ColorItem> annotations = new List<ColorItem>(container.GetAnnotations());
 		foreach (ColorItem block in container.GetAnnotations())
 		{
 			if (block is HistoryEntry)
 			{
-				RemoveBlock(block);
+				annotations.Remove(block);
 				break;
 			}
 		}
 
-		List<ColorItem> annotations = new List<ColorItem>(container.GetAnnotations());
 		annotations.Add((HistoryEntry)sender);
 		container.SetAnnotations(annotations.ToArray());
 	}
