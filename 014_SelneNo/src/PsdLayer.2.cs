@@ -1412,9 +1412,8 @@ internal partial class PsdLayer : RasterCachedImage
         }
         Size oldSize = channelSize;
         Size size = Size;
-        int num = oldSize.Width * oldSize.Height;
         int num2 = size.Width * size.Height;
-        if (num == num2)
+        if (oldSize.Width == size.Width && oldSize.Height == size.Height)
         {
             return;
         }
@@ -1468,7 +1467,9 @@ internal partial class PsdLayer : RasterCachedImage
         {
             if (resource is RecordTable)
             {
-                RemoveResource(resource);
+                List<ImageHeaderBase> rest = new List<ImageHeaderBase>(psdImage.GetLayerAdditionalInfo());
+                rest.Remove(resource);
+                psdImage.SetLayerAdditionalInfo(rest.ToArray());
                 break;
             }
         }
