@@ -1486,9 +1486,8 @@ internal partial class PsdLayer : RasterCachedImage
         {
             return;
         }
-        int channelLength = channelDataSize.Width * channelDataSize.Height;
         int newChannelLength = Width * Height;
-        if (channelLength == newChannelLength)
+        if (channelDataSize.Width == Width && channelDataSize.Height == Height)
         {
             return;
         }
