@@ -16,7 +16,7 @@ internal sealed class SymbolTableBuilder
 
         table.SetInputTable(new ushort[glyphCount]);
 
-        ushort maxValue;
+        int maxValue;
 
         // Offsets 0 to 2 select a built-in mapping service; larger offsets point at a table stored
         // in the data.
