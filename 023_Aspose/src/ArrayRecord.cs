@@ -79,10 +79,24 @@ internal sealed class ArrayRecord : WrapperBase
 
     public override int GetHashCode()
     {
-        // Combines the parts with a multiply-by-397 and XOR chain; null arrays contribute 0.
+        // Combines the parts with a multiply-by-397 and XOR chain; arrays enter by their elements,
+        // as Equals compares them, and null arrays contribute 0.
         return ((base.GetHashCode() * 397
             ^ (int)this.count) * 397
-            ^ (this.items != null ? this.items.GetHashCode() : 0)) * 397
-            ^ (this.data != null ? this.data.GetHashCode() : 0);
+            ^ ContentHash(this.items)) * 397
+            ^ ContentHash(this.data);
+    }
+
+    private static int ContentHash<T>(T[] array)
+    {
+        int hash = 0;
+        if (array != null)
+        {
+            foreach (T item in array)
+            {
+                hash = unchecked(hash * 397 ^ (item != null ? item.GetHashCode() : 0));
+            }
+        }
+        return hash;
     }
 }
