@@ -614,19 +614,16 @@ internal sealed class DropShadowEffect : IDrawingState
                     if (items[i].GetHeader().GetString2().Equals(ResourceStrings2.GetString(-923666769)))
                     {
                         EntityGroup3 colorValues = (EntityGroup3)items[i];
+                        index = 0;
                         for (int count = Math.Min(colorValues.GetChildren().Length, r.Length), n = 0; n < count; n++)
                         {
-                            // A slot that is not a matching point stays zero but is still passed
-                            // to the fill.
-                            r[n] = g[n] = b[n] = 0;
+                            // Matched points are stored packed at index, so an entry that is not
+                            // a point leaves no slot.
+                            r[index] = g[index] = b[index] = 0;
                             if (colorValues.GetChildren()[n] is PsdResourceBlock tdSys)
                             {
                                 if (tdSys.GetNestedData().GetString2().Equals(ResourceStrings2.GetString(-923792099)))
                                 {
-                                    // index counts only the matched points, not the slot
-                                    // positions. So when a slot is skipped, the arrays become
-                                    // sparse relative to this count.
-                                    index++;
                                     ContainerSegment[] values = tdSys.GetChildren();
                                     for (int valueCount = values.Length, k = 0; k < valueCount; k++)
                                     {
@@ -634,21 +631,22 @@ internal sealed class DropShadowEffect : IDrawingState
                                         if (gt.GetHeader().GetString2().Equals(ResourceStrings2.GetString(-923675002)))
                                         {
                                             ScaleRecord real = (ScaleRecord)gt;
-                                            r[n] = (byte)real.GetScale();
+                                            r[index] = (byte)real.GetScale();
                                         }
                                         else if (gt.GetHeader().GetString2().Equals(ResourceStrings2.GetString(-923792783)))
                                         {
                                             ScaleRecord real = (ScaleRecord)gt;
-                                            g[n] = (byte)real.GetScale();
+                                            g[index] = (byte)real.GetScale();
                                         }
                                         else if (gt.GetHeader().GetString2().Equals(ResourceStrings2.GetString(-923791646)))
                                         {
                                             ExtensionBlock bln = (ExtensionBlock)gt;
                                             // The flag is inverted, so an enabled flag is stored
                                             // as 0 and a disabled one as 1.
-                                            b[n] = (byte)(bln.GetEnabled() ? 0 : 1);
+                                            b[index] = (byte)(bln.GetEnabled() ? 0 : 1);
                                         }
                                     }
+                                    index++;
                                 }
                             }
                         }
