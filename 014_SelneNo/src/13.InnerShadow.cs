@@ -642,18 +642,18 @@ internal sealed class ShadowEffect : EffectDescriptor
                     if (contourBlocks[j].GetKeyName().GetClassName().Equals(StringDecoder.DecodeString(312979168)))
                     {
                         ContainerRecord curve = (ContainerRecord)contourBlocks[j];
+                        pointCount = 0;
                         // At most 256 curve entries are read.
                         int curveLength = System.Math.Min(curve.Types.Length, inputs.Length);
                         for (int k = 0; k < curveLength; ++k)
                         {
-                            inputs[k] = 0;
-                            outputs[k] = 0;
-                            corners[k] = 0;
+                            inputs[pointCount] = 0;
+                            outputs[pointCount] = 0;
+                            corners[pointCount] = 0;
                             if ((object)curve.Types[k] is ClassDefinition point)
                             {
                                 if (point.GetClassId().GetClassName().Equals(StringDecoder.DecodeString(312981279)))
                                 {
-                                    ++pointCount;
                                     KeyedStreamBlock[] pointFields = point.GetStructures();
                                     int fieldCount = pointFields.Length;
                                     for (int n = 0; n < fieldCount; ++n)
@@ -663,21 +663,22 @@ internal sealed class ShadowEffect : EffectDescriptor
                                         {
                                             NumericAttribute inputValue = (NumericAttribute)field;
                                             // Input and output are stored as bytes, 0–255.
-                                            inputs[k] = (byte)inputValue.GetValue();
+                                            inputs[pointCount] = (byte)inputValue.GetValue();
                                         }
                                         else if (field.GetKeyName().GetClassName().Equals(StringDecoder.DecodeString(312980131)))
                                         {
                                             NumericAttribute outputValue = (NumericAttribute)field;
-                                            outputs[k] = (byte)outputValue.GetValue();
+                                            outputs[pointCount] = (byte)outputValue.GetValue();
                                         }
                                         else if (field.GetKeyName().GetClassName().Equals(StringDecoder.DecodeString(312981266)))
                                         {
                                             BoolRecord continuity = (BoolRecord)field;
                                             // The corner flag is the inverse of continuity: a
                                             // continuous point gives 0, a sharp one gives 1.
-                                            corners[k] = (byte)(1 - (continuity.GetFlag() ? 1 : 0));
+                                            corners[pointCount] = (byte)(1 - (continuity.GetFlag() ? 1 : 0));
                                         }
                                     }
+                                    ++pointCount;
                                 }
                             }
                         }
