@@ -424,31 +424,32 @@ internal sealed class InnerShadowEffect : IBitmapRenderer {
                     for (itemIndex = 0; itemIndex < itemCount; itemIndex++) {
                         if (contourItems[itemIndex].GetHandler().GetText().Equals(StringTable.GetString(1522722865))) {
                             curve = (ChildContainerRecord)contourItems[itemIndex];
+                            pointCount = 0;
                             int pointTotal, fieldCount;
                             EmfPlusDoubleRecord inputValue, outputValue;
                             FillStyleRecord continuityFlag;
                             for (pointTotal = curve.Children.Length, pointIndex = 0; pointIndex < pointTotal; pointIndex++) {
-                                inputs[pointIndex] = 0;
-                                outputs[pointIndex] = 0;
-                                corners[pointIndex] = 0;
+                                inputs[pointCount] = 0;
+                                outputs[pointCount] = 0;
+                                corners[pointCount] = 0;
                                 if (curve.Children[pointIndex] is NamedGroupRecord) {
                                     point = (NamedGroupRecord)curve.Children[pointIndex];
                                     if (point.PrimaryData().GetText().Equals(StringTable.GetString(1522721170))) {
-                                        pointCount++;
                                         pointFields = point.GetChildren();
                                         for (fieldCount = pointFields.Length, fieldIndex = 0; fieldIndex < fieldCount; fieldIndex++) {
                                             field = pointFields[fieldIndex];
                                             if (field.GetHandler().GetText().Equals(StringTable.GetString(1522714677))) {
                                                 inputValue = (EmfPlusDoubleRecord)field;
-                                                inputs[pointIndex] = (byte)inputValue.GetWeight();
+                                                inputs[pointCount] = (byte)inputValue.GetWeight();
                                             } else if (field.GetHandler().GetText().Equals(StringTable.GetString(1522722038))) {
                                                 outputValue = (EmfPlusDoubleRecord)field;
-                                                outputs[pointIndex] = (byte)outputValue.GetWeight();
+                                                outputs[pointCount] = (byte)outputValue.GetWeight();
                                             } else if (field.GetHandler().GetText().Equals(StringTable.GetString(1522721159))) {
                                                 continuityFlag = (FillStyleRecord)field;
-                                                corners[pointIndex] = (byte)(continuityFlag.GetFlag() ? 0 : 1);
+                                                corners[pointCount] = (byte)(continuityFlag.GetFlag() ? 0 : 1);
                                             }
                                         }
+                                        pointCount++;
                                     }
                                 }
                             }
