@@ -555,19 +555,19 @@ internal sealed class DropShadowEffect : IBitmapRenderer
                     if (curveItems[j].GetHandler().GetText().Equals(StringTable.GetString(1522722865)))
                     {
                         ChildContainerRecord curve = (ChildContainerRecord)curveItems[j];
+                        pointCount = 0;
 
                         for (int k = 0, pointTotal = Math.Min(curve.Children.Length, inputs.Length); k < pointTotal; k++)
                         {
-                            inputs[k] = 0;
-                            outputs[k] = 0;
-                            corners[k] = 0;
+                            inputs[pointCount] = 0;
+                            outputs[pointCount] = 0;
+                            corners[pointCount] = 0;
 
                             object entry = curve.Children[k];
                             NamedGroupRecord point = entry as NamedGroupRecord;
 
                             if (point != null && point.PrimaryData().GetText().Equals(StringTable.GetString(1522721170)))
                             {
-                                pointCount++;
                                 WmfObjectBase[] fields = point.GetChildren();
 
                                 for (int m = 0, fieldCount = fields.Length; m < fieldCount; m++)
@@ -577,17 +577,18 @@ internal sealed class DropShadowEffect : IBitmapRenderer
 
                                     if (fieldKey.Equals(StringTable.GetString(1522714677)))
                                     {
-                                        inputs[k] = (byte)((EmfPlusDoubleRecord)field).GetWeight();
+                                        inputs[pointCount] = (byte)((EmfPlusDoubleRecord)field).GetWeight();
                                     }
                                     else if (fieldKey.Equals(StringTable.GetString(1522722038)))
                                     {
-                                        outputs[k] = (byte)((EmfPlusDoubleRecord)field).GetWeight();
+                                        outputs[pointCount] = (byte)((EmfPlusDoubleRecord)field).GetWeight();
                                     }
                                     else if (fieldKey.Equals(StringTable.GetString(1522721159)))
                                     {
-                                        corners[k] = (byte)(((FillStyleRecord)field).GetFlag() ? 0 : 1);
+                                        corners[pointCount] = (byte)(((FillStyleRecord)field).GetFlag() ? 0 : 1);
                                     }
                                 }
+                                pointCount++;
                             }
                         }
 
