@@ -33,7 +33,10 @@ internal sealed class IntHashTable
 
     public void Clear()
     {
-        slots = null;
+        if (slots != null)
+        {
+            System.Array.Clear(slots, 0, slots.Length);
+        }
     }
 
     public bool Contains(int value)
