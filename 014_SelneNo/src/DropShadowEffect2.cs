@@ -686,14 +686,15 @@ internal sealed class DropShadowEffect2 : EffectDescriptor
 				if (transferItems[itemIndex].GetKeyName().GetClassName().Equals(StringDecoder.DecodeString(312979168)))
 				{
 					ContainerRecord curve = (ContainerRecord)(object)transferItems[itemIndex];
+					pointCount = 0;
 					int curveLength;
 					for (curveLength = System.Math.Min(curve.Types.Length, inputs.Length), pointIndex = 0; pointIndex < curveLength; pointIndex++)
 					{
-						// A slot is reset before any check, so a skipped entry leaves zeros but
-						// does not add to pointCount.
-						inputs[pointIndex] = 0;
-						outputs[pointIndex] = 0;
-						corners[pointIndex] = 0;
+						// Matched points are stored packed at pointCount, so a skipped entry
+						// leaves no slot.
+						inputs[pointCount] = 0;
+						outputs[pointCount] = 0;
+						corners[pointCount] = 0;
 						if (!((object)curve.Types[pointIndex] is ClassDefinition))
 						{
 							continue;
@@ -703,7 +704,6 @@ internal sealed class DropShadowEffect2 : EffectDescriptor
 						{
 							continue;
 						}
-						pointCount++;
 						KeyedStreamBlock[] pointFields = point.GetStructures();
 						for (int fieldCount = pointFields.Length, fieldIndex = 0; fieldIndex < fieldCount; fieldIndex++)
 						{
@@ -711,21 +711,22 @@ internal sealed class DropShadowEffect2 : EffectDescriptor
 							if (field.GetKeyName().GetClassName().Equals(StringDecoder.DecodeString(312971065)))
 							{
 								NumericAttribute inputValue = (NumericAttribute)(object)field;
-								inputs[pointIndex] = (byte)inputValue.GetValue();
+								inputs[pointCount] = (byte)inputValue.GetValue();
 							}
 							else if (field.GetKeyName().GetClassName().Equals(StringDecoder.DecodeString(312980131)))
 							{
 								NumericAttribute outputValue = (NumericAttribute)(object)field;
-								outputs[pointIndex] = (byte)outputValue.GetValue();
+								outputs[pointCount] = (byte)outputValue.GetValue();
 							}
 							else if (field.GetKeyName().GetClassName().Equals(StringDecoder.DecodeString(312981266)))
 							{
 								BoolRecord smoothValue = (BoolRecord)field;
 								// The corner flag is the inverse of the smooth flag: smooth true
 								// gives 0.
-								corners[pointIndex] = (byte)(1 - (smoothValue.GetFlag() ? 1 : 0));
+								corners[pointCount] = (byte)(1 - (smoothValue.GetFlag() ? 1 : 0));
 							}
 						}
+						pointCount++;
 					}
 					// The table is passed by ref and stored again, so a replacement array is kept.
 					// A later curve entry rebuilds it again.
