@@ -137,7 +137,7 @@ internal sealed class ColorMapBuilder
 
         // The inverse table is sized as the largest primary value plus one, so every primary value
         // is a valid index.
-        ushort maxValue = 0;
+        int maxValue = 0;
 
         for (int i = 0; i < cp; i++)
         {
