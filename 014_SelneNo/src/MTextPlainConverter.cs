@@ -43,7 +43,7 @@ internal static partial class MTextPlainConverter
     }
     /// <summary>
     /// Splits text into one fragment per word, each a clone of the style in force when the word
-    /// ended. Plain characters gather in pending, and every code, brace or '%%v' flushes them
+    /// ended. Plain characters gather in pending, and every code, brace or '%%u' flushes them
     /// first, so each fragment keeps the style that was active while it was typed.
     /// </summary>
     public static List<TextRunStyle> ParseFragments(string text, TextRunStyle baseStyle, bool parseCodes)
@@ -92,7 +92,7 @@ internal static partial class MTextPlainConverter
                 if (next == '%')
                 {
                     afterNext = text[Math.Min(index + 2, text.Length - 1)];
-                    if (afterNext == 'v')
+                    if (afterNext == 'U' || afterNext == 'u')
                     {
                         if (!string.IsNullOrEmpty(pending))
                         {
@@ -606,17 +606,17 @@ internal static partial class MTextPlainConverter
         }
     }
     /// <summary>
-    /// For codes, the number lies between the two-character prefix and a trailing part of one
-    /// character, or two when the factor suffix is present. A 6-character code without the suffix
-    /// yields Substring(2, 3). With the factor suffix the result scales current, so current 2 and
-    /// value 1.5 give 3. A parse failure returns current.
+    /// For codes, the number follows the two-character prefix, without a closing ';', or without
+    /// the two characters of the factor suffix when it is present. "\H1.5;" and "\H1.5" both yield
+    /// 1.5. With the factor suffix the result scales current, so current 2 and value 1.5 give 3.
+    /// A parse failure returns current.
     /// </summary>
     private static float ParseValue(string text, float current, bool isPlainNumber)
     {
         bool isFactor = text.EndsWith(StringDecoder.DecodeString(312958529));
         float value;
         // A fixed NumberFormatInfo keeps parsing independent of the current culture.
-        if (!float.TryParse(isPlainNumber ? text : text.Substring(2, text.Length - (isFactor ? 4 : 3)), System.Globalization.NumberStyles.Float, new System.Globalization.NumberFormatInfo
+        if (!float.TryParse(isPlainNumber ? text : text.Substring(2, text.Length - (isFactor ? 4 : 2)).TrimEnd(';'), System.Globalization.NumberStyles.Float, new System.Globalization.NumberFormatInfo
         {
             NumberDecimalSeparator = StringDecoder.DecodeString(312690100)
         }, out value))
