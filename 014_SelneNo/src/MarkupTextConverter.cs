@@ -55,7 +55,7 @@ internal static class MarkupTextConverter
             if (ch == '%' && next == '%')
             {
                 char code = text[Math.Min(i + 2, text.Length - 1)];
-                if (code == 'v' && !string.IsNullOrEmpty(pending))
+                if ((code == 'U' || code == 'u') && !string.IsNullOrEmpty(pending))
                 {
                     segments.AddRange(CreateSegments(style, ref pending));
                 }
@@ -475,7 +475,7 @@ internal static class MarkupTextConverter
         var format = new NumberFormatInfo { NumberDecimalSeparator = StringTable.GetString(1522932884) };
         float parsed;
 
-        if (float.TryParse(isRawValue ? value : value.Substring(2, value.Length - (isRelative ? 4 : 3)), NumberStyles.Float, format, out parsed))
+        if (float.TryParse(isRawValue ? value : value.Substring(2, value.Length - (isRelative ? 4 : 2)).TrimEnd(';'), NumberStyles.Float, format, out parsed))
         {
             if (!isRelative)
             {
