@@ -41,17 +41,10 @@ internal sealed class CadMTextWriter : LockPositionEntity
 		hook.GetObjectReader().WritePlotStyleSetting(0);
 		hook.GetObjectReader().WriteMaterialSetting(0, 0, false, false, false);
 
-		// A hidden MText writes 61. Any value over 60 stops the write, so only that header is
-		// emitted.
-		short visible = mtext.Visible == 0 ? (short)61 : (short)1;
+		// A visible MText writes 0 and a hidden one 1.
+		short visible = mtext.Visible == 0 ? (short)0 : (short)1;
 
 		hook.WriteSmallInt(visible);
-
-		// Early return: nothing after the visibility value is written for hidden text.
-		if (visible > 60)
-		{
-			return;
-		}
 
 		hook.GetObjectReader().WriteLineWeight(LengthCodec.FromLength(mtext.LineWeight));
 
