@@ -804,7 +804,7 @@ internal sealed class PageView : IRecordBuffer, IDocumentState
 
         ScaledItem inv_p = null;
         // A paper name is used only when no index was given. A custom width and height apply only
-        // when neither the index nor the name resolved, and that path does not set pageChanged.
+        // when neither the index nor the name resolved.
         if (a.GetPaperIndex() < 0 && a.GetPaperName() != null)
         {
             inv_p = PaperSizeRegistry.FindPaperSize(a.GetPaperName(), orientation);
@@ -818,7 +818,12 @@ internal sealed class PageView : IRecordBuffer, IDocumentState
         }
 
         if (a.GetPaperIndex() < 0 && inv_p == null && a.GetPaperWidth() > 0 && a.GetPaperHeight() > 0)
+        {
             paperSize = PaperSizeRegistry.CreatePaperSize(a.GetPaperWidth(), a.GetPaperHeight(), a.GetPaperName(), orientation);
+            canvas.Apply(paperSize);
+            changed = true;
+            pageChanged = true;
+        }
 
         if (a.GetMediaType() >= 0)
         {
