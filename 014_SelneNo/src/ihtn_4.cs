@@ -689,7 +689,7 @@ internal sealed class MappedArrayAccessor<T> : DataStream<T> where T : struct
     {
         // This check runs before either transfer path, so the stream fallback keeps the same
         // capacity limit.
-        if (index + (data.Length * TypeIdCache<T>.Id) > file.GetDataLength())
+        if (this.blockSize * index + ((long)data.Length * TypeIdCache<T>.Id) > file.GetDataLength())
         {
             throw new ArgumentOutOfRangeException(nameof(index), "Data exceeds capacity, specify a smaller length.");
         }
