@@ -80,9 +80,11 @@ internal sealed class TristripsConverter : ColladaReaderBase
 				path.SetClosed(true);
 				group.AddChild(path);
 				path.AddChild(sequence);
-				// The same group is added once per triangle, so the container holds it N-2 times
-				// for an N-index strip.
-				container.AddChild(group);
+				// The group is added with the strip's first triangle, once per strip.
+				if (vertex == 2uL)
+				{
+					container.AddChild(group);
+				}
 			}
 		}
 	}
