@@ -329,10 +329,10 @@ internal sealed class RasterRleCompressor : ScaleEncoderBase
                         cache.Add(context.Pixels[position + j]);
                     }
                 }
-                else
+
                 {
-                    // Without a cache, the covered positions are skipped in the hash chain, capped
-                    // at Length - 1.
+                    // The covered positions are added to the hash chain, with or without a cache,
+                    // capped at Length - 1.
                     int end = length < context.Length - 1 - position ? length : context.Length - 1 - position;
                     for (int j = 0; j < end; j++)
                     {
