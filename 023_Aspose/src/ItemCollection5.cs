@@ -122,8 +122,7 @@ internal sealed class ItemCollection5 : IList<Record4>
         return ContentEquals((ItemCollection5) obj);
     }
     /// <summary>
-    /// The hash comes from the inner list instance, not its contents, so two collections that are
-    /// Equals can still hash differently.
+    /// The hash is built from the items in order, so two collections that are Equals hash alike.
     /// </summary>
     public override int GetHashCode()
     {
@@ -131,6 +130,11 @@ internal sealed class ItemCollection5 : IList<Record4>
         {
             return 0;
         }
-        return items.GetHashCode();
+        int hash = 0;
+        foreach (Record4 item in items)
+        {
+            hash = unchecked(hash * 397 ^ (item != null ? item.GetHashCode() : 0));
+        }
+        return hash;
     }
 }
