@@ -139,6 +139,9 @@ internal sealed class ItemList : IList<Record>, ICollection<Record>, IEnumerable
     {
       if (this.items == null)
         return 0;
-      return this.items.GetHashCode();
+      int hash = 0;
+      foreach (Record item in this.items)
+        hash = unchecked(hash * 397 ^ (item != null ? item.GetHashCode() : 0));
+      return hash;
     }
   }
