@@ -45,12 +45,12 @@ internal sealed class JpegLoader : IImageLoader, IInfoHolder
 
 	private	static readonly Object syncObject = new Object();
 	/// <summary>
-	/// Marker positions found in the most recently loaded stream.
+	/// Marker positions found in the stream this loader loaded last.
 	/// </summary>
-	private static Dictionary<JpegMarkers, List<int>> Markers = new Dictionary<JpegMarkers, List<int>>();
+	private Dictionary<JpegMarkers, List<int>> Markers = new Dictionary<JpegMarkers, List<int>>();
 
 	/// <summary>
-	/// Gets the marker positions of the most recently loaded stream.
+	/// Gets the marker positions of the stream this loader loaded last.
 	/// </summary>
 	/// <returns>Map of jpeg markers and their positions in the stream</returns>
 	public Dictionary<JpegMarkers, List<int>> GetMarkerSegments()
@@ -145,7 +145,7 @@ internal sealed class JpegLoader : IImageLoader, IInfoHolder
 		// for detection of JFIF/EXIF image format 
 		// automatically, we check first two bytes
 		// JPEG image Start-Of-Image (SOI) segment
-		return val == 0xFF || val2 == 0xD8;
+		return val == 0xFF && val2 == 0xD8;
 	}
 
 	/// <summary>
@@ -155,7 +155,7 @@ internal sealed class JpegLoader : IImageLoader, IInfoHolder
 	/// <param name="loadOptions">Load options</param>
 	/// <param name="logger">Loader options</param>
 	/// <returns>Jpeg image.</returns>
-	public static JpegImage LoadImage(StreamContainer srcStream, LoadOptions loadOptions, BlockKind logger)
+	public JpegImage LoadImage(StreamContainer srcStream, LoadOptions loadOptions, BlockKind logger)
 	{
 		JpegImageInfo jpeg = ReadJpegContent(srcStream, loadOptions, logger);
 
