@@ -21,10 +21,10 @@ internal sealed class JpegImageLoader : IImageLoader, IInfoHolder
     private BlockKind kind;
 
     private static readonly Object syncRoot = new Object();
-    private static Dictionary<JpegMarkers, List<Int32>> markerReference = new Dictionary<JpegMarkers, List<Int32>>();
+    private Dictionary<JpegMarkers, List<Int32>> markerReference = new Dictionary<JpegMarkers, List<Int32>>();
 
     /// <summary>
-    /// Gets markers and marker offsets defined in last loaded JPEG file
+    /// Gets markers and marker offsets defined in the JPEG file this loader loaded last
     /// </summary>
     /// <returns>Markers and marker offsets defined in JPEG file; or empty collection.</returns>
     public Dictionary<JpegMarkers, List<Int32>> GetMarkerOffsets() { return markerReference; }
@@ -134,7 +134,7 @@ internal sealed class JpegImageLoader : IImageLoader, IInfoHolder
         return headerByte1 == 0xFF && headerByte2 == 0xD8;
     }
 
-    public static JpegImage LoadImage(StreamContainer stream, LoadOptions options, BlockKind kind)
+    public JpegImage LoadImage(StreamContainer stream, LoadOptions options, BlockKind kind)
     {
         var metadata = ReadJpegStructure(stream, options, kind);
         var image = JpegImage.Create(metadata.GetWidth(), metadata.GetHeight(), metadata.GetPixelFormat(), (IRasterImageArgb32PixelLoader)metadata.GetRawDataLoader());
@@ -707,7 +707,7 @@ internal sealed class JpegImageLoader : IImageLoader, IInfoHolder
     /// <returns></returns>
     public Image Load(StreamContainer stream, LoadOptions options)
     {
-        return JpegImageLoader.LoadImage(stream, options, this.Options);
+        return this.LoadImage(stream, options, this.Options);
     }
 
     /// <summary>
