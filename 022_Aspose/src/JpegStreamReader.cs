@@ -107,6 +107,7 @@ internal class JpegStreamReader : ISynchronizable
         if (this.bytesRead <= 0)
         {
             this.bufferRemaining = 0;
+            this.bufferPosition = 0;
             return false;
         }
 
