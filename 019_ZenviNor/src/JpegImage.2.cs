@@ -645,7 +645,7 @@ while (flag)
                 try
                 {
                     operation = pixelStream;
-                    bool hasTransparentColor = source.HasTransparentColor();
+                    bool hasTransparentColor = source.HasTransparentColor() && source.HasBackgroundColor();
                     Color color;
                     if (hasTransparentColor)
                     {
@@ -653,8 +653,7 @@ while (flag)
                         int transparent = color.ToArgb();
                         color = source.GetBackgroundColor();
                         // This maps the source's transparent colour to its background colour
-                        // before encoding. Unlike the other encoders, this one does not check
-                        // HasBackgroundColor first.
+                        // before encoding, only when the source also reports a background colour.
                         operation = new BackgroundFilter(transparent, color.ToArgb(), operation);
                     }
                     bool fillAlpha = source.HasAlpha() && jpegOptions.GetFillTransparent();
