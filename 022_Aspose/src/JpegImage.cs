@@ -1621,9 +1621,11 @@ internal sealed class JpegImage : RasterCachedImage
                                 srcDataLoader =
                                     loader;
                             // The transparent key colour is replaced by the background colour,
-                            // because JPEG has no transparency.
+                            // when the image has one, because JPEG has no transparency.
                             if (image.
-                                    HasTransparentColor)
+                                    HasTransparentColor &&
+                                image.
+                                    HasBackgroundColor)
                             {
                                 var
                                     srcTransparentColor =
@@ -1876,8 +1878,8 @@ internal sealed class JpegImage : RasterCachedImage
                     {
                         argb32PixelLoader =
                             loader;
-                        // Unlike the baseline path, the key colour is replaced only when the image
-                        // also has a background colour.
+                        // The key colour is replaced only when the image also has a background
+                        // colour.
                         if (image.
                                 HasTransparentColor &&
                             image.
