@@ -425,7 +425,7 @@ internal sealed partial class JpegCompressor : DisposableObject
 		if (scan.Components.Length == 1)
 		{
 			encoderState.GetColorMap().McusInRow = encoderState.GetColorMap().X;
-			encoderState.SetMode(encoderState.GetColorMap().ComponentInfos[scan.Components[0]].VerticalSamplingFactor);
+			encoderState.SetMode(encoderState.GetColorMap().Y);
 			encoderState.GetColorMap().ComponentInfos[scan.Components[0]].MCUWidth = 1;
 			encoderState.GetColorMap().ComponentInfos[scan.Components[0]].MCUHeight = 1;
 			scan.MCUMembership = new int[1];
