@@ -514,8 +514,7 @@ internal sealed partial class JpegFrameEncoder : DisposableObject
         {
             encoderState.GetQuantizationTable()
                 .SetOriginY(encoderState.GetQuantizationTable().GetWidth());
-            encoderState.SetSampleWidth(
-                encoderState.GetQuantizationTable().GetChannels()[scan.componentIds[0]].NibblesLow());
+            encoderState.SetSampleWidth(encoderState.GetQuantizationTable().GetHeight());
             encoderState.GetQuantizationTable()
                 .GetChannels()[scan.componentIds[0]].SetDepth(1);
             encoderState.GetQuantizationTable()
