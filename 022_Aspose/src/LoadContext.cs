@@ -675,7 +675,7 @@ internal sealed partial class LoadContext : DisposableObject
         if (scan.componentIds.Length == 1)
         {
             this._parameters.GetQuantization().SetHeight(this._parameters.GetQuantization().GetXOffset());
-            this._parameters.SetSpectralEnd(this._parameters.GetQuantization().GetEntries()[scan.componentIds[0]].GetPackedLow());
+            this._parameters.SetSpectralEnd(this._parameters.GetQuantization().GetYOffset());
             this._parameters.GetQuantization().GetEntries()[scan.componentIds[0]].SetExtent(1);
             this._parameters.GetQuantization().GetEntries()[scan.componentIds[0]].SetEnd(1);
             scan.SetDcPredictors(new int[1]);
