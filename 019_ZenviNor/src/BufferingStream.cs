@@ -55,7 +55,7 @@ internal sealed class BufferingStream : Stream
 	{
 		get
 		{
-			return this.baseStream.CanSeek;
+			return false;
 		}
 	}
 
