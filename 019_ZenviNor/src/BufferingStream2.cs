@@ -83,7 +83,7 @@ internal sealed class BufferingStream2 : Stream, IDisposable
 
 	public override bool CanRead => stream.CanRead;
 
-	public override bool CanSeek => stream.CanSeek;
+	public override bool CanSeek => false;
 
 	public override bool CanWrite => stream.CanWrite;
 
