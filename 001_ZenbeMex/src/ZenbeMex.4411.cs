@@ -225,7 +225,7 @@ internal sealed class LimitedStream : System.IO.Stream
         innerStream.Write(buffer, offset, count);
     }
     public override bool CanRead { get { return innerStream.CanRead; } }
-    public override bool CanSeek { get { return innerStream.CanSeek; } }
+    public override bool CanSeek { get { return false; } }
     public override bool CanWrite { get { return innerStream.CanWrite; } }
     public override void Flush() { innerStream.Flush(); }
     /// <summary>
