@@ -129,7 +129,7 @@ internal sealed class BoundedStream : System.IO.Stream
     {
         get
         {
-            return innerStream.CanSeek;
+            return false;
         }
     }
 
