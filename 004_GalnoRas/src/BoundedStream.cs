@@ -93,7 +93,7 @@ internal sealed class BoundedStream : Stream
 
 	public override bool CanRead => baseStream.CanRead;
 
-	public override bool CanSeek => baseStream.CanSeek;
+	public override bool CanSeek => false;
 
 	public override bool CanWrite => baseStream.CanWrite;
 
