@@ -80,7 +80,7 @@ public override bool CanSeek
 {
 get
 {
-return stream.CanSeek;
+return false;
 }
 }
 
