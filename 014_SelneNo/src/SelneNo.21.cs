@@ -40,7 +40,7 @@ internal sealed class ChecksumStream : System.IO.Stream
     {
         get
         {
-            return this.iinnerStream.CanSeek;
+            return false;
         }
     }
 
