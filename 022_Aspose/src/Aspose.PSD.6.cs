@@ -255,7 +255,7 @@ internal sealed class LimitedStream : System.IO.Stream, System.IDisposable {
 
     public override bool CanSeek {
         get {
-            return stream.CanSeek;
+            return false;
         }
     }
 
