@@ -74,7 +74,7 @@ internal sealed class LengthLimitedStream : Stream
     /// <value>
     /// Value is <b>true</b> if seeking is supported; otherwise, <b>false</b>.
     /// </value>
-    public override bool CanSeek => stream.CanSeek;
+    public override bool CanSeek => false;
 
     /// <summary>
     /// Gets a value indicating whether the stream can be written.
