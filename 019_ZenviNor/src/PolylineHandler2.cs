@@ -81,9 +81,8 @@ internal class PolylineHandler2 : CadEntityHandler2
             _Flag |= LwPolylineDataFlags.HasElevation;
         if (GetPolyline().Thickness != 0.0)
             _Flag |= LwPolylineDataFlags.HasThickness;
-        // The extrusion is written only when all three components are nonzero, so a vector with
-        // any zero component is not written.
-        if (GetPolyline().ExtrusionDirection.X != 0.0 && GetPolyline().ExtrusionDirection.Y != 0.0 && GetPolyline().ExtrusionDirection.Z != 0.0)
+        // The extrusion is written only when it differs from the default (0, 0, 1).
+        if (GetPolyline().ExtrusionDirection.X != 0.0 || GetPolyline().ExtrusionDirection.Y != 0.0 || GetPolyline().ExtrusionDirection.Z != 1.0)
             _Flag |= LwPolylineDataFlags.HasExtrusion;
         int _bugleSize = GetPolyline().Bugle.Count;
         if (_bugleSize != 0)
