@@ -190,7 +190,7 @@ internal sealed class NumericComparer
 		}
 		int firstBits = MathUtil2.bzob(first);
 		int secondBits = MathUtil2.bzob(second);
-		return firstBits >= secondBits + ulps && !(firstBits < secondBits + ulps && secondBits < firstBits + ulps);
+		return firstBits >= secondBits + ulps;
 	}
 
 	public static bool IsStrictlyAbove(float first, float second)
