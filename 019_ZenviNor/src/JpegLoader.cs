@@ -178,7 +178,6 @@ internal sealed class JpegLoader : ImageCodecBase
 			}
 
 			streamContainer.Position = jpegStart;
-			container = new StreamContainer(streamContainer);
 			RasterCanvas decodedImage = (RasterCanvas)reader.ReadShape(container, colorOptions);
 			decodedImage.SetMemoryStrategy(cadContext, false);
 			this.Items[imageIndex].SetTag(decodedImage);
