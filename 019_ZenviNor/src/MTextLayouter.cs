@@ -365,7 +365,6 @@ internal sealed class MTextLayouter
 			activeFont = savedFonts[0];
 			mainFont = savedFonts[1];
 			bigFont = savedFonts[2];
-			fontOverridden = false;
 		}
 		lineY -= GetLineAdvance(activeFont, textHeight, lineSpacing * mText.SpacingFactor);
 		// Block height is the final negative line Y plus one line of spacing. The alignment
