@@ -1146,9 +1146,7 @@ internal sealed class MarkupExporter
             var stopTop = tiledHatch.GetSegments()[i];
 
             // Alpha 0–255 maps to opacity 0–1.
-            var opacity = stopBottom.GetUnits().Alpha() > 0
-                ? stopBottom.GetUnits().Alpha() / 255f
-                : 0f;
+            var opacity = stopBottom.GetUnits().Alpha() / 255f;
 
             var offset = NumberFormatter.FormatNumber(stopTop.GetScale() * 100f, b.Options().Quality);
 
