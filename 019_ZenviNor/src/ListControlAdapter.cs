@@ -37,12 +37,9 @@ internal sealed class ListControlAdapter : Processor
 			throw new FormatException(ResourceStrings2.GetString(-923794732));
 		}
 
-		if (root != fill)
-		{
-			fill.RemoveChangedHandler2(new System.EventHandler(OnFillChanged));
-			fill = (GradientFillWrapper)root;
-			fill.AddChangedHandler2(new System.EventHandler(OnFillChanged));
-		}
+		fill.RemoveChangedHandler2(new System.EventHandler(OnFillChanged));
+		fill = (GradientFillWrapper)root;
+		fill.AddChangedHandler2(new System.EventHandler(OnFillChanged));
 	}
 
 	/// <summary>
