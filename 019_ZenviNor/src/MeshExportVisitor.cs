@@ -920,8 +920,6 @@ internal abstract class MeshExportVisitor : VisualNode, IEntityVisitor
             {
                 painter.Paint(this);
             }
-
-            pendingPainters = null;
         }
         else
         {
