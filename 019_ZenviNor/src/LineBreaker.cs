@@ -323,8 +323,7 @@ internal static class LineBreaker
 			float start = x;
 			int stop = (int)System.Math.Floor((double)((x - bounds.Left) / tabWidth)) + 1;
 			x = (float)stop * tabWidth + bounds.Left;
-			float jump = x - start;
-			rect.Right += jump;
+			rect.Right += x - start;
 		}
 		return new Item2(rect, entry, glyph);
 	}
