@@ -188,7 +188,7 @@ internal sealed class FloatComparisons
 
 		int I = aUz.m(fi);
 		int J = aUz.m(fj);
-		return (I >= J + deltaInUlps) && !((I < J + deltaInUlps) && (J < I + deltaInUlps));
+		return (I >= J + deltaInUlps);
     }
 
     public static bool IsDefinitelyGreaterSixteenUlps(float fi, float fj)
