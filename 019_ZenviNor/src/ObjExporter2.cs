@@ -150,7 +150,6 @@ internal sealed class ObjExporter2 : VisualNode, IEntityVisitor
             {
                 painter.Paint(this);
             }
-            painters = null;
         }
         else if (contours.Count > 0 && currentRoot != null)
         {
