@@ -720,11 +720,11 @@ internal sealed partial class ModelWriter : ExportBase
             RegionSampler region = m_doc.GetColors()[i];
             int id = GetNextId();
             m_stringToId[i] = id;
-            WriteRegion(region, id);
+            WriteRegion(region, id, i);
         }
     }
 
-    private void WriteRegion(RegionSampler region, int id)
+    private void WriteRegion(RegionSampler region, int id, int index)
     {
         int faceId = m_handleToEntityId.ContainsKey(region.GetFaceIndex()) ? m_handleToEntityId[region.GetFaceIndex()] : 0;
         int outerId = m_doubleToId.ContainsKey(region.GetOuterIndex()) ? m_doubleToId[region.GetOuterIndex()] : 0;
@@ -732,14 +732,7 @@ internal sealed partial class ModelWriter : ExportBase
         // allocated is removed from m_stringToId, so the region list does not refer to it.
         if (faceId <= 0 || outerId <= 0)
         {
-            foreach (KeyValuePair<int, int> pair in m_stringToId)
-            {
-                if (pair.Value == id)
-                {
-                    m_stringToId.Remove(pair.Key);
-                    break;
-                }
-            }
+            m_stringToId.Remove(index);
             return;
         }
 
