@@ -88,7 +88,7 @@ internal sealed class ObjImageRenderer : ImageRenderer
                 // indices point into them by position.
                 var t1 = new FaceIndices(face.VertexTextureNormals.Count);
                 var objVertexList = new List<ObjVertex>();
-                var faceNormals = new List<Vector3>();
+                var normalStart = shape1.dtbq.Count;
                 try
                 {
                     var inRange = true;
@@ -115,7 +115,7 @@ internal sealed class ObjImageRenderer : ImageRenderer
                             }
                             else
                             {
-                                faceNormals.Add(ToVector(GetObjImage().ObjRoot.exsu()[textureNormal.NormalIndex]));
+                                shape1.dtbq.Add(ToVector(GetObjImage().ObjRoot.exsu()[textureNormal.NormalIndex]));
                             }
                         }
                         objVertexList.Add(v);
@@ -133,17 +133,13 @@ internal sealed class ObjImageRenderer : ImageRenderer
                     // lacks one, so each face adds exactly one normal per corner.
                     if (flag1 & flag)
                     {
+                        shape1.dtbq.RemoveRange(normalStart, shape1.dtbq.Count - normalStart);
                         objVertexList.Reverse();
                         Vector3 normal = ComputeFaceNormal(objVertexList);
                         for (var k = 0; k < t1.bmwh.Count; k++)
                         {
                             shape1.dtbq.Add(normal);
                         }
-                    }
-                    else if (flag)
-                    {
-                        foreach (var n in faceNormals)
-                            shape1.dtbq.Add(n);
                     }
 
                     if (!flag)
