@@ -117,13 +117,10 @@ internal sealed class ObjMeshBuilder : RasterizationContextBase
                         }
                         else g.Add(ZenviNor.FileFormats.Obj.ObjImage.gfwb);
                     }
-                    foreach (Vector33 qv in q)
-                        f.Items.Add(qv);
-                    foreach (ColorRgba gv in g)
-                        f.Notes.Add(gv);
+                    f.Items.AddRange(q);
+                    f.Notes.AddRange(g);
                     if (!e)
-                        foreach (Vector33 hv in h)
-                            f.Links.Add(hv);
+                        f.Links.AddRange(h);
                     // The computed normal is appended once per face vertex, so Links grows by the
                     // face's vertex count whenever any index fails.
                     if (e && d)
