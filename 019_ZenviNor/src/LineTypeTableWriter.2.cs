@@ -101,9 +101,9 @@ internal sealed class LineTypeTableWriter : CadOwnedObjectWriter
                     }
                 }
 
-                // The second condition alone decides whether this branch runs; the index list never
+                // Only the length of Scale decides whether a scale is written; the index list never
                 // changes the outcome.
-                if (elementType > 0 && ((cadLineTypeTableObject.ScaleLinetypeElementIndex.Count > scaleIndex && cadLineTypeTableObject.ScaleLinetypeElementIndex[scaleIndex] == i) || cadLineTypeTableObject.Scale.Count > scaleIndex) && cadLineTypeTableObject.Scale.Count > scaleIndex)
+                if (elementType > 0 && cadLineTypeTableObject.Scale.Count > scaleIndex)
                 {
                     double scale = cadLineTypeTableObject.Scale[scaleIndex];
                     writer.WriteAttribute(ZenviNor.FileFormats.Cad.CadEntityAttribute.Cad046, scale, false); // group code attribute code 46
@@ -121,16 +121,16 @@ internal sealed class LineTypeTableWriter : CadOwnedObjectWriter
 
                 if (elementType > 0)
                 {
-                    // The OffsetX.Count > 0 test is already implied by Count > offsetXIndex; the
-                    // whole check decides whether OffsetX[offsetXIndex] is read.
-                    if (((cadLineTypeTableObject.OffsetXElementIndex.Count > offsetXIndex && cadLineTypeTableObject.OffsetXElementIndex[offsetXIndex] == i) || (cadLineTypeTableObject.OffsetX.Count > 0 && cadLineTypeTableObject.OffsetX.Count > offsetXIndex)) && cadLineTypeTableObject.OffsetX.Count > offsetXIndex)
+                    // As for the scale, only the lengths of OffsetX and OffsetY decide whether an
+                    // offset is written.
+                    if (cadLineTypeTableObject.OffsetX.Count > offsetXIndex)
                     {
                         double offsetX = cadLineTypeTableObject.OffsetX[offsetXIndex];
                         writer.WriteAttribute(ZenviNor.FileFormats.Cad.CadEntityAttribute.Cad044, offsetX, false); // group code attribute code 44
                         offsetXIndex++;
                     }
 
-                    if (((cadLineTypeTableObject.OffsetYElementIndex.Count > offsetYIndex && cadLineTypeTableObject.OffsetYElementIndex[offsetYIndex] == i) || (cadLineTypeTableObject.OffsetY.Count > 0 && cadLineTypeTableObject.OffsetY.Count > offsetYIndex)) && cadLineTypeTableObject.OffsetY.Count > offsetYIndex)
+                    if (cadLineTypeTableObject.OffsetY.Count > offsetYIndex)
                     {
                         double offsetY = cadLineTypeTableObject.OffsetY[offsetYIndex];
                         writer.WriteAttribute(ZenviNor.FileFormats.Cad.CadEntityAttribute.Cad045, offsetY, false); // group code attribute code 45
