@@ -680,7 +680,6 @@ internal sealed class DropShadowEffect2 : EffectDescriptor
 			byte[] outputs = new byte[256];
 			byte[] corners = new byte[256];
 			int pointCount;
-			pointCount = 0;
 			for (itemIndex = 0; itemIndex < itemCount; itemIndex++)
 			{
 				if (transferItems[itemIndex].GetKeyName().GetClassName().Equals(StringDecoder.DecodeString(312979168)))

@@ -420,7 +420,6 @@ internal sealed class InnerShadowEffect : IBitmapRenderer {
                     inputs = new byte[256];
                     outputs = new byte[256];
                     corners = new byte[256];
-                    pointCount = 0;
                     for (itemIndex = 0; itemIndex < itemCount; itemIndex++) {
                         if (contourItems[itemIndex].GetHandler().GetText().Equals(StringTable.GetString(1522722865))) {
                             curve = (ChildContainerRecord)contourItems[itemIndex];
