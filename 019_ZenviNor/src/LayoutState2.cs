@@ -108,6 +108,6 @@ internal sealed class LayoutState2 : StyleBase2
 	{
 		// Each step multiplies by 397 and XORs in the next field; a null owner or items adds zero.
 		// Items hash by content, not array reference.
-		return (((((base.GetHashCode() * 397 ^ ((owner != null) ? owner.GetHashCode() : 0)) * 397 ^ (int)layout) * 397 ^ scale.GetHashCode()) * 397 ^ rotation.GetHashCode()) * 397 ^ (int)flags) * 397 ^ ((items != null) ? ArrayHelper.GetArrayHashCode(items) : 0);
+		return (((((base.GetHashCode() * 397 ^ ((owner != null) ? owner.GetHashCode() : 0)) * 397 ^ (int)layout) * 397 ^ scale.GetHashCode()) * 397 ^ rotation.GetHashCode()) * 397 ^ (int)flags) * 397 ^ ArrayHelper.GetArrayHashCode(items);
 	}
 }
