@@ -185,11 +185,19 @@ internal sealed class OctalKeyedTable : Hashtable
     /// <summary>
     /// The key is the code read as base 8, so "2326" is stored under 2*512 + 3*64 + 2*8 + 6 = 1238.
     /// The text keeps the code's written digits, so key and text do not share a numeric value.
-    /// Convert.ToInt32 throws FormatException for any character outside 0-7.
+    /// A code with any character outside 0-7 is not valid base 8 and is skipped.
     /// </summary>
     protected void AddOctalEntry(string octalNumber, string stringValue)
     {
-        int intValue = Convert.ToInt32(octalNumber, 8);
+        int intValue;
+        try
+        {
+            intValue = Convert.ToInt32(octalNumber, 8);
+        }
+        catch (FormatException)
+        {
+            return;
+        }
         this[intValue] = stringValue;
     }
 }
