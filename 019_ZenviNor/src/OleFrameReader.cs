@@ -70,10 +70,18 @@ internal sealed class OleFrameReader
         Marshal.Copy(this.frame.BinaryData, this.position, ptr, this.dataSize);
         OleNativeMethods.GlobalUnlock(mem);
         ILockBytes comStreamObject;
-        if (OleNativeMethods.CreateILockBytesOnHGlobal(mem, true, out comStreamObject) != 0 ||
-            OleNativeMethods.StgIsStorageILockBytes(comStreamObject) != 0)
+        bool created = OleNativeMethods.CreateILockBytesOnHGlobal(mem, true, out comStreamObject) == 0;
+        if (!created || OleNativeMethods.StgIsStorageILockBytes(comStreamObject) != 0)
         {
-            Marshal.FreeHGlobal(mem);
+            if (created)
+            {
+                Marshal.ReleaseComObject(comStreamObject);
+            }
+            else
+            {
+                Marshal.FreeHGlobal(mem);
+            }
+
             throw new Exception(ResourceStrings2.GetString(-923310386));
         }
 
@@ -96,7 +104,10 @@ internal sealed class OleFrameReader
         IOleObjectHost disp = (IOleObjectHost)item;
         refIid = new Guid(ResourceStrings2.GetString(-923310485));
         IntPtr iid;
-        if (Marshal.QueryInterface(Marshal.GetIUnknownForObject(disp), ref refIid, out iid) != 0)
+        IntPtr unknown = Marshal.GetIUnknownForObject(disp);
+        int queryResult = Marshal.QueryInterface(unknown, ref refIid, out iid);
+        Marshal.Release(unknown);
+        if (queryResult != 0)
         {
             Marshal.ReleaseComObject(disp);
             Marshal.ReleaseComObject(enhMetaFile);
@@ -105,6 +116,7 @@ internal sealed class OleFrameReader
         }
 
         var reinterpretedObject = (IViewDrawer)Marshal.GetObjectForIUnknown(iid);
+        Marshal.Release(iid);
         IChangeNotifySink target;
         NativeRect bounds;
         bounds = new NativeRect();
