@@ -464,7 +464,7 @@ internal sealed class OpcodeInterpreter : SlotForwarder
                 kept[i] = GetTextures().Pop();
             }
             GetTextures().Pop();
-            for (int j = 0; j < kept.Length; j++)
+            for (int j = kept.Length - 1; j >= 0; j--)
             {
                 GetTextures().Push(kept[j]);
             }
@@ -594,7 +594,7 @@ internal sealed class OpcodeInterpreter : SlotForwarder
             double dx1 = GetTextures().Pop();
             curve = CanvasPathHelper.AddCurve(this, dx1, 0d, dx2, dy2, dx3, 0d);
             builder.AddPolygon(curve);
-            curve = CanvasPathHelper.AddCurve(this, dx4, 0d, dx5, 0d, dx6, 0d);
+            curve = CanvasPathHelper.AddCurve(this, dx4, 0d, dx5, -dy2, dx6, 0d);
             builder.AddPolygon(curve);
         }
         else
@@ -620,7 +620,7 @@ internal sealed class OpcodeInterpreter : SlotForwarder
             double dx1 = GetTextures().Pop();
             curve = CanvasPathHelper.AddCurve(this, dx1, dy1, dx2, dy2, dx3, 0d);
             builder.AddPolygon(curve);
-            curve = CanvasPathHelper.AddCurve(this, dx4, 0d, dx5, dy5, dx6, 0d);
+            curve = CanvasPathHelper.AddCurve(this, dx4, 0d, dx5, dy5, dx6, -(dy1 + dy2 + dy5));
             builder.AddPolygon(curve);
         }
         else
@@ -676,10 +676,12 @@ internal sealed class OpcodeInterpreter : SlotForwarder
         {
             GetTextures().Pop();
             GetTextures().Pop();
+            hintCount++;
             while (GetTextures().GetCount() >= 2)
             {
                 GetTextures().Pop();
                 GetTextures().Pop();
+                hintCount++;
             }
         }
         if (GetTextures().GetCount() == 1)
@@ -695,10 +697,12 @@ internal sealed class OpcodeInterpreter : SlotForwarder
         {
             GetTextures().Pop();
             GetTextures().Pop();
+            hintCount++;
             while (GetTextures().GetCount() >= 2)
             {
                 GetTextures().Pop();
                 GetTextures().Pop();
+                hintCount++;
             }
         }
         if (GetTextures().GetCount() == 1)
@@ -921,7 +925,7 @@ internal sealed class OpcodeInterpreter : SlotForwarder
             shift = shift % size;
             count = LoadOperands();
             boundary = count - 1 - size;
-            for (g = 0L; g < boundary; g++)
+            for (g = 0L; g <= boundary; g++)
             {
                 GetTextures().Push(operands[(int)g]);
             }
@@ -937,11 +941,11 @@ internal sealed class OpcodeInterpreter : SlotForwarder
                 }
                 return;
             }
-            for (k = count - 1 - shift; k < count; k++)
+            for (k = count - shift; k < count; k++)
             {
                 GetTextures().Push(operands[(int)k]);
             }
-            for (m = boundary + 1L; m < count - 1 - shift; m++)
+            for (m = boundary + 1L; m < count - shift; m++)
             {
                 GetTextures().Push(operands[(int)m]);
             }
