@@ -120,7 +120,7 @@ internal sealed class OpenTypeFontWriter
 		foreach (var name in _tableNames)
 		{
 			var data = TiffTagEntry.Create(name, font[name]);
-			font.GetTables().Add(name, data);
+			font.GetTables()[name] = data;
 		}
 
 		foreach (var name in _tableNames)
