@@ -123,9 +123,9 @@ internal sealed class OperandStack
     /// <returns>The <see cref="ValueKind2"/>.</returns>
     public ValueKind2 KindAt(int offset)
     {
-        // An offset that reaches the bottom slot or goes below it is refused. With top 3, offsets
-        // 0 to 2 are accepted and offset 3 throws.
-        if (this.top - offset <= 0)
+        // An offset that goes below the bottom slot is refused. With top 3, offsets
+        // 0 to 3 are accepted and offset 4 throws.
+        if (this.top - offset < 0)
         {
             throw new System.IndexOutOfRangeException();
         }
