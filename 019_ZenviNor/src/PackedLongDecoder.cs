@@ -8,11 +8,10 @@ internal sealed class PackedLongDecoder : RasterDrawerBase
     protected override long[] DecodeLongs(byte[] bytes)
     {
         var count = bytes.Length;
-        // Bytes after the last full group of four are dropped; with a length that is not a
-        // multiple of 4, the loop reads past the end.
+        // Bytes after the last full group of four are dropped.
         var results = new long[count / 4];
         var desi = 0;
-        for (var i = 0; i < count; i += 4)
+        for (var i = 0; i + 3 < count; i += 4)
         {
             var a = (long)((bytes[i] << 8) | bytes[i + 1]);
             long c = (((bytes[i + 2] << 8) | bytes[i + 3]));
