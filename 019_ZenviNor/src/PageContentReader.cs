@@ -14,10 +14,10 @@ internal sealed class PageContentReader : FrameReader
         TextOutOptions options = (TextOutOptions)reader.ReadUInt32();
         node.SetOptions(options);
         node.SetGraphicsMode((GraphicsMode)reader.ReadUInt32());
-        node.SetScaleX((float)reader.ReadUInt32());
-        node.SetScaleY((float)reader.ReadUInt32());
+        node.SetScaleX(reader.ReadSingle());
+        node.SetScaleY(reader.ReadSingle());
 
-        if (options != TextOutOptions.ETO_NO_RECT)
+        if ((options & TextOutOptions.ETO_NO_RECT) == 0)
         {
             node.SetBounds((GridBox)new QuadIntReader().ReadEntity(reader));
         }
