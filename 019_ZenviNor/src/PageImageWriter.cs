@@ -47,9 +47,9 @@ internal sealed partial class PageImageWriter : DocumentTableBase
         itemCache.Add(targetWidth);
 
         FloatValue5 targetHeight = new FloatValue5();
-        // Height is scaled by the X scale factor as well as the width. For example, a size of 100
-        // with scale 2 gives 100 * 10 * 2 * 0.32 = 640 for both.
-        targetHeight.Spacing(texture.GetSize().GetY() * 10f * Math.Abs(transform.GetScaleX()) * sizeScale);
+        // Height is scaled by the Y scale factor, as the width by the X one. For example, a size of
+        // 100 with scale 2 gives 100 * 10 * 2 * 0.32 = 640 for both.
+        targetHeight.Spacing(texture.GetSize().GetY() * 10f * Math.Abs(transform.GetScaleY()) * sizeScale);
         targetHeight.IsEnabled = true;
         itemCache.Add(targetHeight);
 
@@ -116,14 +116,27 @@ internal sealed partial class PageImageWriter : DocumentTableBase
             // The image is redrawn into a new 8bpp target, which gives an indexed layout with a
             // palette.
             RasterImage3 target = new RasterImage3(source.GetWidth(), source.GetHeight(), PixelFormat3.Format8bppIndexed);
-            RenderBridge bridge = RenderBridge.FromHandle(target);
-            IntRectangle bounds = new IntRectangle(0, 0, source.GetWidth(), source.GetHeight());
-            bridge.Blit(source, bounds, 0, 0, source.GetWidth(), source.GetHeight(), UnitKind.Point);
-            bridge.Dispose();
+            try
+            {
+                RenderBridge bridge = RenderBridge.FromHandle(target);
+                try
+                {
+                    IntRectangle bounds = new IntRectangle(0, 0, source.GetWidth(), source.GetHeight());
+                    bridge.Blit(source, bounds, 0, 0, source.GetWidth(), source.GetHeight(), UnitKind.Point);
+                }
+                finally
+                {
+                    bridge.Dispose();
+                }
 
-            MemoryStream output = new MemoryStream();
-            target.Write6(output, ImageFormatId.GetBmp());
-            return output.ToArray();
+                MemoryStream output = new MemoryStream();
+                target.Write6(output, ImageFormatId.GetBmp());
+                return output.ToArray();
+            }
+            finally
+            {
+                target.Dispose();
+            }
         }
         catch (Exception ex)
         {
@@ -184,9 +197,9 @@ internal sealed partial class PageImageWriter : DocumentTableBase
 
         BitmapHeader3 header = new BitmapHeader3(new PlainBinaryReader(new MemoryStream(bitmapBytes)));
         int bitsPerPixel = header.GetBitsPerPixel();
-        // Integer division drops partial bytes. For example, width 10 at 4 bpp gives 5 bytes, but
-        // at 1 bpp it gives 1 byte, not 2.
-        int rowBytes = header.GetWidth() * bitsPerPixel / 8;
+        // Partial bytes are rounded up. For example, width 10 at 4 bpp gives 5 bytes, and
+        // at 1 bpp it gives 2 bytes.
+        int rowBytes = (header.GetWidth() * bitsPerPixel + 7) / 8;
         int alignment = 4;
         int padding = 0;
         // Each stored bitmap row is padded to a 4-byte boundary. For example, 30 data bytes give 2
@@ -386,7 +399,8 @@ internal sealed partial class PageImageWriter : DocumentTableBase
     public static void DumpImageInfo(string[] args)
     {
         // The stream is opened read-only from a fixed path.
-        RasterImage3 image = (RasterImage3)Canvas2.OpenStream(new FileStream(ResourceStrings2.GetString(-922806965), FileMode.Open, FileAccess.Read));
+        FileStream stream = new FileStream(ResourceStrings2.GetString(-922806965), FileMode.Open, FileAccess.Read);
+        RasterImage3 image = (RasterImage3)Canvas2.OpenStream(stream);
         BufferedItems palette = image.GetTransform();
         // Non-indexed images can have no palette, so the palette line is skipped when it is null.
         if (palette != null)
@@ -407,5 +421,7 @@ internal sealed partial class PageImageWriter : DocumentTableBase
         Console.Out.WriteLine(ResourceStrings2.GetString(-922806657) + image.GetStatus().GetX().ToString());
         Console.Out.WriteLine(ResourceStrings2.GetString(-922806712) + image.GetStatus().GetY().ToString());
         image.Write3(ResourceStrings2.GetString(-922806752), ImageFormatId.GetBmp());
+        image.Dispose();
+        stream.Dispose();
     }
 }
