@@ -119,12 +119,11 @@ internal sealed partial class PageRenderer4 : ShapeCodecBase
             // Without a data source no viewport mapping is available, so the content gets an
             // identity transform instead.
             ImageRenderer2.ApplyViewport(content, state.bvob(), state.bvnx(), state.bvnr(), state.bvnt(), 96f, ViewportScaling.GetScaledBounds(eujb.GetDataSource().eayk()), bounds);
+            RenderTo(content, eujb, eujb.DataStreamContainer, ChunkHeader3.None, state);
         }
         else
         {
             content.SetCurrent(new Transform2());
         }
-
-        RenderTo(content, eujb, eujb.DataStreamContainer, ChunkHeader3.None, state);
     }
 }
