@@ -331,8 +331,10 @@ internal sealed class PageView : IRecordBuffer, IDocumentState
 
     private void AddNode(VisitableNode2 a)
     {
+        NodeBase5 pending = currentNode;
         currentNode = a;
         AppendCurrentNode();
+        currentNode = pending;
     }
 
     private void BeginImage()
@@ -395,10 +397,10 @@ internal sealed class PageView : IRecordBuffer, IDocumentState
                 AddText(a_p, c_p, b_p, b);
             else
                 AddText(a_p, c_p, b_p, b);
-            // Compares the last character with '\r', so an empty string throws here. A character
-            // above '\r' moves the pen by the measured width; '\r' or any lower character moves it
-            // down by one line height.
-            if (a_p[a_p.Length - 1] > '\r')
+            // Compares the last character with '\r'; an empty string moves the pen by its measured
+            // width. A character above '\r' moves the pen by the measured width; '\r' or any lower
+            // character moves it down by one line height.
+            if (a_p.Length == 0 || a_p[a_p.Length - 1] > '\r')
                 LayoutMath.ShiftPosition(canvas, (float)c_p.GetX());
             else
                 LayoutMath.MoveForward(canvas, b_p.GetLineHeight());
