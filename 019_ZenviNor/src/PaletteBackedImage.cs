@@ -15,8 +15,10 @@ internal sealed class PaletteBackedImage : rhh
     [System.Runtime.CompilerServices.SpecialName]
     public override bool IsEnabled()
     {
-                // Throws when no entry is selected, because GetSelectedEntry then returns null.
-                return this.GetSelectedEntry().dfpr();
+                // Returns true when no entry is selected, because GetSelectedEntry then returns null
+                // and a layer without an owning group is treated as visible.
+                var entry = this.GetSelectedEntry();
+                return entry == null || entry.dfpr();
     }
 
     public duz GetSelectedEntry()
