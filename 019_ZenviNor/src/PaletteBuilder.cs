@@ -109,8 +109,8 @@ internal sealed partial class PaletteBuilder
 			if (paletteCollector.GetPalette() != null)
 			{
 				int[] entries = paletteCollector.GetPalette().Argb32Entries;
-				// This checks the palette read at the start, not the collector's palette.
-				if (ColorReducer.IsValidPaletteSize(colorPalette))
+				// This checks the collector's palette, not the palette read at the start.
+				if (ColorReducer.IsValidPaletteSize(paletteCollector.GetPalette()))
 				{
 					SetImagePalette(image, new ColorPalette(entries));
 				}
