@@ -12,9 +12,10 @@ internal sealed class PaletteLayer : ImageSource
 
     public override bool IsVisible()
     {
-        // Throws if the marker has no owner or no matching closing layer, since FindTextLayer then
-        // returns null.
-        return FindTextLayer().GetVisible();
+        // Without an owner or a matching closing layer FindTextLayer returns null, and the
+        // marker then counts as visible.
+        GroupLayer group = FindTextLayer();
+        return group == null || group.GetVisible();
     }
 
     public GroupLayer FindTextLayer()
