@@ -16,10 +16,17 @@ internal sealed class PaletteToRgbaConverter : PaletteConverter
         var greenCrLut = PaletteConverter.CrToGreen;
         var blueLut = PaletteConverter.CbToBlue;
 
-        // Walks the whole input three bytes at a time and ignores width, height, dataOffset and
-        // resOffset. The output is packed with no row stride.
-        for (i = 0; i < data.Length; i += 3)
+        // Walks width * height pixels three bytes at a time. Each input row starts at dataOffset
+        // plus its row index times Stride, each output row at resOffset plus its row index times
+        // resStride.
+        i = dataOffset;
+        for (int p = 0; p < width * height; p++, i += 3)
         {
+            if (p % width == 0)
+            {
+                i = dataOffset + Stride * (p / width);
+                offset = resOffset + p / width * resStride;
+            }
             byte red = data[i];
             green = data[i + 1];
             blue = data[i + 2];
