@@ -10,7 +10,7 @@ internal static class PaperSizeLookup
 {
     /// <summary>
     /// Hashtable does not keep insertion order, so when several entries lie within the tolerance of
-    /// a size, which name wins is not fixed by the order of the Add calls below.
+    /// a size, GetPaperName picks the name that sorts first in ordinal order.
     /// </summary>
     private static readonly Hashtable paperSizes;
 
@@ -121,8 +121,8 @@ internal static class PaperSizeLookup
         paperSizes.Add(ResourceStrings2.GetString(-922773002), new FloatPoint(311.81f, 589.61f));
         paperSizes.Add(ResourceStrings2.GetString(-922773041), new FloatPoint(289.13f, 467.72f));
         paperSizes.Add(ResourceStrings2.GetString(-922773032), new FloatPoint(413.86f, 609.45f));
-        // This size and the next are identical, so any page of this size matches both, and which
-        // name comes back depends on hash iteration order.
+        // This size and the next are identical, so any page of this size matches both, and the
+        // name that sorts first in ordinal order comes back.
         paperSizes.Add(ResourceStrings2.GetString(-922773065), new FloatPoint(274.96f, 428.03f));
         paperSizes.Add(ResourceStrings2.GetString(-922773117), new FloatPoint(274.96f, 428.03f));
         paperSizes.Add(ResourceStrings2.GetString(-922773102), new FloatPoint(354.33f, 498.9f));
@@ -161,12 +161,13 @@ internal static class PaperSizeLookup
     }
 
     /// <summary>
-    /// Returns the name of the first table entry whose size is within the tolerance of the given
-    /// size, or the fallback resource string when none is close. Orientation is not normalised, so
-    /// a landscape size matches only entries stored in landscape.
+    /// Returns the ordinally smallest name among table entries whose size is within the tolerance
+    /// of the given size, or the fallback resource string when none is close. Orientation is not
+    /// normalised, so a landscape size matches only entries stored in landscape.
     /// </summary>
     internal static string GetPaperName(FloatPoint size)
     {
+        string best = null;
         foreach (DictionaryEntry item in paperSizes)
         {
             DictionaryEntry entry = item;
@@ -178,7 +179,15 @@ internal static class PaperSizeLookup
             }
 
             string name = (string)entry.Key;
-            return name;
+            if (best == null || string.CompareOrdinal(name, best) < 0)
+            {
+                best = name;
+            }
+        }
+
+        if (best != null)
+        {
+            return best;
         }
 
         // Fallback name, returned for sizes that match no entry, including zero or negative sizes.
