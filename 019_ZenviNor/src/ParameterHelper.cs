@@ -75,8 +75,8 @@ internal static class ParameterHelper
     /// </summary>
     public static bool TryParseType(string type, out ParameterType dimType)
     {
-        // Lowercasing uses the current culture, despite the variable's name.
-        string lowerInvariant = type.ToLower();
+        // Lowercasing uses the invariant culture, as the variable's name says.
+        string lowerInvariant = type.ToLowerInvariant();
         if (lowerInvariant == ResourceStrings2.GetString(-923523381))
         {
             dimType = ParameterType.Type0;
