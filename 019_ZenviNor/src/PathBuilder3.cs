@@ -78,6 +78,7 @@ internal sealed class PathBuilder3 : VisualNode
     public override void Add3(PathGeometry3 path)
     {
         this.points = new List<Vector3D2>();
+        this.curveAdded = false;
     }
 
     public override void Remove3(PathGeometry3 path)
