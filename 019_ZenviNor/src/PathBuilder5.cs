@@ -513,16 +513,18 @@ internal sealed partial class PathBuilder5 : IDisposable
     }
 
     /// <summary>
-    /// These calls do not change isFigureStart.
+    /// These calls set isFigureStart, as closed shapes do.
     /// </summary>
     public void AddEllipse(IntRectangle rect)
     {
         path.blxq(rect.GetX(), rect.GetY(), rect.GetRight(), rect.GetBottom());
+        isFigureStart = true;
     }
 
     public void AddEllipse(FloatRect rect)
     {
         path.blxq(rect.GetLeft(), rect.GetTop(), rect.GetRight(), rect.GetBottom());
+        isFigureStart = true;
     }
 
     public void AddEllipses(FloatRect[] rects)
