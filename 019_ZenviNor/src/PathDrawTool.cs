@@ -125,19 +125,22 @@ internal sealed class PathDrawTool : ShapeDrawingTool, IPathBuilder
         {
             return;
         }
-        // Reached only when the state is not dirty; the payload is assumed non-null here, since a
-        // state whose Save added no group leaves it null.
-        foreach (ShapeGroup item in this.state.GetPayload())
+        // Reached only when the state is not dirty; a state whose Save added no group leaves the
+        // payload null, and then no group is emitted.
+        if (this.state.GetPayload() != null)
         {
-            this.BuildGeometry(item);
-            if (this.Value.__n85d7affde94dbc39d11de3a6() != null)
+            foreach (ShapeGroup item in this.state.GetPayload())
             {
-                this.Value.AddChild(item);
-            }
-            else
-            {
-                item.SetCurrent(this.Value.GetCurrent().ayos());
-                ((PageView)this.GetState()).erqu.AddChild(item);
+                this.BuildGeometry(item);
+                if (this.Value.__n85d7affde94dbc39d11de3a6() != null)
+                {
+                    this.Value.AddChild(item);
+                }
+                else
+                {
+                    item.SetCurrent(this.Value.GetCurrent().ayos());
+                    ((PageView)this.GetState()).erqu.AddChild(item);
+                }
             }
         }
         // Text collected earlier is given the same scaled fill and pen so it matches the shapes
@@ -201,11 +204,9 @@ internal sealed class PathDrawTool : ShapeDrawingTool, IPathBuilder
             for (int i = 0; i < text.Length; i++)
             {
                 BrushBuilder builder = ((TextLayouter)this.bucu).LayoutChar(text[i], x, y, glyph);
-                // This call happens before the null check below, so a null builder would fail
-                // here.
-                builder.__n7ace5b8738355302eb4a6d58(0f - (this.buda + this.state.GetThickness()));
                 if (builder != null)
                 {
+                    builder.__n7ace5b8738355302eb4a6d58(0f - (this.buda + this.state.GetThickness()));
                     if (collectShapes)
                     {
                         TextShape item = builder.CreateBrush(this, true);
@@ -310,13 +311,21 @@ internal sealed class PathDrawTool : ShapeDrawingTool, IPathBuilder
                 startAngle += 180f;
                 endAngle += 180f;
             }
+            if (endAngle < 0f)
+            {
+                endAngle += 360f;
+            }
             if (startAngle < 0f)
             {
                 startAngle += 360f;
             }
-            // The sweep is the absolute difference, for example start 30 and end 120 give a 90
-            // degree sweep.
-            endAngle = Math.Abs(endAngle - startAngle);
+            // The sweep runs from start to end and wraps past 360 when the arc crosses zero, for
+            // example start 30 and end 120, or start 300 and end 30, give a 90 degree sweep.
+            endAngle -= startAngle;
+            if (endAngle < 0f)
+            {
+                endAngle += 360f;
+            }
             converter = new EllipseArcConverter(rect, startAngle, endAngle);
         }
         CubicCurve[] array = converter.ToCurves();
