@@ -789,7 +789,17 @@ internal sealed class PathDrawingContext
 		var endAngle = Math.Atan2(tangent2.GetY() - center.GetY(), tangent2.GetX() - center.GetX()) * 57.29577951308232;
 		startAngle = ((startAngle < 0.0) ? (360.0 + startAngle) : startAngle);
 		endAngle = ((endAngle < 0.0) ? (360.0 + endAngle) : endAngle);
-		return new EllipseArcConverter(new FloatRect((float)(center.GetX() - radius), (float)(center.GetY() - radius), (float)(2.0 * radius), (float)(2.0 * radius)), startAngle, endAngle - startAngle);
+		// The fillet always takes the short way round, so the sweep is kept within -180 to 180.
+		var sweep = endAngle - startAngle;
+		if (sweep > 180.0)
+		{
+			sweep -= 360.0;
+		}
+		else if (sweep < -180.0)
+		{
+			sweep += 360.0;
+		}
+		return new EllipseArcConverter(new FloatRect((float)(center.GetX() - radius), (float)(center.GetY() - radius), (float)(2.0 * radius), (float)(2.0 * radius)), startAngle, sweep);
 	}
 
 	private ShapeGroup CreateShapeGroup()
