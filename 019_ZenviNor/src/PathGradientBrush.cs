@@ -36,7 +36,7 @@ internal sealed class PathGradientBrush : DisposableResource {
     /// shares no mutable state with the source.
     /// </summary>
     private PathGradientBrush(PathGradientBrush source) {
-        matrix = new AffineMatrix8();
+        matrix.Dispose();
         AffineMatrix8 matrixCopy = source.matrix?.Clone();
         matrix = matrixCopy;
         path = (PathBuilder5)source.GetTransform().Clone();
