@@ -107,7 +107,7 @@ internal sealed class PathLayout : IGeometryContext
     {
         if (point.GetX() != CurrentPosition.GetX() || point.GetY() != CurrentPosition.GetY())
         {
-            if (hasOffset || isLoaded)
+            if ((hasOffset || isLoaded) && Layout != null)
             {
                 float deltaX = point.GetX() - CurrentPosition.GetX();
                 float deltaY = point.GetY() - CurrentPosition.GetY();
@@ -439,9 +439,9 @@ internal sealed class PathLayout : IGeometryContext
         {
             return;
         }
-        Properties.EnsureInitialized();
+        Properties?.EnsureInitialized();
         bool hasSpacing = false;
-        if (Properties.LookupTag(ResourceStrings2.GetString(-922974076)) != null)
+        if (Properties != null && Properties.LookupTag(ResourceStrings2.GetString(-922974076)) != null)
         {
             hasSpacing = (bool)Properties.LookupTag(ResourceStrings2.GetString(-922974076));
         }
