@@ -445,9 +445,8 @@ internal sealed class PathOutliner
 			Vector22[] halves = new Vector22[7];
 			CurveSubdivider.albj(points, halves);
 			AddCubicOffset(new ArraySlice<Vector22>(halves, 0, 4), offset, direction, out var splitOffset, out var splitDirection, remainingDepth);
-			// Only the second half's end values are discarded; lastOffset remains the
-			// tangent-based value computed above.
-			AddCubicOffset(new ArraySlice<Vector22>(halves, 3, 4), splitOffset, splitDirection, out _, out _, remainingDepth);
+			// The second half's end values are returned so they match the drawn end point.
+			AddCubicOffset(new ArraySlice<Vector22>(halves, 3, 4), splitOffset, splitDirection, out lastOffset, out lastDirection, remainingDepth);
 			return;
 		}
 		Vector22 normal = points[2] - points[1];
