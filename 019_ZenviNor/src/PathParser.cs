@@ -35,7 +35,7 @@ internal sealed class PathParser
             {
                 position++;
                 int index = (int)ReadNumber(tokens, encoding, 1f) - 1;
-                if (index < 0 && index > 1)
+                if (index < 0)
                 {
                     throw new SystemException(ResourceStrings2.GetString(-922788323));
                 }
