@@ -393,8 +393,8 @@ internal sealed class PathPlanner
                         {
                             new ViewState5(), new ViewState5(), new ViewState5(), new ViewState5()
                         };
-                        // Only the first num4-1 values are sorted.
-                        Array.Sort<float>(array2, 0, num4 - 1);
+                        // All num4 split values are sorted.
+                        Array.Sort<float>(array2, 0, num4);
                         // num4 split values give num4+1 parameter intervals, each running from the
                         // previous split (or 0) to the next one (or 1).
                         for (int num5 = 0; num5 <= num4; num5++)
