@@ -88,9 +88,8 @@ internal sealed class PathRecord2 : StyleBase2 {
         num = (num ^ width.GetHashCode()) * 397;
         num = (num ^ height.GetHashCode()) * 397;
         num = (num ^ (int)flags) * 397;
-        // The items array adds its reference hash, while equality compares the elements, so equal
-        // records can hash differently.
-        num = (num ^ ((this.items != null) ? items.GetHashCode() : 0));
+        // The items array adds a hash of its elements, matching how equality compares them.
+        num = (num ^ ArrayHelper.GetArrayHashCode(this.items));
         return num;
     }
 }
