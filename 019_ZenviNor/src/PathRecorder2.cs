@@ -50,9 +50,8 @@ internal class PathRecorder2 : VisualNode
                 Vector3D2 first = points[0];
                 for (int index = 1; index < points.Length; index++)
                 {
-                    // Compares references, not coordinates, so separate equal points do not count
-                    // as the same.
-                    if (!ReferenceEquals(first, points[index]))
+                    // Compares coordinates, so separate equal points count as the same.
+                    if (first.GetX() != points[index].GetX() || first.GetY() != points[index].GetY())
                     {
                         allSame = false;
                         break;
