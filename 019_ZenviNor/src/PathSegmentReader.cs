@@ -102,8 +102,9 @@ internal sealed class PathSegmentReader : IDisposable
 		{
 			return 0;
 		}
-		// Reads as many points as the arrays hold, starting from index 0.
-		return ReadRange(ref points, ref flags, 0, points.Length - 1);
+		// Reads as many points as the arrays hold, up to the path's total count, starting from
+		// index 0.
+		return ReadRange(ref points, ref flags, 0, Math.Min(points.Length, GetTotalCount()) - 1);
 	}
 
 	public bool HasCurves()
