@@ -75,9 +75,8 @@ internal abstract class PathSegmentWriter : ColladaReaderBase
                     }
                 }
 
-                // The path goes straight into the container; the group built around it is not
-                // added anywhere.
-                container.AddChild(path);
+                // The group carrying the path and its pen goes into the container.
+                container.AddChild(group);
             }
         }
     }
