@@ -74,6 +74,8 @@ internal sealed class PathSimplifier
             // Keeping a point restarts the step count from it.
             span = 1;
         }
+        if (points.Count > 1)
+            result.Add(points[points.Count - 1]);
         return result;
     }
 }
