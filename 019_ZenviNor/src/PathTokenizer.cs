@@ -89,7 +89,7 @@ internal sealed class PathTokenizer
                     if (valueChar == '\\') {
                         Advance();
                         if (valueChar != ']') { buildString.Append('\\'); }
-                        buildString.Append((char)valueChar);
+                        if (valueChar != -1) { buildString.Append((char)valueChar); }
                     }
                     else buildString.Append((char)valueChar);
                     Advance();
