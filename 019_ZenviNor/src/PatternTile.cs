@@ -100,9 +100,9 @@ internal sealed class PatternTile : CachedBufferBase
                 // degrees after rounding.
                 float adjustedAngle = (float)(Math.Atan(sideHeight / (float)sideWidth) * (180 / Math.PI));
                 TrySetLeftYStartPoint((float)(GetCellVerticalCount() * Math.Cos(adjustedAngle * (Math.PI / 180))));
-                TrySetTopXStartPoint(((((int)GetTopXStartPoint() / 90) * 90 + hatchAngle) > 45)
+                TrySetTopXStartPoint(((int)GetTopXStartPoint() / 90) * 90 + ((hatchAngle > 45)
                     ? 90 - adjustedAngle
-                    : adjustedAngle);
+                    : adjustedAngle));
                 // Sides larger than the default size are scaled down proportionally using integer
                 // arithmetic, so the ratio is only approximately preserved.
                 int maxWidth = sideHeight;
