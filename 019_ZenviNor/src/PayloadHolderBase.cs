@@ -37,5 +37,5 @@ internal abstract class PayloadHolderBase : IEquatableValue
     return true;
   }
 
-  public override int GetHashCode() => base.GetHashCode();
+  public override int GetHashCode() => this.Payload == null ? 0 : this.Payload.GetHashCode();
 }
