@@ -23,7 +23,8 @@ internal sealed class PcfNameConverter : EnumConverterBase<pcf> {
             b = pcf.pnp;
             return true;
         }
-        // Unknown keywords throw instead of returning false.
-        throw new ArgumentException(ResourceStrings2.GetString(-923334613));
+        // Unknown keywords return false.
+        b = default(pcf);
+        return false;
     }
 }
