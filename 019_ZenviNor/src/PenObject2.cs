@@ -146,7 +146,7 @@ internal sealed class PenObject2 : PenStyleBase
         hash = (hash ^ (brushColor != null ? brushColor.GetHashCode() : 0))*397;
         hash = (hash ^ (int)hatchStyle)*397;
         hash = (hash ^ (int)styleCount)*397;
-        hash = (hash ^ (dashPattern != null ? dashPattern.GetHashCode() : 0))*397;
+        hash = (hash ^ ArrayHelper.GetArrayHashCode(dashPattern))*397;
         return hash ^ (GetPenColor() != null ? GetPenColor().GetHashCode() : 0);
     }
 
@@ -157,9 +157,11 @@ internal sealed class PenObject2 : PenStyleBase
         DisposableResource fill = new PathAdapter(GetBrush().ToColor());
 		switch (GetBrushStyle()) {
             case BrushStyle.BS_NULL:
+				fill.Dispose();
 				return null;
 
 			case BrushStyle.BS_HATCHED:
+				fill.Dispose();
 				switch (GetHatchStyle()) {
 					case 0:
 					default:
@@ -275,9 +277,11 @@ internal sealed class PenObject2 : PenStyleBase
 						pen.SetDashCap(ArcStyle.Round);
                         break;
                     case PenStyle2.PS_ENDCAP_FLAT:
+                        pen.SetStartCap(LineCap3.Flat);
                         pen.SetEndCap(LineCap3.Flat);
                         break;
                     case PenStyle2.PS_ENDCAP_SQUARE:
+                        pen.SetStartCap(LineCap3.Square);
                         pen.SetEndCap(LineCap3.Square);
                         break;
                 }
