@@ -15,13 +15,13 @@ internal abstract class PenStyleBase : RecordBase7
     public abstract Pen4 CreateRenderer(DeviceContext context);
 
     /// <summary>
-    /// When the PS_COSMETIC bit is clear, the width is always 1. Only when the bit is set does the
-    /// stored base width apply.
+    /// When the PS_GEOMETRIC bit is clear, the pen is cosmetic and the width is always 1. Only
+    /// when the bit is set does the stored base width apply.
     /// </summary>
     internal int GetEffectiveWidth()
     {
         int result;
-        if ((GetPenStyle() & PenStyle2.PS_COSMETIC) == 0)
+        if ((GetPenStyle() & PenStyle2.PS_GEOMETRIC) == 0)
         {
             result = 1;
         }
