@@ -365,10 +365,14 @@ internal class PhotometricBase : IFlagProvider
                     throw new TiffImageException(string.Format(ResourceStrings2.GetString(-923746502), this.compression), TiffOptionsError.PhotometricCompressionMismatch);
                 }
 
-                // This throws even when silent is true, so silent callers can still get an
-                // exception for unspecified alpha storage under JPEG.
+                // Unspecified alpha storage is not supported under JPEG.
                 if (this.hasAlpha && this.alphaStorage == TiffAlphaStorage.Unspecified)
                 {
+                    if (silent)
+                    {
+                        return false;
+                    }
+
                     throw new TiffImageException(string.Format(ResourceStrings2.GetString(-923750185), this.compression), TiffOptionsError.NotSupportedAlphaStorage);
                 }
 
