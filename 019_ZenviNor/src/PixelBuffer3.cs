@@ -347,7 +347,7 @@ internal sealed class PixelBuffer3 : RasterCodec2
                             if (remainder > 0)
                             {
                                 // the remainder of first val is transfered to next byte
-                                this.pixelData[bitmapIndex + i + 1] = (byte)((MaskBits(this.pixelData[bitmapIndex + i + 1], 0, 8 - n - remainder)
+                                this.pixelData[bitmapIndex + i + 1] = (byte)((MaskBits(this.pixelData[bitmapIndex + i + 1], 0, 8 - remainder)
                                                                                     | (MaskBits(val, 8 - n - remainder, remainder) << n)));
                             }
                         }
