@@ -307,8 +307,8 @@ internal sealed class PixelBuffer8<T0> : TrackedResource, System.Collections.Gen
     }
 
     /// <summary>
-    /// Block size in bytes, capped near 87040 bytes, which keeps blocks under the .NET large object
-    /// heap threshold.
+    /// Block size in bytes, capped near 87040 bytes unless a single row is larger, which keeps
+    /// blocks under the .NET large object heap threshold.
     /// </summary>
     private int GetBlockSize()
     {
@@ -327,8 +327,8 @@ internal sealed class PixelBuffer8<T0> : TrackedResource, System.Collections.Gen
             return elementSize * (int)length;
         }
 
-        // Rounds down to whole rows so no block splits a row; e.g. 8704 four-byte elements at
-        // width 100 give 87 rows, 34800 bytes.
-        return maxElements / current.Width * current.Width * elementSize;
+        // Rounds down to whole rows, keeping at least one row, so no block splits a row; e.g. 8704
+        // four-byte elements at width 100 give 87 rows, 34800 bytes.
+        return System.Math.Max(1, maxElements / current.Width) * current.Width * elementSize;
     }
 }
