@@ -82,7 +82,7 @@ internal sealed class PixelBuffers
 		{
 			trimmed[i] = TrimLeadingColumns(planes[i], count);
 		}
-		return PackArgb(planes[0], planes[1], planes[2], planes[3], out width);
+		return PackArgb(trimmed[0], trimmed[1], trimmed[2], trimmed[3], out width);
 	}
 
 	/// <summary>
