@@ -1913,14 +1913,15 @@ internal static class PixelConverter
     internal static FloatPoint FitToPixelCount(FloatPoint dimension, ulong memoryAllocationLimit)
     {
         // ratio is the allocation limit over the bytes needed at 4 per pixel. Both axes are
-        // multiplied by it: for 1000 x 1000 with a limit of 2,000,000, ratio is 0.5 and the result
-        // is 500 x 500. A zero dimension makes the ratio infinite, so the input is returned.
+        // multiplied by its square root: for 1000 x 1000 with a limit of 2,000,000, ratio is 0.5
+        // and the result is about 707 x 707. A zero dimension makes the ratio infinite, so the
+        // input is returned.
         double ratio = (double)memoryAllocationLimit / (double)(dimension.GetY() * dimension.GetX() * 4f);//4 bytes per pixel
         // A ratio of exactly 1 goes to the else branch and returns the same size.
         if (ratio > 1)
             return dimension;
         else
-            return new FloatPoint((float)(dimension.GetX() * ratio), (float)(dimension.GetY() * ratio));
+            return new FloatPoint((float)(dimension.GetX() * System.Math.Sqrt(ratio)), (float)(dimension.GetY() * System.Math.Sqrt(ratio)));
     }
 
     /// <summary>
