@@ -308,11 +308,11 @@ internal static class PixelConverter2
                         int rowOffset=(y * (data.ThirdIndex()));
                         for (int x = bounds.GetX(); x < bounds.GetRight(); x++)
                         {
-                            // Channels are read as signed shorts, so values above 32767 turn
-                            // negative before scaling.
-                            int red = ((int)((System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), (((x * 6) + rowOffset) + 4))) / 257d + 0.5));
-                            int green = ((int)((System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), (((x * 6) + rowOffset) + 2))) / 257d + 0.5));
-                            int blue = ((int)((System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), ((x * 6) + rowOffset))) / 257d + 0.5));
+                            // Channels are read as unsigned shorts, so values above 32767 stay
+                            // positive before scaling.
+                            int red = ((int)(((ushort)System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), (((x * 6) + rowOffset) + 4))) / 257d + 0.5));
+                            int green = ((int)(((ushort)System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), (((x * 6) + rowOffset) + 2))) / 257d + 0.5));
+                            int blue = ((int)(((ushort)System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), ((x * 6) + rowOffset))) / 257d + 0.5));
                             int argb = (((((-16777216) | (red << 16))) | (green << 8))) | blue;
                             pixels[index++] = argb;
                         }
@@ -329,10 +329,10 @@ internal static class PixelConverter2
                         int rowOffset=(y * (data.ThirdIndex()));
                         for (int x = bounds.GetX(); x < bounds.GetRight(); x++)
                         {
-                            int alpha = ((int)((System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), (((x * 8) + rowOffset) + 6))) / 257d + 0.5));
-                            int red = ((int)((System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), (((x * 8) + rowOffset) + 4))) / 257d + 0.5));
-                            int green = ((int)((System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), (((x * 8) + rowOffset) + 2))) / 257d + 0.5));
-                            int blue = ((int)((System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), ((x * 8) + rowOffset))) / 257d + 0.5));
+                            int alpha = ((int)(((ushort)System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), (((x * 8) + rowOffset) + 6))) / 257d + 0.5));
+                            int red = ((int)(((ushort)System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), (((x * 8) + rowOffset) + 4))) / 257d + 0.5));
+                            int green = ((int)(((ushort)System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), (((x * 8) + rowOffset) + 2))) / 257d + 0.5));
+                            int blue = ((int)(((ushort)System.Runtime.InteropServices.Marshal.ReadInt16((data.Handle()), ((x * 8) + rowOffset))) / 257d + 0.5));
                             int argb = ((((alpha << 24)) | (red << 16))) | (green << 8) | blue;
                             pixels[index++] = argb;
                         }
