@@ -77,12 +77,12 @@ internal sealed class PixelDecoder4
                 // Rows are stepped by the absolute stride, not by width times 8, so padding bytes
                 // are skipped.
                 int dataOffset = y * System.Math.Abs(imageData.ThirdIndex()) + offset;
-                // Each channel is shifted right by 5, treating samples as 13-bit. For example,
-                // 8192 becomes 256, which the byte cast truncates to 0.
-                byte red = (byte)(System.BitConverter.ToUInt16(bufferBytes, dataOffset) >> 5);
-                byte green = (byte)(System.BitConverter.ToUInt16(bufferBytes, dataOffset + 2) >> 5);
-                byte blue = (byte)(System.BitConverter.ToUInt16(bufferBytes, dataOffset + 4) >> 5);
-                byte alpha = (byte)(System.BitConverter.ToUInt16(bufferBytes, dataOffset + 6) >> 5);
+                // Each channel is shifted right by 5, treating samples as 13-bit, and capped at
+                // 255. For example, 8192 becomes 256, which is capped to 255.
+                byte red = (byte)System.Math.Min(255, System.BitConverter.ToUInt16(bufferBytes, dataOffset) >> 5);
+                byte green = (byte)System.Math.Min(255, System.BitConverter.ToUInt16(bufferBytes, dataOffset + 2) >> 5);
+                byte blue = (byte)System.Math.Min(255, System.BitConverter.ToUInt16(bufferBytes, dataOffset + 4) >> 5);
+                byte alpha = (byte)System.Math.Min(255, System.BitConverter.ToUInt16(bufferBytes, dataOffset + 6) >> 5);
                 result[resultOffset] = (alpha << 24) | (blue << 16) | (green << 8) | red;
             }
         }
@@ -111,10 +111,10 @@ internal sealed class PixelDecoder4
                 int resultOffset = y * source.GetWidth() + x;
                 int offset = x * 6;
                 int dataOffset = y * System.Math.Abs(stride) + offset;
-                // The same 5-bit shift and byte truncation apply as in the 64-bit path.
-                byte red = (byte)(System.BitConverter.ToUInt16(bufferBytes, dataOffset) >> 5);
-                byte green = (byte)(System.BitConverter.ToUInt16(bufferBytes, dataOffset + 2) >> 5);
-                byte blue = (byte)(System.BitConverter.ToUInt16(bufferBytes, dataOffset + 4) >> 5);
+                // The same 5-bit shift and cap at 255 apply as in the 64-bit path.
+                byte red = (byte)System.Math.Min(255, System.BitConverter.ToUInt16(bufferBytes, dataOffset) >> 5);
+                byte green = (byte)System.Math.Min(255, System.BitConverter.ToUInt16(bufferBytes, dataOffset + 2) >> 5);
+                byte blue = (byte)System.Math.Min(255, System.BitConverter.ToUInt16(bufferBytes, dataOffset + 4) >> 5);
                 result[resultOffset] = (blue << 16) | (green << 8) | red;
             }
         }
@@ -239,17 +239,17 @@ internal sealed class PixelDecoder4
                 int offset = x * 2;
                 int dataOffset = y * System.Math.Abs(stride) + offset;
                 ushort grayScale = System.BitConverter.ToUInt16(bufferBytes, dataOffset);
-                // The full 16-bit value is shifted, not scaled, so values above 255 spill into
-                // neighbouring bytes. For example, 0x0100 yields 0x01010100.
-                result[resultOffset] = grayScale << 16 | grayScale << 8 | grayScale;
+                // The 16-bit value is scaled to its top 8 bits, so each channel stays within its
+                // own byte.
+                result[resultOffset] = (grayScale >> 8) << 16 | (grayScale >> 8) << 8 | (grayScale >> 8);
             }
         }
         source.UnlockBits(imageData);
         return result;
     }
     /// <summary>
-    /// The first byte's top 5 bits become red. Its low 3 bits and the second byte's top 3 bits
-    /// become green. The second byte's low 5 bits become blue.
+    /// Bits 0 to 4 of the little-endian word go to the low byte of the result, bits 5 to 10 to the
+    /// next byte, and bits 11 to 15 to the third byte, matching the byte order of the other paths.
     /// </summary>
     private static int[]
     ProcessFormat16bppRgb565
@@ -269,12 +269,12 @@ internal sealed class PixelDecoder4
                 int resultOffset = y * source.GetWidth() + x;
                 int offset = x * 2;
                 int dataOffset = y * System.Math.Abs(stride) + offset;
-                byte red = (byte)(bufferBytes[dataOffset] >> 3);
-                // Green is 6 bits: (b0&7)<<3 | b1>>5. For example, b0=0x07 and b1=0xE0 give 63.
-                byte green = (byte)(((bufferBytes[dataOffset] & 7) << 3) | (bufferBytes[dataOffset + 1] >> 5));
-                byte blue = (byte)(bufferBytes[dataOffset + 1] & 31);
-                // Channels stay at 5 or 6 bits and are not scaled up to 8, so full white gives
-                // 31/63/31.
+                ushort word = System.BitConverter.ToUInt16(bufferBytes, dataOffset);
+                byte red = (byte)((word & 31) * 8.225806451612902d + 0.5);
+                // Green is the 6 bits at positions 5 to 10 of the word.
+                byte green = (byte)(((word >> 5) & 63) * 4.047619047619048d + 0.5);
+                byte blue = (byte)(((word >> 11) & 31) * 8.225806451612902d + 0.5);
+                // Channels are scaled from 5 or 6 bits up to 8, so full white gives 255/255/255.
                 result[resultOffset] = (blue << 16) | (green << 8) | red;
             }
         }
@@ -282,8 +282,8 @@ internal sealed class PixelDecoder4
         return result;
     }
     /// <summary>
-    /// 15-bit layout: 5 bits of red from byte 0, then 3+2 bits of green, then 5 bits of blue from
-    /// the second byte's bits 1 to 5.
+    /// 15-bit layout in a little-endian word: bits 0 to 4 go to the low byte of the result, bits
+    /// 5 to 9 to the next byte, and bits 10 to 14 to the third byte.
     /// </summary>
     private static int[]
     ProcessFormat16bppRgb555
@@ -303,10 +303,11 @@ internal sealed class PixelDecoder4
                 int resultOffset = y * source.GetWidth() + x;
                 int offset = x * 2;
                 int dataOffset = y * System.Math.Abs(stride) + offset;
-                byte red = (byte)(bufferBytes[dataOffset] >> 3);
-                byte green = (byte)(((bufferBytes[dataOffset] & 7) << 2) | (bufferBytes[dataOffset + 1] >> 6));
-                // Bit 0 of the second byte is not part of any colour here.
-                byte blue = (byte)((bufferBytes[dataOffset + 1] >> 1) & 31);
+                ushort word = System.BitConverter.ToUInt16(bufferBytes, dataOffset);
+                byte red = (byte)((word & 31) * 8.225806451612902d + 0.5);
+                byte green = (byte)(((word >> 5) & 31) * 8.225806451612902d + 0.5);
+                // Bit 15 of the word is not part of any colour here.
+                byte blue = (byte)(((word >> 10) & 31) * 8.225806451612902d + 0.5);
                 result[resultOffset] = (blue << 16) | (green << 8) | red;
             }
         }
@@ -314,8 +315,8 @@ internal sealed class PixelDecoder4
         return result;
     }
     /// <summary>
-    /// The same colour split as 555. Bit 0 of the second byte chooses between alpha 0xFF and alpha
-    /// 0.
+    /// The same colour split as 555. Bit 15 of the little-endian word chooses between alpha 0xFF
+    /// and alpha 0.
     /// </summary>
     private static int[]
     ProcessFormat16bppArgb1555
@@ -336,10 +337,11 @@ internal sealed class PixelDecoder4
                 int resultOffset = y * source.GetWidth() + x;
                 int offset = x * 2;
                 int dataOffset = y * System.Math.Abs(stride) + offset;
-                byte red = (byte)(bufferBytes[dataOffset] >> 3);
-                byte green = (byte)(((bufferBytes[dataOffset] & 7) << 2) | (bufferBytes[dataOffset + 1] >> 6));
-                byte blue = (byte)((bufferBytes[dataOffset + 1] >> 1) & 31);
-                byte alpha = (byte)(bufferBytes[dataOffset + 1] & 1);
+                ushort word = System.BitConverter.ToUInt16(bufferBytes, dataOffset);
+                byte red = (byte)((word & 31) * 8.225806451612902d + 0.5);
+                byte green = (byte)(((word >> 5) & 31) * 8.225806451612902d + 0.5);
+                byte blue = (byte)(((word >> 10) & 31) * 8.225806451612902d + 0.5);
+                byte alpha = (byte)((word >> 15) & 1);
                 color = (blue << 16) | (green << 8) | red;
                 // A clear bit leaves the top byte 0. A set bit ORs in 0xFF<<24, which makes the
                 // int negative.
