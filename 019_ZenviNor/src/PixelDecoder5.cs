@@ -29,7 +29,7 @@ internal class PixelDecoder5 : ArrayStreamReader
 
     protected virtual ResamplerBase2 CreateFilter(TransformKind method, ClassKind type)
     {
-        return type == ClassKind.Resampled ? this.CreateResampler(method, this.GetIndex(), this.GetDataSource()) : (ResamplerBase2)null;
+        return type == ClassKind.Resampled && this.GetDataSource() != null ? this.CreateResampler(method, this.GetIndex(), this.GetDataSource()) : (ResamplerBase2)null;
     }
 
     private ResamplerBase2 CreateResampler(TransformKind method, int pageIdx, BaseIdHandler metsImage) => this.CreateResampler(method, pageIdx, metsImage, (VectorOps)new CyclicRangeFilter());
@@ -118,7 +118,8 @@ internal class PixelDecoder5 : ArrayStreamReader
             for (int index = 0; index < pageBits.GetLength(); ++index)
             {
                 int value;
-                reader.Read(out value);
+                if (!reader.Read(out value))
+                    return false;
                 pageBits[index] = value;
             }
         }
@@ -172,7 +173,7 @@ internal class PixelDecoder5 : ArrayStreamReader
         // The sample count is channels times count. The offsets step by the element size, 1, 2 or
         // 4 bytes, from zero.
         int sampleCount = this.GetBuffer().Index() * count;
-        IntView pageBits = this.GetSampleView(count);
+        IntView pageBits = IntView.Wrap(this.SyncBuffer().GetBuffer().GetBytes(), 0, sampleCount * 4);
         int offset = 0;
         for (int index = 0; index < sampleCount; ++index)
         {
@@ -184,7 +185,7 @@ internal class PixelDecoder5 : ArrayStreamReader
     private void WriteUInt16s(int count)
     {
         int sampleCount = this.GetBuffer().Index() * count;
-        IntView pageBits = this.GetSampleView(count);
+        IntView pageBits = IntView.Wrap(this.SyncBuffer().GetBuffer().GetBytes(), 0, sampleCount * 4);
         int offset = 0;
         for (int index = 0; index < sampleCount; ++index)
         {
@@ -196,7 +197,7 @@ internal class PixelDecoder5 : ArrayStreamReader
     private void WriteUInt32s(int count)
     {
         int sampleCount = this.GetBuffer().Index() * count;
-        IntView pageBits = this.GetSampleView(count);
+        IntView pageBits = IntView.Wrap(this.SyncBuffer().GetBuffer().GetBytes(), 0, sampleCount * 4);
         int offset = 0;
         for (int index = 0; index < sampleCount; ++index)
         {
