@@ -54,7 +54,7 @@ internal class PixelRaster : IndexedSegmentBase
 
     public override IndexedSegmentBase CreateWithIndices(int width,int height,int stride,int[]data)
     {
-        return new PixelRaster(width,height,stride,data);
+        return new PixelRaster(width,height,stride,data,format);
     }
 
     public override void Fill(byte alpha,byte red,byte green,byte blue)
