@@ -80,6 +80,7 @@ internal sealed class PixelResampler : ResamplerBase, IValueHolder
             if (start.Y == 0)
             {
                 this.Reset();
+                currentScanLine.SetRowIndex(0);
                 currentScanLine.SetCarry(heightsPerBlock[0]);
             }
 
