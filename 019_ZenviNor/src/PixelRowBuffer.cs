@@ -41,6 +41,9 @@ internal abstract partial class PixelRowBuffer : RowEncoderBase
         }
         // Buffered rows assume region.Y is the last row of each strip, so the block begins
         // bufferedRows−1 rows above it.
+        int neededLength = (this.bufferedRows + region.Height) * region.Width;
+        if (neededLength > this.rowBuffer.Length)
+            Array.Resize(ref this.rowBuffer, neededLength);
         Array.Copy(pixels, 0, this.rowBuffer, this.bufferedRows * region.Width, region.Height * region.Width);
         this.bufferedRows += region.Height;
         if (!isLast && this.bufferedRows < this.bufferHeight)
@@ -52,12 +55,13 @@ internal abstract partial class PixelRowBuffer : RowEncoderBase
         if (region.Y - this.bufferedRows + 1 != 0)
             overlapRows = this.bufferHeight / 2;
         result = this.EncodeBlock(block, this.rowBuffer, block, 0, overlapRows);
-        // The lower half is kept as overlap for the next block. The copy assumes that half fits
-        // within the buffer.
+        // The last half buffer of rows is kept as overlap for the next block. The copy assumes
+        // that half fits within the buffer.
+        int keptStart = (Math.Max(this.bufferedRows, this.bufferHeight) - this.bufferHeight / 2) * region.Width;
         this.bufferedRows = this.bufferHeight / 2;
         int keptLength = this.bufferedRows * region.Width;
-        Array.Copy(this.rowBuffer, keptLength, this.rowBuffer, 0, keptLength);
-        Array.Clear(this.rowBuffer, keptLength, keptLength);
+        Array.Copy(this.rowBuffer, keptStart, this.rowBuffer, 0, keptLength);
+        Array.Clear(this.rowBuffer, keptLength, this.rowBuffer.Length - keptLength);
         return result;
     }
 }
