@@ -369,9 +369,9 @@ internal abstract class PixelRowWriter
         int from_line;
         int to_row_offset;
         int row_stride_in_bits= SourceFormat.GetComponentCount();
-        byte[] extracted = new byte[this.TargetStride * height];
+        byte[] extracted = new byte[srcByteOffset + this.TargetStride * height];
         from_line = srcByteOffset + draw.Top * toStride;
-        to_row_offset = srcByteOffset * row_stride_in_bits;
+        to_row_offset = srcByteOffset;
 
         for(int y = 0; y < height; ++y)
 		{
