@@ -70,7 +70,7 @@ internal sealed class PixelTransformer : RasterOperationRenderer
                 // The row is modified in a managed copy, written back, and then the pointer moves
                 // to the next row.
                 Marshal.Copy(rowBytes, 0, scan, stride);
-                scan = new IntPtr(scan.ToInt64() + stride);
+                scan = new IntPtr(scan.ToInt64() + bitmapData.ThirdIndex());
             }
 
             // The bits must be unlocked even though the loop wrote through the raw pointer.
