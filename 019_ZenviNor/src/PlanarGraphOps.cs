@@ -281,12 +281,8 @@ internal sealed class PlanarGraphOps {
                                 } else if (ReferenceEquals(pair[1].GetList(), second.GetList())) {
                                     pending = -1;
                                 } else {
-                                    // Put the pair back in outer/inner order before it is
-                                    // recorded.
-                                    if (swapped) {
-                                        MathUtil2.Swap(ref pair[0], ref pair[1]);
-                                        MathUtil2.Swap(ref first, ref second);
-                                    }
+                                    // The pair is already in outer/inner order, because the
+                                    // lookups above read the hit lists in that order.
                                     if (pair[0].GetList().IsEdgeListEmpty()) {
                                         pending = -1;
                                     } else if (first.GetList().IsEdgeListEmpty()) {
@@ -379,8 +375,8 @@ internal sealed class PlanarGraphOps {
         if (!geomIntPerf.FilterNow()) {
             return false;
         }
-        // Loop budget. Any second filter pass that asks for more work returns false, because the
-        // decrement from 3 leaves 2, which is nonzero.
+        // Loop budget. The filter pass may ask for more work at most twice; a third request
+        // returns false.
         i = 3;
         while (true) {
             bool c0 = false;
@@ -391,7 +387,7 @@ internal sealed class PlanarGraphOps {
                 break;
             }
             i--;
-            if (i != 0) {
+            if (i == 0) {
                 return false;
             }
             PlanarGraphOps.CheckChainTypeD(a);
