@@ -122,19 +122,30 @@ internal sealed class PlotCommand : NumericFormatBase
         }
         if (code == 'Q' || code == 'q')
         {
-            // A '.' in the digits makes int.Parse throw.
-            qualityCode = int.Parse(digits.ToString());
+            // Anything from a '.' onward is dropped, so only the whole part is used.
+            qualityCode = ParseCode(digits);
             return;
         }
         if (code == 'G' || code == 'g')
         {
-            gainCode = int.Parse(digits.ToString());
+            gainCode = ParseCode(digits);
             return;
         }
         if (code == 'W' || code == 'w')
         {
-            widthCode = int.Parse(digits.ToString());
+            widthCode = ParseCode(digits);
         }
+    }
+
+    private static int ParseCode(StringBuilder digits)
+    {
+        string s = digits.ToString();
+        int dot = s.IndexOf('.');
+        if (dot >= 0)
+        {
+            s = s.Substring(0, dot);
+        }
+        return s.Length == 0 ? 0 : int.Parse(s);
     }
 
     public override string ToString()
