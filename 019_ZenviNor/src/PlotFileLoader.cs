@@ -1,7 +1,7 @@
 using System;
 using ZenviNor.FileFormats.Plt.PltParsers;
-using static ZenviNor.FileFormats.Plt.PltParsers.PltParser;
-using static ZenviNor.FileFormats.Plt.PltParsers.PltParser.PltPlotItems;
+using ZenviNor.FileFormats.Plt.PltParsers.PltParser;
+using ZenviNor.FileFormats.Plt.PltParsers.PltParser.PltPlotItems;
 
 internal sealed class PlotFileLoader : EnumNameProvider
 {
