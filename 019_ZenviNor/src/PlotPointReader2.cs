@@ -28,6 +28,7 @@ internal sealed class PlotPointReader2 : KindBase
         float x = 0f;
         float y = 0f;
         int count = 0;
+        bool secondIsNumeric = true;
         // Only the first two arguments are read; a non-numeric one stops the loop early, and count
         // still includes that item.
         foreach (CacheDescriptorBase item in GetObjects())
@@ -49,6 +50,7 @@ internal sealed class PlotPointReader2 : KindBase
                 NumericValue second = item as NumericValue;
                 if (second == null)
                 {
+                    secondIsNumeric = false;
                     break;
                 }
 
@@ -62,14 +64,14 @@ internal sealed class PlotPointReader2 : KindBase
             properties.SetOrigin(new Offset2D(0f, 0f));
             return;
         }
-        else if (count == 2)
+        else if (count == 2 && secondIsNumeric)
         {
             properties.SetOrigin(new Offset2D(x, y));
             return;
         }
 
-        // Reached with one argument, three or more, or a non-numeric one, so count here is never 0
-        // or 2.
+        // Reached with one argument, three or more, or a non-numeric one, so count here is never 0,
+        // and is 2 only when the second argument is non-numeric.
         ApplyTitle(string.Format(ResourceStrings2.GetString(-923462698), count));
     }
 }
