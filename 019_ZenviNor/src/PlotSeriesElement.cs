@@ -84,8 +84,8 @@ internal sealed class PlotSeriesElement : RecordBase4
         }
         else
         {
-            // Returns a string of null chars the length of the text, not its content.
-            return new string(new char[RecordBase4.GetIntArray(textData).Length]);
+            // Each int becomes a char by truncation to 16 bits.
+            return new string(System.Array.ConvertAll(RecordBase4.GetIntArray(textData), v => (char)v));
         }
     }
 
