@@ -48,7 +48,7 @@ internal sealed class PltArcConverter : PltPlotConverter {
         Vector3D2 start = arc.__ne93598b36438a47273943601().GetGarmenixPoint();
         Vector3D2 end = arc.__nb9e7156ca062db8b0087e270().GetGarmenixPoint();
         float startAngle = (float)Math.Atan2(start.GetY() - center.GetY(), start.GetX() - center.GetX());
-        double endAngle = Math.Atan2(end.GetY() - center.GetY(), end.GetX() - center.GetX());
+        float endAngle = (float)Math.Atan2(end.GetY() - center.GetY(), end.GetX() - center.GetX());
         float sweep = (float)GetSweepAngle(startAngle, endAngle, ArcDirection.Clockwise);
         startAngle = (float)AngleConversion.RadiansToDegrees(startAngle);
         float radius = arc.Radius();
@@ -58,6 +58,6 @@ internal sealed class PltArcConverter : PltPlotConverter {
         for (int pointIndex = 0; pointIndex < arcPoints.Length; pointIndex++) {
             points.Add(new Vector3D2(arcPoints[pointIndex].X, arcPoints[pointIndex].Y));
         }
-        return PathGeometry3.FromPointsAndClosed(points.ToArray(), true);
+        return PathGeometry3.FromPointsAndClosed(points.ToArray(), false);
     }
 }
