@@ -7,15 +7,15 @@ using ZenviNor.FileFormats.Plt.PltParsers.PltParser.PltPlotItems;
 /// </summary>
 internal sealed partial class PltLineItem : EntityTemplate
 {
-    internal override string Label => ResourceStrings2.GetString(-923456552);
+    internal override string GetFormatName() => ResourceStrings2.GetString(-923456552);
 
-    internal override CommandKind2 GetPrimaryKey => CommandKind2.LineWidth;
+    internal override CommandKind2 GetPrimaryKey() => CommandKind2.LineWidth;
 
-    internal override LineCap2 GetSecondaryKey => LineCap2.Round;
+    internal override LineCap2 GetSecondaryKey() => LineCap2.Round;
 
-    internal override FamilyKind GetTertiaryKey => FamilyKind.Line;
+    internal override FamilyKind GetTertiaryKey() => FamilyKind.Line;
 
-    internal override void ApplyLineWidth(ref PltPlotProperties properties, out PltPlotObject plotObject)
+    internal override void ParseObject(ref PltPlotProperties properties, out PltPlotObject plotObject)
     {
         if (properties == null)
         {
