@@ -23,7 +23,7 @@ internal sealed class PltPlotResolver : KindBase
         plot = null;
         if (GetObjectCount() > 0)
         {
-            ApplyTitle(string.Format(ResourceStrings2.GetString(-923462698), (object)0));
+            ApplyTitle(string.Format(ResourceStrings2.GetString(-923462698), (object)GetObjectCount()));
         }
 
         // Returns early for empty or zero-count settings. A single entry is used as it is, and two
