@@ -78,6 +78,8 @@ internal sealed class PltPlotSettings : PltParser.PltPlotProperties
     this.SetScale(other.Scale());
     this.SetOffset(other.Offset());
     this.SetPenDown(other.IsPenDown());
+    this.SetIndex(other.Index());
+    this.SetSlot(other.Slot());
     // The copy gets its own vertex list. Its saved-state stack starts empty.
     this.SetVertices(other.GetVertices());
   }
