@@ -27,7 +27,7 @@ internal sealed class PltRectangleParser : KindBase
 		{
 			int count = 0;
 			float x = 0f;
-			float y = 0f;
+			float y = properties.GetLineProperties().GetCurrentPoint().GetY();
 			foreach (CacheDescriptorBase item in GetObjects())
 			{
 				count++;
