@@ -46,8 +46,9 @@ internal abstract class PluginLoaderBase : ISectionWriter
     }
     internal virtual IBinaryRecord CreateHandler(string name)
     {
-        // The lookup locks on this instance while the unknown-name list is shared across loaders.
-        lock (this)
+        // The lookup locks on the shared root because the unknown-name list is shared across
+        // loaders.
+        lock (syncRoot)
         {
             if (!handlerTypes.ContainsKey(name))
             {
@@ -89,8 +90,17 @@ internal abstract class PluginLoaderBase : ISectionWriter
     internal virtual void Store(Stream stream, int size)
     {
         byte[] array = new byte[size];
-        // A short read leaves the tail of the buffer zero.
-        stream.Read(array, 0, size);
+        // Reads repeat until the buffer is full or the stream ends.
+        int offset = 0;
+        while (offset < size)
+        {
+            int read = stream.Read(array, offset, size - offset);
+            if (read <= 0)
+            {
+                break;
+            }
+            offset += read;
+        }
         byte[] array2 = new byte[array.Length];
         Array.Copy(array, array2, array.Length);
         pendingRecord.SetData(array2);
