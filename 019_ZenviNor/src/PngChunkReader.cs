@@ -12,15 +12,15 @@ internal abstract class PngChunkReader
 		{
 			return true;
 		}
-		if (ReadChunkType() == PngChunkType.IDAT)
+		if (ReadChunkType() == PngChunkType.ImageData)
 		{
 			return true;
 		}
-		if (ReadChunkType() == PngChunkType.PLTE)
+		if (ReadChunkType() == PngChunkType.Palette)
 		{
 			return true;
 		}
-		return ReadChunkType() == PngChunkType.IEND;
+		return ReadChunkType() == PngChunkType.End;
 	}
 
 	/// <summary>
