@@ -435,9 +435,9 @@ internal sealed class PngImage : ImageBase3, IImageData
                 return;
             }
 
-            // For indexed colour, the header is taken from the loader's active frame, which must
-            // be a PngImage, so its palette is kept.
-            if (desiredColorType == PngColorType.IndexedColor)
+            // For indexed colour, the header is taken from the loader's active frame when that
+            // frame is a PngImage, so its palette is kept.
+            if (desiredColorType == PngColorType.IndexedColor && ((ImageLoader3)imageHandler).ActiveFrame is PngImage)
             {
                 SetData(((PngImage)((ImageLoader3)imageHandler).ActiveFrame).GetData());
                 InitImage(widthInPixels, heightInPixels, desiredColorType);
@@ -447,8 +447,8 @@ internal sealed class PngImage : ImageBase3, IImageData
         }
 
         /// <summary>
-        /// Both dimensions must be positive. Indexed colour reuses the header already attached; any
-        /// other colour type gets a new 8-bit header.
+        /// Both dimensions must be positive. Indexed colour reuses the header already attached, if
+        /// any; otherwise a new 8-bit header is made for the colour type.
         /// </summary>
         private void InitImage(int widthInPixels, int heightInPixels, PngColorType pngColorType)
         {
@@ -462,7 +462,7 @@ internal sealed class PngImage : ImageBase3, IImageData
                 throw new PngImageException(StringTable.GetString(-933970065));
             }
 
-            if (pngColorType == PngColorType.IndexedColor)
+            if (pngColorType == PngColorType.IndexedColor && GetData() != null)
             {
                 InitImage(GetData());
                 return;
