@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 
 internal sealed partial class PngImage : CachedImage3, IActivatable
@@ -310,10 +311,15 @@ internal sealed partial class PngImage : CachedImage3, IActivatable
 
     public override DateTime GetLastWriteTime(bool defaultLastWriteTime)
     {
-        // Metadata holds a timestamp written by EnsureCacheEntry; a value that is not a date makes
-        // DateTime.Parse throw.
+        // Metadata holds a timestamp written by EnsureCacheEntry in its own format; any other value
+        // that is not a date makes DateTime.Parse throw.
         if (!defaultLastWriteTime && !string.IsNullOrEmpty(GetPngInfo().GetMetadata()))
         {
+            DateTime storedTime;
+            if (DateTime.TryParseExact(GetPngInfo().GetMetadata(), @"yyyy:MM:dd HH:mm:ss", CultureInfo.CurrentCulture, DateTimeStyles.None, out storedTime))
+            {
+                return storedTime;
+            }
             return DateTime.Parse(GetPngInfo().GetMetadata());
         }
         return base.GetLastWriteTime(defaultLastWriteTime);
