@@ -192,7 +192,7 @@ internal sealed partial class PngImageReader
                     offset = row * target.GetStrides()[3] + 1;
                     for (int i = 1; i < target.GetWidth(); i++)
                     {
-                        target.GetPlanes()[3][offset] += target.GetPlanes()[3][offset - target.GetWidth()];
+                        target.GetPlanes()[3][offset] += target.GetPlanes()[3][offset - target.GetStrides()[3]];
                         offset++;
                     }
                 }
