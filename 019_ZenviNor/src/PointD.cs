@@ -151,8 +151,8 @@ internal struct PointD
     }
 
     /// <summary>
-    /// Equality allows a difference of up to 1E-13 on each axis. (0, 0) equals (5E-14, 0) but not
-    /// (2E-13, 0).
+    /// Equality allows a difference of less than 1E-13 on each axis. (0, 0) equals (5E-14, 0) but
+    /// not (2E-13, 0).
     /// </summary>
     public static bool operator ==(PointD left, PointD right)
     {
@@ -169,9 +169,9 @@ internal struct PointD
     /// </summary>
     public static bool operator !=(PointD left, PointD right)
     {
-        if (Math.Abs(left.GetX() - right.GetX()) <= 1E-13)
+        if (Math.Abs(left.GetX() - right.GetX()) < 1E-13)
         {
-            return Math.Abs(left.GetY() - right.GetY()) > 1E-13;
+            return Math.Abs(left.GetY() - right.GetY()) >= 1E-13;
         }
         return true;
     }
