@@ -58,8 +58,8 @@ internal sealed class PointMarker : AbstractIndexedEntity, System.IEquatable<Poi
     }
 
     /// <summary>
-    /// True when size, X, index and location X all match; otherwise the decision falls to the base
-    /// Equals.
+    /// True when size, X, index and location (X and Y) all match; otherwise the decision falls to
+    /// the base Equals.
     /// </summary>
     public System.Boolean Equals(PointMarker other)
     {
@@ -75,7 +75,7 @@ internal sealed class PointMarker : AbstractIndexedEntity, System.IEquatable<Poi
             {
                 var ownLocation = this.GetLocation();
                 var otherLocation = other.GetLocation();
-                if ((ownLocation.X == otherLocation.X))
+                if ((ownLocation.X == otherLocation.X) && (ownLocation.Y == otherLocation.Y))
                 {
                     return true;
                 }
@@ -108,12 +108,12 @@ internal sealed class PointMarker : AbstractIndexedEntity, System.IEquatable<Poi
     public override System.Int32 GetHashCode()
     {
         // The hash is a product of size, X, the index hash and the location hash, so a zero in any
-        // factor makes the hash zero; a null index throws.
+        // factor makes the hash zero; a null index counts as zero.
         var hashCode = this.GetSize();
         hashCode = hashCode.GetHashCode();
         var hashCode2 = this.GetX();
 
-        hashCode = (hashCode * hashCode2.GetHashCode() * this.GetIndex().GetHashCode());
+        hashCode = (hashCode * hashCode2.GetHashCode() * (this.GetIndex()?.GetHashCode() ?? 0));
 
         var hashCode3 = this.GetLocation();
         return (hashCode * hashCode3.GetHashCode());
