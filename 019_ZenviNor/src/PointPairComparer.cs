@@ -24,7 +24,7 @@ internal sealed class PointPairComparer : IEqualityComparer<TablePair>
 	public int GetHashCode(TablePair a)
 	{
 		int num = 391;
-		num = (num + comparer.GetHashCode(a.First)) * 23;
-		return num + comparer.GetHashCode(a.Second);
+		num = (num + (comparer.GetHashCode(a.First) ^ comparer.GetHashCode(a.Second))) * 23;
+		return num;
 	}
 }
