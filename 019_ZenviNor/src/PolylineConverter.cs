@@ -505,7 +505,6 @@ internal sealed class PolylineConverter : EntityConverterBase, IEntityCollector,
             if ((vertices[i] is CadFaceRecord))
             {
                 var cadFaceRecord = (CadFaceRecord)vertices[i];
-                var l = 0;
                 var v2ints = new List<short>();
                 v2ints.Add(cadFaceRecord.MeshVertexIndex1.GetValueOrDefault());
                 v2ints.Add(cadFaceRecord.MeshVertexIndex2.GetValueOrDefault());
@@ -530,13 +529,12 @@ internal sealed class PolylineConverter : EntityConverterBase, IEntityCollector,
                 {
                     if (verticesIndexes[j] >= 0)
                     {
-                        l++;
                         path.AddLine(points[j], points[j + 1]);
                     }
                 }
-                // The closing edge back to the first corner is added only when no other edge was
-                // drawn and the last index is positive.
-                if ((verticesIndexes[points.Count - 1] > 0) && (l == 0))
+                // The closing edge back to the first corner is added only when the last index is
+                // positive.
+                if (verticesIndexes[points.Count - 1] > 0)
                     path.AddLine(points[points.Count - 1], points[0]);
             }
         }
