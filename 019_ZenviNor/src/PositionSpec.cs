@@ -155,7 +155,7 @@ internal sealed class PositionSpec : NamedRecordBase2
         if (_height >= -32767 && _height <= 32767)
         {
             if (_height != 0 || signedRadius)
-                state.SetScaleY(LayoutMath.DivideByTen((int)_height), signedRadius);
+                state.SetScaleY(LayoutMath.DivideByTen(_height), signedRadius);
         }
         if (_push >= -32767)
         {
