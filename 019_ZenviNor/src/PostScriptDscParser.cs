@@ -90,7 +90,7 @@ internal sealed class PostScriptDscParser : PluginLoaderBase
                 }
                 // Swallows the LF of a CRLF pair, and steps back one byte when anything else
                 // follows so the next line stays whole.
-                if ((read = stream.ReadByte()) != 10 && read != -1)
+                if (read == 13 && (read = stream.ReadByte()) != 10 && read != -1)
                 {
                     stream.Seek(-1, SeekOrigin.Current);
                 }
