@@ -76,7 +76,7 @@ internal sealed class PrefixCodeEncoder : Metrics
             {
                 // A shortfall is added wholly to the most frequent symbol, the last in sorted
                 // order.
-                this.symbols[order.Length - 1].FirstValue += (uint)(this.totalFrequency - sum);
+                this.symbols[order[order.Length - 1]].FirstValue += (uint)(this.totalFrequency - sum);
             }
             else
             {
