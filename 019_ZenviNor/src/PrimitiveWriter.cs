@@ -61,7 +61,7 @@ internal sealed class PrimitiveWriter {
         Brush5.TileIterator iterator = new Brush5.TileIterator(_vxSaveSettings.GetPen().GetOptions(), bitmap.GetBounds());
         // The piece is rendered once and then painted into each tile that the iterator yields.
         if (!iterator.IsDone()) {
-            byte[] array = _vxSaveSettings.GetClip().Render(layer);
+            byte[] array = (layer.GetClip() ?? _vxSaveSettings.GetClip()).Render(layer);
             if (array == null) {
                 return;
             }
