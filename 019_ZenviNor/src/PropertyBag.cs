@@ -57,6 +57,7 @@ internal class PropertyBag : SerializableParameterBase
 		SetObjectValues(new Dictionary<string, TypedValue>());
 		// Starts as an empty array rather than null, because BuildPropertyMap reads its Length.
 		SetTransform(Array.Empty<double>());
+		SetItemNames(Array.Empty<string>());
 		// With a null source the object keeps the defaults set above.
 		if (source != null)
 		{
@@ -177,8 +178,8 @@ internal class PropertyBag : SerializableParameterBase
 		map.Add(new TextValueKey(lineWeightKey), new NumericValue2(GetLineWeight()));
 		map.Add(new TextValueKey(revisionKey), new NumericValue2(GetRevision()));
 		map.Add(new TextValueKey(titleKey), new StringKey(GetTitle()));
-		// The item names must not be null here: the constructor never sets them, so they have to
-		// be loaded or assigned before building.
+		// The item names must not be null here: the constructor starts them as an empty array,
+		// and loading or assigning replaces them before building.
 		TypedValue[] array = new TypedValue[GetItemNames().Length];
 		for (int i = 0; i < GetItemNames().Length; i++)
 		{
