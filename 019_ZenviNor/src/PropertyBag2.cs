@@ -247,7 +247,7 @@ internal class PropertyBag2 : INamed3, IEnumerable<KeyValuePair<string, object>>
       foreach (KeyValuePair<string, string> item in attributes)
       {
          // The attribute whose name equals Identifier is left out of the rendered string.
-         if (item.Key == Identifier)
+         if (string.Equals(item.Key, Identifier, StringComparison.OrdinalIgnoreCase))
          {
             continue;
          }
