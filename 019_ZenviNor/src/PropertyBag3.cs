@@ -5,7 +5,7 @@ using System.Text;
 
 /// <summary>
 /// Keys compare without regard to case, so "A" and "a" name one entry. Equality also ignores case
-/// in values, and the hash lowercases both to stay consistent with it.
+/// in values, and the hash ignores case in both to stay consistent with it.
 /// </summary>
 internal abstract class PropertyBag3 : IEquatable<PropertyBag3>
 {
@@ -94,7 +94,8 @@ internal abstract class PropertyBag3 : IEquatable<PropertyBag3>
         int num = 13;
         foreach (KeyValuePair<string, string> keyValuePair in this.values)
         {
-            num += keyValuePair.Key.ToLower().GetHashCode() + keyValuePair.Value.ToLower().GetHashCode();
+            num += StringComparer.OrdinalIgnoreCase.GetHashCode(keyValuePair.Key)
+                + StringComparer.OrdinalIgnoreCase.GetHashCode(keyValuePair.Value);
         }
         return num + ResourceStrings2.GetString(-923404820).GetHashCode();
     }
