@@ -100,9 +100,9 @@ internal abstract class PropertyCodec<T> : IEntityGroup, IAttributeHolder, IBina
             return;
         }
 
-        // Skips (bytes consumed % 4) bytes. For example, 5 bytes read gives 1 skipped byte and 6
-        // gives 2. Locked codecs never skip.
-        int padding = (int)(reader.BaseStream.Position - start) % 4;
+        // Skips the bytes needed to reach the next 4-byte boundary. For example, 5 bytes read gives
+        // 3 skipped bytes and 6 gives 2. Locked codecs never skip.
+        int padding = (4 - (int)((reader.BaseStream.Position - start) % 4)) % 4;
         if (padding > 0 && !GetIsLocked())
         {
             reader.ReadBytes(padding);
@@ -142,9 +142,9 @@ internal abstract class PropertyCodec<T> : IEntityGroup, IAttributeHolder, IBina
             return;
         }
 
-        // Writes (bytes written % 4) zero bytes. A 7-byte record gets 3, and a multiple of 4 gets
-        // none.
-        int padding = (int)(writer.BaseStream.Position - start) % 4;
+        // Writes zero bytes up to the next 4-byte boundary. A 7-byte record gets 1, and a multiple
+        // of 4 gets none.
+        int padding = (4 - (int)((writer.BaseStream.Position - start) % 4)) % 4;
         if (padding > 0 && pad)
         {
             for (int i = 0; i < padding; i++)
