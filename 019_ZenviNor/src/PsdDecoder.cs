@@ -55,7 +55,7 @@ internal abstract class PsdDecoder : IStreamReader
             }
             else
             {
-                if (stream.Position + size > stream.Length)
+                if (size < 0 || stream.Position + size > stream.Length)
                 {
                     return false;
                 }
