@@ -211,16 +211,8 @@ internal static class PsdDescriptorMapper
 				PsdResourceBlock colorBlock = (PsdResourceBlock)item;
 				// The colour block is read by position, not by key: children 0, 1 and 2 must be
 				// red, green and blue, in the order CreateRgbDescriptor builds them. A grayscale
-				// block with a single child would throw here.
-				ScaleRecord redRecord = (ScaleRecord)colorBlock.GetChildren()[0];
-				ZenviNor.Color color = fill.GetColor();
-				redRecord.SetScale(color.R);
-				ScaleRecord greenRecord = (ScaleRecord)colorBlock.GetChildren()[1];
-				color = fill.GetColor();
-				greenRecord.SetScale(color.G);
-				ScaleRecord blueRecord = (ScaleRecord)colorBlock.GetChildren()[2];
-				color = fill.GetColor();
-				blueRecord.SetScale(color.B);
+				// block with a single child gets its single gray value.
+				WriteColorBlock(colorBlock, fill.GetColor());
 			}
 			else if (key == ResourceStrings2.GetString(-923671249))
 			{
@@ -269,9 +261,7 @@ internal static class PsdDescriptorMapper
 			else if (key == ResourceStrings2.GetString(-923671110))
 			{
 				PsdResourceBlock colorBlock = (PsdResourceBlock)item;
-				((ScaleRecord)colorBlock.GetChildren()[0]).SetScale(text.GetColor().R);
-				((ScaleRecord)colorBlock.GetChildren()[1]).SetScale(text.GetColor().G);
-				((ScaleRecord)colorBlock.GetChildren()[2]).SetScale(text.GetColor().B);
+				WriteColorBlock(colorBlock, text.GetColor());
 			}
 			else if (key == ResourceStrings2.GetString(-923671277))
 			{
@@ -410,8 +400,8 @@ internal static class PsdDescriptorMapper
 	public static ArgbColor4 GetColorSpaceId(DualStringLayer layer)
 	{
 		string text = layer.Caption.GetString2();
-		// An unrecognised caption falls back to Normal rather than failing. PassThrough is never
-		// returned here, although GetColorSpaceName can write it.
+		// An unrecognised caption falls back to Normal rather than failing. PassThrough is read
+		// back as GetColorSpaceName writes it.
 		ArgbColor4 result = ArgbColor4.Normal;
 		if (text.Equals(ResourceStrings2.GetString(-923670543)))
 		{
@@ -521,6 +511,10 @@ internal static class PsdDescriptorMapper
 		{
 			result = ArgbColor4.Luminosity;
 		}
+		else if (text.Equals(GetColorSpaceName(ArgbColor4.PassThrough)))
+		{
+			result = ArgbColor4.PassThrough;
+		}
 		return result;
 	}
 
@@ -598,11 +592,23 @@ internal static class PsdDescriptorMapper
 			if (item.GetHeader().GetString2() == ResourceStrings2.GetString(-923671110))
 			{
 				PsdResourceBlock colorBlock = (PsdResourceBlock)item;
-				((ScaleRecord)colorBlock.GetChildren()[0]).SetScale(style.GetColor().R);
-				((ScaleRecord)colorBlock.GetChildren()[1]).SetScale(style.GetColor().G);
-				((ScaleRecord)colorBlock.GetChildren()[2]).SetScale(style.GetColor().B);
+				WriteColorBlock(colorBlock, style.GetColor());
 			}
 		}
+	}
+
+	internal static void WriteColorBlock(PsdResourceBlock colorBlock, ZenviNor.Color color)
+	{
+		ContainerSegment[] children = colorBlock.GetChildren();
+		if (children.Length == 1)
+		{
+			PsdResourceBlock gray = CreateColorDescriptor(color, ZenviNor.FileFormats.Psd.ColorModes.Grayscale);
+			((ScaleRecord)children[0]).SetScale(((ScaleRecord)gray.GetChildren()[0]).GetScale());
+			return;
+		}
+		((ScaleRecord)children[0]).SetScale(color.R);
+		((ScaleRecord)children[1]).SetScale(color.G);
+		((ScaleRecord)children[2]).SetScale(color.B);
 	}
 
 	private static void WritePathItems(PatternFill text, PsdResourceBlock block)
