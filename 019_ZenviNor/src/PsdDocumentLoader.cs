@@ -140,7 +140,10 @@ internal sealed class PsdDocumentLoader : IStreamProbe
         {
             segment = ImageHandlerRegistry4.LoadImage(stream.Stream);
 
-            layer.AddDescriptor(segment);
+            if (segment != null)
+            {
+                layer.AddDescriptor(segment);
+            }
 
             LayerFactory.CreateLayer(segment, layer);
 
@@ -274,6 +277,11 @@ internal sealed class PsdDocumentLoader : IStreamProbe
                 {
                     // Unknown types are kept as a bare key/type record and consume no payload.
                     segment = new IntegerPayloadRecord(key, type);
+                }
+
+                if (segment != null)
+                {
+                    layer.AddDescriptor(segment);
                 }
             }
         }
