@@ -363,8 +363,9 @@ internal sealed partial class PsdImage2 : PsdImage
     }
 
     /// <summary>
-    /// Scans the blocks for the first vector and first raster source and stops once both are found;
-    /// the raster source wins when both exist.
+    /// Scans the blocks for a vector and the first raster source and stops once both are found;
+    /// until then a later vector source replaces the earlier one. The raster source wins when both
+    /// exist.
     /// </summary>
     internal static SourceNode ResolveActiveSource(ColorItem[] blocks, out int vectorIndex, out int rasterIndex)
     {
@@ -394,7 +395,7 @@ internal sealed partial class PsdImage2 : PsdImage
 
                 vectorIndex = index;
             }
-            else
+            else if (raster == null)
             {
                 raster = candidate;
 
@@ -719,7 +720,10 @@ internal sealed partial class PsdImage2 : PsdImage
             var layer = transfer.avei();
             GetResourceBlocks()[bruu] = layer;
             // Removes the vector block from the list after the raster slot has been replaced.
-            RemoveBlock(GetResourceBlocks()[brut]);
+            if (brut >= 0)
+            {
+                RemoveBlock(GetResourceBlocks()[brut]);
+            }
 
             brus = layer;
 
