@@ -49,7 +49,7 @@ internal sealed partial class PsdImage3 : ImageBase2, IImageContainer, IImageCon
     {
         // The file is opened for reading only long enough to read the layers, and the stream is
         // closed before the first layer is set up.
-        using (var stream = new FileStream(fileName, FileMode.Open))
+        using (var stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
         {
             this.ReadLayers(stream, loadOptions);
         }
@@ -236,7 +236,16 @@ internal sealed partial class PsdImage3 : ImageBase2, IImageContainer, IImageCon
     public void ClearLayers()
     {
         this.VerifyNotDisposed();
+        foreach (PsdLayer layer in this.layers)
+        {
+            if (layer != null)
+            {
+                layer.SetOwner(null);
+            }
+        }
+
         this.layers.Clear();
+        this.firstLayer = null;
     }
 
     public void InsertLayer(int index, LayerBase layer)
