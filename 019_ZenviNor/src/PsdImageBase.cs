@@ -98,9 +98,9 @@ internal abstract partial class PsdImageBase : RasterSource
 			double x2;
 			double y2;
 			double z;
-			// RGB goes to Lab with the D50 white point but is encoded with D65. ReadColorInt
+			// RGB goes to Lab and is encoded with the D65 white point. ReadColorInt
 			// decodes and converts with D65 only.
-			ColorSpaceConverter.ConvertRgbToLab(red, green, blue, out x2, out y2, out z, WhitePoints.D50);
+			ColorSpaceConverter.ConvertRgbToLab(red, green, blue, out x2, out y2, out z, WhitePoints.D65);
 			ColorSpaceConverter.EncodeLab(x2, y2, z, out data[0], out data[1], out data[2], WhitePoints.D65);
 			break;
 		}
