@@ -161,15 +161,22 @@ internal sealed class PsdLayerData : ChunkDescriptor
     internal void RemoveLayer(int index)
     {
         var dataDict = LoadDictionary();
+        var reader = CreateReader(dataDict);
         string objKey;
         string dataKey;
         GetLayerKeys(dataDict, out objKey, out dataKey);
         var objects = DictionaryPathAccessor.GetList(dataDict, objKey);
 
-        // An index that is out of range throws from List.RemoveAt. Only the layer list is
-        // shortened here; the layout entries are not touched.
+        // An index that is out of range throws from List.RemoveAt. The layout entry at the same
+        // index, when there is one, is removed too, which keeps both lists in step.
         objects.RemoveAt(index);
         DictionaryPathAccessor.SetValue(dataDict, objKey, objects);
+        var layerList = DictionaryPathAccessor.GetList(dataDict, reader.GetAuthor());
+        if (index < layerList.Count)
+        {
+            layerList.RemoveAt(index);
+            DictionaryPathAccessor.SetValue(dataDict, reader.GetAuthor(), layerList);
+        }
 
         var data = PdfValueEncoder.SerializeValue(dataDict);
         var data2 = new byte[data.Length - 4];
@@ -191,9 +198,9 @@ internal sealed class PsdLayerData : ChunkDescriptor
         var data = PdfValueEncoder.SerializeValue(dataDict);
         var strDecoded = EncodingHelper.GetEncoding(ResourceStrings2.GetString(-923675293))
             .GetString(data, 0, data.Length);
-        // Drops three characters at each end of the serialized text, which gives the same text
+        // Drops two characters at each end of the serialized text, which gives the same text
         // form that SetPayloadText stores.
-        strDecoded = strDecoded.Substring(3, strDecoded.Length - 6);
+        strDecoded = strDecoded.Substring(2, strDecoded.Length - 4);
         return strDecoded;
     }
 
