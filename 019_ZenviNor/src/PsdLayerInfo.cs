@@ -137,11 +137,8 @@ internal partial class PsdLayerInfo
             }
 
             int header = this.ComputeResourcesLength(version);
-            if(header > 0)
-            {
-                // The 4 covers the resources length field.
-                sum += header + 4;
-            }
+            // The 4 covers the block length field, which is written even when it is empty.
+            sum += header + 4;
         }
         else if(this.isHighBitDepth)
         {
@@ -720,12 +717,12 @@ internal partial class PsdLayerInfo
             var num3    = r / 255.0;
             var num4    = g / 255.0;
             var num5    = b / 255.0;
-            // K is one minus the largest RGB component. Pure black gives K = 1, and the divisions
-            // below are then 0/0.
+            // K is one minus the largest RGB component. Pure black gives K = 1, and C, M and Y are
+            // then 0.
             num = 1.0 - Math.Max(num3, Math.Max(num4, num5));
-            var num6 = (1.0 - num3 - num) / (1.0 - num);
-            var num7 = (1.0 - num4 - num) / (1.0 - num);
-            var num8 = (1.0 - num5 - num) / (1.0 - num);
+            var num6 = num >= 1.0 ? 0.0 : (1.0 - num3 - num) / (1.0 - num);
+            var num7 = num >= 1.0 ? 0.0 : (1.0 - num4 - num) / (1.0 - num);
+            var num8 = num >= 1.0 ? 0.0 : (1.0 - num5 - num) / (1.0 - num);
             // Values are stored inverted (255 minus ink), so white (no ink) becomes 255. For
             // example, pure red gives C=0, M=1, Y=1, K=0, stored as 255, 0, 0, 255.
             d(a[0], 255.0 - num6 * 255.0, expectedSize);
