@@ -42,6 +42,7 @@ internal abstract partial class PsdProcessorBase : ColorBalanceBase
 		}
 		else
 		{
+			base.Dispose();
 			throw new ColorModeException(StringTable.GetString(-933797737));
 		}
 	}
