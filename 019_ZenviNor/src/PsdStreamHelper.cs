@@ -448,13 +448,13 @@ internal sealed class PsdStreamHelper
 	public static byte[] EncodeUtf16BigEndian(string str)
 	{
 		var buffer = new byte[str.Length * 2];
+		// The whole string is encoded at once and each unit's two bytes are swapped to give
+		// big-endian order.
+		var temp = EncodingHelper2.GetEncoding(ResourceStrings2.GetString(-923320622)).GetBytes(str);
 		for (int i = 0; i < str.Length; i++)
 		{
-			// Each character is encoded alone and its two bytes are swapped to give big-endian
-			// order.
-			var temp = EncodingHelper2.GetEncoding(ResourceStrings2.GetString(-923320622)).GetBytes(new[] { str[i] });
-			buffer[i * 2] = temp[1];
-			buffer[i * 2 + 1] = temp[0];
+			buffer[i * 2] = temp[i * 2 + 1];
+			buffer[i * 2 + 1] = temp[i * 2];
 		}
 		return buffer;
 	}
@@ -514,11 +514,11 @@ internal sealed class PsdStreamHelper
 		stream.Write(BigEndianConverter.Int32ToBigEndianBytes(data.Length));
 
 		var buffer = new byte[data.Length * 2];
+		var temp = EncodingHelper2.GetEncoding(ResourceStrings2.GetString(-923320622)).GetBytes(data);
 		for (int i = 0; i < data.Length; i++)
 		{
-            var temp = EncodingHelper2.GetEncoding(ResourceStrings2.GetString(-923320622)).GetBytes(new[] { data[i] });
-			buffer[i * 2] = temp[1];
-			buffer[i * 2 + 1] = temp[0];
+			buffer[i * 2] = temp[i * 2 + 1];
+			buffer[i * 2 + 1] = temp[i * 2];
 		}
 		stream.Write(buffer);
 	}
