@@ -128,7 +128,7 @@ internal abstract class PsdStructureReader : IStreamProbe
         // consumed.
         if (year != 0)
         {
-          DateTime dateTime = new DateTime(year, (int) month, (int) day, (int) hour, (int) minute, (int) seconds, millisecond);
+          DateTime dateTime = new DateTime(year, (int) month, (int) day, (int) hour, (int) minute, (int) seconds).AddMilliseconds((double) millisecond);
           info.SetTimestamp(dateTime);
         }
       }
