@@ -88,13 +88,11 @@ internal sealed class QuadBlobRecord : ArrayBase
     }
 
     /// <summary>
-    /// The hash is built from array references, not contents. Two records that Equals treats as
-    /// equal may therefore hash differently, which matters if these records are used as dictionary
-    /// keys.
+    /// The hash is built from array contents, so records that Equals treats as equal hash alike.
     /// </summary>
     public override int GetHashCode()
     {
-        int num = ((((this.GetFirstBlock() == null) ? 0 : this.GetFirstBlock().GetHashCode()) * 397) ^ ((this.GetSecondBlock() == null) ? 0 : this.GetSecondBlock().GetHashCode())) * 397;
+        int num = ((((this.GetFirstBlock() == null) ? 0 : ArrayHelper.GetArrayHashCode(this.GetFirstBlock())) * 397) ^ ((this.GetSecondBlock() == null) ? 0 : ArrayHelper.GetArrayHashCode(this.GetSecondBlock()))) * 397;
         int hashCode;
         if (this.GetThirdBlock() == null)
         {
@@ -102,9 +100,9 @@ internal sealed class QuadBlobRecord : ArrayBase
         }
         else
         {
-            hashCode = this.GetThirdBlock().GetHashCode();
+            hashCode = ArrayHelper.GetArrayHashCode(this.GetThirdBlock());
         }
-        return (num ^ hashCode) * 397 ^ ((this.GetFourthBlock() == null) ? 0 : this.GetFourthBlock().GetHashCode());
+        return (num ^ hashCode) * 397 ^ ((this.GetFourthBlock() == null) ? 0 : ArrayHelper.GetArrayHashCode(this.GetFourthBlock()));
     }
 
     /// <summary>
