@@ -28,7 +28,7 @@ internal struct QuantTable
 
 	public void SetTableId(byte value)
 	{
-		classAndId = (byte)(classAndId & 360 | value);
+		classAndId = (byte)(classAndId & 0xF0 | value);
 	}
 
 	/// <summary>
