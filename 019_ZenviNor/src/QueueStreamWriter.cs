@@ -23,6 +23,7 @@ internal sealed class QueueStreamWriter : IResettable
         IBinaryRecord widget = null;
         byte[] bytes = null;
         Stream stream = this.OutputStream;
+        bool written = false;
         try
         {
             stream.WriteByte((byte)27);
@@ -44,11 +45,13 @@ internal sealed class QueueStreamWriter : IResettable
 
             stream.WriteByte((byte)27);
             stream.WriteByte((byte)69);
+            written = true;
         }
         catch (Exception ex)
         {
             // Any failure is rethrown wrapped. The stream is still flushed and closed in the
-            // finally block, and IOExceptions from closing are ignored.
+            // finally block, and IOExceptions from closing are ignored only while this failure
+            // is thrown.
             throw new Exception(ResourceStrings2.GetString(-922806759), ex);
         }
         finally
@@ -63,6 +66,10 @@ internal sealed class QueueStreamWriter : IResettable
             }
             catch (IOException ex)
             {
+                if (written)
+                {
+                    throw;
+                }
             }
         }
     }
