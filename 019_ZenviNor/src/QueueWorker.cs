@@ -95,7 +95,7 @@ internal sealed class QueueWorker : RetryingSaver, IKeyedStore<ToleranceValue>, 
 	{
 		// Fast check without the lock; it is repeated under the lock because the count can change
 		// in between.
-		if (activeCount > GetMaxConcurrency())
+		if (activeCount >= GetMaxConcurrency())
 		{
 			return false;
 		}
@@ -105,7 +105,7 @@ internal sealed class QueueWorker : RetryingSaver, IKeyedStore<ToleranceValue>, 
 			{
 				lock (syncRoot)
 				{
-					if (activeCount > GetMaxConcurrency())
+					if (activeCount >= GetMaxConcurrency())
 					{
 						return false;
 					}
