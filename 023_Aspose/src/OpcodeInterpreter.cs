@@ -618,7 +618,7 @@ internal class OpcodeInterpreter : InterpreterBase
 					array[i] = vfiFd().ils();
 				}
 				vfiFd().ils();
-				for (int j = 0; j < array.Length; j++)
+				for (int j = array.Length - 1; j >= 0; j--)
 				{
 					vfiFd().d(array[j]);
 				}
@@ -748,7 +748,7 @@ internal class OpcodeInterpreter : InterpreterBase
 				double dx1 = vfiFd().ils();
 				AffineMatrix2 curve = SegmentFactory.d(this, dx1, 0.0, dx2, dy2, dx3, 0.0);
 				canvas.d(curve);
-				curve = SegmentFactory.d(this, dx4, 0.0, dx5, 0.0, dx6, 0.0);
+				curve = SegmentFactory.d(this, dx4, 0.0, dx5, -dy2, dx6, 0.0);
 				canvas.d(curve);
 			}
 			else
@@ -773,7 +773,7 @@ internal class OpcodeInterpreter : InterpreterBase
 				double dx1 = vfiFd().ils();
 				AffineMatrix2 curve = SegmentFactory.d(this, dx1, dy1, dx2, dy2, dx3, 0.0);
 				canvas.d(curve);
-				curve = SegmentFactory.d(this, dx4, 0.0, dx5, dy5, dx6, 0.0);
+				curve = SegmentFactory.d(this, dx4, 0.0, dx5, dy5, dx6, -(dy1 + dy2 + dy5));
 				canvas.d(curve);
 			}
 			else
@@ -828,10 +828,12 @@ internal class OpcodeInterpreter : InterpreterBase
 			{
 				vfiFd().ils();
 				vfiFd().ils();
+				hintCount++;
 				while (vfiFd().d() >= 2)
 				{
 					vfiFd().ils();
 					vfiFd().ils();
+					hintCount++;
 				}
 			}
 			if (vfiFd().d() == 1)
@@ -847,10 +849,12 @@ internal class OpcodeInterpreter : InterpreterBase
 			{
 				vfiFd().ils();
 				vfiFd().ils();
+				hintCount++;
 				while (vfiFd().d() >= 2)
 				{
 					vfiFd().ils();
 					vfiFd().ils();
+					hintCount++;
 				}
 			}
 			if (vfiFd().d() == 1)
@@ -1090,7 +1094,7 @@ internal class OpcodeInterpreter : InterpreterBase
 			}
 			int count = CollectOperands();
 			long lower = count - 1 - span;
-			for (long i = 0L; i < lower; i++)
+			for (long i = 0L; i <= lower; i++)
 			{
 				vfiFd().d(operands[i]);
 			}
@@ -1110,13 +1114,13 @@ internal class OpcodeInterpreter : InterpreterBase
 				}
 				return;
 			}
-			long m = count - 1 - shift;
+			long m = count - shift;
 			while (m < count)
 			{
 				vfiFd().d(operands[m]);
 				m++;
 			}
-			for (long n = lower + 1; n < count - 1 - shift; n++)
+			for (long n = lower + 1; n < count - shift; n++)
 			{
 				vfiFd().d(operands[n]);
 			}
