@@ -106,7 +106,7 @@ sealed class SectionFileWriter
         {
 
             Field2 entry = Field2.CreateFromValues(tag, model[tag]);
-            model.GetTables().Add(tag, entry);
+            model.GetTables()[tag] = entry;
         }
 
         foreach (var tag in tableTags)
