@@ -89,7 +89,7 @@ internal sealed class ShapeWriter
 		foreach (string text in array)
 		{
 			CodecParameterBase table = CodecParameterBase.d(text, font[text]);
-			font.Entries().Add(text, table);
+			font.Entries()[text] = table;
 		}
 		array = tableTags;
 		foreach (string tag in array)
