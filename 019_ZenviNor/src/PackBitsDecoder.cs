@@ -127,7 +127,7 @@ internal sealed class PackBitsDecoder : DefaultIndexSettings
                 after += layoutHolder.GetFlags();
                 if (leftEndLP > 0)
                 {
-                    tempBufferOffset += 2;
+                    tempBufferOffset += leftEndLP;
                 }
             }
         }
