@@ -19,12 +19,12 @@ internal sealed class RecordDeserializer : StreamLoaderBase {
 		AlignmentKind alignment = (AlignmentKind)br.ReadUInt32();
 		cell.SetAlignment(alignment);
 		cell.SetBorder((BorderStyle)br.ReadUInt32());
-		cell.SetWidth((float)br.ReadUInt32());
-		cell.SetHeight((float)br.ReadUInt32());
+		cell.SetWidth(br.ReadSingle());
+		cell.SetHeight(br.ReadSingle());
 		
-		// The bounding rectangle is present in the stream only when the option is not ETO_NO_RECT;
+		// The bounding rectangle is present in the stream only when the ETO_NO_RECT flag is clear;
 		// reading it otherwise would misalign later fields.
-		if (alignment != AlignmentKind.ETO_NO_RECT) {
+		if ((alignment & AlignmentKind.ETO_NO_RECT) == 0) {
 			cell.SetBrush((BoundingRect)(object)new RecordReader2().Read(br));
 		}
 
