@@ -14,12 +14,12 @@ internal sealed class ImageRecordWriter2 : BinaryPayloadWriter
         writer.Write(layout.Mask());
         writer.Write((uint)layout.Style());
         writer.Write((uint)layout.Owner());
-        writer.Write((uint)layout.Scale());
-        writer.Write((uint)layout.Offset());
+        writer.Write(layout.Scale());
+        writer.Write(layout.Offset());
 
-        // The tag is written only when the style is not ETO_NO_RECT, so its presence follows from
-        // the style value.
-        if (layout.Style() != TextOutOptions.ETO_NO_RECT)
+        // The tag is written only when the style has no ETO_NO_RECT flag, so its presence follows
+        // from the style value.
+        if ((layout.Style() & TextOutOptions.ETO_NO_RECT) == 0)
         {
             new BrushWriter2().WriteTo(writer, layout.Tag());
         }
