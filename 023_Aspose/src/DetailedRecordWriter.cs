@@ -22,12 +22,12 @@ sealed class DetailedRecordWriter : EntryWriterBase
 
 		writer.Write((uint)cell.GetBorder());
 
-		writer.Write((uint)cell.GetWidth());
+		writer.Write(cell.GetWidth());
 
-		writer.Write((uint)cell.GetHeight());
+		writer.Write(cell.GetHeight());
 
-		// The brush array is present only when the alignment is not ETO_NO_RECT.
-		if (cell.GetAlignment() != AlignmentKind.ETO_NO_RECT)
+		// The brush array is present only when the alignment has no ETO_NO_RECT flag.
+		if ((cell.GetAlignment() & AlignmentKind.ETO_NO_RECT) == 0)
 		{
 			new CountedArrayWriter().WriteArray(writer, cell.GetBrush());
 		}
