@@ -12,9 +12,9 @@ internal sealed class ElementBinaryWriter : BinaryRecord
         writer.Write(record.lgj());
         writer.Write((uint)record.lgk());
         writer.Write((uint)record.lgl());
-        writer.Write((uint)record.lgm());
-        writer.Write((uint)record.lgq());
-        if (record.lgk() != yR.ETO_NO_RECT)
+        writer.Write((float)record.lgm());
+        writer.Write((float)record.lgq());
+        if ((record.lgk() & yR.ETO_NO_RECT) == 0)
         {
             new ChildSerializer().LUFiFd(writer, record.lgn());
         }
