@@ -161,9 +161,8 @@ internal sealed class PaletteDitherConverter : LookupConverterBase
 
 				currentByte |= (byte)(index << currShift);
 				currShift -= bitsPerPixel;
-				// The width test is against x, which starts at Left. It matches the last pixel
-				// only when Left + Right - 1 = width - 1.
-				if (currShift < 0 || x + 1 == width)
+				// The end test is against Right, so it matches the last pixel of the row.
+				if (currShift < 0 || x + 1 == boundingRectangle.Right)
 				{
 					currShift = startShift;
 					destination[nDest++] = currentByte;
