@@ -195,9 +195,9 @@ internal sealed class IndexedPixelPacker : YCbCrToRgbBase
                 byte convertedColor = (byte)(index << orgbBitsRemainCount);
                 packed |= convertedColor;
                 orgbBitsRemainCount -= bitsPerPixel;
-                // A partial byte is written only when the shift runs out or the column reaches
-                // width - 1. Otherwise its bits carry on into the next row.
-                if (orgbBitsRemainCount < 0 || pixelOffsetByX + 1 == width)
+                // A partial byte is written when the shift runs out or at the region's last column,
+                // so each row ends on a byte boundary.
+                if (orgbBitsRemainCount < 0 || pixelOffsetByX + 1 == r.Right)
                 {
                     orgbBitsRemainCount = resetShift;
                     destImage[num++] = packed;
