@@ -113,9 +113,8 @@ internal sealed partial class OrderedDitherConverter : DitherConverter
 
                 packed |= (byte)(colorIndex << shift);
                 shift -= bits;
-                // The row ends when x reaches rowEnd, which here is an absolute column rather than
-                // a count.
-                if (shift < 0 || x + 1 == rowEnd)
+                // The row ends at the rectangle's last column, so each row ends on a byte boundary.
+                if (shift < 0 || x + 1 == rectangle.Right)
                 {
                     shift = shiftAfterWrite;
                     destination[targetIndex++] = packed;
