@@ -160,11 +160,11 @@ internal sealed class SelectionTool : DrawingTool, IPathBuilder
             for (int i = 0; i < text.Length; i++)
             {
                 BrushBuilder brush = ((TextLayouter)bucu).LayoutChar(text[i], x, y, glyph);
-                brush.__n7ace5b8738355302eb4a6d58(buda + state.GetThickness());
                 if (brush == null)
                 {
                     continue;
                 }
+                brush.__n7ace5b8738355302eb4a6d58(buda + state.GetThickness());
                 if (deferred)
                 {
                     ((EntityCollection4)(object)state).GetItems().Add(brush);
