@@ -179,9 +179,9 @@ internal sealed partial class VectorCanvas : ShapeDrawer, ICanvasSurface
             for (int i = 0; i < text.Length; i++)
             {
                 LabelItem label = ((LayoutEngine)this.textLayout).LayoutChar(text[i], penX, penY, context);
-                label.SetRotation(this.rotation + this.currentState.TextAngle());
                 if (label != null)
                 {
+                    label.SetRotation(this.rotation + this.currentState.TextAngle());
                     if (outputAlsoToGraphics)
                     {
                         this.currentState.PendingLabels().Add(label);
