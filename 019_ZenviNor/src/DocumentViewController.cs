@@ -648,8 +648,11 @@ internal sealed class DocumentViewController : IDocumentState, IInteractive
 
 	private void AddNode(VisitableNode2 node)
 	{
+		// An open image keeps its group as the current node; with no open image none is left.
+		NodeBase5 pending = imageStyle != null ? currentNode : null;
 		currentNode = node;
 		AppendCurrentNode();
+		currentNode = pending;
 	}
 
 	public KeyedItemStore GetCursor()
