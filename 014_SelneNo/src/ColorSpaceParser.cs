@@ -78,7 +78,7 @@ internal static class ColorSpaceParser
     /// </summary>
     public static bool TryParseType(string ink, out ColorSpaceType ret)
     {
-        switch (ink.ToLower())
+        switch (ink.ToLowerInvariant())
         {
             case "cyan":
                 ret = ColorSpaceType.Cyan;
