@@ -115,7 +115,7 @@ internal static class PathGeometry4
         case FontCharset2.Arabic:
           return EncodingHelper2.GetEncoding(1256);
         case FontCharset2.Baltic:
-          return EncodingHelper2.GetEncoding(1256);
+          return EncodingHelper2.GetEncoding(1257);
         case FontCharset2.Russian:
           return EncodingHelper2.GetEncoding(1251);
         case FontCharset2.Thai:
