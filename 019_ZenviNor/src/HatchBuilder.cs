@@ -265,7 +265,7 @@ internal sealed partial class HatchBuilder : VisualNode
                 var firstPoint = points[0];
                 for (int i = 1; i < points.Length; i++)
                 {
-                    if (firstPoint != points[i])
+                    if (firstPoint.GetX() != points[i].GetX() || firstPoint.GetY() != points[i].GetY())
                     {
                         flag = false;
                         break;
