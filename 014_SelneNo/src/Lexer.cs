@@ -90,7 +90,10 @@ internal sealed class Lexer
                                 buffer.Append('\\');
                             }
 
-                            buffer.Append((char) current);
+                            if (current != -1)
+                            {
+                                buffer.Append((char) current);
+                            }
                         }
                         else
                         {
