@@ -93,7 +93,10 @@ internal sealed class TokenReader
                             buffer.Append('\\');
                         }
 
-                        buffer.Append((char)current);
+                        if (current != -1)
+                        {
+                            buffer.Append((char)current);
+                        }
                     }
                     else
                     {
