@@ -589,9 +589,11 @@ internal sealed class PenObject : PenStyleBase
                 pen.SetStartCap(LineCap3.Round);
                 break;
             case PenStyle2.PS_ENDCAP_FLAT:
+                pen.SetStartCap(LineCap3.Flat);
                 pen.SetEndCap(LineCap3.Flat);
                 break;
             case PenStyle2.PS_ENDCAP_SQUARE:
+                pen.SetStartCap(LineCap3.Square);
                 pen.SetEndCap(LineCap3.Square);
                 break;
         }
