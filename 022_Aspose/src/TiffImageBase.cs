@@ -295,7 +295,11 @@ internal class TiffImageBase : IFlagHolder
 					}
 					else if (hasExtraSamples && alphaStorage == TiffAlphaStorage.Unspecified)
 					{
-						throw new TiffImageException(string.Format(StringTable.DecodeString(2109685738L), compression), TiffOptionsError.NotSupportedAlphaStorage);
+						if (!suppressErrors)
+						{
+							throw new TiffImageException(string.Format(StringTable.DecodeString(2109685738L), compression), TiffOptionsError.NotSupportedAlphaStorage);
+						}
+						flag = false;
 					}
 					break;
 				default:
