@@ -558,8 +558,14 @@ internal partial class TiffImageValidator: IValidatable
                     }
                     else if (this.hasAlpha && this.extraSamples == ExtraSampleInfo.Unspecified)
                     {
-                        // This throws even in silent mode.
-                        throw new DecodeException(string.Format(StringTable.GetString(2013405979), this.compression), ErrorCode.NotSupportedAlphaStorage);
+                        if (silent)
+                        {
+                            valid = false;
+                        }
+                        else
+                        {
+                            throw new DecodeException(string.Format(StringTable.GetString(2013405979), this.compression), ErrorCode.NotSupportedAlphaStorage);
+                        }
                     }
 
                     break;
