@@ -407,11 +407,16 @@ internal class TiffOptionsValidator : IFlagQuery
                     }
                     else if (m_isExtraSamplesPresent && m_alphaStorage == TiffAlphaStorage.Unspecified)
                     {
-                        // This throws in both modes. The originalMetadataValidation flag does not
-                        // turn it into false.
-                        throw new TiffImageException(
-                            $"Compression {m_compression} only allowed with no alpha storage",
-                            TiffOptionsError.NotSupportedAlphaStorage);
+                        if (originalMetadataValidation)
+                        {
+                            result = false;
+                        }
+                        else
+                        {
+                            throw new TiffImageException(
+                                $"Compression {m_compression} only allowed with no alpha storage",
+                                TiffOptionsError.NotSupportedAlphaStorage);
+                        }
                     }
 
                     break;
