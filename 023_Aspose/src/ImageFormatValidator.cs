@@ -431,9 +431,14 @@ internal partial class ImageFormatValidator : IImageValidator
 					}
 					else if (this.hasAlpha && this.extraSamples == SL.Unspecified)
 					{
-						// Throws whatever d is when alpha is present and its extra-sample kind is
-						// Unspecified.
-						throw new DetailedException(string.Format(ResourceCache.Lookup(596795093), this.compression), ErrorCode2.NotSupportedAlphaStorage);
+						if (d)
+						{
+							h = false;
+						}
+						else
+						{
+							throw new DetailedException(string.Format(ResourceCache.Lookup(596795093), this.compression), ErrorCode2.NotSupportedAlphaStorage);
+						}
 					}
 
 					break;
