@@ -266,8 +266,8 @@ internal sealed partial class PixelBlender
                     ReaderCursor.TryApply(this.progress, PathCommand.Step);
                     // The group together with its children ends at this index. The layer that may
                     // clip the group is tested right after it.
-                    int end = i + group.GetChildren().Length + 1;
-                    bool hasClipping = this.IsClippedBy(end);
+                    int groupEnd = i + group.GetChildren().Length + 1;
+                    bool hasClipping = this.IsClippedBy(groupEnd);
                     // A pass-through group with nothing clipped to it is not composed on its own.
                     // The continue also skips the progress step at the bottom of the loop.
                     if (group.GetBlendMode() == ArgbColor4.PassThrough && !hasClipping)
@@ -280,12 +280,12 @@ internal sealed partial class PixelBlender
                         int clippedCount;
                         this.RenderClipped(i, this.canvas, out clippedCount);
                         // The loop's own increment then moves past the last clipped layer.
-                        i = end + clippedCount;
+                        i = groupEnd + clippedCount;
                     }
                     else
                     {
                         this.RenderGroup(group, this.canvas, area);
-                        i = end;
+                        i = groupEnd;
                     }
                 }
                 else if (CanRender(layer))
@@ -1016,7 +1016,6 @@ internal sealed partial class PixelBlender
                 byte[] red = currentChannels[1].GetData();
                 byte[] green = currentChannels[2].GetData();
                 byte[] blue = currentChannels[3].GetData();
-                int first = region.Left + region.Top * this.source.GetDpiX();
                 int last = region.Left + region.Bottom * this.source.GetDpiX();
                 // The end index is limited to the channel buffer length. This keeps a region that
                 // reaches the bottom from writing past the buffer.
@@ -1025,13 +1024,22 @@ internal sealed partial class PixelBlender
                     last = this.source.GetDpiX() * this.source.GetDpiY();
                 }
 
-                int pixelIndex = 0;
-                for (int i = first; i < last; i++)
+                for (int y = region.Top; y < region.Bottom; y++)
                 {
-                    red[i] = (byte)(pixels[pixelIndex] >> 16);
-                    green[i] = (byte)(pixels[pixelIndex] >> 8);
-                    blue[i] = (byte)pixels[pixelIndex];
-                    alpha[i] = (byte)(pixels[pixelIndex++] >> 24);
+                    for (int x = region.Left; x < region.Right; x++)
+                    {
+                        int i = x + y * this.source.GetDpiX();
+                        if (i >= last)
+                        {
+                            continue;
+                        }
+
+                        int pixelIndex = (y - area.Top) * area.Width + (x - area.Left);
+                        red[i] = (byte)(pixels[pixelIndex] >> 16);
+                        green[i] = (byte)(pixels[pixelIndex] >> 8);
+                        blue[i] = (byte)pixels[pixelIndex];
+                        alpha[i] = (byte)(pixels[pixelIndex] >> 24);
+                    }
                 }
 
                 this.source.SetChannels(currentChannels);
