@@ -1070,20 +1070,28 @@ internal sealed partial class ImageLoaders
                 var blue = tempChannels[3].GetCompressedData();
                 // Pixel offsets in the layer's channels go row by row across the full layer width.
                 // The end is capped at the channel length.
-                var start = intersection.Left + intersection.Top * layer.Width;
                 var end = intersection.Left + intersection.Bottom * layer.Width;
                 if (end > layer.Width * layer.Height)
                 {
                     end = layer.Width * layer.Height;
                 }
 
-                var source = 0;
-                for (var current = start; current < end; current++)
+                for (var y = intersection.Top; y < intersection.Bottom; y++)
                 {
-                    red[current] = (Byte)(data[source] >> 16);
-                    green[current] = (Byte)(data[source] >> 8);
-                    blue[current] = (Byte)data[source];
-                    alpha[current] = (Byte)(data[source++] >> 24);
+                    for (var x = intersection.Left; x < intersection.Right; x++)
+                    {
+                        var current = x + y * layer.Width;
+                        if (current >= end)
+                        {
+                            continue;
+                        }
+
+                        var source = (y - rectangle.Top) * rectangle.Width + (x - rectangle.Left);
+                        red[current] = (Byte)(data[source] >> 16);
+                        green[current] = (Byte)(data[source] >> 8);
+                        blue[current] = (Byte)data[source];
+                        alpha[current] = (Byte)(data[source] >> 24);
+                    }
                 }
 
                 layer.SetChannels(tempChannels);
