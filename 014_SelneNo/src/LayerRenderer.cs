@@ -234,9 +234,6 @@ internal sealed class LayerRenderer
                 var blueChannel = localDataChannel[2].GetData();
                 var alphaChannel = localDataChannel[3].GetData();
 
-                // Work out where we want to start copying from.
-                var start = newRectangle.Left + (newRectangle.Top * this.fillImg.Width);
-
                 // Work out where we want to end copy to.
                 var end = newRectangle.Left + (newRectangle.Bottom * this.fillImg.Width);
 
@@ -248,13 +245,22 @@ internal sealed class LayerRenderer
 
                 // So now for each pixel on the source image we can find the appropriate
                 // pixel for the destination image.
-                var y = 0;
-                for (var x = start; x < end; ++x)
+                for (var row = newRectangle.Top; row < newRectangle.Bottom; ++row)
                 {
-                    greenChannel[x] = (byte)(pixels[y] >> 16);
-                    blueChannel[x] = (byte)(pixels[y] >> 8);
-                    alphaChannel[x] = (byte)pixels[y];
-                    redChannel[x] = (byte)(pixels[y++] >> 24);
+                    for (var column = newRectangle.Left; column < newRectangle.Right; ++column)
+                    {
+                        var x = column + (row * this.fillImg.Width);
+                        if (x >= end)
+                        {
+                            continue;
+                        }
+
+                        var y = ((row - bounds.Top) * bounds.Width) + (column - bounds.Left);
+                        greenChannel[x] = (byte)(pixels[y] >> 16);
+                        blueChannel[x] = (byte)(pixels[y] >> 8);
+                        alphaChannel[x] = (byte)pixels[y];
+                        redChannel[x] = (byte)(pixels[y] >> 24);
+                    }
                 }
 
                 // Set the layer channels from the pixels.
