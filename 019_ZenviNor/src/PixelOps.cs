@@ -415,7 +415,7 @@ internal sealed class PixelOps
 
         center = scaling;
 
-        tempWidth = (int)((lengths[center + scaling] - lengths[center - scaling]) * Math.Sqrt(sigma));
+        tempWidth = lengths[center + scaling] - lengths[center - scaling];
         rounding = tempWidth / 2;
 
         // 
