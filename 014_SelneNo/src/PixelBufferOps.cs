@@ -459,7 +459,7 @@ internal sealed class PixelBufferOps
         {
             sums[i] = kernel[center + i - halfSize - 1] + sums[i - 1];
         }
-        divisor = (int)((sums[center + halfSize] - sums[center - halfSize]) * Math.Sqrt(radius));
+        divisor = sums[center + halfSize] - sums[center - halfSize];
         // Adding half the divisor before dividing rounds to nearest.
         int rounding = divisor / 2;
         for (int col = 0; col < width; col++)
