@@ -602,7 +602,7 @@ internal sealed class PsdEntryFactory
         }
 
         var qq = radiusInt;
-        var multiplyer = (int)((sum[qq + radiusInt] - sum[qq - radiusInt]) * Math.Sqrt(radius));
+        var multiplyer = sum[qq + radiusInt] - sum[qq - radiusInt];
         // Adding half the divisor before the integer division rounds the blurred alpha to nearest
         // rather than down.
         var fixedMultiplyer = multiplyer / 2;
