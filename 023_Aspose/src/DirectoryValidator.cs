@@ -376,7 +376,14 @@ internal partial class DirectoryValidator : IFlagFilter
                     }
                     else if (this.hasAlpha && this.alphaKind == default(FillMode2))
                     {
-                        throw new ResultException(string.Format(ResourceStrings.GetString(-1405835564), this.compression), TiffStatus.NotSupportedAlphaStorage);
+                        if (lenient)
+                        {
+                            result = false;
+                        }
+                        else
+                        {
+                            throw new ResultException(string.Format(ResourceStrings.GetString(-1405835564), this.compression), TiffStatus.NotSupportedAlphaStorage);
+                        }
                     }
                     break;
                 default:
