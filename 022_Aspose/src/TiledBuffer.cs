@@ -412,7 +412,7 @@ internal sealed class TiledBuffer<T> : StreamBackedResource, IList<T>
         }
 
         // Otherwise the block holds whole rows only, so a tile never splits a row.
-        int rows = maxElements / bounds.Width;
+        int rows = Math.Max(1, maxElements / bounds.Width);
         return rows * bounds.Width * elementSize;
     }
 }
