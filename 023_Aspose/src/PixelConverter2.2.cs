@@ -86,11 +86,11 @@ internal sealed class PixelConverter2
         int column = x * 8;
         offset = y * Math.Abs(stride) + column;
         // Shifting right by 5 takes the top bits of a value assumed to be at most 13 bits; for
-        // example 8191 >> 5 = 255, while a larger value is cut off by the byte cast.
-        byte blue = (byte)(BitConverter.ToUInt16(buffer, offset) >> 5);
-        byte green = (byte)(BitConverter.ToUInt16(buffer, offset + 2) >> 5);
-        byte red = (byte)(BitConverter.ToUInt16(buffer, offset + 4) >> 5);
-        byte alpha = (byte)(BitConverter.ToUInt16(buffer, offset + 6) >> 5);
+        // example 8191 >> 5 = 255, while a larger value such as 8192 is capped at 255.
+        byte blue = (byte)Math.Min(255, BitConverter.ToUInt16(buffer, offset) >> 5);
+        byte green = (byte)Math.Min(255, BitConverter.ToUInt16(buffer, offset + 2) >> 5);
+        byte red = (byte)Math.Min(255, BitConverter.ToUInt16(buffer, offset + 4) >> 5);
+        byte alpha = (byte)Math.Min(255, BitConverter.ToUInt16(buffer, offset + 6) >> 5);
         pixels[index] = alpha << 24 | red << 16 | green << 8 | blue;
       }}
     bitmap.UnlockBits(data);
@@ -119,9 +119,9 @@ internal sealed class PixelConverter2
         int index = y * bitmap.Width + x;
         int column = x * 6;
         offset = y * Math.Abs(stride) + column;
-        byte blue = (byte)(BitConverter.ToUInt16(buffer, offset) >> 5);
-        byte green = (byte)(BitConverter.ToUInt16(buffer, offset + 2) >> 5);
-        byte red = (byte)(BitConverter.ToUInt16(buffer, offset + 4) >> 5);
+        byte blue = (byte)Math.Min(255, BitConverter.ToUInt16(buffer, offset) >> 5);
+        byte green = (byte)Math.Min(255, BitConverter.ToUInt16(buffer, offset + 2) >> 5);
+        byte red = (byte)Math.Min(255, BitConverter.ToUInt16(buffer, offset + 4) >> 5);
         // No alpha bits are set, so every pixel comes out fully transparent in ARGB terms.
         pixels[index] = red << 16 | green << 8 | blue;
       }}
@@ -224,8 +224,8 @@ internal sealed class PixelConverter2
     return pixels;
   }
   /// <summary>
-  /// Two bytes per pixel; channels are taken from fixed bit positions and keep their 5-bit range
-  /// (0..31) instead of being scaled to 0..255.
+  /// Two bytes per pixel in a little-endian word; the 5-bit channels are scaled to 0..255 and the
+  /// top bit is alpha.
   /// </summary>
   private static int[] Convert16bppArgb1555(Bitmap bitmap) 
   {
@@ -245,11 +245,12 @@ internal sealed class PixelConverter2
         int index = y * bitmap.Width + x;
         int column = x * 2;
         offset = y * Math.Abs(stride) + column;
-        byte blue = (byte)(buffer[offset] >> 3);
-        byte green = (byte)((buffer[offset] & 7) << 2 | buffer[offset + 1] >> 6);
-        byte red = (byte)(buffer[offset + 1] >> 1 & 31);
+        ushort word = BitConverter.ToUInt16(buffer, offset);
+        byte blue = (byte)((word & 31) * 8.225806451612902 + 0.5);
+        byte green = (byte)((word >> 5 & 31) * 8.225806451612902 + 0.5);
+        byte red = (byte)((word >> 10 & 31) * 8.225806451612902 + 0.5);
         // Only the one alpha bit is used: set means alpha 0xFF, clear leaves alpha at 0.
-        byte alpha = (byte)(buffer[offset + 1] & 1);
+        byte alpha = (byte)(word >> 15 & 1);
         var color = red << 16 | green << 8 | blue;
         // The uint-to-int cast reinterprets the bits, so opaque pixels come out negative.
         pixels[index] = alpha == 0 ? color : (int)(0xFF000000 | color);
@@ -258,8 +259,8 @@ internal sealed class PixelConverter2
     return pixels;
   }
   /// <summary>
-  /// Channel values stay at their raw widths (red and blue 0..31, green 0..63) and are not scaled
-  /// to 8 bits.
+  /// The little-endian word holds blue in bits 0 to 4, green in bits 5 to 10 and red in bits 11 to
+  /// 15; each channel is scaled to 0..255.
   /// </summary>
   private static int[] Convert16bppRgb565(Bitmap bitmap) 
   {
@@ -279,11 +280,11 @@ internal sealed class PixelConverter2
         int index = y * bitmap.Width + x;
         int column = x * 2;
         offset = y * Math.Abs(stride) + column;
-        byte blue = (byte)(buffer[offset] >> 3);
-        // Green takes the low 3 bits of the first byte and the top 3 bits of the second; for bytes
-        // 0x07 and 0xE0 that gives 7 << 3 | 7 = 63.
-        byte green = (byte)((buffer[offset] & 7) << 3 | buffer[offset + 1] >> 5);
-        byte red = (byte)(buffer[offset + 1] & 31);
+        ushort word = BitConverter.ToUInt16(buffer, offset);
+        byte blue = (byte)((word & 31) * 8.225806451612902 + 0.5);
+        // Green is the 6 bits at positions 5 to 10 of the word.
+        byte green = (byte)((word >> 5 & 63) * 4.047619047619048 + 0.5);
+        byte red = (byte)((word >> 11 & 31) * 8.225806451612902 + 0.5);
         pixels[index] = red << 16 | green << 8 | blue;
       }}
     bitmap.UnlockBits(data);
@@ -311,17 +312,18 @@ internal sealed class PixelConverter2
         int index = y * bitmap.Width + x;
         int column = x * 2;
         offset = y * Math.Abs(stride) + column;
-        byte blue = (byte)(buffer[offset] >> 3);
-        byte green = (byte)((buffer[offset] & 7) << 2 | buffer[offset + 1] >> 6);
-        byte red = (byte)(buffer[offset + 1] >> 1 & 31);
+        ushort word = BitConverter.ToUInt16(buffer, offset);
+        byte blue = (byte)((word & 31) * 8.225806451612902 + 0.5);
+        byte green = (byte)((word >> 5 & 31) * 8.225806451612902 + 0.5);
+        byte red = (byte)((word >> 10 & 31) * 8.225806451612902 + 0.5);
         pixels[index] = red << 16 | green << 8 | blue;
       }}
     bitmap.UnlockBits(data);
     return pixels;
   }
   /// <summary>
-  /// The full 16-bit sample is shifted into each channel position without scaling, so values above
-  /// 255 spill into neighbouring channels; for example gray 0x0100 gives 0x01010100.
+  /// The 16-bit sample is scaled to its top 8 bits, so each channel stays within its own byte; for
+  /// example gray 0x0100 gives 0x010101.
   /// </summary>
   private static int[] Convert16bppGrayScale(Bitmap bitmap) 
   {
@@ -343,7 +345,7 @@ internal sealed class PixelConverter2
         int column = x * 2;
         int offset = y * Math.Abs(stride) + column;
         gray = BitConverter.ToUInt16(buffer, offset);
-        pixels[index] = gray << 16 | gray << 8 | gray;
+        pixels[index] = (gray >> 8) << 16 | (gray >> 8) << 8 | gray >> 8;
       }}
     bitmap.UnlockBits(data);
     return pixels;
