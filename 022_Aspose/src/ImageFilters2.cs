@@ -529,7 +529,7 @@ internal sealed class ImageFilters2
 			as2[i] = y[num2 + i - num - 1] + as2[i - 1];
 		}
 		int num3 = num;
-		int num4 = (int)((double)(as2[num3 + num] - as2[num3 - num]) * Math.Sqrt(b));
+		int num4 = as2[num3 + num] - as2[num3 - num];
 		// Half the divisor is added before dividing, so the result rounds to nearest instead of
 		// truncating.
 		int num5 = num4 / 2;
