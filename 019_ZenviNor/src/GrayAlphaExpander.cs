@@ -24,17 +24,21 @@ internal sealed class GrayAlphaExpander : kzq
         int targetOffset,
         int targetStride)
     {
-            // The offsets, strides and sizes are not used; the whole source array is expanded from
-            // its start.
-            int targetIndex = 0; // target position
-
-            for (int sourceIndex = 0; sourceIndex < source.Length; sourceIndex++)
+            // Each row is read at the source offset, rows cdwi bytes apart, and written at the
+            // target offset and stride.
+            for (int row = 0; row < nrows; row++)
             {
-                // Each gray byte is followed by an opaque alpha of 255, so the target must be
-                // twice the source length.
-                target[targetIndex] = source[sourceIndex];
-                target[targetIndex + 1] = 255;
-                targetIndex += 2;
+                int targetIndex = row * targetStride + targetOffset; // target position
+                int sourceIndex = sourceOffset + cdwi * row;
+
+                for (int column = 0; column < rowWidth; column++)
+                {
+                    // Each gray byte is followed by an opaque alpha of 255.
+                    target[targetIndex] = source[sourceIndex];
+                    target[targetIndex + 1] = 255;
+                    targetIndex += 2;
+                    sourceIndex++;
+                }
             }
     }
 }
