@@ -40,7 +40,8 @@ internal sealed class Vector2F
 		}
 		else
 		{
-			result = (float)Math.Acos((double)cosine);
+			// Rounding can push the cosine slightly past 1 or -1, so it is clamped before Acos.
+			result = (float)Math.Acos((double)Math.Max(-1f, Math.Min(1f, cosine)));
 		}
 		return result;
 	}
