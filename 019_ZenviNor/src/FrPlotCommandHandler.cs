@@ -19,7 +19,7 @@ internal sealed class FrPlotCommandHandler : KindBase
         // Takes no arguments: any argument is reported, and processing still goes on.
         if (GetObjectCount() > 0)
         {
-            ApplyTitle(string.Format(ResourceStrings2.GetString(-923462698), 0));
+            ApplyTitle(string.Format(ResourceStrings2.GetString(-923462698), GetObjectCount()));
         }
         // Outside polygon mode, pending scale items are flushed and then reset; in polygon mode
         // they are kept.
