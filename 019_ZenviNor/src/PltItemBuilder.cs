@@ -1,6 +1,6 @@
 using System;
 using ZenviNor.FileFormats.Plt.PltParsers;
-using static ZenviNor.FileFormats.Plt.PltParsers.PltParser;
+using ZenviNor.FileFormats.Plt.PltParsers.PltParser;
 
 internal sealed class PltItemBuilder : EnumNameProvider
 {
@@ -12,7 +12,7 @@ internal sealed class PltItemBuilder : EnumNameProvider
 	/// <summary>
 	/// Validates the properties argument, then always yields a null object for this message type.
 	/// </summary>
-	internal override void ParseObject(ref PltPlotProperties properties, out PltPlotItems.PltPlotObject result)
+	internal override void ParseObject(ref PltPlotProperties properties, out ZenviNor.FileFormats.Plt.PltParsers.PltParser.PltPlotItems.PltPlotObject result)
 	{
 		if (properties == null)
 		{
