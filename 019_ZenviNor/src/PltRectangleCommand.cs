@@ -27,7 +27,7 @@ internal sealed class PltRectangleCommand : KindBase
             return;
 
         int pointCount = 0;
-        float x = 0, y = 0;
+        float x = 0, y = plotProps.GetLineProperties().GetCurrentPosition().GetY();
         Offset2D point;
         foreach (var val in GetObjects())
         {
