@@ -461,7 +461,7 @@ internal sealed class PngImage : RasterCachedImage, IReadinessCheck
             return;
         }
 
-        if (pngColorType == PngColorType.IndexedColor)
+        if (pngColorType == PngColorType.IndexedColor && ((RasterImageWrapper) loader).GetImage() is PngImage)
         {
             this.SetPngInfo(((PngImage)((RasterImageWrapper) loader).GetImage()).GetPngInfo());
             this.LoadData(width, height, pngColorType);
@@ -483,7 +483,7 @@ internal sealed class PngImage : RasterCachedImage, IReadinessCheck
             throw new PngImageException(StringTable.DecodeString(2109634359));
         }
 
-        if (colorType == PngColorType.IndexedColor)
+        if (colorType == PngColorType.IndexedColor && GetPngInfo() != null)
         {
             ApplyPngInfo(GetPngInfo());
             return;
