@@ -149,7 +149,7 @@ namespace Aspose.FileFormats.Psd.Projective
 
 		public static bool operator !=(PointD left, PointD right)
 		{
-			return Math.Abs(left.GetX() - right.GetX()) > 1e-13 || Math.Abs(left.GetY() - right.GetY()) > 1e-13;
+			return Math.Abs(left.GetX() - right.GetX()) >= 1e-13 || Math.Abs(left.GetY() - right.GetY()) >= 1e-13;
 		}
 
 		public double DistanceTo(PointD other)
