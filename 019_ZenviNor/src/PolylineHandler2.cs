@@ -92,6 +92,10 @@ internal class PolylineHandler2 : CadEntityHandler2
         // many entries or indexing throws.
         if (_startWidthSize != 0)
             _Flag |= LwPolylineDataFlags.HasWidths;
+        // Bit 1024 marks a vertex id block, as ReadVertexCount of the subclasses expects.
+        int _verticesCount = GetPolyline().VertexIds.Count;
+        if (_verticesCount != 0)
+            _Flag |= (LwPolylineDataFlags)1024;
         reader.WriteShort((short)_Flag);
         if ((_Flag & LwPolylineDataFlags.HasConstantWidth) == LwPolylineDataFlags.HasConstantWidth)
             reader.WriteDouble(GetPolyline().ConstantWidth);
@@ -104,9 +108,7 @@ internal class PolylineHandler2 : CadEntityHandler2
         reader.WriteInt(GetPolyline().PointCount);
         if ((_Flag & LwPolylineDataFlags.HasBulges) == LwPolylineDataFlags.HasBulges)
             reader.WriteInt(_bugleSize);
-        // A vertex count of zero is always passed, leaving subclasses to write their own vertex
-        // data.
-        int _verticesCount = 0;
+        // The vertex id count is passed to subclasses, which write it in their own format.
         WriteVertexCount((short)_Flag, _verticesCount);
         if ((_Flag & LwPolylineDataFlags.HasWidths) == LwPolylineDataFlags.HasWidths)
             reader.WriteInt(_startWidthSize);
@@ -114,6 +116,8 @@ internal class PolylineHandler2 : CadEntityHandler2
         WritePostVertexData();
         foreach (double _Bugle in GetPolyline().Bugle)
             reader.WriteDouble(_Bugle);
+        for (int i = 0; i < _verticesCount; i++)
+            reader.WriteInt(GetPolyline().VertexIds[i]);
 
         for (int i = 0; i < _startWidthSize; i++)
         {
