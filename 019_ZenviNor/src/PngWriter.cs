@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using ZenviNor;
 using ZenviNor.CadExceptions;
 using ZenviNor.CadExceptions.ImageFormats;
@@ -59,7 +60,10 @@ internal static class PngWriter
     if (!string.IsNullOrEmpty(dateCreated))
     {
       TimestampRecord timestamp = new TimestampRecord();
-      timestamp.SetTimestamp(DateTime.Parse(dateCreated));
+      DateTime storedTime;
+      if (!DateTime.TryParseExact(dateCreated, "yyyy:MM:dd HH:mm:ss", CultureInfo.CurrentCulture, DateTimeStyles.None, out storedTime))
+        storedTime = DateTime.Parse(dateCreated);
+      timestamp.SetTimestamp(storedTime);
       timestamp.WriteTo(outputData);
     }
     if (ihdr.GetColorType() == PngColorType.IndexedColor)
