@@ -437,10 +437,9 @@ internal sealed partial class PngImage : CachedImage3, IActivatable
             }
         }
 
-        if (alignedColorType == ZenviNor.FileFormats.Png.PngColorType.IndexedColor)
+        if (alignedColorType == ZenviNor.FileFormats.Png.PngColorType.IndexedColor && ((ImageProxy)sourceImage).GetImage() is PngImage)
         {
-            // For indexed color this casts the source to a proxy that wraps a PngImage; any other
-            // source throws an InvalidCastException.
+            // For indexed color the settings are taken from the PngImage that the proxy wraps.
             SetPngInfo(((PngImage)((ImageProxy)sourceImage).GetImage()).GetPngInfo());
             Next(width, height, alignedColorType);
         }
@@ -463,8 +462,9 @@ internal sealed partial class PngImage : CachedImage3, IActivatable
             throw new ZenviNor.CadExceptions.ImageFormats.PngImageException("Png image width should be more than zero.");
         }
 
-        // The indexed path keeps the settings already assigned instead of building new ones.
-        if (alignedColorType == ZenviNor.FileFormats.Png.PngColorType.IndexedColor)
+        // The indexed path keeps the settings already assigned, if any, instead of building new
+        // ones.
+        if (alignedColorType == ZenviNor.FileFormats.Png.PngColorType.IndexedColor && GetPngInfo() != null)
         {
             Next(GetPngInfo());
         }
@@ -474,7 +474,7 @@ internal sealed partial class PngImage : CachedImage3, IActivatable
             GetPngInfo().SetColorType(alignedColorType);
             GetPngInfo().SetPixelWidth((uint)height);
             GetPngInfo().SetGamma((uint)width);
-            // New non-indexed images always start at 8 bits per sample.
+            // New settings always start at 8 bits per sample.
             GetPngInfo().SetBitDepth(8);
             Next(GetPngInfo());
         }
