@@ -120,8 +120,7 @@ internal sealed class PsObject {
                 }
 
                 // A name runs until whitespace or one of "[]<>/", and that delimiter is left
-                // unread. If the input ends first, control falls through to the checks below with
-                // first still '/', which ends in the generic error.
+                // unread. If the input ends first, the name read so far is returned.
                 if (first == '/') {
                     System.Text.StringBuilder name = new System.Text.StringBuilder(40);
 
@@ -141,6 +140,8 @@ internal sealed class PsObject {
 
                         name.Append(reader.ReadChar());
                     }
+
+                    return new PsObject(EncodingToken.MapKey, (object)name.ToString());
                 }
 
                 // The loop stops only at whitespace, ']', '>' or the end of the input.
