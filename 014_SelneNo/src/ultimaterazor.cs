@@ -410,8 +410,8 @@ internal sealed class PdfToken
 					{
 						char next = (char)reader.PeekByte();
 						// A key ends before whitespace or a delimiter, and the delimiter stays
-						// unread for the next token. A key still open at end of input leaves the
-						// switch and falls into the checks below.
+						// unread for the next token. A key still open at end of input is returned
+						// as read so far.
 						if (char.IsWhiteSpace(next) || next == '\n' || next == '[' || next == ']' || next == '<' || next == '>' || next == '/')
 						{
 							return new PdfToken(TokenKind.MapKey, key.ToString());
@@ -420,7 +420,7 @@ internal sealed class PdfToken
 						key.Append(reader.ReadChar());
 					}
 
-					break;
+					return new PdfToken(TokenKind.MapKey, key.ToString());
 			}
 
 			// Numbers may start with a digit, '-' or '.'. Text containing the decimal marker
