@@ -87,10 +87,9 @@ internal sealed class RelativeSizeValue : NamedRecordBase2
     /// <param name="writer">The writer.</param>
     public override void Accept(IDocumentState writer)
     {
-        // Writes only values within the 16-bit range, and skips an absolute zero; the value is
-        // truncated to int before scaling.
+        // Writes only values within the 16-bit range, and skips an absolute zero.
         if (this.size >= -32767f && this.size <= 32767f && (this.size != 0 || this.isRelative))
-            writer.SetScaleY(LayoutMath.DivideByTen((int)this.size), this.isRelative);
+            writer.SetScaleY(LayoutMath.DivideByTen(this.size), this.isRelative);
     }
 
     /// <summary>
