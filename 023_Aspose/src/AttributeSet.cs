@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Names are matched ignoring case. Equality also ignores case in values, and the hash lowercases
-/// both so that equal sets hash alike.
+/// Names are matched ignoring case. Equality also ignores case in values, and the hash ignores case
+/// in both so that equal sets hash alike.
 /// </summary>
 internal abstract class AttributeSet : IEquatable<AttributeSet>
 {
@@ -107,7 +107,8 @@ internal abstract class AttributeSet : IEquatable<AttributeSet>
         // Summing keeps the hash independent of enumeration order.
         foreach (KeyValuePair<string, string> pair in attributes)
         {
-            hash += pair.Key.ToLower().GetHashCode() + pair.Value.ToLower().GetHashCode();
+            hash += StringComparer.OrdinalIgnoreCase.GetHashCode(pair.Key)
+                + StringComparer.OrdinalIgnoreCase.GetHashCode(pair.Value);
         }
 
         hash += ResourceCache.Lookup(596773122).GetHashCode();
