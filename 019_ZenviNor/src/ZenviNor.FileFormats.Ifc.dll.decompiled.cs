@@ -509,15 +509,13 @@ internal sealed class TintedStyle : ChangeNotifier4, IStrokeColored, IDataProvid
 	internal void ApplyTintToComponents()
 	{
 		// Attach must run first, because resourceBlock is null until it does. Each matching child
-		// block is expected to hold three ScaleRecords in R, G, B order.
+		// block holds three ScaleRecords in R, G, B order, or a single gray one.
 		foreach (ContainerSegment item in resourceBlock.GetChildren())
 		{
 			if (item.GetHeader().GetKey() == ResourceStrings2.GetString(-923671110))
 			{
 				PsdResourceBlock obj = (PsdResourceBlock)item;
-				((ScaleRecord)obj.GetChildren()[0]).SetScale(GetColor().R);
-				((ScaleRecord)obj.GetChildren()[1]).SetScale(GetColor().G);
-				((ScaleRecord)obj.GetChildren()[2]).SetScale(GetColor().B);
+				PsdDescriptorMapper.WriteColorBlock(obj, GetColor());
 			}
 		}
 	}
