@@ -135,8 +135,7 @@ internal sealed class PostScriptToken
             }
 
             // A name ends before whitespace or a delimiter, and the delimiter stays in the stream
-            // for the next token; if input runs out first, control falls through to the checks
-            // below.
+            // for the next token; if input runs out first, the name read so far is returned.
             if (first == '/')
             {
                 StringBuilder name = new StringBuilder(40);
@@ -150,6 +149,8 @@ internal sealed class PostScriptToken
 
                     name.Append(reader.ReadChar());
                 }
+
+                return new PostScriptToken(PostScriptTokenKind.MapKey, name.ToString());
             }
 
             // A number ends before whitespace, ']' or '>'; text containing the decimal marker
