@@ -147,7 +147,7 @@ internal sealed class PdfToken
 			{
 				keyBuilder = new StringBuilder(40);
 				// A name ends at whitespace or a delimiter, which stays unread for the next call.
-				// If input ends first, control falls through to the final ParseException.
+				// If input ends first, the name read so far is returned.
 				while (reader.HasMore())
 				{
 					peeked = (char)reader.PeekByte();
@@ -158,6 +158,8 @@ internal sealed class PdfToken
 					}
 					keyBuilder.Append(reader.ReadChar());
 				}
+				result = new PdfToken(TokenKind.MapKey, keyBuilder.ToString());
+				return result;
 			}
 			// A number ends at whitespace, ']', '>' or the end of the input.
 			if (char.IsDigit(first) || first == '-' || first == '.')
