@@ -905,6 +905,7 @@ internal sealed class PsdImage4 : ImageBase3
     public override void Crop(Rectangle rectangle)
     {
         this.VerifyNotDisposed();
+        lock (this.SyncExclusiveOperation)
         lock (this.syncObj)
         {
             if (this.GetLayerItems() != null && this.GetLayerItems().Length != 0)
