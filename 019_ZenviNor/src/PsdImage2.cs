@@ -875,6 +875,7 @@ internal sealed class PsdImage2 : CachedImage3
     public override void FillRect(Rectangle rect)
     {
         VerifyNotDisposed();
+        lock (SyncExclusiveOperation)
         lock (layersLock)
         {
             if (GetLayerList() != null && GetLayerList().Length != 0)
