@@ -815,6 +815,7 @@ internal sealed class PsdImage2 : SelneNo.RasterCachedImage
     public override void Crop(Rectangle rectangle)
     {
         this.VerifyNotDisposed();
+        lock (this.ImageSyncRoot)
         lock (this.LayersLock)
         {
             if (this.FetchLayers() != null && this.FetchLayers().Length != 0)
@@ -919,6 +920,7 @@ internal sealed class PsdImage2 : SelneNo.RasterCachedImage
             {
                 try
                 {
+                    this.EnterProcessing(true);
                     if (this.GetTransformer() != null)
                     {
                         this.GetTransformer().Resize(newWidth, newHeight, resizeType);
