@@ -1186,6 +1186,7 @@ internal sealed class PsdImage : RasterCachedImage
             {
                 try
                 {
+                    this.BeginOperationInternal(true);
                     // When a cached transformer exists, it performs the resize; otherwise the raw
                     // pixels are resized.
                     if (this.GetCachedImage() != null)
