@@ -162,6 +162,7 @@ internal sealed class PsdLayerData : ImageHeaderBase
 	internal void RemoveLayer(int index)
 	{
 		Dictionary<string, object> meta = this.LoadDictionary();
+		IColorNames keys = CreateLayerInfo(meta);
 		string listKey;
 		string textKey;
 		GetLayerTemplate(meta, out listKey, out textKey);
@@ -169,6 +170,14 @@ internal sealed class PsdLayerData : ImageHeaderBase
 		// An index out of range throws from List.RemoveAt and leaves the payload unchanged.
 		layers.RemoveAt(index);
 		PropertyListReader.AssignPath(meta, listKey, layers);
+
+		// The layout entry at the same index, when there is one, is removed too.
+		List<object> entries = PropertyListReader.GetList(meta, keys.GetName02());
+		if (index < entries.Count)
+		{
+			entries.RemoveAt(index);
+			PropertyListReader.AssignPath(meta, keys.GetName02(), entries);
+		}
 
 		byte[] buffer = PrimitiveSerializer.SerializeToBytes(meta);
 		byte[] newData = new byte[buffer.Length - 4];
@@ -190,8 +199,8 @@ internal sealed class PsdLayerData : ImageHeaderBase
 	{
 		byte[] data = PrimitiveSerializer.SerializeToBytes(meta);
 		string text = EncodingHelper.GetEncodingByName(StringTable.GetString(1522714902)).GetString(data, 0, data.Length);
-		// The string form drops three characters at each end; a 20-character text keeps 14.
-		text = text.Substring(3, text.Length - 6);
+		// The string form drops two characters at each end; a 20-character text keeps 16.
+		text = text.Substring(2, text.Length - 4);
 		return text;
 	}
 
