@@ -295,10 +295,8 @@ internal class PsdLayerInfo
             }
 
             int num = this.CalcContentSizeWithoutHeader(version);
-            if (num > 0)
-            {
-                size += num + 4;
-            }
+            // The 4 covers the mask block length field, which is written even when it is empty.
+            size += num + 4;
         }
         else if (this.isEmbeddedLayers)
         {
