@@ -240,10 +240,8 @@ internal class LayerData
             }
 
             int resourcesLength = this.GetResourcesLength(PsbVersion);
-            if (resourcesLength > 0)
-            {
-                size += resourcesLength + 4;
-            }
+            // The 4 covers the mask block length field, which is written even when it is empty.
+            size += resourcesLength + 4;
         }
         else if (this.highBitDepth)
         {
