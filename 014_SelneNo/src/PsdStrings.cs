@@ -446,12 +446,12 @@ internal sealed class PsdStrings
     public static byte[] EncodeBigEndianUtf16(string str)
     {
         byte[] result = new byte[str.Length * 2];
+        byte[] chBytes = Encoding.Unicode.GetBytes(str);
 
         for (int i = 0; i < str.Length; i++)
         {
-            byte[] chBytes = Encoding.Unicode.GetBytes(new[] { str[i] });
-            result[i * 2] = chBytes[1];
-            result[i * 2 + 1] = chBytes[0];
+            result[i * 2] = chBytes[i * 2 + 1];
+            result[i * 2 + 1] = chBytes[i * 2];
         }
 
         return result;
@@ -507,12 +507,12 @@ internal sealed class PsdStrings
 
         stream.Write(BigEndianConverter.GetBytesBigEndianInt32(str.Length));
         byte[] ucs4Str = new byte[str.Length * 2];
+        byte[] chBytes = Encoding.Unicode.GetBytes(str);
 
         for (int i = 0; i < str.Length; i++)
         {
-            byte[] chBytes = Encoding.Unicode.GetBytes(new[] { str[i] });
-            ucs4Str[i * 2] = chBytes[1];
-            ucs4Str[i * 2 + 1] = chBytes[0];
+            ucs4Str[i * 2] = chBytes[i * 2 + 1];
+            ucs4Str[i * 2 + 1] = chBytes[i * 2];
         }
 
         stream.Write(ucs4Str);
