@@ -440,11 +440,11 @@ internal sealed class PsdIoHelpers
 	{
 		var unicodeBytes = value.Length * 2;
 		var bytes = new byte[unicodeBytes];
+		var intBytes = EncodingUnicode.GetBytes(value);
 		for (var i = 0; i < value.Length; i++)
 		{
-			var intBytes = EncodingUnicode.GetBytes(new[] { value[i] });
-			bytes[i * 2] = intBytes[1];
-			bytes[i * 2 + 1] = intBytes[0];
+			bytes[i * 2] = intBytes[i * 2 + 1];
+			bytes[i * 2 + 1] = intBytes[i * 2];
 		}
 
 		return bytes;
@@ -487,11 +487,11 @@ internal sealed class PsdIoHelpers
 		// The prefix is the character count, not the byte count.
 		container.Write(ByteOrderConverter.Int32ToBigEndianBytes(value.Length));
 		var bytes = new byte[value.Length * 2];
+		var intBytes = EncodingUnicode.GetBytes(value);
 		for (var i = 0; i < value.Length; i++)
 		{
-			var intBytes = EncodingUnicode.GetBytes(new[] { value[i] });
-			bytes[i * 2] = intBytes[1];
-			bytes[i * 2 + 1] = intBytes[0];
+			bytes[i * 2] = intBytes[i * 2 + 1];
+			bytes[i * 2 + 1] = intBytes[i * 2];
 		}
 
 		container.Write(bytes);
