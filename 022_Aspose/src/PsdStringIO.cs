@@ -370,10 +370,10 @@ internal sealed class PsdStringIO {
     /// </summary>
     public static byte[] GetUnicodeBytes(string str) {
         byte[] wideBytes = new byte[str.Length * 2];
+        byte[] temp = EncodingProvider.GetEncodingByName(StringTable.DecodeString(2109639722)).GetBytes(str);
         for (int i = 0; i < str.Length; i++) {
-            byte[] temp = EncodingProvider.GetEncodingByName(StringTable.DecodeString(2109639722)).GetBytes(new[] { str[i] });
-            wideBytes[i * 2] = temp[1];
-            wideBytes[(i * 2) + 1] = temp[0];
+            wideBytes[i * 2] = temp[(i * 2) + 1];
+            wideBytes[(i * 2) + 1] = temp[i * 2];
         }
 
         return wideBytes;
@@ -424,10 +424,10 @@ internal sealed class PsdStringIO {
         stream.Write(BigEndianConverter.ToBytes(value.Length));
 
         byte[] wideBytes = new byte[value.Length * 2];
+        byte[] temp = EncodingProvider.GetEncodingByName(StringTable.DecodeString(2109639722)).GetBytes(value);
         for (int i = 0; i < value.Length; i++) {
-            byte[] temp = EncodingProvider.GetEncodingByName(StringTable.DecodeString(2109639722)).GetBytes(new[] { value[i] });
-            wideBytes[i * 2] = temp[1];
-            wideBytes[(i * 2) + 1] = temp[0];
+            wideBytes[i * 2] = temp[(i * 2) + 1];
+            wideBytes[(i * 2) + 1] = temp[i * 2];
         }
         stream.Write(wideBytes);
     }
