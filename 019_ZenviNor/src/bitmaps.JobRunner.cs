@@ -76,7 +76,7 @@ internal sealed class JobRunner : RequestQueueWorker, IBindable<ToleranceValue>,
     {
         // Unlocked fast check; it is repeated under the lock because another thread may change the
         // count in between.
-        if (activeCount > GetMaxConcurrency()) return false;
+        if (activeCount >= GetMaxConcurrency()) return false;
         bool res;
         while (true)
         {
@@ -84,9 +84,8 @@ internal sealed class JobRunner : RequestQueueWorker, IBindable<ToleranceValue>,
             {
                 lock (syncRoot)
                 {
-                    // The test is "greater than", so the count can reach one above
-                    // GetMaxConcurrency before slots are refused.
-                    if (activeCount > GetMaxConcurrency())
+                    // Slots are refused once the count reaches GetMaxConcurrency.
+                    if (activeCount >= GetMaxConcurrency())
                     {
                         res = false;
                         break;
