@@ -388,14 +388,14 @@ internal sealed class SmartObjectLayer : PsdLayer
                     placedResource = (ModelSnapshot)placed;
                     placedResourceIndex = i;
                 }
-                else
+                else if (smartResource == null)
                 {
                     smartResource = smart;
                     smartResourceIndex = i;
                 }
 
-                // The scan stops once both kinds are found. Until then, a later match of the same
-                // kind replaces the earlier one and its index.
+                // The scan stops once both kinds are found. Until then, a later placed match
+                // replaces the earlier one and its index; the first smart match is kept.
                 if (placedResource != null && smartResource != null)
                     break;
             }
@@ -632,7 +632,10 @@ internal sealed class SmartObjectLayer : PsdLayer
             // Afterwards only the smart index is valid.
             MetaRecordFirst smart = tuple.CreateLayerCopy();
             GetResources()[smartResourceIndex] = smart;
-            RemoveResource(GetResources()[placedResourceIndex]);
+            if (placedResourceIndex >= 0)
+            {
+                RemoveResource(GetResources()[placedResourceIndex]);
+            }
             this.placedResource = smart;
             placedResourceIndex = -1;
         }
