@@ -217,12 +217,8 @@ internal class PsdLayerDocument
             }
 
             int resourcesLength = this.ComputeResourcesLength(version);
-            if (resourcesLength > 0)
-            {
-                // The extra 4 bytes are counted only when at least one resource contributes
-                // length.
-                result += resourcesLength + 4;
-            }
+            // The 4 covers the mask block length field, which is written even when it is empty.
+            result += resourcesLength + 4;
         }
         else if (layerInfoSkipped)
         {
