@@ -601,8 +601,8 @@ internal sealed class LayerChannelLoader : IPartialArgb32PixelLoader, IPartialRa
 
     /// <summary>
     /// Uses the standard RGB to CMYK formula, and components are stored inverted (255 - value).
-    /// Pure black gives k = 1 and divides zero by zero, so c, m and y become NaN. Multichannel mode
-    /// writes 0 to the fourth channel instead of K.
+    /// Pure black gives k = 1, and c, m and y are then 0. Multichannel mode writes 0 to the fourth
+    /// channel instead of K.
     /// </summary>
     private void WriteCmyk(Dictionary<int, ChunkedByteArray> buffers, byte r, byte g, byte b, int xPosition,
         int sourceXPosition, TripleCallback<ChunkedByteArray, double, int> converter)
@@ -614,9 +614,9 @@ internal sealed class LayerChannelLoader : IPartialArgb32PixelLoader, IPartialRa
         double dblG = g / 255.0;
         double dblB = b / 255.0;
         k = 1.0 - Math.Max(dblR, Math.Max(dblG, dblB));
-        double c = (1.0 - dblR - k) / (1 - k);
-        double m = (1.0 - dblG - k) / (1 - k);
-        double y = (1.0 - dblB - k) / (1 - k);
+        double c = k >= 1.0 ? 0.0 : (1.0 - dblR - k) / (1 - k);
+        double m = k >= 1.0 ? 0.0 : (1.0 - dblG - k) / (1 - k);
+        double y = k >= 1.0 ? 0.0 : (1.0 - dblB - k) / (1 - k);
 
         converter(buffers[0], 255 - c * 255, channelOffset);
         converter(buffers[1], 255 - m * 255, channelOffset);
