@@ -95,7 +95,7 @@ internal sealed class BlobBuilder
         foreach (string key in tableTags)
         {
             Section tableEntryBuilder = Section.d(key, context[key]);
-            context.idb().Add(key, tableEntryBuilder);
+            context.idb()[key] = tableEntryBuilder;
         }
 
         foreach (string tag in tableTags)
