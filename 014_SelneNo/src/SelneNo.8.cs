@@ -303,11 +303,8 @@ internal static class PsdDescriptorConverter
             {
                 // This assumes the existing color descriptor's first three children are numeric
                 // red, green and blue in that order, as CreateRgbDescriptor builds them. A
-                // one-child grayscale descriptor makes index 1 throw.
-                ClassDefinition colorDescriptor = (ClassDefinition)item;
-                ((NumericAttribute)colorDescriptor.GetStructures()[0]).SetValue(fill.Color.R);
-                ((NumericAttribute)colorDescriptor.GetStructures()[1]).SetValue(fill.Color.G);
-                ((NumericAttribute)colorDescriptor.GetStructures()[2]).SetValue(fill.Color.B);
+                // one-child grayscale descriptor gets its single gray value.
+                WriteColorDescriptor((ClassDefinition)item, fill.Color);
             }
             else if (key == StringDecoder.DecodeString(312975224))
             {
@@ -363,12 +360,8 @@ internal static class PsdDescriptorConverter
             }
             else if (key == StringDecoder.DecodeString(312975246))
             {
-                // This writes the color the same way, with the same assumption about R, G, B child
-                // order.
-                ClassDefinition colorDescriptor = (ClassDefinition)item;
-                ((NumericAttribute)colorDescriptor.GetStructures()[0]).SetValue(fill.Color.R);
-                ((NumericAttribute)colorDescriptor.GetStructures()[1]).SetValue(fill.Color.G);
-                ((NumericAttribute)colorDescriptor.GetStructures()[2]).SetValue(fill.Color.B);
+                // This writes the color the same way.
+                WriteColorDescriptor((ClassDefinition)item, fill.Color);
             }
             else if (key == StringDecoder.DecodeString(312975148))
             {
@@ -638,9 +631,12 @@ internal static class PsdDescriptorConverter
         {
             mode = BlendModeKind.Luminosity;
         }
+        else if (name.Equals(FormatColorSpace(BlendModeKind.PassThrough)))
+        {
+            mode = BlendModeKind.PassThrough;
+        }
 
-        // Names not listed above return Normal. This includes the PassThrough name that
-        // FormatColorSpace writes.
+        // Names not listed above return Normal.
         return mode;
     }
 
@@ -743,14 +739,25 @@ internal static class PsdDescriptorConverter
         {
             if (item.GetKeyName().GetClassName() == StringDecoder.DecodeString(312975246))
             {
-                // This writes the color the same way, with the same assumption about R, G, B child
-                // order.
-                ClassDefinition colorDescriptor = (ClassDefinition)item;
-                ((NumericAttribute)colorDescriptor.GetStructures()[0]).SetValue(fill.Color.R);
-                ((NumericAttribute)colorDescriptor.GetStructures()[1]).SetValue(fill.Color.G);
-                ((NumericAttribute)colorDescriptor.GetStructures()[2]).SetValue(fill.Color.B);
+                // This writes the color the same way.
+                WriteColorDescriptor((ClassDefinition)item, fill.Color);
             }
         }
+    }
+
+    internal static void WriteColorDescriptor(ClassDefinition colorDescriptor, SelneNo.Color color)
+    {
+        KeyedStreamBlock[] children = colorDescriptor.GetStructures();
+        if (children.Length == 1)
+        {
+            ClassDefinition gray = ToDescriptor(color, SelneNo.FileFormats.Psd.ColorModes.Grayscale);
+            ((NumericAttribute)children[0]).SetValue(((NumericAttribute)gray.GetStructures()[0]).GetValue());
+            return;
+        }
+
+        ((NumericAttribute)children[0]).SetValue(color.R);
+        ((NumericAttribute)children[1]).SetValue(color.G);
+        ((NumericAttribute)children[2]).SetValue(color.B);
     }
 
     private static void WritePatternIdentity(PatternFill fill, ClassDefinition pattern)
