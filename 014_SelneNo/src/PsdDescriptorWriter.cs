@@ -222,13 +222,9 @@ internal static class PsdDescriptorWriter
             string key = child.GetHandler().GetText();
             if (key == StringTable.GetString(1522727203))
             {
-                // Assumes the color group holds at least three double records, in red, green, blue
-                // order, as CreateRgbRecord builds them; a grayscale record with one child throws
-                // here.
-                NamedGroupRecord colorRecord = (NamedGroupRecord)child;
-                ((EmfPlusDoubleRecord)colorRecord.GetChildren()[0]).SetWeight(brush.GetColor().R);
-                ((EmfPlusDoubleRecord)colorRecord.GetChildren()[1]).SetWeight(brush.GetColor().G);
-                ((EmfPlusDoubleRecord)colorRecord.GetChildren()[2]).SetWeight(brush.GetColor().B);
+                // The color group holds three double records, in red, green, blue order, as
+                // CreateRgbRecord builds them, or a single gray one for grayscale.
+                WriteColorRecord((NamedGroupRecord)child, brush.GetColor());
             }
             else if (key == StringTable.GetString(1522727353))
             {
@@ -280,10 +276,7 @@ internal static class PsdDescriptorWriter
             }
             else if (key == StringTable.GetString(1522727203))
             {
-                NamedGroupRecord colorRecord = (NamedGroupRecord)child;
-                ((EmfPlusDoubleRecord)colorRecord.GetChildren()[0]).SetWeight(fill.GetFillColor().R);
-                ((EmfPlusDoubleRecord)colorRecord.GetChildren()[1]).SetWeight(fill.GetFillColor().G);
-                ((EmfPlusDoubleRecord)colorRecord.GetChildren()[2]).SetWeight(fill.GetFillColor().B);
+                WriteColorRecord((NamedGroupRecord)child, fill.GetFillColor());
             }
             else if (key == StringTable.GetString(1522727309))
             {
@@ -562,7 +555,7 @@ internal static class PsdDescriptorWriter
     }
 
     /// <summary>
-    /// Assumes each matching color group has at least three double children.
+    /// Each matching color group has three double children, or one for grayscale.
     /// </summary>
     internal static void WriteColorChildren(ColorFillNode fill, NamedGroupRecord group)
     {
@@ -570,13 +563,24 @@ internal static class PsdDescriptorWriter
         {
             if (child.GetHandler().GetText() == StringTable.GetString(1522727203))
             {
-                NamedGroupRecord colorRecord = (NamedGroupRecord)child;
-
-                ((EmfPlusDoubleRecord)colorRecord.GetChildren()[0]).SetWeight(fill.GetColor().R);
-                ((EmfPlusDoubleRecord)colorRecord.GetChildren()[1]).SetWeight(fill.GetColor().G);
-                ((EmfPlusDoubleRecord)colorRecord.GetChildren()[2]).SetWeight(fill.GetColor().B);
+                WriteColorRecord((NamedGroupRecord)child, fill.GetColor());
             }
         }
+    }
+
+    internal static void WriteColorRecord(NamedGroupRecord colorRecord, Color color)
+    {
+        WmfObjectBase[] children = colorRecord.GetChildren();
+        if (children.Length == 1)
+        {
+            NamedGroupRecord gray = CreateColorRecord(color, SelneNo.FileFormats.Psd.ColorModes.Grayscale);
+            ((EmfPlusDoubleRecord)children[0]).SetWeight(((EmfPlusDoubleRecord)gray.GetChildren()[0]).GetWeight());
+            return;
+        }
+
+        ((EmfPlusDoubleRecord)children[0]).SetWeight(color.R);
+        ((EmfPlusDoubleRecord)children[1]).SetWeight(color.G);
+        ((EmfPlusDoubleRecord)children[2]).SetWeight(color.B);
     }
 
     private static void WritePathRecords(PatternFill fill, NamedGroupRecord group)
