@@ -42,15 +42,12 @@ internal sealed class SolidColorFill : FillDescriptor, IColoredElement, IFillabl
     internal void UpdateChannelColors()
     {
         // Requires LoadColorFrom to have set descriptor. Writes R, G and B into the first three
-        // numeric entries of the matching color object, in that order.
+        // numeric entries of the matching color object, in that order, or its single gray entry.
         foreach (KeyedStreamBlock item in descriptor.GetStructures())
         {
             if (item.GetKeyName().aqqd() == StringDecoder.DecodeString(312975246))
             {
-                ClassDefinition colorObj = (ClassDefinition)item;
-                ((NumericAttribute)colorObj.GetStructures()[0]).SetValue(Color.R);
-                ((NumericAttribute)colorObj.GetStructures()[1]).SetValue(Color.G);
-                ((NumericAttribute)colorObj.GetStructures()[2]).SetValue(Color.B);
+                PsdDescriptorConverter.WriteColorDescriptor((ClassDefinition)item, Color);
             }
         }
     }
