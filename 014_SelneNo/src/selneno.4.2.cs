@@ -1173,10 +1173,7 @@ internal sealed class ColorFillNode : ObservableItem, IColorStyled, IPolicyProvi
         {
             if (child.GetHandler().caqt() == StringTable.GetString(1522727203))
             {
-                NamedGroupRecord group = (NamedGroupRecord)child;
-                ((EmfPlusDoubleRecord)group.GetChildren()[0]).SetWeight(this.GetColor().R);
-                ((EmfPlusDoubleRecord)group.GetChildren()[1]).SetWeight(this.GetColor().G);
-                ((EmfPlusDoubleRecord)group.GetChildren()[2]).SetWeight(this.GetColor().B);
+                PsdDescriptorWriter.WriteColorRecord((NamedGroupRecord)child, this.GetColor());
             }
         }
     }
