@@ -13,15 +13,20 @@ internal sealed class GrayToGrayAlphaConverter : PixelConverterBase
         int destinationOffset,
         int destinationLength)
     {
-        int target = 0;
-        // The loop runs over the whole source array, not over width, and writes from index 0, so
-        // destination must be twice the source length.
-        for (int i = 0; i < source.Length; i++)
+        // The base passes the row width in pixels as y and the row count as width. Each row is read
+        // at the source offset, rows rowStride bytes apart, and written at the destination offset,
+        // rows destinationLength bytes apart.
+        for (int row = 0; row < width; row++)
         {
-            destination[target] = source[i];
-            // Gray samples carry no alpha, so every pixel is made fully opaque.
-            destination[target + 1] = 255;
-            target += 2;
+            int target = row * destinationLength + destinationOffset;
+            int i = sourceOffset + rowStride * row;
+            for (int column = 0; column < y; column++, i++)
+            {
+                destination[target] = source[i];
+                // Gray samples carry no alpha, so every pixel is made fully opaque.
+                destination[target + 1] = 255;
+                target += 2;
+            }
         }
     }
 }
