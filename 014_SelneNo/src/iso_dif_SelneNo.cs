@@ -106,7 +106,10 @@ internal sealed class PsdImageLoader : ImageLoaderBase
         for (int index = 0; index < itemCount; index++)
         {
             item = LayerReader.buon(stream.Stream);
-            layer.AddChild(item);
+            if (item != null)
+            {
+                layer.AddChild(item);
+            }
             PsdLayerFactory.CreateLayer(item, layer);
             if (item is NamedGroupRecord)
             {
@@ -210,6 +213,10 @@ internal sealed class PsdImageLoader : ImageLoaderBase
             else
             {
                 item = new ChunkItem(key, type);
+            }
+            if (item != null)
+            {
+                layer.AddChild(item);
             }
         }
     }
