@@ -40,7 +40,9 @@ internal sealed class CharacterWriter : PluginLoaderBase {
 
         // A character with no handler is recorded in the shared unknown-names list rather than
         // written.
-        PluginLoaderBase.UnknownNames.Add(new string(new char[] { (char)code }));
+        lock (PluginLoaderBase.syncRoot) {
+            PluginLoaderBase.UnknownNames.Add(new string(new char[] { (char)code }));
+        }
     }
 
     internal override void Register() {
