@@ -274,7 +274,10 @@ internal sealed class StreamFileLoader : PluginLoaderBase {
 					{
 						return HandleSequence(collapsed,stream,recognized);
 					}
-					PluginLoaderBase.UnknownNames.Add(key);
+					lock(PluginLoaderBase.syncRoot)
+					{
+						PluginLoaderBase.UnknownNames.Add(key);
+					}
 					baon.GetCurrentRequest().__nbd2ed00d3d04c232c080e98a().Add(new DescriptiveException(key));
 				}
 			}
