@@ -1076,11 +1076,13 @@ internal sealed partial class ImageLoaders
                     end = layer.Width * layer.Height;
                 }
 
+                // Width takes the layer lock, so it is read once rather than for every pixel.
+                var layerWidth = layer.Width;
                 for (var y = intersection.Top; y < intersection.Bottom; y++)
                 {
                     for (var x = intersection.Left; x < intersection.Right; x++)
                     {
-                        var current = x + y * layer.Width;
+                        var current = x + y * layerWidth;
                         if (current >= end)
                         {
                             continue;
