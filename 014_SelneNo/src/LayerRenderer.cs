@@ -243,13 +243,16 @@ internal sealed class LayerRenderer
                     end = this.fillImg.Width * this.fillImg.Height;
                 }
 
+                // Width takes the layer lock, so it is read once rather than for every pixel.
+                var fillWidth = this.fillImg.Width;
+
                 // So now for each pixel on the source image we can find the appropriate
                 // pixel for the destination image.
                 for (var row = newRectangle.Top; row < newRectangle.Bottom; ++row)
                 {
                     for (var column = newRectangle.Left; column < newRectangle.Right; ++column)
                     {
-                        var x = column + (row * this.fillImg.Width);
+                        var x = column + (row * fillWidth);
                         if (x >= end)
                         {
                             continue;
