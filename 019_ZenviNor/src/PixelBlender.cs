@@ -1024,11 +1024,13 @@ internal sealed partial class PixelBlender
                     last = this.source.GetDpiX() * this.source.GetDpiY();
                 }
 
+                // GetDpiX takes the source's lock, so it is read once rather than for every pixel.
+                int sourceWidth = this.source.GetDpiX();
                 for (int y = region.Top; y < region.Bottom; y++)
                 {
                     for (int x = region.Left; x < region.Right; x++)
                     {
-                        int i = x + y * this.source.GetDpiX();
+                        int i = x + y * sourceWidth;
                         if (i >= last)
                         {
                             continue;
