@@ -238,10 +238,10 @@ internal sealed class PixelDecoder4
                 int resultOffset = y * source.GetWidth() + x;
                 int offset = x * 2;
                 int dataOffset = y * System.Math.Abs(stride) + offset;
-                ushort grayScale = System.BitConverter.ToUInt16(bufferBytes, dataOffset);
                 // The 16-bit value is scaled to its top 8 bits, so each channel stays within its
                 // own byte.
-                result[resultOffset] = (grayScale >> 8) << 16 | (grayScale >> 8) << 8 | (grayScale >> 8);
+                ushort grayScale = (ushort)(System.BitConverter.ToUInt16(bufferBytes, dataOffset) >> 8);
+                result[resultOffset] = grayScale << 16 | grayScale << 8 | grayScale;
             }
         }
         source.UnlockBits(imageData);
