@@ -344,8 +344,8 @@ internal sealed class PixelConverter2
         int index = y * bitmap.Width + x;
         int column = x * 2;
         int offset = y * Math.Abs(stride) + column;
-        gray = BitConverter.ToUInt16(buffer, offset);
-        pixels[index] = (gray >> 8) << 16 | (gray >> 8) << 8 | gray >> 8;
+        gray = (ushort)(BitConverter.ToUInt16(buffer, offset) >> 8);
+        pixels[index] = gray << 16 | gray << 8 | gray;
       }}
     bitmap.UnlockBits(data);
     return pixels;
