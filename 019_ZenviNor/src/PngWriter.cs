@@ -60,10 +60,7 @@ internal static class PngWriter
     if (!string.IsNullOrEmpty(dateCreated))
     {
       TimestampRecord timestamp = new TimestampRecord();
-      DateTime storedTime;
-      if (!DateTime.TryParseExact(dateCreated, "yyyy:MM:dd HH:mm:ss", CultureInfo.CurrentCulture, DateTimeStyles.None, out storedTime))
-        storedTime = DateTime.Parse(dateCreated);
-      timestamp.SetTimestamp(storedTime);
+      timestamp.SetTimestamp(PngWriter.ParseTimestamp(dateCreated));
       timestamp.WriteTo(outputData);
     }
     if (ihdr.GetColorType() == PngColorType.IndexedColor)
@@ -267,5 +264,17 @@ internal static class PngWriter
       buffer[index] = num;
     }
     new SignedBlob(buffer).WriteTo(outputData);
+  }
+
+  /// <summary>
+  /// Reads a stored timestamp: first in the format PngImage.EnsureCacheEntry writes, then in any
+  /// form DateTime.Parse accepts, which throws for a value that is not a date.
+  /// </summary>
+  internal static DateTime ParseTimestamp(string value)
+  {
+    DateTime storedTime;
+    if (!DateTime.TryParseExact(value, "yyyy:MM:dd HH:mm:ss", CultureInfo.CurrentCulture, DateTimeStyles.None, out storedTime))
+      storedTime = DateTime.Parse(value);
+    return storedTime;
   }
 }
