@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 
 internal sealed partial class PngImage : CachedImage3, IActivatable
@@ -315,12 +314,7 @@ internal sealed partial class PngImage : CachedImage3, IActivatable
         // that is not a date makes DateTime.Parse throw.
         if (!defaultLastWriteTime && !string.IsNullOrEmpty(GetPngInfo().GetMetadata()))
         {
-            DateTime storedTime;
-            if (DateTime.TryParseExact(GetPngInfo().GetMetadata(), @"yyyy:MM:dd HH:mm:ss", CultureInfo.CurrentCulture, DateTimeStyles.None, out storedTime))
-            {
-                return storedTime;
-            }
-            return DateTime.Parse(GetPngInfo().GetMetadata());
+            return PngWriter.ParseTimestamp(GetPngInfo().GetMetadata());
         }
         return base.GetLastWriteTime(defaultLastWriteTime);
     }
