@@ -16,31 +16,30 @@ internal sealed class PaletteToRgbaConverter : PaletteConverter
         var greenCrLut = PaletteConverter.CrToGreen;
         var blueLut = PaletteConverter.CbToBlue;
 
-        // Walks width * height pixels three bytes at a time. Each input row starts at dataOffset
-        // plus its row index times Stride, each output row at resOffset plus its row index times
-        // resStride.
-        i = dataOffset;
-        for (int p = 0; p < width * height; p++, i += 3)
+        // Walks width pixels of each of height rows, three bytes at a time. Each input row starts
+        // at dataOffset plus its row index times Stride, each output row at resOffset plus its row
+        // index times resStride.
+        for (int row = 0; row < height; row++)
         {
-            if (p % width == 0)
+            i = dataOffset + Stride * row;
+            offset = resOffset + row * resStride;
+            for (int column = 0; column < width; column++, i += 3)
             {
-                i = dataOffset + Stride * (p / width);
-                offset = resOffset + p / width * resStride;
-            }
-            byte red = data[i];
-            green = data[i + 1];
-            blue = data[i + 2];
+                byte red = data[i];
+                green = data[i + 1];
+                blue = data[i + 2];
 
-            index = rangeStart + red;
-            byte redValue = indexes[index + redLut[blue]];
-            // The two green contributions are summed before the shift by 16, because + binds
-            // tighter than >>.
-            byte greenValue = indexes[index + (greenLut[green] + greenCrLut[blue] >> 16)];
-            byte blueValue = indexes[index + blueLut[green]];
-            // The output is written in blue, green, red order.
-            dataRes[offset++] = blueValue;
-            dataRes[offset++] = greenValue;
-            dataRes[offset++] = redValue;
+                index = rangeStart + red;
+                byte redValue = indexes[index + redLut[blue]];
+                // The two green contributions are summed before the shift by 16, because + binds
+                // tighter than >>.
+                byte greenValue = indexes[index + (greenLut[green] + greenCrLut[blue] >> 16)];
+                byte blueValue = indexes[index + blueLut[green]];
+                // The output is written in blue, green, red order.
+                dataRes[offset++] = blueValue;
+                dataRes[offset++] = greenValue;
+                dataRes[offset++] = redValue;
+            }
         }
     }
 }
