@@ -506,14 +506,7 @@ internal sealed class PsdStrings
         }
 
         stream.Write(BigEndianConverter.GetBytesBigEndianInt32(str.Length));
-        byte[] ucs4Str = new byte[str.Length * 2];
-        byte[] chBytes = Encoding.Unicode.GetBytes(str);
-
-        for (int i = 0; i < str.Length; i++)
-        {
-            ucs4Str[i * 2] = chBytes[i * 2 + 1];
-            ucs4Str[i * 2 + 1] = chBytes[i * 2];
-        }
+        byte[] ucs4Str = EncodeBigEndianUtf16(str);
 
         stream.Write(ucs4Str);
     }
