@@ -486,13 +486,7 @@ internal sealed class PsdIoHelpers
 
 		// The prefix is the character count, not the byte count.
 		container.Write(ByteOrderConverter.Int32ToBigEndianBytes(value.Length));
-		var bytes = new byte[value.Length * 2];
-		var intBytes = EncodingUnicode.GetBytes(value);
-		for (var i = 0; i < value.Length; i++)
-		{
-			bytes[i * 2] = intBytes[i * 2 + 1];
-			bytes[i * 2 + 1] = intBytes[i * 2];
-		}
+		var bytes = EncodeSwappedUnicode(value);
 
 		container.Write(bytes);
 	}
