@@ -513,13 +513,7 @@ internal sealed class PsdStreamHelper
 		// The count is in characters; the bytes that follow are two per character, big-endian.
 		stream.Write(BigEndianConverter.Int32ToBigEndianBytes(data.Length));
 
-		var buffer = new byte[data.Length * 2];
-		var temp = EncodingHelper2.GetEncoding(ResourceStrings2.GetString(-923320622)).GetBytes(data);
-		for (int i = 0; i < data.Length; i++)
-		{
-			buffer[i * 2] = temp[i * 2 + 1];
-			buffer[i * 2 + 1] = temp[i * 2];
-		}
+		var buffer = EncodeUtf16BigEndian(data);
 		stream.Write(buffer);
 	}
 
