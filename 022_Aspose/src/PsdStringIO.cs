@@ -423,12 +423,7 @@ internal sealed class PsdStringIO {
 
         stream.Write(BigEndianConverter.ToBytes(value.Length));
 
-        byte[] wideBytes = new byte[value.Length * 2];
-        byte[] temp = EncodingProvider.GetEncodingByName(StringTable.DecodeString(2109639722)).GetBytes(value);
-        for (int i = 0; i < value.Length; i++) {
-            wideBytes[i * 2] = temp[(i * 2) + 1];
-            wideBytes[(i * 2) + 1] = temp[i * 2];
-        }
+        byte[] wideBytes = GetUnicodeBytes(value);
         stream.Write(wideBytes);
     }
 
