@@ -85,8 +85,13 @@ internal class PixelDecoder5 : ArrayStreamReader
         this.AllocateBuffer(pageCount, bitsPerPixel);
         if (this.SyncBuffer().GetCount() == 0)
             return (IntView)null;
-        return IntView.Wrap(this.SyncBuffer().GetBuffer().GetBytes(), 0, sampleCount * 4);
+        return this.WrapSamples(sampleCount);
     }
+
+    /// <summary>
+    /// Views the cached buffer as sampleCount ints, without allocating a new one.
+    /// </summary>
+    private IntView WrapSamples(int sampleCount) => IntView.Wrap(this.SyncBuffer().GetBuffer().GetBytes(), 0, sampleCount * 4);
 
     /// <summary>
     /// An encoding byte above zero means packed integers. Zero means a reserved byte followed by
@@ -173,7 +178,7 @@ internal class PixelDecoder5 : ArrayStreamReader
         // The sample count is channels times count. The offsets step by the element size, 1, 2 or
         // 4 bytes, from zero.
         int sampleCount = this.GetBuffer().Index() * count;
-        IntView pageBits = IntView.Wrap(this.SyncBuffer().GetBuffer().GetBytes(), 0, sampleCount * 4);
+        IntView pageBits = this.WrapSamples(sampleCount);
         int offset = 0;
         for (int index = 0; index < sampleCount; ++index)
         {
@@ -185,7 +190,7 @@ internal class PixelDecoder5 : ArrayStreamReader
     private void WriteUInt16s(int count)
     {
         int sampleCount = this.GetBuffer().Index() * count;
-        IntView pageBits = IntView.Wrap(this.SyncBuffer().GetBuffer().GetBytes(), 0, sampleCount * 4);
+        IntView pageBits = this.WrapSamples(sampleCount);
         int offset = 0;
         for (int index = 0; index < sampleCount; ++index)
         {
@@ -197,7 +202,7 @@ internal class PixelDecoder5 : ArrayStreamReader
     private void WriteUInt32s(int count)
     {
         int sampleCount = this.GetBuffer().Index() * count;
-        IntView pageBits = IntView.Wrap(this.SyncBuffer().GetBuffer().GetBytes(), 0, sampleCount * 4);
+        IntView pageBits = this.WrapSamples(sampleCount);
         int offset = 0;
         for (int index = 0; index < sampleCount; ++index)
         {
