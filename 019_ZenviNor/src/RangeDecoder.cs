@@ -92,7 +92,7 @@ internal sealed class RangeDecoder : Metrics, BitSource
 		int complement = 256 - probability;
 		// When the state falls below 4096, one more byte is taken, moving toward the start of the
 		// buffer.
-		if (state < 4096)
+		if (state < 4096 && offset > 0)
 		{
 			state = state * 256 + buffer[--offset];
 		}
