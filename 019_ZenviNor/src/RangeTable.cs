@@ -33,6 +33,10 @@ internal abstract class RangeTable : PayloadWriter6
         {
             throw new ArgumentException("Number of elements in an array isn't divisible by number of dimensions");
         }
+        if (arr.Length < dim * 2)
+        {
+            throw new ArgumentException("Number of elements in an array is less than two per dimension");
+        }
         
         // Values are read as (min, max) pairs, so dimension i uses elements 2i and 2i+1; equal min
         // and max is allowed.
