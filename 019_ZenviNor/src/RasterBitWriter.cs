@@ -207,7 +207,7 @@ internal abstract class RasterBitWriter : IBinaryEntry {
 				}
 				WritePixels(ctx, ref numBitsRead, buf, bufIndex, num3, num5);
 				int num6 = (int)(((long)num5 * (long)bitsPerPixel + num3) / 8);
-				bufIndex += num6 * ((int)GetIndex() - (int)GetFlags());
+				bufIndex += num6;
 				num2 += num5;
 				position += (long)num5 * (long)bitsPerPixel;
 				if (num2 == width) {
