@@ -250,7 +250,7 @@ internal abstract partial class RasterCanvas : CadRasterImage2, IBoundsHandler, 
     /// <value> Horizontal resolution </value>
     public virtual double GetHorizontalResolution()
     {
-        return 96.0;
+        return horizontalResolution;
     }
 
     /// <summary>
@@ -268,7 +268,7 @@ internal abstract partial class RasterCanvas : CadRasterImage2, IBoundsHandler, 
     /// <value> Vertical resolution </value>
     public virtual double GetVerticalResolution()
     {
-        return 96.0;
+        return verticalResolution;
     }
 
     /// <summary>
