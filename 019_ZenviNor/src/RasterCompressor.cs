@@ -298,7 +298,7 @@ rowBuffers = new List<RowEncoder.EncodedRow>(Header.GetPlanes());
 		{
 			try
 			{
-				FlushRowBuffers(); SetChannelCount(BytesPerRow);
+				int flushed = FlushRowBuffers(); SetChannelCount(flushed / BytesPerRow); BytesWritten += flushed;
 			}
 			catch (IOException e)
 			{
