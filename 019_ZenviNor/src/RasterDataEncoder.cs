@@ -201,12 +201,15 @@ internal sealed class RasterDataEncoder : XObjectKindProvider
         {
             ImageDataSourceBase serializerBase = this.CreateTransform();
             using (var memoryStream = new MemoryStream())
-            using (Stream zippedStream = serializerBase.__n1c84983e9243ec52dec9b4f7(memoryStream))
             {
-                zippedStream.Write(data, 0, data.Length);
-                // The stream length is read while the stream is still open, so it reflects what
-                // has been written so far.
-                return zippedStream.Length;
+                using (Stream zippedStream = serializerBase.__n1c84983e9243ec52dec9b4f7(memoryStream))
+                {
+                    zippedStream.Write(data, 0, data.Length);
+                }
+
+                // The length is read after the compression stream is closed, so it reflects all
+                // compressed output.
+                return memoryStream.ToArray().LongLength;
             }
         }
         finally
