@@ -47,20 +47,24 @@ internal sealed class RasterEncoder : CadTableBase, IDataHolder
         decoderState.SetImageBounds(bounds);
         decoderState.SetData(GetData());
         PixelBuffer8<byte>[] components = decoderState.ReadComponents(source);
-
-        var decoder = new PixelDecoder2();
-        decoder.SetData(GetData());
-        pixelData = decoder.Decode(components, decoderState.GetFrame(), decoderState.GetImageBounds());
-
-        SetBitDepth(decoderState.GetFrame().GetBitDepth());
-        // Scaling runs after Decode, because it rewrites the decoded pixelData in place.
-        ScaleToByteRange(decoderState.GetFrame().GetPrecision());
-
-        // The per-component buffers are only needed by Decode and are released once pixelData
-        // exists.
-        foreach (PixelBuffer8<byte> component in components)
+        try
         {
-            ((IDisposable)component).Dispose();
+            var decoder = new PixelDecoder2();
+            decoder.SetData(GetData());
+            pixelData = decoder.Decode(components, decoderState.GetFrame(), decoderState.GetImageBounds());
+
+            SetBitDepth(decoderState.GetFrame().GetBitDepth());
+            // Scaling runs after Decode, because it rewrites the decoded pixelData in place.
+            ScaleToByteRange(decoderState.GetFrame().GetPrecision());
+        }
+        finally
+        {
+            // The per-component buffers are only needed by Decode and are released once decoding
+            // ends.
+            foreach (PixelBuffer8<byte> component in components)
+            {
+                ((IDisposable)component).Dispose();
+            }
         }
     }
 
