@@ -363,6 +363,8 @@ internal sealed partial class RasterImage3 : Canvas2
     if (!boundsRectangle.Contains(rect))
       throw new OutOfMemoryException();
     RasterImage3 clone = new RasterImage3(rect.GetWidth(), rect.GetHeight(), format);
+    if (format == this.GetHandle() && (format & PixelFormat3.Indexed) != 0)
+      clone.SetTransform(this.GetTransform());
     clone.SetResolutionIndex(this.GetResolutionIndex());
     clone.SetResolution(this.GetDpiX(), this.GetDpiY());
     IndexRecord2 sourceData = this.LockBits(rect, LockMode.ReadOnly, format);
@@ -449,9 +451,8 @@ internal sealed partial class RasterImage3 : Canvas2
     // before anything is written or freed.
     if (this.lockedData != (IntPtr) data.Handle())
       throw new ArgumentException(ResourceStrings2.GetString(-923575941));
-    // This check runs even for read-only locks, so an unlock can throw and leave the buffer still
-    // allocated and the image still locked.
-    if (!PixelFormatConverter2.HasConverter(data.Tag(), this.GetWorkingFormat()))
+    // This check runs only for locks opened with the write flag, since only those are written back.
+    if ((this.lockedMode & LockMode.WriteOnly) == LockMode.WriteOnly && !PixelFormatConverter2.HasConverter(data.Tag(), this.GetWorkingFormat()))
       throw new NotImplementedException(ErrorReporter.FormatUnsupported(string.Format(ResourceStrings2.GetString(-923575983), (object) data.Tag())));
     if ((this.lockedMode & LockMode.WriteOnly) == LockMode.WriteOnly)
     {
@@ -725,7 +726,15 @@ internal sealed partial class RasterImage3 : Canvas2
       height = 120;
     }
     RasterImage3 thumbnail = new RasterImage3(width, height, PixelFormat3.Format32bppPArgb);
-    RenderBridge.FromHandle((Canvas2) thumbnail).Blit((Canvas2) this, 0, 0, width, height);
+    RenderBridge graphics = RenderBridge.FromHandle((Canvas2) thumbnail);
+    try
+    {
+      graphics.Blit((Canvas2) this, 0, 0, width, height);
+    }
+    finally
+    {
+      graphics.Dispose();
+    }
     return (Canvas2) thumbnail;
   }
 
@@ -1066,7 +1075,7 @@ internal sealed partial class RasterImage3 : Canvas2
     else
     {
       this.pixels = CachedColorTransform.Wrap(loaded.GetContext());
-      this.pixelFormat = RasterImage3.GetPixelFormat(this.pixels);
+      this.pixelFormat = RasterImage3.GetPixelFormat(this.pixels.GetInnerTransform());
     }
     this.pixels.GetEntries().AddRange((IEnumerable<ItemData>) loaded.GetItems());
     this.rawFormat = RasterImage3.GetRawFormat(loaded.GetSettings());
