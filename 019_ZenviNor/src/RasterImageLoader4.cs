@@ -18,7 +18,7 @@ internal sealed class RasterImageLoader4 : IDocumentStore
     public BlockContext Load(string fileName, IndexHolder4 pageIndex)
     {
         BlockContext result;
-        using (FileStream fileStream = new FileStream(fileName, FileMode.Open))
+        using (FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
         {
             result = Load(fileStream, pageIndex, false);
         }
