@@ -22,9 +22,9 @@ internal sealed class RasterImageLoaderAdapter : ZenviNor.IRasterImageArgb32Pixe
 		{
 			for (int y = rectangle.Top; y < rectangle.Bottom; y++)
 			{
-				// The index is taken from the rectangle's own coordinates and width, so Left and
-				// Top have to match the array layout.
-				int index = x + (y * rectangle.Width);
+				// The index is taken relative to the rectangle's Left and Top, using its width,
+				// to match the block-sized array layout.
+				int index = (x - rectangle.Left) + ((y - rectangle.Top) * rectangle.Width);
 				int pixel = pixels[index];
 				pixel &= index;
 				pixels[index] = pixel;
@@ -35,7 +35,7 @@ internal sealed class RasterImageLoaderAdapter : ZenviNor.IRasterImageArgb32Pixe
 		{
 			for (int y = rectangle.Top; y < rectangle.Bottom; y++)
 			{
-				int index = x + (y * rectangle.Width);
+				int index = (x - rectangle.Left) + ((y - rectangle.Top) * rectangle.Width);
 				int pixel = pixels[index];
 				pixel |= index;
 				pixels[index] = pixel;
