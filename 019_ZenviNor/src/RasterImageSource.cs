@@ -389,8 +389,7 @@ internal sealed class RasterImageSource : RasterCompressor, IPathVisitor
     }
 
     /// <summary>
-    /// Assumes a 54-byte header and 3-byte pixels. The loop stops one pixel short of the end, so a
-    /// trailing pixel stays zero.
+    /// Assumes a 54-byte header and 3-byte pixels. The loop covers every pixel up to the end.
     /// </summary>
     private static byte[] SwapRedBlue(byte[] data)
     {
@@ -398,7 +397,7 @@ internal sealed class RasterImageSource : RasterCompressor, IPathVisitor
         int headerSize = 54;
         System.Array.Copy(data, 0, result, 0, headerSize);
         int step = OpcodeLookup.LookupFirst(ColorModel3.Rgb);
-        for (int i = headerSize; i < data.Length - step; i += step)
+        for (int i = headerSize; i <= data.Length - step; i += step)
         {
             result[i] = data[i + 2];
             result[i + 1] = data[i + 1];
