@@ -63,7 +63,7 @@ public override object GetValue()
 {
 var state=(Canvas2)this.source.GetState();
 var clone=new RasterLayer(state,this.tile);
-clone.SetCommands(this.GetCommands());
+clone.SetCommands(this.commands);
 return clone;
 }
 public void Clear()
