@@ -99,7 +99,10 @@ internal class RasterLayerManager : IGraphicsState
 
 		public virtual void SetPen(AlignmentKind3 value)
 		{
-			patternType = value;
+			if (value != AlignmentKind3.Current)
+			{
+				patternType = value;
+			}
 			// Changing the pattern type also replaces the current pattern; FindBrush falls back to
 			// a solid fill, so the pattern is never left null here.
 			pattern = FindBrush(value);
@@ -142,7 +145,7 @@ internal class RasterLayerManager : IGraphicsState
 			if (bits.Length != width / 8 * height)
 			{
 				byte[] padded = new byte[width / 8 * height];
-				System.Array.Copy(bits, 0, padded, 0, bits.Length);
+				System.Array.Copy(bits, 0, padded, 0, System.Math.Min(bits.Length, padded.Length));
 				bits = padded;
 			}
 			object[] tiled = BitConverterUtil.TileBits(BitConverterUtil.ToBitArray(bits), width, height);
