@@ -45,12 +45,12 @@ internal sealed class RasterOperationRecordHandler : RasterOperationRenderer
             patternGraphics.Resize(context.GetSelectedBrush(), 0f, 0f, (float)state.GetMinor(), (float)state.GetMajor());
         }
 
-        RasterImage3 mask = new RasterImage3((int)state.GetMinor(), (int)state.GetMinor());
+        RasterImage3 mask = new RasterImage3((int)state.GetMinor(), (int)state.GetMajor());
         using (RenderBridge maskGraphics = RenderBridge.FromHandle(mask))
         {
             maskGraphics.SetShader(HintMode.SourceCopy);
             maskGraphics.SetBounds(Clip.HighQualityBicubic);
-            maskGraphics.Blit((Canvas2)context.GetPrimaryFont(), new IntRectangle(0, 0, (int)state.GetMinor(), (int)state.GetMinor()));
+            maskGraphics.Blit((Canvas2)context.GetPrimaryFont(), new IntRectangle(0, 0, (int)state.GetMinor(), (int)state.GetMajor()));
         }
 
         // The pattern, the mask and the operation are combined, and the result is then copied over
@@ -61,5 +61,7 @@ internal sealed class RasterOperationRecordHandler : RasterOperationRenderer
         graphics.SetBounds(Clip.HighQualityBicubic);
         graphics.Blit(result, destination);
         graphics.SetSource(previous);
+        pattern.Dispose();
+        mask.Dispose();
     }
 }
