@@ -224,7 +224,7 @@ internal sealed partial class RasterRunEnumerator<T0> : IEnumerable<BufferSegmen
             // and the buffer by the band width.
             while (destinationIndex > 0 && num2 > 0)
             {
-                Array.Copy(array, sourceIndex, buffer, offset, Math.Min(targetWidth, num2));
+                Array.Copy(array, sourceIndex, buffer, offset, Math.Min(Math.Min(targetWidth, num2), destinationIndex));
                 copied += Math.Min(destinationIndex, sourceWidth);
                 sourceIndex += sourceWidth;
                 offset += targetWidth;
