@@ -48,6 +48,8 @@ internal abstract class RasterizerBase<TParams> : IImageExporter
 
             // Each page overwrites PageWidth, PageHeight and PageDepth on the shared options, so
             // the caller's page size is lost until RestoreState runs after the loop.
+            try
+            {
             for (int i = 0; i < pages.Count; i++)
             {
                 int pageIndex = pages[i].GetResolution();
@@ -89,8 +91,11 @@ internal abstract class RasterizerBase<TParams> : IImageExporter
                         break;
                 }
             }
-
-            rasterizer.RestoreState((CadRasterizationOptions)rasterizationOptions);
+            }
+            finally
+            {
+                rasterizer.RestoreState((CadRasterizationOptions)rasterizationOptions);
+            }
             // If no page produced a context, one page at the restored page size is still written,
             // so the stream never stays empty.
             if (!rendered)
