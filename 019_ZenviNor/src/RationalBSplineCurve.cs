@@ -17,7 +17,7 @@ internal sealed class RationalBSplineCurve
 
     public IIgesDrawable[] CreateDrawables(IDrawableProperties properties)
     {
-        if (controlPoints.Length <= 2)
+        if (controlPoints.Length < 2)
         {
             return null;
         }
