@@ -19,7 +19,7 @@ internal sealed class RawImageReader : ImageLoaderBase2
         Validate(rect, index);
 
         // The range scan runs first because it sets IsCompressed, and ReadRegion uses that flag to
-        // choose the +32767 shift.
+        // choose the +32768 shift.
         ScanValueRange(index);
 
         eefs.Position = eeft.GetCount();
@@ -53,7 +53,9 @@ internal sealed class RawImageReader : ImageLoaderBase2
                     // Each sample is a little-endian 16-bit value, low byte first, scaled by gamma
                     // and shifted by ratio. For example, bytes 0x34,0x12 give 0x1234 = 4660 before
                     // scaling.
-                    var pt = (int)((((u[uni + 1] << 8) + (u[uni])) * eeft.GetGamma()) + eeft.GetRatio());
+                    var pt = eeft.GetDepth() == 0
+                        ? (int)((((u[uni + 1] << 8) + (u[uni])) * eeft.GetGamma()) + eeft.GetRatio())
+                        : (int)((BitConverter.ToInt16(u, uni) * eeft.GetGamma()) + eeft.GetRatio());
                     if (formatCode == 0)
                     {
                         // Format 0 stores inverted intensities, so the value is flipped within the
@@ -71,9 +73,9 @@ internal sealed class RawImageReader : ImageLoaderBase2
                     foreach (var c in pt_data)
                     {
                         // Negative values were seen during the scan, so they are shifted up by
-                        // 32767 to fit the two stored bytes. Only the low two bytes of the int are
+                        // 32768 to fit the two stored bytes. Only the low two bytes of the int are
                         // kept.
-                        StorePacked(i, BitConverter.GetBytes(c + 32767), row_bytes);
+                        StorePacked(i, BitConverter.GetBytes(c + 32768), row_bytes);
                         i += 2;
                     }
                 }
@@ -162,6 +164,10 @@ internal sealed class RawImageReader : ImageLoaderBase2
         // to 0, values at or above 1100 map to 255, and 1000 maps to 127.
         var nMax = Convert.ToInt32(eeft.GetScale() + (0.5 * eeft.GetOffset()));
         var nMin = nMax - Convert.ToInt32(eeft.GetOffset());
+        if (eeft.GetIsCompressed())
+        {
+            eeft.SetScale(eeft.GetScale() - 32768);
+        }
 
         var nRange = (int)(nMax - nMin);
         // Clamped to at least 1 so the division below cannot be by zero when the width is zero or
@@ -257,6 +263,7 @@ internal sealed class RawImageReader : ImageLoaderBase2
                 var tiles = RectangleSplitter.SplitIntoTiles(r1, u1);
 
                 var bytes = new byte[n * 2];
+                var first = true;
                 foreach (var _ in tiles)
                 {
                     // The byte count is halved to give whole samples, so a short final read
@@ -286,12 +293,13 @@ internal sealed class RawImageReader : ImageLoaderBase2
                             }
                         }
 
-                        // The range restarts whenever i is 0, which happens at the start of each
-                        // tile, so the result reflects only the last tile read.
-                        if (i == 0)
+                        // The range starts from the first sample of the first tile and covers
+                        // every tile read.
+                        if (first)
                         {
                             minValue = curVal;
                             maxValue = curVal;
+                            first = false;
                         }
                         else
                         {
@@ -412,10 +420,7 @@ internal sealed class RawImageReader : ImageLoaderBase2
                 if (i > 1)
                 {
                     j[k + i - 2] = (byte)(a[r] >> 8);
-                    if (i > 2)
-                    {
-                        j[k + i - 1] = (byte)a[r];
-                    }
+                    j[k + i - 1] = (byte)a[r];
                 }
 
                 k += i;
@@ -483,12 +488,12 @@ internal sealed class RawImageReader : ImageLoaderBase2
             else
             {
                 array2 = new int[visible.Width * visible.Height];
-                var num = visible.Left;
+                var num = (visible.Left - region.Left) + (visible.Top - region.Top) * region.Width;
                 var num2 = 0;
                 for (var k = 0; k < visible.Height; k++)
                 {
-                    // Row k starts at visible.Left + k*region.Width. The row offset is taken from
-                    // region, not from visible.Top.
+                    // Row k starts at the visible column and row offsets within region, plus
+                    // k*region.Width.
                     var num3 = num + k * region.Width;
                     var sourceIndex = num2++ * visible.Width;
                     Array.Copy(array, num3, array2, sourceIndex, visible.Width);
