@@ -150,8 +150,8 @@ internal abstract class DimensionEntryWriter : EntityWriterBase2
         CadDimensionBase cadObject = (CadDimensionBase)cadEntityBase;
         base.WriteCommonFields(cadEntityBase, helper);
         helper.WriteAttribute(100, ResourceStrings2.GetString(-923319091));
-        // -32768 marks an absent segment count, and in that case group 280 is not written.
-        if (cadObject.SegmentCount != -32768)
+        // -32768 marks an absent version number, and in that case group 280 is not written.
+        if (cadObject.VersionNumber != -32768)
         {
             helper.WriteAttribute(CadEntityAttribute.Cad280, cadObject.VersionNumber);
         }
