@@ -170,7 +170,7 @@ internal sealed class RecordDispatcher : SlotForwarder, IStreamSource {
         }
     }
     /// <summary>
-    /// Shifted by Band and closed with operator byte 18.
+    /// Shifted by Band and closed with operator byte 17.
     /// </summary>
     public void ReadPayloadLengthC() {
         double value = GetTextures().PopNumber();
@@ -178,13 +178,13 @@ internal sealed class RecordDispatcher : SlotForwarder, IStreamSource {
         if (writeOperators) {
             byte[] encoded = DictionaryOperandReader.EncodeInteger((int)value + GetCurrentHeader().Band);
             GetMemoryStream().Write(encoded, 0, encoded.Length);
-            GetMemoryStream().WriteByte((byte)18);
+            GetMemoryStream().WriteByte((byte)17);
             SetIsEmpty(true);
         }
     }
     /// <summary>
     /// Two operands: size is on top of the stack, offset below it. Only size is shifted by Height
-    /// and written, again with operator byte 18.
+    /// and written, with operator byte 18.
     /// </summary>
     public void ReadPayloadWithTag() {
         double size = GetTextures().PopNumber();
