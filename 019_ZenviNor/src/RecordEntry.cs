@@ -105,6 +105,6 @@ internal sealed class RecordEntry : ValueBase3
 
 	public override int GetHashCode()
 	{
-		return (((((base.GetHashCode() * 397 ^ (int)tag) * 397 ^ (int)offset) * 397 ^ (int)length) * 397 ^ ((data != null) ? data.GetHashCode() : 0)) * 397 ^ ((name != null) ? name.GetHashCode() : 0)) * 397 ^ ((payload != null) ? payload.GetHashCode() : 0);
+		return (((((base.GetHashCode() * 397 ^ (int)tag) * 397 ^ (int)offset) * 397 ^ (int)length) * 397 ^ ArrayHelper.GetArrayHashCode(data)) * 397 ^ ((name != null) ? name.GetHashCode() : 0)) * 397 ^ ArrayHelper.GetArrayHashCode(payload);
 	}
 }
