@@ -109,9 +109,9 @@ internal abstract class RecordReaderBase3 : IPlotBuilder
             if (b.Length == 13)
                 b = ResourceStrings2.GetString(-923466718) + b;
             DateTime c;
-            // Parsing uses the current culture, so the same text can be read differently on
-            // machines with other regional settings.
-            if (DateTime.TryParseExact(b, dateFormats, CultureInfo.CurrentCulture, DateTimeStyles.None, out c))
+            // Parsing uses the invariant culture, so the same text is read the same way on
+            // machines with any regional settings.
+            if (DateTime.TryParseExact(b, dateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None, out c))
                 return c;
         }
         // Empty, wrongly sized or unparsable text yields the current time rather than an error, so
