@@ -24,7 +24,8 @@ internal sealed class RecordReaderText : EntryReaderBase
 
     internal static string ReadUnicodeString(byte[] data, int offset, int length)
     {
-        int end = offset + length;
+        offset = Math.Min(offset, data.Length);
+        int end = Math.Min(offset + length, data.Length);
 
         // Scans two bytes at a time for a UTF-16 null; the bound keeps data[i + 1] inside the
         // array. With no terminator the whole field is decoded.
