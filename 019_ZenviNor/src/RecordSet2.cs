@@ -80,9 +80,8 @@ internal sealed class RecordSet2 : FloatArrayKey
     {
         unchecked
         {
-            // The array reference is hashed, not its contents, so equal instances holding separate
-            // arrays can hash differently.
-            return (base.GetHashCode() * 397) ^ (this._items == null ? 0 : this._items.GetHashCode());
+            // The array contents are hashed, so equal instances holding separate arrays hash alike.
+            return (base.GetHashCode() * 397) ^ ArrayHelper.GetArrayHashCode(this._items);
         }
     }
 
