@@ -56,7 +56,16 @@ internal sealed class RecordStore
 		int encodedSize = (int)encodedTotal;
 		byte[] encoded = new byte[encodedSize];
 		stream.Position = start;
-		stream.Read(encoded, 0, encodedSize);
+		int readTotal = 0;
+		while (readTotal < encodedSize)
+		{
+			int readCount = stream.Read(encoded, readTotal, encodedSize - readTotal);
+			if (readCount <= 0)
+			{
+				throw new InvalidDataException();
+			}
+			readTotal += readCount;
+		}
 		DataCodec codec = new DataCodec();
 		byte[] decoded = codec.Decode(encoded, blockCount);
 		// Only a decoded buffer of at least the stored size is accepted, so the copies below stay
@@ -73,7 +82,10 @@ internal sealed class RecordStore
 			byte[] compressed = new byte[compressedSize];
 			Array.Copy(decoded, compressed, compressedSize);
 			LzDecompressor2 decompressor = new LzDecompressor2(compressed, data);
-			decompressor.TryDecompress();
+			if (!decompressor.TryDecompress())
+			{
+				throw new InvalidDataException();
+			}
 		}
 		else
 		{
