@@ -30,6 +30,7 @@ internal sealed class RecordWithEntries : NamedBlock
 		level = reader.ReadUInt16();
 		ushort count = reader.ReadUInt16();
 		// Count comes from the stream; zero leaves the list empty.
+		entries.Clear();
 		entries.Capacity = (int)count;
 		for (int i = 0; i < count; i++)
 		{
