@@ -62,7 +62,7 @@ internal sealed class RecordWriter32 : BinaryPayloadWriter
                 if ((plusLogFontEx.GetMetadata().GetFaceNameOffset() > 0) && (!string.IsNullOrEmpty(plusLogFontEx.GetLabel())))
                 {
                     @in.Seek((int) (startPos + plusLogFontEx.GetMetadata().GetFaceNameOffset()), System.IO.SeekOrigin.Begin);
-                    byte[] faceBites = System.Text.Encoding.ASCII.GetBytes(plusLogFontEx.GetLabel());
+                    byte[] faceBites = System.Text.Encoding.Unicode.GetBytes(plusLogFontEx.GetLabel());
                     @in.Write(faceBites);
                 }
 
