@@ -12,6 +12,11 @@ internal sealed class RecordingGraphicsContext : ContextHolderBase
     private RenderBridge graphicsState;
 
     /// <summary>
+    /// Raster backing the drawing state.
+    /// </summary>
+    private RasterImage3 backingRaster;
+
+    /// <summary>
     /// Graphics comment storing EMF+ data.
     /// </summary>
     private EntityListRecord emfPlusComment;
@@ -40,7 +45,8 @@ internal sealed class RecordingGraphicsContext : ContextHolderBase
     {
         // The drawing state is backed by a raster of the metafile size, which lets clip, transform
         // and measuring queries be answered here while the records only replay them.
-        this.graphicsState = RenderBridge.FromHandle(new RasterImage3(emfGraphics.GetWidth(), emfGraphics.GetHeight()));
+        this.backingRaster = new RasterImage3(emfGraphics.GetWidth(), emfGraphics.GetHeight());
+        this.graphicsState = RenderBridge.FromHandle(this.backingRaster);
         this.emfPlusComment = new EntityListRecord();
         this.emfPlusComment.SetKind(EmfCommentRecord.EmfCommentType.EMR_COMMENT_EMFPLUS);
         this.emfPlusRecordList = new List<PacketHeader3>();
@@ -67,12 +73,62 @@ internal sealed class RecordingGraphicsContext : ContextHolderBase
     /// </summary>
     public override void Dispose()
     {
-        // Only the references are dropped; any call that adds a record after this fails because
-        // the record list and the id cache are null.
+        // The drawing states and their raster are released and the references dropped; any call
+        // that adds a record after this fails because the record list and the id cache are null.
+        if (this._graphicsStates != null)
+        {
+            this.ReleaseStatesFrom(0);
+        }
+
+        this.graphicsState.Dispose();
+        this.backingRaster.Dispose();
         this.emfPlusComment = null;
         this.emfPlusRecordList = null;
         this._graphicsStates = null;
         this.objectIds = null;
+    }
+
+    /// <summary>
+    /// Copies the drawing state values from source to target.
+    /// </summary>
+    private void CopyState(RenderBridge source, RenderBridge target)
+    {
+        target.SetFont(source.GetFont());
+        target.SetTexture(source.GetTexture());
+        target.SetBounds(source.GetBounds());
+        target.SetColor(source.GetColor());
+        target.SetWidth(source.GetWidth());
+        target.SetShader(source.GetShader());
+        target.SetImage(source.GetImage());
+        target.SetStyle(source.GetStyle());
+        target.SetIndex(source.GetIndex());
+        target.SetLayer(source.GetLayer());
+        target.SetTarget(source.GetTarget());
+        target.Save(source.GetPen(), Brushes.Replace);
+    }
+
+    /// <summary>
+    /// Creates a copy of the current drawing state.
+    /// </summary>
+    private RenderBridge SnapshotState()
+    {
+        var copy = RenderBridge.FromHandle(this.backingRaster);
+        this.CopyState(this.graphicsState, copy);
+        return copy;
+    }
+
+    /// <summary>
+    /// Releases and removes the saved states and containers from the index on.
+    /// </summary>
+    private void ReleaseStatesFrom(int index)
+    {
+        for (int i = index; i < this._graphicsStates.Count; i++)
+        {
+            // Containers derive from ResourceKey4, so both kinds of entry hold their state there.
+            ((ResourceKey4)this._graphicsStates[i]).GetContext().Dispose();
+        }
+
+        this._graphicsStates.RemoveRange(index, this._graphicsStates.Count - index);
     }
 
     /// <summary>
@@ -1231,14 +1287,14 @@ internal sealed class RecordingGraphicsContext : ContextHolderBase
         {
             // The state captured when the container was opened is restored, dropping all changes
             // made inside it.
-            this.graphicsState = container.GetContext();
+            this.CopyState(container.GetContext(), this.graphicsState);
             var endRecord = new UintKeyObject();
             endRecord.SetContainerTag((uint)index);
             endRecord.UpdateSizes();
             this.AddRecords(new PacketHeader3[] { endRecord });
             // Closing a container also drops every state and container opened after it, as their
             // ids are no longer valid.
-            this._graphicsStates.RemoveRange(index, this._graphicsStates.Count - index);
+            this.ReleaseStatesFrom(index);
         }
     }
 
@@ -1251,7 +1307,7 @@ internal sealed class RecordingGraphicsContext : ContextHolderBase
         // removed from the end.
         int index = this._graphicsStates.Count;
         var container = new CacheKey4(this.graphicsState);
-        container.SetContext(this.graphicsState);
+        container.SetContext(this.SnapshotState());
         this._graphicsStates.Add(container);
         var beginRecord = new HashKeyItem();
         beginRecord.SetKey((uint)index);
@@ -1277,7 +1333,7 @@ internal sealed class RecordingGraphicsContext : ContextHolderBase
         // srcRect in the given unit onto dstRect.
         int index = this._graphicsStates.Count;
         var container = new CacheKey4(this.graphicsState);
-        container.SetContext(this.graphicsState);
+        container.SetContext(this.SnapshotState());
         container.SetSecond(dstRect);
         container.SetFirst(srcRect);
         container.SetVersion(unit);
@@ -1301,7 +1357,7 @@ internal sealed class RecordingGraphicsContext : ContextHolderBase
         // containers nest together.
         int index = this._graphicsStates.Count;
         var state = new ResourceKey4(this.graphicsState);
-        state.SetContext(this.graphicsState);
+        state.SetContext(this.SnapshotState());
         this._graphicsStates.Add(state);
         var saveRecord = new FlagsHolder();
         saveRecord.SetFlags((uint)index);
@@ -1324,14 +1380,14 @@ internal sealed class RecordingGraphicsContext : ContextHolderBase
         // record.
         if (this._graphicsStates.Contains(state))
         {
-            this.graphicsState = state.GetContext();
+            this.CopyState(state.GetContext(), this.graphicsState);
             int index = this._graphicsStates.IndexOf(state);
             var restoreRecord = new GraphicsStateRestore();
             restoreRecord.SetStateIndex((uint)index);
             restoreRecord.UpdateSizes();
             this.AddRecords(new PacketHeader3[] { restoreRecord });
             // Restoring a state removes it and everything saved after it.
-            this._graphicsStates.RemoveRange(index, this._graphicsStates.Count - index);
+            this.ReleaseStatesFrom(index);
         }
     }
 
