@@ -6,7 +6,7 @@ internal sealed class RectangleHeader : ContextBase3
 
     public bool IsFlagSet()
     {
-        return (__nfba273c113f03ce6b88a7224() & 128) > 0;
+        return (__nfba273c113f03ce6b88a7224() & 32768) > 0;
     }
 
     public short GetValueBits()
