@@ -51,9 +51,9 @@ internal sealed class RectangleNormalizer : RectangleMapperBase
             }
             else
             {
-                // A zero-width or zero-height viewport divides by zero here for a value equal to
-                // the minimum.
-                result = (value - viewPortDepCoordinateMin) / viewPortDepThickness;
+                // A zero-width or zero-height viewport maps a value equal to
+                // the minimum to 0.
+                result = viewPortDepThickness == 0f ? 0f : (value - viewPortDepCoordinateMin) / viewPortDepThickness;
             }
         }
         return result;
