@@ -19,12 +19,14 @@ internal sealed class RectangleShape : ArcBasedCurveBase
 
 	protected override IIgesDrawable[] CreateDrawables(Point3D[] points, IDrawableProperties properties)
 	{
-		// Two opposite corners: for example, a 4 by 2 size gives (-2,-1) and (2,1) before rotation
-		// and translation.
+		// Corners in order, the first repeated to close the outline: for example, a 4 by 2 size spans
+		// (-2,-1) to (2,1) before rotation and translation.
 		Point3D point = new Point3D((0.0 - EndParameter) / 2.0, (0.0 - StartParameter) / 2.0, 0.0);
 		Point3D point2 = new Point3D(EndParameter / 2.0, StartParameter / 2.0, 0.0);
+		Point3D pointB = new Point3D(EndParameter / 2.0, (0.0 - StartParameter) / 2.0, 0.0);
+		Point3D pointD = new Point3D((0.0 - EndParameter) / 2.0, StartParameter / 2.0, 0.0);
 		double angle = PointMath2.GetAngle(points[0], points[1]);
-		Point3D[] array = new Point3D[2] { point, point2 };
+		Point3D[] array = new Point3D[5] { point, pointB, point2, pointD, point };
 		for (int i = 0; i < array.Length; i++)
 		{
 			Point3D point3 = PointMath2.Rotate(array[i], angle);
