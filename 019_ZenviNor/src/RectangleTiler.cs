@@ -221,7 +221,7 @@ internal sealed class RectangleTiler
     else
     {
       tileStack.Insert(0, rect);
-      if (rect.Width / 2 > 1)
+      if (rect.Width > 1)
       {
         tileStack = RectangleTiler.SplitColumns(tileStack, rect.Width / 2);
       }
