@@ -512,7 +512,7 @@ internal abstract class ReedSolomonCodec
     private byte[] Combine(List<byte[]> dataBlocks, List<byte[]> parityBlocks)
     {
         var output = new MemoryStream();
-        if (interleaved) {
+        if (interleaved && dataBlocks.Count > 0) {
             // Writes column by column, the opposite of LoadBlock's interleaved read.
             int length = dataBlocks[0].Length;
             for (int column = 0; column < length; column++) {
