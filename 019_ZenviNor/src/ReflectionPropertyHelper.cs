@@ -10,7 +10,7 @@ internal sealed class ReflectionPropertyHelper
     }
     public PropertyInfo[] GetWritableProperties(Type type)
     {
-        string fullName = type.Name;
+        string fullName = type.AssemblyQualifiedName ?? type.Name;
         if (propertyCache.ContainsKey(fullName))
         {
             return propertyCache[fullName];
