@@ -1,7 +1,7 @@
 using System;
 using ZenviNor;
 
-internal sealed class RegionRenderer : IBoundsAware
+internal sealed partial class RegionRenderer : IBoundsAware
 {
     readonly JpegFrameDecoder decoder;
     readonly IRenderOptions2 renderOptions;
