@@ -142,7 +142,7 @@ internal sealed class RegionSampler
                 Vector3D2 dy0 = shape.CreatePoint(x, y - h);
                 Vector3D2 x1 = (shape.CreatePoint(x, y + h) - dy0) / (2.0 * h);
 
-                var lb = Math.Sqrt(Vector3D2.NormalizedCross(x0, x1).MagnitudeSquared());
+                var lb = Math.Sqrt(Vector3D2.CrossProduct(x0, x1).MagnitudeSquared());
                 // Each cell adds its surface-element magnitude times the cell area dx·dy.
                 area += lb * dx * dy;
             }
