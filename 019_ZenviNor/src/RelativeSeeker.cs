@@ -97,7 +97,7 @@ internal sealed class GaussianKernelProvider2 : ImageCanvasFilter
         var haloRadiusX = size / 2f;
         var haloRadiusY = size / 2f;
 
-        var normalDistrExpDivisor = -1d / (2d * stdDev * stdDev * System.Math.PI);
+        var normalDistrExpDivisor = -1d / (2d * stdDev * stdDev);
 
         var ret = new Complex[size, size];
         double summ = 0;
