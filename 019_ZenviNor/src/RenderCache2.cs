@@ -842,6 +842,7 @@ internal sealed class RenderCache2
 
                     mask = ~mask;
                     sourceBuffer |= (uint)(source[srcIndex++] & mask);
+                    sourceBuffer <<= 24;
                     bitLeft = 8;
                     left -= 8 - num;
                 }
