@@ -65,9 +65,9 @@ internal abstract class RenderContextBase
 
     public RectangleF GetClipBounds() {
         if (clip == null) {
-            // A missing clip is reported as an unbounded rectangle, starting at float.MinValue
-            // with width and height of float.MaxValue.
-            return new RectangleF(float.MinValue,float.MinValue,float.MaxValue,float.MaxValue);
+            // A missing clip is reported as an unbounded rectangle, starting at half of
+            // float.MinValue with width and height of float.MaxValue.
+            return new RectangleF(float.MinValue / 2,float.MinValue / 2,float.MaxValue,float.MaxValue);
         }
         return LayerBoundsHelper.GetCombinedBounds(clip);
     }
@@ -346,12 +346,12 @@ internal abstract class RenderContextBase
     }
 
     /// <summary>
-    /// With no existing clip, the argument itself is stored without a copy, so later changes to it
+    /// With no existing clip, a clone of the argument is stored, so later changes to it do not
     /// reach this context's clip.
     /// </summary>
     public void UnionClip(ShapeBuilder a) {
         if (clip == null) {
-            clip = a;
+            clip = a.Clone();
         } else {
             clip.AppendShape(a);
         }
