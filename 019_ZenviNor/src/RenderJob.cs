@@ -110,10 +110,10 @@ internal sealed class RenderJob : ResourceHostBase
         }
         finally
         {
-            // A terminator is always queued, even after an error or early return, so a reader
-            // draining the queue can detect the end.
+            // A terminator is queued whenever the host has a queue, even after an error or early
+            // return, so a reader draining the queue can detect the end.
             IBinaryRecord terminator = new NullTerminator();
-            host.GetItems().Enqueue(terminator);
+            RegisterListener(terminator);
         }
     }
     internal void RegisterListener(IBinaryRecord record)
