@@ -82,7 +82,7 @@ internal sealed class RenderLayer : DrawingGroup
       float height = ViewportMath.MeasureHeight(matrix);
       float halfWidth = width * 0.5f;
       float halfHeight = height * 0.5f;
-      Matrix42 viewMatrix = new Matrix42(halfWidth, 0.0f, 0.0f, halfWidth, 1f, halfHeight, 0.0f, halfHeight, 0.0f, 0.0f, 1f, 0.0f, 0.0f, 0.0f, 0.0f, 1f);
+      Matrix42 viewMatrix = new Matrix42(halfWidth, 0.0f, 0.0f, halfWidth, 0.0f, halfHeight, 0.0f, halfHeight, 0.0f, 0.0f, 1f, 0.0f, 0.0f, 0.0f, 0.0f, 1f);
       this.SetDimensions(new RasterImage3((int) width, (int) height));
       this.SetTransform2(new RasterCanvas2(viewMatrix, (IColorSource) new PixelGridAdapter(this.GetDimensions())));
       this.GetTransform2().Present(this.GetPaint());
@@ -125,7 +125,7 @@ internal sealed class RenderLayer : DrawingGroup
         extentX = extentY * ratio;
       // The image is disposed once encoded, so a layer sharing it cannot write it again.
       this.GetDimensions().Dispose();
-      BitmapTexture texture = new BitmapTexture(new Vector3D2((double) (-extentY / 2f), (double) (-extentX / 2f)), new FloatPoint(extentX, extentY), stream.ToArray());
+      BitmapTexture texture = new BitmapTexture(new Vector3D2((double) (-extentX / 2f), (double) (-extentY / 2f)), new FloatPoint(extentX, extentY), stream.ToArray());
       texture.SetParent(this.GetParent());
       return texture;
     }
