@@ -22,7 +22,7 @@ internal sealed partial class RenderState3 : IDisposable
 
     /// <summary>
     /// Copy constructor. Arrays are assigned, not duplicated, so the copy shares textures and
-    /// weights with the source. Scale is not copied and starts at zero.
+    /// weights with the source. Scale is copied from the source.
     /// </summary>
     public RenderState3(RenderState3 source)
     {
@@ -39,6 +39,7 @@ internal sealed partial class RenderState3 : IDisposable
         textures = source.textures;
         SetReadOnly(source.IsReadOnly());
         weights = source.weights;
+        scale = source.scale;
     }
 
     /// <summary>
