@@ -158,8 +158,8 @@ internal sealed class RenderStateController
 
             // Both alphas are written together, so the side that did not change keeps its cached
             // value.
-            pen.SetStrokeAlpha(this.drawOptions.GetScaleX());
-            pen.SetFillAlpha(this.drawOptions.GetLineWidth());
+            pen.SetStrokeAlpha(this.drawOptions.GetLineWidth());
+            pen.SetFillAlpha(this.drawOptions.GetScaleX());
             RenderStateController.WriteAlphaState(pen, exporter);
             // Set only here and never cleared in this class.
             this.refreshPending = true;
@@ -177,8 +177,8 @@ internal sealed class RenderStateController
                 this.drawOptions.SetScaleX(1);
             }
 
-            pen.SetStrokeAlpha(this.drawOptions.GetScaleX());
-            pen.SetFillAlpha(this.drawOptions.GetLineWidth());
+            pen.SetStrokeAlpha(this.drawOptions.GetLineWidth());
+            pen.SetFillAlpha(this.drawOptions.GetScaleX());
             RenderStateController.WriteAlphaState(pen, exporter);
         }
 
