@@ -114,11 +114,10 @@ internal sealed partial class ReportSettings : NodeBase4
 	public override string Describe()
 	{
 		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-		// Items are skipped when null; the array itself is passed as the format argument, not its
-		// elements.
+		// Items are skipped when null; the elements are joined into one format argument.
 		if (GetItems() != null)
 		{
-			stringBuilder.AppendFormat(ResourceStrings2.GetString(-923409672), ResourceStrings2.GetString(-923406252), GetItems(), '\n');
+			stringBuilder.AppendFormat(ResourceStrings2.GetString(-923409672), ResourceStrings2.GetString(-923406252), string.Join(", ", GetItems()), '\n');
 		}
 		System.Text.StringBuilder stringBuilder2 = stringBuilder;
 		string format = ResourceStrings2.GetString(-923409672);
