@@ -78,13 +78,14 @@ internal class RequestQueueWorker : ReaderBase
         catch (ThreadInterruptedException)
         {
         }
-        catch (IOException)
+        catch (IOException ex)
         {
+            OnError(ex);
         }
         finally
         {
-            // The host is committed on every exit path, including the early return and swallowed
-            // interruptions or IO errors.
+            // The host is committed on every exit path, including the early return, swallowed
+            // interruptions and IO errors passed to OnError.
             GetHost().Commit();
         }
     }
