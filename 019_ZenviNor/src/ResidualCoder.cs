@@ -182,22 +182,25 @@ internal sealed class ResidualCoder
 		{
 			return false;
 		}
-		int componentSize = layout.GetComponentSize();
-		if (componentSize < 4)
+		if (layout != null)
 		{
-			codeBits -= 2;
-		}
-		else if (componentSize < 6)
-		{
-			codeBits--;
-		}
-		else if (componentSize > 9)
-		{
-			codeBits += 2;
-		}
-		else if (componentSize > 7)
-		{
-			codeBits++;
+			int componentSize = layout.GetComponentSize();
+			if (componentSize < 4)
+			{
+				codeBits -= 2;
+			}
+			else if (componentSize < 6)
+			{
+				codeBits--;
+			}
+			else if (componentSize > 9)
+			{
+				codeBits += 2;
+			}
+			else if (componentSize > 7)
+			{
+				codeBits++;
+			}
 		}
 		codeBits = Math.Min(Math.Max(1, codeBits), 18);
 		writer.Write((byte)codeBits);
