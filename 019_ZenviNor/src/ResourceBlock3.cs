@@ -130,8 +130,9 @@ internal sealed class ResourceBlock3 : ChunkDescriptor
         classId.WriteTo(stream);
         // The count and the loop both use the children array after the sync, so the two always
         // agree.
-        stream.Write(BigEndianConverter.Int32ToBigEndianBytes(GetChildren().Length));
-        foreach (ContainerSegment type in GetChildren())
+        ContainerSegment[] segments = GetChildren() ?? new ContainerSegment[0];
+        stream.Write(BigEndianConverter.Int32ToBigEndianBytes(segments.Length));
+        foreach (ContainerSegment type in segments)
         {
             type.Load(stream);
         }
