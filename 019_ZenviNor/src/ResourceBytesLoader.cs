@@ -31,7 +31,7 @@ internal sealed class ResourceBytesLoader : ContentLoader, IFactory2
     {
         WebRequest request = WebRequest.Create(uri);
         request.Credentials = CredentialCache.DefaultCredentials;
-        using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+        using (WebResponse response = request.GetResponse())
         using (Stream responseStream = response.GetResponseStream())
         {
             Uri responseUri = response.ResponseUri;
