@@ -25,8 +25,8 @@ internal sealed class ResourceEntry2
         SetFullName(directoryName);
         string ext = string.Empty;
         int idx = path.LastIndexOf('.');
-        // With no dot, idx is -1 and the whole path becomes the extension.
-        if (idx < path.Length - 1)
+        // With no dot, idx is -1 and the extension stays empty.
+        if (idx >= 0 && idx < path.Length - 1)
             ext = path.Substring(idx + 1, path.Length - (idx + 1));
         FileStreamSource3 source = new FileStreamSource3(path);
         // The stream is positioned at sourceSize before it goes into the key.
