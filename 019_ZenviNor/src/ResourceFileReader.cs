@@ -211,7 +211,11 @@ internal sealed class ResourceFileReader
 		if (includeTables)
 		{
 			((ResourceIndex2)this.resourceIndexes[layout.GetTertiaryName()]).AddOrUpdate(codes);
-			((CompressedDictionaryTable)this.compressedTables[layout.GetTertiaryName()]).Compact(glyphs);
+			CompressedDictionaryTable compressedTable = (CompressedDictionaryTable)this.compressedTables[layout.GetTertiaryName()];
+			if (compressedTable != null)
+			{
+				compressedTable.Compact(glyphs);
+			}
 		}
 		this.WriteItem(includeTables, output, layout.GetTertiaryName());
 	}
@@ -576,7 +580,10 @@ internal sealed class ResourceFileReader
 			this.CopyRecord(ResourceStrings2.GetString(-923525336), key);
 			this.CopyRecord(ResourceStrings2.GetString(-923301175), key);
 			this.WriteStreamRecord(ResourceStrings2.GetString(-923530709), ((ResourceIndex2)this.resourceIndexes[key]).ToStream(), key);
-			this.WriteStreamRecord(ResourceStrings2.GetString(-923530268), ((CompressedDictionaryTable)this.compressedTables[key]).ToStream(), key);
+			if (this.compressedTables[key] != null)
+			{
+				this.WriteStreamRecord(ResourceStrings2.GetString(-923530268), ((CompressedDictionaryTable)this.compressedTables[key]).ToStream(), key);
+			}
 		}
 	}
 
