@@ -135,8 +135,7 @@ internal abstract class ResourceList : ChunkDescriptor
 	}
 
 	/// <summary>
-	/// Throws if the id is unknown. Builds an array one shorter that leaves out every entry with
-	/// that id.
+	/// Throws if the id is unknown. Builds an array that leaves out every entry with that id.
 	/// </summary>
 	internal void RemoveById(Guid id)
 	{
@@ -155,6 +154,7 @@ internal abstract class ResourceList : ChunkDescriptor
 				array[count++] = items[i];
 			}
 		}
+		Array.Resize(ref array, count);
 		items = array;
 	}
 
