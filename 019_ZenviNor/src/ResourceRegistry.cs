@@ -97,9 +97,19 @@ internal sealed class ResourceRegistry
                 return false;
             }
 
-            // Equality compares only the combined hash code. Two different textures whose hashes
-            // collide are treated as the same key and share a converter.
-            return hashCode.Equals(other.hashCode);
+            // Equality checks the combined hash code first and then compares the texture content
+            // that the hash is built from.
+            if (!hashCode.Equals(other.hashCode))
+            {
+                return false;
+            }
+
+            return object.Equals(texture.GetSampleFormat(), other.texture.GetSampleFormat())
+                   && ArrayHelper.ArrayEquals(texture.GetPixelData(), other.texture.GetPixelData())
+                   && object.Equals(texture.GetMinimumValue(), other.texture.GetMinimumValue())
+                   && object.Equals(texture.GetTransform(), other.texture.GetTransform())
+                   && object.Equals(texture.GetOwner(), other.texture.GetOwner())
+                   && ArrayHelper.ArrayEquals(texture.GetMipLevels(), other.texture.GetMipLevels());
         }
     }
 
