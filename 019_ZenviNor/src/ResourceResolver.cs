@@ -63,6 +63,7 @@ internal sealed class ResourceResolver : PluginLoaderBase
 				}
 			}
 			flag = false;
+			string letterArgumentKeyword = ResourceStrings2.GetString(-922800784);
 			while (current != -1)
 			{
 				do
@@ -71,13 +72,13 @@ internal sealed class ResourceResolver : PluginLoaderBase
 					c = (char)current;
 				}
 				while (char.IsWhiteSpace(c));
-				if (stringBuilder.Length > 1 && char.IsLetter((char)current) && !stringBuilder.ToString().Equals(ResourceStrings2.GetString(-922801028)) && !stringBuilder.ToString().Equals(ResourceStrings2.GetString(-922801391)))
+				if (stringBuilder.Length > 1 && char.IsLetter((char)current) && !stringBuilder.ToString().Equals(ResourceStrings2.GetString(-922801028)) && !stringBuilder.ToString().Equals(ResourceStrings2.GetString(-922801391)) && !stringBuilder.ToString().Equals(letterArgumentKeyword))
 				{
 					stream.Seek(-1L, SeekOrigin.Current);
 					// A letter right after a complete two-letter mnemonic starts the next command,
 					// so the letter is pushed back and the current one is treated as if a ';' (59)
-					// ended it. The two excluded keywords are the label and encoded-polyline
-					// forms, whose arguments may themselves begin with letters.
+					// ended it. The excluded keywords are the label and encoded-polyline forms and
+					// the one taking a letter argument, whose arguments may begin with letters.
 					current = 59;
 				}
 				if (stringBuilder.Length == 0)
@@ -149,7 +150,7 @@ internal sealed class ResourceResolver : PluginLoaderBase
 					}
 					// Two letters followed by a letter form a bare command with no arguments,
 					// except for the one keyword excluded here, which takes a letter argument.
-					if (char.IsLetter((char)current) && char.IsLetter(stringBuilder[0]) && char.IsLetter(stringBuilder[1]) && !stringBuilder.ToString().Equals(ResourceStrings2.GetString(-922800784)))
+					if (char.IsLetter((char)current) && char.IsLetter(stringBuilder[0]) && char.IsLetter(stringBuilder[1]) && !stringBuilder.ToString().Equals(letterArgumentKeyword))
 					{
 						ExecuteCommand(stringBuilder.ToString(), stream);
 						flag = true;
