@@ -38,7 +38,7 @@ internal sealed class ResourceTableReader2 : IBlobDecoder
             index += 4;
             cadOverlay.GetYCoords()[i] = BigEndianConverter.ReadInt32BigEndian(byteArray, index);
             index += 4;
-            cadOverlay.GetLabels()[i] = PsdStreamHelper.ReadSwappedUnicode(byteArray);
+            cadOverlay.GetLabels()[i] = PsdStreamHelper.ReadSwappedUnicodeAt(byteArray, index);
             index += PsdStreamHelper.MeasureUnicodeString(cadOverlay.GetLabels()[i]);
         }
         return cadOverlay;
