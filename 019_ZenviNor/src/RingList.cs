@@ -43,10 +43,10 @@ internal sealed class RingList
 			this.Count--;
 		}
 		// Head moves to the node before it, so Nodes still has a starting point; a ring holding
-		// only this node keeps Head pointing at the removed node.
+		// only this node is left with a null Head.
 		if (node == this.Head)
 		{
-			this.Head = node.firstChild;
+			this.Head = node.firstChild == node ? null : node.firstChild;
 		}
 	}
 
