@@ -56,7 +56,11 @@ internal abstract class RotatableShape2 : PathEntity
 
     public RectangleF GetBounds() => this.bounds;
 
-    public void SetBounds(RectangleF value) => this.ApplyBounds(value);
+    public void SetBounds(RectangleF value)
+    {
+        this.ApplyBounds(value);
+        this.SetPath(RotatableShape2.CreatePath(this.bounds));
+    }
 
     public float GetAngle() => this.angle;
 
