@@ -170,9 +170,9 @@ internal sealed class RouteSegment : ReferenceEntry
 
 	private static string MatchEvaluator(Match m)
 	{
-		// The match starts with a backslash, so Substring(1) leaves "U+..." and hex parsing of
-		// that fails; a failed parse yields an empty string, which deletes the whole escape.
-		if (System.Int32.TryParse(m.Value.Substring(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out int value))
+		// The match starts with "\U+", so Substring(3) leaves only the hex digits; a failed
+		// parse yields an empty string, which deletes the whole escape.
+		if (System.Int32.TryParse(m.Value.Substring(3), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out int value))
 		{
 			// A parsed value above 0xFFFF is truncated by the cast to char.
 			return new string((char)value, 1);
