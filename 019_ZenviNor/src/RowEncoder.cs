@@ -79,7 +79,6 @@ internal class RowEncoder : IImageData {
     }
 
     public virtual void SetStride(int rows) {
-        RowCount = rows;
         Offset2D origin = Bounds;
         if (origin.IsZero()) {
             origin = Device.GetOrigin();
@@ -88,6 +87,8 @@ internal class RowEncoder : IImageData {
         if (rows * Scale > Device.GetEffect().GetHeight() - origin.GetY()) {
             rows = (int)((Device.GetEffect().GetHeight() - origin.GetY()) / Scale);
         }
+
+        RowCount = rows;
     }
 
     public virtual float GetDpiX() {
@@ -380,7 +381,7 @@ internal class RowEncoder : IImageData {
         if (PendingRows.Count != 0 && PendingRows.Count < Header.GetPlanes()) {
             try {
                 FlushPendingRows();
-                SetChannelCount(RowBytes);
+                SetChannelCount(1);
             } catch (IOException ex) {
                 throw new SystemException(ex.Message, ex);
             }
@@ -527,7 +528,7 @@ internal class RowEncoder : IImageData {
         // The number of blank rows is the vertical distance from the cursor up to the origin, in
         // row units. If the cursor is below the origin the result is negative and nothing is
         // written.
-        int rows = (int)((originY - cursor.GetY()) / Scale);
+        int rows = Math.Max(0, (int)((originY - cursor.GetY()) / Scale));
         BytesWritten += WriteEmptyRows(rows);
     }
 
