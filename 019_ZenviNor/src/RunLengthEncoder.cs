@@ -115,6 +115,10 @@ internal sealed class RunLengthEncoder
                 result[k] = data[offset + k + 2];
                 result[k + 1] = data[offset + k + 1];
                 result[k + 2] = data[offset + k];
+                for (int c = 3; c < channels; c++)
+                {
+                    result[k + c] = data[offset + k + c];
+                }
             }
 
             return result;
