@@ -25,9 +25,9 @@ internal sealed class RunLengthEncodingStream : CancellableStream
             int index = offset + n;
             // Compares each byte with the one before it, so the first byte of a segment only moves
             // the state out of Start.
+            current = buffer[index];
             if (state != RleState.Start)
             {
-                current = buffer[index];
                 previous = buffer[index - 1];
             }
             switch (state)
@@ -106,6 +106,8 @@ internal sealed class RunLengthEncodingStream : CancellableStream
                 break;
             case RleState.Repeat:
                 this.WriteRun(current, length);
+                break;
+            case RleState.Start when count > 0:
                 break;
             default:
                 throw new InvalidOperationException(ResourceStrings2.GetString(-922786769));
