@@ -11,9 +11,9 @@ using Microsoft.Win32;
 internal static class RuntimeHelper
 {
     /// <summary>
-    /// Gets invariant culture info.
+    /// Gets startup culture info.
     /// </summary>
-    private static readonly CultureInfo startupCulture = CultureInfo.InvariantCulture;
+    private static readonly CultureInfo startupCulture = Thread.CurrentThread.CurrentCulture;
 
     /// <summary>
     /// Gets invariant culture info.
@@ -48,8 +48,8 @@ internal static class RuntimeHelper
     /// <exception cref="System.InvalidOperationException">Operation may throw the invalid exception.</exception>
     public static Stream LoadResourceFromAssembly(string resourceId, string defaultNamespace, Assembly assembly)
     {
-        AssemblyTitleAttribute titleAttribute = (AssemblyTitleAttribute)assembly.GetCustomAttributes(typeof(AssemblyTitleAttribute), false)[0];
-        string resourceName = string.Format(("{0}.{1}"), titleAttribute.Title, resourceId);
+        AssemblyTitleAttribute titleAttribute = (AssemblyTitleAttribute)Attribute.GetCustomAttribute(assembly, typeof(AssemblyTitleAttribute), false);
+        string resourceName = string.Format(("{0}.{1}"), defaultNamespace ?? titleAttribute?.Title, resourceId);
         Stream stream = assembly.GetManifestResourceStream(resourceName);
         if (stream == null)
         {
