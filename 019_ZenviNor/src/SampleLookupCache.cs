@@ -82,7 +82,7 @@ internal sealed class SampleLookupCache
         {
             return -1;
         }
-        return GetIntFromSource(index);
+        return GetCachedInt(index);
     }
     public void ClearSByteCache()
     {
