@@ -3,7 +3,7 @@ using System.Text;
 
 internal sealed class ScaleFactor : NumericFormatBase
 {
-    private float scaleY;
+    private float scaleY = 1f;
 
     private float scaleX = 1f;
 
