@@ -335,7 +335,7 @@ internal sealed class SceneGraphBuilder2 : FbxConverterBase
         foreach (ListElement model in models)
         {
             path.Clear();
-            path.Clear();
+            suffix.Clear();
             // The path and suffix are the nodes placed around the model. The code uses path[0] and
             // the last entry of path, so the path must not be empty.
             CollectionNode node = (CollectionNode)model.GetWriter();
