@@ -49,6 +49,9 @@ internal sealed class SceneNodeCollector : EntityConverter {
 					appearance = graph;
 					item.SetAppearance(graph);
 					ShapeGroup childGroup = CollectShapes(item, graph.GetIndices(), nodes, transform, viewTransform, appearance, renderer, entry, quality);
+					if (childGroup == null) {
+						return null;
+					}
 					if (childGroup.ChildCount() > 0) {
 						group.AddChild(childGroup);
 					}
