@@ -19,7 +19,7 @@ internal sealed class SectionDividerLayer : RasterSource
 		{
 			// Visibility follows the group that this layer closes.
 			qdn group = GetGroupLayer();
-			bool isVisible = group.attn();
+			bool isVisible = group == null || group.attn();
 			return isVisible;
 		}
 	}
