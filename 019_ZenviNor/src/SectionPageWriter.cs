@@ -88,7 +88,7 @@ internal sealed class SectionPageWriter : CadDwgStreamReader
         ByteConverter.WriteInteger(memoryStream, dataSection.GetFifthValue(), 4);
         ByteConverter.WriteInteger(memoryStream, 0, 4);
         ByteConverter.WriteInteger(memoryStream, 0, 4);
-        ByteConverter.WriteInteger(memoryStream, dataChecksum, 4);
+        ByteConverter.WriteInteger(memoryStream, 0, 4);
         byte[] output = memoryStream.ToArray();
         uint checksum = SectionPageDataChecksum.Calculate((uint)dataChecksum, output, (uint)output.Length);
         return (int)checksum;
