@@ -267,9 +267,9 @@ internal sealed class SectionedRecord
             }
 
             var secondarySize = (int) (writer.BaseStream.Position - secondaryOffsets.GetPosition());
-            // The secondary size goes 4 bytes past the table start, over the entry-count field,
-            // while the primary size goes at offset 0.
-            writer.Seek(secondaryOffsets.GetPosition() + 4, SeekOrigin.Begin);
+            // The secondary size goes at the table start, over the base offset field,
+            // as the primary size does.
+            writer.Seek(secondaryOffsets.GetPosition(), SeekOrigin.Begin);
             writer.Write(secondarySize);
         }
 
@@ -298,8 +298,8 @@ internal sealed class SectionedRecord
         {
             for (var i = 0; i < GetSecondaryTable().GetRecords().Count; ++i)
             {
-                writer.Seek((int) secondaryOffsets.GetItemOffsets()[i], SeekOrigin.Begin);
-                writer.Write(secondaryOffsets.GetValueOffsets()[i] - secondaryOffsets.GetPosition());
+                writer.Seek((int) secondaryOffsets.GetItemOffsets()[i] + 4, SeekOrigin.Begin);
+                writer.Write((int) (secondaryOffsets.GetValueOffsets()[i] - secondaryOffsets.GetPosition()));
             }
         }
     }
