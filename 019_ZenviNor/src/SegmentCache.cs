@@ -84,16 +84,25 @@ internal sealed class SegmentCache : ArrayDataRecord, IEventSink, IPushable, ISt
 
 	void IStateApplier.ApplyState(object sender, PayloadEventArgs2 args)
 	{
-		dirty = true;
+		lock (syncRoot)
+		{
+			dirty = true;
+		}
 	}
 
 	void IPushable.Push(object item)
 	{
-		dirty = true;
+		lock (syncRoot)
+		{
+			dirty = true;
+		}
 	}
 
 	void IEventSink.Publish(object sender, PayloadEventArgs2 args)
 	{
-		dirty = true;
+		lock (syncRoot)
+		{
+			dirty = true;
+		}
 	}
 }
