@@ -24,8 +24,8 @@ internal sealed class SegmentReader : FrameReader
         cursor.SetSliding(dataStream.ReadInt32());
         cursor.SetDependency((AffineMatrix2) new Vector4Reader().ReadEntry(dataStream));
         cursor.SetOptions((PackedColor5) new RecordReader4().ReadEntity(dataStream));
-        // The policy is set here and again further down; the later read replaces this value.
-        cursor.SetPolicy((DibColorUsage) dataStream.ReadUInt32());
+        // The created ticks read here supply the mode of the first payload block.
+        cursor.SetCreatedTicks(dataStream.ReadUInt32());
         cursor.SetAccessedTicks(dataStream.ReadUInt32());
         cursor.SetExpiresTicks(dataStream.ReadUInt32());
         cursor.SetLastTicks(dataStream.ReadUInt32());
