@@ -73,13 +73,20 @@ internal sealed class SegmentTable
 
     internal SegmentTable Clone()
     {
-        // Throws when items is null, unlike GetByteSize and WriteTo, which allow it.
-        var len = this.items.Length;
+        // A null items array stays null, as GetByteSize and WriteTo allow it.
+        var len = this.items == null ? 0 : this.items.Length;
         var clrs = new SizeInfo2[len];
+        SizeInfo2 lead = null;
+        if (this.leadingItem != null)
+        {
+            lead = new SizeInfo2();
+            lead.SetWidth(this.leadingItem.GetWidth());
+            lead.SetHeight(this.leadingItem.GetHeight());
+        }
         var result = new SegmentTable()
         {
-            leadingItem = this.leadingItem,
-            items = clrs
+            leadingItem = lead,
+            items = this.items == null ? null : clrs
         };
         for (int i = 0; i < len; i++)
         {
