@@ -173,10 +173,13 @@ sealed class SegmentedStreamReader : IDisposable
 
         while (remaining > 0)
         {
+            long before = stream.baseStream.Position;
             ofs = stream.SkipForward(remaining);
+            long length = stream.baseStream.Length;
 
-            if (ofs == stream.baseStream.Length)
+            if (before + ofs >= length)
             {
+                write_size += Math.Max(0, length - before);
                 stream.readState = ReadState.EndOfStream;
                 stream.totalRead += write_size;
                 return write_size;
