@@ -6,7 +6,7 @@ internal sealed class SentinelValue : TypedValue
         if ((object) item == null)
             return false;
 
-        return true;
+        return item is SentinelValue;
     }
 
     public override int CompareTo(TypedValue other)
