@@ -63,7 +63,7 @@ internal sealed class SerializerFactory
             uint num2 = reader.ReadUInt32();
             // The 96-bit magnitude is the high 32 bits times 2^64 plus the low 64 bits. For
             // example, high 1 and low 5 give 18446744073709551621.
-            decimal num3 = Convert.ToDecimal(Math.Pow(2.0, 64.0)) * (decimal)num2;
+            decimal num3 = 18446744073709551616m * (decimal)num2;
             num3 += (decimal)reader.ReadUInt64();
             if (b != 0)
             {
@@ -83,7 +83,12 @@ internal sealed class SerializerFactory
 
         public override void WriteState(BinaryWriter writer)
         {
-            writer.Write((short)state);
+            int[] bits = decimal.GetBits((decimal)state);
+            writer.Write((short)0);
+            writer.Write((byte)((bits[3] >> 16) & 0xFF));
+            writer.Write((byte)(bits[3] < 0 ? 0x80 : 0));
+            writer.Write((uint)bits[2]);
+            writer.Write(((ulong)(uint)bits[1] << 32) | (uint)bits[0]);
         }
     }
 
@@ -107,8 +112,8 @@ internal sealed class SerializerFactory
             // count yields a short string instead of running past the end.
             data = reader.ReadBytes(GetReadableCount(reader, byteCount));
             state = Encoding.GetEncoding(codePage).GetString(data);
-            // Skips byteCount % 4 bytes after the text. For example, a 6-byte string skips 2 more.
-            int count = (int)byteCount % 4;
+            // Skips up to the next multiple of four bytes after the text. For example, a 6-byte string skips 2 more.
+            int count = (4 - (int)(byteCount % 4)) % 4;
             reader.ReadBytes(count);
         }
 
@@ -136,11 +141,12 @@ internal sealed class SerializerFactory
         {
             data = Encoding.GetEncoding(codePage).GetBytes((string)state);
             byteCount = (uint)data.Length;
-            int num = (int)byteCount % 4;
+            int num = (4 - (int)(byteCount % 4)) % 4;
+            writer.Write(byteCount);
             writer.Write(data);
             for (int i = 0; i < num; i++)
             {
-                writer.Write(0);
+                writer.Write((byte)0);
             }
         }
     }
