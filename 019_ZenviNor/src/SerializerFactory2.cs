@@ -186,7 +186,7 @@ internal sealed partial class SerializerFactory2
 			byte sign = reader.ReadByte();
 			uint hi = reader.ReadUInt32();
 			// Example: hi 0, lo 12345, scale 2 gives 123.45.
-			decimal result = Convert.ToDecimal(Math.Pow(2.0, 64.0)) * (decimal)hi;
+			decimal result = 18446744073709551616m * (decimal)hi;
 			result += (decimal)reader.ReadUInt64();
 			if (sign != 0)
 			{
@@ -287,7 +287,7 @@ internal sealed partial class SerializerFactory2
 		}
 
 		/// <summary>
-		/// Only raw bytes are written, without the Int32 length that reading expects; anything
+		/// The Int32 length that reading expects is written before the raw bytes; anything
 		/// other than a byte array writes nothing.
 		/// </summary>
 		public override void WriteValue(BinaryWriter writer, object value)
@@ -295,6 +295,7 @@ internal sealed partial class SerializerFactory2
 			byte[] array = value as byte[];
 			if (array != null)
 			{
+				writer.Write(array.Length);
 				writer.Write(array);
 			}
 		}
@@ -420,6 +421,7 @@ internal sealed partial class SerializerFactory2
 			byte[] array = value as byte[];
 			if (array != null)
 			{
+				writer.Write(array.Length);
 				writer.Write(array);
 			}
 		}
@@ -487,6 +489,8 @@ internal sealed partial class SerializerFactory2
 			return new UInt16Serializer(type_code, is_null_terminated);
 		case 19:
 			return new UIntSerializer(type_code, is_null_terminated);
+		case 20:
+			return new Int64Serializer(type_code, is_null_terminated);
 		case 21:
 			return new UInt64Serializer(type_code, is_null_terminated);
 		case 22:
