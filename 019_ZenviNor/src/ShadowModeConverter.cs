@@ -27,7 +27,7 @@ internal sealed class ShadowModeConverter : EnumConverterBase<ShadowMode>
     /// </summary>
     public override bool TryParse(string text, out ShadowMode result)
     {
-        string key = text.ToLower();
+        string key = text.ToLowerInvariant();
         if (key == ResourceStrings2.GetString(-923524676))
         {
             result = ShadowMode.Normal;
