@@ -280,7 +280,7 @@ internal class ShapeDrawingTool : ImageEditorBase<VisitableNode2, NodeBase5> {
 				offsetX = 0f;
 			}
 			if (ViewOrigin.GetY() < 0f) {
-				offsetX = 0f;
+				offsetY = 0f;
 			}
 		}
 		VisitableNode2 node = new VisitableNode2();
@@ -315,7 +315,7 @@ internal class ShapeDrawingTool : ImageEditorBase<VisitableNode2, NodeBase5> {
 				offsetX = 0f;
 			}
 			if (ViewOrigin.GetY() < 0f) {
-				offsetX = 0f;
+				offsetY = 0f;
 			}
 		}
 		// Unlike CreateFigureGeometry, OriginPt is not added here, because BottomLeft already
@@ -665,7 +665,7 @@ internal class ShapeDrawingTool : ImageEditorBase<VisitableNode2, NodeBase5> {
 			float ratioX = (float)(oldScaleX / CurrentTransform.GetScaleX());
 			scaleY = (float)(scaleY / CurrentTransform.GetScaleY());
 			AnchorPt = new Offset2D(AnchorPt.GetX() * ratioX, AnchorPt.GetY() * scaleY);
-			AnchorSnapshot = new Offset2D(AnchorSnapshot.GetX() * scaleY, AnchorSnapshot.GetY() * scaleY);
+			AnchorSnapshot = new Offset2D(AnchorSnapshot.GetX() * ratioX, AnchorSnapshot.GetY() * scaleY);
 		}
 	}
 	public override void PopClip(FilterSettings clip) {
