@@ -232,8 +232,8 @@ internal sealed class ShapeEditor : DocumentTableBase
         }
 
         // As with curves, the first point goes out as a MoveTo and the rest are written, so 3
-        // points give 4 floats. An empty point list throws here.
-        if (this.inSelection == false || (this.inSelection == true && this.needsMoveTo))
+        // points give 4 floats. An empty point list writes no MoveTo.
+        if (etc.GetPoints().Count > 0 && (this.inSelection == false || (this.inSelection == true && this.needsMoveTo)))
         {
             Offset2D p = etc.GetPoints()[0].ToPointF();
             this.MoveTo(p.GetX(), p.GetY());
@@ -486,16 +486,16 @@ internal sealed class ShapeEditor : DocumentTableBase
     }
 
     /// <summary>
-    /// Rotates (x, y) about the origin by rotation degrees. When x is 0 the angle is taken as 0, so
-    /// (0, 5) rotated by 0 degrees comes out as (5, 0).
+    /// Rotates (x, y) about the origin by rotation degrees. When x and y are both 0 the angle is
+    /// taken as 0.
     /// </summary>
     private Offset2D RotatePoint(float x, float y, float rotation)
     {
         double hypotenuse = Math.Sqrt(Math.Pow(x, 2) + Math.Pow(y, 2));
         double alpha = 0.0;
-        if (x != 0.0)
+        if (x != 0.0 || y != 0.0)
         {
-            alpha = Math.Atan(y / x);
+            alpha = Math.Atan2(y, x);
         }
         double beta = Math.PI / 2 - (alpha + rotation * Math.PI / 180.0);
         float newx = (float)(Math.Sin(beta) * hypotenuse);
