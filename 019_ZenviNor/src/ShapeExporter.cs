@@ -426,6 +426,7 @@ internal sealed class ShapeExporter : VisualNode
 
     private void Prepare(ToleranceValue root)
     {
+        this.results.Clear();
         this.transforms = new System.Collections.Generic.List<Transform2>();
         this.closedStates = new System.Collections.Generic.Stack<bool>();
         this.styles = new System.Collections.Generic.Stack<ReferencePair>();
@@ -531,11 +532,14 @@ internal sealed class ShapeExporter : VisualNode
         Transform2 textTransform;
         ShapeGroup glyph;
         strokeBrush = null;
-        // Stroke falls back to the text's location paint, cast to SolidFill, when it has no bounds
-        // paint, and to black if that leaves it null.
+        // Stroke falls back to the text's location paint, when that is a SolidFill, if it has no
+        // bounds paint, and to black if that leaves it null.
         if (text.GetBounds() == null || text.GetBounds().GetPath() == null)
         {
-            strokeBrush = new SolidFill(((SolidFill)text.GetLocation()).GetShape());
+            if (text.GetLocation() is SolidFill)
+            {
+                strokeBrush = new SolidFill(((SolidFill)text.GetLocation()).GetShape());
+            }
         }
         else
         {
