@@ -50,11 +50,11 @@ internal class ShapeObjectModel : CadEntityHandler2 {
         return true;
     }
     /// <summary>
-    /// Resets styleIndex to 0 before writing, so the index written is always 0, not the shape index
-    /// read earlier.
+    /// Sets styleIndex from the shape index before writing, so the index written is the shape's
+    /// current shape index.
     /// </summary>
     protected override bool HasExtraData(BitWriter5 a) {
-        styleIndex = 0;
+        styleIndex = (int)shape.ShapeIndex;
         reader.WritePoint3D(shape.InsertionPoint);
         reader.WriteDouble(shape.Size);
         reader.WriteDouble(AngleConverter.DegreesToRadians(shape.RotationAngle));
