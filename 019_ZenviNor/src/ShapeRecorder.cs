@@ -32,7 +32,7 @@ internal sealed class ShapeRecorder
 
     /// <summary>
     /// CurrentLayer becomes the first VisitableNode2 among the given entities. If there is none, a
-    /// new layer is made, but it is never added to RootLayer.
+    /// new layer is made and added to RootLayer.
     /// </summary>
     public ShapeRecorder(ShallowCopyable api, ToleranceValue entities)
     {
@@ -54,6 +54,7 @@ internal sealed class ShapeRecorder
         if (this.CurrentLayer == null)
         {
             this.CurrentLayer = new VisitableNode2();
+            this.RootLayer.AddChild(this.CurrentLayer);
         }
     }
 
@@ -122,9 +123,8 @@ internal sealed class ShapeRecorder
     }
 
     /// <summary>
-    /// A zero margin adds a plain rectangle and then still goes on to add the rounded outline, so
-    /// two shapes are recorded. rect is moved through the four corners clockwise from the top-left,
-    /// and each corner gets a 90 degree arc.
+    /// A zero margin adds only a plain rectangle. rect is moved through the four corners clockwise
+    /// from the top-left, and each corner gets a 90 degree arc.
     /// </summary>
     public void AddRoundedRectangle(FloatRect bounds, FloatPoint margin)
     {
@@ -137,6 +137,7 @@ internal sealed class ShapeRecorder
             resultGraphicsContext.AddChild(entity1);
 
             this.AddFilledAndStroked(resultGraphicsContext);
+            return;
         }
 
         var entity = new PathGeometry3();
@@ -399,23 +400,16 @@ internal sealed class ShapeRecorder
                 resultGraphicsContext.AddLine((Vector3D2)currentPoint, (Vector3D2)pts[index]);
                 currentPoint = pts[index];
 
-                // CloseFigure ends the whole loop, so any points after the first closed figure are
-                // ignored.
-                if ((type & OleValue.CloseFigure) != OleValue.CloseFigure)
-                {
-                    continue;
-                }
-
-                break;
+                // A CloseFigure flag does not end the loop; any points after it are still read.
             }
             // Bezier
             else if ((type & OleValue.BezierTo) == OleValue.BezierTo)
             {
-                // A Bezier needs the next two entries to be exactly BezierTo. currentPoint is the
-                // first control point, so four points make one cubic segment, and index moves past
-                // the two extra points it used.
+                // A Bezier needs the next two entries to be BezierTo; the last may carry the close
+                // flag. currentPoint is the first control point, so four points make one cubic
+                // segment, and index moves past the two extra points it used.
                 if (index + 2 >= types.Length || types[index + 1] != OleValue.BezierTo ||
-                    types[index + 2] != OleValue.BezierTo)
+                    (types[index + 2] & ~OleValue.CloseFigure) != OleValue.BezierTo)
                 {
                     throw new BlockFormatException(ResourceStrings2.GetString(-923685282));
                 }
@@ -424,13 +418,6 @@ internal sealed class ShapeRecorder
                 currentPoint = pts[index + 2];
 
                 index = index + 2;
-
-                if ((type & OleValue.CloseFigure) != OleValue.CloseFigure)
-                {
-                    continue;
-                }
-
-                break;
             }
         }
 
@@ -676,6 +663,7 @@ internal sealed class ShapeRecorder
             // before it.
             if (letterByLetter && (currentIndex < text.GetName().Length - 1))
             {
+                spacing = 0;
                 if (text.GetCache() != null && text.GetCache().Length != 0)
                 {
                     spacing = text.GetCache()[currentIndex];
@@ -697,7 +685,7 @@ internal sealed class ShapeRecorder
 
             var pointArr = new Offset2D[1];
             // attachmentPointOffset is 1 on the first pass. After that it is a product of signs,
-            // so it can mirror or zero the X coordinate for later glyphs.
+            // so it can mirror the X coordinate for later glyphs.
             currentInsPoint.SetX(currentInsPoint.GetX() * attachmentPointOffset);
             pointArr[0] = currentInsPoint;
 
@@ -747,6 +735,10 @@ internal sealed class ShapeRecorder
             if (currentIndex == 0)
             {
                 attachmentPointOffset = System.Math.Sign(currentInsPoint.GetX()) * System.Math.Sign(entities.GetPosition().GetX());
+                if (attachmentPointOffset == 0)
+                {
+                    attachmentPointOffset = System.Math.Sign(this.context.GetResolved().ayny()[0]);
+                }
             }
 
             // The next glyph starts at this glyph's X plus its width, minus half a unit.
@@ -1185,8 +1177,7 @@ internal sealed class ShapeRecorder
 
     /// <summary>
     /// The new layer is a sibling of the current one: it takes the same transform and is added to
-    /// the same parent. This fails if the current layer has no parent, as happens with the fallback
-    /// layer made in the second constructor.
+    /// the same parent. This fails if the current layer has no parent.
     /// </summary>
     private void StartNewLayer()
     {
