@@ -77,12 +77,13 @@ internal sealed class ShapeTransformer : DirectionClassifier
     }
 
     /// <summary>
-    /// Only elements 0 and 1 are used; the index and count arguments are ignored.
+    /// Two elements are used from each given index, and count is added to the result index, as in
+    /// VectorOps.Subtract.
     /// </summary>
     public override void Subtract(IntView a, int ind1, IntView b, int ind2, IntView ret, int ind3, int count)
     {
-        var value = new IntOffset(a[0] - GetSieveCount(), a[1] - GetSieveCount());
-        var prediction = new IntOffset(b[0] - GetSieveCount(), b[1] - GetSieveCount());
+        var value = new IntOffset(a[ind1] - GetSieveCount(), a[ind1 + 1] - GetSieveCount());
+        var prediction = new IntOffset(b[ind2] - GetSieveCount(), b[ind2 + 1] - GetSieveCount());
         // Both vectors must receive the same mapping and rotation, otherwise the difference is not
         // the inverse of Add.
         if (!HasPrimePair(prediction.ffem, prediction.ffen))
@@ -96,7 +97,7 @@ internal sealed class ShapeTransformer : DirectionClassifier
             RotateVector(ref value, quadrant);
             RotateVector(ref prediction, quadrant);
         }
-        ret[0] = GetPrimeAt(value.ffem - prediction.ffem);
-        ret[1] = GetPrimeAt(value.ffen - prediction.ffen);
+        ret[ind3 + count] = GetPrimeAt(value.ffem - prediction.ffem);
+        ret[ind3 + count + 1] = GetPrimeAt(value.ffen - prediction.ffen);
     }
 }
