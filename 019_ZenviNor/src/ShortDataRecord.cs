@@ -36,7 +36,7 @@ internal sealed class ShortDataRecord : StreamSegment
             // array.
             values = new short[RawData.Length / 2];
             int index = 0;
-            while (dataReader.GetPosition() < RawData.Length)
+            while (index < values.Length)
             {
                 values[index++] = dataReader.ReadShort();
             }
