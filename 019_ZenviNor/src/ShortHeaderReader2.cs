@@ -14,7 +14,7 @@ internal sealed class ShortHeaderReader2 : RecordReaderBase
         // The 16-bit value read here is also used as the element count for the brush array that
         // follows.
         record.SetVersion(binaryReader.ReadInt16());
-        record.SetRecords(RecordArrayReader.ReadBrushArray((uint)record.GetVersion(), binaryReader));
+        record.SetRecords(RecordArrayReader.ReadBrushArray((uint)(ushort)record.GetVersion(), binaryReader));
         value = record;
         return true;
     }
