@@ -12,7 +12,7 @@ internal sealed class ShortStreamAccessor : CadObjectBase2 {
     }
     public byte[] GetShortBytes(short a) {
         BitBuffer g = new BitBuffer(System.BitConverter.GetBytes(a), false);
-        return ByteConverter.ReadBytesFromBits(g, GetOffset(), 2);
+        return ByteConverter.ReadBytesFromBits(g, 0L, 2);
     }
     public void WriteShort(short a, bool b) {
         BitBuffer c = new BitBuffer(ByteConverter.ReadBytesFromBits(new BitBuffer(System.BitConverter.GetBytes(a), false), 0L, 2), false);
