@@ -54,8 +54,13 @@ internal sealed class SingleArrayHolder : FloatArrayKey
     public override int GetHashCode()
     {
         int hash = base.GetHashCode() * 397;
-        // Uses the array's reference hash, so equal contents can hash differently.
-        int valuesHash = values != null ? values.GetHashCode() : 0;
+        // Combines the hashes of the array's elements.
+        int valuesHash = 0;
+        if (values != null) {
+            foreach (float value in values) {
+                valuesHash = valuesHash * 31 + value.GetHashCode();
+            }
+        }
         return hash ^ valuesHash;
     }
 
