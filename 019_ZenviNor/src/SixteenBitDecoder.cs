@@ -26,7 +26,7 @@ internal sealed class SixteenBitDecoder : IRenderOptions2
         {
             // Each big-endian 16-bit sample is scaled to 8 bits and rounded. For example, 65535
             // times 0.003891 is 254.99, and adding 0.5 then flooring gives 255.
-            arrayNew[j++] = (byte)System.Math.Floor((((colors[i] << 0x08) + colors[i + 1]) * 0.003891) + 0.5);
+            arrayNew[j++] = (byte)System.Math.Floor((((colors[i] << 0x08) + (i + 1 < colors.Length ? colors[i + 1] : 0)) * 0.003891) + 0.5);
         }
 
         inner.Process(bounds, arrayNew, bitmapOffset, source, maskedColor);
