@@ -39,7 +39,7 @@ internal sealed class SlotSet : TypedWrapper
 	private CodedValue[] ExpandValues(NodeList values)
 	{
 		CodedValue[] array = new CodedValue[4];
-		for (int i = 0; i < values.GetCount(); i++)
+		for (int i = 0; i < values.GetCount() && i < array.Length; i++)
 		{
 			array[i] = values[i];
 		}
