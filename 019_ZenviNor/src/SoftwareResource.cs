@@ -48,9 +48,9 @@ internal sealed class PolygonElementConverter : CgmCommandBase
             return null;
         }
 
-        // The polygon is built as an open shape from the transformed points and given the default
+        // The polygon is built as a closed shape from the transformed points and given the default
         // line style.
-        ShapeGroup res = ShapeGroup.FromShapes(points.ToArray(), false);
+        ShapeGroup res = ShapeGroup.FromShapes(points.ToArray(), true);
         ApplyDefaultLineStyle(res, handler, command);
         return res;
     }
