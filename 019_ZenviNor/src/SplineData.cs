@@ -11,7 +11,7 @@ internal sealed class SplineData : RecordBase4
         {
             int count = GetInt(this.numberOfPoints);
             int type = GetInt(this.pointType);
-            if (GetData().Length / count == 2 || GetData().Length / count == 4)
+            if (count != 0 && (GetData().Length / count == 2 || GetData().Length / count == 4))
             {
                 points = ElementReader.ReadFloats(GetData(), count * 2, (ComponentType)type);
             }
