@@ -80,9 +80,9 @@ internal class SplineEntity2 : CadEntityHandler2
         bool hasWeights = false;
         if (flag == 1)
         {
-            reader.WriteFlag(false);
-            reader.WriteFlag(false);
-            reader.WriteFlag(false);
+            reader.WriteFlag(spline.Rational != 0);
+            reader.WriteFlag(spline.Closed != 0);
+            reader.WriteFlag(spline.Periodirc != 0);
             reader.WriteDouble(spline.KnotTolerance);
             reader.WriteDouble(spline.ControlPointTolerance);
             reader.WriteInteger(spline.KnotsNumber);
@@ -102,9 +102,12 @@ internal class SplineEntity2 : CadEntityHandler2
                 reader.WriteDouble(spline.WeightParams[i]);
             }
         }
-        foreach (Cad3DPoint fitPoint in spline.FitPoints)
+        if (flag == 2)
         {
-            reader.WritePoint3D(fitPoint);
+            foreach (Cad3DPoint fitPoint in spline.FitPoints)
+            {
+                reader.WritePoint3D(fitPoint);
+            }
         }
         return true;
     }
