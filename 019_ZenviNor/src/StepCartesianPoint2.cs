@@ -95,9 +95,8 @@ internal sealed class StepCartesianPoint2 : NumericFormatBase
         builder.Append (',');
         builder.Append (FormatSingle (y, null));
         builder.Append (',');
-        // Z is appended through StringBuilder's float overload, not FormatSingle, so it follows
-        // the current culture's number format.
-        builder.Append (z);
+        // Z is appended through FormatSingle, like the other coordinates.
+        builder.Append (FormatSingle (z, null));
         // W is written only when it is greater than -1. The default 0 therefore still prints a
         // fourth coordinate.
         if (w > -1.0f) {
