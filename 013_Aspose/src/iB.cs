@@ -157,7 +157,7 @@ internal abstract partial class RasterImageBase : RasterImage2, IStreamProcessor
 
     public virtual double GetHorizontalResolution()
     {
-        return 96d;
+        return _horizontalResolution;
     }
 
     public virtual void SetHorizontalResolution(double value)
@@ -167,7 +167,7 @@ internal abstract partial class RasterImageBase : RasterImage2, IStreamProcessor
 
     public virtual double GetVerticalResolution()
     {
-        return 96d;
+        return _verticalResolution;
     }
 
     public virtual void SetVerticalResolution(double value)
