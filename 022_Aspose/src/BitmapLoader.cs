@@ -58,14 +58,20 @@ internal sealed class BitmapLoader : ImageDescriptorBase, IInfoHolder
         dataReader.SetBounds(rect);
         dataReader.Options = this.Options;
         TiledBuffer<byte>[] channels = dataReader.ReadChannels(container);
-        RecordSubtype merger = new RecordSubtype();
-        merger.Options = this.Options;
-        this.pixelData = merger.Merge(channels, dataReader.GetHeader(), dataReader.GetBounds());
-        this.SetBitDepth(dataReader.GetHeader().GetBitDepth());
-        this.ScaleToByteRange(dataReader.GetHeader().GetBitsPerChannel());
-        foreach (IDisposable disposable in channels)
+        try
         {
-            disposable.Dispose();
+            RecordSubtype merger = new RecordSubtype();
+            merger.Options = this.Options;
+            this.pixelData = merger.Merge(channels, dataReader.GetHeader(), dataReader.GetBounds());
+            this.SetBitDepth(dataReader.GetHeader().GetBitDepth());
+            this.ScaleToByteRange(dataReader.GetHeader().GetBitsPerChannel());
+        }
+        finally
+        {
+            foreach (IDisposable disposable in channels)
+            {
+                disposable.Dispose();
+            }
         }
     }
 
