@@ -54,7 +54,9 @@ internal class ImageDataCache : IGraphicsState
 	}
 	
 	public virtual void SetPen(AlignmentKind3 value) {
-		this.pen = value;
+		if (value != AlignmentKind3.Current) {
+			this.pen = value;
+		}
 		// currentMask is rebuilt from the new pen at once, so a later change to patternIndex has
 		// no effect until SetPen is called again.
 		this.currentMask = this.FindBrush(value);
