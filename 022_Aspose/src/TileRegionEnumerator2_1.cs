@@ -218,7 +218,7 @@ internal sealed partial class TileRegionEnumerator2<T0> :
 			copied = 0;
 			while (remaining > 0 && count > 0)
 			{
-				Array.Copy(source, sourceIndex, buffer, targetIndex, Math.Min(areaWidth, count));
+				Array.Copy(source, sourceIndex, buffer, targetIndex, Math.Min(Math.Min(areaWidth, count), remaining));
 				// The source is consumed one full source row at a time. Only the tile-width part
 				// of each row is copied, and the rest is skipped.
 				copied += Math.Min(remaining, sourceWidth);
