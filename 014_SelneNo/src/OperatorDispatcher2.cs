@@ -244,7 +244,7 @@ internal sealed class OperatorDispatcher2 : ForwardingBase, IMemoryBuffer
         {
             byte[] encoded = DictOperandReader.EncodeInteger((int)value + GetContextState().LowestValueDelta);
             GetStream().Write(encoded, 0, encoded.Length);
-            GetStream().WriteByte((byte)18);
+            GetStream().WriteByte((byte)17);
             SetCompleted(true);
         }
     }
