@@ -408,7 +408,7 @@ internal sealed class StreamRecordParser : IRenderSink, OutputSink
         {
             byte[] encoded = DictionaryReader.EncodeInteger((int) value + GetOffsets().B);
             Buffer().Write(encoded, 0, encoded.Length);
-            Buffer().WriteByte(18);
+            Buffer().WriteByte(17);
             SetWriting(true);
         }
     }
@@ -424,7 +424,7 @@ internal sealed class StreamRecordParser : IRenderSink, OutputSink
         {
             byte[] encoded = DictionaryReader.EncodeInteger((int) first + GetOffsets().m);
             Buffer().Write(encoded, 0, encoded.Length);
-            // Byte 18 is also written by ReadE, so both tags emit the same operator.
+            // Byte 18 is written only here; ReadE writes 17.
             Buffer().WriteByte(18);
             SetWriting(true);
         }
