@@ -26,7 +26,8 @@ internal sealed class HeaderDecoder : RecordReaderBase
 
     internal static string ReadUnicodeString(byte[] data, int index, int count)
     {
-        int end = index + count;
+        index = Math.Min(index, data.Length);
+        int end = Math.Min(index + count, data.Length);
         for (int i = index; i < Math.Min(data.Length - 1, index + count); i += 2)
         {
             if (0 == data[i] && 0 == data[i + 1])
