@@ -31,7 +31,8 @@ internal sealed class RecordReader9 : HeaderReaderBase2
     {
         // If no terminator is found the whole length is decoded; the bound is clipped so x + 1
         // stays inside the buffer.
-        var index = start + length;
+        start = System.Math.Min(start, buffer.Length);
+        var index = System.Math.Min(start + length, buffer.Length);
 
         for (var x = start; x < System.Math.Min(buffer.Length - 1, start + length); x += 2) // - 1 because we check two characters
         {
