@@ -394,6 +394,7 @@ internal sealed class RecordWithValues : LabeledItem
 		ushort count = reader.ReadUInt16();
 		// The count is an unsigned 16-bit value, so the list holds at most 65535 entries and is
 		// allocated only once.
+		this.values.Clear();
 		this.values.Capacity = (int)count;
 		for (int i = 0; i < (int)count; i++)
 		{
