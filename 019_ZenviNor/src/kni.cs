@@ -82,6 +82,7 @@ internal sealed partial class knf
 					bits = existing & mask; // Keep the target bits in front of the region.
 					mask = ~mask;
 					bits |= (uint)(from[fromIndex++] & mask); // Take the remaining bits from the source byte.
+					bits <<= 24;
 					bitCount = 8;
 					bitsLeft -= 8 - bitShift;
 					}
