@@ -65,8 +65,8 @@ internal sealed class TiffFrameCropper : TiffFrameCacheBase
 		{
 			return 1f;
 		}
-		// A zero-length crop area divides by zero here.
-		return (value - start) / length;
+		// A zero-length crop area maps a value equal to the start to 0.
+		return length == 0f ? 0f : (value - start) / length;
 	}
 
 	/// <summary>
