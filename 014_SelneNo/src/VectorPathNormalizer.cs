@@ -56,7 +56,7 @@ internal sealed class VectorPathNormalizer : TiffFrameOwner
 		{
 			return 1f;
 		}
-		return (value - min) / size;
+		return size == 0f ? 0f : (value - min) / size;
 	}
 
 	/// <summary>
