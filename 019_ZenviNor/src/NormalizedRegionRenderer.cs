@@ -64,8 +64,8 @@ internal sealed partial class NormalizedRegionRenderer : RenderBase
 
     /// <summary>
     /// Maps a coordinate into 0..1 across the region and clamps anything outside. Example: start
-    /// 0.25, length 0.5 and value 0.5 give 0.5. A zero length gives NaN or infinity for a value
-    /// inside the region.
+    /// 0.25, length 0.5 and value 0.5 give 0.5. A zero length maps a value equal to the start to
+    /// 0.
     /// </summary>
     private float NormalizeCoordinate(float value, float start, float end, float length)
     {
@@ -84,7 +84,7 @@ internal sealed partial class NormalizedRegionRenderer : RenderBase
             }
             else
             {
-                result = (value - start) / length;
+                result = length == 0f ? 0f : (value - start) / length;
             }
         }
         
