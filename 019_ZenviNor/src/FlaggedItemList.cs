@@ -3,8 +3,8 @@ internal sealed class FlaggedItemList : AttributeBase2
     private IntRectangle[] items;
     internal bool IsFlagSet()
     {
-        // Tests bit 7 (value 128) of the flags.
-        return (this.Flags() & 128) > 0;
+        // Tests bit 15 (value 32768) of the flags, the bit above the 15-bit value.
+        return (this.Flags() & 32768) > 0;
     }
 
     internal short GetMaskedValue()
