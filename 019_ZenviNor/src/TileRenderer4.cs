@@ -48,7 +48,7 @@ internal sealed class TileRenderer4 : ElementHost
 
     /// <summary>
     /// Clamps to [0,1]: below min gives 0, above max gives 1, otherwise the fraction of size. For
-    /// min 2, size 4 and value 3 this is 0.25. A zero size with value equal to min gives NaN.
+    /// min 2, size 4 and value 3 this is 0.25. A zero size with value equal to min gives 0.
     /// </summary>
     private float Normalize(float value, float min, float max, float size)
     {
@@ -62,7 +62,7 @@ internal sealed class TileRenderer4 : ElementHost
             return 1f;
         }
 
-        return (value - min) / size;
+        return size == 0f ? 0f : (value - min) / size;
     }
 
     /// <summary>
