@@ -40,7 +40,7 @@ internal sealed class RegionTransformer : TransformBase {
     private float Normalize(float value, float min, float max, float size) {
         if (value < min) { return 0f; }
         if (value > max) { return 1f; }
-        return (value - min) / size;
+        return size == 0f ? 0f : (value - min) / size;
     }
 
     /// <summary>
