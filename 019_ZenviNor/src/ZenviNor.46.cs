@@ -122,9 +122,8 @@ internal sealed partial class DirtyRegionTracker
                     bits = firstByte & mask;
                     mask = ~mask;
                     bits |= (uint)(source[sourceIndex++] & mask);
-                    // The merged byte sits in the low 8 bits of the accumulator with bitCount 8,
-                    // while later bytes are placed from bit 24 down; the merged byte is therefore
-                    // not aligned with what is flushed from bits 24..31.
+                    // The merged byte is moved to bits 24..31, where whole bytes are flushed from.
+                    bits <<= 24;
                     bitCount = 8;
                     bitsLeft -= 8 - bitOffset;
                 }
