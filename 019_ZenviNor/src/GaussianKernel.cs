@@ -17,7 +17,7 @@ internal static class GaussianKernel {
         double dx = 0;
         // The factor is negative, so the weights fall off from the center. The center cell is
         // exp(0) = 1.
-        double factor = -1.0 / (sigma * sigma * 2.0 * 3.141592653589793);
+        double factor = -1.0 / (sigma * sigma * 2.0);
         sum = 0;
         for (i = 0; i < size; i++) {
             double dySquared = (double)(i - half) * (double)(i - half);
