@@ -550,9 +550,9 @@ internal static class ConvolutionKernels {
             size++;
         }
         int half = size >> 1;
-        // The value is -1/(2πσ²) and is used as the exponent scale. The kernel is not normalized,
+        // The value is -1/(2σ²) and is used as the exponent scale. The kernel is not normalized,
         // so callers divide by the returned sum. A sigma of zero makes the factor infinite.
-        double factor = -1d / (sigma * sigma * 2d * 3.141592653589793);
+        double factor = -1d / (sigma * sigma * 2d);
         sum = 0d;
         double[,] kernel = new double[size, size];
         for (int row = 0; row < size; row++) {
