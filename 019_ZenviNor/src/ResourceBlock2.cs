@@ -505,7 +505,7 @@ internal abstract class ResourceBlock2 {
 	}
 	
 	/// <summary>
-	/// Mirrors ApplyUnlockedKeys: below 6 items the unlocked pair is dropped, then the four
+	/// Mirrors ApplyUnlockedKeys: with 2 or more items the unlocked pair is dropped, then the four
 	/// reserved keys are added.
 	/// </summary>
 	private void ApplyLockedKeys() {
@@ -514,7 +514,7 @@ internal abstract class ResourceBlock2 {
 			this.AddItem(new IntegerRecord(new CadName("bounds")));
 			this.AddItem(new NamedRecord(new CadName("null"), String.Empty));
 		}
-		else if (this.items.Count < 6) {
+		else {
 			this.items.Remove("kyid");
 			this.items.Remove("bki ");
 		}
