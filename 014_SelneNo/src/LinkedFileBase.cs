@@ -503,7 +503,7 @@ internal abstract class LinkedFileBase
             AddPropertyEntry(new IntegerBlock(new ClassIdentifier("phase")));
             AddPropertyEntry(new StringValueItem(new ClassIdentifier("ver "), string.Empty));
         }
-        else if (Properties.Count < 6)
+        else
         {
             Properties.Remove("LnkE");
             Properties.Remove("LnSt");
