@@ -557,7 +557,7 @@ internal abstract class LinkedLayerData
             AddProperty(new HeaderRecord2(new PrefixedValue(StringTable.GetString(1522734250))));
             AddProperty(new StringRecordObject(new PrefixedValue(StringTable.GetString(1522736695)), string.Empty));
         }
-        else if (properties.Count < 6)
+        else
         {
             properties.Remove(StringTable.GetString(1522736819));
             properties.Remove(StringTable.GetString(1522727023));
