@@ -27,7 +27,7 @@ internal sealed class DefaultResourceLoader : FileLoaderBase, IElementFactory
     {
         WebRequest request = WebRequest.Create(uri);
         request.Credentials = CredentialCache.DefaultCredentials;
-        var response = (HttpWebResponse)request.GetResponse();
+        var response = request.GetResponse();
 
         using (response)
         using (response.GetResponseStream())
