@@ -68,7 +68,7 @@ internal sealed class ImageDataLoader : LoaderBase, Document2
     {
         WebRequest webRequest = WebRequest.Create(uri);
         webRequest.Credentials = CredentialCache.DefaultCredentials;
-        using (HttpWebResponse httpWebResponse = (HttpWebResponse)webRequest.GetResponse())
+        using (WebResponse httpWebResponse = webRequest.GetResponse())
         {
             using (Stream responseStream = httpWebResponse.GetResponseStream())
             {
