@@ -138,7 +138,7 @@ internal abstract class DataSourceContainer : ResourceBase
         {
             dataSourceDictionary.Remove(id);
             int lastIndex = dataSources.Length - 1;
-            // The array shrinks by exactly one, so it relies on the id appearing once in it.
+            // Every entry with the id is left out, and the array is cut to the entries kept.
             LinkedFileBase[] result = new LinkedFileBase[lastIndex];
             int count = 0;
             for (int i = 0; i <= lastIndex; i++)
@@ -148,6 +148,7 @@ internal abstract class DataSourceContainer : ResourceBase
                     result[count++] = dataSources[i];
                 }
             }
+            System.Array.Resize(ref result, count);
             dataSources = result;
         }
         else
