@@ -155,8 +155,7 @@ internal abstract class LinkedLayerResourceBase : ImageHeaderBase
 			throw new SelneNo.CoreExceptions.ImageFormats.PsdImageException(StringTable.GetString(1522734858));
 		}
 		linksById.Remove(id);
-		// The new array is one shorter, which relies on the id appearing exactly once in the
-		// array.
+		// Every link with the id is left out, and the array is cut to the links kept.
 		int lastIndex = links.Length - 1;
 		LinkedLayerData[] array = new LinkedLayerData[lastIndex];
 		int count = 0;
@@ -167,6 +166,7 @@ internal abstract class LinkedLayerResourceBase : ImageHeaderBase
 				array[count++] = links[i];
 			}
 		}
+		System.Array.Resize(ref array, count);
 		links = array;
 	}
 
