@@ -5,8 +5,8 @@ using Aspose.Drawing;
 internal sealed class BrushCache
 {
     /// <summary>
-    /// Keys compare only by their precomputed hash, so two different brushes with the same hash
-    /// share an entry.
+    /// Keys compare by their precomputed hash and then by the brush content, so two different
+    /// brushes with the same hash keep separate entries.
     /// </summary>
     private readonly Hashtable entries = new Hashtable();
 
@@ -144,8 +144,17 @@ internal sealed class BrushCache
             {
                 var tmp = (TextureBrushKey)other;
 
-                // Equality is hash equality only; the stored brush is never compared.
-                return hashCode.Equals(tmp.hashCode);
+                // Equality checks the hash first and then compares the brush content that the
+                // hash is built from.
+                if (!hashCode.Equals(tmp.hashCode))
+                    return false;
+
+                return object.Equals(brush.GetBounds(), tmp.brush.GetBounds())
+                       && ArrayHelper2.ArrayEquals(brush.GetImageData(), tmp.brush.GetImageData())
+                       && object.Equals(brush.GetMaxDimension(), tmp.brush.GetMaxDimension())
+                       && object.Equals(brush.GetTransform(), tmp.brush.GetTransform())
+                       && object.Equals(brush.GetWrapMode(), tmp.brush.GetWrapMode())
+                       && ArrayHelper2.ArrayEquals(brush.GetColors(), tmp.brush.GetColors());
             }
             return false;
         }
