@@ -43,7 +43,7 @@ internal sealed class UrlListResourceBlock : IResourceReader
             res.Ids[i] = BigEndianConverter.ReadInt32((IList<byte>)data, ptr);
             ptr += 4;
 
-            res.Texts[i] = PsdStringIO.ReadUnicodeStringAtStart(data);
+            res.Texts[i] = PsdStringIO.ReadUnicodeStringAt(data, ptr);
             ptr += PsdStringIO.GetUnicodeStringSize(res.Texts[i]); // Add text string size
         }
 
