@@ -328,7 +328,7 @@ internal sealed class ReportConfig : NamedSetting
         // written, each followed by '\n'.
         if (Items != null)
         {
-            sb.AppendFormat(ResourceCache.Lookup(596776933), ResourceCache.Lookup(596771333), Items, '\n');
+            sb.AppendFormat(ResourceCache.Lookup(596776933), ResourceCache.Lookup(596771333), string.Join(", ", Items), '\n');
         }
 
         sb.AppendFormat(ResourceCache.Lookup(596776933), ResourceCache.Lookup(596771448), Flag.ToString(), '\n');
