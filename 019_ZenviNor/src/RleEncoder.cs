@@ -68,7 +68,7 @@ internal sealed class RleEncoder
         outputBuffer = ArrayAllocator.amub(bufferSize, false);
         // The output buffer must hold a full literal run of up to 128 bytes with its header, or a
         // whole row plus header when rows are shorter; a row of 10 bytes needs 11.
-        var lengthNeeded = System.Math.Min(128, rowLength + 1);
+        var lengthNeeded = System.Math.Min(129, rowLength + 1);
         if (outputBuffer.Length < lengthNeeded)
         {
             throw new RleCompressorException(ResourceStrings2.GetString(-923317831));
