@@ -67,9 +67,9 @@ internal sealed class CacheTile
         this.rowsLeft = rows;
 
         this.dataBuffer = BufferFactory.GetFactory(SizeMatchMode.Standard).Allocate(memoryThreshold);
-        // The data buffer must hold at least one line plus a header byte, capped at 128. For
-        // example, maxLines 10 needs 11 bytes and maxLines 500 needs 128.
-        int requiredBufferLength = Math.Min(0b1000_0000, maxLines + 0b0001);
+        // The data buffer must hold at least one line plus a header byte, capped at 129. For
+        // example, maxLines 10 needs 11 bytes and maxLines 500 needs 129.
+        int requiredBufferLength = Math.Min(0b1000_0001, maxLines + 0b0001);
         if (this.dataBuffer.GetLength() < requiredBufferLength)
         {
             throw new RleCompressorException("Resulting stream capacity is too low");
