@@ -76,8 +76,8 @@ internal sealed class LzssEncoder
         this.rowLength = rowLength;
         this.remainingRows = rowCount;
         dataBuffer = Allocator.Get(AllocationPolicy.Standard).Allocate<byte>(bufferSize);
-        // dataBuffer must hold at least min(128, rowLength + 1) bytes.
-        int minimumSize = System.Math.Min(128,
+        // dataBuffer must hold at least min(129, rowLength + 1) bytes.
+        int minimumSize = System.Math.Min(129,
                                           rowLength + 1);
         if (dataBuffer.Length < minimumSize)
         {
