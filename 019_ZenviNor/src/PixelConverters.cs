@@ -124,17 +124,20 @@ internal sealed class BgrToBgraConverter : PixelConverterBase
 internal sealed class RgbToGrayAlphaConverter : FloatConverterBase
 {
     /// <summary>
-    /// Ignores the row and offset arguments, walking the whole source in three-byte steps from
-    /// index 0 and keeping only the first byte of each.
+    /// Walks the region row by row in three-byte steps, keeping only the first byte of each.
     /// </summary>
     protected override void ConvertPixels(byte[] src, int left, int scanLineSize, int width, int height, byte[] dest, int destLeft, int destStride)
     {
-        int destPos = 0;
-        for (int srcPos = 0; srcPos < src.Length; srcPos += 3)
+        for (int y = 0; y < height; y++)
         {
-            dest[destPos] = src[srcPos];
-            dest[destPos + 1] = 255;
-            destPos += 2;
+            int srcPos = left + SourceStride * y;
+            int destPos = y * destStride + destLeft;
+            for (int x = 0; x < width; x++, srcPos += 3)
+            {
+                dest[destPos] = src[srcPos];
+                dest[destPos + 1] = 255;
+                destPos += 2;
+            }
         }
     }
 }
