@@ -136,7 +136,7 @@ internal static class SchemaCache {
         foreach (string file in System.IO.Directory.GetFiles(directory)) {
             string fullPath;
             System.Collections.Generic.List<FontFace> faces;
-            fullPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(directory, file));
+            fullPath = System.IO.Path.GetFullPath(file);
             faces = LoadFromFile(fullPath);
             if (faces != null) {
                 // The first entry for a path is kept when the same file is reached twice.
@@ -147,7 +147,7 @@ internal static class SchemaCache {
         }
         if (recursive) {
             foreach (string subdirectory in System.IO.Directory.GetDirectories(directory)) {
-                LoadFromDirectory(System.IO.Path.Combine(directory, subdirectory), recursive, result);
+                LoadFromDirectory(subdirectory, recursive, result);
             }
         }
     }
