@@ -254,9 +254,8 @@ internal static class FontRegistry3
         string[] filesInFolder = System.IO.Directory.GetFiles(fontFilePath);
         foreach (var fileName in filesInFolder)
         {
-            // GetFiles already returns paths that include the folder, so Combine keeps fileName as
-            // is whenever it is rooted.
-            string fontPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(fontFilePath, fileName));
+            // GetFiles already returns paths that include the folder, so fileName is used as is.
+            string fontPath = System.IO.Path.GetFullPath(fileName);
             var familesList = LoadFromFile(fontPath);
             // Files that add no new family give null and are left out, and the first entry for a
             // path is kept.
@@ -272,7 +271,7 @@ internal static class FontRegistry3
             {
                 // With subfolders the walk recurses depth-first, and every level shares the same
                 // result dictionary.
-                GetFontsInfoFromFolder(System.IO.Path.Combine(fontFilePath, subDirectory), withSubfolders, resultDict);
+                GetFontsInfoFromFolder(subDirectory, withSubfolders, resultDict);
             }
         }
     }
