@@ -132,6 +132,9 @@ internal static class FontFamilyCache {
 					}
 				}
 				List<FontFamily> list = FontFamilyCache.GetNewFamilies(knownFamilies, collection.d());
+				if (!FontFamilyCache.collectionsByPath.ContainsKey(fullPath)) {
+					collection.Dispose();
+				}
 				if (list != null) {
 					FontFamilyCache.familiesByPath.Add(fullPath, list);
 				}
@@ -143,21 +146,23 @@ internal static class FontFamilyCache {
 
 	public static FontFamily FindMatchingFamily(DataSource3 source) {
 		FontFamily result;
-		// Reads only collections already loaded by path, without the lock, and the key must match
+		// Reads only collections already loaded by path, under the lock, and the key must match
 		// the stored full path exactly. It returns the first family offering the requested style,
 		// or null.
-		if (!string.IsNullOrEmpty(source.n()) && FontFamilyCache.collectionsByPath.ContainsKey(source.n())) {
-			FontFamily[] array = FontFamilyCache.collectionsByPath[source.n()].d();
-			for (int i = 0; i < array.Length; i++) {
-				FontFamily fontFamily = array[i];
-				if (fontFamily.IsStyleAvailable(source.mjg())) {
-					result = fontFamily;
-					return result;
+		lock (FontFamilyCache.syncRoot) {
+			if (!string.IsNullOrEmpty(source.n()) && FontFamilyCache.collectionsByPath.ContainsKey(source.n())) {
+				FontFamily[] array = FontFamilyCache.collectionsByPath[source.n()].d();
+				for (int i = 0; i < array.Length; i++) {
+					FontFamily fontFamily = array[i];
+					if (fontFamily.IsStyleAvailable(source.mjg())) {
+						result = fontFamily;
+						return result;
+					}
 				}
 			}
+			result = null;
+			return result;
 		}
-		result = null;
-		return result;
 	}
 
 	/// <summary>
@@ -173,7 +178,7 @@ internal static class FontFamilyCache {
 		string[] files = Directory.GetFiles(path);
 		for (int i = 0; i < files.Length; i++) {
 			string fileName = files[i];
-			string fullPath = Path.GetFullPath(Path.Combine(path, fileName));
+			string fullPath = Path.GetFullPath(fileName);
 			List<FontFamily> list = FontFamilyCache.LoadFromFile(fullPath);
 			// A file cached earlier returns its stored list, and ContainsKey keeps duplicate paths
 			// from throwing.
@@ -186,7 +191,7 @@ internal static class FontFamilyCache {
 			string[] directories = Directory.GetDirectories(path);
 			for (int i = 0; i < directories.Length; i++) {
 				string directory = directories[i];
-				FontFamilyCache.CollectDirectory(Path.Combine(path, directory), recursive, families);
+				FontFamilyCache.CollectDirectory(directory, recursive, families);
 			}
 		}
 	}
