@@ -21,9 +21,9 @@ internal sealed class RecordWriter18 : BinaryPayloadWriter
         writer.Write(entry.GetSliding());
         new StatisticsWriter().WriteBinary(writer, entry.GetDependency());
         new QuadWriter().WriteTo(writer, entry.GetOptions());
-        // The policy is written twice, here and again after the limit, and a reader must expect
-        // both copies.
-        writer.Write((uint)entry.GetPolicy());
+        // The created ticks go here, as the source usage of the first block; the policy goes after
+        // the limit, as the usage of the second.
+        writer.Write(entry.GetCreatedTicks());
         writer.Write(entry.GetAccessedTicks());
         writer.Write(entry.GetExpiresTicks());
         writer.Write(entry.GetLastTicks());
