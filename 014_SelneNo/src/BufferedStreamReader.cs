@@ -194,11 +194,14 @@ internal sealed class BufferedStreamReader : IDisposable
 
         while (remainingToSkip > 0)
         {
+            long before = reader._stream.Position;
             long currentSkipped = reader.SkipBytes(remainingToSkip);
-            // This is treated as end of stream and EOFB is set. Only bytes counted before this
-            // pass are added to the position.
-            if (currentSkipped == reader._stream.Length)
+            long length = reader._stream.Length;
+            // A skip that reaches the end of the stream sets EOFB. Only the bytes up to the end
+            // are added to the position.
+            if (before + currentSkipped >= length)
             {
+                skippedBytes += Math.Max(0, length - before);
                 reader._state = StreamState3.EOFB;
                 reader._position += skippedBytes;
                 return skippedBytes;
