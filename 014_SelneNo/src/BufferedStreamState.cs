@@ -181,11 +181,14 @@ internal sealed class BufferedStreamState : System.IDisposable
 		}
 		while (l > 0L)
 		{
+			long before = a.stream.Position;
 			g = a.SeekForward(l);
-			// Because SeekForward returns the requested count, this compares that count with the
-			// stream length and not with where the stream actually is.
-			if (g == a.stream.Length)
+			long length = a.stream.Length;
+			// A skip that reaches the end of the stream sets the end state. Only the bytes up to
+			// the end are counted.
+			if (before + g >= length)
 			{
+				c += System.Math.Max(0L, length - before);
 				a.state = ReadStatus.EndOfStream;
 				a.totalRead += c;
 				return c;
