@@ -179,9 +179,12 @@ internal sealed class CodestreamReader : IDisposable
 
         while (remaining > 0)
         {
+            long before = reader._stream.Position;
             step = reader.SkipBytes(remaining);
-            if (step == reader._stream.Length)
+            long length = reader._stream.Length;
+            if (before + step >= length)
             {
+                skipped += Math.Max(0, length - before);
                 reader._state = BufferFlags.EndOfStream;
                 reader._position += skipped;
                 return skipped;
