@@ -152,6 +152,10 @@ internal static class FontCache2
       // If the file loaded nothing, the loader was never stored and the result is null, which is
       // not cached.
       List<FontFamily> list2 = GetNewFamilies(array, loader.GetFamilies());
+      if (!fileLoaders.ContainsKey(fullPath))
+      {
+        loader.Dispose();
+      }
       if (list2 != null)
       {
         fileCache.Add(fullPath, list2);
@@ -165,18 +169,21 @@ internal static class FontCache2
   {
     // Loaders are keyed by full path, so this lookup succeeds only when the font's source is a
     // full path loaded by LoadFromFile.
-    if (!string.IsNullOrEmpty(font.n()) && fileLoaders.ContainsKey(font.n()))
+    lock (SyncRoot)
     {
-      FontFamily[] array = fileLoaders[font.n()].GetFamilies();
-      foreach (FontFamily fontFamily in array)
+      if (!string.IsNullOrEmpty(font.n()) && fileLoaders.ContainsKey(font.n()))
       {
-        if (fontFamily.IsStyleAvailable(font.mhv()))
+        FontFamily[] array = fileLoaders[font.n()].GetFamilies();
+        foreach (FontFamily fontFamily in array)
         {
-          return fontFamily;
+          if (fontFamily.IsStyleAvailable(font.mhv()))
+          {
+            return fontFamily;
+          }
         }
       }
+      return null;
     }
-    return null;
   }
 
   public static Dictionary<string, List<FontFamily>> LoadDirectory(string directory, bool recursive)
@@ -193,7 +200,7 @@ internal static class FontCache2
     List<FontFamily> list;
     foreach (string path in files)
     {
-      text = Path.GetFullPath(Path.Combine(directory, path));
+      text = Path.GetFullPath(path);
       // Files that hold no font give null and are left out of the result.
       list = FontCache2.LoadFromFile(text);
       if (list != null && !result.ContainsKey(text))
@@ -209,7 +216,7 @@ internal static class FontCache2
     string[] directories = Directory.GetDirectories(directory);
     foreach (string path2 in directories)
     {
-      FontCache2.LoadDirectory(Path.Combine(directory, path2), recursive, result);
+      FontCache2.LoadDirectory(path2, recursive, result);
     }
   }
 
