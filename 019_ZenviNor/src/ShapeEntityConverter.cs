@@ -77,9 +77,7 @@ internal sealed class ShapeEntityConverter : ShapeObjectModel
         var tableIndex = (short)this.reader2.GetRemainingBytes(tables[0].GetHandle(), SymbolTableKind.STYLE_TABLE);
         this.reader.WriteShortFlagged(tableIndex);
         this.reader.WritePoint2DCoords(this.GetShape().InsertionPoint);
-        // The style index is always reset to zero before writing, so the value read earlier is not
-        // kept.
-        this.SetStyleIndex(0);
+        // The style index read earlier is written back.
         this.reader.WriteShortFlagged((short)this.GetStyleIndex());
         if ((dataFlags & 1) > 0)
         {
