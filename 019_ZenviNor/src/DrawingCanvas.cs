@@ -360,9 +360,10 @@ internal sealed class DrawingCanvas : CanvasBase
         for (int k = 0; k < text.Length; k++)
         {
             // The last character is laid out with the previous width. When the cache is empty,
-            // width is only the margin, and each character adds it again.
+            // width is only the margin.
             if (perCharacter && index < text.Length - 1)
             {
+                width = 0;
                 if (lwPoly.GetCache() != null && lwPoly.GetCache().Length != 0)
                 {
                     width = lwPoly.GetCache()[index];
@@ -538,11 +539,7 @@ internal sealed class DrawingCanvas : CanvasBase
             {
                 path.AddLine(current, (Vector3D2)points[k]);
                 current = (Vector3D2)points[k];
-                if ((type & OleValue.CloseFigure) == OleValue.CloseFigure)
-                {
-                    // A close flag ends processing, and any later points are ignored.
-                    break;
-                }
+                // A close flag does not end processing; any later points are still drawn.
             }
             else if ((type & OleValue.BezierTo) == OleValue.BezierTo)
             {
@@ -554,10 +551,6 @@ internal sealed class DrawingCanvas : CanvasBase
                     path.AddBezierSegments(new Vector3D2[] { current, (Vector3D2)points[k], (Vector3D2)points[k + 1], (Vector3D2)points[k + 2] });
                     current = (Vector3D2)points[k + 2];
                     k += 2;
-                    if ((types[k] & OleValue.CloseFigure) == OleValue.CloseFigure)
-                    {
-                        break;
-                    }
                 }
                 else if (strict)
                 {
