@@ -214,13 +214,13 @@ internal sealed class SixteenToEightBitLoader
         LoadOptions options)
     {
         // One output byte for each pair of input bytes; with an odd length the final byte has no
-        // partner, so data[i + 1] is read out of range.
+        // partner and is read with a low byte of 0.
         int count = (data.Length + 1) / 2;
         byte[] bytes = new byte[count];
         int index = 0;
         for (int i = 0; i < data.Length; i += 2)
-            bytes[index++] = (byte)(Math.Floor(((data[i] << 8) + data[i + 1]) * 0.003891 +
-                0.5));
+            bytes[index++] = (byte)(Math.Floor(((data[i] << 8) + (i + 1 < data.Length ? data[i + 1] : 0)) *
+                0.003891 + 0.5));
 
         innerLoader.Process(area, bytes, zero, current, options);
     }
