@@ -36,14 +36,14 @@ sealed class EdgeValues : ValueNodeBase
 
 	/// <summary>
 	/// Missing edges are filled like CSS box shorthand. Example: "1 2 3" gives top 1, right 2,
-	/// bottom 3, left 2. An empty list leaves all four null, and more than four entries throw
-	/// IndexOutOfRangeException.
+	/// bottom 3, left 2. An empty list leaves all four null, and entries past the fourth are
+	/// ignored.
 	/// </summary>
 	private ValueBase[] ExpandValues(OptionList list)
 		{
 		ValueBase[] array = new ValueBase[4];
 		int index;
-		for (index = 0; index < list.Count(); index++)
+		for (index = 0; index < list.Count() && index < array.Length; index++)
 			{
 			array[index] = list[index];
 			}
