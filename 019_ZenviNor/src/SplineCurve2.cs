@@ -163,16 +163,15 @@ internal sealed class SplineCurve2 : SplineHelper
         Point3D[] array = new Point3D[points.Length];
         for (int i = 0; i < points.Length; i++)
         {
-            // Each coordinate passes through float, so precision drops to about 7 significant
-            // digits, and W is always 1.
-            array[i] = new Point3D((double)((float)points[i][0]), (double)((float)points[i][1]), (double)((float)points[i][2]), 1.0);
+            // W is always 1.
+            array[i] = new Point3D(points[i][0], points[i][1], points[i][2], 1.0);
         }
         return array;
     }
 
     /// <summary>
-    /// Three or more points whose consecutive difference products agree within 0.0001 are reduced
-    /// to the first and last point. The last point keeps the first point's Z.
+    /// Three or more points whose segments each have a cross product with the first segment within
+    /// 0.0001 are reduced to the first and last point.
     /// </summary>
     private static void CollapseCollinear(ref double[][] points)
     {
@@ -184,18 +183,17 @@ internal sealed class SplineCurve2 : SplineHelper
         double num2 = points[0][1] - points[1][1];
         double num3 = points[0][2] - points[1][2];
         bool flag = true;
-        // Compares each segment's per-axis differences against the first segment's,
-        // cross-multiplied; X against Y keeps the signs, so a step mirrored about an axis does not
-        // match.
+        // Compares each segment's direction against the first segment's through their cross
+        // product, so a step mirrored about an axis does not match.
         for (int i = 1; i < points.Length - 1; i++)
         {
             double num4 = points[i][0] - points[i + 1][0];
             double num5 = points[i][1] - points[i + 1][1];
             double num6 = points[i][2] - points[i + 1][2];
-            double num7 = num4 * num2;
-            double num8 = num5 * num;
-            double num9 = num6 * num3;
-            if (Math.Abs(num7 - num8) > 0.0001 || Math.Abs(Math.Abs(num9) - Math.Abs(num8)) > 0.0001)
+            double num7 = num5 * num3 - num6 * num2;
+            double num8 = num6 * num - num4 * num3;
+            double num9 = num4 * num2 - num5 * num;
+            if (Math.Abs(num7) > 0.0001 || Math.Abs(num8) > 0.0001 || Math.Abs(num9) > 0.0001)
             {
                 flag = false;
                 break;
@@ -216,7 +214,7 @@ internal sealed class SplineCurve2 : SplineHelper
                 {
                     points[num10][0],
                     points[num10][1],
-                    points[0][2]
+                    points[num10][2]
                 }
             };
         }
@@ -251,12 +249,12 @@ internal sealed class SplineCurve2 : SplineHelper
             points[0][1],
             points[0][2]
         };
-        // The end control point takes its Z from the first point, not the second.
+        // The end control point is the second point.
         extendedPoints[3] = new double[]
         {
             points[1][0],
             points[1][1],
-            points[0][2]
+            points[1][2]
         };
         for (int i = 1; i < 3; i++)
         {
@@ -301,12 +299,17 @@ internal sealed class SplineCurve2 : SplineHelper
         {
             array4[j] = (array3[j] + array[j]) / 2.0;
         }
-        double num3 = Math.Sqrt(Math.Pow(array[0] - array2[0], 2.0) + Math.Pow(array[1] - array2[1], 2.0));
-        double num4 = Math.Sqrt(Math.Pow(array2[0] - array3[0], 2.0) + Math.Pow(array2[1] - array3[1], 2.0));
         double num5 = Math.Sqrt(Math.Pow(array3[0] - array[0], 2.0) + Math.Pow(array3[1] - array[1], 2.0));
-        // Median length from the side lengths: m = sqrt(2a² + 2b² − c²) / 2. A zero median, as
-        // with coincident points, makes sin and cos infinite or NaN.
-        double num6 = Math.Sqrt(2.0 * num3 * num3 + 2.0 * num4 * num4 - num5 * num5) / 2.0;
+        // Length of the median from the middle point in plan. A zero median, as with three evenly
+        // spaced points on a line in plan, falls back to the direction of the chord from the first
+        // to the last point.
+        double num6 = Math.Sqrt(Math.Pow(array2[0] - array4[0], 2.0) + Math.Pow(array2[1] - array4[1], 2.0));
+        if (num6 == 0.0)
+        {
+            cos = (array3[0] - array[0]) / num5;
+            sin = (array[1] - array3[1]) / num5;
+            return true;
+        }
         cos = (array2[1] - array4[1]) / num6;
         sin = (array2[0] - array4[0]) / num6;
         return true;
