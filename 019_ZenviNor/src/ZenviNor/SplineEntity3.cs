@@ -22,7 +22,7 @@ namespace ZenviNor
 				int type = RecordBase4.GetInt(pointType);
 				// Point data is read only when there are 2 or 4 bytes per point, and the element
 				// type comes from pointType.
-				if (GetData().Length / count == 2 || GetData().Length / count == 4)
+				if (count != 0 && (GetData().Length / count == 2 || GetData().Length / count == 4))
 				{
 					// count * 2 values are requested because each point is an x and y pair.
 					points = ElementReader.ReadFloats(GetData(), count * 2, (ComponentType)type);
