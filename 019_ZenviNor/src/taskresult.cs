@@ -190,8 +190,9 @@ internal class CadObjectLoaderBase : EntityHandlerBase {
             WriteBit((Spline.WeightParams.Count > 0));
         }
 
-        // Knots, control points and fit points are written whatever the scenario, so lists that do
-        // not apply to it should be empty.
+        // Knots and control points are written whatever the scenario, so lists that do not apply
+        // to it should be empty. Fit points are written only with scenario 2, which writes their
+        // count.
         foreach (double knot in Spline.KnotValues) {
             WriteBitDouble(knot);
         }
@@ -205,8 +206,10 @@ internal class CadObjectLoaderBase : EntityHandlerBase {
             }
         }
 
-        foreach (ZenviNor.FileFormats.Cad.CadObjects.Cad3DPoint fitPoint in Spline.FitPoints) {
-            WritePoint(fitPoint);
+        if (scenario == 2) {
+            foreach (ZenviNor.FileFormats.Cad.CadObjects.Cad3DPoint fitPoint in Spline.FitPoints) {
+                WritePoint(fitPoint);
+            }
         }
 
         return true;
