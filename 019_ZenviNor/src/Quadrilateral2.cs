@@ -44,13 +44,15 @@ internal sealed class Quadrilateral2 : TypedWrapper
     #endregion
     /// <summary>
     /// Pads to four points: one point fills all four; two points [a,b] give [a,b,a,b]; three points
-    /// [a,b,c] give [a,b,c,b]. Four or more are passed to CopyTo, which needs room in the four-slot
-    /// array.
+    /// [a,b,c] give [a,b,c,b]. Four or more keep their first four.
     /// </summary>
     private IList<CodedValue> PadToFour(IList<CodedValue> typedPointList)
     {
         CodedValue[] array = new CodedValue[4];
-        typedPointList.CopyTo(array, 0);
+        for (int i = 0; i < typedPointList.Count && i < array.Length; i++)
+        {
+            array[i] = typedPointList[i];
+        }
         int count = typedPointList.Count;
         switch (count)
         {
