@@ -137,13 +137,15 @@ internal sealed class QuadColorBorder : TypedWrapper
 
 	/// <summary>
 	/// Expands one to three values to four entries. One value is used for all four; two give
-	/// [a,b,a,b]; three give [a,b,c,b]. Four or more are copied as given, and CopyTo throws if
-	/// there are more than four.
+	/// [a,b,a,b]; three give [a,b,c,b]. Four or more keep their first four.
 	/// </summary>
 	private System.Collections.Generic.IList<CodedValue> ExpandToFour(System.Collections.Generic.IList<CodedValue> values)
 	{
 		CodedValue[] result = new CodedValue[4];
-		values.CopyTo(result, 0);
+		for (int i = 0; i < values.Count && i < result.Length; i++)
+		{
+			result[i] = values[i];
+		}
 		int count = values.Count;
 		switch (count)
 		{
