@@ -47,14 +47,16 @@ sealed class QuadSegments : ValueNodeBase
 
 	/// <summary>
 	/// Fills four slots the way one to four corner values are repeated: (a) -&gt; a a a a, (a b)
-	/// -&gt; a b a b, (a b c) -&gt; a b c b. Four values pass unchanged; more than four make CopyTo
-	/// throw.
+	/// -&gt; a b a b, (a b c) -&gt; a b c b. Four or more keep their first four.
 	/// </summary>
 	private global::System.Collections.Generic.IList<ValueBase> ExpandToFour(global::System.Collections.Generic.IList<ValueBase> args)
 	{
 		ValueBase arg;
 		var subargs = new ValueBase[4];
-		args.CopyTo(subargs, 0);
+		for (int i = 0; i < args.Count && i < subargs.Length; i++)
+		{
+			subargs[i] = args[i];
+		}
 		switch (args.Count)
 		{
 			case 1:
