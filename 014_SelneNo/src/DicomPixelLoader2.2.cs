@@ -43,7 +43,7 @@ internal class DicomPixelLoader2 : DicomPixelLoaderBase, IPartialArgb32PixelLoad
 			else
 			{
 				array = new int[rectangle.Width * rectangle.Height];
-				int left = rectangle.Left;
+				int left = (rectangle.Left - A_1.Left) + (rectangle.Top - A_1.Top) * A_1.Width;
 				int row = 0;
 				for (int i = 0; i < rectangle.Height; i++)
 				{
