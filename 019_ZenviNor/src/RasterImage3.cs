@@ -451,11 +451,11 @@ internal sealed partial class RasterImage3 : Canvas2
     // before anything is written or freed.
     if (this.lockedData != (IntPtr) data.Handle())
       throw new ArgumentException(ResourceStrings2.GetString(-923575941));
-    // This check runs only for locks opened with the write flag, since only those are written back.
-    if ((this.lockedMode & LockMode.WriteOnly) == LockMode.WriteOnly && !PixelFormatConverter2.HasConverter(data.Tag(), this.GetWorkingFormat()))
-      throw new NotImplementedException(ErrorReporter.FormatUnsupported(string.Format(ResourceStrings2.GetString(-923575983), (object) data.Tag())));
     if ((this.lockedMode & LockMode.WriteOnly) == LockMode.WriteOnly)
     {
+      // Only locks opened with the write flag are written back, so only they need a converter.
+      if (!PixelFormatConverter2.HasConverter(data.Tag(), this.GetWorkingFormat()))
+        throw new NotImplementedException(ErrorReporter.FormatUnsupported(string.Format(ResourceStrings2.GetString(-923575983), (object) data.Tag())));
       if (this.GetWorkingFormat() == data.Tag())
         this.CopyFromLock(data);
       else
