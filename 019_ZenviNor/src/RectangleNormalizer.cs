@@ -51,8 +51,7 @@ internal sealed class RectangleNormalizer : RectangleMapperBase
             }
             else
             {
-                // A zero-width or zero-height viewport maps a value equal to
-                // the minimum to 0.
+                // A zero-width or zero-height viewport maps a value equal to the minimum to 0.
                 result = viewPortDepThickness == 0f ? 0f : (value - viewPortDepCoordinateMin) / viewPortDepThickness;
             }
         }
