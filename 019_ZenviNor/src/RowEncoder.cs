@@ -526,8 +526,8 @@ internal class RowEncoder : IImageData {
         float originY = origin.GetY();
         Offset2D cursor = Device.GetCursor();
         // The number of blank rows is the vertical distance from the cursor up to the origin, in
-        // row units. If the cursor is below the origin the result is negative and nothing is
-        // written.
+        // row units. If the cursor is below the origin the distance is negative, so the count is
+        // clamped to 0 and nothing is written.
         int rows = Math.Max(0, (int)((originY - cursor.GetY()) / Scale));
         BytesWritten += WriteEmptyRows(rows);
     }
