@@ -112,7 +112,8 @@ internal sealed class SerializerFactory
             // count yields a short string instead of running past the end.
             data = reader.ReadBytes(GetReadableCount(reader, byteCount));
             state = Encoding.GetEncoding(codePage).GetString(data);
-            // Skips up to the next multiple of four bytes after the text. For example, a 6-byte string skips 2 more.
+            // Skips up to the next multiple of four bytes after the text. For example, a 6-byte
+            // string skips 2 more.
             int count = (4 - (int)(byteCount % 4)) % 4;
             reader.ReadBytes(count);
         }
