@@ -29,8 +29,8 @@ internal sealed class RecordReader9 : HeaderReaderBase2
     /// <returns>A string</returns>
     internal static string ReadUnicodeString(byte[] buffer, int start, int length)
     {
-        // If no terminator is found the whole length is decoded; the bound is clipped so x + 1
-        // stays inside the buffer.
+        // If no terminator is found the whole length is decoded, cut at the end of the buffer;
+        // the loop bound is clipped so x + 1 stays inside the buffer.
         start = System.Math.Min(start, buffer.Length);
         var index = System.Math.Min(start + length, buffer.Length);
 
