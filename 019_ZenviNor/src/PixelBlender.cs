@@ -1016,16 +1016,16 @@ internal sealed partial class PixelBlender
                 byte[] red = currentChannels[1].GetData();
                 byte[] green = currentChannels[2].GetData();
                 byte[] blue = currentChannels[3].GetData();
-                int last = region.Left + region.Bottom * this.source.GetDpiX();
-                // The end index is limited to the channel buffer length. This keeps a region that
-                // reaches the bottom from writing past the buffer.
-                if (last > this.source.GetDpiX() * this.source.GetDpiY())
-                {
-                    last = this.source.GetDpiX() * this.source.GetDpiY();
-                }
-
                 // GetDpiX takes the source's lock, so it is read once rather than for every pixel.
                 int sourceWidth = this.source.GetDpiX();
+                int last = region.Left + region.Bottom * sourceWidth;
+                // The end index is limited to the channel buffer length. This keeps a region that
+                // reaches the bottom from writing past the buffer.
+                if (last > sourceWidth * this.source.GetDpiY())
+                {
+                    last = sourceWidth * this.source.GetDpiY();
+                }
+
                 for (int y = region.Top; y < region.Bottom; y++)
                 {
                     for (int x = region.Left; x < region.Right; x++)
