@@ -53,9 +53,10 @@ internal sealed class RawImageReader : ImageLoaderBase2
                     // Each sample is a little-endian 16-bit value, low byte first, scaled by gamma
                     // and shifted by ratio. For example, bytes 0x34,0x12 give 0x1234 = 4660 before
                     // scaling.
-                    var pt = eeft.GetDepth() == 0
-                        ? (int)((((u[uni + 1] << 8) + (u[uni])) * eeft.GetGamma()) + eeft.GetRatio())
-                        : (int)((BitConverter.ToInt16(u, uni) * eeft.GetGamma()) + eeft.GetRatio());
+                    var sample = eeft.GetDepth() == 0
+                        ? (u[uni + 1] << 8) + (u[uni])
+                        : BitConverter.ToInt16(u, uni);
+                    var pt = (int)((sample * eeft.GetGamma()) + eeft.GetRatio());
                     if (formatCode == 0)
                     {
                         // Format 0 stores inverted intensities, so the value is flipped within the
