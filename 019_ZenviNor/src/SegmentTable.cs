@@ -76,27 +76,24 @@ internal sealed class SegmentTable
         // A null items array stays null, as GetByteSize and WriteTo allow it.
         var len = this.items == null ? 0 : this.items.Length;
         var clrs = new SizeInfo2[len];
-        SizeInfo2 lead = null;
-        if (this.leadingItem != null)
-        {
-            lead = new SizeInfo2();
-            lead.SetWidth(this.leadingItem.GetWidth());
-            lead.SetHeight(this.leadingItem.GetHeight());
-        }
         var result = new SegmentTable()
         {
-            leadingItem = lead,
+            leadingItem = this.leadingItem == null ? null : CopyItem(this.leadingItem),
             items = this.items == null ? null : clrs
         };
         for (int i = 0; i < len; i++)
         {
-            var source = this.items[i];
-            var copy = new SizeInfo2();
-            copy.SetWidth(source.GetWidth());
-            copy.SetHeight(source.GetHeight());
-            clrs[i] = copy;
+            clrs[i] = CopyItem(this.items[i]);
         }
         return result;
+    }
+
+    private static SizeInfo2 CopyItem(SizeInfo2 source)
+    {
+        var copy = new SizeInfo2();
+        copy.SetWidth(source.GetWidth());
+        copy.SetHeight(source.GetHeight());
+        return copy;
     }
 
     internal void WriteTo(StreamContainer stream)
