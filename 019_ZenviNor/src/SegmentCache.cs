@@ -82,27 +82,26 @@ internal sealed class SegmentCache : ArrayDataRecord, IEventSink, IPushable, ISt
 		}
 	}
 
-	void IStateApplier.ApplyState(object sender, PayloadEventArgs2 args)
+	private void MarkDirty()
 	{
 		lock (syncRoot)
 		{
 			dirty = true;
 		}
+	}
+
+	void IStateApplier.ApplyState(object sender, PayloadEventArgs2 args)
+	{
+		MarkDirty();
 	}
 
 	void IPushable.Push(object item)
 	{
-		lock (syncRoot)
-		{
-			dirty = true;
-		}
+		MarkDirty();
 	}
 
 	void IEventSink.Publish(object sender, PayloadEventArgs2 args)
 	{
-		lock (syncRoot)
-		{
-			dirty = true;
-		}
+		MarkDirty();
 	}
 }
