@@ -299,13 +299,13 @@ internal sealed class SplineCurve2 : SplineHelper
         {
             array4[j] = (array3[j] + array[j]) / 2.0;
         }
-        double num5 = Math.Sqrt(Math.Pow(array3[0] - array[0], 2.0) + Math.Pow(array3[1] - array[1], 2.0));
         // Length of the median from the middle point in plan. A zero median, as with three evenly
         // spaced points on a line in plan, falls back to the direction of the chord from the first
         // to the last point.
         double num6 = Math.Sqrt(Math.Pow(array2[0] - array4[0], 2.0) + Math.Pow(array2[1] - array4[1], 2.0));
         if (num6 == 0.0)
         {
+            double num5 = Math.Sqrt(Math.Pow(array3[0] - array[0], 2.0) + Math.Pow(array3[1] - array[1], 2.0));
             cos = (array3[0] - array[0]) / num5;
             sin = (array[1] - array3[1]) / num5;
             return true;
