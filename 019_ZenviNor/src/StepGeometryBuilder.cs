@@ -55,9 +55,9 @@ internal sealed class StepGeometryBuilder
 
     private static StepOrientedEdge CreateOrientedEdge(StepEdgeCurve edge)
     {
-        // The same edge is reused with its orientation flag set to false. The loop direction is
-        // therefore taken opposite to the edge's own start-to-end sense.
-        return new StepOrientedEdge(string.Empty, edge.EdgeStart, edge.EdgeEnd, edge, false);
+        // The same edge is reused with its orientation flag set to true. The loop direction is
+        // therefore taken along the edge's own start-to-end sense.
+        return new StepOrientedEdge(string.Empty, edge.EdgeStart, edge.EdgeEnd, edge, true);
     }
 
     private static StepEdgeLoop CreateEdgeLoop(List<StepOrientedEdge> edges)
@@ -257,7 +257,7 @@ internal sealed class StepGeometryBuilder
         Vector3D2 second = points[1];
         Vector3D2 first = second - points[0];
         Vector3D2 next = points[2] - second;
-        if (ReferenceEquals(first, Vector3D2.Zero) || ReferenceEquals(next, Vector3D2.Zero))
+        if (Equals(first, Vector3D2.Zero) || Equals(next, Vector3D2.Zero))
         {
             return null;
         }
