@@ -48,10 +48,12 @@ internal sealed class StepParser
 		List<SourceKey> list = new List<SourceKey>();
 		// Reads header entries until the section-closing keyword, which is then consumed by
 		// expectKeyword.
+		expectRead();
 		while (getToken().CreateHandle() == StepTokenKind.Keyword && ((KeywordToken)getToken()).GetText() != ResourceStrings2.GetString(-923320121))
 		{
 			SourceKey generalPurpose = getGeneralPurpose();
 			list.Add(generalPurpose);
+			expectRead();
 		}
 		expectKeyword(ResourceStrings2.GetString(-923320121));
 		return new ShapeCollectionKey(beginLine, beginColumn, list);
@@ -173,10 +175,12 @@ internal sealed class StepParser
 		expectKeyword(ResourceStrings2.GetString(-923465139));
 		List<GroupKey> list = new List<GroupKey>();
 		// Data entries continue while the current token is an entity instance name such as #12.
+		expectRead();
 		while (getToken().CreateHandle() == StepTokenKind.EntityInstance)
 		{
 			GroupKey entityInstanceList = getEntityInstanceList();
 			list.Add(entityInstanceList);
+			expectRead();
 		}
 		expectKeyword(ResourceStrings2.GetString(-923320121));
 		return new ShapeGroup2(beginLine, beginColumn, list);
