@@ -14,16 +14,16 @@ internal sealed class StlBounds
         double minX = float.MaxValue, minY = float.MaxValue, minZ = float.MaxValue;
         double maxX = float.MinValue, maxY = float.MinValue, maxZ = float.MinValue;
 
-        // Only Vertex1 of each facet is measured; the other two vertices do not widen the bounds.
+        // All three vertices of each facet are measured and widen the bounds.
         foreach (TriangularFacet facet in image.Entities)
         {
-            minX = Math.Min(minX, facet.Vertex1.X);
-            minY = Math.Min(minY, facet.Vertex1.Y);
-            minZ = Math.Min(minZ, facet.Vertex1.Z);
+            minX = Math.Min(minX, Math.Min(facet.Vertex1.X, Math.Min(facet.Vertex2.X, facet.Vertex3.X)));
+            minY = Math.Min(minY, Math.Min(facet.Vertex1.Y, Math.Min(facet.Vertex2.Y, facet.Vertex3.Y)));
+            minZ = Math.Min(minZ, Math.Min(facet.Vertex1.Z, Math.Min(facet.Vertex2.Z, facet.Vertex3.Z)));
 
-            maxX = Math.Max(maxX, facet.Vertex1.X);
-            maxY = Math.Max(maxY, facet.Vertex1.Y);
-            maxZ = Math.Max(maxZ, facet.Vertex1.Z);
+            maxX = Math.Max(maxX, Math.Max(facet.Vertex1.X, Math.Max(facet.Vertex2.X, facet.Vertex3.X)));
+            maxY = Math.Max(maxY, Math.Max(facet.Vertex1.Y, Math.Max(facet.Vertex2.Y, facet.Vertex3.Y)));
+            maxZ = Math.Max(maxZ, Math.Max(facet.Vertex1.Z, Math.Max(facet.Vertex2.Z, facet.Vertex3.Z)));
         }
        
         minimum = new Point3D(minX, minY, minZ);
