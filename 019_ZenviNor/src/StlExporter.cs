@@ -226,9 +226,10 @@ internal sealed class StlExporter : VisualNode
                                             VertexDataUnit vertex2 = new VertexDataUnit((float) triangles[index3 - 1].GetX(), (float) triangles[index3 - 1].GetY(), (float) triangles[index3 - 1].GetZ());
                                             VertexDataUnit vertex3 = new VertexDataUnit((float) triangles[index3].GetX(), (float) triangles[index3].GetY(), (float) triangles[index3].GetZ());
                                             // Every facet in the bucket takes the link of the
-                                            // first index as its normal. NormalizeScale later
+                                            // first index as its normal, or a zero normal when the
+                                            // record has no links. NormalizeScale later
                                             // overwrites all normals anyway.
-                                            NormalDataUnit normal = new NormalDataUnit(record.Links[bucket.indices[0]].cakg, record.Links[bucket.indices[0]].cakh, record.Links[bucket.indices[0]].caki);
+                                            NormalDataUnit normal = record.HasLinks() ? new NormalDataUnit(record.Links[bucket.indices[0]].cakg, record.Links[bucket.indices[0]].cakh, record.Links[bucket.indices[0]].caki) : new NormalDataUnit(0.0f, 0.0f, 0.0f);
                                             TriangularFacet triangularFacet = new TriangularFacet()
                                             {
                                                 Vertex1 = vertex1,
@@ -371,6 +372,8 @@ internal sealed class StlExporter : VisualNode
             // through the model matrix.
             bool bPreferTriangles = this.IsIdentity(this.indexState.GetPrimaryModel());
             float savedPenWidth = this.penWidth;
+            if (pen != null && pen.GetWidth() > 0f)
+                this.penWidth = pen.GetWidth();
             if (this.indexState.GetSecondIndex() != -1 || this.indexState.GetFirstIndex() != -1)
             {
                 List<Vector3D2[]> edges = (List<Vector3D2[]>) null;
@@ -419,8 +422,8 @@ internal sealed class StlExporter : VisualNode
                             this.AddLineSegment(start, end, (PenSettings) null);
                     }
                 }
-                // Fewer than 3 gathered edges cannot form an area, and they are neither filled nor
-                // drawn.
+                // Fewer than 3 gathered edges cannot form an area, so they are drawn as line boxes
+                // instead of being filled.
                 if (edges != null && edges.Count >= 3)
                 {
                     if (this.IsPlanar(edges))
@@ -461,6 +464,11 @@ internal sealed class StlExporter : VisualNode
                         foreach (Vector3D2[] edge in edges)
                             this.AddLineSegment(edge[0], edge[1], (PenSettings) null);
                     }
+                }
+                else if (edges != null)
+                {
+                    foreach (Vector3D2[] edge in edges)
+                        this.AddLineSegment(edge[0], edge[1], (PenSettings) null);
                 }
             }
             this.penWidth = savedPenWidth;
@@ -850,11 +858,11 @@ internal sealed class StlExporter : VisualNode
             {
                 for (; val1 > num; val1 /= num1)
                 {
+                    HashSet<VertexDataUnit> scaledVertices = new HashSet<VertexDataUnit>(ReferenceIdentityComparer<VertexDataUnit>.Instance);
                     foreach (TriangularFacet facet in this.Facets)
                     {
-                        // Vertices are changed in place through the facet's own objects. If
-                        // vertices are shared between facets, they get divided more than once per
-                        // pass.
+                        // Vertices are changed in place through the facet's own objects. Vertices
+                        // shared between facets are divided only once per pass.
                         foreach (VertexDataUnit vertexDataUnit in new List<VertexDataUnit>()
                         {
                             facet.Vertex1,
@@ -862,6 +870,8 @@ internal sealed class StlExporter : VisualNode
                             facet.Vertex3
                         })
                         {
+                            if (!scaledVertices.Add(vertexDataUnit))
+                                continue;
                             vertexDataUnit.SetX(vertexDataUnit.X / num1);
                             vertexDataUnit.SetY(vertexDataUnit.Y / num1);
                             vertexDataUnit.SetZ(vertexDataUnit.Z / num1);
