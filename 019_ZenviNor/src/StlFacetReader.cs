@@ -443,9 +443,9 @@ internal sealed class StlFacetReader : ZenviNor.DisposableObject, IStlInterprete
         var result = new ColorDataUnit
         {
             UseColor = true,
-            Blue = (byte)(valid == 1 ? GetDefaultRed() : blue),
+            Blue = (byte)(valid == 1 ? GetDefaultBlue() : blue),
             Green = valid == 1 ? GetDefaultGreen() : (byte)green,
-            Red = valid == 1 ? GetDefaultBlue() : (byte)red,
+            Red = valid == 1 ? GetDefaultRed() : (byte)red,
         };
 
         color = result;
@@ -612,12 +612,12 @@ internal sealed class StlFacetReader : ZenviNor.DisposableObject, IStlInterprete
             SetStreamLength(length);
         }
 
-        if (GetStreamLength() < GetHeaderSize() + GetFacetCountSize() + GetFacetCount() * GetFacetSize())
+        if (GetStreamLength() < GetHeaderSize() + GetFacetCountSize() + (long)GetFacetCount() * GetFacetSize())
         {
             return false;
         }
 
-        if (GetStreamLength() > GetHeaderSize() + GetFacetCountSize() + (GetFacetCount() + 1) * GetFacetSize())
+        if (GetStreamLength() > GetHeaderSize() + GetFacetCountSize() + ((long)GetFacetCount() + 1) * GetFacetSize())
         {
             return false;
         }
