@@ -340,10 +340,20 @@ internal sealed class StpImageRenderer : ImageRenderer
             Vector3F p0 = new Vector3F((float) points[0].GetX(), (float) points[0].GetY(), (float) points[0].GetZ());
             Vector3F p1 = new Vector3F((float) points[1].GetX(), (float) points[1].GetY(), (float) points[1].GetZ());
             Vector3F p2 = new Vector3F((float) points[2].GetX(), (float) points[2].GetY(), (float) points[2].GetZ());
-            // One flat normal per face comes from its first three points; collinear first points
-            // give a zero cross product to normalize.
+            // One flat normal per face comes from all of its points, so collinear first points
+            // still give a usable direction; the first three points are used only as a fallback.
             Vector3F cross = Vector3F.Cross(p1 - p0, p2 - p0);
-            Vector3F normal = cross.Normalize();
+            double nx = 0.0, ny = 0.0, nz = 0.0;
+            for (int i = 0; i < points.Count; ++i)
+            {
+              Point3D a = points[i];
+              Point3D b = points[(i + 1) % points.Count];
+              nx += (a.GetY() - b.GetY()) * (a.GetZ() + b.GetZ());
+              ny += (a.GetZ() - b.GetZ()) * (a.GetX() + b.GetX());
+              nz += (a.GetX() - b.GetX()) * (a.GetY() + b.GetY());
+            }
+            double length = Math.Sqrt(nx * nx + ny * ny + nz * nz);
+            Vector3F normal = length > 0.0 ? new Vector3F((float) (nx / length), (float) (ny / length), (float) (nz / length)) : cross.Normalize();
             IndexBuffer indices = new IndexBuffer(points.Count);
             foreach (Point3D point in points)
             {
