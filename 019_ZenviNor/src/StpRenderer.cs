@@ -194,10 +194,9 @@ internal sealed partial class StpRenderer : RasterizationContextBase
 
         switch (renderMode)
         {
-            case RenderMode3D.Wireframe:
-                // CreateSolid returns an empty group when renderMode is Wireframe. It checks
-                // renderMode, which is assigned just above, so the wireframe case always gets an
-                // empty drawing.
+            case RenderMode3D.Solid:
+                // Plain solid mode builds the faces without edges. Wireframe falls to the default
+                // branch and gets an empty drawing.
                 cpri = CreateSolid(false);
                 break;
             case RenderMode3D.SolidWithEdges:
