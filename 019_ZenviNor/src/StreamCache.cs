@@ -37,7 +37,7 @@ internal static partial class StreamCache {
         long total = 0L;
         lock (streams) {
             foreach (StreamCache.CacheStream stream in streams) {
-                // A stream whose inner stream was swapped out is only logged here; its tracked
+                // A stream whose inner stream was disposed is only logged here; its tracked
                 // length is still counted.
                 if (stream.IsInnerDisposed()) {
                     MessageBus.Dispatch(ResourceStrings2.GetString(-923697505), LogLevel.Error, System.Array.Empty<object>());
@@ -311,6 +311,7 @@ internal static partial class StreamCache {
         public void Replace(System.IO.Stream stream, StreamCache.StorageKind storageKind) {
             DisposeInner();
             inner = stream;
+            innerDisposed = false;
             kind = storageKind;
         }
         /// <summary>
@@ -358,6 +359,13 @@ internal static partial class StreamCache {
         private void DisposeInner() {
             inner.Dispose();
             innerDisposed = true;
+        }
+        protected override void Dispose(bool disposing) {
+            if (disposing && !innerDisposed) {
+                DisposeInner();
+                StreamCache.Unregister(this);
+            }
+            base.Dispose(disposing);
         }
     }
 }
