@@ -14,6 +14,11 @@ internal sealed class StreamCommandReader : LazyFilterConverter
     /// </summary>
     private StringBuilder textBuffer;
     
+    /// <summary>
+    /// Keeps partial multi-byte sequences between binary text tokens.
+    /// </summary>
+    private readonly Decoder binaryDecoder = Encoding.UTF8.GetDecoder();
+    
     private StringBuilder GetTextBuffer()
     {
         return textBuffer;
@@ -100,6 +105,7 @@ internal sealed class StreamCommandReader : LazyFilterConverter
                 }
                 this.Current().AddObject(new PltTextPlotObject(this.GetTextBuffer().ToString()));
                 this.SetTextBuffer(null);
+                binaryDecoder.Reset();
                 return false;
             case BlendMode.LabelOpcode:
                 // This behaves the same as Instruction: close the current object and open a new
@@ -120,6 +126,7 @@ internal sealed class StreamCommandReader : LazyFilterConverter
                 {
                     this.Current().AddObject(new PltTextPlotObject(this.GetTextBuffer().ToString()));
                     this.SetTextBuffer(null);
+                    binaryDecoder.Reset();
                 }
                 return false;
             case BlendMode.Binary:
@@ -132,8 +139,11 @@ internal sealed class StreamCommandReader : LazyFilterConverter
                 {
                     return false;
                 }
-                // Each byte is decoded separately, the same way as for ASCII7 tokens.
-                this.GetTextBuffer().Append(System.Text.Encoding.UTF8.GetString(new byte[] { binaryValue.awdp() }));
+                // Bytes go through a stateful decoder so multi-byte sequences join across tokens.
+                byte[] binaryBytes = new byte[] { binaryValue.awdp() };
+                char[] binaryChars = new char[binaryDecoder.GetCharCount(binaryBytes, 0, 1)];
+                int binaryCount = binaryDecoder.GetChars(binaryBytes, 0, 1, binaryChars, 0);
+                this.GetTextBuffer().Append(binaryChars, 0, binaryCount);
                 return false;
             case BlendMode.LabelCharacterSet:
                 if ((this.Current() == null))
