@@ -44,6 +44,6 @@ internal sealed class StreamCopier2
     public static void CopyStream(StreamContainer a, StreamContainer b)
     {
         // Copies from the source's current position to the destination's current position.
-        StreamCopier2.CopyRange(a, a.Position, a.Length, b, b.Position);
+        StreamCopier2.CopyRange(a, a.Position, a.Length - a.Position, b, b.Position);
     }
 }
