@@ -83,9 +83,13 @@ internal sealed class StreamFileLoader : PluginLoaderBase {
 				// or at '-' right after a digit. A second ESC is pushed back so the next call can
 				// begin there.
 				var finished=false;
-				while(!finished && code!=-1)
+				while(!finished)
 				{
 					code=stream.ReadByte();
+					if(code==-1)
+					{
+						return true;
+					}
 					sequence.Append((char)code);
 					if((code>63 && code<95) || (code==45 && sequence.Length>1 && char.IsDigit(sequence[sequence.Length-2])))
 					{
