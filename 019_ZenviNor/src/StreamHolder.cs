@@ -28,11 +28,17 @@ internal abstract class StreamHolder
 
 	internal void Save(DocumentFile file)
 	{
-		WriteItem(file);
-		// A stream passed in by the caller is left open after saving; only an owned one is closed.
-		if (ownsStream && stream != null)
+		try
 		{
-			stream.Close();
+			WriteItem(file);
+		}
+		finally
+		{
+			// A stream passed in by the caller is left open after saving; only an owned one is closed.
+			if (ownsStream && stream != null)
+			{
+				stream.Close();
+			}
 		}
 	}
 }
