@@ -9,9 +9,13 @@ internal sealed class StreamReadSource : qis
     /// <returns>The read array.</returns>
     protected override euh ReadStreamResult()
     {
-                // A single Read call may return fewer bytes than the buffer holds, and the count
-                // actually read is what gets reported.
-                int bytesRead = dccd().Read(dccb(), 0, dccb().Length);
+                // A single Read call may return fewer bytes than the buffer holds, so reading repeats
+                // until the buffer is full or the stream ends. The count actually read is what gets
+                // reported.
+                int bytesRead = 0;
+                int n;
+                while (bytesRead < dccb().Length && (n = dccd().Read(dccb(), bytesRead, dccb().Length - bytesRead)) > 0)
+                    bytesRead += n;
                 var result = new euh();
                 // The result is always marked done, so no further read follows.
                 result.benn = true;
