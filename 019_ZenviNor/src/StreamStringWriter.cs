@@ -19,9 +19,8 @@ internal sealed class StreamStringWriter
 
     internal void WriteField(string value, bool writeComma)
     {
-        // The value is wrapped in single quotes as it stands; a quote inside the value is not
-        // escaped.
-        this.WriteString("'" + value + "'");
+        // The value is wrapped in single quotes; a quote inside the value is written doubled.
+        this.WriteString("'" + value?.Replace("'", "''") + "'");
 
         WriteSeparator(writeComma);
     }
