@@ -21,7 +21,7 @@ internal sealed class StreamTextUtils
     long length = source.Length;
     byte[] buffer = new byte[1048576];
     long remaining = length;
-    int offset = 0;
+    long offset = 0;
     source.Position = 0L;
     while (remaining > 0L)
     {
@@ -154,10 +154,10 @@ internal sealed class StreamTextUtils
     long position = stream.Position;
     try
     {
-      StreamTextUtils.ReadUntilAny(stream, markers, false, encoding);
-      // Reaching the end of the stream is read as no marker found, so a marker that ends exactly
-      // at the end also gives false.
-      return stream.Position != stream.Length;
+      string text = StreamTextUtils.ReadUntilAny(stream, markers, true, encoding);
+      // With the marker kept, the text ends with a marker only when one was found, including one
+      // that ends exactly at the end of the stream.
+      return markers.Any(marker => text.EndsWith(marker, StringComparison.InvariantCulture));
     }
     finally
     {
