@@ -24,12 +24,16 @@ internal sealed class StridedByteCopier : kzq
         int targetOffset,
         int targetStride)
     {
-            // The offsets and strides are not used; one byte in every three is copied from the
-            // start of the source, so the target needs a third of the source length, rounded up.
-            int targetIndex = 0;
-            for (int sourceIndex = 0; sourceIndex < source.Length; sourceIndex += 3)
+            // For each row, the first byte of every three-byte source pixel is copied to the
+            // target row, honouring the offsets and strides of both arrays.
+            for (int row = 0; row < nrows; row++)
             {
-                target[targetIndex++] = source[sourceIndex];
+                int sourceIndex = sourceOffset + row * sourceStride;
+                int targetIndex = targetOffset + row * targetStride;
+                for (int x = 0; x < rowWidth; x++, sourceIndex += 3)
+                {
+                    target[targetIndex++] = source[sourceIndex];
+                }
             }
     }
 }
