@@ -54,8 +54,7 @@ internal sealed class StringListTableRecord : TreeNode9
                 strings.Add(str);
             }
 
-            if (strings.Count > 0)
-                this.GetGroups().Add(strings);
+            this.GetGroups().Add(strings);
         }
     }
 
