@@ -40,7 +40,7 @@ internal sealed class StringTableBlock : StringTableBase, IAttributeHolder, IBin
             this.strings.Add(text.GetChecksum(), text.ToText());
         }
 
-        int padding = (int)(reader.BaseStream.Position - start) % 4;
+        int padding = (4 - (int)((reader.BaseStream.Position - start) % 4)) % 4;
         if (padding > 0)
         {
             for (int i = 0; i < padding; i++)
@@ -52,6 +52,7 @@ internal sealed class StringTableBlock : StringTableBase, IAttributeHolder, IBin
 
     public void Save(BinaryWriter writer)
     {
+        long start = writer.BaseStream.Position;
         writer.Write(this.strings.Count);
         foreach (KeyValuePair<uint, string> entry in this.strings)
         {
@@ -63,6 +64,12 @@ internal sealed class StringTableBlock : StringTableBase, IAttributeHolder, IBin
             }
 
             writer.Write(Encoding.GetEncoding(this.codePage).GetBytes(value));
+        }
+
+        int padding = (4 - (int)((writer.BaseStream.Position - start) % 4)) % 4;
+        for (int i = 0; i < padding; i++)
+        {
+            writer.Write((byte)0);
         }
     }
 }
