@@ -217,11 +217,11 @@ internal sealed class StringValue2 : TypedValue, ITransformProvider, IVectorMath
     }
 
     /// <summary>
-    /// Uses the array identity, not its contents, so two equal strings can hash differently.
+    /// Uses the text contents, so two equal strings hash the same.
     /// </summary>
     public override int GetHashCode()
     {
-        return chars.GetHashCode();
+        return GetText().GetHashCode();
     }
 
     internal string GetText()
