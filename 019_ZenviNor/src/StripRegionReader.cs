@@ -254,7 +254,7 @@ internal sealed class StripRegionReader : TiffRasterDecoder
                 
                 if (dx == 0 && dy == lastByteIndex)
                 {
-                    dz = Math.Min(stripRows[ds + 1] - dr, l);
+                    dz = Math.Min(stripRows[ds + 1] - dr, s - dr);
                     ea = true;
                 }
                 
