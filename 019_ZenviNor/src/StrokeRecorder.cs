@@ -225,7 +225,7 @@ internal sealed class StrokeRecorder : NamedEntityBase
         // If the callback throws, the tracked brush is not restored.
         reader();
 
-        if (replacementColor != null)
+        if (replacementColor != null && brush != null)
             ApplyBrush(brush);
     }
 
