@@ -418,7 +418,8 @@ internal sealed class TiffImageHeader
 	{
 		if (photometric == PhotometricKind.WhiteIsZero || photometric == PhotometricKind.BlackIsZero)
 		{
-			if (bitsPerSample[0] == 0 && (compression == ImageCompression.None || compression == ImageCompression.Rle || compression == ImageCompression.Ccitt3 || compression == ImageCompression.Ccitt4 || compression == ImageCompression.Lzw || compression == ImageCompression.PackBits))
+			// A first bits-per-sample value of 0 means the tag is absent, which TIFF reads as 1.
+			if ((bitsPerSample[0] == 1 || bitsPerSample[0] == 0) && (compression == ImageCompression.None || compression == ImageCompression.Rle || compression == ImageCompression.Ccitt3 || compression == ImageCompression.Ccitt4 || compression == ImageCompression.Lzw || compression == ImageCompression.PackBits))
 			{
 				return true;
 			}
