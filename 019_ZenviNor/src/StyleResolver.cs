@@ -249,8 +249,10 @@ internal sealed class StyleResolver : IDrawingSession
             else
             {
                 // The lock flag is set on this table before recursing into the parent's value.
+                // For the two self-parented pseudo kinds, the lookup drops the pseudo so it reads
+                // the element's plain value.
                 table.SetLocked(index, true);
-                result = GetComputedValue(parent, pseudo, index);
+                result = ((pseudo == null || !pseudo.Equals(StyleCatalog.Primitives2.fkdu.BuildName())) && (pseudo == null || !pseudo.Equals(StyleCatalog.Primitives2.fkdt.BuildName())) ? GetComputedValue(parent, pseudo, index) : GetComputedValue(parent, null, index));
             }
         }
         else if ((object)result == (object)StyleCatalog.Primitives2.fjrq)
@@ -496,7 +498,7 @@ internal sealed class StyleResolver : IDrawingSession
         if (attributes != null)
         {
             // attributeEntries stays null when the element has no attributes. The loop further
-            // down reads it without a null check, so the element is expected to have attributes.
+            // down skips it in that case.
             attributeEntries = (EntryCollection10)attributes.Resolve(element, pseudo);
         }
         EntryCollection10 inlineEntries = (EntryCollection10)store.GetOwner();
@@ -536,7 +538,7 @@ internal sealed class StyleResolver : IDrawingSession
         }
         // Only flagged attribute entries are copied here, and they are marked as important. They
         // still lose to important sheet rules applied after them.
-        for (int k = 0; k < attributeEntries.GetCount(); k++)
+        for (int k = 0; attributeEntries != null && k < attributeEntries.GetCount(); k++)
         {
             if (attributeEntries.IsFlaggedAt(k))
             {
@@ -902,7 +904,7 @@ internal sealed class StyleResolver : IDrawingSession
                 }
             }
         }
-        for (IDocumentNode2 child = element.FirstChild(); child != null; child = child.PreviousSibling())
+        for (IDocumentNode2 child = element.FirstChild(); child != null; child = child.NextSibling())
         {
             if (child.GetStyle() == NodeKind.Element)
             {
