@@ -58,7 +58,8 @@ internal sealed class StyleTextConverter : EnumConverterBase<StyleKind2>
             return true;
         }
 
-        // An unknown text throws instead of returning false.
-        throw new ArgumentException(ResourceStrings2.GetString(-923431729));
+        // An unknown text returns false.
+        value = default(StyleKind2);
+        return false;
     }
 }
