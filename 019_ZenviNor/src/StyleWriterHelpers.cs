@@ -3,6 +3,7 @@ internal static class StyleWriterHelpers
 	internal static bool WriteTextRuns(AttributeWriter2 writer, ExportContext context, ShapeGroup shape, Transform2 transform)
 	{
 		TextLineCollector collector = new TextLineCollector();
+		bool started = false;
 		foreach (string item in collector.CollectLines(shape, transform))
 		{
 			// An empty line, or a line equal to "Shape", stops the export and returns false.
@@ -11,7 +12,12 @@ internal static class StyleWriterHelpers
 			{
 				return false;
 			}
+			if (started)
+			{
+				writer.WriteEndElement();
+			}
 			writer.WriteStartElement("Shape");
+			started = true;
 			if (shape.GetExtendedData() != null)
 			{
 				foreach (LabelPair pair in shape.GetExtendedData())
