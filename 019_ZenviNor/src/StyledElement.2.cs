@@ -126,11 +126,11 @@ internal struct CompactFlags
 	}
 	public uint ReadBits26To31()
 	{
-		return (bits & 0x3C000000) >> 26;
+		return (bits & 0xFC000000) >> 26;
 	}
 	public void WriteBits26To31(uint value)
 	{
-		bits = (uint)((bits & 0xC3FFFFFF) | ((value << 26) & 0x3C000000));
+		bits = (uint)((bits & 0x03FFFFFF) | ((value << 26) & 0xFC000000));
 	}
 	/// <summary>
 	/// Consumes exactly 4 bytes. The return value is a copy of the struct.
