@@ -210,12 +210,12 @@ internal sealed class StyledShape : SerializableParameterBase
 
         map.Add(new TextValueKey(this.codesKey), new ArrayValue(items));
 
-        // Each child is stored as its own property map. A null child element would throw here, and
-        // Load can leave such nulls behind.
+        // Each child is stored as its own property map. A null child element, which Load can leave
+        // behind, is stored as a null entry.
         items = new TypedValue[GetChildren().Length];
         for (int i = 0; i < GetChildren().Length; i++)
         {
-            items[i] = GetChildren()[i].GetProperties();
+            items[i] = GetChildren()[i]?.GetProperties();
         }
 
         map.Add(new TextValueKey(this.childrenKey), new ArrayValue(items));
