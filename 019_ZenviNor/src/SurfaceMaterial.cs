@@ -32,9 +32,9 @@ public abstract class SurfaceMaterial
 			}
 		case LightingModel.BlinnPhong:
 			{
-				// The half vector is built from lightDirection minus viewDirection, so the sign
+				// The half vector is built from lightDirection plus viewDirection, so the sign
 				// convention of viewDirection matters here.
-				Vector33 b = lightDirection - viewDirection;
+				Vector33 b = lightDirection + viewDirection;
 				Vector33 v2 = b.SafeNormalized();
 				specular = surface.specularColor * light.Control * (float)Math.Pow(Math.Max(Vector33.Dot(normal, v2), 0f), light.Weight);
 				break;
@@ -64,7 +64,7 @@ public abstract class SurfaceMaterial
 		}
 		case LightingModel.BlinnPhong:
 		{
-			Vector33 b = lightDirection - viewDirection;
+			Vector33 b = lightDirection + viewDirection;
 			Vector33 v2 = b.SafeNormalized();
 			specular = surface.specularColor * lightColor * (float)Math.Pow(Math.Max(Vector33.Dot(normal, v2), 0f), 32.0);
 			break;
