@@ -1107,8 +1107,10 @@ internal sealed class SvgElementRenderer
                     foreach (DictionaryEntry entry in definition.GetChildren())
                     {
                         ConfigNode2 child = (ConfigNode2)entry.Value;
+                        Hashtable savedAttributes = null;
                         if (relativeUnits && shapeNames.Contains(child.GetName()))
                         {
+                            savedAttributes = child.GetAttributes();
                             this.ScaleRelativeAttributes(ref child, elementBounds);
                         }
                         string childName = child.GetName();
@@ -1136,6 +1138,10 @@ internal sealed class SvgElementRenderer
                             {
                                 group.AddChild(this.GetShapeFactory().BuildStrokePath(child, boundRect));
                             }
+                        }
+                        if (savedAttributes != null)
+                        {
+                            child.SetAttributes(savedAttributes);
                         }
                     }
                     if (definition.GetAttributes().Contains(ResourceStrings2.GetString(-923336536)))
