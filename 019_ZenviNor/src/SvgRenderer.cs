@@ -39,6 +39,11 @@ internal sealed class SvgRenderer
 			VisitableNode2 childNode = new VisitableNode2();
 			parentNode.AddChild(childNode);
 			PaintState state = new PaintState();
+			string fillName = ResourceStrings2.GetString(-923435927);
+			bool fillInStyle = false;
+			// The fill rule starts as Winding for each element and is changed only by its own
+			// fill rule attribute.
+			group.SetClip(PolygonFillMode.Winding);
 			if (node.GetAttributes().ContainsKey(ResourceStrings2.GetString(-923336536)))
 			{
 				string transformText = node.GetAttributes()[ResourceStrings2.GetString(-923336536)].ToString();
@@ -60,10 +65,19 @@ internal sealed class SvgRenderer
 				for (int index = 0; index < declarations.Length; index++)
 				{
 					string declaration = declarations[index];
-					// A declaration with no colon throws on index 1. The outer catch then skips
-					// the rest of the element, not just this declaration.
-					string attributeName = declaration.Split(new char[] { ':' })[0].Trim();
-					string attributeValue = declaration.Split(new char[] { ':' })[1].Trim();
+					// A declaration with no colon is skipped, and the rest of the element is
+					// still applied.
+					string[] parts = declaration.Split(new char[] { ':' });
+					if (parts.Length < 2)
+					{
+						continue;
+					}
+					string attributeName = parts[0].Trim();
+					string attributeValue = parts[1].Trim();
+					if (attributeName == fillName)
+					{
+						fillInStyle = true;
+					}
 					ApplyAttribute(attributeName, attributeValue, group, node, origin, state, childNode, renderer);
 				}
 			}
@@ -149,7 +163,7 @@ internal sealed class SvgRenderer
 					// input and any other value maps to Flat.
 					switch (state.LineCap)
 					{
-						case 2:
+						case 1:
 							pen.SetPen(ArcStyle.Round);
 							break;
 						case 3:
@@ -159,10 +173,11 @@ internal sealed class SvgRenderer
 							pen.SetPen(ArcStyle.Flat);
 							break;
 					}
-					// The integer cap code is cast straight to LineCap3, so these codes must keep
-					// matching that enum's values.
-					pen.SetStartCap((LineCap3)state.LineCap);
-					pen.SetEndCap((LineCap3)state.LineCap);
+					// The start and end caps are mapped from the parsed cap code: 1 is round, 2 is
+					// square, and any other value is flat.
+					LineCap3 lineCap = state.LineCap == 1 ? LineCap3.Round : (state.LineCap == 2 ? LineCap3.Square : LineCap3.Flat);
+					pen.SetStartCap(lineCap);
+					pen.SetEndCap(lineCap);
 				}
 				if (state.LineJoin != -1)
 				{
@@ -183,9 +198,9 @@ internal sealed class SvgRenderer
 				}
 				group.SetPen(pen);
 			}
-			// Listed element kinds with no fill attribute and no paint set by style default to
-			// solid black.
-			if (!node.GetAttributes().ContainsKey(ResourceStrings2.GetString(-923435927)) && defaultFillElements.Contains(node.GetName()) && group.GetPaint() == null)
+			// Listed element kinds with no fill attribute and no fill set by style default to
+			// solid black, unless opacity cleared the paint above.
+			if (!node.GetAttributes().ContainsKey(fillName) && !fillInStyle && state.Opacity != 0f && state.FillOpacity != 0f && defaultFillElements.Contains(node.GetName()) && group.GetPaint() == null)
 			{
 				group.SetPaint(new SolidFill(ArgbColor3.Black));
 			}
@@ -202,9 +217,6 @@ internal sealed class SvgRenderer
 	{
 		try
 		{
-			// The fill rule is reset to Winding on every attribute, so an even-odd rule survives
-			// only if its attribute is the last one applied.
-			group.SetClip(PolygonFillMode.Winding);
 			// The switch runs on the FNV-1a hash of the name, and each case compares the full name
 			// again so a hash collision cannot pick the wrong branch.
 			uint hash = Fnv1aHasher3.ComputeFnv1aHash(name);
@@ -495,13 +507,15 @@ internal sealed class SvgRenderer
 						if (definitions.ContainsInAnyScope(baseId))
 						{
 							ConfigNode2 baseDefinition = definitions[baseId];
-							for (int index = 0; index < baseDefinition.GetChildren().Count; index++)
+							if (definition.GetChildren().Count == 0)
 							{
-								// Children of the referenced base definition are added into this
-								// definition's own child collection, so the definition is changed
-								// in place. The keys start at 0; the behaviour on a duplicate key
-								// depends on that collection.
-								definition.GetChildren().Add(index, (ConfigNode2)baseDefinition.GetChildren()[index]);
+								for (int index = 0; index < baseDefinition.GetChildren().Count; index++)
+								{
+									// Children of the referenced base definition are added into this
+									// definition's own child collection only when it has none, so the
+									// definition is changed in place once.
+									definition.GetChildren().Add(index, (ConfigNode2)baseDefinition.GetChildren()[index]);
+								}
 							}
 						}
 					}
@@ -511,14 +525,16 @@ internal sealed class SvgRenderer
 						if (((ConfigNode2)definition.GetChildren()[index]).GetName() == ResourceStrings2.GetString(-923432042))
 						{
 							ConfigNode2 stop = (ConfigNode2)definition.GetChildren()[index];
-							ArgbColor3 stopColor = ArgbColor3.FromNativeColor(ParseColor(stop.GetAttributes()[ResourceStrings2.GetString(-922769250)].ToString()));
+							object stopColorValue = stop.GetAttributes()[ResourceStrings2.GetString(-922769250)];
+							ArgbColor3 stopColor = stopColorValue != null ? ArgbColor3.FromNativeColor(ParseColor(stopColorValue.ToString())) : ArgbColor3.Black;
 							if (stop.GetAttributes().ContainsKey(ResourceStrings2.GetString(-922769299)))
 							{
 								float stopOpacity = (float)Convert.ToDecimal(stop.GetAttributes()[ResourceStrings2.GetString(-922769299)].ToString(), CultureInfo.InvariantCulture);
 								stopColor = new ArgbColor3((int)(stopColor.Alpha() * stopOpacity), stopColor.Red2(), stopColor.Green2(), stopColor.Blue2());
 							}
-							string offsetText = stop.GetAttributes()[ResourceStrings2.GetString(-923354051)].ToString();
-							float offset = offsetText.Contains(ResourceStrings2.GetString(-923332447))
+							object offsetValue = stop.GetAttributes()[ResourceStrings2.GetString(-923354051)];
+							string offsetText = offsetValue != null ? offsetValue.ToString() : "0";
+							float offset = offsetValue == null && stops.Count > 0 ? stops[stops.Count - 1].GetScale() : offsetText.Contains(ResourceStrings2.GetString(-923332447))
 								? (float)Convert.ToDecimal(offsetText.Replace(ResourceStrings2.GetString(-923332447), string.Empty), CultureInfo.InvariantCulture) / 100f
 								: (float)Convert.ToDecimal(offsetText, CultureInfo.InvariantCulture);
 							stops.Add(new UnitScaleInfo(stopColor, offset));
@@ -586,7 +602,9 @@ internal sealed class SvgRenderer
 					if (definition.GetAttributes().ContainsKey(ResourceStrings2.GetString(-922769265)))
 					{
 						string baseId = elementRenderer.ExtractId(definition.GetAttributes()[ResourceStrings2.GetString(-922769265)].ToString());
-						if (definitions.ContainsInAnyScope(baseId))
+						// The base stops are copied in only while this definition has none, as for
+						// the linear gradient above.
+						if (definitions.ContainsInAnyScope(baseId) && definition.GetChildren().Count == 0)
 						{
 							ConfigNode2 baseDefinition = definitions[baseId];
 							for (int index = 0; index < baseDefinition.GetChildren().Count; index++)
@@ -640,6 +658,10 @@ internal sealed class SvgRenderer
 									offsets.Add((float)Convert.ToDecimal(stop.GetAttributes()[ResourceStrings2.GetString(-923354051)].ToString(), CultureInfo.InvariantCulture));
 								}
 							}
+							else
+							{
+								offsets.Add(offsets.Count > 0 ? offsets[offsets.Count - 1] : 0f);
+							}
 							if (stop.GetAttributes().ContainsKey(ResourceStrings2.GetString(-922769250)))
 							{
 								stopSettings.palette = ParseColor(stop.GetAttributes()[ResourceStrings2.GetString(-922769250)].ToString());
@@ -651,10 +673,15 @@ internal sealed class SvgRenderer
 							colors.Add(stopSettings);
 						}
 					}
-					// Stops are reversed to match the order the path gradient uses, but the
-					// offsets list is not, so colours and offsets are paired in opposite orders.
-					// Stops without an offset also leave the two lists with different lengths.
+					// Stops are reversed to match the order the path gradient uses, and the
+					// offsets are reversed with them and measured from the outer edge, so each
+					// colour keeps its own offset.
 					colors.Reverse();
+					offsets.Reverse();
+					for (int index = 0; index < offsets.Count; index++)
+					{
+						offsets[index] = 1f - offsets[index];
+					}
 					ShapeGroup clipShape = null;
 					if (node.GetAttributes().ContainsKey(ResourceStrings2.GetString(-922768953)))
 					{
