@@ -82,6 +82,8 @@ internal sealed class SyncQueue<T> : Queue<T>
                 {
                     throw new InvalidOperationException(ResourceStrings2.GetString(-922788196));
                 }
+
+                accessEvent.WaitOne();
             }
 
             if (active)
@@ -92,6 +94,7 @@ internal sealed class SyncQueue<T> : Queue<T>
             }
             else
             {
+                accessEvent.Set();
                 throw new InvalidOperationException(ResourceStrings2.GetString(-922788242));
             }
         }
