@@ -174,13 +174,12 @@ internal sealed class SystemColorConverter
 	}
 
 	/// <summary>
-	/// A value whose top byte is 0x80 and whose low bits are 24 or less is a system colour index.
-	/// Indices 27 to 30 fail that test and so never reach their cases; they and unlisted indices
-	/// fall through to the RGB decode.
+	/// A value whose top byte is 0x80 and whose low bits are 30 or less is a system colour index.
+	/// Unlisted indices fall through to the RGB decode.
 	/// </summary>
 	public static Color2 ColorFromSystemIndex(int value)
 	{
-		if ((int)(value & 0xFF000000u) == int.MinValue && (value & 0xFFFFFF) <= 24)
+		if ((int)(value & 0xFF000000u) == int.MinValue && (value & 0xFFFFFF) <= 30)
 		{
 			switch (value - int.MinValue)
 			{
