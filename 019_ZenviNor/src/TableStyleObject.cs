@@ -141,10 +141,10 @@ internal sealed class TableStyleObject : TableStyleObjectWriter
         foreach (CadTableStyleCell row in this.TableStyle.TableStyleCellList)
         {
             //Handling Text Style Handles
-            long handleSoftPointerManualColumn = Convert.ToInt64(row.CellContent.TextStyleHandle, 16);
+            long handleSoftPointerManualColumn = String.IsNullOrEmpty(row.CellContent.TextStyleHandle) ? 0L : Convert.ToInt64(row.CellContent.TextStyleHandle, 16);
             // Only handles that resolve to a text-style writer are written with their value;
             // anything else becomes an empty placeholder.
-            if (collection.Find(handleSoftPointerManualColumn) is CadTextStyleHandler)
+            if (!String.IsNullOrEmpty(row.CellContent.TextStyleHandle) && collection.Find(handleSoftPointerManualColumn) is CadTextStyleHandler)
             {
                 HandleEntry trackSoftPointerManual = new HandleEntry();
                 trackSoftPointerManual.SetCode(SoftPointerCode);
