@@ -168,9 +168,9 @@ internal sealed class TagNameLookup : ExtractorBase
         // sequences become replacement characters, so they never match the original bytes.
         string text = System.Text.Encoding.UTF8.GetString(name);
         
-        // ToLower uses the current culture, so the lowered bytes can depend on the thread culture,
-        // and their length can differ from the input's.
-        lowered = System.Text.Encoding.UTF8.GetBytes(text.ToLower());
+        // ToLowerInvariant ignores the thread culture, but the lowered bytes' length can still
+        // differ from the input's.
+        lowered = System.Text.Encoding.UTF8.GetBytes(text.ToLowerInvariant());
         
         foreach (System.Collections.Generic.KeyValuePair<OperationCode, byte[]> entry in tagNames)
         {
@@ -225,7 +225,7 @@ internal sealed class TagNameLookup : ExtractorBase
         
         string text = System.Text.Encoding.UTF8.GetString(name);
         
-        lowered = System.Text.Encoding.UTF8.GetBytes(text.ToLower());
+        lowered = System.Text.Encoding.UTF8.GetBytes(text.ToLowerInvariant());
         
         foreach (System.Collections.Generic.KeyValuePair<OperationCode, byte[]> entry in tagNames)
         {
