@@ -87,9 +87,9 @@ internal sealed class TaggedRecord
 			int word = data[position++] | (third << 8) | (second << 16) | (first << 24);
 			sum += word;
 		}
-		first = (position >= length) ? 0 : data[position++];
-		second = (position >= length) ? 0 : data[position++];
-		third = (position >= length) ? 0 : data[position];
+		first = (position >= start + length) ? 0 : data[position++];
+		second = (position >= start + length) ? 0 : data[position++];
+		third = (position >= start + length) ? 0 : data[position];
 		// Up to three leftover bytes fill the high positions of a final word, and its lowest byte
 		// is always zero.
 		int tail = 0 | (third << 8) | (second << 16) | (first << 24);
