@@ -48,9 +48,9 @@ sealed class TempFileManager : IDisposable
         {
             if (useTempFiles)
             {
-                string copy = PathUtility.JoinSegments(new string[] { fontFolder, Path.GetFileName(fileSource.GetPath()) });
-                // An existing copy with the same file name is reused even if it came from a
-                // different source path.
+                string copy = PathUtility.JoinSegments(new string[] { fontFolder, key + Path.GetExtension(fileSource.GetPath()) });
+                // The copy is named by the path key, so an existing copy is reused only for the
+                // same source path.
                 if (!File.Exists(copy)) File.Copy(fileSource.GetPath(), copy, true);
                 loader.LoadFile(copy);
                 loadedFiles.Add(copy);
@@ -78,7 +78,7 @@ sealed class TempFileManager : IDisposable
             if (!File.Exists(path))
             {
                 // CreateNew throws if another process created the file after the Exists check.
-                FileStream stream = new FileStream(path, FileMode.CreateNew); stream.Write(data, 0, data.Length); stream.Flush(); stream.Close();
+                using (FileStream stream = new FileStream(path, FileMode.CreateNew)) { stream.Write(data, 0, data.Length); stream.Flush(); }
                 FileInfo info = new FileInfo(path); info.Attributes = FileAttributes.Temporary;
             }
             loader.LoadFile(path);
