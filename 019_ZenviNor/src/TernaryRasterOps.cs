@@ -65,15 +65,15 @@ internal sealed class TernaryRasterOps
 		}
 		// The float result is truncated by the byte cast. For example, a channel of 200 with alpha
 		// 100 gives 2, and any channel smaller than its alpha gives 0.
-		byte firstRed = (byte)((float)(int)(byte)(first >> 16) / (float)firstAlpha);
-		byte firstGreen = (byte)((float)(int)(byte)(first >> 8) / (float)firstAlpha);
-		byte firstBlue = (byte)((float)(int)(byte)first / (float)firstAlpha);
+		byte firstRed = firstAlpha == 0 ? (byte)0 : (byte)((float)(int)(byte)(first >> 16) / (float)firstAlpha);
+		byte firstGreen = firstAlpha == 0 ? (byte)0 : (byte)((float)(int)(byte)(first >> 8) / (float)firstAlpha);
+		byte firstBlue = firstAlpha == 0 ? (byte)0 : (byte)((float)(int)(byte)first / (float)firstAlpha);
 		// The rebuilt pixel always has alpha 255, so the final AND below always has alpha 255. The
 		// masks keep each shifted channel inside its own byte.
 		first = 0xFF000000u | (uint)(firstRed << 16 & 16711680) | (uint)(firstGreen << 8 & 65280) | (uint)(firstBlue & 255);
-		byte secondRed = (byte)((float)(int)(byte)(second >> 16) / (float)secondAlpha);
-		byte secondGreen = (byte)((float)(int)(byte)(second >> 8) / (float)secondAlpha);
-		byte secondBlue = (byte)((float)(int)(byte)second / (float)secondAlpha);
+		byte secondRed = secondAlpha == 0 ? (byte)0 : (byte)((float)(int)(byte)(second >> 16) / (float)secondAlpha);
+		byte secondGreen = secondAlpha == 0 ? (byte)0 : (byte)((float)(int)(byte)(second >> 8) / (float)secondAlpha);
+		byte secondBlue = secondAlpha == 0 ? (byte)0 : (byte)((float)(int)(byte)second / (float)secondAlpha);
 		second = 0xFF000000u | (uint)(secondRed << 16 & 16711680) | (uint)(secondGreen << 8 & 65280) | (uint)(secondBlue & 255);
 		// Both operands here are opaque, so this AND never yields a partly transparent pixel.
 		return first & second;
