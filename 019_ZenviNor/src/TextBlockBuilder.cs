@@ -289,7 +289,7 @@ internal sealed class TextBlockBuilder
                         if (stackingType == '/')
                         {
                             var fractionLineMatrix = ComputeTransform(renderer, style, currentParameter.GetHeight(), currentParameter.GetMaxValue(), spaceWidth * 1.5f, ascender * 0.44f);
-                            resultList.AddChild(CreateUnderline(renderer, stackFont, fractionLineMatrix, currentColor, stackWidth, upperText[0], true));
+                            resultList.AddChild(CreateUnderline(renderer, stackFont, fractionLineMatrix, currentColor, stackWidth, upperText.Length > 0 ? upperText[0] : (char?)null, true));
                         }
                     }
 
@@ -301,31 +301,78 @@ internal sealed class TextBlockBuilder
                     var lowerTextOffsetX = upperTextWidth + spaceWidth;
 
                     var upperTransformMatrix = ComputeTransform(renderer, style, currentParameter.GetHeight(), currentParameter.GetMaxValue(), spaceWidth, ascender * 0.4f);
-                    resultList.AddChild(CreateBackground(style, renderer, currentParameter.GetWidth(), upperTextWidth, renderer.GetTransform() * upperTransformMatrix));
-                    var upperPath = new PathContext();
-                    upperPath.SetSource(EntityFlags3.TextFill);
-                    upperPath.SetTarget(renderer.GetTransform() * upperTransformMatrix);
-                    upperPath.SetSmoothing(renderer.GetUseAntialiasing() || renderer.Extrusion == ExtrusionMode.Smooth);
-                    resultList.AddChild(TextGeometryHelper.CreateTextPath((CadPageRenderer)renderer, currentTransformEntry, stackFont.GetFont(), upperText, currentParameter.GetWidth(), upperTransformMatrix, true, true, upperPath));
+                    if (useExtentsOnly)
+                    {
+                        if (determineTextSize == false)
+                        {
+                            var outlinePath = new PathContext();
+                            outlinePath.SetSource(EntityFlags3.TextOutline);
+                            outlinePath.SetTarget(renderer.GetTransform() * upperTransformMatrix);
+                            outlinePath.SetSmoothing(renderer.GetUseAntialiasing() || renderer.Extrusion == ExtrusionMode.Smooth);
+
+                            if (useFilledContour)
+                            {
+                                filledContour.AddRange(TextGeometryHelper.GetTextOutlinePaths(renderer, stackFont.GetFont(), upperText, currentParameter.GetWidth(), upperTransformMatrix, true));
+                            }
+                            else
+                            {
+                                contour.AddRange(TextGeometryHelper.GetTextOutlinePoints((CadPageRenderer)renderer, stackFont.GetFont(), upperText, currentParameter.GetWidth(), upperTransformMatrix, true, true, outlinePath));
+                            }
+                        }
+                    }
+                    else
+                    {
+                        resultList.AddChild(CreateBackground(style, renderer, currentParameter.GetWidth(), upperTextWidth, renderer.GetTransform() * upperTransformMatrix));
+                        var upperPath = new PathContext();
+                        upperPath.SetSource(EntityFlags3.TextFill);
+                        upperPath.SetTarget(renderer.GetTransform() * upperTransformMatrix);
+                        upperPath.SetSmoothing(renderer.GetUseAntialiasing() || renderer.Extrusion == ExtrusionMode.Smooth);
+                        resultList.AddChild(TextGeometryHelper.CreateTextPath((CadPageRenderer)renderer, currentTransformEntry, stackFont.GetFont(), upperText, currentParameter.GetWidth(), upperTransformMatrix, true, true, upperPath));
+                    }
 
                     var lowerTransformMatrix = ComputeTransform(renderer, style, currentParameter.GetHeight(), currentParameter.GetMaxValue(), lowerTextOffsetX, -ascender * 0.2f);
-                    resultList.AddChild(CreateBackground(style, renderer, currentParameter.GetWidth(), lowerTextWidth, renderer.GetTransform() * lowerTransformMatrix));
-                    var lowerPath = new PathContext();
-                    lowerPath.SetSource(EntityFlags3.TextFill);
-                    lowerPath.SetTarget(renderer.GetTransform() * lowerTransformMatrix);
-                    lowerPath.SetSmoothing(renderer.GetUseAntialiasing() || renderer.Extrusion == ExtrusionMode.Smooth);
-                    resultList.AddChild(TextGeometryHelper.CreateTextPath((CadPageRenderer)renderer, currentTransformEntry, stackFont.GetFont(), lowerText, currentParameter.GetWidth(), lowerTransformMatrix, true, true, lowerPath));
+                    if (useExtentsOnly)
+                    {
+                        if (determineTextSize == false)
+                        {
+                            var outlinePath = new PathContext();
+                            outlinePath.SetSource(EntityFlags3.TextOutline);
+                            outlinePath.SetTarget(renderer.GetTransform() * lowerTransformMatrix);
+                            outlinePath.SetSmoothing(renderer.GetUseAntialiasing() || renderer.Extrusion == ExtrusionMode.Smooth);
+
+                            if (useFilledContour)
+                            {
+                                filledContour.AddRange(TextGeometryHelper.GetTextOutlinePaths(renderer, stackFont.GetFont(), lowerText, currentParameter.GetWidth(), lowerTransformMatrix, true));
+                            }
+                            else
+                            {
+                                contour.AddRange(TextGeometryHelper.GetTextOutlinePoints((CadPageRenderer)renderer, stackFont.GetFont(), lowerText, currentParameter.GetWidth(), lowerTransformMatrix, true, true, outlinePath));
+                            }
+                        }
+                    }
+                    else
+                    {
+                        resultList.AddChild(CreateBackground(style, renderer, currentParameter.GetWidth(), lowerTextWidth, renderer.GetTransform() * lowerTransformMatrix));
+                        var lowerPath = new PathContext();
+                        lowerPath.SetSource(EntityFlags3.TextFill);
+                        lowerPath.SetTarget(renderer.GetTransform() * lowerTransformMatrix);
+                        lowerPath.SetSmoothing(renderer.GetUseAntialiasing() || renderer.Extrusion == ExtrusionMode.Smooth);
+                        resultList.AddChild(TextGeometryHelper.CreateTextPath((CadPageRenderer)renderer, currentTransformEntry, stackFont.GetFont(), lowerText, currentParameter.GetWidth(), lowerTransformMatrix, true, true, lowerPath));
+                    }
 
                     // A one-character numerator moves the diagonal start right by a quarter space.
                     var singleCharShift = upperText.Length == 1 ? spaceWidth / 2f : 0f;
                     var slashTransformMatrix = ComputeTransform(renderer, style, currentParameter.GetHeight(), currentParameter.GetMaxValue(), 0f, 0f);
-                    resultList.AddChild(CreateLine(
-                        renderer,
-                        stackFont,
-                        slashTransformMatrix,
-                        currentColor,
-                        new Point3D(upperTextWidth - spaceWidth + singleCharShift, -ascender * 0.07f, 0d, 1d),
-                        new Point3D(lowerTextOffsetX + spaceWidth, ascender * 0.95f, 0d, 1d)));
+                    if (!useExtentsOnly)
+                    {
+                        resultList.AddChild(CreateLine(
+                            renderer,
+                            stackFont,
+                            slashTransformMatrix,
+                            currentColor,
+                            new Point3D(upperTextWidth - spaceWidth + singleCharShift, -ascender * 0.07f, 0d, 1d),
+                            new Point3D(lowerTextOffsetX + spaceWidth, ascender * 0.95f, 0d, 1d)));
+                    }
 
                     style.GetLocation().X += upperTextWidth + lowerTextWidth + spaceWidth * 1.5f;
                 }
