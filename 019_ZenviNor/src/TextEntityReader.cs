@@ -104,21 +104,21 @@ internal sealed class TextEntityReader : AttribEntityHandler
             HandleEntries.Add(entry);
         }
         if ((flags & 32) > 0)
-            GetAttribEntity().TextFlags = ReadInt();
+            CadWriter.WriteByte((byte)GetAttribEntity().TextFlags);
         if ((flags & 64) > 0)
-            GetAttribEntity().TextJustH = ReadInt();
+            CadWriter.WriteByte((byte)GetAttribEntity().TextJustH);
         if ((flags & 128) > 0)
         {
-            ReadPoint2D((Cad2DPoint)GetAttribEntity().AttribAlignmentPoint);
-            GetAttribEntity().AttribAlignmentPoint.Z = elevation;
+            CadWriter.WritePoint(GetAttribEntity().AttribAlignmentPoint);
         }
         if ((flags & 256) > 0)
-            ReadPoint3D(GetAttribEntity().ExtrusionDirection);
+        {
+            CadWriter.WritePoint(GetAttribEntity().ExtrusionDirection);
+            CadWriter.WriteDouble(GetAttribEntity().ExtrusionDirection.Z);
+        }
         if ((flags & 512) > 0)
         {
-            double z = ReadDouble();
-            GetAttribEntity().TextStartPoint.Z = z;
-            GetAttribEntity().AttribAlignmentPoint.Z = z;
+            CadWriter.WriteDouble(GetAttribEntity().TextStartPoint.Z);
         }
         GetAttribEntity().Thickness = thickness;
         return true;
