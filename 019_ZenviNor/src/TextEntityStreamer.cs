@@ -17,7 +17,7 @@ internal sealed class TextEntityStreamer : AttributeDefinitionEntity
 		// new default point.
 		Read3DPointInto(new Cad3DPoint());
 		GetAttDef().Thickness = ReadDoubleField();
-		GetAttDef().ObliqueAngle = ReadDoubleField();
+		GetAttDef().ObliqueAngle = AngleConverter.RadiansToDegrees(ReadDoubleField());
 		// The value is stored in radians and kept in degrees in memory.
 		GetAttDef().RotationAngle = AngleConverter.RadiansToDegrees(ReadDoubleField());
 		GetAttDef().TextHeight = ReadDoubleField();
@@ -39,7 +39,7 @@ internal sealed class TextEntityStreamer : AttributeDefinitionEntity
 		reader.WriteReal(GetAttDef().SecondAlignment.Y);
 		reader.WritePoint3D(new Cad3DPoint());
 		reader.WriteDouble(GetAttDef().Thickness);
-		reader.WriteDouble(GetAttDef().ObliqueAngle);
+		reader.WriteDouble(AngleConverter.DegreesToRadians(GetAttDef().ObliqueAngle));
 		reader.WriteDouble(AngleConverter.DegreesToRadians(GetAttDef().RotationAngle));
 		reader.WriteDouble(GetAttDef().TextHeight);
 		reader.WriteDouble(GetAttDef().ScaleX);
