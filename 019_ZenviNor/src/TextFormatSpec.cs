@@ -168,7 +168,7 @@ internal sealed class TextFormatSpec : DelimitedElement
 			{
 				num += 2;
 			}
-			if (tilt == 0 && state.GetCurrentFormat(isOpening).GetItalic())
+			else if (tilt == 0 && state.GetCurrentFormat(isOpening).GetItalic())
 			{
 				num += 2;
 			}
