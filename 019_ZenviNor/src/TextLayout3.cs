@@ -71,6 +71,16 @@ internal sealed class TextLayout3
         this.SetFontCollection(other.GetFontCollection());
         this.measureMode = other.GetMeasureMode();
         this.SetLayoutFlags(other.GetLayoutFlags());
+        this.useKerning = other.useKerning;
+        this.fontFamily = other.fontFamily;
+        this.fontSize = other.fontSize;
+        this.wordWrap = other.wordWrap;
+        this.textAlignment = other.textAlignment;
+        this.lineAlignment = other.lineAlignment;
+        this.digitSubstitution = other.digitSubstitution;
+        this.hasExtraSpacing = other.hasExtraSpacing;
+        this.allowFallback = other.allowFallback;
+        this.tabOffset = other.tabOffset;
     }
 
     public byte GetOpacity()
@@ -583,7 +593,7 @@ internal sealed class TextLayout3
             }
             else
             {
-                lineStart = lli.GetWidth() - lli.GetHeight();
+                lineStart = lli.GetWidth() + lli.GetHeight();
                 lineEnd = lli.GetWidth();
             }
 
