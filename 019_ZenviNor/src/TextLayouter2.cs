@@ -86,7 +86,7 @@ internal sealed class TextLayouter2
 		float spacing = spaceBeforeSize.HasValue ? spaceBeforeSize.GetValueOrDefault() : weights.GetWeight7() * 4f;
 		foreach (TextRuns runs in new SegmentCollection(new CharSegment2(text), kind))
 		{
-			if (lineLimit)
+			if (lineLimit && area.Height() > 0f)
 			{
 				// Keeps at least one line, so a box shorter than one line still shows a line.
 				int lineCount = Math.Max((int)(area.Height() / weights.GetWeight2()), 1);
