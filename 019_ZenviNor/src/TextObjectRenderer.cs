@@ -22,7 +22,10 @@ internal sealed class TextObjectRenderer : RasterOperationRenderer
         // bearings are ignored.
         float bearing = 0f;
 
-        bearing = glyphFont.ScaleMetric(glyphFont.GetCmap().esid(text[0]).dtmm(), font.GetSize()) * TextRenderer.ScaleFactor(context);
+        if (text.Length > 0)
+        {
+            bearing = glyphFont.ScaleMetric(glyphFont.GetCmap().esid(text[0]).dtmm(), font.GetSize()) * TextRenderer.ScaleFactor(context);
+        }
         if (bearing > 0f)
         {
             bearing = 0f;
