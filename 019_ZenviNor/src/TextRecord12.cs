@@ -19,7 +19,7 @@ internal sealed class TextRecord12 : ColorTable2
         BinaryReader binaryReader = new BinaryReader(new MemoryStream(bytes), Encoding.UTF8);
         key = (NameKey2)binaryReader.ReadInt32();
         length = binaryReader.ReadInt32();
-        if (bytes[8] == byte.MaxValue && bytes[9] == 254 && bytes[10] == 1 && bytes[11] == 0)
+        if (bytes.Length >= 12 && bytes[8] == byte.MaxValue && bytes[9] == 254 && bytes[10] == 1 && bytes[11] == 0)
         {
             binaryReader.ReadInt32();
             length -= 4;
