@@ -113,13 +113,13 @@ internal class TextRunBuffer : IBinaryValueReader
 	}
 
 	/// <summary>
-	/// Start is clamped to zero and end to Text.Length, but end + 1 is still read, so end must be
-	/// at most Text.Length - 2 to stay inside CellStates.
+	/// Start is clamped to zero and end to Text.Length - 1; the cell after end is only read when it
+	/// lies inside CellStates.
 	/// </summary>
 	public virtual void ApplyAnnotation(TextRunBuffer key, object[] values, int start, int end)
 	{
 		start = System.Math.Max(start, 0);
-		end = System.Math.Min(end, Text.Length);
+		end = System.Math.Min(end, Text.Length - 1);
 
 		// A leading cell at start needs start >= 1, because the cell before it is rewritten.
 		if (CellStates[start] == StateLeading)
@@ -134,11 +134,11 @@ internal class TextRunBuffer : IBinaryValueReader
 			}
 		}
 
-		if (CellStates[end + 1] == StateLeading)
+		if (end + 1 < CellStates.Length && CellStates[end + 1] == StateLeading)
 		{
 			CellStates[end + 1] = StateEmpty;
 		}
-		else if (CellStates[end + 1] == StateSkip)
+		else if (end + 1 < CellStates.Length && CellStates[end + 1] == StateSkip)
 		{
 			CellStates[end + 1] = StateTrailing;
 		}
@@ -177,14 +177,14 @@ internal class TextRunBuffer : IBinaryValueReader
 			do
 			{
 				index++;
-			} while (((IDictionary)Annotations[index])[key] == null);
+			} while (index < Annotations.Count && ((IDictionary)Annotations[index])[key] == null);
 		}
 		else
 		{
 			do
 			{
 				index++;
-			} while (current.Equals(((IDictionary)Annotations[index])[key]));
+			} while (index < Annotations.Count && current.Equals(((IDictionary)Annotations[index])[key]));
 		}
 
 		return index;
@@ -210,7 +210,7 @@ internal class TextRunBuffer : IBinaryValueReader
 	/// </summary>
 	public virtual int TryResolve(TextRunBuffer key)
 	{
-		var ipIndex = CurrentIndex - 1;
+		var ipIndex = CurrentIndex;
 		var current = GetDictionary()[key];
 		try
 		{
@@ -340,13 +340,16 @@ internal class TextRunBuffer : IBinaryValueReader
 		Annotations = new List<Dictionary<TextRunBuffer, object>>();
 		CellStates = new int[length];
 		var c = unit.FindFirstLexeme();
+		var start = unit.GetCurrentIndex();
 		var arr = new char[length];
 		for (var i = 0; i < length; i++)
 		{
 			arr[i] = c;
 			CellStates[i] = StateEmpty;
 			Annotations.Add(new Dictionary<TextRunBuffer, object>((IDictionary<TextRunBuffer, object>)unit.GetDictionary()));
+			unit.SetPosition(start + i);
 			c = unit.NextChar();
+			unit.SetPosition(start);
 		}
 
 		Text = new string(arr);
