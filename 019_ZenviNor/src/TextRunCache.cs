@@ -35,7 +35,7 @@ internal sealed class TextRunCache
 					factor *= 1.05f;
 				}
 			}
-			if (factor > 1f)
+			if (factor > 1f && first.GetText().Length > 0)
 			{
 				num -= (int)((float)first.GetMaxLines() / (float)first.GetText().Length * (factor - 1f));
 			}
