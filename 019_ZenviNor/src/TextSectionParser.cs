@@ -173,7 +173,7 @@ internal static class TextSectionParser
             List<NamedNode4> regrouped = new List<NamedNode4>();
             CopyRange(result, regrouped, 0, regroupStart);
             regrouped.Add(new NamedNode4(text, AttributeKind.List, group));
-            CopyRange(result, regrouped, regroupStart + group.Count + 1, result.Count);
+            CopyRange(result, regrouped, regroupStart + group.Count, result.Count);
             return regrouped;
         }
 
