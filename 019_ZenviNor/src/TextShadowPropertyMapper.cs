@@ -76,7 +76,7 @@ internal sealed class TextShadowPropertyMapper : PropertyRecordFactory
             }
             else
             {
-                throw CharTables.CreateShortError(value.GetShortValue());
+                throw CharTables.CreateShortError(tempComponent.GetShortValue());
             }
 
             tempComponent = tempComponent.__n645b89b8844a44c3ceaa77aa();
