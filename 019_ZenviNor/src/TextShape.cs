@@ -316,10 +316,11 @@ internal class TextShape : NodeBase5, IHistoryEntry, IValueHolder3
         }
         List<Vector3D2> list = new List<Vector3D2>();
         FloatRect boundingBox = GetBoundingBox();
-        // Only two opposite corners are transformed, so under rotation the extent can miss the
-        // other two corners.
+        // All four corners are transformed, so the extent holds under rotation.
         list.Add(transform.TransformPoint(new Vector3D2(boundingBox.GetX(), (double)boundingBox.GetY())));
         list.Add(transform.TransformPoint(new Vector3D2(boundingBox.GetX() + boundingBox.GetWidth(), (double)(boundingBox.GetY() + boundingBox.GetHeight()))));
+        list.Add(transform.TransformPoint(new Vector3D2(boundingBox.GetX() + boundingBox.GetWidth(), (double)boundingBox.GetY())));
+        list.Add(transform.TransformPoint(new Vector3D2(boundingBox.GetX(), (double)(boundingBox.GetY() + boundingBox.GetHeight()))));
         foreach (Vector3D2 item in list)
         {
             minValue.SetX(Math.Min(minValue.GetX(), item.GetX()));
