@@ -16,7 +16,7 @@ internal sealed class TextShapeBuilder : RectangleUnionBase
 		float x = record.GetFlags12();
 		float y = record.GetLevel();
 		Offset2D origin = new Offset2D(x, y);
-		// Only the first GetIndex characters are measured. An empty label fails at text[0].
+		// Only the first GetIndex characters are measured. Empty text has no left bearing.
 		string text = record.GetLabel().Substring(0, (int)record.GetIndex());
 		TextFont textFont = context.GetSelectedPalette().GetTextFont(true);
 		GlyphFont glyphFont = context.GetSelectedPalette().GetGlyphFont();
@@ -24,7 +24,7 @@ internal sealed class TextShapeBuilder : RectangleUnionBase
 		FloatRect textBoundingBox = MeasureTextBounds(origin, text, glyphFont, textFont, context);
 		// Only a negative left bearing widens the box leftwards; positive bearings are clamped to
 		// 0.
-		float num = glyphFont.ScaleMetric(glyphFont.GetCmap().FindGlyph(text[0]).GetLeftBearing(), textFont.GetSize()) * TextRenderer.ScaleFactor(context);
+		float num = (text.Length == 0) ? 0f : (glyphFont.ScaleMetric(glyphFont.GetCmap().FindGlyph(text[0]).GetLeftBearing(), textFont.GetSize()) * TextRenderer.ScaleFactor(context));
 		if (num > 0f)
 		{
 			num = 0f;
