@@ -109,7 +109,7 @@ internal class TextStyleController : ITextRenderer
 			else
 			{
 				componentTextStyle2 = new FontGlyph(CreateStyle(componentTextStyle.FaceName(), componentTextStyle.Size(), componentTextStyle.Source().GetStyle()));
-				componentTextStyle2.SetEntityStyle(Host.GetStream().IsBold());
+				componentTextStyle2.SetEntityStyle(Host.GetBuffer().IsBold());
 			}
 			componentTextStyle2.SetHasKerning(bold);
 			Host.SetBuffer(componentTextStyle2);
