@@ -215,7 +215,7 @@ internal sealed class TextStyleDescriptor : HandleHolder3
     internal override int GetKind()
     {
         TextStyleDescriptor self = this;
-        return 60 + self.GetExtendedPayload().GetKind();
+        return 60 + (self.GetExtendedPayload()?.GetKind() ?? 0);
     }
 
     /// <summary>
