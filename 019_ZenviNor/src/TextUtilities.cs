@@ -8,7 +8,7 @@ static internal class TextUtilities
   /// <summary>
   /// Matches a leading digit count followed by H, as in 3Habc.
   /// </summary>
-  private static Regex lengthPrefixRegex = new Regex("^[0-9]*H", RegexOptions.Compiled);
+  private static Regex lengthPrefixRegex = new Regex("^[0-9]+H", RegexOptions.Compiled);
 
   public static string ReadField(ref string value, IMetadataReader commandsChar)
   {
@@ -44,7 +44,7 @@ static internal class TextUtilities
     var match = lengthPrefixRegex.Match(value);
     if (match != null && match.Success)
     {
-      // For 3Habc the field is the next three characters, abc; a bare H gives a length of zero.
+      // For 3Habc the field is the next three characters, abc; a bare H is read as a plain field.
       int stringLength = Convert.ToInt32(match.Value.Replace('H', ' '));
       outputString = value.Substring(match.Value.Length + match.Index, stringLength);
       value = value.Substring(match.Value.Length + match.Index + stringLength);
