@@ -189,9 +189,8 @@ internal sealed class TextValue3 : TypedValue, ITransformProvider, IStreamOpener
 
 	public override int GetHashCode()
 	{
-		// Hashes the array reference, so two values with equal text usually hash differently even
-		// though Equals reports them equal.
-		return characters.GetHashCode();
+		// Hashes the current text, so two values with equal text hash the same, matching Equals.
+		return ToText().GetHashCode();
 	}
 
 	internal string ToText()
