@@ -104,8 +104,8 @@ internal sealed class TextureState : TreeNode9
         encoder.WriteUInt32(this.usageMask);
         encoder.WriteUInt32(this.format);
         encoder.WriteString(this.textureName);
-        // The layer count is written explicitly after the name, before the layer records.
-        encoder.WriteUInt32((uint) this.GetLayers().Count);
+        // The layer records follow the name with no count; the mask bits tell the reader which
+        // layers are present.
         foreach (SceneNodeRecord layer in this.GetLayers())
             layer.WriteTo(encoder);
     }
