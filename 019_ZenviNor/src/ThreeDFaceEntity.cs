@@ -39,7 +39,7 @@ internal class ThreeDFaceEntity : Cad3DFaceRecord
         WritePoint(GetFace().ThirdCorner);
         WritePoint(GetFace().FourthCorner);
         if (!zeroFlags)
-            GetFace().EdgesVisible = ReadShort();
+            reader.WriteSmallInt(GetFace().EdgesVisible);
     }
 
     private void ReadDefaultedPoint(Cad3DPoint _this, Cad3DPoint other)
