@@ -129,10 +129,9 @@ internal sealed class ThreeDSImageRenderer : yvk
                         {
                             // copy only the points that has to be drawn
                             outlinedMesh.bwlt.Add(lph.bwlt[array.eqek[i_element]]);
-                            // The outline colour is read from the colour list by vertex index,
-                            // while that list holds three entries per face, so the two lists use
-                            // different indexing.
-                            outlinedMesh.bwlw.Add(lph.bwlw[array.eqek[i_element]]);
+                            // The outline colour is read from this face's own three slots in the
+                            // colour list, which holds three entries per face.
+                            outlinedMesh.bwlw.Add(lph.bwlw[lph.bwlw.Count - 3 + i_element]);
                         }
                         // fill the line indexes
                         for (i_element = 0; i_element < array.eqek.Count; i_element++)
