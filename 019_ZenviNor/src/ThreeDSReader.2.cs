@@ -280,7 +280,7 @@ internal sealed class ThreeDSReader
 
 	private void LoadShading(ThreeDsReader reader, Stack<ushort> chunkPathStack, ThreeDSMaterial material, ref bool supported)
 	{
-		if (chunkPathStack.Peek() == 0xA053)
+		if (chunkPathStack.Contains(0xAFFF))
 		{
 			material.Shading = reader.ReadWord();
 		}
