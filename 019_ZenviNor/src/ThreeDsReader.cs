@@ -28,7 +28,7 @@ internal sealed class ThreeDsReader : BinaryReader
     /// past the terminator. PeekChar decodes with the reader's encoding, so a multi-byte lead byte
     /// is only peeked, not consumed.
     /// </summary>
-    internal string ReadZeroTerminatedString() { string text = string.Empty; using (MemoryStream buffer = new MemoryStream()) { using (BinaryWriter writer = new BinaryWriter(buffer)) { while (PeekChar() > 0) writer.Write(ReadByte()); ReadByte(); text = encoding.GetString(buffer.ToArray()); } } return text; }
+    internal string ReadZeroTerminatedString() { string text = string.Empty; using (MemoryStream buffer = new MemoryStream()) { using (BinaryWriter writer = new BinaryWriter(buffer)) { while (PeekChar() > 0) writer.Write(ReadByte()); if (PeekChar() == 0) ReadByte(); text = encoding.GetString(buffer.ToArray()); } } return text; }
     internal ushort ReadWord() { return ReadUInt16(); }
     internal uint ReadDWord() { return ReadUInt32(); }
     internal float ReadFloat() { return ReadSingle(); }
