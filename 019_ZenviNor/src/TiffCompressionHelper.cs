@@ -71,11 +71,19 @@ internal static class TiffCompressionHelper
 
   public static void UpdateImageData(Canvas2 canvas, ComponentSet imageData)
   {
+    Canvas2 converted = null;
     if (TiffCompressionHelper.IsBitonalCompression(imageData.GetSecondary()) && canvas.GetHandle() != PixelFormat3.Format1bppIndexed)
-      canvas = new BitmapPacker().ConvertToBitonal((RasterImage3) canvas);
+      canvas = converted = new BitmapPacker().ConvertToBitonal((RasterImage3) canvas);
     // This replaces the first parameter's value with 23 and keeps its id.
     imageData.GetTertiary().GetItems()[0] = new BinaryValue(imageData.GetTertiary().GetItems()[0].ToHandle(), 23L);
-    imageData.GetPrimary().Apply(canvas, imageData.GetTertiary());
+    try
+    {
+      imageData.GetPrimary().Apply(canvas, imageData.GetTertiary());
+    }
+    finally
+    {
+      converted?.Dispose();
+    }
   }
 
   public static void ResetDataFormat(ComponentSet imageData)
