@@ -173,13 +173,13 @@ internal sealed class TiffDirectory
                 }
             }
 
-            // Size is 12 bytes per valid entry plus their data, plus 4 for the next pointer; an
-            // empty directory stays 0.
+            // Size is 12 bytes per valid entry plus their data, plus 2 for the count and 4 for the
+            // next pointer; an empty directory stays 0.
             size += 12u * validEntryCount;
 
             if (size > 0)
             {
-                size += 4;
+                size += 6;
             }
 
             dataSize = size;
@@ -200,10 +200,12 @@ internal sealed class TiffDirectory
         public override long WriteAdditionalData(TiffStreamWriter writer)
         {
             writer.WriteUShort((UInt16)validEntryCount);
-            // Sub-directory data begins after the 2-byte count and the 12-byte entries.
-            long pos = writer.Position + 12u * validEntryCount + 2L;
+            // Sub-directory data begins after the 2-byte count, the 12-byte entries and the 4-byte
+            // next pointer.
+            long pos = writer.Position + 12u * validEntryCount + 4L;
             WriteTagEntries(writer, entries, pos);
             // Writes the 4-byte terminating next-directory offset of 0 as two shorts.
+            writer.WriteSShort(0);
             writer.WriteSShort(0);
 
             WriteTagsAdditionalData(writer, entries);
