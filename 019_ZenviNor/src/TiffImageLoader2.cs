@@ -129,7 +129,7 @@ internal sealed class TiffImageLoader2 : IShapeReader
                 if (stripOffsets[i] + stripByteCounts[i] > currentOffset)
                 {
                     //for corrupted last offset when the stripOffset goes after the file end
-                    stripByteCounts[i] = (uint)currentOffset - stripOffsets[i];
+                    stripByteCounts[i] = stripOffsets[i] < currentOffset ? (uint)currentOffset - stripOffsets[i] : 0u;
                 }
             }
             else
