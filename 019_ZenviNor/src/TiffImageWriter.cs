@@ -64,11 +64,22 @@ internal sealed class TiffImageWriter : IDisposable
 
     public void AppendPage(ImageBuffer page)
     {
-        RasterImage3 converted = ConvertForCompression(page.GetBitmap(), this.compression);
+        RasterImage3 bitmap = page.GetBitmap();
+        RasterImage3 converted = ConvertForCompression(bitmap, this.compression);
         // Item 0 is replaced to switch the encoder into add-page mode with value 23; 20 below is
         // used when updating strip offsets.
         this.parameters.GetItems()[0] = new BinaryValue(this.parameters.GetItems()[0].ToHandle(), 23L);
-        this.image.Apply(converted, this.parameters);
+        try
+        {
+            this.image.Apply(converted, this.parameters);
+        }
+        finally
+        {
+            if (!ReferenceEquals(converted, bitmap))
+            {
+                converted.Dispose();
+            }
+        }
     }
 
     public void UpdateStripOffsets()
