@@ -528,13 +528,13 @@ internal sealed partial class TiffRasterImage : CachedImage3
 
     internal override ZenviNor.IColorPalette GetPalette2()
     {
-        // The directory palette is used only when the base has none. Otherwise this returns null,
-        // not the base palette.
+        // The directory palette is used only when the base has none. Otherwise this returns the
+        // base palette.
         if (base.GetPalette2() == null && GetDirectory() != null)
         {
             return GetDirectory().GetColorPalette();
         }
-        return null;
+        return base.GetPalette2();
     }
 
     internal override bool ApplyPalette(ZenviNor.IColorPalette palette)
