@@ -482,7 +482,7 @@ internal sealed class TiffStripImageReader : RasterLayerBase2
         int verticalSubsampling = this.GetLayerSettings().YCbCrSubsampling[1];
         // Here a block is horizontalSubsampling by verticalSubsampling pixels; for example, width
         // 640 with 2×2 subsampling gives 320 blocks per row.
-        int blocksPerRow = (int)this.GetLayerSettings().ImageWidth / horizontalSubsampling;
+        int blocksPerRow = ((int)this.GetLayerSettings().ImageWidth + horizontalSubsampling - 1) / horizontalSubsampling;
         int firstBlockColumn = left / horizontalSubsampling;
         int lastBlockColumn = Math.Max(left, right - 1) / horizontalSubsampling;
 
@@ -563,7 +563,7 @@ internal sealed class TiffStripImageReader : RasterLayerBase2
                 // read the whole strip
                 if (wBytes == 0 && rightBytes == this.lastLineBytesCount)
                 {
-                    linesCount = Math.Min(this.stripRows[lineArrayInd + 1] - lineToRead, height);
+                    linesCount = Math.Min(this.stripRows[lineArrayInd + 1] - lineToRead, bottom - lineToRead);
                     wholeStrip = true;
                 }
 
