@@ -48,7 +48,7 @@ internal sealed class TiffTagCodec
                 int keyIndex = 0;
                 for (int j = 0; j < data.Length; j += 2)
                 {
-                    state.GetKeys()[keyIndex++] = (data[j + 1] | (data[j] << 8));
+                    state.GetKeys()[keyIndex++] = (data[j] | (data[j + 1] << 8));
                 }
             }
         }
