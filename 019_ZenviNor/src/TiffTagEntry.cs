@@ -386,7 +386,7 @@ internal class TiffTagEntry
 		else
 		{
 			// Raw bytes are written only when no named values exist.
-			dataOutput.WriteBytes(rawData, 0u, 0u);
+			dataOutput.WriteBytes(rawData, dataOutput.GetPosition(), 0u);
 		}
 	}
 
