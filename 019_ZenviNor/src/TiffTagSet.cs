@@ -87,6 +87,11 @@ internal sealed class TiffTagSet : TiffTileDecoderBase
 				uint[] values = this.entries[i].Value as uint[];
 				if (values == null)
 				{
+					ushort[] shortValues = this.entries[i].Value as ushort[];
+					if (shortValues != null)
+					{
+						this.restartInterval = (int)shortValues[0];
+					}
 					continue;
 				}
 				this.restartInterval = (int)values[0];
