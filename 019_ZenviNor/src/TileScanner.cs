@@ -23,8 +23,9 @@ internal sealed class TileScanner : ArgbDeltaHelper
         this.destBounds = destBounds;
         this.blurWidth = blurWidth;
         this.blurHeight = blurHeight;
-        // The row counter starts at destBounds.Top, but rows are offset by destY when indexing.
-        currentRow = destBounds.Top;
+        // The row counter starts at the first row of destBounds; rows are offset by destY when
+        // indexing.
+        currentRow = 0;
         sourceWidth = sourceBounds.Width;
         this.destX = destX;
         this.destY = destY;
@@ -32,8 +33,8 @@ internal sealed class TileScanner : ArgbDeltaHelper
 
     public void ProcessNextRow()
     {
-        // Processing stops once the second row of the pair would reach destBounds.Height. This is
-        // compared against the height rather than the bottom edge.
+        // Processing stops once the second row of the pair would reach destBounds.Height; the
+        // counter is relative to the top of destBounds.
         if (currentRow + blurHeight >= destBounds.Height)
             return;
 
