@@ -130,22 +130,22 @@ internal sealed class TileSpec : NumericFormatBase
         stringBuilder.Append(ResourceStrings2.GetString(-922803032));
         if ((double)this.horizontal != -1.0)
         {
-            stringBuilder.Append(this.horizontal);
+            stringBuilder.Append(this.horizontal.ToString((IFormatProvider)NumericFormatBase.DefaultFormat));
             stringBuilder.Append('h');
         }
         if ((double)this.vertical != -1.0)
         {
-            stringBuilder.Append(this.vertical);
+            stringBuilder.Append(this.vertical.ToString((IFormatProvider)NumericFormatBase.DefaultFormat));
             stringBuilder.Append('v');
         }
         if ((double)this.firstAxis != -1.0)
         {
-            stringBuilder.Append(this.firstAxis);
+            stringBuilder.Append(this.firstAxis.ToString((IFormatProvider)NumericFormatBase.DefaultFormat));
             stringBuilder.Append('a');
         }
         if ((double)this.secondAxis != -1.0)
         {
-            stringBuilder.Append(this.secondAxis);
+            stringBuilder.Append(this.secondAxis.ToString((IFormatProvider)NumericFormatBase.DefaultFormat));
             stringBuilder.Append('b');
         }
         if (this.gap != -1)
