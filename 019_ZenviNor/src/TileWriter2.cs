@@ -666,7 +666,7 @@ internal abstract class DirectoryEntryBase : IComparable<DirectoryEntryBase>
     /// </summary>
     public override bool Equals(object a)
     {
-        return CompareObject(a) == 0;
+        return a != null && CompareObject(a) == 0;
     }
 
     public override int GetHashCode()
