@@ -17,7 +17,7 @@ internal sealed class TiledRasterImage : ImageCodecBase
 	public override void ReadHeader(Stream stream)
 	{
 		long offset = this.Context.GetDataOffset();
-		long length = this.Context.GetWidth() * this.Context.GetHeight() * this.Context.GetBitsPerPixel() / 8;
+		long length = (long)this.Context.GetWidth() * this.Context.GetHeight() * this.Context.GetBitsPerPixel() / 8;
 		// A page count of zero is read as one page.
 		this.Items = new ResourceHolder2[(this.Context.GetPageCount() != 0) ? this.Context.GetPageCount() : 1];
 		int index = 0;
