@@ -110,6 +110,11 @@ internal sealed class TokenTreeReader
             {
                 object subEntity;
                 subEntity = this.ReadList();
+                if (subEntity == null)
+                {
+                    return null;
+                }
+
                 builder.SetField(entity, subEntity);
             }
             else
