@@ -45,6 +45,11 @@ internal sealed class TraceLog
                 // The lock keeps lines from different threads whole and flushed one at a time.
                 lock (syncRoot)
                 {
+                    if (writer == null)
+                    {
+                        return;
+                    }
+
                     writer.WriteLine($"{text}:{threadId} {message}");
                     writer.Flush();
                 }
