@@ -93,7 +93,7 @@ internal abstract class TrackedElementBase : CodecBase4 {
                         long capacity = Math.Max(4L, 2L * lwPolylines.GetBrushes().Length);
                         lwPolylines.SetBrushes(ArrayUtil.ResizeArray(lwPolylines.GetBrushes(), (int)Math.Min((long)lwPolylines.GetColor(), capacity)));
                     }
-                    LayerItem item = lwPolylines.GetBrushes()[index];
+                    LayerItem item = new LayerItem();
                     item.SetId(a.GetHeader().ReadUInt16());
                     // Each bit of the id decides whether a field is present; bits 2 and 4 each
                     // gate a single followed by a byte.
@@ -115,6 +115,7 @@ internal abstract class TrackedElementBase : CodecBase4 {
                         item.SetHeight(a.GetHeader().ReadSingle());
                     if ((item.GetId() & 64) != 0)
                         item.SetAngle(a.GetHeader().ReadSingle());
+                    lwPolylines.GetBrushes()[index] = item;
                 }
             }
         }
