@@ -23,18 +23,18 @@ internal static class TransformHexConverter
     }
 
     /// <summary>
-    /// Only the first 4 of the 8 bytes of each double are formatted as hex.
+    /// Each double is narrowed to float and its 4 bytes are formatted as hex.
     /// </summary>
     public static string FormatTransform(Transform2 transform)
     {
         return string.Format(
             ResourceStrings2.GetString(-923418098),
-            BinaryUtil.BytesToHex(BitConverter.GetBytes(transform.ayou()), 0, 4, true),
-            BinaryUtil.BytesToHex(BitConverter.GetBytes(transform.ayov()), 0, 4, true),
-            BinaryUtil.BytesToHex(BitConverter.GetBytes(transform.ayow()), 0, 4, true),
-            BinaryUtil.BytesToHex(BitConverter.GetBytes(transform.ayox()), 0, 4, true),
-            BinaryUtil.BytesToHex(BitConverter.GetBytes(transform.ayoy()), 0, 4, true),
-            BinaryUtil.BytesToHex(BitConverter.GetBytes(transform.ayoz()), 0, 4, true));
+            BinaryUtil.BytesToHex(BitConverter.GetBytes((float)transform.ayou()), 0, 4, true),
+            BinaryUtil.BytesToHex(BitConverter.GetBytes((float)transform.ayov()), 0, 4, true),
+            BinaryUtil.BytesToHex(BitConverter.GetBytes((float)transform.ayow()), 0, 4, true),
+            BinaryUtil.BytesToHex(BitConverter.GetBytes((float)transform.ayox()), 0, 4, true),
+            BinaryUtil.BytesToHex(BitConverter.GetBytes((float)transform.ayoy()), 0, 4, true),
+            BinaryUtil.BytesToHex(BitConverter.GetBytes((float)transform.ayoz()), 0, 4, true));
     }
 
     public static string FormatPoint(Offset2D point)
