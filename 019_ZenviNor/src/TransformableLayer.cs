@@ -512,6 +512,8 @@ internal sealed class TransformableLayer : ImageOperation2
     {
         if (a == null)
             throw new FormatException(ResourceStrings2.GetString(-923780330));
+        if (a.elsu() == null)
+            return null;
         PathSource b = null;
         foreach (ChunkDescriptor obj in a.elsu())
         {
@@ -877,7 +879,7 @@ internal sealed class TransformableLayer : ImageOperation2
     private static void RotateMaskData(ImageSource a, ImageRotateFlipper b, RotateFlipType c, Transformer4<int, int, int, int, int> g, Point i, bool j)
     {
         PlotItemBase k = a.elud();
-        if (k == null || k.GetData().Length == 0) return;
+        if (k == null || k.GetData() == null || k.GetData().Length == 0) return;
         BitmapHeader5 m = k as BitmapHeader5;
         Rectangle o;
         int n, h, p, q;
@@ -1060,7 +1062,7 @@ internal sealed class TransformableLayer : ImageOperation2
 
         DualStrokeGroup c = new DualStrokeGroup(image, b.ToArgb());
         TileWriter2.WriteTiles(image.__n18bb25ccec122b23cebc0db1(), c, null);
-        int f = c.CanFinish() ? c.GetSecondaryFirst() : 0, h = c.CanFinish() ? c.GetSecondarySecond() : 0, j = c.CanFinish() ? c.GetPrimaryFirst() : image.__n18bb25ccec122b23cebc0db1().Bottom, k = c.CanFinish() ? c.GetPrimarySecond() : image.__n18bb25ccec122b23cebc0db1().Right;
+        int f = c.CanFinish() ? c.GetSecondaryFirst() : 0, h = c.CanFinish() ? c.GetSecondarySecond() : 0, j = c.CanFinish() ? c.GetPrimaryFirst() : image.__n18bb25ccec122b23cebc0db1().Bottom - 1, k = c.CanFinish() ? c.GetPrimarySecond() : image.__n18bb25ccec122b23cebc0db1().Right - 1;
         return new Rectangle(h, f, k - h + 1, j - f + 1);
     }
 }
