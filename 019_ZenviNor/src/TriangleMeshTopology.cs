@@ -172,6 +172,7 @@ internal sealed class TriangleMeshTopology : ValueSource2
         // Every corner starts with no opposite (-1); corners left unmatched at the end lie on open
         // edges.
         opposites = new int[GetCornerCount()];
+        degenerateCount = 0;
         int offset;
         int index;
         for(index = 0; index < opposites.Length; index++)
