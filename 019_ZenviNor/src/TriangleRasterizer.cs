@@ -187,6 +187,12 @@ internal static partial class TriangleRasterizer<TVertex, TInterpolant>
 
                 public bool Advance()
                 {
+                    if (index < 0)
+                    {
+                        index = 0;
+                        return true;
+                    }
+
                     // When the accumulated error reaches the longest span, the walker takes a
                     // diagonal step and reduces the error by the longest span.
                     numerator += shortest;
@@ -535,10 +541,15 @@ internal static partial class TriangleRasterizer<TVertex, TInterpolant>
             {
                 ValidateVertexCount<TVertex>(source);
 
-                // A strip of n vertices yields n - 2 triangles. The winding is not alternated
-                // here, so every other triangle reaches the facing test with the opposite order.
+                // A strip of n vertices yields n - 2 triangles. Odd triangles swap their first two
+                // vertices, so every triangle reaches the facing test with the same order.
                 for (int i = 0; i < source.GetVertexCount() - 2; i++)
-                    DrawIndexedTriangle(canvas, factory, source, i, i + 1, i + 2);
+                {
+                    if (i % 2 == 0)
+                        DrawIndexedTriangle(canvas, factory, source, i, i + 1, i + 2);
+                    else
+                        DrawIndexedTriangle(canvas, factory, source, i + 1, i, i + 2);
+                }
             }
         }
 
