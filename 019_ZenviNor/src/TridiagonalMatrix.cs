@@ -159,7 +159,7 @@ internal sealed class TridiagonalMatrix
             var sb = new StringBuilder();
             // The composite format gets item index 0 prefixed by the caller's format text, so that
             // text must keep the format syntax valid.
-            var format = " " + formatter + "\t";
+            var format = " {0" + formatter + "}\t";
             for (var i = 0; i < this.Size(); i++)
             {
                 sb.Append(opening);
