@@ -40,14 +40,26 @@ internal sealed class TrimmedLineConverter : ItemConverter
         }
 
         StepDirection direction = line.Vector.Direction;
-        BoundingBox2D start = new BoundingBox2D(line.Point.X, line.Point.Y, line.Point.Z);
+        double startX = line.Point.X, startY = line.Point.Y, startZ = line.Point.Z;
+        if (preference == StepTrimmingPreference.Cartesian)
+        {
+            startX = trimmedCurve.Trim1Point.X;
+            startY = trimmedCurve.Trim1Point.Y;
+            startZ = trimmedCurve.Trim1Point.Z;
+        }
+        else if (preference == StepTrimmingPreference.Parameter)
+        {
+            startX += direction.X * trimmedCurve.Trim1Param;
+            startY += direction.Y * trimmedCurve.Trim1Param;
+            startZ += direction.Z * trimmedCurve.Trim1Param;
+        }
+        BoundingBox2D start = new BoundingBox2D(startX, startY, startZ);
         bynw(start, b);
-        // The end is the line's base point moved along its direction by the length, so the segment
-        // always starts at the base point, not at the first trim.
+        // The end is the first trim moved along the line's direction by the length.
         BoundingBox2D end = new BoundingBox2D(
-            line.Point.X + direction.X * length,
-            line.Point.Y + direction.Y * length,
-            line.Point.Z + direction.Z * length);
+            startX + direction.X * length,
+            startY + direction.Y * length,
+            startZ + direction.Z * length);
         bynw(end, b);
 
         yield return FaceTriangles.cnxr(start, end);
