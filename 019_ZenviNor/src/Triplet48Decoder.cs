@@ -6,7 +6,7 @@ internal sealed class Triplet48Decoder : RasterDrawerBase
 		// Trailing bytes short of six are ignored.
 		long[] result = new long[length / 6];
 		int index = 0;
-		for (int i = 0; i < length; i += 6)
+		for (int i = 0; i + 5 < length; i += 6)
 		{
 			long first = data[i] << 8 | data[i + 1];
 			long second = data[i + 2] << 8 | data[i + 3];
