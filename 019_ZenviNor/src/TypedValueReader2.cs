@@ -52,7 +52,7 @@ internal sealed class TypedValueReader2 : CadXdataReader
     {
         int count = 2;
         byte[] numArray = ByteConverter.ReadBytesFromBits(this.buffer, this.GetOffset(), count);
-        this.offset = this.offset + count * 2;
+        this.offset = this.offset + count * 8;
         int index = 0;
         short refIndex = ByteConverter.ReadInt16At(numArray, index);
         var str = this.GetLayers().GetRemainingLength(refIndex, SymbolTableKind.LAYER_TABLE).ToString(ResourceStrings2.GetString(-923316904));
