@@ -75,7 +75,10 @@ internal abstract class U3dBlockDecoder
             }
             else
             {
-                U3dIntegerDecoder.ReadCompressedUInt(out offset, reader);
+                if (!U3dIntegerDecoder.ReadCompressedUInt(out offset, reader))
+                {
+                    return NumericHelpers.AlwaysFalse();
+                }
             }
             accessor.cabc(offset);
             int entityId = entities.AddEntity(accessor);
