@@ -29,6 +29,11 @@ internal sealed class U3dFaceShader : U3dSceneConverter
 			// triangles.
 			CancellationToken token = renderer.GetCancellationToken();
 			token.ThrowIfCancellationRequested();
+			int positionCount = mesh.GetPositions().Count;
+			if ((int)face.Positions.A < 0 || (int)face.Positions.A >= positionCount || (int)face.Positions.B < 0 || (int)face.Positions.B >= positionCount || (int)face.Positions.C < 0 || (int)face.Positions.C >= positionCount)
+			{
+				continue;
+			}
 			points[0] = ToPoint3D(mesh.GetPositions()[(int)face.Positions.A]);
 			points[1] = ToPoint3D(mesh.GetPositions()[(int)face.Positions.B]);
 			points[2] = ToPoint3D(mesh.GetPositions()[(int)face.Positions.C]);
