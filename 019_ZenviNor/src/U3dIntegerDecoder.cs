@@ -106,68 +106,65 @@ internal sealed class U3dIntegerDecoder
     }
     public static bool ReadCompressedUInt(out uint result, ByteReader reader)
     {
-        if (!reader.Read(out byte value))
+        result = (uint)0;
+        int shift = 0;
+        byte value;
+        do
         {
-            result = (uint)0;
-            return NumericHelpers.AlwaysFalse();
-        }
-        if ((value & 128) == 128)
-        {
-            if (!U3dIntegerDecoder.ReadCompressedUInt(out result, reader))
+            if (!reader.Read(out value))
             {
+                result = (uint)0;
                 return NumericHelpers.AlwaysFalse();
             }
-            result = result << 7;
-            result |= (uint)(value & 127);
+            if (shift < 32)
+            {
+                result |= (uint)(value & 127) << shift;
+                shift += 7;
+            }
         }
-        else
-        {
-            result = (uint)value;
-        }
+        while ((value & 128) == 128);
         return true;
     }
     public static bool ReadCompressedUInt(out ushort result, ByteReader reader)
     {
-        if (!reader.Read(out byte value))
+        result = 0;
+        int shift = 0;
+        byte value;
+        do
         {
-            result = 0;
-            return NumericHelpers.AlwaysFalse();
-        }
-        if ((value & 128) == 128)
-        {
-            if (!U3dIntegerDecoder.ReadCompressedUInt(out result, reader))
+            if (!reader.Read(out value))
             {
+                result = 0;
                 return NumericHelpers.AlwaysFalse();
             }
-            result = (ushort)(result << 7);
-            result |= (ushort)(value & 127);
+            if (shift < 16)
+            {
+                result |= (ushort)((value & 127) << shift);
+                shift += 7;
+            }
         }
-        else
-        {
-            result = (ushort)value;
-        }
+        while ((value & 128) == 128);
         return true;
     }
     public static bool ReadCompressedUInt(out ulong result, ByteReader reader)
     {
-        if (!reader.Read(out byte value))
+        result = (ulong)0;
+        int shift = 0;
+        byte value;
+        do
         {
-            result = (ulong)0;
-            return NumericHelpers.AlwaysFalse();
-        }
-        if ((value & 128) == 128)
-        {
-            if (!U3dIntegerDecoder.ReadCompressedUInt(out result, reader))
+            if (!reader.Read(out value))
             {
+                result = (ulong)0;
                 return NumericHelpers.AlwaysFalse();
             }
-            result = result << 7;
-            result |= (uint)(value & 127);
+            if (shift < 64)
+            {
+                result |= (ulong)(value & 127) << shift;
+                shift += 7;
+            }
         }
-        else
-        {
-            result = (ulong)value;
-        }
+        while ((value & 128) == 128);
         return true;
     }
 }
