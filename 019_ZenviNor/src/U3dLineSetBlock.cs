@@ -748,7 +748,7 @@ internal sealed class U3dLineSetBlock : TreeNode9
 			}
 			colors += vector;
 		}
-		colors *= (float)countRef;
+		colors *= 1f / (float)countRef;
 	}
 
 	private void GetLodTextureCoordinatesForPriority(uint layer, uint priority, uint parentPriority, out Vector4F colors)
@@ -801,6 +801,6 @@ internal sealed class U3dLineSetBlock : TreeNode9
 			authorLineSet.GetTexCoord(key2, out vector);
 			colors += vector;
 		}
-		colors *= (float)countRef;
+		colors *= 1f / (float)countRef;
 	}
 }
