@@ -199,7 +199,7 @@ internal sealed class U3dLineSetWriter : TreeNode9
         //Calculate Maximum Distance From Center
         float maxDistFromCenter = 0.0f;
         float distFromMidpoint = 0.0f;
-        for (int ii = 1; ii < ls.NumPositions; ii++)
+        for (int ii = 0; ii < ls.NumPositions; ii++)
         {
             distFromMidpoint = (midpointVector - ls_data.Positions[ii]).SquareLength;
             maxDistFromCenter += (distFromMidpoint - maxDistFromCenter) * (distFromMidpoint > maxDistFromCenter ? 1 : 0);
