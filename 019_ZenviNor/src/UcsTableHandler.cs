@@ -13,7 +13,7 @@ internal class UcsTableHandler : UcsTableCodec
     protected override void WriteSpecificData()
     {
         reader.WriteDouble(GetUcsObject().Elevation);
-        reader.WriteSmallInt(0);
+        reader.WriteSmallInt(GetUcsObject().OrthographicViewType);
         CadObjectWriter writer = reader;
         short? orthographicType = GetUcsObject().OrthographicType;
         writer.WriteSmallInt(orthographicType.Value);
