@@ -39,7 +39,7 @@ internal class UcsTableRecord : DwgObjectReader
 			string softOwner;
 			if (owner != null)
 			{
-				softOwner = owner.GetHandle2().ToString();
+				softOwner = owner.GetHandle2().ToString("X");
 			}
 			else
 			{
