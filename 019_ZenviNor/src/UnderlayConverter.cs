@@ -24,7 +24,34 @@ internal abstract class UnderlayConverter : EntityRendererBase
         Matrix4 transformationMatrix;
         VisitableNode2 node = LoadUnderlayImage(cadEntity, renderer, null, out transformationMatrix);
 
-        return ConvertNested(node, transformationMatrix, renderer.GetRasterizationQuality());
+        return CollectPoints(node);
+    }
+
+    private static List<Vector3D2> CollectPoints(NodeBase5 node)
+    {
+        List<Vector3D2> points = new List<Vector3D2>();
+        if (node is ContainerElement container)
+        {
+            for (var index = 0; index < container.ChildCount(); index++)
+            {
+                points.AddRange(CollectPoints(container[index]));
+            }
+
+            if (node is ClippedDrawable clipped)
+            {
+                points.AddRange(CollectPoints(clipped.GetClipContent()));
+            }
+        }
+
+        if (node is PointSequence3 sequence)
+        {
+            for (var index = 0; index < sequence.GetPoints().Count; index++)
+            {
+                points.Add(sequence.GetPoints()[index]);
+            }
+        }
+
+        return points;
     }
 
     protected virtual float GetScale(Image image)
