@@ -26,13 +26,13 @@ internal static class UnitConverter4
 		switch (unit)
 		{
 		case UnitType.Parsec:
-			factor = 1.1432666097733992E+12;
+			factor = 1.1432666097733992E-20;
 			break;
 		case UnitType.LightYear:
-			factor = 37288760639.041275;
+			factor = 3.7288760639041275E-20;
 			break;
 		case UnitType.AstronomicalUnit:
-			factor = 2.3581402257872846E+07;
+			factor = 2.3581402257872846E-15;
 			break;
 		case UnitType.Gigameter:
 			factor = 3.527777777777778E-13;
