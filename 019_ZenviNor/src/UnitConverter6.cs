@@ -103,6 +103,8 @@ internal sealed class UnitConverter6
 					fontSize = ToPoints(node.GetAttributes()[fontSizeName].ToString(), fontSizeName, node);
 				}
 				result *= fontSize;
+				// Font-relative results depend on the node's font size, so they are not cached.
+				cacheable = false;
 			}
 			else if (unit == ResourceStrings2.GetString(-923300936))
 			{
