@@ -96,8 +96,8 @@ internal sealed class ValueKey2 : StyleBase2
     }
 
     /// <summary>
-    /// The hash mixes with 397; the arrays contribute their reference hash codes, so equal contents
-    /// in separate arrays can hash differently even though Equals matches them.
+    /// The hash mixes with 397; the arrays contribute hash codes built from their elements, so equal
+    /// contents in separate arrays hash alike, as Equals matches them.
     /// </summary>
     public override int GetHashCode()
     {
@@ -105,8 +105,8 @@ internal sealed class ValueKey2 : StyleBase2
         hash ^= ((this) . header) != null ? ((this) . header) . GetHashCode() : 0;
         hash = (hash * 397) ^ (int)((this) . offsetX);
         hash = (hash * 397) ^ (int)((this) . offsetY);
-        hash = (hash * 397) ^ (((this) . indices) != null ? ((this) . indices) . GetHashCode() : 0);
-        hash = (hash * 397) ^ (((this) . entries) != null ? ((this) . entries) . GetHashCode() : 0);
+        hash = (hash * 397) ^ ArrayHelper.GetArrayHashCode((this) . indices);
+        hash = (hash * 397) ^ ArrayHelper.GetArrayHashCode((this) . entries);
         return (hash);
     }
 }
