@@ -43,9 +43,9 @@ internal sealed class ValueNameConverter : EnumConverterBase<Charset>
                 value = Charset.CyrillicShx;
                 return true;
             default:
-                // Unknown tokens throw instead of returning false, so callers cannot rely on the
-                // false result.
-                throw new ArgumentException("Wrong charset.");
+                // Unknown tokens leave the default value and return false.
+                value = default(Charset);
+                return false;
         }
     }
 }
