@@ -72,15 +72,15 @@ internal sealed class ValueSet : ChangeNotifier3
     }
 
     /// <summary>
-    /// The hash uses the array reference while equality compares the contents, so two equal sets
-    /// with separate arrays may hash apart.
+    /// The hash uses the array contents, as equality does, so two equal sets with separate arrays
+    /// hash alike.
     /// </summary>
     public override int GetHashCode()
     {
         int temp;
         if (values != null)
         {
-            temp = values.GetHashCode();
+            temp = ArrayHelper.GetArrayHashCode(values);
         }
         else
         {
