@@ -47,8 +47,8 @@ internal sealed class ValueStringConverter : EnumConverterBase<ImageFillMode>
             result = ImageFillMode.Mask;
             return true;
         }
-        // An unknown name throws instead of returning false, so callers cannot rely on the usual
-        // Try pattern.
-        throw new ArgumentException(ResourceStrings2.GetString(-923431729));
+        // An unknown name returns false, following the usual Try pattern.
+        result = default(ImageFillMode);
+        return false;
     }
 }
