@@ -283,13 +283,13 @@ internal sealed class TriangularFacetStpInterpreter : IStpInterpreterStrategy
 		{
 			return;
 		}
-		// The three bytes after the marker are read in blue, green, red order, each scaled from
+		// The three bytes after the marker are read in red, green, blue order, each scaled from
 		// 0..255 to 0..31; for example 255 gives 31 and 128 gives 15.
 		if (GetDecoder().__n003810c85e413eedabd15f35(markerIndex + ColorMarker().Length, 1, out var firstByte) != 1)
 		{
 			return;
 		}
-		SetDefaultBlue((byte)(firstByte[0] * 31 / 255));
+		SetDefaultRed((byte)(firstByte[0] * 31 / 255));
 		if (GetDecoder().__n003810c85e413eedabd15f35(markerIndex + ColorMarker().Length + 1, 1, out var secondByte) != 1)
 		{
 			return;
@@ -299,7 +299,7 @@ internal sealed class TriangularFacetStpInterpreter : IStpInterpreterStrategy
 		{
 			return;
 		}
-		SetDefaultRed((byte)(thirdByte[0] * 31 / 255));
+		SetDefaultBlue((byte)(thirdByte[0] * 31 / 255));
 	}
 
 	private bool TryParseColor(byte[] attributeBytes, out ColorDataUnit? colorData)
@@ -440,11 +440,11 @@ internal sealed class TriangularFacetStpInterpreter : IStpInterpreterStrategy
 		}
 		// The stream must hold at least 84 + count × 50 bytes but not more than one extra facet;
 		// for 2 facets the length must be 184 to 234.
-		if (GetStreamLength() < HeaderLength() + CountLength() + GetFacetCount() * FacetLength())
+		if (GetStreamLength() < HeaderLength() + CountLength() + (long)GetFacetCount() * FacetLength())
 		{
 			return false;
 		}
-		if (GetStreamLength() > HeaderLength() + CountLength() + (GetFacetCount() + 1) * FacetLength())
+		if (GetStreamLength() > HeaderLength() + CountLength() + ((long)GetFacetCount() + 1) * FacetLength())
 		{
 			return false;
 		}
