@@ -281,12 +281,12 @@ internal sealed class StpFacetInterpreter:IStpInterpreterStrategy {
 		}
 		// The stream must hold at least every declared record: with 10 facets it needs 84 + 500 =
 		// 584 bytes.
-		if(GetStreamLength()<GetHeaderSize()+GetCountSize()+GetFacetCount()*GetFacetSize()){
+		if(GetStreamLength()<GetHeaderSize()+GetCountSize()+(long)GetFacetCount()*GetFacetSize()){
 			return false;
 		}
 		// At most one record's worth of trailing bytes is accepted. With 10 facets, anything over
 		// 634 bytes is rejected.
-		if(GetStreamLength()>GetHeaderSize()+GetCountSize()+(GetFacetCount()+1)*GetFacetSize()){
+		if(GetStreamLength()>GetHeaderSize()+GetCountSize()+((long)GetFacetCount()+1)*GetFacetSize()){
 			return false;
 		}
 		return true;
