@@ -550,12 +550,12 @@ internal sealed class StlFacetReader2 :  DisposableObject , IStlInterpreterStrat
 
         // The file must be at least 84 + count * 50 bytes long and at most one extra facet record
         // longer, otherwise reading stops.
-        if (this.WholeFileStreamLengthByTriangleNumber < this.HeaderSize() + this.TrianglesCountSize() + this.WholeFileTrianglesCount * this.TriangleFacetDataUnitLength())
+        if (this.WholeFileStreamLengthByTriangleNumber < this.HeaderSize() + this.TrianglesCountSize() + (long)this.WholeFileTrianglesCount * this.TriangleFacetDataUnitLength())
         {
             return false;
         }
 
-        if (this.WholeFileStreamLengthByTriangleNumber > this.HeaderSize() + this.TrianglesCountSize() + (1 + this.WholeFileTrianglesCount) * this.TriangleFacetDataUnitLength())
+        if (this.WholeFileStreamLengthByTriangleNumber > this.HeaderSize() + this.TrianglesCountSize() + (1 + (long)this.WholeFileTrianglesCount) * this.TriangleFacetDataUnitLength())
         {
             return false;
         }
