@@ -8,6 +8,6 @@ internal sealed partial class StreamCopier
 	/// </summary>
 	public static void Copy(StreamContainer source, StreamContainer target)
 	{
-		StreamCopier.Copy(source, source.Position, source.Length, target, target.Position);
+		StreamCopier.Copy(source, source.Position, source.Length - source.Position, target, target.Position);
 	}
 }
