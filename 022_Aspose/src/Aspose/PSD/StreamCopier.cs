@@ -13,12 +13,12 @@ namespace Aspose.PSD
         #region Streams
 
         /// <summary>
-        /// Copies starting at the current positions of both containers, passing a.Length as the
-        /// count argument.
+        /// Copies starting at the current positions of both containers, passing the bytes
+        /// left in a as the count argument.
         /// </summary>
         public static void CopyStream(StreamContainer a, StreamContainer b)
         {
-            CopyStream(a, a.Position, a.Length, b, b.Position);
+            CopyStream(a, a.Position, a.Length - a.Position, b, b.Position);
         }
         #endregion
 
