@@ -56,11 +56,17 @@ internal abstract class StreamWriterBase
     /// <param name="ds">the image</param>
     internal void Write(ImageFile ds)
     {
-        // If WriteContent throws, an owned stream is not closed.
-        WriteContent(ds);
-        if (ownsStream && fs != null)
+        try
         {
-            fs.Close();
+            WriteContent(ds);
+        }
+        finally
+        {
+            // An owned stream is closed even when WriteContent throws.
+            if (ownsStream && fs != null)
+            {
+                fs.Close();
+            }
         }
     }
 }
