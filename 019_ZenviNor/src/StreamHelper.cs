@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using ZenviNor.CadExceptions;
 
@@ -229,15 +230,10 @@ internal sealed class StreamHelper
         long position = container.Position;
         try
         {
-            ReadUntilAny(container, markers, false, encoding);
-            // Finding no marker leaves the container at its end. A marker that ends exactly at the
-            // end of the stream also reports false.
-            if (container.Position == container.Length)
-            {
-                return false;
-            }
-
-            return true;
+            string text = ReadUntilAny(container, markers, true, encoding);
+            // With the marker kept, the text ends with a marker only when one was found, including
+            // one that ends exactly at the end of the stream.
+            return markers.Any(marker => text.EndsWith(marker, StringComparison.InvariantCulture));
         }
         finally
         {
