@@ -1,6 +1,7 @@
 using SelneNo;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 internal sealed class StreamTextReader {
@@ -106,12 +107,10 @@ internal sealed class StreamTextReader {
     public static bool PeekAny(StreamContainer stream, string[] delimiters, Encoding encoding) {
         long start = stream.Position;
         try {
-            ReadUntilAny(stream, delimiters, false, encoding);
-            // A delimiter that ends exactly at the end of the stream also counts as not found.
-            if (stream.Position == stream.Length) {
-                return false;
-            }
-            return true;
+            string text = ReadUntilAny(stream, delimiters, true, encoding);
+            // With the delimiter kept, the text ends with a delimiter only when one was found,
+            // including one that ends exactly at the end of the stream.
+            return delimiters.Any(delimiter => text.EndsWith(delimiter, StringComparison.InvariantCulture));
         } finally {
             stream.Position = start;
         }
