@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using SelneNo;
 
@@ -154,8 +155,8 @@ internal sealed class StreamTextReader
 
 
     /// <summary>
-    /// True when ReadUntilAny stops before the end of the stream. The position is restored even if
-    /// reading throws.
+    /// True when any footer is found, including one that ends exactly at the end of the stream.
+    /// The position is restored even if reading throws.
     /// </summary>
     public static bool HasDataAfterMarker(StreamContainer stream, string[] footers, Encoding encoding)
     {
@@ -163,15 +164,9 @@ internal sealed class StreamTextReader
 
         try
         {
-            ReadUntilAny(stream, footers, false, encoding);
-            // no footer
-            if (stream.Position == stream.Length)
-            {
-                return false;
-            }
-
-            // footer present
-            return true;
+            // With the footer kept, the text ends with a footer only when one was found.
+            string text = ReadUntilAny(stream, footers, true, encoding);
+            return footers.Any(footer => text.EndsWith(footer, StringComparison.InvariantCulture));
         }
         finally
         {
