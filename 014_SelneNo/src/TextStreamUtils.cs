@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using SelneNo;
 
@@ -117,8 +118,8 @@ internal sealed class TextStreamUtils
     }
 
     /// <summary>
-    /// Returns true when something is left after the first marker; the stream position is always
-    /// put back as it was.
+    /// Returns true when any marker is found, including one that ends exactly at the end of the
+    /// stream; the stream position is always put back as it was.
     /// </summary>
     public static bool ReachesEndAfter(StreamContainer source, string[] markers, Encoding encoding)
     {
@@ -126,8 +127,8 @@ internal sealed class TextStreamUtils
         long position = source.Position;
         try
         {
-            _ = ReadUntilAny(source, markers, false, encoding);
-            flag = source.Position != source.Length;
+            string text = ReadUntilAny(source, markers, true, encoding);
+            flag = markers.Any(marker => text.EndsWith(marker, StringComparison.OrdinalIgnoreCase));
         }
         finally
         {
