@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 internal sealed partial class StreamHelper4
 {
@@ -116,9 +117,10 @@ internal sealed partial class StreamHelper4
         long origin = s.Position;
         try
         {
-            StreamHelper4.ReadUntilAny(s, patterns, false, encoding);
-            // A miss leaves the position at the end; a match at the very end also reads as false.
-            return s.Position != s.Length;
+            string text = StreamHelper4.ReadUntilAny(s, patterns, true, encoding);
+            // With the pattern kept, the text ends with a pattern only when one was found,
+            // including one at the very end.
+            return patterns.Any(pattern => text.EndsWith(pattern, StringComparison.InvariantCulture));
         }
         finally
         {
