@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Aspose.PSD;
 
@@ -18,7 +19,7 @@ internal sealed class StreamHelper2
         byte[] buffer = new byte[bufferSize];
         long lengthToCopy = param_0.Length;
         int readSize;
-        int offset = 0;
+        long offset = 0;
         param_0.Position = 0;
         while (lengthToCopy > 0)
         {
@@ -199,11 +200,8 @@ internal sealed class StreamHelper2
         long position = param_0.Position;
         try
         {
-            ReadUntilAny(param_0, param_1, false, param_2);
-            if (param_0.Position == param_0.Length)
-                return false;
-            
-            return true;
+            string text = ReadUntilAny(param_0, param_1, true, param_2);
+            return param_1.Any(marker => text.EndsWith(marker, StringComparison.InvariantCulture));
         }
         finally
         {
