@@ -64,7 +64,7 @@ internal sealed class StringKey : TypedValue {
         return string.Compare(GetText(), ((StringKey)other).GetText(), System.StringComparison.Ordinal);
     }
     public override int GetHashCode() {
-        return text.GetHashCode();
+        return GetText().GetHashCode();
     }
     internal string GetText() {
         return new string(text);
