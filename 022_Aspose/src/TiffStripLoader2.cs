@@ -368,7 +368,7 @@ internal sealed class TiffStripLoader2 : TiffRasterizer
 				bool wholeRows = false;
 				if (firstByte == 0 && lastByte == lastRowByte)
 				{
-					rowCount = Math.Min(stripIndex[strip + 1] - row, height);
+					rowCount = Math.Min(stripIndex[strip + 1] - row, bottom - row);
 					wholeRows = true;
 				}
 				int lastBlockRow = (row + rowCount - 1) / subsamplingY;
