@@ -248,7 +248,7 @@ internal sealed class TiffStripLoader : TiffRawDataLoaderBase
                 wholeStrip = false;
                 if (startByte == 0 && endByte == lastByteInRow)
                 {
-                    rowCount = System.Math.Min(stripIndex[strip + 1] - row, height);
+                    rowCount = System.Math.Min(stripIndex[strip + 1] - row, bottom - row);
                     wholeStrip = true;
                 }
 
