@@ -536,10 +536,16 @@ internal abstract class RecordWriterBase
 	/// </summary>
 	internal void Save(ImageSource image)
 	{
-		WriteBody(image);
-		if (this.ownsStream && stream != null)
+		try
 		{
-			stream.Close();
+			WriteBody(image);
+		}
+		finally
+		{
+			if (this.ownsStream && stream != null)
+			{
+				stream.Close();
+			}
 		}
 	}
 }
