@@ -235,7 +235,16 @@ internal sealed class StyleResolver : IContainer2
             else
             {
                 scope.SetInherited(index, true);
-                value = ComputeValue(parent, pseudo, index);
+                // On first-letter or first-line the parent is the element itself, so its plain
+                // style (null pseudo) is read.
+                if (pseudo != null && (pseudo.Equals(CssValues.CssValueSet.FirstLetter.Serialize()) || pseudo.Equals(CssValues.CssValueSet.FirstLine.Serialize())))
+                {
+                    value = ComputeValue(parent, null, index);
+                }
+                else
+                {
+                    value = ComputeValue(parent, pseudo, index);
+                }
             }
         }
         else if (ReferenceEquals(value, CssValues.CssValueSet.Inherit))
