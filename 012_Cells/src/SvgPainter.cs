@@ -39,6 +39,8 @@ internal sealed class SvgPainter
 	internal void ApplyStyles(ShapeElement4 shape, ElementNode6 node, SizeF size, DrawingGroup group, RenderOptions4 options)
 	{
 		StrokeStyle style = new StrokeStyle();
+		string fillName = StringPool.Lookup(-187748302);
+		bool fillInStyle = false;
 		shape.SetFillMode(FillMode.Winding);
 		foreach (object key in node.GetAttributes().Keys)
 		{
@@ -57,6 +59,10 @@ internal sealed class SvgPainter
 				if (entry.IndexOf(':') < 0)
 				{
 					continue;
+				}
+				if (entry.Split(new char[] { ':' })[0].Trim() == fillName)
+				{
+					fillInStyle = true;
 				}
 				this.ApplyStyleProperty(entry.Split(new char[] { ':' })[0].Trim(), entry.Split(new char[] { ':' })[1].Trim(), shape, node, size, style, group, options);
 			}
@@ -153,9 +159,9 @@ internal sealed class SvgPainter
 			}
 			shape.SetStyle(pen);
 		}
-		// When no fill attribute is present and no fill was produced, the listed element tags
-		// default to a black fill.
-		if (!node.GetAttributes().ContainsKey(StringPool.Lookup(-187748302)) && shape.GetFill() == null)
+		// When no fill attribute or style entry is present and no fill was produced, the listed
+		// element tags default to a black fill, unless opacity removed the fill above.
+		if (!node.GetAttributes().ContainsKey(fillName) && !fillInStyle && style.atjg != 0f && style.tolerance != 0f && shape.GetFill() == null)
 		{
 			if (node.GetTag() == StringPool.Lookup(-187829817) || node.GetTag() == StringPool.Lookup(-187927175) || node.GetTag() == StringPool.Lookup(-187826442) || node.GetTag() == StringPool.Lookup(-187856374) || node.GetTag() == StringPool.Lookup(-188054612))
 			{
