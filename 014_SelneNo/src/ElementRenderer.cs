@@ -67,6 +67,7 @@ internal sealed class ElementRenderer
 
             //Style property. It is more priority than separate properties
             string style;
+            bool fillInStyle = false;
             // Every attribute is applied first, then the style attribute is parsed, so a style
             // entry is applied last and overrides a separate attribute with the same key.
             if (attributes.TryGetValue("style", out style))
@@ -79,6 +80,8 @@ internal sealed class ElementRenderer
                     string[] values = styleKeyValues.Split(':');
                     if (values.Length < 2)
                         continue;
+                    if (values[0].Trim() == "fill")
+                        fillInStyle = true;
                     ApplyAttribute(values[0].Trim(), values[1].Trim(), path, element, viewBoxSizes, styleData, g, renderer);
                 }
             }
@@ -183,10 +186,10 @@ internal sealed class ElementRenderer
             #endregion
 
             #region Fill props
-            // Shapes in the allowed list with no fill attribute and no brush get a default opaque
-            // black fill, but not when the pen has a dash pattern unless the path's own check
-            // passes.
-            if (!attributes.ContainsKey("fill") && _fillAndStrokeAllowedElements.Contains(element.GetName()) && path.ayjg() == null)
+            // Shapes in the allowed list with no fill attribute or style entry and no brush get a
+            // default opaque black fill, but not when the pen has a dash pattern unless the path's
+            // own check passes.
+            if (!attributes.ContainsKey("fill") && !fillInStyle && _fillAndStrokeAllowedElements.Contains(element.GetName()) && path.ayjg() == null)
             {
                 if (path.ayje() == null || path.ayje().GetDashPattern() == null || path.ayje().GetDashPattern().Length == 0 || path.dptv())
                 {
