@@ -960,8 +960,10 @@ internal sealed class PathConverter4
                     foreach (var keyValuePair in val.GetChildren())
                     {
                         var innEle = keyValuePair.Value;
+                        Dictionary<string, string> savedProperties = null;
                         if (relative && patternAtrs.Contains(innEle.GetName()))
                         {
+                            savedProperties = innEle.Properties;
                             ScaleRelativeAttributes(ref innEle, vb);
                         }
 
@@ -987,6 +989,10 @@ internal sealed class PathConverter4
                         else if (type1 == StringTable.GetString(1522948059))
                         {
                             result.AddChild(shape.BuildRoundedRectFigure(innEle, true));
+                        }
+                        if (savedProperties != null)
+                        {
+                            innEle.Properties = savedProperties;
                         }
                     }
 
