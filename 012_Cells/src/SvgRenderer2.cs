@@ -726,11 +726,13 @@ internal sealed class SvgRenderer2
 					foreach (object childKey in clipPath.GetChildren().Keys)
 					{
 						ElementNode6 child = (ElementNode6)clipPath.GetChildren()[childKey];
+						Hashtable savedAttributes = null;
 						if (useBoundingBox)
 						{
 							string childTag = child.GetTag();
 							if (childTag == StringPool.Lookup(-187927175) || childTag == StringPool.Lookup(-187856374) || childTag == StringPool.Lookup(-187829817) || childTag == StringPool.Lookup(-188054612) || childTag == StringPool.Lookup(-187826442))
 							{
+								savedAttributes = (Hashtable)child.GetAttributes().Clone();
 								this.ScaleToBoundingBox(ref child, box);
 							}
 						}
@@ -754,6 +756,10 @@ internal sealed class SvgRenderer2
 						else if (tag == StringPool.Lookup(-187826442))
 						{
 							clip.aroh(this.GetShapeBuilder().BuildRectangle(child, size));
+						}
+						if (savedAttributes != null)
+						{
+							child.SetAttributes(savedAttributes);
 						}
 					}
 				}
