@@ -69,15 +69,20 @@ internal sealed class ShapeStyleConverter
             }
 
             string points;
+            bool fillInStyle = false;
             // Entries from this property are applied after the element's own properties, so a
             // property given in both places ends with this entry's value. An entry without ':'
-            // throws, and the catch below then skips the remaining styling.
+            // is skipped, and the remaining entries are still applied.
             if (properties.TryGetValue(StringDecoder.DecodeString(312968186), out points))
             {
                 var dashVals = points.ToString().Split(new string[] { StringDecoder.DecodeString(312476018), StringDecoder.DecodeString(312691213), StringDecoder.DecodeString(312691327), StringDecoder.DecodeString(312691227) }, StringSplitOptions.RemoveEmptyEntries);
                 for (int i = 0; i < dashVals.Length; i++)
                 {
                     var dimension = dashVals[i].Split(':');
+                    if (dimension.Length < 2)
+                        continue;
+                    if (dimension[0].Trim() == "fill")
+                        fillInStyle = true;
                     ApplyProperty(dimension[0].Trim(), dimension[1].Trim(), container, element, parentSize, ps, group, measurer);
                 }
             }
@@ -128,7 +133,7 @@ internal sealed class ShapeStyleConverter
                 {
                     switch (ps.width)
                     {
-                        case 2:
+                        case 1:
                             pn.SetDashCap(DashCap.Round);
                             break;
                         case 3:
@@ -139,10 +144,11 @@ internal sealed class ShapeStyleConverter
                             break;
                     }
 
-                    // The cast depends on the index matching the LineCap values 0 Flat, 1 Square
-                    // and 2 Round. The dash cap is Round only for index 2.
-                    pn.SetStartCap((LineCap)ps.width);
-                    pn.SetEndCap((LineCap)ps.width);
+                    // The start and end caps are mapped from the parsed cap index: 1 is round, 2 is
+                    // square, and any other value is flat.
+                    LineCap lineCap = ps.width == 1 ? LineCap.Round : (ps.width == 2 ? LineCap.Square : LineCap.Flat);
+                    pn.SetStartCap(lineCap);
+                    pn.SetEndCap(lineCap);
                 }
                 if (ps.height != -1)
                 {
@@ -161,9 +167,9 @@ internal sealed class ShapeStyleConverter
                 }
             }
 
-            // Basic shapes with no fill entry and no brush get black. A dashed pen suppresses this
-            // unless the container reports itself visible.
-            if (!properties.ContainsKey("fill") && defaultFillAreas.Contains(element.GetSvgName()) && container.GetBrush() == null)
+            // Basic shapes with no fill entry, as a property or in the style, and no brush get
+            // black. A dashed pen suppresses this unless the container reports itself visible.
+            if (!properties.ContainsKey("fill") && !fillInStyle && defaultFillAreas.Contains(element.GetSvgName()) && container.GetBrush() == null)
             {
                 if (container.GetPen() == null || container.GetPen().GetDashPattern() == null || container.GetPen().GetDashPattern().Length == 0 || container.IsVisible())
                     container.SetBrush(new SolidFill(ArgbColor.Black));
