@@ -58,7 +58,7 @@ internal sealed class TempFontLoader:IDisposable
         var fileSource = hashBase as FileSource;
         if (fileSource != null)
         {
-            var newPath = ekf.adol(new string[] { cachedFontsFolder, System.IO.Path.GetFileName(fileSource.Path()) });
+            var newPath = ekf.adol(new string[] { cachedFontsFolder, urlHas + System.IO.Path.GetExtension(fileSource.Path()) });
             if (System.IO.File.Exists(newPath) == false)
             {
                 System.IO.File.Copy(fileSource.Path(), newPath, true);
