@@ -27,7 +27,7 @@ internal class TextEntityCodec2 : AttributeDefinitionEntity
         GetAttDef().Thickness = ReadBitThickness();
         if ((flags & 4) == 0)
         {
-            GetAttDef().ObliqueAngle = ReadDouble();
+            GetAttDef().ObliqueAngle = AngleConverter.RadiansToDegrees(ReadDouble());
         }
         if ((flags & 8) == 0)
         {
@@ -107,7 +107,7 @@ internal class TextEntityCodec2 : AttributeDefinitionEntity
         reader.WriteThickness(GetAttDef().Thickness);
         if ((flags & 4) == 0)
         {
-            this.reader.WriteReal(GetAttDef().ObliqueAngle);
+            this.reader.WriteReal(AngleConverter.DegreesToRadians(GetAttDef().ObliqueAngle));
         }
         if ((flags & 8) == 0)
         {
