@@ -158,7 +158,7 @@ internal sealed class TextLayout
         {
             // Under LineLimit the box is cut to a whole number of lines, never fewer than one. It
             // is worked out again for each paragraph because dio moves down.
-            if (limitLines) { visibleLines = Math.Max((int)(area.t() / this.format.c()), (int)1); area.n = area.dio + this.format.c() * visibleLines; }
+            if (limitLines && area.t() > 0) { visibleLines = Math.Max((int)(area.t() / this.format.c()), (int)1); area.n = area.dio + this.format.c() * visibleLines; }
             // Stops once no height remains, so later paragraphs are dropped.
             if (area.t() <= 0) break;
             // A paragraph is kept only if at least one line was placed in it.
