@@ -112,7 +112,7 @@ internal sealed class TextLineBuilder
             int visibleLines;
             // With the line limit on, the box is cut to the whole lines that fit, never fewer than
             // one, so a partly visible last line is dropped.
-            if (lineLimit)
+            if (lineLimit && clip.t() > 0.0f)
             {
                 visibleLines = Math.Max((int)(clip.t() / metrics.c()), 1);
                 clip.n = clip.cod + metrics.c() * visibleLines;
