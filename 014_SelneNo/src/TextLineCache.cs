@@ -36,7 +36,7 @@ internal sealed class TextLineCache
 					num *= 1.05f;
 				}
 			}
-			if ((double)num > 1.0)
+			if ((double)num > 1.0 && first.GetText().Length > 0)
 			{
 				result -= (int)((float)first.GetMaxRows() / (float)first.GetText().Length * (num - 1f));
 			}
