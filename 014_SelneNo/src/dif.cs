@@ -42,7 +42,7 @@ internal sealed class TextRunCache
                 if (firstWord.GetFont().Bold)
                     correctionMultiplier = correctionMultiplier * 1.05f;
             }
-            if (correctionMultiplier > 1)
+            if (correctionMultiplier > 1 && firstWord.GetText().Length > 0)
                 result = result - (int)((float)firstWord.GetSpacing() / (float)firstWord.GetText().Length * (correctionMultiplier - 1));
         }
         return result;
