@@ -39,11 +39,10 @@ internal sealed class TextLineCache
                 }
             }
 
-            if (scale > 1)
+            if (scale > 1 && line.GetText().Length > 0)
             {
                 // Example: flags 100, text length 10, italic only gives 100 / 10 × 0.3 = 3, so dy
-                // = -3; empty text divides by zero, giving infinity, whose cast to int is not a
-                // usable offset.
+                // = -3. Empty text is skipped, as it would divide by zero.
                 dy -= (int) ((float) line.GetFlags()/line.GetText().Length*(scale - 1));
             }
         }
