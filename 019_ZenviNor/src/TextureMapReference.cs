@@ -91,6 +91,11 @@ internal sealed class TextureMapReference : IReadinessCheck
         // The range ends at byte 80 or at the stream end, whichever comes first. With an offset of
         // 10 and a length of 200, 70 bytes are read; with a length of 50, 40 bytes are read.
         int num2 = (int)(Math.Min(80L, length) - GetOffset());
+        if (num2 < 0)
+        {
+            return false;
+        }
+
         if (GetSource().ReadBytes(num, num2, out var bytes) == -1)
         {
             return false;
