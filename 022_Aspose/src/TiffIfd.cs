@@ -184,13 +184,13 @@ internal sealed class TiffIfd
                 size += tag.AlignedDataSize;
                 m_count++;
             }
-            // The size covers the entries' data plus 12 bytes per entry; the 2-byte count is not
-            // included.
+            // The size covers the entries' data plus 12 bytes per entry, then the 2-byte count and
+            // the 4-byte end of IFD.
             size += (uint)(12 * m_count);
 
             // A sub-directory with no valid tags reports size 0 and gets no terminator.
             if (size > 0)
-                size += 4; //end of IFD
+                size += 6; //count and end of IFD
 
             this.m_dataSize = size;
         }
@@ -220,11 +220,13 @@ internal sealed class TiffIfd
         public override long WriteAdditionalData(TiffStreamWriter writer)
         {
             writer.WriteUShort((ushort)m_count);
-            // Sub-directory data begins after the 2-byte count and 12 bytes per entry.
-            long startOffset = writer.Position + (12 * this.m_count) + 2;
+            // Sub-directory data begins after the 2-byte count, 12 bytes per entry and the 4-byte
+            // NextIFD offset.
+            long startOffset = writer.Position + (12 * this.m_count) + 4;
             WriteTags(writer, m_tags, startOffset);
 
             writer.WriteSShort(0); //NextIFD offset
+            writer.WriteSShort(0);
 
             WriteTagsData(writer, m_tags);
 
