@@ -167,8 +167,9 @@ internal sealed partial class TiffDirectory
     private uint validTagsCount;
 
     /// <summary>
-    /// The size is the 4-byte-aligned data plus 12 bytes per entry, plus 4 when any tag is valid.
-    /// For example, two tags of 6 bytes give 8 + 8 + 24 + 4 = 44. With no valid tags the size is 0.
+    /// The size is the 4-byte-aligned data plus 12 bytes per entry, plus 8 when any tag is valid:
+    /// the count, the next-directory offset and 2 bytes that keep the size a multiple of 4. For
+    /// example, two tags of 6 bytes give 8 + 8 + 24 + 8 = 48. With no valid tags the size is 0.
     /// </summary>
     public EmbeddedTagsData(TiffDataType[] a, ushort b)
       : base(b)
@@ -185,7 +186,7 @@ internal sealed partial class TiffDirectory
       }
       uint val2 = num + 12U * this.validTagsCount;
       if (val2 > 0U)
-        val2 += 4U;
+        val2 += 8U;
       this.dataSize = val2;
     }
 
@@ -206,10 +207,12 @@ internal sealed partial class TiffDirectory
     public override long WriteAdditionalData(TiffStreamWriter a)
     {
       a.__n7d1c9a1d71684e3c859eb0ae((ulong) this.validTagsCount);
-      // Data begins after the entries and after the zero field written below, which has the same
-      // width as the count field.
-      long dataOffset = a.Position + (long) a.TagSize * (long) this.validTagsCount + a.SizeOfIfdTagLength;
+      // Data begins after the entries, the zero next-directory offset written below, which has
+      // the width of a tag value, as in WriteDirectory, and a zero of the count's width. The
+      // caller pads by DataSize, so the block must stay a multiple of 4.
+      long dataOffset = a.Position + (long) a.TagSize * (long) this.validTagsCount + a.SizeOfTagValue + a.SizeOfIfdTagLength;
       TiffDirectory.WriteTags(a, (IEnumerable<TiffDataType>) this.embeddedTags, dataOffset);
+      a.__n9a7bfe401a3a28d1903fa1d0(0L);
       a.__n7d1c9a1d71684e3c859eb0ae(0UL);
       TiffDirectory.WriteTagsAdditionalData(a, (IEnumerable<TiffDataType>) this.embeddedTags);
       ulong alignedDataSize = this.GetAlignedDataSize(a.SizeOfTagValue);
