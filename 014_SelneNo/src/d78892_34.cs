@@ -510,8 +510,9 @@ internal sealed partial class TiffIfdWriter {
         public TiffNestedDataType(SelneNo.FileFormats.Tiff.TiffDataType[] nestedTags, ushort tagId) : base(tagId) {
             this.nestedTags = nestedTags;
             // Size covers every counted nested tag's data aligned to 4 bytes, then 12 bytes per
-            // entry, plus 4 bytes when anything is present. Example: two tags with 6 and 8 bytes
-            // of data give 8 + 8 + 24 + 4 = 44.
+            // entry, plus 8 bytes when anything is present: the count, the link and 2 bytes that
+            // keep the size a multiple of 4. Example: two tags with 6 and 8 bytes of data give 8 +
+            // 8 + 24 + 8 = 48.
             uint size = 0u;
             foreach (SelneNo.FileFormats.Tiff.TiffDataType tag in this.nestedTags) {
                 if (SelneNo.FileFormats.Tiff.TiffDataType.dnle(tag)) {
@@ -523,7 +524,7 @@ internal sealed partial class TiffIfdWriter {
             // emits.
             size += 12u * tagCount;
             if (size > 0u) {
-                size += 4u;
+                size += 8u;
             }
             dataSize = size;
         }
@@ -550,11 +551,14 @@ internal sealed partial class TiffIfdWriter {
         }
         public override long WriteAdditionalData(SelneNo.FileFormats.Tiff.FileManagement.TiffStreamWriter writer) {
             writer.dnkk(tagCount);
-            // Nested data begins after the count field, all entries and the trailing link field
-            // written in the lines that follow.
-            long dataOffset = writer.Position + writer.TagSize * tagCount + writer.SizeOfIfdTagLength;
+            // Nested data begins after the count field, all entries, the trailing link field and a
+            // zero of the count's width, written in the lines that follow.
+            long dataOffset = writer.Position + writer.TagSize * tagCount + writer.SizeOfTagValue + writer.SizeOfIfdTagLength;
             TiffIfdWriter.WriteTags(writer, nestedTags, dataOffset);
-            // A zero link ends the nested directory chain.
+            // A zero link ends the nested directory chain; like the main directory's link, it has
+            // the width of a tag value. WriteTagData pads by DataSize, so the zero after it keeps
+            // the block a multiple of 4.
+            writer.dnki(0L);
             writer.dnkk(0ul);
             TiffIfdWriter.WriteTagData(writer, nestedTags);
             ulong alignedSize = GetAlignedDataSize(writer.SizeOfTagValue);
