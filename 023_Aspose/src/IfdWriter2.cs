@@ -176,7 +176,8 @@ internal sealed class IfdWriter2 {
 
         /// <summary>
         /// The data size counts each writable child's data (aligned to 4), 12 bytes per child
-        /// header and 4 bytes for the trailing next-offset; it stays 0 when nothing is writable.
+        /// header, 2 bytes for the count, 4 for the trailing next-offset and 2 that keep the size a
+        /// multiple of 4; it stays 0 when nothing is writable.
         /// </summary>
         public SubIfdEntry(IfdEntry[] entries, ushort tag) : base(tag) {
             subEntries = entries;
@@ -189,7 +190,7 @@ internal sealed class IfdWriter2 {
             }
             size += 12 * writableCount;
             if (size > 0) {
-                size += 4;
+                size += 8;
             }
             dataSize = size;
         }
@@ -216,10 +217,12 @@ internal sealed class IfdWriter2 {
 
         public override long WriteTo(BaseReader2 writer) {
             writer.WriteVariable((ulong)writableCount);
-            // Child data begins after the headers and the count field, starting from the current
-            // position.
-            long dataOffset = writer.GetPosition() + (writer.GetStrideBytes() * writableCount) + writer.GetCountBytes();
+            // Child data begins after the headers, the next-offset and a zero of the count's width,
+            // starting from the current position. WriteEntryData aligns by the data size, so that
+            // zero keeps the block a multiple of 4.
+            long dataOffset = writer.GetPosition() + (writer.GetStrideBytes() * writableCount) + writer.GetAlignBytes() + writer.GetCountBytes();
             IfdWriter2.WriteEntryHeaders(writer, subEntries, dataOffset);
+            writer.WriteVariable(0L);
             writer.WriteVariable(0ul);
             IfdWriter2.WriteEntryData(writer, subEntries);
             ulong size = GetSize(writer.GetAlignBytes());
