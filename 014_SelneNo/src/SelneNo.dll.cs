@@ -782,7 +782,7 @@ internal class TiffLoader : IImageLoader
 				// past the end of the file.
 				if ((long)(stripOffsets[j] + stripBytesCount[j]) > actualFileLength)
 				{
-					stripBytesCount[j] = (ulong)actualFileLength - stripOffsets[j];
+					stripBytesCount[j] = stripOffsets[j] < (ulong)actualFileLength ? (ulong)actualFileLength - stripOffsets[j] : 0UL;
 				}
 			}
 			else
