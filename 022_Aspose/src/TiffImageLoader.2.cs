@@ -88,7 +88,7 @@ internal sealed class TiffImageLoader : IImageLoader
                     num3--;
                     if (stripOffsets[num3] + stripByteCounts[num3] > dataEnd)
                     {
-                        stripByteCounts[num3] = dataEnd - stripOffsets[num3];
+                        stripByteCounts[num3] = stripOffsets[num3] < dataEnd ? dataEnd - stripOffsets[num3] : 0u;
                     }
                 }
 
