@@ -90,7 +90,7 @@ internal sealed partial class TiffImageLoader2 : IImageLoader {
                     i--;
                     if (offsets[i] + byteCounts[i] > fileSize)
                     {
-                        byteCounts[i] = fileSize - offsets[i];
+                        byteCounts[i] = offsets[i] < fileSize ? fileSize - offsets[i] : 0u;
                     }
                 }
                 else
