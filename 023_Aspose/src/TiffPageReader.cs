@@ -115,7 +115,7 @@ internal sealed class TiffPageReader : FileReaderBase
 				index--;
 				if ((long)(offsets[index] + byteCounts[index]) > endOffset)
 				{
-					byteCounts[index] = (ulong)endOffset - offsets[index];
+					byteCounts[index] = offsets[index] < (ulong)endOffset ? (ulong)endOffset - offsets[index] : 0UL;
 				}
 			}
 			else
