@@ -144,7 +144,7 @@ internal sealed class TiffImageOptions : ImageBase
                 break;
 
             case TiffExpectedFormat.TiffDeflateRgba:
-                // No SetCompression call is made in this case.
+                SetCompression(TiffCompressions.AdobeDeflate);
                 SetPhotometric(TiffPhotometrics.Rgb);
                 SetBitsPerSample(new ushort[] { 8, 8, 8, 8 });
                 SetAlphaStorage(TiffAlphaStorage.Unassociated);
@@ -599,10 +599,15 @@ internal sealed class TiffImageOptions : ImageBase
         {
             // When fewer bit counts are stored than SamplesPerPixel, RGB and YCbCr arrays are
             // widened to SamplesPerPixel entries. Any other photometric returns the stored short
-            // array unchanged.
+            // array unchanged. Without a Photometric tag its default is taken from the stored
+            // array, as GetPhotometricDefaultValue would, since calling it here would recurse.
             if (values.Length < GetSamplesPerPixel())
             {
-                if (GetPhotometric() == TiffPhotometrics.Rgb || GetPhotometric() == TiffPhotometrics.Ycbcr)
+                ushort storedPhotometric = GetUShortPropertyValue(TiffTags.Photometric, 65535);
+                TiffPhotometrics photometric = storedPhotometric == 65535
+                    ? (values.Length > 1 ? TiffPhotometrics.Rgb : TiffPhotometrics.MinIsWhite)
+                    : (TiffPhotometrics)storedPhotometric;
+                if (photometric == TiffPhotometrics.Rgb || photometric == TiffPhotometrics.Ycbcr)
                 {
                     // Array.Copy keeps the stored values at the front. Slots that are not filled
                     // afterwards remain 0.
@@ -2138,6 +2143,10 @@ internal sealed class TiffImageOptions : ImageBase
                 this._tiffDataTypes[value.TagId] = value;
             }
         }
+
+        // Cleared again after the update, so a value cached by another thread between the first
+        // clear and the update is not kept.
+        this.ClearTileLengthArrays();
     }
 
     /// <summary>
@@ -2161,11 +2170,16 @@ internal sealed class TiffImageOptions : ImageBase
     }
 
     /// <summary>
-    /// Caches the uint view of a tag until the next AddTag clears it. A missing tag is cached as
-    /// null, so repeated lookups of an absent tag also avoid rebuilding the array.
+    /// Caches the uint view of a tag until the next AddTag clears it. A missing tag, including one
+    /// removed since it was cached, gives null without using the cache.
     /// </summary>
     internal uint[] GetCachedLongs(TiffTags tiffTag)
     {
+        if (this.FindTag(tiffTag) == null)
+        {
+            return null;
+        }
+
         lock (this._tiffTags)
         {
             uint[] tileLengthValues = null;
@@ -2192,9 +2206,9 @@ internal sealed class TiffImageOptions : ImageBase
     /// <returns>Tags in order.</returns>
     internal IEnumerable<TiffDataType> EnumerateTags()
     {
-        // Iterates the live queue without holding a lock. Adding or removing tags while the caller
-        // is still enumerating makes the List enumerator throw InvalidOperationException.
-        foreach (TiffDataType val in this._tiffDataTypesQueue)
+        // Iterates a snapshot taken under the queue lock, so adding or removing tags while the
+        // caller is still enumerating does not affect the enumeration.
+        foreach (TiffDataType val in this.GetTags())
         {
             yield return val;
         }
