@@ -1348,6 +1348,9 @@ internal sealed partial class TiffDirectory : EncoderBase
                 tagLookup[entry.leh()] = entry;
             }
         }
+        // Invalidated again after the update, so offsets cached by another thread between the
+        // first invalidation and the update are not kept.
+        InvalidateCache();
     }
     public TiffEntry GetEntry(TiffTag tag)
     {
@@ -1506,7 +1509,7 @@ internal sealed partial class TiffDirectory : EncoderBase
     }
     internal IEnumerable<TiffEntry> GetEntriesEnumerable()
     {
-        foreach (TiffEntry entry in entries)
+        foreach (TiffEntry entry in GetEntries())
         {
             yield return entry;
         }
