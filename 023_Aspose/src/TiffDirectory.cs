@@ -1632,6 +1632,10 @@ internal sealed class TiffDirectory : DirectoryBase
 		{
 			entries[entry.GetKind()] = entry;
 		}
+
+		// Dropped again after the update, so values cached by another thread between the first
+		// reset and the update are not kept.
+		ResetCache();
 	}
 
 	/// <summary>
@@ -1855,9 +1859,9 @@ internal sealed class TiffDirectory : DirectoryBase
 
 	internal IEnumerable<IfdEntry> GetEntriesEnumerable()
 	{
-		// Iterates without the lock, so the directory must not change while the sequence is being
-		// read.
-		foreach (IfdEntry entry in entries.Values)
+		// Iterates a snapshot taken under the lock, so changes to the directory while the
+		// sequence is being read do not affect it.
+		foreach (IfdEntry entry in GetEntries())
 		{
 			yield return entry;
 		}
