@@ -123,6 +123,8 @@ internal sealed partial class TiffImageStreams : IDisposable
 			&& tags.GetStripByteCounts() != null)
 		{
 			StreamContainer scanStream = new StreamContainer(new MemoryStream(), true);
+			try
+			{
 			TiffDataWriter writer = new TiffDataWriter(scanStream);
 			int maxHorizontal = 1;
 			int maxVertical = 1;
@@ -205,6 +207,14 @@ internal sealed partial class TiffImageStreams : IDisposable
 				// Restart markers cycle RST0..RST7, so the ninth strip boundary reuses the first
 				// marker.
 				markerIndex = markerIndex == 7 ? 0 : markerIndex + 1;
+			}
+			}
+			catch
+			{
+				// The scan stream is not yet owned by the composite stream, so it is released
+				// here when a strip is rejected or read short.
+				scanStream.Dispose();
+				throw;
 			}
 
 			result = new CompositeStream(source, true);
