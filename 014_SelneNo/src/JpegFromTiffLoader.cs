@@ -119,6 +119,8 @@ internal sealed class JpegFromTiffLoader : IDisposable
 		if (framemarker == JpegMarker.SOS && image.GetJpegOffset() != 0 && image.GetJpegLength() != 0 && image.Offsets != null && image.ByteCounts != null)
 		{
 			var streamFull = new StreamContainer(new MemoryStream(), true);
+			try
+			{
 			var tiffBigEndianStreamWriter = new TiffBigEndianStreamWriter(streamFull);
 			// Sampling factors start at 1, so a null or empty component array gives 8x8 MCUs.
 			var maxHorizontalSamplingFactor = 1;
@@ -210,6 +212,14 @@ internal sealed class JpegFromTiffLoader : IDisposable
 				}
 
 				j = j == 7 ? 0 : j + 1;
+			}
+			}
+			catch
+			{
+				// The rebuilt stream is not yet owned by the split stream, so it is released here
+				// when a strip is read short.
+				streamFull.Dispose();
+				throw;
 			}
 
 			splitStreamContainer = new SplitStreamContainer(imageStream, true);
