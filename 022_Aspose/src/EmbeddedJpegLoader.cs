@@ -101,6 +101,7 @@ TiffStreamDataWriter writer;
 // returns null and the original error is rethrown.
 if (marker == JpegMarkers.SOS && metadata.zpn() != 0 && metadata.zpm() != 0 && metadata.asoa() != null && metadata.asoc() != null) {
 StreamContainer scanData = new StreamContainer(new System.IO.MemoryStream(), true);
+try {
 writer = new TiffStreamDataWriter(scanData);
 int maxHorizontalSampling = 1;
 int maxVerticalSampling = 1;
@@ -177,6 +178,12 @@ writer.Write(restartMarkers[markerIndex]);
 markerIndex = markerIndex == 7
     ? 0
     : markerIndex + 1;
+}
+} catch {
+// The scan data is not yet owned by the split stream, so it is released here when a strip is
+// rejected or read short.
+scanData.Dispose();
+throw;
 }
 result = new Aspose.PSD.SplitStreamContainer(source, true);
 // The rebuilt scan data is inserted into the source at the offset from the metadata, without
