@@ -579,7 +579,7 @@ internal sealed partial class TiffImage : PixelEditor
       return current.GetPalette();
     }
 
-    return null;
+    return base.ApplyAutoOrientation();
   }
 
   internal override bool TrySetPalette(ColorPalette3 palette)
