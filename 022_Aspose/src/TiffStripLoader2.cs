@@ -315,7 +315,7 @@ internal sealed class TiffStripLoader2 : TiffRasterizer
 		int samplesPerPixel = GetTiffData().SamplesPerPixel;
 		int subsamplingX = GetTiffData().YCbCrSubsampling[0];
 		int subsamplingY = GetTiffData().YCbCrSubsampling[1];
-		int blocksPerRow = (int)GetTiffData().Width / subsamplingX;
+		int blocksPerRow = ((int)GetTiffData().Width + subsamplingX - 1) / subsamplingX;
 		int firstBlockColumn = left / subsamplingX;
 		// Max with left keeps the last column valid for a zero-width region.
 		int lastBlockColumn = Math.Max(left, right - 1) / subsamplingX;
