@@ -190,7 +190,7 @@ internal sealed class TiffStripLoader : TiffRawDataLoaderBase
         int blockSize;
         bool direct;
         int count;
-        var blocksPerRow = (int)this.GetTiffData().Width / subX;
+        var blocksPerRow = ((int)this.GetTiffData().Width + subX - 1) / subX;
         firstBlock = left / subX;
         var lastBlock = System.Math.Max(left, right - 1) / subX;
         buffer = CreateBuffer(rect);
