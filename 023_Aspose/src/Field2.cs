@@ -439,7 +439,7 @@ internal class Field2
         {
             // Reached when no typed values were read, which replays the raw block captured by
             // ToDictionary.
-            writer.WriteBytes(rawData, 0u, 0u);
+            writer.WriteBytes(rawData, writer.Position(), 0u);
         }
     }
 
