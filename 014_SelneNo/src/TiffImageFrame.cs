@@ -149,7 +149,12 @@ sealed class TiffImageFrame : TiffImageBase
                 case 515:
                     var jt = item.Value as System.UInt32[];
                     if (jt == null)
+                    {
+                        var jt16 = item.Value as ushort[];
+                        if (jt16 != null)
+                            jpegTableLength = jt16[0];
                         break;
+                    }
                     jpegTableLength = (int)jt[0];
                     break;
                 case 519:
