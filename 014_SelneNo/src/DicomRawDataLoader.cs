@@ -11,7 +11,7 @@ internal sealed class DicomRawDataLoader : DicomImageBase {
 
     public override void Load(System.IO.Stream input) {
         long offset = Info.Offset;
-        long frameSize = Info.Width * Info.Height * Info.BitsAllocated / 8;
+        long frameSize = (long)Info.Width * Info.Height * Info.BitsAllocated / 8;
         Frames = new FrameEntry[Info.NumberOfFrames == 0 ? 1 : Info.NumberOfFrames];
         for (int frameIndex = 0; frameIndex < Frames.Length; frameIndex++) {
             if (frameIndex == 0 || offset + frameSize <= input.Length) {
