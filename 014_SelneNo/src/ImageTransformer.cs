@@ -664,6 +664,11 @@ internal sealed class ImageTransformer : IImageTransform
             throw new ResourceException2(StringDecoder.DecodeString(312894776));
         }
 
+        if (layer.GetResources() == null)
+        {
+            return null;
+        }
+
         VectorPathDataBase pathData = null;
         foreach (ResourceBase resource in layer.GetResources())
         {
@@ -1184,7 +1189,7 @@ internal sealed class ImageTransformer : IImageTransform
     private static void TransformMaskData(PsdLayer layer, RotateFlipTransform transform, RotateFlipType rotateFlipType, ValueProjector<int, int, int, int, int> transformPixel, Point point, bool swapSize)
     {
         ImageSegment segment = layer.GetLayerMaskData();
-        if (segment == null || segment.GetImageData().Length == 0)
+        if (segment == null || segment.GetImageData() == null || segment.GetImageData().Length == 0)
         {
             return;
         }
