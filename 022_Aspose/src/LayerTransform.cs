@@ -722,6 +722,10 @@ internal class LayerTransform : IImageTransformer
         {
             throw new PsdImageArgumentException(StringTable.DecodeString(2109647707));
         }
+        if (layer.Resources == null)
+        {
+            return null;
+        }
         VectorPathDataResource result = null;
         LayerResource[] resources = layer.Resources;
         foreach (LayerResource iter in resources)
