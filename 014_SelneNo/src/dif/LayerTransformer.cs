@@ -591,6 +591,11 @@ namespace dif
 
             ByteBlockRecordBase vector = null;
             var blocks = img.GetResources();
+            if (blocks == null)
+            {
+                return null;
+            }
+
             foreach (var block in blocks)
             {
                 if (vector == null)
@@ -711,8 +716,8 @@ namespace dif
 
             var minX = cropping.HasBounds() ? cropping.GetLastRow() : 0;
             var maxX = cropping.HasBounds() ? cropping.GetLastColumn() : 0;
-            var minY = cropping.HasBounds() ? cropping.GetPlaneStart() : image.Bounds.Bottom;
-            var maxY = cropping.HasBounds() ? cropping.GetPlaneEnd() : image.Bounds.Right;
+            var minY = cropping.HasBounds() ? cropping.GetPlaneStart() : image.Bounds.Bottom - 1;
+            var maxY = cropping.HasBounds() ? cropping.GetPlaneEnd() : image.Bounds.Right - 1;
             bounds = new Rectangle(maxX, minX, maxY - maxX + 1, minY - minX + 1);
 
             return bounds;
@@ -1055,7 +1060,7 @@ namespace dif
         private static void RotateFlipMasks(PsdLayer image, RectangleTransform rc, RotateFlipType rotateFlipType, Selector2<int, int, int, int, int> get, Point q, bool swap)
         {
             var imaageData = image.GetLayerMask();
-            if (imaageData == null || imaageData.GetData().Length == 0)
+            if (imaageData == null || imaageData.GetData() == null || imaageData.GetData().Length == 0)
             {
                 return;
             }
