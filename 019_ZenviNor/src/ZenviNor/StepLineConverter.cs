@@ -44,13 +44,26 @@ namespace ZenviNor
 			}
 
 			StepDirection direction = line.Vector.Direction;
-			// The segment starts at the line's base point, not at the first trim, and runs the
-			// computed length along the direction.
-			yield return new Vector3D2(line.Point.X, line.Point.Y, line.Point.Z);
+			double startX = line.Point.X, startY = line.Point.Y, startZ = line.Point.Z;
+			if (preference == StepTrimmingPreference.Cartesian)
+			{
+				startX = trimmedCurve.Trim1Point.X;
+				startY = trimmedCurve.Trim1Point.Y;
+				startZ = trimmedCurve.Trim1Point.Z;
+			}
+			else if (preference == StepTrimmingPreference.Parameter)
+			{
+				startX += direction.X * trimmedCurve.Trim1Param;
+				startY += direction.Y * trimmedCurve.Trim1Param;
+				startZ += direction.Z * trimmedCurve.Trim1Param;
+			}
+			// The segment starts at the first trim and runs the computed length along the
+			// direction.
+			yield return new Vector3D2(startX, startY, startZ);
 			yield return new Vector3D2(
-				line.Point.X + direction.X * length,
-				line.Point.Y + direction.Y * length,
-				line.Point.Z + direction.Z * length);
+				startX + direction.X * length,
+				startY + direction.Y * length,
+				startZ + direction.Z * length);
 		}
 
 		internal override List<StepItemType> GetSupportedItemTypes()
