@@ -58,9 +58,8 @@ internal sealed class RgbPixelUnpacker : PixelLoaderBase
         var rgbData = new long[length / 6];
         var curPos = 0;
 
-        // The loop reads six bytes at a time, so the input length must be a multiple of six or the
-        // indexer throws.
-        for (var i = 0; i < length; i += 6)
+        // The loop reads six bytes at a time; trailing bytes short of six are ignored.
+        for (var i = 0; i + 5 < length; i += 6)
         {
             var r = ((((long)result[i]) << 8) | ((long)result[i + 1]));
             var g = ((((long)result[i + 2]) << 8) | ((long)result[i + 3]));
