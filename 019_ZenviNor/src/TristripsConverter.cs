@@ -52,7 +52,7 @@ internal sealed class TristripsConverter : ColladaReaderBase
 			}
 			// Vertex v closes triangle (v-2, v-1, v); with stride 3 and vertex offset 0, vertex 4
 			// reads indices 6, 9 and 12.
-			for (ulong vertex = 2uL; vertex < (ulong)indices.LongLength; vertex++)
+			for (ulong vertex = 2uL; vertex < (ulong)indices.LongLength / stride; vertex++)
 			{
 				System.Collections.Generic.List<Vector3D2> points = new System.Collections.Generic.List<Vector3D2>();
 				// Points are added oldest first, so each triangle keeps the strip's index order,
@@ -130,7 +130,7 @@ internal sealed class TristripsConverter : ColladaReaderBase
 				// leaves min and max null.
 				return false;
 			}
-			for (ulong vertex = 2uL; vertex < (ulong)indices.LongLength; vertex++)
+			for (ulong vertex = 2uL; vertex < (ulong)indices.LongLength / stride; vertex++)
 			{
 				for (int back = 2; back >= 0; back--)
 				{
