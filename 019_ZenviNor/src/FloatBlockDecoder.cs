@@ -151,7 +151,10 @@ internal sealed class FloatBlockDecoder : U3dBlockDecoder
             for (int k = 0; k < this.offsets.GetCount(); k++)
             {
                 uint value;
-                U3dIntegerDecoder.ReadCompressedUInt(out value, reader);
+                if (!U3dIntegerDecoder.ReadCompressedUInt(out value, reader))
+                {
+                    return false;
+                }
                 // Each stored value is cast to int and may come out negative. The add that uses it
                 // later wraps around.
                 this.offsets[k] = (int)value;
