@@ -444,7 +444,7 @@ internal struct BytePair3 {
     }
 }
 internal sealed partial class JpegSegmentStream : JpegSegmentReader {
-    private fou encoder;
+    private JpegEncoder encoder;
     private JpegSegmentState state;
 
 
