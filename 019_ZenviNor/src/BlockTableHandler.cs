@@ -33,7 +33,7 @@ internal class BlockTableHandler : DwgObjectReader
 			string softOwner;
 			if (owner != null)
 			{
-				softOwner = owner.GetHandle2().ToString();
+				softOwner = owner.GetHandle2().ToString("X");
 			}
 			else
 			{
