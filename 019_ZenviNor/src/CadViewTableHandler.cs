@@ -43,7 +43,7 @@ internal class CadViewTableHandler : DwgObjectReader {
             if (owner == null) {
                 softOwner = ResourceStrings2.GetString(-923332216);
             } else {
-                softOwner = owner.GetHandle2().ToString();
+                softOwner = owner.GetHandle2().ToString("X");
             }
 
             table.SoftOwner = softOwner;
