@@ -41,7 +41,7 @@ internal class DimStyleSymbolTable : DwgObjectReader
                 continue;
             DwgObjectReader objectById = document.FindByHandle(item.GetHandle());
             this.styleTable.SoftOwner = objectById != null
-                ? objectById.GetHandle2().ToString()
+                ? objectById.GetHandle2().ToString("X")
                 : ResourceStrings2.GetString(-923332216);
         }
     }
