@@ -35,7 +35,7 @@ internal class StyleTableEntry : DwgObjectReader
 			DwgObjectReader owner = entities.FindByHandle(entry.GetHandle());
 			// When the handle is not found among the loaded entities, a fixed resource string is
 			// stored instead, so SoftOwner is never left unset by an entry that matched.
-			string softOwner = (owner == null) ? ResourceStrings2.GetString(-923332216) : owner.GetHandle2().ToString();
+			string softOwner = (owner == null) ? ResourceStrings2.GetString(-923332216) : owner.GetHandle2().ToString("X");
 			styleTable.SoftOwner = softOwner;
 		}
 	}
