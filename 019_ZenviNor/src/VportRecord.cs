@@ -32,7 +32,7 @@ internal class VportRecord : DwgObjectReader
             DwgObjectReader owner = collection.FindByHandle(entry.GetHandle());
             // A handle that cannot be resolved falls back to a fixed resource string instead of
             // being left unset.
-            vportTable.SoftOwner = owner == null ? ResourceStrings2.GetString(-923332216) : owner.GetHandle2().ToString();
+            vportTable.SoftOwner = owner == null ? ResourceStrings2.GetString(-923332216) : owner.GetHandle2().ToString("X");
         }
     }
 
