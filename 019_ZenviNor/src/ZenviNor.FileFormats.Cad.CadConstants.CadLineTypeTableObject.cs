@@ -34,7 +34,7 @@ internal class LineTypeTableLoader : DwgObjectReader
                 string softOwner;
                 if (owner != null)
                 {
-                    softOwner = owner.GetHandle2().ToString();
+                    softOwner = owner.GetHandle2().ToString("X");
                 }
                 else
                 {
