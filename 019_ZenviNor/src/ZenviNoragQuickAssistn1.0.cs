@@ -252,7 +252,7 @@ internal class AppIdRecord : DwgObjectReader
             // An owner handle that can't be resolved in the collection falls back to a fixed
             // resource string instead of leaving the soft owner unset.
             appIdTable.SoftOwner = owner != null
-                ? owner.GetHandle2().ToString()
+                ? owner.GetHandle2().ToString("X")
                 : ResourceStrings2.GetString(-923332216);
         }
     }
