@@ -25,13 +25,13 @@ internal static class UnitConverter
             case UnitType.Undefined:
                 return;
             case UnitType.Parsec:
-                scale = 1.1432666097733992e+12;
+                scale = 1.1432666097733992e-20;
                 return;
             case UnitType.LightYear:
-                scale = 3.7288760639041275e+10;
+                scale = 3.7288760639041275e-20;
                 return;
             case UnitType.AstronomicalUnit:
-                scale = 2.3581402257872846e+07;
+                scale = 2.3581402257872846e-15;
                 return;
             case UnitType.Gigameter:
                 scale = 3.527777777777778e-13;
