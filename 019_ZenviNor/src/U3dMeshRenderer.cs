@@ -25,6 +25,11 @@ internal sealed class U3dMeshRenderer : U3dSceneConverter
             // Cancellation is checked once per face so large meshes can be stopped
             // mid-enumeration.
             renderer.GetCancellationToken().ThrowIfCancellationRequested();
+            int positionCount = mesh.positions.Length;
+            if ((int)face.FirstIndex < 0 || (int)face.FirstIndex >= positionCount || (int)face.SecondIndex < 0 || (int)face.SecondIndex >= positionCount || (int)face.ThirdIndex < 0 || (int)face.ThirdIndex >= positionCount)
+            {
+                continue;
+            }
             points[0] = ToPoint3D(mesh.positions[(int)face.FirstIndex]);
             points[1] = ToPoint3D(mesh.positions[(int)face.SecondIndex]);
             points[2] = ToPoint3D(mesh.positions[(int)face.ThirdIndex]);
