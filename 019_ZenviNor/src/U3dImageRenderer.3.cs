@@ -133,6 +133,11 @@ internal sealed partial class U3dImageRenderer : ImageRenderer
         foreach (var face in mesh.Faces)
         {
             var cur = face;
+            int positionCount = mesh.Positions.Count;
+            if ((int)cur.Positions.A < 0 || (int)cur.Positions.A >= positionCount || (int)cur.Positions.B < 0 || (int)cur.Positions.B >= positionCount || (int)cur.Positions.C < 0 || (int)cur.Positions.C >= positionCount)
+            {
+                continue;
+            }
 
             // Normals
             if (mesh.HasNormals)
@@ -222,6 +227,10 @@ internal sealed partial class U3dImageRenderer : ImageRenderer
         // Filling up Mesh Entity
         foreach (var face in mesh.PositionFaces)
         {
+            if ((int)face.A < 0 || (int)face.A >= positionCount || (int)face.B < 0 || (int)face.B >= positionCount || (int)face.C < 0 || (int)face.C >= positionCount)
+            {
+                continue;
+            }
             var x = Vector3.egsv(
                         ToVector3(mesh.Positions[(int)face.B] - mesh.Positions[(int)face.A]),
                         ToVector3(mesh.Positions[(int)face.C] - mesh.Positions[(int)face.A]));
