@@ -948,10 +948,12 @@ internal sealed partial class ShapeRenderer
                     foreach (var child in tempElement.GetChildren())
                     {
                         var value = child.Value;
+                        Dictionary<string, string> savedProperties = null;
                         if (isRelative && excludeTags.Contains(value.GetSvgName()))
                         {
                             // Only circle, ellipse, path, line and rect children are rescaled.
                             // Other children keep their own attributes.
+                            savedProperties = value.Properties;
                             this.RelativeBound(ref value, currentRelativeBounds);
                         }
 
@@ -972,6 +974,10 @@ internal sealed partial class ShapeRenderer
                             case StructElementType.Rect:
                                 path.AddChild(GetShapeFactory().BuildRoundedRectangle(value, true));
                                 break;
+                        }
+                        if (savedProperties != null)
+                        {
+                            value.Properties = savedProperties;
                         }
                     }
 
