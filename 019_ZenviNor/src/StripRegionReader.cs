@@ -197,7 +197,7 @@ internal sealed class StripRegionReader : TiffRasterDecoder
         int z = GetLayerSettings().SubSampling[0];
         int aa = GetLayerSettings().SubSampling[1];
         
-        int ab = (int)GetLayerSettings().ImageWidth / z;
+        int ab = ((int)GetLayerSettings().ImageWidth + z - 1) / z;
         int ca = n / z;
         int cb = Math.Max(n, o - 1) / z;
         
