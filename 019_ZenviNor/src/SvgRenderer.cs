@@ -504,18 +504,15 @@ internal sealed class SvgRenderer
 					if (definition.GetAttributes().ContainsKey(ResourceStrings2.GetString(-922769265)))
 					{
 						string baseId = elementRenderer.ExtractId(definition.GetAttributes()[ResourceStrings2.GetString(-922769265)].ToString());
-						if (definitions.ContainsInAnyScope(baseId))
+						if (definitions.ContainsInAnyScope(baseId) && definition.GetChildren().Count == 0)
 						{
 							ConfigNode2 baseDefinition = definitions[baseId];
-							if (definition.GetChildren().Count == 0)
+							for (int index = 0; index < baseDefinition.GetChildren().Count; index++)
 							{
-								for (int index = 0; index < baseDefinition.GetChildren().Count; index++)
-								{
-									// Children of the referenced base definition are added into this
-									// definition's own child collection only when it has none, so the
-									// definition is changed in place once.
-									definition.GetChildren().Add(index, (ConfigNode2)baseDefinition.GetChildren()[index]);
-								}
+								// Children of the referenced base definition are added into this
+								// definition's own child collection only when it has none, so the
+								// definition is changed in place once.
+								definition.GetChildren().Add(index, (ConfigNode2)baseDefinition.GetChildren()[index]);
 							}
 						}
 					}
