@@ -77,16 +77,7 @@ internal sealed class ValueSet : ChangeNotifier3
     /// </summary>
     public override int GetHashCode()
     {
-        int temp;
-        if (values != null)
-        {
-            temp = ArrayHelper.GetArrayHashCode(values);
-        }
-        else
-        {
-            temp = 0;
-        }
-
+        int temp = ArrayHelper.GetArrayHashCode(values);
         return (temp * 397) ^ (int)flags;
     }
 
