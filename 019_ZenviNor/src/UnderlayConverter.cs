@@ -45,10 +45,7 @@ internal abstract class UnderlayConverter : EntityRendererBase
 
         if (node is PointSequence3 sequence)
         {
-            for (var index = 0; index < sequence.GetPoints().Count; index++)
-            {
-                points.Add(sequence.GetPoints()[index]);
-            }
+            points.AddRange(sequence.GetPoints());
         }
 
         return points;
