@@ -60,11 +60,12 @@ internal sealed class SvgPainter
 				{
 					continue;
 				}
-				if (entry.Split(new char[] { ':' })[0].Trim() == fillName)
+				string entryName = entry.Split(new char[] { ':' })[0].Trim();
+				if (entryName == fillName)
 				{
 					fillInStyle = true;
 				}
-				this.ApplyStyleProperty(entry.Split(new char[] { ':' })[0].Trim(), entry.Split(new char[] { ':' })[1].Trim(), shape, node, size, style, group, options);
+				this.ApplyStyleProperty(entryName, entry.Split(new char[] { ':' })[1].Trim(), shape, node, size, style, group, options);
 			}
 		}
 		// Both factors must be non-zero to keep a fill; if either is zero the fill is removed
