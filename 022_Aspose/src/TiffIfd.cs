@@ -225,8 +225,7 @@ internal sealed class TiffIfd
             long startOffset = writer.Position + (12 * this.m_count) + 4;
             WriteTags(writer, m_tags, startOffset);
 
-            writer.WriteSShort(0); //NextIFD offset
-            writer.WriteSShort(0);
+            writer.WriteULong(0); //NextIFD offset
 
             WriteTagsData(writer, m_tags);
 
