@@ -713,8 +713,8 @@ internal class LayerTransform : IImageTransformer
     }
 
     /// <summary>
-    /// Returns the first VectorPathDataResource found. Unlike the vogk lookup, a null Resources
-    /// array is not checked here.
+    /// Returns the first VectorPathDataResource found. As in the vogk lookup, a null Resources
+    /// array gives null.
     /// </summary>
     private static VectorPathDataResource GetVectorPathDataResource(Layer layer)
     {
