@@ -16,7 +16,7 @@ internal static class UnitConverter
 
     private static void LookupScale(UnitType unit, out double scale)
     {
-        // From Gigameter to Mile each value is 1/72 inch expressed in that unit. Examples: Inch
+        // From Parsec to Mile each value is 1/72 inch expressed in that unit. Examples: Inch
         // 1/72 = 0.013889, Millimeter 25.4/72 = 0.352778, Foot 1/864.
         scale = 1;
         switch (unit)
