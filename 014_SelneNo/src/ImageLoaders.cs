@@ -1068,16 +1068,16 @@ internal sealed partial class ImageLoaders
                 var red = tempChannels[1].GetCompressedData();
                 var green = tempChannels[2].GetCompressedData();
                 var blue = tempChannels[3].GetCompressedData();
-                // Pixel offsets in the layer's channels go row by row across the full layer width.
-                // The end is capped at the channel length.
-                var end = intersection.Left + intersection.Bottom * layer.Width;
-                if (end > layer.Width * layer.Height)
-                {
-                    end = layer.Width * layer.Height;
-                }
-
                 // Width takes the layer lock, so it is read once rather than for every pixel.
                 var layerWidth = layer.Width;
+                // Pixel offsets in the layer's channels go row by row across the full layer width.
+                // The end is capped at the channel length.
+                var end = intersection.Left + intersection.Bottom * layerWidth;
+                if (end > layerWidth * layer.Height)
+                {
+                    end = layerWidth * layer.Height;
+                }
+
                 for (var y = intersection.Top; y < intersection.Bottom; y++)
                 {
                     for (var x = intersection.Left; x < intersection.Right; x++)
