@@ -234,17 +234,17 @@ internal sealed class LayerRenderer
                 var blueChannel = localDataChannel[2].GetData();
                 var alphaChannel = localDataChannel[3].GetData();
 
-                // Work out where we want to end copy to.
-                var end = newRectangle.Left + (newRectangle.Bottom * this.fillImg.Width);
-
-                // Keeps the run inside the channel buffers.
-                if (end > this.fillImg.Width * this.fillImg.Height)
-                {
-                    end = this.fillImg.Width * this.fillImg.Height;
-                }
-
                 // Width takes the layer lock, so it is read once rather than for every pixel.
                 var fillWidth = this.fillImg.Width;
+
+                // Work out where we want to end copy to.
+                var end = newRectangle.Left + (newRectangle.Bottom * fillWidth);
+
+                // Keeps the run inside the channel buffers.
+                if (end > fillWidth * this.fillImg.Height)
+                {
+                    end = fillWidth * this.fillImg.Height;
+                }
 
                 // So now for each pixel on the source image we can find the appropriate
                 // pixel for the destination image.
