@@ -580,9 +580,10 @@ internal sealed class ResourceFileReader
 			this.CopyRecord(ResourceStrings2.GetString(-923525336), key);
 			this.CopyRecord(ResourceStrings2.GetString(-923301175), key);
 			this.WriteStreamRecord(ResourceStrings2.GetString(-923530709), ((ResourceIndex2)this.resourceIndexes[key]).ToStream(), key);
-			if (this.compressedTables[key] != null)
+			CompressedDictionaryTable compressedTable = (CompressedDictionaryTable)this.compressedTables[key];
+			if (compressedTable != null)
 			{
-				this.WriteStreamRecord(ResourceStrings2.GetString(-923530268), ((CompressedDictionaryTable)this.compressedTables[key]).ToStream(), key);
+				this.WriteStreamRecord(ResourceStrings2.GetString(-923530268), compressedTable.ToStream(), key);
 			}
 		}
 	}
