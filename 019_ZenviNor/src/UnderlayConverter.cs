@@ -100,9 +100,8 @@ internal abstract class UnderlayConverter : EntityRendererBase
         return resolvedPath;
     }
 
-    protected List<Vector3D2> ConvertNested(NodeBase5 node, Matrix4 transformationMatrix, RasterizationQualityValue quality)
+    protected void ConvertNested(NodeBase5 node, Matrix4 transformationMatrix, RasterizationQualityValue quality)
     {
-        List<Vector3D2> points = new List<Vector3D2>();
         if (node is ContainerElement container)
         {
             for (var index = 0; index < container.ChildCount(); index++)
@@ -123,11 +122,8 @@ internal abstract class UnderlayConverter : EntityRendererBase
                 var projected = EntityRendererBase.ProjectPoint(sequence.GetPoints()[index], transformationMatrix, quality);
 
                 sequence.GetPoints()[index] = projected;
-                points.Add(projected);
             }
         }
-
-        return points;
     }
 
     protected VisitableNode2 LoadUnderlayImage(CadEntityBase cadEntity, CadRenderer renderer, TransformEntry transformEntry, out Matrix4 transformationMatrix)
