@@ -106,45 +106,17 @@ internal sealed class U3dIntegerDecoder
     }
     public static bool ReadCompressedUInt(out uint result, ByteReader reader)
     {
-        result = (uint)0;
-        int shift = 0;
-        byte value;
-        do
-        {
-            if (!reader.Read(out value))
-            {
-                result = (uint)0;
-                return NumericHelpers.AlwaysFalse();
-            }
-            if (shift < 32)
-            {
-                result |= (uint)(value & 127) << shift;
-                shift += 7;
-            }
-        }
-        while ((value & 128) == 128);
-        return true;
+        // The ulong overload reads the same bytes, and its low 32 bits are this value.
+        bool read = U3dIntegerDecoder.ReadCompressedUInt(out ulong wide, reader);
+        result = (uint)wide;
+        return read;
     }
     public static bool ReadCompressedUInt(out ushort result, ByteReader reader)
     {
-        result = 0;
-        int shift = 0;
-        byte value;
-        do
-        {
-            if (!reader.Read(out value))
-            {
-                result = 0;
-                return NumericHelpers.AlwaysFalse();
-            }
-            if (shift < 16)
-            {
-                result |= (ushort)((value & 127) << shift);
-                shift += 7;
-            }
-        }
-        while ((value & 128) == 128);
-        return true;
+        // The ulong overload reads the same bytes, and its low 16 bits are this value.
+        bool read = U3dIntegerDecoder.ReadCompressedUInt(out ulong wide, reader);
+        result = (ushort)wide;
+        return read;
     }
     public static bool ReadCompressedUInt(out ulong result, ByteReader reader)
     {
