@@ -104,6 +104,7 @@ internal sealed class ValueTypeConverter : EnumConverterBase<ValueKind>
 			return true;
 		}
 
-		throw new System.ArgumentException(ResourceStrings2.GetString(-923431729));
+		value = default(ValueKind);
+		return false;
 	}
 }
