@@ -228,9 +228,8 @@ internal sealed class BoundsCalculator : BoundsCalculatorBase
         long limit = 536870912L;
         if (mode == BoundsMode.Fast)
         {
-            // Fast mode casts the norm to int before comparing, so a norm above int.MaxValue wraps
-            // and may skip the scaling that Precise mode applies with the full long.
-            int norm = (int)NumericHelpers.ManhattanNorm(sum);
+            // Fast mode compares the full long norm, as Precise mode does.
+            long norm = NumericHelpers.ManhattanNorm(sum);
             if (norm > limit)
             {
                 // Integer division keeps the divisor at least 1, since it is computed only when
