@@ -26,7 +26,7 @@ internal sealed class VariableLengthReader : PackedIntegerCodec2
 			{
 				// Three bytes go through a 4-byte big-endian read, so this depends on how
 				// ByteConverter pads short input.
-				value = (int)ByteConverter.ReadUInt32BigEndian(bytes, 0);
+				value = ByteConverter.ReadUInt32BigEndian(bytes, 0);
 			}
 			if (bytes.Length >= 5)
 			{
