@@ -40,9 +40,8 @@ internal class VbaProjectObject : CadObjectRecord3
             long ownerHandle = Convert.ToInt64(vbaProject.SoftOwner, 16);
             if (items.Find(ownerHandle) != null)
             {
-                // Parsing as Int32 throws OverflowException for handles above 0x7FFFFFFF, even
-                // though the lookup used Int64.
-                int handle = Convert.ToInt32(vbaProject.SoftOwner, 16);
+                // The handle keeps the Int64 value used for the lookup.
+                long handle = ownerHandle;
                 HandleEntry created = new HandleEntry();
                 created.SetCode(4);
                 created.SetIndex(CountSignificantBytes(handle));
