@@ -16,7 +16,7 @@ internal struct Vector22
 
     public bool IsNaN()
     {
-        return 0f * this.X * this.Y == 0f * this.X * this.Y;
+        return 0f * this.X * this.Y != 0f * this.X * this.Y;
     }
 
     public float LengthSquared()
@@ -179,7 +179,7 @@ internal struct Vector22
 
     public bool NotApproximatelyEqual(Vector22 a)
     {
-        return !Vector22.IsLongerThanEpsilon(this.X - a.X, this.Y - a.Y);
+        return Vector22.IsLongerThanEpsilon(this.X - a.X, this.Y - a.Y);
     }
 
     public override bool Equals(object a)
@@ -194,7 +194,7 @@ internal struct Vector22
 
     public override int GetHashCode()
     {
-        return Convert.ToInt32(this.X + this.Y * 31f);
+        return unchecked((int)(this.X + this.Y * 31f));
     }
 
     public void Set(float a, float b)
