@@ -140,8 +140,8 @@ public sealed partial class Vector3D2
 	/// <returns>True - if object and this instance are equal</returns>
 	public override bool Equals(object obj)
 	{
-		// Compares with relative tolerance, so two equal vectors can give different GetHashCode
-		// results, which is a problem when used as dictionary or set keys.
+		// Compares with relative tolerance; GetHashCode returns one value for every vector so
+		// equal vectors still hash alike.
 		Vector3D2 other;
 
 		other = obj as Vector3D2;
@@ -192,12 +192,9 @@ public sealed partial class Vector3D2
 	/// </summary>
 	public override int GetHashCode()
 	{
-		// Uses the exact component hashes, so vectors that Equals treats as equal can still hash
-		// differently.
-		return ((3587 +
-			this.GetX().GetHashCode()) * 211 +
-			this.GetY().GetHashCode()) * 211 +
-			this.GetZ().GetHashCode();
+		// Equals uses a tolerance that links values across any bucket boundary, so every vector
+		// shares one hash code to stay consistent with it.
+		return 3587;
 	}
 
 	/// <summary>
