@@ -78,12 +78,14 @@ internal abstract class VectorImageExporter : IImageExporter
                         new SizeF(rasterizationResults[layoutIndex].GetPageWidth(),
                             rasterizationResults[layoutIndex].GetPageHeight());
 
-                    // RasterCheck is switched off only while one layout is rasterized. If either
-                    // rasterize call throws, it stays off, because the re-enable call is not in a
-                    // finally block.
+                    // RasterCheck is switched off only while one layout is rasterized. The
+                    // re-enable call is in a finally block, so it is restored even if either
+                    // rasterize call throws.
                     RasterCheck.SetEnabled(false);
                     ToleranceValue imageWindow;
                     bool hasContent;
+                    try
+                    {
                     // An empty renderer takes the node-by-node path with viewport clipping,
                     // watermark and frame; otherwise the prepared window is drawn in one pass.
                     rasterized = cadRasterization.IsEmpty()
@@ -91,7 +93,11 @@ internal abstract class VectorImageExporter : IImageExporter
                             cadRasterizationOptions, tileRasterizer, ref dataRasterized, out imageWindow, out hasContent)
                         : RasterizeTile(cadRasterization, imageOptions, rasterizationResults, layoutIndex, isLastLayout,
                             cadRasterizationOptions, tileRasterizer, ref dataRasterized, out imageWindow, out hasContent);
-                    RasterCheck.SetEnabled(true);
+                    }
+                    finally
+                    {
+                        RasterCheck.SetEnabled(true);
+                    }
 
                     if (imageWindow != null)
                     {
@@ -156,11 +162,11 @@ internal abstract class VectorImageExporter : IImageExporter
         finally
         {
             ((IDisposable)tileRasterizer).Dispose();
-        }
 
-        // restore default page size
-        cadRasterizationOptions.PageHeight = pageHeight;
-        cadRasterizationOptions.PageWidth = pageWidth;
+            // restore default page size
+            cadRasterizationOptions.PageHeight = pageHeight;
+            cadRasterizationOptions.PageWidth = pageWidth;
+        }
     }
 
     public SizeF CalculateSize(PageSizingOptions pageSizingOptions,
@@ -271,7 +277,7 @@ internal abstract class VectorImageExporter : IImageExporter
             var graphics = new RenderContext2(rasterData.GetPrimary(), rasterData.GetSecondary());
 
             tileRasterizer.ComputeFitScale(imageDataWindows, imageDataWindows.GetUnit(), graphics, 0f, 0f,
-                imageDataWindows.GetUnit().GetX(), imageDataWindows.GetUnit().GetY(), default(CancellationToken));
+                imageDataWindows.GetUnit().GetX(), imageDataWindows.GetUnit().GetY(), imageOptions.CancellationToken);
             // After the first rendering pass, the window root is emptied and used again as the
             // clip container for each entity.
             root.ClearChildren();
@@ -329,7 +335,7 @@ internal abstract class VectorImageExporter : IImageExporter
                         RenderMode5.Clipped, double.MaxValue, imageOptions.ShouldExportLayers());
                     clipNode.AddChild(imageBoundaryAnnotation);
                     tileRasterizer.ComputeFitScale(root, imageDataWindows.GetUnit(), graphics, 0f, 0f,
-                        imageDataWindows.GetUnit().GetX(), imageDataWindows.GetUnit().GetY(), default(CancellationToken));
+                        imageDataWindows.GetUnit().GetX(), imageDataWindows.GetUnit().GetY(), imageOptions.CancellationToken);
                     clipNode.RemoveChild(imageBoundaryAnnotation);
                     hasContent = true;
                 }
@@ -343,7 +349,7 @@ internal abstract class VectorImageExporter : IImageExporter
                 {
                     clipNode.AddChild(drawnWatermark);
                     tileRasterizer.ComputeFitScale(root, imageDataWindows.GetUnit(), graphics, 0f, 0f,
-                        imageDataWindows.GetUnit().GetX(), imageDataWindows.GetUnit().GetY(), default(CancellationToken));
+                        imageDataWindows.GetUnit().GetX(), imageDataWindows.GetUnit().GetY(), imageOptions.CancellationToken);
                     clipNode.RemoveChild(drawnWatermark);
                 }
             }
@@ -354,7 +360,7 @@ internal abstract class VectorImageExporter : IImageExporter
             if (drawnFrame != null)
             {
                 tileRasterizer.ComputeFitScale(drawnFrame, imageDataWindows.GetUnit(), graphics, 0f, 0f,
-                    imageDataWindows.GetUnit().GetX(), imageDataWindows.GetUnit().GetY(), default(CancellationToken));
+                    imageDataWindows.GetUnit().GetX(), imageDataWindows.GetUnit().GetY(), imageOptions.CancellationToken);
             }
 
             PixelConverter.ReadPixels(rasterData.GetPrimary(), rasterData.GetPixels());
@@ -627,7 +633,7 @@ internal abstract class VectorImageExporter : IImageExporter
                 float dstBlue = transparent[i] & 0xff;
                 int blue = (int)((blueChannel[i] * srcFactor + dstBlue * dstFactor) / q);
                 blue = Math.Max(0, Math.Min(blue, 0xff));
-                int alpha = (int)((srcAlpha * srcFactor + dstAlpha * dstFactor) / q);
+                int alpha = (int)(q * 255f + 0.5f);
                 alpha = Math.Max(0, Math.Min(alpha, 0xff));
 
                 transparent[i] = alpha << 24 | red << 16 | green << 8 | blue;
