@@ -193,9 +193,11 @@ internal sealed class VectorImageRenderer : ImageRendererBase
     private static byte[] RenderToBytes(ToleranceValue page, ImageOptionsBase options, IRasterizer rasterizer, int pageIndex, Vector3D2 min, Vector3D2 max, Transform2 transform, out bool rendered)
     {
         byte[] result;
-        // Raster checks are turned off for the render and back on after; an exception in between
-        // leaves them off.
+        // Raster checks are turned off for the render and back on after, even if an exception
+        // occurs in between.
         RasterCheck.SetEnabled(false);
+        try
+        {
         using (RasterImage3 image = new RasterImage3(page.GetRoundedScale(), page.GetRoundedOffset()))
         {
             if (options.ResolutionSettings != null)
@@ -208,7 +210,11 @@ internal sealed class VectorImageRenderer : ImageRendererBase
                 result = VectorImageRenderer.EncodeImage(renderedImage);
             }
         }
-        RasterCheck.SetEnabled(true);
+        }
+        finally
+        {
+            RasterCheck.SetEnabled(true);
+        }
         return result;
     }
 }
