@@ -104,12 +104,12 @@ internal struct VertexColorTexture : IVertexBuffer, IEquatable<VertexColorTextur
   }
 
   /// <summary>
-  /// Adds a displacement in place: Color1 of the delta offsets the color and TexCoord0 offsets the
+  /// Adds a displacement in place: Color0 of the delta offsets the color and TexCoord0 offsets the
   /// texture coordinate.
   /// </summary>
   public void AddDelta(in VertexDelta displacement)
   {
-    Color += displacement.Color1;
+    Color += displacement.Color0;
     TexCoord += displacement.TexCoord0;
   }
 
