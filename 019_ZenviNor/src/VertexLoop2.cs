@@ -107,6 +107,7 @@ internal sealed class VertexLoop2
 						new IndexedPoint(third, new Point3D((double)meshPositions[third * 3], (double)meshPositions[third * 3 + 1], (double)meshPositions[third * 3 + 2]))
 					};
 					face = new VertexLoop2(triangle);
+					offset = offset + 1;
 				}
 			}
 		}
@@ -133,7 +134,7 @@ internal sealed class VertexLoop2
 			}
 		}
 		// Closes the loop so that the edge from the last point back to the first is walked too.
-		if (loop[0] != loop[loop.Count - 1])
+		if (loop.Count > 0 && loop[0] != loop[loop.Count - 1])
 		{
 			loop.Add(loop[0]);
 		}
