@@ -478,6 +478,7 @@ internal sealed class ViewTransformBuilder
         Point3D zero, xAxis, yAxis;
         if (vport != null)
         {
+            transform = null;
             if (renderer.GetBounds() != null)
             {
                 transform = renderer.GetBounds().avbd(vport.ObjectHandle);
