@@ -158,11 +158,11 @@ internal sealed class ViewportHandler : EntityRendererBase
         CadViewport element = (CadViewport)entity;
         Vector3D2 point2D = new Vector3D2(element.CenterPoint.X - element.Width / 2.0, element.CenterPoint.Y - element.Height / 2.0);
         double viewportScaleFactor = ViewportHelper.GetViewportScale(element, plotInfo);
+        // The scale factor is read before GetViewportEntities sets it. So the value restored at
+        // the end is the caller's earlier value.
+        float num = plotInfo.GetScaleFactor();
         string ownerHandle;
         ICollection<CadEntityBase> list = this.GetViewportEntities(element, plotInfo, viewportScaleFactor, out ownerHandle);
-        // The scale factor is read after GetViewportEntities has already set it. So the value
-        // restored at the end is the linetype scale, not the caller's earlier value.
-        float num = plotInfo.GetScaleFactor();
         VisitableNode2 destImg = new VisitableNode2();
 
         ShapeGroup frameShapes = DashPatternHelper.CreateLine(cadCaps, plotInfo);
