@@ -97,10 +97,10 @@ internal sealed partial class ViewportRenderer2 : IRenderState
 					if (!this.TryHandleRaster(element, measureOnly) && this.GetMode() != RenderFlags.RasterOnly)
 					{
 						TypeMapper.CreateMapped(element).Render(element, measureOnly, this);
-						if (this.stopRequested)
-						{
-							break;
-						}
+					}
+					if (this.stopRequested)
+					{
+						break;
 					}
 				}
 			}
@@ -231,8 +231,8 @@ internal sealed partial class ViewportRenderer2 : IRenderState
 	}
 
 	/// <summary>
-	/// Returns true when the element is raster data or when it flushes a pending image. A
-	/// non-raster element that flushes is therefore swallowed and not rendered itself.
+	/// Returns true when the element is raster data. A non-raster element that flushes a
+	/// pending image is still rendered itself, unless that image stops drawing.
 	/// </summary>
 	private bool TryHandleRaster(Element5 element, bool measureOnly)
 	{
@@ -264,6 +264,7 @@ internal sealed partial class ViewportRenderer2 : IRenderState
 		else if (this.pendingImage != null)
 		{
 			this.FlushPendingImage();
+			result = this.stopRequested;
 		}
 		else
 		{
