@@ -70,8 +70,8 @@ internal sealed class ViewportSettings : ViewportShadeSync
     {
         CadViewport viewport = GetViewport();
         reader.WriteFlag(viewport.DefaultLigtingFlag.GetValueOrDefault());
-        // This uses .Value rather than GetValueOrDefault, so an unset lighting type throws here.
-        reader.WriteByte((byte)viewport.DefaultLigtingType.Value);
+        // An unset lighting type is written as 0.
+        reader.WriteByte((byte)viewport.DefaultLigtingType.GetValueOrDefault());
         reader.WriteDouble(viewport.ViewBrigtness.GetValueOrDefault());
         reader.WriteDouble(viewport.ViewContrast.GetValueOrDefault());
         reader.WriteColor(viewport.AmbientElement1.GetValueOrDefault());
