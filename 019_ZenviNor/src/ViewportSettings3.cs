@@ -218,8 +218,8 @@ internal sealed class ViewportSettings3
         SetMinY(bottom);
         if (GetMode() == 2)
         {
-            SetZoomY(right);
-            SetZoomX(top);
+            SetZoomX(right);
+            SetZoomY(top);
         }
         else
         {
