@@ -48,9 +48,8 @@ internal class ViewportTableEntry : OwnedObjectRecord
         WriteReservedB();
         WritePoint2DCoords(GetViewport().LowerLeft);
         WritePoint2DCoords(GetViewport().UpperRight);
-        // Masking bit 4 and then shifting right by three always gives zero, so this flag is always
-        // written as false.
-        int ucsFollow = (GetViewport().ViewMode & 4) >> 3;
+        // The UCS-follow flag is bit 3 (value 8) of the view mode.
+        int ucsFollow = (GetViewport().ViewMode & 8) >> 3;
         WriteFlag(ucsFollow > 0);
         WriteSmallInt(GetViewport().CircleSides);
         WriteFlag(GetViewport().FastZoom > 0);
