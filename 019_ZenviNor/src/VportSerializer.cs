@@ -118,6 +118,7 @@ internal sealed class VportSerializer : VportTableWriter3
 
     protected override void WriteViewExtension()
     {
+        base.WriteViewExtension();
         this.reader.WriteSmallInt(this.GetViewport().Flags);
         this.reader.WriteSmallInt(this.GetViewport().MajorGridLines);
     }
