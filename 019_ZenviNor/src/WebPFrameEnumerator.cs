@@ -102,6 +102,9 @@ internal sealed partial class WebPFrameEnumerator : System.Collections.Generic.I
                 case ImageChunkKind.Iccp:
                     ReadIccProfile();
                     break;
+                default:
+                    stream.Position += header.GetWidth();
+                    break;
             }
             AlignToEven();
             if (frameReady)
