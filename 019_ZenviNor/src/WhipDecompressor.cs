@@ -60,14 +60,13 @@ internal sealed class WhipDecompressor : DwfHandlerBase
                 case 0:
                 {
                     var num3 = literalLength < a ? literalLength : a;
-                    BaseStream.Read(c, b, num3);
+                    num = BaseStream.Read(c, b, num3);
                     if (history.GetCount() + num > 65536)
                     {
                         var num4 = num + history.GetCount() - 65536;
                         history.Consume(num4);
                     }
 
-                    num = num3;
                     history.Append(num, c, b);
                     literalLength -= num;
                     a -= num;
