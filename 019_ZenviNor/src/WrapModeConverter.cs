@@ -45,8 +45,7 @@ internal sealed class WrapModeConverter : EnumConverterBase<WrapMode3>
     /// </returns>
     public override bool TryParse(string strValue, out WrapMode3 outputValue)
     {
-        // Unknown text throws ArgumentException instead of returning false, and a null string
-        // throws on ToLowerInvariant.
+        // Unknown text returns false; a null string throws on ToLowerInvariant.
         switch (strValue.ToLowerInvariant())
         {
             case "off":
@@ -70,7 +69,8 @@ internal sealed class WrapModeConverter : EnumConverterBase<WrapMode3>
                 return true;
 
             default:
-                throw new ArgumentException("Unknown ValidityCheckType");
+                outputValue = default(WrapMode3);
+                return false;
         }
     }
 }
