@@ -123,7 +123,10 @@ internal class XRecordWriter
 		}
 		if (remainder != 0)
 		{
-			memoryStream.Write(bytes, 0, 2);
+			if (fullChunks > 0)
+			{
+				memoryStream.Write(bytes, 0, 2);
+			}
 			memoryStream.WriteByte((byte)remainder);
 			memoryStream.Write(objValue, offset, remainder);
 		}
