@@ -775,15 +775,15 @@ internal sealed class RotatedTransform : ImageOperation2
     }
 
     /// <summary>
-    /// The first three values are divided by the horizontal factor and the last three by the
+    /// The even-indexed values are divided by the horizontal factor and the odd-indexed ones by the
     /// vertical one, so a zero factor yields infinities.
     /// </summary>
     public void Resize(double a, double b, ImageTransform c)
     {
         for (int i = 0; i < 3; i++)
         {
-            GetTransformedMatrix()[i] = matrix[i] / a;
-            GetTransformedMatrix()[i + 3] = matrix[i + 3] / b;
+            GetTransformedMatrix()[i * 2] = matrix[i * 2] / a;
+            GetTransformedMatrix()[i * 2 + 1] = matrix[i * 2 + 1] / b;
         }
     }
 
