@@ -100,10 +100,11 @@ internal class XdataWriter : CadObjectWriter, ICloseable
 
     protected virtual void WriteString(string val1, ZenviNor.CodePages codePage)
     {
-        byte lenght = (byte) val1.Length;
+        byte[] encoded = ByteConverter.EncodeString(val1, EncodingProvider.GetStyle(), codePage);
+        byte lenght = (byte) encoded.Length;
         this.WriteByte(lenght);
         this.WriteShortFlagged(CodePageMapper2.ToCodePageValue(codePage));
-        BitBuffer bits = new BitBuffer(ByteConverter.ReadBytesFromBits(new BitBuffer(ByteConverter.EncodeString(val1, EncodingProvider.GetStyle(), codePage), false), 0L, lenght), false);
+        BitBuffer bits = new BitBuffer(ByteConverter.ReadBytesFromBits(new BitBuffer(encoded, false), 0L, lenght), false);
         this.GetBuffer().AppendBits(bits);
     }
 
@@ -144,10 +145,10 @@ internal class XdataWriter : CadObjectWriter, ICloseable
                 valueType = CadCodeType.Point;
                 break;
             case 1011:
-                valueType = CadCodeType.PointY;
+                valueType = CadCodeType.WorldPosition;
                 break;
             case 1012:
-                valueType = CadCodeType.PointZ;
+                valueType = CadCodeType.WorldDisplacement;
                 break;
             case 1013:
                 valueType = CadCodeType.WorldDirection;
