@@ -2,6 +2,7 @@ using System;
 using System.Xml;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 /// <summary>
 /// XML-based writer and reader, creating corresponding XML elements
@@ -550,9 +551,9 @@ internal abstract class XmlDocumentWriter : XmlSerializerBase, IElementContainer
             return false;
         }
 
-        // The cast in foreach throws on any non-element child such as a comment or text node; only
+        // Non-element children such as comments or text nodes are skipped; only
         // the first matching element is made current.
-        foreach (XmlElement element in this.GetRootElement().ChildNodes)
+        foreach (XmlElement element in this.GetRootElement().ChildNodes.OfType<XmlElement>())
         {
             // check element name first
             if (element.LocalName != this.dimensionElementName)
@@ -586,7 +587,7 @@ internal abstract class XmlDocumentWriter : XmlSerializerBase, IElementContainer
             return false;
         }
 
-        foreach (XmlElement element in this.GetRootElement().ChildNodes)
+        foreach (XmlElement element in this.GetRootElement().ChildNodes.OfType<XmlElement>())
         {
             // check element name first
             if (element.LocalName == this.renderableElementName)
@@ -616,7 +617,7 @@ internal abstract class XmlDocumentWriter : XmlSerializerBase, IElementContainer
 
         // Every container child adds one item; a read-only item stops the loop and makes the whole
         // read return false even if earlier items were added.
-        foreach (XmlElement element in this.GetRootElement().ChildNodes)
+        foreach (XmlElement element in this.GetRootElement().ChildNodes.OfType<XmlElement>())
         {
             // check element name first
             if (element.LocalName != this.containerElementName)
@@ -844,9 +845,8 @@ internal abstract class XmlDocumentWriter : XmlSerializerBase, IElementContainer
 
             doc.LoadXml(contents);
 
-            // FirstChild rather than DocumentElement is used, so a leading declaration or comment
-            // makes the root null and the read fail.
-            this.SetRootElement(doc.FirstChild as XmlElement);
+            // DocumentElement is used, so a leading declaration or comment does not hide the root.
+            this.SetRootElement(doc.DocumentElement);
 
             if (this.GetRootElement() == null)
             {
