@@ -7,16 +7,15 @@ internal static class XmlElementReader
         // With a null resolver, external entities and DTDs are not fetched while loading.
         xmlDocument.XmlResolver = null;
         xmlDocument.Load(stream);
-        // Only children of the document's first node are read, so a leading declaration or comment
-        // would become that node.
-        System.Xml.XmlNode firstChild = xmlDocument.FirstChild;
+        // Only children of the document's root element are read.
+        System.Xml.XmlNode firstChild = xmlDocument.DocumentElement;
         if (firstChild == null)
         {
             return list;
         }
-        // Elements with no registered handler are skipped silently; a non-element child would make
-        // this cast fail.
-        foreach (System.Xml.XmlElement childNode in firstChild.ChildNodes)
+        // Elements with no registered handler are skipped silently; non-element children are
+        // skipped as well.
+        foreach (System.Xml.XmlElement childNode in System.Linq.Enumerable.OfType<System.Xml.XmlElement>(firstChild.ChildNodes))
         {
             if (XmlElementHandler2.TryGetHandler(childNode.LocalName, out XmlElementHandler2 handler))
             {
