@@ -22,8 +22,8 @@ internal sealed class XmpPacketParser : XmpPacket
         settings.IgnoreProcessingInstructions = false;
         settings.IgnoreWhitespace = true;
         settings.IgnoreComments = true;
-        // DTDs are accepted, and with no resolver set no external entities or schemas are fetched.
-        settings.ProhibitDtd = false;
+        // DTDs are rejected, and with no resolver set no external entities or schemas are fetched.
+        settings.ProhibitDtd = true;
         settings.XmlResolver = null;
         reader = XmlReader.Create(new StringReader(text), settings);
 
