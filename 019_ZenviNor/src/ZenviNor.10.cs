@@ -300,10 +300,10 @@ internal sealed class BucketQueue {
         // Doubles the octave level and adds one when the leftover ratio is above sqrt(2), so each
         // octave splits into two buckets. Example: opacity 20 gives level 8 and bucket 2039;
         // opacity 0.05 gives ratio 20 and bucket 2056.
-        level = 2 * level + (ratio > Sqrt2 ? 1 : 0);
+        level = System.Math.Min(2 * level + (ratio > Sqrt2 ? 1 : 0), 2047);
         // Opacities of 1 or more count down from 2047, and those below 1 count up from 2048. This
-        // keeps one ascending order across both halves, and any level above 2047 overflows the
-        // array.
+        // keeps one ascending order across both halves, and the level is capped at 2047 so the
+        // bucket stays inside the array.
         if (aboveOne) {
             bucket = 2047 - level;
         } else {
