@@ -23,7 +23,7 @@ internal sealed class DyzNameConverter : EnumConverterBase<HatchObjectType> {
 	//-------------------------------------------------------------------------------------
 	public override bool TryParse(string valueString, out HatchObjectType value)
 	{
-		// Parsing ignores case, but an unknown name throws instead of returning false.
+		// Parsing ignores case; an unknown name returns false.
 		switch (valueString.ToLower())
 		{
 		case "hatch":
@@ -33,7 +33,8 @@ internal sealed class DyzNameConverter : EnumConverterBase<HatchObjectType> {
 			value = HatchObjectType.Gradient;
 			return true;
 		default:
-			throw new ArgumentException("Unexpected hatch object type string");
+			value = default(HatchObjectType);
+			return false;
 		}
 	}
 }
@@ -374,6 +375,7 @@ public abstract class ContainerElement : NodeBase5 {
 					group.SetCurrent(node.GetCurrent());
 					group.SetNestedEntity(node.GetNestedEntity());
 					children[i] = group;
+					group.SetParent(this);
 					container = group;
 				}
 				// Once prerender is on, every nested container is clipped in prerender mode too.
@@ -425,6 +427,7 @@ public abstract class ContainerElement : NodeBase5 {
 							wrapper.SetCurrent(transform.Copy());
 							wrapper.AddChild(val);
 							children[i] = wrapper;
+							wrapper.SetParent(this);
 						}
 					}
 				}
@@ -443,10 +446,10 @@ public abstract class ContainerElement : NodeBase5 {
 					// deeper children are only disabled.
 					if (val.GetParent() != null && val.GetParent().GetParent() == null)
 					{
-						// RemoveChild shifts later children down one place while the loop index
-						// still moves on, so the item after a removed child is not examined in
-						// this pass.
+						// RemoveChild shifts later children down one place, so the loop index
+						// steps back to examine the item that moved into this slot.
 						RemoveChild(val);
+						i--;
 					}
 					else
 					{
