@@ -152,7 +152,7 @@ internal sealed class RegionData : RecordBase7 {
     }
 
     public override int GetHashCode() {
-        return (((regionHandle == null ? 0 : regionHandle.GetHashCode()) * 397) ^ (rectangles == null ? 0 : rectangles.GetHashCode()));
+        return (((regionHandle == null ? 0 : regionHandle.GetHashCode()) * 397) ^ ArrayHelper.GetArrayHashCode(rectangles));
     }
 }
 
