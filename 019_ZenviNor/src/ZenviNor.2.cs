@@ -107,9 +107,9 @@ xmlDocument.Load(stream);
 this.SetPrefix(xmlDocument.Prefix);
 this.SetName(xmlDocument.LocalName);
 this.SetNamespaceUri(xmlDocument.NamespaceURI);
-// FirstChild is not an element if the document starts with a declaration or comment; the root is
-// then null and later Visit calls return false.
-this.SetRootElement(xmlDocument.FirstChild as global::System.Xml.XmlElement);
+// DocumentElement skips any leading declaration or comment; the root is null only when the
+// document has no element, and later Visit calls then return false.
+this.SetRootElement(xmlDocument.DocumentElement);
 this.SetCurrentElement(this.GetRootElement());
 this.SetGroupElement(this.GetRootElement());
 }
@@ -130,9 +130,8 @@ if (this.GetRootElement() == null)
 {
 return false;
 }
-// The cast in foreach throws InvalidCastException on a text or comment child of the root; only
-// element children are expected here.
-foreach (global::System.Xml.XmlElement xmlElement in this.GetRootElement().ChildNodes)
+// Only element children of the root are walked; text and comment children are skipped.
+foreach (global::System.Xml.XmlElement xmlElement in global::System.Linq.Enumerable.OfType<global::System.Xml.XmlElement>(this.GetRootElement().ChildNodes))
 {
 if (xmlElement.LocalName != this.sectionElementName)
 {
@@ -211,7 +210,7 @@ if (this.GetRootElement() == null)
 {
 return false;
 }
-foreach (global::System.Xml.XmlElement xmlElement in this.GetRootElement().ChildNodes)
+foreach (global::System.Xml.XmlElement xmlElement in global::System.Linq.Enumerable.OfType<global::System.Xml.XmlElement>(this.GetRootElement().ChildNodes))
 {
 if (xmlElement.LocalName != this.sectionElementName)
 {
@@ -306,7 +305,7 @@ xmlDocument.Load(stream);
 this.SetPrefix(xmlDocument.Prefix);
 this.SetName(xmlDocument.LocalName);
 this.SetNamespaceUri(xmlDocument.NamespaceURI);
-this.SetRootElement(xmlDocument.FirstChild as global::System.Xml.XmlElement);
+this.SetRootElement(xmlDocument.DocumentElement);
 this.SetCurrentElement(this.GetRootElement());
 this.SetGroupElement(this.GetRootElement());
 }
