@@ -57,9 +57,9 @@ internal class TextEntityCodec2 : AttributeDefinitionEntity
 
     protected override void ReadBody(BitWriter5 binaryWriter)
     {
-        // Bit 1 is never set by the writer, so the value skipped on reading is never expected
-        // here; ReadSpecificData discards it when bit 1 is clear.
-        Byte flags = 0;
+        // Bit 1 is always set by the writer, because the value skipped on reading is never written
+        // here; ReadSpecificData discards it only when bit 1 is clear.
+        Byte flags = 1;
         // Bit 2 is set only when both coordinates are exactly zero; a point such as (0, 0.5) is
         // still written.
         if (GetAttDef().SecondAlignment.X == 0.0)
