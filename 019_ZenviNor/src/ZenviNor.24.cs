@@ -92,7 +92,7 @@ internal sealed class ElementCache : TextStyleController
         if (entry.Result.GetFont().GetWidthMap().GetCount() < entry.Method.GlyphSource().GetItems().Count + 1)
         {
             TextLayout5 layout = BuildLayout(entry.Key, entry.Method);
-            TextFont2 font = new TextFont2(entry.Method.Baseline(), (FontStyle3)entry.Method.Flags(), layout);
+            TextFont2 font = new TextFont2(System.Math.Abs(entry.Method.Baseline()), (FontStyle3)entry.Method.Flags(), layout);
             entry.Result.CopyFrom(font);
         }
     }
