@@ -151,11 +151,11 @@ internal class ShapeDrawer : ShapeSource<DrawingGroup, Shape>
 			context = context.zyo();
 			this.ssv(context);
 			int i;
-			// Labels are placed at the raw input points, not at the resolved absolute coords. The
+			// Labels are placed at the resolved absolute vertex coords, not at the raw input points. The
 			// values are scaled by zoom times unit into layer space.
 			for (i = 0; i < points.Length; i += 2)
 			{
-				LabelItem label = this.labelTool.wms(text, points[i] * this.zoomX * this.unitX, points[i + 1] * this.zoomY * this.unitY, context)[0];
+				LabelItem label = this.labelTool.wms(text, coords[coords.Length - points.Length + i] * this.zoomX * this.unitX, coords[coords.Length - points.Length + i + 1] * this.zoomY * this.unitY, context)[0];
 				this.currentLayer.GetChildren().Add(label);
 			}
 		}
@@ -529,7 +529,7 @@ internal class ShapeDrawer : ShapeSource<DrawingGroup, Shape>
 		{
 			return;
 		}
-		this.suc(points);
+		points = this.suc(points);
 		// Each cubic segment uses six values: two control points and an end point. The pen gives
 		// the start, so each segment array holds eight values. Any leftover values after the last
 		// full group of six are ignored.
