@@ -220,7 +220,7 @@ internal sealed class FlagTextConverter2 : EnumConverterBase<Flag>
 	public override bool TryParse(string text, out Flag value)
 	{
 		// Matching is case-insensitive only if the stored strings are lower case. Text that
-		// matches neither value throws instead of returning false.
+		// matches neither value returns false.
 		string lower = text.ToLower();
 		if (lower == ResourceStrings2.GetString(-923434261))
 		{
@@ -232,7 +232,8 @@ internal sealed class FlagTextConverter2 : EnumConverterBase<Flag>
 			value = Flag.Second;
 			return true;
 		}
-		throw new ArgumentException(ResourceStrings2.GetString(-923334613));
+		value = default(Flag);
+		return false;
 	}
 }
 internal sealed class BSplineSurface2 : SizedBase
