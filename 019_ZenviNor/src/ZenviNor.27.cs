@@ -136,9 +136,8 @@ internal sealed class EmfRecordReader : StreamHolder2 {
             document.GetState().Add(header);
             document.SetMetafile((LabeledDataEntry)header);
             // The header record is counted in the record count, so one is subtracted. A count of 0
-            // would wrap to uint.MaxValue as unsigned, and the loop would then rely on
-            // TryReadHeader failing at the end of the stream.
-            uint remainingRecords = document.GetMetafile().GetMetadata().GetRecordCount() - 1u;
+            // is treated as 1, so no records follow the header.
+            uint remainingRecords = System.Math.Max(document.GetMetafile().GetMetadata().GetRecordCount(), 1u) - 1u;
             for (long index = 0; index < remainingRecords; index++) {
                 FileCacheKey record = new FileCacheKey(document);
                 long start = GetStream().Position;
@@ -218,9 +217,10 @@ internal sealed class LinearGradientBrushBuilder : TreeNode8 {
                 start = GetTransform().TransformPoint(start);
                 end = GetTransform().TransformPoint(end);
             }
-            // Gradients whose end points share an X or a Y after the transform are rejected, so
-            // purely horizontal or vertical gradients give null too.
-            if (start.GetX() == end.GetX() || start.GetY() == end.GetY()) {
+            // Gradients whose end points coincide after the transform are rejected, since they
+            // have no direction. So are axis-aligned ones with an end point at the origin: the
+            // brush is then built from the bounds, which have no area.
+            if ((start.GetX() == end.GetX() || start.GetY() == end.GetY()) && (start.GetX() == end.GetX() && start.GetY() == end.GetY() || start.ToPointF().IsZero() || end.ToPointF().IsZero())) {
                 return null;
             }
             // Only the stops with the lowest and highest offsets are kept, giving a two-colour
