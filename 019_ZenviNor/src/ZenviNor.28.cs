@@ -309,6 +309,11 @@ internal sealed class CommandReplayer : ShapeRendererBase
 
     private void ReadStretchBlt()
     {
+        ReadBlt(true);
+    }
+
+    private void ReadBlt(bool hasSourceSize)
+    {
         reader.ReadMatrix4();
         ImageFormat2 rasterOperation;
         int bitsSize;
@@ -343,8 +348,8 @@ internal sealed class CommandReplayer : ShapeRendererBase
             Device.FillRectangle(destination);
             return;
         }
-        int srcWidth = reader.ReadInt32();
-        int srcHeight = reader.ReadInt32();
+        int srcWidth = hasSourceSize ? reader.ReadInt32() : destWidth;
+        int srcHeight = hasSourceSize ? reader.ReadInt32() : destHeight;
         byte[] bits = ImageFormatDetector.ReadBitmapBytesWithPalette(reader, headerSize, bitsSize);
         FloatRect source = new FloatRect((float)srcX, (float)srcY, (float)srcWidth, (float)srcHeight);
         Device.DrawBitmap(source, destination, transform, backColor, rasterOperation, bits);
@@ -352,7 +357,7 @@ internal sealed class CommandReplayer : ShapeRendererBase
 
     private void ReadBitBlt()
     {
-        ReadStretchBlt();
+        ReadBlt(false);
     }
 
     private void ReadStretchBltMode()
@@ -519,11 +524,11 @@ internal sealed class CommandReplayer : ShapeRendererBase
         int secondValue = reader.ReadInt32();
         int thirdValue = reader.ReadInt32();
         int fourthValue = reader.ReadInt32();
-        if (firstValue == 0 || thirdValue == 0)
+        if (secondValue == 0 || fourthValue == 0)
         {
             throw new System.InvalidOperationException(ResourceStrings2.GetString(-922785338));
         }
-        return new FloatPoint(size.GetX() * fourthValue / thirdValue, size.GetY() * secondValue / firstValue);
+        return new FloatPoint(size.GetX() * firstValue / secondValue, size.GetY() * thirdValue / fourthValue);
     }
 
     private void ReadExtTextOutA()
