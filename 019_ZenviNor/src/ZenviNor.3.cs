@@ -817,7 +817,7 @@ internal partial class TessellatedCurveDrawable : BoundedDrawable2
         // Stopping test. With a radius of 10, the midpoint must be more than 9.9 from the center.
         // Points that coincide with the center give a zero distance, which would otherwise cause
         // division by zero below.
-        if (num - num2 < num / 100.0)
+        if (num - num2 < num / 100.0 || num2 == 0.0)
         {
             list.Add(item);
             return list;
@@ -828,6 +828,7 @@ internal partial class TessellatedCurveDrawable : BoundedDrawable2
         double y = center.Y + (item.Y - center.Y) * num / num2;
         double z = center.Z + (item.Z - center.Z) * num / num2;
         list.AddRange(this.SubdivideCurve(start, new ZenviNor.Primitives.Point3D(num3, y, z, 1.0), center));
+        list.Add(new ZenviNor.Primitives.Point3D(num3, y, z, 1.0));
         list.AddRange(this.SubdivideCurve(new ZenviNor.Primitives.Point3D(num3, y, z, 1.0), end, center));
         return list;
     }
