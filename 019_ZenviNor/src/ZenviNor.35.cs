@@ -765,9 +765,10 @@ internal sealed class StackReorderHandler : NamedReference
             throw new System.Exception(ResourceStrings2.GetString(-923438604));
         }
 
-        // A negative count returns early, and the count item stays popped.
+        // A negative count, or one with no item that far below it, returns early, and the count
+        // item stays popped.
         int count = ((NumericValue2)top).GetValue();
-        if (count < 0)
+        if (count < 0 || count >= reader.GetItemCount())
         {
             return;
         }
