@@ -294,11 +294,12 @@ internal sealed class TreeReader : CodecBase4
 
         try
         {
-            // The flags field is always set from endMarker here, never from the stream, so the
-            // branch and leaf checks below only match if the caller set flags beforehand or
-            // endMarker equals them; ReadChildren sets flags on each child it creates before this
+            // The flags field is set from endMarker here only when the caller has not set it, never
+            // from the stream, so the branch and leaf checks below only match if the caller set
+            // flags beforehand; ReadChildren sets flags on each child it creates before this
             // call.
-            node.SetFlags(endMarker);
+            if (node.GetFlags() == 0)
+                node.SetFlags(endMarker);
             node.SetClassId(state.GetHeader().ReadBytes(1)[0]);
 
             if (node.GetFlags() == branchFlag)
