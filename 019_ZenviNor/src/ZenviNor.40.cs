@@ -245,8 +245,9 @@ internal static class PathDataSerializer
 
 	public static void WritePathData(SampleBuffer7 value, System.IO.BinaryWriter binaryWriter)
 	{
-		// No count is written here, so the write side must match whatever ReadPathData expects
-		// before the arrays.
+		// The shared count is written first, matching what ReadPathData expects before the
+		// arrays.
+		binaryWriter.Write(value.GetValues().Length);
 		BinaryHelpers.WriteSingleArray(value.GetValues(), binaryWriter);
 		BinaryHelpers.WriteSingleArray(value.GetSamples(), binaryWriter);
 	}
@@ -319,9 +320,9 @@ internal sealed class BitmapHeader2 : SerializableBlock
 		float left = BigEndianConverter.ReadSingleBigEndian(allBytes, 6);
 		float bottom = BigEndianConverter.ReadSingleBigEndian(allBytes, 10);
 		float right = BigEndianConverter.ReadSingleBigEndian(allBytes, 14);
-		// The stored order is top, left, bottom, right. Height is top minus bottom, so a larger
-		// top means a positive height. Example: top 10 and bottom 2 give a height of 8.
-		return new ZenviNor.RectangleF(left, top, right - left, top - bottom);
+		// The stored order is top, left, bottom, right. Height is bottom minus top, so a larger
+		// bottom means a positive height. Example: top 2 and bottom 10 give a height of 8.
+		return new ZenviNor.RectangleF(left, top, right - left, bottom - top);
 	}
 
 	private static void WriteBounds(ZenviNor.RectangleF value, byte[] allBytes)
