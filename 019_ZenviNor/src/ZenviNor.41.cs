@@ -401,7 +401,16 @@ internal sealed class HeaderReader2
 	{
 		stream.Position = FormatOffsets.HeaderOffset;
 		byte[] array = new byte[FormatOffsets.TrailerSize];
-		stream.Read(array, 0, FormatOffsets.TrailerSize);
+		int read = 0;
+		while (read < FormatOffsets.TrailerSize)
+		{
+			int count = stream.Read(array, read, FormatOffsets.TrailerSize - read);
+			if (count <= 0)
+			{
+				throw new EndOfStreamException();
+			}
+			read += count;
+		}
 		DataCodec codec = new DataCodec();
 		byte[] array2 = codec.Decode(array, 3);
 		byte[] array3 = new byte[FormatOffsets.ChunkSize];
