@@ -403,7 +403,15 @@ internal sealed class IntArrayTable : ArrayBase
         {
             return 0;
         }
-        return rows.GetHashCode();
+        int hash = 17;
+        unchecked
+        {
+            foreach (int[] row in rows)
+            {
+                hash = hash * 31 + ArrayHelper.GetArrayHashCode(row);
+            }
+        }
+        return hash;
     }
 
     internal override int GetTypeId()
