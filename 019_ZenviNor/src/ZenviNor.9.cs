@@ -140,9 +140,8 @@ internal class ImageDataCache : IGraphicsState
 		{
 			this.masks.Remove(key);
 		}
-		// currentMask is dereferenced here without a null check, so it must be set before this is
-		// called.
-		if (this.currentMask.GetApplyMask())
+		// currentMask may be null here, for example after PushState.
+		if (this.currentMask != null && this.currentMask.GetApplyMask())
 		{
 			this.currentMask = null;
 		}
@@ -152,7 +151,7 @@ internal class ImageDataCache : IGraphicsState
 		// Only the mask at the current patternIndex is dropped. currentMask is also cleared if its
 		// bit depth equals that index.
 		this.masks.Remove(this.patternIndex);
-		if (this.currentMask.GetBitDepth() == this.patternIndex)
+		if (this.currentMask != null && this.currentMask.GetBitDepth() == this.patternIndex)
 		{
 			this.currentMask = null;
 		}
