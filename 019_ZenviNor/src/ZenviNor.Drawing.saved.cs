@@ -120,6 +120,8 @@ internal sealed partial class PixelRowCopiers
                     ++sourceIndex;
                     bitCount = 8;
                     bitsLeft -= 8 - bitOffset;
+                    if (bitsLeft < 0)
+                        bitCount += bitsLeft;
                 }
                 while (bitsLeft > 0)
                 {
