@@ -12,7 +12,7 @@ internal sealed class ClosedLoopBuilder : IEntityConverter2
         IIfcCollectionHolder2 holder = (IIfcCollectionHolder2)owner;
         List<IRelatedItems> list = new List<IRelatedItems>();
         IfcCollection<IfcCollection<IScalarValue2>> points = holder.GetCollections();
-        if (points != null)
+        if (points != null && points.Count > 0)
         {
             // Links each point to the next one, for example points 0-1, 1-2 and 2-3 when there are
             // four points.
