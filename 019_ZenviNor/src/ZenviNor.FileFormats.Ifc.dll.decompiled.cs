@@ -156,6 +156,7 @@ internal sealed class EntityWriter10
 	private void WriteProperties(object savedEntity, string requestedSchema, StreamStringWriter stepWriter)
 	{
 		PropertyInfo[] array = propertyHelper.GetWritableProperties(savedEntity.GetType());
+		bool wroteAny = false;
 		foreach (PropertyInfo propertyInfo in array)
 		{
 			// Entities only write properties marked with EntityAttributeAttribute; IIfcType values
@@ -170,14 +171,14 @@ internal sealed class EntityWriter10
 				{
 					savedEntity2 = ResourceStrings2.GetString(-923333390) + savedEntity2.ToString().Replace(ResourceStrings2.GetString(-923333390), ResourceStrings2.GetString(-923276941)) + ResourceStrings2.GetString(-923333390);
 				}
-				WriteValue(savedEntity2, requestedSchema, stepWriter, doNotIndirect: false);
-				// The separator is skipped only when the property is the last entry of the full
-				// array. If that last entry is filtered out by the attribute check, a separator
-				// still follows the final written value.
-				if (propertyInfo != array[array.Length - 1])
+				// The separator goes before every written value except the first, so no separator
+				// follows the final written value.
+				if (wroteAny)
 				{
 					stepWriter.WriteString(TextConstants.Marker + TextConstants.Footer);
 				}
+				wroteAny = true;
+				WriteValue(savedEntity2, requestedSchema, stepWriter, doNotIndirect: false);
 			}
 		}
 	}
