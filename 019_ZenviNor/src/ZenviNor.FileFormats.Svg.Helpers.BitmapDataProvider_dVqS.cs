@@ -55,18 +55,18 @@ internal sealed class RgbImageFactory : HandlerFactory5
                     byte blue = 0;
                     for (int j = 0; j < 3; j++)
                     {
-                        if (row.GetData().Length - 1 >= x + j)
+                        if (row.GetData().Length - 1 >= 3 * x + j)
                         {
                             switch (j)
                             {
+                                case 0:
+                                    red = row.GetData()[3 * x + j];
+                                    break;
                                 case 1:
-                                    red = row.GetData()[x + j];
+                                    green = row.GetData()[3 * x + j];
                                     break;
                                 case 2:
-                                    green = row.GetData()[x + j];
-                                    break;
-                                case 3:
-                                    blue = row.GetData()[x + j];
+                                    blue = row.GetData()[3 * x + j];
                                     break;
                             }
                         }
