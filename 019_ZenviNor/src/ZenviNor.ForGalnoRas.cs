@@ -826,15 +826,14 @@ internal class TextLayoutEngine2
             {
                 return false;
             }
-            float height = Buffer.Length * Font.BearingX();
+            float height = LastRun.FontName().Length * LastRun.Source().BearingX();
             float low = LastRun.OffsetY() + height - LastRun.Source().BearingX() / 2f;
             float high = LastRun.OffsetY() + height + LastRun.Source().BearingX() / 2f;
             if (Mode.Equals(1))
             {
-                low = LastRun.OffsetY() - height + LastRun.Source().BearingX() / 2f;
-                // In modes 1 and 2, low is set above high, so the range test rejects every cursor
-                // value and these modes never continue a run.
-                high = LastRun.OffsetY() - height - LastRun.Source().BearingX() / 2f;
+                low = LastRun.OffsetY() - height - LastRun.Source().BearingX() / 2f;
+                // In modes 1 and 2 the far end is measured backwards from the run's offset.
+                high = LastRun.OffsetY() - height + LastRun.Source().BearingX() / 2f;
             }
             if (Cursor.GetY() < low || Cursor.GetY() > high)
             {
@@ -847,13 +846,13 @@ internal class TextLayoutEngine2
             {
                 return false;
             }
-            float width = LastRun.Source().MeasureText(LastRun.FontName()) * LastRun.Scale();
+            float width = LastRun.Source().MeasureText(LastRun.FontName()) * LastRun.Scale() / 100f;
             float low = LastRun.OffsetX() + width - LastRun.Source().DrawAdvance() / 2f;
             float high = LastRun.OffsetX() + width + LastRun.Source().DrawAdvance() / 2f;
             if (Mode.Equals(2))
             {
-                low = LastRun.OffsetX() - width + LastRun.Source().DrawAdvance() / 2f;
-                high = LastRun.OffsetX() - width - LastRun.Source().DrawAdvance() / 2f;
+                low = LastRun.OffsetX() - width - LastRun.Source().DrawAdvance() / 2f;
+                high = LastRun.OffsetX() - width + LastRun.Source().DrawAdvance() / 2f;
             }
             if (Cursor.GetX() < low || Cursor.GetX() > high)
             {
