@@ -4,6 +4,8 @@ internal class MLineStyleObjectHandler : DwgObjectReader
 
     protected System.Collections.Generic.List<HandleEntry> Entries;
     
+    private readonly System.Collections.Generic.Dictionary<string, short> lineTypeIndices = new System.Collections.Generic.Dictionary<string, short>();
+    
     public MLineStyleObjectHandler(ZenviNor.FileFormats.Cad.CadObjects.MLineStyleObject.CadMLineStyleObject style, ZenviNor.FileFormats.Cad.Dwg.AcDBObjects.AcDbObjectType objectType, DimensionData document)
             : base(style, objectType, document)
     {
@@ -122,6 +124,8 @@ internal class MLineStyleObjectHandler : DwgObjectReader
             {
                 element.ElementLinetype = lineTypeNames[index];
             }
+            
+            this.lineTypeIndices[element.ElementLinetype] = (short)index;
         }
     }
     
@@ -286,9 +290,15 @@ internal class MLineStyleObjectHandler : DwgObjectReader
             element = current;
             this.reader.WriteDouble(element.ElementOffset);
             this.reader.WriteColor(element.ElementColor);
-            // The line type must still be numeric text here; short.Parse throws on a resolved name
-            // such as one set by ReadCommonData.
-            this.reader.WriteSmallInt(short.Parse(element.ElementLinetype));
+            // A name resolved by ReadCommonData is written back as its stored index; any other
+            // line type must still be numeric text here, or short.Parse throws.
+            short index;
+            if (!this.lineTypeIndices.TryGetValue(element.ElementLinetype, out index))
+            {
+                index = short.Parse(element.ElementLinetype);
+            }
+            
+            this.reader.WriteSmallInt(index);
         }
     }
     
