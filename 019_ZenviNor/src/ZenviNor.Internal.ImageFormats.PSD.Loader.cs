@@ -85,7 +85,7 @@ internal sealed class ReaderCursor
         }
 
         StateChangeNotifier notifier = provider.GetNotifier();
-        notifier.SetRevision(count);
-        return notifier.Update(command, count);
+        notifier.SetRevision(notifier.GetRevision() + count);
+        return notifier.Update(command, notifier.GetRevision());
     }
 }
