@@ -91,9 +91,8 @@ internal sealed class ShapeRenderer3 : PlacedElement
                 // The image is placed inside the border, moved right by the green inset and down
                 // by the red inset.
                 Offset2D origin = new Offset2D(position.GetX() + border.GetGreen(), position.GetY() + border.GetRed());
-                // GetBuffer returns the whole internal array, which can be longer than the written
-                // data.
-                texture = new BitmapTexture((Vector3D2)origin, (FloatPoint)canvas.GetSize(), stream.GetBuffer());
+                // ToArray copies only the written data.
+                texture = new BitmapTexture((Vector3D2)origin, (FloatPoint)canvas.GetSize(), stream.ToArray());
             }
         }
         return texture;
