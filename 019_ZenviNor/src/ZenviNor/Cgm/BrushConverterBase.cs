@@ -200,12 +200,12 @@ namespace ZenviNor.Cgm
                 case BrushType3.PathGradient:
                 {
                     PathGradientFill fill = (PathGradientFill)brush;
-                    // maxX and maxY start at 0, not MinValue, so with all points negative the
-                    // maxima stay 0.
+                    // maxX and maxY start at MinValue, so all-negative points still set the
+                    // maxima.
                     float minX = System.Single.MaxValue;
                     float minY = System.Single.MaxValue;
-                    float maxX = 0f;
-                    float maxY = 0f;
+                    float maxX = System.Single.MinValue;
+                    float maxY = System.Single.MinValue;
                     for (int geometryIndex = 0; geometryIndex < fill.GetPathData().ChildCount(); geometryIndex++)
                     {
                         PathGeometry3 geometry = (fill.GetPathData()[geometryIndex] as PathGeometry3);
