@@ -44,11 +44,11 @@ namespace ZenviNor.FileFormats {
       static Output() {
         Output.All = SupportedFileFormats.All.Where(kvp => kvp.Value.Metadata.Output).SelectMany(kvp => kvp.Value.Extensions).ToArray();
         Output.CAD = SupportedFileFormats.All.Where(kvp => kvp.Value.Metadata.Output && (kvp.Value.Metadata.Category == FileFormatCategory.CAD || kvp.Value.Metadata.Category == FileFormatCategory.BIM)).SelectMany(kvp => kvp.Value.Extensions).ToArray();
-        // Unlike Output.All and Output.CAD, this filter does not check Metadata.Output, so it
-        // lists every Bitmap format, including input-only ones.
-        Output.Raster = SupportedFileFormats.All.Where(kvp => kvp.Value.Metadata.Category == FileFormatCategory.Bitmap).SelectMany(kvp => kvp.Value.Extensions).ToArray();
-        // Likewise lists every Vector format regardless of Metadata.Output.
-        Output.Vector = SupportedFileFormats.All.Where(kvp => kvp.Value.Metadata.Category == FileFormatCategory.Vector).SelectMany(kvp => kvp.Value.Extensions).ToArray();
+        // Like Output.All and Output.CAD, this filter checks Metadata.Output, so it
+        // lists only Bitmap formats that support output.
+        Output.Raster = SupportedFileFormats.All.Where(kvp => kvp.Value.Metadata.Output && kvp.Value.Metadata.Category == FileFormatCategory.Bitmap).SelectMany(kvp => kvp.Value.Extensions).ToArray();
+        // Likewise lists only Vector formats that support output.
+        Output.Vector = SupportedFileFormats.All.Where(kvp => kvp.Value.Metadata.Output && kvp.Value.Metadata.Category == FileFormatCategory.Vector).SelectMany(kvp => kvp.Value.Extensions).ToArray();
       }
     }
   }
