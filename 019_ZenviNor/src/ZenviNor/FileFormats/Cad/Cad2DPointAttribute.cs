@@ -51,6 +51,7 @@ namespace ZenviNor.FileFormats.Cad
             if (point == null)
             {
                 point = new Cad2DPoint();
+                this.PropertyInfo.SetValue(container, point);
             }
             // Sends the code's value to the coordinate it was registered for. A code that is
             // neither X nor Y throws.
