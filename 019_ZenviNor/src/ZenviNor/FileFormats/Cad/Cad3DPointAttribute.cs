@@ -52,6 +52,7 @@ namespace ZenviNor.FileFormats.Cad
             if (point == null)
             {
                 point = new Cad3DPoint();
+                this.PropertyInfo.SetValue(container, point);
             }
             // Codes are checked in the order X, Y, Z, and the value goes into the first coordinate
             // whose code matches. Any other code throws.
