@@ -288,7 +288,7 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.AttEntities
                         textOffsetY = 1.0 / 3;
                         break;
                     case 2: //middle
-                        textOffsetY = -2.0 / 3;
+                        textOffsetY = -1.0 / 3;
                         break;
                     case 3: //top
                         textOffsetY = -1;
@@ -329,7 +329,7 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.AttEntities
                 float textWidthf = font.MeasureWidth(text);
 
                 // System.Math takes radians; unset rotation reads as 0.
-                double textRotation = TextRotation;
+                double textRotation = TextRotation * System.Math.PI / 180;
                 double cosRotation = System.Math.Cos(textRotation);
                 double sinRotation = System.Math.Sin(textRotation);
                 double sinRotationNeg = -System.Math.Sin(textRotation);
