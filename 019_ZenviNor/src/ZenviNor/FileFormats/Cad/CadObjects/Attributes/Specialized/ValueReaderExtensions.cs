@@ -36,13 +36,14 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.Attributes.Specialized
                 string text = ReadString(value);
                 if (!System.DateTime.TryParseExact(text, dateFormats, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AllowLeadingWhite | System.Globalization.DateTimeStyles.AllowTrailingWhite | System.Globalization.DateTimeStyles.AllowInnerWhite | System.Globalization.DateTimeStyles.RoundtripKind, out dateTime))
                 {
-                    // Parse throws on bad text and is caught below, leaving dateTime as set by the
-                    // failed TryParseExact call.
+                    // Parse throws on bad text and is caught below, where dateTime is set back to
+                    // the current local time.
                     dateTime = System.DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeLocal);
                 }
             }
             catch (System.Exception )
             {
+                dateTime = System.DateTime.Now;
             }
             
             return dateTime;
