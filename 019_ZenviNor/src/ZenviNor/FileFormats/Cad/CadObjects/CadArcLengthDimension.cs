@@ -236,6 +236,7 @@ namespace ZenviNor.FileFormats.Cad.CadObjects
                 // Each point is assigned from the source's property, so the result depends on how
                 // Cad3DPoint behaves on assignment. Keep this in mind before changing a copied
                 // point in place.
+                DimLineArcPoint = source.DimLineArcPoint;
                 ExtensionLine1Point = source.ExtensionLine1Point;
                 ExtensionLine2Point = source.ExtensionLine2Point;
                 ArcCenter = source.ArcCenter;
