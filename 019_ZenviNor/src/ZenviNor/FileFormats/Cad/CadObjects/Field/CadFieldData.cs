@@ -26,7 +26,7 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.Field
         private int attribute93 = int.MinValue;
         private int attribute94 = int.MinValue;
         /// <summary>
-        /// Starts as "" from the constructor, not null. ReadFieldData never assigns it.
+        /// Starts as "" from the constructor, not null. ReadFieldData assigns it from group code 7.
         /// </summary>
         private string evaluatedCacheKeyString;
         private byte[] binaryData;
@@ -39,8 +39,7 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.Field
         /// </summary>
         public CadFieldData()
         {
-            // Group code 7 is skipped by ReadFieldData, so this "" is the value a read entry keeps
-            // unless a caller sets it.
+            // A read entry without group code 7 keeps this "" unless a caller sets it.
             this.EvaluatedCacheKeyString = "";
             // The first 310 read passes this starting buffer to ExtractBinaryData.
             this.BinaryData = CadBinaryAttribute.EmptyBinaryData;
@@ -347,8 +346,7 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.Field
 
             if (cadCodeValue.Attribute == CadEntityAttribute.Cad007)
             {
-                // The value of code 7 is discarded. EvaluatedCacheKeyString keeps "" from the
-                // constructor.
+                this.EvaluatedCacheKeyString = cadCodeValue.GetStringValue();
                 cadCodeValue = stream.GetVersion();
             }
             #endregion
