@@ -363,7 +363,7 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.Hatch
             set
             {
                 numberOfPatternDefinitions = value;
-                if (value > 0) PatternDefinitions.Capacity = value;
+                if (value > PatternDefinitions.Count) PatternDefinitions.Capacity = value;
             }
         }
 
