@@ -24,7 +24,7 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.Hatch
         public short DashLengthCount
         {
             get { return dashLengthCount; }
-            set { dashLengthCount = value; DashLengths.Capacity = value; }
+            set { dashLengthCount = value; DashLengths.Capacity = System.Math.Max((int)value, DashLengths.Count); }
         }
 
         /// <summary>
