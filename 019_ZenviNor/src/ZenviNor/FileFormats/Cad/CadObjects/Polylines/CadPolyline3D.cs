@@ -161,7 +161,7 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.Polylines
         }
 
         /// <summary>
-        /// Transforms the polyline vertices by the given matrix, placing them at zero height.
+        /// Transforms the polyline vertices by the given matrix.
         /// </summary>
         /// <param name="matrix">The transformation matrix.</param>
         /// <param name="insert">The insert object.</param>
@@ -181,11 +181,10 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.Polylines
                     // The matrix is applied to the full point, so a rotation or scaling still uses
                     // the source Z when computing X and Y.
                     pt.Transform(matrix);
-                    // Z is written as 0 whatever the matrix yields, unlike the flat kind, which
-                    // keeps it. With a matrix that translates by (10, 5, 2), a vertex at (1, 2, 3)
-                    // ends at (11, 7, 0). Vertices change in place, so a second call transforms X
-                    // and Y again.
-                    vertex.LocationPoint = new Cad3DPoint(pt.X, pt.Y, 0);
+                    // Z is taken from the transformed point, as X and Y are. With a matrix that
+                    // translates by (10, 5, 2), a vertex at (1, 2, 3) ends at (11, 7, 5). Vertices
+                    // change in place, so a second call transforms X, Y and Z again.
+                    vertex.LocationPoint = new Cad3DPoint(pt.X, pt.Y, pt.Z);
                 }
             }
         }
