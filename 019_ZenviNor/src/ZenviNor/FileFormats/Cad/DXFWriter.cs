@@ -116,7 +116,7 @@ namespace ZenviNor.FileFormats.Cad
                     code = "100";
                     break;
                 case CadObjectTypeName.IDBUFFER:
-                    code = "AcDbRasterImageDef";
+                    code = "AcDbIdBuffer";
                     break;
                 case CadObjectTypeName.IMAGEDEF:
                     code = "AcDbRasterImageDef";
