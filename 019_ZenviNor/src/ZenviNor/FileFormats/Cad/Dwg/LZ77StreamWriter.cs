@@ -99,7 +99,7 @@ namespace ZenviNor.FileFormats.Cad.Dwg
 
             currentPosition = _baseBuffer;
             List<byte> compareBytes;
-            int countEmptyBytes, addBytesByPattern, countAddFindByte;
+            int countEmptyBytes, countAddFindByte;
             for (; currentPosition < DecompressData.Length; currentPosition++)
             {
                 bool brokeSearch = false;
@@ -154,64 +154,58 @@ namespace ZenviNor.FileFormats.Cad.Dwg
                     }
 
                     // This is non-zero only for an all-zero match followed by one or two zero
-                    // bytes. Those bytes then ride in the opcode's low bits.
+                    // bytes. Those bytes then open the next literal run.
                     countEmptyBytes = GetCountEmptyBytes(currentPosition, compareBytes);
                     countAddFindByte = 0;
-                    // Counts bytes that keep repeating the pattern. Any mismatch resets the count
-                    // to 0, so it survives only when the repetition reaches the end of the data.
+                    // Counts bytes that keep repeating the source at the match offset, as the
+                    // reader copies them, up to the 14 bytes the opcode holds with the match. Any
+                    // mismatch resets the count to 0, so it survives only when the repetition
+                    // reaches that limit or the end of the data.
                     if (countEmptyBytes == 0)
                     {
-                        addBytesByPattern = 0;
-                        for (int i = currentPosition + compareBytes.Count; i < DecompressData.Length; i++)
+                        for (int i = currentPosition + compareBytes.Count; i < DecompressData.Length && compareBytes.Count + countAddFindByte < 14; i++)
                         {
-                            if (DecompressData[i] != compareBytes[addBytesByPattern])
+                            if (DecompressData[i] != DecompressData[i - offsetCount])
                             {
                                 countAddFindByte = 0;
                                 break;
                             }
 
                             countAddFindByte++;
-                            if (addBytesByPattern == compareBytes.Count - 1)
-                            {
-                                addBytesByPattern = 0;
-                            }
-
-                            addBytesByPattern++;
                         }
                     }
 
-                    SetOpCode(compareBytes.Count, offsetCount + countAddFindByte, countEmptyBytes);
+                    SetOpCode(compareBytes.Count + countAddFindByte, offsetCount, 0);
 
                     for (int i = currentPosition; i < currentPosition + countEmptyBytes; i++)
                     {
                         CompressData.Add(DecompressData[i]);
                     }
 
-                    // Skips the trailing bytes and the match. The minus one offsets the loop's
-                    // increment.
-                    currentPosition = (currentPosition + countEmptyBytes) + compareBytes.Count - 1;
-                    // The next run count goes straight after this opcode, or -1 when the opcode
-                    // already carries trailing literals.
-                    LiteralCountPosition = countEmptyBytes > 0 ? -1 : CompressData.Count;
-                    literalLength = 0;
-                    if (((countAddFindByte + currentPosition) + 1) >= DecompressData.Length)
+                    // Skips the trailing bytes, the match and its repeat. The minus one offsets the
+                    // loop's increment.
+                    currentPosition = (currentPosition + countEmptyBytes) + compareBytes.Count + countAddFindByte - 1;
+                    // The trailing zero bytes start the next literal run, whose count goes straight
+                    // after this opcode.
+                    LiteralCountPosition = CompressData.Count - countEmptyBytes;
+                    literalLength = countEmptyBytes;
+                    if ((currentPosition + 1) >= DecompressData.Length)
                     {
-                        currentPosition = (countAddFindByte / 255) * 255 - 1;
+                        currentPosition = DecompressData.Length;
                         break;
                     }
                 }
             }
 
-            // Starting at 1 and adding 2 gives n + 3 for n tail bytes, which InsertLiteralLength
-            // reduces back to n. For example, 5 bytes give 8, written as 5.
-            literalLength = 1;
+            // The tail bytes join the pending run; InsertLiteralLength writes the count minus 3,
+            // which the reader adds back.
             for (int i = currentPosition; i < DecompressData.Length; i++)
             {
                 CompressData.Add(DecompressData[i]);
                 literalLength++;
             }
 
-            InsertLiteralLength(literalLength + 2);
+            InsertLiteralLength(literalLength);
             // End-of-stream marker.
             CompressData.Add((byte)_terminateFlag);
         }
@@ -355,9 +349,9 @@ namespace ZenviNor.FileFormats.Cad.Dwg
             }
 
             literalLength -= 3;
-            // After removing 3, values below 15 take one byte. Values up to 254 take 0 followed by
+            // After removing 3, values up to 15 take one byte. Values up to 254 take 0 followed by
             // value-15, so 20 becomes 0, 2.
-            if (literalLength < 0xF)
+            if (literalLength <= 0xF)
             {
                 CompressData.Insert(LiteralCountPosition, (byte)literalLength);
             }
@@ -373,14 +367,14 @@ namespace ZenviNor.FileFormats.Cad.Dwg
                 {
                     if (literalLength >= 0xFF)
                     {
-                        int count = literalLength / 255;
+                        int count = (literalLength - 16) / 255;
                         CompressData.Insert(LiteralCountPosition++, (byte)0); //first byte is 15 value
                         for (int i = 0; i < count; i++)
                         {
                             CompressData.Insert(LiteralCountPosition++, (byte)0);
                         }
 
-                        CompressData.Insert(LiteralCountPosition++, (byte)((count * 255) - 255));
+                        CompressData.Insert(LiteralCountPosition++, (byte)(literalLength - 15 - (count * 255)));
                     }
                 }
             }
