@@ -26,9 +26,9 @@ namespace ZenviNor.FileFormats.Cad.DwgEntityReaders
 
         protected override void WriteText(string text, CodePages codePage)
         {
-            // The prefix written here is the byte count, twice the character count, while ReadText
+            // The prefix written here is the character count, as ReadText
             // treats its prefix as a character count.
-            short num = (short)(text.Length * 2);
+            short num = (short)text.Length;
             this.WriteInt16(num);
             byte[] bytes = ByteConverter.GetBytes(text, this.TextEncodingInfo.GetEncoding());
             this.GetWriter().Write(new ByteBuffer(bytes, false));
