@@ -46,10 +46,10 @@ namespace ZenviNor.FileFormats.Cad.DwgEntityReaders
 
         protected override void WriteLengthPrefixedText(string text)
         {
-            // The 16-bit prefix holds the character count, and WriteText then writes its own
-            // one-byte length, so the text carries two length prefixes.
+            // The 16-bit prefix holds the character count, and the name bytes follow it directly,
+            // as ReadTextOrDefault expects.
             this.WriteInt16((short)text.Length);
-            this.WriteText(text, CodePages.Default);
+            this.WriteNameAt(text, CodePages.Default);
         }
 
         protected override string ReadText()
