@@ -154,6 +154,7 @@ namespace ZenviNor.FileFormats.Cad
             WriteToStreamIfSet(streamContainer, CadEntityAttribute.Cad071, table.OrthographicType, CadAcadVersion.NONE, 3, 1);
             //13, 23, 33 Origin for the UCS in WCS (optional; default = 0,0,0)
             WriteToStreamIfSet(streamContainer, CadEntityAttribute.Cad013, CadEntityAttribute.Cad023, CadEntityAttribute.Cad033, table.OrthographicTypeOrigin, CadAcadVersion.NONE, 3, 1);
+            WriteXData(streamContainer, table.XdataContainer);
         }
 
 
