@@ -75,7 +75,6 @@ namespace ZenviNor.FileFormats.Cad
             WriteToStreamIfSet(streamContainer, CadEntityAttribute.Cad172, material.ReflectionMapMapperProjectionMethod, CadAcadVersion.NONE);
             WriteToStreamIfSet(streamContainer, CadEntityAttribute.Cad173, material.ReflectionMapMapperTilingMethod, CadAcadVersion.NONE);
             WriteToStreamIfSet(streamContainer, CadEntityAttribute.Cad174, material.ReflectionMapMapperAutoTransformMethod, CadAcadVersion.NONE);
-            WriteToStreamIfSet(streamContainer, CadEntityAttribute.Cad174, material.ReflectionMapMapperAutoTransformMethod, CadAcadVersion.NONE);
             
 
             // The reflection map matrix repeats code 049 once per element.
@@ -151,7 +150,6 @@ namespace ZenviNor.FileFormats.Cad
             // by element like the other matrices.
             WriteToStreamIfSet(streamContainer, CadEntityAttribute.Cad043, material.NormalMapperTransform, CadAcadVersion.NONE);
             WriteToStreamIfSet(streamContainer, CadEntityAttribute.Cad293, material.MaterialsAnonymous, CadAcadVersion.NONE);
-            WriteToStreamIfSet(streamContainer, CadEntityAttribute.Cad272, material.GlobalIlluminationMode, CadAcadVersion.NONE);
             WriteToStreamIfSet(streamContainer, CadEntityAttribute.Cad272, material.GlobalIlluminationMode, CadAcadVersion.NONE);
             WriteToStreamIfSet(streamContainer, CadEntityAttribute.Cad273, material.FinalGatherMode, CadAcadVersion.NONE);
             WriteToStreamIfSet(streamContainer, CadEntityAttribute.Cad300, material.GenProcName, CadAcadVersion.NONE);
