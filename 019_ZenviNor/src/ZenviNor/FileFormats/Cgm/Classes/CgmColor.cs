@@ -75,10 +75,9 @@ namespace ZenviNor.FileFormats.Cgm.Classes
         /// </returns>
         public override int GetHashCode()
         {
-            // This hash uses Color.GetHashCode, which does take named and unnamed state into
-            // account. Two colors that Equals treats as equal can therefore hash differently, so
-            // keep this in mind when using instances as dictionary keys.
-            return this.ColorIndex.GetHashCode() ^ this.Color.GetHashCode();
+            // This hash uses the ARGB value, as Equals does, so named and unnamed colors
+            // with the same value hash alike.
+            return this.ColorIndex.GetHashCode() ^ this.Color.ToArgb().GetHashCode();
         }
 
         public override string ToString()
