@@ -57,7 +57,9 @@ namespace ZenviNor.FileFormats.Cgm.Export
             if (data.Length > 0)
             {
                 WriteLongIntOrInt(data.Length);
+                var start = buffer.Count;
                 buffer.AddText(data);
+                InsertPartitionWords(start, data.Length);
             }
             else
             {
@@ -74,26 +76,23 @@ namespace ZenviNor.FileFormats.Cgm.Export
             if (num >= 255)
             {
                 WriteUInt8(255);
-                while (num > 0)
-                {
-                    // For a length above 32767 the code writes a 32767 chunk followed by a 65535
-                    // word, then repeats with the remainder.
-                    if (num > ushort.MaxValue / 2)
-                    {
-                        WriteUInt16(ushort.MaxValue / 2);
-                        num -= ushort.MaxValue / 2;
-                        WriteUInt16(ushort.MaxValue);
-                    }
-                    else
-                    {
-                        WriteUInt16(num);
-                        num = 0;
-                    }
-                }
+                // A length above 32767 gets the continuation flag on its first word; the further
+                // partition words are inserted into the data by InsertPartitionWords.
+                WriteUInt16(num > short.MaxValue ? short.MaxValue | 0x8000 : num);
             }
             else
             {
                 WriteUInt8(num);
+            }
+        }
+
+        private void InsertPartitionWords(int start, int length)
+        {
+            int at = start + short.MaxValue;
+            for (int left = length - short.MaxValue; left > 0; left -= short.MaxValue)
+            {
+                this.WriteInt16(left > short.MaxValue ? short.MaxValue | 0x8000 : left, at);
+                at += short.MaxValue + 2;
             }
         }
 
@@ -274,7 +273,9 @@ namespace ZenviNor.FileFormats.Cgm.Export
             var newBuffer = this.buffer;
             this.buffer = old;
             this.WriteLongIntOrInt(newBuffer.Count);
+            var start = this.buffer.Count;
             this.buffer.AddRange(newBuffer);
+            this.InsertPartitionWords(start, newBuffer.Count);
         }
 
         /// <summary>
@@ -664,8 +665,8 @@ namespace ZenviNor.FileFormats.Cgm.Export
 
         private int PrepareColorValue(int colorValue, int minimum, int maximum)
         {
-            // With extent 0..255 this is the identity: (255 + 0) * (v + 0) / 255 = v.
-            return (maximum + minimum) * (colorValue + minimum) / 255;
+            // With extent 0..255 this is the identity: 0 + (255 - 0) * v / 255 = v.
+            return minimum + (maximum - minimum) * colorValue / 255;
         }
 
         private int RestrictColorValue(int colorValue, int minimum, int maximum)
