@@ -141,6 +141,7 @@ namespace ZenviNor.FileFormats.Cgm.Export
                 else
                 {
                     this.stream.Write(line);
+                    this.stream.Write(CHARACTER_DELIMITER);
                     this.currentLineLength = 0;
                     line = string.Empty;
                 }
