@@ -18,19 +18,19 @@ namespace ZenviNor.FileFormats.Cgm
     /// </summary>
     internal sealed class RestElement : PropertyWriterBase
     {
-        [System.Runtime.CompilerServices.SpecialName]
+        [global::System.Runtime.CompilerServices.SpecialName]
         public override string Keyword()
         {
             return ResourceStrings2.GetString(-923511466);
         }
 
-        [System.Runtime.CompilerServices.SpecialName]
+        [global::System.Runtime.CompilerServices.SpecialName]
         public override CssProperty GetValueType()
         {
             return CssProperty.Rest;
         }
 
-        [System.Runtime.CompilerServices.SpecialName]
+        [global::System.Runtime.CompilerServices.SpecialName]
         public override bool IsConstant()
         {
             return false;
@@ -44,7 +44,7 @@ namespace ZenviNor.FileFormats.Cgm
         {
             if (value.GetComponents() != null)
             {
-                System.Collections.Generic.IList<IValueAccessor> parts = ChildCollector.Split(value);
+                global::System.Collections.Generic.IList<IValueAccessor> parts = ChildCollector.Split(value);
                 ApplyBorder(sink, ResourceStrings2.GetString(-923511432), parts[0], important);
                 ApplyBorder(sink, ResourceStrings2.GetString(-923511447), parts[1], important);
             }
