@@ -9,12 +9,12 @@ namespace ZenviNor.FileFormats.Collada
     public sealed class ColladaImage : Image
     {
         private Collada.FileParser.Elements.Collada document;
-        private Vector3D2 minBounds;
-        private Vector3D2 maxBounds;
+        private Vector3D2 minBounds = Vector3D2.Empty;
+        private Vector3D2 maxBounds = Vector3D2.Empty;
 
         /// <summary>
         /// If the document or its scene is null, or the factory makes no reader, this returns early
-        /// and the bounds are never assigned.
+        /// and the bounds stay Vector3D2.Empty.
         /// </summary>
         internal ColladaImage(FileParser.Elements.Collada colladaData)
         {
