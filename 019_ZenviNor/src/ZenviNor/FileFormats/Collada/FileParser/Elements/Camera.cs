@@ -57,7 +57,7 @@ namespace ZenviNor.FileFormats.Collada.FileParser.Elements
             }
         }
 
-        [XmlElement("Extra")]
+        [XmlElement("extra")]
 
         public Extra[] Extra
         {
