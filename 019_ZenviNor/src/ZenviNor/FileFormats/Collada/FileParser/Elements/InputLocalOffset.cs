@@ -80,6 +80,19 @@ namespace ZenviNor.FileFormats.Collada.FileParser.Elements
         }
 
         [XmlIgnore]
+        public bool SingleSetSpecified
+        {
+            get
+            {
+                return this._setSpecified;
+            }
+            set
+            {
+                this._setSpecified = value;
+            }
+        }
+
+        [XmlIgnore]
         public bool SetSpecified
         {
             get
