@@ -213,6 +213,14 @@ namespace ZenviNor.FileFormats.Dgn.V8.Model.Tree
 			bool flag2 = nodes.Length == 0;
 			if (!flag2)
 			{
+				foreach (TreeNode treeNode in nodes)
+				{
+					if (treeNode == null)
+					{
+						throw new ArgumentNullException("node");
+					}
+					this.owner.CheckNotAncestor(treeNode);
+				}
 				// The batch start is set to the current count and all slots are reserved before
 				// the loop. AddInternal then writes node i straight to start + i. With 2 children
 				// and 3 new nodes, they go to slots 2, 3 and 4 in array order, even though the
