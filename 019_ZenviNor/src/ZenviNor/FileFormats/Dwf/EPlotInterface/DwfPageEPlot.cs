@@ -186,9 +186,9 @@ namespace ZenviNor.FileFormats.Dwf.EPlotInterface
 
                     if (this.pagesSectionsContainer.Count > 0)
                     {
-                        // Rotation comes from the last section read, which may be a raster overlay
-                        // added after the planar sections.
-                        this.realWorldXYCoordinatesRotation = this.pagesSectionsContainer[this.pagesSectionsContainer.Count - 1].ComputeRotation();
+                        // Rotation comes from the first section read, which is a planar section
+                        // since raster overlays are added after the planar sections.
+                        this.realWorldXYCoordinatesRotation = this.pagesSectionsContainer[0].ComputeRotation();
                     }
                 }
 
