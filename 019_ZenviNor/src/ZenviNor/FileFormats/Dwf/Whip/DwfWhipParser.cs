@@ -66,19 +66,24 @@ namespace ZenviNor.FileFormats.Dwf.Whip
         {
             // Every object is parsed before any is kept, and only DwfWhipDrawable instances reach
             // the result list.
-            var loList = InitialReadParse();
-            foreach (var o in loList)
+            try
             {
-                DwfWhipDrawable dr = o as DwfWhipDrawable;
-                if (dr != null)
+                var loList = InitialReadParse();
+                foreach (var o in loList)
                 {
-                    drawables.Add(dr);
+                    DwfWhipDrawable dr = o as DwfWhipDrawable;
+                    if (dr != null)
+                    {
+                        drawables.Add(dr);
+                    }
                 }
             }
-
-            // The stream is closed here, so ReadDrawables can be called only once per parser.
-            inputStream.Close();
-            inputStream.Dispose();
+            finally
+            {
+                // The stream is closed here, so ReadDrawables can be called only once per parser.
+                inputStream.Close();
+                inputStream.Dispose();
+            }
             return drawables;
         }
         /// <summary>
@@ -418,6 +423,12 @@ namespace ZenviNor.FileFormats.Dwf.Whip
                     case '\\':
                         // The backslash is removed from the buffer, and the character after it is
                         // added without any special meaning.
+                        int keep = stringBuffer.Count - 1;
+                        for (int i = 0; i < keep; i++)
+                        {
+                            stringBuffer.Enqueue(stringBuffer.Dequeue());
+                        }
+
                         stringBuffer.Dequeue();
                         escaped = true;
                         break;
