@@ -214,7 +214,7 @@ namespace ZenviNor.FileFormats.Dwf.Whip.Objects
                 cont.GetContourSets().Pop();
             }
 
-            if (!this._isClip)
+            if (!this._isClip && this.ContourSet != null)
             {
                 this.ContourSet.ApplyState(context, null);
                 cont.GetContourSets().Push(this.ContourSet);
