@@ -21,9 +21,9 @@ namespace ZenviNor.FileFormats.Dwf.Whip.Objects.Service.Font
 		internal override void ReadContent(WhipReader reader, IWhipDataReader dataReader)
 		{
 			base.ReadContent(reader, dataReader);
-			// Non-binary tokens carry the slant as a two-byte variable integer; binary tokens
+			// Binary tokens carry the slant as a two-byte variable integer; extended ASCII tokens
 			// carry it as an id read directly.
-			if (reader.GetTokenKind() != ObjectKind.Binary)
+			if (reader.GetTokenKind() != ObjectKind.ExtendedAscii)
 			{
 				byte[] data2 = dataReader.ReadBytes(2);
 				this.Value = ByteConverter3.ReadVariableInt(data2, false);
