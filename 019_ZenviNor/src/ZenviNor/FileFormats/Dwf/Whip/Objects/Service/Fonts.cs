@@ -373,17 +373,18 @@ namespace ZenviNor.FileFormats.Dwf.Whip.Objects.Service
 								}
 								continue;
 
-								// Index 9 and index 10 end the option list without reading their
-								// content.
+								// Index 9 matches bit 256 and index 10 matches bit 512.
 								case 9:
 								{
-									i = false;
+									this.SetExtension(new MaterializedWhipObject());
+									this.GetExtension().Materialize(g, b);
 								}
 								continue;
 
 								case 10:
 								{
-									i = false;
+									this.Oblique = new DwfWhipOptionFontOblique();
+									this.Oblique.ReadContent(g, b);
 								}
 								continue;
 
