@@ -52,8 +52,13 @@ namespace ZenviNor.FileFormats.Ifc.IFC4.Entities {
 		}
 		double ILShapeProfileDef.GetWidth()
 		{
-			double w = Width.Value.Value;
-			return w;
+			if (Width != null)
+			{
+				double w = Width.Value.Value;
+				return w;
+			}
+			// An omitted width means an equal-leg profile, so the depth applies.
+			return Depth.Value.Value;
 		}
 		[ZenviNor.FileFormats.Ifc.IfcUtils.Optional]
 		public  IfcPositiveLengthMeasure Depth { get { return this._depth;} set { this._depth = value; } } 
