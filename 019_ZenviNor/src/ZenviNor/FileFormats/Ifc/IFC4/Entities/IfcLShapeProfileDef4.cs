@@ -32,7 +32,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
 
 		double IPlanarSpan.GetEndY() => Thickness.Value.Value;
 
-		double IPlanarSpan.GetRadius() => Width.Value.Value;
+		double IPlanarSpan.GetRadius() => Width == null ? Depth.Value.Value : Width.Value.Value;
 
 		/// <summary>
 		/// Attribute Depth from IfcLShapeProfileDef entity
