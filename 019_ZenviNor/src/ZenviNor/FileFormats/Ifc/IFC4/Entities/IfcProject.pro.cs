@@ -24,15 +24,12 @@ namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
 
 							if (!(ifcSIPrefix = sIUnit.Prefix).HasValue)
 							{
-								continue;
+								unitType = ZenviNor.ImageOptions.UnitType.Meter;
 							}
 							else
 							{
 								switch (ifcSIPrefix.Value)
 								{
-									case IfcSIPrefix.EXA:
-										unitType = ZenviNor.ImageOptions.UnitType.Meter;
-										break;
 									case IfcSIPrefix.KILO: 
 										unitType = ZenviNor.ImageOptions.UnitType.Kilometer;
 										break;
@@ -57,6 +54,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
 									case IfcSIPrefix.NANO: 
 										unitType = ZenviNor.ImageOptions.UnitType.Nanometer;
 										break;
+									case IfcSIPrefix.EXA: 
 									case IfcSIPrefix.PETA: 
 									case IfcSIPrefix.TERA: 
 									case IfcSIPrefix.GIGA: 
