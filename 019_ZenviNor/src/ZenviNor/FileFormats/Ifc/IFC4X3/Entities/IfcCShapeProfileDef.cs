@@ -86,6 +86,10 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities {
         }
         double zqm.__ncb3821113d52499bc119f9b5()
         {
+            if (this.InternalFilletRadius == null)
+            {
+                return 0;
+            }
             return this.InternalFilletRadius.Value.Value;
         }
         private IfcPositiveLengthMeasure  depth  ;
