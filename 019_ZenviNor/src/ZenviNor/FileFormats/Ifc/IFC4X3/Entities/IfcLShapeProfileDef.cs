@@ -28,7 +28,9 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
 
         double ILShapeProfileDimensions.GetWidth()
         {
-            return this.Width.Value.Value;
+            if (Width != null)
+                return this.Width.Value.Value;
+            return this.Depth.Value.Value;
         }
 
         double ILShapeProfileDimensions.GetEdgeRadius()
