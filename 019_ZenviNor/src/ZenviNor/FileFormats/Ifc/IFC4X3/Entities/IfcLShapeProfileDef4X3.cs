@@ -41,8 +41,12 @@ double thickness = Thickness.Value.Value;
 }
 double IPlanarSpan.GetRadius()
 {
+if(Width != null)
+{
 double width = Width.Value.Value;
 	return width;
+}
+return Depth.Value.Value;
 }
 
  private IfcPositiveLengthMeasure4X3 depth;
