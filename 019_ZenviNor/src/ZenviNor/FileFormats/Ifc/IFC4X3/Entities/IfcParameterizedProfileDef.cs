@@ -14,10 +14,12 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
 		private IfcAxis2Placement2D position;
 		double IProfileOrigin.GetOriginX()
 		{
+			if (Position == null) return 0.0;
 			return ((IfcCartesianPoint)Position.Location).Coordinates[0].Value;
 		}
 		double IProfileOrigin.GetOriginY()
 		{
+			if (Position == null) return 0.0;
 			return ((IfcCartesianPoint)Position.Location).Coordinates[1].Value;
 		}
 		/// <summary>By default, the parameterized profile is positioned by its origin and the xy plane coincides with the xy plane of the underlying geometric coordinate system. 
