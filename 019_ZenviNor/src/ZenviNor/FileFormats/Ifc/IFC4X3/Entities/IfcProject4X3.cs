@@ -36,13 +36,11 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
                     System.Nullable<ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcSIPrefix4X3> prefix = siUnit.Prefix;
                     if (!prefix.HasValue)
                     {
-                        continue;
+                        return ZenviNor.ImageOptions.UnitType.Meter;
                     }
 
                     switch (prefix.Value)
                     {
-                        case ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcSIPrefix4X3.EXA:
-                            return ZenviNor.ImageOptions.UnitType.Meter;
                         case ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcSIPrefix4X3.KILO:
                             return ZenviNor.ImageOptions.UnitType.Kilometer;
                         case ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcSIPrefix4X3.HECTO:
@@ -60,6 +58,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
                         case ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcSIPrefix4X3.NANO:
                             return ZenviNor.ImageOptions.UnitType.Nanometer;
                         case ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcSIPrefix4X3.ATTO:
+                        case ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcSIPrefix4X3.EXA:
                         case ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcSIPrefix4X3.FEMTO:
                         case ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcSIPrefix4X3.GIGA:
                         case ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcSIPrefix4X3.MEGA:
