@@ -278,12 +278,13 @@ internal sealed partial class VectorCanvas : ShapeDrawer, ICanvasSurface
             float radius = GeometryMath.Distance(point.X, from.X, point.Y, from.Y);
             float startAngle = GeometryMath.Angle(point.X, point.Y, from.X, from.Y);
             float endAngle = GeometryMath.Angle(point.X, point.Y, to.X, to.Y);
-            // For counter-clockwise arcs both angles are turned by half a turn, e.g. 30° to 90°
-            // becomes 210° to 270°.
+            // For counter-clockwise arcs the start and end angles are swapped, e.g. 30° to 90°
+            // becomes 90° to 30°.
             if (!clockwise)
             {
-                startAngle += 180f;
-                endAngle += 180f;
+                float swapAngle = startAngle;
+                startAngle = endAngle;
+                endAngle = swapAngle;
             }
             ArcShape arc = new ArcShape(point.X, point.Y, radius, startAngle, endAngle);
             this.pendingElements.Add(arc);
@@ -532,7 +533,8 @@ internal sealed partial class VectorCanvas : ShapeDrawer, ICanvasSurface
     }
 
     /// <summary>
-    /// Begins a new drawing group for the page and replaces any earlier groups. Scales are taken
+    /// Begins a new drawing group for the page; earlier groups are replaced unless a figure is
+    /// already in progress. Scales are taken
     /// from the page scale and the state's transform. The y scale is negated and the translation
     /// starts from pageHeight, which flips page y (downward) into a bottom-up coordinate system.
     /// </summary>
@@ -544,7 +546,10 @@ internal sealed partial class VectorCanvas : ShapeDrawer, ICanvasSurface
         ((ShapeSource<DrawingGroup, Shape>)this).SetLayoutName(((ShapeSource<DrawingGroup, Shape>)this).ScaleProvider().GetPage().Layout().Name());
         this.RefreshStyleRef(((ShapeSource<DrawingGroup, Shape>)this).ScaleProvider().GetPage().Layout().StyleRef());
         this.rotation = this.currentState.Transform().Rotation();
-        this.groups.Clear();
+        if (!this.figureStarted)
+        {
+            this.groups.Clear();
+        }
         DrawingGroup group = new DrawingGroup(this.pageWidth, this.pageHeight);
         group.GetMatrix().SetTranslateX(0f + this.currentState.Transform().Origin().X * this.scaleX);
         group.GetMatrix().SetTranslateY(this.pageHeight + this.currentState.Transform().Origin().Y * this.scaleY);
