@@ -305,12 +305,6 @@ internal sealed class PathDrawTool : ShapeDrawingTool, IPathBuilder
             }
             float startAngle = LayoutMath.AngleSpanBetween(center.GetX(), center.GetY(), startPoint.GetX(), startPoint.GetY());
             float endAngle = LayoutMath.AngleSpanBetween(center.GetX(), center.GetY(), endPoint.GetX(), endPoint.GetY());
-            // Counter-clockwise arcs are turned half a turn by adding 180 degrees to both angles.
-            if (!clockwise)
-            {
-                startAngle += 180f;
-                endAngle += 180f;
-            }
             if (endAngle < 0f)
             {
                 endAngle += 360f;
@@ -325,6 +319,12 @@ internal sealed class PathDrawTool : ShapeDrawingTool, IPathBuilder
             if (endAngle < 0f)
             {
                 endAngle += 360f;
+            }
+            // Counter-clockwise arcs sweep the other way round, still from startPoint to endPoint,
+            // e.g. a 90 degree sweep becomes -270.
+            if (!clockwise && endAngle > 0f)
+            {
+                endAngle -= 360f;
             }
             converter = new EllipseArcConverter(rect, startAngle, endAngle);
         }
