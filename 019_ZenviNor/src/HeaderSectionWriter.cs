@@ -84,10 +84,9 @@ internal sealed class HeaderSectionWriter : ShadePlotSetting
     protected override void OnWriteStepFive()
     {
         ccui(dtbc().DefaultLigtingFlag.GetValueOrDefault());
-        // Unlike the neighbouring values, this one has no default, so a null lighting type throws
-        // InvalidOperationException.
+        // An unset lighting type is written as 0, like the neighbouring values.
         short? lightingType = dtbc().DefaultLigtingType;
-        ccul((byte)lightingType.Value);
+        ccul((byte)lightingType.GetValueOrDefault());
         ccur(dtbc().ViewBrigtness.GetValueOrDefault());
         ccur(dtbc().ViewContrast.GetValueOrDefault());
         ccuy(dtbc().AmbientElement1.GetValueOrDefault());
