@@ -24,12 +24,12 @@ internal struct Point3F
     }
 
     /// <summary>
-    /// The default struct hash is based on the field values. The float fields may not agree with
-    /// the == operator for NaN or −0.
+    /// The hash comes from the fields; adding 0.0f turns -0.0 into 0.0 so it follows the ==
+    /// operator.
     /// </summary>
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return (X + 0.0f).GetHashCode() ^ ((Y + 0.0f).GetHashCode() << 2) ^ ((Z + 0.0f).GetHashCode() >> 2);
     }
 
     public override string ToString()
