@@ -35,7 +35,8 @@ internal struct Vector3F
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        // Adding 0.0f turns -0.0 into 0.0, so the hash follows the == operator.
+        return (X + 0.0f).GetHashCode() ^ ((Y + 0.0f).GetHashCode() << 2) ^ ((Z + 0.0f).GetHashCode() >> 2);
     }
 
     /// <summary>
