@@ -89,8 +89,8 @@ internal sealed class ImageTransform : IImageTransform
     {
         for (int i = 0; i < 3; i++)
         {
-            this.GetResultMatrix()[i] = this.matrix[i] / xScale;
-            this.GetResultMatrix()[i + 3] = this.matrix[i + 3] / yScale;
+            this.GetResultMatrix()[i * 2] = this.matrix[i * 2] / xScale;
+            this.GetResultMatrix()[i * 2 + 1] = this.matrix[i * 2 + 1] / yScale;
         }
     }
 
