@@ -12,9 +12,8 @@ internal static class XmlItemLoader
 		// reading.
 		xmlDocument.XmlResolver = null;
 		xmlDocument.Load(stream);
-		// Only children of the document's first node are read; an empty document yields an empty
-		// array.
-		XmlNode firstChild = xmlDocument.FirstChild;
+		// Only children of the document's root element are read.
+		XmlNode firstChild = xmlDocument.DocumentElement;
 		if (firstChild == null)
 		{
 			return list.ToArray();
