@@ -195,7 +195,7 @@ internal abstract partial class ChildCollector : IValueAccessor
         }
         if (value[lastIndex] == '\'' || value[lastIndex] == '"')
         {
-            length = lastIndex - start;
+            length = Math.Max(0, lastIndex - start);
             quoted = true;
         }
         if (quoted)
@@ -405,8 +405,16 @@ internal abstract partial class ChildCollector : IValueAccessor
                 // IntegerValue of 0 instead of an exception.
                 return new IntegerValue(parent, (int)s);
             case 42: // Значение с единицей измерения
-                // The dimension node gets the value 0; only the token text is kept, as its unit.
-                return new Dimension(parent, 0f, scanner.GetTokenText());
+                // The leading digits and dots form the value, with the sign applied; the rest of
+                // the token text is kept as the unit.
+                var dimText = scanner.GetTokenText();
+                var numEnd = 0;
+                while (numEnd < dimText.Length && (char.IsDigit(dimText[numEnd]) || dimText[numEnd] == '.'))
+                {
+                    numEnd++;
+                }
+                var dimValue = float.Parse(dimText.Substring(0, numEnd), StyleResolver.Culture) * sign;
+                return new Dimension(parent, dimValue, dimText.Substring(numEnd));
         }
 
         // Числовые значения с плавающей запятой
