@@ -167,7 +167,7 @@ internal abstract partial class ExpressionNode : Context2
 
         if (@operator[number] == '\'' || @operator[number] == '"')
         {
-            end = number - start;
+            end = Math.Max(0, number - start);
             hasSymbo = true;
         }
 
@@ -338,8 +338,16 @@ internal abstract partial class ExpressionNode : Context2
 
             case 42:
                 {
-                    // Kind 42 keeps the raw token text with value 0, and the sign is not applied.
-                    return new ScaledText(parent, 0f, scanner.GetTokenText());
+                    // Kind 42: the leading digits and dots form the value, with the sign applied;
+                    // the rest of the token text is kept as the unit.
+                    string dimText = scanner.GetTokenText();
+                    int numEnd = 0;
+                    while (numEnd < dimText.Length && (char.IsDigit(dimText[numEnd]) || dimText[numEnd] == '.'))
+                    {
+                        numEnd++;
+                    }
+                    float dimValue = float.Parse(dimText.Substring(0, numEnd), ParseContext.cshd) * sign;
+                    return new ScaledText(parent, dimValue, dimText.Substring(numEnd));
                 }
         }
 
