@@ -131,8 +131,8 @@ internal abstract class OperandBase : INodeTree {
         last = length - 1;
         bool quoted;
         quoted = false;
-        // A one-character text made of just a quote matches both ends; length becomes -1 and
-        // Substring throws.
+        // A one-character text made of just a quote matches both ends; length is kept at 0, so
+        // the result is empty.
         if (text[0] == '\'' || text[0] == '"') {
             start = 1;
             length = length - 1;
@@ -141,7 +141,7 @@ internal abstract class OperandBase : INodeTree {
         // The closing check uses last - start, so a leading-only quote gives length - 1 from the
         // first branch. For "'ab" that yields "ab".
         if (text[last] == '\'' || text[last] == '"') {
-            length = last - start;
+            length = System.Math.Max(0, last - start);
             quoted = true;
         }
         if (quoted) {
@@ -266,8 +266,9 @@ internal abstract class OperandBase : INodeTree {
 
     /// <summary>
     /// Reads an optional sign, then a number token. Integers become int nodes, clamped to the int
-    /// range. Kind 42 becomes a zero dimension, and other codes become float nodes that keep the
-    /// scanned code as their kind.
+    /// range. Kind 42 becomes a dimension: the leading digits and dots, signed, are its value and
+    /// the rest of the text its unit. Other codes become float nodes that keep the scanned code as
+    /// their kind.
     /// </summary>
     public static INodeTree ParseNumber(INodeTree previous, IVariantArray token) {
         TextScanner scanner;
@@ -306,7 +307,14 @@ internal abstract class OperandBase : INodeTree {
             break;
             default:
             if (code == 42) {
-                return new OperandBase.DimensionNode(previous, 0.0f, scanner.GetTokenText());
+                string dimText;
+                dimText = scanner.GetTokenText();
+                int numEnd;
+                numEnd = 0;
+                while (numEnd < dimText.Length && (char.IsDigit(dimText[numEnd]) || dimText[numEnd] == '.')) {
+                    numEnd++;
+                }
+                return new OperandBase.DimensionNode(previous, float.Parse(dimText.Substring(0, numEnd), StyleResolver.couj) * sign, dimText.Substring(numEnd));
             }
             break;
         }
