@@ -12,9 +12,17 @@ internal sealed partial class SyncDictionary<TKey, TValue> : System.Collections.
 	{
 		get
 		{
-			// Count, Keys and Values read the inner dictionary without the lock. Keys and Values
-			// are live views, not snapshots.
-			return items.Count;
+			// Count, Keys and Values read the inner dictionary under the read lock. Keys and Values
+			// are snapshots, not live views.
+			lockObject.EnterReadLock();
+			try
+			{
+				return items.Count;
+			}
+			finally
+			{
+				lockObject.ExitReadLock();
+			}
 		}
 	}
 
@@ -30,7 +38,15 @@ internal sealed partial class SyncDictionary<TKey, TValue> : System.Collections.
 	{
 		get
 		{
-			return items.Keys;
+			lockObject.EnterReadLock();
+			try
+			{
+				return new System.Collections.Generic.List<TKey>(items.Keys);
+			}
+			finally
+			{
+				lockObject.ExitReadLock();
+			}
 		}
 	}
 
@@ -38,7 +54,15 @@ internal sealed partial class SyncDictionary<TKey, TValue> : System.Collections.
 	{
 		get
 		{
-			return items.Values;
+			lockObject.EnterReadLock();
+			try
+			{
+				return new System.Collections.Generic.List<TValue>(items.Values);
+			}
+			finally
+			{
+				lockObject.ExitReadLock();
+			}
 		}
 	}
 
