@@ -5,9 +5,9 @@ using System.Linq;
 using System.Collections.Concurrent;
 
 /// <summary>
-/// Dictionary wrapper where the indexer, Add, both Remove overloads, Contains, ContainsKey,
-/// TryGetValue, CopyTo and GetEnumerator (which returns a copy) run under a spin reader/writer
-/// lock. Reads share the lock; mutations take it exclusively.
+/// Dictionary wrapper where Count, the indexer, Add, both Remove overloads, Contains, ContainsKey,
+/// TryGetValue, CopyTo, and Keys, Values and GetEnumerator (which return copies) run under a spin
+/// reader/writer lock. Reads share the lock; mutations take it exclusively.
 /// </summary>
 internal sealed class ConcurrentMap<TKey, TValue> : System.Collections.Generic.IDictionary<TKey
 , TValue>
@@ -18,7 +18,15 @@ internal sealed class ConcurrentMap<TKey, TValue> : System.Collections.Generic.I
     {
         get
         {
-            return this.dictionary.Count;
+            this.rwLock.EnterRead();
+            try
+            {
+                return this.dictionary.Count;
+            }
+            finally
+            {
+                this.rwLock.ExitRead();
+            }
         }
     }
     public bool IsReadOnly
@@ -32,14 +40,30 @@ internal sealed class ConcurrentMap<TKey, TValue> : System.Collections.Generic.I
     {
         get
         {
-            return this.dictionary.Keys;
+            this.rwLock.EnterRead();
+            try
+            {
+                return this.dictionary.Keys.ToList();
+            }
+            finally
+            {
+                this.rwLock.ExitRead();
+            }
         }
     }
     public ICollection<TValue > Values
     {
         get
         {
-            return this.dictionary.Values;
+            this.rwLock.EnterRead();
+            try
+            {
+                return this.dictionary.Values.ToList();
+            }
+            finally
+            {
+                this.rwLock.ExitRead();
+            }
         }
     }
     public TValue this[TKey key]
