@@ -10,7 +10,18 @@ internal sealed class LockedDictionary<TKey, TValue> : System.Collections.Generi
 
     public int Count
     {
-        get { return dictionary.Count; }
+        get
+        {
+            syncLock.EnterRead();
+            try
+            {
+                return dictionary.Count;
+            }
+            finally
+            {
+                syncLock.ExitRead();
+            }
+        }
     }
 
     public bool IsReadOnly
@@ -20,12 +31,34 @@ internal sealed class LockedDictionary<TKey, TValue> : System.Collections.Generi
 
     public System.Collections.Generic.ICollection<TKey> Keys
     {
-        get { return dictionary.Keys; }
+        get
+        {
+            syncLock.EnterRead();
+            try
+            {
+                return new System.Collections.Generic.List<TKey>(dictionary.Keys);
+            }
+            finally
+            {
+                syncLock.ExitRead();
+            }
+        }
     }
 
     public System.Collections.Generic.ICollection<TValue> Values
     {
-        get { return dictionary.Values; }
+        get
+        {
+            syncLock.EnterRead();
+            try
+            {
+                return new System.Collections.Generic.List<TValue>(dictionary.Values);
+            }
+            finally
+            {
+                syncLock.ExitRead();
+            }
+        }
     }
 
     public TValue this[TKey key]
