@@ -303,16 +303,58 @@ using System.IO;
         }
 
         /// <summary>
-        /// Count, Keys, Values and enumeration read the dictionary without taking the lock, so they
-        /// are not protected against concurrent writers.
+        /// Count, Keys, Values and enumeration read the dictionary under the read lock; Keys, Values
+        /// and the enumerator work on a copy, so a concurrent writer does not affect them.
         /// </summary>
-        public int Count { get { return m_items.Count; } }
+        public int Count
+        {
+            get
+            {
+                m_lock.EnterRead();
+                try
+                {
+                    return m_items.Count;
+                }
+                finally
+                {
+                    m_lock.ExitRead();
+                }
+            }
+        }
 
         public bool IsReadOnly { get { return false; } }
 
-        public System.Collections.Generic.ICollection<T0> Keys { get { return m_items.Keys; } }
+        public System.Collections.Generic.ICollection<T0> Keys
+        {
+            get
+            {
+                m_lock.EnterRead();
+                try
+                {
+                    return new System.Collections.Generic.List<T0>(m_items.Keys);
+                }
+                finally
+                {
+                    m_lock.ExitRead();
+                }
+            }
+        }
 
-        public System.Collections.Generic.ICollection<T1> Values { get { return m_items.Values; } }
+        public System.Collections.Generic.ICollection<T1> Values
+        {
+            get
+            {
+                m_lock.EnterRead();
+                try
+                {
+                    return new System.Collections.Generic.List<T1>(m_items.Values);
+                }
+                finally
+                {
+                    m_lock.ExitRead();
+                }
+            }
+        }
 
         public T1 this[T0 key]
         {
@@ -344,7 +386,15 @@ using System.IO;
 
         public System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<T0, T1>> GetEnumerator()
         {
-            return m_items.GetEnumerator();
+            m_lock.EnterRead();
+            try
+            {
+                return new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<T0, T1>>(m_items).GetEnumerator();
+            }
+            finally
+            {
+                m_lock.ExitRead();
+            }
         }
 
         /// <summary>
