@@ -89,7 +89,16 @@ internal sealed class SyncDictionary<T0, T1> : System.Collections.Generic.IDicti
 
     public System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<T0, T1>> GetEnumerator()
     {
-        return dictionary.GetEnumerator();
+        syncLock.EnterRead();
+
+        try
+        {
+            return new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<T0, T1>>(dictionary).GetEnumerator();
+        }
+        finally
+        {
+            syncLock.ExitRead();
+        }
     }
 
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
@@ -253,7 +262,16 @@ internal sealed class SyncDictionary<T0, T1> : System.Collections.Generic.IDicti
     {
         get
         {
-            return dictionary.Count;
+            syncLock.EnterRead();
+
+            try
+            {
+                return dictionary.Count;
+            }
+            finally
+            {
+                syncLock.ExitRead();
+            }
         }
     }
 
@@ -269,7 +287,16 @@ internal sealed class SyncDictionary<T0, T1> : System.Collections.Generic.IDicti
     {
         get
         {
-            return dictionary.Keys;
+            syncLock.EnterRead();
+
+            try
+            {
+                return new System.Collections.Generic.List<T0>(dictionary.Keys);
+            }
+            finally
+            {
+                syncLock.ExitRead();
+            }
         }
     }
 
@@ -277,7 +304,16 @@ internal sealed class SyncDictionary<T0, T1> : System.Collections.Generic.IDicti
     {
         get
         {
-            return dictionary.Values;
+            syncLock.EnterRead();
+
+            try
+            {
+                return new System.Collections.Generic.List<T1>(dictionary.Values);
+            }
+            finally
+            {
+                syncLock.ExitRead();
+            }
         }
     }
 
