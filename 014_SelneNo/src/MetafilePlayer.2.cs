@@ -65,7 +65,7 @@ internal sealed class MetafilePlayer : VectorRenderer3
         switch (emfPlusRecordType)
         {
             case RecordType.BitBlt:                 ProcessBitBlt(); break;
-            case RecordType.StretchBlt:             ProcessStretchBlt(); break;
+            case RecordType.StretchBlt:             ProcessStretchBlt(true); break;
             case RecordType.StretchDIBits:          ProcessStretchDIBits(); break;
             case RecordType.ExcludeClipRect:        FillRectangle(_emfPlusReader.ReadRectangleF()); break;
             case RecordType.ExtSelectClipRgn:       ProcessExtSelectClipRgn(); break;
@@ -197,7 +197,7 @@ internal sealed class MetafilePlayer : VectorRenderer3
         DrawSurface.DrawBitmap(source, destination, bitmap);
     }
 
-    private void ProcessStretchBlt()
+    private void ProcessStretchBlt(bool hasSourceSize)
     {
         _emfPlusReader.ReadRectangleF();
         int xDest = _emfPlusReader.ReadInt32();
@@ -230,8 +230,8 @@ internal sealed class MetafilePlayer : VectorRenderer3
             return;
         }
 
-        int cxSrc = _emfPlusReader.ReadInt32();
-        int cySrc = _emfPlusReader.ReadInt32();
+        int cxSrc = hasSourceSize ? _emfPlusReader.ReadInt32() : cxDest;
+        int cySrc = hasSourceSize ? _emfPlusReader.ReadInt32() : cyDest;
         byte[] bitmap = ImageFormatDetector.WrapDibWithExtraData(_emfPlusReader, bmiSize, bitsSize);
         RectangleF source = new RectangleF(xSrc, ySrc, cxSrc, cySrc);
         DrawSurface.StretchBitmap(source, destination, transform, backgroundColor, rasterOperation, bitmap);
@@ -239,7 +239,7 @@ internal sealed class MetafilePlayer : VectorRenderer3
 
     private void ProcessBitBlt()
     {
-        ProcessStretchBlt();
+        ProcessStretchBlt(false);
     }
 
     private void ProcessSetStretchBltMode()
@@ -407,12 +407,12 @@ internal sealed class MetafilePlayer : VectorRenderer3
         int xDenominator = _emfPlusReader.ReadInt32();
         int yNumerator = _emfPlusReader.ReadInt32();
         int yDenominator = _emfPlusReader.ReadInt32();
-        if (xNumerator == 0 || yNumerator == 0)
+        if (xDenominator == 0 || yDenominator == 0)
         {
             throw new InvalidOperationException(StringTable.GetString(1522542322));
         }
 
-        return new SizeF(extent.Width * yDenominator / yNumerator, extent.Height * xDenominator / xNumerator);
+        return new SizeF(extent.Width * xNumerator / xDenominator, extent.Height * yNumerator / yDenominator);
     }
 
     private void ProcessExtTextOutA()
