@@ -37,7 +37,7 @@ internal sealed class MetafileRecordPlayer : yy
                 this.ReadBitBlt();
                 break;
             case cdm.EmrStretchBlt:
-                this.ReadStretchBlt();
+                this.ReadStretchBlt(true);
                 break;
             case cdm.EmrStretchDiBits:
                 this.ReadStretchDibits();
@@ -302,7 +302,7 @@ internal sealed class MetafileRecordPlayer : yy
         this.ktv.ogc(srcRect, rectangleF, bmp);
     }
 
-    private void ReadStretchBlt()
+    private void ReadStretchBlt(bool hasSourceSize)
     {
         this.reader.ReadRectangleF();
         int num = this.reader.ReadInt32();
@@ -337,8 +337,8 @@ internal sealed class MetafileRecordPlayer : yy
         }
         else
         {
-            int width = this.reader.ReadInt32();
-            int height = this.reader.ReadInt32();
+            int width = hasSourceSize ? this.reader.ReadInt32() : num3;
+            int height = hasSourceSize ? this.reader.ReadInt32() : num4;
             byte[] dibBits = ImageFileHelper.ReadBitmapWithPalette(this.reader, dibHeaderInfo, num7);
             RectangleF srcRect = new RectangleF((float)num5, (float)num6, (float)width, (float)height);
             this.ktv.ogc(srcRect, destRect, transform, backColor, rasterOperation, dibBits);
@@ -348,7 +348,7 @@ internal sealed class MetafileRecordPlayer : yy
 
     private void ReadBitBlt()
     {
-        this.ReadStretchBlt();
+        this.ReadStretchBlt(false);
     }
 
     private void ReadStretchBltMode()
@@ -528,11 +528,11 @@ internal sealed class MetafileRecordPlayer : yy
         int num2 = this.reader.ReadInt32();
         int num3 = this.reader.ReadInt32();
         int num4 = this.reader.ReadInt32();
-        if (num == 0 || num3 == 0)
+        if (num2 == 0 || num4 == 0)
         {
             throw new InvalidOperationException(StringTable.DecodeString(2109726365));
         }
-        return new SizeF(extent.Width * (float)num4 / (float)num3, extent.Height * (float)num2 / (float)num);
+        return new SizeF(extent.Width * (float)num / (float)num2, extent.Height * (float)num3 / (float)num4);
     }
 
     private void ReadExtTextOutA()
