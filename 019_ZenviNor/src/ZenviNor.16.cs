@@ -519,8 +519,8 @@ internal sealed class StringTag : PropertyBag3, INamed3, IEquatable<StringTag>
         var hash = 5;
         hash *= base.GetHashCode();
 
-        if (GetValue() != null)
-            hash += GetValue().GetHashCode();
+        if (!string.IsNullOrEmpty(GetValue()))
+            hash += StringComparer.OrdinalIgnoreCase.GetHashCode(GetValue());
 
         return hash;
     }
