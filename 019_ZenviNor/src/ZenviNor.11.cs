@@ -949,11 +949,13 @@ internal sealed class HuffmanTable
 		this.ComputeWeight(1);
 		if (num != 0)
 		{
-			// Biased start: symbols 256 and 257 get one extra hit, and the last-but-two and
-			// last-but-one symbols get 12 and 6, so they begin with shorter codes. This needs a >=
-			// 258, which the range check above guarantees.
+			// Biased start: symbols 256 and 257 (where present) get one extra hit, and the
+			// last-but-two and last-but-one symbols get 12 and 6, so they begin with shorter codes.
 			this.IncrementWeight((int)this.leafIndex[256]);
-			this.IncrementWeight((int)this.leafIndex[257]);
+			if (a > 257)
+			{
+				this.IncrementWeight((int)this.leafIndex[257]);
+			}
 			for (int i2 = 0; i2 < 12; i2++)
 			{
 				this.IncrementWeight((int)this.leafIndex[a - 3]);
