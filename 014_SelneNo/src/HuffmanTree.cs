@@ -50,7 +50,10 @@ internal sealed class HuffmanTree
         if (bitLength != 0)
         {
             this.IncrementFrequency(this.leaves[256]);
-            this.IncrementFrequency(this.leaves[257]);
+            if (symbolCount > 257)
+            {
+                this.IncrementFrequency(this.leaves[257]);
+            }
             for (first = 0; first < 12; first++)
             {
                 this.IncrementFrequency(this.leaves[symbolCount - 3]);
