@@ -406,7 +406,8 @@ internal sealed class LayoutSettings : SpatialShape
 internal abstract class FontProviderBase
 {
     private static TextLayout5 defaultFont;
-    private static bool defaultFontLoaded;
+    private static volatile bool defaultFontLoaded;
+    private static readonly object defaultFontLock = new object();
 
     protected abstract bool CanUseFallback();
 
@@ -422,13 +423,13 @@ internal abstract class FontProviderBase
 
     /// <summary>
     /// The default font is resolved once per process behind a double-checked lock. The lock is
-    /// taken on the instance while the fields are static, so instances do not share the lock.
+    /// a static object like the fields, so all instances share the lock.
     /// </summary>
     public TextLayout5 GetFont(string a, FontStyle3 b, string c)
     {
         if (!defaultFontLoaded)
         {
-            lock (this)
+            lock (defaultFontLock)
             {
                 if (!defaultFontLoaded)
                 {
