@@ -651,9 +651,14 @@ internal sealed class CachedImage : SizedElementBase
         container.SeekBegin();
         container.Stream.Position = 0L;
         byte[] buffer = new byte[container.Stream.Length];
-        // A single Read call may return fewer bytes than requested, in which case the rest of the
-        // buffer stays zero.
-        container.Stream.Read(buffer, 0, buffer.Length);
+        // A single Read call may return fewer bytes than requested, so reading is repeated until
+        // the buffer is full or the stream ends.
+        int offset = 0;
+        int read;
+        while (offset < buffer.Length && (read = container.Stream.Read(buffer, offset, buffer.Length - offset)) > 0)
+        {
+            offset += read;
+        }
         MemoryStream memory = new MemoryStream(buffer);
         try
         {
@@ -662,16 +667,9 @@ internal sealed class CachedImage : SizedElementBase
             {
                 string text = reader.ReadToEnd();
                 DrawingState7 parsed;
-                try
-                {
-                    parsed = MetadataParser.ParseXml(text);
-                }
-                catch (Exception)
-                {
-                    // A parse failure returns null instead of throwing, and the closing log
-                    // message is not published.
-                    return null;
-                }
+                // A parse failure is passed on to the caller, and the closing log message is not
+                // published.
+                parsed = MetadataParser.ParseXml(text);
                 parsed.SetCaption(GetFileName(container.Stream));
                 document = parsed;
             }
