@@ -920,25 +920,23 @@ internal sealed class SvgImage : MultiLayerMarker
 		DebugLog.Write(StringTable.GetString(-933761305), LogLevel.Debug);
 		SvgData data = null;
 		container.SeekBegin();
-		// The whole stream is read from the start into memory and decoded as UTF-8. A parse
-		// failure returns null instead of throwing.
+		// The whole stream is read from the start into memory and decoded as UTF-8, repeating the
+		// Read until the buffer is full or the stream ends. A parse failure is passed on.
 		container.Stream.Position = 0L;
 		byte[] buffer = new byte[container.Stream.Length];
-		container.Stream.Read(buffer, 0, buffer.Length);
+		int offset = 0;
+		int read;
+		while (offset < buffer.Length && (read = container.Stream.Read(buffer, offset, buffer.Length - offset)) > 0)
+		{
+			offset += read;
+		}
 		using (System.IO.MemoryStream stream = new System.IO.MemoryStream(buffer))
 		{
 			using (System.IO.StreamReader streamReader = new System.IO.StreamReader((System.IO.Stream)stream, System.Text.Encoding.UTF8))
 			{
 				string text = streamReader.ReadToEnd();
 				SvgData parsed;
-				try
-				{
-					parsed = SvgParser.Parse(text);
-				}
-				catch (System.Exception)
-				{
-					return null;
-				}
+				parsed = SvgParser.Parse(text);
 				parsed.SetFileName(GetFileName(container.Stream));
 				data = parsed;
 			}
