@@ -211,7 +211,7 @@ internal class RasterLayerManager : IGraphicsState
 			{
 				patterns.Remove(key2);
 			}
-			if (pattern.GetApplyMask())
+			if (pattern != null && pattern.GetApplyMask())
 			{
 				pattern = null;
 			}
@@ -220,7 +220,7 @@ internal class RasterLayerManager : IGraphicsState
 		public virtual void Flush()
 		{
 			patterns.Remove(patternId);
-			if (pattern.GetBitDepth() == patternId)
+			if (pattern != null && pattern.GetBitDepth() == patternId)
 			{
 				pattern = null;
 			}
