@@ -845,6 +845,10 @@ internal sealed class RenderCache2
                     sourceBuffer <<= 24;
                     bitLeft = 8;
                     left -= 8 - num;
+                    if (left < 0)
+                    {
+                        bitLeft += left;
+                    }
                 }
 
                 while (left > 0)
