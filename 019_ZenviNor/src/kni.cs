@@ -85,6 +85,10 @@ internal sealed partial class knf
 					bits <<= 24;
 					bitCount = 8;
 					bitsLeft -= 8 - bitShift;
+					if (bitsLeft < 0)
+						{
+						bitCount += bitsLeft;
+						}
 					}
 
 				// Now copy the rest of the bytes.
