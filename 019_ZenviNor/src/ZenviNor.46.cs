@@ -126,6 +126,10 @@ internal sealed partial class DirtyRegionTracker
                     bits <<= 24;
                     bitCount = 8;
                     bitsLeft -= 8 - bitOffset;
+                    if (bitsLeft < 0)
+                    {
+                        bitCount += bitsLeft;
+                    }
                 }
                 while (bitsLeft > 0)
                 {
