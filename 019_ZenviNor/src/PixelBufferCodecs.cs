@@ -107,6 +107,10 @@ internal sealed partial class PixelBufferCodecs
                     accumulator <<= 24;
                     bitsInAccumulator = 8;
                     remainingBits -= 8 - leadingBits;
+                    if (remainingBits < 0)
+                    {
+                        bitsInAccumulator += remainingBits;
+                    }
                 }
                 
                 while (remainingBits > 0)
