@@ -15,7 +15,7 @@ internal sealed class EdgeListBuilder : IEntityConverter2 {
             }
             // The closing edge runs from the first id to the last, so ids 1,2,3 give 1-2, 2-3 and
             // 1-3.
-            if (aggregate.IsComposite()) {
+            if (aggregate.IsComposite() && indices.GetIds().Count > 0) {
                 segments.Add(CreateSegment(indices, points, 0, indices.GetIds().Count - 1));
             }
         }
