@@ -38,7 +38,7 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.Hatch
         public int BoundaryObjectCount
         {
             get { return boundaryObjectCount; }
-            set { this.boundaryObjectCount = value; SourceBoundaryObjects.Capacity = value; }
+            set { this.boundaryObjectCount = value; SourceBoundaryObjects.Capacity = System.Math.Max(value, SourceBoundaryObjects.Count); }
         }
         /// <summary>
         /// (DXF 97 ="1" ) Soft-pointer ID/handle to associated boundary objects
