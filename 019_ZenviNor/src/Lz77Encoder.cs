@@ -333,9 +333,10 @@ internal sealed class Lz77Encoder
                 GetOutput().Insert(value, 0);
             }
             
-            // Long counts are written as zero bytes for each full 255 plus a remainder; e.g. 600
-            // after the minus-15 step gives two zeros and 90.
-            var blocks = count / 255;
+            // Long counts are written as zero bytes for each full 255 plus a remainder of 1 to 255,
+            // as a last byte of 0 would read as one more block; e.g. 600 after the minus-15 step
+            // gives two zeros and 90.
+            var blocks = (count - 1) / 255;
             for (var i = 0; i < blocks; i++) {
                 var value = GetOutputIndex();
                 SetOutputIndex(value + 1);
