@@ -115,9 +115,6 @@ internal sealed class MaterialSerializer : CadObjectWriter2 {
         writer.WriteOptionalAttribute(CadEntityAttribute.Cad075, material.NormalMapperAutoTransform);
         writer.WriteOptionalAttribute(CadEntityAttribute.Cad043, material.NormalMapperTransform);
         writer.WriteOptionalAttribute(CadEntityAttribute.Cad293, material.MaterialsAnonymous);
-        // Global illumination mode is written under code 272 by both this line and the next, so it
-        // can appear twice in the output.
-        writer.WriteOptionalAttribute(CadEntityAttribute.Cad272, material.GlobalIlluminationMode);
         writer.WriteOptionalAttribute(CadEntityAttribute.Cad272, material.GlobalIlluminationMode);
         writer.WriteOptionalAttribute(CadEntityAttribute.Cad273, material.FinalGatherMode);
         // Fields from here to the colour name form a procedural block; code 271 and code 270 below
