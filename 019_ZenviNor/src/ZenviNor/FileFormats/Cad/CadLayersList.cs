@@ -86,11 +86,14 @@ namespace ZenviNor.FileFormats.Cad
         /// <param name="objects">Array of new CadLayerTable objects</param>
         public void AddRange(CadLayerTable[] objects)
         {
-            this.layers.AddRange(objects);
-            // Both caches are reset because the new layers may match names already cached,
-            // including names whose lookup found nothing.
-            this.layersByName = new Dictionary<string, List<CadLayerTable>>();
-            this.layerNames = null;
+            lock (this.layersByName)
+            {
+                this.layers.AddRange(objects);
+                // Both caches are reset because the new layers may match names already cached,
+                // including names whose lookup found nothing.
+                this.layersByName = new Dictionary<string, List<CadLayerTable>>();
+                this.layerNames = null;
+            }
         }
 
         /// <summary>
@@ -127,27 +130,24 @@ namespace ZenviNor.FileFormats.Cad
                 {
                     return byName[name][0];
                 }
-            }
-            //if layer with the name doesn't exist, create new layer table (like AutoCAD's ObjectGALROZA)
-            var outLa = new CadLayerTable()
-            {
-                Name = name,
-                ColorId = 7,
-                Flags = 0,
-                LineTypeName = ResourceStrings2.GetString(-923301085)
-            };
-            // Every default layer that is created raises the table entries count by one. A missing
-            // count counts as 0.
-            CadSymbolTableGroupCodes.MaxTableEntriesCount = (short)(CadSymbolTableGroupCodes.MaxTableEntriesCount.GetValueOrDefault() + 1);
-            //cache layer
-            lock (byName)
-            {
+                //if layer with the name doesn't exist, create new layer table (like AutoCAD's ObjectGALROZA)
+                var outLa = new CadLayerTable()
+                {
+                    Name = name,
+                    ColorId = 7,
+                    Flags = 0,
+                    LineTypeName = ResourceStrings2.GetString(-923301085)
+                };
+                // Every default layer that is created raises the table entries count by one. A
+                // missing count counts as 0.
+                CadSymbolTableGroupCodes.MaxTableEntriesCount = (short)(CadSymbolTableGroupCodes.MaxTableEntriesCount.GetValueOrDefault() + 1);
+                //cache layer
                 // The created layer is cached only by name and is never added to the layers list.
                 // Repeated calls return the same object, but GetLayersNames and Clone do not
                 // include it.
                 byName[name].Add(outLa);
+                return outLa;
             }
-            return outLa;
         }
 
         /// <summary>
