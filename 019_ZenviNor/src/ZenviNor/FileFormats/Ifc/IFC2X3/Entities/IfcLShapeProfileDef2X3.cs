@@ -37,7 +37,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
         }
         double IPlanarSpan.GetRadius()
         {
-            return Width.Value.Value;
+            return Width?.Value.Value ?? Depth.Value.Value;
         }
 
         [EntityAttribute()]
