@@ -25,7 +25,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
         double GeometryResource.IDrawableLShapeProfileDef.EdgeRadius => EdgeRadius != null ? EdgeRadius.Value.Value : 0;
         double GeometryResource.IDrawableLShapeProfileDef.FilletRadius => FilletRadius != null ? FilletRadius.Value.Value : 0;
         double GeometryResource.IDrawableLShapeProfileDef.Thickness => Thickness.Value.Value;
-        double GeometryResource.IDrawableLShapeProfileDef.Width => Width.Value.Value;
+        double GeometryResource.IDrawableLShapeProfileDef.Width => Width != null ? Width.Value.Value : Depth.Value.Value;
 
         [EntityAttributeAttribute]
 		public IfcPositiveLengthMeasure Depth
