@@ -22,14 +22,16 @@ namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
                     {
                         continue;
                     }
-                    if (siUnit.UnitType != IfcUnitEnum.LENGTHUNIT || siUnit.Prefix == null)
+                    if (siUnit.UnitType != IfcUnitEnum.LENGTHUNIT)
                     {
                         continue;
                     }
+                    if (siUnit.Prefix == null)
+                    {
+                        return ImageUnitType.Meter;
+                    }
                     switch (siUnit.Prefix.Value)
                     {
-                        case IfcSIPrefix.EXA:
-                            return ImageUnitType.Meter;
                         case IfcSIPrefix.KILO:
                             return ImageUnitType.Kilometer;
                         case IfcSIPrefix.HECTO:
@@ -46,6 +48,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
                             return ImageUnitType.Micrometer;
                         case IfcSIPrefix.NANO:
                             return ImageUnitType.Nanometer;
+                        case IfcSIPrefix.EXA:
                         case IfcSIPrefix.PETA:
                         case IfcSIPrefix.TERA:
                         case IfcSIPrefix.GIGA:
