@@ -31,7 +31,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
         private IfcUnitAssignment2X3 unitsInContext;
 
         /// <summary>
-        /// Gets the unit type derived from the prefix of the first prefixed SI length unit assigned to the project.
+        /// Gets the unit type derived from the prefix of the first SI length unit assigned to the project.
         /// </summary>
         public ZenviNor.ImageOptions.UnitType UnitTypeUnified
         {
@@ -51,11 +51,10 @@ namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
                     System.Nullable<IfcSIPrefix2X3> p;
                     p = u.Prefix;
                     if (p == null)
-                        continue;
+                        return ZenviNor.ImageOptions.UnitType.Meter;
 
                     switch (p)
                     {
-                        case IfcSIPrefix2X3.EXA: return ZenviNor.ImageOptions.UnitType.Meter;
                         case IfcSIPrefix2X3.KILO: return ZenviNor.ImageOptions.UnitType.Kilometer;
                         case IfcSIPrefix2X3.HECTO: return ZenviNor.ImageOptions.UnitType.Hectometer;
                         case IfcSIPrefix2X3.DECA: return ZenviNor.ImageOptions.UnitType.Decameter;
@@ -64,6 +63,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC2X3.Entities
                         case IfcSIPrefix2X3.MILLI: return ZenviNor.ImageOptions.UnitType.Millimeter;
                         case IfcSIPrefix2X3.MICRO: return ZenviNor.ImageOptions.UnitType.Micrometer;
                         case IfcSIPrefix2X3.NANO: return ZenviNor.ImageOptions.UnitType.Nanometer;
+                        case IfcSIPrefix2X3.EXA:
                         case IfcSIPrefix2X3.PETA:
                         case IfcSIPrefix2X3.TERA:
                         case IfcSIPrefix2X3.GIGA:
