@@ -40,7 +40,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
                             // and the scan moves on to the next unit.
                             switch (siUnit.Prefix)
                             {
-                                case IfcSIPrefix.EXA:
+                                case null:
                                     return UnitType.Meter;
                                 case IfcSIPrefix.KILO:
                                     return UnitType.Kilometer;
@@ -60,6 +60,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
                                     return UnitType.Nanometer;
                                 // These prefixes have no matching member in UnitType, so they are
                                 // reported as Unitless, and the scan stops at this unit.
+                                case IfcSIPrefix.EXA:
                                 case IfcSIPrefix.PICO:
                                 case IfcSIPrefix.FEMTO:
                                 case IfcSIPrefix.ATTO:
