@@ -52,7 +52,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
 
         double IBoundedEntity.GetDepth()
         {
-            return InternalFilletRadius.Value.Value;
+            return InternalFilletRadius != null ? InternalFilletRadius.Value.Value : 0.0;
         }
     }
 }
