@@ -54,7 +54,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
 		{
 			// InternalFilletRadius is a non-negative measure, so zero is a legal radius here. The
 			// other four dimensions are positive measures.
-			return InternalFilletRadius.Value.Value;
+			return InternalFilletRadius != null ? InternalFilletRadius.Value.Value : 0.0;
 		}
 
 		/// <summary>
