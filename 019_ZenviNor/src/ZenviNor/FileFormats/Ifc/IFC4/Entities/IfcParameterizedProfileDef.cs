@@ -35,11 +35,13 @@ namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
 
         double IPlacedEntity.GetX()
         {
+            if (this.Position == null) return 0.0;
             return this.Position.Location.Coordinates[0].Value;
         }
 
         double IPlacedEntity.GetY()
         {
+            if (this.Position == null) return 0.0;
             return this.Position.Location.Coordinates[1].Value;
         }
     }
