@@ -24,11 +24,13 @@ public abstract class IfcParameterizedProfileDef4 : IfcProfileDef4, IIfcCoordina
 
     double IIfcCoordinate.GetPositionX()
     {
+        if (Position == null) return 0.0;
         return Position.Location.Coordinates[0].Value;
     }
 
     double IIfcCoordinate.GetPositionY()
     {
+        if (Position == null) return 0.0;
         return Position.Location.Coordinates[1].Value;
     }
 }
