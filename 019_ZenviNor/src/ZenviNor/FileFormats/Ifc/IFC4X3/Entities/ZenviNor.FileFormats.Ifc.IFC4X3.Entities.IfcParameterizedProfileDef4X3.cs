@@ -14,11 +14,13 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
 
         double IIfcCoordinate.GetPositionX()
         {
+            if (this.Position == null) return 0.0;
             return ((IfcCartesianPoint4X3)this.Position.Location).Coordinates[0].Value;
         }
 
         double IIfcCoordinate.GetPositionY()
         {
+            if (this.Position == null) return 0.0;
             return ((IfcCartesianPoint4X3)this.Position.Location).Coordinates[1].Value;
         }
 
