@@ -54,11 +54,14 @@ internal class NamedItemList : NonGenericList, ICloneable
 
     public void AddRange(LayerEntity[] newItems)
     {
-        items.AddRange(newItems);
-        // New items make both lookups stale. The cache and name list are discarded and rebuilt on
-        // demand.
-        cache = new Dictionary<string, List<LayerEntity>>();
-        names = null;
+        lock (cache)
+        {
+            items.AddRange(newItems);
+            // New items make both lookups stale. The cache and name list are discarded and rebuilt
+            // on demand.
+            cache = new Dictionary<string, List<LayerEntity>>();
+            names = null;
+        }
     }
 
 
