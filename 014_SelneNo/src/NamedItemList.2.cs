@@ -45,10 +45,13 @@ internal class NamedItemList : SelneNo.NonGenericList, ICloneable
     }
     public void AddItems(CadEntityRecord4[] newItems)
     {
-        items.AddRange(newItems);
-        // Adding items makes both caches stale, so they are reset here.
-        itemsByName = new Dictionary<string, List<CadEntityRecord4>>();
-        names = null;
+        lock (itemsByName)
+        {
+            items.AddRange(newItems);
+            // Adding items makes both caches stale, so they are reset here.
+            itemsByName = new Dictionary<string, List<CadEntityRecord4>>();
+            names = null;
+        }
     }
     public virtual CadEntityRecord4 FindFirstByName(string name)
     {
