@@ -50,9 +50,9 @@ internal struct Vector3Value2
     /// </summary>
     public override int GetHashCode()
     {
-        // The hash comes from these fields; adding 0.0f turns -0.0 into 0.0 so it follows the
-        // equality above.
-        return (this.X + 0.0f).GetHashCode() ^ ((this.Y + 0.0f).GetHashCode() << 2) ^ ((this.Z + 0.0f).GetHashCode() >> 2);
+        // The hash comes from these fields (float hashes -0.0 as 0.0), so it follows the equality
+        // above.
+        return this.X.GetHashCode() ^ (this.Y.GetHashCode() << 2) ^ (this.Z.GetHashCode() >> 2);
     }
 
     /// <summary>
