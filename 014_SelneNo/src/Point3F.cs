@@ -24,12 +24,12 @@ internal struct Point3F
     }
 
     /// <summary>
-    /// The hash comes from the fields; adding 0.0f turns -0.0 into 0.0 so it follows the ==
+    /// The hash comes from the fields (float hashes -0.0 as 0.0), so it follows the ==
     /// operator.
     /// </summary>
     public override int GetHashCode()
     {
-        return (X + 0.0f).GetHashCode() ^ ((Y + 0.0f).GetHashCode() << 2) ^ ((Z + 0.0f).GetHashCode() >> 2);
+        return X.GetHashCode() ^ (Y.GetHashCode() << 2) ^ (Z.GetHashCode() >> 2);
     }
 
     public override string ToString()
