@@ -35,8 +35,8 @@ internal struct Vector3F
 
     public override int GetHashCode()
     {
-        // Adding 0.0f turns -0.0 into 0.0, so the hash follows the == operator.
-        return (X + 0.0f).GetHashCode() ^ ((Y + 0.0f).GetHashCode() << 2) ^ ((Z + 0.0f).GetHashCode() >> 2);
+        // The hash comes from the fields (float hashes -0.0 as 0.0), so it follows the == operator.
+        return X.GetHashCode() ^ (Y.GetHashCode() << 2) ^ (Z.GetHashCode() >> 2);
     }
 
     /// <summary>
