@@ -86,7 +86,7 @@ namespace ZenviNor.FileFormats.Cad
         /// <param name="objects">Array of new CadLayerTable objects</param>
         public void AddRange(CadLayerTable[] objects)
         {
-            lock (this.layersByName)
+            lock (this.layers)
             {
                 this.layers.AddRange(objects);
                 // Both caches are reset because the new layers may match names already cached,
@@ -108,9 +108,9 @@ namespace ZenviNor.FileFormats.Cad
             if (name == null)
                 return null;
 
-            var byName = this.layersByName;
-            lock (byName)
+            lock (this.layers)
             {
+                var byName = this.layersByName;
                 // The result of every lookup is cached, even an empty one. A later miss therefore
                 // finds an empty list and the default layer is added to it.
                 if (!byName.ContainsKey(name))
