@@ -54,7 +54,7 @@ internal class NamedItemList : NonGenericList, ICloneable
 
     public void AddRange(LayerEntity[] newItems)
     {
-        lock (cache)
+        lock (items)
         {
             items.AddRange(newItems);
             // New items make both lookups stale. The cache and name list are discarded and rebuilt
@@ -73,9 +73,9 @@ internal class NamedItemList : NonGenericList, ICloneable
             return null;
         }
 
-        Dictionary<string, List<LayerEntity>> current = cache;
-        lock (current)
+        lock (items)
         {
+            Dictionary<string, List<LayerEntity>> current = cache;
             // The first lookup of a name scans all items once. An empty result is cached too, so
             // repeated misses don't rescan.
             if (!current.ContainsKey(name))
