@@ -45,7 +45,7 @@ internal class NamedItemList : SelneNo.NonGenericList, ICloneable
     }
     public void AddItems(CadEntityRecord4[] newItems)
     {
-        lock (itemsByName)
+        lock (items)
         {
             items.AddRange(newItems);
             // Adding items makes both caches stale, so they are reset here.
@@ -57,9 +57,9 @@ internal class NamedItemList : SelneNo.NonGenericList, ICloneable
     {
         if (name == null)
             return null;
-        Dictionary<string, List<CadEntityRecord4>> cache = itemsByName;
-        lock (cache)
+        lock (items)
         {
+            Dictionary<string, List<CadEntityRecord4>> cache = itemsByName;
             // A name with no matches is cached as an empty list, so it is not scanned again.
             if (!cache.ContainsKey(name))
             {
