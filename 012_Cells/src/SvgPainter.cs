@@ -60,12 +60,13 @@ internal sealed class SvgPainter
 				{
 					continue;
 				}
-				string entryName = entry.Split(new char[] { ':' })[0].Trim();
+				string[] entryParts = entry.Split(new char[] { ':' });
+				string entryName = entryParts[0].Trim();
 				if (entryName == fillName)
 				{
 					fillInStyle = true;
 				}
-				this.ApplyStyleProperty(entryName, entry.Split(new char[] { ':' })[1].Trim(), shape, node, size, style, group, options);
+				this.ApplyStyleProperty(entryName, entryParts[1].Trim(), shape, node, size, style, group, options);
 			}
 		}
 		// Both factors must be non-zero to keep a fill; if either is zero the fill is removed
