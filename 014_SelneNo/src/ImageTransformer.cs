@@ -664,13 +664,14 @@ internal sealed class ImageTransformer : IImageTransform
             throw new ResourceException2(StringDecoder.DecodeString(312894776));
         }
 
-        if (layer.GetResources() == null)
+        var resources = layer.GetResources();
+        if (resources == null)
         {
             return null;
         }
 
         VectorPathDataBase pathData = null;
-        foreach (ResourceBase resource in layer.GetResources())
+        foreach (ResourceBase resource in resources)
         {
             if (pathData == null)
             {
