@@ -230,7 +230,8 @@ internal sealed class StyleResolver : IDrawingSession
         IResourceStore parent = FindAncestorContext((IDrawingDocument)store);
         // For these two pseudo kinds, the element itself acts as the parent. Their missing or
         // inherited values therefore come from the element's own styles, not from an ancestor.
-        if (pseudo != null && (pseudo.Equals(StyleCatalog.Primitives2.fkdu.BuildName()) || pseudo.Equals(StyleCatalog.Primitives2.fkdt.BuildName())))
+        bool selfParented = pseudo != null && (pseudo.Equals(StyleCatalog.Primitives2.fkdu.BuildName()) || pseudo.Equals(StyleCatalog.Primitives2.fkdt.BuildName()));
+        if (selfParented)
         {
             parent = store;
         }
@@ -252,7 +253,7 @@ internal sealed class StyleResolver : IDrawingSession
                 // For the two self-parented pseudo kinds, the lookup drops the pseudo so it reads
                 // the element's plain value.
                 table.SetLocked(index, true);
-                result = ((pseudo == null || !pseudo.Equals(StyleCatalog.Primitives2.fkdu.BuildName())) && (pseudo == null || !pseudo.Equals(StyleCatalog.Primitives2.fkdt.BuildName())) ? GetComputedValue(parent, pseudo, index) : GetComputedValue(parent, null, index));
+                result = GetComputedValue(parent, selfParented ? null : pseudo, index);
             }
         }
         else if ((object)result == (object)StyleCatalog.Primitives2.fjrq)
@@ -263,7 +264,7 @@ internal sealed class StyleResolver : IDrawingSession
                 // For the two self-parented pseudo kinds, the lookup drops the pseudo so it reads
                 // the element's plain value. Otherwise it would ask for the same pseudo on the
                 // same store and resolve to itself.
-                result = ((pseudo == null || !pseudo.Equals(StyleCatalog.Primitives2.fkdu.BuildName())) && (pseudo == null || !pseudo.Equals(StyleCatalog.Primitives2.fkdt.BuildName())) ? GetComputedValue(parent, pseudo, index) : GetComputedValue(parent, null, index));
+                result = GetComputedValue(parent, selfParented ? null : pseudo, index);
             }
             else
             {
