@@ -40,12 +40,10 @@ internal class VbaProjectObject : CadObjectRecord3
             long ownerHandle = Convert.ToInt64(vbaProject.SoftOwner, 16);
             if (items.Find(ownerHandle) != null)
             {
-                // The handle keeps the Int64 value used for the lookup.
-                long handle = ownerHandle;
                 HandleEntry created = new HandleEntry();
                 created.SetCode(4);
-                created.SetIndex(CountSignificantBytes(handle));
-                created.SetHandle(handle);
+                created.SetIndex(CountSignificantBytes(ownerHandle));
+                created.SetHandle(ownerHandle);
                 HandleEntry entry = created;
                 GetLinks().Add(entry);
                 // With any reactors, the same entry is added a second time as the reactor link.
