@@ -189,11 +189,6 @@ namespace ZenviNor.FileFormats.Cad.Dwg
                     // after this opcode.
                     LiteralCountPosition = CompressData.Count - countEmptyBytes;
                     literalLength = countEmptyBytes;
-                    if ((currentPosition + 1) >= DecompressData.Length)
-                    {
-                        currentPosition = DecompressData.Length;
-                        break;
-                    }
                 }
             }
 
