@@ -30,7 +30,7 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.Attributes.Specialized
         internal static System.DateTime ReadDateTime(this EqualityHelper value)
         {
             // On any parse failure the current local time is returned, not an error.
-            System.DateTime dateTime = System.DateTime.Now;
+            System.DateTime dateTime;
             try
             {
                 string text = ReadString(value);
