@@ -329,7 +329,7 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.AttEntities
                 float textWidthf = font.MeasureWidth(text);
 
                 // System.Math takes radians; unset rotation reads as 0.
-                double textRotation = TextRotation * System.Math.PI / 180;
+                double textRotation = AngleConverter.DegreesToRadians(TextRotation);
                 double cosRotation = System.Math.Cos(textRotation);
                 double sinRotation = System.Math.Sin(textRotation);
                 double sinRotationNeg = -System.Math.Sin(textRotation);
