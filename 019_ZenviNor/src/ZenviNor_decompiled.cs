@@ -935,8 +935,7 @@ internal sealed class SvgImage : MultiLayerMarker
 			using (System.IO.StreamReader streamReader = new System.IO.StreamReader((System.IO.Stream)stream, System.Text.Encoding.UTF8))
 			{
 				string text = streamReader.ReadToEnd();
-				SvgData parsed;
-				parsed = SvgParser.Parse(text);
+				SvgData parsed = SvgParser.Parse(text);
 				parsed.SetFileName(GetFileName(container.Stream));
 				data = parsed;
 			}
