@@ -161,7 +161,6 @@ internal static class DocumentExporter2 {
         FormatCollector collector = new FormatCollector();
         ReadParagraphAttributes(context);
         ReadParagraphContent(context, collector);
-        context.GetCollectorStack().Push(collector);
     }
     private static void ReadParagraphAttributes(DocumentContext9 context) {
         PathDataStream reader = context.GetReader();
