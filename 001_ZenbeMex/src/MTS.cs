@@ -45,9 +45,13 @@ internal abstract class RangeVisitorBase
 
 	internal static bool IsRelated(Node origNode, Node modNode, MergeMode mode)
 	{
-		// Any relation other than SameBlock is reported as related outright; a SameBlock pair is
-		// related only when the modified node's containing cell lies in the boundary row.
-		if (ClassifyRelation(origNode, modNode, mode, false) != MergeOutcome.SameBlock)
+		// An Unrelated pair is not related; any other relation except SameBlock is reported as
+		// related outright; a SameBlock pair is related only when the modified node's containing
+		// cell lies in the boundary row.
+		MergeOutcome outcome = ClassifyRelation(origNode, modNode, mode, false);
+		if (outcome == MergeOutcome.Unrelated)
+			return false;
+		if (outcome != MergeOutcome.SameBlock)
 			return true;
 
 		Node boundary = CellNavigation.GetRowBoundary(modNode, mode == MergeMode.Word);
