@@ -268,7 +268,7 @@ internal static class MailMergeEnumMapper
 
             case MailMergeDataType.TextFile:
                 {
-                    return e ? StringTable2.Lookup(-2076677608) : StringTable2.Lookup(-2076297909);
+                    return e ? StringTable2.Lookup(-2076297909) : StringTable2.Lookup(-2076677608);
                 }
         }
 
