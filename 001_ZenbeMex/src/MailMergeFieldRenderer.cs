@@ -70,6 +70,7 @@ internal sealed class MailMergeFieldRenderer : IPathNormalizer
                 matchIndex++;
             }
         }
+        builder.Append(text, resultIndex, text.Length - resultIndex);
         return builder.ToString();
     }
 
@@ -104,7 +105,7 @@ internal sealed class MailMergeFieldRenderer : IPathNormalizer
         StringCollection values = new StringCollection();
         foreach (Match match in this.GetFieldMatches())
         {
-            string str = this.m_MergeDocument.asck()[match.Groups[2].Value];
+            string str = this.m_MergeDocument.asck()[match.Groups[1].Value];
             // Null or empty lookups are skipped, so the array can be shorter than the match count.
             if (!string.IsNullOrEmpty(str))
             {
