@@ -51,7 +51,8 @@ internal abstract class MailMergeWriterBase
 
         // This is written last, so the ODSO element sits inside the mail-merge element before it
         // closes.
-        WriteOdso();
+        if (mailMergeSettings.Odso != null)
+            WriteOdso();
 
         writer.brdo();
     }
