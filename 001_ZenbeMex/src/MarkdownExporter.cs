@@ -151,7 +151,7 @@ internal sealed partial class MarkdownExporter : BaseTextVisitor
         // VisitTableStart. The parent table is told only after the pop.
         GetCurrentTable().dqxm();
 
-        if (GetCurrentTable().dqxs())
+        if (tableStack.Count == 1 && GetCurrentTable().dqxs())
         {
             nestingDepth--;
         }
@@ -540,7 +540,7 @@ internal sealed partial class MarkdownExporter : BaseTextVisitor
 
     private bool IsInFootnote()
     {
-        return footnoteTracker.duea();
+        return GetFootnoteTracker().duea();
     }
 
     private TableBuffer GetCurrentTable()
