@@ -571,9 +571,9 @@ internal sealed class MarkdownParagraphWriter
             }
         }
 
-        for (int i = missing; i < this.GetStyleListLabels().Count; i++)
+        for (int i = 0; i < this.GetStyleListLabels().Count; i++)
         {
-            this.LevelTexts()[i] = this.GetStyleListLabels()[i];
+            this.LevelTexts()[missing + i] = this.GetStyleListLabels()[i];
         }
 
         if (this.HasListLabel())
