@@ -169,10 +169,10 @@ internal sealed class MarkdownReader : Inline3
                             content.Length = 0;
                             if (heap.IsComplete())
                             {
-                                i = 0;
                                 if (!references.ContainsKey(heap.GetKeyword()))
                                     references.Add(heap.GetKeyword(), heap);
-                                list.RemoveRange(lastNonEmptyLine, i - lastNonEmptyLine + 1);
+                                list.RemoveRange(lastNonEmptyLine, i - lastNonEmptyLine);
+                                i = lastNonEmptyLine;
                                 heap = new LinkDefinitionParser();
                             }
                             else
