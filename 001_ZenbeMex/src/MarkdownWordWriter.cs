@@ -684,7 +684,7 @@ internal sealed class MarkdownWordWriter
                         break;
 
                     case BlockType.HtmlTag:
-                        if (IsBlockTextElement(parentNode) && ((FieldSwitchNode) node).IsNumberSwitch())
+                        if (IsBlockTextElement(parentNode) && ((FieldSwitchNode) currentNode).IsNumberSwitch())
                             resetParagraphStyle = true;
                         break;
 
