@@ -143,6 +143,7 @@ internal sealed class MaskParser : CellPattern
             if (unsetCount != 0)
             {
                 value = arguments.GetParent().GetValue(name);
+                found = false;
                 for (defaultIndex = allowedValues.Length - 1; defaultIndex >= 0; defaultIndex--)
                 {
                     if (value.ToUpper().Equals(allowedValues[defaultIndex].ToUpper()))
