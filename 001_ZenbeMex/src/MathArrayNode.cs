@@ -171,9 +171,9 @@ internal class MathArrayNode : MatrixLayout
 
         float leftMargin = GetMargin(0);
         float rightMargin = GetMargin(1);
-        // Half the leftover width goes to each side. Available 100 with margins 10 and 10 gives 40
-        // extra, so the margins become 50 and 50.
-        float extra = (GetAvailableWidth() - leftMargin - rightMargin) / 2f;
+        // Half the leftover width goes to each side. Available 100 with content 40 and margins 10
+        // and 10 gives 20 extra, so the margins become 30 and 30.
+        float extra = (GetAvailableWidth() - GetTotalWidth() - leftMargin - rightMargin) / 2f;
         if (extra > 0f)
         {
             SetMargin(leftMargin + extra, float.NaN, 0);
