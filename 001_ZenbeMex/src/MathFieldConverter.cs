@@ -41,10 +41,9 @@ internal sealed partial class MathFieldConverter
 		@")" +
 		@")", RegexOptions.Compiled);
 	/// <summary>
-	/// Every character is escaped, so this matches only the whole sequence "/?(),;:&lt;&gt;|" in
-	/// this order, not any single one of these characters.
+	/// Matches any single one of the characters "/?(),;:&lt;&gt;|".
 	/// </summary>
-	private static readonly Regex mCharsTemplateRegex = new Regex(@"\/\?\(\)\,\;\:\<\>\|");
+	private static readonly Regex mCharsTemplateRegex = new Regex(@"[\/\?\(\)\,\;\:\<\>\|]");
 
 	/// <summary>
 	/// Inserts the OfficeMath equivalent of the EQ field held by the run after the run, depending on the save format.
