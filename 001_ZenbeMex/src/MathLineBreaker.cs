@@ -38,7 +38,7 @@ internal sealed class MathLineBreaker {
         
         foreach (LayoutItem2 child in item.GetChildren()) {
             if (child is AlignmentPoint) {
-                BreakRow(row);
+                new MathLineBreaker(maxWidth).BreakRow(row);
                 row = new LayoutItem2(context, officeMath);
                 alignedFrame.AddChild(row);
             } else {
@@ -47,7 +47,7 @@ internal sealed class MathLineBreaker {
         }
         
         // The segment after the last alignment point still needs breaking, even when empty.
-        BreakRow(row);
+        new MathLineBreaker(maxWidth).BreakRow(row);
         item.GetChildren().Clear();
         item.GetChildren().Add(alignedFrame);
     }
