@@ -44,7 +44,7 @@ internal sealed class MathLineWrapper
         {
             if (obj is NoOpContainer)
             {
-                this.WrapLine(line);
+                new MathLineWrapper(this.pageWidth).WrapLine(line);
                 line = new FormFieldBase(buildersFactory, math);
                 innerLine.AddElement(line);
             }
@@ -54,7 +54,7 @@ internal sealed class MathLineWrapper
             }
         }
         // The last piece has no container after it, so it has to be wrapped here, after the loop.
-        this.WrapLine(line);
+        new MathLineWrapper(this.pageWidth).WrapLine(line);
         d.bcqt().Clear();
         d.bcqt().Add(innerLine);
     }
@@ -264,7 +264,7 @@ internal sealed class MathLineWrapper
         }
         bool flag = MathLayoutHelper.IsSlashText(this.pending.dbwy());
         int index = this.currentLine.bcqt().Count - 1;
-        bool flag2 = index > 0 && MathLayoutHelper.IsSlashText(this.currentLine.bcqt()[index]);
+        bool flag2 = index >= 0 && MathLayoutHelper.IsSlashText(this.currentLine.bcqt()[index]);
         // Two slashes in a row force a break between them.
         if (flag && flag2 && d.GetLastItem().bcqt().Count > 0)
         {
