@@ -36,6 +36,8 @@ internal sealed class MathMlImporter
         // yields an empty math object.
         ZenbeMex.Math.OfficeMath result = new ZenbeMex.Math.OfficeMath(this.document, new MathParagraphNode());
         this.rootElement = this.ReadElement(this.reader, null);
+        if (this.rootElement == null)
+        return result;
         this.ProcessChildren(this.CreateCursor(null, result, this.rootElement.GetName()), this.rootElement);
         return result;
     }
@@ -535,9 +537,9 @@ internal sealed class MathMlImporter
         // character sets the accent character and adds no run.
         if (text.Length == 1 && owner != null && owner.GetIndex() == 1)
         {
-            if (cursor.GetMath().GetMathNode().GetMathObjectType() == ZenbeMex.Math.MathObjectType.Accent)
+            if (owner.GetMath().GetMathNode().GetMathObjectType() == ZenbeMex.Math.MathObjectType.Accent)
             {
-                cursor.GetMath().GetMathNode().SetProperty(15040, text[0]);
+                owner.GetMath().GetMathNode().SetProperty(15040, text[0]);
                 consumed = true;
                 // The argument that held the character would be left empty, so it is dropped.
                 if (cursor.GetMath().GetMathNode().GetMathObjectType() == ZenbeMex.Math.MathObjectType.Argument)
