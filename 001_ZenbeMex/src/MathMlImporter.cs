@@ -37,6 +37,10 @@ internal sealed class MathMlImporter
         OfficeMath officeMath = new OfficeMath(mDocument, new PropertyCollection2());
 
         mRootNode = ParseMathML(mReader, null);
+        if (mRootNode == null)
+        {
+            return officeMath;
+        }
         ConvertMathML(CreateContext(null, officeMath, mRootNode.GetName()), mRootNode);
         return officeMath;
     }
@@ -578,9 +582,9 @@ internal sealed class MathMlImporter
         // becomes that object's character instead of a run.
         if (text.Length == 1 && ownerContext != null && ownerContext.GetArgumentCount() == 1)
         {
-            if (context.GetMathObject().GetHandler().GetMathObjectType() == MathObjectType.Accent)
+            if (ownerContext.GetMathObject().GetHandler().GetMathObjectType() == MathObjectType.Accent)
             {
-                context.GetMathObject().GetHandler().SetProperty(15040, text[0]);
+                ownerContext.GetMathObject().GetHandler().SetProperty(15040, text[0]);
                 isHandled = true;
                 if (context.GetMathObject().GetHandler().GetMathObjectType() == MathObjectType.Argument)
                 {
