@@ -1030,7 +1030,7 @@ internal partial class MathTextLayout : FormFieldBase
                 this.ExtendPen(metrics.dlkm(), System.Math.Max(-metrics.dlkl(), 0));
             }
 
-            index++;
+            index += codePoint > 0xFFFF ? 2 : 1;
         }
     }
 
@@ -1078,7 +1078,7 @@ internal partial class MathTextLayout : FormFieldBase
                 shiftY = shiftY / 2 + difference;
             }
 
-            float bottomGap = bcqz().GetDescent() - MathLayoutHelper.MeasureAscent(bcrc(), bcrh(), bcra(), bcrb());
+            float bottomGap = bcqz().GetDescent() - MathLayoutHelper.MeasureDescent(bcrc(), bcrh(), bcra(), bcrb());
             float top = frame.Y + shiftY;
 
             // Height is clamped at 0 so a large shift cannot give a negative frame.
