@@ -102,7 +102,7 @@ internal static partial class ColorBlender {
     }
     
     private static RgbaColor SourceErase(RgbaColor source, RgbaColor destination) {
-        return new RgbaColor(source.GetAlpha() & ~destination.GetAlpha(), source.GetRed() & ~destination.GetRed(), source.GetGreen() & ~destination.GetGreen(), source.GetBlue() & ~destination.GetBlue());
+        return new RgbaColor(source.GetAlpha() | destination.GetAlpha(), source.GetRed() & ~destination.GetRed(), source.GetGreen() & ~destination.GetGreen(), source.GetBlue() & ~destination.GetBlue());
     }
     
     private static RgbaColor SourcePaint(RgbaColor source, RgbaColor destination) {
