@@ -365,6 +365,12 @@ internal sealed class MathTextVisitor : MathVisitorBase
             else
                 output.Append(currChar);
         }
+        if (alphabets.Count > 0)
+        {
+            if (isFormat && builder.Length - alphabets.Count != 0)//Not First Add Seperator.
+                output.Append(' ');
+            AddUnCombineCharacters(alphabets, output);
+        }
         return output;
     }
 
