@@ -6,8 +6,8 @@ internal static class MathUtil2
     public static readonly float RadiansPerDegreeF = SinglePi / 180f;
 
     public static readonly double PiDouble = Math.PI;
-    public static readonly double DegreesPerRadian = 180.0 / SinglePi;
-    public static readonly double RadiansPerDegree = SinglePi / 180.0;
+    public static readonly double DegreesPerRadian = 180.0 / PiDouble;
+    public static readonly double RadiansPerDegree = PiDouble / 180.0;
 
     /// <summary>
     /// Rounds up to a power of two; exact powers stay unchanged. For example 5 gives 8 and 8 gives
