@@ -14,7 +14,7 @@ internal struct Matrix2x3 : IEquatable<Matrix2x3>
 	public Vector3Row Row1;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	public static readonly Matrix2x3 Identity = new Matrix2x3(Vector3Row.dfwz, Vector3Row.dfwz);
+	public static readonly Matrix2x3 Identity = new Matrix2x3(1f, 0f, 0f, 0f, 1f, 0f);
 
 	/// <summary>
 	/// The row must be 0 or 1. Any other row throws IndexOutOfRangeException with the row and
