@@ -38,11 +38,11 @@ internal struct Matrix2x3 : IEquatable<Matrix2x3>
 	#endregion Constructors
     #region Fields
     /// <summary>
-    /// Both rows are built from the same Vector32 value, so this is an identity only if that value
-    /// holds the matching unit entries for each row.
+    /// The first row holds 1 in column 0 and the second row holds 1 in column 1; every other entry,
+    /// including the third column, is zero.
     /// </summary>
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    public static readonly Matrix2x3 Identity = new Matrix2x3(Vector32.aaxg, Vector32.aaxg);
+    public static readonly Matrix2x3 Identity = new Matrix2x3(new Vector32(1.0, 0.0, 0.0), new Vector32(0.0, 1.0, 0.0));
     #endregion Fields
     #region Properties
     public Point2D GetColumn0()
