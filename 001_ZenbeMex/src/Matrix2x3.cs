@@ -14,7 +14,7 @@ internal struct Matrix2x3 : IEquatable<Matrix2x3>
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     public hvw Row1;
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    public static readonly Matrix2x3 Identity = new Matrix2x3(hvw.bvpb, hvw.bvpb);
+    public static readonly Matrix2x3 Identity = new Matrix2x3(new hvw(1.0, 0.0, 0.0), new hvw(0.0, 1.0, 0.0));
 
     public Matrix2x3(hvw row0, hvw row1)
     {
