@@ -31,8 +31,8 @@ internal sealed class Measurement : ElementNode3
 
     public override int GetHashCode()
     {
-        // Hash combines the base hash with the exact weight bits.
-        return base.GetHashCode() ^ Weight().GetHashCode();
+        // Hash uses only the base hash, since weights are compared with a tolerance.
+        return base.GetHashCode();
     }
 
     internal double Weight()
