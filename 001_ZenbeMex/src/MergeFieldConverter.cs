@@ -8,7 +8,7 @@ internal sealed partial class MergeFieldConverter
     /// Regex for mustache tag.
     /// </summary>
     private static readonly System.Text.RegularExpressions.Regex
-            TagRegex = new System.Text.RegularExpressions.Regex(@"\{[{][^{}]+[}]\}");
+            TagRegex = new System.Text.RegularExpressions.Regex(@"\{[{]([^{}]+)[}]\}");
 
     /// <summary>
     /// Regex for the content of mustache tag.
@@ -207,17 +207,16 @@ internal sealed partial class MergeFieldConverter
 
         // Names with neither prefix go into the code unchanged after "TOC ".
         var code = name;
-        // The prefix is five characters long but Substring(8) is used, so the name has to be at
-        // least eight characters or Substring throws.
+        // The prefix is five characters long, so Substring(5) keeps the rest of the name.
         if (name.StartsWith("TOC1-", System.StringComparison.Ordinal))
         {
             // User switch.
-            code = string.Format(" \\u \\t \"{0},2,\"", name.Substring(8).Trim());
+            code = string.Format(" \\u \\t \"{0},2,\"", name.Substring(5).Trim());
         }
         else if (name.StartsWith("TOC2-", System.StringComparison.Ordinal))
         {
             // Path switch.
-            code = string.Format("  \\p \"../{0},\"", name.Substring(8).Trim());
+            code = string.Format("  \\p \"../{0},\"", name.Substring(5).Trim());
         }
 
         // Tag (TOC 1 \u \t "Heading 1,2,desktop,2,index,1,web,2"). 
@@ -329,8 +328,7 @@ internal sealed partial class MergeFieldConverter
         public ZenbeMex.Replacing.ReplaceAction Replacing(
             ZenbeMex.Replacing.ReplacingArgs args)
         {
-            // Group 1 of the outer match is read here, but TagRegex defines no groups, so this
-            // value comes from whatever Groups[1] returns for a pattern without them.
+            // Group 1 of the outer match holds the text between the double braces.
             var match = TagContentRegex.Match(args.Match.Groups[1].Value.Trim());
             var name = match.Groups[1].Value.Trim().Trim('\"');
             var content = match.Groups[2].Value;
