@@ -73,7 +73,10 @@ internal sealed class MergeFieldFinder : DocumentVisitor
         // The flag is reset at every field start, so a nested non-merge field clears it.
         inMergeField = start.FieldType == FieldType.FieldMergeField;
         if (inMergeField)
+        {
             fieldStart = start;
+            fieldSeparator = null;
+        }
         return VisitorAction.Continue;
     }
 
@@ -92,8 +95,8 @@ internal sealed class MergeFieldFinder : DocumentVisitor
             return VisitorAction.Continue;
         if (inMergeField)
         {
-            // The field is built from the most recent start and separator. The separator can be
-            // left over from an earlier field if the current one has none.
+            // The field is built from the most recent start and separator. The separator is null
+            // if the current field has none.
             FieldMergeField mergeField = (FieldMergeField)FieldFactory.BuildField(fieldStart, fieldSeparator, end);
             // The name check uses only the name without its prefix, and the first match stops the
             // visit.
