@@ -109,16 +109,15 @@ internal sealed class MerkleTree
         for (height = 0; height < parameters.cbyk; height++)
         {
             address.dztj((uint)(height + 1));
+            address.dztk(leafIndex >> (int)(height + 1));
             // For example, leaf 5 (binary 101) is a right child at height 0, a left child at
             // height 1 and a right child at height 2.
             if ((leafIndex / (1u << (int)height)) % 2 == 0)
             {
-                address.dztk(address.dztj() / 2);
                 parameters.cbyn(seed, address, node, path[height], node);
             }
             else
             {
-                address.dztk((address.dztj() - 1) / 2);
                 parameters.cbyn(seed, address, path[height], node, node);
             }
         }
