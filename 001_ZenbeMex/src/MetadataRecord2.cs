@@ -17,6 +17,11 @@ internal sealed class MetadataRecord2
     private string artist;
 
     /// <summary>
+    /// Whether the artist was derived from the title rather than read from an artist key.
+    /// </summary>
+    private bool artistDerived;
+
+    /// <summary>
     /// The album.
     /// </summary>
     private string album;
@@ -110,11 +115,13 @@ internal sealed class MetadataRecord2
                     // character long, the rest of it stays at the front of the artist.
                     int index = record.GetTitle().IndexOf(StringTable2.Lookup(-2076934812), StringComparison.InvariantCulture);
                     record.SetArtist(index != -1 ? record.GetTitle().Substring(index + 1) : record.GetTitle());
+                    record.artistDerived = true;
                 }
             }
             else if (key == StringTable2.Lookup(-2076903949) || key == StringTable2.Lookup(-2076746048))
             {
                 record.SetArtist(reader.ReadStringField());
+                record.artistDerived = false;
             }
             else if (key == StringTable2.Lookup(-2076717247))
             {
@@ -203,7 +210,7 @@ internal sealed class MetadataRecord2
 
         if (key == StringTable2.Lookup(-2076903949) || key == StringTable2.Lookup(-2076746048))
         {
-            return GetArtist() != null;
+            return GetArtist() != null && !artistDerived;
         }
 
         if (key == StringTable2.Lookup(-2076717247))
