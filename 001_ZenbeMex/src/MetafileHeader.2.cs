@@ -42,6 +42,10 @@ internal sealed class MetafileHeader
         offset += 2;
         // The first variable-length value is read only to step past it; its result is unused.
         ReadVarInt(data, ref offset);
+        if (offset >= data.Length)
+        {
+            return null;
+        }
         int[] bounds;
         int index;
         // Record length must cover at least the 2-byte resolution, 2 more bytes and the 1-byte
