@@ -357,7 +357,7 @@ internal sealed class MetafileReader : BinaryReader
         uint bottom = ReadUInt32();
         uint right = ReadUInt32();
         uint top = ReadUInt32();
-        return new RectangleF(left, bottom, right, top);
+        return RectangleF.FromLTRB(left, bottom, right, top);
     }
 
     /// <summary>
