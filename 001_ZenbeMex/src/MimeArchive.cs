@@ -82,13 +82,13 @@ internal sealed class MimeArchive : ArchiveBase
 			}
 			catch (FormatException)
 			{
-				// Removes soft line breaks. A length of 1 mod 4 cannot be padded, so three
-				// characters are trimmed. Other lengths are padded with '=' up to a multiple of 4.
+				// Removes soft line breaks. A length of 1 mod 4 cannot be padded, so the last
+				// character is trimmed. Other lengths are padded with '=' up to a multiple of 4.
 				// For example, a length of 10 gets two '=' to reach 12.
 				text2 = text2.Replace("=\r\n", string.Empty);
 				if (text2.Length % 4 == 1)
 				{
-					text2 = text2.Substring(0, text2.Length - 3);
+					text2 = text2.Substring(0, text2.Length - 1);
 				}
 				else if (text2.Length % 4 != 0)
 				{
