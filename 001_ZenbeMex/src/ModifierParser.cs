@@ -59,7 +59,7 @@ internal sealed class ModifierParser : FieldBlockBase
             m_character = ((char)buffer.ParseInt()).ToString();
         else if (key == StringTable.cgza(1247296289) || key == StringTable.cgza(1247296286))
             m_text = buffer.GetText();
-        else
+        else if (bjog().ebmc() == CompatMode.FieldInstruction)
             base.ReadAttribute(buffer);
     }
 
