@@ -217,7 +217,7 @@ internal sealed class MorphologyFilter : SegmentWalker
 
                     // A rectangle that overlaps the block always paints at least one pixel, so
                     // content is set before the loop.
-                    if (left <= originX + width && top <= originY + height && right >= originX && bottom >= originY)
+                    if (left < originX + width && top < originY + height && right >= originX && bottom >= originY)
                     {
                         hasContent = true;
                         left -= originX;
