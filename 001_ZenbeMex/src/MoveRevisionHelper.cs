@@ -261,7 +261,7 @@ internal static class MoveRevisionHelper
             if (!compositeNode.r3ka8zscesabkstb24kjjv9sml9wq7pwiFA(rangeNode) && anchor.IsComposite)
             {
                 compositeNode = (ZenbeMex.CompositeNode)anchor;
-                while (!compositeNode.r3ka8zscesabkstb24kjjv9sml9wq7pwiFA(rangeNode) && compositeNode.FirstChild.IsComposite)
+                while (!compositeNode.r3ka8zscesabkstb24kjjv9sml9wq7pwiFA(rangeNode) && ((!isAfter) ? compositeNode.FirstChild : compositeNode.LastChild) is ZenbeMex.CompositeNode)
                 {
                     compositeNode = (ZenbeMex.CompositeNode)((!isAfter) ? compositeNode.FirstChild : compositeNode.LastChild);
                 }
