@@ -140,6 +140,10 @@ internal sealed class MultiMouseTracker : IPointProvider
             data = input.Payload.Mouse;
             monitorKey = new ConnectionKey(input.Header.Device);
 
+            lockObject = mLockObject;
+            System.Threading.Monitor.Enter(lockObject);
+            try
+            {
             // An unknown device triggers a rescan; if it is still unknown, its input goes to the
             // first device.
             if (!mKeysById.ContainsKey(monitorKey))
@@ -152,7 +156,7 @@ internal sealed class MultiMouseTracker : IPointProvider
                 return false;
             }
 
-            // Dictionary reads here run outside the lock, although Refresh can change them.
+            // Dictionary reads here run inside the lock, since Refresh can change them.
             sourceView = mKeysById.ContainsKey(monitorKey) ? mKeysById[monitorKey] : 0;
 
             CellBorders2 item = mMonitors[sourceView];
@@ -242,12 +246,8 @@ internal sealed class MultiMouseTracker : IPointProvider
                 item.SetTopEdge(item.TopEdge() + data.Value);
             }
 
-            // Only the write-back is locked; the item was read without the lock, so a concurrent
-            // Refresh can change the list in between.
-            lockObject = mLockObject;
-            System.Threading.Monitor.Enter(lockObject);
-            try
-            {
+            // The item is read and written back under the same lock, so Refresh cannot change the
+            // list in between.
                 mMonitors[sourceView] = item;
                 result = true;
             }
