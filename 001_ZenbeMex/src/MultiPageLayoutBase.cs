@@ -41,8 +41,8 @@ internal abstract class MultiPageLayoutBase
 	}
 
 	/// <summary>
-	/// Clears the parent of the first child of each GroupShape4 directly under the item; the item's
-	/// other children are left as they are.
+	/// Clears the parent of the border (the last child, after background and content) of each
+	/// GroupShape4 directly under the item; the item's other children are left as they are.
 	/// </summary>
 	internal static void RemoveBorders(LayoutItem2 item)
 	{
@@ -51,7 +51,11 @@ internal abstract class MultiPageLayoutBase
 			GroupShape4 group = item[i] as GroupShape4;
 			if (group != null)
 			{
-				group[0].SetParentNode((CompositeNode4)null);
+				int last = group.ChildCount() - 1;
+				if (last >= 2)
+				{
+					group[last].SetParentNode((CompositeNode4)null);
+				}
 			}
 		}
 	}
