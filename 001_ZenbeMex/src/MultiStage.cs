@@ -61,7 +61,7 @@ internal sealed class MultiStage
         matrix = BuildMatrix(profile, inputMax);
         // The parameters are the standard sRGB encoding curve: linear slope 12.92 below 0.0031308,
         // then 1.055 · x^(1/2.4) − 0.055. Its table length bounds the index clamp in Convert.
-        outputCurve = ToneCurve.Create(this.inputMax[Red], this.inputMax[Red], 0.0031308, 12.92, 1.055, 0.4166666666666667, 0.055);
+        outputCurve = ToneCurve.Create(this.inputMax[Red], this.outputMax[Red], 0.0031308, 12.92, 1.055, 0.4166666666666667, 0.055);
     }
 
     public override string ToString()
