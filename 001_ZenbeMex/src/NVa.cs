@@ -293,9 +293,9 @@ internal sealed class NVa
 		// an accent or group-character object rather than written as a run.
 		if (value.Length == 1 && mva != null && mva.r() == 1)
 		{
-			if (parent.p().C().Nta1RId() == MathObjectType.Accent)
+			if (mva.p().C().Nta1RId() == MathObjectType.Accent)
 			{
-				parent.p().C().h(15040, value[0]);
+				mva.p().C().h(15040, value[0]);
 				flag = true;
 				if (parent.p().C().Nta1RId() == MathObjectType.Argument)
 				{
@@ -524,7 +524,7 @@ internal sealed class NVa
 		// Starts one node before the U+2061 FUNCTION APPLICATION character. For children [s, i, n,
 		// U+2061, x] the index is 3, so n becomes the function name and x the argument; the U+2061
 		// itself is dropped.
-		for (int i = index - 1; i < parent.GetChildNodes(NodeType.Any, false).Count; i++)
+		for (int i = System.Math.Max(index - 1, 0); i < parent.GetChildNodes(NodeType.Any, false).Count; i++)
 		{
 			Node node = parent.GetChildNodes(NodeType.Any, false)[i];
 			string text = node.GetText();
@@ -563,7 +563,7 @@ internal sealed class NVa
 		// Removes back to index - 1, which matches where CreateFunction started copying. In the
 		// example above, indices 4 down to 2 go, leaving [s, i] before the new function is
 		// appended.
-		for (int i = parent.GetChildNodes(NodeType.Any, false).Count - 1; i >= index - 1; i--)
+		for (int i = parent.GetChildNodes(NodeType.Any, false).Count - 1; i >= System.Math.Max(index - 1, 0); i--)
 		{
 			parent.GetChildNodes(NodeType.Any, false).RemoveAt(i);
 		}
