@@ -13,7 +13,7 @@ internal class NameListProvider : smb
     /// </summary>
     public override Collection<string> abkx(string feature)
     {
-        return eckq(feature, true, eckr(), eckq());
+        return eckq(feature, true, eckr(), ecks());
     }
 
     public override string ToString()
