@@ -3,16 +3,15 @@ using System;
 internal sealed class NameValueSpec
 {
     /// <summary>
-    /// Splits on every colon and keeps only the first two pieces, so anything after a second colon
-    /// in the value is dropped. Returns null when there is no colon or either side fails
-    /// validation.
+    /// Splits on the first colon only, so any further colons stay part of the value. Returns null
+    /// when there is no colon or either side fails validation.
     /// </summary>
     internal static NameValueSpec Parse(string text)
     {
         string[] parts = text.Split(new char[]
         {
             ':'
-        });
+        }, 2);
         if (parts.Length < 2)
         {
             return null;
