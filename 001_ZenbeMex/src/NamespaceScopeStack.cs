@@ -20,8 +20,8 @@ internal sealed class NamespaceScopeStack
         for (SourceDocument owner = node.GetOwner(); owner != null; owner = owner.GetOwner())
             AddDeclarations(_defABBREVs, owner.axjz(), false);
 
-        if (!_defABBREVs.ContainsKey("http://www.w3.org/XML/1998/namespace"))
-            _defABBREVs.Add("http://www.w3.org/XML/1998/namespace", "http://www.w3.org/XML/1998/namespace");
+        if (!_defABBREVs.ContainsKey("xml"))
+            _defABBREVs.Add("xml", "http://www.w3.org/XML/1998/namespace");
     }
 
     internal void PushScope(SourceDocument context)
