@@ -218,6 +218,7 @@ internal sealed class NativeCacheLoader : ChildContainerBase
 		NativeMetricsBlock* ptr2 = GetMetrics(descriptor, ptr);
 		if (ptr2 == null)
 		{
+			NativeMethods4.FreeEncoder((IntPtr)ptr);
 			return false;
 		}
 		context = new NativeContext3(descriptor, (IntPtr)state, (IntPtr)ptr, (IntPtr)ptr2);
