@@ -281,7 +281,10 @@ internal sealed partial class NativeControlHost : ControlBase
                 return;
             case EventKind2.Minimized:
                 // The pre-minimize state is saved so that Restored can return to it.
-                window.stateBeforeMinimize = window.windowState;
+                if (window.windowState != ResultKind.Minimized)
+                {
+                    window.stateBeforeMinimize = window.windowState;
+                }
                 window.windowState = ResultKind.Minimized;
                 window.OnWindowStateChanged(EventArgs.Empty);
                 return;
@@ -311,10 +314,10 @@ internal sealed partial class NativeControlHost : ControlBase
     /// </summary>
     private void Destroy()
     {
-        isCreated = false;
         if (handle.GetHandle() != IntPtr.Zero)
         {
-            // Visible is set while isCreated is already false, so the setter does nothing here.
+            // Visible is set while isCreated is still true, so the cursor is restored before the
+            // window is destroyed.
             Visible = true;
             lock (NativeMethods.SyncRoot)
             {
@@ -325,6 +328,7 @@ internal sealed partial class NativeControlHost : ControlBase
                 NativeMethods.DestroyWindow(handle.GetHandle());
             }
         }
+        isCreated = false;
         windowId = 0u;
         handle.SetHandle(IntPtr.Zero);
     }
@@ -574,6 +578,7 @@ internal sealed partial class NativeControlHost : ControlBase
                             windowState = ResultKind.Maximized;
                             break;
                         case ResultKind.Minimized:
+                            stateBeforeMinimize = windowState;
                             NativeMethods.MinimizeWindow(handle.GetHandle());
                             windowState = ResultKind.Minimized;
                             break;
