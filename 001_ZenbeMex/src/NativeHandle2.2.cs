@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-internal sealed class NativeHandle2
+internal sealed partial class NativeHandle2
 {
   private IntPtr handle;
 
