@@ -60,7 +60,7 @@ internal sealed partial class NativeHandle2 : IDisposable
 	{
 	}
 
-	public NativeHandle2(string name, int size, int style, bool bold) : this(NativeLibraryLoader.GetLibraryNames()[0], size, style, bold, true)
+	public NativeHandle2(string name, int size, int style, bool bold) : this(name, size, style, bold, true)
 	{
 	}
 
