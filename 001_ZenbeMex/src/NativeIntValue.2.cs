@@ -64,8 +64,8 @@ internal sealed class NativeIntValue : Datum
                 this.SetPointer((IntPtr)(int)((Int16Variant)other).GetInt16());
                 break;
             case 26:
-                // Narrowing to int first drops the high 32 bits, e.g. 0x100000001 becomes 1.
-                this.SetPointer((IntPtr)(int)((Int64Variant)other).GetInt64());
+                // Converted through long, so all 64 bits are kept on a 64-bit process.
+                this.SetPointer((IntPtr)(long)((Int64Variant)other).GetInt64());
                 break;
             case 1:
                 this.SetPointer((IntPtr)((SByteVariant)other).GetSByte());
