@@ -69,9 +69,9 @@ internal sealed class NativeIntValue : StateRecord
                 SetHandle((IntPtr)(int)((ByteNode)updateTo).GetByte());
                 break;
             case 26:
-                // The value is narrowed to int first, so values outside the int range do not come
-                // through intact.
-                SetHandle((IntPtr)(int)((BigIntNode)updateTo).GetValue());
+                // The value is converted through long, so the full 64-bit range is kept on a
+                // 64-bit process.
+                SetHandle((IntPtr)(long)((BigIntNode)updateTo).GetValue());
                 break;
             case 1:
                 SetHandle((IntPtr)((BoolNode)updateTo).GetValue());
