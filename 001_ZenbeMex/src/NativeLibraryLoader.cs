@@ -91,7 +91,7 @@ internal static partial class NativeLibraryLoader
         {
             Logger.EndSection();
             // A failure while releasing also marks the runtime unavailable.
-            if (isAvailable)
+            if (display != System.IntPtr.Zero || context != ApiResult.Empty)
             {
                 try
                 {
