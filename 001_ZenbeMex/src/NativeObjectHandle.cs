@@ -133,6 +133,7 @@ internal sealed partial class NativeObjectHandle : BenchmarkSuiteBase
         // A failed native initializer gives zero here, and creation stops with ImportException.
         if (instance == IntPtr.Zero)
         {
+            NativeApi.cgre(table, ObjcSelectors.SelectorCopy);
             throw new ImportException(string.Format(StringTable2.Lookup(-2076550357), code));
         }
 
