@@ -238,6 +238,12 @@ internal sealed class NativeWindowHost : ControlBase
 	private bool closeRequested;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+	private bool closeAccepted;
+
+	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+	private nint customCursor;
+
+	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private int stateChangeDepth;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -644,6 +650,7 @@ internal sealed class NativeWindowHost : ControlBase
 			OnClosing(cancelEventArgs);
 			if (!cancelEventArgs.Cancel)
 			{
+				closeAccepted = true;
 				OnClosed(EventArgs.Empty);
 				return true;
 			}
@@ -1297,7 +1304,12 @@ internal sealed class NativeWindowHost : ControlBase
 		}
 		else
 		{
-			cursor = CreateCursor(cursorImage);
+			if (customCursor != IntPtr.Zero)
+			{
+				NativeApi.SendVoid(customCursor, ObjcSelectors.SelectorCopy);
+			}
+			customCursor = CreateCursor(cursorImage);
+			cursor = customCursor;
 		}
 		if (cursor != IntPtr.Zero)
 		{
@@ -1413,7 +1425,7 @@ internal sealed class NativeWindowHost : ControlBase
 			LockedGenerator.SetRange(point.GetX(), point.GetY());
 		}
 		DisplayHelper.SetCursorCaptured(enabled);
-		NativeApi.SendVoid(CursorClass, enabled ? SelHide : SelUnhide);
+		NativeApi.SendVoid(CursorClass, enabled ? SelUnhide : SelHide);
 	}
 
 	private void UpdatePresentationOptions(bool restore)
@@ -1469,10 +1481,16 @@ internal sealed class NativeWindowHost : ControlBase
 			{
 				NativeApi.SendVoid(window.GetHandle(), SelClose);
 			}
+			else
+			{
+				created = true;
+			}
 		}
 		else
 		{
+			closeAccepted = false;
 			NativeApi.SendEx(window.GetHandle(), SelPerformClose, window.GetHandle());
+			created = !closeAccepted;
 		}
 	}
 
