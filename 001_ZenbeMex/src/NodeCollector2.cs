@@ -64,7 +64,10 @@ internal sealed class NodeCollector2
                 while (elements.MoveNext())
                 {
                     DataNode item = elements.Current;
-                    list.AddRange(Collect(item));
+                    if (item.dval() == JsonValueKind.Object)
+                    {
+                        list.AddRange(Collect(item));
+                    }
                 }
 
                 break;
