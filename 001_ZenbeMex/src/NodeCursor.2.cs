@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Holds a node, a range and an index. The index is -1 until it is set.
 /// </summary>
-internal sealed class NodeCursor : Cloneable
+internal sealed partial class NodeCursor : Cloneable
 {
     protected Expression3 node;
     protected BatchResult range;
