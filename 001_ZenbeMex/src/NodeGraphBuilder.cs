@@ -137,6 +137,7 @@ internal sealed class NodeGraphBuilder
         GroupNode group = new GroupNode(this.document);
         this.InitItem(group, context);
         NodeConsumer.AddDefaultKeys(context);
+        this.AddChildren(group, context);
         return group;
     }
 
@@ -145,6 +146,7 @@ internal sealed class NodeGraphBuilder
         SequenceNode section = new SequenceNode(this.document);
         this.InitItem(section, context);
         NodeConsumer.AddFullTrack(context);
+        this.AddChildren(section, context);
         return section;
     }
 
