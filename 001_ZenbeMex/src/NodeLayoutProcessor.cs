@@ -136,7 +136,12 @@ internal sealed class NodeLayoutProcessor
 		if (group == null)
 		{
 			// If nothing remains once the markers are split off, the untouched input group is
-			// returned and every effect is dropped.
+			// returned, or appended to the target, and every effect is dropped.
+			if (appendToTarget)
+			{
+				target.ahsr(original);
+				return target;
+			}
 			return original;
 		}
 		group = ApplyProjection(group);
