@@ -91,7 +91,7 @@ internal sealed class NodeLayoutWalker {
             // always set by then, since pageHeight starts out positive.
             if (pageHeight > 0 || paragraph.ContentHeight() == int.MinValue)
             {
-                laidOut = LayoutParagraph(paragraph, ref interrupted);
+                laidOut = LayoutParagraph(paragraph, ref interrupted) ?? paragraph;
                 if (isRoot)
                 {
                     SetCurrentNode(laidOut);
