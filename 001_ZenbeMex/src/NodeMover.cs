@@ -67,8 +67,6 @@ internal sealed class NodeMover : NodeRangeProcessor
         CompositeNode endParent = end.ParentNode;
         CompositeNode startGrandparent = startParent.ParentNode;
         CompositeNode endGrandparent = endParent.ParentNode;
-        CompositeNode startOuter = startGrandparent.ParentNode;
-        CompositeNode endOuter = endGrandparent.ParentNode;
         MergeParents(start, end, false);
         RemoveRange(startParent, startGrandparent.LastChild);
         // When the end parent is first in its grandparent, nothing comes before it to remove.
@@ -77,7 +75,7 @@ internal sealed class NodeMover : NodeRangeProcessor
             RemoveRange(endGrandparent.FirstChild, endParent.PreviousSibling);
         }
         NodeHelper2.MoveAllChildren(startGrandparent, endGrandparent);
-        RemoveRange(startOuter, endOuter.PreviousSibling);
+        RemoveRange(startGrandparent, endGrandparent.PreviousSibling);
     }
 
     protected override void RemoveSpan(Node start, Node end)
