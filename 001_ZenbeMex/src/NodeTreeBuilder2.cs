@@ -64,7 +64,7 @@ internal sealed partial class NodeTreeBuilder2
 		mCurrentNode = new VisitingNode();
 		// The new item wraps a node created from the info's custom id and is attached to the
 		// innermost open level.
-		mCurrentNode.IndexOfChild(ContextFactory.CreateNode(info.GetCustomNodeId()));
+		mCurrentNode.AddChild(ContextFactory.CreateNode(info.GetCustomNodeId()));
 		GetTopLevel().AddChild(mCurrentNode);
 	}
 
