@@ -638,7 +638,7 @@ internal sealed class NodeTreeEditor
 
 	private bool IsAtNoteStart()
 	{
-		if (cursor.bqah())
+		if (cursor.bqag())
 		{
 			return true;
 		}
@@ -1007,6 +1007,7 @@ internal sealed class NodeTreeEditor
 				{
 					start = fieldCharStack.Pop();
 					start.bvke(fieldChar);
+					fieldChar.bvjt(start);
 					if (separator != null)
 					{
 						start.bvjz(separator);
