@@ -36,7 +36,7 @@ internal struct NonNegativePair : IEquatable<NonNegativePair>
 
 	public void SetX(float value)
 	{
-		if (x < 0f)
+		if (value < 0f)
 		{
 			throw new ArgumentOutOfRangeException();
 		}
@@ -50,7 +50,7 @@ internal struct NonNegativePair : IEquatable<NonNegativePair>
 
 	public void SetY(float value)
 	{
-		if (y < 0f)
+		if (value < 0f)
 		{
 			throw new ArgumentOutOfRangeException();
 		}
