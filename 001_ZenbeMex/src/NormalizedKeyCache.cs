@@ -52,7 +52,7 @@ internal sealed class NormalizedKeyCache : CacheBase
     public bool TryResolve(string d, out string e)
     {
         e = null;
-        if (d == null)
+        if (string.IsNullOrEmpty(d))
         {
             return false;
         }
