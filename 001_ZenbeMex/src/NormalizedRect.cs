@@ -64,13 +64,9 @@ internal sealed class NormalizedRect
 
     public override int GetHashCode()
     {
-        unchecked
-        {
-            int result = (GetLeft().GetHashCode() * 397) ^ GetTop().GetHashCode();
-            result = (result * 397) ^ GetRight().GetHashCode();
-            result = (result * 397) ^ GetBottom().GetHashCode();
-            return result;
-        }
+        // Equals compares edges within a tolerance, so no hash derived from the edge values
+        // can be consistent with it; all instances share one hash code.
+        return 0;
     }
 
     protected bool NearlyEquals(NormalizedRect obj)
