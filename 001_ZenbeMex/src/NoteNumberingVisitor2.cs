@@ -76,7 +76,7 @@ internal sealed class NoteNumberingVisitor2
         }
         // Puts back a run that was detached earlier. Only one detached run is held at a time, so
         // each note must be restored before the next is detached.
-        if (!isWritingNotes && removedReferenceRun != null)
+        if (isWritingNotes && removedReferenceRun != null)
         {
             footnote.FirstParagraph.InsertBefore<ZenbeMex.Run>(removedReferenceRun, (ZenbeMex.Node)footnote.FirstParagraph.GetFirstRun());
             removedReferenceRun = null;
