@@ -315,8 +315,8 @@ internal sealed class MinGrid
 
     private void Allocate(int height, int width)
     {
-        Width = height;
-        Height = width;
+        Width = width;
+        Height = height;
 
         // Calculate # of levels as log2(max(width, height))+1
         if (height == 0 || width == 0)
