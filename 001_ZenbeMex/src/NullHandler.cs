@@ -34,8 +34,8 @@ internal sealed class NullHandler : DecoderBase3
 		// Decoding always starts from the beginning of the stream, whatever its current position.
 		d.Position = 0;
 		System.Text.StringBuilder digits = new System.Text.StringBuilder(2);
-		// Two characters are read per byte, stopping at '>' or the end. The characters are not
-		// filtered, so whitespace or any non-hex character makes byte.Parse throw FormatException.
+		// Two characters are read per byte, stopping at '>' or the end. Whitespace is skipped;
+		// any other non-hex character makes byte.Parse throw FormatException.
 		while (!reader.AtEnd() && !reader.IsNext('>'))
 		{
 			digits.Length = 0;
@@ -44,8 +44,14 @@ internal sealed class NullHandler : DecoderBase3
 			for (int index = 0; index <= 1; index++)
 			{
 				int character = reader.ReadChar();
-				if (character != -1 && character != '>')
-					digits.Append((char)character);
+				if (character == -1 || character == '>')
+					break;
+				if (char.IsWhiteSpace((char)character))
+				{
+					index--;
+					continue;
+				}
+				digits.Append((char)character);
 			}
 			string hex = digits.ToString();
 
