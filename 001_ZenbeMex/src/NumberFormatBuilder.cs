@@ -10,9 +10,10 @@ internal static class NumberFormatBuilder
         StringBuilder builder = new StringBuilder();
         if (grouped)
         {
-            // The leading group holds the digits left over from full groups of three; for example,
-            // 7 digits give 1 plus two groups of 000.
-            int remainder = integerDigits % 3;
+            // The leading group holds the digits left over from full groups of three, or a full
+            // group when none are left over above three digits; for example, 7 digits give 1 plus
+            // two groups of 000, and 6 digits give 000,000.
+            int remainder = integerDigits > 3 && integerDigits % 3 == 0 ? 3 : integerDigits % 3;
             // For three digits or fewer, a # prefix is added, and below three digits it is padded
             // with ,## so a grouping separator is still present: 1 digit gives #,##0.
             if (integerDigits <= 3)
