@@ -590,8 +590,8 @@ internal sealed class NumberFormatHandler : ElementReaderBase
         if (!font.IsEmpty())
         {
             ZenbeMex.Fonts.FontInfo info = GetContext().GetDocument().FontInfos[font.GetIndex()];
-            // A recorded charset of 80 counts as far-east without consulting the font provider.
-            if (info != null && info.Charset == 80)
+            // A recorded charset of 128 counts as far-east without consulting the font provider.
+            if (info != null && info.Charset == 128)
                 return true;
         }
         return FontInfo4.IsFarEast(GetContext().GetDocument().GetFontProvider(), font);
