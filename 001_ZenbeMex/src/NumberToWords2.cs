@@ -36,13 +36,18 @@ internal sealed class NumberToWords2
     public static string ToWords(double value, LanguageId language)
     {
         long whole = (long)value;
+        // Cents are rounded by MathUtil.efpo before the cast to long, so the fraction times 100 is
+        // not simply truncated.
+        int cents = MathUtil.efpo((value - whole) * 100d);
+        if (cents == 100 || cents == -100)
+        {
+            whole += cents / 100;
+            cents = 0;
+        }
         StringBuilder builder = Build(whole, true, false, language);
         // The separator word comes from the formatter's GetNegativeWord, so it depends on the
         // language chosen.
         builder.Append(' ').Append(GetFormatter(language).GetNegativeWord()).Append(' ');
-        // Cents are rounded by MathUtil.efpo before the cast to long, so the fraction times 100 is
-        // not simply truncated.
-        int cents = MathUtil.efpo((value - whole) * 100d);
         builder.Append(NumberFormatter3.dxgo((long)cents));
         builder.Append(StringTable2.Lookup(-2076949375));
         return builder.ToString();
