@@ -53,9 +53,9 @@ internal static class NumberWords
 
         if (d0 != 0)
         {
-            // The connector word appears only when the hundreds digit is 1 and the tens digit is
-            // 0.
-            if (d2 == 1 && d1 == 0)
+            // The connector word appears only when the hundreds digit is nonzero and the tens digit
+            // is 0.
+            if (d2 != 0 && d1 == 0)
             {
                 list.Add(StringTable.GetString(1247110336));
             }
