@@ -49,8 +49,8 @@ internal sealed class NumberWordsConverter : NumberWordsBase
     protected override void AppendCompound(StringBuilder builder, int tens, int units, int scale, bool feminine,
         bool standalone, bool ordinal, bool exact, List<int> groups, int count)
     {
-        // The units part is built with exact set, count 0 and standalone true. So inside a
-        // compound it never takes the counted or shortened forms.
+        // The units part is built with count 0 and standalone true. So inside a compound it
+        // never takes the counted forms, and 1 keeps its regular form.
         string word = GetTensWord(tens, feminine) + StringTable.GetString(1247109723) + GetUnitsWord(units, feminine, exact, 0, true);
         NumberWordsBase.AppendWord(builder, word, true, WordSeparator());
     }
