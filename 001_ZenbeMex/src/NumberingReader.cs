@@ -304,7 +304,11 @@ internal sealed partial class NumberingReader
         while (reader.bcub(StringTable2.Lookup(-2076324063))) {
             string name = reader.GetLocalName();
             if (name == StringTable2.Lookup(-2076324022)) {
-                handled = ReadChoice(level, context);
+                if (!handled) {
+                    handled = ReadChoice(level, context);
+                } else {
+                    reader.SkipToEnd();
+                }
             } else if (name == StringTable2.Lookup(-2076324027)) {
                 if (!handled) {
                     ReadLevelProperties(level, context);
