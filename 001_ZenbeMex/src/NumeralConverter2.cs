@@ -140,9 +140,12 @@ internal static class NumeralConverter2
 				// Only the first non-zero digit of the whole number can be forced.
 				flag = false;
 			}
-			// Appended even when every digit of the group is zero; groupSuffixes has three
+			// Appended only when the group has a non-zero digit; groupSuffixes has three
 			// entries, so a fourth group throws IndexOutOfRangeException.
-			stringBuilder.Append(groupSuffixes[num]);
+			if (list[num] != 0)
+			{
+				stringBuilder.Append(groupSuffixes[num]);
+			}
 		}
 		return stringBuilder.ToString();
 	}
