@@ -68,9 +68,9 @@ internal static class OC7
         // yC7.t runs, so either of those can overwrite these defaults.
         textBox.Om().m(508, false);
         textBox.Om().m(135, TextBoxAnchor.Middle);
-        control.U().F(textBox.Om());
+        control?.U().F(textBox.Om());
         yC7.t(reader, textBox.Om());
-        string position = control.O();
+        string position = control?.O();
         // One position value makes the shape inline and another anchors it to the page on both
         // axes. Any other value leaves the anchoring already set.
         if (!(position == YFP.O(-746561285)))
