@@ -69,7 +69,7 @@ internal static class ObjcRuntime
         if (!class_addMethod(c, kxa.clsj(methodName), p2, types))
         {
             throw new ArgumentException(
-                StringTable.cgza(1246026293) + implementation + StringTable.cgza(1246026260) + class_getName(c).ToString());
+                StringTable.cgza(1246026293) + implementation + StringTable.cgza(1246026260) + Marshal.PtrToStringAnsi(class_getName(c)));
         }
     }
     /// <summary>
