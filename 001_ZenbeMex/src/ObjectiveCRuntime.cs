@@ -60,6 +60,6 @@ internal static class ObjectiveCRuntime
         var fp = Marshal.GetFunctionPointerForDelegate(del);
         var success = class_addMethod(cls, ObjcSelectors.RegisterSelector(name), fp, sig);
         if (!success)
-            throw new ArgumentException("Could not add " + del + " to " + class_getName(cls));
+            throw new ArgumentException("Could not add " + del + " to " + Marshal.PtrToStringAnsi(class_getName(cls)));
     }
 }
