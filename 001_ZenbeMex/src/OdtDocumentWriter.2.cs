@@ -250,8 +250,8 @@ internal sealed partial class OdtDocumentWriter
         mWriter.WriteAttribute(StringTable2.Lookup(-2076602431), levelIndex + 1);
         if (HasLevelPosition(level))
             WriteLevelProperties(level);
-        // Text properties are closed only for non-picture levels.
-        if (mFieldWriter.StartTextProperties((IPropertyStore)null, level.GetRunProperties()) && !level.HasPictureBullet())
+        // Text properties are closed whenever they were opened.
+        if (mFieldWriter.StartTextProperties((IPropertyStore)null, level.GetRunProperties()))
             mFieldWriter.EndTextProperties(false);
         mWriter.EndElement(elementName);
     }
