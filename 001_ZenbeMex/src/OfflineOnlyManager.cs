@@ -157,8 +157,8 @@ internal sealed class MarkupWriter : MarkupWriterBase
         {
             // WMF logic in long double dash line:
             // decrements normal dashes, increments spaces between dashes and decrements line start offset by width * 0.5f
-            pattern = (float[])pattern.Clone();
-            for (int index = 0; index < pattern.Length; index++)
+            pattern = (float[])pattern?.Clone();
+            for (int index = 0; pattern != null && index < pattern.Length; index++)
             {
                 if (MathUtil.IsOdd(index))
                     pattern[index]++;
