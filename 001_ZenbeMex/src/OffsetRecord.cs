@@ -5,19 +5,17 @@ using ZenbeMex.Drawing;
 internal sealed class OffsetRecord : TagRecord
 {
     /// <summary>
-    /// The base takes valueOffset + 8 as its end, while the reads below reach up to valueOffset +
-    /// 12 and beyond.
+    /// The base gets the record length the caller passes in offset.
     /// </summary>
-    protected internal OffsetRecord(int type, byte[] data, int valueOffset, int offset) : base(type, data, valueOffset, valueOffset + 8)
+    protected internal OffsetRecord(int type, byte[] data, int valueOffset, int offset) : base(type, data, valueOffset, offset)
     {
         this.OffsetX = BinaryRecord.ReadInt(data, valueOffset);
         this.OffsetY = BinaryRecord.ReadInt(data, valueOffset + 4);
-        // This triple starts at valueOffset + 4, the same bytes OffsetY is read from, so the two
-        // overlap.
-        this.StartPoint = BinaryRecord.ReadTriple(data, valueOffset + 4);
-        this.EndPoint = BinaryRecord.ReadTriple(data, valueOffset + 12);
-        // The flags share their start offset with EndPoint, so they read the same bytes.
-        this.flags = BinaryRecord.ReadInt(data, valueOffset + 12);
+        // Each triple is 12 bytes: StartPoint right after OffsetY, EndPoint right after StartPoint.
+        this.StartPoint = BinaryRecord.ReadTriple(data, valueOffset + 8);
+        this.EndPoint = BinaryRecord.ReadTriple(data, valueOffset + 20);
+        // The flags follow EndPoint, which is 12 bytes long.
+        this.flags = BinaryRecord.ReadInt(data, valueOffset + 32);
     }
 
     public int OffsetX;
