@@ -25,7 +25,7 @@ internal sealed partial class OffsetTable
             ? input.emrf()
             : input.emrd();
         entrySize = ((entryFormat & 0x30) >> 4) + 1;
-        if (count < 0 || count > int.MaxValue)
+        if (count <= 0 || count > int.MaxValue)
             return null;
         List<OffsetTable.OffsetEntry> readEntries = new List<OffsetTable.OffsetEntry>();
         for (index = 0; index < count; index++)
