@@ -37,6 +37,10 @@ internal static class OleContainerBuilder
 
     private static readonly object mappedCacheLock = new object();
 
+    private static volatile bool primaryCacheReady;
+
+    private static volatile bool mappedCacheReady;
+
     /// <summary>
     /// Создает OLE контейнер бинарных данных, где данные и расширение берутся из параметров.
     /// </summary>
@@ -616,7 +620,7 @@ internal static class OleContainerBuilder
     {
         // Built once, on the first call. The second null check inside the lock stops a thread that
         // was waiting from building it again. Add throws on a duplicate key.
-        if (primaryCache == null)
+        if (!primaryCacheReady)
         {
             lock (primaryCacheLock)
             {
@@ -627,6 +631,7 @@ internal static class OleContainerBuilder
                     AddPrimaryResource(StringTable.cgza(1247208837), StringTable.cgza(1247306488));
                     AddPrimaryResource(StringTable.cgza(1247306447), StringTable.cgza(1247306428));
                     AddPrimaryResource(StringTable.cgza(1247306373), StringTable.cgza(1247306344));
+                    primaryCacheReady = true;
                 }
             }
         }
@@ -638,7 +643,7 @@ internal static class OleContainerBuilder
     /// <returns>Таблица соответствий ключа и бинарного ресурса.</returns>
     internal static StringKeyedDictionary<byte[]> GetMappedCache()
     {
-        if (mappedCache == null)
+        if (!mappedCacheReady)
         {
             lock (mappedCacheLock)
             {
@@ -650,6 +655,8 @@ internal static class OleContainerBuilder
                         // The resource name is made by formatting the key into a pattern.
                         AddMappedResource(clsid, string.Format(StringTable.cgza(1247306295), clsid));
                     }
+
+                    mappedCacheReady = true;
                 }
             }
         }
