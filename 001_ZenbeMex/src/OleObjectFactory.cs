@@ -50,6 +50,10 @@ internal static class OleObjectFactory
 
     private static readonly object typeResourcesLock = new object();
 
+    private static volatile bool defaultResourcesReady;
+
+    private static volatile bool typeResourcesReady;
+
     internal static JO CreateFromData(string progId, byte[] data)
     {
         string classId = I3a.q(progId);
@@ -317,7 +321,7 @@ internal static class OleObjectFactory
             string extension = System.IO.Path.GetExtension(path);
             info = I3a.n(extension);
         }
-        using System.IO.Stream stream = System.IO.File.Open(path, System.IO.FileMode.Open);
+        using System.IO.Stream stream = System.IO.File.Open(path, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
         return LoadStorage(stream, info.a, path, isForLocalsFile);
     }
 
@@ -524,7 +528,7 @@ internal static class OleObjectFactory
     /// </summary>
     internal static Jf<byte[]> GetDefaultResources()
     {
-        if (defaultResources == null)
+        if (!defaultResourcesReady)
         {
             lock (defaultResourcesLock)
             {
@@ -535,6 +539,7 @@ internal static class OleObjectFactory
                     AddDefaultResource(iEb.i(-613125635), iEb.i(-612573456));
                     AddDefaultResource(iEb.i(-612573501), iEb.i(-612573644));
                     AddDefaultResource(iEb.i(-612573571), iEb.i(-612573600));
+                    defaultResourcesReady = true;
                 }
             }
         }
@@ -547,7 +552,7 @@ internal static class OleObjectFactory
     /// </summary>
     internal static Jf<byte[]> GetTypeResources()
     {
-        if (typeResources == null)
+        if (!typeResourcesReady)
         {
             lock (typeResourcesLock)
             {
@@ -558,6 +563,7 @@ internal static class OleObjectFactory
                     {
                         AddTypeResource(key, string.Format(iEb.i(-612573781), key));
                     }
+                    typeResourcesReady = true;
                 }
             }
         }
