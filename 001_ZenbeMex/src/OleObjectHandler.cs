@@ -282,7 +282,7 @@ internal sealed class OleObjectHandler : FieldHandlerBase2, IListFormatHost
 
     private void FinishResult()
     {
-        if ((this.GetCurrentWord().GetKind() == NodeKind4.ObjectResult) && (this.GetOleFormat().GetLinkType() == OleLinkType.Embedded) && this.ownsShape)
+        if ((this.GetCurrentWord().GetKind() == NodeKind4.ObjectResult) && (this.GetOleFormat().GetLinkType() == OleLinkType.Embedded) && this.ownsShape && (this.GetBuilder().GetCurrentNode() is ShapeBase))
         {
             this.GetBuilder().ExitNode();
         }
