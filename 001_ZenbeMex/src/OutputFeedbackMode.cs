@@ -31,8 +31,9 @@ internal sealed class OutputFeedbackMode : IReadableCursor, IHashSource
             byte[] iv = wrapper.ToArray();
             if (iv.Length < initialVector.Length)
             {
-                // An IV shorter than the register is right-aligned; the leading bytes keep their
-                // previous values.
+                // An IV shorter than the register is right-aligned; the leading bytes are set to
+                // zero.
+                Array.Clear(initialVector, 0, initialVector.Length - iv.Length);
                 Array.Copy(iv, 0, initialVector, initialVector.Length - iv.Length, iv.Length);
             }
             else
