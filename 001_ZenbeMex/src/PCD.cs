@@ -128,6 +128,7 @@ internal sealed class PCD : lCD
                 if (unsetCount != 0)
                 {
                     value = attributes.GCpiFv().GCpiFt(attributeName);
+                    found = false;
                     for (int i = allowedValues.Length - 1; i >= 0; i--)
                     {
                         if (value.ToUpper().Equals(allowedValues[i].ToUpper()))
