@@ -346,7 +346,7 @@ internal sealed class TextLayoutContext : LayoutContext6
     {
         Region3 e = new RectRegion(d);
         e = e.Visit(this.GetDocumentLayout().GetPath());
-        this.GetRegionPath().Apply(e, PathOperation.XOr);
+        this.GetRegionPath().Apply(e, PathOperation.Exclude);
     }
     
     internal void CombineClip(Brush4 residual, PathOperation d)
