@@ -88,8 +88,8 @@ internal sealed class PackageSource
     private void SetData(byte[] signature)
     {
         this.mData = ByteArrayHelper.achy(signature);
-        // Wraps the caller's array as passed, not the copy.
-        this.mWrappedData = CollectionPair.WrapObject(signature);
+        // Wraps the stored copy, not the caller's array.
+        this.mWrappedData = CollectionPair.WrapObject(this.mData);
     }
 
     public byte[] GetData()
