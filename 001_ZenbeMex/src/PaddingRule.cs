@@ -13,7 +13,8 @@ internal sealed class PaddingRule : CommandBase2
 		}
 		// The stack is popped a number of times computed from its current count and 8, regardless
 		// of whether padding ran.
-		for (int i = 0; i < MathUtil.efpg(stack.bacm(), 8); i++)
+		var popCount = MathUtil.efpg(stack.bacm(), 8);
+		for (int i = 0; i < popCount; i++)
 		{
 			stack.bact();
 		}
