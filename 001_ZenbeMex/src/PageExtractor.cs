@@ -267,7 +267,7 @@ internal sealed class PageExtractor : INodeReplacer
         }
         if (clone.figc())
         {
-            int startNumber = pageNumberOffset + rangeStart;
+            int startNumber = pageNumberOffset + Math.Max(rangeStart, layoutCollector.GetStartPageIndex(source));
             if (extractOptions.UpdatePageStartingNumber)
             {
                 clone.fifw().ehnb(true);
@@ -865,6 +865,7 @@ internal sealed class PageExtractor : INodeReplacer
             note = null;
             endnote = (Footnote)node;
             noteRelation = this.GetRelation(endnote);
+            bool counted = false;
             foreach (Paragraph paragraph in endnote.Paragraphs)
             {
                 paragraphRelation = this.GetRelation(paragraph);
@@ -873,9 +874,10 @@ internal sealed class PageExtractor : INodeReplacer
                 // continues. For example, two skipped notes give a start number of 3.
                 if (noteRelation != PageRelation.Outside || paragraphRelation == PageRelation.Outside)
                 {
-                    if (note == null)
+                    if (note == null && !counted)
                     {
                         startNumber++;
+                        counted = true;
                     }
                     continue;
                 }
