@@ -59,7 +59,7 @@ internal sealed class PageFeatureExtractor
         bitmapBounds = borderLayout.GetBounds();
         // The covered area is collected over the inflated bounds but divided by the uninflated
         // area, so it can exceed 1. The final clamp caps it.
-        weightVector1[num] = item2 / (single * (float)Math.Ceiling(bitmapBounds.Width));
+        weightVector1[num] = item2 > 0f ? item2 / (single * (float)Math.Ceiling(bitmapBounds.Width)) : 0f;
         weightVector[i++] = bucketAbsoluteBlackAndWhiteness(tuple.Item1) / 256f;
         weightVector[i++] = bucketBlackAndWhiteColorDifference(tuple.Item1) / 64f;
         weightVector[i++] = borderLayout.GetFillItems().GetBlackAndWhiteness();
