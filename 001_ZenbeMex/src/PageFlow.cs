@@ -120,6 +120,7 @@ internal sealed class PageFlow
 
 			float scale1 = mAvailableSize.Width / bounds.Width;
 			scale = Math.Max(scale, scale1);
+			computedBounds = RectangleF.Union(computedBounds, mPages[i + 1].czgx());
 		}
 		return Scale() * scale;
 	}
