@@ -184,7 +184,7 @@ internal sealed class PageImageProcessor : OperationBase2
 			{
 				return;
 			}
-			transform = evpu().cfgh().dptz();
+			transform = evpu().cfgh().dptz().Clone();
 			float[] elements = item.dnhg();
 			if (elements != null)
 			{
@@ -217,7 +217,7 @@ internal sealed class PageImageProcessor : OperationBase2
 				{
 					AddFloatingObject(floating, flipMatrix);
 				}
-				else if (node is Resource resource && strokeOpacity != 0)
+				else if (node is Resource resource && fillOpacity != 0)
 				{
 					AddResource(resource);
 				}
