@@ -48,7 +48,6 @@ internal sealed class PageIndexWriter : DocumentWriterBase {
         // level is the depth of the innermost open node, and 0 means no node is open.
         int level = 0;
         string reference;
-        int number = 1;
         foreach (RecordEntry entry in entries) {
             reference = entry.Reference != null ? entry.Reference : defaultReference;
             // Renaming applies to the default reference as well.
@@ -59,7 +58,7 @@ internal sealed class PageIndexWriter : DocumentWriterBase {
             // Fills skipped depths with open provider nodes, so going from depth 0 to an entry at
             // depth 3 adds two providers before it.
             for (i = level + 1; i < entry.Index; i++) {
-                WriteNode(number, "provider", target);
+                WriteNode(i, "provider", target);
             }
 
             // Closes every open node at the entry's depth or deeper, so going from depth 3 to an
@@ -69,8 +68,7 @@ internal sealed class PageIndexWriter : DocumentWriterBase {
             }
 
             string text = entry.Text != null ? entry.Text : System.IO.Path.GetFileNameWithoutExtension(reference);
-            WriteNode(number, text, target);
-            number++;
+            WriteNode(entry.Index, text, target);
             level = entry.Index;
         }
 
