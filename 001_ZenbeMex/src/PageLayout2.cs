@@ -426,7 +426,7 @@ internal sealed partial class PageLayout2
         this.FillGroup(group, mItems, mergeTextRuns);
         // The transform is set only when there is a rotation or the clip does not start at the
         // origin; otherwise the group is left without one.
-        if (num != 0 || clipBounds.Value.Location != default(PointF))
+        if (rotation != 0 || clipBounds.Value.Location != default(PointF))
         {
             group.SetPrimaryColor(new TransformMatrix(1, 0, 0, 1, 0, 0));
             // The rotation is prepended about the origin, so every translation appended afterwards
