@@ -40,7 +40,7 @@ internal sealed class PageNode : CellItem, IPropertyHolder {
                 column.GetMarker().cbqv(this);
             }
 
-            if (column.GetMarker().cbqw() == null) {
+            if (column.GetMarker().cbqw() == null || column.GetMarker().cbqz()?.Group() == column) {
                 column.GetMarker().cbqx(this);
             }
         }
