@@ -10,6 +10,9 @@ internal static class PageSaver
 	internal static SaveOutputParameters SavePages(IPageSavingCallback callback, SaveContext context, ISaveOptionsResolver saver)
 	{
 		SaveOutputParameters result = null;
+		PageSet originalPageSet = ((FixedPageSaveOptions)context.saveOptions).PageSet;
+		try
+		{
 		// Each page in the selected set is saved as a separate document limited to that one page.
 		foreach (int pageIndex in ((FixedPageSaveOptions)context.saveOptions).PageSet.GetPageRange().GetPageIndices(context.SourceDocument.PageCount))
 		{
@@ -31,9 +34,16 @@ internal static class PageSaver
 				StreamWrapper2 wrapper = args.GetPageStream();
 				Stream stream = wrapper.GetStream();
 				pageContext.outputStream = stream;
-				result = saver.SaveHtml(pageContext);
-				// The stream is closed only if the wrapper owns it; a caller's stream stays open.
-				wrapper.CloseIfOwned();
+				try
+				{
+					result = saver.SaveHtml(pageContext);
+				}
+				finally
+				{
+					// The stream is closed only if the wrapper owns it; a caller's stream stays
+					// open.
+					wrapper.CloseIfOwned();
+				}
 			}
 			else
 			{
@@ -45,6 +55,11 @@ internal static class PageSaver
 					result = saver.SaveHtml(pageContext);
 				}
 			}
+		}
+		}
+		finally
+		{
+			((FixedPageSaveOptions)context.saveOptions).PageSet = originalPageSet;
 		}
 
 		return result;
