@@ -114,7 +114,7 @@ internal sealed class PageSetup2 : PropertyCollection, IRevisionAccessor
         {
             return;
         }
-        while (GetSectionCount() > GetSections().GetCount() && GetSections().GetCount() > 0)
+        while (GetSections().GetCount() > GetSectionCount() && GetSectionCount() > 0)
         {
             GetSections().RemoveColumnAt(GetSections().GetCount() - 1);
             Warn(callback, StringTable.GetString(1247366290));
