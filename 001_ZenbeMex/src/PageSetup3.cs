@@ -302,13 +302,12 @@ internal sealed class PageSetup3 : StructuralHashBase
 	}
 
 	/// <summary>
-	/// Counts the array, not the stored count. It throws NullReferenceException when no spacings
-	/// were set.
+	/// Counts the array, not the stored count. It returns 0 when no spacings were set.
 	/// </summary>
 	[ZenbeMex.XAttr.MemberMarker]
 	internal int GetColumnSpacingCount()
 	{
-		return this.GetColumnSpacings().Length;
+		return this.GetColumnSpacings()?.Length ?? 0;
 	}
 
 	internal bool GetSuppressEndnotes()
