@@ -10,7 +10,7 @@ internal sealed class PageSetupSettings
 	/// Defaults are portrait with headers shown. Margins, gutter and every other flag start at zero
 	/// or off.
 	/// </summary>
-	private Orientation orientation = Orientation.Portrait;
+	private Orientation orientation = (Orientation)System.Enum.Parse(typeof(Orientation), "Portrait");
 
 	private int marginLeft;
 
