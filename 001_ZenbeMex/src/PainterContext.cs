@@ -510,7 +510,7 @@ internal sealed class ShapeBuilder
         shape.Transform(GetRenderContext().GetState().GetTransformStack().GetMatrix());
         LayoutNode2 node = GetRenderContext().GetPainter().Layout(shape, GetRenderContext().GetState().GetMode(), layer);
         if (node != null)
-            GetRenderContext().GetGroupStack().Remove(node);
+            GetRenderContext().GetGroupStack().Replace(node);
     }
 
     private StrokeStyle GetFillForMode()
@@ -806,14 +806,17 @@ internal static class PlaceholderImageFactory
         Bitmap2 image = new Bitmap2(width, height);
         using (GraphicsScope scope = new GraphicsScope(image))
         {
-            Pen pen = new Pen(LineColor, LineWidth);
-            Graphics graphics = scope.GetGraphics();
-            Rectangle bounds = new Rectangle(0, 0, width, height);
-            graphics.FillRectangle(new SolidBrush(BackgroundColor), bounds);
-            graphics.DrawRectangle(pen, bounds);
-            graphics.DrawLine(pen, 0, 0, width, height);
-            graphics.DrawLine(pen, 0, height, width, 0);
-            return image;
+            using (Pen pen = new Pen(LineColor, LineWidth))
+            using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(BackgroundColor))
+            {
+                Graphics graphics = scope.GetGraphics();
+                Rectangle bounds = new Rectangle(0, 0, width, height);
+                graphics.FillRectangle(brush, bounds);
+                graphics.DrawRectangle(pen, bounds);
+                graphics.DrawLine(pen, 0, 0, width, height);
+                graphics.DrawLine(pen, 0, height, width, 0);
+                return image;
+            }
         }
     }
 }
