@@ -234,7 +234,7 @@ internal sealed partial class Paragraph2 : ShapeGroup2, IFormattable
 	{
 		foreach (RunSequence run in runs)
 		{
-			this.AddChild(run);
+			this.AddRun(run);
 		}
 	}
 
@@ -296,8 +296,14 @@ internal sealed partial class Paragraph2 : ShapeGroup2, IFormattable
 				this.AddShape(image);
 			}
 		}
-		this.GetFloatingImages().AddRange(other.GetFloatingImages());
-		this.mMarkers.AddRange(other.mMarkers);
+		foreach (FloatingImage floating in other.GetFloatingImages())
+		{
+			this.AddFloatingImage(floating);
+		}
+		foreach (ShapeClipNode marker in other.mMarkers)
+		{
+			this.AddMarker(marker);
+		}
 	}
 
 	/// <summary>
@@ -331,7 +337,8 @@ internal sealed partial class Paragraph2 : ShapeGroup2, IFormattable
 	{
 		// Example: content width 130, bounds width 10 and spacing 10 give 12, which exceeds 11, so
 		// the group is narrow. A content width of 120 gives exactly 11, which is not narrow.
-		return (this.ContentBounds().Width - this.Bounds().Width) / this.GetFirstLineSpacing() > Paragraph2.NarrowRatio;
+		float spacing = this.GetFirstLineSpacing();
+		return spacing != 0f && (this.ContentBounds().Width - this.Bounds().Width) / spacing > Paragraph2.NarrowRatio;
 	}
 
 	/// <summary>
