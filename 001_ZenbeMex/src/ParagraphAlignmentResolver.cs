@@ -30,8 +30,8 @@ internal sealed class ParagraphAlignmentResolver
 					System.Drawing.RectangleF frameBounds = evaluator.GetContentBounds(frame);
 					// Obstacles narrow the usable edges. Right-to-left lines swap which side of
 					// the obstacle counts.
-					float start = (frame.GetLeadingObstacle().IsEmpty ? paragraph.GetStartEdge(false) : System.Math.Max(leadingLimit, paragraph.GetStartEdge(false)));
-					float end = (frame.GetTrailingObstacle().IsEmpty ? paragraph.GetEndEdge(true) : System.Math.Min(trailingLimit, paragraph.GetEndEdge(true)));
+					float start = (frame.GetLeadingObstacle().IsEmpty ? paragraph.GetStartEdge(false) : (frame.IsRightToLeft() ? System.Math.Min(leadingLimit, paragraph.GetStartEdge(false)) : System.Math.Max(leadingLimit, paragraph.GetStartEdge(false))));
+					float end = (frame.GetTrailingObstacle().IsEmpty ? paragraph.GetEndEdge(true) : (frame.IsRightToLeft() ? System.Math.Max(trailingLimit, paragraph.GetEndEdge(true)) : System.Math.Min(trailingLimit, paragraph.GetEndEdge(true))));
 					// The first line's start is not tested, so an indented first line still counts
 					// as aligned.
 					if (index > 0)
