@@ -194,9 +194,9 @@ internal sealed class ParagraphBox : CellClone
 				line.RemoveItem(line.FirstItem(), true);
 		}
 
-		// Spans left without a line after the clear are given new lines, starting from the last
+		// Spans left without a line after the clear are given new lines, starting from the first
 		// span.
-		for (LayoutEntity span = GetLastSpan(); span != null && span.GetLine() == null; span = span.GetNext())
+		for (LayoutEntity span = GetFirstSpan(); span != null && span.GetLine() == null; span = span.GetPrev())
 			CreateLayoutItem(span).AppendItem(span);
 	}
 
@@ -270,11 +270,11 @@ internal sealed class ParagraphBox : CellClone
 
 	internal ParagraphBox GetNextParagraph()
 	{
-		// Expects a first span; a null first span throws here.
-		if (GetFirstSpan().GetNext() == null)
+		// Expects a last span; a null last span throws here.
+		if (GetLastSpan().GetPrev() == null)
 			return null;
 
-		return GetFirstSpan().GetNext().GetBlockOwner();
+		return GetLastSpan().GetPrev().GetBlockOwner();
 	}
 
 	internal int GetCachedLeftOffset()
@@ -339,8 +339,8 @@ internal sealed class ParagraphBox : CellClone
 
 		// The pair is ordered so the second paragraph is always the one checked for a leading
 		// paragraph break.
-		ParagraphBox first = withPrevious ? this : (ParagraphBox)other;
-		ParagraphBox second = withPrevious ? (ParagraphBox)other : this;
+		ParagraphBox first = withPrevious ? (ParagraphBox)other : this;
+		ParagraphBox second = withPrevious ? this : (ParagraphBox)other;
 		// A paragraph that starts with a paragraph break never joins a border group.
 		if (StartsWithParagraphBreak(second))
 			return false;
