@@ -48,8 +48,8 @@ internal sealed class ParagraphConverter {
 		// to decide whether to force left alignment on page-relative frames.
 		horizontalPositionIsDefault = true;
 		// Frame height starts from the default for id 1430 and is converted here; if the
-		// properties carry 1430, TryApplyFrameProperty overwrites it with the raw, unconverted
-		// height.
+		// properties carry 1430, TryApplyFrameProperty overwrites it with that height, also
+		// converted.
 		HeightSpec height = (HeightSpec)ParagraphFormatData2.GetDefaultValue(1430);
 		frameHeight = UnitConverter.dpqw(height.dgvs());
 		frameHeightRule = height.dgvr();
@@ -407,8 +407,8 @@ internal sealed class ParagraphConverter {
 		case 1430:
 		{
 			HeightSpec height = (HeightSpec)value;
-			// Stored without conversion, unlike the default height set in ConvertParagraph.
-			frameHeight = height.dgvs();
+			// Converted like the default height set in ConvertParagraph.
+			frameHeight = UnitConverter.dpqw(height.dgvs());
 			frameHeightRule = height.dgvr();
 			break;
 		}
