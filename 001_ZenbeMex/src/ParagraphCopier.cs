@@ -31,7 +31,7 @@ internal sealed partial class ParagraphCopier
         }
         else
         {
-            mNormalCopy.GetRunFormat().CopyTo(mNormalCopy.GetRunFormat(), true);
+            model.GetSourceStyles().GetDefaultRunFormat().CopyTo(mNormalCopy.GetRunFormat(), !mDocumentModel.GetOptions().UseDestinationStyles());
             model.GetSourceStyles().GetDefaultRunFormat().CopyTo(mNormalParagraphCopy.GetRunFormat(), !mDocumentModel.GetOptions().UseDestinationStyles());
             model.GetSourceStyles().GetDefaultParagraphFormat().CopyTo(mNormalParagraphCopy.GetParagraphFormat(), false);
 
@@ -295,7 +295,7 @@ internal sealed partial class ParagraphCopier
             int istd = (int)paragraph.GetAttr(1000, RevisionsView.Final);
             if (IsTocRelatedStyle(istd))
             {
-                Style targetStyle = mDocumentModel.GetStyles().GetByIstd(istd, false);
+                Style targetStyle = mDocumentModel.GetStyles().GetByIstd(GetTargetStyleIstd(paragraph), false);
                 if (targetStyle != null)
                     baseFormat = targetStyle.GetExpandedRunFormat(group);
             }
