@@ -110,7 +110,11 @@ internal sealed class ParagraphFieldProcessor : ParagraphVisitor
             }
             else if (key == StringTable.Get(1247653174))
             {
-                para.SetTextIndent(ContentFormatter.ParseInt(reader.GetValue()));
+                int textIndent = ContentFormatter.ParseInt(reader.GetValue());
+                if (textIndent != int.MinValue)
+                {
+                    para.SetTextIndent(textIndent);
+                }
             }
             else if (key == StringTable.Get(1247653139))
             {
