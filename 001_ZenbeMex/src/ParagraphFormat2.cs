@@ -788,6 +788,8 @@ internal sealed class ParagraphFormat2 : StructuralHashBase
 		obj.SetListLevelNumber(source.GetListLevelNumber());
 		obj.SetListId(source.GetListId());
 		obj.SetOutlineLevel(source.GetOutlineLevel());
+		obj.SetBaselineAlignment(source.GetBaselineAlignment());
+		obj.SetFrame(source.GetFrame());
 		// Copies every bit, including those that have no Default flag.
 		obj.flags = source.flags;
 		obj.SetTabStops(source.GetTabStops());
