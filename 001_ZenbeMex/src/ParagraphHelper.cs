@@ -111,7 +111,7 @@ internal sealed class ParagraphHelper
 		contentWriter.eycp("fo:margin-right", writer.FormatTwips(format.cgir()));
 		if (format.cgiu() && format.cgit() != 0)
 		{
-			contentWriter.eycp("style:justify-single-word", writer.FormatTwips(format.cgit()));
+			contentWriter.eycp("fo:text-indent", writer.FormatTwips(format.cgit()));
 		}
 		if (format.cgix())
 		{
