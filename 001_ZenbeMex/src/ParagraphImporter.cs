@@ -43,7 +43,7 @@ internal static partial class ParagraphImporter
             // A new multi-level list with a level override starting at 1 is created only for
             // non-bullet levels outside notes when restart is pending, so numbered items restart
             // while bullets continue.
-            if (!usesSharedList && !context.eofp() && listContext.GetRestartNumbering() && list.ListLevels[level].NumberStyle != NumberStyle.Bullet)
+            if (!usesSharedList && !context.eofp() && listContext.GetRestartNumbering() && level != -1 && list.ListLevels[level].NumberStyle != NumberStyle.Bullet)
             {
                 list = context.eoey().Lists.fgdl(ListTemplateKind.MultiLevel);
                 list.fgcz(listContext.GetCurrentList().fgcv());
@@ -59,7 +59,7 @@ internal static partial class ParagraphImporter
             }
             format.SetListId(list.ListId);
             format.SetListLevelNumber(level);
-            listContext.SetRestartNumbering(true);
+            listContext.SetRestartNumbering(false);
             paragraph.fhfb().bfvw(830);
             // Level indents are added only for the first item at that level, so later items do not
             // accumulate indent.
