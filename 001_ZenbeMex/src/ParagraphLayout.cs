@@ -280,7 +280,7 @@ internal class ParagraphLayout : LayoutNode3
         {
             left = GetCurrentEntity().bdbl().dngk() + GetCurrentEntity().Parent().LeftMargin;
         }
-        return UnitConverter4.doru(left) - GetTopBorder().fcqf();
+        return UnitConverter4.doru(left) - GetLeftBorder().fcqf();
     }
 
     private float GetTop()
@@ -467,6 +467,10 @@ internal class ParagraphLayout : LayoutNode3
                 ContainerNode4 container = GetContainer().azwp() as ContainerNode4;
                 if (container != null && container.dnfy().bdce())
                 {
+                    if (entity == GetLastEntity())
+                    {
+                        break;
+                    }
                     continue;
                 }
             }
