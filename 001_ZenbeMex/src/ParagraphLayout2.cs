@@ -425,8 +425,10 @@ internal sealed partial class ParagraphLayout2
                     // again.
                     case 12803:
                         width = 0f;
+                        stretch = 0f;
                         pendingItems.Clear();
                         breakWidth = 0f;
+                        breakStretch = 0f;
                         breakItems.eidz();
                         firstNodeInitiated = false;
                         break;
