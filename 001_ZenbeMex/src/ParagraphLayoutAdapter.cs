@@ -102,6 +102,7 @@ internal sealed partial class ParagraphLayoutAdapter : IEnumerable<ItemSource>
         public void Reset()
         {
             mCurrent = null;
+            mLastEntity = null;
         }
 
         public void Dispose()
