@@ -338,12 +338,12 @@ internal sealed partial class ParagraphLayoutBuilder : TextFrameLayout
     }
 
     /// <summary>
-    /// A new language container opens only when the language tag changes; an empty tag sends parts
-    /// back to the paragraph itself.
+    /// A new language container opens when the language tag changes or parts currently go to the
+    /// paragraph itself; an empty tag sends parts back to the paragraph itself.
     /// </summary>
     private void StartPart(RunFormatting run)
     {
-        if (this.lastRun == null || !string.Equals(this.lastRun.GetLanguageTag(), run.GetLanguageTag(), StringComparison.OrdinalIgnoreCase))
+        if (this.lastRun == null || this.currentContainer == this.currentParagraph || !string.Equals(this.lastRun.GetLanguageTag(), run.GetLanguageTag(), StringComparison.OrdinalIgnoreCase))
         {
             if (string.IsNullOrEmpty(run.GetLanguageTag()))
             {
