@@ -63,8 +63,8 @@ internal sealed class ParagraphLayoutBuilder3
 
             List<ShapeNode2> lines = textLayoutEngine.ckva ( paragraphRuns[runIndex] );
 
-            // Union with Empty includes the origin: (0,0,0,0) joined with (10,10,5,5) gives
-            // (0,0,15,15).
+            // The first line's bounds replace Empty instead of joining it, so the origin is not
+            // drawn into the bounds.
             var paragraphRect = RectangleF.Empty;
             foreach (ShapeNode2 line in lines)
             {
@@ -95,7 +95,7 @@ internal sealed class ParagraphLayoutBuilder3
         var rect = runRenderer.dtwu ( objects );
         // Undoes the baseline offset, so bounds stay in unshifted coordinates.
         rect = new RectangleF ( rect.X, rect.Y - shift, rect.Width, rect.Height );
-        paragraphRect = RectangleF.Union ( paragraphRect, rect );
+        paragraphRect = paragraphRect == RectangleF.Empty ? rect : RectangleF.Union ( paragraphRect, rect );
 
         return paragraphRect;
     }
