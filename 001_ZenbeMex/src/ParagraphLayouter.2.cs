@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-internal sealed class ParagraphLayouter
+internal sealed partial class ParagraphLayouter
 {
 	private int availableHeight;
 	private LayoutColumn currentCell;
