@@ -29,6 +29,7 @@ internal sealed partial class ParagraphLayouter2
         // Fields keep their values from the previous line, so they must be cleared before every
         // build.
         this.Reset();
+        pendingRestart = null;
 
         CacheKey2[] items = this.BuildLine(secondPass, false);
         CacheKey2 item;
@@ -1145,6 +1146,11 @@ internal sealed partial class ParagraphLayouter2
                         LayoutNode11 after = ElementCursor.LeafAfter(current.Parent(), root);
                         if (after.GetKind() == ContentKind2.LineEnd)
                         {
+                            if (!probe.MovePrevious())
+                            {
+                                break;
+                            }
+
                             continue;
                         }
 
