@@ -306,15 +306,17 @@ internal sealed partial class ParagraphMerger : IRenderTarget
             return false;
         }
 
-        // With both spacings present but neither rule present, the values are not compared; this
-        // also keeps the rule casts below from reading absent keys.
-        if (!dr && !er)
-        {
-            return true;
-        }
-
         float y = (float)d[PropertyKey.LineSpacing];
         float x = (float)e[PropertyKey.LineSpacing];
+
+        // With both spacings present but no rule on either side, only the values are compared; a
+        // rule on one side only never matches. This also keeps the rule casts below from reading
+        // absent keys.
+        if (!dr || !er)
+        {
+            return !dr && !er && FloatComparer.AreClose(y, x, 0.5);
+        }
+
         ZenbeMex.LineSpacingRule firstLineSpacingRule = (ZenbeMex.LineSpacingRule)d[PropertyKey.LineSpacingRule];
         ZenbeMex.LineSpacingRule lastLineSpacingRule = (ZenbeMex.LineSpacingRule)e[PropertyKey.LineSpacingRule];
 
