@@ -123,7 +123,8 @@ internal sealed class ParagraphSectionState : LayoutEntity
 
 	internal override LayoutEntity Clone()
 	{
-		ParagraphSectionState verticalTextAlignment = new ParagraphSectionState(this.EntityKind, this.GetParagraph());
+		int entityKind = this.EntityKind;
+		ParagraphSectionState verticalTextAlignment = new ParagraphSectionState(entityKind == 10784 ? this.kind : entityKind, this.GetParagraph());
 		verticalTextAlignment.SetFormat(this.GetFormat());
 		verticalTextAlignment.style = this.style;
 		verticalTextAlignment.markProps = this.markProps;
