@@ -95,7 +95,7 @@ internal sealed class ParagraphSpacingVisitor : DocumentVisitor, IFontApplier
 
     internal static double GetSpaceBefore(Paragraph paragraph)
     {
-        Paragraph sibling = paragraph.NextSibling as Paragraph;
+        Paragraph sibling = paragraph.PreviousSibling as Paragraph;
         // The space is reduced by the sibling's space after and clamped at zero; for example 12
         // and 8 give 4, while 12 and 20 give 0.
         double space = paragraph.ParagraphFormat.SpaceBefore;
@@ -116,7 +116,7 @@ internal sealed class ParagraphSpacingVisitor : DocumentVisitor, IFontApplier
 
     internal static double GetSpaceAfter(Paragraph paragraph)
     {
-        Paragraph sibling = paragraph.PreviousSibling as Paragraph;
+        Paragraph sibling = paragraph.NextSibling as Paragraph;
         // Space after is not reduced by the sibling; that sibling only drives the same-style
         // check.
         double space = paragraph.ParagraphFormat.SpaceAfter;
