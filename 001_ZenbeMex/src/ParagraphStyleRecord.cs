@@ -33,7 +33,7 @@ internal sealed class ParagraphStyleRecord : IBinarySerializable
                                             SprmCode.CFSmallCaps,    SprmCode.CFCaps,          SprmCode.CFVanish,        SprmCode.Noop,           SprmCode.CKul,           SprmCode.Noop,           SprmCode.Noop,           SprmCode.Noop,           SprmCode.CIco,           SprmCode.Noop,
                                             SprmCode.CHpsInc,        SprmCode.Noop,            SprmCode.CHpsPosAdj,      SprmCode.Noop,           SprmCode.CIss,           SprmCode.Noop,           SprmCode.Noop,           SprmCode.Noop,           SprmCode.Noop,           SprmCode.Noop,
                                             SprmCode.Noop,           SprmCode.Noop,            SprmCode.Noop,            SprmCode.Noop,           SprmCode.Noop,           SprmCode.CFDStrike,      SprmCode.CFImprint,      SprmCode.CFSpec,         SprmCode.CFObj,          SprmCode.PicBrcl,
-                                            SprmCode.POutLvl,        SprmCode.Noop,            SprmCode.Noop,            SprmCode.Noop,           SprmCode.Noop,           SprmCode.Noop,           SprmCode.Noop
+                                            SprmCode.POutLvl,        SprmCode.Noop,            SprmCode.Noop,            SprmCode.Noop,           SprmCode.Noop,           SprmCode.Noop,           SprmCode.Noop,           SprmCode.Noop
                                             };
 
     /// <summary>
@@ -66,7 +66,7 @@ internal sealed class ParagraphStyleRecord : IBinarySerializable
         // list.
         if ((country & 0x1) == 0)
         {
-            // Bits 1 to 7 index StandardOpcodes; the table has 127 entries, so index 127 throws.
+            // Bits 1 to 7 index StandardOpcodes, which has an entry for each of the 128 indexes.
             var index = (country & 0xfe) >> 1;
             var opc = StandardOpcodes[index];
             var low = (byte)opc;
