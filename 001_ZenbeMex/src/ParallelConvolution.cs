@@ -87,8 +87,8 @@ internal sealed partial class ParallelConvolution : ExpressionCalculator<float>,
         for (partition = 0; partition < this.partitionCount; partition++)
         {
             tile = this.tileGrids[partition].GetTile(column, row);
-            // End bounds are inclusive; with 10 kernels and 3 partitions, ranges are 0-2, 3-5, 6-8
-            // and kernel 9 is never computed.
+            // End bounds are inclusive; with 10 kernels and 3 partitions, ranges are 0-2, 3-5, 6-9
+            // and the last partition takes the remainder.
             for (kernel = this.partitionStarts[partition]; kernel <= this.partitionEnds[partition]; kernel++)
             {
                 sum = 0;
@@ -128,7 +128,7 @@ internal sealed partial class ParallelConvolution : ExpressionCalculator<float>,
         {
             // Division happens before multiplication, so the per-partition size is floored first.
             this.partitionStarts[partition] = this.kernelCount / this.partitionCount * partition;
-            this.partitionEnds[partition] = this.kernelCount / this.partitionCount * (partition + 1) - 1;
+            this.partitionEnds[partition] = partition == this.partitionCount - 1 ? this.kernelCount - 1 : this.kernelCount / this.partitionCount * (partition + 1) - 1;
         }
     }
 
