@@ -77,6 +77,7 @@ internal sealed class PartWriter {
 
             writer.WriteLinkedStreams(linker);
             writer.WriteSummaryStreams(false );
+            writer.CopyTrailingStreams();
             store.WriteTo(output);
         }
     }
