@@ -66,8 +66,8 @@ internal abstract class PathBuilder3
         points.Add(new System.Drawing.PointF(rect.Right, rect.Top));
         points.Add(new System.Drawing.PointF(rect.Right, rect.Bottom));
         points.Add(new System.Drawing.PointF(rect.Left, rect.Bottom));
-        // Passing false keeps the four corners as an open contour with no repeated start point.
-        this.AddPath(points, false);
+        // Passing true closes the four corners into a contour with no repeated start point.
+        this.AddPath(points, true);
     }
 
     internal void AddPath(PointList2 points, bool closed)
