@@ -45,6 +45,7 @@ internal sealed class PathBuilder3 : DrawableShape
 	/// </summary>
 	public void Apply(Region3 region, PathOperation operation)
 	{
+		Region3 previous = mCurrent;
 		EnsureCurrent(operation);
 		switch (operation)
 		{
@@ -68,7 +69,10 @@ internal sealed class PathBuilder3 : DrawableShape
 		// Combining can add points, so the region is capped at 15000 points, checked after the
 		// combination.
 		if (mCurrent.GetPointCount() > 15000)
+		{
+			mCurrent = previous;
 			throw new InvalidOperationException(StringTable.GetString(1247095783));
+		}
 
 		ClearCache();
 		NotifyListeners();
@@ -100,7 +104,7 @@ internal sealed class PathBuilder3 : DrawableShape
 		if (mCombined == null || mCurrent == null)
 			mCombined = mCurrent;
 		else
-			mCombined.Union(mCurrent);
+			mCombined = mCombined.Union(mCurrent);
 
 		// The next Apply starts again from EnsureCurrent.
 		mCurrent = null;
