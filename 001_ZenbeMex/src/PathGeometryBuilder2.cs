@@ -138,11 +138,11 @@ internal sealed class PathGeometryBuilder2
 				ReadPoints();
 			}
 		}
-		// If the last segment is not a line, a move segment is put first so the path has a start
-		// point.
-		if (this.currentSegment.dzcm() != PathCommand.LineTo)
+		// If the last segment is not a close, a no-fill segment, which takes no point, is put
+		// first so the open path is not filled.
+		if (this.currentSegment.dzcm() != PathCommand.Close)
 		{
-			this.segments.Insert(0, new PathSegment3(PathCommand.MoveTo, 1));
+			this.segments.Insert(0, new PathSegment3(PathCommand.NoFill, 1));
 		}
 		CoordinatePair[] pointArray = new CoordinatePair[points.Count];
 		for (int i = 0; i < points.Count; i++)
@@ -175,9 +175,9 @@ internal sealed class PathGeometryBuilder2
 	}
 	private void ReadPoints()
 	{
-		// Numbers that come before any command, or after a new-path command, are skipped one token
-		// at a time.
-		if (currentCommand != PathCommand.bInvalidCommand && currentCommand != PathCommand.bNewPath)
+		// Numbers that come before any command, or after a new-path command or a command that
+		// takes no points, are skipped one token at a time.
+		if (currentCommand != PathCommand.bInvalidCommand && currentCommand != PathCommand.bNewPath && currentSegment.dzco() != 0)
 		{
 			segments.Add(currentSegment);
 			int iCountPoint = currentSegment.dzco();
