@@ -99,8 +99,9 @@ internal sealed partial class PathSegments : IEnumerable<PathSegment>
 		/// </summary>
 		public void Reset()
 		{
-			// finished is not reset, so after the last node has been processed, Reset does not
-			// allow a new pass.
+			// All walk state is cleared, so a new pass starts again from first.
+			finished = false;
+			currentIndex = 0;
 			current = null;
 			pending = null;
 			node = null;
