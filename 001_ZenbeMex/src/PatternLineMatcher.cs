@@ -21,7 +21,7 @@ internal sealed class PatternLineMatcher : TokenMatcherBase
     {
       if (this._endPattern.IsMatch(input.efdd()) || input.efdf())
       {
-        // The counter grows once per closed block. Only this branch clears the block state.
+        // The counter grows once per closed block. This branch clears the block state on close.
         int num = this.dujb();
         this.dujb(num + 1);
         this._insideBlock = false;
@@ -35,6 +35,7 @@ internal sealed class PatternLineMatcher : TokenMatcherBase
       {
         int num = this.dujb();
         this.dujb(num + 1);
+        this._insideBlock = false;
         return true;
       }
     }
