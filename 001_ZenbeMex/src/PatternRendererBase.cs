@@ -39,8 +39,9 @@ internal abstract class PatternRendererBase : NodeVisitor2, IAccessChecker
     internal GroupShape4 Render(GroupShape4 root, bool isolated)
     {
         Isolated = isolated;
-        // Each Render call starts a fresh stage and result, so one renderer can be reused.
+        // Each Render starts a fresh stage, transform and result, so one renderer can be reused.
         Pipeline = CreateStage();
+        Transform = new AffineMatrix();
         Result = new GroupShape4(null);
         root.Accept(this);
         return Result;
