@@ -35,7 +35,7 @@ internal sealed class PatternRuleParser : CellPattern
                 // a preceding row selection turns scope into 3.
                 case 'c':
                     selectedColumns = CellPattern.ParseSelection(token, base.columnCount);
-                    if (scope == 2) scope = 3; else scope = 1;
+                    if (scope == 2 || scope == 3) scope = 3; else scope = 1;
                     continue;
                 case 'd':
                 case 'e':
