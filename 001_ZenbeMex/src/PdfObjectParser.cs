@@ -591,14 +591,18 @@ internal sealed partial class PdfObjectParser
             throw new InvalidOperationException(string.Format(StringTable2.Lookup(-2077025109), this.GetState()));
         }
 
-        // Two hex digits form one char; whitespace inside the string is not skipped.
+        // Two hex digits form one char; whitespace inside the string is skipped.
         var ch = (char)this.GetSource().etxc();
         var sb = new StringBuilder();
         var sbHex = new StringBuilder();
         var highBits = true;
         while (ch != '>')
         {
-            if (highBits)
+            if (char.IsWhiteSpace(ch))
+            {
+                // Whitespace between digits carries no value.
+            }
+            else if (highBits)
             {
                 sbHex.Append(ch);
                 highBits = false;
