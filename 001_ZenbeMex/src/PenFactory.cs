@@ -84,8 +84,9 @@ internal sealed class PenFactory
 			return pattern;
 		}
 
-		// The result is sized as the length minus two per gap, with a minimum of one.
-		result = new float[System.Math.Max(pattern.Length - gapCount * 2, 1)];
+		// The result is sized as the length minus one per gap, with a minimum of one, and
+		// trimmed to the kept entries afterwards.
+		result = new float[System.Math.Max(pattern.Length - gapCount, 1)];
 		index = 0;
 		afterGap = false;
 		foreach (float length in pattern)
@@ -109,6 +110,7 @@ internal sealed class PenFactory
 			}
 		}
 
+		System.Array.Resize(ref result, System.Math.Max(index, 1));
 		return result;
 	}
 
