@@ -52,9 +52,14 @@ internal abstract class NodeRangeVisitor
 
     internal static bool IsInSameContainer(Node start, Node end, ElementKind kind)
     {
-        // Any relation other than RowRange gives true. For a row range, the result is whether the
-        // end node's cell sits in the boundary row chosen for this kind.
-        if (ClassifyRelation(start, end, kind, false) != RelationKind.RowRange)
+        // None gives false; any other relation than RowRange gives true. For a row range, the
+        // result is whether the end node's cell sits in the boundary row chosen for this kind.
+        RelationKind relation = ClassifyRelation(start, end, kind, false);
+        if (relation == RelationKind.None)
+        {
+            return false;
+        }
+        if (relation != RelationKind.RowRange)
         {
             return true;
         }
