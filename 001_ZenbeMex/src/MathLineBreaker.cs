@@ -250,8 +250,7 @@ internal sealed class MathLineBreaker {
 
         bool lastIsAligned = LayoutAdjuster.IsAligned(accumulator.GetLastAlignment());
         int lastIndex = currentRow.GetChildren().Count - 1;
-        // lastIndex > 0 means a row with a single child never counts as ending in an alignment.
-        bool rowEndsAligned = lastIndex > 0 && LayoutAdjuster.IsAligned(currentRow.GetChildren()[lastIndex]);
+        bool rowEndsAligned = lastIndex >= 0 && LayoutAdjuster.IsAligned(currentRow.GetChildren()[lastIndex]);
 
         var needsNewRow = lastIsAligned && rowEndsAligned && target.GetLastRow().GetChildren().Count > 0;
         if (needsNewRow) {
