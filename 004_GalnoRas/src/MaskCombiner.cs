@@ -64,12 +64,12 @@ internal static class MaskCombiner
 				}
 				break;
 			case BlendMode2.SourceErase:
-				// Clears every source bit that is set in the target, alpha included, e.g. 0xFF &
-				// ~0x0F = 0xF0.
+				// Clears every source colour bit that is set in the target, e.g. 0xFF & ~0x0F =
+				// 0xF0; alpha is ORed as in the other modes.
 				red = (byte)(sourceRed & ~targetRed);
 				green = (byte)(sourceGreen & ~targetGreen);
 				blue = (byte)(sourceBlue & ~targetBlue);
-				alpha = (byte)(sourceAlpha & ~targetAlpha);
+				alpha = (byte)(sourceAlpha | targetAlpha);
 				break;
 			case BlendMode2.SourcePaint:
 				// Opaque black over a transparent target keeps the target, which is transparent
