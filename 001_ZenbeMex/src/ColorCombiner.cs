@@ -106,11 +106,11 @@ internal static partial class ColorCombiner
 	}
 
 	/// <summary>
-	/// Clears from first every bit set in second. For example, 0xFF &amp; ~0x0F keeps 0xF0.
+	/// Clears from first every colour bit set in second. For example, 0xFF &amp; ~0x0F keeps 0xF0.
 	/// </summary>
 	private static Color3 SourceErase(Color3 first, Color3 second)
 	{
-		return new Color3(first.Alpha() & ~second.Alpha(), first.Red() & ~second.Red(), first.Green() & ~second.Green(), first.Blue() & ~second.Blue());
+		return new Color3(first.Alpha() | second.Alpha(), first.Red() & ~second.Red(), first.Green() & ~second.Green(), first.Blue() & ~second.Blue());
 	}
 
 	/// <summary>
