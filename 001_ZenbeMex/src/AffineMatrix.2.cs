@@ -38,7 +38,7 @@ internal struct AffineMatrix : IEquatable<AffineMatrix>
     /// a <see cref="AffineMatrix"/> instance that is an identity matrix (1s on the main diagonal, 0s elsewhere).
     /// </summary>
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    public static readonly AffineMatrix Identity = new AffineMatrix(Vector33.evhw, Vector33.evhw);
+    public static readonly AffineMatrix Identity = new AffineMatrix(1f, 0f, 0f, 0f, 1f, 0f);
 
     public Vector2 GetColumnX()
     {
