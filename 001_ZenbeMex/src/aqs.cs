@@ -874,6 +874,7 @@ internal sealed class MergeFieldFinder : DocumentVisitor
 			if (flag2)
 			{
 				this.fieldStart = fieldStart;
+				this.fieldSeparator = null;
 			}
 			result = VisitorAction.Continue;
 		}
