@@ -63,7 +63,7 @@ internal struct Matrix4x3 : IEquatable<Matrix4x3>
     /// </summary>
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     public static readonly Matrix4x3 Identity = new Matrix4x3(
-        Vector33.Zero, Vector33.Zero, Vector33.Zero, Vector33.Zero
+        new Vector33(1.0f, 0.0f, 0.0f), new Vector33(0.0f, 1.0f, 0.0f), new Vector33(0.0f, 0.0f, 1.0f), Vector33.Zero
     );
 
     /// <summary>
@@ -735,19 +735,18 @@ internal struct Matrix4x3 : IEquatable<Matrix4x3>
             rm43 = r.Row3.Z;
         }
 
-        // The translation of r is added to every row, not only to the last row. Changing this
-        // changes the results of every call made through operator *.
-        res.Row0.X = lm11 * rm11 + lm12 * rm21 + lm13 * rm31 + rm41;
-        res.Row0.Y = lm11 * rm12 + lm12 * rm22 + lm13 * rm32 + rm42;
-        res.Row0.Z = lm11 * rm13 + lm12 * rm23 + lm13 * rm33 + rm43;
+        // The translation of r is added only to the last row, not to the linear rows.
+        res.Row0.X = lm11 * rm11 + lm12 * rm21 + lm13 * rm31;
+        res.Row0.Y = lm11 * rm12 + lm12 * rm22 + lm13 * rm32;
+        res.Row0.Z = lm11 * rm13 + lm12 * rm23 + lm13 * rm33;
 
-        res.Row1.X = lm21 * rm11 + lm22 * rm21 + lm23 * rm31 + rm41;
-        res.Row1.Y = lm21 * rm12 + lm22 * rm22 + lm23 * rm32 + rm42;
-        res.Row1.Z = lm21 * rm13 + lm22 * rm23 + lm23 * rm33 + rm43;
+        res.Row1.X = lm21 * rm11 + lm22 * rm21 + lm23 * rm31;
+        res.Row1.Y = lm21 * rm12 + lm22 * rm22 + lm23 * rm32;
+        res.Row1.Z = lm21 * rm13 + lm22 * rm23 + lm23 * rm33;
 
-        res.Row2.X = lm31 * rm11 + lm32 * rm21 + lm33 * rm31 + rm41;
-        res.Row2.Y = lm31 * rm12 + lm32 * rm22 + lm33 * rm32 + rm42;
-        res.Row2.Z = lm31 * rm13 + lm32 * rm23 + lm33 * rm33 + rm43;
+        res.Row2.X = lm31 * rm11 + lm32 * rm21 + lm33 * rm31;
+        res.Row2.Y = lm31 * rm12 + lm32 * rm22 + lm33 * rm32;
+        res.Row2.Z = lm31 * rm13 + lm32 * rm23 + lm33 * rm33;
 
         // Row3 of l is carried through r's linear part, then offset by r's translation, so l is
         // applied first and r second.
