@@ -738,7 +738,7 @@ internal sealed class MathMlImporter
         // The walk starts one node before U+2061, so exactly one preceding child becomes the
         // function name. U+2061 itself is not copied. Example: children [a, sin, U+2061, x] with
         // index 2 give name "sin" and argument "x".
-        for (int i = index - 1; i < mathObject.GetChildNodes(NodeType.Any, false).Count; i++)
+        for (int i = System.Math.Max(index - 1, 0); i < mathObject.GetChildNodes(NodeType.Any, false).Count; i++)
         {
             Node node = mathObject.GetChildNodes(NodeType.Any, false)[i];
             string text = node.GetText();
@@ -776,7 +776,7 @@ internal sealed class MathMlImporter
     {
         // Removes the same range that CreateFunction copied, from index - 1 to the end. In the
         // example above this leaves [a], and the function is then appended after it.
-        for (int i = mathObject.GetChildNodes(NodeType.Any, false).Count - 1; i >= index - 1; i--)
+        for (int i = mathObject.GetChildNodes(NodeType.Any, false).Count - 1; i >= System.Math.Max(index - 1, 0); i--)
         {
             mathObject.GetChildNodes(NodeType.Any, false).RemoveAt(i);
         }
