@@ -677,7 +677,7 @@ internal sealed class MathMlImporter
         // Starts one node before the marker, so the node just before the marker becomes the
         // function name. Nodes after the marker become the argument, and the marker itself is
         // dropped.
-        for (int index = applicationIndex - 1; index < math.GetChildNodes(ZenbeMex.NodeType.Any, false).Count; ++index)
+        for (int index = System.Math.Max(applicationIndex - 1, 0); index < math.GetChildNodes(ZenbeMex.NodeType.Any, false).Count; ++index)
         {
             ZenbeMex.Node node = math.GetChildNodes(ZenbeMex.NodeType.Any, false)[index];
             string text = node.GetText();
@@ -710,7 +710,7 @@ internal sealed class MathMlImporter
         // Removes, from the end backward, the same range BuildFunction copied, from one before the
         // marker to the end, so indices stay valid while removing. The function node built from
         // copies is then appended in their place.
-        for (int index = math.GetChildNodes(ZenbeMex.NodeType.Any, false).Count - 1; index >= applicationIndex - 1; --index)
+        for (int index = math.GetChildNodes(ZenbeMex.NodeType.Any, false).Count - 1; index >= System.Math.Max(applicationIndex - 1, 0); --index)
         math.GetChildNodes(ZenbeMex.NodeType.Any, false).RemoveAt(index);
     }
 
