@@ -73,8 +73,6 @@ internal sealed class NodeRangeRemover : RangeVisitorBase
         CompositeNode endParent = end.ParentNode;
         CompositeNode startGrandparent = startParent.ParentNode;
         CompositeNode endGrandparent = endParent.ParentNode;
-        CompositeNode startOuter = startGrandparent.ParentNode;
-        CompositeNode endOuter = endGrandparent.ParentNode;
 
         // Passing false leaves the siblings between the parents for the grandparent-level cleanup
         // below.
@@ -89,7 +87,7 @@ internal sealed class NodeRangeRemover : RangeVisitorBase
         }
 
         CellAccess.MergeNodes(startGrandparent, endGrandparent);
-        RemoveSiblings(startOuter, endOuter.PreviousSibling);
+        RemoveSiblings(startGrandparent, endGrandparent.PreviousSibling);
     }
 
     protected override void VisitNodeRange(Node start, Node end)
