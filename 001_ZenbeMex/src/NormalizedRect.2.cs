@@ -36,8 +36,7 @@ internal sealed class NormalizedRect
     }
 
     /// <summary>
-    /// Equality is tolerant, while the hash uses exact float bits, so two rects that compare equal
-    /// can hash differently.
+    /// Equality is tolerant, so the hash is one constant for all rects to stay consistent with it.
     /// </summary>
     public override bool Equals(object obj)
     {
@@ -58,7 +57,7 @@ internal sealed class NormalizedRect
 
     public override int GetHashCode()
     {
-        return ((GetLeft().GetHashCode() * 397 ^ GetTop().GetHashCode()) * 397 ^ GetRight().GetHashCode()) * 397 ^ GetBottom().GetHashCode();
+        return 0;
     }
 
     protected bool EqualsWithTolerance(NormalizedRect other)
