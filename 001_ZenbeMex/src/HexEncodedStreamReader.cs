@@ -33,15 +33,21 @@ internal sealed class HexEncodedStreamReader : BinaryStreamSource
         {
             digits.Length = 0;
             // A pair cut short by end of stream or '>' yields one digit, parsed alone ("A" gives
-            // 10). Any non-hex character, including whitespace, makes byte.Parse throw
+            // 10). Whitespace is skipped; any other non-hex character makes byte.Parse throw
             // FormatException.
             for (int i = 0; i <= 1; i++)
             {
                 int ch = reader.cdvw();
-                if (ch != -1 && ch != 62)
+                if (ch == -1 || ch == 62)
                 {
-                    digits.Append((char)ch);
+                    break;
                 }
+                if (char.IsWhiteSpace((char)ch))
+                {
+                    i--;
+                    continue;
+                }
+                digits.Append((char)ch);
             }
             string text = digits.ToString();
             if (text != string.Empty)
