@@ -1217,7 +1217,7 @@ internal static class NumberFormatter
 		bool flag = useGrouping;
 		if (flag)
 		{
-			int remainder = integerDigits % 3;
+			int remainder = integerDigits > 3 && integerDigits % 3 == 0 ? 3 : integerDigits % 3;
 			bool flag2 = integerDigits <= 3;
 			if (flag2)
 			{
