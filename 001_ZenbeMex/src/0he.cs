@@ -578,8 +578,9 @@ internal static class NumberWords
 
         if (units != 0)
         {
-            // A connector word is added for exact hundred-one through hundred-nine, such as 105.
-            if (hundreds == 1 && tens == 0)
+            // A connector word is added when the tens digit is 0 under a nonzero hundreds digit,
+            // such as 105 or 205.
+            if (hundreds != 0 && tens == 0)
             {
                 words.Add(StringTable2.Lookup(-2076948595));
             }
