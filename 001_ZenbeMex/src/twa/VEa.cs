@@ -459,7 +459,14 @@ namespace twa
                 var name = fileAccess.z();
                 if (name == iEb.i(-613410788))
                 {
-                    flag = this.ReadChoice(docLevel, reader);
+                    if (!flag)
+                    {
+                        flag = this.ReadChoice(docLevel, reader);
+                    }
+                    else
+                    {
+                        fileAccess.Lua1RIg();
+                    }
                 }
                 else if (name == iEb.i(-613410805))
                 {
