@@ -27,8 +27,8 @@ internal sealed class ObjectJsonWriter
 
         Type objType = obj.GetType();
 
-        // Any generic type is treated as a collection and written as an array.
-        if (objType.IsGenericType)
+        // Any enumerable generic type is treated as a collection and written as an array.
+        if (objType.IsGenericType && obj is System.Collections.IEnumerable)
         {
             StringBuilder collStrBuilder = new StringBuilder("[");
 
@@ -58,7 +58,7 @@ internal sealed class ObjectJsonWriter
             PropertyInfo prop = props[i];
             object value = prop.GetValue(obj, null);
 
-            strBuilder.AppendFormat(@"""{0}"":""{1}""", prop.Name, ProcessValue(value));
+            strBuilder.AppendFormat(@"""{0}"":{1}", prop.Name, ProcessValue(value));
 
             // The comma goes only between properties, so there is never a trailing comma.
             if (i < props.Length - 1)
@@ -80,14 +80,14 @@ internal sealed class ObjectJsonWriter
         if (item == null)
             return "null";
 
-        if (item is string)
+        if (item is string || item is Enum)
             return "\"" + EscapeValue(item.ToString()) + "\"";
 
         // Boolean.ToString gives "True" or "False", and lowering it gives true or false.
         if (item is bool)
             return item.ToString().ToLower();
 
-        if (item is int || item is long || item is float || item is double)
+        if (item is int || item is long || item is float || item is double || item is decimal || item is short || item is byte)
             return Convert.ToString(item, System.Globalization.CultureInfo.InvariantCulture);
 
         // Written with six fractional second digits.
