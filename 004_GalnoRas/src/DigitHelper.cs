@@ -43,7 +43,7 @@ internal static class DigitHelper
             {
                 return 18;
             }
-            return 20;
+            return 19;
         }
         if ((value < 10L))
         {
