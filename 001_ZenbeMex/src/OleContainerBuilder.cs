@@ -356,7 +356,7 @@ internal static class OleContainerBuilder
         }
 
         // The file is opened read-only and closed once CreateFromSource returns.
-        using (Stream file = File.Open(path, FileMode.Open, FileAccess.Read))
+        using (Stream file = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
         {
             return CreateFromSource(file, formatSerializer.bspe, path, hasPresentation);
         }
