@@ -67,6 +67,8 @@ internal static class OleEmbedding
 	private static readonly DateTime FixedTimestamp = new DateTime(2013, 5, 3, 12, 23, 0);
 	private static readonly object sharedResourcesLock = new object();
 	private static readonly object keyedResourcesLock = new object();
+	private static volatile bool sharedResourcesReady;
+	private static volatile bool keyedResourcesReady;
 
 	internal static StorageDirectory OpenFromBytes(string name, byte[] data)
 	{
@@ -322,7 +324,7 @@ internal static class OleEmbedding
 		}
 		// The file stays open only while the storage copies its bytes. Every branch of
 		// CreateFromStream copies or parses the stream before returning.
-		using (FileStream stream = File.Open(path, FileMode.Open))
+		using (FileStream stream = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 		{
 			return CreateFromStream(stream, entry.Name, path, isIcon);
 		}
@@ -546,12 +548,12 @@ internal static class OleEmbedding
 	}
 
 	/// <summary>
-	/// Double-checked locking: the null check outside the lock avoids locking once the table
-	/// exists. The one inside the lock stops two threads from both filling it.
+	/// Double-checked locking: the ready check outside the lock avoids locking once the table
+	/// is filled. The null check inside the lock stops two threads from both filling it.
 	/// </summary>
 	internal static LookupTable2<byte[]> GetSharedResources()
 	{
-		if (sharedResources == null)
+		if (!sharedResourcesReady)
 		{
 			lock (sharedResourcesLock)
 			{
@@ -562,6 +564,7 @@ internal static class OleEmbedding
 					AddSharedResource(StringTable2.Lookup(-2076939930), StringTable2.Lookup(-2076620606));
 					AddSharedResource(StringTable2.Lookup(-2076620015), StringTable2.Lookup(-2076620026));
 					AddSharedResource(StringTable2.Lookup(-2076619953), StringTable2.Lookup(-2076619918));
+					sharedResourcesReady = true;
 				}
 			}
 		}
@@ -574,7 +577,7 @@ internal static class OleEmbedding
 	/// </summary>
 	internal static LookupTable2<byte[]> GetKeyedResources()
 	{
-		if (keyedResources == null)
+		if (!keyedResourcesReady)
 		{
 			lock (keyedResourcesLock)
 			{
@@ -585,6 +588,7 @@ internal static class OleEmbedding
 					{
 						AddKeyedResource(key, string.Format(StringTable2.Lookup(-2076619847), key));
 					}
+					keyedResourcesReady = true;
 				}
 			}
 		}
