@@ -275,7 +275,7 @@ internal sealed partial class OdtDocumentWriter
 		{
 			WriteListLevelLabelAlignment(listLevel);
 		}
-		if (this.attributeEncoder.ebsh((IItemStore)null, listLevel.fgnw()) && (!listLevel.fgnq()))
+		if (this.attributeEncoder.ebsh((IItemStore)null, listLevel.fgnw()))
 		{
 			this.attributeEncoder.ebsg(false);
 		}
