@@ -6,6 +6,9 @@ internal static class nCb
     internal static SaveOutputParameters d(IPageSavingCallback callback, CCF context, uUZ writer)
     {
         SaveOutputParameters result = null;
+        PageSet originalPageSet = ((FixedPageSaveOptions)context.t).PageSet;
+        try
+        {
         // Saves each selected page on its own, with options limited to that one page. When pages
         // were saved, the result is that of the last page; when the page set is empty, it is null.
         foreach (int page in ((FixedPageSaveOptions)context.t).PageSet.v().BCbiFc(context.d.PageCount))
@@ -32,8 +35,14 @@ internal static class nCb
                 ICb streamHolder = args.B();
                 Stream pageStream = streamHolder.c();
                 pageSaveOptions.v = pageStream;
-                result = writer.uUZiFd(pageSaveOptions);
-                streamHolder.t();
+                try
+                {
+                    result = writer.uUZiFd(pageSaveOptions);
+                }
+                finally
+                {
+                    streamHolder.t();
+                }
             }
             else
             {
@@ -49,6 +58,11 @@ internal static class nCb
                     if (fileStream != null) fileStream.Dispose();
                 }
             }
+        }
+        }
+        finally
+        {
+            ((FixedPageSaveOptions)context.t).PageSet = originalPageSet;
         }
 
         return result;
