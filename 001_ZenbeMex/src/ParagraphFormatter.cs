@@ -117,9 +117,10 @@ internal sealed class ParagraphFormatter : LayoutNode11
 
 	internal override LayoutNode11 Clone()
 	{
-		// Reads the StyleCode property, so a pending rewrite is applied first and a computed 10784
-		// becomes stored in the clone. format and extraFormat are shared by reference.
-		var result = new ParagraphFormatter(StyleCode, GetParagraph());
+		// Reads the StyleCode property, so a pending rewrite is applied first; a computed 10784 is
+		// not stored, so the clone re-evaluates it. format and extraFormat are shared by reference.
+		int code = StyleCode;
+		var result = new ParagraphFormatter(code == 10784 ? styleCode : code, GetParagraph());
 		result.SetSectionFormat(GetSectionFormat());
 		result.format = format;
 		result.extraFormat = extraFormat;
