@@ -62,7 +62,7 @@ internal sealed class PageRangeParser : CellGrid2
 			if (c == 'c')
 			{
 				columnMask = CellGrid2.ParseSelection(token, columns);
-				if (target == 2)
+				if (target == 2 || target == 3)
 				{
 					target = 3;
 					continue;
