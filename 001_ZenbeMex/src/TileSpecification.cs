@@ -172,7 +172,7 @@ internal sealed class TileSpecification : CellGrid2
             else
             {
                 active2 = CellGrid2.ParseSelection(text, this.columns);
-                if (mode == 2)
+                if (mode == 2 || mode == 3)
                 {
                     mode = 3;
                 }
