@@ -45,7 +45,7 @@ internal sealed class ValueGrid : CellGrid2
             }
             if (charAt == 'c') {
                 rowsRow = CellGrid2.ParseSelection(idx, columns);
-                if (state == 2) {
+                if (state == 2 || state == 3) {
                     state = 3;
                     continue;
                 }
