@@ -661,8 +661,9 @@ internal sealed class PenFactory {
     }
     /// <summary>
     /// Drops non-positive entries and adds the next positive entry onto the one before the zero
-    /// run. For example, {3, 0, 2, 1} has one zero, so the result size is max(4 - 2, 1) = 2: 3 is
-    /// stored, 2 merges into it to give 5, and 1 is appended, giving {5, 1}.
+    /// run. For example, {3, 0, 2, 1} has one zero, so the result size is max(4 - 1, 1) = 3: 3 is
+    /// stored, 2 merges into it to give 5, 1 is appended, and trimming to the kept entries gives
+    /// {5, 1}.
     /// </summary>
     private static float[] CompactDashPattern(float[] dashPattern) {
         if (dashPattern == null || dashPattern.Length == 0) {
@@ -672,7 +673,7 @@ internal sealed class PenFactory {
         if (zeroCount == 0) {
             return dashPattern;
         }
-        float[] compactDashPattern = new float[System.Math.Max(dashPattern.Length - zeroCount * 2, 1)];
+        float[] compactDashPattern = new float[System.Math.Max(dashPattern.Length - zeroCount, 1)];
         int index1 = 0;
         bool inZeroSet = false;
         foreach (float item in dashPattern) {
@@ -687,6 +688,7 @@ internal sealed class PenFactory {
             }
             inZeroSet = true;
         }
+        System.Array.Resize(ref compactDashPattern, System.Math.Max(index1, 1));
         return compactDashPattern;
     }
     /// <summary>
