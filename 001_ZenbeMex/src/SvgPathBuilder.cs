@@ -222,7 +222,7 @@ internal sealed class SvgPathBuilder
 
 	private void ReadCommandArguments()
 	{
-		if (currentKind != (ColorIndex2)(-1) && currentKind != (ColorIndex2)163)
+		if (currentKind != (ColorIndex2)(-1) && currentKind != (ColorIndex2)163 && currentSegment.GetTotalLength() != 0)
 		{
 			// Each argument group after one command adds the segment again. "L 1 2 3 4" therefore
 			// yields two line segments.
@@ -234,8 +234,8 @@ internal sealed class SvgPathBuilder
 		}
 		else
 		{
-			// With no usable command, a stray token is skipped one at a time so the loop still
-			// ends.
+			// With no usable command, or one that takes no points, a stray token is skipped one
+			// at a time so the loop still ends.
 			tokenIndex++;
 		}
 	}
