@@ -58,7 +58,7 @@ internal sealed class CellRangeParser : GridBase
                     break;
                 case 'c':
                     rowFlags = ParseFlags(token, RowLimit);
-                    if (mode == 2)
+                    if (mode == 2 || mode == 3)
                         mode = 3;
                     else
                         mode = 1;
