@@ -117,7 +117,7 @@ internal sealed class GridLayoutLoader : GridBase
             case 'C':
             case 'c':
                 compSpec = GridBase.ParseIndices(word, ComponentCount);
-                if (specKind == 2) {
+                if (specKind == 2 || specKind == 3) {
                     specKind = 3;
                 } else {
                     specKind = 1;
