@@ -63,7 +63,7 @@ internal sealed class MaskParser : CellPattern
             if (first == 'c')
             {
                 columnFlags = CellPattern.ParseFlags(token, columnCount);
-                if (mode == 2)
+                if (mode == 2 || mode == 3)
                 {
                     mode = 3;
                     continue;
