@@ -31,7 +31,7 @@ internal sealed class NotationGrid : GridBase {
 			switch (token[0]) {
 			case 'c':
 				columnMask = ParseIndexList(token, columnCount);
-				if (mode == 2) {
+				if (mode == 2 || mode == 3) {
 					mode = 3;
 				} else {
 					mode = 1;
