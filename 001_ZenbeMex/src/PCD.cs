@@ -36,7 +36,7 @@ internal sealed class PCD : lCD
                 {
                     case 'c':
                         rowFlags = lCD.y(token, c);
-                        if (state == 2)
+                        if (state == 2 || state == 3)
                         {
                             state = 3;
                         }
