@@ -42,7 +42,7 @@ internal sealed class SampleTable : GridBase {
                 componentSpec = GridBase.ParseIndices(word, ComponentCount);
                 // Likewise, a component selector after a tile selector gives mode 3; on its own it
                 // gives per-component mode (1).
-                if (currentType == 2) {
+                if (currentType == 2 || currentType == 3) {
                     currentType = 3;
                     continue;
                 }
