@@ -37,7 +37,7 @@ sealed class pCp : lCD
             {
             case 'c':
                 secondFlags = lCD.y(token, this.c);
-                if (mode == 2)
+                if (mode == 2 || mode == 3)
                 {
                     mode = 3;
                 }
