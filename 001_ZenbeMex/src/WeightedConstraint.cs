@@ -28,7 +28,7 @@ internal sealed class WeightedConstraint : CellPattern {
                     break;
                 case 'c':
                     edgesArray = eikq(token, eiki);
-                    if (step == 2) step = 3;
+                    if (step == 2 || step == 3) step = 3;
                     else step = 1;
                     break;
                 default:
