@@ -31,7 +31,7 @@ internal sealed class xCD : lCD {
                     colMask = y(token, this.c);
                     // A column mask after a row mask (or vice versa) narrows the next value to the
                     // cells where both masks are set.
-                    if (settingLevel == 2) {
+                    if (settingLevel == 2 || settingLevel == 3) {
                         settingLevel = 3;
                         continue;
                     } else {
