@@ -35,7 +35,7 @@ internal sealed class SpecStringParser : GridBase
             else if (prefix == 'c')
             {
                 columns = ParseIndexFlags(token, ColumnLimit);
-                state = state == 2 ? (byte)3 : (byte)1;
+                state = state == 2 || state == 3 ? (byte)3 : (byte)1;
             }
             else
             {
