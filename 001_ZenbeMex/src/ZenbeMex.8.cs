@@ -581,7 +581,7 @@ internal sealed class CellSelectionParser : CellPattern
             {
                 case 'c':
                     columnMask = CellPattern.eikq(token, this.eiki);
-                    if (state == (byte) 2)
+                    if (state == (byte) 2 || state == (byte) 3)
                     {
                         state = (byte) 3;
                         continue;
