@@ -32,7 +32,7 @@ namespace ZenbeMex
                         rowFlags = lCD.y(item, this.c);
                         // The 'c' selector fills rowFlags, and combining with a pending column
                         // selector moves to mode 3, so a thickness applies only where both match.
-                        mode = mode == 2 ? (byte)3 : (byte)1;
+                        mode = mode == 2 || mode == 3 ? (byte)3 : (byte)1;
                         break;
 
                     case 't':
