@@ -151,7 +151,7 @@ internal class ShapeDrawer : ShapeSource<DrawingGroup, Shape>
 			context = context.zyo();
 			this.ssv(context);
 			int i;
-			// Labels are placed at the resolved absolute vertex coords, not at the raw input points. The
+			// Labels are placed at the resolved absolute coords, not at the raw input points. The
 			// values are scaled by zoom times unit into layer space.
 			for (i = 0; i < points.Length; i += 2)
 			{
