@@ -68,8 +68,8 @@ namespace ZenviNor.FileFormats.Cgm.Export
         }
 
         /// <summary>
-        /// Lengths below 255 take one byte; longer ones get the 255 marker followed by 16-bit words
-        /// of at most 32767.
+        /// Lengths below 255 take one byte; longer ones get the 255 marker followed by one 16-bit
+        /// word of at most 32767, with bit 15 set when more partitions follow.
         /// </summary>
         private void WriteLongIntOrInt(int num)
         {
