@@ -226,26 +226,14 @@ internal sealed class BoundsCalculator : BoundsCalculatorBase
         // The summed normal is scaled down so its Manhattan norm stays near 2^29; for a norm of
         // 1,610,612,736 the divisor is 3 and each component is divided by 3.
         long limit = 536870912L;
-        if (mode == BoundsMode.Fast)
+        // Fast and Precise mode both compare the full long norm.
+        long norm = NumericHelpers.ManhattanNorm(sum);
+        if (norm > limit)
         {
-            // Fast mode compares the full long norm, as Precise mode does.
-            long norm = NumericHelpers.ManhattanNorm(sum);
-            if (norm > limit)
-            {
-                // Integer division keeps the divisor at least 1, since it is computed only when
-                // the norm exceeds the limit.
-                long divisor = norm / limit;
-                sum = NumericHelpers.DivideVector(sum, divisor);
-            }
-        }
-        else
-        {
-            long norm = NumericHelpers.ManhattanNorm(sum);
-            if (norm > limit)
-            {
-                long divisor = norm / limit;
-                sum = NumericHelpers.DivideVector(sum, divisor);
-            }
+            // Integer division keeps the divisor at least 1, since it is computed only when
+            // the norm exceeds the limit.
+            long divisor = norm / limit;
+            sum = NumericHelpers.DivideVector(sum, divisor);
         }
         // Components are narrowed to int after scaling, which keeps each within range because no
         // component's magnitude exceeds the norm.
