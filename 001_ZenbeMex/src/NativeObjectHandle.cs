@@ -130,17 +130,16 @@ internal sealed partial class NativeObjectHandle : BenchmarkSuiteBase
 
         IntPtr instance = NativeApi.cgrc(classHandle, ObjcSelectors.SelectorRelease);
         instance = NativeApi.cgrc(instance, ObjcSelectors.RegisterSelector(StringTable2.Lookup(-2076550378)), table, host);
+        // The table reference is released once the initializer has run, whether or not it took it,
+        // and the local is cleared so it cannot be used again.
+        NativeApi.cgre(table, ObjcSelectors.SelectorCopy);
+        table = IntPtr.Zero;
         // A failed native initializer gives zero here, and creation stops with ImportException.
         if (instance == IntPtr.Zero)
         {
-            NativeApi.cgre(table, ObjcSelectors.SelectorCopy);
             throw new ImportException(string.Format(StringTable2.Lookup(-2076550357), code));
         }
 
-        // The table reference is released once the instance has it, and the local is cleared so it
-        // cannot be used again.
-        NativeApi.cgre(table, ObjcSelectors.SelectorCopy);
-        table = IntPtr.Zero;
         NativeApi.cgrd(instance, ObjcSelectors.RegisterSelector(StringTable2.Lookup(-2076550335)), target.bkmd());
         NativeApi.cgrd(target.bkmd(), ObjcSelectors.RegisterSelector(StringTable2.Lookup(-2076550286)), true);
         axoy = new ConnectionKey(instance);
