@@ -175,7 +175,7 @@ namespace ZenviNor.FileFormats.Cad.Dwg
                         }
                     }
 
-                    SetOpCode(compareBytes.Count + countAddFindByte, offsetCount, 0);
+                    SetOpCode(compareBytes.Count + countAddFindByte, offsetCount);
 
                     for (int i = currentPosition; i < currentPosition + countEmptyBytes; i++)
                     {
@@ -300,7 +300,7 @@ namespace ZenviNor.FileFormats.Cad.Dwg
             return foundBytes;
         }
 
-        private void SetOpCode(int countByte, int offset, int literalCount)
+        private void SetOpCode(int countByte, int offset)
         {
             // Offsets above 254 use 0x20, then one zero byte per 255 of offset, then the length
             // minus one spread over two bytes.
@@ -320,11 +320,10 @@ namespace ZenviNor.FileFormats.Cad.Dwg
             else
             {
                 // The high nibble is (count+1)<<4 cast to a byte. Bits 2-3 hold the low bits of
-                // offset-1, and bits 0-1 hold the trailing literals. Count 4, offset 6 and no
-                // literals give 0x54, 0x01.
+                // offset-1, and bits 0-1 are left for the trailing literals, which
+                // InsertLiteralLength adds. Count 4 and offset 6 give 0x54, 0x01.
                 int firstByte = (byte)((countByte + 1) << 4)
-                            + (((offset - 1) << 2) & 0xC)
-                            + literalCount;
+                            + (((offset - 1) << 2) & 0xC);
                 // Offset 1 is written unchanged.
                 offset = offset == 1 ? offset : (offset - 1) >> 2;
                 CompressData.Add((byte)firstByte);
