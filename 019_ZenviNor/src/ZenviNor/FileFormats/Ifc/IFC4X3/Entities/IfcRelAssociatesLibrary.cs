@@ -26,9 +26,8 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
             // A non-null override short-circuits the estimate.
             if(total != null) return (uint)total;
             total = 200;
-            // Adds the enum member name length plus two; an undefined value has no name and
-            // throws.
-            total += (uint)(Enum.GetName(typeof(IfcLibrarySelect), RelatingLibrary).Length + 2);
+            // Adds the select value's text length plus two; a null value adds only the two.
+            total += (uint)((RelatingLibrary?.ToString()?.Length ?? 0) + 2);
             return total.HasValue ? (uint)total : 0;
         }
 
