@@ -50,21 +50,21 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
                     total += item.EstimateMaxSize();
                 }
 
-                // Count - 1 is computed as int; for an empty collection it is -1, and the uint
-                // cast wraps to a huge value.
-                total += (uint)((RelatingPriorities.Count - 1) * 3);
+                // Count - 1 is computed as int; for an empty collection it is clamped to 0
+                // before the uint cast.
+                total += (uint)(Math.Max(RelatingPriorities.Count - 1, 0) * 3);
             } else {
                 // A null list costs one character.
                 total += 1;
             }
 
-            // Same sizing as the relating priorities, with the same wrap on an empty list.
+            // Same sizing as the relating priorities, with the same clamp on an empty list.
             if (RelatedPriorities != null) {
                 foreach (IfcInteger item in RelatedPriorities) {
                     total += item.EstimateMaxSize();
                 }
 
-                total += (uint)((RelatedPriorities.Count - 1) * 3);
+                total += (uint)(Math.Max(RelatedPriorities.Count - 1, 0) * 3);
             } else {
                 total += 1;
             }
