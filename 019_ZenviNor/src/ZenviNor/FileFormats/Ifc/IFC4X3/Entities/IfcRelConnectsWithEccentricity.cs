@@ -20,15 +20,15 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
         #region Methods
         
         /// <summary>
-        /// Restarts from the 200 base and counts only ConnectionConstraint; fields of
-        /// IfcRelConnectsStructuralMember are not added.
+        /// Starts from the estimate of IfcRelConnectsStructuralMember and adds
+        /// ConnectionConstraint.
         /// </summary>
         public override uint EstimateMaxSize()
         {
             uint? total = GetOverrideSize();
             // Returns the override when one is set.
             if(total != null) return (uint)total;
-            total = 200;
+            total = base.EstimateMaxSize();
             if (ConnectionConstraint != null) total += ConnectionConstraint.EstimateMaxSize();
             return total.HasValue ? (uint)total : 0;
         }
