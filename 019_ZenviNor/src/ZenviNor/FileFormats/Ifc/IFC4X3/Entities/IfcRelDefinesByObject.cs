@@ -32,13 +32,13 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
             uint? total = GetOverrideSize();
             if(total != null) return (uint)total;
             total = 200;
-            // A null list adds one; an empty list wraps at the Count - 1 cast.
+            // A null list adds one; an empty list adds no separators.
             if (RelatedObjects != null) {
                 foreach (IfcObject item in RelatedObjects) {
                     total += item.EstimateMaxSize();
                 }
 
-                total += (uint)((RelatedObjects.Count - 1) * 3);
+                if (RelatedObjects.Count > 0) total += (uint)((RelatedObjects.Count - 1) * 3);
             } else {
                 total += 1;
             }
