@@ -40,9 +40,9 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
 			r = default(double);
 			if(FontSize != null)
 			{
-				if(FontSize.Value is ZenviNor.FileFormats.Ifc.IFC4.Types.IfcPositiveLengthMeasure)
+				if(FontSize.Value is ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcPositiveLengthMeasure)
 				{
-					r = ((ZenviNor.FileFormats.Ifc.IFC2X3.Types.IfcPositiveLengthMeasure)(FontSize.Value)).Value.Value;
+					r = ((ZenviNor.FileFormats.Ifc.IFC4X3.Types.IfcPositiveLengthMeasure)(FontSize.Value)).Value.Value;
 					return true;
 				}
 				return false;
