@@ -30,9 +30,9 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities {
         bool IIfcStringEntity.TryGetNumber(out double _value)
         {
             _value = 0;
-            if (FontSize.Value is ZenviNor.FileFormats.Ifc.IFC4.Types.IfcPositiveLengthMeasure4)
+            if (FontSize != null && FontSize.Value is IfcType.IfcPositiveLengthMeasure4X3)
             {
-                _value = ((ZenviNor.FileFormats.Ifc.IFC2X3.Types.IfcPositiveLengthMeasure2X3)FontSize.Value).Value.Value;
+                _value = ((IfcType.IfcPositiveLengthMeasure4X3)FontSize.Value).Value.Value;
                 return true;
             }
             return false;
