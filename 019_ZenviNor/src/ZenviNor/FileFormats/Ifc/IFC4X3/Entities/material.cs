@@ -29,9 +29,8 @@ namespace ZenviNor.FileFormats.Ifc.IFC4X3.Entities
         #region Explicit ILinkedItems Implementation
         string ILinkedItems.GetName()
         {
-            // This dereferences RepresentationType with no null check, so a representation read
-            // without a type label throws here rather than returning an empty name.
-            return RepresentationType.Value;
+            // A representation read without a type label returns an empty name.
+            return RepresentationType == null ? string.Empty : RepresentationType.Value;
         }
 
         IfcCollection<IIfcCollectionOwner> ILinkedItems.GetMembers()
