@@ -29,8 +29,8 @@ namespace ZenviNor.FileFormats.Plt.PltParsers.PltParser.PltPlotItems
         }
 
         /// <summary>
-        /// This overload leaves the list empty, so the ComputeSizes call below always throws after
-        /// the scale-settings check passes.
+        /// This overload fills the list with the collected scale-settings items and computes their
+        /// bounds.
         /// </summary>
         internal PltPlotCombo(PltPlotProperties parameters) : base(parameters)
         {
@@ -39,7 +39,7 @@ namespace ZenviNor.FileFormats.Plt.PltParsers.PltParser.PltPlotItems
                 throw new ArgumentOutOfRangeException(ResourceStrings2.GetString(-923451902), ResourceStrings2.GetString(-923451881));
             }
 
-            this.m_plotObjects = new List<PltPlotObject>(this.GetProperties().GetScaleSettings().GetCapacity());
+            this.m_plotObjects = new List<PltPlotObject>(this.GetProperties().GetScaleSettings().GetItems());
             this.ComputeSizes();
         }
 
