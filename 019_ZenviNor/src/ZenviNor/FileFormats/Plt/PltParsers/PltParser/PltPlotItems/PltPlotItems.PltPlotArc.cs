@@ -55,11 +55,6 @@ namespace ZenviNor.FileFormats.Plt.PltParsers.PltParser.PltPlotItems
                 SetSweepAngle(0.5);
             }
 
-            if (StartAngle() < 0.5)
-            {
-                SetSweepAngle(StartAngle());
-            }
-
             // Reduces the sweep below 360. For example, 400 becomes 40.
             while (SweepAngle() > 360)
             {
@@ -90,7 +85,7 @@ namespace ZenviNor.FileFormats.Plt.PltParsers.PltParser.PltPlotItems
             // The circle passes through the start point, pos and the end point. If the three are
             // collinear, an exception is thrown.
             SetCenter(GetCircleCenter(RotatePoint(pos)));
-            // The start angle here comes from an arcsine, so it lies in -90..90.
+            // The start angle here comes from an arctangent, so it lies in -180..180.
             SetStartAngle(GetAngleTo(end));
 
             SetSweepAngle(camber);
@@ -202,11 +197,11 @@ namespace ZenviNor.FileFormats.Plt.PltParsers.PltParser.PltPlotItems
         {
             var num = Start().GetX() - Center().GetX();
             var num2 = Start().GetY() - Center().GetY();
-            // The cross product divided by r squared is the sine of the angle from Start to pos3.
-            // This holds when pos3 lies at the same radius.
+            // The cross and dot products of the two radii give the sine and cosine sides of the
+            // signed angle from Start to pos3.
             var num3 = (num * (pos3.GetY() - Center().GetY())) - (num2 * (pos3.GetX() - Center().GetX()));
-            var num4 = (System.Math.Pow(num, 2.0) + System.Math.Pow(num2, 2.0));
-            return System.Math.Asin(num3 / num4) * 180 / 3.1415926535897931;
+            var num4 = (num * (pos3.GetX() - Center().GetX())) + (num2 * (pos3.GetY() - Center().GetY()));
+            return System.Math.Atan2(num3, num4) * 180 / 3.1415926535897931;
         }
 
         private Offset2D GetCircleCenter(Offset2D pos2)
