@@ -141,8 +141,8 @@ namespace ZenviNor.FileFormats.Plt.PltParsers.PltParser.PltPlotItems
                     Offset2D secondBorderPoint;
                     // When this test holds, the line is intersected with the right and left edges;
                     // otherwise it is intersected with the top and bottom.
-                    if (xOnBorder < this.GetProperties().GetPointSettings().GetPlottingArea().GetMaximum().GetX()
-                        || xOnBorder > this.GetProperties().GetPointSettings().GetPlottingArea().GetMinimum().GetX())
+                    if (xOnBorder > this.GetProperties().GetPointSettings().GetPlottingArea().GetMaximum().GetX()
+                        || xOnBorder < this.GetProperties().GetPointSettings().GetPlottingArea().GetMinimum().GetX())
                     {
                         float maximumX = this.GetProperties().GetPointSettings().GetPlottingArea().GetMaximum().GetX();
                         firstBorderPoint = new Offset2D(maximumX, this.GetYOnBorder(this.GetProperties().GetPointSettings().GetPlottingArea().GetMaximum().GetX()));
