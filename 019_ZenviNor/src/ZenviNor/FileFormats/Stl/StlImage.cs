@@ -76,7 +76,7 @@ namespace ZenviNor.FileFormats.Stl
                         yield break;
                     }
 
-                    foreach (var pointer in m_pointersCollection)
+                    foreach (var pointer in new List<int>(m_pointersCollection))
                     {
                         if (m_interpreter.TryGetByPointer(pointer, out var current))
                         {
