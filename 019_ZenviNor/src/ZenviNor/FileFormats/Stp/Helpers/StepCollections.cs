@@ -46,9 +46,8 @@ namespace ZenviNor.FileFormats.Stp.Helpers
 
         private void FillCollections()
         {
-            // One model set is picked only when both are non-empty. If either is empty,
-            // LogicalModels falls through to the empty default below, even when the other set has
-            // entries.
+            // When both model sets are non-empty one is picked by its empty entries; when only one
+            // has entries, that one is used.
             if (logicalModels.Count > 0 && secondaryModels.Count > 0)
             {
 				// Use whichever collection has fewer empty entries
@@ -69,9 +68,8 @@ namespace ZenviNor.FileFormats.Stp.Helpers
 					}
 				}
 				// The set with fewer empty inner maps wins; for example, 2 empty logical against 5
-				// empty secondary picks logicalModels. On a tie neither branch runs, and
-				// LogicalModels ends up empty.
-				if (emptyLogical < emptyComponents)
+				// empty secondary picks logicalModels. On a tie logicalModels is used.
+				if (emptyLogical <= emptyComponents)
 				{
 					LogicalModels = logicalModels;
 				}
@@ -80,6 +78,14 @@ namespace ZenviNor.FileFormats.Stp.Helpers
 					LogicalModels = secondaryModels;
 				}
 			}
+            else if (logicalModels.Count > 0)
+            {
+                LogicalModels = logicalModels;
+            }
+            else if (secondaryModels.Count > 0)
+            {
+                LogicalModels = secondaryModels;
+            }
 
             //If none found, default to empty
             if (LogicalModels == null) LogicalModels=(new Dictionary<StepRepresentationItem, Dictionary<StepRepresentationItem, HashSet<StepRepresentationItem>>>());
