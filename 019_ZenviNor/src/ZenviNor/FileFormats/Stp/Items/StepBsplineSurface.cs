@@ -16,12 +16,12 @@ namespace ZenviNor.FileFormats.Stp.Items
         }
 
         /// <summary>
-        /// The name goes to the base; the control points argument is not stored, so
-        /// ControlPointsList starts empty.
+        /// The name goes to the base; ControlPointsList starts as a copy of the control points.
         /// </summary>
         public StepBsplineSurface(string name, IEnumerable<StepCartesianPoint> controlPoints)
             : base(name)
         {
+            this.controlPoints = new List<StepCartesianPoint>(controlPoints);
         }
 
         public List<StepCartesianPoint> ControlPointsList
@@ -84,6 +84,7 @@ namespace ZenviNor.FileFormats.Stp.Items
             for (int index = 0; index < listNode.GetParameters().Count; index++)
             {
                 var subUNodes = EntityReader.GetTreeNode(listNode.GetParameters()[index]);
+                var row = index;
                 for (var subIndex = 0; subIndex < subUNodes.GetParameters().Count; subIndex++)
                 {
                     // Copies the loop index so the callback captures this iteration's value rather
@@ -93,6 +94,7 @@ namespace ZenviNor.FileFormats.Stp.Items
                     // built point, possibly later.
                     objectsCache.LoadItem(subUNodes.GetParameters()[ind], (BuilderPoint result) =>
                     {
+                        bSpline.ControlPointsList[row * subUNodes.GetParameters().Count + ind] = result;
                     });
                 }
             }
