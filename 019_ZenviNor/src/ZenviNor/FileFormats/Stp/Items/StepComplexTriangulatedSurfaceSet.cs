@@ -207,7 +207,7 @@ namespace ZenviNor.FileFormats.Stp.Items
 
 			// Indexes 0 to 6 are read below, in the same order the writer emits them: name,
 			// coordinates reference, PNMax, normals, point indices, strips, fans.
-			ValueReaderExtensions.RequireCount(raw, 6);
+			ValueReaderExtensions.RequireCount(raw, 7);
 
             result.Name = ValueReaderExtensions.ReadString(raw.GetChildren()[0]);
 			// The coordinates are set through a callback, so Coordinates may still be null when
