@@ -6,7 +6,7 @@ namespace ZenviNor.FileFormats.Stp.Items
     [ComVisible(false)]
     public class StepDraughtingPreDefinedCurveFont : StepRepresentationItem
     {
-        public override StepItemType ItemType => StepItemType.DraughtingPreDefinedColour;
+        public override StepItemType ItemType => StepItemType.DraughtingPreDefinedCurveFont;
 
         internal override IEnumerable<EqualityHelper> EnumerateNameValues(StepWriter writer)
         {
