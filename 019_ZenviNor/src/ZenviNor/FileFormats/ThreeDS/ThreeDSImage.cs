@@ -180,8 +180,8 @@ namespace ZenviNor.FileFormats.ThreeDS
                 this.faceMaterialMaterials = new Dictionary<ThreeDSFaceMaterialGroup, ColorRgba>(); 
             }
 
-            // Results are cached per group object and never cleared, so a material edited after
-            // the first lookup keeps its old color for that group.
+            // Results are cached per group object until the next UpdateImage call, which clears
+            // the cache so edited materials are read again.
             if (this.faceMaterialMaterials.ContainsKey(group))
             {
                 return this.faceMaterialMaterials[group];
@@ -256,6 +256,9 @@ namespace ZenviNor.FileFormats.ThreeDS
             this.width = (int)this.GetScene().GetWidth();
             this.height = (int)this.GetScene().GetHeight();
             this.depth = (int)this.GetScene().GetDepth();
+
+            // Cached group colors are dropped so material changes made since the last render are used.
+            this.faceMaterialMaterials = null;
 
             // The drawing data is rebuilt after the extents are set, and it replaces any earlier
             // result completely.
