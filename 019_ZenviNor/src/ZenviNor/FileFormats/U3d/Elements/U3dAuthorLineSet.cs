@@ -68,12 +68,16 @@ namespace ZenviNor.FileFormats.U3d.Elements
             // Always allocated, one entry per line, even when there are no positions or materials.
             MaterialsLines = new uint[this.description.NumLines];
 
-            // Eight texture layers are always created, but each list starts empty and nothing
-            // shown adds to it, so SetTexLayerLine needs entries added first or it throws.
+            // Eight texture layers are always created. With texture coordinates each list holds
+            // one entry per line; otherwise it stays empty and SetTexLayerLine throws.
             texLayerLines = new List<U3dLineIndices>[8];
             for (int i = 0;i < 8; ++i)
             {
                 texLayerLines[i] = new List<U3dLineIndices>();
+                if (this.description.NumTexCoords > 0)
+                {
+                    texLayerLines[i].AddRange(new U3dLineIndices[this.description.NumLines]);
+                }
             }
 
             if (this.description.NumPositions > 0)
