@@ -96,6 +96,7 @@ namespace ZenviNor.FileFormats.U3d.Elements
 			{
 				uint textureLayer;
 				reader.ReadUInt32(out textureLayer);
+				TexCoordDimensions[layer] = textureLayer;
 			}
 			reader.ReadUInt32(out originalShadingId);
 		}
@@ -103,6 +104,10 @@ namespace ZenviNor.FileFormats.U3d.Elements
 		{
 			writer.WriteUInt32(materialAttributes);
 			writer.WriteUInt32(numTextureLayers);
+			for (int layer = 0; layer < numTextureLayers; layer++)
+			{
+				writer.WriteUInt32(TexCoordDimensions[layer]);
+			}
 			writer.WriteUInt32(originalShadingId);
 		}
 	}
