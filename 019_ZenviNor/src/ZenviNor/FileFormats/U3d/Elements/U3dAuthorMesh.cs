@@ -123,7 +123,7 @@ namespace ZenviNor.FileFormats.U3d.Elements
 			{
 				count = maximumPositions;
 			}
-			if (vertexUpdates.Length == 0)
+			if (vertexUpdates == null || vertexUpdates.Length == 0)
 			{
 				return currentDescription.NumPositions;
 			}
