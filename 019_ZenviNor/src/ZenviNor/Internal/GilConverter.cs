@@ -76,8 +76,9 @@ namespace ZenviNor.Internal
         value = RequestInfo.MiddleRight;
         return true;
       }
-      // This uses a different error message from Encode's default case.
-      throw new ArgumentException(ResourceStrings2.GetString(-923431729));
+      // No known key matched the text.
+      value = default(RequestInfo);
+      return false;
     }
   }
 }
