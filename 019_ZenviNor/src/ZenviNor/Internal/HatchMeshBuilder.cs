@@ -177,9 +177,10 @@ namespace ZenviNor.Internal {
                             }
                         }
 
-                        // Assumes at least one plain part was seen; with none the list is empty
-                        // and indexing it throws.
-                        if (points[0].Equals(points[points.Count - 1])) {
+                        // A bundle with no plain part adds no group.
+                        if (points.Count == 0) {
+                            continue;
+                        } else if (points[0].Equals(points[points.Count - 1])) {
                             result.Add(new EntryBundle(new ItemGroup[] { new ItemGroup(points.ToArray(), true) }, bundle.GetOwner()));
                         } else {
                             result.Add(new EntryBundle(new ItemGroup[] { new ItemGroup(points.ToArray(), false) }, bundle.GetOwner()));
@@ -367,8 +368,8 @@ namespace ZenviNor.Internal {
                             path = new PointPath2(part);
                             style = bundle.GetOwner();
                             // Part options replace the extrusion settings, keeping thickness and
-                            // values; this needs the owner and its extrusion to be non-null.
-                            if (part.GetOptions() != null) {
+                            // values; this applies only when the owner and its extrusion exist.
+                            if (part.GetOptions() != null && style != null && style.GetLeft() != null) {
                                 style = new ReferencePair(new ExtrusionSettings(style.GetLeft().GetThickness(), part.GetOptions(), style.GetLeft().GetValues()), style.GetRight());
                             }
 
@@ -392,11 +393,10 @@ namespace ZenviNor.Internal {
                                 } else {
                                     entity = CreatePolyline(path, style, offset, thicknessScale);
                                 }
-
-                                AddEntity(result, entity, bundle.GetLabel());
                             }
 
-                            // For text, the entity is numbered but not added to the result.
+                            // Text and shapes alike are added to the result and numbered.
+                            AddEntity(result, entity, bundle.GetLabel());
                             entity.SetVersion(version);
                             version += entity.GetEntityCount();
                         }
