@@ -71,6 +71,7 @@ namespace ZenviNor.Logic.Orcad
         {
             transform = source.transform?.Clone();
             colors = (Color2[])source.colors.Clone();
+            closed = source.closed;
             bounds = source.Bounds();
             if (source.Matrix() != null)
             {
@@ -408,6 +409,7 @@ namespace ZenviNor.Logic.Orcad
             pathTransform.Scale((float)scaleX, (float)scaleY, MatrixOrder.Append);
             pathTransform.Rotate((float)AngleMath.ToDegrees(angle), MatrixOrder.Append);
             pathTransform.Translate(center.GetX(), center.GetY(), MatrixOrder.Append);
+            transform?.Dispose();
             transform = pathTransform;
         }
 
@@ -424,6 +426,7 @@ namespace ZenviNor.Logic.Orcad
             pathTransform.Scale((float)scaleX, (float)scaleY, MatrixOrder.Append);
             pathTransform.Rotate((float)AngleMath.ToDegrees(radians), MatrixOrder.Append);
             pathTransform.Translate(center.GetX(), center.GetY(), MatrixOrder.Append);
+            transform?.Dispose();
             transform = pathTransform;
         }
 
@@ -462,6 +465,7 @@ namespace ZenviNor.Logic.Orcad
             pathTransform.Rotate((float)angle, MatrixOrder.Append);
             pathTransform.Scale((float)scale, (float)(scale / aspect), MatrixOrder.Append);
             pathTransform.Translate(center.GetX(), center.GetY(), MatrixOrder.Append);
+            transform?.Dispose();
             transform = pathTransform;
         }
     }
