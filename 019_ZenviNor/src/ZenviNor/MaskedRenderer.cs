@@ -24,9 +24,9 @@ internal sealed class MaskedRenderer : IBoundsHandler, IRegionRenderer, IRegionF
     {
       for (int index2 = sourceRect.Top; index2 < sourceRect.Bottom; ++index2)
       {
-        // The index is row-major using sourceRect.Width, with Left and Top added directly, so data
-        // must be large enough for Right + (Bottom - 1) * Width.
-        int index3 = index1 + index2 * sourceRect.Width;
+        // The index is row-major using sourceRect.Width, relative to Left and Top, so data
+        // must hold Width * Height entries.
+        int index3 = (index1 - sourceRect.Left) + (index2 - sourceRect.Top) * sourceRect.Width;
         data[index3] &= index3;
       }
     }
@@ -35,7 +35,7 @@ internal sealed class MaskedRenderer : IBoundsHandler, IRegionRenderer, IRegionF
     {
       for (int index5 = sourceRect.Top; index5 < sourceRect.Bottom; ++index5)
       {
-        int index6 = index4 + index5 * sourceRect.Width;
+        int index6 = (index4 - sourceRect.Left) + (index5 - sourceRect.Top) * sourceRect.Width;
         data[index6] |= index6;
       }
     }
