@@ -85,7 +85,7 @@ namespace ZenviNor.PaletteHelper
                     if (additiveLoader.GetResultPalette() != null)
                     {
                         var paletteEntries = additiveLoader.GetResultPalette().Argb32Entries;
-                        if (ColorQuantizer.IsPowerOfTwoPalette(palette))
+                        if (ColorQuantizer.IsPowerOfTwoPalette(additiveLoader.GetResultPalette()))
                         {
                             SetCachedPalette(image, new ColorPalette(paletteEntries));
                         }
