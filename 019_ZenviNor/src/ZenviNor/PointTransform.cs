@@ -118,6 +118,10 @@ namespace ZenviNor
 			case RotateFlipType.Rotate270FlipY:
 				ApplyRotate90FlipX(GetBasePoint());
 				return;
+			case RotateFlipType.RotateNoneFlipNone:
+			case RotateFlipType.Rotate180FlipXY:
+				SetResultPoint(GetBasePoint());
+				return;
 			default:
 				throw new ImageException(ResourceStrings2.GetString(-923416678));
 			}
