@@ -1429,6 +1429,7 @@ namespace ZenviNor.Rasterizer
             bool done = true;
             do
             {
+                viewportCounter = 0;
                 foreach (CadEntityBase entity in entities)
                 {
                     try
