@@ -75,16 +75,16 @@ internal sealed class ScaledElement : Appearance
 		case RecordKind4.Pixel:
 			result = 1f;
 			break;
-		// Point and Document give a factor of zero, which collapses the transform built from it.
+		// Point and Document convert through millimetres: 72 points and 300 document units per inch.
 		case RecordKind4.Point:
-			result = 0f;
+			result = (float)UnitConverter3.MillimetersToPixels(25.4 / 72.0);
 			break;
 		case RecordKind4.Inch:
-			// Inch maps to 25.4, so one inch becomes 25.4 units.
-			result = 25.4f;
+			// Inch maps to the pixels in 25.4 millimetres.
+			result = (float)UnitConverter3.MillimetersToPixels(25.4);
 			break;
 		case RecordKind4.Document:
-			result = 0f;
+			result = (float)UnitConverter3.MillimetersToPixels(25.4 / 300.0);
 			break;
 		case RecordKind4.Millimeter:
 			result = (float)UnitConverter3.MillimetersToPixels(1.0);
