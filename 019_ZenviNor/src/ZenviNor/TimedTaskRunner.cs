@@ -23,14 +23,23 @@ namespace ZenviNor
             {
                 // Exceptions from the action propagate directly to the caller instead of being
                 // captured in the returned task.
-                state.action(state.linkedSource.Token);
+                try
+                {
+                    state.action(state.linkedSource.Token);
+                }
+                finally
+                {
+                    state.linkedSource.Dispose();
+                }
                 return System.Threading.Tasks.Task.CompletedTask;
             }
             else
             {
                 // If the token is already cancelled before the task starts, Task.Run cancels the
                 // task without calling the action.
-                return System.Threading.Tasks.Task.Run(state.RunAction, state.linkedSource.Token);
+                System.Threading.Tasks.Task task = System.Threading.Tasks.Task.Run(state.RunAction, state.linkedSource.Token);
+                task.ContinueWith(_ => state.linkedSource.Dispose(), System.Threading.Tasks.TaskScheduler.Default);
+                return task;
             }
         }
         private sealed class TaskState
