@@ -281,9 +281,10 @@ internal sealed class StpImageMeshBuilder : iub
         {
             var observerPointParser = this.GetObserverPoint();
             // Builders reporting 3 or more give solid geometry that CreateSolidMesh already
-            // handles, so here they are built only in Wireframe mode. Otherwise null is returned
-            // to avoid drawing the same item twice.
-            if (eSolid.__n4faf5c5bc9255c8d01645c2f() < 3 || (eSolid.__n4faf5c5bc9255c8d01645c2f() >= 3 && this.GetRenderMode() == RenderMode3D.Wireframe))
+            // handles, so here they are built only in Wireframe and SolidWithEdges modes, where
+            // this geometry supplies the edges. Otherwise null is returned to avoid drawing the
+            // same item twice.
+            if (eSolid.__n4faf5c5bc9255c8d01645c2f() < 3 || (eSolid.__n4faf5c5bc9255c8d01645c2f() >= 3 && (this.GetRenderMode() == RenderMode3D.Wireframe || this.GetRenderMode() == RenderMode3D.SolidWithEdges)))
             {
                 return eSolid.__n5898f6469cfdc5a6b65bff56(parent, this, greyStroke, observerPointParser);
             }
