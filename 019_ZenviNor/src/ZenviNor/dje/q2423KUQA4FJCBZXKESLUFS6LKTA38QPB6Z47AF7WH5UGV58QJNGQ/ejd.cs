@@ -452,7 +452,7 @@ internal sealed partial class ejd
       },
       {
         (key1 = source.adkh).adcn(),
-        new acdm(source.adnm, new acdl(ejd.fpcp))
+        new acdm(source.adkh, new acdl(ejd.fpcp))
       },
       {
         (key1 = source.adlx).adcn(),
