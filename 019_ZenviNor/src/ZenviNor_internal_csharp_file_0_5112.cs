@@ -411,8 +411,8 @@ internal abstract class CanvasRendererBase
                 return;
             }
 
-            // Grows the first run by one. If it now reaches the next run's Low, the two runs are
-            // joined into one.
+            // Grows the first run by one. If it now ends right below the next run's Low, the two
+            // runs are joined into one.
             int num2 = range.High();
             range.SetHigh(num2 + 1);
             if (ranges.Count <= 1)
@@ -421,7 +421,7 @@ internal abstract class CanvasRendererBase
             }
 
             int num3 = ranges[1].Low();
-            if (num3 == range.High())
+            if (num3 == range.High() + 1)
             {
                 range.SetHigh(ranges[1].High());
                 ranges.RemoveAt(1);
@@ -460,14 +460,14 @@ internal abstract class CanvasRendererBase
     }
 
     /// <summary>
-    /// Returns 0 when a's Low falls inside b, so a single-point probe finds the run that contains
+    /// Returns 0 when a and b overlap, so a single-point probe finds the run that contains
     /// it.
     /// </summary>
     private sealed class RangeComparer : IComparer<FreeRange>
     {
         public int Compare(FreeRange a, FreeRange b)
         {
-            if (a.Low() > b.High() || a.Low() < b.Low())
+            if (a.Low() > b.High() || a.High() < b.Low())
             {
                 return (a.Low() < b.Low()) ? (-1) : 1;
             }
