@@ -118,8 +118,6 @@ sealed class ZipArchiveWriter : ArchiveWriter3
 		CheckDuplicateName(entry);
 		GetEntryList().Add(entry);
 
-		SetComment(null);
-
 		return entry;
 	}
 
