@@ -463,7 +463,7 @@ internal abstract class ColorQuantizer
         {
             foreach (KeyValuePair<int, IntValueHolder> entry in cache)
             {
-                entry.Value.SetValue(FindClosestColor(entry.Value.GetValue(), palette));
+                entry.Value.SetValue(FindClosestColor(entry.Key, palette));
             }
         }
     }
@@ -511,7 +511,7 @@ internal abstract class ColorQuantizer
         // is stored only afterwards for later calls.
         foreach (KeyValuePair<int, IntValueHolder> entry in cache)
         {
-            entry.Value.SetValue(FindClosestColor(entry.Value.GetValue(), palette));
+            entry.Value.SetValue(FindClosestColor(entry.Key, palette));
         }
 
         SetCompareMethod(method);
