@@ -416,7 +416,7 @@ internal sealed class RegionRecord : HandleHolder3
 	{
 		int baseHash = base.GetHashCode() * 397;
 		int combined = baseHash ^ (int)id;
-		return combined * 397 ^ ((nodes != null) ? nodes.GetHashCode() : 0);
+		return combined * 397 ^ ArrayHelper.GetArrayHashCode(nodes);
 	}
 
 	/// <summary>
