@@ -101,12 +101,27 @@ internal abstract class BitmapRenderer2 : RasterOperationRenderer
         int[] sourcePixels;
         if (sourceImage != null)
         {
-            sourceWidth = sourceImage.GetWidth();
-            sourceHeight = sourceImage.GetHeight();
-            sourceData = sourceImage.LockBits(new IntRectangle(0, 0, sourceWidth, sourceHeight), LockMode.ReadOnly, PixelFormat3.Format32bppArgb);
+            int imageWidth = sourceImage.GetWidth();
+            int imageHeight = sourceImage.GetHeight();
+            sourceData = sourceImage.LockBits(new IntRectangle(0, 0, imageWidth, imageHeight), LockMode.ReadOnly, PixelFormat3.Format32bppArgb);
             IntPtr map = sourceData.Handle();
-            sourcePixels = new int[sourceWidth * sourceHeight];
-            Marshal.Copy(map, sourcePixels, 0, sourcePixels.Length);
+            int[] imagePixels = new int[imageWidth * imageHeight];
+            Marshal.Copy(map, imagePixels, 0, imagePixels.Length);
+            if (sourceImage == image)
+            {
+                IntRectangle visibleSource = RasterOperations.Intersect(sourceRect, new IntRectangle(0, 0, imageWidth, imageHeight));
+                sourcePixels = new int[sourceWidth * sourceHeight];
+                for (int y = visibleSource.GetTop(); y < visibleSource.GetTop() + visibleSource.GetHeight(); y++)
+                {
+                    Array.Copy(imagePixels, y * imageWidth + visibleSource.GetLeft(), sourcePixels, (y - sourceRect.GetTop()) * sourceWidth + visibleSource.GetLeft() - sourceRect.GetLeft(), visibleSource.GetWidth());
+                }
+            }
+            else
+            {
+                sourceWidth = imageWidth;
+                sourceHeight = imageHeight;
+                sourcePixels = imagePixels;
+            }
         }
         else
         {
@@ -137,6 +152,7 @@ internal abstract class BitmapRenderer2 : RasterOperationRenderer
             patternPixels = new int[patternData.FirstIndex() * patternData.SecondIndex()];
             Marshal.Copy(patternData.Handle(), patternPixels, 0, patternPixels.Length);
             patternImage.UnlockBits(patternData);
+            ((IDisposable)patternImage)?.Dispose();
         }
         // The transform has no shear; it only scales source pixels to the destination bounds and
         // offsets them, e.g. a 100 pixel wide source drawn 250 wide gives scaleX 2.5.
@@ -278,6 +294,10 @@ internal abstract class BitmapRenderer2 : RasterOperationRenderer
         if (sourceImage != null)
         {
             sourceImage.UnlockBits(sourceData);
+            if (sourceImage != image)
+            {
+                ((IDisposable)sourceImage)?.Dispose();
+            }
         }
     }
 
