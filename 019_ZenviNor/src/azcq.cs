@@ -451,14 +451,14 @@ internal struct PackedHeader5
 
         public uint GetBits23To24()
         {
-            return (bits & 125829120u) >> 23;
+            return (bits & 25165824u) >> 23;
         }
 
         public void SetBits23To24(uint value)
         {
             // For example, SetBits23To24(5) stores only the low two bits, so GetBits23To24 returns
             // 1.
-            bits = bits & 4169138175u | value << 23 & 125829120u;
+            bits = bits & 4269801471u | value << 23 & 25165824u;
         }
 
         public uint GetBits27Up()
@@ -501,9 +501,9 @@ internal abstract class ChildElementNode
         protected ChildElementNode(System.Xml.XmlElement element)
         {
             SetChildren(new System.Collections.Generic.List<ChildElementNode>());
-            // Child nodes that are not elements would fail the cast in this loop. Elements whose
+            // Child nodes that are not elements are skipped in this loop. Elements whose
             // local name has no handler are skipped.
-            foreach (System.Xml.XmlElement child in element.ChildNodes)
+            foreach (System.Xml.XmlElement child in System.Linq.Enumerable.OfType<System.Xml.XmlElement>(element.ChildNodes))
             {
                 XmlElementHandler2 handler;
                 if (!XmlElementHandler2.TryGetHandler(child.LocalName, out handler))
