@@ -82,9 +82,9 @@ internal sealed class SignedBlock : RecordBase7
     {
         unchecked
         {
-            // Array hashes are reference-based, so two blocks that compare equal may hash
-            // differently when their arrays are distinct.
-            return (int)(checksum * 397u) ^ (values != null ? values.GetHashCode() : 0);
+            // Values are hashed by their contents, so two blocks that compare equal hash
+            // the same even when their arrays are distinct.
+            return (int)(checksum * 397u) ^ ArrayHelper.GetArrayHashCode(values);
         }
     }
 }
