@@ -45,8 +45,8 @@ internal sealed class ModeStringConverter : EnumConverterBase<OriginSpecifyMode>
         if (tLower == ResourceStrings2.GetString(-923347557)) { mode = OriginSpecifyMode.NonTransformed; return true; }
         if (tLower == ResourceStrings2.GetString(-923353367)) { mode = OriginSpecifyMode.Transformed; return true; }
         if (tLower == ResourceStrings2.GetString(-923353346)) { mode = OriginSpecifyMode.Global; return true; }
-        // An unknown string throws instead of returning false, so callers never see a false
-        // result.
-        throw new ArgumentException(ResourceStrings2.GetString(-923431729));
+        // An unknown string returns false with the default mode.
+        mode = default(OriginSpecifyMode);
+        return false;
     }
 }
