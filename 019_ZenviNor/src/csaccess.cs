@@ -240,9 +240,8 @@ internal sealed class LayoutRecord2 : BrushBase
 
 	public override int GetHashCode()
 	{
-		// Arrays hash by reference while FieldsEqual compares children element-wise, so equal
-		// records with distinct child arrays can hash differently.
-		return (((((((int)(uint)header * 397 ^ (int)(uint)layout) * 397 ^ ((parent != null) ? parent.GetHashCode() : 0)) * 397 ^ ((style != null) ? style.GetHashCode() : 0)) * 397 ^ (int)flags) * 397 ^ ((children != null) ? children.GetHashCode() : 0)) * 397 ^ ((extension != null) ? extension.GetHashCode() : 0)) * 397 ^ ((footer != null) ? footer.GetHashCode() : 0);
+		// Children are hashed element-wise, matching how FieldsEqual compares them.
+		return (((((((int)(uint)header * 397 ^ (int)(uint)layout) * 397 ^ ((parent != null) ? parent.GetHashCode() : 0)) * 397 ^ ((style != null) ? style.GetHashCode() : 0)) * 397 ^ (int)flags) * 397 ^ ArrayHelper.GetArrayHashCode(children)) * 397 ^ ((extension != null) ? extension.GetHashCode() : 0)) * 397 ^ ((footer != null) ? footer.GetHashCode() : 0);
 	}
 
 	/// <summary>
@@ -336,13 +335,13 @@ internal sealed class TextRecordRenderer : RasterOperationRenderer
 		string @string = GetEncodingForCharset(context.GetSelectedPalette().GetCharset()).GetString(element.GetData(), 0, (int)element.GetSlot());
 		TextFont font = context.GetSelectedPalette().GetTextFont();
 		GlyphFont glyphFont = context.GetSelectedPalette().GetGlyphFont();
-		// Header bit 4 sets a clip to the owner rectangle; the source saved next is put back at
-		// the end so the clip does not outlive this record.
+		IntHolder2 savedSource = bridge.GetSource();
+		// Header bit 4 sets a clip to the owner rectangle; the source saved just before is put
+		// back at the end so the clip does not outlive this record.
 		if (((ushort)element.GetHeader() & 4) > 0)
 		{
 			bridge.Save(element.GetOwner().GetBounds(), Brushes.Replace);
 		}
-		IntHolder2 savedSource = bridge.GetSource();
 		Offset2D aligned = ComputeTextOrigin(origin, @string, glyphFont, font.GetSize(), bridge, context);
 		float num3 = aligned.GetX() - origin.GetX();
 		float num4 = aligned.GetY() - origin.GetY();
@@ -794,9 +793,8 @@ internal sealed class TextRecord2 : RecordBase7
 
 	public override int GetHashCode()
 	{
-		// Hashes rawText and offsets by reference while equality compares decoded text and array
-		// contents, so equal records may hash differently.
-		return (((((((((font != (IntegerPoint)null) ? font.GetHashCode() : 0) * 397 ^ (int)width) * 397 ^ (int)height) * 397 ^ (int)(uint)anchor) * 397 ^ ((shadow != null) ? shadow.GetHashCode() : 0)) * 397 ^ (int)flags) * 397 ^ ((rawText != null) ? rawText.GetHashCode() : 0)) * 397) ^ ((offsets != null) ? offsets.GetHashCode() : 0);
+		// Hashes the decoded text and the offsets element-wise, matching how equality compares them.
+		return (((((((((font != (IntegerPoint)null) ? font.GetHashCode() : 0) * 397 ^ (int)width) * 397 ^ (int)height) * 397 ^ (int)(uint)anchor) * 397 ^ ((shadow != null) ? shadow.GetHashCode() : 0)) * 397 ^ (int)flags) * 397 ^ ((rawText != null) ? GetText().GetHashCode() : 0)) * 397) ^ ArrayHelper.GetArrayHashCode(offsets);
 	}
 }
 internal abstract class HyperlinkAction
