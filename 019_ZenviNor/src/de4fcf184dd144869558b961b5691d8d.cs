@@ -463,7 +463,7 @@ internal sealed class EnumStringConverter2 : EnumConverterBase<Catalog>
 
 	public override bool TryParse(string text, out Catalog value)
 	{
-		// Matching ignores case, but an unknown name throws rather than returning false.
+		// Matching ignores case, and an unknown name returns false.
 		switch (text.ToLower())
 		{
 		case "aacm_blue":
@@ -488,7 +488,8 @@ internal sealed class EnumStringConverter2 : EnumConverterBase<Catalog>
 			value = Catalog.Siemens;
 			return true;
 		default:
-			throw new ArgumentException("Wrong enum value");
+			value = default(Catalog);
+			return false;
 		}
 	}
 }
@@ -614,9 +615,8 @@ internal sealed class SentinelMarkerReader : CodecBase3
 			return;
 		}
 		int index;
-		// If the stream ends before all three bytes match, matches stays true, so a short prefix
-		// is still accepted.
-		for (index = 0; value != -1 && index < signature.Length; index++, value = stream.ReadByte())
+		// If the stream ends before all three bytes match, the short prefix is not accepted.
+		for (index = 0; value != -1 && index < signature.Length; index++, value = (index < signature.Length) ? stream.ReadByte() : value)
 		{
 			readBytes.Add((byte)value);
 			if (value != signature[index])
@@ -625,7 +625,7 @@ internal sealed class SentinelMarkerReader : CodecBase3
 				break;
 			}
 		}
-		if (matches)
+		if (matches && index == signature.Length)
 		{
 			GetHandle().fema("DXF Signature understood.");
 			GetHandle().femg(new FailureResponse(GetHandle(), true));
