@@ -388,9 +388,9 @@ internal abstract class ChunkEncoderBase : ForwardingVisitorBase
             }
             else
             {
-                // The switch matches the whole kind value. A kind of 3 therefore matches neither
-                // case, but it still gets 128 from the 1-bit check below.
-                switch (kind)
+                // The switch matches the kind with the 1 bit masked off. A kind of 3 therefore gets
+                // 1 here and 128 from the 1-bit check below.
+                switch (kind & (FlagKind)6)
                 {
                     case (FlagKind)2:
                         pointType |= 1;
