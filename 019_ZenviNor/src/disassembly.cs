@@ -483,6 +483,7 @@ internal sealed class MeshConverter : EntityRendererBase
 								dictionary.Add(num2, normal);
 								dictionary2.Add(num2, new List<Vector3D2>(array));
 								dictionary3.Add(num2, list2);
+								break;
 							}
 						}
 					}
