@@ -109,8 +109,9 @@ internal sealed class ModeNameConverter4 : EnumConverterBase<mzn>
 			mode = (mzn)5;
 			return true;
 		}
-		// An unknown name throws instead of returning false, so callers never see a false result.
-		throw new ArgumentException(ResourceStrings2.GetString(-923334613));
+		// An unknown name returns false and leaves mode at its default value.
+		mode = default(mzn);
+		return false;
 	}
 }
 
