@@ -494,6 +494,10 @@ internal sealed partial class DeviceContext2 {
             }
         }
         else if (a < 0) {
+            if (-a > savedStates.Count) {
+                return;
+            }
+
             for (; a < 0; a++) {
                 b = savedStates.Pop();
             }
