@@ -98,9 +98,9 @@ internal static partial class EldeTixHelpers
         }
 
         List<CadEntityBase> data = preview.GetEntities(EntityContext.SAMPLE_PREVIEW_LINES_FOR_OBJECT);
-        // The seed is set from the original value plus the entity count, which replaces the style
-        // bump above; with seed 0x100, two added styles and five entities it ends at 0x105.
-        eldeTix.SetHandleSeed(handleSeed + data.Count);
+        // The seed is set from the original value plus the added styles and the entity count;
+        // with seed 0x100, two added styles and five entities it ends at 0x107.
+        eldeTix.SetHandleSeed(handleSeed + Math.Max(previousThickness, 0) + data.Count);
         eldeTix.BlockEntities[ResourceStrings2.GetString(-923316741)].folu(preview.GetVersion());
         return ToEntityList(data);
     }
