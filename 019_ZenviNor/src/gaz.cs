@@ -229,13 +229,15 @@ internal sealed class EmbeddedImageRenderer : CadRasterImageRenderer
         {
             if (obj.TypeName == CadObjectTypeName.IMAGEDATA)
             {
-                // If no handle matches, imgData ends up as the last IMAGEDATA object seen rather
-                // than null.
+                // imgData is reset when the handle does not match, so it stays null if no handle
+                // matches.
                 imgData = obj as CadRasterImageData;
                 if (imgData != null && string.Equals(imgData.ObjectHandle, fileId, StringComparison.InvariantCultureIgnoreCase))
                 {
                     break;
                 }
+
+                imgData = null;
             }
         }
 
@@ -255,7 +257,10 @@ internal sealed class EmbeddedImageRenderer : CadRasterImageRenderer
         {
             using (MemoryStream ms = new MemoryStream(fileData))
             {
-                img = new RasterImage3((RasterImage3)Canvas2.OpenStream(ms));
+                using (RasterImage3 loaded = (RasterImage3)Canvas2.OpenStream(ms))
+                {
+                    img = new RasterImage3(loaded);
+                }
             }
         }
         catch (Exception ex)
