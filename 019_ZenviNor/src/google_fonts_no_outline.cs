@@ -205,6 +205,7 @@ internal sealed class PsdImageOptions : ImageBase
 		SetLayers(source.ToLayerArray());
 		useCompression = source.useCompression;
 		writeMergedImage = source.writeMergedImage;
+		colorProfile = source.colorProfile;
 		auis = source.auis;
 	}
 }
