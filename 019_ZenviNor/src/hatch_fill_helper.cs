@@ -509,7 +509,7 @@ internal sealed class hatch_fill_helper
 
         // For these counts the moved gap merges with the preceding entry, so the array keeps
         // alternating dash and gap.
-        if (patternData.DashLengths[0] < 0.0 && (patternData.DashLengthCount == 3 || patternData.DashLengthCount == 5 || patternData.DashLengthCount == 6))
+        if (patternData.DashLengths[0] < 0.0 && (patternData.DashLengthCount == 3 || patternData.DashLengthCount == 5))
         {
             dashLengths[patternData.DashLengthCount - 2] += dashLengths[patternData.DashLengthCount - 1];
             Array.Resize(ref dashLengths, patternData.DashLengthCount - 1);
@@ -780,14 +780,14 @@ internal sealed class hatch_fill_helper
         if (points.Count > 2)
         {
             // Round caps add about one pen width to each dash, so lengths are turned into width
-            // units, with one unit taken from gaps and one added to dashes.
+            // units, with one unit taken from dashes and one added to gaps.
             if (builder.GetPen().GetStartCap() == CapStyle.Round || builder.GetPen().GetEndCap() == CapStyle.Round)
             {
                 float[] pattern = new float[] { dash, gap };
                 float width = Math.Max(builder.GetPen().GetWidth(), 1f);
                 for (int i = 0; i < pattern.Length; i++)
                 {
-                    pattern[i] = pattern[i] / width + (i % 2 != 0 ? -1 : 1);
+                    pattern[i] = pattern[i] / width + (i % 2 != 0 ? 1 : -1);
                 }
 
                 builder.GetPen().SetDashPattern(pattern);
