@@ -217,10 +217,10 @@ internal interface IComEnumerator3
 	}
 
 /// <summary>
-/// Pack = 4 keeps the field offsets matching the native record; on 64-bit the IntPtr is still
-/// aligned to 4, not 8, so changing Pack or field order corrupts every record read.
+/// Pack = 8 keeps the field offsets matching the native record; on 64-bit the IntPtr is
+/// aligned to 8, so changing Pack or field order corrupts every record read.
 /// </summary>
-[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 4)]
+[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 8)]
 internal struct SerialRecord2
 	{
 		public ushort Tag;
