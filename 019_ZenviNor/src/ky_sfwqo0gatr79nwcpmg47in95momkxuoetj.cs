@@ -666,8 +666,12 @@ internal class LineTypeControlObject : CadObjectRecord3
 			emptyEntry.SetIndex(0);
 			emptyEntry.SetHandle(0L);
 			rootEntry = emptyEntry;
-			GetEntries().Insert(0, rootEntry);
 		}
+		else
+		{
+			GetEntries().Remove(rootEntry);
+		}
+		GetEntries().Insert(0, rootEntry);
 	}
 
 	protected virtual void ReadHeaderFlags()
