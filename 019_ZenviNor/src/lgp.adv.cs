@@ -19,7 +19,12 @@ internal sealed class FontRegistry
         // Trailing separators are trimmed so the comparison below works whether or not the caller
         // ends the path with a backslash.
         string xdirPath = Path.GetFullPath(dirPath).TrimEnd(new char[] { '\\', '\\' });
-        var pathStr = this.GetDefaultFontsPath();
+        string pathStr = null;
+        try
+        {
+            pathStr = this.GetDefaultFontsPath();
+        }
+        catch (Exception) { }
 
         // When the folder is the default system folder, it goes through the cached loader. Any
         // other folder is loaded directly from that path.
@@ -241,7 +246,7 @@ internal sealed class FontRegistry
             {
                 path = this.GetDefaultFontsPath();
             }
-            catch (NotSupportedException) { }
+            catch (Exception) { }
 
             if (path != null)
             {
