@@ -16,12 +16,12 @@ internal sealed class EnumNameLookup
     }
 
     /// <summary>
-    /// Values above 5 fall back to the first name, so only the first six of the seven names can be
+    /// Values above 6 fall back to the first name, so any of the seven names can be
     /// returned.
     /// </summary>
     public static string GetName(ImageCompression2 unit)
     {
-        if ((int) unit > 5)
+        if ((int) unit > 6)
         {
             return EnumNameLookup.names[0];
         }
