@@ -753,10 +753,12 @@ internal static class ImageRenderer2
     // values become the limit. The caller's options are never changed.
     if (image.GetMemoryStrategy().IsLimited())
     {
-      ImageBase opt = options.Clone();
-      if (opt.GetPageIndex() > image.GetMemoryLimit() || opt.GetPageIndex() <= 0)
-        opt.SetPageIndex(image.GetMemoryLimit());
-      return ImageRenderer2.RenderVector(image.GetUserData(), tolerance, opt, isEmpty);
+      using (ImageBase opt = options.Clone())
+      {
+        if (opt.GetPageIndex() > image.GetMemoryLimit() || opt.GetPageIndex() <= 0)
+          opt.SetPageIndex(image.GetMemoryLimit());
+        return ImageRenderer2.RenderVector(image.GetUserData(), tolerance, opt, isEmpty);
+      }
     }
     // The full-bitmap path allocates width*height ints. If that fails with an argument or
     // out-of-memory error, the vector path is used instead, with the same tolerance and options.
