@@ -722,6 +722,12 @@ internal static class TextDecoder
                 continue;
             }
 
+            if (index >= 0)
+            {
+                index++;
+                continue;
+            }
+
             TextHelpers.AppendSuffix(unicodeResult, current, start);
         }
         while (index >= 0);
@@ -793,6 +799,12 @@ internal static class TextDecoder
                 }
 
                 index += 2 + shift;
+                continue;
+            }
+
+            if (index >= 0)
+            {
+                index++;
                 continue;
             }
 
