@@ -57,6 +57,7 @@ internal sealed class StreamTokenParser : SeekableStreamBase
             else
             {
                 reading = false;
+                bytes.RemoveAt(bytes.Count - 1);
                 GetStreamContainer().Position = GetStreamContainer().Position - 1L;
             }
         }
