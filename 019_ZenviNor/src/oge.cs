@@ -10,7 +10,7 @@ internal sealed class LiteralParser
 			{
 				// Outer single quotes are removed before escapes are decoded; any decoding failure
 				// falls back to the untrimmed input.
-				string text = Unquote(a.Trim('\''));
+				string text = Unquote(a.Length >= 2 && a[0] == '\'' && a[a.Length - 1] == '\'' ? a.Substring(1, a.Length - 2) : a.Trim('\''));
 				result = text;
 			}
 			catch
