@@ -181,11 +181,12 @@ internal sealed class ThreadReentrantLock
             mutex.ReleaseMutex();
             return;
         }
-        for (int count = lockCounts[threadId]; count > 0; count--)
+        int count = lockCounts[threadId];
+        lockCounts.Remove(threadId);
+        for (; count > 0; count--)
         {
             mutex.ReleaseMutex();
         }
-        lockCounts.Remove(threadId);
     }
 
     /// <summary>
@@ -194,7 +195,18 @@ internal sealed class ThreadReentrantLock
     /// </summary>
     internal bool IsFree()
     {
-        return lockCounts.Count == 0;
+        if (!mutex.WaitOne(0))
+        {
+            return false;
+        }
+        try
+        {
+            return lockCounts.Count == 0;
+        }
+        finally
+        {
+            mutex.ReleaseMutex();
+        }
     }
 }
 
