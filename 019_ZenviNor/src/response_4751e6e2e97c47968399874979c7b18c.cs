@@ -591,9 +591,8 @@ if(GetElement()==null)
 {return false;}
 foreach(System.Xml.XmlElement k in GetElement().ChildNodes)
 {
-// Items are matched on childName, not itemName, even though Attach(IDrawingWriter) writes them as
-// itemName elements.
-if(!(k.LocalName==childName))
+// Items are matched on itemName, as Attach(IDrawingWriter) writes them as itemName elements.
+if(!(k.LocalName==itemName))
 {
 continue;
 }
@@ -652,9 +651,9 @@ public override void ProcessPoint(Vector3D2 a,ref Vector3D2 b)
 {
 int c=(int)System.Math.Pow(10d,(double)3);
 int g=(int)System.Math.Pow(10d,(double)5);
-// Divisor = scale × 10^8, truncated to int. Scale 1 gives 100000000; a scale below 1e-8 makes it
+// Divisor = scale × 10^8, truncated to a whole number. Scale 1 gives 100000000; a scale below 1e-8 makes it
 // zero, which gives infinite or NaN coordinates.
-int i=(int)(scale*c*g);
+long i=(long)(scale*c*g);
 Vector3D2 j=new Vector3D2(a.GetX()/i,a.GetY()/i,a.GetZ()/i);
 base.ProcessPoint(j,ref b);
 }
