@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// Maps ToggleValue to and from its two resource strings; any other value is rejected with
-/// ArgumentException.
+/// ArgumentException when encoding, and with a false result when parsing.
 /// </summary>
 internal sealed class FlagConverter3 : EnumConverterBase<ToggleValue>
 {
@@ -24,8 +24,8 @@ internal sealed class FlagConverter3 : EnumConverterBase<ToggleValue>
 		string text;
 
 		// Only the input is lower-cased, so parsing matches only if the stored strings are
-		// lower-case. Throws rather than returning false on no match.
-		text = value.ToLower();
+		// lower-case. Returns false on no match.
+		text = value == null ? null : value.ToLower();
 		if (text == ResourceStrings2.GetString(-923326288))
 		{
 			type = ToggleValue.Off;
@@ -36,6 +36,7 @@ internal sealed class FlagConverter3 : EnumConverterBase<ToggleValue>
 			type = ToggleValue.On;
 			return true;
 		}
-		throw new ArgumentException(ResourceStrings2.GetString(-923431729));
+		type = default(ToggleValue);
+		return false;
 	}
 }
