@@ -205,6 +205,7 @@ internal sealed class PointEntityConverter2 : CircleEntityExporter
 		{
 			// The default size is 1.25% of the view height; for example, a height of 800 gives 10.
 			pdSize = (float)(0.0125 * context.DocumentInfo.ViewHeight);
+			pdMode = 0;
 			if (context.GetEldeTix().Header != null)
 			{
 				if (context.GetEldeTix().Header.HeaderProperties.ContainsKey(CadHeaderAttribute.PDMODE))
