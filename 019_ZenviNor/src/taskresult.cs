@@ -128,7 +128,8 @@ internal sealed class EndBlockLoader : BlockDefinitionObject {
         if (!string.IsNullOrEmpty(GetBlockEntity().SoftOwner)) {
             long ownerHandle = System.Convert.ToInt64(GetBlockEntity().SoftOwner, 16);
             CadObjectRecord3 owner = items.Find(ownerHandle);
-            HandleEntry entry = handleEntries.Find(h => h.GetHandle() == ownerHandle);
+            long offset = GetStartPosition() - 1L != ownerHandle ? GetStartPosition() - ownerHandle : 0L;
+            HandleEntry entry = handleEntries.Find(h => h.GetHandle() == offset);
             if (!string.IsNullOrEmpty(GetBlockEntity().CadEndBlockNameEntity.SoftOwner)) {
                 // A handle entry is added only when the owner exists among the items and no entry
                 // with that handle is listed yet. Repeated calls therefore do not add duplicates.
@@ -137,7 +138,6 @@ internal sealed class EndBlockLoader : BlockDefinitionObject {
                     // code 8 is used. Otherwise the offset is start minus owner with code 12. For
                     // example, start 0x50 and owner 0x4F give 0 and code 8, while owner 0x40 gives
                     // 0x10 and code 12.
-                    long offset = GetStartPosition() - 1L != ownerHandle ? GetStartPosition() - ownerHandle : 0L;
                     HandleEntry newEntry = new HandleEntry();
                     newEntry.SetCode(offset == 0L ? 8 : 12);
                     newEntry.SetIndex(CountSignificantBytes(offset));
