@@ -215,6 +215,10 @@ internal class CadBinaryReader
 		case CadGroupCodeTypes.StringHexIds:
 		{
 			string handle = ReadHexHandle();
+			if (handle == null)
+			{
+				return null;
+			}
 			return new CadBinaryCodeValue(code, handle);
 		}
 		case CadGroupCodeTypes.StringHexBinaryChunk:
@@ -272,7 +276,12 @@ internal class CadBinaryReader
 
 	protected string ReadHexHandle()
 	{
-		return BitConverter.ToInt64(ReadBytes(8), 0).ToString(ResourceStrings2.GetString(-923316904));
+		byte[] bytes = ReadBytes(8);
+		if (bytes == null)
+		{
+			return null;
+		}
+		return BitConverter.ToInt64(bytes, 0).ToString(ResourceStrings2.GetString(-923316904));
 	}
 
 	protected virtual string ReadString()
