@@ -46,9 +46,9 @@ internal static class LiteralFormatter
 
     internal static string FormatFloat(float value, FloatFormatMode mode, char quoteChar, bool nullable)
     {
-        // G15 with the invariant culture keeps '.' as the separator. Integral results gain ".0",
+        // "R" with the invariant culture keeps '.' as the separator. Integral results gain ".0",
         // so 3 becomes "3.0".
-        string text = EnsureDecimalPoint(value, value.ToString("G15", CultureInfo.InvariantCulture));
+        string text = EnsureDecimalPoint(value, value.ToString("R", CultureInfo.InvariantCulture));
         return ApplyFloatFormat(value, text, mode, quoteChar, nullable);
     }
 
