@@ -590,9 +590,8 @@ internal sealed class EllipseCommand : NumericFormatBase
         sb.Append(',');
         sb.Append(FormatSingle(centerY, null));
         sb.Append(',');
-        // The radius is appended with the StringBuilder default formatting instead of
-        // FormatSingle.
-        sb.Append(radius);
+        // The radius is appended with FormatSingle, like the other values.
+        sb.Append(FormatSingle(radius, null));
         // Thickness is written only when above -1, so a value of -1 or less is left out of the
         // text.
         if (thickness > -1f)
