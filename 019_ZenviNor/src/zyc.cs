@@ -648,12 +648,12 @@ internal abstract class RecordBase4 : NumericFormatBase
         if (context is ImageEditorBase<VisitableNode2, NodeBase5> editor)
         {
             // A width below 0.72 after both scale factors is widened to exactly 0.72 scaled; the
-            // height is only checked when the width was not changed.
+            // height is checked and widened the same way.
             if (rect.GetWidth() * editor.__n98e06a8deccf104882abafca() * editor.budd < 0.72f)
             {
                 rect.SetWidth(0.72f / editor.__n98e06a8deccf104882abafca() / editor.budd);
             }
-            else if (rect.GetHeight() * editor.__n712bbdef73991d72b993dc05() * editor.bude < 0.72f)
+            if (rect.GetHeight() * editor.__n712bbdef73991d72b993dc05() * editor.bude < 0.72f)
             {
                 rect.SetHeight(0.72f / editor.__n712bbdef73991d72b993dc05() / editor.bude);
             }
