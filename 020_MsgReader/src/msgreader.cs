@@ -57,7 +57,7 @@ namespace MsgReader
 			int lFileStart;
 			bool blnError = false;
 			string sEmail;
-			string sTempFile;
+			string sTempFile = null;
 
 			// set defaults
 			mstrSubject = "";
@@ -163,6 +163,7 @@ namespace MsgReader
 					// ok
 					if (oStream != null) { try { oStream.Dispose(); } catch { } oStream = null; }
 					if (oMsg != null) { try { oMsg.Dispose(); } catch { } oMsg = null; }
+					if (sTempFile != null) { try { File.SetAttributes(sTempFile, FileAttributes.Normal); File.Delete(sTempFile); } catch { } }
 
 					// error
 					blnError = true;
@@ -176,6 +177,8 @@ namespace MsgReader
 			{
 
 				// get values
+				try
+				{
 
 				mstrSubject = RemoveChr0(oMsg.Subject);
 
@@ -266,7 +269,7 @@ namespace MsgReader
 				}
 
 				// check to make sure is HTML
-				if (mstrHTMLBody.IndexOf("<html ", StringComparison.OrdinalIgnoreCase) == -1)
+				if (mstrHTMLBody.IndexOf("<html", StringComparison.OrdinalIgnoreCase) == -1)
 				{
 					mstrHTMLBody = "";
 				}
@@ -355,8 +358,12 @@ namespace MsgReader
 				// do this last since it relies on existance of attcahments
 				SetHTMLBody(oMsg);
 
-				// dispose of outlook message file
-				oMsg.Dispose();
+				}
+				finally
+				{
+					// dispose of outlook message file
+					oMsg.Dispose();
+				}
 
 			}
 			else
@@ -723,6 +730,8 @@ namespace MsgReader
 				// try and save attachment
 				try
 				{
+					sPathGuid = (mstrTempLocation ?? Path.GetTempPath()) + Path.GetRandomFileName();
+
 					// get attachment
 					oAttach = oMsg.Attachments[i];
 
@@ -855,19 +864,23 @@ namespace MsgReader
 
 					// open file
 					fsOutput = File.Open(sPathGuid, FileMode.Create, FileAccess.Write);
-
-					// stream attachment to temp
-					if (oAttach.Data != null)
+					try
 					{
-						fsOutput.Write(oAttach.Data, 0, oAttach.Data.Length);
+						// stream attachment to temp
+						if (oAttach.Data != null)
+						{
+							fsOutput.Write(oAttach.Data, 0, oAttach.Data.Length);
+						}
+					}
+					finally
+					{
+						// close file
+						fsOutput.Close();
+						fsOutput.Dispose();
 					}
 
-					// close file
-					fsOutput.Close();
-					fsOutput.Dispose();
-
 					// store file
-					mstrAttachments[i] = sTempFile + "_" + MakeFilePathSafe(oAttach.Filename);
+					mstrAttachments[i] = Path.GetFileName(sPathGuid);
 
 					// store contet id
 					mstrAttachmentContentIDs[i] = oAttach.ContentId;
@@ -882,7 +895,7 @@ namespace MsgReader
 					// entry is not left empty. This path is not added to mcolTempFiles.
 					sPathGuid = sPathGuid + ".txt";
 
-					mstrAttachments[i] = sPathGuid;
+					mstrAttachments[i] = Path.GetFileName(sPathGuid);
 
 					// store contet id
 					mstrAttachmentContentIDs[i] = oAttach.ContentId;
@@ -1106,6 +1119,9 @@ namespace MsgReader
 					// close output file
 					fsOutput.Dispose();
 					sbData = null;
+
+					// add to collection for cleanup
+					mcolTempFiles.Add(sPathGuid, null, null, null);
 
 					// set up converter
 					oFC.InputFile = sPathGuid;
@@ -1449,7 +1465,7 @@ namespace MsgReader
 			{
 				// ok
 			}
-			if (lStart > 0 && lEnd > 0)
+			if (lStart >= 0 && lEnd > 0)
 			{
 				strWork = strWork.Substring(lStart + 1, lEnd - lStart - 1);
 			}

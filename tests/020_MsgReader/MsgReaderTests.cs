@@ -77,6 +77,9 @@ namespace EnterpriseApplications.Tests.OutlookMsg
             Assert.Equal(new[] { "Bob To", "Carol Cc", "Dave Bcc" }, new[] { reader.RecipientName(0), reader.RecipientName(1), reader.RecipientName(2) });
             Assert.Equal("carol@example.com", reader.RecipientEmail(1));
             Assert.Equal("", reader.RecipientType(3));
+            // an html tag without attributes is HTML too
+            string bare = "<html><body><p>Hello</p></body></html>";
+            Assert.Equal(bare, Load(Make("bare.msg", e => e.BodyHtml = bare)).HTMLBody);
         }
 
         [Fact]
@@ -95,7 +98,8 @@ namespace EnterpriseApplications.Tests.OutlookMsg
             Assert.Equal("north;12", File.ReadAllText(Path.Combine(TempFolder(reader), reader.AttachmentFile(0))));
             Assert.Equal("notes", File.ReadAllText(Path.Combine(TempFolder(reader), reader.AttachmentFile(1))));
             // a path of 248 characters or more is cut to the counter and the extension
-            Assert.Equal("long", File.ReadAllText(Path.Combine(TempFolder(reader), "000003_longfilename.pdf")));
+            Assert.Equal("000003_longfilename.pdf", reader.AttachmentFile(2));
+            Assert.Equal("long", File.ReadAllText(Path.Combine(TempFolder(reader), reader.AttachmentFile(2))));
         }
 
         [Fact]
@@ -185,6 +189,9 @@ namespace EnterpriseApplications.Tests.OutlookMsg
 
             Assert.Equal("ann.other@example.org", reader.SenderAddress());
             Assert.Equal("Ann Sender", reader.Sender());
+
+            reader.OverrideFromAddress("<ann.other@example.org>");
+            Assert.Equal("ann.other@example.org", reader.SenderAddress());
         }
     }
 }
