@@ -158,7 +158,7 @@ internal sealed class TextTableRenderer : ChildBase
     }
     private bool IsEmptyTable()
     {
-        for (int i = 0; i < this.docCols; i++)
+        for (int i = 0; i <= this.docCols; i++)
         {
             if (!this.IsEmptyRow(i))
                 return false;
@@ -362,6 +362,7 @@ internal sealed class TextTableRenderer : ChildBase
         {
             return;
         }
+        this.docRows = 0;
         for (int idx = 0; idx < row.GetItemCount(); idx++)
         {
             RenderSettings cell = row[idx];
