@@ -36,9 +36,6 @@ internal sealed class AsposeOcrConnector : OcrConnectorBase
 
         using (var clippedStream = ClipImage(imageStream, ocrOptions == null ? null : ocrOptions.Rectangle))
         {
-            imageStream.Position = 0;
-            DocumentUtilities.CopyStream(imageStream, clippedStream);
-
             var ocr = new global::Aspose.OCR.AsposeOcr();
             Singleton<SeedSource>.GetInstance().CompareEncoded<global::Aspose.OCR.AsposeOcr>(ocr, true, string.Empty);
 
