@@ -78,6 +78,7 @@ internal sealed class AttachmentContainer : IDisposable, IContainerReader
         indexByPath = new Dictionary<string, int>();
         List<ContainerItem> list = new List<ContainerItem>();
         extractor.ExtractAttachment();
+        int position = 0;
         foreach (string name in extractor.GetAttachNames())
         {
             ContainerItem item = new ContainerItem(this, name, 0, null);
@@ -85,9 +86,10 @@ internal sealed class AttachmentContainer : IDisposable, IContainerReader
             // opened.
             if (!indexByPath.ContainsKey(item.FilePath))
             {
-                indexByPath[item.FilePath] = list.Count;
+                indexByPath[item.FilePath] = position;
                 list.Add(item);
             }
+            position++;
         }
         items = new ReadOnlyCollection<ContainerItem>(list);
     }
