@@ -40,7 +40,7 @@ internal sealed class AttachmentContainer2 : IDisposable, IContainerReader
     public void Dispose()
     {
         GC.SuppressFinalize(this);
-        ReleaseResources(false);
+        ReleaseResources(true);
     }
 
     public Stream OpenItem(ContainerItem item)
