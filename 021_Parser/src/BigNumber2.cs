@@ -263,7 +263,7 @@ internal sealed partial class BigNumber2
     /// </summary>
     public static bool operator ==(BigNumber2 left, uint right)
     {
-        if (left.dataLength == 1)
+        if (left.dataLength > 1)
         {
             left.feo();
         }
@@ -276,7 +276,7 @@ internal sealed partial class BigNumber2
 
     public static bool operator !=(BigNumber2 left, uint right)
     {
-        if (left.dataLength == 1)
+        if (left.dataLength > 1)
         {
             left.feo();
         }
