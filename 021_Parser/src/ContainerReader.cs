@@ -86,8 +86,8 @@ internal abstract class ContainerReader : IDisposable, IContainerReader
 	public ContainerItem FindItem(string entryName)
 	{
 		this.EnsureLoaded();
-		// Lookups normalise separators, but keys are built from FilePath without that step, so
-		// paths stored with other separators are not found.
+		// Only the name looked up is normalised here; keys come from FilePath, which ContainerItem
+		// already normalises.
 		string key = DocumentUtilities.NormalizeSeparators(entryName.ToUpperInvariant());
 		bool flag = !this._itemsByPath.ContainsKey(key);
 		ContainerItem result;
