@@ -120,7 +120,7 @@ internal sealed class DatabaseRowReader : LineTextReader
         StringBuilder row = new StringBuilder();
         for (int field = 0; field < reader.FieldCount; field++)
         {
-            if (row.Length > 0)
+            if (field > 0)
             {
                 row.Append(' ');
             }
