@@ -168,6 +168,7 @@ internal sealed class DocumentState2 : ICloneable
         p.MajorVersion = MajorVersion;
         p.MinorVersion = MinorVersion;
         p.Revision = Revision;
+        p.Flags = Flags;
         // Each table is copied element by element, so edits to the copy never reach this instance.
         p.PrimaryTable = CopyArray(PrimaryTable);
         p.SecondaryTable = CopyArray(SecondaryTable);
