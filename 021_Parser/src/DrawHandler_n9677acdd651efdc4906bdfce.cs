@@ -190,14 +190,14 @@ internal sealed class TableGridMapper
         GalnoRas.Parser.Data.Rectangle rect = this.GetCellRectangle( cell );
         int start = FindIndex( rowBounds, rect.Top, 0 );
         // The span counts the bands from the top band to the bottom band, inclusive. If the Bottom
-        // edge is not found, FindIndex returns Count, so the span comes out larger than the grid.
-        return FindIndex( rowBounds, rect.Bottom, start ) - start + 1;
+        // edge is not found, FindEndIndex returns Count, so the span comes out larger than the grid.
+        return FindEndIndex( rowBounds, rect.Bottom, start ) - start + 1;
     }
     public int GetColumnSpan( ZenbeMex.Tables.Cell cell )
     {
         GalnoRas.Parser.Data.Rectangle rect = this.GetCellRectangle( cell );
         int start = FindIndex( columnBounds, rect.Left, 0 );
-        return FindIndex( columnBounds, rect.Right, start ) - start + 1;
+        return FindEndIndex( columnBounds, rect.Right, start ) - start + 1;
     }
     /// <summary>
     /// Returns the band i where bounds[i] &lt;= value &lt; bounds[i+1]. A value equal to the last
@@ -214,6 +214,22 @@ internal sealed class TableGridMapper
                 return i;
             }
             if ( bounds[ i ] <= value && value < bounds[ i + 1 ] )
+            {
+                return i;
+            }
+        }
+        return bounds.Count;
+    }
+    /// <summary>
+    /// Returns the band i where bounds[i] &lt; value &lt;= bounds[i+1], for a cell's closing edge.
+    /// For example, with bounds [0, 10, 20], the value 10 gives 0. A value outside all bands
+    /// returns bounds.Count.
+    /// </summary>
+    private static int FindEndIndex( System.Collections.Generic.IList<double> bounds, double value, int startIndex )
+    {
+        for ( int i = startIndex; i + 1 < bounds.Count; i++ )
+        {
+            if ( bounds[ i ] < value && value <= bounds[ i + 1 ] )
             {
                 return i;
             }
