@@ -205,7 +205,7 @@ internal sealed class EncodingDetector
         const int sampleLen = 1024;
         long len = Math.Min(sampleLen, stream.Length);
 
-        int n = 1;
+        int n = 0;
         while (n < len)
         {
             int bytesLeft = NextUtf8SeqLen(stream.ReadByte());
@@ -227,14 +227,14 @@ internal sealed class EncodingDetector
     }
 
     /// <summary>
-    /// Returns how many continuation bytes follow a lead byte, or -1 for end of stream or a byte
-    /// above 0xF4.
+    /// Returns how many continuation bytes follow a lead byte, or -1 for end of stream, a
+    /// continuation byte or a byte above 0xF4.
     /// </summary>
     static int NextUtf8SeqLen(int @byte)
     {
         int seqLen;
 
-        if (@byte < 0 || @byte > 0b_1111_0100)
+        if (@byte < 0 || @byte > 0b_1111_0100 || (@byte >= 0b_1000_0000 && @byte <= 0b_1011_1111))
         {
             seqLen = -1;
         }
@@ -279,7 +279,7 @@ internal sealed class EncodingDetector
     /// </summary>
     static bool IsIn7Discendency(int[] array)
     {
-        return (array[0] == 0x2B && array[1] == 0x2F && array[2] == 0x76) && ((array[3] == 0x38 || array[3] == 0x39 || array[3] == 0x2f) ||
+        return (array[0] == 0x2B && array[1] == 0x2F && array[2] == 0x76) && ((array[3] == 0x38 || array[3] == 0x39 || array[3] == 0x2B || array[3] == 0x2f) ||
             (array[3] == 0x38 && array[4] == 0x2d));
     }
 
