@@ -15,11 +15,11 @@ internal sealed class ExportEntryList : List<DocumentInfo2>
         {
             sb.Append(ResourceStrings.azv(844094893));
 
-            // Optional fields are written only when not null; values are appended as they are,
-            // without escaping.
+            // Optional fields are written only when not null; values are XML-escaped before
+            // they are appended.
             if (currentStyle.Title() != null)
             {
-                sb.Append(ResourceStrings.azv(844094532) + currentStyle.Title() + ResourceStrings.azv(844094590));
+                sb.Append(ResourceStrings.azv(844094532) + System.Security.SecurityElement.Escape(currentStyle.Title()) + ResourceStrings.azv(844094590));
             }
 
             // XmlConvert gives culture-independent text, such as "true" and a dot as decimal
@@ -28,7 +28,7 @@ internal sealed class ExportEntryList : List<DocumentInfo2>
 
             if (currentStyle.Author() != null)
             {
-                sb.Append(ResourceStrings.azv(844094678) + currentStyle.Author() + ResourceStrings.azv(844094661));
+                sb.Append(ResourceStrings.azv(844094678) + System.Security.SecurityElement.Escape(currentStyle.Author()) + ResourceStrings.azv(844094661));
             }
 
             sb.Append(ResourceStrings.azv(844094667) + System.Xml.XmlConvert.ToString(currentStyle.PageCount()) + ResourceStrings.azv(844094689));
@@ -37,7 +37,7 @@ internal sealed class ExportEntryList : List<DocumentInfo2>
 
             if (currentStyle.Subject() != null)
             {
-                sb.Append(ResourceStrings.azv(844088136) + currentStyle.Subject() + ResourceStrings.azv(844088187));
+                sb.Append(ResourceStrings.azv(844088136) + System.Security.SecurityElement.Escape(currentStyle.Subject()) + ResourceStrings.azv(844088187));
             }
 
             sb.Append(ResourceStrings.azv(844088085));
