@@ -100,7 +100,7 @@ internal sealed class ExtractionService
 			int? pageIndex = pages.Current;
 			// Without OCR the page goes through TemplateScanner with the source preview options;
 			// with OCR it goes through TemplateFieldExtractor with the full OCR options.
-			FieldDataCollection collection = ((!useOcr) ? ((FieldDataCollection)new TemplateScanner(document, template, pageIndex.Value, ocrOptions.Source())) : ((FieldDataCollection)new TemplateFieldExtractor(document, template, pageIndex.Value, ocrOptions)));
+			FieldDataCollection collection = ((!useOcr) ? ((FieldDataCollection)new TemplateScanner(document, template, pageIndex.Value, (ocrOptions == null) ? document.CreatePreviewOptions() : ocrOptions.Source())) : ((FieldDataCollection)new TemplateFieldExtractor(document, template, pageIndex.Value, ocrOptions)));
 			current = new DocumentPageData(template, collection, pageIndex.Value);
 			return true;
 		}
@@ -241,16 +241,17 @@ internal sealed class ExtractionService
 	private static Template SelectBestTemplate(DocumentBase document, TemplateCollection templates, ExtractionOptions options)
 	{
 		IDocumentInfo documentInfo = document.GetDocumentInfo();
-		// This dereferences options and its OCR options without a null check, so the caller must
-		// pass both.
-		double zoom = options.GetOcrOptions().Source().GetZoomFactor();
-		Size size = new Size(documentInfo.Pages[options.GetPageIndex()].Width * zoom, documentInfo.Pages[options.GetPageIndex()].Height * zoom);
-		Page page = new Page(options.GetPageIndex(), size);
+		// Without options, the OCR preview options and the first page are used.
+		OcrOptionsBuilder ocrOptions = (options == null) ? document.CreateOcrPreviewOptions() : options.GetOcrOptions();
+		int pageIndex = options?.GetPageIndex() ?? 0;
+		double zoom = ocrOptions.Source().GetZoomFactor();
+		Size size = new Size(documentInfo.Pages[pageIndex].Width * zoom, documentInfo.Pages[pageIndex].Height * zoom);
+		Page page = new Page(pageIndex, size);
 		Stream input;
 		IList<PageTextArea> textAreas;
-		using (input = document.GetPageStream(options.GetPageIndex(), options.GetOcrOptions().Source()))
+		using (input = document.GetPageStream(pageIndex, ocrOptions.Source()))
 		{
-			textAreas = document.GetOcrConnector().RecognizeTextAreas(input, page, options.GetOcrOptions().BuildOptions());
+			textAreas = document.GetOcrConnector().RecognizeTextAreas(input, page, ocrOptions.BuildOptions());
 		}
 		// Text areas are indexed by their text, so a template field matches when its value equals
 		// some recognized text exactly.
