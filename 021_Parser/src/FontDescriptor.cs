@@ -93,8 +93,8 @@ internal sealed class FontDescriptor : IEquatable<FontDescriptor>
             return false;
         }
         bool sameName = GetFontName() == other.GetFontName();
-        // Sizes within 1E-06 count as equal. GetHashCode still hashes the exact double, so sizes
-        // that are nearly equal can compare equal yet hash differently.
+        // Sizes within 1E-06 count as equal. GetHashCode leaves the size out, so sizes that are
+        // nearly equal still hash alike.
         bool sameSize = Math.Abs(GetFontSize() - other.GetFontSize()) < 1E-06;
         bool sameStyle;
         if (GetBold() == other.GetBold())
@@ -115,9 +115,7 @@ internal sealed class FontDescriptor : IEquatable<FontDescriptor>
 
     public override int GetHashCode()
     {
-        int nameHash = GetFontName().GetHashCode();
-        double size = GetFontSize();
-        int hash = nameHash ^ size.GetHashCode();
+        int hash = GetFontName().GetHashCode();
         bool isBold = GetBold();
         // Bold and italic are shifted by different amounts, so that swapping the two flags changes
         // the hash.
