@@ -139,7 +139,7 @@ internal sealed class MailAttachmentContainer : IDisposable, IContainerReader
     public void Dispose()
     {
         GC.SuppressFinalize(this);
-        Dispose(false);
+        Dispose(true);
     }
 
     public Stream OpenItem(GalnoRas.Parser.Data.ContainerItem item)
@@ -191,7 +191,7 @@ internal sealed class MailAttachmentContainer : IDisposable, IContainerReader
                 meta.Add(new GalnoRas.Parser.Data.MetadataItem(ResourceStrings.azv(844075482), res.ContentType.MediaType));
             }
             meta.Add(new GalnoRas.Parser.Data.MetadataItem(ResourceStrings.azv(844076541), ResourceStrings.azv(844076446)));
-            var name = res.ContentType.Name;
+            var name = res.ContentType != null ? res.ContentType.Name : null;
             if (string.IsNullOrEmpty(name)) name = Guid.NewGuid().ToString();
             var item = new GalnoRas.Parser.Data.ContainerItem(this, name, 0L, meta);
             list.Add(item);
