@@ -565,6 +565,7 @@ internal sealed class WorksheetCellEnumerator : System.Collections.Generic.IEnum
 		if (row == -1) {
 			return false;
 		}
+		advance:
 		if (column == -1) {
 			column = worksheet.Cells.MinDataColumn;
 		}
@@ -583,14 +584,14 @@ internal sealed class WorksheetCellEnumerator : System.Collections.Generic.IEnum
 		int rowCount = mergedRange == null ? 1 : mergedRange.RowCount;
 		int columnCount = mergedRange == null ? 1 : mergedRange.ColumnCount;
 		if (string.IsNullOrEmpty(cell.DisplayStringValue)) {
-			// Empty cells are skipped by recursion. A long run of empty cells therefore adds one
-			// stack frame per cell.
-			return MoveNext();
+			// Empty cells are skipped by moving on to the next position in the same call, so a
+			// long run of empty cells uses no extra stack.
+			goto advance;
 		}
 		// Range checks use the merged area. A merged cell counts if any part of it overlaps a
 		// range.
 		if (!IsInRanges(row, column, rowCount, columnCount)) {
-			return MoveNext();
+			goto advance;
 		}
 		current = new GalnoRas.Parser.Data.WorksheetCell(worksheet.Index, row, column, rowCount, columnCount, cell.DisplayStringValue);
 		return true;
