@@ -570,9 +570,15 @@ internal sealed class PresentationTextEnumerator : ArchiveEntryBase, System.IDis
     }
     private static bool NextIsDeeper(Aspose.Slides.IParagraphCollection paragraphs, int index)
     {
-        if (paragraphs.Count > index + 1)
+        // Empty paragraphs are skipped, as ProcessTextFrame skips them.
+        int next = index + 1;
+        while (paragraphs.Count > next && string.IsNullOrEmpty(paragraphs[next].Text))
         {
-            return paragraphs[index].ParagraphFormat.Depth < paragraphs[index + 1].ParagraphFormat.Depth;
+            next++;
+        }
+        if (paragraphs.Count > next)
+        {
+            return paragraphs[index].ParagraphFormat.Depth < paragraphs[next].ParagraphFormat.Depth && HasBullet(paragraphs[next].ParagraphFormat.Bullet);
         }
         return false;
     }
@@ -781,8 +787,8 @@ internal sealed class PresentationTextEnumerator : ArchiveEntryBase, System.IDis
         }
         pending.Enqueue(new MetadataGroup(ElementKind.Start, itemTag));
         ProcessPortions(paragraph);
-        // A list item followed by a deeper paragraph stays open. The nested list's closing in
-        // CloseLists then emits the item's end.
+        // A list item whose next non-empty paragraph is a deeper list item stays open. The nested
+        // list's closing in CloseLists then emits the item's end.
         if (!isListItem || !NextIsDeeper(frame.Paragraphs, index))
         {
             pending.Enqueue(new MetadataGroup(ElementKind.End, itemTag));
@@ -843,14 +849,14 @@ internal sealed class PresentationTextEnumerator : ArchiveEntryBase, System.IDis
     }
     /// <summary>
     /// Consecutive portions with the same URL share one open link group. The group is closed when a
-    /// portion has no link or a different URL. The URL returned here carries over to the next
-    /// portion.
+    /// portion has no external link or a different URL. The URL returned here carries over to
+    /// the next portion.
     /// </summary>
     private string ProcessPortionHyperlink(Aspose.Slides.IPortion portion, string openUrl)
     {
         Aspose.Slides.IHyperlink hyperlink = portion.PortionFormat.HyperlinkClick;
         string url = openUrl;
-        if (hyperlink == null)
+        if (hyperlink == null || hyperlink.ActionType != Aspose.Slides.HyperlinkActionType.Hyperlink)
         {
             if (url != null)
             {
