@@ -598,7 +598,7 @@ internal sealed partial class ArchiveReader : IDisposable, IStreamOpener
 	{
 		if (entry.Limit == 0L)
 		{
-			return null;
+			return new MemoryStream();
 		}
 		reader.BaseStream.Position = contentOffset + entry.Position;
 		MemoryStream memoryStream = new MemoryStream();
