@@ -98,7 +98,7 @@ namespace GalnoRas.Parser.Containers
                 }
 
                 // The root level is never popped here, so the root container stays open until
-                // Reset or Dispose.
+                // Dispose.
                 if (parents.Count <= 1) {
                     break;
                 }
@@ -117,10 +117,20 @@ namespace GalnoRas.Parser.Containers
         /// Sets the enumerator to its initial position, which is before the first element in the collection
         /// </summary>
         public void Reset() {
-            // Only the top level is popped and disposed; any deeper levels stay on the stack.
-            ContainerStack stack = parents.Count == 0 ? null : parents.Pop();
-            if (stack != null) {
-                stack.Dispose();
+            // Nested levels are popped and disposed; the root level only releases its enumerator,
+            // so the root container stays open until Dispose.
+            while (parents.Count > 1) {
+                ContainerStack stack = parents.Pop();
+                if (stack != null) {
+                    stack.Dispose();
+                }
+            }
+            if (parents.Count == 1) {
+                ContainerStack rootStack = parents.Pop();
+                IEnumerator<Container.Entity> rootEnumerator = rootStack == null ? null : rootStack.GetEnumerator();
+                if (rootEnumerator != null) {
+                    rootEnumerator.Dispose();
+                }
             }
             current = null;
         }
