@@ -165,11 +165,12 @@ namespace GalnoRas.Parser.Containers
             }
             string result = GetOriginalString(index);
             // CSV escaping: quotes are doubled, and the field is wrapped in quotes only when it
-            // has a comma; e.g. a"b,c becomes "a""b,c".
+            // has a comma, a quote or a line break; e.g. a"b,c becomes "a""b,c".
+            bool quote = result.IndexOfAny(new[] { '"', ',', '\r', '\n' }) >= 0;
             if (result.Contains("\"")) {
                 result = result.Replace("\"", "\"\"");
             }
-            if (result.Contains(",")) {
+            if (quote) {
                 return "\"" + result + "\"";
             }
             return result;
