@@ -90,6 +90,8 @@ namespace GalnoRas.Parser.Containers
             }
 
             message.Save(stream);
+            message.Dispose();
+            stream.Position = 0;
             return stream;
         }
 
