@@ -82,8 +82,10 @@ namespace GalnoRas.Parser.Data
             double height;
             if (array.Length != 2 || (!double.TryParse(array[0], NumberStyles.Float, CultureInfo.InvariantCulture, out width) || !double.TryParse(array[1], NumberStyles.Float, CultureInfo.InvariantCulture, out height)))
                 return false;
-            // A negative number that parses still makes the constructor throw, so TryParse can
-            // throw for input such as "-1; 2" instead of returning false.
+            // A negative number that parses would make the constructor throw, so TryParse
+            // returns false for input such as "-1; 2".
+            if (width < 0d || height < 0d)
+                return false;
             size = new Size(width, height);
             return true;
         }
