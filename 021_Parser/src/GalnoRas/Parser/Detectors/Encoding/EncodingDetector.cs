@@ -363,8 +363,13 @@ namespace GalnoRas.Parser.Detectors.Encoding
                 return 0;
             }
 
-            // Bytes 0x80 to 0xBF, which are continuation bytes, are wrongly let through as
-            // two-byte leads by this range.
+            // Bytes 0x80 to 0xBF, which are continuation bytes, and the overlong leads 0xC0 and
+            // 0xC1 cannot start a sequence.
+            if (oneByte < 0xC2)
+            {
+                return -1;
+            }
+
             if (oneByte <= 0xDF)
             {
                 return 1;
@@ -410,7 +415,7 @@ namespace GalnoRas.Parser.Detectors.Encoding
             // A '+', '/', 'v' start is followed by one of the allowed fourth bytes to match the
             // UTF-7 signature.
             bool bom = sequence[0] == 0x2b && sequence[1] == 0x2f && sequence[2] == 0x76;
-            bool seventh = sequence[3] == 0x38 || sequence[3] == 0x39 || sequence[3] == 0x2f;
+            bool seventh = sequence[3] == 0x38 || sequence[3] == 0x39 || sequence[3] == 0x2b || sequence[3] == 0x2f;
             bool eighty = sequence[3] == 0x38 && sequence[4] == 0x2d;
             return bom && (seventh || eighty);
         }
