@@ -121,7 +121,7 @@ namespace GalnoRas.Parser.Detectors.MediaType
             result[MediaType.XlsxExt] = MediaType.XlsxMedia;
             result[MediaType.OdsExt] = MediaType.OdsMedia;
             result[MediaType.XlsbExt] = MediaType.XlsbMedia;
-            result[MediaType.XlsExt] = MediaType.XlsxMedia;
+            result[MediaType.XlsExt] = MediaType.XlsMedia;
 
             return result;
         }
@@ -135,11 +135,11 @@ namespace GalnoRas.Parser.Detectors.MediaType
         private static Dictionary<Aspose.Cells.LoadFormat, string> GetCellsMediaTypes()
         {
             Dictionary<Aspose.Cells.LoadFormat, string> result = new Dictionary<Aspose.Cells.LoadFormat, string>();
-            result[Aspose.Cells.LoadFormat.Excel97To2003] = MediaType.CsvMedia;
+            result[Aspose.Cells.LoadFormat.Excel97To2003] = MediaType.XlsMedia;
             result[Aspose.Cells.LoadFormat.SpreadsheetML] = MediaType.NumbersMedia;
             result[Aspose.Cells.LoadFormat.Xlsx] = MediaType.XlsxMedia;
-            result[Aspose.Cells.LoadFormat.Xlsb] = MediaType.OdsMedia;
-            result[Aspose.Cells.LoadFormat.Ods] = MediaType.XlsbMedia;
+            result[Aspose.Cells.LoadFormat.Xlsb] = MediaType.XlsbMedia;
+            result[Aspose.Cells.LoadFormat.Ods] = MediaType.OdsMedia;
 
             return result;
         }
