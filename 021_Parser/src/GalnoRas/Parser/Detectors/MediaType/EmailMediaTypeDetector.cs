@@ -41,7 +41,7 @@ namespace GalnoRas.Parser.Detectors.MediaType
 		/// Support is checked against the content table, whose values are the same as the extension
 		/// table's.
 		/// </summary>
-		protected override bool CheckMediaType(string mediaType) => formatMediaTypes.ContainsValue(mediaType);
+		protected override bool CheckMediaType(string mediaType) => formatMediaTypes.ContainsValue(mediaType.ToLowerInvariant());
 
 		static Dictionary<string, string> CreateExtensionMediaTypes()
 		{
