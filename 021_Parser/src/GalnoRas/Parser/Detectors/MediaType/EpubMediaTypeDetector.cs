@@ -5,8 +5,8 @@ namespace GalnoRas.Parser.Detectors.MediaType
 	using GalnoRas.Parser.Internal;
 
 	/// <summary>
-	/// Content detection is delegated to gn.bjs. Extension and media type are matched exactly and
-	/// are case-sensitive.
+	/// Content detection is delegated to gn.bjs. Extension and media type are matched exactly, in
+	/// the upper case that MediaTypeDetector passes them in.
 	/// </summary>
 	public sealed class EpubMediaTypeDetector : MediaTypeDetector
 	{
@@ -35,7 +35,7 @@ namespace GalnoRas.Parser.Detectors.MediaType
 		{
 			switch (mediaType)
 			{
-				case "application/epub+zip":
+				case "APPLICATION/EPUB+ZIP":
 					return true;
 				default:
 					return false;
