@@ -35,7 +35,7 @@ namespace GalnoRas.Parser.Detectors.MediaType
 		{
 			switch (mediaType)
 			{
-				case "application/x-fictionbook+xml":
+				case "APPLICATION/X-FICTIONBOOK+XML":
 					return true;
 				default:
 					return false;
