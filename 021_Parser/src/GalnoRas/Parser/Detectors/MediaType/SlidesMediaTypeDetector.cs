@@ -60,7 +60,7 @@ namespace GalnoRas.Parser.Detectors.MediaType
 					// With credentials available, ht.bnh decides the result. Without them,
 					// encrypted PPTX returns null.
 					bool flag3 = ht.bnh(stream, loadOptions, this);
-					return flag3 ? "application/x-ms-wmp" : default(string);
+					return flag3 ? "application/vnd.openxmlformats-officedocument.presentationml.presentation" : default(string);
 				}
 
 				if (flag)
@@ -104,7 +104,7 @@ namespace GalnoRas.Parser.Detectors.MediaType
 		{
 			Dictionary<string, string> obj = new Dictionary<string, string>();
 			obj[".PPS"] = "application/vnd.ms-powerpoint";
-			obj[".PPT"] = "application/x-ms-wmp";
+			obj[".PPT"] = "application/vnd.ms-powerpoint";
 			obj[".POTM"] = "application/vnd.ms-powerpoint.template.macroEnabled.12";
 			obj[".POTX"] = "application/vnd.openxmlformats-officedocument.presentationml.template";
 			obj[".PPSM"] = "application/vnd.ms-powerpoint.slideshow.macroEnabled.12";
@@ -119,13 +119,13 @@ namespace GalnoRas.Parser.Detectors.MediaType
 		{
 			Dictionary<LoadFormat, string> obj = new Dictionary<LoadFormat, string>();
 			obj[LoadFormat.Ppt] = "application/vnd.ms-powerpoint";
-			obj[LoadFormat.Pptx] = "application/x-ms-wmp";
+			obj[LoadFormat.Pptx] = "application/vnd.openxmlformats-officedocument.presentationml.presentation";
 			obj[LoadFormat.Potm] = "application/vnd.ms-powerpoint.template.macroEnabled.12";
 			obj[LoadFormat.Potx] = "application/vnd.openxmlformats-officedocument.presentationml.template";
 			obj[LoadFormat.Ppsm] = "application/vnd.ms-powerpoint.slideshow.macroEnabled.12";
-			obj[LoadFormat.Pps] = "application/vnd.openxmlformats-officedocument.presentationml.slideshow";
-			obj[LoadFormat.Ppsx] = "application/vnd.ms-powerpoint.presentation.macroEnabled.12";
-			obj[LoadFormat.Pptm] = "application/vnd.openxmlformats-officedocument.presentationml.presentation";
+			obj[LoadFormat.Pps] = "application/vnd.ms-powerpoint";
+			obj[LoadFormat.Ppsx] = "application/vnd.openxmlformats-officedocument.presentationml.slideshow";
+			obj[LoadFormat.Pptm] = "application/vnd.ms-powerpoint.presentation.macroEnabled.12";
 			obj[LoadFormat.Odp] = "application/vnd.oasis.opendocument.presentation";
 			return obj;
 		}
