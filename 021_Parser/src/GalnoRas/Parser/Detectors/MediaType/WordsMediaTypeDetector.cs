@@ -11,10 +11,10 @@ namespace GalnoRas.Parser.Detectors.MediaType
     public sealed class WordsMediaTypeDetector : MediaTypeDetector
     {
         /// <summary>
-        /// Keys include the leading dot and are matched case-sensitively, so ".DOCX" finds no entry
-        /// and detection by extension returns null.
+        /// Keys include the leading dot and are matched case-insensitively, so ".DOCX" finds the
+        /// same entry as ".docx".
         /// </summary>
-        private static readonly Dictionary<string, string> extToMediaType = new Dictionary<string, string>()
+        private static readonly Dictionary<string, string> extToMediaType = new Dictionary<string, string>(System.StringComparer.OrdinalIgnoreCase)
         {
             { ".doc" , MediaType.msDoc },
             { ".dot" , MediaType.msDoc },
@@ -110,8 +110,8 @@ namespace GalnoRas.Parser.Detectors.MediaType
         /// <returns>Document's media type.</returns>
         protected override string DetectByExt(string ext)
         {
-            // No case folding is applied here. The caller must pass the extension in the same
-            // lower-case dotted form as the keys.
+            // The table ignores case. The caller must pass the extension in the same dotted form
+            // as the keys.
             if (!extToMediaType.ContainsKey(ext))
             {
                 return null;
