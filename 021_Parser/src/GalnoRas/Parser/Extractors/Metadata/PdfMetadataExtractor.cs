@@ -72,8 +72,8 @@ namespace GalnoRas.Parser.Extractors.Metadata
                     result[MetadataPropertyNames.Document_NameOfApplication] = fileInfo.Creator;
                     // Dates go through the shared formatter so they match the date format the
                     // other extractors produce.
-                    result[MetadataPropertyNames.Document_CreatedTime] = FormattingLogic.FormatDateTime(FormattingLogic.FormatDateTime(fileInfo.CreationDate));
-                    result[MetadataPropertyNames.Document_LastSavedTime] = FormattingLogic.FormatDateTime(FormattingLogic.FormatDateTime(fileInfo.ModDate));
+                    result[MetadataPropertyNames.Document_CreatedTime] = FormattingLogic.FormatDateTime(fileInfo.CreationDate);
+                    result[MetadataPropertyNames.Document_LastSavedTime] = FormattingLogic.FormatDateTime(fileInfo.ModDate);
                 }
             }
             catch (PdfException e)
