@@ -37,15 +37,10 @@ namespace GalnoRas.Parser.Extractors
             cellMap = new Dictionary<int, Dictionary<int, TableAreaCell>>();
             foreach (TableAreaCell cell in cells)
             {
-                // Both the first and last spanned row are checked as a quick test; the loop below
-                // still checks every row in the span before creating it.
-                if (!cellMap.ContainsKey(cell.Row) || !cellMap.ContainsKey(cell.Row + cell.RowSpan - 1))
-                {
-                    //add a row if it's not there...
-                    for (int i = cell.Row; i < cell.Row + cell.RowSpan; i++)
-                        if (!cellMap.ContainsKey(i))
-                            cellMap[i] = new Dictionary<int, TableAreaCell>();
-                }
+                //add a row if it's not there...
+                for (int i = cell.Row; i < cell.Row + cell.RowSpan; i++)
+                    if (!cellMap.ContainsKey(i))
+                        cellMap[i] = new Dictionary<int, TableAreaCell>();
                 // A span of zero or less adds no entries, so such a cell cannot be reached through
                 // the indexer.
                 for (int i = cell.Row; i < cell.Row + cell.RowSpan; i++)
