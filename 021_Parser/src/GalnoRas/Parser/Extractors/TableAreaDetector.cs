@@ -46,7 +46,7 @@ namespace GalnoRas.Parser.Extractors
         public IList<TableAreaLayout> DetectLayouts(int pageIndex, params TableAreaDetectorParameters[] parameters)
         {
             // With no parameters the loop keeps searching until no further layout is found; with
-            // parameters it runs at most once per parameter set, in order.
+            // parameters it runs once per parameter set, in order.
             var hasParameters = parameters != null && parameters.Length > 0;
 
             var layouts = new List<TableAreaLayout>();
@@ -78,7 +78,7 @@ namespace GalnoRas.Parser.Extractors
                 if (layout != null)
                 {
                     // A layout rejected by the filters still keeps the loop going, because only a
-                    // null layout ends the search.
+                    // null layout ends a search without parameters.
                     if (this.FilterWithParameters(layout, hasParameters ? parameters[index] : null))
                     {
                         layouts.Add(layout);
@@ -86,7 +86,7 @@ namespace GalnoRas.Parser.Extractors
                 }
                 index++;
             }
-            while ((!hasParameters || index < parameters.Length) && layout != null);
+            while (hasParameters ? index < parameters.Length : layout != null);
 
             return layouts;
         }
