@@ -185,7 +185,10 @@ namespace GalnoRas.Parser.Extractors.Text
         public CellsSheetInfo GetSheetInfo(int sheetIndex)
         {
             // count sheets now
-            CountSheets();
+            if (this.m_sheetIterator == null)
+            {
+                CountSheets();
+            }
 
             // create sheet info
             if (!this.m_sheets.ContainsKey(sheetIndex))
@@ -243,6 +246,11 @@ namespace GalnoRas.Parser.Extractors.Text
         {
             try
             {
+                if (this.GetSheetIterator() == null)
+                {
+                    throw new GalnoRasParserException("The document cannot be read.");
+                }
+
                 if (!this.GetSheetIterator().IsCompleted())
                 {
                     Stream csvstream = new MemoryStream();
