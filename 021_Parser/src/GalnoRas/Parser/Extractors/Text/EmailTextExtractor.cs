@@ -126,7 +126,7 @@ namespace GalnoRas.Parser.Extractors.Text
                 // the bytes back into lines for PrepareLine.
                 var bytes = this.GetContainerLoader().GetEncoding().GetBytes(this.GetContainerLoader().GetText());
                 Stream stream = new MemoryStream(bytes);
-                var reader = new StreamReader(stream);
+                var reader = new StreamReader(stream, this.GetContainerLoader().GetEncoding());
                 return reader;
             }
             catch (Aspose.Email.AsposeException ex)
