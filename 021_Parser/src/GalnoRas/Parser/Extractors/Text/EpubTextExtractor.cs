@@ -71,6 +71,8 @@ namespace GalnoRas.Parser.Extractors.Text
         public IList<string> ExtractHighlights(params HighlightOptions[] highlightOptions)
         {
             string text = ExtractText();
+            Reset();
+
             return HighlightExtractor.Extract(text, highlightOptions);
         }
 
