@@ -229,7 +229,7 @@ namespace GalnoRas.Parser.Extractors.Text
                     EpubAttribute.ImageJpeg,
                     true,
                     CultureInfo.CurrentCulture) == 0;
-                if (elementManifest && elementImage)
+                if (reader.NodeType == XmlNodeType.Element && elementManifest && !elementImage)
                 {
                     string href = reader.GetAttribute(EpubAttribute.Href);
                     string id = reader.GetAttribute(EpubAttribute.Id);
@@ -353,7 +353,7 @@ namespace GalnoRas.Parser.Extractors.Text
                 }
                 else
                 {
-                    using (XmlReader packageReader = XmlReader.Create(infoStream))
+                    using (XmlReader packageReader = XmlReader.Create(infoStream, new XmlReaderSettings() { CloseInput = true }))
                     {
                         Dictionary<string, string> manifest = null;
                         while (packageReader.Read())
@@ -386,7 +386,7 @@ namespace GalnoRas.Parser.Extractors.Text
                                     EpubPath.NavigationControlFile));
                                 if (navigationStream != null)
                                 {
-                                    using (XmlReader tocReader = XmlReader.Create(navigationStream, new XmlReaderSettings() { ProhibitDtd = false, XmlResolver = null, MaxCharactersFromEntities = 10000000L }))
+                                    using (XmlReader tocReader = XmlReader.Create(navigationStream, new XmlReaderSettings() { ProhibitDtd = false, XmlResolver = null, MaxCharactersFromEntities = 10000000L, CloseInput = true }))
                                     {
                                         navigationMap = EpubTextExtractorBase.GetNavigationMap(
                                             tocReader,
@@ -450,11 +450,11 @@ namespace GalnoRas.Parser.Extractors.Text
                 }
 
                 List<string> entries = new List<string>();
-                using (XmlReader reader = XmlReader.Create(containerInfo))
+                using (XmlReader reader = XmlReader.Create(containerInfo, new XmlReaderSettings() { CloseInput = true }))
                 {
                     while (reader.Read())
                     {
-                        if (string.Compare(reader.LocalName, EpubElement.RootFile, true, CultureInfo.CurrentCulture) == 0)
+                        if (reader.NodeType == XmlNodeType.Element && string.Compare(reader.LocalName, EpubElement.RootFile, true, CultureInfo.CurrentCulture) == 0)
                         {
                             entries.Add(reader.GetAttribute(EpubAttribute.FullPath));
                         }
