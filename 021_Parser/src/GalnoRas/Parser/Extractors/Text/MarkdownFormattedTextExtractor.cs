@@ -154,6 +154,8 @@ namespace GalnoRas.Parser.Extractors.Text
             private readonly Stack<ListFormatter> listFormatters = new Stack<ListFormatter>();
             private TextItem currentParagraph;
             private StringBuilder currentListItem;
+            private readonly Stack<StringBuilder> outerListItems = new Stack<StringBuilder>();
+            private readonly Stack<TextItem> outerParagraphs = new Stack<TextItem>();
 
             public StructuredFormatterHandler(DocumentFormatter format)
             {
@@ -171,8 +173,8 @@ namespace GalnoRas.Parser.Extractors.Text
                             : textFormatter.GetText(currentParagraph, DocumentPartOptions.Inline);
                     ListItem listItem = new ListItem(itemText, GetAlignment());
                     this.builder.Append(this.listFormatters.Peek().GetText(listItem));
-                    currentListItem = null;
-                    currentParagraph = null;
+                    currentListItem = outerListItems.Count > 0 ? outerListItems.Pop() : null;
+                    currentParagraph = outerParagraphs.Count > 0 ? outerParagraphs.Pop() : null;
                 }
 
                 if (this[0] is ParagraphProperties)
@@ -203,6 +205,12 @@ namespace GalnoRas.Parser.Extractors.Text
 
             protected override void OnStartListItem(ListItemProperties properties)
             {
+                if (currentListItem != null)
+                {
+                    outerListItems.Push(currentListItem);
+                    outerParagraphs.Push(currentParagraph);
+                }
+
                 currentParagraph = new TextItem(string.Empty);
                 currentListItem = new StringBuilder();
             }
