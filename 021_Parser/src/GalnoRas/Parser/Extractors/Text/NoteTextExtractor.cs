@@ -100,6 +100,7 @@ namespace GalnoRas.Parser.Extractors.Text
 		public IList<string> ExtractHighlights(params HighlightOptions[] highlightOptions)
 		{
 			string text = ExtractText();
+			Reset();
 			return HighlightUtils.GetHighlights(text, highlightOptions);
 		}
 
