@@ -326,10 +326,10 @@ namespace GalnoRas.Parser.Extractors.Text
                 {
                     return;
                 }
-                // Slide offsets are the sum of previous slide lengths with no separators, whereas
-                // ExtractText puts a newline between slides; offsets therefore differ from
-                // positions in the extracted text.
-                position += slideText.Length;
+                // Slide offsets are the sum of previous slide lengths plus the newline that
+                // ExtractText puts between slides, so offsets match positions in the extracted
+                // text.
+                position += slideText.Length + Environment.NewLine.Length;
             }
         }
 
