@@ -592,7 +592,10 @@ namespace GalnoRas.Parser.Extractors
         /// <summary>
         /// Stores the default word separators. This field is read-only.
         /// </summary>
-        public static readonly WordSeparators Default;
+        public static readonly WordSeparators Default = new WordSeparators(new char[]
+        {
+            ' ', '\t', '\r', '\n', '\v', '\f', '.', ',', ';', ':', '!', '?', '(', ')', '[', ']', '{', '}', '"'
+        });
 
         /// <summary>
         /// Stores a list of characters that are used to separate words in the text. This field is read-only.
