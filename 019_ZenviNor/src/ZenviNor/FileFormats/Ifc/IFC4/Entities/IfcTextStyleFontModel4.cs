@@ -28,7 +28,7 @@ public class IfcTextStyleFontModel4 : IfcPreDefinedTextFont4, IIfcStringEntity, 
 	bool IIfcStringEntity.TryGetNumber(out double number)
 	{
 		number = 0;
-		if (this.FontSize.Value is IfcPositiveLengthMeasure4)
+		if (this.FontSize != null && this.FontSize.Value is IfcPositiveLengthMeasure4)
 		{
 			number = ((IfcPositiveLengthMeasure4)this.FontSize.Value).Value.Value;
 			return true;
