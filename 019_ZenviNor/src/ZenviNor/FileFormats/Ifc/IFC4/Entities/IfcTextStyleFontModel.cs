@@ -38,7 +38,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC4.Entities
         bool ldl.__n705ca7a2d8793e1418e18eb2(out double size)
         {
             size = 0;
-            if (FontSize.Value is IfcPositiveLengthMeasure)
+            if (FontSize != null && FontSize.Value is IfcPositiveLengthMeasure)
             {
                 size = ((IfcPositiveLengthMeasure)FontSize.Value).Value.Value;
                 return true;
