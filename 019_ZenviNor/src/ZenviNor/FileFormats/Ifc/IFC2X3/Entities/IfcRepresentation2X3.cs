@@ -10,7 +10,7 @@ public class IfcRepresentation2X3 : IfcEntityBase, ILinkedItems, IIfcEntity, IDr
 	private ZenviNor.FileFormats.Ifc.IFC2X3.Types.IfcLabel2X3 representationIdentifier;
 	private ZenviNor.FileFormats.Ifc.IFC2X3.Types.IfcLabel2X3 representationType;
 	private IfcCollection<IfcRepresentationItem2X3> items;
-	string ILinkedItems.GetName () { return  RepresentationType.Value ; }
+	string ILinkedItems.GetName () { return  RepresentationType == null ? string.Empty : RepresentationType.Value ; }
 	IfcCollection<IIfcCollectionOwner> ILinkedItems.GetMembers () {
 		if (Items == null)
 		{
