@@ -30,7 +30,7 @@ public abstract class IfcRepresentation4 : IfcEntityBase, ILinkedItems, IIfcEnti
 
     string ILinkedItems.GetName()
     {
-        return this.RepresentationType.Value;
+        return this.RepresentationType == null ? string.Empty : this.RepresentationType.Value;
     }
 
     IfcCollection<IIfcRepresentable> ILinkedItems.GetMembers()
