@@ -1644,6 +1644,7 @@ internal sealed partial class CadRenderer : CadPageRenderer
         raysOnly = false;
         do
         {
+            viewportCounter = new Counter(0);
             foreach (CadEntityBase entity in entities)
             {
                 this.GetCancellationToken().ThrowIfCancellationRequested();
