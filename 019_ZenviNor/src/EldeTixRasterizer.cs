@@ -1331,6 +1331,7 @@ internal sealed class EldeTixRasterizer : CadRasterizerBase
         bool done;
         do
         {
+            viewportCount = 0;
             foreach (CadBaseEntity entity in entities)
             {
                 try
