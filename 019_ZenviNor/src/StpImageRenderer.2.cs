@@ -377,14 +377,15 @@ internal sealed class StpImageRenderer : ImageRenderer
     if (item == null)
       return null;
     PdfOptions pdfOptions = this.GetImageOptions() as PdfOptions;
-    // 3D items go through handlers only in wireframe mode, or while bounds are collected for 3D
-    // PDF content or with no image options; otherwise solid geometry is left to the scene.
+    // 3D items go through handlers only in wireframe and solid-with-edges modes, where they supply
+    // the edges, or while bounds are collected for 3D PDF content or with no image options;
+    // otherwise solid geometry is left to the scene.
     bool use3DContent = (pdfOptions != null && pdfOptions.Is3DContent || this.GetImageOptions() == null) & collectBounds;
     StepItemHandler handler = this.handlers.Find(candidate => candidate.GetSupportedItemTypes().Contains(item.ItemType));
     if (handler != null)
     {
       ObserverPoint observerPoint = this.GetObserverPoint();
-      if (handler.GetDimension() < 3 || handler.GetDimension() >= 3 && (this.GetRenderMode() == RenderMode3D.Wireframe || use3DContent))
+      if (handler.GetDimension() < 3 || handler.GetDimension() >= 3 && (this.GetRenderMode() == RenderMode3D.Wireframe || this.GetRenderMode() == RenderMode3D.SolidWithEdges || use3DContent))
         return handler.Render(item, this, collectBounds, transform, observerPoint);
     }
     return null;
