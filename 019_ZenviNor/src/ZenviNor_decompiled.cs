@@ -245,19 +245,13 @@ internal sealed class BmpImage : ImageBase3
 	{
 		if (GetPalette() != null)
 		{
-			if (GetPalette().IsCompactPalette)
-			{
-				header.SetColorsUsed((uint)GetPalette().EntriesCount);
-			}
-			else
-			{
-				// A palette that is not compact is counted as the full 2^bpp entries, for example
-				// 256 at 8 bpp. The pixel data offset then moves past 4 bytes per entry.
-				header.SetColorsUsed((uint)(1 << BitsPerPixel));
-			}
-			// This adds to the offset already in the header, so each call to SaveData with a
-			// palette increases it again.
-			header.SetPixelDataOffset(header.GetPixelDataOffset() + header.GetColorsUsed() * 4);
+			uint previousColorsUsed = header.GetColorsUsed();
+			// Compact or not, the palette is counted by the entries it holds, which is what
+			// WritePalette writes. The pixel data offset then moves past 4 bytes per entry.
+			header.SetColorsUsed((uint)GetPalette().EntriesCount);
+			// The previous palette size is taken off the offset already in the header, so repeated
+			// calls to SaveData keep the same offset.
+			header.SetPixelDataOffset(header.GetPixelDataOffset() - previousColorsUsed * 4 + header.GetColorsUsed() * 4);
 		}
 		ZenviNor.StreamContainer streamContainer = new ZenviNor.StreamContainer(stream);
 		try
