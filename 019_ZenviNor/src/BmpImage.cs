@@ -206,19 +206,12 @@ internal sealed class BmpImage : CachedImage3
 
 	protected override void SaveData(System.IO.Stream stream)
 	{
-		// The palette size feeds both the colour count and the pixel data offset. A compact
-		// palette stores only its real entries. Otherwise the full 2^depth table is counted, so 8
-		// bpp gives 256 entries and puts the pixel data 256 * 4 = 1024 bytes after the header.
+		// The palette size feeds both the colour count and the pixel data offset. Compact or not,
+		// the palette is counted by the entries it holds, which is what WritePalette writes, so 256
+		// entries put the pixel data 256 * 4 = 1024 bytes after the header.
 		if (GetPalette() != null)
 		{
-			if (GetPalette().IsCompactPalette)
-			{
-				header.SetColorsUsed((uint)GetPalette().EntriesCount);
-			}
-			else
-			{
-				header.SetColorsUsed(1u << Depth());
-			}
+			header.SetColorsUsed((uint)GetPalette().EntriesCount);
 			header.SetPixelDataOffset(14U + header.GetInfoHeader().GetChecksum() + header.GetColorsUsed() * 4);
 		}
 		// The container is disposed even when writing throws.
