@@ -85,7 +85,7 @@ internal abstract class ColorQuantizer
 		{
 			foreach (KeyValuePair<int, ColorEntry> item in cache)
 			{
-				item.Value.SetColor(FindNearestColor(item.Value.GetColor(), palette));
+				item.Value.SetColor(FindNearestColor(item.Key, palette));
 			}
 		}
 	}
@@ -134,7 +134,7 @@ internal abstract class ColorQuantizer
 		{
 			// Nearest colours are searched with the compare method set earlier; the new one
 			// applies only from the next call.
-			item.Value.SetColor(FindNearestColor(item.Value.GetColor(), palette));
+			item.Value.SetColor(FindNearestColor(item.Key, palette));
 		}
 		SetCompareMethod(comparemethod);
 		for (int i = 0; i < pixels.Length; i++)
