@@ -86,9 +86,9 @@ internal abstract class GlyphSubstitution
         {
             foreach (var entry in _substitutions)
             {
-                // Each stored value is replaced by the nearest palette entry under the current
-                // mode.
-                entry.Value.SetValue(this.FindClosest(entry.Value.GetValue(), palette));
+                // Each stored value is replaced by the palette entry nearest its key under the
+                // current mode.
+                entry.Value.SetValue(this.FindClosest(entry.Key, palette));
             }
         }
     }
@@ -137,7 +137,7 @@ internal abstract class GlyphSubstitution
 
         foreach (var entry in _substitutions)
         {
-            entry.Value.SetValue(this.FindClosest(entry.Value.GetValue(), palette));
+            entry.Value.SetValue(this.FindClosest(entry.Key, palette));
         }
 
         // The mode is set after the nearest-colour search, so that search used the mode already in
