@@ -306,9 +306,13 @@ internal sealed class ClippedPixelSink : FrameRenderer {
 			if (!flag3) {
 				if (x < this.clip.Left) {
 					i = this.clip.Left - x;
+					if (this.runBuffer.Length < runsArray.Length - i) {
+						this.runBuffer = new short[runsArray.Length - i];
+						this.colorBuffer = new byte[runsArray.Length - i];
+					}
 					while (runsArray[i] != 0) {
-						// Copies the visible tail into the 2-byte colorBuffer and 3-short
-						// runBuffer, so only a very short visible tail fits here.
+						// Copies the visible tail into colorBuffer and runBuffer, which are grown
+						// above when the tail is longer than they hold.
 						this.colorBuffer[i - this.clip.Left + x] = colorArray[i];
 						this.runBuffer[i - this.clip.Left + x] = runsArray[i];
 						i++;
@@ -924,13 +928,19 @@ internal static class RasterExporter
 		EntityHandler2 layout = node.GetLayout();
 		if (layout != null)
 		{
-			// Layout is restored only on normal return; if the callback throws, it stays null.
+			// Layout is restored afterwards, even if the callback throws.
 			node.SetLayout(null);
 		}
-		graphicsInvoker.Invoke();
-		if (layout != null)
+		try
 		{
-			node.SetLayout(layout);
+			graphicsInvoker.Invoke();
+		}
+		finally
+		{
+			if (layout != null)
+			{
+				node.SetLayout(layout);
+			}
 		}
 	}
 
