@@ -129,10 +129,14 @@ sealed class RunLengthClipper : Sink
         if (allOutside) {
             return;
         }
-        // The fixed buffers hold two coverage values plus the terminator.
+        // The buffers are grown when the visible tail is longer than they hold.
         if (x < bounds.dyc) {
             int offset = bounds.dyc - x;
             int from = offset;
+            if (lengthBuffer.Length < runs.Length - offset) {
+                lengthBuffer = new short [runs.Length - offset];
+                coverageBuffer = new byte [runs.Length - offset];
+            }
             for (; runs [from] != 0; from++) {
                 coverageBuffer [from - offset] = coverage [from];
                 lengthBuffer [from - offset] = runs [from];
