@@ -306,17 +306,14 @@ internal sealed class GlyphLoader
 
 	internal int BuildGlyphTable(TaggedRecord locaTable, TaggedRecord glyphTable, FrameCache frameCache, SortedKeyValueList glyphMap)
 	{
-		if (glyphMap.GetCount() > 0)
+		using (Stream stream = streamSource.GetStream())
 		{
-			using (Stream stream = streamSource.GetStream())
-			{
-				reader = new BinaryStreamReader(stream);
-				ReadOffsets(locaTable);
-				CopyGlyphs(glyphTable, frameCache, glyphMap);
-				WriteLoca();
-			}
-			reader = null;
+			reader = new BinaryStreamReader(stream);
+			ReadOffsets(locaTable);
+			CopyGlyphs(glyphTable, frameCache, glyphMap);
+			WriteLoca();
 		}
+		reader = null;
 		return newOffsets.GetCount() - 1;
 	}
 
