@@ -672,6 +672,7 @@ internal sealed class PredictiveImageEncoder
 			return 1;
 		case CompressionMode6.FilterUp:
 			return 2;
+		case CompressionMode6.Default:
 		case CompressionMode6.FilterAverage:
 			return 3;
 		case CompressionMode6.FilterPaeth:
@@ -720,8 +721,7 @@ internal sealed class PredictiveImageEncoder
 
 	private byte ApplyFilter(CompressionMode6 filter, int value, int index)
 	{
-		// Default is treated as the average filter here, but GetFilterByte has no case for Default
-		// and throws.
+		// Default is treated as the average filter here and in GetFilterByte.
 		if (filter == CompressionMode6.Default)
 		{
 			return FilterAverage(value, index);
