@@ -99,6 +99,7 @@ internal sealed class PngFilterEncoder
                 return (byte)1;
             case PngFilterType2.Up:
                 return (byte)2;
+            case PngFilterType2.Default:
             case PngFilterType2.Average:
                 return (byte)3;
             case PngFilterType2.Paeth:
