@@ -126,6 +126,7 @@ internal sealed class PngFilterEncoder
                 return 1;
             case FilterType.Up:
                 return 2;
+            case FilterType.Default:
             case FilterType.Average:
                 return 3;
             case FilterType.Paeth:
