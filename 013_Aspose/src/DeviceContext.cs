@@ -537,8 +537,7 @@ internal sealed class DeviceContext
 	/// <summary>
 	/// A non-negative level pops until only that many states remain, and restores the last one
 	/// popped. If the stack is already at or below that depth, nothing changes. A negative level
-	/// pops that many states relative to the top. This throws if it pops more states than were
-	/// saved.
+	/// pops that many states relative to the top; if fewer states were saved, nothing changes.
 	/// </summary>
 	internal void RestoreState(short level)
 	{
@@ -559,6 +558,10 @@ internal sealed class DeviceContext
 		}
 		else if (level < 0)
 		{
+			if (-level > savedStates.Count)
+			{
+				return;
+			}
 			for (; level < 0; level++)
 			{
 				state = savedStates.Pop();
