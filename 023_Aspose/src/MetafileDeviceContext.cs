@@ -517,10 +517,13 @@ internal sealed class MetafileDeviceContext
 		}
 		else if (index < 0)
 		{
+			// A negative index asking for more entries than the stack holds restores nothing.
+			if (-index > this.state_stack.Count)
+			{
+				return;
+			}
 			for (; index < 0; index++)
 			{
-				// Stack.Pop throws InvalidOperationException if the negative index asks for more
-				// entries than the stack holds.
 				state = this.state_stack.Pop();
 			}
 		}
