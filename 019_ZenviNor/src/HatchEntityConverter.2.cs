@@ -1291,15 +1291,15 @@ internal sealed class HatchEntityConverter : CadEntityConverter
             if (batch.__nad6d3001d1fc8d5c6b894124().cubj() == CapStyle.Round ||
                 batch.__nad6d3001d1fc8d5c6b894124().cubl() == CapStyle.Round)
             {
-                // With round caps, dash and gap are divided by the pen width, and one is added to
-                // the dash and taken from the gap to allow for the cap length.
+                // With round caps, dash and gap are divided by the pen width, and one is taken from
+                // the dash and added to the gap to allow for the cap length.
                 float[] pattern = new float[] { dash, gap };
 
                 float width = Math.Max(batch.__nad6d3001d1fc8d5c6b894124().cubf(), 1);
 
                 for (int x = 0; x < pattern.Length; x++)
                 {
-                    pattern[x] = pattern[x] / width + ((x % 2 != 0) ? -1 : 1);
+                    pattern[x] = pattern[x] / width + ((x % 2 != 0) ? 1 : -1);
                 }
 
                 batch.__nad6d3001d1fc8d5c6b894124().cuca(pattern);
@@ -1379,10 +1379,10 @@ internal sealed class HatchEntityConverter : CadEntityConverter
             dashes[x] = Math.Abs(pattern.DashLengths[x + skip]);
             dashTotal += dashes[x];
         }
-        // With a leading gap and three, five or six dash entries, the rotated gap sits last. It is
+        // With a leading gap and three or five dash entries, the rotated gap sits last. It is
         // merged into the entry before it and the array shrinks by one. Example: {-1, 2, -3} gives
         // {2, 3, 1} and then {2, 4}.
-        if (pattern.DashLengths[0] < 0 && (pattern.DashLengthCount == 3 || pattern.DashLengthCount == 5 || pattern.DashLengthCount == 6))
+        if (pattern.DashLengths[0] < 0 && (pattern.DashLengthCount == 3 || pattern.DashLengthCount == 5))
         {
             dashes[pattern.DashLengthCount - 2] += dashes[pattern.DashLengthCount - 1];
             Array.Resize(ref dashes, pattern.DashLengthCount - 1);
