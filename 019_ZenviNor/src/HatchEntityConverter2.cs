@@ -1256,8 +1256,8 @@ internal sealed class HatchEntityConverter2 : EntityRendererBase
                 {
                     // With round caps, the dash pattern is set in units of pen width. Dashes are
                     // shortened and gaps lengthened by one width, so the caps do not grow into the
-                    // gaps. Example: a dash of 4 and a gap of 2 with width 2 give {3, 0}.
-                    pattern[i] = pattern[i] / width + (i % 2 != 0 ? -1 : 1);
+                    // gaps. Example: a dash of 4 and a gap of 2 with width 2 give {1, 2}.
+                    pattern[i] = pattern[i] / width + (i % 2 != 0 ? 1 : -1);
                 }
 
                 group.GetPen().SetDashPattern(pattern);
@@ -1342,7 +1342,7 @@ internal sealed class HatchEntityConverter2 : EntityRendererBase
         // rotation. They are merged so dashes and gaps alternate in pairs again. Example: {3, 1,
         // 2} becomes {3, 3}.
         if (pattern.DashLengths[0] < 0d &&
-            (pattern.DashLengthCount == 3 || pattern.DashLengthCount == 5 || pattern.DashLengthCount == 6))
+            (pattern.DashLengthCount == 3 || pattern.DashLengthCount == 5))
         {
             dashes[pattern.DashLengthCount - 2] += dashes[pattern.DashLengthCount - 1];
             Array.Resize(ref dashes, pattern.DashLengthCount - 1);
