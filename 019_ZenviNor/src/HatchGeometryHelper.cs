@@ -1319,7 +1319,7 @@ internal sealed class HatchGeometryHelper : EntityExporterBase
             }
         }
 
-        // With round end caps, the dash is lengthened and the gap shortened by one after scaling
+        // With round end caps, the dash is shortened and the gap lengthened by one after scaling
         // by the pen width (at least 1).
         if (nodes.Count > 2)
         {
@@ -1328,7 +1328,7 @@ internal sealed class HatchGeometryHelper : EntityExporterBase
                 gaps = new float[] { dashLength, gapLength };
                 float divider = Math.Max(patrenGroup.__n6cbb902164d4a2e6d8c9a2df().arey(), 1);
                 for (j = 0; j < gaps.Length; j++)
-                    gaps[j] = gaps[j] / divider + ((j % 2 != 0) ? -1 : 1);
+                    gaps[j] = gaps[j] / divider + ((j % 2 != 0) ? 1 : -1);
                 patrenGroup.__n6cbb902164d4a2e6d8c9a2df().arft(gaps);
             }
             else
@@ -1410,7 +1410,7 @@ internal sealed class HatchGeometryHelper : EntityExporterBase
             // For these counts, the moved gap is merged into the preceding gap and the array
             // shortened by one, so the dash/gap pairs stay even. Example: {5, 1, 2} becomes {5,
             // 3}.
-            if (definition.DashLengthCount == 3 || definition.DashLengthCount == 5 || definition.DashLengthCount == 6)
+            if (definition.DashLengthCount == 3 || definition.DashLengthCount == 5)
             {
                 pattern[definition.DashLengthCount - 2] += pattern[definition.DashLengthCount - 1];
                 Array.Resize(ref pattern, definition.DashLengthCount - 1);
