@@ -456,7 +456,7 @@ internal sealed class HatchPatternBuilder
 			// For these counts, the moved leading gap is merged into the preceding gap and the
 			// array is shortened by one. Example: a pattern of -1, 2, -3 becomes dashes of 2 and
 			// 4.
-			if (data.DashLengthCount == 3 || data.DashLengthCount == 5 || data.DashLengthCount == 6)
+			if (data.DashLengthCount == 3 || data.DashLengthCount == 5)
 			{
 				dashes[data.DashLengthCount - 2] += dashes[data.DashLengthCount - 1];
 				System.Array.Resize<double>(ref dashes, data.DashLengthCount - 1);
@@ -730,8 +730,8 @@ internal sealed class HatchPatternBuilder
 				float width = System.Math.Max(fill.__n6cbb902164d4a2e6d8c9a2df().arey(), 1f);
 				for (patternIndex = 0; patternIndex < pattern.Length; patternIndex++)
 				{
-					// Example: a dash of 5 and a gap of 3 at width 2 become 3.5 and 0.5.
-					pattern[patternIndex] = pattern[patternIndex] / width + (patternIndex % 2 != 0 ? -1 : 1);
+					// Example: a dash of 5 and a gap of 3 at width 2 become 1.5 and 2.5.
+					pattern[patternIndex] = pattern[patternIndex] / width + (patternIndex % 2 != 0 ? 1 : -1);
 				}
 				fill.__n6cbb902164d4a2e6d8c9a2df().arft(pattern);
 			}
