@@ -552,7 +552,7 @@ internal sealed class HatchPatternBuilder
         {
             // For these counts the moved gap is merged into the preceding gap. For example, [-1,
             // 2, -0.5] becomes [2, 0.5, 1] and then [2, 1.5], while absSumm stays 3.5.
-            if (pattern.DashLengthCount == 3 || pattern.DashLengthCount == 5 || pattern.DashLengthCount == 6)
+            if (pattern.DashLengthCount == 3 || pattern.DashLengthCount == 5)
             {
                 patternArray[pattern.DashLengthCount - 2] += patternArray[pattern.DashLengthCount - 1];
                 Array.Resize(ref patternArray, pattern.DashLengthCount - 1);
