@@ -7,46 +7,51 @@ internal sealed class lbo : DitherBase
 		}
 
 	/// <summary>
-	/// Each three-byte sample is mapped through shared lookup tables into BGRA with opaque alpha.
-	/// The whole source array is consumed, and the target is filled from index 0.
+	/// Each three-byte sample of the width by height image is mapped through shared lookup tables
+	/// into BGRA with opaque alpha. Each target row starts at targetOffset plus the row index times
+	/// targetStride.
 	/// </summary>
 	protected override void __ncf787464dc9735b8d28e5265(byte[] source, int sourceOffset, int sourceLength, int width, int height, byte[] target, int targetOffset, int targetStride)
 		{
-		int targetIndex = 0, sourceIndex, tableIndex;
+		int targetIndex, sourceIndex = sourceOffset, tableIndex;
 		byte first, second, third;
 
 		var baseIndex = ScratchTables.beud();
 
-		for (sourceIndex = 0; sourceIndex < source.Length; sourceIndex += 3)
+		for (var y = 0; y < height; y++)
 			{
-			first = source[sourceIndex];
-			second = source[sourceIndex + 1];
-			third = source[sourceIndex + 2];
+			targetIndex = targetOffset + y * targetStride;
+			for (var x = 0; x < width; x++, sourceIndex += 3)
+				{
+				first = source[sourceIndex];
+				second = source[sourceIndex + 1];
+				third = source[sourceIndex + 2];
 
-			tableIndex = baseIndex + first;
+				tableIndex = baseIndex + first;
 
-			// The lookup position is the first component offset by table terms taken from the
-			// other two; green combines two terms held in 16.16 fixed point.
-			var red = ScratchTables.beuf()[tableIndex + caif[third]];
-			var green =
-				ScratchTables.beuf()[tableIndex + ((caid[second] + caie[third]) >> 16)];
-			var blue = ScratchTables.beuf()[tableIndex + caic[second]];
+				// The lookup position is the first component offset by table terms taken from the
+				// other two; green combines two terms held in 16.16 fixed point.
+				var red = ScratchTables.beuf()[tableIndex + caif[third]];
+				var green =
+					ScratchTables.beuf()[tableIndex + ((caid[second] + caie[third]) >> 16)];
+				var blue = ScratchTables.beuf()[tableIndex + caic[second]];
 
-			target[targetIndex++] = blue;
-			target[targetIndex++] = green;
-			target[targetIndex++] = red;
-			target[targetIndex++] = 255;
+				target[targetIndex++] = blue;
+				target[targetIndex++] = green;
+				target[targetIndex++] = red;
+				target[targetIndex++] = 255;
+				}
 			}
 		}
 
 	/// <summary>
-	/// Reads three separate planes over the given area and writes BGRA. The target index starts at
-	/// 0, so targetOffset and targetStride are not applied.
+	/// Reads three separate planes over the given area and writes BGRA. Each target row starts at
+	/// targetOffset plus the row index times targetStride.
 	/// </summary>
 	protected override void __ncf787464dc9735b8d28e5265(Rectangle area,
 		byte[][] planes, int sourceOffset, int sourceLength, int width, int height, byte[] target, int targetOffset, int targetStride, int stride)
 		{
-		int targetIndex = 0;
+		int targetIndex;
 		int sourceIndex;
 		byte[] table;
 		int row, column, tableIndex;
@@ -63,6 +68,7 @@ internal sealed class lbo : DitherBase
 
 		for (row = 0; row < height; row++)
 			{
+			targetIndex = targetOffset + row * targetStride;
 			for (column = area.Left; column < area.Right; column++)
 				{
 				byte first = firstPlane[sourceIndex];
