@@ -166,7 +166,7 @@ internal class TableRowReader : LineTextReader
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
         for (int i = 0; i < this.m_reader.FieldCount; i++)
         {
-            if (sb.Length > 0)
+            if (i > 0)
             {
                 sb.Append(' ');
             }
