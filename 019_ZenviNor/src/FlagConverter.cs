@@ -15,10 +15,10 @@ internal sealed class FlagConverter : EnumConverterBase<ColorPalette2> {
 
     /// <summary>
     /// On is tested before Off; with two distinct codes the order does not change the result.
-    /// Unknown text throws, and null input throws on ToLower.
+    /// Unknown or null text returns false.
     /// </summary>
     public override bool TryParse(string a, out ColorPalette2 b) {
-        string text = a.ToLower();
+        string text = a == null ? null : a.ToLower();
         if (text == ResourceStrings2.GetString(-923519112)) {
             b = ColorPalette2.On;
             return true;
@@ -27,6 +27,7 @@ internal sealed class FlagConverter : EnumConverterBase<ColorPalette2> {
             b = ColorPalette2.Off;
             return true;
         }
-        throw new System.ArgumentException(ResourceStrings2.GetString(-923334613));
+        b = default(ColorPalette2);
+        return false;
     }
 }
