@@ -16,8 +16,8 @@ internal sealed class FlagConverter2 : EnumConverterBase<Flag2>
 
     public override bool TryParse(string s, out Flag2 result)
     {
-        // Matching ignores case; a null string throws NullReferenceException.
-        string lower = s.ToLower();
+        // Matching ignores case; a null string returns false.
+        string lower = s == null ? null : s.ToLower();
         if (lower == ResourceStrings2.GetString(-923517456))
         {
             result = Flag2.False;
@@ -28,7 +28,7 @@ internal sealed class FlagConverter2 : EnumConverterBase<Flag2>
             result = Flag2.True;
             return true;
         }
-        // Unmatched text throws instead of returning false.
-        throw new ArgumentException(ResourceStrings2.GetString(-923431729));
+        result = default(Flag2);
+        return false;
     }
 }
