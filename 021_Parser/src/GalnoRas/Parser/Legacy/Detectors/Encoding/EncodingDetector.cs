@@ -226,8 +226,7 @@ namespace GalnoRas.Parser.Legacy.Detectors.Encoding
             // i don't know what to do with UTF16 here...
             int length = (int)Math.Min(1024L, stream.Length);
 
-            // skip signature
-            int position = 1;
+            int position = 0;
             while (position < length)
             {
                 int count = DetectUTF8(stream.ReadByte());
@@ -255,8 +254,10 @@ namespace GalnoRas.Parser.Legacy.Detectors.Encoding
                 return -1;
             if (value <= 0x7F)
                 return 0;
-            // Stray continuation bytes 0x80–0xBF are treated as two-byte leads, so this check is
-            // lenient.
+            // Continuation bytes 0x80–0xBF and the overlong leads 0xC0 and 0xC1 cannot start a
+            // sequence.
+            if (value < 0xC2)
+                return -1;
             if (value <= 0xDF)
                 return 1;
             if (value <= 0xEF)
@@ -289,11 +290,12 @@ namespace GalnoRas.Parser.Legacy.Detectors.Encoding
                 signature[0] == '+' &&
                 signature[1] == '/' &&
                 signature[2] == 'v';
-            // The fourth character must be '8', '9' or '/'; the '-' form with '8' already falls
-            // under this.
+            // The fourth character must be '8', '9', '+' or '/'; the '-' form with '8' already
+            // falls under this.
             bool matching2 =
                 signature[3] == '8' ||
                 signature[3] == '9' ||
+                signature[3] == '+' ||
                 signature[3] == '/';
             bool matching3 =
                 signature[3] == '8' &&
