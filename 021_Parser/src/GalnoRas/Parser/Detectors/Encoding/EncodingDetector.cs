@@ -316,9 +316,7 @@ namespace GalnoRas.Parser.Detectors.Encoding
         {
             contentStream.Seek(0, SeekOrigin.Begin);
             int length = (int)Math.Min(1024, contentStream.Length);
-            // Starting at one leaves the last byte of the sample unread, so a sequence can run
-            // past the sample but must stay valid.
-            int index = 1;
+            int index = 0;
             while (index < length)
             {
                 int oneByte = contentStream.ReadByte();
