@@ -236,7 +236,7 @@ internal sealed class EncodingDetector
     }
 
     /// <summary>
-    /// If value was not between 0 and 244, -1 is returned.
+    /// If value was not between 0 and 244, or is a continuation byte (128-191), -1 is returned.
     /// </summary>
     /// <param name="value">Value to retrieve length for.</param>
     /// <returns>Returns length, -1 if value was out of range.</returns>
@@ -249,6 +249,8 @@ internal sealed class EncodingDetector
         if (value < 0 || value > 244) byt = -1;
         // single byte
         else if (value <= 127) byt = 0;
+        // continuation byte, which cannot start a sequence
+        else if (value <= 191) byt = -1;
         // two-byte sequence
         else if (value <= 223) byt = 1;
         // three-byte sequence
@@ -285,9 +287,9 @@ internal sealed class EncodingDetector
     /// </summary>
     private static bool IsUtf7Preamble(int[] bytes)
     {
-        // [3 bytes] 2B 2F 76 followed by 38, 39 or 2F (UTF-7)
+        // [3 bytes] 2B 2F 76 followed by 38, 39, 2B or 2F (UTF-7)
         bool hasPrefix = bytes[0] == 0x2B && bytes[1] == 0x2F && bytes[2] == 0x76;
-        bool hasSuffix = bytes[3] == 0x38 || bytes[3] == 0x39 || bytes[3] == 0x2F;
+        bool hasSuffix = bytes[3] == 0x38 || bytes[3] == 0x39 || bytes[3] == 0x2B || bytes[3] == 0x2F;
         bool hasTerminator = false;
         if (bytes[3] == 0x38)
         {
