@@ -100,14 +100,18 @@ internal sealed class PresentationMetadataEnumerator : IChangeSession, IDisposab
     }
 
     /// <summary>
-    /// This is false for the last paragraph, because it has no next paragraph to compare with.
+    /// Empty paragraphs are skipped, as ReadTextFrame skips them. This is false for the last
+    /// non-empty paragraph, because it has no next paragraph to compare with.
     /// </summary>
     private static bool IsFollowedByDeeperParagraph(IParagraphCollection paragraphs, int currentIndex)
     {
-        if (paragraphs.Count > currentIndex + 1)
+        int nextIndex = currentIndex + 1;
+        while (paragraphs.Count > nextIndex && string.IsNullOrEmpty(paragraphs[nextIndex].Text))
+            nextIndex++;
+        if (paragraphs.Count > nextIndex)
         {
-            IParagraph next = paragraphs[currentIndex + 1];
-            return paragraphs[currentIndex].ParagraphFormat.Depth < next.ParagraphFormat.Depth && IsListParagraph(next.ParagraphFormat.Bullet) && !string.IsNullOrEmpty(next.Text);
+            IParagraph next = paragraphs[nextIndex];
+            return paragraphs[currentIndex].ParagraphFormat.Depth < next.ParagraphFormat.Depth && IsListParagraph(next.ParagraphFormat.Bullet);
         }
         return false;
     }
