@@ -114,7 +114,7 @@ namespace GalnoRas.Parser.Legacy.Containers
 					return true;
 				}
 				// The root level is never popped here, so the root container stays open until
-				// Dispose or Reset.
+				// Dispose.
 				if (_enums.Count <= 1)
 				{
 					break;
@@ -134,12 +134,23 @@ namespace GalnoRas.Parser.Legacy.Containers
 		/// </summary>
 		public void Reset()
 		{
-			// Reset pops only the top level; with nested containers still open, lower levels
-			// remain on the stack.
-			NestedEnumerator e = _enums.Count == 0 ? null : _enums.Pop();
-			if (e != null)
+			// Nested levels are popped and disposed; the root level only releases its enumerator,
+			// so the root container stays open until Dispose.
+			while (_enums.Count > 1)
 			{
-				e.Dispose();
+				NestedEnumerator e = _enums.Pop();
+				if (e != null)
+				{
+					e.Dispose();
+				}
+			}
+			if (_enums.Count == 1)
+			{
+				NestedEnumerator root = _enums.Pop();
+				if (root != null && root.Enumerator != null)
+				{
+					root.Enumerator.Dispose();
+				}
 			}
 			_curEntity = null;
 		}
