@@ -178,13 +178,14 @@ namespace GalnoRas.Parser.Legacy.Containers
 				return null;
 			}
 			string text = Convert.ToString(_reader.GetValue(colNumber));
-			// Quotes are doubled and a value holding a tab is wrapped in quotes, so "a\tb" becomes
-			// "\"a\tb\"" and stays one field.
+			// Quotes are doubled and a value holding a tab, a quote or a line break is wrapped in
+			// quotes, so "a\tb" becomes "\"a\tb\"" and stays one field.
+			bool quote = text.IndexOfAny(new[] { '"', '\t', '\r', '\n' }) >= 0;
 			if (text.Contains("\""))
 			{
 				text = text.Replace("\"", "\"\"");
 			}
-			if (text.Contains("\t"))
+			if (quote)
 			{
 				return "\"" + text + "\"";
 			}
