@@ -51,6 +51,8 @@ namespace GalnoRas.Parser.Legacy.Containers
             if (message == null)
                 return null;
             message.Save(stream);
+            message.Dispose();
+            stream.Position = 0;
             this.GetStreams().TrackInUseResource(StreamSet.ResourceTypes.Memory, 1);
             StreamSet.TrackStream(stream);
             return stream;
