@@ -42,6 +42,7 @@ internal sealed class PstContainer: DocumentBase, IContainerReader
 			return null;
 		}
 		message.Save(StreamHelpers.PassThroughStream(output));
+		message.Dispose();
 		output.Position = 0L;
 		return output;
 	}
