@@ -120,16 +120,11 @@ namespace GalnoRas.Parser.Legacy.Extractors
 
         private void FillTableIfNecessary(TableAreaCell cell)
         {
-            // This checks only the first and last rows of the span as a shortcut. The loop below
-            // still adds any middle row that is missing.
-            if (!cellIndex.ContainsKey(cell.Row) || !cellIndex.ContainsKey(cell.Row + cell.RowSpan - 1))
+            for (int row = cell.Row; row < cell.Row + cell.RowSpan; row++)
             {
-                for (int row = cell.Row; row < cell.Row + cell.RowSpan; row++)
+                if (!cellIndex.ContainsKey(row))
                 {
-                    if (!cellIndex.ContainsKey(row))
-                    {
-                        cellIndex[row] = new Dictionary<int, TableAreaCell>();
-                    }
+                    cellIndex[row] = new Dictionary<int, TableAreaCell>();
                 }
             }
         }
