@@ -72,7 +72,7 @@ namespace GalnoRas.Parser.Legacy.Extractors
                 }
                 i++;
             }
-            while ((!hasSpecifiedDetectorParameters || i < parameters.Length) && lastLayout != null);
+            while (hasSpecifiedDetectorParameters ? i < parameters.Length : lastLayout != null);
 
             return list;
         }
