@@ -95,7 +95,7 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
         {
             try
             {
-                return new StreamReader(new MemoryStream(this.MessageContainer.BodyEncoding.GetBytes(this.MessageContainer.Body)));
+                return new StreamReader(new MemoryStream(this.MessageContainer.BodyEncoding.GetBytes(this.MessageContainer.Body)), this.MessageContainer.BodyEncoding);
             }
             catch (Aspose.Email.AsposeException asposeExc)
             {
