@@ -92,6 +92,7 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
             GetFeatureLimits().Validate(Constants.HighlightsKey, 1);
 
             string text = ExtractText();
+            Reset();
             return Highlighter.ExtractHighlights(text, highlightOptions);
         }
 
