@@ -134,7 +134,9 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
         public IList<string> ExtractHighlights(params HighlightOptions[] highlightOptions)
         {
             Limits.Increment(LimitKeys.HighlightExtraction, 1);
-            return HighlightOptionsHelper.ExtractHighlights(ExtractText(), highlightOptions);
+            var text = ExtractText();
+            Reset();
+            return HighlightOptionsHelper.ExtractHighlights(text, highlightOptions);
         }
         #endregion Highlights Extraction
         #region Page Extraction
