@@ -269,7 +269,7 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
                 if (entity == null)
                     throw new GalnoRasParserException( string.Format( CultureInfo.CurrentCulture, "OPF package definition file ({0}) cannot be found.", packageFilePath ) );
 
-                using (XmlReader reader = XmlReader.Create( entity ))
+                using (XmlReader reader = XmlReader.Create( entity, new XmlReaderSettings() { CloseInput = true } ))
                 {
                     result = ParsePackages( method, packageFilePath, reader );
                 }
@@ -303,7 +303,7 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
                     {
                         stream.Position = 0;
 
-                        readerSettings = new XmlReaderSettings() { ProhibitDtd = false, XmlResolver = null, MaxCharactersFromEntities = 10000000 };
+                        readerSettings = new XmlReaderSettings() { ProhibitDtd = false, XmlResolver = null, MaxCharactersFromEntities = 10000000, CloseInput = true };
 
                         readerBlocks = XmlReader.Create( stream, readerSettings );
 
@@ -353,13 +353,13 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
 
                 List<string> opfFilePath = new List<string>();
 
-                XmlReader reader = XmlReader.Create( stream );
+                XmlReader reader = XmlReader.Create( stream, new XmlReaderSettings() { CloseInput = true } );
 
                 try
                 {
                     while (reader.Read())
                     {
-                        if (string.Compare( reader.LocalName, Constants.RootfileTag, true, CultureInfo.CurrentCulture ) == 0)
+                        if (reader.NodeType == XmlNodeType.Element && string.Compare( reader.LocalName, Constants.RootfileTag, true, CultureInfo.CurrentCulture ) == 0)
                             opfFilePath.Add( reader.GetAttribute( Constants.FullPathAttribute ) );
                     }
                 }
