@@ -120,6 +120,8 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
             private readonly Stack<ListFormatter> lists;
             private TextItem textItem;
             private StringBuilder innerText;
+            private readonly Stack<StringBuilder> outerInnerTexts = new Stack<StringBuilder>();
+            private readonly Stack<TextItem> outerTextItems = new Stack<TextItem>();
 
             public FormattingHandler(DocumentFormatter formatter)
             {
@@ -137,8 +139,8 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
                     string text = innerText.Length > 0 ? innerText.ToString() : textFormatter.GetText( textItem, DocumentPartOptions.Inline );
                     ListItem listItem = new ListItem( text, GetIdentifier() );
                     result.Append( lists.Peek().GetText( listItem ) );
-                    innerText = null;
-                    textItem = null;
+                    innerText = outerInnerTexts.Count > 0 ? outerInnerTexts.Pop() : null;
+                    textItem = outerTextItems.Count > 0 ? outerTextItems.Pop() : null;
                 }
 
                 if (this[0] is ParagraphProperties)
@@ -164,6 +166,12 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
 
             protected override void OnStartListItem(ListItemProperties properties)
             {
+                if (innerText != null)
+                {
+                    outerInnerTexts.Push( innerText );
+                    outerTextItems.Push( textItem );
+                }
+
                 textItem = new TextItem( string.Empty );
                 innerText = new StringBuilder();
             }
