@@ -318,9 +318,9 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
         }
 
         /// <summary>
-        /// Slide texts are searched one at a time, adding lengths to the offset, so the joined text
-        /// is never built. For example, slides of 10 and 7 chars put a match at index 2 of slide 2
-        /// at position 12.
+        /// Slide texts are searched one at a time, adding lengths and the newline that ExtractText
+        /// puts between slides to the offset, so the joined text is never built. For example, with
+        /// a 10-char first slide, a match at index 2 of slide 2 is at 12 plus the newline length.
         /// </summary>
         private void SearchSlides(SearchOptions options, ISearchHandler handler, ISearchEngine searchEngine, IList<string> keywords)
         {
@@ -341,7 +341,7 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
                 }
 
                 // Update source text start
-                sourceTextStart += sourceText.Length;
+                sourceTextStart += sourceText.Length + Environment.NewLine.Length;
             }
         }
 
