@@ -5,7 +5,10 @@ namespace GalnoRas.Parser.Legacy.Extractors
     [Obsolete("This class is obsolete and will be available till January 2020 (v20.1)")]
     public sealed partial class WordSeparators
     {
-        public static readonly WordSeparators Default;
+        public static readonly WordSeparators Default = new WordSeparators(new char[]
+        {
+            ' ', '\t', '\r', '\n', '\v', '\f', '.', ',', ';', ':', '!', '?', '(', ')', '[', ']', '{', '}', '"'
+        });
 
         private readonly char[] separators;
 
