@@ -64,10 +64,10 @@ internal sealed class GraphicsState2 : ShapeBase
                 num = 1f;
                 break;
             case SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusUnitType.UnitTypePoint:
-                num = 0.35277778f;
+                num = (float) UnitConverter2.MillimetersToPixels(0.35277778);
                 break;
             case SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusUnitType.UnitTypeInch:
-                num = 25.4f;
+                num = (float) UnitConverter2.MillimetersToPixels(25.4);
                 break;
             case SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusUnitType.UnitTypeDocument:
                 num = 0.32f;
