@@ -64,10 +64,10 @@ internal sealed class GraphicsState2 : ShapeBase
                 num = 1f;
                 break;
             case SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusUnitType.UnitTypePoint:
-                num = (float) UnitConverter2.MillimetersToPixels(0.35277778);
+                num = (float) UnitConverter2.PointsToPixels(1.0);
                 break;
             case SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusUnitType.UnitTypeInch:
-                num = (float) UnitConverter2.MillimetersToPixels(25.4);
+                num = (float) UnitConverter2.InchesToPixels(1.0);
                 break;
             case SelneNo.FileFormats.Emf.EmfPlus.Consts.EmfPlusUnitType.UnitTypeDocument:
                 num = 0.32f;
