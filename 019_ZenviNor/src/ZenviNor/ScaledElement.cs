@@ -75,16 +75,16 @@ internal sealed class ScaledElement : Appearance
 		case RecordKind4.Pixel:
 			result = 1f;
 			break;
-		// Point and Document convert through millimetres: 72 points and 300 document units per inch.
+		// Point and Document are fractions of an inch: 72 points and 300 document units per inch.
 		case RecordKind4.Point:
-			result = (float)UnitConverter3.MillimetersToPixels(25.4 / 72.0);
+			result = (float)UnitConverter3.PointsToPixels(1.0);
 			break;
 		case RecordKind4.Inch:
-			// Inch maps to the pixels in 25.4 millimetres.
-			result = (float)UnitConverter3.MillimetersToPixels(25.4);
+			// Inch maps to 96 pixels, the converter's default resolution.
+			result = (float)UnitConverter3.InchesToPixels(1.0);
 			break;
 		case RecordKind4.Document:
-			result = (float)UnitConverter3.MillimetersToPixels(25.4 / 300.0);
+			result = (float)UnitConverter3.InchesToPixels(1.0 / 300.0);
 			break;
 		case RecordKind4.Millimeter:
 			result = (float)UnitConverter3.MillimetersToPixels(1.0);
