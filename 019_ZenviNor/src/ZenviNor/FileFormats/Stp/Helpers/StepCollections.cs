@@ -73,7 +73,7 @@ namespace ZenviNor.FileFormats.Stp.Helpers
 				{
 					LogicalModels = logicalModels;
 				}
-				else if (emptyComponents < emptyLogical)
+				else
 				{
 					LogicalModels = secondaryModels;
 				}
