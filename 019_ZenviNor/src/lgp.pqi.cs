@@ -21,11 +21,6 @@ internal sealed class EnumNameLookup
     /// </summary>
     public static string GetName(ImageCompression2 unit)
     {
-        if ((int) unit > 6)
-        {
-            return EnumNameLookup.names[0];
-        }
-
-        return EnumNameLookup.names[(int)unit];
+        return EnumNameLookup.names[ToIndex(unit)];
     }
 }
