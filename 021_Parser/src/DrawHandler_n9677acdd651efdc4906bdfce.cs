@@ -200,10 +200,9 @@ internal sealed class TableGridMapper
         return FindEndIndex( columnBounds, rect.Right, start ) - start + 1;
     }
     /// <summary>
-    /// Returns the band i where bounds[i] &lt;= value &lt; bounds[i+1]. A value equal to the last
-    /// bound maps to the final band, so a cell's closing edge stays inside the grid. For example,
-    /// with bounds [0, 10, 20], the value 20 gives 1. A value outside all bands returns
-    /// bounds.Count.
+    /// Returns the band i where bounds[i] &lt;= value &lt; bounds[i+1], for a cell's opening edge.
+    /// A value equal to the last bound maps to the final band. For example, with bounds
+    /// [0, 10, 20], the value 20 gives 1. A value outside all bands returns bounds.Count.
     /// </summary>
     private static int FindIndex( System.Collections.Generic.IList<double> bounds, double value, int startIndex )
     {
