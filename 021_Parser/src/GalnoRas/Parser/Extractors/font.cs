@@ -147,7 +147,7 @@ namespace GalnoRas.Parser.Extractors
         /// </summary>
         public override int GetHashCode()
         {
-            return this.Name.GetHashCode() ^ this.Size.GetHashCode() ^ this.IsItalic.GetHashCode() << 2 ^ this.IsBold.GetHashCode() << 4;
+            return this.Name.GetHashCode() ^ this.IsItalic.GetHashCode() << 2 ^ this.IsBold.GetHashCode() << 4;
         }
     }
 }
