@@ -111,9 +111,11 @@ namespace GalnoRas.Parser.Extractors
 		{
 			this.imageStream.Position = 0;
 
-			var image = System.Drawing.Image.FromStream(this.imageStream);
 			var bitmapStream = new MemoryStream();
-			image.Save(bitmapStream, System.Drawing.Imaging.ImageFormat.Bmp);
+			using (var image = System.Drawing.Image.FromStream(this.imageStream))
+			{
+				image.Save(bitmapStream, System.Drawing.Imaging.ImageFormat.Bmp);
+			}
 			bitmapStream.Position = 0;
 
 			return bitmapStream;
