@@ -80,7 +80,7 @@ namespace GalnoRas.Parser.Formatters.Html
                 while (this.definitions.Count < item.Depth)
                 {
                     this.definitions.Push("ul");
-                    sb.Append("<li>");
+                    sb.Append("<ul>");
                 }
                 this.definitions.Push(tag);
                 sb.AppendFormat("<{0}>", tag);
