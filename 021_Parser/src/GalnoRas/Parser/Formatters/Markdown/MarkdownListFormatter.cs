@@ -85,7 +85,7 @@ namespace GalnoRas.Parser.Formatters.Markdown
 
             sb.Append(this.ResolveDepth(item.Options.Depth, false));
 
-            sb.Append("1. ");
+            sb.Append(". ");
             sb.AppendLine(item.Text);
 
             return sb.ToString();
