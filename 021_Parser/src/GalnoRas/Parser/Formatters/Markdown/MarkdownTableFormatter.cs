@@ -141,12 +141,11 @@ namespace GalnoRas.Parser.Formatters.Markdown
                         line = stringReader.ReadLine();
                     }
                 }
-                result = stringBuilder.ToString();
+                result = stringBuilder.ToString().Replace(@"|", @"/");
             }
             else
             {
-                // A pipe would split the cell, so it is replaced with a slash; this happens only
-                // for single-line text.
+                // A pipe would split the cell, so it is replaced with a slash.
                 result = text.Replace(@"|", @"/");
             }
             return result.Trim();
