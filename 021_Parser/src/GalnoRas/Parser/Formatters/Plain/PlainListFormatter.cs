@@ -84,9 +84,9 @@ namespace GalnoRas.Parser.Formatters.Plain
             }
             else
             {
-                // The current counter is measured, not the next one FormatText will write, so the
-                // width may be off by a digit when the number goes from 9 to 10.
-                prefixWidth += this.GetCurrentCounterValue(listItemOptions.Depth).ToString(CultureInfo.CurrentCulture).Length;
+                // The next counter FormatText will write is measured, so the width stays right
+                // when the number goes from 9 to 10.
+                prefixWidth += (this.GetCurrentCounterValue(listItemOptions.Depth) + 1).ToString(CultureInfo.CurrentCulture).Length;
                 prefixWidth += listItemOptions.Prefix.Length;
                 prefixWidth += listItemOptions.Postfix.Length;
             }
