@@ -165,7 +165,13 @@ namespace GalnoRas.Parser.Formatters.Plain
         /// </summary>
         private bool EmptyColumn()
         {
-            for (int index = 0; index < this.columnCount; index++)
+            // A table with no recorded cell has nothing to draw.
+            if (this.lines.Count == 0)
+            {
+                return true;
+            }
+
+            for (int index = 0; index <= this.columnCount; index++)
             {
                 if (!this.EmptyWithColumnWidth(index))
                 {
@@ -419,6 +425,7 @@ namespace GalnoRas.Parser.Formatters.Plain
                 return;
             }
 
+            this.columnHeight = 0;
             int index;
             for (index = 0; index < item.Count; index++)
             {
