@@ -169,7 +169,8 @@ namespace GalnoRas.Parser.Formatters.Plain
 
             // Splitting with ReadLine normalises \r\n, \r and \n; a final trailing newline does
             // not produce an extra empty line.
-            using (StringReader reader = new StringReader(TextItemToString(item)))
+            string text = TextItemToString(item) ?? String.Empty;
+            using (StringReader reader = new StringReader(text))
             {
                 lineStr = reader.ReadLine();
                 while (lineStr != null)
@@ -179,6 +180,17 @@ namespace GalnoRas.Parser.Formatters.Plain
                     int curLineReadIndex = 0;
                     int curLineCount = 0;
                     int curLineSeparatorIndex = -1;
+                    if (lineStr.Length == 0)
+                    {
+                        RemoveTrailingWhiteSpace(sb);
+                        if (!first && currentLength > 0)
+                        {
+                            sb.AppendLine();
+                        }
+                        sb.AppendLine();
+                        currentLength = 0;
+                        first = false;
+                    }
                     while (curLineReadIndex < lineStr.Length)
                     {
                         // Room left on the current output line, capped by what remains of the
@@ -211,6 +223,13 @@ namespace GalnoRas.Parser.Formatters.Plain
                         first = false;
                     }
                     lineStr = reader.ReadLine();
+                }
+                if (currentLength > 0
+                    && (text.EndsWith("\n", StringComparison.Ordinal) || text.EndsWith("\r", StringComparison.Ordinal)))
+                {
+                    RemoveTrailingWhiteSpace(sb);
+                    sb.AppendLine();
+                    currentLength = 0;
                 }
             }
         }
