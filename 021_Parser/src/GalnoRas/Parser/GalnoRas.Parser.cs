@@ -54,9 +54,21 @@ namespace GalnoRas.Parser
                     // detection, because MediaType is no longer null.
                     loadOptions2.MediaType = MediaTypeDetector.Detect(fileName);
                 }
-                // The stream opened here is handed to the stream overload and is not disposed in
-                // this method.
-                return CreateTextExtractor(File.OpenRead(fileName), loadOptions2);
+                // The stream opened here is handed to the stream overload and is disposed in this
+                // method only when no extractor is returned.
+                var stream = File.OpenRead(fileName);
+                TextExtractor extractor = null;
+                try
+                {
+                    return extractor = CreateTextExtractor(stream, loadOptions2);
+                }
+                finally
+                {
+                    if (extractor == null)
+                    {
+                        stream.Dispose();
+                    }
+                }
             }
             catch (Exception e)
             {
@@ -119,7 +131,19 @@ namespace GalnoRas.Parser
                 {
                     loadOptions2.MediaType = MediaTypeDetector.Detect(fileName);
                 }
-                return CreateFormattedTextExtractor(File.OpenRead(fileName), loadOptions2);
+                var stream = File.OpenRead(fileName);
+                TextExtractor extractor = null;
+                try
+                {
+                    return extractor = CreateFormattedTextExtractor(stream, loadOptions2);
+                }
+                finally
+                {
+                    if (extractor == null)
+                    {
+                        stream.Dispose();
+                    }
+                }
             }
             catch (Exception e)
             {
@@ -178,7 +202,10 @@ namespace GalnoRas.Parser
                 {
                     loadOptions2.MediaType = MediaTypeDetector.Detect(fileName);
                 }
-                return CreateMetadataExtractor(File.OpenRead(fileName), loadOptions2);
+                using (var stream = File.OpenRead(fileName))
+                {
+                    return CreateMetadataExtractor(stream, loadOptions2);
+                }
             }
             catch (Exception e)
             {
@@ -233,7 +260,19 @@ namespace GalnoRas.Parser
                 {
                     loadOptions2.MediaType = MediaTypeDetector.Detect(fileName);
                 }
-                return CreateContainer(File.OpenRead(fileName), loadOptions2);
+                var stream = File.OpenRead(fileName);
+                Container container = null;
+                try
+                {
+                    return container = CreateContainer(stream, loadOptions2);
+                }
+                finally
+                {
+                    if (container == null)
+                    {
+                        stream.Dispose();
+                    }
+                }
             }
             catch (Exception e)
             {
