@@ -150,8 +150,8 @@ namespace GalnoRas.Parser.Legacy.Detectors.MediaType
         }
 
         /// <summary>
-        /// Characters inside quotes only increase Count. Other delimiter characters increase Count,
-        /// except a space at the start of a field.
+        /// Characters inside quotes only increase Count. Outside quotes, non-delimiter characters and
+        /// other delimiter characters increase Count, except a space at the start of a field.
         /// </summary>
         private static void SetCsvInfoWhenDelimiter(int ch, CsvInfo ci)
         {
@@ -162,6 +162,7 @@ namespace GalnoRas.Parser.Legacy.Detectors.MediaType
             }
             if (!delimiters.Contains(ch))
             {
+                ci.Count++;
                 return;
             }
             if (ci.ExpectedCount == null)
@@ -189,11 +190,14 @@ namespace GalnoRas.Parser.Legacy.Detectors.MediaType
         /// </summary>
         private static void SetCsvInfoWhenQuote(StringReader reader, CsvInfo ci)
         {
-            if (ci.Count == 0)
+            if (!ci.IsInsideString)
             {
-                ci.IsInsideString = true;
+                if (ci.Count == 0)
+                {
+                    ci.IsInsideString = true;
+                }
             }
-            if (ci.Count > 0 && ci.IsInsideString)
+            else
             {
                 if (reader.Peek() == '"')
                 {
