@@ -13,11 +13,13 @@ namespace GalnoRas.Parser.Legacy.Detectors.MediaType
             try
             {
                 // Reads the first four bytes and checks the signature before the costly full load.
-                // The load then continues from byte 4.
+                // The load then starts again from the original position.
+                long start = stream.Position;
                 byte[] arr = new byte[4];
                 bool condition = stream.Read(arr, 0, arr.Length) == arr.Length && HasFormatSignature(arr);
                 if (condition)
                 {
+                    stream.Position = start;
                     new Document(stream).Dispose();
                     result = MediaTypeNames.Pdf.PDF;
                 }
