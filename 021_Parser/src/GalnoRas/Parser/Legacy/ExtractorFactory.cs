@@ -76,9 +76,22 @@ namespace GalnoRas.Parser.Legacy
 				// An explicit MediaType from the caller wins; the file name is used for detection
 				// only when none was given, and the stream overload then skips its own detection.
 				opts.MediaType = opts.MediaType ?? MediaTypeDetector.Detect(fileName);
-				// The opened file stream is handed to the extractor; this method does not dispose
-				// it.
-				return CreateTextExtractor(File.OpenRead(fileName), opts);
+				// The opened file stream is handed to the extractor; this method disposes it only
+				// when no extractor is created.
+				Stream stream = File.OpenRead(fileName);
+				GalnoRas.Parser.Legacy.Extractors.Text.TextExtractor extractor = null;
+				try
+				{
+					extractor = CreateTextExtractor(stream, opts);
+					return extractor;
+				}
+				finally
+				{
+					if (extractor == null)
+					{
+						stream.Dispose();
+					}
+				}
 			}
 			catch (Exception e)
 			{
@@ -158,7 +171,20 @@ namespace GalnoRas.Parser.Legacy
 			{
 				var opts = loadOptions == null ? new LoadOptions() : loadOptions.Clone();
 				opts.MediaType = opts.MediaType ?? MediaTypeDetector.Detect(fileName);
-				return CreateFormattedTextExtractor(File.OpenRead(fileName), opts);
+				Stream stream = File.OpenRead(fileName);
+				GalnoRas.Parser.Legacy.Extractors.Text.TextExtractor extractor = null;
+				try
+				{
+					extractor = CreateFormattedTextExtractor(stream, opts);
+					return extractor;
+				}
+				finally
+				{
+					if (extractor == null)
+					{
+						stream.Dispose();
+					}
+				}
 			}
 			catch (Exception e)
 			{
@@ -236,7 +262,10 @@ namespace GalnoRas.Parser.Legacy
 			{
 				var opts = loadOptions == null ? new LoadOptions() : loadOptions.Clone();
 				opts.MediaType = opts.MediaType ?? MediaTypeDetector.Detect(fileName);
-				return CreateMetadataExtractor(File.OpenRead(fileName), opts);
+				using (Stream stream = File.OpenRead(fileName))
+				{
+					return CreateMetadataExtractor(stream, opts);
+				}
 			}
 			catch (Exception e)
 			{
@@ -306,7 +335,20 @@ namespace GalnoRas.Parser.Legacy
 			{
 				var opts = loadOptions == null ? new LoadOptions() : loadOptions.Clone();
 				opts.MediaType = opts.MediaType ?? MediaTypeDetector.Detect(fileName);
-				return CreateContainer(File.OpenRead(fileName), opts);
+				Stream stream = File.OpenRead(fileName);
+				GalnoRas.Parser.Legacy.Containers.Container container = null;
+				try
+				{
+					container = CreateContainer(stream, opts);
+					return container;
+				}
+				finally
+				{
+					if (container == null)
+					{
+						stream.Dispose();
+					}
+				}
 			}
 			catch (Exception e)
 			{
