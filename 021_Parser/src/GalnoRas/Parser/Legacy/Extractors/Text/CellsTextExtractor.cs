@@ -480,8 +480,8 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
             // without blank fields.
             if (cell != null && !string.IsNullOrEmpty(cell.StringValue))
             {
-                // The test uses StringValue, but the raw Value object is what gets written.
-                textWriter.Write(cell.Value);
+                // The displayed StringValue is what gets written.
+                textWriter.Write(cell.StringValue);
                 textWriter.Write(DocumentConstants.CellColumnSeparator);
             }
         }
@@ -555,9 +555,11 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
             /// Methods implementer
             /// </summary>
             private CellsDataHandler methodsImplementer;
+            private CellsTextExtractor owner;
 
             public CellsDocumentContent(CellsTextExtractor extractor)
             {
+                this.owner = extractor;
                 this.methodsImplementer = extractor.DataHandler;
                 // In Evaluation mode the page count is capped at 5; for example, a 12-sheet
                 // workbook reports 5 pages.
@@ -592,9 +594,13 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
             {
                 if (this.methodsImplementer != null)
                 {
-                    // This disposes the extractor's DataHandler directly, so the extractor must
-                    // not use that handler once the content object has been disposed.
-                    this.methodsImplementer.Dispose();
+                    // The DataHandler belongs to the extractor, which releases it; only the
+                    // reference and the extractor's cached content are cleared here.
+                    if (this.owner != null && this.owner.documentContent == this)
+                    {
+                        this.owner.documentContent = null;
+                    }
+                    this.owner = null;
                     this.methodsImplementer = null;
                 }
 
