@@ -300,7 +300,7 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
                 {
                     sb.AppendLine(this.pages[i]);
                 }
-                sb.Append(this.pages[this.pages.Count - 1]);
+                sb.Append(this.pages.Count == 0 ? string.Empty : this.pages[this.pages.Count - 1]);
                 this.text = sb.ToString();
             }
             finally
