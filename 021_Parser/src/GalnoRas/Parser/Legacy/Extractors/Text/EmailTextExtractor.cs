@@ -30,7 +30,7 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
                     writer.Write(this.MessageContainer.HtmlBody);
                     writer.Flush();
                     writer.BaseStream.Position = 0;
-                    DocumentReader.Read(writer.BaseStream, handler, new LoadOptions(MediaType, Encoding, Password));
+                    DocumentReader.Read(writer.BaseStream, handler, new LoadOptions(System.Net.Mime.MediaTypeNames.Text.Html, Encoding, Password));
                 }
             }
             catch (Aspose.Email.AsposeException asposeExc)
