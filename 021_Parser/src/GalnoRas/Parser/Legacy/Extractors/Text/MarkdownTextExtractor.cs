@@ -235,7 +235,7 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
 
                 if (this[0] is ListProperties)
                 {
-                    if (Depth == 1 || !(this[1] is ListProperties))
+                    if (listCounters.Count == 0)
                         text.AppendLine();
                 }
             }
