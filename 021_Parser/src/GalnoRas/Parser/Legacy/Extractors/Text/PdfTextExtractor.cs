@@ -460,7 +460,15 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
                 PdfExtractor localPdfExtractor = new PdfExtractor();
                 // The stream is rewound because earlier reads may have moved its position. A null
                 // password opens the document without one.
-                localPdfExtractor.BindPdf(new DraneZo.Document(stream, password));
+                try
+                {
+                    localPdfExtractor.BindPdf(new DraneZo.Document(stream, password));
+                }
+                catch
+                {
+                    localPdfExtractor.Dispose();
+                    throw;
+                }
                 result = localPdfExtractor;
             }
             catch (DraneZo.InvalidPasswordException)
@@ -600,17 +608,16 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
         /// <returns>text of one page.</returns>
         private string ExtractPageText()
         {
-            // The reader uses Unicode to match the encoding the text was written with. Only the
-            // last character is removed, so with a two-character newline the final carriage return
-            // stays.
-            using (StreamReader reader = new StreamReader(new MemoryStream(), Encoding.Unicode))
+            // The reader uses the same encoding the text was written with. The whole trailing
+            // newline is removed.
+            using (StreamReader reader = new StreamReader(new MemoryStream(), Encoding == null ? Encoding.Unicode : Encoding))
             {
                 Stream textStream = reader.BaseStream;
                 CurrentExtractor.GetText(textStream);
                 textStream.Position = 0;
                 string result = reader.ReadToEnd();
                 if (result.EndsWith(Environment.NewLine, true, CultureInfo.CurrentCulture))
-                    return result.Substring(0, result.Length - 1);
+                    return result.Substring(0, result.Length - Environment.NewLine.Length);
                 return result;
             }
         }
