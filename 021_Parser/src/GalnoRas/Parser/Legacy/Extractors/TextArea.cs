@@ -171,7 +171,7 @@ namespace GalnoRas.Parser.Legacy.Extractors
 
             // The number of spaces scales with the gap measured in line heights. For example, a
             // 25-unit gap after a 10-high item gives ceil(2.5) = 3 spaces.
-            int count = (int)Math.Ceiling(hdist / previous.Rectangle.Height);
+            int count = previous.Rectangle.Height > 0 ? (int)Math.Ceiling(hdist / previous.Rectangle.Height) : 1;
             builder.Append(' ', count);
         }
 
