@@ -30,7 +30,7 @@ namespace GalnoRas.Parser.Legacy.Extractors
 
         public bool IsWordEnd(string text, int index)
         {
-            bool inRange = index > 0 && index < text.Length;
+            bool inRange = index >= 0 && index < text.Length;
             return inRange && (index + 1 == text.Length || IsSeparator(text[index + 1]));
         }
     }
