@@ -330,11 +330,12 @@ namespace GalnoRas.Parser.Legacy.Formatters
         /// <filterpriority>2</filterpriority>
         public override int GetHashCode()
         {
-            // Throws NullReferenceException when prefix or postfix is null, even though Equals
-            // accepts null for them. Shared instances such as Empty depend on how the other
+            // A null prefix or postfix contributes zero, in line with Equals, which accepts null
+            // for them. Shared instances such as Empty depend on how the other
             // constructor sets these strings.
             return style.GetHashCode() ^ depth.GetHashCode() ^
-                    prefix.GetHashCode() ^ postfix.GetHashCode() ^ bullet.GetHashCode();
+                    (prefix == null ? 0 : prefix.GetHashCode()) ^
+                    (postfix == null ? 0 : postfix.GetHashCode()) ^ bullet.GetHashCode();
         }
 
         #endregion
