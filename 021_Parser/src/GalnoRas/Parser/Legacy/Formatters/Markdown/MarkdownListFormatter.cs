@@ -62,6 +62,7 @@ namespace GalnoRas.Parser.Legacy.Formatters.Markdown
         {
             // Clears the previous item, so the next list starts without a leading blank line.
             Reset();
+            ResetOrders();
             return Environment.NewLine;
         }
 
