@@ -117,8 +117,8 @@ namespace GalnoRas.Parser.Legacy.Formatters.Markdown
                 result.Append('|');
                 for (var i = 0; i < columnCount; i++)
                 {
-                    // One "--" per column after the leading pipe makes the header separator row.
-                    result.Append("--");
+                    // One "--|" per column after the leading pipe makes the header separator row.
+                    result.Append("--|");
                 }
 
                 result.AppendLine();
@@ -158,8 +158,8 @@ namespace GalnoRas.Parser.Legacy.Formatters.Markdown
                     }
                 }
 
-                // In this branch pipes are not escaped; only text on a single line gets "\|".
-                return result.ToString().Trim();
+                // Pipes are escaped as "\|" here too, as for text on a single line.
+                return result.ToString().Replace("|", "\\|").Trim();
             }
 
             return text.Replace("|", "\\|").Trim();
