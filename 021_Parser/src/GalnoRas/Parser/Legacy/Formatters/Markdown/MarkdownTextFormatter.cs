@@ -79,9 +79,11 @@ namespace GalnoRas.Parser.Legacy.Formatters.Markdown
                     {
                         result.Append(styles);
                         result.Append(text, position, end - position);
-                        // Reuses the opening string as the closing marker; for bold italic "__*"
-                        // it is not mirrored.
-                        result.Append(styles);
+                        // The closing marker mirrors the opening string; for bold italic "__*"
+                        // it is "*__".
+                        char[] closing = styles.ToCharArray();
+                        Array.Reverse(closing);
+                        result.Append(closing);
                         if (end < text.Length)
                         {
                             result.Append(new string(' ', text.Length - end));
