@@ -93,10 +93,10 @@ namespace GalnoRas.Parser.Legacy.Formatters.Plain
                     size += 1;
                     break;
                 default:
-                    // Measures the current number, not the next one; the item then prints the next
-                    // number, which can be one digit longer, as with 9 and 10. This read also
+                    // Measures the next number, which the item then prints; it can be one digit
+                    // longer than the current one, as with 9 and 10. This read also
                     // trims deeper levels.
-                    size += GetCurrentNumber(listItemOptions.Depth).ToString(CultureInfo.CurrentCulture).Length;
+                    size += (GetCurrentNumber(listItemOptions.Depth) + 1).ToString(CultureInfo.CurrentCulture).Length;
                     // Prefix and postfix must not be null for numbered styles, or this line
                     // throws.
                     size += listItemOptions.Prefix.Length;
@@ -166,9 +166,8 @@ namespace GalnoRas.Parser.Legacy.Formatters.Plain
                     {
                         var max = documentPartOptions.MaxWidth.Value;
                         // Each line is truncated, not wrapped, to what is left after the marker.
-                        // If max is below the marker width the count is negative and Append
-                        // throws.
-                        result.Append(line, 0, Math.Min(line.Length, max - prefixWidth) /* prefix */).AppendLine();
+                        // If max is below the marker width no text is kept.
+                        result.Append(line, 0, Math.Max(0, Math.Min(line.Length, max - prefixWidth)) /* prefix */).AppendLine();
                     }
                     else
                     {
