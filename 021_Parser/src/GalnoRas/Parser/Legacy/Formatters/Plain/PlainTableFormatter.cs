@@ -100,9 +100,14 @@ namespace GalnoRas.Parser.Legacy.Formatters.Plain
 
         private bool AreAllColumnsHidden()
         {
-            // With lastColumnIndex at zero the loop body never runs, so a table with no recorded
-            // columns counts as fully hidden.
-            for (int i = 0; i < this.lastColumnIndex; i++)
+            // A table with no recorded cell has nothing to draw.
+            if (this.cellTexts.Count == 0)
+            {
+                return true;
+            }
+            // Every column up to and including lastColumnIndex is checked, so the table counts as
+            // fully hidden only when all of them are hidden.
+            for (int i = 0; i <= this.lastColumnIndex; i++)
             {
                 if (!this.IsColumnHidden(i))
                 {
@@ -360,6 +365,7 @@ namespace GalnoRas.Parser.Legacy.Formatters.Plain
             {
                 return;
             }
+            this.lastLineIndex = 0;
             for (int i = 0; i < row.Count; i++)
             {
                 TableCell tableCell = row[i];
