@@ -54,7 +54,7 @@ namespace GalnoRas.Parser.Legacy.Preview
         public static PreviewHandler Load(string filePath, LoadOptions loadOptions)
         {
             // The handler created below takes ownership of this stream and closes it on Dispose.
-            FileStream stream = File.Open(filePath, FileMode.Open);
+            FileStream stream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             try
             {
                 return Load(stream, true, loadOptions);
@@ -108,7 +108,7 @@ namespace GalnoRas.Parser.Legacy.Preview
                 {
                     PasswordRequest request = new PasswordRequest();
                     loadOptions.PasswordProvider.OnPasswordRequest(null, request);
-                    if (request.Cancel)
+                    if (request.Cancel || string.IsNullOrEmpty(request.Password))
                     {
                         // Plain throw keeps the original exception and its stack trace.
                         throw;
