@@ -181,13 +181,13 @@ internal sealed class PageContentExtractor
                 }
                 else
                 {
+                    // A character left of the current area is put in front, so text order follows
+                    // position rather than the order characters were read.
+                    areaText = charRect.Left < areaRect.Left ? charText + areaText : areaText + charText;
                     // The merged area keeps the first area's top and height and adds the
                     // character's width. The left edge moves only when the character lies further
                     // left.
                     areaRect = new GalnoRas.Parser.Data.Rectangle(new GalnoRas.Parser.Data.Point(Math.Min(charRect.Left, areaRect.Left), areaRect.Top), new GalnoRas.Parser.Data.Size(areaRect.Size.Width + charRect.Size.Width, areaRect.Size.Height));
-                    // A character left of the current area is put in front, so text order follows
-                    // position rather than the order characters were read.
-                    areaText = charRect.Left < areaRect.Left ? charText + areaText : areaText + charText;
                 }
             }
         }
