@@ -156,7 +156,7 @@ internal sealed class ImageDocument : DocumentBase
         {
             return null;
         }
-        IDocumentInfo documentInfo = GetEncoding();
+        IList<PageInfo> documentInfo = GetEncoding();
         List<PageTextArea> list = new List<PageTextArea>();
         int index = (!pageIndex.HasValue) ? 0 : pageIndex.Value;
         // With no page index, every page is recognised in turn; with an index, only that page is.
@@ -166,7 +166,7 @@ internal sealed class ImageDocument : DocumentBase
             // Pages are rendered at 72 DPI, which matches the page sizes from GetEncoding that are
             // passed along with each page.
             Stream inputStream = GetPageStream(index, new PagePreviewSettings(PagePreviewFormat.Auto, 72));
-            PageInfo pageInfo = documentInfo.Pages[index];
+            PageInfo pageInfo = documentInfo[index];
             OcrOptionsBuilder builder = (options == null) ? CreateOcrPreviewOptions() : options.GetScope();
             IEnumerable<PageTextArea> enumerable = GetOcrConnector().RecognizeTextAreas(StreamHelpers.NormalizeStream(inputStream), new Page(index, new GalnoRas.Parser.Data.Size(pageInfo.Width, pageInfo.Height)), builder.BuildOptions());
             if (enumerable != null)
