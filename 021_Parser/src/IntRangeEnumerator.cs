@@ -102,11 +102,9 @@ internal class IntRangeEnumerator : IEnumerator<int?>, IDisposable
             current = start;
             return true;
         }
-        // When end is int.MaxValue, current + 1 overflows to a negative number without an
-        // exception. The test still passes, so the enumeration would wrap around instead of
-        // stopping.
-        var next = current + 1;
-        if (next <= end)
+        // current is compared with end before the step, because when end is int.MaxValue,
+        // current + 1 would overflow to a negative number and the enumeration would wrap around.
+        if (current < end)
         {
             current = current + 1;
             return true;
