@@ -173,7 +173,7 @@ internal sealed class LocalizedResourceLoader : ILocalizer
         XmlStringTable bundle;
         // FileMode.Open with default sharing; the stream is closed once the table has been read,
         // so XmlStringTable must not keep it.
-        using (var stream = new FileStream(resourceFile, FileMode.Open))
+        using (var stream = new FileStream(resourceFile, FileMode.Open, FileAccess.Read))
         {
             bundle = new XmlStringTable(stream);
         }
