@@ -545,17 +545,17 @@ internal sealed class LzxDecompressor
             }
             else
             {
-                long value = BitConverter.ToInt32([this.buffer[index + 3], this.buffer[index + 2], this.buffer[index + 1], this.buffer[index]], 0);
+                long value = BitConverter.ToInt32(this.buffer, index + 1);
                 if (value >= -current && value < this.state.SectionCount())
                 {
                     long translated = value >= 0 ? value - current : value + this.state.SectionCount();
-                    this.buffer[index] = (byte)translated;
-                    this.buffer[index + 1] = (byte)(translated >> 8);
-                    this.buffer[index + 2] = (byte)(translated >> 16);
-                    this.buffer[index + 3] = (byte)(translated >> 24);
+                    this.buffer[index + 1] = (byte)translated;
+                    this.buffer[index + 2] = (byte)(translated >> 8);
+                    this.buffer[index + 3] = (byte)(translated >> 16);
+                    this.buffer[index + 4] = (byte)(translated >> 24);
                 }
 
-                index += 4;
+                index += 5;
                 current += 5;
             }
         }
@@ -580,8 +580,8 @@ internal sealed class LzxDecompressor
                 this.buffer[index] = this.stream.fjh();
             }
 
+            this.state.PageCount(this.state.PageCount() - (this.state.RowCount() - this.GetPosition()));
             this.SetPosition(this.state.RowCount());
-            this.state.PageCount(this.state.RowCount() - this.GetPosition());
         }
     }
 
