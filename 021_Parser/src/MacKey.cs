@@ -57,14 +57,18 @@ internal sealed class MacKey : CipherChain
 	private static void ReadFully(ByteStreamBase input, byte[] buffer, int offset, int? count)
 	{
 		int? requested = count;
-		// A null count means "fill to the end of the buffer". The loop stops at end of stream
-		// without reporting a short read.
+		// A null count means "fill to the end of the buffer". Reaching end of stream before the
+		// requested bytes are read is reported as an error.
 		int remaining = (requested.HasValue ? requested.GetValueOrDefault() : (buffer.Length - offset));
 		int read;
 		while ((read = input.Read(buffer, offset, remaining)) > 0)
 		{
 			offset += read;
 			remaining -= read;
+		}
+		if (remaining > 0)
+		{
+			throw new EndOfStreamException();
 		}
 	}
 }
