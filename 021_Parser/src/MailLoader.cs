@@ -93,8 +93,8 @@ internal static class MailLoader
 
     public static string NormalizeAddress(AEL.MailAddress mailAddress)
     {
-        // A null address object yields null; the address is lowercased with the current culture.
-        return mailAddress?.Address.ToLower(CultureInfo.CurrentCulture);
+        // A null address object yields null; the address is lowercased with the invariant culture.
+        return mailAddress?.Address.ToLowerInvariant();
     }
 
     public static string JoinAddresses(AEL.MailAddressCollection mailAddresses)
@@ -127,7 +127,7 @@ internal static class MailLoader
                 continue;
             if (allAddresses.Length > 0)
                 allAddresses.Append(';');
-            allAddresses.Append(address.ToLower(CultureInfo.CurrentCulture));
+            allAddresses.Append(address.ToLowerInvariant());
         }
 
         return allAddresses.ToString();
