@@ -797,9 +797,13 @@ internal sealed partial class MetadataXmlParser
 
         // Use the level of nesting instead of a stack
         string container = null;
+        int depth = reader.Depth;
 
         while (reader.Read())
         {
+            if (reader.Depth == depth && reader.NodeType == XmlNodeType.EndElement)
+                return text.ToString();
+
             // Check the parsed type is an end tag
             if (reader.NodeType == XmlNodeType.EndElement)
             {
@@ -942,16 +946,16 @@ internal sealed partial class MetadataXmlParser
             // The flags are raised when the start tag is seen and lowered on the matching end tag.
             // The pair is captured before lowering, so the end tag's own paragraph end is still
             // flagged.
-            inCell |= reader.Name == ResourceStrings.GetString(844076627);
-            inRow |= reader.Name == ResourceStrings.GetString(844076962);
+            inCell |= reader.LocalName == ResourceStrings.GetString(844076627);
+            inRow |= reader.LocalName == ResourceStrings.GetString(844076962);
 
             FlagPair flags = new FlagPair(inCell, inRow);
 
             // Check the parsed type is an end tag
             if (reader.NodeType == XmlNodeType.EndElement)
             {
-                inCell &= reader.Name != ResourceStrings.GetString(844076627);
-                inRow &= reader.Name != ResourceStrings.GetString(844076962);
+                inCell &= reader.LocalName != ResourceStrings.GetString(844076627);
+                inRow &= reader.LocalName != ResourceStrings.GetString(844076962);
 
                 current = AppendParagraphEnd(reader, current, flags);
             }
@@ -969,7 +973,7 @@ internal sealed partial class MetadataXmlParser
 
     private static TextRun AppendParagraphEnd(XmlReader reader, TextRun run, FlagPair flags)
     {
-        if (reader.Name == ResourceStrings.GetString(844075230))
+        if (reader.LocalName == ResourceStrings.GetString(844075230))
         {
             if (run != null)
                 return run.Append(Environment.NewLine, flags);
