@@ -140,11 +140,11 @@ internal sealed class NodeXmlReader : LineTextReader
         for (int i = 0; i < item.GetCount(); ++ i)
         {
             MetadataItem attribute = item[i];
-            // Attributes with a null value are left out. Double quotes in a value become &quot; so
-            // that the quoted attribute stays well formed.
+            // Attributes with a null value are left out. Quotes and markup characters in a value
+            // are escaped so that the quoted attribute stays well formed.
             if (attribute.Value != null)
             {
-                content.Append(string.Format(" {0}=\"{1}\"", GetTagName(attribute.Name), attribute.Value.Replace("\"", "&quot;")));
+                content.Append(string.Format(" {0}=\"{1}\"", GetTagName(attribute.Name), System.Security.SecurityElement.Escape(attribute.Value)));
             }
         }
 
@@ -245,7 +245,7 @@ internal sealed class NodeXmlReader : LineTextReader
         // case current is null and the final append adds an empty string.
         while (current != null && current.GetLabel() != ResourceStrings.azv(844071605))
         {
-            document.Append(this.NextDocument());
+            document.Append(NextDocument(current));
             current = reader.__n6e4fe97bef1ecb893b2f1f22();
         }
 
@@ -378,7 +378,7 @@ internal sealed class NodeXmlReader : LineTextReader
                         foreach (string key in data.GetKeys())
                         {
                             MetadataItem attribute = data.FindItem(key);
-                            document.Append(string.Concat(tagNameMap[attribute.Name], ResourceStrings.azv(844072558), attribute.Value, ResourceStrings.azv(844098922)));
+                            document.Append(string.Concat(tagNameMap[attribute.Name], ResourceStrings.azv(844072558), System.Security.SecurityElement.Escape(attribute.Value), ResourceStrings.azv(844098922)));
                         }
                     }
                     document.Append('>');
@@ -501,14 +501,15 @@ internal sealed class NodeXmlReader : LineTextReader
         // opening.
         if (flagStack.Count > 0 && (closeSecondRange || closeFirstRange))
         {
-            if (flagStack.Count == 2 && closeSecondRange && closeFirstRange)
+            if (flagStack.Count == 2)
             {
                 document.Append(NextDocument(GetTagName(flagStack.Pop()), false));
             }
-            // If only one range ends while two are open, the top tag is popped whichever range it
-            // belongs to. The order of pushes in AppendBeginningTag and AppendEndingTag therefore
-            // decides which tag closes first.
+            // If only one range ends while two are open, both tags are popped and the range that
+            // is still set is reopened below, keeping the nesting well formed.
             document.Append(NextDocument(GetTagName(flagStack.Pop()), false));
+            inFirstRange = false;
+            inSecondRange = false;
         }
 
         // The first range is opened before the second, so when both start on the same character
