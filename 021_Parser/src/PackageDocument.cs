@@ -29,7 +29,16 @@ internal sealed class PackageDocument : IDisposable, IStreamOpener
         _container = new ZipContainer(stream, loadOptions, null);
         // Entries are read once at construction; a package without the expected parts fails here
         // through Open.
-        LoadEntries();
+        try
+        {
+            LoadEntries();
+        }
+        catch
+        {
+            _container.Dispose();
+            _container = null;
+            throw;
+        }
     }
 
     /// <summary>
@@ -129,6 +138,7 @@ internal sealed class PackageDocument : IDisposable, IStreamOpener
             // DTDs are allowed for parsing but no resolver is set, so external entities and DTDs
             // are not fetched.
             settings.XmlResolver = null;
+            using (stream)
             using (var reader = XmlReader.Create(stream, settings))
             {
                 tocs.AddRange(ParseToc(reader, entry.GetFileNames(), Path.GetDirectoryName(entry.GetFullPath())));
@@ -324,7 +334,8 @@ internal sealed class PackageDocument : IDisposable, IStreamOpener
         IList<ArchiveLocation> entries = new List<ArchiveLocation>();
         // The package must contain this part; Open throws if it does not, which fails
         // construction.
-        using (var reader = XmlReader.Create(Open(ResourceStrings.GetString(844075670))))
+        using (var stream = Open(ResourceStrings.GetString(844075670)))
+        using (var reader = XmlReader.Create(stream))
         {
             while (reader.Read())
             {
@@ -353,6 +364,7 @@ internal sealed class PackageDocument : IDisposable, IStreamOpener
         XmlReaderSettings settings = new XmlReaderSettings();
         settings.ProhibitDtd = false;
         settings.XmlResolver = null;
+        settings.CloseInput = true;
         using (var reader = XmlReader.Create(Open(path), settings))
         {
             Dictionary<string, string> locations = null;
