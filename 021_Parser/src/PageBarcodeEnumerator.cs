@@ -70,7 +70,7 @@ internal sealed class PageBarcodeEnumerator : IEnumerator<PageBarcodeArea>
     /// so the returned areas are in page units. For example, with scale 2 a barcode found at pixel
     /// X 300 is reported at X 150.
     /// </summary>
-    public static IList<PageBarcodeArea> ReadBarcodes(Stream streamContainingPage, int scale, Page page, RecognitionSettings2 options)
+    public static IList<PageBarcodeArea> ReadBarcodes(Stream streamContainingPage, double scale, Page page, RecognitionSettings2 options)
     {
         if (streamContainingPage == null)
             throw new ArgumentNullException("Unable to get page.");
@@ -134,10 +134,10 @@ internal sealed class PageBarcodeEnumerator : IEnumerator<PageBarcodeArea>
             Singleton<TextByteEncoder>.GetInstance().CompareEncoded<BarCodeReader>(reader, true, string.Empty);
             foreach (var barcode in reader.ReadBarCodes())
             {
-                // Integer division truncates, so a 5-pixel width at scale 2 becomes 2.
+                // The scaled values are truncated, so a 5-pixel width at scale 2 becomes 2.
                 var area = new Rectangle(
-                    new Point(barcode.Region.Rectangle.X / scale, barcode.Region.Rectangle.Y / scale),
-                    new Size(barcode.Region.Rectangle.Width / scale, barcode.Region.Rectangle.Height / scale));
+                    new Point((int)(barcode.Region.Rectangle.X / scale), (int)(barcode.Region.Rectangle.Y / scale)),
+                    new Size((int)(barcode.Region.Rectangle.Width / scale), (int)(barcode.Region.Rectangle.Height / scale)));
                 result.Add(new PageBarcodeArea(barcode.CodeText, barcode.CodeTypeName, Convert.ToInt32(barcode.ReadingQuality), Convert.ToInt32(barcode.Region.Angle), page, area));
             }
         }
@@ -204,10 +204,8 @@ internal sealed class PageBarcodeEnumerator : IEnumerator<PageBarcodeArea>
 
     private IList<PageBarcodeArea> DetectPageBarcodes(int pageNumber)
     {
-        // Rounding the zoom to an integer makes 1.5 (108 DPI) become 2, while the page stream
-        // itself is rendered with the unrounded context. A zoom that rounds to 0, which happens
-        // below 36 DPI, makes the result division throw.
-        int scale = Convert.ToInt32(Math.Round(options.GetPageContext().GetZoomFactor()));
+        // The zoom is used unrounded, matching the context the page stream is rendered with.
+        double scale = Convert.ToDouble(options.GetPageContext().GetZoomFactor());
         using (var stream = document.GetPageStream(pageNumber, options.GetPageContext()))
         {
             var size = document.GetEncoding().Pages[pageNumber];
