@@ -19,13 +19,17 @@ internal sealed partial class PageDocument
     if (a == null)
       throw new ArgumentNullException(ResourceStrings.GetString(844072757));
     this.offsets = new List<int>();
-    // The retry reads the same stream from wherever the first attempt left it.
+    long start = a.CanSeek ? a.Position : 0L;
+    // The retry reads the same stream again from where the first attempt began, when it can seek.
     try
     {
       y = this.ReadContent(a, s, x, false);
     }
     catch (NullReferenceException)
     {
+      this.offsets.Clear();
+      if (a.CanSeek)
+        a.Position = start;
       y = this.ReadContent(a, s, x, true);
     }
     this.content = y;
