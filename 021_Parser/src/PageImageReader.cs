@@ -119,11 +119,11 @@ internal sealed class PageImageReader : IDisposable
 
     /// <summary>
     /// Matching ignores case; any other content type gives null, so the element is skipped. A
-    /// binData element without a ContentType attribute passes null here and throws.
+    /// binData element without a ContentType attribute gives null as well.
     /// </summary>
     private static FileType GetImageFileType(string imageContentType)
     {
-        switch (imageContentType.ToUpperInvariant())
+        switch ((imageContentType ?? string.Empty).ToUpperInvariant())
         {
             case "IMAGE/GIF": return FileType.GIF;
             case "IMAGE/JPEG": return FileType.JPEG;
