@@ -99,18 +99,17 @@ internal abstract class PageRenderer
             // block has nothing to close.
             stream = GetOptions().GetCreateStream().Invoke(pageNumber);
             this.WritePage(pageNumber, stream);
-            // When a release callback exists, the caller owns the stream and must close it.
-            // Otherwise this class closes it, even when writing fails.
-            if (GetOptions().GetReleaseStream() != null)
-                GetOptions().GetReleaseStream().Invoke(pageNumber, stream);
         }
         finally
         {
-            // The stream is closed only when no release callback is set. With a callback set, a
-            // failing WritePage leaves the stream open and the callback is not invoked.
-            if (GetOptions().GetReleaseStream() == null && stream != null)
+            // When a release callback exists, the caller owns the stream and must close it.
+            // Otherwise this class closes it. Either happens even when writing fails.
+            if (stream != null)
             {
-                stream.Close();
+                if (GetOptions().GetReleaseStream() != null)
+                    GetOptions().GetReleaseStream().Invoke(pageNumber, stream);
+                else
+                    stream.Close();
             }
         }
     }
