@@ -69,8 +69,8 @@ internal sealed class PlainTextExtractor : TextFormatterBase
             return null;
         if (line.HasKey())
         {
-            // Only the last character is removed when a paragraph end is detected, so this assumes
-            // a one-character Environment.NewLine. With "\r\n", the "\r" is kept.
+            // The whole Environment.NewLine is removed when a paragraph end is detected, whatever
+            // its length.
             bool isParagraphEnd = line.GetText() != null && line.GetText().EndsWith(Environment.NewLine, StringComparison.Ordinal);
 
             // Empty or null text yields only the key. Otherwise the key is inserted before the
@@ -95,7 +95,7 @@ internal sealed class PlainTextExtractor : TextFormatterBase
     {
         if (isParagraphEnd)
         {
-            return line.GetText().Substring(0, line.GetText().Length - 1);
+            return line.GetText().Substring(0, line.GetText().Length - Environment.NewLine.Length);
         }
 
         return line.GetText();
