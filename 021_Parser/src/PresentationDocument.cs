@@ -434,8 +434,8 @@ internal sealed class PresentationDocument : DocumentBase
 			List<PageTableAreaCell> list2 = new List<PageTableAreaCell>();
 			foreach (ICell item in hashSet)
 			{
-				// The cell's left and top margins serve as its position here.
-				GalnoRas.Parser.Data.Rectangle area = new GalnoRas.Parser.Data.Rectangle(new GalnoRas.Parser.Data.Point(item.MarginLeft, item.MarginTop), new GalnoRas.Parser.Data.Size(item.Width, item.Height));
+				// The cell's offsets within the table, added to the table's position, give its position here.
+				GalnoRas.Parser.Data.Rectangle area = new GalnoRas.Parser.Data.Rectangle(new GalnoRas.Parser.Data.Point(table.X + item.OffsetX, table.Y + item.OffsetY), new GalnoRas.Parser.Data.Size(item.Width, item.Height));
 				PageTextArea textArea = new PageTextArea(item.TextFrame.Text, page, area);
 				PageTableAreaCell item2 = new PageTableAreaCell(item.FirstRowIndex, item.FirstColumnIndex, textArea, item.RowSpan, item.ColSpan);
 				list2.Add(item2);
