@@ -195,9 +195,8 @@ internal sealed class PdfDocumentParser : DocumentBase
     public override IEnumerable<PageTableArea> GetTableAreasInRectangle(int pageIndex, Rectangle bounds)
     {
         TableAbsorber absorber = new TableAbsorber();
-        // This reads the document field directly rather than through GetDocument, so it relies on
-        // the document having already been loaded.
-        var page = document.Pages[pageIndex + 1];
+        // The document is read through GetDocument, so it is loaded on first use if needed.
+        var page = GetDocument().Pages[pageIndex + 1];
         var pageRect = page.GetPageRect(true);
         var docPage = new Page(pageIndex, new Size(pageRect.Width, pageRect.Height));
 
@@ -257,14 +256,14 @@ internal sealed class PdfDocumentParser : DocumentBase
     }
     
     /// <summary>
-    /// The comparisons are strict, so rectangles that only touch at an edge do not count as
-    /// intersecting.
+    /// Rectangles that only touch at an edge do not count as intersecting; equal edges inside
+    /// the bounds do.
     /// </summary>
     private static bool Intersects(Rectangle a, Rectangle s)
     {
-        return (a.Left < s.Left && s.Left < a.Right
-            || s.Left < a.Right && a.Right < s.Right)
-            && (a.Top < s.Top && s.Top < a.Bottom || s.Top < a.Bottom && a.Bottom < s.Bottom);
+        return (a.Left <= s.Left && s.Left < a.Right
+            || s.Left < a.Right && a.Right <= s.Right)
+            && (a.Top <= s.Top && s.Top < a.Bottom || s.Top < a.Bottom && a.Bottom <= s.Bottom);
     }
 
     /// <summary>
@@ -371,7 +370,7 @@ internal sealed class PdfDocumentParser : DocumentBase
             var field = annotation as Field;
             if (field != null)
             {
-                Page page = new Page(field.PageIndex, new Size(doc.Pages[field.PageIndex].Rect.Width, doc.Pages[field.PageIndex].Rect.Height));
+                Page page = new Page(field.PageIndex - 1, new Size(doc.Pages[field.PageIndex].Rect.Width, doc.Pages[field.PageIndex].Rect.Height));
                 var pdfRect = field.GetRectangle(true);
                 PageTextArea area = new PageTextArea(field.Value, page, PdfLoader.ConvertRectangle(pdfRect, page.Size.Height, pdfRect.Height));
                 fieldDatas.Add(new FieldData(field.FullName, area));
