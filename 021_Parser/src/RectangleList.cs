@@ -114,9 +114,9 @@ internal sealed class RectangleList
     /// <returns>Common rows rectangle.</returns>
     private Rectangle CalculateRowsRect()
     {
-        // Takes the smallest left and top and the largest width and height. Columns at (0,0) 2 by
-        // 5 and (3,1) 1 by 7 give (0,0) 2 by 7. Widths are not summed, so the result need not
-        // reach the rightmost edge.
+        // Takes the smallest left and top and the largest right and bottom edges. Columns at (0,0) 2 by
+        // 5 and (3,1) 1 by 7 give (0,0) 4 by 8. The result reaches the rightmost and bottom
+        // edges.
         double? left = null;
         double? top = null;
         double? width = null;
@@ -133,14 +133,14 @@ internal sealed class RectangleList
                 top = column.Top;
             }
 
-            if (width == null || width < column.Size.Width)
+            if (width == null || width < column.Left + column.Size.Width)
             {
-                width = column.Size.Width;
+                width = column.Left + column.Size.Width;
             }
 
-            if (height == null || height < column.Size.Height)
+            if (height == null || height < column.Top + column.Size.Height)
             {
-                height = column.Size.Height;
+                height = column.Top + column.Size.Height;
             }
         }
 
@@ -151,7 +151,7 @@ internal sealed class RectangleList
             throw new InvalidOperationException();
         }
 
-        return new Rectangle(new Point(left.Value, top.Value), new Size(width.Value, height.Value));
+        return new Rectangle(new Point(left.Value, top.Value), new Size(width.Value - left.Value, height.Value - top.Value));
     }
 
     /// <summary>
