@@ -414,17 +414,16 @@ internal sealed class SpreadsheetDocument : DocumentBase
             // Each list object on the sheet becomes one table area.
             Range dataRange = table.DataRange;
             double[] rowHeights = new double[dataRange.RowCount];
-            for (int row = table.StartRow; row < table.EndRow; row++)
+            for (int row = 0; row < dataRange.RowCount; row++)
             {
-                // Indexed by absolute sheet row, so a row number at or past RowCount does not fit
-                // in the array.
-                rowHeights[row] = cells.GetRowHeight(row, true, CellsUnitType.Inch);
+                // Indexed relative to the first row of the data range.
+                rowHeights[row] = cells.GetRowHeight(dataRange.FirstRow + row, true, CellsUnitType.Inch);
             }
 
             double[] columnWidths = new double[dataRange.ColumnCount];
-            for (int column = table.StartColumn; column < table.EndColumn; column++)
+            for (int column = 0; column < dataRange.ColumnCount; column++)
             {
-                columnWidths[column] = cells.GetColumnWidth(column, true, CellsUnitType.Inch);
+                columnWidths[column] = cells.GetColumnWidth(dataRange.FirstColumn + column, true, CellsUnitType.Inch);
             }
 
             List<PageTableAreaCell> tableCells = new List<PageTableAreaCell>();
@@ -440,8 +439,8 @@ internal sealed class SpreadsheetDocument : DocumentBase
                     string text = cell.GetStringValue(CellValueFormatStrategy.None);
                     // The offset is measured from the range origin by summing the sizes of the
                     // cells before this one.
-                    double left = dataRange.Left + GetColumnOffset(cell.Column, columnWidths);
-                    double top = dataRange.Top + GetRowOffset(cell.Row, rowHeights);
+                    double left = dataRange.Left + GetColumnOffset(j, columnWidths);
+                    double top = dataRange.Top + GetRowOffset(i, rowHeights);
                     double width = cells.GetColumnWidth(cell.Column, true, CellsUnitType.Inch);
                     double height = cells.GetRowHeight(cell.Row, true, CellsUnitType.Inch);
                     GalnoRas.Parser.Data.Rectangle cellRectangle = new GalnoRas.Parser.Data.Rectangle(new GalnoRas.Parser.Data.Point(left, top), new GalnoRas.Parser.Data.Size(width, height));
