@@ -47,7 +47,7 @@ internal sealed partial class TableLayoutBuilder
 				{
 					current.apc(row.GetHeight().Value);
 				}
-				if (ri > 0)
+				if (ri > current.apb())
 				{
 					double? topRegionsDistance = stas[ri].MinTop() - stas[ri - 1].MaxBottom();
 					double dist = topRegionsDistance.Value;
