@@ -78,12 +78,12 @@ internal sealed class TagParser
 			if (m.Success)
 			{
 				string name = m.Groups[1].Value;
-				_index += m.Length;
+				_index = m.Index + m.Length;
 				Dictionary<string, string> properties = new Dictionary<string, string>();
 				for (int i = 0; i < m.Groups[3].Captures.Count; i++)
 				{
 					string propertyName = m.Groups[3].Captures[i].Value;
-					string propertyValue = m.Groups[5].Captures[i].Value;
+					string propertyValue = FindValue(m.Groups[5].Captures, m.Groups[2].Captures[i]);
 					bool startsWithSingleQuote = propertyValue.StartsWith("'", true, CultureInfo.CurrentCulture);
 					bool startsWithDoubleQuote = propertyValue.StartsWith("\"", true, CultureInfo.CurrentCulture);
 					if (startsWithSingleQuote || startsWithDoubleQuote)
@@ -96,5 +96,17 @@ internal sealed class TagParser
 			}
 		}
 		return null;
+	}
+
+	static string FindValue(CaptureCollection values, Capture attribute)
+	{
+		foreach (Capture value in values)
+		{
+			if (value.Index > attribute.Index && value.Index + value.Length <= attribute.Index + attribute.Length)
+			{
+				return value.Value;
+			}
+		}
+		return string.Empty;
 	}
 }
