@@ -82,11 +82,11 @@ internal sealed class TemplateFieldExtractor : FieldDataCollection
             sumRatio += connection.Ratio;
         }
         // Each average is taken over every matched anchor, so one wrongly matched anchor shifts
-        // all fixed fields. When no anchor matches, Count is zero and the double division gives
-        // NaN, which then spreads into every rectangle built from these values.
-        double avgX = sumX / connections.Count;
-        double avgY = sumY / connections.Count;
-        double avgRatio = sumRatio / connections.Count;
+        // all fixed fields. When no anchor matches, the identity transform is used, so fields are
+        // read at their stored rectangles.
+        double avgX = connections.Count == 0 ? 0 : sumX / connections.Count;
+        double avgY = connections.Count == 0 ? 0 : sumY / connections.Count;
+        double avgRatio = connections.Count == 0 ? 1 : sumRatio / connections.Count;
 
         // Find data for fixed fields using the offset of the anchor fields
         foreach (TemplateItem item in GetTemplate())
@@ -435,9 +435,9 @@ internal sealed class TemplateFieldExtractor : FieldDataCollection
                 layout = ((layouts.Count == 0) ? null : layouts[0]);
             }
 
-            // Stop processing if no layouts were found
+            // Skip this table if no layout was found
             if (layout == null)
-                return;
+                continue;
 
             AddField(new FieldData(templateTable.Name, 
                 TableAreaBuilder.BuildTableArea(textAreas, layout), 
