@@ -208,9 +208,9 @@ internal static class TemplateSerializer
                 if (!string.IsNullOrEmpty(expression))
                 {
                     bool matchCase;
-                    // The regex and linked branches do not set IsHidden or Value. Those attributes
-                    // are therefore kept only for fixed-position fields.
-                    return new TemplateField(new TemplateRegexPosition(expression, bool.TryParse(reader.GetAttribute(ResourceStrings.azv(844084115)), out matchCase) ? matchCase : false), name, pageWidth, false);
+                    // The regex and linked branches set IsHidden and Value as the fixed branch does,
+                    // so those attributes are kept for every position type.
+                    return new TemplateField(new TemplateRegexPosition(expression, bool.TryParse(reader.GetAttribute(ResourceStrings.azv(844084115)), out matchCase) ? matchCase : false), name, pageWidth, false) { IsHidden = isHidden, Value = value };
                 }
             }
             else if (reader.Name == ResourceStrings.azv(844072524))
@@ -223,7 +223,7 @@ internal static class TemplateSerializer
                     bool autoScale;
                     // A missing or unparsable auto-scale value means false, matching the writer,
                     // which omits it when false.
-                    return new TemplateField(new TemplateLinkedPosition(linkedFieldName, searchArea, edges, bool.TryParse(reader.GetAttribute(ResourceStrings.azv(844084134)), out autoScale) ? autoScale : false, false), name, pageWidth, false);
+                    return new TemplateField(new TemplateLinkedPosition(linkedFieldName, searchArea, edges, bool.TryParse(reader.GetAttribute(ResourceStrings.azv(844084134)), out autoScale) ? autoScale : false, false), name, pageWidth, false) { IsHidden = isHidden, Value = value };
                 }
             }
         }
