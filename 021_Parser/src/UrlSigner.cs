@@ -22,9 +22,9 @@ internal sealed class UrlSigner
     public static string ComputeKeyHash(string url, string clientSecretKey)
     {
         byte[] key = new UTF8Encoding().GetBytes(clientSecretKey);
-        // The URL is lower-cased with the current culture before hashing. Callers that verify must
+        // The URL is lower-cased with the invariant culture before hashing. Callers that verify must
         // hash the same lowered form.
-        byte[] bytes = new UTF8Encoding().GetBytes(url.ToLower());
+        byte[] bytes = new UTF8Encoding().GetBytes(url.ToLowerInvariant());
         using (var hMACSHA = new HMACSHA512(key))
         {
             // HMAC-SHA512 gives 64 bytes, which is 88 Base64 characters. With '+' and '/' replaced
