@@ -112,7 +112,7 @@ internal sealed class WorkbookImageRenderer : PageRenderer
         {
             double delta = sizes[i];
 
-            if ((delta + currentSize) > maxSize)
+            if ((delta + currentSize) > maxSize && currentSize > 0)
             {
                 indexes.Add(i);
                 currentSize = 0;
@@ -215,13 +215,13 @@ internal sealed class WorkbookImageRenderer : PageRenderer
         {
             int startRowIndex = startRowIndices[i];
             int endRowIndex = i + 1 < startRowIndices.Count 
-                ? startRowIndices[i + 1] - 1 : worksheet.Cells.MaxDataRow;
+                ? startRowIndices[i + 1] - 1 : System.Math.Max(startRowIndex, worksheet.Cells.MaxDataRow);
 
             for (int j = 0; j < startColumnIndices.Count; j++)
             {
                 int startColumnIndex = startColumnIndices[j];
                 int endColumnIndex = j + 1 < startColumnIndices.Count
-                    ? startColumnIndices[j + 1] - 1 : worksheet.Cells.MaxDataColumn;
+                    ? startColumnIndices[j + 1] - 1 : System.Math.Max(startColumnIndex, worksheet.Cells.MaxDataColumn);
 
                 string startCell = CellsHelper.CellIndexToName(startRowIndex, startColumnIndex);
                 string endCell = CellsHelper.CellIndexToName(endRowIndex, endColumnIndex);
