@@ -191,9 +191,15 @@ internal sealed class XmlApiClient
         // Read response as stringResult
         var stream = webResponse.GetResponseStream();
         var reader = new StreamReader(stream, Encoding.UTF8);
-        responseBody = reader.ReadToEnd();
-        reader.Close();
-        stream.Close();
+        try
+        {
+            responseBody = reader.ReadToEnd();
+        }
+        finally
+        {
+            reader.Close();
+            stream.Close();
+        }
         // The status check runs before any header check, so a failed call reports its own status,
         // not 401.
         ValidateResponse(webResponse, responseBody);
@@ -276,9 +282,15 @@ internal sealed class XmlApiClient
         // Read response as stringResult
         var stream = webResponse.GetResponseStream();
         var reader = new StreamReader(stream, Encoding.UTF8);
-        responseBody = reader.ReadToEnd();
-        reader.Close();
-        stream.Close();
+        try
+        {
+            responseBody = reader.ReadToEnd();
+        }
+        finally
+        {
+            reader.Close();
+            stream.Close();
+        }
         ValidateResponse(webResponse, responseBody);
 
         var responseClientDate = webResponse.GetResponseHeader(ResourceStrings.GetString(844093845));
@@ -356,9 +368,15 @@ internal sealed class XmlApiClient
         // Read response as stringResult
         var stream = webResponse.GetResponseStream();
         var reader = new StreamReader(stream, Encoding.UTF8);
-        responseBody = reader.ReadToEnd();
-        reader.Close();
-        stream.Close();
+        try
+        {
+            responseBody = reader.ReadToEnd();
+        }
+        finally
+        {
+            reader.Close();
+            stream.Close();
+        }
         ValidateResponse(webResponse, responseBody);
 
         var responseClientDate = webResponse.GetResponseHeader(ResourceStrings.GetString(844093845));
