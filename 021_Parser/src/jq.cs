@@ -538,9 +538,11 @@ internal sealed class XmlMetadataReader : ArchiveEntryBase, IDisposable
 		{
 			this.queue.Enqueue(new MetadataGroup(ElementKind.Start, ResourceStrings.azv(844075222), new MetadataItem[] { new MetadataItem(ResourceStrings.azv(844076563), elementName.ToUpperInvariant()) }));
 		}
+		// A self-closing cell has no end tag: it is ended at once, as an empty cell.
+		bool emptyCell = this.reader.IsEmptyElement;
 		bool inText = false;
 		bool inRun = false;
-		while (this.reader.Read())
+		while (emptyCell || this.reader.Read())
 		{
 			bool isStart = this.reader.IsStartElement();
 			// The queue is "empty" when only this cell's own Start event has been queued since
@@ -557,7 +559,7 @@ internal sealed class XmlMetadataReader : ArchiveEntryBase, IDisposable
 			}
 			// The depth check makes sure a nested element with the same name does not end the cell
 			// early.
-			if (!isStart && this.reader.Name == elementName && depth == this.reader.Depth)
+			if (emptyCell || !isStart && this.reader.Name == elementName && depth == this.reader.Depth)
 			{
 				if (isEmpty)
 				{
