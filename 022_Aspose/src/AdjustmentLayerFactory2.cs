@@ -362,8 +362,8 @@ internal sealed class AdjustmentLayerFactory2
         resources.AddRange(LayerResourceFactory.CreateDefaultResources(channelsCount));
         ColorModes mode = colorModes.ColorMode();
         int type;
-        // The curve type depends on the colour mode: 4 for RGB, 5 for CMYK, grayscale and duotone,
-        // 3 for Lab.
+        // The curve type depends on the colour mode: 4 for RGB, 5 for CMYK, 1 for grayscale and
+        // duotone, 3 for Lab.
         switch (mode)
         {
             case ColorModes.Bitmap:
@@ -380,7 +380,7 @@ internal sealed class AdjustmentLayerFactory2
                 break;
             case ColorModes.Grayscale:
             case ColorModes.Duotone:
-                type = 5;
+                type = 1;
                 break;
             case ColorModes.Lab:
                 type = 3;
