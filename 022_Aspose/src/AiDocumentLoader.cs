@@ -10,7 +10,7 @@ using Aspose.PSD.ProgressManagement;
 /// </summary>
 internal sealed class AiDocumentLoader : RasterImageBase
 {
-    private List<AiLayerSection> layerSections;
+    private List<AiLayerSection> layerSections = new List<AiLayerSection>();
     private StreamContainer streamContainer;
     private AiHeader header;
     private AiSetupSection setupSection;
@@ -139,8 +139,8 @@ internal sealed class AiDocumentLoader : RasterImageBase
     /// <param name="section">The layer section.</param>
     public void AddLayer(AiLayerSection section)
     {
-        // A null section is ignored; layerSections stays null until LoadSections has run, so
-        // adding before that throws.
+        // A null section is ignored; layers added before LoadSections runs are replaced when it
+        // reads the layer sections.
         if (section != null)
             layerSections.Add(section);
     }
@@ -211,8 +211,8 @@ internal sealed class AiDocumentLoader : RasterImageBase
                 }
             }
         }
-        // The list is cleared before PopRange, so this path returns whatever PopRange gives for a
-        // count of zero.
+        // Clear only reverses the stack (ItemListNotifier.Clear), so PopRange hands out every
+        // writer in parse order.
         writers.Clear();
         return writers.PopRange(writers.GetCount());
     }
@@ -383,8 +383,8 @@ internal sealed class AiDocumentLoader : RasterImageBase
     {
         AwpCollection handler = new AwpCollection();
         ItemListNotifier saver = new ItemListNotifier();
-        // Writers go into a local notifier first; the clear runs before they are moved into the
-        // shared list.
+        // Writers go into a local notifier first; the clear (a reversal) runs before they are moved
+        // into the shared list, so they keep their parse order there.
         AiStreamParser loader = new AiStreamParser(handler, saver, rasterImages, version, null);
         loader.ParseStream(container);
         saver.Clear();
