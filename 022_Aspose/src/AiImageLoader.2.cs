@@ -7,7 +7,7 @@ using Aspose.PSD.Sources;
 /// <summary>
 /// Detects and loads vector drawing files that start with a PostScript-style header.
 /// </summary>
-internal sealed class AiImageLoader : Aspose.PSD.IImageLoader
+internal sealed partial class AiImageLoader : Aspose.PSD.IImageLoader
 {
     private Aspose.PSD.LoadOptions loadOptions;
 
@@ -134,10 +134,10 @@ internal sealed class AiImageLoader : Aspose.PSD.IImageLoader
 
     private static Aspose.PSD.FileFormats.Ai.AiFormatVersion FormatVersion(Aspose.PSD.StreamContainer streamContainer, bool allowToCheckSignature = true)
     {
-        // The version comes from the first header line, lowercased and stripped of carriage
-        // returns and surrounding whitespace.
+        // The version comes from the first header line, stripped of carriage returns and
+        // surrounding whitespace.
         string line = PsdStringReader.ReadHeaderLine(streamContainer);
-        string s = line.ToLower();
+        string s = line;
         char[] charArray = new char[1] { '\r' };
         string strSignature = s.Trim(charArray)
                                 .Trim();
