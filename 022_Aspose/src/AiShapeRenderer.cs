@@ -93,7 +93,7 @@ internal sealed class AiShapeRenderer
             }
             flag = !flag;
         }
-        this.patternDash = list.ToArray();
+        this.patternDash = list.Count > 0 ? list.ToArray() : null;
     }
 
     private bool NextDashState()
@@ -550,8 +550,9 @@ internal sealed class AiShapeRenderer
                 if (Math.Abs(x0 - x2) < 0.5 && Math.Abs(y0 - y2) < 0.5) return;
                 // The walk stops once dy >= 0 or dx <= 0. The rest is drawn as a thick straight
                 // line.
+                bool yStep = 2 * err < dx;
                 if (2 * err > dy) { x0 += sx; dx -= xy; err += dy += yy; }
-                if (2 * err < dx) { y0 += sy; dy -= xy; err += dx += xx; }
+                if (yStep) { y0 += sy; dy -= xy; err += dx += xx; }
             } while (dy < 0 && dx > 0);
         }
         /* plot remaining part to end */
@@ -774,17 +775,17 @@ internal sealed class AiShapeRenderer
                 x0 -= x1 * sx;
                 do
                 {
+                    x1 = x0;
                     this.PlotPoint((int)x1, (int)y0, (byte)e2);
                     /* aliasing pre-pixel */
-                    x1 = x0;
                     err = dy - e2 - wd;
                     // Fully covered pixels are pushed across the stroke until the leftover error
                     // would reach 255.
                     while (err + dy < 255)
                     {
                         /* oush out F(w) */
-                        this.PlotPoint((int)x1, (int)y0, 0);
                         x1 += sx;
+                        this.PlotPoint((int)x1, (int)y0, 0);
                         err += dy;
                     }
                     this.PlotPoint((int)(x1 + sx), (int)y0, (byte)err);
@@ -810,15 +811,15 @@ internal sealed class AiShapeRenderer
                 do
                 {
                     /* Brensenhem line algorithm with antialiasing path */
+                    y1 = y0;
                     this.PlotPoint((int)x0, (int)y1, (byte)e2);
                     /* aliasing pre-pixel */
-                    y1 = y0;
                     err = dx - e2 - wd;
                     while (err + dx < 255)
                     {
                         /* oush out F(w) */
-                        this.PlotPoint((int)x0, (int)y1, 0);
                         y1 += sy;
+                        this.PlotPoint((int)x0, (int)y1, 0);
                         err += dx;
                     }
                     this.PlotPoint((int)x0, (int)(y1 + sy), (byte)err);
@@ -893,7 +894,7 @@ internal sealed class AiShapeRenderer
         {
             if (Math.Abs(xc) < 2f * Math.Abs(xb))
             {
-                roots[count++] = (int)Math.Round(xc / (2d * xb));
+                roots[count++] = xc / (2f * xb);
             }
         }
         else if (t1 > 0)
