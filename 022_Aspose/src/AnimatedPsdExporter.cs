@@ -1,5 +1,6 @@
 using Aspose.PSD;
 using Aspose.PSD.FileFormats.Psd;
+using Aspose.PSD.ImageOptions;
 using System.Collections.Generic;
 using System.IO;
 
@@ -38,7 +39,7 @@ internal static class AnimatedPsdExporter
 
             using (Stream stm = new MemoryStream())
             {
-                psdImage.Save(stm);
+                psdImage.Save(stm, new GifOptions());
                 stm.Position = 0;
                 GifImage img = new GifImage(stm);
                 aniBlocks.Add(img);
