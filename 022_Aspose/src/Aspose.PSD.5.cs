@@ -65,7 +65,7 @@ internal static class FillSettingsMapper
             switch (FillTypeConverter.ParseFillType(vscgResource.KeyForData))
             {
                 case FillType.Color:
-                    fillSettings = ApplyColorStructure(root, (ColorFillSettings)fillSettings);
+                    fillSettings = ApplyColorStructure(root, existedSettings as ColorFillSettings);
                     break;
                 case FillType.Gradient:
                     fillSettings = ApplyGradientDescriptor(root, existedSettings as GradientFillSettings);
@@ -459,8 +459,11 @@ internal static class FillSettingsMapper
                     }
                     break;
                 case "Intr":
-                    var valueMthd = (EnumeratedDescriptorStructure)structure;
-                    gradientFillSettings.InterpolationMethod = ImageFilters2.ParseInterpolationMethod(valueMthd);
+                    var valueMthd = structure as EnumeratedDescriptorStructure;
+                    if (valueMthd != null)
+                    {
+                        gradientFillSettings.InterpolationMethod = ImageFilters2.ParseInterpolationMethod(valueMthd);
+                    }
                     break;
             }
 
