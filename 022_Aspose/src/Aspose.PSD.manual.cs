@@ -6,7 +6,7 @@ using System.Threading;
 
 internal sealed partial class WorkerPool : IOffsetReader {
     private long nextSequence;
-    private bool stopRequested;
+    private volatile bool stopRequested;
     private static Builder<long, IVisitable> offsetSelector;
     private static Builder<int, KeyValuePair<int, Queue<IVisitable>>> queueCountSelector;
     private static Selector<Queue<IVisitable>, KeyValuePair<int, Queue<IVisitable>>> queueSelector;
@@ -84,16 +84,15 @@ internal sealed partial class WorkerPool : IOffsetReader {
             while (true) {
                 IVisitable item = DequeueNext();
                 if (item != null) {
-                    if (stopRequested) {
-                        stopRequested = false;
-                        break;
-                    }
-
                     item.GetKey();
                     lock (activeKeys) {
                         activeKeys.Remove(item.GetKey());
                         workAvailable.Set();
                     }
+                }
+
+                if (stopRequested) {
+                    break;
                 }
             }
         } catch (Exception) {
@@ -102,6 +101,7 @@ internal sealed partial class WorkerPool : IOffsetReader {
 
     public void Stop() {
         stopRequested = true;
+        workAvailable.Set();
     }
 
     private static long GetItemOffset(IVisitable item) {
