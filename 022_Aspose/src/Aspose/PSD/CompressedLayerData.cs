@@ -137,8 +137,8 @@ namespace Aspose.PSD
                     using (var memoryStream2 = output.Apply(memoryStream))
                     {
                         memoryStream2.Write(a, 0, a.Length);
-                        return memoryStream2.Length;
                     }
+                    return memoryStream.ToArray().LongLength;
                 }
             }
             finally
