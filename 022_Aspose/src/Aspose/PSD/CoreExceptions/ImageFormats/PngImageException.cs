@@ -5,7 +5,7 @@ namespace Aspose.PSD.CoreExceptions.ImageFormats;
 
 /// <summary>Represents png image exception.</summary>
 [LabelAttribute3]
-public class PngImageException : Exception
+public class PngImageException : ImageException
 {
   /// <summary>
   /// Initializes a new instance of the PngImageException class.
