@@ -222,7 +222,7 @@ namespace Aspose.PSD.FileFormats.Gif {
         /// </value>
         public byte PaletteColorResolutionBits {
             get {
-                return this.screenDescriptor.PaletteSizeBits;
+                return this.screenDescriptor.PaletteColorResolutionBits;
             }
 
             set {
