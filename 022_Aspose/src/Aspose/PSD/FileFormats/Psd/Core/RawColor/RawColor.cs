@@ -195,7 +195,7 @@ namespace Aspose.PSD.FileFormats.Psd.Core.RawColor
             {
                 leftShifts -= this.Components[i].BitDepth;
 
-                this.Components[i].Value = (byte)(value >> leftShifts);
+                this.Components[i].Value = (ushort)((value >> leftShifts) & ((1L << this.Components[i].BitDepth) - 1));
             }
         }
         /// <summary>
