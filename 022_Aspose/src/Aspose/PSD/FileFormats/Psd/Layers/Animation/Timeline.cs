@@ -73,10 +73,11 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.Animation
             set
             {
                 this.frames.Clear();
+                this.existedFramesMaxId = -1;
                 if (value != null)
                 {
-                    this.CheckFramesIds(value);
                     this.frames.AddRange(value);
+                    this.CheckFramesIds(value);
                 }
             }
         }
@@ -197,7 +198,7 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.Animation
 
         private void CheckFramesIds(Frame[] frames)
         {
-            int[] layerIds = TimelineHelper.GetLayerIds(this.GetPsdImage().Layers);
+            int[] layerIds = this.GetPsdImage() == null ? new int[0] : TimelineHelper.GetLayerIds(this.GetPsdImage().Layers);
             foreach (var frame in frames)
             {
                 // Only frames with an id of 0 or less get a new one. Positive ids are kept as
