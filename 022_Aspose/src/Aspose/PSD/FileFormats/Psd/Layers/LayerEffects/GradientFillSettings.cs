@@ -405,7 +405,7 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.LayerEffects
             structures.AddRange(new OSTypeStructure[]
             {
                 new UnitStructure(new ClassID(Constants.Angle)) {Value = Angle},
-                new EnumeratedDescriptorStructure(new ClassID(Constants.Type), ColorStructureConverter.GetEnumID(GradientType),new ClassID(Constants.GradientType)),
+                new EnumeratedDescriptorStructure(new ClassID(Constants.Type), new ClassID(Constants.GradientType), ColorStructureConverter.GetEnumID(GradientType)),
                 new BooleanStructure(new ClassID(Constants.Reverse)){Value = Reverse},
                 new BooleanStructure(new ClassID(Constants.Dither)){Value = Dither},
                 new BooleanStructure(new ClassID(Constants.AlignWithLayer)){Value = AlignWithLayer},
