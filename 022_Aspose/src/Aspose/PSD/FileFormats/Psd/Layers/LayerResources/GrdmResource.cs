@@ -446,9 +446,8 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.LayerResources
         /// <param name="percent">Mapping percent level.</param>
         internal void SetGradientSize(short percent)
         {
-            // The value is assigned only while the current map percentage is 0; a non-zero value
-            // is kept as it is.
-            if (mapPercentage == 0)
+            // The value is assigned whenever it differs from the current map percentage.
+            if (mapPercentage != percent)
             {
                 mapPercentage = percent;
             }
