@@ -177,9 +177,10 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.LayerResources
             get
             {
                 // The fixed part is 4 (version) + 4 (mode) + 2 (height) + 2 (width) = 12 bytes.
-                // After it come the name with one NUL, the Pascal identifier and the image, then
-                // the total is aligned. This must follow the same order Save writes.
-                long length = BlockLengthHelper.GetAlignedLength(4 + 4 + 2 + 2 + TextEncodingHolder2.GetUnicodeStringLength(this.Name + "\0") + TextEncodingHolder2.GetPascalStringLength(this.PatternId) + this.GetPatternImage().GetLength());
+                // After it come the name with one NUL, the Pascal identifier, the colour table in
+                // indexed mode when set, and the image, then the total is aligned. This must
+                // follow the same order Save writes.
+                long length = BlockLengthHelper.GetAlignedLength(4 + 4 + 2 + 2 + TextEncodingHolder2.GetUnicodeStringLength(this.Name + "\0") + TextEncodingHolder2.GetPascalStringLength(this.PatternId) + (this.ImageMode == ColorModes.Indexed && this.GetIndexedColors() != null ? this.GetIndexedColors().Length : 0) + this.GetPatternImage().GetLength());
                 // The long total is validated before it is narrowed to int.
                 ByteBuffer.ValidateLength(length);
                 return (int)length;
