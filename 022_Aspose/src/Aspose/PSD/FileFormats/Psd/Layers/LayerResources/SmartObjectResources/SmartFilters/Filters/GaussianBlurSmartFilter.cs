@@ -80,7 +80,7 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.LayerResources.SmartObjectResources.
 			// before the array is rebuilt.
 			List<OSTypeStructure> items = new List<OSTypeStructure>(serializationDescriptor.Structures);
 			ClassID classId = new ClassID("blurEffect");
-			ClassID id = new ClassID("Gasn");
+			ClassID id = new ClassID("GsnB");
 			string name = this.Name;
 			OSTypeStructure[] structures = new OSTypeStructure[1]
 			{
