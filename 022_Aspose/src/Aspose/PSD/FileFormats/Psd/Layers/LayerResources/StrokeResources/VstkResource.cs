@@ -547,7 +547,7 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.LayerResources.StrokeResources
                         var structure = GetStrokeValue("strokeStyleLineDashSet");
                         // Each dash value is stored as a unitless unit structure inside the list.
                         var unitStructures = new List<OSTypeStructure>();
-                        foreach (double val in value)
+                        foreach (double val in _strokeStyleLineDashSet)
                         {
                             unitStructures.Add(
                                 new UnitStructure(
