@@ -79,9 +79,9 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.SmartFilters
                 catch
                 {
                     // Any failure here, including a file that is not a PsdImage and so fails the
-                    // cast, leaves no embedded data. The constructor does not throw, and the path
-                    // and DspR flag are still kept.
+                    // cast, leaves no embedded data. The error is passed on to the caller.
                     this.DisplaceMapData = null;
+                    throw;
                 }
             }
             
