@@ -28,7 +28,7 @@ namespace Aspose.PSD.FileFormats.Psd.Resources
 
         public override int DataSize
         {
-            get { return 16 + (this.AnimatedDataSection != null ? this.AnimatedDataSection.Length : 0) + 4 + (this.GetDescriptor() != null ? this.GetDescriptor().Length : 0) + (this.GetExtraBytes() != null ? this.GetExtraBytes().Length : 0); }
+            get { return 16 + (this.AnimatedDataSection != null ? this.AnimatedDataSection.Length : 0) + (this.GetDescriptor() != null ? this.GetDescriptor().Length : 0) + (this.GetExtraBytes() != null ? this.GetExtraBytes().Length : 0); }
         }
         
         public override int MinimalVersion
