@@ -20,8 +20,8 @@ internal sealed class OpenTypeFontInfo
         SubfamilyName = font.uuw();
         TiffDirectoryHeader[] array = font.aftr();
         FindNameRecords(array, out var enUv, out var enUs3);
-        Style = ParseStyle(enUs3.agju());
-        FontName = enUv.agju();
+        Style = ParseStyle(enUs3?.agju() ?? string.Empty);
+        FontName = enUv?.agju();
     }
 
     [Newtonsoft.Json.JsonPropertyAttribute]
