@@ -26,7 +26,7 @@ namespace Aspose.PSD
 
 		internal sealed override string GetDisplayName2()
 		{
-			return "WINAnsiEncoding";
+			return "WinAnsiEncoding";
 		}
 
 		public override void Serialize(System.IO.Stream stream)
