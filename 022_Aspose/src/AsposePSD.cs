@@ -3,7 +3,7 @@ internal static class DeflateHelper {
         // GetRandomFileName returns a bare name, so the file is created relative to the current
         // directory.
         string tempFileName = System.IO.Path.GetRandomFileName();
-        System.IO.FileStream tempFile = new System.IO.FileStream(tempFileName, System.IO.FileMode.Create);
+        System.IO.FileStream tempFile = new System.IO.FileStream(tempFileName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.Read, 4096, System.IO.FileOptions.DeleteOnClose);
         try {
             // The decompressor is opened with leaveOpen true, so the caller's source stream stays
             // open after it is disposed.
@@ -20,7 +20,7 @@ internal static class DeflateHelper {
             return null;
         }
         // The stream is rewound so the caller reads from the start. The caller owns the stream and
-        // must dispose it. The temporary file is not deleted when the stream is closed.
+        // must dispose it. The temporary file is deleted when the stream is closed.
         tempFile.Position = 0L;
         return tempFile;
     }
@@ -35,9 +35,9 @@ internal static class DeflateHelper {
     public static void CopyStream(System.IO.Stream source, System.IO.Stream destination) {
         byte[] buffer = new byte[1024];
         int bytesRead = 1024;
-        // The loop stops on the first short read, so a stream that returns fewer than 1024 bytes
-        // before its end is truncated. A final read of 0 writes nothing.
-        while (bytesRead == 1024) {
+        // The loop runs until a read returns 0, so short reads before the end are copied too. A
+        // final read of 0 writes nothing.
+        while (bytesRead > 0) {
             bytesRead = source.Read(buffer, 0, 1024);
             destination.Write(buffer, 0, bytesRead);
         }
