@@ -50,7 +50,7 @@ internal sealed class Base64XmpPackage : XmpPackage
         {
             if (item.Value is string)
             {
-                String key = item.Key.Substring(11); // Trimming "bpc:" prefix
+                String key = item.Key.Substring(4); // Trimming "bpc:" prefix
                 String value =
                     Encoding.ASCII.GetString(
                         Convert.FromBase64String((item.Value as string)));
@@ -69,7 +69,7 @@ internal sealed class Base64XmpPackage : XmpPackage
         {
             if (item.Value is string)
             {
-                String key = item.Key.Substring(11); // Trimming "bpc:" prefix
+                String key = item.Key.Substring(4); // Trimming "bpc:" prefix
                 String value =
                     Convert.ToBase64String(Encoding.ASCII.GetBytes((item.Value as string)));
                 package.Remove(item.Key);
