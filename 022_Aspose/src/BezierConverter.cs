@@ -62,7 +62,7 @@ internal static class BezierConverter
         lengthRecord.RecordCount = knotCount;
         records.Add(lengthRecord);
 
-        for (int i = 0; i < points.Length; i += 3)
+        for (int i = 0; i + 2 < points.Length; i += 3)
         {
             var knotRecord = new BezierKnotRecord();
             knotRecord.IsClosed = shape.IsClosed;
