@@ -64,7 +64,7 @@ internal sealed class BgrPixelConverter : PixelConverterBase
 
             // Planes are addressed as row times stride plus column, starting at rec.Top and
             // covering columns rec.Left up to rec.Right.
-            int startPos = start + rec.Top * stride;
+            int startPos = rec.Top * stride;
 
             for (int row = 0; row < numRows; row++)
             {
