@@ -61,7 +61,7 @@ internal sealed class BigEndianReader2 : IDisposable
     public void ReadBytesInto(int size, byte[] buffer, int index)
     {
         int read = stream.Read(buffer, index, size);
-        if (read == -1) throw new EndOfStreamException();
+        if (read < size) throw new EndOfStreamException();
     }
 
     public string ReadAscii(int charCount)
