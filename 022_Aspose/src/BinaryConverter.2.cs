@@ -153,7 +153,7 @@ internal sealed class BinaryConverter : ByteReaderBase
 		case 16:
 			return "Reserved";
 		case 17:
-			return "Notice";
+			return "CharStrings";
 		case 18:
 			return "Version";
 		case 12:
