@@ -38,7 +38,18 @@ internal sealed class BinaryStreamHelper
         }
 
         var bcb = new byte[len];
-        var actlRead = stm.Read(bcb, 0, len);
+        var actlRead = 0;
+        while (actlRead < len)
+        {
+            var n = stm.Read(bcb, actlRead, len - actlRead);
+            if (n <= 0)
+            {
+                break;
+            }
+
+            actlRead += n;
+        }
+
         if (actlRead != bcb.Length)
         {
             throw new FrameworkException(StringTable.DecodeString(2109727333));
@@ -186,7 +197,7 @@ internal sealed class BinaryStreamHelper
 
         while (stm.Position < stm.Length)
         {
-            var isOrp = (stm.Position > offset) && !(stm.Position > offset + cnt);
+            var isOrp = (stm.Position >= offset) && (stm.Position < offset + cnt);
             var bl = (byte)stm.ReadByte();
             if (!isOrp)
             {
