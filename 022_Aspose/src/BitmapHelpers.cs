@@ -53,7 +53,7 @@ internal static class BitmapHelpers
   {
     BitDepth bitDepth = BitmapHelpers.PixelFormatFromBits(bpp);
     int num = palette != null ? palette.Length : 0;
-    byte[] sourceArray = new byte[pixelData.Length + 14 + 12];
+    byte[] sourceArray = new byte[pixelData.Length + 14 + 12 + num];
     int offset = 0;
     BitmapFileHeader fileHeader = new BitmapFileHeader();
     fileHeader.FileSize(pixelData.Length);
@@ -64,6 +64,11 @@ internal static class BitmapHelpers
     BitmapHelpers.WriteInt16(sourceArray, ref offset, height);
     BitmapHelpers.WriteInt16(sourceArray, ref offset, (short) 1);
     BitmapHelpers.WriteInt16(sourceArray, ref offset, (short) bitDepth);
+    if (palette != null)
+    {
+      Array.Copy(palette, 0, sourceArray, offset, num);
+      offset += num;
+    }
     Array.Copy(pixelData, 0, sourceArray, offset, pixelData.Length);
     return sourceArray;
   }
