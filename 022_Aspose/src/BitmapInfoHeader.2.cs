@@ -104,10 +104,10 @@ internal sealed class BitmapInfoHeader
 	/// </returns>
 	internal int GetStride()
 	{
-		if (bitCount == 32)
+		if (bitCount == 32 || bitCount == 16)
 		{
-			// Compression 3 with 32 bits means three four-byte colour masks follow, 12 bytes in
-			// all.
+			// Compression 3 with 16 or 32 bits means three four-byte colour masks follow, 12
+			// bytes in all.
 			if (compression == 3)
 			{
 				return 12;
