@@ -45,7 +45,7 @@ internal sealed class BlockProcessor : ProcessorBase
         }
 
         int end = converter.aupc();
-        if (flagSetter != null && !flagSetter.sxt())
+        if (flagSetter != null && flagSetter.sxt() != null)
         {
             int i = start;
             while (i < end)
