@@ -7,6 +7,10 @@ internal abstract partial class BlockWriter
 {
     protected abstract void GetPayload(int value);
 
+    protected abstract int GetChunkType();
+
+    protected abstract byte[] GetData();
+
     /// <summary>
     /// Writes the block.
     /// </summary>
@@ -14,7 +18,7 @@ internal abstract partial class BlockWriter
     /// <param name="main">Indicates whether the block is the main one.</param>
     public void WriteBlock(Stream output, bool main)
     {
-        byte[] outputByte = GetPayload();
+        byte[] outputByte = GetData();
 
         // This limit is 2^32, one more than the largest 32-bit unsigned value.
         long guaranteeLength = Constants2.UInt32Mask + 1L;
@@ -28,7 +32,7 @@ internal abstract partial class BlockWriter
             using (var writer = new BinaryDataWriter(ByteConverter2.GetInstance(), output, false))
             {
                 writer.Write(offset);
-                writer.Write(GetPayload());
+                writer.Write(GetChunkType());
             }
         }
         else
@@ -39,14 +43,14 @@ internal abstract partial class BlockWriter
                 if (main)
                 {
                     writer.Write((uint)offset);
-                    writer.Write(GetPayload());
+                    writer.Write(GetChunkType());
                 }
                 else
                 {
                     // Above the 32-bit limit, a marker of 1 is written, and the 64-bit length
-                    // follows after the payload.
+                    // follows after the chunk type.
                     writer.Write(1u);
-                    writer.Write(GetPayload());
+                    writer.Write(GetChunkType());
                     writer.Write(offset);
                 }
             }
