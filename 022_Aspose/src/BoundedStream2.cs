@@ -152,7 +152,7 @@ internal sealed class BoundedStream2 : Stream
             case SeekOrigin.Begin:
                 // For the tracked position, Begin counts from minPosition. A negative offset
                 // leaves it unchanged.
-                long tempPos = this.minPosition + (int)offset;
+                long tempPos = this.minPosition + offset;
                 if (offset >= 0 && tempPos >= this.minPosition)
                 {
                     this.position = tempPos;
@@ -160,7 +160,7 @@ internal sealed class BoundedStream2 : Stream
                 break;
 
             case SeekOrigin.Current:
-                long tempPosCurrent = this.position + (int)offset;
+                long tempPosCurrent = this.position + offset;
                 // A move that would go before minPosition leaves the tracked position unchanged.
                 if (this.position + offset >= this.minPosition && tempPosCurrent >= this.minPosition)
                 {
@@ -169,7 +169,7 @@ internal sealed class BoundedStream2 : Stream
                 break;
 
             case SeekOrigin.End:
-                long tempPosEnd = this.length + (int)offset;
+                long tempPosEnd = this.length + offset;
                 if (this.length + offset >= this.minPosition && tempPosEnd >= this.minPosition)
                 {
                     this.position = tempPosEnd;
@@ -188,7 +188,7 @@ internal sealed class BoundedStream2 : Stream
 	public override void SetLength(long value)
 	{
 		// The tracked length counts from minPosition; the base stream receives the value as given.
-		this.length = this.minPosition + (int)value;
+		this.length = this.minPosition + value;
 		this.baseStream.SetLength(value);
     }
 
