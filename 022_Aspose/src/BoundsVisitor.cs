@@ -161,11 +161,10 @@ internal sealed class BoundsVisitor : GarmenixRenderVisitor
 	}
 	public override void EnterItem(RasterNode raster)
 	{
-		// Measuring the mask calls IncludeBounds, which resets the range and discards values
-		// gathered so far.
+		// The mask's bounds are added directly, so values gathered so far are kept.
 		if (raster.Mask() != null)
 		{
-			this.IncludeBounds(raster.Mask());
+			this.IncludeLink(raster.Mask());
 		}
 		this.IncludePoint(raster.GetOrigin());
 		this.IncludeSize(raster.Size());
