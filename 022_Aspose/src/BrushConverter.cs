@@ -133,15 +133,17 @@ internal static class BrushConverter {
 		ImageFill fill
 	) {
 		// The remap table and opacity go into one ImageAttributes used when building the texture.
-		System.Drawing.Imaging.ImageAttributes attributes = new System.Drawing.Imaging.ImageAttributes();
-		ApplyRemapTable(fill, attributes);
-		ApplyOpacity(fill, attributes);
-		Image image = Image.FromStream(new MemoryStream(fill.nmr()));
-		RectangleF bounds = GetSourceRectangle(fill, image);
-		System.Drawing.TextureBrush brush = new System.Drawing.TextureBrush(image, bounds, attributes);
-		brush.Transform = TransformSerializer.ToGdiMatrix(fill.lha());
-		brush.WrapMode = fill.apuj();
-		return brush;
+		using (System.Drawing.Imaging.ImageAttributes attributes = new System.Drawing.Imaging.ImageAttributes()) {
+			ApplyRemapTable(fill, attributes);
+			ApplyOpacity(fill, attributes);
+			using (Image image = Image.FromStream(new MemoryStream(fill.nmr()))) {
+				RectangleF bounds = GetSourceRectangle(fill, image);
+				System.Drawing.TextureBrush brush = new System.Drawing.TextureBrush(image, bounds, attributes);
+				brush.Transform = TransformSerializer.ToGdiMatrix(fill.lha());
+				brush.WrapMode = fill.apuj();
+				return brush;
+			}
+		}
 	}
 
 	private static void ApplyRemapTable(
