@@ -98,7 +98,7 @@ internal sealed class BsonWriter : JsonWriter
     public override void WriteEnd()
     {
         base.WriteEnd();
-        if (ShouldCloseOutput())
+        if (ShouldCloseOutput() && GetTop() == 0)
         {
             writer?.Close();
         }
