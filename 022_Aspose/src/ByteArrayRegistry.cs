@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 internal sealed partial class ByteArrayRegistry
 {
@@ -21,7 +22,7 @@ internal sealed partial class ByteArrayRegistry
 	}
 
 	/// <summary>
-	/// Returns the id of a buffer whose content hash is already registered; otherwise assigns the
+	/// Returns the id of a buffer whose content is already registered; otherwise assigns the
 	/// next id starting at 1.
 	/// </summary>
 	public int GetOrAddId(byte[] buffer)
@@ -46,14 +47,14 @@ internal sealed partial class ByteArrayRegistry
 	}
 
 	/// <summary>
-	/// Matching is by hash of the content only, so the first record with an equal hash wins.
+	/// Matching is by hash of the content and then by the content itself, so the first equal record wins.
 	/// </summary>
 	private bool TryToFindRecord(byte[] buffer, out Entry result)
 	{
 		int emfRecordHashCode = GetEmfRecordHashCode(buffer);
 		foreach (Entry record in records)
 		{
-			if (record.GetHash() == emfRecordHashCode)
+			if (record.GetHash() == emfRecordHashCode && record.GetData().SequenceEqual(buffer))
 			{
 				result = record;
 				return true;
