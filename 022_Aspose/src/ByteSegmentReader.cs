@@ -125,20 +125,24 @@ internal class ByteSegmentReader : Segment
 
     public void SetSegments(int[] value)
     {
-        if (value != null && value.Length != 0)
+        lock (syncRoot)
         {
-            // Stored as a copy, so later changes to the caller's array do not affect the checksum
-            // ranges.
-            segments = new int[value.Length];
-            Array.Copy(value, segments, value.Length);
-        }
-        else
-        {
-            segments = null;
-        }
+            if (value != null && value.Length != 0)
+            {
+                // Stored as a copy, so later changes to the caller's array do not affect the checksum
+                // ranges.
+                int[] copy = new int[value.Length];
+                Array.Copy(value, copy, value.Length);
+                segments = copy;
+            }
+            else
+            {
+                segments = null;
+            }
 
-        // A new range set invalidates the cached checksum.
-        checksumComputed = false;
+            // A new range set invalidates the cached checksum.
+            checksumComputed = false;
+        }
     }
 
     public int[] GetSegments()
@@ -369,30 +373,33 @@ internal class ByteSegmentReader : Segment
     #region Private Methods
     private void ComputeChecksum()
     {
-        if (checksumComputed)
+        lock (syncRoot)
         {
-            return;
-        }
-
-        long sum = 0L;
-        if (segments == null)
-        {
-            // With no ranges set, the whole buffer is summed.
-            sum = SumRange(0, GetLength());
-        }
-        else
-        {
-            for (int i = 0; i < segments.Length; i += 2)
+            if (checksumComputed)
             {
-                int start = segments[i];
-                int end = i == segments.Length - 1 ? GetLength() : segments[i + 1];
-                sum += SumRange(start, end);
+                return;
             }
-        }
 
-        // The sum is truncated to 32 bits, so overflow wraps as in an unsigned 32-bit checksum.
-        checksum = sum & 0xFFFFFFFFL;
-        checksumComputed = true;
+            long sum = 0L;
+            if (segments == null)
+            {
+                // With no ranges set, the whole buffer is summed.
+                sum = SumRange(0, GetLength());
+            }
+            else
+            {
+                for (int i = 0; i < segments.Length; i += 2)
+                {
+                    int start = segments[i];
+                    int end = i == segments.Length - 1 ? GetLength() : segments[i + 1];
+                    sum += SumRange(start, end);
+                }
+            }
+
+            // The sum is truncated to 32 bits, so overflow wraps as in an unsigned 32-bit checksum.
+            checksum = sum & 0xFFFFFFFFL;
+            checksumComputed = true;
+        }
     }
 
     private long SumRange(int start, int end)
@@ -405,9 +412,8 @@ internal class ByteSegmentReader : Segment
             sum += ReadUInt32(i);
         }
 
-        // Rounds end down to a multiple of 4; this matches the loop's stopping point only when
-        // start is itself a multiple of 4.
-        int tail = end & -4;
+        // The tail starts where the word loop stopped.
+        int tail = i;
         if (tail < end)
         {
             int b0 = ReadByte(tail);
