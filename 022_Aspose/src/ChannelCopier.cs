@@ -17,7 +17,7 @@ internal sealed class ChannelCopier : PixelConverterBase
     {
         int ch, row, column;
         int rowOffset;
-		int destIndex = 0;
+		int destIndex = pos;
 		int channels = targetFormat.ChannelsCount;
         for (row = rect.Top; row < rect.Bottom; row++)
         {
