@@ -132,9 +132,9 @@ internal sealed partial class ChannelDataLoader : IPartialRawDataLoader
         // bounds.
         if (area.Bottom == layerData.aedi().Bottom)
         {
-            int lastLine = ((area.Bottom - 1) * blockPerLine);
+            int lastLine = ((area.Bottom - 1 - layerData.aedi().Top) * blockPerLine);
 
-            int destIndex = area.Bottom * blockPerLine;
+            int destIndex = (area.Bottom - layerData.aedi().Top) * blockPerLine;
 
             // Goes through the rows after the last copied row up to blockPerColumn: with bounds
             // top 0, area top 0, height 6 and 8 rows per column, rows 6 and 7 are filled.
