@@ -38,7 +38,7 @@ internal sealed class ChannelExpander : IBlockReader
 			int pixel = pixels[start++];
 			// Multiplying by 257 maps 0 to 255 onto 0 to 65535; for example 128 becomes 32896,
 			// which stored as short wraps to a negative value.
-			short sample = (short)(257d * ((pixel >> shift) & 255) + 0.5);
+			short sample = unchecked((short)(int)(257d * ((pixel >> shift) & 255) + 0.5));
 			BigEndianConverter.WriteBytes(sample, output, outputOffset);
 			outputOffset += 2L;
 		}
