@@ -6,12 +6,19 @@ internal sealed class ChannelInterleaver : PixelConverterBase
     /// </summary>
     protected override void ConvertRow(byte[] source, int sourceOffset, int sourceLength, int rowIndex, int columnCount, byte[] destination, int destinationOffset, int destinationLength)
     {
-        int destinationIndex = 0;
-        for (int sourceIndex = 0; sourceIndex < source.Length; sourceIndex += 3)
+        // The base passes the width and height as rowIndex and columnCount, and the destination
+        // row stride as destinationLength.
+        for (int row = 0; row < columnCount; row++)
         {
-            destination[destinationIndex] = source[sourceIndex];
-            destination[destinationIndex + 1] = 255;
-            destinationIndex += 2;
+            int sourceIndex = sourceOffset + rowStride * row;
+            int destinationIndex = destinationOffset + destinationLength * row;
+            for (int column = 0; column < rowIndex; column++)
+            {
+                destination[destinationIndex] = source[sourceIndex];
+                destination[destinationIndex + 1] = 255;
+                sourceIndex += 3;
+                destinationIndex += 2;
+            }
         }
     }
 }
