@@ -472,8 +472,8 @@ namespace GalnoRas.Parser.Extractors.Text
             // get value from cells using Aspose.Cells
             if (cell != null && !string.IsNullOrEmpty(cell.StringValue))
             {
-                // The raw value is written, not the formatted StringValue that was tested above.
-                writer.Write(cell.Value);
+                // The displayed StringValue is written, the same value tested above.
+                writer.Write(cell.StringValue);
 
                 writer.Write(Constants.COLUMN_SEPARATOR);
             }
@@ -553,6 +553,7 @@ namespace GalnoRas.Parser.Extractors.Text
         {
             /// <summary>Content extractor.</summary>
             private CellsDocumentLoader m_extractor;
+            private CellsTextExtractor m_owner;
 
             /// <summary>
             /// Initializes a new instance of the <see cref="CellsDocumentContent"/> class.
@@ -560,6 +561,7 @@ namespace GalnoRas.Parser.Extractors.Text
             /// <param name="extractor">Extractor.</param>
             public CellsDocumentContent(CellsTextExtractor extractor)
             {
+                this.m_owner = extractor;
                 this.m_extractor = extractor.GetDocumentLoader();
                 // Without a license at most 5 pages are exposed; for example, a 12-sheet workbook
                 // reports 5.
@@ -612,8 +614,13 @@ namespace GalnoRas.Parser.Extractors.Text
             {
                 if (this.m_extractor != null)
                 {
-                    // The loader disposed here is the same instance the outer extractor holds.
-                    this.m_extractor.Dispose();
+                    // The loader belongs to the outer extractor, which releases it; only the
+                    // reference and the extractor's cached content are cleared here.
+                    if (this.m_owner != null && this.m_owner.m_documentContent == this)
+                    {
+                        this.m_owner.m_documentContent = null;
+                    }
+                    this.m_owner = null;
                     this.m_extractor = null;
                 }
 
