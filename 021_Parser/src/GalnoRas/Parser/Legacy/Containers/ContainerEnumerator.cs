@@ -169,12 +169,23 @@ namespace GalnoRas.Parser.Legacy.Containers
 			{
 				// The nested container owns the entity stream and disposes it when its level is
 				// popped.
-				Container c = _containerFactory.CreateContainer(entity.OpenStream(), new LoadOptions(mediaType, (Encoding)null));
+				System.IO.Stream stream = entity.OpenStream();
+				Container c;
+				try
+				{
+					c = _containerFactory.CreateContainer(stream, new LoadOptions(mediaType, (Encoding)null));
+				}
+				catch
+				{
+					stream.Dispose();
+					throw;
+				}
 				if (c != null)
 				{
 					_enums.Push(new NestedEnumerator(c));
 					return true;
 				}
+				stream.Dispose();
 			}
 			return false;
 		}
