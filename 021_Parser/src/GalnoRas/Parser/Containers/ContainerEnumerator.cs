@@ -88,11 +88,20 @@ namespace GalnoRas.Parser.Containers
                         // The factory gets a fresh stream for the entity. If it returns a
                         // container, the walk descends into it and that entity itself is not
                         // returned.
-                        Container container = factory.CreateContainer(current.OpenStream(), new LoadOptions(mediaType, (System.Text.Encoding)null));
+                        Stream stream = current.OpenStream();
+                        Container container;
+                        try {
+                            container = factory.CreateContainer(stream, new LoadOptions(mediaType, (System.Text.Encoding)null));
+                        }
+                        catch {
+                            stream.Dispose();
+                            throw;
+                        }
                         if (container != null) {
                             parents.Push(new ContainerStack(container));
                             continue;
                         }
+                        stream.Dispose();
                     }
                     return true;
                 }
