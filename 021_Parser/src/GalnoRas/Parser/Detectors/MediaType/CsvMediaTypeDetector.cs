@@ -92,6 +92,10 @@ namespace GalnoRas.Parser.Detectors.MediaType
 						state.dtj(state.fnm() + 1);
 					}
 				}
+				else
+				{
+					state.dtj(state.fnm() + 1);
+				}
 			}
 			else
 			{
@@ -101,28 +105,27 @@ namespace GalnoRas.Parser.Detectors.MediaType
 
 		static void ProcessQuote(StringReader reader, CsvMediaTypeDetector.sn state)
 		{
-			if (state.fnm() == 0)
+			if (!state.fnj())
 			{
-				state.dti(true);
-			}
-
-			if (state.fnm() > 0)
-			{
-				if (state.fnj())
+				if (state.fnm() == 0)
 				{
-					// Two quotes in a row inside a quoted field are an escaped quote. The second
-					// quote is consumed so that it cannot close the field.
-					if (reader.Peek() == 34)
-					{
-						reader.Read();
-						state.dtj(state.fnm() + 1);
-						return;
-					}
-
-					state.dti(false);
-					state.dtj(false);
-					state.dtj(0);
+					state.dti(true);
 				}
+			}
+			else
+			{
+				// Two quotes in a row inside a quoted field are an escaped quote. The second
+				// quote is consumed so that it cannot close the field.
+				if (reader.Peek() == 34)
+				{
+					reader.Read();
+					state.dtj(state.fnm() + 1);
+					return;
+				}
+
+				state.dti(false);
+				state.dtj(false);
+				state.dtj(0);
 			}
 		}
 
