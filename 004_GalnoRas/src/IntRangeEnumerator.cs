@@ -71,8 +71,7 @@ internal class IntRangeEnumerator : IEnumerator<int?>, IDisposable, IEnumerator
             current = startValue;
             return true;
         }
-        int? next = current.HasValue ? current.GetValueOrDefault() + 1 : (int?)null;
-        if (next.GetValueOrDefault() <= maxValue && next.HasValue)
+        if (current < maxValue)
         {
             current = current.HasValue ? current.GetValueOrDefault() + 1 : (int?)null;
             return true;
