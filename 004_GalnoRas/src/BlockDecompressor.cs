@@ -383,18 +383,18 @@ internal sealed class BlockDecompressor
                 continue;
             }
 
-            long addressToConvert = BitConverter.ToInt32(new []{_window[pointerPos + 3], _window[pointerPos + 2], _window[pointerPos + 1], _window[pointerPos]}, 0);
+            long addressToConvert = BitConverter.ToInt32(_window, pointerPos + 1);
             if (addressToConvert >= -currentPointer && addressToConvert < _state.GetIntelFileSize())
             {
                 var convertedAddress = addressToConvert >= 0
                                            ? addressToConvert - currentPointer
                                            : addressToConvert + _state.GetIntelFileSize();
-                _window[pointerPos] = (byte)convertedAddress;
-                _window[pointerPos + 1] = (byte)(convertedAddress >> 8);
-                _window[pointerPos + 2] = (byte)(convertedAddress >> 16);
-                _window[pointerPos + 3] = (byte)(convertedAddress >> 24);
+                _window[pointerPos + 1] = (byte)convertedAddress;
+                _window[pointerPos + 2] = (byte)(convertedAddress >> 8);
+                _window[pointerPos + 3] = (byte)(convertedAddress >> 16);
+                _window[pointerPos + 4] = (byte)(convertedAddress >> 24);
             }
-            pointerPos += 4;
+            pointerPos += 5;
             currentPointer += 5;
         }
     }
@@ -414,8 +414,8 @@ internal sealed class BlockDecompressor
             var end = Math.Min(_state.GetBlockLength(), _window.Length);
             for (var i = this.GetPosition(); i < end; ++i)
                 _window[i] = _reader.ReadByte();
+            _state.SetBlockRemaining(_state.GetBlockRemaining() - (end - this.GetPosition()));
             this.SetPosition(end);
-            _state.SetBlockRemaining(_state.GetBlockLength() - this.GetPosition());
         }
     }
 
