@@ -61,9 +61,8 @@ static class MailFileLoader
 
     public static string NormalizeAddress(MailAddress address)
     {
-        // Lowercasing uses the current culture, so the same address can normalize differently
-        // under different cultures.
-        return address is null ? null : address.Address.ToLower(CultureInfo.CurrentCulture);
+        // Lowercasing uses the invariant culture, so the address normalizes the same under every culture.
+        return address is null ? null : address.Address.ToLowerInvariant();
     }
 
     public static string JoinAddresses(MailAddressCollection addresses)
@@ -95,7 +94,7 @@ static class MailFileLoader
                 {
                     if (builder.Length > 0)
                         builder.Append(';');
-                    builder.Append(recipient.EmailAddress.ToLower(CultureInfo.CurrentCulture));
+                    builder.Append(recipient.EmailAddress.ToLowerInvariant());
                 }
             }
         }
