@@ -26,6 +26,7 @@ namespace GalnoRas.Parser.Formatters.Markdown
         public override string CloseList()
         {
             this.Reset();
+            this.ResetDepths();
             return Environment.NewLine;
         }
 
