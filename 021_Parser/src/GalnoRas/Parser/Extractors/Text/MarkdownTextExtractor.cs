@@ -185,7 +185,7 @@ namespace GalnoRas.Parser.Extractors.Text
 				if (this[0] is ListProperties)
 				{
 					// Do not add empty line in case of nested list
-					if (Depth == 1 || !(this[1] is ListProperties))
+					if (this._orderedItemIndexes.Count == 0)
 					{
 						this._content.AppendLine();
 					}
