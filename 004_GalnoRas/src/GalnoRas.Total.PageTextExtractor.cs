@@ -24,6 +24,7 @@ internal sealed partial class PageTextExtractor
 		}
 		catch (NullReferenceException)
 		{
+			this.pageOffsets.Clear();
 			data = this.ReadText(document, fileType, loadOptions, true);
 		}
 		this.textData = data;
