@@ -157,16 +157,18 @@ internal sealed class WorkbookImageRenderer : PageRenderer
                 stream = GetOptions().GetCreateStream()(imageIndex);
                 // render image to this stream
                 render.ToImage(pageIndex, stream);
-
-                // drop stream if we work with in-memory images
-                if (GetOptions().GetReleaseStream() != null)
-                    GetOptions().GetReleaseStream()(imageIndex, stream);
             }
             finally
             {
-                // close stream if it is not dropped to external clients
-                if (GetOptions().GetReleaseStream() == null && stream != null)
-                    stream.Close();
+                // drop stream if we work with in-memory images, else close it, even when rendering fails
+                if (stream != null)
+                {
+                    if (GetOptions().GetReleaseStream() != null)
+                        GetOptions().GetReleaseStream()(imageIndex, stream);
+                    else
+                        stream.Close();
+                    stream = null;
+                }
             }
         }
 
