@@ -751,7 +751,12 @@ namespace GalnoRas.Parser
                 // The inclusive bound is the last sheet index passed through ClampToMaxIndex, and
                 // it is evaluated again on every iteration. For example, 5 sheets give an
                 // unclamped bound of 4, so indices 0 to 4 are read. If the clamp returns less, the
-                // later sheets are left out.
+                // later sheets are left out. A file that is not a spreadsheet gives null.
+                if (!this.Features.Worksheet)
+                {
+                    return null;
+                }
+
                 for (int index = 0; index <= this.helper.ClampToMaxIndex(this.handler.GetPageCount() - 1); index++)
                 {
                     infos.Add(this.handler.GetWorksheetInfo(index));
