@@ -367,7 +367,15 @@ namespace GalnoRas.Parser.Extractors.Text
 				stream.Position = 0;
 
 				var extractor = new PdfExtractor();
-				extractor.BindPdf(new DraneZo.Document(stream, password));
+				try
+				{
+					extractor.BindPdf(new DraneZo.Document(stream, password));
+				}
+				catch
+				{
+					extractor.Dispose();
+					throw;
+				}
 				return extractor;
 			}
 			catch (DraneZo.InvalidPasswordException)
@@ -481,9 +489,9 @@ namespace GalnoRas.Parser.Extractors.Text
 					int mode = ExtractMode == ExtractMode.Fast ? 1 : 0;
 					PdfExtractor.ExtractTextMode = mode;
 					PdfExtractor.ExtractText(Encoding == null ? System.Text.Encoding.Unicode : Encoding);
-					// The text is written back into a memory stream and read as UTF-16, whatever
-					// encoding the extraction step used.
-					using (var reader = new StreamReader(new MemoryStream(), System.Text.Encoding.Unicode))
+					// The text is written back into a memory stream and read with the encoding the
+					// extraction step used.
+					using (var reader = new StreamReader(new MemoryStream(), Encoding == null ? System.Text.Encoding.Unicode : Encoding))
 					{
 						Stream stream = reader.BaseStream;
 						PdfExtractor.GetText(stream);
