@@ -169,13 +169,27 @@ namespace GalnoRas.Parser.Legacy.Formatters.Plain
         private void WrapItem(TextItem item, StringBuilder lineBuilder, int maxLength, ref int currentLineLength)
         {
             bool isFirstLine = true;
-            using (StringReader itemTextReader = new StringReader(FormatItemText(item)))
+            string text = FormatItemText(item) ?? string.Empty;
+            using (StringReader itemTextReader = new StringReader(text))
             {
                 string itemText = itemTextReader.ReadLine();
                 while (itemText != null)
                 {
                     bool isFirstWrap = true;
                     int lineIndex = 0;
+                    if (itemText.Length == 0)
+                    {
+                        TrimEnd(lineBuilder);
+                        if (!isFirstLine && currentLineLength > 0)
+                        {
+                            lineBuilder.AppendLine();
+                        }
+
+                        lineBuilder.AppendLine();
+                        currentLineLength = 0;
+                        isFirstLine = false;
+                    }
+
                     while (lineIndex < itemText.Length)
                     {
                         // Room left on the current output line, capped by the text left to place;
@@ -211,6 +225,14 @@ namespace GalnoRas.Parser.Legacy.Formatters.Plain
                     }
 
                     itemText = itemTextReader.ReadLine();
+                }
+
+                if (currentLineLength > 0
+                    && (text.EndsWith("\n", StringComparison.Ordinal) || text.EndsWith("\r", StringComparison.Ordinal)))
+                {
+                    TrimEnd(lineBuilder);
+                    lineBuilder.AppendLine();
+                    currentLineLength = 0;
                 }
             }
         }
