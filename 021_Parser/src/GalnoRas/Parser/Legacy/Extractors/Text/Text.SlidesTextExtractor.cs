@@ -384,9 +384,8 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
             {
                 if (presentation != null)
                 {
-                    // Disposes the presentation it got from the extractor, as the extractor
-                    // disposes its own in its base class.
-                    presentation.Dispose();
+                    // The presentation belongs to the extractor, which disposes it in its base
+                    // class, so only the reference is dropped here.
                     presentation = null;
                 }
                 base.Dispose(disposing);
