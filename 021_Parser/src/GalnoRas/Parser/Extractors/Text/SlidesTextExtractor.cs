@@ -376,10 +376,8 @@ namespace GalnoRas.Parser.Extractors.Text
             {
                 if (documentContentAccess != null)
                 {
-                    // This is the same provider instance the extractor owns, so disposing it here
-                    // also affects the extractor. The base setter disposes it again when the
-                    // extractor is disposed.
-                    documentContentAccess.Dispose();
+                    // This is the same provider instance the extractor owns; the base setter
+                    // disposes it with the extractor, so only the reference is dropped here.
                     documentContentAccess = null;
                 }
                 base.Dispose(disposing);
