@@ -179,7 +179,7 @@ namespace GalnoRas.Parser.Data
             {
                 // The gap is turned into spaces using the previous area's height as the width of
                 // one character: a 25-unit gap with height 10 gives Ceiling(2.5) = 3 spaces.
-                int chars = (int)Math.Ceiling(delta / first1.Rectangle.Size.Height);
+                int chars = first1.Rectangle.Size.Height > 0 ? (int)Math.Ceiling(delta / first1.Rectangle.Size.Height) : 1;
                 sb.Append(' ', chars);
             }
         }
