@@ -182,7 +182,7 @@ namespace GalnoRas.Parser.Data
                 text.Append(' ');
                 return;
             }
-            var count = (int)Math.Ceiling(left / previous.Rectangle.Size.Height);
+            var count = previous.Rectangle.Size.Height > 0 ? (int)Math.Ceiling(left / previous.Rectangle.Size.Height) : 1;
             text.Append(' ', count);
         }
     }
