@@ -14,7 +14,7 @@ internal sealed class HmacUrlSigner
 	{
 		UTF8Encoding encoding = new UTF8Encoding();
 		byte[] keyBytes = encoding.GetBytes(key);
-		byte[] data = encoding.GetBytes(text.ToLower());
+		byte[] data = encoding.GetBytes(text.ToLowerInvariant());
 		using (HMACSHA512 hmac = new HMACSHA512(keyBytes))
 		{
 			byte[] hash = hmac.ComputeHash(data);
