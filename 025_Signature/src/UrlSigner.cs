@@ -18,7 +18,7 @@ sealed class UrlSigner
         byte[] privateKeyBytes = encoding.GetBytes(privateKey);
         // The URL is lower-cased before hashing, so URLs that differ only in letter case get the
         // same signature.
-        byte[] encodedUrlBytes = encoding.GetBytes(url.ToLower());
+        byte[] encodedUrlBytes = encoding.GetBytes(url.ToLowerInvariant());
 
         // compute the hash
         using (var algorithm = new System.Security.Cryptography.HMACSHA1(privateKeyBytes))
