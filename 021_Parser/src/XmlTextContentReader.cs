@@ -32,7 +32,14 @@ internal sealed class XmlTextContentReader : LineTextReader
         reader = XmlReader.Create(stream, settings);
         if (convertToPlainText)
         {
-            plainTextReader = BuildPlainText();
+            try
+            {
+                plainTextReader = BuildPlainText();
+            }
+            catch (XmlException)
+            {
+                throw new CorruptedDocumentException();
+            }
         }
         else
         {
@@ -100,7 +107,7 @@ internal sealed class XmlTextContentReader : LineTextReader
     private TextReader BuildPlainText()
     {
         StringBuilder builder = new StringBuilder();
-        bool capture = false;
+        int captureDepth = 0;
         Stack<string> listTypes = new Stack<string>();
         Stack<int> listCounters = new Stack<int>();
         Stack<string> linkTargets = new Stack<string>();
@@ -119,9 +126,16 @@ internal sealed class XmlTextContentReader : LineTextReader
                 || name == ResourceStrings.azv(844078936)
                 || name == ResourceStrings.azv(844077476))
             {
-                // Only text inside one of these elements is captured; their end tag switches
-                // capture off again.
-                capture = (reader.NodeType == XmlNodeType.Element);
+                // Only text inside one of these elements is captured; capture stays on until the
+                // outermost of them is closed.
+                if (reader.NodeType == XmlNodeType.Element && !reader.IsEmptyElement)
+                {
+                    captureDepth++;
+                }
+                else if (reader.NodeType == XmlNodeType.EndElement && captureDepth > 0)
+                {
+                    captureDepth--;
+                }
             }
             name = reader.Name.ToLowerInvariant();
             if (name == ResourceStrings.azv(844075248))
@@ -211,7 +225,7 @@ internal sealed class XmlTextContentReader : LineTextReader
                     builder.Append(ResourceStrings.azv(844078970) + linkTargets.Pop() + ResourceStrings.azv(844091915));
                 }
             }
-            else if (capture)
+            else if (captureDepth > 0)
             {
                 if (reader.NodeType == XmlNodeType.Text || reader.NodeType == XmlNodeType.CDATA)
                 {
