@@ -200,10 +200,8 @@ namespace GalnoRas.Parser.Legacy.Extractors
         /// <returns>Hash information.</returns>
         public override int GetHashCode()
         {
-            // Size.GetHashCode uses the exact value, so two fonts that Equals treats as equal
-            // through the size tolerance can still hash differently.
+            // Size is left out, as Equals compares it with a tolerance.
             int result = Name.GetHashCode();
-            result = result ^ Size.GetHashCode();
             // The bool flags are shifted to different bits so italic and bold do not cancel each
             // other in the XOR.
             result = result ^ (IsItalic.GetHashCode() << 2);
