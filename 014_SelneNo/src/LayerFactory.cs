@@ -262,7 +262,7 @@ internal sealed class LayerFactory
         filters.AddRange(ValueFactory.CreateDefaultList(colorModelIndex));
 
         int channelCount;
-        // Channel count by mode: Rgb 4, Cmyk 5, Grayscale and Duotone 5, Lab 3.
+        // Channel count by mode: Rgb 4, Cmyk 5, Grayscale and Duotone 1, Lab 3.
         switch (header.GetColorMode())
         {
             // Bitmap, Indexed and Multichannel are rejected with ResourceException2. Any value not
@@ -279,7 +279,7 @@ internal sealed class LayerFactory
                 break;
             case ColorModes.Grayscale:
             case ColorModes.Duotone:
-                channelCount = 5;
+                channelCount = 1;
                 break;
             case ColorModes.Lab:
                 channelCount = 3;
