@@ -177,7 +177,7 @@ internal sealed class PsdColorFactory
                 break;
             case ColorModes.Grayscale:
             case ColorModes.Duotone:
-                channelCount = 5;
+                channelCount = 1;
                 break;
             case ColorModes.Lab:
                 channelCount = 3;
