@@ -1132,8 +1132,8 @@ internal struct Complex2
             }
             else
             {
-                z.Real = x.Real > 0 ? Math.Sqrt(x.Real) : Math.Sqrt(-x.Real);
-                z.Imaginary = 0;
+                z.Real = x.Real > 0 ? Math.Sqrt(x.Real) : 0;
+                z.Imaginary = x.Real > 0 ? 0 : Math.Sqrt(-x.Real);
             }
         }
         return z;
