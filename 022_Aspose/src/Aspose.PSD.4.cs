@@ -466,11 +466,11 @@ internal sealed class PagedMemoryStream : System.IO.Stream
 
     public PagedMemoryStream(byte[] buf, bool compress)
     {
+        this.compressPages = compress;
         if (buf != null)
             this.Write(buf, 0, buf.Length);
         // After the initial buffer is copied, reading and writing start again from position 0.
         this.Position = 0L;
-        this.compressPages = compress;
     }
 
     private byte[] GetCurrentPage()
