@@ -693,14 +693,17 @@ internal abstract class VectorPathEditorBase {
     }
 
     /// <summary>
-    /// The transformer is restored only if the callback returns normally. An exception leaves it
-    /// null.
+    /// The transformer is restored when the callback returns, whether normally or by an
+    /// exception.
     /// </summary>
     protected void RunWithoutActiveState(CompletionCallback callback) {
         IImageTransformer transformer = GetDocument().aohv();
         GetDocument().aohv((IImageTransformer)null);
-        callback.Invoke();
-        GetDocument().aohv(transformer);
+        try {
+            callback.Invoke();
+        } finally {
+            GetDocument().aohv(transformer);
+        }
     }
 
     /// <summary>
