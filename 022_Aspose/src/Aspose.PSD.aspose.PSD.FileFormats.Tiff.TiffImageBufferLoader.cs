@@ -101,7 +101,8 @@ internal sealed class TiffStripLoader : TiffRawDataLoaderBase
 
                 if (row < skipBeforeRow)
                 {
-                    row = loaded / width + top;
+                    row = System.Math.Min(skipBeforeRow, bottom);
+                    loaded = (row - top) * width;
                     continue;
                 }
 
@@ -232,7 +233,8 @@ internal sealed class TiffStripLoader : TiffRawDataLoaderBase
 
                 if (row < skipBeforeRow)
                 {
-                    row = loaded / width + top;
+                    row = System.Math.Min(skipBeforeRow, bottom);
+                    loaded = (row - top) * width;
                     continue;
                 }
 
