@@ -117,7 +117,8 @@ internal sealed class StripRegionReader : TiffRasterDecoder
                 
                 if (r < skipUntilRow)
                 {
-                    r = x / k + q;
+                    r = Math.Min(skipUntilRow, s);
+                    x = (r - q) * k;
                     continue;
                 }
                 
@@ -237,7 +238,8 @@ internal sealed class StripRegionReader : TiffRasterDecoder
                 
                 if (dr < skipUntilRow)
                 {
-                    dr = u / k + q;
+                    dr = Math.Min(skipUntilRow, s);
+                    u = (dr - q) * k;
                     continue;
                 }
                 
