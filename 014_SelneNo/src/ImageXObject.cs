@@ -206,8 +206,8 @@ internal sealed class ImageXObject : ElementBase
 				using (Stream stream = filter.WrapStream(memoryStream))
 				{
 					stream.Write(data, 0, data.Length);
-					return stream.Length;
 				}
+				return memoryStream.ToArray().LongLength;
 			}
 		}
 		finally
