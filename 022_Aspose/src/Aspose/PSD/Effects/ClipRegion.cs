@@ -31,7 +31,10 @@ namespace Aspose.PSD.Effects
                 // Each read of g.Clip creates a new Region that is not used further, so it is
                 // disposed before the clip is replaced.
                 g.Clip.Dispose();
-                g.SetClip(Clip.ToGdiRegion(), System.Drawing.Drawing2D.CombineMode.Replace);
+                using (var region = Clip.ToGdiRegion())
+                {
+                    g.SetClip(region, System.Drawing.Drawing2D.CombineMode.Replace);
+                }
             }
             else
             {
