@@ -64,7 +64,10 @@ internal sealed class GraphicsState2 : IGdiPageSettings, IPageSettings, IGraphic
             {
                 // This disposes only the copy the getter just created.
                 graphics.Clip.Dispose();
-                graphics.SetClip(Clip.ToGdiRegion(), CombineMode.Replace);
+                using (var gdiRegion = Clip.ToGdiRegion())
+                {
+                    graphics.SetClip(gdiRegion, CombineMode.Replace);
+                }
             }
             else
             {
