@@ -231,6 +231,10 @@ internal abstract class AsyncWorkItem : DisposableObject, IAsyncTask, IAsyncResu
         waitHandle.Set();
         if (completeCallback == null)
         {
+            if (asyncOperation != null)
+            {
+                asyncOperation.OperationCompleted();
+            }
             return;
         }
         CompletionArgs args = new CompletionArgs();
@@ -238,7 +242,7 @@ internal abstract class AsyncWorkItem : DisposableObject, IAsyncTask, IAsyncResu
         args.SetError(exception);
         if (asyncOperation != null)
         {
-            asyncOperation.Post(completeCallbackPoster, args);
+            asyncOperation.PostOperationCompleted(completeCallbackPoster, args);
             return;
         }
         completeCallbackPoster(args);
