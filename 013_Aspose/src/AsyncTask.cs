@@ -253,9 +253,11 @@ internal abstract partial class AsyncTask : DisposableBase, IAsyncWorkItem, Syst
             // Posts through the captured context when there is one, and otherwise calls the
             // handler inline on the worker thread.
             if (this.operation != null)
-                this.operation.Post(this.completedCallback, args);
+                this.operation.PostOperationCompleted(this.completedCallback, args);
             else this.completedCallback.Invoke(args);
         }
+        else if (this.operation != null)
+            this.operation.OperationCompleted();
     }
     
     private void Run()
