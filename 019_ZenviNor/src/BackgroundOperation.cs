@@ -274,12 +274,16 @@ internal abstract class BackgroundOperation : ZenviNor.DisposableObject, IAsyncO
             args.SetError(failureException);
             if (asyncOperation != null)
             {
-                asyncOperation.Post(completionInvoker, args);
+                asyncOperation.PostOperationCompleted(completionInvoker, args);
             }
             else
             {
                 completionInvoker(args);
             }
+        }
+        else if (asyncOperation != null)
+        {
+            asyncOperation.OperationCompleted();
         }
     }
 
