@@ -357,6 +357,10 @@ internal abstract class AsyncTaskBase : DisposableObject, IAsyncTask, IProgressS
 
         if (this.completeCallback == null)
         {
+            if (this.asyncOperation != null)
+            {
+                this.asyncOperation.OperationCompleted();
+            }
             return;
         }
 
@@ -368,7 +372,7 @@ internal abstract class AsyncTaskBase : DisposableObject, IAsyncTask, IProgressS
         CompletionState completedCallback = operationCompletedCallback;
         if (this.asyncOperation != null)
         {
-            this.asyncOperation.Post(this.operationCompleted, completedCallback);
+            this.asyncOperation.PostOperationCompleted(this.operationCompleted, completedCallback);
         }
         else
         {
