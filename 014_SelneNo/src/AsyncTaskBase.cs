@@ -259,6 +259,10 @@ internal abstract class AsyncTaskBase : DisposableObject, IAsyncTask, IAsyncResu
 
 		if (this.completeCallback == null)
 		{
+			if (this.asyncOperation != null)
+			{
+				this.asyncOperation.OperationCompleted();
+			}
 			return;
 		}
 
@@ -268,7 +272,7 @@ internal abstract class AsyncTaskBase : DisposableObject, IAsyncTask, IAsyncResu
 
 		if (this.asyncOperation != null)
 		{
-			this.asyncOperation.Post(this.completionCallback, state);
+			this.asyncOperation.PostOperationCompleted(this.completionCallback, state);
 			return;
 		}
 
