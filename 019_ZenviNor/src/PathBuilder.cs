@@ -39,7 +39,7 @@ internal static class PathBuilder
         header.SetLittleEndian(path.__nae2a374adac77b060cb4f693());
         header.SetFlags(newPathCount);
         list.Add(header);
-        for (int i = 0; i < points.Length; i += 3)
+        for (int i = 0; i + 2 < points.Length; i += 3)
         {
             var record = new TriangleRecord();
             record.SetIsClosed(path.__nae2a374adac77b060cb4f693());
