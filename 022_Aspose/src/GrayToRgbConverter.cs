@@ -27,10 +27,9 @@ destination[target++] = gray;
 }
 
 protected override unsafe void ExpandGrayscaleRegion(Aspose.PSD.Rectangle area, byte[][] planes, int planeOffset, int planeLength, int width, int rows, byte[] destination, int destinationOffset, int destinationLength, int sourceStride) {
-// Only the first plane is read. The source offset is added twice: once to the base pointer and
-// again in the index.
+// Only the first plane is read. The source offset is added once, in the index.
 fixed (byte* planeBase = planes[0], destinationBase = destination) {
-byte* source = planeBase + planeOffset;
+byte* source = planeBase;
 byte* target = destinationBase + destinationOffset;
 {
 for (int row = 0; row < rows; row++) {
