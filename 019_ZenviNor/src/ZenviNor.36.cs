@@ -24,10 +24,18 @@ internal sealed class BinaryStreamHelper
 
             byte[] ms_array = new byte[count];
 
-            // A single Read call has to return the full count; a short read, including one at end
-            // of stream, throws instead of retrying. A negative count fails earlier, when the
-            // array is created.
-            if (stream.Read(ms_array, 0, count) != ms_array.Length)
+            // Reads until the full count is in; a short read at end of stream throws. A negative
+            // count fails earlier, when the array is created.
+            int read = 0;
+            while (read < count)
+            {
+                int n = stream.Read(ms_array, read, count - read);
+                if (n <= 0)
+                    break;
+                read += n;
+            }
+
+            if (read != ms_array.Length)
                 throw new ZenviNor.CadExceptions.FrameworkException(ResourceStrings2.GetString(-923412733));
 
             return ms_array;
@@ -148,9 +156,9 @@ internal sealed class BinaryStreamHelper
             while (stream.Position < stream.Length)
             {
                 // The test uses the position before the byte is read, so the dropped bytes are
-                // indices position+1 through position+count. For example, position 2 and count 3
-                // drop indices 3, 4 and 5.
-                bool ms_skip = stream.Position > position && stream.Position <= position + count;
+                // indices position through position+count-1. For example, position 2 and count 3
+                // drop indices 2, 3 and 4.
+                bool ms_skip = stream.Position >= position && stream.Position < position + count;
                 byte ms_byte = (byte)stream.ReadByte();
 
                 if (ms_skip)
