@@ -20,8 +20,7 @@ internal sealed class StreamCodec
 	}
 
 	/// <summary>
-	/// A single Read call must fill the whole buffer. A short read throws, even when the stream
-	/// could return more on a later call.
+	/// Reads until the whole buffer is filled. A short read at end of stream throws.
 	/// </summary>
 	public byte[] ReadBytes(Stream stream, int count)
 	{
@@ -30,7 +29,17 @@ internal sealed class StreamCodec
 			throw new ArgumentNullException(nameof(stream));
 		}
 		byte[] array = new byte[count];
-		if (stream.Read(array, 0, count) != array.Length)
+		int read = 0;
+		while (read < count)
+		{
+			int n = stream.Read(array, read, count - read);
+			if (n <= 0)
+			{
+				break;
+			}
+			read += n;
+		}
+		if (read != array.Length)
 		{
 			throw new DataException3("Error has occured while reading from stream");
 		}
@@ -155,9 +164,9 @@ internal sealed class StreamCodec
 		stream.Seek(0L, SeekOrigin.Begin);
 		while (stream.Position < stream.Length)
 		{
-			// A byte is dropped when its position is greater than offset and at most offset +
-			// length. For example, offset 2 and length 3 drop the bytes at positions 3, 4 and 5.
-			bool flag = stream.Position > offset && !(stream.Position > offset + length);
+			// A byte is dropped when its position is at least offset and below offset + length.
+			// For example, offset 2 and length 3 drop the bytes at positions 2, 3 and 4.
+			bool flag = stream.Position >= offset && stream.Position < offset + length;
 			byte value = (byte)stream.ReadByte();
 			if (!flag)
 			{
