@@ -42,21 +42,24 @@ internal sealed partial class BmpFile
         header.BitDepth = that.header.BitDepth;
         header.Version = that.header.Version;
         infoHeader = that.GetInfoHeader();
-        // This fallback only runs when the source had no info header. In that case the reads from
-        // that.infoHeader that follow would also find it null.
+        // This fallback only runs when the source had no info header. In that case no values are
+        // copied and the new header keeps its defaults.
         if (infoHeader == null)
             infoHeader = new BinaryHeaderBase();
-        infoHeader.phl(that.infoHeader.phl());
-        infoHeader.phk(that.infoHeader.phk());
-        infoHeader.phi(that.infoHeader.phi());
-        infoHeader.ttf(that.infoHeader.ttf());
-        infoHeader.phj(that.infoHeader.phj());
-        infoHeader.tte(that.infoHeader.arms());
-        infoHeader.tte(that.infoHeader.armr());
-        infoHeader.phi(that.infoHeader.aqql());
-        infoHeader.phj(that.infoHeader.aqqn());
-        infoHeader.ttf(that.infoHeader.armt());
-        infoHeader.tte(that.infoHeader.tte());
+        if (that.infoHeader != null)
+        {
+            infoHeader.phl(that.infoHeader.phl());
+            infoHeader.phk(that.infoHeader.phk());
+            infoHeader.phi(that.infoHeader.phi());
+            infoHeader.ttf(that.infoHeader.ttf());
+            infoHeader.phj(that.infoHeader.phj());
+            infoHeader.tte(that.infoHeader.arms());
+            infoHeader.tte(that.infoHeader.armr());
+            infoHeader.phi(that.infoHeader.aqql());
+            infoHeader.phj(that.infoHeader.aqqn());
+            infoHeader.ttf(that.infoHeader.armt());
+            infoHeader.tte(that.infoHeader.tte());
+        }
         sizesOutdated = that.sizesOutdated;
     }
 
