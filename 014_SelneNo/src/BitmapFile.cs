@@ -132,17 +132,20 @@ internal sealed class BitmapFile
         {
             this.infoHeader = new BitmapInfoHeader();
         }
-        this.infoHeader.BitmapColorsImportant = other.infoHeader.BitmapColorsImportant;
-        this.infoHeader.BitmapColorsUsed = other.infoHeader.BitmapColorsUsed;
-        this.infoHeader.BitmapCompression = other.infoHeader.BitmapCompression;
-        this.infoHeader.BitmapHeight = other.infoHeader.BitmapHeight;
-        this.infoHeader.BitmapImageSize = other.infoHeader.BitmapImageSize;
-        this.infoHeader.BitmapPlanes = other.infoHeader.BitmapPlanes;
-        this.infoHeader.BitmapWidth = other.infoHeader.BitmapWidth;
-        this.infoHeader.BitmapXPelsPerMeter = other.infoHeader.BitmapXPelsPerMeter;
-        this.infoHeader.BitmapYPelsPerMeter = other.infoHeader.BitmapYPelsPerMeter;
-        this.infoHeader.BitsPerPixel = other.infoHeader.BitsPerPixel;
-        this.infoHeader.HeaderSize = other.infoHeader.HeaderSize;
+        if (other.infoHeader != null)
+        {
+            this.infoHeader.BitmapColorsImportant = other.infoHeader.BitmapColorsImportant;
+            this.infoHeader.BitmapColorsUsed = other.infoHeader.BitmapColorsUsed;
+            this.infoHeader.BitmapCompression = other.infoHeader.BitmapCompression;
+            this.infoHeader.BitmapHeight = other.infoHeader.BitmapHeight;
+            this.infoHeader.BitmapImageSize = other.infoHeader.BitmapImageSize;
+            this.infoHeader.BitmapPlanes = other.infoHeader.BitmapPlanes;
+            this.infoHeader.BitmapWidth = other.infoHeader.BitmapWidth;
+            this.infoHeader.BitmapXPelsPerMeter = other.infoHeader.BitmapXPelsPerMeter;
+            this.infoHeader.BitmapYPelsPerMeter = other.infoHeader.BitmapYPelsPerMeter;
+            this.infoHeader.BitsPerPixel = other.infoHeader.BitsPerPixel;
+            this.infoHeader.HeaderSize = other.infoHeader.HeaderSize;
+        }
 
         this.isBitmapSizeDirty = other.isBitmapSizeDirty;
     }
