@@ -59,17 +59,20 @@ internal sealed class BmpImageHeader
         this.infoHeader = other.GetInfoHeader();
         if (this.infoHeader == null)
             this.infoHeader = new ExtendedHeaderBlock();
-        this.infoHeader.SetDataSize(other.infoHeader.GetDataSize());
-        this.infoHeader.SetChecksum2(other.infoHeader.GetChecksum2());
-        this.infoHeader.SetFlags(other.infoHeader.GetFlags());
-        this.infoHeader.SetLength(other.infoHeader.GetLength());
-        this.infoHeader.SetCount(other.infoHeader.GetCount());
-        this.infoHeader.SetWidthCode(other.infoHeader.GetWidthCode());
-        this.infoHeader.SetKind(other.infoHeader.GetKind());
-        this.infoHeader.SetOffsetX(other.infoHeader.GetOffsetX());
-        this.infoHeader.SetOffsetY(other.infoHeader.GetOffsetY());
-        this.infoHeader.SetHeightCode(other.infoHeader.GetHeightCode());
-        this.infoHeader.SetChecksum(other.infoHeader.GetChecksum());
+        if (other.infoHeader != null)
+        {
+            this.infoHeader.SetDataSize(other.infoHeader.GetDataSize());
+            this.infoHeader.SetChecksum2(other.infoHeader.GetChecksum2());
+            this.infoHeader.SetFlags(other.infoHeader.GetFlags());
+            this.infoHeader.SetLength(other.infoHeader.GetLength());
+            this.infoHeader.SetCount(other.infoHeader.GetCount());
+            this.infoHeader.SetWidthCode(other.infoHeader.GetWidthCode());
+            this.infoHeader.SetKind(other.infoHeader.GetKind());
+            this.infoHeader.SetOffsetX(other.infoHeader.GetOffsetX());
+            this.infoHeader.SetOffsetY(other.infoHeader.GetOffsetY());
+            this.infoHeader.SetHeightCode(other.infoHeader.GetHeightCode());
+            this.infoHeader.SetChecksum(other.infoHeader.GetChecksum());
+        }
         this.isDirty = other.isDirty;
     }
 
