@@ -262,7 +262,12 @@ internal static class BmpImageLoader2
                         var bt1 = binReader.Read();
                         if (bt1 > 0)
                         {
-                            binReader.Read();
+                            var value = binReader.Read();
+                            for (int k = 0; k < bt1; k++)
+                            {
+                                PutPixel(image, isUsed, red, green, blue, width, height, indexUnit, indexLine, value);
+                                indexUnit++;
+                            }
                         }
                         else
                         {
@@ -282,6 +287,18 @@ internal static class BmpImageLoader2
                                     indexUnit += (uint)bt1;
                                     bt1 = binReader.Read();
                                     indexLine += (uint)bt1;
+                                }
+                                else
+                                {
+                                    for (int k = 0; k < bt1; k++)
+                                    {
+                                        PutPixel(image, isUsed, red, green, blue, width, height, indexUnit, indexLine, binReader.Read());
+                                        indexUnit++;
+                                    }
+                                    if ((bt1 & 1) != 0)
+                                    {
+                                        binReader.Read();
+                                    }
                                 }
                             }
                         }
@@ -319,6 +336,22 @@ internal static class BmpImageLoader2
             }
         }
         return hasColorEntry;
+    }
+
+    private static void PutPixel(TiffImageState image, bool isUsed, byte[] red, byte[] green, byte[] blue,
+        uint width, uint height, uint x, uint y, int value)
+    {
+        if (x >= width || y >= height || value < 0)
+        {
+            return;
+        }
+        int pos = (int)((height - 1 - y) * width + x);
+        image.GetStrips()[0].GetData().GetValues()[pos] = red[value];
+        if (!isUsed)
+        {
+            image.GetStrips()[1].GetData().GetValues()[pos] = green[value];
+            image.GetStrips()[2].GetData().GetValues()[pos] = blue[value];
+        }
     }
 
     private static bool FitsInStream(Stream stream, long offset, ulong rowSize, ulong rows)
