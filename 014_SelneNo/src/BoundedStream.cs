@@ -72,23 +72,21 @@ internal sealed class BoundedStream : System.IO.Stream
         switch (origin)
         {
             case System.IO.SeekOrigin.Begin:
-                // Offsets are cast to int before they are added, so the tracked target uses only
-                // the low 32 bits. The base Seek below still gets the full long offset.
-                long beginTarget = startPosition + (int)offset;
+                long beginTarget = startPosition + offset;
                 if (offset >= 0 && beginTarget >= startPosition)
                 {
                     currentPosition = beginTarget;
                 }
                 break;
             case System.IO.SeekOrigin.Current:
-                long currentTarget = currentPosition + (int)offset;
+                long currentTarget = currentPosition + offset;
                 if (currentPosition + offset >= startPosition && currentTarget >= startPosition)
                 {
                     currentPosition = currentTarget;
                 }
                 break;
             case System.IO.SeekOrigin.End:
-                long endTarget = endPosition + (int)offset;
+                long endTarget = endPosition + offset;
                 if (endPosition + offset >= startPosition && endTarget >= startPosition)
                 {
                     currentPosition = endTarget;
@@ -102,7 +100,7 @@ internal sealed class BoundedStream : System.IO.Stream
     public override void SetLength(long value)
     {
         // The window end becomes start plus value, while the base stream is given value itself.
-        endPosition = startPosition + (int)value;
+        endPosition = startPosition + value;
         baseStream.SetLength(value);
     }
     public override void Write(byte[] buffer, int offset, int count)
