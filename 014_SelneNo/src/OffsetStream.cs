@@ -113,21 +113,21 @@ internal sealed class OffsetStream : Stream
                 // The tracked position changes only when the result is at or after the start
                 // position. Begin offsets count from the start position. The base stream always
                 // receives the unchanged offset and origin.
-                long fromBegin = startPosition + (int)offset;
+                long fromBegin = startPosition + offset;
                 if (offset >= 0L && fromBegin >= startPosition)
                 {
                     position = fromBegin;
                 }
                 break;
             case SeekOrigin.Current:
-                long fromCurrent = position + (int)offset;
+                long fromCurrent = position + offset;
                 if (position + offset >= startPosition && fromCurrent >= startPosition)
                 {
                     position = fromCurrent;
                 }
                 break;
             case SeekOrigin.End:
-                long fromEnd = length + (int)offset;
+                long fromEnd = length + offset;
                 if (length + offset >= startPosition && fromEnd >= startPosition)
                 {
                     position = fromEnd;
@@ -140,7 +140,7 @@ internal sealed class OffsetStream : Stream
     public override void SetLength(long value)
     {
         // The tracked length becomes the start position plus the requested length.
-        length = startPosition + (int)value;
+        length = startPosition + value;
         baseStream.SetLength(value);
     }
 
