@@ -27,7 +27,7 @@ internal sealed class ByteArrayRegistry
     public int GetOrAddId(byte[] data)
     {
         ByteArrayRegistry.RegistryEntry entry;
-        // Only the 32-bit hashes are compared, so arrays with equal hashes share one id.
+        // Hashes are compared first and then the bytes, so only equal arrays share one id.
         if (TryFind(data, out entry))
         {
             return entry.GetId();
@@ -54,7 +54,7 @@ internal sealed class ByteArrayRegistry
         // Linear scan in which the first matching entry wins.
         foreach (ByteArrayRegistry.RegistryEntry entry in entries)
         {
-            if (entry.GetHash() == hash)
+            if (entry.GetHash() == hash && ArrayHelper.ArrayEquals(entry.GetData(), data))
             {
                 result = entry;
                 return true;
