@@ -22,8 +22,7 @@ internal sealed class ByteBlobTable
 		}
 	}
 	/// <summary>
-	/// Matching compares hashes only, so an equal hash reuses the existing index without comparing
-	/// bytes.
+	/// Matching compares hashes and then bytes, so only equal data reuses the existing index.
 	/// </summary>
 	public int GetOrAddIndex(byte[] data)
 	{
@@ -55,7 +54,7 @@ internal sealed class ByteBlobTable
 		int hash = ComputeHash(data);
 		foreach (BlobEntry entry in m_entries)
 		{
-			if (entry.GetHash() == hash)
+			if (entry.GetHash() == hash && ArrayHelper.ArrayEquals(entry.GetData(), data))
 			{
 				found = entry;
 				return true;
