@@ -6,11 +6,11 @@ internal sealed class PlainRasterWriter : PixelRowWriter {
 	}
 
 	protected override void __n5720dbc2dddd3dad9b3caf9e(ZenviNor.Rectangle region, byte[][] src, int srcOffset, int srcStep, int width, int height, byte[] dst, int dstOffset, int dstStep, int freeW) {
-		int j = 0;
+		int j = dstOffset;
 		int x0, i, k;
 
 		// Interleaves z separate planes into dst pixel by pixel over the region. Writing starts at
-		// index 0, ignoring dstOffset.
+		// dstOffset.
 		var z = ChannelInfo.fgpe();
 		for (i = region.Top; i < region.Bottom; i++) {
 			int row = i * freeW;
