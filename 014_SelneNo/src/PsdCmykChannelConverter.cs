@@ -21,7 +21,7 @@ internal sealed class PsdCmykChannelConverter : ColorPalette2
                 int pixel = environment[offset++];
                 // Multiplying by 257 maps 8 bits onto the full 16-bit range, e.g. 255 gives 65535
                 // and 128 gives 32896; the short cast keeps the bit pattern.
-                BigEndianConverter.WriteBytesBigEndianInt16((short)(257d * ((pixel >> 16) & 0xff) + 0.5), interimBuffer, destByteOffset);
+                BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(int)(257d * ((pixel >> 16) & 0xff) + 0.5)), interimBuffer, destByteOffset);
                 destByteOffset += 2;
             }
         }
@@ -30,7 +30,7 @@ internal sealed class PsdCmykChannelConverter : ColorPalette2
             for (int y = 0; y < sizeInPixels; y++)
             {
                 int pixel = environment[offset++];
-                BigEndianConverter.WriteBytesBigEndianInt16((short)(257d * ((pixel >> 8) & 0xff) + 0.5), interimBuffer, destByteOffset);
+                BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(int)(257d * ((pixel >> 8) & 0xff) + 0.5)), interimBuffer, destByteOffset);
                 destByteOffset += 2;
             }
         }
@@ -39,7 +39,7 @@ internal sealed class PsdCmykChannelConverter : ColorPalette2
             for (int x = 0; x < sizeInPixels; x++)
             {
                 int color = environment[offset++];
-                BigEndianConverter.WriteBytesBigEndianInt16((short)(257d * (color & 0xff) + 0.5), interimBuffer, destByteOffset);
+                BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(int)(257d * (color & 0xff) + 0.5)), interimBuffer, destByteOffset);
                 destByteOffset += 2;
             }
         }
@@ -48,7 +48,7 @@ internal sealed class PsdCmykChannelConverter : ColorPalette2
             for (int y = 0; y < sizeInPixels; y++)
             {
                 int pixel = environment[offset++];
-                BigEndianConverter.WriteBytesBigEndianInt16((short)(257d * ((pixel >> 24) & 0xff) + 0.5), interimBuffer, destByteOffset);
+                BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(int)(257d * ((pixel >> 24) & 0xff) + 0.5)), interimBuffer, destByteOffset);
                 destByteOffset += 2;
             }
         }
