@@ -231,7 +231,7 @@ internal sealed class ColorChannelWriter : ColorPalette2
 
 				// Multiplying by 257 spreads 0..255 over 0..65535. 255 gives 65535 and 0x80 gives
 				// 0x8080. The 0.5 rounds the result.
-				BigEndianConverter.WriteBytesBigEndianInt16((short)(257.0 * (double)(ushort)(num >> 16 & 255) + 0.5), buffer, bufferOffset);
+				BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(int)(257.0 * (double)(ushort)(num >> 16 & 255) + 0.5)), buffer, bufferOffset);
 				bufferOffset += 2;
 			}
 			return;
@@ -240,7 +240,7 @@ internal sealed class ColorChannelWriter : ColorPalette2
 			for (int i = 0; i < count; i++) {
 				int num2 = pixels[pixelOffset++];
 
-				BigEndianConverter.WriteBytesBigEndianInt16((short)(257.0 * (double)(ushort)(num2 >> 8 & 255) + 0.5), buffer, bufferOffset);
+				BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(int)(257.0 * (double)(ushort)(num2 >> 8 & 255) + 0.5)), buffer, bufferOffset);
 				bufferOffset += 2;
 			}
 			return;
@@ -249,7 +249,7 @@ internal sealed class ColorChannelWriter : ColorPalette2
 			for (int i = 0; i < count; i++) {
 				int num3 = pixels[pixelOffset++];
 
-				BigEndianConverter.WriteBytesBigEndianInt16((short)(257.0 * (double)(ushort)(num3 & 255) + 0.5), buffer, bufferOffset);
+				BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(int)(257.0 * (double)(ushort)(num3 & 255) + 0.5)), buffer, bufferOffset);
 				bufferOffset += 2;
 			}
 			return;
@@ -260,7 +260,7 @@ internal sealed class ColorChannelWriter : ColorPalette2
 		for (int i = 0; i < count; i++) {
 			int num4 = pixels[pixelOffset++];
 
-			BigEndianConverter.WriteBytesBigEndianInt16((short)(257.0 * (double)(ushort)(num4 >> 24 & 255) + 0.5), buffer, bufferOffset);
+			BigEndianConverter.WriteBytesBigEndianInt16(unchecked((short)(int)(257.0 * (double)(ushort)(num4 >> 24 & 255) + 0.5)), buffer, bufferOffset);
 			bufferOffset += 2;
 		}
 	}
