@@ -287,7 +287,7 @@ internal sealed class CmykPixelWriter : IBlockDecoder
                 // Multiplying by 257 spreads 0..255 over 0..65535, e.g. 255 * 257 = 65535 and 128
                 // * 257 = 32896. The short cast wraps values above 32767 to negative numbers, but
                 // the 16 bits written are unchanged.
-                ByteOrderConverter.WriteInt16BigEndian((short)(257d * ((pixel >> 16) & 255) + 0.5), buffer, bufferOffset);
+                ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(int)(257d * ((pixel >> 16) & 255) + 0.5)), buffer, bufferOffset);
                 bufferOffset += 2;
             }
             return;
@@ -297,7 +297,7 @@ internal sealed class CmykPixelWriter : IBlockDecoder
             for (int i = 0; i < count; i++)
             {
                 int pixel = converted[offset++];
-                ByteOrderConverter.WriteInt16BigEndian((short)(257d * ((pixel >> 8) & 255) + 0.5), buffer, bufferOffset);
+                ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(int)(257d * ((pixel >> 8) & 255) + 0.5)), buffer, bufferOffset);
                 bufferOffset += 2;
             }
             return;
@@ -307,7 +307,7 @@ internal sealed class CmykPixelWriter : IBlockDecoder
             for (int i = 0; i < count; i++)
             {
                 int pixel = converted[offset++];
-                ByteOrderConverter.WriteInt16BigEndian((short)(257d * (pixel & 255) + 0.5), buffer, bufferOffset);
+                ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(int)(257d * (pixel & 255) + 0.5)), buffer, bufferOffset);
                 bufferOffset += 2;
             }
             return;
@@ -317,7 +317,7 @@ internal sealed class CmykPixelWriter : IBlockDecoder
             for (int i = 0; i < count; i++)
             {
                 int pixel = converted[offset++];
-                ByteOrderConverter.WriteInt16BigEndian((short)(257d * ((pixel >> 24) & 255) + 0.5), buffer, bufferOffset);
+                ByteOrderConverter.WriteInt16BigEndian(unchecked((short)(int)(257d * ((pixel >> 24) & 255) + 0.5)), buffer, bufferOffset);
                 bufferOffset += 2;
             }
         }
