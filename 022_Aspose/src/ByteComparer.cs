@@ -45,8 +45,8 @@ internal sealed class ByteComparer
 	}
 
 	/// <summary>
-	/// Searches a from index b for the first g bytes of c and returns the match start, or -1; c is
-	/// read from index 0 on, so d is only range-checked.
+	/// Searches a from index b for g bytes of c starting at index d and returns the match start,
+	/// or -1.
 	/// </summary>
 	public static int IndexOfSequence(byte[] a, int b, byte[] c, int d, int g)
 	{
@@ -85,7 +85,7 @@ internal sealed class ByteComparer
 			int tempIndex = i;
 
 			int j = 0;
-			for (; j < g && (i < fullLength && a[i] == c[j]); i++, j++)
+			for (; j < g && (i < fullLength && a[i] == c[d + j]); i++, j++)
 			{
 			}
 
