@@ -13,11 +13,11 @@ internal sealed class FloatConverter : PixelRowWriter
     int destinationOffset,
     int destinationStride)
   {
-    int dstOffset = 0;
-    for (int index = 0; index < source.Length; ++index)
+    int dstOffset = destinationOffset;
+    for (int index = sourceOffset; index < source.Length; ++index)
     {
       // Each byte becomes a 4-byte float with the same numeric value (200 becomes 200.0f, not
-      // scaled to 0..1); the destination must hold four times the source length.
+      // scaled to 0..1); the destination must hold four times the bytes from sourceOffset on.
       Buffer.BlockCopy(BitConverter.GetBytes((float) source[index]), 0, destination, dstOffset, 4);
       dstOffset += 4;
     }
