@@ -571,8 +571,8 @@ internal sealed class Byte8ToFloat32Converter : ColorConverterBase {
     /// order.
     /// </summary>
     protected override void ConvertGrayToFloat32(byte[] source, int sourceOffset, int sourceBitOffset, int width, int height, byte[] destination, int destinationOffset, int destinationStride) {
-        int target = 0;
-        for (int index = 0; index < source.Length; index++) {
+        int target = destinationOffset;
+        for (int index = sourceOffset; index < source.Length; index++) {
             System.Buffer.BlockCopy(System.BitConverter.GetBytes((float)source[index]), 0, destination, target, 4);
             target += 4;
         }
