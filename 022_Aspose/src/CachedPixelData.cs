@@ -140,11 +140,18 @@ internal sealed partial class CachedPixelData : DataStreamSupporter, IInfoHolder
             while (i < num2)
             {
                 int num3 = Math.Min(num2 - i, 1048576);
-                // A short read stops the restore quietly and leaves the remaining tiles as they
-                // were.
-                if (this.DataStreamContainer.Read(array, 0, num3) != num3)
+                // Reads repeat until the chunk is filled; the end of the stream stops the restore
+                // quietly and leaves the remaining tiles as they were.
+                int read = 0;
+                while (read < num3)
                 {
-                    return;
+                    int n = this.DataStreamContainer.Read(array, read, num3 - read);
+                    if (n <= 0)
+                    {
+                        return;
+                    }
+
+                    read += n;
                 }
 
                 Buffer.BlockCopy(array, 0, region.Items, i, num3);
