@@ -54,21 +54,9 @@ namespace GalnoRas.Parser
                     // detection, because MediaType is no longer null.
                     loadOptions2.MediaType = MediaTypeDetector.Detect(fileName);
                 }
-                // The stream opened here is handed to the stream overload and is disposed in this
-                // method only when no extractor is returned.
-                var stream = File.OpenRead(fileName);
-                TextExtractor extractor = null;
-                try
-                {
-                    return extractor = CreateTextExtractor(stream, loadOptions2);
-                }
-                finally
-                {
-                    if (extractor == null)
-                    {
-                        stream.Dispose();
-                    }
-                }
+                // The stream opened here is handed to the stream overload and is disposed only
+                // when no extractor is returned.
+                return OpenAndCreate(fileName, stream => CreateTextExtractor(stream, loadOptions2));
             }
             catch (Exception e)
             {
@@ -131,19 +119,7 @@ namespace GalnoRas.Parser
                 {
                     loadOptions2.MediaType = MediaTypeDetector.Detect(fileName);
                 }
-                var stream = File.OpenRead(fileName);
-                TextExtractor extractor = null;
-                try
-                {
-                    return extractor = CreateFormattedTextExtractor(stream, loadOptions2);
-                }
-                finally
-                {
-                    if (extractor == null)
-                    {
-                        stream.Dispose();
-                    }
-                }
+                return OpenAndCreate(fileName, stream => CreateFormattedTextExtractor(stream, loadOptions2));
             }
             catch (Exception e)
             {
@@ -260,19 +236,7 @@ namespace GalnoRas.Parser
                 {
                     loadOptions2.MediaType = MediaTypeDetector.Detect(fileName);
                 }
-                var stream = File.OpenRead(fileName);
-                Container container = null;
-                try
-                {
-                    return container = CreateContainer(stream, loadOptions2);
-                }
-                finally
-                {
-                    if (container == null)
-                    {
-                        stream.Dispose();
-                    }
-                }
+                return OpenAndCreate(fileName, stream => CreateContainer(stream, loadOptions2));
             }
             catch (Exception e)
             {
@@ -421,6 +385,25 @@ namespace GalnoRas.Parser
             {
                 // The options are passed in so the detector can use settings the caller supplied.
                 options.MediaType = MediaTypeDetector.Detect(stream, options);
+            }
+        }
+
+        private static T OpenAndCreate<T>(string fileName, Func<Stream, T> create) where T : class
+        {
+            // The created object takes the stream; it is disposed here only when nothing is
+            // created.
+            var stream = File.OpenRead(fileName);
+            T result = null;
+            try
+            {
+                return result = create(stream);
+            }
+            finally
+            {
+                if (result == null)
+                {
+                    stream.Dispose();
+                }
             }
         }
     }
