@@ -76,22 +76,9 @@ namespace GalnoRas.Parser.Legacy
 				// An explicit MediaType from the caller wins; the file name is used for detection
 				// only when none was given, and the stream overload then skips its own detection.
 				opts.MediaType = opts.MediaType ?? MediaTypeDetector.Detect(fileName);
-				// The opened file stream is handed to the extractor; this method disposes it only
-				// when no extractor is created.
-				Stream stream = File.OpenRead(fileName);
-				GalnoRas.Parser.Legacy.Extractors.Text.TextExtractor extractor = null;
-				try
-				{
-					extractor = CreateTextExtractor(stream, opts);
-					return extractor;
-				}
-				finally
-				{
-					if (extractor == null)
-					{
-						stream.Dispose();
-					}
-				}
+				// The opened file stream is handed to the extractor; it is disposed only when no
+				// extractor is created.
+				return OpenAndCreate(fileName, stream => CreateTextExtractor(stream, opts));
 			}
 			catch (Exception e)
 			{
@@ -171,20 +158,7 @@ namespace GalnoRas.Parser.Legacy
 			{
 				var opts = loadOptions == null ? new LoadOptions() : loadOptions.Clone();
 				opts.MediaType = opts.MediaType ?? MediaTypeDetector.Detect(fileName);
-				Stream stream = File.OpenRead(fileName);
-				GalnoRas.Parser.Legacy.Extractors.Text.TextExtractor extractor = null;
-				try
-				{
-					extractor = CreateFormattedTextExtractor(stream, opts);
-					return extractor;
-				}
-				finally
-				{
-					if (extractor == null)
-					{
-						stream.Dispose();
-					}
-				}
+				return OpenAndCreate(fileName, stream => CreateFormattedTextExtractor(stream, opts));
 			}
 			catch (Exception e)
 			{
@@ -335,20 +309,7 @@ namespace GalnoRas.Parser.Legacy
 			{
 				var opts = loadOptions == null ? new LoadOptions() : loadOptions.Clone();
 				opts.MediaType = opts.MediaType ?? MediaTypeDetector.Detect(fileName);
-				Stream stream = File.OpenRead(fileName);
-				GalnoRas.Parser.Legacy.Containers.Container container = null;
-				try
-				{
-					container = CreateContainer(stream, opts);
-					return container;
-				}
-				finally
-				{
-					if (container == null)
-					{
-						stream.Dispose();
-					}
-				}
+				return OpenAndCreate(fileName, stream => CreateContainer(stream, opts));
 			}
 			catch (Exception e)
 			{
@@ -550,6 +511,28 @@ namespace GalnoRas.Parser.Legacy
 			if (optionsToModify.MediaType == null)
 			{
 				optionsToModify.MediaType = MediaTypeDetector.Detect(stream, optionsToModify);
+			}
+		}
+
+		/// <summary>
+		/// Opens the file and hands the stream to <paramref name="create"/>. The created object takes
+		/// the stream; it is disposed here only when nothing is created.
+		/// </summary>
+		private static T OpenAndCreate<T>(string fileName, Func<Stream, T> create) where T : class
+		{
+			Stream stream = File.OpenRead(fileName);
+			T result = null;
+			try
+			{
+				result = create(stream);
+				return result;
+			}
+			finally
+			{
+				if (result == null)
+				{
+					stream.Dispose();
+				}
 			}
 		}
 	}
