@@ -155,12 +155,7 @@ namespace GalnoRas.Parser.Legacy.Detectors.MediaType
         /// </summary>
         private static void SetCsvInfoWhenDelimiter(int ch, CsvInfo ci)
         {
-            if (ci.IsInsideString)
-            {
-                ci.Count++;
-                return;
-            }
-            if (!delimiters.Contains(ch))
+            if (ci.IsInsideString || !delimiters.Contains(ch))
             {
                 ci.Count++;
                 return;
