@@ -65,35 +65,28 @@ namespace GalnoRas.Parser.Detectors.MediaType
 
 		static void ProcessChar(int character, CsvMediaTypeDetector.sn state)
 		{
-			if (!state.fnj())
+			// Only characters listed in dsw can become the delimiter. The first one seen on
+			// the line is remembered.
+			if (!state.fnj() && dsw.Contains(character))
 			{
-				// Only characters listed in dsw can become the delimiter. The first one seen on
-				// the line is remembered.
-				if (dsw.Contains(character))
+				int? num = state.fnk();
+
+				if (!num.HasValue)
 				{
-					int? num = state.fnk();
-
-					if (!num.HasValue)
-					{
-						state.dti(new int?(character));
-					}
-
-					num = state.fnk();
-					int num2 = character;
-					if (num.GetValueOrDefault() == num2 && (num != null))
-					{
-						state.dtk(state.dtk() + 1);
-						state.dtj(0);
-						state.dtj(!state.dtj());
-					}
-					else if (character != 32 || state.fnm() > 0)
-					{
-						state.dtj(true);
-						state.dtj(state.fnm() + 1);
-					}
+					state.dti(new int?(character));
 				}
-				else
+
+				num = state.fnk();
+				int num2 = character;
+				if (num.GetValueOrDefault() == num2 && (num != null))
 				{
+					state.dtk(state.dtk() + 1);
+					state.dtj(0);
+					state.dtj(!state.dtj());
+				}
+				else if (character != 32 || state.fnm() > 0)
+				{
+					state.dtj(true);
 					state.dtj(state.fnm() + 1);
 				}
 			}
