@@ -488,10 +488,11 @@ namespace GalnoRas.Parser.Extractors.Text
 					PdfExtractor.EndPage = i + 1;
 					int mode = ExtractMode == ExtractMode.Fast ? 1 : 0;
 					PdfExtractor.ExtractTextMode = mode;
-					PdfExtractor.ExtractText(Encoding == null ? System.Text.Encoding.Unicode : Encoding);
+					var encoding = Encoding == null ? System.Text.Encoding.Unicode : Encoding;
+					PdfExtractor.ExtractText(encoding);
 					// The text is written back into a memory stream and read with the encoding the
 					// extraction step used.
-					using (var reader = new StreamReader(new MemoryStream(), Encoding == null ? System.Text.Encoding.Unicode : Encoding))
+					using (var reader = new StreamReader(new MemoryStream(), encoding))
 					{
 						Stream stream = reader.BaseStream;
 						PdfExtractor.GetText(stream);
