@@ -141,14 +141,14 @@ namespace GalnoRas.Parser.Formatters.Markdown
                         line = stringReader.ReadLine();
                     }
                 }
-                result = stringBuilder.ToString().Replace(@"|", @"/");
+                result = stringBuilder.ToString();
             }
             else
             {
-                // A pipe would split the cell, so it is replaced with a slash.
-                result = text.Replace(@"|", @"/");
+                result = text;
             }
-            return result.Trim();
+            // A pipe would split the cell, so it is replaced with a slash.
+            return result.Replace(@"|", @"/").Trim();
         }
         #endregion
     }
