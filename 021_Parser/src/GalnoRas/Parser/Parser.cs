@@ -698,17 +698,17 @@ namespace GalnoRas.Parser
         {
             try
             {
+                if (!Features.Worksheet)
+                {
+                    return null;
+                }
+
                 List<WorksheetInfo> result = new List<WorksheetInfo>();
                 // The upper bound is the last index, GetId minus one, clamped by the page limiter.
                 // The bound is recomputed on every pass. With a value of 4 and no clamping,
                 // indexes 0 to 3 are read. With a value of 0 the bound is -1, so the list stays
                 // empty unless the clamp raises it. Unsupported formats return null. Unlike the
                 // single-index overload, this loop does not check GetValidatedPageNumber.
-                if (!Features.Worksheet)
-                {
-                    return null;
-                }
-
                 for (int index = 0; index <= this.pageLimiter.ClampIndex(this.parserImpl.GetId() - 1); index++)
                 {
                     result.Add(this.parserImpl.GetWorksheetInfo(index));
