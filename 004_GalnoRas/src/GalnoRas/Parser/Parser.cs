@@ -747,16 +747,16 @@ namespace GalnoRas.Parser
         {
             try
             {
-                List<WorksheetInfo> infos = new List<WorksheetInfo>();
-                // The inclusive bound is the last sheet index passed through ClampToMaxIndex, and
-                // it is evaluated again on every iteration. For example, 5 sheets give an
-                // unclamped bound of 4, so indices 0 to 4 are read. If the clamp returns less, the
-                // later sheets are left out. A file that is not a spreadsheet gives null.
                 if (!this.Features.Worksheet)
                 {
                     return null;
                 }
 
+                List<WorksheetInfo> infos = new List<WorksheetInfo>();
+                // The inclusive bound is the last sheet index passed through ClampToMaxIndex, and
+                // it is evaluated again on every iteration. For example, 5 sheets give an
+                // unclamped bound of 4, so indices 0 to 4 are read. If the clamp returns less, the
+                // later sheets are left out. A file that is not a spreadsheet gives null.
                 for (int index = 0; index <= this.helper.ClampToMaxIndex(this.handler.GetPageCount() - 1); index++)
                 {
                     infos.Add(this.handler.GetWorksheetInfo(index));
