@@ -158,8 +158,8 @@ namespace GalnoRas.Parser.Legacy.Formatters.Markdown
                     }
                 }
 
-                // Pipes are escaped as "\|" here too, as for text on a single line.
-                return result.ToString().Replace("|", "\\|").Trim();
+                // The joined text gets the same "\|" escaping below as text on a single line.
+                text = result.ToString();
             }
 
             return text.Replace("|", "\\|").Trim();
