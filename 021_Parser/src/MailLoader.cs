@@ -3,7 +3,6 @@ using GalnoRas.Parser.Data;
 using GalnoRas.Parser.Exceptions;
 using GalnoRas.Parser.Options;
 using System;
-using System.Globalization;
 using System.IO;
 using AEL = Aspose.Email;
 
