@@ -35,8 +35,7 @@ internal sealed class PackageDocument : IDisposable, IStreamOpener
         }
         catch
         {
-            _container.Dispose();
-            _container = null;
+            Dispose(true);
             throw;
         }
     }
