@@ -205,7 +205,7 @@ internal sealed class PageBarcodeEnumerator : IEnumerator<PageBarcodeArea>
     private IList<PageBarcodeArea> DetectPageBarcodes(int pageNumber)
     {
         // The zoom is used unrounded, matching the context the page stream is rendered with.
-        double scale = Convert.ToDouble(options.GetPageContext().GetZoomFactor());
+        double scale = options.GetPageContext().GetZoomFactor();
         using (var stream = document.GetPageStream(pageNumber, options.GetPageContext()))
         {
             var size = document.GetEncoding().Pages[pageNumber];
