@@ -501,13 +501,12 @@ internal sealed class NodeXmlReader : LineTextReader
         // opening.
         if (flagStack.Count > 0 && (closeSecondRange || closeFirstRange))
         {
-            if (flagStack.Count == 2)
+            // If only one range ends while two are open, both tags are popped and the range that
+            // is still set is reopened below, keeping the nesting well formed.
+            while (flagStack.Count > 0)
             {
                 document.Append(NextDocument(GetTagName(flagStack.Pop()), false));
             }
-            // If only one range ends while two are open, both tags are popped and the range that
-            // is still set is reopened below, keeping the nesting well formed.
-            document.Append(NextDocument(GetTagName(flagStack.Pop()), false));
             inFirstRange = false;
             inSecondRange = false;
         }
