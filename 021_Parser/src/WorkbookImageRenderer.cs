@@ -139,11 +139,11 @@ internal sealed class WorkbookImageRenderer : PageRenderer
     private int RenderSheet(int lastImageIndex, int sheetIndex)
     {
         int imageIndex = lastImageIndex;
-        Stream stream = null;
 
         SheetRender render = new SheetRender(workbook.Worksheets[sheetIndex - 1], renderingOptions);
         for (int pageIndex = 0; pageIndex < render.PageCount; pageIndex++)
         {
+            Stream stream = null;
             try
             {
                 // Image numbers are 1-based and counted even for pages skipped by the page filter.
@@ -167,7 +167,6 @@ internal sealed class WorkbookImageRenderer : PageRenderer
                         GetOptions().GetReleaseStream()(imageIndex, stream);
                     else
                         stream.Close();
-                    stream = null;
                 }
             }
         }
