@@ -133,14 +133,14 @@ internal sealed class RectangleList
                 top = column.Top;
             }
 
-            if (width == null || width < column.Left + column.Size.Width)
+            if (width == null || width < column.Right)
             {
-                width = column.Left + column.Size.Width;
+                width = column.Right;
             }
 
-            if (height == null || height < column.Top + column.Size.Height)
+            if (height == null || height < column.Bottom)
             {
-                height = column.Top + column.Size.Height;
+                height = column.Bottom;
             }
         }
 
