@@ -137,9 +137,8 @@ internal sealed partial class AiImageLoader : Aspose.PSD.IImageLoader
         // The version comes from the first header line, stripped of carriage returns and
         // surrounding whitespace.
         string line = PsdStringReader.ReadHeaderLine(streamContainer);
-        string s = line;
         char[] charArray = new char[1] { '\r' };
-        string strSignature = s.Trim(charArray)
+        string strSignature = line.Trim(charArray)
                                 .Trim();
 
         if (strSignature.IndexOf("EPSF", StringComparison.InvariantCulture) >= 0 &&
