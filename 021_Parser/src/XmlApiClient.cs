@@ -189,16 +189,9 @@ internal sealed class XmlApiClient
 
         var webResponse = (HttpWebResponse)_request.GetResponse();
         // Read response as stringResult
-        var stream = webResponse.GetResponseStream();
-        var reader = new StreamReader(stream, Encoding.UTF8);
-        try
+        using (var reader = new StreamReader(webResponse.GetResponseStream(), Encoding.UTF8))
         {
             responseBody = reader.ReadToEnd();
-        }
-        finally
-        {
-            reader.Close();
-            stream.Close();
         }
         // The status check runs before any header check, so a failed call reports its own status,
         // not 401.
@@ -280,16 +273,9 @@ internal sealed class XmlApiClient
 
         var webResponse = (HttpWebResponse)_request.GetResponse();
         // Read response as stringResult
-        var stream = webResponse.GetResponseStream();
-        var reader = new StreamReader(stream, Encoding.UTF8);
-        try
+        using (var reader = new StreamReader(webResponse.GetResponseStream(), Encoding.UTF8))
         {
             responseBody = reader.ReadToEnd();
-        }
-        finally
-        {
-            reader.Close();
-            stream.Close();
         }
         ValidateResponse(webResponse, responseBody);
 
@@ -366,16 +352,9 @@ internal sealed class XmlApiClient
 
         var webResponse = (HttpWebResponse)_request.GetResponse();
         // Read response as stringResult
-        var stream = webResponse.GetResponseStream();
-        var reader = new StreamReader(stream, Encoding.UTF8);
-        try
+        using (var reader = new StreamReader(webResponse.GetResponseStream(), Encoding.UTF8))
         {
             responseBody = reader.ReadToEnd();
-        }
-        finally
-        {
-            reader.Close();
-            stream.Close();
         }
         ValidateResponse(webResponse, responseBody);
 
