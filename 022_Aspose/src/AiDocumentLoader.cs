@@ -191,7 +191,7 @@ internal sealed class AiDocumentLoader : RasterImageBase
 
         // With no layer sections the whole source container is parsed as one stream with no raster
         // images.
-        if (layerSections == null || layerSections.Count == 0)
+        if (layerSections.Count == 0)
         {
             StreamContainer container = GetSourceContainer();
             ParseContainer(container, GetFormatVersion(), null);
