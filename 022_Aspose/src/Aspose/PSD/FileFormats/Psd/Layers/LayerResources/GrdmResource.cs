@@ -446,11 +446,7 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.LayerResources
         /// <param name="percent">Mapping percent level.</param>
         internal void SetGradientSize(short percent)
         {
-            // The value is assigned whenever it differs from the current map percentage.
-            if (mapPercentage != percent)
-            {
-                mapPercentage = percent;
-            }
+            mapPercentage = percent;
         }
     }
 }
