@@ -16,7 +16,6 @@ internal static class DeflateHelper {
         // and returns null. Callers must handle null.
         if (tempFile.Length == 0L) {
             tempFile.Dispose();
-            System.IO.File.Delete(tempFileName);
             return null;
         }
         // The stream is rewound so the caller reads from the start. The caller owns the stream and
