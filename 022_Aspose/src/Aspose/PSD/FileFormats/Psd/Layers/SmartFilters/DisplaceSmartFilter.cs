@@ -66,22 +66,13 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.SmartFilters
             // null and no DspX entry is written.
             if (isDisplacementMapEmbedded && !string.IsNullOrEmpty(displaceMapPath))
             {
-                try
+                // Load displacement map from file and embed its data. Any failure here, including
+                // a file that is not a PsdImage and so fails the cast, is passed on to the caller.
+                using (PsdImage tempLoad = (PsdImage)Image.Load(displaceMapPath))
                 {
-                    // Load displacement map from file and embed its data
-                    using (PsdImage tempLoad = (PsdImage)Image.Load(displaceMapPath))
-                    {
-                        // Goes through the DisplaceMapData setter, so an empty byte array leaves
-                        // no DspX structure at all.
-                        this.DisplaceMapData = ImageDataReader.GetBytes(tempLoad);
-                    }
-                }
-                catch
-                {
-                    // Any failure here, including a file that is not a PsdImage and so fails the
-                    // cast, leaves no embedded data. The error is passed on to the caller.
-                    this.DisplaceMapData = null;
-                    throw;
+                    // Goes through the DisplaceMapData setter, so an empty byte array leaves
+                    // no DspX structure at all.
+                    this.DisplaceMapData = ImageDataReader.GetBytes(tempLoad);
                 }
             }
             
