@@ -142,16 +142,9 @@ internal sealed partial class CachedPixelData : DataStreamSupporter, IInfoHolder
                 int num3 = Math.Min(num2 - i, 1048576);
                 // Reads repeat until the chunk is filled; the end of the stream stops the restore
                 // quietly and leaves the remaining tiles as they were.
-                int read = 0;
-                while (read < num3)
+                if (this.DataStreamContainer.ReadChunked(array, 0, num3) != num3)
                 {
-                    int n = this.DataStreamContainer.Read(array, read, num3 - read);
-                    if (n <= 0)
-                    {
-                        return;
-                    }
-
-                    read += n;
+                    return;
                 }
 
                 Buffer.BlockCopy(array, 0, region.Items, i, num3);
