@@ -162,7 +162,7 @@ internal sealed class BoundedStream2 : Stream
             case SeekOrigin.Current:
                 long tempPosCurrent = this.position + offset;
                 // A move that would go before minPosition leaves the tracked position unchanged.
-                if (this.position + offset >= this.minPosition && tempPosCurrent >= this.minPosition)
+                if (tempPosCurrent >= this.minPosition)
                 {
                     this.position = tempPosCurrent;
                 }
@@ -170,7 +170,7 @@ internal sealed class BoundedStream2 : Stream
 
             case SeekOrigin.End:
                 long tempPosEnd = this.length + offset;
-                if (this.length + offset >= this.minPosition && tempPosEnd >= this.minPosition)
+                if (tempPosEnd >= this.minPosition)
                 {
                     this.position = tempPosEnd;
                 }
