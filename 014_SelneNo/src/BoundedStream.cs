@@ -80,14 +80,14 @@ internal sealed class BoundedStream : System.IO.Stream
                 break;
             case System.IO.SeekOrigin.Current:
                 long currentTarget = currentPosition + offset;
-                if (currentPosition + offset >= startPosition && currentTarget >= startPosition)
+                if (currentTarget >= startPosition)
                 {
                     currentPosition = currentTarget;
                 }
                 break;
             case System.IO.SeekOrigin.End:
                 long endTarget = endPosition + offset;
-                if (endPosition + offset >= startPosition && endTarget >= startPosition)
+                if (endTarget >= startPosition)
                 {
                     currentPosition = endTarget;
                 }
