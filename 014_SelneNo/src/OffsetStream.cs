@@ -121,14 +121,14 @@ internal sealed class OffsetStream : Stream
                 break;
             case SeekOrigin.Current:
                 long fromCurrent = position + offset;
-                if (position + offset >= startPosition && fromCurrent >= startPosition)
+                if (fromCurrent >= startPosition)
                 {
                     position = fromCurrent;
                 }
                 break;
             case SeekOrigin.End:
                 long fromEnd = length + offset;
-                if (length + offset >= startPosition && fromEnd >= startPosition)
+                if (fromEnd >= startPosition)
                 {
                     position = fromEnd;
                 }
