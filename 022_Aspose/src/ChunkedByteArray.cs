@@ -950,9 +950,12 @@ internal sealed class ChunkedByteArray : System.Collections.Generic.IEnumerable<
     {
         int offset = GetChunkOffset(position);
         byte[] chunk = this.GetChunk(GetChunkIndex(position));
-        int charCount = BigEndianConverter.ReadInt32(chunk, offset);
+        int charCount = BigEndianConverter.ReadInt32(this.ReadBytes(position, 4L), 0);
         var bytes = new byte[charCount * 2];
-        Buffer.BlockCopy(chunk, offset + 4, bytes, 0, bytes.Length);
+        if (bytes.Length > 0)
+        {
+            this.CopyTo(bytes, position + 4L, bytes.Length);
+        }
         for (var i = 0; i < charCount; i++)
         {
             byte temp = bytes[i * 2];
@@ -972,9 +975,12 @@ internal sealed class ChunkedByteArray : System.Collections.Generic.IEnumerable<
     {
         int offset = GetChunkOffset(position);
         byte[] chunk = this.GetChunk(GetChunkIndex(position));
-        short byteCount = BigEndianConverter.ReadInt16(chunk, offset);
+        short byteCount = BigEndianConverter.ReadInt16(this.ReadBytes(position, 2L), 0);
         byte[] bytes = new byte[byteCount];
-        Array.Copy(chunk, offset + 2, bytes, 0, bytes.Length);
+        if (bytes.Length > 0)
+        {
+            this.CopyTo(bytes, position + 2L, bytes.Length);
+        }
         return EncodingProvider.GetEncodingByName(StringTable.DecodeString(2109587461)).GetString(bytes, 0, bytes.Length);
     }
 
