@@ -20,7 +20,7 @@ internal sealed class ClipboardRecordSerializer : VectorPathBase
 
 	private static void WriteResolution(float value, byte[] buffer)
 	{
-		BigEndianConverter.WriteBytes(value, buffer, 16);
+		BigEndianConverter.WriteBytes(value, buffer, 18);
 	}
 
 	private static void WriteRecordType(byte[] buffer)
