@@ -66,8 +66,9 @@
         {
             char character;            
             CharMap glyphMap = new CharMap(((EntryTable)(object)GetOwner()).HasEntries());
-            for (character = (char)startCharCode; character <= startCharCode + entryCount; character++)
+            for (int code = startCharCode; code < startCharCode + entryCount; code++)
             {
+                character = (char)code;
                 int glyphIndex = MeasureChar(character);
                 if (glyphIndex != 0)
                 {
