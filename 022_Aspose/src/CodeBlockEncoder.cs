@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -18,7 +19,10 @@ internal sealed class CodeBlockEncoder
 	public static void EncodeBlock(TileEncodingJob job, IList<byte> output, ref uint offset, uint capacity, RasterizerSettings settings)
 	{
 		CodeBlockEncoder encoder = Create(job.GetCoder(), job.GetDocumentInfo());
-		EncodePacket(encoder, job.GetComponentIndex(), job.GetTileState().GetStates()[0], job.GetImageState().Channels(), output, ref offset, capacity, settings, job.GetRangeStart(), job.GetRangeEnd(), job.GetIteratorIndex(), PacketMode.Single);
+		if (!EncodePacket(encoder, job.GetComponentIndex(), job.GetTileState().GetStates()[0], job.GetImageState().Channels(), output, ref offset, capacity, settings, job.GetRangeStart(), job.GetRangeEnd(), job.GetIteratorIndex(), PacketMode.Single))
+		{
+			throw new InvalidOperationException("The output buffer has too little room for the packets of the tile.");
+		}
 	}
 
 	/// <summary>
