@@ -344,6 +344,7 @@ internal sealed partial class CodecContext
                         // Packets are encoded only when the channel flags have layers. The
                         // candidate is accepted when the running distortion stays below the
                         // target.
+                        offset = startOffset;
                         bool encoded = !Flags2.HasLayers((uint)document.GetChannels())
                             || CodeBlockEncoder.EncodePacket(encoder, context.Flags, state, (uint)(layer + 1), output, ref offset, limit, settings, context.Width, context.Precision, context.Depth, Mode.Normal);
                         accepted = encoded
