@@ -660,8 +660,8 @@ internal sealed class ColorConverter2
     private static void Write32BitSample(ChunkedByteArray data, double val, int offset)
     {
         val = val < 0 ? 0 : val > 255 ? 255 : val;
-        var sample = (ushort)(val * 257);
-        BigEndianConverter.WriteBytes((uint)sample, data, (long)offset);
+        var sample = (float)Math.Pow(val / 255.0, 2.19921875);
+        ChunkedByteArray.CopyFromArray(BitConverter.GetBytes(sample), 0, data, offset, 4);
     }
 
     private static void Write16BitCmykSample(ChunkedByteArray data, double val, int offset)
