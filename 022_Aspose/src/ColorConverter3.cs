@@ -43,6 +43,10 @@ internal sealed class ColorConverter3
             {
                 return ConvertColorComponents(colorSpace, components);
             }
+            case global::Aspose.FileFormats.Ai.Core.PdfBasedAi.Document.ColorSpaceType.DeviceCMYK:
+            {
+                return ConvertColorComponents(colorSpace, components);
+            }
             default:
             {
                 // Any other colour space type yields 0, which is transparent black.
