@@ -106,14 +106,14 @@ internal sealed class ColorCorrector
 		int t_complexExp_4 = rangeB + b;
 		int t_complexExp_3 = rangeR + a;
 
-		// A negative hue clamps to 0, and 360 or more wraps to 0, keeping the hue in 0..359.
+		// A negative hue clamps to 0, and 360 or more wraps around by 360, keeping the hue in 0..359.
 		if (t_complexExp_3 < 0)
 		{
 			t_complexExp_3 = 0;
 		}
 		if (t_complexExp_3 >= 360)
 		{
-			t_complexExp_3 = 0;
+			t_complexExp_3 -= 360;
 		}
 		if (t_complexExp_4 > 100)
 		{
