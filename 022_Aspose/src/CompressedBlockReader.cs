@@ -55,12 +55,15 @@ internal sealed class CompressedBlockReader : LayeredCipher
     {
         int remaining = count.HasValue ? count.Value : buffer.Length - offset;
         int read;
-        // Loops until the count is read or the stream ends; a short stream leaves the rest zero,
-        // with no error.
+        // Loops until the count is read or the stream ends; a short stream raises an error.
         while ((read = stream.Read(buffer, offset, remaining)) > 0)
         {
             offset += read;
             remaining -= read;
+        }
+        if (remaining > 0)
+        {
+            throw new EndOfStreamException("Stream ended before the block was complete.");
         }
     }
 }
