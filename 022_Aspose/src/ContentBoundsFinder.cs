@@ -76,7 +76,7 @@ internal sealed class ContentBoundsFinder : RasterRegionProcessor
 		// x and y are set together, so both must be -1 or both found.
 		if ((x == -1 || y == -1) && y != x)
 		{
-			throw new ArithmeticException("Unexpected pixels counting error. [y = {y}][x = {x}]");
+			throw new ArithmeticException($"Unexpected pixels counting error. [y = {y}][x = {x}]");
 		}
 		height = region.Height;
 		// The column scan starts at row y because rows above it hold no content.
