@@ -18,10 +18,8 @@ internal sealed class ContentChecks
 
     public static bool HasCompositeChildren(ClipSource source)
     {
-        // A node that is not a composite makes the cast yield null, and the ChildCount call then
-        // throws.
-        return (source.GetNode() != null) && ((source.GetNode() as
-            GarmenixCompositeNode).ChildCount() != 0);
+        // A node that is not a composite has no children.
+        return (source.GetNode() is GarmenixCompositeNode composite) && (composite.ChildCount() != 0);
     }
 
     public static bool HasPathData(GarmenixPath path)
