@@ -60,7 +60,7 @@ internal abstract class ConvolutionFilter : PixelFilterBase
                         int m = n + u + v * width;
                         // Neighbours failing these bounds add nothing, so sums near the edges use
                         // fewer taps.
-                        if ((m > 0) && ((X + u) < width) && ((Y + v) < dataLines))
+                        if ((m >= 0) && ((X + u) >= 0) && ((X + u) < width) && ((Y + v) < dataLines))
                         {
                             double k = K[kIndex, u + span];
                             TC += ((srcData[m] >> unchecked((int)0x10)) & unchecked((int)0xff)) * k;
