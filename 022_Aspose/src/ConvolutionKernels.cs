@@ -4,7 +4,7 @@ internal static class ConvolutionKernels
     /// The weights sum to 1 (5 - 4), so flat regions keep their brightness.
     /// </summary>
     internal static readonly double[,] SharpenKernel = new double[,] { { 0, -1, 0 }, { -1, 5, -1 }, { 0, -1, 0 } };
-    internal static readonly double[,] EdgeKernel = new double[,] { { -1, -1, -1, -1, -1 }, { -1, 2, 2, 2, -1 }, { -1, 2, 8, 2, 1 }, { -1, 2, 2, 2, -1 }, { -1, -1, -1, -1, -1 } };
+    internal static readonly double[,] EdgeKernel = new double[,] { { -1, -1, -1, -1, -1 }, { -1, 2, 2, 2, -1 }, { -1, 2, 8, 2, -1 }, { -1, 2, 2, 2, -1 }, { -1, -1, -1, -1, -1 } };
     /// <summary>
     /// The weights sum to 159; dividing the result by that keeps flat regions unchanged.
     /// </summary>
