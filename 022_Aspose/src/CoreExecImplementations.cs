@@ -796,7 +796,7 @@ internal sealed class GraphicsRenderer2 : GarmenixRenderVisitor
         // conditions in reverse order to keep both stacks balanced.
         if (ContentChecks.HasCompositeChildren(source))
         {
-            clipStack.Push(graphics.Clip.DeepClone());
+            clipStack.Push(graphics.Clip == null ? null : graphics.Clip.DeepClone());
             ClipRegionBuilder builder = new ClipRegionBuilder();
             source.GetClip().Accept(builder);
             // With no clip set yet, the node clip becomes the clip; otherwise it narrows the
