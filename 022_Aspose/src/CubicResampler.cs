@@ -91,9 +91,8 @@ internal sealed class CubicResampler : PixelResampler {
 		}
 
 		kernels = BuildKernels(newHeight, sourceHeight, scaleY, filter, false);
-		// The vertical pass is not divided by WeightSum. Its sum is scaled by scaleY when
-		// shrinking and by 1 otherwise.
-		double verticalScale = scaleY < 1d ? scaleY : 1d;
+		// The vertical pass is divided by WeightSum, as the horizontal pass is, so edge rows whose
+		// taps were dropped keep their full brightness.
 		for (int c = 0; c < channelCount; c++) {
 			for (int x = 0; x < newWidth; x++) {
 				for (int y = 0; y < newHeight; y++) {
@@ -105,7 +104,7 @@ internal sealed class CubicResampler : PixelResampler {
 						}
 					}
 
-					result[c][x, y] = (ushort)Math.Min(Math.Max(sum * verticalScale, 0d), 65535d);
+					result[c][x, y] = (ushort)Math.Min(Math.Max(sum / kernels[y].WeightSum, 0d), 65535d);
 				}
 			}
 		}
