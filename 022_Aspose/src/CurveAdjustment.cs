@@ -90,14 +90,15 @@ internal sealed class CurveAdjustment : LayerSourceBinding
     /// </summary>
     internal double[] MapValue(double x, int solidColorSegmentsCount)
     {
-        // Below the range, x is clamped to the lower bound and passed to the sampler unnormalized.
+        // Below the range, x is clamped to the lower bound, which the sampler sees as the normalized
+        // start 0.
         if (x < outputLevels[0])
         {
             x = outputLevels[0];
             if (enabledFlags[0] == false)
                 return null;
             else
-                return curveSampler.acnb(x, solidColorSegmentsCount);
+                return curveSampler.acnb(0.0, solidColorSegmentsCount);
         }
         if (x > outputLevels[1])
         {
@@ -105,7 +106,7 @@ internal sealed class CurveAdjustment : LayerSourceBinding
             if (enabledFlags[1] == false)
                 return null;
             else
-                return curveSampler.acnb(x, solidColorSegmentsCount);
+                return curveSampler.acnb(1.0, solidColorSegmentsCount);
         }
         // Normalizes into 0..1, e.g. bounds 10 and 30 with x = 20 give 0.5; equal bounds would
         // divide by zero.
