@@ -27,7 +27,7 @@ internal sealed class DissolveBlend : BlendModeBase {
         float coverage = alphaFactor * opacityFactor;
         // Alpha 255 with opacity 128 gives coverage about 0.502 and threshold 128, so samples
         // 0..127 (128 of 256) take the foreground.
-        int threshold = (int)(coverage * 255f + 0.5f);
+        int threshold = (int)(coverage * 256f);
         int sample = random.Next(0, 256);
         if (sample >= threshold) {
             return background;
