@@ -206,7 +206,7 @@ internal sealed partial class EdgeAwareFilter : IIndexMapper
     /// <summary>
     /// Splits the neighbourhood into four overlapping quadrants. Edge neighbours (2, 4, 6, 8)
     /// belong to two quadrants and corners to one, so total counts the edges twice and the four
-    /// results sum to 1. If every neighbour weight is zero, total is zero and the results are NaN.
+    /// results sum to 1. If every neighbour weight is zero, total is zero and each result is 0.25.
     /// </summary>
     void ComputeDirectionWeights(PixelWindow window, out double southEast, out double northEast, out double northWest, out double southWest)
     {
@@ -224,6 +224,11 @@ internal sealed partial class EdgeAwareFilter : IIndexMapper
             combined.Add(spatial[index] * range[index] * intensity[index]);
         }
         total = combined[1] + combined[3] + combined[7] + combined[9] + (2 * (combined[2] + combined[4] + combined[6] + combined[8]));
+        if (total == 0)
+        {
+            southEast = northEast = northWest = southWest = 0.25;
+            return;
+        }
         southEast = (combined[6] + combined[8] + combined[9]) / total;
         northEast = (combined[2] + combined[3] + combined[6]) / total;
         northWest = (combined[1] + combined[2] + combined[4]) / total;
