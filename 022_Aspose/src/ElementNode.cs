@@ -68,8 +68,8 @@ internal sealed class ElementNode : AdjustmentLayerBase
         if (firstChild != null)
         {
             System.Int32 count = CountChildren();
-            // Levels at or below the expanded limit write a positive count. Deeper levels write a
-            // negative count.
+            // Levels below the expanded limit write a positive count. Levels at or past the limit
+            // write a negative count.
             if (level >= layer.GetOptions().GetExpandedLevels())
             {
                 count = -count;
