@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 
 internal sealed class EncodedStreamWriter : StreamWriterBase
@@ -20,6 +21,12 @@ internal sealed class EncodedStreamWriter : StreamWriterBase
     encoder.SetSectionKind(SectionKind.Data);
     encoder.SetAppend(false);
     encoder.SetLeaveOpen(false);
-    encoder.Encode(buffer, this.codec, this.quality, this.level, this.OutputStream);
+    byte[] data = buffer;
+    if (offset != 0 || count != buffer.Length)
+    {
+      data = new byte[count];
+      Array.Copy(buffer, offset, data, 0, count);
+    }
+    encoder.Encode(data, this.codec, this.quality, this.level, this.OutputStream);
   }
 }
