@@ -20,6 +20,12 @@ internal sealed class EncodingStream : StreamWrapper
         encoder.SetMode(EncoderMode.Standard);
         encoder.SetCompressed(false);
         encoder.SetProgressive(false);
-        encoder.Encode(buffer, this.format, this.quality, this.level, this.InnerStream);
+        byte[] data = buffer;
+        if (offset != 0 || count != buffer.Length)
+        {
+            data = new byte[count];
+            System.Buffer.BlockCopy(buffer, offset, data, 0, count);
+        }
+        encoder.Encode(data, this.format, this.quality, this.level, this.InnerStream);
     }
 }
