@@ -8,7 +8,7 @@ using System.Drawing.Drawing2D;
 /// </summary>
 internal abstract class EnumConverterRegistry
 {
-    static Hashtable s_enumMapper;
+    static volatile Hashtable s_enumMapper;
 
     protected abstract Enum ParseEnum(string str);
 
@@ -31,18 +31,19 @@ internal abstract class EnumConverterRegistry
         if (s_enumMapper == null)
         {
             //init and register mappers
-            s_enumMapper = new Hashtable();
-            s_enumMapper.Add(typeof(FontStyle), new EnumStringConverter2<FontStyle>());
-            s_enumMapper.Add(typeof(FillMode), new EnumStringConverter2<FillMode>());
-            s_enumMapper.Add(typeof(WrapMode), new EnumStringConverter2<WrapMode>());
-            s_enumMapper.Add(typeof(DashCap), new EnumStringConverter2<DashCap>());
-            s_enumMapper.Add(typeof(DashStyle), new EnumStringConverter2<DashStyle>());
-            s_enumMapper.Add(typeof(LineCap), new EnumStringConverter2<LineCap>());
-            s_enumMapper.Add(typeof(LineJoin), new EnumStringConverter2<LineJoin>());
-            s_enumMapper.Add(typeof(HatchStyle), new EnumStringConverter2<HatchStyle>());
-            s_enumMapper.Add(typeof(Aspose.Rendering.GarmenixJumpType), new JumpTypeConverter());
-            s_enumMapper.Add(typeof(Aspose.Drawing.DrPenAlignment), new PenAlignmentConverter());
-            s_enumMapper.Add(typeof(Aspose.Drawing.FontCapitals), new FontCapitalsConverter());
+            Hashtable mapper = new Hashtable();
+            mapper.Add(typeof(FontStyle), new EnumStringConverter2<FontStyle>());
+            mapper.Add(typeof(FillMode), new EnumStringConverter2<FillMode>());
+            mapper.Add(typeof(WrapMode), new EnumStringConverter2<WrapMode>());
+            mapper.Add(typeof(DashCap), new EnumStringConverter2<DashCap>());
+            mapper.Add(typeof(DashStyle), new EnumStringConverter2<DashStyle>());
+            mapper.Add(typeof(LineCap), new EnumStringConverter2<LineCap>());
+            mapper.Add(typeof(LineJoin), new EnumStringConverter2<LineJoin>());
+            mapper.Add(typeof(HatchStyle), new EnumStringConverter2<HatchStyle>());
+            mapper.Add(typeof(Aspose.Rendering.GarmenixJumpType), new JumpTypeConverter());
+            mapper.Add(typeof(Aspose.Drawing.DrPenAlignment), new PenAlignmentConverter());
+            mapper.Add(typeof(Aspose.Drawing.FontCapitals), new FontCapitalsConverter());
+            s_enumMapper = mapper;
         }
         // Only the types registered below are supported; any other enum fails here.
         if (!s_enumMapper.ContainsKey(type))
