@@ -49,8 +49,8 @@ internal static class EnvironmentUtil
         if (ekf.atkd(pathToResource))
         {
             var request = WebRequest.Create(pathToResource);
-            var response = request.GetResponse();
             var dest = new MemoryStream();
+            using (var response = request.GetResponse())
             using (var stream = response.GetResponseStream())
             {
                 StringUtil.aiae(stream, dest);
