@@ -3,9 +3,8 @@ using System;
 internal static class EqualityHelper
 {
     /// <summary>
-    /// Returns false when the result is already settled (equal holds it): both null gives true,
-    /// exactly one null gives false. Returns true only when both are non-null and the caller must
-    /// still compare them.
+    /// Returns false when exactly one is null, so the two differ. Otherwise returns true, and equal
+    /// is true when both are null; when both are non-null the caller must still compare them.
     /// </summary>
     public static bool TryMatchNulls(object left, object right, out bool equal)
     {
