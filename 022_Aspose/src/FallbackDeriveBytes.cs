@@ -43,7 +43,7 @@ internal sealed class FallbackDeriveBytes : DeriveBytes
     public override byte[] GetBytes(int cb)
     {
         byte[] bytes = null;
-        if (!useManaged)
+        if (inner is Rfc2898DeriveBytes)
         {
             try
             {
@@ -55,10 +55,13 @@ internal sealed class FallbackDeriveBytes : DeriveBytes
             }
         }
         // A failure on either the constructor or GetBytes path leaves bytes null, so the managed
-        // implementation is built from the stored inputs here.
+        // implementation is built from the stored inputs here unless it is already in use.
         if (bytes == null)
         {
-            inner = new ManagedDeriveBytes(password, salt, iterations);
+            if (inner is Rfc2898DeriveBytes)
+            {
+                inner = new ManagedDeriveBytes(password, salt, iterations);
+            }
             bytes = inner.GetBytes(cb);
         }
 
