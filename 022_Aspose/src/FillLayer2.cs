@@ -337,6 +337,12 @@ internal sealed class FillLayer2 : LayerEffect
                 continue;
             }
 
+            if (str.Equals("Md  "))
+            {
+                ((BooleanStructure)field).Value = this.Invert();
+                continue;
+            }
+
             // The key table is built once on first use and cached in a shared static; key order
             // fixes the case numbers below.
             if (TagKeyIndexes.CreatorKeys == null)
