@@ -35,7 +35,7 @@ internal sealed partial class FilteredRowLoader : IPartialRawDataLoader
     {
         // Read here, on the thread that runs Process, because the instance is thread-local.
         InterruptMonitor monitor = InterruptMonitor.ThreadLocalInstance; // For when called in separate thread.
-        if (this.bpp != rectangle.Height)
+        if (this.height != rectangle.Height)
         {
             byte[] scanLineBytes = this.haf(databytes, 0);
             this.dataLoader.Process(new Rectangle(0, 0, this.width, 1), scanLineBytes, start, size);
