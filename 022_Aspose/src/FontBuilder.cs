@@ -29,7 +29,7 @@ internal sealed class FontBuilder
     private string fallbackName;
     private string license;
     private byte[] data;
-    private Dictionary<int, int> colorMap;
+    private Dictionary<int, int> colorMap = new Dictionary<int, int>();
     private FontInfo font;
 
     /// <summary>
