@@ -379,6 +379,7 @@ internal sealed partial class FontCache : DisposableObject
         installedStyles.Clear();
         LoadInstalledFonts();
         fontInfosByName.Clear();
+        GetFontsByFamily().Clear();
 
         string familyName;
         List<OpenTypeFontInfo> unresolved = new List<OpenTypeFontInfo>();
@@ -446,9 +447,10 @@ internal sealed partial class FontCache : DisposableObject
                 // Regular wins; otherwise the first Bold sibling found is used.
                 if (chosen == null && variants.Count > 0) chosen = variants[0];
 
-                // Unresolved faces are only added when their key was absent, so this Add relies on
-                // the PostScript name being the key used earlier.
-                if (chosen != null) fontInfosByName.Add(info.PostScriptName, chosen);
+                // Unresolved faces are only added when their key was absent; the key is built the
+                // same way as earlier, and the first face mapped to a key wins.
+                string key = info.PostScriptName ?? info.FamilyName ?? info.FullFontName;
+                if (chosen != null && !fontInfosByName.ContainsKey(key)) fontInfosByName.Add(key, chosen);
             }
         }
     }
@@ -534,7 +536,7 @@ internal sealed partial class FontCache : DisposableObject
                     string fileName = info.FamilyName + " - " + info.Style + extension;
                     targetPath = Path.Combine(tempFontFolder, fileName);
 
-                    if (IsCopyRequired(fileName, sourcePath))
+                    if (IsCopyRequired(targetPath, sourcePath))
                     {
                         targetPath = GetUniqueFileName(targetPath);
                         File.Copy(sourcePath, targetPath, true);
