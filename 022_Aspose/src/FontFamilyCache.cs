@@ -13,11 +13,14 @@ internal static class FontFamilyCache
     static FontFamilyCache()
     {
         familiesByName = new Hashtable();
-        foreach (FontFamily @family in ((FontCollection)new InstalledFontCollection()).Families)
+        using (FontCollection installed = new InstalledFontCollection())
         {
-            // A later family with the same name replaces the earlier entry, so the last one
-            // enumerated wins.
-            familiesByName[@family.Name] = @family;
+            foreach (FontFamily @family in installed.Families)
+            {
+                // A later family with the same name replaces the earlier entry, so the last one
+                // enumerated wins.
+                familiesByName[@family.Name] = @family;
+            }
         }
     }
 }
