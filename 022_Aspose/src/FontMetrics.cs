@@ -183,7 +183,7 @@ internal sealed class FontMetrics : RenderSettingsBase2
 		if (this.cachedAscender == double.MinValue)
 		{
 			// The ascent is taken from the fourth bounds value and then cached; SetDefaultFill
-			// does not reset it.
+			// resets it.
 			this.cachedAscender = this.GetDefaultFill().GetFourth();
 		}
 
@@ -271,6 +271,8 @@ internal sealed class FontMetrics : RenderSettingsBase2
 	internal override void SetDefaultFill(DoubleQuad value)
 	{
 		this.bounds = value;
+		this.cachedAscender = double.MinValue;
+		this.cachedDescender = double.MinValue;
 	}
 
 	/// <summary>
@@ -392,9 +394,9 @@ internal sealed class FontMetrics : RenderSettingsBase2
 	{
 		double width = 0d;
 		// The cast needs the font source to be a LayerBase whose binder is a CharacterCodeMap,
-		// even for file entries.
-		NameToCodeMap nameMap = ((CharacterCodeMap)((LayerBase)this.fontSource).Binder()).GetNameMap();
+		// except for file entries.
 		bool isFileEntry = this.fontSource is FileInfoEntry;
+		NameToCodeMap nameMap = isFileEntry ? null : ((CharacterCodeMap)((LayerBase)this.fontSource).Binder()).GetNameMap();
 		FontMetrics fileMetrics = null;
 		if (isFileEntry)
 		{
