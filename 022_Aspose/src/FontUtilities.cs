@@ -305,8 +305,11 @@ internal static class FontUtilities
             descender = ((LayerBase) font).mhi().oxb();
         if (font.mhh() != null)
         {
-            ascender = font.mhh().mhi().kja();
-            descender = font.mhh().mhi().kjb();
+            var metrics = font.mhh().mhi();
+            if (metrics.kja() > 0.0)
+                ascender = metrics.kja();
+            if (Math.Abs(metrics.kjb()) > 0.0)
+                descender = metrics.kjb();
         }
     }
 
@@ -448,6 +451,12 @@ internal static class FontUtilities
                     end = -1;
                 }
             }
+        }
+
+        if (begin != -1)
+        {
+            end = Math.Min(8 * os2.aqqt().Length, 127) - 1;
+            ranges.Add(new CharacterSet2(begin, end, CodePage.Unicode));
         }
 
         return ranges.ToArray();
