@@ -99,9 +99,9 @@ internal sealed class GaussianBlurSmartFilterRenderer : SmartFilterRenderer<Gaus
                     int m = (v >> 8) & 0xFF;
                     int n = (v) & 0xFF;
                     bA[num] += i;
-                    bR[num] += j;
-                    bG[num] += m;
-                    bB[num] += n;
+                    bR[num] += j * i / 255;
+                    bG[num] += m * i / 255;
+                    bB[num] += n * i / 255;
                 }
 
                 num++;
