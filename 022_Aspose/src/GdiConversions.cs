@@ -61,7 +61,7 @@ internal static class GdiConversions
     }
 
     /// <summary>
-    /// Only single style values are mapped. A combined flag value falls through to Regular.
+    /// Single style values are mapped directly. A combined flag value is mapped flag by flag.
     /// </summary>
     public static System.Drawing.FontStyle ToDrawingFontStyle(Aspose.PSD.FontStyle style)
     {
@@ -78,7 +78,28 @@ internal static class GdiConversions
             case Aspose.PSD.FontStyle.Strikeout:
                 return System.Drawing.FontStyle.Strikeout;
             default:
-                return System.Drawing.FontStyle.Regular;
+                System.Drawing.FontStyle result = System.Drawing.FontStyle.Regular;
+                if ((style & Aspose.PSD.FontStyle.Bold) == Aspose.PSD.FontStyle.Bold)
+                {
+                    result |= System.Drawing.FontStyle.Bold;
+                }
+
+                if ((style & Aspose.PSD.FontStyle.Italic) == Aspose.PSD.FontStyle.Italic)
+                {
+                    result |= System.Drawing.FontStyle.Italic;
+                }
+
+                if ((style & Aspose.PSD.FontStyle.Underline) == Aspose.PSD.FontStyle.Underline)
+                {
+                    result |= System.Drawing.FontStyle.Underline;
+                }
+
+                if ((style & Aspose.PSD.FontStyle.Strikeout) == Aspose.PSD.FontStyle.Strikeout)
+                {
+                    result |= System.Drawing.FontStyle.Strikeout;
+                }
+
+                return result;
         }
     }
 
