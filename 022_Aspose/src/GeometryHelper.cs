@@ -110,7 +110,7 @@ internal static class GeometryHelper
 
         // Dividing by the squared length both normalises the direction and scales into offset
         // units.
-        var distanceSemimajor = x0 * x0 + y0 * y0;
+        var distanceSemimajor = Math.Max(double.Epsilon, x0 * x0 + y0 * y0);
         var dot = distance1 * x0 + distance2 * y0;
         var cross = -distance1 * y0 + distance2 * x0;
         // Sum of absolute projections along and across the direction gives a diamond-shaped
@@ -221,7 +221,7 @@ internal static class GeometryHelper
             // Only the rounded offset is kept here; its length output is ignored and the scale is
             // recomputed as a squared length.
             ComputeScaledOffset(width, height, centerAbs, semiminor, out x0, out y0, out double len);
-            c = x0 * x0 + y0 * y0;
+            c = Math.Max(double.Epsilon, x0 * x0 + y0 * y0);
             return;
         }
 
