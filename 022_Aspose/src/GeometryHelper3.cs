@@ -69,14 +69,15 @@ internal static class GeometryHelper3
         {
             if (isNumerZero && considerOverlapAsIntersect)
             {
-                // Projects the start of each segment onto the other; the overlap holds if either
-                // projection falls within the other segment's squared length.
+                // Projects the start of each segment, and the end of the second, onto the other;
+                // the overlap holds if any projection falls within the other segment's squared length.
                 var p1 = (p2_x - p0_x) * p10X + (p2_y - p0_y) * p10Y;
+                var p5 = (p3_x - p0_x) * p10X + (p3_y - p0_y) * p10Y;
                 var p2 = p10X * p10X + p10Y * p10Y;
                 var p3 = (p0_x - p2_x) * p32X + (p0_y - p2_y) * p32Y;
                 var p4 = p32X * p32X + p32Y * p32Y;
 
-                if ((p1 >= 0 && p1 <= p2) || (p3 >= 0 && p3 <= p4))
+                if ((p1 >= 0 && p1 <= p2) || (p3 >= 0 && p3 <= p4) || (p5 >= 0 && p5 <= p2))
                 {
                     return true;
                 }
