@@ -316,17 +316,17 @@ internal sealed partial class GifImage : RasterCachedImage, IStreamSaver, IRange
     internal GifGraphicControlBlock GetGraphicControl()
     {
         GifGraphicControlBlock result = null;
+        // A block assigned to this frame directly takes priority over the block list of the
+        // container.
+        if (this.graphicControl != null)
+        {
+            return this.graphicControl;
+        }
+
         // Only frames inside a GifImage2 look up a control block; a frame kept outside a container
         // always gets null unless one was assigned directly.
         if (this.Container is GifImage2)
         {
-            // A block assigned to this frame directly takes priority over the block list of the
-            // container.
-            if (this.graphicControl != null)
-            {
-                return this.graphicControl;
-            }
-
             IStreamSaver[] blocks = (this.Container as GifImage2).auzm();
             for (int i = 0; i < blocks.Length; i++)
             {
@@ -886,7 +886,7 @@ internal sealed partial class GifImage : RasterCachedImage, IStreamSaver, IRange
                     index = order;
                     break;
                 case GifDisposalMethod.RestoreToPrevious:
-                    index = Math.Min(0, order - 2);
+                    index = Math.Max(0, order - 2);
                     break;
             }
 
