@@ -84,7 +84,7 @@ internal sealed class GlyphMapper : IGlyphTable {
     }
     private uint LookupGlyph(CharacterMap map, uint code) {
         uint glyphIndex = map.kjs(code);
-        if (glyphIndex < ((LayerBase) this.font).mhi()) {
+        if (glyphIndex < this.font.GlyphCount()) {
             // For codes under 256 that find nothing, the code shifted by 61440 is tried next.
             if (glyphIndex == 0 && code < 256) {
                 glyphIndex = map.kjs((ushort) (61440 + code));
