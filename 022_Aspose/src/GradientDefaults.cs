@@ -8,7 +8,7 @@ internal static class GradientDefaults
     public static GradientTransparencyPoint CreateTransparencyPoint()
     {
         GradientTransparencyPoint point = new GradientTransparencyPoint();
-        point.Opacity = 255d;
+        point.Opacity = 100d;
         point.Location = 4096;
         point.MedianPointLocation = 50;
         return point;
