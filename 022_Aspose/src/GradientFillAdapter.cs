@@ -23,6 +23,7 @@ internal sealed class GradientFillAdapter : LayerFillVisitor
         }
 
         settings = (Aspose.PSD.FileFormats.Psd.Layers.FillSettings.GradientFillSettings)fillSettings;
+        settings.amjg(new System.EventHandler(OnSettingsChanged));
     }
 
     public override void Apply(Aspose.PSD.FileFormats.Psd.Layers.LayerResources.OSTypeStructure structure)
