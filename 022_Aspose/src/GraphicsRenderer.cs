@@ -442,9 +442,10 @@ internal partial class GraphicsRenderer : GarmenixRenderVisitor
 		}
 		// The image is resampled to the integer destination size so each source pixel maps to one
 		// target pixel. Non-Bitmap images are converted this way too.
+		System.Drawing.Bitmap resized = null;
 		if (image.Width != (int)destination.Width || image.Height != (int)destination.Height || !(image is System.Drawing.Bitmap))
 		{
-			image = ResizeImage(image, (int)destination.Width, (int)destination.Height);
+			image = resized = ResizeImage(image, (int)destination.Width, (int)destination.Height);
 		}
 		System.Drawing.Bitmap bitmap = (System.Drawing.Bitmap)image;
 		// Both buffers are locked as 32bppArgb, so every pixel is 4 bytes in the order B, G, R, A.
@@ -535,6 +536,7 @@ internal partial class GraphicsRenderer : GarmenixRenderVisitor
 		{
 			bitmap.UnlockBits(sourceData);
 			OutputBitmap.UnlockBits(targetData);
+			resized?.Dispose();
 		}
 	}
 
