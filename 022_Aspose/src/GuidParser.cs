@@ -17,7 +17,7 @@ internal static class GuidParser
         }            
 
         var uidExpression =
-            new Regex(@"^(\{{0,1}([0-9a-fA-F]){8}-([0-9a-fA-F]){4}-([0-9a-fA-F]){4}-([0-9a-fA-F]){4}-([0-9a-fA-F]){12}\}{0,1})$");
+            new Regex(@"^((\{)?([0-9a-fA-F]){8}-([0-9a-fA-F]){4}-([0-9a-fA-F]){4}-([0-9a-fA-F]){4}-([0-9a-fA-F]){12}(?(2)\}))$");
         var result = uidExpression.Match(value);
         if (result.Success)
         {
