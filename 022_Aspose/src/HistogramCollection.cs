@@ -26,9 +26,9 @@ internal sealed class HistogramCollection
 
     public void AddValue(double value, int fileIndex)
     {
-        // The bound is checked with > and not >=, so an index equal to the length passes here and
-        // fails on the array access.
-        if (fileIndex > this.m_trees.Length)
+        // The bound is checked with >=, so an index equal to the length is rejected here before
+        // the array access.
+        if (fileIndex >= this.m_trees.Length)
             throw new IndexOutOfRangeException("Expected that the value of file index is lower than or equal to a number of affected files");
         
         // The histogram for an index is created on its first sample, so each slot stays null until
@@ -45,7 +45,7 @@ internal sealed class HistogramCollection
     /// </summary>
     public SampleHistogram GetHistogram(int fileIndex)
     {
-        if (fileIndex > this.m_trees.Length)
+        if (fileIndex >= this.m_trees.Length)
             throw new IndexOutOfRangeException("Expected that the value of file index is lower than or equal to a number of affected files");
         
         if (this.m_trees[fileIndex] == null)
