@@ -431,22 +431,25 @@ internal sealed partial class ILStackEmitter
     private static class DynamicMethodFactory
     {
         /// <summary>
-        /// Caches one forwarding dynamic method per target method. Access is serialized by locking
-        /// the dictionary.
+        /// Caches one forwarding dynamic method per target method and call kind. Access is
+        /// serialized by locking _dynamicMethodCache.
         /// </summary>
         private static readonly Dictionary<MethodBase, MethodInfo> _dynamicMethodCache = new Dictionary<MethodBase, MethodInfo>();
 
+        private static readonly Dictionary<MethodBase, MethodInfo> _virtualDynamicMethodCache = new Dictionary<MethodBase, MethodInfo>();
+
         /// <summary>
         /// Emits a stub that loads every argument and calls the target. The stub is cached under
-        /// the method, so the useVirtualCall value of the first request is the one kept.
+        /// the method and the useVirtualCall value, so each call kind gets its own stub.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static MethodBase CreateDynamicMethod(ILStackEmitter emitter, ModuleScope scope, MethodBase method, bool useVirtualCall)
         {
             lock (_dynamicMethodCache)
             {
+                var cache = useVirtualCall ? _virtualDynamicMethodCache : _dynamicMethodCache;
                 MethodInfo cached;
-                if (_dynamicMethodCache.TryGetValue(method, out cached))
+                if (cache.TryGetValue(method, out cached))
                 {
                     return cached;
                 }
@@ -507,7 +510,7 @@ internal sealed partial class ILStackEmitter
                 }
 
                 generator.Emit(OpCodes.Ret);
-                _dynamicMethodCache.Add(method, dynamicMethod);
+                cache.Add(method, dynamicMethod);
                 return dynamicMethod;
             }
         }
