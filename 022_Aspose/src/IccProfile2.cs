@@ -32,7 +32,7 @@ internal sealed class IccProfile2
 
             source.Seek(0, SeekOrigin.Begin);
             string directory = Path.GetDirectoryName(targetPath);
-            if (!Directory.Exists(directory))
+            if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
             {
                 Directory.CreateDirectory(directory);
             }
