@@ -63,9 +63,10 @@ internal sealed class ImageDataSettings
 
     public void SetFilters(string[] value)
     {
-        // Changing the filters, filter parameters, bits per component or colour space does not
-        // clear the cache, so samples that were already decoded stay as they were.
+        // Changing the filters, filter parameters, bits per component or colour space also
+        // clears the cache, so the samples are decoded again.
         this.filters = value;
+        this.InvalidateSamples();
     }
 
     public TextBase GetFilterParameters()
@@ -76,6 +77,7 @@ internal sealed class ImageDataSettings
     public void SetFilterParameters(TextBase value)
     {
         this.filterParameters = value;
+        this.InvalidateSamples();
     }
 
     /// <summary>
@@ -85,7 +87,7 @@ internal sealed class ImageDataSettings
     {
         if (this.decodedSamples == null)
         {
-            // Decoding runs once and is then cached until the data or the size changes.
+            // Decoding runs once and is then cached until a decoding setting changes.
             this.decodedSamples = SampleDecoder.DecodeImage(
                 this.GetDataBytes(),
                 this.GetWidth(),
@@ -127,6 +129,7 @@ internal sealed class ImageDataSettings
     public void SetBitsPerComponent(int value)
     {
         this.bitsPerComponent = value;
+        this.InvalidateSamples();
     }
 
     public ColorSpaceHandler GetColorSpace()
@@ -137,6 +140,7 @@ internal sealed class ImageDataSettings
     public void SetColorSpace(ColorSpaceHandler value)
     {
         this.colorSpace = value;
+        this.InvalidateSamples();
     }
 
     /// <summary>
