@@ -39,13 +39,13 @@ internal class ImageDrawOperation : RenderSettingsBase {
     protected override void RenderCore(Aspose.PSD.RasterImage target, System.Drawing.Bitmap bitmap, System.Drawing.Graphics graphics) {
         using (System.Drawing.Image gdiImage = Aspose.PSD.Extensions.ImageExtensions.ToGdiImage(image)) {
             if (attributes == null) {
-                graphics.DrawImage(gdiImage, Aspose.PSD.Extensions.RectangleExtensions.ToGdiRectangle(sourceRect), Aspose.PSD.Extensions.RectangleExtensions.ToGdiRectangle(destRect), (System.Drawing.GraphicsUnit)unit);
+                graphics.DrawImage(gdiImage, Aspose.PSD.Extensions.RectangleExtensions.ToGdiRectangle(destRect), Aspose.PSD.Extensions.RectangleExtensions.ToGdiRectangle(sourceRect), (System.Drawing.GraphicsUnit)unit);
             } else {
                 int left = (int)(sourceRect.Left + 0.5);
                 int top = (int)(sourceRect.Top + 0.5);
                 int width = (int)(sourceRect.Width + 0.5);
                 int height = (int)(sourceRect.Height + 0.5);
-                graphics.DrawImage(gdiImage, new System.Drawing.Rectangle(left, top, width, height), (int)(destRect.Left + 0.5), (int)(destRect.Top + 0.5), (int)(destRect.Width + 0.5), (int)(destRect.Height + 0.5), (System.Drawing.GraphicsUnit)unit, Aspose.PSD.Extensions.ImageAttributesExtensions.ToGdiImageAttributes(attributes));
+                graphics.DrawImage(gdiImage, new System.Drawing.Rectangle((int)(destRect.Left + 0.5), (int)(destRect.Top + 0.5), (int)(destRect.Width + 0.5), (int)(destRect.Height + 0.5)), left, top, width, height, (System.Drawing.GraphicsUnit)unit, Aspose.PSD.Extensions.ImageAttributesExtensions.ToGdiImageAttributes(attributes));
             }
         }
     }
