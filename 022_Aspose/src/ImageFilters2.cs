@@ -399,7 +399,7 @@ internal sealed class ImageFilters2
 		b = b * 256 / 100;
 		if (b == 256)
 		{
-			pixelGrid = a;
+			a = pixelGrid;
 			return;
 		}
 		int num10 = 0;
@@ -479,7 +479,7 @@ internal sealed class ImageFilters2
 		b = b * 256 / 100;
 		if (b == 256)
 		{
-			array = pixels;
+			pixels = array;
 		}
 		else
 		{
@@ -490,7 +490,7 @@ internal sealed class ImageFilters2
 				int num11 = (int)((uint)array[num9] >> 24);
 				int num12 = (int)((uint)pixels[num10] >> 24);
 				num12 = (num12 << 8) + (num11 - num12) * b >> 8;
-				pixels[num10] = (pixels[num10] & 0xFFFFFF) | (num12 << 24);
+				array[num9] = (pixels[num10] & 0xFFFFFF) | (num12 << 24);
 				num9++;
 				num10++;
 			}
