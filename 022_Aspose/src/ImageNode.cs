@@ -46,9 +46,9 @@ internal sealed class ImageNode : LayoutElement
                 System.Drawing.PointF position;
                 System.Drawing.PointF location = GetLocation();
                 position = new System.Drawing.PointF(location.X + GetAnchor().GetLeft(), GetLocation().Y + GetAnchor().GetTop());
-                // GetBuffer can return more bytes than were written, as the stream capacity may
-                // exceed its length.
-                node = new RasterNode(position, image.Size, stream.GetBuffer());
+                // ToArray passes only the written bytes; GetBuffer can return more, as the stream
+                // capacity may exceed its length.
+                node = new RasterNode(position, image.Size, stream.ToArray());
             }
             finally
             {
