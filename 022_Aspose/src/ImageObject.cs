@@ -22,10 +22,6 @@ internal sealed class ImageObject : AdjustmentLayerBase, IMappingApplier
 		writer.airy();
 		writer.airx("/Type", "/XObject");
 		writer.airx("/Subtype", "/Form");
-		if (layer.IsPlainMode())
-		{
-			writer.airv("/BBox", 28);
-		}
 		writer.airv("/BBox", bounds);
 		// /Group is written only when the layer option is off.
 		if (!layer.GetOptions().arza())
