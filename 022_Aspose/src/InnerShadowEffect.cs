@@ -334,7 +334,7 @@ internal sealed class InnerShadowEffect : LayerEffect
 	                }
 	            case "uglg":
 	                {
-	                    ((BooleanStructure)structure).Value = this.enabled;
+	                    ((BooleanStructure)structure).Value = this.UseGlobalLight;
 	                    break;
 	                }
 	            case "Ang ":
@@ -428,7 +428,7 @@ internal sealed class InnerShadowEffect : LayerEffect
                     {
                         var booleanStructure = (BooleanStructure)item;
 
-                        this.Enabled = booleanStructure.Value;
+                        this.UseGlobalLight = booleanStructure.Value;
 
                         break;
                     }
