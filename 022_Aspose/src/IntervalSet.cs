@@ -57,9 +57,9 @@ internal sealed class IntervalSet : RangeBase, IRange2
         }
         foreach (TypedItemList segments in secondarySegments)
         {
-            foreach (Interval interval in segments)
+            foreach (IRange2 track in segments)
             {
-                if (interval.Contains(x))
+                if (track.Contains(x))
                     return true;
             }
         }
@@ -82,10 +82,10 @@ internal sealed class IntervalSet : RangeBase, IRange2
         }
         foreach (TypedItemList segments in secondarySegments)
         {
-            foreach (Interval interval in segments)
+            foreach (IRange2 track in segments)
             {
-                if (interval.Contains(x))
-                    return interval.Evaluate(x);
+                if (track.Contains(x))
+                    return track.Evaluate(x);
             }
         }
         return x;
