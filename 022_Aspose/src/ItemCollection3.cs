@@ -27,7 +27,8 @@ internal sealed class ItemCollection3 : ItemCollectionBase
 
     public IPointSource GetEndItem()
     {
-        return GetItem(GetItems().Length);
+        IPointSource[] items = GetItems();
+        return GetItem(items == null ? 0 : items.Length);
     }
 
     public void Reserve(int value)
