@@ -11,9 +11,12 @@ internal static class IteratorHelpers
     {
         foreach (var item in source)
         {
-            // An item that is not a T comes out as null rather than being skipped, so the output
-            // has as many items as the source.
-            yield return item as T;
+            // An item that is not a T is skipped, so the output holds only the items that are a T.
+            var typed = item as T;
+            if (typed != null)
+            {
+                yield return typed;
+            }
         }
     }
 
