@@ -423,32 +423,37 @@ using Aspose.PSD.Xmp;
                 }
             }
 
-            using (BlockKind block = image.jli().aqzw())
+            try
             {
-                switch (options.GetCodec())
+                using (BlockKind block = image.jli().aqzw())
                 {
-                    case Jpeg2000Codec.J2K:
-                        writer = fst.ailf(bk.J2k);
-                        ih.hrh(writer.aqbh(), setup, components);
-                        ih.hrh(writer.aqbh(), components, stream, block);
-                        ih.hrh(writer.aqbh(), stream, image.jli());
-                        ih.hrr(writer.aqbh(), stream);
-                        break;
+                    switch (options.GetCodec())
+                    {
+                        case Jpeg2000Codec.J2K:
+                            writer = fst.ailf(bk.J2k);
+                            ih.hrh(writer.aqbh(), setup, components);
+                            ih.hrh(writer.aqbh(), components, stream, block);
+                            ih.hrh(writer.aqbh(), stream, image.jli());
+                            ih.hrr(writer.aqbh(), stream);
+                            break;
 
-                    case Jpeg2000Codec.Jp2:
-                        writer = fst.ailf(bk.Jp2);
-                        Jp2Writer.Initialize(writer.aqbg(), setup, components);
-                        Jp2Writer.WriteCodestream(writer.aqbg(), components, stream, block);
-                        ih.hrh(writer.aqbg().Header(), stream, image.jli());
-                        Jp2Writer.Finish(writer.aqbg(), stream);
-                        break;
+                        case Jpeg2000Codec.Jp2:
+                            writer = fst.ailf(bk.Jp2);
+                            Jp2Writer.Initialize(writer.aqbg(), setup, components);
+                            Jp2Writer.WriteCodestream(writer.aqbg(), components, stream, block);
+                            ih.hrh(writer.aqbg().Header(), stream, image.jli());
+                            Jp2Writer.Finish(writer.aqbg(), stream);
+                            break;
+                    }
                 }
             }
-
-            //free memory
-            foreach (bzf component in components.asfb())
+            finally
             {
-                component.arln().Dispose();
+                //free memory
+                foreach (bzf component in components.asfb())
+                {
+                    component.arln().Dispose();
+                }
             }
 
             if (options.GetXmpData() != null && options.GetCodec() == Jpeg2000Codec.J2K)
