@@ -244,35 +244,35 @@ internal sealed class JpegBlockQuantizer
         for (int column = 0; column < 8; column++)
         {
             int tmp0 = block[column] + block[column + 56];
-            int tmp7 = block[column] - block[column + 56];
+            long tmp7 = block[column] - block[column + 56];
             int tmp1 = block[column + 8] + block[column + 48];
-            int tmp6 = block[column + 8] - block[column + 48];
+            long tmp6 = block[column + 8] - block[column + 48];
             int tmp2 = block[column + 16] + block[column + 40];
-            int tmp5 = block[column + 16] - block[column + 40];
+            long tmp5 = block[column + 16] - block[column + 40];
             int tmp3 = block[column + 24] + block[column + 32];
-            int tmp4 = block[column + 24] - block[column + 32];
+            long tmp4 = block[column + 24] - block[column + 32];
 
             int tmp10 = tmp0 + tmp3;
-            int tmp13 = tmp0 - tmp3;
+            long tmp13 = tmp0 - tmp3;
             int tmp11 = tmp1 + tmp2;
-            int tmp12 = tmp1 - tmp2;
+            long tmp12 = tmp1 - tmp2;
 
             // Adding 2 before shifting by 2 rounds and removes the row pass scaling for the even
             // outputs.
             block[column] = (tmp10 + tmp11 + 2) >> 2;
             block[column + 32] = (tmp10 - tmp11 + 2) >> 2;
 
-            int z1 = (tmp12 + tmp13) * 4433;
+            long z1 = (tmp12 + tmp13) * 4433;
             // The 15-bit shift removes both the constant scale and the row pass extra bits; 16384
             // rounds.
-            block[column + 16] = (z1 + tmp13 * 6270 + 16384) >> 15;
-            block[column + 48] = (z1 + tmp12 * -15137 + 16384) >> 15;
+            block[column + 16] = (int)((z1 + tmp13 * 6270 + 16384) >> 15);
+            block[column + 48] = (int)((z1 + tmp12 * -15137 + 16384) >> 15);
 
             z1 = tmp4 + tmp7;
-            int z2 = tmp5 + tmp6;
-            int z3 = tmp4 + tmp6;
-            int z4 = tmp5 + tmp7;
-            int z5 = (z3 + z4) * 9633;
+            long z2 = tmp5 + tmp6;
+            long z3 = tmp4 + tmp6;
+            long z4 = tmp5 + tmp7;
+            long z5 = (z3 + z4) * 9633;
 
             tmp4 *= 2446;
             tmp5 *= 16819;
@@ -285,10 +285,10 @@ internal sealed class JpegBlockQuantizer
             z3 += z5;
             z4 += z5;
 
-            block[column + 56] = (tmp4 + z1 + z3 + 16384) >> 15;
-            block[column + 40] = (tmp5 + z2 + z4 + 16384) >> 15;
-            block[column + 24] = (tmp6 + z2 + z3 + 16384) >> 15;
-            block[column + 8] = (tmp7 + z1 + z4 + 16384) >> 15;
+            block[column + 56] = (int)((tmp4 + z1 + z3 + 16384) >> 15);
+            block[column + 40] = (int)((tmp5 + z2 + z4 + 16384) >> 15);
+            block[column + 24] = (int)((tmp6 + z2 + z3 + 16384) >> 15);
+            block[column + 8] = (int)((tmp7 + z1 + z4 + 16384) >> 15);
         }
 
         return block;
