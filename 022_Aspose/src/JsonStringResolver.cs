@@ -352,19 +352,19 @@ internal partial class JsonStringResolver : ITypeResolver
 		GetCallbackMethods(type, out var onSerializing, out var onSerialized, out var onDeserializing, out var onDeserialized, out var onError);
 		if (onSerializing != null)
 		{
-			CollectionHelper.AddRange<SerializationCallback>(contract.GetOnSerialized(), onSerializing);
+			CollectionHelper.AddRange<SerializationCallback>(contract.GetOnSerializing(), onSerializing);
 		}
 		if (onSerialized != null)
 		{
-			CollectionHelper.AddRange<SerializationCallback>(contract.GetOnSerializing(), onSerialized);
+			CollectionHelper.AddRange<SerializationCallback>(contract.GetOnSerialized(), onSerialized);
 		}
 		if (onDeserializing != null)
 		{
-			CollectionHelper.AddRange<SerializationCallback>(contract.GetOnDeserialized(), onDeserializing);
+			CollectionHelper.AddRange<SerializationCallback>(contract.GetOnDeserializing(), onDeserializing);
 		}
 		if (onDeserialized != null)
 		{
-			CollectionHelper.AddRange<SerializationCallback>(contract.GetOnDeserializing(), onDeserialized);
+			CollectionHelper.AddRange<SerializationCallback>(contract.GetOnDeserialized(), onDeserialized);
 		}
 		if (onError != null)
 		{
