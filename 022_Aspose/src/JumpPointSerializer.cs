@@ -54,6 +54,8 @@ internal sealed class JumpPointSerializer : IBinarySerializer
 		bool isInternal = r.ReadBoolean();
 		switch (linkType)
 		{
+			case JumpKind.Hyperlink:
+				return new JumpLink(rectF, url);
 			case JumpKind.Web:
 				// Internal web links get a fixed prefix on load that WriteObject does not write.
 				if (isInternal)
