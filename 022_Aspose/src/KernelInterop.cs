@@ -48,6 +48,6 @@ internal static class KernelInterop {
     /// <summary>
     /// The length is an IntPtr, so it is pointer-sized.
     /// </summary>
-    [DllImport("Kernel32", EntryPoint = "CopyMemory", SetLastError = true)]
+    [DllImport("Kernel32", EntryPoint = "RtlMoveMemory", SetLastError = true)]
     public static extern void CopyMemory(IntPtr destination, IntPtr source, IntPtr length);
 }
