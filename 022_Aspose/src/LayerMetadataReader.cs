@@ -26,7 +26,7 @@ internal sealed class LayerMetadataReader
 	{
 		DateTimeValue dateTimeValue = (object)((object)rawEntry.GetParsedObject() as NamedChildren).GetChild(StringTable.DecodeString(2109498726)) as DateTimeValue;
 		System.DateTime defaultValue;
-		if (dateTimeValue.aiwh(out defaultValue))
+		if (dateTimeValue != null && dateTimeValue.aiwh(out defaultValue))
 		{
 			return defaultValue;
 		}
