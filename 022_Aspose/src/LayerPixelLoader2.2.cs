@@ -94,22 +94,25 @@ internal sealed class LayerPixelLoader2 : IRasterImageArgb32PixelLoader, IRaster
         area.Location = CorrectArea(area.Location);
 
         var image = (PsdImage)layer_group.Container;
-        // The settings given here replace the stored ones that the RawDataSettings property
-        // returns.
-        this.rawDataSettings = rawDataSettings;
-        var tempProgressEventHandler = ProgressAdapter.Wrap(layer_group.Layers.Length,
-                                                            ((IProgressReporter)image).ProgressEventHandler);
-        var structurer = new PixelBlender.LayerRenderTask(layer_group.Layers, area, layer_group.GetSection(),
-                                             rawDataLoader, rawDataSettings, image.CmykColorProfile, image.RgbColorProfile, tempProgressEventHandler, image.HasAlphaData());
+        lock (image.GetSyncRoot())
+        {
+            // The settings given here replace the stored ones that the RawDataSettings property
+            // returns.
+            this.rawDataSettings = rawDataSettings;
+            var tempProgressEventHandler = ProgressAdapter.Wrap(layer_group.Layers.Length,
+                                                                ((IProgressReporter)image).ProgressEventHandler);
+            var structurer = new PixelBlender.LayerRenderTask(layer_group.Layers, area, layer_group.GetSection(),
+                                                 rawDataLoader, rawDataSettings, image.CmykColorProfile, image.RgbColorProfile, tempProgressEventHandler, image.HasAlphaData());
 
-        try
-        {
-            structurer.SetBackground(this.layer_group.BackgroundColor());
-            PixelPipeline.Run(area, structurer, null);
-        }
-        finally
-        {
-            ((IDisposable)structurer).Dispose();
+            try
+            {
+                structurer.SetBackground(this.layer_group.BackgroundColor());
+                PixelPipeline.Run(area, structurer, null);
+            }
+            finally
+            {
+                ((IDisposable)structurer).Dispose();
+            }
         }
     }
 
