@@ -632,6 +632,7 @@ internal sealed class LayerReader
                             Aspose.PSD.FileFormats.Psd.Layers.LayerResources.VectorPathDataResource vectorPath = (Aspose.PSD.FileFormats.Psd.Layers.LayerResources.VectorPathDataResource)layer.ammo(typeof(Aspose.PSD.FileFormats.Psd.Layers.LayerResources.VectorPathDataResource));
                             if (vectorPath == null)
                             {
+                                stream.Seek(channelLengths[index][channelIndex], Aspose.PSD.SeekOrigin.Current);
                                 continue;
                             }
 
