@@ -44,8 +44,8 @@ internal sealed class LayerResourceCollection : ICloneable
 		{
 			foreach (LayerResource resource in this.Resources)
 			{
-				// The header size depends on the header, which is cloned for each resource.
-				length += resource.Length + resource.GetHeaderSize((int)this.header.Clone());
+				// The header size depends on the file version.
+				length += resource.Length + resource.GetHeaderSize(this.header.Version());
 				// Pads to 4 bytes. For example, a length of 10 adds 2 bytes, giving 12; a length
 				// of 12 adds nothing. This must stay in step with SaveResources.
 				if (resource.Length % 4 != 0)
@@ -204,9 +204,9 @@ internal sealed class LayerResourceCollection : ICloneable
     /// </summary>
     internal BaseLayerSectionResource GetBaseLayerSectionResource()
     {
-        // Exact-type lookup, so a resource whose runtime type derives from this base is not
+        // Assignable lookup, so a resource whose runtime type derives from this base is
         // returned.
-        return (BaseLayerSectionResource)FindByType(typeof(BaseLayerSectionResource));
+        return (BaseLayerSectionResource)FindAssignableResource(typeof(BaseLayerSectionResource));
     }
     #endregion
     #region Methods
@@ -237,7 +237,7 @@ internal sealed class LayerResourceCollection : ICloneable
 				// Padding is computed from the length before Save and matches the padding counted
 				// in ComputeTotalLength.
 				int alignmentByteCount = layerResource.Length % 4;
-				layerResource.Save(psdStreamContainer, this.header.Clone());
+				layerResource.Save(psdStreamContainer, this.header.Version());
 				if (alignmentByteCount != 0)
 				{
 					// Zero bytes align the next resource to a 4-byte boundary.
