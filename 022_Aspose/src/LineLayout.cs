@@ -258,9 +258,10 @@ internal sealed class LineLayout
             }
         }
 
-        // With no non-blank item, the MaxValue sentinels are reset to 0.
+        // With no non-blank item, the sentinels are reset to 0.
         left = left >= float.MaxValue ? 0 : left;
         top = top >= float.MaxValue ? 0 : top;
+        bottom = bottom <= float.MinValue ? 0 : bottom;
         width -= left;
         width -= lastItem.HasValue ? lastItem.Value.Style.TrailingWidth : 0;
         if (lastItem.HasValue && lastItem.Value.Bounds.Right > lastItem.Value.LayoutBounds.Width)
