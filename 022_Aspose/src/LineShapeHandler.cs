@@ -133,6 +133,10 @@ internal sealed class LineShapeHandler : CurveElement
         this.pointsComputed = true;
         canvas.SetZoomX(this.GetAnchorPoints()[0].X);
         canvas.SetZoomY(this.GetAnchorPoints()[0].Y);
+        if (this.points == null)
+        {
+            return;
+        }
 
         // The clip polygon takes the points in reverse order, shifted by the view origin.
         PointF[] polygon = new PointF[4];
