@@ -182,7 +182,7 @@ internal sealed class LinkedSmartObjectInfo : IBoundsProvider
 				}
 			}
 		}
-		for (int j = top; j < bottom; j += step)
+		for (int j = top; j <= bottom; j += step)
 		{
 			for (int k = 0; k < image.Width; k++)
 			{
@@ -197,7 +197,7 @@ internal sealed class LinkedSmartObjectInfo : IBoundsProvider
 				}
 			}
 		}
-		for (int j = top; j < bottom; j += step)
+		for (int j = top; j <= bottom; j += step)
 		{
 			for (int k = image.Width - 1; k > left; k--)
 			{
@@ -212,7 +212,7 @@ internal sealed class LinkedSmartObjectInfo : IBoundsProvider
 				}
 			}
 		}
-		return new Rectangle(left, top, right - left, bottom - top);
+		return new Rectangle(left, top, right - left + 1, bottom - top + 1);
 	}
 
 	private static Rectangle ComputeLayersBounds(Layer[] layers, Rectangle canvasBounds)
