@@ -41,9 +41,8 @@ internal abstract partial class MultiFrameImage : VectorImage, IImageListener
 
   internal override Aspose.Rendering.GarmenixPage RenderPage(ImageOptionsBase a, RenderMode b, Rectangle c)
   {
-    // Casts the frame array itself to VectorImage, so this succeeds only if that array object is a
-    // VectorImage.
-    return ((VectorImage) (object) this.Frames()).RenderPage(a, b, c);
+    // Defers to the first frame, which is expected to be a VectorImage.
+    return ((VectorImage) this.Frames()[0]).RenderPage(a, b, c);
   }
 
   public override void CacheData()
