@@ -68,8 +68,8 @@ internal sealed class NativeArrayAccessor<T0> : BlockMappedSource<T0>
 
     private void MapAndRun(MappedFileStream stream, int index, T0[] elements, FileAccessFlags access, NativeArrayAccessor<T0>.NativeElementAction action)
     {
-        // The bound counts the index as bytes, but the map offset uses index times blockSize.
-        if (index + elements.Length * ElementSize<T0>.ElementSize2 > stream.GetCapacity())
+        // The bound uses the same offset as the map, index times blockSize.
+        if (blockSize * index + elements.Length * ElementSize<T0>.ElementSize2 > stream.GetCapacity())
         {
             throw new ArgumentOutOfRangeException(StringTable.DecodeString(2109689802), StringTable.DecodeString(2109688400));
         }
