@@ -114,7 +114,7 @@ internal sealed partial class NodeTreeConverter
         {
             if (model.TupleItems() == null)
             {
-                model.Combine(new List<SchemaNode>());
+                model.TupleItems(new List<SchemaNode>());
             }
             model.TupleItems().Add(BuildModel(item));
         }
