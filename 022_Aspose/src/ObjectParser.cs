@@ -46,9 +46,9 @@ internal static class ObjectParser {
     private static TextBase ParseAngleBracket(StreamLineReader reader, TokenCharTables tables) {
         long position = reader.GetLinePosition();
         position++;
-        // The opening bracket must not be the next-to-last byte on the line, otherwise an
+        // The opening bracket must not be the last byte on the line, otherwise an
         // exception is thrown.
-        if (position == reader.GetCurrentLine().Length - 1) {
+        if (position >= reader.GetCurrentLine().Length) {
             throw new ImageDecodeException(StringTable.DecodeString(2109489378));
         }
         if (reader.GetCurrentLine()[position] == 60) {
