@@ -52,6 +52,6 @@ internal static class PairListParser
 
 	private static bool IsClosingMarker(StreamLineReader reader)
 	{
-		return reader.GetCurrentLine().Length >= reader.GetLinePosition() + 1 && reader.GetCurrentLine()[reader.GetLinePosition()] == 62 && reader.GetCurrentLine()[reader.GetLinePosition() + 1] == 62;
+		return reader.GetCurrentLine().Length >= reader.GetLinePosition() + 2 && reader.GetCurrentLine()[reader.GetLinePosition()] == 62 && reader.GetCurrentLine()[reader.GetLinePosition() + 1] == 62;
 	}
 }
