@@ -87,10 +87,10 @@ internal sealed class PaletteQuantizer2 : ColorQuantizerBase
 			list2.Add(item.ToColor().ToArgb());
 		}
 		// Short palettes are padded with the first colour so the palette always has bucketsCount
-		// entries. If no colours were collected, list2[0] throws.
+		// entries. If no colours were collected, the palette is filled with zero (transparent black).
 		for (int i = list2.Count; i < bucketsCount; i++)
 		{
-			list2.Add(list2[0]);
+			list2.Add(list2.Count > 0 ? list2[0] : 0);
 		}
 		return new Aspose.PSD.ColorPalette(list2.ToArray(), false);
 	}
