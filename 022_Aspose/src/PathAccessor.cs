@@ -275,7 +275,7 @@ internal sealed class PathAccessor
         Dictionary<string, object> changetDict = (Dictionary<string, object>) value;
         foreach (KeyValuePair<string, object> kvp in changetDict)
         {
-            if (kvp.Value is Dictionary<string, object> && nDict.ContainsKey(kvp.Key))
+            if (kvp.Value is Dictionary<string, object> && nDict.ContainsKey(kvp.Key) && nDict[kvp.Key] is Dictionary<string, object>)
             {
                 nDict[kvp.Key] = MergeDictionaries(nDict[kvp.Key], changetDict[kvp.Key]);
             }
@@ -291,6 +291,11 @@ internal sealed class PathAccessor
     public static object CloneValue(object data)
     {
         if (data is double || data is string || data is int || data is bool)
+        {
+            return data;
+        }
+
+        if (data is NameWrapper)
         {
             return data;
         }
