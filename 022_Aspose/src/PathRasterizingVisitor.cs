@@ -285,7 +285,10 @@ internal sealed class PathRasterizingVisitor : GraphicsRenderer
                     node.Accept(geometry);
                     GraphicsPath path = geometry.ToGraphicsPath();
                     path.Transform(fillInverse);
-                    path.Transform(new Matrix(scale, 0f, 0f, scale, 0f, 0f));
+                    using (Matrix scaleMatrix = new Matrix(scale, 0f, 0f, scale, 0f, 0f))
+                    {
+                        path.Transform(scaleMatrix);
+                    }
                     TextureBrush brush = (TextureBrush)BrushConverter.CreateBrush(node.Fill);
                     brush.MultiplyTransform(fillInverse);
                     brush.ScaleTransform(scale, scale);
@@ -361,7 +364,10 @@ internal sealed class PathRasterizingVisitor : GraphicsRenderer
                             // filled over it, so the order sets which layer blends onto which.
                             graphics.DrawImage(pageBitmap, 0, 0);
                             graphics.ResetTransform();
-                            path.Transform(new Matrix(scaleX, 0f, 0f, scaleY, 0f, 0f));
+                            using (Matrix enlargeMatrix = new Matrix(scaleX, 0f, 0f, scaleY, 0f, 0f))
+                            {
+                                path.Transform(enlargeMatrix);
+                            }
                             brush.ScaleTransform(scaleX, scaleY, MatrixOrder.Append);
                             graphics.FillPath(brush, path);
                             using (MemoryStream stream = new MemoryStream())
@@ -379,6 +385,11 @@ internal sealed class PathRasterizingVisitor : GraphicsRenderer
                             }
                         }
                     }
+
+                    brush.Dispose();
+                    path.Dispose();
+                    fillInverse.Dispose();
+                    pathInverse.Dispose();
                 }
             }
         }
@@ -433,13 +444,16 @@ internal sealed class PathRasterizingVisitor : GraphicsRenderer
                             matrix.TransformPoints(points2);
                             transform.Translate(0f - points2[0].X, 0f - points2[0].Y);
                             graphics5.Transform = transform;
+                            transform.Dispose();
                             graphics5.DrawImage(bitmap, 0, 0);
                             ImageEncoderHelper.SaveJpeg(bitmap2, memoryStream, 100);
                             ImageFill imageFill = new ImageFill(memoryStream.ToArray());
                             imageFill.GetTransform().Translate(boundingBox.X, boundingBox.Y);
+                            matrix.Dispose();
                             matrix = new Matrix();
                             matrix.Scale(0.75f + 0.75f * num3, 0.75f + 0.75f * num4);
                             imageFill.GetTransform().Multiply(TransformSerializer.FromGdiMatrix(matrix));
+                            matrix.Dispose();
                             node.Fill = imageFill;
                         }
                     }
@@ -495,9 +509,11 @@ internal sealed class PathRasterizingVisitor : GraphicsRenderer
                         graphics4.PageUnit = GraphicsUnit.Point;
                         graphics4.PageScale = 1f;
                         graphics4.TranslateTransform(0f - bounds.Location.X, 0f - bounds.Location.Y);
-                        Matrix matrix = graphics3.Transform;
-                        matrix.Invert();
-                        graphics4.MultiplyTransform(matrix);
+                        using (Matrix matrix = graphics3.Transform)
+                        {
+                            matrix.Invert();
+                            graphics4.MultiplyTransform(matrix);
+                        }
                         graphics4.DrawImage(bitmap, PointF.Empty);
                     }
 
