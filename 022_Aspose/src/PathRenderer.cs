@@ -421,10 +421,10 @@ internal sealed class PathRenderer : AiObjectBase, IAiDocumentWriter
 			count += CountCrossings(this.xCoefficients[i], this.yCoefficients[i], x2, y2, a, b, d, c, ba);
 		}
 
-		// Both branches test parity, with opposite results.
+		// Both branches test parity, with the same result.
 		if (this.isEvenOdd)
 		{
-			return (count & 1) == 0;
+			return (count & 1) == 1;
 		}
 
 		return (count % 2) == 1;
