@@ -18,15 +18,14 @@ internal sealed class PdfResourceResolver
     {
         this.resources = resourceDictionary;
         this.registry = registry;
-        // The containers field is still null during these loads, so BinarySource XObjects receive
-        // null containers.
+        // Set before these loads so BinarySource XObjects receive the supplied containers, and
+        // before LinkProperties, which returns early when containers is null.
+        this.containers = containers;
         this.LoadFonts();
         this.LoadXObjects();
         this.LoadColorSpaces();
         this.LoadShadings();
         this.LoadExtGStates();
-        // Must be set before LinkProperties, which returns early when containers is null.
-        this.containers = containers;
         this.LinkProperties();
     }
 
@@ -309,6 +308,10 @@ internal sealed class PdfResourceResolver
             {
                 string text = dictionary.GetNames()[i];
                 IndexPairKey reference = dictionary.GetChild(text) as IndexPairKey;
+                if (reference == null)
+                {
+                    continue;
+                }
                 for (int j = 0; j < this.containers.Length; j++)
                 {
                     if (reference.GetFirstIndex() == this.containers[j].GetObjectId())
