@@ -39,7 +39,16 @@ internal sealed class PixelBuffer : IPixelAccessor
 
     public int[] GetRegionPixels(Rectangle region)
     {
-        return ClonePixels();
+        int[] result = new int[region.Width * region.Height];
+        for (int y = 0; y < region.Height; y++)
+        {
+            for (int x = 0; x < region.Width; x++)
+            {
+                result[x + y * region.Width] = GetPixel(region.Left + x, region.Top + y);
+            }
+        }
+
+        return result;
     }
 
     public int GetPixel(int x, int y)
