@@ -215,7 +215,7 @@ internal abstract class PixelConverterBase
         int channels = targetFormat.ChannelsCount;
         byte[] interleaved = new byte[rowStride * height];
         planeIndex = startIndex + area.Top * planeStride;
-        interleavedIndex = startIndex * channels;
+        interleavedIndex = startIndex;
         for (row = 0; row < height; row++)
         {
             int index = interleavedIndex;
