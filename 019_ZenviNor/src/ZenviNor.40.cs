@@ -336,14 +336,13 @@ internal sealed class BitmapHeader2 : SerializableBlock
 
 	private static float ReadResolution(byte[] allBytes)
 	{
-		// Resolution is read at offset 16, which falls inside the four bytes that ReadBounds reads
-		// at offset 14 for the right edge.
-		return BigEndianConverter.ReadSingleBigEndian(allBytes, 16);
+		// Resolution follows the four edges, at offset 18.
+		return BigEndianConverter.ReadSingleBigEndian(allBytes, 18);
 	}
 
 	private static void WriteResolution(float value, byte[] allBytes)
 	{
-		BigEndianConverter.WriteSingleBigEndian(value, allBytes, 16);
+		BigEndianConverter.WriteSingleBigEndian(value, allBytes, 18);
 	}
 
 	private static void WriteMarker(byte[] buffer)
