@@ -66,11 +66,15 @@ internal sealed class PayloadReader : LayeredCipher
         // A null count means filling the buffer from offset to its end.
         int toRead = count.HasValue ? count.GetValueOrDefault() : buffer.Length - offset;
         int read;
-        // The loop stops at end of stream without an error, and any bytes not read stay zero.
+        // The loop stops at end of stream; a short stream raises an error.
         while ((read = stream.__n72e4cea2babced3e3f98f6c5(buffer, offset, toRead)) > 0)
         {
             offset += read;
             toRead -= read;
+        }
+        if (toRead > 0)
+        {
+            throw new EndOfStreamException("Stream ended before the payload was complete.");
         }
     }
 }
