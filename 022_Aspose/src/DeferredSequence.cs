@@ -831,8 +831,8 @@ internal sealed partial class DeferredSequence<T> : IEnumerable<T>
     /// <returns>A sequence that contains the specified number of elements from the start of the input sequence.</returns>
     public DeferredSequence<T> Take(int count)
     {
-        // The source enumerator is created now and shared. Enumerating the result twice continues
-        // from where the first pass stopped, unless Reset is called.
+        // The source enumerator is created now for the first pass; each later enumeration of the
+        // result starts a new pass over the source.
         DeferredSequence<T> result = new DeferredSequence<T>(new TakeEnumerable(_source, count))
         {
             _controlledResources = _controlledResources.Detach()
@@ -875,11 +875,14 @@ internal sealed partial class DeferredSequence<T> : IEnumerable<T>
     /// </summary>
     private sealed class SkipEnumerable : IEnumerable<T>, IEnumerator<T>
     {
+        private readonly IEnumerable<T> _source;
         private readonly IEnumerator<T> _enumerator;
         private readonly int _count;
+        private bool _handedOut;
 
         public SkipEnumerable(IEnumerable<T> source, int count)
         {
+            _source = source;
             _enumerator = source.GetEnumerator();
             _count = count;
             // Skips while being built. If the source is shorter than count, the extra MoveNext
@@ -912,6 +915,11 @@ internal sealed partial class DeferredSequence<T> : IEnumerable<T>
 
         public IEnumerator<T> GetEnumerator()
         {
+            if (_handedOut)
+            {
+                return new SkipEnumerable(_source, _count);
+            }
+            _handedOut = true;
             return this;
         }
 
@@ -940,12 +948,15 @@ internal sealed partial class DeferredSequence<T> : IEnumerable<T>
     /// </summary>
     private sealed class TakeEnumerable : IEnumerable<T>, IEnumerator<T>
     {
+        private readonly IEnumerable<T> _source;
         private readonly IEnumerator<T> _enumerator;
         private readonly int _count;
         private int _taken;
+        private bool _handedOut;
 
         public TakeEnumerable(IEnumerable<T> source, int count)
         {
+            _source = source;
             _enumerator = source.GetEnumerator();
             _count = count;
             ResetTaken();
@@ -981,6 +992,11 @@ internal sealed partial class DeferredSequence<T> : IEnumerable<T>
 
         public IEnumerator<T> GetEnumerator()
         {
+            if (_handedOut)
+            {
+                return new TakeEnumerable(_source, _count);
+            }
+            _handedOut = true;
             return this;
         }
 
