@@ -112,16 +112,20 @@ internal sealed partial class DeferredSequence<T0> : IEnumerable<T0>, IEnumerabl
     }
 
     /// <summary>
-    /// Acts as both sequence and enumerator, and GetEnumerator returns this same instance, so one
-    /// Take result can be walked only once unless Reset is used.
+    /// Acts as both sequence and enumerator. The first GetEnumerator call returns this same
+    /// instance; each later call returns a new pass over the source.
     /// </summary>
     private sealed class TakeEnumerator : IEnumerable<T0>, IEnumerable, IEnumerator<T0>, IDisposable, IEnumerator
     {
+        private readonly IEnumerable<T0> source;
+
         private readonly IEnumerator<T0> inner;
 
         private readonly int limit;
 
         private int position;
+
+        private bool handedOut;
 
         /// <summary>
         /// The source enumerator is obtained here, when Take is called, not when the result is
@@ -129,6 +133,7 @@ internal sealed partial class DeferredSequence<T0> : IEnumerable<T0>, IEnumerabl
         /// </summary>
         public TakeEnumerator(IEnumerable<T0> source, int count)
         {
+            this.source = source;
             inner = source.GetEnumerator();
             limit = count;
             ResetPosition();
@@ -175,6 +180,12 @@ internal sealed partial class DeferredSequence<T0> : IEnumerable<T0>, IEnumerabl
 
         public IEnumerator<T0> GetEnumerator()
         {
+            if (handedOut)
+            {
+                return new TakeEnumerator(source, limit);
+            }
+
+            handedOut = true;
             return this;
         }
 
@@ -195,17 +206,22 @@ internal sealed partial class DeferredSequence<T0> : IEnumerable<T0>, IEnumerabl
     }
 
     /// <summary>
-    /// Like TakeEnumerator, this is its own single enumerator, and the source is read from the
+    /// Like TakeEnumerator, this is its own first enumerator, and the source is read from the
     /// moment Skip is called.
     /// </summary>
     private sealed class SkipEnumerator : IEnumerable<T0>, IEnumerable, IEnumerator<T0>, IDisposable, IEnumerator
     {
+        private readonly IEnumerable<T0> source;
+
         private readonly IEnumerator<T0> inner;
 
         private readonly int skipCount;
 
+        private bool handedOut;
+
         public SkipEnumerator(IEnumerable<T0> source, int count)
         {
+            this.source = source;
             inner = source.GetEnumerator();
             skipCount = count;
             // Moves past the first items at construction time, so side effects of the source
@@ -242,6 +258,12 @@ internal sealed partial class DeferredSequence<T0> : IEnumerable<T0>, IEnumerabl
 
         public IEnumerator<T0> GetEnumerator()
         {
+            if (handedOut)
+            {
+                return new SkipEnumerator(source, skipCount);
+            }
+
+            handedOut = true;
             return this;
         }
 
