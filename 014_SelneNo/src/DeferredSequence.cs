@@ -658,15 +658,18 @@ internal sealed partial class DeferredSequence<T0> : IEnumerable<T0>
     }
 
     /// <summary>
-    /// Serves as its own enumerable, so every GetEnumerator call returns this same, already
-    /// advanced instance.
+    /// Serves as its own enumerable, so the first GetEnumerator call returns this same, already
+    /// advanced instance; each later call returns a new pass over the source.
     /// </summary>
     private sealed class SkippingEnumerator : IEnumerable<T0>, IEnumerable, IEnumerator<T0>, IDisposable, IEnumerator
     {
+        private readonly IEnumerable<T0> source;
         private readonly IEnumerator<T0> enumerator;
         private readonly int skipCount;
+        private bool handedOut;
         public SkippingEnumerator(System.Collections.Generic.IEnumerable<T0> source, int skipCount)
         {
+            this.source = source;
             this.enumerator = source.GetEnumerator();
             this.skipCount = skipCount;
             this.SkipItems();
@@ -700,6 +703,12 @@ internal sealed partial class DeferredSequence<T0> : IEnumerable<T0>
 
         public System.Collections.Generic.IEnumerator<T0> GetEnumerator()
         {
+            if (this.handedOut)
+            {
+                return new SkippingEnumerator(this.source, this.skipCount);
+            }
+
+            this.handedOut = true;
             return this;
         }
 
@@ -744,11 +753,14 @@ internal sealed partial class DeferredSequence<T0> : IEnumerable<T0>
 
     private sealed class TakingEnumerator : IEnumerable<T0>, IEnumerable, IEnumerator<T0>, IDisposable, IEnumerator
     {
+        private readonly IEnumerable<T0> source;
         private readonly IEnumerator<T0> enumerator;
         private readonly int limit;
         private int taken;
+        private bool handedOut;
         public TakingEnumerator(IEnumerable<T0> source, int limit)
         {
+            this.source = source;
             this.enumerator = source.GetEnumerator();
             this.limit = limit;
             this.ResetCounter();
@@ -793,6 +805,12 @@ internal sealed partial class DeferredSequence<T0> : IEnumerable<T0>
 
         public IEnumerator<T0> GetEnumerator()
         {
+            if (this.handedOut)
+            {
+                return new TakingEnumerator(this.source, this.limit);
+            }
+
+            this.handedOut = true;
             return this;
         }
 
