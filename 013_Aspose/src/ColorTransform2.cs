@@ -343,7 +343,12 @@ internal sealed class ColorTransform2 : IArrayTransformer
             // the four outputs then add up to 1 when all is non-zero.
             var all = total[1][i] + total[3][i] + total[7][i] + total[9][i] + 2 * (total[2][i] + total[4][i] + total[6][i] + total[8][i]);
             // Each output collects the weights of the neighbours on one side. If every weight
-            // underflows to zero, all is 0 and the results are NaN.
+            // underflows to zero, all is 0 and the four outputs are taken as equal.
+            if (all == 0)
+            {
+                x[i] = y[i] = r[i] = l[i] = 0.25;
+                continue;
+            }
             x[i] = (total[6][i] + total[8][i] + total[9][i]) / all;
             y[i] = (total[4][i] + total[7][i] + total[8][i]) / all;
             r[i] = (total[1][i] + total[2][i] + total[4][i]) / all;
