@@ -299,6 +299,12 @@ internal sealed class WbrfResizer : IDataFilter
             // together they cover every corner once and every edge twice. The four outputs
             // therefore add up to 1 in each channel.
             double partitionSum = diffProducts[1][c] + diffProducts[3][c] + diffProducts[7][c] + diffProducts[9][c] + 2 * (diffProducts[2][c] + diffProducts[4][c] + diffProducts[6][c] + diffProducts[8][c]);
+            // If every product is zero, the four outputs are taken as equal.
+            if (partitionSum == 0)
+            {
+                east[c] = south[c] = west[c] = north[c] = 0.25;
+                continue;
+            }
 
             east[c] = (diffProducts[6][c] + diffProducts[8][c] + diffProducts[9][c]) / partitionSum;
             south[c] = (diffProducts[4][c] + diffProducts[7][c] + diffProducts[8][c]) / partitionSum;
