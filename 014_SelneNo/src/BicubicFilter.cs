@@ -328,8 +328,13 @@ internal sealed class BicubicFilter : IIntFilter
         for (int i = 0; i < 4; i++)
         {
             // Edge neighbours count twice and corner neighbours once; the four results then share
-            // out that total, and a zero total gives NaN or infinity.
+            // out that total, and a zero total gives each result 0.25.
             double eta = products[1][i] + products[3][i] + products[7][i] + products[9][i] + (2 * (products[2][i] + products[4][i] + products[6][i] + products[8][i]));
+            if (eta == 0)
+            {
+                r[i] = svec[i] = uvec[i] = adenom[i] = 0.25;
+                continue;
+            }
             r[i] = (products[6][i] + products[8][i] + products[9][i]) / eta;
             svec[i] = (products[2][i] + products[3][i] + products[6][i]) / eta;
             uvec[i] = (products[1][i] + products[2][i] + products[4][i]) / eta;
