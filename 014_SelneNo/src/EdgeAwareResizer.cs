@@ -234,8 +234,13 @@ internal sealed class EdgeAwareResizer : IInt64Transformer
         {
             // Corners count once and edge cells twice because each edge cell feeds two of the four
             // corner weights; the four results then sum to 1 per channel. A total of zero gives
-            // NaN or infinity weights.
+            // each weight 0.25.
             double total = combined[1][channel] + combined[3][channel] + combined[7][channel] + combined[9][channel] + 2d * (combined[2][channel] + combined[4][channel] + combined[6][channel] + combined[8][channel]);
+            if (total == 0d)
+            {
+                bottomRightWeights[channel] = topRightWeights[channel] = topLeftWeights[channel] = bottomLeftWeights[channel] = 0.25;
+                continue;
+            }
             bottomRightWeights[channel] = (combined[6][channel] + combined[8][channel] + combined[9][channel]) / total;
             topRightWeights[channel] = (combined[2][channel] + combined[3][channel] + combined[6][channel]) / total;
             topLeftWeights[channel] = (combined[1][channel] + combined[2][channel] + combined[4][channel]) / total;
