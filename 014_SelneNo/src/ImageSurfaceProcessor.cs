@@ -285,6 +285,12 @@ internal sealed partial class ImageSurfaceProcessor : IIntFilter
             // channel the four results add up to 1 and the pixel stays a weighted average of the
             // four samples.
             var temp = newGaussianCoefficients[1][index] + newGaussianCoefficients[3][index] + newGaussianCoefficients[7][index] + newGaussianCoefficients[9][index] + 2 * (newGaussianCoefficients[2][index] + newGaussianCoefficients[4][index] + newGaussianCoefficients[6][index] + newGaussianCoefficients[8][index]);
+            // If every coefficient is zero, the four results are taken as equal.
+            if (temp == 0)
+            {
+                gaussianCoefficients[index] = gaussianEdge[index] = gaussianJac[index] = gaussianEdgeJac[index] = 0.25;
+                continue;
+            }
             gaussianCoefficients[index] = (newGaussianCoefficients[6][index] + newGaussianCoefficients[8][index] + newGaussianCoefficients[9][index]) / temp;
             gaussianEdge[index] = (newGaussianCoefficients[4][index] + newGaussianCoefficients[7][index] + newGaussianCoefficients[8][index]) / temp;
             gaussianJac[index] = (newGaussianCoefficients[1][index] + newGaussianCoefficients[2][index] + newGaussianCoefficients[4][index]) / temp;
