@@ -247,8 +247,13 @@ internal sealed partial class KernelResampler : ISignalFilter
 		for (int i = 0; i < 4; i++)
 		{
 			// Each edge cell sits in two quadrants and counts twice, so b + c + g + l is 1 per
-			// channel. If every weight underflows to 0, num6 is 0 and all four are NaN.
+			// channel. If every weight underflows to 0, num6 is 0 and all four are taken as 0.25.
 			double num6 = list4[1][i] + list4[3][i] + list4[7][i] + list4[9][i] + 2.0 * (list4[2][i] + list4[4][i] + list4[6][i] + list4[8][i]);
+			if (num6 == 0.0)
+			{
+				b[i] = c[i] = g[i] = l[i] = 0.25;
+				continue;
+			}
 			// b uses cells (4,3), (3,4), (4,4); c uses (3,2), (4,2), (4,3); g uses (2,2), (3,2),
 			// (2,3); l uses (2,3), (2,4), (3,4).
 			b[i] = (list4[6][i] + list4[8][i] + list4[9][i]) / num6;
