@@ -550,7 +550,13 @@ internal sealed partial class BilateralFilter2 : IArrayRemapper
 			// Edge-adjacent entries (2,4,6,8) count twice because each lands in two of the four
 			// sums; this total normalizes them to 1.
 			double total = combined[1][k] + combined[3][k] + combined[7][k] + combined[9][k] + 2.0 * (combined[2][k] + combined[4][k] + combined[6][k] + combined[8][k]);
-			// If every combined product is zero the total is zero and these become NaN.
+			// If every combined product is zero the total is zero, and the four weights are taken as
+			// equal.
+			if (total == 0.0)
+			{
+				selfWeights[k] = previousWeights[k] = diagonalWeights[k] = aboveWeights[k] = 0.25;
+				continue;
+			}
 			selfWeights[k] = (combined[6][k] + combined[8][k] + combined[9][k]) / total;
 			previousWeights[k] = (combined[4][k] + combined[7][k] + combined[8][k]) / total;
 			diagonalWeights[k] = (combined[1][k] + combined[2][k] + combined[4][k]) / total;
