@@ -267,7 +267,12 @@ internal sealed partial class ImageUpscaler : ResamplerBase3
 		// Corners count once and edge neighbours twice, matching how often each appears in the
 		// four sums below.
 		total = combined[1] + combined[3] + combined[7] + combined[9] + 2.0 * (combined[2] + combined[4] + combined[6] + combined[8]);
-		// If every combined weight is zero, total is zero and these become NaN.
+		// If every combined weight is zero, total is zero, and the four weights are taken as equal.
+		if (total == 0.0)
+		{
+			centerWeight = leftWeight = cornerWeight = upWeight = 0.25;
+			return;
+		}
 		centerWeight = (combined[6] + combined[8] + combined[9]) / total;
 		leftWeight = (combined[4] + combined[7] + combined[8]) / total;
 		cornerWeight = (combined[1] + combined[2] + combined[4]) / total;
