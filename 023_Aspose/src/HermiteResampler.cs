@@ -208,6 +208,12 @@ internal sealed class HermiteResampler : ISequenceTransform
             // 1.
             double num2 = list4[1][k] + list4[3][k] + list4[7][k] + list4[9][k] +
                           (2.0 * (list4[2][k] + list4[4][k] + list4[6][k] + list4[8][k]));
+            // If every weight is zero, the four ratios are taken as equal.
+            if (num2 == 0.0)
+            {
+                p[k] = r[k] = t[k] = b[k] = 0.25;
+                continue;
+            }
 
             p[k] = (list4[6][k] + list4[8][k] + list4[9][k]) / num2;
             r[k] = (list4[4][k] + list4[7][k] + list4[8][k]) / num2;
