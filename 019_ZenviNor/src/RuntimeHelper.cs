@@ -67,8 +67,8 @@ internal static class RuntimeHelper
     {
         if (PathUtility.HasSchemeSeparator(inputFile))
         {
-            WebResponse response = WebRequest.Create(inputFile).GetResponse();
             MemoryStream result = new MemoryStream();
+            using (WebResponse response = WebRequest.Create(inputFile).GetResponse())
             using (Stream responseStream = response.GetResponseStream())
             {
                 BinaryUtil.CopyStream(responseStream, result);
