@@ -668,7 +668,7 @@ internal sealed class PbkdfFallbackDeriveBytes : System.Security.Cryptography.De
     public override byte[] GetBytes(int count)
     {
         byte[] result = null;
-        if (!fallbackRequired)
+        if (this.deriver is System.Security.Cryptography.Rfc2898DeriveBytes)
         {
             try
             {
@@ -680,11 +680,15 @@ internal sealed class PbkdfFallbackDeriveBytes : System.Security.Cryptography.De
             }
         }
 
-        // The result is null when the flag is set or the call above threw. The fallback deriver is
-        // rebuilt from the stored password, salt and iteration count.
+        // The result is null when the fallback deriver is in use or the call above threw. The
+        // fallback deriver is built from the stored password, salt and iteration count unless it is
+        // already in use.
         if (result == null)
         {
-            this.deriver = new IteratedKeyDeriver(this.password, this.salt, this.iterations);
+            if (this.deriver is System.Security.Cryptography.Rfc2898DeriveBytes)
+            {
+                this.deriver = new IteratedKeyDeriver(this.password, this.salt, this.iterations);
+            }
             result = this.deriver.GetBytes(count);
         }
 
