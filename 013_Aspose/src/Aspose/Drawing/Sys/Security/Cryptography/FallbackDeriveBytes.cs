@@ -10,8 +10,8 @@ namespace Aspose.Drawing.Sys.Security.Cryptography;
 internal sealed class FallbackDeriveBytes: DeriveBytes
 {
 	/// <summary>
-	/// Process-wide and sticky: once any instance hits a failure, every later instance and call
-	/// goes straight to v.
+	/// Process-wide and sticky: once any instance hits a failure, every later instance goes
+	/// straight to v.
 	/// </summary>
 	private static volatile bool useFallback;
 	private DeriveBytes inner;
@@ -42,7 +42,7 @@ internal sealed class FallbackDeriveBytes: DeriveBytes
   public override byte[] GetBytes(int cb)
 	{
 		byte[] array = null;
-		if(!FallbackDeriveBytes.useFallback)
+		if(this.inner is Rfc2898DeriveBytes)
 		{
 			try
 			{
@@ -53,11 +53,14 @@ internal sealed class FallbackDeriveBytes: DeriveBytes
 				FallbackDeriveBytes.useFallback = true;
 			}
 		}
-		// A null here means the platform call threw or was skipped, so a fresh v restarts from the
-		// stored inputs instead of continuing the failed stream.
+		// A null here means the platform call threw or v is in use; v is built from the stored
+		// inputs only once, so later calls continue its stream.
 		if(array == null)
 		{
-			this.inner = new v(this.password, this.salt, this.iterations);
+			if(this.inner is Rfc2898DeriveBytes)
+			{
+				this.inner = new v(this.password, this.salt, this.iterations);
+			}
 			array = this.inner.GetBytes(cb);
 		}
 		return array;
