@@ -215,7 +215,7 @@ internal sealed class FallbackPbkdf2Bytes : DeriveBytes
     public override byte[] GetBytes(int cb)
     {
         byte[] result = null;
-        if (!managedFailed)
+        if (inner is Rfc2898DeriveBytes)
         {
             try
             {
@@ -228,11 +228,13 @@ internal sealed class FallbackPbkdf2Bytes : DeriveBytes
             }
         }
 
-        // After a failure a fresh deriver is built, so the returned bytes are the first cb bytes
-        // of a new derivation, not a continuation of earlier GetBytes calls.
+        // After a failure the fallback deriver is built once, so later calls continue its stream.
         if (result == null)
         {
-            inner = new SaltedKeyDeriver(password, salt, iterations);
+            if (inner is Rfc2898DeriveBytes)
+            {
+                inner = new SaltedKeyDeriver(password, salt, iterations);
+            }
             result = inner.GetBytes(cb);
         }
 
