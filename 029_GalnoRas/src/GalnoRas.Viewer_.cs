@@ -889,7 +889,7 @@ internal sealed class FallbackDeriveBytes : DeriveBytes
 {
     /// <summary>
     /// This flag is static and volatile, so a single Rfc2898DeriveBytes failure in any instance
-    /// sends every later construction and GetBytes call in the process to IterativeKeyDeriver.
+    /// sends every later construction in the process to IterativeKeyDeriver.
     /// </summary>
     private static volatile Boolean _rfc2898Failed;
     private DeriveBytes _deriveBytes;
@@ -925,7 +925,7 @@ internal sealed class FallbackDeriveBytes : DeriveBytes
     {
         Byte[] result = null;
 
-        if (!_rfc2898Failed)
+        if (this._deriveBytes is Rfc2898DeriveBytes)
         {
             try
             {
@@ -937,12 +937,15 @@ internal sealed class FallbackDeriveBytes : DeriveBytes
             }
         }
 
-        // Reached when Rfc2898 has failed, here or in another instance. A new IterativeKeyDeriver
-        // is built from the stored password, salt and iterations, so its output starts from its
-        // first bytes rather than continuing an earlier stream.
+        // Reached when Rfc2898 has failed or IterativeKeyDeriver is in use. IterativeKeyDeriver is
+        // built from the stored password, salt and iterations only once, so later calls continue
+        // its stream.
         if (result == null)
         {
-            this._deriveBytes = new IterativeKeyDeriver(this._password, this._salt, this._iterations);
+            if (this._deriveBytes is Rfc2898DeriveBytes)
+            {
+                this._deriveBytes = new IterativeKeyDeriver(this._password, this._salt, this._iterations);
+            }
             result = this._deriveBytes.GetBytes(cb);
         }
 
