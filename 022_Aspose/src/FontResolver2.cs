@@ -18,8 +18,12 @@ internal static class FontResolver2
         // later are not seen.
         FontFamilies = new Hashtable();
 
-        var collection = new InstalledFontCollection();
-        FontFamily[] families = collection.Families;
+        FontFamily[] families;
+        using (var collection = new InstalledFontCollection())
+        {
+            families = collection.Families;
+        }
+
         foreach (FontFamily family in families)
         {
             FontFamilies[family.Name] = family;
