@@ -11,9 +11,12 @@ internal static class FontFactory
 	static FontFactory()
 	{
 		installedFamilies = new Hashtable();
-		foreach (FontFamily val2 in new InstalledFontCollection().Families)
+		using (InstalledFontCollection installed = new InstalledFontCollection())
 		{
-			installedFamilies[val2.Name] = val2;
+			foreach (FontFamily val2 in installed.Families)
+			{
+				installedFamilies[val2.Name] = val2;
+			}
 		}
 	}
 
