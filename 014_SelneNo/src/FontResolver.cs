@@ -18,10 +18,12 @@ internal static class FontResolver
 	static FontResolver()
 	{
 		FontsTable = new Hashtable();
-		InstalledFontCollection installedFontCollection = new InstalledFontCollection();
-		foreach (FontFamily family in installedFontCollection.Families)
+		using (InstalledFontCollection installedFontCollection = new InstalledFontCollection())
 		{
-			FontsTable[family.Name] = family;
+			foreach (FontFamily family in installedFontCollection.Families)
+			{
+				FontsTable[family.Name] = family;
+			}
 		}
 	}
 
