@@ -38,12 +38,13 @@ internal sealed class FontManager : FontResolver
         this.typefaceProvider = typefaceProvider;
         try
         {
-            // If folders fail to load, the constructor still completes and folders stay unset, so
-            // GetFolders would then throw.
+            // If folders fail to load, the constructor still completes with an empty folder list
+            // when no folders were set.
             this.ReloadFolders();
         }
         catch (Exception)
         {
+            this.fontFolders = this.fontFolders ?? new string[0];
         }
     }
 
@@ -157,13 +158,16 @@ internal sealed class FontManager : FontResolver
 
     public Base64Resource FindCustomFont(string name)
     {
-        // Throws on a null name. The search runs without the lock.
+        // Throws on a null name. The search runs under the lock.
         name = name.ToLower();
-        foreach (Base64Resource fontAlias in this.customFonts)
+        lock (this.syncRoot)
         {
-            if (fontAlias.GetTitle() == name)
+            foreach (Base64Resource fontAlias in this.customFonts)
             {
-                return fontAlias;
+                if (fontAlias.GetTitle() == name)
+                {
+                    return fontAlias;
+                }
             }
         }
 
@@ -221,18 +225,20 @@ internal sealed class FontManager : FontResolver
     /// </summary>
     private FontCache2 GetFontCache()
     {
-        if (this.fontCache == null)
+        var fontCache = this.fontCache;
+        if (fontCache == null)
         {
             lock (this.syncRoot)
             {
-                if (this.fontCache == null)
+                fontCache = this.fontCache;
+                if (fontCache == null)
                 {
-                    this.fontCache = this.CreateFontCache();
+                    fontCache = this.fontCache = this.CreateFontCache();
                 }
             }
         }
 
-        return this.fontCache;
+        return fontCache;
     }
 
     [AutoporterFlagAttribute(false)]
