@@ -31,13 +31,14 @@ internal sealed class FontRegistry2 : FontProviderBase
     {
         this.provider = provider;
         // Failures while loading from the provider are swallowed, so the shared instance still
-        // gets created, possibly with no paths.
+        // gets created, possibly with an empty path list.
         try
         {
             Reload();
         }
         catch (Exception)
         {
+            paths = paths ?? new string[0];
         }
     }
 
@@ -171,12 +172,25 @@ internal sealed class FontRegistry2 : FontProviderBase
     public EmbeddedDataSource FindEntry(string name)
     {
         name = name.ToLower();
-        foreach (EmbeddedDataSource item in entries)
+        var lockObject = syncRoot;
+        var lockTaken = false;
+        try
         {
-            var entry = item;
-            if (entry.GetFileName() == name)
+            Monitor.Enter(lockObject, ref lockTaken);
+            foreach (EmbeddedDataSource item in entries)
             {
-                return entry;
+                var entry = item;
+                if (entry.GetFileName() == name)
+                {
+                    return entry;
+                }
+            }
+        }
+        finally
+        {
+            if (lockTaken)
+            {
+                Monitor.Exit(lockObject);
             }
         }
         return null;
@@ -231,16 +245,18 @@ internal sealed class FontRegistry2 : FontProviderBase
     {
         // Double-checked lazy build: the outer null test skips the lock, and the inner test stops
         // two threads from both building.
-        if (registry == null)
+        var result = registry;
+        if (result == null)
         {
             var lockObject = syncRoot;
             var lockTaken = false;
             try
             {
                 Monitor.Enter(lockObject, ref lockTaken);
-                if (registry == null)
+                result = registry;
+                if (result == null)
                 {
-                    registry = BuildRegistry();
+                    result = registry = BuildRegistry();
                 }
             }
             finally
@@ -251,7 +267,7 @@ internal sealed class FontRegistry2 : FontProviderBase
                 }
             }
         }
-        return registry;
+        return result;
     }
 
     [Portable(false)]
