@@ -289,8 +289,16 @@ internal static class FontUtilities
         }
         if (font.GetFallbackFont() != null)
         {
-            scaleX = font.GetFallbackFont().GetStyle().pst();
-            scaleY = font.GetFallbackFont().GetStyle().psu();
+            double fallbackX = font.GetFallbackFont().GetStyle().pst();
+            double fallbackY = font.GetFallbackFont().GetStyle().psu();
+            if (fallbackX > 0d)
+            {
+                scaleX = fallbackX;
+            }
+            if (System.Math.Abs(fallbackY) > 0d)
+            {
+                scaleY = fallbackY;
+            }
         }
     }
 
@@ -498,7 +506,8 @@ internal static class FontUtilities
     {
         System.Collections.Generic.List<UnicodeRange2> list = new System.Collections.Generic.List<UnicodeRange2>();
         int num = -1;
-        for (int i = 0; i < os2.cssl().Length; i++)
+        int count = os2.cssl().Length;
+        for (int i = 0; i < count; i++)
         {
             for (int j = 0; j < 4; j++)
             {
@@ -525,6 +534,10 @@ internal static class FontUtilities
                     }
                 }
             }
+        }
+        if (num != -1)
+        {
+            list.AddRange(ExpandBlocks(num, System.Math.Min(32 * count, 127) - 1));
         }
         return list.ToArray();
     }
