@@ -901,7 +901,7 @@ internal sealed class BilateralSmoothingFilter : PixelFilterBase
 		{
 			int rowDistance = i - center;
 			int rowSquare = rowDistance * rowDistance;
-			for (int j = 0; j < kernelSize; j++)
+			for (int j = 0; j < kernelSize + 1; j++)
 			{
 				int columnDistance = j - center;
 				int columnSquare = columnDistance * columnDistance;
