@@ -107,13 +107,12 @@ internal sealed class BilateralFilter : TileSourceBase
     private double[,] CreateSpatialKernel(int size, double sigma, double power)
     {
         int center = size >> 1;
-        // Sized size+1 in both dimensions; the last column stays zero because the inner loop stops
-        // at size.
+        // Sized size+1 in both dimensions, and both loops fill every entry.
         double[,] kernel = new double[size + 1, size + 1];
         for (int row = 0; row < size + 1; ++row)
         {
             int rowDistance = (row - center) * (row - center);
-            for (int column = 0; column < size; ++column)
+            for (int column = 0; column < size + 1; ++column)
             {
                 int columnDistance = (column - center) * (column - center);
                 // Distance is squared offsets summed then square-rooted; at the centre it is 0,
