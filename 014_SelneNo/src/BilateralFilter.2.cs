@@ -140,13 +140,12 @@ internal sealed class BilateralFilter : RegionCachingFilter
 	private double[,] CreateSpatialWeights( int size, double spatialFactor, double spatialPower )
 	{
 		var radius = size >> 1;
-		// The table is (size+1) square, but the inner loop fills only size columns, so the last
-		// column stays 0.
+		// The table is (size+1) square, and both loops fill every entry.
 		var areaWeights = new double[size + 1, size + 1];
 		for( var i = 0; i < size + 1; i++ )
 		{
 			var j = (i - radius) * ( i - radius );
-			for (var l = 0; l < size; l++ )
+			for (var l = 0; l < size + 1; l++ )
 			{
 				var k = (l - radius) * (l - radius);
 				// The squared distance is divided by the factor before the square root; with
