@@ -112,12 +112,12 @@ internal sealed class BilateralFilter2 : CachedRowFilter
         int row, column;
         int center = size >> 1;
         // The table is one larger than size in each direction, so indices offset + radius up to 2
-        // * radius fit for odd sizes.
+        // * radius fit for odd and even sizes.
         double[,] kernel = new double[size + 1, size + 1];
         for (row = 0; row < size + 1; row++)
         {
             int rowDistance = (row - center) * (row - center);
-            for (column = 0; column < size; column++)
+            for (column = 0; column < size + 1; column++)
             {
                 int columnDistance = (column - center) * (column - center);
                 kernel[row, column] = Math.Exp(-0.5 * Math.Pow(Math.Sqrt((rowDistance + columnDistance) / factor), power));
