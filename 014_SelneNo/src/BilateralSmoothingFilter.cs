@@ -114,7 +114,7 @@ internal sealed class BilateralSmoothingFilter : PixelBufferReader
         for (int i = 0; i < kernelSize + 1; i++)
         {
             int distanceI = (i - half) * (i - half);
-            for (int j = 0; j < kernelSize; j++)
+            for (int j = 0; j < kernelSize + 1; j++)
             {
                 int distanceJ = (j - half) * (j - half);
                 array[i, j] = System.Math.Exp(-0.5 * System.Math.Pow(System.Math.Sqrt((distanceI + distanceJ) / factor), power));
