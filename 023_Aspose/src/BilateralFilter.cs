@@ -129,7 +129,7 @@ sealed internal class BilateralFilter : TileSource
         for (int x = 0; x < x_rad + 1; x++)
         {
             int cv = (x - r) * (x - r);
-            for (int y = 0; y < x_rad; y++)
+            for (int y = 0; y < x_rad + 1; y++)
             {
                 int rv = (y - r) * (y - r);
                 double dx = System.Math.Sqrt((cv + rv) / den);
