@@ -286,12 +286,12 @@ internal sealed partial class GifFrame : ImageBase3, GifBlock, IImageContainer3,
 
 	public GifTerminator FindGraphicControl()
 	{
+		if (graphicControl != null)
+		{
+			return graphicControl;
+		}
 		if (GetParentImage() is GifImage gifImage)
 		{
-			if (graphicControl != null)
-			{
-				return graphicControl;
-			}
 			GifBlock[] array = gifImage.GetBlockArray();
 			int i = 0;
 			// The graphic control that belongs to a frame is the nearest terminator block before
