@@ -241,13 +241,13 @@ internal sealed partial class GifImage : CachedImage3, IStreamWriter, ITextStyle
 
     public GifGraphicControlExtension GetDescriptor()
     {
+        if (graphicControlExtension != null)
+        {
+            return graphicControlExtension;
+        }
+
         if (GetOwner() is GifImage2 parent)
         {
-            if (graphicControlExtension != null)
-            {
-                return graphicControlExtension;
-            }
-
             // With no extension of its own, a frame uses the nearest control extension before it
             // in the owner's block list. The search stops at the previous frame, so an extension
             // is never shared across frames.
