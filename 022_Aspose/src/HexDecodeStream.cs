@@ -93,6 +93,10 @@ internal sealed class HexDecodeStream : BaseNode
                 {
                     remainingBytes = int.MaxValue;
                     emit = true;
+                    if (header.Count == 1)
+                    {
+                        output.yer(config.zzy(header[0]));
+                    }
                 }
 
                 header.Add(szy[index]);
