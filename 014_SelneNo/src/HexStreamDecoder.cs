@@ -92,11 +92,13 @@ internal sealed class HexStreamDecoder : ChainedRuleBase
         else
         {
             // The first header byte must be 128 and the second must be 1 or 2. Otherwise the rest
-            // of the input, starting with this byte, is copied as-is.
+            // of the input, starting with the held 128 or with this byte, is copied as-is.
             if (this.header.Count == 0 && this.booy[index] != (byte)128 || this.header.Count == 1 && this.booy[index] != (byte)2 && this.booy[index] != (byte)1)
             {
                 this.remainingCount = int.MaxValue;
                 flag = true;
+                if (this.header.Count == 1)
+                    this.buffer.WriteByte(this.compressor.Encode(this.header[0]));
             }
             this.header.Add(this.booy[index]);
             if (this.header.Count == 6)
