@@ -101,6 +101,8 @@ internal sealed class HexDecodeFilter : SafeInvoker
 				{
 					this.remainingBytes = int.MaxValue;
 					shouldAdd = true;
+					if (this.segmentHeader.Count == 1)
+						this.output.WriteByte(this.cipher.Decrypt((byte)this.segmentHeader[0]));
 				}
 				this.segmentHeader.Add(this.data[position]);
 				if (this.segmentHeader.Count == 6)
