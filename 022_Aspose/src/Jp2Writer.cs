@@ -6,10 +6,10 @@ using Aspose.PSD;
 internal sealed class Jp2Writer
 {
     /// <summary>
-    /// Shared by every instance: ReserveCodestreamBox records the offset here and Finish reads it
-    /// back, so two writers interleaved on different streams would overwrite each other's position.
+    /// Held per instance: ReserveCodestreamBox records the offset here and Finish reads it
+    /// back.
     /// </summary>
-    private static long codestreamBoxPosition = 0L;
+    private long codestreamBoxPosition = 0L;
 
     // BEGIN File Type Box
     private uint brand; // 'jp2 '
@@ -513,12 +513,12 @@ internal sealed class Jp2Writer
     private static void WriteCodestreamBoxHeader(Jp2Writer writer, Stream stream)
     {
         long endPosition = stream.Position;
-        stream.Seek(codestreamBoxPosition, SeekOrigin.Begin);
+        stream.Seek(writer.codestreamBoxPosition, SeekOrigin.Begin);
         using (var dataWriter = new BinaryDataWriter((ByteConverter2)ByteConverter2.arjv(), stream, false))
         {
             // The length includes the 8-byte header itself, since it is measured from the header's
             // start; a codestream of 4GB or more would be truncated by the uint cast.
-            dataWriter.Write((uint)(endPosition - codestreamBoxPosition));
+            dataWriter.Write((uint)(endPosition - writer.codestreamBoxPosition));
             dataWriter.Write(1785737827);
         }
         stream.Seek(endPosition, SeekOrigin.Begin);
@@ -535,7 +535,7 @@ internal sealed class Jp2Writer
         {
             levelData[i] = 0;
         }
-        codestreamBoxPosition = stream.Position;
+        writer.codestreamBoxPosition = stream.Position;
         stream.Write(levelData, 0, levelData.Length);
     }
 
