@@ -8,10 +8,9 @@ using System.IO;
 internal sealed class ImageContainerWriter
 {
 	/// <summary>
-	/// Static, so only one file may be written at a time. WriteTo patches whichever box
-	/// ReserveContentBox recorded last.
+	/// Held per instance: ReserveContentBox records the offset here and WriteTo patches it.
 	/// </summary>
-	private static long contentBoxPosition;
+	private long contentBoxPosition;
 
 	private uint brand;
 
@@ -383,11 +382,11 @@ internal sealed class ImageContainerWriter
 		long position = stream.Position;
 		// Seeks back to the placeholder and fills in the length covering everything written since.
 		// The stream must be seekable, and the position is restored afterwards.
-		stream.Seek(contentBoxPosition, SeekOrigin.Begin);
+		stream.Seek(container.contentBoxPosition, SeekOrigin.Begin);
 		BinaryDataWriter writer = new BinaryDataWriter(ByteOrder.ceek(), stream, false);
 		try
 		{
-			writer.Write((uint)(position - contentBoxPosition));
+			writer.Write((uint)(position - container.contentBoxPosition));
 			writer.Write(1785737827);
 		}
 		finally
@@ -406,7 +405,7 @@ internal sealed class ImageContainerWriter
 		{
 			placeholder[i] = 0;
 		}
-		contentBoxPosition = stream.Position;
+		container.contentBoxPosition = stream.Position;
 		stream.Write(placeholder, 0, placeholder.Length);
 	}
 
