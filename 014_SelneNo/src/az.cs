@@ -504,11 +504,10 @@ internal sealed class CreateColorSpaceWRecordHandler : EmfRecordHandlerBase
 internal sealed class ColorFactory
 {
     /// <summary>
-    /// Set by WriteCodestreamPlaceholder and read by WriteCodestreamLength. There is one value for
-    /// the whole type, so each Write must be followed by its own Finish before any other Write
-    /// starts.
+    /// Set by WriteCodestreamPlaceholder and read by WriteCodestreamLength. Each instance holds
+    /// its own value, so each Write is followed by its own Finish.
     /// </summary>
-    private static long codestreamBoxOffset;
+    private long codestreamBoxOffset;
 
     private uint brand;
     private uint minorVersion;
@@ -884,14 +883,14 @@ internal sealed class ColorFactory
         // Remember the end position, patch the placeholder, then seek back so later writes still
         // append.
         long position = stream.Position;
-        stream.Seek(codestreamBoxOffset, System.IO.SeekOrigin.Begin);
+        stream.Seek(factory.codestreamBoxOffset, System.IO.SeekOrigin.Begin);
         StreamDataWriter writer = new StreamDataWriter(EndianBitConverter2.GetBigEndianConverter(), stream, false);
         try
         {
             // The length runs from the start of the placeholder to the current end, so it includes
             // the 8 header bytes. A placeholder at 100 and an end at 5100 give 5000. The uint cast
             // keeps only the low 32 bits.
-            writer.Write((uint)(position - codestreamBoxOffset));
+            writer.Write((uint)(position - factory.codestreamBoxOffset));
             writer.Write(1785737827);
         }
         finally
@@ -910,7 +909,7 @@ internal sealed class ColorFactory
         {
             array[i] = 0;
         }
-        codestreamBoxOffset = stream.Position;
+        factory.codestreamBoxOffset = stream.Position;
         stream.Write(array, 0, array.Length);
     }
 
