@@ -540,7 +540,7 @@ return GetEnumerator();
 }
 internal sealed class WriterState
 {
-private static long codestreamPosition;
+private long codestreamPosition;
 private uint brand;
 private uint minorVersion;
 private uint compatibilityCount;
@@ -868,11 +868,11 @@ finally
 private static void WriteCodestreamHeader(WriterState state, System.IO.Stream stream)
 {
 long position = stream.Position;
-stream.Seek(codestreamPosition, System.IO.SeekOrigin.Begin);
+stream.Seek(state.codestreamPosition, System.IO.SeekOrigin.Begin);
 var writer = new BinaryStreamWriter2(ByteConverter.GetBigEndianCodec(), stream, false);
 try
 {
-writer.Write((uint) (position - codestreamPosition));
+writer.Write((uint) (position - state.codestreamPosition));
 writer.Write(1785737827);
 }
 finally
@@ -891,7 +891,7 @@ for (var index = 0; index < array.Length; index++)
 array[index] = 0;
 }
 
-codestreamPosition = stream.Position;
+state.codestreamPosition = stream.Position;
 stream.Write(array, 0, array.Length);
 }
 
