@@ -197,29 +197,29 @@ internal sealed class JpegBlockEncoder2
 		for (pass = 7; pass >= 0; pass--)
 		{
 			int tmp0 = data[offset] + data[offset + 56];
-			int tmp7 = data[offset] - data[offset + 56];
+			long tmp7 = data[offset] - data[offset + 56];
 			int tmp1 = data[offset + 8] + data[offset + 48];
-			int tmp6 = data[offset + 8] - data[offset + 48];
+			long tmp6 = data[offset + 8] - data[offset + 48];
 			int tmp2 = data[offset + 16] + data[offset + 40];
-			int tmp5 = data[offset + 16] - data[offset + 40];
+			long tmp5 = data[offset + 16] - data[offset + 40];
 			int tmp3 = data[offset + 24] + data[offset + 32];
-			int tmp4 = data[offset + 24] - data[offset + 32];
+			long tmp4 = data[offset + 24] - data[offset + 32];
 			int tmp10 = tmp0 + tmp3;
-			int tmp13 = tmp0 - tmp3;
+			long tmp13 = tmp0 - tmp3;
 			int tmp11 = tmp1 + tmp2;
-			int tmp12 = tmp1 - tmp2;
+			long tmp12 = tmp1 - tmp2;
 			// Column pass removes those two bits; the +2 and +16384 round to nearest before
 			// shifting.
 			data[offset] = (tmp10 + tmp11 + 2) >> 2;
 			data[offset + 32] = (tmp10 - tmp11 + 2) >> 2;
-			int z1 = (tmp12 + tmp13) * 4433;
-			data[offset + 16] = (z1 + tmp13 * 6270 + 16384) >> 15;
-			data[offset + 48] = (z1 + tmp12 * -15137 + 16384) >> 15;
+			long z1 = (tmp12 + tmp13) * 4433;
+			data[offset + 16] = (int)((z1 + tmp13 * 6270 + 16384) >> 15);
+			data[offset + 48] = (int)((z1 + tmp12 * -15137 + 16384) >> 15);
 			z1 = tmp4 + tmp7;
-			int z2 = tmp5 + tmp6;
-			int z3 = tmp4 + tmp6;
-			int z4 = tmp5 + tmp7;
-			int z5 = (z3 + z4) * 9633;
+			long z2 = tmp5 + tmp6;
+			long z3 = tmp4 + tmp6;
+			long z4 = tmp5 + tmp7;
+			long z5 = (z3 + z4) * 9633;
 			tmp4 *= 2446;
 			tmp5 *= 16819;
 			tmp6 *= 25172;
@@ -230,10 +230,10 @@ internal sealed class JpegBlockEncoder2
 			z4 *= -3196;
 			z3 += z5;
 			z4 += z5;
-			data[offset + 56] = (tmp4 + z1 + z3 + 16384) >> 15;
-			data[offset + 40] = (tmp5 + z2 + z4 + 16384) >> 15;
-			data[offset + 24] = (tmp6 + z2 + z3 + 16384) >> 15;
-			data[offset + 8] = (tmp7 + z1 + z4 + 16384) >> 15;
+			data[offset + 56] = (int)((tmp4 + z1 + z3 + 16384) >> 15);
+			data[offset + 40] = (int)((tmp5 + z2 + z4 + 16384) >> 15);
+			data[offset + 24] = (int)((tmp6 + z2 + z3 + 16384) >> 15);
+			data[offset + 8] = (int)((tmp7 + z1 + z4 + 16384) >> 15);
 			offset++;
 		}
 		return data;
