@@ -69,8 +69,10 @@ internal sealed class JpegDecoder2
     */
     private static unsafe void ForwardDct(int* data)
     {
-        int tmp0, tmp1, tmp2, tmp3, tmp4, tmp5, tmp6, tmp7;
-        int tmp10, tmp11, tmp12, tmp13, z1, z2, z3, z4, z5;
+        int tmp0, tmp1, tmp2, tmp3;
+        long tmp4, tmp5, tmp6, tmp7;
+        int tmp10, tmp11;
+        long tmp12, tmp13, z1, z2, z3, z4, z5;
         int dataptr, rowctr, coefctr;
         dataptr = 0;
         rowctr = 7;
@@ -91,8 +93,8 @@ internal sealed class JpegDecoder2
             data[dataptr] = (tmp10 + tmp11) << 2;
             data[dataptr + 4] = (tmp10 - tmp11) << 2;
             z1 = (tmp12 + tmp13) * 4433;
-            data[dataptr + 2] = (z1 + tmp13 * 6270 + 1024) >> 11;
-            data[dataptr + 6] = (z1 + tmp12 * -15137 + 1024) >> 11;
+            data[dataptr + 2] = (int)((z1 + tmp13 * 6270 + 1024) >> 11);
+            data[dataptr + 6] = (int)((z1 + tmp12 * -15137 + 1024) >> 11);
             z1 = tmp4 + tmp7;
             z2 = tmp5 + tmp6;
             z3 = tmp4 + tmp6;
@@ -108,10 +110,10 @@ internal sealed class JpegDecoder2
             z4 *= -3196;
             z3 += z5;
             z4 += z5;
-            data[dataptr + 7] = (tmp4 + z1 + z3 + 1024) >> 11;
-            data[dataptr + 5] = (tmp5 + z2 + z4 + 1024) >> 11;
-            data[dataptr + 3] = (tmp6 + z2 + z3 + 1024) >> 11;
-            data[dataptr + 1] = (tmp7 + z1 + z4 + 1024) >> 11;
+            data[dataptr + 7] = (int)((tmp4 + z1 + z3 + 1024) >> 11);
+            data[dataptr + 5] = (int)((tmp5 + z2 + z4 + 1024) >> 11);
+            data[dataptr + 3] = (int)((tmp6 + z2 + z3 + 1024) >> 11);
+            data[dataptr + 1] = (int)((tmp7 + z1 + z4 + 1024) >> 11);
             dataptr += 8;
             --rowctr;
         }
@@ -134,8 +136,8 @@ internal sealed class JpegDecoder2
             data[dataptr] = (tmp10 + tmp11 + 2) >> 2;
             data[dataptr + 32] = (tmp10 - tmp11 + 2) >> 2;
             z1 = (tmp12 + tmp13) * 4433;
-            data[dataptr + 16] = (z1 + tmp13 * 6270 + 16384) >> 15;
-            data[dataptr + 48] = (z1 + tmp12 * -15137 + 16384) >> 15;
+            data[dataptr + 16] = (int)((z1 + tmp13 * 6270 + 16384) >> 15);
+            data[dataptr + 48] = (int)((z1 + tmp12 * -15137 + 16384) >> 15);
             z1 = tmp4 + tmp7;
             z2 = tmp5 + tmp6;
             z3 = tmp4 + tmp6;
@@ -151,10 +153,10 @@ internal sealed class JpegDecoder2
             z4 *= -3196;
             z3 += z5;
             z4 += z5;
-            data[dataptr + 56] = (tmp4 + z1 + z3 + 16384) >> 15;
-            data[dataptr + 40] = (tmp5 + z2 + z4 + 16384) >> 15;
-            data[dataptr + 24] = (tmp6 + z2 + z3 + 16384) >> 15;
-            data[dataptr + 8] = (tmp7 + z1 + z4 + 16384) >> 15;
+            data[dataptr + 56] = (int)((tmp4 + z1 + z3 + 16384) >> 15);
+            data[dataptr + 40] = (int)((tmp5 + z2 + z4 + 16384) >> 15);
+            data[dataptr + 24] = (int)((tmp6 + z2 + z3 + 16384) >> 15);
+            data[dataptr + 8] = (int)((tmp7 + z1 + z4 + 16384) >> 15);
             ++dataptr;
             --coefctr;
         }
