@@ -142,33 +142,33 @@ internal sealed partial class JpegBlockDecoder
         for (int column = 7; column >= 0; column--)
         {
             int tmp0 = data[index] + data[index + 56];
-            int tmp7 = data[index] - data[index + 56];
+            long tmp7 = data[index] - data[index + 56];
             int tmp1 = data[index + 8] + data[index + 48];
-            int tmp6 = data[index + 8] - data[index + 48];
+            long tmp6 = data[index + 8] - data[index + 48];
             int tmp2 = data[index + 16] + data[index + 40];
-            int tmp5 = data[index + 16] - data[index + 40];
+            long tmp5 = data[index + 16] - data[index + 40];
             int tmp3 = data[index + 24] + data[index + 32];
-            int tmp4 = data[index + 24] - data[index + 32];
+            long tmp4 = data[index + 24] - data[index + 32];
 
             int tmp10 = tmp0 + tmp3;
-            int tmp13 = tmp0 - tmp3;
+            long tmp13 = tmp0 - tmp3;
             int tmp11 = tmp1 + tmp2;
-            int tmp12 = tmp1 - tmp2;
+            long tmp12 = tmp1 - tmp2;
 
             // Adding 2 before >> 2 rounds off the two bits kept by the row pass.
             data[index] = tmp10 + tmp11 + 2 >> 2;
             data[index + 32] = tmp10 - tmp11 + 2 >> 2;
 
-            int z1 = (tmp12 + tmp13) * 4433;
+            long z1 = (tmp12 + tmp13) * 4433;
             // Adding 16384 before >> 15 rounds to nearest.
-            data[index + 16] = z1 + tmp13 * 6270 + 16384 >> 15;
-            data[index + 48] = z1 + tmp12 * -15137 + 16384 >> 15;
+            data[index + 16] = (int)(z1 + tmp13 * 6270 + 16384 >> 15);
+            data[index + 48] = (int)(z1 + tmp12 * -15137 + 16384 >> 15);
 
             z1 = tmp4 + tmp7;
-            int z2 = tmp5 + tmp6;
-            int z3 = tmp4 + tmp6;
-            int z4 = tmp5 + tmp7;
-            int z5 = (z3 + z4) * 9633;
+            long z2 = tmp5 + tmp6;
+            long z3 = tmp4 + tmp6;
+            long z4 = tmp5 + tmp7;
+            long z5 = (z3 + z4) * 9633;
 
             tmp4 *= 2446;
             tmp5 *= 16819;
@@ -181,10 +181,10 @@ internal sealed partial class JpegBlockDecoder
             z3 += z5;
             z4 += z5;
 
-            data[index + 56] = tmp4 + z1 + z3 + 16384 >> 15;
-            data[index + 40] = tmp5 + z2 + z4 + 16384 >> 15;
-            data[index + 24] = tmp6 + z2 + z3 + 16384 >> 15;
-            data[index + 8] = tmp7 + z1 + z4 + 16384 >> 15;
+            data[index + 56] = (int)(tmp4 + z1 + z3 + 16384 >> 15);
+            data[index + 40] = (int)(tmp5 + z2 + z4 + 16384 >> 15);
+            data[index + 24] = (int)(tmp6 + z2 + z3 + 16384 >> 15);
+            data[index + 8] = (int)(tmp7 + z1 + z4 + 16384 >> 15);
             index++;
         }
     }
