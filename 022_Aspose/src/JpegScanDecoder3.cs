@@ -100,7 +100,8 @@ internal sealed partial class JpegScanDecoder3 : ImageDescriptorBase, IInfoHolde
     /// </summary>
     public void Release()
     {
-        // Frees only the byte output; the component planes are freed separately by ReleasePlanes.
+        // Frees the byte output and any component planes still held.
+        this.ReleasePlanes();
         if (this.output != null)
         {
             this.output.Dispose();
