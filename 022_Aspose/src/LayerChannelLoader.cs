@@ -70,8 +70,8 @@ internal sealed class LayerChannelLoader : IPartialArgb32PixelLoader, IPartialRa
     }
 
     /// <summary>
-    /// The channel layout is built only once here and reused on later calls; the byte overload
-    /// rebuilds it every time.
+    /// The channel layout is built only once here and reused on later calls, as in the byte
+    /// overload.
     /// </summary>
     public void Process(Rectangle bounds, int[] args, Point savePosition, Point readPos)
     {
@@ -109,7 +109,10 @@ internal sealed class LayerChannelLoader : IPartialArgb32PixelLoader, IPartialRa
             return;
         }
 
-        this.BuildChannels();
+        if (this.channels == null)
+        {
+            this.BuildChannels();
+        }
 
         Dictionary<int, ChunkedByteArray> buffers = this.CreateBuffers(bounds);
         this.FillFromBytes(args, buffers);
@@ -792,7 +795,7 @@ internal sealed class LayerChannelLoader : IPartialArgb32PixelLoader, IPartialRa
             CompressionMethod compression = this.GetCompression(ci.CompressionMethod, channelId);
 
             this.channels[j++] = new ChannelInformation(compression, this.bitsPerPixel,
-                    (int)this.header.Clone())
+                    this.header.Version())
                 { ChannelID = channelId };
             if (channelId > maxChannel)
             {
