@@ -14,8 +14,8 @@ internal sealed class LayerReader
         try
         {
             long start = stream.Position;
-            long sectionLength = PsdStringIO.ReadLengthByVersion(stream, (int)header.Clone());
-            int lengthSize = GetLengthFieldSize((int)header.Clone());
+            long sectionLength = PsdStringIO.ReadLengthByVersion(stream, header.Version());
+            int lengthSize = GetLengthFieldSize(header.Version());
             long end = start + sectionLength + lengthSize;
             if (header.ExtraInfo().heq())
             {
@@ -25,7 +25,7 @@ internal sealed class LayerReader
             if (sectionLength >= 4)
             {
                 start = stream.Position;
-                long layerInfoLength = PsdStringIO.ReadLengthByVersion(stream, (int)header.Clone());
+                long layerInfoLength = PsdStringIO.ReadLengthByVersion(stream, header.Version());
                 if (layerInfoLength >= 2)
                 {
                     long layerInfoEnd = start + layerInfoLength + lengthSize;
@@ -161,7 +161,7 @@ internal sealed class LayerReader
                 bytes = PsdStringIO.ReadBytes(stream, 2);
                 Aspose.PSD.FileFormats.Psd.Layers.ChannelInformation channel = new Aspose.PSD.FileFormats.Psd.Layers.ChannelInformation(Aspose.PSD.FileFormats.Psd.CompressionMethod.Raw, header);
                 channel.ChannelID = BigEndianConverter.ReadInt16(bytes, 0);
-                long channelLength = PsdStringIO.ReadLengthByVersion(stream, (int)header.Clone());
+                long channelLength = PsdStringIO.ReadLengthByVersion(stream, header.Version());
                 if (channelLength < 0 || channelLength > stream.Length - stream.Position)
                 {
                     throw new Aspose.PSD.CoreExceptions.ImageFormats.PsdImageException("Invalid layer channel data length.");
