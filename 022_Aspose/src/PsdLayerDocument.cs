@@ -371,7 +371,7 @@ internal class PsdLayerDocument
         this.PrepareResources(array, bitDepth);
         UpdateTextResources();
         long layersLength = ComputeLayersLength(array);
-        long sectionLength = this.ComputeLayerInfoLength(layersLength, (int)header.Clone());
+        long sectionLength = this.ComputeLayerInfoLength(layersLength, header.Version());
         // Accounts for the 8-byte zero field SaveResources writes before resources at 16 and 32
         // bits.
         if (bitDepth >= 16 && resources != null && resources.Length > 0)
@@ -379,7 +379,7 @@ internal class PsdLayerDocument
             sectionLength += 4;
         }
 
-        WriteLength(stream, sectionLength, (int)header.Clone());
+        WriteLength(stream, sectionLength, header.Version());
         if (sectionLength > 0L)
         {
             if (!layerInfoSkipped)
@@ -387,7 +387,7 @@ internal class PsdLayerDocument
                 this.SaveLayerInfo(stream, bitDepth, header, layersLength, array);
             }
 
-            this.SaveResources(stream, bitDepth, header.Clone());
+            this.SaveResources(stream, bitDepth, header.Version());
         }
 
         if (list != null)
@@ -617,7 +617,7 @@ internal class PsdLayerDocument
 
     private void SaveLayerInfo(StreamContainer stream, int bitDepth, PsdHeader2 header, long layersLength, Layer[] savedLayers)
     {
-        WriteLength(stream, layersLength, (int)header.Clone());
+        WriteLength(stream, layersLength, header.Version());
         // The count is narrowed to 16 bits and negated when the document was loaded with a
         // negative layer count.
         short value = (short)savedLayers.Length;
@@ -631,7 +631,7 @@ internal class PsdLayerDocument
         for (int i = 0; i < savedLayers.Length; i++)
         {
             Layer layer = savedLayers[i];
-            layer.ammo(stream, (int)header.Clone(), bitDepth);
+            layer.ammo(stream, header.Version(), bitDepth);
         }
 
         for (int j = 0; j < savedLayers.Length; j++)
