@@ -154,7 +154,7 @@ internal static class ObjectGraphMapper
             }
             else
             {
-                _ = kvp.Value.GetType().Name;
+                _ = kvp.Value?.GetType().Name;
                 customProps[kvp.Key] = kvp.Value;
             }
         }
@@ -233,7 +233,7 @@ internal static class ObjectGraphMapper
         }
         else
         {
-            _ = value.GetType().Name;
+            _ = value?.GetType().Name;
             // A value of any other type is dropped as null.
             return null;
         }
@@ -254,7 +254,7 @@ internal static class ObjectGraphMapper
             // Bindings with no name at this index are skipped. A later binding with the same name
             // at this index replaces an earlier one.
             var names = primitive.GetNames();
-            if (index < 0 || index >= names.Length)
+            if (index < 0 || index >= names.Length || names[index] == null)
             {
                 continue;
             }
