@@ -169,7 +169,7 @@ internal static class DictionaryMapper
             // Properties with no tag at nameIndex are skipped. If two properties
             // share a tag, the later one wins.
             var tags = prop.GetTags();
-            if (nameIndex < 0 || nameIndex >= tags.Length)
+            if (nameIndex < 0 || nameIndex >= tags.Length || tags[nameIndex] == null)
             {
                 continue;
             }
