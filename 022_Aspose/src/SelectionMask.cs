@@ -70,10 +70,16 @@ internal sealed class SelectionMask : IGraphicsState, IPixelAccessor
     this.pixels[index] = argb;
   }
 
-  /// <summary>
-  /// Always returns a copy of the whole buffer, whatever area is passed in.
-  /// </summary>
-  public int[] GetRegionPixels(Aspose.PSD.Rectangle area) => this.ClonePixels();
+  public int[] GetRegionPixels(Aspose.PSD.Rectangle area)
+  {
+    int[] result = new int[area.Width * area.Height];
+    for (int y = 0; y < area.Height; y++)
+    {
+      for (int x = 0; x < area.Width; x++)
+        result[x + y * area.Width] = this.GetPixel(area.Left + x, area.Top + y);
+    }
+    return result;
+  }
 
   public int GetPixel(int x, int y)
   {
