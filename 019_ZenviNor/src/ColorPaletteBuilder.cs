@@ -67,11 +67,11 @@ internal sealed class ColorPaletteBuilder : ColorQuantizer
             }
             list2.Add(accumulator.ToColor());
         }
-        // Pads to the required count by repeating the first colour; this throws when no buckets
-        // exist.
+        // Pads to the required count by repeating the first colour, or zero (transparent black)
+        // when no buckets exist.
         for (int i = list2.Count; i < requiredCount; i++)
         {
-            list2.Add(list2[0]);
+            list2.Add(list2.Count > 0 ? list2[0] : 0);
         }
         return new ColorPalette(list2.ToArray(), false);
     }
