@@ -71,10 +71,10 @@ internal sealed class PopularityQuantizer : ColorQuantizer
         }
 
         // Short lists are padded with the first colour, so the length always equals colorCount.
-        // ApplyPalette must have added at least one bucket first.
+        // With no buckets they are padded with zero (transparent black).
         for (int index = colors.Count; index < colorCount; index++)
         {
-            colors.Add(colors[0]);
+            colors.Add(colors.Count > 0 ? colors[0] : 0);
         }
 
         return colors.ToArray();
