@@ -231,8 +231,7 @@ internal sealed class ValueTreeAccessor
 	/// <summary>
 	/// Returns a deep copy of target with source merged in. Dictionaries present under the same key
 	/// in both merge recursively. Any other source value replaces the entry with a copy. Neither
-	/// input is modified. A source dictionary over a non-dictionary target value throws on the
-	/// cast.
+	/// input is modified. A source dictionary over a non-dictionary target value replaces it.
 	/// </summary>
 	public static Dictionary<string, object> MergeDictionaries(object target, object source)
 	{
@@ -241,7 +240,7 @@ internal sealed class ValueTreeAccessor
 		Dictionary<string, object> dictionary2 = (Dictionary<string, object>)source;
 		foreach (KeyValuePair<string, object> keyValuePair in dictionary2)
 		{
-			if (keyValuePair.Value is Dictionary<string, object> && dictionary1.ContainsKey(keyValuePair.Key))
+			if (keyValuePair.Value is Dictionary<string, object> && dictionary1.ContainsKey(keyValuePair.Key) && dictionary1[keyValuePair.Key] is Dictionary<string, object>)
 				dictionary1[keyValuePair.Key] = MergeDictionaries(dictionary1[keyValuePair.Key], dictionary2[keyValuePair.Key]);
 			else
 				dictionary1[keyValuePair.Key] = CloneValue(dictionary2[keyValuePair.Key]);
@@ -250,14 +249,18 @@ internal sealed class ValueTreeAccessor
 	}
 
 	/// <summary>
-	/// Lists and dictionaries are copied deeply. Strings, numbers, booleans and byte arrays return
-	/// the same object, so byte arrays stay shared between copies. Null and any other type, such as
-	/// TextHolder2, throw.
+	/// Lists and dictionaries are copied deeply. Strings, numbers, booleans, TextHolder2 and byte
+	/// arrays return the same object, so byte arrays stay shared between copies. Null and any other
+	/// type throw.
 	/// </summary>
 	public static object CloneValue(object value)
 	{
 		Dictionary<string, object> dictionary1;
 		if (value is double || value is string || value is int || value is bool)
+		{
+			return value;
+		}
+		if (value is TextHolder2)
 		{
 			return value;
 		}
