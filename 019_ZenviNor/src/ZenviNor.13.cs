@@ -536,7 +536,7 @@ internal sealed class DictionaryPathAccessor
 	    var sourceDictionary = (Dictionary<string, object>) source;
 	    foreach (var i in sourceDictionary)
 	    {
-	        if (i.Value is Dictionary<string, object> && result.ContainsKey(i.Key))
+	        if (i.Value is Dictionary<string, object> && result.ContainsKey(i.Key) && result[i.Key] is Dictionary<string, object>)
 	        {
 	            result[i.Key] = MergeDictionaries(result[i.Key], sourceDictionary[i.Key]);
 	        }
@@ -555,6 +555,11 @@ internal sealed class DictionaryPathAccessor
 	public static object DeepCopy (object value)
 	{
 	    if (value is double || value is string || value is int || value is bool)
+	    {
+	        return value;
+	    }
+
+	    if (value is NamedValue2)
 	    {
 	        return value;
 	    }
