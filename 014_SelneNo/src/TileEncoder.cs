@@ -14,7 +14,10 @@ internal sealed class TileEncoder
         TileEncoder encoder = Create(context.GetState(), context.GetHeader());
         // Only the first codec entry is used, and only the context's component is encoded in
         // Single progression mode.
-        EncodeTile(encoder, context.GetTileIndex(), context.GetCodecs().GetItems()[0], context.GetBuffers().GetTableCount(), output, ref position, capacity, imageState, context.GetSubIndex(), context.GetLevel(), context.GetComponentIndex(), ProgressionMode.Single);
+        if (!EncodeTile(encoder, context.GetTileIndex(), context.GetCodecs().GetItems()[0], context.GetBuffers().GetTableCount(), output, ref position, capacity, imageState, context.GetSubIndex(), context.GetLevel(), context.GetComponentIndex(), ProgressionMode.Single))
+        {
+            throw new System.InvalidOperationException("The output buffer has too little room for the packets of the tile.");
+        }
     }
 
     /// <summary>
