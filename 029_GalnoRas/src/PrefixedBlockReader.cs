@@ -97,5 +97,9 @@ internal sealed class PrefixedBlockReader : LayeredCipher
             offset += readBytes;
             length -= readBytes;
         }
+        if (length > 0)
+        {
+            throw new EndOfStreamException("Stream ended before the block was complete.");
+        }
     }
 }
