@@ -610,19 +610,24 @@ internal sealed class SequenceQuery<T0> : IEnumerable<T0>, IEnumerable
     }
 
     /// <summary>
-    /// Single-pass: GetEnumerator returns this instance, so a second walk continues where the first
-    /// stopped instead of restarting.
+    /// The first GetEnumerator call returns this instance; each later call returns a new walk over
+    /// the source.
     /// </summary>
     private sealed class TakeEnumerator : IEnumerable<T0>, IEnumerable, IEnumerator<T0>, System.Collections.IEnumerator, IDisposable
     {
+        private readonly IEnumerable<T0> source;
+
         private readonly IEnumerator<T0> inner;
 
         private readonly int limit;
 
         private int taken;
 
+        private bool handedOut;
+
         public TakeEnumerator(IEnumerable<T0> source, int count)
         {
+            this.source = source;
             this.inner = source.GetEnumerator();
             limit = count;
             ResetCount();
@@ -652,6 +657,12 @@ internal sealed class SequenceQuery<T0> : IEnumerable<T0>, IEnumerable
 
         public IEnumerator<T0> GetEnumerator()
         {
+            if (handedOut)
+            {
+                return new TakeEnumerator(source, limit);
+            }
+
+            handedOut = true;
             return this;
         }
 
@@ -672,17 +683,22 @@ internal sealed class SequenceQuery<T0> : IEnumerable<T0>, IEnumerable
     }
 
     /// <summary>
-    /// Single-pass like TakeEnumerator. Reset rewinds the inner enumerator and skips the leading
-    /// items again.
+    /// Like TakeEnumerator, this is its own first enumerator. Reset rewinds the inner enumerator
+    /// and skips the leading items again.
     /// </summary>
     private sealed class SkipEnumerator : IEnumerable<T0>, IEnumerable, IEnumerator<T0>, System.Collections.IEnumerator, IDisposable
     {
+        private readonly IEnumerable<T0> source;
+
         private readonly IEnumerator<T0> inner;
 
         private readonly int skipCount;
 
+        private bool handedOut;
+
         public SkipEnumerator(IEnumerable<T0> source, int count)
         {
+            this.source = source;
             this.inner = source.GetEnumerator();
             skipCount = count;
             SkipLeading();
@@ -705,6 +721,12 @@ internal sealed class SequenceQuery<T0> : IEnumerable<T0>, IEnumerable
 
         public IEnumerator<T0> GetEnumerator()
         {
+            if (handedOut)
+            {
+                return new SkipEnumerator(source, skipCount);
+            }
+
+            handedOut = true;
             return this;
         }
 
