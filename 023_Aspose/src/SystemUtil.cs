@@ -37,10 +37,10 @@ internal static class SystemUtil
         {
             Stream result;
             WebRequest request = WebRequest.Create(path);
-            WebResponse response = request.GetResponse();
             // The whole response is copied into memory so the caller gets a seekable stream that
             // outlives the response.
             MemoryStream buffer = new MemoryStream();
+            using (WebResponse response = request.GetResponse())
             using (Stream responseStream = response.GetResponseStream())
             {
                 HexUtil.CopyStream(responseStream, buffer);
