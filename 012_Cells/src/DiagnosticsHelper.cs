@@ -30,10 +30,9 @@ internal sealed class DiagnosticsHelper
     {
         if (UriPathHelper.ContainsDriveSeparator(path))
         {
-            WebResponse response = WebRequest.Create(path).GetResponse();
             MemoryStream destination = new MemoryStream();
-            Stream responseStream = response.GetResponseStream();
-            using (Stream source = responseStream)
+            using (WebResponse response = WebRequest.Create(path).GetResponse())
+            using (Stream source = response.GetResponseStream())
             {
                 IoUtil.CopyStream(source, destination);
             }
