@@ -41,8 +41,8 @@ internal static class EnvironmentHelper
         // into memory and rewound to the start.
         if (PathUtils.ContainsDriveSeparator(path))
         {
-            WebResponse response = WebRequest.Create(path).GetResponse();
             MemoryStream result = new MemoryStream();
+            using (WebResponse response = WebRequest.Create(path).GetResponse())
             using (Stream source = response.GetResponseStream())
             {
                 DataHelper.CopyStream(source, result);
