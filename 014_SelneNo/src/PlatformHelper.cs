@@ -47,9 +47,9 @@ internal static class PlatformHelper
         // seekable.
         if (UriPathUtil.HasScheme(path))
         {
-            WebResponse response = WebRequest.Create(path).GetResponse();
             MemoryStream memory = new MemoryStream();
 
+            using (WebResponse response = WebRequest.Create(path).GetResponse())
             using (Stream responseStream = response.GetResponseStream())
             {
                 responseStream.CopyTo(memory);
