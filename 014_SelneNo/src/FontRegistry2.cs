@@ -40,6 +40,7 @@ internal sealed class FontRegistry2 : FontResolver2
         }
         catch (Exception)
         {
+            _initialFolders = _initialFolders ?? new string[0];
         }
     }
 
@@ -151,11 +152,14 @@ internal sealed class FontRegistry2 : FontResolver2
     public StreamResource FindRegisteredFont(string fontName)
     {
         fontName = fontName.ToLower();
-        foreach (StreamResource fontResource in _lastApiSourceList)
+        lock (_locker)
         {
-            if (fontResource.GetLabel() == fontName)
+            foreach (StreamResource fontResource in _lastApiSourceList)
             {
-                return fontResource;
+                if (fontResource.GetLabel() == fontName)
+                {
+                    return fontResource;
+                }
             }
         }
         return null;
@@ -170,7 +174,7 @@ internal sealed class FontRegistry2 : FontResolver2
     /// With no catalog font, system folders are loaded temporarily to find a fallback, first by the
     /// default name and then by SystemFonts.DefaultFont. Because SetFontFiles clears
     /// _systemAlternativeFont, the result is held in tmp and reassigned after the caller's folders
-    /// are restored. The registered fonts and default name discarded by LoadFonts are not restored.
+    /// are restored. The registered fonts and default name discarded by LoadFonts are put back too.
     /// </summary>
     internal override FontDescriptor2 GetDefaultFont()
     {
@@ -181,6 +185,8 @@ internal sealed class FontRegistry2 : FontResolver2
             {
                 var tmpFolders = _initialFolders;
                 var tmpRecursive = _lastFoldersRecursive;
+                var tmpFonts = new ArrayList(_lastApiSourceList);
+                var tmpDefaultFontName = _defaultFontName;
                 LoadFonts();
                 _systemAlternativeFont = FindFallbackFont(FontStyle.Regular);
                 if (_systemAlternativeFont == null)
@@ -189,6 +195,9 @@ internal sealed class FontRegistry2 : FontResolver2
                 }
                 var tmp = _systemAlternativeFont;
                 SetFontFiles(tmpFolders, tmpRecursive);
+                _lastApiSourceList.Clear();
+                _lastApiSourceList.AddRange(tmpFonts);
+                _defaultFontName = tmpDefaultFontName;
                 font = _systemAlternativeFont = tmp;
             }
             else
