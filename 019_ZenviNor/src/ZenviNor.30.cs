@@ -559,9 +559,10 @@ internal class BitmapRenderVisitor : VisualNode, IDisposable
 		}
 		// The pixel loop reads the source one to one, so the source must already be a raster image
 		// of exactly the area size in whole pixels; otherwise it is resampled first.
+		RasterImage3 resized = null;
 		if (source.GetWidth() != (int)area.GetWidth() || source.GetHeight() != (int)area.GetHeight() || !(source is RasterImage3))
 		{
-			source = ResizeBitmap(source, (int)area.GetWidth(), (int)area.GetHeight());
+			source = resized = ResizeBitmap(source, (int)area.GetWidth(), (int)area.GetHeight());
 		}
 		RasterImage3 sourceBitmap = (RasterImage3)source;
 		IndexRecord2 sourceData = sourceBitmap.LockBits(new IntRectangle(0, 0, sourceBitmap.GetWidth(), sourceBitmap.GetHeight()), LockMode.ReadOnly, PixelFormat3.Format32bppArgb);
@@ -643,6 +644,7 @@ internal class BitmapRenderVisitor : VisualNode, IDisposable
 		{
 			sourceBitmap.UnlockBits(sourceData);
 			GetTargetBitmap().UnlockBits(targetData);
+			resized?.Dispose();
 		}
 	}
 
