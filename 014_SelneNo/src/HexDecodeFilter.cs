@@ -99,13 +99,17 @@ internal sealed class HexDecodeFilter : ExceptionWrappingBase
         else if (remainingLength <= 0)//Get array length when the position time before an array.
         {
             // A header must begin with 0x80 followed by 0x01 or 0x02; any other byte switches to
-            // copying everything that follows as data.
+            // copying everything that follows, from a held 0x80 or this byte, as data.
             if (((lengthBytes.Count == 0) && input[entryIndex] != 0x80)
                 || (lengthBytes.Count == 1 && input[entryIndex] != 0x02 && input[entryIndex] != 0x01))
             {
                 //Reset remainingLength for some excepted bytes.
                 remainingLength = int.MaxValue;
                 isValueExist = true;
+                if (lengthBytes.Count == 1)
+                {
+                    buffer.WriteByte(cipher.Decrypt(lengthBytes[0]));
+                }
             }
             lengthBytes.Add(input[entryIndex]);
             if (lengthBytes.Count == 6)
