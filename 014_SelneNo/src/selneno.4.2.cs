@@ -616,7 +616,7 @@ internal sealed class PropertyListReader
         System.Collections.Generic.Dictionary<string, object> dictionary2 = (System.Collections.Generic.Dictionary<string, object>)derivedSettings;
         foreach (System.Collections.Generic.KeyValuePair<string, object> keyValuePair in dictionary2)
         {
-            if (keyValuePair.Value is System.Collections.Generic.Dictionary<string, object> && dictionary1.ContainsKey(keyValuePair.Key))
+            if (keyValuePair.Value is System.Collections.Generic.Dictionary<string, object> && dictionary1.ContainsKey(keyValuePair.Key) && dictionary1[keyValuePair.Key] is System.Collections.Generic.Dictionary<string, object>)
                 dictionary1[keyValuePair.Key] = (object)PropertyListReader.MergeDictionaries(dictionary1[keyValuePair.Key], dictionary2[keyValuePair.Key]);
             else
                 dictionary1[keyValuePair.Key] = PropertyListReader.DeepCopyValue(dictionary2[keyValuePair.Key]);
