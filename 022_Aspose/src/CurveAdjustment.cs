@@ -90,11 +90,9 @@ internal sealed class CurveAdjustment : LayerSourceBinding
     /// </summary>
     internal double[] MapValue(double x, int solidColorSegmentsCount)
     {
-        // Below the range, x is clamped to the lower bound, which the sampler sees as the normalized
-        // start 0.
+        // Below the range, the sampler is given the normalized start 0.
         if (x < outputLevels[0])
         {
-            x = outputLevels[0];
             if (enabledFlags[0] == false)
                 return null;
             else
@@ -102,7 +100,6 @@ internal sealed class CurveAdjustment : LayerSourceBinding
         }
         if (x > outputLevels[1])
         {
-            x = outputLevels[1];
             if (enabledFlags[1] == false)
                 return null;
             else
