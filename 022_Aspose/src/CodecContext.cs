@@ -228,7 +228,7 @@ internal sealed partial class CodecContext
     /// </summary>
     private static void AllocateRates(CodecContext context, IList<byte> output, ref uint offset, uint maxLength, RasterizerSettings settings, BlockKind kind)
     {
-        // Each rate trial rewinds output to this offset, so trials overwrite rather than append.
+        // Each trial rewinds output to this offset, so trials overwrite rather than append.
         uint startOffset = offset;
         DocumentInfo document = context.ImageStream;
         ColorTransformState state = context.Planes.GetItems()[0];
@@ -338,13 +338,13 @@ internal sealed partial class CodecContext
                 {
                     candidate = (low + high) / 2d;
                     ApplyThreshold(context, layer, candidate, false, settings);
+                    offset = startOffset;
                     bool accepted;
                     if (document.GetHeader().HasQualityTargets())
                     {
                         // Packets are encoded only when the channel flags have layers. The
                         // candidate is accepted when the running distortion stays below the
                         // target.
-                        offset = startOffset;
                         bool encoded = !Flags2.HasLayers((uint)document.GetChannels())
                             || CodeBlockEncoder.EncodePacket(encoder, context.Flags, state, (uint)(layer + 1), output, ref offset, limit, settings, context.Width, context.Precision, context.Depth, Mode.Normal);
                         accepted = encoded
@@ -354,7 +354,6 @@ internal sealed partial class CodecContext
                     {
                         // In rate mode a candidate is accepted when EncodePacket returns true for
                         // the rewound output.
-                        offset = startOffset;
                         accepted = CodeBlockEncoder.EncodePacket(encoder, context.Flags, state, (uint)(layer + 1), output, ref offset, limit, settings, context.Width, context.Precision, context.Depth, Mode.Normal);
                     }
 
