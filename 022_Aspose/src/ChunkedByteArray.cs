@@ -948,7 +948,6 @@ internal sealed class ChunkedByteArray : System.Collections.Generic.IEnumerable<
 
     private string ReadUnicodeStringCore(long position)
     {
-        int offset = GetChunkOffset(position);
         byte[] chunk = this.GetChunk(GetChunkIndex(position));
         int charCount = BigEndianConverter.ReadInt32(this.ReadBytes(position, 4L), 0);
         var bytes = new byte[charCount * 2];
@@ -973,7 +972,6 @@ internal sealed class ChunkedByteArray : System.Collections.Generic.IEnumerable<
 
     private string ReadPrefixedStringCore(long position)
     {
-        int offset = GetChunkOffset(position);
         byte[] chunk = this.GetChunk(GetChunkIndex(position));
         short byteCount = BigEndianConverter.ReadInt16(this.ReadBytes(position, 2L), 0);
         byte[] bytes = new byte[byteCount];
