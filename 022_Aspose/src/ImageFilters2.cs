@@ -477,11 +477,7 @@ internal sealed class ImageFilters2
 			}
 		}
 		b = b * 256 / 100;
-		if (b == 256)
-		{
-			pixels = array;
-		}
-		else
+		if (b != 256)
 		{
 			int num9 = 0;
 			int num10 = 0;
