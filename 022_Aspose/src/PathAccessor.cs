@@ -290,12 +290,7 @@ internal sealed class PathAccessor
 
     public static object CloneValue(object data)
     {
-        if (data is double || data is string || data is int || data is bool)
-        {
-            return data;
-        }
-
-        if (data is NameWrapper)
+        if (data is double || data is string || data is int || data is bool || data is NameWrapper)
         {
             return data;
         }
