@@ -154,7 +154,6 @@ internal static class ObjectGraphMapper
             }
             else
             {
-                _ = kvp.Value?.GetType().Name;
                 customProps[kvp.Key] = kvp.Value;
             }
         }
@@ -233,7 +232,6 @@ internal static class ObjectGraphMapper
         }
         else
         {
-            _ = value?.GetType().Name;
             // A value of any other type is dropped as null.
             return null;
         }
