@@ -62,11 +62,6 @@ internal sealed class PixelBuffer : IPixelAccessor
         return 0;
     }
 
-    internal int[] ClonePixels()
-    {
-        return (int[])pixels.Clone();
-    }
-
     private int GetIndex(int x, int y)
     {
         return x - bounds.Left + bounds.Width * (y - bounds.Top);
