@@ -88,8 +88,6 @@ internal sealed class SelectionMask : IGraphicsState, IPixelAccessor
     return index < 0 || index >= this.pixelCount ? 0 : this.pixels[index];
   }
 
-  internal int[] ClonePixels() => (int[]) this.pixels.Clone();
-
   /// <summary>
   /// Row-major index relative to bounds. For bounds at (10, 20) with width 5, point (12, 21) gives
   /// 2 + 5 = 7. Points outside can still give in-range indices by wrapping.
