@@ -596,7 +596,7 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
                 {
                     // The DataHandler belongs to the extractor, which releases it; only the
                     // reference and the extractor's cached content are cleared here.
-                    if (this.owner != null && this.owner.documentContent == this)
+                    if (this.owner.documentContent == this)
                     {
                         this.owner.documentContent = null;
                     }
