@@ -382,12 +382,9 @@ namespace GalnoRas.Parser.Legacy.Extractors.Text
 
             protected override void Dispose(bool disposing)
             {
-                if (presentation != null)
-                {
-                    // The presentation belongs to the extractor, which disposes it in its base
-                    // class, so only the reference is dropped here.
-                    presentation = null;
-                }
+                // The presentation belongs to the extractor, which disposes it in its base
+                // class, so only the reference is dropped here.
+                presentation = null;
                 base.Dispose(disposing);
             }
         }
