@@ -554,12 +554,7 @@ internal sealed class DictionaryPathAccessor
 	/// </summary>
 	public static object DeepCopy (object value)
 	{
-	    if (value is double || value is string || value is int || value is bool)
-	    {
-	        return value;
-	    }
-
-	    if (value is NamedValue2)
+	    if (value is double || value is string || value is int || value is bool || value is NamedValue2)
 	    {
 	        return value;
 	    }
