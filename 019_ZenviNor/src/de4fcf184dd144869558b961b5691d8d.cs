@@ -606,7 +606,6 @@ internal sealed class SentinelMarkerReader : CodecBase3
 		// what was consumed, including the mismatching byte.
 		list.Add(13);
 		List<byte> readBytes = list;
-		bool matches = true;
 		int value = stream.ReadByte();
 		// An empty stream is reported as a failure straight away.
 		if (value == -1)
@@ -615,17 +614,17 @@ internal sealed class SentinelMarkerReader : CodecBase3
 			return;
 		}
 		int index;
-		// If the stream ends before all three bytes match, the short prefix is not accepted.
+		// index reaches the signature length only when all three bytes match; a mismatch or a
+		// stream that ends early stops it short, so the short prefix is not accepted.
 		for (index = 0; value != -1 && index < signature.Length; index++, value = (index < signature.Length) ? stream.ReadByte() : value)
 		{
 			readBytes.Add((byte)value);
 			if (value != signature[index])
 			{
-				matches = false;
 				break;
 			}
 		}
-		if (matches && index == signature.Length)
+		if (index == signature.Length)
 		{
 			GetHandle().fema("DXF Signature understood.");
 			GetHandle().femg(new FailureResponse(GetHandle(), true));
