@@ -51,16 +51,13 @@ internal sealed class FallbackDeriveBytes: DeriveBytes
 			catch
 			{
 				FallbackDeriveBytes.useFallback = true;
+				this.inner = new v(this.password, this.salt, this.iterations);
 			}
 		}
 		// A null here means the platform call threw or v is in use; v is built from the stored
 		// inputs only once, so later calls continue its stream.
 		if(array == null)
 		{
-			if(this.inner is Rfc2898DeriveBytes)
-			{
-				this.inner = new v(this.password, this.salt, this.iterations);
-			}
 			array = this.inner.GetBytes(cb);
 		}
 		return array;
