@@ -934,6 +934,7 @@ internal sealed class FallbackDeriveBytes : DeriveBytes
             catch
             {
                 _rfc2898Failed = true;
+                this._deriveBytes = new IterativeKeyDeriver(this._password, this._salt, this._iterations);
             }
         }
 
@@ -942,10 +943,6 @@ internal sealed class FallbackDeriveBytes : DeriveBytes
         // its stream.
         if (result == null)
         {
-            if (this._deriveBytes is Rfc2898DeriveBytes)
-            {
-                this._deriveBytes = new IterativeKeyDeriver(this._password, this._salt, this._iterations);
-            }
             result = this._deriveBytes.GetBytes(cb);
         }
 
