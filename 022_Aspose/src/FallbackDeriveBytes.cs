@@ -52,16 +52,13 @@ internal sealed class FallbackDeriveBytes : DeriveBytes
             catch
             {
                 useManaged = true;
-            }
-        }
-        // A failure on either the constructor or GetBytes path leaves bytes null, so the managed
-        // implementation is built from the stored inputs here unless it is already in use.
-        if (bytes == null)
-        {
-            if (inner is Rfc2898DeriveBytes)
-            {
                 inner = new ManagedDeriveBytes(password, salt, iterations);
             }
+        }
+        // A failure on either the constructor or GetBytes path leaves bytes null and the managed
+        // implementation, built once from the stored inputs, in use, so later calls continue it.
+        if (bytes == null)
+        {
             bytes = inner.GetBytes(cb);
         }
 
