@@ -677,18 +677,14 @@ internal sealed class PbkdfFallbackDeriveBytes : System.Security.Cryptography.De
             catch
             {
                 fallbackRequired = true;
+                this.deriver = new IteratedKeyDeriver(this.password, this.salt, this.iterations);
             }
         }
 
-        // The result is null when the fallback deriver is in use or the call above threw. The
-        // fallback deriver is built from the stored password, salt and iteration count unless it is
-        // already in use.
+        // The result is null when the fallback deriver is in use or the call above threw, which
+        // built it once from the stored password, salt and iteration count.
         if (result == null)
         {
-            if (this.deriver is System.Security.Cryptography.Rfc2898DeriveBytes)
-            {
-                this.deriver = new IteratedKeyDeriver(this.password, this.salt, this.iterations);
-            }
             result = this.deriver.GetBytes(count);
         }
 
