@@ -225,16 +225,13 @@ internal sealed class FallbackPbkdf2Bytes : DeriveBytes
             catch
             {
                 managedFailed = true;
+                inner = new SaltedKeyDeriver(password, salt, iterations);
             }
         }
 
         // After a failure the fallback deriver is built once, so later calls continue its stream.
         if (result == null)
         {
-            if (inner is Rfc2898DeriveBytes)
-            {
-                inner = new SaltedKeyDeriver(password, salt, iterations);
-            }
             result = inner.GetBytes(cb);
         }
 
