@@ -256,11 +256,7 @@ internal sealed class ValueTreeAccessor
 	public static object CloneValue(object value)
 	{
 		Dictionary<string, object> dictionary1;
-		if (value is double || value is string || value is int || value is bool)
-		{
-			return value;
-		}
-		if (value is TextHolder2)
+		if (value is double || value is string || value is int || value is bool || value is TextHolder2)
 		{
 			return value;
 		}
