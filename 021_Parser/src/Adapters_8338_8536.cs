@@ -158,6 +158,9 @@ internal sealed class TextTableRenderer : ChildBase
     }
     private bool IsEmptyTable()
     {
+        // A table with no recorded cell has nothing to draw.
+        if (this.cache.Count == 0)
+            return true;
         for (int i = 0; i <= this.docCols; i++)
         {
             if (!this.IsEmptyRow(i))
