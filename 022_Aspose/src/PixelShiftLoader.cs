@@ -10,7 +10,7 @@ internal sealed class PixelShiftLoader : Aspose.PSD.IPartialArgb32PixelLoader {
         int shift = offset.X + offset.Y * pixelsRectangle.Width;
         for (count = pixels.Length, index = 0; index < count; index++) {
             target = index + shift;
-            if (target >= 0 && target < count) {
+            if (target >= 0 && target < count && index % pixelsRectangle.Width + offset.X >= 0 && index % pixelsRectangle.Width + offset.X < pixelsRectangle.Width) {
                 shifted[target] = pixels[index];
             }
         }
