@@ -344,9 +344,15 @@ internal sealed class ProcessingContext
         b.primaryTile = a.primaryTile;
         b.geometryData = a.geometryData;
         b.channelData = a.channelData;
-        // Replaces the dictionary built by the two setters above with the source's dictionary
-        // itself; later setter calls on either context then write into the same shared dictionary.
-        b.itemsByKey = a.itemsByKey;
+        // Copies the source's entries into the clone's own dictionary, keeping the two wrapper
+        // entries registered by the setters above.
+        foreach (KeyValuePair<string, LazyBlock> e in a.itemsByKey)
+        {
+            if (!b.itemsByKey.ContainsKey(e.Key))
+            {
+                b.itemsByKey[e.Key] = e.Value;
+            }
+        }
         return b;
     }
 }
