@@ -19,8 +19,8 @@ internal sealed class PropertyBag : SettingsBase
 		adhe.Add(new BindingDescriptor(GetNameValue, SetNameValue, typeof(string), new string[] { "Product", "XMP-aux:Lens" }));
 		adhe.Add(new BindingDescriptor(GetDataValue, SetDataValue, typeof(byte[]), new string[] { "Thumbnail", "XMP-xmp:Thumbnails/xmpGImg:image" }));
 		adhe.Add(new BindingDescriptor(GetTitleValue, SetTitleValue, typeof(string), new string[] { "Label", "XMP-xmp:Nickname" }));
-		// Author binds the same XMP tag as name, so both share one external field.
-		adhe.Add(new BindingDescriptor(GetAuthorValue, SetAuthorValue, typeof(string), new string[] { "Author", "XMP-aux:Lens" }));
+		// Author binds its own XMP tag, separate from name.
+		adhe.Add(new BindingDescriptor(GetAuthorValue, SetAuthorValue, typeof(string), new string[] { "Author", "XMP-dc:Creator" }));
 		adhe.Add(new BindingDescriptor(GetVersionValue, SetVersionValue, typeof(int), new string[] { "Rating percentage", "XMP-xmp:Rating" }));
 	}
 
