@@ -312,7 +312,7 @@ internal sealed class PsdImageLayer
         ChunkedByteArray alphaChannel;
         if (objs.Length > 25 && objs[25] != null)
         {
-            alphaChannel = GetUncompressedImageData(objs[25], 0);
+            alphaChannel = GetUncompressedImageData(objs[25], length);
         }
         else
         {
@@ -347,7 +347,7 @@ internal sealed class PsdImageLayer
         ChunkedByteArray alphaChannel;
         if (objs.Length > 25 && objs[25] != null)
         {
-            alphaChannel = GetUncompressedImageData(objs[25], 0);
+            alphaChannel = GetUncompressedImageData(objs[25], length);
         }
         else
         {
@@ -393,10 +393,10 @@ internal sealed class PsdImageLayer
         for (j = 0; j < bounds.Height; j++)
         {
             var k = j * bounds.Width;
-            var offsetTotal = (bounds.Top + j) * bounds.Width;
+            var offsetTotal = j * bounds.Width;
             for (offset = 0; offset < bounds.Width; offset++)
             {
-                var offsetTotalTotal = offsetTotal + (bounds.Left + offset);
+                var offsetTotalTotal = offsetTotal + offset;
                 colorIndex = pixelsBuffer[offsetTotalTotal];
                 var r = colorMap[colorIndex];
                 var g = colorMap[colorIndex + 256];
@@ -523,6 +523,10 @@ internal sealed class PsdImageLayer
             transparency.SetScale((short)8);
             transparency.SetMode(colorMap);
             transparency.SetPayload(Compress(array[3], transparency.GetIdentifier(), GetBounds(), transparency.GetMode()));
+        }
+        else if (GetChannels().Length > 25)
+        {
+            GetChannels()[25] = null;
         }
     }
 
