@@ -488,6 +488,7 @@ internal class PsdLayerDocument
             else if ((object)list[i] is Lr16Resource)
             {
                 list.Remove(list[i]);
+                i--;
             }
         }
 
