@@ -97,13 +97,13 @@ internal sealed partial class QuadTransform
     }
 
     /// <summary>
-    /// The scale is the source size divided by the new size, so halving the width gives scaleX = 2.
-    /// A zero size gives an infinite scale.
+    /// The scale is the new size divided by the source size, so halving the width gives scaleX = 0.5.
+    /// A zero source size gives an infinite scale.
     /// </summary>
     public void ScaleToSize(int newWidth, int newHeight, ResizeType resizeType)
     {
-        double scaleX = SourceQuad().GetWidth() / newWidth;
-        double scaleY = SourceQuad().GetHeight() / newHeight;
+        double scaleX = newWidth / SourceQuad().GetWidth();
+        double scaleY = newHeight / SourceQuad().GetHeight();
         ScaleBy(scaleX, scaleY, resizeType);
     }
 
