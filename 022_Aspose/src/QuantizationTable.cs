@@ -81,6 +81,7 @@ internal struct QuantizationTable
 			else
 			{
 				if (temp > 65535) temp = 65535;
+				if (temp > 255) qtab.SetClass(1);
 			}
 			tempQt[j] = (ushort)temp;
 		}
