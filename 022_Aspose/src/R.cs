@@ -60,8 +60,8 @@ internal sealed class LayerMaskAlphaSource : LayerMaskPixelSource {
 		{
 			return backgroundAlpha;
 		}
-		// Bitwise AND, not a product: base alpha 0xF0 and mask 0x3C give 0x30.
-		return (alpha & maskBytes[(long) index] & 255) << 24;
+		// Product of base alpha and mask, scaled back to 0-255: 0xFF and 0x80 give 0x80.
+		return ((alpha & 255) * (maskBytes[(long) index] & 255) / 255) << 24;
 	}
 
 	#endregion
