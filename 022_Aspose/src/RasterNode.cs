@@ -115,7 +115,7 @@ internal sealed class RasterNode : GarmenixNode {
                 path.abra(brush);
                 GraphicsRenderer renderer = new GraphicsRenderer();
                 renderer.RenderNode(path, graphics);
-                BitmapData bits = bitmap.LockBits(new S.Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+                BitmapData bits = bitmap.LockBits(new S.Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
                 int length = bits.Stride * bits.Height;
                 byte[] pixels = new byte[length];
                 Marshal.Copy(bits.Scan0, pixels, 0, length);
