@@ -224,7 +224,7 @@ internal sealed partial class RawDataPartialLoader : DisposableObject, IPartialR
                 throw new OperationInterruptedException(StringTable.DecodeString(2109497000));
             }
 
-            ArrayHelper2.wkf(this.buffer, row * stride, rowBuffer, 0L, stride);
+            ArrayHelper2.wkf(this.buffer, (long)row * stride, rowBuffer, 0L, stride);
             this.DecodeRows(width, 1, rowBuffer);
         }
     }
@@ -279,7 +279,7 @@ internal sealed partial class RawDataPartialLoader : DisposableObject, IPartialR
                 targetPos += bytesPerPixel;
             }
 
-            rowArea = new Rectangle(0, y, width, 1);
+            rowArea = new Rectangle(0, y, passWidth, 1);
             // Bit depths below 8 go through the indexed loader before filtering.
             if (settings.BitDepth() < 8)
             {
