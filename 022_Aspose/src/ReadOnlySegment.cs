@@ -1,5 +1,5 @@
 /// <summary>
-/// A view over a pooled buffer that hands the buffer back when materialized.
+/// A view over a pooled buffer that returns the whole buffer when materialized.
 /// </summary>
 /// <typeparam name="T">The element type.</typeparam>
 internal sealed class ReadOnlySegment<T> : ViewBase<T>
@@ -11,10 +11,9 @@ internal sealed class ReadOnlySegment<T> : ViewBase<T>
 
     public override T[] ToArray()
     {
-        // Releases the holder to the pool and returns its whole buffer; this view's start and
-        // count are not applied.
+        // Returns the whole buffer, which callers index by this view's start; the slot is left
+        // to its owner.
         BufferHolder<T> holder = this.array.source.Holders[this.slot];
-        this.array.source.Holders.Release(holder, this.slot);
         return holder.GetItems();
     }
 
