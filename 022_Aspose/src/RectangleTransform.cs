@@ -133,7 +133,7 @@ resultBounds = new Rectangle(centerX - (bounds.Bottom - centerY), centerY + (bou
 }
 
 private void TransformRotate270FlipX(Rectangle bounds) {
-resultBounds = new Rectangle((centerX) - (bounds.Bottom - centerY), (centerY) - (centerY - centerY - (bounds.Right - centerX)), bounds.Height, bounds.Width);
+resultBounds = new Rectangle((centerX) - (bounds.Bottom - centerY), (centerY) + (centerY - centerY - (bounds.Right - centerX)), bounds.Height, bounds.Width);
 }
 
 private void TransformRotate270(Rectangle bounds) {
