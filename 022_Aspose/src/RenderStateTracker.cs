@@ -53,7 +53,7 @@ internal sealed class RenderStateTracker
 
     private void ApplyTransform(AffineMatrix2 matrix, ContentBlock content)
     {
-        content.acqv(matrix, "W n");
+        content.acqv(matrix, "cm");
         state.GetStops().alry(matrix, System.Drawing.Drawing2D.MatrixOrder.Prepend);
     }
 
@@ -78,7 +78,7 @@ internal sealed class RenderStateTracker
             state.SetEndColor(format);
         }
 
-        content.acqw("cs", format.GetName(), stroke ? "RG" : "rg");
+        content.acqw("cs", format.GetName(), stroke ? "CS" : "cs");
     }
 
     internal void SetGradientPaint(RgbColor color, bool stroke, ContentBlock content)
@@ -152,7 +152,7 @@ internal sealed class RenderStateTracker
 
         state.SetTransform(font);
         state.SetScale(size);
-        content.acqw("gs", font.udb(), PdfWriter.FormatFloat(size));
+        content.acqw("Tf", font.udb(), PdfWriter.FormatFloat(size));
     }
 
     internal void SetStrokeStyle(int value, ContentBlock content)
@@ -218,7 +218,7 @@ internal sealed class RenderStateTracker
         }
 
         state.SetSmoothness(value);
-        content.acqw("ri", PdfWriter.FormatFloat(value));
+        content.acqw("i", PdfWriter.FormatFloat(value));
     }
 
     private static void ApplyTransparency(TransparencyState transparency, ContentBlock content)
