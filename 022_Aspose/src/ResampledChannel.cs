@@ -107,16 +107,18 @@ sealed class ResampledChannel
 				cellx = stepX * x - posX;
 				celly = stepY * y - posY;
 
-				// The four neighbours read are i, i+1, i+sw and i+sw+1. A source width or height
-				// of 1 makes the right or lower neighbour fall outside the row.
+				// The four neighbours read are i, i+dx, i+dy and i+dy+dx. A source width or height
+				// of 1 keeps the right or lower neighbour on the same pixel.
 				i = posY * sw + posX;
+				int dx = sw > 1 ? 1 : 0;
+				int dy = sh > 1 ? sw : 0;
 
 				// Values are centred on zero before they are weighted and shifted back afterwards.
 				// The four weights add up to one, so the result equals the plain blend.
 				double res = (data[i] / 255.0 - 0.5) * (1 - cellx) * (1 - celly) +
-					 (data[i + 1] / 255.0 - 0.5) * cellx * (1 - celly) +
-					 (data[i + sw] / 255.0 - 0.5) * celly * (1 - cellx) +
-					 (data[i + sw + 1] / 255.0 - 0.5) * (cellx * celly);
+					 (data[i + dx] / 255.0 - 0.5) * cellx * (1 - celly) +
+					 (data[i + dy] / 255.0 - 0.5) * celly * (1 - cellx) +
+					 (data[i + dy + dx] / 255.0 - 0.5) * (cellx * celly);
 
 				// The result is clamped to 0..255 before the cast, and the cast truncates rather
 				// than rounds.
