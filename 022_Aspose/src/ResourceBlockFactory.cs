@@ -26,12 +26,9 @@ internal sealed class ResourceBlockFactory : IResourceReader
     /// Gets the block key.
     /// </summary>
     /// <value>The block key.</value>
-    public int GetBlockCount
+    public int GetBlockCount()
     {
-        get
-        {
-            return 0xFA0;
-        }
+        return 0xFA0;
     }
 
     /// <summary>
