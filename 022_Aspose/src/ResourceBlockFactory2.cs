@@ -161,7 +161,10 @@ internal sealed class ResourceBlockFactory2
     {
         try
         {
-            dataStream.Read(loadedData);
+            if (dataStream.Read(loadedData) != loadedData.Length)
+            {
+                throw new PsdImageResourceException("Unexpected end of resource data", block);
+            }
         }
         catch (Exception ex)
         {
