@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal sealed class ResourceRegistry
+internal sealed partial class ResourceRegistry
 {
 	private TokenCharTables tokenTables;
 
