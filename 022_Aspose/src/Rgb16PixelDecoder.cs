@@ -63,9 +63,9 @@ internal sealed class Rgb16PixelDecoder : PixelTransformBase
                 colValue = (srcBuffer[start + code]) | ((srcBuffer[start + code + 1]) << 8);
                 // Red takes the top 5 bits, 31 at most, so the 255/31 scale maps it to 0 to 255.
                 byte r = (byte)(8.225806451612904d * ((colValue & 0xf800) >> 11) + 0.5);
-                // Green here has 6 bits, so values above 31 overflow the 255/31 scale before the
-                // cast to byte.
-                byte g = (byte)(8.225806451612904d * ((colValue & 0x7e0) >> 5) + 0.5);
+                // Green here has 6 bits, 63 at most, so the 255/63 scale maps it to 0 to 255
+                // before the cast to byte.
+                byte g = (byte)(4.0476190476190474d * ((colValue & 0x7e0) >> 5) + 0.5);
                 byte b = (byte)(8.225806451612904d * (colValue & 0x1f) + 0.5);
                 dstBuffer[loc++] = b;
                 dstBuffer[loc++] = g;
