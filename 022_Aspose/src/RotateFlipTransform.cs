@@ -179,6 +179,10 @@ internal sealed class RotateFlipTransform : IImageTransformer
             case RotateFlipType.Rotate270FlipY:
                 this.NewMatrix90X(this.GetPosition());
                 break;
+            case RotateFlipType.RotateNoneFlipNone:
+            case RotateFlipType.Rotate180FlipXY:
+                this.SetTransformedPosition(this.GetPosition());
+                break;
             default:
                 throw new ImageException("Unknown rotateFlipType parameter");
         }
