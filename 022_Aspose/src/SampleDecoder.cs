@@ -20,6 +20,10 @@ internal static class SampleDecoder
                 {
                     result = DecodeCmyk(data, width, height, bitsPerComponent);
                 }
+                else if (colorSpace.GetComponentCount() == 1)
+                {
+                    result = DecodeInterleaved(data, height, width);
+                }
                 else
                 {
                     throw new Exception(StringTable.DecodeString(2109491255) + colorSpace.GetColorSpaceType() + StringTable.DecodeString(2109491316) + colorSpace.GetComponentCount() + StringTable.DecodeString(2109491300));
@@ -112,6 +116,16 @@ internal static class SampleDecoder
             return (data[index / 4] >> s & 0x03) * 85;
         }
 
+        if (bitsPerComponent == 16)
+        {
+            return data[index * 2];
+        }
+
+        if (bitsPerComponent == 1)
+        {
+            return (data[index / 8] >> (7 - index % 8) & 0x01) * 255;
+        }
+
         return 0;
     }
 
@@ -132,7 +146,7 @@ internal static class SampleDecoder
             return index + 1;
         }
 
-        return index;
+        return index + 1;
     }
 
     private static int[] DecodeInterleaved(byte[] data, int rows, int columns)
@@ -157,7 +171,7 @@ internal static class SampleDecoder
                 }
                 break;
             case 3:
-                for (int x = 0; x < dz;)
+                for (int x = 0; x + cs <= dz;)
                 {
                     int cu = unchecked((int)0xFF000000 | (data[x] << 16) | (data[x + 1] << 8) | data[x + 2]);
                     d[e++] = cu;
@@ -165,7 +179,7 @@ internal static class SampleDecoder
                 }
                 break;
             case 4:
-                for (int x = 0; x < dz;)
+                for (int x = 0; x + cs <= dz;)
                 {
                     int cv = data[x] << 24 | data[x + 1] << 16 | data[x + 2] << 8 | data[x + 3];
                     d[e++] = cv;
@@ -200,7 +214,7 @@ internal static class SampleDecoder
 
                 if (colorSpace.GetComponentCount() == 4)
                 {
-                    pixels[c] = ColorConverter3.FromCmykPacked((byte)pixels[c]);
+                    pixels[c] = ColorConverter3.FromCmykPacked(pixels[c]);
                 }
             }
         }
