@@ -105,10 +105,12 @@ internal sealed partial class ScanlineFilter
         // after that row's type byte.
         var dataSize = offset + 1 - rowOffsetInBuffer;
         // Bytes from that point on are kept as the carry buffer, which GetBuffer returns to the
-        // caller.
+        // caller. When no whole row was read, dataSize is negative and the carry starts with a
+        // zero previous row ahead of the unread bytes.
         SetBuffer(new byte[rows.Length - dataSize]);
 
-        System.Array.Copy(rows, dataSize, GetBuffer(), 0, GetBuffer().Length);
+        int carryStart = System.Math.Max(0, -dataSize);
+        System.Array.Copy(rows, dataSize + carryStart, GetBuffer(), carryStart, GetBuffer().Length - carryStart);
 
         return result;
     }
