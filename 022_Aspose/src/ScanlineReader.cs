@@ -49,6 +49,7 @@ internal sealed class ScanlineReader : IDisposable
                 // unfiltering starts at row 1.
                 data[0] = 255;
                 ReadInto(data, rowSize, data.Length - rowSize);
+                leadingRowsSkipped = true;
                 return filter.UnfilterImage(data, 1, 0);
             } else {
                 leadingRowsSkipped = true;
@@ -63,9 +64,7 @@ internal sealed class ScanlineReader : IDisposable
             data = new byte[byteCount + filter.GetBuffer().Length + 1];
             data[0] = 255;
             Array.Copy(filter.GetBuffer(), 0, data, 1, filter.GetBuffer().Length);
-            // The return value of Read is ignored, so a short read leaves zeros at the end of the
-            // buffer.
-            inflater.Read(data, filter.GetBuffer().Length + 1, byteCount);
+            ReadInto(data, filter.GetBuffer().Length + 1, byteCount);
         }
         if (data == null) {
             return null;
@@ -96,13 +95,20 @@ internal sealed class ScanlineReader : IDisposable
     public byte[] ReadExactly(int count)
     {
         byte[] buffer = new byte[count];
-        inflater.Read(buffer, 0, count);
+        ReadInto(buffer, 0, count);
         return buffer;
     }
 
     public void ReadInto(byte[] buffer, int offset, int count)
     {
-        inflater.Read(buffer, offset, count);
+        int total = 0;
+        while (total < count) {
+            int read = inflater.Read(buffer, offset + total, count - total);
+            if (read <= 0) {
+                break;
+            }
+            total += read;
+        }
     }
 
     public void InitFilter(int rowSize, int bitDepth, int channels)
