@@ -54,12 +54,15 @@ internal sealed partial class SchemaDefinition {
 	private readonly string uniqueId = Guid.NewGuid().ToString(StringTable.DecodeString(2109504217));
 
 	/// <summary>
-	/// Only these two flags start as true. Every other nullable stays null and every bool stays
-	/// false, so additional items and properties are disallowed until they are set.
+	/// These two flags and the two additional items and properties flags start as true. Every other
+	/// nullable stays null and every other bool stays false, so additional items and properties are
+	/// allowed until they are set.
 	/// </summary>
 	public SchemaDefinition() {
 		SetUseDateTimeFormat(true);
 		SetEnableStringDataConverting(true);
+		SetAllowAdditionalProperties(true);
+		SetAllowAdditionalItems(true);
 	}
 
 	/// <summary>
