@@ -1,4 +1,4 @@
-internal sealed class SchemaNode: IdTableBase
+internal sealed partial class SchemaNode: IdTableBase
 {
     public SchemaNode()
     {
