@@ -57,7 +57,7 @@ internal sealed class SelectionMask : IGraphicsState, IPixelAccessor
     if (start < 0 || end < 0 || start > this.pixelCount || end > this.pixelCount)
       return;
     // BlockCopy counts in bytes, so int offsets and lengths are multiplied by 4.
-    Buffer.BlockCopy(row, 0, this.pixels, start * 4, (end - start) * 4);
+    Buffer.BlockCopy(row, (start - index) * 4, this.pixels, start * 4, (end - start) * 4);
   }
 
   public void WritePixel(int x, int y, int argb)
@@ -111,8 +111,8 @@ internal sealed class SelectionMask : IGraphicsState, IPixelAccessor
     {
       int x = index % this.bounds.Width;
       int y = index / this.bounds.Width;
-      float newY = (y - m12 * x + m12 * offsetX - offsetY) / (1f - m12 * m21);
-      float newX = (x - m21 * newY - offsetX) / 1f;
+      float newY = (m11 * y - m12 * x + m12 * offsetX - offsetY * m11) / (m22 * m11 - m12 * m21);
+      float newX = (x - m21 * newY - offsetX) / m11;
       transformed.Add(this.GetIndex((int) Math.Round(newX, MidpointRounding.AwayFromZero), (int) Math.Round(newY, MidpointRounding.AwayFromZero)));
     }
     this.selectedPixels = transformed;
