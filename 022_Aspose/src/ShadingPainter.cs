@@ -376,6 +376,7 @@ internal sealed class ShadingPainter : IAiDocumentWriter
 		if (Math.Abs(det) < 1e-18)
 		{
 			// singular -> nothing maps
+			canvas.ResetMatrix();
 			return;
 		}
 
