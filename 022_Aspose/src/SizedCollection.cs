@@ -34,7 +34,7 @@ internal sealed class SizedCollection : LayoutBlock, ICloneable
     public object Clone()
     {
         // The copy shares the same items, not clones of them.
-        var copy = new SizedCollection(this.Children(), this.Children(), nodeFactory);
+        var copy = new SizedCollection(this.Children(), GetAnchor(), nodeFactory);
         foreach (LayoutElement item in this)
         {
             copy.Add(item);
