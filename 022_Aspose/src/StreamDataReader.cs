@@ -9,12 +9,12 @@ internal sealed class StreamDataReader
 
     /// <summary>
     /// The first slot holds offset plus length before being overwritten by the loop; an empty input
-    /// buffer makes indexing it throw.
+    /// buffer leaves no first slot to set.
     /// </summary>
     internal int[] ReadValues(uint epsOffset, uint epsLength)
     {
         int[] result = new int[(int)this._sectionHeader.GetInputBuffer().Length];
-        result[0] = (int) (epsOffset + epsLength);
+        if (result.Length > 0) result[0] = (int) (epsOffset + epsLength);
 
         if (_sectionHeader.GetInputBuffer().Length > 0 && _sectionHeader.GetInputBuffer().CanRead)
         {
