@@ -62,7 +62,7 @@ internal sealed class StreamLineReader
             long num4 = Array.IndexOf(array, (byte)13);
             num2 = MinNonNegative(num3, num4);
             // Cuts the block just after the first CR or LF; a terminator in the block's final byte
-            // leaves num at 1024, so reading goes on into the next block.
+            // leaves num at 1024 and ends the line with this block.
             if (num2 > -1 && num2 + 1L < num)
             {
                 num = num2 + 1L;
@@ -77,7 +77,7 @@ internal sealed class StreamLineReader
             byte[] array2 = new byte[num];
             Array.Copy(array, array2, num);
             list.AddRange(array2);
-        } while (num == 1024);
+        } while (num == 1024 && num2 == -1);
 
         if (list.Count > 0)
         {
