@@ -37,7 +37,7 @@ internal sealed class StreamSignatureWriter
 			int markerOffset = i + headerLength + endMarkerLength + 30 + 1;
 			stream.Position = markerOffset;
 			stream.Read(markerBuffer, 0, 8);
-			if (markerBytes.Length != markerBuffer.Length || !ArrayHelper3.ArraysEqualUpTo(markerBytes, markerBuffer, markerBytes.Length))
+			if (!ArrayHelper3.ArraysEqualUpTo(markerBytes, markerBuffer, markerBytes.Length))
 			{
 				stream.Position = i;
 				continue;
