@@ -1,4 +1,5 @@
 using System;
+using System.Text;
 
 internal sealed class StringChunk : ChunkBase
 {
@@ -33,23 +34,23 @@ internal sealed class StringChunk : ChunkBase
     /// <returns>Returns chunk binary data.</returns>
     protected override byte[] Serialize()
     {
-        // Key and value are written as raw UTF-16 code units in machine byte order, two bytes per
+        // Key and value are written as Latin-1 (ISO-8859-1), one byte per
         // char.
-        int keyDataLengthBytes = key.Length * sizeof(char);
-        int valueDataLengthBytes = value.Length * sizeof(char);
+        int keyDataLengthBytes = key.Length;
+        int valueDataLengthBytes = value.Length;
         // Layout: a 4-byte tag, key bytes, one zero separator, then value bytes. Key "ab" and
-        // value "c" give 4 + 4 + 1 + 2 = 11 bytes.
+        // value "c" give 4 + 2 + 1 + 1 = 8 bytes.
         var result = new byte[4 + keyDataLengthBytes + 1 + valueDataLengthBytes];
         
         BigEndianConverter.WriteBytes(0x74455874u, result, 0L);
         int index = 4;
 
-        Buffer.BlockCopy(key.ToCharArray(), 0, result, index, keyDataLengthBytes);
+        Encoding.GetEncoding(28591).GetBytes(key, 0, key.Length, result, index);
         index += keyDataLengthBytes;
 
         result[index++] = 0;
         
-        Buffer.BlockCopy(value.ToCharArray(), 0, result, index, valueDataLengthBytes);
+        Encoding.GetEncoding(28591).GetBytes(value, 0, value.Length, result, index);
 
         return result;
     }
