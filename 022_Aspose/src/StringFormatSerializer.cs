@@ -78,12 +78,12 @@ internal class StringFormatSerializer : ObjectSerializerBase, IBinarySerializer
 	#region Methods 
 
 	/// <summary>
-	/// Reads a graphics path.
+	/// Reads a string format.
 	/// </summary>
 	public object ReadObject(BinaryReader reader)
 	{
-		// This overload reads a GraphicsPath, not a StringFormat.
-		return ReadObject(reader, typeof(GraphicsPath));
+		// This overload reads a StringFormat.
+		return ReadObject(reader, typeof(StringFormat));
 	}
 
 	#endregion
