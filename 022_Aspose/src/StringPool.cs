@@ -52,8 +52,8 @@ internal sealed class StringPool : TextDecoderBase2
                 return entry.Value;
         }
 
-        // Returns null when the text has not been interned; this method never adds entries.
-        return null;
+        // Interns the text when it has not been interned yet.
+        return this.AddEntry(new string(chars, startIndex, length), hash);
     }
 
     public string Intern(string str)
