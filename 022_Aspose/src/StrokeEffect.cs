@@ -31,8 +31,7 @@ internal sealed class StrokeEffect : LayerEffect
 
     public BaseFillSettings GetFillSettings()
     {
-        // Throws NullReferenceException when the descriptor held no fillType entry, because the
-        // provider is then null.
+        // When the descriptor held no fillType entry, the provider is a colour fill.
         return this.fillProvider.FillSettings();
     }
 
@@ -295,7 +294,7 @@ internal sealed class StrokeEffect : LayerEffect
         var descriptor = (DescriptorStructure) osType;
         // The fill provider reads the whole descriptor itself; the loop below only picks up stroke
         // keys.
-        strokeEffect.fillProvider = FetchFillType(descriptor);
+        strokeEffect.fillProvider = FetchFillType(descriptor) ?? CreateFillProvider(FillType.Color);
         strokeEffect.fillProvider.Apply((OSTypeStructure) descriptor);
 
         for (int i = 0; i < descriptor.Structures.Length; i++)
