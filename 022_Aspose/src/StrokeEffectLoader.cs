@@ -118,9 +118,10 @@ internal sealed class StrokeEffectLoader : IPartialArgb32PixelLoader
       for (int index2 = -num1; index2 <= num1; ++index2)
       {
         int index3 = pixelIndex + index1 * this.GetInputBounds().Width + index2;
-        // The range check uses flat indices only, so stamps near a side edge wrap into the
-        // neighbouring row.
-        if (index3 >= 0 && index3 < this.GetAlphaMask().Length)
+        int column = pixelIndex % this.GetInputBounds().Width + index2;
+        // The range check also bounds the column, so stamps stop at the side edges instead of
+        // wrapping into the neighbouring row.
+        if (index3 >= 0 && index3 < this.GetAlphaMask().Length && column >= 0 && column < this.GetInputBounds().Width)
         {
           int num2 = this.kernel[index1 + num1][index2 + num1];
           if (num2 != 0)
