@@ -40,6 +40,10 @@ internal static class StrokeSettingsHelper
         if (settings != null)
         {
             VstkResource resource = GetVstkResource(layer, createIfMissing);
+            if (resource == null)
+            {
+                return;
+            }
             resource.StrokeStyleLineCapType = settings.LineCap;
             resource.StrokeStyleLineJoinType = settings.LineJoin;
             resource.StrokeStyleLineWidth = settings.Size;
