@@ -109,8 +109,8 @@ internal sealed partial class TableBuilder
 		// This is the size the uncompressed font would have: a 12 + 16n directory plus each table
 		// padded to 4 bytes.
 		position += buffer.WriteUInt32(position, GetOriginalTablesSize(entries) + GetSfntDirectorySize(entries));
-		position += buffer.WriteUInt16(position, 1);
-		position += buffer.WriteUInt16(position, 1);
+		position += buffer.WriteUInt16(position, majorVersion);
+		position += buffer.WriteUInt16(position, minorVersion);
 		// The metadata and private-block offsets and lengths are all written as zero.
 		position += buffer.WriteUInt32(position, 0);
 		position += buffer.WriteUInt32(position, 0);
