@@ -110,8 +110,7 @@ internal sealed class TextLayerAdapter : TextLayerBase
 		stringFormat.LineAlignment = Aspose.PSD.StringAlignment.Near;
 		TextDescriptor descriptor = TextDescriptor();
 		NullableIntSetting justificationSetting = descriptor.ttp().atym().aqve()[0].vnk().ltn();
-		System.Nullable<int> paragraphJustification = 1;
-		justificationSetting.SetValue(paragraphJustification);
+		System.Nullable<int> paragraphJustification = justificationSetting.GetValue();
 		if (paragraphJustification == 2)
 		{
 			stringFormat.LineAlignment = Aspose.PSD.StringAlignment.Center;
