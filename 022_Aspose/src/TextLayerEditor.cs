@@ -57,7 +57,7 @@ internal sealed class TextLayerEditor : TextLayerBase
     public override void UpdateText(string text, Point point, float size, Color color)
     {
         ExportScopeFactory.adox(23681);
-        bool shouldResetBounds = point.Y != GetLayer().Top || point.X != GetLayer().Left;
+        bool shouldResetBounds = !(point.X == -1 && point.Y == -1) && (point.Y != GetLayer().Top || point.X != GetLayer().Left);
         if (shouldResetBounds)
         {
             int layerHeight = GetLayer().Height;
