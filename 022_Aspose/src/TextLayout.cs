@@ -106,6 +106,7 @@ internal sealed class TextLayout {
         left = left >= float.MaxValue ? 0f : left;
         minY = minY >= float.MaxValue ? 0f : minY;
         right = right <= float.MinValue ? 0f : right;
+        minOffset = minOffset >= float.MaxValue ? 0f : minOffset;
         // Takes off the last line's trailing amount when atqh is nonzero, then adds its bottom
         // minus the top and half a pixel.
         height -= lastLine == null || lastLine.atqh() == 0 ? 0f : lastLine.aelb();
@@ -128,6 +129,7 @@ internal sealed class TextLayout {
             esj line = result[lineIndex];
             float width = 0f;
             int flaggedCount = 0;
+            float flaggedWidth = 0f;
             LayoutMetrics[] metrics = line.atqk();
             int count = 0;
             for (int i = 0; i < metrics.Length; i++) {
@@ -138,9 +140,11 @@ internal sealed class TextLayout {
                     bool keep = item.AnyFlagged();
                     // A flagged run after earlier items moves to the next line whole, breaking
                     // before the run.
+                    bool moved = false;
                     if (item.AnyFlagged() && count != flaggedCount) {
                         count -= flaggedCount;
                         keep = false;
+                        moved = true;
                     }
                     if (!keep) {
                         esj[] parts = line.aekw(count);
@@ -150,14 +154,15 @@ internal sealed class TextLayout {
                         result.Insert(lineIndex, parts[1]);
                         // Later items are measured from the start of the new second part.
                         line = result[lineIndex];
-                        width = 0;
-                        count = 0;
+                        width = moved ? flaggedWidth : 0;
+                        count = moved ? flaggedCount : 0;
                     }
                 }
                 width += item.GetFirstRect().Right;
                 count += item.GetItems().Length;
                 // Counts consecutive flagged items and resets after any other item.
                 flaggedCount = item.AnyFlagged() ? flaggedCount + item.GetItems().Length : 0;
+                flaggedWidth = item.AnyFlagged() ? flaggedWidth + item.GetFirstRect().Right : 0f;
             }
         }
         SetLines(result.ToArray());
