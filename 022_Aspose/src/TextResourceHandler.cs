@@ -200,12 +200,12 @@ internal sealed partial class TextResourceHandler
         object colorEntry = descriptor[GetTextData().GetCompatibleFullName()];
         object values = ((Dictionary<string, object>)colorEntry)[GetTextData().GetSampleText()];
         List<object> components = (List<object>)values;
-        // Alpha keeps its full precision, while RGB are rounded to two decimals. For example,
-        // R=128 gives 0.5.
+        // Alpha and RGB keep their full precision. For example,
+        // R=128 gives about 0.502.
         components[0] = (double)color.A / 255.0;
-        components[1] = Math.Round((double)color.R / 255.0, 2);
-        components[2] = Math.Round((double)color.G / 255.0, 2);
-        components[3] = Math.Round((double)color.B / 255.0, 2);
+        components[1] = (double)color.R / 255.0;
+        components[2] = (double)color.G / 255.0;
+        components[3] = (double)color.B / 255.0;
         return descriptor;
     }
     /// <summary>
