@@ -106,7 +106,7 @@ internal sealed class TiffByteArrayValue : TiffDataType
         // Only values longer than four bytes are written here. Shorter ones are written inline by
         // WriteTagValueOrOffset.
         long result = 0L;
-        long count = m_value.LongLength;
+        long count = m_value != null ? m_value.LongLength : 0L;
         if (count > sizeof(uint))
         {
             dataStream.Write(m_value);
