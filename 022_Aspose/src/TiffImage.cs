@@ -525,9 +525,9 @@ internal sealed partial class TiffImage : RasterCachedImage
                             var settings = new RawDataSettings { PixelDataFormat = PixelDataFormat.Cmyk };
                             // The line size uses the four channels of CMYK even when the source is
                             // CMYKA, so the raw path drops alpha.
-                            settings.LineSize = settings.PixelDataFormat.ChannelsCount * image.Width;
+                            settings.LineSize = settings.PixelDataFormat.ChannelsCount * intersection.Width;
                             var rawLoader = new RawCmykLoader(ojpegProcess, settings);
-                            image.LoadRawData(image.Bounds, settings, rawLoader);
+                            image.LoadRawData(intersection, settings, rawLoader);
                         }
                         else
                         {
