@@ -69,6 +69,11 @@ internal abstract partial class TiffLoaderBase : LoadSource
                 case TiffPhotometrics.MinIsBlack:
                 case TiffPhotometrics.Palette:
                     loader = this.CreateGrayscaleLoader(baselineTable, bounds);
+                    if (loader == null)
+                    {
+                        break;
+                    }
+
                     // Only MinIsWhite gets a chained sample loader on top of the grayscale one.
                     if (baselineTable.photometric == TiffPhotometrics.MinIsWhite)
                     {
@@ -86,6 +91,11 @@ internal abstract partial class TiffLoaderBase : LoadSource
                     if (baselineTable.inkNames == null)
                     {
                         loader = this.CreateSeparatedLoader(baselineTable, bounds);
+                        if (loader == null)
+                        {
+                            break;
+                        }
+
                         loader.ApplyState(this.CreateSampleLoader(baselineTable, bounds));
                     }
                     break;
