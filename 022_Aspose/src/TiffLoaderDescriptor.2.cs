@@ -34,22 +34,24 @@ internal sealed class TiffLoaderDescriptor : IImageLoaderDescriptor, IImageDescr
     {
         // Detection errors are reported as false, not thrown, so a caller can try other formats.
         bool canLoad = false;
+        // The position is saved so probing the header does not consume stream data needed
+        // later by the real loader.
+        var curpos = streamContainer.Stream.Position;
         try
         {
-            // The position is saved so probing the header does not consume stream data needed
-            // later by the real loader.
-            var curpos = streamContainer.Stream.Position;
             if (TiffStreamHelper.CreateReaderFromStream(streamContainer, false) != null)
             {
                 canLoad = true;
             }
-            // The position is restored only on success; if an ImageLoadException is thrown, the
-            // stream stays wherever the reader left it.
-            streamContainer.Stream.Position = curpos;
         }
         catch(ImageLoadException)
         {
             canLoad = false;
+        }
+        finally
+        {
+            // The position is restored whether or not the reader throws.
+            streamContainer.Stream.Position = curpos;
         }
         
         return canLoad;
