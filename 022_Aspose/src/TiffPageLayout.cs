@@ -19,8 +19,8 @@ internal sealed class TiffPageLayout : YCbCrSubsampledImage, IByteFilter
 
     public long GetBytesPerPlane()
     {
-        // The multiplication is done in int before it widens to long, so very large planes can
+        // The multiplication is done in long, so very large planes do not
         // overflow.
-        return this.blocksPerRow * this.blockRows * this.GetBytesPerBlock();
+        return (long)this.blocksPerRow * this.blockRows * this.GetBytesPerBlock();
     }
 }
