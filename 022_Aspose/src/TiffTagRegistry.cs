@@ -122,7 +122,7 @@ internal sealed class TiffTagRegistry
         a.Add(12, new TagRule(2, 2)); // GPSSpeedRef - ASCIISTRING
         a.Add(13, new TagRule(5, 1)); // GPSSpeed - RATIONAL
         a.Add(14, new TagRule(2, 2)); // GPSTrackRef - ASCIISTRING
-        a.Add(15, new TagRule(2, 1)); // GPSTrack - ASCIISTRING
+        a.Add(15, new TagRule(5, 1)); // GPSTrack - RATIONAL
         a.Add(16, new TagRule(2, 2)); // GPSImgDirectionRef - ASCIISTRING
         a.Add(17, new TagRule(5, 1)); // GPSImgDirection - RATIONAL
         a.Add(18, new TagRule(2, int.MaxValue)); // GPSMapDatum - ASCIISTRING
@@ -236,6 +236,7 @@ internal sealed class TiffTagRegistry
         b.Add(37385, 1); // Flash
         b.Add(37386, 1);
         b.Add(37396, 1); // SubjectArea
+        b.Add(41483, 1); // FlashEnergy
         b.Add(41484, 1); // SpatialFrequencyResponse
         b.Add(41486, 1); // FocalPlaneXResolution
         b.Add(41487, 1); // FocalPlaneYResolution
