@@ -38,8 +38,15 @@ internal sealed class TimeResourceLoader : PngChunk
 		System.Byte hour = data[4];
 		System.Byte minute = data[5];
 		System.Byte second = data[6];
-		// Out-of-range fields, such as month 0, make DateTime throw.
-		block.SetTimestamp(new System.DateTime(year, month, day, hour, minute, second));
+		// Out-of-range fields, such as month 0, make DateTime throw; such a timestamp is left unset.
+		// A leap second (60) is kept as the last second of its minute.
+		try
+		{
+			block.SetTimestamp(new System.DateTime(year, month, day, hour, minute, System.Math.Min((int)second, 59)));
+		}
+		catch (System.ArgumentOutOfRangeException)
+		{
+		}
 		return block;
 	}
 
