@@ -1,3 +1,4 @@
+using System;
 using Aspose.PSD;
 
 internal sealed class UnpremultiplyingPixelLoader : IPartialArgb32PixelLoader
@@ -37,10 +38,10 @@ internal sealed class UnpremultiplyingPixelLoader : IPartialArgb32PixelLoader
 				return 0;
 			}
 
-			// Each color channel is multiplied by alpha / 255 with rounding.
-			red = ScaleChannel(red, alpha);
-			green = ScaleChannel(green, alpha);
-			blue = ScaleChannel(blue, alpha);
+			// Each color channel is divided by alpha / 255 with rounding, capped at 255.
+			red = Math.Min(255, (red * 255 + alpha / 2) / alpha);
+			green = Math.Min(255, (green * 255 + alpha / 2) / alpha);
+			blue = Math.Min(255, (blue * 255 + alpha / 2) / alpha);
 		}
 
 		return (alpha << 24) | (red << 16) |
