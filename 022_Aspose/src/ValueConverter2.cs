@@ -73,7 +73,7 @@ internal static class ValueConverter2
                 DateTimeFormatInfo.InvariantInfo
             );
         // remove the ':' for the time zone, e.g. -04:00
-        s = s.Remove(s.LastIndexOf(':'), 1);
+        if (s.LastIndexOf(':') > 16) s = s.Remove(s.LastIndexOf(':'), 1);
         return s;
     }
 
@@ -624,9 +624,9 @@ internal static class ValueConverter2
     {
         if (float.IsInfinity(value))
         {
-            // Both infinities become float.MaxValue, so negative infinity also ends up as a large
-            // positive number.
-            value = float.MaxValue;
+            // Positive infinity becomes float.MaxValue and negative infinity becomes float.MinValue,
+            // so the sign is kept.
+            value = float.IsNegativeInfinity(value) ? float.MinValue : float.MaxValue;
         }
 
         return ((double)value).ToString("F1",
