@@ -69,9 +69,8 @@ internal sealed class VectorStrokeRenderer : IRegionSetter
         AiShapeRenderer shaper = new AiShapeRenderer((RectangleF)bounds, stroker, provider1, fillProvider1, Aspose.PSD.FileFormats.Core.Blending.BlendMode.Normal, this.strokeSettings.LineDashSet);
         foreach (KeyValuePair<IPathShape, Pair<List<float[]>, Rectangle>> item in this.shapeSegments)
         {
-            // Once more than one shape is present, every shape is drawn closed, including shapes
-            // whose own flag says open.
-            bool isClosed = this.shapeSegments.Count > 1 || item.Key.IsClosed;
+            // Each shape is drawn open or closed according to its own flag.
+            bool isClosed = item.Key.IsClosed;
             this.DrawSegments(item.Value.First(), shaper, isClosed);
         }
 
