@@ -579,8 +579,8 @@ internal sealed class WarpMeshBuilder
     {
         // Both axes move together: edge rows and columns shift by a third of the size, and inner
         // ones by three quarters of that.
-        double curvSizeW = (bounds.Width / 100) * value;
-        double curvSizeH = (bounds.Height / 100) * value;
+        double curvSizeW = (bounds.Width / 100.0) * value;
+        double curvSizeH = (bounds.Height / 100.0) * value;
         double curvPartW = curvSizeW / 3;
         double curvPartH = curvSizeH / 3;
         points[0][1].Y = (float)(points[0][1].Y - curvPartH);
@@ -605,8 +605,8 @@ internal sealed class WarpMeshBuilder
     // Squeeze
     private static PointF[][] ApplySqueeze(double value, PointF[][] points, Rectangle bounds, bool horizontal)
     {
-        double curvSizeW = (bounds.Width / 100) * value;
-        double curvSizeH = (bounds.Height / 100) * value;
+        double curvSizeW = (bounds.Width / 100.0) * value;
+        double curvSizeH = (bounds.Height / 100.0) * value;
         double curvPartW = curvSizeW / 3;
         double curvPartH = curvSizeH / 3;
 
@@ -750,15 +750,16 @@ internal sealed class WarpMeshBuilder
         double dist = 1.5;
 
         // Only the four inner points rotate; the outer ring stays in place.
+        PointF p11 = points[1][1], p12 = points[1][2], p21 = points[2][1], p22 = points[2][2];
         points[1][1].X = (float)(center.X + (points[1][1].X - center.X) * Math.Cos(pi) * dist - (points[1][1].Y - center.Y) * Math.Sin(pi) * dist);
         points[1][2].X = (float)(center.X + (points[1][2].X - center.X) * Math.Cos(pi) * dist - (points[1][2].Y - center.Y) * Math.Sin(pi) * dist);
         points[2][1].X = (float)(center.X + (points[2][1].X - center.X) * Math.Cos(pi) * dist - (points[2][1].Y - center.Y) * Math.Sin(pi) * dist);
         points[2][2].X = (float)(center.X + (points[2][2].X - center.X) * Math.Cos(pi) * dist - (points[2][2].Y - center.Y) * Math.Sin(pi) * dist);
 
-        points[1][1].Y = (float)(center.Y + (points[1][1].X - center.X) * Math.Sin(pi) * dist + (points[1][1].Y - center.Y) * Math.Cos(pi) * dist);
-        points[1][2].Y = (float)(center.Y + (points[1][2].X - center.X) * Math.Sin(pi) * dist + (points[1][2].Y - center.Y) * Math.Cos(pi) * dist);
-        points[2][1].Y = (float)(center.Y + (points[2][1].X - center.X) * Math.Sin(pi) * dist + (points[2][1].Y - center.Y) * Math.Cos(pi) * dist);
-        points[2][2].Y = (float)(center.Y + (points[2][2].X - center.X) * Math.Sin(pi) * dist + (points[2][2].Y - center.Y) * Math.Cos(pi) * dist);
+        points[1][1].Y = (float)(center.Y + (p11.X - center.X) * Math.Sin(pi) * dist + (p11.Y - center.Y) * Math.Cos(pi) * dist);
+        points[1][2].Y = (float)(center.Y + (p12.X - center.X) * Math.Sin(pi) * dist + (p12.Y - center.Y) * Math.Cos(pi) * dist);
+        points[2][1].Y = (float)(center.Y + (p21.X - center.X) * Math.Sin(pi) * dist + (p21.Y - center.Y) * Math.Cos(pi) * dist);
+        points[2][2].Y = (float)(center.Y + (p22.X - center.X) * Math.Sin(pi) * dist + (p22.Y - center.Y) * Math.Cos(pi) * dist);
 
         return points;
     }
