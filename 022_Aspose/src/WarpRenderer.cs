@@ -868,8 +868,8 @@ internal sealed class WarpRenderer
             return 0;
         }
 
-        int leftInt = (int)x;
-        int topInt = (int)y;
+        int leftInt = ComputeFloor(x);
+        int topInt = ComputeFloor(y);
         int rightInt = leftInt + 1;
         int bottomInt = topInt + 1;
         float u = x - leftInt;
