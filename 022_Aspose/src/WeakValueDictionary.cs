@@ -213,9 +213,14 @@ internal sealed partial class WeakValueDictionary<TKey, TValue> : IDictionary<TK
         }
 
         public bool Remove(TValue item) {
-            // A fresh WeakReference does not match any stored reference through the default
-            // reference equality.
-            return references.Remove(new System.WeakReference(item));
+            // Removes the stored reference whose target is the item, compared by reference.
+            foreach (var reference in references) {
+                if (item != null && reference.Target == item) {
+                    return references.Remove(reference);
+                }
+            }
+
+            return false;
         }
 
         private static bool IsNotNull(TValue value) {
