@@ -24,6 +24,7 @@ internal sealed class WorkerBatch
 
     public void Finish()
     {
+        completed.Close();
     }
 
     public void QueueWork(WorkItem item)
