@@ -58,7 +58,7 @@ internal sealed class XmlNodeFactory : XmlNodeWrapper, IPathResolver, IXmpNode
 
 	public IXmpNode GetNodeByQualifierPath(string name, string publicId, string systemId, string internalSubset)
 	{
-		return new XmlDocumentTypeNode(document.CreateDocumentType(name, publicId, systemId, null));
+		return new XmlDocumentTypeNode(document.CreateDocumentType(name, publicId, systemId, internalSubset));
 	}
 
 	public IXmpNode CreateProcessingInstructionNode(string target, string data)
