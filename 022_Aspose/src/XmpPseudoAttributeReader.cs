@@ -90,7 +90,7 @@ internal sealed class XmpPseudoAttributeReader : IXmpPiParser
             throw new XmpException(@"XML string not valid", e);
         }
 
-        XmlProcessingInstruction piN = xmlDoc.FirstChild as XmlProcessingInstruction;
+        XmlProcessingInstruction piN = xmlDoc.DocumentElement.FirstChild as XmlProcessingInstruction;
         return TryParse(piN, key, out value);
     }
 
