@@ -57,9 +57,8 @@ internal sealed class ZipCompressionCodec : CompressionPolicyBase
 		byte[] array;
 		int rowSize = BitDepthHelpers.ScaleByDepth(bitsPerPixel, planeWidth);
 		ScanlineBuffer decoder = CreateDecoder(bitsPerPixel, compress, new Aspose.PSD.Size(planeWidth, planeHeight), this.UsePrediction());
-		// rowSize * planeHeight is computed in int before being widened to long, so very large
-		// planes overflow before the widening.
-		long totalSize = rowSize * planeHeight;
+		// rowSize * planeHeight is computed in long so that very large planes do not overflow.
+		long totalSize = (long)rowSize * planeHeight;
 		array = new byte[totalSize];
 		decoder.Load(array);
 		return new ChunkedByteArray(array);
