@@ -131,9 +131,13 @@ internal sealed partial class ZlibStream : System.IO.Stream
   {
    if (!disposed)
    {
-    // The final Finish flush must run before DeflateEnd, or the compressed stream would lack its
-    // trailing data.
-    Flush(true);
+    // On an explicit Dispose the final Finish flush must run before DeflateEnd, or the compressed
+    // stream would lack its trailing data; the finalizer skips it, as the inner stream may already
+    // be finalized.
+    if (disposing)
+    {
+     Flush(true);
+    }
     if (mode == CompressionMode.Compress)
     {
      ZlibNative.DeflateEnd(ref maincomp);
