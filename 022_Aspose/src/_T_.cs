@@ -138,10 +138,10 @@ internal abstract class IccColorTransform
         {
             // Fixed black-point scaling applies only when all three hold: the profile header
             // version is below the V4 threshold, the connection space is a PCS space, and the
-            // device class is not the display class.
+            // device class is not the abstract class.
             if (_profile.GetHeader().Version < 67108864 /*V4*/ &&
                 ColorMath3.IsPcsColorSpace(_profile.GetHeader().ProfileConnectionSpace) &&
-                _profile.GetHeader().DeviceClass != (SignatureValue)1633842036) // mntr - Display device profile
+                _profile.GetHeader().DeviceClass != (SignatureValue)1633842036) // abst - Abstract profile
             {
                 _isBlackPointCompensationUsed = true;
                 _mediaBlackPointAdapter[0] = 0.9965153f;
