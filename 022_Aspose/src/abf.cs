@@ -78,6 +78,7 @@ internal sealed class XmlItemCollection : Collection<XmlItem>
 			}
 			stringBuilder.Append("\t gradientUnits=\"userSpaceOnUse\"\n");
 			stringBuilder.Append(">\n");
+			stringBuilder.Append("</radialGradient>\n");
 		}
 		stringBuilder.Append("</defs>\n");
 		// Fills with the gradient whose id is "A". That works only if an item supplies that id.
