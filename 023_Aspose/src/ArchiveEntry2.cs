@@ -93,10 +93,20 @@ internal sealed class ArchiveEntry2 : BaseWrapper
         return IsEqualTo((ArchiveEntry2)obj);
     }
 
+    private static int PayloadHash(byte[] bytes)
+    {
+        int hash = 0;
+        foreach (byte b in bytes)
+        {
+            hash = unchecked(hash * 31 + b);
+        }
+        return hash;
+    }
+
     public override int GetHashCode()
     {
-        // The payload term uses the array's reference hash, so entries that Equals treats as equal
-        // can still hash differently.
-        return ((((base.GetHashCode() * 397 ^ (int)offset) * 397 ^ ((owner != null) ? owner.GetHashCode() : 0)) * 397 ^ (int)length) * 397 ^  (int)flags) * 397 ^ ((payload != null) ? payload.GetHashCode() : 0);
+        // The payload term is computed from the array's bytes, so entries that Equals treats as equal
+        // hash alike.
+        return ((((base.GetHashCode() * 397 ^ (int)offset) * 397 ^ ((owner != null) ? owner.GetHashCode() : 0)) * 397 ^ (int)length) * 397 ^  (int)flags) * 397 ^ ((payload != null) ? PayloadHash(payload) : 0);
     }
 }
