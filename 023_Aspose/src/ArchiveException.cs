@@ -1,5 +1,4 @@
 internal sealed class ArchiveException : System.Exception {
-    public ArchiveException(string message) {
-        throw new System.Exception(message);
+    public ArchiveException(string message) : base(message) {
     }
 }
