@@ -114,7 +114,16 @@ internal sealed class ArchiveFile : StreamBase
             stream = new LargeFileStream();
         }
 
-        entry.v(stream);
+        try
+        {
+            entry.v(stream);
+        }
+        catch
+        {
+            stream.Dispose();
+            throw;
+        }
+
         // The stream is rewound after unpacking so that callers read from the start.
         stream.Position = 0;
         return stream;
