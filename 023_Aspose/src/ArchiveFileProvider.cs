@@ -120,7 +120,15 @@ internal sealed class ArchiveFileProvider : DisposableBase
             itemArchiveStream = new TempFileStream2();
         }
 
-        itemArchive.v(itemArchiveStream);
+        try
+        {
+            itemArchive.v(itemArchiveStream);
+        }
+        catch
+        {
+            itemArchiveStream.Dispose();
+            throw;
+        }
 
         // Extraction leaves the position at the end, so the stream is rewound for callers.
         itemArchiveStream.Position = 0;
