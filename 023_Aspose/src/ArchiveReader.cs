@@ -104,6 +104,6 @@ internal sealed class ArchiveReader : StreamOwner
 
         // Both fields are read little-endian: the value at offset 0 must be 1, and the value at
         // offset 40 must match the fixed signature.
-        return BitConverter.ToUInt32(formatBytes, 0) == 1u && BitConverter.ToUInt32(formatBytes, 40) == 1179469088u;
+        return formatBytes.Length >= 44 && BitConverter.ToUInt32(formatBytes, 0) == 1u && BitConverter.ToUInt32(formatBytes, 40) == 1179469088u;
     }
 }
