@@ -177,12 +177,13 @@ internal class ArrayReader : ByteLayout
                 long position = this.source.KziFd();
                 this.source.KziFd(sourceOffset, SeekMode.Begin);
                 // The int cast limits one call to int.MaxValue bytes, and a short read throws
-                // before the position is restored.
-                if (this.source.KziFd(destination, destinationOffset, (int) copied) != copied)
+                // after the position is restored.
+                long read = this.source.KziFd(destination, destinationOffset, (int) copied);
+                this.source.KziFd(position);
+                if (read != copied)
                 {
                     throw new ArgumentOutOfRangeException("length", "Actual read length is different, length  = " + copied.ToString() + ", read = ");
                 }
-                this.source.KziFd(position);
             }
         }
         return copied;
@@ -810,16 +811,15 @@ internal class ArrayReader : ByteLayout
     /// </summary>
     internal static ByteOrder ReadMarker(ByteSource source)
     {
-        // Only the seek runs under the lock, so another thread can move the position before the
-        // two marker bytes are read.
+        // The seek and the read of the two marker bytes run together under the lock.
+        byte[] marker = new byte[2];
+
         lock (source.eziFhaKRuJLLYSPmFpQE())
         {
             source.KziFd(0, SeekMode.Begin);
+
+            source.KziFd(marker);
         }
-
-        byte[] marker = new byte[2];
-
-        source.KziFd(marker);
 
         // The two bytes are joined in the platform's byte order, so the enum value depends on the
         // host's endianness.
