@@ -71,8 +71,8 @@ internal sealed class PayloadBuffer : Dm
 		lock (this.syncRoot)
 		{
 			// Only the first 4 bytes are decoded for the header check; a payload shorter than 4
-			// bytes makes GetString throw instead of being stored.
-			if (System.Text.Encoding.UTF8.GetString(payload, 0, 4) != ResourceStrings.GetString(-1405740813))
+			// bytes skips the check and is stored as is.
+			if (payload.Length < 4 || System.Text.Encoding.UTF8.GetString(payload, 0, 4) != ResourceStrings.GetString(-1405740813))
 			{
 				this.mwc().Add(payload);
 			}
