@@ -78,16 +78,20 @@ internal sealed class AlphaPadConverter : PixelConverter4 {
     public AlphaPadConverter() {
     }
     /// <summary>
-    /// Each 3-byte source group becomes 2 destination bytes: the group's first byte, then 255. For
-    /// example, 9 source bytes give 6 destination bytes, so destination must hold at least that
-    /// many.
+    /// Each 3-byte source pixel becomes 2 destination bytes: the pixel's first byte, then 255. Rows
+    /// are read at the source offset, u bytes apart, and written at the destination offset and
+    /// stride.
     /// </summary>
-    protected override void ConvertPixels(byte[] source, int sourceOffset, int width, int height, int sourceStride, byte[] destination, int destinationOffset, int destinationStride) {
-        int target = 0;
-        for (int index = 0; index < source.Length; index += 3) {
-            destination[target] = source[index];
-            destination[target + 1] = 255;
-            target += 2;
+    protected override void ConvertPixels(byte[] source, int sourceOffset, int position, int width, int height, byte[] destination, int destinationOffset, int destinationStride) {
+        for (int row = 0; row < height; row++) {
+            int index = sourceOffset + row * this.u;
+            int target = destinationOffset + row * destinationStride;
+            for (int column = 0; column < width; column++) {
+                destination[target] = source[index];
+                destination[target + 1] = 255;
+                index += 3;
+                target += 2;
+            }
         }
     }
 }
@@ -109,8 +113,8 @@ internal sealed class EdgeTileProcessor : DecodeHandler {
         if (this.rowShift == 0 && this.columnShift == 0) {
             return;
         }
-        int x = area.GetTop() - this.rowShift;
-        int y = area.GetLeft() - this.columnShift;
+        int x = area.GetLeft() - this.columnShift;
+        int y = area.GetTop() - this.rowShift;
         IntRect shifted = new IntRect(x, y, area.GetWidth(), area.GetHeight());
         // The pixels are read from the original area before being written to the shifted
         // rectangle, and the uncovered edges are filled afterwards.
