@@ -16,9 +16,14 @@ internal class RgbColor
         if (obj == null) return false;
         if (ReferenceEquals(this, obj)) return true;
         // The exact runtime type must match, so a subclass never equals a base instance.
-        // GetHashCode is not overridden to match Equals.
+        // GetHashCode is overridden to match Equals.
         if (obj.GetType() != this.GetType()) return false;
         return IsEqualTo((RgbColor) obj);
+    }
+
+    public override int GetHashCode()
+    {
+        return (_r << 16) | (_g << 8) | _b;
     }
 
     private byte _r;
