@@ -286,7 +286,7 @@ internal static class StreamUtility
 	public static bool TryDecompressToFile(Stream stream, out string path)
 	{
 		path = null;
-		if (IsCompressedStream(stream))
+		if (stream.Length >= 4 && IsCompressedStream(stream))
 		{
 			path = DecompressToTempFile(stream);
 		}
@@ -788,10 +788,14 @@ internal sealed class ArchiveReader : RecordReaderBase2
 	internal override bool CanRead()
 	{
 		// Reads up to 64 bytes and then seeks back, so detection does not move the stream.
-		// Returning fewer than 44 bytes makes BitConverter throw instead of returning false.
+		// Fewer than 44 bytes cannot hold the header, so detection returns false.
 		long position = d().Position;
 		byte[] header = new BinaryReader(d()).ReadBytes(64);
 		d().Seek(position, SeekOrigin.Begin);
+		if (header.Length < 44)
+		{
+			return false;
+		}
 		if (BitConverter.ToUInt32(header, 0) == 1)
 		{
 			return BitConverter.ToUInt32(header, 40) == 1179469088;
