@@ -1058,7 +1058,7 @@ internal sealed class PngReader : Document
 					header.SetPalette(PaletteConverter.ApplyTransparency(header.GetPalette(), paletteChunk.GetData()));
 				}
 			}
-			else if (header.GetColorType() == ColorType.None || header.GetColorType() == ColorType.Truecolor)
+			else if (header.GetColorType() == ColorType.Grayscale || header.GetColorType() == ColorType.Truecolor)
 			{
 				header.SetHasTransparentColor(true);
 				switch (header.GetColorType())
@@ -1070,7 +1070,7 @@ internal sealed class PngReader : Document
 					{
 						throw new DocumentStateException(string.Empty, new InnerFormatException("invalid gray value chunk"));
 					}
-					short gray = (short)((data[0] << 8) & data[1]);
+					short gray = (short)((data[0] << 8) | data[1]);
 					header.SetTransparentColor(Color2.FromRgb(gray, gray, gray));
 					break;
 				}
