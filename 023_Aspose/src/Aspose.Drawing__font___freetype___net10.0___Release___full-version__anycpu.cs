@@ -9,22 +9,25 @@ internal sealed class ClosureBuilder : PassBase {
         SymbolSet dependencies = new SymbolSet();
         SymbolSet pending = new SymbolSet();
         // New dependencies go into pending rather than straight into the set being iterated. This
-        // avoids changing that set during the foreach, but it means only one level of dependencies
-        // is added per call.
-        foreach (AccessFlag flag in rawFont.Symbols()) {
-            dependencies.Clear();
-            ((FontProvider)rawFont.Symbols()).CollectDependencies(flag, dependencies);
-            if (dependencies.Count() > 0) {
-                foreach (AccessFlag dependency in dependencies) {
-                    if (!rawFont.Symbols().Contains(dependency) && !pending.Contains(dependency))
-                        pending.Add(dependency);
+        // avoids changing that set during the foreach, so the passes repeat until no new dependency
+        // is found.
+        do {
+            pending.Clear();
+            foreach (AccessFlag flag in rawFont.Symbols()) {
+                dependencies.Clear();
+                ((FontProvider)rawFont.Symbols()).CollectDependencies(flag, dependencies);
+                if (dependencies.Count() > 0) {
+                    foreach (AccessFlag dependency in dependencies) {
+                        if (!rawFont.Symbols().Contains(dependency) && !pending.Contains(dependency))
+                            pending.Add(dependency);
+                    }
                 }
             }
-        }
-        foreach (AccessFlag dependency in pending) {
-            if (!rawFont.Symbols().Contains(dependency))
-                rawFont.Symbols().Add(dependency);
-        }
+            foreach (AccessFlag dependency in pending) {
+                if (!rawFont.Symbols().Contains(dependency))
+                    rawFont.Symbols().Add(dependency);
+            }
+        } while (pending.Count() > 0);
         base.ExpandDependencies();
     }
 }
