@@ -66,6 +66,7 @@ namespace Aspose.Drawing
 				matrix.Invert();
 				region.Transform(matrix);
 				GraphicsCompat.ClipToRegion(graphics, region);
+				region.Dispose();
 				sink.W = flag;
 			}
 			// NOP draws nothing. COPYPEN, and any case where the raster path does not apply, falls
@@ -113,8 +114,14 @@ namespace Aspose.Drawing
 						// the pen output into the bitmap instead of the target. The original
 						// Graphics is put back afterwards.
 						sink.d(graphics);
-						hjv.Invoke(context, sink);
-						sink.d(graphics2);
+						try
+						{
+							hjv.Invoke(context, sink);
+						}
+						finally
+						{
+							sink.d(graphics2);
+						}
 					}
 					// Both bitmaps are locked as 32bppArgb, so each pixel is exactly one int and
 					// the row stride is width*4. That lets pixel (i, j) sit at index i*width+j in
