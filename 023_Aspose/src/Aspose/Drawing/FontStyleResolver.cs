@@ -79,7 +79,7 @@ namespace Aspose.Drawing
             FontStyle2 style = default(FontStyle2);
             string name = ((GlyphMapper)this.Descriptor).c();
             double italicAngle = ((GlyphMapper)this.Descriptor).kld();
-            // A null name skips both tests, including the angle, so the result is Regular.
+            // A null name skips the name tests, but the angle is still tested.
             if (name != null)
             {
                 // Lower-casing with the invariant culture makes the substring tests
@@ -93,6 +93,10 @@ namespace Aspose.Drawing
                 {
                     style |= FontStyle2.Italic;
                 }
+            }
+            else if (italicAngle != 0d)
+            {
+                style |= FontStyle2.Italic;
             }
             // Bold and Italic are OR-ed, so both can be set. Regular is returned only when neither
             // matched.
