@@ -136,7 +136,7 @@ namespace Aspose.Drawing
                 {
                     byte[] extended;
                     int position;
-                    bool hasTrailer = true;
+                    bool hasTrailer = current.Length >= 257;
                     // The block counts as already extended only if it ends with 1, 255, 254, ...,
                     // 1, 0, the exact tail this method appends. That stops a second append.
                     if (current.Length >= 257)
