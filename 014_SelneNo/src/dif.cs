@@ -1151,7 +1151,7 @@ internal sealed class OffsetPixelLoader2 : IPartialArgb32PixelLoader
         for (int i = 0; i < length; i++)
         {
             int target = i + shift;
-            if (target >= 0 && target < length)
+            if (target >= 0 && target < length && i % pixelsRectangle.Width + offset.X >= 0 && i % pixelsRectangle.Width + offset.X < pixelsRectangle.Width)
             {
                 shifted[target] = pixels[i];
             }
