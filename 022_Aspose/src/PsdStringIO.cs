@@ -356,7 +356,7 @@ internal sealed class PsdStringIO {
             return 8;
         }
 
-        var divisionResult = rowsSize / (double)(width * height);
+        var divisionResult = rowsSize / (double)((long)width * height);
 
         if ((divisionResult % 1) != 0) {
             return 8;
