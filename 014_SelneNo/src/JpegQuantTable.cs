@@ -58,6 +58,10 @@ internal struct JpegQuantTable
 			{
 				value = maxValue;
 			}
+			if (value > 255)
+			{
+				result.Precision = 1;
+			}
 			array[i] = (ushort)value;
 		}
 		result.Table = array;
