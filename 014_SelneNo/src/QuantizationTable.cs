@@ -66,6 +66,11 @@ internal struct QuantizationTable
                 {
                     temp2 = 65535;
                 }
+
+                if (temp2 > 255)
+                {
+                    result.SetPrecision(1);
+                }
             }
 
             temp[i] = (ushort)temp2;
