@@ -34,6 +34,6 @@ internal class ClippedMaskSampler : ByteDataSource {
     if (maskIndex >= maskBytes.Length) {
       return borderValue;
     }
-    return (data[index] & maskBytes[maskIndex] & 255) << 24;
+    return ((data[index] & 255) * (maskBytes[maskIndex] & 255) / 255) << 24;
   }
 }
