@@ -46,8 +46,8 @@ internal sealed class AlphaMaskBrush : ClippedMaskSampler
             return this._imageTransparent;
         }
 
-        // The alpha goes in the top byte and the RGB bits are zero. For example, 0xFF & 0x80 gives
+        // The alpha goes in the top byte and the RGB bits are zero. For example, 0xFF and 0x80 give
         // 0x80000000.
-        return (modifier & this._gray8BitImages[index] & 0xff) << 24;
+        return ((modifier & 0xff) * (this._gray8BitImages[index] & 0xff) / 255) << 24;
     }
 }
