@@ -39,6 +39,6 @@ internal class MaskSampler : ByteBufferReader3
         }
         // Combines the table entry for c with the mask byte, then moves the result into the alpha
         // byte.
-        return (ctye[c] & mask[index] & 255) << 24;
+        return ((ctye[c] & 255) * (mask[index] & 255) / 255) << 24;
     }
 }
