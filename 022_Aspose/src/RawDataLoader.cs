@@ -53,7 +53,7 @@ internal sealed class RawDataLoader : IRegionSetter
 		// 2000 × 2000 gives 16,000,000.
 		if (ArrayHelper2.GetMaxAllocationSize() > 0)
 		{
-			int size = rectangle.Width * rectangle.Height * 4;
+			long size = (long)rectangle.Width * rectangle.Height * 4;
 			if (size > ArrayHelper2.GetMaxAllocationSize())
 			{
 				throw new OutOfMemoryException();
