@@ -151,7 +151,7 @@ internal sealed partial class TiledImageReader : DisposableObject, IRenderOption
                 throw new OperationInterruptedException(ResourceStrings2.GetString(-923560348));
             }
 
-            MemoryUtility.CopyList<byte>(pixelBuffer, row * stride, rowBuffer, 0L, stride);
+            MemoryUtility.CopyList<byte>(pixelBuffer, (long)row * stride, rowBuffer, 0L, stride);
             WriteRows(width, 1, rowBuffer);
         }
     }
@@ -190,7 +190,7 @@ internal sealed partial class TiledImageReader : DisposableObject, IRenderOption
                 targetOffset += bytesPerPixel;
             }
 
-            Rectangle rowRectangle = new Rectangle(0, y, width, 1);
+            Rectangle rowRectangle = new Rectangle(0, y, passWidth, 1);
             // Sub-byte depths must be packed into bytes before filtering; the filter then runs on
             // the packed row.
             if (settings.GetBitDepth() < 8)
