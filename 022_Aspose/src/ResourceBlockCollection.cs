@@ -156,9 +156,16 @@ internal sealed class ResourceBlockCollection
             }
             finally
             {
-                // Blocks return to the normal state even when saving throws.
+                // Blocks return to the normal state, and XMP blocks leave save mode, even when saving
+                // throws.
                 foreach (ResourceBlock item2 in this.blocks)
                 {
+                    XmpResource xmp2 = item2 as XmpResource;
+                    if (xmp2 != null)
+                    {
+                        xmp2.SetSaveMode(false);
+                    }
+
                     item2.SetBlockState(ResourceBlock.ResourceBlockState.Normal);
                 }
             }
