@@ -10,12 +10,9 @@ internal sealed class LayerGroupsEnabledResourceFactory : IResourceReader
     {
     }
 
-    public int GetBlockCount
+    public int GetBlockCount()
     {
-        get
-        {
-            return 1072;
-        }
+        return 1072;
     }
 
     /// <summary>
