@@ -11,9 +11,9 @@ internal sealed class LayerStateResourceFactory : IResourceReader
     {
     }
 
-    public int GetBlockCount
+    public int GetBlockCount()
     {
-        get { return 1024; }
+        return 1024;
     }
 
     public ResourceBlock ParseBlock(byte[] data)
