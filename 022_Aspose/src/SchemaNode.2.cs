@@ -288,12 +288,13 @@ internal sealed partial class SchemaNode
         // Types are AND-ed because a value must satisfy each schema; a missing type counts as Any
         // and leaves the mask unchanged.
         model.SchemaType(model.SchemaType() & (schema.apmm() ?? JsonSchemaType.Any));
-        // MinLength and MinItems go through aivc and Maximum keeps the smaller value inline, while
-        // the other numeric limits go through aivb, so the two helpers must stay paired with these
-        // fields.
+        // MinLength and MinItems go through aivc, Minimum keeps the larger and Maximum the smaller
+        // value inline, while the other numeric limits go through aivb, so the two helpers must stay
+        // paired with these fields.
         model.MinLength(DoubleComparer.aivc(model.MinLength(), schema.apmn()));
         model.MaxLength(DoubleComparer.aivb(model.MaxLength(), schema.apmx()));
-        model.Minimum(DoubleComparer.aivb(model.Minimum(), schema.apmo()));
+        model.Minimum(model.Minimum() == null || schema.apmo() > model.Minimum()
+            ? schema.apmo() : model.Minimum());
         model.Maximum(model.Maximum() == null || schema.apmy() < model.Maximum()
             ? schema.apmy() : model.Maximum());
         model.MultipleOf(DoubleComparer.aivb(model.MultipleOf(), schema.apnf()));
