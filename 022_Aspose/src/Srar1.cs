@@ -516,7 +516,7 @@ internal sealed partial class ColorPaletteScanner : PixelLoaderBase
             if (fillBorder)
             {
                 for (int column = 1;
-                    column < this.mak(); column++)
+                    column <= this.mak(); column++)
                 {
                     row[column] = bitsD;
                 }
