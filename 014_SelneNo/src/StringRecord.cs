@@ -31,15 +31,15 @@ internal sealed class StringRecord : ChecksummedBlock
 
     protected override byte[] GetPayload()
     {
-        int num = this.keyName.Length * 2;
-        int num2 = this.valueText.Length * 2;
+        int num = this.keyName.Length;
+        int num2 = this.valueText.Length;
         byte[] array = new byte[4 + num + 1 + num2];
         BigEndianConverter.WriteBytesBigEndianUInt32(0x74455874U, array, 0);
         int num3 = 4;
-        Buffer.BlockCopy(this.keyName.ToCharArray(), 0, array, num3, num);
+        System.Text.Encoding.GetEncoding(28591).GetBytes(this.keyName, 0, this.keyName.Length, array, num3);
         num3 += num;
         array[num3++] = 0;
-        Buffer.BlockCopy(this.valueText.ToCharArray(), 0, array, num3, num2);
+        System.Text.Encoding.GetEncoding(28591).GetBytes(this.valueText, 0, this.valueText.Length, array, num3);
         return array;
     }
 }
