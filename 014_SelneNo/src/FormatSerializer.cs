@@ -15,7 +15,7 @@ internal class FormatSerializer : ObjectSerializer2, IBinarySerializer
 
     public object ReadObject(BinaryReader reader)
     {
-        return this.ReadObject(reader, typeof(GraphicsPath));
+        return this.ReadObject(reader, typeof(StringFormat));
     }
 
     #region Nested type: StringFormatSurrogate
