@@ -14,7 +14,7 @@ internal class RegionSerializerBase : BinarySerializerBase, ISerializer
 
 	public object Deserialize(BinaryReader reader)
 	{
-		return this.ReadObject(reader, typeof(GraphicsPath));
+		return this.ReadObject(reader, typeof(StringFormat));
 	}
 
 	private sealed class StringFormatSurrogate : ISerializationSurrogate
