@@ -165,12 +165,13 @@ internal sealed class OutlinePixelLoader : IPartialArgb32PixelLoader
         {
             for (int dx = -margin; dx <= margin; dx++)
             {
-                // Target indices that wrap across row edges are not excluded; only the buffer
-                // range is checked.
+                // The column is bounded too, so stamps stop at the side edges instead of wrapping
+                // into the neighbouring row.
                 int target = index + dy * GetDirtyBounds().Width + dx;
+                int targetColumn = index % GetDirtyBounds().Width + dx;
                 byte current;
                 int weight;
-                if (target >= 0 && target < GetMask().Length)
+                if (target >= 0 && target < GetMask().Length && targetColumn >= 0 && targetColumn < GetDirtyBounds().Width)
                 {
                     weight = kernel[dy + margin][dx + margin];
                     if (weight != 0)
