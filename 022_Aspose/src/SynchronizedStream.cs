@@ -515,7 +515,11 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
 
     public override void Close()
     {
-        ThrowIfDisposed();
+        if (GetIsDisposed())
+        {
+            return;
+        }
+
         DisposeNow();
     }
 
