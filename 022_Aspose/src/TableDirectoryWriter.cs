@@ -153,7 +153,17 @@ internal sealed partial class TableDirectoryWriter
         {
             CompressedStream stream = new CompressedStream(new System.IO.MemoryStream(array), CompressionMode2.Decompress);
             byte[] array2 = new byte[(long)entry.OriginalLength];
-            stream.Read(array2, 0, array2.Length);
+            int read = 0;
+            while (read < array2.Length)
+            {
+                int n = stream.Read(array2, read, array2.Length - read);
+                if (n <= 0)
+                {
+                    break;
+                }
+
+                read += n;
+            }
             array = array2;
         }
 
