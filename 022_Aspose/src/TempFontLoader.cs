@@ -9,6 +9,7 @@ internal sealed class TempFontLoader:IDisposable
     private PrivateFontCollection privateFonts;
     private readonly List<string> loadedFontSources;
     private readonly List<string> copiedFilesList = new List<string>();
+    private readonly List<System.Runtime.InteropServices.GCHandle> pinnedFontHandles = new List<System.Runtime.InteropServices.GCHandle>();
     
     public TempFontLoader()
     {
@@ -37,6 +38,11 @@ internal sealed class TempFontLoader:IDisposable
                 privateFonts.Dispose();
                 privateFonts = null;
             }
+            foreach (var handle in pinnedFontHandles)
+            {
+                handle.Free();
+            }
+            pinnedFontHandles.Clear();
             this.CleanUpTempFolder();
             this.disposed = true;
         }
@@ -100,7 +106,7 @@ internal sealed class TempFontLoader:IDisposable
             }
             finally
             {
-                gch.Free();
+                pinnedFontHandles.Add(gch);
             }
         }
     }
