@@ -165,7 +165,7 @@ internal sealed class TextLayerAdapter : TextLayerBase
 	{
 		// On a move, the layer keeps its width and height: Bottom and Right are recomputed from
 		// the new Top and Left. Elements 4 and 5 of the transform matrix carry the translation.
-		bool samePosition = p.Y == GetLayer().Top && p.X == GetLayer().Left;
+		bool samePosition = (p.X == -1 && p.Y == -1) || (p.Y == GetLayer().Top && p.X == GetLayer().Left);
 		bool colorChanged = TextColor != color;
 		if (!samePosition)
 		{
