@@ -939,7 +939,7 @@ internal sealed class TextRunElement : CadTextElement
 	{
 		// Moving the layer keeps its size and also updates the translation entries 4 and 5 of the
 		// transform matrix.
-		if (location.Y != this.Container().GetTop() || location.X != this.Container().GetLeft())
+		if (!(location.X == -1 && location.Y == -1) && (location.Y != this.Container().GetTop() || location.X != this.Container().GetLeft()))
 		{
 			int height = this.Container().Height;
 			int width = this.Container().Width;
