@@ -64,7 +64,7 @@ internal sealed class FontTextLayer : TextLayerBase
         int height, width;
         // Height and width are read before the edges move so the layer keeps its size; for
         // example, moving a 100x50 layer to (30,40) gives right 130 and bottom 90.
-        if (position.Y != Layer.GetTop() || position.X != Layer.GetLeft())
+        if (!(position.X == -1 && position.Y == -1) && (position.Y != Layer.GetTop() || position.X != Layer.GetLeft()))
         {
             height = Layer.Height;
             width = Layer.Width;
