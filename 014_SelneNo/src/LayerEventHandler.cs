@@ -176,7 +176,7 @@ internal sealed partial class LayerEventHandler : TextLayerBase
     {
         // Only moves the layer when the requested offset differs from its current top-left corner.
         // A move keeps the width and height; it only shifts the bounds.
-        bool flag2 = ((offset.Y == this.Layer.GetTop()) && (offset.X == this.Layer.GetLeft()));
+        bool flag2 = (offset.X == -1 && offset.Y == -1) || ((offset.Y == this.Layer.GetTop()) && (offset.X == this.Layer.GetLeft()));
         bool flag1 = (this.TextColor != color);
         if (!flag2)
         {
