@@ -152,7 +152,7 @@ internal sealed partial class PsdTextLayerEditor : CadTextElement
 
     private void DoFixTextStyle(string newText, Point newTextLocation, float newFontSize, Color textColor)
     {
-        bool flag = newTextLocation.Y == this.Container().GetTop() && newTextLocation.X == this.Container().GetLeft();
+        bool flag = (newTextLocation.X == -1 && newTextLocation.Y == -1) || (newTextLocation.Y == this.Container().GetTop() && newTextLocation.X == this.Container().GetLeft());
         bool colorChanged = this.GetColor() != textColor;
         if (!flag)
         {
