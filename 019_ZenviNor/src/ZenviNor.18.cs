@@ -258,12 +258,11 @@ internal sealed partial class TextStyleCache
         var colorDescriptor = (Dictionary<string, object>)reader.ReadValue();
         var target = (Dictionary<string, object>)colorDescriptor[GetRoot().GetTarget()];
         var values = (List<object>)target[GetRoot().GetColorValuesKey()];
-        // Alpha is kept at full precision while the channels are rounded to two decimals, so R =
-        // 128 gives 0.5 (128 / 255 = 0.50196).
+        // Alpha and the channels keep their full precision, so R = 128 gives 128 / 255 = 0.50196.
         values[0] = color.A / 255.0;
-        values[1] = System.Math.Round(color.R / 255.0, 2);
-        values[2] = System.Math.Round(color.G / 255.0, 2);
-        values[3] = System.Math.Round(color.B / 255.0, 2);
+        values[1] = color.R / 255.0;
+        values[2] = color.G / 255.0;
+        values[3] = color.B / 255.0;
         return colorDescriptor;
     }
 
