@@ -302,12 +302,11 @@ internal sealed partial class TextEngineData
         Dictionary<string, object> rootDict = (Dictionary<string, object>)fillColorDict[GetRoot().GetDirectory()];
 
         List<object> valuesList = (List<object>)rootDict[GetRoot().GetExtension()];
-        // Alpha is kept unrounded, while R, G and B are rounded to 2 decimals. For example, R =
-        // 128 gives 0.5, but A = 128 gives about 0.50196.
+        // Alpha, R, G and B are kept unrounded. For example, R = 128 gives about 0.50196.
         valuesList[0] = color.A / 255.0;
-        valuesList[1] = Math.Round(color.R / 255.0, 2);
-        valuesList[2] = Math.Round(color.G / 255.0, 2);
-        valuesList[3] = Math.Round(color.B / 255.0, 2);
+        valuesList[1] = color.R / 255.0;
+        valuesList[2] = color.G / 255.0;
+        valuesList[3] = color.B / 255.0;
         return fillColorDict;
     }
     /// <summary>
