@@ -209,12 +209,13 @@ internal sealed partial class TiffImageLoader2 : IImageLoader {
 
             var images = new System.Collections.Generic.List<TiffImage>();
             byte[] iccProfileBytes = null;
+            var visited = new System.Collections.Generic.HashSet<long>();
             do
             {
                 // Each pass follows the next-IFD pointer at pos: 0 ends the chain, and an offset
                 // at or past the stream end stops loading.
                 pos = tiffReader.ReadULong(pos);
-                if (pos >= tiffReader.Length)
+                if (pos >= tiffReader.Length || !visited.Add(pos))
                 {
                     break;
                 }
