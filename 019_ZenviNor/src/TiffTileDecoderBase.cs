@@ -72,7 +72,7 @@ internal abstract class TiffTileDecoderBase : TiffRasterBase
                         {
                             decoder.CopyFrom(CreateInvertingDecoder(info, bounds));
                         }
-                        else if (info.begi == TiffPhotometrics.Palette)
+                        else if (info.begi == TiffPhotometrics.Palette && decoder != null)
                         {
                             decoder.SetIndex(GetImageData().edjo().GetSamplesPerPixel());
                         }
