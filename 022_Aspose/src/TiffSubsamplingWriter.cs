@@ -86,6 +86,6 @@ internal sealed class TiffSubsamplingWriter : YCbCrSubsampledImage, IMatrixTrans
 
     public long OutputLength()
     {
-        return this.blocksPerRow * this.blockRows * this.BlockSize();
+        return (long)this.blocksPerRow * this.blockRows * this.BlockSize();
     }
 }
