@@ -123,7 +123,7 @@ namespace Aspose.PSD
         {
             get
             {
-                return this.blocksPerRow * this.blockRows * this.BlockSize;
+                return (long)this.blocksPerRow * this.blockRows * this.BlockSize;
             }
         }
         #endregion
