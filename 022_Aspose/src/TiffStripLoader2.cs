@@ -33,8 +33,6 @@ internal sealed class TiffStripLoader2 : TiffRasterizer
 
 	private readonly int bitsPerPixel;
 
-	private readonly int regionRight;
-
 	private readonly int regionLeft;
 
 	private readonly int lastRowByte;
@@ -51,7 +49,6 @@ internal sealed class TiffStripLoader2 : TiffRasterizer
 		: base(loader.GetTiffOptions(), blockKind)
 	{
 		regionLeft = rectangle.Left;
-		regionRight = rectangle.Right;
 		this.pixelLoader = pixelLoader;
 		this.tiffStreamReader = tiffStreamReader;
 		this.loader = loader;
@@ -231,9 +228,8 @@ internal sealed class TiffStripLoader2 : TiffRasterizer
 			int row = top;
 			while (position < pixelCount && row < bottom)
 			{
-				// The strip advances only when the region is full-width; otherwise
-				// FindStrip-derived strip is kept.
-				if (row == stripIndex[strip + 1] && regionRight == right)
+				// The strip advances when the row reaches the first row of the next strip.
+				if (row == stripIndex[strip + 1])
 				{
 					strip++;
 				}
@@ -345,7 +341,7 @@ internal sealed class TiffStripLoader2 : TiffRasterizer
 			int row = top;
 			while (position < pixelCount && row < bottom)
 			{
-				if (row == stripIndex[strip + 1] && regionRight == right)
+				if (row == stripIndex[strip + 1])
 				{
 					strip++;
 				}
