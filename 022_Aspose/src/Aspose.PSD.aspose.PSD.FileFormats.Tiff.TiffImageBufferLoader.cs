@@ -92,11 +92,7 @@ internal sealed class TiffStripLoader : TiffRawDataLoaderBase
                 int nextStripRow;
                 if (row == stripIndex[strip + 1])
                 {
-                    Aspose.PSD.Rectangle area = region;
-                    if (area.Right == right)
-                    {
-                        strip++;
-                    }
+                    strip++;
                 }
 
                 if (row < skipBeforeRow)
@@ -224,11 +220,7 @@ internal sealed class TiffStripLoader : TiffRawDataLoaderBase
                 long sourceOffset;
                 if (row == stripIndex[strip + 1])
                 {
-                    Aspose.PSD.Rectangle area = region;
-                    if (area.Right == right)
-                    {
-                        strip++;
-                    }
+                    strip++;
                 }
 
                 if (row < skipBeforeRow)
