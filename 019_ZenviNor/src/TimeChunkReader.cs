@@ -40,8 +40,15 @@ internal sealed class TimeChunkReader : PngChunkReader
         byte minute = data[5];
         byte second = data[6];
         // Out-of-range fields such as month 0 make the DateTime constructor throw
-        // ArgumentOutOfRangeException.
-        record.SetTimestamp(new System.DateTime(year, month, day, hour, minute, second));
+        // ArgumentOutOfRangeException; such a timestamp is left unset. A leap second (60) is kept
+        // as the last second of its minute.
+        try
+        {
+            record.SetTimestamp(new System.DateTime(year, month, day, hour, minute, System.Math.Min((int)second, 59)));
+        }
+        catch (System.ArgumentOutOfRangeException)
+        {
+        }
         return record;
     }
 }
