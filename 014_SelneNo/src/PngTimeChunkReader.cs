@@ -36,8 +36,13 @@ internal sealed class PngTimeChunkReader : PngChunk
 		byte second = data[6];
 
         // The DateTime constructor throws when a field is out of range, for example a month of 0
-        // or 13.
-        timeChunk.SetTimestamp(new DateTime(year, month, day, hour, minute, second));
+        // or 13; such a timestamp is left unset. A leap second (60) is kept as the last second of
+        // its minute.
+        try {
+            timeChunk.SetTimestamp(new DateTime(year, month, day, hour, minute, Math.Min((int)second, 59)));
+        }
+        catch (ArgumentOutOfRangeException) {
+        }
 
         return timeChunk;
     }
