@@ -50,8 +50,15 @@ internal sealed class TimeChunkLoader : PngChunkReader
         var second = array[6];
 
         // DateTime throws ArgumentOutOfRangeException when a field is out of range, for example
-        // month 0.
-        block.SetTimestamp(new DateTime(year, month, day, hour, minute, second));
+        // month 0; such a timestamp is left unset. A leap second (60) is kept as the last second
+        // of its minute.
+        try
+        {
+            block.SetTimestamp(new DateTime(year, month, day, hour, minute, Math.Min((int)second, 59)));
+        }
+        catch (ArgumentOutOfRangeException)
+        {
+        }
         return block;
     }
 }
