@@ -40,8 +40,8 @@ internal sealed class TransformFilter : LayerHandlerBase
         // The matrix is copied so the two filters never share one instance.
         this.SetTransform(new Matrix(source.GetTransform()));
         this.SetEffectType(source.GetEffectType());
-        // The order is always reset to Prepend instead of copied from the source.
-        this.SetMatrixOrder(MatrixOrder.Prepend);
+        // The order is copied from the source as well.
+        this.SetMatrixOrder(source.GetMatrixOrder());
     }
 
     /// <summary>
