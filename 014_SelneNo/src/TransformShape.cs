@@ -25,7 +25,7 @@ internal sealed class TransformShape : TransformBase, IUnitProvider, IGraphicsRe
     {
         this.SetTransformMatrix(new Matrix(source.GetTransformMatrix()));
         this.SetTransformType(source.GetTransformType());
-        this.SetMatrixOrder(SelneNo.MatrixOrder.Prepend);
+        this.SetMatrixOrder(source.GetMatrixOrder());
     }
 
     #endregion
