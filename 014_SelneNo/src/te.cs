@@ -557,11 +557,11 @@ internal static class ValueConverter2
 
     public static string FloatToStringClamped(float value)
     {
-        // Either infinity is replaced by float.MaxValue, so the pattern prints digits rather than
-        // the infinity symbol.
+        // Positive infinity is replaced by float.MaxValue and negative infinity by float.MinValue,
+        // so the pattern prints digits rather than the infinity symbol and the sign is kept.
         if (float.IsInfinity(value))
         {
-            value = float.MaxValue;
+            value = float.IsNegativeInfinity(value) ? float.MinValue : float.MaxValue;
         }
         return ((double)value).ToString("#,##0.00", System.Globalization.CultureInfo.InvariantCulture);
     }
