@@ -467,7 +467,15 @@ internal sealed class WeakValueDictionary<TKey, TValue> : IDictionary<TKey, TVal
         /// <returns>Value showing if item was removed</returns>
         public bool Remove(TValue item)
         {
-            return this.m_collection.Remove(new WeakReference(item));
+            foreach (WeakReference reference in this.m_collection)
+            {
+                if (reference != null && EqualityComparer<TValue>.Default.Equals(reference.Target as TValue, item))
+                {
+                    return this.m_collection.Remove(reference);
+                }
+            }
+
+            return false;
         }
     }
 
