@@ -288,9 +288,16 @@ internal sealed class WeakDictionary<TKey, TValue> : IDictionary<TKey, TValue> w
 
         public bool Remove(TValue item)
         {
-            // A fresh WeakReference is not the same instance as any stored one, so this finds a
-            // match only if WeakReference equality is by target.
-            return references.Remove(new WeakReference(item));
+            // The stored reference whose target is the item is removed, matched as in Contains.
+            foreach (var reference in references)
+            {
+                if (reference?.Target == (object)item)
+                {
+                    return references.Remove(reference);
+                }
+            }
+
+            return false;
         }
     }
 }
