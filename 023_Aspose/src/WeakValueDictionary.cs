@@ -292,7 +292,19 @@ internal sealed class WeakValueDictionary<TKey, TValue> : IDictionary<TKey, TVal
 
         public bool Remove(TValue item)
         {
-            return references.Remove(new WeakReference(item));
+            // The stored reference whose target is the item is removed, matched as in Contains.
+            if (item == null)
+            {
+                return false;
+            }
+            foreach (WeakReference reference in references)
+            {
+                if (reference != null && reference.Target == item)
+                {
+                    return references.Remove(reference);
+                }
+            }
+            return false;
         }
     }
 }
