@@ -37,12 +37,11 @@ internal sealed class XmlDocumentNode : XmlNodeWrapper, IEntityMap, NodeBase2
 	}
 
 	/// <summary>
-	/// The internal subset argument is accepted but never passed on; the document type is always
-	/// created with a null internal subset.
+	/// The internal subset argument is passed on to the created document type.
 	/// </summary>
 	public NodeBase2 CreateLinkedEntry(string name, string publicId, string systemId, string internalSubset)
 	{
-		return new XmlDocumentTypeNode(xmlDocument.CreateDocumentType(name, publicId, systemId, null));
+		return new XmlDocumentTypeNode(xmlDocument.CreateDocumentType(name, publicId, systemId, internalSubset));
 	}
 
 	public NodeBase2 ResolveEntry(string target, string data)
