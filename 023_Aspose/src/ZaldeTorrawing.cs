@@ -104,10 +104,20 @@ internal sealed class FrameRecord : ReadContext
     return obj != null && ((object) this == obj || obj.GetType() == this.GetType() && this.ContentEquals((FrameRecord) obj));
   }
 
+  private static int PixelsHash(byte[] bytes)
+  {
+    int hash = 0;
+    foreach (byte b in bytes)
+    {
+      hash = unchecked(hash * 31 + b);
+    }
+    return hash;
+  }
+
   public override int GetHashCode()
   {
-    // Hashes the pixel array by reference, while equality compares its contents.
-    return (((((((base.GetHashCode() * 397) ^ (int) this.width) * 397) ^ (int) this.height) * 397) ^ (this.pixels != null ? this.pixels.GetHashCode() : 0)) * 397) ^ (int) this.stride;
+    // Hashes the pixel array's contents, as equality compares them.
+    return (((((((base.GetHashCode() * 397) ^ (int) this.width) * 397) ^ (int) this.height) * 397) ^ (this.pixels != null ? FrameRecord.PixelsHash(this.pixels) : 0)) * 397) ^ (int) this.stride;
   }
 }
 
