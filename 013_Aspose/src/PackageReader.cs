@@ -116,7 +116,16 @@ internal sealed class PackageReader : DisposableBase
             stream = new ChunkedStream();
         }
 
-        entry.v(stream);
+        try
+        {
+            entry.v(stream);
+        }
+        catch
+        {
+            stream.Dispose();
+            throw;
+        }
+
         // Rewound so callers read from the start of the extracted data.
         stream.Position = 0;
         return stream;
