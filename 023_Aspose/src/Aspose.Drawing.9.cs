@@ -843,12 +843,12 @@ internal class ByteSource2 : ImageFormatBase
 
     internal static ByteOrder ReadByteOrder(ByteBuffer source)
     {
+        byte[] marker = new byte[2];
         lock (source.XziFOpA56jOExLI92y0cACAWmu0T5M4())
         {
             source.sziFd(0, SeekMode.vSQ);
+            source.sziFd(marker);
         }
-        byte[] marker = new byte[2];
-        source.sziFd(marker);
         return (ByteOrder)(ushort)System.BitConverter.ToInt16(marker, 0);
     }
 
