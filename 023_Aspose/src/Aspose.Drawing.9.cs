@@ -431,11 +431,12 @@ internal class ByteSource2 : ImageFormatBase
             {
                 long previousPosition = buffer.sziFd();
                 buffer.sziFd(position, SeekMode.vSQ);
-                if (buffer.sziFd(destination, destinationIndex, (int)available) != available)
+                long read = buffer.sziFd(destination, destinationIndex, (int)available);
+                buffer.sziFd(previousPosition);
+                if (read != available)
                 {
                     throw new System.ArgumentOutOfRangeException(ResourceCache.Lookup(596810270), ResourceCache.Lookup(596808209) + available + string.Empty + ResourceCache.Lookup(596718191));
                 }
-                buffer.sziFd(previousPosition);
             }
         }
         return available;
