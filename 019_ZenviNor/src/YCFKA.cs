@@ -556,9 +556,9 @@ internal sealed class ChunkCollector : FontProvider
 		lock (lck)
 		{
 			// Reads the first four bytes as UTF-8 to detect a marker; a byte array shorter than 4
-			// throws. Data without the marker is stored unchanged, and data with it is converted
-			// first.
-			if (System.Text.Encoding.UTF8.GetString(value, 0, 4) != ResourceStrings2.GetString(-923528300))
+			// skips the check. Data without the marker is stored unchanged, and data with it is
+			// converted first.
+			if (value.Length < 4 || System.Text.Encoding.UTF8.GetString(value, 0, 4) != ResourceStrings2.GetString(-923528300))
 				GetByteList().Add(value);
 			else
 				GetByteList().Add(OutlineConverter.ConvertPath(value));
