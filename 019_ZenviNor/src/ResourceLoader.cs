@@ -168,8 +168,8 @@ internal abstract partial class ResourceLoader : IFontLoader
             foreach (byte[] data in GetByteList())
             {
                 // The first four bytes are compared as text to pick which blobs go through path
-                // conversion; each entry must be at least four bytes long or GetString throws.
-                if (System.Text.Encoding.UTF8.GetString(data, 0, 4) != ResourceStrings2.GetString(-923528300))
+                // conversion; an entry shorter than four bytes is taken as is.
+                if (data.Length < 4 || System.Text.Encoding.UTF8.GetString(data, 0, 4) != ResourceStrings2.GetString(-923528300))
                 {
                     this.OnBytesLoaded(data);
                     results.Add(new ByteArrayStreamSource2(data));
