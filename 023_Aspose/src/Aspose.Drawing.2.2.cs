@@ -595,7 +595,7 @@ internal sealed partial class ArraySource<T0> : IArrayView<T0>, IArrayWriter, Sy
     {
         get
         {
-            return true;
+            return false;
         }
     }
 
