@@ -445,14 +445,14 @@ internal sealed partial class SegmentedList<T0> : ICloneable, IList<T0>, ICollec
         }
     }
     /// <summary>
-    /// Reports true regardless of what callers do; the members shown here never lock syncRoot
+    /// Reports false: the members shown here never lock syncRoot
     /// themselves.
     /// </summary>
     public bool IsSynchronized
     {
         get
         {
-            return true;
+            return false;
         }
     }
     public bool IsReadOnly
