@@ -715,7 +715,7 @@ internal sealed class RuleMatcher : ChannelSlot
             int index = position + 1;
             // When ignored items may sit between matched components, IsApplicable items are
             // stepped over and left in the list; only the components after them are removed.
-            for (int removed = 1; removed < match.d() - 1; removed++)
+            for (int removed = 1; removed < match.d(); removed++)
             {
                 while (BitMath2.IsApplicable(items.d(index).d(), items.imc().c7iFd().ljh(), this.record, this.record.GetLink()))
                 {
