@@ -44,9 +44,9 @@ internal sealed class SequenceMerger : GlyphStep
                 itemIndex = position + 1;
                 removed = 1;
                 // For a match with gaps, skipped items are stepped over and kept, and only the
-                // matched ones are removed. The loop starts at 1 and stops at Count-1, so it
-                // removes Count-2 items here.
-                while (removed < match.GetCount() - 1)
+                // matched ones are removed. The loop starts at 1 and stops at Count, so it
+                // removes Count-1 items, as the contiguous path does.
+                while (removed < match.GetCount())
                 {
                     while (RuleEvaluator.ShouldSkip(source.ItemAt(itemIndex).GetEntry(), source.GetContext().GetCurrent().GetFlags(), this.owner, this.owner.GetAttribute()))
                     {
