@@ -138,4 +138,10 @@ internal class RgbColor
 
         return this.EqualsColor((RgbColor)obj);
     }
+
+    /// <inheritdoc />
+    public override int GetHashCode()
+    {
+        return (this.red << 16) | (this.green << 8) | this.blue;
+    }
 }
