@@ -323,7 +323,7 @@ internal static class PngWriter
         ((BlockSerializerBase)pltt).d(writeStrat);
 
         // transparencyTable
-        var transparencyTable = new byte[palette.eoiFd()];
+        var transparencyTable = new byte[palette.eoiFd().Length];
         int[] argb = palette.eoiFd();
         for (var i = 0; i < argb.Length; i++)
         {
