@@ -22,7 +22,7 @@ internal static class StreamFileHelper
         // The out value is set before anything else so that it is null on every path that writes
         // no file.
         compressed = null;
-        if (HasSignature(source))
+        if (source.Length >= 4 && HasSignature(source))
         {
             compressed = ExtractToTempFile(source);
         }
