@@ -8,7 +8,7 @@ internal static class CompressedStreamUtil
 	public static bool TryLoad(Stream stream, out string fileName)
 	{
 		fileName = null;
-		if (CompressedStreamUtil.IsCompressedHeader(stream))
+		if (stream.Length >= 4 && CompressedStreamUtil.IsCompressedHeader(stream))
 		{
 			fileName = CompressedStreamUtil.DecompressToTempFile(stream);
 		}
