@@ -9,7 +9,7 @@ internal static class StreamContainerHelper
     public static bool TryExtractToFile(Stream a, out string b)
     {
         b = null;
-        if (HasCompressedHeader(a))
+        if (a.Length >= 4 && HasCompressedHeader(a))
         {
             b = WriteToTempFile(a);
         }
