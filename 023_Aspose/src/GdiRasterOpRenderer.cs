@@ -78,6 +78,7 @@ internal sealed class GdiRasterOpRenderer : qUK
             matrix.Invert();
             region.Transform(matrix);
             gm.d(graphics, region);
+            region.Dispose();
             state.matrixDirty = clipChanged;
         }
         if (state.GetRasterOperation() != Payload.R2_NOP)
@@ -113,8 +114,14 @@ internal sealed class GdiRasterOpRenderer : qUK
                 graphics.Transform = target.Transform;
                 Graphics previousTarget = state.d<Graphics>();
                 state.SetTarget(graphics);
-                gnq.Invoke(record, state);
-                state.SetTarget(previousTarget);
+                try
+                {
+                    gnq.Invoke(record, state);
+                }
+                finally
+                {
+                    state.SetTarget(previousTarget);
+                }
             }
             BitmapData sourceData = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
             BitmapData targetData = state.GetBitmap().LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
