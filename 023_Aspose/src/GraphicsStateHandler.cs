@@ -51,6 +51,7 @@ internal sealed class GraphicsStateHandler : StateHandlerBase
         m.Invert();
         region.Transform(m);
         GraphicsCompat.ClipToRegion(graphics, region);
+        region.Dispose();
         ffu.Invoke(owner, render);
     }
 
