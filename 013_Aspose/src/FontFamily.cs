@@ -224,7 +224,10 @@ internal sealed class DescriptorFont : FontBase
 				|| lowerName.IndexOf(SR.Oblique) != -1)
 				style |= FontStyle2.Italic;
 		}
-		// A null full name, or one matching no keyword with a zero angle, ends up Regular.
+		else if (italicAngle != 0)
+			style |= FontStyle2.Italic;
+		// A null full name with a zero angle, or a name matching no keyword with a zero angle,
+		// ends up Regular.
 		if (style == 0)
 			style = FontStyle2.Regular;
 		return style;
