@@ -121,7 +121,7 @@ internal sealed class ArchiveHeader : ResourceRecord
             return;
         if (IsStandardCode(this))
         {
-            var patternFound = true;
+            var patternFound = value.Length >= 257;
             // The expected tail is 257 bytes: 1, then 255 down to 0. Shorter payloads always get
             // the tail appended.
             if (value.Length >= 257)
