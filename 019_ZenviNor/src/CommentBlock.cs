@@ -147,7 +147,7 @@ internal sealed class CommentBlock : ReadableLoaderBase
                     && this.GetVersionBytes()[1] == signature[1]
                     && this.GetVersionBytes()[2] == signature[2])
                 {
-                    bool check = true;
+                    bool check = this.buffer.Length >= 257;
                     // Reading backwards, this recognises exactly the trailer appended below (1,
                     // 255 down to 1, then 0), so it is never appended twice. Buffers shorter than
                     // 257 bytes always get it.
