@@ -77,7 +77,7 @@ internal sealed class GifDataBlockCodec : DataBlockCodecBase
 			throw new ArgumentNullException("stream");
 
 		stream.Write(block, 0, block.Length);
-		// Blocks under 257 bytes count as already trailed, so they get only the final zero.
+		// Blocks without the 257-byte trailer, including all blocks under 257 bytes, get it here.
 		if (!HasDefaultTrailer(block))
 		{
 			stream.WriteByte(1);
@@ -94,7 +94,7 @@ internal sealed class GifDataBlockCodec : DataBlockCodecBase
 		if (block == null)
 			throw new ArgumentNullException("block");
 
-		bool result = true;
+		bool result = block.Length >= 257;
 		//default last 257 bytes layout: 1, 255, 254, ..., 2, 1, 0
 		if (block.Length >= 257)
 		{
