@@ -21,25 +21,30 @@ internal abstract class PartialArgbResizer : ResampleFilter
         if (GetResizeSettings() == null) return pixels;
         CachedRowFilter filter = (CachedRowFilter)ImageFilter.CreateLegacyFilter(GetResizeSettings().FilterType);
         if (filter == null) return pixels;
-        filter.SetBounds(rectangle);
-        System.Collections.Generic.IEnumerable<BoundedBuffer2> buffers = filter.ReadRegion(rectangle, pixels);
-        if (buffers == null) buffers = filter.GetAllRows();
-        foreach (BoundedBuffer2 buffer in buffers)
+        try
         {
-            SelneNo.Rectangle bounds = buffer.GetBounds();
-            if (bounds.Left == rectangle.Left && buffer.GetBounds().Width == rectangle.Width)
+            filter.SetBounds(rectangle);
+            System.Collections.Generic.IEnumerable<BoundedBuffer2> buffers = filter.ReadRegion(rectangle, pixels);
+            if (buffers == null) buffers = filter.GetAllRows();
+            foreach (BoundedBuffer2 buffer in buffers)
             {
-                System.Array.Copy(buffer.GetValues(), 0, pixels, (buffer.GetBounds().Top - rectangle.Top) * rectangle.Width, buffer.GetBounds().Width * buffer.GetBounds().Height);
-                continue;
-            }
+                SelneNo.Rectangle bounds = buffer.GetBounds();
+                if (bounds.Left == rectangle.Left && buffer.GetBounds().Width == rectangle.Width)
+                {
+                    System.Array.Copy(buffer.GetValues(), 0, pixels, (buffer.GetBounds().Top - rectangle.Top) * rectangle.Width, buffer.GetBounds().Width * buffer.GetBounds().Height);
+                    continue;
+                }
 
-            for (int row = 0; row < buffer.GetBounds().Height; row++)
-            {
-                System.Array.Copy(buffer.GetValues(), row * buffer.GetBounds().Width, pixels, ((row + buffer.GetBounds().Top - rectangle.Top) * rectangle.Width) + buffer.GetBounds().Left - rectangle.Left, buffer.GetBounds().Width);
+                for (int row = 0; row < buffer.GetBounds().Height; row++)
+                {
+                    System.Array.Copy(buffer.GetValues(), row * buffer.GetBounds().Width, pixels, ((row + buffer.GetBounds().Top - rectangle.Top) * rectangle.Width) + buffer.GetBounds().Left - rectangle.Left, buffer.GetBounds().Width);
+                }
             }
         }
-
-        filter.Dispose();
+        finally
+        {
+            filter.Dispose();
+        }
         return pixels;
     }
 }
