@@ -29,34 +29,40 @@ internal abstract class ImageResizeBase : ResizeLoaderBase
 		{
 			return pixels;
 		}
-		reader.SetBounds(bounds);
-		foreach (ClipRegionData region in reader.ReadPixels(bounds, pixels) ?? reader.EnumerateBufferPixels())
+		try
 		{
-			// A region as wide as the bounds is contiguous in the row-major buffer, so one block
-			// copy at its row offset is enough.
-			if (region.GetBounds().Left == bounds.Left && region.GetBounds().Width == bounds.Width)
+			reader.SetBounds(bounds);
+			foreach (ClipRegionData region in reader.ReadPixels(bounds, pixels) ?? reader.EnumerateBufferPixels())
 			{
-				long[] regionPixels = region.GetRunLengths();
-				SelneNo.Rectangle regionBounds = region.GetBounds();
-				int destinationIndex = (regionBounds.Top - bounds.Top) * bounds.Width;
-				regionBounds = region.GetBounds();
-				int width = regionBounds.Width;
-				regionBounds = region.GetBounds();
-				Array.Copy(regionPixels, 0, pixels, destinationIndex, width * regionBounds.Height);
-				continue;
-			}
-			for (int i = 0; i < region.GetBounds().Height; i++)
-			{
-				long[] rowPixels = region.GetRunLengths();
-				int sourceIndex = i * region.GetBounds().Width;
-				// Uses row-major indexing with stride bounds.Width. For example, bounds Left=10,
-				// Top=20, Width=100 and region Left=30, Top=25 put row 0 at (0+5)·100+20 = 520.
-				int rowDestinationIndex = (i + region.GetBounds().Top - bounds.Top) * bounds.Width + region.GetBounds().Left - bounds.Left;
-				SelneNo.Rectangle regionBounds = region.GetBounds();
-				Array.Copy(rowPixels, sourceIndex, pixels, rowDestinationIndex, regionBounds.Width);
+				// A region as wide as the bounds is contiguous in the row-major buffer, so one block
+				// copy at its row offset is enough.
+				if (region.GetBounds().Left == bounds.Left && region.GetBounds().Width == bounds.Width)
+				{
+					long[] regionPixels = region.GetRunLengths();
+					SelneNo.Rectangle regionBounds = region.GetBounds();
+					int destinationIndex = (regionBounds.Top - bounds.Top) * bounds.Width;
+					regionBounds = region.GetBounds();
+					int width = regionBounds.Width;
+					regionBounds = region.GetBounds();
+					Array.Copy(regionPixels, 0, pixels, destinationIndex, width * regionBounds.Height);
+					continue;
+				}
+				for (int i = 0; i < region.GetBounds().Height; i++)
+				{
+					long[] rowPixels = region.GetRunLengths();
+					int sourceIndex = i * region.GetBounds().Width;
+					// Uses row-major indexing with stride bounds.Width. For example, bounds Left=10,
+					// Top=20, Width=100 and region Left=30, Top=25 put row 0 at (0+5)·100+20 = 520.
+					int rowDestinationIndex = (i + region.GetBounds().Top - bounds.Top) * bounds.Width + region.GetBounds().Left - bounds.Left;
+					SelneNo.Rectangle regionBounds = region.GetBounds();
+					Array.Copy(rowPixels, sourceIndex, pixels, rowDestinationIndex, regionBounds.Width);
+				}
 			}
 		}
-		reader.Dispose();
+		finally
+		{
+			reader.Dispose();
+		}
 		return pixels;
 	}
 }
