@@ -80,7 +80,7 @@ internal sealed class SignalTable : ICloneable
 
     public SignalTable DeepCopy()
     {
-        return NonNull.Require<SignalTable>(this);
+        return NonNull.Require<SignalTable>((SignalTable)this.Clone());
     }
 
     public object Clone()
@@ -459,7 +459,7 @@ internal sealed class BitMapper : sF
             int num4 = bounds.GetLeft() % 8;
             for (; num < bounds.GetWidth(); num++)
             {
-                int num5 = num3 + num / 8;
+                int num5 = num3 + (num + num4) / 8;
                 int num6 = 8 - 1 - num % 8 - num4;
                 // The moved position can go below 0 and is wrapped back into 0..7.
                 if (num6 < 0)
