@@ -159,8 +159,8 @@ internal sealed class CffDictReader
                     // Keys are boxed uint, so a lookup key must also be a boxed uint. A boxed int
                     // with the same value never compares equal.
                     entries.Add(op, operands.ToArray());
-                    operands.Clear();
                 }
+                operands.Clear();
             }
             else
             {
