@@ -155,13 +155,13 @@ internal sealed class CffDictParser
                     // byte, e.g. 12 7 becomes 1207.
                     op = (uint)(1200 + reader.ReadByte(null));
                 }
-                // When an operator repeats, the first value is kept and the list is not cleared,
-                // so the repeat's operands join those of the next operator.
+                // When an operator repeats, the first value is kept and the repeat's operands are
+                // discarded.
                 if (!dictionary.ContainsKey(op))
                 {
                     dictionary.Add(op, list.ToArray());
-                    list.Clear();
                 }
+                list.Clear();
             }
             else
             {
