@@ -149,7 +149,7 @@ internal sealed class CffParser
             uint b0 = bytesReader.ReadByte(null);
             // Bytes 0 to 21 are operators and anything else is an operand. Byte 12 escapes to a
             // two-byte operator stored as 1200 plus the next byte. A repeated operator keeps its
-            // first operands, and the later operands carry over to the next new operator.
+            // first operands, and the repeat's operands are discarded.
             if (b0 <= 21)
             {
                 if (b0 == 12)
@@ -160,8 +160,8 @@ internal sealed class CffParser
                 if (!dictMap.ContainsKey(b0))
                 {
                     dictMap.Add(b0, operandsList.ToArray());
-                    operandsList.Clear();
                 }
+                operandsList.Clear();
             }
             else
             {
