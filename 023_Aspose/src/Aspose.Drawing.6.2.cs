@@ -299,6 +299,9 @@ internal sealed class Enumerables {
     public static System.Collections.Generic.IEnumerable<T> SkipThenTake<T>(System.Collections.Generic.IEnumerable<T> source, int take, int skip) {
         int index = 0;
         System.Collections.Generic.List<T> result = new System.Collections.Generic.List<T>();
+        if (take == 0) {
+            return result;
+        }
         foreach (T item in source) {
             if (index >= skip) {
                 result.Add(item);
