@@ -252,6 +252,9 @@ internal sealed class SequenceExtensions {
 	public static System.Collections.Generic.IEnumerable<T> TakeRange<T>(System.Collections.Generic.IEnumerable<T> source, int count, int skip) {
 		int index = 0;
 		System.Collections.Generic.List<T> list = new System.Collections.Generic.List<T>();
+		if (count == 0) {
+			return list;
+		}
 		foreach (T item in source) {
 			if (index >= skip) {
 				list.Add(item);
