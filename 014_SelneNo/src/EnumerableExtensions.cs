@@ -246,13 +246,16 @@ internal sealed class EnumerableExtensions
 	}
 
 	/// <summary>
-	/// Items are taken from index offset up to count items; a count of zero never triggers the
-	/// break, so all remaining items are taken.
+	/// Items are taken from index offset up to count items; a count of zero takes none.
 	/// </summary>
 	public static IEnumerable<T> SkipTake<T>(IEnumerable<T> items, int count, int offset)
 	{
 		int num = 0;
 		List<T> list = new List<T>();
+		if (count == 0)
+		{
+			return list;
+		}
 		foreach (T item in items)
 		{
 			if (num >= offset)
