@@ -225,12 +225,15 @@ internal static class SequenceExtensions
 
   /// <summary>
   /// Items from index start onward are collected until count of them are held. For start 2, count 3
-  /// over 0..9 the result is 2,3,4. A count of 0 or less never matches and takes the whole tail.
+  /// over 0..9 the result is 2,3,4. A count of 0 takes nothing; a negative count never matches and
+  /// takes the whole tail.
   /// </summary>
   public static IEnumerable<T> TakeRange<T>(IEnumerable<T> source, int count, int start)
   {
     int num = 0;
     List<T> objList = new List<T>();
+    if (count == 0)
+      return (IEnumerable<T>) objList;
     foreach (T obj in source)
     {
       if (num >= start)
