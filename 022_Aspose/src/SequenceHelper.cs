@@ -285,13 +285,17 @@ internal sealed partial class SequenceHelper
 	}
 
 	/// <summary>
-	/// Skips start elements, then takes up to pageSize. A pageSize of zero or less never matches
-	/// the count check, so everything after start is returned.
+	/// Skips start elements, then takes up to pageSize. A pageSize of zero returns nothing; a
+	/// negative one never matches the count check, so everything after start is returned.
 	/// </summary>
 	public static System.Collections.Generic.IEnumerable<T> Page<T>(System.Collections.Generic.IEnumerable<T> source, int pageSize, int start)
 	{
 		int index = 0;
 		System.Collections.Generic.List<T> list = new System.Collections.Generic.List<T>();
+		if (pageSize == 0)
+		{
+			return list;
+		}
 		foreach (T current in source)
 		{
 			if (index >= start)
