@@ -310,15 +310,16 @@ namespace Aspose.Drawing
 						base.ApplyFilterRegion(extent, source, region, alpha);
 					}
 
-					foreach (var child in EnumerateChildren())
-					{
-						// The non-short-circuit & evaluates both sides; the result matches &&
-						// because both operands are plain booleans.
-						if (child == primary & processSelf)
-							continue;
-						if (child is ImageSource2 target)
-							target.ApplyFilterRegion(extent, source, region, alpha);
-					}
+					if (Children != null)
+						foreach (var child in EnumerateChildren())
+						{
+							// The non-short-circuit & evaluates both sides; the result matches &&
+							// because both operands are plain booleans.
+							if (child == primary & processSelf)
+								continue;
+							if (child is ImageSource2 target)
+								target.ApplyFilterRegion(extent, source, region, alpha);
+						}
 				}
 				catch (Exception ex)
 				{
@@ -343,10 +344,11 @@ namespace Aspose.Drawing
 
 					// Every child is cast straight to ImageSource2, so a child of another type
 					// makes this throw, and the exception is wrapped below.
-					foreach (var child in EnumerateChildren())
-					{
-						((ImageSource2)child).ApplyString(value);
-					}
+					if (Children != null)
+						foreach (var child in EnumerateChildren())
+						{
+							((ImageSource2)child).ApplyString(value);
+						}
 				}
 				catch (Exception ex)
 				{
@@ -374,12 +376,13 @@ namespace Aspose.Drawing
 					// so the result can drift below the true mean. With no children the result is
 					// 0.
 					int avg = 0, count = 0;
-					foreach (var child in EnumerateChildren())
-					{
-						count++;
-						int x = ((ImageSource2)child).EvaluateString(value);
-						avg += (x - avg) / count;
-					}
+					if (Children != null)
+						foreach (var child in EnumerateChildren())
+						{
+							count++;
+							int x = ((ImageSource2)child).EvaluateString(value);
+							avg += (x - avg) / count;
+						}
 
 					return avg;
 				}
@@ -404,6 +407,8 @@ namespace Aspose.Drawing
 					((DocumentBase)this).EnterLock(exclusive);
 					((StreamBase)this).VerifyNotDisposed();
 
+					if (Children == null)
+						return false;
 					foreach (var child in EnumerateChildren())
 					{
 						// Stops at the first child that refuses, so children before it keep the
@@ -1035,13 +1040,14 @@ namespace Aspose.Drawing
 					}
 
 					var items = Children;
-					// Children is not null-checked here; only children with non-empty bounds are
+					// With no children nothing is cached; only children with non-empty bounds are
 					// cached.
-					for (int j = 0; j < items.Length; j++)
-						if (items[j].Bounds != ImageRegion.Empty)
-						{
-							((DocumentBase)items[j]).CacheContent();
-						}
+					if (items != null)
+						for (int j = 0; j < items.Length; j++)
+							if (items[j].Bounds != ImageRegion.Empty)
+							{
+								((DocumentBase)items[j]).CacheContent();
+							}
 				}
 				finally
 				{
@@ -1180,11 +1186,12 @@ namespace Aspose.Drawing
 			LargeFileStream stream;
 			// Each child's output is measured into one adapter, and all children are then written
 			// together as a single blob.
-			foreach (var child in Children)
-			{
-				PlaceholderCollection placeholders = child.OpenStream(directory, DecoderOptionsInfo.Yes, region);
-				adapter.MeasureAgainst((Blob)placeholders);
-			}
+			if (Children != null)
+				foreach (var child in Children)
+				{
+					PlaceholderCollection placeholders = child.OpenStream(directory, DecoderOptionsInfo.Yes, region);
+					adapter.MeasureAgainst((Blob)placeholders);
+				}
 
 			var codec = new BlobStreamCodec();
 			stream = new LargeFileStream();
