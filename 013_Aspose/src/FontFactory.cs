@@ -98,7 +98,8 @@ internal sealed class FontFactory
 								{
 									byte[] arrEotFontData = CurveSmoother.Normalize(arrFontData);
 									// Pinned so the buffer cannot move while the collection reads
-									// it through a raw pointer.
+									// it through a raw pointer. The cached collection is never
+									// disposed, so the pin is kept unless the add fails.
 									GCHandle handle = GCHandle.Alloc(arrEotFontData, GCHandleType.Pinned);
 
 									try
@@ -107,9 +108,6 @@ internal sealed class FontFactory
 										fontCache.Add(fontSourceFile.GetFilePath(), collection);
 									}
 									catch (FileNotFoundException)
-									{
-									}
-									finally
 									{
 										handle.Free();
 									}
@@ -134,10 +132,11 @@ internal sealed class FontFactory
 						// Load the font from its location in unmanaged memory
 						collection.AddMemoryFont(pUnmanagedBytes, arrFontData.Length);
 					}
-					finally
+					catch
 					{
-						// Free the unmanaged memory
+						// Free the unmanaged memory only if loading fails; the collection keeps using it
 						Marshal.FreeHGlobal(pUnmanagedBytes);
+						throw;
 					}
 				}
 
