@@ -114,7 +114,8 @@ internal sealed class FontFactory2
                                     //Decode the font data
                                     byte[] fnt = FontDataDecoder.d(array);
                                     // The buffer is pinned so that its address stays fixed while
-                                    // AddMemoryFont reads from it.
+                                    // the collection reads from it. The cached collection is never
+                                    // disposed, so the pin is kept unless the add fails.
                                     GCHandle pointer = GCHandle.Alloc(fnt, GCHandleType.Pinned);
                                     try
                                     {
@@ -124,10 +125,6 @@ internal sealed class FontFactory2
                                         collectionsByPath.Add(fex.Path(), fontCollection);
                                     }
                                     catch (FileNotFoundException fref)
-                                    {
-                                        // Do nothing.
-                                    }
-                                    finally
                                     {
                                         pointer.Free();
                                     }
@@ -144,16 +141,18 @@ internal sealed class FontFactory2
                     {
                         var data = fex.GetData();
                         // AddMemoryFont takes a pointer, so the stream bytes are copied into
-                        // unmanaged memory first. That memory is released straight after the call.
+                        // unmanaged memory first. The collection keeps using that memory, so it is
+                        // released only when the call fails.
                         IntPtr fnt = Marshal.AllocHGlobal(data.Length);
                         try
                         {
                             Marshal.Copy(data, 0, fnt, data.Length);
                             fontCollection.AddMemoryFont(fnt, data.Length);
                         }
-                        finally
+                        catch
                         {
                             Marshal.FreeHGlobal(fnt);
+                            throw;
                         }
                     }
                 }
