@@ -690,11 +690,12 @@ internal sealed class FontManager
 							Marshal.Copy(array, 0, intPtr, array.Length);
 							privateFontCollection.AddMemoryFont(intPtr, array.Length);
 						}
-						finally
+						catch
 						{
-							// The memory is freed right after AddMemoryFont. It is also freed when
-							// copying or adding throws, and the outer finally disposes the stream.
+							// The memory is freed only when copying or adding throws, since the cached
+							// collection keeps using it. The outer finally disposes the stream.
 							Marshal.FreeCoTaskMem(intPtr);
+							throw;
 						}
 					}
 					finally
