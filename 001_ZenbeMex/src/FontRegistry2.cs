@@ -5,6 +5,8 @@ internal sealed class FontRegistry2 : System.IDisposable {
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private readonly UniqueSet<IEmbeddedResource> loadedResources = new UniqueSet<IEmbeddedResource>();
 
+    private readonly System.Collections.Generic.List<System.Runtime.InteropServices.GCHandle> pinnedHandles = new System.Collections.Generic.List<System.Runtime.InteropServices.GCHandle>();
+
     internal FontRegistry2() {
         this.fontCollection = new System.Drawing.Text.PrivateFontCollection();
     }
@@ -17,6 +19,9 @@ internal sealed class FontRegistry2 : System.IDisposable {
             this.fontCollection.Dispose();
             this.fontCollection = null;
         }
+        foreach (System.Runtime.InteropServices.GCHandle gcHandle in this.pinnedHandles)
+            gcHandle.Free();
+        this.pinnedHandles.Clear();
     }
 
     internal System.Drawing.FontFamily GetFontFamily(FontRun d) {
@@ -39,13 +44,13 @@ internal sealed class FontRegistry2 : System.IDisposable {
 
     private void LoadMemoryFont(ByteSource3 d) {
         byte[] array = d.GetBytes();
-        // Pinning stops the array moving while AddMemoryFont reads its address; the handle is
-        // freed even if adding throws.
+        // Pinning stops the array moving while the collection reads its address; the handle is
+        // freed in Dispose, after the collection.
         System.Runtime.InteropServices.GCHandle gcHandle = System.Runtime.InteropServices.GCHandle.Alloc(array, System.Runtime.InteropServices.GCHandleType.Pinned);
         try {
             this.fontCollection.AddMemoryFont(gcHandle.AddrOfPinnedObject(), array.Length);
         } finally {
-            gcHandle.Free();
+            this.pinnedHandles.Add(gcHandle);
         }
     }
 
