@@ -38,6 +38,11 @@ internal static class FontRegistry3
     /// </summary>
     private static Dictionary<string, List<FontFamily>> fileSystemFontFileFamilles = new Dictionary<string, List<FontFamily>>();
 
+    /// <summary>
+    /// The pinned font buffers, freed in Clear after their collections are disposed
+    /// </summary>
+    private static List<GCHandle> pinnedFontLoadBuffers = new List<GCHandle>();
+
 
     /// <summary>
     /// Disposes and resets all loaded fonts.
@@ -57,6 +62,11 @@ internal static class FontRegistry3
             // gone and the same bytes will load again.
             originalFontCollectionFix.Dispose();
             originalFontCollectionFix = new FontFile2();
+            foreach (GCHandle pinnedFontLoadBuffer in pinnedFontLoadBuffers)
+            {
+                pinnedFontLoadBuffer.Free();
+            }
+            pinnedFontLoadBuffers.Clear();
             defaultFontFileFamilles = new Dictionary<string, List<FontFamily>>();
             fileSystemFontFileFamilles = new Dictionary<string, List<FontFamily>>();
         }
@@ -89,8 +99,8 @@ internal static class FontRegistry3
             // The families are snapshotted before adding the new font, so the diff below can tell
             // which families this file added.
             FontFamily[] originalFamilies = (FontFamily[])originalFontCollectionFix.GetFamilies().Clone();
-            // The buffer is pinned only for the AddMemoryFont call and freed in finally, so the
-            // handle is released even when loading throws.
+            // The buffer stays pinned while the collection may read it; the handle is freed in
+            // Clear, after the collection is disposed.
             GCHandle pinnedFontLoadBuffer = GCHandle.Alloc(fontFileClone, GCHandleType.Pinned);
             try
             {
@@ -98,7 +108,7 @@ internal static class FontRegistry3
             }
             finally
             {
-                pinnedFontLoadBuffer.Free();
+                pinnedFontLoadBuffers.Add(pinnedFontLoadBuffer);
             }
             List<FontFamily> result = NewFamilies(originalFamilies, originalFontCollectionFix.GetFamilies());
             // A null result, where the file added no family, is not cached, so the same bytes are
@@ -180,7 +190,7 @@ internal static class FontRegistry3
                             }
                             finally
                             {
-                                pinnedFontLoadBuffer.Free();
+                                pinnedFontLoadBuffers.Add(pinnedFontLoadBuffer);
                             }
                         }
                     }
