@@ -19,6 +19,7 @@ internal static class FontCache2
 
   private static Dictionary<string, List<FontFamily>> memoryCache = new Dictionary<string, List<FontFamily>>();
   private static Dictionary<string, List<FontFamily>> fileCache = new Dictionary<string, List<FontFamily>>();
+  private static List<GCHandle> pinnedHandles = new List<GCHandle>();
 
   public static void ClearCaches()
   {
@@ -35,6 +36,11 @@ internal static class FontCache2
 
       memoryLoader.Dispose();
       memoryLoader = new FontLoader();
+      foreach (GCHandle gCHandle in pinnedHandles)
+      {
+        gCHandle.Free();
+      }
+      pinnedHandles.Clear();
 
       memoryCache = new Dictionary<string, List<FontFamily>>();
       fileCache = new Dictionary<string, List<FontFamily>>();
@@ -65,8 +71,8 @@ internal static class FontCache2
       // Families are snapshotted before the add so that the difference afterwards shows which
       // families this data contributed.
       FontFamily[] array2 = (FontFamily[])memoryLoader.GetFamilies().Clone();
-      // The buffer is pinned only for the duration of the AddFontMemory call and is freed even
-      // when that call throws.
+      // The buffer stays pinned while the loader may read it; the handle is freed in ClearCaches,
+      // after the loader is disposed.
       GCHandle gCHandle = GCHandle.Alloc(array, GCHandleType.Pinned);
       try
       {
@@ -74,7 +80,7 @@ internal static class FontCache2
       }
       finally
       {
-        gCHandle.Free();
+        pinnedHandles.Add(gCHandle);
       }
       list = GetNewFamilies(array2, memoryLoader.GetFamilies());
       // A null result means no family was added; it is not cached, so the same bytes are tried
@@ -143,7 +149,7 @@ internal static class FontCache2
               }
               finally
               {
-                gCHandle.Free();
+                pinnedHandles.Add(gCHandle);
               }
             }
           }
