@@ -154,8 +154,8 @@ internal sealed class RotationTransform2 : IImageTransform
     public void Rotate(SelneNo.RotateFlipType rotateFlipType)
     {
         // Each case pair names the same net transform. Every mapping starts from PointToTransform,
-        // so repeated calls do not compound. RotateNoneFlipNone and Rotate180FlipXY have no case
-        // and throw.
+        // so repeated calls do not compound. RotateNoneFlipNone and Rotate180FlipXY pass the point
+        // through unchanged.
         switch (rotateFlipType)
         {
             case SelneNo.RotateFlipType.Rotate180FlipNone:
@@ -185,6 +185,10 @@ internal sealed class RotationTransform2 : IImageTransform
             case SelneNo.RotateFlipType.Rotate90FlipX:
             case SelneNo.RotateFlipType.Rotate270FlipY:
                 ApplyRotate90FlipX(PointToTransform);
+                break;
+            case SelneNo.RotateFlipType.RotateNoneFlipNone:
+            case SelneNo.RotateFlipType.Rotate180FlipXY:
+                TransformedPoint = PointToTransform;
                 break;
             default:
                 throw new ImageException(StringDecoder.DecodeString(312894723));
