@@ -163,7 +163,10 @@ internal sealed class GlowPixelLoader : IPartialArgb32PixelLoader
             for (int dx = -extent; dx <= extent; dx++)
             {
                 int target = index + dy * this.GetSourceBounds().Width + dx;
-                if (target >= 0 && target < this.GetAlphaData().Length)
+                // The column is bounded too, so stamps stop at the side edges instead of wrapping
+                // into the neighbouring row.
+                int targetColumn = index % this.GetSourceBounds().Width + dx;
+                if (target >= 0 && target < this.GetAlphaData().Length && targetColumn >= 0 && targetColumn < this.GetSourceBounds().Width)
                 {
                     int weight = this.kernel[dy + extent][dx + extent];
                     if (weight != 0)
