@@ -150,10 +150,11 @@ internal sealed class GlowEffect : IRegionFiller
         {
             for (int dx = -margin; dx <= margin; dx++)
             {
-                // The index is a flat offset, so near the left and right edges dx wraps into the
-                // neighbouring row.
+                // The column is bounded too, so near the left and right edges dx stops at the edge
+                // instead of wrapping into the neighbouring row.
                 int target = index + dy * this.GetBounds().Width + dx;
-                if (target >= 0 && target < this.GetPixelBuffer().Length)
+                int targetColumn = index % this.GetBounds().Width + dx;
+                if (target >= 0 && target < this.GetPixelBuffer().Length && targetColumn >= 0 && targetColumn < this.GetBounds().Width)
                 {
                     int weight = this.kernel[dy + margin][dx + margin];
                     if (weight != 0)
