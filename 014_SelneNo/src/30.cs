@@ -286,17 +286,17 @@ internal sealed partial class StyleSerializer {
         }
     }
     /// <summary>
-    /// Fills the template's four-value list as alpha, red, green, blue, each scaled to 0..1. Only
-    /// RGB is rounded to two places; for example R = 128 gives 0.5 while A = 128 stays 0.50196….
+    /// Fills the template's four-value list as alpha, red, green, blue, each scaled to 0..1 at full
+    /// precision; for example R = 128 gives 0.50196….
     /// </summary>
     private object CreateColorDescriptor(SelneNo.Color color) {
         PropertyListReader reader = new PropertyListReader(new ByteStreamReader(GetRootStyles().GetBlob03()));
         System.Collections.Generic.Dictionary<string, object> descriptor = (System.Collections.Generic.Dictionary<string, object>)reader.ReadValue();
         System.Collections.Generic.List<object> values = (System.Collections.Generic.List<object>)((System.Collections.Generic.Dictionary<string, object>)descriptor[GetRootStyles().GetName18()])[GetRootStyles().GetName19()];
         values[0] = color.A / 255d;
-        values[1] = System.Math.Round(color.R / 255d, 2);
-        values[2] = System.Math.Round(color.G / 255d, 2);
-        values[3] = System.Math.Round(color.B / 255d, 2);
+        values[1] = color.R / 255d;
+        values[2] = color.G / 255d;
+        values[3] = color.B / 255d;
         return descriptor;
     }
     /// <summary>
