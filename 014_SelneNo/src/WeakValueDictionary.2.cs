@@ -283,7 +283,16 @@ internal sealed partial class WeakValueDictionary<TKey, TValue> : IDictionary<TK
 
         public bool Remove(TValue item)
         {
-            return items.Remove(new WeakReference(item));
+            // The stored reference whose target is the item is removed, matched as in Contains.
+            foreach (WeakReference reference in items)
+            {
+                if (reference != null && reference.Target == (object)item)
+                {
+                    return items.Remove(reference);
+                }
+            }
+
+            return false;
         }
     }
 }
