@@ -38,7 +38,7 @@ internal sealed class LigatureMatcher : Binding
 			run.GetGlyphs()[index] = new ProfileContext(entry.GetKey());
 			int i = index + 1;
 			int num2 = 1;
-			while (num2 < entry.GetCount() - 1)
+			while (num2 < entry.GetCount())
 			{
 				while (ValueHelpers.IsMatch(run.GetGlyph(i).GetProfile(), run.GetFont().__nbbeb583b77494f4af8a3e378().bpbc(), context, context.bffm()))
 				{
