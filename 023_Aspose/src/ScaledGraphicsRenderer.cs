@@ -38,6 +38,7 @@ internal sealed class ScaledGraphicsRenderer : MetafileRenderer2
             inverse.Invert();
             baseRegion.Transform(inverse);
             GraphicsCompat.ClipToRegion(graphics, baseRegion);
+            baseRegion.Dispose();
 
             Callback(entry, state);
         }
