@@ -43,6 +43,7 @@ internal sealed class HandlerPainter : IPainter
             // clip is intersected in.
             bounds.Transform(inverse);
             GraphicsHelper.IntersectClip(graphics, bounds);
+            bounds.Dispose();
             recordHandler.Invoke(record, resolver);
         }
         finally
