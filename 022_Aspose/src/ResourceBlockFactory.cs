@@ -25,7 +25,7 @@ internal sealed class ResourceBlockFactory : IResourceReader
     /// <summary>
     /// Gets the block key.
     /// </summary>
-    /// <value>The block key.</value>
+    /// <returns>The block key.</returns>
     public int GetBlockCount()
     {
         return 0xFA0;
