@@ -14,7 +14,10 @@ internal sealed class StreamDataReader
     internal int[] ReadValues(uint epsOffset, uint epsLength)
     {
         int[] result = new int[(int)this._sectionHeader.GetInputBuffer().Length];
-        if (result.Length > 0) result[0] = (int) (epsOffset + epsLength);
+        if (result.Length > 0)
+        {
+            result[0] = (int) (epsOffset + epsLength);
+        }
 
         if (_sectionHeader.GetInputBuffer().Length > 0 && _sectionHeader.GetInputBuffer().CanRead)
         {
