@@ -47,12 +47,4 @@ internal sealed class UnpremultiplyingPixelLoader : IPartialArgb32PixelLoader
 		return (alpha << 24) | (red << 16) |
 			   (green << 8) | (blue);
 	}
-
-	public static int ScaleChannel(int a, int b)
-	{
-		// Rounded a * b / 255 without a division. For 200 and 128: t = 25728, and (100 + 25728) >>
-		// 8 = 100, where the exact value is 100.39. For 255 and 255 the result is 255.
-		int t = a * b + 0x80;
-		return (((t >> 8) + t) >> 8);
-	}
 }
