@@ -73,7 +73,10 @@ internal static class ValueConverter2
                 DateTimeFormatInfo.InvariantInfo
             );
         // remove the ':' for the time zone, e.g. -04:00
-        if (s.LastIndexOf(':') > 16) s = s.Remove(s.LastIndexOf(':'), 1);
+        if (s.LastIndexOf(':') > 16)
+        {
+            s = s.Remove(s.LastIndexOf(':'), 1);
+        }
         return s;
     }
 
