@@ -1070,7 +1070,7 @@ internal sealed class PngReader : Document
 					{
 						throw new DocumentStateException(string.Empty, new InnerFormatException("invalid gray value chunk"));
 					}
-					short gray = (short)((data[0] << 8) | data[1]);
+					short gray = (short)(((data[0] << 8) | data[1]) >> (data[0] != 0 ? 8 : 0));
 					header.SetTransparentColor(Color2.FromRgb(gray, gray, gray));
 					break;
 				}
