@@ -1,5 +1,3 @@
-using System;
-
 internal sealed class StringRecord : ChecksummedBlock
 {
     private string valueText;
