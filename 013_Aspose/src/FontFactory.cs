@@ -111,6 +111,11 @@ internal sealed class FontFactory
 									{
 										handle.Free();
 									}
+									catch
+									{
+										handle.Free();
+										throw;
+									}
 								}
 							}
 						}
