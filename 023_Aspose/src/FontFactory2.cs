@@ -128,6 +128,11 @@ internal sealed class FontFactory2
                                     {
                                         pointer.Free();
                                     }
+                                    catch
+                                    {
+                                        pointer.Free();
+                                        throw;
+                                    }
                                 }
                             }
                         }
