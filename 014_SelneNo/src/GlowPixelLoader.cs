@@ -158,6 +158,7 @@ internal sealed class GlowPixelLoader : IPartialArgb32PixelLoader
     private void ApplyGlow(int index, byte strength)
     {
         int extent = (int)Math.Round(this.radius + 0.01);
+        int column = index % this.GetSourceBounds().Width;
         for (int dy = -extent; dy <= extent; dy++)
         {
             for (int dx = -extent; dx <= extent; dx++)
@@ -165,7 +166,7 @@ internal sealed class GlowPixelLoader : IPartialArgb32PixelLoader
                 int target = index + dy * this.GetSourceBounds().Width + dx;
                 // The column is bounded too, so stamps stop at the side edges instead of wrapping
                 // into the neighbouring row.
-                int targetColumn = index % this.GetSourceBounds().Width + dx;
+                int targetColumn = column + dx;
                 if (target >= 0 && target < this.GetAlphaData().Length && targetColumn >= 0 && targetColumn < this.GetSourceBounds().Width)
                 {
                     int weight = this.kernel[dy + extent][dx + extent];
