@@ -161,6 +161,7 @@ internal sealed class OutlinePixelLoader : IPartialArgb32PixelLoader
     {
         int value;
         int margin = (int)System.Math.Round(radius + 0.01);
+        int column = index % GetDirtyBounds().Width;
         for (int dy = -margin; dy <= margin; dy++)
         {
             for (int dx = -margin; dx <= margin; dx++)
@@ -168,7 +169,7 @@ internal sealed class OutlinePixelLoader : IPartialArgb32PixelLoader
                 // The column is bounded too, so stamps stop at the side edges instead of wrapping
                 // into the neighbouring row.
                 int target = index + dy * GetDirtyBounds().Width + dx;
-                int targetColumn = index % GetDirtyBounds().Width + dx;
+                int targetColumn = column + dx;
                 byte current;
                 int weight;
                 if (target >= 0 && target < GetMask().Length && targetColumn >= 0 && targetColumn < GetDirtyBounds().Width)
