@@ -1,5 +1,3 @@
-using System;
-
 internal sealed class FontNameRecord2 : Chunk
 {
 	private string storedValue;
