@@ -146,6 +146,7 @@ internal sealed class GlowEffect : IRegionFiller
     private void ApplyKernel(int index, byte intensity)
     {
         int margin = (int)System.Math.Round(this.radius + 0.01);
+        int column = index % this.GetBounds().Width;
         for (int dy = -margin; dy <= margin; dy++)
         {
             for (int dx = -margin; dx <= margin; dx++)
@@ -153,7 +154,7 @@ internal sealed class GlowEffect : IRegionFiller
                 // The column is bounded too, so near the left and right edges dx stops at the edge
                 // instead of wrapping into the neighbouring row.
                 int target = index + dy * this.GetBounds().Width + dx;
-                int targetColumn = index % this.GetBounds().Width + dx;
+                int targetColumn = column + dx;
                 if (target >= 0 && target < this.GetPixelBuffer().Length && targetColumn >= 0 && targetColumn < this.GetBounds().Width)
                 {
                     int weight = this.kernel[dy + margin][dx + margin];
