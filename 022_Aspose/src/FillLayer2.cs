@@ -337,17 +337,11 @@ internal sealed class FillLayer2 : LayerEffect
                 continue;
             }
 
-            if (str.Equals("Md  "))
-            {
-                ((BooleanStructure)field).Value = this.Invert();
-                continue;
-            }
-
             // The key table is built once on first use and cached in a shared static; key order
             // fixes the case numbers below.
             if (TagKeyIndexes.CreatorKeys == null)
             {
-                Dictionary<string, int> Dictionary = new Dictionary<string, int>(14);
+                Dictionary<string, int> Dictionary = new Dictionary<string, int>(15);
                 Dictionary.Add("enab", 0);
                 Dictionary.Add("uglg", 1);
                 Dictionary.Add("GlwS", 2);
@@ -362,6 +356,7 @@ internal sealed class FillLayer2 : LayerEffect
                 Dictionary.Add("Clr ", 11);
                 Dictionary.Add("Algn", 12);
                 Dictionary.Add("Nose", 13);
+                Dictionary.Add("Md  ", 14);
 
                 TagKeyIndexes.CreatorKeys = Dictionary;
             }
@@ -454,6 +449,13 @@ internal sealed class FillLayer2 : LayerEffect
                 {
                     ((UnitStructure)field).Value = this.opacity / 255.0 * 100;
 
+                    break;
+                }
+
+                // Key "Md  " holds the invert flag, the key ReadDescriptor reads it from.
+                case 14:
+                {
+                    ((BooleanStructure)field).Value = this.Invert();
                     break;
                 }
             }
