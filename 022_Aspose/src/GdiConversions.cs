@@ -61,46 +61,33 @@ internal static class GdiConversions
     }
 
     /// <summary>
-    /// Single style values are mapped directly. A combined flag value is mapped flag by flag.
+    /// Each flag that is present is mapped, so single values and combined flag values alike keep
+    /// their styles.
     /// </summary>
     public static System.Drawing.FontStyle ToDrawingFontStyle(Aspose.PSD.FontStyle style)
     {
-        switch (style)
+        System.Drawing.FontStyle result = System.Drawing.FontStyle.Regular;
+        if ((style & Aspose.PSD.FontStyle.Bold) == Aspose.PSD.FontStyle.Bold)
         {
-            case Aspose.PSD.FontStyle.Regular:
-                return System.Drawing.FontStyle.Regular;
-            case Aspose.PSD.FontStyle.Bold:
-                return System.Drawing.FontStyle.Bold;
-            case Aspose.PSD.FontStyle.Italic:
-                return System.Drawing.FontStyle.Italic;
-            case Aspose.PSD.FontStyle.Underline:
-                return System.Drawing.FontStyle.Underline;
-            case Aspose.PSD.FontStyle.Strikeout:
-                return System.Drawing.FontStyle.Strikeout;
-            default:
-                System.Drawing.FontStyle result = System.Drawing.FontStyle.Regular;
-                if ((style & Aspose.PSD.FontStyle.Bold) == Aspose.PSD.FontStyle.Bold)
-                {
-                    result |= System.Drawing.FontStyle.Bold;
-                }
-
-                if ((style & Aspose.PSD.FontStyle.Italic) == Aspose.PSD.FontStyle.Italic)
-                {
-                    result |= System.Drawing.FontStyle.Italic;
-                }
-
-                if ((style & Aspose.PSD.FontStyle.Underline) == Aspose.PSD.FontStyle.Underline)
-                {
-                    result |= System.Drawing.FontStyle.Underline;
-                }
-
-                if ((style & Aspose.PSD.FontStyle.Strikeout) == Aspose.PSD.FontStyle.Strikeout)
-                {
-                    result |= System.Drawing.FontStyle.Strikeout;
-                }
-
-                return result;
+            result |= System.Drawing.FontStyle.Bold;
         }
+
+        if ((style & Aspose.PSD.FontStyle.Italic) == Aspose.PSD.FontStyle.Italic)
+        {
+            result |= System.Drawing.FontStyle.Italic;
+        }
+
+        if ((style & Aspose.PSD.FontStyle.Underline) == Aspose.PSD.FontStyle.Underline)
+        {
+            result |= System.Drawing.FontStyle.Underline;
+        }
+
+        if ((style & Aspose.PSD.FontStyle.Strikeout) == Aspose.PSD.FontStyle.Strikeout)
+        {
+            result |= System.Drawing.FontStyle.Strikeout;
+        }
+
+        return result;
     }
 
     public static System.Drawing.Drawing2D.DashStyle ToDrawingDashStyle(Aspose.PSD.DashStyle style)
