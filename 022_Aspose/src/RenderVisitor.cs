@@ -125,8 +125,7 @@ internal sealed class RenderVisitor : GarmenixRenderVisitor
                         node.abra(null);
                     }
 
-                    var brushType = brush.Brush() != null ? brush.Brush().GetBrushType() : (BrushKind)0;
-                    if (brush.Brush() != null && brushType == BrushKind.Solid && ((SolidFillBrush)brush.Brush()).GetBrush().aufg() == 0)
+                    if (brush.Brush() != null && brush.Brush().GetBrushType() == BrushKind.Solid && ((SolidFillBrush)brush.Brush()).GetBrush().aufg() == 0)
                     {
                         node.abra(null);
                     }
