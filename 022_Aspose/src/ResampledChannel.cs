@@ -95,6 +95,10 @@ sealed class ResampledChannel
 		float stepX = (float)(sw - 1) / tw;
 		float stepY = (float)(sh - 1) / th;
 
+		// A source width or height of 1 keeps the right or lower neighbour on the same pixel.
+		int dx = sw > 1 ? 1 : 0;
+		int dy = sh > 1 ? sw : 0;
+
 		int j = 0;
 
 		for (y = 0; y < th; y++)
@@ -107,11 +111,8 @@ sealed class ResampledChannel
 				cellx = stepX * x - posX;
 				celly = stepY * y - posY;
 
-				// The four neighbours read are i, i+dx, i+dy and i+dy+dx. A source width or height
-				// of 1 keeps the right or lower neighbour on the same pixel.
+				// The four neighbours read are i, i+dx, i+dy and i+dy+dx.
 				i = posY * sw + posX;
-				int dx = sw > 1 ? 1 : 0;
-				int dy = sh > 1 ? sw : 0;
 
 				// Values are centred on zero before they are weighted and shifted back afterwards.
 				// The four weights add up to one, so the result equals the plain blend.
