@@ -131,21 +131,6 @@ internal static class SampleDecoder
 
     private static int NextSampleIndex(int index, int bitsPerComponent)
     {
-        if (bitsPerComponent == 8)
-        {
-            return index + 1;
-        }
-
-        if (bitsPerComponent == 4)
-        {
-            return index + 1;
-        }
-
-        if (bitsPerComponent == 2)
-        {
-            return index + 1;
-        }
-
         return index + 1;
     }
 
