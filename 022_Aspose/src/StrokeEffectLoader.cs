@@ -113,12 +113,13 @@ internal sealed class StrokeEffectLoader : IPartialArgb32PixelLoader
   private void ApplyKernel(int pixelIndex, byte value)
   {
     int num1 = (int) Math.Round(this.size + 0.01);
+    int pixelColumn = pixelIndex % this.GetInputBounds().Width;
     for (int index1 = -num1; index1 <= num1; ++index1)
     {
       for (int index2 = -num1; index2 <= num1; ++index2)
       {
         int index3 = pixelIndex + index1 * this.GetInputBounds().Width + index2;
-        int column = pixelIndex % this.GetInputBounds().Width + index2;
+        int column = pixelColumn + index2;
         // The range check also bounds the column, so stamps stop at the side edges instead of
         // wrapping into the neighbouring row.
         if (index3 >= 0 && index3 < this.GetAlphaMask().Length && column >= 0 && column < this.GetInputBounds().Width)
