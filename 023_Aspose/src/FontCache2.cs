@@ -74,14 +74,8 @@ internal static class FontCache2
       // The buffer stays pinned while the loader may read it; the handle is freed in ClearCaches,
       // after the loader is disposed.
       GCHandle gCHandle = GCHandle.Alloc(array, GCHandleType.Pinned);
-      try
-      {
-        memoryLoader.AddFontMemory(gCHandle.AddrOfPinnedObject(), array.Length);
-      }
-      finally
-      {
-        pinnedHandles.Add(gCHandle);
-      }
+      pinnedHandles.Add(gCHandle);
+      memoryLoader.AddFontMemory(gCHandle.AddrOfPinnedObject(), array.Length);
       list = GetNewFamilies(array2, memoryLoader.GetFamilies());
       // A null result means no family was added; it is not cached, so the same bytes are tried
       // again next time.
@@ -139,6 +133,7 @@ internal static class FontCache2
             {
               byte[] array3 = ByteTransform.Process(array2);
               GCHandle gCHandle = GCHandle.Alloc(array3, GCHandleType.Pinned);
+              pinnedHandles.Add(gCHandle);
               try
               {
                 loader.AddFontMemory(gCHandle.AddrOfPinnedObject(), array3.Length);
@@ -146,10 +141,6 @@ internal static class FontCache2
               }
               catch (FileNotFoundException)
               {
-              }
-              finally
-              {
-                pinnedHandles.Add(gCHandle);
               }
             }
           }
