@@ -75,7 +75,19 @@ namespace Aspose.Drawing.Internal.bmp
 		}
 		public override int GetHashCode()
 		{
-			return ((((((base.GetHashCode() * 397) ^ (int)this.index) * 397) ^ (int)this.count) * 397) ^ (int)this.flags) * 397 ^ (this.entries != null ? this.entries.GetHashCode() : 0);
+			return ((((((base.GetHashCode() * 397) ^ (int)this.index) * 397) ^ (int)this.count) * 397) ^ (int)this.flags) * 397 ^ EntriesHashCode(this.entries);
+		}
+		private static int EntriesHashCode(PaletteEntry[] values)
+		{
+			int hash = 0;
+			if (values != null)
+			{
+				foreach (PaletteEntry value in values)
+				{
+					hash = unchecked((hash * 397) ^ System.Collections.Generic.EqualityComparer<PaletteEntry>.Default.GetHashCode(value));
+				}
+			}
+			return hash;
 		}
 	}
 
