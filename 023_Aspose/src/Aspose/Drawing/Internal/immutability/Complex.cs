@@ -243,11 +243,15 @@ namespace Aspose.Drawing.Internal.immutability
 		}
 		public static Complex Divide(double left, Complex right)
 		{
-			if (right.Real() == 0 || right.Imaginary() == 0)
+			var c = right.Real();
+			var d = right.Imaginary();
+			var denominator = c * c + d * d;
+			if (denominator == 0)
 			{
 				throw new System.DivideByZeroException(ResourceCache.Lookup(596813292));
 			}
-			return new Complex(left / right.Real(), left / right.Imaginary());
+			var scale = left / denominator;
+			return new Complex(c * scale, -d * scale);
 		}
 		public static void DivideInto(Complex left, Complex right, ref Complex result)
 		{
@@ -275,12 +279,16 @@ namespace Aspose.Drawing.Internal.immutability
 		}
 		public static void DivideInto(double left, Complex right, ref Complex result)
 		{
-			if (right.Real() == 0 || right.Imaginary() == 0)
+			var c = right.Real();
+			var d = right.Imaginary();
+			var denominator = c * c + d * d;
+			if (denominator == 0)
 			{
 				throw new System.DivideByZeroException(ResourceCache.Lookup(596813292));
 			}
-			result.Real(left / right.Real());
-			result.Imaginary(left / right.Imaginary());
+			var scale = left / denominator;
+			result.Real(c * scale);
+			result.Imaginary(-d * scale);
 		}
 		public static Complex Negate(Complex value)
 		{
