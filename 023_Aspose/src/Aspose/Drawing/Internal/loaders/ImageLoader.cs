@@ -23,7 +23,7 @@ namespace Aspose.Drawing.Internal.loaders
 		/// </summary>
 		public DecodedImage LoadFile(string path, DecodeOptions options)
 		{
-			using (System.IO.FileStream stream = new System.IO.FileStream(path, System.IO.FileMode.Open))
+			using (System.IO.FileStream stream = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read))
 			{
 				return LoadStream(stream, options);
 			}
@@ -58,8 +58,9 @@ namespace Aspose.Drawing.Internal.loaders
 					ChunkSequence sequence = image as ChunkSequence;
 					if (sequence != null && sequence.GetImages().Length > 0)
 					{
-						// Without a requested index, the last image of the sequence is used.
-						int frameIndex = options != null && options.GetFrameIndex().HasValue ? options.GetFrameIndex().Value : sequence.GetImages().Length - 1;
+						// Without a requested index, or with one outside the sequence, the last image
+						// of the sequence is used.
+						int frameIndex = options != null && options.GetFrameIndex().HasValue && options.GetFrameIndex().Value >= 0 && options.GetFrameIndex().Value < sequence.GetImages().Length ? options.GetFrameIndex().Value : sequence.GetImages().Length - 1;
 						image = sequence.GetImages()[frameIndex] as ColorSpace3;
 					}
 					if (image == null)
