@@ -20,7 +20,7 @@ namespace Aspose.Drawing
         public static ColorTable ComputeFull(ColorSpace3 image, int maxColors, h0 policy, rQ mode)
         {
             BufferFactory3 factory = image.iry();
-            List<IntRect> tiles = RectangleUtils.d(((ImageBase) image).fFiFd(), ((ImageBase) image).fFiFd());
+            List<IntRect> tiles = RectangleUtils.d(((ImageBase) image).fFiFd(), image.fFiFv());
             pd quantizer = pd.mwk(policy);
             CountCollector counter = new CountCollector(quantizer, maxColors);
             foreach (IntRect tile in tiles)
@@ -61,7 +61,7 @@ namespace Aspose.Drawing
             int[] array1 = existing.R0iFd();
             // The sort is required for the BinarySearch below.
             Array.Sort(array1);
-            List<int> list = new List<int>(computed.R0iFd());
+            List<int> list = new List<int>();
             foreach (int key in computed.R0iFd())
             {
                 if (Array.BinarySearch(array1, key) < 0)
@@ -173,7 +173,7 @@ namespace Aspose.Drawing
                     }
                 }
 
-                List<IntRect> tiles = RectangleUtils.d(((ImageBase) image).fFiFd(), ((ImageBase) image).fFiFd());
+                List<IntRect> tiles = RectangleUtils.d(((ImageBase) image).fFiFd(), image.fFiFv());
                 CountCollector counter = new CountCollector(quantizer, maxColors);
                 foreach (IntRect tile in tiles)
                 {
@@ -191,7 +191,7 @@ namespace Aspose.Drawing
                 if (collector.GetResult() != null)
                 {
                     int[] indices2 = collector.GetResult().R0iFd();
-                    if (pd.d(result))
+                    if (pd.d(collector.GetResult()))
                     {
                         SetCached(image, new ArrayColorTable(indices2));
                     }
