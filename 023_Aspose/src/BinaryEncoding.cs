@@ -48,7 +48,7 @@ internal static class BinaryEncoding
 		List<byte> h = new List<byte>();
 		byte v = !string.IsNullOrEmpty(d) ? d.Length < 256 ? (byte)d.Length : (byte)0xff : (byte)0;
 		h.Add(v);
-		for (int i = 0, kl = d.Length; i < kl; i++)
+		for (int i = 0; i < v; i++)
 		{
 			char c = d[i];
 			h.Add(c < 128 ? (byte)c : (byte)'*');
@@ -115,9 +115,9 @@ internal static class BinaryEncoding
 		if (j != 0)
 		{
 			v += (uint)i * 4;
-			for (; j > 0; --j)
+			for (int t = 24; j > 0; --j, t -= 8)
 			{
-				s += (uint)(d[(int)v] << (j * 8));
+				s += (uint)(d[(int)v] << t);
 				++v;
 			}
 		}
