@@ -143,10 +143,10 @@ internal sealed class BinaryStreamWriter : IDisposable
 
     public int WriteFixed1616(float value)
     {
-        WriteInt16((short)value);
+        WriteInt16((short)Math.Floor(value));
         // The low half is the fraction times 65536, truncated. For 1.25 this writes 0x0001 and
         // then 0x4000.
-        WriteInt16((short)((value - (short)value) * 65536f));
+        WriteUInt16((ushort)((value - (float)Math.Floor(value)) * 65536f));
         return 2;
     }
 
