@@ -120,7 +120,7 @@ internal static class BitMath2
 	}
 
 	/// <summary>
-	/// Only formats 1 to 3 adjust the range. A zero ppem skips the delta lookup on that side.
+	/// Only format 3 adjusts the range. A zero ppem skips the delta lookup on that side.
 	/// </summary>
 	public static void ApplyOffsets(SubtableHeader header, ItemRecord item, out int start, out int end)
 	{
@@ -133,6 +133,7 @@ internal static class BitMath2
 			{
 			case 1:
 			case 2:
+				break;
 			case 3:
 			{
 				bool flag = (int)item.GetXPpem() != 0;
