@@ -106,7 +106,7 @@ internal abstract class BitPackedCodecBase
         // in range.
         int size = (int) Math.Pow(2d, bits);
         ColorPalette3 result = palette;
-        if (palette.w0iFd() < size)
+        if (palette.w0iFd().Length < size)
         {
             int[] entries = palette.w0iFd();
             int[] expanded = new int[size];
