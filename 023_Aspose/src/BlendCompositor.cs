@@ -87,12 +87,12 @@ internal sealed partial class BlendCompositor : TileSource
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private static BlendCompositor.Pixel2 Overlay(BlendCompositor.Pixel2 source, BlendCompositor.Pixel2 backdrop)
     {
-        // Chooses multiply or screen by the backdrop channel; the threshold is 0.5.
+        // Chooses multiply or screen by the backdrop channel; the threshold is half its alpha.
         return new BlendCompositor.Pixel2
         {
-            Red = ((backdrop.Red < 0.5f) ? ((1f - source.Alpha) * backdrop.Red + (1f - backdrop.Alpha) * source.Red + source.Red * backdrop.Red) : (backdrop.Red + source.Red - source.Red * backdrop.Red)),
-            Green = ((backdrop.Green < 0.5f) ? ((1f - source.Alpha) * backdrop.Green + (1f - backdrop.Alpha) * source.Green + source.Green * backdrop.Green) : (backdrop.Green + source.Green - source.Green * backdrop.Green)),
-            Blue = ((backdrop.Blue < 0.5f) ? ((1f - source.Alpha) * backdrop.Blue + (1f - backdrop.Alpha) * source.Blue + source.Blue * backdrop.Blue) : (backdrop.Blue + source.Blue - source.Blue * backdrop.Blue))
+            Red = ((2f * backdrop.Red < backdrop.Alpha) ? ((1f - source.Alpha) * backdrop.Red + (1f - backdrop.Alpha) * source.Red + 2f * source.Red * backdrop.Red) : ((1f - source.Alpha) * backdrop.Red + (1f - backdrop.Alpha) * source.Red + source.Alpha * backdrop.Alpha - 2f * (backdrop.Alpha - backdrop.Red) * (source.Alpha - source.Red))),
+            Green = ((2f * backdrop.Green < backdrop.Alpha) ? ((1f - source.Alpha) * backdrop.Green + (1f - backdrop.Alpha) * source.Green + 2f * source.Green * backdrop.Green) : ((1f - source.Alpha) * backdrop.Green + (1f - backdrop.Alpha) * source.Green + source.Alpha * backdrop.Alpha - 2f * (backdrop.Alpha - backdrop.Green) * (source.Alpha - source.Green))),
+            Blue = ((2f * backdrop.Blue < backdrop.Alpha) ? ((1f - source.Alpha) * backdrop.Blue + (1f - backdrop.Alpha) * source.Blue + 2f * source.Blue * backdrop.Blue) : ((1f - source.Alpha) * backdrop.Blue + (1f - backdrop.Alpha) * source.Blue + source.Alpha * backdrop.Alpha - 2f * (backdrop.Alpha - backdrop.Blue) * (source.Alpha - source.Blue)))
         };
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -101,9 +101,9 @@ internal sealed partial class BlendCompositor : TileSource
         // Like Overlay but switches on the source channel instead of the backdrop.
         return new BlendCompositor.Pixel2
         {
-            Red = ((source.Red < 0.5f) ? ((1f - backdrop.Alpha) * source.Red + (1f - source.Alpha) * backdrop.Red + backdrop.Red * source.Red) : (source.Red + backdrop.Red - backdrop.Red * source.Red)),
-            Green = ((source.Green < 0.5f) ? ((1f - backdrop.Alpha) * source.Green + (1f - source.Alpha) * backdrop.Green + backdrop.Green * source.Green) : (source.Green + backdrop.Green - backdrop.Green * source.Green)),
-            Blue = ((source.Blue < 0.5f) ? ((1f - backdrop.Alpha) * source.Blue + (1f - source.Alpha) * backdrop.Blue + backdrop.Blue * source.Blue) : (source.Blue + backdrop.Blue - backdrop.Blue * source.Blue))
+            Red = ((2f * source.Red < source.Alpha) ? ((1f - backdrop.Alpha) * source.Red + (1f - source.Alpha) * backdrop.Red + 2f * backdrop.Red * source.Red) : ((1f - backdrop.Alpha) * source.Red + (1f - source.Alpha) * backdrop.Red + source.Alpha * backdrop.Alpha - 2f * (backdrop.Alpha - backdrop.Red) * (source.Alpha - source.Red))),
+            Green = ((2f * source.Green < source.Alpha) ? ((1f - backdrop.Alpha) * source.Green + (1f - source.Alpha) * backdrop.Green + 2f * backdrop.Green * source.Green) : ((1f - backdrop.Alpha) * source.Green + (1f - source.Alpha) * backdrop.Green + source.Alpha * backdrop.Alpha - 2f * (backdrop.Alpha - backdrop.Green) * (source.Alpha - source.Green))),
+            Blue = ((2f * source.Blue < source.Alpha) ? ((1f - backdrop.Alpha) * source.Blue + (1f - source.Alpha) * backdrop.Blue + 2f * backdrop.Blue * source.Blue) : ((1f - backdrop.Alpha) * source.Blue + (1f - source.Alpha) * backdrop.Blue + source.Alpha * backdrop.Alpha - 2f * (backdrop.Alpha - backdrop.Blue) * (source.Alpha - source.Blue)))
         };
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -111,9 +111,9 @@ internal sealed partial class BlendCompositor : TileSource
     {
         return new BlendCompositor.Pixel2
         {
-            Red = Math.Abs(source.Red - backdrop.Red),
-            Green = Math.Abs(source.Green - backdrop.Green),
-            Blue = Math.Abs(source.Blue - backdrop.Blue)
+            Red = source.Red + backdrop.Red - 2f * Math.Min(source.Red * backdrop.Alpha, backdrop.Red * source.Alpha),
+            Green = source.Green + backdrop.Green - 2f * Math.Min(source.Green * backdrop.Alpha, backdrop.Green * source.Alpha),
+            Blue = source.Blue + backdrop.Blue - 2f * Math.Min(source.Blue * backdrop.Alpha, backdrop.Blue * source.Alpha)
         };
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
