@@ -41,7 +41,7 @@ internal sealed class BlobBuilder
         }
 
         // Search info
-        context.d((ushort)tableTags.Length); 
+        context.ida((ushort)tableTags.Length); 
         // With ida() = 10: entry selector = floor(log2 10) = 3, search range = 2^3 * 16 = 128,
         // range shift = 10 * 16 - 128 = 32.
         context.c((ushort)System.Math.Floor(System.Math.Log(context.ida()) / System.Math.Log(2))); 
