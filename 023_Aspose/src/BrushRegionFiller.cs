@@ -36,10 +36,13 @@ sealed class BrushRegionFiller : ItemRenderer
         {
             // The clone is inverted so the Graphics transform itself stays unchanged, and setting
             // that inverse on the texture offsets the Graphics transform for its pattern.
-            var m = g.Transform.Clone();
-            m.Invert();
-            tb.Transform = m;
-            g.FillRegion(tb, region);
+            using (var t = g.Transform)
+            using (var m = t.Clone())
+            {
+                m.Invert();
+                tb.Transform = m;
+                g.FillRegion(tb, region);
+            }
         }
         else g.FillRegion(brush, region);
     }
