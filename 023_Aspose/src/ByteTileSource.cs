@@ -62,7 +62,7 @@ internal class ByteTileSource : ScanlineFilterBase<byte[]>, IProcessor
             long sourceOffset = (row - sourceRegion.iwe()) * sourceStride + (rect.iwb() - sourceRegion.iwb()) * bytesPerPixel;
             source.Position = sourceOffset;
             long destinationOffset = (row - targetRegion.iwe()) * targetStride + (rect.iwb() - targetRegion.iwb()) * bytesPerPixel;
-            source.pjLXD75KFjZxtHmK4kbgXWTcuTOu5U(targetData, destinationOffset, sourceStride);
+            source.pjLXD75KFjZxtHmK4kbgXWTcuTOu5U(targetData, destinationOffset, rect.c() * bytesPerPixel);
         }
     }
 
