@@ -19,6 +19,6 @@ internal sealed class CachedBlockSink : BlockProcessorBase, ByteSink
     {
         int key = this.d().GetHashCode() ^ CacheRegistry.cdn.GetHashCode();
         CacheRegistry.d(this.d(), key).d(this.fFiFd(), data, rect, this.format);
-        this.innerSink.WriteBlock(rect, data, source, destination, null);
+        this.innerSink.WriteBlock(rect, data, source, destination, options);
     }
 }
