@@ -51,7 +51,10 @@ internal sealed class CatalogRegistry
 
     public Dictionary<string, ServiceRegistry> GetEntries()
     {
-        return entries;
+        lock (syncRoot)
+        {
+            return new Dictionary<string, ServiceRegistry>(this.entries, this.entries.Comparer);
+        }
     }
 
     public DocumentHost Resolve(string name, LookupContext context)
