@@ -63,8 +63,8 @@ internal class ChainContextSubtable : Command
             reader.Seek((long)(tableOffset + 2u));
         }
 
-        // The first offset list read becomes the lookahead coverages, the second the input
-        // coverages and the third the backtrack coverages.
+        // The first offset list read becomes the backtrack coverages, the second the input
+        // coverages and the third the lookahead coverages.
         List<ushort> obj = IndexReader.ReadIndexList(reader);
         List<ushort> list = IndexReader.ReadIndexList(reader);
         List<ushort> list2 = IndexReader.ReadIndexList(reader);
@@ -88,12 +88,12 @@ internal class ChainContextSubtable : Command
             GetInputGlyphs().Add(IndexReader.ReadTable(new CmapTable(tableOffset, item), reader));
         }
 
-        foreach (ushort item2 in obj)
+        foreach (ushort item2 in list2)
         {
             GetLookaheadGlyphs().Add(IndexReader.ReadTable(new CmapTable(tableOffset, item2), reader));
         }
 
-        foreach (ushort item3 in list2)
+        foreach (ushort item3 in obj)
         {
             GetBacktrackGlyphs().Add(IndexReader.ReadTable(new CmapTable(tableOffset, item3), reader));
         }
