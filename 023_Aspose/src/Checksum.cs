@@ -86,11 +86,11 @@ internal static class Checksum
 
 	/// <summary>
 	/// Looks for a pair of zero bytes at an even offset and decodes only the bytes before it. If no
-	/// such pair exists, the length stays one byte short of the array.
+	/// such pair exists, the whole array is decoded, less any odd trailing byte.
 	/// </summary>
 	public static string DecodeNullTerminated(byte[] d)
 	{
-		var end = d.Length - 1;
+		var end = d.Length & ~1;
 		for (var co = 0; co < d.Length - 1; co += 2)
 		{
 			if (d[co] == 0 && d[co + 1] == 0)
