@@ -121,11 +121,11 @@ internal sealed class ClipBlitter : CopyStepBase, IByteSizer
         this.context.d(pixels, region);
 
         // The target top is measured from the source point: with sourcePoint.Y 10 and region top
-        // 14 the top becomes 4, while the left stays that of destinationRect.
+        // 14 the top lies 4 rows below that of destinationRect, whose left it keeps.
         IntRect target = this.destinationRect;
         int top = region.GetTop();
         PackedPoint start = this.sourcePoint;
-        target.SetTop(top - start.GetY());
+        target.SetTop(this.destinationRect.GetTop() + top - start.GetY());
         target.SetSize(region.GetSize());
 
         ColorSpace3 output = destination;
