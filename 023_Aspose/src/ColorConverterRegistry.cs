@@ -245,9 +245,9 @@ internal static class ColorConverterRegistry
 			else if (mode != ScanMode.CMYK && targetBits <= 8)
 			{
 				int maxPaletteCount = (int)Math.Pow(2.0, targetBits);
-				if (paletteCount >= maxPaletteCount)
+				if (paletteCount > maxPaletteCount)
 				{
-					throw new ArgumentOutOfRangeException(nameof(targetFormat), "Number of palette items should be less then 2^" + targetFormat?.ToString() + ", but actually is " + paletteCount + ".");
+					throw new ArgumentOutOfRangeException(nameof(targetFormat), "Number of palette items should be less then or equal to 2^" + targetFormat?.ToString() + ", but actually is " + paletteCount + ".");
 				}
 			}
 		}
