@@ -82,9 +82,9 @@ internal static class ColorPacking
         // The channel from the top 16 bits is placed in the top byte of the result, so ExpandTo16
         // followed by this returns the original int.
         byte b = (byte)Math.Floor(((array[6] << 8) + array[7]) * 0.003891 + 0.5);
-        int b2 = (byte)Math.Floor(((array[4] << 8) + array[5]) * 0.003891 + 0.5);
+        int b2 = (byte)Math.Floor(((array[0] << 8) + array[1]) * 0.003891 + 0.5);
         int num = (byte)Math.Floor(((array[2] << 8) + array[3]) * 0.003891 + 0.5);
-        int num2 = (byte)Math.Floor(((array[0] << 8) + array[1]) * 0.003891 + 0.5);
+        int num2 = (byte)Math.Floor(((array[4] << 8) + array[5]) * 0.003891 + 0.5);
         return b << 24 | b2 << 16 | num << 8 | num2;
     }
 
