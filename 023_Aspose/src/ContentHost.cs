@@ -39,15 +39,21 @@ internal abstract class ContentHost
     }
 
     /// <summary>
-    /// The palette scope is restored after the action only if the action returns normally; an
-    /// exception leaves the image detached with a null palette.
+    /// The palette scope is restored after the action, whether the action returns normally or
+    /// throws.
     /// </summary>
     protected void RunDetached(Action2 action)
     {
         ParentScope scope = ((PixelEditor)this.GetContent()).GetPalette();
         ((PixelEditor)this.GetContent()).SetPalette((ParentScope)null);
-        action();
-        ((PixelEditor)this.GetContent()).SetPalette(scope);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            ((PixelEditor)this.GetContent()).SetPalette(scope);
+        }
     }
 
     private void VisitHeaders(IEnumerable<ContentItem> items, Action<TripleChannelHeader> action)
