@@ -130,7 +130,7 @@ internal sealed class ConvertedImageSource : TextureBrushFactory
 				return;
 			}
 			int br;
-			uint[] dr = new uint[128];
+			uint[] dr = new uint[512];
 			int er;
 			PixelFetcher.FetchHandler gr = h.GetFetchHandler();
 			PixelFetcher.StoreHandler ir = h.GetStoreHandler();
