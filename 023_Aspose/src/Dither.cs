@@ -18,7 +18,7 @@ internal sealed class Dither : ITransform
 		row = 0;
 		outRow = 0;
 		// The first row uses itself as its vertical neighbour, then each later row blends with the
-		// row above.
+		// row above; the lower output row of each blends with the row below.
 		this.UpsampleRows(data, row, row, stride, ref result, outRow);
 		row++;
 		outRow += 2;
@@ -70,6 +70,7 @@ internal sealed class Dither : ITransform
 			output[stride * outRow + outCol] = (byte)(current * 4 + 7 >> 4);
 			// Each pass writes one output row, so each input row yields two.
 			outRow++;
+			neighborRow = (row + 1) * 2 < output.Length / stride ? row + 1 : row;
 		}
 	}
 }
