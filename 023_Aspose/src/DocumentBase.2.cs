@@ -296,11 +296,13 @@ internal abstract class DocumentBase : StreamBase {
         // Listeners are notified only when the modified flag is clear; steps are reported as a
         // single step.
         if (!IsModified()) {
-            if (positionHandlers != null) {
-                positionHandlers.Invoke(ref StreamPosition, stream);
+            PositionChangedHandler positionCopy = positionHandlers;
+            if (positionCopy != null) {
+                positionCopy.Invoke(ref StreamPosition, stream);
             }
-            if (stepHandlers != null) {
-                stepHandlers.Invoke(1);
+            StepHandler stepCopy = stepHandlers;
+            if (stepCopy != null) {
+                stepCopy.Invoke(1);
             }
         }
     }
