@@ -22,6 +22,7 @@ internal abstract partial class DocumentBase : DisposableBase
     internal readonly System.Threading.ManualResetEvent ExclusiveEvent = new System.Threading.ManualResetEvent(true);
     internal object SaveLock = new object();
     internal object MetadataLock = new object();
+    private int exclusiveOwnerThreadId;
     /// <summary>
     /// Milliseconds used by every wait in AcquireAccess.
     /// </summary>
@@ -239,7 +240,7 @@ internal abstract partial class DocumentBase : DisposableBase
     /// </summary>
     internal void AcquireAccess(bool exclusive)
     {
-        if (!this.HoldsExclusiveAccess)
+        if (!this.OwnsExclusiveAccess())
         {
             // WaitTimeout is in milliseconds: 5000 means waits of at most 5 seconds.
             this.ExclusiveEvent.WaitOne(this.WaitTimeout, true);
@@ -251,16 +252,22 @@ internal abstract partial class DocumentBase : DisposableBase
         }
         else
         {
-            if (!this.HoldsExclusiveAccess)
+            if (!this.OwnsExclusiveAccess())
             {
                 this.BusyEvent.WaitOne(this.WaitTimeout, true);
             }
             this.IsBusy = true;
         }
-        if (exclusive && !this.HoldsExclusiveAccess)
+        if (exclusive && !this.OwnsExclusiveAccess())
         {
+            this.exclusiveOwnerThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
             this.HoldsExclusiveAccess = true;
+            this.ExclusiveEvent.Reset();
         }
+    }
+    private bool OwnsExclusiveAccess()
+    {
+        return this.HoldsExclusiveAccess && this.exclusiveOwnerThreadId == System.Threading.Thread.CurrentThread.ManagedThreadId;
     }
     /// <summary>
     /// Exclusive access is cleared only when asked, but the busy flag is always cleared and waiters
@@ -271,6 +278,7 @@ internal abstract partial class DocumentBase : DisposableBase
         if (exclusive)
         {
             this.HoldsExclusiveAccess = false;
+            this.ExclusiveEvent.Set();
         }
         this.IsBusy = false;
         this.BusyEvent.Set();
@@ -335,6 +343,8 @@ internal abstract partial class DocumentBase : DisposableBase
     protected override void ReleaseManaged()
     {
         ((ResourcePool)ResourcePool.d()).d(this.source);
+        this.BusyEvent.Close();
+        this.ExclusiveEvent.Close();
         base.ReleaseManaged();
     }
     protected virtual void OnSourceChanging(ByteBuffer newSource)
@@ -344,13 +354,15 @@ internal abstract partial class DocumentBase : DisposableBase
     {
         // WrittenByteCount is passed by ref so handlers can update it; progress reports one step
         // per save.
-        if (!this.AreNotificationsSuppressed() && DocumentBase.streamWrittenHandlers != null)
+        StreamWrittenHandler writtenHandlers = DocumentBase.streamWrittenHandlers;
+        if (!this.AreNotificationsSuppressed() && writtenHandlers != null)
         {
-            DocumentBase.streamWrittenHandlers(ref this.WrittenByteCount, stream);
+            writtenHandlers(ref this.WrittenByteCount, stream);
         }
-        if (!this.AreNotificationsSuppressed() && DocumentBase.progressHandlers != null)
+        ProgressHandler progress = DocumentBase.progressHandlers;
+        if (!this.AreNotificationsSuppressed() && progress != null)
         {
-            DocumentBase.progressHandlers(1);
+            progress(1);
         }
     }
     private void SaveToSourceCore(bool truncate)
