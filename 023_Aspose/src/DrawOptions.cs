@@ -96,6 +96,7 @@ internal sealed class DrawOptions
 	public void SetWindowExtent(Size extent)
 	{
 		this.windowBounds.Size = extent;
+		this.AdjustViewportAspect();
 		this.UpdateMappingTransform();
 	}
 
@@ -119,6 +120,7 @@ internal sealed class DrawOptions
 	public void SetViewportExtent(Size extent)
 	{
 		this.viewportBounds.Size = extent;
+		this.AdjustViewportAspect();
 		this.UpdateMappingTransform();
 	}
 
@@ -793,7 +795,7 @@ internal sealed class DrawOptions
 	/// </summary>
 	internal void AdjustViewportAspect()
 	{
-		if (this.MappingMode() != MetafileRecordType.b)
+		if (this.MappingMode() != MetafileRecordType.b || this.GetWindowBounds().Width == 0 || this.GetWindowBounds().Height == 0)
 		{
 			return;
 		}
