@@ -21,7 +21,19 @@ class ElementList : IList<IElement>, IElement
 
     public int Count { get { return items.Count; } }
     public bool IsReadOnly { get { return false; } }
-    public IElement this[int index] { get { return items[index]; } set { items[index] = value; } }
+    public IElement this[int index] {
+        get { return items[index]; }
+        set {
+            if (value is System.Collections.IEnumerable) {
+                var spliced = new ElementList ();
+                spliced.AddObject (value);
+                items.RemoveAt (index);
+                items.InsertRange (index, spliced);
+                return;
+            }
+            items[index] = value;
+        }
+    }
 
     public void AddText (string names)
     {
@@ -70,6 +82,12 @@ class ElementList : IList<IElement>, IElement
 
     public void Insert (int index, IElement value)
     {
+        if (value is System.Collections.IEnumerable) {
+            var spliced = new ElementList ();
+            spliced.AddObject (value);
+            items.InsertRange (index, spliced);
+            return;
+        }
         items.Insert (index, value);
     }
 
