@@ -178,7 +178,7 @@ return result;
 private void ShiftRows(System.Collections.Generic.IList<int> source,PixelSample[][] rows,int row,int width,int radius,bool ignoreAlpha){
 int firstRowIndex=row-radius;
 int nextRow=row+radius;
-int dataStartIndex=nextRow*width;
+int dataStartIndex=(nextRow+1)*width;
 PixelSample[] firstRow=rows[firstRowIndex];
 rows[firstRowIndex]=null;
 nextRow++;
