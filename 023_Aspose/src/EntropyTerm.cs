@@ -11,7 +11,7 @@ internal sealed class EntropyTerm : Measure, IEquatable<EntropyTerm>
     {
         this.count = count;
         this.total = total;
-        // Total sits 12 bits above count; equality compares only this value.
+        // Total sits 12 bits above count; equality compares count and total.
         this.hash = (this.total << 12) + this.count;
     }
 
@@ -46,7 +46,7 @@ internal sealed class EntropyTerm : Measure, IEquatable<EntropyTerm>
             return true;
         if (GetType() != other.GetType())
             return false;
-        return GetHashCode() == other.GetHashCode();
+        return this.count == other.count && this.total == other.total;
     }
 
 }
