@@ -499,7 +499,7 @@ internal class ExifMetadata : ProtectedItemStore, Source
 	public uint IsoSpeed
 	{
 		get => GetUInt(34867, 0u);
-		set => base.SetUInt(34867, (ushort)value, -1);
+		set => base.SetUInt(34867, value, -1);
 	}
 
 	public uint PhotographicSensitivity
@@ -513,13 +513,13 @@ internal class ExifMetadata : ProtectedItemStore, Source
 	public uint IsoSpeedLatitudeYyy
 	{
 		get => GetUInt(34868, 0u);
-		set => base.SetUInt(34868, (ushort)value, -1);
+		set => base.SetUInt(34868, value, -1);
 	}
 
 	public uint IsoSpeedLatitudeZzz
 	{
 		get => GetUInt(34869, 0u);
-		set => base.SetUInt(34869, (ushort)value, -1);
+		set => base.SetUInt(34869, value, -1);
 	}
 
 	public uint IsoSpeedRatings
@@ -580,6 +580,7 @@ internal class ExifMetadata : ProtectedItemStore, Source
 			// Subgroups.
 			SetBlob(37500, value, -1);
 			makerNoteDirty = true;
+			subgroupsLoaded = false;
 		}
 	}
 
