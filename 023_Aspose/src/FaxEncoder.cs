@@ -80,7 +80,7 @@ internal sealed class FaxEncoder
     public static ColorPalette3 EncodeRows(ImageSource2 source, int colorCount, ScaleMode mode, ColorSpaceKind kind)
     {
         MemoryBudget budget = source.nbd();
-        List<ImageRegion> tiles = RectangleTiler.Tile(((BindingSource)source).jFiFd(), ((BindingSource)source).jFiFd());
+        List<ImageRegion> tiles = RectangleTiler.Tile(((BindingSource)source).jFiFd(), source.jFiFv());
         GlyphSubstitution substitution = GlyphSubstitution.Create(mode);
         FaxEncoder.RowCounter counter = new FaxEncoder.RowCounter(substitution, colorCount);
         foreach (ImageRegion tile in tiles)
@@ -148,7 +148,7 @@ internal sealed class FaxEncoder
                 {
                 }
             }
-            List<ImageRegion> tiles = RectangleTiler.Tile(((BindingSource)source).jFiFd(), ((BindingSource)source).jFiFd());
+            List<ImageRegion> tiles = RectangleTiler.Tile(((BindingSource)source).jFiFd(), source.jFiFv());
             FaxEncoder.RowCounter counter = new FaxEncoder.RowCounter(substitution, colorCount);
             foreach (ImageRegion tile in tiles)
             {
@@ -164,8 +164,7 @@ internal sealed class FaxEncoder
             if (writer.GetResult() != null)
             {
                 int[] entries = writer.GetResult().w0iFd();
-                // This check uses the palette from the editor, not the writer's result.
-                if (GlyphSubstitution.IsPowerOfTwoSize(palette))
+                if (GlyphSubstitution.IsPowerOfTwoSize(writer.GetResult()))
                 {
                     FaxEncoder.SetOutput(source, new ArgbPixelBuffer(entries));
                 }
@@ -205,9 +204,8 @@ internal sealed class FaxEncoder
         // Sorted so that membership can be found with a binary search; the existing palette keeps
         // this sorted order.
         Array.Sort<int>(existingEntries);
-        // The list starts filled with every palette entry, so the entries found missing below are
-        // added to that.
-        added = new List<int>(palette.w0iFd());
+        // The list starts empty, so only the entries found missing below are added to it.
+        added = new List<int>();
         foreach (int entry in palette.w0iFd())
         {
             if (Array.BinarySearch<int>(existingEntries, entry) < 0)
