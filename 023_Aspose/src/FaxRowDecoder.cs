@@ -116,6 +116,9 @@ internal sealed class FaxRowDecoder : be
                         position += step;
                     }
                     break;
+                default:
+                    position = width;
+                    break;
             }
         }
     }
