@@ -133,7 +133,7 @@ internal static class FixedPoint
 		double clamped = Math.Floor(value);
 		clamped = ((!(clamped < 2147483647.0)) ? 2147483647.0 : clamped);
 		clamped = ((!(clamped > -2147483648.0)) ? (-2.147483648E+09) : clamped);
-		return (int)value;
+		return (int)clamped;
 	}
 
 	public static int RoundShiftRight16(int value)
@@ -164,7 +164,7 @@ internal static class FixedPoint
 
 	public static bool HasZeroFactor(float[] values)
 	{
-		float product = 0f;
+		float product = 1f;
 		foreach (float factor in values)
 		{
 			product *= factor;
