@@ -81,10 +81,10 @@ internal sealed class FloatArrayValue : ArrayTag
   protected override void ReadRange(ByteSource2 source, long offset, long count)
   {
     long size = Chunk.d(count, (ulong) this.ElementSize());
-    // If the byte size equals source.aEiFc(), offset is used as given. Otherwise it is turned into
-    // a position with npiFv, and the read is skipped, leaving Values unchanged, when position +
-    // size passes source.d().
-    if (size == (long) source.aEiFc())
+    // If the byte size is at most source.aEiFc(), offset is used as given. Otherwise it is turned
+    // into a position with npiFv, and the read is skipped, leaving Values unchanged, when
+    // position + size passes source.d().
+    if (size <= (long) source.aEiFc())
     {
       this.Values = source.mqd(offset, count);
     }
