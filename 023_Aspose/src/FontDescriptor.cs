@@ -319,6 +319,10 @@ internal class FontDescriptor : EncodedOutput
 				style |= FontStyle2.Italic;
 			}
 		}
+		else if (num != 0.0)
+		{
+			style |= FontStyle2.Italic;
+		}
 		// Regular is reported only when neither bold nor italic was found, including a null style
 		// name.
 		return (style != 0) ? style : FontStyle2.Regular;
