@@ -89,36 +89,35 @@ internal sealed class FontDirectoryLocator : IPropertyBag
                 }
             }
             catch (Exception) { }
-
-            // Runs inside the loop over the config files, so the fallback folders can end up in
-            // the list before the later config files are read.
-            if (list.Count == 0)
+        }
+        // Runs after all config files are read, so the fallback folders are used only when
+        // no config file gave any folder.
+        if (list.Count == 0)
+        {
+            foreach (string text2 in FontDirectoryLocator.KnownFontDirectories)
             {
-                foreach (string text2 in FontDirectoryLocator.KnownFontDirectories)
+                try
                 {
-                    try
+                    if (System.IO.Directory.Exists(text2))
                     {
-                        if (System.IO.Directory.Exists(text2))
-                        {
-                            list.Add(text2);
-                        }
+                        list.Add(text2);
                     }
-                    catch (Exception) { }
                 }
+                catch (Exception) { }
             }
-            if (list.Count == 0)
+        }
+        if (list.Count == 0)
+        {
+            foreach (string text2 in FontDirectoryLocator.DocumentFontDirectories)
             {
-                foreach (string text2 in FontDirectoryLocator.DocumentFontDirectories)
+                try
                 {
-                    try
+                    if (System.IO.Directory.Exists(text2))
                     {
-                        if (System.IO.Directory.Exists(text2))
-                        {
-                            list.Add(text2);
-                        }
+                        list.Add(text2);
                     }
-                    catch (Exception) { }
                 }
+                catch (Exception) { }
             }
         }
         return list.ToArray();
