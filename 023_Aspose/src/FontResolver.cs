@@ -24,6 +24,11 @@ internal sealed class FontResolver
     private static readonly Dictionary<int, DataSource3> resolvedFonts = new Dictionary<int, DataSource3>();
 
     /// <summary>
+    /// The logical font each entry of resolvedFonts was stored for, under the same hash.
+    /// </summary>
+    private static readonly Dictionary<int, CacheKey> resolvedFontKeys = new Dictionary<int, CacheKey>();
+
+    /// <summary>
     /// Each table maps a requested family to a substitute family. Keys use the default string
     /// comparer, so matching is ordinal and case-sensitive.
     /// </summary>
@@ -191,9 +196,10 @@ internal sealed class FontResolver
     {
         DataSource3 result = null;
 
-        // Fonts whose KeyComparer hash is equal share one cache entry.
+        // A cache entry is used only by the font it was stored for; a font whose KeyComparer hash
+        // collides with a stored one is not cached.
         int key = KeyComparer.Default.GetHashCode(font);
-        if (resolvedFonts.ContainsKey(key))
+        if (resolvedFonts.ContainsKey(key) && KeyComparer.Default.Equals(resolvedFontKeys[key], font))
         {
             return resolvedFonts[key];
         }
@@ -201,9 +207,10 @@ internal sealed class FontResolver
         // Only a non-null result is cached, so a failed system lookup is repeated on every call
         // for that font.
         result = SystemFontLocator.d(FontRegistry.GetInstance(), font);
-        if (result != null)
+        if (result != null && !resolvedFonts.ContainsKey(key))
         {
             resolvedFonts.Add(key, result);
+            resolvedFontKeys.Add(key, font);
         }
 
         if (result == null)
