@@ -9,7 +9,7 @@ internal sealed class FontResolver3
 {
     /// <summary>
     /// The cache is keyed by the descriptor's hash code alone, so two descriptors that share a hash
-    /// share one entry. It is a plain Dictionary with no locking.
+    /// share one entry. It is a plain Dictionary, and every access to it locks the dictionary itself.
     /// </summary>
     private static readonly Dictionary<int, Font2> fontCache = new Dictionary<int, Font2>();
 
@@ -160,15 +160,21 @@ internal sealed class FontResolver3
         int hashCode = KeyComparer.Instance.GetHashCode(descriptor);
         // Cached results are returned before resolving again. Only non-null results are cached, so
         // a failed lookup is retried on every call.
-        if (fontCache.ContainsKey(hashCode))
+        lock (fontCache)
         {
-            return fontCache[hashCode];
+            if (fontCache.ContainsKey(hashCode))
+            {
+                return fontCache[hashCode];
+            }
         }
 
         result = FontResolver.ResolveFont(FontFinder.GetInstance(), descriptor);
         if (result != null)
         {
-            fontCache.Add(hashCode, result);
+            lock (fontCache)
+            {
+                fontCache[hashCode] = result;
+            }
         }
 
         if (result == null)
