@@ -166,7 +166,7 @@ internal sealed class FontSpec
 
    public override string ToString()
    {
-      return string.Format(System.Globalization.CultureInfo.CurrentCulture, "[FONT: NAME={0}, EMSIZE={1}, STYLE={2}, UNIT={3}, WEIGHT={4}]", new object[5] { familyName, size, unit, charset, style });
+      return string.Format(System.Globalization.CultureInfo.CurrentCulture, "[FONT: NAME={0}, EMSIZE={1}, UNIT={2}, CHARSET={3}, STYLE={4}]", new object[5] { familyName, size, unit, charset, style });
    }
 
    /// <summary>
