@@ -97,9 +97,9 @@ internal static class FormatLookup
 	}
 	public static System.Collections.Generic.List<ImageFormat2> FormatsForExtension(string extension)
 	{
-		// Trimming and lower-casing make " Abc " and "abc" find the same entry. ToLower follows
-		// the current culture.
-		string key = extension?.Trim().ToLower();
+		// Trimming and lower-casing make " Abc " and "abc" find the same entry. ToLowerInvariant
+		// ignores the current culture.
+		string key = extension?.Trim().ToLowerInvariant();
 		System.Collections.Generic.List<ImageFormat2> formats;
 		if (string.IsNullOrEmpty(key) || !imageFormats.TryGetValue(key, out formats))
 		{
