@@ -38,12 +38,13 @@ internal sealed class FormattedDate : FormatBase
 			throw new ArgumentNullException("value");
 		}
 
-		// Only an exception from the time parsing below clears this flag, and only a cleared flag
+		// The flag is set only once the value has been converted, and only a cleared flag
 		// leads to the ArgumentException.
-		bool success = true;
+		bool success = false;
 		if (StateHelpers.TryParseDate(value, out DateTime parsed, false))
 		{
 			this.SetTimestamp(parsed);
+			success = true;
 		}
 		else if (value.Contains(new string('T', 1)))
 		{
@@ -55,7 +56,7 @@ internal sealed class FormattedDate : FormatBase
 				try
 				{
 					// When the time part holds '-', only the piece after the '-' is parsed, and
-					// the timestamp is left unchanged.
+					// the value is rejected below.
 					if (parts[1].Contains(new string('-', 1)))
 					{
 						var timeParts = parts[1].Split('-');
@@ -69,6 +70,7 @@ internal sealed class FormattedDate : FormatBase
 						// A time part of "10:30" adds 10 hours 30 minutes to the parsed date.
 						var time = TimeSpan.Parse(parts[1]);
 						this.SetTimestamp(date.Add(time));
+						success = true;
 					}
 				}
 				catch
