@@ -15,7 +15,7 @@ internal sealed class FrameRenderer : NB<eB>
     /// </summary>
     public override void RenderRegion(IntRect bounds)
     {
-        if (ArrayCopier.d() > 0 && (long)(bounds.GetWidth() * bounds.GetHeight() * 4) > ArrayCopier.d())
+        if (ArrayCopier.d() > 0 && (long)bounds.GetWidth() * bounds.GetHeight() * 4 > ArrayCopier.d())
         {
             throw new OutOfMemoryException();
         }
