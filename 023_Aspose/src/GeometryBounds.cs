@@ -16,10 +16,13 @@ internal static class GeometryBounds
     PointF first = triangle.lhv()[0].eUEiFd();
     PointF second = triangle.lhv()[1].eUEiFd();
     PointF third = triangle.lhv()[2].eUEiFd();
-    // Width is second.X − first.X and height is third.Y − first.Y, and no other vertex coordinates
-    // are read. Width or height comes out negative when the second or third vertex lies left of or
-    // above the first.
-    return new RectangleF(first.X, first.Y, second.X - first.X, third.Y - first.Y);
+    // The box spans the minimum and maximum of all three vertices on each axis, so vertex order
+    // does not matter.
+    float left = Math.Min(first.X, Math.Min(second.X, third.X));
+    float top = Math.Min(first.Y, Math.Min(second.Y, third.Y));
+    float right = Math.Max(first.X, Math.Max(second.X, third.X));
+    float bottom = Math.Max(first.Y, Math.Max(second.Y, third.Y));
+    return new RectangleF(left, top, right - left, bottom - top);
   }
 
   public static RectangleF BoundsOfShape(Shape shape) => shape.mpa().NUEiFd();
