@@ -449,8 +449,8 @@ internal sealed class GraphSolver
         matcher.led();
         if (!matcher.v())
             return false;
-        // The matcher may ask for another round at most three times; with this check the loop ends
-        // on the first retry.
+        // The matcher gets at most three rounds; the pass fails if it still asks for another after
+        // the third.
         c13 = 3;
         while (true)
         {
@@ -459,7 +459,7 @@ internal sealed class GraphSolver
                 return false;
             if (!again)
                 break;
-            if ((c13 = c13 - 1) != 0)
+            if ((c13 = c13 - 1) == 0)
                 return false;
             AllReady(head);
         }
@@ -500,7 +500,7 @@ internal sealed class GraphSolver
                 return false;
             if (!current.d(copy))
                 return false;
-            if ((c13 = c13 - 1) <= 0)
+            if ((c13 = c13 - 1) <= 0 && !copy.ldx())
                 return false;
         }
         while (!copy.ldx());
