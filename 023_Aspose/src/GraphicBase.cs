@@ -180,7 +180,10 @@ internal abstract class GraphicBase : BaseElement, IDocumentElement, ISerializab
     public virtual GraphicBase Copy() {
         // MemberwiseClone is shallow. Reference fields such as source, layout and handle are
         // shared between the copy and the original.
-        return this.MemberwiseClone() as GraphicBase;
+        GraphicBase copy = this.MemberwiseClone() as GraphicBase;
+        copy.source = null;
+        copy.SetSource(this.source);
+        return copy;
     }
 
     /// <summary>
