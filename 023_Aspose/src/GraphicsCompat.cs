@@ -278,9 +278,13 @@ internal static class GraphicsCompat
 
         // Destination points are mapped through the world transform by hand, so the drawing call
         // works in device pixels rather than page units.
-        g.Transform.TransformPoints(destPoints);
+        Matrix world = g.Transform;
+        world.TransformPoints(destPoints);
+        g.ResetTransform();
 
         g.DrawImage(image, destPoints, srcRect, srcUnit, imageAttr);
+
+        g.Transform = world;
 
         // Restores the caller's page unit, which is switched to pixels only in point mode.
         g.PageUnit = unit;
