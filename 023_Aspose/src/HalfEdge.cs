@@ -201,7 +201,7 @@ using System;
         return (Segment2D)this;
       }
       public Segment2D GetVertexIfBoundary() {
-        if (!IsBoundary()) {
+        if (IsBoundary()) {
           return AsVertex();
         }
         return null;
