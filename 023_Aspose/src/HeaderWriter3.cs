@@ -27,7 +27,7 @@ internal sealed class HeaderWriter3 : PixelWriterBase
 		// The face name gets a fixed 64-byte UTF-16 block, room for 32 characters; shorter names
 		// are zero-padded.
 		byte[] value = new byte[64];
-		System.Text.Encoding.Unicode.GetBytes(mA.jgu(), 0, mA.jgu().Length, value, 0);
+		System.Text.Encoding.Unicode.GetBytes(mA.jgu(), 0, System.Math.Min(mA.jgu().Length, 32), value, 0);
 		writer.Write(value);
 	}
 }
