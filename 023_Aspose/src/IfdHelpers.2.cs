@@ -1,6 +1,6 @@
 /// <summary>
 /// Has no members, so nothing depends on it.
 /// </summary>
-internal static class IfdHelpers
+internal static partial class IfdHelpers
 {
 }
