@@ -127,7 +127,7 @@ internal sealed class ImageAttributesWrapper2 : System.ICloneable, System.IDispo
     {
         // Only the attributes are cloned; the recorded wrap mode, colour and clamp flag are not
         // carried over, so the clone reports their defaults until SetWrapMode is called on it.
-        return new ImageAttributesWrapper2 { attributes = (ImageAttributes)this.attributes.Clone() };
+        return new ImageAttributesWrapper2((ImageAttributes)this.attributes.Clone());
     }
 
     public void AdjustPalette(ColorPalette palette, ColorAdjustType type)
