@@ -143,8 +143,10 @@ internal sealed class ImageBoundsCalculator
     /// </summary>
     private Rectangle ProjectToDevice(Rectangle rectangle, Graphics graphics, DrawOptions options)
     {
-        Region region = new Region(rectangle);
-        region.Transform(options.B());
-        return Rectangle.Round(region.GetBounds(graphics));
+        using (Region region = new Region(rectangle))
+        {
+            region.Transform(options.B());
+            return Rectangle.Round(region.GetBounds(graphics));
+        }
     }
 }
