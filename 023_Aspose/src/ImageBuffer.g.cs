@@ -63,6 +63,6 @@ internal sealed class ImageBuffer
 
     public override int GetHashCode()
     {
-        return items.GetHashCode() ^ this.weights.GetHashCode();
+        return (items.Length * 31) ^ this.weights.Length;
     }
 }
