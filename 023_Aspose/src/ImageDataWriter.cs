@@ -51,8 +51,8 @@ sealed class ImageDataWriter : IStreamSizer, CoverageBase, IDataSourceHolder
 			int imageLinePaddingWidth_ = (bpp * left) / 8;
 
 			// Bytes from the first touched byte to the rounded-up end; with bpp 4, left 3 and
-			// width 5: (20+7)/8 - 12/8 = 3 - 1 = 2.
-			c = ((bpp * width) + 7) / 8 - imageLinePaddingWidth_;
+			// width 5: (32+7)/8 - 12/8 = 4 - 1 = 3.
+			c = ((bpp * (left + width)) + 7) / 8 - imageLinePaddingWidth_;
 		}
 
 		return (ulong)c;
