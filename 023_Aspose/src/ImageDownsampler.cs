@@ -65,6 +65,11 @@ internal sealed class ImageDownsampler : RasterBase, IImageReducer
 					{
 						int num11 = acpj * j + n;
 						int num12 = acpk * i + m;
+						if (num12 >= acpm || num11 >= acpl)
+						{
+							num4++;
+							continue;
+						}
 						int num13 = num * (num11 + acpl * num12);
 						array[num4] = inp[num13];
 						for (int num14 = 0; num14 < acpp; num14++)
