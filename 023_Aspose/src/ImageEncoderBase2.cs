@@ -113,8 +113,8 @@ internal abstract class ImageEncoderBase2 : IPixelBuffer, IDisposable
 		int i = 0;
 		while (i < rgb.Length)
 		{
-			// Alpha is forced to 255; rgb[i] goes to the red position.
-			pixels[index++] = -16777216 | rgb[i] << 16 | rgb[i + 1] << 8 | rgb[i + 2];
+			// Alpha is forced to 255; rgb[i + 2] goes to the red position.
+			pixels[index++] = -16777216 | rgb[i + 2] << 16 | rgb[i + 1] << 8 | rgb[i];
 			i += step;
 		}
 	}
