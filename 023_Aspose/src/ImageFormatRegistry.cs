@@ -47,14 +47,15 @@ internal static class ImageFormatRegistry
     public static px FindFormatByName(string name)
     {
         px found = null;
-        // Scanning backwards while overwriting leaves the earliest matching entry, the one with
-        // the lowest index.
+        // Scanning backwards and stopping at the first match returns the latest matching entry, the
+        // one with the highest index.
         for (int i = ImageFormatRegistry.formats.Count - 1; i >= 0; i--)
         {
             px px = ImageFormatRegistry.formats[i];
             if (px.GetType().Name == name)
             {
                 found = px;
+                break;
             }
         }
 
