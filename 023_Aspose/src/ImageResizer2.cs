@@ -281,15 +281,6 @@ internal sealed class ImageResizer2 : ResamplerBase
                 ImageResizer2.DistributeWeight(ref contributors[i], discarded);
             }
         }
-        double verticalScale;
-        if (scaleY < 1)
-        {
-            verticalScale = scaleY;
-        }
-        else
-        {
-            verticalScale = 1;
-        }
 
         // Vertical pass: each column of the intermediate buffer is resampled to the target height.
         for (channel = 0; channel < channelCount; channel = channel + 1)
@@ -313,7 +304,7 @@ internal sealed class ImageResizer2 : ResamplerBase
                     // visible samples in place of its own colour. This keeps dark or garbage
                     // colour under transparent pixels from bleeding in.
                     value = ImageResizer2.FillTransparent(mixedAlpha, transparentCount, opaqueCount, opaqueSum, list, intermediate, k, value);
-                    ushort sample = ((ushort)(ImageResizer2.Clamp((int)(value * verticalScale + 0.5), 0, ushort.MaxValue)));
+                    ushort sample = ((ushort)(ImageResizer2.Clamp((int)(value / list.Sum + 0.5), 0, ushort.MaxValue)));
                     output[channel][k, i] = sample;
                 }
             }
