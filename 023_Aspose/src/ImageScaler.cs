@@ -143,7 +143,7 @@ internal sealed class ImageScaler : IIntArrayTransform
       last = (int)Math.Ceiling(center + support);
 
       for (var input = first; input <= last; input++) {
-        weight = filter.GviFd(center - input - 0.5);
+        weight = scale < 1 ? filter.GviFd((center - input - 0.5) * scale) * scale : filter.GviFd(center - input - 0.5);
         // Taps outside the line or with zero weight are dropped, so the rows near the ends hold
         // fewer entries and a smaller total than the interior rows.
         if (weight != 0 && 0 <= input && input < inputSize) {
