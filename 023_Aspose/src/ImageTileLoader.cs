@@ -45,8 +45,8 @@ internal sealed class ImageTileLoader : FilterBase, ITileLayer, IKernelSource<Co
         int offset;
         // The kernel's column count is the number of rows that consecutive bands share.
         int overlap = GetPixels().GetLength(1);
-        // Band height floor is twice the overlap, but never more than 128 rows.
-        int minBandHeight = Math.Min(overlap * 2, 128);
+        // Band height floor is twice the overlap, capped at 128 rows, but always above the overlap.
+        int minBandHeight = Math.Max(Math.Min(overlap * 2, 128), overlap + 1);
         if (NEiFd().obw())
         {
             bandHeight = minBandHeight;
