@@ -49,7 +49,7 @@ internal class InterleavedBlockEncoder : Gp, Jp
 		int bn = x / bsq;
 		int bm = y / bsr;
 
-		return bn * bm * BlockBytes;
+		return (long)bn * bm * BlockBytes;
 	}
 
 	public virtual long ComputeRowBytes(int rows)
@@ -84,7 +84,7 @@ internal class InterleavedBlockEncoder : Gp, Jp
 
 		int rows = bsr;
 
-		if (data.Length % this.m % rows != 0)
+		if (data.Length % this.m != 0 || data.Length / this.m % rows != 0)
 		{
 			throw new ArgumentException(ResourceStrings.GetString(-1405853627), ResourceStrings.GetString(-1405735997));
 		}
