@@ -26,6 +26,7 @@ internal sealed class KeyedThreadPool : IStreamSource
         for (int i = 0; i < num; i++)
         {
             Thread t = new Thread(Work);
+            t.IsBackground = true;
 
             threads.Add(t);
 
@@ -221,7 +222,7 @@ internal sealed class KeyedThreadPool : IStreamSource
         {
             if (array == null)
                 throw new ArgumentNullException(nameof(array));
-            if (index < 0 || index >= array.Length || index >= this.Count)
+            if (index < 0 || index > array.Length)
                 throw new ArgumentOutOfRangeException(nameof(index));
             this.storage.Keys.CopyTo(array, index);
         }
