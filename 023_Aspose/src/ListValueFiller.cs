@@ -13,10 +13,10 @@ internal sealed class ListValueFiller : FourierTransformBase, IFillable, IBuffer
     public void SetValues(System.Collections.Generic.IList<int> values, int offset)
     {
         int num = 0;
-        // At most values.Count - offset - 1 samples are copied, capped by the buffer size. With 10
-        // values, offset 2 and 16 points, 7 are copied. An offset at or past the end copies
+        // At most values.Count - offset samples are copied, capped by the buffer size. With 10
+        // values, offset 2 and 16 points, 8 are copied. An offset at or past the end copies
         // nothing, and unfilled points keep their old values.
-        int num2 = Math.Min((values.Count - offset) - 1, this.points.Count);
+        int num2 = Math.Min(values.Count - offset, this.points.Count);
         System.Collections.Generic.IList<Complex> list = this.points;
         if (values is int[])
         {
