@@ -74,10 +74,10 @@ internal sealed class RegionBuffer : IRegionMapper {
       // The copy throws if pixels holds fewer than rows times the incoming row width ints.
       Array.Copy(pixels, r * rowWidth, cPixels2, compositeOffset, rowWidth);
     }
-    // rowsWritten is advanced before the band's top is computed from it, so the top below uses the
-    // count that includes these rows.
+    // rowsWritten is advanced before the band's top is computed from it, so the top below subtracts
+    // these rows to start at the count before them.
     this.rowsWritten += rows;
-    ImageRegion compositeRect = new ImageRegion(0, off.v() + this.rowsWritten, width, rows);
+    ImageRegion compositeRect = new ImageRegion(0, off.v() + this.rowsWritten - rows, width, rows);
     this.inner.MapRegion(compositeRect, cPixels2, compositeRect.ivz(), compositeRect.iwf());
     // The trailing band is sent only when the count exactly equals the source total. A count that
     // overshoots never triggers it.
