@@ -9,6 +9,8 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 	private Stream innerStream;
 	private readonly object syncRoot;
 	private bool disposed;
+	private long lastPosition;
+	private FileAccess fileAccess=FileAccess.Read;
 	/// <summary>
 	/// Starts at 1 for the creator. Every AddRef needs a matching Release before Close can dispose
 	/// the inner stream.
@@ -22,6 +24,11 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 		// Wrapping another ReaderBase3 reuses its lock object, so nested wrappers share one
 		// monitor.
 		this.syncRoot=LockProvider.GetSyncRoot(stream);
+		FileStream fileStream=stream as FileStream;
+		if(fileStream!=null&&fileStream.CanWrite) {
+			fileAccess=fileStream.CanRead?FileAccess.ReadWrite:FileAccess.Write;
+		}
+		SavePosition();
 	}
 	~LockProvider() {
 		if(!IsDisposed()) {
@@ -62,6 +69,7 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 			this.ThrowIfDisposed();
 			try {
 				innerStream.Position=value;
+				SavePosition();
 			} catch(ObjectDisposedException) {
 				if(!this.TryReopen()) {
 					throw;
@@ -194,6 +202,7 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 				throw new ArgumentNullException(ResourceStrings.GetString(-1405838663));
 			}
 			innerStream.Write(buffer,0,buffer.Length);
+			SavePosition();
 		} catch(ObjectDisposedException) {
 			if(!this.TryReopen()) {
 				throw;
@@ -205,6 +214,7 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 		this.ThrowIfDisposed();
 		try {
 			innerStream.WriteByte(value);
+			SavePosition();
 		} catch(ObjectDisposedException) {
 			if(!this.TryReopen()) {
 				throw;
@@ -220,6 +230,7 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 				throw new ArgumentNullException(ResourceStrings.GetString(-1405838644));
 			}
 			result=innerStream.Read(buffer,0,buffer.Length);
+			SavePosition();
 		} catch(ObjectDisposedException) {
 			if(!this.TryReopen()) {
 				throw;
@@ -230,13 +241,17 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 	}
 	public byte[] ReadAllBytes() {
 		this.ThrowIfDisposed();
+		if(Length==0L) {
+			return new byte[0];
+		}
 		return ReadRange(0L,Length);
 	}
 	public byte[] ReadRange(long offset,long count) {
 		this.ThrowIfDisposed();
 		byte[] result=null;
+		long requested=count;
 		try {
-			// On an empty stream offset 0 already equals Length, so ReadAllBytes throws here.
+			// On an empty stream offset 0 already equals Length, so ReadAllBytes returns before calling this.
 			if(offset>=Length||offset<0L) {
 				throw new ArgumentOutOfRangeException(ResourceStrings.GetString(-1405838637),ResourceStrings.GetString(-1405837354));
 			}
@@ -266,11 +281,12 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 				copied+=toRead;
 				count-=toRead;
 			}
+			SavePosition();
 		} catch(ObjectDisposedException) {
 			if(!this.TryReopen()) {
 				throw;
 			}
-			return ReadRange(offset,count);
+			return ReadRange(offset,requested);
 		}
 		return result;
 	}
@@ -279,6 +295,7 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 		int result=0;
 		try {
 			result=innerStream.Read(buffer,offset,count);
+			SavePosition();
 		} catch(ObjectDisposedException) {
 			if(!this.TryReopen()) {
 				throw;
@@ -292,6 +309,7 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 		int result=0;
 		try {
 			result=innerStream.ReadByte();
+			SavePosition();
 		} catch(ObjectDisposedException) {
 			if(!this.TryReopen()) {
 				throw;
@@ -305,6 +323,7 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 		long result=0L;
 		try {
 			result=innerStream.Seek(offset,origin);
+			SavePosition();
 		} catch(ObjectDisposedException) {
 			if(!this.TryReopen()) {
 				throw;
@@ -317,6 +336,7 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 		this.ThrowIfDisposed();
 		try {
 			innerStream.SetLength(value);
+			SavePosition();
 		} catch(ObjectDisposedException) {
 			if(!this.TryReopen()) {
 				throw;
@@ -328,6 +348,7 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 		this.ThrowIfDisposed();
 		try {
 			innerStream.Write(buffer,offset,count);
+			SavePosition();
 		} catch(ObjectDisposedException) {
 			if(!this.TryReopen()) {
 				throw;
@@ -350,11 +371,14 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 	}
 	public override int EndRead(IAsyncResult asyncResult) {
 		this.ThrowIfDisposed();
-		return innerStream.EndRead(asyncResult);
+		int read=innerStream.EndRead(asyncResult);
+		SavePosition();
+		return read;
 	}
 	public override void EndWrite(IAsyncResult asyncResult) {
 		this.ThrowIfDisposed();
 		innerStream.EndWrite(asyncResult);
+		SavePosition();
 	}
 	public override void Close() {
 		// While references remain, disposed stays false and the finalizer stays registered.
@@ -409,16 +433,21 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 			if(TryUnwrap(this,out provider)) {
 				fileStream=provider.GetInnerStream() as FileStream;
 				if(fileStream!=null) {
-					// The file is reopened by name, read-only with read sharing, and starts at
-					// position 0. The old position is not restored, and later writes reach a
-					// read-only stream.
-					innerStream=File.Open(fileStream.Name,FileMode.Open,FileAccess.Read,FileShare.Read);
+					// The file is reopened by name with its original access and read sharing, and
+					// resumes at the last recorded position.
+					innerStream=File.Open(fileStream.Name,FileMode.Open,fileAccess,FileShare.Read);
+					innerStream.Position=lastPosition;
 					reopened=true;
 				}
 			}
 			result=reopened;
 		}
 		return result;
+	}
+	private void SavePosition() {
+		if(innerStream is FileStream&&innerStream.CanSeek) {
+			lastPosition=innerStream.Position;
+		}
 	}
 	private void CopyBytesTo(Stream destination,int bufferSize,long count) {
 		this.ThrowIfDisposed();
@@ -440,6 +469,7 @@ internal sealed class LockProvider : Stream, ReaderBase3 {
 			while(count>0L&&(read=innerStream.Read(buffer,0,(int)Math.Min((long)buffer.Length,count)))>0) {
 				destination.Write(buffer,0,read);
 				count-=read;
+				SavePosition();
 			}
 		} catch(ObjectDisposedException) {
 			if(!this.TryReopen()) {
