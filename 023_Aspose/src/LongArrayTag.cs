@@ -135,9 +135,9 @@ internal sealed class LongArrayTag : ArrayTag
         byte alignment = writer.BlockAlignment;
         ulong count = Count;
         uint[] data = this.Values;
-        // Values are written only when Count exceeds writer.BlockAlignment. Otherwise nothing is
-        // written and 0 is returned.
-        if (count > alignment)
+        // Values are written only when their byte size exceeds writer.BlockAlignment. Otherwise
+        // nothing is written and 0 is returned.
+        if (count * BytesPerSample > alignment)
         {
             writer.WriteUInt32s(data);
             return (long)Count;
