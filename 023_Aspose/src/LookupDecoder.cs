@@ -50,7 +50,7 @@ internal sealed class LookupDecoder : PackedBitmapReader
 				long green16 = (green << 8) | green;
 				long blue16 = (blue << 8) | blue;
 				wideValues[index++] = (alpha16 << 48) | (red16 << 32) | (green16 << 16) | blue16;
-				offset += 2;
+				offset += GetBitDepth() / 8;
 			}
 			return;
 		}
