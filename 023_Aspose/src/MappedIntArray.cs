@@ -134,13 +134,14 @@ internal sealed class MappedIntArray : global::IStorage<int>
 			if (buffer != null) 
 			{
 				buffer.Dispose();
+				this.storage = null;
 			}
 			
 			try 
 			{
 				// Unlike in Allocate, this product is computed in int, so very large dimensions
 				// can overflow and are caught below.
-				buffer = this.eEiFd().CreateDefaultBlock<int>(this.n() * this.B(), true);
+				buffer = this.eEiFd().CreateDefaultBlock<int>(checked(this.n() * this.B()), true);
 				this.I(buffer, buffer.m());
 				this.storage = buffer;
 			}
