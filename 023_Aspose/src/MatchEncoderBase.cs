@@ -135,7 +135,7 @@ internal abstract partial class MatchEncoderBase : BaseCoder, IStreamController,
 				Green = 0,
 				Blue = 0
 			};
-			int position = 0;
+			int position = index - 1;
 			MatchResult match;
 			while (true)
 			{
