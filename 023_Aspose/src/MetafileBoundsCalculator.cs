@@ -226,12 +226,14 @@ internal sealed class MetafileBoundsCalculator
     /// </returns>
     private Rectangle ToDevice(Rectangle bounds, Graphics graphics, MetafileDeviceContext context)
     {
-        Region region = new Region(bounds);
-        // The bounds are mapped from logical to device units using the mapping state in force when
-        // the record played.
-        region.Transform(context.ComputeMappingTransform());
+        using (Region region = new Region(bounds))
+        {
+            // The bounds are mapped from logical to device units using the mapping state in force when
+            // the record played.
+            region.Transform(context.ComputeMappingTransform());
 
-        return Rectangle.Round(region.GetBounds(graphics));
+            return Rectangle.Round(region.GetBounds(graphics));
+        }
     }
 
     /// <summary>
