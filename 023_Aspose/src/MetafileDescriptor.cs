@@ -50,7 +50,7 @@ internal sealed class MetafileDescriptor : IStatusFlags
 			Size = System.Convert.ToInt32(source.d().hxo()),
 			Type = System.Convert.ToInt16(source.d().d()),
 			Version = System.Convert.ToInt16(source.d().hxn()),
-			MaxRecord = System.Convert.ToInt16(source.d().hxp()),
+			MaxRecord = System.Convert.ToInt32(source.d().hxp()),
 			NoObjects = System.Convert.ToInt16(source.d().v())
 		};
 	}
