@@ -57,6 +57,7 @@ internal abstract class MetafileRenderer2
             // The scale matrix is combined into the mapping matrix before the clip is taken, so
             // the clip and the drawing both use the scaled mapping.
             matrix.Multiply(scaleMatrix);
+            scaleMatrix.Dispose();
         }
         RectangleF bounds = this.GetBounds(points);
         this.ClipRegion(bounds, matrix, CombineMode.Intersect, state);
