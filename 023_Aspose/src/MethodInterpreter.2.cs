@@ -132,9 +132,7 @@ internal sealed partial class MethodInterpreter
         dictionary.Add(catalog.Descriptor085.Code(), new CacheEntry(catalog.Descriptor085, HandlerCache.DispatchEntry034 ?? (HandlerCache.DispatchEntry034 = HandleDescriptor085)));
         dictionary.Add(catalog.Descriptor181.Code(), new CacheEntry(catalog.Descriptor181, HandlerCache.DispatchEntry162 ?? (HandlerCache.DispatchEntry162 = PushByteType)));
         dictionary.Add(catalog.Descriptor186.Code(), new CacheEntry(catalog.Descriptor186, HandlerCache.DispatchEntry024 ?? (HandlerCache.DispatchEntry024 = HandleStoreAtIndex)));
-        // OpEmptyHandler is cached in DispatchEntry202. This descriptor object is also passed as
-        // the descriptor of another entry further down, so both entries carry the same descriptor
-        // instance under different keys.
+        // OpEmptyHandler is cached in DispatchEntry202.
         dictionary.Add(catalog.Descriptor006.Code(), new CacheEntry(catalog.Descriptor006, HandlerCache.DispatchEntry202 ?? (HandlerCache.DispatchEntry202 = OpEmptyHandler)));
         dictionary.Add(catalog.Descriptor189.Code(), new CacheEntry(catalog.Descriptor189, HandlerCache.DispatchEntry205 ?? (HandlerCache.DispatchEntry205 = OpPopScope)));
         dictionary.Add(catalog.Descriptor080.Code(), new CacheEntry(catalog.Descriptor080, HandlerCache.DispatchEntry201 ?? (HandlerCache.DispatchEntry201 = SetFieldType)));
@@ -214,11 +212,7 @@ internal sealed partial class MethodInterpreter
         dictionary.Add(catalog.Descriptor101.Code(), new CacheEntry(catalog.Descriptor101, HandlerCache.DispatchEntry090 ?? (HandlerCache.DispatchEntry090 = CompareAndStoreUInt)));
         dictionary.Add(catalog.Descriptor025.Code(), new CacheEntry(catalog.Descriptor025, HandlerCache.DispatchEntry193 ?? (HandlerCache.DispatchEntry193 = HandleUnsupportedLoad)));
         dictionary.Add(catalog.Descriptor113.Code(), new CacheEntry(catalog.Descriptor113, HandlerCache.DispatchEntry099 ?? (HandlerCache.DispatchEntry099 = OpConvertInt32Unchecked)));
-        // The key comes from Descriptor068.Code(), while the CacheEntry holds Descriptor006. The
-        // lookup key and the stored descriptor are therefore not the same object here, so code
-        // that reads the descriptor back out of this entry sees Descriptor006. This entry has its
-        // own cache field, DispatchEntry203, so its handler is still MemoryBarrier.
-        dictionary.Add(catalog.Descriptor068.Code(), new CacheEntry(catalog.Descriptor006, HandlerCache.DispatchEntry203 ?? (HandlerCache.DispatchEntry203 = MemoryBarrier)));
+        dictionary.Add(catalog.Descriptor068.Code(), new CacheEntry(catalog.Descriptor068, HandlerCache.DispatchEntry203 ?? (HandlerCache.DispatchEntry203 = MemoryBarrier)));
         dictionary.Add(catalog.Descriptor035.Code(), new CacheEntry(catalog.Descriptor035, HandlerCache.DispatchEntry068 ?? (HandlerCache.DispatchEntry068 = PushInt7)));
         dictionary.Add(catalog.Descriptor056.Code(), new CacheEntry(catalog.Descriptor056, HandlerCache.DispatchEntry075 ?? (HandlerCache.DispatchEntry075 = HandleCompareEqualResult)));
         dictionary.Add(catalog.Descriptor100.Code(), new CacheEntry(catalog.Descriptor100, HandlerCache.DispatchEntry053 ?? (HandlerCache.DispatchEntry053 = HandleBinarySignedOperation)));
