@@ -978,10 +978,13 @@ internal sealed class ModelLoader : LoaderBase, IDataVisitor
         }
         else if (item.ipa() == RecordType.Text && item.ioz() is string)
         {
-            double value = double.MinValue;
-            double.TryParse(NumberParser.d((string) item.ioz()),
+            double value;
+            if (!double.TryParse(NumberParser.d((string) item.ioz()),
                 System.Globalization.NumberStyles.Float,
-                System.Globalization.CultureInfo.InvariantCulture, out value);
+                System.Globalization.CultureInfo.InvariantCulture, out value))
+            {
+                value = double.MinValue;
+            }
             return value;
         }
 
