@@ -555,15 +555,6 @@ internal sealed class MultiFrameImage : ImageSource, Kx, IVisitor, IFilterStage,
 		using (ByteSource source = new ByteSource(stream))
 		{
 			TiffImage[] frames = GetFrames();
-			if (GetActiveFrame() != null)
-			{
-				m_byteOrder = GetActiveFrame().GetPalette().GetByteOrder();
-			}
-			else if (frames != null && frames.Length != 0)
-			{
-				// With no active frame, the byte order comes from the last frame.
-				m_byteOrder = frames[frames.Length - 1].GetPalette().GetByteOrder();
-			}
 			// Only subclasses are written as multiframe.
 			bool multiframe = GetType() != typeof(MultiFrameImage);
 			BaseReader2 writer = Codecs.CreateReader(source, m_byteOrder, multiframe);
