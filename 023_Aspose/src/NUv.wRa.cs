@@ -46,9 +46,9 @@ internal struct ArgbColor
     public static ArgbColor FromArgb(int rgba)
     {
         return FromRgb(
-            rgba & 0xFF,
-            (rgba >> 8) & 0xFF,
             (rgba >> 16) & 0xFF,
+            (rgba >> 8) & 0xFF,
+            rgba & 0xFF,
             (rgba >> 24) & 0xFF);
     }
 
@@ -58,16 +58,16 @@ internal struct ArgbColor
         ArgbColor.Validate(g, ResourceCache.Lookup(596719431));
         ArgbColor.Validate(b, ResourceCache.Lookup(596719437));
         ArgbColor.Validate(a, ResourceCache.Lookup(596719281));
-        // Black is the smallest complement of g, b and a; g=255, b=0, a=0 gives black 0 and
+        // Black is the smallest complement of r, g and b; r=255, g=0, b=0 gives black 0 and
         // magenta and yellow 255.
-        int num = Math.Min(Math.Min(255 - a, 255 - b), 255 - g);
+        int num = Math.Min(Math.Min(255 - r, 255 - g), 255 - b);
         // With all three at zero, num is 255 and the divisor would be zero, so plain black is
         // returned.
         if (num < 255)
         {
-            int defaultValue = (255 * (255 - g - num) / (255 - num));
-            int defaultValue2 = (255 * (255 - b - num) / (255 - num));
-            int defaultValue3 = (255 * (255 - a - num) / (255 - num));
+            int defaultValue = (255 * (255 - r - num) / (255 - num));
+            int defaultValue2 = (255 * (255 - g - num) / (255 - num));
+            int defaultValue3 = (255 * (255 - b - num) / (255 - num));
             return ArgbColor.Create(defaultValue, defaultValue2, defaultValue3, num);
         }
         return ArgbColor.Create(0, 0, 0, 255);
