@@ -152,8 +152,8 @@ internal sealed class NameTable : Section
         int num = 6;
         foreach (System.Collections.Generic.KeyValuePair<string, object> keyValuePair in dictionary)
         {
-            ushort num2 = 65535;
-            q4.mxg().d().TryGetValue(keyValuePair.Key, out num2);
+            ushort num2;
+            if (!q4.mxg().d().TryGetValue(keyValuePair.Key, out num2)) num2 = 65535;
             // The (string) casts throw InvalidCastException if a property value is not a string.
             byte[] bytes = System.Text.Encoding.UTF8.GetBytes((string)keyValuePair.Value);
             byte[] bytes2 = BinaryEncoding.ToUtf16Bytes((string)keyValuePair.Value);
