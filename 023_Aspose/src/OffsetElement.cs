@@ -10,7 +10,7 @@ internal sealed class OffsetElement : BoundsConverter
     {
         // Any other record type throws InvalidCastException. This only shifts the options.
         OffsetElement2 element = (OffsetElement2)record;
-        options.mlc().Offset(element.OffsetY(), element.OffsetX());
+        options.mlc().Offset(element.OffsetX(), element.OffsetY());
         return IntRect2.njm();
     }
 }
