@@ -7,7 +7,7 @@ internal class ScaledMatrix : IMutable, IScaled, ICounter {
     }
     public ScaledMatrix() {
     }
-    public override double[,] BuildMatrix() {
+    public virtual double[,] BuildMatrix() {
         return MatrixFactory.Create(GetCount(), GetScale());
     }
     public virtual int GetCount() {
@@ -47,7 +47,7 @@ internal sealed class BlockScanner : ScanDecoderBase {
             }
             // MoveNext runs only when the fast path is enabled, and refinement scans always fall
             // back to the general decoder.
-            if (fastPath && cursor.MoveNext() && !refining) {
+            if (fastPath && !refining && cursor.MoveNext()) {
                 FastDecodeResult result = ScanDecoder.TryDecodeFast(fastState);
                 // A failed fast decode falls through to DecodeBlock, so every block is decoded
                 // exactly once per iteration.
