@@ -22,7 +22,7 @@ internal sealed class TileBuilder
     {
         CachedObject pool = image.GetBufferPool();
         // The same region list is walked twice, so both passes see the image in identical pieces.
-        List<BlockRegion> regions = RegionSplitter.d(((RasterImage2)image).Bounds(), ((RasterImage2)image).Bounds());
+        List<BlockRegion> regions = RegionSplitter.d(((RasterImage2)image).Bounds(), image.ReadInt());
         BlockCodec codec = BlockCodec.iho(mode);
         TileBuilder.MeasureSink measureSink = new TileBuilder.MeasureSink(codec, level);
         foreach (BlockRegion region in regions)
@@ -244,7 +244,7 @@ internal sealed class TileBuilder
             }
 
             // Full calculation.
-            List<BlockRegion> regions = RegionSplitter.d(((RasterImage2)image).Bounds(), ((RasterImage2)image).Bounds());
+            List<BlockRegion> regions = RegionSplitter.d(((RasterImage2)image).Bounds(), image.ReadInt());
 
             TileBuilder.MeasureSink measureSink = new TileBuilder.MeasureSink(codec, level);
 
