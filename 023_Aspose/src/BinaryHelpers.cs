@@ -45,13 +45,10 @@ internal static class BinaryHelpers
         int index;
         System.Collections.Generic.List<byte> bytes = new System.Collections.Generic.List<byte>();
         char character;
-        // Count byte is capped at 255, but every character is still written, so strings of 255 or
-        // more characters disagree with their prefix.
+        // Count byte is capped at 255, and only that many characters are written.
         byte count = !string.IsNullOrEmpty(text) ? text.Length < 0xff ? (byte)text.Length : (byte)0xff : (byte)0;
         bytes.Add(count);
-        // A null text passes the count check and then throws here.
-        int length = text.Length;
-        for (index = 0; index < length; index++)
+        for (index = 0; index < count; index++)
         {
             character = text[index];
             // Non-ASCII characters are replaced by '*', keeping one byte per character.
