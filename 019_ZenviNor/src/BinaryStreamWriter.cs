@@ -142,14 +142,14 @@ internal sealed class BinaryStreamWriter : IDisposable
 
     /// <summary>
     /// Writes the whole part, then the fraction times 65536, as two 16-bit values. For example, 1.5
-    /// becomes 0x0001 and 0x8000. Both parts are truncated toward zero.
+    /// becomes 0x0001 and 0x8000. The whole part is rounded down, so the fraction is never negative.
     /// </summary>
     public int WriteFixed16Dot16(float value)
     {
-        short num = (short)value;
+        short num = (short)Math.Floor(value);
         WriteInt16(num);
-        // The fraction carries the sign of value. For example, -1.5 becomes -1 and -32768.
-        WriteInt16((short)((value - (short)value) * 65536.0));
+        // For example, -1.5 becomes -2 and 0x8000.
+        WriteUInt16((ushort)((value - num) * 65536.0));
         return 2;
     }
 
