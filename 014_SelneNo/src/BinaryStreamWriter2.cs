@@ -141,10 +141,10 @@ internal sealed class BinaryStreamWriter2 : IDisposable
 
 	public int WriteFixedFloat(float value)
 	{
-		WriteInt16((short)value);
+		WriteInt16((short)Math.Floor(value));
 		// The second half holds the fraction in units of 1/65536. For example, 1.5 writes 0x0001,
 		// then 0x8000.
-		WriteInt16((short)((value - (short)value) * 65536f));
+		WriteUInt16((ushort)((value - (float)Math.Floor(value)) * 65536f));
 		return 2;
 	}
 
