@@ -374,8 +374,7 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 		{
 			int x = 0;
 			int y = startRow;
-			// bitOffset counts nibbles written in the current row and decides high or low half; it
-			// resets at each end of line.
+			// bitOffset counts nibbles advanced in the current row; it resets at each end of line.
 			int bitOffset = 0;
 			while (!(step < 0 && y < region.GetTop() || step > 0 && y > region.GetBottom()))
 			{
@@ -439,7 +438,7 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 					int index = (y - region.GetTop()) * ((region.GetWidth() + 1) / 2) + (x - region.GetLeft()) / 2;
 					// Even nibble positions fill the high half and odd ones OR into the low half.
 					// This relies on the output starting zeroed.
-					if ((bitOffset & 7) == 0)
+					if (((x - region.GetLeft()) & 1) == 0)
 					{
 						output[index] = (byte)(high << 4 | output[index]);
 					}
@@ -459,7 +458,7 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 				if (region.Contains(x, y))
 				{
 					int index = (y - region.GetTop()) * ((region.GetWidth() + 1) / 2) + (x - region.GetLeft()) / 2;
-					if ((bitOffset & 7) == 0)
+					if (((x - region.GetLeft()) & 1) == 0)
 					{
 						output[index] = (byte)(low << 4 | output[index]);
 					}
@@ -492,7 +491,7 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 				if (region.Contains(x, y))
 				{
 					int index = (y - region.GetTop()) * ((region.GetWidth() + 1) / 2) + (x - region.GetLeft()) / 2;
-					bool highNibble = (bitOffset & 7) == 0;
+					bool highNibble = ((x - region.GetLeft()) & 1) == 0;
 					// An encoded run alternates the two nibbles of its value byte, starting with
 					// the high one.
 					byte nibble = i % 2 == 0 ? high : low;
