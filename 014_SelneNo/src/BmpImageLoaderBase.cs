@@ -475,8 +475,7 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 		}
 
 		/// <summary>
-		/// scanLineAt counts bits into the current row at 4 per pixel; a multiple of 8 means the
-		/// pixel goes in the high nibble.
+		/// scanLineAt counts bits into the current row at 4 per pixel.
 		/// </summary>
 		private static void ReadRle4(System.IO.Stream stream, byte[] output, Rectangle area, int width, int startAt, int scanLineAdder)
 		{
@@ -567,7 +566,7 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 					int index = ((ydown - area.Top) * ((area.Width + 1) / 2)) + ((xpixel - area.Left) / 2);
 
 					// Nibbles are ORed in, so this relies on the output buffer starting zeroed.
-					if ((scanLineAt & 7) == 0)
+					if (((xpixel - area.Left) & 1) == 0)
 					{
 						output[index] = (byte)((d1 << 4) | output[index]);
 					}
@@ -591,7 +590,7 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 				{
 					int index = ((ydown - area.Top) * ((area.Width + 1) / 2)) + ((xpixel - area.Left) / 2);
 
-					if ((scanLineAt & 7) == 0)
+					if (((xpixel - area.Left) & 1) == 0)
 					{
 						output[index] = (byte)((d2 << 4) | output[index]);
 					}
@@ -638,7 +637,7 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 				if (area.Contains(xpixel, ydown))
 				{
 					int index = ((ydown - area.Top) * ((area.Width + 1) / 2)) + ((xpixel - area.Left) / 2);
-					bool hasPosition = (scanLineAt & 7) == 0;
+					bool hasPosition = ((xpixel - area.Left) & 1) == 0;
 					byte d = (j % 2) == 0 ? d1 : d2;
 
 					if (hasPosition)
