@@ -314,8 +314,8 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
         }
 
         /// <summary>
-        /// Works like DecodeRle8, but packs two 4-bit pixels per output byte. bitOffset picks the
-        /// high or low nibble.
+        /// Works like DecodeRle8, but packs two 4-bit pixels per output byte. The column within the
+        /// area picks the high or low nibble.
         /// </summary>
         private static void DecodeRle4(Stream stream, byte[] pixels, Rectangle area, int imageWidth, int startRow, int rowStep)
         {
@@ -340,8 +340,6 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
                 {
                     if (second == 0)
                     {
-                        // bitOffset is reset at each line so the first pixel of a row goes into
-                        // the high nibble.
                         bitOffset = 0;
                         x = 0;
                         y += rowStep;
@@ -404,7 +402,7 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
                     int index = (y - area.Top) * ((area.Width + 1) / 2) + (x - area.Left) / 2;
                     // An even nibble position goes into the high half. Bits are ORed in, so the
                     // buffer must start at zero.
-                    if ((bitOffset & 7) == 0)
+                    if (((x - area.Left) & 1) == 0)
                     {
                         pixels[index] = (byte)(high << 4 | pixels[index]);
                     }
@@ -428,7 +426,7 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
                 if (area.Contains(x, y))
                 {
                     int index = (y - area.Top) * ((area.Width + 1) / 2) + (x - area.Left) / 2;
-                    if ((bitOffset & 7) == 0)
+                    if (((x - area.Left) & 1) == 0)
                     {
                         pixels[index] = (byte)(low << 4 | pixels[index]);
                     }
@@ -467,7 +465,7 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
                 if (area.Contains(x, y))
                 {
                     int index = (y - area.Top) * ((area.Width + 1) / 2) + (x - area.Left) / 2;
-                    bool isHighNibble = (bitOffset & 7) == 0;
+                    bool isHighNibble = ((x - area.Left) & 1) == 0;
                     byte nibble = i % 2 == 0 ? high : low;
                     if (isHighNibble)
                     {
