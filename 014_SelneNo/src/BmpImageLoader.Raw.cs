@@ -352,8 +352,7 @@ internal abstract class BmpRasterImage : global::RasterDataReader, IRasterImageA
                         x += cnt & 0xff;
                         yy += (val & 0xff) * step;
 
-                        // The index counts bits at 4 per pixel. Whether it is a multiple of 8
-                        // picks the high or low nibble of the target byte.
+                        // The index counts bits at 4 per pixel.
                         index += 4 * (cnt & 0xff);
 
                         if (x < w)
@@ -403,7 +402,7 @@ internal abstract class BmpRasterImage : global::RasterDataReader, IRasterImageA
                     int dataIndex = ((yy - rectangle.Top) * ((rectangle.Width + 1) / 2)) + ((x - rectangle.Left) / 2);
                     // Nibbles are ORed into the target byte, so the buffer must start zeroed and
                     // each pixel must be written only once.
-                    if ((index & 7) == 0)
+                    if (((x - rectangle.Left) & 1) == 0)
                     {
                         buffer[dataIndex] = (byte)((v0 << 4) | buffer[dataIndex]);
                     }
@@ -427,7 +426,7 @@ internal abstract class BmpRasterImage : global::RasterDataReader, IRasterImageA
                 if (rectangle.Contains(x, yy))
                 {
                     int dataIndex = ((yy - rectangle.Top) * ((rectangle.Width + 1) / 2)) + ((x - rectangle.Left) / 2);
-                    if ((index & 7) == 0)
+                    if (((x - rectangle.Left) & 1) == 0)
                     {
                         buffer[dataIndex] = (byte)((v1 << 4) | buffer[dataIndex]);
                     }
@@ -469,7 +468,7 @@ internal abstract class BmpRasterImage : global::RasterDataReader, IRasterImageA
                     // Encoded mode alternates the high and low nibbles of the value, starting with
                     // the high one.
                     byte v = ((i % 2) == 0) ? v0 : v1;
-                    if ((index & 7) == 0)
+                    if (((x - rectangle.Left) & 1) == 0)
                     {
                         buffer[dataIndex] = (byte)((v << 4) | buffer[dataIndex]);
                     }
