@@ -276,10 +276,11 @@ internal sealed class CffDictParser
             {8, "8"},
             {9, "9"},
             {10, "."},
-            {12, "-"},
+            {11, "E"},
+            {12, "E-"},
             //-- NB: 13 is reserved
             {13, null},
-            {14, "E"}
+            {14, "-"}
         };
 
         var eof = false;
