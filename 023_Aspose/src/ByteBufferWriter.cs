@@ -177,12 +177,20 @@ internal sealed class ByteBufferWriter
       count = (uint)text.Length;
     }
 
-    position = Reserve(offset, count);
+    uint size = count;
+    for (int i = 0; i < count; i++)
+    {
+      if (text[i] > '\u007f')
+      {
+        size++;
+      }
+    }
+
+    position = Reserve(offset, size);
     for (int i = 0; i < count; i++)
     {
       char ch = text[i];
-      // Characters above 0x7F take two bytes, but the space check counts one byte per character,
-      // so text with such characters can run past the checked size.
+      // Characters above 0x7F take two bytes, and the space check above counts them as two.
       if (ch > '\u007f')
       {
         WriteUInt16((ushort)ch, null);
@@ -196,7 +204,7 @@ internal sealed class ByteBufferWriter
 
   public void WriteChar(char value, uint? offset)
   {
-    position = Reserve(offset, 1u);
+    position = Reserve(offset, value > '\u007f' ? 2u : 1u);
     if (value > '\u007f')
     {
       WriteUInt16((ushort)value, null);
