@@ -186,12 +186,13 @@ Bounds=GetBounds()
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]      
     private static RgbaColor OverlayBlend(RgbaColor a, RgbaColor b)
     {
-        // The branch depends on b: below 0.5 it uses the Multiply form, otherwise the Screen form.
+        // The branch depends on b: below half its alpha it uses the Multiply form, otherwise the
+        // Screen form.
         return new RgbaColor
         {
-            Red = b.Red < 0.5f ? (1 - a.Alpha)*b.Red + (1 - b.Alpha)*a.Red + a.Red*b.Red : b.Red + a.Red - a.Red*b.Red,
-            Green = b.Green < 0.5f ? (1 - a.Alpha)*b.Green + (1 - b.Alpha)*a.Green + a.Green*b.Green : b.Green + a.Green - a.Green*b.Green,
-            Blue = b.Blue < 0.5f ? (1 - a.Alpha)*b.Blue + (1 - b.Alpha)*a.Blue + a.Blue*b.Blue : b.Blue + a.Blue - a.Blue*b.Blue
+            Red = 2*b.Red < b.Alpha ? (1 - a.Alpha)*b.Red + (1 - b.Alpha)*a.Red + 2*a.Red*b.Red : (1 - a.Alpha)*b.Red + (1 - b.Alpha)*a.Red + a.Alpha*b.Alpha - 2*(b.Alpha - b.Red)*(a.Alpha - a.Red),
+            Green = 2*b.Green < b.Alpha ? (1 - a.Alpha)*b.Green + (1 - b.Alpha)*a.Green + 2*a.Green*b.Green : (1 - a.Alpha)*b.Green + (1 - b.Alpha)*a.Green + a.Alpha*b.Alpha - 2*(b.Alpha - b.Green)*(a.Alpha - a.Green),
+            Blue = 2*b.Blue < b.Alpha ? (1 - a.Alpha)*b.Blue + (1 - b.Alpha)*a.Blue + 2*a.Blue*b.Blue : (1 - a.Alpha)*b.Blue + (1 - b.Alpha)*a.Blue + a.Alpha*b.Alpha - 2*(b.Alpha - b.Blue)*(a.Alpha - a.Blue)
         };
     }    
 
@@ -201,9 +202,9 @@ Bounds=GetBounds()
         // Same pair of forms as Overlay with the roles swapped, so the branch depends on a.
         return new RgbaColor
         {
-            Red = a.Red < 0.5f ? (1 - b.Alpha)*a.Red + (1 - a.Alpha)*b.Red + b.Red*a.Red : a.Red + b.Red - b.Red*a.Red,
-            Green = a.Green < 0.5f ? (1 - b.Alpha)*a.Green + (1 - a.Alpha)*b.Green + b.Green*a.Green : a.Green + b.Green - b.Green*a.Green,
-            Blue = a.Blue < 0.5f ? (1 - b.Alpha)*a.Blue + (1 - a.Alpha)*b.Blue + b.Blue*a.Blue : a.Blue + b.Blue - b.Blue*a.Blue
+            Red = 2*a.Red < a.Alpha ? (1 - b.Alpha)*a.Red + (1 - a.Alpha)*b.Red + 2*b.Red*a.Red : (1 - b.Alpha)*a.Red + (1 - a.Alpha)*b.Red + a.Alpha*b.Alpha - 2*(b.Alpha - b.Red)*(a.Alpha - a.Red),
+            Green = 2*a.Green < a.Alpha ? (1 - b.Alpha)*a.Green + (1 - a.Alpha)*b.Green + 2*b.Green*a.Green : (1 - b.Alpha)*a.Green + (1 - a.Alpha)*b.Green + a.Alpha*b.Alpha - 2*(b.Alpha - b.Green)*(a.Alpha - a.Green),
+            Blue = 2*a.Blue < a.Alpha ? (1 - b.Alpha)*a.Blue + (1 - a.Alpha)*b.Blue + 2*b.Blue*a.Blue : (1 - b.Alpha)*a.Blue + (1 - a.Alpha)*b.Blue + a.Alpha*b.Alpha - 2*(b.Alpha - b.Blue)*(a.Alpha - a.Blue)
         };
     }       
 
@@ -212,9 +213,9 @@ Bounds=GetBounds()
     {
         return new RgbaColor
         {
-            Red = Math.Abs(a.Red - b.Red),
-            Green = Math.Abs(a.Green - b.Green),
-            Blue = Math.Abs(a.Blue - b.Blue)
+            Red = a.Red + b.Red - 2*Math.Min(a.Red*b.Alpha, b.Red*a.Alpha),
+            Green = a.Green + b.Green - 2*Math.Min(a.Green*b.Alpha, b.Green*a.Alpha),
+            Blue = a.Blue + b.Blue - 2*Math.Min(a.Blue*b.Alpha, b.Blue*a.Alpha)
         };
     }
 
