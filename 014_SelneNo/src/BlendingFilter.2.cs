@@ -232,39 +232,39 @@ internal sealed partial class BlendingFilter : RegionCachingFilter
     private static ColorValue BlendingFunctionOverlay(ColorValue top, ColorValue bottom)
     {
         ColorValue newC = new ColorValue();
-        newC.Red = (bottom.Red < 0.5f)
-            ? (1 - top.Alpha) * bottom.Red + (1 - bottom.Alpha) * top.Red + top.Red * bottom.Red
-            : (bottom.Red + top.Red - top.Red * bottom.Red);
-        newC.Green = (bottom.Green < 0.5f)
-            ? (1 - top.Alpha) * bottom.Green + (1 - bottom.Alpha) * top.Green + top.Green * bottom.Green
-            : (bottom.Green + top.Green - top.Green * bottom.Green);
-        newC.Blue = (bottom.Blue < 0.5f)
-            ? (1 - top.Alpha) * bottom.Blue + (1 - bottom.Alpha) * top.Blue + top.Blue * bottom.Blue
-            : (bottom.Blue + top.Blue - top.Blue * bottom.Blue);
+        newC.Red = (2 * bottom.Red < bottom.Alpha)
+            ? (1 - top.Alpha) * bottom.Red + (1 - bottom.Alpha) * top.Red + 2 * top.Red * bottom.Red
+            : ((1 - top.Alpha) * bottom.Red + (1 - bottom.Alpha) * top.Red + top.Alpha * bottom.Alpha - 2 * (bottom.Alpha - bottom.Red) * (top.Alpha - top.Red));
+        newC.Green = (2 * bottom.Green < bottom.Alpha)
+            ? (1 - top.Alpha) * bottom.Green + (1 - bottom.Alpha) * top.Green + 2 * top.Green * bottom.Green
+            : ((1 - top.Alpha) * bottom.Green + (1 - bottom.Alpha) * top.Green + top.Alpha * bottom.Alpha - 2 * (bottom.Alpha - bottom.Green) * (top.Alpha - top.Green));
+        newC.Blue = (2 * bottom.Blue < bottom.Alpha)
+            ? (1 - top.Alpha) * bottom.Blue + (1 - bottom.Alpha) * top.Blue + 2 * top.Blue * bottom.Blue
+            : ((1 - top.Alpha) * bottom.Blue + (1 - bottom.Alpha) * top.Blue + top.Alpha * bottom.Alpha - 2 * (bottom.Alpha - bottom.Blue) * (top.Alpha - top.Blue));
         return newC;
     }
 
     private static ColorValue BlendingFunctionHardLight(ColorValue top, ColorValue bottom)
     {
         ColorValue newC = new ColorValue();
-        newC.Red = (top.Red < 0.5f)
-            ? (1 - bottom.Alpha) * top.Red + (1 - top.Alpha) * bottom.Red + bottom.Red * top.Red
-            : (top.Red + bottom.Red - bottom.Red * top.Red);
-        newC.Green = (top.Green < 0.5f)
-            ? (1 - bottom.Alpha) * top.Green + (1 - top.Alpha) * bottom.Green + bottom.Green * top.Green
-            : (top.Green + bottom.Green - bottom.Green * top.Green);
-        newC.Blue = (top.Blue < 0.5f)
-            ? (1 - bottom.Alpha) * top.Blue + (1 - top.Alpha) * bottom.Blue + bottom.Blue * top.Blue
-            : (top.Blue + bottom.Blue - bottom.Blue * top.Blue);
+        newC.Red = (2 * top.Red < top.Alpha)
+            ? (1 - bottom.Alpha) * top.Red + (1 - top.Alpha) * bottom.Red + 2 * bottom.Red * top.Red
+            : ((1 - bottom.Alpha) * top.Red + (1 - top.Alpha) * bottom.Red + top.Alpha * bottom.Alpha - 2 * (bottom.Alpha - bottom.Red) * (top.Alpha - top.Red));
+        newC.Green = (2 * top.Green < top.Alpha)
+            ? (1 - bottom.Alpha) * top.Green + (1 - top.Alpha) * bottom.Green + 2 * bottom.Green * top.Green
+            : ((1 - bottom.Alpha) * top.Green + (1 - top.Alpha) * bottom.Green + top.Alpha * bottom.Alpha - 2 * (bottom.Alpha - bottom.Green) * (top.Alpha - top.Green));
+        newC.Blue = (2 * top.Blue < top.Alpha)
+            ? (1 - bottom.Alpha) * top.Blue + (1 - top.Alpha) * bottom.Blue + 2 * bottom.Blue * top.Blue
+            : ((1 - bottom.Alpha) * top.Blue + (1 - top.Alpha) * bottom.Blue + top.Alpha * bottom.Alpha - 2 * (bottom.Alpha - bottom.Blue) * (top.Alpha - top.Blue));
         return newC;
     }
 
     private static ColorValue BlendingFunctionDifference(ColorValue top, ColorValue bottom)
     {
         ColorValue newC = new ColorValue();
-        newC.Red = Math.Abs(top.Red - bottom.Red);
-        newC.Green = Math.Abs(top.Green - bottom.Green);
-        newC.Blue = Math.Abs(top.Blue - bottom.Blue);
+        newC.Red = top.Red + bottom.Red - 2 * Math.Min(top.Red * bottom.Alpha, bottom.Red * top.Alpha);
+        newC.Green = top.Green + bottom.Green - 2 * Math.Min(top.Green * bottom.Alpha, bottom.Green * top.Alpha);
+        newC.Blue = top.Blue + bottom.Blue - 2 * Math.Min(top.Blue * bottom.Alpha, bottom.Blue * top.Alpha);
         return newC;
     }
 
