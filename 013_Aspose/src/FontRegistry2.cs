@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 
 /// <summary>
-/// Every read and write of profiles goes through syncRoot, except GetEntries, which hands out the
-/// live dictionary.
+/// Every read and write of profiles goes through syncRoot; GetEntries hands out a copy.
 /// </summary>
 internal sealed class FontRegistry2
 {
@@ -60,9 +59,10 @@ internal sealed class FontRegistry2
     /// <returns> </returns>
     public Dictionary<string, CacheEntry> GetEntries()
     {
-        // Returns the live dictionary without the lock. Callers that enumerate it can race with
-        // AddEntries or RemoveEntries.
-        return this.profiles;
+        lock (this.syncRoot)
+        {
+            return new Dictionary<string, CacheEntry>(this.profiles, this.profiles.Comparer);
+        }
     }
 
     /// <summary>
