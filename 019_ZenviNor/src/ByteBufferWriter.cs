@@ -224,8 +224,7 @@ internal sealed class ByteBufferWriter
     }
 
     /// <summary>
-    /// The range check only covers one byte per character, but characters above 127 take two bytes,
-    /// so the check can pass and a later two-byte write can still throw.
+    /// Characters above 127 take two bytes, and the range check counts them as two.
     /// </summary>
     public void WriteString(string text, uint? pos, uint count)
     {
@@ -235,7 +234,15 @@ internal sealed class ByteBufferWriter
             // IndexOutOfRange.
             count = (uint)text.Length;
         }
-        position = CheckRange(pos, count);
+        uint size = count;
+        for (int i = 0; i < count; i++)
+        {
+            if (text[i] > 127)
+            {
+                size++;
+            }
+        }
+        position = CheckRange(pos, size);
         // Each write passes null, so it continues from the position the range check set.
         for (int i = 0; i < count; i++)
         {
@@ -253,7 +260,7 @@ internal sealed class ByteBufferWriter
 
     public void WriteChar(char value, uint? pos)
     {
-        position = CheckRange(pos, 1u);
+        position = CheckRange(pos, value > '\u007f' ? 2u : 1u);
         // Characters above 127 are written as two bytes, others as one.
         if (value > '\u007f')
         {
