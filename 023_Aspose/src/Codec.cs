@@ -665,8 +665,8 @@ internal sealed partial class Codec
   private void Or()
   {
     double right = this.state.Context.Pop();
-    bool left = this.state.Context.Pop() >= 1;
-    bool rightSet = right >= 1;
+    bool left = this.state.Context.Pop() != 0;
+    bool rightSet = right != 0;
     this.state.Context.Push(left | rightSet ? 1 : 0);
   }
 
@@ -1368,7 +1368,7 @@ internal sealed partial class Codec
 
   private void RoundToDoubleGrid()
   {
-    this.state.Mode = CodecProfile.RoundDownToGrid;
+    this.state.Mode = CodecProfile.RoundToDoubleGrid;
   }
 
   private void SetReferencePoint0()
