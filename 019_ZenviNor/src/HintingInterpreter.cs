@@ -624,8 +624,8 @@ internal sealed partial class HintingInterpreter
     private void Or()
     {
         double first = State.Stack.PopNumber();
-        bool second = State.Stack.PopNumber() >= 1d;
-        State.Stack.PushDouble((second | first >= 1d) ? 1 : 0);
+        bool second = State.Stack.PopNumber() != 0d;
+        State.Stack.PushDouble((second | first != 0d) ? 1 : 0);
     }
 
     private void Not()
