@@ -251,9 +251,7 @@ internal sealed class CompositeStream : ByteSource
 		ret.SetEnd(num4);
 		ByteSource source2 = ret.Window().Source();
 		source2.SetLength(source2.GetLength() - num5);
-		// This adjusts the slice of the last segment fetched before the drop, not of ret; the two
-		// differ when the cut falls in an earlier segment.
-		SourceSlice slice2 = val.Window();
+		SourceSlice slice2 = ret.Window();
 		slice2.SetEnd(slice2.End() - num5);
 	}
 
