@@ -39,12 +39,18 @@ internal abstract class DocumentNodeHolder
 
     protected void RunDetached(DetachAction action)
     {
-        // Clears the recorder while the action runs and restores the saved one afterwards. The
-        // restore is not in a finally block, so if the action throws, the recorder stays null.
+        // Clears the recorder while the action runs and restores the saved one afterwards, also
+        // when the action throws.
         SavedContext saved = ((PixelBuffer3) this.GetProvider()).GetOwner();
         ((PixelBuffer3) this.GetProvider()).SetRecorder((SavedContext) null);
-        action.Invoke();
-        ((PixelBuffer3) this.GetProvider()).SetRecorder(saved);
+        try
+        {
+            action.Invoke();
+        }
+        finally
+        {
+            ((PixelBuffer3) this.GetProvider()).SetRecorder(saved);
+        }
     }
 
     private void VisitElements(IEnumerable<DocumentNode> nodes, System.Action<ContainerElement> action)
