@@ -116,7 +116,7 @@ internal sealed class ResamplingFilter : ColorTableFilterBase
 
         /// <summary>
         /// When no fast path exists, the row is processed in chunks no larger than the sampler's
-        /// chunk size. The 128-slot buffer assumes the chunk size never exceeds 128.
+        /// chunk size. The 512-slot buffer holds the largest chunk asked for.
         /// </summary>
         public override void Process(int x, int y, int[] destination, int offset, int count)
         {
@@ -126,7 +126,7 @@ internal sealed class ResamplingFilter : ColorTableFilterBase
                 current.GetFastPath().Invoke(current, x, y, destination, offset, count);
                 return;
             }
-            uint[] buffer = new uint[128];
+            uint[] buffer = new uint[512];
             ImageSampler.RowReader reader = current.GetReader();
             ImageSampler.RowWriter writer = current.GetWriter();
             int chunkSize = current.GetChunkSize(512);
