@@ -105,7 +105,7 @@ internal sealed class ImageTransform : SpanWriter
             }
 
             int length;
-            uint[] pixels = new uint[128];
+            uint[] pixels = new uint[512];
             FilterState.alf fetch = state.kpq();
             FilterState.akz store = state.kpr();
             // Spans are fetched and stored in chunks no larger than state.d(512), so a long row is
