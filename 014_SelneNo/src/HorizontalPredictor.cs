@@ -65,6 +65,7 @@ internal sealed class HorizontalPredictor : IBufferFilter
 			outIndex++;
 			target[width * targetRow + outIndex] = (byte)(current * 4 + 7 >> 4);
 			targetRow++;
+			neighborRow = (row + 1) * 2 < target.Length / width ? row + 1 : row;
 		}
 	}
 
