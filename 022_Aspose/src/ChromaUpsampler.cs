@@ -73,8 +73,9 @@ internal sealed class ChromaUpsampler : IByteTransformer
             p++;
             newArray[rowLen * n + p] = (Byte)((a0 * 4 + 7) >> 4);
             // Writes two output rows per call, but n is a copy, so the caller advances its own
-            // index by 2.
+            // index by 2. The lower row blends with the next row instead of the prior one.
             n += 1;
+            prior = (j + 1) * 2 < newArray.Length / rowLen ? j + 1 : j;
         }
     }
 }
