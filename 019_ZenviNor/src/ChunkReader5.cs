@@ -623,9 +623,9 @@ internal sealed class ChromaUpsampler : IBufferTransform
     }
 
     /// <summary>
-    /// Writes two output rows with the same values. Each sample is weighted 3:1 vertically (row i
-    /// against row i2) and then 3:1 horizontally against its neighbour. The total weight is 16,
-    /// hence the &gt;&gt; 4.
+    /// Writes two output rows. Each sample is weighted 3:1 vertically (row i against row i2 for the
+    /// upper row, the next row for the lower) and then 3:1 horizontally against its neighbour. The
+    /// total weight is 16, hence the &gt;&gt; 4.
     /// </summary>
     private void UpsampleRows(byte[] X, int i, int i2, int rowlen, ref byte[] p, int poff)
     {
@@ -666,6 +666,7 @@ internal sealed class ChromaUpsampler : IBufferTransform
             // again.
             p[rowlen * poff + num] = (byte)((num3 * 4 + 7) >> 4);
             poff++;
+            i2 = (i + 1) * 2 < p.Length / rowlen ? i + 1 : i;
         }
     }
 }
