@@ -968,13 +968,15 @@ internal abstract partial class RasterImage2 : BitmapProvider, IIntProvider, IPr
         base.OnDispose();
     }
     protected static void NotifyStream(ref long position, Stream stream) {
-        if (streamProgressHandlers != null) {
-            streamProgressHandlers(ref position, stream);
+        StreamProgressHandler streamHandlers = streamProgressHandlers;
+        if (streamHandlers != null) {
+            streamHandlers(ref position, stream);
         }
     }
     protected static void NotifyLength(ref long position, long length) {
-        if (progressHandlers != null) {
-            progressHandlers(ref position, length);
+        ProgressHandler handlers = progressHandlers;
+        if (handlers != null) {
+            handlers(ref position, length);
         }
     }
     /// <summary>
