@@ -132,7 +132,7 @@ internal sealed class GlyphSubsetter
             reader.d().Position -= 2L;
             if (contourCount < 0)
             {
-                ReadCompositeGlyph(glyph, glyphTable);
+                ReadCompositeGlyph(glyph, glyphTable, scaleX, scaleY);
                 return;
             }
 
@@ -146,7 +146,7 @@ internal sealed class GlyphSubsetter
         }
     }
 
-    private void ReadCompositeGlyph(Glyph2 glyph, TableRecord glyphTable)
+    private void ReadCompositeGlyph(Glyph2 glyph, TableRecord glyphTable, float parentScaleX, float parentScaleY)
     {
         // Skips the contour count that ReadGlyph stepped back over.
         reader.ife();
@@ -202,7 +202,12 @@ internal sealed class GlyphSubsetter
             long position = reader.d().Position;
             if ((flags & CompositeFlags.ArgsAreXYValues) != 0 && (flags & CompositeFlags.RoundXYToGrid) != 0)
             {
-                if ((argument2 & 32768) != 0)
+                if ((flags & CompositeFlags.ArgsAreWords) == 0)
+                {
+                    argument1 = (sbyte)argument1;
+                    argument2 = (sbyte)argument2 * 10;
+                }
+                else if ((argument2 & 32768) != 0)
                 {
                     argument2 = -((argument2 ^ 65535) + 1) * 10;
                 }
@@ -214,7 +219,7 @@ internal sealed class GlyphSubsetter
                 glyph.myy().d((short)argument1 * 10, argument2);
             }
 
-            ReadGlyph(componentIndex, glyphTable, glyph, scaleX, scaleY);
+            ReadGlyph(componentIndex, glyphTable, glyph, scaleX * parentScaleX, scaleY * parentScaleY);
             reader.d().Position = position;
         } while ((flags & CompositeFlags.MoreComponents) != 0);
 
