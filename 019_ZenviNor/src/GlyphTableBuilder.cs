@@ -80,7 +80,7 @@ internal sealed partial class GlyphTableBuilder
             reader.GetBaseStream().Position -= 2L;
             if (contourCount < 0)
             {
-                LoadCompositeGlyph(glyph, dataHeader);
+                LoadCompositeGlyph(glyph, dataHeader, scaleX, scaleY);
                 return;
             }
             LoadSimpleGlyph(glyph, scaleX, scaleY);
@@ -91,7 +91,7 @@ internal sealed partial class GlyphTableBuilder
         }
     }
 
-    private void LoadCompositeGlyph(ViewState2 glyph, FileHeader15 dataHeader)
+    private void LoadCompositeGlyph(ViewState2 glyph, FileHeader15 dataHeader, float parentScaleX, float parentScaleY)
     {
         reader.ReadInt16();
         glyph.SetRow(reader.ReadInt16());
@@ -137,7 +137,12 @@ internal sealed partial class GlyphTableBuilder
             long position = reader.GetBaseStream().Position;
             if ((flags & GlyphFlag.Op02) != 0u && (flags & GlyphFlag.Op04) != 0u)
             {
-                if ((argument2 & 0x8000) != 0)
+                if ((flags & GlyphFlag.Op01) == 0u)
+                {
+                    argument1 = (sbyte)argument1;
+                    argument2 = (sbyte)argument2 * 10;
+                }
+                else if ((argument2 & 0x8000) != 0)
                 {
                     argument2 = -((argument2 ^ 0xFFFF) + 1) * 10;
                 }
@@ -147,7 +152,7 @@ internal sealed partial class GlyphTableBuilder
                 }
                 glyph.GetBuffer().AddOffset((short)argument1 * 10, argument2);
             }
-            LoadGlyph(componentIndex, dataHeader, glyph, scaleX, scaleY);
+            LoadGlyph(componentIndex, dataHeader, glyph, scaleX * parentScaleX, scaleY * parentScaleY);
             reader.GetBaseStream().Position = position;
         }
         while ((flags & GlyphFlag.Op32) != 0u);
