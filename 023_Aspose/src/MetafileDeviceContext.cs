@@ -86,6 +86,7 @@ internal sealed class MetafileDeviceContext
 	public void SetWindowExtent(System.Drawing.Size value)
 	{
 		frame_rectangle.Size = value;
+		FitViewportAspect();
 		UpdateMappingTransform();
 	}
 
@@ -112,6 +113,7 @@ internal sealed class MetafileDeviceContext
 	public void SetViewportExtent(System.Drawing.Size value)
 	{
 		bounds_rectangle.Size = value;
+		FitViewportAspect();
 		UpdateMappingTransform();
 	}
 
@@ -760,12 +762,11 @@ internal sealed class MetafileDeviceContext
 	/// </summary>
 	internal void FitViewportAspect()
 	{
-		if (this.GetMappingMode() != vUZ.b)
+		if (this.GetMappingMode() != vUZ.b || this.GetWindow().Width == 0 || this.GetWindow().Height == 0)
 		{
 			return;
 		}
 
-		// There is no empty-window guard here. A zero window width gives an infinite or NaN scale.
 		double xScale = ((float)this.GetViewport().Width / this.GetWindow().Width);
 		double yScale = ((float)this.GetViewport().Height / this.GetWindow().Height);
 		double scale = Math.Min(Math.Abs(xScale), Math.Abs(yScale));
