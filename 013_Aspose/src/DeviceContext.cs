@@ -132,6 +132,7 @@ internal sealed class DeviceContext
 	public void SetWindowSize(Size size)
 	{
 		windowBounds.Size = size;
+		FitViewport();
 		UpdateMappingTransform();
 	}
 
@@ -157,6 +158,7 @@ internal sealed class DeviceContext
 	public void SetViewportSize(Size size)
 	{
 		viewportBounds.Size = size;
+		FitViewport();
 		UpdateMappingTransform();
 	}
 
@@ -809,12 +811,12 @@ internal sealed class DeviceContext
 
 	/// <summary>
 	/// Only in mode b is the viewport shrunk so both axes share the smaller absolute scale. The
-	/// sign of each axis ratio is kept, so a flipped axis stays flipped. Zero window extents divide
-	/// by zero here.
+	/// sign of each axis ratio is kept, so a flipped axis stays flipped. Zero window extents leave
+	/// the viewport as it is.
 	/// </summary>
 	internal void FitViewport()
 	{
-		if (MapMode() != MapMode2.b)
+		if (MapMode() != MapMode2.b || WindowBounds().Width == 0 || WindowBounds().Height == 0)
 		{
 			return;
 		}
