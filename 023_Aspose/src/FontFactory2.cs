@@ -49,6 +49,11 @@ internal sealed class FontFactory2
     {
         try
         {
+            if (fontFace == null)
+            {
+                return null;
+            }
+
             // Get the Font name and find the Font file with same name to load.
             string fontKey = fontFace.c().ToLower();
 
