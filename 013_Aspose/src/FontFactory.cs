@@ -37,6 +37,11 @@ internal sealed class FontFactory
 	{
 		try
 		{
+			if (descriptor == null)
+			{
+				return null;
+			}
+
 			// Lowercased so names differing only in case are loaded only once.
 			string name = descriptor.GetCacheName().ToLower();
 			PrivateFontCollection collection = null;
