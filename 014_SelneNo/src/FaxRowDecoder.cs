@@ -172,6 +172,9 @@ internal sealed class FaxRowDecoder : TiffReaderBase
                         curPos += length;
                     }
                     break;
+                default:
+                    this.curPos = this.width;
+                    break;
             }
         }
     }
