@@ -952,6 +952,9 @@ internal sealed class FaxRunDecoder : TiffReaderBase2
                         this.position += remaining;
                     }
                     break;
+                default:
+                    this.position = this.lineWidth;
+                    break;
             }
         }
     }
