@@ -923,6 +923,11 @@ internal sealed class CcittDecoder : DataRecoveryHandler
                     }
                     break;
                 }
+                default:
+                {
+                    position = rowWidth;
+                    break;
+                }
             }
         }
     }
