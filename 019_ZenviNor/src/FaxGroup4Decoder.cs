@@ -108,7 +108,10 @@ internal sealed class FaxGroup4Decoder : RasterLayerBase
                 default:
                 {
                     if (g != FaxCode.EndOfLine)
+                    {
+                        currentPosition = lineWidth;
                         break;
+                    }
                     var j = lineWidth - currentPosition;
                     if (j <= 0) continue;
                     bxnb().RemoveAt(j);
