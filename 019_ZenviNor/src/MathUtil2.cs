@@ -160,7 +160,7 @@ internal static class MathUtil2
 
 	public static bool ProductIsZero(float[] values)
 	{
-		float product = 0f;
+		float product = 1f;
 		for (int i = 0; i < values.Length; i++)
 		{
 			product *= values[i];
