@@ -8,10 +8,15 @@ using System.Drawing;
 internal sealed class FontResolver3
 {
     /// <summary>
-    /// The cache is keyed by the descriptor's hash code alone, so two descriptors that share a hash
-    /// share one entry. It is a plain Dictionary, and every access to it locks the dictionary itself.
+    /// The cache is keyed by the descriptor's hash code, and an entry is used only by the descriptor
+    /// it was stored for. It is a plain Dictionary, and every access to it locks the dictionary itself.
     /// </summary>
     private static readonly Dictionary<int, Font2> fontCache = new Dictionary<int, Font2>();
+
+    /// <summary>
+    /// The descriptor each entry of fontCache was stored for, under the same hash.
+    /// </summary>
+    private static readonly Dictionary<int, FontDescriptor2> fontCacheKeys = new Dictionary<int, FontDescriptor2>();
 
     private static Dictionary<string, string> shiftFendeviaFonts = new Dictionary<string, string>();
 
@@ -162,7 +167,7 @@ internal sealed class FontResolver3
         // a failed lookup is retried on every call.
         lock (fontCache)
         {
-            if (fontCache.ContainsKey(hashCode))
+            if (fontCache.ContainsKey(hashCode) && KeyComparer.Instance.Equals(fontCacheKeys[hashCode], descriptor))
             {
                 return fontCache[hashCode];
             }
@@ -174,6 +179,7 @@ internal sealed class FontResolver3
             lock (fontCache)
             {
                 fontCache[hashCode] = result;
+                fontCacheKeys[hashCode] = descriptor;
             }
         }
 
