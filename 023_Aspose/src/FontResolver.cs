@@ -19,7 +19,7 @@ internal sealed class FontResolver
 
     /// <summary>
     /// Shared by all callers and keyed by the hash of the logical font. Only successful system
-    /// lookups are stored here.
+    /// lookups are stored here, and every access locks this dictionary.
     /// </summary>
     private static readonly Dictionary<int, DataSource3> resolvedFonts = new Dictionary<int, DataSource3>();
 
@@ -199,18 +199,27 @@ internal sealed class FontResolver
         // A cache entry is used only by the font it was stored for; a font whose KeyComparer hash
         // collides with a stored one is not cached.
         int key = KeyComparer.Default.GetHashCode(font);
-        if (resolvedFonts.ContainsKey(key) && KeyComparer.Default.Equals(resolvedFontKeys[key], font))
+        lock (resolvedFonts)
         {
-            return resolvedFonts[key];
+            if (resolvedFonts.ContainsKey(key) && KeyComparer.Default.Equals(resolvedFontKeys[key], font))
+            {
+                return resolvedFonts[key];
+            }
         }
 
         // Only a non-null result is cached, so a failed system lookup is repeated on every call
         // for that font.
         result = SystemFontLocator.d(FontRegistry.GetInstance(), font);
-        if (result != null && !resolvedFonts.ContainsKey(key))
+        if (result != null)
         {
-            resolvedFonts.Add(key, result);
-            resolvedFontKeys.Add(key, font);
+            lock (resolvedFonts)
+            {
+                if (!resolvedFonts.ContainsKey(key))
+                {
+                    resolvedFonts.Add(key, result);
+                    resolvedFontKeys.Add(key, font);
+                }
+            }
         }
 
         if (result == null)
