@@ -86,7 +86,7 @@ internal static class ImageFormatMap
     public static List<FileFormat> GetFormatsByExtension(string extension)
     {
         // Trims and lower-cases, so " .JPG " finds Jpeg. The dot is required: "jpg" finds nothing.
-        var loweredValue = extension?.Trim().ToLower();
+        var loweredValue = extension?.Trim().ToLowerInvariant();
         // Null, blank or unmapped input gives null, not an empty list. The result is a copy, so
         // callers may change it without touching the shared map.
         return string.IsNullOrEmpty(loweredValue) || !ExtensionFormats.TryGetValue(loweredValue, out var res) 
