@@ -14,7 +14,7 @@ internal sealed class TileProcessor(mB image, ByteSink options, BitFormat ctx, x
     {
         // Rejects areas whose width * height * 4 bytes exceed ArrayCopier.d() when that value is
         // positive; zero or less disables the check.
-        if (ArrayCopier.d() > 0L && (long)(area.GetWidth() * area.GetHeight() * 4) > ArrayCopier.d())
+        if (ArrayCopier.d() > 0L && (long)area.GetWidth() * area.GetHeight() * 4 > ArrayCopier.d())
         {
             throw new System.OutOfMemoryException();
         }
