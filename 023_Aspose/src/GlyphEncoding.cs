@@ -165,9 +165,12 @@ internal sealed class GlyphEncoding : EncodingBase, IGlyphEncoding
 							if ((int)this.index.d().ndb().d()[(int)num] == i)
 							{
 								// Only the first position holding the id is recorded, because of
-								// the break that follows. Add throws if two different ids resolve
-								// to the same name.
-								table.Add(text, num);
+								// the break that follows. If two different ids resolve to the same
+								// name, only the lower id is kept.
+								if (!table.ContainsKey(text))
+								{
+									table.Add(text, num);
+								}
 								break;
 							}
 						}
