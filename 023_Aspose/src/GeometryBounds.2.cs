@@ -9,15 +9,19 @@ using System.Drawing;
 internal static class GeometryBounds
 {
     /// <summary>
-    /// Reads three points. Width is measured from the first to the second point's X, and height
-    /// from the first to the third point's Y. Fewer than three points throws.
+    /// Reads three points and spans the minimum and maximum of all three on each axis, so vertex
+    /// order does not matter. Fewer than three points throws.
     /// </summary>
     public static RectangleF GetBounds(MetaRecord record)
     {
         PointF first = record.hwz()[0].BUEiFd();
         PointF second = record.hwz()[1].BUEiFd();
         PointF third = record.hwz()[2].BUEiFd();
-        return new RectangleF(first.X, first.Y, second.X - first.X, third.Y - first.Y);
+        float left = Math.Min(first.X, Math.Min(second.X, third.X));
+        float top = Math.Min(first.Y, Math.Min(second.Y, third.Y));
+        float right = Math.Max(first.X, Math.Max(second.X, third.X));
+        float bottom = Math.Max(first.Y, Math.Max(second.Y, third.Y));
+        return new RectangleF(left, top, right - left, bottom - top);
     }
 
     public static RectangleF GetBounds(GUf shape)
