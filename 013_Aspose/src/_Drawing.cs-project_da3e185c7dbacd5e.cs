@@ -246,8 +246,11 @@ internal static class RenderingHelper
 		}
 		// Graphics.Transform returns a matrix that is applied to the points here, so the image is
 		// drawn in device coordinates while the page unit is temporarily Pixel.
-		graphics.Transform.TransformPoints(points);
+		Aspose.Drawing.Drawing2D.Matrix world = graphics.Transform;
+		world.TransformPoints(points);
+		graphics.ResetTransform();
 		graphics.DrawImage(image, points, sourceRect, unit, attributes);
+		graphics.Transform = world;
 		// Restores the page unit captured before the Point-to-Pixel switch; an exception from
 		// DrawImage skips this restore.
 		graphics.PageUnit = pageUnit;
