@@ -26,8 +26,12 @@ internal sealed class HandlerPainter : IPainter
             System.Drawing.Drawing2D.Matrix scaledTransform = graphics.Transform;
             // Append applies the scale after the existing transform, so the whole output grows by
             // the DPI factor.
-            scaledTransform.Multiply(new System.Drawing.Drawing2D.Matrix((float)dpiScale, 0.0f, 0.0f, (float)dpiScale, 0.0f, 0.0f), System.Drawing.Drawing2D.MatrixOrder.Append);
+            using (System.Drawing.Drawing2D.Matrix scale = new System.Drawing.Drawing2D.Matrix((float)dpiScale, 0.0f, 0.0f, (float)dpiScale, 0.0f, 0.0f))
+            {
+                scaledTransform.Multiply(scale, System.Drawing.Drawing2D.MatrixOrder.Append);
+            }
             graphics.Transform = scaledTransform;
+            scaledTransform.Dispose();
         }
         try
         {
@@ -49,6 +53,7 @@ internal sealed class HandlerPainter : IPainter
         finally
         {
             graphics.Transform = originalTransform;
+            originalTransform.Dispose();
         }
     }
 
