@@ -23,8 +23,12 @@ internal sealed class ScaledGraphicsRenderer : MetafileRenderer2
             Matrix scaledTransform = graphics.Transform;
             // Appending applies the scale after any transform already set, enlarging the finished
             // drawing.
-            scaledTransform.Multiply(new Matrix((float)scale, 0.0f, 0.0f, (float)scale, 0.0f, 0.0f), MatrixOrder.Append);
+            using (Matrix scaleMatrix = new Matrix((float)scale, 0.0f, 0.0f, (float)scale, 0.0f, 0.0f))
+            {
+                scaledTransform.Multiply(scaleMatrix, MatrixOrder.Append);
+            }
             graphics.Transform = scaledTransform;
+            scaledTransform.Dispose();
         }
 
         try
@@ -47,6 +51,7 @@ internal sealed class ScaledGraphicsRenderer : MetafileRenderer2
             // Restores the transform even when the callback throws, so later records are not drawn
             // scaled.
             graphics.Transform = originalTransform;
+            originalTransform.Dispose();
         }
     }
 
