@@ -23,13 +23,13 @@ internal sealed class RecordReader4 : RecordReaderBase
         IRecord header = new IRecord((FontFactory)new HeaderParser().Parse(reader));
 
         // If fewer than 192 bytes remain, GetString throws because the slices run past the array.
-        // Padding characters are kept in the strings.
+        // Each string ends at its first null character.
         byte[] s = reader.ReadBytes(192);
 
         // The first 128 bytes hold 64 UTF-16 characters and the next 64 hold 32. The field order
         // must match the stored layout.
-        header.d(Encoding.Unicode.GetString(s, 0, 128));
-        header.v(Encoding.Unicode.GetString(s, 128, 64));
+        header.d(Encoding.Unicode.GetString(s, 0, 128).Split('\0')[0]);
+        header.v(Encoding.Unicode.GetString(s, 128, 64).Split('\0')[0]);
         // Each of the three values is preceded by 4 skipped bytes.
         reader.BaseStream.Seek(4, SeekOrigin.Current);
         header.v(reader.ReadUInt32());
