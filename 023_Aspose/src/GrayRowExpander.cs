@@ -186,8 +186,8 @@ internal sealed class RecordSerializer2 : RecordWriter4
 		writer.Write(cell.GetCode().Code());
 
 		// The name is written into a fixed 64-byte buffer, so the record always has the same size;
-		// the unused bytes stay zero, and a name longer than 32 UTF-16 characters throws.
-		System.Text.Encoding.Unicode.GetBytes(cell.GetName(), 0, cell.GetName().Length, buffer, 0);
+		// the unused bytes stay zero, and a name longer than 32 UTF-16 characters is cut to 32.
+		System.Text.Encoding.Unicode.GetBytes(cell.GetName(), 0, System.Math.Min(cell.GetName().Length, 32), buffer, 0);
 		writer.Write(buffer);
 	}
 
