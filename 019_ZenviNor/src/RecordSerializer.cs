@@ -22,9 +22,9 @@ internal sealed class RecordSerializer : CollectionWriterBase
 		writer.Write((byte)record.GetStyle());
 		writer.Write(record.GetExtra().ToRaw());
 		// The label is written into a fixed 64-byte block, 32 UTF-16 characters; a shorter label
-		// leaves zero bytes, a longer one throws.
+		// leaves zero bytes, a longer one is cut to 32 characters.
 		byte[] array = new byte[64];
-		Encoding.Unicode.GetBytes(record.GetLabel(), 0, record.GetLabel().Length, array, 0);
+		Encoding.Unicode.GetBytes(record.GetLabel(), 0, System.Math.Min(record.GetLabel().Length, 32), array, 0);
 		writer.Write(array);
 	}
 }
