@@ -90,7 +90,7 @@ internal sealed class HuffmanTable : ICloneable
 
     /// <summary>
     /// This constructor does not build the derived tables, so BuildTables must run before this
-    /// table is decoded with, encoded with or cloned.
+    /// table is decoded with or encoded with.
     /// </summary>
     public HuffmanTable(byte[] bits, byte[] huffVal)
     {
@@ -266,21 +266,21 @@ internal sealed class HuffmanTable : ICloneable
         clone.Sent = this.Sent;
 
         // Every array is copied so that rebuilding tables on the clone leaves this table
-        // untouched. All arrays must be non-null, which holds after BuildTables.
+        // untouched. Arrays that BuildTables has not made yet stay null.
         clone.Bits = this.Bits.Clone() as byte[];
         clone.Ehufco = this.Ehufco.Clone() as int[];
         clone.Ehufsi = this.Ehufsi.Clone() as int[];
 
-        clone.HuffCode = this.HuffCode.Clone() as int[];
-        clone.HuffSize = this.HuffSize.Clone() as byte[];
+        clone.HuffCode = this.HuffCode == null ? null : this.HuffCode.Clone() as int[];
+        clone.HuffSize = this.HuffSize == null ? null : this.HuffSize.Clone() as byte[];
         clone.HuffVal = this.HuffVal.Clone() as byte[];
 
         clone.LookNbits = this.LookNbits.Clone() as int[];
         clone.LookSym = this.LookSym.Clone() as int[];
-        clone.MaxCode = this.MaxCode.Clone() as int[];
-        clone.MinCode = this.MinCode.Clone() as short[];
+        clone.MaxCode = this.MaxCode == null ? null : this.MaxCode.Clone() as int[];
+        clone.MinCode = this.MinCode == null ? null : this.MinCode.Clone() as short[];
 
-        clone.ValPtr = this.ValPtr.Clone() as int[];
+        clone.ValPtr = this.ValPtr == null ? null : this.ValPtr.Clone() as int[];
 
         return clone;
     }
