@@ -201,7 +201,7 @@ internal partial class ImageFormatValidator : IImageValidator
 						}
 						else
 						{
-							throw new DetailedException(string.Format(ResourceCache.Lookup(596794178), br[0], br[1]));
+							throw new DetailedException(string.Format(ResourceCache.Lookup(596794178), br.Length > 0 ? (object)br[0] : string.Empty, br.Length > 1 ? (object)br[1] : string.Empty));
 						}
 					}
 					else
