@@ -125,7 +125,7 @@ internal class TiffImageBase : IFlagHolder
 						}
 						else
 						{
-							throw new TiffImageException(string.Format(StringTable.DecodeString(2109684635L), yCbCrSubsampling[0], yCbCrSubsampling[1]));
+							throw new TiffImageException(string.Format(StringTable.DecodeString(2109684635L), yCbCrSubsampling.Length > 0 ? (object)yCbCrSubsampling[0] : string.Empty, yCbCrSubsampling.Length > 1 ? (object)yCbCrSubsampling[1] : string.Empty));
 						}
 					}
 					else
