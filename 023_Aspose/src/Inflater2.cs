@@ -205,11 +205,10 @@ internal sealed class Inflater2
 				// mismatch is corrupt data.
 				if ((gUx.d(~bits, 16) & 0xFFFF) != (bits & 0xFFFF))
 				{
-					Mode = 7;
+					Mode = 9;
 					InputStream.d(ResourceStrings.GetString(-1405808763));
 					status = -3;
-					Exit(status);
-					break;
+					return Exit(status);
 				}
 				CopyLength = bits & 0xFFFF;
 				// Exactly 32 bits were buffered, so clearing them leaves no stale bits before the
