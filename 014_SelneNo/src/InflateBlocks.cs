@@ -304,7 +304,7 @@ internal sealed class InflateBlocks
                     // bits.
                     if ((BitMath4.URShift(~buffer, 16) & 0xffff) != (buffer & 0xffff))
                     {
-                        this.mode = DRY;
+                        this.mode = BAD;
                         this.zStream.SetMessage(StringDecoder.DecodeString(313137785));
                         result = Z_DATA_ERROR;
                         this.bitBuffer = buffer;
@@ -315,8 +315,7 @@ internal sealed class InflateBlocks
                         this.zStream.SetNextInIndex(inputIndex);
 
                         this.windowWrite = writeIndex;
-                        this.Flush(result);
-                        break;
+                        return this.Flush(result);
                     }
                     this.pendingCopy = buffer & 0xffff;
                     // After byte alignment the bit count is a multiple of 8, so the fill loop
