@@ -92,6 +92,10 @@ internal sealed class KerningReader
 	{
 		Dictionary<uint, int> deltas = null;
 		long offset = this.reader.iac();
+		if (offset == 0)
+		{
+			return deltas;
+		}
 		long position = this.reader.d().Position;
 		this.reader.d().Position = this.baseOffset + this.tableOffsets[0] + offset;
 		uint startSize = this.reader.iac();
