@@ -415,6 +415,10 @@ internal sealed class PairAdjustmentReader
     {
         System.Collections.Generic.Dictionary<uint, int> table = null;
         long offset = this.reader.iff();
+        if (offset == 0)
+        {
+            return table;
+        }
         long position = this.reader.d().Position;
         this.reader.d().Position = this.tableOffset + this.offsets[0] + offset;
         uint startSize = this.reader.iff();
