@@ -153,6 +153,10 @@ internal sealed class ImageDirectoryLoader
         Dictionary<UInt32, Int32> deltas = null;
 
         Int64 tableOffset = reader.ReadBigEndianUInt16();
+        if (tableOffset == 0)
+        {
+            return deltas;
+        }
         var returnPosition = reader.GetStream().Position;
         reader.GetStream().Position = baseOffset + this.offsets[0] + tableOffset;
 
