@@ -25,11 +25,12 @@ internal sealed partial class KeyedWorkerPool : IPositionSource
 		this.activeKeys = new KeyedWorkerPool.ActiveKeySet<int>();
 		this.workAvailable = new System.Threading.ManualResetEvent(false);
 		// A threadsCount of zero or less starts one worker per processor. Each worker is a
-		// foreground thread that loops forever.
+		// background thread that loops forever.
 		int num = (threadsCount > 0) ? threadsCount : System.Environment.ProcessorCount;
 		for (int i = 0; i < num; i++)
 		{
 			System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(this.WorkerLoop));
+			thread.IsBackground = true;
 			this.workers.Add(thread);
 			thread.Start();
 		}
