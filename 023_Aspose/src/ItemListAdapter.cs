@@ -13,9 +13,9 @@ internal sealed class ItemListAdapter : ListAdapterBase, IRangeCopier, IAdjustab
 	{
 		int i;
 		int j;
-		// Copies at most one fewer than the values left after offset. For example, 10 values at
-		// offset 2 copy up to 7, also limited by the target's length.
-		int count = Math.Min((values.Count - offset) - 1, this.d.Count);
+		// Copies at most the values left after offset. For example, 10 values at offset 2 copy up
+		// to 8, also limited by the target's length.
+		int count = Math.Min(values.Count - offset, this.d.Count);
 		IList<ColorEntry> target = this.d;
 		// An int[] is indexed directly; any other list goes through its indexer.
 		if (values is int[] array)
