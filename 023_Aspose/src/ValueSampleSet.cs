@@ -7,8 +7,8 @@ internal sealed class ValueSampleSet : ColorTableBase, ILongValueSetter, IAdjust
 
     public void CopyFromLongs(IList<long> values, int offset)
     {
-        // One fewer value than remain after offset is copied, and never more than the table holds.
-        int length = Math.Min((values.Count - offset) - 1, base.d.Length);
+        // The values that remain after offset are copied, never more than the table holds.
+        int length = Math.Min(values.Count - offset, base.d.Length);
         ColorEntry[] vec = base.d;
         // A plain array is indexed directly rather than through the list interface.
         if (values is long[] array)
