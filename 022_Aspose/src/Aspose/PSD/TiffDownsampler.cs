@@ -82,6 +82,12 @@ namespace Aspose.PSD
                         {
                             var ii = this.horizontalSubsampling * j + n;
                             var jj = this.verticalSubsampling * i + m;
+                            if (jj >= this.imageHeight || ii >= this.imageWidth)
+                            {
+                                num++;
+                                continue;
+                            }
+
                             index = num2 * (ii + this.imageWidth * jj);
                             cwh2[num] = a[index];
                             for (var l = 0; l < this.extraSampleCount; l++)
