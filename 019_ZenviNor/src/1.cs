@@ -326,16 +326,16 @@ internal static class HandlerRegistry4
     public static IStreamProbe FindByName(string name)
     {
         IStreamProbe found = null;
-        // The loop runs backwards without breaking, so a later match at a lower index overwrites
-        // an earlier one. The result is the matching loader nearest the front of the list, and
-        // null if none matches. PsdLayerReader is registered twice, so its first instance is the
-        // one returned.
+        // The loop runs backwards and stops at the first match, so the result is the matching
+        // loader nearest the end of the list, and null if none matches. PsdLayerReader is
+        // registered twice, so its last instance is the one returned.
         for (var i = loaders.Count - 1; i >= 0; --i)
         {
             var item = loaders[i];
             if (item.GetType().Name == name)
             {
                 found = item;
+                break;
             }
         }
 
