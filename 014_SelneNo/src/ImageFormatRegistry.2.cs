@@ -82,7 +82,7 @@ internal static class ImageFormatRegistry
     public static ImageLoaderBase FindHandlerByName(string name)
     {
         ImageLoaderBase result = null;
-        // Scans from the end but keeps overwriting result. The earliest registered match is
+        // Scans from the end and stops at the first match. The latest registered match is
         // returned, and null when nothing matches.
         for (int i = handlers.Count - 1; i >= 0; i--)
         {
@@ -90,6 +90,7 @@ internal static class ImageFormatRegistry
             if (handler.GetType().Name == name)
             {
                 result = handler;
+                break;
             }
         }
         return result;
