@@ -90,7 +90,7 @@ internal static class ImageFormatRegistry
 	public static IStreamProbe FindByTypeName(string name)
 	{
 		IStreamProbe result = null;
-		// There is no break, so the scan ends at index 0. The earliest registered type with that
+		// The scan stops at the first match from the end. The latest registered type with that
 		// name wins, and the result is null if none matches.
 		for (int num = formats.Count - 1; num >= 0; num--)
 		{
@@ -98,6 +98,7 @@ internal static class ImageFormatRegistry
 			if (format.GetType().Name == name)
 			{
 				result = format;
+				break;
 			}
 		}
 		return result;
