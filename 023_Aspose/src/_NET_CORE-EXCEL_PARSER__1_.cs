@@ -97,8 +97,6 @@ internal sealed class ResizeProcessor : ImageProcessorBase {
         } else {
             System.Threading.Tasks.Parallel.For(0, context.targetHeight, new System.Action<int>(context.ComputeRowWeights));
         }
-        // The second pass multiplies by gain instead of dividing by weights.Sum as the first pass
-        // does. When shrinking vertically, gain is scaleY, which offsets the stretched kernel.
         context.gain = context.scaleY < 1d ? context.scaleY : 1d;
         for (context.pass = 0; context.pass < channelCount; context.pass++) {
             System.Threading.Tasks.Parallel.For(0, context.targetWidth, new System.Action<int>(context.FilterSecondPass));
@@ -432,7 +430,7 @@ internal sealed class ResizeProcessor : ImageProcessorBase {
                 }
                 AccumulateSecondPass(weights, intermediate, pass, column, mixedAlpha, ref opaqueCount, ref total, ref opaqueSum, ref transparentCount);
                 total = FillTransparentSamples(mixedAlpha, transparentCount, opaqueCount, opaqueSum, weights, intermediate, column, total);
-                ushort value = (ushort)Clamp((int)(total * gain + 0.5), 0, 65535);
+                ushort value = (ushort)Clamp((int)(total / weights.Sum + 0.5), 0, 65535);
                 output[pass][column, row] = value;
             }
         }
