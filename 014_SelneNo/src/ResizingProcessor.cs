@@ -117,8 +117,6 @@ internal sealed class ResizingProcessor : ResizeLoaderBase
 		{
 			Parallel.For(0, context.TargetHeight, context.BuildVerticalWeights);
 		}
-		// The vertical pass never divides by the weight sum, and this factor is the only scaling
-		// it applies to the weighted total.
 		context.AlphaScale = ((context.VerticalScale < 1.0) ? context.VerticalScale : 1.0);
 		context.Channel = 0;
 		while (context.Channel < num)
@@ -539,7 +537,7 @@ internal sealed class ResizingProcessor : ResizeLoaderBase
 				}
 				AccumulateColumn(weights, Intermediate, Channel, column, mixed, ref counted, ref total, ref valueSum, ref skipped);
 				total = CompensateTransparent(mixed, skipped, counted, valueSum, weights, Intermediate, column, total);
-				ushort value = (ushort)Clamp((int)(total * AlphaScale + 0.5), 0, 65535);
+				ushort value = (ushort)Clamp((int)(total / weights.Sum + 0.5), 0, 65535);
 				OutputChannels[Channel][column, y] = value;
 			}
 		}
