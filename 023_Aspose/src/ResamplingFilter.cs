@@ -225,7 +225,6 @@ internal sealed class ResamplingFilter : ResamplerBase, BitCursor, IRegionMapper
             }
         }
 
-        double verticalFactor = ((scaleY < 1.0) ? scaleY : 1.0);
         for (channel = 0; channel < channelCount; channel++)
         {
             for (x = 0; x < newWidth; x++)
@@ -245,7 +244,7 @@ internal sealed class ResamplingFilter : ResamplerBase, BitCursor, IRegionMapper
 
                     ResamplingFilter.AccumulateVertical(row, horizontal, channel, x, mixedAlpha, ref opaqueCount, ref sum, ref opaqueSum, ref transparentCount);
                     sum = ResamplingFilter.FillTransparent(mixedAlpha, transparentCount, opaqueCount, opaqueSum, row, horizontal, x, sum);
-                    int value = (int)System.Math.Min(System.Math.Max(sum * verticalFactor, -2.147483648E+09), 2147483647.0);
+                    int value = (int)System.Math.Min(System.Math.Max(sum / row.totalWeight, -2.147483648E+09), 2147483647.0);
 
                     result[channel][x, y] = value;
                 }
