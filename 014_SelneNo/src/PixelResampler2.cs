@@ -127,8 +127,6 @@ internal sealed class PixelResampler2 : ResizeLoaderBase, IPartialArgb64PixelLoa
             Parallel.For(0, context.targetHeight, context.BuildHeightWeights);
         }
 
-        // A stretched kernel's weights add up to about 1 / heightScale, so sums are scaled back.
-        // At heightScale 0.5 the weights total about 2, and the sums are multiplied by 0.5.
         context.outputScale = context.heightScale < 1d ? context.heightScale : 1d;
         Parallel.For(0, channelCount, context.ResampleVertical);
         context.horizontalChannels = null;
@@ -553,9 +551,7 @@ internal sealed class PixelResampler2 : ResizeLoaderBase, IPartialArgb64PixelLoa
 
                     AccumulateColumn(current, horizontalChannels, channel, x, alphaAware, ref opaqueCount, ref sum, ref total, ref transparentCount);
                     sum = FillTransparent(alphaAware, transparentCount, opaqueCount, total, current, horizontalChannels, x, sum);
-                    // Vertical sums are not divided by weightSum. Normalisation relies on
-                    // outputScale alone.
-                    resultChannels[channel][x, y] = (int)Math.Min(Math.Max(sum * outputScale, int.MinValue), int.MaxValue);
+                    resultChannels[channel][x, y] = (int)Math.Min(Math.Max(sum / current.weightSum, int.MinValue), int.MaxValue);
                 }
             }
         }
