@@ -88,8 +88,8 @@ internal abstract class ColorTransform2 : PostFilter, IDisposable
     }
 
     /// <summary>
-    /// Reads three bytes per pixel into bits 16 to 23, 8 to 15 and 0 to 7, with alpha forced to
-    /// 0xFF. Bytes 10, 20, 30 become 0xFF0A141E.
+    /// Reads each Bgr24 triple with its third byte into bits 16 to 23, the second into 8 to 15 and
+    /// the first into 0 to 7, with alpha forced to 0xFF. Bytes 10, 20, 30 become 0xFF1E140A.
     /// </summary>
     protected virtual void PackArgbRow(int[] pixels, int offset, byte[] part)
     {
@@ -97,8 +97,8 @@ internal abstract class ColorTransform2 : PostFilter, IDisposable
         int index = 0;
         while (index < part.Length)
         {
-            pixels[offset++] = -16777216 | part[index] << 16 |
-                               part[index + 1] << 8 | part[index + 2];
+            pixels[offset++] = -16777216 | part[index + 2] << 16 |
+                               part[index + 1] << 8 | part[index];
             index += step;
         }
     }
