@@ -276,9 +276,9 @@ internal sealed class LzssEncoder
                     }
 
                     this.flushRowCounter++;
-                    // dataBuffer is flushed every rowsPerFlush rows, and otherwise only when it
-                    // fills during coding.
-                    if (this.flushRowCounter == this.rowsPerFlush)
+                    // dataBuffer is flushed every rowsPerFlush rows and after the last row, and
+                    // otherwise only when it fills during coding.
+                    if (this.flushRowCounter == this.rowsPerFlush || this.remainingRows == 0)
                     {
                         this.flushRowCounter = 0;
                         this.dataSink.Write(dataBuffer,
