@@ -241,7 +241,10 @@ internal sealed class MemoryBudget : StreamBase, IMemoryBudget
     {
       if (newParent != null)
       {
-        newParent.children.Add(id, this);
+        lock (newParent.GetSyncRoot())
+        {
+          newParent.children.Add(id, this);
+        }
       }
 
       parent = newParent;
@@ -526,11 +529,17 @@ internal sealed class MemoryBudget : StreamBase, IMemoryBudget
   }
 
   /// <summary>
-  /// Counts only block entries and live children; object entries are not part of Count or Size.
+  /// Counts block entries, object entries and live children; object entries are part of Count but
+  /// not of Size.
   /// </summary>
   private UsageSummary MeasureUsage()
   {
     UsageSummary summary = default(UsageSummary);
+    foreach (KeyValuePair<object, BufferDescriptor2> entry in FilterLive<object, BufferDescriptor2>(objectEntries))
+    {
+      summary.Count++;
+    }
+
     foreach (KeyValuePair<Guid, BufferDescriptor2> entry in FilterLive<Guid, BufferDescriptor2>(entries))
     {
       summary.Count++;
