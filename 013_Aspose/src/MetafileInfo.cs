@@ -41,7 +41,7 @@ internal sealed class MetafileInfo : IStreamValidator
             Size = Convert.ToInt32(metafile.d().nvn()),
             Type = Convert.ToInt16(metafile.d().d()),
             Version = Convert.ToInt16(metafile.d().nvm()),
-            MaxRecord = Convert.ToInt16(metafile.d().nvo()),
+            MaxRecord = Convert.ToInt32(metafile.d().nvo()),
             NoObjects = Convert.ToInt16(metafile.d().v()),
         };
     }
