@@ -805,9 +805,11 @@ internal class OpcodeInterpreter : InterpreterBase
 				if (System.Math.Abs(sumX) > System.Math.Abs(sumY))
 				{
 					dx6 = last;
+					dy6 = -sumY;
 				}
 				else
 				{
+					dx6 = -sumX;
 					dy6 = last;
 				}
 				AffineMatrix2 curve = SegmentFactory.d(this, dx1, dy1, dx2, dy2, dx3, dy3);
@@ -1077,6 +1079,10 @@ internal class OpcodeInterpreter : InterpreterBase
 					vfiFd().d(operands[i]);
 				}
 				vfiFd().d(value);
+			}
+			else if (index < 0 && vfiFd().d() > 0)
+			{
+				DuplicateTop();
 			}
 			else
 			{
