@@ -653,9 +653,11 @@ internal sealed class OpcodeInterpreter : SlotForwarder
             if (Math.Abs(sumX) > Math.Abs(sumY))
             {
                 dx6 = last;
+                dy6 = -sumY;
             }
             else
             {
+                dx6 = -sumX;
                 dy6 = last;
             }
             curve = CanvasPathHelper.AddCurve(this, dx1, dy1, dx2, dy2, dx3, dy3);
@@ -909,6 +911,11 @@ internal sealed class OpcodeInterpreter : SlotForwarder
                 GetTextures().Push(operands[index]);
             }
             GetTextures().Push(value);
+            return;
+        }
+        if (depth < 0L && GetTextures().GetCount() > 0)
+        {
+            DuplicateTop();
             return;
         }
         GetTextures().Push(0d);
