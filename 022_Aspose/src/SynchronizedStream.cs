@@ -14,6 +14,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
     private readonly object syncRoot = new object();
     private int refCount = 1;
     private long lastPosition;
+    private FileAccess fileAccess = FileAccess.Read;
 
     public SynchronizedStream(Stream stream)
     {
@@ -24,6 +25,11 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
 
         baseStream = stream;
         RememberPosition();
+        FileStream fileStream = stream as FileStream;
+        if (fileStream != null && fileStream.CanWrite)
+        {
+            fileAccess = fileStream.CanRead ? FileAccess.ReadWrite : FileAccess.Write;
+        }
     }
 
     public int GetRefCount()
@@ -559,7 +565,7 @@ internal sealed class SynchronizedStream : Stream, ISynchronizable
                 FileStream fileStream = unwrapped.GetBaseStream() as FileStream;
                 if (fileStream != null)
                 {
-                    baseStream = File.Open(fileStream.Name, FileMode.Open, FileAccess.Read, FileShare.Read);
+                    baseStream = File.Open(fileStream.Name, FileMode.Open, fileAccess, FileShare.Read);
                     baseStream.Position = lastPosition;
                     reopened = true;
                 }
