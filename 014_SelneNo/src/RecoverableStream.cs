@@ -5,8 +5,8 @@ using SelneNo.CoreExceptions;
 
 /// <summary>
 /// Wraps a stream that several users may share, counting references so the inner stream is disposed
-/// only when the count reaches zero, and reopening a disposed file stream read-only by its path so
-/// an operation can be retried.
+/// only when the count reaches zero, and reopening a disposed file stream by its path so an
+/// operation can be retried.
 /// </summary>
 internal sealed class RecoverableStream : Stream, ISyncObject
 {
@@ -21,6 +21,7 @@ internal sealed class RecoverableStream : Stream, ISyncObject
     /// </summary>
     private int referencesCount = 1;
     private long m_lastPosition;
+    private FileAccess m_fileAccess = FileAccess.Read;
 
     #endregion
 
@@ -39,6 +40,11 @@ internal sealed class RecoverableStream : Stream, ISyncObject
         }
         m_sourceStream = source;
         RememberPosition();
+        FileStream fileStream = source as FileStream;
+        if (fileStream != null && fileStream.CanWrite)
+        {
+            m_fileAccess = fileStream.CanRead ? FileAccess.ReadWrite : FileAccess.Write;
+        }
         // A source that is itself an ISyncObject lends its lock, so nested wrappers over one
         // stream serialize on the same object; otherwise a private object is used.
         m_syncRoot = GetSyncRoot(source);
@@ -725,11 +731,11 @@ internal sealed class RecoverableStream : Stream, ISyncObject
             result = false;
             if (TryFindRecoverable(this, out var containedStreamProxy))
             {
-                // Only a FileStream can be reopened, by its Name; the new stream is always
-                // read-only with read sharing, so writes after a restore fail.
+                // Only a FileStream can be reopened, by its Name, with its original access and read
+                // sharing.
                 if (containedStreamProxy.GetInnerStream() is FileStream fileStream)
                 {
-                    m_sourceStream = File.Open(fileStream.Name, FileMode.Open, FileAccess.Read, FileShare.Read);
+                    m_sourceStream = File.Open(fileStream.Name, FileMode.Open, m_fileAccess, FileShare.Read);
                     m_sourceStream.Position = m_lastPosition;
                     result = true;
                 }
