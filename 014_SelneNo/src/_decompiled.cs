@@ -25,6 +25,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
     private int referenceCount = 1;
 
     private long lastPosition;
+    private FileAccess fileAccess = FileAccess.Read;
 
     public int GetReferenceCount()
     {
@@ -40,6 +41,11 @@ internal sealed class StreamWrapper : Stream, ISynchronized
 
         innerStream = stream;
         RememberPosition();
+        FileStream fileStream = stream as FileStream;
+        if (fileStream != null && fileStream.CanWrite)
+        {
+            fileAccess = fileStream.CanRead ? FileAccess.ReadWrite : FileAccess.Write;
+        }
         this.ownsStream = ownsStream;
         // Shares the lock of an inner stream that exposes one, so stacked wrappers over the same
         // stream serialise on a single object. A plain stream gets a fresh lock.
@@ -675,10 +681,10 @@ internal sealed class StreamWrapper : Stream, ISynchronized
     }
 
     /// <summary>
-    /// Reopens only when the wrapped stream is a FileStream. The same path is opened again
-    /// read-only with shared read access, and the result replaces the inner stream. TryUnwrap on
-    /// this always finds this wrapper, so any other inner stream gives false and the caller
-    /// rethrows the original ObjectDisposedException.
+    /// Reopens only when the wrapped stream is a FileStream. The same path is opened again with
+    /// its original access and shared read access, and the result replaces the inner stream.
+    /// TryUnwrap on this always finds this wrapper, so any other inner stream gives false and the
+    /// caller rethrows the original ObjectDisposedException.
     /// </summary>
     private bool TryReopen()
     {
@@ -693,7 +699,7 @@ internal sealed class StreamWrapper : Stream, ISynchronized
             FileStream fileStream = wrapper.GetInnerStream() as FileStream;
             if (fileStream != null)
             {
-                innerStream = File.Open(fileStream.Name, FileMode.Open, FileAccess.Read, FileShare.Read);
+                innerStream = File.Open(fileStream.Name, FileMode.Open, fileAccess, FileShare.Read);
                 innerStream.Position = lastPosition;
                 flag = true;
             }
