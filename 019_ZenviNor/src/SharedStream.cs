@@ -16,6 +16,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
     /// </summary>
     private int refCount = 1;
     private long lastPosition;
+    private FileAccess fileAccess = FileAccess.Read;
 
     public SharedStream(Stream stream)
     {
@@ -23,6 +24,9 @@ internal sealed class SharedStream : Stream, ISyncLocked
             throw new ArgumentNullException(ResourceStrings2.GetString(-923410591));
         this.innerStream = stream;
         this.RememberPosition();
+        FileStream fileStream = stream as FileStream;
+        if (fileStream != null && fileStream.CanWrite)
+            this.fileAccess = fileStream.CanRead ? FileAccess.ReadWrite : FileAccess.Write;
     }
 
     public int GetRefCount() => this.refCount;
@@ -470,10 +474,9 @@ internal sealed class SharedStream : Stream, ISyncLocked
     }
 
     /// <summary>
-    /// Reopens the file behind the unwrapped stream by name with read-only access and read sharing,
-    /// and replaces innerStream with it. Only a FileStream can be reopened; any other inner stream
-    /// makes this return false so the caller rethrows. After a reopen, CanWrite reports the
-    /// read-only handle.
+    /// Reopens the file behind the unwrapped stream by name with its original access and read
+    /// sharing, and replaces innerStream with it. Only a FileStream can be reopened; any other
+    /// inner stream makes this return false so the caller rethrows.
     /// </summary>
     private bool TryReopen()
     {
@@ -487,7 +490,7 @@ internal sealed class SharedStream : Stream, ISyncLocked
             FileStream fileStream;
             if ((fileStream = sharedStream.GetInnerStream() as FileStream) != null)
             {
-                this.innerStream = (Stream) File.Open(fileStream.Name, FileMode.Open, FileAccess.Read, FileShare.Read);
+                this.innerStream = (Stream) File.Open(fileStream.Name, FileMode.Open, this.fileAccess, FileShare.Read);
                 this.innerStream.Position = this.lastPosition;
                 return true;
             }
