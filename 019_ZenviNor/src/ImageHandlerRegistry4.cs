@@ -34,14 +34,15 @@ internal static class ImageHandlerRegistry4
     public static IStreamReader FindHandlerByName(string vanesorType)
     {
         IStreamReader result = null;
-        // The scan runs backwards but keeps overwriting, so the earliest matching entry by type
-        // name is returned.
+        // The scan runs backwards and stops at the first match, so the latest matching entry by
+        // type name is returned.
         for (int i = handlers.Count - 1; i >= 0; i--)
         {
             IStreamReader type = handlers[i];
             if (type.GetType().Name == vanesorType)
             {
                 result = type;
+                break;
             }
         }
 
