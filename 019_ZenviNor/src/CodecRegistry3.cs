@@ -58,15 +58,16 @@ internal static class CodecRegistry3
         IStreamLoader2 result = null;
         lock (syncRoot)
         {
-            // The scan runs from the end and never breaks, so each match overwrites the previous
-            // one and the earliest registered loader with that type name wins. With A at index 0
-            // and B at index 1 both matching, A is returned.
+            // The scan runs from the end and stops at the first match, so the latest registered
+            // loader with that type name wins. With A at index 0 and B at index 1 both matching,
+            // B is returned.
             for (index = loaders.Count - 1; index >= 0; index--)
             {
                 IStreamLoader2 loader = loaders[index];
                 if (loader.GetType().Name == typeName)
                 {
                     result = loader;
+                    break;
                 }
             }
         }
@@ -79,7 +80,7 @@ internal static class CodecRegistry3
         IStreamLoader2 result = null;
         lock (syncRoot)
         {
-            // Same backward scan without a break: the earliest registered loader whose format
+            // A backward scan without a break: the earliest registered loader whose format
             // equals the argument exactly is returned. A combined flag value only matches a loader
             // reporting that same combination.
             for (index = loaders.Count - 1; index >= 0; index--)
