@@ -27,8 +27,8 @@ internal static class CodecRegistry
 	}
 
 	/// <summary>
-	/// Because the loop runs downward and does not break, the match with the lowest index, the
-	/// earliest registered, wins. It returns null if no type name matches.
+	/// Because the loop runs downward and stops at the first match, the match with the highest
+	/// index, the latest registered, wins. It returns null if no type name matches.
 	/// </summary>
 	public static IPaletteReader FindByName(string a)
 	{
@@ -39,6 +39,7 @@ internal static class CodecRegistry
 			if (codec.GetType().Name == a)
 			{
 				result = codec;
+				break;
 			}
 		}
 		return result;
