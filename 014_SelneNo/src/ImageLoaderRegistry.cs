@@ -37,13 +37,16 @@ internal static class ImageLoaderRegistry
 	public static ImageFormatBase FindLoaderByTypeName(string loaderName)
 	{
 		ImageFormatBase loader = null;
-		// The scan runs backwards but keeps overwriting, so among loaders of the same type name
-		// the earliest registered wins. It returns null when none match.
+		// The scan runs backwards and stops at the first match, so among loaders of the same type
+		// name the latest registered wins. It returns null when none match.
 		for (int i = loaders.Count - 1; i >= 0; i--)
 		{
 			var current = loaders[i];
 			if (current.GetType().Name == loaderName)
+			{
 				loader = current;
+				break;
+			}
 		}
 		return loader;
 	}
