@@ -73,14 +73,15 @@ internal static class FormatHandlerRegistry2
     public static IFormatDetector FindByTypeName(string typeName)
     {
         IFormatDetector result = null;
-        // The loop runs backward with no break, so the last match it keeps has the lowest index.
-        // If two detectors share a type name, the earliest registered one wins.
+        // The loop runs backward and stops at the first match, so the match kept has the highest
+        // index. If two detectors share a type name, the latest registered one wins.
         for (int i = handlers.Count - 1; i >= 0; i--)
         {
             IFormatDetector handler = handlers[i];
             if (handler.GetType().Name == typeName)
             {
                 result = handler;
+                break;
             }
         }
         return result;
