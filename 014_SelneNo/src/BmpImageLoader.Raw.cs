@@ -313,7 +313,6 @@ internal abstract class BmpRasterImage : global::RasterDataReader, IRasterImageA
             int val;
             int x = 0;
             int yy = y;
-            int index = 0;
             while (true)
             {
                 if ((step < 0 && yy < rectangle.Top) || (step > 0 && yy > rectangle.Bottom))
@@ -335,7 +334,6 @@ internal abstract class BmpRasterImage : global::RasterDataReader, IRasterImageA
                     if (val == 0)
                     {
                         //EOL
-                        index = 0;
                         x = 0;
                         yy += step;
                     }
@@ -352,9 +350,6 @@ internal abstract class BmpRasterImage : global::RasterDataReader, IRasterImageA
                         x += cnt & 0xff;
                         yy += (val & 0xff) * step;
 
-                        // The index counts bits at 4 per pixel.
-                        index += 4 * (cnt & 0xff);
-
                         if (x < w)
                         {
                             continue;
@@ -366,17 +361,17 @@ internal abstract class BmpRasterImage : global::RasterDataReader, IRasterImageA
                     {
                         // Absolute mode for RLE4: the second byte is the number of literal nibbles
                         // that follow.
-                        LoadCompressed(stream, buffer, rectangle, w, val, ref x, yy, ref index);
+                        LoadCompressed(stream, buffer, rectangle, w, val, ref x, yy);
                     }
                 }
                 else
                 {
-                    LoadEncoded(buffer, rectangle, w, cnt, val, ref x, yy, ref index);
+                    LoadEncoded(buffer, rectangle, w, cnt, val, ref x, yy);
                 }
             }
         }
 
-        private static void LoadCompressed(Stream stream, byte[] buffer, Rectangle rectangle, int w, int val, ref int x, int yy, ref int index)
+        private static void LoadCompressed(Stream stream, byte[] buffer, Rectangle rectangle, int w, int val, ref int x, int yy)
         {
             int compCount = val & 0xff;
             // For 4-bit literals the byte count is rounded up to a 16-bit boundary. For example, 5
@@ -412,7 +407,7 @@ internal abstract class BmpRasterImage : global::RasterDataReader, IRasterImageA
                     }
                 }
 
-                index += 4; x++;
+                x++;
                 j++;
 
                 //double check as we may get truncated sequence because of even/odd bits count
@@ -436,7 +431,7 @@ internal abstract class BmpRasterImage : global::RasterDataReader, IRasterImageA
                     }
                 }
 
-                index += 4; x++;
+                x++;
                 j++;
 
                 //double check as we may get truncated sequence because of even/odd bits count
@@ -447,7 +442,7 @@ internal abstract class BmpRasterImage : global::RasterDataReader, IRasterImageA
             }
         }
 
-        private static void LoadEncoded(byte[] buffer, Rectangle rectangle, int w, int cnt, int val, ref int x, int yy, ref int index)
+        private static void LoadEncoded(byte[] buffer, Rectangle rectangle, int w, int cnt, int val, ref int x, int yy)
         {
             //encoded mode
             int cc = cnt & 0xff;
@@ -478,7 +473,6 @@ internal abstract class BmpRasterImage : global::RasterDataReader, IRasterImageA
                     }
                 }
 
-                index += 4;
                 x++;
             }
         }
