@@ -474,14 +474,10 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 			}
 		}
 
-		/// <summary>
-		/// scanLineAt counts bits into the current row at 4 per pixel.
-		/// </summary>
 		private static void ReadRle4(System.IO.Stream stream, byte[] output, Rectangle area, int width, int startAt, int scanLineAdder)
 		{
 			int xpixel = 0;
 			int ydown = startAt;
-			int scanLineAt = 0;
 
 			while ((scanLineAdder < 0 && ydown >= area.Top) || (scanLineAdder > 0 && ydown <= area.Bottom))
 			{
@@ -498,7 +494,6 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 					if (item == 0)
 					{
 						// End of line.
-						scanLineAt = 0;
 						xpixel = 0;
 						ydown += scanLineAdder;
 						continue;
@@ -517,9 +512,6 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 						xpixel += length & 0xFF;
 						ydown += (item & 0xFF) * scanLineAdder;
 
-						// Keeps the bit counter in step with the skipped pixels, 4 bits each.
-						scanLineAt += (length & 0xFF) * 4;
-
 						if (xpixel >= width)
 						{
 							throw new IndexOutOfRangeException(StringDecoder.DecodeString(312538654));
@@ -528,11 +520,11 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 						continue;
 					}
 
-					ReadRle4Item(stream, output, area, width, item, ref xpixel, ydown, ref scanLineAt);
+					ReadRle4Item(stream, output, area, width, item, ref xpixel, ydown);
 					continue;
 				}
 
-				ReadRle4MultiTimes(output, area, width, length, item, ref xpixel, ydown, ref scanLineAt);
+				ReadRle4MultiTimes(output, area, width, length, item, ref xpixel, ydown);
 			}
 		}
 
@@ -541,7 +533,7 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 		/// byte gives its high nibble first, and reading stops after count nibbles, so pad nibbles
 		/// are ignored.
 		/// </summary>
-		private static void ReadRle4Item(System.IO.Stream stream, byte[] output, Rectangle area, int width, int item, ref int xpixel, int ydown, ref int scanLineAt)
+		private static void ReadRle4Item(System.IO.Stream stream, byte[] output, Rectangle area, int width, int item, ref int xpixel, int ydown)
 		{
 			int count;
 			int j;
@@ -576,7 +568,6 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 					}
 				}
 
-				scanLineAt += 4;
 				xpixel += 1;
 
 				data += 1;
@@ -600,7 +591,6 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 					}
 				}
 
-				scanLineAt += 4;
 				xpixel += 1;
 
 				data += 1;
@@ -616,7 +606,7 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 		/// An encoded run alternates the two nibbles of item starting with the high one, e.g. count
 		/// 5 with 0x12 gives 1,2,1,2,1.
 		/// </summary>
-		private static void ReadRle4MultiTimes(byte[] output, Rectangle area, int width, int length, int item, ref int xpixel, int ydown, ref int scanLineAt)
+		private static void ReadRle4MultiTimes(byte[] output, Rectangle area, int width, int length, int item, ref int xpixel, int ydown)
 		{
 			int count;
 			int j;
@@ -649,7 +639,6 @@ internal abstract class BmpImageLoaderBase : ImageDataReaderBase, IRasterImageAr
 						output[index] = (byte)(output[index] | d);
 					}
 				}
-				scanLineAt += 4;
 				xpixel += 1;
 			}
 		}
