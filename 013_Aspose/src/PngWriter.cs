@@ -323,8 +323,8 @@ internal static class PngWriter
         ((BlockSerializerBase)pltt).d(writeStrat);
 
         // transparencyTable
-        var transparencyTable = new byte[palette.eoiFd().Length];
         int[] argb = palette.eoiFd();
+        var transparencyTable = new byte[argb.Length];
         for (var i = 0; i < argb.Length; i++)
         {
             int versionNumber = argb[i];
