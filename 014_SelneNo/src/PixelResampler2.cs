@@ -127,7 +127,6 @@ internal sealed class PixelResampler2 : ResizeLoaderBase, IPartialArgb64PixelLoa
             Parallel.For(0, context.targetHeight, context.BuildHeightWeights);
         }
 
-        context.outputScale = context.heightScale < 1d ? context.heightScale : 1d;
         Parallel.For(0, channelCount, context.ResampleVertical);
         context.horizontalChannels = null;
         return context.resultChannels;
@@ -443,7 +442,6 @@ internal sealed class PixelResampler2 : ResizeLoaderBase, IPartialArgb64PixelLoa
         public int sourceHeight;
         public double heightScale;
         public int channelCount;
-        public double outputScale;
         public int[][,] resultChannels;
         public int targetHeight;
 
