@@ -117,7 +117,6 @@ internal sealed class ResizingProcessor : ResizeLoaderBase
 		{
 			Parallel.For(0, context.TargetHeight, context.BuildVerticalWeights);
 		}
-		context.AlphaScale = ((context.VerticalScale < 1.0) ? context.VerticalScale : 1.0);
 		context.Channel = 0;
 		while (context.Channel < num)
 		{
@@ -465,8 +464,6 @@ internal sealed class ResizingProcessor : ResizeLoaderBase
 		public double VerticalScale;
 
 		public int SourceHeight;
-
-		public double AlphaScale;
 
 		public ushort[][,] OutputChannels;
 
