@@ -321,7 +321,6 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
         {
             int x = 0;
             int y = startRow;
-            int bitOffset = 0;
             while (true)
             {
                 if (rowStep < 0 && y < area.Top || rowStep > 0 && y > area.Bottom)
@@ -340,7 +339,6 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
                 {
                     if (second == 0)
                     {
-                        bitOffset = 0;
                         x = 0;
                         y += rowStep;
                     }
@@ -357,8 +355,6 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
                             second = stream.ReadByte();
                             x += first & 255;
                             y += (second & 255) * rowStep;
-                            // Each skipped pixel moves the nibble position by 4 bits.
-                            bitOffset += 4 * (first & 255);
                             if (x < imageWidth)
                             {
                                 continue;
@@ -367,12 +363,12 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
                             throw new IndexOutOfRangeException(ResourceStrings2.GetString(-923695433));
                         }
 
-                        ReadAbsoluteRle4(stream, pixels, area, imageWidth, second, ref x, y, ref bitOffset);
+                        ReadAbsoluteRle4(stream, pixels, area, imageWidth, second, ref x, y);
                     }
                 }
                 else
                 {
-                    WriteEncodedRle4(pixels, area, imageWidth, first, second, ref x, y, ref bitOffset);
+                    WriteEncodedRle4(pixels, area, imageWidth, first, second, ref x, y);
                 }
             }
         }
@@ -381,7 +377,7 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
         /// Reads count literal nibbles, high nibble first, from a run padded to 16 bits. For
         /// example, a count of 5 reads 4 bytes.
         /// </summary>
-        private static void ReadAbsoluteRle4(Stream stream, byte[] pixels, Rectangle area, int imageWidth, int countByte, ref int x, int y, ref int bitOffset)
+        private static void ReadAbsoluteRle4(Stream stream, byte[] pixels, Rectangle area, int imageWidth, int countByte, ref int x, int y)
         {
             int count = countByte & 255;
             int byteCount = (count * 4 + 15) / 16 * 2;
@@ -412,7 +408,6 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
                     }
                 }
 
-                bitOffset += 4;
                 x++;
                 written++;
                 // The count may be odd, so the loop stops after a high nibble without using the
@@ -436,7 +431,6 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
                     }
                 }
 
-                bitOffset += 4;
                 x++;
                 written++;
                 if (written >= count)
@@ -450,7 +444,7 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
         /// An encoded RLE4 run alternates the high and low nibbles of value. For example, value
         /// 0x12 with a count of 3 gives the pixels 1, 2, 1.
         /// </summary>
-        private static void WriteEncodedRle4(byte[] pixels, Rectangle area, int imageWidth, int countByte, int value, ref int x, int y, ref int bitOffset)
+        private static void WriteEncodedRle4(byte[] pixels, Rectangle area, int imageWidth, int countByte, int value, ref int x, int y)
         {
             int count = countByte & 255;
             byte high = (byte)(value >> 4);
@@ -477,7 +471,6 @@ internal abstract partial class BitmapRenderer : BitmapDecoderBase, IBoundsHandl
                     }
                 }
 
-                bitOffset += 4;
                 x++;
             }
         }
