@@ -10,8 +10,11 @@ internal sealed class PixelShiftLoader : Aspose.PSD.IPartialArgb32PixelLoader {
         int shift = offset.X + offset.Y * pixelsRectangle.Width;
         for (count = pixels.Length, index = 0; index < count; index++) {
             target = index + shift;
-            if (target >= 0 && target < count && index % pixelsRectangle.Width + offset.X >= 0 && index % pixelsRectangle.Width + offset.X < pixelsRectangle.Width) {
-                shifted[target] = pixels[index];
+            if (target >= 0 && target < count) {
+                int column = index % pixelsRectangle.Width + offset.X;
+                if (column >= 0 && column < pixelsRectangle.Width) {
+                    shifted[target] = pixels[index];
+                }
             }
         }
         System.Buffer.BlockCopy((System.Array)shifted, 0, (System.Array)pixels, 0, pixels.Length * 4);
