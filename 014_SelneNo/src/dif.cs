@@ -1151,9 +1151,13 @@ internal sealed class OffsetPixelLoader2 : IPartialArgb32PixelLoader
         for (int i = 0; i < length; i++)
         {
             int target = i + shift;
-            if (target >= 0 && target < length && i % pixelsRectangle.Width + offset.X >= 0 && i % pixelsRectangle.Width + offset.X < pixelsRectangle.Width)
+            if (target >= 0 && target < length)
             {
-                shifted[target] = pixels[i];
+                int column = i % pixelsRectangle.Width + offset.X;
+                if (column >= 0 && column < pixelsRectangle.Width)
+                {
+                    shifted[target] = pixels[i];
+                }
             }
         }
         Buffer.BlockCopy(shifted, 0, pixels, 0, pixels.Length * 4);
