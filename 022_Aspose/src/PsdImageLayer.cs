@@ -393,11 +393,9 @@ internal sealed class PsdImageLayer
         for (j = 0; j < bounds.Height; j++)
         {
             var k = j * bounds.Width;
-            var offsetTotal = j * bounds.Width;
             for (offset = 0; offset < bounds.Width; offset++)
             {
-                var offsetTotalTotal = offsetTotal + offset;
-                colorIndex = pixelsBuffer[offsetTotalTotal];
+                colorIndex = pixelsBuffer[k];
                 var r = colorMap[colorIndex];
                 var g = colorMap[colorIndex + 256];
                 var b = colorMap[colorIndex + 256 + 256];
