@@ -61,11 +61,11 @@ internal static class SampleDecoder
         for (var i = 0; i < count; i++)
         {
             int r = ReadSample(data, index, bitsPerComponent);
-            index = NextSampleIndex(index, bitsPerComponent);
+            index++;
             int g = ReadSample(data, index, bitsPerComponent);
-            index = NextSampleIndex(index, bitsPerComponent);
+            index++;
             int b = ReadSample(data, index, bitsPerComponent);
-            index = NextSampleIndex(index, bitsPerComponent);
+            index++;
             px[i] = unchecked((int)0xFF000000 | r << 16 | g << 8 | b);
         }
 
@@ -80,13 +80,13 @@ internal static class SampleDecoder
         for (var i = 0; i < count; i++)
         {
             int c = ReadSample(data, index, bitsPerComponent);
-            index = NextSampleIndex(index, bitsPerComponent);
+            index++;
             int m = ReadSample(data, index, bitsPerComponent);
-            index = NextSampleIndex(index, bitsPerComponent);
+            index++;
             int y = ReadSample(data, index, bitsPerComponent);
-            index = NextSampleIndex(index, bitsPerComponent);
+            index++;
             int k = ReadSample(data, index, bitsPerComponent);
-            index = NextSampleIndex(index, bitsPerComponent);
+            index++;
             px[i] = c << 24 | m << 16 | y << 8 | k;
         }
 
@@ -127,11 +127,6 @@ internal static class SampleDecoder
         }
 
         return 0;
-    }
-
-    private static int NextSampleIndex(int index, int bitsPerComponent)
-    {
-        return index + 1;
     }
 
     private static int[] DecodeInterleaved(byte[] data, int rows, int columns)
