@@ -151,7 +151,7 @@ internal sealed class CommentBlock : ReadableLoaderBase
                     // Reading backwards, this recognises exactly the trailer appended below (1,
                     // 255 down to 1, then 0), so it is never appended twice. Buffers shorter than
                     // 257 bytes always get it.
-                    if (this.buffer.Length >= 257)
+                    if (check)
                     {
                         int k = 0;
                         int s = this.buffer.Length - 1;
