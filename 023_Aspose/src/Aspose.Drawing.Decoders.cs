@@ -327,8 +327,8 @@ internal static class PngWriter
         PaletteChunk paletteChunk = new PaletteChunk(palette);
         paletteChunk.d(writer);
 
-        byte[] array = new byte[palette.w0iFd().Length];
         int[] array2 = palette.w0iFd();
+        byte[] array = new byte[array2.Length];
         for (int i = 0; i < array2.Length; i++)
         {
             // Alpha is the top byte of each packed ARGB entry.
