@@ -73,9 +73,10 @@ internal static class ValueConverter2
                 DateTimeFormatInfo.InvariantInfo
             );
         // remove the ':' for the time zone, e.g. -04:00
-        if (s.LastIndexOf(':') > 16)
+        int colon = s.LastIndexOf(':');
+        if (colon > 16)
         {
-            s = s.Remove(s.LastIndexOf(':'), 1);
+            s = s.Remove(colon, 1);
         }
         return s;
     }
