@@ -44,13 +44,14 @@ internal sealed class StringChunk : ChunkBase
         
         BigEndianConverter.WriteBytes(0x74455874u, result, 0L);
         int index = 4;
+        Encoding latin1 = Encoding.GetEncoding(28591);
 
-        Encoding.GetEncoding(28591).GetBytes(key, 0, key.Length, result, index);
+        latin1.GetBytes(key, 0, key.Length, result, index);
         index += keyDataLengthBytes;
 
         result[index++] = 0;
         
-        Encoding.GetEncoding(28591).GetBytes(value, 0, value.Length, result, index);
+        latin1.GetBytes(value, 0, value.Length, result, index);
 
         return result;
     }
