@@ -374,8 +374,6 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 		{
 			int x = 0;
 			int y = startRow;
-			// bitOffset counts nibbles advanced in the current row; it resets at each end of line.
-			int bitOffset = 0;
 			while (!(step < 0 && y < region.GetTop() || step > 0 && y > region.GetBottom()))
 			{
 				int first = stream.ReadByte();
@@ -386,11 +384,10 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 				}
 				if (first != 0)
 				{
-					WriteRle4Run(output, region, width, first, second, ref x, y, ref bitOffset);
+					WriteRle4Run(output, region, width, first, second, ref x, y);
 				}
 				else if (second == 0)
 				{
-					bitOffset = 0;
 					x = 0;
 					y += step;
 				}
@@ -404,7 +401,6 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 					int deltaY = stream.ReadByte();
 					x += deltaX & 255;
 					y += (deltaY & 255) * step;
-					bitOffset += 4 * (deltaX & 255);
 					if (x >= width)
 					{
 						throw new IndexOutOfRangeException(ResourceStrings.GetString(-1405867047));
@@ -412,12 +408,12 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 				}
 				else
 				{
-					ReadRle4Literal(stream, output, region, width, second, ref x, y, ref bitOffset);
+					ReadRle4Literal(stream, output, region, width, second, ref x, y);
 				}
 			}
 		}
 
-		private static void ReadRle4Literal(Stream stream, byte[] output, ImageRegion region, int width, int countByte, ref int x, int y, ref int bitOffset)
+		private static void ReadRle4Literal(Stream stream, byte[] output, ImageRegion region, int width, int countByte, ref int x, int y)
 		{
 			int count = countByte & 255;
 			// Literal nibbles are padded to a 16-bit boundary. Example: 5 nibbles gives
@@ -447,7 +443,6 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 						output[index] = (byte)(output[index] | high);
 					}
 				}
-				bitOffset += 4;
 				x++;
 				written++;
 				if (written >= count)
@@ -467,7 +462,6 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 						output[index] = (byte)(output[index] | low);
 					}
 				}
-				bitOffset += 4;
 				x++;
 				written++;
 				if (written >= count)
@@ -477,7 +471,7 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 			}
 		}
 
-		private static void WriteRle4Run(byte[] output, ImageRegion region, int width, int countByte, int value, ref int x, int y, ref int bitOffset)
+		private static void WriteRle4Run(byte[] output, ImageRegion region, int width, int countByte, int value, ref int x, int y)
 		{
 			int count = countByte & 255;
 			byte high = (byte)(value >> 4);
@@ -504,7 +498,6 @@ internal abstract class BitmapCodecBase : EncodingLayout, Context2, ICodecBase
 						output[index] = (byte)(output[index] | nibble);
 					}
 				}
-				bitOffset += 4;
 				x++;
 			}
 		}
