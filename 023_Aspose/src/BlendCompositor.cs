@@ -99,12 +99,7 @@ internal sealed partial class BlendCompositor : TileSource
     private static BlendCompositor.Pixel2 HardLight(BlendCompositor.Pixel2 source, BlendCompositor.Pixel2 backdrop)
     {
         // Like Overlay but switches on the source channel instead of the backdrop.
-        return new BlendCompositor.Pixel2
-        {
-            Red = ((2f * source.Red < source.Alpha) ? ((1f - backdrop.Alpha) * source.Red + (1f - source.Alpha) * backdrop.Red + 2f * backdrop.Red * source.Red) : ((1f - backdrop.Alpha) * source.Red + (1f - source.Alpha) * backdrop.Red + source.Alpha * backdrop.Alpha - 2f * (backdrop.Alpha - backdrop.Red) * (source.Alpha - source.Red))),
-            Green = ((2f * source.Green < source.Alpha) ? ((1f - backdrop.Alpha) * source.Green + (1f - source.Alpha) * backdrop.Green + 2f * backdrop.Green * source.Green) : ((1f - backdrop.Alpha) * source.Green + (1f - source.Alpha) * backdrop.Green + source.Alpha * backdrop.Alpha - 2f * (backdrop.Alpha - backdrop.Green) * (source.Alpha - source.Green))),
-            Blue = ((2f * source.Blue < source.Alpha) ? ((1f - backdrop.Alpha) * source.Blue + (1f - source.Alpha) * backdrop.Blue + 2f * backdrop.Blue * source.Blue) : ((1f - backdrop.Alpha) * source.Blue + (1f - source.Alpha) * backdrop.Blue + source.Alpha * backdrop.Alpha - 2f * (backdrop.Alpha - backdrop.Blue) * (source.Alpha - source.Blue)))
-        };
+        return Overlay(backdrop, source);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private static BlendCompositor.Pixel2 Difference(BlendCompositor.Pixel2 source, BlendCompositor.Pixel2 backdrop)
