@@ -97,7 +97,6 @@ internal sealed class ResizeProcessor : ImageProcessorBase {
         } else {
             System.Threading.Tasks.Parallel.For(0, context.targetHeight, new System.Action<int>(context.ComputeRowWeights));
         }
-        context.gain = context.scaleY < 1d ? context.scaleY : 1d;
         for (context.pass = 0; context.pass < channelCount; context.pass++) {
             System.Threading.Tasks.Parallel.For(0, context.targetWidth, new System.Action<int>(context.FilterSecondPass));
         }
@@ -357,7 +356,6 @@ internal sealed class ResizeProcessor : ImageProcessorBase {
         public int targetWidth;
         public double scaleY;
         public int sourceHeight;
-        public double gain;
         public ushort[][,] output;
         public int targetHeight;
         public ResampleContext() { }
