@@ -55,17 +55,8 @@ internal sealed class FormattedDate : FormatBase
 			{
 				try
 				{
-					// When the time part holds '-', only the piece after the '-' is parsed, and
-					// the value is rejected below.
-					if (parts[1].Contains(new string('-', 1)))
-					{
-						var timeParts = parts[1].Split('-');
-						if (timeParts.Length == 2)
-						{
-							TimeSpan.Parse(timeParts[1]);
-						}
-					}
-					else
+					// When the time part holds '-', the value is rejected below.
+					if (!parts[1].Contains(new string('-', 1)))
 					{
 						// A time part of "10:30" adds 10 hours 30 minutes to the parsed date.
 						var time = TimeSpan.Parse(parts[1]);
@@ -75,7 +66,6 @@ internal sealed class FormattedDate : FormatBase
 				}
 				catch
 				{
-					success = false;
 				}
 			}
 		}
