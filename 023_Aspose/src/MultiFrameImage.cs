@@ -554,7 +554,7 @@ internal sealed class MultiFrameImage : ImageSource, Kx, IVisitor, IFilterStage,
 		rFiFb();
 		using (ByteSource source = new ByteSource(stream))
 		{
-			TiffImage[] frames = GetFrames();
+			GetFrames();
 			// Only subclasses are written as multiframe.
 			bool multiframe = GetType() != typeof(MultiFrameImage);
 			BaseReader2 writer = Codecs.CreateReader(source, m_byteOrder, multiframe);
