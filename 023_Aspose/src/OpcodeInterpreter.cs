@@ -788,8 +788,8 @@ internal class OpcodeInterpreter : InterpreterBase
 			double last = vfiFd().ils();
 			if (checker.HasAtLeastChannels(10))
 			{
-				double dx6 = 0.0;
-				double dy6 = 0.0;
+				double dx6;
+				double dy6;
 				double dy5 = vfiFd().ils();
 				double dx5 = vfiFd().ils();
 				double dy4 = vfiFd().ils();
