@@ -270,17 +270,17 @@ internal sealed class HuffmanTable : ICloneable
         ht.SetCodeLengths((this.GetCodeLengths().Clone() as byte[]));
         ht.SetCodeBySymbol((this.GetCodeBySymbol().Clone() as int[]));
         ht.SetSymbolByCode((this.GetSymbolByCode().Clone() as int[]));
-        ht.SetCodes(this.GetCodes() == null ? null : (this.GetCodes().Clone() as int[]));
+        ht.SetCodes(ArrayHelpers.CloneInts(this.GetCodes()));
 
-        ht.SetSymbols(this.GetSymbols() == null ? null : (this.GetSymbols().Clone() as byte[]));
+        ht.SetSymbols(ArrayHelpers.CloneBytes(this.GetSymbols()));
         ht.SetSymbolValues((this.GetSymbolValues().Clone() as byte[]));
 
         ht.SetFastLengths((this.GetFastLengths().Clone() as int[]));
         ht.SetFastCodes((this.GetFastCodes().Clone() as int[]));
-        ht.SetMaxCodes(this.GetMaxCodes() == null ? null : (this.GetMaxCodes().Clone() as int[]));
-        ht.SetLookupLengths(this.GetLookupLengths() == null ? null : (this.GetLookupLengths().Clone() as short[]));
+        ht.SetMaxCodes(ArrayHelpers.CloneInts(this.GetMaxCodes()));
+        ht.SetLookupLengths(ArrayHelpers.CloneShorts(this.GetLookupLengths()));
 
-        ht.SetOffsets(this.GetOffsets() == null ? null : (this.GetOffsets().Clone() as int[]));
+        ht.SetOffsets(ArrayHelpers.CloneInts(this.GetOffsets()));
 
         return ht;
     }
