@@ -102,14 +102,8 @@ internal static class FontRegistry3
             // The buffer stays pinned while the collection may read it; the handle is freed in
             // Clear, after the collection is disposed.
             GCHandle pinnedFontLoadBuffer = GCHandle.Alloc(fontFileClone, GCHandleType.Pinned);
-            try
-            {
-                originalFontCollectionFix.AddMemoryFont(pinnedFontLoadBuffer.AddrOfPinnedObject(), fontFileClone.Length);
-            }
-            finally
-            {
-                pinnedFontLoadBuffers.Add(pinnedFontLoadBuffer);
-            }
+            pinnedFontLoadBuffers.Add(pinnedFontLoadBuffer);
+            originalFontCollectionFix.AddMemoryFont(pinnedFontLoadBuffer.AddrOfPinnedObject(), fontFileClone.Length);
             List<FontFamily> result = NewFamilies(originalFamilies, originalFontCollectionFix.GetFamilies());
             // A null result, where the file added no family, is not cached, so the same bytes are
             // tried again on the next call.
@@ -178,6 +172,7 @@ internal static class FontRegistry3
                         {
                             byte[] bytesToLoad = CurveSmoother.Normalize(data);
                             GCHandle pinnedFontLoadBuffer = GCHandle.Alloc(bytesToLoad, GCHandleType.Pinned);
+                            pinnedFontLoadBuffers.Add(pinnedFontLoadBuffer);
                             try
                             {
                                 originalFontCollection.AddMemoryFont(pinnedFontLoadBuffer.AddrOfPinnedObject(), bytesToLoad.Length);
@@ -187,10 +182,6 @@ internal static class FontRegistry3
                             }
                             catch (System.IO.FileNotFoundException)
                             {
-                            }
-                            finally
-                            {
-                                pinnedFontLoadBuffers.Add(pinnedFontLoadBuffer);
                             }
                         }
                     }
