@@ -47,11 +47,8 @@ internal sealed class FontRegistry2 : System.IDisposable {
         // Pinning stops the array moving while the collection reads its address; the handle is
         // freed in Dispose, after the collection.
         System.Runtime.InteropServices.GCHandle gcHandle = System.Runtime.InteropServices.GCHandle.Alloc(array, System.Runtime.InteropServices.GCHandleType.Pinned);
-        try {
-            this.fontCollection.AddMemoryFont(gcHandle.AddrOfPinnedObject(), array.Length);
-        } finally {
-            this.pinnedHandles.Add(gcHandle);
-        }
+        this.pinnedHandles.Add(gcHandle);
+        this.fontCollection.AddMemoryFont(gcHandle.AddrOfPinnedObject(), array.Length);
     }
 
     private System.Drawing.FontFamily FindFamily(TextRunProperties d) {
