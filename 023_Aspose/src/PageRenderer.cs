@@ -19,6 +19,8 @@ internal sealed class PageRenderer : PageRendererBase {
 
     private CodePoint currentCode;
 
+    private object canvasSource;
+
     private Matrix2D transform = new Matrix2D();
 
     private PageObject pageObject;
@@ -131,10 +133,13 @@ internal sealed class PageRenderer : PageRendererBase {
     }
 
     public override GraphicsPath2 GetPagePath(DrawingContext context) {
-        // The canvas is cached by code alone, and a different code from context.c() rebuilds it.
-        if (currentCode == null || currentCode.d() != context.c()) {
+        // The canvas is cached by code and source, and a different code from context.c() or a
+        // different source rebuilds it.
+        var source = context.icm()?.laa() ?? host;
+        if (currentCode == null || currentCode.d() != context.c() || !object.ReferenceEquals(canvasSource, source)) {
             currentCode = new CodePoint(context.c());
-            canvas = (context.icm()?.laa() ?? host).ZeiFd((CharCode)currentCode, CreateRenderContext());
+            canvasSource = source;
+            canvas = source.ZeiFd((CharCode)currentCode, CreateRenderContext());
         }
         SettingsHolder outline;
         outline = canvas.pfiFd();
@@ -234,8 +239,9 @@ internal sealed class PageRenderer : PageRendererBase {
     }
 
     private PageMetrics GetMetrics(int code) {
-        if (currentCode == null || currentCode.d() != code) {
+        if (currentCode == null || currentCode.d() != code || !object.ReferenceEquals(canvasSource, host)) {
             currentCode = new CodePoint(code);
+            canvasSource = host;
             canvas = host.ZeiFd((CharCode)currentCode, CreateRenderContext());
         }
         ColorMap2 box = canvas.mwq();
