@@ -72,7 +72,9 @@ internal sealed class PaletteIndexDecoder : PackedBitmapReader
 
         for (int i = 0; i < count; i++)
         {
-            sum = (ushort)(sum + (ushort)(data[dataIndex] | (data[dataIndex + 1] << 8)));
+            sum = this.sampleFormat == 1
+                 ? (ushort)(sum + (ushort)(data[dataIndex] << 8))
+                 : (ushort)(sum + (ushort)(data[dataIndex] | (data[dataIndex + 1] << 8)));
             dataIndex += 2;
         }
 
