@@ -21,9 +21,9 @@ internal sealed class ParallelPixelWriter : TileSourceBase
         state.height = this.GetSource().kyp();
         state.inputStride = rect.GetWidth();
         state.count = rect.GetHeight();
-        state.originY = rect.Top;
-        state.originX = rect.Left;
-        state.output = this.IsDisposed;
+        state.originY = rect.Top();
+        state.originX = rect.Left();
+        state.output = this.IsDisposed();
 
         // The input pointer is raw, so the array must stay pinned until Parallel.For returns. The
         // finally unpins it even when a loop body throws.
