@@ -112,7 +112,7 @@ internal sealed class PixelDeltaDecoder : PixelDecoderBase2
             c1 = (byte)(data[offset + 1] + c1);
             c2 = (byte)(data[offset + 2] + c2);
             c3 = (byte)(data[offset + 3] + c3);
-            c4 = (byte)(data[offset + 4] + c4);
+            c4 = this.stream != null ? c4 : (byte)(data[offset + 4] + c4);
             offset += cdi;
         }
 
