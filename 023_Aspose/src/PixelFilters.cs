@@ -325,18 +325,12 @@ internal static class PixelFilters
 
     // convert to grayscale
 
-    int _dataSize = 0;
-    int _size;
-
     // The callers' pixel arrays are converted in place.
     foreach (PixelSource _imageMatrix in imageMatrixes)
     {
       int[] _argbPixels = _imageMatrix.GetPixels();
 
       ToGrayscale(_argbPixels);
-
-      _size = _argbPixels.Length;
-      _dataSize += _size;
     }
     {
       // pixel channel will no longer have the pixel value, but rather the sum of pixels up to 
@@ -353,21 +347,25 @@ internal static class PixelFilters
       // 0 2 4 5 5
       // 0 2 5 6 6
 
-      int[] pixelChannel = new int[_dataSize];
+      int[] pixelChannel = new int[_width*_height];
       {
-        int _index = 0;
-        // Tiles are concatenated in array order, and the indexing below treats the result as one
-        // row-major image _width pixels wide.
+        // Each tile pixel is placed at its own position in one row-major image _width pixels
+        // wide, and pixels outside the rectangle are skipped.
         foreach (PixelSource _imageMatrix in imageMatrixes)
         {
+          IntRect _tileRect = _imageMatrix.GetRectangle();
+          int _tileWidth = _tileRect.GetWidth();
           int[] _argbPixels = _imageMatrix.GetPixels();
           for (int i = 0; i < _argbPixels.Length; i++)
           {
-            pixelChannel[_index++] = _argbPixels[i] & 0xff;
+            int _px = _tileRect.Left() + i%_tileWidth;
+            int _py = _tileRect.Top() + i/_tileWidth;
+            if (_px >= 0 && _px < _width && _py >= 0 && _py < _height)
+              pixelChannel[_py*_width + _px] = _argbPixels[i] & 0xff;
           }
         }
       }
-      int[] sum = new int[_dataSize];
+      int[] sum = new int[_width*_height];
       // Columns are the outer loop so that column x-1 is complete when sum[_index - 1] is read.
       // Each entry holds the total of all pixels up to row y and column x.
       for (int x = 0; x < _width; x++)
@@ -404,12 +402,13 @@ internal static class PixelFilters
         int _yStart = Math.Max(_tmpRect.Top(), 0);
         int _yStop = Math.Min(_tmpRect.Bottom(), _height);
 
-        int _offset = 0;
+        int _offset;
 
         int[] _argbPixels = _imageMatrix.GetPixels();
 
         for (int y = _yStart; y < _yStop; y++)
         {
+          _offset = (y - _tmpRect.Top())*_tmpRect.GetWidth() + (_xStart - _tmpRect.Left());
           for (int x = _xStart; x < _xStop; x++)
           {
             int _xLeft = (x - _windowsSize < 0) ? 0 : x - _windowsSize;
