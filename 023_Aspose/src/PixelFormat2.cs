@@ -597,7 +597,7 @@ internal sealed class PixelFormat2
 		}
 		// Depths 1, 2, 4 and 8 map to the shared indexed presets. Any other depth builds a new
 		// instance whose name is made from the depth.
-		return new PixelFormat2(new int[] { BitsPerChannel }, od.Bgr, ResourceCache.Lookup(596802957) + BitsPerChannel.ToString() + ResourceCache.Lookup(596803066), false);
+		return new PixelFormat2(new int[] { BitsPerChannel }, od.Bgr, ResourceCache.Lookup(596802957) + BitsPerChannel.ToString() + ResourceCache.Lookup(596803066), true);
 	}
 
 	/// <summary>
