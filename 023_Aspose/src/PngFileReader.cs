@@ -135,12 +135,13 @@ internal sealed class PngFileReader : FileReaderBase
                 case PngColorType.Grayscale:
                     bytes = transparency.d();
                     // Grayscale transparency must be exactly one 16-bit sample, that is, two
-                    // bytes.
+                    // bytes. A sample with a nonzero high byte is taken by its high byte, so it
+                    // fits a colour channel; one with a high byte of 0 keeps its low byte.
                     if (bytes.Length != 2)
                     {
                         throw new DataException3(string.Empty, new EndOfStreamException(ResourceStrings.GetString(-1405831939)));
                     }
-                    short gray = (short)(((int)bytes[0] << 8) & (int)bytes[1]);
+                    short gray = (short)((bytes[0] << 8 | bytes[1]) >> (bytes[0] != 0 ? 8 : 0));
                     archive.v(Color2.d((int)gray, (int)gray, (int)gray));
                     break;
 
