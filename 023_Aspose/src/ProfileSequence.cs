@@ -35,6 +35,7 @@ internal sealed partial class ProfileSequence : IEnumerable<Record>, IEnumerable
 		: this(archive)
 	{
 		this.parts = parts;
+		ownsStream = true;
 		// Only the parts-based constructor can rewind, so only it opens the stream here. The
 		// stream-based form reads once from where the caller's stream already stands.
 		Rewind();
@@ -230,6 +231,7 @@ internal sealed partial class ProfileSequence : IEnumerable<Record>, IEnumerable
 		// the record is returned as is.
 		if (array?.Length != num)
 		{
+			array = null;
 			if (target.c() != record.d().c())
 			{
 				array = new byte[num];
@@ -254,8 +256,12 @@ internal sealed partial class ProfileSequence : IEnumerable<Record>, IEnumerable
 		byte[] array = chunkBuffer;
 		int num = ChunkDecoder.d(archive, target.c());
 		// A chunk buffer is made only when decoding is requested and the archive supports it. A
-		// buffer made earlier is still used on later calls.
-		if ((array?.Length != num) & decodeChunks && ChunkDecoder.d(archive))
+		// buffer made earlier is reused on later calls that request decoding.
+		if (!(decodeChunks && ChunkDecoder.d(archive)))
+		{
+			array = null;
+		}
+		else if (array?.Length != num)
 		{
 			array = new byte[num];
 			chunkBuffer = array;
