@@ -41,9 +41,9 @@ internal sealed class QuadraticBezier
     public BezierCurve2 Subdivide()
     {
         BezierCurve2 bezierb = new BezierCurve2();
-        bezierb[0] = this[0];
-        bezierb[2] = this[1];
-        bezierb[3] = this[2];
+        bezierb[0] = new PointD(this[0]);
+        bezierb[2] = new PointD(this[1]);
+        bezierb[3] = new PointD(this[2]);
         bezierb[1].SetX((bezierb[0].GetX() + bezierb[2].GetX() * 2) / 3);
         bezierb[1].SetY((bezierb[0].GetY() + bezierb[2].GetY() * 2) / 3);
         // Must run after the lines for index 1, which read index 2 while it still holds the middle
