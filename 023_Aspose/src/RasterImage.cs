@@ -38,9 +38,19 @@ internal sealed class RasterImage : PixelEditor
 
         // The source is disposed only when initialization throws; on success it is kept as bo_.
         StreamSource4 source = new StreamSource4(file);
+        object decoded;
+        try
+        {
+            decoded = source.d();
+        }
+        catch
+        {
+            source.Dispose();
+            throw;
+        }
         // A file that already decodes to a RasterImage passes its header on as a template, so the
         // new header keeps the source's header kind and its copied color fields.
-        if (source.d() is RasterImage existing)
+        if (decoded is RasterImage existing)
             InitializeFromSource(source, bitsPerPixel, compression, horizontalResolution, verticalResolution, existing.header.jjq());
         else
             InitializeFromSource(source, bitsPerPixel, compression, horizontalResolution, verticalResolution, null);
@@ -354,7 +364,7 @@ internal sealed class RasterImage : PixelEditor
         if (nbb() != null)
         {
             BitmapInfoHeader dib = header;
-            if (nbb().w0iFd())
+            if (nbb().w0iFd() != 0)
             {
                 dib.v((uint)nbb().w0iFd());
             }
