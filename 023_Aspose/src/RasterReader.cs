@@ -278,7 +278,7 @@ bytes = new Byte[bufferLength];
 	Buffer2<Byte>
 
 buffer = NEiFd().d(size, true, (Byte)0, XE.FlatArray);
-	Int32 bufferLength = RasterReader.GetByteBufferLength(area, (Int64)current.d(), NEiFd().oca());
+	Int32 bufferLength = RasterReader.GetByteBufferLength(area, (Int64)(format?.d().BitsPerPixel() ?? current.d()), NEiFd().oca());
 
 	using (buffer) {
 	xj.d(chunks, current, buffer, area, format, options);
