@@ -62,5 +62,8 @@ internal sealed class RasterRenderer : RenderBase
 		graphics.InterpolationMode = RSD.InterpolationMode.HighQualityBicubic;
 		graphics.DrawImage(image, bounds);
 		graphics.Restore(graphicsState);
+		image.Dispose();
+		source.Dispose();
+		pattern.Dispose();
 	}
 }
