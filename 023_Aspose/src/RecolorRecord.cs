@@ -68,6 +68,11 @@ internal sealed class RecolorRecord : ColorFilterBase
                 break;
         }
 
+        if (double.IsNaN(op))
+        {
+            op = 0;
+        }
+
         // An unlisted channel keeps op at 0, which renders white.
         return RecolorRecord.Gray(color, op);
     }
