@@ -165,9 +165,9 @@ internal sealed class RectangleTiler
                         // The subtrahend covers one whole side of the minuend. The corner pair it
                         // covers shows which side, and the opposite strip is kept.
                         case 2:
-                            if (subtrahend.iwd(minuendCorners[0]))
+                            if (enlarged.iwd(minuendCorners[0]))
                             {
-                                if (subtrahend.iwd(minuendCorners[1]))
+                                if (enlarged.iwd(minuendCorners[1]))
                                 {
                                     collector.Add(new ImageRegion(minuend.n(), subtrahend.m(), minuend.c(), minuend.m() - subtrahend.m()));
                                 }
@@ -176,7 +176,7 @@ internal sealed class RectangleTiler
                                     collector.Add(new ImageRegion(subtrahend.b(), minuend.B(), minuend.b() - subtrahend.b(), minuend.t()));
                                 }
                             }
-                            else if (subtrahend.iwd(minuendCorners[1]))
+                            else if (enlarged.iwd(minuendCorners[1]))
                             {
                                 collector.Add(new ImageRegion(minuend.n(), minuend.B(), subtrahend.n() - minuend.n(), minuend.t()));
                             }
