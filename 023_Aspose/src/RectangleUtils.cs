@@ -133,9 +133,9 @@ internal sealed class RectangleUtils
                     // Two covered source corners mean cut covers one whole side, so a single piece
                     // remains on the opposite side.
                     case 2:
-                        if (cut.ContainsPoint(sourceCorners[0]))
+                        if (grown.ContainsPoint(sourceCorners[0]))
                         {
-                            if (cut.ContainsPoint(sourceCorners[1]))
+                            if (grown.ContainsPoint(sourceCorners[1]))
                             {
                                 collector.AddIfNonEmpty(new IntRect(source.Left, cut.Bottom, source.GetWidth(), source.Bottom - cut.Bottom));
                             }
@@ -144,7 +144,7 @@ internal sealed class RectangleUtils
                                 collector.AddIfNonEmpty(new IntRect(cut.Right, source.Top, source.Right - cut.Right, source.GetHeight()));
                             }
                         }
-                        else if (cut.ContainsPoint(sourceCorners[1]))
+                        else if (grown.ContainsPoint(sourceCorners[1]))
                         {
                             collector.AddIfNonEmpty(new IntRect(source.Left, source.Top, cut.Left - source.Left, source.GetHeight()));
                         }
