@@ -36,31 +36,31 @@ internal sealed class RefTable
 			Record4 value = slots[(int)index].GetValue();
 			if (value is ObjectRef || value is ColorProfile2)
 			{
-				Unmark(sink.c());
+				if (sink.c() != index) Unmark(sink.c());
 				sink.c(index);
 				return;
 			}
 			if (value is RecordData2 || value is ArchiveEntry2)
 			{
-				Unmark(sink.v());
+				if (sink.v() != index) Unmark(sink.v());
 				sink.v(index);
 				return;
 			}
 			if (value is ColorRecord)
 			{
-				Unmark(sink.d());
+				if (sink.d() != index) Unmark(sink.d());
 				sink.d(index);
 				return;
 			}
 			if (value is ExtendedRecord || value is LeafRef)
 			{
-				Unmark(sink.t());
+				if (sink.t() != index) Unmark(sink.t());
 				sink.t(index);
 				return;
 			}
 			if (value is CellRef)
 			{
-				Unmark(sink.n());
+				if (sink.n() != index) Unmark(sink.n());
 				sink.n(index);
 			}
 		}
