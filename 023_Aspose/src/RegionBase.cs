@@ -705,13 +705,6 @@ internal class RegionBase : IDisposable
 
         LayerState r = matrix.d();
         LayoutFlags type = r.d();
-        // The offset is applied to rect itself, before the scaling branch. So scaling multiplies
-        // the already shifted position.
-        if ((type & LayoutFlags.OffsetOnly) != 0)
-        {
-            rect.X += r.iyy();
-            rect.Y += r.izd();
-        }
 
         if ((type & LayoutFlags.Scaling) != 0)
         {
@@ -747,6 +740,13 @@ internal class RegionBase : IDisposable
             float right = rect.Right * r.n();
             float bottom = rect.Bottom * r.B();
             transformModel = RectangleF.FromLTRB(left, top, right, bottom);
+        }
+
+        // The offset is applied to the result, after any scaling or mirroring.
+        if ((type & LayoutFlags.OffsetOnly) != 0)
+        {
+            transformModel.X += r.iyy();
+            transformModel.Y += r.izd();
         }
 
         return transformModel;
