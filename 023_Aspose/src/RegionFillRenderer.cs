@@ -28,11 +28,13 @@ internal sealed class RegionFillRenderer : ItemRenderer
 				new PointF(bounds.Location.X - fillRecord.lrd() + bounds.Width + fillRecord.lrd() * 2f, bounds.Location.Y - fillRecord.lrc()),
 				new PointF(bounds.Location.X - fillRecord.lrd(), bounds.Location.Y - fillRecord.lrc() + bounds.Height + fillRecord.lrc() * 2f)
 			};
-			Matrix matrix = new Matrix(bounds, pts);
-			Region frame = region.Clone();
-			frame.Transform(matrix);
-			frame.Exclude(region);
-			graphics.FillRegion(brush, frame);
+			using (Matrix matrix = new Matrix(bounds, pts))
+			using (Region frame = region.Clone())
+			{
+				frame.Transform(matrix);
+				frame.Exclude(region);
+				graphics.FillRegion(brush, frame);
+			}
 		}
 	}
 }
