@@ -141,6 +141,10 @@ internal sealed class RotationFlipper : TransformBase3
 			case Orientation2.Rotate270FlipY:
 				Transpose (InputPoint);
 				break;
+			case Orientation2.RotateNoneFlipNone:
+			case Orientation2.Rotate180FlipXY:
+				OutputPoint = new ControlPoint(InputPoint.lhp(), InputPoint.v());
+				break;
 			default:
 				throw new BaseDetailException(ResourceCache.Lookup(596803521));
 		}
