@@ -117,9 +117,19 @@ internal sealed class RouteRecord : RecordBase2
 		int hash = ((base.GetHashCode() * 397) ^ route.GetHashCode()) * 397 ^ (int)Sequence();
 		int hashCode = hash * 397;
 		byte[] bytes = Payload();
-		hash = hashCode ^ ((bytes != null) ? bytes.GetHashCode() : 0);
+		hash = hashCode ^ ((bytes != null) ? ContentHash(bytes) : 0);
 		int shifted = hash * 397;
 		Metadata currentTag = Tag();
 		return shifted ^ ((currentTag != null) ? currentTag.GetHashCode() : 0);
+	}
+
+	private static int ContentHash(byte[] bytes)
+	{
+		int h = 0;
+		foreach (byte b in bytes)
+		{
+			h = unchecked(h * 31 + b);
+		}
+		return h;
 	}
 }
