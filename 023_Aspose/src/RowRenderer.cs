@@ -63,6 +63,7 @@ internal abstract class RowRenderer : EncoderBase, BitCursor, IRegionMapper
 				row.SetOffsetY(top + 1);
 			}
 			this.bufferPool.Free(pixs);
+			syncMonitor?.ReleaseMonitor(sync);
 		}
 		catch
 		{
