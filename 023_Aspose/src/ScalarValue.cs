@@ -23,7 +23,7 @@ internal abstract class ScalarValue : DisposableBase
 
     public virtual ScalarValue Clone()
     {
-        return NonNull.Require<ScalarValue>(this);
+        return NonNull.Require<ScalarValue>((ScalarValue)this.MemberwiseClone());
     }
 
     public override bool Equals(object obj)
