@@ -9,7 +9,10 @@ internal static class ScreenSizeProvider {
         System.Drawing.Size fallback = new System.Drawing.Size(1024, 768);
         try {
             // A graphics object for a zero window handle stands for the whole desktop.
-            System.Drawing.RectangleF bounds = System.Drawing.Graphics.FromHwnd(System.IntPtr.Zero).VisibleClipBounds;
+            System.Drawing.RectangleF bounds;
+            using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromHwnd(System.IntPtr.Zero)) {
+                bounds = graphics.VisibleClipBounds;
+            }
             System.Drawing.SizeF size = bounds.Size;
             return size.ToSize();
         }
