@@ -81,12 +81,14 @@ internal sealed class SelectionSpec
     public SelectionSpec(int actionIndex)
     {
         SetIds(new int[] { actionIndex });
+        SetMode(ColorKind2.Ids);
     }
 
     public SelectionSpec(int actionIndex, IntRect options)
     {
         SetIds(new int[] { actionIndex });
         SetOptions(options);
+        SetMode(ColorKind2.Ids);
     }
 
     public int[] GetIds()
