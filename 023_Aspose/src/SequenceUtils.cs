@@ -1,6 +1,6 @@
 /*
  * Computes checks over ColorTable entries read through R0iFd() and R0iFv(): a power-of-two
- * threshold test, a tally of absolute differences between neighbouring entries, and
+ * threshold test, a tally of how often each entry occurs, and
  * element-by-element equality.
  */
 using System;
@@ -23,8 +23,8 @@ internal static class SequenceUtils
 
     public static IDictionary<int, int> CountOccurrences(ColorTable table)
     {
-        // R0iFd() only sets the starting capacity. The keys are the differences from
-        // EnumerateValues, so CountDistinct counts distinct differences.
+        // R0iFd() only sets the starting capacity. The keys are the entries from EnumerateValues,
+        // so CountDistinct counts distinct entries.
         var counts = new Dictionary<int, int>(table.R0iFd());
 
         foreach (int value in EnumerateValues(table))
@@ -40,13 +40,8 @@ internal static class SequenceUtils
 
     public static IEnumerable<int> EnumerateValues(ColorTable table)
     {
-        // With R0iFd() = 6, length runs 3, 2, 1, 0, -1. That yields pairs (0,1),(1,2),(2,3), then
-        // (0,1),(1,2), then (0,1), and nothing for 0 or -1, so earlier pairs repeat.
-        for (int length = table.R0iFd() / 2; length >= -1; length--)
-        {
-            for (int index = 1; index <= length; index++)
-                yield return Math.Abs(table.R0iFv(index - 1) - table.R0iFv(index));
-        }
+        for (int index = 0; index < table.R0iFd(); index++)
+            yield return table.R0iFv(index);
     }
 
     public static bool SequenceEquals(ColorTable first, ColorTable second)
@@ -60,7 +55,7 @@ internal static class SequenceUtils
         if (first is null || second is null || count != (second is null ? 0 : second.R0iFd()))
             return false;
 
-        bool equal = false;
+        bool equal = true;
 
         for (int index = 0; index < count; index++)
         {
