@@ -13,6 +13,7 @@ internal sealed class StreamRecordReader : RecordReaderBase2
         ImageHeader3 header = new ImageHeader3();
         HeaderReader4 headerReader = new HeaderReader4();
         long startPosition = this.GetStream().Position;
+        long droppedHeaderSize = 0L;
         // The placeable header is optional, so on failure the stream is rewound and the info block
         // is read from the start.
         if (!headerReader.TryRead(ref header, this.GetStream()))
@@ -22,11 +23,15 @@ internal sealed class StreamRecordReader : RecordReaderBase2
         else
         {
             Rectangle bounds = header.GetBoundingBox().ToRectangle();
-            // A header with zero width or height is dropped, so its size is also left out of the
+            // A header with zero width or height is dropped, but its size still counts toward the
             // end position.
             if (bounds.Width != 0 && bounds.Height != 0)
             {
                 document.SetHeader(header);
+            }
+            else
+            {
+                droppedHeaderSize = header.GetHeaderSize();
             }
         }
         InfoBlock info = new InfoBlock();
@@ -36,7 +41,7 @@ internal sealed class StreamRecordReader : RecordReaderBase2
         }
         document.SetInfo(info);
         RecordGroup group = new RecordGroup();
-        while (this.GetStream().Position < GetEndPosition(document))
+        while (this.GetStream().Position < GetEndPosition(document) + droppedHeaderSize)
         {
             RecordBase4 record = new RecordBase4();
             long recordStart = this.GetStream().Position;
@@ -78,7 +83,7 @@ internal sealed class StreamRecordReader : RecordReaderBase2
                 throw new InvalidInputException(ResourceCache.Lookup(596786131));
             }
             // Stops when fewer than 6 bytes remain before the end.
-            if (this.GetStream().Position + 6L > GetEndPosition(document))
+            if (this.GetStream().Position + 6L > GetEndPosition(document) + droppedHeaderSize)
             {
                 break;
             }
