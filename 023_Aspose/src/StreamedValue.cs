@@ -50,11 +50,16 @@ internal sealed class StreamedValue
         System.IO.Stream stream = reader.BaseStream;
         // The caller's stream position is restored after the read.
         long saved = stream.Position;
-        stream.Position = offset;
-        object value = ValueSerializer.Deserialize(this.valueType,
-                                                   reader);
-        stream.Position = saved;
-        return value;
+        try
+        {
+            stream.Position = offset;
+            return ValueSerializer.Deserialize(this.valueType,
+                                               reader);
+        }
+        finally
+        {
+            stream.Position = saved;
+        }
     }
 
     private void WriteValue(object value)
