@@ -91,9 +91,8 @@ internal sealed class SymmetricCipherProvider : IDisposable
 			}
 			return Activator.CreateInstance(algorithmType) as SymmetricAlgorithm;
 		}
-		// The marker is stored before any attempt, so a failed lookup is not repeated by later
-		// calls.
-		algorithmType = typeof(UnavailableAlgorithmMarker);
+		// The marker is stored once the lookup has failed, so a failed lookup is not repeated by
+		// later calls.
 		Assembly assembly = null;
 		try
 		{
@@ -104,6 +103,7 @@ internal sealed class SymmetricCipherProvider : IDisposable
 		}
 		if (assembly == null)
 		{
+			algorithmType = typeof(UnavailableAlgorithmMarker);
 			return null;
 		}
 		try
@@ -134,6 +134,7 @@ internal sealed class SymmetricCipherProvider : IDisposable
 		catch
 		{
 		}
+		algorithmType = typeof(UnavailableAlgorithmMarker);
 		return null;
 	}
 	private static CipherMode ToCipherMode(CipherModeValue value)
