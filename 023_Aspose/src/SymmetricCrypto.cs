@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 
 internal sealed class SymmetricCrypto : IDisposable
@@ -94,6 +95,7 @@ internal sealed class SymmetricCrypto : IDisposable
     /// Returns null when the type cannot be loaded or built, and the caller then uses the built-in
     /// engine.
     /// </summary>
+    [MethodImpl(MethodImplOptions.Synchronized)]
     private static SymmetricAlgorithm CreateManagedAlgorithm()
     {
         if (algorithmType != null)
