@@ -15,6 +15,7 @@ internal static class SystemUtil
     /// to.
     /// </summary>
     private static readonly System.Globalization.CultureInfo originalCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+    private static readonly System.Globalization.CultureInfo originalUICulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
     private static readonly System.Globalization.CultureInfo defaultCulture = new System.Globalization.CultureInfo(ResourceStrings.GetString(-1405799549));
 
     public static Stream OpenResource(string name)
@@ -132,7 +133,7 @@ internal static class SystemUtil
     public static void RestoreCulture()
     {
         System.Threading.Thread.CurrentThread.CurrentCulture = originalCulture;
-        System.Threading.Thread.CurrentThread.CurrentUICulture = originalCulture;
+        System.Threading.Thread.CurrentThread.CurrentUICulture = originalUICulture;
     }
 
     public static string ReadAllText(string path)
