@@ -17,7 +17,10 @@ internal sealed class TextItemRenderer : ItemRenderer
         // else is drawn.
         if (((ushort)textItem.mmv() & 2) > 0)
         {
-            graphics.FillRectangle((Brush)new SolidBrush(options.mmb()), textItem.mmw().msa());
+            using (Brush fill = new SolidBrush(options.mmb()))
+            {
+                graphics.FillRectangle(fill, textItem.mmw().msa());
+            }
         }
         if (options.mli() == null)
         {
@@ -53,13 +56,13 @@ internal sealed class TextItemRenderer : ItemRenderer
         string str = TextItemRenderer.CharsetToEncoding(options.mli().mat()).GetString(textItem.mmy(), 0, (int)textItem.c());
         Font info = options.mli().maz();
         DataSource3 fontData = options.mli().mba();
-        // The clip is set before Save, so the Restore at the end keeps it in place for later
+        // The clip is set after Save, so the Restore at the end removes it for later
         // records.
+        GraphicsState state = graphics.Save();
         if (((ushort)textItem.mmv() & 4) > 0)
         {
             graphics.SetClip(textItem.mmw().msa(), CombineMode.Replace);
         }
-        GraphicsState state = graphics.Save();
         // Alignment offsets are measured before rotation and then rotated with the text about the
         // origin.
         PointF relativeOffset = TextItemRenderer.AlignTextOrigin(graphicsPoint, str, fontData, info.Size, graphics, options);
@@ -72,6 +75,7 @@ internal sealed class TextItemRenderer : ItemRenderer
             // origin.
             rotation.RotateAt(-options.mli().t() / 10f, graphicsPoint);
             graphics.MultiplyTransform(rotation);
+            rotation.Dispose();
         }
         // Each character is drawn on its own. Its advance adds one spacing entry per encoded byte,
         // so a two-byte character under code page 932 uses two entries. The array needs at least
@@ -102,6 +106,8 @@ internal sealed class TextItemRenderer : ItemRenderer
             TextItemRenderer.DrawText(graphics, str, info, brush, new PointF(graphicsPoint.X + xTextOffset, graphicsPoint.Y + yTextOffset), format);
         }
         graphics.Restore(state);
+        brush.Dispose();
+        format.Dispose();
     }
 
     /// <summary>
@@ -120,7 +126,10 @@ internal sealed class TextItemRenderer : ItemRenderer
                 graphics.DrawString(text, font, brush, (int)Math.Round(point.X), (int)Math.Round(point.Y), format);
                 return;
             }
-            graphics.Transform = new Matrix(elements[3], elements[1], elements[2], elements[3], elements[4], elements[5]);
+            using (Matrix fitted = new Matrix(elements[3], elements[1], elements[2], elements[3], elements[4], elements[5]))
+            {
+                graphics.Transform = fitted;
+            }
             int x = (int)Math.Round(point.X * elements[0] / elements[3]);
             int y = (int)Math.Round(point.Y);
             graphics.DrawString(text, font, brush, x, y, format);
@@ -128,12 +137,13 @@ internal sealed class TextItemRenderer : ItemRenderer
         finally
         {
             graphics.Transform = matrix;
+            matrix.Dispose();
         }
     }
 
     /// <summary>
-    /// Font units are scaled by emSize/mjh(). For example, at size 12 with mjh() 2048 and descent
-    /// 434, y rises about 2.54. mlm() value 24 shifts by the descent, 8 alone by mjt()+descent, 6
+    /// Font units are scaled by emSize/mjh(). For example, at size 12 with mjh() 2048, 434 font
+    /// units are about 2.54. mlm() value 24 shifts by mjt(), 8 alone by mjt()+descent, 6
     /// centres, and 2 right-aligns.
     /// </summary>
     internal static PointF AlignTextOrigin(PointF origin, string text, DataSource3 fontData, float fontSize, Graphics graphics, DrawOptions options)
@@ -148,7 +158,7 @@ internal sealed class TextItemRenderer : ItemRenderer
         float lineHeight = emSize / hd;
         if ((options.mlm() & 24) == 24)
         {
-            y -= descent * lineHeight;
+            y -= scale * lineHeight;
         }
         else if ((options.mlm() & 8) == 8)
         {
