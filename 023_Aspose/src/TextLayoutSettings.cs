@@ -201,11 +201,11 @@ internal sealed class TextLayoutSettings : StreamBase
     }
 
     /// <summary>
-    /// Returns this same instance, not a new object.
+    /// Returns a new object built by the copy constructor, not this same instance.
     /// </summary>
     public TextLayoutSettings Copy()
     {
-        return ValueGuard.RequireNonNull(this);
+        return new TextLayoutSettings(this);
     }
 
     /// <summary>
