@@ -47,9 +47,10 @@ internal sealed class TextPainter : FactoryBase2
 
         //Handle the case of space at the begining of the text
         float spaceOffset = 0;
-        // Throws on an empty string because the first character is read.
-        spaceOffset = typeface.d(typeface.mhu().v((int)strg[0]).t(), font.Size)
-            * pU0.d(dataWriter);
+        // An empty string has no first character, so the offset stays zero.
+        if (strg.Length > 0)
+            spaceOffset = typeface.d(typeface.mhu().v((int)strg[0]).t(), font.Size)
+                * pU0.d(dataWriter);
         // Only a negative first-glyph bearing is kept; it widens the box to the left.
         if (spaceOffset > 0) spaceOffset = 0;
 
@@ -70,6 +71,8 @@ internal sealed class TextPainter : FactoryBase2
             // state is restored below.
             graphics.ResetTransform();
             boundRect = reg.GetBounds(graphics);
+            reg.Dispose();
+            mat.Dispose();
         }
 
         graphics.Restore(graphicsState);
