@@ -1720,9 +1720,8 @@ internal sealed class TiffDirectory : DirectoryBase
 	/// <returns>Tables or null if there is no such field.</returns>
 	internal byte[] GetJpegTables()
 	{
-		IfdEntry entry;
-		// Unlike the other readers, this one takes no lock on the entries.
-		if (entries.TryGetValue(FieldKind2.JpegTables, out entry))
+		IfdEntry entry = FindEntry(FieldKind2.JpegTables);
+		if (entry != null)
 		{
 			return (byte[])entry.GetValue();
 		}
@@ -1841,13 +1840,13 @@ internal sealed class TiffDirectory : DirectoryBase
 		lock (valueCache)
 		{
 			ulong[] values = null;
-			// On a miss the freshly converted array is both cached and returned. Later hits return
-			// clones of the cached array.
+			// On a miss the freshly converted array is returned and a copy of it is cached. Later
+			// hits return clones of the cached array.
 			if (!isCacheValid || !valueCache.ContainsKey(kind))
 			{
 				values = GetUInt64Array(kind);
 				isCacheValid = true;
-				valueCache[kind] = values;
+				valueCache[kind] = (ulong[])values?.Clone();
 			}
 			else
 			{
