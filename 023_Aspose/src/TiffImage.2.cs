@@ -473,9 +473,9 @@ internal sealed partial class TiffImage : PixelEditor
             {
               CallContext rawContext = new CallContext();
               rawContext.SetPixelFormat(PixelFormat2.GetCmyk32());
-              rawContext.SetStride(rawContext.GetPixelFormat().GetComponentCount() * source.Width());
+              rawContext.SetStride(rawContext.GetPixelFormat().GetComponentCount() * area.GetWidth());
               TileWriterAdapter adapter = new TileWriterAdapter(encoder, rawContext);
-              source.LoadRawData(source.GetBounds(), rawContext, adapter);
+              source.LoadRawData(area, rawContext, adapter);
             }
             else
             {
