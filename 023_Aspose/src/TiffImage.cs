@@ -53,7 +53,7 @@ Stream current = this.GetStream();
 bytes = new Byte[current.Length];
 	Int64 position = current.Position;
 	current.Position = 0L;
-	current.Read(bytes, 0, (Int32)current.Length);
+	StreamExtensions.ReadFully(current, bytes, 0, (Int32)current.Length);
 	current.Position = position;
 	return bytes;
 }
