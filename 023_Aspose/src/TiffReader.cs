@@ -119,7 +119,7 @@ internal sealed class TiffReader
     public static ExifMetadata ReadFromStream( Stream stream, int length )
     {
         byte[] Tiff_image = new byte[ length ] ;
-        stream.Read( Tiff_image, 0, length ) ;
+        StreamExtensions.ReadFully( stream, Tiff_image, 0, length ) ;
         try
         {
             return ReadTiff( Tiff_image ) ;
@@ -241,7 +241,7 @@ internal sealed class TiffReader
             {
                 Chunk entry = entries[ i ] ;
                 if ( entry.IliFv( ) != 1
-                     && entry.GetType( ) != typeof ( LongArrayTag ) )
+                     || entry.GetType( ) != typeof ( LongArrayTag ) )
                 {
                     break ;
                 }
