@@ -35,7 +35,7 @@ internal static class TiffTagBuilder {
                 writer.SetPhotometric((int)(ushort)directory.GetPhotometric());
                 // Only the first sample's depth is recorded, which holds for every channel when
                 // isCmyk is true.
-                writer.SetBitDepth((int)directory.GetBitsPerSample()[0]);
+                if (directory.GetBitsPerSample() != null) writer.SetBitDepth((int)directory.GetBitsPerSample()[0]);
                 writer.SetSamplesPerPixel((int)directory.GetSamplesPerPixel());
                 entries.Add(new ListEntry(key, writer));
             }
@@ -47,7 +47,7 @@ internal static class TiffTagBuilder {
     /// Drops reduced-resolution frames so that thumbnails and previews are not counted as pages.
     /// </summary>
     public static TiffImage[] FilterVisible(TiffImage[] frames) {
-        return Array.FindAll(frames, frame => (frame.GetPalette().GetSubFileType() & FrameFlags.ReducedResolution) == 0);
+        return Array.FindAll(frames, frame => frame.GetPalette() == null || (frame.GetPalette().GetSubFileType() & FrameFlags.ReducedResolution) == 0);
     }
 
     /// <summary>
