@@ -80,7 +80,7 @@ internal sealed partial class TileDecoder2 : DecoderBase, IProcessor
             }
             // Padding columns repeat the last real sample of the row for every component.
             int lastIndex = rowStart + (width - 1);
-            for (int j = width; j < rowStride; j++)
+            for (int j = width; region.b() == this.tileSource.krk().b() && j < rowStride - (region.n() - this.tileSource.krk().n()); j++)
             {
                 for (int k = 0; k < this.pixelFormat.GetComponentCount(); k++)
                 {
@@ -96,8 +96,8 @@ internal sealed partial class TileDecoder2 : DecoderBase, IProcessor
         // row before region.m() into each row up to rowCount.
         if (regionBottom == buffer.m())
         {
-            int sourceOffset = (region.m() - 1) * rowStride;
-            int targetOffset = region.m() * rowStride;
+            int sourceOffset = (region.m() - 1 - buffer.B()) * rowStride;
+            int targetOffset = (region.m() - buffer.B()) * rowStride;
             for (int i = height + region.B() - this.tileSource.krk().B(); i < rowCount; i++)
             {
                 for (int k = 0; k < this.pixelFormat.GetComponentCount(); k++)
