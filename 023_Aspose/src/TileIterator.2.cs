@@ -40,7 +40,7 @@ internal sealed class TileIterator
 	{
 		if (x >= region.b())
 		{
-			x = 0;
+			x = region.iwb();
 			// The row step uses the clipped height, so y never passes the region's end before the
 			// check below.
 			int val = Math.Min(region.m() - y, tileHeight);
