@@ -69,7 +69,7 @@ internal abstract class TileProcessor : TileBase
 		// has no gap.
 		if (GetCurrentRow() < area.iwe())
 		{
-			var top = new ImageRegion(0, 0, region.c(), area.iwe() - GetCurrentRow());
+			var top = new ImageRegion(0, GetCurrentRow(), region.c(), area.iwe() - GetCurrentRow());
 			ProcessRegion(top);
 		}
 	}
