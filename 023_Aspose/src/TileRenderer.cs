@@ -264,8 +264,8 @@ internal sealed class TileRenderer : TileRendererBase<o2>
         for (int i = 0; i < options.kvd().npt().Length; i++)
         {
             ChunkDescriptor order = options.kvd().npt()[i];
-            int lineCount = order.myp() * processingLines;
-            int width = order.c() * options.kvm();
+            long lineCount = (long)order.myp() * processingLines;
+            long width = (long)order.c() * options.kvm();
             processingMemory += lineCount * width * columnCount;
         }
 
