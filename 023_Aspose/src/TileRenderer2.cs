@@ -7,7 +7,7 @@ internal sealed class TileRenderer2 : TileRendererBase<FontFace> {
     public override void RenderTile(ImageRegion region) {
         // Refuses tiles whose 4-bytes-per-pixel size is over the chunker limit, when a limit is
         // set above zero.
-        if (IntArrayChunker.d() > 0 && region.c() * region.t() * 4 > IntArrayChunker.d()) {
+        if (IntArrayChunker.d() > 0 && (long)region.c() * region.t() * 4 > IntArrayChunker.d()) {
             throw new OutOfMemoryException();
         }
 
@@ -62,10 +62,10 @@ internal sealed class TileRenderer2 : TileRendererBase<FontFace> {
     /// </summary>
     private PixelTransform CreateTransform(ImageRegion region, ImageRegion targetRegion) {
         PixelFormat2 format = ((FontCore)this.guj).d().d();
-        PixelFormat2 targetFormat = this.gum.d();
+        PixelFormat2 targetFormat = this.gum?.d() ?? format;
         int[] bits = (int[])format.GetComponentBits().Clone();
         int bitsPerComponent;
-        if (this.guj.kfb()) {
+        if (this.guj.kfb() || (!EqualityHelper.AreEqual(format, targetFormat) && format.GetComponentCount() > 3 && bits[0] > 8)) {
             bitsPerComponent = 8;
         } else {
             bitsPerComponent = bits[0];
