@@ -82,18 +82,6 @@ internal sealed class TiledResampler : TileCopier, BitCursor, IRegionMapper
                         double xStep = num12 - num14;
                         double yStep = num13 - num15;
 
-                        // An exact fraction of zero becomes 1, so a sample landing on a grid point
-                        // takes the neighbour weight in full instead of the base corner.
-                        if (xStep == 0.0)
-                        {
-                            xStep += 1.0;
-                        }
-
-                        if (yStep == 0.0)
-                        {
-                            yStep += 1.0;
-                        }
-
                         position = (num15 * p2) + num14;
 
                         // Near the end of the buffer the lower row or right neighbour may not
