@@ -13,6 +13,10 @@ internal sealed class ToneCurve : CurveTagData
         ValidateHeader();
         drf = reader.kmq();
         uint count = reader.kmq();
+        if (count > int.MaxValue)
+        {
+            throw new DataException();
+        }
         gas = reader.v((int)count);
     }
 
