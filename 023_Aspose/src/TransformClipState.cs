@@ -9,9 +9,9 @@ internal sealed class TransformClipState : ClipStateBase
         System.Drawing.Graphics g = state.GetTarget<System.Drawing.Graphics>();
 
         // Transform and clip are stored before ResetClip, which would discard the clip. The clip
-        // is cloned so the reset leaves the stored copy intact.
+        // getter returns a copy, so the reset leaves the stored copy intact.
         state.SetContextTransform(g.Transform);
-        state.SetClipRegionInContext(g.Clip.Clone());
+        state.SetClipRegionInContext(g.Clip);
         state.SetMatrixInContext(matrix);
 
         g.ResetClip();
@@ -22,7 +22,8 @@ internal sealed class TransformClipState : ClipStateBase
 
         // Transform the clip with previous reverse transformations
         state.GetClipRegionFromContext().Transform(matrixI);
+        matrixI.Dispose();
 
-        g.MultiplyTransform(matrix.Clone());
+        g.MultiplyTransform(matrix);
     }
 }
