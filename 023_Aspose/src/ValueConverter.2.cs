@@ -412,9 +412,9 @@ internal static class ValueConverter
 
     public static string FormatFloatClamped(float n)
     {
-        // Only infinity is replaced, and negative infinity also becomes float.MaxValue. NaN passes
-        // through unchanged.
-        if (float.IsInfinity(n)) n = float.MaxValue;
+        // Only infinity is replaced: positive infinity becomes float.MaxValue and negative infinity
+        // float.MinValue. NaN passes through unchanged.
+        if (float.IsInfinity(n)) n = float.IsNegativeInfinity(n) ? float.MinValue : float.MaxValue;
         return ((double)n).ToString(ResourceStrings.GetString(-1405741071), CultureInfo.InvariantCulture);
     }
 
