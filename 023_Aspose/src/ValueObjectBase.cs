@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 [Serializable]
 internal abstract partial class ValueObjectBase : KeyedItem
@@ -30,7 +31,20 @@ internal abstract partial class ValueObjectBase : KeyedItem
 	/// </summary>
 	public override int GetHashCode()
 	{
-		return ((base.GetHashCode() * 397 ^ StartPoint.GetHashCode()) * 397 ^ (Curves != null ? Curves.GetHashCode() : 0)) * 397 ^ IsClosed.GetHashCode();
+		return ((base.GetHashCode() * 397 ^ StartPoint.GetHashCode()) * 397 ^ CurvesHash(Curves)) * 397 ^ IsClosed.GetHashCode();
+	}
+
+	private static int CurvesHash(IEnumerable<BezierCurve> curves)
+	{
+		int hash = 0;
+		if (curves != null)
+		{
+			foreach (BezierCurve curve in curves)
+			{
+				hash = hash * 397 ^ (curve != null ? curve.GetHashCode() : 0);
+			}
+		}
+		return hash;
 	}
 
 	protected bool EqualsTyped(ValueObjectBase other)
