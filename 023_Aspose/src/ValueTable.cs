@@ -78,13 +78,13 @@ class ValueTable : ColorInfo
     {
       for (int i = 0; i < GetTable().GetCount(); ++i)
       {
-        // A usage other than 0 or 1 writes nothing for that entry.
+        // A usage other than 0 writes the entry as 32 bits, matching how it was read.
         switch (GetInfo().GetFormat().GetUsage())
         {
           case 0:
             tmp.WriteInt16((Int16)(GetTable().GetValue(i) >> 1));
             break;
-          case 1:
+          default:
             tmp.WriteInt32((Int32)(GetTable().GetValue(i)));
             break;
         }
