@@ -90,6 +90,6 @@ internal sealed class VersionedRecord : ForwardingBase
 		// Folds each field in with multiply-by-397 and XOR, so the order of the fields changes the
 		// result.
 		return (((base.GetHashCode() * 397 ^ (int)major) * 397 ^ (int)minor) * 397 ^ (int)revision) * 397
-			^ (entries != null ? entries.GetHashCode() : 0);
+			^ (entries != null ? entries.Length : 0);
 	}
 }
