@@ -56,15 +56,15 @@ internal sealed class WidthAwareWriter : Int32Writer
     /// <inheritdoc />
     protected internal override void WriteHeader()
     {
-        // The byte-order mark is written twice with a zero word after it, so the word after 43
-        // repeats the mark's value.
+        // The byte-order mark is written first; the word after 43 holds the offset size,
+        // followed by a zero word.
         this.WriteUInt16((ushort)((ByteLayout)this).GetByteOrder());
         this.WriteInt16((short)43);
-        this.WriteUInt16((ushort)((ByteLayout)this).GetByteOrder());
+        this.WriteUInt16((ushort)this.ByteOrder);
         this.WriteUInt16((ushort)0);
         // The first directory offset points right after this 8-byte field. For example, at
         // position 8 it writes 16, the BigTIFF header length.
-        WriteSigned(this.GetPosition() + ((ByteLayout)this).GetByteOrder());
+        WriteSigned(this.GetPosition() + this.ByteOrder);
     }
     #endregion
 }
