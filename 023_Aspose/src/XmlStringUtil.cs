@@ -20,8 +20,8 @@ internal static class XmlStringUtil
             string result = string.Empty;
             for (int i = 1; i < parts.Length; i = i + 1)
             {
-                // Segments are joined with no separator, so parts a, b and c yield bc.
-                result = result + parts[i];
+                // Segments are joined with colons, so parts a, b and c yield b:c.
+                result = result + (i > 1 ? ":" : string.Empty) + parts[i];
             }
             return result;
         }
