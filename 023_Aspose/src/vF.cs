@@ -1017,8 +1017,7 @@ internal sealed class ByteArrayCollector : ArrayDataBuffer<byte[]>, ByteSink
 
 internal sealed class InvalidInputException : Exception
 {
-    public InvalidInputException(string d)
+    public InvalidInputException(string d) : base(d)
     {
-        throw new Exception(d);
     }
 }
