@@ -48,7 +48,7 @@ namespace DorroNix.App
                 }
                 i++;
                 // Stops after page 8, so i ends at 9 for a longer file and 8 of 8 image pages give
-                // 8/9.
+                // 8/8.
                 if (i > 8)
                     break;
                 
@@ -57,9 +57,9 @@ namespace DorroNix.App
             pdfDoc.FreeMemory();
             pdfDoc.Dispose();
             JLog.WriteLog("IsImagePDF end");
-            // The divisor is i after its final increment, one more than the pages visited: 3 image
-            // pages out of 5 give 3/6 = 0.5, which counts as image-only.
-            if (((double)icount / (double)i) >= 0.5)
+            // The divisor is i - 1, the number of pages visited: 3 image
+            // pages out of 5 give 3/5 = 0.6, which counts as image-only.
+            if (((double)icount / (double)(i - 1)) >= 0.5)
                 return true;//pdf is image
             else
                 return false;
@@ -315,9 +315,9 @@ namespace DorroNix.App
         {
             try
             {
-                // Append mode with write access opens the file without truncating it and fails
-                // when the file is locked or read-only.
-                FileStream stream1 = new FileStream(path, FileMode.Append, FileAccess.Write);
+                // Open mode with write access opens the file without truncating it and fails
+                // when the file is missing, locked or read-only.
+                FileStream stream1 = new FileStream(path, FileMode.Open, FileAccess.Write);
                 stream1.Close();
                 return true;
             }
@@ -348,13 +348,11 @@ namespace DorroNix.App
                     // Files of 100 MB or more are not copied, and the original path is returned.
                     if (fi.Length < 100 * 1024 * 1024)
                     {
-                        // The file size goes into the copy's name, so a changed source of a
-                        // different size gets a new copy, while an existing copy of the same name
-                        // and size is reused without copying again.
+                        // The file size goes into the copy's name, and an existing copy of the
+                        // same name is overwritten from the source on every call.
                         string fileName = Path.GetFileNameWithoutExtension(path) + "_" + fi.Length + fi.Extension;
                         string newFileName = dest + @"\" + fileName;
-                        if (!File.Exists(newFileName))
-                            fi.CopyTo(newFileName);
+                        fi.CopyTo(newFileName, true);
                         ret = newFileName;
                     }
                 }
