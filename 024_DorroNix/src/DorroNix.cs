@@ -214,10 +214,12 @@ namespace DorroNix
                 else if (nType == JFileType.Excel)
                 {
                     Workbook workbook = new Workbook(sourceFile, new Aspose.Cells.LoadOptions { Password = pwd });                
+                    workbook.Dispose();
                 }
                 else if (nType == JFileType.Ppt)
                 {
                     Presentation presentation = new Presentation(sourceFile, new Aspose.Slides.LoadOptions { Password = pwd });
+                    presentation.Dispose();
                 }
 
             }
