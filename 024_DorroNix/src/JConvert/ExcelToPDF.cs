@@ -20,10 +20,12 @@ namespace DorroNix.JConvert
             errorInfo = string.Empty;
             string errorMsg = input.DestPath;
             var result = MethodResult.Success;
+            MemoryStream stream = null;
+            Workbook wk = null;
+            DraneZo.Document doc = null;
             try
             {
-                MemoryStream stream = new MemoryStream();
-                Workbook wk = null;
+                stream = new MemoryStream();
                 if (string.IsNullOrEmpty(input.Password)) {
                     wk = new Workbook(input.SourceFile);
                 }
@@ -59,7 +61,7 @@ namespace DorroNix.JConvert
                 };
                 wk.Save(stream, so);
 
-                DraneZo.Document doc = new DraneZo.Document(stream);
+                doc = new DraneZo.Document(stream);
                 stream.Flush();
                 doc.Save(input.DestPath, DraneZo.SaveFormat.Pdf);
                 doc.FreeMemory();
@@ -72,6 +74,12 @@ namespace DorroNix.JConvert
                 errorInfo = ex.Message;
                 JLog.WriteLog(ex.ToString());
                 result = MethodResult.Fail;
+            }
+            finally
+            {
+                if (doc != null) doc.Dispose();
+                if (wk != null) wk.Dispose();
+                if (stream != null) stream.Dispose();
             }
             return result;
         }
