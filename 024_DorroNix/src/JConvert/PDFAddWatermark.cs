@@ -39,6 +39,7 @@ namespace DorroNix.JConvert
                                     {
                                         // The watermark is drawn at the image's pixel size. One
                                         // Image object is shared by every page's artifact.
+                                        fs.Position = 0;
                                         DraneZo.Image pdfImage1 = new DraneZo.Image
                                         {
                                             FixWidth = image1.Width,
