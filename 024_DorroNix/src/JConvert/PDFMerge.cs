@@ -58,6 +58,7 @@ namespace DorroNix.JConvert
             // This runs outside the try block, so an exception here reaches the caller instead of
             // becoming Fail.
             Directory.CreateDirectory(Path.GetDirectoryName(mergeTaskInput.DestPath));
+            DraneZo.Document pdf = null;
             try
             {
                 // Files are grouped by extension and the groups are sorted by extension text, so
@@ -68,7 +69,7 @@ namespace DorroNix.JConvert
                     .GroupBy(item => Path.GetExtension(item.FilePath))
                     .OrderBy(item => item.Key)
                     .SelectMany(gr => gr);
-                var pdf = new DraneZo.Document();
+                pdf = new DraneZo.Document();
 
                 foreach (var mergeItem in mergeItemList)
                 {
@@ -119,6 +120,7 @@ namespace DorroNix.JConvert
             }
             catch (Exception ex)
             {
+                pdf?.Close();
                 errorInfo = ex.Message;
                 JLog.WriteLog(ex.ToString());
                 return MethodResult.Fail;
