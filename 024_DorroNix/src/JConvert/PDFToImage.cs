@@ -19,7 +19,7 @@ namespace DorroNix.JConvert
         public override MethodResult Process(JCmdType cmd, ITaskInput iInput, out string errorInfo)
         {
             var input = (PDFToImageTaskInput)iInput;
-            string ext = Path.GetExtension(input.DestPath).ToLower();
+            string ext = cmd.ToString().Replace("PDF_TO_", "").ToLower();
             errorInfo = string.Empty;
             var result = MethodResult.Success;
             try
@@ -28,7 +28,7 @@ namespace DorroNix.JConvert
                 {
                     // At 72 DPI, one pixel equals one PDF point.
                     DraneZo.Devices.Resolution resolution = new DraneZo.Devices.Resolution(72);
-                    if (input.StartPage < 0) input.StartPage = 0;
+                    if (input.StartPage < 1) input.StartPage = 1;
                     // EndPage is capped at the document's page count, so a range that runs too far
                     // ends at the last page.
                     if (input.EndPage > doc.Pages.Count) input.EndPage = doc.Pages.Count;
@@ -41,8 +41,19 @@ namespace DorroNix.JConvert
                             var countDown = new CountdownEvent(1);
                             ThreadPool.QueueUserWorkItem(p =>
                             {
-                                URectify(input.DestPath);
-                                countDown.Signal();
+                                try
+                                {
+                                    if (File.Exists(input.DestPath))
+                                        URectify(input.DestPath);
+                                }
+                                catch (Exception rex)
+                                {
+                                    JLog.WriteLog(rex.ToString());
+                                }
+                                finally
+                                {
+                                    countDown.Signal();
+                                }
                             });
                             countDown.Wait();
                             // The callback's return value is ignored in this branch, so the merged
@@ -73,7 +84,7 @@ namespace DorroNix.JConvert
                                     for (int i = input.StartPage; i <= input.EndPage; i++)
                                     {
                                         string path = Path.Combine(input.DestPath, string.Format("{0}_{1}.{2}", Path.GetFileNameWithoutExtension(input.SourceFile), i, ext));
-                                        using (FileStream stream = new FileStream(path, FileMode.OpenOrCreate))
+                                        using (FileStream stream = new FileStream(path, FileMode.Create))
                                         {
                                             jpgDevice.Process(doc.Pages[i], stream);
                                             stream.Close();
@@ -94,7 +105,7 @@ namespace DorroNix.JConvert
                                     for (int i = input.StartPage; i <= input.EndPage; i++)
                                     {
                                         string path = Path.Combine(input.DestPath, string.Format("{0}_{1}.{2}", Path.GetFileNameWithoutExtension(input.SourceFile), i, ext));
-                                        using (FileStream stream = new FileStream(path, FileMode.OpenOrCreate))
+                                        using (FileStream stream = new FileStream(path, FileMode.Create))
                                         {
                                             pngDevice.Process(doc.Pages[i], stream);
                                             stream.Close();
@@ -113,7 +124,7 @@ namespace DorroNix.JConvert
                                     for (int i = input.StartPage; i <= input.EndPage; i++)
                                     {
                                         string path = Path.Combine(input.DestPath, string.Format("{0}_{1}.{2}", Path.GetFileNameWithoutExtension(input.SourceFile), i, ext));
-                                        using (FileStream stream = new FileStream(path, FileMode.OpenOrCreate))
+                                        using (FileStream stream = new FileStream(path, FileMode.Create))
                                         {
                                             bmpDevice.Process(doc.Pages[i], stream);
                                             stream.Close();
@@ -143,10 +154,13 @@ namespace DorroNix.JConvert
                                         {
                                             File.Delete(path);
                                         }
-                                        FileStream fs = new FileStream(Path.Combine(input.DestPath, string.Format("{0}_{1}.{2}", Path.GetFileNameWithoutExtension(input.SourceFile), i, ext)), FileMode.CreateNew);
-                                        img.Save(fs, ImageFormat.Gif);
-                                        fs.Flush();
-                                        fs.Close();
+                                        using (FileStream fs = new FileStream(Path.Combine(input.DestPath, string.Format("{0}_{1}.{2}", Path.GetFileNameWithoutExtension(input.SourceFile), i, ext)), FileMode.CreateNew))
+                                        {
+                                            img.Save(fs, ImageFormat.Gif);
+                                            fs.Flush();
+                                            fs.Close();
+                                        }
+                                        img.Dispose();
                                         // The JPEG stream is closed only after the GIF save,
                                         // because System.Drawing needs the source stream of
                                         // FromStream for as long as the image is in use.
@@ -165,7 +179,7 @@ namespace DorroNix.JConvert
                                     for (int i = input.StartPage; i <= input.EndPage; i++)
                                     {
                                         string path = Path.Combine(input.DestPath, string.Format("{0}_{1}.{2}", Path.GetFileNameWithoutExtension(input.SourceFile), i, ext));
-                                        using (FileStream stream = new FileStream(path, FileMode.OpenOrCreate))
+                                        using (FileStream stream = new FileStream(path, FileMode.Create))
                                         {
                                             tifDevice.Process(doc.Pages[i], stream);
                                             stream.Close();
@@ -223,9 +237,9 @@ namespace DorroNix.JConvert
                 width = pageImages[index - 1].Width > width ? pageImages[index - 1].Width : width;
                 height += pageImages[index - 1].Height;
             }
-            // The gap allowance uses the source document's page count. Example: 3 selected pages
-            // of 800 px from a 10-page file give a height of 2400 + 50 = 2450.
-            System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap( width,  height +  doc.Pages.Count * 5);;
+            // The gap allowance uses the number of selected pages. Example: 3 selected pages
+            // of 800 px from a 10-page file give a height of 2400 + 15 = 2415.
+            System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap( width,  height +  pageImages.Length * 5);;
             var g = System.Drawing.Graphics.FromImage(bitmap);
             // Pages are drawn at their native size, so this interpolation mode only matters if
             // that ever changes.
