@@ -23,11 +23,19 @@ namespace DorroNix.JConvert
             try
             {
                 bool threadFinish = false;
+                Exception workerError = null;
                 // Progress starts at StartPage and moves up by one per poll. It stops at 10% of
                 // EndPage while loading and at EndPage while saving.
                 int progress = input.StartPage;
                 var setProgThread = new Thread(() => {
-                    tmpPpt = PDFUtil.GetPresentation(input.SourceFile, input.Password);
+                    try
+                    {
+                        tmpPpt = PDFUtil.GetPresentation(input.SourceFile, input.Password);
+                    }
+                    catch (Exception e) when (!(e is ThreadAbortException))
+                    {
+                        workerError = e;
+                    }
                     threadFinish = true;
                 });
                 setProgThread.Start();
@@ -52,6 +60,8 @@ namespace DorroNix.JConvert
                         tmpPpt.Dispose();
                     return result;
                 }
+                if (workerError != null)
+                    throw workerError;
                 int pageCount = tmpPpt.Slides.Count;
                 // Leading slides are removed first. The loop that trims the end then uses the
                 // count taken before any removal. Example: 10 slides, StartPage 3, EndPage 6
@@ -67,7 +77,14 @@ namespace DorroNix.JConvert
                 }
                 threadFinish = false;
                 var prog2Thread = new Thread(() => {
-                    tmpPpt.Save(input.DestPath, SaveFormat.Pdf);
+                    try
+                    {
+                        tmpPpt.Save(input.DestPath, SaveFormat.Pdf);
+                    }
+                    catch (Exception e) when (!(e is ThreadAbortException))
+                    {
+                        workerError = e;
+                    }
                     threadFinish = true;
                 });
                 prog2Thread.Start();
@@ -85,6 +102,8 @@ namespace DorroNix.JConvert
                     }
                     Thread.Sleep(500);
                 }
+                if (result != MethodResult.Abort && workerError != null)
+                    throw workerError;
             }
             catch (Exception ex)
             {
