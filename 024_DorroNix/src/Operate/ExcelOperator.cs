@@ -32,6 +32,8 @@ namespace DorroNix.Operate
             {
                 Aspose.Cells.Workbook workBook = PDFUtil.GetWorkbook(input.SourcePath, input.Password); ;
                 Aspose.Cells.Workbook newWorkBook = new Aspose.Cells.Workbook();
+                if (input.ExtractPages.Length > 0)
+                    newWorkBook.Worksheets.Clear();
 
                 // ExtractPages holds zero-based sheet indices of the source. Each sheet is
                 // inserted at position i, so the output order follows ExtractPages, not the source
