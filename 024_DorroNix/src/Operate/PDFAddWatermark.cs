@@ -108,6 +108,7 @@ namespace DorroNix.Operate
                 result.Add(imageStamp);
             }
 
+            img.Dispose();
             return result;
         }
     }
