@@ -114,21 +114,27 @@ namespace DorroNix.Operate
         protected void Merge(List<string> filePathList, string targetPath)
         {
             // The temp documents stay open until doc.Save, since the added pages come from them.
-            // They are disposed only after saving.
+            // They are disposed after saving, or when saving fails.
             List<Document> doccumentList = new List<Document>();
-            using (Document doc = new Document())
+            try
             {
-                foreach (string filePath in filePathList)
+                using (Document doc = new Document())
                 {
-                    Document tempDoc = new Document(filePath);
-                    doc.Pages.Add(tempDoc.Pages);
-                    doccumentList.Add(tempDoc);
+                    foreach (string filePath in filePathList)
+                    {
+                        Document tempDoc = new Document(filePath);
+                        doc.Pages.Add(tempDoc.Pages);
+                        doccumentList.Add(tempDoc);
+                    }
+                    doc.Save(targetPath);
                 }
-                doc.Save(targetPath);
             }
-            foreach (Document doc in doccumentList)
+            finally
             {
-                doc.Dispose();
+                foreach (Document doc in doccumentList)
+                {
+                    doc.Dispose();
+                }
             }
         }
 
