@@ -21,25 +21,29 @@ namespace DorroNix.Operate
             {
                 // Counts source files, so progress advances once per presentation.
                 int pageNum = 1;
-                Aspose.Slides.Presentation pdfDoc = new Aspose.Slides.Presentation();
-                foreach (MergeTaskInput.FileItem fileItem in input.SourceFileList)
+                using (Aspose.Slides.Presentation pdfDoc = new Aspose.Slides.Presentation())
                 {
-                    Aspose.Slides.Presentation doc = PDFUtil.GetPresentation(fileItem.FilePath, fileItem.Password);
-                    foreach (int pageIndex in fileItem.Pages)
+                    foreach (MergeTaskInput.FileItem fileItem in input.SourceFileList)
                     {
-                        // The Slides indexer is zero-based, so page indexes are used as zero-based
-                        // here. AddClone copies the slide and leaves the source presentation
-                        // unchanged.
-                        pdfDoc.Slides.AddClone(doc.Slides[pageIndex]);
+                        using (Aspose.Slides.Presentation doc = PDFUtil.GetPresentation(fileItem.FilePath, fileItem.Password))
+                        {
+                            foreach (int pageIndex in fileItem.Pages)
+                            {
+                                // The Slides indexer is zero-based, so page indexes are used as
+                                // zero-based here. AddClone copies the slide and leaves the source
+                                // presentation unchanged.
+                                pdfDoc.Slides.AddClone(doc.Slides[pageIndex]);
+                            }
+                            // Abort is checked once per file, after its slides are cloned.
+                            // Nothing is saved on abort.
+                            if (!SetProgress(pageNum++))
+                            {
+                                return MethodResult.Abort;
+                            }
+                        }
                     }
-                    // Abort is checked once per file, after its slides are cloned. Nothing is
-                    // saved on abort.
-                    if (!SetProgress(pageNum++))
-                    {
-                        return MethodResult.Abort;
-                    }
+                    pdfDoc.Save(input.DestPath, Aspose.Slides.Export.SaveFormat.Pptx);
                 }
-                pdfDoc.Save(input.DestPath, Aspose.Slides.Export.SaveFormat.Pptx);
                 return MethodResult.Success;
             }
             catch (Exception ex)
@@ -67,7 +71,10 @@ namespace DorroNix.Operate
                             // Slides are cloned in the order listed, and the indexes are
                             // zero-based.
                             pdfDoc2.Slides.AddClone(pdfDoc.Slides[pageNum]);
-                            SetProgress(pageNum);
+                            if (!SetProgress(pageNum))
+                            {
+                                return MethodResult.Abort;
+                            }
                         }
                         pdfDoc2.Save(input.DestPath, Aspose.Slides.Export.SaveFormat.Pptx);
                     }
