@@ -27,7 +27,7 @@ namespace DorroNix.PDF
             MethodResult result = MethodResult.Success;
 
             // The folder is created on every call even though this method then saves straight to
-            // destFile.
+            // destFile; finally removes it again.
             string tempDir = GetTempDirectory(input.SourceFile);
             var fileList = new List<string>();
             ExcelSaveOptions excelSaveOption = new ExcelSaveOptions();
@@ -53,20 +53,21 @@ namespace DorroNix.PDF
                     }
 
 
-                    Document pdfDocument = new Document();
-
-                    for (int i = input.StartPage; i <= input.EndPage; i++)
+                    using (Document pdfDocument = new Document())
                     {
-                        pdfDocument.Pages.Add(doc.Pages[i]);
-
-                        // Aborting returns at once, and the partly built document is not saved.
-                        if (!SetProgress(i))
+                        for (int i = input.StartPage; i <= input.EndPage; i++)
                         {
-                            return MethodResult.Abort;
-                        }
-                    }
+                            pdfDocument.Pages.Add(doc.Pages[i]);
 
-                    pdfDocument.Save(destFile, excelSaveOption);
+                            // Aborting returns at once, and the partly built document is not saved.
+                            if (!SetProgress(i))
+                            {
+                                return MethodResult.Abort;
+                            }
+                        }
+
+                        pdfDocument.Save(destFile, excelSaveOption);
+                    }
                 }
             }
             catch (Exception ex)
@@ -74,6 +75,13 @@ namespace DorroNix.PDF
                 errorInfo = ex.Message;
                 result = MethodResult.Fail;
                 JLog.WriteLog(ex.ToString());
+            }
+            finally
+            {
+                if (System.IO.Directory.Exists(tempDir))
+                {
+                    System.IO.Directory.Delete(tempDir, true);
+                }
             }
 
             return result;
