@@ -148,7 +148,7 @@ namespace DorroNix.PDF
                         int MaxHeight = 20000;
                         // For example, a tallest page of 2829 gives 20000/2829 = 7 images per
                         // combined image, so 10 pages make 2 images (7 + 3).
-                        int imagesPerPage = MaxHeight / maxHeight;
+                        int imagesPerPage = Math.Max(1, MaxHeight / Math.Max(1, maxHeight));
                         int pageCount = tmpFiles.Count / imagesPerPage;
                         if (tmpFiles.Count % imagesPerPage > 0)
                             pageCount++;//不能整除，加一页
