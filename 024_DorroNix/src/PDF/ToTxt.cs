@@ -37,7 +37,7 @@ namespace DorroNix.PDF
                         if (input.EndPage > doc.Pages.Count)
                             input.EndPage = doc.Pages.Count;
                         //TextAbsorber
-                        using (StreamWriter sw = new StreamWriter(destFile, true, Encoding.UTF8))
+                        using (StreamWriter sw = new StreamWriter(destFile, false, Encoding.UTF8))
                         {
                             for (int i = input.StartPage; i <= input.EndPage; i++)
                             {

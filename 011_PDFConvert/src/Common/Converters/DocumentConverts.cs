@@ -138,7 +138,6 @@ namespace PDFConvert.Common.Converters
 
         protected override string Save(ItemInfomation item, string pdf, int pageCount, string work)
         {
-            // The engine adds to an existing text file.
             string dest = OutputFile(item, "", ".txt");
             File.Delete(dest);
             return SaveByEngine(item, "PDF2Txt", pdf, pageCount, dest);
