@@ -27,6 +27,9 @@ namespace DorroNix.PDF
 
             errorInfo = string.Empty;
             Entity.MethodResult result = Entity.MethodResult.Success;
+            Document doc = null;
+            Document pdfTmpDoc = null;
+            Thread thread = null;
             try
             {
                 string ext = Path.GetExtension(input.DestPath);
@@ -37,8 +40,8 @@ namespace DorroNix.PDF
                 else
                     fmt = SaveFormat.DocX;
 
-                Document doc = new Document(input.SourceFile, input.Password);
-                Document pdfTmpDoc = new Document();
+                doc = new Document(input.SourceFile, input.Password);
+                pdfTmpDoc = new Document();
                 // Pages are 1-based. The range is used as given here, so it must already lie
                 // within the document.
                 for (int i = input.StartPage; i <= input.EndPage; i++)
@@ -48,10 +51,21 @@ namespace DorroNix.PDF
                 bool threadFinish = false;
                 // The save runs on its own thread so this loop can keep reporting progress and
                 // checking for abort while a long save is in progress.
-                Thread thread = new Thread(() =>
+                Exception saveError = null;
+                thread = new Thread(() =>
                 {
-                    pdfTmpDoc.Save(input.DestPath, fmt);
-                    threadFinish = true;
+                    try
+                    {
+                        pdfTmpDoc.Save(input.DestPath, fmt);
+                    }
+                    catch (Exception ex)
+                    {
+                        saveError = ex;
+                    }
+                    finally
+                    {
+                        threadFinish = true;
+                    }
                 });
                 thread.Start();
                 int progressPage = input.StartPage;
@@ -62,21 +76,43 @@ namespace DorroNix.PDF
                     if (progressPage < input.EndPage)
                     {
                         if (!SetProgress(progressPage))
+                        {
+                            thread.Join();
+                            if (File.Exists(input.DestPath))
+                                File.Delete(input.DestPath);
                             return Entity.MethodResult.Abort;
+                        }
                     }
                     Thread.Sleep(200);
                 }
 
-                doc.FreeMemory();
-                doc.Dispose();
-                pdfTmpDoc.FreeMemory();
-                pdfTmpDoc.Dispose();
+                if (saveError != null)
+                {
+                    errorInfo = saveError.Message;
+                    JLog.WriteLog(saveError.ToString());
+                    result = Entity.MethodResult.Fail;
+                }
             }
             catch (Exception e)
             {
                 errorInfo = e.Message;
                 JLog.WriteLog(e.ToString());
                 result = Entity.MethodResult.Fail;
+            }
+            finally
+            {
+                if (thread != null && thread.IsAlive)
+                    thread.Join();
+                if (doc != null)
+                {
+                    doc.FreeMemory();
+                    doc.Dispose();
+                }
+                if (pdfTmpDoc != null)
+                {
+                    pdfTmpDoc.FreeMemory();
+                    pdfTmpDoc.Dispose();
+                }
             }
             return result;
         }
