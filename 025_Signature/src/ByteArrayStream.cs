@@ -371,7 +371,7 @@ internal sealed class ByteArrayStream : StreamBase, System.IDisposable
 			default:
 				throw new System.ArgumentException();
 		}
-		return (long)this.position;
+		return (long)(this.position - this.origin);
 	}
 
 	public override void SetLength(long value)
@@ -524,6 +524,6 @@ internal sealed class ByteArrayStream : StreamBase, System.IDisposable
 			throw new Exception();
 		}
 
-		return (int)this.buffer[index - 2] | ((int)this.buffer[index - 4] << 16) | ((int)this.buffer[index - 3] << 8) | ((int)this.buffer[index - 1] << 24);
+		return (int)this.buffer[index - 4] | ((int)this.buffer[index - 2] << 16) | ((int)this.buffer[index - 3] << 8) | ((int)this.buffer[index - 1] << 24);
 	}
 }
