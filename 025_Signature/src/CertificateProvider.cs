@@ -176,6 +176,6 @@ internal sealed class CertificateProvider : SignatureStreamBase {
                 details = string.Format(StringDecryptor.GetString(-2029203463), (object)details, (object)exception.InnerException.Message);
             }
         }
-        SignatureErrors.ThrowFormatted(StringDecryptor.GetString(-2029203481), new object[]{message, exception.Message});
+        SignatureErrors.ThrowFormatted(StringDecryptor.GetString(-2029203481), new object[]{message, details});
     }
 }
