@@ -101,7 +101,7 @@ internal sealed class DoubleValue : Variant
                 break;
 
             case 5:
-                this.Value = (double)((ObjectValue)cellContent).Value;
+                this.Value = Convert.ToDouble(((ObjectValue)cellContent).Value);
                 break;
 
             default:
