@@ -125,7 +125,7 @@ internal sealed class FloatValue : Variant
 
             case 5:
                 {
-                    SetValue((float) ((ObjectValue) field).Value());
+                    SetValue(Convert.ToSingle(((ObjectValue) field).Value()));
                     break;
                 }
 
