@@ -165,7 +165,7 @@ internal class SignatureStreamBase : IDisposable
             {
                 // The file is copied into memory so the file handle closes at the end of the using
                 // block. Later calls reuse the copy until it is released.
-                using (var inputStream = new System.IO.FileStream(filePath, System.IO.FileMode.Open))
+                using (var inputStream = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 {
                     stream = new System.IO.MemoryStream();
                     StreamUtils.CopyStream(inputStream, stream);
