@@ -39,7 +39,10 @@ class WordsQRCodeSigner : SingletonBase<WordsQRCodeSigner>, ISignHandler
 							}
 
 							ZenbeMex.Drawing.Shape shape = new ZenbeMex.Drawing.Shape(document, ZenbeMex.Drawing.ShapeType.Image);
-							shape.ImageData.SetImage(System.Drawing.Image.FromStream(qrOptions.GetCachedStream()));
+							using (System.Drawing.Image qrImage = System.Drawing.Image.FromStream(qrOptions.GetCachedStream()))
+							{
+								shape.ImageData.SetImage(qrImage);
+							}
 							shape.RelativeHorizontalPosition = ZenbeMex.Drawing.RelativeHorizontalPosition.Page;
 							shape.RelativeVerticalPosition = ZenbeMex.Drawing.RelativeVerticalPosition.Page;
 							shape.WrapType = ZenbeMex.Drawing.WrapType.None;
