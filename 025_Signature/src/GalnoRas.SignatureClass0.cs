@@ -414,7 +414,7 @@ internal sealed class SignTextRenderer : SingletonBase<SignTextRenderer>, ISignH
 		int upperLeftColumn = 0;
 		// The difference is in inches and the factor of 72 turns it into points. For 8.5, 0.75 and
 		// 0.75 that gives 7 × 72 = 504.
-		double width = (worksheet.PageSetup.PaperWidth - worksheet.PageSetup.BottomMarginInch - worksheet.PageSetup.TopMarginInch) * 72.0;
+		double width = (worksheet.PageSetup.PaperWidth - worksheet.PageSetup.LeftMarginInch - worksheet.PageSetup.RightMarginInch) * 72.0;
 		string fontFamily = options.PickValue<string>(DefaultFontFamily, options.Font.FontFamily, SignatureFont.DefaultFontFamily);
 		int fontSize = options.PickValue<int>(DefaultFontSize, (int)options.Font.FontSize, (int)SignatureFont.DefaultFontSize);
 		bool strikeout = options.SelectByFlag<bool>(DefaultStrikeout, options.Font.Strikeout, false);
