@@ -191,7 +191,7 @@ namespace GalnoRas.Signature.Domain
             SetDecodeTypes(new List<BaseDecodeType>());
             int index = 0;
 
-            string[] qrCodeNames = { "Aztec", "DataMatrix", "QR", "GS1_DataMatrix", "GS1_QR" };
+            string[] qrCodeNames = { "Aztec", "DataMatrix", "GS1_DataMatrix", "GS1_QR", "QR" };
 
 
             Aztec = Register(index, qrCodeNames[index], BarcodeCategory.Type2D, Aspose.BarCode.Generation.EncodeTypes.Aztec, 
