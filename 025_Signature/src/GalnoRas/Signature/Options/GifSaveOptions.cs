@@ -33,6 +33,7 @@ namespace GalnoRas.Signature.Options
             HasTrailer = option.HasTrailer;
             Interlaced = option.Interlaced;
             IsPaletteSorted = option.IsPaletteSorted;
+            PixelAspectRatio = option.PixelAspectRatio;
         }
         /// <summary>
         /// Gets or sets the background color index.
@@ -135,7 +136,8 @@ namespace GalnoRas.Signature.Options
                 DoPaletteCorrection = DoPaletteCorrection,
                 HasTrailer = HasTrailer,
                 Interlaced = Interlaced,
-                IsPaletteSorted = IsPaletteSorted
+                IsPaletteSorted = IsPaletteSorted,
+                PixelAspectRatio = PixelAspectRatio
             };
         }
     }
