@@ -413,8 +413,8 @@ namespace GalnoRas.Signature.Options
         /// </summary>
         internal bool HasDigitalData()
         {
-            bool result = HasOptionsOfType(SignatureType.Digital);
-            if (result)
+            bool result = false;
+            if (HasOptionsOfType(SignatureType.Digital))
             {
                 foreach (SignOptions item in GetDigitalOptions())
                 {
