@@ -70,7 +70,7 @@ namespace GalnoRas.Signature.Options
             // rejected.
             if (EncodeType != null && EncodeType.GetDecodeType() == Aspose.BarCode.BarCodeRecognition.DecodeType.None)
             {
-                SignatureErrors.ThrowFormatted("Invalid EncodeType value = {0}. EncodeType property should has value different from DecodeType.None", new object[0]);
+                SignatureErrors.ThrowFormatted("Invalid EncodeType value = {0}. EncodeType property should has value different from DecodeType.None", new object[] { EncodeType });
             }
         }
 
