@@ -143,7 +143,14 @@ internal static class PathUtility
             if (getStream)
             {
                 // File is available as a Stream
-                documentFileInfo.Content(myWebResponse.GetResponseStream());
+                var memoryStream = new MemoryStream();
+                using (var responseStream = myWebResponse.GetResponseStream())
+                {
+                    responseStream.CopyTo(memoryStream);
+                }
+
+                memoryStream.Position = 0;
+                documentFileInfo.Content(memoryStream);
             }
         }
         finally
@@ -192,10 +199,10 @@ internal static class PathUtility
         bool isPathProcessed = false;
         if (!isPathProcessed)
         {
-            // A file URI is checked with File.Exists on the raw string.
+            // A file URI is checked with File.Exists on its local path.
             isPathProcessed = IsFileUri(path);
             isAvailable = isPathProcessed
-                ? File.Exists(path)
+                ? File.Exists(new Uri(path).LocalPath)
                 : isAvailable;
         }
 
