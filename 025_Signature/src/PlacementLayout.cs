@@ -333,8 +333,8 @@ internal sealed class PlacementLayout : IRectangle, IAlignment
         {
             areaHeight = (int) size.Height;
             areaHeight -= padding.Top + padding.Bottom;
-            // When flipped, Y counts from the bottom, so the bottom margin is the starting offset.
-            positionY = this.GetFlipped() ? padding.Bottom : padding.Top;
+            // Kept as a top-down offset; the default branch below converts it when flipped.
+            positionY = padding.Top;
         }
         RectangleF rectangleF = new RectangleF(0.0f, 0.0f, (float) areaWidth, (float) areaHeight);
         switch (this.HorizontalAlignment)
