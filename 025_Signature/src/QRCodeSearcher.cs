@@ -11,6 +11,8 @@ internal sealed class QRCodeSearcher : SingletonBase<QRCodeSearcher>, ISearchHan
     /// </summary>
     public SearchResult Search(SearchResult searchResult, SearchOptionsHolder holder)
     {
+        // A null input still yields a non-null result.
+        searchResult = (searchResult ?? new SearchResult());
         CellsSearchHandler handler = holder as CellsSearchHandler;
         if (handler != null)
         {
@@ -28,8 +30,6 @@ internal sealed class QRCodeSearcher : SingletonBase<QRCodeSearcher>, ISearchHan
                 }
             }
         }
-        // A null input still yields a non-null result.
-        searchResult = (searchResult ?? new SearchResult());
         return searchResult;
     }
     private BaseSignature CreateSignature(BarCodeReader recognizer, SearchOptions options)
