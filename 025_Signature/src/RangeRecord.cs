@@ -26,9 +26,8 @@ internal sealed class RangeRecord : RecordBase
         this.width = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
-    public override byte RecordType()
+    public override byte RecordType
     {
-        return 3;
+        get { return 3; }
     }
 }
