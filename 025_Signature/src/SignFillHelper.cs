@@ -240,7 +240,7 @@ internal static class SignFillHelper
 					// create radial gradient background
 					fillFormat.FillType = Aspose.Slides.FillType.Gradient;
 
-					fillFormat.GradientFormat.GradientShape = Aspose.Slides.GradientShape.Linear;
+					fillFormat.GradientFormat.GradientShape = Aspose.Slides.GradientShape.Radial;
 					fillFormat.GradientFormat.GradientDirection = Aspose.Slides.GradientDirection.FromCenter;
 
 					fillFormat.GradientFormat.GradientStops.Add(0f, DrawingHelpers2.ScaleColor(radialGradientBrush.InnerColor, textOptions.BackgroundTransparency));
