@@ -30,7 +30,7 @@ internal static class SlidesFontLoader
 
     private static void AddWordsFontFolders(List<string> folders)
     {
-        ZenbeMex.Fonts.FontSettings fontSettings = new ZenbeMex.Fonts.FontSettings();
+        ZenbeMex.Fonts.FontSettings fontSettings = ZenbeMex.Fonts.FontSettings.DefaultInstance;
         // Keeps the existing sources and appends the folders, including their subfolders.
         ArrayList arrayLists = new ArrayList(fontSettings.GetFontsSources());
         foreach (string str in folders)
