@@ -63,7 +63,7 @@ internal sealed class StampLayout
                 if (innerLine != null && innerLine.Visible && innerLine.Height > 0)
                 {
                     int lineHeight = DrawingHelpers2.ScaleInt(innerLine.Height, this.scale);
-                    if (offset + innerLine.Height <= bottom)
+                    if (offset + lineHeight <= bottom)
                     {
                         StampLineRenderer lineRenderer = new StampLineRenderer(innerLine, this.scale);
                         lineRenderer.Bounds = DrawingHelpers2.CalculateStampBounds(options, GetBounds(), innerArea, offset, lineHeight);
