@@ -40,8 +40,8 @@ internal sealed class StampLineRenderer2
             if (overLine != null)
             {
                 // Example: two outer lines of height 5 give an offset of 10 and an inset of
-                // Width-20 by Height-20. Here the size comes from options, not rectangle.
-                var overLineRectangle = new System.Drawing.Rectangle(offset, offset, options.Width - (offset*2), options.Height - (offset*2));
+                // Width-20 by Height-20.
+                var overLineRectangle = new System.Drawing.Rectangle(offset, offset, rectangle.Width - (offset*2), rectangle.Height - (offset*2));
                 innerPath = overLine.CreatePath(overLineRectangle);
             }
         }
