@@ -106,8 +106,10 @@ internal sealed class StampRenderer : ImageConverter
                                 {
                                     // The brush fills the whole stamp rectangle; the clip set
                                     // above limits it.
-                                    System.Drawing.Brush brush = brush = stampSignOptions.BackgroundBrushStyle.Create(stampSignOptions.GetSignatureConfig(), num, num2);
-                                    graphics2.FillRectangle(brush, 0, 0, num, num2);
+                                    using (System.Drawing.Brush brush = stampSignOptions.BackgroundBrushStyle.Create(stampSignOptions.GetSignatureConfig(), num, num2))
+                                    {
+                                        graphics2.FillRectangle(brush, 0, 0, num, num2);
+                                    }
                                 }
                                 else
                                 {
@@ -170,6 +172,7 @@ internal sealed class StampRenderer : ImageConverter
                         {
                             // The rendered lines go on top, so the background and image never
                             // cover them.
+                            StreamUtils.ResetPosition(memoryStream);
                             using (Bitmap bitmap4 = new Bitmap(memoryStream))
                             {
                                 graphics2.DrawImage(bitmap4, new Point(0, 0));
