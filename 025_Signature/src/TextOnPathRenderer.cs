@@ -122,7 +122,10 @@ internal sealed class TextOnPathRenderer
             try
             {
                 graphics.Clear(Color.White);
-                graphics.DrawPath(new Pen(Color.Black), path);
+                using (Pen pen = new Pen(Color.Black))
+                {
+                    graphics.DrawPath(pen, path);
+                }
                 graphics.Save();
             }
             finally
@@ -613,6 +616,10 @@ internal sealed class TextOnPathRenderer
         graphics.DrawPath(pen, graphicsPath);
         graphics.FillPath(brush, graphicsPath);
         graphicsPath.Dispose();
+        matrix.Dispose();
+        pen.Dispose();
+        brush.Dispose();
+        stringFormat.Dispose();
     }
     /// <summary>
     /// GDI+ accepts at most 32 measurable ranges per StringFormat, so text is measured in chunks of
@@ -644,7 +651,9 @@ internal sealed class TextOnPathRenderer
             for (int k = 0; k < array3.Length; k++)
             {
                 array[k] = array3[k].GetBounds(graphics);
+                array3[k].Dispose();
             }
+            stringFormat.Dispose();
             list.AddRange(array);
             i += num2;
         }
