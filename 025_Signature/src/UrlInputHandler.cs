@@ -117,6 +117,7 @@ sealed class UrlInputHandler : IInputDataHandler
         // replaces the cached stream.
         if (this.storedUrl == filePath && this.webstore != null)
         {
+            this.webstore.Position = 0;
             return this.webstore;
         }
 
@@ -163,6 +164,7 @@ sealed class UrlInputHandler : IInputDataHandler
 
             // The URL is recorded only after the whole body has been read.
             this.storedUrl = filePath;
+            this.webstore.Position = 0;
             return this.webstore;
         }
         finally
