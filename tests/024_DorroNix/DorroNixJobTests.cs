@@ -92,6 +92,16 @@ namespace EnterpriseApplications.Tests.DorroNix
             Assert.Equal(1, _engine.IsImagePDF(_files.In("report.pdf"), "", out errorInfo));
         }
 
+        [Fact]
+        public void IsImagePDFCountsAFileWithHalfItsPagesScannedAsAScan()
+        {
+            string errorInfo;
+            File.WriteAllText(_files.In("half.html"), "<html><body><p><img src=\"pic.png\" width=\"320\" height=\"200\"></p>" +
+                "<h1 style=\"page-break-before: always\">Typed page</h1><p>This page holds typed text only.</p></body></html>");
+            string half = Tools.Soffice(_files.In("half.html"), "pdf:writer_web_pdf_Export");
+            Assert.Equal(0, _engine.IsImagePDF(half, "", out errorInfo));
+        }
+
         [Theory]
         [InlineData("PDF2Doc", "report.doc")]
         [InlineData("PDF2Docx", "report.docx")]
@@ -169,6 +179,16 @@ namespace EnterpriseApplications.Tests.DorroNix
             Convert("PDF2Txt", Task(_files.In("report.pdf"), "", dest, 1, 3));
             string text = File.ReadAllText(dest);
             Assert.True(text.IndexOf("Quarterly report") < text.IndexOf("Second chapter") && text.IndexOf("Second chapter") < text.IndexOf("Third chapter"));
+        }
+
+        [Fact]
+        public void PdfToTxtRunAgainReplacesTheText()
+        {
+            string dest = Path.Combine(_files.NewOut(), "report.txt");
+            Convert("PDF2Txt", Task(_files.In("report.pdf"), "", dest, 1, 3));
+            Convert("PDF2Txt", Task(_files.In("report.pdf"), "", dest, 1, 3));
+            string text = File.ReadAllText(dest);
+            Assert.Equal(text.IndexOf("Quarterly report"), text.LastIndexOf("Quarterly report"));
         }
 
         [Fact]
@@ -304,6 +324,19 @@ namespace EnterpriseApplications.Tests.DorroNix
             Assert.True(workbook.IndexOf("\"Outlook\"") >= 0 && workbook.IndexOf("\"Outlook\"") < workbook.IndexOf("\"Sales\""), workbook);
             Assert.DoesNotContain("\"Costs\"", workbook);
             Assert.Contains("Growth", DorroNixFiles.PackageText(dest, "xl/"));
+        }
+
+        [Fact]
+        public void ExtractExcelTakesASheetWithTheDefaultNameAndAddsNone()
+        {
+            string errorInfo;
+            string dir = _files.NewOut();
+            File.WriteAllText(Path.Combine(dir, "Sheet1.csv"), "Region,North\n");
+            string book = Tools.Soffice(Path.Combine(dir, "Sheet1.csv"), "xlsx");
+            string dest = Path.Combine(dir, "sheet.xlsx");
+            Assert.Equal(0, _engine.Extract("ExcelExtractPages", ExtractJson(book, dest, 0), OperateGoesOn, out errorInfo));
+            Assert.Equal(1, DorroNixFiles.PackageParts(dest, @"^xl/worksheets/sheet\d+\.xml$"));
+            Assert.Contains("North", DorroNixFiles.PackageText(dest, "xl/"));
         }
 
         [Fact]
