@@ -45,6 +45,33 @@ namespace EnterpriseApplications.Tests.DorroNix
         }
 
         [Fact]
+        public void AMissingSourceStaysMissing()
+        {
+            string errorInfo;
+            string dir = _files.NewOut();
+            string missing = Path.Combine(dir, "missing.pdf");
+            Assert.Equal(1, _engine.Convert("PDF2Txt", Task(missing, Path.Combine(dir, "x.txt"), 1, 3), (p, s) => 0, out errorInfo));
+            Assert.False(File.Exists(missing));
+        }
+
+        [Fact]
+        public void LoadAndSaveErrorsOfTheWorkerThreadsComeBackAsFail()
+        {
+            string errorInfo;
+            string dir = _files.NewOut();
+            string empty = Path.Combine(dir, "empty.pptx");
+            File.WriteAllText(empty, "");
+            var ppt = System.Threading.Tasks.Task.Run(() => _engine.Convert("Pptx2PDF", Task(empty, Path.Combine(dir, "x.pdf"), 1, 3), (p, s) => 0, out errorInfo));
+            Assert.True(ppt.Wait(120000));
+            Assert.Equal(1, ppt.Result);
+            // A folder stands where the document is to be saved.
+            string taken = Directory.CreateDirectory(Path.Combine(dir, "taken.docx")).FullName;
+            var docx = System.Threading.Tasks.Task.Run(() => _engine.Convert("PDF2Docx", Task(_files.In("report.pdf"), taken, 1, 3), (p, s) => 0, out errorInfo));
+            Assert.True(docx.Wait(120000));
+            Assert.Equal(1, docx.Result);
+        }
+
+        [Fact]
         public void CommandsAreCheckedByEachMethod()
         {
             string errorInfo;
