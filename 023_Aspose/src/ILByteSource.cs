@@ -377,7 +377,7 @@ internal sealed class ILByteSource : ByteStream, IDisposable
 
     /// <summary>
     /// Mode 0 is from origin, 1 from the current position, 2 from length. Seeking before origin
-    /// throws, seeking past length is allowed, and the result is the absolute index, not Position.
+    /// throws, seeking past length is allowed, and the result is the new Position.
     /// </summary>
     public override long Seek2(long offset, int mode)
     {
@@ -415,7 +415,7 @@ internal sealed class ILByteSource : ByteStream, IDisposable
             default:
                 throw new ArgumentException();
         }
-        return position;
+        return position - origin;
     }
 
     /// <summary>
