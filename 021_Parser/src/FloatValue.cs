@@ -81,7 +81,7 @@ internal sealed class FloatValue : OperandBase
                 SetFloatValue(Convert.ToSingle((object)((EnumHolder)other).yr()));
                 break;
             case 7:
-                SetFloatValue((float)((ValueCell)other).GetValue3());
+                SetFloatValue(Convert.ToSingle(((ValueCell)other).GetValue3()));
                 break;
             default:
                 // Unlisted operand kinds are rejected.
