@@ -90,7 +90,7 @@ internal sealed class FloatVariant : ValueNode2
                 this.SetFloatValue(Convert.ToSingle(((NumericValue)node).GetValue()));
                 break;
             case 7:
-                this.SetFloatValue((float)((ValueNode)node).StoredValue);
+                this.SetFloatValue(Convert.ToSingle(((ValueNode)node).StoredValue));
                 break;
             default:
                 // Any kind not listed, such as a string, throws before the value changes.
