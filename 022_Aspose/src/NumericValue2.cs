@@ -70,7 +70,7 @@ internal sealed class NumericValue2 : ValueNode2 {
                 this.Value((double)((DecimsytaFennt)node).aiwn());
                 break;
             case 7:
-                this.Value((double)((ValueNode)node).StoredValue());
+                this.Value(Convert.ToDouble(((ValueNode)node).StoredValue()));
                 break;
             default:
                 // Kinds not listed have no numeric conversion.
