@@ -86,7 +86,7 @@ internal sealed class FloatItem : Copyable
                 SetValue(Convert.ToSingle(((ConvertibleValue)source).d()));
                 return this;
             case 7:
-                SetValue((float)((ArrayHolder)source).d());
+                SetValue(Convert.ToSingle(((ArrayHolder)source).d()));
                 return this;
             default:
                 throw new ArgumentOutOfRangeException();
