@@ -90,7 +90,7 @@ internal sealed class FloatPropertyValue : ValueNode
 			Value(Convert.ToSingle((object)((EnumProperty)source).bks()));
 			break;
 		case 7:
-			Value((float)((ObjectValue)source).GetValue());
+			Value(Convert.ToSingle(((ObjectValue)source).GetValue()));
 			break;
 		default:
 			throw new ArgumentOutOfRangeException();
