@@ -73,7 +73,7 @@ internal sealed class FloatValue : ValueWrapper
                 SetValue(Convert.ToSingle((object)((EnumWrapper)other).GetEnumValue()));
                 break;
             case 7:
-                SetValue((float)((ValueHolder7)other).GetValue8());
+                SetValue(Convert.ToSingle(((ValueHolder7)other).GetValue8()));
                 break;
             default:
                 throw new ArgumentOutOfRangeException();
