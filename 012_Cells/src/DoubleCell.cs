@@ -50,7 +50,7 @@ internal sealed class DoubleCell : CellBase
 				this.SetValue((double)((Int32Variant)source).GetValue());
 				break;
 			case 7:
-				this.SetValue((double)((ValueNode3)source).Payload());
+				this.SetValue(Convert.ToDouble(((ValueNode3)source).Payload()));
 				break;
 			case 8:
 				this.SetValue(((DoubleCell)source).GetValue());
