@@ -29,8 +29,8 @@ internal sealed class DoubleValue : n {
     }
     /// <summary>
     /// mnt() is copied before the tag switch, so an unknown tag throws ArgumentOutOfRangeException
-    /// after that state has already changed. Every known tag is converted to double with an
-    /// explicit cast.
+    /// after that state has already changed. Every known numeric tag is converted to double with an
+    /// explicit cast, and the object tag 7 with Convert.ToDouble.
     /// </summary>
     public override n CopyFrom(n source) {
         this.d(source.mnt());
@@ -66,7 +66,7 @@ internal sealed class DoubleValue : n {
             this.SetValue((double)((R)source).d());
             break;
         case 7:
-            this.SetValue((double)((F)source).d());
+            this.SetValue(System.Convert.ToDouble(((F)source).d()));
             break;
         default:
             throw new System.ArgumentOutOfRangeException();
