@@ -607,6 +607,7 @@ internal sealed class CellsSignatureApplier : SingletonBase<CellsSignatureApplie
                                 using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(1, 1))
                                 {
                                     bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                                    stream.Position = 0;
                                 }
 							}
 							PageMargins point = CellAnchorCalculator.CalculateCellAnchor(worksheet, cellsOptions);
