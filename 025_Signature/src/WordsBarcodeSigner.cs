@@ -50,7 +50,10 @@ internal sealed class WordsBarcodeSigner : SingletonBase<WordsBarcodeSigner>, IS
                             }
 
                             ZenbeMex.Drawing.Shape shape = new ZenbeMex.Drawing.Shape(document, ZenbeMex.Drawing.ShapeType.Image);
-                            shape.ImageData.SetImage(System.Drawing.Image.FromStream(barcodeOptions.GetCachedStream()));
+                            using (System.Drawing.Image barcodeImage = System.Drawing.Image.FromStream(barcodeOptions.GetCachedStream()))
+                            {
+                                shape.ImageData.SetImage(barcodeImage);
+                            }
                             // Positions are relative to the page, so Left and Top below are page
                             // coordinates whatever run the shape is anchored to.
                             shape.RelativeHorizontalPosition = ZenbeMex.Drawing.RelativeHorizontalPosition.Page;
