@@ -50,7 +50,10 @@ internal sealed class WordsImageSigner2 : SingletonBase<WordsImageSigner2>, ISig
                     }
 
                     var shape = new ZenbeMex.Drawing.Shape(document, ShapeType.Image);
-                    shape.ImageData.SetImage(System.Drawing.Image.FromStream(wordsOptions.GetCachedStream()));
+                    using (var image = System.Drawing.Image.FromStream(wordsOptions.GetCachedStream()))
+                    {
+                        shape.ImageData.SetImage(image);
+                    }
                     shape.RelativeHorizontalPosition = RelativeHorizontalPosition.Page;
                     shape.RelativeVerticalPosition = RelativeVerticalPosition.Page;
                     shape.WrapType = WrapType.None;
