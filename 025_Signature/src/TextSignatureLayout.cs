@@ -73,9 +73,8 @@ internal sealed class TextSignatureLayout : RecordBase
         this.encodedHashLen = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
-    public override byte RecordType()
+    public override byte RecordType
     {
-        return 2;
+        get { return 2; }
     }
 }
