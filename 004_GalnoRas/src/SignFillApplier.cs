@@ -158,9 +158,9 @@ internal static class SignFillApplier {
 			RadialGradientBrush radialGradientBrush = c.GetBackgroundBrush() as RadialGradientBrush;
 			if (radialGradientBrush != null) {
 				b.FillType = Aspose.Slides.FillType.Gradient;
-				// A radial brush gets the same linear, from-center gradient as a linear brush:
-				// inner color at stop 0, outer color at stop 1.
-				b.GradientFormat.GradientShape = Aspose.Slides.GradientShape.Linear;
+				// A radial brush gets a radial, from-center gradient: inner color at stop 0, outer
+				// color at stop 1.
+				b.GradientFormat.GradientShape = Aspose.Slides.GradientShape.Radial;
 				b.GradientFormat.GradientDirection = Aspose.Slides.GradientDirection.FromCenter;
 				b.GradientFormat.GradientStops.Add(0f, StampLayout2.FadeColor(radialGradientBrush.InnerColor, c.GetBackgroundTransparency()));
 				b.GradientFormat.GradientStops.Add(1f, StampLayout2.FadeColor(radialGradientBrush.OuterColor, c.GetBackgroundTransparency()));
